@@ -83,8 +83,8 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
 		protected override void InitializeFieldDefinitions()
 		{
-			m_TimesField = new SanitaryInflowCollectionGraphField(UnitConversionManager.UnitIndex.Time_Value, UnitConversionManager.UnitIndex.Time_Value, TextManager.Current["Time"]);
-			m_FlowsField = new SanitaryInflowCollectionGraphField(UnitConversionManager.UnitIndex.Flow_u_pl_Value, UnitConversionManager.UnitIndex.Flow_u_pl_Value, TextManager.Current["Flow"]);
+			m_TimesField = new SanitaryInflowCollectionGraphField(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.Hours, TextManager.Current["Time"]);
+			m_FlowsField = new SanitaryInflowCollectionGraphField(UnitConversionManager.UnitIndex.CubicFeetPerSecond, UnitConversionManager.UnitIndex.CubicFeetPerSecond, TextManager.Current["Flow"]);
 			
 			base.FieldDefinitions.Clear();
 
@@ -115,8 +115,8 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
 			// Both fields are switched to the time working unit so that duration and step are in
 			// the same unit before the division into rows.
-			totalDurationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_Value;
-			calculationTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_Value;
+			totalDurationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+			calculationTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 
 			double totalDuration = (double)totalDurationField.GetValue(m_CalculationOptionsId);
 			double timeStep = (double)calculationTimeField.GetValue(m_CalculationOptionsId);

@@ -75,8 +75,8 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 		}
 		protected void InitializeFieldDefinitions()
 		{
-			m_TimesField = new SanitaryInflowCollectionGraphField(UnitConversionManager.UnitIndex.Time_Value, UnitConversionManager.UnitIndex.Time_Value, TextManager.Current["Time"]);
-			m_FlowsField = new SanitaryInflowCollectionGraphField(UnitConversionManager.UnitIndex.Flow_u_pl_Value, UnitConversionManager.UnitIndex.Flow_u_pl_Value, TextManager.Current["Flow"]);
+			m_TimesField = new SanitaryInflowCollectionGraphField(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.Hours, TextManager.Current["Time"]);
+			m_FlowsField = new SanitaryInflowCollectionGraphField(UnitConversionManager.UnitIndex.CubicFeetPerSecond, UnitConversionManager.UnitIndex.CubicFeetPerSecond, TextManager.Current["Flow"]);
 			
 			IGraphFieldDefinition[] fds = new IGraphFieldDefinition[2];
 			fds[0] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, this, m_TimesField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Duration3Format)]);
@@ -90,8 +90,8 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             IUnitizedField totalDurationField = (IUnitizedField)m_CalculationOptionsManager.CalculationOptionsField(TotalSimulationTimeFieldName(scenario));
             IUnitizedField calculationTimeField = (IUnitizedField)m_CalculationOptionsManager.CalculationOptionsField(CalculationTimeStep(scenario));
 
-			totalDurationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_Value;
-			calculationTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_Value;
+			totalDurationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+			calculationTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 
 			double totalDuration = (double)totalDurationField.GetValue(m_CalculationOptionsId);
 			double timeStep = (double)calculationTimeField.GetValue(m_CalculationOptionsId);

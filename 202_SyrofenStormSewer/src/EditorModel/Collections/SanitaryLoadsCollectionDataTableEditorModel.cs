@@ -163,7 +163,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
                     ilfII.GetValue(this.DomainElementID);
 
                 IField ilfIII = clf.Field("SanitaryInflowHydrographCurve_SanitaryHydTime");
-                ((IUnitizedField)ilfIII).WorkingUnitIndex = (UnitConversionManager.UnitIndex)(int)UnitIndex.Hours;                
+                ((IUnitizedField)ilfIII).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;                
                 
                 double[] lsiaHours = HashtableToArray((Hashtable)ilfIII.GetValues());
 
@@ -171,7 +171,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
                 if (lsiaHours.Length > 0)
                 {    
                     IField lhtField = clf.Field("SanitaryInflowHydrographCurve_SanitaryHydFlow");
-                    ((IUnitizedField)lhtField).WorkingUnitIndex = (UnitConversionManager.UnitIndex)(int)UnitIndex.Kcu;
+                    ((IUnitizedField)lhtField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
                     double[] lsiaFlows = HashtableToArray((Hashtable)lhtField.GetValues());
 

@@ -587,7 +587,7 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
 
 		protected override FieldCollection CustomSupportedFields
 		{
-			get { return new FieldCollection(IdField, LabelField); }
+			get { return new FieldCollection(new IField[] { IdField, LabelField }); }
 		}
 		#endregion
 
@@ -614,7 +614,7 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
 				if (m_fieldLabel == null)
 				{
 					m_fieldLabel = DomainDataSet.FieldManager.ModelingElementField(
-						"Label", ModelingElementType.Custom ,0);
+						"Label", ModelingElementType.DomainElement ,0);
 				}
 				return m_fieldLabel;
 			}

@@ -79,7 +79,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
                 }
                 else
                 {
-                    sanitaryLoadsCollectionField = Manager.DomainDataSet.FieldManager.AlternativeField("SanitaryLoads", AlternativeType.ScenarioAttribute,
+                    sanitaryLoadsCollectionField = Manager.DomainDataSet.FieldManager.AlternativeField("SanitaryLoads", AlternativeType.SanitaryLoadingAlternative,
                                                              ((IDomainElementManager)Manager).DomainElementType().Id, AlternativeID);
                 }
                 //add single child field def for child model wrapper which holds the enumerated collection field
@@ -166,7 +166,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, 0));
 
             field = Manager.ModelingElementField("Label");
-            FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, field.DefaultValue));
+            FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, ((IEditField)field).DefaultValue));
 
             if (!IsAlternative)
             {
@@ -174,7 +174,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             }
             else
             {
-                field = Manager.DomainDataSet.FieldManager.AlternativeField("SanitaryLoads", AlternativeType.ScenarioAttribute, ((IDomainElementManager)Manager).DomainElementType().Id, AlternativeID);
+                field = Manager.DomainDataSet.FieldManager.AlternativeField("SanitaryLoads", AlternativeType.SanitaryLoadingAlternative, ((IDomainElementManager)Manager).DomainElementType().Id, AlternativeID);
             }
             FieldDefinitions.Add(new SanitaryLoadsCollectionFieldDefinition(field.Name, typeof(SanitaryLoadsCollectionTableEditorModel), this, NumericPresentationManager,
                 field, field.Name, Project, new CollectionEventArgs(Project.ProjectManager.ApplicationModel)));                

@@ -180,7 +180,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
         ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
-        ISupportElementManager spManager = Project.DomainDataSet.SupportElementManager((int)StormSewerHydraulicSupportElementTypeEnum.PondMakerSetting);
+        ISupportElementManager spManager = Project.DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
         IField toleranceDisplayField = spManager.SupportElementField("PondMaker_ToleranceDisplay");
         IUnitizedField requiredFreeboardField = (IUnitizedField)spManager.SupportElementField("PondMaker_RequiredFreeboard");
         // The working unit is set before the value is read, so the required freeboard is taken in
@@ -210,7 +210,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
         FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(sescenarioReturnPeriod, this));
 
 
-          IModelingElementManager structureManager = Project.DomainDataSet.SupportElementManager((int)StormSewerHydraulicSupportElementTypeEnum.Orifice);
+          IModelingElementManager structureManager = Project.DomainDataSet.SupportElementManager((int)SupportElementType.CompositeOutletStructureElementManager);
           sescenarioReturnPeriod = CollectionFieldListManager.Field("PondMakerWorksheetCollection_OutletStructureUsedForDesign");
           FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(sescenarioReturnPeriod.Name, this, sescenarioReturnPeriod, structureManager, Project.Options.ElementIdentifierFormat));
           ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;

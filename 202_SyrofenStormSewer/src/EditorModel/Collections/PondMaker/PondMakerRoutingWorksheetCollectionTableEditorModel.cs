@@ -234,7 +234,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
             // the bare target.
             if (m_PondMakerId > 0)
             {
-               ISupportElementManager pondMakerSEM = Project.DomainDataSet.SupportElementManager(ElementTypeEnum.PondMaker);
+               ISupportElementManager pondMakerSEM = Project.DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
                IField tolTypeField = pondMakerSEM.SupportElementField(StormSewerFieldTypes.PondMaker_ToleranceDisplay);
                tolType = (PondMakerToleranceDisplayTypeEnum)tolTypeField.GetValue(m_PondMakerId);
                IUnitizedField aboveFlowTolField = (IUnitizedField)pondMakerSEM.SupportElementField(StormSewerFieldTypes.PondMaker_RoutingFlowAboveTargetTolerance);
@@ -258,7 +258,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
                requiredFreeboardTol = requiredFreeboardField.GetDoubleValue(m_PondMakerId);
             }
 
-            IModelingElementManager outAsm = Project.DomainDataSet.SupportElementManager(ElementTypeEnum.FlowHydraulicsDefinition);
+            IModelingElementManager outAsm = Project.DomainDataSet.SupportElementManager((int)SupportElementType.CompositeOutletStructureElementManager);
             field = CollectionFieldListManager.Field(StormSewerFieldTypes.PondMakerWorksheetCollection_OutletStructureUsedForRouting);
             FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name, this, field, outAsm, Project.Options.ElementIdentifierFormat));
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
@@ -341,7 +341,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
             // The width of 0 keeps the order index out of view, while it is still used as the sort
             // column.
             ColumnDefinition columnDefinition = new ColumnDefinition(FieldDefinitionNamed(StormSewerFieldTypes.PondMakerWorksheetCollection_OrderIndex), 0);
-            TableEditorSortContext context = new TableEditorSortContext(columnDefinition, Syrofen.Support.Support.SortOrder.IdentifiersAscending);
+            TableEditorSortContext context = new TableEditorSortContext(columnDefinition, Syrofen.Support.Support.SortOrder.Ascending);
 
             // The table is always sorted ascending by trial order index, since user sorting is
             // disabled (SupportsSorting is false).

@@ -28,6 +28,12 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
     /// </summary>
     public class PondMakerScenarioSetupCollectionTableEditorModel : StormSewerCollectionElementTableEditorModelBase
     {
+        /// <summary>
+        /// The name of the target source field; the target-source dependant field definitions look
+        /// the row's target source up by it.
+        /// </summary>
+        public const string TargetSource = "PondMakerWorksheetCollection_TargetSource";
+
         #region Properties
 
         /// <summary>
@@ -352,7 +358,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
                 // Hydrograph - only include when the product supports hydrographs
                 if (SupportsHydrographs)
                 {
-                    IModelingElementManager hydrographManager = DomainDataSet.SupportElementManager(DomainElementType.Hydrograph);
+                    IModelingElementManager hydrographManager = DomainDataSet.SupportElementManager((int)SupportElementType.HydrographManager);
                     hydrographField = CollectionFieldListManager.Field("HydrographType_HydrographID");
                     // Editable only when the target source is Hydrograph. The choices set by the
                     // factory are replaced by AvailableHydrographs below.
@@ -508,14 +514,14 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
         {
             // Followed by a refresh so the hydrograph choices reflect any changes made in the
             // manager.
-            m_ParentFormUIModel.ExecuteCommand((CommandType)HSM_CommandType.HydrographManager);
+            m_ParentFormUIModel.ExecuteCommand(CommandType.Hydrograph);
             OnRequestGridRefresh();
         }
 
         private HmIDCollection GetValidTargetElementTypes(PondMakerTargetSourceEnum targetSource)
         {
             HmIDCollection elementTypes = new HmIDCollection();
-            elementTypes.Add((int)DomainElementType.Catchment);
+            elementTypes.Add((int)DomainElementType.CatchmentElementManager);
             // A storm event target may only be a catchment. IsTargetElementValid narrows this
             // further to modified rational catchments.
             if (targetSource == PondMakerTargetSourceEnum.StormEvent)
@@ -526,13 +532,13 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
             DomainElementTypeCollection domainElementTypes = DomainDataSet.DomainDataSetType().DomainElementTypes();
             // Other sources also allow ponds and every link or conduit shaped type, except pond
             // outfalls.
-            elementTypes.Add((int)DomainElementType.Pond);
+            elementTypes.Add((int)DomainElementType.PondElementManager);
             for (int i = 0; i < domainElementTypes.Count; i++)
             {
                 DomainElementShapeType shapeType = domainElementTypes[i].DomainElementShapeType();
-                if (shapeType == DomainElementShapeType.Link || shapeType == DomainElementShapeType.Conduit)
+                if (shapeType == DomainElementShapeType.Polyline || shapeType == DomainElementShapeType.SimplePolyline)
                 {
-                    if (domainElementTypes[i].Id != (int)DomainElementType.PondOutfall)
+                    if (domainElementTypes[i].Id != (int)DomainElementType.PondOutletStructureElementManager)
                     {
                         elementTypes.Add(domainElementTypes[i].Id);
                     }
@@ -590,7 +596,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
                 // Skips the current id so it is not listed twice.
                 AddOtherRecentTargetElementsToAvailableList(selectedElementId, availableElementIds);
 
-                int pondId = (int)DomainElementType.Pond;
+                int pondId = (int)DomainElementType.PondElementManager;
                 IModelingElementManager pondManager = DomainDataSet.DomainElementManager(pondId);
                 ModelingElementManagerWrapper pondWrapper = new ModelingElementManagerWrapper(availableElementIds, pondManager, true, null, Project.Options.ElementIdentifierFormat);
                 result = pondWrapper.AvailableChoices(fieldDefinition, position);
@@ -601,13 +607,13 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
                 {
                     // They don't support < 0 node ids in wq calcs.  If it's not valid, set it to blank and we'll fix
                     // it when they go to press the "Perform Analysis" button.
-                    result.Insert(0, new DictionaryEntryEx(TextManager.Current["hfm.None"], (scenarioTypeValue == null ? 0 : scenarioTypeValue), DictionaryEntryExStringType.NamePrefixed));
+                    result.Insert(0, new DictionaryEntryEx(TextManager.Current["hfm.None"], (scenarioTypeValue == null ? 0 : scenarioTypeValue), DictionaryEntryExStringType.Key));
                 }
             }
             else
             {
                 // Not applicable
-                result.Add(new DictionaryEntryEx("N/A", -1, DictionaryEntryExStringType.NamePrefixed));
+                result.Add(new DictionaryEntryEx("N/A", -1, DictionaryEntryExStringType.Key));
             }
             
             return result;
@@ -688,7 +694,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
             else
             {
 
-                result.Add(new DictionaryEntryEx("N/A", -1, DictionaryEntryExStringType.NamePrefixed));
+                result.Add(new DictionaryEntryEx("N/A", -1, DictionaryEntryExStringType.Key));
             }
             return result; 
         }
@@ -708,7 +714,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
             }
             else
             {
-                result.Add(new DictionaryEntryEx("N/A", -1, DictionaryEntryExStringType.NamePrefixed));
+                result.Add(new DictionaryEntryEx("N/A", -1, DictionaryEntryExStringType.Key));
             }
             return result;
         }
@@ -873,7 +879,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
             {
                 // Hydrograph support, meaning the column and its definition, depends on the
                 // running product and nothing else.
-                return base.CollectionArguments.ApplicationModel.Description.HmiProduct == (int)HmiProductType.StormSewerDesigner;
+                return base.CollectionArguments.ApplicationModel.Description.HmiProduct == (int)HmiProductBeta.SewerGEMS;
             }
         }
 
