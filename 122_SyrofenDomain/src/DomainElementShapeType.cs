@@ -441,7 +441,12 @@ namespace Syrofen.Domain
         // GVF structure and system flow result holders); numbered away from the others.
         MeshOutfall = -16301, MeshManhole = -16302, FreeEnt = -16303, FreeOut = -16304, Trough = -16305, Outlet = -16306,
         VerticalStructure = -16307, ElementCrossSectionalStructure = -16308, OutletStructure = -16309, PumpLift = -16310,
-        GVFStructureResult = -16312, GVFSystemFlowResult = -16313
+        GVFStructureResult = -16312, GVFSystemFlowResult = -16313,
+        // Element types of other products that 202's control centers and load collection actions tell
+        // apart (culvert laterals, curve and Manning series, channel sections, riprap, tees, sanitary
+        // flows and hydrographs), which no data set here has; numbered away from the others.
+        InletLateral = -20220, OutletLateral = -20221, CurveSeries = -20222, ManningSeries = -20223,
+        ChannelSection = -20224, RiprapStone = -20225, Tee = -20226, SanitaryFlow = -20227, Hydrograph = -20228
     }
 
 

@@ -346,7 +346,17 @@ namespace Syrofen.Domain.LibraryObjects
         // The demand proportion patterns, which the water demand collection (217) leaves out of its pattern choices.
         DemandProportion = 21715,
         // The code's own default pattern, which the demand control center (217) leaves out of its pattern choices.
-        CodeDefault = 21716
+        CodeDefault = 21716,
+        // The storm-sewer pattern categories that 202's sanitary load control center, sanitary load and
+        // sanitary inflow editors offer in the pattern editor: fixed (hourly) patterns, sanitary (unit
+        // load) patterns and inflow and base flow patterns; numbered away from the others. The
+        // editors name the first two under several names.
+        FIXED = 20210,
+        SANITARY = 20211,
+        Inflow = 20212,
+        BaseFlow = 20213,
+        Fixed = FIXED, FixedLoad = FIXED,
+        UnitLoad = SANITARY, LoadingUnit = SANITARY
     }
 
     public enum PatternFormatEnum

@@ -128,5 +128,9 @@ namespace Syrofen.Support.Support
       // Product filters under which the storm events tree (202) hides depth, intensity and rain-file groups, none of
       // which is built here; numbered away from the end.
       H2OMap_CS = 20201, H2OMap_SWMM = 20202,
+      // Products for which 202's control centers and load collection actions choose their element types,
+      // none of which is built here; numbered away from the end.
+      Sediment = 20220, PipeNet = 20221, HydroGEMS = 20222, Culverter = 20223,
+      PondPackCivilD = 20224, PondPack = 20225, SWMM = 20226, StormNETEngine = 20227,
       }
    }

@@ -103,6 +103,12 @@ namespace Syrofen.Support.User
 		PackageComplete = 46, // the drawing window's "package saved, open its folder?" (141)
 		// The logical controls editor's "import controls?" question (217); numbered away from the end.
 		Prompt_ImportControls = 303,
+		// The storm-sewer control centers' "open for the selection?" questions (202's inflow, sanitary
+		// inflow and sanitary load control center actions); numbered away from the end.
+		InflowControlCenterPrompt = 20220,
+		InflowControlCenterPromptSanitary = 20221,
+		RelaunchSanitaryInflowControlCenter = 20222,
+		RelaunchSanitaryLoadsControlCenter = 20223,
 	}
 	
 	

@@ -131,5 +131,12 @@ namespace Syrofen.Framework.Application
         // The editing mode and the selected scenario changed (202's no-lock user notification windows).
         EditingModeChanged = 20202,
         SelectedScenarioChanged = 20203,
+        // 202's inflow and sanitary load control centers hide and show their window around a map pick
+        // and tell the application that the pick starts and ends, and their open actions and the pond
+        // maker's tell that the window opens and closes; numbered away from the others.
+        ShowForm = 20220, HideForm = 20221, ShowNonModalMapSelectOrPick = 20222, HideNonModalMapSelectOrPick = 20223,
+        ToolsOpenSanitaryLoadsControlCenter = 20224, ToolsCloseSanitaryLoadsControlCenter = 20225,
+        ToolsDisplayInflowControlCenter = 20226, ToolsCloseInflowControlCenter = 20227,
+        ModelessDialogStarted = 20228, ModelessDialogStopped = 20229,
     }
 }

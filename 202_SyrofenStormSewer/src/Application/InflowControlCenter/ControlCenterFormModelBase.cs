@@ -35,7 +35,7 @@ namespace Syrofen.StormSewer.Application.InflowControlCenter
 
 		private LayoutControllerBase m_layoutController = null;
 
-		private int m_intDomainElementTypeID = Syrofen.Domain.ModelingElementType.None;
+		private int m_intDomainElementTypeID = (int)Syrofen.Domain.ModelingElementType.None;
 
 		private IMultipleSelectEx m_multipleSelect;
 
@@ -116,7 +116,7 @@ namespace Syrofen.StormSewer.Application.InflowControlCenter
 					case HmiProductBeta.Culverter:
 						switch (domainElementEnum)
 						{
-							case Syrofen.Domain.DomainElementType.Node:
+							case Syrofen.Domain.DomainElementType.BaseNodeElementManager:
 							case Syrofen.Domain.DomainElementType.Subcatchment:
 							case Syrofen.Domain.DomainElementType.InletLateral:
 							case Syrofen.Domain.DomainElementType.OutletLateral:
@@ -124,7 +124,7 @@ namespace Syrofen.StormSewer.Application.InflowControlCenter
 							case Syrofen.Domain.DomainElementType.ManningSeries:
 							case Syrofen.Domain.DomainElementType.ChannelSection:
 							case Syrofen.Domain.DomainElementType.RiprapStone:
-							case Syrofen.Domain.DomainElementType.Pond:
+							case Syrofen.Domain.DomainElementType.PondElementManager:
 								return DomainDataSet.DomainDataSetType().DomainElementType(elementTypeID).SupportsAlternativeType(alternativeType, true);
 							default:
 								return false;
@@ -360,7 +360,7 @@ namespace Syrofen.StormSewer.Application.InflowControlCenter
 
 		public ITableEditorModel NewEmptyTableModel()
 		{
-			return NewControlCenterTableModel(Syrofen.Domain.ModelingElementType.None);
+			return NewControlCenterTableModel((int)Syrofen.Domain.ModelingElementType.None);
 		}
 
 		/// <summary>

@@ -88,7 +88,7 @@ namespace Syrofen.StormSewer.Application.InflowControlCenter
             // name, with no scenario lookup.
             if (elementTypeID == 0)
             {
-                return new InflowControlCenterTableEditorModel(new Support.NullCrossElementFieldListManager(), string.Empty, DomainProject.NumericPresentationManager, elementTypeID, new CollectionEventArgs(DomainApplicationModel));
+                return new InflowControlCenterTableEditorModel(new Syrofen.StormSewer.Support.NullCrossElementFieldListManager(), string.Empty, DomainProject.NumericPresentationManager, elementTypeID, new CollectionEventArgs(DomainApplicationModel));
             }
             else
             {
@@ -106,7 +106,7 @@ namespace Syrofen.StormSewer.Application.InflowControlCenter
 
                 // In this model only storm sewer pipes get the wet-weather table; every other
                 // element type falls through to the sanitary table model.
-                if (elementTypeID == (int)Syrofen.Domain.DomainElementType.StormSewerPipe)
+                if (elementTypeID == (int)Syrofen.Domain.DomainElementType.ConduitElementManager)
                 {
                     return new InflowControlCenterTableEditorModel(crossElementFieldListManager, Syrofen.Domain.StandardDomainElementTypeName.GetStandardDomainElementTypeName(elementTypeID), DomainProject.NumericPresentationManager, elementTypeID, new CollectionEventArgs(DomainApplicationModel));
                 }
@@ -286,7 +286,7 @@ namespace Syrofen.StormSewer.Application.InflowControlCenter
             switch (type)
             {
                 case DomainElementType.StormSewerJunction:
-                case DomainElementType.StormSewerOutfall:
+                case DomainElementType.OutfallElementManager:
                     return false;
                 default:
                     return true;
@@ -362,7 +362,7 @@ namespace Syrofen.StormSewer.Application.InflowControlCenter
             // Element type 0 again gets an empty table, here the sanitary kind.
             if (elementTypeID == 0)
             {
-                return new SanitaryInflowControlCenterTableEditorModel(new Support.NullCrossElementFieldListManager(), string.Empty,
+                return new SanitaryInflowControlCenterTableEditorModel(new Syrofen.StormSewer.Support.NullCrossElementFieldListManager(), string.Empty,
                     DomainProject.NumericPresentationManager, elementTypeID, new CollectionEventArgs(DomainApplicationModel));
             }
             else

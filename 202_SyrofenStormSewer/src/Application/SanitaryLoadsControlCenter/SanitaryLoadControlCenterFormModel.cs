@@ -290,7 +290,7 @@ namespace Syrofen.StormSewer.Application.SanitaryLoadsControlCenter
 		{
 			// Identifier format and numeric presentation come from the current project at the time
 			// the editor model is built.
-			return new SanitaryLoadElementEditorModel(DomainApplicationModel, ((IDomainProject)ApplicationModel.ProjectManager.CurrentProject).DomainDataSet, ((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject.Options.ElementIdentifierFormat, ((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, SupportsPatternLoad);
+			return new SanitaryLoadElementEditorModel(DomainApplicationModel, ((IDomainProject)((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject).DomainDataSet, ((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject.Options.ElementIdentifierFormat, ((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, SupportsPatternLoad);
 		}
 
         #endregion Constructors 

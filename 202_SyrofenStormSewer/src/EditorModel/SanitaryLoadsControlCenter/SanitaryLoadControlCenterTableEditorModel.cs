@@ -94,7 +94,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             get
             {
                 return this.DomainProject.DomainDataSet.SupportElementManager(
-                    (int)Syrofen.Domain.LibraryObjects.LibraryElementTypes.Pattern);
+                    (int)Syrofen.Domain.SupportElementType.PatternElementManager);
             }
         }
         private ISupportElementManager UnitSanitaryLoadManager
@@ -102,7 +102,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             get
             {
                 return this.DomainProject.DomainDataSet.SupportElementManager(
-                    (int)Syrofen.Domain.StormSewer.LibraryElementTypes.UnitSanitaryLoad);
+                    (int)Syrofen.Domain.SupportElementType.UnitSanitaryLoadElementManager);
             }
         }
         private bool Committing
@@ -180,7 +180,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
 
                         // set base flow
                         IEditField sanitaryPatternLoadTypeSanitaryBaseFlowField = (IEditField)CrossElementFieldListManager.Field("SanitaryPatternLoadType_SanitaryBaseFlow");
-                        ((IUnitizedField)sanitaryPatternLoadTypeSanitaryBaseFlowField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Flow;
+                        ((IUnitizedField)sanitaryPatternLoadTypeSanitaryBaseFlowField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.CubicFeetPerSecond;
                         // The working unit is switched to Flow just before the write, so the raw
                         // double is read in flow units rather than in whatever unit the field last
                         // held.
@@ -475,9 +475,9 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             // only show fixed patterns
             IField categoryField = DomainDataSet.FieldManager.SupportElementField(
                 "PatternCategory",
-                 (int)Syrofen.Domain.LibraryObjects.LibraryElementTypes.Pattern);
+                 (int)Syrofen.Domain.SupportElementType.PatternElementManager);
             ISupportElementManager sem = DomainDataSet.SupportElementManager(
-                (int)Syrofen.Domain.LibraryObjects.LibraryElementTypes.Pattern);
+                (int)Syrofen.Domain.SupportElementType.PatternElementManager);
 
             FilterContextCollection contexts = new FilterContextCollection();
             // Compares the category field against the FIXED enum value as an int. Patterns of any

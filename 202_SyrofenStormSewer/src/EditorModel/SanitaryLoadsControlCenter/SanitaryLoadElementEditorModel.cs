@@ -188,7 +188,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             (ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetOpenPatternEditorAction(lstCategories,
                                                                                                      -1)).Execute();
 
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ReloadList,
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.RefreshCollection,
                                                      new System.Collections.ArrayList()));
         }
 
@@ -204,7 +204,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             FormLibrary.ShowDialog(UnitSanitaryLoadsForm,
                     ApplicationModel.UserInterface.OwnerWindow, true);
 
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ReloadList,
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.RefreshCollection,
                                                      new System.Collections.ArrayList()));
         }
 
@@ -220,7 +220,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             FilterContextCollection filters = new FilterContextCollection();
             filters.Add(field, ComparisonOperator.NotEqualTo, (int)PatternCategoryEnum.UnitLoad);
 
-            HmIDCollection ids = DomainDataSet.SupportElementManager(50).SelectElementIDs(
+            HmIDCollection ids = (HmIDCollection)DomainDataSet.SupportElementManager(50).SelectElementIDs(
                            new SortContextCollection(), filters);
 
             ModelingElementManagerWrapper manager = new ModelingElementManagerWrapper(ids, DomainDataSet.SupportElementManager(50),
@@ -236,7 +236,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
         {
             IList lstChoices;
 
-            ModelingElementManagerWrapper manager = new ModelingElementManagerWrapper(((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject.DomainDataSet.SupportElementManager(13), true,
+            ModelingElementManagerWrapper manager = new ModelingElementManagerWrapper(((IDomainProject)((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject).DomainDataSet.SupportElementManager(13), true,
                 null, IdentifierFormat);
             lstChoices = manager.GetChoices(fd, id, null);
             return lstChoices;

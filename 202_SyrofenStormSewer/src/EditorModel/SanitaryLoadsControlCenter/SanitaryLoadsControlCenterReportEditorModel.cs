@@ -79,7 +79,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
                 }
                 else
                 {
-                    sanitaryLoadsCollectionField = Manager.DomainDataSet.FieldManager.AlternativeField("SanitaryLoads", AlternativeType.SanitaryLoadingAlternative,
+                    sanitaryLoadsCollectionField = Manager.DomainDataSet.FieldManager.AlternativeField("SanitaryLoads", (int)AlternativeType.SanitaryLoadingAlternative,
                                                              ((IDomainElementManager)Manager).DomainElementType().Id, AlternativeID);
                 }
                 //add single child field def for child model wrapper which holds the enumerated collection field
@@ -174,7 +174,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             }
             else
             {
-                field = Manager.DomainDataSet.FieldManager.AlternativeField("SanitaryLoads", AlternativeType.SanitaryLoadingAlternative, ((IDomainElementManager)Manager).DomainElementType().Id, AlternativeID);
+                field = Manager.DomainDataSet.FieldManager.AlternativeField("SanitaryLoads", (int)AlternativeType.SanitaryLoadingAlternative, ((IDomainElementManager)Manager).DomainElementType().Id, AlternativeID);
             }
             FieldDefinitions.Add(new SanitaryLoadsCollectionFieldDefinition(field.Name, typeof(SanitaryLoadsCollectionTableEditorModel), this, NumericPresentationManager,
                 field, field.Name, Project, new CollectionEventArgs(Project.ProjectManager.ApplicationModel)));                

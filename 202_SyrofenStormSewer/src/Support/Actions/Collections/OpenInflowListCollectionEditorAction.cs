@@ -108,13 +108,13 @@ namespace Syrofen.StormSewer.Support.Actions.Collections
                 switch ((HmiProductBeta)applicationModel.Description.HmiProduct)
                 {
                     case HmiProductBeta.PondPackCivilD:
-                    case HmiProductBeta.SewerCAD:
+                    case HmiProductBeta.SewerCad:
                     case HmiProductBeta.PondPack:
                         return true;
                     case HmiProductBeta.SWMM:
                         switch ((DomainElementType)base.DomainEditorModel.ElementTypeID)
                         {
-                            case DomainElementType.XsectionOnLink:
+                            case DomainElementType.CrossSectionNodeElementManager:
                             case DomainElementType.Tee:
                                 return false;
                         }
@@ -123,12 +123,12 @@ namespace Syrofen.StormSewer.Support.Actions.Collections
                     case HmiProductBeta.StormNETEngine:
                         switch ((DomainElementType)base.DomainEditorModel.ElementTypeID)
                         {
-                            case DomainElementType.Catchment:
-                            case DomainElementType.Manhole:
-                            case DomainElementType.InLet:
-                            case DomainElementType.Pond:
-                            case DomainElementType.OutFallStructure:
-                            case DomainElementType.WetWell:
+                            case DomainElementType.CatchmentElementManager:
+                            case DomainElementType.ManholeElementManager:
+                            case DomainElementType.CatchBasinElementManager:
+                            case DomainElementType.PondElementManager:
+                            case DomainElementType.OutfallElementManager:
+                            case DomainElementType.WetWellElementManager:
                             case DomainElementType.SanitaryFlow:
                                 return true;
                         }
@@ -145,7 +145,7 @@ namespace Syrofen.StormSewer.Support.Actions.Collections
 
         protected override CollectionDomainFieldDefinition NewCollectionFieldDefinition(IApplicationModel applicationModel, NumericPresentationManager npm, System.Type collectionTableType)
         {
-            IDomainProject domainProject = applicationModel.ProjectManager.CurrentProject as IDomainProject;
+            IDomainProject domainProject = ((IProjectApplicationModel)applicationModel).ProjectManager.CurrentProject as IDomainProject;
             CollectionDomainFieldDefinition cfd = null;
             cfd = new SanitaryInflowCollectionFieldDefinition(DomainField.Name, typeof(InflowListCollectionTableEditorModel), base.DomainEditorModel, npm, DomainField, DomainField.Name, domainProject, new CollectionEventArgs(domainProject.ProjectManager.ApplicationModel));
             return cfd;

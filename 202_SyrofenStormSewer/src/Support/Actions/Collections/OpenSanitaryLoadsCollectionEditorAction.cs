@@ -30,7 +30,7 @@ namespace Syrofen.StormSewer.Support.Actions.Collections
             
             NumericPresentationManager npm = project.NumericPresentationManager;
             CollectionDomainFieldDefinition cfdForm = this.NewCollectionFieldDefinition(applicationModel, npm, null);
-            CommandItem edit = new CommandItem(TextManager.Current["edit"], new SimpleCommand(delegate {
+            CommandItem edit = new CommandItem(TextManager.Current["edit"], new SimpleCommand((CommandDelegate)delegate {
                 IElementEditorModel editorModel = base.DomainEditorModel;
                 CollectionDomainFieldDefinition cfd = cfdForm;
                 // A second, fresh definition is passed to the form as the original for comparison
@@ -101,16 +101,16 @@ namespace Syrofen.StormSewer.Support.Actions.Collections
             edit.EnabledDelegate = delegate {
                 switch ((HmiProductBeta) applicationModel.Description.HmiProduct)
                 {
-                    case HmiProductBeta.SewerCAD:
+                    case HmiProductBeta.SewerCad:
                     case HmiProductBeta.PondPack:
                         return true;
 
                     case HmiProductBeta.SWMM:
                         switch ((DomainElementType) base.DomainEditorModel.ElementTypeID)
                         {
-                            case DomainElementType.Catchment:
-                            case DomainElementType.Manhole:
-                            case DomainElementType.WetWell:
+                            case DomainElementType.CatchmentElementManager:
+                            case DomainElementType.ManholeElementManager:
+                            case DomainElementType.WetWellElementManager:
                             case DomainElementType.Hydrograph:
                                 return true;
                         }
@@ -127,7 +127,7 @@ namespace Syrofen.StormSewer.Support.Actions.Collections
 
         protected override CollectionDomainFieldDefinition NewCollectionFieldDefinition(IApplicationModel applicationModel, NumericPresentationManager npm, System.Type collectionTableType)
         {
-            IDomainProject domainProject = applicationModel.ProjectManager.CurrentProject as IDomainProject;
+            IDomainProject domainProject = ((IProjectApplicationModel)applicationModel).ProjectManager.CurrentProject as IDomainProject;
             return new SanitaryLoadsCollectionFieldDefinition(base.DomainField.Name, collectionTableType, base.DomainEditorModel, npm, base.DomainField, base.DomainField.Name, domainProject, new CollectionEventArgs(applicationModel));
         }
     }

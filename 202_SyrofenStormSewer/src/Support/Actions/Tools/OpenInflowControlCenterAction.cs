@@ -65,7 +65,7 @@ namespace Syrofen.StormSewer.Support.Actions.Tools
             // Ask user if they want to continue.
             DialogResult result = MessageBoxLibrary.ShowStoredResponseMessageBox(
                 promptKey, DialogResult.Yes,
-                applicationModel.UserInterface.OwnerWindow,
+                (IWin32Window)applicationModel.UserInterface.OwnerWindow,
                 TextManager.Current["Prompt_" + promptKey.ToString(), inflowControlCenterFormModel.Label],
                 TextManager.Current["Prompt_" + promptKey.ToString()+"_Caption", inflowControlCenterFormModel.Label],
                 MessageBoxButtons.YesNo, MessageBoxDefaultButton.Button2);

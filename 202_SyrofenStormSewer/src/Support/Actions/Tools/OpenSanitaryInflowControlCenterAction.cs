@@ -50,7 +50,7 @@ namespace Syrofen.StormSewer.Support.Actions.Tools
 
             // The stored-response prompt defaults to No (second button); DialogResult.Yes is
             // passed as its stored-answer value.
-            DialogResult DialogResult = MessageBoxLibrary.ShowStoredResponseMessageBox(promptKey, DialogResult.Yes, applicationModel.UserInterface.OwnerWindow,
+            DialogResult DialogResult = MessageBoxLibrary.ShowStoredResponseMessageBox(promptKey, DialogResult.Yes, (IWin32Window)applicationModel.UserInterface.OwnerWindow,
                                                                                       TextManager.Current[String.Concat("Prompt_", promptKey), inflowControlCenterFormModel.Label],
                                                                                       TextManager.Current[String.Concat("Prompt_", promptKey, "_Caption"), inflowControlCenterFormModel.Label],
                                                                                       MessageBoxButtons.YesNo,

@@ -49,7 +49,7 @@ namespace Syrofen.StormSewer.Support.Actions.Tools
 
             // The stored-response prompt defaults to No (second button); DialogResult.Yes is
             // passed as its stored-answer value.
-            DialogResult dialogResult = MessageBoxLibrary.ShowStoredResponseMessageBox(promptKey, DialogResult.Yes, applicationModel.UserInterface.OwnerWindow,
+            DialogResult dialogResult = MessageBoxLibrary.ShowStoredResponseMessageBox(promptKey, DialogResult.Yes, (IWin32Window)applicationModel.UserInterface.OwnerWindow,
                                                                                       TextManager.Current[String.Concat("Prompt_", promptKey), loadControlCenterFormModel.Label],
                                                                                       TextManager.Current[String.Concat("Prompt_", promptKey, "_Caption"), loadControlCenterFormModel.Label],
                                                                                       MessageBoxButtons.YesNo,
