@@ -61,5 +61,11 @@ namespace Syrofen.Domain.LibraryObjects
       /// Create a new group to be populated with storms imported from United Kingdom Flood Methods
       /// </summary>
 		FloodEstimationUK,
+
+      /// <summary>
+      /// A group of storms from a user-defined IDF table of the UK flood estimation methods (202's
+      /// storm event group library property grid)
+      /// </summary>
+		FloodEstimationHandbookUKIDFType,
 	}
 }

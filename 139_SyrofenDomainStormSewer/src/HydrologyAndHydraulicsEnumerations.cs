@@ -357,7 +357,12 @@ namespace Syrofen.Domain.StormSewer
 		// A storm event group read from a rain file, and a Chicago design storm (202's storm event selector and depth field).
 		RainFile = 80, Chicago = 81,
 		// A group whose events are named by their storm source (202's storm event library).
-		StormSource = 82
+		StormSource = 82,
+		// A group of storms from the Hydro-35 depths (202's storm group report).
+		Hydro35Data = 83,
+		// Groups whose storms come from a storm database or from a frequency analysis, whose duration
+		// the scenario's storm event duration field (202) takes from a delegate.
+		StormFromDatabase = 84, StormFromFrequency = 85
 	}
 
 	public enum StormEventDepthTypeEnum

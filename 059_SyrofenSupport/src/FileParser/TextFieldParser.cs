@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 
 namespace Syrofen.Support.FileParser
@@ -41,6 +42,15 @@ namespace Syrofen.Support.FileParser
     }
 
     /// <summary>
+    /// The layout of the columns of a text file: delimited by the parser's delimiter (202's Australian
+    /// rainfall import).
+    /// </summary>
+    public enum FileFormat
+    {
+        Delimited
+    }
+
+    /// <summary>
     /// Reads a delimited text file line by line into its text fields, reporting each line as a
     /// record found or a record failed.
     /// </summary>
@@ -65,6 +75,41 @@ namespace Syrofen.Support.FileParser
         public bool RemoveBlanks { get; set; }
 
         public TextFieldCollection TextFields { get; set; }
+
+        public FileFormat FileFormat { get; set; }
+
+        /// <summary>
+        /// Reads the file as ParseFile does into a table with one column per text field (named by
+        /// it and typed by its type code) and one row per record found; failed lines add no row.
+        /// </summary>
+        public DataTable ParseToDataTable()
+        {
+            DataTable table = new DataTable();
+            foreach (TextField field in TextFields)
+            {
+                table.Columns.Add(field.Name, Type.GetType("System." + field.TypeCode));
+            }
+
+            RecordFoundHandler addRow = delegate (ref int lineNumber, TextFieldCollection fields)
+            {
+                DataRow row = table.NewRow();
+                for (int i = 0; i < fields.Count; i++)
+                {
+                    row[i] = fields[i].Value;
+                }
+                table.Rows.Add(row);
+            };
+            RecordFound += addRow;
+            try
+            {
+                ParseFile();
+            }
+            finally
+            {
+                RecordFound -= addRow;
+            }
+            return table;
+        }
 
         /// <summary>
         /// Columns beyond the text fields are ignored; a line with fewer columns, or one whose text

@@ -76,9 +76,9 @@ namespace Syrofen.StormSewer.Application.StormEvents
                 IField fieldType = Reference.EngineeringReferenceField("TimeDataType");
                 DimensionlessRainfallCurveType dataType =
                     (DimensionlessRainfallCurveType)fieldType.GetValue(Reference.Id);
-                // Symmetrical curves need a positive duration. Every other curve type instead
+                // Curves in dimensionless time need a positive duration. Every other curve type instead
                 // needs the start time to be no later than the reference's stop time.
-                if(dataType == DimensionlessRainfallCurveType.Symmetrical)
+                if(dataType == DimensionlessRainfallCurveType.DimensionlessTime)
                 {
                     if (MathLibrary.EqualsWithinAbsoluteTolerance(Element.NewDuration, 0.0, 1e-08) || Element.NewDuration < 0)
                     {

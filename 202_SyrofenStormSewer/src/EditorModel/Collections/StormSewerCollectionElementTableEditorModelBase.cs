@@ -319,7 +319,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
         /// items as there are field definitions, and each definition has to be an
         /// IPositioningFieldDefinition.
         /// </summary>
-        public void BatchAddNew( object[] aitemArray )
+        public void BatchAddNew( params object[] aitemArray )
         {
             int index = base.ListManager.Add();
             this.BatchAddedIndicies.Add( index );

@@ -58,7 +58,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 			// untouched.
 			switch ((StormEventGroupType)(int)bFieldDef.Value)
 			{
-				case StormEventGroupType.Hydro35Type:                            
+				case StormEventGroupType.Hydro35:                            
                             flist.Add(this.FieldDefinitionNamed("Hydro35Type_TwoYearFiveMinuteDepth"));
                             flist.Add(this.FieldDefinitionNamed("Hydro35Type_TwoYearFifteenMinuteDepth"));
                             flist.Add(this.FieldDefinitionNamed("Hydro35Type_TwoYearSixtyMinuteDepth"));
@@ -70,7 +70,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
                             // equation or table supplies the curve.
                             UpdateStormEventType(Syrofen.Domain.LibraryObjects.StormEventType.IDFStormEvent);
 					break;
-				case StormEventGroupType.TableEquationType:
+				case StormEventGroupType.TableEquation:
                             flist.Add(this.FieldDefinitionNamed("TableEquationType_DurationUnit"));
 
                             flist.Add(this.FieldDefinitionNamed("TableEquationType_CoeffA"));
@@ -81,12 +81,12 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
                             UpdateStormEventType(Syrofen.Domain.LibraryObjects.StormEventType.IDFStormEvent);
 
 					break;
-				case StormEventGroupType.PolynomialType:
+				case StormEventGroupType.IdfCurveEquation:
                             flist.Add(this.FieldDefinitionNamed("IDFCurveEquation"));
                             UpdateStormEventType(Syrofen.Domain.LibraryObjects.StormEventType.IDFStormEvent);
 
 					break;
-				case StormEventGroupType.UserDefinedType:
+				case StormEventGroupType.IdfTable:
 					flist.Add(this.FieldDefinitionNamed("IDFUserDefinedCollection"));
                     UpdateStormEventType(Syrofen.Domain.LibraryObjects.StormEventType.IDFStormEvent);
 
@@ -97,12 +97,12 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 
 						    break;
 
-                case StormEventGroupType.IDFPolynomialType:
+                case StormEventGroupType.IdfLogPolynomial:
 					flist.Add(this.FieldDefinitionNamed("IDFPolynomialLog"));
                             
                             UpdateStormEventType(Syrofen.Domain.LibraryObjects.StormEventType.IDFStormEvent);
 						    break;
-				case StormEventGroupType.DepthEventType:
+				case StormEventGroupType.Depth:
                     flist.Add(this.FieldDefinitionNamed("StormEventsCollection"));
 
 						    // This sets a static, so it affects every
@@ -112,7 +112,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 
 						    UpdateStormEventType(Syrofen.Domain.LibraryObjects.StormEventType.DepthStormEvent);
 						    break;
-				case StormEventGroupType.IntensityEventType:
+				case StormEventGroupType.Intensity:
                     flist.Add(this.FieldDefinitionNamed("StormEventsCollection"));
 
 						    DepthStormEventCollectionTableEditorModel.StormEventType = Syrofen.Domain.LibraryObjects.StormEventType.IntensityStormEvent;
@@ -121,14 +121,14 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 						    break;
 				// Rain-file groups are the only IDF-free branch that leaves event types as they
 				// are.
-				case StormEventGroupType.RainFileGaugeType:
+				case StormEventGroupType.RainFile:
 					flist.Add(this.FieldDefinitionNamed("RainDataFileType_RainFile"));
                     flist.Add(this.FieldDefinitionNamed("RainDataFileType"));
                             flist.Add(this.FieldDefinitionNamed("RainUnits"));
 
 					flist.Add(this.FieldDefinitionNamed("RainFileStormEventsCollection"));
 					break;
-				case StormEventGroupType.UKLibraryType:
+				case StormEventGroupType.UKStandard:
 
 					flist.Add(this.FieldDefinitionNamed("UKStandardType_R"));
 					flist.Add(this.FieldDefinitionNamed("UKStandardType_M560"));
@@ -141,7 +141,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 					// match and leaves the list unchanged.
 					flist.Remove(this.FieldDefinitionNamed("StormEventsCollection"));
 					break;
-				case StormEventGroupType.FloodEstimationHandbookUKType:
+				case StormEventGroupType.FloodEstimationUK:
 
 					flist.Add(this.FieldDefinitionNamed("FloodEstimationHandbookUKType_C"));
 					flist.Add(this.FieldDefinitionNamed("FloodEstimationHandbookUKType_d1"));

@@ -52,7 +52,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 		{
 			// The title is formatted from the localized element type name and the element's Label
 			// value, so the Label field definition must already exist.
-			string sTitle = TextManager.Current["ReportTitle", TextManager.Current[Domain.StandardSupportElementTypeName.GetStandardSupportElementTypeName(ElementTypeID)],
+			string sTitle = TextManager.Current["ReportTitle", TextManager.Current[Syrofen.Domain.StandardSupportElementTypeName.GetStandardSupportElementTypeName(ElementTypeID)],
                       ElementLabel];
 
 			Framework.Support.IReportGenerator rgReportGenerator = new Framework.Windows.Forms.XtraReports.Support.XtraReportGenerator(Name, sTitle,
@@ -230,7 +230,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
 			// Inputs collection
 			Syrofen.StormSewer.Support.StormEvents.GenericIDFCollectionField cfIn = new Syrofen.StormSewer.Support.StormEvents.GenericIDFCollectionField(m_cfmInput);
-			PointCollectionFieldDefinition cfdInput = new StormEventsCollectionFieldDefinition(cfIn.Name,
+			CollectionDomainFieldDefinition cfdInput = new StormEventsCollectionFieldDefinition(cfIn.Name,
 				typeof(Syrofen.StormSewer.EditorModel.Collections.StormEvents.GenericIDFTableEditorModel),
 				this, NumericPresentationManager, cfIn, cfIn.Name);
 			// The inputs definition is added before the optional results definition.
@@ -241,7 +241,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
             {
                 // Results collection
                 Syrofen.StormSewer.Support.StormEvents.GenericIDFCollectionField cfResult = new Syrofen.StormSewer.Support.StormEvents.GenericIDFCollectionField(m_cfmResults);
-                PointCollectionFieldDefinition cfdResults = new StormEventsCollectionFieldDefinition(cfResult.Name,
+                CollectionDomainFieldDefinition cfdResults = new StormEventsCollectionFieldDefinition(cfResult.Name,
                     typeof(Syrofen.StormSewer.EditorModel.Collections.StormEvents.GenericIDFTableEditorModel),
                     this, NumericPresentationManager, cfResult, cfResult.Name);
                 FieldDefinitions.Add(cfdResults);

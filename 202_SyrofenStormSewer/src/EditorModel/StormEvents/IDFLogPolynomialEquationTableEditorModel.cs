@@ -149,7 +149,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
             FieldCollection fields = ((IListManager)ElementManager).SupportedFields();
 
             fieldDefinition = fields[(int)IDefLogPolynomialLinkDataKeys.ReturnEvent];
-            FieldDefinitions.Add(new ReturnPeriodFieldDefinition(fieldDefinition));
+            FieldDefinitions.Add(new ReturnPeriodFieldDefinition((IAttributeDefinition)fieldDefinition));
 
             fieldDefinition = fields[(int)IDefLogPolynomialLinkDataKeys.DurationA];
             FieldDefinitions.Add(new UnitizedFieldDefinition(this, fieldDefinition, fieldDefinition.Name, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal6DigitsPrecision)]));

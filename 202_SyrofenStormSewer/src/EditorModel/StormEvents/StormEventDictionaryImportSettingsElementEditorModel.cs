@@ -44,9 +44,9 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
          IField field = null;
 
          // Curve type is taken from the reference's TimeDataType field when there is one. Without
-         // a reference, a stored duration that is a number means Nested; otherwise Subcritical
+         // a reference, a stored duration that is a number means DimensionlessTime; otherwise Time
          // stays.
-         DimensionlessRainfallCurveType curveType = DimensionlessRainfallCurveType.Subcritical;
+         DimensionlessRainfallCurveType curveType = DimensionlessRainfallCurveType.Time;
          if (Reference != null)
          {
             IField timeDataTypeField = Reference.EngineeringReferenceField("TimeDataType");
@@ -54,12 +54,12 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
          }
          else if (!Double.IsNaN(((StormEventDictionaryImportSettingsElement)Element).Duration))
          {
-            curveType = DimensionlessRainfallCurveType.Nested;
+            curveType = DimensionlessRainfallCurveType.DimensionlessTime;
          }
 
-         // Subcritical curves have no duration, so both durations are cleared to NaN on the
+         // Curves in time have no duration, so both durations are cleared to NaN on the
          // element itself. This is a real change to the element, not just to what is shown.
-         if (curveType == DimensionlessRainfallCurveType.Subcritical)
+         if (curveType == DimensionlessRainfallCurveType.Time)
          {
             ((StormEventDictionaryImportSettingsElement)Element).Duration = Double.NaN;
             ((StormEventDictionaryImportSettingsElement)Element).NewDuration = Double.NaN;
@@ -82,7 +82,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
          definition = new DisconnectedAttributeDefinition("NewDuration", typeof(double), StandardNumericFormatters.ShortMediumElapsedTime.ToString().ToLowerInvariant(), Unit.Seconds, ChoiceValidaterFactory.Current.None(), "DictionaryImport_NewDuration", string.Empty, string.Empty, 0.0);
          field = new ObjectAttributeModel(definition, Element, "NewDuration");
          FieldDefinitions.Add(new UnitizedFieldDefinition(this, field, field.Name, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ShortMediumElapsedTime)]));
-         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = curveType == DimensionlessRainfallCurveType.Subcritical;
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = curveType == DimensionlessRainfallCurveType.Time;
 
          definition = new DisconnectedAttributeDefinition("NewStartTime", typeof(double), StandardNumericFormatters.ShortMediumElapsedTime.ToString().ToLowerInvariant(), Unit.Seconds, ChoiceValidaterFactory.Current.None(), "DictionaryImport_NewStartTime", string.Empty, string.Empty, 0.0);
          field = new ObjectAttributeModel(definition, Element, "NewStartTime");

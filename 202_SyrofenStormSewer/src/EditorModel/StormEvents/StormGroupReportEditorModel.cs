@@ -67,7 +67,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 					reportFields.Add( FieldDefinitionNamed( "Hydro35Type_OneHundredYearSixtyMinuteDepth" ) ); 
 					break;
 
-				case StormEventGroupTypeEnum.TableEquationData:
+				case StormEventGroupTypeEnum.TableEquation:
 					reportFields.Add( FieldDefinitionNamed( "TableEquationType_DurationUnit" ) ); 
 					reportFields.Add( FieldDefinitionNamed( "TableEquationType_CoeffA" ) ); 
 					reportFields.Add( FieldDefinitionNamed( "TableEquationType_CoeffB" ) ); 
@@ -75,7 +75,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 					reportFields.Add( FieldDefinitionNamed( "TableEquationType_ExponN" ) ); 
 					break; 
 
-                case StormEventGroupTypeEnum.RainfallFile:
+                case StormEventGroupTypeEnum.RainFile:
                     reportFields.Add( FieldDefinitionNamed( "RainDataFileType_RainFile" ) );
                     reportFields.Add( FieldDefinitionNamed( "RainDataFileType" ) );
                     reportFields.Add( FieldDefinitionNamed( "RainUnits" ) );
@@ -374,7 +374,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 			{
 				list.Add( new DictionaryEntryEx( ( (Unit) dimensionUnits[i] ).Label, 
 					(int) UnitConversionManager.Current.UnitIndexFor( ( Unit ) dimensionUnits[ i ] ), 
-					DictionaryEntryExStringType.NotTranslatable ) ); 
+					DictionaryEntryExStringType.HasBeenTranslated ) ); 
 			}
 
 			return list; 

@@ -86,12 +86,12 @@ namespace Syrofen.StormSewer.Forms.StormEvents
         protected override void InitializeText()
         {
             this.Text = this.FormModel.Label;
-            this.groupBoxCurveSettings.Text = Support.TextManager.Current["groupBoxCurveSettings"];
-            this.groupBoxDepthSettings.Text = Support.TextManager.Current["groupBoxDepthSettings"];
-            this.groupBoxTimeSettings.Text = Support.TextManager.Current["groupBoxTimeSettings"];
-            this.buttonOK.Text = Support.TextManager.Current["buttonOK"];
-            this.buttonCancel.Text = Support.TextManager.Current["buttonCancel"];
-            this.buttonHelp.Text = Support.TextManager.Current["buttonHelp"];
+            this.groupBoxCurveSettings.Text = Syrofen.Support.Support.TextManager.Current["groupBoxCurveSettings"];
+            this.groupBoxDepthSettings.Text = Syrofen.Support.Support.TextManager.Current["groupBoxDepthSettings"];
+            this.groupBoxTimeSettings.Text = Syrofen.Support.Support.TextManager.Current["groupBoxTimeSettings"];
+            this.buttonOK.Text = Syrofen.Support.Support.TextManager.Current["buttonOK"];
+            this.buttonCancel.Text = Syrofen.Support.Support.TextManager.Current["buttonCancel"];
+            this.buttonHelp.Text = Syrofen.Support.Support.TextManager.Current["buttonHelp"];
         }
 
         protected override void InitializeVisually()

@@ -174,7 +174,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 
             if (success && rainfallFileImporter != null)
             {
-                ISupportElementManager supportManager = DomainDataSet.SupportElementManager((int)DomainElementType.StormEventGroup);
+                ISupportElementManager supportManager = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 
                 try
                 {
@@ -201,16 +201,16 @@ namespace Syrofen.StormSewer.Support.StormEvents
                             BatchEdit = true;
                             AddingRange = true;
                             IsLoading = true;
-                            IEditField stormEvents = (IEditField)supportManager.SupportElementField(DomainElementPropertyType.StormEventsCollection);
+                            IEditField stormEvents = (IEditField)supportManager.SupportElementField(PropertyName.StormEventsCollection);
                             try
                             {
                                 #region Load data from DataTable into RainfallDataManager fields
                                 ICollectionFieldListManager rainfallDataManager
                                     = (ICollectionFieldListManager)stormEvents.GetValue(StormEventGroupID);
 
-                                IEditField stormEventTypeField = (IEditField)rainfallDataManager.Field(DomainElementPropertyType.StormEventType);
-                                IEditField stormEventUniqueStormIDField = (IEditField)rainfallDataManager.Field(DomainElementPropertyType.StormEventsCollection_StormIdentifier);
-                                IEditField returnPeriodField = (IEditField)rainfallDataManager.Field(DomainElementPropertyType.StormEventsCollection_ReturnEvent);
+                                IEditField stormEventTypeField = (IEditField)rainfallDataManager.Field(PropertyName.StormEventType);
+                                IEditField stormEventUniqueStormIDField = (IEditField)rainfallDataManager.Field(PropertyName.StormEventsCollection_StormIdentifier);
+                                IEditField returnPeriodField = (IEditField)rainfallDataManager.Field(PropertyName.StormEventsCollection_ReturnEvent);
                                 IEditField stormEventCurveField = rainfallDataManager.Field("StormEvent_DimensionlessCurveLibraryGUID") as IEditField;
                                 IUnitizedField returnPeriodUnitizedField = (IUnitizedField)returnPeriodField;
                                 returnPeriodUnitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
@@ -243,7 +243,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                                 stormEvents.SetValue(StormEventGroupID, rainfallDataManager);
 
                                 FieldCollection rainfallColumns = Columns();
-                                IEditField durationField = Field(DomainElementPropertyType.IDFCurve_IDFTime) as IEditField;
+                                IEditField durationField = Field(PropertyName.IDFCurve_IDFTime) as IEditField;
                                 NumericFormatter dFormat = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Duration)];
                                 IUnitizedField durationUnitizedField = (IUnitizedField)durationField;
                                 durationUnitizedField.WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(dFormat.DisplayUnit);
@@ -281,7 +281,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                                 Commit();
                             }
 
-                            IEditField notesField = supportManager.ModelingElementField(DomainElementPropertyType.ModelingElementNotes) as IEditField;
+                            IEditField notesField = supportManager.ModelingElementField(PropertyName.ModelingElementNotes) as IEditField;
 
                             string notesString = string.Empty;
                             // Notes are joined with new lines, with none after the last one.
@@ -316,13 +316,13 @@ namespace Syrofen.StormSewer.Support.StormEvents
 
                             if (!string.IsNullOrEmpty(labelName))
                             {
-                                IEditField nameField = supportManager.ModelingElementField(DomainElementPropertyType.ModelingElementLabel) as IEditField;
+                                IEditField nameField = supportManager.ModelingElementField(PropertyName.ModelingElementLabel) as IEditField;
                                 nameField.SetValue(StormEventGroupID, labelName);
                             }
 
                             //add curve names
                             ICollectionFieldListManager rainfallList = stormEvents.GetValue(StormEventGroupID) as ICollectionFieldListManager;
-                            IEditField curveNameField = rainfallList.Field(DomainElementPropertyType.StormEventsCollection_Label) as IEditField;
+                            IEditField curveNameField = rainfallList.Field(PropertyName.StormEventsCollection_Label) as IEditField;
                             IEditField curveNameIDField = rainfallList.Field("StormEvent_DimensionlessCurveLibraryGUID") as IEditField;
                             // Curve names take captions from column 2 on, in the order the events
                             // were added.

@@ -19,7 +19,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 		{
 			// The name is copied when the field is constructed, so a later rename of the manager
 			// is not reflected.
-			m_stringName = cfm.Name;
+			m_stringName = ((INamable)cfm).Name;
 			m_cfm = cfm;
 		}
 
@@ -94,7 +94,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 
 		public FieldDataType FieldDataType
 		{
-			get { return FieldDataType.CollectionFieldListManagerDataType; }
+			get { return FieldDataType.Collection; }
 		}
 
 		public string Label

@@ -16,7 +16,7 @@ using Syrofen.Support.User;
 
 namespace Syrofen.StormSewer.Support.StormEvents
 {
-    public abstract class IDFCollectionFieldListManagerBase : Syrofen.Domain.ICollectionFieldListManager, Syrofen.Support.Support.IOrderedListManager, IListManager
+    public abstract class IDFCollectionFieldListManagerBase : Syrofen.Domain.ICollectionFieldListManager, Syrofen.Support.Support.IOrderedListManager, IListManager, Syrofen.Support.Support.INamable
     {
         #region ICollectionFieldListManager Members
 

@@ -25,5 +25,12 @@ namespace Syrofen.StormSewer.Support.StormEvents
 		public const string StormEventsCollection_StormIdentifier = "StormEventsCollection_StormIdentifier";
 		public const string IDFCurve = "IDFCurve";
 		public const string IDFCurve_IDFIntensity = "IDFCurve_IDFIntensity";
+		// The fields the Australian rainfall import fills (AustralianIDFCollectionFieldListManager).
+		public const string StormEventType = "StormEventType";
+		public const string StormEventsCollection_ReturnEvent = "StormEventsCollection_ReturnEvent";
+		public const string StormEventsCollection_Label = "StormEventsCollection_Label";
+		public const string IDFCurve_IDFTime = "IDFCurve_IDFTime";
+		public const string ModelingElementLabel = "Label";
+		public const string ModelingElementNotes = "Notes";
 	}
 }

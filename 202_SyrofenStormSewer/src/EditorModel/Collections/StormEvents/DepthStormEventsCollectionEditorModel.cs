@@ -634,7 +634,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 
                         switch (dataType)
                         {
-                            case DimensionlessRainfallCurveType.Original:
+                            case DimensionlessRainfallCurveType.Time:
                                 IUnitizedField timeDataSeriesStartTime = reference.EngineeringReferenceField("StartTime") as IUnitizedField;
                                 IUnitizedField timeDataSeriesIncrement = reference.EngineeringReferenceField("IncrementTime") as IUnitizedField;
                                 IUnitizedField timeDataSeriesEndTime = reference.EngineeringReferenceField("StopTime") as IUnitizedField;
@@ -648,7 +648,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                                 stormEventsEndTime.SetValue(position, timeDataSeriesEndTime.GetDoubleValue(reference.Id));
                                 break;
 
-                            case DimensionlessRainfallCurveType.Dimensionless:
+                            case DimensionlessRainfallCurveType.DimensionlessTime:
                                 IUnitizedField dimensionlessDimensionlessIncrement = reference.EngineeringReferenceField("DimIncrement") as IUnitizedField;
                                 IUnitizedField dimensionlessDimensionlessTimeField = reference.EngineeringReferenceField("StopDimTime") as IUnitizedField;
                                 dimensionlessDimensionlessIncrement.WorkingUnitIndex = UnitConversionManager.UnitIndex.Dimensionless_ratio_per_unity;

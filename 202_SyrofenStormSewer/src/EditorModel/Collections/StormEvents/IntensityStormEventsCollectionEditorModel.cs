@@ -619,10 +619,10 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                         int places = 0;
                         switch (timeDataType)
                         {
-                            // For a T-multiplier curve, the increment and end time come straight
+                            // For a curve in time (T-multiplier), the increment and end time come straight
                             // from the reference in seconds. The caller's start time is still
                             // applied.
-                            case DimensionlessRainfallCurveType.TMultiplier:
+                            case DimensionlessRainfallCurveType.Time:
                                 IUnitizedField startTimeField = (IUnitizedField)reference.EngineeringReferenceField("StartTime");
                                 IUnitizedField incrementTimeField = (IUnitizedField)reference.EngineeringReferenceField("IncrementTime");
                                 IUnitizedField endTimeField = (IUnitizedField)reference.EngineeringReferenceField("StopTime");
@@ -634,11 +634,11 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                                 incrementValues.SetValue(position, incrementTimeField.GetDoubleValue(reference.Id));
                                 endTimeValues.SetValue(position, endTimeField.GetDoubleValue(reference.Id));
                                 break;
-                            // For a T-ratio curve, the times are fractions of the new duration.
+                            // For a curve in dimensionless time (T-ratio), the times are fractions of the new duration.
                             // For example, a dimensionless increment of 0.05 and a stop of 1.0,
                             // with a duration of 3600 s and a start of 600 s, give an increment of
                             // 180 s and an end of 4200 s.
-                            case DimensionlessRainfallCurveType.TRatio:
+                            case DimensionlessRainfallCurveType.DimensionlessTime:
                                 IUnitizedField dimIncrementField =
                                     (IUnitizedField)reference.EngineeringReferenceField("DimIncrement");
                                 IUnitizedField stopTimeField = (IUnitizedField)reference.EngineeringReferenceField("StopDimTime");

@@ -59,7 +59,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary.Rainfall
             // curves start and stop stay read-only and only the increment unlocks while editing.
             switch ((DimensionlessRainfallCurveType)settingField.Value)
             {
-                case DimensionlessRainfallCurveType.Normal:
+                case DimensionlessRainfallCurveType.Time:
                     colFieldDefinitions.Add(this.FieldDefinitionNamed("StartTime"));
                     ((FieldDefinitionBase)colFieldDefinitions[colFieldDefinitions.Count - 1]).ReadOnly = (this.IsEditing == false);
                     colFieldDefinitions.Add(this.FieldDefinitionNamed("IncrementTime"));
@@ -67,7 +67,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary.Rainfall
                     colFieldDefinitions.Add(this.FieldDefinitionNamed("StopTime"));
                     ((FieldDefinitionBase)colFieldDefinitions[colFieldDefinitions.Count - 1]).ReadOnly = (this.IsEditing == false);
                     break;
-                case DimensionlessRainfallCurveType.NonDimensional:
+                case DimensionlessRainfallCurveType.DimensionlessTime:
                     colFieldDefinitions.Add(this.FieldDefinitionNamed("StartDimTime"));
                     ((FieldDefinitionBase)colFieldDefinitions[colFieldDefinitions.Count - 1]).ReadOnly = true;
                     colFieldDefinitions.Add(this.FieldDefinitionNamed("DimIncrement"));
@@ -108,8 +108,8 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary.Rainfall
         {
             get
             {
-                IField field = ((IModelingElementManager)EngineeringLibrary).ModelingElementField("Label");
-                return (string)field.GetValue(this.ElementId);
+                IField labelField = ((IModelingElementManager)EngineeringLibrary).ModelingElementField("Label");
+                return (string)labelField.GetValue(this.ElementId);
             }
         }
 
@@ -270,12 +270,12 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary.Rainfall
                 atablemodel.TimeField.Clear();
                 atablemodel.TimeField.Start = adoubleStartTime;
                 atablemodel.TimeField.Step = adoubleIncrement;
-                atablemodel.TimeField.SetValues(SetValuesOperation.GenerateCountStepStart, totalRows);
+                atablemodel.TimeField.SetValues(SetValuesOperation.ArrayLength, totalRows);
 
                 atablemodel.SyntheticTimeField.Clear();
                 atablemodel.SyntheticTimeField.Start = adoubleStartTime;
                 atablemodel.SyntheticTimeField.Step = adoubleIncrement;
-                atablemodel.SyntheticTimeField.SetValues(SetValuesOperation.GenerateCountStepStart, totalRows);
+                atablemodel.SyntheticTimeField.SetValues(SetValuesOperation.ArrayLength, totalRows);
 
                 // The first condition is implied by the second; new rows are added only when the
                 // table is shorter than the computed count.
@@ -336,12 +336,12 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary.Rainfall
                     atablemodel.TimeField.Clear();
                     atablemodel.TimeField.Start = adoubleStartTime;
                     atablemodel.TimeField.Step = adoubleIncrement;
-                    atablemodel.TimeField.SetValues(SetValuesOperation.GenerateCountStepStart, totalRows);
+                    atablemodel.TimeField.SetValues(SetValuesOperation.ArrayLength, totalRows);
 
                     atablemodel.SyntheticTimeField.Clear();
                     atablemodel.SyntheticTimeField.Start = adoubleStartTime;
                     atablemodel.SyntheticTimeField.Step = adoubleIncrement;
-                    atablemodel.SyntheticTimeField.SetValues(SetValuesOperation.GenerateCountStepStart, totalRows);
+                    atablemodel.SyntheticTimeField.SetValues(SetValuesOperation.ArrayLength, totalRows);
 
                 }
             }
@@ -420,12 +420,12 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary.Rainfall
                     // which makes RefreshData remove every row.
                     switch (enumer)
                     {
-                        case DimensionlessRainfallCurveType.Normal:
+                        case DimensionlessRainfallCurveType.Time:
                             start = ((IUnitizedField)(dictionary["StartTime"])).GetDoubleValue(ElementId);
                             inc = ((IUnitizedField)(dictionary["IncrementTime"])).GetDoubleValue(ElementId);
                             end = ((IUnitizedField)(dictionary["StopTime"])).GetDoubleValue(ElementId);
                             break;
-                        case DimensionlessRainfallCurveType.NonDimensional:
+                        case DimensionlessRainfallCurveType.DimensionlessTime:
                             start = ((IUnitizedField)(dictionary["StartDimTime"])).GetDoubleValue(ElementId);
                             inc = ((IUnitizedField)(dictionary["DimIncrement"])).GetDoubleValue(ElementId);
                             end = ((IUnitizedField)(dictionary["StopDimTime"])).GetDoubleValue(ElementId);

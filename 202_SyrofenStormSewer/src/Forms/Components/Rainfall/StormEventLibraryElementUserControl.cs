@@ -322,7 +322,7 @@ namespace Syrofen.StormSewer.Forms.Components.Rainfall
 
 			tableRainfall.TimeField.Start = adoubleStartTime;
 			tableRainfall.TimeField.Step = adoubleIncrement;
-			tableRainfall.TimeField.SetValues(SetValuesOperation.Absolute, aintTotalRows);
+			tableRainfall.TimeField.SetValues(SetValuesOperation.ArrayLength, aintTotalRows);
 			
 			// If row count not equal, populate them
 			if ((tableRainfall.Count != aintTotalRows) && (aintTotalRows > tableRainfall.Count))
@@ -370,7 +370,7 @@ namespace Syrofen.StormSewer.Forms.Components.Rainfall
 				tableRainfall.TimeField.Clear();		// Erase exiting data
 				tableRainfall.TimeField.Start = adoubleStartTime;
 				tableRainfall.TimeField.Step = adoubleIncrement;
-				tableRainfall.TimeField.SetValues(SetValuesOperation.Absolute, aintTotalRows);
+				tableRainfall.TimeField.SetValues(SetValuesOperation.ArrayLength, aintTotalRows);
 			}
 		}
 		/// <summary>

@@ -82,26 +82,26 @@ namespace Syrofen.StormSewer.Application.Components.EngineeringLibraries.Rainfal
             
             switch (timeType)
             {
-                case DimensionlessRainfallCurveType.Absolute:
+                case DimensionlessRainfallCurveType.Time:
                     {
                         startTime = LibraryEditorModel.EngineeringLibraryAttributeNamed("StartTime") as IUnitizedField;
-                        startTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time;
+                        startTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
                         // Absolute times are rounded to whole time units before they are checked.
                         valueStart = Math.Round(startTime.GetDoubleValue(LibraryEditorModel.ElementId), 0);
 
                         increment = LibraryEditorModel.EngineeringLibraryAttributeNamed("IncrementTime") as IUnitizedField;
-                        increment.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time;
+                        increment.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
                         valueIncrement = Math.Round(increment.GetDoubleValue(LibraryEditorModel.ElementId), 0);
 
                         endTime = LibraryEditorModel.EngineeringLibraryAttributeNamed("StopTime") as IUnitizedField;
-                        endTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time;
+                        endTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
                         valueEnd = Math.Round(endTime.GetDoubleValue(LibraryEditorModel.ElementId), 0);
-                        // dimensionless is set true in the Absolute branch and left false in the
+                        // dimensionless is set true in the Time branch and left false in the
                         // Dimensionless branch. It is passed as it stands.
                         dimensionless = true;
                     }
                     break;
-                case DimensionlessRainfallCurveType.Dimensionless:
+                case DimensionlessRainfallCurveType.DimensionlessTime:
                     {
                         formatter = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percent);
                         int idisplayPercision = this.CurrentNumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percent)].DecimalDigits;
@@ -177,7 +177,7 @@ namespace Syrofen.StormSewer.Application.Components.EngineeringLibraries.Rainfal
             get
             {
                 // Despite its name, this returns the Percent formatter.
-                return this.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percent)];
+                return this.CurrentNumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percent)];
             }
         }
 
@@ -185,7 +185,7 @@ namespace Syrofen.StormSewer.Application.Components.EngineeringLibraries.Rainfal
         {
             get
             {
-                return this.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_SecondDecimals)].DecimalDigits;
+                return this.CurrentNumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_SecondDecimals)].DecimalDigits;
             }
         }
 

@@ -120,15 +120,15 @@ namespace Syrofen.StormSewer.Application.Components.EngineeringLibraries.Rainfal
             startTime = LibraryEditorModel.EngineeringLibraryAttributeNamed("StormEvent_StartTime") as IUnitizedField;
             // The working unit is set before the value is read, so that the value comes back in
             // time units for rounding.
-            startTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time;
+            startTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             valueStart = Math.Round(startTime.GetDoubleValue(LibraryEditorModel.ElementId), 0);
 
             increment = LibraryEditorModel.EngineeringLibraryAttributeNamed("StormEvent_Increment") as IUnitizedField;
-            increment.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time;
+            increment.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             valueIncrement = Math.Round(increment.GetDoubleValue(LibraryEditorModel.ElementId), 0);
 
             endTime = LibraryEditorModel.EngineeringLibraryAttributeNamed("StormEvent_EndTime") as IUnitizedField;
-            endTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time;
+            endTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             valueEnd = Math.Round(endTime.GetDoubleValue(LibraryEditorModel.ElementId), 0);
             
             // The dimensionless flag is not passed here, unlike in the rainfall curve check.
@@ -237,7 +237,7 @@ namespace Syrofen.StormSewer.Application.Components.EngineeringLibraries.Rainfal
         {
             get
             {
-                return this.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_SecondDecimals)].DecimalDigits;
+                return this.CurrentNumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_SecondDecimals)].DecimalDigits;
             }
         }
 

@@ -72,7 +72,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall
             IDictionary iDictTime = null;
 
             //Get the current time data
-            if ((DimensionlessRainfallCurveType)iBindingRainfallDictDef.Value == DimensionlessRainfallCurveType.backLoaded)
+            if ((DimensionlessRainfallCurveType)iBindingRainfallDictDef.Value == DimensionlessRainfallCurveType.Time)
             {
                 iDictTime = TimeField.GetValues();
             }
@@ -111,7 +111,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall
             // start and step below.
             SyntheticTimeField.Clear();
 
-            if ((DimensionlessRainfallCurveType)iBindingRainfallDictDef.Value == DimensionlessRainfallCurveType.backLoaded)
+            if ((DimensionlessRainfallCurveType)iBindingRainfallDictDef.Value == DimensionlessRainfallCurveType.Time)
             {
                 TimeField.Start = adoubleStart;
                 TimeField.Step = adoubleIncrement;
@@ -134,7 +134,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall
                 // definitions built in InitializeFieldDefinitions.
                 BatchAddNew(new object[]{newDepthValues[i], newTimeValues[i]});
 
-                if ((DimensionlessRainfallCurveType)iBindingRainfallDictDef.Value == DimensionlessRainfallCurveType.backLoaded)
+                if ((DimensionlessRainfallCurveType)iBindingRainfallDictDef.Value == DimensionlessRainfallCurveType.Time)
                 {
                     TimeField.SetValue(i, newTimeValues[i]);
                 }
@@ -173,7 +173,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall
             IEditField iEditField = (IEditField)CollectionFieldListManager.Field("DimensionlessDepth");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, iEditField, iEditField.Name,
                 iEditField.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.IDF)]));
-            FieldDefinitions[FieldDefinitions.Count - 1].SetSupportsSetValues(false);
+            ((UnitizedDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
             // Reads start and step from the parent element only when a row is selected there;
             // otherwise the fields fall back to 0.
@@ -193,9 +193,9 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall
                 //Need to convert back to the real values since in the library they are stored
                 //differently than in clients.
                 IField iField3 = (IField)TimeFields["StartDimTime"];
-                ((IUnitizedField)iField3).WorkingUnitIndex = UnitConversionManager.UnitIndex.dimensionlessTime;
+                ((IUnitizedField)iField3).WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
                 IField iField4 = (IField)TimeFields["DimIncrement"];
-                ((IUnitizedField)iField4).WorkingUnitIndex = UnitConversionManager.UnitIndex.dimensionlessTime;
+                ((IUnitizedField)iField4).WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
                 SyntheticTimeField.Start = (double)iField3.GetValue(RainfallDictionaryEditorModel.ElementId);
                 SyntheticTimeField.Step = (double)iField4.GetValue(RainfallDictionaryEditorModel.ElementId);
             }
@@ -213,11 +213,11 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall
             
             //Because the time step/realtime may change because it's not bound to this there are kind of 'virtual fields' 
             //That are created to use.
-            if ((DimensionlessRainfallCurveType)iBindingRainfallDictDef.Value == DimensionlessRainfallCurveType.backLoaded)
+            if ((DimensionlessRainfallCurveType)iBindingRainfallDictDef.Value == DimensionlessRainfallCurveType.Time)
             {
                 FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, (IField)TimeField, TimeField.Name, TimeField.DefaultValue,
                     NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RainfallDuration)]));
-                FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+                ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
             }
             else
             {
@@ -226,7 +226,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall
                 // curve type.
                 FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, SyntheticTimeField, TimeField.Name, SyntheticTimeField.DefaultValue,
                     NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DimensionlessTime)]));
-                FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+                ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
             }
             }
         }
@@ -250,7 +250,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall
 
             IBindingFieldDefinition iBindingRainfallDictDef = RainfallDictionaryEditorModel.BindingFieldDefinitionNamed("TimeDataType");
 
-            if ((DimensionlessRainfallCurveType)iBindingRainfallDictDef.Value == DimensionlessRainfallCurveType.backLoaded)
+            if ((DimensionlessRainfallCurveType)iBindingRainfallDictDef.Value == DimensionlessRainfallCurveType.Time)
             {
                 iGraphFields[0] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), TimeField,
                     NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RainfallDuration)]);
