@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Linq;
 using Moq;
@@ -9,6 +10,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.StormSewer.Application.StormEvents;
+using Syrofen.StormSewer.Support.StormEvents.Australia;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Xunit;
@@ -106,6 +108,33 @@ namespace Syrofen.StormSewer.Tests
             Assert.Equal(4.0, curve.Intensities[1], 6);
             // The others are the increments of depth: 10 minutes at 3 in/h less 5 at 4, over 5 minutes.
             Assert.Equal(new[] { 1.5, 4.0, 2.0, 0.5 }, curve.Intensities.Select(i => Math.Round(i, 6)).ToArray());
+        }
+
+        [Fact]
+        public void TheAustralianFrequentRainfallImportTurnsEachDurationsDepthsIntoIntensities()
+        {
+            // The table body as the Australian IDF import copies it out (durations, then depths in mm).
+            string path = Path.Combine(m_directory, "frequent.csv");
+            File.WriteAllText(path, "15 min,15,10,12\n1 hour,60,20,30\n");
+
+            DataTable table = new FrequentRainfallImporter(null, true).Import(path, "Duration,Duration in min,1EY,0.5EY");
+
+            Assert.Equal(2, table.Rows.Count);
+            Assert.Equal(4, table.Columns.Count);
+            // 10 mm in a quarter of an hour is 40 mm/h; 30 mm in an hour, 30 mm/h.
+            Assert.Equal(40.0, (double)table.Rows[0][2], 6);
+            Assert.Equal(48.0, (double)table.Rows[0][3], 6);
+            Assert.Equal(20.0, (double)table.Rows[1][2], 6);
+            Assert.Equal(30.0, (double)table.Rows[1][3], 6);
+        }
+
+        [Fact]
+        public void AnAustralianRainfallFileWithABadLineGivesNoTable()
+        {
+            string path = Path.Combine(m_directory, "frequent.csv");
+            File.WriteAllText(path, "15 min,15,10,12\n1 hour,60,twenty,30\n");
+
+            Assert.Null(new FrequentRainfallImporter(null, true).Import(path, "Duration,Duration in min,1EY,0.5EY"));
         }
     }
 }

@@ -76,9 +76,10 @@ namespace Syrofen.StormSewer.Forms.EngineeringLibrary.Rainfall
 		protected override void InitializeBindings()
 		{
 			RationalMethodIDFCurveEditorFormModel model = (RationalMethodIDFCurveEditorFormModel)FormModel;
-			m_control.LoadIDFRainfallCurve(model.IDFCurve, null,
-				(IBindingFieldDefinition)model.EditorModel.FieldDefinitionNamed("Notes"),
-				(IBindingFieldDefinition)model.EditorModel.FieldDefinitionNamed("StormEvent_ReturnEvent"), model.EditorModel);
+			// The storm event's notes and return period, bound at its current row.
+			ElementEditorModelBase editorModel = (ElementEditorModelBase)model.EditorModel;
+			m_control.LoadIDFRainfallCurve(model.IDFCurve, null, editorModel.BindingFieldDefinitionNamed("Notes"),
+				editorModel.BindingFieldDefinitionNamed("StormEvent_ReturnEvent"), model.EditorModel);
 			InitializeHelpEx(buttonHelp, FormModel.HelpId);
 		}
 
