@@ -128,5 +128,8 @@ namespace Syrofen.Support.Support
       // Product filters under which the storm events tree (202) hides depth, intensity and rain-file groups, none of
       // which is built here; numbered away from the end.
       H2OMap_CS = 20201, H2OMap_SWMM = 20202,
+      // The product whose intensity storm events carry no snow catch factor (202's intensity storm events
+      // editor model); none is built here, numbered away from the end.
+      Sammamish = 20203,
       }
    }

@@ -80,9 +80,9 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 as IUnitizedField;
 
             // Times are read in seconds so the rounding to whole steps below works in seconds.
-            startTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
-            increment.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
-            endTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
+            startTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            increment.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            endTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
             double minStartTime = double.MaxValue;
             double maxIncrement = double.MinValue;
@@ -153,7 +153,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 // The row count uses 5 decimals of tolerance, matching the 5-decimal rounding used
                 // when the curves are built.
                 int rowcount = MathLibrary.GetRowCount(dStartTime, dIncrement, dEndTime, 5);
-                time.SetValues(SetValuesOperation.InitializeAllValues, rowcount);
+                time.SetValues(SetValuesOperation.ArrayLength, rowcount);
 
                 // Create GraphFieldDefinition for this storm event's time axis
                 IGraphFieldDefinition gfd2 = new UnitizedGraphFieldDefinition(
@@ -175,7 +175,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             timeField.Start = Math.Round(minStartTime, 0);
             timeField.Step = Math.Round(maxIncrement, 0);
             int count = MathLibrary.GetRowCount(minStartTime, maxIncrement, maxEndTime, 5);
-            timeField.SetValues(SetValuesOperation.InitializeAllValues, count);
+            timeField.SetValues(SetValuesOperation.ArrayLength, count);
 
             // Create GraphFieldDefinition for the common time axis
             IGraphFieldDefinition gfd = new UnitizedGraphFieldDefinition(
@@ -201,7 +201,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                     graphSeriesModel = new GraphSeriesModel(
                         i,
                         (string)stormEventsCollectionLabelValues[i],
-                        ChartType.BarVertical,
+                        ChartType.Bar,
                         graphFieldDefinitions);
                 }
                 else
@@ -210,7 +210,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                     // interval.
                     graphSeriesModel = new StairsGraphSeriesModel(
                         (string)stormEventsCollectionLabelValues[i],
-                        ChartType.BarVertical,
+                        ChartType.Bar,
                         graphFieldDefinitions,
                         true);
                 }
@@ -242,9 +242,9 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             IUnitizedField endTime = CollectionFieldListManager.Field("StormEvent_EndTime") as IUnitizedField;
             IUnitizedField snowCatchFactor = CollectionFieldListManager.Field("StormEventsCollection_SnowCatchFactor") as IUnitizedField;
 
-            startTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
-            increment.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
-            endTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
+            startTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            increment.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            endTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
             timeSettings.Label = (string)stormEventsCollectionLabel.GetValue(position);
             timeSettings.ReturnEvent = (double)stormEvent_ReturnEvent.GetDoubleValue(position);
@@ -271,10 +271,10 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             IField guid = CollectionFieldListManager.Field("StormEventsCollection_StormIdentifier");
             IUnitizedField snowCatchFactor = CollectionFieldListManager.Field("StormEventsCollection_SnowCatchFactor") as IUnitizedField;
 
-            startTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
-            increment.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
-            endTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
-            duration.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
+            startTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            increment.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            endTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            duration.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
             element.Label = (string)stormEventsCollectionLabel.GetValue(position);
             element.ReturnEvent = (double)stormEvent_ReturnEvent.GetDoubleValue(position);
@@ -309,7 +309,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             FilterContextCollection ssfcc = new FilterContextCollection();
             ssfcc.Add(inpStormEventGUID, ComparisonOperator.EqualTo, guid.ToString());
 
-            HmIDCollection aSelectedIDs = (HmIDCollection)CollectionFieldListManager.SelectElementIDs(
+            HmIDCollection aSelectedIDs = (HmIDCollection)((ISelectableManager)CollectionFieldListManager).SelectElementIDs(
                 new SortContextCollection(), ssfcc);
 
             int position = -1;
@@ -323,27 +323,27 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 // Get appropriate settings from input reference
                 IField label = reference.EngineeringReferenceField("Label");
                 IUnitizedField returnEvent = reference.EngineeringReferenceField("StormEvent_ReturnEvent") as IUnitizedField;
-                // Return events are read and written in per-day frequency on both sides, so values
+                // Return events are read and written in years on both sides, so values
                 // copy without unit conversion.
-                returnEvent.WorkingUnitIndex = UnitConversionManager.UnitIndex.TimeFrequency_per_day;
+                returnEvent.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
                 IUnitizedField timeDataSeriesStartTime = reference.EngineeringReferenceField("StormEvent_StartTime") as IUnitizedField;
-                timeDataSeriesStartTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
+                timeDataSeriesStartTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
                 IUnitizedField timeDataSeriesIncrement = reference.EngineeringReferenceField("StormEvent_Increment") as IUnitizedField;
-                timeDataSeriesIncrement.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
+                timeDataSeriesIncrement.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
                 IUnitizedField timeDataSeriesEndTime = reference.EngineeringReferenceField("StormEvent_EndTime") as IUnitizedField;
-                timeDataSeriesEndTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
+                timeDataSeriesEndTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
                 IEditField labelDef = CollectionFieldListManager.Field("StormEventsCollection_Label") as IEditField;
                 IEditField returnEventDef = CollectionFieldListManager.Field("StormEventsCollection_ReturnEvent") as IEditField;
-                ((IUnitizedField)returnEventDef).WorkingUnitIndex = UnitConversionManager.UnitIndex.TimeFrequency_per_day;
+                ((IUnitizedField)returnEventDef).WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
                 IEditField startTimeDef = CollectionFieldListManager.Field("StormEvent_StartTime") as IEditField;
-                ((IUnitizedField)startTimeDef).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
+                ((IUnitizedField)startTimeDef).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
                 IEditField incrementDef = CollectionFieldListManager.Field("StormEvent_Increment") as IEditField;
-                ((IUnitizedField)incrementDef).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
+                ((IUnitizedField)incrementDef).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
                 IEditField endTimeDef = CollectionFieldListManager.Field("StormEvent_EndTime") as IEditField;
-                ((IUnitizedField)endTimeDef).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
+                ((IUnitizedField)endTimeDef).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
                 labelDef.SetValue(position, (string)label.GetValue(reference.Id));
                 returnEventDef.SetValue(position, (double)returnEvent.GetDoubleValue(reference.Id));
@@ -375,7 +375,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                     editorModel.TimeField.Step = increment;
 
                     int rowcount = MathLibrary.GetRowCount(start, increment, end, 5);
-                    editorModel.TimeField.SetValues(SetValuesOperation.InitializeAllValues, rowcount);
+                    editorModel.TimeField.SetValues(SetValuesOperation.ArrayLength, rowcount);
 
                     editorModel.BeginBatchEdit();
 
@@ -407,7 +407,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 
                     // Store the peak depth of the curve
                     IEditField stormEventDepth = CollectionFieldListManager.Field("StormEvent_StormEventDepth") as IEditField;
-                    ((IUnitizedField)stormEventDepth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_foot_inch;
+                    ((IUnitizedField)stormEventDepth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
                     // The largest value is stored as the event depth. For a cumulative curve this
                     // is normally the last, total value.
                     stormEventDepth.SetValue(position, maxDepth);
@@ -433,7 +433,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             FilterContextCollection ssfcc = new FilterContextCollection();
             ssfcc.Add(inpStormEventGUID, ComparisonOperator.EqualTo, guid.ToString());
 
-            HmIDCollection aSelectedIDs = (HmIDCollection)CollectionFieldListManager.SelectElementIDs(
+            HmIDCollection aSelectedIDs = (HmIDCollection)((ISelectableManager)CollectionFieldListManager).SelectElementIDs(
                 new SortContextCollection(), ssfcc);
 
             if (aSelectedIDs.Count == 1)
@@ -468,9 +468,9 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                     stormEventSnowCatchFactor = CollectionFieldListManager.Field("StormEventsCollection_SnowCatchFactor") as IEditField;
                 }
 
-                ((IUnitizedField)stormEventsStartTime).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
-                ((IUnitizedField)stormEventsIncrement).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
-                ((IUnitizedField)stormEventsEndTime).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
+                ((IUnitizedField)stormEventsStartTime).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+                ((IUnitizedField)stormEventsIncrement).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+                ((IUnitizedField)stormEventsEndTime).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
                 stormEventCollectionsLabel.SetValue(this.Position, label);
                 stormEventsStartTime.SetValue(this.Position, startTime);
@@ -493,7 +493,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 
                 int maximumCurveSize = MathLibrary.GetRowCount(startTime, increment, endTime, 5);
                 
-                stormEventsD.TimeField.SetValues(SetValuesOperation.InitializeAllValues, maximumCurveSize);
+                stormEventsD.TimeField.SetValues(SetValuesOperation.ArrayLength, maximumCurveSize);
 
                 stormEventsD.BeginBatchEdit();
 
@@ -551,7 +551,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             FilterContextCollection ssfcc = new FilterContextCollection();
             ssfcc.Add(inpStormEventGUID, ComparisonOperator.EqualTo, guid.ToString());
 
-            HmIDCollection aSelectedIDs = (HmIDCollection)CollectionFieldListManager.SelectElementIDs(
+            HmIDCollection aSelectedIDs = (HmIDCollection)((ISelectableManager)CollectionFieldListManager).SelectElementIDs(
                 new SortContextCollection(), ssfcc);
             if (aSelectedIDs.Count == 1)
             {
@@ -584,9 +584,9 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                     stormEventCurveGuid = CollectionFieldListManager.Field("StormEvent_DimensionlessCurveGUID") as IEditField;
                 }
 
-                ((IUnitizedField)stormEventsStartTime).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
-                ((IUnitizedField)stormEventsIncrement).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
-                ((IUnitizedField)stormEventsEndTime).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
+                ((IUnitizedField)stormEventsStartTime).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+                ((IUnitizedField)stormEventsIncrement).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+                ((IUnitizedField)stormEventsEndTime).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
                 if (stormEventSnowCatchFactor != null)
                 {
@@ -611,10 +611,10 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 stormEventsWasConstructed.SetValue(position, true);
 
                 IEditField stormEvent_StormEventDuration = CollectionFieldListManager.Field("StormEvent_StormEventDuration") as IEditField;
-                ((IUnitizedField)stormEvent_StormEventDuration).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
+                ((IUnitizedField)stormEvent_StormEventDuration).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
                 IEditField stormEvent_StormEventDepth = CollectionFieldListManager.Field("StormEvent_StormEventDepth") as IEditField;
-                ((IUnitizedField)stormEvent_StormEventDepth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_foot_inch;
+                ((IUnitizedField)stormEvent_StormEventDepth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
                 stormEvent_StormEventDepth.SetValue(position, newDepth);
 
@@ -639,9 +639,9 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                                 IUnitizedField timeDataSeriesIncrement = reference.EngineeringReferenceField("IncrementTime") as IUnitizedField;
                                 IUnitizedField timeDataSeriesEndTime = reference.EngineeringReferenceField("StopTime") as IUnitizedField;
 
-                                timeDataSeriesStartTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
-                                timeDataSeriesIncrement.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
-                                timeDataSeriesEndTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
+                                timeDataSeriesStartTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+                                timeDataSeriesIncrement.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+                                timeDataSeriesEndTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
                                 stormEventsStartTime.SetValue(position, startTime);
                                 stormEventsIncrement.SetValue(position, timeDataSeriesIncrement.GetDoubleValue(reference.Id));
@@ -651,8 +651,8 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                             case DimensionlessRainfallCurveType.DimensionlessTime:
                                 IUnitizedField dimensionlessDimensionlessIncrement = reference.EngineeringReferenceField("DimIncrement") as IUnitizedField;
                                 IUnitizedField dimensionlessDimensionlessTimeField = reference.EngineeringReferenceField("StopDimTime") as IUnitizedField;
-                                dimensionlessDimensionlessIncrement.WorkingUnitIndex = UnitConversionManager.UnitIndex.Dimensionless_ratio_per_unity;
-                                dimensionlessDimensionlessTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Dimensionless_ratio_per_unity;
+                                dimensionlessDimensionlessIncrement.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
+                                dimensionlessDimensionlessTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
 
                                 stormEventsStartTime.SetValue(position, startTime);
                                 // A dimensionless increment is a fraction of the duration.
@@ -676,12 +676,12 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                         IField dimensionlessDepth = reference.EngineeringReferenceField("DimensionlessDepthsList");
                         ICollectionFieldListManager dimensionlessValues = (ICollectionFieldListManager)dimensionlessDepth.GetValue(reference.Id);
                         IUnitizedField dimensionlessDepthField = dimensionlessValues.Field("DimensionlessDepth") as IUnitizedField;
-                        dimensionlessDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Dimensionless_ratio_per_unity;
+                        dimensionlessDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
 
                         IEditField timeAndDepths = CollectionFieldListManager.Field("StormEventDepths") as IEditField;
                         ICollectionFieldListManager timeAndDepthsColl = (ICollectionFieldListManager)((IField)timeAndDepths).GetValue(position);
                         IEditField depthField = timeAndDepthsColl.Field("StormEventDepths_StormEventDepth") as IEditField;
-                        ((IUnitizedField)depthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_foot_inch;
+                        ((IUnitizedField)depthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
                         double end = (double)((IField)stormEventsEndTime).GetValue(position);
                         stormEventsD.TimeField.Clear();
@@ -693,7 +693,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                         IDictionary dimensionlessValuesDictionary = ((IField)dimensionlessDepthField).GetValues();
 
                         int numberOfSteps = dimensionlessValuesDictionary.Count;
-                        stormEventsD.TimeField.SetValues(SetValuesOperation.InitializeAllValues, numberOfSteps);
+                        stormEventsD.TimeField.SetValues(SetValuesOperation.ArrayLength, numberOfSteps);
 
                         stormEventsD.BeginBatchEdit();
                         try
@@ -722,7 +722,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                             //
                             // convert the depths to incremental based on Depth type
                             //
-                            if (stormEventDepthType == (int)StormEventDepthTypeEnum.Incremental)
+                            if (stormEventDepthType == (int)StormEventDepthTypeEnum.IncrementalDepthType)
                             {
                                 // Incremental events store each step's own depth. Cumulative
                                 // fractions such as 0.2, 0.5, 1.0 become differences of successive
@@ -749,7 +749,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                         ICollectionFieldListManager depthCollection = ((CollectionFieldListManagerEditorModelBase)stormEventsD).CollectionFieldListManager;
 
                         IEditField depthDef = depthCollection.Field("StormEventDepths_StormEventDepth") as IEditField;
-                        ((IUnitizedField)depthDef).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_foot_inch;
+                        ((IUnitizedField)depthDef).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
                         double[] oldDepths = new double[depthCollection.Count];
                         for (int i = 0; i < depthCollection.Count; i++)
@@ -785,7 +785,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                             stormEventsD.TimeField.Step = (stormEventsD.TimeField.Step * ratio);
 
                             int rowcount = MathLibrary.GetRowCount(stormEventsD.TimeField.Start, stormEventsD.TimeField.Step, newDuration, 0);
-                            stormEventsD.TimeField.SetValues(SetValuesOperation.InitializeAllValues, rowcount);
+                            stormEventsD.TimeField.SetValues(SetValuesOperation.ArrayLength, rowcount);
 
                             stormEventsStartTime.SetValue(position, startTime);
                             stormEventsIncrement.SetValue(position, stormEventsD.TimeField.Step);
@@ -889,9 +889,9 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             IEditField storm_endTime = CollectionFieldListManager.Field("StormEvent_EndTime") as IEditField;
 
 
-            ((IUnitizedField)storm_startTime).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
-            ((IUnitizedField)storm_increment).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
-            ((IUnitizedField)storm_endTime).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_foot_second;
+            ((IUnitizedField)storm_startTime).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            ((IUnitizedField)storm_increment).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            ((IUnitizedField)storm_endTime).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
             StormEventCollectionTableEditorModelBase document =
                 (StormEventCollectionTableEditorModelBase)((IPositioningFieldDefinition)FieldDefinitionNamed("StormEventDepths")).GetValueAt(position);
@@ -923,7 +923,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 }
 
                 // based on type convert depths to cumulative
-                if (element.StormEventDepthType == (int)StormEventDepthTypeEnum.Incremental)
+                if (element.StormEventDepthType == (int)StormEventDepthTypeEnum.IncrementalDepthType)
                 {
                     oldStormEventDepthArray = TimeSeriesLibrary.TranslateIncrementalToCumulative(oldStormEventDepthArray);
                 }
@@ -944,7 +944,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 
 
                 // based on type convert depths to incremental
-                if (element.StormEventDepthType == (int)StormEventDepthTypeEnum.Incremental)
+                if (element.StormEventDepthType == (int)StormEventDepthTypeEnum.IncrementalDepthType)
                 {
                     newYAxis = TimeSeriesLibrary.TranslateCumulativeToIncremental(newYAxis);
                 }
@@ -961,7 +961,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 document.TimeField.Step = element.Increment;
 
                 int numberOfSteps = MathLibrary.GetRowCount(element.StartTime, element.Increment, element.EndTime, 5);
-                document.TimeField.SetValues(SetValuesOperation.InitializeAllValues, numberOfSteps);
+                document.TimeField.SetValues(SetValuesOperation.ArrayLength, numberOfSteps);
 
                 // setup batch edit
                 document.BeginBatchEdit();

@@ -154,7 +154,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 timeField.Start = Math.Round(dblStartTime, 0);
                 timeField.Step = Math.Round(dblIncrement, 0);
                 int rowCount = MathLibrary.GetRowCount(Math.Round(dblStartTime, 0), Math.Round(dblIncrement, 0), Math.Round(dblEndTime, 0), 0);
-                timeField.SetValues(SetValuesOperation.AddRange, rowCount);
+                timeField.SetValues(SetValuesOperation.ArrayLength, rowCount);
                 IGraphFieldDefinition igfdTime = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), timeField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)]);
 
                 listXAxisDefinitions.Add(igfdTime);
@@ -166,7 +166,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             overallTimeField.Start = Math.Round(dblOverallMinTime, 0);
             overallTimeField.Step = Math.Round(dblOverallMinIncrement, 0);
             int overallTimeRowCount = MathLibrary.GetRowCount(Math.Round(dblOverallMinTime, 0), Math.Round(dblOverallMinIncrement, 0), Math.Round(dblOverallMaxEndTime, 0), 0);
-            overallTimeField.SetValues(SetValuesOperation.AddRange, overallTimeRowCount);
+            overallTimeField.SetValues(SetValuesOperation.ArrayLength, overallTimeRowCount);
             IGraphFieldDefinition igfdOverallTime = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), overallTimeField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)]);
 
             #endregion
@@ -231,7 +231,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             IUnitizedField scfValues = null;
             // The snow catch factor field is read only when the product is not Sammamish.
             // Otherwise the caller's value is left unchanged.
-            if (CollectionArguments.ApplicationModel.Description.HmiProduct != HmiProductBeta.Sammamish)
+            if ((HmiProductBeta)CollectionArguments.ApplicationModel.Description.HmiProduct != HmiProductBeta.Sammamish)
             {
                 scfValues = (IUnitizedField)CollectionFieldListManager.Field("StormEventsCollection_SnowCatchFactor");
             }
@@ -269,7 +269,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             IField wasConstructed = null;
             // The snow catch factor and the Chicago fields are read only when the product is not
             // Sammamish. Those element values are otherwise left unchanged.
-            if (CollectionArguments.ApplicationModel.Description.HmiProduct != HmiProductBeta.Sammamish)
+            if ((HmiProductBeta)CollectionArguments.ApplicationModel.Description.HmiProduct != HmiProductBeta.Sammamish)
             {
                 scfValues = (IUnitizedField)CollectionFieldListManager.Field("StormEventsCollection_SnowCatchFactor");
                 coefA = (IUnitizedField)CollectionFieldListManager.Field("ChicagoStormType_CoeffA");
@@ -323,7 +323,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 IUnitizedField retEventField = (IUnitizedField)reference.EngineeringReferenceField("StormEvent_ReturnEvent");
                 // The source and target return-event fields both use the same working unit, so the
                 // value is copied without conversion.
-                retEventField.WorkingUnitIndex = Unit.SecondsPerPerson.UnitIndex;
+                retEventField.WorkingUnitIndex = Unit.Years.UnitIndex;
                 IUnitizedField startTimeValues = (IUnitizedField)reference.EngineeringReferenceField("StormEvent_StartTime");
                 startTimeValues.WorkingUnitIndex = Unit.Seconds.UnitIndex;
                 IUnitizedField incrementValues = (IUnitizedField)reference.EngineeringReferenceField("StormEvent_Increment");
@@ -333,7 +333,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 
                 IEditField labelField1 = (IEditField)CollectionFieldListManager.Field("StormEventsCollection_Label");
                 IEditField retEventField1 = (IEditField)CollectionFieldListManager.Field("StormEventsCollection_ReturnEvent");
-                ((IUnitizedField)retEventField1).WorkingUnitIndex = Unit.SecondsPerPerson.UnitIndex;
+                ((IUnitizedField)retEventField1).WorkingUnitIndex = Unit.Years.UnitIndex;
                 IEditField startTimeValues1 = (IEditField)CollectionFieldListManager.Field("StormEvent_StartTime");
                 ((IUnitizedField)startTimeValues1).WorkingUnitIndex = Unit.Seconds.UnitIndex;
                 IEditField incrementValues1 = (IEditField)CollectionFieldListManager.Field("StormEvent_Increment");
@@ -341,7 +341,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 IEditField endTimeValues1 = (IEditField)CollectionFieldListManager.Field("StormEvent_EndTime");
                 ((IUnitizedField)endTimeValues1).WorkingUnitIndex = Unit.Seconds.UnitIndex;
                 IEditField stormEventType = (IEditField)CollectionFieldListManager.Field("StormEventType");
-                stormEventType.SetValue(position, (int)StormEventType.IntensityCurve);
+                stormEventType.SetValue(position, (int)StormEventType.IntensityStormEvent);
                 labelField1.SetValue(position, (String)labelField.GetValue(reference.Id));
                 retEventField1.SetValue(position, retEventField.GetDoubleValue(reference.Id));
                 startTimeValues1.SetValue(position, startTimeValues.GetDoubleValue(reference.Id));
@@ -369,7 +369,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                     // whole seconds. The two counts can differ when the times are not whole
                     // seconds.
                     int rowCount = MathLibrary.GetRowCount(start, increment, end, 5);
-                    atablemodel.TimeField.SetValues(SetValuesOperation.AddRange, rowCount);
+                    atablemodel.TimeField.SetValues(SetValuesOperation.ArrayLength, rowCount);
 
                     atablemodel.BeginBatchEdit();
 
@@ -440,7 +440,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 ireddefSrc.SetValueAt(position, returnEvent);
 
                 IEditField stormEventType = (IEditField)CollectionFieldListManager.Field("StormEventType");
-                stormEventType.SetValue(position, (int)StormEventType.IntensityCurve);
+                stormEventType.SetValue(position, (int)StormEventType.IntensityStormEvent);
 
                 //update the generic event settings
                 IEditField labelField = (IEditField)CollectionFieldListManager.Field("StormEventsCollection_Label");
@@ -450,7 +450,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 
                 IEditField scfValues = null;
                 //PreScenario 1.0 does not have this field
-                if (CollectionArguments.ApplicationModel.Description.HmiProduct != HmiProductBeta.Sammamish)
+                if ((HmiProductBeta)CollectionArguments.ApplicationModel.Description.HmiProduct != HmiProductBeta.Sammamish)
                 {
                     scfValues = (IEditField)CollectionFieldListManager.Field("StormEventsCollection_SnowCatchFactor");
                 }
@@ -476,7 +476,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 atablemodel.TimeField.Start = startTime;
                 atablemodel.TimeField.Step = increment;
                 int rowCount = MathLibrary.GetRowCount(startTime, increment, endTime, 5);
-                atablemodel.TimeField.SetValues(SetValuesOperation.AddRange, rowCount);
+                atablemodel.TimeField.SetValues(SetValuesOperation.ArrayLength, rowCount);
                 
                 double time = startTime;
                 
@@ -555,7 +555,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 ireddefSrc.SetValueAt(position, returnEvent);
 
                 IEditField stormEventType = (IEditField)CollectionFieldListManager.Field("StormEventType");
-                stormEventType.SetValue(position, (int)StormEventType.IntensityCurve);
+                stormEventType.SetValue(position, (int)StormEventType.IntensityStormEvent);
 
                 //update the generic event settings
                 IEditField labelField = (IEditField)CollectionFieldListManager.Field("StormEventsCollection_Label");
@@ -567,7 +567,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 IEditField dimlessLibGUID = null;
                 IEditField dimlessGUID = null;
                 //PreScenario 1.0 does not have this field
-                if (CollectionArguments.ApplicationModel.Description.HmiProduct != HmiProductBeta.Sammamish)
+                if ((HmiProductBeta)CollectionArguments.ApplicationModel.Description.HmiProduct != HmiProductBeta.Sammamish)
                 {
                     scfValues = (IEditField)CollectionFieldListManager.Field("StormEventsCollection_SnowCatchFactor");
                     dimlessLibGUID = (IEditField)CollectionFieldListManager.Field("StormEvent_DimensionlessCurveLibraryGUID");
@@ -642,8 +642,8 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                                 IUnitizedField dimIncrementField =
                                     (IUnitizedField)reference.EngineeringReferenceField("DimIncrement");
                                 IUnitizedField stopTimeField = (IUnitizedField)reference.EngineeringReferenceField("StopDimTime");
-                                dimIncrementField.WorkingUnitIndex = Unit.DimensionlessTime.UnitIndex;
-                                stopTimeField.WorkingUnitIndex = Unit.DimensionlessTime.UnitIndex;
+                                dimIncrementField.WorkingUnitIndex = Unit.UnitlessUnit.UnitIndex;
+                                stopTimeField.WorkingUnitIndex = Unit.UnitlessUnit.UnitIndex;
 
                                 startTimeValues.SetValue(position, startTime);
                                 incrementValues.SetValue(position, dimIncrementField.GetDoubleValue(reference.Id) * newDuration);
@@ -658,7 +658,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                         IField field = reference.EngineeringReferenceField("DimensionlessDepthsList");
                         ICollectionFieldListManager collectionField = (ICollectionFieldListManager)field.GetValue(reference.Id);
                         IUnitizedField intensityField = (IUnitizedField)collectionField.Field("DimensionlessDepth");
-                        intensityField.WorkingUnitIndex = Unit.DimensionlessStormDepth.UnitIndex;
+                        intensityField.WorkingUnitIndex = Unit.UnitlessUnit.UnitIndex;
 
                         IEditField timeSeriesField = (IEditField)CollectionFieldListManager.Field("StormEventIntensities");
                         
@@ -675,7 +675,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                         atablemodel.TimeField.Step = Math.Round((double)incrementValues.GetValue(position), places);
 
                         int rowCount = MathLibrary.GetRowCount(startTime, atablemodel.TimeField.Step, dblDuration, 5);
-                        atablemodel.TimeField.SetValues(SetValuesOperation.AddRange, rowCount);
+                        atablemodel.TimeField.SetValues(SetValuesOperation.ArrayLength, rowCount);
 
                         atablemodel.BeginBatchEdit();
                         try
@@ -799,7 +799,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                         {
                             endTimeValues.SetValue(position, newDuration);
                         }
-                        atablemodel.TimeField.SetValues(SetValuesOperation.AddRange, allValues.Length);
+                        atablemodel.TimeField.SetValues(SetValuesOperation.ArrayLength, allValues.Length);
 
                         atablemodel.ResetEditorModel(fieldListManager);
                     }
@@ -850,7 +850,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 
             // The snow catch factor field exists only when the product is not Sammamish, so it is
             // updated only in that case.
-            if (oldSettings.SnowCatchFactor != element.SnowCatchFactor && CollectionArguments.ApplicationModel.Description.HmiProduct != HmiProductBeta.Sammamish)
+            if (oldSettings.SnowCatchFactor != element.SnowCatchFactor && (HmiProductBeta)CollectionArguments.ApplicationModel.Description.HmiProduct != HmiProductBeta.Sammamish)
             {
                 IEditField scfField = (IEditField)CollectionFieldListManager.Field("StormEventsCollection_SnowCatchFactor");
                 scfField.SetValue(position, element.SnowCatchFactor);
@@ -958,7 +958,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             atablemodel.TimeField.Start = element.StartTime;
             atablemodel.TimeField.Step = element.Increment;
             int rowCount = MathLibrary.GetRowCount(element.StartTime, element.Increment, element.EndTime, 5);
-            atablemodel.TimeField.SetValues(SetValuesOperation.AddRange, rowCount);
+            atablemodel.TimeField.SetValues(SetValuesOperation.ArrayLength, rowCount);
             
             atablemodel.BeginBatchEdit();
 
@@ -1020,9 +1020,9 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             for (int i = 0; i < CollectionFieldListManager.Count; i++)
             {
                 int type = (int)stormEventType.GetValue(i);
-                if (type != (int)StormEventType.IntensityCurve)
+                if (type != (int)StormEventType.IntensityStormEvent)
                 {
-                    stormEventType.SetValue(i, (int)StormEventType.IntensityCurve);
+                    stormEventType.SetValue(i, (int)StormEventType.IntensityStormEvent);
                     changed = true;
                 }
             }
@@ -1231,7 +1231,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 
             // These two definitions exist only when the product is not Sammamish.
             // InitializeColumnDefinitions looks them up under the same condition.
-            if (CollectionArguments.ApplicationModel.Description.HmiProduct != HmiProductBeta.Sammamish)
+            if ((HmiProductBeta)CollectionArguments.ApplicationModel.Description.HmiProduct != HmiProductBeta.Sammamish)
             {
                 //dimensionless curve library guid
                 tempfld = CollectionFieldListManager.Field("StormEvent_DimensionlessCurveLibraryGUID");
@@ -1249,7 +1249,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                                                                      tempfld, GetTimeFields()));
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetCollectionReadOnly;
 
-            if (CollectionArguments.ApplicationModel.Description.HmiProduct != HmiProductBeta.Sammamish)
+            if ((HmiProductBeta)CollectionArguments.ApplicationModel.Description.HmiProduct != HmiProductBeta.Sammamish)
             {
                 tempfld = CollectionFieldListManager.Field("StormEventsCollection_SnowCatchFactor");
                 FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, tempfld, tempfld.Name, ((IEditField)tempfld).DefaultValue, NumericPresentationManager[((IDomainField)tempfld).FieldType.NumericFormatterName]));
@@ -1268,7 +1268,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("StormEvent_StormEventDepth"), 8));
             ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("StormEvent_WasConstructed"), 10));
 
-            if (CollectionArguments.ApplicationModel.Description.HmiProduct != HmiProductBeta.Sammamish)
+            if ((HmiProductBeta)CollectionArguments.ApplicationModel.Description.HmiProduct != HmiProductBeta.Sammamish)
             {
                 ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("StormEvent_DimensionlessCurveLibraryGUID"), 15));
                 ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("StormEvent_DimensionlessCurveGUID"), 15));
