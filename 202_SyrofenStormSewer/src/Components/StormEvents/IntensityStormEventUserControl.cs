@@ -14,7 +14,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Support.User;
 using Syrofen.Calculations.StormSewer;
-using Syrofen.StormSewer.Calculations;
 using Syrofen.StormSewer.Support.StormEvents;
 using Syrofen.StormSewer.Application.StormEvents;
 using Syrofen.StormSewer.Forms.StormEvents;
