@@ -132,5 +132,8 @@ namespace Syrofen.Support.Support
       // none of which is built here; numbered away from the end.
       Sediment = 20220, PipeNet = 20221, HydroGEMS = 20222, Culverter = 20223,
       PondPackCivilD = 20224, PondPack = 20225, SWMM = 20226, StormNETEngine = 20227,
+      // The product whose intensity storm events carry no snow catch factor (202's intensity storm events
+      // editor model); none is built here, numbered away from the end.
+      Sammamish = 20203,
       }
    }
