@@ -20,6 +20,8 @@ namespace Syrofen.CanvasLibrary.Framework
         CircleCanvasObject = 11,
         AnnotationTableCanvasObject = 12,
         DashedLineCanvasObject = 13,
+        // A grouped object on an annotation layer, which 202's profile canvas groups with its layer's other objects.
+        CanvasObjectGML = 14,
 
     }
 }

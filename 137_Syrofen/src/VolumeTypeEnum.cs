@@ -41,5 +41,7 @@ public enum VolumeTypeEnum
         VariableCoefficientV = 76009,
         Pipe = 76010,
         NotYetDefined = 76011,
-        StorageChamber = 76012
+        StorageChamber = 76012,
+        // Kinds 202's pond and pressure pipe profile adapters name (another version); none plainly the same as a member above.
+        StartingPondInvert = 20201, Surface = 20202, SurfaceArea = 20203, StorageCapacity = 20204, ModifiedPuls = 20205, Outlet = 20206
 }

@@ -171,5 +171,7 @@ public enum ConduitShapeEnum
         GrateInlet = 76194,
         CurbInlet = 76195,
         CurbAndGrateInlet = 76196,
-        ComplexChannelInlet = 76197
+        ComplexChannelInlet = 76197,
+        // The modified horseshoe conduit that 202's profile adapters give a fixed height; no member above is it.
+        ModHorseshoe = 20201
 }

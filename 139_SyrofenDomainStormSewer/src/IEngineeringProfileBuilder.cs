@@ -9,7 +9,14 @@ namespace Syrofen.Domain.StormSewer
 	{
 		CenterStation,
 		// The station of a stationing data row and the signed length along the profile, which 202's profile annotation fields show.
-		StationingDataStation, SignedLength
+		StationingDataStation, SignedLength,
+		// The values 202's engineering profile builder, ground profile helper and profile canvas compute along a profile.
+		LeftTopInvertElevation, RightTopInvertElevation, LeftBottomInvertElevation, RightBottomInvertElevation,
+		GroundElevation, Rise, Length, LeftStation, RightStation, CenterOfStructure, EdgeToEdgeLength,
+		HydraulicGrade, HydraulicGradeMax, EnergyGrade, FromStationAlongProfileAnyNodeType,
+		ToStationAlongProfileAnyNodeType, NodeGroundElevationInterpolated, HydraulicGradeLine, EnergyGradeLine,
+		StartStation, InvertUpstreamStation, InvertDownstreamStation, CrownUpstreamElevation,
+		InvertUpstreamElevation, CrownDownstreamElevation, InvertDownstreamElevation, StationLeft, StationRight
 	}
 
 	/// <summary>

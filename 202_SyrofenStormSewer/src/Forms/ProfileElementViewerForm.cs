@@ -675,7 +675,7 @@ namespace Syrofen.StormSewer.Forms
                                     // lateral that feeds a profiled tap also refreshes the
                                     // profile. A lateral id of 0 means there is no attachment and
                                     // it is skipped.
-                                    case DomainElementType.Tap:
+                                    case DomainElementType.TapNodeElementManager:
 										nodeID = ProfileTapHelper.AttachedLateralId(element, Project);
 										if (nodeID != 0) 
                                         {

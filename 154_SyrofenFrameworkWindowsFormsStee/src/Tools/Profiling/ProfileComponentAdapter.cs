@@ -577,7 +577,13 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling
 			Elevation = 1,
 			Discharge = 2,
 			Slope = 3,
-			Rise = 4
+			Rise = 4,
+			// Kinds 202's storm-sewer profile adapters pass for structure sizes, pond data, lengths and output
+			// values: none of the kinds above; a derived adapter converts them or leaves the field's unit.
+			Other = 5,
+			Physical = 6,
+			Length = 7,
+			OutputUnit = 8
 		}
 
 		/// <summary>

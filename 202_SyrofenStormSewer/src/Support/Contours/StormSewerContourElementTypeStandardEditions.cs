@@ -240,7 +240,7 @@ namespace Syrofen.StormSewer.Support.Contours
 
 			IScenario scenario = (IScenario)DomainDataSet.ScenarioManager.Element(scenarioId);
 
-			int activeAltID = scenario.AlternativeID((int)Scenario.eInheritanceLayer.ACTIVE);
+			int activeAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 			IHmIDToObjectDictionary geometryPointDictionary =
 															(IHmIDToObjectDictionary)GeometryPointField.GetValues();
 
@@ -445,7 +445,7 @@ namespace Syrofen.StormSewer.Support.Contours
 
 			IScenario scenario = (IScenario)DomainDataSet.ScenarioManager.Element(scenarioId);
 
-			int activeAltID = scenario.AlternativeID((int)Scenario.eInheritanceLayer.ACTIVE);
+			int activeAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 			IHmIDToObjectDictionary geometryPointDictionary =
 															(IHmIDToObjectDictionary)GeometryPointField.GetValues();
 

@@ -87,11 +87,11 @@ namespace Syrofen.StormSewer.Support.Profiling
 
             // Special case - pump or head wall - assumes not start or end node, i.e. 2 links
             //
-            if (DomainElementManager.DomainDataSet.DomainElementTypeID(PreviousElementID) == (int)DomainElementType.HeadTable)
+            if (DomainElementManager.DomainDataSet.DomainElementTypeID(PreviousElementID) == (int)DomainElementType.HTable)
             {
                 // Behind a head table, results whose previous element is a pump station are
                 // treated as left to right even though the ids differ.
-                if (DomainElementManager.DomainDataSet.DomainElementTypeID(previousElemId) == (int)DomainElementType.PumpStation)
+                if (DomainElementManager.DomainDataSet.DomainElementTypeID(previousElemId) == (int)DomainElementType.PumpStationElementManager)
                 {
                     isLeftToRight = true;
                 }
@@ -102,8 +102,8 @@ namespace Syrofen.StormSewer.Support.Profiling
                 // paired with a pump station neighbour, forces left to right.
                 IField field = DomainElementManager.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
                 int type = (int) field.GetValue(PreviousElementID);
-                if (type == (int)Headwall.HeadwallBoundaryType.PumpStationOutlet &&
-                    DomainElementManager.DomainDataSet.DomainElementTypeID(previousElemId) == (int)DomainElementType.PumpStation)
+                if (type == (int)HeadwallNetworkBoundaryType.PumpStationOutlet &&
+                    DomainElementManager.DomainDataSet.DomainElementTypeID(previousElemId) == (int)DomainElementType.PumpStationElementManager)
                 {
                     isLeftToRight = true;
                 }
@@ -395,7 +395,7 @@ namespace Syrofen.StormSewer.Support.Profiling
             //
             IField field1 = domainDataSet.DomainElementManager((int)DomainElementType.Headwall).DomainElementField(
                 "Physical_HeadwallHasCrossSection", "Physical");
-            IField field2 = domainDataSet.DomainElementManager((int) DomainElementType.CrossSection).DomainElementField(
+            IField field2 = domainDataSet.DomainElementManager((int) DomainElementType.CrossSectionNodeElementManager).DomainElementField(
                 "Physical_CrossSectionHasCrossSection", "Physical");
 
             // For the downstream value the start and stop nodes swap roles, so the stop node is
@@ -406,11 +406,11 @@ namespace Syrofen.StormSewer.Support.Profiling
             int startNodeTypeId = domainDataSet.DomainElementTypeID(startId);
             int stopNodeTypeId = domainDataSet.DomainElementTypeID(endId);
 
-            if (startNodeTypeId == (int)DomainElementType.CrossSection || 
+            if (startNodeTypeId == (int)DomainElementType.CrossSectionNodeElementManager || 
                 startNodeTypeId == (int)DomainElementType.Headwall)
             {
                 bool hasCrossSection = false;
-                if (startNodeTypeId == (int)DomainElementType.CrossSection)
+                if (startNodeTypeId == (int)DomainElementType.CrossSectionNodeElementManager)
                 {
                     hasCrossSection = (bool)field2.GetValue(startId);
                 }
@@ -428,11 +428,11 @@ namespace Syrofen.StormSewer.Support.Profiling
             // The far node is used only if the near one did not qualify.
             if (nodeId <= 0)
             {
-                if (stopNodeTypeId == (int)DomainElementType.CrossSection ||
+                if (stopNodeTypeId == (int)DomainElementType.CrossSectionNodeElementManager ||
                     stopNodeTypeId == (int)DomainElementType.Headwall)
                 {
                     bool hasCrossSection = false;
-                    if (stopNodeTypeId == (int)DomainElementType.CrossSection)
+                    if (stopNodeTypeId == (int)DomainElementType.CrossSectionNodeElementManager)
                     {
                         hasCrossSection = (bool)field2.GetValue(endId);
                     }

@@ -523,8 +523,8 @@ namespace Syrofen.StormSewer.Support.Profiling
         /// <returns>return ture when the conduit is virtual.</returns>
         private bool IsSectionTypeVirtual()
         {
-            // Non-conduit links are never virtual; a conduit counts only when its type is Plain
-            // and its shape is VirtualPlain.
+            // Non-conduit links are never virtual; a conduit counts only when its type is UserDefined
+            // and its shape is Virtual.
             if (ConduitSectionElementTypeId !=
                 ((IModelingElementManager)DomainElementManager).DomainDataSet.DomainElementTypeID(DomainElement.Id))
             {
@@ -534,10 +534,10 @@ namespace Syrofen.StormSewer.Support.Profiling
             IField shapeField = DomainElementManager.DomainElementField("ConduitShape", "Physical");
 
             ConduitTypeEnum type = (ConduitTypeEnum)typeField.GetValue(DomainElement.Id);
-            if (ConduitTypeEnum.Plain == type)
+            if (ConduitTypeEnum.UserDefined == type)
             {
                 ConduitShapeEnum shape = (ConduitShapeEnum)shapeField.GetValue(DomainElement.Id);
-                if (ConduitShapeEnum.VirtualPlain == shape)
+                if (ConduitShapeEnum.Virtual == shape)
                 {
                     return true;
                 }
@@ -569,7 +569,7 @@ namespace Syrofen.StormSewer.Support.Profiling
             IField outletStruDataTypeField = compositOutletMgr.DomainElementField("PondOutletDataType", "Physical");
             // True only when the pond outlet data type is the composite outlet type; the caller
             // relies on this before reading the composite outlet structure id.
-            return (PondOutletDataTypeEnum)outletStruDataTypeField.GetValue(elementId) == PondOutletDataTypeEnum.PondCompositeOutletType;
+            return (PondOutletDataTypeEnum)outletStruDataTypeField.GetValue(elementId) == PondOutletDataTypeEnum.Composite;
         } /* has a control structure */
                
         /// <summary>

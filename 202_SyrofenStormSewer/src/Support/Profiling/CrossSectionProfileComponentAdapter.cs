@@ -124,18 +124,18 @@ namespace Syrofen.StormSewer.Support.Profiling
                     int catType = (int)catTypeFld.GetValue(catCxId);
 
                     // The catalog shape overrides the element's stored CxDataType.
-                    if (catType == (int) ShapeTypeEnum.Irregular)
+                    if (catType == (int) CatalogConduitShapeEnum.IrregularChannel)
                     {
                         cxType = CxDataTypeEnum.GenericCxType;
                     }
-                    else if (catType == (int)ShapeTypeEnum.Trapezoidal)
+                    else if (catType == (int)CatalogConduitShapeEnum.TrapezoidalChannel)
                     {
                         cxType = CxDataTypeEnum.TrapizoidalCxType;
                     }
                     FilterContextCollection fcc = new FilterContextCollection();
                     IField nameFld = catCxShapeMgr.Field("ClassSizeCollection_Guid");
                     fcc.Add(nameFld, ComparisonOperator.EqualTo, physicalClassSize);
-                    HmIDCollection idc = (HmIDCollection)catCxShapeMgr.SelectElementIDs(new SortContextCollection(), fcc);
+                    HmIDCollection idc = (HmIDCollection)((ISelectableManager)catCxShapeMgr).SelectElementIDs(new SortContextCollection(), fcc);
                     // If no class size matches, classSizeId stays -1 when the rise is read.
                     if (idc.Count > 0)
                     {

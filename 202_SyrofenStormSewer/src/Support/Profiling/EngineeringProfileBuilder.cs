@@ -254,9 +254,9 @@ namespace Syrofen.StormSewer.Support.Profiling
 			DomainElementType type = (DomainElementType)this.DomainProject.DomainDataSet.DomainElementTypeID(domainElementID);
 			switch (type)
 			{
-				case DomainElementType.PressurePipe :
-				case DomainElementType.SewerConduit :
-				case DomainElementType.Channel :
+				case DomainElementType.PressurePipeElementManager :
+				case DomainElementType.ConduitElementManager :
+				case DomainElementType.ChannelElementManager :
 
 				{
 					return false;
@@ -278,10 +278,10 @@ namespace Syrofen.StormSewer.Support.Profiling
 			DomainElementType type = (DomainElementType)this.DomainProject.DomainDataSet.DomainElementTypeID(domainElementID);
 			switch (type)
 			{
-				case DomainElementType.PressurePipe :
-				case DomainElementType.SewerConduit :
-				case DomainElementType.Pond :
-				case DomainElementType.Channel :
+				case DomainElementType.PressurePipeElementManager :
+				case DomainElementType.ConduitElementManager :
+				case DomainElementType.PondElementManager :
+				case DomainElementType.ChannelElementManager :
 				{
 					return true;
 				}
@@ -333,17 +333,17 @@ namespace Syrofen.StormSewer.Support.Profiling
 			DomainElementType type = (DomainElementType)DomainProject.DomainDataSet.DomainElementTypeID(domainElementId);
 			switch (type)
 			{
-				case DomainElementType.PressurePipe:
+				case DomainElementType.PressurePipeElementManager:
 					return new PressurePipeProfileComponentAdapter(
 						domainElementId, aDomainProject, this.LinkResultProfileAdapter,
 						aLeftStation, aPreviousElementId, aNextElementId, elementIdToStationDataMap);
 
-				case DomainElementType.Manhole:
+				case DomainElementType.ManholeElementManager:
 					return new ManholeProfileComponentAdapter(
 						domainElementId, aDomainProject, this.NodeResultProfileAdapter,
 						aLeftStation, aPreviousElementId, aNextElementId, elementIdToStationDataMap);
 
-				case DomainElementType.CrossSection:
+				case DomainElementType.CrossSectionNodeElementManager:
 					return new CrossSectionProfileComponentAdapter(
 						domainElementId, aDomainProject, this.NodeResultProfileAdapter,
 						aLeftStation, aPreviousElementId, aNextElementId, elementIdToStationDataMap);
@@ -353,63 +353,63 @@ namespace Syrofen.StormSewer.Support.Profiling
 						domainElementId, aDomainProject, this.NodeResultProfileAdapter,
 						aLeftStation, aPreviousElementId, aNextElementId, elementIdToStationDataMap);
 
-				case DomainElementType.Outfall:
+				case DomainElementType.OutfallElementManager:
 					return new OutfallProfileComponentAdapter(
 						domainElementId, aDomainProject, this.NodeResultProfileAdapter,
 						aLeftStation, aPreviousElementId, aNextElementId, elementIdToStationDataMap);
 
-				case DomainElementType.CatchBasin:
+				case DomainElementType.CatchBasinElementManager:
 					return new CatchBasinProfileComponentAdapter(
 						domainElementId, aDomainProject, this.NodeResultProfileAdapter,
 						aLeftStation, aPreviousElementId, aNextElementId, elementIdToStationDataMap);
 
-				case DomainElementType.JunctionChamber:
+				case DomainElementType.JunctionChamberElementManager:
 					return new JunctionChamberProfileComponentAdapter(
 						domainElementId, aDomainProject, this.NodeResultProfileAdapter,
 						aLeftStation, aPreviousElementId, aNextElementId, elementIdToStationDataMap);
 
-				case DomainElementType.WetWell:
+				case DomainElementType.WetWellElementManager:
 					return new WetWellProfileComponentAdapter(
 						domainElementId, aDomainProject, this.NodeResultProfileAdapter,
 						aLeftStation, aPreviousElementId, aNextElementId, elementIdToStationDataMap);
 
-				case DomainElementType.Pump:
+				case DomainElementType.PumpElementManager:
 				case DomainElementType.PrimePump:
 					return new PumpProfileComponentAdapter(
 						domainElementId, aDomainProject, this.NodeResultProfileAdapter,
 						aLeftStation, aPreviousElementId, aNextElementId, elementIdToStationDataMap);
 
-				case DomainElementType.PumpBattery:
+				case DomainElementType.VariableSpeedPumpBatteryElementManager:
 					return new PumpBatteryProfileComponentAdapter(
 						domainElementId, aDomainProject, this.NodeResultProfileAdapter,
 						aLeftStation, aPreviousElementId, aNextElementId, elementIdToStationDataMap);
 
-				case DomainElementType.PressureJunction:
+				case DomainElementType.PressureJunctionElementManager:
 					return new PressureJunctionProfileComponentAdapter(
 						domainElementId, aDomainProject, this.NodeResultProfileAdapter,
 						aLeftStation, aPreviousElementId, aNextElementId, elementIdToStationDataMap);
 
-				case DomainElementType.AirValve:
+				case DomainElementType.AirValveElementManager:
 					return new AirValveProfileComponentAdapter(
 						domainElementId, aDomainProject, this.NodeResultProfileAdapter,
 						aLeftStation, aPreviousElementId, aNextElementId, elementIdToStationDataMap);
 
-				case DomainElementType.PondOutlet:
+				case DomainElementType.PondOutletStructureElementManager:
 					return new PondOutletProfileComponentAdapter(
 						domainElementId, aDomainProject, this.NodeResultProfileAdapter,
 						aLeftStation, aPreviousElementId, aNextElementId, elementIdToStationDataMap);
 
-				case DomainElementType.Pond:
+				case DomainElementType.PondElementManager:
 					return new PondProfileComponentAdapter(
 						domainElementId, aDomainProject, this.LinkResultProfileAdapter,
 						aLeftStation, aPreviousElementId, aNextElementId, elementIdToStationDataMap);
 
-				case DomainElementType.Channel:
+				case DomainElementType.ChannelElementManager:
 					return new ChannelProfileComponentAdapter(
 						domainElementId, aDomainProject, this.LinkResultProfileAdapter,
 						aLeftStation, aPreviousElementId, aNextElementId, elementIdToStationDataMap);
 
-				case DomainElementType.Tap:
+				case DomainElementType.TapNodeElementManager:
 					return new TapNodeProfileComponentAdapter(
 						domainElementId, aDomainProject, this.NodeResultProfileAdapter,
 						aLeftStation, aPreviousElementId, aNextElementId, elementIdToStationDataMap);
@@ -456,7 +456,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
 				// An invalid tap is skipped without ending the stretch, so a tap between two valid
 				// elements does not split them into separate runs.
-				if (type == DomainElementType.Tap)
+				if (type == DomainElementType.TapNodeElementManager)
 				{
 					// Don't start a new island on taps.
 					continue;
@@ -469,9 +469,9 @@ namespace Syrofen.StormSewer.Support.Profiling
 					// Clean off the first element, if it's a link.
 					type = (DomainElementType)DomainProject.DomainDataSet.DomainElementTypeID(safeStretch[0]);
 
-					if (type == DomainElementType.PressurePipe
-						|| type == DomainElementType.SewerConduit
-						|| type == DomainElementType.Channel)
+					if (type == DomainElementType.PressurePipeElementManager
+						|| type == DomainElementType.ConduitElementManager
+						|| type == DomainElementType.ChannelElementManager)
 					{
 						// Removing the leading link leaves the stretch starting on a node. For
 						// example, a stretch of pipe, manhole, pipe, manhole becomes manhole,
@@ -487,13 +487,13 @@ namespace Syrofen.StormSewer.Support.Profiling
 					// Walk back over trailing taps so the link check looks at the last non-tap
 					// element. The loop stops at index 0 even if that is a tap, so a stretch made
 					// only of taps is never emptied by this step.
-					for (; DomainProject.DomainDataSet.DomainElementTypeID(safeStretch[last]) == (int)DomainElementType.Tap && last > 0; last--)
+					for (; DomainProject.DomainDataSet.DomainElementTypeID(safeStretch[last]) == (int)DomainElementType.TapNodeElementManager && last > 0; last--)
 					{}
 					type = (DomainElementType)DomainProject.DomainDataSet.DomainElementTypeID(safeStretch[last]);
 
-					if (type == DomainElementType.PressurePipe
-						|| type == DomainElementType.SewerConduit
-						|| type == DomainElementType.Channel)
+					if (type == DomainElementType.PressurePipeElementManager
+						|| type == DomainElementType.ConduitElementManager
+						|| type == DomainElementType.ChannelElementManager)
 					{
 						safeStretch.RemoveAt(last);
 					}
@@ -520,9 +520,9 @@ namespace Syrofen.StormSewer.Support.Profiling
 				// Clean off the first element, if it's a link.
 				DomainElementType type = (DomainElementType)DomainProject.DomainDataSet.DomainElementTypeID(safeStretch[0]);
 
-				if (type == DomainElementType.PressurePipe
-					|| type == DomainElementType.SewerConduit
-					|| type == DomainElementType.Channel)
+				if (type == DomainElementType.PressurePipeElementManager
+					|| type == DomainElementType.ConduitElementManager
+					|| type == DomainElementType.ChannelElementManager)
 				{
 					safeStretch.RemoveAt(0);
 				}
@@ -533,14 +533,14 @@ namespace Syrofen.StormSewer.Support.Profiling
 				// This is for the last stretch made.
 				// Clean off the last element, if it's a link.
 				int last = safeStretch.Count - 1;
-				for (; DomainProject.DomainDataSet.DomainElementTypeID(safeStretch[last]) == (int)DomainElementType.Tap && last > 0; last--)
+				for (; DomainProject.DomainDataSet.DomainElementTypeID(safeStretch[last]) == (int)DomainElementType.TapNodeElementManager && last > 0; last--)
 				{}
 
 				DomainElementType type = (DomainElementType)DomainProject.DomainDataSet.DomainElementTypeID(safeStretch[last]);
 
-				if (type == DomainElementType.PressurePipe
-					|| type == DomainElementType.SewerConduit
-					|| type == DomainElementType.Channel)
+				if (type == DomainElementType.PressurePipeElementManager
+					|| type == DomainElementType.ConduitElementManager
+					|| type == DomainElementType.ChannelElementManager)
 				{
 					safeStretch.RemoveAt(last);
 				}
@@ -553,14 +553,14 @@ namespace Syrofen.StormSewer.Support.Profiling
 
 			// Clean off any extra taps that don't have a link.
 			HmIDCollection remove = new HmIDCollection();
-			IDomainElementManager taps = DomainProject.DomainDataSet.DomainElementManager((int)DomainElementType.Tap);
+			IDomainElementManager taps = DomainProject.DomainDataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager);
 			// A tap stays only if its reference link also survived in the best stretch. Removals
 			// are gathered first and applied afterwards because the collection cannot be changed
 			// while it is being enumerated.
 			foreach (int topologyTapID in lastBestStretch)
 			{
 				DomainElementType type = (DomainElementType)DomainProject.DomainDataSet.DomainElementTypeID(topologyTapID);
-				if (type == DomainElementType.Tap)
+				if (type == DomainElementType.TapNodeElementManager)
 				{
 					IField field = taps.DomainElementField("HMITopologyReferenceNodeLinkID", "HMIDataSetTopology");
 					int tapRefLink = (int)field.GetValue(topologyTapID);
@@ -654,7 +654,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 			}
 
 			DomainElementType type = (DomainElementType)DomainProject.DomainDataSet.DomainElementTypeID(domainElementID);
-			if (type != DomainElementType.Tap)
+			if (type != DomainElementType.TapNodeElementManager)
 			{
 				currentStation = adapter.ProfileComponent.RightStation;
 				previousElementID = domainElementID;
@@ -777,8 +777,8 @@ namespace Syrofen.StormSewer.Support.Profiling
 			Dictionary<int, ProfileUserDefinedStationData> elementId2StationDataMap = new Dictionary<int, ProfileUserDefinedStationData>();
 
 			// Check if Stationing Data Field is supported.
-			if (DomainProject.DomainDataSet.DomainDataSetType().ModelingElementType((int)ModelingElementType.Profile)
-				.ModelingElementFieldTypeExists("StationingData", ContainerFieldPolicy.FIELD_NAME))
+			if (DomainProject.DomainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.Profile)
+				.ModelingElementFieldTypeExists("StationingData", (int)ModelingElementType.Profile))
 			{
 				// A positive id that no longer exists gives no user-defined stations. An id of 0
 				// or below still continues to the lookup.
@@ -830,11 +830,11 @@ namespace Syrofen.StormSewer.Support.Profiling
 			IDomainDataSet dataSet = DomainProject.DomainDataSet;
 			HmIDCollection tapsWithRefLink = new HmIDCollection();
 
-			IDomainElementManager tapManager = dataSet.DomainElementManager((int)DomainElementType.Tap);
+			IDomainElementManager tapManager = dataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager);
 			HmIDCollection tapIds = tapManager.ElementIDs();
 
-			IField refLinkIdField = dataSet.FieldManager.DomainElementField(
-				"HMITopologyReferenceNodeLinkID", FieldContext.Topology, (int)DomainElementType.Tap);
+			IField refLinkIdField = tapManager.DomainElementField(
+				"HMITopologyReferenceNodeLinkID", "HMIDataSetTopology");
 			IDictionary refLinkIds = refLinkIdField.GetValues();
 
 			// Every tap in the data set is scanned. Taps with no reference link are skipped.

@@ -27,21 +27,21 @@ namespace Syrofen.StormSewer.Support.Profiling
         {
             switch ( (DomainElementType)manager.DomainElementType().Id )
             {
-                case DomainElementType.Conduit:
+                case DomainElementType.ConduitElementManager:
                 case DomainElementType.Weir:
-                case DomainElementType.Orifice:
+                case DomainElementType.BaseOrifice:
                     // Links report a single hydraulic grade, so they use the same field for in and
                     // out, and for energy too.
                     IUnitizedField hydraulicGradeLineInField = GetResultField(manager, "BasicHydraulicGradeResults_HydraulicGrade", "BasicHydraulicGradeResults");
-                    hydraulicGradeLineInField.WorkingUnitIndex = UnitConversionManager.UnitIndex.HydraulicGrade;
+                    hydraulicGradeLineInField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                     return hydraulicGradeLineInField;
                 // Head tables have no grade fields, so null is returned; callers must handle it.
-                case DomainElementType.HeadTable:
+                case DomainElementType.HTable:
                     return null;
-                case DomainElementType.Pump:
+                case DomainElementType.PumpElementManager:
                 case DomainElementType.PondedPump:
                     IUnitizedField pumpHeadIn = GetResultField(manager, "PumpResults_UpstreamHead", "PumpResults");
-                    pumpHeadIn.WorkingUnitIndex = UnitConversionManager.UnitIndex.HydraulicGrade;
+                    pumpHeadIn.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                     return pumpHeadIn;
                 default:
                     // Unlike the other branches, this field's working unit is left unchanged.
@@ -54,20 +54,20 @@ namespace Syrofen.StormSewer.Support.Profiling
         {
             switch ((DomainElementType)manager.DomainElementType().Id)
             {
-                case DomainElementType.Conduit:
+                case DomainElementType.ConduitElementManager:
                 case DomainElementType.Weir:
-                case DomainElementType.Orifice:
+                case DomainElementType.BaseOrifice:
                     return GetHydraulicGradeLineInField(manager);
-                case DomainElementType.HeadTable:
+                case DomainElementType.HTable:
                     return null;
-                case DomainElementType.Pump:
+                case DomainElementType.PumpElementManager:
                 case DomainElementType.PondedPump:
                     IUnitizedField pumpHeadOut = GetResultField(manager, "PumpResults_DownstreamHead", "PumpResults");
-                    pumpHeadOut.WorkingUnitIndex = UnitConversionManager.UnitIndex.HydraulicGrade;
+                    pumpHeadOut.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                     return pumpHeadOut;
                 default:
                     IUnitizedField hydraulicGradeOutField = GetResultField(manager, "BoundingHydraulicGradeResults_HydraulicGradeLineOut", "BoundingHydraulicGradeResults");
-                    hydraulicGradeOutField.WorkingUnitIndex = UnitConversionManager.UnitIndex.HydraulicGrade;
+                    hydraulicGradeOutField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                     return hydraulicGradeOutField;
             }
         }
@@ -76,18 +76,18 @@ namespace Syrofen.StormSewer.Support.Profiling
         {
             switch ((DomainElementType)manager.DomainElementType().Id)
             {
-                case DomainElementType.Conduit:
+                case DomainElementType.ConduitElementManager:
                 case DomainElementType.Weir:
-                case DomainElementType.Orifice:
+                case DomainElementType.BaseOrifice:
                     // For links, the energy grade falls back to the hydraulic grade field.
                     return GetHydraulicGradeLineInField(manager);
-                case DomainElementType.HeadTable:
+                case DomainElementType.HTable:
                     return null;
                 default:
                     IUnitizedField field = GetResultField(manager, 
                         "BoundingEnergyGradeLineResults_EnergyGradeLineIn", 
                         "BoundingEnergyGradeLineResults");
-                    field.WorkingUnitIndex = UnitConversionManager.UnitIndex.HydraulicGrade;
+                    field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                     return field;
             }
         }
@@ -96,15 +96,15 @@ namespace Syrofen.StormSewer.Support.Profiling
         {
             switch ((DomainElementType)manager.DomainElementType().Id)
             {
-                case DomainElementType.Conduit:
+                case DomainElementType.ConduitElementManager:
                 case DomainElementType.Weir:
-                case DomainElementType.Orifice:
+                case DomainElementType.BaseOrifice:
                     return GetEnergyGradeLineInField(manager);
-                case DomainElementType.HeadTable:
+                case DomainElementType.HTable:
                     return null;
                 default:
                     IUnitizedField field = GetResultField(manager, "BoundingEnergyGradeLineResults_EnergyGradeLineOut", "BoundingEnergyGradeLineResults");
-                    field.WorkingUnitIndex = UnitConversionManager.UnitIndex.HydraulicGrade;
+                    field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                     return field;
             }
         }
@@ -112,7 +112,7 @@ namespace Syrofen.StormSewer.Support.Profiling
         public IUnitizedField GetMaxHydraulicGradeLineField(IDomainElementManager manager)
         {
             IUnitizedField field = (IUnitizedField) manager.ResultField("StandardStatistics_MaximumRENDATIA", "StandardStatistics");
-            field.WorkingUnitIndex = UnitConversionManager.UnitIndex.HydraulicGrade;
+            field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
             return field;
         }
 

@@ -48,7 +48,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
             List<List<GeometryPoint>> resultCollection = new List<List<GeometryPoint>>();
 
-            if (GroundProfileOptions.ElevationDataType == ElevationDataType.Curve)
+            if (GroundProfileOptions.ElevationDataType == ElevationDataType.GroundElevationDepthCurve)
             {
                 // At least two points are needed to form a segment; a shorter curve gives no
                 // lines.

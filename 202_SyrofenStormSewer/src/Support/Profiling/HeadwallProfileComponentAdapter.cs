@@ -223,7 +223,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                         collectionFieldListClassSizeCollection.Field(
                             "ClassSizeCollection_Guid");
                     filterContextCollection.Add(ifieldClassSizeCollectionGUID,
-                                                ComparisonOperator.Equals, conduitSizeID);
+                                                ComparisonOperator.EqualTo, conduitSizeID);
                     HmIDCollection idCollection =
                         (HmIDCollection)
                         ((ISelectableManager)collectionFieldListClassSizeCollection).SelectElementIDs(

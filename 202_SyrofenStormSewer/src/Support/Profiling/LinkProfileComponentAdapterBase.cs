@@ -198,7 +198,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
                     switch (lTankSectionTypeFieldValue)
                     {
-                        case TankSectionType.Circular:
+                        case TankSectionType.CircularTankSectionType:
                             if (lTankDiameterField == null)
                             {
                                 lTankDiameterField = (IUnitizedField) lStormTankFieldManager.DomainElementField(
@@ -208,7 +208,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
                             lTankDiameter = GetUnitizedFieldValue(lTankDiameterField, nodeId, ProfileUnitType.Station);
                             break;
-                        case TankSectionType.NonCircular:
+                        case TankSectionType.NonCircularTankSectionType:
                             var lTankAverageArea = (IUnitizedField) lStormTankFieldManager.DomainElementField(
                                 "NonCircularTankSectionType_TankAverageArea", 
                                 "Physical");
@@ -1164,7 +1164,7 @@ namespace Syrofen.StormSewer.Support.Profiling
             double lScaledLengthFT = Unit.Feet.ConvertFrom(lScaledLengthEdgeToEdge, lElevationUnit);
             // Forces the slope to a plain ratio (rise over run) so it can multiply a length
             // directly.
-            SlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.unitlessValueScale;
+            SlopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             double slope = SlopeField.GetDoubleValue(DomainElement.Id);
 
             // The 3D length adds the vertical rise to the plan length, sqrt(L² + (L·slope)²). For

@@ -415,27 +415,27 @@ namespace Syrofen.StormSewer.Support.Profiling
 
     protected virtual IUnitizedField GetEnergyGradeLineInField()
     {
-      return ResultProfileAdapter.GetEnergyGradeLineInField(DomainElement.Manager);
+      return ResultProfileAdapter.GetEnergyGradeLineInField((IDomainElementManager)DomainElement.Manager);
     }
 
     protected virtual IUnitizedField GetEnergyGradeLineOutField()
     {
-      return ResultProfileAdapter.GetEnergyGradeLineOutField(DomainElement.Manager);
+      return ResultProfileAdapter.GetEnergyGradeLineOutField((IDomainElementManager)DomainElement.Manager);
     }
 
     protected virtual IUnitizedField GetHydraulicGradeLineInField()
     {
-      return ResultProfileAdapter.GetHydraulicGradeLineInField(DomainElement.Manager);
+      return ResultProfileAdapter.GetHydraulicGradeLineInField((IDomainElementManager)DomainElement.Manager);
     }
 
     protected virtual IUnitizedField GetHydraulicGradeLineOutField()
     {
-      return ResultProfileAdapter.GetHydraulicGradeLineOutField(DomainElement.Manager);
+      return ResultProfileAdapter.GetHydraulicGradeLineOutField((IDomainElementManager)DomainElement.Manager);
     }
 
     protected virtual IUnitizedField GetMaxHydraulicGradeLineField()
     {
-      return ResultProfileAdapter.GetMaxHydraulicGradeLineField(DomainElement.Manager);
+      return ResultProfileAdapter.GetMaxHydraulicGradeLineField((IDomainElementManager)DomainElement.Manager);
     }
 
     /// <summary>
@@ -514,15 +514,14 @@ namespace Syrofen.StormSewer.Support.Profiling
         IDomainElement element = GetElementFromId(PreviousElementID);
 
         // Only set flow direction if we have a link upstream.
-        if (element.DomainElementType().DomainElementShapeType() == DomainElementShapeType.Link)
+        if (element.DomainElementType().DomainElementShapeType() == DomainElementShapeType.Polyline)
         {
           IScenario activeScenario = Project.DomainDataSet.ScenarioManager.Element(Project.DomainDataSet.ScenarioManager.ActiveScenarioID) as IScenario;
           IResultTimeVariantField dirField = Project.DomainDataSet.FieldManager.ResultField("LandaVioion", activeScenario.GetActiveNumericalEngineTypeName("HMIStandardResultRecord"), "HMIStandardResultRecord") as IResultTimeVariantField;
 
-          IField startNodeIDField = Project.DomainDataSet.FieldManager.DomainElementField(
+          IField startNodeIDField = ((IDomainElementManager)element.Manager).DomainElementField(
             "HMITopologyStartNodeID",
-            (int)DomainElementFieldValueType.IntegerType,
-            element.DomainElementType().Id);
+            "HMIDataSetTopology");
 
           LandaVioion dir = (LandaVioion)dirField.GetValue(PreviousElementID);
           // A missing or negligible flow has no direction.
@@ -530,10 +529,10 @@ namespace Syrofen.StormSewer.Support.Profiling
           double flow = flowField.GetDoubleValue(PreviousElementID);
           if (double.IsNaN(flow) || Math.Abs(flow) <= SMALL_FLOW)
           {
-            dir = LandaVioion.Null;
+            dir = LandaVioion.NoFlow;
           }
 
-          if (dir != LandaVioion.Null)
+          if (dir != LandaVioion.NoFlow)
           {
             flowLeftToRight = dir == LandaVioion.Positive;
           }

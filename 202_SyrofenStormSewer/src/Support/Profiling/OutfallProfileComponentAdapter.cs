@@ -101,7 +101,7 @@ namespace Syrofen.StormSewer.Support.Profiling
     public override void ApplyRendatiaPointsAtTime(int atime, bool adaptersAreLeftToRight, GeometryPointCollection areaPointCollection, GeometryPointCollection linePointCollection)
     {
       // The single RENDATIA-in value is drawn flat across the whole outfall, with no orientation swap.
-      IUnitizedField rendatiaField = ResultProfileAdapter.GetHydraulicGradeLineInField(DomainElement.Manager);
+      IUnitizedField rendatiaField = ResultProfileAdapter.GetHydraulicGradeLineInField((IDomainElementManager)DomainElement.Manager);
 
       double rendatiaValue =  this.GetUnitizedFieldValue(rendatiaField,
         DomainElement.Id, ProfileUnitType.Elevation);
@@ -151,7 +151,7 @@ namespace Syrofen.StormSewer.Support.Profiling
         case "GVFPressureEngine":
         case "CivilStormDynamicEngine":
         case "SwmmEngine":
-          IUnitizedField eglField = ResultProfileAdapter.GetEnergyGradeLineInField(DomainElement.Manager);
+          IUnitizedField eglField = ResultProfileAdapter.GetEnergyGradeLineInField((IDomainElementManager)DomainElement.Manager);
           double eglValue = this.GetUnitizedFieldValue(eglField, DomainElement.Id, ProfileUnitType.Elevation);
 
           //it's okay if the EGL is NaN - just don't draw it

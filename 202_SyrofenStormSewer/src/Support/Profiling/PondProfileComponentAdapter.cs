@@ -107,7 +107,7 @@ namespace Syrofen.StormSewer.Support.Profiling
         {
             get
             {
-                if (VolumeType == VolumeTypeEnum.ElevationArea)
+                if (VolumeType == VolumeTypeEnum.ElevationAreaType)
                 {
                     IField ifield = this.DomainElementManager.DomainElementField("ElevationAreaListItem",
                                                                          "Physical");
@@ -126,7 +126,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                     }
                     return 0.0;
                 }
-                if (VolumeType == VolumeTypeEnum.ElevationVolume)
+                if (VolumeType == VolumeTypeEnum.ElevationVolumeType)
                 {
                     IField ifield = this.DomainElementManager.DomainElementField("ElevationVolumeListItem",
                                                                          "Physical");
@@ -158,7 +158,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                     ifield.WorkingUnitIndex = this.ElevationUnitIndex;
                     return GetUnitizedFieldValue(ifield, this.DomainElement.Id, ProfileUnitType.Physical);
                 }
-                if (VolumeType == VolumeTypeEnum.StorageChamberSystemType)
+                if (VolumeType == VolumeTypeEnum.StorageChamber)
                 {
                     IUnitizedField ifield = (IUnitizedField)this.DomainElementManager.DomainElementField(
                         "StorageChamberSystemType_StorageSystemElevation", "Physical");

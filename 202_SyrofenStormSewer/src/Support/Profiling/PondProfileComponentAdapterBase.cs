@@ -209,10 +209,10 @@ namespace Syrofen.StormSewer.Support.Profiling
             // the same point whichever way this turns out.
             switch (this.VolumeType)
             {
-                case VolumeTypeEnum.ElevationArea:
+                case VolumeTypeEnum.ElevationAreaType:
                     stationUnit = this.GetStorageUnit();
                     break;
-                case VolumeTypeEnum.ElevationVolume:
+                case VolumeTypeEnum.ElevationVolumeType:
                     stationUnit = this.GetStorageUnit();
                     break;
             }
@@ -296,7 +296,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
                 switch (this.VolumeType)
                 {
-                    case VolumeTypeEnum.ElevationArea:
+                    case VolumeTypeEnum.ElevationAreaType:
                         {
                             IField elevationAreaCollectionField = this.DomainElementManager.DomainElementField("ElevationAreaListItem", "Physical");
                             ICollectionFieldListManager elevationAreaCollectionManager = (ICollectionFieldListManager)elevationAreaCollectionField.GetValue(DomainElement.Id);
@@ -314,7 +314,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                             rise = maxValue - minValue;
                             break;
                         }
-                    case VolumeTypeEnum.ElevationVolume:
+                    case VolumeTypeEnum.ElevationVolumeType:
                         {
                             IField elevationVolumeCollectionField = this.DomainElementManager.DomainElementField("ElevationVolumeListItem", "Physical");
                             ICollectionFieldListManager elevationVolumeCollectionManager = (ICollectionFieldListManager)elevationVolumeCollectionField.GetValue(DomainElement.Id);
@@ -388,17 +388,17 @@ namespace Syrofen.StormSewer.Support.Profiling
                     {
                         IField finalBoundaryType = DomainElementManager.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
                         int boundaryType = (int)finalBoundaryType.GetValue(PreviousElementID);
-                        if (boundaryType == (int)StormSewerEnums.BoundarydConditions.Critical)
+                        if (boundaryType == (int)BoundaryConditionTypeEnum.CriticalDepth)
                         {
                             prevIsWetwell = true;
                         }
-                        if (boundaryType == (int)StormSewerEnums.BoundarydConditions.Normal)
+                        if (boundaryType == (int)BoundaryConditionTypeEnum.BoundaryNormalType)
                         {
                             prevIsHeadwall = true;
                         }
                     }
 
-                    if ((prevElementType == (int)DomainElementType.OpenChannelNode) || prevIsHeadwall || (prevElementType == (int)DomainElementType.Manhole) || prevIsWetwell)
+                    if ((prevElementType == (int)DomainElementType.OpenChannelNode) || prevIsHeadwall || (prevElementType == (int)DomainElementType.ManholeElementManager) || prevIsWetwell)
                     {
                         fromPoint = GetPointGeometry(PreviousElementID);
                     }
@@ -413,17 +413,17 @@ namespace Syrofen.StormSewer.Support.Profiling
                     {
                         IField finalBoundaryType = DomainElementManager.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
                         int boundaryType = (int)finalBoundaryType.GetValue(NextElementID);
-                        if (boundaryType == (int)StormSewerEnums.BoundarydConditions.Critical)
+                        if (boundaryType == (int)BoundaryConditionTypeEnum.CriticalDepth)
                         {
                             nextIsWetwell = true;
                         }
-                        if (boundaryType == (int)StormSewerEnums.BoundarydConditions.Normal)
+                        if (boundaryType == (int)BoundaryConditionTypeEnum.BoundaryNormalType)
                         {
                             nextIsHeadwall = true;
                         }
                     }
 
-                    if ((nextElementType == (int)DomainElementType.OpenChannelNode) || nextIsHeadwall || (nextElementType == (int)DomainElementType.Manhole) || nextIsWetwell)
+                    if ((nextElementType == (int)DomainElementType.OpenChannelNode) || nextIsHeadwall || (nextElementType == (int)DomainElementType.ManholeElementManager) || nextIsWetwell)
                     {
                         toPoint = GetPointGeometry(NextElementID);
                     }
@@ -542,7 +542,7 @@ namespace Syrofen.StormSewer.Support.Profiling
         {
             Dictionary<int, DomainElementType> outletNodeIDsandTypes = this.GetPondOutletNodeIDsandTypes();
 
-            IUnitizedField manholeGroundElevationField = (IUnitizedField)this.DomainDataSet.DomainElementManager((int)DomainElementType.Manhole).DomainElementField("Physical_GroundElevation", "Physical");
+            IUnitizedField manholeGroundElevationField = (IUnitizedField)this.DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).DomainElementField("Physical_GroundElevation", "Physical");
             manholeGroundElevationField.WorkingUnitIndex = this.ElevationUnitIndex;
 
             IUnitizedField headwallGroundElevationField = (IUnitizedField)this.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).DomainElementField("Physical_GroundElevation", "Physical");
@@ -555,7 +555,7 @@ namespace Syrofen.StormSewer.Support.Profiling
             {
                 double groundElevationself = 0.0;
 
-                if (outletNode.Value == DomainElementType.Manhole)
+                if (outletNode.Value == DomainElementType.ManholeElementManager)
                 {
                     groundElevationself = manholeGroundElevationField.GetDoubleValue(outletNode.Key);
                 }
@@ -580,7 +580,7 @@ namespace Syrofen.StormSewer.Support.Profiling
             Dictionary<int, DomainElementType> outletNodeElementIDsandTypes = new Dictionary<int, DomainElementType>();
 
             // Retrieve the manholes, headwalls from the outlet and process which has the max ground elevations.
-            IDomainElementManager manholeManager = this.DomainDataSet.DomainElementManager((int)DomainElementType.Manhole);
+            IDomainElementManager manholeManager = this.DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager);
             FilterContextCollection findContextCollection = new FilterContextCollection();
             IField active = manholeManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             IField upstreamManholeField = manholeManager.DomainElementField("Physical_UpstreamPondID", "Physical");
@@ -595,7 +595,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                 {
                     // Keys are element IDs. Adding an ID that is already present makes
                     // Dictionary.Add throw.
-                    outletNodeElementIDsandTypes.Add(manholesIDColl[index], DomainElementType.Manhole);
+                    outletNodeElementIDsandTypes.Add(manholesIDColl[index], DomainElementType.ManholeElementManager);
                 }
             }
 

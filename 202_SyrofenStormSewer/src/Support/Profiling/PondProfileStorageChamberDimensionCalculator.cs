@@ -167,7 +167,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                                                                               7);
             // Side slope is read in slope units whatever the caller's length units are, so the
             // result is not a length.
-            thicknessField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
+            thicknessField.WorkingUnitIndex = UnitConversionManager.UnitIndex.HorizontalPerVertical;
             return thicknessField.GetDoubleValue(elementId);
         }
 

@@ -79,8 +79,8 @@ namespace Syrofen.StormSewer.Support.Profiling
 				// by whether the stored start node is type 7.
 				if(domainDataSet.DomainElementTypeID(base.PreviousElementID) == 800)
 				{
-					IField field = domainDataSet.DomainElementManager(800).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
-					int boundaryType = (int)field.GetValue(base.PreviousElementID);
+					IField @field = domainDataSet.DomainElementManager(800).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
+					int boundaryType = (int)@field.GetValue(base.PreviousElementID);
 					if(boundaryType == 2)
 					{
 						flag = true;
@@ -278,8 +278,8 @@ namespace Syrofen.StormSewer.Support.Profiling
 				{
 					if(this.HasControlStructure(this.StartNodeID))
 					{
-						IField field = ((IModelingElementManager)base.DomainElementManager).DomainDataSet.DomainElementManager(8).DomainElementField("PondCompositeOutletType_CompositeOutletStrucuteID", "Physical");
-						int elementId = (int)field.GetValue(this.StartNodeID);
+						IField @field = ((IModelingElementManager)base.DomainElementManager).DomainDataSet.DomainElementManager(8).DomainElementField("PondCompositeOutletType_CompositeOutletStrucuteID", "Physical");
+						int elementId = (int)@field.GetValue(this.StartNodeID);
 						// When the referenced structure does not exist, control falls through to
 						// the pipe invert.
 						if(((IModelingElementManager)((IModelingElementManager)base.DomainElementManager).DomainDataSet.SupportElementManager(2)).Exists(elementId))
@@ -306,8 +306,8 @@ namespace Syrofen.StormSewer.Support.Profiling
 				{
 					if(this.HasControlStructure(this.StopNodeID))
 					{
-						IField field = ((IModelingElementManager)base.DomainElementManager).DomainDataSet.DomainElementManager(8).DomainElementField("PondCompositeOutletType_CompositeOutletStrucuteID", "Physical");
-						int elementId = (int)field.GetValue(this.StopNodeID);
+						IField @field = ((IModelingElementManager)base.DomainElementManager).DomainDataSet.DomainElementManager(8).DomainElementField("PondCompositeOutletType_CompositeOutletStrucuteID", "Physical");
+						int elementId = (int)@field.GetValue(this.StopNodeID);
 						if(((IModelingElementManager)((IModelingElementManager)base.DomainElementManager).DomainDataSet.SupportElementManager(2)).Exists(elementId))
 						{
 							return OutletStructureLibrary.GetControlStructureMinimumElevation(((IModelingElementManager)base.DomainElementManager).DomainDataSet, elementId);
@@ -329,8 +329,8 @@ namespace Syrofen.StormSewer.Support.Profiling
 				return false;
 			}
 			IDomainElementManager domainElementManager = ((IModelingElementManager)base.DomainElementManager).DomainDataSet.DomainElementManager(8);
-			IField field = domainElementManager.DomainElementField("PondOutletDataType", "Physical");
-			PondOutletDataTypeEnum pondOutletDataTypeEnum = (PondOutletDataTypeEnum)field.GetValue(elementId);
+			IField @field = domainElementManager.DomainElementField("PondOutletDataType", "Physical");
+			PondOutletDataTypeEnum pondOutletDataTypeEnum = (PondOutletDataTypeEnum)@field.GetValue(elementId);
 			return pondOutletDataTypeEnum == PondOutletDataTypeEnum.PondCompositeOutletType;
 		}
 
@@ -344,8 +344,8 @@ namespace Syrofen.StormSewer.Support.Profiling
 			if(elementTypeId == 800 || elementTypeId == 8)
 			{
 				IDomainElementManager domainElementManager = ((IModelingElementManager)base.DomainElementManager).DomainDataSet.DomainElementManager(elementTypeId);
-				IField field = domainElementManager.DomainElementField("Physical_UpstreamPondID", "Physical");
-				object value = field.GetValue(elementId);
+				IField @field = domainElementManager.DomainElementField("Physical_UpstreamPondID", "Physical");
+				object value = @field.GetValue(elementId);
 				if(value != null && value is int)
 				{
 					return (int)value;
@@ -362,8 +362,8 @@ namespace Syrofen.StormSewer.Support.Profiling
 		{
 			double minimumElevation;
 			IDomainElementManager domainElementManager = ((IModelingElementManager)base.DomainElementManager).DomainDataSet.DomainElementManager(7);
-			IField field = domainElementManager.DomainElementField("VolumeType", "Physical");
-			VolumeTypeEnum volumeTypeEnum = (VolumeTypeEnum)field.GetValue(pondId);
+			IField @field = domainElementManager.DomainElementField("VolumeType", "Physical");
+			VolumeTypeEnum volumeTypeEnum = (VolumeTypeEnum)@field.GetValue(pondId);
 			if(volumeTypeEnum == VolumeTypeEnum.SurfaceArea)
 			{
 				IField field2 = domainElementManager.DomainElementField("ElevationAreaListItem", "Physical");
@@ -386,7 +386,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 				}
 				return 0.0;
 			}
-			else if(volumeTypeEnum == VolumeTypeEnum.VolumeFunction || volumeTypeEnum == VolumeTypeEnum.ModifiedPuls)
+			else if(volumeTypeEnum == VolumeTypeEnum.VolumeFunctionType || volumeTypeEnum == VolumeTypeEnum.ModifiedPuls)
 			{
 				IUnitizedField unitizedField = (IUnitizedField)domainElementManager.DomainElementField("VolumeFunctionType_PondInvertElevation", "Physical");
 				unitizedField.WorkingUnitIndex = base.ElevationUnitIndex;
@@ -443,8 +443,8 @@ namespace Syrofen.StormSewer.Support.Profiling
 			int elementTypeId = base.Project.DomainDataSet.DomainElementTypeID(persistenceID);
 			if(elementTypeId == 301)
 			{
-				IField field = base.Project.DomainDataSet.FieldManager.DomainElementField("Physical_TreatAirValveAsJunction", 4, 301);
-				bool flag = (bool)field.GetValue(persistenceID);
+				IField @field = base.Project.DomainDataSet.FieldManager.DomainElementField("Physical_TreatAirValveAsJunction", 4, 301);
+				bool flag = (bool)@field.GetValue(persistenceID);
 				if(!flag)
 				{
 					return true;
@@ -452,13 +452,13 @@ namespace Syrofen.StormSewer.Support.Profiling
 			}
 			else if(elementTypeId == 13)
 			{
-				IField field = base.Project.DomainDataSet.FieldManager.ResultField("PressureJunctionResults_PressureHead", "GVFPressureEngine", "PressureJunctionResults");
-				if(field == null || !((IResultField)field).HasResults(base.ActiveScenarioID))
+				IField @field = base.Project.DomainDataSet.FieldManager.ResultField("PressureJunctionResults_PressureHead", "GVFPressureEngine", "PressureJunctionResults");
+				if(@field == null || !((IResultField)@field).HasResults(base.ActiveScenarioID))
 				{
 					return false;
 				}
 				// Zero counts as negative pressure.
-				bool flag = (double)field.GetValue(persistenceID) <= 0.0;
+				bool flag = (double)@field.GetValue(persistenceID) <= 0.0;
 				if(flag)
 				{
 					return true;

@@ -87,7 +87,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
                     // Taps are drawn as circles on the Taps layer. Every other element type gets a
                     // crown polyline instead.
-                    if (structureType == DomainElementType.Tap)
+                    if (structureType == DomainElementType.TapNodeElementManager)
                     {
                         ICircleCanvasObject tapCanvasObject = ProfileCanvasContainer.GetTapObject(structureID);
                         if (tapCanvasObject == null)
@@ -157,7 +157,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
                     // This is a separate check rather than an else branch, so a tap can still
                     // reach the invert block when it is a drop.
-                    if (structureType != DomainElementType.Tap)
+                    if (structureType != DomainElementType.TapNodeElementManager)
                     {
                         IPolylineCanvasObject crownCanvasObject = ProfileCanvasContainer.GetCrownObject(structureID);
                         if (crownCanvasObject == null)
@@ -192,7 +192,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                         // above can manage them apart from ordinary structure walls.
                         if (profileBuilder.ShouldStructureDrawSides(structureID))
                         {
-                            if (structureType == DomainElementType.Tap)
+                            if (structureType == DomainElementType.TapNodeElementManager)
                             {
                                 // Draw the side lines along from the center of the circle.
                                 AddStructureSideGeometry(tapSidesLayer, structureID, invertUpstreamStation, invertDownstreamStation,
@@ -717,7 +717,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
             // A tap's leader line points at the tap circle; any other element's points at its
             // crown. That target object must already exist in the container.
-            if (structureType == DomainElementType.Tap)
+            if (structureType == DomainElementType.TapNodeElementManager)
             {
                 var tapCircleCanvasObject = this.ProfileCanvasContainer.GetTapObject(elementId);
                 leaderLineGeometry = GetTapLeaderLineGeometry(textCanvasObject, tapCircleCanvasObject);

@@ -345,7 +345,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 			switch ( type)
 			{
 				case DomainElementType.Pipe:
-				case DomainElementType.Node:
+				case DomainElementType.BaseNodeElementManager:
 				case DomainElementType.HydraulicStructure:
 					return true;
 				default:
@@ -375,7 +375,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 			switch ( type)
 			{
 				case DomainElementType.Pipe:
-				case DomainElementType.Node:
+				case DomainElementType.BaseNodeElementManager:
 				case DomainElementType.HydraulicStructure:
 					return true;
 				default:

@@ -80,37 +80,37 @@ namespace Syrofen.StormSewer.Support.Profiling
 		{
 			switch ((DomainElementType)adomainElement.DomainElementTypeID)
 			{
-				case DomainElementType.PressurePipe:
+				case DomainElementType.PressurePipeElementManager:
 					return new PressurePipeProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, LinkResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
-				case DomainElementType.Manhole:
+				case DomainElementType.ManholeElementManager:
 					return new ManholeProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
-				case DomainElementType.CrossSection:
+				case DomainElementType.CrossSectionNodeElementManager:
 					return new CrossSectionProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
 				case DomainElementType.Headwall:
 					return new HeadwallProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
-				case DomainElementType.Outfall:
+				case DomainElementType.OutfallElementManager:
 					return new OutfallProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
-				case DomainElementType.CatchBasin:
+				case DomainElementType.CatchBasinElementManager:
 					return new CatchBasinProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
-				case DomainElementType.JunctionChamber:
+				case DomainElementType.JunctionChamberElementManager:
 					return new JunctionChamberProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
-				case DomainElementType.WetWell:
+				case DomainElementType.WetWellElementManager:
 					return new WetWellProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
 				// Pump, VFD pump and pump station are all drawn by the same pump part.
-				case DomainElementType.Pump:
+				case DomainElementType.PumpElementManager:
 				case DomainElementType.VFDPump:
 					return new PumpProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
-				case DomainElementType.PumpStation:
+				case DomainElementType.PumpStationElementManager:
 					return new PumpProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
-				case DomainElementType.PressureJunction:
+				case DomainElementType.PressureJunctionElementManager:
 					return new PressureJunctionProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
-				case DomainElementType.AirValve:
+				case DomainElementType.AirValveElementManager:
 					return new AirValveProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
-				case DomainElementType.PondOutlet:
+				case DomainElementType.PondOutletStructureElementManager:
 					return new PondOutletProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
-				case DomainElementType.Pond:
+				case DomainElementType.PondElementManager:
 					return new PondProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, LinkResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
-				case DomainElementType.Channel:
+				case DomainElementType.ChannelElementManager:
 					return new ChannelProfileComponentAdapter(ProfileSettingsElement, ((IModelingElement)adomainElement).Id, adomainProject, LinkResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
 				default:
 					return null;
@@ -162,7 +162,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 		{
 			Dictionary<int, ProfileUserDefinedStationData> elementIdToStationDataMap = new Dictionary<int, ProfileUserDefinedStationData>();
 
-			if (DomainDataSet.DomainDataSetType().ModelingElementType(ModelDataTypes.ModelingElementTypeId.StationingData).ModelingElementFieldTypeExists("StationingData", ModelingElementFieldType.Collection))
+			if (DomainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.Profile).ModelingElementFieldTypeExists("StationingData", (int)ModelingElementType.Profile))
 			{
 				IField collectionField = DomainDataSet.ProfileManager.ModelingElementField("StationingData");
 
@@ -246,7 +246,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 						if (reverseAllDomainElements.Count > 0)
 						{
 							IDomainElement element1 = (IDomainElement)reverseAllDomainElements[0];
-							if (element1.DomainElementTypeID == (int)DomainElementType.Conduit || element1.DomainElementTypeID == (int)DomainElementType.Channel || element1.DomainElementTypeID == (int)DomainElementType.PressurePipe) //Conduits, Channels or PressurePipes 
+							if (element1.DomainElementTypeID == (int)DomainElementType.ConduitElementManager || element1.DomainElementTypeID == (int)DomainElementType.ChannelElementManager || element1.DomainElementTypeID == (int)DomainElementType.PressurePipeElementManager) //Conduits, Channels or PressurePipes 
 							{
 								reverseAllDomainElements.RemoveAt(0);
 							}
@@ -263,7 +263,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 							// Only the found link is removed. Any NodeLinks after it stay, and the
 							// dangling check below handles them.
 							IDomainElement element2 = (IDomainElement)reverseAllDomainElements[endKey];
-							if (element2.DomainElementTypeID == (int)DomainElementType.Conduit || element2.DomainElementTypeID == (int)DomainElementType.Channel || element2.DomainElementTypeID == (int)DomainElementType.PressurePipe) //Conduits, Channels or PressurePipes 
+							if (element2.DomainElementTypeID == (int)DomainElementType.ConduitElementManager || element2.DomainElementTypeID == (int)DomainElementType.ChannelElementManager || element2.DomainElementTypeID == (int)DomainElementType.PressurePipeElementManager) //Conduits, Channels or PressurePipes 
 							{
 								reverseAllDomainElements.RemoveAt(endKey);
 							}
@@ -277,7 +277,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 						{
 							if (ade.DomainElementTypeID == (int)DomainElementType.NodeLink)
 							{
-								IField fromTopologyField1 = DomainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", UnitType.None, (int)DomainElementType.NodeLink);
+								IField fromTopologyField1 = DomainDataSet.DomainElementManager((int)DomainElementType.NodeLink).DomainElementField("HMITopologyReferenceNodeLinkID", "HMIDataSetTopology");
 								int fromID = (int)fromTopologyField1.GetValue(((IModelingElement)ade).Id);
 
 								//if there is no fromID this is a dangling cross section. Remove it
@@ -330,7 +330,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 			if (reverseAllDomainElements.Count > 0)
 			{
 				IDomainElement element1 = (IDomainElement)reverseAllDomainElements[0];
-				if (element1.DomainElementTypeID == (int)DomainElementType.Conduit || element1.DomainElementTypeID == (int)DomainElementType.Channel || element1.DomainElementTypeID == (int)DomainElementType.PressurePipe) //Conduits, Channels or PressurePipes 
+				if (element1.DomainElementTypeID == (int)DomainElementType.ConduitElementManager || element1.DomainElementTypeID == (int)DomainElementType.ChannelElementManager || element1.DomainElementTypeID == (int)DomainElementType.PressurePipeElementManager) //Conduits, Channels or PressurePipes 
 				{
 					reverseAllDomainElements.RemoveAt(0);
 				}
@@ -342,7 +342,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 				for (; ((IDomainElement)reverseAllDomainElements[endKey]).DomainElementTypeID == (int)DomainElementType.NodeLink && endKey > 0; --endKey) { }
 
 				IDomainElement element2 = (IDomainElement)reverseAllDomainElements[endKey];
-				if (element2.DomainElementTypeID == (int)DomainElementType.Conduit || element2.DomainElementTypeID == (int)DomainElementType.Channel || element2.DomainElementTypeID == (int)DomainElementType.PressurePipe) //Conduits, Channels or PressurePipes 
+				if (element2.DomainElementTypeID == (int)DomainElementType.ConduitElementManager || element2.DomainElementTypeID == (int)DomainElementType.ChannelElementManager || element2.DomainElementTypeID == (int)DomainElementType.PressurePipeElementManager) //Conduits, Channels or PressurePipes 
 				{
 					reverseAllDomainElements.RemoveAt(endKey);
 				}
@@ -353,7 +353,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 			{
 				if (ade.DomainElementTypeID == (int)DomainElementType.NodeLink)
 				{
-					IField fromTopologyField1 = DomainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", UnitType.None, (int)DomainElementType.NodeLink);
+					IField fromTopologyField1 = DomainDataSet.DomainElementManager((int)DomainElementType.NodeLink).DomainElementField("HMITopologyReferenceNodeLinkID", "HMIDataSetTopology");
 					int fromID = (int)fromTopologyField1.GetValue(((IModelingElement)ade).Id);
 
 					//if there is no fromID this is a dangling cross section. Remove it
@@ -499,7 +499,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 		/// </summary>
 		protected override bool ValidatePick(int id)
 		{
-			if (SelectionMode == Syrofen.Mapping.Support.MultiPickSelectionMode.Draw && IsNode(id) && !IsActive(id))
+			if (SelectionMode == Syrofen.Mapping.Support.MultiPickSelectionMode.Add && IsNode(id) && !IsActive(id))
 			{
 				return false;
 			}

@@ -155,16 +155,16 @@ namespace Syrofen.StormSewer.Support.Profiling
             double unitizedVal = 0;
             switch( aprofileUnitType )
             {
-                case ProfileUnitType.station:
+                case ProfileUnitType.Station:
                     aunitizedField.WorkingUnitIndex = this.StationUnitIndex;
                     break;
-                case ProfileUnitType.elevation:
+                case ProfileUnitType.Elevation:
                     aunitizedField.WorkingUnitIndex = this.ElevationUnitIndex;
                     break;
-                case ProfileUnitType.discharge:
+                case ProfileUnitType.Discharge:
                     aunitizedField.WorkingUnitIndex = this.DischargeUnitIndex;
                     break;
-                case ProfileUnitType.slope:
+                case ProfileUnitType.Slope:
                     aunitizedField.WorkingUnitIndex = this.SlopeUnitIndex;
                     break;
             }
@@ -209,7 +209,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 					isActuallyMatched = true;
 				}
 			}
-			else if ( isActuallyMatched || this.DomainElementManager.DomainDataSet.DomainElementTypeID(this.PreviousElementID) == (int) DomainElementType.Pond )
+			else if ( isActuallyMatched || this.DomainElementManager.DomainDataSet.DomainElementTypeID(this.PreviousElementID) == (int) DomainElementType.PondElementManager )
 			{
 				// When the previous element is a pond, a section start node of type ID 7 also
 				// counts as matching the result storage order.
@@ -326,7 +326,7 @@ namespace Syrofen.StormSewer.Support.Profiling
         protected double GetPressurePipeHeight( int elementID )
         {
             IField ConduitHeightField = this.DomainElementManager.DomainDataSet.FieldManager.DomainElementField( "Physical_PipeDiameter", "Physical", "PressurePipe" );
-            return GetUnitizedFieldValue( ( IUnitizedField )ConduitHeightField, elementID, ProfileUnitType.elevation );
+            return GetUnitizedFieldValue( ( IUnitizedField )ConduitHeightField, elementID, ProfileUnitType.Elevation );
         }
 
         /// <summary>
@@ -342,12 +342,12 @@ namespace Syrofen.StormSewer.Support.Profiling
                 return 0;
             }
 
-            if ( ( DomainElementType )Project.DomainDataSet.DomainElementTypeID( conduitElementID ) == DomainElementType.PressurePipe )
+            if ( ( DomainElementType )Project.DomainDataSet.DomainElementTypeID( conduitElementID ) == DomainElementType.PressurePipeElementManager )
             {
                 return GetPressurePipeHeight( conduitElementID );
             }
 
-            IDomainElementManager dem = Project.DomainDataSet.DomainElementManager( ( int )DomainElementType.Conduit );
+            IDomainElementManager dem = Project.DomainDataSet.DomainElementManager( ( int )DomainElementType.ConduitElementManager );
             IField conduitTypeField = dem.DomainElementField( "ConduitType", "Physical" );
             IField conduitShapeField = dem.DomainElementField( "ConduitShape", "Physical" );
             double height = double.NaN;
@@ -356,7 +356,7 @@ namespace Syrofen.StormSewer.Support.Profiling
             try
             {
                 bool useShapeForRendatia = ( ( int )conduitTypeField.GetValue( conduitElementID ) == 0 ); /* Conduits (Not Channels) set height by shape, */
-                ConduitShapeType conduitShape = ( ConduitShapeType )conduitShapeField.GetValue( conduitElementID );
+                ConduitShapeEnum conduitShape = ( ConduitShapeEnum )conduitShapeField.GetValue( conduitElementID );
 
                 ICollectionFieldListManager icflm = null;
                 IUnitizedField depthField = null;
@@ -370,17 +370,17 @@ namespace Syrofen.StormSewer.Support.Profiling
 
                     switch ( conduitShape )
                     {
-                        case ConduitShapeType.Arch:
-                            double rise = GetUnitizedFieldValue( ( IUnitizedField )dem.DomainElementField( "ConduitRise", "Physical" ), conduitElementID, ProfileUnitType.elevation );
-                            double span = GetUnitizedFieldValue( ( IUnitizedField )dem.DomainElementField( "ConduitSpan", "Physical" ), conduitElementID, ProfileUnitType.elevation );
+                        case ConduitShapeEnum.Arch:
+                            double rise = GetUnitizedFieldValue( ( IUnitizedField )dem.DomainElementField( "ConduitRise", "Physical" ), conduitElementID, ProfileUnitType.Elevation );
+                            double span = GetUnitizedFieldValue( ( IUnitizedField )dem.DomainElementField( "ConduitSpan", "Physical" ), conduitElementID, ProfileUnitType.Elevation );
                             // For an arch, the height is the rise plus half the span. For example,
                             // rise 3 and span 4 give 3 + 0.5 * 4 = 5, in elevation units.
                             height = rise + 0.5 * span;
                             break;
-                        case ConduitShapeType.Circular:
-                            height = GetUnitizedFieldValue( ( IUnitizedField )dem.DomainElementField( "ConduitDiameter", "Physical" ), conduitElementID, ProfileUnitType.elevation );
+                        case ConduitShapeEnum.CircularConduitType:
+                            height = GetUnitizedFieldValue( ( IUnitizedField )dem.DomainElementField( "ConduitDiameter", "Physical" ), conduitElementID, ProfileUnitType.Elevation );
                             break;
-                        case ConduitShapeType.Irregular:
+                        case ConduitShapeEnum.Irregular:
                             icflm = ( ICollectionFieldListManager )dem.DomainElementField( "IrregularChannelCollection", "Physical" ).GetValue( conduitElementID );
                             depthField = ( IUnitizedField )icflm.Field( "IrregularChannelCollection_Elevation" );
                             widthField = ( IUnitizedField )icflm.Field( "IrregularChannelCollection_Station" );
@@ -391,7 +391,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                             StormSewerPipeInventoryCalculator.GetIrregularChannelMaxDepthWidth( ref maxDepth, ref maxWidth, icflm, depthField, widthField );
                             height = maxDepth;
                             break;
-                        case ConduitShapeType.IrregularClosed:
+                        case ConduitShapeEnum.IrregularClosedSectionType:
                             icflm = ( ICollectionFieldListManager )dem.DomainElementField( "ElevationWidthCurve", "Physical" ).GetValue( conduitElementID );
                             depthField = ( IUnitizedField )icflm.Field( "ElevationWidthCurve_IrregClosedElevation" );
                             widthField = ( IUnitizedField )icflm.Field( "ElevationWidthCurve_IrregClosedWidth" );
@@ -400,13 +400,13 @@ namespace Syrofen.StormSewer.Support.Profiling
                             StormSewerPipeInventoryCalculator.GetIrregularClosedChannelMaxDepthWidth( ref maxDepth, ref maxWidth, icflm, depthField, widthField );
                             height = maxDepth;
                             break;
-                        case ConduitShapeType.ModHorseshoe:
+                        case ConduitShapeEnum.ModHorseshoe:
                             // Modified horseshoe has no height field read here, so a fixed height
                             // of 0.1 in elevation units is used.
                             height = 0.1; // A default value 
                             break;
                         default:
-                            height = GetUnitizedFieldValue( conduitRiseField, conduitElementID, ProfileUnitType.elevation );
+                            height = GetUnitizedFieldValue( conduitRiseField, conduitElementID, ProfileUnitType.Elevation );
                             break;
                     }
                 }
@@ -433,10 +433,10 @@ namespace Syrofen.StormSewer.Support.Profiling
                         // This selects the class-size rows whose guid matches the conduit's chosen
                         // size. Only the first match is used. If nothing matches, indexing [0]
                         // throws, and the catch turns that into a height of 0.
-                        HmIDCollection hmiDCollection = (HmIDCollection) classSizeFLM.SelectElementIDs( new SortContextCollection(), f );
+                        HmIDCollection hmiDCollection = (HmIDCollection) ((ISelectableManager)classSizeFLM).SelectElementIDs( new SortContextCollection(), f );
 
                         int id2 = -1;
-                        if ( shapeEnum != CatalogConduitShapeEnum.IrregularStation )
+                        if ( shapeEnum != CatalogConduitShapeEnum.IrregularChannel )
                         {
                             id2 = hmiDCollection[ 0 ];
                         }
@@ -468,7 +468,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                                     double span = spanInFieldListAsIUnitizedField.GetDoubleValue( id2 );
                                     height = rise + .5 * span;
                                     break;
-                                case CatalogConduitShapeEnum.IrregularClosed:
+                                case CatalogConduitShapeEnum.IrregularClosedSectionPipe:
                                     icflm = ( ICollectionFieldListManager )classSizeFLM.Field( "IrregClosedDepthWidthCurve" ).GetValue( id2 );
                                     depthField = ( IUnitizedField )icflm.Field( "IrregClosedDepthWidthCurve_IrregClosedElevation" );
                                     widthField = ( IUnitizedField )icflm.Field( "IrregClosedDepthWidthCurve_IrregClosedWidth" );
@@ -612,21 +612,21 @@ namespace Syrofen.StormSewer.Support.Profiling
                 case DomainElementType.AirValveNode:
                     fieldName = "Physical_AirValveElevation";
                     break;
-                case DomainElementType.Pond:
+                case DomainElementType.PondElementManager:
                     // The invert is taken from the link connected to the pond.
 
                     return GetPondOutletNodeUnitizedInvertElevation( element );
 
-                case DomainElementType.PressureJunction:
+                case DomainElementType.PressureJunctionElementManager:
                     fieldName = "Physical_PressureJunctionElevation";
                     break;
-                case DomainElementType.WetWell:
+                case DomainElementType.WetWellElementManager:
                     return GetWetWellIncomingLinkInvertElevation( element );
-                case DomainElementType.CrossSection:
+                case DomainElementType.CrossSectionNodeElementManager:
                     return GetCrossSectionNodeUnitizedInvertElevation( element );
             }
             IUnitizedField unitizedField = ( IUnitizedField )element.DomainElementField( fieldName, "Physical" );
-            double rawInvertElevation = GetUnitizedFieldValue( unitizedField, aid, ProfileUnitType.elevation );
+            double rawInvertElevation = GetUnitizedFieldValue( unitizedField, aid, ProfileUnitType.Elevation );
 			// The value is rounded to the displayed digits so that node elevations compare equal
 			// to link elevations as shown. For example, with 2 digits, 100.004 becomes 100.00.
 			double roundedInvertElevation = RoundValue( rawInvertElevation, ((IDomainField)unitizedField).FieldType.NumericFormatterName );
@@ -645,7 +645,7 @@ namespace Syrofen.StormSewer.Support.Profiling
         double GetWetWellIncomingLinkInvertElevation( IDomainElement wetWellElement )
         {
             IUnitizedField unitizedField = ( IUnitizedField ) wetWellElement.DomainElementField( "Physical_TankBaseElevation", "Physical" );
-            double unitizedInvertElev = this.GetUnitizedFieldValue( unitizedField, wetWellElement.Id, ProfileUnitType.elevation );
+            double unitizedInvertElev = this.GetUnitizedFieldValue( unitizedField, wetWellElement.Id, ProfileUnitType.Elevation );
             return unitizedInvertElev;
         }
 
@@ -658,7 +658,7 @@ namespace Syrofen.StormSewer.Support.Profiling
         {
             IUnitizedField unitizedField = (IUnitizedField) avalueList.Field( afieldName );
             // The values are always read in elevation units, whatever aprofileUnitType is.
-            IDictionary unitizedValues = GetUnitizedFieldValues( unitizedField, ProfileUnitType.elevation );
+            IDictionary unitizedValues = GetUnitizedFieldValues( unitizedField, ProfileUnitType.Elevation );
 
             // An empty collection yields 0 for every result type.
             if ( unitizedValues.Count == 0 )
@@ -730,7 +730,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                     resultIsOpen = false;
                 }
 
-                double[] timesteps = resultManger.TimeSteps( TimeUnit.seconds );
+                double[] timesteps = resultManger.TimeSteps( TimeUnit.Seconds );
                 maxTimeSteps = timesteps.Length;
             }
 
@@ -762,7 +762,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                 // actual type of the chosen link.
                 IUnitizedField unitizedField = ( IUnitizedField )this.DomainElementManager.DomainDataSet.FieldManager.DomainElementField
                     ( "Physical_UpstreamInvert", 4, this.DomainElementManager.DomainDataSet.DomainElementTypeID( linkElementId ) );
-                double unitizedInvertElev = this.GetUnitizedFieldValue( unitizedField, linkElementId, ProfileUnitType.elevation );
+                double unitizedInvertElev = this.GetUnitizedFieldValue( unitizedField, linkElementId, ProfileUnitType.Elevation );
                 return unitizedInvertElev;
             }
             else
@@ -778,7 +778,7 @@ namespace Syrofen.StormSewer.Support.Profiling
             int elementTypeId = anodeElement.DomainElementTypeID;
             IDomainElementManager domainElementManager = Project.DomainDataSet.DomainElementManager( elementTypeId );
             IUnitizedField unitizedField = ( IUnitizedField )domainElementManager.DomainElementField( "Physical_InvertElevation", "Physical" );
-            double unitizedInvertElev = this.GetUnitizedFieldValue( unitizedField, anodeElement.Id, ProfileUnitType.elevation );
+            double unitizedInvertElev = this.GetUnitizedFieldValue( unitizedField, anodeElement.Id, ProfileUnitType.Elevation );
             return unitizedInvertElev;
 
         }

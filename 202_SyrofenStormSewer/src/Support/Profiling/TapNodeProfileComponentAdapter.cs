@@ -73,11 +73,11 @@ namespace Syrofen.StormSewer.Support.Profiling
             {
                 double lateralDiameter = 0.0;
 
-                IUnitizedField field = (IUnitizedField)(Project.DomainDataSet.FieldManager.DomainElementField("Physical_LateralDiameter", 4, 24));
+                IUnitizedField @field = (IUnitizedField)(Project.DomainDataSet.FieldManager.DomainElementField("Physical_LateralDiameter", 4, 24));
 
                 if (AttachedLateralId != 0)
                 {
-                    lateralDiameter = (double)GetUnitizedFieldValue(field, AttachedLateralId, ProfileUnitType.Station);
+                    lateralDiameter = (double)GetUnitizedFieldValue(@field, AttachedLateralId, ProfileUnitType.Station);
                 }
 
                 if (double.IsNaN(lateralDiameter))
@@ -114,10 +114,10 @@ namespace Syrofen.StormSewer.Support.Profiling
         {
             get
             {
-                IField field = Project.DomainDataSet.FieldManager.DomainElementField(
+                IField @field = Project.DomainDataSet.FieldManager.DomainElementField(
                     "HMITopologyReferenceNodeLinkID", 2, 26);
 
-                int referenceLinkID = (int)field.GetValue(DomainElement.Id);
+                int referenceLinkID = (int)@field.GetValue(DomainElement.Id);
 
                 IField field2 = Project.DomainDataSet.FieldManager.DomainElementField(
                     "HMITopologyStartNodeID", 2, 21);
@@ -192,12 +192,12 @@ namespace Syrofen.StormSewer.Support.Profiling
 
                 if (AttachedLateralId != 0)
                 {
-                    IField field = Project.DomainDataSet.FieldManager.DomainElementField(
+                    IField @field = Project.DomainDataSet.FieldManager.DomainElementField(
                                                             "HMITopologyStartNodeID",
                                                            2,
                                                           24);
 
-                    int startNodeId = (int)field.GetValue(AttachedLateralId);
+                    int startNodeId = (int)@field.GetValue(AttachedLateralId);
 
                     IField setInvertField;
 
@@ -287,7 +287,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                 {
                     int activeScenarioId = Project.DomainDataSet.ScenarioManager.ActiveScenarioID;
                     DataLoaderFactory dataLoaderFactory = new DataLoaderFactory(Project.DomainDataSet, activeScenarioId,
-                                                                            LoaderReadMethod.FileReadOutputFirst);
+                                                                            LoaderReadMethod.All);
 
                     Unit elevUnit = UnitConversionManager.Current.UnitAt(ElevationUnitIndex);
 
@@ -435,12 +435,12 @@ namespace Syrofen.StormSewer.Support.Profiling
             IField setInvertField;
 
 
-            IField field = project.DomainDataSet.FieldManager.DomainElementField(
+            IField @field = project.DomainDataSet.FieldManager.DomainElementField(
                                               "HMITopologyStartNodeID",
                                              2,
                                             24);
 
-            int startNodeId = (int)field.GetValue(lateralId);
+            int startNodeId = (int)@field.GetValue(lateralId);
 
             if (startNodeId == tapId)
             {
@@ -489,7 +489,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                 int activeScenarioId = project.DomainDataSet.ScenarioManager.ActiveScenarioID;
 
                 DataLoaderFactory dataLoaderFactory = new DataLoaderFactory(project.DomainDataSet, activeScenarioId,
-                                                                            LoaderReadMethod.FileReadOutputFirst);
+                                                                            LoaderReadMethod.All);
 
               // Unlike InvertElevation, the fallback stored elevation is used here without any
               // unit conversion.
@@ -502,12 +502,12 @@ namespace Syrofen.StormSewer.Support.Profiling
             double lateralDiameter = 0.0;
             IField setInvertField;
 
-            IField field = project.DomainDataSet.FieldManager.DomainElementField(
+            IField @field = project.DomainDataSet.FieldManager.DomainElementField(
                                             "HMITopologyStartNodeID",
                                            2,
                                           24);
 
-            int startNodeId = (int)field.GetValue(lateralId);
+            int startNodeId = (int)@field.GetValue(lateralId);
 
             if (startNodeId == tapId)
             {

@@ -133,7 +133,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
         protected override IUnitizedField GetHydraulicGradeLineInField()
         {
-            return ResultProfileAdapter.GetHydraulicGradeLineInField(DomainElement.Manager);
+            return ResultProfileAdapter.GetHydraulicGradeLineInField((IDomainElementManager)DomainElement.Manager);
         }
 
         /// <summary>
@@ -170,7 +170,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
                 switch (TankSectionType)
                 {
-                    case TankSectionType.Circular:
+                    case TankSectionType.CircularTankSectionType:
                         if (m_TankDiameterField == null)
                         {
                             m_TankDiameterField = (IUnitizedField)DomainElementManager.DomainElementField("CircularTankSectionType_TankDiameter", "Physical");

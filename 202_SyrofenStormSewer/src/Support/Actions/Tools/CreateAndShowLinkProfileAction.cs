@@ -44,7 +44,7 @@ public class CreateAndShowLinkProfileAction : FeatureTrackingActionBase<bool, IQ
 
       // A lateral sewer cannot be profiled, so the user is warned and the action still reports
       // success.
-      if (ElementTypeID == (int)DomainElementType.LateralSewer)
+      if (ElementTypeID == (int)DomainElementType.LateralLinkElementManager)
       {
          MessageBoxLibrary.ShowWarning(application.UserInterface.OwnerWindow as System.Windows.Forms.IWin32Window,
             TextManager.Current["LateralCanNotInProfile"],

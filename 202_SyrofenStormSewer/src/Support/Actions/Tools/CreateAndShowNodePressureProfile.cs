@@ -76,7 +76,7 @@ public class CreateAndShowNodePressureProfile : FeatureTrackingActionBase<bool, 
       application.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingMark);
       IGraphicalProject project = queryApplicationState.QueryCurrentProject<IGraphicalProject>();
 
-      if (ElementTypeID == (int)DomainElementType.TapNode)
+      if (ElementTypeID == (int)DomainElementType.TapNodeElementManager)
       {
          MessageBoxLibrary.ShowWarning(application.UserInterface.OwnerWindow as IWin32Window,
             TextManager.Current["TapNodeCanNotInProfile"],
@@ -199,7 +199,7 @@ public class CreateAndShowNodePressureProfile : FeatureTrackingActionBase<bool, 
    {
       foreach (int pathID in pathIds)
       {
-         if (dataSet.DomainElementTypeID(pathID) == (int)DomainElementType.LateralSewer)
+         if (dataSet.DomainElementTypeID(pathID) == (int)DomainElementType.LateralLinkElementManager)
          {
             return true;
          }
@@ -288,7 +288,7 @@ public class CreateAndShowNodePressureProfile : FeatureTrackingActionBase<bool, 
    {
       switch ((DomainElementType)project.DomainDataSet.DomainElementTypeID(id))
       {
-         case DomainElementType.Pump:
+         case DomainElementType.PumpElementManager:
          case DomainElementType.Tank:
          case DomainElementType.Well:
          case DomainElementType.InternalOutlet:

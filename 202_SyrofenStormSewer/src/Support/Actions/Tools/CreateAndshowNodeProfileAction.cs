@@ -50,7 +50,7 @@ public class CreateAndshowNodeProfileAction : FeatureTrackingActionBase<bool, IQ
       IGraphicalProject project = queryApplicationState.QueryCurrentProject<IGraphicalProject>();
 
       // Unlike the pressure variant, pipe components are not rejected here.
-      if (ElementTypeID == (int)DomainElementType.TapNode)
+      if (ElementTypeID == (int)DomainElementType.TapNodeElementManager)
       {
          MessageBoxLibrary.ShowWarning(application.UserInterface.OwnerWindow as IWin32Window,
             TextManager.Current["TapNodeCanNotInProfile"],
@@ -112,7 +112,7 @@ public class CreateAndshowNodeProfileAction : FeatureTrackingActionBase<bool, IQ
    {
       foreach (int pathID in pathIds)
       {
-         if (dataSet.DomainElementTypeID(pathID) == (int)DomainElementType.LateralSewer)
+         if (dataSet.DomainElementTypeID(pathID) == (int)DomainElementType.LateralLinkElementManager)
          {
             return true;
          }
