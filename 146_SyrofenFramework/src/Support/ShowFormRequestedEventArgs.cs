@@ -13,6 +13,12 @@ namespace Syrofen.Framework.Support
             m_context = context;
         }
 
+        public ShowFormRequestedEventArgs(ShowFormRequestType showFormRequestType, object context, bool isTemporary)
+            : this(showFormRequestType, context)
+        {
+            m_isTemporary = isTemporary;
+        }
+
         public ShowFormRequestType ShowFormRequestType
         {
             get { return m_showFormRequestType; }
@@ -24,6 +30,15 @@ namespace Syrofen.Framework.Support
         }
 
         private ShowFormRequestType m_showFormRequestType;
+        /// <summary>
+        /// Whether the form shows a temporary element (false unless the request says so).
+        /// </summary>
+        public bool IsTemporary
+        {
+            get { return m_isTemporary; }
+        }
+
         private object m_context;
+        private bool m_isTemporary;
     }
 }

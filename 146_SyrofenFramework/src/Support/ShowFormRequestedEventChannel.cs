@@ -14,5 +14,17 @@ namespace Syrofen.Framework.Support
                 ShowFormRequested(this, new ShowFormRequestedEventArgs(ashowFormRequestType, acontext));
             }
         }
+
+        /// <summary>
+        /// As above, telling the listeners whether the form shows a temporary element (202's profile
+        /// actions: a profile made for one look, not kept in the profile list).
+        /// </summary>
+        public void NotifyShowFormRequested(ShowFormRequestType ashowFormRequestType, object acontext, bool aisTemporary)
+        {
+            if (ShowFormRequested != null)
+            {
+                ShowFormRequested(this, new ShowFormRequestedEventArgs(ashowFormRequestType, acontext, aisTemporary));
+            }
+        }
     }
 }

@@ -69,7 +69,7 @@ public class CreateAndShowLinkProfileAction : FeatureTrackingActionBase<bool, IQ
       IProfileDomainManager profileManager = layout.DomainManager as IProfileDomainManager;
       // The profile runs start node, then the pipe, then stop node. A result of -1 means no
       // profile was created, so the form is not shown.
-      int profileID = profileManager.CreateDomainProfile(new HmIDCollection(sourceID, ElementID, destinationID), project);
+      int profileID = profileManager.CreateDomainProfile(new HmIDCollection(new int[] { sourceID, ElementID, destinationID }), project);
 
       if (profileID != -1)
       {

@@ -58,7 +58,7 @@ public class CreateAndshowNodeProfileAction : FeatureTrackingActionBase<bool, IQ
          return true;
       }
 
-      DrawingQueryType queryType = DrawingQueryType.StormSewerTraceDownstreamPath;
+      DrawingQueryType queryType = DrawingQueryType.TraceDownstream;
       PredefinedQueries queries = (PredefinedQueries)application.FactoryModel.PredefinedQueryWrapper;
       QueryParameter parameter = new QueryParameter("", "", typeof(int), null, "", "", ElementID);
       QueryParameter[] queryParameters = new QueryParameter[] { parameter };
