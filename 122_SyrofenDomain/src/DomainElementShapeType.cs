@@ -444,7 +444,15 @@ namespace Syrofen.Domain
         GVFStructureResult = -16312, GVFSystemFlowResult = -16313,
         // Element kinds the storm-sewer profiles (202: profile builders, profile component adapters, profile canvas, node
         // profile actions) tell apart that no data set here has; numbered away from the others.
-        Pipecomponent = -20201, Component = -20202, Inlet = -20203, Pipe = -20204, Tank = -20205, Well = -20206, InternalOutlet = -20207, GROUPUTILITYPIPE = -20208, STORAGETANK = -20209, HeadwallNode = -20210, CatalogCrossSection = -20211, PrimePump = -20212, XSectionShape = -20213, PondedPump = -20214, Junction = -20215, StormCatchBasin = -20216, StormTransition = -20217, StormInlet = -20218, StormTank = -20219, StormMhole = -20220, StormDfull = -20221, StormTwall = -20222, StormOutfallStructure = -20223, StormManhole = -20224, HmiDataSetTopology = -20225, PondPolygon = -20226, DE_PROFILE_TAP_ELEMENT = -20227, DetentionTapLateralStructure = -20228, DetentionTapMainStructure = -20229, HydraulicStructure = -20230, VFDPump = -20231, SubBasin = -20232, NodeLink = -20233, PondOutflowNode = -20234, OutletTideGate = -20235, Divert = -20236, DirectInflow = -20237, HeadwallOutflow = -20238, AirValveNode = -20239
+        Pipecomponent = -20201, Component = -20202, Inlet = -20203, Pipe = -20204, Tank = -20205, Well = -20206,
+        InternalOutlet = -20207, GROUPUTILITYPIPE = -20208, STORAGETANK = -20209, HeadwallNode = -20210,
+        CatalogCrossSection = -20211, PrimePump = -20212, XSectionShape = -20213, PondedPump = -20214,
+        Junction = -20215, StormCatchBasin = -20216, StormTransition = -20217, StormInlet = -20218, StormTank = -20219,
+        StormMhole = -20220, StormDfull = -20221, StormTwall = -20222, StormOutfallStructure = -20223,
+        StormManhole = -20224, HmiDataSetTopology = -20225, PondPolygon = -20226, DE_PROFILE_TAP_ELEMENT = -20227,
+        DetentionTapLateralStructure = -20228, DetentionTapMainStructure = -20229, HydraulicStructure = -20230,
+        VFDPump = -20231, SubBasin = -20232, NodeLink = -20233, PondOutflowNode = -20234, OutletTideGate = -20235,
+        Divert = -20236, DirectInflow = -20237, HeadwallOutflow = -20238, AirValveNode = -20239
     }
 
 
