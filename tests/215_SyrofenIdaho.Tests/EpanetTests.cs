@@ -125,6 +125,19 @@ namespace Syrofen.Idaho.DataExchange.Tests
         }
 
         [Fact]
+        public void ATankWithAVolumeCurveIsImportedAsAVariableAreaTank()
+        {
+            // T2 names a volume curve (the eighth value of its line); T1 has none.
+            Import(Network.SelectMany(line => line == "T1 850 10 2 20 50 0" ? new[] { line, "T2 860 5 1 15 40 0 VC1" }
+                : line == "C1 1000 200" ? new[] { line, "VC1 0 0", "VC1 15 6000" }
+                : line == "T1 700 200" ? new[] { line, "T2 900 200" } : new[] { line }).ToArray());
+
+            IField section = Field(DomainElementType.IdahoTankElementManager, "TankSection", "Physical");
+            Assert.Equal(0, section.GetValue(Id(DomainElementType.IdahoTankElementManager, "T1")));
+            Assert.Equal(2, section.GetValue(Id(DomainElementType.IdahoTankElementManager, "T2")));
+        }
+
+        [Fact]
         public void AnUnknownSectionIsReportedAndTheRestIsImported()
         {
             List<string> traced = new List<string>();
