@@ -1,4 +1,5 @@
 #region Imports
+using System.Collections;
 
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain;
@@ -18,7 +19,15 @@ namespace Syrofen.Idaho.Exporter.Epanet
 	{
 		private int m_roughnessVal;
 		#region Constructors
-		
+		/// <summary>
+		/// The region held no constructor; this one only forwards its arguments to
+		/// DataTransformationBase (the form a map creates a transformation by), so m_roughnessVal
+		/// keeps its default as the code gives it.
+		/// </summary>
+		public EpanetExRoughnessCoeffDataTransformation(IField field, IDictionary fieldAttributes, DataExchangeBase dataExchange)
+			: base(field, fieldAttributes, dataExchange)
+		{
+		}
 		#endregion
 		#region Public Methods
 
