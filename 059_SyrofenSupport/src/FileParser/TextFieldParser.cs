@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 
 namespace Syrofen.Support.FileParser
@@ -13,6 +14,14 @@ namespace Syrofen.Support.FileParser
     /// Called for each line that could not be read into the fields; set Continue to false to stop.
     /// </summary>
     public delegate void RecordFailedHandler(ref int CurrentLineNumber, string LineText, string ErrorMessage, ref bool Continue);
+
+    /// <summary>
+    /// How the lines of a file hold their fields; the parser reads delimited lines.
+    /// </summary>
+    public enum FileFormat
+    {
+        Delimited
+    }
 
     /// <summary>
     /// One column of a delimited text file: its name, the type its text converts to and the value
@@ -65,6 +74,46 @@ namespace Syrofen.Support.FileParser
         public bool RemoveBlanks { get; set; }
 
         public TextFieldCollection TextFields { get; set; }
+
+        public FileFormat FileFormat { get; set; }
+
+        /// <summary>
+        /// The name ParseToDataTable gives its table.
+        /// </summary>
+        public string TableName { get; set; }
+
+        /// <summary>
+        /// Parses the file into a table with one column per text field (named and typed as the
+        /// field) and one row per line read; lines that fail go to RecordFailed and add no row.
+        /// </summary>
+        public DataTable ParseToDataTable()
+        {
+            DataTable table = new DataTable(TableName);
+            foreach (TextField field in TextFields)
+            {
+                table.Columns.Add(field.Name, Type.GetType("System." + field.TypeCode));
+            }
+
+            RecordFoundHandler addRow = delegate(ref int CurrentLineNumber, TextFieldCollection fields)
+            {
+                DataRow row = table.NewRow();
+                for (int i = 0; i < fields.Count; i++)
+                {
+                    row[i] = fields[i].Value;
+                }
+                table.Rows.Add(row);
+            };
+            RecordFound += addRow;
+            try
+            {
+                ParseFile();
+            }
+            finally
+            {
+                RecordFound -= addRow;
+            }
+            return table;
+        }
 
         /// <summary>
         /// Columns beyond the text fields are ignored; a line with fewer columns, or one whose text

@@ -66,7 +66,7 @@ namespace Syrofen.Calculations.SWMM5
 
             try
             {
-                ICompositeNumericalEngine compositeNumericalEngine = DomainDataSet.NumericalEngine(ModelStrings.NUMERICALENGINE_IXSALIOPRODUCTENGINE) as ICompositeNumericalEngine;
+                ICompositeNumericalEngine compositeNumericalEngine = DomainDataSet.NumericalEngine("IxsalioProductEngine") as ICompositeNumericalEngine;
                 INumericalEngine epaSwmmEngine = compositeNumericalEngine.GetActiveNumericalEngine(DomainDataSet.ScenarioManager.ActiveScenarioID);
 
                 IDictionary<double, int> masterTimeStepMap = null;
@@ -297,8 +297,8 @@ namespace Syrofen.Calculations.SWMM5
                             double time2 = (double)dataTable.Rows[1][TIME_COLUMN_INDEX];
 
                             IScenario activeScenario = DomainDataSet.ScenarioManager.Element(DomainDataSet.ScenarioManager.ActiveScenarioID) as IScenario;
-                            int hydraulicCalcID = activeScenario.CalculationOptionsID(ModelStrings.NUMERICALENGINE_IXSALIOPRODUCTENGINE);
-                            ICalculationOptionsManager swmmOptionManager = DomainDataSet.ScenarioManager.CalculationOptionsManager(ModelStrings.NUMERICALENGINE_IXSALIOPRODUCTENGINE);
+                            int hydraulicCalcID = activeScenario.CalculationOptionsID("IxsalioProductEngine");
+                            ICalculationOptionsManager swmmOptionManager = DomainDataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine");
                             // The output increment is converted from hours to whole seconds, e.g.
                             // 0.25 h gives 900, so it compares with elapsed times in seconds.
                             double outputIncrementSeconds = Math.Round(Unit.Seconds.ConvertFrom(SimulationDurationLibrary.GetOutputIncrement(swmmOptionManager, hydraulicCalcID), Unit.Hours), 0, MidpointRounding.AwayFromZero);
@@ -407,7 +407,7 @@ namespace Syrofen.Calculations.SWMM5
         void AddSurfaceRunoffHydrograph(DataTable dataTable, int elementID, int catchmentID)
         {
             // Controls on a catchment using the Rational runoff method get no hydrograph column.
-            if ((RunoffMethodTypeEnum)RunoffMethodTypeField.GetValue(catchmentID) == RunoffMethodTypeEnum.RationalMethod)
+            if ((RunoffMethodTypeEnum)RunoffMethodTypeField.GetValue(catchmentID) == RunoffMethodTypeEnum.RationalMethodType)
             {
                 return;
             }

@@ -168,7 +168,7 @@ namespace Syrofen.Calculations.SWMM5.Output
                 LIDFileReader.Open();
             }
 
-            var reader = LIDFileReader.GetSectionOfType( OutputSectionType.TimeStep ) as ITimeVariantHeaderFileSectionReader;
+            var reader = LIDFileReader.GetSectionOfType( OutputSectionType.TimeVariantHeader ) as ITimeVariantHeaderFileSectionReader;
 
             if ( reader != null )
             {

@@ -20,11 +20,11 @@ namespace Syrofen.Calculations.SWMM5.Output
 
 				// Sections sit back to back in this order. Each call returns the section's size,
 				// so adding it gives the next section's start offset.
-				currentOffset += CreateAndInitializeSection(OutputSectionType.SummaryInformation, currentOffset);
-				currentOffset += CreateAndInitializeSection(OutputSectionType.ContentsList, currentOffset);
+				currentOffset += CreateAndInitializeSection(OutputSectionType.Header, currentOffset);
+				currentOffset += CreateAndInitializeSection(OutputSectionType.CalculationMessages, currentOffset);
 				currentOffset += CreateAndInitializeSection(OutputSectionType.TimeVariantHeader, currentOffset);
-				currentOffset += CreateAndInitializeTimeVariantSection(OutputSectionType.TimeVariantData, currentOffset);
-				CreateAndInitializeSection(OutputSectionType.FileTrailer, currentOffset);
+				currentOffset += CreateAndInitializeTimeVariantSection(OutputSectionType.TimeVariantResults, currentOffset);
+				CreateAndInitializeSection(OutputSectionType.Footer, currentOffset);
 			}
 			catch
 			{

@@ -13,7 +13,7 @@ namespace Syrofen.Calculations.SWMM5.Output
 		/// <summary>
 		/// The single-unit, over-time and all-unit lookups below read only elements of this type.
 		/// </summary>
-		private const int LidUnitElementTypeID = 701;
+		internal const int LidUnitElementTypeID = 701;
 
 		public LIDResultsFileReader(string filename, IDomainDataSet domainDataSet)
 			: base(filename, domainDataSet)
@@ -32,7 +32,7 @@ namespace Syrofen.Calculations.SWMM5.Output
 			// NaN is returned when the file has no time-variant data section.
 			double lidResult = double.NaN;
 
-			ITimeVariantFileSectionReader variantSectionReader = GetSectionOfType(OutputSectionType.TimeVariantData) as ITimeVariantFileSectionReader;
+			ITimeVariantFileSectionReader variantSectionReader = GetSectionOfType(OutputSectionType.TimeVariantResults) as ITimeVariantFileSectionReader;
 			if (variantSectionReader != null)
 			{
 				lidResult = variantSectionReader.GetValueAt(elementID, LidUnitElementTypeID, timeStepIndex, lidFieldType);
@@ -47,7 +47,7 @@ namespace Syrofen.Calculations.SWMM5.Output
 			// lookups return an empty table.
 			double[] lidResults = null;
 
-			ITimeVariantFileSectionReader variantSectionReader = GetSectionOfType(OutputSectionType.TimeVariantData) as ITimeVariantFileSectionReader;
+			ITimeVariantFileSectionReader variantSectionReader = GetSectionOfType(OutputSectionType.TimeVariantResults) as ITimeVariantFileSectionReader;
 			if (variantSectionReader != null)
 			{
 				lidResults = variantSectionReader.GetValuesOverTime(elementID, LidUnitElementTypeID, lidFieldType);
@@ -72,7 +72,7 @@ namespace Syrofen.Calculations.SWMM5.Output
 
 		public IDictionary GetLIDResultValues(TimeVariantFieldType lidFieldType, int scenarioID, int timeStepIndex)
 		{
-			ITimeVariantFileSectionReader variantSectionReader = GetSectionOfType(OutputSectionType.TimeVariantData) as ITimeVariantFileSectionReader;
+			ITimeVariantFileSectionReader variantSectionReader = GetSectionOfType(OutputSectionType.TimeVariantResults) as ITimeVariantFileSectionReader;
 			if (variantSectionReader != null)
 			{
 				// The collection holds the element type rather than unit IDs, so the lookup covers
@@ -86,7 +86,7 @@ namespace Syrofen.Calculations.SWMM5.Output
 
 		public IDictionary GetLIDResultValuesForElementIDs(TimeVariantFieldType lidFieldType, HmIDCollection elementIDs, int scenarioID, int timeStepIndex)
 		{
-			ITimeVariantFileSectionReader variantSectionReader = GetSectionOfType(OutputSectionType.TimeVariantData) as ITimeVariantFileSectionReader;
+			ITimeVariantFileSectionReader variantSectionReader = GetSectionOfType(OutputSectionType.TimeVariantResults) as ITimeVariantFileSectionReader;
 			if (variantSectionReader != null)
 			{
 				return variantSectionReader.GetValuesForElementIds(elementIDs, timeStepIndex, lidFieldType);

@@ -59,8 +59,8 @@ namespace Syrofen.Calculations.SWMM5.Output
 
                 // The header must be fetched before the graph output, because the graph output is
                 // built around this header's time header.
-                LIDTimeVariantHeaderOutput headerOutput = GetOutputElement(OutputSectionType.SectionLIDResults, header) as LIDTimeVariantHeaderOutput;
-                LIDTimeVariantOutput graphOutput = GetOutputElement(OutputSectionType.SectionLIDGraphs, header) as LIDTimeVariantOutput;
+                LIDTimeVariantHeaderOutput headerOutput = GetOutputElement(OutputSectionType.TimeVariantHeader, header) as LIDTimeVariantHeaderOutput;
+                LIDTimeVariantOutput graphOutput = GetOutputElement(OutputSectionType.TimeVariantResults, header) as LIDTimeVariantOutput;
 
                 Syrofen.Domain.INumericalEngine engine = DomainDataSet.NumericalEngine("SwmmEngine");
                 Syrofen.Domain.IResultDataConnection connection = engine.ResultDataConnection;
@@ -131,16 +131,16 @@ namespace Syrofen.Calculations.SWMM5.Output
                             double[,,] groupTable = new double[group + 1, rowCount + 1, columnCount + 1];
 
                             CalcTableType calcTable = CalcTableType.New();
-                            calcTable.GroupType = FieldType.None;
-                            calcTable.GraphOutput = GraphOutputType.None;
+                            calcTable.GroupType = FieldType.Blank;
+                            calcTable.GraphOutput = GraphOutputType.Curve;
                             calcTable.nRows = rowCount;
-                            calcTable.OwnerType = DataType.Catchment;
+                            calcTable.OwnerType = DataType.LIDResults;
                             calcTable.OwnerLabel = string.Empty;
                             calcTable.OwnerTag = string.Empty;
                             calcTable.nCols = columnCount;
                             // Column types, labels and conversion factors follow the same 1-based
                             // layout, with slot 0 as filler.
-                            calcTable.ColType = new FieldType[] { FieldType.None, FieldType.ElapsedTime, fieldType };
+                            calcTable.ColType = new FieldType[] { FieldType.Blank, FieldType.TimeElapsed, fieldType };
                             calcTable.ColLabel = new string[] { "", "", "" };
                             // Values are stored without unit conversion (factor 1).
                             calcTable.ColConvert = new double[] { double.NaN, 1d, 1d };
@@ -154,7 +154,7 @@ namespace Syrofen.Calculations.SWMM5.Output
                             calcTable.RowStart = 0d;
                             calcTable.RowStep = 0d;
                             calcTable.RowEnd = 0d;
-                            calcTable.RowType = FieldType.ElapsedTime;
+                            calcTable.RowType = FieldType.TimeElapsed;
 
                             for (int row = 1; row <= calcTable.nRows; row++)
                             {
@@ -183,7 +183,7 @@ namespace Syrofen.Calculations.SWMM5.Output
         /// </summary>
         public void AddResults(IHHOutputElement output)
         {
-            ((IHeaderFileSectionWriter)Sections[OutputSectionType.SectionFileHeader]).AddSectionDefinition(output.FileSectionDefinition);
+            ((IHeaderFileSectionWriter)Sections[OutputSectionType.Header]).AddSectionDefinition(output.FileSectionDefinition);
             Sections[output.SectionType].AddOutput(output);
         }
 
@@ -212,11 +212,11 @@ namespace Syrofen.Calculations.SWMM5.Output
                 // graphs, then end-of-file marker.
                 IList<OutputSectionType> sectionOrder = new List<OutputSectionType>
                 {
-                    OutputSectionType.SectionFileHeader,
-                    OutputSectionType.SectionElementHeaders,
-                    OutputSectionType.SectionLIDResults,
-                    OutputSectionType.SectionLIDGraphs,
-                    OutputSectionType.SectionEndOfFile
+                    OutputSectionType.Header,
+                    OutputSectionType.CalculationMessages,
+                    OutputSectionType.TimeVariantHeader,
+                    OutputSectionType.TimeVariantResults,
+                    OutputSectionType.Footer
                 };
                 foreach (OutputSectionType section in sectionOrder)
                     WriteSection(section, writer);
@@ -245,11 +245,11 @@ namespace Syrofen.Calculations.SWMM5.Output
 
         private void CreateFileSections()
         {
-            Sections.Add(OutputSectionType.SectionFileHeader, SectionWriterFactory.NewSection(OutputSectionType.SectionFileHeader));
-            Sections.Add(OutputSectionType.SectionElementHeaders, SectionWriterFactory.NewSection(OutputSectionType.SectionElementHeaders));
-            Sections.Add(OutputSectionType.SectionLIDResults, SectionWriterFactory.NewSection(OutputSectionType.SectionLIDResults));
-            Sections.Add(OutputSectionType.SectionLIDGraphs, SectionWriterFactory.NewSection(OutputSectionType.SectionLIDGraphs));
-            Sections.Add(OutputSectionType.SectionEndOfFile, SectionWriterFactory.NewSection(OutputSectionType.SectionEndOfFile));
+            Sections.Add(OutputSectionType.Header, SectionWriterFactory.NewSection(OutputSectionType.Header));
+            Sections.Add(OutputSectionType.CalculationMessages, SectionWriterFactory.NewSection(OutputSectionType.CalculationMessages));
+            Sections.Add(OutputSectionType.TimeVariantHeader, SectionWriterFactory.NewSection(OutputSectionType.TimeVariantHeader));
+            Sections.Add(OutputSectionType.TimeVariantResults, SectionWriterFactory.NewSection(OutputSectionType.TimeVariantResults));
+            Sections.Add(OutputSectionType.Footer, SectionWriterFactory.NewSection(OutputSectionType.Footer));
         }
 
         private void WriteSection(OutputSectionType sectionType, BinaryWriter writer)
@@ -262,29 +262,29 @@ namespace Syrofen.Calculations.SWMM5.Output
             switch (name)
             {
                 case "LIDResults_Inflow":
-                    return DataType.LIDInflow;
+                    return DataType.BMP_Inflow;
                 case "LIDResults_Evaporation":
-                    return DataType.LIDEvaporation;
+                    return DataType.BMP_Evaporation;
                 case "LIDResults_SurfaceInfiltration":
-                    return DataType.LIDSurfaceInfiltration;
+                    return DataType.BMP_SurfaceInfiltration;
                 case "LIDResults_PavementPerc":
-                    return DataType.LIDPavementPerc;
+                    return DataType.BMP_PavementPerc;
                 case "LIDResults_SoilPerc":
-                    return DataType.LIDSoilPerc;
+                    return DataType.BMPSoilPerc;
                 case "LIDResults_BottomInfiltration":
-                    return DataType.LIDBottomInfiltration;
+                    return DataType.BMP_BottomInfiltration;
                 case "LIDResults_SurfaceRunoff":
-                    return DataType.LIDSurfaceRunoff;
+                    return DataType.BMPSurfaceRunoff;
                 case "LIDResults_DrainOutflow":
-                    return DataType.LIDDrainOutflow;
+                    return DataType.LIDResults_DrainOutflow;
                 case "LIDResults_SurfaceDepth":
-                    return DataType.LIDSurfaceDepth;
+                    return DataType.SurfaceLayerDepth;
                 case "LIDResults_PavementLevel":
-                    return DataType.LIDPavementLevel;
+                    return DataType.PavementLayerWLEV;
                 case "LIDResults_SoilPavementMoisture":
-                    return DataType.LIDSoilPavementMoisture;
+                    return DataType.SoilPavementMoisture;
                 case "LIDResults_StorageDepth":
-                    return DataType.LIDStorageDepth;
+                    return DataType.StorageLayerDepth;
                 default:
                     return DataType.FRMNONE;
             }
@@ -295,33 +295,33 @@ namespace Syrofen.Calculations.SWMM5.Output
             switch (name)
             {
                 case "HmiScenarioResultRecord_ElapsedTime":
-                    return FieldType.ElapsedTime;
+                    return FieldType.TimeElapsed;
                 case "LIDResults_Inflow":
-                    return FieldType.LIDInflow;
+                    return FieldType.Inflow;
                 case "LIDResults_Evaporation":
-                    return FieldType.LIDEvaporation;
+                    return FieldType.Evaporation;
                 case "LIDResults_SurfaceInfiltration":
-                    return FieldType.LIDSurfaceInfiltration;
+                    return FieldType.SurfaceInfiltration;
                 case "LIDResults_PavementPerc":
-                    return FieldType.LIDPavementPerc;
+                    return FieldType.PavementPercolation;
                 case "LIDResults_SoilPerc":
-                    return FieldType.LIDSoilPerc;
+                    return FieldType.SoilPercolation;
                 case "LIDResults_BottomInfiltration":
-                    return FieldType.LIDBottomInfiltration;
+                    return FieldType.BottomInfiltration;
                 case "LIDResults_SurfaceRunoff":
-                    return FieldType.LIDSurfaceRunoff;
+                    return FieldType.SurfaceRunoff;
                 case "LIDResults_DrainOutflow":
-                    return FieldType.LIDDrainOutflow;
+                    return FieldType.DrainOutflow;
                 case "LIDResults_SurfaceDepth":
-                    return FieldType.LIDSurfaceDepth;
+                    return FieldType.SurfaceDepth;
                 case "LIDResults_PavementLevel":
-                    return FieldType.LIDPavementLevel;
+                    return FieldType.PavementLevel;
                 case "LIDResults_SoilPavementMoisture":
-                    return FieldType.LIDSoilPavementMoisture;
+                    return FieldType.SoilPavementMoisture;
                 case "LIDResults_StorageDepth":
-                    return FieldType.LIDStorageDepth;
+                    return FieldType.StorageDepth;
                 default:
-                    return FieldType.None;
+                    return FieldType.Blank;
             }
         }
 
@@ -334,16 +334,16 @@ namespace Syrofen.Calculations.SWMM5.Output
             IHHOutputElement output = GetOutput(section, header);
             if (output == null)
             {
-                if (section == OutputSectionType.SectionLIDResults)
+                if (section == OutputSectionType.TimeVariantHeader)
                 {
                     output = new LIDTimeVariantHeaderOutput(header.GetKey(new object[0]), header.ModelingElementType,
                         header.ElementTypeID, ((IHHElement)header).ID);
                 }
-                else if (section == OutputSectionType.SectionLIDGraphs)
+                else if (section == OutputSectionType.TimeVariantResults)
                 {
                     // Getting the graph output also creates the header output if needed, so the
                     // graph always shares its header's time header.
-                    LIDTimeVariantHeaderOutput headerOutput = (LIDTimeVariantHeaderOutput)GetOutputElement(OutputSectionType.SectionLIDResults, header);
+                    LIDTimeVariantHeaderOutput headerOutput = (LIDTimeVariantHeaderOutput)GetOutputElement(OutputSectionType.TimeVariantHeader, header);
                     output = new LIDTimeVariantOutput(header.GetKey(new object[0]), ((IHHElement)header).ID,
                         headerOutput.TimeVariantHeader, DomainDataSet);
                 }

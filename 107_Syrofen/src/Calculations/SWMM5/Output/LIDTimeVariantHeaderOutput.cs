@@ -33,7 +33,7 @@ namespace Syrofen.Calculations.SWMM5.Output
 
         public override OutputSectionType SectionType
         {
-            get { return OutputSectionType.SectionLIDResults; }
+            get { return OutputSectionType.TimeVariantHeader; }
         }
 
         public ITimeVariantHeader TimeVariantHeader { get; private set; }

@@ -19,7 +19,7 @@ namespace Syrofen.Calculations.SWMM5.Output
     public class LIDTimeVariantOutput : HHOutputElementBase, ITimeVariantOutput
     {
         public LIDTimeVariantOutput(object uid, int id, ITimeVariantHeader header, IDomainDataSet domainDataSet)
-            : base(DataType.LIDTimeData, uid, 2, 2, id)
+            : base(DataType.LIDResults, uid, 2, 2, id)
         {
             Header = header;
             DomainDataSet = domainDataSet;
@@ -29,23 +29,23 @@ namespace Syrofen.Calculations.SWMM5.Output
         }
 
         /// <summary>
-        /// Only the twelve low-impact-development data types are stored; a table of any other type
+        /// Only the twelve low-impact-development data types (the LID report's columns) are stored; a table of any other type
         /// is ignored without error.
         /// </summary>
         public void SaveGraphData(CalcTableType CALCpointer, double[,,] GroupTable)
         {
-            if (CALCpointer.Type == DataType.LIDDrainVolRatio ||
-                CALCpointer.Type == DataType.LIDDrainVolume ||
-                CALCpointer.Type == DataType.LIDSurfVolume ||
-                CALCpointer.Type == DataType.LIDPorVolume ||
-                CALCpointer.Type == DataType.LIDSoilVolume ||
-                CALCpointer.Type == DataType.LIDStorageVolume ||
-                CALCpointer.Type == DataType.LIDInfil ||
-                CALCpointer.Type == DataType.LIDPorEvap ||
-                CALCpointer.Type == DataType.LIDSoilEvap ||
-                CALCpointer.Type == DataType.LIDSurfInfilVol ||
-                CALCpointer.Type == DataType.LIDDrainInfilVol ||
-                CALCpointer.Type == DataType.LIDDrainToGround)
+            if (CALCpointer.Type == DataType.BMP_Inflow ||
+                CALCpointer.Type == DataType.BMP_Evaporation ||
+                CALCpointer.Type == DataType.BMP_SurfaceInfiltration ||
+                CALCpointer.Type == DataType.BMP_PavementPerc ||
+                CALCpointer.Type == DataType.BMPSoilPerc ||
+                CALCpointer.Type == DataType.BMP_BottomInfiltration ||
+                CALCpointer.Type == DataType.BMPSurfaceRunoff ||
+                CALCpointer.Type == DataType.LIDResults_DrainOutflow ||
+                CALCpointer.Type == DataType.SurfaceLayerDepth ||
+                CALCpointer.Type == DataType.PavementLayerWLEV ||
+                CALCpointer.Type == DataType.SoilPavementMoisture ||
+                CALCpointer.Type == DataType.StorageLayerDepth)
             {
                 AddGraphData(CALCpointer, GroupTable);
             }
@@ -53,7 +53,7 @@ namespace Syrofen.Calculations.SWMM5.Output
 
         public override OutputSectionType SectionType
         {
-            get { return OutputSectionType.HydrologicTimeVariant; }
+            get { return OutputSectionType.TimeVariantResults; }
         }
 
         public IDictionary<int, IDictionary<int, IList<OutputHydrograph>>> TimeSeriesMap
@@ -71,57 +71,57 @@ namespace Syrofen.Calculations.SWMM5.Output
         private void AddGraphData(CalcTableType CALCpointer, double[,,] GroupTable)
         {
             OutputHydrograph ohydrograph = null;
-            TimeVariantFieldType timeInt = TimeVariantFieldType.Unknown;
+            TimeVariantFieldType timeInt = TimeVariantFieldType.InvalidOrNotSet;
 
             switch (CALCpointer.Type)
             {
-                case DataType.LIDDrainVolRatio:
-                    timeInt = TimeVariantFieldType.LIDUnitDrainVolRatio;
-                    ohydrograph = ReadLIDTimeData(CALCpointer, GroupTable, TimeSeriesType.LIDUnitDrainVolRatio, timeInt);
+                case DataType.BMP_Inflow:
+                    timeInt = TimeVariantFieldType.LID_TOTAL_INFLOW;
+                    ohydrograph = ReadLIDTimeData(CALCpointer, GroupTable, TimeSeriesType.LID_TOTAL_INFLOW, timeInt);
                     break;
-                case DataType.LIDDrainVolume:
-                    timeInt = TimeVariantFieldType.LIDUnitDrainVolume;
-                    ohydrograph = ReadLIDTimeData(CALCpointer, GroupTable, TimeSeriesType.LIDUnitDrainVolume, timeInt);
+                case DataType.BMP_Evaporation:
+                    timeInt = TimeVariantFieldType.LID_TOTAL_EVAP;
+                    ohydrograph = ReadLIDTimeData(CALCpointer, GroupTable, TimeSeriesType.LID_TOTAL_EVAP, timeInt);
                     break;
-                case DataType.LIDSurfVolume:
-                    timeInt = TimeVariantFieldType.LIDSurfVolume;
-                    ohydrograph = ReadLIDTimeData(CALCpointer, GroupTable, TimeSeriesType.LIDSurfVolume, timeInt);
+                case DataType.BMP_SurfaceInfiltration:
+                    timeInt = TimeVariantFieldType.LID_SURF_INFIL;
+                    ohydrograph = ReadLIDTimeData(CALCpointer, GroupTable, TimeSeriesType.LID_SURF_INFIL, timeInt);
                     break;
-                case DataType.LIDPorVolume:
-                    timeInt = TimeVariantFieldType.LIDPorVolume;
-                    ohydrograph = ReadLIDTimeData(CALCpointer, GroupTable, TimeSeriesType.LIDPorVolume, timeInt);
+                case DataType.BMP_PavementPerc:
+                    timeInt = TimeVariantFieldType.LID_PAVE_PERC;
+                    ohydrograph = ReadLIDTimeData(CALCpointer, GroupTable, TimeSeriesType.LID_PAVE_PERC, timeInt);
                     break;
-                case DataType.LIDSoilVolume:
-                    timeInt = TimeVariantFieldType.LIDSoilVolume;
-                    ohydrograph = ReadLIDTimeData(CALCpointer, GroupTable, TimeSeriesType.LIDSoilVolume, timeInt);
+                case DataType.BMPSoilPerc:
+                    timeInt = TimeVariantFieldType.LID_SOIL_PERC;
+                    ohydrograph = ReadLIDTimeData(CALCpointer, GroupTable, TimeSeriesType.LID_SOIL_PERC, timeInt);
                     break;
-                case DataType.LIDStorageVolume:
-                    timeInt = TimeVariantFieldType.LIDStorageVolume;
-                    ohydrograph = ReadLIDTimeData(CALCpointer, GroupTable, TimeSeriesType.LIDStorageVolume, timeInt);
+                case DataType.BMP_BottomInfiltration:
+                    timeInt = TimeVariantFieldType.LID_STOR_EXFIL;
+                    ohydrograph = ReadLIDTimeData(CALCpointer, GroupTable, TimeSeriesType.LID_STOR_EXFIL, timeInt);
                     break;
-                case DataType.LIDInfil:
-                    timeInt = TimeVariantFieldType.LIDInfil;
-                    ohydrograph = ReadLIDTimeData(CALCpointer, GroupTable, TimeSeriesType.LIDInfil, timeInt);
+                case DataType.BMPSurfaceRunoff:
+                    timeInt = TimeVariantFieldType.LID_SURF_RUNOFF;
+                    ohydrograph = ReadLIDTimeData(CALCpointer, GroupTable, TimeSeriesType.LID_SURF_RUNOFF, timeInt);
                     break;
-                case DataType.LIDPorEvap:
-                    timeInt = TimeVariantFieldType.LIDPorEvap;
-                    ohydrograph = ReadLIDTimeData(CALCpointer, GroupTable, TimeSeriesType.LIDPorEvap, timeInt);
+                case DataType.LIDResults_DrainOutflow:
+                    timeInt = TimeVariantFieldType.LID_DRAIN_OUTFLOW;
+                    ohydrograph = ReadLIDTimeData(CALCpointer, GroupTable, TimeSeriesType.LID_DRAIN_OUTFLOW, timeInt);
                     break;
-                case DataType.LIDSoilEvap:
-                    timeInt = TimeVariantFieldType.LIDSoilEvap;
-                    ohydrograph = ReadLIDTimeData(CALCpointer, GroupTable, TimeSeriesType.LIDSoilEvap, timeInt);
+                case DataType.SurfaceLayerDepth:
+                    timeInt = TimeVariantFieldType.LID_SURF_LEVEL;
+                    ohydrograph = ReadLIDTimeData(CALCpointer, GroupTable, TimeSeriesType.LID_SURF_LEVEL, timeInt);
                     break;
-                case DataType.LIDSurfInfilVol:
-                    timeInt = TimeVariantFieldType.LIDSurfInfilVol;
-                    ohydrograph = ReadLIDTimeData(CALCpointer, GroupTable, TimeSeriesType.LIDSurfInfilVol, timeInt);
+                case DataType.PavementLayerWLEV:
+                    timeInt = TimeVariantFieldType.LID_PAVE_LEVEL;
+                    ohydrograph = ReadLIDTimeData(CALCpointer, GroupTable, TimeSeriesType.LID_PAVE_LEVEL, timeInt);
                     break;
-                case DataType.LIDDrainInfilVol:
-                    timeInt = TimeVariantFieldType.LIDDrainInfilVol;
-                    ohydrograph = ReadLIDTimeData(CALCpointer, GroupTable, TimeSeriesType.LIDDrainInfilVol, timeInt);
+                case DataType.SoilPavementMoisture:
+                    timeInt = TimeVariantFieldType.LID_SOIL_MOIST;
+                    ohydrograph = ReadLIDTimeData(CALCpointer, GroupTable, TimeSeriesType.LID_SOIL_MOIST, timeInt);
                     break;
-                case DataType.LIDDrainToGround:
-                    timeInt = TimeVariantFieldType.LIDDrainToGround;
-                    ohydrograph = ReadLIDTimeData(CALCpointer, GroupTable, TimeSeriesType.LIDDrainToGround, timeInt);
+                case DataType.StorageLayerDepth:
+                    timeInt = TimeVariantFieldType.LID_STOR_LEVEL;
+                    ohydrograph = ReadLIDTimeData(CALCpointer, GroupTable, TimeSeriesType.LID_STOR_LEVEL, timeInt);
                     break;
             }
 
@@ -205,9 +205,10 @@ namespace Syrofen.Calculations.SWMM5.Output
                 }
             }
 
-            // Every series is recorded under the LIDSOIL field type, whatever its data type.
-            Header.AddElementId((int)FieldType.LIDSOIL, CalcTable.ID);
-            Header.AddStatistic((int)FieldType.LIDSOIL, fieldType, new double[] { minQValue, maxQValue });
+            // Every series is recorded under the LID units' element type that the results file
+            // reader looks them up by, whatever its data type.
+            Header.AddElementId(LIDResultsFileReader.LidUnitElementTypeID, CalcTable.ID);
+            Header.AddStatistic(LIDResultsFileReader.LidUnitElementTypeID, fieldType, new double[] { minQValue, maxQValue });
 
             // The zero template is built once from the header and reused for every later table, so
             // the header's start, increment and step count must not change between calls.
@@ -279,18 +280,18 @@ namespace Syrofen.Calculations.SWMM5.Output
             if (!IsHydrographCountValid(element.Value, elementTypeID))
             {
                 IList<TimeSeriesType> expectedLIDTimeSeries = new List<TimeSeriesType>();
-                expectedLIDTimeSeries.Add(TimeSeriesType.LIDUnitDrainVolRatio);
-                expectedLIDTimeSeries.Add(TimeSeriesType.LIDUnitDrainVolume);
-                expectedLIDTimeSeries.Add(TimeSeriesType.LIDSurfVolume);
-                expectedLIDTimeSeries.Add(TimeSeriesType.LIDPorVolume);
-                expectedLIDTimeSeries.Add(TimeSeriesType.LIDSoilVolume);
-                expectedLIDTimeSeries.Add(TimeSeriesType.LIDStorageVolume);
-                expectedLIDTimeSeries.Add(TimeSeriesType.LIDInfil);
-                expectedLIDTimeSeries.Add(TimeSeriesType.LIDPorEvap);
-                expectedLIDTimeSeries.Add(TimeSeriesType.LIDSoilEvap);
-                expectedLIDTimeSeries.Add(TimeSeriesType.LIDSurfInfilVol);
-                expectedLIDTimeSeries.Add(TimeSeriesType.LIDDrainInfilVol);
-                expectedLIDTimeSeries.Add(TimeSeriesType.LIDDrainToGround);
+                expectedLIDTimeSeries.Add(TimeSeriesType.LID_TOTAL_INFLOW);
+                expectedLIDTimeSeries.Add(TimeSeriesType.LID_TOTAL_EVAP);
+                expectedLIDTimeSeries.Add(TimeSeriesType.LID_SURF_INFIL);
+                expectedLIDTimeSeries.Add(TimeSeriesType.LID_PAVE_PERC);
+                expectedLIDTimeSeries.Add(TimeSeriesType.LID_SOIL_PERC);
+                expectedLIDTimeSeries.Add(TimeSeriesType.LID_STOR_EXFIL);
+                expectedLIDTimeSeries.Add(TimeSeriesType.LID_SURF_RUNOFF);
+                expectedLIDTimeSeries.Add(TimeSeriesType.LID_DRAIN_OUTFLOW);
+                expectedLIDTimeSeries.Add(TimeSeriesType.LID_SURF_LEVEL);
+                expectedLIDTimeSeries.Add(TimeSeriesType.LID_PAVE_LEVEL);
+                expectedLIDTimeSeries.Add(TimeSeriesType.LID_SOIL_MOIST);
+                expectedLIDTimeSeries.Add(TimeSeriesType.LID_STOR_LEVEL);
 
                 foreach (TimeSeriesType lidType in expectedLIDTimeSeries)
                 {
@@ -320,8 +321,8 @@ namespace Syrofen.Calculations.SWMM5.Output
 
         /// <summary>
         /// The list is compared position by position against the TimeVariantFieldType values, so
-        /// position j must hold the series whose field type has the value j. This is true only if
-        /// those enum members have values 0 to 11 in the order listed here.
+        /// position j must hold the series whose field type is the j-th LID member; the LID
+        /// members run on from LID_TOTAL_INFLOW in the order listed here.
         /// </summary>
         private void VerifyLIDTimeSeriesOrder(KeyValuePair<int, IList<OutputHydrograph>> element)
         {
@@ -331,76 +332,76 @@ namespace Syrofen.Calculations.SWMM5.Output
 
             for (int j = 0; j < element.Value.Count; j++)
             {
-                switch ((TimeVariantFieldType)j)
+                switch ((TimeVariantFieldType)(j + (int)TimeVariantFieldType.LID_TOTAL_INFLOW))
                 {
-                    case TimeVariantFieldType.LIDUnitDrainVolRatio:
-                        if (element.Value[j].TimeSeriesType != TimeSeriesType.LIDUnitDrainVolRatio)
+                    case TimeVariantFieldType.LID_TOTAL_INFLOW:
+                        if (element.Value[j].TimeSeriesType != TimeSeriesType.LID_TOTAL_INFLOW)
                         {
                             inIncorrectOrder = false;
                         }
                         break;
-                    case TimeVariantFieldType.LIDUnitDrainVolume:
-                        if (element.Value[j].TimeSeriesType != TimeSeriesType.LIDUnitDrainVolume)
+                    case TimeVariantFieldType.LID_TOTAL_EVAP:
+                        if (element.Value[j].TimeSeriesType != TimeSeriesType.LID_TOTAL_EVAP)
                         {
                             inIncorrectOrder = false;
                         }
                         break;
-                    case TimeVariantFieldType.LIDSurfVolume:
-                        if (element.Value[j].TimeSeriesType != TimeSeriesType.LIDSurfVolume)
+                    case TimeVariantFieldType.LID_SURF_INFIL:
+                        if (element.Value[j].TimeSeriesType != TimeSeriesType.LID_SURF_INFIL)
                         {
                             inIncorrectOrder = false;
                         }
                         break;
-                    case TimeVariantFieldType.LIDPorVolume:
-                        if (element.Value[j].TimeSeriesType != TimeSeriesType.LIDPorVolume)
+                    case TimeVariantFieldType.LID_PAVE_PERC:
+                        if (element.Value[j].TimeSeriesType != TimeSeriesType.LID_PAVE_PERC)
                         {
                             inIncorrectOrder = false;
                         }
                         break;
-                    case TimeVariantFieldType.LIDSoilVolume:
-                        if (element.Value[j].TimeSeriesType != TimeSeriesType.LIDSoilVolume)
+                    case TimeVariantFieldType.LID_SOIL_PERC:
+                        if (element.Value[j].TimeSeriesType != TimeSeriesType.LID_SOIL_PERC)
                         {
                             inIncorrectOrder = false;
                         }
                         break;
-                    case TimeVariantFieldType.LIDStorageVolume:
-                        if (element.Value[j].TimeSeriesType != TimeSeriesType.LIDStorageVolume)
+                    case TimeVariantFieldType.LID_STOR_EXFIL:
+                        if (element.Value[j].TimeSeriesType != TimeSeriesType.LID_STOR_EXFIL)
                         {
                             inIncorrectOrder = false;
                         }
                         break;
-                    case TimeVariantFieldType.LIDInfil:
-                        if (element.Value[j].TimeSeriesType != TimeSeriesType.LIDInfil)
+                    case TimeVariantFieldType.LID_SURF_RUNOFF:
+                        if (element.Value[j].TimeSeriesType != TimeSeriesType.LID_SURF_RUNOFF)
                         {
                             inIncorrectOrder = false;
                         }
                         break;
-                    case TimeVariantFieldType.LIDPorEvap:
-                        if (element.Value[j].TimeSeriesType != TimeSeriesType.LIDPorEvap)
+                    case TimeVariantFieldType.LID_DRAIN_OUTFLOW:
+                        if (element.Value[j].TimeSeriesType != TimeSeriesType.LID_DRAIN_OUTFLOW)
                         {
                             inIncorrectOrder = false;
                         }
                         break;
-                    case TimeVariantFieldType.LIDSoilEvap:
-                        if (element.Value[j].TimeSeriesType != TimeSeriesType.LIDSoilEvap)
+                    case TimeVariantFieldType.LID_SURF_LEVEL:
+                        if (element.Value[j].TimeSeriesType != TimeSeriesType.LID_SURF_LEVEL)
                         {
                             inIncorrectOrder = false;
                         }
                         break;
-                    case TimeVariantFieldType.LIDSurfInfilVol:
-                        if (element.Value[j].TimeSeriesType != TimeSeriesType.LIDSurfInfilVol)
+                    case TimeVariantFieldType.LID_PAVE_LEVEL:
+                        if (element.Value[j].TimeSeriesType != TimeSeriesType.LID_PAVE_LEVEL)
                         {
                             inIncorrectOrder = false;
                         }
                         break;
-                    case TimeVariantFieldType.LIDDrainInfilVol:
-                        if (element.Value[j].TimeSeriesType != TimeSeriesType.LIDDrainInfilVol)
+                    case TimeVariantFieldType.LID_SOIL_MOIST:
+                        if (element.Value[j].TimeSeriesType != TimeSeriesType.LID_SOIL_MOIST)
                         {
                             inIncorrectOrder = false;
                         }
                         break;
-                    case TimeVariantFieldType.LIDDrainToGround:
-                        if (element.Value[j].TimeSeriesType != TimeSeriesType.LIDDrainToGround)
+                    case TimeVariantFieldType.LID_STOR_LEVEL:
+                        if (element.Value[j].TimeSeriesType != TimeSeriesType.LID_STOR_LEVEL)
                         {
                             inIncorrectOrder = false;
                         }
@@ -419,18 +420,18 @@ namespace Syrofen.Calculations.SWMM5.Output
                 // from the list becomes a null entry. Any curve of a type not listed here is
                 // dropped.
                 IList<OutputHydrograph> reorderedTimeSeries = new List<OutputHydrograph>(element.Value.Count);
-                reorderedTimeSeries.Add(GetCurve(TimeSeriesType.LIDUnitDrainVolRatio, element.Value));
-                reorderedTimeSeries.Add(GetCurve(TimeSeriesType.LIDUnitDrainVolume, element.Value));
-                reorderedTimeSeries.Add(GetCurve(TimeSeriesType.LIDSurfVolume, element.Value));
-                reorderedTimeSeries.Add(GetCurve(TimeSeriesType.LIDPorVolume, element.Value));
-                reorderedTimeSeries.Add(GetCurve(TimeSeriesType.LIDSoilVolume, element.Value));
-                reorderedTimeSeries.Add(GetCurve(TimeSeriesType.LIDStorageVolume, element.Value));
-                reorderedTimeSeries.Add(GetCurve(TimeSeriesType.LIDInfil, element.Value));
-                reorderedTimeSeries.Add(GetCurve(TimeSeriesType.LIDPorEvap, element.Value));
-                reorderedTimeSeries.Add(GetCurve(TimeSeriesType.LIDSoilEvap, element.Value));
-                reorderedTimeSeries.Add(GetCurve(TimeSeriesType.LIDSurfInfilVol, element.Value));
-                reorderedTimeSeries.Add(GetCurve(TimeSeriesType.LIDDrainInfilVol, element.Value));
-                reorderedTimeSeries.Add(GetCurve(TimeSeriesType.LIDDrainToGround, element.Value));
+                reorderedTimeSeries.Add(GetCurve(TimeSeriesType.LID_TOTAL_INFLOW, element.Value));
+                reorderedTimeSeries.Add(GetCurve(TimeSeriesType.LID_TOTAL_EVAP, element.Value));
+                reorderedTimeSeries.Add(GetCurve(TimeSeriesType.LID_SURF_INFIL, element.Value));
+                reorderedTimeSeries.Add(GetCurve(TimeSeriesType.LID_PAVE_PERC, element.Value));
+                reorderedTimeSeries.Add(GetCurve(TimeSeriesType.LID_SOIL_PERC, element.Value));
+                reorderedTimeSeries.Add(GetCurve(TimeSeriesType.LID_STOR_EXFIL, element.Value));
+                reorderedTimeSeries.Add(GetCurve(TimeSeriesType.LID_SURF_RUNOFF, element.Value));
+                reorderedTimeSeries.Add(GetCurve(TimeSeriesType.LID_DRAIN_OUTFLOW, element.Value));
+                reorderedTimeSeries.Add(GetCurve(TimeSeriesType.LID_SURF_LEVEL, element.Value));
+                reorderedTimeSeries.Add(GetCurve(TimeSeriesType.LID_PAVE_LEVEL, element.Value));
+                reorderedTimeSeries.Add(GetCurve(TimeSeriesType.LID_SOIL_MOIST, element.Value));
+                reorderedTimeSeries.Add(GetCurve(TimeSeriesType.LID_STOR_LEVEL, element.Value));
 
                 // The list is cleared and refilled in place, so the reference held in
                 // TimeSeriesMap sees the new order.
@@ -468,45 +469,45 @@ namespace Syrofen.Calculations.SWMM5.Output
             {
                 for (int index = 0; index < element.Value.Count; index++)
                 {
-                    TimeVariantFieldType timeInt = TimeVariantFieldType.Unknown;
+                    TimeVariantFieldType timeInt = TimeVariantFieldType.InvalidOrNotSet;
 
                     switch (element.Value[index].TimeSeriesType)
                     {
-                        case TimeSeriesType.LIDUnitDrainVolRatio:
-                            timeInt = TimeVariantFieldType.LIDUnitDrainVolRatio;
+                        case TimeSeriesType.LID_TOTAL_INFLOW:
+                            timeInt = TimeVariantFieldType.LID_TOTAL_INFLOW;
                             break;
-                        case TimeSeriesType.LIDUnitDrainVolume:
-                            timeInt = TimeVariantFieldType.LIDUnitDrainVolume;
+                        case TimeSeriesType.LID_TOTAL_EVAP:
+                            timeInt = TimeVariantFieldType.LID_TOTAL_EVAP;
                             break;
-                        case TimeSeriesType.LIDSurfVolume:
-                            timeInt = TimeVariantFieldType.LIDSurfVolume;
+                        case TimeSeriesType.LID_SURF_INFIL:
+                            timeInt = TimeVariantFieldType.LID_SURF_INFIL;
                             break;
-                        case TimeSeriesType.LIDPorVolume:
-                            timeInt = TimeVariantFieldType.LIDPorVolume;
+                        case TimeSeriesType.LID_PAVE_PERC:
+                            timeInt = TimeVariantFieldType.LID_PAVE_PERC;
                             break;
-                        case TimeSeriesType.LIDSoilVolume:
-                            timeInt = TimeVariantFieldType.LIDSoilVolume;
+                        case TimeSeriesType.LID_SOIL_PERC:
+                            timeInt = TimeVariantFieldType.LID_SOIL_PERC;
                             break;
-                        case TimeSeriesType.LIDStorageVolume:
-                            timeInt = TimeVariantFieldType.LIDStorageVolume;
+                        case TimeSeriesType.LID_STOR_EXFIL:
+                            timeInt = TimeVariantFieldType.LID_STOR_EXFIL;
                             break;
-                        case TimeSeriesType.LIDInfil:
-                            timeInt = TimeVariantFieldType.LIDInfil;
+                        case TimeSeriesType.LID_SURF_RUNOFF:
+                            timeInt = TimeVariantFieldType.LID_SURF_RUNOFF;
                             break;
-                        case TimeSeriesType.LIDPorEvap:
-                            timeInt = TimeVariantFieldType.LIDPorEvap;
+                        case TimeSeriesType.LID_DRAIN_OUTFLOW:
+                            timeInt = TimeVariantFieldType.LID_DRAIN_OUTFLOW;
                             break;
-                        case TimeSeriesType.LIDSoilEvap:
-                            timeInt = TimeVariantFieldType.LIDSoilEvap;
+                        case TimeSeriesType.LID_SURF_LEVEL:
+                            timeInt = TimeVariantFieldType.LID_SURF_LEVEL;
                             break;
-                        case TimeSeriesType.LIDSurfInfilVol:
-                            timeInt = TimeVariantFieldType.LIDSurfInfilVol;
+                        case TimeSeriesType.LID_PAVE_LEVEL:
+                            timeInt = TimeVariantFieldType.LID_PAVE_LEVEL;
                             break;
-                        case TimeSeriesType.LIDDrainInfilVol:
-                            timeInt = TimeVariantFieldType.LIDDrainInfilVol;
+                        case TimeSeriesType.LID_SOIL_MOIST:
+                            timeInt = TimeVariantFieldType.LID_SOIL_MOIST;
                             break;
-                        case TimeSeriesType.LIDDrainToGround:
-                            timeInt = TimeVariantFieldType.LIDDrainToGround;
+                        case TimeSeriesType.LID_STOR_LEVEL:
+                            timeInt = TimeVariantFieldType.LID_STOR_LEVEL;
                             break;
                     }
 
