@@ -74,7 +74,7 @@ namespace Syrofen.SwmmInputBuilder
 
         protected override AlternativeType AltType
         {
-            get { return AlternativeType.Sanitary; }
+            get { return AlternativeType.SanitaryLoadingAlternative; }
         }
 
         protected override string LoadList

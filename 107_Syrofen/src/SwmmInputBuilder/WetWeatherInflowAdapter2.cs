@@ -449,7 +449,7 @@ namespace Syrofen.SwmmInputBuilder
 
         protected override AlternativeType AltType
         {
-            get { return AlternativeType.WetWeather; }
+            get { return AlternativeType.InfiltrationAndInflowAlternative; }
         }
 
         protected override string LoadList
@@ -502,10 +502,10 @@ namespace Syrofen.SwmmInputBuilder
             IScenario activeScenario = (IScenario)DomainDataSet.ScenarioManager.Element(activeScenarioID);
             // The storm is chosen by the alternative of the active scenario, so changing scenarios
             // changes the rainfall that is used.
-            int alternativeID = activeScenario.AlternativeID((int)AlternativeType.IDFCurveStormEvent);
+            int alternativeID = activeScenario.AlternativeID((int)AlternativeType.RainfallRunoffAlternative);
 
 
-            IField systemStormEventIDField = DomainDataSet.FieldManager.SystemRecordField("SystemStormEventID", (int)AlternativeType.IDFCurveStormEvent);
+            IField systemStormEventIDField = DomainDataSet.FieldManager.SystemRecordField("SystemStormEventID", (int)AlternativeType.RainfallRunoffAlternative);
             object systemStormEventID = systemStormEventIDField.GetValue(alternativeID);
 
             if (systemStormEventID != null)

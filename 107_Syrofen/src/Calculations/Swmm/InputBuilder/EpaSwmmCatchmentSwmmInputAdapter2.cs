@@ -310,61 +310,61 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
         private void InitializeMaps() {
             DataManager manager = new DataManager();
 
-            manager.AddEntry("RunoffMethodType", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
-            manager.AddEntry("Hydrologic_OutflowNode", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false,
+            manager.AddEntry("RunoffMethodType", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
+            manager.AddEntry("Hydrologic_OutflowNode", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false,
                                 DataChunkletType.Bulk, MessageKeys.FieldNotBlank);
-            manager.AddEntry("Hydrologic_UseScaledArea", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
-            manager.AddEntry("Hydrologic_Area", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+            manager.AddEntry("Hydrologic_UseScaledArea", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
+            manager.AddEntry("Hydrologic_Area", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
 
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_CharacteristicWidth", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_CharacteristicWidth", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative,
                                 false, DataChunkletType.Bulk, MessageKeys.FieldNotNegative, 0.0);
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_Slope", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_Slope", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative,
                                 false, DataChunkletType.Bulk, MessageKeys.FieldNotNegative, 0.0);
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_ManningsNImpervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_ManningsNImpervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative,
                                 false, DataChunkletType.Bulk, MessageKeys.FieldNotNegative, 0.0);
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_ManningsNPervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_ManningsNPervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative,
                                 false, DataChunkletType.Bulk, MessageKeys.FieldNotNegative, 0.0);
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_DepressionStorageImpervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_DepressionStorageImpervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative,
                                 false, DataChunkletType.Bulk, MessageKeys.FieldNotNegative, 0.0);
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_DepressionStoragePervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_DepressionStoragePervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative,
                                 false, DataChunkletType.Bulk, MessageKeys.FieldNotNegative, 0.0);
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_ZeroPercentImpervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_ZeroPercentImpervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative,
                                 false, DataChunkletType.Bulk, MessageKeys.PercentageOutOfRange, 0.0);
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_PercentImpervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_PercentImpervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative,
                                 false, DataChunkletType.Bulk, MessageKeys.PercentageOutOfRange, 0.0);
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_PercentRouted", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_PercentRouted", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative,
                                 false, DataChunkletType.Bulk, MessageKeys.PercentageOutOfRange, 0.0);
 
-            manager.AddEntry("SubareaRouting", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
-            manager.AddEntry("LossMethodType", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+            manager.AddEntry("SubareaRouting", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
+            manager.AddEntry("LossMethodType", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
 
             switch (_GlobalLossMethod) {
                 case LossMethodTypeEnum.SCS:
-                    manager.AddEntry("ScsCnType_CN", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false,
+                    manager.AddEntry("ScsCnType_CN", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false,
                                         DataChunkletType.Bulk, MessageKeys.FieldGreaterThanZero);
-                    manager.AddEntry("LossMethodType_DryingTime", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false,
+                    manager.AddEntry("LossMethodType_DryingTime", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false,
                                         DataChunkletType.Bulk, MessageKeys.FieldGreaterThanZero);
                     break;
                 case LossMethodTypeEnum.GreenAmpt:
-                    manager.AddEntry("GreenAndAmptType_CapillarySuction", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false,
+                    manager.AddEntry("GreenAndAmptType_CapillarySuction", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false,
                                         DataChunkletType.Bulk, MessageKeys.FieldGreaterThanZero);
-                    manager.AddEntry("GreenAndAmptType_Ks", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
-                    manager.AddEntry("GreenAndAmptType_MoistureDeficit", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+                    manager.AddEntry("GreenAndAmptType_Ks", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
+                    manager.AddEntry("GreenAndAmptType_MoistureDeficit", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
                     break;
                 case LossMethodTypeEnum.Horton:
-                    manager.AddEntryWithDefault("GenericHortonType_fc", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk, 0.0);
-                    manager.AddEntryWithDefault("GenericHortonType_fo", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk, 0.0);
-                    manager.AddEntryWithDefault("GenericHortonType_K", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk, 0.0);
-                    manager.AddEntryWithDefault("LossMethodType_DryingTime", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk, 0.0);
-                    manager.AddEntryWithDefault("GenericHortonType_MaxVolume", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk, 0.0);
+                    manager.AddEntryWithDefault("GenericHortonType_fc", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk, 0.0);
+                    manager.AddEntryWithDefault("GenericHortonType_fo", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk, 0.0);
+                    manager.AddEntryWithDefault("GenericHortonType_K", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk, 0.0);
+                    manager.AddEntryWithDefault("LossMethodType_DryingTime", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk, 0.0);
+                    manager.AddEntryWithDefault("GenericHortonType_MaxVolume", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk, 0.0);
                     break;
             }
 
-            manager.AddEntry("Hydrologic_ApplyGroundWater", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+            manager.AddEntry("Hydrologic_ApplyGroundWater", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
 
             _CatchmentDataChunk = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(manager,
                                                                                       DomainElementTypeEnum.CatchmentElementManager,
-                                                                                      AlternativeTypeEnum.Input);
+                                                                                      AlternativeTypeEnum.HydrologicAlternative);
 
             manager.Reset();
             manager.AddEntry("HMIGeometryScaledArea", DomainElementTypeEnum.Polygon, AlternativeType.HmiDataSetGeometryAlternative, true, DataChunkletType.Bulk);
@@ -380,18 +380,18 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
             SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementTypeEnum.CatchmentElementManager, AlternativeType.RainfallRunoffAlternative, _CatchmentDataChunk);
 
             manager.Reset();
-            manager.AddEntry("LandUsesCollectionCount", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
-            manager.AddEntry("InitialBuildupCollectionCount", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
-            manager.AddEntry("WaterQuality_CurbLength", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
-            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.OutputAlternativeB, _CatchmentDataChunk);
+            manager.AddEntry("LandUsesCollectionCount", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.WaterQualityAlternative, false, DataChunkletType.Bulk);
+            manager.AddEntry("InitialBuildupCollectionCount", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.WaterQualityAlternative, false, DataChunkletType.Bulk);
+            manager.AddEntry("WaterQuality_CurbLength", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.WaterQualityAlternative, false, DataChunkletType.Bulk);
+            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.WaterQualityAlternative, _CatchmentDataChunk);
 
             manager.Reset();
-            manager.AddEntry("LandUsesCollection", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Individual);
-            manager.AddEntry("InitialBuildupCollection", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Individual);
+            manager.AddEntry("LandUsesCollection", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.WaterQualityAlternative, false, DataChunkletType.Individual);
+            manager.AddEntry("InitialBuildupCollection", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.WaterQualityAlternative, false, DataChunkletType.Individual);
             SwmmDataHelper.Instance.ApplyToDataChunk(manager, _CatchmentDataChunk);
 
             manager.Reset();
-            manager.AddEntry("InflowListCount", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Inflow, true, DataChunkletType.Bulk);
+            manager.AddEntry("InflowListCount", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.InfiltrationAndInflowAlternative, true, DataChunkletType.Bulk);
             SwmmDataHelper.Instance.ApplyToDataChunk(manager, _CatchmentDataChunk);
         }
 
@@ -1037,7 +1037,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
                 // The buildup collection is read through the field manager here, not through the
                 // InitialBuildupCollection entry loaded into the data chunk.
                 var polutantAndBuildupFieldCollection = DynamicDomainDataSet.FieldManager.DomainElementField("InitialBuildupCollection",
-                                                                (int)AlternativeTypeEnum.OutputAlternativeB, (int)DomainElementTypeEnum.CatchmentElementManager);
+                                                                (int)AlternativeTypeEnum.WaterQualityAlternative, (int)DomainElementTypeEnum.CatchmentElementManager);
 
                 var buildup = (ICollectionFieldListManager)polutantAndBuildupFieldCollection.GetValue(IDomainElement.Id);
 
@@ -1194,7 +1194,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
         /// Any unit system other than base US is treated as SI for flow.
         /// </summary>
         private UnitConversionManager.UnitIndex FlowUnitForUnitSystem(UnitConversionManager.UnitSystemIndex unitSystem) {
-            return unitSystem == UnitConversionManager.UnitSystemIndex.baseUS ? UnitConversionManager.UnitIndex.BaseUS_Flow : UnitConversionManager.UnitIndex.BaseSI_Flow;
+            return unitSystem == UnitConversionManager.UnitSystemIndex.UsCustomary ? UnitConversionManager.UnitIndex.BaseUS_Flow : UnitConversionManager.UnitIndex.BaseSI_Flow;
         }
 
         /// <summary>
@@ -1230,63 +1230,63 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
             DataManager manager = new DataManager();
 
             manager.AddEntry("Hydrologic_GwHcbUseReceivingNodeInvert", DomainElementTypeEnum.CatchmentElementManager,
-                                AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                                AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
             manager.AddEntry("Hydrologic_GwBottomElevationUseAquiferData", DomainElementTypeEnum.CatchmentElementManager,
-                                AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                                AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
             manager.AddEntry("Hydrologic_GwWaterTableElevationUseAquiferData", DomainElementTypeEnum.CatchmentElementManager,
-                                AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                                AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
             manager.AddEntry("Hydrologic_GwUnsatZoneMoistureUseAquiferData", DomainElementTypeEnum.CatchmentElementManager,
-                                AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                                AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
 
-            manager.AddEntry("Hydrologic_FixedSurfWaterDepth",DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+            manager.AddEntry("Hydrologic_FixedSurfWaterDepth",DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
 
             manager.AddEntry("Hydrologic_GroundwaterFlowCoefficient", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
             manager.AddEntry("Hydrologic_GroundwaterFlowExponent", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
             manager.AddEntry("Hydrologic_SurfWaterFlowCoefficient", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
             manager.AddEntry("Hydrologic_SurfWaterFlowExponent", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
             manager.AddEntry("Hydrologic_SurfGwInteractionCoeff", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
 
 
             manager.AddEntry("Hydrologic_SurfaceElevation", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
 
             manager.AddEntry("Hydrologic_GwChannelBottomHeight", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
             manager.AddEntry("Hydrologic_GwBottomElevation", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
             manager.AddEntry("Hydrologic_GwWaterTableElevation", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
             manager.AddEntry("Hydrologic_GwUnsatZoneMoisture", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
 
-            manager.AddEntry("Hydrologic_AquiferName", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
+            manager.AddEntry("Hydrologic_AquiferName", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative,
                                 false, DataChunkletType.Bulk, MessageKeys.FieldNotBlank);
 
             manager.AddEntry("Hydrologic_ReceivingNode", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.Input, false, DataChunkletType.Bulk, MessageKeys.FieldNotBlank);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.FieldNotBlank);
 
             manager.AddEntry("Hydrologic_GwEquationUnitSystem", DomainElementTypeEnum.CatchmentElementManager,
-                                AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+                                AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
 
             manager.AddEntry("Hydrologic_ApplyGwDeepwaterEqn", DomainElementTypeEnum.CatchmentElementManager,
-                                AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+                                AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
             manager.AddEntry("CustomGwDeepwaterEqn", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
 
             manager.AddEntry("Hydrologic_ApplyGwLateralEqn", DomainElementTypeEnum.CatchmentElementManager,
-                                AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+                                AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
             manager.AddEntry("CustomGwLateralEqn", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
 
 
             _CatchmentGroundwaterDataChunk = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(manager,
                                                                                                  DomainElementTypeEnum.CatchmentElementManager,
-                                                                                                 AlternativeTypeEnum.Input);
+                                                                                                 AlternativeTypeEnum.HydrologicAlternative);
         }
 
         #endregion ground water related set up

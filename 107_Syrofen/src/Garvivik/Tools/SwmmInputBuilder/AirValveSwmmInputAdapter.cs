@@ -42,11 +42,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		void InitializeFields()
 		{
 			SwmmDataHelper.DataManager dataManager = new SwmmDataHelper.DataManager();
-			dataManager.AddEntry( "Physical_AirValveElevation", DomainElementType.AirValveElementManager, AlternativeType.Existing, false, DataChunkletType.Bulk );
-			dataManager.AddEntry( "Physical_GroundElevation", DomainElementType.AirValveElementManager, AlternativeType.Existing, false, DataChunkletType.Bulk );
+			dataManager.AddEntry( "Physical_AirValveElevation", DomainElementType.AirValveElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk );
+			dataManager.AddEntry( "Physical_GroundElevation", DomainElementType.AirValveElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk );
 			// The geometry comes from the Direct alternative, while the elevations come from
 			// Existing.
-			dataManager.AddEntry( "HMIGeometry", DomainElementType.AirValveElementManager, AlternativeType.Direct, false, DataChunkletType.Bulk );
+			dataManager.AddEntry( "HMIGeometry", DomainElementType.AirValveElementManager, AlternativeType.HmiDataSetGeometryAlternative, false, DataChunkletType.Bulk );
 
 			_AirValveDataChunk = SwmmDataHelper.Instance.GetDataChunk( dataManager );
 		}

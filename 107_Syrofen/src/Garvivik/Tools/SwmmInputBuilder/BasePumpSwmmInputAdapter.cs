@@ -78,7 +78,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       manager.AddEntry("HMITopologyDownstreamLinkID", DomainElementType.DomainParentship, AlternativeType.HMIDataSetTopologyAlternative, false, DataChunkletType.Bulk, MessageKeys.SwmmPumpDownstreamLinkIDInvalid);
       manager.AddEntry("HMIGeometry", DomainElementType.DomainParentship, AlternativeType.HmiDataSetGeometryAlternative, false, DataChunkletType.Bulk);
       manager.AddEntry("Physical_InvertElevation", DomainElementType.DomainParentship, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
-      manager.AddEntry("PumpStatus", DomainElementType.DomainParentship, AlternativeType.InitialSettings, true, DataChunkletType.Bulk);
+      manager.AddEntry("PumpStatus", DomainElementType.DomainParentship, AlternativeType.InitialSettingsAlternative, true, DataChunkletType.Bulk);
       manager.AddEntry(this.PumpDefinitionIDLabel, this.PumpType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
 
       // our exporter manager will manage our data chunk

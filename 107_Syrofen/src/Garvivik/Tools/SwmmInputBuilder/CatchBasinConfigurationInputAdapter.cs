@@ -55,43 +55,43 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             manager.AddEntry("Physical_InvertElevation",
                                         DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.BaseMaster,
+                                        AlternativeType.PhysicalAlternative,
                                         true, DataChunkletType.Bulk);
 
             manager.AddEntry("Physical_GroundElevation",
                                          DomainElementType.CatchBasinElementManager,
-                                         AlternativeType.BaseMaster,
+                                         AlternativeType.PhysicalAlternative,
                                          true, DataChunkletType.Bulk);
 
             manager.AddEntry("Physical_SetRimToGroundElevation",
                                         DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.BaseMaster,
+                                        AlternativeType.PhysicalAlternative,
                                         true, DataChunkletType.Bulk);
 
             manager.AddEntry("Physical_RimElevation",
                                         DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.BaseMaster,
+                                        AlternativeType.PhysicalAlternative,
                                         false, DataChunkletType.Individual);
 
             manager.AddEntry("SurfaceStorageType",
                                         DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.BaseMaster,
+                                        AlternativeType.PhysicalAlternative,
                                         false, DataChunkletType.Individual,
                                         MessageKeys.OutletOptionCatchbasinDesignatoinCalculationRequired);
 
             manager.AddEntry("SurfaceConstantAreaType_SurfaceConstantArea",
                                         DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.BaseMaster,
+                                        AlternativeType.PhysicalAlternative,
                                         false, DataChunkletType.Individual,
                                         MessageKeys.CatchBasinConstantAreaTypeSurfaceConstantAreaMissing);
 
             manager.AddEntry("InitialSettings_InitialDepth", DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.InitialSettings,
+                                        AlternativeType.InitialSettingsAlternative,
                                         true, DataChunkletType.Bulk);
 
             manager.AddEntry("Physical_MaximumGutterDepth",
                             DomainElementType.CatchBasinElementManager,
-                            AlternativeType.BaseMaster,
+                            AlternativeType.PhysicalAlternative,
                             false, DataChunkletType.Individual);
 
             _PhysicalDataChunk = SwmmDataHelper.Instance.GetDataChunk(manager);

@@ -276,43 +276,43 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             DataManager inletDataManager = new DataManager();
             inletDataManager.AddEntry("InletType",
                                         DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.BaseMaster,
+                                        AlternativeType.PhysicalAlternative,
                                         true,
                                         DataChunkletType.Bulk);
 
             inletDataManager.AddEntry("Physical_InvertElevation",
                                         DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.BaseMaster,
+                                        AlternativeType.PhysicalAlternative,
                                         true,
                                         DataChunkletType.Bulk);
 
             inletDataManager.AddEntry("Physical_RimElevation",
                                         DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.BaseMaster,
+                                        AlternativeType.PhysicalAlternative,
                                         true,
                                         DataChunkletType.Bulk);
 
             inletDataManager.AddEntry("Physical_GroundElevation",
                                         DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.BaseMaster,
+                                        AlternativeType.PhysicalAlternative,
                                         true,
                                         DataChunkletType.Bulk);
 
             inletDataManager.AddEntry("Physical_SetRimToGroundElevation",
                                         DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.BaseMaster,
+                                        AlternativeType.PhysicalAlternative,
                                         true,
                                         DataChunkletType.Bulk);
 
             inletDataManager.AddEntry("InletLocation",
                                         DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.BaseMaster,
+                                        AlternativeType.PhysicalAlternative,
                                         true,
                                         DataChunkletType.Individual);
 
             inletDataManager.AddEntry("CatalogInletType_InletID",
                                         DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.BaseMaster,
+                                        AlternativeType.PhysicalAlternative,
                                         true,
                                         DataChunkletType.Individual,
                                         MessageKeys.Ignore);

@@ -67,7 +67,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             DataManager linkDataManager = new DataManager();
             linkDataManager.AddEntry("InitialSettings_InitialFlow",
-                 DomainElementType.BaseLinkElementManager, AlternativeType.InitialSettings,
+                 DomainElementType.BaseLinkElementManager, AlternativeType.InitialSettingsAlternative,
                  true, DataChunkletType.Bulk);
 
             // Initial flow is read for the general Link type rather than this adapter's own

@@ -68,9 +68,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		private void InitializeHeadwallDataChunk()
 		{
 			DataManager manager = new DataManager();
-			// Headwalls are read from the Flow alternative, one element at a time, and a missing
+			// Headwalls are read from the Physical alternative, one element at a time, and a missing
 			// value is reported against the culvert code property label.
-			manager.AddEntry(SolleliaProperties.PhysicalInletDescription, DomainElementType.HeadWall, AlternativeType.Flow, false, DataChunkletType.Individual, MessageKeys.PropertyLabel_CulvertCode);
+			manager.AddEntry(SolleliaProperties.PhysicalInletDescription, DomainElementType.HeadWall, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.PropertyLabel_CulvertCode);
 
 			_HeadwallDataChunk = SwmmDataHelper.Instance.GetDataChunk(manager);
 		}

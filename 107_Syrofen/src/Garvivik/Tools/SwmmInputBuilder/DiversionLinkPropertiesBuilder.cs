@@ -32,17 +32,17 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     private void InitializeDiversionDatachunks()
     {
       SwmmDataHelper.DataManager _dataManager = new SwmmDataHelper.DataManager();
-      _dataManager.AddEntry("ConduitShape", DomainElementType.ConduitElementManager, AlternativeType.None, false, DataChunkletType.Individual);
-      _dataManager.AddEntry("HMIActiveTopologyIsActive", DomainElementType.ConduitElementManager, AlternativeType.Active, false, DataChunkletType.Individual);
+      _dataManager.AddEntry("ConduitShape", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+      _dataManager.AddEntry("HMIActiveTopologyIsActive", DomainElementType.ConduitElementManager, AlternativeType.HMIActiveTopologyAlternative, false, DataChunkletType.Individual);
       _dataManager.AddEntry("HMITopologyStartNodeID", DomainElementType.ConduitElementManager, AlternativeType.HMIDataSetTopologyAlternative, false, DataChunkletType.Individual);
-      _dataManager.AddEntry("Physical_HasStartControlStructure", DomainElementType.ConduitElementManager, AlternativeType.None, false, DataChunkletType.Individual);
-      _dataManager.AddEntry("Physical_StartControlStructureID", DomainElementType.ConduitElementManager, AlternativeType.None, false, DataChunkletType.Individual);
-      _dataManager.AddEntry("DiversionType", DomainElementType.ConduitElementManager, AlternativeType.None, false, DataChunkletType.Individual);
-      _dataManager.AddEntry("CutoffType_CutoffFlow", DomainElementType.ConduitElementManager, AlternativeType.None, false, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.DiversionLink_Cutoff_InvalidProperty_Invalid);
-      _dataManager.AddEntry("PseudoWeirType_MinimumFlow", DomainElementType.ConduitElementManager, AlternativeType.None, false, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.DiversionLink_Weir_InvalidProperty_Invalid);
-      _dataManager.AddEntry("PseudoWeirType_MaximumDepth", DomainElementType.ConduitElementManager, AlternativeType.None, false, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.DiversionLink_Weir_InvalidProperty_Invalid);
-      _dataManager.AddEntry("PseudoWeirType_WeirCoefficient", DomainElementType.ConduitElementManager, AlternativeType.None, false, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.DiversionLink_Weir_InvalidProperty_Invalid); 
-      _dataManager.AddEntry("PseudoWeirType_WeirLength", DomainElementType.ConduitElementManager, AlternativeType.None, false, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.DiversionLink_Weir_InvalidProperty_Invalid); 
+      _dataManager.AddEntry("Physical_HasStartControlStructure", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+      _dataManager.AddEntry("Physical_StartControlStructureID", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+      _dataManager.AddEntry("DiversionType", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+      _dataManager.AddEntry("CutoffType_CutoffFlow", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.DiversionLink_Cutoff_InvalidProperty_Invalid);
+      _dataManager.AddEntry("PseudoWeirType_MinimumFlow", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.DiversionLink_Weir_InvalidProperty_Invalid);
+      _dataManager.AddEntry("PseudoWeirType_MaximumDepth", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.DiversionLink_Weir_InvalidProperty_Invalid);
+      _dataManager.AddEntry("PseudoWeirType_WeirCoefficient", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.DiversionLink_Weir_InvalidProperty_Invalid); 
+      _dataManager.AddEntry("PseudoWeirType_WeirLength", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.DiversionLink_Weir_InvalidProperty_Invalid); 
       _DiversionDataChunk = SwmmDataHelper.Instance.GetDataChunk(_dataManager);
     }
 
@@ -77,7 +77,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     private void InitializeConduitWithDiversionIDs()
     {
       // Selects conduits whose Physical_IsDivertedLink flag equals true, with no sorting.
-      IField boolField = _DataSet.FieldManager.DomainElementField("Physical_IsDivertedLink", (int)AlternativeType.None, (int)DomainElementType.ConduitElementManager);
+      IField boolField = _DataSet.FieldManager.DomainElementField("Physical_IsDivertedLink", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager);
       FilterContext isDivertedLinkFilterContext = new FilterContext(boolField, ComparisonOperator.EqualTo, true);
       FilterContextCollection filterChildNc = new FilterContextCollection(1);
       filterChildNc.Add(isDivertedLinkFilterContext);

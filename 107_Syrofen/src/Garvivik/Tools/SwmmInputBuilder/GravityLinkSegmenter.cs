@@ -84,11 +84,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     _GarvivikBuilder.Conduits.Add(-1);
                 }
                 SwmmInputRow conduitInputRow = _ConduitInputSection.NewInputRow();
-                conduitInputRow.SetValue(SwmmConduitInputSection.ConduitInputFields.Name, conduitString);
+                conduitInputRow.SetValue(SwmmConduitInputSection.NAME, conduitString);
                 _CurrentConduitRows[i] = conduitInputRow;
 
                 SwmmInputRow conduitCxRow = _CxInputSection.NewInputRow();
-                conduitCxRow.SetValue(SwmmXSectionInputSection.XSectionInputFields.Link, conduitString);
+                conduitCxRow.SetValue(SwmmXSectionInputSection.LINK, conduitString);
                 _CurrentConduitCxRows[i] = conduitCxRow;
 
                 // Row 0 becomes the template, so it has to be filled with the conduit's own
@@ -117,8 +117,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 TapNode currentTap = _CurrentTaps[i];
                 SwmmInputRow conduitRow = _CurrentConduitRows[i];
 
-                conduitRow.SetValue(SwmmConduitInputSection.ConduitInputFields.InletNode, currentTap.Label);
-                conduitRow.SetValue(SwmmConduitInputSection.ConduitInputFields.OutletNode, lastLabel);
+                conduitRow.SetValue(SwmmConduitInputSection.INLET_NODE, currentTap.Label);
+                conduitRow.SetValue(SwmmConduitInputSection.OUTLET_NODE, lastLabel);
 
                 lastLabel = currentTap.Label;
             }
@@ -126,8 +126,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // This assumes at least one tap; with none, lastLabel is the stop label and the single
             // piece spans start to stop.
             SwmmInputRow lastCurrentConduit = _CurrentConduitRows[_CurrentConduitRows.Length - 1];
-            lastCurrentConduit.SetValue(SwmmConduitInputSection.ConduitInputFields.InletNode, startLabel);
-            lastCurrentConduit.SetValue(SwmmConduitInputSection.ConduitInputFields.OutletNode, lastLabel);
+            lastCurrentConduit.SetValue(SwmmConduitInputSection.INLET_NODE, startLabel);
+            lastCurrentConduit.SetValue(SwmmConduitInputSection.OUTLET_NODE, lastLabel);
         }
 
         /// <summary>
@@ -139,7 +139,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             for (int i = 0; i < _CurrentConduitRows.Length; i++)
             {
                 SwmmInputRow conduitRow = _CurrentConduitRows[i];
-                conduitRow.SetValue(SwmmConduitInputSection.ConduitInputFields.MaximumFlow, maxFlow, Unit.CFS, InputFile.UnitSystem);
+                conduitRow.SetValue(SwmmConduitInputSection.MAX_FLOW, maxFlow, Unit.CFS, InputFile.UnitSystem);
             }
         }
 
@@ -152,7 +152,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			for (int i = 0; i < _CurrentConduitRows.Length; i++)
 			{
 				SwmmInputRow conduitRow = _CurrentConduitRows[i];
-				conduitRow.SetValue(SwmmConduitInputSection.ConduitInputFields.InitFlow, initialFlow, Unit.CFS, InputFile.UnitSystem);
+				conduitRow.SetValue(SwmmConduitInputSection.INIT_FLOW, initialFlow, Unit.CFS, InputFile.UnitSystem);
 			}
 		}
 
@@ -176,14 +176,14 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 double currentConduitLength = maxLength - currentTap.LengthFromStartNode - lengthConsumed;
                 lengthConsumed += currentConduitLength;
                 SwmmInputRow conduitRow = _CurrentConduitRows[i];
-                conduitRow.SetValue(SwmmConduitInputSection.ConduitInputFields.Length, currentConduitLength * currentConduitData.ScaleFactor, Unit.Feet, InputFile.UnitSystem);
+                conduitRow.SetValue(SwmmConduitInputSection.LENGTH, currentConduitLength * currentConduitData.ScaleFactor, Unit.Feet, InputFile.UnitSystem);
 
                 double inletOffset = 0;
                 // Only the end pieces keep the conduit's real offsets; interior pieces meet their
                 // taps at zero offset.
                 double outletOffset = (i == 0) ? currentConduitData.StopOffset : 0;
-                conduitRow.SetValue(SwmmConduitInputSection.ConduitInputFields.InletHeight, inletOffset, Unit.Feet, InputFile.UnitSystem);
-                conduitRow.SetValue(SwmmConduitInputSection.ConduitInputFields.OutletHeight, outletOffset, Unit.Feet, InputFile.UnitSystem);
+                conduitRow.SetValue(SwmmConduitInputSection.INLET_HEIGHT, inletOffset, Unit.Feet, InputFile.UnitSystem);
+                conduitRow.SetValue(SwmmConduitInputSection.OUTLET_HEIGHT, outletOffset, Unit.Feet, InputFile.UnitSystem);
             }
 
             // This throws if the conduit has no taps, so InitializeRows must only be called for
@@ -191,9 +191,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             TapNode lastTaps = _CurrentTaps[_CurrentTaps.Count - 1];
             SwmmInputRow lastConduitRow = _CurrentConduitRows[_CurrentConduitRows.Length - 1];
 
-            lastConduitRow.SetValue(SwmmConduitInputSection.ConduitInputFields.Length, lastTaps.LengthFromStartNode * currentConduitData.ScaleFactor, Unit.Feet, InputFile.UnitSystem);
-            lastConduitRow.SetValue(SwmmConduitInputSection.ConduitInputFields.InletHeight, currentConduitData.StartOffset, Unit.Feet, InputFile.UnitSystem);
-            lastConduitRow.SetValue(SwmmConduitInputSection.ConduitInputFields.OutletHeight, 0d, Unit.Feet, InputFile.UnitSystem);
+            lastConduitRow.SetValue(SwmmConduitInputSection.LENGTH, lastTaps.LengthFromStartNode * currentConduitData.ScaleFactor, Unit.Feet, InputFile.UnitSystem);
+            lastConduitRow.SetValue(SwmmConduitInputSection.INLET_HEIGHT, currentConduitData.StartOffset, Unit.Feet, InputFile.UnitSystem);
+            lastConduitRow.SetValue(SwmmConduitInputSection.OUTLET_HEIGHT, 0d, Unit.Feet, InputFile.UnitSystem);
         }
 
         /// <summary>
@@ -204,7 +204,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // The loop starts at 1 because row 0 is the template the values are copied from.
             for (int i = 1; i < _CurrentConduitCxRows.Length; i++)
             {
-                string[] maxFlowField = new string[] { SwmmXSectionInputSection.XSectionInputFields.Type, "Geom1", "Geom2", "Geom3", "Geom4", "NumberOfBarrels" };
+                string[] maxFlowField = new string[] { SwmmXSectionInputSection.TYPE, "Geom1", "Geom2", "Geom3", "Geom4", "NumberOfBarrels" };
                 _TemplateCxRow.CopyFieldsToDataRow(_CurrentConduitCxRows[i], maxFlowField);
             }
         }
@@ -216,7 +216,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             for (int i = 1; i < _CurrentConduitRows.Length; i++)
             {
-                string[] maxFlowField = new string[] { SwmmConduitInputSection.ConduitInputFields.ManningN };
+                string[] maxFlowField = new string[] { SwmmConduitInputSection.MANNING_N };
                 _TemplateConduitRow.CopyFieldsToDataRow(_CurrentConduitRows[i], maxFlowField);
             }
         }
@@ -236,25 +236,25 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             for (int i = startIndex; i <= stopIndex; i++)
             {
-                string conduitName = _CurrentConduitRows[i].GetValue(SwmmConduitInputSection.ConduitInputFields.Name);
+                string conduitName = _CurrentConduitRows[i].GetValue(SwmmConduitInputSection.NAME);
                 SwmmLossesInputSection lossInputSection = (SwmmLossesInputSection)InputFile.GetSection(SwmmSectionLabels.LOSSES);
                 SwmmInputRow row = lossInputSection.NewInputRow();
-                row.SetValue(SwmmLossesInputSection.LossesInputFields.Link, conduitName);
+                row.SetValue(SwmmLossesInputSection.LINK, conduitName);
 
                 // Exit loss, average loss and seepage go on the downstream piece (index 0), and
                 // entrance loss goes on the upstream piece (the last index), so each loss is
                 // counted once. The flap gate is written to every piece.
                 if (i == startIndex)
                 {
-                    row.SetValue(SwmmLossesInputSection.LossesInputFields.Outlet, exit.ToString(CultureInfo.InvariantCulture));
-                    row.SetValue(SwmmLossesInputSection.LossesInputFields.Average, average.ToString(CultureInfo.InvariantCulture));
-                    row.SetValue(SwmmLossesInputSection.LossesInputFields.SeepRate, seepage, Unit.CFS, this.InputFile.UnitSystem);
+                    row.SetValue(SwmmLossesInputSection.OUTLET, exit.ToString(CultureInfo.InvariantCulture));
+                    row.SetValue(SwmmLossesInputSection.AVERAGE, average.ToString(CultureInfo.InvariantCulture));
+                    row.SetValue(SwmmLossesInputSection.SEEP_RATE, seepage, Unit.CFS, this.InputFile.UnitSystem);
                     
                 }
-                row.SetValue(SwmmLossesInputSection.LossesInputFields.FlapGate, flapGate ? "YES" : "NO");
+                row.SetValue(SwmmLossesInputSection.FLAP_GATE, flapGate ? "YES" : "NO");
                 if (i == stopIndex)
                 {
-                    row.SetValue(SwmmLossesInputSection.LossesInputFields.Inlet, entrance.ToString(CultureInfo.InvariantCulture));
+                    row.SetValue(SwmmLossesInputSection.INLET, entrance.ToString(CultureInfo.InvariantCulture));
                 }
             }
         }
@@ -268,15 +268,15 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // Every piece gets identical H2S parameters, so the values are not divided by length.
             for (int i = 0; i < _CurrentConduitRows.Length; i++)
             {
-                string conduitName = _CurrentConduitRows[i].GetValue(SwmmConduitInputSection.ConduitInputFields.Name);
+                string conduitName = _CurrentConduitRows[i].GetValue(SwmmConduitInputSection.NAME);
 
                 SwmmInputRow row = _H2SInputSection.NewInputRow();
                 row.SetValue("Name", conduitName);
-                row.SetValue(H2SLinkSwmmInputSection.H2SInputFields.H2STemperature, temp, Unit.Fahrenheit, InputFile.UnitSystem);
-                row.SetValue(H2SLinkSwmmInputSection.H2SInputFields.H2SLossFactor, loss.ToString(CultureInfo.InvariantCulture));
-                row.SetValue(H2SLinkSwmmInputSection.H2SInputFields.H2SFluxCoe, coeff.ToString(CultureInfo.InvariantCulture));
-                row.SetValue(H2SLinkSwmmInputSection.H2SInputFields.BendAngle, bendAngle.ToString(CultureInfo.InvariantCulture));
-                row.SetValue(H2SLinkSwmmInputSection.H2SInputFields.MinTractiveStress, mimTactiveStress.ToString(CultureInfo.InvariantCulture));
+                row.SetValue(H2SLinkSwmmInputSection.H2S_TEMP, temp, Unit.Fahrenheit, InputFile.UnitSystem);
+                row.SetValue(H2SLinkSwmmInputSection.H2S_LOSSFACTOR, loss.ToString(CultureInfo.InvariantCulture));
+                row.SetValue(H2SLinkSwmmInputSection.H2S_FLUXCOE, coeff.ToString(CultureInfo.InvariantCulture));
+                row.SetValue(H2SLinkSwmmInputSection.BEND_ANGLE, bendAngle.ToString(CultureInfo.InvariantCulture));
+                row.SetValue(H2SLinkSwmmInputSection.MIN_TRACTIVE, mimTactiveStress.ToString(CultureInfo.InvariantCulture));
             }
         }
 

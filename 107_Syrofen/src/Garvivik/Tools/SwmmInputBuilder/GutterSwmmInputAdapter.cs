@@ -97,7 +97,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			SwmmConduitInputSection section = (SwmmConduitInputSection)InputFile.GetSection("CONDUITS");
 			_CurrentConduitInputRow = section.NewInputRow();
-			_CurrentConduitInputRow.SetValue(SwmmConduitInputSection.Name, GetSwmmElementLabel());
+			_CurrentConduitInputRow.SetValue(SwmmConduitInputSection.NAME, GetSwmmElementLabel());
 			Builder.Conduits.Add(IDomainElement.Id);
 
 			SetConduitSectionData();
@@ -134,8 +134,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			}
 			GetLabelAndOffsetForElementID(_CurrentStartID, out label, out offset, true);
 
-			_CurrentConduitInputRow.SetValue(SwmmConduitInputSection.InletNode, label);
-			_CurrentConduitInputRow.SetValue(SwmmConduitInputSection.InletHeight, offset, Unit.Feet, InputFile.UnitSystem);
+			_CurrentConduitInputRow.SetValue(SwmmConduitInputSection.INLET_NODE, label);
+			_CurrentConduitInputRow.SetValue(SwmmConduitInputSection.INLET_HEIGHT, offset, Unit.Feet, InputFile.UnitSystem);
 
 		}
 
@@ -149,8 +149,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			double offset = 0D;
 			GetLabelAndOffsetForElementID(swmmStopID, out label, out offset, false);
 
-			_CurrentConduitInputRow.SetValue(SwmmConduitInputSection.OutletNode, label);
-			_CurrentConduitInputRow.SetValue(SwmmConduitInputSection.OutletHeight, offset, Unit.Feet, InputFile.UnitSystem);
+			_CurrentConduitInputRow.SetValue(SwmmConduitInputSection.OUTLET_NODE, label);
+			_CurrentConduitInputRow.SetValue(SwmmConduitInputSection.OUTLET_HEIGHT, offset, Unit.Feet, InputFile.UnitSystem);
 		}
 
 		/// <summary>
@@ -262,14 +262,14 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			{
 				length = (double)_GutterData.GetValue("HMIGeometryScaledLength", IDomainElement.Id);
 			}
-			_CurrentConduitInputRow.SetValue(SwmmConduitInputSection.Length, length, Unit.Feet, InputFile.UnitSystem);
+			_CurrentConduitInputRow.SetValue(SwmmConduitInputSection.LENGTH, length, Unit.Feet, InputFile.UnitSystem);
 		}
 
 		private void SetConduitSectionData()
 		{
 			SwmmXSectionInputSection section = (SwmmXSectionInputSection)InputFile.GetSection("XSECTIONS");
 			_CurrentSectionInputRow = section.NewInputRow();
-			_CurrentSectionInputRow.SetValue(SwmmXSectionInputSection.Link, GetSwmmElementLabel());
+			_CurrentSectionInputRow.SetValue(SwmmXSectionInputSection.LINK, GetSwmmElementLabel());
 			_CurrentGutter = _GutterBuilder.GetGutterLinkData(CurrentID);
 			// Written with the invariant culture so the input file always uses '.' as the decimal
 			// separator, whatever the machine locale.
@@ -286,7 +286,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			_ConduitRise = _CurrentGutter.MaxConstructedGutterDepth;
 			switch (shape)
 			{
-				case GutterShapeTypeEnum.Conventional:
+				case GutterShapeTypeEnum.ConventionalGutter:
 
 					double maxDepth = _CurrentGutter.MaxConstructedGutterDepth;
 					double roadSlope = _CurrentGutter.RoadCrossSlope;
@@ -296,16 +296,16 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 					
 					SetConventionalData(maxDepth, roadSlope, gutterSlope, gutterWidth, isDepressed, roughness);
 					break;
-				case GutterShapeTypeEnum.Irregular:
+				case GutterShapeTypeEnum.IrregularGutter:
 					ApplyIrregularChannelData(roughness);
                     break;
-				case GutterShapeTypeEnum.Parabolic:
+				case GutterShapeTypeEnum.ParabolicGutter:
 					double height = _CurrentGutter.ParabolicHeight;
 					_ConduitRise = height;
 					double width = _CurrentGutter.ParabolicWidth;
                     SetParabolicData(height, width, roughness);
 					break;
-				case GutterShapeTypeEnum.Trapezoidal:
+				case GutterShapeTypeEnum.TrapezoidalGutter:
 					double depth = _CurrentGutter.MaxConstructedGutterDepth;
 					double bottomWidth = _CurrentGutter.DitchBottomWidth;
 					double rightSlope = _CurrentGutter.RightSideSlope;
@@ -313,7 +313,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 					SetTrapData(bottomWidth, rightSlope, leftSlope, depth);
 					break;
-				case GutterShapeTypeEnum.VMedium:
+				case GutterShapeTypeEnum.VShapedGutter:
 					double maxConstHeight = _CurrentGutter.MaxConstructedGutterDepth;
 					double roadSlp = _CurrentGutter.RoadCrossSlope;
 					bool isCurbDep = _CurrentGutter.IsGutterDepressed;
@@ -331,7 +331,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         private void ApplyIrregularChannelData(double roughness)
         {
             string transectLabel = GetSwmmElementLabel() + "_Transect";
-            _CurrentSectionInputRow.SetValue(SwmmXSectionInputSection.Geom1, transectLabel);
+            _CurrentSectionInputRow.SetValue(SwmmXSectionInputSection.GEOM_1, transectLabel);
             _CurrentSectionInputRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.IRREGULAR.ToString());
             // With no depth points, the section still names a transect, but the transect is never
             // built.
@@ -350,7 +350,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			List<double> depths = new List<double>();
 
 			string transectLabel = GetSwmmElementLabel() + "_Transect";
-			_CurrentSectionInputRow.SetValue(SwmmXSectionInputSection.Geom1, transectLabel);
+			_CurrentSectionInputRow.SetValue(SwmmXSectionInputSection.GEOM_1, transectLabel);
 			_CurrentSectionInputRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.IRREGULAR.ToString());
 			//Not Depressed
 			if (!isDepressed && (gutterWidth == 0 || Math.Abs(roadSlope - gutterSlope) < .00001)) //basic first triangle
@@ -396,7 +396,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             else
             {
                 string transectLabel = GetSwmmElementLabel() + "_Transect";
-                _CurrentSectionInputRow.SetValue(SwmmXSectionInputSection.Geom1, transectLabel);
+                _CurrentSectionInputRow.SetValue(SwmmXSectionInputSection.GEOM_1, transectLabel);
                 _CurrentSectionInputRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.IRREGULAR.ToString());
                 List<double> points = new List<double>(4);
                 List<double> depths = new List<double>(4);
@@ -420,16 +420,16 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		private void SetTrapData(double bottomWidth, double rightSideSlope, double leftSideSlope, double depth)
 		{
 			_CurrentSectionInputRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.TRAPEZOIDAL.ToString());
-			MapSectionField(depth, SwmmXSectionInputSection.Geom1, Unit.Feet, DimensionUnit);
-			MapSectionField(bottomWidth, SwmmXSectionInputSection.Geom2, Unit.Feet, DimensionUnit);
-			MapSectionField(leftSideSlope, SwmmXSectionInputSection.Geom3, Unit.HorizontalPerVertical, Unit.FootHorizontalPerFootVertical);
-			MapSectionField(rightSideSlope, SwmmXSectionInputSection.Geom4, Unit.HorizontalPerVertical, Unit.FootHorizontalPerFootVertical);
+			MapSectionField(depth, SwmmXSectionInputSection.GEOM_1, Unit.Feet, DimensionUnit);
+			MapSectionField(bottomWidth, SwmmXSectionInputSection.GEOM_2, Unit.Feet, DimensionUnit);
+			MapSectionField(leftSideSlope, SwmmXSectionInputSection.GEOM_3, Unit.HorizontalPerVertical, Unit.FootHorizontalPerFootVertical);
+			MapSectionField(rightSideSlope, SwmmXSectionInputSection.GEOM_4, Unit.HorizontalPerVertical, Unit.FootHorizontalPerFootVertical);
 		}
 
         private void SetParabolicData(double height, double width, double roughness)
         {
             string transectLabel = GetSwmmElementLabel() + "_Transect";
-            _CurrentSectionInputRow.SetValue(SwmmXSectionInputSection.Geom1, transectLabel);
+            _CurrentSectionInputRow.SetValue(SwmmXSectionInputSection.GEOM_1, transectLabel);
             _CurrentSectionInputRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.IRREGULAR.ToString());
             List<double> points = new List<double>();
             List<double> depths = new List<double>();
@@ -470,7 +470,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			get
 			{
-				if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.SI_Metric)
+				if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si)
 				{
 					return UnitConversionManager.UnitIndex.Meters;
 				}
@@ -484,7 +484,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			get
 			{
-				if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.SI_Metric)
+				if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si)
 				{
 					return Unit.Meters;
 				}

@@ -89,12 +89,12 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         /// </summary>
         protected override void BuildLateralImpl()
         {
-            CurrentCxInputRow.SetValue(SwmmXSectionInputSection.XSectionInputFields.Type, SwmmXSectionInputSection.SectionTypes.CIRCULAR.ToString());
+            CurrentCxInputRow.SetValue(SwmmXSectionInputSection.TYPE, SwmmXSectionInputSection.SectionTypes.CIRCULAR.ToString());
 
             // The lateral's own diameter overrides the section, and the section is always written
             // as circular.
             double diameter = (double)_LateralData.GetValueAndValidate(SolleliaProperties.PhysicalLateralDiameter, LatID, DomainElementType.CatchBasinLateral);
-            CurrentCxInputRow.SetValue(SwmmXSectionInputSection.XSectionInputFields.Geom1, diameter, Unit.Feet, Builder.SwmmInputFile.UnitSystem);
+            CurrentCxInputRow.SetValue(SwmmXSectionInputSection.GEOM_1, diameter, Unit.Feet, Builder.SwmmInputFile.UnitSystem);
 
             if (LatStopNodeType == DomainElementType.TapNodeElementManager)
             {

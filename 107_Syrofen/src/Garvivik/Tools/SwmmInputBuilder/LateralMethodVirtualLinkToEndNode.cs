@@ -139,7 +139,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         void SetCxData()
         {
             // DUMMY sections are used for virtual links, so the link has no geometry of its own.
-            CurrentCxInputRow.SetValue(SwmmXSectionInputSection.XSectionInputFields.Type, SwmmXSectionInputSection.SectionTypes.DUMMY.ToString());
+            CurrentCxInputRow.SetValue(SwmmXSectionInputSection.TYPE, SwmmXSectionInputSection.SectionTypes.DUMMY.ToString());
         }
     }
 }

@@ -29,7 +29,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		/// </summary>
 		protected override void BuildLateralImpl()
 		{
-			CurrentCxInputRow.SetValue(SwmmXSectionInputSection.XSectionInputFields.Type, SwmmXSectionInputSection.SectionTypes.DUMMY.ToString());
+			CurrentCxInputRow.SetValue(SwmmXSectionInputSection.TYPE, SwmmXSectionInputSection.SectionTypes.DUMMY.ToString());
             CreateManholeFromTap();
 		}
 

@@ -52,29 +52,29 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             SwmmDataHelper.DataManager boundManager = new SwmmDataHelper.DataManager();
 
             boundManager.AddEntry("Physical_SetInvertToUpstream", DomainElementType.Lateral,
-                AlternativeType.PhysicalData, true, DataChunkletType.Bulk);
+                AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk);
 
             boundManager.AddEntry("Physical_UpstreamInvert", DomainElementType.Lateral,
-                AlternativeType.PhysicalData, true, DataChunkletType.Bulk);
+                AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk);
 
             boundManager.AddEntry("Physical_SetInvertToDownstream", DomainElementType.Lateral,
-                AlternativeType.PhysicalData, true, DataChunkletType.Bulk);
+                AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk);
 
             boundManager.AddEntry("Physical_DownstreamInvert", DomainElementType.Lateral,
-                AlternativeType.PhysicalData, true, DataChunkletType.Bulk);
+                AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk);
 
             // Diameter and Manning's n are read per lateral and report missing data through the
             // SWMM builder message key.
             boundManager.AddEntry("Physical_LateralDiameter", DomainElementType.Lateral,
-                AlternativeType.PhysicalData, false, DataChunkletType.Individual,
+                AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual,
                 MessageKeys.SWMMInputBuilder_MissingData);
 
             boundManager.AddEntry("Physical_LateralManningsN", DomainElementType.Lateral,
-                AlternativeType.PhysicalData, false, DataChunkletType.Individual,
+                AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual,
                 MessageKeys.SWMMInputBuilder_MissingData);
 
             _LateralData = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(boundManager,
-                DomainElementType.Lateral, AlternativeType.PhysicalData);
+                DomainElementType.Lateral, AlternativeType.PhysicalAlternative);
 
 
             SwmmDataHelper.DataManager topoManager = new SwmmDataHelper.DataManager();
@@ -85,11 +85,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // Tap data combines topology, geometry and derived results. It is used by all three
             // lateral methods to resolve connections.
             topoManager.AddEntry("ZALVEBEXTopologyReferenceNodeLinkID",
-                DomainElementType.TapNodeElementManager, AlternativeType.TopologyData, false,
+                DomainElementType.TapNodeElementManager, AlternativeType.HMIDataSetTopologyAlternative, false,
                 DataChunkletType.Bulk, topoContract, null);
 
             topoManager.AddEntry("ZALVEBEXGeometryReferenceNodeDistanceFromEndPoint",
-                DomainElementType.TapNodeElementManager, AlternativeType.GeometryData, false,
+                DomainElementType.TapNodeElementManager, AlternativeType.HmiDataSetGeometryAlternative, false,
                 DataChunkletType.Individual);
 
             topoManager.AddEntry("TapNodeDerivedResults_ConnectionElevation", "TapNodeDerivedResults",

@@ -112,8 +112,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             DataManager dataManager = new DataManager();
             // Water quality values come from computed results, not input, and a value that is
             // missing only raises a MissingData message.
-            dataManager.AddEntry("WaterQuality_BOD", domType, AlternativeType.Computed, false, DataChunkletType.Individual, MessageKeys.MissingData);
-            dataManager.AddEntry("WaterQuality_H2S", domType, AlternativeType.Computed, false, DataChunkletType.Individual, MessageKeys.MissingData);
+            dataManager.AddEntry("WaterQuality_BOD", domType, AlternativeType.WaterQualityAlternative, false, DataChunkletType.Individual, MessageKeys.MissingData);
+            dataManager.AddEntry("WaterQuality_H2S", domType, AlternativeType.WaterQualityAlternative, false, DataChunkletType.Individual, MessageKeys.MissingData);
             _WaterQualityDataChunk = SwmmDataHelper.Instance.GetDataChunk(dataManager);
         }
 

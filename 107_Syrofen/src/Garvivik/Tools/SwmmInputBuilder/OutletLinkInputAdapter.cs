@@ -50,10 +50,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       switch (m_ControlElementInputAdapter.StructureEnum)
       {
         case CsControlStructureEnum.OutletFunction:
-          MapFunctionData(outRow, UnitConversionManager.UnitSystemIndex.USSystemIndex);
+          MapFunctionData(outRow, UnitConversionManager.UnitSystemIndex.UsCustomary);
           break;
         case CsControlStructureEnum.OutletFunctionMetric:
-          MapFunctionData(outRow, UnitConversionManager.UnitSystemIndex.SISystemIndex);
+          MapFunctionData(outRow, UnitConversionManager.UnitSystemIndex.Si);
           break;
         case CsControlStructureEnum.Outlet:
           MapOutletCurveData(outRow);
@@ -75,7 +75,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       double exponent = (double)ControlStructureDataChunk.GetValueAndValidate("CsConduitControlFunctionType_CsConduitControlExponent", CurrentID, SupportElementType.ControlStructureElementElementManager);
       // The source flow unit comes from the field for the function's own unit system. Metric
       // functions convert from their SI flow unit, and the others from their US one.
-      string flowUnitKey = functionUnitSystem == UnitConversionManager.UnitSystemIndex.SISystemIndex ? "ControlFunctionSIFlowUnit" : "ControlFunctionUSFlowUnit";
+      string flowUnitKey = functionUnitSystem == UnitConversionManager.UnitSystemIndex.Si ? "ControlFunctionSIFlowUnit" : "ControlFunctionUSFlowUnit";
       var sourceFlowUnit = (UnitConversionManager.UnitIndex)ControlStructureDataChunk.GetValue(flowUnitKey, CurrentID);
 
       //Convert units and map

@@ -60,19 +60,19 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         void InitializePOSDataChunk()
         {
             DataManager manager = new DataManager();
-            manager.AddEntry("PondOutletDataType", DomainElementType.Garvivik_PondOutlet, AlternativeType.Inactive, false, DataChunkletType.Individual);
-            manager.AddEntry("PondCompositeOutletType_CompositeOutletStrucuteID", DomainElementType.Garvivik_PondOutlet, AlternativeType.Inactive,
+            manager.AddEntry("PondOutletDataType", DomainElementType.Garvivik_PondOutlet, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            manager.AddEntry("PondCompositeOutletType_CompositeOutletStrucuteID", DomainElementType.Garvivik_PondOutlet, AlternativeType.PhysicalAlternative,
                              false, DataChunkletType.Individual, MessageKeys.DataRetrieval_RecoverableNull_OKWarning_1);
 
-            manager.AddEntry("Physical_UpstreamPondID", DomainElementType.Garvivik_PondOutlet, AlternativeType.Inactive,
+            manager.AddEntry("Physical_UpstreamPondID", DomainElementType.Garvivik_PondOutlet, AlternativeType.PhysicalAlternative,
                              false, DataChunkletType.Individual, MessageKeys.DataRetrieval_RecoverableNull_OKWarning_1);
 
-            _PondOutletDataChunk = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(manager, DomainElementType.Garvivik_PondOutlet, AlternativeType.Inactive);
+            _PondOutletDataChunk = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(manager, DomainElementType.Garvivik_PondOutlet, AlternativeType.PhysicalAlternative);
 
             manager.Reset();
 
         // Geometry is read as bulk data and supplies the control junction's coordinates.
-        manager.AddEntry("HMIGeometry", DomainElementType.CatchmentElementManager, AlternativeType.ComputableState, true, DataChunkletType.Bulk);
+        manager.AddEntry("HMIGeometry", DomainElementType.CatchmentElementManager, AlternativeType.HmiDataSetGeometryAlternative, true, DataChunkletType.Bulk);
 
  
 
@@ -88,7 +88,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             _LinkDataChunk = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(manager, DomainElementType.HydrologicConnection, AlternativeType.HMIDataSetTopologyAlternative);
 
             manager.Reset();
-            manager.AddEntry("isCulvert", DomainElementType.Culvert, AlternativeType.Inactive, false, DataChunkletType.Individual);
+            manager.AddEntry("isCulvert", DomainElementType.Culvert, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
 
             SwmmDataHelper.Instance.ApplyToDataChunk(manager, _LinkDataChunk);
         }

@@ -32,7 +32,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         /// </summary>
         private void InitializeFieldsAndMaps()
         {
-            m_PumpIgnoreControlsField = DynamicDomainDataSet.FieldManager.DomainElementField("Operational_IgnoreOnOffElevations", (int)AlternativeType.Operational, (int)DomainElementType.StandardPumpElementManager);
+            m_PumpIgnoreControlsField = DynamicDomainDataSet.FieldManager.DomainElementField("Operational_IgnoreOnOffElevations", (int)AlternativeType.OperationalAlternative, (int)DomainElementType.StandardPumpElementManager);
 
             m_PumpOnElevationField = Pump.DomainElementField("Operational_OnElevation", "Operational");
 

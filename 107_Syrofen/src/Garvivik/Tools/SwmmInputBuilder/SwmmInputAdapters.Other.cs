@@ -113,18 +113,18 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			dataManager.AddEntry("VolumeFunctionType_PondConstant", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
 			dataManager.AddEntry("Physical_UseVoidSpace", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
 			dataManager.AddEntry("Physical_VoidSpace", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
-			dataManager.AddEntry("WaterQuality_H2SRrate", (DomainElementType)ElementType, (AlternativeType)AlternativeType.WaterQuality, false, DataChunkletType.Individual);
-			dataManager.AddEntry("WaterQuality_H2SNodeTemperature", (DomainElementType)ElementType, (AlternativeType)AlternativeType.WaterQuality, false, DataChunkletType.Individual);
+			dataManager.AddEntry("WaterQuality_H2SRrate", (DomainElementType)ElementType, (AlternativeType)AlternativeType.WaterQualityAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("WaterQuality_H2SNodeTemperature", (DomainElementType)ElementType, (AlternativeType)AlternativeType.WaterQualityAlternative, false, DataChunkletType.Individual);
 			dataManager.AddEntry("GreenAmptType_SuctionHead", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR);
 			dataManager.AddEntry("GreenAmptType_Conductivity", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR);
 			dataManager.AddEntry("GreenAmptType_InitialDeficit", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.CURVEINPUTSECTION_BLANKPONDINITIALDEFICIENT);
-			dataManager.AddEntry("RainfallRunoff_EvapFactor", (DomainElementType)ElementType, (AlternativeType)AlternativeType.RainfallRunoff, false, DataChunkletType.Individual, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR);
+			dataManager.AddEntry("RainfallRunoff_EvapFactor", (DomainElementType)ElementType, (AlternativeType)AlternativeType.RainfallRunoffAlternative, false, DataChunkletType.Individual, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR);
 			dataManager.AddEntry("PondInfiltrationMethod", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
 			dataManager.AddEntry("VolumeType_MaximumCurveDepth", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR);
 			// Starting water surface type is read as a bulk chunklet, while the other fields here
 			// are read individually.
-			dataManager.AddEntry("StartingWSType", (DomainElementType)ElementType, (AlternativeType)AlternativeType.UserInput, false, DataChunkletType.Bulk);
-			dataManager.AddEntry("UserDefinedWSElevationType_InitialElevation", (DomainElementType)ElementType, (AlternativeType)AlternativeType.UserInput, false, DataChunkletType.Individual);
+			dataManager.AddEntry("StartingWSType", (DomainElementType)ElementType, (AlternativeType)AlternativeType.InitialSettingsAlternative, false, DataChunkletType.Bulk);
+			dataManager.AddEntry("UserDefinedWSElevationType_InitialElevation", (DomainElementType)ElementType, (AlternativeType)AlternativeType.InitialSettingsAlternative, false, DataChunkletType.Individual);
 
 			//Use the dataManager to hydrate the object with the necessary info
 			_PondPhysicalData = (SwmmDataHelper.DataChunk)SwmmDataHelper.Instance.GetDataChunk(dataManager);

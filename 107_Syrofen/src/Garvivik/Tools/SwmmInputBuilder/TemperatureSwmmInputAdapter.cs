@@ -221,14 +221,14 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 if (InputFile.IsComputeFile && fileType == ClimateFileType.UserCreated)
                 {
                     UnitSystemIndex unitSystem = (UnitSystemIndex)m_ClimateFileUnitSystemField.GetValue(AltID);
-                    if (unitSystem == UnitSystemIndex.us)
+                    if (unitSystem == UnitSystemIndex.UsCustomary)
                     {
                         // Tells the user which file is being converted, showing only its file name
                         // and not the full path.
                         SwmmValidatorLibrary.Instance[MessageKeys.CotsSwmmValidation_0000014].ApplyUserNotificationWithoutValidating(AltID, 7,
                             new String[] { Path.GetFileName(climateFilePath) });
 
-                        EpaSwmmClimateFile climateFile = new EpaSwmmClimateFile(climateFilePath, UnitSystemIndex.us);
+                        EpaSwmmClimateFile climateFile = new EpaSwmmClimateFile(climateFilePath, UnitSystemIndex.UsCustomary);
                         climateFile.Load();
 
                         // The previous temporary file is purged first. Then the loaded data is
@@ -236,7 +236,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                         // the original in the row.
                         GarvivikSwmmInputBuilder.PurgeTempClimateFile();
                         climateFilePath = GarvivikSwmmInputBuilder.GetUSClimateFilePath();
-                        climateFile.ToUnitSystem(climateFilePath, UnitSystemIndex.si, true);
+                        climateFile.ToUnitSystem(climateFilePath, UnitSystemIndex.Si, true);
                     }
                 }
                 
@@ -430,7 +430,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             get
             {
-                if (InputFile.UnitSystem == UnitSystemIndex.si)
+                if (InputFile.UnitSystem == UnitSystemIndex.Si)
                 {
                     return UnitConversionManager.UnitIndex.degreesC;
                 }

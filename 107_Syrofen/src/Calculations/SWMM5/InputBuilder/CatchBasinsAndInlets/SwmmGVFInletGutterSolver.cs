@@ -31,10 +31,10 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 		{
 			switch (_Inlet.InterceptGutter.GutterShapeType)
 			{
-				case GutterShapeTypeEnum.Conventional:
+				case GutterShapeTypeEnum.ConventionalGutter:
 					BuildConventionalGutterData();
 					break;
-				case GutterShapeTypeEnum.VShaped:
+				case GutterShapeTypeEnum.VShapedGutter:
 					BuildVShapedGutterData();
 					break;
 			}

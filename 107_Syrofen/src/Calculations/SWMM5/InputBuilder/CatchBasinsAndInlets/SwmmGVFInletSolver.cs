@@ -198,13 +198,13 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
          Syrofen.SwmmInputBuilder.SwmmDataHelper.DataManager _InletDataManager = new Syrofen.SwmmInputBuilder.SwmmDataHelper.DataManager();
          // InletType and InletLocation are requested in bulk; the other fields are requested per
          // element, and some of them carry a message key used when validation fails.
-         _InletDataManager.AddEntry("InletType", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.NotApplicable, true, Syrofen.SwmmInputBuilder.DataChunkletType.Bulk);
-         _InletDataManager.AddEntry("MaximumCapacityType_MaximumInflow", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.NotApplicable, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual, MessageKeys.SwmmInletData_MaximumCapacity);
-         _InletDataManager.AddEntry("PercentCaptureType_PercentCaptureEfficiency", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.NotApplicable, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual, MessageKeys.SwmmInletData_PercentCapture);
-         _InletDataManager.AddEntry("HydologicRatingCurveListItem", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.NotApplicable, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual);     
-         _InletDataManager.AddEntry("HydologicRatingCurveListItemCount", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.NotApplicable, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual, MessageKeys.SwmmInletData_HydrologicCurveListItemCount);
-         _InletDataManager.AddEntry("CatalogInletType_InletID", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.NotApplicable, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual);
-         _InletDataManager.AddEntry("InletLocation", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.NotApplicable, true, Syrofen.SwmmInputBuilder.DataChunkletType.Bulk);
+         _InletDataManager.AddEntry("InletType", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.PhysicalAlternative, true, Syrofen.SwmmInputBuilder.DataChunkletType.Bulk);
+         _InletDataManager.AddEntry("MaximumCapacityType_MaximumInflow", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.PhysicalAlternative, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual, MessageKeys.SwmmInletData_MaximumCapacity);
+         _InletDataManager.AddEntry("PercentCaptureType_PercentCaptureEfficiency", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.PhysicalAlternative, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual, MessageKeys.SwmmInletData_PercentCapture);
+         _InletDataManager.AddEntry("HydologicRatingCurveListItem", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.PhysicalAlternative, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual);     
+         _InletDataManager.AddEntry("HydologicRatingCurveListItemCount", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.PhysicalAlternative, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual, MessageKeys.SwmmInletData_HydrologicCurveListItemCount);
+         _InletDataManager.AddEntry("CatalogInletType_InletID", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.PhysicalAlternative, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual);
+         _InletDataManager.AddEntry("InletLocation", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.PhysicalAlternative, true, Syrofen.SwmmInputBuilder.DataChunkletType.Bulk);
          _InletData = Syrofen.SwmmInputBuilder.SwmmDataHelper.Instance.GetDataChunk(_InletDataManager);
 
          Syrofen.SwmmInputBuilder.SwmmDataHelper.DataManager _CatalogInletDataManager = new Syrofen.SwmmInputBuilder.SwmmDataHelper.DataManager();

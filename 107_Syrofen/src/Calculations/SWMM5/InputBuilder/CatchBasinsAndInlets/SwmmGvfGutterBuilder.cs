@@ -80,9 +80,9 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
         void InitializeCatchBasinGutterData()
         {
             DataManager dm = InitalizeSharedGutterData(DomainElementType.CatchBasinElementManager);
-            dm.AddEntry("InletGutterType", DomainElementType.CatchBasinElementManager, AlternativeType.General, false, DataChunkletType.Individual);
-            dm.AddEntry("OnGradeType_ManningsN", DomainElementType.CatchBasinElementManager, AlternativeType.General, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
-            dm.AddEntry("OnGradeType_LongitudinalSlope", DomainElementType.CatchBasinElementManager, AlternativeType.General, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
+            dm.AddEntry("InletGutterType", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            dm.AddEntry("OnGradeType_ManningsN", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
+            dm.AddEntry("OnGradeType_LongitudinalSlope", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
 
             _CatchBasinGutterData = SwmmDataHelper.Instance.GetDataChunk(dm);
         }
@@ -94,10 +94,10 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
         void InitializeGutterLinkData()
         {
             DataManager dm = InitalizeSharedGutterData(DomainElementType.GutterLinkElementManager);
-            dm.AddEntry("GutterLinkGutterType", DomainElementType.GutterLinkElementManager, AlternativeType.General, false, DataChunkletType.Individual);
-            dm.AddEntry("HMITopologyStartNodeID", DomainElementType.GutterLinkElementManager, AlternativeType.NotFull, false, DataChunkletType.Individual);
-            dm.AddEntry("HMITopologyStopNodeID", DomainElementType.GutterLinkElementManager, AlternativeType.NotFull, false, DataChunkletType.Individual);
-            dm.AddEntry("Physical_GutterManningsN", DomainElementType.GutterLinkElementManager, AlternativeType.General, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
+            dm.AddEntry("GutterLinkGutterType", DomainElementType.GutterLinkElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            dm.AddEntry("HMITopologyStartNodeID", DomainElementType.GutterLinkElementManager, AlternativeType.HMIDataSetTopologyAlternative, false, DataChunkletType.Individual);
+            dm.AddEntry("HMITopologyStopNodeID", DomainElementType.GutterLinkElementManager, AlternativeType.HMIDataSetTopologyAlternative, false, DataChunkletType.Individual);
+            dm.AddEntry("Physical_GutterManningsN", DomainElementType.GutterLinkElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
             _GutterLinkData = SwmmDataHelper.Instance.GetDataChunk(dm);
         }
 
@@ -108,21 +108,21 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
         private DataManager InitalizeSharedGutterData(DomainElementType domType)
         {
             DataManager dm = new DataManager();
-            dm.AddEntry("Physical_MaximumGutterDepth", domType, AlternativeType.General, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
-            dm.AddEntry("GutterShapeType_LeftSideSlope", domType, AlternativeType.General, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
-            dm.AddEntry("GutterShapeType_RightSideSlope", domType, AlternativeType.General, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
-            dm.AddEntry("ParabolicGutterType_Height", domType, AlternativeType.General, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
-            dm.AddEntry("ParabolicGutterType_Width", domType, AlternativeType.General, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
-            dm.AddEntry("Physical_DitchBottomWidth", domType, AlternativeType.General, false, DataChunkletType.Individual);
-            dm.AddEntry("Physical_RoadCrossSlope", domType, AlternativeType.General, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
-            dm.AddEntry("Physical_GutterCrossSlope", domType, AlternativeType.General, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
-            dm.AddEntry("Physical_DepressedGutter", domType, AlternativeType.General, false, DataChunkletType.Individual);
-            dm.AddEntry("Physical_GutterWidth", domType, AlternativeType.General, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryOutOfRange);
-            dm.AddEntry("CatalogGutterType_CatalogGutterID", domType, AlternativeType.General, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryNotFound);
-            dm.AddEntry("VShapedGutterType_CurbCrossSlope", domType, AlternativeType.General, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
-            dm.AddEntry("GutterShape", domType, AlternativeType.General, false, DataChunkletType.Individual);
-            dm.AddEntry("IrregularGutterCrossSection", domType, AlternativeType.General, false, DataChunkletType.Individual);
-            dm.AddEntry("IrregularGutterCrossSectionCount", domType, AlternativeType.General, false, DataChunkletType.Individual, MessageKeys.Default_CFG_PropertyOutOfRange);
+            dm.AddEntry("Physical_MaximumGutterDepth", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
+            dm.AddEntry("GutterShapeType_LeftSideSlope", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
+            dm.AddEntry("GutterShapeType_RightSideSlope", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
+            dm.AddEntry("ParabolicGutterType_Height", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
+            dm.AddEntry("ParabolicGutterType_Width", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
+            dm.AddEntry("Physical_DitchBottomWidth", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            dm.AddEntry("Physical_RoadCrossSlope", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
+            dm.AddEntry("Physical_GutterCrossSlope", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
+            dm.AddEntry("Physical_DepressedGutter", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            dm.AddEntry("Physical_GutterWidth", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryOutOfRange);
+            dm.AddEntry("CatalogGutterType_CatalogGutterID", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryNotFound);
+            dm.AddEntry("VShapedGutterType_CurbCrossSlope", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.DefaultMessageKeys_LibraryInvalid);
+            dm.AddEntry("GutterShape", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            dm.AddEntry("IrregularGutterCrossSection", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            dm.AddEntry("IrregularGutterCrossSectionCount", domType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Default_CFG_PropertyOutOfRange);
             return dm;
         }
 
@@ -242,7 +242,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
             // Parabolic gutters already set MaxConstructedGutterDepth from their height, and
             // irregular channels take depth from their cross-section points. Reading the depth
             // field here would overwrite or add a value those shapes do not use.
-            if (_CurrentGutterShape != GutterShapeTypeEnum.Parabolic && _CurrentGutterShape != GutterShapeTypeEnum.IrregularChannel)
+            if (_CurrentGutterShape != GutterShapeTypeEnum.ParabolicGutter && _CurrentGutterShape != GutterShapeTypeEnum.IrregularGutter)
             {
                 _Gutter.MaxConstructedGutterDepth = (double)GetValidatedValue(gutterDataToUse, "Physical_MaximumGutterDepth", _ElementID, (int)preferredShapeType);
             }
@@ -294,22 +294,22 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
             _CurrentGutterShape = (GutterShapeTypeEnum)elementData.GetValue("GutterShape", _ElementID);
             switch (_CurrentGutterShape)
             {
-                case GutterShapeTypeEnum.Conventional:
+                case GutterShapeTypeEnum.ConventionalGutter:
                     SetConventionalGutterData(elementData, _ElementID, (int)elementType, "Physical_DepressedGutter", "Physical_RoadCrossSlope", "Physical_GutterWidth", "Physical_GutterCrossSlope");
                     break;
 
-                case GutterShapeTypeEnum.IrregularChannel:
+                case GutterShapeTypeEnum.IrregularGutter:
                     SetIrregurChannelData(elementData, _ElementID, (int)elementType);
                     break;
 
-                case GutterShapeTypeEnum.Parabolic:
+                case GutterShapeTypeEnum.ParabolicGutter:
                     SetParabolicGutterData(elementData, _ElementID, (int)elementType);
                     break;
 
-                case GutterShapeTypeEnum.Trapezoidal:
+                case GutterShapeTypeEnum.TrapezoidalGutter:
                     SetTrapezoidalGutterData(elementData, _ElementID, (int)elementType, "Physical_DitchBottomWidth", "GutterShapeType_RightSideSlope", "GutterShapeType_LeftSideSlope");
                     break;
-                case GutterShapeTypeEnum.VShaped:
+                case GutterShapeTypeEnum.VShapedGutter:
                     SetVShapedGutterData(elementData, _ElementID, (int)elementType, "Physical_DepressedGutter", "Physical_RoadCrossSlope", "Physical_GutterWidth", "Physical_GutterCrossSlope", "VShapedGutterType_CurbCrossSlope");
                     break;
 
@@ -355,23 +355,23 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
             _CurrentGutterShape = (GutterShapeTypeEnum)CatalogGutterData.GetValue("GutterShape", catalogGutterID);
             switch (_CurrentGutterShape)
             {
-                case GutterShapeTypeEnum.Conventional:
+                case GutterShapeTypeEnum.ConventionalGutter:
                     SetConventionalGutterData(CatalogGutterData, catalogGutterID, (int)SupportElementType.CatalogGutter, "ConventionalGutterType_GutterDepression", "ConventionalGutterType_RoadCrossSlope", "ConventionalGutterType_GutterWidth", "ConventionalGutterType_GutterCrossSlope");
                     break;
 
-                case GutterShapeTypeEnum.IrregularChannel:
+                case GutterShapeTypeEnum.IrregularGutter:
                     SetIrregurChannelData(CatalogGutterData, catalogGutterID, (int)SupportElementType.CatalogGutter);
                     break;
 
-                case GutterShapeTypeEnum.Parabolic:
+                case GutterShapeTypeEnum.ParabolicGutter:
                     SetParabolicGutterData(CatalogGutterData, catalogGutterID, (int)SupportElementType.CatalogGutter);
                     break;
 
-                case GutterShapeTypeEnum.Trapezoidal:
+                case GutterShapeTypeEnum.TrapezoidalGutter:
                     SetTrapezoidalGutterData(CatalogGutterData, catalogGutterID, (int)SupportElementType.CatalogGutter, "TrapezoidalGutterType_BottomWidth", "GutterShapeType_RightSideSlope", "GutterShapeType_LeftSideSlope");
                     break;
 
-                case GutterShapeTypeEnum.VShaped:
+                case GutterShapeTypeEnum.VShapedGutter:
                     SetVShapedGutterData(CatalogGutterData, catalogGutterID, (int)SupportElementType.CatalogGutter, "ConventionalGutterType_GutterDepression", "ConventionalGutterType_RoadCrossSlope", "ConventionalGutterType_GutterWidth", "ConventionalGutterType_GutterCrossSlope", "VShapedGutterType_CurbCrossSlope");
                     break;
 
@@ -385,7 +385,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 
         void SetParabolicGutterData(DataChunk dataChunk, int elementID, int elementType)
         {
-            _Gutter.GutterShapeType = GutterShapeTypeEnum.Parabolic;
+            _Gutter.GutterShapeType = GutterShapeTypeEnum.ParabolicGutter;
             bool isVal;
             _Gutter.ParabolicHeight = (double)dataChunk.GetValueAndValidate("ParabolicGutterType_Height", elementID, elementType, out isVal);
             // A parabolic gutter has no separate depth field. Its constructed depth is its height,
@@ -401,7 +401,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 
         void SetConventionalGutterData(DataChunk dataChunk, int elementID, int elementType, string isDepressedField, string roadCrossSlopeField, string gutterWidthField, string gutterCrossSlopeField)
         {
-            _Gutter.GutterShapeType = GutterShapeTypeEnum.Conventional;
+            _Gutter.GutterShapeType = GutterShapeTypeEnum.ConventionalGutter;
             _Gutter.IsGutterDepressed = (bool)dataChunk.GetValue(isDepressedField, elementID);
             _Gutter.RoadCrossSlope = (double)GetValidatedValue(dataChunk, roadCrossSlopeField, elementID, elementType);
 
@@ -428,7 +428,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
             // The conventional settings are applied first and the shape type is overwritten
             // afterwards. Reversing the two calls would leave the gutter marked Conventional.
             SetConventionalGutterData(dataChunk, elementID, elementType, isDepressedField, roadCrossSlopeField, gutterWidthField, gutterCrossSlopeField);
-            _Gutter.GutterShapeType = GutterShapeTypeEnum.VShaped;
+            _Gutter.GutterShapeType = GutterShapeTypeEnum.VShapedGutter;
             double curbCrossSlope = (double)dataChunk.GetValueAndValidate(curbSlopeField, elementID, (int)DomainElementType.CatchBasinElementManager);
             _Gutter.CurbCrossSlope = curbCrossSlope;
             // The road cross slope is compared against the curb cross slope, and the result is
@@ -440,7 +440,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 
         void SetTrapezoidalGutterData(DataChunk dataChunk, int elementID, int elementType, string bottomWidth, string rightSideSlope, string leftSideSlope)
         {
-            _Gutter.GutterShapeType = GutterShapeTypeEnum.Trapezoidal;
+            _Gutter.GutterShapeType = GutterShapeTypeEnum.TrapezoidalGutter;
             // Each of the three trapezoid values contributes to the overall validity.
             _Gutter.RightSideSlope = (double)GetValidatedValue(dataChunk, rightSideSlope, elementID, elementType);
             _Gutter.LeftSideSlope = (double)GetValidatedValue(dataChunk, leftSideSlope, elementID, elementType);
@@ -474,7 +474,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
         void ApplyIrregularChannelData(double[] elevs, double[] stations)
         {
             // The arrays are stored as given, so their lengths always match each other.
-            _Gutter.GutterShapeType = GutterShapeTypeEnum.IrregularChannel;
+            _Gutter.GutterShapeType = GutterShapeTypeEnum.IrregularGutter;
             _Gutter.IrregularDepths = elevs;
             _Gutter.IrregularStations = stations;
         }

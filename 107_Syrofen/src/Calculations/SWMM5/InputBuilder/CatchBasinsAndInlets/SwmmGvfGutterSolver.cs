@@ -54,15 +54,15 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 			switch (_CurrentGutterShape)
 			{
 				// Conventional
-				case GutterShapeTypeEnum.Conventional:
+				case GutterShapeTypeEnum.ConventionalGutter:
 					SolveConventionalDataFromDepth();
 					break;
-				case GutterShapeTypeEnum.VShaped:
+				case GutterShapeTypeEnum.VShapedGutter:
 					SolveForVShapedGutterDataFromDepth();
 					break;
 				// The parabolic and V-shaped depth solves compute spread only. The inflow in the
 				// returned point is therefore whatever value an earlier call left in the field.
-				case GutterShapeTypeEnum.Parabolic:
+				case GutterShapeTypeEnum.ParabolicGutter:
 					SolveForParabolicGutterDataFromDepth();
 					break;
 			}
@@ -81,13 +81,13 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 			switch (_CurrentGutterShape)
 			{
 				// Conventional
-				case GutterShapeTypeEnum.Conventional:
+				case GutterShapeTypeEnum.ConventionalGutter:
 					SolveConventionalDataFromFlow();
 					break;
-				case GutterShapeTypeEnum.VShaped:
+				case GutterShapeTypeEnum.VShapedGutter:
 					SolveForVShapedGutterDataFromFlow();
 					break;
-				case GutterShapeTypeEnum.Parabolic:
+				case GutterShapeTypeEnum.ParabolicGutter:
 					SolveForParabolicGutterDataFromFlow();
 					break;
 			}

@@ -65,13 +65,13 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 		private void InitializeCatchBasinInletData()
 		{
 			SwmmDataHelper.DataManager catchBasinInletManager = new SwmmDataHelper.DataManager();
-			catchBasinInletManager.AddEntry("CatalogInletType_InletID", DomainElementType.Hydraulic2DInlet, AlternativeType.Hydraulic, false, DataChunkletType.Individual);
-			catchBasinInletManager.AddEntry("Physical_CurbOpeningLength", DomainElementType.Hydraulic2DInlet, AlternativeType.Hydraulic, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
-			catchBasinInletManager.AddEntry("Physical_GrateLength", DomainElementType.Hydraulic2DInlet, AlternativeType.Hydraulic, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
-			catchBasinInletManager.AddEntry("Physical_GrateCloggingFactor", DomainElementType.Hydraulic2DInlet, AlternativeType.Hydraulic, false, DataChunkletType.Individual, MessageKeys.Range_0_to_50);
-			catchBasinInletManager.AddEntry("Physical_MaintenanceFactor", DomainElementType.Hydraulic2DInlet, AlternativeType.Hydraulic, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
-			catchBasinInletManager.AddEntry("Physical_SlotLength", DomainElementType.Hydraulic2DInlet, AlternativeType.Hydraulic, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
-			catchBasinInletManager.AddEntry("InletLocation", DomainElementType.Hydraulic2DInlet, AlternativeType.Hydraulic, false, DataChunkletType.Individual);
+			catchBasinInletManager.AddEntry("CatalogInletType_InletID", DomainElementType.Hydraulic2DInlet, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+			catchBasinInletManager.AddEntry("Physical_CurbOpeningLength", DomainElementType.Hydraulic2DInlet, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
+			catchBasinInletManager.AddEntry("Physical_GrateLength", DomainElementType.Hydraulic2DInlet, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
+			catchBasinInletManager.AddEntry("Physical_GrateCloggingFactor", DomainElementType.Hydraulic2DInlet, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Range_0_to_50);
+			catchBasinInletManager.AddEntry("Physical_MaintenanceFactor", DomainElementType.Hydraulic2DInlet, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
+			catchBasinInletManager.AddEntry("Physical_SlotLength", DomainElementType.Hydraulic2DInlet, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
+			catchBasinInletManager.AddEntry("InletLocation", DomainElementType.Hydraulic2DInlet, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
 			_CatchBasinData = SwmmDataHelper.Instance.GetDataChunk(catchBasinInletManager);
 		}
 
@@ -255,7 +255,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 				case SupportInletTypeEnum.Grate:
 					_Inlet.InletType = 3;
 					SetGrateData();
-					if (_GutterBuilder.CurrentGutterShape == GutterShapeTypeEnum.Trapezoidal)
+					if (_GutterBuilder.CurrentGutterShape == GutterShapeTypeEnum.TrapezoidalGutter)
 					{
 						// Runs after SetGrateData so that InletWidth already holds the grate width
 						// being compared.
@@ -266,7 +266,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 				case SupportInletTypeEnum.GratingUK:
 					_Inlet.InletType = 101;
 					SetGratingUKData();
-					if (_GutterBuilder.CurrentGutterShape == GutterShapeTypeEnum.Trapezoidal)
+					if (_GutterBuilder.CurrentGutterShape == GutterShapeTypeEnum.TrapezoidalGutter)
 					{
 						ValidateDitchBottomWidthVersusGrateWidth();
 					}
@@ -357,7 +357,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 			_Inlet.CloggingFactor = (double)GetValidatedValue(_CatchBasinData, "Physical_GrateCloggingFactor", _CatchBasinID, (int)DomainElementType.Hydraulic2DInlet);
 			// For a depressed conventional or V-shaped gutter, the grate must be narrower than the
 			// gutter width. This reuses the trapezoidal bottom-width message key.
-			if ((_GutterBuilder.CurrentGutterShape == GutterShapeTypeEnum.VShaped) || (_GutterBuilder.CurrentGutterShape == GutterShapeTypeEnum.Conventional))
+			if ((_GutterBuilder.CurrentGutterShape == GutterShapeTypeEnum.VShapedGutter) || (_GutterBuilder.CurrentGutterShape == GutterShapeTypeEnum.ConventionalGutter))
 			{
 				GVFGutter gutterTemp = _Inlet.InterceptGutter;
 				if (gutterTemp.IsGutterDepressed)

@@ -75,7 +75,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
             get 
             {
                 // Parabolic.
-                if(_Inlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.pgsParabolic)
+                if(_Inlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ParabolicGutter)
                 {
                     // Remove the local depression.
                     return _Inlet.InterceptGutter.ParabolicHeight - _Inlet.LocalDepression;
@@ -133,7 +133,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
                 maxGutterDepthUndepressedFt = _Inlet.InterceptGutter.GutterDepth - _Inlet.LocalDepression;
 
                 // Enforce the depth bounds.
-                if(modifiedInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.pgsParabolic)
+                if(modifiedInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ParabolicGutter)
                 {
                     // Parabolic gutters are held to 95% of the parabolic height. For example, a
                     // height of 0.5 ft caps the depth at 0.475 ft.
@@ -157,7 +157,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
                 maxGutterDepthUndepressedFt = MaxGutterDepthUndepressed;
 
                 // Enforce the depth bounds.
-                if (modifiedInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.pgsParabolic &&
+                if (modifiedInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ParabolicGutter &&
                     maxGutterDepthUndepressedFt > 0.95 * modifiedInlet.InterceptGutter.ParabolicHeight)
                 {
                     maxGutterDepthUndepressedFt = 0.95 * modifiedInlet.InterceptGutter.ParabolicHeight;
