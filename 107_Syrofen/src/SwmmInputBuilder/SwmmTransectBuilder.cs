@@ -587,17 +587,17 @@ namespace Syrofen.SwmmInputBuilder
         private SwmmDataHelper.DataChunk InitializeSupportElementDataChunk()
         {
             SwmmDataHelper.DataManager dataManager = new SwmmDataHelper.DataManager();
-            dataManager.AddEntry("CatalogConduitRoughnessType", SupportElementType.Conduit, false, DataChunkletType.Bulk);
-            dataManager.AddEntry("ConstantRoughnessType_ManningsN", SupportElementType.Conduit, false, DataChunkletType.Bulk);
-            dataManager.AddEntry("RoughnessFlowCurve", SupportElementType.Conduit, false, DataChunkletType.Individual); //data maintained in the ICollectionFieldListManager
-            dataManager.AddEntry("RoughnessDepthCurve", SupportElementType.Conduit, false, DataChunkletType.Individual); //data maintained in the ICollectionFieldListManager
-            dataManager.AddEntry("BankChannelType_LeftManningsN", SupportElementType.Conduit, false, DataChunkletType.Individual);
-            dataManager.AddEntry("BankChannelType_RightManningsN", SupportElementType.Conduit, false, DataChunkletType.Individual);
-            dataManager.AddEntry("BankChannelType_ChannelManningsN", SupportElementType.Conduit, false, DataChunkletType.Individual);
-            dataManager.AddEntry("IrregularChannelCollection", SupportElementType.Conduit, false, DataChunkletType.Individual);
-            dataManager.AddEntry("IrregularChannelCollectionCount", SupportElementType.Conduit, false, DataChunkletType.Individual);
-            dataManager.AddEntry("IrregularChannelType_LeftBankStation", SupportElementType.Conduit, false, DataChunkletType.Individual);
-            dataManager.AddEntry("IrregularChannelType_RightBankStation", SupportElementType.Conduit, false, DataChunkletType.Individual);
+            dataManager.AddEntry("CatalogConduitRoughnessType", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("ConstantRoughnessType_ManningsN", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("RoughnessFlowCurve", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual); //data maintained in the ICollectionFieldListManager
+            dataManager.AddEntry("RoughnessDepthCurve", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual); //data maintained in the ICollectionFieldListManager
+            dataManager.AddEntry("BankChannelType_LeftManningsN", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual);
+            dataManager.AddEntry("BankChannelType_RightManningsN", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual);
+            dataManager.AddEntry("BankChannelType_ChannelManningsN", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual);
+            dataManager.AddEntry("IrregularChannelCollection", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual);
+            dataManager.AddEntry("IrregularChannelCollectionCount", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual);
+            dataManager.AddEntry("IrregularChannelType_LeftBankStation", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual);
+            dataManager.AddEntry("IrregularChannelType_RightBankStation", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual);
             return SwmmDataHelper.Instance.GetDataChunk(dataManager);
         }
 

@@ -489,12 +489,12 @@ namespace Syrofen.SwmmInputBuilder
 
             SwmmDataHelper.DataManager dataManager = new SwmmDataHelper.DataManager();
 
-            dataManager.AddEntry("StormEventGroupType", SupportElementType.StormSewerMisc, true, DataChunkletType.Bulk, MessageKeys.MSG_INVALID_STORM_EVENT_GROUP_TYPE);
-            dataManager.AddEntry("StormEventsCollectionCount", SupportElementType.StormSewerMisc, true, DataChunkletType.Bulk);
-            dataManager.AddEntry("StormEventsCollection", SupportElementType.StormSewerMisc, true, DataChunkletType.Individual);
-            dataManager.AddEntry("RainDataFileType_RainFile", SupportElementType.StormSewerMisc, true, DataChunkletType.Bulk, MessageKeys.MSG_INVALID_RAIN_DATAFILE_TYPE);
-            dataManager.AddEntry("RainDataFileType", SupportElementType.StormSewerMisc, true, DataChunkletType.Bulk);
-            dataManager.AddEntry("RainUnits", SupportElementType.StormSewerMisc, true, DataChunkletType.Bulk);
+            dataManager.AddEntry("StormEventGroupType", SupportElementType.StormEventGroup, true, DataChunkletType.Bulk, MessageKeys.MSG_INVALID_STORM_EVENT_GROUP_TYPE);
+            dataManager.AddEntry("StormEventsCollectionCount", SupportElementType.StormEventGroup, true, DataChunkletType.Bulk);
+            dataManager.AddEntry("StormEventsCollection", SupportElementType.StormEventGroup, true, DataChunkletType.Individual);
+            dataManager.AddEntry("RainDataFileType_RainFile", SupportElementType.StormEventGroup, true, DataChunkletType.Bulk, MessageKeys.MSG_INVALID_RAIN_DATAFILE_TYPE);
+            dataManager.AddEntry("RainDataFileType", SupportElementType.StormEventGroup, true, DataChunkletType.Bulk);
+            dataManager.AddEntry("RainUnits", SupportElementType.StormEventGroup, true, DataChunkletType.Bulk);
 
             SwmmDataHelper.DataChunk stormSewerSupportElementCollectionDataChunk = SwmmDataHelper.Instance.GetDataChunk(dataManager);
 
@@ -513,7 +513,7 @@ namespace Syrofen.SwmmInputBuilder
                 string stormID = (string)systemStormEventID;
 
                 //find the selected storm
-                IModelingElementManager stormEventsManager = DomainDataSet.SupportElementManager((int)SupportElementType.StormSewerMisc);
+                IModelingElementManager stormEventsManager = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
                 ModelingElementCollection stormEvents = stormEventsManager.Elements();
 
                 int count = stormEvents.Count;
@@ -522,7 +522,7 @@ namespace Syrofen.SwmmInputBuilder
                 {
                     ISupportElement element = (ISupportElement)stormEvents[i];
                     StormEventGroupTypeEnum type = (StormEventGroupTypeEnum)stormSewerSupportElementCollectionDataChunk.GetValueAndValidate(
-                        "StormEventGroupType", element.Id, (int)SupportElementType.StormSewerMisc);
+                        "StormEventGroupType", element.Id, (int)SupportElementType.StormEventGroup);
 
                     // Only storm groups of type IdfCurve2 are searched, and all other group types
                     // are skipped.

@@ -83,17 +83,17 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
         private void InitializeFields()
         {
             var dataManager = new SwmmDataHelper.DataManager();
-            dataManager.AddEntry("RunoffMethodType", (DomainElementType)HydrologicElementType.Catchment, (AlternativeType)FieldAlternativeType.Runoff, false, DataChunkletType.Individual);
-            dataManager.AddEntry("Hydrologic_LIDControlID", (DomainElementType)HydrologicElementType.LIDObject, (AlternativeType)FieldAlternativeType.Runoff, false, DataChunkletType.Bulk, MessageKeys.LIDControlID);
-            dataManager.AddEntry("Hydrologic_LIDControlArea", (DomainElementType)HydrologicElementType.LIDObject, (AlternativeType)FieldAlternativeType.Runoff, false, DataChunkletType.Bulk, MessageKeys.LIDControlArea);
-            dataManager.AddEntry("Hydrologic_TopWidthOverlandFlow", (DomainElementType)HydrologicElementType.LIDObject, (AlternativeType)FieldAlternativeType.Runoff, false, DataChunkletType.Bulk, MessageKeys.InvalidInputValueUsedForCalculationDescription);
-            dataManager.AddEntry("Hydrologic_PercentInitiallySaturated", (DomainElementType)HydrologicElementType.LIDObject, (AlternativeType)FieldAlternativeType.Runoff, false, DataChunkletType.Bulk, MessageKeys.OutOfRangeValueDescription);
-            dataManager.AddEntry("Hydrologic_PercentImpArea", (DomainElementType)HydrologicElementType.LIDObject, (AlternativeType)FieldAlternativeType.Runoff, false, DataChunkletType.Bulk, MessageKeys.OutOfRangeValueDescription);
-            dataManager.AddEntry("Hydrologic_SendOutflowToPervious", (DomainElementType)HydrologicElementType.LIDObject, (AlternativeType)FieldAlternativeType.Runoff, false, DataChunkletType.Bulk);
-            dataManager.AddEntry("Hydrologic_LIDControlNumber", (DomainElementType)HydrologicElementType.LIDObject, (AlternativeType)FieldAlternativeType.Runoff, false, DataChunkletType.Bulk, MessageKeys.InvalidInputValueUsedForCalculationDescription);
-            dataManager.AddEntry("Hydrologic_OccupiesFullSubcatchment", (DomainElementType)HydrologicElementType.LIDObject, (AlternativeType)FieldAlternativeType.Runoff, false, DataChunkletType.Bulk);
-            dataManager.AddEntry("OutputOptionsType", (DomainElementType)HydrologicElementType.LIDObject, (AlternativeType)HydrologicAlternativeType.Standard, false, DataChunkletType.Bulk);
-            dataManager.AddEntry("Hydrologic_LIDUnderdrainOutflowElementID", (DomainElementType)HydrologicElementType.LIDObject, (AlternativeType)FieldAlternativeType.Runoff, false, DataChunkletType.Bulk, MessageKeys.UnderdrainInvalidObjectType);
+            dataManager.AddEntry("RunoffMethodType", (DomainElementType)DomainElementType.CatchmentElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Individual);
+            dataManager.AddEntry("Hydrologic_LIDControlID", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.LIDControlID);
+            dataManager.AddEntry("Hydrologic_LIDControlArea", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.LIDControlArea);
+            dataManager.AddEntry("Hydrologic_TopWidthOverlandFlow", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.InvalidInputValueUsedForCalculationDescription);
+            dataManager.AddEntry("Hydrologic_PercentInitiallySaturated", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.OutOfRangeValueDescription);
+            dataManager.AddEntry("Hydrologic_PercentImpArea", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.OutOfRangeValueDescription);
+            dataManager.AddEntry("Hydrologic_SendOutflowToPervious", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Hydrologic_LIDControlNumber", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.InvalidInputValueUsedForCalculationDescription);
+            dataManager.AddEntry("Hydrologic_OccupiesFullSubcatchment", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("OutputOptionsType", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)HydrologicAlternativeType.Standard, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Hydrologic_LIDUnderdrainOutflowElementID", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.UnderdrainInvalidObjectType);
 
             // The chunk is loaded in bulk for all LID objects, so each GetValue call later is a
             // lookup by element ID.
@@ -111,7 +111,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
         {
             HmIDCollection activeLids = new HmIDCollection();
 
-            var domainManager = DynamicDomainDataSet.DomainElementManager((int) HydrologicElementType.LIDObject);
+            var domainManager = DynamicDomainDataSet.DomainElementManager((int) DomainElementType.LIDElementManager);
 
             var activeField = domainManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             FilterContextCollection filterContexts = new FilterContextCollection();
@@ -267,7 +267,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                 return false;
             }
 
-            var lidDomainManager = DynamicDomainDataSet.DomainElementManager((int)HydrologicElementType.LIDObject);
+            var lidDomainManager = DynamicDomainDataSet.DomainElementManager((int)DomainElementType.LIDElementManager);
             var activeField = lidDomainManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             return (bool)activeField.GetValue(lidDomainElementID);
         }
@@ -344,7 +344,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                         // The parent is read only if it is an int. Any other value leaves it at 0,
                         // which skips both branches below and leaves DrainTo set to the plain
                         // target label.
-                        IField hydCatchmentField = DynamicDomainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", (int)HydrologicElementType.LIDObject);
+                        IField hydCatchmentField = DynamicDomainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", (int)DomainElementType.LIDElementManager);
                         object hydCatchmentObj = hydCatchmentField.GetValue(CurrentID);
                         if (hydCatchmentObj != null && hydCatchmentObj is int)
                         {
@@ -574,7 +574,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
 
         protected override int ElementType
         {
-            get { return (int)HydrologicElementType.LIDObject; }
+            get { return (int)DomainElementType.LIDElementManager; }
         }
 
         /// <summary>
@@ -597,7 +597,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
             // MapDrainTo can return before it looks up the parent, so the lookup is repeated here.
             if (_ParentCatchmentID == 0)
             {
-                IField hydCatchmentField = DynamicDomainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", (int)HydrologicElementType.LIDObject);
+                IField hydCatchmentField = DynamicDomainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", (int)DomainElementType.LIDElementManager);
                 object hydCatchmentObj = hydCatchmentField.GetValue(CurrentID);
                 if (hydCatchmentObj != null && hydCatchmentObj is int)
                 {
@@ -629,7 +629,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                         if (_TopWidthOverlandFlow < 0)
                         {
                             notification = new CalculationUserNotification(
-                                (int)HydrologicElementType.LIDObject,
+                                (int)DomainElementType.LIDElementManager,
                                 NotificationLevel.Warning,
                                 MessageKeys.SuspiciousResultsRangeValueDescription.ToString(),
                                 "HydrologyValidationSource",
@@ -642,7 +642,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                         break;
                     default:
                         notification = new CalculationUserNotification(
-                            (int)HydrologicElementType.LIDObject,
+                            (int)DomainElementType.LIDElementManager,
                             NotificationLevel.Warning,
                             MessageKeys.SuspiciousResultsZeroValueDescription.ToString(),
                             "HydrologyValidationSource",
@@ -665,7 +665,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                 if (_NumberOfReplicateUnits <= 0)
                 {
                     notification = new CalculationUserNotification(
-                        (int)HydrologicElementType.LIDObject,
+                        (int)DomainElementType.LIDElementManager,
                         NotificationLevel.Warning,
                         MessageKeys.InvalidInputValueUsedForCalculationDescription.ToString(), 
                         "HydrologyValidationSource", 
@@ -678,7 +678,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                 if (_CurrentLIDAreaInSquareFeet <= 0)
                 {
                     notification = new CalculationUserNotification(
-                        (int)HydrologicElementType.LIDObject,
+                        (int)DomainElementType.LIDElementManager,
                         NotificationLevel.Warning,
                         MessageKeys.InvalidInputValueUsedForCalculationDescription.ToString(), 
                         "HydrologyValidationSource", 
@@ -693,7 +693,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
             if (_CurrentLIDImperviousPercent < 0 || _CurrentLIDImperviousPercent > 100)
             {
                 notification = new CalculationUserNotification(
-                    (int)HydrologicElementType.LIDObject,
+                    (int)DomainElementType.LIDElementManager,
                     NotificationLevel.Warning,
                     MessageKeys.OutOfRangeValueDescription.ToString(), 
                     "HydrologyValidationSource", 
@@ -715,17 +715,17 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                     _RunoffMethod = (RunoffMethodTypeEnum)_LIDDataChunk.GetValue("RunoffMethodType", _UnderDrainTargetID);
                     if (!IsSupportedRunoffMethod(_RunoffMethod))
                     {
-                        SwmmValidatorLibrary.Instance[MessageKeys.UnderdrainInvalidUsage].ApplyUserNotificationWithoutValidating(CurrentID, (int)HydrologicElementType.LIDObject);
+                        SwmmValidatorLibrary.Instance[MessageKeys.UnderdrainInvalidUsage].ApplyUserNotificationWithoutValidating(CurrentID, (int)DomainElementType.LIDElementManager);
                     }
                     else if (_RunoffMethod != _ParentRunoffMethod)
                     {
-                        SwmmValidatorLibrary.Instance[MessageKeys.UnderdrainInvalidRunoffType].ApplyUserNotificationWithoutValidating(CurrentID, (int)HydrologicElementType.LIDObject);
+                        SwmmValidatorLibrary.Instance[MessageKeys.UnderdrainInvalidRunoffType].ApplyUserNotificationWithoutValidating(CurrentID, (int)DomainElementType.LIDElementManager);
                     }
 
                 }
                 else if (!IsUnderdrainTargetValidType(_UnderDrainTargetID))
                 {
-                    SwmmValidatorLibrary.Instance[MessageKeys.UnderdrainInvalidObjectType].ApplyUserNotificationWithoutValidating(CurrentID, (int)HydrologicElementType.LIDObject);
+                    SwmmValidatorLibrary.Instance[MessageKeys.UnderdrainInvalidObjectType].ApplyUserNotificationWithoutValidating(CurrentID, (int)DomainElementType.LIDElementManager);
                 }
             }
         }
@@ -753,7 +753,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
         {
             using (IHmIDDelayedCollection catchmentCollection = GetActiveCatchments())
             {
-                var parentCatchmentField = DynamicDomainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", (int)HydrologicElementType.LIDObject);
+                var parentCatchmentField = DynamicDomainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", (int)DomainElementType.LIDElementManager);
                 foreach (int lidID in _UnusedLIDs)
                 {
                     object lidParentID = parentCatchmentField.GetValue(lidID);
@@ -770,7 +770,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
         /// </summary>
         private IHmIDDelayedCollection GetActiveCatchments()
         {
-            var catchmentManager = DynamicDomainDataSet.DomainElementManager((int)HydrologicElementType.Catchment);
+            var catchmentManager = DynamicDomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
             var activeField = catchmentManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             var filters = new FilterContextCollection();
             filters.Add(activeField, ComparisonOperator.IsEqual, true);

@@ -158,7 +158,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             if (routingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType)
             {
                 SwmmValidatorLibrary.Instance[MessageKeys.HydrologicInletsKinematicWaveRoutingMethodIsNotAllowed]
-                                     .Validate(-1, -1, inletType, SwmmValidationAlias.InletType);
+                                     .Validate(-1, -1, inletType, "InletType");
 
                 _CurrentConfiguration = OneNodeConfiguration;
                
@@ -197,7 +197,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     // This check runs for every one node dynamic sag catalog inlet. The validator
                     // is handed SagSingle so the rule treats it like a hydrologic sag inlet.
                     SwmmValidatorLibrary.Instance[MessageKeys.HydrologicInletsKinematicWaveRoutingMethodIsNotAllowed]
-                            .Validate(-1, -1, InletTypeEnum.SagSingle, SwmmValidationAlias.InletType);
+                            .Validate(-1, -1, InletTypeEnum.SagSingle, "InletType");
 
 
                 }
@@ -205,7 +205,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 {
                     //Built in inlets only care about a couple of details
 
-                    InletLocation location = (InletLocation)_InletData.GetValue(SwmmValidationAlias.InletLocation, CurrentID);
+                    InletLocation location = (InletLocation)_InletData.GetValue("InletLocation", CurrentID);
 
                     // For on grade inlets, a two node dynamic sag catalog inlet is rejected with a
                     // user notice and no layout is set. Other catalog types choose between the
@@ -218,14 +218,14 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                             {
                                 _CurrentConfiguration = null;
                                 SwmmValidatorLibrary.Instance[MessageKeys.CatchbasinInletLocationOptionSetToOnGradeWithDynamicInletIDUsed]
-                                                     .ApplyUserNotificationWithoutValidating(new ValidatorArgs(SwmmValidationAlias.InletLocation, this.IDomainElement.Id, (int)inletType, location));
+                                                     .ApplyUserNotificationWithoutValidating(new ValidatorArgs("InletLocation", this.IDomainElement.Id, (int)inletType, location));
 
                             }
                             else
                             {
                                 _CurrentConfiguration = DynamicConfiguration;
                                 SwmmValidatorLibrary.Instance[MessageKeys.HydrologicInletsKinematicWaveRoutingMethodIsNotAllowed]
-                                                  .Validate(-1, -1, InletTypeEnum.ManualFlowSplitter, SwmmValidationAlias.InletType);
+                                                  .Validate(-1, -1, InletTypeEnum.ManualFlowSplitter, "InletType");
                                   
 
                             }
@@ -238,7 +238,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                                 // Under non kinematic routing the notice reports the type as the
                                 // two node flow splitter, not the catalog type actually read.
                                 SwmmValidatorLibrary.Instance[MessageKeys.CatchbasinInletLocationOptionSetToOnGradeWithDynamicInletIDUsed]
-                                                     .ApplyUserNotificationWithoutValidating(new ValidatorArgs(SwmmValidationAlias.InletLocation, this.IDomainElement.Id, (int)InletType.TwoNodeFlowSplitter, location));
+                                                     .ApplyUserNotificationWithoutValidating(new ValidatorArgs("InletLocation", this.IDomainElement.Id, (int)InletType.TwoNodeFlowSplitter, location));
 
                             }
                             else
@@ -360,7 +360,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         /// </summary>
         private SwmmCatchBasinData GetNewCatchBasinData(int elementID)
         {
-            InletTypeEnum inletType = (InletTypeEnum)_InletData.GetValue(SwmmValidationAlias.InletType, elementID);
+            InletTypeEnum inletType = (InletTypeEnum)_InletData.GetValue("InletType", elementID);
             string label = GetElementLabel(elementID, null);
             InletLocation location = (InletLocation)_InletData.GetValue("InletLocation", elementID);
             bool isCatalogDynamicOneNodeFlowCapture = false;

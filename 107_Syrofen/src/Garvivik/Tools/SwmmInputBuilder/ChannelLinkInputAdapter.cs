@@ -95,14 +95,14 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             DataManager catalogConduitDataManager = new DataManager();
             // The catalog chunk is keyed by catalog conduit ID. ClassSizeCollection gives the
             // per-size rows used when a class size is set.
-            catalogConduitDataManager.AddEntry("TrapezoidalChannelType_BottomWidth", SupportElementType.ClassSizeCollection, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
-            catalogConduitDataManager.AddEntry("TrapezoidalChannelType_LeftSideSlope", SupportElementType.ClassSizeCollection, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
-            catalogConduitDataManager.AddEntry("TrapezoidalChannelType_RightSideSlope", SupportElementType.ClassSizeCollection, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
-            catalogConduitDataManager.AddEntry("CatalogConduitRise", SupportElementType.ClassSizeCollection, false, DataChunkletType.Individual, MessageKeys.Validation_20137);
-            catalogConduitDataManager.AddEntry("CatalogConduitRoughnessType", SupportElementType.ClassSizeCollection, false, DataChunkletType.Individual, MessageKeys.Validation_20108);
-            catalogConduitDataManager.AddEntry("ConstantRoughnessType_ManningsN", SupportElementType.ClassSizeCollection, false, DataChunkletType.Individual);
-            catalogConduitDataManager.AddEntry("CatalogConduitShape", SupportElementType.ClassSizeCollection, false, DataChunkletType.Individual);
-            catalogConduitDataManager.AddEntry("ClassSizeCollection", SupportElementType.ClassSizeCollection, false, DataChunkletType.Individual);
+            catalogConduitDataManager.AddEntry("TrapezoidalChannelType_BottomWidth", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
+            catalogConduitDataManager.AddEntry("TrapezoidalChannelType_LeftSideSlope", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
+            catalogConduitDataManager.AddEntry("TrapezoidalChannelType_RightSideSlope", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
+            catalogConduitDataManager.AddEntry("CatalogConduitRise", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual, MessageKeys.Validation_20137);
+            catalogConduitDataManager.AddEntry("CatalogConduitRoughnessType", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual, MessageKeys.Validation_20108);
+            catalogConduitDataManager.AddEntry("ConstantRoughnessType_ManningsN", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual);
+            catalogConduitDataManager.AddEntry("CatalogConduitShape", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual);
+            catalogConduitDataManager.AddEntry("ClassSizeCollection", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual);
 
             _CatalogConduitDataChunk = SwmmDataHelper.Instance.GetDataChunk(catalogConduitDataManager);
         }
@@ -318,7 +318,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 CatalogConduitShapeEnum shape = (CatalogConduitShapeEnum)_CatalogConduitDataChunk.GetValue("CatalogConduitShape", (int)catalogConduitID);
                 // Roughness for catalog sections comes from the catalog chunk, keyed by catalog ID
                 // and typed as a class-size collection.
-                SetRoughnessData((int)catalogConduitID, catalogConduitSize, shape == CatalogConduitShapeEnum.IrregularChannel, (int)SupportElementType.ClassSizeCollection, "CatalogConduitRoughnessType", "ConstantRoughnessType_ManningsN", _CatalogConduitDataChunk);
+                SetRoughnessData((int)catalogConduitID, catalogConduitSize, shape == CatalogConduitShapeEnum.IrregularChannel, (int)SupportElementType.CatalogConduitElementManager, "CatalogConduitRoughnessType", "ConstantRoughnessType_ManningsN", _CatalogConduitDataChunk);
                 switch (shape)
                 {
                     case CatalogConduitShapeEnum.Trapezoidal:

@@ -168,18 +168,18 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             // With NoEvaporation nothing is written at all, not even the dry-only option row, so
             // the simulation uses its own default.
-            if (evaporationType != EvaporationType.NoEvaporation)
+            if (evaporationType != EvaporationTypeEnum.NoEvaporationType)
             {
                 SwmmEvaporationInputSection evaporationSection = (SwmmEvaporationInputSection)InputFile.GetSection("EVAPORATION");
                 SwmmInputRow row = evaporationSection.NewInputRow();
 
                 switch (evaporationType)
                 {
-                    case EvaporationType.Constant:
+                    case EvaporationTypeEnum.ConstantEvaporationType:
                         row.SetValue("Type", "CONSTANT");
                         ApplyFieldValToSection(row, m_ConstantEvapRate, "EvaporationRate");                        
                         break;
-                    case EvaporationType.Monthly:
+                    case EvaporationTypeEnum.MonthlyEvaporationType:
                         row.SetValue("Type", "MONTHLY");
                         
                         ApplyFieldValToSection(row, m_Jan, "January");
@@ -196,7 +196,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                         ApplyFieldValToSection(row, m_Dec, "December");
 
                         break;
-                    case EvaporationType.TimeSeries:
+                    case EvaporationTypeEnum.TimeSeriesEvaporationType:
                         row.SetValue("Type", "TIMESERIES");
                         row.SetValue("TimeSeries", TimeSeriesLabel);
                         // The time series rows are written under the same label as the
@@ -235,7 +235,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 // A recovery pattern is written only when the data set supports pattern elements,
                 // the alternative references one, and that ID still exists. A dangling ID is
                 // skipped silently and no RECOVERY row is written.
-                if (DynamicDomainDataSet.DomainDataSetType().SupportElementTypeExists((int)DCCTSupportObjectType.Idaho))
+                if (DynamicDomainDataSet.DomainDataSetType().SupportElementTypeExists((int)SupportElementType.IdahoPatternElementManager))
                 {
                     IField ssrPatternID = DynamicDomainDataSet.FieldManager.SystemRecordField("RainfallRunoff_MonthlyEvaporationPatternID", ElementType);
                     object obj = ssrPatternID.GetValue(AltID);
@@ -244,7 +244,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                         // A direct unboxing cast: this fails if the stored value is not a boxed
                         // int.
                         int ssrPattern = (int) obj;
-                        if (DynamicDomainDataSet.SupportElementManager((int) DCCTSupportObjectType.Idaho).ElementIDs().Contains(ssrPattern))
+                        if (DynamicDomainDataSet.SupportElementManager((int) SupportElementType.IdahoPatternElementManager).ElementIDs().Contains(ssrPattern))
                         {
                             // Must come before WriteSoilRecoveryPattern, which reads the pattern
                             // fields this call fills.
@@ -276,18 +276,18 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         private void InitializeSoilRecoveryPatternFields()
         {
-            m_patternJan = DynamicDomainDataSet.FieldManager.SupportElementField("IdahoPattern_JanuaryMultiplier", (int)DCCTSupportObjectType.Idaho);
-            m_patternFeb = DynamicDomainDataSet.FieldManager.SupportElementField("IdahoPattern_FeburaryMultiplier", (int)DCCTSupportObjectType.Idaho);
-            m_patternMar = DynamicDomainDataSet.FieldManager.SupportElementField("IdahoPattern_MarchMultiplier", (int)DCCTSupportObjectType.Idaho);
-            m_patternApr = DynamicDomainDataSet.FieldManager.SupportElementField("IdahoPattern_AprilMultiplier", (int)DCCTSupportObjectType.Idaho);
-            m_patternMay = DynamicDomainDataSet.FieldManager.SupportElementField("IdahoPattern_MayMultiplier", (int)DCCTSupportObjectType.Idaho);
-            m_patternJun = DynamicDomainDataSet.FieldManager.SupportElementField("IdahoPattern_JuneMultiplier", (int)DCCTSupportObjectType.Idaho);
-            m_patternJul = DynamicDomainDataSet.FieldManager.SupportElementField("IdahoPattern_JulyMultiplier", (int)DCCTSupportObjectType.Idaho);
-            m_patternAug = DynamicDomainDataSet.FieldManager.SupportElementField("IdahoPattern_AugustMultiplier", (int)DCCTSupportObjectType.Idaho);
-            m_patternSep = DynamicDomainDataSet.FieldManager.SupportElementField("IdahoPattern_SeptemberMultiplier", (int)DCCTSupportObjectType.Idaho);
-            m_patternOct = DynamicDomainDataSet.FieldManager.SupportElementField("IdahoPattern_OctoberMultiplier", (int)DCCTSupportObjectType.Idaho);
-            m_patternNov = DynamicDomainDataSet.FieldManager.SupportElementField("IdahoPattern_NovemberMultiplier", (int)DCCTSupportObjectType.Idaho);
-            m_patternDec = DynamicDomainDataSet.FieldManager.SupportElementField("IdahoPattern_DecemberMultiplier", (int)DCCTSupportObjectType.Idaho);
+            m_patternJan = DynamicDomainDataSet.FieldManager.SupportElementField("IdahoPattern_JanuaryMultiplier", (int)SupportElementType.IdahoPatternElementManager);
+            m_patternFeb = DynamicDomainDataSet.FieldManager.SupportElementField("IdahoPattern_FeburaryMultiplier", (int)SupportElementType.IdahoPatternElementManager);
+            m_patternMar = DynamicDomainDataSet.FieldManager.SupportElementField("IdahoPattern_MarchMultiplier", (int)SupportElementType.IdahoPatternElementManager);
+            m_patternApr = DynamicDomainDataSet.FieldManager.SupportElementField("IdahoPattern_AprilMultiplier", (int)SupportElementType.IdahoPatternElementManager);
+            m_patternMay = DynamicDomainDataSet.FieldManager.SupportElementField("IdahoPattern_MayMultiplier", (int)SupportElementType.IdahoPatternElementManager);
+            m_patternJun = DynamicDomainDataSet.FieldManager.SupportElementField("IdahoPattern_JuneMultiplier", (int)SupportElementType.IdahoPatternElementManager);
+            m_patternJul = DynamicDomainDataSet.FieldManager.SupportElementField("IdahoPattern_JulyMultiplier", (int)SupportElementType.IdahoPatternElementManager);
+            m_patternAug = DynamicDomainDataSet.FieldManager.SupportElementField("IdahoPattern_AugustMultiplier", (int)SupportElementType.IdahoPatternElementManager);
+            m_patternSep = DynamicDomainDataSet.FieldManager.SupportElementField("IdahoPattern_SeptemberMultiplier", (int)SupportElementType.IdahoPatternElementManager);
+            m_patternOct = DynamicDomainDataSet.FieldManager.SupportElementField("IdahoPattern_OctoberMultiplier", (int)SupportElementType.IdahoPatternElementManager);
+            m_patternNov = DynamicDomainDataSet.FieldManager.SupportElementField("IdahoPattern_NovemberMultiplier", (int)SupportElementType.IdahoPatternElementManager);
+            m_patternDec = DynamicDomainDataSet.FieldManager.SupportElementField("IdahoPattern_DecemberMultiplier", (int)SupportElementType.IdahoPatternElementManager);
         }
 
         private void WriteOutTimeSeries(ICollectionFieldListManager collection)

@@ -100,7 +100,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             if (referenceConduitID.HasValue)
             {
-                int refLinkStartNodeID = (int)LinkData.GetValue(SolleliaProperties.HmiTopologyStartNodeID, referenceConduitID.Value);
+                int refLinkStartNodeID = (int)LinkData.GetValue("HMITopologyStartNodeID", referenceConduitID.Value);
                 // The reference conduit's start node is preferred; a tank or reservoir there falls
                 // back to the conduit's stop node.
                 if (IsValidStartNode(refLinkStartNodeID))
@@ -109,7 +109,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 }
                 else
                 {
-                    _StopNodeID = (int)LinkData.GetValue(SolleliaProperties.HmiTopologyStopNodeID, referenceConduitID.Value);
+                    _StopNodeID = (int)LinkData.GetValue("HMITopologyStopNodeID", referenceConduitID.Value);
                 }
             }
             else

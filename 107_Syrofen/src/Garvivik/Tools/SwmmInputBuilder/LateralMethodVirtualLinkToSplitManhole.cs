@@ -54,8 +54,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         bool ReferenceLinkIsBoundedByStorageAndOutfall(int tapReferenceLinkID)
         {
-            int startID = (int)LinkData.GetValue(SolleliaProperties.HmiTopologyStartNodeID, tapReferenceLinkID);
-            int stopID = (int)LinkData.GetValue(SolleliaProperties.HmiTopologyStopNodeID, tapReferenceLinkID);
+            int startID = (int)LinkData.GetValue("HMITopologyStartNodeID", tapReferenceLinkID);
+            int stopID = (int)LinkData.GetValue("HMITopologyStopNodeID", tapReferenceLinkID);
 
             // Both ends must match: the upstream end must be storage-like and the downstream end
             // outfall-like.

@@ -47,8 +47,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         /// </summary>
         protected override void InitalizeMapsAndFields()
         {
-            m_TimeConcField = DynamicDomainDataSet.FieldManager.SupportElementField(Field.FieldLabelEnum.TimeConcentrationCurve_Tag, ElementType);
-            m_TimeMassField = DynamicDomainDataSet.FieldManager.SupportElementField(Field.FieldLabelEnum.TimeMassCurve_Tag, ElementType);
+            m_TimeConcField = DynamicDomainDataSet.FieldManager.SupportElementField("TimeConcentrationCurve", ElementType);
+            m_TimeMassField = DynamicDomainDataSet.FieldManager.SupportElementField("TimeMassCurve", ElementType);
             m_ConcInflowTypeField = DynamicDomainDataSet.FieldManager.SupportElementField(Interfaces.Dynamic.ConstituentInflowTypeField, ElementType);
             m_MassConverterField = DynamicDomainDataSet.FieldManager.SupportElementField(Interfaces.Dynamic.MassType_MassUnitsConversionFactorField, ElementType);
         }
@@ -69,7 +69,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     // Rows are written before the conversion factor is checked. A negative factor
                     // only adds a warning and does not stop the export.
                     SwmmExportLibrary.MapCollectionFieldManagerToTimeSeries((ICollectionFieldListManager)m_TimeMassField.GetValue(SupportElement.Id),
-                        Field.FieldLabelEnum.TimeMassCurve_Time_Tag, Field.FieldLabelEnum.TimeMassCurve_MassRate_Tag, InputFile, GetSwmmElementLabel());
+                        "TimeMassCurve_Time", "TimeMassCurve_MassRate", InputFile, GetSwmmElementLabel());
                     {
                         var converter = (double)m_MassConverterField.GetValue(SupportElement.Id);
                         if (converter < 0)
@@ -87,7 +87,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     break;
                 case ConstituentInflowTypeEnum.Concentration:
                     SwmmExportLibrary.MapCollectionFieldManagerToTimeSeries((ICollectionFieldListManager)m_TimeConcField.GetValue(SupportElement.Id),
-                        Field.FieldLabelEnum.TimeConcentrationCurve_Time_Tag, Field.FieldLabelEnum.TimeConcentrationCurve_Concentration_Tag, InputFile, GetSwmmElementLabel());
+                        "TimeConcentrationCurve_Time", "TimeConcentrationCurve_Concentration", InputFile, GetSwmmElementLabel());
                     break;
                 default:
                     break;
@@ -129,7 +129,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             {
                 case ConstituentInflowTypeEnum.Mass:
                     TestCurve((ICollectionFieldListManager)m_TimeMassField.GetValue(SupportElement.Id), 
-                        Field.FieldLabelEnum.TimeMassCurve_Time_Tag, Field.FieldLabelEnum.TimeMassCurve_MassRate_Tag,
+                        "TimeMassCurve_Time", "TimeMassCurve_MassRate",
                         MessageKeys.PollutographMassRateNegativeValue.ToString(), ((int)MessageKeyIDs.MassRateNegativeValueID).ToString(CultureInfo.InvariantCulture));
                     {
                         // Same negative-factor check and warning as in BuildSwmmInputSections.
@@ -149,7 +149,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
                 case ConstituentInflowTypeEnum.Concentration:
                     TestCurve((ICollectionFieldListManager)m_TimeConcField.GetValue(SupportElement.Id), 
-                        Field.FieldLabelEnum.TimeConcentrationCurve_Time_Tag, Field.FieldLabelEnum.TimeConcentrationCurve_Concentration_Tag,
+                        "TimeConcentrationCurve_Time", "TimeConcentrationCurve_Concentration",
                         MessageKeys.PollutographConcentrationNegativeValue.ToString(), ((int)MessageKeyIDs.ConcentrationNegativeValueID).ToString(CultureInfo.InvariantCulture));
                     break;
                 default:

@@ -45,7 +45,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     {
         get
         {
-            return (int)DomainObjectType.StormEventGroup;
+            return (int)SupportElementType.StormEventGroup;
         }
     }
 
@@ -131,7 +131,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             case StormEventGroupTypeEnum.ForecastedRainfallSeries:
                 // Not currently supported.....
-                IUserNotification userNotification = new CalculationUserNotification((int)DomainObjectType.StormEventGroup,
+                IUserNotification userNotification = new CalculationUserNotification((int)SupportElementType.StormEventGroup,
                     NotificationLevel.Error, "ForecastedRainfallNotSupported", "PreCalculationSource", SupportElement.Id, string.Empty,
                     DynamicDomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { eventGroupType.ToString() }, new Unit[] { Unit.None },
                     new string[1], -1);
@@ -152,7 +152,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     {
         bool bHasData;
 
-        string rainFile = (string)_StormEventGroupDataChunk.GetValueAndValidate("RainDataFileType_RainFile", SupportElement.Id, (int)DomainObjectType.StormEventGroup, out bHasData);
+        string rainFile = (string)_StormEventGroupDataChunk.GetValueAndValidate("RainDataFileType_RainFile", SupportElement.Id, (int)SupportElementType.StormEventGroup, out bHasData);
         // If there is no rain file value, no gage rows are written for an external source.
         if (!bHasData) return;
 
@@ -208,7 +208,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // ID.
             if (HasStation(stationID))
             {
-                SwmmValidatorLibrary.Instance[MessageKeys.DuplicateRaingageStationId].ApplyUserNotificationWithoutValidating(SupportElement.Id, (int)DomainObjectType.StormEventGroup);
+                SwmmValidatorLibrary.Instance[MessageKeys.DuplicateRaingageStationId].ApplyUserNotificationWithoutValidating(SupportElement.Id, (int)SupportElementType.StormEventGroup);
 
             }
             else
@@ -413,7 +413,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         if (badIndex > -1)
         {
-            SwmmValidatorLibrary.Instance[MessageKeys.RemovedNegativeTimeSeriesPoints].ApplyUserNotificationWithoutValidating(this.SupportElement.Id, (int)DomainObjectType.StormEventGroup);
+            SwmmValidatorLibrary.Instance[MessageKeys.RemovedNegativeTimeSeriesPoints].ApplyUserNotificationWithoutValidating(this.SupportElement.Id, (int)SupportElementType.StormEventGroup);
         }
 
         // When at least one point survives, move the start forward past the dropped points. With

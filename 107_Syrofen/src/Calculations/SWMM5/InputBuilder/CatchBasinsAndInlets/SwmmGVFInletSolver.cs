@@ -208,8 +208,8 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
          _InletData = Syrofen.SwmmInputBuilder.SwmmDataHelper.Instance.GetDataChunk(_InletDataManager);
 
          Syrofen.SwmmInputBuilder.SwmmDataHelper.DataManager _CatalogInletDataManager = new Syrofen.SwmmInputBuilder.SwmmDataHelper.DataManager();
-         _CatalogInletDataManager.AddEntry("InletInflowCaptureCurveCount", Syrofen.Domain.SupportElementType.InletCatalogItems, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual, MessageKeys.SwmmInletData_HydrologicCurveListItemCount);
-         _CatalogInletDataManager.AddEntry("InletInflowCaptureCurve", Syrofen.Domain.SupportElementType.InletCatalogItems, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual);
+         _CatalogInletDataManager.AddEntry("InletInflowCaptureCurveCount", Syrofen.Domain.SupportElementType.InletElementManager, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual, MessageKeys.SwmmInletData_HydrologicCurveListItemCount);
+         _CatalogInletDataManager.AddEntry("InletInflowCaptureCurve", Syrofen.Domain.SupportElementType.InletElementManager, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual);
          _CatalogInletData = Syrofen.SwmmInputBuilder.SwmmDataHelper.Instance.GetDataChunk(_CatalogInletDataManager);
 
       }
@@ -281,7 +281,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
                Syrofen.Domain.ICollectionFieldListManager curveData = (Syrofen.Domain.ICollectionFieldListManager)_CatalogInletData.GetValue("InletInflowCaptureCurve", catalogID.Value);
                // Flow-to-inlet values are checked for missing and below-minimum, captured flow
                // only for missing, and the rows for order.
-               Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmValidatorLibrary.Instance[MessageKeys.CurveValidator].Validate(new Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.CurveValidator.CurveValidatorArgs("InletInflowCaptureCurve", catalogID.Value, (int)Syrofen.Domain.SupportElementType.InletCatalogItems, curveData, "InletInflowCaptureCurve_FlowToInlet", new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueBelowMin, Syrofen.Support.User.MessageKeys.SqlValidatorValueMissing }, "InletInflowCaptureCurve_FlowCaptured", new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueMissing }, new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueOutOfOrder }));
+               Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmValidatorLibrary.Instance[MessageKeys.CurveValidator].Validate(new Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.CurveValidator.CurveValidatorArgs("InletInflowCaptureCurve", catalogID.Value, (int)Syrofen.Domain.SupportElementType.InletElementManager, curveData, "InletInflowCaptureCurve_FlowToInlet", new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueBelowMin, Syrofen.Support.User.MessageKeys.SqlValidatorValueMissing }, "InletInflowCaptureCurve_FlowCaptured", new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueMissing }, new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueOutOfOrder }));
                ReadCurveData(curveData, "InletInflowCaptureCurve_FlowToInlet", "InletInflowCaptureCurve_FlowCaptured");
             }
          }
