@@ -598,12 +598,12 @@ namespace Syrofen.SwmmRunoffCalculator
         case LossMethodTypeEnum.UnitedStates:
           InputFile.AddInfiltrationSection(new SwmmHortonInfiltrationInputSection());
           break;
-        case LossMethodTypeEnum.GreenAmpt:
+        case LossMethodTypeEnum.GreenAndAmptType:
           InputFile.AddInfiltrationSection(new SwmmGreenAmptInfiltrationInputSection());
           break;
         case LossMethodTypeEnum.NRCS:
           break;
-        case LossMethodTypeEnum.SCS:
+        case LossMethodTypeEnum.ScsCnType:
           InputFile.AddInfiltrationSection(new SwmmCnInfiltrationInputSection());
           break;
       }
@@ -818,7 +818,7 @@ namespace Syrofen.SwmmRunoffCalculator
     private ModelingElementCollection m_epaSwmmRunoffCollection;
     private SwmmInputFile m_SwmmInputFile;
     private int m_intProgressValue;
-    private LossMethodTypeEnum m_LossType = LossMethodTypeEnum.SCS;
+    private LossMethodTypeEnum m_LossType = LossMethodTypeEnum.ScsCnType;
     private Hashtable m_surrogateOutletMap = new Hashtable();
     private SWMMRainfallDataMap m_SWMMRainfallMap;
     private ModelingElementCollection m_HasLocalRainfall = new ModelingElementCollection();

@@ -339,19 +339,19 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
             manager.AddEntry("LossMethodType", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
 
             switch (_GlobalLossMethod) {
-                case LossMethodTypeEnum.SCS:
+                case LossMethodTypeEnum.ScsCnType:
                     manager.AddEntry("ScsCnType_CN", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false,
                                         DataChunkletType.Bulk, MessageKeys.FieldGreaterThanZero);
                     manager.AddEntry("LossMethodType_DryingTime", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false,
                                         DataChunkletType.Bulk, MessageKeys.FieldGreaterThanZero);
                     break;
-                case LossMethodTypeEnum.GreenAmpt:
+                case LossMethodTypeEnum.GreenAndAmptType:
                     manager.AddEntry("GreenAndAmptType_CapillarySuction", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false,
                                         DataChunkletType.Bulk, MessageKeys.FieldGreaterThanZero);
                     manager.AddEntry("GreenAndAmptType_Ks", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
                     manager.AddEntry("GreenAndAmptType_MoistureDeficit", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
                     break;
-                case LossMethodTypeEnum.Horton:
+                case LossMethodTypeEnum.GenericHortonType:
                     manager.AddEntryWithDefault("GenericHortonType_fc", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk, 0.0);
                     manager.AddEntryWithDefault("GenericHortonType_fo", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk, 0.0);
                     manager.AddEntryWithDefault("GenericHortonType_K", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk, 0.0);
@@ -895,13 +895,13 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
             SwmmInputRow infiltrationRow = InfiltrationSection.NewInputRow();
 
             switch (_GlobalLossMethod) {
-                case LossMethodTypeEnum.SCS:
+                case LossMethodTypeEnum.ScsCnType:
                     isCN = MapCNData(infiltrationRow);
                     break;
-                case LossMethodTypeEnum.Horton:
+                case LossMethodTypeEnum.GenericHortonType:
                     MapHortonData(infiltrationRow);
                     break;
-                case LossMethodTypeEnum.GreenAmpt:
+                case LossMethodTypeEnum.GreenAndAmptType:
                     MapGreenAndAmptData(infiltrationRow);
                     break;
             }
@@ -924,7 +924,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
             // Time-method catchments without an SCS loss have no curve number, so CN 75 and a
             // 7-day drying time are written. Returning true suppresses the changed-loss-method
             // notice.
-            if (runOffmethod == RunoffMethodTypeEnum.Time && lossMethodType != LossMethodTypeEnum.SCS) {
+            if (runOffmethod == RunoffMethodTypeEnum.Time && lossMethodType != LossMethodTypeEnum.ScsCnType) {
                 MapUnitizedValueToSection(75, cnRow, "CurveNum", Unit.UnitlessUnit);
                 MapUnitizedValueToSection(7, cnRow, "Regen", Unit.Days);
 

@@ -64,7 +64,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
         {
             // The two element types passed here are the outfall kinds this builder exports.
             return new OutfallSwmmInputAdapter2(dataSet, file, hhRunner, builder,
-                DomainElementType.HMIOutfall, DomainElementType.StormCon_IDF_Outfall);
+                DomainElementType.OutfallElementManager, DomainElementType.OutfallElementManager);
         }
 
         public virtual IElementExporterAdapter GetLateralInputBuilder(
@@ -77,8 +77,8 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
         }
 
         /// <summary>
-        /// Headwalls are exported as outfalls by passing FreeOutfall for both element types, so
-        /// only free outfalls are picked up through this builder.
+        /// Headwalls are exported as outfalls by passing Headwall for both element types, so
+        /// only headwalls are picked up through this builder.
         /// </summary>
         public virtual IOutfallBuilder GetHeadwallAsOutfallInputBuilder(
             DynamicDomainDataSet dataSet,
@@ -87,8 +87,8 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
             GarvivikSwmmInputBuilder builder)
         {
             return new OutfallSwmmInputAdapter2(dataSet, file, hhRunner,
-                builder, DomainElementType.FreeOutfall, 
-                DomainElementType.FreeOutfall);
+                builder, DomainElementType.Headwall, 
+                DomainElementType.Headwall);
         }
     }
 
@@ -139,7 +139,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
             GarvivikSwmmInputBuilder builder)        
         {
             return new OutfallSwmmInputAdapter2(dataSet, file, hhRunner, builder, 
-                DomainElementType.HMIOutfall, DomainElementType.StormCon_IDF_Outfall);
+                DomainElementType.OutfallElementManager, DomainElementType.OutfallElementManager);
         }
 
         public override IElementExporterAdapter GetLateralInputBuilder(

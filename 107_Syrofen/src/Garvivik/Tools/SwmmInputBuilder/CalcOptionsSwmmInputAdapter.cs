@@ -94,16 +94,16 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             switch (lossMethod)
             {
-                case LossMethodTypeEnum.ScsCn:
-                    m_LossMethod = LossMethodTypeEnum.ScsCn;
+                case LossMethodTypeEnum.ScsCnType:
+                    m_LossMethod = LossMethodTypeEnum.ScsCnType;
                     _Options.SetValue("INFILTRATION", "CURVE_NUMBER");
                     break;
-                case LossMethodTypeEnum.GreenAmpt:
-                    m_LossMethod = LossMethodTypeEnum.GreenAmpt;
+                case LossMethodTypeEnum.GreenAndAmptType:
+                    m_LossMethod = LossMethodTypeEnum.GreenAndAmptType;
                     _Options.SetValue("INFILTRATION", "GREEN_AMPT");
                     break;
-                case LossMethodTypeEnum.Horton:
-                    m_LossMethod = LossMethodTypeEnum.Horton;
+                case LossMethodTypeEnum.GenericHortonType:
+                    m_LossMethod = LossMethodTypeEnum.GenericHortonType;
                     _Options.SetValue("INFILTRATION", "HORTON");
                     break;
                 case LossMethodTypeEnum.InitialAndConstant:
@@ -132,24 +132,24 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             switch (svalue)
             {
                 case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.Modified_GreenAmplt:
-                    m_LossMethod = LossMethodTypeEnum.GreenAmpt;
+                    m_LossMethod = LossMethodTypeEnum.GreenAndAmptType;
                     _Options.SetValue("INFILTRATION", "MODIFIED_GREEN_AMPT");
                     break;
                 case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.Standard_GreenAmpt:
-                    m_LossMethod = LossMethodTypeEnum.GreenAmpt;
+                    m_LossMethod = LossMethodTypeEnum.GreenAndAmptType;
                     _Options.SetValue("INFILTRATION", "GREEN_AMPT");
                     break;
                 case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.Horton:
-                    m_LossMethod = LossMethodTypeEnum.Horton;
+                    m_LossMethod = LossMethodTypeEnum.GenericHortonType;
                     _Options.SetValue("INFILTRATION", "HORTON");
                     break;
                 case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.Modified_Horton:
-                    m_LossMethod = LossMethodTypeEnum.Horton;
+                    m_LossMethod = LossMethodTypeEnum.GenericHortonType;
                     _Options.SetValue("INFILTRATION", "MODIFIED_HORTON");
                     break;
 
                 case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.Soil_Group_Values:
-                    m_LossMethod = LossMethodTypeEnum.ScsCn;
+                    m_LossMethod = LossMethodTypeEnum.ScsCnType;
                     _Options.SetValue("INFILTRATION", "CURVE_NUMBER");
                     break;
 

@@ -32,10 +32,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			base.InitializeDataChunks();
 
 			var chunklets = new DataManager();
-			chunklets.AddEntry("SurfaceStorageType", DomainElementType.StormInlet, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, SdhMessageKeys.SurfaceStorageTypeMessageKey);
-			chunklets.AddEntry("SurfaceDepthAreaListCount", DomainElementType.StormInlet, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, SdhMessageKeys.SurfaceDepthAreaListCountMessageKey);
-			chunklets.AddEntry("SurfaceDepthAreaList", DomainElementType.StormInlet, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
-			chunklets.AddEntry("SurfaceConstantAreaType_SurfaceConstantArea", DomainElementType.StormInlet, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, SdhMessageKeys.SurfaceConstantAreaTypeStorageMessageKey);
+			chunklets.AddEntry("SurfaceStorageType", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, SdhMessageKeys.SurfaceStorageTypeMessageKey);
+			chunklets.AddEntry("SurfaceDepthAreaListCount", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, SdhMessageKeys.SurfaceDepthAreaListCountMessageKey);
+			chunklets.AddEntry("SurfaceDepthAreaList", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+			chunklets.AddEntry("SurfaceConstantAreaType_SurfaceConstantArea", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, SdhMessageKeys.SurfaceConstantAreaTypeStorageMessageKey);
 
 			var dataChunk = SwmmDataHelper.Instance.GetDataChunk(chunklets);
 

@@ -190,7 +190,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             // The validator receives whether any end supplied a cross-section ID. Without a
             // positive ID nothing further is written for this link.
-            SwmmValidatorLibrary.Instance[MessageKeys.CSDChannelNotConnectToCrossSectionNode].Validate(this.IDomainElement.Id, (int)DomainElementType.ChannelLink, _CurrentCxID > 0, string.Empty);
+            SwmmValidatorLibrary.Instance[MessageKeys.CSDChannelNotConnectToCrossSectionNode].Validate(this.IDomainElement.Id, (int)DomainElementType.ChannelElementManager, _CurrentCxID > 0, string.Empty);
             if (_CurrentCxID <= 0)
             {
                 return;
@@ -200,7 +200,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         protected override int ElementType
         {
-            get { return (int)DomainElementType.ChannelLink; }
+            get { return (int)DomainElementType.ChannelElementManager; }
         }
 
         protected override bool HasOvertoppingWeir()

@@ -76,23 +76,23 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             DataManager structureDataManager = new DataManager();
             structureDataManager.AddEntry("Physical_HasStartControlStructure",
-                this.ElementType, AlternativeType.PhysicalAlternative, true,
+                (DomainElementType)this.ElementType, AlternativeType.PhysicalAlternative, true,
                 DataChunkletType.Bulk);
             structureDataManager.AddEntry("Physical_StartControlStructureID",
-                this.ElementType, AlternativeType.PhysicalAlternative, false,
+                (DomainElementType)this.ElementType, AlternativeType.PhysicalAlternative, false,
                 DataChunkletType.Individual, MessageKeys.ControlStructureInvalid);
             structureDataManager.AddEntry("Physical_HasStopControlStructure",
-                this.ElementType, AlternativeType.PhysicalAlternative, false,
+                (DomainElementType)this.ElementType, AlternativeType.PhysicalAlternative, false,
                 DataChunkletType.Bulk);
             structureDataManager.AddEntry("Physical_StopControlStructure",
-                this.ElementType, AlternativeType.PhysicalAlternative, false,
+                (DomainElementType)this.ElementType, AlternativeType.PhysicalAlternative, false,
                 DataChunkletType.Individual, MessageKeys.ControlStructureInvalid);
             // The control structure fields are read through an alternative reader for this element
             // type. The two ID fields are validated individually against the invalid-structure
             // message.
             _ControlStructureData =
                 SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(
-                   structureDataManager, ElementType, AlternativeType.PhysicalAlternative);
+                   structureDataManager, (DomainElementType)ElementType, AlternativeType.PhysicalAlternative);
         }
 
         #region Mapping Methods
@@ -173,7 +173,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             }
 
             SwmmDataHelper.Instance.NetworkMap.AddLink(
-                 this.CurrentID, this.ElementType,
+                 this.CurrentID, (DomainElementType)this.ElementType,
                 startID, stopID);
         }
 
@@ -547,7 +547,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // computed invert when it was set to the adjacent node, otherwise the adjacent invert.
             // This lets the outfall elevation be raised later. If both ends are outfalls, the
             // later call wins.
-            if (adjacentNode.DomType == DomainElementType.HMIOutfall)
+            if (adjacentNode.DomType == DomainElementType.OutfallElementManager)
             {
                 _ShouldSetRiseToBoundingOutfall = true;
 

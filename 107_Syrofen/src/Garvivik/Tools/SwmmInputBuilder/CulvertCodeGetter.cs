@@ -50,7 +50,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			// The capacity is sized to the number of curve sets, since every cached key is a curve
 			// set ID.
-			int count = SwmmDataHelper.Instance.DataSet.SupportElementManager(SupportElementType.CulvertInletCoefficients).Count;
+			int count = SwmmDataHelper.Instance.DataSet.SupportElementManager((int)SupportElementType.CulvertInletCoefficients).Count;
 			_CulvertInletCoeffMap = new Dictionary<int, int>(count);
 		}
 
@@ -70,7 +70,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			DataManager manager = new DataManager();
 			// Headwalls are read from the Physical alternative, one element at a time, and a missing
 			// value is reported against the culvert code property label.
-			manager.AddEntry("Physical_InletDescription", DomainElementType.HeadWall, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.PropertyLabel_CulvertCode);
+			manager.AddEntry("Physical_InletDescription", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.PropertyLabel_CulvertCode);
 
 			_HeadwallDataChunk = SwmmDataHelper.Instance.GetDataChunk(manager);
 		}
@@ -92,7 +92,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			}
 
 			bool isValid;
-			int culvertCode = (int)_CulvertCoeffDataChunk.GetValueAndValidate("CulvertInletCoefficients_SwmmCulvertCode", coeffDataID, SupportElementType.CulvertInletCoefficients, out isValid);
+			int culvertCode = (int)_CulvertCoeffDataChunk.GetValueAndValidate("CulvertInletCoefficients_SwmmCulvertCode", coeffDataID, (int)SupportElementType.CulvertInletCoefficients, out isValid);
 			if (isValid)
 			{
 				// Only valid codes are cached; Add would throw on a duplicate key, which the
@@ -117,7 +117,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			DomainElementType nodeType = SwmmDataHelper.Instance.GetDomainElementTypeForID(nodeID);
 			// Only headwalls carry a culvert code; any other node type is reported as invalid
 			// rather than throwing.
-			if (nodeType == DomainElementType.HeadWall)
+			if (nodeType == DomainElementType.Headwall)
 			{
 				isValidNode = true;
 				return GetCulvertCodeFromHeadwall(nodeID);
@@ -264,7 +264,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			bool isValid;
 			// This relies on a valid result always being non-null, because .Value throws on null.
-			int? culvertCodeID = (int?)_HeadwallDataChunk.GetValueAndValidate("Physical_InletDescription", hwID, DomainElementType.HeadWall, out isValid);
+			int? culvertCodeID = (int?)_HeadwallDataChunk.GetValueAndValidate("Physical_InletDescription", hwID, DomainElementType.Headwall, out isValid);
 			if (isValid)
 			{
 				return GetCulvertCodeFromCoeffInletData(culvertCodeID.Value);

@@ -797,13 +797,13 @@ using Syrofen.SwmmInputBuilder;
                 // hydrographs and other methods add none.
                 switch (lossMethod)
                 {
-                    case Domain.StormSewer.LossMethodTypeEnum.CurveNumber:
+                    case Domain.StormSewer.LossMethodTypeEnum.ScsCurveNumber:
                         m_swmmInputFile.AddInfiltrationSection(new SwmmCnInfiltrationInputSection());
                         break;
                     case Domain.StormSewer.LossMethodTypeEnum.Horton:
                         m_swmmInputFile.AddInfiltrationSection(new SwmmHortonInfiltrationInputSection());
                         break;
-                    case Domain.StormSewer.LossMethodTypeEnum.GreenAmpt:
+                    case Domain.StormSewer.LossMethodTypeEnum.GreenAndAmpt:
                         m_swmmInputFile.AddInfiltrationSection(new SwmmGreenAmptInfiltrationInputSection());
                         break;
                     case Domain.StormSewer.LossMethodTypeEnum.ScsUnit:

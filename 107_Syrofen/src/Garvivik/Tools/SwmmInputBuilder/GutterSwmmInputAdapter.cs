@@ -116,7 +116,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			SwmmValidatorLibrary.Instance[SwmmValidationInterface.ConduitStartDoesNotExistMessageKey].Validate(IDomainElement.Id, ElementTypeEnum.Gutter, dType);
 			// Only catch basins are recorded as gutter starts. The ElementCodes entry keeps the
 			// first gutter found for that basin.
-			if(dType == DomainElementType.CatchBasins)
+			if(dType == DomainElementType.CatchBasinElementManager)
 			{
 				if(!_CatchBasinIDToGutterMap.ContainsKey(_CurrentStartID))
 				{
@@ -124,7 +124,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 				}
 				else
 				{
-					SwmmValidatorLibrary.Instance[SwmmValidationInterface.CatchBasinConnectedToMoreThanOneGutter].ApplyUserNotificationWithoutValidating(_CurrentStartID, (int)DomainElementType.CatchBasins);
+					SwmmValidatorLibrary.Instance[SwmmValidationInterface.CatchBasinConnectedToMoreThanOneGutter].ApplyUserNotificationWithoutValidating(_CurrentStartID, (int)DomainElementType.CatchBasinElementManager);
 				}
 
 				if(!Builder.ElementCodes.ContainsKey(_CurrentStartID))
@@ -164,7 +164,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 			switch (elementType)
 			{
-				case (short)DomainElementType.CatchBasins:
+				case (short)DomainElementType.CatchBasinElementManager:
 					CatchbasinSwmmInputAdapter.SwmmCatchBasinData catchData = Builder.CatchBasinAdapter.GetBasicCatchBasinData(elementID);
 					label = catchData.SurfaceLabel;
 					double g, inv;
@@ -194,7 +194,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 						label = GetElementLabel(elementID);
 					}
 					break;
-				case (short)DomainElementType.Outfalls:
+				case (short)DomainElementType.OutfallElementManager:
 					GetOutfallConnectivityData(elementID, out label, out offset);
 					break;
 				default:

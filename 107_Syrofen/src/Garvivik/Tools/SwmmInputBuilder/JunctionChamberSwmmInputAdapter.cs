@@ -95,7 +95,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             // Invert comes from the base node type and top elevation from the node type, and only
             // the invert entry passes true for the fourth argument.
-            dataManager.AddEntry("Physical_InvertElevation", DomainElementType.BaseNode, AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk);
+            dataManager.AddEntry("Physical_InvertElevation", DomainElementType.BaseNodeElementManager, AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk);
             dataManager.AddEntry("Physical_TopElevation", DomainElementType.BaseNodeElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
 
             SwmmDataHelper.Instance.ApplyToDataChunk(dataManager, dataChunk);

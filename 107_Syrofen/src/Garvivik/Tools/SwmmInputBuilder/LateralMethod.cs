@@ -112,7 +112,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 		private bool	IsValidStopNode( DomainElementType nodeType, int nodeID ) {
 			switch ( nodeType ) {
-			case DomainElementType.deCatchBasin:
+			case DomainElementType.CatchBasinElementManager:
 			case DomainElementType.deStructure:
 			case DomainElementType.deJunction:
 			case DomainElementType.FDOTTap:
@@ -168,7 +168,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			FindConnectingLinkCountsForNode( nodeID, out guttersCount, out lateralCount, out remainingLinksCount );
 			// At a fall node, gutters are allowed, so only links that are neither gutters nor
 			// laterals raise the warning. At other nodes, gutters also raise it.
-			if ( nodeType == DomainElementType.deFall ) {
+			if ( nodeType == DomainElementType.OutfallElementManager ) {
 				if ( remainingLinksCount > 0 ) {
 					SwmmValidatorLibrary.Instance[MessageKeys.Validation_ConnectedLateralToLateralInflowNode].ApplyUserNotificationWithoutValidating( new ValidatorArgs( "", nodeID, (int) nodeType ) );
 				}

@@ -76,7 +76,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 return true;
             }
 
-            if (nodeType == DomainElementType.HeadWall)
+            if (nodeType == DomainElementType.Headwall)
             {
                 // A headwall with a Tailwater boundary counts as storage, while one with
                 // TailwaterConstant counts as an outfall below.
@@ -95,7 +95,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 return true;
             }
 
-            if (nodeType == DomainElementType.HeadWall)
+            if (nodeType == DomainElementType.Headwall)
             {
                 return HeadwallNetworkBoundaryType.TailwaterConstant == GetHeadwallBoundaryType(nodeID);
             }

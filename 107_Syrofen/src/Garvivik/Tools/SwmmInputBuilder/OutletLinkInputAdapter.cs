@@ -71,8 +71,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       MapValueToSection<DepthOrHeadTypeEnum>(ControlStructureDataChunk, row, "DepthOrHeadType", "OutletType", funcType => funcType == DepthOrHeadTypeEnum.Depth ? "FUNCTIONAL/DEPTH" : "FUNCTIONAL/HEAD");
 
       //Extract data to convert units
-      double coefficient = (double)ControlStructureDataChunk.GetValueAndValidate("CsConduitControlFunctionType_CsConduitControlCoefficient", CurrentID, SupportElementType.ControlStructureElementElementManager);
-      double exponent = (double)ControlStructureDataChunk.GetValueAndValidate("CsConduitControlFunctionType_CsConduitControlExponent", CurrentID, SupportElementType.ControlStructureElementElementManager);
+      double coefficient = (double)ControlStructureDataChunk.GetValueAndValidate("CsConduitControlFunctionType_CsConduitControlCoefficient", CurrentID, (int)SupportElementType.ControlStructureElementElementManager);
+      double exponent = (double)ControlStructureDataChunk.GetValueAndValidate("CsConduitControlFunctionType_CsConduitControlExponent", CurrentID, (int)SupportElementType.ControlStructureElementElementManager);
       // The source flow unit comes from the field for the function's own unit system. Metric
       // functions convert from their SI flow unit, and the others from their US one.
       string flowUnitKey = functionUnitSystem == UnitConversionManager.UnitSystemIndex.Si ? "ControlFunctionSIFlowUnit" : "ControlFunctionUSFlowUnit";

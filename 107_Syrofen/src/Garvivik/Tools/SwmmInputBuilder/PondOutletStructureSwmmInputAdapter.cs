@@ -60,14 +60,14 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         void InitializePOSDataChunk()
         {
             DataManager manager = new DataManager();
-            manager.AddEntry("PondOutletDataType", DomainElementType.Garvivik_PondOutlet, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
-            manager.AddEntry("PondCompositeOutletType_CompositeOutletStrucuteID", DomainElementType.Garvivik_PondOutlet, AlternativeType.PhysicalAlternative,
+            manager.AddEntry("PondOutletDataType", DomainElementType.PondOutletStructureElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+            manager.AddEntry("PondCompositeOutletType_CompositeOutletStrucuteID", DomainElementType.PondOutletStructureElementManager, AlternativeType.PhysicalAlternative,
                              false, DataChunkletType.Individual, MessageKeys.DataRetrieval_RecoverableNull_OKWarning_1);
 
-            manager.AddEntry("Physical_UpstreamPondID", DomainElementType.Garvivik_PondOutlet, AlternativeType.PhysicalAlternative,
+            manager.AddEntry("Physical_UpstreamPondID", DomainElementType.PondOutletStructureElementManager, AlternativeType.PhysicalAlternative,
                              false, DataChunkletType.Individual, MessageKeys.DataRetrieval_RecoverableNull_OKWarning_1);
 
-            _PondOutletDataChunk = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(manager, DomainElementType.Garvivik_PondOutlet, AlternativeType.PhysicalAlternative);
+            _PondOutletDataChunk = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(manager, DomainElementType.PondOutletStructureElementManager, AlternativeType.PhysicalAlternative);
 
             manager.Reset();
 
@@ -231,7 +231,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 // only as a map node tied to its pond.
                 SwmmDataHelper.Instance.NetworkMap.AddNode(
                     new NetworkNode(CurrentID, GetSwmmElementLabel(),
-                                    DomainElementType.Garvivik_PondOutlet, pondID));
+                                    DomainElementType.PondOutletStructureElementManager, pondID));
 
                 if (_CurrentOutletStructureTopologyData != null)
                 {
@@ -248,7 +248,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             SwmmDataHelper.Instance.NetworkMap.AddNode(
                      new NetworkNode(CurrentID, downstreamJuncID,
-                                     DomainElementType.Garvivik_PondOutlet, null));
+                                     DomainElementType.PondOutletStructureElementManager, null));
         }
 
         string CreateIntermediateJunctionReturningLabel(int? pondID)
@@ -269,7 +269,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             Builder.Manholes.Add(CurrentID);
 
-            var networkNode = new NetworkNode(CurrentID, juncLabel, DomainElementType.Garvivik_PondOutlet, null);
+            var networkNode = new NetworkNode(CurrentID, juncLabel, DomainElementType.PondOutletStructureElementManager, null);
 
             SwmmDataHelper.Instance.NetworkMap.AddNode(networkNode);
 
@@ -454,7 +454,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             else
             {
                 //Rule: A pond outlet either has one and only one downstream link, or one and only one upstream link connected to it.
-                SwmmValidatorLibrary.Instance[MessageKeys.ImproperInputToAddExtraJunction].ApplyUserNotificationWithoutValidating(new ValidatorArgs(string.Empty, IDomainElement.Id, (int)DomainElementType.Garvivik_PondOutlet));
+                SwmmValidatorLibrary.Instance[MessageKeys.ImproperInputToAddExtraJunction].ApplyUserNotificationWithoutValidating(new ValidatorArgs(string.Empty, IDomainElement.Id, (int)DomainElementType.PondOutletStructureElementManager));
                 // Returning 0 makes the caller treat the outlet as unconnected and clear the
                 // topology data. The isOutgoing value is then never used.
                 linkID = 0;

@@ -51,7 +51,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         /// <value>The type of the domain element.</value>
         protected override int ElementType
         {
-            get { return (int)DomainElementType.PressurePipeElement; }
+            get { return (int)DomainElementType.PressurePipeElementManager; }
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     break;
                 case CivilStormDynamicEngine_PressureFrictionMethodEnum.HazenWilliamsEquation:
                     xSectionRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.FORCE_MAIN.ToString());
-                    MapDoubleValueToGeometryField(IDomainElement.Id, (int)DomainElementType.PressurePipeElement, _PressurePipeDataChunk,
+                    MapDoubleValueToGeometryField(IDomainElement.Id, (int)DomainElementType.PressurePipeElementManager, _PressurePipeDataChunk,
                         "Physical_HazenWilliamsC", "Geom2", xSectionRow);
                     break;
                 case CivilStormDynamicEngine_PressureFrictionMethodEnum.DarcyWeisbachEquation:
@@ -112,7 +112,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // The diameter is read raw here because the outfall elevation adjustment in MapInvert
             // needs it, while Geom1 gets a separately converted copy.
             double diameter = (double)_PressurePipeDataChunk.GetValue("Physical_PipeDiameter", IDomainElement.Id);
-            MapDoubleValueToGeometryField(IDomainElement.Id, (int)DomainElementType.PressurePipeElement, _PressurePipeDataChunk, "Physical_PipeDiameter",
+            MapDoubleValueToGeometryField(IDomainElement.Id, (int)DomainElementType.PressurePipeElementManager, _PressurePipeDataChunk, "Physical_PipeDiameter",
                 "Geom1", xSectionRow, Unit.Feet, DimensionUnit);
 
             double length = MapLinkLength(row);
@@ -135,7 +135,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             double endInvert = MapInvert("OutletHeight", "HMITopologyStopNodeID", "Physical_DownstreamInvert", "Physical_SetInvertToDownstream", false, row, diameter, length);
 
             //Check the defined invert vs what we are mapping...
-            SwmmValidatorLibrary.Instance[MessageKeys.kAdverseConduitSlopeExistsKey].Validate(new AdverseSlopeValidatior.AdverseSlopeValidatorArgs(IDomainElement.Id, (int)DomainElementType.ConduitElement, startInvert, endInvert, length, (CivilStormDynamicEngine_SwmmRoutingMethodEnum)SwmmDataHelper.Instance.GetCalcOptionsValue("SwmmRoutingMethod")));
+            SwmmValidatorLibrary.Instance[MessageKeys.kAdverseConduitSlopeExistsKey].Validate(new AdverseSlopeValidatior.AdverseSlopeValidatorArgs(IDomainElement.Id, (int)DomainElementType.ConduitElementManager, startInvert, endInvert, length, (CivilStormDynamicEngine_SwmmRoutingMethodEnum)SwmmDataHelper.Instance.GetCalcOptionsValue("SwmmRoutingMethod")));
         }
 
         /// <summary>
@@ -156,7 +156,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             GarvivikLibrary.GetTopAndBottomOfNode(nodeID, DynamicDomainDataSet, UnitConversionManager.UnitIndex.Meters, out nodeInvert, out nodeRimElevation);
 
             //For outfall nodes see if we need to set the invert to the downstream...
-            if ((nodeType == DomainElementType.OutfallElement) || (setInvert == true))
+            if ((nodeType == DomainElementType.OutfallElementManager) || (setInvert == true))
             {
                 aRow.SetValue(sectionLabel, "0");
                 // The outfall may be lowered or raised to fit this pipe's diameter; this runs for
@@ -178,7 +178,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             if (dropInv < 0)
             {
                 SwmmValidatorLibrary.Instance[MessageKeys.kNegativeEntryLossMessageKey].ApplyUserNotificationWithoutValidating(new ValidatorArgs(isStart ? "domainTopologyStartNodeIDLabel" : "domainTopologyStopNodeIDLabel",
-                    IDomainElement.Id, (int)DomainElementType.PressurePipeElement, dropInv, new string[0]));
+                    IDomainElement.Id, (int)DomainElementType.PressurePipeElementManager, dropInv, new string[0]));
             }
 
             aRow.SetValue(sectionLabel, dropInv, Unit.Feet, InputFile.UnitSystem);
@@ -196,18 +196,18 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             var dataManager = new SwmmDataHelper.DataManager();
 
-            dataManager.AddEntry("Physical_PipeDiameter", DomainElementType.PressurePipeElement,
+            dataManager.AddEntry("Physical_PipeDiameter", DomainElementType.PressurePipeElementManager,
                                  AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk, MessageKeys.kPhysicalPipeDiameterAttributeDataMissingOrSuspect);
 
-            dataManager.AddEntry("Physical_ManningsN", DomainElementType.PressurePipeElement,
+            dataManager.AddEntry("Physical_ManningsN", DomainElementType.PressurePipeElementManager,
                                  AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.kPhysicalPipeDiameterAttributeDataMissingOrSuspect);
 
-            dataManager.AddEntry("Physical_HazenWilliamsC", DomainElementType.PressurePipeElement,
+            dataManager.AddEntry("Physical_HazenWilliamsC", DomainElementType.PressurePipeElementManager,
                                  AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.kPhysicalPipeDiameterAttributeDataMissingOrSuspect);
 
             _PressurePipeDataChunk = SwmmDataHelper.Instance.GetDataChunk(dataManager);
 
-            m_DarcyWeisbachField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_DarcyWeisbachE", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressurePipeElement);
+            m_DarcyWeisbachField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_DarcyWeisbachE", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressurePipeElementManager);
             // The Darcy-Weisbach working unit depends on the file unit system, so the value read
             // later is already in the unit the file expects.
             UnitConversionManager.UnitIndex index = UnitConversionManager.UnitIndex.Rate;

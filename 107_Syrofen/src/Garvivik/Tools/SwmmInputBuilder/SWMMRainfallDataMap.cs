@@ -97,7 +97,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 				return _GuidStringToStormLabel[stormEventGuid];
 			}
 
-			ISupportElementManager stormEventManager = DynamicDomainDataSet.SupportElementManager(SupportElementType.StormEventGroup);
+			ISupportElementManager stormEventManager = DynamicDomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 			ICollectionField collectionField = stormEventManager.SupportElementField("StormEventsCollection") as ICollectionField;
 			IField identifierField = collectionField.GetEmptyCollectionFieldListManager().Field("StormEventsCollection_StormIdentifier");
 
@@ -125,8 +125,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			if (stormEventId > 0)
 			{
 				IField stormEventGroupField = DynamicDomainDataSet.FieldManager.SupportElementField
-						("StormEventsCollection", SupportElementType.StormEventGroup);
-				IField eventTypeField = DynamicDomainDataSet.FieldManager.SupportElementField("StormEventGroupType", SupportElementType.StormEventGroup);
+						("StormEventsCollection", (int)SupportElementType.StormEventGroup);
+				IField eventTypeField = DynamicDomainDataSet.FieldManager.SupportElementField("StormEventGroupType", (int)SupportElementType.StormEventGroup);
 				StormEventGroupTypeEnum eventType = (StormEventGroupTypeEnum)eventTypeField.GetValue(stormEventId);
 
 				ICollectionFieldListManager storms = GetStormCollection(stormEventId);
@@ -180,7 +180,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			if (_CachedStormID != stormEventId)
 			{
-				IField stormEventCollectionFiled = DynamicDomainDataSet.FieldManager.SupportElementField("StormEventsCollection", SupportElementType.StormEventGroup);
+				IField stormEventCollectionFiled = DynamicDomainDataSet.FieldManager.SupportElementField("StormEventsCollection", (int)SupportElementType.StormEventGroup);
 				_CachedStormCollection = (ICollectionFieldListManager)stormEventCollectionFiled.GetValue(stormEventId);
 				_CachedStormID = stormEventId;
 			}
@@ -242,7 +242,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 				{
 					// Loaded once on first use; group labels added later are not picked up by this
 					// instance.
-					this._StormEventGroupLabelMap = this._DataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, SupportElementType.StormEventGroup).GetValues();
+					this._StormEventGroupLabelMap = this._DataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, (int)SupportElementType.StormEventGroup).GetValues();
 				}
 				return _StormEventGroupLabelMap;
 			}

@@ -184,29 +184,29 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		private void InitializeFields()
 		{
 			DataManager dataManager = new DataManager();
-			dataManager.AddEntry("PollutographCollectionCount", ElementType, AlternativeType.WaterQualityAlternative, false, DataChunkletType.Bulk);
-            dataManager.AddEntry("TreatmentCollectionCount", ElementType, AlternativeType.WaterQualityAlternative, false, DataChunkletType.Bulk);
-			dataManager.AddEntry("WaterQuality_ApplyTreatment", ElementType, AlternativeType.WaterQualityAlternative, false, DataChunkletType.Bulk);
-			dataManager.AddEntry("TreatmentUnits", ElementType, AlternativeType.WaterQualityAlternative, false, DataChunkletType.Bulk);
+			dataManager.AddEntry("PollutographCollectionCount", (DomainElementType)ElementType, AlternativeType.WaterQualityAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("TreatmentCollectionCount", (DomainElementType)ElementType, AlternativeType.WaterQualityAlternative, false, DataChunkletType.Bulk);
+			dataManager.AddEntry("WaterQuality_ApplyTreatment", (DomainElementType)ElementType, AlternativeType.WaterQualityAlternative, false, DataChunkletType.Bulk);
+			dataManager.AddEntry("TreatmentUnits", (DomainElementType)ElementType, AlternativeType.WaterQualityAlternative, false, DataChunkletType.Bulk);
 			// The first manager's entries build the chunk. The second manager below is applied
 			// onto the same chunk, so later GetValue calls can reach entries from both.
-			_WaterQualityNodeDataChunk = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(dataManager, ElementType, AlternativeType.WaterQualityAlternative);
+			_WaterQualityNodeDataChunk = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(dataManager, (DomainElementType)ElementType, AlternativeType.WaterQualityAlternative);
 
 			dataManager = new DataManager();
-			dataManager.AddEntry("InflowListCount", ElementType, AlternativeType.InfiltrationAndInflowAlternative, false, DataChunkletType.Bulk);
-            dataManager.AddEntry("TreatmentCollection", ElementType, AlternativeType.WaterQualityAlternative, false, DataChunkletType.Individual);
-            dataManager.AddEntry("PollutographCollection", ElementType, AlternativeType.WaterQualityAlternative, false, DataChunkletType.Individual);
-			dataManager.AddEntry("InfiltrationAndInflow_ApplySWMMRTKUnitHydrographSet", ElementType, AlternativeType.InfiltrationAndInflowAlternative, false, DataChunkletType.Bulk);
+			dataManager.AddEntry("InflowListCount", (DomainElementType)ElementType, AlternativeType.InfiltrationAndInflowAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("TreatmentCollection", (DomainElementType)ElementType, AlternativeType.WaterQualityAlternative, false, DataChunkletType.Individual);
+            dataManager.AddEntry("PollutographCollection", (DomainElementType)ElementType, AlternativeType.WaterQualityAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("InfiltrationAndInflow_ApplySWMMRTKUnitHydrographSet", (DomainElementType)ElementType, AlternativeType.InfiltrationAndInflowAlternative, false, DataChunkletType.Bulk);
 
 			SwmmDataHelper.Instance.ApplyToDataChunk(dataManager, _WaterQualityNodeDataChunk);
 
 			// These are support and modeling element fields, looked up by pollutograph or
 			// pollutant id rather than by node id.
-			m_PollutantIDField = DynamicDomainDataSet.FieldManager.SupportElementField("Pollutograph_PollutantID", SupportElementType.PollutographElementManager);
+			m_PollutantIDField = DynamicDomainDataSet.FieldManager.SupportElementField("Pollutograph_PollutantID", (int)SupportElementType.PollutographElementManager);
 			m_PollutographLabelField = DynamicDomainDataSet.FieldManager.ModelingElementField("Label", GarvivikModelingElementType.Flow, SupportElementType.PollutographElementManager);
 			m_PollutantLabelField = DynamicDomainDataSet.FieldManager.ModelingElementField("Label", GarvivikModelingElementType.Flow, SupportElementType.PollutantElementManager);
-			m_ConstituentLoadTypeField = DynamicDomainDataSet.FieldManager.SupportElementField("ConstituentInflowType", SupportElementType.PollutographElementManager);
-			m_ConversionFactorField = DynamicDomainDataSet.FieldManager.SupportElementField("MassType_MassUnitsConversionFactor", SupportElementType.PollutographElementManager);
+			m_ConstituentLoadTypeField = DynamicDomainDataSet.FieldManager.SupportElementField("ConstituentInflowType", (int)SupportElementType.PollutographElementManager);
+			m_ConversionFactorField = DynamicDomainDataSet.FieldManager.SupportElementField("MassType_MassUnitsConversionFactor", (int)SupportElementType.PollutographElementManager);
 		}
 
 		private void MapPollutants()
@@ -402,7 +402,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 				// label stays marked as done.
 				Builder.UnitHydrographRainGageMap.Add(unitHydrographLabel, 1);
 
-				ISupportElementManager supportElementManager = DynamicDomainDataSet.SupportElementManager(SupportElementType.SWMMRTKUnitHydrographSet);
+				ISupportElementManager supportElementManager = DynamicDomainDataSet.SupportElementManager((int)SupportElementType.SWMMRTKUnitHydrographSet);
 
 				IField balticVolumeShortTermR = supportElementManager.SupportElementField("SWMMRTKUnitHydrographSet_DefaultShortTermR");
 				IField balticVolumeShortTermT = supportElementManager.SupportElementField("SWMMRTKUnitHydrographSet_DefaultShortTermT");

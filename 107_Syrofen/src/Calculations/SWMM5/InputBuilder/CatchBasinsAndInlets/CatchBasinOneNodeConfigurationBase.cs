@@ -29,7 +29,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
             : base(inputFile, builder, hhRunner)
         {
             _CurveInputSection = (BentleyInletCurveInputSection) InputFile.GetSection("INLET_CURVE");
-            _ConsolidatedLoadAdapter = new ConsolidatedLoadAdapter2(inputFile, DomainElementType.BasicInlet, builder.NodeIDCatchmentMap, hhRunner, builder, domainDataSet);
+            _ConsolidatedLoadAdapter = new ConsolidatedLoadAdapter2(inputFile, DomainElementType.CatchBasinElementManager, builder.NodeIDCatchmentMap, hhRunner, builder, domainDataSet);
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
         /// </summary>
         protected override void ApplySurfacePonding()
         {
-            SurfaceStorageTypeEnum surfaceStorageType = (SurfaceStorageTypeEnum) PhysicalDataChunk.GetValueAndValidate("SurfaceStorageType", CatchBasinID, (int) DomainElementType.BasicInlet);
+            SurfaceStorageTypeEnum surfaceStorageType = (SurfaceStorageTypeEnum) PhysicalDataChunk.GetValueAndValidate("SurfaceStorageType", CatchBasinID, (int) DomainElementType.CatchBasinElementManager);
             // Other storage types leave PondedArea unset on the subsurface row.
             if (surfaceStorageType == SurfaceStorageTypeEnum.ConstantArea)
             {
@@ -131,7 +131,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
             {
                 // A missing gutter does not stop the build; the user is notified and the bypass is
                 // written as "None".
-                SwmmValidatorLibrary.Instance[MessageKeys.CannotFindBypassForCatchBasin].ApplyUserNotificationWithoutValidating(new ValidatorArgs("", CatchBasinID, (int)DomainElementType.BasicInlet));
+                SwmmValidatorLibrary.Instance[MessageKeys.CannotFindBypassForCatchBasin].ApplyUserNotificationWithoutValidating(new ValidatorArgs("", CatchBasinID, (int)DomainElementType.CatchBasinElementManager));
                 return "None";
             }
         }

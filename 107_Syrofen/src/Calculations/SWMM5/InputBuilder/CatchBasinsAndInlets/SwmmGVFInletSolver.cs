@@ -198,13 +198,13 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
          Syrofen.SwmmInputBuilder.SwmmDataHelper.DataManager _InletDataManager = new Syrofen.SwmmInputBuilder.SwmmDataHelper.DataManager();
          // InletType and InletLocation are requested in bulk; the other fields are requested per
          // element, and some of them carry a message key used when validation fails.
-         _InletDataManager.AddEntry("InletType", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.PhysicalAlternative, true, Syrofen.SwmmInputBuilder.DataChunkletType.Bulk);
-         _InletDataManager.AddEntry("MaximumCapacityType_MaximumInflow", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.PhysicalAlternative, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual, MessageKeys.SwmmInletData_MaximumCapacity);
-         _InletDataManager.AddEntry("PercentCaptureType_PercentCaptureEfficiency", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.PhysicalAlternative, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual, MessageKeys.SwmmInletData_PercentCapture);
-         _InletDataManager.AddEntry("HydologicRatingCurveListItem", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.PhysicalAlternative, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual);     
-         _InletDataManager.AddEntry("HydologicRatingCurveListItemCount", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.PhysicalAlternative, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual, MessageKeys.SwmmInletData_HydrologicCurveListItemCount);
-         _InletDataManager.AddEntry("CatalogInletType_InletID", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.PhysicalAlternative, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual);
-         _InletDataManager.AddEntry("InletLocation", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.PhysicalAlternative, true, Syrofen.SwmmInputBuilder.DataChunkletType.Bulk);
+         _InletDataManager.AddEntry("InletType", Syrofen.Domain.DomainElementType.CatchBasinElementManager, Syrofen.Domain.AlternativeType.PhysicalAlternative, true, Syrofen.SwmmInputBuilder.DataChunkletType.Bulk);
+         _InletDataManager.AddEntry("MaximumCapacityType_MaximumInflow", Syrofen.Domain.DomainElementType.CatchBasinElementManager, Syrofen.Domain.AlternativeType.PhysicalAlternative, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual, MessageKeys.SwmmInletData_MaximumCapacity);
+         _InletDataManager.AddEntry("PercentCaptureType_PercentCaptureEfficiency", Syrofen.Domain.DomainElementType.CatchBasinElementManager, Syrofen.Domain.AlternativeType.PhysicalAlternative, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual, MessageKeys.SwmmInletData_PercentCapture);
+         _InletDataManager.AddEntry("HydologicRatingCurveListItem", Syrofen.Domain.DomainElementType.CatchBasinElementManager, Syrofen.Domain.AlternativeType.PhysicalAlternative, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual);     
+         _InletDataManager.AddEntry("HydologicRatingCurveListItemCount", Syrofen.Domain.DomainElementType.CatchBasinElementManager, Syrofen.Domain.AlternativeType.PhysicalAlternative, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual, MessageKeys.SwmmInletData_HydrologicCurveListItemCount);
+         _InletDataManager.AddEntry("CatalogInletType_InletID", Syrofen.Domain.DomainElementType.CatchBasinElementManager, Syrofen.Domain.AlternativeType.PhysicalAlternative, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual);
+         _InletDataManager.AddEntry("InletLocation", Syrofen.Domain.DomainElementType.CatchBasinElementManager, Syrofen.Domain.AlternativeType.PhysicalAlternative, true, Syrofen.SwmmInputBuilder.DataChunkletType.Bulk);
          _InletData = Syrofen.SwmmInputBuilder.SwmmDataHelper.Instance.GetDataChunk(_InletDataManager);
 
          Syrofen.SwmmInputBuilder.SwmmDataHelper.DataManager _CatalogInletDataManager = new Syrofen.SwmmInputBuilder.SwmmDataHelper.DataManager();
@@ -262,7 +262,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
          if (inletLocation == Syrofen.Domain.StormSewer.InletLocation.Bype) {
             // The bypass location only raises a user notification. Reading continues and the
             // validity flag is unaffected.
-            Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmValidatorLibrary.Instance[MessageKeys.InletBasinBypassInletUnsupported].ApplyUserNotificationWithoutValidating(new ValidatorArgs("", catchbasinID, (int)Syrofen.Domain.DomainElementType.StormSewerInlet, null));
+            Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmValidatorLibrary.Instance[MessageKeys.InletBasinBypassInletUnsupported].ApplyUserNotificationWithoutValidating(new ValidatorArgs("", catchbasinID, (int)Syrofen.Domain.DomainElementType.CatchBasinElementManager, null));
          }
       }
 
@@ -295,7 +295,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
             if (ipCount > 0)
             {
      			Syrofen.Domain.ICollectionFieldListManager curveData = (Syrofen.Domain.ICollectionFieldListManager)_InletData.GetValue("HydologicRatingCurveListItem", catchBasinID);
-               Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmValidatorLibrary.Instance[MessageKeys.CurveValidator].Validate(new Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.CurveValidator.CurveValidatorArgs("HydologicRatingCurveListItem", catchBasinID, (int)Syrofen.Domain.DomainElementType.StormSewerInlet, curveData, "HydologicRatingCurveListItem_TotalInletInflow", new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueBelowMin, Syrofen.Support.User.MessageKeys.SqlValidatorValueMissing }, "HydologicRatingCurveListItem_InletCapture", new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueMissing }, new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueOutOfOrder }));
+               Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmValidatorLibrary.Instance[MessageKeys.CurveValidator].Validate(new Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.CurveValidator.CurveValidatorArgs("HydologicRatingCurveListItem", catchBasinID, (int)Syrofen.Domain.DomainElementType.CatchBasinElementManager, curveData, "HydologicRatingCurveListItem_TotalInletInflow", new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueBelowMin, Syrofen.Support.User.MessageKeys.SqlValidatorValueMissing }, "HydologicRatingCurveListItem_InletCapture", new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueMissing }, new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueOutOfOrder }));
                ReadCurveData(curveData, "HydologicRatingCurveListItem_TotalInletInflow", "HydologicRatingCurveListItem_InletCapture");
             }
          }
@@ -348,7 +348,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
       private object ReadValidatedValue(Syrofen.SwmmInputBuilder.SwmmDataHelper.DataChunk inletData, int catchbasinID, string fieldLabel)
       {
          bool succeeded;
-         object capturedValue = inletData.GetValueAndValidate(fieldLabel, catchbasinID, (int)Syrofen.Domain.DomainElementType.StormSewerInlet, out succeeded);
+         object capturedValue = inletData.GetValueAndValidate(fieldLabel, catchbasinID, (int)Syrofen.Domain.DomainElementType.CatchBasinElementManager, out succeeded);
          // Validity is accumulated with AND, so a single failed field marks the whole inlet
          // invalid until the next ReadData.
          _IsCurrentlyValid &= succeeded;

@@ -65,13 +65,13 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 		private void InitializeCatchBasinInletData()
 		{
 			SwmmDataHelper.DataManager catchBasinInletManager = new SwmmDataHelper.DataManager();
-			catchBasinInletManager.AddEntry("CatalogInletType_InletID", DomainElementType.Hydraulic2DInlet, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
-			catchBasinInletManager.AddEntry("Physical_CurbOpeningLength", DomainElementType.Hydraulic2DInlet, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
-			catchBasinInletManager.AddEntry("Physical_GrateLength", DomainElementType.Hydraulic2DInlet, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
-			catchBasinInletManager.AddEntry("Physical_GrateCloggingFactor", DomainElementType.Hydraulic2DInlet, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Range_0_to_50);
-			catchBasinInletManager.AddEntry("Physical_MaintenanceFactor", DomainElementType.Hydraulic2DInlet, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
-			catchBasinInletManager.AddEntry("Physical_SlotLength", DomainElementType.Hydraulic2DInlet, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
-			catchBasinInletManager.AddEntry("InletLocation", DomainElementType.Hydraulic2DInlet, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+			catchBasinInletManager.AddEntry("CatalogInletType_InletID", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+			catchBasinInletManager.AddEntry("Physical_CurbOpeningLength", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
+			catchBasinInletManager.AddEntry("Physical_GrateLength", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
+			catchBasinInletManager.AddEntry("Physical_GrateCloggingFactor", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Range_0_to_50);
+			catchBasinInletManager.AddEntry("Physical_MaintenanceFactor", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
+			catchBasinInletManager.AddEntry("Physical_SlotLength", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
+			catchBasinInletManager.AddEntry("InletLocation", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
 			_CatchBasinData = SwmmDataHelper.Instance.GetDataChunk(catchBasinInletManager);
 		}
 
@@ -92,7 +92,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 
 			// This read both fetches the ID and feeds validity; a failed validation with a value
 			// present still goes on to build the inlet.
-			int? _CatalogInletIDTemp = (int?)GetValidatedValue(_CatchBasinData, "CatalogInletType_InletID", _CatchBasinID, (int)DomainElementType.Hydraulic2DInlet);
+			int? _CatalogInletIDTemp = (int?)GetValidatedValue(_CatchBasinData, "CatalogInletType_InletID", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager);
 			if (_CatalogInletIDTemp.HasValue)
 			{
 				_CatalogInletID = _CatalogInletIDTemp.Value;
@@ -286,7 +286,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 					_Inlet.InletType = 2;
 					SetGrateData();
 					Validator sumpValidator = SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.SumpInletOnlyWithConventionalGutter];
-					isValid = SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.SumpInletOnlyWithConventionalGutter].Validate(_CatchBasinID, (int)DomainElementType.Hydraulic2DInlet, _GutterBuilder.CurrentGutterShape, "GutterShape");
+					isValid = SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.SumpInletOnlyWithConventionalGutter].Validate(_CatchBasinID, (int)DomainElementType.CatchBasinElementManager, _GutterBuilder.CurrentGutterShape, "GutterShape");
 					UpdateValidity(isValid);
 					// Unlike grate and UK grating, the sump compares ditch bottom width to grate
 					// width whatever the gutter shape.
@@ -307,29 +307,29 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 		{
 			// Passes if the grate width is less than the ditch bottom width; the field names are
 			// used to label the message.
-			bool isValid = SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.TrapezoidalGutterBottomwidthLessGrateWidth].Validate(new SwmmValidation.SwmmGenericLessThan.SwmmGenericLessThanArgs("InletType_GrateWidth", _CatchBasinID, (int)DomainElementType.Hydraulic2DInlet, _Inlet.InletWidth, "Physical_DitchBottomWidth", _Inlet.InterceptGutter.DitchBottomWidth));
+			bool isValid = SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.TrapezoidalGutterBottomwidthLessGrateWidth].Validate(new SwmmValidation.SwmmGenericLessThan.SwmmGenericLessThanArgs("InletType_GrateWidth", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager, _Inlet.InletWidth, "Physical_DitchBottomWidth", _Inlet.InterceptGutter.DitchBottomWidth));
 			UpdateValidity(isValid);
 		}
 
 		private void SetCurbData()
 		{
 
-			_Inlet.OpeningHeight = (double)GetValidatedValue(_CatalogInletData, "InletType_CurbOpeningHeight", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet);
-			_Inlet.ThroatAngle = (double)GetValidatedValue(_CatalogInletData, "InletType_ThroatAngle", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet);
-			_Inlet.LocalDepression = (double)GetValidatedValue(_CatalogInletData, "InletType_LocalDepression", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet);
-			_Inlet.DepressionWidth = (double)GetValidatedValue(_CatalogInletData, "InletType_DepressionWidth", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet);
+			_Inlet.OpeningHeight = (double)GetValidatedValue(_CatalogInletData, "InletType_CurbOpeningHeight", _CatalogInletID, (int)SupportElementType.InletElementManager);
+			_Inlet.ThroatAngle = (double)GetValidatedValue(_CatalogInletData, "InletType_ThroatAngle", _CatalogInletID, (int)SupportElementType.InletElementManager);
+			_Inlet.LocalDepression = (double)GetValidatedValue(_CatalogInletData, "InletType_LocalDepression", _CatalogInletID, (int)SupportElementType.InletElementManager);
+			_Inlet.DepressionWidth = (double)GetValidatedValue(_CatalogInletData, "InletType_DepressionWidth", _CatalogInletID, (int)SupportElementType.InletElementManager);
 			// Opening height, angle and depression come from the catalog inlet; opening length
 			// comes from the catch basin itself.
-			_Inlet.OpeningLength = (double)GetValidatedValue(_CatchBasinData, "Physical_CurbOpeningLength", _CatchBasinID, (int)DomainElementType.Hydraulic2DInlet);
+			_Inlet.OpeningLength = (double)GetValidatedValue(_CatchBasinData, "Physical_CurbOpeningLength", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager);
 		}
 
 		private void SetKerbUKData()
 		{
-			_Inlet.AngleAlphaInDegrees = (double)GetValidatedValue(_CatalogInletData, "KerbUK_AngleAlpha", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet);
-			_Inlet.AngleBetaInDegrees = (double)GetValidatedValue(_CatalogInletData, "KerbUK_AngleBeta", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet);
-			_Inlet.OpeningLength = (double)GetValidatedValue(_CatchBasinData, "Physical_CurbOpeningLength", _CatchBasinID, (int)DomainElementType.Hydraulic2DInlet);
-			_Inlet.GratingMaintenanceFactor = (double)GetValidatedValue(_CatchBasinData, "Physical_MaintenanceFactor", _CatchBasinID, (int)DomainElementType.Hydraulic2DInlet);
-			bool isValid = SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.KerbInletGammaLessThanBeta].Validate(new SwmmKerbInletAnglesValidator.KerbInletAnglesValidatorArgs("CatalogInletType_InletID", _CatchBasinID, (int)DomainElementType.Hydraulic2DInlet, _Inlet.AngleAlphaInDegrees, _Inlet.AngleBetaInDegrees));
+			_Inlet.AngleAlphaInDegrees = (double)GetValidatedValue(_CatalogInletData, "KerbUK_AngleAlpha", _CatalogInletID, (int)SupportElementType.InletElementManager);
+			_Inlet.AngleBetaInDegrees = (double)GetValidatedValue(_CatalogInletData, "KerbUK_AngleBeta", _CatalogInletID, (int)SupportElementType.InletElementManager);
+			_Inlet.OpeningLength = (double)GetValidatedValue(_CatchBasinData, "Physical_CurbOpeningLength", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager);
+			_Inlet.GratingMaintenanceFactor = (double)GetValidatedValue(_CatchBasinData, "Physical_MaintenanceFactor", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager);
+			bool isValid = SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.KerbInletGammaLessThanBeta].Validate(new SwmmKerbInletAnglesValidator.KerbInletAnglesValidatorArgs("CatalogInletType_InletID", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager, _Inlet.AngleAlphaInDegrees, _Inlet.AngleBetaInDegrees));
 			this.UpdateValidity(isValid);
 		}
 
@@ -337,24 +337,24 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 		{
 			// Slot width is stored in OpeningHeight, which is the slot dimension the solver reads
 			// for this inlet type.
-			_Inlet.OpeningHeight = (double)GetValidatedValue(_CatalogInletData, "SlotType_SlotWidth", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet);
-			_Inlet.OpeningLength = (double)GetValidatedValue(_CatchBasinData, "Physical_SlotLength", _CatchBasinID, (int)DomainElementType.Hydraulic2DInlet);
+			_Inlet.OpeningHeight = (double)GetValidatedValue(_CatalogInletData, "SlotType_SlotWidth", _CatalogInletID, (int)SupportElementType.InletElementManager);
+			_Inlet.OpeningLength = (double)GetValidatedValue(_CatchBasinData, "Physical_SlotLength", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager);
 		}
 
 		private void SetGratingUKData()
 		{
-			_Inlet.GratingMaintenanceFactor = (double)GetValidatedValue(_CatchBasinData, "Physical_MaintenanceFactor", _CatchBasinID, (int)DomainElementType.Hydraulic2DInlet);
-			_Inlet.GratingType = (int)GetValidatedValue(_CatalogInletData, "CatchBasinGratingType", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet);
-			_Inlet.InletWidth = (double)GetValidatedValue(_CatalogInletData, "GratingUKType_GratingWidth", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet);
-			_Inlet.InletLength = (double)GetValidatedValue(_CatalogInletData, "GratingUKType_GratingLength", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet);
+			_Inlet.GratingMaintenanceFactor = (double)GetValidatedValue(_CatchBasinData, "Physical_MaintenanceFactor", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager);
+			_Inlet.GratingType = (int)GetValidatedValue(_CatalogInletData, "CatchBasinGratingType", _CatalogInletID, (int)SupportElementType.InletElementManager);
+			_Inlet.InletWidth = (double)GetValidatedValue(_CatalogInletData, "GratingUKType_GratingWidth", _CatalogInletID, (int)SupportElementType.InletElementManager);
+			_Inlet.InletLength = (double)GetValidatedValue(_CatalogInletData, "GratingUKType_GratingLength", _CatalogInletID, (int)SupportElementType.InletElementManager);
 		}
 
 		private void SetGrateData()
 		{
 			SetGrateType();
-			_Inlet.InletWidth = (double)GetValidatedValue(_CatalogInletData, "InletType_GrateWidth", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet);
-			_Inlet.InletLength = (double)GetValidatedValue(_CatchBasinData, "Physical_GrateLength", _CatchBasinID, (int)DomainElementType.Hydraulic2DInlet);
-			_Inlet.CloggingFactor = (double)GetValidatedValue(_CatchBasinData, "Physical_GrateCloggingFactor", _CatchBasinID, (int)DomainElementType.Hydraulic2DInlet);
+			_Inlet.InletWidth = (double)GetValidatedValue(_CatalogInletData, "InletType_GrateWidth", _CatalogInletID, (int)SupportElementType.InletElementManager);
+			_Inlet.InletLength = (double)GetValidatedValue(_CatchBasinData, "Physical_GrateLength", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager);
+			_Inlet.CloggingFactor = (double)GetValidatedValue(_CatchBasinData, "Physical_GrateCloggingFactor", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager);
 			// For a depressed conventional or V-shaped gutter, the grate must be narrower than the
 			// gutter width. This reuses the trapezoidal bottom-width message key.
 			if ((_GutterBuilder.CurrentGutterShape == GutterShapeTypeEnum.VShapedGutter) || (_GutterBuilder.CurrentGutterShape == GutterShapeTypeEnum.ConventionalGutter))
@@ -362,7 +362,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 				GVFGutter gutterTemp = _Inlet.InterceptGutter;
 				if (gutterTemp.IsGutterDepressed)
 				{
-					bool isValid = SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.TrapezoidalGutterBottomwidthLessGrateWidth].Validate(new SwmmValidation.SwmmGenericLessThan.SwmmGenericLessThanArgs("InletType_GrateWidth", _CatchBasinID, (int)DomainElementType.Hydraulic2DInlet, _Inlet.InletWidth, "Physical_GutterWidth", gutterTemp.GutterWidth));
+					bool isValid = SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.TrapezoidalGutterBottomwidthLessGrateWidth].Validate(new SwmmValidation.SwmmGenericLessThan.SwmmGenericLessThanArgs("InletType_GrateWidth", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager, _Inlet.InletWidth, "Physical_GutterWidth", gutterTemp.GutterWidth));
 					UpdateValidity(isValid);
 				}
 			}
@@ -402,14 +402,14 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 		{
 			// One point or fewer gives an empty capture curve with no table validation. Depth must
 			// rise and both columns must stay above the minimum.
-			int curveCount = (int)GetValidatedValue(_CatalogInletData, "DepthCapturedFlowCurveCount", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet);
+			int curveCount = (int)GetValidatedValue(_CatalogInletData, "DepthCapturedFlowCurveCount", _CatalogInletID, (int)SupportElementType.InletElementManager);
 			System.Collections.ArrayList _CaptureCurve = new System.Collections.ArrayList();
 			if (curveCount > 1)
 			{
 				ICollectionFieldListManager dcfCurve = (ICollectionFieldListManager)_CatalogInletData.GetValue("DepthCapturedFlowCurve", _CatalogInletID);
 				// The validation result is not merged into validity here; the points are read
 				// whatever it returns.
-				SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.Invalid_Curve_Table].Validate(new CurveValidator.CurveValidatorArgs("DepthCapturedFlowCurve", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet, dcfCurve, "DepthCapturedFlowCurve_Depth", new MessageKeys[] { MessageKeys.InteriorValue.Decreasing_Value, MessageKeys.InteriorValue.Integer_Minimum_Exclusive }, "DepthCapturedFlowCurve_CapturedFlow", new MessageKeys[] { MessageKeys.InteriorValue.Integer_Minimum_Exclusive }, 1.0));
+				SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.Invalid_Curve_Table].Validate(new CurveValidator.CurveValidatorArgs("DepthCapturedFlowCurve", _CatalogInletID, (int)SupportElementType.InletElementManager, dcfCurve, "DepthCapturedFlowCurve_Depth", new MessageKeys[] { MessageKeys.InteriorValue.Decreasing_Value, MessageKeys.InteriorValue.Integer_Minimum_Exclusive }, "DepthCapturedFlowCurve_CapturedFlow", new MessageKeys[] { MessageKeys.InteriorValue.Integer_Minimum_Exclusive }, 1.0));
 
 				IField depthField = dcfCurve.Field("DepthCapturedFlowCurve_Depth");
 				IField capturedFlowField = dcfCurve.Field("DepthCapturedFlowCurve_CapturedFlow");
