@@ -367,9 +367,9 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
                                                                                       AlternativeTypeEnum.HydrologicAlternative);
 
             manager.Reset();
-            manager.AddEntry("HMIGeometryScaledArea", DomainElementTypeEnum.Polygon, AlternativeType.HmiDataSetGeometryAlternative, true, DataChunkletType.Bulk);
-            manager.AddEntry("HMIGeometry", DomainElementTypeEnum.Polygon, AlternativeType.HmiDataSetGeometryAlternative, true, DataChunkletType.Bulk);
-            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementTypeEnum.Polygon, AlternativeType.HmiDataSetGeometryAlternative, _CatchmentDataChunk);
+            manager.AddEntry("HMIGeometryScaledArea", DomainElementTypeEnum.BasePolygonElementManager, AlternativeType.HmiDataSetGeometryAlternative, true, DataChunkletType.Bulk);
+            manager.AddEntry("HMIGeometry", DomainElementTypeEnum.BasePolygonElementManager, AlternativeType.HmiDataSetGeometryAlternative, true, DataChunkletType.Bulk);
+            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementTypeEnum.BasePolygonElementManager, AlternativeType.HmiDataSetGeometryAlternative, _CatchmentDataChunk);
 
             manager.Reset();
             manager.AddEntry("RainfallRunoff_UseLocalRainfall", DomainElementTypeEnum.CatchmentElementManager, AlternativeType.RainfallRunoffAlternative, false, DataChunkletType.Bulk);
@@ -438,7 +438,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
         /// resolved.
         /// </summary>
         private int TestForBoundaryElement(int outflowNodeID, DomainElementTypeEnum domainElementType) {
-            if (domainElementType == DomainElementTypeEnum.OutFall) {
+            if (domainElementType == DomainElementTypeEnum.OutfallElementManager) {
                 var boundaryConditionType = (BoundaryConditionTypeEnum)OutfallDataManager.GetValue("BoundaryConditionType", outflowNodeID);
 
                 if (boundaryConditionType != BoundaryConditionTypeEnum.Hydrograph) {
@@ -534,7 +534,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
         }
 
         private void InitializeOutfallDataManager() {
-            _OutfallDataChunk = InitializeOutfallDataManagerImpl(DomainElementTypeEnum.OutFall);
+            _OutfallDataChunk = InitializeOutfallDataManagerImpl(DomainElementTypeEnum.OutfallElementManager);
         }
 
         private void InitializeHeadwallAsOutfallDataManager()
@@ -624,10 +624,10 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
         {
             DomainElementTypeEnum domainElementType = (DomainElementTypeEnum)DynamicDomainDataSet.DomainElementTypeID(nodeID);
 
-            if (domainElementType == DomainElementTypeEnum.OutFall)
+            if (domainElementType == DomainElementTypeEnum.OutfallElementManager)
             {
                 var boundaryConditionTypeField = DynamicDomainDataSet.FieldManager.DomainElementField("BoundaryConditionType",
-                                                                                                 (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementTypeEnum.OutFall);
+                                                                                                 (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementTypeEnum.OutfallElementManager);
 
                 var boundaryConditionType = (BoundaryConditionTypeEnum)boundaryConditionTypeField.GetValue(nodeID);
 
@@ -635,7 +635,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
                 {
 
                     var hydrographIDField = DynamicDomainDataSet.FieldManager.DomainElementField("BoundaryElementType_ElementID",
-                                                                                        (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementTypeEnum.OutFall);
+                                                                                        (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementTypeEnum.OutfallElementManager);
 
                    object hydrographSwmmNodeObject = hydrographIDField.GetValue(nodeID);
 

@@ -25,6 +25,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
     using Syrofen.SwmmInputBuilder;
     using Syrofen.Calculations.HHSolver;
     using Syrofen.Calculations.SWMM5;
+    using Syrofen.Domain.LibraryObjects;
 
     /// <summary>
     /// Turns one low-impact-development unit at a time into a LID_USAGE row. Per-unit results are

@@ -67,8 +67,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             var theCount = theList.Count;
             SetRowData("TEMPERATURE", theList.Field("MontlyClimateAdjustments_Temp"), theCount, 0.0, UnitConversionManager.UnitIndex.StormwaterTemperatureFixedUS, UnitConversionManager.UnitIndex.StormwaterTemperatureFixedSI);
             SetRowData("EVAPORATION", theList.Field("MontlyClimateAdjustments_Evap"), theCount, 0.0, UnitConversionManager.UnitIndex.StormwaterEvaporationRateUS, UnitConversionManager.UnitIndex.StormwaterEvaporationRateSI);
-            SetRowData("RAINFALL", theList.Field("MontlyClimateAdjustments_Rain"), theCount, 1.0, UnitConversionManager.UnitIndex.StormwaterGeneratedDataUnitlessUS, UnitConversionManager.UnitIndex.StormwaterGeneratedDataUnitlessUS);
-            SetRowData("CONDUCTIVITY", theList.Field("MontlyClimateAdjustments_SoilConductivity"), theCount, 1.0, UnitConversionManager.UnitIndex.StormwaterGeneratedDataUnitlessUS, UnitConversionManager.UnitIndex.StormwaterGeneratedDataUnitlessUS);
+            SetRowData("RAINFALL", theList.Field("MontlyClimateAdjustments_Rain"), theCount, 1.0, UnitConversionManager.UnitIndex.UnitlessUnit, UnitConversionManager.UnitIndex.UnitlessUnit);
+            SetRowData("CONDUCTIVITY", theList.Field("MontlyClimateAdjustments_SoilConductivity"), theCount, 1.0, UnitConversionManager.UnitIndex.UnitlessUnit, UnitConversionManager.UnitIndex.UnitlessUnit);
         }
 
         private void SetRowData(string adjustmentType, IField dataField, int collectionCount, double defaultVal, UnitConversionManager.UnitIndex usUnit, UnitConversionManager.UnitIndex siUnit)

@@ -9,6 +9,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     using Syrofen.Support.User;
     using Syrofen.SwmmInputBuilder;
     using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
+    using DataManager = Syrofen.SwmmInputBuilder.SwmmDataHelper.DataManager;
 
 
     /// <summary>

@@ -72,8 +72,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			nodeInitializer.AddEntry("Physical_GroundElevation", (DomainElementType)ElementTypeEnum.Node, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
 			nodeInitializer.AddEntry("Physical_InvertElevation", (DomainElementType)ElementTypeEnum.InvertNode, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
 			//Outfall
-			nodeInitializer.AddEntry("BoundaryConditionType", DomainElementType.OutfallElementManager, (AlternativeType)AlternativeTypeEnum.Network, true, DataChunkletType.Bulk);
-			nodeInitializer.AddEntry("BoundaryElementType_ElementID", DomainElementType.OutfallElementManager, (AlternativeType)AlternativeTypeEnum.Network, true, DataChunkletType.Individual);
+			nodeInitializer.AddEntry("BoundaryConditionType", DomainElementType.OutfallElementManager, AlternativeType.BoundaryConditionAlternative, true, DataChunkletType.Bulk);
+			nodeInitializer.AddEntry("BoundaryElementType_ElementID", DomainElementType.OutfallElementManager, AlternativeType.BoundaryConditionAlternative, true, DataChunkletType.Individual);
 
 			_NodeData = SwmmDataHelper.Instance.GetDataChunk(nodeInitializer);
 

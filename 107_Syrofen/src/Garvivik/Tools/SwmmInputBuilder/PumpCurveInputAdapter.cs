@@ -11,6 +11,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     using Syrofen.Domain.StormSewer.Library.DataLoaders;
     using Syrofen.SwmmInputBuilder;
     using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
+    using DataManager = Syrofen.SwmmInputBuilder.SwmmDataHelper.DataManager;
     using Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation;
     using Syrofen.Support.User;
 

@@ -46,7 +46,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 				{
 					int activeScenarioID = DynamicDomainDataSet.ScenarioManager.ActiveScenarioID;
 					IScenario activeScenario = (IScenario)DynamicDomainDataSet.ScenarioManager.Element(activeScenarioID);
-					int alternativeId = activeScenario.AlternativeID(AlternativeTypeEnum.Detailed);
+					int alternativeId = activeScenario.AlternativeID((int)AlternativeType.RainfallRunoffAlternative);
 					IField stormEventIdField = DynamicDomainDataSet.FieldManager.SystemRecordField("SystemStormEventID", ModelingElementType.Alternative);
 					object value = stormEventIdField.GetValue(alternativeId);
 					//check the alternative data for the rainfall GUID

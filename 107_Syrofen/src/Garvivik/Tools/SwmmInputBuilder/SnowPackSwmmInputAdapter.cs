@@ -97,25 +97,25 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
       // Request field 'Plowable Base Temperature'
       IField plowableBaseTemperatureField = m_snowPackMan.SupportElementField("SnowPack_PlowableBaseTemperature");
-      ((IUnitizedField)plowableBaseTemperatureField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.TemperatureInDegreesF;
+      ((IUnitizedField)plowableBaseTemperatureField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Fahrenheit;
       m_plowableBaseTemperatureMap = plowableBaseTemperatureField.GetValues();
 
 
       // Request field 'Plowable Free Water Capacity'
       IField plowableFractionFreeWaterCapacityField = m_snowPackMan.SupportElementField("SnowPack_PlowableFreeWaterCapacity");
-      ((IUnitizedField)plowableFractionFreeWaterCapacityField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.FractionNumeric;
+      ((IUnitizedField)plowableFractionFreeWaterCapacityField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitlessUnit;
       m_plowableFractionFreeWaterCapMap = plowableFractionFreeWaterCapacityField.GetValues();
 
 
       // Request field 'Plowable Initial Snow Depth'
       IField plowableInitialSnowDepthField = m_snowPackMan.SupportElementField("SnowPack_PlowableInitialSnowDepth");
-      ((IUnitizedField)plowableInitialSnowDepthField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.LengthInchesSmallSwmm;
+      ((IUnitizedField)plowableInitialSnowDepthField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Inches;
       m_plowableInitialSnowDepthMap = plowableInitialSnowDepthField.GetValues();
 
 
       // Request field 'Plowable Initial Free Water'
       IField plowableInitialFreeWaterField = m_snowPackMan.SupportElementField("SnowPack_PlowableInitialFreeWater");
-      ((IUnitizedField)plowableInitialFreeWaterField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.LengthInchesSmallSwmm;
+      ((IUnitizedField)plowableInitialFreeWaterField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Inches;
       m_plowableInitialFreeWaterMap = plowableInitialFreeWaterField.GetValues();
 
 
@@ -129,27 +129,27 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
       // Request field 'Impervious Base Temperature'
       IField imperviousBaseTemperatureField = m_snowPackMan.SupportElementField("SnowPack_ImperviousBaseTemperature");
-      ((IUnitizedField)imperviousBaseTemperatureField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.TemperatureInDegreesF;
+      ((IUnitizedField)imperviousBaseTemperatureField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Fahrenheit;
       m_imperviousBaseTemperatureMap = imperviousBaseTemperatureField.GetValues();
 
       // Request field 'Impervious Free Water Capacity'
       IField imperviousFractionFreeWaterCapacityField = m_snowPackMan.SupportElementField("SnowPack_ImperviousFreeWaterCapacity");
-      ((IUnitizedField)imperviousFractionFreeWaterCapacityField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.FractionNumeric;
+      ((IUnitizedField)imperviousFractionFreeWaterCapacityField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitlessUnit;
       m_imperviousFractionFreeWaterCapMap = imperviousFractionFreeWaterCapacityField.GetValues();
 
       // Request field 'Impervious Initial Snow Depth'
       IField imperviousInitialSnowDepthField = m_snowPackMan.SupportElementField("SnowPack_ImperviousInitialSnowDepth");
-      ((IUnitizedField)imperviousInitialSnowDepthField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.LengthInchesSmallSwmm;
+      ((IUnitizedField)imperviousInitialSnowDepthField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Inches;
       m_imperviousInitialSnowDepthMap = imperviousInitialSnowDepthField.GetValues();
 
       // Request field 'Impervious Initial Free Water'
       IField imperviousInitialFreeWaterField = m_snowPackMan.SupportElementField("SnowPack_ImperviousInitialFreeWater");
-      ((IUnitizedField)imperviousInitialFreeWaterField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.LengthInchesSmallSwmm;
+      ((IUnitizedField)imperviousInitialFreeWaterField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Inches;
       m_imperviousInitialFreeWaterMap = imperviousInitialFreeWaterField.GetValues();
 
       // Request field 'Impervious Depth At Full Cover'
       IField imperviousDepthAtFullCoverField = m_snowPackMan.SupportElementField("SnowPack_ImperviousDepthAtFullCover");
-      ((IUnitizedField)imperviousDepthAtFullCoverField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.LengthInchesSmallSwmm;
+      ((IUnitizedField)imperviousDepthAtFullCoverField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Inches;
       m_imperviousDepthAtFullCoverMap = imperviousDepthAtFullCoverField.GetValues();
 
       // Request field 'Pervious Minimum Melt Coefficient'
@@ -162,27 +162,27 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
       // Request field 'Pervious Base Temperature'
       IField perviousBaseTemperatureField = m_snowPackMan.SupportElementField("SnowPack_PerviousBaseTemperature");
-      ((IUnitizedField)perviousBaseTemperatureField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.TemperatureInDegreesF;
+      ((IUnitizedField)perviousBaseTemperatureField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Fahrenheit;
       m_perviousBaseTemperatureMap = perviousBaseTemperatureField.GetValues();
 
       // Request field 'Pervious Free Water Capacity'
       IField perviousFractionFreeWaterCapacityField = m_snowPackMan.SupportElementField("SnowPack_PerviousFreeWaterCapacity");
-      ((IUnitizedField)perviousFractionFreeWaterCapacityField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.FractionNumeric;
+      ((IUnitizedField)perviousFractionFreeWaterCapacityField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitlessUnit;
       m_perviousFractionFreeWaterCapMap = perviousFractionFreeWaterCapacityField.GetValues();
 
       // Request field 'Pervious Initial Snow Depth'
       IField perviousInitialSnowDepthField = m_snowPackMan.SupportElementField("SnowPack_PerviousInitialSnowDepth");
-      ((IUnitizedField)perviousInitialSnowDepthField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.LengthInchesSmallSwmm;
+      ((IUnitizedField)perviousInitialSnowDepthField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Inches;
       m_perviousInitialSnowDepthMap = perviousInitialSnowDepthField.GetValues();
 
       // Request field 'Pervious Initial Free Water'
       IField perviousInitialFreeWaterField = m_snowPackMan.SupportElementField("SnowPack_PerviousInitialFreeWater");
-      ((IUnitizedField)perviousInitialFreeWaterField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.LengthInchesSmallSwmm;
+      ((IUnitizedField)perviousInitialFreeWaterField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Inches;
       m_perviousInitialFreeWaterMap = perviousInitialFreeWaterField.GetValues();
 
       // Request field 'Pervious Depth At Full Cover'
       IField perviousDepthAtFullCoverField = m_snowPackMan.SupportElementField("SnowPack_PerviousDepthAtFullCover");
-      ((IUnitizedField)perviousDepthAtFullCoverField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.LengthInchesSmallSwmm;
+      ((IUnitizedField)perviousDepthAtFullCoverField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Inches;
       m_perviousDepthAtFullCoverMap = perviousDepthAtFullCoverField.GetValues();
 
       // Request field 'Snow Removal Catchment'
@@ -192,37 +192,37 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
       // Request field 'Snow Removal Depth'
       IField snowRemovalDepthField = m_snowPackMan.SupportElementField("SnowPack_SnowRemovalDepth");
-      ((IUnitizedField)snowRemovalDepthField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.LengthInchesSmallSwmm;
+      ((IUnitizedField)snowRemovalDepthField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Inches;
       m_snowRemovalDepthMap = snowRemovalDepthField.GetValues();
 
       // Request field 'Fraction Snow Transferred Out'
       IField fractionTransferfedOutField = m_snowPackMan.SupportElementField("SnowPack_SnowTransferredOut");
-      ((IUnitizedField)fractionTransferfedOutField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.FractionNumeric;
+      ((IUnitizedField)fractionTransferfedOutField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitlessUnit;
       m_fractionTransferfedOutMap = fractionTransferfedOutField.GetValues();
 
       // Request field 'Fraction of Snow Transferred to Impervious Area'
       IField fractionTransferredToImperviousField = m_snowPackMan.SupportElementField("SnowPack_SnowTransfereredImpervious");
-      ((IUnitizedField)fractionTransferredToImperviousField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.FractionNumeric;
+      ((IUnitizedField)fractionTransferredToImperviousField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitlessUnit;
       m_fractionTransferredToImperviousMap = fractionTransferredToImperviousField.GetValues();
 
       // Request field 'Fraction of Snow Transferred to Pervious Area'
       IField fractionTransferredToPerviousField = m_snowPackMan.SupportElementField("SnowPack_SnowTransferredPervious");
-      ((IUnitizedField)fractionTransferredToPerviousField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.FractionNumeric;
+      ((IUnitizedField)fractionTransferredToPerviousField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitlessUnit;
       m_fractionTransferredToPerviousMap = fractionTransferredToPerviousField.GetValues();
 
       // Request field 'Fraction of Removed Snow Converted to Immediate Melt'
       IField fractionMeltImmediateField = m_snowPackMan.SupportElementField("SnowPack_SnowMeltImmediate");
-      ((IUnitizedField)fractionMeltImmediateField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.FractionNumeric;
+      ((IUnitizedField)fractionMeltImmediateField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitlessUnit;
       m_fractionMeltImmediateMap = fractionMeltImmediateField.GetValues();
 
       // Request field 'Fraction of Removed Snow Moved to Another Catchment'
       IField fractionSnowMovedToCatchmentField = m_snowPackMan.SupportElementField("SnowPack_SnowMovedCatchment");
-      ((IUnitizedField)fractionSnowMovedToCatchmentField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.FractionNumeric;
+      ((IUnitizedField)fractionSnowMovedToCatchmentField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitlessUnit;
       m_fractionSnowMovedToCatchmentMap = fractionSnowMovedToCatchmentField.GetValues();
 
       // Request field 'Fraction of Plowable Impervious Area'
       IField fractionPlowableImperviousAreaField = m_snowPackMan.SupportElementField("SnowPack_PlowableImperviousArea");
-      ((IUnitizedField)fractionPlowableImperviousAreaField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.FractionNumeric;
+      ((IUnitizedField)fractionPlowableImperviousAreaField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitlessUnit;
       m_fractionPlowableImperviousAreaMap = fractionPlowableImperviousAreaField.GetValues();
     }
 

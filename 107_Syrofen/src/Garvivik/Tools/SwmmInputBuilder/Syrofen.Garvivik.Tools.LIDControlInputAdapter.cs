@@ -14,6 +14,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
     using Syrofen.Support.User;
     using Syrofen.Support.Units;
+    using Syrofen.Domain.LibraryObjects;
 
     #endregion
 
@@ -390,11 +391,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     lidTypeString = "RG";
                     dataHelper = _RainGardenHelper;
                     break;
-                case LIDControlType.GreenRoofs:
+                case LIDControlType.GreenRoof:
                     lidTypeString = "GR";
                     dataHelper = _GreenRoofHelper;
                     break;
-                case LIDControlType.RoofTopDisconnection:
+                case LIDControlType.RooftopDisconnection:
                     lidTypeString = "RD";
                     dataHelper = _RoofTopDisconnectionHelper;
                     break;
@@ -670,7 +671,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 LIDControlType lidType = (LIDControlType)_LIDDataChunk.GetValue("LIDControlType", SupportElement.Id);
                 // Rooftop disconnection skips the slope check. All other types warn when the slope
                 // is above 1.
-                if (lidType != LIDControlType.RoofTopDisconnection)
+                if (lidType != LIDControlType.RooftopDisconnection)
                 {                    
                     // Surface Slope
                     double slope = (double)_LIDDataChunk.GetValue("LIDControl_SurfaceSlope", SupportElement.Id);
