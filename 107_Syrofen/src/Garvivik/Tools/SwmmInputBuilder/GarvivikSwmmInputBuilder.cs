@@ -791,22 +791,20 @@ using Syrofen.SwmmInputBuilder;
 
                 //here we will add the infiltration object to the infiltration input section 
                 //only if they are going with a CN, Horton, or GreenAmpt method
-                Domain.StormSewer.LossMethodTypeEnum lossMethod = calculationOptionsAdapter.LossMethod;
+                LossMethodTypeEnum lossMethod = calculationOptionsAdapter.LossMethod;
 
                 // Only curve number, Horton and Green-Ampt add an infiltration section; SCS unit
                 // hydrographs and other methods add none.
                 switch (lossMethod)
                 {
-                    case Domain.StormSewer.LossMethodTypeEnum.ScsCurveNumber:
+                    case LossMethodTypeEnum.ScsCnType:
                         m_swmmInputFile.AddInfiltrationSection(new SwmmCnInfiltrationInputSection());
                         break;
-                    case Domain.StormSewer.LossMethodTypeEnum.Horton:
+                    case LossMethodTypeEnum.GenericHortonType:
                         m_swmmInputFile.AddInfiltrationSection(new SwmmHortonInfiltrationInputSection());
                         break;
-                    case Domain.StormSewer.LossMethodTypeEnum.GreenAndAmpt:
+                    case LossMethodTypeEnum.GreenAndAmptType:
                         m_swmmInputFile.AddInfiltrationSection(new SwmmGreenAmptInfiltrationInputSection());
-                        break;
-                    case Domain.StormSewer.LossMethodTypeEnum.ScsUnit:
                         break;
                 }
 

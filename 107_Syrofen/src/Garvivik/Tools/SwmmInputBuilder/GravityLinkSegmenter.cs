@@ -39,8 +39,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             _GarvivikBuilder = builder;
 
-            _ConduitInputSection = (SwmmConduitInputSection)InputFile.GetSection(SwmmSectionLabels.CONDUITS);
-            _CxInputSection = (SwmmXSectionInputSection)InputFile.GetSection(SwmmSectionLabels.XSECTIONS);
+            _ConduitInputSection = (SwmmConduitInputSection)InputFile.GetSection(SwmmSectionNames.CONDUITS);
+            _CxInputSection = (SwmmXSectionInputSection)InputFile.GetSection(SwmmSectionNames.XSECTIONS);
             _H2SInputSection = (H2SLinkSwmmInputSection)InputFile.GetSection("H2S_Pipe");
         }
 
@@ -237,7 +237,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             for (int i = startIndex; i <= stopIndex; i++)
             {
                 string conduitName = _CurrentConduitRows[i].GetValue(SwmmConduitInputSection.NAME);
-                SwmmLossesInputSection lossInputSection = (SwmmLossesInputSection)InputFile.GetSection(SwmmSectionLabels.LOSSES);
+                SwmmLossesInputSection lossInputSection = (SwmmLossesInputSection)InputFile.GetSection(SwmmSectionNames.LOSSES);
                 SwmmInputRow row = lossInputSection.NewInputRow();
                 row.SetValue(SwmmLossesInputSection.LINK, conduitName);
 

@@ -65,7 +65,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             switch (inflowType)
             {
-                case ConstituentInflowTypeEnum.Mass:
+                case ConstituentInflowTypeEnum.MassType:
                     // Rows are written before the conversion factor is checked. A negative factor
                     // only adds a warning and does not stop the export.
                     SwmmExportLibrary.MapCollectionFieldManagerToTimeSeries((ICollectionFieldListManager)m_TimeMassField.GetValue(SupportElement.Id),
@@ -85,7 +85,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                         }
                     }                    
                     break;
-                case ConstituentInflowTypeEnum.Concentration:
+                case ConstituentInflowTypeEnum.ConcentrationType:
                     SwmmExportLibrary.MapCollectionFieldManagerToTimeSeries((ICollectionFieldListManager)m_TimeConcField.GetValue(SupportElement.Id),
                         "TimeConcentrationCurve_Time", "TimeConcentrationCurve_Concentration", InputFile, GetSwmmElementLabel());
                     break;
@@ -127,7 +127,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             switch (inflowType)
             {
-                case ConstituentInflowTypeEnum.Mass:
+                case ConstituentInflowTypeEnum.MassType:
                     TestCurve((ICollectionFieldListManager)m_TimeMassField.GetValue(SupportElement.Id), 
                         "TimeMassCurve_Time", "TimeMassCurve_MassRate",
                         MessageKeys.PollutographMassRateNegativeValue.ToString(), ((int)MessageKeyIDs.MassRateNegativeValueID).ToString(CultureInfo.InvariantCulture));
@@ -147,7 +147,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     }
                     break;
 
-                case ConstituentInflowTypeEnum.Concentration:
+                case ConstituentInflowTypeEnum.ConcentrationType:
                     TestCurve((ICollectionFieldListManager)m_TimeConcField.GetValue(SupportElement.Id), 
                         "TimeConcentrationCurve_Time", "TimeConcentrationCurve_Concentration",
                         MessageKeys.PollutographConcentrationNegativeValue.ToString(), ((int)MessageKeyIDs.ConcentrationNegativeValueID).ToString(CultureInfo.InvariantCulture));

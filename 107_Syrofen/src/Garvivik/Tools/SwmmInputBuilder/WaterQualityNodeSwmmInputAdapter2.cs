@@ -264,7 +264,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
                         switch (constituentLoadType)
                         {
-                            case ConstituentInflowTypeEnum.Mass_Type:
+                            case ConstituentInflowTypeEnum.MassType:
                                 row.SetValue("Param_Type", "MASS");
 
                                 double conversionFactor = (double)m_ConversionFactorField.GetValue((int)pollutographwrapperIDObj);
@@ -273,7 +273,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                                 // become "28,3168".
                                 row.SetValue("UnitsFactor", conversionFactor.ToString(CultureInfo.InvariantCulture));
                                 break;
-                            case ConstituentInflowTypeEnum.Concentration_Type:
+                            case ConstituentInflowTypeEnum.ConcentrationType:
                                 row.SetValue("Param_Type", "CONCEN");
                                 // Concentration inflows are written with a units factor of 1.
                                 row.SetValue("UnitsFactor", "1");
