@@ -226,7 +226,7 @@ namespace Syrofen.SwmmInputBuilder
 
             switch (_RoughnessType)
             {
-                case RoughnessTypeEnum.BankAndChannel:
+                case RoughnessTypeEnum.BankChannel_RoughnessType:
 
                     _LeftMannings = (double)GetIrregularChannelValue(IrregularChannelFields.LeftMannings);
                     _RightMannings = (double)GetIrregularChannelValue(IrregularChannelFields.RightMannings);
@@ -238,13 +238,13 @@ namespace Syrofen.SwmmInputBuilder
                     _RightBankStation = dataRightBankStation;
 
                     break;
-                case RoughnessTypeEnum.Constant:
+                case RoughnessTypeEnum.Single_RoughnessType:
 
                     _ChannelMannings = (double)GetIrregularChannelValue(IrregularChannelFields.Mannings);
                     _LeftMannings = _ChannelMannings;
                     _RightMannings = _ChannelMannings;
                     break;
-                case RoughnessTypeEnum.HorizontalRoughness:
+                case RoughnessTypeEnum.HorizontalSegment_RoughnessType:
                     // Passes the stored bank stations only to test whether any were defined; the
                     // split itself uses the fields set by BuildStationData.
                     this.SetRoughnessDataFromHorizontalRoughnesses(dataLeftBankStation, dataRightBankStation);

@@ -696,7 +696,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
             UnitHydrographMethodTypeEnum unitHydrographMethod = (UnitHydrographMethodTypeEnum)unitHydrographMethodField.GetValue(IDomainElement.Id);
             // The unit hydrograph field is read a second time here instead of using
             // unitHydrographMethod; both reads give the same element's value.
-            bool applySCSUnityCurve = (((CatchmentElement)IDomainElement).RunoffMethodType == RunoffMethodTypeEnum.SCS && (UnitHydrographMethodTypeEnum)unitHydrographMethodField.GetValue(IDomainElement.Id) == UnitHydrographMethodTypeEnum.Scs);
+            bool applySCSUnityCurve = (((CatchmentElement)IDomainElement).RunoffMethodType == RunoffMethodTypeEnum.SCS && (UnitHydrographMethodTypeEnum)unitHydrographMethodField.GetValue(IDomainElement.Id) == UnitHydrographMethodTypeEnum.ScsUnitHydrographType);
 
             bool useScaledAreaFlag = (bool)_CatchmentDataChunk.GetValue("Hydrologic_UseScaledArea", IDomainElement.Id);
 
@@ -714,7 +714,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
                 if (((CatchmentElement)IDomainElement).RunoffMethodType != RunoffMethodTypeEnum.SCS) {
                     return MapUnitizedValueToSection(_CatchmentDataChunk, subcatchRow, "Hydrologic_Area", "TotalArea", Unit.Acres);
                 }
-                if (unitHydrographMethod != UnitHydrographMethodTypeEnum.Scs) {
+                if (unitHydrographMethod != UnitHydrographMethodTypeEnum.ScsUnitHydrographType) {
                     return MapUnitizedValueToSection(_CatchmentDataChunk, subcatchRow, "Hydrologic_Area", "TotalArea", Unit.Acres);
                 }
                 IField generalUnitHydrographCurveField = DynamicDomainDataSet.FieldManager.DomainElementField("GenericUnitHydrographCurve", "Hydrologic", "Catchment");
@@ -870,13 +870,13 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
             string subareaRoutingLabel = "OUTLET";
 
             switch (subareaRouting) {
-                case SubareaRoutingEnum.ImperviousArea:
+                case SubareaRoutingEnum.ImperviousType:
                     subareaRoutingLabel = "IMPERVIOUS";
                     break;
-                case SubareaRoutingEnum.PerviousArea:
+                case SubareaRoutingEnum.PerviousType:
                     subareaRoutingLabel = "PERVIOUS";
                     break;
-                case SubareaRoutingEnum.None:
+                case SubareaRoutingEnum.OutletType:
                     subareaRoutingLabel = "OUTLET";
                     break;
             }

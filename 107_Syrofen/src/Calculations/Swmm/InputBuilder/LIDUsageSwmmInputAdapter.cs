@@ -116,7 +116,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
 
             var activeField = domainManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             FilterContextCollection filterContexts = new FilterContextCollection();
-            filterContexts.Add(activeField, ComparisonOperator.IsEqual, true);
+            filterContexts.Add(activeField, ComparisonOperator.EqualTo, true);
 
             try
             {
@@ -240,7 +240,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
             OutputOptionsTypeEnum outputType = (OutputOptionsTypeEnum)_LIDDataChunk.GetValue("OutputOptionsType", IDomainElement.Id);
             // A report file is requested only for the summary-and-time-series option. For any
             // other option the ReportFile column is left unset.
-            if (outputType == OutputOptionsTypeEnum.FileSummaryAndTimeSeries)
+            if (outputType == OutputOptionsTypeEnum.ResultsType)
             {
                 string filename = OutputFileLibrary.GetProjectFileName(IDomainElement.Manager.DomainDataSet);
                 string directory = Path.GetDirectoryName(filename);
@@ -774,7 +774,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
             var catchmentManager = DynamicDomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
             var activeField = catchmentManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             var filters = new FilterContextCollection();
-            filters.Add(activeField, ComparisonOperator.IsEqual, true);
+            filters.Add(activeField, ComparisonOperator.EqualTo, true);
 
             IHmIDDelayedCollection collection;
             try

@@ -154,7 +154,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       {
         row.SetValue("InitialStatus", "ON");
       }
-      else if (status == PumpInitialSettingEnum.Off)
+      else if (status == PumpInitialSettingEnum.PumpInitialOffType)
       {
         row.SetValue("InitialStatus", "OFF");
       }

@@ -352,13 +352,13 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             SwmmDefineSuperCriticalBy defineSuperCriticalFlow = (SwmmDefineSuperCriticalBy)GetCalcOptionValue("SwmmDefineSuperCriticalFlow");
             switch (defineSuperCriticalFlow)
             {
-                case SwmmDefineSuperCriticalBy.SlopeOnly:
+                case SwmmDefineSuperCriticalBy.Slope:
                     options.SetValue("NORMAL_FLOW_LIMITED", "SLOPE");
                     break;
-                case SwmmDefineSuperCriticalBy.BothSlopeAndFroude:
+                case SwmmDefineSuperCriticalBy.FroudeAndSlope:
                     options.SetValue("NORMAL_FLOW_LIMITED", "BOTH");
                     break;
-                case SwmmDefineSuperCriticalBy.FroudeOnly:
+                case SwmmDefineSuperCriticalBy.Froude:
                     options.SetValue("NORMAL_FLOW_LIMITED", "FROUDE");
                     break;
             }

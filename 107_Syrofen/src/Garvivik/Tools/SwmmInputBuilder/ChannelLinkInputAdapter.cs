@@ -284,14 +284,14 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             CxDataTypeEnum cxDataType = (CxDataTypeEnum)GetCxDataChunk(_CurrentCxID).GetValue("CxDataType", _CurrentCxID);
             // The class size is empty here, so a constant roughness is always read from
             // Physical_ManningsN on the node.
-            SetRoughnessData(_CurrentCxID, string.Empty, cxDataType == CxDataTypeEnum.Irregular, _CurrentCxType, "RoughnessType", "Physical_ManningsN", GetCxDataChunk(_CurrentCxID));
+            SetRoughnessData(_CurrentCxID, string.Empty, cxDataType == CxDataTypeEnum.GenericCxType, _CurrentCxType, "RoughnessType", "Physical_ManningsN", GetCxDataChunk(_CurrentCxID));
 
             switch (cxDataType)
             {
-                case CxDataTypeEnum.Traizodal:
+                case CxDataTypeEnum.TrapizoidalCxType:
                     SetTrapezoidalChannelData(GetCxDataChunk(_CurrentCxID), _CurrentCxID, string.Empty, "TrapizoidalCxType_CxChannelDepth", "TrapizoidalCxType_CxBottomWidth", "TrapizoidalCxType_CxLeftSideSlope", "TrapizoidalCxType_CxRightSideSlope");
                     break;
-                case CxDataTypeEnum.Irregular:
+                case CxDataTypeEnum.GenericCxType:
                     CurrentCxRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.IRREGULAR.ToString());
                     // For an irregular section, Geom1 holds the transect name rather than a depth.
                     // The name comes from the link ID, so each link gets its own transect.
@@ -409,7 +409,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             double roughness = 0;
             switch (roughnessType)
             {
-                case RoughnessTypeEnum.Constant:
+                case RoughnessTypeEnum.Single_RoughnessType:
                     // Irregular shapes and records without a class size take Manning's n from the
                     // record's own field. Otherwise it comes from the matching class-size row,
                     // which must exist.
@@ -432,8 +432,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     // whatever the machine's culture.
                     this.CurrentConduitRow.SetValue("ManningN", roughness.ToString(CultureInfo.InvariantCulture));
                     break;
-                case RoughnessTypeEnum.DepthVariablePa:
-                case RoughnessTypeEnum.FlowVariablePf:
+                case RoughnessTypeEnum.RoughnessDepth_RoughnessType:
+                case RoughnessTypeEnum.RoughnessFlow_RoughnessType:
                     break;
                 default:
                     SwmmValidatorLibrary.Instance[MessageKeys.Validation_20108].ApplyUserNotificationWithoutValidating(CurrentID, ElementType, new string[0]);

@@ -65,7 +65,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			// culvert weir and no validation is run.
 			if (StructureID == -1)
 			{
-				m_StructureEnum = CsControlStructureEnum.Weir;
+				m_StructureEnum = CsControlStructureEnum.CsWeirStructureType;
 				m_WeirSwmmInputAdapter.BuildCulvertWeir(m_ConduitElement, StartID);
 				return;
 			}
@@ -79,16 +79,16 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			// Structure types not listed here add nothing and leave no entry in any builder list.
 			switch (m_StructureEnum)
 			{
-				case CsControlStructureEnum.Orifice:
+				case CsControlStructureEnum.CsOrificeStructureType:
 					ApplyOutlet(m_OrificeSwmmInputAdapter, Builder.Orifices);
 					break;
 				case CsControlStructureEnum.Pump:
 				// Pump, rating and valve structures are all written as SWMM outlet links.
-				case CsControlStructureEnum.Rating:
+				case CsControlStructureEnum.CsOutletRatingCurveType:
 				case CsControlStructureEnum.Valve:		
 					ApplyOutlet(m_OutletLinkInputAdapter, Builder.Outlets);
 					break;
-				case CsControlStructureEnum.Weir:
+				case CsControlStructureEnum.CsWeirStructureType:
 					ApplyOutlet(m_WeirSwmmInputAdapter, Builder.Weirs);
 					break;
 			}

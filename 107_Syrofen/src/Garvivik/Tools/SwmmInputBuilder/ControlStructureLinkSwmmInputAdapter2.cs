@@ -190,8 +190,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             ControlElementAdapter.IsDummy = isDummy;
             ControlElementAdapter.Configuration =
                 isStart ? 
-                    ControlElementInputAdapter.StructureConfigurationEnum.StartNodeConfiguration :
-                    ControlElementInputAdapter.StructureConfigurationEnum.StopNodeConfiguration;
+                    ControlElementInputAdapter.StructureConfigurationEnum.StartStructure :
+                    ControlElementInputAdapter.StructureConfigurationEnum.StopStructure;
             ControlElementAdapter.StructureID = structureID;
 
             ControlElementAdapter.BuildSwmmInputSections();

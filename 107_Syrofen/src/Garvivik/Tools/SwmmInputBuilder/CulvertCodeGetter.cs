@@ -174,7 +174,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 					return SwmmCulvertCodeMap.SwmmCulvertCodeBarrelShape.Box;
 				case ConduitShapeEnum.EllipticalArch:
 				case ConduitShapeEnum.PrefabEllipticalArch:
-					return SwmmCulvertCodeMap.SwmmCulvertCodeBarrelShape.Arch;
+					return SwmmCulvertCodeMap.SwmmCulvertCodeBarrelShape.PipeArch;
 				case ConduitShapeEnum.Ellipse:
 					return SwmmCulvertCodeMap.SwmmCulvertCodeBarrelShape.Ellipse;
 				// Any unlisted conduit shape is reported as a circle in the mismatch message.
@@ -195,7 +195,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 					return "CulvertShape_Ellipse";
 				case SwmmCulvertCodeMap.SwmmCulvertCodeBarrelShape.HorizontalEllipse:
 					return "CulvertShape_HorizontalEllipse";
-				case SwmmCulvertCodeMap.SwmmCulvertCodeBarrelShape.Arch:
+				case SwmmCulvertCodeMap.SwmmCulvertCodeBarrelShape.PipeArch:
 					return "CulvertShape_Arch";
 				case SwmmCulvertCodeMap.SwmmCulvertCodeBarrelShape.VerticalEllipse:
 					return "CulvertShape_VerticalEllipse";

@@ -95,7 +95,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       CivilStormDynamicEngine_SwmmRoutingMethodEnum swmmRoutingMethod = (CivilStormDynamicEngine_SwmmRoutingMethodEnum)SwmmDataHelper.Instance.GetCalcOptionsValue("SwmmRoutingMethod");
       // Steady routing with any diverted link gives one warning for the whole model, not one per
       // link. Properties are still built.
-      if (count > 0 && swmmRoutingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.Steady)
+      if (count > 0 && swmmRoutingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.UniformFlowType)
       {
         SwmmValidatorLibrary.Instance[Syrofen.Support.User.MessageKeys.DiversionLinkProperties_CantUseDiversionsWithSteady].ApplyUserNotificationWithoutValidating(new ValidatorArgs("", -1, -1));
       }
@@ -137,7 +137,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       // diversion warning was already raised for that case.
       if (_StartIDToDiversionLinkProperties.ContainsKey(startId))
       {
-        if (swmmRoutingMethod != CivilStormDynamicEngine_SwmmRoutingMethodEnum.Steady)
+        if (swmmRoutingMethod != CivilStormDynamicEngine_SwmmRoutingMethodEnum.UniformFlowType)
         {
           SwmmValidatorLibrary.Instance[Syrofen.Support.User.MessageKeys.DiversionLinkProperties_TooManyDiversionsForNode].ApplyUserNotificationWithoutValidating(new ValidatorArgs("", startId, _DataSet.DomainElementTypeID(startId)));
         }

@@ -78,12 +78,12 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			CxDataTypeEnum cxType = (CxDataTypeEnum)HeadwallDataChunk.GetValue("CxDataType", CurrentID);
 			switch (cxType)
 			{			
-				case CxDataTypeEnum.TrapCxType:
+				case CxDataTypeEnum.TrapizoidalCxType:
 					return (double)HeadwallDataChunk.GetValue("TrapizoidalCxType_CxChannelDepth", CurrentID);					
 				
 				// The depth is the spread of the station elevations. Example: 102, 98.5 and 101
 				// give 3.5.
-				case CxDataTypeEnum.IrregularCxType:
+				case CxDataTypeEnum.GenericCxType:
 					ICollectionFieldListManager irregularChannels = 
 						(ICollectionFieldListManager) HeadwallDataChunk.GetValue("IrregularChannelCollection", CurrentID);
 					int numberOfPoints = irregularChannels.Count;

@@ -47,7 +47,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       MapUnitizedValueToSection(ControlStructureDataChunk, oriRow, "CsOrificeStructureType_CsOrificeCoefficient", "Coefficient", Syrofen.Support.Units.Unit.UnitlessUnit);
       MapUnitizedValueToSection(ControlStructureDataChunk, oriRow, "CsOrificeStructureType_OrificeOpenCloseTime", "TimeOpenClose", Syrofen.Support.Units.Unit.Seconds);
       // Every orifice type other than Bottom is written as SIDE.
-      MapValueToSection<CsStructureOrificeTypeEnum>(ControlStructureDataChunk, oriRow, "CsStructureOrificeType", "Type", orifType => orifType == CsStructureOrificeTypeEnum.Bottom ? "BOTTOM" : "SIDE");
+      MapValueToSection<CsStructureOrificeTypeEnum>(ControlStructureDataChunk, oriRow, "CsStructureOrificeType", "Type", orifType => orifType == CsStructureOrificeTypeEnum.CsBottomOutletType ? "BOTTOM" : "SIDE");
 
 
       //Build XSECTIONS record
@@ -60,11 +60,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       // no Type or geometry.
       switch ((CsOrificeShapeEnum)ControlStructureDataChunk.GetValue("CsOrificeShape", CurrentID))
       {
-        case CsOrificeShapeEnum.Circular:
+        case CsOrificeShapeEnum.CsCircleOrificeType:
           MapValueToSection(SwmmXSectionInputSection.SectionTypes.CIRCULAR.ToString(), xRow, "Type");
           MapUnitizedValueToSection(ControlStructureDataChunk, xRow, "CsCircleOrificeType_CsOrificeDiameter", "Geom1", Syrofen.Support.Units.Unit.Feet);
           break;
-        case CsOrificeShapeEnum.Rectangular:
+        case CsOrificeShapeEnum.CsRectangleOrificeType:
           MapValueToSection(SwmmXSectionInputSection.SectionTypes.RECT_CLOSED.ToString(), xRow, "Type");
           // For a rectangle, Geom1 is the height and Geom2 the width, both in feet. A circle uses
           // only Geom1, for the diameter.

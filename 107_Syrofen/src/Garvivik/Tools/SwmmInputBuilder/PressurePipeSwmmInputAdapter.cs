@@ -88,18 +88,18 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             {
                 // Manning friction on a pressure pipe is reported to the user and then written as
                 // a plain circular conduit instead of a force main.
-                case CivilStormDynamicEngine_PressureFrictionMethodEnum.ManningsEquation:
+                case CivilStormDynamicEngine_PressureFrictionMethodEnum.ManningsType:
                     //this x-section is not supported so use circular...
                     SwmmValidatorLibrary.Instance[MessageKeys.kFrictionSlopeNotSupportedMessageKey].ApplyUserNotificationWithoutValidating(-1, -1, new string[0]);
                     xSectionRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.CIRCULAR.ToString());
 
                     break;
-                case CivilStormDynamicEngine_PressureFrictionMethodEnum.HazenWilliamsEquation:
+                case CivilStormDynamicEngine_PressureFrictionMethodEnum.HazenWilliamsType:
                     xSectionRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.FORCE_MAIN.ToString());
                     MapDoubleValueToGeometryField(IDomainElement.Id, (int)DomainElementType.PressurePipeElementManager, _PressurePipeDataChunk,
                         "Physical_HazenWilliamsC", "Geom2", xSectionRow);
                     break;
-                case CivilStormDynamicEngine_PressureFrictionMethodEnum.DarcyWeisbachEquation:
+                case CivilStormDynamicEngine_PressureFrictionMethodEnum.DarcyWeisbachType:
                     xSectionRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.FORCE_MAIN.ToString());
                     // Darcy-Weisbach comes from its own field, read in the working unit set in
                     // InitializeFieldsAndMaps, and is written with invariant culture so the

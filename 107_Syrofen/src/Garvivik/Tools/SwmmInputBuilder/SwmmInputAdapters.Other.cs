@@ -248,10 +248,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 			switch (volType)
 			{
-				case VolumeTypeEnum.ElevationArea:
+				case VolumeTypeEnum.ElevationAreaType:
 					MapElevationAreaCurves(out elevations, out areas);
 					break;
-				case VolumeTypeEnum.ElevationVolume:
+				case VolumeTypeEnum.ElevationVolumeType:
 					MapElevationVolumeCurves(out elevations, out areas);
 					break;
 				case VolumeTypeEnum.StorageChamberVolume:
@@ -334,9 +334,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 																											 new MessageKeys[] { MessageKeys.DATAMANAGERFIELDINFO_INVALIDELEVATION }, "ElevationVolumeListItem_PondVolume",
 																											 new MessageKeys[] { MessageKeys.DATAMANAGERFIELDINFO_INVALIDWETARED, MessageKeys.PONDELEVATIONVOLUMETRANSLATOR_VOLUMESNOTINCREASING },
 																											 new MessageKeys[] { }, 1));
-				PondElevationVolumeTranslator volumeTranslator = new PondElevationVolumeTranslator(VolumeTypeEnum.ElevationVolume, CurrentID, DynamicDomainDataSet.ScenarioManager.ActiveScenarioID);
+				PondElevationVolumeTranslator volumeTranslator = new PondElevationVolumeTranslator(VolumeTypeEnum.ElevationVolumeType, CurrentID, DynamicDomainDataSet.ScenarioManager.ActiveScenarioID);
 				double[] volume;
-				volumeTranslator.Calculate(VolumeTypeEnum.ElevationVolume, elevationVolumeManager, out elevations, out areas, out volume);
+				volumeTranslator.Calculate(VolumeTypeEnum.ElevationVolumeType, elevationVolumeManager, out elevations, out areas, out volume);
 				Notifications.AddRange(volumeTranslator.Notifications);
 			}
 		}
@@ -441,7 +441,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 			// A user maximum curve depth can override the depth taken from the curve's range, but
 			// only for elevation-area and elevation-volume ponds, and only when it is above zero.
-			if (volType == VolumeTypeEnum.ElevationArea || volType == VolumeTypeEnum.ElevationVolume)
+			if (volType == VolumeTypeEnum.ElevationAreaType || volType == VolumeTypeEnum.ElevationVolumeType)
 			{
 				double maxDepthCurve = (double)_PondPhysicalData.GetValueAndValidate("VolumeType_MaximumCurveDepth", IDomainElement.Id, ElementType);
 				if (maxDepthCurve > 0) {maxdepth = maxDepthCurve;}

@@ -71,7 +71,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			// and only Geom1 and the surcharge flag are written.
 			switch ((CsStructureWeirTypeEnum)ControlStructureDataChunk.GetValue("CsStructureWeirType", CurrentID))
 			{
-				case (CsStructureWeirTypeEnum.SideFlow):
+				case (CsStructureWeirTypeEnum.CsSideFlowWeirType):
 					MapValueToSection("SIDEFLOW", weirGeomRow, "Type");
 
 					MapUnitizedValueToSection(ControlStructureDataChunk,
@@ -83,7 +83,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 					MapRectangularSection(xSectionRow);
 					break;
 
-				case (CsStructureWeirTypeEnum.BroadCrested):
+				case (CsStructureWeirTypeEnum.CsTransverseWeirType):
 					MapValueToSection("TRANSVERSE", weirGeomRow, "Type");
 
 					MapUnitizedValueToSection(ControlStructureDataChunk,
@@ -100,7 +100,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 					MapRectangularSection(xSectionRow);
 					break;
 
-				case (CsStructureWeirTypeEnum.Roadway):
+				case (CsStructureWeirTypeEnum.CsRoadWeirType):
 					MapValueToSection("ROADWAY", weirGeomRow, "Type");
 
 					MapUnitizedValueToSection(ControlStructureDataChunk,
@@ -125,7 +125,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 					MapRectangularSection(xSectionRow);
 					break;
 
-				case (CsStructureWeirTypeEnum.Trapezoidal):
+				case (CsStructureWeirTypeEnum.CsTrapezoidalWeirType):
 					MapValueToSection("TRAPEZOIDAL", weirGeomRow, "Type");
 
 					MapValueToSection(ControlStructureDataChunk,
@@ -171,7 +171,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 											val => val.ToString(CultureInfo.InvariantCulture));
 					break;
 
-				case (CsStructureWeirTypeEnum.VNotch):
+				case (CsStructureWeirTypeEnum.CsVNotchWeirType):
 					MapValueToSection("V-NOTCH", weirGeomRow, "Type");
 
 					MapUnitizedValueToSection(ControlStructureDataChunk,

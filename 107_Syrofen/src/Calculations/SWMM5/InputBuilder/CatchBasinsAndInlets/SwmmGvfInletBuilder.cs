@@ -14,6 +14,7 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 
 using SupportInletTypeEnum = Syrofen.Domain.LibraryObjects.InletType;
+using GrateTypeType = Syrofen.Domain.LibraryObjects.GrateTypeType;
 namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 {
 	/// <summary>
@@ -372,27 +373,27 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 		{
 			object gratingValue = _CatalogInletData.GetValue("GrateType", _CatalogInletID);
 			// A grate type outside these cases leaves _Inlet.grateType unchanged.
-			switch ((GrateTypeEnum)gratingValue)
+			switch ((GrateTypeType)gratingValue)
 			{
-				case GrateTypeEnum.Bicycle_Safe:
+				case GrateTypeType.P30mmType:
 					_Inlet.grateType = GrateType.Bicycle_Safe;
 					break;
-				case GrateTypeEnum.Curved_Vane:
+				case GrateTypeType.CurvedVeinType:
 					_Inlet.grateType = GrateType.Curved_vane;
 					break;
 				case GrateTypeEnum.Grated_Area:
 					_Inlet.grateType = GrateType.Grated_area;
 					break;
-				case GrateTypeEnum.Long_Bar_Parallel_Bar:
+				case GrateTypeType.P50mmType:
 					_Inlet.grateType = GrateType.Long_bar_parallel;
 					break;
-				case GrateTypeEnum.Long_Bar_Perpendicular_Bar:
+				case GrateTypeType.P50mmBy100mmType:
 					_Inlet.grateType = GrateType.Long_bar_perpendicular;
 					break;
-				case GrateTypeEnum.Long_Bar_45_Degree_Bar:
+				case GrateTypeType.Degree45TiltBarType:
 					_Inlet.grateType = GrateType.Long_bar_45_deg;
 					break;
-				case GrateTypeEnum.Reticuline_Type:
+				case GrateTypeType.ReticulineType:
 					_Inlet.grateType = GrateType.Reticuline;
 					break;
 			}
