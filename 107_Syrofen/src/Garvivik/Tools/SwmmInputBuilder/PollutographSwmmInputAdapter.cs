@@ -79,7 +79,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                                                                  MessageKeys.PollutographMassConverterNegativeValue.ToString(),
                                                                  "SwmmValidationSource",
                                                                  SupportElement.Id,
-                                                                 ((int)MessageKeyIDs.MassConverterNegativeValueID).ToString(CultureInfo.InvariantCulture),
+                                                                 ((int)MessageKeys.PollutographMassConverterNegativeValue).ToString(CultureInfo.InvariantCulture),
                                                                  DynamicDomainDataSet.ScenarioManager.ActiveScenarioID);
                             Notifications.Add(negNotice);
                         }
@@ -114,7 +114,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                                                                  MessageKeys.NoPollutantAssigned.ToString(),
                                                                  "SwmmValidationSource",
                                                                  SupportElement.Id,
-                                                                 ((int)MessageKeyIDs.NoPollutantAssignedID).ToString(CultureInfo.InvariantCulture),
+                                                                 ((int)MessageKeys.NoPollutantAssigned).ToString(CultureInfo.InvariantCulture),
                                                                  DynamicDomainDataSet.ScenarioManager.ActiveScenarioID,
                                                                  "pollutograph",
                                                                  SupportElement.Label);
@@ -130,7 +130,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 case ConstituentInflowTypeEnum.MassType:
                     TestCurve((ICollectionFieldListManager)m_TimeMassField.GetValue(SupportElement.Id), 
                         "TimeMassCurve_Time", "TimeMassCurve_MassRate",
-                        MessageKeys.PollutographMassRateNegativeValue.ToString(), ((int)MessageKeyIDs.MassRateNegativeValueID).ToString(CultureInfo.InvariantCulture));
+                        MessageKeys.PollutographMassRateNegativeValue.ToString(), ((int)MessageKeys.PollutographMassRateNegativeValue).ToString(CultureInfo.InvariantCulture));
                     {
                         // Same negative-factor check and warning as in BuildSwmmInputSections.
                         var converter = (double) m_MassConverterField.GetValue(SupportElement.Id);
@@ -141,7 +141,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                                                                  MessageKeys.PollutographMassConverterNegativeValue.ToString(),
                                                                  "SwmmValidationSource",
                                                                  SupportElement.Id,
-                                                                 ((int)MessageKeyIDs.MassConverterNegativeValueID).ToString(CultureInfo.InvariantCulture),
+                                                                 ((int)MessageKeys.PollutographMassConverterNegativeValue).ToString(CultureInfo.InvariantCulture),
                                                                  DynamicDomainDataSet.ScenarioManager.ActiveScenarioID);
                             Notifications.Add(negNotice);                    }
                     }
@@ -150,7 +150,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 case ConstituentInflowTypeEnum.ConcentrationType:
                     TestCurve((ICollectionFieldListManager)m_TimeConcField.GetValue(SupportElement.Id), 
                         "TimeConcentrationCurve_Time", "TimeConcentrationCurve_Concentration",
-                        MessageKeys.PollutographConcentrationNegativeValue.ToString(), ((int)MessageKeyIDs.ConcentrationNegativeValueID).ToString(CultureInfo.InvariantCulture));
+                        MessageKeys.PollutographConcentrationNegativeValue.ToString(), ((int)MessageKeys.PollutographConcentrationNegativeValue).ToString(CultureInfo.InvariantCulture));
                     break;
                 default:
                     break;
@@ -213,7 +213,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                                                                  MessageKeys.PollutographNonIncreasingTime.ToString(),
                                                                  "SwmmValidationSource",
                                                                  SupportElement.Id,
-                                                                 ((int)MessageKeyIDs.NonIncreasingTimeID).ToString(CultureInfo.InvariantCulture),
+                                                                 ((int)MessageKeys.PollutographNonIncreasingTime).ToString(CultureInfo.InvariantCulture),
                                                                  DynamicDomainDataSet.ScenarioManager.ActiveScenarioID);
                 Notifications.Add(incTimeNotice);
             }
@@ -225,7 +225,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                                                                  MessageKeys.PollutographNegativeTimePoint.ToString(),
                                                                  "SwmmValidationSource",
                                                                  SupportElement.Id,
-                                                                 ((int)MessageKeyIDs.PollutographNegativeTimePointID).ToString(CultureInfo.InvariantCulture),
+                                                                 ((int)MessageKeys.PollutographNegativeTimePoint).ToString(CultureInfo.InvariantCulture),
                                                                  DynamicDomainDataSet.ScenarioManager.ActiveScenarioID);
                 Notifications.Add(negTimeNotice);
             }

@@ -1,0 +1,19 @@
+namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
+{
+	/// <summary>
+	/// How a headwall bounds the network, as the export reads the HeadwallBoundaryType result of
+	/// the headwall's derived results to choose its adapter (declared nowhere; written from its
+	/// callers: the builder, the gutter adapter and the lateral method).
+	/// </summary>
+	public enum HeadwallNetworkBoundaryType
+	{
+		Intermediate,
+		CrossSection,
+		ExitPoint,
+		DownstreamTailWater,
+		PondOutlet,
+		OutfallNode,
+		Tailwater,
+		TailwaterConstant
+	}
+}
