@@ -199,10 +199,10 @@ namespace Syrofen.SwmmInputBuilder
         {
             switch (domType)
             {
-                case DomainElementType.CxChannel:
+                case DomainElementType.CrossSectionNodeElementManager:
                     _ActiveDataChunk = CxDataChunk;
                     break;
-                case DomainElementType.HwCxChannel:
+                case DomainElementType.Headwall:
                     _ActiveDataChunk = HwCxDataChunk;
                     break;
                 case DomainElementType.ConduitElementManager:
@@ -454,7 +454,7 @@ namespace Syrofen.SwmmInputBuilder
             {
                 if (_CxDataChunk == null)
                 {
-                    _CxDataChunk = InitializeDomainElementDataChunk(DomainElementType.CxChannel);
+                    _CxDataChunk = InitializeDomainElementDataChunk(DomainElementType.CrossSectionNodeElementManager);
                 }
                 return _CxDataChunk;
             }
@@ -466,7 +466,7 @@ namespace Syrofen.SwmmInputBuilder
             {
                 if (_HwCxDataChunk == null)
                 {
-                    _HwCxDataChunk = InitializeDomainElementDataChunk(DomainElementType.HwCxChannel);
+                    _HwCxDataChunk = InitializeDomainElementDataChunk(DomainElementType.Headwall);
                 }
                 return _HwCxDataChunk;
             }

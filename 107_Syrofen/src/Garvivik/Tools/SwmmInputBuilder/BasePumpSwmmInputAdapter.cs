@@ -75,10 +75,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       SwmmDataHelper.DataManager manager = new SwmmDataHelper.DataManager();
 
       // the items we need to export
-      manager.AddEntry("HMITopologyDownstreamLinkID", DomainElementType.DomainParentship, AlternativeType.HMIDataSetTopologyAlternative, false, DataChunkletType.Bulk, MessageKeys.SwmmPumpDownstreamLinkIDInvalid);
-      manager.AddEntry("HMIGeometry", DomainElementType.DomainParentship, AlternativeType.HmiDataSetGeometryAlternative, false, DataChunkletType.Bulk);
-      manager.AddEntry("Physical_InvertElevation", DomainElementType.DomainParentship, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
-      manager.AddEntry("PumpStatus", DomainElementType.DomainParentship, AlternativeType.InitialSettingsAlternative, true, DataChunkletType.Bulk);
+      manager.AddEntry("HMITopologyDownstreamLinkID", DomainElementType.PumpElementManager, AlternativeType.HMIDataSetTopologyAlternative, false, DataChunkletType.Bulk, MessageKeys.SwmmPumpDownstreamLinkIDInvalid);
+      manager.AddEntry("HMIGeometry", DomainElementType.PumpElementManager, AlternativeType.HmiDataSetGeometryAlternative, false, DataChunkletType.Bulk);
+      manager.AddEntry("Physical_InvertElevation", DomainElementType.PumpElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
+      manager.AddEntry("PumpStatus", DomainElementType.PumpElementManager, AlternativeType.InitialSettingsAlternative, true, DataChunkletType.Bulk);
       manager.AddEntry(this.PumpDefinitionIDLabel, this.PumpType, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
 
       // our exporter manager will manage our data chunk
@@ -86,11 +86,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
       //link info
       manager = new SwmmDataHelper.DataManager();
-      manager.AddEntry("Physical_IsVirtual", DomainElementType.DynamicPersistentLink, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
-      manager.AddEntry("HMITopologyStartNodeID", DomainElementType.DynamicVirtualLink, AlternativeType.HMIDataSetTopologyAlternative, false,DataChunkletType.Individual);
-      manager.AddEntry("HMITopologyStopNodeID", DomainElementType.DynamicVirtualLink, AlternativeType.HMIDataSetTopologyAlternative, false,DataChunkletType.Individual);
+      manager.AddEntry("Physical_IsVirtual", DomainElementType.PressurePipeElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+      manager.AddEntry("HMITopologyStartNodeID", DomainElementType.PressurePipeElementManager, AlternativeType.HMIDataSetTopologyAlternative, false,DataChunkletType.Individual);
+      manager.AddEntry("HMITopologyStopNodeID", DomainElementType.PressurePipeElementManager, AlternativeType.HMIDataSetTopologyAlternative, false,DataChunkletType.Individual);
       manager.AddEntry("ConduitShape", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, false,DataChunkletType.Individual);
-      manager.AddEntry("HMIActiveTopologyIsActive", DomainElementType.DynamicVirtualLink, AlternativeType.HMIActiveTopologyAlternative, false, DataChunkletType.Individual);
+      manager.AddEntry("HMIActiveTopologyIsActive", DomainElementType.PressurePipeElementManager, AlternativeType.HMIActiveTopologyAlternative, false, DataChunkletType.Individual);
       this._LinkData = SwmmDataHelper.Instance.GetDataChunk(manager);
     }
 
@@ -437,7 +437,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
           case (int)DomainElementType.ConduitElementManager:
             return this.GetConduitIsVirtual(linkID);
-          case (int)DomainElementType.DynamicPersistentLink:
+          case (int)DomainElementType.PressurePipeElementManager:
             return this.GetPressurePipeIsVirtual(linkID);               
           default:
             return false;

@@ -80,19 +80,19 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			// Any other value leaves CurveName unset and writes no curve.
 			switch (roadSurfaceStorageType)
 			{
-				case SurfaceStorageTypeEnum.Assumeroadcrosssectionwithcatchbasininterceptordepths:
+				case SurfaceStorageTypeEnum.DefaultStorageEquationType:
 				{
 					SurfaceRow.SetValue("CurveName", StorageCurveName);
 					ConstructStandardStorageCurve();
 					break;
 				}
-				case SurfaceStorageTypeEnum.Constantarea:
+				case SurfaceStorageTypeEnum.SurfaceConstantAreaType:
 				{
 					SurfaceRow.SetValue("CurveName", StorageCurveName);
 					ConstructConstantAreaTypeStorageCurve();
 					break;
 				}
-				case SurfaceStorageTypeEnum.Depthareacurve:
+				case SurfaceStorageTypeEnum.SurfaceDepthAreaType:
 				{
 					SurfaceRow.SetValue("CurveName", StorageCurveName);
 					ConstructDepthAreaCurve();

@@ -123,20 +123,20 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             switch (inletType)
             {
-                case InletTypeEnum.SagSingle:
-                case InletTypeEnum.SagDouble:
-                case InletTypeEnum.SagGrate:
+                case InletTypeEnum.MaximumCapacityType:
+                case InletTypeEnum.HydrologicRatingCurveType:
+                case InletTypeEnum.PercentCapture:
 
                     EstablishHydrologicConfiguration(inletType);
 
                     break;
 
-                case InletTypeEnum.OneNode:
+                case InletTypeEnum.FullCaptureType:
                     _CurrentConfiguration = OneNodeConfiguration;
 
                     break;
 
-                case InletTypeEnum.ManualFlowSplitter:
+                case InletTypeEnum.HEC22CatalogInletType:
 
                     EstablishConfigurationForCatalogInlet();
 
@@ -197,7 +197,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     // This check runs for every one node dynamic sag catalog inlet. The validator
                     // is handed SagSingle so the rule treats it like a hydrologic sag inlet.
                     SwmmValidatorLibrary.Instance[MessageKeys.HydrologicInletsKinematicWaveRoutingMethodIsNotAllowed]
-                            .Validate(-1, -1, InletTypeEnum.SagSingle, "InletType");
+                            .Validate(-1, -1, InletTypeEnum.MaximumCapacityType, "InletType");
 
 
                 }
@@ -225,7 +225,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                             {
                                 _CurrentConfiguration = DynamicConfiguration;
                                 SwmmValidatorLibrary.Instance[MessageKeys.HydrologicInletsKinematicWaveRoutingMethodIsNotAllowed]
-                                                  .Validate(-1, -1, InletTypeEnum.ManualFlowSplitter, "InletType");
+                                                  .Validate(-1, -1, InletTypeEnum.HEC22CatalogInletType, "InletType");
                                   
 
                             }
@@ -365,7 +365,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             InletLocation location = (InletLocation)_InletData.GetValue("InletLocation", elementID);
             bool isCatalogDynamicOneNodeFlowCapture = false;
 
-            if (inletType == InletTypeEnum.ManualFlowSplitter)
+            if (inletType == InletTypeEnum.HEC22CatalogInletType)
             {
                 int? inletID = (int?)_InletData.GetValue("CatalogInletType_InletID", elementID);
 
@@ -496,7 +496,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
                 // True only for one node inlets under any routing method other than kinematic
                 // wave.
-                this._IsNonDynamicFullFlowCapture = (inletType == InletTypeEnum.OneNode && !(routingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType)) ? true : false;
+                this._IsNonDynamicFullFlowCapture = (inletType == InletTypeEnum.FullCaptureType && !(routingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType)) ? true : false;
 
                 this.IsGutterConnected = false;
             }
@@ -510,13 +510,13 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             {
                 if (routingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType &&
                     location == InletLocation.InSag &&
-                    inletType == InletTypeEnum.ManualFlowSplitter &&
+                    inletType == InletTypeEnum.HEC22CatalogInletType &&
                     !this._IsCatalogDynamicOneNodeFlowCapture)
                 {
                     this._IsOneNode = false;
                 }
                 else if (routingMethod != CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType &&
-                        inletType != InletTypeEnum.OneNode)
+                        inletType != InletTypeEnum.FullCaptureType)
                 {
                     _IsOneNode = false;
                 }

@@ -145,7 +145,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 			int intPondID = (int)pondID;
             if (DynamicDomainDataSet.Exists(intPondID) && SwmmDataHelper.Instance.IsDomainElementActive(intPondID))
-				SwmmValidatorLibrary.Instance[MessageKeys.UprphpondXset0fMdeOnXNotXmodeledXAsXaXpond7779].ApplyUserNotificationWithoutValidating(new ValidatorArgs("", IDomainElement.Id, (int)DomainElementType.StructureOutlet, null, new string[0]));
+				SwmmValidatorLibrary.Instance[MessageKeys.UprphpondXset0fMdeOnXNotXmodeledXAsXaXpond7779].ApplyUserNotificationWithoutValidating(new ValidatorArgs("", IDomainElement.Id, (int)DomainElementType.Headwall, null, new string[0]));
 		}
 
 	}

@@ -30,7 +30,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			{
 				// Maps this headwall to the pond it drains.
 				Builder.ElementCodes.Add(CurrentID, pondId.Value);
-				NetworkNode domainNode = new NetworkNode(CurrentID, GetSwmmElementLabel(), DomainElementType.StructureOutlet, pondId);
+				NetworkNode domainNode = new NetworkNode(CurrentID, GetSwmmElementLabel(), DomainElementType.Headwall, pondId);
 				SwmmDataHelper.Instance.NetworkMap.AddNode(domainNode);				
 
 				double bottomElevation, topElevation;
@@ -68,14 +68,14 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 				downStopNodeID = (int)stopNodeIDField.GetValue(downstreamID);
 			}
 						
-			Syrofen.Support.Support.IField upPondIDField = DynamicDomainDataSet.DomainElementManager((int)DomainElementType.StructureOutlet).DomainElementField("Physical_UpstreamPondID", "Physical");
+			Syrofen.Support.Support.IField upPondIDField = DynamicDomainDataSet.DomainElementManager((int)DomainElementType.Headwall).DomainElementField("Physical_UpstreamPondID", "Physical");
 			int upstreamPondId = (int)upPondIDField.GetValue(IDomainElement.Id);
 
 			// Only the first link is carried forward, so extra links trigger the same user
 			// notification used for ignored ponds.
 			if (linkIDs.Count > 1)
 			{
-				SwmmValidatorLibrary.Instance[MessageKeys.UprphpondXset0fMdeOnXNotXmodeledXAsXaXpond7779].ApplyUserNotificationWithoutValidating(new ValidatorArgs("", IDomainElement.Id, (int)DomainElementType.StructureOutlet, null, new string[0]));
+				SwmmValidatorLibrary.Instance[MessageKeys.UprphpondXset0fMdeOnXNotXmodeledXAsXaXpond7779].ApplyUserNotificationWithoutValidating(new ValidatorArgs("", IDomainElement.Id, (int)DomainElementType.Headwall, null, new string[0]));
 			}
 
 			return new OutletStructureTopologyData(

@@ -142,16 +142,16 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         private void MapSurfaceStorage(SwmmInputRow row)
         {
             SurfaceStorageTypeEnum sstype = (SurfaceStorageTypeEnum)NodeDataChunk.GetValueAndValidate("SurfaceStorageType", this.IDomainElement.Id, (int)DomainElementType.ManholeElementManager);
-            // Only the reference type writes a constant ponded area, in acres. The other listed
+            // Only the constant-area type writes a constant ponded area, in acres. The other listed
             // types write 0, and any type not listed leaves the field unset.
             switch (sstype)        
             {
-                case SurfaceStorageTypeEnum.Contiguous:
-                case SurfaceStorageTypeEnum.Discrete:
-                case SurfaceStorageTypeEnum.Dynamic:
+                case SurfaceStorageTypeEnum.DefaultStorageEquationType:
+                case SurfaceStorageTypeEnum.SurfaceDepthAreaType:
+                case SurfaceStorageTypeEnum.NoStorageType:
                     row.SetValue("PondedArea", "0");
                     break;
-                case SurfaceStorageTypeEnum.Reference:
+                case SurfaceStorageTypeEnum.SurfaceConstantAreaType:
                     MapUnitizedValueToSection(NodeDataChunk, row, "SurfaceConstantAreaType_SurfaceConstantArea", "PondedArea", Unit.Acres);
                     break;
             }

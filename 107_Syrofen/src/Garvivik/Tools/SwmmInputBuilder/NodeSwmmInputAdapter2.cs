@@ -127,10 +127,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // Headloss data is read as UpstreamNode input. Only the method entry is Bulk and
             // reports missing required data. The value entries are Individual, and the benching
             // method gives no missing-data message.
-            dataManager.AddEntry("HeadlossMethod", DomainElementType.UpstreamNode, AlternativeType.HeadlossAlternative, true, DataChunkletType.Bulk, MessageKeys.MissingRequiredData);
-            dataManager.AddEntry("AbsoluteType_AbsoluteHeadloss", DomainElementType.UpstreamNode, AlternativeType.HeadlossAlternative, true, DataChunkletType.Individual, MessageKeys.MissingData);
-            dataManager.AddEntry("StandardType_StandardHeadlossCoefficient", DomainElementType.UpstreamNode, AlternativeType.HeadlossAlternative, true, DataChunkletType.Individual, MessageKeys.MissingData);
-            dataManager.AddEntry("Hec22BenchingMethod", DomainElementType.UpstreamNode, AlternativeType.HeadlossAlternative, true, DataChunkletType.Individual);
+            dataManager.AddEntry("HeadlossMethod", DomainElementType.GravityStructureElementManager, AlternativeType.HeadlossAlternative, true, DataChunkletType.Bulk, MessageKeys.MissingRequiredData);
+            dataManager.AddEntry("AbsoluteType_AbsoluteHeadloss", DomainElementType.GravityStructureElementManager, AlternativeType.HeadlossAlternative, true, DataChunkletType.Individual, MessageKeys.MissingData);
+            dataManager.AddEntry("StandardType_StandardHeadlossCoefficient", DomainElementType.GravityStructureElementManager, AlternativeType.HeadlossAlternative, true, DataChunkletType.Individual, MessageKeys.MissingData);
+            dataManager.AddEntry("Hec22BenchingMethod", DomainElementType.GravityStructureElementManager, AlternativeType.HeadlossAlternative, true, DataChunkletType.Individual);
             _HeadlossDataChunk = SwmmDataHelper.Instance.GetDataChunk(dataManager);
         }
 

@@ -25,13 +25,13 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
             // here write no divider settings.
             switch (_InletReader.InletType)
             {
-                case InletTypeEnum.Garvivik:
+                case InletTypeEnum.HydrologicRatingCurveType:
                     ApplyHydroCurve();
                     break;
-                case InletTypeEnum.LANVOVEX_MaximumCapacity:
+                case InletTypeEnum.MaximumCapacityType:
                     ApplyMaximumCapacityData();
                     break;
-                case InletTypeEnum.LANVOVEX_PercentCapture:
+                case InletTypeEnum.PercentCapture:
                     ApplyPercentCaptureData();
                     break;
             }

@@ -82,24 +82,24 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 			SurfaceStorageTypeEnum sourceType = (SurfaceStorageTypeEnum) PhysicalDataChunk.GetValue("SurfaceStorageType", CatchBasinID);
 			switch (sourceType)
 			{
-				case SurfaceStorageTypeEnum.Closed :
+				case SurfaceStorageTypeEnum.NoStorageType :
 				{
-					// Closed, Exceed and SWMM5 storage all write a ponded area of zero, and only
-					// UserDefined supplies an area in acres.
+					// No storage, the default equation and depth-area storage all write a ponded area of zero, and only
+					// the constant area supplies an area in acres.
 					CurrentSubsurfaceRow.SetValue("PondedArea", "0");
 					break;
 				}
-				case SurfaceStorageTypeEnum.Exceed :
+				case SurfaceStorageTypeEnum.DefaultStorageEquationType :
 				{
 					CurrentSubsurfaceRow.SetValue("PondedArea", "0");
 					break;
 				}
-				case SurfaceStorageTypeEnum.UserDefined :
+				case SurfaceStorageTypeEnum.SurfaceConstantAreaType :
 				{
 					CurrentSubsurfaceRow.SetValue("PondedArea", (double) PhysicalDataChunk.GetValue("SurfaceConstantAreaType_SurfaceConstantArea", CatchBasinID), Unit.Acres, InputFile.UnitSystem);
 					break;
 				}
-				case SurfaceStorageTypeEnum.SWMM5 :
+				case SurfaceStorageTypeEnum.SurfaceDepthAreaType :
 				{
 					CurrentSubsurfaceRow.SetValue("PondedArea", "0");
 					break;
@@ -118,12 +118,12 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 			IsFullCapture = false;
 			switch (_InletReader.InletType)
 			{
-				case InletTypeEnum.UserSpecifyCapacity :
+				case InletTypeEnum.MaximumCapacityType :
 				{
 					SetMaximumCapDataWithNoGutter();
 					break;
 				}
-				case InletTypeEnum.HydrologicCurve :
+				case InletTypeEnum.HydrologicRatingCurveType :
 				{
 					SetHydrologicRatingCurveDataWithNoGutter();
 					break;

@@ -67,10 +67,10 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 			SurfaceStorageTypeEnum surfaceType = (SurfaceStorageTypeEnum) PhysicalDataChunk.GetValue("SurfaceStorageType", CatchBasinID);
 
 			//Default is to use manning's n and depression depth in menu options.
-			//For Custom ponded area only use a surface ponded area for the node.
-			if (surfaceType == SurfaceStorageTypeEnum.Custom)
+			//For a constant ponded area only use a surface ponded area for the node.
+			if (surfaceType == SurfaceStorageTypeEnum.SurfaceConstantAreaType)
 			{
-				// Only custom storage sets a ponded area, converted from acres to the input file's
+				// Only constant-area storage sets a ponded area, converted from acres to the input file's
 				// unit system. Every other storage type keeps the menu defaults.
 				double pondedArea = (double)PhysicalDataChunk.GetValue("SurfaceConstantAreaType_SurfaceConstantArea", CatchBasinID);
 				SurfaceRow.SetValue("PondedArea", pondedArea, Unit.Acres, InputFile.UnitSystem);

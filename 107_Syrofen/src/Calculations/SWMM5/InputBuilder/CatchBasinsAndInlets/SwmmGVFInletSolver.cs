@@ -226,25 +226,25 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
          ValidateInletLocation(catchBasinID);
          switch (_InletType)
          {
-            case InletTypeEnum.IsCaptureCurve:
+            case InletTypeEnum.HydrologicRatingCurveType:
                {
                   ReadDomainElementHydroCurveData(catchBasinID);
                   break;
                }
-            case InletTypeEnum.IsCatalogDefinedInlet:
+            case InletTypeEnum.HEC22CatalogInletType:
                {
-                  // Catalog inlets are reported as IsCaptureCurve, since they give the same
+                  // Catalog inlets are reported as HydrologicRatingCurveType, since they give the same
                   // inflow-to-capture curve; only the data source is different.
-                  _InletType = InletTypeEnum.IsCaptureCurve;
+                  _InletType = InletTypeEnum.HydrologicRatingCurveType;
                   ReadSupportElementHydroCurveData(catchBasinID);
                   break;
                }
-            case InletTypeEnum.IsMaxCapture:
+            case InletTypeEnum.MaximumCapacityType:
                {
                   ReadMaxCapacity(catchBasinID);
                   break;
                }
-            case InletTypeEnum.IsPercentEff:
+            case InletTypeEnum.PercentCapture:
                {
                   ReadPercentCapture(catchBasinID);
                   break;
@@ -255,7 +255,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
       private void ValidateInletLocation(int catchbasinID)
       {
          // Full-capture inlets give no bypass warning, whatever their location.
-         if (_InletType == InletTypeEnum.IsFullCapture) {
+         if (_InletType == InletTypeEnum.FullCaptureType) {
             return;
          }
          Syrofen.Domain.StormSewer.InletLocation inletLocation = (Syrofen.Domain.StormSewer.InletLocation)_InletData.GetValue("InletLocation", catchbasinID);
