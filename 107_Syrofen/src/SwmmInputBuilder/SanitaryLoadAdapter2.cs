@@ -15,9 +15,9 @@ namespace Syrofen.SwmmInputBuilder
 
         private readonly string[] TIME_PATTERN_FIELDS =
             {
-                SwmmDWFInputSection.TIME_PATTERN_LABEL1, 
-                SwmmDWFInputSection.TIME_PATTERN_LABEL2,
-                SwmmDWFInputSection.TIME_PATTERN_LABEL3
+                SwmmDWFInputSection.TIMEPATTERN_1, 
+                SwmmDWFInputSection.TIMEPATTERN_2,
+                SwmmDWFInputSection.TIMEPATTERN_3
             };
 
         private SwmmDWFInputSection _DWFInputSection;
@@ -110,7 +110,7 @@ namespace Syrofen.SwmmInputBuilder
             double avgLoad = LoadBuilder.GetFlowForPatternID(patternCollectionIndex);
 
             InitializeDWFRow();
-            CurrentRow.SetValue(SwmmDWFInputSection.AVG_VALUE, avgLoad, Unit.CFS, InputFile.UnitSystem);
+            CurrentRow.SetValue(SwmmDWFInputSection.AVERAGEVALUE, avgLoad, Unit.CFS, InputFile.UnitSystem);
 
             // Hourly
             if (patternData.HasHourly)
@@ -148,7 +148,7 @@ namespace Syrofen.SwmmInputBuilder
         private void SetFixedLoad()
         {
             InitializeDWFRow();
-            CurrentRow.SetValue(SwmmDWFInputSection.AVG_VALUE, LoadBuilder.ConstFlow, Unit.CFS, InputFile.UnitSystem);
+            CurrentRow.SetValue(SwmmDWFInputSection.AVERAGEVALUE, LoadBuilder.ConstFlow, Unit.CFS, InputFile.UnitSystem);
         }
 
         /// <summary>
@@ -159,7 +159,7 @@ namespace Syrofen.SwmmInputBuilder
             CurrentRow = _DWFInputSection.NewInputRow();
 
             CurrentRow.SetValue(SwmmDWFInputSection.NODE , ElementLabel);
-            CurrentRow.SetValue(SwmmDWFInputSection.PARAM , SwmmDWFInputSection.FLOW_PARAM);
+            CurrentRow.SetValue(SwmmDWFInputSection.PARAMETER , SwmmDWFInputSection.FLOW);
         }
     }
 }

@@ -558,7 +558,7 @@ namespace Syrofen.SwmmInputBuilder
                             IField field = stormEventsContainer.Field("StormEventIntensities");
                             ICollectionFieldListManager stormIntensities = (ICollectionFieldListManager)field.GetValue(j);
                             IField fieldStormIntensity = stormIntensities.Field("StormEventIntensities_StormEventIntensity");
-                            ((IUnitizedField)fieldStormIntensity).WorkingUnitIndex = UnitConversionManager.UnitIndex.INS_RAIN;
+                            ((IUnitizedField)fieldStormIntensity).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
                             IDictionary valuesIntensity = (IDictionary)fieldStormIntensity.GetValues();
                             int cnt = stormIntensities.Count;
 

@@ -117,13 +117,13 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
         	CatchmentElement catchmentElement = (CatchmentElement)IDomainElement;
 
             switch (catchmentElement.RunoffMethodType) {
-                case RunoffMethodTypeEnum.EpaSwmmRrmm:
+                case RunoffMethodTypeEnum.EpaSwmmRunoffMethodType:
                     // SWMM runoff catchments always get their real curb length, in feet, whether
                     // or not the run is calculate-only.
                     MapUnitizedValueToSection(_CatchmentDataChunk, subcatchRow, "WaterQuality_CurbLength", 
                                   "CurbLength", Unit.Feet);
                     break;
-                case RunoffMethodTypeEnum.SCS:
+                case RunoffMethodTypeEnum.UnitHydrographTypeType:
                 case RunoffMethodTypeEnum.Time:
                     // When only calculating, the curb length column carries a flag value giving
                     // the number of external hydrographs instead of a length; in a full run it is
@@ -483,7 +483,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
                 // A catchment that discharges to another catchment is supported only when the
                 // receiving one uses the SWMM runoff method; otherwise a notification is raised
                 // and the ID is still returned.
-                if (runoffMethod != RunoffMethodTypeEnum.EpaSwmmRrmm) {
+                if (runoffMethod != RunoffMethodTypeEnum.EpaSwmmRunoffMethodType) {
                     SwmmValidatorLibrary.Instance[MessageKeys.NotSupportCatchmentOutflow].ApplyUserNotificationWithoutValidating(CurrentID, ElementType);
                 } else {
                     //By Default Catchments export their outflows to themselves.
@@ -696,7 +696,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
             UnitHydrographMethodTypeEnum unitHydrographMethod = (UnitHydrographMethodTypeEnum)unitHydrographMethodField.GetValue(IDomainElement.Id);
             // The unit hydrograph field is read a second time here instead of using
             // unitHydrographMethod; both reads give the same element's value.
-            bool applySCSUnityCurve = (((CatchmentElement)IDomainElement).RunoffMethodType == RunoffMethodTypeEnum.SCS && (UnitHydrographMethodTypeEnum)unitHydrographMethodField.GetValue(IDomainElement.Id) == UnitHydrographMethodTypeEnum.ScsUnitHydrographType);
+            bool applySCSUnityCurve = (((CatchmentElement)IDomainElement).RunoffMethodType == RunoffMethodTypeEnum.UnitHydrographTypeType && (UnitHydrographMethodTypeEnum)unitHydrographMethodField.GetValue(IDomainElement.Id) == UnitHydrographMethodTypeEnum.ScsUnitHydrographType);
 
             bool useScaledAreaFlag = (bool)_CatchmentDataChunk.GetValue("Hydrologic_UseScaledArea", IDomainElement.Id);
 
@@ -711,7 +711,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
             } else {
                 // Non-SCS runoff and SCS with a non-SCS unit hydrograph both take the entered
                 // area; only SCS with the SCS unit hydrograph derives area from the curve below.
-                if (((CatchmentElement)IDomainElement).RunoffMethodType != RunoffMethodTypeEnum.SCS) {
+                if (((CatchmentElement)IDomainElement).RunoffMethodType != RunoffMethodTypeEnum.UnitHydrographTypeType) {
                     return MapUnitizedValueToSection(_CatchmentDataChunk, subcatchRow, "Hydrologic_Area", "TotalArea", Unit.Acres);
                 }
                 if (unitHydrographMethod != UnitHydrographMethodTypeEnum.ScsUnitHydrographType) {
@@ -816,7 +816,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
         /// </summary>
         /// <returns>true if the catchment does not use the SWMM runoff method</returns>
         private bool IsNonSWMMCatchment() {
-            return (((CatchmentElement) IDomainElement).RunoffMethodType != RunoffMethodTypeEnum.EpaSwmmRrmm);
+            return (((CatchmentElement) IDomainElement).RunoffMethodType != RunoffMethodTypeEnum.EpaSwmmRunoffMethodType);
         }
 
         /// <summary>
@@ -1194,7 +1194,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
         /// Any unit system other than base US is treated as SI for flow.
         /// </summary>
         private UnitConversionManager.UnitIndex FlowUnitForUnitSystem(UnitConversionManager.UnitSystemIndex unitSystem) {
-            return unitSystem == UnitConversionManager.UnitSystemIndex.UsCustomary ? UnitConversionManager.UnitIndex.BaseUS_Flow : UnitConversionManager.UnitIndex.BaseSI_Flow;
+            return unitSystem == UnitConversionManager.UnitSystemIndex.UsCustomary ? UnitConversionManager.UnitIndex.CubicFeetPerSecond : UnitConversionManager.UnitIndex.CubicMetersPerSecond;
         }
 
         /// <summary>

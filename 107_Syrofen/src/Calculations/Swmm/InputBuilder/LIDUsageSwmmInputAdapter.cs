@@ -360,7 +360,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                     if (lidObjectElementType == DomainElementType.CatchmentElementManager && _ParentCatchmentID > 0)
                     {
                         _RunoffMethod = (RunoffMethodTypeEnum)_LIDDataChunk.GetValue("RunoffMethodType", _UnderDrainTargetID);
-                        if (_RunoffMethod == RunoffMethodTypeEnum.SWMM)
+                        if (_RunoffMethod == RunoffMethodTypeEnum.EpaSwmmRunoffMethodType)
                         {
                             drainTo = GetElementLabel(lidUnderdrainTargetID.Value, null);
 
@@ -409,7 +409,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                             RunoffMethodTypeEnum parentCatchmentRunoffMethod = (RunoffMethodTypeEnum)_LIDDataChunk.GetValue("RunoffMethodType", _ParentCatchmentID);
                             // Only NRCS and SWMM parent catchments are redirected. For other
                             // methods, DrainTo stays the plain target label.
-                            if (parentCatchmentRunoffMethod == RunoffMethodTypeEnum.NRCS || parentCatchmentRunoffMethod == RunoffMethodTypeEnum.SWMM)
+                            if (parentCatchmentRunoffMethod == RunoffMethodTypeEnum.UnitHydrographTypeType || parentCatchmentRunoffMethod == RunoffMethodTypeEnum.EpaSwmmRunoffMethodType)
                             {
                                 int targetObjectID = lidUnderdrainTargetID.Value;
                                 if (lidObjectElementType == DomainElementType.Headwall)
@@ -570,7 +570,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
         /// </summary>
         private bool IsSupportedRunoffMethod(RunoffMethodTypeEnum runoffMethod)
         {
-            return runoffMethod == RunoffMethodTypeEnum.NRCS || runoffMethod == RunoffMethodTypeEnum.SWMM;
+            return runoffMethod == RunoffMethodTypeEnum.UnitHydrographTypeType || runoffMethod == RunoffMethodTypeEnum.EpaSwmmRunoffMethodType;
         }
 
         protected override int ElementType

@@ -65,8 +65,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             var theList = Val<ICollectionFieldListManager>("MontlyClimateAdjustments");
             var theCount = theList.Count;
-            SetRowData("TEMPERATURE", theList.Field("MontlyClimateAdjustments_Temp"), theCount, 0.0, UnitConversionManager.UnitIndex.StormwaterTemperatureFixedUS, UnitConversionManager.UnitIndex.StormwaterTemperatureFixedSI);
-            SetRowData("EVAPORATION", theList.Field("MontlyClimateAdjustments_Evap"), theCount, 0.0, UnitConversionManager.UnitIndex.StormwaterEvaporationRateUS, UnitConversionManager.UnitIndex.StormwaterEvaporationRateSI);
+            SetRowData("TEMPERATURE", theList.Field("MontlyClimateAdjustments_Temp"), theCount, 0.0, UnitConversionManager.UnitIndex.Fahrenheit, UnitConversionManager.UnitIndex.Celsius);
+            SetRowData("EVAPORATION", theList.Field("MontlyClimateAdjustments_Evap"), theCount, 0.0, UnitConversionManager.UnitIndex.InchesPerDay, UnitConversionManager.UnitIndex.MilliMetersPerDay);
             SetRowData("RAINFALL", theList.Field("MontlyClimateAdjustments_Rain"), theCount, 1.0, UnitConversionManager.UnitIndex.UnitlessUnit, UnitConversionManager.UnitIndex.UnitlessUnit);
             SetRowData("CONDUCTIVITY", theList.Field("MontlyClimateAdjustments_SoilConductivity"), theCount, 1.0, UnitConversionManager.UnitIndex.UnitlessUnit, UnitConversionManager.UnitIndex.UnitlessUnit);
         }

@@ -131,24 +131,24 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             switch (svalue)
             {
-                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.Modified_GreenAmplt:
+                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.SwmmModifiedGreenAndAmptType:
                     m_LossMethod = LossMethodTypeEnum.GreenAndAmptType;
                     _Options.SetValue("INFILTRATION", "MODIFIED_GREEN_AMPT");
                     break;
-                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.Standard_GreenAmpt:
+                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.SwmmGreenAndAmptType:
                     m_LossMethod = LossMethodTypeEnum.GreenAndAmptType;
                     _Options.SetValue("INFILTRATION", "GREEN_AMPT");
                     break;
-                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.Horton:
+                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.SwmmHortonType:
                     m_LossMethod = LossMethodTypeEnum.GenericHortonType;
                     _Options.SetValue("INFILTRATION", "HORTON");
                     break;
-                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.Modified_Horton:
+                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.SwmmModifiedHortonType:
                     m_LossMethod = LossMethodTypeEnum.GenericHortonType;
                     _Options.SetValue("INFILTRATION", "MODIFIED_HORTON");
                     break;
 
-                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.Soil_Group_Values:
+                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.SwmmScsCnType:
                     m_LossMethod = LossMethodTypeEnum.ScsCnType;
                     _Options.SetValue("INFILTRATION", "CURVE_NUMBER");
                     break;
@@ -209,13 +209,13 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             CivilStormDynamicEngine_SwmmRoutingMethodEnum flowRouting = (CivilStormDynamicEngine_SwmmRoutingMethodEnum)GetCalcOptionValue("SwmmRoutingMethod");
             switch (flowRouting)
             {
-                case CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveRouting:
+                case CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveType:
                     options.SetValue("FLOW_ROUTING", "DYNWAVE");
                     break;
-                case CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveRouting:
+                case CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType:
                     options.SetValue("FLOW_ROUTING", "KINWAVE");
                     break;
-                case CivilStormDynamicEngine_SwmmRoutingMethodEnum.SteadyFlowRouting:
+                case CivilStormDynamicEngine_SwmmRoutingMethodEnum.UniformFlowType:
                     options.SetValue("FLOW_ROUTING", "STEADY");
                     break;
             }
@@ -337,13 +337,13 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             CivilStormDynamicEngine_InertialTermsEnum inertialTermsValue = (CivilStormDynamicEngine_InertialTermsEnum)GetCalcOptionValue("InertialTerms");
             switch (inertialTermsValue)
             {
-                case CivilStormDynamicEngine_InertialTermsEnum.None:
+                case CivilStormDynamicEngine_InertialTermsEnum.IgnoreType:
                     options.SetValue("INERTIAL_DAMPING", "NONE");
                     break;
-                case CivilStormDynamicEngine_InertialTermsEnum.Partial:
+                case CivilStormDynamicEngine_InertialTermsEnum.DampenType:
                     options.SetValue("INERTIAL_DAMPING", "PARTIAL");
                     break;
-                case CivilStormDynamicEngine_InertialTermsEnum.Full:
+                case CivilStormDynamicEngine_InertialTermsEnum.KeepType:
                     options.SetValue("INERTIAL_DAMPING", "FULL");
                     break;
             }
@@ -586,10 +586,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             CivilStormDynamicEngine_PressureFrictionMethodEnum pressureFrictionMethod = (CivilStormDynamicEngine_PressureFrictionMethodEnum)GetValidatedCalcOptionValue("PressureFrictionMethod");
             switch (pressureFrictionMethod)
             {
-                case CivilStormDynamicEngine_PressureFrictionMethodEnum.HazenWilliams:
+                case CivilStormDynamicEngine_PressureFrictionMethodEnum.HazenWilliamsType:
                     options.SetValue("FORCE_MAIN_EQUATION", "H-W");
                     break;
-                case CivilStormDynamicEngine_PressureFrictionMethodEnum.DarcyWeisbach:
+                case CivilStormDynamicEngine_PressureFrictionMethodEnum.DarcyWeisbachType:
                     options.SetValue("FORCE_MAIN_EQUATION", "D-W");
                     break;
                 // Any other or unknown value is written as Hazen-Williams.
@@ -1099,7 +1099,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         /// </summary>
         private bool RequiresTransitionLength(CivilStormDynamicEngine_SwmmRoutingMethodEnum aRouteMethod)
         {
-            if (aRouteMethod != CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveRouting) return false;
+            if (aRouteMethod != CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveType) return false;
 
             IDomainElementManager manager = DynamicDomainDataSet.DomainElementManager((int)TypeID.FlapGate);
             return (manager.Count > 0);

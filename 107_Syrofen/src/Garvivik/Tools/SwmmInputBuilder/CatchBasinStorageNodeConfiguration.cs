@@ -123,7 +123,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			// depth; a 0.5 ft gutter gives 0.05 ft steps.
 			var depthAreaCollection = new FunctionAsCollection(11, maxGutterDepth / 10);
 			depthAreaCollection.AddField(@"SurfaceDepthAreaList_Depth", IndependentFunction, UnitConversionManager.UnitIndex.Feet);
-			depthAreaCollection.AddField(@"SurfaceDepthAreaList_Area", StorageFunction, UnitConversionManager.UnitIndex.Feet2); 
+			depthAreaCollection.AddField(@"SurfaceDepthAreaList_Area", StorageFunction, UnitConversionManager.UnitIndex.SquareFeet); 
 
 			WriteDepthAreaCollectionReturningMaxDepth(depthAreaCollection);
 			SurfaceRow.SetValue("MaxDepth",CurrentInlet.InterceptGutter.MaxConstructedGutterDepth, Unit.Feet, InputFile.UnitSystem);

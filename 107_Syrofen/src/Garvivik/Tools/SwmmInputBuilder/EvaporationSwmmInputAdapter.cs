@@ -390,9 +390,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             get
             {
                 if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si)
-                    return UnitConversionManager.UnitIndex.DepthPerTime_mmPerhr;
+                    return UnitConversionManager.UnitIndex.MilliMetersPerHour;
                 else
-                    return UnitConversionManager.UnitIndex.DepthPerTime_inPerhr;
+                    return UnitConversionManager.UnitIndex.InchesPerHour;
             }
         }
 

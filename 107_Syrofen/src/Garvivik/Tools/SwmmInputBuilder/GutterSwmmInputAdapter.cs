@@ -57,7 +57,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		#region Properties
 		protected override int ElementType
 		{
-			get { return ElementTypeEnum.Gutter; }
+			get { return (int)DomainElementType.GutterLinkElementManager; }
 		}
 		#endregion
 
@@ -69,8 +69,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			SwmmDataHelper.DataManager nodeInitializer = new SwmmDataHelper.DataManager();
 			//Physical
-			nodeInitializer.AddEntry("Physical_GroundElevation", (DomainElementType)ElementTypeEnum.Node, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
-			nodeInitializer.AddEntry("Physical_InvertElevation", (DomainElementType)ElementTypeEnum.InvertNode, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+			nodeInitializer.AddEntry("Physical_GroundElevation", (DomainElementType)(int)DomainElementType.BaseNodeElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+			nodeInitializer.AddEntry("Physical_InvertElevation", (DomainElementType)(int)DomainElementType.BaseNodeElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
 			//Outfall
 			nodeInitializer.AddEntry("BoundaryConditionType", DomainElementType.OutfallElementManager, AlternativeType.BoundaryConditionAlternative, true, DataChunkletType.Bulk);
 			nodeInitializer.AddEntry("BoundaryElementType_ElementID", DomainElementType.OutfallElementManager, AlternativeType.BoundaryConditionAlternative, true, DataChunkletType.Individual);
@@ -113,7 +113,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			double offset = 0;
 			_CurrentStartID = (int)_GutterData.GetValue("HMITopologyStartNodeID", IDomainElement.Id);
 			DomainElementType dType = (DomainElementType)DynamicDomainDataSet.DomainElementTypeID(_CurrentStartID);
-			SwmmValidatorLibrary.Instance[SwmmValidationInterface.ConduitStartDoesNotExistMessageKey].Validate(IDomainElement.Id, ElementTypeEnum.Gutter, dType);
+			SwmmValidatorLibrary.Instance[SwmmValidationInterface.ConduitStartDoesNotExistMessageKey].Validate(IDomainElement.Id, (int)DomainElementType.GutterLinkElementManager, dType);
 			// Only catch basins are recorded as gutter starts. The ElementCodes entry keeps the
 			// first gutter found for that basin.
 			if(dType == DomainElementType.CatchBasinElementManager)
@@ -143,7 +143,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			int swmmStopID = (int)_GutterData.GetValue("HMITopologyStopNodeID", IDomainElement.Id);
 			Syrofen.Domain.DomainElementType dType = (Syrofen.Domain.DomainElementType)DynamicDomainDataSet.DomainElementTypeID(swmmStopID);
-			SwmmValidatorLibrary.Instance[SwmmValidationInterface.ConduitStopDoesNotExistMessageKey].Validate(IDomainElement.Id, ElementTypeEnum.Gutter, dType);
+			SwmmValidatorLibrary.Instance[SwmmValidationInterface.ConduitStopDoesNotExistMessageKey].Validate(IDomainElement.Id, (int)DomainElementType.GutterLinkElementManager, dType);
 
 			string label = string.Empty;
 			double offset = 0D;
@@ -181,7 +181,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 					}
 					break;
 				case (short)DomainElementType.Headwall:
-					IField outletField = DynamicDomainDataSet.DomainElementManager(ElementTypeEnum.HeadwallNode).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
+					IField outletField = DynamicDomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
 					HeadwallNetworkBoundaryType type = (HeadwallNetworkBoundaryType)outletField.GetValue(elementID);
 					if (type == HeadwallNetworkBoundaryType.OutfallNode)
 					{
@@ -215,7 +215,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			BoundaryConditionTypeEnum cType = (BoundaryConditionTypeEnum)_NodeData.GetValue("BoundaryConditionType", outfallID);
 			label = string.Empty;
 			offset = 0;
-			if (cType == BoundaryConditionTypeEnum.BoundaryElement)
+			if (cType == BoundaryConditionTypeEnum.BoundaryElementType)
 			{
 				// If no linked element is set, the label stays empty and the offset stays zero.
 				int? linkID = (int?)_NodeData.GetValueAndValidate("BoundaryElementType_ElementID", outfallID, type);
@@ -505,7 +505,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			{
 				SwmmInputRow row = verticesSection.NewInputRow();
 				Syrofen.Support.Support.GeometryPoint point = (Syrofen.Support.Support.GeometryPoint)vertices.GetValue(i);
-				row.SetValue(SwmmVerticesInputSection.Link, GetSwmmElementLabel());
+				row.SetValue(SwmmVerticesInputSection.LINK, GetSwmmElementLabel());
 				row.SetValue("X-Coord", point.X, Unit.Feet, this.InputFile.UnitSystem);
 				row.SetValue("Y-Coord", point.Y, Unit.Feet, this.InputFile.UnitSystem);
 			}

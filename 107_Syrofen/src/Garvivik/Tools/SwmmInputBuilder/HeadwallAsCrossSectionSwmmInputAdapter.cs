@@ -42,7 +42,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 				ConduitTypeEnum HeadwallCrossSectionType = (ConduitTypeEnum)HeadwallDataChunk.GetValue("CrossSectionType", CurrentID);
 				// Example: invert 100.0 ft with a rise of 3.5 ft gives a top of 103.5 and a
 				// MaxDepth of 3.5. A rise of 0 gives a MaxDepth of 0.
-				double height = (HeadwallCrossSectionType == ConduitTypeEnum.CatalogConduitType) ? GetCatalogRise() : GetUserDefinedRise();
+				double height = (HeadwallCrossSectionType == ConduitTypeEnum.CatalogConduit) ? GetCatalogRise() : GetUserDefinedRise();
 
 				CurrentNodeCache.TopElevation = CurrentNodeCache.BottomElevation + height;
 			}

@@ -88,7 +88,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 		protected override int ElementType
 		{
-			get { return ElementTypeEnum.HeadwallNode; }
+			get { return (int)DomainElementType.Headwall; }
 		}
 
 		private void InitializeLoadAdapter()

@@ -56,7 +56,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         public override void BuildSwmmInputSections()
         {
-            var file = (SwmmTimeSeriesInputSection)InputFile.GetSection(SwmmInputFile.FileSection.TIMESERIES);
+            var file = (SwmmTimeSeriesInputSection)InputFile.GetSection(SwmmSectionNames.TIMESERIES);
             SwmmInputRow row = file.NewInputRow();
 
             // Only Mass and Concentration produce rows. Any other inflow type writes nothing and

@@ -259,7 +259,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         IField startTimeField = _CurrentStormEventGroupCollection.Field("StormEvent_StartTime");
         ((IUnitizedField) startTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Feet_010;
         IField endTimeField = _CurrentStormEventGroupCollection.Field("StormEvent_EndTime");
-        ((IUnitizedField) endTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_Hour_000;
+        ((IUnitizedField) endTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
         IField incrementField = _CurrentStormEventGroupCollection.Field("StormEvent_Increment");
         ((IUnitizedField) incrementField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Feet_010;
         IField snowCatchFactorField = _CurrentStormEventGroupCollection.Field("StormEventsCollection_SnowCatchFactor");
@@ -473,9 +473,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // The depth and intensity units follow the input file's unit system, so values are
             // written in millimetres for metric and inches for English.
             if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si)
-                return UnitConversionManager.UnitIndex.Length_Millimeters_010;
+                return UnitConversionManager.UnitIndex.Millimeters;
             else
-                return UnitConversionManager.UnitIndex.Length_Inches_100;
+                return UnitConversionManager.UnitIndex.Inches;
         }
     }
 
@@ -484,9 +484,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         get
         {
             if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si)
-                return UnitConversionManager.UnitIndex.Length_MillimetersPerHour_000;
+                return UnitConversionManager.UnitIndex.MilliMetersPerHour;
             else
-                return UnitConversionManager.UnitIndex.Length_InchesPerHour_000;
+                return UnitConversionManager.UnitIndex.InchesPerHour;
         }
     }
 

@@ -178,7 +178,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 			// This runs after the pond is built, because both branches use BottomElevation as set
 			// by the build step. A non-zero start is the user elevation minus that bottom.
-			if((global::StartingWSTypeEnum)_PondPhysicalData.GetValue("StartingWSType", CurrentID) == global::StartingWSTypeEnum.Zero)
+			if((global::StartingWSTypeEnum)_PondPhysicalData.GetValue("StartingWSType", CurrentID) == global::StartingWSTypeEnum.PondInvertType)
 			{
 				_CurrentStorageRow.SetValue("InitDepth", "0");
 			}

@@ -432,9 +432,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             {
                 if (InputFile.UnitSystem == UnitSystemIndex.Si)
                 {
-                    return UnitConversionManager.UnitIndex.degreesC;
+                    return UnitConversionManager.UnitIndex.Celsius;
                 }
-                return UnitConversionManager.UnitIndex.degreesF;
+                return UnitConversionManager.UnitIndex.Fahrenheit;
             }
         }
 

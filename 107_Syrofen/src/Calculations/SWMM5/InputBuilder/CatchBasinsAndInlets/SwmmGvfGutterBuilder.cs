@@ -205,7 +205,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 
                     break;
 
-                case GutterLinkGutterType.UserDefinedGutter:
+                case GutterLinkGutterType.UserDefined:
                     SetUserDefinedGutterData(elementDataChunk, elementType, roughnessFieldName);
                     break;
 

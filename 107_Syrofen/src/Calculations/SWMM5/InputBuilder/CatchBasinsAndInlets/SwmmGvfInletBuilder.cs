@@ -203,7 +203,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 			// unchanged.
 			if (inletLocation == InletLocation.InSag)
 			{
-				_Inlet.InletLoc = InletLoc.Sag;
+				_Inlet.InletLoc = InletLoc.InSag;
 				if (_Inlet.InterceptGutter != null)
 				{
 					_Inlet.InterceptGutter.GutterLongSlope = 0.0001;
