@@ -72,7 +72,9 @@ namespace Syrofen.Calculations.GVFSolver
 	public enum InletLoc
 	{
 		OnGrade,
-		InSag
+		InSag,
+		// Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+		OnGradeAtSag = 10701, Bype = 10702
 	}
 
 	/// <summary>

@@ -184,7 +184,9 @@ namespace Syrofen.Domain
         // Control-related support types the model builder (177) names that no data set here has.
         FlowControlValve = 382, LiftStation = 383, PressureValve = 384,
         // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
-        PressureControl = 76000
+        PressureControl = 76000,
+        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        GlobalInletLibrary = 10701
     }
 
     /// <summary>

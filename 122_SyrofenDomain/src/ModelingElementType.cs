@@ -60,5 +60,7 @@ namespace Syrofen.Domain
         TotalizingFlowMeter = 21722, Pump = 21723,
         // The kind the OPC publishing result form (190) gives the grid of the results published to the simulator's OPC server.
         OpcPublishResult = 19001,
+        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        GenericInletOutlet = 10701
     }
 }

@@ -281,7 +281,9 @@ namespace Syrofen.Domain.LibraryObjects
         // The drain trench the storm-sewer LID editor (202) shows and the green roof with a drainage mat its
         // library editor shows; numbered away from the end.
         lidcDrainTrench = 20201,
-        GreenRoofWithDrainMat = 20202
+        GreenRoofWithDrainMat = 20202,
+        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        Undefined = 10701
     }
 
     public enum MinorLossType

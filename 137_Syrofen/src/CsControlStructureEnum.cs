@@ -32,5 +32,7 @@ public enum CsControlStructureEnum
         SideflowWeir = 76009,
         VirtualSideflowWeir = 76010,
         WeirStructure = 76011,
-        OrificeStructure = 76012
+        OrificeStructure = 76012,
+        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        Pump = 10701, Valve = 10702, Outlet = 10703, OutletFunction = 10704, OutletFunctionMetric = 10705
 }

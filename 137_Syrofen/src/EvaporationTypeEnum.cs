@@ -7,4 +7,6 @@ public enum EvaporationTypeEnum
 	 ConstantEvaporationType = 1,
 	 MonthlyEvaporationType = 2,
 	 TimeSeriesEvaporationType = 3,
+	 // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+	 Pan = 10701, Temperature = 10702
 }

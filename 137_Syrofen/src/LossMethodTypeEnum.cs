@@ -19,4 +19,6 @@ public enum LossMethodTypeEnum
 	/// Enumerated value "GenericHortonType".
 	/// </summary>
 	GenericHortonType = 3,
+	// Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+	UnitedStates = 10701, NRCS = 10702, InitialAndConstant = 10703
 }

@@ -15,5 +15,7 @@ public enum PondOutletDataTypeEnum
         PondOutletDataTypeEnum_CompositeOutlet = 76005,
         Simple = 76006,
         ControlStructure = 76007,
-        Structure = 76008
+        Structure = 76008,
+        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        Attenuation = 10701
 }

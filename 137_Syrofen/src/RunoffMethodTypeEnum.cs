@@ -27,4 +27,6 @@ public enum RunoffMethodTypeEnum
 	/// The modified rational method, which the catchment updater tells apart from the rational one.
 	/// </summary>
 	ModifiedRationalMethodType = 0x00000005,
+	// Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+	ScsTrLcc = 10701, Synthetic = 10702, Time = 10703, ContinuousSimulation = 10704
 }

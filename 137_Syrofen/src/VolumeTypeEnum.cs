@@ -41,5 +41,7 @@ public enum VolumeTypeEnum
         VariableCoefficientV = 76009,
         Pipe = 76010,
         NotYetDefined = 76011,
-        StorageChamber = 76012
+        StorageChamber = 76012,
+        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        SIPondVolume = 10701
 }

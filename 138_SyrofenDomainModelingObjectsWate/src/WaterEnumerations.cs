@@ -32,7 +32,9 @@ public enum PumpDefinitionTypeEnum
     Flow = 76005,
     Depth = 76006,
     // The extended design point pump with well drawdown that the combination pump curves (217) compute; numbered away from the others.
-    DesignPointExtendedWellDrawdown = 21721
+    DesignPointExtendedWellDrawdown = 21721,
+    // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+    HEAD_DISCHARGE_PUMP_CURVE = 10701, OPTIMIZED_FLOW_DEPTH_CURVE = 10702, PUMPFLOWDEPTHCURVE = 10703, PUMPFLOWVOLUMECURVE = 10704, PUMPTYPE1 = 10705, PUMPTYPE2 = 10706, PUMPTYPE3 = 10707, PUMPTYPE4 = 10708, PUMPTYPE5 = 10709
 }
 
 public enum PumpEfficiencyTypeEnum

@@ -62,5 +62,7 @@ public enum BoundaryConditionTypeEnum
         Normal = 76013,
         None = 76014,
         OtherNode = 76015,
-        ElevationFlow = 76016
+        ElevationFlow = 76016,
+        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        Hydrograph = 10701, MultipleWaterElementOutlets = 10702, StormControl = 10703, Outfall = 10704
 }

@@ -7,6 +7,8 @@ namespace Syrofen.Domain.StormSewer
     public enum ClimateAdjustmentType
     {
         None = 0,
-        CalculationDefined = 1
+        CalculationDefined = 1,
+        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        Constant = 10701, Monthly = 10702
     }
 }

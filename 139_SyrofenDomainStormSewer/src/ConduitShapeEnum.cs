@@ -171,5 +171,7 @@ public enum ConduitShapeEnum
         GrateInlet = 76194,
         CurbInlet = 76195,
         CurbAndGrateInlet = 76196,
-        ComplexChannelInlet = 76197
+        ComplexChannelInlet = 76197,
+        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        EllipticalArch = 10701, PrefabEllipticalArch = 10702, InvertedSemiCircle = 10703
 }

@@ -357,7 +357,9 @@ namespace Syrofen.Domain.StormSewer
 		// A storm event group read from a rain file, and a Chicago design storm (202's storm event selector and depth field).
 		RainFile = 80, Chicago = 81,
 		// A group whose events are named by their storm source (202's storm event library).
-		StormSource = 82
+		StormSource = 82,
+		// Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+		ObservedEvents = 10701, IDFCurve = 10702, IdfCurve2 = 10703, ExternalSourceType = 10704, ForecastedRainfallSeries = 10705, SynthesizedRainfallSeries = 10706, SyntheticDesignStorm = 10707
 	}
 
 	public enum StormEventDepthTypeEnum

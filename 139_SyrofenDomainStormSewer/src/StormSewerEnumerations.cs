@@ -151,7 +151,9 @@ public enum CatalogConduitShapeEnum
         FourSidedConElpBottom = 202016,
         SideConBottom = 202017,
         SideConTriangBottom = 202018,
-        TwoSidedConPowerArgborn = 202019
+        TwoSidedConPowerArgborn = 202019,
+        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        AlConduit = 10701, AlConduit2 = 10702, AlPipe = 10703, ClosedIrregular = 10704, ConcrBox = 10705, ConcrClosedSlot = 10706, ConcrPipe = 10707, ConcrPipeNonCircular = 10708, ConcrShape = 10709, CorrPE = 10710, Ellip = 10711, IrregularShape = 10712, ModRectTriChannel = 10713, ModTrapezoidal = 10714, PVC = 10715, Plastic18 = 10716, Plastic36 = 10717, PowerCanalCirc = 10718, RectangularClosed = 10719, Steel18 = 10720, Steel30 = 10721, Steel60 = 10722
 }
 
 /// <summary>
@@ -162,7 +164,9 @@ public enum CulvertInletCoefficientBarrelShapeEnum
 	Box,
 	Circle,
 	Ellipse,
-	PipeArch
+	PipeArch,
+	// Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+	EllipseArch = 10701
 }
 
 /// <summary>
@@ -200,5 +204,7 @@ public enum GutterLinkGutterType
         NodePoint = 76001,
         UpInlet = 76002,
         UpstreamCatchBasinGutter = 76003,
-        DownStreamCatchbasinGutter = 76004
+        DownStreamCatchbasinGutter = 76004,
+        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        RightBoundary = 10701, LeftBoundary = 10702, ImportXSection = 10703
 }

@@ -22,7 +22,9 @@ namespace Syrofen.Support.User
         Mid = 76002,
         HighWarning = 76003,
         // The level 076's SewerGEMS pressure pipe validation gives values outside the recommended range; no member above is it.
-        Normal = 76004
+        Normal = 76004,
+        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        Major = 10701
     }
 
 

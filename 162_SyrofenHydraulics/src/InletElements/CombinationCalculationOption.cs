@@ -21,6 +21,8 @@ namespace Syrofen.Hydraulics.InletElements
         CurbInlet = 76001,
         GrateInlet = 76002,
         GrateIntercept = 76003,
-        CurbIntercept = 76004
+        CurbIntercept = 76004,
+        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        Larger = 10701, Smaller = 10702, Weighted = 10703
     }
 }

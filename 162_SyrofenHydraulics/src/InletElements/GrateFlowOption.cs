@@ -21,6 +21,8 @@ namespace Syrofen.Hydraulics.InletElements
         Off = 76000,
         Default = 76001,
         NeglectSideFlow = 76002,
-        WeirOrificeMethod = 76003
+        WeirOrificeMethod = 76003,
+        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        ConstantFlow = 10701
     }
 }

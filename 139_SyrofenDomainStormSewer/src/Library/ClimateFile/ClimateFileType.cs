@@ -6,6 +6,8 @@ namespace Syrofen.Domain.StormSewer.Library.ClimateFile
     public enum ClimateFileType
     {
         Unknown,
-        EpaSwmm5
+        EpaSwmm5,
+        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        UserCreated = 10701
     }
 }

@@ -15,7 +15,9 @@ namespace Syrofen.Domain.StormSewer.Library.TapNode
             ComputeAllElevations,
             ComputeOneElevation,
             ComputeSubsetOfElevations,
-            ManuallyUpdateElevations
+            ManuallyUpdateElevations,
+            // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+            ConduitInvert = 10701
         }
 
         private TapScenarioUpdateType _UpdateType;

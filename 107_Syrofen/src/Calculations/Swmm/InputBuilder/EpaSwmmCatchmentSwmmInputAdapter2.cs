@@ -1071,7 +1071,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
                         "SwmmValidationSource", IDomainElement.Id,
                         37002.ToString(CultureInfo.InvariantCulture),
                         DynamicDomainDataSet.ScenarioManager.ActiveScenarioID,
-                        "catchement", "initial buildup collection");
+                        new object[] { "catchement", "initial buildup collection" });
                     Notifications.Add(newUserNotification);
                 }
             }

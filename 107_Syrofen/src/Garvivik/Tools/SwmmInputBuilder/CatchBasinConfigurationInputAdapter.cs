@@ -39,7 +39,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             _InputFile = inputFile;
             // The junction section is fetched once, so every basin built by this instance adds
             // rows to the same section.
-            _JunctionSection = (SwmmJunctionInputSection)InputFile.GetSection(SwmmInputSections.Junctions);
+            _JunctionSection = (SwmmJunctionInputSection)InputFile.GetSection(SwmmSectionNames.JUNCTIONS);
             _SwmmInputBuilder = builder;
 
             InitializeDataChunks();
@@ -166,7 +166,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         /// </summary>
         protected void ApplyCurve(string label, Curve curve, string curveType)
         {
-            SwmmCurvesInputSection curveSection = (SwmmCurvesInputSection)InputFile.GetSection(SwmmInputSections.Curves);
+            SwmmCurvesInputSection curveSection = (SwmmCurvesInputSection)InputFile.GetSection(SwmmSectionNames.CURVES);
 
             for (int i = 0; i < curve.Count; i++)
             {
@@ -188,7 +188,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         protected void SetGeometryCoordinate(string nodeLabel, double x, double y)
         {
-            SwmmCoordinateInputSection coordinateSection = (SwmmCoordinateInputSection)InputFile.GetSection(SwmmInputSections.Coordinates);
+            SwmmCoordinateInputSection coordinateSection = (SwmmCoordinateInputSection)InputFile.GetSection(SwmmSectionNames.COORDINATES);
 
             SwmmInputRow row = coordinateSection.NewInputRow();
 

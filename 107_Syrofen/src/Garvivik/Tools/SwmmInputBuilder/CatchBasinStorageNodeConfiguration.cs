@@ -32,10 +32,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			base.InitializeDataChunks();
 
 			var chunklets = new DataManager();
-			chunklets.AddEntry("SurfaceStorageType", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, SdhMessageKeys.SurfaceStorageTypeMessageKey);
-			chunklets.AddEntry("SurfaceDepthAreaListCount", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, SdhMessageKeys.SurfaceDepthAreaListCountMessageKey);
+			chunklets.AddEntry("SurfaceStorageType", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.SurfaceStorageTypeMessageKey);
+			chunklets.AddEntry("SurfaceDepthAreaListCount", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.SurfaceDepthAreaListCountMessageKey);
 			chunklets.AddEntry("SurfaceDepthAreaList", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
-			chunklets.AddEntry("SurfaceConstantAreaType_SurfaceConstantArea", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, SdhMessageKeys.SurfaceConstantAreaTypeStorageMessageKey);
+			chunklets.AddEntry("SurfaceConstantAreaType_SurfaceConstantArea", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.SurfaceConstantAreaTypeStorageMessageKey);
 
 			var dataChunk = SwmmDataHelper.Instance.GetDataChunk(chunklets);
 
@@ -75,7 +75,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		void SetStorageData()
 		{
 			bool getValueFromDefault;
-			var roadSurfaceStorageType = (SurfaceStorageTypeEnum)_StorageDataChunk.GetValueAndValidate("SurfaceStorageType", CatchBasinID, (int)DefaultDataLookup.StormInletLookup, out getValueFromDefault);
+			var roadSurfaceStorageType = (SurfaceStorageTypeEnum)_StorageDataChunk.GetValueAndValidate("SurfaceStorageType", CatchBasinID, (int)DomainElementType.CatchBasinElementManager, out getValueFromDefault);
 
 			// Any other value leaves CurveName unset and writes no curve.
 			switch (roadSurfaceStorageType)
@@ -103,7 +103,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 		void ConstructDepthAreaCurve()
 		{
-			int numberOfPointsInSurfaceDepthAreeList = (int)_StorageDataChunk.GetValueAndValidate("SurfaceDepthAreaListCount", CatchBasinID, (int) DefaultDataLookup.StormInletLookup);
+			int numberOfPointsInSurfaceDepthAreeList = (int)_StorageDataChunk.GetValueAndValidate("SurfaceDepthAreaListCount", CatchBasinID, (int) DomainElementType.CatchBasinElementManager);
 			// A curve needs at least two points; with fewer, neither the curve nor MaxDepth is
 			// written.
 			if (numberOfPointsInSurfaceDepthAreeList > 1)
@@ -152,7 +152,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			var depthField = (IEditField)depthAreaCollection.Field("SurfaceDepthAreaList_Depth");
 			var areaField = (IEditField)depthAreaCollection.Field("SurfaceDepthAreaList_Area");
 
-			var constStorage = (Double)_StorageDataChunk.GetValueAndValidate("SurfaceConstantAreaType_SurfaceConstantArea", CatchBasinID, (int)DefaultDataLookup.StormInletLookup);
+			var constStorage = (Double)_StorageDataChunk.GetValueAndValidate("SurfaceConstantAreaType_SurfaceConstantArea", CatchBasinID, (int)DomainElementType.CatchBasinElementManager);
 
 			((IListManager)depthAreaCollection).Add();
 			// The same area at depth 0 and at the max gutter depth gives a flat curve, a

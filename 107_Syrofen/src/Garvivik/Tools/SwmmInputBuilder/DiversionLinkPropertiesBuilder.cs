@@ -170,7 +170,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       }
       else
       {
-        return Constants.cStringStar;
+        return "*";
       }
     }
 

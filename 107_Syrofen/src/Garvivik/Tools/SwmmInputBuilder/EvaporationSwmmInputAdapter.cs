@@ -147,7 +147,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         protected override int ElementType
         {
-            get { return (int)ModelingObjectType.Evaporation; }
+            get { return (int)Syrofen.Domain.DomainElementType.Alternative; }
         }
 
         protected override String CurrentLabel
@@ -164,7 +164,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             // The stored value is cast directly to the enum, so its integer values must stay in
             // step with how EvaporationType is persisted.
-            EvaporationType evaporationType = (EvaporationType)m_EvapType.GetValue(AltID);
+            EvaporationTypeEnum evaporationType = (EvaporationTypeEnum)m_EvapType.GetValue(AltID);
 
             // With NoEvaporation nothing is written at all, not even the dry-only option row, so
             // the simulation uses its own default.
@@ -206,7 +206,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                         WriteOutTimeSeries(collection);
 
                         break;
-                    case EvaporationType.Pan:
+                    case EvaporationTypeEnum.Pan:
                         // SWMM's FILE type takes evaporation from the climate file, scaled by the
                         // monthly pan coefficients. These are written unconverted, as plain
                         // numbers, because they are dimensionless.
@@ -225,7 +225,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                         row.SetValue("PanDec", m_panDec.GetValue(AltID).ToString());
 
                         break;
-                    case EvaporationType.Temperature:
+                    case EvaporationTypeEnum.Temperature:
                         // TEMPERATURE needs no values here; SWMM derives evaporation from the
                         // climate file temperatures.
                         row.SetValue("Type", "TEMPERATURE");

@@ -113,7 +113,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			double offset = 0;
 			_CurrentStartID = (int)_GutterData.GetValue("HMITopologyStartNodeID", IDomainElement.Id);
 			DomainElementType dType = (DomainElementType)DynamicDomainDataSet.DomainElementTypeID(_CurrentStartID);
-			SwmmValidatorLibrary.Instance[SwmmValidationInterface.ConduitStartDoesNotExistMessageKey].Validate(IDomainElement.Id, (int)DomainElementType.GutterLinkElementManager, dType);
+			SwmmValidatorLibrary.Instance[MessageKeys.ConduitStartDoesNotExistMessageKey].Validate(IDomainElement.Id, (int)DomainElementType.GutterLinkElementManager, dType);
 			// Only catch basins are recorded as gutter starts. The ElementCodes entry keeps the
 			// first gutter found for that basin.
 			if(dType == DomainElementType.CatchBasinElementManager)
@@ -124,7 +124,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 				}
 				else
 				{
-					SwmmValidatorLibrary.Instance[SwmmValidationInterface.CatchBasinConnectedToMoreThanOneGutter].ApplyUserNotificationWithoutValidating(_CurrentStartID, (int)DomainElementType.CatchBasinElementManager);
+					SwmmValidatorLibrary.Instance[MessageKeys.CatchBasinConnectedToMoreThanOneGutter].ApplyUserNotificationWithoutValidating(_CurrentStartID, (int)DomainElementType.CatchBasinElementManager);
 				}
 
 				if(!Builder.ElementCodes.ContainsKey(_CurrentStartID))
@@ -143,7 +143,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			int swmmStopID = (int)_GutterData.GetValue("HMITopologyStopNodeID", IDomainElement.Id);
 			Syrofen.Domain.DomainElementType dType = (Syrofen.Domain.DomainElementType)DynamicDomainDataSet.DomainElementTypeID(swmmStopID);
-			SwmmValidatorLibrary.Instance[SwmmValidationInterface.ConduitStopDoesNotExistMessageKey].Validate(IDomainElement.Id, (int)DomainElementType.GutterLinkElementManager, dType);
+			SwmmValidatorLibrary.Instance[MessageKeys.ConduitStopDoesNotExistMessageKey].Validate(IDomainElement.Id, (int)DomainElementType.GutterLinkElementManager, dType);
 
 			string label = string.Empty;
 			double offset = 0D;

@@ -32,7 +32,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       manager.AddEntry("CsCircleOrificeType_CsOrificeDiameter", SupportElementType.ControlStructureElementElementManager, true, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.Generic_ParamContext);
       manager.AddEntry("CsRectangleOrificeType_CsOrificeHeight", SupportElementType.ControlStructureElementElementManager, true, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.Generic_ParamContext);
       manager.AddEntry("CsRectangleOrificeType_CsOrificeWidth", SupportElementType.ControlStructureElementElementManager, true, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.Generic_ParamContext);
-      DataHelper.Instance.ApplyToDataChunk(manager, dataChunk);
+      SwmmDataHelper.Instance.ApplyToDataChunk(manager, dataChunk);
     }
 
     public override void BuildSwmmInputSections()

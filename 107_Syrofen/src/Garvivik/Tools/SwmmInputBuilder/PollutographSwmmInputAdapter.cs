@@ -35,7 +35,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         protected override int ElementType
         {
-            get { return ElementType_Pollutograph; }
+            get { return (int)SupportElementType.PollutographElementManager; }
         }
 
         #region Methods (4) 
@@ -49,8 +49,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             m_TimeConcField = DynamicDomainDataSet.FieldManager.SupportElementField("TimeConcentrationCurve", ElementType);
             m_TimeMassField = DynamicDomainDataSet.FieldManager.SupportElementField("TimeMassCurve", ElementType);
-            m_ConcInflowTypeField = DynamicDomainDataSet.FieldManager.SupportElementField(Interfaces.Dynamic.ConstituentInflowTypeField, ElementType);
-            m_MassConverterField = DynamicDomainDataSet.FieldManager.SupportElementField(Interfaces.Dynamic.MassType_MassUnitsConversionFactorField, ElementType);
+            m_ConcInflowTypeField = DynamicDomainDataSet.FieldManager.SupportElementField("ConstituentInflowType", ElementType);
+            m_MassConverterField = DynamicDomainDataSet.FieldManager.SupportElementField("MassType_MassUnitsConversionFactor", ElementType);
         }
 
 
@@ -101,13 +101,13 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         public void Validate()
         {
             // Looked up by its string label on each call, not cached in the fields.
-            var pollutantIDField = DynamicDomainDataSet.FieldManager.SupportElementField("Pollutograph_PollutantID", ElementType_Pollutograph);
+            var pollutantIDField = DynamicDomainDataSet.FieldManager.SupportElementField("Pollutograph_PollutantID", (int)SupportElementType.PollutographElementManager);
             var pollutantID = pollutantIDField.GetValue(SupportElement.Id);
             
             // The null check must come first, because unboxing a null to int would throw. The
             // warning covers both a pollutant that was never set and an ID with no matching
             // constituent.
-            if (pollutantID == null || !DynamicDomainDataSet.SupportElementManager(ElementType_Constituent).Exists(((int)pollutantID)))
+            if (pollutantID == null || !DynamicDomainDataSet.SupportElementManager((int)SupportElementType.PollutantElementManager).Exists(((int)pollutantID)))
             {
                 var missingPollutantNotice = new StandardUserNotification(SupportElement.SupportElementTypeID,
                                                                  NotificationLevel.Warning,
@@ -116,8 +116,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                                                                  SupportElement.Id,
                                                                  ((int)MessageKeys.NoPollutantAssigned).ToString(CultureInfo.InvariantCulture),
                                                                  DynamicDomainDataSet.ScenarioManager.ActiveScenarioID,
-                                                                 "pollutograph",
-                                                                 SupportElement.Label);
+                                                                 new object[] { "pollutograph",
+                                                                 SupportElement.Label });
                 Notifications.Add(missingPollutantNotice);
             }
             

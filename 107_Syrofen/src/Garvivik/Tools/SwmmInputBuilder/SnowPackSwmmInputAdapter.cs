@@ -267,7 +267,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         // Spaces become underscores because the engine splits input lines on whitespace. For
         // example, "North Lot" becomes North_Lot. Two labels that differ only in spaces versus
         // underscores will collide.
-        string label = ((string)m_snowPackLabelMap[packId]).Replace(Constants.cStringSpace, Constants.cStringUnderscore);
+        string label = ((string)m_snowPackLabelMap[packId]).Replace(" ", "_");
 
         //Plowable Snow
         SwmmInputRow plowableSnowpackInputRow = snowSection.NewInputRow();

@@ -102,7 +102,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 							// No local storm event was defined.
 							// This scenario would only happen if importing a scenario from say ICPR that did not have any storm events defined.
 							// No need to set the global atlas3 storm event due to this scenario will never happen with local storm events when using global ones.
-							SwmmValidatorLibrary.Instance[SwmmValidationMessages.UnitHydrographSetElementStormEventIsNull].ApplyUserNotificationWithoutValidating(new ValidatorArgs("RainfallRunoff_StormEventID", CurrentID, ElementType));
+							SwmmValidatorLibrary.Instance[MessageKeys.UnitHydrographSetElementStormEventIsNull].ApplyUserNotificationWithoutValidating(new ValidatorArgs("RainfallRunoff_StormEventID", CurrentID, ElementType));
 						}
 					}
 					else
@@ -227,7 +227,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 // written.
                 if (pollutantDataCount == 0)
                 {
-                    SwmmValidatorLibrary.Instance[SwmmValidationMessages.PollutographElementWithZeroInflowsDefined].ApplyUserNotificationWithoutValidating(new ValidatorArgs("",
+                    SwmmValidatorLibrary.Instance[MessageKeys.PollutographElementWithZeroInflowsDefined].ApplyUserNotificationWithoutValidating(new ValidatorArgs("",
                         IDomainElement.Id,
                         IDomainElement.DomainElementTypeID));
                 }
@@ -370,7 +370,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 					IUserNotification notification = new StandardUserNotification(
 						IDomainElement.DomainElementTypeID, NotificationLevel.Major, MessageKeys.SwmmTreatmentElementHasBadPollutant.ToString(),
 						"SwmmValidationSource", IDomainElement.Id, 37002.ToString(),
-						DynamicDomainDataSet.ScenarioManager.ActiveScenarioID, "node", "treatment");
+						DynamicDomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { "node", "treatment" });
 					Notifications.Add(notification);
 				}
 			}

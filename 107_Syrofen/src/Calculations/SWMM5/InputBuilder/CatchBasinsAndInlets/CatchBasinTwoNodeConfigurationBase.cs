@@ -111,19 +111,19 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 			}
 
 			// Any other solve state, including other failures, counts as solved here.
-			if (_InletSolver.CurrentSolveState != SolveState.DepthToThresholdTooLow) return true;
+			if (_InletSolver.CurrentSolveState != SwmmGvfInletSolver.InletSolveState.DepthToThresholdTooLow) return true;
 
 			IUserNotification note = NewUserNotification(
-				InputBuilderMessages.CalculationIssue,
+				(int)DomainElementType.CatchBasinElementManager,
 				NotificationLevel.Warning,
-				InputBuilderMessageKeys.SolverMessage,
+				MessageKeys.ErrorSolvingGutter.ToString(),
 				"SwmmValidationSource",
 				CatchBasinID,
 				string.Empty,
 				SwmmDataHelper.Instance.ActiveScenarioID,
 				new object[] { TextMan.Current[InletSolver.ErrorMessage] },
 				new Unit[] { Unit.None },
-				new string[] { NoteDataItems.None });
+				new string[] { "none" });
 
 			NotificationsGenerated.Add(note);
 			

@@ -140,7 +140,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 			if (_InletBuilder.IsCurrentlyValid == false) return;
 
 			IGvfInletData data = _InletSolver.SolveInlet(_CurrentInlet);
-			if (_InletSolver.CurrentSolveState == GVFSolverState.Success)
+			if (_InletSolver.CurrentSolveState == SwmmGvfInletSolver.InletSolveState.Succeeded)
 			{
 
 				var curveSection = (SwmmCurvesInputSection) InputFile.GetSection("CURVES");

@@ -20,7 +20,9 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
       public enum InletSolveState
       { 
          Succeeded,
-         Failed
+         Failed,
+         // The state the two-node catch basin configuration warns on (declared nowhere; written from its caller); the solver does not set it.
+         DepthToThresholdTooLow
       }
 
       IGvfInletData _CurrentCurve;

@@ -233,9 +233,9 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 			SupportInletTypeEnum supportInletType = (SupportInletTypeEnum)_CatalogInletData.GetValue("InletType", _CatalogInletID);
 			// Both gutter/inlet pairing checks run before the switch, for every inlet type, using
 			// the gutter shape set by SetGutterData.
-			bool isValid = SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.IrregularGutterNotPairedWithDitch].Validate(new SwmmDoesNotIrregularInterceptGuttersValidator.SwmmIrregularGutterArgs(_CatchBasinID, _GutterBuilder.CurrentGutterShape, supportInletType));
+			bool isValid = SwmmValidatorLibrary.Instance[MessageKeys.IrregularGutterNotPairedWithDitch].Validate(new SwmmDoesNotIrregularInterceptGuttersValidator.SwmmIrregularGutterArgs(_CatchBasinID, _GutterBuilder.CurrentGutterShape, supportInletType));
 			UpdateValidity(isValid);
-			isValid = SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.TrapeziodalGutterNeedBeDitchOrGrate].Validate(new TrapGutterMustBePairedWithDitchOrGrate.TrapGutterMustBePairedArgs(_CatchBasinID, _GutterBuilder.CurrentGutterShape, supportInletType));
+			isValid = SwmmValidatorLibrary.Instance[MessageKeys.TrapeziodalGutterNeedBeDitchOrGrate].Validate(new TrapGutterMustBePairedWithDitchOrGrate.TrapGutterMustBePairedArgs(_CatchBasinID, _GutterBuilder.CurrentGutterShape, supportInletType));
 			UpdateValidity(isValid);
 			// The numeric InletType codes are what the GVF solver expects: 0 combination, 1 curb,
 			// 2 sump, 3 grate, 4 slot, 6 depth/flow curve, 100 UK kerb, 101 UK grating. An unknown
@@ -286,8 +286,8 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 				case SupportInletTypeEnum.Sump:
 					_Inlet.InletType = 2;
 					SetGrateData();
-					Validator sumpValidator = SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.SumpInletOnlyWithConventionalGutter];
-					isValid = SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.SumpInletOnlyWithConventionalGutter].Validate(_CatchBasinID, (int)DomainElementType.CatchBasinElementManager, _GutterBuilder.CurrentGutterShape, "GutterShape");
+					Validator sumpValidator = SwmmValidatorLibrary.Instance[MessageKeys.SumpInletOnlyWithConventionalGutter];
+					isValid = SwmmValidatorLibrary.Instance[MessageKeys.SumpInletOnlyWithConventionalGutter].Validate(_CatchBasinID, (int)DomainElementType.CatchBasinElementManager, _GutterBuilder.CurrentGutterShape, "GutterShape");
 					UpdateValidity(isValid);
 					// Unlike grate and UK grating, the sump compares ditch bottom width to grate
 					// width whatever the gutter shape.
@@ -308,7 +308,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 		{
 			// Passes if the grate width is less than the ditch bottom width; the field names are
 			// used to label the message.
-			bool isValid = SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.TrapezoidalGutterBottomwidthLessGrateWidth].Validate(new SwmmValidation.SwmmGenericLessThan.SwmmGenericLessThanArgs("InletType_GrateWidth", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager, _Inlet.InletWidth, "Physical_DitchBottomWidth", _Inlet.InterceptGutter.DitchBottomWidth));
+			bool isValid = SwmmValidatorLibrary.Instance[MessageKeys.TrapezoidalGutterBottomwidthLessGrateWidth].Validate(new SwmmValidation.SwmmGenericLessThan.SwmmGenericLessThanArgs("InletType_GrateWidth", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager, _Inlet.InletWidth, "Physical_DitchBottomWidth", _Inlet.InterceptGutter.DitchBottomWidth));
 			UpdateValidity(isValid);
 		}
 
@@ -330,7 +330,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 			_Inlet.AngleBetaInDegrees = (double)GetValidatedValue(_CatalogInletData, "KerbUK_AngleBeta", _CatalogInletID, (int)SupportElementType.InletElementManager);
 			_Inlet.OpeningLength = (double)GetValidatedValue(_CatchBasinData, "Physical_CurbOpeningLength", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager);
 			_Inlet.GratingMaintenanceFactor = (double)GetValidatedValue(_CatchBasinData, "Physical_MaintenanceFactor", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager);
-			bool isValid = SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.KerbInletGammaLessThanBeta].Validate(new SwmmKerbInletAnglesValidator.KerbInletAnglesValidatorArgs("CatalogInletType_InletID", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager, _Inlet.AngleAlphaInDegrees, _Inlet.AngleBetaInDegrees));
+			bool isValid = SwmmValidatorLibrary.Instance[MessageKeys.KerbInletGammaLessThanBeta].Validate(new SwmmKerbInletAnglesValidator.KerbInletAnglesValidatorArgs("CatalogInletType_InletID", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager, _Inlet.AngleAlphaInDegrees, _Inlet.AngleBetaInDegrees));
 			this.UpdateValidity(isValid);
 		}
 
@@ -363,7 +363,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 				GVFGutter gutterTemp = _Inlet.InterceptGutter;
 				if (gutterTemp.IsGutterDepressed)
 				{
-					bool isValid = SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.TrapezoidalGutterBottomwidthLessGrateWidth].Validate(new SwmmValidation.SwmmGenericLessThan.SwmmGenericLessThanArgs("InletType_GrateWidth", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager, _Inlet.InletWidth, "Physical_GutterWidth", gutterTemp.GutterWidth));
+					bool isValid = SwmmValidatorLibrary.Instance[MessageKeys.TrapezoidalGutterBottomwidthLessGrateWidth].Validate(new SwmmValidation.SwmmGenericLessThan.SwmmGenericLessThanArgs("InletType_GrateWidth", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager, _Inlet.InletWidth, "Physical_GutterWidth", gutterTemp.GutterWidth));
 					UpdateValidity(isValid);
 				}
 			}
@@ -410,7 +410,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 				ICollectionFieldListManager dcfCurve = (ICollectionFieldListManager)_CatalogInletData.GetValue("DepthCapturedFlowCurve", _CatalogInletID);
 				// The validation result is not merged into validity here; the points are read
 				// whatever it returns.
-				SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.Invalid_Curve_Table].Validate(new CurveValidator.CurveValidatorArgs("DepthCapturedFlowCurve", _CatalogInletID, (int)SupportElementType.InletElementManager, dcfCurve, "DepthCapturedFlowCurve_Depth", new MessageKeys[] { MessageKeys.InteriorValue.Decreasing_Value, MessageKeys.InteriorValue.Integer_Minimum_Exclusive }, "DepthCapturedFlowCurve_CapturedFlow", new MessageKeys[] { MessageKeys.InteriorValue.Integer_Minimum_Exclusive }, 1.0));
+				SwmmValidatorLibrary.Instance[MessageKeys.Invalid_Curve_Table].Validate(new CurveValidator.CurveValidatorArgs("DepthCapturedFlowCurve", _CatalogInletID, (int)SupportElementType.InletElementManager, dcfCurve, "DepthCapturedFlowCurve_Depth", new MessageKeys[] { MessageKeys.InteriorValue.Decreasing_Value, MessageKeys.InteriorValue.Integer_Minimum_Exclusive }, "DepthCapturedFlowCurve_CapturedFlow", new MessageKeys[] { MessageKeys.InteriorValue.Integer_Minimum_Exclusive }, 1.0));
 
 				IField depthField = dcfCurve.Field("DepthCapturedFlowCurve_Depth");
 				IField capturedFlowField = dcfCurve.Field("DepthCapturedFlowCurve_CapturedFlow");
