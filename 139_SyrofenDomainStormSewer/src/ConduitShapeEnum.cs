@@ -173,5 +173,5 @@ public enum ConduitShapeEnum
         CurbAndGrateInlet = 76196,
         ComplexChannelInlet = 76197,
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
-        EllipticalArch = 10701, PrefabEllipticalArch = 10702, InvertedSemiCircle = 10703
+        EllipticalArch = 10701, PrefabEllipticalArch = 10702, InvertedSemiCircle = 10703, Pipe = 10704, RectangularOpen = 10705
 }

@@ -93,7 +93,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
             dataManager.AddEntry("Hydrologic_SendOutflowToPervious", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk);
             dataManager.AddEntry("Hydrologic_LIDControlNumber", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.InvalidInputValueUsedForCalculationDescription);
             dataManager.AddEntry("Hydrologic_OccupiesFullSubcatchment", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk);
-            dataManager.AddEntry("OutputOptionsType", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)HydrologicAlternativeType.Standard, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("OutputOptionsType", (DomainElementType)DomainElementType.LIDElementManager, AlternativeType.OutputAlternative, false, DataChunkletType.Bulk);
             dataManager.AddEntry("Hydrologic_LIDUnderdrainOutflowElementID", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.UnderdrainInvalidObjectType);
 
             // The chunk is loaded in bulk for all LID objects, so each GetValue call later is a
@@ -103,7 +103,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
             dataManager = new SwmmDataHelper.DataManager();
             // Control types are read from the LID control support elements, not from the LID
             // objects.
-            dataManager.AddEntry("LIDControlType", (SupportElementType)SupportElementTypes.LIDControl, true, DataChunkletType.Bulk);
+            dataManager.AddEntry("LIDControlType", SupportElementType.LIDControl, true, DataChunkletType.Bulk);
 
             _LIDControlDataChunk = SwmmDataHelper.Instance.GetDataChunk(dataManager);
         }
@@ -360,7 +360,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                     if (lidObjectElementType == DomainElementType.CatchmentElementManager && _ParentCatchmentID > 0)
                     {
                         _RunoffMethod = (RunoffMethodTypeEnum)_LIDDataChunk.GetValue("RunoffMethodType", _UnderDrainTargetID);
-                        if (_RunoffMethod == RunoffMethodTypeEnum.EpaSwmmRunoffMethodType)
+                        if (_RunoffMethod == RunoffMethodTypeEnum.SWMM_EPA)
                         {
                             drainTo = GetElementLabel(lidUnderdrainTargetID.Value, null);
 
@@ -409,7 +409,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                             RunoffMethodTypeEnum parentCatchmentRunoffMethod = (RunoffMethodTypeEnum)_LIDDataChunk.GetValue("RunoffMethodType", _ParentCatchmentID);
                             // Only NRCS and SWMM parent catchments are redirected. For other
                             // methods, DrainTo stays the plain target label.
-                            if (parentCatchmentRunoffMethod == RunoffMethodTypeEnum.UnitHydrographTypeType || parentCatchmentRunoffMethod == RunoffMethodTypeEnum.EpaSwmmRunoffMethodType)
+                            if (parentCatchmentRunoffMethod == RunoffMethodTypeEnum.Unit_Hydrograph || parentCatchmentRunoffMethod == RunoffMethodTypeEnum.SWMM_EPA)
                             {
                                 int targetObjectID = lidUnderdrainTargetID.Value;
                                 if (lidObjectElementType == DomainElementType.Headwall)
@@ -570,7 +570,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
         /// </summary>
         private bool IsSupportedRunoffMethod(RunoffMethodTypeEnum runoffMethod)
         {
-            return runoffMethod == RunoffMethodTypeEnum.UnitHydrographTypeType || runoffMethod == RunoffMethodTypeEnum.EpaSwmmRunoffMethodType;
+            return runoffMethod == RunoffMethodTypeEnum.Unit_Hydrograph || runoffMethod == RunoffMethodTypeEnum.SWMM_EPA;
         }
 
         protected override int ElementType
@@ -617,7 +617,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                 LIDControlType lidControlType = LIDControlType.Undefined;
                 if (_LIDControlID > 0)
                 {
-                    ISupportElementManager supportManager = DynamicDomainDataSet.SupportElementManager((int)SupportElementTypes.LIDControl);
+                    ISupportElementManager supportManager = DynamicDomainDataSet.SupportElementManager((int)SupportElementType.LIDControl);
                     IField supportField = supportManager.SupportElementField("LIDControlType");
                     lidControlType = (LIDControlType)supportField.GetValue(_LIDControlID);
                 }

@@ -53,7 +53,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		public override void BuildSwmmInputSections()
 		{
 			// The unsupported warning is raised for every air valve before its junction is built.
-			SwmmValidatorLibrary.Instance[ MessageKeys.MapAirValveUnsupported ].ApplyUserNotificationWithoutValidating();
+			SwmmValidatorLibrary.Instance[ MessageKeys.MapAirValveUnsupported ].ApplyUserNotificationWithoutValidating(CurrentID, ElementType);
 			// The valve is registered with the builder's manholes and with the network map, so
 			// that connected conduits can find it when their inverts are mapped.
 			Builder.Manholes.Add( CurrentID );

@@ -334,7 +334,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
       if (elementType == (int)DomainElementType.BaseNodeElementManager || elementType == (int)DomainElementType.ManholeElementManager)
       {
-        IField upstreamPondIDField = this.DynamicDomainDataSet.FieldManager.DomainElementField("Physical_UpstreamPondID", (int)FieldTypeEnum.DomainElementField, (int)elementType);
+        IField upstreamPondIDField = this.DynamicDomainDataSet.FieldManager.DomainElementField("Physical_UpstreamPondID", (int)elementType);
         object o = upstreamPondIDField.GetValue(this.m_intStartID);
         if (o != null)
         {

@@ -469,7 +469,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 // and the user is warned.
                 rtsec = outputIncrementSecs;
                 SwmmValidatorLibrary.Instance[MessageKeys.SwmmCalcOptions_InvalidRoutingStepVsOutputIncrementField]
-                    .ApplyUserNotificationWithoutValidating(CalculationOptions.Id);
+                    .ApplyUserNotificationWithoutValidating(CalculationOptions.Id, (int)ModelingElementType.CalculationOptions);
             }
 
             SetCalcOptionValue("ROUTING_STEP", GetRoutingTimeStep(rtsec));
@@ -482,7 +482,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 // 0.25 h, written as "00:15:00", and the user is warned.
                 dryStepHours = hydIncrementHours;
                 SwmmValidatorLibrary.Instance[MessageKeys.SwmmCalcOptions_InvalidDryStepVsHydrologicIncrementField]
-                    .ApplyUserNotificationWithoutValidating(CalculationOptions.Id);
+                    .ApplyUserNotificationWithoutValidating(CalculationOptions.Id, (int)ModelingElementType.CalculationOptions);
             }
             SetCalcOptionValue("DRY_STEP", BuildTimeStep(dryStepHours));
 
@@ -545,7 +545,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             if (end < start)
             {
-                SwmmValidatorLibrary.Instance[MessageKeys.SwmmCalcOptions_EventsEndDateTimeLessThanStart].ApplyUserNotificationWithoutValidating(CurrentID);
+                SwmmValidatorLibrary.Instance[MessageKeys.SwmmCalcOptions_EventsEndDateTimeLessThanStart].ApplyUserNotificationWithoutValidating(CurrentID, (int)ModelingElementType.CalculationOptions);
                 // Returning here means a reversed event gets only one warning, not also the
                 // outside-window warning.
                 return;
@@ -554,7 +554,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // This relies on MapStartAndStopTimes having already set the window.
             if (start < _StartDateTime || end > _StopDateTime)
             {
-                SwmmValidatorLibrary.Instance[MessageKeys.SwmmCalcOptions_EventsOutsideSimulationWrn].ApplyUserNotificationWithoutValidating(CurrentID);
+                SwmmValidatorLibrary.Instance[MessageKeys.SwmmCalcOptions_EventsOutsideSimulationWrn].ApplyUserNotificationWithoutValidating(CurrentID, (int)ModelingElementType.CalculationOptions);
             }
         }
 
@@ -631,7 +631,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         private object GetValidatedCalcOptionValue(string fieldName)
         {
-            return _CalcOptionsDataChunk.GetValueAndValidate(fieldName, CalculationOptions.Id);
+            return _CalcOptionsDataChunk.GetValueAndValidate(fieldName, CalculationOptions.Id, (int)ModelingElementType.CalculationOptions);
         }
 
         /// <summary>
@@ -670,7 +670,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                             try
                             {
                                 int elementTypeID = DynamicDomainDataSet.DomainElementTypeID(id);
-                                if (elementTypeID == (int)TypeID.Catchment)
+                                if (elementTypeID == (int)DomainElementType.CatchmentElementManager)
                                 {
                                     if (runoffMethodDic.Contains(id))
                                     {
@@ -727,10 +727,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                             int elementTypeID = DynamicDomainDataSet.DomainElementTypeID(id);
                             // Only node-like types are kept. Other element types in the same set
                             // are ignored without a warning.
-                            if (elementTypeID == (int)TypeID.Node ||
-                                elementTypeID == (int)TypeID.Junction ||
-                                elementTypeID == (int)TypeID.Outfall ||
-                                elementTypeID == (int)TypeID.Storage)
+                            if (elementTypeID == (int)DomainElementType.CatchBasinElementManager ||
+                                elementTypeID == (int)DomainElementType.ManholeElementManager ||
+                                elementTypeID == (int)DomainElementType.OutfallElementManager ||
+                                elementTypeID == (int)DomainElementType.PondElementManager)
                                 ReportNodeIDs.Add(id);
                         }
                     }
@@ -762,9 +762,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                         {
                             int elementTypeID = DynamicDomainDataSet.DomainElementTypeID(id);
                             // Only pipes, culverts and orifices count as links here.
-                            if (elementTypeID == (int)Syrofen.Domain.ModelingObjectTypeID.Pipe ||
-                                elementTypeID == (int)Syrofen.Domain.ModelingObjectTypeID.Culvert ||
-                                elementTypeID == (int)Syrofen.Domain.ModelingObjectTypeID.Orifice
+                            if (elementTypeID == (int)Syrofen.Domain.DomainElementType.ConduitElementManager ||
+                                elementTypeID == (int)Syrofen.Domain.DomainElementType.Culvert ||
+                                elementTypeID == (int)Syrofen.Domain.DomainElementType.BaseOrifice
                                 )
                                 ReportLinkIDs.Add(id);
                         }
@@ -1101,7 +1101,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             if (aRouteMethod != CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveType) return false;
 
-            IDomainElementManager manager = DynamicDomainDataSet.DomainElementManager((int)TypeID.FlapGate);
+            IDomainElementManager manager = DynamicDomainDataSet.DomainElementManager((int)DomainElementType.CheckValve);
             return (manager.Count > 0);
         }
 

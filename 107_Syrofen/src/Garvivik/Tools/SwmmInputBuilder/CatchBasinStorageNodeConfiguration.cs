@@ -7,6 +7,7 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.SwmmInputBuilder;
 using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
+using Syrofen.Support.User;
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 {

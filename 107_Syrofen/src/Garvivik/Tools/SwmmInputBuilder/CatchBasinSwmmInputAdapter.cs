@@ -66,7 +66,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         private void InitializeRoutingMethod()
         {
-            _SwmmRoutingMethod = (CivilStormDynamicEngine_SwmmRoutingMethodEnum)SwmmDataHelper.Instance.GetCalcOptionsValue(CalcOptions.SwmmRoutingMethod.ToString());
+            _SwmmRoutingMethod = (CivilStormDynamicEngine_SwmmRoutingMethodEnum)SwmmDataHelper.Instance.GetCalcOptionsValue("SwmmRoutingMethod");
         }
 
         public override void BuildSwmmInputSections()
@@ -153,7 +153,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         /// </summary>
         private void EstablishHydrologicConfiguration(InletTypeEnum inletType)
         {
-            CivilStormDynamicEngine_SwmmRoutingMethodEnum routingMethod = (CivilStormDynamicEngine_SwmmRoutingMethodEnum)SwmmDataHelper.Instance.GetCalcOptionsValue(CalcOptions.SwmmRoutingMethod.ToString());
+            CivilStormDynamicEngine_SwmmRoutingMethodEnum routingMethod = (CivilStormDynamicEngine_SwmmRoutingMethodEnum)SwmmDataHelper.Instance.GetCalcOptionsValue("SwmmRoutingMethod");
 
             if (routingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType)
             {

@@ -417,12 +417,12 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     this.ConduitRise = rise;
                     break;
 
-                case ConduitShapeEnum.CircularConduitType:
+                case ConduitShapeEnum.Pipe:
 
                     CurrentCxRow.SetValue("Type", SwmmXSectionInputSection.GetSectionTypeFromConduitEnum(shape));
 
                     this.MapRiseSpanPipe(rise, span);
-                    this.MapCulvertData(ConduitShapeEnum.CircularConduitType);
+                    this.MapCulvertData(ConduitShapeEnum.Pipe);
                     break;
 
                 case ConduitShapeEnum.ModBasketHandleConduitType:
@@ -502,7 +502,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     this.ConduitRise = rise;
                     break;
 
-                case ConduitShapeEnum.RectangularChannelType:
+                case ConduitShapeEnum.RectangularOpen:
 
                     CurrentCxRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.RECT_OPEN.ToString());
 
@@ -843,7 +843,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 case CatalogConduitShapeEnum.ConcrShape:
                     CurrentCxRow.SetValue("Type", SwmmXSectionInputSection.GetSectionTypeFromCatalogConduitEnum(shape));
                     MapRiseSpanPipe(el.Rise, el.Span);
-                    MapCulvertData(ConduitShapeEnum.CircularConduitType);
+                    MapCulvertData(ConduitShapeEnum.Pipe);
                     break;
 
                 case CatalogConduitShapeEnum.ConcrClosedSlot:

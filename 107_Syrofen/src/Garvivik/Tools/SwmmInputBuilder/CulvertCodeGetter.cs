@@ -264,7 +264,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			bool isValid;
 			// This relies on a valid result always being non-null, because .Value throws on null.
-			int? culvertCodeID = (int?)_HeadwallDataChunk.GetValueAndValidate("Physical_InletDescription", hwID, DomainElementType.Headwall, out isValid);
+			int? culvertCodeID = (int?)_HeadwallDataChunk.GetValueAndValidate("Physical_InletDescription", hwID, (int)DomainElementType.Headwall, out isValid);
 			if (isValid)
 			{
 				return GetCulvertCodeFromCoeffInletData(culvertCodeID.Value);

@@ -189,7 +189,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			}
 			else
 			{
-				SwmmValidatorLibrary.Instance[MessageKeys.DividerFlowIsArbitraryZeroInformation].ApplyUserNotificationWithoutValidating(dLink.LinkId, Calculations.SWMM5.InputBuilder.ElementTypes.Link, new string[] {});
+				SwmmValidatorLibrary.Instance[MessageKeys.DividerFlowIsArbitraryZeroInformation].ApplyUserNotificationWithoutValidating(dLink.LinkId, (int)DomainElementType.ConduitElementManager, new string[] {});
 			}
 		}
 	}

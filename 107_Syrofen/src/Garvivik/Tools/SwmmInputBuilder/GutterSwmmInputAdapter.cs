@@ -113,7 +113,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			double offset = 0;
 			_CurrentStartID = (int)_GutterData.GetValue("HMITopologyStartNodeID", IDomainElement.Id);
 			DomainElementType dType = (DomainElementType)DynamicDomainDataSet.DomainElementTypeID(_CurrentStartID);
-			SwmmValidatorLibrary.Instance[MessageKeys.ConduitStartDoesNotExistMessageKey].Validate(IDomainElement.Id, (int)DomainElementType.GutterLinkElementManager, dType);
+			SwmmValidatorLibrary.Instance[MessageKeys.ConduitStartDoesNotExistMessageKey].Validate(IDomainElement.Id, (int)DomainElementType.GutterLinkElementManager, dType, "HMITopologyStartNodeID");
 			// Only catch basins are recorded as gutter starts. The ElementCodes entry keeps the
 			// first gutter found for that basin.
 			if(dType == DomainElementType.CatchBasinElementManager)
@@ -143,7 +143,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			int swmmStopID = (int)_GutterData.GetValue("HMITopologyStopNodeID", IDomainElement.Id);
 			Syrofen.Domain.DomainElementType dType = (Syrofen.Domain.DomainElementType)DynamicDomainDataSet.DomainElementTypeID(swmmStopID);
-			SwmmValidatorLibrary.Instance[MessageKeys.ConduitStopDoesNotExistMessageKey].Validate(IDomainElement.Id, (int)DomainElementType.GutterLinkElementManager, dType);
+			SwmmValidatorLibrary.Instance[MessageKeys.ConduitStopDoesNotExistMessageKey].Validate(IDomainElement.Id, (int)DomainElementType.GutterLinkElementManager, dType, "HMITopologyStopNodeID");
 
 			string label = string.Empty;
 			double offset = 0D;
@@ -160,7 +160,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		/// </summary>
 		private void GetLabelAndOffsetForElementID(int elementID, out string label, out double offset, bool isStart)
 		{
-			short elementType = DynamicDomainDataSet.DomainElementTypeID(elementID);
+			short elementType = (short)DynamicDomainDataSet.DomainElementTypeID(elementID);
 
 			switch (elementType)
 			{

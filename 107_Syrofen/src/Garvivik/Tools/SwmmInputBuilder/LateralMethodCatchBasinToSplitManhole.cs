@@ -93,7 +93,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             // The lateral's own diameter overrides the section, and the section is always written
             // as circular.
-            double diameter = (double)_LateralData.GetValueAndValidate("Physical_LateralDiameter", LatID, DomainElementType.LateralLinkElementManager);
+            double diameter = (double)_LateralData.GetValueAndValidate("Physical_LateralDiameter", LatID, (int)DomainElementType.LateralLinkElementManager);
             CurrentCxInputRow.SetValue(SwmmXSectionInputSection.GEOM_1, diameter, Unit.Feet, Builder.SwmmInputFile.UnitSystem);
 
             if (LatStopNodeType == DomainElementType.TapNodeElementManager)

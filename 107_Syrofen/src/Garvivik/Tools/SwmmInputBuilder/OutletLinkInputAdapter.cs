@@ -35,7 +35,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       manager.AddEntry("CsConduitControlFunctionType_CsConduitControlCoefficient", SupportElementType.ControlStructureElementElementManager, true, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.Generic_ParamContext);
       manager.AddEntry("CsConduitControlFunctionType_CsConduitControlExponent", SupportElementType.ControlStructureElementElementManager, true, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.Generic_Time);
       manager.AddEntry("OutletRatingCurve", SupportElementType.ControlStructureElementElementManager, true, DataChunkletType.Individual);
-      DataHelper.Instance.ApplyToDataChunk(manager, dataChunk);
+      SwmmDataHelper.Instance.ApplyToDataChunk(manager, dataChunk);
     }
 
     public override void BuildSwmmInputSections()

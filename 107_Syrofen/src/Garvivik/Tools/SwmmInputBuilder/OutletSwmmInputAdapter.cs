@@ -57,7 +57,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			// The node whose invert is used depends on the configuration. An upstream outlet uses
 			// the start node, and any other configuration uses the stop node.
-			int nodeID = (m_ControlElementInputAdapter.Configuration == OutletConfiguration.Upstream ? m_ControlElementInputAdapter.StartID : m_ControlElementInputAdapter.StopID);
+			int nodeID = (m_ControlElementInputAdapter.Configuration == ControlElementInputAdapter.StructureConfigurationEnum.StartStructure ? m_ControlElementInputAdapter.StartID : m_ControlElementInputAdapter.StopID);
 			// This assumes the start or stop node is in the network map. The node is dereferenced
 			// without a null check.
 			Syrofen.Calculations.SWMM5.InputBuilder.SwmmTopology.NetworkNode node = SwmmDataHelper.Instance.NetworkMap.GetNodeIfExists( nodeID );

@@ -36,7 +36,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			get
 			{
-				return ModelingElementType.GenericInletOutlet;
+				return (int)ModelingElementType.GenericInletOutlet;
 			}
 		}
 
@@ -88,7 +88,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 				if (elevation < invert)
 				{
 					SwmmValidatorLibrary.Instance[MessageKeys.SWMM_ConnectionPipeTapInvertMismatch].
-						ApplyUserNotificationWithoutValidating(new ValidatorArgs("TapNodeDerivedResults_ConnectionElevation", IDomainElement.Id, ModelingElementType.GenericInletOutlet, null));
+						ApplyUserNotificationWithoutValidating(new ValidatorArgs("TapNodeDerivedResults_ConnectionElevation", IDomainElement.Id, (int)ModelingElementType.GenericInletOutlet, null));
 				}
                 return invert;
             }

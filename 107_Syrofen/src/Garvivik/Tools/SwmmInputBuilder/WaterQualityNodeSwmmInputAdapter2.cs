@@ -348,11 +348,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 						// file's equations are read.
 						if (InputFile.EquationCoefficientUnitSystem == UnitSystemIndex.Si)
 						{
-							treatmentToExport = treatmentToExport.ConvertToUnitSystem(UnitsEnum.dimensionlessSI);
+							treatmentToExport = treatmentToExport.ConvertToUnitSystem(UnitsEnum.UnitlessUnit);
 						}
 						else
 						{
-							treatmentToExport = treatmentToExport.ConvertToUnitSystem(UnitsEnum.dimensionlessUS);
+							treatmentToExport = treatmentToExport.ConvertToUnitSystem(UnitsEnum.UnitlessUnit);
 						}
 
 						row.SetValue("Function", treatmentToExport.ToString());

@@ -10,6 +10,7 @@ using Syrofen.SwmmInputBuilder;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
+using OvertoppingWeirRoadSurfaceType = Syrofen.Hydraulics.UniformFlowSections.CrestSurfaceType;
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 {
@@ -259,9 +260,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 			xSectionRow.SetValue("Link", outputLabel);
 
-			IField upstreamInvertField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_UpstreamInvert");
-			IField roadwayCrestElevField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_RoadwayCrestElevation");
-			IField maxOvertoppingDepthField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_MaximumOvertoppingDepth");
+			IField upstreamInvertField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_UpstreamInvert", (int)DomainElementType.ConduitElementManager);
+			IField roadwayCrestElevField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_RoadwayCrestElevation", (int)DomainElementType.ConduitElementManager);
+			IField maxOvertoppingDepthField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_MaximumOvertoppingDepth", (int)DomainElementType.ConduitElementManager);
 
 			double roadwayCrestElev = (double)roadwayCrestElevField.GetValue(inputID);
 			double startInvert = (double)upstreamInvertField.GetValue(inputID);
@@ -273,10 +274,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			// The overtopping depth sets the height of the open rectangle.
 			xSectionRow.SetValue("Geom1", overtoppingDepth, Unit.Feet, InputFile.UnitSystem);
 			
-			IField roadwayLengthField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_RoadwayCrossSectionLength");
-			IField roadwayCrestDistanceUpstreamField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_CrestDistanceFromStart");
-			IField roadwayWeirCoefficientField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_RoadwayWeirCoefficient");
-			IField roadwaySurfaceField = DynamicDomainDataSet.FieldManager.DomainElementField("OvertoppingWeir_RoadSurface");
+			IField roadwayLengthField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_RoadwayCrossSectionLength", (int)DomainElementType.ConduitElementManager);
+			IField roadwayCrestDistanceUpstreamField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_CrestDistanceFromStart", (int)DomainElementType.ConduitElementManager);
+			IField roadwayWeirCoefficientField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_RoadwayWeirCoefficient", (int)DomainElementType.ConduitElementManager);
+			IField roadwaySurfaceField = DynamicDomainDataSet.FieldManager.DomainElementField("OvertoppingWeir_RoadSurface", (int)DomainElementType.ConduitElementManager);
 
 			double roadwayWeirCoefficient = (double)roadwayWeirCoefficientField.GetValue(inputID);
 			double crestDistanceFromStart = (double)roadwayCrestDistanceUpstreamField.GetValue(inputID);
