@@ -63,7 +63,9 @@ namespace Syrofen.Calculations.GVFSolver
 
         // UK inlet
         KerbUK = 100,
-        GratingUK = 101
+        GratingUK = 101,
+        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        RoadCombo2 = 10701, UserDefinedInletCurve = 10702, LookupInlet = 10703, CurbNumeric = 10704, Pipe90 = 10705, OneNodeDynamicSagInlet = 10706, TwoNodeDynamicSagInlet = 10707, TwoNodeFlowSplitter = 10708, DynamicOneNodeDepthRatingCurve = 10709, DynamicOneNodeFlowCapture = 10710
 	}
 	
 	/// <summary>

@@ -438,11 +438,12 @@ namespace Syrofen.Domain
         FacilityElement = 76081,
         // Element kinds the SWMM input builder (107) tests for that no data set here has (pond outfall nodes, conditional
         // nodes, hydrologic connections, cross structures, taps and trench drains, laterals' culverts, junctions and
-        // structures, segmented links, variable speed pump battery pumps, the alternative record); numbered away from the others.
+        // structures, segmented links, variable speed pump battery pumps, the alternative record, 2D closed conduits and
+        // overland flow); numbered away from the others.
         PondOutfallNode = -10701, NodeConditional = -10702, NodeConditionalBoundary = -10703, HydrologicConnection = -10704,
         GarvivikCrossStructureElement = -10705, FDOTTap = -10706, TrenchDrain = -10707, deLatCulvert = -10708,
         deJunction = -10709, deStructure = -10710, SegmentedChannel = -10711, SegmentedConduit = -10712,
-        VspbAssetStormSewerPump = -10713, Alternative = -10714,
+        VspbAssetStormSewerPump = -10713, Alternative = -10714, ClosedConduit_2D = -10715, OverlandFlow = -10716,
         // Element and result kinds the InRoads drainage export (163) names that no data set here has (mesh and free
         // boundary nodes, troughs, outlets, vertical and cross-sectional structures, pump lifts, channel transitions and the
         // GVF structure and system flow result holders); numbered away from the others.

@@ -214,7 +214,9 @@ namespace Syrofen.Domain.LibraryObjects
         Degree45TiltBarType = 3,
         Degree30TiltbarType = 4,
         P50mmBy100mmType = 5,
-        ReticulineType = 6
+        ReticulineType = 6,
+        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        Grated_Area = 10701
     }
 
     public enum GutterShapeType

@@ -3473,6 +3473,7 @@ namespace Syrofen.Support.User
         IrregularGutterNotPairedWithDitch = 107901, TrapeziodalGutterNeedBeDitchOrGrate = 107902, SumpInletOnlyWithConventionalGutter = 107903, TrapezoidalGutterBottomwidthLessGrateWidth = 107904, KerbInletGammaLessThanBeta = 107905, Invalid_Curve_Table = 107906, SqlValidatorValueBelowMin = 107907, SqlValidatorValueMissing = 107908, SqlValidatorValueOutOfOrder = 107909,
         // The SWMM input builder's (107) storage, gutter connection and pollutograph and unit hydrograph checks.
         SurfaceStorageTypeMessageKey = 107910, SurfaceDepthAreaListCountMessageKey = 107911, SurfaceConstantAreaTypeStorageMessageKey = 107912, CatchBasinConnectedToMoreThanOneGutter = 107913, ConduitStartDoesNotExistMessageKey = 107914, ConduitStopDoesNotExistMessageKey = 107915, PollutographElementWithZeroInflowsDefined = 107916, UnitHydrographSetElementStormEventIsNull = 107917,
+        Decreasing_Value = 107918, RainDataNotFound = 107919, RainGroupNoneSelected = 107920,
         // The gravity engine's warning (104) for a diversion link that flows into an AASHTO or user-defined headloss node.
         GVFEngineDiversionLinkFlowsIntoAashtoWarning = 107362,
         // The storm engine's network validation (101): a gravity network drains to more than one outfall or wet well.

@@ -14,6 +14,14 @@ namespace Syrofen.SwmmInputBuilder
     /// </summary>
     public class SanitaryLoadBuilder : LoadBuilderBase
     {
+        // The node fields the sanitary load adapter reads its loads and inflow hydrographs from
+        // (declared nowhere; named as the part's sanitary loads editor and inflow graph field name
+        // them, with the Count fields the other collections carry).
+        public const string LOAD_ARRAY_LABEL = "SanitaryLoadsCollection";
+        public const string LOAD_COUNT_LABEL = "SanitaryLoadsCollectionCount";
+        public const string HYDROGRAPH_ARRAY_LABEL = "SanitaryInflowCollection";
+        public const string HYDROGRAPH_COUNT_LABEL = "SanitaryInflowCollectionCount";
+
         private IField _UnitSanitaryLoadIDField;
         private IField _LoadingUnitNumberField;
         private Dictionary<int, int> _UnitLoadToPattern;
@@ -28,7 +36,7 @@ namespace Syrofen.SwmmInputBuilder
         {
             var dataManager = new SwmmDataHelper.DataManager();
 
-            dataManager.AddEntry("UnitSanitaryLoad_UnitLoad", SwmmDomainElement.SanitaryUnitLoad,
+            dataManager.AddEntry("UnitSanitaryLoad_UnitLoad", SupportElementType.UnitSanitaryLoadElementManager,
                         false, DataChunkletType.Individual);
 
             _UnitLoadsDataChunk = SwmmDataHelper.Instance.GetDataChunk(dataManager);
@@ -36,7 +44,7 @@ namespace Syrofen.SwmmInputBuilder
             var patternDataManager = new SwmmDataHelper.DataManager();
 
             patternDataManager.AddEntry("PatternSetupCollection",
-                SwmmDomainElement.PatternSetupData, false, DataChunkletType.Individual);
+                SupportElementType.PatternSetupElementManager, false, DataChunkletType.Individual);
 
             _PatternSetupDataChunk = SwmmDataHelper.Instance.GetDataChunk(patternDataManager);
         }

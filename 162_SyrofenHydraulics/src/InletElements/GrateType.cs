@@ -32,6 +32,8 @@ namespace Syrofen.Hydraulics.InletElements
 		///<summary>
 		///Rectangle
 		///</summary>
-        RETICULINE
+        RETICULINE,
+        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        Grated_area = 10701
     }
 }

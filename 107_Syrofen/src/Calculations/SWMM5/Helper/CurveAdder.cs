@@ -51,8 +51,10 @@ namespace Syrofen.Calculations.SWMM5.Helper
 			_Curve2Interpolator.SetCurrentCurve(curve2);
 
 			//create a new curve to hold the added up curve.  Must not modify either of the input curves.
-			_SumCurve = new Curve(UnitConversionManager.UnitIndex.STANDARD_SUCCESSIVE_VELOCITY_UNIT_INDEX,
-			                      UnitConversionManager.UnitIndex.STANDARD_LINEAR_UNIT_INDEX);
+			// The sum holds the two curves' values as they are stored (no unit index names the
+			// standard units here), so it is made without storage units.
+			_SumCurve = new Curve(UnitConversionManager.UnitIndex.None,
+			                      UnitConversionManager.UnitIndex.None);
 			// Indices must be reset because the single shared instance keeps them between calls.
 			_Curve1Index = 0;
 			_Curve2Index = 0;

@@ -982,7 +982,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
 
                 var landUseIDField = landUses.Field("LandUsesCollection_CatchmentLandUse");
                 var landUseAreaPercentField = (IUnitizedField)landUses.Field("LandUsesCollection_PercentLandUseArea");
-                landUseAreaPercentField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LandUseFraction_DecimalPercent;
+                landUseAreaPercentField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
                 var coverageSection = (SwmmCoveragesInputSection) InputFile.GetSection("COVERAGES");
 

@@ -278,8 +278,8 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
             int targetObjectTypeID = DynamicDomainDataSet.DomainElementTypeID(underdrainTargetElementID);
             // Underdrains may not discharge to these two element types. Every other type passes
             // this check.
-            if ((targetObjectTypeID == (int)SpecialDomainElementType.ClosedConduit_2D) ||
-                (targetObjectTypeID == (int)SpecialDomainElementType.OverlandFlow))
+            if ((targetObjectTypeID == (int)DomainElementType.ClosedConduit_2D) ||
+                (targetObjectTypeID == (int)DomainElementType.OverlandFlow))
             {
                 return false;
             }
@@ -420,10 +420,10 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                                            "HeadwallNodeDerivedResults") as IResultNonTimeVariantField;
 
                                     int headwallBoundaryType = (int)hwbtField.GetValue(targetObjectID);
-                                    // For a headwall, an ATYPE boundary that leads to an outfall
-                                    // is followed to its boundary element, and a Pond boundary is
+                                    // For a headwall, an exit point boundary that leads to an outfall
+                                    // is followed to its boundary element, and a pond outlet boundary is
                                     // followed to its upstream pond.
-                                    if (headwallBoundaryType == (int)HeadwallResult.BoundaryTypeEnum.ATYPE)
+                                    if (headwallBoundaryType == (int)Syrofen.Garvivik.Tools.SwmmInputBuilder.HeadwallNetworkBoundaryType.ExitPoint)
                                     {
                                         IField boundaryConditionTypeField = DynamicDomainDataSet.FieldManager.DomainElementField("BoundaryConditionType", "BoundaryCondition", "Headwall");
                                         BoundaryConditionTypeEnum headwallDownstreamBoundaryType = (BoundaryConditionTypeEnum)boundaryConditionTypeField.GetValue(targetObjectID);
@@ -433,7 +433,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                                             targetObjectID = (int)boundaryIDField.GetValue(targetObjectID);
                                         }
                                     }
-                                    else if (headwallBoundaryType == (int)HeadwallResult.BoundaryTypeEnum.Pond)
+                                    else if (headwallBoundaryType == (int)Syrofen.Garvivik.Tools.SwmmInputBuilder.HeadwallNetworkBoundaryType.PondOutlet)
                                     {
                                         DomainReferenceField boundaryIDField = new DomainReferenceField(DynamicDomainDataSet.FieldManager.DomainElementField("Physical_UpstreamPondID", "Physical", "Headwall") as IEditField);
                                         targetObjectID = (int)boundaryIDField.GetValue(targetObjectID);
@@ -528,7 +528,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                                        "HeadwallNodeDerivedResults") as IResultNonTimeVariantField;
 
                                 int headwallBoundaryType = (int)hwbtField.GetValue(dcElementID);
-                                if (headwallBoundaryType == (int)HeadwallResult.BoundaryTypeEnum.ATYPE)
+                                if (headwallBoundaryType == (int)Syrofen.Garvivik.Tools.SwmmInputBuilder.HeadwallNetworkBoundaryType.ExitPoint)
                                 {
                                     BoundaryConditionTypeEnum headwallDownstreamBoundaryType = (BoundaryConditionTypeEnum)bndConditionField.GetValue(targetObjectID);
                                     if (headwallDownstreamBoundaryType == BoundaryConditionTypeEnum.Outfall)
@@ -536,7 +536,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                                         targetObjectID = (int)boundaryIDField.GetValue(targetObjectID);
                                     }
                                 }
-                                else if (headwallBoundaryType == (int)HeadwallResult.BoundaryTypeEnum.Pond)
+                                else if (headwallBoundaryType == (int)Syrofen.Garvivik.Tools.SwmmInputBuilder.HeadwallNetworkBoundaryType.PondOutlet)
                                 {
                                     DomainReferenceField physicalBoundaryIDField = new DomainReferenceField(DynamicDomainDataSet.FieldManager.DomainElementField("Physical_UpstreamPondID", "Physical", "Headwall") as IEditField);
                                     targetObjectID = (int)physicalBoundaryIDField.GetValue(targetObjectID);
@@ -635,7 +635,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                                 MessageKeys.SuspiciousResultsRangeValueDescription.ToString(),
                                 "HydrologyValidationSource",
                                 IDomainElement.Id,
-                                ((int)PropertyKeys.SweepDuration).ToString(),
+                                string.Empty,
                                 DynamicDomainDataSet.ScenarioManager.ActiveScenarioID,
                                 TextManager.Current["Hydrologic_TopWidthOverlandFlow"]);
                         }
@@ -648,7 +648,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                             MessageKeys.SuspiciousResultsZeroValueDescription.ToString(),
                             "HydrologyValidationSource",
                             IDomainElement.Id,
-                            ((int)PropertyKeys.SweepDuration).ToString(),
+                            string.Empty,
                             DynamicDomainDataSet.ScenarioManager.ActiveScenarioID,
                             TextManager.Current["Hydrologic_TopWidthOverlandFlow"]);
                         break;
@@ -671,7 +671,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                         MessageKeys.InvalidInputValueUsedForCalculationDescription.ToString(), 
                         "HydrologyValidationSource", 
                         IDomainElement.Id,
-                        ((int)PropertyKeys.SweepDuration).ToString(),
+                        string.Empty,
                         DynamicDomainDataSet.ScenarioManager.ActiveScenarioID,
                         TextManager.Current["Hydrologic_LIDControlNumber"]);
                     Notifications.Add(notification);
@@ -684,7 +684,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                         MessageKeys.InvalidInputValueUsedForCalculationDescription.ToString(), 
                         "HydrologyValidationSource", 
                         IDomainElement.Id,
-                        ((int)PropertyKeys.SweepDuration).ToString(),
+                        string.Empty,
                         DynamicDomainDataSet.ScenarioManager.ActiveScenarioID,
                         TextManager.Current["Hydrologic_LIDControlArea"]);
                     Notifications.Add(notification);
@@ -699,7 +699,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                     MessageKeys.OutOfRangeValueDescription.ToString(), 
                     "HydrologyValidationSource", 
                     IDomainElement.Id,
-                    ((int)PropertyKeys.SweepDuration).ToString(),
+                    string.Empty,
                     DynamicDomainDataSet.ScenarioManager.ActiveScenarioID,
                     TextManager.Current["Hydrologic_PercentImpArea"]);
                 Notifications.Add(notification);

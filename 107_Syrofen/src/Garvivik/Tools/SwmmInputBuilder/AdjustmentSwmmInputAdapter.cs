@@ -57,7 +57,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             // The factor is 1 plus the value read in this unit, so every month gets the same
             // multiplier; a value of 0.1 gives 1.1 and 0 leaves rainfall unchanged.
-            var adjustmentFactor = 1 + Val<double>("ConstantClimateType_ClimateAdjustment", UnitConversionManager.UnitIndex.StormwaterRainIntensityPercent);
+            var adjustmentFactor = 1 + Val<double>("ConstantClimateType_ClimateAdjustment", UnitConversionManager.UnitIndex.UnitlessUnit);
             SetRowData("RAINFALL", _ => adjustmentFactor);
         }
 

@@ -68,8 +68,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             this._CxDataChunk = SwmmDataHelper.Instance.GetDataChunk(closedCxDataManager);
             // The side slopes are tagged with the lateral slope unit, so values read from this
             // chunk come in that unit.
-            _CxDataChunk.SetUnit("TrapizoidalCxType_CxLeftSideSlope", UnitConversionManager.UnitIndex.LateralSlope);
-            _CxDataChunk.SetUnit("TrapizoidalCxType_CxRightSideSlope", UnitConversionManager.UnitIndex.LateralSlope);
+            _CxDataChunk.SetUnit("TrapizoidalCxType_CxLeftSideSlope", UnitConversionManager.UnitIndex.UnitlessUnit);
+            _CxDataChunk.SetUnit("TrapizoidalCxType_CxRightSideSlope", UnitConversionManager.UnitIndex.UnitlessUnit);
 
 
             DataManager openCxDataManager = new DataManager();
@@ -89,8 +89,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             openCxDataManager.AddEntry("Physical_ManningsN", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
 
             this._HwDataChunk = SwmmDataHelper.Instance.GetDataChunk(openCxDataManager);
-            _HwDataChunk.SetUnit("TrapizoidalCxType_CxLeftSideSlope", UnitConversionManager.UnitIndex.LateralSlope);
-            _HwDataChunk.SetUnit("TrapizoidalCxType_CxRightSideSlope", UnitConversionManager.UnitIndex.LateralSlope);
+            _HwDataChunk.SetUnit("TrapizoidalCxType_CxLeftSideSlope", UnitConversionManager.UnitIndex.UnitlessUnit);
+            _HwDataChunk.SetUnit("TrapizoidalCxType_CxRightSideSlope", UnitConversionManager.UnitIndex.UnitlessUnit);
 
             DataManager catalogConduitDataManager = new DataManager();
             // The catalog chunk is keyed by catalog conduit ID. ClassSizeCollection gives the

@@ -70,9 +70,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 				return;
 			}
 			NetworkNode map = SwmmDataHelper.Instance.NetworkMap.GetNodeIfExists(StartID);
-			OMNI.ISwmmValidator val = OMNI.SwmmValidatorLibrary.Instance[Syrofen.Support.User.MessageKeys.SWMMStartConduitControlStructureValidator];
+			OMNI.Validator val = OMNI.SwmmValidatorLibrary.Instance[Syrofen.Support.User.MessageKeys.SWMMStartConduitControlStructureValidator];
 			// The result is not checked here, so validation does not stop the build.
-			OMNI.SwmmValidationResult res = 
+			bool res = 
 				val.Validate(new OMNI.SWMMStartConduitControlStructureValidatorArgs(CurrentID,ElementType,map,RouteMethod));
 		
 			m_StructureEnum = (CsControlStructureEnum)m_StructureTypeField.GetValue(StructureID);

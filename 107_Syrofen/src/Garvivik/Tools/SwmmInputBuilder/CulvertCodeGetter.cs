@@ -255,7 +255,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		private void ApplyCulvertCodeConduitShapeMismatchMethod(int conduitID, SwmmCulvertCodeMap.SwmmCulvertCodeBarrelShape culvertCodeShape, SwmmCulvertCodeMap.SwmmCulvertCodeBarrelShape conduitShape)
 		{
 			// This only notifies the user; it does not stop the build or change the conduit.
-			SwmmValidatorLibrary.Instance[MessageKeys.Validation_GarvivikValidate_CulvertShape_Conflict].ApplyUserNotificationWithoutValidating(conduitID, SwmmValidator.PropertySet.Link, GetCulvertShapeStringForCulvertShape(culvertCodeShape), GetCulvertShapeStringForCulvertShape(conduitShape));		
+			SwmmValidatorLibrary.Instance[MessageKeys.Validation_GarvivikValidate_CulvertShape_Conflict].ApplyUserNotificationWithoutValidating(conduitID, (int)DomainElementType.ConduitElementManager, GetCulvertShapeStringForCulvertShape(culvertCodeShape), GetCulvertShapeStringForCulvertShape(conduitShape));		
 		}
 
 		#region headwall parsing / validation

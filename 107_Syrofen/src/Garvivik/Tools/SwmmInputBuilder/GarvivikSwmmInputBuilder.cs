@@ -2412,6 +2412,11 @@ using Syrofen.SwmmInputBuilder;
         /// <summary>
         /// The file sits in the user's temp folder under a fixed name, so builds share it.
         /// </summary>
+        // The message keys the wet-weather inflow adapter reports a storm event group's missing rain data
+        // and an unselected group under (declared nowhere; written from that caller).
+        public const int RAIN_DATA_NOT_FOUND = (int)MessageKeys.RainDataNotFound;
+        public const int RAIN_GROUP_NONE_SELECTED = (int)MessageKeys.RainGroupNoneSelected;
+
         public const string USClimateFileName = "TempUSClimateFile.$$.tmp.clim";
 
         public static void PurgeTempClimateFile()

@@ -5,6 +5,7 @@ using Syrofen.Support.Units;
 using System;
 using Syrofen.Domain.StormSewer;
 using Syrofen.SwmmInputBuilder;
+using Syrofen.Calculations.SWMM5.InputBuilder.SwmmTopology;
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 {

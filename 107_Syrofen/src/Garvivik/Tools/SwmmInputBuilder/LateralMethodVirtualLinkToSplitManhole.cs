@@ -80,7 +80,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             {
                 // A headwall with a Tailwater boundary counts as storage, while one with
                 // TailwaterConstant counts as an outfall below.
-                return HeadwallNetworkBoundaryType.Tailwater == GetHeadwallBoundaryType(nodeID);
+                return HeadwallNetworkBoundaryType.Tailwater == (HeadwallNetworkBoundaryType)GetHeadwallBoundaryType(nodeID);
             }
 
             return false;
@@ -97,7 +97,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             if (nodeType == DomainElementType.Headwall)
             {
-                return HeadwallNetworkBoundaryType.TailwaterConstant == GetHeadwallBoundaryType(nodeID);
+                return HeadwallNetworkBoundaryType.TailwaterConstant == (HeadwallNetworkBoundaryType)GetHeadwallBoundaryType(nodeID);
             }
 
             return false;

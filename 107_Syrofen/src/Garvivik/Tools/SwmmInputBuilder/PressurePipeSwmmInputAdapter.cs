@@ -210,9 +210,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             m_DarcyWeisbachField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_DarcyWeisbachE", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressurePipeElementManager);
             // The Darcy-Weisbach working unit depends on the file unit system, so the value read
             // later is already in the unit the file expects.
-            UnitConversionManager.UnitIndex index = UnitConversionManager.UnitIndex.Rate;
+            UnitConversionManager.UnitIndex index = UnitConversionManager.UnitIndex.UnitlessUnit;
             if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si)
-                index = UnitConversionManager.UnitIndex.SewerModelAutoDimensionHw;
+                index = UnitConversionManager.UnitIndex.UnitlessUnit;
 
             ((IUnitizedField)m_DarcyWeisbachField).WorkingUnitIndex = index;
 

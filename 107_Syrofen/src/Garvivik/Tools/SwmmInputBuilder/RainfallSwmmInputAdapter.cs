@@ -162,7 +162,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         //not have the same working directory as when a single file is run.
         if (InputFile.IsComputeFile || InputFile.SwmmFileType == SwmmInputFile.SwmmFileTypeEnum.HydrologyFile)
         {
-            string directory = (string)((DynamicDomainDataSet.DomainDataSetType().DataSource).GetConnectionProperty(ConnectionProperty.FileName));
+            string directory = (string)((Syrofen.Domain.ModelingObjects.DataSourceBase)DynamicDomainDataSet.DomainDataSetType().DataSource).GetConnectionProperty(ConnectionProperty.FileName);
             directory = System.IO.Path.GetDirectoryName(directory);
 
             string newFileName = System.IO.Path.Combine(directory, System.IO.Path.GetFileName(rainFile));
@@ -257,11 +257,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     private void WriteOutTimeSeries(int stormIndex, StormEventGroupTypeEnum groupType, string stormLabel)
     {
         IField startTimeField = _CurrentStormEventGroupCollection.Field("StormEvent_StartTime");
-        ((IUnitizedField) startTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Feet_010;
+        ((IUnitizedField) startTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
         IField endTimeField = _CurrentStormEventGroupCollection.Field("StormEvent_EndTime");
         ((IUnitizedField) endTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
         IField incrementField = _CurrentStormEventGroupCollection.Field("StormEvent_Increment");
-        ((IUnitizedField) incrementField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Feet_010;
+        ((IUnitizedField) incrementField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
         IField snowCatchFactorField = _CurrentStormEventGroupCollection.Field("StormEventsCollection_SnowCatchFactor");
 
         IField depthTypeField = _CurrentStormEventGroupCollection.Field("StormEventDepthType");
@@ -327,7 +327,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         IUnitizedField incrementField = _CurrentStormEventGroupCollection.Field(incrementFieldLabel) as IUnitizedField;
         // This working unit matches the one WriteOutTimeSeries sets on the same field, so the
         // interval on the gage row and the series times are read the same way.
-        incrementField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Feet_010;
+        incrementField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
         double incrementValue = incrementField.GetDoubleValue(index);
 
         // Pass in the time interval number and obtain a SWMM time interval string

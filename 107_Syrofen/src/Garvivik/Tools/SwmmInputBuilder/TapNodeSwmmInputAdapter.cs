@@ -101,7 +101,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         protected void SetCoordinatesForNode()
         {
             IField coordinateField = DynamicDomainDataSet.FieldManager.DomainElementField("HMIGeometry",
-                    DomainElementDataRetrievalIntentFlag.DisplayOrForm, IDomainElement.DomainElementTypeID);
+                    IDomainElement.DomainElementTypeID);
             // The cast throws if the geometry is not a point; a null value causes a failure when X
             // is read.
             GeometryPoint location = (GeometryPoint)coordinateField.GetValue(IDomainElement.Id);

@@ -59,7 +59,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             int elementType = DynamicDomainDataSet.DomainElementTypeID(IDomainElement.Id);
             // Stage-storage units skip both the INFLOWS and the TREATMENT rows. The base sections
             // are still built for them.
-            if ( elementType != GarvivikElementTypes.StageStorageUnit)
+            if ( elementType != (int)DomainElementType.PondElementManager)
             {
                 MapPollutants();
                 MapTreatments();
@@ -203,8 +203,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			// These are support and modeling element fields, looked up by pollutograph or
 			// pollutant id rather than by node id.
 			m_PollutantIDField = DynamicDomainDataSet.FieldManager.SupportElementField("Pollutograph_PollutantID", (int)SupportElementType.PollutographElementManager);
-			m_PollutographLabelField = DynamicDomainDataSet.FieldManager.ModelingElementField("Label", GarvivikModelingElementType.Flow, SupportElementType.PollutographElementManager);
-			m_PollutantLabelField = DynamicDomainDataSet.FieldManager.ModelingElementField("Label", GarvivikModelingElementType.Flow, SupportElementType.PollutantElementManager);
+			m_PollutographLabelField = DynamicDomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, (int)SupportElementType.PollutographElementManager);
+			m_PollutantLabelField = DynamicDomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, (int)SupportElementType.PollutantElementManager);
 			m_ConstituentLoadTypeField = DynamicDomainDataSet.FieldManager.SupportElementField("ConstituentInflowType", (int)SupportElementType.PollutographElementManager);
 			m_ConversionFactorField = DynamicDomainDataSet.FieldManager.SupportElementField("MassType_MassUnitsConversionFactor", (int)SupportElementType.PollutographElementManager);
 		}

@@ -108,7 +108,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
             {
                 default:
                     return _AdaptQDepthSwmmInletSolverStrategy;
-                case InletType.RoadCombo1:
+                case InletType.Comb:
                 case InletType.RoadCombo2:
                     return _AdaptQSpreadSwmmInletSolverStrategy;
             }
@@ -117,12 +117,12 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
          // listed or not, solves by spread.
          switch (inletType)
          {
-            case InletType.CurbOpening:
-            case InletType.SlottedDrain:    
+            case InletType.Curb:
+            case InletType.Slot:    
                 return _AdaptQCQSwmmInletSolverStrategy;
-            case InletType.GrateInlet:
+            case InletType.Grate:
                 return _AdaptQSpreadSwmmInletSolverStrategy;
-            case InletType.RoadCombo1:
+            case InletType.Comb:
                 return _AdaptQSpreadSwmmInletSolverStrategy;
             case InletType.RoadCombo2:
                 return _AdaptQSpreadSwmmInletSolverStrategy;
@@ -155,7 +155,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
          {
             // Each element must be a Pair holding boxed doubles; any other type throws
             // InvalidCastException.
-            Support.Support.Pair curPair = (Support.Support.Pair)ar[i];
+            Syrofen.Support.Support.Pair curPair = (Syrofen.Support.Support.Pair)ar[i];
             double curDepth = (double)curPair.First;
             double curFlow = (double)curPair.Second;
             // maxDepth is tracked but never returned or stored.
@@ -283,7 +283,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
                Syrofen.Domain.ICollectionFieldListManager curveData = (Syrofen.Domain.ICollectionFieldListManager)_CatalogInletData.GetValue("InletInflowCaptureCurve", catalogID.Value);
                // Flow-to-inlet values are checked for missing and below-minimum, captured flow
                // only for missing, and the rows for order.
-               Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmValidatorLibrary.Instance[MessageKeys.CurveValidator].Validate(new Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.CurveValidator.CurveValidatorArgs("InletInflowCaptureCurve", catalogID.Value, (int)Syrofen.Domain.SupportElementType.InletElementManager, curveData, "InletInflowCaptureCurve_FlowToInlet", new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueBelowMin, Syrofen.Support.User.MessageKeys.SqlValidatorValueMissing }, "InletInflowCaptureCurve_FlowCaptured", new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueMissing }, new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueOutOfOrder }));
+               Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmValidatorLibrary.Instance[MessageKeys.CurveValidator].Validate(new Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.CurveValidator.CurveValidatorArgs("InletInflowCaptureCurve", catalogID.Value, (int)Syrofen.Domain.SupportElementType.InletElementManager, curveData, "InletInflowCaptureCurve_FlowToInlet", new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueBelowMin, Syrofen.Support.User.MessageKeys.SqlValidatorValueMissing }, "InletInflowCaptureCurve_FlowCaptured", new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueMissing }, new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueOutOfOrder }, 1));
                ReadCurveData(curveData, "InletInflowCaptureCurve_FlowToInlet", "InletInflowCaptureCurve_FlowCaptured");
             }
          }
@@ -297,7 +297,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
             if (ipCount > 0)
             {
      			Syrofen.Domain.ICollectionFieldListManager curveData = (Syrofen.Domain.ICollectionFieldListManager)_InletData.GetValue("HydologicRatingCurveListItem", catchBasinID);
-               Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmValidatorLibrary.Instance[MessageKeys.CurveValidator].Validate(new Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.CurveValidator.CurveValidatorArgs("HydologicRatingCurveListItem", catchBasinID, (int)Syrofen.Domain.DomainElementType.CatchBasinElementManager, curveData, "HydologicRatingCurveListItem_TotalInletInflow", new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueBelowMin, Syrofen.Support.User.MessageKeys.SqlValidatorValueMissing }, "HydologicRatingCurveListItem_InletCapture", new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueMissing }, new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueOutOfOrder }));
+               Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmValidatorLibrary.Instance[MessageKeys.CurveValidator].Validate(new Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.CurveValidator.CurveValidatorArgs("HydologicRatingCurveListItem", catchBasinID, (int)Syrofen.Domain.DomainElementType.CatchBasinElementManager, curveData, "HydologicRatingCurveListItem_TotalInletInflow", new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueBelowMin, Syrofen.Support.User.MessageKeys.SqlValidatorValueMissing }, "HydologicRatingCurveListItem_InletCapture", new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueMissing }, new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueOutOfOrder }, 1));
                ReadCurveData(curveData, "HydologicRatingCurveListItem_TotalInletInflow", "HydologicRatingCurveListItem_InletCapture");
             }
          }

@@ -376,25 +376,25 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 			switch ((GrateTypeType)gratingValue)
 			{
 				case GrateTypeType.P30mmType:
-					_Inlet.grateType = GrateType.Bicycle_Safe;
+					_Inlet.grateType = GrateType.P30_MM;
 					break;
 				case GrateTypeType.CurvedVeinType:
-					_Inlet.grateType = GrateType.Curved_vane;
+					_Inlet.grateType = GrateType.CURVED_VANE;
 					break;
-				case GrateTypeEnum.Grated_Area:
+				case GrateTypeType.Grated_Area:
 					_Inlet.grateType = GrateType.Grated_area;
 					break;
 				case GrateTypeType.P50mmType:
-					_Inlet.grateType = GrateType.Long_bar_parallel;
+					_Inlet.grateType = GrateType.P50_MM;
 					break;
 				case GrateTypeType.P50mmBy100mmType:
-					_Inlet.grateType = GrateType.Long_bar_perpendicular;
+					_Inlet.grateType = GrateType.P50_MM_X_100_MM;
 					break;
 				case GrateTypeType.Degree45TiltBarType:
-					_Inlet.grateType = GrateType.Long_bar_45_deg;
+					_Inlet.grateType = GrateType.FORTYFIVE_DEGREE_TILT_BAR;
 					break;
 				case GrateTypeType.ReticulineType:
-					_Inlet.grateType = GrateType.Reticuline;
+					_Inlet.grateType = GrateType.RETICULINE;
 					break;
 			}
 		}
@@ -410,7 +410,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 				ICollectionFieldListManager dcfCurve = (ICollectionFieldListManager)_CatalogInletData.GetValue("DepthCapturedFlowCurve", _CatalogInletID);
 				// The validation result is not merged into validity here; the points are read
 				// whatever it returns.
-				SwmmValidatorLibrary.Instance[MessageKeys.Invalid_Curve_Table].Validate(new CurveValidator.CurveValidatorArgs("DepthCapturedFlowCurve", _CatalogInletID, (int)SupportElementType.InletElementManager, dcfCurve, "DepthCapturedFlowCurve_Depth", new MessageKeys[] { MessageKeys.InteriorValue.Decreasing_Value, MessageKeys.InteriorValue.Integer_Minimum_Exclusive }, "DepthCapturedFlowCurve_CapturedFlow", new MessageKeys[] { MessageKeys.InteriorValue.Integer_Minimum_Exclusive }, 1.0));
+				SwmmValidatorLibrary.Instance[MessageKeys.Invalid_Curve_Table].Validate(new CurveValidator.CurveValidatorArgs("DepthCapturedFlowCurve", _CatalogInletID, (int)SupportElementType.InletElementManager, dcfCurve, "DepthCapturedFlowCurve_Depth", new MessageKeys[] { MessageKeys.Decreasing_Value, MessageKeys.Integer_Minimum_Exclusive }, "DepthCapturedFlowCurve_CapturedFlow", new MessageKeys[] { MessageKeys.Integer_Minimum_Exclusive }, 1));
 
 				IField depthField = dcfCurve.Field("DepthCapturedFlowCurve_Depth");
 				IField capturedFlowField = dcfCurve.Field("DepthCapturedFlowCurve_CapturedFlow");
