@@ -218,7 +218,9 @@ namespace Syrofen.Domain.LibraryObjects
         Degree45TiltBarType = 3,
         Degree30TiltbarType = 4,
         P50mmBy100mmType = 5,
-        ReticulineType = 6
+        ReticulineType = 6,
+        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        Grated_Area = 10701
     }
 
     public enum GutterShapeType
@@ -285,7 +287,9 @@ namespace Syrofen.Domain.LibraryObjects
         // The drain trench the storm-sewer LID editor (202) shows and the green roof with a drainage mat its
         // library editor shows; numbered away from the end.
         lidcDrainTrench = 20201,
-        GreenRoofWithDrainMat = 20202
+        GreenRoofWithDrainMat = 20202,
+        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        Undefined = 10701
     }
 
     public enum MinorLossType

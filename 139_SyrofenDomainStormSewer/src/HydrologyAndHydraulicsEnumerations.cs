@@ -363,7 +363,9 @@ namespace Syrofen.Domain.StormSewer
 		Hydro35Data = 83,
 		// Groups whose storms come from a storm database or from a frequency analysis, whose duration
 		// the scenario's storm event duration field (202) takes from a delegate.
-		StormFromDatabase = 84, StormFromFrequency = 85
+		StormFromDatabase = 84, StormFromFrequency = 85,
+		// Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+		ObservedEvents = 10701, IDFCurve = 10702, IdfCurve2 = 10703, ExternalSourceType = 10704, ForecastedRainfallSeries = 10705, SynthesizedRainfallSeries = 10706, SyntheticDesignStorm = 10707
 	}
 
 	public enum StormEventDepthTypeEnum

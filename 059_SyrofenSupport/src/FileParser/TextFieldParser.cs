@@ -16,6 +16,14 @@ namespace Syrofen.Support.FileParser
     public delegate void RecordFailedHandler(ref int CurrentLineNumber, string LineText, string ErrorMessage, ref bool Continue);
 
     /// <summary>
+    /// How the lines of a file hold their fields; the parser reads delimited lines.
+    /// </summary>
+    public enum FileFormat
+    {
+        Delimited
+    }
+
+    /// <summary>
     /// One column of a delimited text file: its name, the type its text converts to and the value
     /// read from the current line.
     /// </summary>
@@ -39,15 +47,6 @@ namespace Syrofen.Support.FileParser
     /// </summary>
     public class TextFieldCollection : List<TextField>
     {
-    }
-
-    /// <summary>
-    /// The layout of the columns of a text file: delimited by the parser's delimiter (202's Australian
-    /// rainfall import).
-    /// </summary>
-    public enum FileFormat
-    {
-        Delimited
     }
 
     /// <summary>
@@ -79,18 +78,23 @@ namespace Syrofen.Support.FileParser
         public FileFormat FileFormat { get; set; }
 
         /// <summary>
-        /// Reads the file as ParseFile does into a table with one column per text field (named by
-        /// it and typed by its type code) and one row per record found; failed lines add no row.
+        /// The name ParseToDataTable gives its table.
+        /// </summary>
+        public string TableName { get; set; }
+
+        /// <summary>
+        /// Parses the file into a table with one column per text field (named and typed as the
+        /// field) and one row per line read; lines that fail go to RecordFailed and add no row.
         /// </summary>
         public DataTable ParseToDataTable()
         {
-            DataTable table = new DataTable();
+            DataTable table = new DataTable(TableName);
             foreach (TextField field in TextFields)
             {
                 table.Columns.Add(field.Name, Type.GetType("System." + field.TypeCode));
             }
 
-            RecordFoundHandler addRow = delegate (ref int lineNumber, TextFieldCollection fields)
+            RecordFoundHandler addRow = delegate(ref int CurrentLineNumber, TextFieldCollection fields)
             {
                 DataRow row = table.NewRow();
                 for (int i = 0; i < fields.Count; i++)

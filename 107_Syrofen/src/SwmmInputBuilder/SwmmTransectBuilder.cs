@@ -199,10 +199,10 @@ namespace Syrofen.SwmmInputBuilder
         {
             switch (domType)
             {
-                case DomainElementType.CxChannel:
+                case DomainElementType.CrossSectionNodeElementManager:
                     _ActiveDataChunk = CxDataChunk;
                     break;
-                case DomainElementType.HwCxChannel:
+                case DomainElementType.Headwall:
                     _ActiveDataChunk = HwCxDataChunk;
                     break;
                 case DomainElementType.ConduitElementManager:
@@ -226,7 +226,7 @@ namespace Syrofen.SwmmInputBuilder
 
             switch (_RoughnessType)
             {
-                case RoughnessTypeEnum.BankAndChannel:
+                case RoughnessTypeEnum.BankChannel_RoughnessType:
 
                     _LeftMannings = (double)GetIrregularChannelValue(IrregularChannelFields.LeftMannings);
                     _RightMannings = (double)GetIrregularChannelValue(IrregularChannelFields.RightMannings);
@@ -238,13 +238,13 @@ namespace Syrofen.SwmmInputBuilder
                     _RightBankStation = dataRightBankStation;
 
                     break;
-                case RoughnessTypeEnum.Constant:
+                case RoughnessTypeEnum.Single_RoughnessType:
 
                     _ChannelMannings = (double)GetIrregularChannelValue(IrregularChannelFields.Mannings);
                     _LeftMannings = _ChannelMannings;
                     _RightMannings = _ChannelMannings;
                     break;
-                case RoughnessTypeEnum.HorizontalRoughness:
+                case RoughnessTypeEnum.HorizontalSegment_RoughnessType:
                     // Passes the stored bank stations only to test whether any were defined; the
                     // split itself uses the fields set by BuildStationData.
                     this.SetRoughnessDataFromHorizontalRoughnesses(dataLeftBankStation, dataRightBankStation);
@@ -454,7 +454,7 @@ namespace Syrofen.SwmmInputBuilder
             {
                 if (_CxDataChunk == null)
                 {
-                    _CxDataChunk = InitializeDomainElementDataChunk(DomainElementType.CxChannel);
+                    _CxDataChunk = InitializeDomainElementDataChunk(DomainElementType.CrossSectionNodeElementManager);
                 }
                 return _CxDataChunk;
             }
@@ -466,7 +466,7 @@ namespace Syrofen.SwmmInputBuilder
             {
                 if (_HwCxDataChunk == null)
                 {
-                    _HwCxDataChunk = InitializeDomainElementDataChunk(DomainElementType.HwCxChannel);
+                    _HwCxDataChunk = InitializeDomainElementDataChunk(DomainElementType.Headwall);
                 }
                 return _HwCxDataChunk;
             }
@@ -587,17 +587,17 @@ namespace Syrofen.SwmmInputBuilder
         private SwmmDataHelper.DataChunk InitializeSupportElementDataChunk()
         {
             SwmmDataHelper.DataManager dataManager = new SwmmDataHelper.DataManager();
-            dataManager.AddEntry("CatalogConduitRoughnessType", SupportElementType.Conduit, false, DataChunkletType.Bulk);
-            dataManager.AddEntry("ConstantRoughnessType_ManningsN", SupportElementType.Conduit, false, DataChunkletType.Bulk);
-            dataManager.AddEntry("RoughnessFlowCurve", SupportElementType.Conduit, false, DataChunkletType.Individual); //data maintained in the ICollectionFieldListManager
-            dataManager.AddEntry("RoughnessDepthCurve", SupportElementType.Conduit, false, DataChunkletType.Individual); //data maintained in the ICollectionFieldListManager
-            dataManager.AddEntry("BankChannelType_LeftManningsN", SupportElementType.Conduit, false, DataChunkletType.Individual);
-            dataManager.AddEntry("BankChannelType_RightManningsN", SupportElementType.Conduit, false, DataChunkletType.Individual);
-            dataManager.AddEntry("BankChannelType_ChannelManningsN", SupportElementType.Conduit, false, DataChunkletType.Individual);
-            dataManager.AddEntry("IrregularChannelCollection", SupportElementType.Conduit, false, DataChunkletType.Individual);
-            dataManager.AddEntry("IrregularChannelCollectionCount", SupportElementType.Conduit, false, DataChunkletType.Individual);
-            dataManager.AddEntry("IrregularChannelType_LeftBankStation", SupportElementType.Conduit, false, DataChunkletType.Individual);
-            dataManager.AddEntry("IrregularChannelType_RightBankStation", SupportElementType.Conduit, false, DataChunkletType.Individual);
+            dataManager.AddEntry("CatalogConduitRoughnessType", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("ConstantRoughnessType_ManningsN", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("RoughnessFlowCurve", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual); //data maintained in the ICollectionFieldListManager
+            dataManager.AddEntry("RoughnessDepthCurve", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual); //data maintained in the ICollectionFieldListManager
+            dataManager.AddEntry("BankChannelType_LeftManningsN", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual);
+            dataManager.AddEntry("BankChannelType_RightManningsN", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual);
+            dataManager.AddEntry("BankChannelType_ChannelManningsN", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual);
+            dataManager.AddEntry("IrregularChannelCollection", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual);
+            dataManager.AddEntry("IrregularChannelCollectionCount", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual);
+            dataManager.AddEntry("IrregularChannelType_LeftBankStation", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual);
+            dataManager.AddEntry("IrregularChannelType_RightBankStation", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual);
             return SwmmDataHelper.Instance.GetDataChunk(dataManager);
         }
 

@@ -25,6 +25,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
     using Syrofen.SwmmInputBuilder;
     using Syrofen.Calculations.HHSolver;
     using Syrofen.Calculations.SWMM5;
+    using Syrofen.Domain.LibraryObjects;
 
     /// <summary>
     /// Turns one low-impact-development unit at a time into a LID_USAGE row. Per-unit results are
@@ -83,17 +84,17 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
         private void InitializeFields()
         {
             var dataManager = new SwmmDataHelper.DataManager();
-            dataManager.AddEntry("RunoffMethodType", (DomainElementType)HydrologicElementType.Catchment, (AlternativeType)FieldAlternativeType.Runoff, false, DataChunkletType.Individual);
-            dataManager.AddEntry("Hydrologic_LIDControlID", (DomainElementType)HydrologicElementType.LIDObject, (AlternativeType)FieldAlternativeType.Runoff, false, DataChunkletType.Bulk, MessageKeys.LIDControlID);
-            dataManager.AddEntry("Hydrologic_LIDControlArea", (DomainElementType)HydrologicElementType.LIDObject, (AlternativeType)FieldAlternativeType.Runoff, false, DataChunkletType.Bulk, MessageKeys.LIDControlArea);
-            dataManager.AddEntry("Hydrologic_TopWidthOverlandFlow", (DomainElementType)HydrologicElementType.LIDObject, (AlternativeType)FieldAlternativeType.Runoff, false, DataChunkletType.Bulk, MessageKeys.InvalidInputValueUsedForCalculationDescription);
-            dataManager.AddEntry("Hydrologic_PercentInitiallySaturated", (DomainElementType)HydrologicElementType.LIDObject, (AlternativeType)FieldAlternativeType.Runoff, false, DataChunkletType.Bulk, MessageKeys.OutOfRangeValueDescription);
-            dataManager.AddEntry("Hydrologic_PercentImpArea", (DomainElementType)HydrologicElementType.LIDObject, (AlternativeType)FieldAlternativeType.Runoff, false, DataChunkletType.Bulk, MessageKeys.OutOfRangeValueDescription);
-            dataManager.AddEntry("Hydrologic_SendOutflowToPervious", (DomainElementType)HydrologicElementType.LIDObject, (AlternativeType)FieldAlternativeType.Runoff, false, DataChunkletType.Bulk);
-            dataManager.AddEntry("Hydrologic_LIDControlNumber", (DomainElementType)HydrologicElementType.LIDObject, (AlternativeType)FieldAlternativeType.Runoff, false, DataChunkletType.Bulk, MessageKeys.InvalidInputValueUsedForCalculationDescription);
-            dataManager.AddEntry("Hydrologic_OccupiesFullSubcatchment", (DomainElementType)HydrologicElementType.LIDObject, (AlternativeType)FieldAlternativeType.Runoff, false, DataChunkletType.Bulk);
-            dataManager.AddEntry("OutputOptionsType", (DomainElementType)HydrologicElementType.LIDObject, (AlternativeType)HydrologicAlternativeType.Standard, false, DataChunkletType.Bulk);
-            dataManager.AddEntry("Hydrologic_LIDUnderdrainOutflowElementID", (DomainElementType)HydrologicElementType.LIDObject, (AlternativeType)FieldAlternativeType.Runoff, false, DataChunkletType.Bulk, MessageKeys.UnderdrainInvalidObjectType);
+            dataManager.AddEntry("RunoffMethodType", (DomainElementType)DomainElementType.CatchmentElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Individual);
+            dataManager.AddEntry("Hydrologic_LIDControlID", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.LIDControlID);
+            dataManager.AddEntry("Hydrologic_LIDControlArea", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.LIDControlArea);
+            dataManager.AddEntry("Hydrologic_TopWidthOverlandFlow", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.InvalidInputValueUsedForCalculationDescription);
+            dataManager.AddEntry("Hydrologic_PercentInitiallySaturated", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.OutOfRangeValueDescription);
+            dataManager.AddEntry("Hydrologic_PercentImpArea", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.OutOfRangeValueDescription);
+            dataManager.AddEntry("Hydrologic_SendOutflowToPervious", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Hydrologic_LIDControlNumber", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.InvalidInputValueUsedForCalculationDescription);
+            dataManager.AddEntry("Hydrologic_OccupiesFullSubcatchment", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("OutputOptionsType", (DomainElementType)DomainElementType.LIDElementManager, AlternativeType.OutputAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("Hydrologic_LIDUnderdrainOutflowElementID", (DomainElementType)DomainElementType.LIDElementManager, (AlternativeType)AlternativeType.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.UnderdrainInvalidObjectType);
 
             // The chunk is loaded in bulk for all LID objects, so each GetValue call later is a
             // lookup by element ID.
@@ -102,7 +103,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
             dataManager = new SwmmDataHelper.DataManager();
             // Control types are read from the LID control support elements, not from the LID
             // objects.
-            dataManager.AddEntry("LIDControlType", (SupportElementType)SupportElementTypes.LIDControl, true, DataChunkletType.Bulk);
+            dataManager.AddEntry("LIDControlType", SupportElementType.LIDControl, true, DataChunkletType.Bulk);
 
             _LIDControlDataChunk = SwmmDataHelper.Instance.GetDataChunk(dataManager);
         }
@@ -111,11 +112,11 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
         {
             HmIDCollection activeLids = new HmIDCollection();
 
-            var domainManager = DynamicDomainDataSet.DomainElementManager((int) HydrologicElementType.LIDObject);
+            var domainManager = DynamicDomainDataSet.DomainElementManager((int) DomainElementType.LIDElementManager);
 
             var activeField = domainManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             FilterContextCollection filterContexts = new FilterContextCollection();
-            filterContexts.Add(activeField, ComparisonOperator.IsEqual, true);
+            filterContexts.Add(activeField, ComparisonOperator.EqualTo, true);
 
             try
             {
@@ -239,7 +240,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
             OutputOptionsTypeEnum outputType = (OutputOptionsTypeEnum)_LIDDataChunk.GetValue("OutputOptionsType", IDomainElement.Id);
             // A report file is requested only for the summary-and-time-series option. For any
             // other option the ReportFile column is left unset.
-            if (outputType == OutputOptionsTypeEnum.FileSummaryAndTimeSeries)
+            if (outputType == OutputOptionsTypeEnum.ResultsType)
             {
                 string filename = OutputFileLibrary.GetProjectFileName(IDomainElement.Manager.DomainDataSet);
                 string directory = Path.GetDirectoryName(filename);
@@ -267,7 +268,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                 return false;
             }
 
-            var lidDomainManager = DynamicDomainDataSet.DomainElementManager((int)HydrologicElementType.LIDObject);
+            var lidDomainManager = DynamicDomainDataSet.DomainElementManager((int)DomainElementType.LIDElementManager);
             var activeField = lidDomainManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             return (bool)activeField.GetValue(lidDomainElementID);
         }
@@ -277,8 +278,8 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
             int targetObjectTypeID = DynamicDomainDataSet.DomainElementTypeID(underdrainTargetElementID);
             // Underdrains may not discharge to these two element types. Every other type passes
             // this check.
-            if ((targetObjectTypeID == (int)SpecialDomainElementType.ClosedConduit_2D) ||
-                (targetObjectTypeID == (int)SpecialDomainElementType.OverlandFlow))
+            if ((targetObjectTypeID == (int)DomainElementType.ClosedConduit_2D) ||
+                (targetObjectTypeID == (int)DomainElementType.OverlandFlow))
             {
                 return false;
             }
@@ -344,7 +345,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                         // The parent is read only if it is an int. Any other value leaves it at 0,
                         // which skips both branches below and leaves DrainTo set to the plain
                         // target label.
-                        IField hydCatchmentField = DynamicDomainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", (int)HydrologicElementType.LIDObject);
+                        IField hydCatchmentField = DynamicDomainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", (int)DomainElementType.LIDElementManager);
                         object hydCatchmentObj = hydCatchmentField.GetValue(CurrentID);
                         if (hydCatchmentObj != null && hydCatchmentObj is int)
                         {
@@ -359,7 +360,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                     if (lidObjectElementType == DomainElementType.CatchmentElementManager && _ParentCatchmentID > 0)
                     {
                         _RunoffMethod = (RunoffMethodTypeEnum)_LIDDataChunk.GetValue("RunoffMethodType", _UnderDrainTargetID);
-                        if (_RunoffMethod == RunoffMethodTypeEnum.SWMM)
+                        if (_RunoffMethod == RunoffMethodTypeEnum.SWMM_EPA)
                         {
                             drainTo = GetElementLabel(lidUnderdrainTargetID.Value, null);
 
@@ -408,7 +409,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                             RunoffMethodTypeEnum parentCatchmentRunoffMethod = (RunoffMethodTypeEnum)_LIDDataChunk.GetValue("RunoffMethodType", _ParentCatchmentID);
                             // Only NRCS and SWMM parent catchments are redirected. For other
                             // methods, DrainTo stays the plain target label.
-                            if (parentCatchmentRunoffMethod == RunoffMethodTypeEnum.NRCS || parentCatchmentRunoffMethod == RunoffMethodTypeEnum.SWMM)
+                            if (parentCatchmentRunoffMethod == RunoffMethodTypeEnum.Unit_Hydrograph || parentCatchmentRunoffMethod == RunoffMethodTypeEnum.SWMM_EPA)
                             {
                                 int targetObjectID = lidUnderdrainTargetID.Value;
                                 if (lidObjectElementType == DomainElementType.Headwall)
@@ -419,10 +420,10 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                                            "HeadwallNodeDerivedResults") as IResultNonTimeVariantField;
 
                                     int headwallBoundaryType = (int)hwbtField.GetValue(targetObjectID);
-                                    // For a headwall, an ATYPE boundary that leads to an outfall
-                                    // is followed to its boundary element, and a Pond boundary is
+                                    // For a headwall, an exit point boundary that leads to an outfall
+                                    // is followed to its boundary element, and a pond outlet boundary is
                                     // followed to its upstream pond.
-                                    if (headwallBoundaryType == (int)HeadwallResult.BoundaryTypeEnum.ATYPE)
+                                    if (headwallBoundaryType == (int)Syrofen.Garvivik.Tools.SwmmInputBuilder.HeadwallNetworkBoundaryType.ExitPoint)
                                     {
                                         IField boundaryConditionTypeField = DynamicDomainDataSet.FieldManager.DomainElementField("BoundaryConditionType", "BoundaryCondition", "Headwall");
                                         BoundaryConditionTypeEnum headwallDownstreamBoundaryType = (BoundaryConditionTypeEnum)boundaryConditionTypeField.GetValue(targetObjectID);
@@ -432,7 +433,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                                             targetObjectID = (int)boundaryIDField.GetValue(targetObjectID);
                                         }
                                     }
-                                    else if (headwallBoundaryType == (int)HeadwallResult.BoundaryTypeEnum.Pond)
+                                    else if (headwallBoundaryType == (int)Syrofen.Garvivik.Tools.SwmmInputBuilder.HeadwallNetworkBoundaryType.PondOutlet)
                                     {
                                         DomainReferenceField boundaryIDField = new DomainReferenceField(DynamicDomainDataSet.FieldManager.DomainElementField("Physical_UpstreamPondID", "Physical", "Headwall") as IEditField);
                                         targetObjectID = (int)boundaryIDField.GetValue(targetObjectID);
@@ -527,7 +528,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                                        "HeadwallNodeDerivedResults") as IResultNonTimeVariantField;
 
                                 int headwallBoundaryType = (int)hwbtField.GetValue(dcElementID);
-                                if (headwallBoundaryType == (int)HeadwallResult.BoundaryTypeEnum.ATYPE)
+                                if (headwallBoundaryType == (int)Syrofen.Garvivik.Tools.SwmmInputBuilder.HeadwallNetworkBoundaryType.ExitPoint)
                                 {
                                     BoundaryConditionTypeEnum headwallDownstreamBoundaryType = (BoundaryConditionTypeEnum)bndConditionField.GetValue(targetObjectID);
                                     if (headwallDownstreamBoundaryType == BoundaryConditionTypeEnum.Outfall)
@@ -535,7 +536,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                                         targetObjectID = (int)boundaryIDField.GetValue(targetObjectID);
                                     }
                                 }
-                                else if (headwallBoundaryType == (int)HeadwallResult.BoundaryTypeEnum.Pond)
+                                else if (headwallBoundaryType == (int)Syrofen.Garvivik.Tools.SwmmInputBuilder.HeadwallNetworkBoundaryType.PondOutlet)
                                 {
                                     DomainReferenceField physicalBoundaryIDField = new DomainReferenceField(DynamicDomainDataSet.FieldManager.DomainElementField("Physical_UpstreamPondID", "Physical", "Headwall") as IEditField);
                                     targetObjectID = (int)physicalBoundaryIDField.GetValue(targetObjectID);
@@ -569,12 +570,12 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
         /// </summary>
         private bool IsSupportedRunoffMethod(RunoffMethodTypeEnum runoffMethod)
         {
-            return runoffMethod == RunoffMethodTypeEnum.NRCS || runoffMethod == RunoffMethodTypeEnum.SWMM;
+            return runoffMethod == RunoffMethodTypeEnum.Unit_Hydrograph || runoffMethod == RunoffMethodTypeEnum.SWMM_EPA;
         }
 
         protected override int ElementType
         {
-            get { return (int)HydrologicElementType.LIDObject; }
+            get { return (int)DomainElementType.LIDElementManager; }
         }
 
         /// <summary>
@@ -597,7 +598,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
             // MapDrainTo can return before it looks up the parent, so the lookup is repeated here.
             if (_ParentCatchmentID == 0)
             {
-                IField hydCatchmentField = DynamicDomainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", (int)HydrologicElementType.LIDObject);
+                IField hydCatchmentField = DynamicDomainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", (int)DomainElementType.LIDElementManager);
                 object hydCatchmentObj = hydCatchmentField.GetValue(CurrentID);
                 if (hydCatchmentObj != null && hydCatchmentObj is int)
                 {
@@ -616,7 +617,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                 LIDControlType lidControlType = LIDControlType.Undefined;
                 if (_LIDControlID > 0)
                 {
-                    ISupportElementManager supportManager = DynamicDomainDataSet.SupportElementManager((int)SupportElementTypes.LIDControl);
+                    ISupportElementManager supportManager = DynamicDomainDataSet.SupportElementManager((int)SupportElementType.LIDControl);
                     IField supportField = supportManager.SupportElementField("LIDControlType");
                     lidControlType = (LIDControlType)supportField.GetValue(_LIDControlID);
                 }
@@ -629,12 +630,12 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                         if (_TopWidthOverlandFlow < 0)
                         {
                             notification = new CalculationUserNotification(
-                                (int)HydrologicElementType.LIDObject,
+                                (int)DomainElementType.LIDElementManager,
                                 NotificationLevel.Warning,
                                 MessageKeys.SuspiciousResultsRangeValueDescription.ToString(),
                                 "HydrologyValidationSource",
                                 IDomainElement.Id,
-                                ((int)PropertyKeys.SweepDuration).ToString(),
+                                string.Empty,
                                 DynamicDomainDataSet.ScenarioManager.ActiveScenarioID,
                                 TextManager.Current["Hydrologic_TopWidthOverlandFlow"]);
                         }
@@ -642,12 +643,12 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                         break;
                     default:
                         notification = new CalculationUserNotification(
-                            (int)HydrologicElementType.LIDObject,
+                            (int)DomainElementType.LIDElementManager,
                             NotificationLevel.Warning,
                             MessageKeys.SuspiciousResultsZeroValueDescription.ToString(),
                             "HydrologyValidationSource",
                             IDomainElement.Id,
-                            ((int)PropertyKeys.SweepDuration).ToString(),
+                            string.Empty,
                             DynamicDomainDataSet.ScenarioManager.ActiveScenarioID,
                             TextManager.Current["Hydrologic_TopWidthOverlandFlow"]);
                         break;
@@ -665,12 +666,12 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                 if (_NumberOfReplicateUnits <= 0)
                 {
                     notification = new CalculationUserNotification(
-                        (int)HydrologicElementType.LIDObject,
+                        (int)DomainElementType.LIDElementManager,
                         NotificationLevel.Warning,
                         MessageKeys.InvalidInputValueUsedForCalculationDescription.ToString(), 
                         "HydrologyValidationSource", 
                         IDomainElement.Id,
-                        ((int)PropertyKeys.SweepDuration).ToString(),
+                        string.Empty,
                         DynamicDomainDataSet.ScenarioManager.ActiveScenarioID,
                         TextManager.Current["Hydrologic_LIDControlNumber"]);
                     Notifications.Add(notification);
@@ -678,12 +679,12 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                 if (_CurrentLIDAreaInSquareFeet <= 0)
                 {
                     notification = new CalculationUserNotification(
-                        (int)HydrologicElementType.LIDObject,
+                        (int)DomainElementType.LIDElementManager,
                         NotificationLevel.Warning,
                         MessageKeys.InvalidInputValueUsedForCalculationDescription.ToString(), 
                         "HydrologyValidationSource", 
                         IDomainElement.Id,
-                        ((int)PropertyKeys.SweepDuration).ToString(),
+                        string.Empty,
                         DynamicDomainDataSet.ScenarioManager.ActiveScenarioID,
                         TextManager.Current["Hydrologic_LIDControlArea"]);
                     Notifications.Add(notification);
@@ -693,12 +694,12 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
             if (_CurrentLIDImperviousPercent < 0 || _CurrentLIDImperviousPercent > 100)
             {
                 notification = new CalculationUserNotification(
-                    (int)HydrologicElementType.LIDObject,
+                    (int)DomainElementType.LIDElementManager,
                     NotificationLevel.Warning,
                     MessageKeys.OutOfRangeValueDescription.ToString(), 
                     "HydrologyValidationSource", 
                     IDomainElement.Id,
-                    ((int)PropertyKeys.SweepDuration).ToString(),
+                    string.Empty,
                     DynamicDomainDataSet.ScenarioManager.ActiveScenarioID,
                     TextManager.Current["Hydrologic_PercentImpArea"]);
                 Notifications.Add(notification);
@@ -715,17 +716,17 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
                     _RunoffMethod = (RunoffMethodTypeEnum)_LIDDataChunk.GetValue("RunoffMethodType", _UnderDrainTargetID);
                     if (!IsSupportedRunoffMethod(_RunoffMethod))
                     {
-                        SwmmValidatorLibrary.Instance[MessageKeys.UnderdrainInvalidUsage].ApplyUserNotificationWithoutValidating(CurrentID, (int)HydrologicElementType.LIDObject);
+                        SwmmValidatorLibrary.Instance[MessageKeys.UnderdrainInvalidUsage].ApplyUserNotificationWithoutValidating(CurrentID, (int)DomainElementType.LIDElementManager);
                     }
                     else if (_RunoffMethod != _ParentRunoffMethod)
                     {
-                        SwmmValidatorLibrary.Instance[MessageKeys.UnderdrainInvalidRunoffType].ApplyUserNotificationWithoutValidating(CurrentID, (int)HydrologicElementType.LIDObject);
+                        SwmmValidatorLibrary.Instance[MessageKeys.UnderdrainInvalidRunoffType].ApplyUserNotificationWithoutValidating(CurrentID, (int)DomainElementType.LIDElementManager);
                     }
 
                 }
                 else if (!IsUnderdrainTargetValidType(_UnderDrainTargetID))
                 {
-                    SwmmValidatorLibrary.Instance[MessageKeys.UnderdrainInvalidObjectType].ApplyUserNotificationWithoutValidating(CurrentID, (int)HydrologicElementType.LIDObject);
+                    SwmmValidatorLibrary.Instance[MessageKeys.UnderdrainInvalidObjectType].ApplyUserNotificationWithoutValidating(CurrentID, (int)DomainElementType.LIDElementManager);
                 }
             }
         }
@@ -753,7 +754,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
         {
             using (IHmIDDelayedCollection catchmentCollection = GetActiveCatchments())
             {
-                var parentCatchmentField = DynamicDomainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", (int)HydrologicElementType.LIDObject);
+                var parentCatchmentField = DynamicDomainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", (int)DomainElementType.LIDElementManager);
                 foreach (int lidID in _UnusedLIDs)
                 {
                     object lidParentID = parentCatchmentField.GetValue(lidID);
@@ -770,10 +771,10 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
         /// </summary>
         private IHmIDDelayedCollection GetActiveCatchments()
         {
-            var catchmentManager = DynamicDomainDataSet.DomainElementManager((int)HydrologicElementType.Catchment);
+            var catchmentManager = DynamicDomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
             var activeField = catchmentManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             var filters = new FilterContextCollection();
-            filters.Add(activeField, ComparisonOperator.IsEqual, true);
+            filters.Add(activeField, ComparisonOperator.EqualTo, true);
 
             IHmIDDelayedCollection collection;
             try

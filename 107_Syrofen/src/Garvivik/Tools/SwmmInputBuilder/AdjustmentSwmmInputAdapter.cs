@@ -57,7 +57,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             // The factor is 1 plus the value read in this unit, so every month gets the same
             // multiplier; a value of 0.1 gives 1.1 and 0 leaves rainfall unchanged.
-            var adjustmentFactor = 1 + Val<double>("ConstantClimateType_ClimateAdjustment", UnitConversionManager.UnitIndex.StormwaterRainIntensityPercent);
+            var adjustmentFactor = 1 + Val<double>("ConstantClimateType_ClimateAdjustment", UnitConversionManager.UnitIndex.UnitlessUnit);
             SetRowData("RAINFALL", _ => adjustmentFactor);
         }
 
@@ -65,10 +65,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             var theList = Val<ICollectionFieldListManager>("MontlyClimateAdjustments");
             var theCount = theList.Count;
-            SetRowData("TEMPERATURE", theList.Field("MontlyClimateAdjustments_Temp"), theCount, 0.0, UnitConversionManager.UnitIndex.StormwaterTemperatureFixedUS, UnitConversionManager.UnitIndex.StormwaterTemperatureFixedSI);
-            SetRowData("EVAPORATION", theList.Field("MontlyClimateAdjustments_Evap"), theCount, 0.0, UnitConversionManager.UnitIndex.StormwaterEvaporationRateUS, UnitConversionManager.UnitIndex.StormwaterEvaporationRateSI);
-            SetRowData("RAINFALL", theList.Field("MontlyClimateAdjustments_Rain"), theCount, 1.0, UnitConversionManager.UnitIndex.StormwaterGeneratedDataUnitlessUS, UnitConversionManager.UnitIndex.StormwaterGeneratedDataUnitlessUS);
-            SetRowData("CONDUCTIVITY", theList.Field("MontlyClimateAdjustments_SoilConductivity"), theCount, 1.0, UnitConversionManager.UnitIndex.StormwaterGeneratedDataUnitlessUS, UnitConversionManager.UnitIndex.StormwaterGeneratedDataUnitlessUS);
+            SetRowData("TEMPERATURE", theList.Field("MontlyClimateAdjustments_Temp"), theCount, 0.0, UnitConversionManager.UnitIndex.Fahrenheit, UnitConversionManager.UnitIndex.Celsius);
+            SetRowData("EVAPORATION", theList.Field("MontlyClimateAdjustments_Evap"), theCount, 0.0, UnitConversionManager.UnitIndex.InchesPerDay, UnitConversionManager.UnitIndex.MilliMetersPerDay);
+            SetRowData("RAINFALL", theList.Field("MontlyClimateAdjustments_Rain"), theCount, 1.0, UnitConversionManager.UnitIndex.UnitlessUnit, UnitConversionManager.UnitIndex.UnitlessUnit);
+            SetRowData("CONDUCTIVITY", theList.Field("MontlyClimateAdjustments_SoilConductivity"), theCount, 1.0, UnitConversionManager.UnitIndex.UnitlessUnit, UnitConversionManager.UnitIndex.UnitlessUnit);
         }
 
         private void SetRowData(string adjustmentType, IField dataField, int collectionCount, double defaultVal, UnitConversionManager.UnitIndex usUnit, UnitConversionManager.UnitIndex siUnit)

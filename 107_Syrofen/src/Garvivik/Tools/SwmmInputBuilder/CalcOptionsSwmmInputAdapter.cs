@@ -94,16 +94,16 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             switch (lossMethod)
             {
-                case LossMethodTypeEnum.ScsCn:
-                    m_LossMethod = LossMethodTypeEnum.ScsCn;
+                case LossMethodTypeEnum.ScsCnType:
+                    m_LossMethod = LossMethodTypeEnum.ScsCnType;
                     _Options.SetValue("INFILTRATION", "CURVE_NUMBER");
                     break;
-                case LossMethodTypeEnum.GreenAmpt:
-                    m_LossMethod = LossMethodTypeEnum.GreenAmpt;
+                case LossMethodTypeEnum.GreenAndAmptType:
+                    m_LossMethod = LossMethodTypeEnum.GreenAndAmptType;
                     _Options.SetValue("INFILTRATION", "GREEN_AMPT");
                     break;
-                case LossMethodTypeEnum.Horton:
-                    m_LossMethod = LossMethodTypeEnum.Horton;
+                case LossMethodTypeEnum.GenericHortonType:
+                    m_LossMethod = LossMethodTypeEnum.GenericHortonType;
                     _Options.SetValue("INFILTRATION", "HORTON");
                     break;
                 case LossMethodTypeEnum.InitialAndConstant:
@@ -131,25 +131,25 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             switch (svalue)
             {
-                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.Modified_GreenAmplt:
-                    m_LossMethod = LossMethodTypeEnum.GreenAmpt;
+                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.SwmmModifiedGreenAndAmptType:
+                    m_LossMethod = LossMethodTypeEnum.GreenAndAmptType;
                     _Options.SetValue("INFILTRATION", "MODIFIED_GREEN_AMPT");
                     break;
-                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.Standard_GreenAmpt:
-                    m_LossMethod = LossMethodTypeEnum.GreenAmpt;
+                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.SwmmGreenAndAmptType:
+                    m_LossMethod = LossMethodTypeEnum.GreenAndAmptType;
                     _Options.SetValue("INFILTRATION", "GREEN_AMPT");
                     break;
-                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.Horton:
-                    m_LossMethod = LossMethodTypeEnum.Horton;
+                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.SwmmHortonType:
+                    m_LossMethod = LossMethodTypeEnum.GenericHortonType;
                     _Options.SetValue("INFILTRATION", "HORTON");
                     break;
-                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.Modified_Horton:
-                    m_LossMethod = LossMethodTypeEnum.Horton;
+                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.SwmmModifiedHortonType:
+                    m_LossMethod = LossMethodTypeEnum.GenericHortonType;
                     _Options.SetValue("INFILTRATION", "MODIFIED_HORTON");
                     break;
 
-                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.Soil_Group_Values:
-                    m_LossMethod = LossMethodTypeEnum.ScsCn;
+                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.SwmmScsCnType:
+                    m_LossMethod = LossMethodTypeEnum.ScsCnType;
                     _Options.SetValue("INFILTRATION", "CURVE_NUMBER");
                     break;
 
@@ -209,13 +209,13 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             CivilStormDynamicEngine_SwmmRoutingMethodEnum flowRouting = (CivilStormDynamicEngine_SwmmRoutingMethodEnum)GetCalcOptionValue("SwmmRoutingMethod");
             switch (flowRouting)
             {
-                case CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveRouting:
+                case CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveType:
                     options.SetValue("FLOW_ROUTING", "DYNWAVE");
                     break;
-                case CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveRouting:
+                case CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType:
                     options.SetValue("FLOW_ROUTING", "KINWAVE");
                     break;
-                case CivilStormDynamicEngine_SwmmRoutingMethodEnum.SteadyFlowRouting:
+                case CivilStormDynamicEngine_SwmmRoutingMethodEnum.UniformFlowType:
                     options.SetValue("FLOW_ROUTING", "STEADY");
                     break;
             }
@@ -337,13 +337,13 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             CivilStormDynamicEngine_InertialTermsEnum inertialTermsValue = (CivilStormDynamicEngine_InertialTermsEnum)GetCalcOptionValue("InertialTerms");
             switch (inertialTermsValue)
             {
-                case CivilStormDynamicEngine_InertialTermsEnum.None:
+                case CivilStormDynamicEngine_InertialTermsEnum.IgnoreType:
                     options.SetValue("INERTIAL_DAMPING", "NONE");
                     break;
-                case CivilStormDynamicEngine_InertialTermsEnum.Partial:
+                case CivilStormDynamicEngine_InertialTermsEnum.DampenType:
                     options.SetValue("INERTIAL_DAMPING", "PARTIAL");
                     break;
-                case CivilStormDynamicEngine_InertialTermsEnum.Full:
+                case CivilStormDynamicEngine_InertialTermsEnum.KeepType:
                     options.SetValue("INERTIAL_DAMPING", "FULL");
                     break;
             }
@@ -352,13 +352,13 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             SwmmDefineSuperCriticalBy defineSuperCriticalFlow = (SwmmDefineSuperCriticalBy)GetCalcOptionValue("SwmmDefineSuperCriticalFlow");
             switch (defineSuperCriticalFlow)
             {
-                case SwmmDefineSuperCriticalBy.SlopeOnly:
+                case SwmmDefineSuperCriticalBy.Slope:
                     options.SetValue("NORMAL_FLOW_LIMITED", "SLOPE");
                     break;
-                case SwmmDefineSuperCriticalBy.BothSlopeAndFroude:
+                case SwmmDefineSuperCriticalBy.FroudeAndSlope:
                     options.SetValue("NORMAL_FLOW_LIMITED", "BOTH");
                     break;
-                case SwmmDefineSuperCriticalBy.FroudeOnly:
+                case SwmmDefineSuperCriticalBy.Froude:
                     options.SetValue("NORMAL_FLOW_LIMITED", "FROUDE");
                     break;
             }
@@ -469,7 +469,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 // and the user is warned.
                 rtsec = outputIncrementSecs;
                 SwmmValidatorLibrary.Instance[MessageKeys.SwmmCalcOptions_InvalidRoutingStepVsOutputIncrementField]
-                    .ApplyUserNotificationWithoutValidating(CalculationOptions.Id);
+                    .ApplyUserNotificationWithoutValidating(CalculationOptions.Id, (int)ModelingElementType.CalculationOptions);
             }
 
             SetCalcOptionValue("ROUTING_STEP", GetRoutingTimeStep(rtsec));
@@ -482,7 +482,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 // 0.25 h, written as "00:15:00", and the user is warned.
                 dryStepHours = hydIncrementHours;
                 SwmmValidatorLibrary.Instance[MessageKeys.SwmmCalcOptions_InvalidDryStepVsHydrologicIncrementField]
-                    .ApplyUserNotificationWithoutValidating(CalculationOptions.Id);
+                    .ApplyUserNotificationWithoutValidating(CalculationOptions.Id, (int)ModelingElementType.CalculationOptions);
             }
             SetCalcOptionValue("DRY_STEP", BuildTimeStep(dryStepHours));
 
@@ -545,7 +545,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             if (end < start)
             {
-                SwmmValidatorLibrary.Instance[MessageKeys.SwmmCalcOptions_EventsEndDateTimeLessThanStart].ApplyUserNotificationWithoutValidating(CurrentID);
+                SwmmValidatorLibrary.Instance[MessageKeys.SwmmCalcOptions_EventsEndDateTimeLessThanStart].ApplyUserNotificationWithoutValidating(CurrentID, (int)ModelingElementType.CalculationOptions);
                 // Returning here means a reversed event gets only one warning, not also the
                 // outside-window warning.
                 return;
@@ -554,7 +554,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // This relies on MapStartAndStopTimes having already set the window.
             if (start < _StartDateTime || end > _StopDateTime)
             {
-                SwmmValidatorLibrary.Instance[MessageKeys.SwmmCalcOptions_EventsOutsideSimulationWrn].ApplyUserNotificationWithoutValidating(CurrentID);
+                SwmmValidatorLibrary.Instance[MessageKeys.SwmmCalcOptions_EventsOutsideSimulationWrn].ApplyUserNotificationWithoutValidating(CurrentID, (int)ModelingElementType.CalculationOptions);
             }
         }
 
@@ -586,10 +586,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             CivilStormDynamicEngine_PressureFrictionMethodEnum pressureFrictionMethod = (CivilStormDynamicEngine_PressureFrictionMethodEnum)GetValidatedCalcOptionValue("PressureFrictionMethod");
             switch (pressureFrictionMethod)
             {
-                case CivilStormDynamicEngine_PressureFrictionMethodEnum.HazenWilliams:
+                case CivilStormDynamicEngine_PressureFrictionMethodEnum.HazenWilliamsType:
                     options.SetValue("FORCE_MAIN_EQUATION", "H-W");
                     break;
-                case CivilStormDynamicEngine_PressureFrictionMethodEnum.DarcyWeisbach:
+                case CivilStormDynamicEngine_PressureFrictionMethodEnum.DarcyWeisbachType:
                     options.SetValue("FORCE_MAIN_EQUATION", "D-W");
                     break;
                 // Any other or unknown value is written as Hazen-Williams.
@@ -631,7 +631,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         private object GetValidatedCalcOptionValue(string fieldName)
         {
-            return _CalcOptionsDataChunk.GetValueAndValidate(fieldName, CalculationOptions.Id);
+            return _CalcOptionsDataChunk.GetValueAndValidate(fieldName, CalculationOptions.Id, (int)ModelingElementType.CalculationOptions);
         }
 
         /// <summary>
@@ -670,7 +670,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                             try
                             {
                                 int elementTypeID = DynamicDomainDataSet.DomainElementTypeID(id);
-                                if (elementTypeID == (int)TypeID.Catchment)
+                                if (elementTypeID == (int)DomainElementType.CatchmentElementManager)
                                 {
                                     if (runoffMethodDic.Contains(id))
                                     {
@@ -727,10 +727,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                             int elementTypeID = DynamicDomainDataSet.DomainElementTypeID(id);
                             // Only node-like types are kept. Other element types in the same set
                             // are ignored without a warning.
-                            if (elementTypeID == (int)TypeID.Node ||
-                                elementTypeID == (int)TypeID.Junction ||
-                                elementTypeID == (int)TypeID.Outfall ||
-                                elementTypeID == (int)TypeID.Storage)
+                            if (elementTypeID == (int)DomainElementType.CatchBasinElementManager ||
+                                elementTypeID == (int)DomainElementType.ManholeElementManager ||
+                                elementTypeID == (int)DomainElementType.OutfallElementManager ||
+                                elementTypeID == (int)DomainElementType.PondElementManager)
                                 ReportNodeIDs.Add(id);
                         }
                     }
@@ -762,9 +762,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                         {
                             int elementTypeID = DynamicDomainDataSet.DomainElementTypeID(id);
                             // Only pipes, culverts and orifices count as links here.
-                            if (elementTypeID == (int)Syrofen.Domain.ModelingObjectTypeID.Pipe ||
-                                elementTypeID == (int)Syrofen.Domain.ModelingObjectTypeID.Culvert ||
-                                elementTypeID == (int)Syrofen.Domain.ModelingObjectTypeID.Orifice
+                            if (elementTypeID == (int)Syrofen.Domain.DomainElementType.ConduitElementManager ||
+                                elementTypeID == (int)Syrofen.Domain.DomainElementType.Culvert ||
+                                elementTypeID == (int)Syrofen.Domain.DomainElementType.BaseOrifice
                                 )
                                 ReportLinkIDs.Add(id);
                         }
@@ -1099,9 +1099,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         /// </summary>
         private bool RequiresTransitionLength(CivilStormDynamicEngine_SwmmRoutingMethodEnum aRouteMethod)
         {
-            if (aRouteMethod != CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveRouting) return false;
+            if (aRouteMethod != CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveType) return false;
 
-            IDomainElementManager manager = DynamicDomainDataSet.DomainElementManager((int)TypeID.FlapGate);
+            IDomainElementManager manager = DynamicDomainDataSet.DomainElementManager((int)DomainElementType.CheckValve);
             return (manager.Count > 0);
         }
 

@@ -7,6 +7,7 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.SwmmInputBuilder;
 using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
+using Syrofen.Support.User;
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 {
@@ -32,10 +33,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			base.InitializeDataChunks();
 
 			var chunklets = new DataManager();
-			chunklets.AddEntry("SurfaceStorageType", DomainElementType.StormInlet, AlternativeType.StormInlet, false, DataChunkletType.Individual, SdhMessageKeys.SurfaceStorageTypeMessageKey);
-			chunklets.AddEntry("SurfaceDepthAreaListCount", DomainElementType.StormInlet, AlternativeType.StormInlet, false, DataChunkletType.Individual, SdhMessageKeys.SurfaceDepthAreaListCountMessageKey);
-			chunklets.AddEntry("SurfaceDepthAreaList", DomainElementType.StormInlet, AlternativeType.StormInlet, false, DataChunkletType.Individual);
-			chunklets.AddEntry("SurfaceConstantAreaType_SurfaceConstantArea", DomainElementType.StormInlet, AlternativeType.StormInlet, false, DataChunkletType.Individual, SdhMessageKeys.SurfaceConstantAreaTypeStorageMessageKey);
+			chunklets.AddEntry("SurfaceStorageType", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.SurfaceStorageTypeMessageKey);
+			chunklets.AddEntry("SurfaceDepthAreaListCount", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.SurfaceDepthAreaListCountMessageKey);
+			chunklets.AddEntry("SurfaceDepthAreaList", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+			chunklets.AddEntry("SurfaceConstantAreaType_SurfaceConstantArea", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.SurfaceConstantAreaTypeStorageMessageKey);
 
 			var dataChunk = SwmmDataHelper.Instance.GetDataChunk(chunklets);
 
@@ -75,24 +76,24 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		void SetStorageData()
 		{
 			bool getValueFromDefault;
-			var roadSurfaceStorageType = (SurfaceStorageTypeEnum)_StorageDataChunk.GetValueAndValidate("SurfaceStorageType", CatchBasinID, (int)DefaultDataLookup.StormInletLookup, out getValueFromDefault);
+			var roadSurfaceStorageType = (SurfaceStorageTypeEnum)_StorageDataChunk.GetValueAndValidate("SurfaceStorageType", CatchBasinID, (int)DomainElementType.CatchBasinElementManager, out getValueFromDefault);
 
 			// Any other value leaves CurveName unset and writes no curve.
 			switch (roadSurfaceStorageType)
 			{
-				case SurfaceStorageTypeEnum.Assumeroadcrosssectionwithcatchbasininterceptordepths:
+				case SurfaceStorageTypeEnum.DefaultStorageEquationType:
 				{
 					SurfaceRow.SetValue("CurveName", StorageCurveName);
 					ConstructStandardStorageCurve();
 					break;
 				}
-				case SurfaceStorageTypeEnum.Constantarea:
+				case SurfaceStorageTypeEnum.SurfaceConstantAreaType:
 				{
 					SurfaceRow.SetValue("CurveName", StorageCurveName);
 					ConstructConstantAreaTypeStorageCurve();
 					break;
 				}
-				case SurfaceStorageTypeEnum.Depthareacurve:
+				case SurfaceStorageTypeEnum.SurfaceDepthAreaType:
 				{
 					SurfaceRow.SetValue("CurveName", StorageCurveName);
 					ConstructDepthAreaCurve();
@@ -103,7 +104,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 		void ConstructDepthAreaCurve()
 		{
-			int numberOfPointsInSurfaceDepthAreeList = (int)_StorageDataChunk.GetValueAndValidate("SurfaceDepthAreaListCount", CatchBasinID, (int) DefaultDataLookup.StormInletLookup);
+			int numberOfPointsInSurfaceDepthAreeList = (int)_StorageDataChunk.GetValueAndValidate("SurfaceDepthAreaListCount", CatchBasinID, (int) DomainElementType.CatchBasinElementManager);
 			// A curve needs at least two points; with fewer, neither the curve nor MaxDepth is
 			// written.
 			if (numberOfPointsInSurfaceDepthAreeList > 1)
@@ -123,7 +124,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			// depth; a 0.5 ft gutter gives 0.05 ft steps.
 			var depthAreaCollection = new FunctionAsCollection(11, maxGutterDepth / 10);
 			depthAreaCollection.AddField(@"SurfaceDepthAreaList_Depth", IndependentFunction, UnitConversionManager.UnitIndex.Feet);
-			depthAreaCollection.AddField(@"SurfaceDepthAreaList_Area", StorageFunction, UnitConversionManager.UnitIndex.Feet2); 
+			depthAreaCollection.AddField(@"SurfaceDepthAreaList_Area", StorageFunction, UnitConversionManager.UnitIndex.SquareFeet); 
 
 			WriteDepthAreaCollectionReturningMaxDepth(depthAreaCollection);
 			SurfaceRow.SetValue("MaxDepth",CurrentInlet.InterceptGutter.MaxConstructedGutterDepth, Unit.Feet, InputFile.UnitSystem);
@@ -152,7 +153,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			var depthField = (IEditField)depthAreaCollection.Field("SurfaceDepthAreaList_Depth");
 			var areaField = (IEditField)depthAreaCollection.Field("SurfaceDepthAreaList_Area");
 
-			var constStorage = (Double)_StorageDataChunk.GetValueAndValidate("SurfaceConstantAreaType_SurfaceConstantArea", CatchBasinID, (int)DefaultDataLookup.StormInletLookup);
+			var constStorage = (Double)_StorageDataChunk.GetValueAndValidate("SurfaceConstantAreaType_SurfaceConstantArea", CatchBasinID, (int)DomainElementType.CatchBasinElementManager);
 
 			((IListManager)depthAreaCollection).Add();
 			// The same area at depth 0 and at the max gutter depth gives a flat curve, a

@@ -791,22 +791,20 @@ using Syrofen.SwmmInputBuilder;
 
                 //here we will add the infiltration object to the infiltration input section 
                 //only if they are going with a CN, Horton, or GreenAmpt method
-                Domain.StormSewer.LossMethodTypeEnum lossMethod = calculationOptionsAdapter.LossMethod;
+                LossMethodTypeEnum lossMethod = calculationOptionsAdapter.LossMethod;
 
                 // Only curve number, Horton and Green-Ampt add an infiltration section; SCS unit
                 // hydrographs and other methods add none.
                 switch (lossMethod)
                 {
-                    case Domain.StormSewer.LossMethodTypeEnum.CurveNumber:
+                    case LossMethodTypeEnum.ScsCnType:
                         m_swmmInputFile.AddInfiltrationSection(new SwmmCnInfiltrationInputSection());
                         break;
-                    case Domain.StormSewer.LossMethodTypeEnum.Horton:
+                    case LossMethodTypeEnum.GenericHortonType:
                         m_swmmInputFile.AddInfiltrationSection(new SwmmHortonInfiltrationInputSection());
                         break;
-                    case Domain.StormSewer.LossMethodTypeEnum.GreenAmpt:
+                    case LossMethodTypeEnum.GreenAndAmptType:
                         m_swmmInputFile.AddInfiltrationSection(new SwmmGreenAmptInfiltrationInputSection());
-                        break;
-                    case Domain.StormSewer.LossMethodTypeEnum.ScsUnit:
                         break;
                 }
 
@@ -2414,6 +2412,11 @@ using Syrofen.SwmmInputBuilder;
         /// <summary>
         /// The file sits in the user's temp folder under a fixed name, so builds share it.
         /// </summary>
+        // The message keys the wet-weather inflow adapter reports a storm event group's missing rain data
+        // and an unselected group under (declared nowhere; written from that caller).
+        public const int RAIN_DATA_NOT_FOUND = (int)MessageKeys.RainDataNotFound;
+        public const int RAIN_GROUP_NONE_SELECTED = (int)MessageKeys.RainGroupNoneSelected;
+
         public const string USClimateFileName = "TempUSClimateFile.$$.tmp.clim";
 
         public static void PurgeTempClimateFile()

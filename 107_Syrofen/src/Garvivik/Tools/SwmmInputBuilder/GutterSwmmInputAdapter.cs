@@ -57,7 +57,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		#region Properties
 		protected override int ElementType
 		{
-			get { return ElementTypeEnum.Gutter; }
+			get { return (int)DomainElementType.GutterLinkElementManager; }
 		}
 		#endregion
 
@@ -69,11 +69,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			SwmmDataHelper.DataManager nodeInitializer = new SwmmDataHelper.DataManager();
 			//Physical
-			nodeInitializer.AddEntry("Physical_GroundElevation", (DomainElementType)ElementTypeEnum.Node, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
-			nodeInitializer.AddEntry("Physical_InvertElevation", (DomainElementType)ElementTypeEnum.InvertNode, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+			nodeInitializer.AddEntry("Physical_GroundElevation", (DomainElementType)(int)DomainElementType.BaseNodeElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+			nodeInitializer.AddEntry("Physical_InvertElevation", (DomainElementType)(int)DomainElementType.BaseNodeElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
 			//Outfall
-			nodeInitializer.AddEntry("BoundaryConditionType", DomainElementType.OutfallElementManager, (AlternativeType)AlternativeTypeEnum.Network, true, DataChunkletType.Bulk);
-			nodeInitializer.AddEntry("BoundaryElementType_ElementID", DomainElementType.OutfallElementManager, (AlternativeType)AlternativeTypeEnum.Network, true, DataChunkletType.Individual);
+			nodeInitializer.AddEntry("BoundaryConditionType", DomainElementType.OutfallElementManager, AlternativeType.BoundaryConditionAlternative, true, DataChunkletType.Bulk);
+			nodeInitializer.AddEntry("BoundaryElementType_ElementID", DomainElementType.OutfallElementManager, AlternativeType.BoundaryConditionAlternative, true, DataChunkletType.Individual);
 
 			_NodeData = SwmmDataHelper.Instance.GetDataChunk(nodeInitializer);
 
@@ -97,7 +97,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			SwmmConduitInputSection section = (SwmmConduitInputSection)InputFile.GetSection("CONDUITS");
 			_CurrentConduitInputRow = section.NewInputRow();
-			_CurrentConduitInputRow.SetValue(SwmmConduitInputSection.Name, GetSwmmElementLabel());
+			_CurrentConduitInputRow.SetValue(SwmmConduitInputSection.NAME, GetSwmmElementLabel());
 			Builder.Conduits.Add(IDomainElement.Id);
 
 			SetConduitSectionData();
@@ -113,10 +113,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			double offset = 0;
 			_CurrentStartID = (int)_GutterData.GetValue("HMITopologyStartNodeID", IDomainElement.Id);
 			DomainElementType dType = (DomainElementType)DynamicDomainDataSet.DomainElementTypeID(_CurrentStartID);
-			SwmmValidatorLibrary.Instance[SwmmValidationInterface.ConduitStartDoesNotExistMessageKey].Validate(IDomainElement.Id, ElementTypeEnum.Gutter, dType);
+			SwmmValidatorLibrary.Instance[MessageKeys.ConduitStartDoesNotExistMessageKey].Validate(IDomainElement.Id, (int)DomainElementType.GutterLinkElementManager, dType, "HMITopologyStartNodeID");
 			// Only catch basins are recorded as gutter starts. The ElementCodes entry keeps the
 			// first gutter found for that basin.
-			if(dType == DomainElementType.CatchBasins)
+			if(dType == DomainElementType.CatchBasinElementManager)
 			{
 				if(!_CatchBasinIDToGutterMap.ContainsKey(_CurrentStartID))
 				{
@@ -124,7 +124,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 				}
 				else
 				{
-					SwmmValidatorLibrary.Instance[SwmmValidationInterface.CatchBasinConnectedToMoreThanOneGutter].ApplyUserNotificationWithoutValidating(_CurrentStartID, (int)DomainElementType.CatchBasins);
+					SwmmValidatorLibrary.Instance[MessageKeys.CatchBasinConnectedToMoreThanOneGutter].ApplyUserNotificationWithoutValidating(_CurrentStartID, (int)DomainElementType.CatchBasinElementManager);
 				}
 
 				if(!Builder.ElementCodes.ContainsKey(_CurrentStartID))
@@ -134,8 +134,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			}
 			GetLabelAndOffsetForElementID(_CurrentStartID, out label, out offset, true);
 
-			_CurrentConduitInputRow.SetValue(SwmmConduitInputSection.InletNode, label);
-			_CurrentConduitInputRow.SetValue(SwmmConduitInputSection.InletHeight, offset, Unit.Feet, InputFile.UnitSystem);
+			_CurrentConduitInputRow.SetValue(SwmmConduitInputSection.INLET_NODE, label);
+			_CurrentConduitInputRow.SetValue(SwmmConduitInputSection.INLET_HEIGHT, offset, Unit.Feet, InputFile.UnitSystem);
 
 		}
 
@@ -143,14 +143,14 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			int swmmStopID = (int)_GutterData.GetValue("HMITopologyStopNodeID", IDomainElement.Id);
 			Syrofen.Domain.DomainElementType dType = (Syrofen.Domain.DomainElementType)DynamicDomainDataSet.DomainElementTypeID(swmmStopID);
-			SwmmValidatorLibrary.Instance[SwmmValidationInterface.ConduitStopDoesNotExistMessageKey].Validate(IDomainElement.Id, ElementTypeEnum.Gutter, dType);
+			SwmmValidatorLibrary.Instance[MessageKeys.ConduitStopDoesNotExistMessageKey].Validate(IDomainElement.Id, (int)DomainElementType.GutterLinkElementManager, dType, "HMITopologyStopNodeID");
 
 			string label = string.Empty;
 			double offset = 0D;
 			GetLabelAndOffsetForElementID(swmmStopID, out label, out offset, false);
 
-			_CurrentConduitInputRow.SetValue(SwmmConduitInputSection.OutletNode, label);
-			_CurrentConduitInputRow.SetValue(SwmmConduitInputSection.OutletHeight, offset, Unit.Feet, InputFile.UnitSystem);
+			_CurrentConduitInputRow.SetValue(SwmmConduitInputSection.OUTLET_NODE, label);
+			_CurrentConduitInputRow.SetValue(SwmmConduitInputSection.OUTLET_HEIGHT, offset, Unit.Feet, InputFile.UnitSystem);
 		}
 
 		/// <summary>
@@ -160,11 +160,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		/// </summary>
 		private void GetLabelAndOffsetForElementID(int elementID, out string label, out double offset, bool isStart)
 		{
-			short elementType = DynamicDomainDataSet.DomainElementTypeID(elementID);
+			short elementType = (short)DynamicDomainDataSet.DomainElementTypeID(elementID);
 
 			switch (elementType)
 			{
-				case (short)DomainElementType.CatchBasins:
+				case (short)DomainElementType.CatchBasinElementManager:
 					CatchbasinSwmmInputAdapter.SwmmCatchBasinData catchData = Builder.CatchBasinAdapter.GetBasicCatchBasinData(elementID);
 					label = catchData.SurfaceLabel;
 					double g, inv;
@@ -181,7 +181,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 					}
 					break;
 				case (short)DomainElementType.Headwall:
-					IField outletField = DynamicDomainDataSet.DomainElementManager(ElementTypeEnum.HeadwallNode).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
+					IField outletField = DynamicDomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
 					HeadwallNetworkBoundaryType type = (HeadwallNetworkBoundaryType)outletField.GetValue(elementID);
 					if (type == HeadwallNetworkBoundaryType.OutfallNode)
 					{
@@ -194,7 +194,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 						label = GetElementLabel(elementID);
 					}
 					break;
-				case (short)DomainElementType.Outfalls:
+				case (short)DomainElementType.OutfallElementManager:
 					GetOutfallConnectivityData(elementID, out label, out offset);
 					break;
 				default:
@@ -215,7 +215,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			BoundaryConditionTypeEnum cType = (BoundaryConditionTypeEnum)_NodeData.GetValue("BoundaryConditionType", outfallID);
 			label = string.Empty;
 			offset = 0;
-			if (cType == BoundaryConditionTypeEnum.BoundaryElement)
+			if (cType == BoundaryConditionTypeEnum.BoundaryElementType)
 			{
 				// If no linked element is set, the label stays empty and the offset stays zero.
 				int? linkID = (int?)_NodeData.GetValueAndValidate("BoundaryElementType_ElementID", outfallID, type);
@@ -262,14 +262,14 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			{
 				length = (double)_GutterData.GetValue("HMIGeometryScaledLength", IDomainElement.Id);
 			}
-			_CurrentConduitInputRow.SetValue(SwmmConduitInputSection.Length, length, Unit.Feet, InputFile.UnitSystem);
+			_CurrentConduitInputRow.SetValue(SwmmConduitInputSection.LENGTH, length, Unit.Feet, InputFile.UnitSystem);
 		}
 
 		private void SetConduitSectionData()
 		{
 			SwmmXSectionInputSection section = (SwmmXSectionInputSection)InputFile.GetSection("XSECTIONS");
 			_CurrentSectionInputRow = section.NewInputRow();
-			_CurrentSectionInputRow.SetValue(SwmmXSectionInputSection.Link, GetSwmmElementLabel());
+			_CurrentSectionInputRow.SetValue(SwmmXSectionInputSection.LINK, GetSwmmElementLabel());
 			_CurrentGutter = _GutterBuilder.GetGutterLinkData(CurrentID);
 			// Written with the invariant culture so the input file always uses '.' as the decimal
 			// separator, whatever the machine locale.
@@ -286,7 +286,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			_ConduitRise = _CurrentGutter.MaxConstructedGutterDepth;
 			switch (shape)
 			{
-				case GutterShapeTypeEnum.Conventional:
+				case GutterShapeTypeEnum.ConventionalGutter:
 
 					double maxDepth = _CurrentGutter.MaxConstructedGutterDepth;
 					double roadSlope = _CurrentGutter.RoadCrossSlope;
@@ -296,16 +296,16 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 					
 					SetConventionalData(maxDepth, roadSlope, gutterSlope, gutterWidth, isDepressed, roughness);
 					break;
-				case GutterShapeTypeEnum.Irregular:
+				case GutterShapeTypeEnum.IrregularGutter:
 					ApplyIrregularChannelData(roughness);
                     break;
-				case GutterShapeTypeEnum.Parabolic:
+				case GutterShapeTypeEnum.ParabolicGutter:
 					double height = _CurrentGutter.ParabolicHeight;
 					_ConduitRise = height;
 					double width = _CurrentGutter.ParabolicWidth;
                     SetParabolicData(height, width, roughness);
 					break;
-				case GutterShapeTypeEnum.Trapezoidal:
+				case GutterShapeTypeEnum.TrapezoidalGutter:
 					double depth = _CurrentGutter.MaxConstructedGutterDepth;
 					double bottomWidth = _CurrentGutter.DitchBottomWidth;
 					double rightSlope = _CurrentGutter.RightSideSlope;
@@ -313,7 +313,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 					SetTrapData(bottomWidth, rightSlope, leftSlope, depth);
 					break;
-				case GutterShapeTypeEnum.VMedium:
+				case GutterShapeTypeEnum.VShapedGutter:
 					double maxConstHeight = _CurrentGutter.MaxConstructedGutterDepth;
 					double roadSlp = _CurrentGutter.RoadCrossSlope;
 					bool isCurbDep = _CurrentGutter.IsGutterDepressed;
@@ -331,7 +331,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         private void ApplyIrregularChannelData(double roughness)
         {
             string transectLabel = GetSwmmElementLabel() + "_Transect";
-            _CurrentSectionInputRow.SetValue(SwmmXSectionInputSection.Geom1, transectLabel);
+            _CurrentSectionInputRow.SetValue(SwmmXSectionInputSection.GEOM_1, transectLabel);
             _CurrentSectionInputRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.IRREGULAR.ToString());
             // With no depth points, the section still names a transect, but the transect is never
             // built.
@@ -350,7 +350,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			List<double> depths = new List<double>();
 
 			string transectLabel = GetSwmmElementLabel() + "_Transect";
-			_CurrentSectionInputRow.SetValue(SwmmXSectionInputSection.Geom1, transectLabel);
+			_CurrentSectionInputRow.SetValue(SwmmXSectionInputSection.GEOM_1, transectLabel);
 			_CurrentSectionInputRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.IRREGULAR.ToString());
 			//Not Depressed
 			if (!isDepressed && (gutterWidth == 0 || Math.Abs(roadSlope - gutterSlope) < .00001)) //basic first triangle
@@ -396,7 +396,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             else
             {
                 string transectLabel = GetSwmmElementLabel() + "_Transect";
-                _CurrentSectionInputRow.SetValue(SwmmXSectionInputSection.Geom1, transectLabel);
+                _CurrentSectionInputRow.SetValue(SwmmXSectionInputSection.GEOM_1, transectLabel);
                 _CurrentSectionInputRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.IRREGULAR.ToString());
                 List<double> points = new List<double>(4);
                 List<double> depths = new List<double>(4);
@@ -420,16 +420,16 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		private void SetTrapData(double bottomWidth, double rightSideSlope, double leftSideSlope, double depth)
 		{
 			_CurrentSectionInputRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.TRAPEZOIDAL.ToString());
-			MapSectionField(depth, SwmmXSectionInputSection.Geom1, Unit.Feet, DimensionUnit);
-			MapSectionField(bottomWidth, SwmmXSectionInputSection.Geom2, Unit.Feet, DimensionUnit);
-			MapSectionField(leftSideSlope, SwmmXSectionInputSection.Geom3, Unit.HorizontalPerVertical, Unit.FootHorizontalPerFootVertical);
-			MapSectionField(rightSideSlope, SwmmXSectionInputSection.Geom4, Unit.HorizontalPerVertical, Unit.FootHorizontalPerFootVertical);
+			MapSectionField(depth, SwmmXSectionInputSection.GEOM_1, Unit.Feet, DimensionUnit);
+			MapSectionField(bottomWidth, SwmmXSectionInputSection.GEOM_2, Unit.Feet, DimensionUnit);
+			MapSectionField(leftSideSlope, SwmmXSectionInputSection.GEOM_3, Unit.HorizontalPerVertical, Unit.FootHorizontalPerFootVertical);
+			MapSectionField(rightSideSlope, SwmmXSectionInputSection.GEOM_4, Unit.HorizontalPerVertical, Unit.FootHorizontalPerFootVertical);
 		}
 
         private void SetParabolicData(double height, double width, double roughness)
         {
             string transectLabel = GetSwmmElementLabel() + "_Transect";
-            _CurrentSectionInputRow.SetValue(SwmmXSectionInputSection.Geom1, transectLabel);
+            _CurrentSectionInputRow.SetValue(SwmmXSectionInputSection.GEOM_1, transectLabel);
             _CurrentSectionInputRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.IRREGULAR.ToString());
             List<double> points = new List<double>();
             List<double> depths = new List<double>();
@@ -470,7 +470,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			get
 			{
-				if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.SI_Metric)
+				if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si)
 				{
 					return UnitConversionManager.UnitIndex.Meters;
 				}
@@ -484,7 +484,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			get
 			{
-				if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.SI_Metric)
+				if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si)
 				{
 					return Unit.Meters;
 				}
@@ -505,7 +505,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			{
 				SwmmInputRow row = verticesSection.NewInputRow();
 				Syrofen.Support.Support.GeometryPoint point = (Syrofen.Support.Support.GeometryPoint)vertices.GetValue(i);
-				row.SetValue(SwmmVerticesInputSection.Link, GetSwmmElementLabel());
+				row.SetValue(SwmmVerticesInputSection.LINK, GetSwmmElementLabel());
 				row.SetValue("X-Coord", point.X, Unit.Feet, this.InputFile.UnitSystem);
 				row.SetValue("Y-Coord", point.Y, Unit.Feet, this.InputFile.UnitSystem);
 			}

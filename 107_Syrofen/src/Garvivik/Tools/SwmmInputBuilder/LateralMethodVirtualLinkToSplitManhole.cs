@@ -29,7 +29,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		/// </summary>
 		protected override void BuildLateralImpl()
 		{
-			CurrentCxInputRow.SetValue(SwmmXSectionInputSection.XSectionInputFields.Type, SwmmXSectionInputSection.SectionTypes.DUMMY.ToString());
+			CurrentCxInputRow.SetValue(SwmmXSectionInputSection.TYPE, SwmmXSectionInputSection.SectionTypes.DUMMY.ToString());
             CreateManholeFromTap();
 		}
 
@@ -54,8 +54,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         bool ReferenceLinkIsBoundedByStorageAndOutfall(int tapReferenceLinkID)
         {
-            int startID = (int)LinkData.GetValue(SolleliaProperties.HmiTopologyStartNodeID, tapReferenceLinkID);
-            int stopID = (int)LinkData.GetValue(SolleliaProperties.HmiTopologyStopNodeID, tapReferenceLinkID);
+            int startID = (int)LinkData.GetValue("HMITopologyStartNodeID", tapReferenceLinkID);
+            int stopID = (int)LinkData.GetValue("HMITopologyStopNodeID", tapReferenceLinkID);
 
             // Both ends must match: the upstream end must be storage-like and the downstream end
             // outfall-like.
@@ -76,11 +76,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 return true;
             }
 
-            if (nodeType == DomainElementType.HeadWall)
+            if (nodeType == DomainElementType.Headwall)
             {
                 // A headwall with a Tailwater boundary counts as storage, while one with
                 // TailwaterConstant counts as an outfall below.
-                return HeadwallNetworkBoundaryType.Tailwater == GetHeadwallBoundaryType(nodeID);
+                return HeadwallNetworkBoundaryType.Tailwater == (HeadwallNetworkBoundaryType)GetHeadwallBoundaryType(nodeID);
             }
 
             return false;
@@ -95,9 +95,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 return true;
             }
 
-            if (nodeType == DomainElementType.HeadWall)
+            if (nodeType == DomainElementType.Headwall)
             {
-                return HeadwallNetworkBoundaryType.TailwaterConstant == GetHeadwallBoundaryType(nodeID);
+                return HeadwallNetworkBoundaryType.TailwaterConstant == (HeadwallNetworkBoundaryType)GetHeadwallBoundaryType(nodeID);
             }
 
             return false;

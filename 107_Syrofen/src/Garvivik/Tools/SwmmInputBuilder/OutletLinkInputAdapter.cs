@@ -35,7 +35,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       manager.AddEntry("CsConduitControlFunctionType_CsConduitControlCoefficient", SupportElementType.ControlStructureElementElementManager, true, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.Generic_ParamContext);
       manager.AddEntry("CsConduitControlFunctionType_CsConduitControlExponent", SupportElementType.ControlStructureElementElementManager, true, DataChunkletType.Individual, Syrofen.Support.User.MessageKeys.Generic_Time);
       manager.AddEntry("OutletRatingCurve", SupportElementType.ControlStructureElementElementManager, true, DataChunkletType.Individual);
-      DataHelper.Instance.ApplyToDataChunk(manager, dataChunk);
+      SwmmDataHelper.Instance.ApplyToDataChunk(manager, dataChunk);
     }
 
     public override void BuildSwmmInputSections()
@@ -50,10 +50,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       switch (m_ControlElementInputAdapter.StructureEnum)
       {
         case CsControlStructureEnum.OutletFunction:
-          MapFunctionData(outRow, UnitConversionManager.UnitSystemIndex.USSystemIndex);
+          MapFunctionData(outRow, UnitConversionManager.UnitSystemIndex.UsCustomary);
           break;
         case CsControlStructureEnum.OutletFunctionMetric:
-          MapFunctionData(outRow, UnitConversionManager.UnitSystemIndex.SISystemIndex);
+          MapFunctionData(outRow, UnitConversionManager.UnitSystemIndex.Si);
           break;
         case CsControlStructureEnum.Outlet:
           MapOutletCurveData(outRow);
@@ -71,11 +71,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       MapValueToSection<DepthOrHeadTypeEnum>(ControlStructureDataChunk, row, "DepthOrHeadType", "OutletType", funcType => funcType == DepthOrHeadTypeEnum.Depth ? "FUNCTIONAL/DEPTH" : "FUNCTIONAL/HEAD");
 
       //Extract data to convert units
-      double coefficient = (double)ControlStructureDataChunk.GetValueAndValidate("CsConduitControlFunctionType_CsConduitControlCoefficient", CurrentID, SupportElementType.ControlStructureElementElementManager);
-      double exponent = (double)ControlStructureDataChunk.GetValueAndValidate("CsConduitControlFunctionType_CsConduitControlExponent", CurrentID, SupportElementType.ControlStructureElementElementManager);
+      double coefficient = (double)ControlStructureDataChunk.GetValueAndValidate("CsConduitControlFunctionType_CsConduitControlCoefficient", CurrentID, (int)SupportElementType.ControlStructureElementElementManager);
+      double exponent = (double)ControlStructureDataChunk.GetValueAndValidate("CsConduitControlFunctionType_CsConduitControlExponent", CurrentID, (int)SupportElementType.ControlStructureElementElementManager);
       // The source flow unit comes from the field for the function's own unit system. Metric
       // functions convert from their SI flow unit, and the others from their US one.
-      string flowUnitKey = functionUnitSystem == UnitConversionManager.UnitSystemIndex.SISystemIndex ? "ControlFunctionSIFlowUnit" : "ControlFunctionUSFlowUnit";
+      string flowUnitKey = functionUnitSystem == UnitConversionManager.UnitSystemIndex.Si ? "ControlFunctionSIFlowUnit" : "ControlFunctionUSFlowUnit";
       var sourceFlowUnit = (UnitConversionManager.UnitIndex)ControlStructureDataChunk.GetValue(flowUnitKey, CurrentID);
 
       //Convert units and map

@@ -35,7 +35,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         protected override int ElementType
         {
-            get { return ElementType_Pollutograph; }
+            get { return (int)SupportElementType.PollutographElementManager; }
         }
 
         #region Methods (4) 
@@ -47,16 +47,16 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         /// </summary>
         protected override void InitalizeMapsAndFields()
         {
-            m_TimeConcField = DynamicDomainDataSet.FieldManager.SupportElementField(Field.FieldLabelEnum.TimeConcentrationCurve_Tag, ElementType);
-            m_TimeMassField = DynamicDomainDataSet.FieldManager.SupportElementField(Field.FieldLabelEnum.TimeMassCurve_Tag, ElementType);
-            m_ConcInflowTypeField = DynamicDomainDataSet.FieldManager.SupportElementField(Interfaces.Dynamic.ConstituentInflowTypeField, ElementType);
-            m_MassConverterField = DynamicDomainDataSet.FieldManager.SupportElementField(Interfaces.Dynamic.MassType_MassUnitsConversionFactorField, ElementType);
+            m_TimeConcField = DynamicDomainDataSet.FieldManager.SupportElementField("TimeConcentrationCurve", ElementType);
+            m_TimeMassField = DynamicDomainDataSet.FieldManager.SupportElementField("TimeMassCurve", ElementType);
+            m_ConcInflowTypeField = DynamicDomainDataSet.FieldManager.SupportElementField("ConstituentInflowType", ElementType);
+            m_MassConverterField = DynamicDomainDataSet.FieldManager.SupportElementField("MassType_MassUnitsConversionFactor", ElementType);
         }
 
 
         public override void BuildSwmmInputSections()
         {
-            var file = (SwmmTimeSeriesInputSection)InputFile.GetSection(SwmmInputFile.FileSection.TIMESERIES);
+            var file = (SwmmTimeSeriesInputSection)InputFile.GetSection(SwmmSectionNames.TIMESERIES);
             SwmmInputRow row = file.NewInputRow();
 
             // Only Mass and Concentration produce rows. Any other inflow type writes nothing and
@@ -65,11 +65,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             switch (inflowType)
             {
-                case ConstituentInflowTypeEnum.Mass:
+                case ConstituentInflowTypeEnum.MassType:
                     // Rows are written before the conversion factor is checked. A negative factor
                     // only adds a warning and does not stop the export.
                     SwmmExportLibrary.MapCollectionFieldManagerToTimeSeries((ICollectionFieldListManager)m_TimeMassField.GetValue(SupportElement.Id),
-                        Field.FieldLabelEnum.TimeMassCurve_Time_Tag, Field.FieldLabelEnum.TimeMassCurve_MassRate_Tag, InputFile, GetSwmmElementLabel());
+                        "TimeMassCurve_Time", "TimeMassCurve_MassRate", InputFile, GetSwmmElementLabel());
                     {
                         var converter = (double)m_MassConverterField.GetValue(SupportElement.Id);
                         if (converter < 0)
@@ -79,15 +79,15 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                                                                  MessageKeys.PollutographMassConverterNegativeValue.ToString(),
                                                                  "SwmmValidationSource",
                                                                  SupportElement.Id,
-                                                                 ((int)MessageKeyIDs.MassConverterNegativeValueID).ToString(CultureInfo.InvariantCulture),
+                                                                 ((int)MessageKeys.PollutographMassConverterNegativeValue).ToString(CultureInfo.InvariantCulture),
                                                                  DynamicDomainDataSet.ScenarioManager.ActiveScenarioID);
                             Notifications.Add(negNotice);
                         }
                     }                    
                     break;
-                case ConstituentInflowTypeEnum.Concentration:
+                case ConstituentInflowTypeEnum.ConcentrationType:
                     SwmmExportLibrary.MapCollectionFieldManagerToTimeSeries((ICollectionFieldListManager)m_TimeConcField.GetValue(SupportElement.Id),
-                        Field.FieldLabelEnum.TimeConcentrationCurve_Time_Tag, Field.FieldLabelEnum.TimeConcentrationCurve_Concentration_Tag, InputFile, GetSwmmElementLabel());
+                        "TimeConcentrationCurve_Time", "TimeConcentrationCurve_Concentration", InputFile, GetSwmmElementLabel());
                     break;
                 default:
                     break;
@@ -101,23 +101,23 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         public void Validate()
         {
             // Looked up by its string label on each call, not cached in the fields.
-            var pollutantIDField = DynamicDomainDataSet.FieldManager.SupportElementField("Pollutograph_PollutantID", ElementType_Pollutograph);
+            var pollutantIDField = DynamicDomainDataSet.FieldManager.SupportElementField("Pollutograph_PollutantID", (int)SupportElementType.PollutographElementManager);
             var pollutantID = pollutantIDField.GetValue(SupportElement.Id);
             
             // The null check must come first, because unboxing a null to int would throw. The
             // warning covers both a pollutant that was never set and an ID with no matching
             // constituent.
-            if (pollutantID == null || !DynamicDomainDataSet.SupportElementManager(ElementType_Constituent).Exists(((int)pollutantID)))
+            if (pollutantID == null || !DynamicDomainDataSet.SupportElementManager((int)SupportElementType.PollutantElementManager).Exists(((int)pollutantID)))
             {
                 var missingPollutantNotice = new StandardUserNotification(SupportElement.SupportElementTypeID,
                                                                  NotificationLevel.Warning,
                                                                  MessageKeys.NoPollutantAssigned.ToString(),
                                                                  "SwmmValidationSource",
                                                                  SupportElement.Id,
-                                                                 ((int)MessageKeyIDs.NoPollutantAssignedID).ToString(CultureInfo.InvariantCulture),
+                                                                 ((int)MessageKeys.NoPollutantAssigned).ToString(CultureInfo.InvariantCulture),
                                                                  DynamicDomainDataSet.ScenarioManager.ActiveScenarioID,
-                                                                 "pollutograph",
-                                                                 SupportElement.Label);
+                                                                 new object[] { "pollutograph",
+                                                                 SupportElement.Label });
                 Notifications.Add(missingPollutantNotice);
             }
             
@@ -127,10 +127,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             switch (inflowType)
             {
-                case ConstituentInflowTypeEnum.Mass:
+                case ConstituentInflowTypeEnum.MassType:
                     TestCurve((ICollectionFieldListManager)m_TimeMassField.GetValue(SupportElement.Id), 
-                        Field.FieldLabelEnum.TimeMassCurve_Time_Tag, Field.FieldLabelEnum.TimeMassCurve_MassRate_Tag,
-                        MessageKeys.PollutographMassRateNegativeValue.ToString(), ((int)MessageKeyIDs.MassRateNegativeValueID).ToString(CultureInfo.InvariantCulture));
+                        "TimeMassCurve_Time", "TimeMassCurve_MassRate",
+                        MessageKeys.PollutographMassRateNegativeValue.ToString(), ((int)MessageKeys.PollutographMassRateNegativeValue).ToString(CultureInfo.InvariantCulture));
                     {
                         // Same negative-factor check and warning as in BuildSwmmInputSections.
                         var converter = (double) m_MassConverterField.GetValue(SupportElement.Id);
@@ -141,16 +141,16 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                                                                  MessageKeys.PollutographMassConverterNegativeValue.ToString(),
                                                                  "SwmmValidationSource",
                                                                  SupportElement.Id,
-                                                                 ((int)MessageKeyIDs.MassConverterNegativeValueID).ToString(CultureInfo.InvariantCulture),
+                                                                 ((int)MessageKeys.PollutographMassConverterNegativeValue).ToString(CultureInfo.InvariantCulture),
                                                                  DynamicDomainDataSet.ScenarioManager.ActiveScenarioID);
                             Notifications.Add(negNotice);                    }
                     }
                     break;
 
-                case ConstituentInflowTypeEnum.Concentration:
+                case ConstituentInflowTypeEnum.ConcentrationType:
                     TestCurve((ICollectionFieldListManager)m_TimeConcField.GetValue(SupportElement.Id), 
-                        Field.FieldLabelEnum.TimeConcentrationCurve_Time_Tag, Field.FieldLabelEnum.TimeConcentrationCurve_Concentration_Tag,
-                        MessageKeys.PollutographConcentrationNegativeValue.ToString(), ((int)MessageKeyIDs.ConcentrationNegativeValueID).ToString(CultureInfo.InvariantCulture));
+                        "TimeConcentrationCurve_Time", "TimeConcentrationCurve_Concentration",
+                        MessageKeys.PollutographConcentrationNegativeValue.ToString(), ((int)MessageKeys.PollutographConcentrationNegativeValue).ToString(CultureInfo.InvariantCulture));
                     break;
                 default:
                     break;
@@ -213,7 +213,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                                                                  MessageKeys.PollutographNonIncreasingTime.ToString(),
                                                                  "SwmmValidationSource",
                                                                  SupportElement.Id,
-                                                                 ((int)MessageKeyIDs.NonIncreasingTimeID).ToString(CultureInfo.InvariantCulture),
+                                                                 ((int)MessageKeys.PollutographNonIncreasingTime).ToString(CultureInfo.InvariantCulture),
                                                                  DynamicDomainDataSet.ScenarioManager.ActiveScenarioID);
                 Notifications.Add(incTimeNotice);
             }
@@ -225,7 +225,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                                                                  MessageKeys.PollutographNegativeTimePoint.ToString(),
                                                                  "SwmmValidationSource",
                                                                  SupportElement.Id,
-                                                                 ((int)MessageKeyIDs.PollutographNegativeTimePointID).ToString(CultureInfo.InvariantCulture),
+                                                                 ((int)MessageKeys.PollutographNegativeTimePoint).ToString(CultureInfo.InvariantCulture),
                                                                  DynamicDomainDataSet.ScenarioManager.ActiveScenarioID);
                 Notifications.Add(negTimeNotice);
             }

@@ -10,6 +10,7 @@ using Syrofen.SwmmInputBuilder;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
+using OvertoppingWeirRoadSurfaceType = Syrofen.Hydraulics.UniformFlowSections.CrestSurfaceType;
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 {
@@ -71,7 +72,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			// and only Geom1 and the surcharge flag are written.
 			switch ((CsStructureWeirTypeEnum)ControlStructureDataChunk.GetValue("CsStructureWeirType", CurrentID))
 			{
-				case (CsStructureWeirTypeEnum.SideFlow):
+				case (CsStructureWeirTypeEnum.CsSideFlowWeirType):
 					MapValueToSection("SIDEFLOW", weirGeomRow, "Type");
 
 					MapUnitizedValueToSection(ControlStructureDataChunk,
@@ -83,7 +84,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 					MapRectangularSection(xSectionRow);
 					break;
 
-				case (CsStructureWeirTypeEnum.BroadCrested):
+				case (CsStructureWeirTypeEnum.CsTransverseWeirType):
 					MapValueToSection("TRANSVERSE", weirGeomRow, "Type");
 
 					MapUnitizedValueToSection(ControlStructureDataChunk,
@@ -100,7 +101,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 					MapRectangularSection(xSectionRow);
 					break;
 
-				case (CsStructureWeirTypeEnum.Roadway):
+				case (CsStructureWeirTypeEnum.CsRoadWeirType):
 					MapValueToSection("ROADWAY", weirGeomRow, "Type");
 
 					MapUnitizedValueToSection(ControlStructureDataChunk,
@@ -125,7 +126,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 					MapRectangularSection(xSectionRow);
 					break;
 
-				case (CsStructureWeirTypeEnum.Trapezoidal):
+				case (CsStructureWeirTypeEnum.CsTrapezoidalWeirType):
 					MapValueToSection("TRAPEZOIDAL", weirGeomRow, "Type");
 
 					MapValueToSection(ControlStructureDataChunk,
@@ -171,7 +172,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 											val => val.ToString(CultureInfo.InvariantCulture));
 					break;
 
-				case (CsStructureWeirTypeEnum.VNotch):
+				case (CsStructureWeirTypeEnum.CsVNotchWeirType):
 					MapValueToSection("V-NOTCH", weirGeomRow, "Type");
 
 					MapUnitizedValueToSection(ControlStructureDataChunk,
@@ -259,9 +260,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 			xSectionRow.SetValue("Link", outputLabel);
 
-			IField upstreamInvertField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_UpstreamInvert");
-			IField roadwayCrestElevField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_RoadwayCrestElevation");
-			IField maxOvertoppingDepthField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_MaximumOvertoppingDepth");
+			IField upstreamInvertField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_UpstreamInvert", (int)DomainElementType.ConduitElementManager);
+			IField roadwayCrestElevField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_RoadwayCrestElevation", (int)DomainElementType.ConduitElementManager);
+			IField maxOvertoppingDepthField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_MaximumOvertoppingDepth", (int)DomainElementType.ConduitElementManager);
 
 			double roadwayCrestElev = (double)roadwayCrestElevField.GetValue(inputID);
 			double startInvert = (double)upstreamInvertField.GetValue(inputID);
@@ -273,10 +274,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			// The overtopping depth sets the height of the open rectangle.
 			xSectionRow.SetValue("Geom1", overtoppingDepth, Unit.Feet, InputFile.UnitSystem);
 			
-			IField roadwayLengthField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_RoadwayCrossSectionLength");
-			IField roadwayCrestDistanceUpstreamField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_CrestDistanceFromStart");
-			IField roadwayWeirCoefficientField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_RoadwayWeirCoefficient");
-			IField roadwaySurfaceField = DynamicDomainDataSet.FieldManager.DomainElementField("OvertoppingWeir_RoadSurface");
+			IField roadwayLengthField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_RoadwayCrossSectionLength", (int)DomainElementType.ConduitElementManager);
+			IField roadwayCrestDistanceUpstreamField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_CrestDistanceFromStart", (int)DomainElementType.ConduitElementManager);
+			IField roadwayWeirCoefficientField = DynamicDomainDataSet.FieldManager.DomainElementField("Physical_RoadwayWeirCoefficient", (int)DomainElementType.ConduitElementManager);
+			IField roadwaySurfaceField = DynamicDomainDataSet.FieldManager.DomainElementField("OvertoppingWeir_RoadSurface", (int)DomainElementType.ConduitElementManager);
 
 			double roadwayWeirCoefficient = (double)roadwayWeirCoefficientField.GetValue(inputID);
 			double crestDistanceFromStart = (double)roadwayCrestDistanceUpstreamField.GetValue(inputID);

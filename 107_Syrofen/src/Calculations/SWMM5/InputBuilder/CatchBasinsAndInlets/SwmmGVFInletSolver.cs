@@ -20,7 +20,9 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
       public enum InletSolveState
       { 
          Succeeded,
-         Failed
+         Failed,
+         // The state the two-node catch basin configuration warns on (declared nowhere; written from its caller); the solver does not set it.
+         DepthToThresholdTooLow
       }
 
       IGvfInletData _CurrentCurve;
@@ -106,7 +108,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
             {
                 default:
                     return _AdaptQDepthSwmmInletSolverStrategy;
-                case InletType.RoadCombo1:
+                case InletType.Comb:
                 case InletType.RoadCombo2:
                     return _AdaptQSpreadSwmmInletSolverStrategy;
             }
@@ -115,12 +117,12 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
          // listed or not, solves by spread.
          switch (inletType)
          {
-            case InletType.CurbOpening:
-            case InletType.SlottedDrain:    
+            case InletType.Curb:
+            case InletType.Slot:    
                 return _AdaptQCQSwmmInletSolverStrategy;
-            case InletType.GrateInlet:
+            case InletType.Grate:
                 return _AdaptQSpreadSwmmInletSolverStrategy;
-            case InletType.RoadCombo1:
+            case InletType.Comb:
                 return _AdaptQSpreadSwmmInletSolverStrategy;
             case InletType.RoadCombo2:
                 return _AdaptQSpreadSwmmInletSolverStrategy;
@@ -153,7 +155,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
          {
             // Each element must be a Pair holding boxed doubles; any other type throws
             // InvalidCastException.
-            Support.Support.Pair curPair = (Support.Support.Pair)ar[i];
+            Syrofen.Support.Support.Pair curPair = (Syrofen.Support.Support.Pair)ar[i];
             double curDepth = (double)curPair.First;
             double curFlow = (double)curPair.Second;
             // maxDepth is tracked but never returned or stored.
@@ -198,18 +200,18 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
          Syrofen.SwmmInputBuilder.SwmmDataHelper.DataManager _InletDataManager = new Syrofen.SwmmInputBuilder.SwmmDataHelper.DataManager();
          // InletType and InletLocation are requested in bulk; the other fields are requested per
          // element, and some of them carry a message key used when validation fails.
-         _InletDataManager.AddEntry("InletType", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.NotApplicable, true, Syrofen.SwmmInputBuilder.DataChunkletType.Bulk);
-         _InletDataManager.AddEntry("MaximumCapacityType_MaximumInflow", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.NotApplicable, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual, MessageKeys.SwmmInletData_MaximumCapacity);
-         _InletDataManager.AddEntry("PercentCaptureType_PercentCaptureEfficiency", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.NotApplicable, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual, MessageKeys.SwmmInletData_PercentCapture);
-         _InletDataManager.AddEntry("HydologicRatingCurveListItem", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.NotApplicable, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual);     
-         _InletDataManager.AddEntry("HydologicRatingCurveListItemCount", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.NotApplicable, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual, MessageKeys.SwmmInletData_HydrologicCurveListItemCount);
-         _InletDataManager.AddEntry("CatalogInletType_InletID", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.NotApplicable, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual);
-         _InletDataManager.AddEntry("InletLocation", Syrofen.Domain.DomainElementType.StormSewerInlet, Syrofen.Domain.AlternativeType.NotApplicable, true, Syrofen.SwmmInputBuilder.DataChunkletType.Bulk);
+         _InletDataManager.AddEntry("InletType", Syrofen.Domain.DomainElementType.CatchBasinElementManager, Syrofen.Domain.AlternativeType.PhysicalAlternative, true, Syrofen.SwmmInputBuilder.DataChunkletType.Bulk);
+         _InletDataManager.AddEntry("MaximumCapacityType_MaximumInflow", Syrofen.Domain.DomainElementType.CatchBasinElementManager, Syrofen.Domain.AlternativeType.PhysicalAlternative, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual, MessageKeys.SwmmInletData_MaximumCapacity);
+         _InletDataManager.AddEntry("PercentCaptureType_PercentCaptureEfficiency", Syrofen.Domain.DomainElementType.CatchBasinElementManager, Syrofen.Domain.AlternativeType.PhysicalAlternative, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual, MessageKeys.SwmmInletData_PercentCapture);
+         _InletDataManager.AddEntry("HydologicRatingCurveListItem", Syrofen.Domain.DomainElementType.CatchBasinElementManager, Syrofen.Domain.AlternativeType.PhysicalAlternative, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual);     
+         _InletDataManager.AddEntry("HydologicRatingCurveListItemCount", Syrofen.Domain.DomainElementType.CatchBasinElementManager, Syrofen.Domain.AlternativeType.PhysicalAlternative, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual, MessageKeys.SwmmInletData_HydrologicCurveListItemCount);
+         _InletDataManager.AddEntry("CatalogInletType_InletID", Syrofen.Domain.DomainElementType.CatchBasinElementManager, Syrofen.Domain.AlternativeType.PhysicalAlternative, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual);
+         _InletDataManager.AddEntry("InletLocation", Syrofen.Domain.DomainElementType.CatchBasinElementManager, Syrofen.Domain.AlternativeType.PhysicalAlternative, true, Syrofen.SwmmInputBuilder.DataChunkletType.Bulk);
          _InletData = Syrofen.SwmmInputBuilder.SwmmDataHelper.Instance.GetDataChunk(_InletDataManager);
 
          Syrofen.SwmmInputBuilder.SwmmDataHelper.DataManager _CatalogInletDataManager = new Syrofen.SwmmInputBuilder.SwmmDataHelper.DataManager();
-         _CatalogInletDataManager.AddEntry("InletInflowCaptureCurveCount", Syrofen.Domain.SupportElementType.InletCatalogItems, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual, MessageKeys.SwmmInletData_HydrologicCurveListItemCount);
-         _CatalogInletDataManager.AddEntry("InletInflowCaptureCurve", Syrofen.Domain.SupportElementType.InletCatalogItems, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual);
+         _CatalogInletDataManager.AddEntry("InletInflowCaptureCurveCount", Syrofen.Domain.SupportElementType.InletElementManager, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual, MessageKeys.SwmmInletData_HydrologicCurveListItemCount);
+         _CatalogInletDataManager.AddEntry("InletInflowCaptureCurve", Syrofen.Domain.SupportElementType.InletElementManager, false, Syrofen.SwmmInputBuilder.DataChunkletType.Individual);
          _CatalogInletData = Syrofen.SwmmInputBuilder.SwmmDataHelper.Instance.GetDataChunk(_CatalogInletDataManager);
 
       }
@@ -226,25 +228,25 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
          ValidateInletLocation(catchBasinID);
          switch (_InletType)
          {
-            case InletTypeEnum.IsCaptureCurve:
+            case InletTypeEnum.HydrologicRatingCurveType:
                {
                   ReadDomainElementHydroCurveData(catchBasinID);
                   break;
                }
-            case InletTypeEnum.IsCatalogDefinedInlet:
+            case InletTypeEnum.HEC22CatalogInletType:
                {
-                  // Catalog inlets are reported as IsCaptureCurve, since they give the same
+                  // Catalog inlets are reported as HydrologicRatingCurveType, since they give the same
                   // inflow-to-capture curve; only the data source is different.
-                  _InletType = InletTypeEnum.IsCaptureCurve;
+                  _InletType = InletTypeEnum.HydrologicRatingCurveType;
                   ReadSupportElementHydroCurveData(catchBasinID);
                   break;
                }
-            case InletTypeEnum.IsMaxCapture:
+            case InletTypeEnum.MaximumCapacityType:
                {
                   ReadMaxCapacity(catchBasinID);
                   break;
                }
-            case InletTypeEnum.IsPercentEff:
+            case InletTypeEnum.PercentCapture:
                {
                   ReadPercentCapture(catchBasinID);
                   break;
@@ -255,14 +257,14 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
       private void ValidateInletLocation(int catchbasinID)
       {
          // Full-capture inlets give no bypass warning, whatever their location.
-         if (_InletType == InletTypeEnum.IsFullCapture) {
+         if (_InletType == InletTypeEnum.FullCaptureType) {
             return;
          }
          Syrofen.Domain.StormSewer.InletLocation inletLocation = (Syrofen.Domain.StormSewer.InletLocation)_InletData.GetValue("InletLocation", catchbasinID);
          if (inletLocation == Syrofen.Domain.StormSewer.InletLocation.Bype) {
             // The bypass location only raises a user notification. Reading continues and the
             // validity flag is unaffected.
-            Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmValidatorLibrary.Instance[MessageKeys.InletBasinBypassInletUnsupported].ApplyUserNotificationWithoutValidating(new ValidatorArgs("", catchbasinID, (int)Syrofen.Domain.DomainElementType.StormSewerInlet, null));
+            Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmValidatorLibrary.Instance[MessageKeys.InletBasinBypassInletUnsupported].ApplyUserNotificationWithoutValidating(new ValidatorArgs("", catchbasinID, (int)Syrofen.Domain.DomainElementType.CatchBasinElementManager, null));
          }
       }
 
@@ -281,7 +283,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
                Syrofen.Domain.ICollectionFieldListManager curveData = (Syrofen.Domain.ICollectionFieldListManager)_CatalogInletData.GetValue("InletInflowCaptureCurve", catalogID.Value);
                // Flow-to-inlet values are checked for missing and below-minimum, captured flow
                // only for missing, and the rows for order.
-               Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmValidatorLibrary.Instance[MessageKeys.CurveValidator].Validate(new Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.CurveValidator.CurveValidatorArgs("InletInflowCaptureCurve", catalogID.Value, (int)Syrofen.Domain.SupportElementType.InletCatalogItems, curveData, "InletInflowCaptureCurve_FlowToInlet", new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueBelowMin, Syrofen.Support.User.MessageKeys.SqlValidatorValueMissing }, "InletInflowCaptureCurve_FlowCaptured", new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueMissing }, new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueOutOfOrder }));
+               Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmValidatorLibrary.Instance[MessageKeys.CurveValidator].Validate(new Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.CurveValidator.CurveValidatorArgs("InletInflowCaptureCurve", catalogID.Value, (int)Syrofen.Domain.SupportElementType.InletElementManager, curveData, "InletInflowCaptureCurve_FlowToInlet", new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueBelowMin, Syrofen.Support.User.MessageKeys.SqlValidatorValueMissing }, "InletInflowCaptureCurve_FlowCaptured", new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueMissing }, new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueOutOfOrder }, 1));
                ReadCurveData(curveData, "InletInflowCaptureCurve_FlowToInlet", "InletInflowCaptureCurve_FlowCaptured");
             }
          }
@@ -295,7 +297,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
             if (ipCount > 0)
             {
      			Syrofen.Domain.ICollectionFieldListManager curveData = (Syrofen.Domain.ICollectionFieldListManager)_InletData.GetValue("HydologicRatingCurveListItem", catchBasinID);
-               Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmValidatorLibrary.Instance[MessageKeys.CurveValidator].Validate(new Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.CurveValidator.CurveValidatorArgs("HydologicRatingCurveListItem", catchBasinID, (int)Syrofen.Domain.DomainElementType.StormSewerInlet, curveData, "HydologicRatingCurveListItem_TotalInletInflow", new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueBelowMin, Syrofen.Support.User.MessageKeys.SqlValidatorValueMissing }, "HydologicRatingCurveListItem_InletCapture", new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueMissing }, new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueOutOfOrder }));
+               Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmValidatorLibrary.Instance[MessageKeys.CurveValidator].Validate(new Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.CurveValidator.CurveValidatorArgs("HydologicRatingCurveListItem", catchBasinID, (int)Syrofen.Domain.DomainElementType.CatchBasinElementManager, curveData, "HydologicRatingCurveListItem_TotalInletInflow", new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueBelowMin, Syrofen.Support.User.MessageKeys.SqlValidatorValueMissing }, "HydologicRatingCurveListItem_InletCapture", new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueMissing }, new Syrofen.Support.User.MessageKeys[] { Syrofen.Support.User.MessageKeys.SqlValidatorValueOutOfOrder }, 1));
                ReadCurveData(curveData, "HydologicRatingCurveListItem_TotalInletInflow", "HydologicRatingCurveListItem_InletCapture");
             }
          }
@@ -348,7 +350,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
       private object ReadValidatedValue(Syrofen.SwmmInputBuilder.SwmmDataHelper.DataChunk inletData, int catchbasinID, string fieldLabel)
       {
          bool succeeded;
-         object capturedValue = inletData.GetValueAndValidate(fieldLabel, catchbasinID, (int)Syrofen.Domain.DomainElementType.StormSewerInlet, out succeeded);
+         object capturedValue = inletData.GetValueAndValidate(fieldLabel, catchbasinID, (int)Syrofen.Domain.DomainElementType.CatchBasinElementManager, out succeeded);
          // Validity is accumulated with AND, so a single failed field marks the whole inlet
          // invalid until the next ReadData.
          _IsCurrentlyValid &= succeeded;
