@@ -231,8 +231,8 @@ namespace Syrofen.Calculations.Zendadex
 				{
 					// Headloss methods are read from the design gravity junction headloss
 					// alternative, which covers every structure kind that calls LoadHeadlossData.
-					IField field = GetAlternativeField( "HeadlossMethod", Syrofen.Domain.AlternativeType.Headloss, (Syrofen.Domain.DomainElementType)DomainElementType.GravityJunctionWithDesign );
-					m_headlossMethodMap = (IHmIDToObjectDictionary) field.GetValues();
+					IField @field = GetAlternativeField( "HeadlossMethod", Syrofen.Domain.AlternativeType.Headloss, (Syrofen.Domain.DomainElementType)DomainElementType.GravityJunctionWithDesign );
+					m_headlossMethodMap = (IHmIDToObjectDictionary) @field.GetValues();
 				}
 				return m_headlossMethodMap as IHmIDToObjectDictionary;
 			}
@@ -310,8 +310,8 @@ namespace Syrofen.Calculations.Zendadex
 				{
                     // This flag and the minimum drop depth are read from the pipe design field,
                     // not the junction reader.
-                    IField field = EngineInput.DomainDataSet.FieldManager.DomainElementField("Design_LocalUseDropStructureToMinimizeCover", (int)AlternativeType.Design, (int)DomainElementType.PipeWithDesign);
-					m_localUseDropStructureToMinimizeCoverMap = (IHmIDToObjectDictionary) field.GetValues();
+                    IField @field = EngineInput.DomainDataSet.FieldManager.DomainElementField("Design_LocalUseDropStructureToMinimizeCover", (int)AlternativeType.Design, (int)DomainElementType.PipeWithDesign);
+					m_localUseDropStructureToMinimizeCoverMap = (IHmIDToObjectDictionary) @field.GetValues();
 				}
 				return m_localUseDropStructureToMinimizeCoverMap;
 			}
@@ -323,8 +323,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_localMinimumDropDepthMap == null )
 				{
-                    IField field = EngineInput.DomainDataSet.FieldManager.DomainElementField("Design_LocalMinimumDropDepth", (int)AlternativeType.Design, (int)DomainElementType.PipeWithDesign);
-					m_localMinimumDropDepthMap = (IHmIDToDoubleDictionary) field.GetValues();
+                    IField @field = EngineInput.DomainDataSet.FieldManager.DomainElementField("Design_LocalMinimumDropDepth", (int)AlternativeType.Design, (int)DomainElementType.PipeWithDesign);
+					m_localMinimumDropDepthMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_localMinimumDropDepthMap;
 			}
@@ -365,9 +365,9 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionInvertMap == null )
 				{
-                    IField field = GetAlternativeField("Physical_InvertElevation", AlternativeType.Physical, DomainElementType.Node);
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
-					m_crossSectionInvertMap = (IHmIDToDoubleDictionary) field.GetValues();
+                    IField @field = GetAlternativeField("Physical_InvertElevation", AlternativeType.Physical, DomainElementType.Node);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+					m_crossSectionInvertMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionInvertMap;
 			}
@@ -379,9 +379,9 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_propConnectionInvertMap == null )
 				{
-                    IField field = GetAlternativeField("Physical_InvertElevation", AlternativeType.Physical, DomainElementType.PropertyConnection);
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
-					m_propConnectionInvertMap = (IHmIDToDoubleDictionary) field.GetValues();
+                    IField @field = GetAlternativeField("Physical_InvertElevation", AlternativeType.Physical, DomainElementType.PropertyConnection);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+					m_propConnectionInvertMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_propConnectionInvertMap;
 			}
@@ -393,9 +393,9 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallInvertMap == null )
 				{
-					IField field = GetAlternativeField("Physical_InvertElevation", AlternativeType.Physical, DomainElementType.Headwall);
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
-					m_headwallInvertMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("Physical_InvertElevation", AlternativeType.Physical, DomainElementType.Headwall);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+					m_headwallInvertMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallInvertMap;
 			}
@@ -407,9 +407,9 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallGroundElevationMap == null )
 				{
-					IField field = GetAlternativeField("Physical_GroundElevation", AlternativeType.Physical, DomainElementType.Headwall);
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
-					m_headwallGroundElevationMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("Physical_GroundElevation", AlternativeType.Physical, DomainElementType.Headwall);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+					m_headwallGroundElevationMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallGroundElevationMap;
 			}
@@ -422,9 +422,9 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_catchBasinInvertMap == null )
 				{
-					IField field = GetAlternativeField("Physical_InvertElevation", AlternativeType.Physical, DomainElementType.CatchBasin);
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
-					m_catchBasinInvertMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("Physical_InvertElevation", AlternativeType.Physical, DomainElementType.CatchBasin);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+					m_catchBasinInvertMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_catchBasinInvertMap;
 			}
@@ -436,9 +436,9 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionGroundElevationMap == null )
 				{
-                    IField field = GetAlternativeField("Physical_GroundElevation", AlternativeType.Physical, DomainElementType.Node);
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
-					m_crossSectionGroundElevationMap = (IHmIDToDoubleDictionary) field.GetValues();
+                    IField @field = GetAlternativeField("Physical_GroundElevation", AlternativeType.Physical, DomainElementType.Node);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+					m_crossSectionGroundElevationMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionGroundElevationMap;
 			}
@@ -450,9 +450,9 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_CatchBasinGroundElevationMap == null )
 				{
-					IField field = GetAlternativeField("Physical_GroundElevation", AlternativeType.Physical, DomainElementType.CatchBasin);
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
-					m_CatchBasinGroundElevationMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("Physical_GroundElevation", AlternativeType.Physical, DomainElementType.CatchBasin);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+					m_CatchBasinGroundElevationMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_CatchBasinGroundElevationMap;
 			}
@@ -464,9 +464,9 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_propConnectionGroundElevationMap == null )
 				{
-                    IField field = GetAlternativeField("Physical_GroundElevation", AlternativeType.Physical, DomainElementType.PropertyConnection);
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
-					m_propConnectionGroundElevationMap = (IHmIDToDoubleDictionary) field.GetValues();
+                    IField @field = GetAlternativeField("Physical_GroundElevation", AlternativeType.Physical, DomainElementType.PropertyConnection);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+					m_propConnectionGroundElevationMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_propConnectionGroundElevationMap;
 			}
@@ -478,9 +478,9 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_propConnectionSanBaseLoadMap == null )
 				{
-					IField field = GetAlternativeField("PropertyConnectionSanitaryPatternLoadType_BaseFlow", AlternativeType.LoadingUnit, DomainElementType.PropertyConnection);
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kSanitaryFlow;
-					m_propConnectionSanBaseLoadMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("PropertyConnectionSanitaryPatternLoadType_BaseFlow", AlternativeType.LoadingUnit, DomainElementType.PropertyConnection);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kSanitaryFlow;
+					m_propConnectionSanBaseLoadMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_propConnectionSanBaseLoadMap;
 			}
@@ -492,9 +492,9 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_propConnectionSanUnitCountMap == null )
 				{
-					IField field = GetAlternativeField("PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber", AlternativeType.LoadingUnit, DomainElementType.PropertyConnection);
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCount;
-					m_propConnectionSanUnitCountMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber", AlternativeType.LoadingUnit, DomainElementType.PropertyConnection);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCount;
+					m_propConnectionSanUnitCountMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_propConnectionSanUnitCountMap;
 			}
@@ -506,8 +506,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_propertyConnectionSanitaryPatternLoadType_PatternIDMap == null )
 				{
-					IField field = GetAlternativeField("PropertyConnectionSanitaryPatternLoadType_PatternID", AlternativeType.LoadingUnit, DomainElementType.PropertyConnection);
-					m_propertyConnectionSanitaryPatternLoadType_PatternIDMap = field.GetValues();
+					IField @field = GetAlternativeField("PropertyConnectionSanitaryPatternLoadType_PatternID", AlternativeType.LoadingUnit, DomainElementType.PropertyConnection);
+					m_propertyConnectionSanitaryPatternLoadType_PatternIDMap = @field.GetValues();
 				}
 				return m_propertyConnectionSanitaryPatternLoadType_PatternIDMap;
 			}
@@ -519,8 +519,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_propertyConnectionSanitaryUnitLoadType_UnitLoadIdMap == null )
 				{
-					IField field = GetAlternativeField("PropertyConnectionSanitaryUnitLoadType_UnitLoadId", AlternativeType.LoadingUnit, DomainElementType.PropertyConnection);
-					m_propertyConnectionSanitaryUnitLoadType_UnitLoadIdMap = field.GetValues();
+					IField @field = GetAlternativeField("PropertyConnectionSanitaryUnitLoadType_UnitLoadId", AlternativeType.LoadingUnit, DomainElementType.PropertyConnection);
+					m_propertyConnectionSanitaryUnitLoadType_UnitLoadIdMap = @field.GetValues();
 				}
 				return m_propertyConnectionSanitaryUnitLoadType_UnitLoadIdMap;
 			}
@@ -535,8 +535,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionCxDataTypeMap == null )
 				{
-					IField field = GetAlternativeField("CxDataType", AlternativeType.Physical, DomainElementType.Node);
-					m_crossSectionCxDataTypeMap = (IDictionary) field.GetValues();
+					IField @field = GetAlternativeField("CxDataType", AlternativeType.Physical, DomainElementType.Node);
+					m_crossSectionCxDataTypeMap = (IDictionary) @field.GetValues();
 				}
 				return m_crossSectionCxDataTypeMap;
 			}
@@ -548,8 +548,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionTypeMap == null )
 				{
-					IField field = GetAlternativeField("CrossSectionType", AlternativeType.Physical, DomainElementType.Node);
-					m_crossSectionTypeMap = (IDictionary) field.GetValues();
+					IField @field = GetAlternativeField("CrossSectionType", AlternativeType.Physical, DomainElementType.Node);
+					m_crossSectionTypeMap = (IDictionary) @field.GetValues();
 				}
 				return m_crossSectionTypeMap;
 			}
@@ -561,8 +561,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_CatalogCrossSectionType_CatalogConduitIDMap == null )
 				{
-					IField field = GetAlternativeField("CatalogCrossSectionType_CatalogConduitID", AlternativeType.Physical, DomainElementType.Node);
-					m_CatalogCrossSectionType_CatalogConduitIDMap = (IDictionary) field.GetValues();
+					IField @field = GetAlternativeField("CatalogCrossSectionType_CatalogConduitID", AlternativeType.Physical, DomainElementType.Node);
+					m_CatalogCrossSectionType_CatalogConduitIDMap = (IDictionary) @field.GetValues();
 				}
 				return m_CatalogCrossSectionType_CatalogConduitIDMap;
 			}
@@ -574,8 +574,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionTrapizoidalCxType_CxChannelDepthMap == null )
 				{
-					IField field = GetAlternativeField("TrapizoidalCxType_CxChannelDepth", AlternativeType.Physical, DomainElementType.Node);
-					m_crossSectionTrapizoidalCxType_CxChannelDepthMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("TrapizoidalCxType_CxChannelDepth", AlternativeType.Physical, DomainElementType.Node);
+					m_crossSectionTrapizoidalCxType_CxChannelDepthMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionTrapizoidalCxType_CxChannelDepthMap;
 			}
@@ -587,9 +587,9 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionTrapizoidalCxType_CxRightSideSlopeMap == null )
 				{
-					IField field = GetAlternativeField("TrapizoidalCxType_CxRightSideSlope", AlternativeType.Physical, DomainElementType.Node);
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kFtFt;
-					m_crossSectionTrapizoidalCxType_CxRightSideSlopeMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("TrapizoidalCxType_CxRightSideSlope", AlternativeType.Physical, DomainElementType.Node);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kFtFt;
+					m_crossSectionTrapizoidalCxType_CxRightSideSlopeMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionTrapizoidalCxType_CxRightSideSlopeMap;
 			}
@@ -601,9 +601,9 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionTrapizoidalCxType_CxLeftSideSlopeMap == null )
 				{
-                    IField field = GetAlternativeField("TrapizoidalCxType_CxLeftSideSlope", AlternativeType.Physical, DomainElementType.Node);
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kFtFt;
-					m_crossSectionTrapizoidalCxType_CxLeftSideSlopeMap = (IHmIDToDoubleDictionary) field.GetValues();
+                    IField @field = GetAlternativeField("TrapizoidalCxType_CxLeftSideSlope", AlternativeType.Physical, DomainElementType.Node);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kFtFt;
+					m_crossSectionTrapizoidalCxType_CxLeftSideSlopeMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionTrapizoidalCxType_CxLeftSideSlopeMap;
 			}
@@ -615,8 +615,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionGenericCxType_CxLeftBankStationMap == null )
 				{
-                    IField field = GetAlternativeField("IrregularChannelType_LeftBankStation", AlternativeType.Physical, DomainElementType.Node);
-					m_crossSectionGenericCxType_CxLeftBankStationMap = (IHmIDToDoubleDictionary) field.GetValues();
+                    IField @field = GetAlternativeField("IrregularChannelType_LeftBankStation", AlternativeType.Physical, DomainElementType.Node);
+					m_crossSectionGenericCxType_CxLeftBankStationMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionGenericCxType_CxLeftBankStationMap;
 			}
@@ -628,8 +628,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionGenericCxType_CxRightBankStationMap == null )
 				{
-					IField field = GetAlternativeField("IrregularChannelType_RightBankStation", AlternativeType.Physical, DomainElementType.Node);
-					m_crossSectionGenericCxType_CxRightBankStationMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("IrregularChannelType_RightBankStation", AlternativeType.Physical, DomainElementType.Node);
+					m_crossSectionGenericCxType_CxRightBankStationMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionGenericCxType_CxRightBankStationMap;
 			}
@@ -641,8 +641,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionGenericCxType_CxStationsModifierMap == null )
 				{
-					IField field = GetAlternativeField("IrregularChannelType_StationsModifier", AlternativeType.Physical, DomainElementType.Node);
-					m_crossSectionGenericCxType_CxStationsModifierMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("IrregularChannelType_StationsModifier", AlternativeType.Physical, DomainElementType.Node);
+					m_crossSectionGenericCxType_CxStationsModifierMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionGenericCxType_CxStationsModifierMap;
 			}
@@ -655,8 +655,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionGenericCxType_CxElevationsModifierMap == null )
 				{
-					IField field = GetAlternativeField("IrregularChannelType_ElevationsModifier", AlternativeType.Physical, DomainElementType.Node);
-					m_crossSectionGenericCxType_CxElevationsModifierMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("IrregularChannelType_ElevationsModifier", AlternativeType.Physical, DomainElementType.Node);
+					m_crossSectionGenericCxType_CxElevationsModifierMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionGenericCxType_CxElevationsModifierMap;
 			}
@@ -668,8 +668,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionTrapizoidalCxType_CxBottomWidthMap == null )
 				{
-					IField field = GetAlternativeField("TrapizoidalCxType_CxBottomWidth", AlternativeType.Physical, DomainElementType.Node);
-					m_crossSectionTrapizoidalCxType_CxBottomWidthMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("TrapizoidalCxType_CxBottomWidth", AlternativeType.Physical, DomainElementType.Node);
+					m_crossSectionTrapizoidalCxType_CxBottomWidthMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionTrapizoidalCxType_CxBottomWidthMap;
 			}
@@ -681,8 +681,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionDefinitionTypeMap == null )
 				{
-					IField field = GetAlternativeField("CrossSectionType", AlternativeType.Physical, DomainElementType.Node);
-					m_crossSectionDefinitionTypeMap = field.GetValues();
+					IField @field = GetAlternativeField("CrossSectionType", AlternativeType.Physical, DomainElementType.Node);
+					m_crossSectionDefinitionTypeMap = @field.GetValues();
 				}
 				return m_crossSectionDefinitionTypeMap;
 			}
@@ -694,8 +694,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionRoughnessTypeMap == null )
 				{
-					IField field = GetAlternativeField("RoughnessType", AlternativeType.Physical, DomainElementType.Node);
-					m_crossSectionRoughnessTypeMap = field.GetValues();
+					IField @field = GetAlternativeField("RoughnessType", AlternativeType.Physical, DomainElementType.Node);
+					m_crossSectionRoughnessTypeMap = @field.GetValues();
 				}
 				return m_crossSectionRoughnessTypeMap;
 			}
@@ -707,8 +707,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionPhysical_ManningsNMap == null )
 				{
-                    IField field = GetAlternativeField("Physical_ManningsN", AlternativeType.Physical, DomainElementType.Node);
-					m_crossSectionPhysical_ManningsNMap = (IHmIDToDoubleDictionary) field.GetValues();
+                    IField @field = GetAlternativeField("Physical_ManningsN", AlternativeType.Physical, DomainElementType.Node);
+					m_crossSectionPhysical_ManningsNMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionPhysical_ManningsNMap;
 			}
@@ -720,8 +720,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionPhysical_DarcyWeisbachEMap == null )
 				{
-                    IField field = GetAlternativeField("Physical_DarcyWeisbachE", AlternativeType.Physical, DomainElementType.Node);
-					m_crossSectionPhysical_DarcyWeisbachEMap = (IHmIDToDoubleDictionary) field.GetValues();
+                    IField @field = GetAlternativeField("Physical_DarcyWeisbachE", AlternativeType.Physical, DomainElementType.Node);
+					m_crossSectionPhysical_DarcyWeisbachEMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionPhysical_DarcyWeisbachEMap;
 			}
@@ -733,8 +733,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionPhysical_HazenWilliamsCMap == null )
 				{
-					IField field = GetAlternativeField("Physical_HazenWilliamsC", AlternativeType.Physical, DomainElementType.Node);
-					m_crossSectionPhysical_HazenWilliamsCMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("Physical_HazenWilliamsC", AlternativeType.Physical, DomainElementType.Node);
+					m_crossSectionPhysical_HazenWilliamsCMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionPhysical_HazenWilliamsCMap;
 			}
@@ -746,8 +746,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionPhysical_KuttersNMap == null )
 				{
-                    IField field = GetAlternativeField("Physical_KuttersN", AlternativeType.Physical, DomainElementType.Node);
-					m_crossSectionPhysical_KuttersNMap = (IHmIDToDoubleDictionary) field.GetValues();
+                    IField @field = GetAlternativeField("Physical_KuttersN", AlternativeType.Physical, DomainElementType.Node);
+					m_crossSectionPhysical_KuttersNMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionPhysical_KuttersNMap;
 			}
@@ -759,8 +759,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionPhysical_MaterialMap == null )
 				{
-                    IField field = GetAlternativeField("Physical_Material", AlternativeType.Physical, DomainElementType.Node);
-					m_crossSectionPhysical_MaterialMap = field.GetValues();
+                    IField @field = GetAlternativeField("Physical_Material", AlternativeType.Physical, DomainElementType.Node);
+					m_crossSectionPhysical_MaterialMap = @field.GetValues();
 				}
 				return m_crossSectionPhysical_MaterialMap;
 			}
@@ -772,8 +772,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_HasCrossSectionMap == null )
 				{
-					IField field = GetAlternativeField("Physical_CrossSectionHasCrossSection", AlternativeType.Physical, DomainElementType.Node);
-					m_HasCrossSectionMap = field.GetValues();
+					IField @field = GetAlternativeField("Physical_CrossSectionHasCrossSection", AlternativeType.Physical, DomainElementType.Node);
+					m_HasCrossSectionMap = @field.GetValues();
 				}
 				return m_HasCrossSectionMap;
 			}
@@ -785,8 +785,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallHasCrossSectionMap == null )
 				{
-					IField field = GetAlternativeField("Physical_HeadwallHasCrossSection", AlternativeType.Physical, DomainElementType.Headwall);
-					m_headwallHasCrossSectionMap = field.GetValues();
+					IField @field = GetAlternativeField("Physical_HeadwallHasCrossSection", AlternativeType.Physical, DomainElementType.Headwall);
+					m_headwallHasCrossSectionMap = @field.GetValues();
 				}
 				return m_headwallHasCrossSectionMap;
 			}
@@ -798,8 +798,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionCxDataTypeMap == null )
 				{
-					IField field = GetAlternativeField("CxDataType", AlternativeType.Physical, DomainElementType.Headwall);
-					m_headwallCrossSectionCxDataTypeMap = field.GetValues();
+					IField @field = GetAlternativeField("CxDataType", AlternativeType.Physical, DomainElementType.Headwall);
+					m_headwallCrossSectionCxDataTypeMap = @field.GetValues();
 				}
 				return m_headwallCrossSectionCxDataTypeMap;
 			}
@@ -811,8 +811,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCatalogCrossSectionType_CatalogConduitIDMap == null )
 				{
-					IField field = GetAlternativeField("CatalogCrossSectionType_CatalogConduitID", AlternativeType.Physical, DomainElementType.Headwall);
-					m_headwallCatalogCrossSectionType_CatalogConduitIDMap = field.GetValues();
+					IField @field = GetAlternativeField("CatalogCrossSectionType_CatalogConduitID", AlternativeType.Physical, DomainElementType.Headwall);
+					m_headwallCatalogCrossSectionType_CatalogConduitIDMap = @field.GetValues();
 				}
 				return m_headwallCatalogCrossSectionType_CatalogConduitIDMap;
 			}
@@ -824,8 +824,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionTypeMap == null )
 				{
-					IField field = GetAlternativeField("CrossSectionType", AlternativeType.Physical, DomainElementType.Headwall);
-					m_headwallCrossSectionTypeMap = field.GetValues();
+					IField @field = GetAlternativeField("CrossSectionType", AlternativeType.Physical, DomainElementType.Headwall);
+					m_headwallCrossSectionTypeMap = @field.GetValues();
 				}
 				return m_headwallCrossSectionTypeMap;
 			}
@@ -837,8 +837,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionTrapizoidalCxType_CxChannelDepthMap == null )
 				{
-					IField field = GetAlternativeField("TrapizoidalCxType_CxChannelDepth", AlternativeType.Physical, DomainElementType.Headwall);
-					m_headwallCrossSectionTrapizoidalCxType_CxChannelDepthMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("TrapizoidalCxType_CxChannelDepth", AlternativeType.Physical, DomainElementType.Headwall);
+					m_headwallCrossSectionTrapizoidalCxType_CxChannelDepthMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallCrossSectionTrapizoidalCxType_CxChannelDepthMap;
 			}
@@ -850,9 +850,9 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionTrapizoidalCxType_CxRightSideSlopeMap == null )
 				{
-					IField field = GetAlternativeField("TrapizoidalCxType_CxRightSideSlope", AlternativeType.Physical, DomainElementType.Headwall);
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kFtFt;
-					m_headwallCrossSectionTrapizoidalCxType_CxRightSideSlopeMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("TrapizoidalCxType_CxRightSideSlope", AlternativeType.Physical, DomainElementType.Headwall);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kFtFt;
+					m_headwallCrossSectionTrapizoidalCxType_CxRightSideSlopeMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallCrossSectionTrapizoidalCxType_CxRightSideSlopeMap;
 			}
@@ -864,9 +864,9 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionTrapizoidalCxType_CxLeftSideSlopeMap == null )
 				{
-					IField field = GetAlternativeField("TrapizoidalCxType_CxLeftSideSlope", AlternativeType.Physical, DomainElementType.Headwall);
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kFtFt;
-					m_headwallCrossSectionTrapizoidalCxType_CxLeftSideSlopeMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("TrapizoidalCxType_CxLeftSideSlope", AlternativeType.Physical, DomainElementType.Headwall);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kFtFt;
+					m_headwallCrossSectionTrapizoidalCxType_CxLeftSideSlopeMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallCrossSectionTrapizoidalCxType_CxLeftSideSlopeMap;
 			}
@@ -878,8 +878,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionGenericCxType_CxLeftBankStationMap == null )
 				{
-					IField field = GetAlternativeField("IrregularChannelType_LeftBankStation", AlternativeType.Physical, DomainElementType.Headwall);
-					m_headwallCrossSectionGenericCxType_CxLeftBankStationMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("IrregularChannelType_LeftBankStation", AlternativeType.Physical, DomainElementType.Headwall);
+					m_headwallCrossSectionGenericCxType_CxLeftBankStationMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallCrossSectionGenericCxType_CxLeftBankStationMap;
 			}
@@ -891,8 +891,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionGenericCxType_CxRightBankStationMap == null )
 				{
-					IField field = GetAlternativeField("IrregularChannelType_RightBankStation", AlternativeType.Physical, DomainElementType.Headwall);
-					m_headwallCrossSectionGenericCxType_CxRightBankStationMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("IrregularChannelType_RightBankStation", AlternativeType.Physical, DomainElementType.Headwall);
+					m_headwallCrossSectionGenericCxType_CxRightBankStationMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallCrossSectionGenericCxType_CxRightBankStationMap;
 			}
@@ -904,8 +904,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionGenericCxType_CxStationsModifierMap == null )
 				{
-					IField field = GetAlternativeField("IrregularChannelType_StationsModifier", AlternativeType.Physical, DomainElementType.Headwall);
-					m_headwallCrossSectionGenericCxType_CxStationsModifierMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("IrregularChannelType_StationsModifier", AlternativeType.Physical, DomainElementType.Headwall);
+					m_headwallCrossSectionGenericCxType_CxStationsModifierMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallCrossSectionGenericCxType_CxStationsModifierMap;
 			}
@@ -918,8 +918,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionGenericCxType_CxElevationsModifierMap == null )
 				{
-					IField field = GetAlternativeField("IrregularChannelType_ElevationsModifier", AlternativeType.Physical, DomainElementType.Headwall);
-					m_headwallCrossSectionGenericCxType_CxElevationsModifierMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("IrregularChannelType_ElevationsModifier", AlternativeType.Physical, DomainElementType.Headwall);
+					m_headwallCrossSectionGenericCxType_CxElevationsModifierMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallCrossSectionGenericCxType_CxElevationsModifierMap;
 			}
@@ -931,8 +931,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionTrapizoidalCxType_CxBottomWidthMap == null )
 				{
-					IField field = GetAlternativeField("TrapizoidalCxType_CxBottomWidth", AlternativeType.Physical, DomainElementType.Headwall);
-					m_headwallCrossSectionTrapizoidalCxType_CxBottomWidthMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("TrapizoidalCxType_CxBottomWidth", AlternativeType.Physical, DomainElementType.Headwall);
+					m_headwallCrossSectionTrapizoidalCxType_CxBottomWidthMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallCrossSectionTrapizoidalCxType_CxBottomWidthMap;
 			}
@@ -944,8 +944,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionDefinitionTypeMap == null )
 				{
-					IField field = GetAlternativeField("CrossSectionType", AlternativeType.Physical, DomainElementType.Headwall);
-					m_headwallCrossSectionDefinitionTypeMap = field.GetValues();
+					IField @field = GetAlternativeField("CrossSectionType", AlternativeType.Physical, DomainElementType.Headwall);
+					m_headwallCrossSectionDefinitionTypeMap = @field.GetValues();
 				}
 				return m_headwallCrossSectionDefinitionTypeMap;
 			}
@@ -957,8 +957,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionRoughnessTypeMap == null )
 				{
-					IField field = GetAlternativeField("RoughnessType", AlternativeType.Physical, DomainElementType.Headwall);
-					m_headwallCrossSectionRoughnessTypeMap = field.GetValues();
+					IField @field = GetAlternativeField("RoughnessType", AlternativeType.Physical, DomainElementType.Headwall);
+					m_headwallCrossSectionRoughnessTypeMap = @field.GetValues();
 				}
 				return m_headwallCrossSectionRoughnessTypeMap;
 			}
@@ -970,8 +970,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionPhysical_ManningsNMap == null )
 				{
-					IField field = GetAlternativeField("Physical_ManningsN", AlternativeType.Physical, DomainElementType.Headwall);
-					m_headwallCrossSectionPhysical_ManningsNMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("Physical_ManningsN", AlternativeType.Physical, DomainElementType.Headwall);
+					m_headwallCrossSectionPhysical_ManningsNMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallCrossSectionPhysical_ManningsNMap;
 			}
@@ -983,8 +983,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionPhysical_DarcyWeisbachEMap == null )
 				{
-					IField field = GetAlternativeField("Physical_DarcyWeisbachE", AlternativeType.Physical, DomainElementType.Headwall);
-					m_headwallCrossSectionPhysical_DarcyWeisbachEMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("Physical_DarcyWeisbachE", AlternativeType.Physical, DomainElementType.Headwall);
+					m_headwallCrossSectionPhysical_DarcyWeisbachEMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallCrossSectionPhysical_DarcyWeisbachEMap;
 			}
@@ -996,8 +996,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionPhysical_HazenWilliamsCMap == null )
 				{
-					IField field = GetAlternativeField("Physical_HazenWilliamsC", AlternativeType.Physical, DomainElementType.Headwall);
-					m_headwallCrossSectionPhysical_HazenWilliamsCMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("Physical_HazenWilliamsC", AlternativeType.Physical, DomainElementType.Headwall);
+					m_headwallCrossSectionPhysical_HazenWilliamsCMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallCrossSectionPhysical_HazenWilliamsCMap;
 			}
@@ -1009,8 +1009,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionPhysical_KuttersNMap == null )
 				{
-					IField field = GetAlternativeField("Physical_KuttersN", AlternativeType.Physical, DomainElementType.Headwall);
-					m_headwallCrossSectionPhysical_KuttersNMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("Physical_KuttersN", AlternativeType.Physical, DomainElementType.Headwall);
+					m_headwallCrossSectionPhysical_KuttersNMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallCrossSectionPhysical_KuttersNMap;
 			}
@@ -1022,8 +1022,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionPhysical_MaterialMap == null )
 				{
-					IField field = GetAlternativeField("Physical_Material", AlternativeType.Physical, DomainElementType.Headwall);
-					m_headwallCrossSectionPhysical_MaterialMap = field.GetValues();
+					IField @field = GetAlternativeField("Physical_Material", AlternativeType.Physical, DomainElementType.Headwall);
+					m_headwallCrossSectionPhysical_MaterialMap = @field.GetValues();
 				}
 				return m_headwallCrossSectionPhysical_MaterialMap;
 			}
@@ -1147,8 +1147,8 @@ namespace Syrofen.Calculations.Zendadex
 			}
 			IHmIDToObjectDictionary labels = (IHmIDToObjectDictionary)((IModelingElementManager)base.EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.PropertyConnection)).ModelingElementField("Label").GetValues(ids);
 			
-			IField field = GetAlternativeField("HMIActiveTopologyIsActive", AlternativeType.HmiActiveTopology, DomainElementType.PropertyConnection);
-			IHmIDToObjectDictionary isActives = (IHmIDToObjectDictionary)field.GetValues(ids);
+			IField @field = GetAlternativeField("HMIActiveTopologyIsActive", AlternativeType.HmiActiveTopology, DomainElementType.PropertyConnection);
+			IHmIDToObjectDictionary isActives = (IHmIDToObjectDictionary)@field.GetValues(ids);
 
 			EngineLoadStepStartedEventArgs loadingnodesStartedEventArgs = new EngineLoadStepStartedEventArgs();
 			loadingnodesStartedEventArgs.Description = TextManager.Current["SWRLoadingPropConnectionNodes"];
@@ -1380,8 +1380,8 @@ namespace Syrofen.Calculations.Zendadex
 			}
             IHmIDToObjectDictionary labels = (IHmIDToObjectDictionary)((IModelingElementManager)base.EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasin)).ModelingElementField("Label").GetValues(ids);
 
-			IField field = GetAlternativeField("HMIActiveTopologyIsActive", AlternativeType.HmiActiveTopology, DomainElementType.CatchBasin);
-			IHmIDToObjectDictionary isActives = (IHmIDToObjectDictionary)field.GetValues(ids);
+			IField @field = GetAlternativeField("HMIActiveTopologyIsActive", AlternativeType.HmiActiveTopology, DomainElementType.CatchBasin);
+			IHmIDToObjectDictionary isActives = (IHmIDToObjectDictionary)@field.GetValues(ids);
 
 			EngineLoadStepStartedEventArgs loadingCatchBasinNodesStartedEventArgs = new EngineLoadStepStartedEventArgs();
             loadingCatchBasinNodesStartedEventArgs.Description = TextManager.Current["SWRLoadingCatchBasinNodes"];
@@ -1472,8 +1472,8 @@ namespace Syrofen.Calculations.Zendadex
 			}
 			IHmIDToObjectDictionary labels = (IHmIDToObjectDictionary)((IModelingElementManager)base.EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall)).ModelingElementField("Label").GetValues(ids);
 			IField BCField = HeadwallNodeManager.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
-			IField field = GetAlternativeField("HMIActiveTopologyIsActive", AlternativeType.HmiActiveTopology, DomainElementType.Headwall);
-			IHmIDToObjectDictionary isActives = (IHmIDToObjectDictionary)field.GetValues(ids);
+			IField @field = GetAlternativeField("HMIActiveTopologyIsActive", AlternativeType.HmiActiveTopology, DomainElementType.Headwall);
+			IHmIDToObjectDictionary isActives = (IHmIDToObjectDictionary)@field.GetValues(ids);
 
 			EngineLoadStepStartedEventArgs loadingCatchBasinNodesStartedEventArgs = new EngineLoadStepStartedEventArgs();
             loadingCatchBasinNodesStartedEventArgs.Description = TextManager.Current["SWRLoadingHeadwallNodes"];
@@ -1578,8 +1578,8 @@ namespace Syrofen.Calculations.Zendadex
 
 			IHmIDToObjectDictionary labels = (IHmIDToObjectDictionary)this.ModelingElementManager.ModelingElementField("Label").GetValues(ids);
 
-			IField field = DomainElementManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
-			IHmIDToObjectDictionary isActives = (IHmIDToObjectDictionary)field.GetValues(ids);
+			IField @field = DomainElementManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
+			IHmIDToObjectDictionary isActives = (IHmIDToObjectDictionary)@field.GetValues(ids);
 
 			EngineLoadStepStartedEventArgs loadingCrossSectionNodeStartedEventArgs = new EngineLoadStepStartedEventArgs();
             loadingCrossSectionNodeStartedEventArgs.Description = TextManager.Current["SWRLoadingCrossSectionNodes"];
@@ -1645,11 +1645,11 @@ namespace Syrofen.Calculations.Zendadex
 
 		public void LoadPondData(IList nodeList, IList sewerLoadingNodes, bool isValidating, double timeStep, double simulationDuration, double simulationEndTime, IDictionary<int, GVFSewerNode> sewerNodeMap)
 		{
-			IField field = PondElementManager.DomainElementField("Label");
-			IDictionary labels = field.GetValues();
+			IField @field = PondElementManager.DomainElementField("Label");
+			IDictionary labels = @field.GetValues();
 
-			field = PondElementManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
-			IDictionary isActives = field.GetValues();
+			@field = PondElementManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
+			IDictionary isActives = @field.GetValues();
 
             // Ponds come from the hydraulic element IDs, not from an elevation map as the other
             // node kinds do.
@@ -2646,8 +2646,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if( m_headwallToRefCulvertIDMap == null)
 				{
-					IReferenceField field = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("HMIDataSetTopology_ReferencedCulvert", (int)AlternativeType.HmiDataSetTopology, (int)DomainElementType.Headwall) as IReferenceField;
-					m_headwallToRefCulvertIDMap = ((IField)field).GetValues();
+					IReferenceField @field = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("HMIDataSetTopology_ReferencedCulvert", (int)AlternativeType.HmiDataSetTopology, (int)DomainElementType.Headwall) as IReferenceField;
+					m_headwallToRefCulvertIDMap = ((IField)@field).GetValues();
 				}
 				return m_headwallToRefCulvertIDMap;
 			}
@@ -2659,8 +2659,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if( m_CulvertHeadwallDefTypeMap == null)
 				{
-					IField field = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("UpstreamHeadwallDefinitionType", (int)AlternativeType.Physical, (int)DomainElementType.Conduit);
-					m_CulvertHeadwallDefTypeMap = (IHmIDToObjectDictionary) field.GetValues();
+					IField @field = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("UpstreamHeadwallDefinitionType", (int)AlternativeType.Physical, (int)DomainElementType.Conduit);
+					m_CulvertHeadwallDefTypeMap = (IHmIDToObjectDictionary) @field.GetValues();
 				}
 				return m_CulvertHeadwallDefTypeMap;
 			}
@@ -2671,8 +2671,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if( m_CulvertStartNodeIDMap == null)
 				{
-					IField field = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.HmiDataSetTopology, (int)DomainElementType.Conduit);
-					m_CulvertStartNodeIDMap = (IHmIDToObjectDictionary) field.GetValues();
+					IField @field = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.HmiDataSetTopology, (int)DomainElementType.Conduit);
+					m_CulvertStartNodeIDMap = (IHmIDToObjectDictionary) @field.GetValues();
 				}
 				return m_CulvertStartNodeIDMap;
 			}
@@ -2684,8 +2684,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if( m_CulvertToCatRefMap == null)
 				{
-					IField field = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("CulvertHeadwallID", (int)AlternativeType.Physical, (int)DomainElementType.Conduit);
-					m_CulvertToCatRefMap = (IHmIDToObjectDictionary) field.GetValues();
+					IField @field = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("CulvertHeadwallID", (int)AlternativeType.Physical, (int)DomainElementType.Conduit);
+					m_CulvertToCatRefMap = (IHmIDToObjectDictionary) @field.GetValues();
 				}
 				return m_CulvertToCatRefMap;
 			}
@@ -2697,8 +2697,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if( m_HeadwallToCatRefMap == null)
 				{
-					IField field = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("Physical_InletDescription", (int)AlternativeType.Physical, (int)DomainElementType.Headwall);
-					m_HeadwallToCatRefMap = (IHmIDToObjectDictionary) field.GetValues();
+					IField @field = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("Physical_InletDescription", (int)AlternativeType.Physical, (int)DomainElementType.Headwall);
+					m_HeadwallToCatRefMap = (IHmIDToObjectDictionary) @field.GetValues();
 				}
 				return m_HeadwallToCatRefMap;
 			}
@@ -2712,8 +2712,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_catchBasinGravityStructureTypeMap == null )
 				{
-					IField field = GetAlternativeField("GravityStructureType", AlternativeType.Physical, DomainElementType.CatchBasin);
-					m_catchBasinGravityStructureTypeMap = (IHmIDToObjectDictionary) field.GetValues();
+					IField @field = GetAlternativeField("GravityStructureType", AlternativeType.Physical, DomainElementType.CatchBasin);
+					m_catchBasinGravityStructureTypeMap = (IHmIDToObjectDictionary) @field.GetValues();
 				}
 				return m_catchBasinGravityStructureTypeMap;
 			}
@@ -2737,9 +2737,9 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_catchBasinDiameterMap == null )
 				{
-					IField field = GetAlternativeField("CircularStructureType_Diameter", AlternativeType.Physical, DomainElementType.CatchBasin);
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
-					m_catchBasinDiameterMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("CircularStructureType_Diameter", AlternativeType.Physical, DomainElementType.CatchBasin);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+					m_catchBasinDiameterMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_catchBasinDiameterMap;
 			}
@@ -2763,9 +2763,9 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_catchBasinLengthMap == null )
 				{
-					IField field = GetAlternativeField("BoxStructureType_Length", AlternativeType.Physical, DomainElementType.CatchBasin);
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
-					m_catchBasinLengthMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("BoxStructureType_Length", AlternativeType.Physical, DomainElementType.CatchBasin);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+					m_catchBasinLengthMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_catchBasinLengthMap;
 			}
@@ -2789,9 +2789,9 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_catchBasinWidthMap == null )
 				{
-					IField field = GetAlternativeField("BoxStructureType_Width", AlternativeType.Physical, DomainElementType.CatchBasin);
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
-					m_catchBasinWidthMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("BoxStructureType_Width", AlternativeType.Physical, DomainElementType.CatchBasin);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+					m_catchBasinWidthMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_catchBasinWidthMap;
 			}
@@ -2827,8 +2827,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_catchBasinInletTypeMap == null )
 				{
-					IField field = GetAlternativeField("InletType", AlternativeType.Physical, DomainElementType.CatchBasin);
-					m_catchBasinInletTypeMap = (IHmIDToObjectDictionary) field.GetValues();
+					IField @field = GetAlternativeField("InletType", AlternativeType.Physical, DomainElementType.CatchBasin);
+					m_catchBasinInletTypeMap = (IHmIDToObjectDictionary) @field.GetValues();
 				}
 				return m_catchBasinInletTypeMap;
 			}
@@ -2839,9 +2839,9 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_catchBasinKnownFlowMap == null )
 				{
-					IField field = GetAlternativeField("SystemFlows_KnownFlow", AlternativeType.BoundaryCondition, DomainElementType.CatchBasin);
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCFS;
-					m_catchBasinKnownFlowMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("SystemFlows_KnownFlow", AlternativeType.BoundaryCondition, DomainElementType.CatchBasin);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCFS;
+					m_catchBasinKnownFlowMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_catchBasinKnownFlowMap;
 			}
@@ -2853,9 +2853,9 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_catchBasinAdditionalFlowMap == null )
 				{
-					IField field = GetAlternativeField("SystemFlows_AdditionalFlow", AlternativeType.BoundaryCondition, DomainElementType.CatchBasin);
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCFS;
-					m_catchBasinAdditionalFlowMap = (IHmIDToDoubleDictionary) field.GetValues();
+					IField @field = GetAlternativeField("SystemFlows_AdditionalFlow", AlternativeType.BoundaryCondition, DomainElementType.CatchBasin);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCFS;
+					m_catchBasinAdditionalFlowMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_catchBasinAdditionalFlowMap;
 			}

@@ -11,7 +11,9 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Calculations.Zendadex.Library;
 using Syrofen.Calculations.Support;
-using UnsteadyFlowAnalysisOptionsEnum = Syrofen.Calculations.Support.CalculationOptionDictionary.UnsteadyFlowAnalysisOptionsEnum;
+// The engine's "TimeAnalysisType" option holds a GVFPressureCalculationType (139); its extended-period
+// (dry- and wet-weather) value is GVFAndHH, the type 1 the manhole reader reads the run times for.
+using UnsteadyFlowAnalysisOptionsEnum = Syrofen.Domain.StormSewer.GVFPressureCalculationType;
 
 namespace Syrofen.Calculations.Zendadex
 {
@@ -61,7 +63,7 @@ namespace Syrofen.Calculations.Zendadex
 
             // These defaults of 24 for both run times and 0.05 for the time step are passed to the
             // load routines unless dry-and-wet-weather analysis replaces them.
-            if (calcOptionUnsteadyFlowAnalysisOptions == UnsteadyFlowAnalysisOptionsEnum.DryWeatherAndWetWeather)
+            if (calcOptionUnsteadyFlowAnalysisOptions == UnsteadyFlowAnalysisOptionsEnum.GVFAndHH)
             {
                 InflowSanitaryLoadsLibrary.GetStartingTimeAndIncrement(EngineInput, ref totalRunTime, ref wwaTotalRunTime, ref timeStep);
             }

@@ -30,6 +30,13 @@ using DWParser=Syrofen.Calculations.Dynamic.DWNetworkParser;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Calculations.HydrologyHydraulics.Calculations;
 using Syrofen.Hydraulics;
+using Syrofen.Domain.ModelingObjects;
+// The engine's load events are the sewer engine interface's (103's IGVFPressureNumericalEngine), not
+// the water engine's types of the same names (092).
+using EngineLoadStepStartedEventArgs = Syrofen.Calculations.StormSewer.EngineLoadStepStartedEventArgs;
+using EngineLoadProgressEventArgs = Syrofen.Calculations.StormSewer.EngineLoadProgressEventArgs;
+using EngineLoadStepStartedEventHandler = Syrofen.Calculations.StormSewer.EngineLoadStepStartedEventHandler;
+using EngineLoadProgressEventHandler = Syrofen.Calculations.StormSewer.EngineLoadProgressEventHandler;
 
 namespace Syrofen.Calculations.Zendadex.Domain
 {

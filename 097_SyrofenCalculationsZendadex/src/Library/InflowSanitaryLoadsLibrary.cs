@@ -8,7 +8,6 @@ using Syrofen.Calculations.StormSewer;
 using Syrofen.Calculations.StormSewer.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Network;
 using Syrofen.Support.Library;
