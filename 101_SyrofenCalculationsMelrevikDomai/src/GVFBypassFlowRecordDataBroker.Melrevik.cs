@@ -41,8 +41,8 @@ namespace Syrofen.Calculations.Melrevik.Domain
           // plus 1.1 rational gives 1.5.
           case "GVFBypassedFlowResults_BypassedTotalFlow":
           {
-            double bypassedAdditionalFlow = outputReader.GetDoubleResult( timeStep, ElementResultType.Node, elementID, "GVFBypassedFlowResults_BypassedAdditionalFlow" );
-            double bypassedRationalFlow = outputReader.GetDoubleResult( timeStep, ElementResultType.Node, elementID, "GVFBypassedFlowResults_BypassedRationalFlow" );
+            double bypassedAdditionalFlow = outputReader.GetDoubleResult( timeStep, ElementResultType.GravityNode, elementID, "GVFBypassedFlowResults_BypassedAdditionalFlow" );
+            double bypassedRationalFlow = outputReader.GetDoubleResult( timeStep, ElementResultType.GravityNode, elementID, "GVFBypassedFlowResults_BypassedRationalFlow" );
 
             return ( bypassedAdditionalFlow + bypassedRationalFlow );
           }
@@ -57,7 +57,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
           // Any other field name is passed to the reader unchanged, so it must match a stored node
           // result name.
           default:
-            return outputReader.GetDoubleResult( timeStep, ElementResultType.Node, elementID, fieldTypeName );
+            return outputReader.GetDoubleResult( timeStep, ElementResultType.GravityNode, elementID, fieldTypeName );
         }
         return ( double.NaN );
       }

@@ -32,7 +32,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
       // A closed reader or an invalid node yields NaN rather than an exception.
       if ( outputReader.IsOpen() && outputReader.IsGravityNodeValid( elementID ) )
       {
-        return outputReader.GetDoubleResult( timeStep, ElementResultType.Node, elementID, fieldTypeName );
+        return outputReader.GetDoubleResult( timeStep, ElementResultType.GravityNode, elementID, fieldTypeName );
       }
       else
         return ( double.NaN );

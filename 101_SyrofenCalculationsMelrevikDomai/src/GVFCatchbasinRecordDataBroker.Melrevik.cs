@@ -47,8 +47,8 @@ namespace Syrofen.Calculations.Melrevik.Domain
           // Captured flow always reads time step 0, whatever timeStep is asked for, and adds the
           // rational and additional intercepted flows.
           case "GVFCatchBasinResults_CapturedFlow":
-             double r = outputReader.GetDoubleResult( 0, StormSewer.OutputReader.ElementResultType.Node, elementID, "GVFInterceptedFlowResults_InterceptedRationalFlow" );
-             double a = outputReader.GetDoubleResult( 0, StormSewer.OutputReader.ElementResultType.Node, elementID, "GVFInterceptedFlowResults_InterceptedAdditionalFlow" );
+             double r = outputReader.GetDoubleResult( 0, StormSewer.OutputReader.ElementResultType.GravityNode, elementID, "GVFInterceptedFlowResults_InterceptedRationalFlow" );
+             double a = outputReader.GetDoubleResult( 0, StormSewer.OutputReader.ElementResultType.GravityNode, elementID, "GVFInterceptedFlowResults_InterceptedAdditionalFlow" );
              return r + a;
 
           case "GVFCatchBasinResults_GutterSpread":
@@ -57,7 +57,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
           case "GVFCatchBasinResults_DitchTopWidth":
             return ( GetDitchTopWidth( outputReader, elementID, scenarioID ) );
           default:
-             return outputReader.GetDoubleResult( timeStep, ElementResultType.Node, elementID, fieldTypeName );
+             return outputReader.GetDoubleResult( timeStep, ElementResultType.GravityNode, elementID, fieldTypeName );
 
         }
       }
@@ -97,7 +97,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
             
           }
         }
-        return outputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, "GVFCatchBasinResults_GutterSpread");
+        return outputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, "GVFCatchBasinResults_GutterSpread");
       }
 
       /// <summary>
@@ -120,7 +120,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
             double bottomWidth = ( double ) GetFieldValue( "Physical_DitchBottomWidth", elementID, alternativeID );
 
             // Depth is read at time step 0, so the width does not follow the requested time step.
-            double gutterDepth = outputReader.GetDoubleResult( 0, ElementResultType.Node, elementID, "GVFCatchBasinResults_GutterDepth" );
+            double gutterDepth = outputReader.GetDoubleResult( 0, ElementResultType.GravityNode, elementID, "GVFCatchBasinResults_GutterDepth" );
 
             double horzDistance =  sideSlope * gutterDepth;
 

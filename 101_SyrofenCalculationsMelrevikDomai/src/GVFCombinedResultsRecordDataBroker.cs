@@ -39,13 +39,13 @@ namespace Syrofen.Calculations.Melrevik.Domain
       double headwater = 0;
       if ( hydraulicGradeLine == true )
       {
-        tailwater = outputReader.GetDoubleResult( timeStep, ElementResultType.Link, elementID, "GVFConduitResults_HydraulicGradeOut" );
-        headwater = outputReader.GetDoubleResult( timeStep, ElementResultType.Link, elementID, "GVFConduitResults_HydraulicGradeIn" );
+        tailwater = outputReader.GetDoubleResult( timeStep, ElementResultType.Conduit, elementID, "GVFConduitResults_HydraulicGradeOut" );
+        headwater = outputReader.GetDoubleResult( timeStep, ElementResultType.Conduit, elementID, "GVFConduitResults_HydraulicGradeIn" );
       }
       else
       {
-        tailwater = outputReader.GetDoubleResult( timeStep, ElementResultType.Link, elementID, "GVFConduitResults_EnergyGradeLineOut" );
-        headwater = outputReader.GetDoubleResult( timeStep, ElementResultType.Link, elementID, "GVFConduitResults_EnergyGradeLineIn" );
+        tailwater = outputReader.GetDoubleResult( timeStep, ElementResultType.Conduit, elementID, "GVFConduitResults_EnergyGradeLineOut" );
+        headwater = outputReader.GetDoubleResult( timeStep, ElementResultType.Conduit, elementID, "GVFConduitResults_EnergyGradeLineIn" );
       }
       // Headwater minus tailwater, so a link whose inlet grade is 101.2 and outlet grade is 100.7
       // reports 0.5; a reverse grade gives a negative value.

@@ -50,16 +50,16 @@ namespace Syrofen.Calculations.Melrevik.Domain
 						case "GVFConduitResults_UpstreamStructureLabel":
 							// The value is the integer the reader stores under this field name and
 							// is returned as that ID, without a label lookup.
-							int downstreamNodeId = outputReader.GetInt32Result(timeStep, ElementResultType.Link, elementID, fieldTypeName);
+							int downstreamNodeId = outputReader.GetInt32Result(timeStep, ElementResultType.Conduit, elementID, fieldTypeName);
 							return downstreamNodeId;
 						case "GVFConduitResults_HasHydraulicJump":
 							// The stored integer counts as a jump only when it equals 1; any other
 							// value, 0 included, gives false.
-							return ( outputReader.GetInt32Result(timeStep, ElementResultType.Link, elementID, fieldTypeName) == 1 );
+							return ( outputReader.GetInt32Result(timeStep, ElementResultType.Conduit, elementID, fieldTypeName) == 1 );
 						case "GVFConduitResults_VelocityIn":
 						case "GVFConduitResults_VelocityOut":
 						case "GVFConduitResults_AverageEndDepthRise":
-							return outputReader.GetDoubleResult(timeStep, ElementResultType.Link, elementID, fieldTypeName);
+							return outputReader.GetDoubleResult(timeStep, ElementResultType.Conduit, elementID, fieldTypeName);
 						case "GVFConduitResults_Headloss":
 							// The structure loss mode is read per scenario from the calculation
 							// options of this engine type, so brokers built with different engine
@@ -73,13 +73,13 @@ namespace Syrofen.Calculations.Melrevik.Domain
 							double downstreamValue = 0;
 							if (autoMode)
 							{
-								upstreamValue = outputReader.GetDoubleResult(timeStep, ElementResultType.Link, elementID, "GVFConduitResults_HydraulicGradeOut");
-								downstreamValue = outputReader.GetDoubleResult(timeStep, ElementResultType.Link, elementID, "GVFConduitResults_HydraulicGradeIn");
+								upstreamValue = outputReader.GetDoubleResult(timeStep, ElementResultType.Conduit, elementID, "GVFConduitResults_HydraulicGradeOut");
+								downstreamValue = outputReader.GetDoubleResult(timeStep, ElementResultType.Conduit, elementID, "GVFConduitResults_HydraulicGradeIn");
 							}
 							else
 							{
-								upstreamValue = outputReader.GetDoubleResult( timeStep, ElementResultType.Link, elementID, "GVFConduitResults_EnergyGradeLineOut" );
-								downstreamValue = outputReader.GetDoubleResult( timeStep, ElementResultType.Link, elementID, "GVFConduitResults_EnergyGradeLineIn" );
+								upstreamValue = outputReader.GetDoubleResult( timeStep, ElementResultType.Conduit, elementID, "GVFConduitResults_EnergyGradeLineOut" );
+								downstreamValue = outputReader.GetDoubleResult( timeStep, ElementResultType.Conduit, elementID, "GVFConduitResults_EnergyGradeLineIn" );
 							}
 							// The result is the In value minus the Out value. For example, In
 							// 102.5 and Out 101.8 give a headloss of 0.7.

@@ -42,7 +42,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 						{
 							// Control type is always read at step 0, whatever timeStep is asked
 							// for.
-							int controlType = outputReader.GetInt32Result( 0, ElementResultType.Link, elementID, fieldTypeName );
+							int controlType = outputReader.GetInt32Result( 0, ElementResultType.Conduit, elementID, fieldTypeName );
 							// A stored -1 is turned into NaN, so callers see no control type
 							// rather than a code.
 							if ( controlType == -1 ) return double.NaN;

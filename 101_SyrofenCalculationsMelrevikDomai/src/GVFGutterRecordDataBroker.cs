@@ -55,12 +55,12 @@ namespace Syrofen.Calculations.Melrevik.Domain
 					case "GVFGutterResults_GutterTotalFlow":
 						// Total flow is the bypassed rational flow plus the bypassed fixed flow at
 						// the start node. For example, 1.2 + 0.3 gives 1.5.
-						return ( outputReader.GetDoubleResult( timeStep, ElementResultType.Node, gutterStartId, "GVFBypassedFlowResults_BypassedRationalFlow" )
-							   +  outputReader.GetDoubleResult( timeStep, ElementResultType.Node, gutterStartId, "GVFBypassedFlowResults_BypassedFixedFlow" ) );
+						return ( outputReader.GetDoubleResult( timeStep, ElementResultType.GravityNode, gutterStartId, "GVFBypassedFlowResults_BypassedRationalFlow" )
+							   +  outputReader.GetDoubleResult( timeStep, ElementResultType.GravityNode, gutterStartId, "GVFBypassedFlowResults_BypassedFixedFlow" ) );
 					default:
                         // Any other field name is read directly as a node result of the start
                         // node.
-                        return outputReader.GetDoubleResult(timeStep, ElementResultType.Node, gutterStartId, fieldTypeName);
+                        return outputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, gutterStartId, fieldTypeName);
 				}
 			}
 

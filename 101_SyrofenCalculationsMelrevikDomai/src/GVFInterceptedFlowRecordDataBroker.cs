@@ -27,7 +27,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 			{
 				// The field type name is passed straight through as the name of the solver output
 				// field.
-				return reader.GetDoubleResult(0, ElementResultType.Node, elementID, fieldTypeName);
+				return reader.GetDoubleResult(0, ElementResultType.GravityNode, elementID, fieldTypeName);
 			}
 			return Double.NaN;
 		}

@@ -59,9 +59,9 @@ namespace Syrofen.Calculations.Melrevik.Domain
 					case HeadwallNetworkBoundaryType.LiftStation:
 						// Headwall cases read time step zero, unlike the node and boundary
 						// fallbacks below, which use the requested time step.
-						return reader.GetDoubleResult(0, ElementResultType.Node, elementID, fieldTypeName);
+						return reader.GetDoubleResult(0, ElementResultType.GravityNode, elementID, fieldTypeName);
 					case HeadwallNetworkBoundaryType.SystemFlow:
-						return reader.GetDoubleResult(0, ElementResultType.BoundaryCondition, elementID, fieldTypeName);
+						return reader.GetDoubleResult(0, ElementResultType.Boundary, elementID, fieldTypeName);
 					case HeadwallNetworkBoundaryType.PumpStation:
 						// A pump station reports the flow at its upstream pond. With a missing,
 						// non-integer or non-positive pond id it gives NaN.
@@ -75,7 +75,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 							pumpPondID = (int)upstreamPondIdValue;
 						}
 						if (pumpPondID > 0)
-							return reader.GetDoubleResult(0, ElementResultType.Node, pumpPondID, fieldTypeName);
+							return reader.GetDoubleResult(0, ElementResultType.GravityNode, pumpPondID, fieldTypeName);
 						else
 							return Double.NaN;
 					case HeadwallNetworkBoundaryType.StreamRating:
@@ -89,12 +89,12 @@ namespace Syrofen.Calculations.Melrevik.Domain
 
 			if (reader.IsGravityNodeValid(elementID))
 			{
-				return reader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, fieldTypeName);
+				return reader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, fieldTypeName);
 			}
 			else if (reader.IsBoundaryValid(elementID))
 			{
 				// Boundary output names carry an "_Outfall" suffix after the requested field name.
-				return reader.GetDoubleResult(timeStep, ElementResultType.BoundaryCondition, elementID, fieldTypeName + "_Outfall");
+				return reader.GetDoubleResult(timeStep, ElementResultType.Boundary, elementID, fieldTypeName + "_Outfall");
 			}
 			else
 			{

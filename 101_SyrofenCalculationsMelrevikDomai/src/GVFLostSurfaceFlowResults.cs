@@ -28,14 +28,14 @@ namespace Syrofen.Calculations.Melrevik.Domain
 				switch (fieldTypeName)
 				{
 					case "GVFLostSurfaceFlowResults_LostSurfaceTotalFlow":
-						double fixedFlow = reader.GetDoubleResult(timeStep, ElementResultType.BoundaryCondition, elementID, "GVFLostSurfaceFlowResults_LostSurfaceFixedFlow");
-						double rationalFlow = reader.GetDoubleResult(timeStep, ElementResultType.BoundaryCondition, elementID, "GVFLostSurfaceFlowResults_LostSurfaceRationalFlow");
+						double fixedFlow = reader.GetDoubleResult(timeStep, ElementResultType.Boundary, elementID, "GVFLostSurfaceFlowResults_LostSurfaceFixedFlow");
+						double rationalFlow = reader.GetDoubleResult(timeStep, ElementResultType.Boundary, elementID, "GVFLostSurfaceFlowResults_LostSurfaceRationalFlow");
 						// The total is the sum of the fixed and rational parts. For example, 1.5 +
 						// 2.0 gives 3.5. A NaN in either part makes the total NaN.
 						return fixedFlow + rationalFlow;
 						
 				}
-				return reader.GetDoubleResult(timeStep, ElementResultType.BoundaryCondition, elementID, fieldTypeName);
+				return reader.GetDoubleResult(timeStep, ElementResultType.Boundary, elementID, fieldTypeName);
 			}
 			return Double.NaN;
 		}

@@ -77,9 +77,9 @@ namespace Syrofen.Calculations.Melrevik.Domain
           case HeadwallNetworkBoundaryType.HeadElevation:
           case HeadwallNetworkBoundaryType.RENDATIATailwater:
             // Headwall results are always read at time step 0, whatever time step was requested.
-            return newReader.GetDoubleResult( 0, ElementResultType.Node, elementID, fieldTypeName );
+            return newReader.GetDoubleResult( 0, ElementResultType.GravityNode, elementID, fieldTypeName );
           case HeadwallNetworkBoundaryType.Normal:
-            return newReader.GetDoubleResult( 0, ElementResultType.BoundaryCondition, elementID, fieldTypeName );
+            return newReader.GetDoubleResult( 0, ElementResultType.Boundary, elementID, fieldTypeName );
           case HeadwallNetworkBoundaryType.Pond:
             object pondIDObj = StormSewerResultDataConnection.DomainDataSet.DomainElementManager( DomainElementType.HeadwallNetworkBoundaryElement ).DomainElementField( "Physical_UpstreamPondID", "Physical" ).GetValue( elementID );
             int pondID = 0;
@@ -88,7 +88,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
             if(pondIDObj != null && pondIDObj is int)
               pondID = (int)pondIDObj;
 
-            return pondID > 0 ? newReader.GetDoubleResult( 0, ElementResultType.Node, pondID, fieldTypeName ) : double.NaN;
+            return pondID > 0 ? newReader.GetDoubleResult( 0, ElementResultType.GravityNode, pondID, fieldTypeName ) : double.NaN;
           case HeadwallNetworkBoundaryType.None:
             return double.NaN;
           default:
@@ -130,7 +130,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
         return double.NaN;
 
       if( resultIsAtNodeTimestep )
-        return newReader.GetDoubleResult( timeStep, ElementResultType.Node, resultElementID, fieldTypeName );
+        return newReader.GetDoubleResult( timeStep, ElementResultType.GravityNode, resultElementID, fieldTypeName );
 
       if( resultIsAtNodeMutentimestep )
       {
@@ -140,13 +140,13 @@ namespace Syrofen.Calculations.Melrevik.Domain
           case "GVFSystemFlowResults_SystemFlowTime":
             // Boundary flow time is always read at time step 0; other boundary fields use the
             // requested time step.
-            value = newReader.GetDoubleResult( 0, ElementResultType.BoundaryCondition, resultElementID, fieldTypeName );
+            value = newReader.GetDoubleResult( 0, ElementResultType.Boundary, resultElementID, fieldTypeName );
             // For example, a stored flow time of 1e11 exceeds 9e10 and is returned as NaN.
             if( value > LargeValue )
               return double.NaN;
             break;
           default:
-            return newReader.GetDoubleResult( timeStep, ElementResultType.BoundaryCondition, resultElementID, fieldTypeName );
+            return newReader.GetDoubleResult( timeStep, ElementResultType.Boundary, resultElementID, fieldTypeName );
         }
 
         return value;

@@ -23,7 +23,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 
 			if (hasResults)
 			{
-				return reader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, fieldTypeName);
+				return reader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, fieldTypeName);
 			}
 			return Double.NaN;
 		}

@@ -84,7 +84,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 			if (gravityOutput == true)
 			{
 				return gravityOutputReader.GetDoubleResult(timeStep,
-					ElementResultType.Node,
+					ElementResultType.GravityNode,
 					nodeID,
 					fieldTypeName);
 			}

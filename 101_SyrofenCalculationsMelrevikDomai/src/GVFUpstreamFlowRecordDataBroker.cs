@@ -64,7 +64,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 				{
 					// Time step 0 is always used here, regardless of the timeStep argument, since
 					// the calculation is steady.
-					return gravityOutputReader.GetDoubleResult(0, ElementResultType.Node, nodeID, fieldTypeName);
+					return gravityOutputReader.GetDoubleResult(0, ElementResultType.GravityNode, nodeID, fieldTypeName);
 				}
 				else
 				{

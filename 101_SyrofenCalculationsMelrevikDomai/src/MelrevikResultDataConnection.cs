@@ -1,7 +1,6 @@
 using System;
 using Syrofen.Calculations.HandH.OutputReader.Hydraulics;
 using Syrofen.Calculations.HandH.OutputReader.Hydrology;
-using Syrofen.Calculations.HydrologyHydraulics.Domain;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Calculations.StormSewer.OutputReader;
 using Syrofen.Domain;
@@ -26,7 +25,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
         private const string GVF_ENGINE_RESULT_FILE_EXTENSION = "OUT";
         /// <summary>
         /// Dead band for conduit flow direction. Flows with an absolute value up to this are
-        /// reported as LandaVioion.None.
+        /// reported as LandaVioion.NoFlow.
         /// </summary>
         private const double FuzzyFlow = 5.0E-04;
 
@@ -101,7 +100,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
             bool gvfActive = true;
             try
             {
-                gvfActive = GetActiveNumericalEngineName(scenarioID) == EngineName.GVFEngine;
+                gvfActive = GetActiveNumericalEngineName(scenarioID) == StandardCalculationOptionFieldName.GVFEngine;
             }
             catch (Exception)
             {
@@ -181,36 +180,36 @@ namespace Syrofen.Calculations.Melrevik.Domain
                         // for an inactive pump.
                         double result = (double)((StormBasicFlowResultsRecordDataBroker)ResultRecordDataBroker(StormCalculationResultRecordRegistry.BasicFlowResultsTypeName)).GetValue(elementID, scenarioID, "BasicFlowResults_Flow", timeStep);
                         isActive = (bool)(DomainDataSet.DomainElementManager((int)DomainElementTypeConstants.Pump).DomainElementField(DomainElementFieldConstants.HMIActiveTopologyIsActive, DomainElementTableNameConstants.HMIActiveTopology).GetValue(elementID));
-                        // Pumps only ever report Forward or None. Any nonzero flow counts here,
+                        // Pumps only ever report Positive or NoFlow. Any nonzero flow counts here,
                         // there is no FuzzyFlow band, and the sign is ignored.
                         if (Math.Abs(result) > 0 && isActive)
-                            return LandaVioion.Forward;
-                        return LandaVioion.None;
+                            return LandaVioion.Positive;
+                        return LandaVioion.NoFlow;
 
                     case (int)DomainElementTypeConstants.Storm_GVFConduit:
-                        // An inactive GVF conduit reports None without any result lookup.
+                        // An inactive GVF conduit reports NoFlow without any result lookup.
                         isActive = (bool)(DomainDataSet.DomainElementManager((int)DomainElementTypeConstants.DomainDataSetPipe).DomainElementField(DomainElementFieldConstants.HMIActiveTopologyIsActive, DomainElementTableNameConstants.HMIActiveTopology).GetValue(elementID));
                         if (isActive)
                         {
                             int startNodeId = (int)(DomainDataSet.DomainElementManager((int)DomainElementTypeConstants.DomainDataSetStormConduit).DomainElementField(DomainElementFieldConstants.HMITopologyStartNodeID, DomainElementTableNameConstants.HMIDataSetTopology).GetValue(elementID));
 
                             // The flow is directed relative to the start node read above, so a
-                            // negative value maps to Reverse and a positive one to Forward.
+                            // negative value maps to Negative and a positive one to Positive.
                             double flowResult = (double)((GVFConduitRecordDataBroker)ResultRecordDataBroker(GVFConduitReporterRegistry.TypeName)).GetDirectedFlow(elementID, startNodeId, scenarioID, timeStep);
 
                             // Flows within FuzzyFlow of zero in either direction count as no flow.
-                            // With FuzzyFlow at 5.0E-04, a flow of -0.0003 gives None and -0.0006
-                            // gives Reverse.
+                            // With FuzzyFlow at 5.0E-04, a flow of -0.0003 gives NoFlow and -0.0006
+                            // gives Negative.
                             if (flowResult < -FuzzyFlow)
-                                return LandaVioion.Reverse;
+                                return LandaVioion.Negative;
 
                             if (flowResult > FuzzyFlow)
-                                return LandaVioion.Forward;
+                                return LandaVioion.Positive;
 
-                            return LandaVioion.None;
+                            return LandaVioion.NoFlow;
                         }
                         else
-                            return LandaVioion.None;
+                            return LandaVioion.NoFlow;
 
                     // Culverts and weirs share the conduit logic and read both the active flag and
                     // the start node from the StormConduit manager.
@@ -225,15 +224,15 @@ namespace Syrofen.Calculations.Melrevik.Domain
                             double flowResult = (double)((GVFConduitRecordDataBroker)ResultRecordDataBroker(GVFConduitReporterRegistry.TypeName)).GetDirectedFlow(elementID, startNodeId, scenarioID, timeStep);
 
                             if (flowResult < -FuzzyFlow)
-                                return LandaVioion.Reverse;
+                                return LandaVioion.Negative;
 
                             if (flowResult > FuzzyFlow)
-                                return LandaVioion.Forward;
+                                return LandaVioion.Positive;
 
-                            return LandaVioion.None;
+                            return LandaVioion.NoFlow;
                         }
                         else
-                            return LandaVioion.None;
+                            return LandaVioion.NoFlow;
 
                     // Element types other than pumps, GVF conduits, storm conduits, culverts and
                     // weirs use the base rules.
@@ -383,7 +382,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
                 if (IsRunningSewerGEMS)
                     return "IxsalioProductEngine";
                 else
-                    return EngineName.GVFEngine;
+                    return StandardCalculationOptionFieldName.GVFEngine;
             }
         }
     }

@@ -54,7 +54,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 						{
 							if (gravityOutputReader.IsGravityNodeValid(elementID) == false)
 								return double.NaN;
-							return gravityOutputReader.GetDoubleResult(0, ElementResultType.Node, elementID, "BoundingDepthResults_DepthIn");
+							return gravityOutputReader.GetDoubleResult(0, ElementResultType.GravityNode, elementID, "BoundingDepthResults_DepthIn");
 						}
 						else if (this.StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementTypes.CatchBasin || this.StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementTypes.GVFCatchBasin)
 						{
@@ -68,7 +68,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 							// The field name is swapped for the bounding depth; passing
 							// fieldTypeName here would ask the node for a field it is not read
 							// under.
-							return gravityOutputReader.GetDoubleResult(0, ElementResultType.Node, elementID, "BoundingDepthResults_DepthIn"); //catchbasin basic and gvf is a Node output, not catchment output.
+							return gravityOutputReader.GetDoubleResult(0, ElementResultType.GravityNode, elementID, "BoundingDepthResults_DepthIn"); //catchbasin basic and gvf is a Node output, not catchment output.
 						}
 						else if (gravityOutputReader.IsBoundaryValid(elementID))
 						{

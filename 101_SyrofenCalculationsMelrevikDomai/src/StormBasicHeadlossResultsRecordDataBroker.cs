@@ -58,7 +58,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 							//Don't show headloss if no gravity conection
 							if (((GravityResultDataConnectionBase)ResultDataConnection).HasGravityPipeConnection(elementID) == false)
 								return double.NaN;
-							return gravityOutputReader.GetDoubleResult(0, ElementResultType.Node, elementID, fieldTypeName);
+							return gravityOutputReader.GetDoubleResult(0, ElementResultType.GravityNode, elementID, fieldTypeName);
 						}
 						else if (gravityOutputReader.IsConduitValid(elementID))
 						{

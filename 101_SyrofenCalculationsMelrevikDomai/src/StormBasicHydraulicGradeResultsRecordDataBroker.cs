@@ -64,7 +64,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 				{
 
 					if (gravityOutputReader.IsGravityNodeValid(elementID))
-						return gravityOutputReader.GetDoubleResult(0, ElementResultType.Node, elementID, "BoundingHydraulicGradeResults_HydraulicGradeLineIn");
+						return gravityOutputReader.GetDoubleResult(0, ElementResultType.GravityNode, elementID, "BoundingHydraulicGradeResults_HydraulicGradeLineIn");
 					return double.NaN;
 				}
 
@@ -74,7 +74,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 					//catchbasin with no pipe connection should not show any gravity result.
 					if (((GravityResultDataConnectionBase)ResultDataConnection).HasGravityPipeConnection(elementID) == false)
 						return double.NaN;
-					return gravityOutputReader.GetDoubleResult(0, ElementResultType.Node, elementID, "BoundingHydraulicGradeResults_HydraulicGradeLineIn"); //catchbasin basic and gvf is a Node output, not catchment output.
+					return gravityOutputReader.GetDoubleResult(0, ElementResultType.GravityNode, elementID, "BoundingHydraulicGradeResults_HydraulicGradeLineIn"); //catchbasin basic and gvf is a Node output, not catchment output.
 
 				}
 				else if (this.StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementTypes.GVFCatchment)

@@ -49,7 +49,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 					case "BasicVolumeResults_Volume":
 						if (gravityOutputReader.IsGravityNodeValid(elementID))
 						{
-							return gravityOutputReader.GetDoubleResult(0, ElementResultType.Node, elementID, fieldTypeName);
+							return gravityOutputReader.GetDoubleResult(0, ElementResultType.GravityNode, elementID, fieldTypeName);
 						}
 						break;
 				}

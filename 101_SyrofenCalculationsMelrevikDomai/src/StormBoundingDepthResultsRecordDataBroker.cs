@@ -42,7 +42,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
               if (!ResultDataConnection.HasGravityPipeConnection(elementID))
                 return double.NaN;
               else
-                return reader.GetDoubleResult(0, ElementResultType.Node, elementID, fieldTypeName);
+                return reader.GetDoubleResult(0, ElementResultType.GravityNode, elementID, fieldTypeName);
             }
 
             if (reader.IsConduitValid(elementID))
@@ -85,7 +85,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
               if (!ResultDataConnection.HasGravityPipeConnection(elementID))
                 return double.NaN;
               else
-                return reader.GetDoubleResult(0, ElementResultType.Node, elementID, fieldTypeName);
+                return reader.GetDoubleResult(0, ElementResultType.GravityNode, elementID, fieldTypeName);
             }
 
             if (reader.IsConduitValid(elementID))
@@ -168,7 +168,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
           return double.NaN;
 
         case "BoundingDepthResults_DepthIn":
-          return reader.GetDoubleResult(0, ElementResultType.Catchbasin, elementID, StormSewerOutputConstants.CatchBasinGutterResults_Depth);
+          return reader.GetDoubleResult(0, ElementResultType.CatchBasin, elementID, StormSewerOutputConstants.CatchBasinGutterResults_Depth);
 
         default:
           return double.NaN;

@@ -47,16 +47,16 @@ namespace Syrofen.Calculations.Melrevik.Domain
               // is 32.2.
               if (usePreUrbonisLossMethod)
               {
-                double nodeIHG = reader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, StormSewerOutputConstants.BoundingHydraulicGradeResults_HydraulicGradeLineIn);
-                double nodeInVelocity = reader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, StormSewerOutputConstants.BoundingVelocityResults_VelocityIn);
+                double nodeIHG = reader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, StormSewerOutputConstants.BoundingHydraulicGradeResults_HydraulicGradeLineIn);
+                double nodeInVelocity = reader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, StormSewerOutputConstants.BoundingVelocityResults_VelocityIn);
                 double sumNetworkEnergyOut = nodeIHG + (nodeInVelocity * nodeInVelocity) / (2.0 * GRAVITY_ACCELERATION_US);
                 return sumNetworkEnergyOut;
               }
 
-              double nodeOHG = reader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, StormSewerOutputConstants.BoundingHydraulicGradeResults_HydraulicGradeLineOut);
-              double nodeOutVelocity = reader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, StormSewerOutputConstants.BoundingVelocityResults_VelocityOut);
+              double nodeOHG = reader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, StormSewerOutputConstants.BoundingHydraulicGradeResults_HydraulicGradeLineOut);
+              double nodeOutVelocity = reader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, StormSewerOutputConstants.BoundingVelocityResults_VelocityOut);
               double network_EnergyOut = nodeOHG + (nodeOutVelocity * nodeOutVelocity) / (2.0 * GRAVITY_ACCELERATION_US);
-              double depthIn = reader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, StormSewerOutputConstants.BoundingDepthResults_DepthIn);
+              double depthIn = reader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, StormSewerOutputConstants.BoundingDepthResults_DepthIn);
               // At a depth of 0.001 or less, the exit velocity head is dropped and the exit
               // hydraulic grade alone is used, so a near-dry structure does not gain energy from
               // velocity.
@@ -75,12 +75,12 @@ namespace Syrofen.Calculations.Melrevik.Domain
               // exit velocity head, not exit energy plus headloss.
               if (methodType == HeadlossMethodType.OhioErronstine)
               {
-                double nodeIn = reader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, StormSewerOutputConstants.BoundingHydraulicGradeResults_HydraulicGradeLineIn);
+                double nodeIn = reader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, StormSewerOutputConstants.BoundingHydraulicGradeResults_HydraulicGradeLineIn);
 
                 return nodeIn + (nodeOutVelocity * nodeOutVelocity) / (2.0 * GRAVITY_ACCELERATION_US);
               }
 
-              double structureHeadloss = reader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, StormSewerOutputConstants.BasicHeadlossResults_Headloss);
+              double structureHeadloss = reader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, StormSewerOutputConstants.BasicHeadlossResults_Headloss);
 
               // In the default case, the entry energy is the exit energy plus the structure's
               // computed headloss. For example, 101.0 + 0.35 = 101.35.
@@ -136,18 +136,18 @@ namespace Syrofen.Calculations.Melrevik.Domain
               // cutoff.
               if (usePreUrbonisLossMethod)
               {
-                double nodeOHG = reader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, StormSewerOutputConstants.BoundingHydraulicGradeResults_HydraulicGradeLineOut);
-                double nodeOutVelocity = reader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, StormSewerOutputConstants.BoundingVelocityResults_VelocityOut);
+                double nodeOHG = reader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, StormSewerOutputConstants.BoundingHydraulicGradeResults_HydraulicGradeLineOut);
+                double nodeOutVelocity = reader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, StormSewerOutputConstants.BoundingVelocityResults_VelocityOut);
                 double sumNetworkEnergyOut = nodeOHG + (nodeOutVelocity * nodeOutVelocity) / (2.0 * GRAVITY_ACCELERATION_US);
                 return sumNetworkEnergyOut;
               }
 
               // Both reads use the exit hydraulic grade and exit velocity, despite the "In" names
               // on the variables.
-              double nodeIHG = reader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, StormSewerOutputConstants.BoundingHydraulicGradeResults_HydraulicGradeLineOut);
-              double nodeInVelocity = reader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, StormSewerOutputConstants.BoundingVelocityResults_VelocityOut);
+              double nodeIHG = reader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, StormSewerOutputConstants.BoundingHydraulicGradeResults_HydraulicGradeLineOut);
+              double nodeInVelocity = reader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, StormSewerOutputConstants.BoundingVelocityResults_VelocityOut);
               double network_EnergyOut = nodeIHG + (nodeInVelocity * nodeInVelocity) / (2.0 * GRAVITY_ACCELERATION_US);
-              double depthOut = reader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, StormSewerOutputConstants.BoundingDepthResults_DepthOut);
+              double depthOut = reader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, StormSewerOutputConstants.BoundingDepthResults_DepthOut);
               
               // The same 0.001 depth cutoff applies as on the entry side: below it, only the
               // hydraulic grade is returned.

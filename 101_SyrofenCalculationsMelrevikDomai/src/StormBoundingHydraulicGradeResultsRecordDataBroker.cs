@@ -36,7 +36,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
               if (!ResultDataConnection.HasGravityPipeConnection(elementID))
                 return double.NaN;
               else
-                return reader.GetDoubleResult(0, ElementResultType.Node, elementID, fieldTypeName);
+                return reader.GetDoubleResult(0, ElementResultType.GravityNode, elementID, fieldTypeName);
             }
 
             if (reader.IsConduitValid(elementID))

@@ -35,8 +35,8 @@ namespace Syrofen.Calculations.Melrevik.Domain
                 return double.NaN;
               else
               {
-                double nodeInletDepth = reader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, StormSewerOutputConstants.BoundingDepthResults_DepthIn);
-                double nodeInletVelocity = reader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, StormSewerOutputConstants.BoundingVelocityResults_VelocityIn);
+                double nodeInletDepth = reader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, StormSewerOutputConstants.BoundingDepthResults_DepthIn);
+                double nodeInletVelocity = reader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, StormSewerOutputConstants.BoundingVelocityResults_VelocityIn);
                 // Only depth is checked for NaN. A NaN velocity still carries through the sum into
                 // the result.
                 if (double.IsNaN(nodeInletDepth))
@@ -56,8 +56,8 @@ namespace Syrofen.Calculations.Melrevik.Domain
             {
               // A boundary flow source computes its own specific energy from the boundary
               // condition's basic depth and velocity, the same value for entry and exit.
-              double depth = reader.GetDoubleResult(timeStep, ElementResultType.BoundaryCondition, elementID, "BasicDepthResults_Depth");
-              double velocity = reader.GetDoubleResult(timeStep, ElementResultType.BoundaryCondition, elementID, "BasicVelocityResults_Velocity");
+              double depth = reader.GetDoubleResult(timeStep, ElementResultType.Boundary, elementID, "BasicDepthResults_Depth");
+              double velocity = reader.GetDoubleResult(timeStep, ElementResultType.Boundary, elementID, "BasicVelocityResults_Velocity");
               if (double.IsNaN(depth))
                 return double.NaN;
 
@@ -90,8 +90,8 @@ namespace Syrofen.Calculations.Melrevik.Domain
                 return double.NaN;
               else
               {
-                double nodeOutletDepth = reader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, StormSewerOutputConstants.BoundingDepthResults_DepthOut);
-                double nodeOutletVelocity = reader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, StormSewerOutputConstants.BoundingVelocityResults_VelocityOut);
+                double nodeOutletDepth = reader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, StormSewerOutputConstants.BoundingDepthResults_DepthOut);
+                double nodeOutletVelocity = reader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, StormSewerOutputConstants.BoundingVelocityResults_VelocityOut);
 
                 if (double.IsNaN(nodeOutletDepth))
                   return double.NaN;
@@ -108,8 +108,8 @@ namespace Syrofen.Calculations.Melrevik.Domain
             if (reader.IsBoundaryValid(elementID)
               && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)ModelingElementType.StormNodeFlowSource)
             {
-              double depth = reader.GetDoubleResult(timeStep, ElementResultType.BoundaryCondition, elementID, "BasicDepthResults_Depth");
-              double velocity = reader.GetDoubleResult(timeStep, ElementResultType.BoundaryCondition, elementID, "BasicVelocityResults_Velocity");
+              double depth = reader.GetDoubleResult(timeStep, ElementResultType.Boundary, elementID, "BasicDepthResults_Depth");
+              double velocity = reader.GetDoubleResult(timeStep, ElementResultType.Boundary, elementID, "BasicVelocityResults_Velocity");
               if (double.IsNaN(depth))
                 return double.NaN;
 

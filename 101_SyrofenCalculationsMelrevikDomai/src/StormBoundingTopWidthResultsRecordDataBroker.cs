@@ -59,7 +59,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
         case "BoundingTopWidthResults_StartTopWidth":
           // The start-end spread is read from the catch basin result set at time step 0, whatever
           // time step was requested.
-          return reader.GetDoubleResult(0, ElementResultType.Catchbasin, elementID, StormSewerOutputConstants.CatchBasinGutterResults_Spread);
+          return reader.GetDoubleResult(0, ElementResultType.CatchBasin, elementID, StormSewerOutputConstants.CatchBasinGutterResults_Spread);
 
         default:
           return double.NaN;

@@ -40,7 +40,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 
                             // Bounding velocities are always read at time step 0, whatever step is
                             // requested.
-                            return outputReader.GetDoubleResult(0, ElementResultType.Node, elementID, fieldTypeName);
+                            return outputReader.GetDoubleResult(0, ElementResultType.GravityNode, elementID, fieldTypeName);
                         }
 
                         if (outputReader.IsConduitValid(elementID))

@@ -87,7 +87,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
             IField inletTypeField = domainElementManager.DomainElementField("InletType", "Physical");
             int inletTypeOption = (int)inletTypeField.GetValue(elementID);
 
-            return outputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, fieldName);
+            return outputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, fieldName);
         }
 
         /// <summary>
@@ -114,7 +114,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
                 {
                     double ditchSideSlope = (double)domainElementManager.DomainElementField("Physical_DitchSideSlope", "Physical").GetValue(elementID);
                     double ditchBottomWidth = (double)domainElementManager.DomainElementField("Physical_DitchBottomWidth", "Physical").GetValue(elementID);
-                    double gutterDepth = outputReader.GetDoubleResult(0, ElementResultType.Node, elementID, "GVFCatchBasinResults_GutterDepth");
+                    double gutterDepth = outputReader.GetDoubleResult(0, ElementResultType.GravityNode, elementID, "GVFCatchBasinResults_GutterDepth");
 
                     // Example: side slope 4, gutter depth 0.5 and bottom width 2 give a top width
                     // of 2*(4*0.5)+2 = 6.

@@ -38,21 +38,21 @@ namespace Syrofen.Calculations.Melrevik.Domain
                     // additional flow, both read at time step 0.
                     case "CatchbasinNodeResults_CapturedFlow":
                         // Example: 1.2 rational plus 0.3 additional gives 1.5.
-                        double rationalCapturedFlow = outputReader.GetDoubleResult(0, ElementResultType.Node, elementID, "GVFInterceptedFlowResults_InterceptedRationalFlow");
-                        double additionalInflowCapturedFlow = outputReader.GetDoubleResult(0, ElementResultType.Node, elementID, "GVFInterceptedFlowResults_InterceptedAdditionalFlow");
+                        double rationalCapturedFlow = outputReader.GetDoubleResult(0, ElementResultType.GravityNode, elementID, "GVFInterceptedFlowResults_InterceptedRationalFlow");
+                        double additionalInflowCapturedFlow = outputReader.GetDoubleResult(0, ElementResultType.GravityNode, elementID, "GVFInterceptedFlowResults_InterceptedAdditionalFlow");
                         return rationalCapturedFlow + additionalInflowCapturedFlow;
                     case "CatchbasinNodeResults_GutterSpread":
                         // Spread is read straight from the node result here, without the
                         // ditch-inlet check that GetGutterSpread applies.
-                        return outputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, "CatchBasinGutterResults_Spread");
+                        return outputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, "CatchBasinGutterResults_Spread");
                     case "CatchbasinNodeResults_CaptureEfficiency":
-                        return outputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, "GVFCatchBasinResults_CaptureEfficiency");
+                        return outputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, "GVFCatchBasinResults_CaptureEfficiency");
                     case "CatchbasinNodeResults_DitchDepth":
-                        return outputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, "GVFCatchBasinResults_DitchDepth");
+                        return outputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, "GVFCatchBasinResults_DitchDepth");
                     case "CatchbasinNodeResults_DitchTopWidth":
                         return GetDitchTopWidth(outputReader, elementID, scenarioID);
                     case "CatchbasinNodeResults_GutterDepth":
-                        return outputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, "CatchBasinGutterResults_Depth");
+                        return outputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, "CatchBasinGutterResults_Depth");
                     default:
                         return double.NaN;
                 }
@@ -96,7 +96,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
                     return double.NaN;
             }
 
-            return outputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, "GVFCatchBasinResults_GutterSpread");
+            return outputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, "GVFCatchBasinResults_GutterSpread");
         }
 
         /// <summary>
@@ -122,7 +122,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
                     double ditchSideSlope = (double)domainElementManager.DomainElementField("Physical_DitchSideSlope", "Physical").GetValue(elementID);
                     double ditchBottomWidth = (double)domainElementManager.DomainElementField("Physical_DitchBottomWidth", "Physical").GetValue(elementID);
                     // Gutter depth is always taken from time step 0.
-                    double gutterDepth = outputReader.GetDoubleResult(0, ElementResultType.Node, elementID, "GVFCatchBasinResults_GutterDepth");
+                    double gutterDepth = outputReader.GetDoubleResult(0, ElementResultType.GravityNode, elementID, "GVFCatchBasinResults_GutterDepth");
 
                     // Example: side slope 3, gutter depth 0.4 and bottom width 1.5 give a top
                     // width of 2*(3*0.4)+1.5 = 3.9.

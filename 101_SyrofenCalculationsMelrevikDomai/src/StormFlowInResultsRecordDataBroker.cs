@@ -28,7 +28,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
                 {
                     // Any other field name, or any non-node element, returns NaN.
                     case "FlowInResults_TotalFlowIn":
-                        return outputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, "GVFGravityNodeResults_TotalFlowIn");
+                        return outputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, "GVFGravityNodeResults_TotalFlowIn");
                 }
             }
 

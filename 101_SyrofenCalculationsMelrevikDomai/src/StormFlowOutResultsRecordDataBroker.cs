@@ -29,7 +29,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
                 {
                     case "FlowOutResults_TotalFlowOut":
                         if(outputReader.IsGravityNodeValid(elementID))
-							return outputReader.GetDoubleResult(timeStep, ElementResultType.Node, elementID, fieldTypeName);
+							return outputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, fieldTypeName);
                         if(outputReader.IsBoundaryValid(elementID))
                         {
 							double boundaryOutflow = outputReader.GetDoubleResult(timeStep, ElementResultType.Boundary, elementID, fieldTypeName);

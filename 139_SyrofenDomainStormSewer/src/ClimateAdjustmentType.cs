@@ -7,6 +7,8 @@ namespace Syrofen.Domain.StormSewer
     public enum ClimateAdjustmentType
     {
         None = 0,
-        CalculationDefined = 1
+        CalculationDefined = 1,
+        // The FAA adjustment that 100's rainfall validation warns about; numbered away from the others.
+        FAA = 101000
     }
 }

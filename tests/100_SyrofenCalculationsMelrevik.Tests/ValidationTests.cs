@@ -1,6 +1,8 @@
+using System;
 using System.Collections;
 using Syrofen.Calculations.Melrevik.Validation;
 using Syrofen.Calculations.Support;
+using Syrofen.Domain.StormSewer;
 using Syrofen.Support.User;
 using Xunit;
 
@@ -44,6 +46,38 @@ namespace Syrofen.Calculations.Melrevik.Tests
             // An ascending table passes.
             validation.ValidateDataInAscendingOrder(NotificationLevel.FatalError, 5, "Depth", "Table", new Hashtable { { 0, 1.0 }, { 1, 2.0 } }, false);
             Assert.Equal(2, notifications.Count);
+        }
+
+        [Fact]
+        public void RainfallChecksWarnOnFaaAndNoStormEventAndOutOfRangeM560()
+        {
+            ArrayList notifications = new ArrayList();
+            RainfallRunoffValidation validation = new RainfallRunoffValidation(3, null, notifications);
+
+            validation.ValidateClimateAdjustmentMethod(ClimateAdjustmentType.None, false);
+            validation.ValidateGlobalStormEvent(Guid.NewGuid(), false);
+            validation.ValidateM560(20.0, 9, false);
+            Assert.Empty(notifications);
+
+            // FAA is only warned about, and the notification belongs to no element.
+            validation.ValidateClimateAdjustmentMethod(ClimateAdjustmentType.FAA, false);
+            IUserNotification faa = (IUserNotification)Assert.Single(notifications);
+            Assert.Equal(NotificationLevel.Warning, faa.Level);
+            Assert.Equal(MessageKeys.IDFSClimateAdjustmentMethodSetToFAA.ToString(), faa.MessageKey);
+            Assert.Equal(-1, faa.ElementId);
+
+            // No global storm event is an error (not fatal, so a run goes on).
+            validation.ValidateGlobalStormEvent(Guid.Empty, false);
+            IUserNotification storm = (IUserNotification)notifications[1];
+            Assert.Equal(NotificationLevel.Error, storm.Level);
+            Assert.Equal(MessageKeys.STMGlobalStormEventNotSet.ToString(), storm.MessageKey);
+
+            // M5-60 outside 8..24 mm warns; zero or below is an error, both on the storm event group.
+            validation.ValidateM560(30.0, 9, false);
+            validation.ValidateM560(0.0, 9, false);
+            Assert.Equal(NotificationLevel.Warning, ((IUserNotification)notifications[2]).Level);
+            Assert.Equal(NotificationLevel.Error, ((IUserNotification)notifications[3]).Level);
+            Assert.Equal(9, ((IUserNotification)notifications[3]).ElementId);
         }
     }
 }

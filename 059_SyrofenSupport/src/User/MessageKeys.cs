@@ -3857,6 +3857,8 @@ namespace Syrofen.Support.User
         GutterCalc_MaximumGutterDepth_InvalidData = 20108001,
         GutterCalc_GutterCrossSection_InvalidData = 20108002,
         // Named by 202's storm sewer parent form model: the notice that the calculation notification list was cut at 1000.
-        Report_User
+        Report_User,
+        // Named by 100's rainfall validation: the FAA climate adjustment is chosen (a warning); numbered away from the others.
+        IDFSClimateAdjustmentMethodSetToFAA = 101001
     }
 }

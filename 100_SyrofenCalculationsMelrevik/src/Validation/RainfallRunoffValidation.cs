@@ -31,7 +31,7 @@ namespace Syrofen.Calculations.Melrevik.Validation
 		public virtual void ValidateGlobalStormEvent(Guid stormEventGuid, bool isValidating)
 		{
 				if (stormEventGuid == Guid.Empty)
-				    CreateUserNotification(NotificationLevel.Error, -1, StormCadUserMessages.GlobalStormEventCanNotBeEmpty.ToString(), isValidating);
+				    CreateUserNotification(NotificationLevel.Error, -1, StormCadUserMessages.STMGlobalStormEventNotSet.ToString(), isValidating);
 		}
 
 		/// <summary>
