@@ -397,7 +397,9 @@ namespace Syrofen.Calculations.HHSolver.Domain
         // The storm-sewer volume calculators' (090) pond runs and the catchment calculator's scenario run.
         PpkStormSewer = 625, K_DOUBLE = 626,
         // The storm-sewer IDF queue, the pond route's second elevation-volume table and the RENDATIA file (090).
-        StormSewerIDF = 627, ElevationVol2Table = 628, RENDATIAFile = 629
+        StormSewerIDF = 627, ElevationVol2Table = 628, RENDATIAFile = 629,
+        // The pond route adapter's (090) runoff computation and pond water balance runs; numbered away from the others.
+        H_RUNOFF_COMPUTATION = 90001, POND_WATER_BAL = 90002
     }
 
     public enum AddReportType

@@ -457,7 +457,10 @@ namespace Syrofen.Domain
         // apart (culvert laterals, curve and Manning series, channel sections, riprap, tees, sanitary
         // flows and hydrographs), which no data set here has; numbered away from the others.
         InletLateral = -20240, OutletLateral = -20241, CurveSeries = -20242, ManningSeries = -20243,
-        ChannelSection = -20244, RiprapStone = -20245, Tee = -20246, SanitaryFlow = -20247, Hydrograph = -20248
+        ChannelSection = -20244, RiprapStone = -20245, Tee = -20246, SanitaryFlow = -20247, Hydrograph = -20248,
+        // The connection fitting (junction) node that 090's conduit culvert loader tells apart, which no
+        // data set here has; numbered away from the others.
+        StormSewerConnectionFitting = -90001
     }
 
 

@@ -43,5 +43,7 @@ public enum VolumeTypeEnum
         NotYetDefined = 76011,
         StorageChamber = 76012,
         // Kinds 202's pond and pressure pipe profile adapters name (another version); none plainly the same as a member above.
-        StartingPondInvert = 20201, Surface = 20202, SurfaceArea = 20203, StorageCapacity = 20204, ModifiedPuls = 20205, Outlet = 20206
+        StartingPondInvert = 20201, Surface = 20202, SurfaceArea = 20203, StorageCapacity = 20204, ModifiedPuls = 20205, Outlet = 20206,
+        // Kinds 090's culvert headwater and tailwater range library names that give no range (but the default volumetric one); numbered away from the others.
+        DefaultVolumetric = 90001, PondSchematic = 90002, Hydrograph = 90003, ExpansionSchematicHydrograph = 90004, Custom = 90005
 }

@@ -62,5 +62,7 @@ public enum BoundaryConditionTypeEnum
         Normal = 76013,
         None = 76014,
         OtherNode = 76015,
-        ElevationFlow = 76016
+        ElevationFlow = 76016,
+        // An outfall with no boundary set, which 090's headwater range library gives no range for; numbered away from the others.
+        NotSet = 90001
 }

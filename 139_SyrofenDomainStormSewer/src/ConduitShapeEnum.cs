@@ -173,5 +173,9 @@ public enum ConduitShapeEnum
         CurbAndGrateInlet = 76196,
         ComplexChannelInlet = 76197,
         // The modified horseshoe conduit that 202's profile adapters give a fixed height; no member above is it.
-        ModHorseshoe = 20201
+        ModHorseshoe = 20201,
+        // The catalog box and user-defined culvert shapes that 090's conduit culvert loader tells apart; numbered away from the others.
+        CatalogBox = 90001, UserDefined = 90002,
+        // Link kinds 090's headwater range library gives no range for; numbered away from the others.
+        Sag = 90003, Weir = 90004, Orifice = 90005, Natural = 90006
 }

@@ -50,4 +50,16 @@ namespace Syrofen.Domain.StormSewer
         ParallelOrificeType = 0,
         PerpendicularOrificeType = 1
     }
+
+    /// <summary>
+    /// Written from its callers (090's conduit culvert loader): where a culvert's upstream inlet
+    /// coefficients come from (the conduit's UpstreamHeadwallDefinitionType). 0 takes them from the
+    /// headwall node at the conduit's start, as 088 and 107 read the stored value; any other value
+    /// from the coefficient record the conduit names (CulvertHeadwallID).
+    /// </summary>
+    public enum UpstreamHeadwallDefinitionType
+    {
+        Conduit = 0,
+        NodeData = 1
+    }
 }

@@ -261,7 +261,7 @@ namespace Syrofen.Calculations.HandH.Domain
 		private IHHResultsFileReader GetOpenedOutputReaderFor(int elementID, int scenarioID)
 		{
 			INumericalEngine ppkEngine = this.ResultDataConnection.DomainDataSet.NumericalEngine("PondPackNumericalEngine");
-			IHHResultDataConnection ppkResultDataConnection = (StormSewerHHResultDataConnection) ppkEngine.ResultDataConnection;
+			StormSewerHHResultDataConnection ppkResultDataConnection = (StormSewerHHResultDataConnection) ppkEngine.ResultDataConnection;
 			IHHResultsFileReader reader = ppkResultDataConnection.OutputReader(scenarioID);
 			if (reader != null)
 			{
@@ -289,21 +289,21 @@ namespace Syrofen.Calculations.HandH.Domain
 			IScenario scenario;
 			scenario = (IScenario)this.HydrologicResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
 
-			int rainfallAltID = scenario.AlternativeID(DomainAlternativeIDs.Rainfall);
+			int rainfallAltID = scenario.AlternativeID((int)AlternativeType.RainfallRunoffAlternative);
 
-			IAlternativeField useLocalRainfallField = (IAlternativeField)this.HydrologicResultDataConnection.DomainDataSet.FieldManager.AlternativeField("RainfallRunoff_UseLocalRainfall", DomainAlternativeIDs.Rainfall, 6, rainfallAltID);
+			IAlternativeField useLocalRainfallField = (IAlternativeField)this.HydrologicResultDataConnection.DomainDataSet.FieldManager.AlternativeField("RainfallRunoff_UseLocalRainfall", (int)AlternativeType.RainfallRunoffAlternative, 6, rainfallAltID);
 			bool useLocalRainfall = (bool)useLocalRainfallField.GetValue(catchmentID);
 			string stormEventGuid = string.Empty;
 			// A catchment using local rainfall takes its own storm event; otherwise the rainfall
 			// alternative's system storm event is used.
 			if (useLocalRainfall)
 			{
-				IField stormEventField = this.HydrologicResultDataConnection.DomainDataSet.FieldManager.AlternativeField("RainfallRunoff_StormEventID", DomainAlternativeIDs.Rainfall, 6, rainfallAltID);
+				IField stormEventField = this.HydrologicResultDataConnection.DomainDataSet.FieldManager.AlternativeField("RainfallRunoff_StormEventID", (int)AlternativeType.RainfallRunoffAlternative, 6, rainfallAltID);
 				stormEventGuid = (string)stormEventField.GetValue(catchmentID);
 			}
 			else
 			{
-				IField stormEventField = this.HydrologicResultDataConnection.DomainDataSet.FieldManager.SystemRecordField("SystemStormEventID", DomainAlternativeIDs.Rainfall);
+				IField stormEventField = this.HydrologicResultDataConnection.DomainDataSet.FieldManager.SystemRecordField("SystemStormEventID", (int)AlternativeType.RainfallRunoffAlternative);
 				stormEventGuid = (string)stormEventField.GetValue(rainfallAltID);
 			}
 
@@ -320,7 +320,7 @@ namespace Syrofen.Calculations.HandH.Domain
 
 		private bool IsStormEventIntensity(string stormEventGuid)
 		{
-			ISupportElementManager stormEventSEManager = this.ResultDataConnection.DomainDataSet.SupportElementManager(DomainSupportElementIDs.StormEvent);
+			ISupportElementManager stormEventSEManager = this.ResultDataConnection.DomainDataSet.SupportElementManager((int)SupportElementType.StormEventElementManager);
 			IField stormEventCollectionField = stormEventSEManager.SupportElementField("StormEventsCollection");
 			ICollectionFieldListManager stormEventCollectionFLManager = ((ICollectionField)stormEventCollectionField).GetEmptyCollectionFieldListManager();
 			IField stormEventIdentifierField = stormEventCollectionFLManager.Field("StormEventsCollection_StormIdentifier");

@@ -50,7 +50,7 @@ namespace Syrofen.Calculations.HandH.Library
                         GetMinMaxFromOutfallNode(domainDataSet, topology, topology.StopNodeID, out minimum, out maximum);
                         break;
                     }
-                case DomainElementType.PondField:
+                case DomainElementType.PondElementManager:
                     {
                         // The pond range comes from the shared headwater library, not from the
                         // private pond helpers in this class.
@@ -103,7 +103,7 @@ namespace Syrofen.Calculations.HandH.Library
                         GetMinMaxFromOutfallNode(domainDataSet, topology, topology.StartNodeID, out minimum, out maximum);
                         break;
                     }
-                case DomainElementType.PondField:
+                case DomainElementType.PondElementManager:
                     {
                         PpkDynamicHeadwaterTailwaterRangeLibrary.GetHeadwaterRange(domainDataSet, topology.StartNodeID, out minimum, out maximum);
                         break;
@@ -208,19 +208,19 @@ namespace Syrofen.Calculations.HandH.Library
             VolumeTypeEnum currentVolumeType = (VolumeTypeEnum)pondTypeField.GetValue(elementID);
             switch (currentVolumeType)
             {
-                case VolumeTypeEnum.ElevationArea:
+                case VolumeTypeEnum.ElevationAreaType:
                     GetElevationAreaMinMax(pondFieldAccessor, elementID, out minimum, out maximum);
                     break;
 
-                case VolumeTypeEnum.ElevationVolume:
+                case VolumeTypeEnum.ElevationVolumeType:
                     GetElevationVolumeMinMax(pondFieldAccessor, elementID, out minimum, out maximum);
                     break;
 
-                case VolumeTypeEnum.Pipe:
+                case VolumeTypeEnum.PipeVolumeType:
                     GetPipeMinMax(pondFieldAccessor, elementID, out minimum, out maximum);
                     break;
 
-                case VolumeTypeEnum.Volumetric:
+                case VolumeTypeEnum.VolumeFunctionType:
                 case VolumeTypeEnum.DefaultVolumetric:
                     GetVolumeFunctionMinMax(pondFieldAccessor, elementID, out minimum, out maximum);
                     break;
@@ -356,11 +356,11 @@ namespace Syrofen.Calculations.HandH.Library
             BoundaryConditionTypeEnum boundaryCondition = (BoundaryConditionTypeEnum)boundaryConditionField.GetValue(elementID);
             switch (boundaryCondition)
             {
-                case BoundaryConditionTypeEnum.Elevation:
+                case BoundaryConditionTypeEnum.TimeElevationType:
                     GetTimeElevationMinMax(outfallManager, elementID, out minimum, out maximum);
                     break;
 
-                case BoundaryConditionTypeEnum.Outlet:
+                case BoundaryConditionTypeEnum.ElevationFlowCurveType:
                     GetElevationFlowCurveMinMax(outfallManager, elementID, out minimum, out maximum);
                     break;
             }
@@ -441,7 +441,7 @@ namespace Syrofen.Calculations.HandH.Library
 
             switch (boundaryCondition)
             {
-                case BoundaryConditionTypeEnum.CoincidentPeak:
+                case BoundaryConditionTypeEnum.BoundaryElementType:
                     // A coincident-peak outfall takes its range from the referenced element.
                     // Element types not handled here, and a missing or non-positive ID, leave NaN.
                     ReferenceField boundaryConditionElement = new ReferenceField(domainDataSet.FieldManager.DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition", "Outfall") as IEditField);
@@ -461,13 +461,13 @@ namespace Syrofen.Calculations.HandH.Library
                             case DomainElementType.ManholeElementManager:
                                 GetMinMaxFromManhole(domainDataSet, parentID, out minimum, out maximum);
                                 break;
-                            case DomainElementType.PondField:
+                            case DomainElementType.PondElementManager:
                                 GetHeadwaterRangeImpl(domainDataSet, new PpkDynamicFieldAccessorFromPond(domainDataSet), parentID, out minimum, out maximum);
                                 break;
                         }
                     }
                     break;
-                case BoundaryConditionTypeEnum.Outlet:
+                case BoundaryConditionTypeEnum.ElevationFlowCurveType:
                     GetElevationFlowCurveMinMax(domainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager), nodeId, out minimum, out maximum);
                     break;
                 case BoundaryConditionTypeEnum.FreeOutfallType:
@@ -479,7 +479,7 @@ namespace Syrofen.Calculations.HandH.Library
                     maximum = GetUpstreamInvertFromNode(domainDataSet, topology.LinkId, topology.StartNodeID);
                     break;
 
-                case BoundaryConditionTypeEnum.Elevation:
+                case BoundaryConditionTypeEnum.TimeElevationType:
                     IField timeElevationCurveListItem = domainDataSet.FieldManager.DomainElementField("TimeElevationCurve", "BoundaryCondition", "Outfall");
                     ICollectionFieldListManager timeElevationCurveManager = (ICollectionFieldListManager)timeElevationCurveListItem.GetValue(nodeId);
 
@@ -493,7 +493,7 @@ namespace Syrofen.Calculations.HandH.Library
                         out maximum);
                     break;
 
-                case BoundaryConditionTypeEnum.CyclicElevation:
+                case BoundaryConditionTypeEnum.BoundaryTidalType:
                     IField cyclicTimeElevationListItem = domainDataSet.FieldManager.DomainElementField("CyclicTimeElevationCurve", "BoundaryCondition", "Outfall");
                     ICollectionFieldListManager cyclicTimeElevationManager = (ICollectionFieldListManager)cyclicTimeElevationListItem.GetValue(nodeId);
 
@@ -603,9 +603,9 @@ namespace Syrofen.Calculations.HandH.Library
 
             switch (manholeType)
             {
-                case SurfaceStorageTypeEnum.None:
-                case SurfaceStorageTypeEnum.Ellipse:
-                case SurfaceStorageTypeEnum.Rectangle:
+                case SurfaceStorageTypeEnum.NoStorageType:
+                case SurfaceStorageTypeEnum.DefaultStorageEquationType:
+                case SurfaceStorageTypeEnum.SurfaceConstantAreaType:
                     IUnitizedField groundElevationField = domainDataSet.FieldManager.DomainElementField("Physical_GroundElevation", "Physical", "Manhole") as IUnitizedField;
                     IField setRimAlsoField = domainDataSet.FieldManager.DomainElementField("Physical_SetRimToGroundElevation", "Physical", "Manhole");
                     IUnitizedField manholeRimField = domainDataSet.FieldManager.DomainElementField("Physical_RimElevation", "Physical", "Manhole") as IUnitizedField;
@@ -623,7 +623,7 @@ namespace Syrofen.Calculations.HandH.Library
                     }
                     break;
 
-                case SurfaceStorageTypeEnum.CellTable:
+                case SurfaceStorageTypeEnum.SurfaceDepthAreaType:
                     IField surfaceDepthAreaListItemField = domainDataSet.FieldManager.DomainElementField("SurfaceDepthAreaList", "Physical", "Manhole");
                     ICollectionFieldListManager surfaceDepthAreaListItemList = (ICollectionFieldListManager)surfaceDepthAreaListItemField.GetValue(nodeId);
 
@@ -666,7 +666,7 @@ namespace Syrofen.Calculations.HandH.Library
 
             SurfaceStorageTypeEnum catchbasinType = (SurfaceStorageTypeEnum)surfaceStorageTypeField.GetValue(nodeId);
 
-            if (catchbasinType == SurfaceStorageTypeEnum.CellTable)
+            if (catchbasinType == SurfaceStorageTypeEnum.SurfaceDepthAreaType)
             {
                 IField surfaceDepthAreaListItemField = domainDataSet.FieldManager.DomainElementField("SurfaceDepthAreaList", "Physical", "CatchBasin");
                 ICollectionFieldListManager surfaceDepthAreaListItemList = (ICollectionFieldListManager)surfaceDepthAreaListItemField.GetValue(nodeId);
@@ -717,14 +717,14 @@ namespace Syrofen.Calculations.HandH.Library
             CxDataTypeEnum headwallCxType = (CxDataTypeEnum)headwallCxDataTypeField.GetValue(nodeId);
             switch (headwallCxType)
             {
-                case CxDataTypeEnum.Trapezoidal:
+                case CxDataTypeEnum.TrapizoidalCxType:
                     IUnitizedField headwallTrapezoidalChannelDepthField = domainDataSet.FieldManager.DomainElementField("TrapizoidalCxType_CxChannelDepth", "Physical", "Headwall") as IUnitizedField;
                     headwallTrapezoidalChannelDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                     // Takes the higher of the ground and invert plus channel depth. For example, a
                     // ground of 12, an invert of 10 and a depth of 3 give 13.
                     maximum = Math.Max(downstreamMax, minimum + headwallTrapezoidalChannelDepthField.GetDoubleValue(nodeId));
                     break;
-                case CxDataTypeEnum.IrregularChannel:
+                case CxDataTypeEnum.GenericCxType:
                     IField headwallIrregularChannelListItemField = domainDataSet.FieldManager.DomainElementField("IrregularChannelCollection", "Physical", "Headwall");
                     ICollectionFieldListManager headwallIrregularChannelListItemList = (ICollectionFieldListManager)headwallIrregularChannelListItemField.GetValue(nodeId);
                     double minimumTableElevation;
@@ -765,14 +765,14 @@ namespace Syrofen.Calculations.HandH.Library
 
             switch (channelType)
             {
-                case CxDataTypeEnum.Trapezoidal:
+                case CxDataTypeEnum.TrapizoidalCxType:
                     IUnitizedField crossSectionNodeTrapezoidalChannelDepthField = domainDataSet.FieldManager.DomainElementField("TrapizoidalCxType_CxChannelDepth", "Physical", "CrossSectionNode") as IUnitizedField;
                     crossSectionNodeTrapezoidalChannelDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                     IUnitizedField groundElevationField = domainDataSet.FieldManager.DomainElementField("Physical_GroundElevation", "Physical", "CrossSectionNode") as IUnitizedField;
                     // Takes the higher of the ground and invert plus trapezoid depth.
                     maximum = Math.Max(groundElevationField.GetDoubleValue(nodeId), minimum + crossSectionNodeTrapezoidalChannelDepthField.GetDoubleValue(nodeId));
                     break;
-                case CxDataTypeEnum.IrregularChannel:
+                case CxDataTypeEnum.GenericCxType:
                     IField crossSectionIrregularChannelListItemField = domainDataSet.FieldManager.DomainElementField("IrregularChannelCollection", "Physical", "CrossSectionNode");
                     ICollectionFieldListManager crossSectionIrregularChannelListItemList = (ICollectionFieldListManager)crossSectionIrregularChannelListItemField.GetValue(nodeId);
                     double minimumTableElevation;

@@ -77,7 +77,7 @@ namespace Syrofen.Calculations.HandH.Library
 					IUnitizedField upstreamInvertField = domainDataSet.FieldManager.DomainElementField("Physical_UpstreamInvert", "Physical", StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)elemType)) as IUnitizedField;
 					minimum = upstreamInvertField.GetDoubleValue(topology.StopNodeID);
 					break;
-				case DomainElementType.PondMaker:
+				case DomainElementType.PondElementManager:
 					GetHeadwaterRangeImpl(domainDataSet, new PpkDynamicFieldAccessorFromPond(domainDataSet), topology.StopNodeID, out minimum, out maximum);
 					break;
 				// Any other stop node first defers to the link type. A conduit link is resolved
@@ -108,7 +108,7 @@ namespace Syrofen.Calculations.HandH.Library
 								case DomainElementType.Headwall:
 									GetMinMaxFromHeadwallNode(domainDataSet, topology.StopNodeID, out minimum, out maximum);
 									break;
-								case DomainElementType.PondMaker:
+								case DomainElementType.PondElementManager:
 									GetHeadwaterRangeImpl(domainDataSet, new PpkDynamicFieldAccessorFromPond(domainDataSet), topology.StopNodeID, out minimum, out maximum);
 									break;
 							}
@@ -152,7 +152,7 @@ namespace Syrofen.Calculations.HandH.Library
 			ConduitShapeEnum shape = (ConduitShapeEnum)shapeField.GetValue(topology.LinkId);
 			switch(shape)
 			{
-				case ConduitShapeEnum.Pipe:
+				case ConduitShapeEnum.CircularConduitType:
 				case ConduitShapeEnum.BoxConduitType:
 					switch((DomainElementType)domainDataSet.DomainElementTypeID(topology.StartNodeID))
 					{
@@ -265,7 +265,7 @@ namespace Syrofen.Calculations.HandH.Library
 				case DomainElementType.OutfallElementManager:
 					GetMinMaxFromOutfallNode(domainDataSet, topology, topology.StopNodeID, out minimum, out maximum);
 					break;
-				case DomainElementType.PondMaker:
+				case DomainElementType.PondElementManager:
 					GetHeadwaterRange(domainDataSet, topology.StopNodeID, out minimum, out maximum);
 					break;
 			}
@@ -300,7 +300,7 @@ namespace Syrofen.Calculations.HandH.Library
 				case DomainElementType.OutfallElementManager:
 					GetMinMaxFromOutfallNode(domainDataSet, topology, topology.StartNodeID, out minimum, out maximum);
 					break;
-				case DomainElementType.PondMaker:
+				case DomainElementType.PondElementManager:
 					GetHeadwaterRange(domainDataSet, topology.StartNodeID, out minimum, out maximum);
 					break;
 			}
@@ -380,7 +380,7 @@ namespace Syrofen.Calculations.HandH.Library
 			SortContextCollection sortContexts = new SortContextCollection();
 			sortContexts.Add(cfield, SortOrder.Ascending);
 
-			HmIDCollection hmIdCollection = cflm.SelectElementIDs(sortContexts, new FilterContextCollection());
+			HmIDCollection hmIdCollection = (HmIDCollection)((ISelectableManager)cflm).SelectElementIDs(sortContexts, new FilterContextCollection());
 			if(hmIdCollection.Count > 0)
 			{
 				cfield.WorkingUnitIndex = unitIndex;
@@ -402,7 +402,7 @@ namespace Syrofen.Calculations.HandH.Library
 			SortContextCollection sortContexts = new SortContextCollection();
 			sortContexts.Add(cfield, SortOrder.Descending);
 
-			HmIDCollection hmIdCollection = cflm.SelectElementIDs(sortContexts, new FilterContextCollection());
+			HmIDCollection hmIdCollection = (HmIDCollection)((ISelectableManager)cflm).SelectElementIDs(sortContexts, new FilterContextCollection());
 			if(hmIdCollection.Count > 0)
 			{
 				cfield.WorkingUnitIndex = unitIndex;
@@ -429,22 +429,22 @@ namespace Syrofen.Calculations.HandH.Library
 
 			switch(volumeType)
 			{
-				case VolumeTypeEnum.ElevationArea:
+				case VolumeTypeEnum.ElevationAreaType:
 					GetElevationAreaMinMax(pondFieldAccessor, elementID, out minimum, out maximum);
 					break;
-				case VolumeTypeEnum.ElevationVolume:
+				case VolumeTypeEnum.ElevationVolumeType:
 					GetElevationVolumeMinMax(pondFieldAccessor, elementID, out minimum, out maximum);
 					break;
-				case VolumeTypeEnum.Pipe:
+				case VolumeTypeEnum.PipeVolumeType:
 					GetPipeMinMax(pondFieldAccessor, elementID, out minimum, out maximum);
 					break;
-				case VolumeTypeEnum.VolumeFunction:
+				case VolumeTypeEnum.VolumeFunctionType:
 				case VolumeTypeEnum.Custom:
 					GetVolumeFunctionMinMax(pondFieldAccessor, elementID, out minimum, out maximum);
 					break;
 				// MCFT storage chambers pass the range work to StorageChamberRangeFinder, which
 				// takes the dataset rather than the accessor.
-				case VolumeTypeEnum.MCFT:
+				case VolumeTypeEnum.StormChamberDefinition:
 					GetStorageChamberMinMax(pondFieldAccessor, domainDataSet, elementID, out minimum, out maximum);
 					break;
 			}
@@ -475,7 +475,7 @@ namespace Syrofen.Calculations.HandH.Library
 			SortContextCollection sortContexts = new SortContextCollection();
 			sortContexts.Add(cflElevationArea, SortOrder.Ascending);
 
-			HmIDCollection hmIdCollection = elevationAreaList.SelectElementIDs(sortContexts, new FilterContextCollection());
+			HmIDCollection hmIdCollection = (HmIDCollection)((ISelectableManager)elevationAreaList).SelectElementIDs(sortContexts, new FilterContextCollection());
 			// After the ascending sort, the first row holds the lowest elevation and the last row
 			// holds the highest.
 			minimum = cflElevationArea.GetDoubleValue(hmIdCollection[0]);
@@ -497,7 +497,7 @@ namespace Syrofen.Calculations.HandH.Library
 			SortContextCollection sortContexts = new SortContextCollection();
 			sortContexts.Add(cflElevationVolume, SortOrder.Ascending);
 
-			HmIDCollection hmIdCollection = elevationVolumeList.SelectElementIDs(sortContexts, new FilterContextCollection());
+			HmIDCollection hmIdCollection = (HmIDCollection)((ISelectableManager)elevationVolumeList).SelectElementIDs(sortContexts, new FilterContextCollection());
 			minimum = cflElevationVolume.GetDoubleValue(hmIdCollection[0]);
 			maximum = cflElevationVolume.GetDoubleValue(hmIdCollection[hmIdCollection.Count-1]);
 			DisposeLibrary.SafeDispose(ref hmIdCollection);
@@ -570,7 +570,7 @@ namespace Syrofen.Calculations.HandH.Library
 					break;
 				case BoundaryConditionTypeEnum.NotSet:
 				case BoundaryConditionTypeEnum.UserDefinedTwType:
-				case BoundaryConditionTypeEnum.FromStructure:
+				case BoundaryConditionTypeEnum.BoundaryElementType:
 					break;
 			}
 
@@ -586,7 +586,7 @@ namespace Syrofen.Calculations.HandH.Library
 			SortContextCollection sortContext = new SortContextCollection();
 			sortContext.Add(tideElevationField, SortOrder.Ascending);
 
-			HmIDCollection tideElevationIds = timeElevCurve.SelectElementIDs(sortContext, new FilterContextCollection());
+			HmIDCollection tideElevationIds = (HmIDCollection)((ISelectableManager)timeElevCurve).SelectElementIDs(sortContext, new FilterContextCollection());
 			try
 			{
 				if (tideElevationIds.Count > 0)
@@ -612,7 +612,7 @@ namespace Syrofen.Calculations.HandH.Library
 			SortContextCollection sortContext = new SortContextCollection();
 			sortContext.Add(outletElevationField, SortOrder.Ascending);
 			
-			HmIDCollection outletElevationIds = elevationFlowCurveList.SelectElementIDs(sortContext, new FilterContextCollection());
+			HmIDCollection outletElevationIds = (HmIDCollection)((ISelectableManager)elevationFlowCurveList).SelectElementIDs(sortContext, new FilterContextCollection());
 			try
 			{
 				if (outletElevationIds.Count > 0)
@@ -648,7 +648,7 @@ namespace Syrofen.Calculations.HandH.Library
 					GetMinimumTableValue(nodeId, timeElevCurve, "TimeElevationCurve_TideElevation", UnitConversionManager.UnitIndex.Meters, out minimum);
 					GetMaximumTableValue(nodeId, timeElevCurve, "TimeElevationCurve_TideElevation", UnitConversionManager.UnitIndex.Meters, out maximum);
 					break;
-				case BoundaryConditionTypeEnum.CyclicTimeElevationCurve:
+				case BoundaryConditionTypeEnum.BoundaryTidalType:
 					IField cyclicTimeElevCurveField = domainDataSet.FieldManager.DomainElementField("CyclicTimeElevationCurve", "BoundaryCondition", "Outfall");
 					ICollectionFieldListManager cyclicTimeElevCurve = (ICollectionFieldListManager)cyclicTimeElevCurveField.GetValue(nodeId);
 					GetMinimumTableValue(nodeId, cyclicTimeElevCurve, "CyclicTimeElevationCurve_CyclicElevation", UnitConversionManager.UnitIndex.Meters, out minimum);
@@ -657,7 +657,7 @@ namespace Syrofen.Calculations.HandH.Library
                 case BoundaryConditionTypeEnum.ElevationFlowCurveType:
                     GetElevationFlowCurveMinMax(domainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager), nodeId, out minimum, out maximum);
                     break;
-				case BoundaryConditionTypeEnum.FromStructure:
+				case BoundaryConditionTypeEnum.BoundaryElementType:
 					ReferenceField rf = new ReferenceField(domainDataSet.FieldManager.DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition", "Outfall") as IEditField);
 					int id = (int)rf.GetValue(nodeId);
 					// Only follows the structure reference when it points to an existing element.
@@ -678,14 +678,14 @@ namespace Syrofen.Calculations.HandH.Library
 							case DomainElementType.Headwall:
 								GetMinMaxFromHeadwallNode(domainDataSet, id, out minimum, out maximum);
 								break;
-							case DomainElementType.PondMaker:
+							case DomainElementType.PondElementManager:
 								GetHeadwaterRangeImpl(domainDataSet, new PpkDynamicFieldAccessorFromPond(domainDataSet), id, out minimum, out maximum);
 								break;
 						}
 					}
 					break;
 				case BoundaryConditionTypeEnum.FreeOutfallType:
-				case BoundaryConditionTypeEnum.HydraulicGradeLine:
+				case BoundaryConditionTypeEnum.BoundaryNormalType:
 					// For a free outfall or a hydraulic grade line the range runs from the
 					// downstream invert at the stop node up to the upstream invert. The upstream
 					// invert is taken at the start node when a link exists. With no link it falls
@@ -749,7 +749,7 @@ namespace Syrofen.Calculations.HandH.Library
 
 		/// <summary>
 		/// Mirrors GetDownstreamInvertFromNode for the upstream end. Without a valid link it
-		/// returns a rim level for the node, and for a pond maker it returns NaN.
+		/// returns a rim level for the node, and for a pond it returns NaN.
 		/// </summary>
 		private static double GetUpstreamInvertFromNode(IDomainDataSet domainDataSet, int linkId, int nodeId)
 		{
@@ -788,9 +788,9 @@ namespace Syrofen.Calculations.HandH.Library
 				IField rimSetToGroundField = null;
 				IUnitizedField setRimField = null;
 				DomainElementType elemType = (DomainElementType)domainDataSet.DomainElementTypeID(nodeId);
-				// Pond makers have no ground or rim fields to read, so the value stays NaN and the
+				// Ponds have no ground or rim fields to read, so the value stays NaN and the
 				// rim block below is skipped.
-				if(elemType == DomainElementType.PondMaker)
+				if(elemType == DomainElementType.PondElementManager)
 					inv = Double.NaN;
 				else
 				{
@@ -835,9 +835,9 @@ namespace Syrofen.Calculations.HandH.Library
 
 			switch(surfaceType)
 			{
-				case SurfaceStorageTypeEnum.ConstantArea:
-				case SurfaceStorageTypeEnum.Junction:
-				case SurfaceStorageTypeEnum.Lookup:
+				case SurfaceStorageTypeEnum.SurfaceConstantAreaType:
+				case SurfaceStorageTypeEnum.NoStorageType:
+				case SurfaceStorageTypeEnum.DefaultStorageEquationType:
 					IUnitizedField groundElevationField = (IUnitizedField) domainDataSet.FieldManager.DomainElementField("Physical_GroundElevation", "Physical", "Manhole");
 					IField setRimToGroundField = domainDataSet.FieldManager.DomainElementField("Physical_SetRimToGroundElevation", "Physical", "Manhole");
 					IUnitizedField setRimField = (IUnitizedField)domainDataSet.FieldManager.DomainElementField("Physical_RimElevation", "Physical", "Manhole");
@@ -854,7 +854,7 @@ namespace Syrofen.Calculations.HandH.Library
 						maximum = groundElevationField.GetDoubleValue(nodeId);
 					}
 					break;
-				case SurfaceStorageTypeEnum.CurveTable:
+				case SurfaceStorageTypeEnum.SurfaceDepthAreaType:
 					IField surfaceDepthAreaField = domainDataSet.FieldManager.DomainElementField("SurfaceDepthAreaList", "Physical", "Manhole");
 					ICollectionFieldListManager surfaceDepthAreaList = (ICollectionFieldListManager)surfaceDepthAreaField.GetValue(nodeId);
 
@@ -890,7 +890,7 @@ namespace Syrofen.Calculations.HandH.Library
 			double invert = invertField.GetDoubleValue(nodeId);
 			SurfaceStorageTypeEnum surfaceType = (SurfaceStorageTypeEnum)surfaceTypeField.GetValue(nodeId);
 
-			if (surfaceType == SurfaceStorageTypeEnum.CurveTable)
+			if (surfaceType == SurfaceStorageTypeEnum.SurfaceDepthAreaType)
 			{
 				IField surfaceDepthAreaField = domainDataSet.FieldManager.DomainElementField("SurfaceDepthAreaList", "Physical", "CatchBasin");
 				ICollectionFieldListManager surfaceDepthAreaList = (ICollectionFieldListManager)surfaceDepthAreaField.GetValue(nodeId);
@@ -921,7 +921,7 @@ namespace Syrofen.Calculations.HandH.Library
 			IField boundaryConditionTypeField = domainDataSet.FieldManager.DomainElementField("BoundaryConditionType", "BoundaryCondition", "Headwall");
 			BoundaryConditionTypeEnum boundaryType = (BoundaryConditionTypeEnum)boundaryConditionTypeField.GetValue(nodeId);
 
-			if(boundaryType == BoundaryConditionTypeEnum.FromStructure)
+			if(boundaryType == BoundaryConditionTypeEnum.BoundaryElementType)
 			{
 				ReferenceField rf = new ReferenceField(domainDataSet.FieldManager.DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition", "Headwall") as IEditField);
 				int id = (int)rf.GetValue(nodeId);
@@ -941,7 +941,7 @@ namespace Syrofen.Calculations.HandH.Library
 						case DomainElementType.Headwall:
 							GetMinMaxFromHeadwallNode(domainDataSet, id, out minimum, out maximum);
 							break;
-						case DomainElementType.PondMaker:
+						case DomainElementType.PondElementManager:
 							GetHeadwaterRangeImpl(domainDataSet, new PpkDynamicFieldAccessorFromPond(domainDataSet), id, out minimum, out maximum);
 							break;
 					}
@@ -969,7 +969,7 @@ namespace Syrofen.Calculations.HandH.Library
 
 				switch (cxType)
 				{
-					case CxDataTypeEnum.Trapezoidal:
+					case CxDataTypeEnum.TrapizoidalCxType:
 						IUnitizedField cxDepthField = (IUnitizedField) domainDataSet.FieldManager.DomainElementField("TrapizoidalCxType_CxChannelDepth", "Physical", "Headwall");
 						cxDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 						// The top is whichever is higher, the ground or the channel top. Example:
@@ -977,7 +977,7 @@ namespace Syrofen.Calculations.HandH.Library
 						double maxHeight = Math.Max(groundElevation, minimum + cxDepthField.GetDoubleValue(nodeId));
 						maximum = maxHeight;
 						break;
-					case CxDataTypeEnum.IrregularChannel:
+					case CxDataTypeEnum.GenericCxType:
 						IField irregularChanField = domainDataSet.FieldManager.DomainElementField("IrregularChannelCollection", "Physical", "Headwall");
 						ICollectionFieldListManager irregularChanList = (ICollectionFieldListManager)irregularChanField.GetValue(nodeId);
 						double minIrregCx;
@@ -1008,7 +1008,7 @@ namespace Syrofen.Calculations.HandH.Library
 
 			switch(cxType)
 			{
-				case CxDataTypeEnum.Trapezoidal:
+				case CxDataTypeEnum.TrapizoidalCxType:
 					IUnitizedField invertField = (IUnitizedField) domainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", "Physical", "CrossSectionNode");
 					invertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 					IUnitizedField cxDepthField = (IUnitizedField) domainDataSet.FieldManager.DomainElementField("TrapizoidalCxType_CxChannelDepth", "Physical", "CrossSectionNode");
@@ -1018,7 +1018,7 @@ namespace Syrofen.Calculations.HandH.Library
 					double maxHeight = Math.Max(rimField.GetDoubleValue(nodeId), minimum + cxDepthField.GetDoubleValue(nodeId));
 					maximum = maxHeight;
 					break;
-				case CxDataTypeEnum.IrregularChannel:
+				case CxDataTypeEnum.GenericCxType:
 					IField irregularChanField = domainDataSet.FieldManager.DomainElementField("IrregularChannelCollection", "Physical", "CrossSectionNode");
 					ICollectionFieldListManager irregularChanList = (ICollectionFieldListManager)irregularChanField.GetValue(nodeId);
 					GetMinimumTableValue(nodeId, irregularChanList, "IrregularChannelCollection_Elevation", UnitConversionManager.UnitIndex.Meters, out minimum);

@@ -42,7 +42,7 @@ namespace Syrofen.Calculations.HandH.Loading
                 IHHDataLoader loader = null;
                 switch (header.FormType)
                 {
-                    case DataType.OutletStructFullID:
+                    case DataType.FRMOUTLETS:
                         // If the Tag is not IOutletStructureTopologyData, the loader gets null
                         // rather than an exception.
                         loader = new ConduitCulvertOutletStructureDataLoader(header.OwnerID,
@@ -96,7 +96,7 @@ namespace Syrofen.Calculations.HandH.Loading
                                 tag2[1] as IOutletStructureTopologyData,
                                 DataLoaderCache);
                         break;
-                    case DataType.OutletArchCulvert:
+                    case DataType.FRMCULVERTARCH:
                         object[] tag3 = header.Tag as object[];
                         loader = new ConduitArchCulvertDataLoader(header.OwnerID,
                                 header.ID,
@@ -108,7 +108,7 @@ namespace Syrofen.Calculations.HandH.Loading
                                 tag3[1] as IOutletStructureTopologyData,
                                 DataLoaderCache);
                         break;
-                    case DataType.OutletEllipseCulvert:
+                    case DataType.FRMCULVERTELLIPSE:
                         object[] tag4 = header.Tag as object[];
                         loader = new ConduitEllipseCulvertDataLoader(header.OwnerID,
                                 header.ID,

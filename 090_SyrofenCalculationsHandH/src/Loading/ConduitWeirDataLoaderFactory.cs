@@ -41,7 +41,7 @@ namespace Syrofen.Calculations.HandH.Loading
                 IHHDataLoader dataLoader = null;
                 switch (header.FormType)
                 {
-                    case DataType.CompositeStructureElevation:
+                    case DataType.FRMOTHWELV:
                         // Tag is cast with as, so a tag of another type reaches the loader as null
                         // instead of failing here.
                         dataLoader = new OvertoppingWeirHeadwaterDataLoader(
@@ -63,7 +63,7 @@ namespace Syrofen.Calculations.HandH.Loading
                             this.DataLoaderCache);
                         break;
 
-                    case DataType.FRMOUTLETS:
+                    case DataType.FRMOTWEIR:
                         // Tag must be an object array whose first element is the composite outlet
                         // structure, and Sublabel must hold an integer or int.Parse throws.
                         object[] tag = header.Tag as object[];
@@ -79,11 +79,11 @@ namespace Syrofen.Calculations.HandH.Loading
                             this.DataLoaderCache);
                         break;
 
-                    case DataType.EnergyCoefficient:
+                    case DataType.FRMWEIRCTBL:
                         dataLoader = new Support.Hydraulics.OutletStructures.OvertoppingWeirDepthCoefficientDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, this.DataLoaderCache);
                         break;
 
-                    case DataType.OutletStructure:
+                    case DataType.FRMOUTLETS:
                         dataLoader = new OvertoppingWeirOutletStructureDataLoader(header.OwnerID, header.ID, this, DomainDataSet, EngineInput, header.Tag as IOutletStructureTopologyData, this.DataLoaderCache);
                         break;
 

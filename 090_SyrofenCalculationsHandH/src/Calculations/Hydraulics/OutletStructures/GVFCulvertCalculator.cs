@@ -47,7 +47,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
         public IList<IUserNotification> ValidateCulverts()
         {
             GVFHydraulicsRunner culvertEngine = new GVFHydraulicsRunner(DomainDataSet, null, License);
-            IDomainElementManager culvertManager = DomainDataSet.DomainElementManager((int)DomainElementType.StormSewerCulvert);
+            IDomainElementManager culvertManager = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
             IField isActiveCulvert = culvertManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             IField isCulvert = culvertManager.DomainElementField("isCulvert", "Physical");
 
@@ -111,7 +111,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
             try
             {
                 //add results to the dictionary if it has not been already calculated
-                IDomainElementManager culvertManager = DomainDataSet.DomainElementManager((int)DomainElementType.StormSewerCulvert);
+                IDomainElementManager culvertManager = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
                 ConduitElement elem = culvertManager.Element(culvertID) as ConduitElement;
                 
                 if (elem != null)
@@ -151,8 +151,8 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
                                 IField surfaceElevationField = ratingData.Field("OutletStructureRatingCurve_PondWaterSurfaceElevation");
                                 IField flowField = ratingData.Field("OutletStructureRatingCurve_Q");
 
-                                ((IUnitizedField)surfaceElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.LT1;
-                                ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowVolumeTime;
+                                ((IUnitizedField)surfaceElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+                                ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
                                 IDictionary elevationItems = surfaceElevationField.GetValues();
                                 IDictionary flowItems = flowField.GetValues();
@@ -228,7 +228,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
             GVFHydraulicsRunner culvertEngine = new GVFHydraulicsRunner(DomainDataSet, null, License);
             try
             {
-                IDomainElementManager culvertManager = DomainDataSet.DomainElementManager((int)DomainElementType.StormSewerCulvert);
+                IDomainElementManager culvertManager = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
                 ConduitElement elem = culvertManager.Element(culvertID) as ConduitElement;
 
                 if (elem != null)
@@ -248,8 +248,8 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
                             IField surfaceElevationField = ratingData.Field("OutletStructureRatingCurve_PondWaterSurfaceElevation");
                             IField flowField = ratingData.Field("OutletStructureRatingCurve_Q");
 
-                            ((IUnitizedField)surfaceElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.LT1;
-                            ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowVolumeTime;
+                            ((IUnitizedField)surfaceElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+                            ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
                             IDictionary elevationItems = surfaceElevationField.GetValues();
                             IDictionary flowItems = flowField.GetValues();

@@ -148,9 +148,9 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 			// not checked.
 			if (uhdIsNode)
 				uhdIsConduit = false;
-			else if (upstreamID != DomainElementType.StormSewerManhole)
+			else if (upstreamID != DomainElementType.Headwall)
 			{
-				// The start node is not a manhole; this error is raised even when the fitting
+				// The start node is not a headwall; this error is raised even when the fitting
 				// fallback below finds a catch basin.
 				AddUserNotification(3, NotificationLevel.Error, "UpstreamHeadwallDefinitionTypeInvalidNodeType", "PreCalculationSource", Topology.LinkId, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[0]);
 				uhdIsConduit = false;
@@ -162,9 +162,9 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 					int catch_basin_id = GetDomainElementReferencedID("Conduit", 
                         "HMIDataSetTopology", "HMITopologyStartNodeID",
 						Topology.LinkId);
-					// The fallback is only used when the conduit's start node is a manhole;
+					// The fallback is only used when the conduit's start node is a headwall;
 					// otherwise the conduit's own record is used.
-					if (DomainDataSet.DomainElementTypeID(catch_basin_id) == (int)DomainElementType.StormSewerManhole) 
+					if (DomainDataSet.DomainElementTypeID(catch_basin_id) == (int)DomainElementType.Headwall) 
 					{
 						headWallID = catch_basin_id; //Use the upstream catch basin headwall
 						uhdIsConduit = true;
@@ -220,9 +220,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 
 			DomainElementType th = (DomainElementType)EngineInput.GetDomainElementTypeID(id);
 
-			if (th == DomainElementType.StormSewerPipe
-				|| th == DomainElementType.StormSewerBox
-				|| th == DomainElementType.StormSewerPipeCatalog)
+			// Pipes, boxes and catalog pipes are all conduits in this domain.
+			if (th == DomainElementType.ConduitElementManager)
 				proper_flag = true;
 
 			if (proper_flag)
@@ -241,9 +240,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 
 			DomainElementType th = (DomainElementType)EngineInput.GetDomainElementTypeID(id);
 
-			if (th == DomainElementType.StormSewerPipe
-				|| th == DomainElementType.StormSewerBox
-				|| th == DomainElementType.StormSewerPipeCatalog)
+			// Pipes, boxes and catalog pipes are all conduits in this domain.
+			if (th == DomainElementType.ConduitElementManager)
 				proper_flag = true;
 
 			if (proper_flag)

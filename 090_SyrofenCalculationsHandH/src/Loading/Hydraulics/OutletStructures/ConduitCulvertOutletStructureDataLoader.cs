@@ -77,7 +77,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
       culvHeader.Tag = new object[] { cos, Topology };
       // The culvert's id is its position in the composite, which is zero here because nothing has
       // been added yet.
-      culvHeader.SetId(cos.Count);
+      ((DataHeader)culvHeader).SetId(cos.Count);
 
       IHHDataLoader culvLoader = DataReader.GetDataLoader(culvHeader);
       // The `as` cast gives null if the loader returns something else, and setting Tag would then
@@ -108,14 +108,14 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
             type = DataType.FRMOTCLVCR;
             break;
           case ConduitShapeEnum.Elliptical:
-            type = DataType.ellipseCulvert;
+            type = DataType.FRMCULVERTELLIPSE;
             break;
           case ConduitShapeEnum.BoxConduitType:
           case ConduitShapeEnum.CatalogBox:
             type = DataType.FRMOTCLVBX;
             break;
-          case ConduitShapeEnum.PipeArch:
-            type = DataType.pipeArchCulvert;
+          case ConduitShapeEnum.PipeArchConduitType:
+            type = DataType.FRMCULVERTARCH;
             break;
           case ConduitShapeEnum.UserDefined:
             break;

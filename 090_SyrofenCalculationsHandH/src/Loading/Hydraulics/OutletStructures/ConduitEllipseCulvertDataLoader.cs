@@ -148,7 +148,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
       {
         height = GetDomainElementDoubleValue("Conduit", "Physical", "ConduitRise", Topology.LinkId, UnitConversionManager.UnitIndex.Feet);
       }
-      else if (conduitType == ConduitTypeEnum.StandardBoxCulvert)
+      else if (conduitType == ConduitTypeEnum.CatalogConduit)
       {
         int catalogID = GetDomainElementReferencedID("Conduit", "Physical", "CatalogPipeType_CatalogPipeID", Topology.LinkId);
         string catalogSize = (string)GetDomainElementValue("Conduit", "Physical", "CatalogPipeType_CatalogPipeSize", Topology.LinkId);
@@ -158,7 +158,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
         var guid = catalog.Field("ClassSizeCollection_Guid");
         var fcc = new FilterContextCollection();
         fcc.Add(guid, ComparisonOperator.EqualTo, catalogSize);
-        var ids = (HmIDCollection)catalog.SelectElementIDs(new SortContextCollection(), fcc);
+        var ids = (HmIDCollection)((ISelectableManager)catalog).SelectElementIDs(new SortContextCollection(), fcc);
         height = GetFieldValue(catalog, "ClassSizeCollection_Rise", ids[0], UnitConversionManager.UnitIndex.Feet);
       }
 
@@ -177,7 +177,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
       {
         width = GetDomainElementDoubleValue("Conduit", "Physical", "ConduitSpan", Topology.LinkId, UnitConversionManager.UnitIndex.Feet);
       }
-      else if (conduitType == ConduitTypeEnum.StandardBoxCulvert)
+      else if (conduitType == ConduitTypeEnum.CatalogConduit)
       {
         int catalogID = GetDomainElementReferencedID("Conduit", "Physical", "CatalogPipeType_CatalogPipeID", Topology.LinkId);
         string catalogSize = (string)GetDomainElementValue("Conduit", "Physical", "CatalogPipeType_CatalogPipeSize", Topology.LinkId);
@@ -185,7 +185,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
         var guid = catalog.Field("ClassSizeCollection_Guid");
         var fcc = new FilterContextCollection();
         fcc.Add(guid, ComparisonOperator.EqualTo, catalogSize);
-        var ids = (HmIDCollection)catalog.SelectElementIDs(new SortContextCollection(), fcc);
+        var ids = (HmIDCollection)((ISelectableManager)catalog).SelectElementIDs(new SortContextCollection(), fcc);
         width = GetFieldValue(catalog, "ClassSizeCollection_Span", ids[0], UnitConversionManager.UnitIndex.Feet);
       }
 

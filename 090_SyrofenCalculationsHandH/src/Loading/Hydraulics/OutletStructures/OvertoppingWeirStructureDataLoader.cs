@@ -39,7 +39,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 
       double minimum = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_RoadwayCrestElevation", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet);
       double length = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_RoadwayCrossSectionLength", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet);
-      double weir = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_RoadwayWeirCoefficient", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.DischargeCoefficient);
+      double weir = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_RoadwayWeirCoefficient", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.WeirCoefficientUs);
       // E1 and E2 are zeroed and the weir type is fixed at 1, so only the crest, length and
       // coefficient come from the conduit.
       weirStructure.Direction = OutletDirectionType.Forward;

@@ -48,7 +48,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 			{
 				InterconnectedPondTypeEnum icpmType = (InterconnectedPondTypeEnum)GetSupportElementValue("CompositeOutletStructure", "InterconnectedPondType", ID);
 
-				if (icpmType == InterconnectedPondTypeEnum.OutfallStructurePond)
+				if (icpmType == InterconnectedPondTypeEnum.Link)
 				{
 					if (!Topology.HasTopology)
 					{

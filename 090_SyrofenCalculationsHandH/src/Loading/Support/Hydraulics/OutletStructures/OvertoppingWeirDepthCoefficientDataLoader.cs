@@ -44,8 +44,8 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Hydraulics.OutletStructures
 
             // Working units are set before any row is read so every value comes back in the units
             // the solver expects, length for depth and weir-coefficient units for the coefficient.
-            depthField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.LinearIndex;
-            flowField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.WeirCoefficientIndex;
+            depthField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
+            flowField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.WeirCoefficientUs;
 
             // Rows are added in table order; an empty table yields an empty result that is still
             // returned.
