@@ -3857,6 +3857,8 @@ namespace Syrofen.Support.User
         GutterCalc_MaximumGutterDepth_InvalidData = 20108001,
         GutterCalc_GutterCrossSection_InvalidData = 20108002,
         // Named by 202's storm sewer parent form model: the notice that the calculation notification list was cut at 1000.
-        Report_User
+        Report_User,
+        // Named by 090's storm-sewer headwater loader: a link invert outside the composite outlet structure's headwater range; numbered away from the others.
+        AdjustedRangeToInvert = 90001
     }
 }

@@ -55,7 +55,7 @@ namespace Syrofen.Calculations.HandH.Support
 
             int scenarioID = DomainDataSet.ScenarioManager.ActiveScenarioID;
             ICalculationOptionsManager stormSewerCalcOptionsManager = DomainDataSet.ScenarioManager.CalculationOptionsManager(DynamicDomainHelper.GetCalcOptionEngineName(DomainDataSet));
-            int stormSewerCalcOptionsId = DomainDataSet.ScenarioManager.Element(scenarioID).CalculationOptionsID(DynamicDomainHelper.GetCalcOptionEngineName(DomainDataSet));
+            int stormSewerCalcOptionsId = ((IScenario)DomainDataSet.ScenarioManager.Element(scenarioID)).CalculationOptionsID(DynamicDomainHelper.GetCalcOptionEngineName(DomainDataSet));
 
             // Simulation duration is converted from seconds to hours and rounded to a whole hour,
             // away from zero. For example, 5400 s gives 1.5 h, which rounds to 2 h.
@@ -63,7 +63,7 @@ namespace Syrofen.Calculations.HandH.Support
 
             IField inflowTypeField = inflowList.Field("InflowType");
             IUnitizedField fixedLoadField = inflowList.Field("FixedLoadType_FixedLoad") as IUnitizedField;
-            fixedLoadField.WorkingUnitIndex = Unit.USFlow;
+            fixedLoadField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
             IField hydrographIndexField = inflowList.Field("HydrographLoadType_HydrographIndex");
 
             // Time between hydrograph ordinates.  Calculated at simulation time.
@@ -111,8 +111,8 @@ namespace Syrofen.Calculations.HandH.Support
                             hydrographLoadTimeField = hydrographLoad.Field("InflowHydrographList_HydrographTime") as IUnitizedField;
                             hydrographLoadFlowField = hydrographLoad.Field("InflowHydrographList_HydrographFlow") as IUnitizedField;
 
-                            hydrographLoadTimeField.WorkingUnitIndex = Unit.USTime;
-                            hydrographLoadFlowField.WorkingUnitIndex = Unit.USFlow;
+                            hydrographLoadTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+                            hydrographLoadFlowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
                         }
 
                         // An empty flow table adds no series for that row, rather than adding an
@@ -157,7 +157,7 @@ namespace Syrofen.Calculations.HandH.Support
                 {
                     int scenarioID = DomainDataSet.ScenarioManager.ActiveScenarioID;
                     ICalculationOptionsManager stormSewerCalcOptionsManager = DomainDataSet.ScenarioManager.CalculationOptionsManager(DynamicDomainHelper.GetCalcOptionEngineName(DomainDataSet));
-                    int stormSewerCalcOptionsId = DomainDataSet.ScenarioManager.Element(scenarioID).CalculationOptionsID(DynamicDomainHelper.GetCalcOptionEngineName(DomainDataSet));
+                    int stormSewerCalcOptionsId = ((IScenario)DomainDataSet.ScenarioManager.Element(scenarioID)).CalculationOptionsID(DynamicDomainHelper.GetCalcOptionEngineName(DomainDataSet));
 
                     // Increment is rounded to whole hours, so any output increment under 1800 s
                     // becomes 0.
@@ -168,7 +168,7 @@ namespace Syrofen.Calculations.HandH.Support
 
                     IField inflowTypeField = inflowList.Field("InflowType");
                     IUnitizedField fixedLoadField = inflowList.Field("FixedLoadType_FixedLoad") as IUnitizedField;
-                    fixedLoadField.WorkingUnitIndex = Unit.USFlow;
+                    fixedLoadField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
                     IField hydrographIndexField = inflowList.Field("HydrographLoadType_HydrographIndex");
 
                     IField hydrographLoadField = null;
@@ -197,8 +197,8 @@ namespace Syrofen.Calculations.HandH.Support
                                     hydrographLoadTimeField = hydrographLoad.Field("InflowHydrographList_HydrographTime") as IUnitizedField;
                                     hydrographLoadFlowField = hydrographLoad.Field("InflowHydrographList_HydrographFlow") as IUnitizedField;
 
-                                    hydrographLoadTimeField.WorkingUnitIndex = Unit.USTime;
-                                    hydrographLoadFlowField.WorkingUnitIndex = Unit.USFlow;
+                                    hydrographLoadTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+                                    hydrographLoadFlowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
                                 }
 
                                 if (hydrographLoad.Count > 0)
@@ -241,7 +241,7 @@ namespace Syrofen.Calculations.HandH.Support
         {
             int scenarioID = DomainDataSet.ScenarioManager.ActiveScenarioID;
             ICalculationOptionsManager stormSewerCalcOptionsManager = DomainDataSet.ScenarioManager.CalculationOptionsManager(DynamicDomainHelper.GetCalcOptionEngineName(DomainDataSet));
-            int stormSewerCalcOptionsId = DomainDataSet.ScenarioManager.Element(scenarioID).CalculationOptionsID(DynamicDomainHelper.GetCalcOptionEngineName(DomainDataSet));
+            int stormSewerCalcOptionsId = ((IScenario)DomainDataSet.ScenarioManager.Element(scenarioID)).CalculationOptionsID(DynamicDomainHelper.GetCalcOptionEngineName(DomainDataSet));
 
             double outputInc = Math.Round(Unit.Seconds.ConvertFrom(SimulationDurationLibrary.GetOutputIncrement(stormSewerCalcOptionsManager, stormSewerCalcOptionsId), Unit.Hours), 0, MidpointRounding.AwayFromZero);
             double simDur = Math.Round(Unit.Seconds.ConvertFrom(SimulationDurationLibrary.GetSimulationDuration(stormSewerCalcOptionsManager, stormSewerCalcOptionsId), Unit.Hours), 0, MidpointRounding.AwayFromZero);

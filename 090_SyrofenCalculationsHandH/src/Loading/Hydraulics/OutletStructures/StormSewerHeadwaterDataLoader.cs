@@ -57,7 +57,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 			// The pond path is used only when topology exists and the headwater type asks for the
 			// outfall structure pond; all other cases use the stored pond or the user-defined
 			// range.
-			if (Topology.HasTopology && hwType == HeadwaterTypeEnum.UseOutfallStructurePond)
+			if (Topology.HasTopology && hwType == HeadwaterTypeEnum.Pond)
 			{
 				int pondId = 0;
 					
@@ -86,10 +86,10 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 				// left as it was.
 				if (pondId == 0 || !EngineInput.IsValidElementID(ModelingElementType.DomainElement, pondId))
 				{
-					AddUserNotification(StandardDomainSupportElementType.CompositeOutletStructure,
+					AddUserNotification((int)SupportElementType.CompositeOutletStructureElementManager,
 						NotificationLevel.Error,
-						MessageKeys.CompositeOutletStructure.HeadwaterPondNotSpecified.ToString(),
-						NotificationSources.PreCalculation,
+						MessageKeys.PpkOutletStructureHWPondNotSpecified.ToString(),
+						PreCalculationSource,
 						ID,
 						DomainDataSet.ScenarioManager.ActiveScenarioID);
 				}
@@ -131,8 +131,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 							{
 								AddUserNotification((int)t,
 									NotificationLevel.Warning,
-									MessageKeys.HeadwaterPointManager.AdjustedRangeToInvert.ToString(),
-									NotificationSources.PreCalculation,
+									MessageKeys.AdjustedRangeToInvert.ToString(),
+									PreCalculationSource,
 									Topology.LinkId,
 									EngineInput.ActiveScenario);
 							}
@@ -140,8 +140,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 							{
 								AddUserNotification((int)t,
 									NotificationLevel.Error,
-									MessageKeys.HeadwaterPointManager.AdjustedRangeToInvert.ToString(),
-									NotificationSources.PreCalculation,
+									MessageKeys.AdjustedRangeToInvert.ToString(),
+									PreCalculationSource,
 									Topology.LinkId,
 									EngineInput.ActiveScenario);
 							}
