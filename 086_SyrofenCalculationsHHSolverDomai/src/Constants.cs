@@ -399,7 +399,9 @@ namespace Syrofen.Calculations.HHSolver.Domain
         // The storm-sewer IDF queue, the pond route's second elevation-volume table and the RENDATIA file (090).
         StormSewerIDF = 627, ElevationVol2Table = 628, RENDATIAFile = 629,
         // The pond route adapter's (090) runoff computation and pond water balance runs; numbered away from the others.
-        H_RUNOFF_COMPUTATION = 90001, POND_WATER_BAL = 90002
+        H_RUNOFF_COMPUTATION = 90001, POND_WATER_BAL = 90002,
+        // The culvert calculator and inlet kinds that the storm-sewer domain reader (090) takes as outside calculators.
+        CulvertCalculator = 90003, Inlet = 90004
     }
 
     public enum AddReportType

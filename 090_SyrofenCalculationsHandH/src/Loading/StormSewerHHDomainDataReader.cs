@@ -36,11 +36,11 @@ namespace Syrofen.Calculations.HandH.Loading
 		/// </summary>
 		public override bool SupportsExternalCalculatorType(DataType fType)
 		{
-			if (fType == DataType.dtCULVERT_CALCULATOR)
+			if (fType == DataType.CulvertCalculator)
 			{
 				return true;
 			}
-			if (fType == DataType.dtINLET)
+			if (fType == DataType.Inlet)
 			{
 				return true;
 			}
@@ -64,27 +64,27 @@ namespace Syrofen.Calculations.HandH.Loading
 
             switch (ActiveElement.fType)
 			{
-				case DataType.dtEQTSEGMENT:
+				case DataType.FRMOUTLETS:
                     outputFilename = OutputFileLibrary.EQTFileName(DomainDataSet, ActiveElement.Id);
 					break;
-				case DataType.dtCULVERT:
+				case DataType.FRMCULVERT:
 					outputFilename = OutputFileLibrary.CulvertEQTFilename(DomainDataSet, ActiveElement.Id);
 					break;
-				case DataType.dtCULVERT_XS:
+				case DataType.FRMOTWEIR:
 					// Always passes a non-positive id whatever the stored sign, so ids 12 and -12
 					// both become -12.
 					outputFilename = OutputFileLibrary.CulvertEQTFilename(DomainDataSet, -Math.Abs(ActiveElement.Id));
 					break;
-				// The volume pond kind shares the pond volume file naming.
-				case DataType.dtSWMM_VOLUME_POND:
-				case DataType.dtPOND_VOLUME:
+				// The storm-sewer volume calculators' pond runs share the pond volume file naming.
+				case DataType.PpkStormSewer:
+				case DataType.PondVolumeTable:
 					// Only pond volume names also depend on the active scenario.
 					outputFilename = OutputFileLibrary.PondVolumeFilename(DomainDataSet, EngineInput.ActiveScenario, ActiveElement.Id);
 					break;
-				case DataType.dtPOND_MAKER:
+				case DataType.FRMPONDMAKER:
 					outputFilename = OutputFileLibrary.PondMakerFilename(DomainDataSet, ActiveElement.Id);
 					break;
-				case DataType.dtSYNTHETIC_SOURCE:
+				case DataType.K_DOUBLE:
 					outputFilename = OutputFileLibrary.HydrographFileName(DomainDataSet, ActiveElement.Id);
 					break;
 			}
