@@ -64,5 +64,7 @@ public enum BoundaryConditionTypeEnum
         OtherNode = 76015,
         ElevationFlow = 76016,
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
-        Hydrograph = 10701, MultipleWaterElementOutlets = 10702, StormControl = 10703, Outfall = 10704
+        Hydrograph = 10701, MultipleWaterElementOutlets = 10702, StormControl = 10703, Outfall = 10704,
+        // An outfall with no boundary set, which 090's headwater range library gives no range for; numbered away from the others.
+        NotSet = 90001
 }

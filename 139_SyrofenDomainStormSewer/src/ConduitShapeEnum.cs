@@ -175,5 +175,9 @@ public enum ConduitShapeEnum
         // The modified horseshoe conduit that 202's profile adapters give a fixed height; no member above is it.
         ModHorseshoe = 20201,
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
-        EllipticalArch = 10701, PrefabEllipticalArch = 10702, InvertedSemiCircle = 10703, Pipe = 10704, RectangularOpen = 10705
+        EllipticalArch = 10701, PrefabEllipticalArch = 10702, InvertedSemiCircle = 10703, Pipe = 10704, RectangularOpen = 10705,
+        // The catalog box and user-defined culvert shapes that 090's conduit culvert loader tells apart; numbered away from the others.
+        CatalogBox = 90001, UserDefined = 90002,
+        // Link kinds 090's headwater range library gives no range for; numbered away from the others.
+        Sag = 90003, Weir = 90004, Orifice = 90005, Natural = 90006
 }

@@ -3864,6 +3864,8 @@ namespace Syrofen.Support.User
         // Named by 202's storm sewer parent form model: the notice that the calculation notification list was cut at 1000.
         Report_User,
         // Named by 100's rainfall validation: the FAA climate adjustment is chosen (a warning); numbered away from the others.
-        IDFSClimateAdjustmentMethodSetToFAA = 101001
+        IDFSClimateAdjustmentMethodSetToFAA = 101001,
+        // Named by 090's storm-sewer headwater loader: a link invert outside the composite outlet structure's headwater range; numbered away from the others.
+        AdjustedRangeToInvert = 90001
     }
 }
