@@ -97,5 +97,9 @@ namespace Syrofen.Domain
 
         // The access type (ConnectionProperty.AccessType) of a connection that edits the schema (213).
         Schema = 101,
+
+        // An ODBC data source, whose open-file filter the storm-sewer products (204) offer with the current
+        // database extension only; numbered away from the end.
+        Odbc = 20401,
 	}
 }

@@ -23,7 +23,7 @@ namespace Syrofen.StormSewerProduct.Application
             LicensePlatformType platformType,
             string platformVersion
            )
-            : base(HmiProductBeta._StormCAD,
+            : base(HmiProductBeta.Melrevik,
             "Melrevik",
             version,
             platformType,
@@ -32,7 +32,7 @@ namespace Syrofen.StormSewerProduct.Application
         {
             // Both constructors set the same ProductId, so subclasses built through the second
             // constructor report StormCadStandalone unless they set it again.
-            ProductId = ProductId.StormCadStandalone;
+            ProductId = ProductId.Bentley_StormCAD;
         }
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace Syrofen.StormSewerProduct.Application
             string[] supportedExtensions)
             : base(ahmiproduct, asName, aversion, platformType, sPlatformVersion, supportedExtensions)
         {
-            ProductId = ProductId.StormCadStandalone;
+            ProductId = ProductId.Bentley_StormCAD;
         }
         #endregion //Constructors
 

@@ -50,7 +50,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
 
             var cfd = NewCollectionFieldDefinition(queryApplicationState.QueryApplicationModel<IApplicationModel>(), npm, null);
             cfd.ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"],
-               new SimpleCommand(delegate
+               new SimpleCommand(delegate()
             {
                 // The delegate shares this local with the enclosing method, so each Edit click
                 // reloads the current definition by name rather than using the one built when the

@@ -4,6 +4,8 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Domain.Polylines
     using Framework.Application;
     using Framework.Manager;
     using Framework.Windows.Forms.Application;
+    // Both 146 and 150 declare a FlexTableFormModel; this model passes the flex table manager element that only 150's takes.
+    using FlexTableFormModel = Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel;
 
     /// <summary>
     /// Flex table form for conduit design overtop reporting. It passes false to the base flag that

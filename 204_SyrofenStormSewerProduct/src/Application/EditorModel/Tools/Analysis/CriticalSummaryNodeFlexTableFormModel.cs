@@ -16,6 +16,8 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
     using Syrofen.Support.Library;
     using Syrofen.Support.Support;
     using Syrofen.Support.Units;
+    // Both 146 and 150 declare a FlexTableFormModel; this model passes the flex table manager element that only 150's takes.
+    using FlexTableFormModel = Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel;
 
     /// <summary>
     /// Flex table form for the critical storm summary: exports each node's critical result into

@@ -60,7 +60,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain
 
       retVal.ExtraEditCommands.Add(
           new CommandItem(TextManager.Current["editSelectSupportElement", TextManager.Current[StandardSupportElementTypeName.GetStandardSupportElementTypeName(cosManager.SupportElementTypeID)]],
-            new SimpleCommand(delegate
+            new SimpleCommand(delegate()
              {
               // The pond ID is read from the element's upstream pond field when the command runs,
               // not when the definition is built.

@@ -33,7 +33,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain
 
             IDomainFieldDefinition dfd = new UnitizedDomainFieldDefinition(base.DomainEditorModel, base.DomainField, base.DomainField.Name, ((IEditField) base.DomainField).DefaultValue, domainProject.NumericPresentationManager[base.DomainField.FieldType.NumericFormatterName]);
             dfd.ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], new SimpleCommand(
-                delegate
+                delegate()
                 {                    
                     // show the form
                     IEngineeringReference engRef = SelectCoefficients(queryApplicationState);

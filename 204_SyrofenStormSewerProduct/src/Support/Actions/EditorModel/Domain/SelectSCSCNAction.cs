@@ -33,7 +33,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain
             IDomainProject domainProject = queryApplicationState.QueryCurrentProject<IDomainProject>();
             UnitizedDomainFieldDefinition ufd = new UnitizedDomainFieldDefinition(base.DomainEditorModel, base.DomainField, base.DomainField.Name, ((IEditField) base.DomainField).DefaultValue, domainProject.NumericPresentationManager[base.DomainField.FieldType.NumericFormatterName]);
             ufd.ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], new SimpleCommand(
-                delegate
+                delegate()
                 {
                     // show the form
                     IEngineeringReference engRef = SelectCN(queryApplicationState);
