@@ -22,7 +22,9 @@ namespace Syrofen.Support.User
         Mid = 76002,
         HighWarning = 76003,
         // The level 076's SewerGEMS pressure pipe validation gives values outside the recommended range; no member above is it.
-        Normal = 76004
+        Normal = 76004,
+        // The level at which 176's MDX import reports an MDX value it could not map; none above is named so.
+        Alert = 17600
     }
 
 

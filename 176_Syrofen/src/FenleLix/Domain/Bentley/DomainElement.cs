@@ -25,13 +25,13 @@ namespace Syrofen.FenleLix.Domain.Bentley {
             base.InitializeFields();
             Fields.AddPrimitiveFieldDefinition(new FieldDefinition("HMIGeometry", null, FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative));
             Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("AreaDefinitionType", AlternativeType.HydrologicAlternative, 0));
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("Hydrologic_Area", 0.0, FieldDataType.Real, AlternativeType.HydrologicAlternative, UnitIndex.Area));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("Hydrologic_Area", 0.0, FieldDataType.Real, AlternativeType.HydrologicAlternative, UnitIndex.Hectares));
             Fields.AddPrimitiveFieldDefinition(new FieldDefinition("Hydrologic_UseScaledArea", true, FieldDataType.Boolean, AlternativeType.HydrologicAlternative));
             AddReferenceFieldDef("Hydrologic_OutflowNode", AlternativeType.HydrologicAlternative);
             Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("RunoffMethodType", AlternativeType.HydrologicAlternative, 1005));
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("EpaSwmmRunoffMethodType_PercentImpervious", 0.0, FieldDataType.Real, AlternativeType.HydrologicAlternative, UnitIndex.ImperviousPercent));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("EpaSwmmRunoffMethodType_PercentImpervious", 0.0, FieldDataType.Real, AlternativeType.HydrologicAlternative, UnitIndex.PercentPercent));
             Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("TcComputeType", AlternativeType.HydrologicAlternative, 0));
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("Hydrologic_TimeOfConcentration", 0.0, FieldDataType.Real, AlternativeType.HydrologicAlternative, UnitIndex.Time));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("Hydrologic_TimeOfConcentration", 0.0, FieldDataType.Real, AlternativeType.HydrologicAlternative, UnitIndex.Minutes));
             Fields.AddPrimitiveFieldDefinition(new FieldDefinition("Hydrologic_Cv", 0.0, FieldDataType.Real, AlternativeType.HydrologicAlternative));
         }
 
@@ -73,10 +73,10 @@ namespace Syrofen.FenleLix.Domain.Bentley {
                 FieldDefinition[] def = new FieldDefinition[]{
                     new ChoiceListFieldDefinition("OrificeType", 0),
                     new FieldDefinition("OrificeType_OrificeCoefficient", 0.6, FieldDataType.Real),
-                    new FieldDefinition("CircularOrificeType_OrificeDiameter", 0.0, FieldDataType.Real, UnitIndex.Length),
-                    new FieldDefinition("AreaOrificeType_OrificeArea", 0.0, FieldDataType.Real, UnitIndex.AreaSmall),
-                    new FieldDefinition("PerpendicularOrificeType_DatumElevation", 0.0, FieldDataType.Real, UnitIndex.Length),
-                    new FieldDefinition("PerpendicularOrificeType_TopElevation", 0.0, FieldDataType.Real, UnitIndex.Length),
+                    new FieldDefinition("CircularOrificeType_OrificeDiameter", 0.0, FieldDataType.Real, UnitIndex.Meters),
+                    new FieldDefinition("AreaOrificeType_OrificeArea", 0.0, FieldDataType.Real, UnitIndex.SquareMeters),
+                    new FieldDefinition("PerpendicularOrificeType_DatumElevation", 0.0, FieldDataType.Real, UnitIndex.Meters),
+                    new FieldDefinition("PerpendicularOrificeType_TopElevation", 0.0, FieldDataType.Real, UnitIndex.Meters),
                     new ChoiceListFieldDefinition("OrificeOrientation", 1)
                 };
                 fieldWith0.AddFieldDefinitionForChoice(0, def);
@@ -86,8 +86,8 @@ namespace Syrofen.FenleLix.Domain.Bentley {
                 // argument order, so these weir fields differ from the others in this structure.
                 FieldDefinition[] def = new FieldDefinition[]{
                     new ChoiceListFieldDefinition("WeirType", 2),
-                    new FieldDefinition("RectangularWeirType_WeirLength", FieldDataType.Real, 0, UnitIndex.Length),
-                    new FieldDefinition("WeirType_WeirCoefficient", FieldDataType.Real, 0, UnitIndex.WeirCoefficient),
+                    new FieldDefinition("RectangularWeirType_WeirLength", FieldDataType.Real, 0, UnitIndex.Meters),
+                    new FieldDefinition("WeirType_WeirCoefficient", FieldDataType.Real, 0, UnitIndex.WeirCoefficientSi),
                     new FieldDefinition("WeirType_DischargeCoefficient", FieldDataType.Real, 0, UnitIndex.None),
                     new FieldDefinition("VNotchWeirType_VNotchAngle", FieldDataType.Real, 0, UnitIndex.None)
                 };
@@ -96,14 +96,14 @@ namespace Syrofen.FenleLix.Domain.Bentley {
             {
                 FieldDefinition[] def = new FieldDefinition[]{
                     new CollectionFieldDefinition("ElevationFlowCurve",
-                        new FieldDefinition("ElevationFlowCurve_OutletElevation", 0.0, FieldDataType.Real, UnitIndex.Length),
-                        new FieldDefinition("ElevationFlowCurve_OutletDischarge", 0.0, FieldDataType.Real, UnitIndex.Discharge))
+                        new FieldDefinition("ElevationFlowCurve_OutletElevation", 0.0, FieldDataType.Real, UnitIndex.Meters),
+                        new FieldDefinition("ElevationFlowCurve_OutletDischarge", 0.0, FieldDataType.Real, UnitIndex.LitersPerSecond))
                 };
                 fieldWith0.AddFieldDefinitionForChoice(3, def);
             };
             // Each row copy includes its own copy of the outlet type choice and its choice fields.
             CollectionFieldDefinition fieldWith1 = new CollectionFieldDefinition("OutletStructureList",
-                new FieldDefinition("OutletStructureList_Elevation", 0.0, FieldDataType.Real, UnitIndex.Length),
+                new FieldDefinition("OutletStructureList_Elevation", 0.0, FieldDataType.Real, UnitIndex.Meters),
                 new FieldDefinition("OutletStructureList_OutletID", "NOT_SET", FieldDataType.Text),
                 fieldWith0);
             this.Fields.AddCollectionFieldDefinition(fieldWith1);
@@ -128,20 +128,20 @@ namespace Syrofen.FenleLix.Domain.Bentley {
         /// </summary>
         protected override void InitializeFields() {
             base.InitializeFields();
-            AddFieldDef("Physical_UserDefinedLength", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0, UnitIndex.Length);
+            AddFieldDef("Physical_UserDefinedLength", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0, UnitIndex.Meters);
             AddFieldDef("Physical_IsUserDefinedLength", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, true);
             Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("ConduitType", AlternativeType.HmiDataSetGeometryAlternative, 0));
             Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("ConduitShape", AlternativeType.HmiDataSetGeometryAlternative, 2));
             AddFieldDef("Physical_SetInvertToUpstream", FieldDataType.Boolean, AlternativeType.HmiDataSetGeometryAlternative, false);
-            AddFieldDef("Physical_UpstreamInvert", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0, UnitIndex.Length);
+            AddFieldDef("Physical_UpstreamInvert", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0, UnitIndex.Meters);
             AddFieldDef("Physical_SetInvertToDownstream", FieldDataType.Boolean, AlternativeType.HmiDataSetGeometryAlternative, false);
-            AddFieldDef("Physical_DownstreamInvert", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0, UnitIndex.Length);
-            AddFieldDef("ConduitDiameter", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0, UnitIndex.Diameter);
+            AddFieldDef("Physical_DownstreamInvert", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0, UnitIndex.Meters);
+            AddFieldDef("ConduitDiameter", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0, UnitIndex.Millimeters);
             AddFieldDef("Physical_NumberOfBarrels", FieldDataType.Integer, AlternativeType.HmiDataSetGeometryAlternative, 1);
             AddReferenceFieldDef("HMITopologyStartNodeID", AlternativeType.HMIDataSetTopologyAlternative);
             AddReferenceFieldDef("HMITopologyStopNodeID", AlternativeType.HMIDataSetTopologyAlternative);
             AddFieldDef("Physical_ManningsN", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0);
-            AddFieldDef("Physical_DarcyWeisbachE", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0, UnitIndex.Diameter);
+            AddFieldDef("Physical_DarcyWeisbachE", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0, UnitIndex.Millimeters);
             // Geometry is read from the end nodes at export time, so both StartNode and StopNode
             // must be set before it is read.
             AddFunctionFieldDef("HMIGeometry", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, GetPipeGeometry);

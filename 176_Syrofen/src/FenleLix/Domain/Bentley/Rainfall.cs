@@ -42,7 +42,7 @@ namespace Syrofen.FenleLix.Domain.Bentley
         {
             // The defaults are integers (100 and 0) while the declared type is String.
             Fields.AddPrimitiveFieldDefinition(new FieldDefinition("StormEventGroupType", 100, FieldDataType.Text, UnitConversionManager.UnitIndex.UnitlessUnit));
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("UKStandardType_R", 0.0d, FieldDataType.Real, UnitConversionManager.UnitIndex._ratio));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("UKStandardType_R", 0.0d, FieldDataType.Real, UnitConversionManager.UnitIndex.UnitlessUnit));
             Fields.AddPrimitiveFieldDefinition(new FieldDefinition("UKStandardType_M560", 0.0d, FieldDataType.Real, UnitConversionManager.UnitIndex.Meters));
             Fields.AddPrimitiveFieldDefinition(new FieldDefinition("UKStandardLocation", 0, FieldDataType.Text, UnitConversionManager.UnitIndex.UnitlessUnit));
         }

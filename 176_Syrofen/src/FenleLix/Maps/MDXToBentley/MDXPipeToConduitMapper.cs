@@ -31,7 +31,7 @@ namespace Syrofen.FenleLix.Maps.MDXToBentley
             //Common Settings
             AddFieldMap(MapLabel);
 
-            AddSetter("ConduitType", ConduitType.Gravity);
+            AddSetter("ConduitType", ConduitTypeEnum.UserDefined);
             AddSetter("ConduitShape", ConduitShapeEnum.CircularConduitType);
 
             //Pipe Cross-Section
