@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Syrofen.FenleLix.Domain.Bentley;
+using Syrofen.FenleLix.Maps.MDXToBentley;
+using Syrofen.Support.Support;
+using Xunit;
+
+namespace Syrofen.FenleLix.Tests
+{
+    /// <summary>
+    /// The MDX import as the FenleLix import action runs it for an ".mdx" file, as far as it runs: the
+    /// file mapped to the storm-sewer-side element model (MDXToBentleyFileMapper). Writing that model
+    /// into a storm-sewer model (BentleyDataWriter) waits on 139's schema (no GVFEngine sub-engine).
+    /// </summary>
+    public class MdxImportTests : IDisposable
+    {
+        private readonly string mdxFile = Path.Combine(Path.GetTempPath(), "net176-" + Guid.NewGuid().ToString("N") + ".mdx");
+
+        public void Dispose()
+        {
+            if (File.Exists(mdxFile))
+                File.Delete(mdxFile);
+        }
+
+        private static XElement Manhole(string element, string name, double easting, double cover)
+        {
+            return new XElement(element, new XAttribute("Name", name), new XAttribute("Easting", easting),
+                new XAttribute("Northing", "50"), new XAttribute("CoverLevel", cover), new XAttribute("Diameter", "1200"));
+        }
+
+        [Fact]
+        public void TwoPipesFromAnMdxFileMapToConduitsBetweenManholesAndAnOutfall()
+        {
+            new XElement("FenleLix",
+                new XElement("Site",
+                    new XElement("Networks",
+                        new XElement("Network", new XAttribute("Name", "N1"),
+                            new XElement("Pipes",
+                                new XElement("Pipe", new XAttribute("PipeNumber", "1.000"), new XAttribute("Length", "40"),
+                                    new XAttribute("Diameter", "300"), new XAttribute("USIL", "10.5"), new XAttribute("Fall", "0.4"),
+                                    new XAttribute("ConnectionHeight", "150"), new XAttribute("DSPipeIndex", "2"),
+                                    Manhole("USManhole", "MH-1", 100, 12), Manhole("DSManhole", "MH-2", 140, 11.8)),
+                                new XElement("Pipe", new XAttribute("PipeNumber", "1.001"), new XAttribute("Length", "30"),
+                                    new XAttribute("Diameter", "375"), new XAttribute("USIL", "10.0"), new XAttribute("Fall", "0.3"),
+                                    new XAttribute("DSPipeIndex", "0"),
+                                    Manhole("USManhole", "MH-2", 140, 11.8), Manhole("DSManhole", "OUT-1", 170, 11))))))).Save(mdxFile);
+
+            MDXToBentleyFileMapper mapper = new MDXToBentleyFileMapper();
+            BentleyData data = mapper.ConvertFile(mdxFile);
+
+            Assert.Equal(new[] { "Pipe 1.000", "Pipe 1.001" }, data.Conduits.Select(c => c.Label).OrderBy(l => l));
+            // MH-2 ends the first pipe and starts the second: one manhole, met twice; the outfall is named as one.
+            Assert.Equal(new[] { "MH-1", "MH-2", "Outfall-OUT-1" }, data.Nodes.Select(n => n.Label).OrderBy(l => l));
+            Conduit first = data.Conduits.Single(c => c.Label == "Pipe 1.000");
+            Conduit second = data.Conduits.Single(c => c.Label == "Pipe 1.001");
+            Assert.Same(first.StopNode, second.StartNode);
+            Assert.Equal("Manhole", first.StartNode.ItemType);
+            // The upstream manhole's invert is the pipe's upstream invert less its connection height (150 mm).
+            Assert.Equal(10.35, (double)first.StartNode["Physical_InvertElevation"], 6);
+            // The downstream end of the pipe without a downstream pipe is an outfall at the pipe's downstream invert.
+            Assert.Equal("Outfall", second.StopNode.ItemType);
+            Assert.Equal(9.7, (double)second.StopNode["Physical_InvertElevation"], 6);
+            Assert.Equal(375.0, second["ConduitDiameter"]);
+            Assert.Equal(30.0, second["Physical_UserDefinedLength"]);
+            Assert.Equal(1, second["Physical_NumberOfBarrels"]);
+            Assert.Equal(10.0, second["Physical_UpstreamInvert"]);
+            Assert.Equal(9.7, (double)second["Physical_DownstreamInvert"], 6);
+            // The conduit's geometry runs from its start to its stop manhole, in the data set's feet.
+            GeometryPoint[] geometry = (GeometryPoint[])second["HMIGeometry"];
+            Assert.Equal(140 / 0.3048, geometry[0].X, 6);
+            Assert.Equal(170 / 0.3048, geometry[1].X, 6);
+            // No areas and no design criteria: no catchments, no rainfall, nothing to report.
+            Assert.Empty(data.Catchments);
+            Assert.Empty(data.RainfallData);
+            Assert.Empty(mapper.GetNotificationGenerators());
+        }
+    }
+}
