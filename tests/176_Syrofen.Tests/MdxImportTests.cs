@@ -76,5 +76,44 @@ namespace Syrofen.FenleLix.Tests
             Assert.Empty(data.RainfallData);
             Assert.Empty(mapper.GetNotificationGenerators());
         }
+
+        [Fact]
+        public void APipesOwnAreaBecomesASquareCatchmentOnItsUpstreamManholeWithTheNetworksCvAndFsrRainfall()
+        {
+            new XElement("FenleLix",
+                new XElement("Site",
+                    new XElement("Networks",
+                        new XElement("Network", new XAttribute("Name", "N1"),
+                            new XElement("DesignCriteria", new XAttribute("Cv", "0.75"),
+                                new XElement("FSRRainfall", new XAttribute("M5-60", "20"), new XAttribute("RatioR", "0.4"),
+                                    new XAttribute("ReturnPeriod", "30"), new XAttribute("Region", "Scotland and Ireland"))),
+                            new XElement("Pipes",
+                                new XElement("Pipe", new XAttribute("PipeNumber", "1.000"), new XAttribute("Diameter", "225"),
+                                    new XAttribute("USIL", "10"), new XAttribute("Fall", "0.2"), new XAttribute("DSPipeIndex", "0"),
+                                    new XAttribute("Area", "0.04"), new XAttribute("TimeOfEntry", "4"), new XAttribute("IF", "0.9"),
+                                    new XElement("UserSpecified", new XAttribute("Area", "true")),
+                                    Manhole("USManhole", "MH-1", 100, 12), Manhole("DSManhole", "OUT-1", 130, 11))))))).Save(mdxFile);
+
+            BentleyData data = new MDXToBentleyFileMapper().ConvertFile(mdxFile);
+
+            Catchment catchment = Assert.Single(data.Catchments);
+            Assert.Equal("CM-1.000-1", catchment.Label);
+            Assert.Same(data.Conduits.Single().StartNode, catchment.GetOutflowNode());
+            Assert.Equal(4.0, catchment["Hydrologic_TimeOfConcentration"]);
+            // The network's Cv (design criteria) replaces the pipe's own after all its pipes are mapped.
+            Assert.Equal(0.75, catchment["Hydrologic_Cv"]);
+            // 0.04 ha is a 20 m square running west and north from the manhole, in feet.
+            GeometryPoint[] ring = ((GeometryPoint[][])catchment["HMIGeometry"]).Single();
+            Assert.Equal(4, ring.Length);
+            Assert.Equal(100 / 0.3048, ring[0].X, 6);
+            Assert.Equal((100 - 20) / 0.3048, ring[1].X, 6);
+            Assert.Equal((50 + 20) / 0.3048, ring[2].Y, 6);
+
+            Rainfall rainfall = Assert.Single(data.RainfallData);
+            Assert.Equal(30, rainfall.ActiveReturnEvent);
+            Assert.Equal(20.0, rainfall["UKStandardType_M560"]);
+            Assert.Equal(0.4, rainfall["UKStandardType_R"]);
+            Assert.Equal(1, rainfall["UKStandardLocation"]);
+        }
     }
 }
