@@ -22,7 +22,9 @@ namespace Syrofen.Domain.StormSewer
 		Circular,
 		Area,
 		PipeInMaterial,
-		PipeInWall
+		PipeInWall,
+		// The orifice that 176's MDX export maps to a gate (its area over its height); none above is named so.
+		Rectangular = 17600
 	}
 
 	public enum RiserType

@@ -3857,6 +3857,8 @@ namespace Syrofen.Support.User
         GutterCalc_MaximumGutterDepth_InvalidData = 20108001,
         GutterCalc_GutterCrossSection_InvalidData = 20108002,
         // Named by 202's storm sewer parent form model: the notice that the calculation notification list was cut at 1000.
-        Report_User
+        Report_User,
+        // A pond whose volume type 176's MDX export does not convert.
+        PondTypeNotSupported = 176001
     }
 }

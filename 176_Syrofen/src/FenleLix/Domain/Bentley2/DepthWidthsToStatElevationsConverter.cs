@@ -68,8 +68,9 @@ namespace Syrofen.FenleLix.Domain.Bentley2
                 // A non-zero width at the bottom needs its own closing point, so a flat soffit
                 // adds one extra entry.
                 bool isFlatSoffit = _BottomDepthWidths[0].Y > 0;
-                // Reversed so that the profile runs from the widest row down to the invert.
-                _ChannelPoints = BuildGeometryPoints(_BottomDepthWidths.Reverse().ToArray(), isFlatSoffit);
+                // Reversed so that the profile runs from the widest row down to the invert (a reversed
+                // copy: the array's own Reverse now binds to the in-place span one, which returns nothing).
+                _ChannelPoints = BuildGeometryPoints(Enumerable.Reverse(_BottomDepthWidths).ToArray(), isFlatSoffit);
             }
             else
             {

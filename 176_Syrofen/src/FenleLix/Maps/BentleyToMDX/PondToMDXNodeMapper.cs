@@ -81,14 +81,14 @@ namespace Syrofen.FenleLix.Maps.BentleyToMDX
             double invertElevation, coverLevel;
             switch (sourceVolumeType)
             {
-                case VolumeTypeEnum.ElevationArea:
+                case VolumeTypeEnum.ElevationAreaType:
                     MapElevationAreaData(sourcePond as Pond, target, out invertElevation, out coverLevel);
                     break;
-                case VolumeTypeEnum.PipeVolume:
+                case VolumeTypeEnum.PipeVolumeType:
                     MapPipeVolume(sourcePond as Pond, target, out invertElevation, out coverLevel);
                     break;
                 default:
-                    Validator.ApplyMessage(MessageKeys.PondTypeNotSupported, ((Pond)sourcePond).ID, (int)DomainElementType.Pond, string.Format("volumetype_{0}", sourceVolumeType.ToString().ToLower()));
+                    Validator.ApplyMessage(MessageKeys.PondTypeNotSupported, ((Pond)sourcePond).ID, (int)DomainElementType.PondElementManager, string.Format("volumetype_{0}", sourceVolumeType.ToString().ToLower()));
                     invertElevation = 0;
                     coverLevel = 0;
                     break;
