@@ -3859,6 +3859,8 @@ namespace Syrofen.Support.User
         // Named by 202's storm sewer parent form model: the notice that the calculation notification list was cut at 1000.
         Report_User,
         // A pond whose volume type 176's MDX export does not convert.
-        PondTypeNotSupported = 176001
+        PondTypeNotSupported = 176001,
+        // A user-defined depth-width section with more points than 176's MDX export's tables hold (11).
+        MDTooManyDepthWidthsGivenChannel = 176002
     }
 }
