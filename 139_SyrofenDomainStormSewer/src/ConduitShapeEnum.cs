@@ -173,5 +173,7 @@ public enum ConduitShapeEnum
         CurbAndGrateInlet = 76196,
         ComplexChannelInlet = 76197,
         // The modified horseshoe conduit that 202's profile adapters give a fixed height; no member above is it.
-        ModHorseshoe = 20201
+        ModHorseshoe = 20201,
+        // The generic table shape that 176's MDX export sizes from the arch table; no member above is named so.
+        GenericMdxTable = 17600
 }

@@ -22,23 +22,23 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
             switch (shape)
             {
 
-                case ConduitShapeEnum.BasketHandle:
+                case ConduitShapeEnum.BasketHandleConduitType:
                     return new MDFlatBottomSectionFacade(new BasketHandleSection(riseInFt));
-                case ConduitShapeEnum.HorseShoe:
+                case ConduitShapeEnum.HorseshoeConduitType:
                     return new MDFlatBottomSectionFacade(new HorseshoeArchSection(riseInFt));
-                case ConduitShapeEnum.Egg:
+                case ConduitShapeEnum.EggConduitType:
                     return new StandardDepthWidthSection(new EggTableBasedSection(riseInFt));
                 case ConduitShapeEnum.Semielliptical:
                     return new MDFlatBottomSectionFacade(new SemiEllipticalSection(riseInFt));
-                case ConduitShapeEnum.SemiCircle:
+                case ConduitShapeEnum.SemiCircularConduitType:
                     var semiCircleSection = new SemiCircleSection();
                     semiCircleSection.Rise = riseInFt;
                     return new MDFlatBottomSectionFacade(semiCircleSection);
-                case ConduitShapeEnum.CatenaryArch:
+                case ConduitShapeEnum.CatenaryConduitType:
                     var catenaryArchSection = new CatenaryArchSection();
                     catenaryArchSection.Rise = riseInFt;
                     return new MDFlatBottomSectionFacade(catenaryArchSection);
-                case ConduitShapeEnum.GothicArch:
+                case ConduitShapeEnum.GothicConduitType:
                     var gothicArchSection = new GothicArchSection();
                     gothicArchSection.Rise = riseInFt;
                     return new MDFlatBottomSectionFacade(gothicArchSection);
@@ -54,7 +54,7 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
         {
             switch (shape)
             {
-                case ConduitShapeEnum.Box:
+                case ConduitShapeEnum.BoxConduitType:
                     var boxSection = new BoxSection(spanInFt,riseInFt);
                     // The second argument differs from the open rectangular case below: false here
                     // for the closed box, true for the open rectangle.
@@ -69,16 +69,16 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
                     modifiedBasketHandle.Span = spanInFt;
                     return new MDFlatBottomSectionFacade (modifiedBasketHandle);
 
-                case ConduitShapeEnum.Parabolic:
+                case ConduitShapeEnum.ParabolicChannelType:
                     return new OpenChannelSectionFacade(new ParabolicSection(riseInFt, spanInFt));
 
-                case ConduitShapeEnum.Triangular:
+                case ConduitShapeEnum.TriangularChannelType:
                     var triangularSection = new TriangularSection();
                     triangularSection.Rise = riseInFt;
                     triangularSection.Span = spanInFt;
                     return new TriangularSectionFacade(triangularSection);
                 
-                case ConduitShapeEnum.Rectangular:
+                case ConduitShapeEnum.RectangularChannelType:
                     var rectSection = new RectangularSection();
                     rectSection.Rise = riseInFt;
                     rectSection.Span = spanInFt;
