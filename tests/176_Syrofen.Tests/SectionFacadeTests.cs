@@ -1,4 +1,8 @@
+using System;
+using System.Linq;
 using Syrofen.FenleLix.Maps.Bentley2ToMDX;
+using Syrofen.Support.Support;
+using Syrofen.Support.User;
 using Syrofen.Hydraulics.UniformFlowSections;
 using Xunit;
 
@@ -29,6 +33,33 @@ namespace Syrofen.FenleLix.Tests
                 Assert.Equal(stations[i], facade.Channel[i].X, 6);
                 Assert.Equal(elevations[i], facade.Channel[i].Y, 6);
             }
+        }
+
+        private static GeometryPoint[] RoundSectionRows(int rows)
+        {
+            // Depth (ft) against width (ft), widest at mid-depth, closed at invert and crown.
+            int middle = rows / 2;
+            return Enumerable.Range(0, rows)
+                .Select(i => new GeometryPoint(i * 0.2, Math.Round(1.0 - Math.Pow((i - middle) / (double)middle, 2), 6)))
+                .ToArray();
+        }
+
+        [Fact]
+        public void AUserDefinedSectionWithMoreChannelPointsThanTheMdxTablesHoldIsReported()
+        {
+            MDHydraulicSectionInitializer sections = new MDHydraulicSectionInitializer();
+
+            MDHydraulicSectionFacade small = sections.GetDepthWithPipeHelper(RoundSectionRows(7));
+            small.Compute();
+            MDHydraulicSectionFacade large = sections.GetDepthWithPipeHelper(RoundSectionRows(13));
+            large.Compute();
+
+            // Seven rows: four below the widest, closed at the invert, give seven channel points.
+            Assert.Equal(7, small.Channel.Length);
+            Assert.Empty(small.MessagesGenerated);
+            Assert.Equal(13, large.Channel.Length);
+            Assert.Equal(new[] { MessageKeys.MDTooManyDepthWidthsGivenChannel }, large.MessagesGenerated);
+            Assert.Equal(2400 * 0.3048, large.RiseInMM, 6);
         }
     }
 }
