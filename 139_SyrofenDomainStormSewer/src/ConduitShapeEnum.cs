@@ -179,5 +179,7 @@ public enum ConduitShapeEnum
         // The catalog box and user-defined culvert shapes that 090's conduit culvert loader tells apart; numbered away from the others.
         CatalogBox = 90001, UserDefined = 90002,
         // Link kinds 090's headwater range library gives no range for; numbered away from the others.
-        Sag = 90003, Weir = 90004, Orifice = 90005, Natural = 90006
+        Sag = 90003, Weir = 90004, Orifice = 90005, Natural = 90006,
+        // The generic table shape that 176's MDX export sizes from the arch table; no member above is named so.
+        GenericMdxTable = 17600
 }

@@ -3866,6 +3866,10 @@ namespace Syrofen.Support.User
         // Named by 100's rainfall validation: the FAA climate adjustment is chosen (a warning); numbered away from the others.
         IDFSClimateAdjustmentMethodSetToFAA = 101001,
         // Named by 090's storm-sewer headwater loader: a link invert outside the composite outlet structure's headwater range; numbered away from the others.
-        AdjustedRangeToInvert = 90001
+        AdjustedRangeToInvert = 90001,
+        // A pond whose volume type 176's MDX export does not convert.
+        PondTypeNotSupported = 176001,
+        // A user-defined depth-width section with more points than 176's MDX export's tables hold (11).
+        MDTooManyDepthWidthsGivenChannel = 176002
     }
 }

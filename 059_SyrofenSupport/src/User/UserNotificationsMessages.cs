@@ -24,7 +24,9 @@ namespace Syrofen.Support.User
         // The level 076's SewerGEMS pressure pipe validation gives values outside the recommended range; no member above is it.
         Normal = 76004,
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
-        Major = 10701
+        Major = 10701,
+        // The level at which 176's MDX import reports an MDX value it could not map; none above is named so.
+        Alert = 17600
     }
 
 
