@@ -58,6 +58,22 @@ namespace Syrofen.Domain
         // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
         Unknown = 76000,
         // The GVF and spread alternatives whose topology the InRoads drainage export (163) searches; none above is either.
-        GVF = 16301, Spread = 16302
+        GVF = 16301, Spread = 16302,
+        // Alternative and record kinds 202's storm-sewer alternative and result models name (another version's, no plain match above); numbered away from the end.
+        BridgePartialResultsID = 20220,
+        CulvertPartialResultsID,
+        LoadBuilder,
+        OutletTail,
+        P34PartialResultsID,
+        PartialResultsCulvertDistributionSummaryId,
+        PipeJunctionPartialResultsID,
+        PondVolumeCurveId,
+        RainfallID,
+        RainfallIntensityAlternatives,
+        Scenario,
+        StormSewerInletId,
+        StormSewerPondId,
+        SummaryHydrographPartialResultsID,
+        UnitHydrograph
     }
 }

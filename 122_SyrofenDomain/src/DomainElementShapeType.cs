@@ -441,7 +441,14 @@ namespace Syrofen.Domain
         // GVF structure and system flow result holders); numbered away from the others.
         MeshOutfall = -16301, MeshManhole = -16302, FreeEnt = -16303, FreeOut = -16304, Trough = -16305, Outlet = -16306,
         VerticalStructure = -16307, ElementCrossSectionalStructure = -16308, OutletStructure = -16309, PumpLift = -16310,
-        GVFStructureResult = -16312, GVFSystemFlowResult = -16313
+        GVFStructureResult = -16312, GVFSystemFlowResult = -16313,
+        // Element kinds 202's storm-sewer shell tells apart (another version's, no plain match above); numbered away from the end.
+        WeirStructure = 20220,
+        AbstractStructure,
+        StructureNode,
+        PrimitiveElement,
+        CatchBasinDWG,
+        HydrologyAlternativeRecordElements
     }
 
 

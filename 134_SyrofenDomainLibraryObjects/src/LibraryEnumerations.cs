@@ -18,7 +18,10 @@ namespace Syrofen.Domain.LibraryObjects
         RoughnessFlow = 2,
         HorizontalSegment = 3,
         BankChannelRoughness = 4,
-        RoughnessDepth = 5
+        RoughnessDepth = 5,
+        // The dynamic roughness kinds that 202's catalog conduit editor form shows the friction method for (another version's names).
+        Dynamic,
+        DynamicWithReset
     }
 
     /// <summary>

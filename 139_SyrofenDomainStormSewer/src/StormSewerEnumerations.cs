@@ -163,7 +163,15 @@ public enum CatalogConduitShapeEnum
         SemiElliptical3 = 202106,
         HalfCircular2 = 202107,
         HalfCircular3 = 202108,
-        EquivalentHydraulicRadius = 202109
+        EquivalentHydraulicRadius = 202109,
+        // The inlet-control culvert shapes of 202's catalog conduit editor form (another version's names, no plain match above).
+        Inlet19_3 = 202110,
+        Inlet23_6 = 202111,
+        Inlet32_6 = 202112,
+        Inlet35 = 202113,
+        ExtendedInletAdsStandard = 202114,
+        ExtendedInletMassStandard = 202115,
+        ExtendedInletMdotstandard = 202116
 }
 
 /// <summary>

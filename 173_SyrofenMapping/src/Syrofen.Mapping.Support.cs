@@ -183,7 +183,10 @@ namespace Syrofen.Mapping
 	    FindAdjacent = 400, FindAdjacentLinks = 401, FindShortestGraphicalPath = 402, FindShortestWaterGraphicalPath = 403, JunctionRoutingTraceUpstream = 404, WaterTraceDownstream = 405, TraceUpstreamIdsWithoutResults = 406, TraceDownstreamIdsWithoutResults = 407,
 	    GetDarcyWeisbachPipes = 408, GetHazenWilliamsPipes = 409, GetMannings = 410, GetModifiedColebrookWhitePipes = 411, GetModifiedHazenWilliamsPipes = 412, GetScsInfiltrationCatchments = 413, GetScsUHInfiltrationCatchments = 414, GetGreenAmptInfiltrationCatchments = 415,
 	    GetManningsEquationTcType = 416, GetNrcsEquationsTcType = 417, GetYenEquationTcType = 418, GetSaintVenantTcType = 419, GetBransbyWilliamsEquationTcType = 420, GetIowaStormDrainEquationTcType = 421, GetTemplesEquationTcType = 422, GetUsbrEquationTcType = 423, GetWilliamsEquationTcType = 424,
-	    FindPathToNearestTank = 425, FindPathToNearestReservoir = 426
+	    FindPathToNearestTank = 425, FindPathToNearestReservoir = 426,
+	    // 202's parent form model asks the drawing for the profile path and the shortest path (another version's queries).
+	    GetProfilePath,
+	    GetShortestPath
     }
 
     /// <summary>

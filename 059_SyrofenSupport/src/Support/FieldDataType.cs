@@ -81,6 +81,8 @@ namespace Syrofen.Support.Support
       Label = 99,
       // The type the storm-sewer extreme flow setup collection field (202's EffSetupCollectionField), which wraps a stored collection field, reports; numbered away from the end.
       AnyType = 20201,
+      // Support element references, which 202's field definition factory tells apart from plain references (another version's).
+      SupportReference
       };
 
    }

@@ -20,5 +20,8 @@ namespace Syrofen.Support.Support
         public const int FlowNetMasterWaterAddIn = 47;
         // The plain water product, which opens the project-scoped SCADA simulator (217).
         public const int Water = 49;
+        // The storm-sewer product that 202's parent form model tests for; its V8i release has no product code of its own here.
+        public const int StormCAD = (int)HmiProductBeta.StormCAD;
+        public const int StormCADV8i = (int)HmiProductBeta.StormCAD;
     }
 }

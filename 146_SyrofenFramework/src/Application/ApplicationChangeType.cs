@@ -131,5 +131,14 @@ namespace Syrofen.Framework.Application
         // The editing mode and the selected scenario changed (202's no-lock user notification windows).
         EditingModeChanged = 20202,
         SelectedScenarioChanged = 20203,
+        // 202's storm-sewer shell and scenario/report models raise these changes (another version's).
+        BeginRuleOfThirds,
+        EndRuleOfThirds,
+        ReportCompleted,
+        ReportGenerationCompleted,
+        ReportGenerationStarted,
+        ReportRunning,
+        StructuredDataChanged,
+        UserInterfaceStateChanged
     }
 }

@@ -1035,6 +1035,8 @@ namespace Syrofen.Framework.Support
         /// </summary>
         ShowProfileForm = 0,
         CreateTempProfileElementRequested = 1,
+        // 202's parent form model shows one given profile (another version's request).
+        ViewSpecificProfile
     }
 
     public delegate void ShowFormRequestedHandler(object sender, ShowFormRequestedEventArgs e);

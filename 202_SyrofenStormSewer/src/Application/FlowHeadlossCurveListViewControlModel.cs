@@ -108,7 +108,7 @@ namespace Syrofen.StormSewer.Application
         public override ImageList GetSynchronizationImageList(IContainer components)
             {
             ImageList synchronizationImageList = new ImageList();
-            Icon icon = (Icon)Support.GraphicResourceManager.Current["gpvcurve"];
+            Icon icon = (Icon)Syrofen.Support.Support.GraphicResourceManager.Current["gpvcurve"];
             synchronizationImageList.Images.Add(icon);
             return (synchronizationImageList);
             }
@@ -126,7 +126,7 @@ namespace Syrofen.StormSewer.Application
 
             // The graph section is always added here, unlike the inlet model, which adds it only
             // when a graph exists.
-            IGraphReportSection graphSection = new XtraReportGraphSection(Name, Label, rg, ChartType.LineSeries, ilgmLatestHwRatioReport, false);
+            IGraphReportSection graphSection = new XtraReportGraphSection(Name, Label, rg, ChartType.Line, ilgmLatestHwRatioReport, false);
             // The 500 by 375 size keeps a 4:3 aspect ratio.
             graphSection.GraphWidth = 500;
             graphSection.GraphHeight = 375;

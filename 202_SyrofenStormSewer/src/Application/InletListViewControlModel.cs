@@ -1,6 +1,7 @@
 namespace Syrofen.StormSewer.Application
 {
     using Syrofen.Drawing.Control;
+    using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
     using Syrofen.Domain;
     using Syrofen.Drawing.Control.Application;
     using Syrofen.Framework.Adapting;
@@ -82,7 +83,7 @@ namespace Syrofen.StormSewer.Application
             {
                 // The delegate result is cast to IGraphModel, so a graph object of any other type
                 // throws here.
-                IGraphReportSection graphSection = new XtraReportGraphSection("Graph", gen.Label, gen, ChartType.LineSeries, (IGraphModel) graph, false);
+                IGraphReportSection graphSection = new XtraReportGraphSection("Graph", gen.Label, gen, ChartType.Line, (IGraphModel) graph, false);
                 graphSection.GraphWidth = 500;
                 graphSection.GraphHeight = 375;
                 graphSection.Scale = true;

@@ -101,7 +101,7 @@ namespace Syrofen.StormSewer.Application
 		{
 			IHmIDToObjectDictionary fieldsSetDuringDesignRuns = new HmIDToObjectHashtable();
 
-			int manholeElementTypeID = (int)DomainElementType.Manhole;
+			int manholeElementTypeID = (int)DomainElementType.ManholeElementManager;
 			if (!fieldsSetDuringDesignRuns.Contains(manholeElementTypeID))
 			{
 				fieldsSetDuringDesignRuns.Add(manholeElementTypeID, GetNodeFieldsSetDuringDesignRunImpl());
@@ -111,7 +111,7 @@ namespace Syrofen.StormSewer.Application
 				fieldsSetDuringDesignRuns[manholeElementTypeID] = GetNodeFieldsSetDuringDesignRunImpl();
 			}
 
-			int catchBasinElementTypeID = (int)DomainElementType.CatchBasin;
+			int catchBasinElementTypeID = (int)DomainElementType.CatchBasinElementManager;
 			if (!fieldsSetDuringDesignRuns.Contains(catchBasinElementTypeID))
 			{
 				fieldsSetDuringDesignRuns.Add(catchBasinElementTypeID, GetNodeFieldsSetDuringDesignRunImpl());
@@ -121,7 +121,7 @@ namespace Syrofen.StormSewer.Application
 				fieldsSetDuringDesignRuns[catchBasinElementTypeID] = GetNodeFieldsSetDuringDesignRunImpl();
 			}
 
-			int outfallElementTypeID = (int)DomainElementType.Outfall;
+			int outfallElementTypeID = (int)DomainElementType.OutfallElementManager;
 			if (!fieldsSetDuringDesignRuns.Contains(outfallElementTypeID))
 			{
 				fieldsSetDuringDesignRuns.Add(outfallElementTypeID, GetNodeFieldsSetDuringDesignRunImpl());
@@ -131,7 +131,7 @@ namespace Syrofen.StormSewer.Application
 				fieldsSetDuringDesignRuns[outfallElementTypeID] = GetNodeFieldsSetDuringDesignRunImpl();
 			}
 
-			int conduitElementTypeID = (int) DomainElementType.Conduit;
+			int conduitElementTypeID = (int) DomainElementType.ConduitElementManager;
 			if (!fieldsSetDuringDesignRuns.Contains(conduitElementTypeID))
 			{
 				fieldsSetDuringDesignRuns.Add(conduitElementTypeID, GetConduitFieldsSetDuringDesignRunImpl());
@@ -189,7 +189,7 @@ namespace Syrofen.StormSewer.Application
 
 		private HmIDCollection GetTerminalNodeIDs(IDomainDataSet domainDataSet)
 		{
-			IDomainElementManager elementManager = domainDataSet.DomainElementManager((int)DomainElementType.Outfall);
+			IDomainElementManager elementManager = domainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager);
 			IDomainElementManager headwallManager = domainDataSet.DomainElementManager((int)DomainElementType.Headwall);
 
 			HmIDCollection outfallIDs = null;
@@ -200,12 +200,12 @@ namespace Syrofen.StormSewer.Application
 			{
 				IField isBoundaryField = elementManager.DomainElementField("BoundaryConditionType", "BoundaryCondition");
 				FilterContextCollection outfallFilters = new FilterContextCollection();
-				outfallFilters.Add(isBoundaryField, ComparisonOperator.NotEquals, (int)BoundaryConditionTypeEnum.BoundaryElement);
+				outfallFilters.Add(isBoundaryField, ComparisonOperator.NotEqualTo, (int)BoundaryConditionTypeEnum.BoundaryElement);
 				outfallIDs = (HmIDCollection)elementManager.SelectElementIDs(new SortContextCollection(), outfallFilters);
 
 				IField headwallIsBoundaryField = headwallManager.DomainElementField("BoundaryConditionType", "BoundaryCondition");
 				FilterContextCollection headwallFilters = new FilterContextCollection();
-				headwallFilters.Add(headwallIsBoundaryField, ComparisonOperator.NotEquals, (int)BoundaryConditionTypeEnum.BoundaryElement);
+				headwallFilters.Add(headwallIsBoundaryField, ComparisonOperator.NotEqualTo, (int)BoundaryConditionTypeEnum.BoundaryElement);
 
 				headwallIDs = (HmIDCollection)headwallManager.SelectElementIDs(new SortContextCollection(), outfallFilters);
 
@@ -323,8 +323,8 @@ namespace Syrofen.StormSewer.Application
 						progressIndicator.IncrementStep();
 						DomainElementType type = (DomainElementType)elementTypeID;
 						if (type == DomainElementType.OutletStructure ||
-							type == DomainElementType.Node ||
-							type == DomainElementType.Link)
+							type == DomainElementType.BaseNodeElementManager ||
+							type == DomainElementType.BaseLinkElementManager)
 						{
 							if (!alreadyIdentifiedElements.Contains(allUpstreamPipes[i]))
 							{
@@ -418,7 +418,7 @@ namespace Syrofen.StormSewer.Application
 		{
 			HmIDCollection activeOutletElementIDs = new HmIDCollection();
 			// get outfalls and headwalls and their active topology
-			HmIDCollection allElementIDs = domainDataSet.DomainElementManager((int)DomainElementType.Outfall).ElementIDs();
+			HmIDCollection allElementIDs = domainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager).ElementIDs();
 
 			IField isActiveField = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology", "Outfall");
 			IHmIDToObjectDictionary outfallActiveIsActiveDictionary = (IHmIDToObjectDictionary)isActiveField.GetValues(allElementIDs);
@@ -429,7 +429,7 @@ namespace Syrofen.StormSewer.Application
 																						 "HMIActiveTopology", "Headwall");
 			IHmIDToObjectDictionary headwallActiveIsActiveDictionary = (IHmIDToObjectDictionary)isActiveField.GetValues(headwallElementIDs);
 
-			HmIDCollection wetWellElementIDs = domainDataSet.DomainElementManager((int)DomainElementType.WetWell).ElementIDs();
+			HmIDCollection wetWellElementIDs = domainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager).ElementIDs();
 
 			allElementIDs.AddRange(headwallElementIDs);
 			IField isActiveFieldWetWell = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive",
@@ -444,11 +444,11 @@ namespace Syrofen.StormSewer.Application
 			{
 				int elementTypeIDOfElement = domainDataSet.DomainElementTypeID(id);
 				bool active = false;
-				if (elementTypeIDOfElement == (int)DomainElementType.Outfall)
+				if (elementTypeIDOfElement == (int)DomainElementType.OutfallElementManager)
 				{
 					active = (bool)outfallActiveIsActiveDictionary[id];
 					IField outletBoundaryConditionTypeField =
-						domainDataSet.DomainElementManager((int)DomainElementType.Outfall).DomainElementField("BoundaryConditionType", "BoundaryCondition");
+						domainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager).DomainElementField("BoundaryConditionType", "BoundaryCondition");
 					if (
 						(BoundaryConditionType)outletBoundaryConditionTypeField.GetValue(id) ==
 						BoundaryConditionType.BoundaryElement)
@@ -466,7 +466,7 @@ namespace Syrofen.StormSewer.Application
 						active = false;
 					}
 				}
-				else if (elementTypeIDOfElement == (int)DomainElementType.WetWell)
+				else if (elementTypeIDOfElement == (int)DomainElementType.WetWellElementManager)
 				{
 					active = (bool)wetwellActiveIsActiveDictionary[id];
 				}
@@ -554,8 +554,8 @@ namespace Syrofen.StormSewer.Application
 						progressIndicator.IncrementStep();
 						DomainElementType type = (DomainElementType)elementTypeID;
 						if (type == DomainElementType.OutletStructure ||
-							type == DomainElementType.Node ||
-							type == DomainElementType.Link)
+							type == DomainElementType.BaseNodeElementManager ||
+							type == DomainElementType.BaseLinkElementManager)
 						{
 							if (!alreadyIdentifiedElements.Contains(allUpstreamPipes[i]))
 							{
@@ -566,7 +566,7 @@ namespace Syrofen.StormSewer.Application
 						else if (type == DomainElementType.StructureNode)
 						{
 							int elementTypeFromAllUpstreamPipes = domainDataSet.DomainElementTypeID(allUpstreamPipes[i]);
-							if ((elementTypeFromAllUpstreamPipes == (int)DomainElementType.Junction || elementTypeFromAllUpstreamPipes == (int)DomainElementType.Manhole) &&
+							if ((elementTypeFromAllUpstreamPipes == (int)DomainElementType.JunctionChamberElementManager || elementTypeFromAllUpstreamPipes == (int)DomainElementType.ManholeElementManager) &&
 								!alreadyIdentifiedElements.Contains(allUpstreamPipes[i]))
 							{
 								sortedElements.Add(allUpstreamPipes[i]);
@@ -661,7 +661,7 @@ namespace Syrofen.StormSewer.Application
 									}
 
 									// Add the pond to the list
-									if (elementTypeID == (int)DomainElementType.Pond)
+									if (elementTypeID == (int)DomainElementType.PondElementManager)
 									{
 										if (!alreadyIdentifiedElements.Contains(pondID))
 										{
@@ -671,7 +671,7 @@ namespace Syrofen.StormSewer.Application
 									}
 
 									// loop through pond inlets, and add them to the final list
-									if (elementTypeID == (int)DomainElementType.Outfall ||
+									if (elementTypeID == (int)DomainElementType.OutfallElementManager ||
 										elementTypeID == (int)DomainElementType.Headwall)
 									{
 										for (int k = 0; k < pondInletIDs.Count; k++)
@@ -781,7 +781,7 @@ namespace Syrofen.StormSewer.Application
 			pondID = GetUpstreamPond(domainDataSet, pondOutletID);
 			if (pondID > 0)
 			{
-				List<int> pondInletIDsOutfall = GetPondInletsForPond(domainDataSet, (int) DomainElementType.Outfall, pondID);
+				List<int> pondInletIDsOutfall = GetPondInletsForPond(domainDataSet, (int) DomainElementType.OutfallElementManager, pondID);
 				pondInletIDs.AddRange(pondInletIDsOutfall);
 				List<int> pondInletIDsHeadwall = GetPondInletsForPond(domainDataSet, (int) DomainElementType.Headwall, pondID);
 				pondInletIDs.AddRange(pondInletIDsHeadwall);
@@ -795,9 +795,9 @@ namespace Syrofen.StormSewer.Application
 			foreach (int pondInletLinkID in pondInletLinkIDs)
 			{
 				int linkElementTypeID = domainDataSet.DomainElementTypeID(pondInletLinkID);
-				if (linkElementTypeID == (int) DomainElementType.Conduit ||
-					linkElementTypeID == (int) DomainElementType.Gutter ||
-					linkElementTypeID == (int) DomainElementType.Channel)
+				if (linkElementTypeID == (int) DomainElementType.ConduitElementManager ||
+					linkElementTypeID == (int) DomainElementType.GutterLinkElementManager ||
+					linkElementTypeID == (int) DomainElementType.ChannelElementManager)
 				{
 					IDomainElementManager elementManager = domainDataSet.DomainElementManager(linkElementTypeID);
 					IField topologyStartNodeIDField = elementManager.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
@@ -813,7 +813,7 @@ namespace Syrofen.StormSewer.Application
 
 			IField uniqueField = domainDataSet.FieldManager.AlternativeField(
 				"BoundaryElementType_ElementID",
-				(int)AlternativeType.BoundaryConditionAlternatives, pondInletElementType, 0);
+				(int)AlternativeType.BoundaryConditionAlternative, pondInletElementType, 0);
 
 			IDomainElementManager elementManager = domainDataSet.DomainElementManager(pondInletElementType);
 
@@ -822,7 +822,7 @@ namespace Syrofen.StormSewer.Application
 			filters.Add(pondFilter);
 
 			IScenario currentScenario = (IScenario)domainDataSet.ScenarioManager.Element(domainDataSet.ScenarioManager.ActiveScenarioID);
-			filters[0].AlternativeID = currentScenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternatives);
+			filters[0].AlternativeID = currentScenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternative);
 
 			using (IHmIDDelayedCollection selectedElements = elementManager.SelectElementIDs(new SortContextCollection(), filters))
 			{
@@ -845,7 +845,7 @@ namespace Syrofen.StormSewer.Application
 		{
 			List<int> results = new List<int>();
 
-			IDomainDataSetSearch dataSetSearch = (IDomainDataSetSearch) ((StormSewerDomainProjectBase) CurrentGraphicalProject).DomainDataSet;
+			IDomainDataSetSearch dataSetSearch = (IDomainDataSetSearch) ((IDomainProject) CurrentGraphicalProject).DomainDataSet;
 
 			HmIDCollection incomingIDs;
 
@@ -1036,7 +1036,7 @@ namespace Syrofen.StormSewer.Application
 			ProfilesProxy.DoLazyInitialization();
 			// setting the first ID for this user control
 			((ProfileManagerListViewControl) ProfilesProxy.WrappedControl).LoadUserControl(
-				(SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.ProfileManager));
+				(SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.Profiles));
 			ProfilesProxy.PostInitialization();
 
 			InitializeHelpEx(ProfilesProxy.WrappedControl, ((int)HelpFileContext.ProfilesWindow).ToString());
@@ -1263,37 +1263,37 @@ namespace Syrofen.StormSewer.Application
 		{
 			switch (supportElementType)
 			{
-				case SupportElementType.GeneralCatalogConduitClass:
+				case SupportElementType.CatalogConduitElementManager:
 					((StormSewerActionFactory) ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenCatalogConduitClassEditor(elementId).Execute();
 					break;
-				case SupportElementType.ExtremeFlowFactor:
+				case SupportElementType.ExtremeFlowFactorElementManager:
 					((StormSewerActionFactory) ApplicationModel.GetActionFactory<StormSewerActionFactory>()).OpenExtremeFlowFactorEditor(elementId).Execute();
 					break;
-				case SupportElementType.ExtremeFlowSetup:
+				case SupportElementType.ExtremeFlowSetupElementManager:
 					((StormSewerActionFactory) ApplicationModel.GetActionFactory<StormSewerActionFactory>()).OpenExtremeFlowFactorSetupEditor(elementId).Execute();
 					break;
-				case SupportElementType.InletTreatmentMethod:
+				case SupportElementType.InletElementManager:
 					((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenInletsEditorAction(true).Execute();
 					break;
-				case SupportElementType.PatternSetup:
+				case SupportElementType.PatternSetupElementManager:
 					((StormSewerActionFactory) ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenPatternSetupEditorAction(elementId).Execute();
 					break;
-				case SupportElementType.Pollutant:
+				case SupportElementType.PollutantElementManager:
 					((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenPollutantEditorAction().Execute();
 					break;
-				case SupportElementType.Pollutograph:
+				case SupportElementType.PollutographElementManager:
 					((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenPollutographEditorAction().Execute();
 					break;
-				case SupportElementType.UnitSanitaryLoad:
+				case SupportElementType.UnitSanitaryLoadElementManager:
 					((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenUnitSanitaryLoadEditorAction().Execute();
 					break;
-				case SupportElementType.Vortex:
+				case SupportElementType.VortexValve:
 					((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenVortexEditorAction().Execute();
 					break;
-				case SupportElementType.WeirDepthCoefficient:
+				case SupportElementType.WeirDepthCoefficientManager:
 					((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenWeirDepthCoefficientEditorAction().Execute();
 					break;
-				case SupportElementType.WeirSubmergence:
+				case SupportElementType.WeirSubmergenceManager:
 					((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenWeirSubmergenceEditorAction().Execute();
 					break;
 				default:
@@ -1424,7 +1424,7 @@ namespace Syrofen.StormSewer.Application
 								// Create a new alernative.
 								int newAlternativeID = alternativeManager.Add(physicalAlternativeID);
 								currentScenario.AlternativeID("Physical", newAlternativeID);
-								currentScenario.MakeAlternativeLocal((int)AlternativeType.PhysicalAlternatives);
+								currentScenario.MakeAlternativeLocal((int)AlternativeType.PhysicalAlternative);
 
 								IEditField labelField = (IEditField)alternativeManager.ModelingElementField("Label");
 								labelField.SetValue(newAlternativeID, inputBoxDialog.InputText);
@@ -1473,11 +1473,11 @@ namespace Syrofen.StormSewer.Application
 		{
 			switch (atypeDockingManager)
 			{
-				case DockingManagerType.ProfileManager:
+				case DockingManagerType.Profiles:
 					Syrofen.StormSewer.Support.Profiling.ProfileManagerListViewControlModel listViewModel = (Syrofen.StormSewer.Support.Profiling.ProfileManagerListViewControlModel)EditorFormModelFactory.NewProfileManagerListViewControlModel();
 					listViewModel.EngineeringProfileDefaultAnnotationDefinitionsDelegate = GetEngineeringProfileDefaultAnnotationDefinitions;
 					return listViewModel;
-				case DockingManagerType.PondMakerDockingManager:
+				case DockingManagerType.PondMaker:
 					return ((StormSewerEditorFormModelFactory)GraphicalParentFormModel.GraphicalEditorFormModelFactory).NewPondMakerDockingUserControlModel();
 				default:
 					return base.NewDockingUserControlModel(atypeDockingManager);
@@ -1932,7 +1932,7 @@ namespace Syrofen.StormSewer.Application
 				CurrentGraphicalProject.UserNotificationManager.Clear();
 				CurrentGraphicalProject.UserNotificationManager.AddRange(new ArrayList(notifications));
 				CurrentGraphicalProject.UserNotificationManager.Refresh();
-				ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.UserNotificationMessages);
+				ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ShowUserNotifications);
 				if (!TestUnitPermission.IsTestUnitRunning())
 				{
 					MessageBoxLibrary.ShowInfo(ApplicationModel.UserInterface.OwnerWindow as IWin32Window,
@@ -1972,12 +1972,12 @@ namespace Syrofen.StormSewer.Application
 			DomainElementType elementType = (DomainElementType)CurrentGraphicalProject.DomainDataSet.DomainElementTypeID(id);
 			switch(elementType)
 			{
-				case DomainElementType.PressurePipe:
-				case DomainElementType.WetWell:
-				case DomainElementType.Pump:
-				case DomainElementType.PressureJunction:
-				case DomainElementType.VariableSpeedPumpBattery:
-				case DomainElementType.AirValve:
+				case DomainElementType.PressurePipeElementManager:
+				case DomainElementType.WetWellElementManager:
+				case DomainElementType.PumpElementManager:
+				case DomainElementType.PressureJunctionElementManager:
+				case DomainElementType.VariableSpeedPumpBatteryElementManager:
+				case DomainElementType.AirValveElementManager:
 					return true;
 				default:
 					return false;
@@ -2022,7 +2022,7 @@ namespace Syrofen.StormSewer.Application
 		protected virtual bool HasMultipleTerminatingOutfallsInTraceResults(HmIDCollection traceResults, IDomainDataSet dataSet, out HmIDCollection outfallsInTrace)
 		{
 			outfallsInTrace = new HmIDCollection();
-			IDomainElementManager outfallManager = dataSet.DomainElementManager((int) DomainElementType.Outfall);
+			IDomainElementManager outfallManager = dataSet.DomainElementManager((int) DomainElementType.OutfallElementManager);
 			IField boundaryConditionField = outfallManager.DomainElementField("BoundaryConditionType", "BoundaryCondition");
 			IHmIDToObjectDictionary boundaryConditions = (IHmIDToObjectDictionary)boundaryConditionField.GetValues();
 
@@ -2075,7 +2075,7 @@ namespace Syrofen.StormSewer.Application
 
 		protected HmIDCollection GetNodeFieldsSetDuringDesignRunImpl()
 		{
-			IDomainElementManager nodeManager = CurrentGraphicalProject.DomainDataSet.DomainElementManager((int)DomainElementType.Node);
+			IDomainElementManager nodeManager = CurrentGraphicalProject.DomainDataSet.DomainElementManager((int)DomainElementType.BaseNodeElementManager);
 			IField invertElevationField = nodeManager.DomainElementField("Physical_InvertElevation", "Physical");
 			HmIDCollection result = new HmIDCollection();
 			result.Add(invertElevationField.Id);
@@ -2085,7 +2085,7 @@ namespace Syrofen.StormSewer.Application
 
 		protected virtual HmIDCollection GetConduitFieldsSetDuringDesignRunImpl()
 		{
-			IDomainElementManager conduitManager = CurrentGraphicalProject.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit);
+			IDomainElementManager conduitManager = CurrentGraphicalProject.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 			IField setInvertToStartNodeField = conduitManager.DomainElementField("Physical_SetInvertToUpstream", "Physical");
 			IField startNodeInvertField = conduitManager.DomainElementField("Physical_UpstreamInvert", "Physical");
 			IField setInvertToEndNodeField = conduitManager.DomainElementField("Physical_SetInvertToDownstream", "Physical");
@@ -2300,9 +2300,9 @@ namespace Syrofen.StormSewer.Application
 				HmIDCollection outfallIDsInTrace;
 
 				// If the trace has multiple outfalls let the user pick one
-				if (HasMultipleTerminatingOutfallsInTraceResults(ids, ((StormSewerDomainProjectBase)CurrentGraphicalProject).DomainDataSet, out outfallIDsInTrace))
+				if (HasMultipleTerminatingOutfallsInTraceResults(ids, ((IDomainProject)CurrentGraphicalProject).DomainDataSet, out outfallIDsInTrace))
 				{
-					IDomainElementManager outfallManager = ((StormSewerDomainProjectBase)CurrentGraphicalProject).DomainDataSet.DomainElementManager((int)DomainElementType.Outfall);
+					IDomainElementManager outfallManager = ((IDomainProject)CurrentGraphicalProject).DomainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager);
 					IHmIDToObjectDictionary outfallLabels = (IHmIDToObjectDictionary)outfallManager.ModelingElementField("Label").GetValues();
 					ArrayList dictionary = new ArrayList(outfallIDsInTrace.Count);
 					for (int i = 0; i < outfallIDsInTrace.Count; i++)
@@ -2404,13 +2404,13 @@ namespace Syrofen.StormSewer.Application
 
 			if (elementIDOne > 0 && elementIDTwo <= 0)
 			{
-				if (elementTypeIDOne == (int)DomainElementType.Channel || elementTypeIDOne == (int)DomainElementType.Conduit)
+				if (elementTypeIDOne == (int)DomainElementType.ChannelElementManager || elementTypeIDOne == (int)DomainElementType.ConduitElementManager)
 				{
-					int elementTypeID = (int)DomainElementType.Link;
+					int elementTypeID = (int)DomainElementType.BaseLinkElementManager;
 
 					int elementID = elementIDOne;
 
-					IDomainElementManager linkManager = ((StormSewerDomainProjectBase)CurrentGraphicalProject).DomainDataSet.DomainElementManager(elementTypeID);
+					IDomainElementManager linkManager = ((IDomainProject)CurrentGraphicalProject).DomainDataSet.DomainElementManager(elementTypeID);
 					IField startNodeField = linkManager.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
 					IField stopNodeField = linkManager.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
 
@@ -2453,7 +2453,7 @@ namespace Syrofen.StormSewer.Application
 			// Map the links by the node they start from or end at,
 			// so sorting goes much faster
 
-			IDomainElementManager connectivityManager = domainDataSet.DomainElementManager((int)DomainElementType.Link);
+			IDomainElementManager connectivityManager = domainDataSet.DomainElementManager((int)DomainElementType.BaseLinkElementManager);
 			IField upstreamField = connectivityManager.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
 			IField downstreamField = connectivityManager.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
 			HmIDCollection outfallIDs = new HmIDCollection();
@@ -2463,7 +2463,7 @@ namespace Syrofen.StormSewer.Application
 
 			#region Node connectivity hash table
 
-			HmIDCollection ids = domainDataSet.DomainElementManager((int)DomainElementType.Link).ElementIDs();
+			HmIDCollection ids = domainDataSet.DomainElementManager((int)DomainElementType.BaseLinkElementManager).ElementIDs();
 
 			foreach (int id in ids)
 			{
@@ -2545,7 +2545,7 @@ namespace Syrofen.StormSewer.Application
 				case AlternativeType.RainfallIntensityAlternatives:
 					((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenHydrologyAlternativeAction(e).Execute();
 					break;
-				case AlternativeType.DesignConstraintsSystem:
+				case AlternativeType.DesignAlternative:
 					((StormSewerActionFactory) ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenDesignConstraintsAlternativeAction(e.AlternativeId).Execute();
 					break;
 				default:
@@ -2564,30 +2564,30 @@ namespace Syrofen.StormSewer.Application
 
 			switch (e.ElementTypeID)
 			{
-				case (int)DomainElementType.Manhole:
-				case (int)DomainElementType.Junction:
-				case (int)DomainElementType.Outfall:
-				case (int)DomainElementType.CatchBasin:
+				case (int)DomainElementType.ManholeElementManager:
+				case (int)DomainElementType.JunctionChamberElementManager:
+				case (int)DomainElementType.OutfallElementManager:
+				case (int)DomainElementType.CatchBasinElementManager:
 					IField physicalInvertElevationField =
-						((StormSewerDomainProjectBase)CurrentGraphicalProject).DomainDataSet.FieldManager.
-							DomainElementField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternatives,
-							                   (int)DomainElementType.Node);
+						((IDomainProject)CurrentGraphicalProject).DomainDataSet.FieldManager.
+							DomainElementField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative,
+							                   (int)DomainElementType.BaseNodeElementManager);
 					if (e.AttributeIds.IndexOf(physicalInvertElevationField.Id) > -1)
 					{
 						IField conduitPhysicalInvertUpstreamField =
-							((StormSewerDomainProjectBase)CurrentGraphicalProject).DomainDataSet.FieldManager.
+							((IDomainProject)CurrentGraphicalProject).DomainDataSet.FieldManager.
 								DomainElementField("Physical_UpstreamInvert",
-								                   (int)AlternativeType.PhysicalAlternatives, (int)DomainElementType.Conduit);
+								                   (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager);
 						IField conduitPhysicalInvertDownstreamField =
-							((StormSewerDomainProjectBase)CurrentGraphicalProject).DomainDataSet.FieldManager.
+							((IDomainProject)CurrentGraphicalProject).DomainDataSet.FieldManager.
 								DomainElementField("Physical_DownstreamInvert",
-								                   (int)AlternativeType.PhysicalAlternatives, (int)DomainElementType.Conduit);
+								                   (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager);
 						HmIDCollection fieldIDs = new HmIDCollection();
 						fieldIDs.Add(conduitPhysicalInvertUpstreamField.Id);
 						fieldIDs.Add(conduitPhysicalInvertDownstreamField.Id);
 
 						IDomainDataSetSearch ddSearch =
-						(IDomainDataSetSearch)(((StormSewerDomainProjectBase)CurrentGraphicalProject).DomainDataSet);
+						(IDomainDataSetSearch)(((IDomainProject)CurrentGraphicalProject).DomainDataSet);
 						HmIDCollection changedIDs = new HmIDCollection();
 						HmIDCollection changedNodeIDs = new HmIDCollection();
 						IDictionary<int, bool> changedIds = new Dictionary<int, bool>();
@@ -2600,8 +2600,8 @@ namespace Syrofen.StormSewer.Application
 
 							for (int j = 0; j < incomingIDs.Count; j++)
 							{
-								if (((StormSewerDomainProjectBase) CurrentGraphicalProject).DomainDataSet.DomainElementTypeID(incomingIDs[j]) ==
-									(int) DomainElementType.Conduit)
+								if (((IDomainProject) CurrentGraphicalProject).DomainDataSet.DomainElementTypeID(incomingIDs[j]) ==
+									(int) DomainElementType.ConduitElementManager)
 								{
 									if (!changedIds.ContainsKey(incomingIDs[j]))
 									{
@@ -2609,7 +2609,7 @@ namespace Syrofen.StormSewer.Application
 										changedIDs.Add(incomingIDs[j]);
 									}
 								}
-								else if (((StormSewerDomainProjectBase) CurrentGraphicalProject).DomainDataSet.DomainElementTypeID(incomingIDs[j]) ==
+								else if (((IDomainProject) CurrentGraphicalProject).DomainDataSet.DomainElementTypeID(incomingIDs[j]) ==
 										 (int) DomainElementType.WeirStructure)
 								{
 									if (!changedNodeIds.ContainsKey(incomingIDs[j]))
@@ -2624,8 +2624,8 @@ namespace Syrofen.StormSewer.Application
 
 							for (int j = 0; j < incomingIDs.Count; j++)
 							{
-								if (((StormSewerDomainProjectBase) CurrentGraphicalProject).DomainDataSet.DomainElementTypeID(incomingIDs[j]) ==
-									(int) DomainElementType.Conduit)
+								if (((IDomainProject) CurrentGraphicalProject).DomainDataSet.DomainElementTypeID(incomingIDs[j]) ==
+									(int) DomainElementType.ConduitElementManager)
 								{
 									if (!changedIds.ContainsKey(incomingIDs[j]))
 									{
@@ -2633,7 +2633,7 @@ namespace Syrofen.StormSewer.Application
 										changedIDs.Add(incomingIDs[j]);
 									}
 								}
-								else if (((StormSewerDomainProjectBase) CurrentGraphicalProject).DomainDataSet.DomainElementTypeID(incomingIDs[j]) ==
+								else if (((IDomainProject) CurrentGraphicalProject).DomainDataSet.DomainElementTypeID(incomingIDs[j]) ==
 										 (int) DomainElementType.WeirStructure)
 								{
 									if (!changedNodeIds.ContainsKey(incomingIDs[j]))
@@ -2648,7 +2648,7 @@ namespace Syrofen.StormSewer.Application
 						if (changedIDs.Count > 0)
 						{
 							((DomainApplicationModel) ApplicationModel).DomainElementEventChannel.NotifyElementsModified(
-								(int) DomainElementType.Conduit,
+								(int) DomainElementType.ConduitElementManager,
 								changedIDs,
 								fieldIDs,
 								CurrentGraphicalProject);
@@ -2665,7 +2665,7 @@ namespace Syrofen.StormSewer.Application
 
 		private void ReportBySelection_SelectionEnded(object sender, MultiSelectExSelectionEndedEventArgs e)
 		{
-			ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.SelectionSetChanged);
+			ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.SelectionChanged);
 
 			if (!e.Cancelled && e.Ids.Count > 0)
 			{

@@ -239,18 +239,18 @@ namespace Syrofen.StormSewer.Forms
 			#endregion
 
 			#region Generic Panel
-			((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlGeneric).CollectionDomainFieldDefinition = this.InletFormEditorModel.BindingFieldDefinitionNamed("InletInflowCaptureCurve") as CollectionDomainFieldDefinition;
+			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).CollectionDomainFieldDefinition = this.InletFormEditorModel.BindingFieldDefinitionNamed("InletInflowCaptureCurve") as CollectionDomainFieldDefinition;
 
-			((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlGeneric).ItemsChanged += new ItemsChangedEventHandler(collectionFieldDefinitionControlGeneric_ItemsChanged);
-			((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlGeneric).FlexGridControl.Enter += new EventHandler(this.FlexGridControl_Enter);
-			((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlGeneric).PositionChanged += new Syrofen.Framework.Adapting.PositionChangeHandler(collectionFieldDefinitionControlGeneric_PositionChanged);
+			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).ItemsChanged += new ItemsChangedEventHandler(collectionFieldDefinitionControlGeneric_ItemsChanged);
+			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).FlexGridControl.Enter += new EventHandler(this.FlexGridControl_Enter);
+			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).PositionChanged += new Syrofen.Framework.Adapting.PositionChangeHandler(collectionFieldDefinitionControlGeneric_PositionChanged);
 
-			((SelectableCollectionElementTableEditorModelBase)((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlGeneric).CollectionTableModel).BeforeSortAndFilter += new EventHandler(InletEditorForm_BeforeSortAndFilter);
-			((SelectableCollectionElementTableEditorModelBase)((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlGeneric).CollectionTableModel).AfterSortAndFilter += new EventHandler(InletEditorForm_AfterSortAndFilter);
+			((SelectableCollectionElementTableEditorModelBase)((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).CollectionTableModel).BeforeSortAndFilter += new EventHandler(InletEditorForm_BeforeSortAndFilter);
+			((SelectableCollectionElementTableEditorModelBase)((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).CollectionTableModel).AfterSortAndFilter += new EventHandler(InletEditorForm_AfterSortAndFilter);
 
 			// Delete is only enabled when the curve grid has at least one row. The grid position
 			// handler keeps this up to date.
-			this.toolBarButtonDelete.Enabled = ((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlGeneric).Count > 0;
+			this.toolBarButtonDelete.Enabled = ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).Count > 0;
 			// Graphs are only drawn when the inlet list has entries. UpdateGraph returns early
 			// unless the current type is generic.
 			if (this.InletFormEditorModel.Count > 0)
@@ -260,16 +260,16 @@ namespace Syrofen.StormSewer.Forms
             #endregion
 
 			#region Depth Flow Panel
-			((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDepthFlow).CollectionDomainFieldDefinition = this.InletFormEditorModel.BindingFieldDefinitionNamed("DepthCapturedFlowCurve") as CollectionDomainFieldDefinition;
+			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).CollectionDomainFieldDefinition = this.InletFormEditorModel.BindingFieldDefinitionNamed("DepthCapturedFlowCurve") as CollectionDomainFieldDefinition;
 
-			((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDepthFlow).ItemsChanged += new ItemsChangedEventHandler(collectionFieldDefinitionControlDepthFlow_ItemsChanged);
-			((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDepthFlow).FlexGridControl.Enter += new EventHandler(this.DepthFlowFlexGridControl_Enter);
-			((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDepthFlow).PositionChanged += new Syrofen.Framework.Adapting.PositionChangeHandler(this.collectionFieldDefinitionControlDepthFlow_PositionChanged);
+			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).ItemsChanged += new ItemsChangedEventHandler(collectionFieldDefinitionControlDepthFlow_ItemsChanged);
+			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).FlexGridControl.Enter += new EventHandler(this.DepthFlowFlexGridControl_Enter);
+			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).PositionChanged += new Syrofen.Framework.Adapting.PositionChangeHandler(this.collectionFieldDefinitionControlDepthFlow_PositionChanged);
 
-            ((SelectableCollectionElementTableEditorModelBase)((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDepthFlow).CollectionTableModel).BeforeSortAndFilter += new EventHandler(DepthFlow_BeforeSortAndFilter);
-			((SelectableCollectionElementTableEditorModelBase)((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDepthFlow).CollectionTableModel).AfterSortAndFilter += new EventHandler(DepthFlow_AfterSortAndFilter);
+            ((SelectableCollectionElementTableEditorModelBase)((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).CollectionTableModel).BeforeSortAndFilter += new EventHandler(DepthFlow_BeforeSortAndFilter);
+			((SelectableCollectionElementTableEditorModelBase)((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).CollectionTableModel).AfterSortAndFilter += new EventHandler(DepthFlow_AfterSortAndFilter);
 
-			this.toolBarButtonDepthFlowDelete.Enabled = ((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDepthFlow).Count > 0;
+			this.toolBarButtonDepthFlowDelete.Enabled = ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).Count > 0;
 			if (this.InletFormEditorModel.Count > 0)
 			{
 				this.UpdateDepthFlowGraph();
@@ -277,17 +277,17 @@ namespace Syrofen.StormSewer.Forms
             #endregion
 
 			#region Design Panel
-			((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDesign).CollectionDomainFieldDefinition = this.InletFormEditorModel.BindingFieldDefinitionNamed("DesignLengthCollection") as CollectionDomainFieldDefinition;
-			((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDesign).PositionChanged += new Syrofen.Framework.Adapting.PositionChangeHandler(collectionFieldDefinitionControlDesign_PositionChanged);
+			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesign).CollectionDomainFieldDefinition = this.InletFormEditorModel.BindingFieldDefinitionNamed("DesignLengthCollection") as CollectionDomainFieldDefinition;
+			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesign).PositionChanged += new Syrofen.Framework.Adapting.PositionChangeHandler(collectionFieldDefinitionControlDesign_PositionChanged);
 
-            ((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDesignGratingTypes).CollectionDomainFieldDefinition = this.InletFormEditorModel.BindingFieldDefinitionNamed("DesignGratingTypes") as CollectionDomainFieldDefinition;
-			((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDesignGratingTypes).PositionChanged += new Syrofen.Framework.Adapting.PositionChangeHandler(collectionFieldDefinitionControlDesignGratingTypes_PositionChanged);
+            ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesignGratingTypes).CollectionDomainFieldDefinition = this.InletFormEditorModel.BindingFieldDefinitionNamed("DesignGratingTypes") as CollectionDomainFieldDefinition;
+			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesignGratingTypes).PositionChanged += new Syrofen.Framework.Adapting.PositionChangeHandler(collectionFieldDefinitionControlDesignGratingTypes_PositionChanged);
 
 			// Design New and Delete need a selected inlet. Delete also needs a row in either
 			// design grid, since only one of the two is visible for a given type.
 			this.toolBarButtonDesignDelete.Enabled = (this.InletFormEditorModel.Position > -1) &&
-													 (((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDesign).Count > 0 ||
-                                                     ((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDesignGratingTypes).Count > 0);
+													 (((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesign).Count > 0 ||
+                                                     ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesignGratingTypes).Count > 0);
 			this.toolBarButtonDesignNew.Enabled = this.InletFormEditorModel.Position > -1;
 			#endregion
 
@@ -329,13 +329,13 @@ namespace Syrofen.StormSewer.Forms
 			((ComboBox)(this.fieldDefinitionControlInletType.ActiveInputControl)).SelectionChangeCommitted -= new EventHandler(InletType_SelectionChangeCommitted);
 			if (collectionFieldDefinitionControlGeneric != null)
 			{
-				((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlGeneric).ItemsChanged -= new ItemsChangedEventHandler(collectionFieldDefinitionControlGeneric_ItemsChanged);
-				((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlGeneric).FlexGridControl.Enter -= new EventHandler(this.FlexGridControl_Enter);
-				((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlGeneric).PositionChanged -= new Syrofen.Framework.Adapting.PositionChangeHandler(this.collectionFieldDefinitionControlGeneric_PositionChanged);
-				if (((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlGeneric).CollectionTableModel != null)
+				((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).ItemsChanged -= new ItemsChangedEventHandler(collectionFieldDefinitionControlGeneric_ItemsChanged);
+				((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).FlexGridControl.Enter -= new EventHandler(this.FlexGridControl_Enter);
+				((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).PositionChanged -= new Syrofen.Framework.Adapting.PositionChangeHandler(this.collectionFieldDefinitionControlGeneric_PositionChanged);
+				if (((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).CollectionTableModel != null)
 				{
-					((SelectableCollectionElementTableEditorModelBase)((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlGeneric).CollectionTableModel).BeforeSortAndFilter -= new EventHandler(InletEditorForm_BeforeSortAndFilter);
-					((SelectableCollectionElementTableEditorModelBase)((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlGeneric).CollectionTableModel).AfterSortAndFilter -= new EventHandler(InletEditorForm_AfterSortAndFilter);
+					((SelectableCollectionElementTableEditorModelBase)((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).CollectionTableModel).BeforeSortAndFilter -= new EventHandler(InletEditorForm_BeforeSortAndFilter);
+					((SelectableCollectionElementTableEditorModelBase)((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).CollectionTableModel).AfterSortAndFilter -= new EventHandler(InletEditorForm_AfterSortAndFilter);
 				}
 			}
 
@@ -426,10 +426,10 @@ namespace Syrofen.StormSewer.Forms
 				this.fieldDefinitionControlStructureWidth.RefreshControls();
 				this.notesFieldDefinitionControlNotes.RefreshControls();
 
-				((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDesign).ForceRefreshBindings();
-                ((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDesignGratingTypes).ForceRefreshBindings();
-				((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlGeneric).ForceRefreshBindings();
-				((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDepthFlow).ForceRefreshBindings();
+				((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesign).ForceRefreshBindings();
+                ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesignGratingTypes).ForceRefreshBindings();
+				((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).ForceRefreshBindings();
+				((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).ForceRefreshBindings();
 
 				if(this.panelCurb.Visible)
 				{
@@ -1402,7 +1402,7 @@ namespace Syrofen.StormSewer.Forms
                 // The graph is built from the grid's table model, so it reflects the rows as
                 // currently edited in the grid. It does not wait for the inlet list to be
                 // committed.
-                this.lineChartControlGeneric.GraphModel = ((InletInflowCaptureCurveTableEditorModel)((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlGeneric).CollectionTableModel).GraphModel();
+                this.lineChartControlGeneric.GraphModel = ((InletInflowCaptureCurveTableEditorModel)((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).CollectionTableModel).GraphModel();
 
 				((Control)this.lineChartControlGeneric).Refresh();
 				this.lineChartControlGeneric.Chart.BackColor = Color.White;
@@ -1440,7 +1440,7 @@ namespace Syrofen.StormSewer.Forms
 			{
 
 #region Depth Captured Flow Capture Graph
-                this.lineChartControlDepthFlow.GraphModel = ((DepthCapturedFlowCurveTableEditorModel)((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDepthFlow).CollectionTableModel).GraphModel();
+                this.lineChartControlDepthFlow.GraphModel = ((DepthCapturedFlowCurveTableEditorModel)((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).CollectionTableModel).GraphModel();
 
 				((Control)this.lineChartControlDepthFlow).Refresh();
 				((Control)this.lineChartControlDepthFlow).BackColor = Color.White;
@@ -1473,7 +1473,7 @@ namespace Syrofen.StormSewer.Forms
 
 		private void collectionFieldDefinitionControlGeneric_PositionChanged(object aobject, PositionEventArgs apea)
 		{
-			this.toolBarButtonDelete.Enabled = ((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlGeneric).Count > 0;
+			this.toolBarButtonDelete.Enabled = ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).Count > 0;
 
             if (this.ShouldRefresh == false)
             {
@@ -1486,7 +1486,7 @@ namespace Syrofen.StormSewer.Forms
             if (this.AllowRefreshGraph == false && this.IsSorting == false)
 			{
 				this.AllowRefreshGraph = true;
-				((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlGeneric).HandleLeave();
+				((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).HandleLeave();
 				this.UpdateGraph();
 				this.AllowRefreshGraph = false;
 			}
@@ -1507,9 +1507,9 @@ namespace Syrofen.StormSewer.Forms
 				return;
 			}
 
-            ((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDesignGratingTypes).HandleLeave();
+            ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesignGratingTypes).HandleLeave();
 
-            this.toolBarButtonDesignDelete.Enabled = ((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDesignGratingTypes).Count > 0;
+            this.toolBarButtonDesignDelete.Enabled = ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesignGratingTypes).Count > 0;
         }
 
         private void collectionFieldDefinitionControlDesign_PositionChanged(object aobject, PositionEventArgs apea)
@@ -1519,9 +1519,9 @@ namespace Syrofen.StormSewer.Forms
                 return;
             }
 
-            ((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDesign).HandleLeave();
+            ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesign).HandleLeave();
 
-			this.toolBarButtonDesignDelete.Enabled = ((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDesign).Count > 0;
+			this.toolBarButtonDesignDelete.Enabled = ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesign).Count > 0;
         }
 
 		private void FlexGridControl_Enter(object sender, EventArgs e)
@@ -1537,7 +1537,7 @@ namespace Syrofen.StormSewer.Forms
 			}
 			// Only a single-item update redraws the graph here. Row additions and removals reach
 			// the graph through the position change handler.
-			if (e.ItemChangeType == ItemChangeType.CollectionUpdated) // Single item updated
+			if (e.ItemChangeType == ItemChangeType.ItemsModified) // Single item updated
 			{
 				UpdateGraph();
 			}
@@ -1552,14 +1552,14 @@ namespace Syrofen.StormSewer.Forms
 		{
 			this.AllowRefreshGraph = true;
 			this.IsSorting = true;
-			((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlGeneric).HandleLeave();
+			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).HandleLeave();
 			this.InletFormEditorModel.Commit();
 		}
 
 		private void InletEditorForm_AfterSortAndFilter(object sender, EventArgs e)
 		{
 			this.RefreshBoundControls(this, EventArgs.Empty);
-			((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlGeneric).FlexGridControl.FullRefresh();
+			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).FlexGridControl.FullRefresh();
 		}
 
 		private void InletFormEditorModel_PositionChanged(object aobject, PositionEventArgs apea)
@@ -1575,8 +1575,8 @@ namespace Syrofen.StormSewer.Forms
 			this.RefreshBoundControls(this, EventArgs.Empty);
 
 			this.toolBarButtonDesignDelete.Enabled = (this.InletFormEditorModel.Position > -1) &&
-													 (((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDesign).Count > 0 ||
-													 ((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDesignGratingTypes).Count > 0);
+													 (((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesign).Count > 0 ||
+													 ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesignGratingTypes).Count > 0);
 			this.toolBarButtonDesignNew.Enabled = this.InletFormEditorModel.Position > -1;
 
 			// Keeps the form model's selected id in step with the list, so reopening the form
@@ -1598,7 +1598,7 @@ namespace Syrofen.StormSewer.Forms
 			}
 
 			this.RefreshBoundControls(this, EventArgs.Empty);
-			if (e.ItemChangeType == ItemChangeType.CollectionUpdated)	// Single item updated
+			if (e.ItemChangeType == ItemChangeType.ItemsModified)	// Single item updated
 			{
 				UpdateGraph();
 			}
@@ -1706,10 +1706,10 @@ namespace Syrofen.StormSewer.Forms
 			switch (e.Button.Tag.ToString())
 			{
 				case "New":
-					((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlGeneric).CollectionTableModel.AddNew();
+					((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).CollectionTableModel.AddNew();
 					break;
 				case "Delete":
-					((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlGeneric).FlexGridControl.DeleteSelectedItems();
+					((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlGeneric).FlexGridControl.DeleteSelectedItems();
 					break;
 			}
 		}
@@ -1725,21 +1725,21 @@ namespace Syrofen.StormSewer.Forms
 				case "New":
 					if(this.GetCurrentInletType() == Hec22InletType.GratingUK)
 					{
-                        ((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDesignGratingTypes).CollectionTableModel.AddNew();
+                        ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesignGratingTypes).CollectionTableModel.AddNew();
 					}
 					else
 					{
-                        ((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDesign).CollectionTableModel.AddNew();
+                        ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesign).CollectionTableModel.AddNew();
 					}
 					break;
 				case "Delete":
 					if(this.GetCurrentInletType() == Hec22InletType.GratingUK)
 					{
-                        ((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDesignGratingTypes).FlexGridControl.DeleteSelectedItems();
+                        ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesignGratingTypes).FlexGridControl.DeleteSelectedItems();
 					}
 					else
 					{
-                        ((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDesign).FlexGridControl.DeleteSelectedItems();
+                        ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDesign).FlexGridControl.DeleteSelectedItems();
 					}
 					break;
 			}
@@ -1778,7 +1778,7 @@ namespace Syrofen.StormSewer.Forms
 			{
 				return;
 			}
-			if (e.ItemChangeType == ItemChangeType.CollectionUpdated)	// Single item updated
+			if (e.ItemChangeType == ItemChangeType.ItemsModified)	// Single item updated
 			{
 				UpdateDepthFlowGraph();
 			}
@@ -1791,7 +1791,7 @@ namespace Syrofen.StormSewer.Forms
 
 		private void collectionFieldDefinitionControlDepthFlow_PositionChanged(object aobject, PositionEventArgs apea)
 		{
-			this.toolBarButtonDepthFlowDelete.Enabled = ((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDepthFlow).Count > 0;
+			this.toolBarButtonDepthFlowDelete.Enabled = ((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).Count > 0;
 
             if (this.ShouldRefresh == false)
             {
@@ -1803,7 +1803,7 @@ namespace Syrofen.StormSewer.Forms
             if (this.AllowRefreshGraph == false && this.IsSorting == false)
 			{
 				this.AllowRefreshGraph = true;
-				((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDepthFlow).HandleLeave();
+				((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).HandleLeave();
 				this.UpdateDepthFlowGraph();
 				this.AllowRefreshGraph = false;
 			}
@@ -1825,14 +1825,14 @@ namespace Syrofen.StormSewer.Forms
 		{
 			this.AllowRefreshGraph = true;
 			this.IsSorting = true;
-			((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDepthFlow).HandleLeave();
+			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).HandleLeave();
 			this.InletFormEditorModel.Commit();
 		}
 
 		private void DepthFlow_AfterSortAndFilter(object sender, EventArgs e)
 		{
 			this.RefreshBoundControls(this, EventArgs.Empty);
-			((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDepthFlow).FlexGridControl.FullRefresh();
+			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).FlexGridControl.FullRefresh();
 		}
 
 		/// <summary>
@@ -1847,7 +1847,7 @@ namespace Syrofen.StormSewer.Forms
 					break;
 
 				case "Delete":
-					((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDepthFlow).FlexGridControl.DeleteSelectedItems();
+					((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).FlexGridControl.DeleteSelectedItems();
 					break;
 			}
 		}
@@ -1901,7 +1901,7 @@ namespace Syrofen.StormSewer.Forms
 			this.buttonClose.Select();
 
 			// Commit Inlet grid
-			((CollectionFieldDefinitionControlBase)this.collectionFieldDefinitionControlDepthFlow).HandleLeave();
+			((CollectionFieldDefinitionControl)this.collectionFieldDefinitionControlDepthFlow).HandleLeave();
 
 			this.RefreshBoundControls(this, EventArgs.Empty);
 		}

@@ -57,7 +57,7 @@ namespace Syrofen.StormSewer.Library
 
             // Direct references take their target type from the field type itself. Every other
             // field has to declare the target through its associated action settings.
-            if (field.FieldDataType == FieldDataType.Reference && field is IReferenceField)
+            if (field.FieldDataType == FieldDataType.Referenced && field is IReferenceField)
             {
                 IReferenceField referenceField = (IReferenceField)field;
                 IElementType referenceElementType = ((IDomainField)field).FieldType.GetReferenceElementType();
@@ -153,14 +153,14 @@ namespace Syrofen.StormSewer.Library
         {
             switch (field.FieldDataType)
             {
-                case FieldDataType.Bool:
+                case FieldDataType.Boolean:
                     return new DomainFieldDefinition(editorModel, field, field.Name, null);
                 case FieldDataType.Text:
                 case FieldDataType.LongText:
                     return new DomainFieldDefinition(editorModel, field, field.Name, string.Empty);
                 case FieldDataType.Integer:
                     return new DomainFieldDefinition(editorModel, field, field.Name, 0);
-                case FieldDataType.Reference:
+                case FieldDataType.Referenced:
                 case FieldDataType.SupportReference:
                     // Reference fields get no extra commands here, while real fields at the next
                     // case get an empty collection.
@@ -202,7 +202,7 @@ namespace Syrofen.StormSewer.Library
 
             switch (((IField)field).FieldDataType)
             {
-                case FieldDataType.Bool:
+                case FieldDataType.Boolean:
                     return ApplySUDAState(field, new DomainFieldDefinition(editorModel, field, ((IField)field).Name, ((IEditField)field).DefaultValue));
                 case FieldDataType.Text:
                 case FieldDataType.LongText:
@@ -270,7 +270,7 @@ namespace Syrofen.StormSewer.Library
                         }
                     }
                     return ApplySUDAState(field, tempDefinition);
-                case FieldDataType.Reference:
+                case FieldDataType.Referenced:
                     if (field is IReferenceField)
                     {
                         // The field is rewrapped in the concrete reference field class that
@@ -600,7 +600,7 @@ namespace Syrofen.StormSewer.Library
                                         IDomainFieldDefinition refFieldDef = (IDomainFieldDefinition)editorModel.FieldDefinitionNamed(associatedFieldName);
                                         // The new id is written to the associated field only when
                                         // that field is editable and is itself a reference.
-                                        if (refFieldDef != null && refFieldDef.GetReadOnly(elementID) == false && refFieldDef.FieldDataType == FieldDataType.Reference)
+                                        if (refFieldDef != null && refFieldDef.GetReadOnly(elementID) == false && refFieldDef.FieldDataType == FieldDataType.Referenced)
                                         {
                                             refFieldDef.SetValue(elementID, newId);
                                         }

@@ -182,7 +182,7 @@ namespace Syrofen.StormSewer.Application.DockingManagers
         {
             AlternativeType atype = (AlternativeType)this.Alternative.AlternativeTypeID;
 
-            if (atype == AlternativeType.DesignStandardsSystemAlternative)
+            if (atype == AlternativeType.DesignAlternative)
             {
                 return true;
             }
@@ -220,13 +220,13 @@ namespace Syrofen.StormSewer.Application.DockingManagers
                         return "45020";
                     case AlternativeType.BridgePartialResultsID:
                         return "45022";
-                    case AlternativeType.HeadlossSystemAlternative:
+                    case AlternativeType.HeadlossAlternative:
                         return "45013";
                     case AlternativeType.SummaryHydrographPartialResultsID:
                         return "45023";
-                    case AlternativeType.DesignStandardsSystemAlternative:
+                    case AlternativeType.DesignAlternative:
                         return "45025";
-                    case AlternativeType.SystemFlows:
+                    case AlternativeType.SystemFlowsAlternative:
                         return "45026";
                     case AlternativeType.PartialResultsCulvertDistributionSummaryId:
                         return "45030";
@@ -271,7 +271,7 @@ namespace Syrofen.StormSewer.Application.DockingManagers
         {
             switch (aalternative.AlternativeType().Id)
             {
-                case (int)AlternativeType.HeadlossSystemAlternative:
+                case (int)AlternativeType.HeadlossAlternative:
                     return new HeadlossSystemAlternativeEditorModel(
                         aalternative.Manager,
                         DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
@@ -279,7 +279,7 @@ namespace Syrofen.StormSewer.Application.DockingManagers
                         DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
                         aalternative,
                         DomainApplicationModel, GetPosition(aalternative));
-                case (int)AlternativeType.DesignStandardsSystemAlternative:
+                case (int)AlternativeType.DesignAlternative:
                     return new DesignSystemAlternativeEditorModel(
                         aalternative.Manager,
                         DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
@@ -288,7 +288,7 @@ namespace Syrofen.StormSewer.Application.DockingManagers
                         aalternative,
                         DomainApplicationModel, GetPosition(aalternative));
 
-                case (int)AlternativeType.SystemFlows:
+                case (int)AlternativeType.SystemFlowsAlternative:
                     return new SystemFlowsSystemAlternativeEditorModel(
                         aalternative.Manager,
                         DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,

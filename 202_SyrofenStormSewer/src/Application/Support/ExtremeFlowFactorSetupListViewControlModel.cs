@@ -45,7 +45,7 @@ namespace Syrofen.StormSewer.Application.Support
 			// Holds a single icon: every row shows the same image whatever its sync state.
 			System.Windows.Forms.ImageList imagelistReturnValue = new System.Windows.Forms.ImageList();
 
-            System.Drawing.Icon iconTemp = (System.Drawing.Icon)Support.Support.GraphicResourceManager.Current["extremeflowsetup"];
+            System.Drawing.Icon iconTemp = (System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["extremeflowsetup"];
             imagelistReturnValue.Images.Add(iconTemp);
 
 			return imagelistReturnValue;
@@ -139,7 +139,7 @@ namespace Syrofen.StormSewer.Application.Support
 				14, aintElementId, ListViewEditorModel, blnLabelFieldFirstInTheListView, MeasureStringDelegate);
 
 			return DomainApplicationModel.ReportFormModelFactory.NewGenericReportFormModel(reportModel, "ExtremeFlowFactorSetupReportTitle",
-				Support.Support.TextManager.Current["ExtremeFlowFactorSetupReportTitle", ExtremeFlowFactorSetupListViewEditorModel.ElementLabel]);
+				Syrofen.Support.Support.TextManager.Current["ExtremeFlowFactorSetupReportTitle", ExtremeFlowFactorSetupListViewEditorModel.ElementLabel]);
 		}
 
 		private IParentFormUIModel ParentFormUIModel

@@ -5,6 +5,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows;
 using EditorModels = Syrofen.StormSewer.EditorModel;
 using Syrofen.StormSewer.Forms.EngineeringLibraries;
+using Syrofen.StormSewer.Application.EngineeringLibrary;
 using Syrofen.Support.Support;
 using System.Collections.Generic;
 using Syrofen.Framework.Support;
@@ -53,8 +54,8 @@ namespace Syrofen.StormSewer.Application.Support
         public override System.Windows.Forms.ImageList GetSynchronizationImageList(IContainer components)
         {
             ImageList imageList = new ImageList();
-            imageList.Images.Add((Icon)Support.Support.GraphicResourceManager.Current["vortexvalve"]);
-            imageList.Images.Add((Icon)Support.Support.GraphicResourceManager.Current["vortexvalve"]);
+            imageList.Images.Add((Icon)Syrofen.Support.Support.GraphicResourceManager.Current["vortexvalve"]);
+            imageList.Images.Add((Icon)Syrofen.Support.Support.GraphicResourceManager.Current["vortexvalve"]);
 
             return imageList;
         }
@@ -182,8 +183,8 @@ namespace Syrofen.StormSewer.Application.Support
             IBindingFieldDefinition templateFieldDefinition = ((DomainElementEditorModelBase)ListViewEditorModel).BindingFieldDefinitionNamed("Label");
             string currentEngineeringReferenceName = templateFieldDefinition.Value as string;
 
-            EngineeringLibrariesForm engineeringLibraryContainerForm =
-                 new EngineeringLibrariesForm(DomainApplicationModel, true, StandardEngineeringLibraryTypes,
+            Syrofen.Framework.Windows.Forms.Forms.EngineeringLibrariesForm engineeringLibraryContainerForm =
+                 new Syrofen.Framework.Windows.Forms.Forms.EngineeringLibrariesForm(DomainApplicationModel, true, StandardEngineeringLibraryTypes,
                      new EngineeringLibraryExplorerTreeNodeType[] { EngineeringLibraryExplorerTreeNodeType.EngineeringReference },
                      currentEngineeringReferenceName);
             engineeringLibraryContainerForm.StartPosition = FormStartPosition.CenterParent;

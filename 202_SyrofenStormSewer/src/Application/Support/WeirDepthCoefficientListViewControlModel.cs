@@ -5,6 +5,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows;
 using EditorModels = Syrofen.StormSewer.EditorModel;
 using Syrofen.StormSewer.Forms.EngineeringLibraries;
+using Syrofen.StormSewer.Application.EngineeringLibrary;
 using Syrofen.Support.Support;
 using System.Collections.Generic;
 using Syrofen.Framework.Support;
@@ -130,8 +131,8 @@ namespace Syrofen.StormSewer.Application.Support
             IBindingFieldDefinition templateFieldDefinition = ((DomainElementEditorModelBase)ListViewEditorModel).BindingFieldDefinitionNamed("Label");
             string currentEngineeringReferenceName = templateFieldDefinition.Value as string;
 
-            EngineeringLibrariesForm engineeringLibraryContainerForm =
-                 new EngineeringLibrariesForm(DomainApplicationModel, true, StandardEngineeringLibraryTypes,
+            Syrofen.Framework.Windows.Forms.Forms.EngineeringLibrariesForm engineeringLibraryContainerForm =
+                 new Syrofen.Framework.Windows.Forms.Forms.EngineeringLibrariesForm(DomainApplicationModel, true, StandardEngineeringLibraryTypes,
                      new EngineeringLibraryExplorerTreeNodeType[] { EngineeringLibraryExplorerTreeNodeType.EngineeringReference },
                      currentEngineeringReferenceName);
             engineeringLibraryContainerForm.StartPosition = FormStartPosition.CenterParent;
@@ -160,13 +161,13 @@ namespace Syrofen.StormSewer.Application.Support
             Icon icon = null;
             // Four icons are added in a fixed order: plain, synced, plain again, then the
             // reference icon; code that picks images by index depends on this order.
-            icon = (Icon)Support.Support.GraphicResourceManager.Current["weirdepthcoeff"];
+            icon = (Icon)Syrofen.Support.Support.GraphicResourceManager.Current["weirdepthcoeff"];
             imageList.Images.Add(icon);
-            icon = (Icon)Support.Support.GraphicResourceManager.Current["weirdepthcoeffsynced"];
+            icon = (Icon)Syrofen.Support.Support.GraphicResourceManager.Current["weirdepthcoeffsynced"];
             imageList.Images.Add(icon);
-            icon = (Icon)Support.Support.GraphicResourceManager.Current["weirdepthcoeff"];
+            icon = (Icon)Syrofen.Support.Support.GraphicResourceManager.Current["weirdepthcoeff"];
             imageList.Images.Add(icon);
-            icon = (Icon)Support.Support.GraphicResourceManager.Current["engineeringreferencex"];
+            icon = (Icon)Syrofen.Support.Support.GraphicResourceManager.Current["engineeringreferencex"];
             imageList.Images.Add(icon);
 
             return imageList;

@@ -178,16 +178,16 @@ namespace Syrofen.StormSewer.Application.Support
 			// Image order matters: entries are presumably picked by index for each sync state, so
 			// add, remove or reorder them only together with that lookup. The plain icon is added
 			// at both the first and the third position.
-			icon = (System.Drawing.Icon)Support.Support.GraphicResourceManager.Current["weirsubmergence"];
+			icon = (System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["weirsubmergence"];
 			imagelistReturnValue.Images.Add(icon);
 
-			icon = (System.Drawing.Icon)Support.Support.GraphicResourceManager.Current["weirsubmergencesynced"];
+			icon = (System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["weirsubmergencesynced"];
 			imagelistReturnValue.Images.Add(icon);
 
-			icon = (System.Drawing.Icon)Support.Support.GraphicResourceManager.Current["weirsubmergence"];
+			icon = (System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["weirsubmergence"];
 			imagelistReturnValue.Images.Add(icon);
 
-			icon = (System.Drawing.Icon)Support.Support.GraphicResourceManager.Current["engineeringreferencex"];
+			icon = (System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["engineeringreferencex"];
 			imagelistReturnValue.Images.Add(icon);
 
 			return imagelistReturnValue;
@@ -271,7 +271,7 @@ namespace Syrofen.StormSewer.Application.Support
 
 			// The title key and text come from the unit sanitary load report, not from a weir
 			// submergence one.
-			return DomainApplicationModel.ReportFormModelFactory.NewGenericReportFormModel(reportModel, "UnitSanitaryLoadReportTitle", Support.Support.TextManager.Current["UnitSanitaryLoadReportTitle", ListViewEditorModel.ElementLabel]);
+			return DomainApplicationModel.ReportFormModelFactory.NewGenericReportFormModel(reportModel, "UnitSanitaryLoadReportTitle", Syrofen.Support.Support.TextManager.Current["UnitSanitaryLoadReportTitle", ListViewEditorModel.ElementLabel]);
 		}
 
 		#endregion

@@ -83,7 +83,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			{
 				GenericCollectionGraphModel.GraphSeriesModels
 					.Add(new GraphSeriesModel(1
-					, Label, ChartType.ScatterChart, GenericCollectionGraphModel.GraphFieldDefinitions));
+					, Label, ChartType.Scatter, GenericCollectionGraphModel.GraphFieldDefinitions));
 			}
 
 			return GenericCollectionGraphModel;
@@ -108,7 +108,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
                 CommandItemCollection citemcollection = null;
                 
 				// Prepare Supporting Field Collection
-				if (ifield.FieldDataType == FieldDataType.ElementReference)
+				if (ifield.FieldDataType == FieldDataType.Referenced)
 				{					
                     IReferenceField refield = (IReferenceField)ifield;
 

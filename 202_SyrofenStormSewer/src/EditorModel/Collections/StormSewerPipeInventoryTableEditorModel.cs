@@ -309,7 +309,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
           
 
             columnDefinition = new ColumnDefinition( 
-                new StormSewerInventoryFieldDefinition( 0, this ), 10, ColumnDefinitionHorizontalAlignment.Near );
+                new StormSewerInventoryFieldDefinition( 0, this ), 10, ColumnDefinitionHorizontalAlignment.Left );
             ColumnDefinitions.Add(columnDefinition);
             FieldDefinitions.Add(columnDefinition.FieldDefinition);
 

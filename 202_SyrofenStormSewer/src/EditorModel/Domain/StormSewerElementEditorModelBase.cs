@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using Syrofen.Drawing.Control.Application;
+using Syrofen.Drawing.Control.Forms;
 using Syrofen.Drawing.Control.EditorModel.Domain;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Adapting;
@@ -1605,7 +1606,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
         {
             IEditField fieldCollection = EditableDomainElementField("MinorLossCoefficientCollection", "Physical");
             CollectionDomainFieldDefinition collectionDefinition = new CollectionDomainFieldDefinition(fieldCollection.Name,
-                                                                                                        typeof(Water.Forms.EditorModel.Collections.Components.MinorLossCollectionEditorModel),
+                                                                                                        typeof(Syrofen.Water.Forms.EditorModel.Collections.Components.MinorLossCollectionEditorModel),
                                                                                                         this, NumericPresentationManager,
                                                                                                         fieldCollection, fieldCollection.Name,
                                                                                                         new CollectionEventArgs(ApplicationModel));

@@ -151,7 +151,7 @@ namespace Syrofen.StormSewer.Forms.EngineeringLibraries
       {
          // Only refresh notifications trigger a redraw; all other change types are left to the
          // base form.
-         if (e.ItemChangeType == ItemChangeType.Refresh)
+         if (e.ItemChangeType == ItemChangeType.ItemsReset)
          {
             // Redraws the grid so it shows the refreshed items.
             propertyGridControl.Refresh();

@@ -282,7 +282,7 @@ namespace Syrofen.StormSewer.Forms.SWMM
 		/// </summary>
 		protected override void InitializeVisually()
 		{
-			Icon = Syrofen.Support.Support.GraphicResourceManager.Current[ "lid" ];
+			Icon = (System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current[ "lid" ];
 		}
 
 		/// <summary>

@@ -231,14 +231,14 @@ namespace Syrofen.StormSewer.Forms.SWMM
 
 		protected override void InitializeText()
 		{
-			Text = Support.Support.TextManager.Current[Name];
+			Text = Syrofen.Support.Support.TextManager.Current[Name];
 		}
 
 		protected override void InitializeVisually()
 		{
 			base.InitializeVisually();
 
-			Icon = (System.Drawing.Icon)(Support.Support.GraphicResourceManager.Current["pollutant"]);
+			Icon = (System.Drawing.Icon)(Syrofen.Support.Support.GraphicResourceManager.Current["pollutant"]);
 		}
 
         /// <summary>

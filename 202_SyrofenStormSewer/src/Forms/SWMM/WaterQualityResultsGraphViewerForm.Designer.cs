@@ -201,16 +201,16 @@ namespace Syrofen.StormSewer.Forms.SWMM
 
         protected override void InitializeText()
         {
-            Text = Support.Support.TextManager.Current[Name];
+            Text = Syrofen.Support.Support.TextManager.Current[Name];
 
-            buttonClose.Text = Support.Support.TextManager.Current[buttonClose.Name];
-            buttonHelp.Text = Support.Support.TextManager.Current[buttonHelp.Name];
+            buttonClose.Text = Syrofen.Support.Support.TextManager.Current[buttonClose.Name];
+            buttonHelp.Text = Syrofen.Support.Support.TextManager.Current[buttonHelp.Name];
         }
 
         protected override void InitializeVisually()
         {
             listViewControlWaterQuality.ListView.FullRowSelect = true;
-            Icon = (Icon)Support.Support.GraphicResourceManager.Current["results"];
+            Icon = (Icon)Syrofen.Support.Support.GraphicResourceManager.Current["results"];
         }
 
         protected override void RefreshBoundControls(object aoSender, EventArgs aea)

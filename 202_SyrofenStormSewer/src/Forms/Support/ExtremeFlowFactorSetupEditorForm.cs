@@ -9,7 +9,6 @@ using Syrofen.StormSewer.Application.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Framework.Windows.Forms.Reporting;
-using ConfigSettings = Syrofen.StormSewer.Application.Support.ConfigSettings;
 using Syrofen.Framework.Adapting;
 
 namespace Syrofen.StormSewer.Forms.Support
@@ -220,7 +219,7 @@ namespace Syrofen.StormSewer.Forms.Support
 		/// </summary>
 		private void extremeFlowFactorSetupListViewControl_ItemsChanged(object aobject, Syrofen.Framework.Adapting.ItemsChangedEventArgs e)
 		{
-			if (e.ItemChangeType == ItemChangeType.Removed)
+			if (e.ItemChangeType == ItemChangeType.ItemsRemoved)
 			{
 				this.RefreshBoundControls(this, EventArgs.Empty);
 			}

@@ -181,7 +181,7 @@ namespace Syrofen.StormSewer.Forms.Support
 
             // Set up the drawing objects as you usually do.
             VortexValveTableEditorModel coll = (VortexValveTableEditorModel)this.cfdcHeadFlow.CollectionTableModel;
-            Domain.ICollectionFieldListManager collectionListManager = coll.CollectionFieldListManager;
+            Syrofen.Domain.ICollectionFieldListManager collectionListManager = coll.CollectionFieldListManager;
 
             // Determine the number of points that will be plotted.
             int iNumPoints = collectionListManager.Count;
@@ -196,9 +196,9 @@ namespace Syrofen.StormSewer.Forms.Support
                 // The working units are set before any value is read, so GetDoubleValue returns
                 // numbers in the units the table model reports for the chart axes; otherwise the
                 // overlay would be scaled against the wrong axis units.
-                Domain.IUnitizedField pHeadField = (Domain.IUnitizedField)collectionListManager.Field("HeadFlowCurve_Head");
+                Syrofen.Domain.IUnitizedField pHeadField = (Syrofen.Domain.IUnitizedField)collectionListManager.Field("HeadFlowCurve_Head");
                 pHeadField.WorkingUnitIndex = coll.GetHeadUnit();
-                Domain.IUnitizedField pFlowField = (Domain.IUnitizedField)collectionListManager.Field("HeadFlowCurve_Flow");
+                Syrofen.Domain.IUnitizedField pFlowField = (Syrofen.Domain.IUnitizedField)collectionListManager.Field("HeadFlowCurve_Flow");
                 pFlowField.WorkingUnitIndex = coll.GetFlowUnit();
                 
                 // Flow is the horizontal value and head the vertical one, matching the order
@@ -318,7 +318,7 @@ namespace Syrofen.StormSewer.Forms.Support
         /// </summary>
         private void supportElementListViewControlVortexValves_ItemsChanged(object aobject, ItemsChangedEventArgs e)
         {
-            if (e.ItemChangeType != ItemChangeType.ItemModified)
+            if (e.ItemChangeType != ItemChangeType.ItemsModified)
             {
                 this.toolStripButtonNew.Enabled = this.VortexValveEditorFormModel.VortexValveListViewControlModel.VortexValveListViewEditorModel.Position > -1;
                 this.toolStripButtonDelete.Enabled = this.toolStripButtonNew.Enabled && ((IEditorModel)this.cfdcHeadFlow.CollectionTableModel).Position > -1;

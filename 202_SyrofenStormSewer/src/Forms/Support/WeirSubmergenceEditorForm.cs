@@ -204,7 +204,7 @@ namespace Syrofen.StormSewer.Forms.Support
         /// </summary>
         private void WeirSubmergenceListViewEditorModel_ItemsChanged(object aobject, Framework.Adapting.ItemsChangedEventArgs e)
         {
-            if (e.ItemChangeType != ItemChangeType.Refreshed)
+            if (e.ItemChangeType != ItemChangeType.ItemsReset)
             {
                 this.toolStripButtonNew.Enabled = (WeirSubmergenceEditorFormModel.WeirSubmergenceControlModel.WeirSubmergenceListViewEditorModel.Position > -1);
 

@@ -290,7 +290,7 @@ namespace Syrofen.StormSewer.Support.Tools
 
 					AlternativeType AlternativeTypeID = (AlternativeType)AttributeField.AlternativeType.Id;
 
-					if(AlternativeTypeID == AlternativeType.Physical)
+					if(AlternativeTypeID == AlternativeType.PhysicalAlternative)
 					{
 						// Only physical-alternative fields are kept. Each is resolved for the
 						// active scenario's physical alternative so the values shown match that
@@ -330,18 +330,18 @@ namespace Syrofen.StormSewer.Support.Tools
 			int IDataSetGeometryID	= Scenario.AlternativeID("HmiDataSetGeometry");
 			int IPhysicalID = Scenario.AlternativeID("Physical");
 
-			IField UserDefinedLengthUsedField	= DomainDataSet.FieldManager.AlternativeField("Physical_IsUserDefinedLength", (int)AlternativeType.Physical, ElementTypeID, IPhysicalID);
+			IField UserDefinedLengthUsedField	= DomainDataSet.FieldManager.AlternativeField("Physical_IsUserDefinedLength", (int)AlternativeType.PhysicalAlternative, ElementTypeID, IPhysicalID);
 
 			// A user-defined length takes precedence over geometry. All branches return feet.
 			if((bool)UserDefinedLengthUsedField.GetValue(linkID))
 			{
-				IUnitizedField LinkLengthField	= DomainDataSet.FieldManager.AlternativeField("Physical_UserDefinedLength", (int)AlternativeType.Physical, ElementTypeID, IPhysicalID) as IUnitizedField;
+				IUnitizedField LinkLengthField	= DomainDataSet.FieldManager.AlternativeField("Physical_UserDefinedLength", (int)AlternativeType.PhysicalAlternative, ElementTypeID, IPhysicalID) as IUnitizedField;
 				LinkLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 				return LinkLengthField.GetDoubleValue(linkID);
 			}
 			else
 			{
-				IGeometryPolylineField LinkGeometryField	= DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.Geometry, ElementTypeID, IDataSetGeometryID) as IGeometryPolylineField;
+				IGeometryPolylineField LinkGeometryField	= DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, ElementTypeID, IDataSetGeometryID) as IGeometryPolylineField;
 				((IUnitizedField)LinkGeometryField).WorkingUnitIndex	= UnitConversionManager.UnitIndex.Feet;
 
 				GeometryPoint[] LinkGeometries = LinkGeometryField.GetPoints(linkID);
@@ -356,7 +356,7 @@ namespace Syrofen.StormSewer.Support.Tools
 				}
 				else
 				{
-					IGeometryPointField NodeGeometryField	= DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.Geometry, (int)StormSewerElementType.Node, IDataSetGeometryID) as IGeometryPointField;
+					IGeometryPointField NodeGeometryField	= DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)StormSewerElementType.Node, IDataSetGeometryID) as IGeometryPointField;
 					((IUnitizedField)NodeGeometryField).WorkingUnitIndex	= UnitConversionManager.UnitIndex.Feet;
 
 					GeometryPoint UpstreamNodeGeometry	= NodeGeometryField.GetPoint(Element.UpstreamNodeID);
@@ -410,7 +410,7 @@ namespace Syrofen.StormSewer.Support.Tools
 	
 		protected FieldCollection CreateNodeFieldList(int upstreamNodeType)
 		{
-			return(FieldCollection)DomainDataSet.FieldManager.AlternativeFields((int)AlternativeType.Physical, upstreamNodeType, AlternativeID);
+			return(FieldCollection)DomainDataSet.FieldManager.AlternativeFields((int)AlternativeType.PhysicalAlternative, upstreamNodeType, AlternativeID);
 		}
 
 		protected GeometryPoint ComputePtGivenDelta(int i, GeometryPoint[] refPolyline, double deltaLength, out GeometryPoint[] polylineBeforeSplit, out GeometryPoint[] polylineAfterSplit)
@@ -550,7 +550,7 @@ namespace Syrofen.StormSewer.Support.Tools
 
 			int ElementTypeID = DomainDataSet.DomainElementTypeID( nodeID );
 
-			IGeometryPointField NodeField = DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.Geometry, ElementTypeID, geometryAlternativeID) as IGeometryPointField;
+			IGeometryPointField NodeField = DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, ElementTypeID, geometryAlternativeID) as IGeometryPointField;
 			((IUnitizedField)NodeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			GeometryPoint RetPoint = NodeField.GetPoint( nodeID );
@@ -564,7 +564,7 @@ namespace Syrofen.StormSewer.Support.Tools
 		{
 			int ElementTypeID = DomainDataSet.DomainElementTypeID( nodeID );
 
-			IUnitizedField GroundField = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.Physical, ElementTypeID, physicalAlternativeID) as IUnitizedField;
+			IUnitizedField GroundField = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.PhysicalAlternative, ElementTypeID, physicalAlternativeID) as IUnitizedField;
 			GroundField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			return GroundField.GetDoubleValue(nodeID);
@@ -574,7 +574,7 @@ namespace Syrofen.StormSewer.Support.Tools
 		{
 			int ElementTypeID = DomainDataSet.DomainElementTypeID( nodeID );
 
-			IUnitizedField GroundField = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.Physical, ElementTypeID, physicalAlternativeID) as IUnitizedField;
+			IUnitizedField GroundField = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.PhysicalAlternative, ElementTypeID, physicalAlternativeID) as IUnitizedField;
 			GroundField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			((IEditField)GroundField).SetValue(nodeID, groundElevFt);
@@ -584,7 +584,7 @@ namespace Syrofen.StormSewer.Support.Tools
 		{
 			int ElementTypeID = DomainDataSet.DomainElementTypeID( nodeID );
 
-			IUnitizedField InvertField = DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.Physical, ElementTypeID, physicalAlternativeID) as IUnitizedField;
+			IUnitizedField InvertField = DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, ElementTypeID, physicalAlternativeID) as IUnitizedField;
 			InvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			return InvertField.GetDoubleValue(nodeID);
@@ -594,7 +594,7 @@ namespace Syrofen.StormSewer.Support.Tools
 		{
 			int ElementTypeID = DomainDataSet.DomainElementTypeID(nodeID);
 
-			IUnitizedField InvertField = DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.Physical, ElementTypeID, physicalAlternativeID) as IUnitizedField;
+			IUnitizedField InvertField = DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, ElementTypeID, physicalAlternativeID) as IUnitizedField;
 			InvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			((IEditField)InvertField).SetValue(nodeID, invertElevFt);
@@ -761,8 +761,8 @@ namespace Syrofen.StormSewer.Support.Tools
 			IScenario Scenario = (DomainDataSet.ScenarioManager).Element( DomainDataSet.ScenarioManager.ActiveScenarioID ) as IScenario;
 			int PhysicalAltID = Scenario.AlternativeID("Physical");
 
-			IField PipeTypeField = DomainDataSet.FieldManager.AlternativeField("ConduitType", (int)AlternativeType.Physical, (int)StormSewerElementType.Conduit, PhysicalAltID);
-			IField PipeShapeField =DomainDataSet.FieldManager.AlternativeField("ConduitShape", (int)AlternativeType.Physical, (int)StormSewerElementType.Conduit, PhysicalAltID);
+			IField PipeTypeField = DomainDataSet.FieldManager.AlternativeField("ConduitType", (int)AlternativeType.PhysicalAlternative, (int)StormSewerElementType.Conduit, PhysicalAltID);
+			IField PipeShapeField =DomainDataSet.FieldManager.AlternativeField("ConduitShape", (int)AlternativeType.PhysicalAlternative, (int)StormSewerElementType.Conduit, PhysicalAltID);
 
 			// Catalog pipes take their height from the catalog entry. Others use the diameter for
 			// circular shapes and the rise for the rest.
@@ -777,14 +777,14 @@ namespace Syrofen.StormSewer.Support.Tools
 			switch((ConduitShapeType)PipeShapeField.GetValue(Element.DownstreamPipeID) )
 			{
 				case ConduitShapeType.Circular:
-					PipeHeightField = DomainDataSet.FieldManager.AlternativeField("ConduitDiameter", (int)AlternativeType.Physical, (int)StormSewerElementType.Conduit, PhysicalAltID) as IUnitizedField;
+					PipeHeightField = DomainDataSet.FieldManager.AlternativeField("ConduitDiameter", (int)AlternativeType.PhysicalAlternative, (int)StormSewerElementType.Conduit, PhysicalAltID) as IUnitizedField;
 					break;
 				// Irregular pipes leave PipeHeightField null, so m_doubleLinkHeight keeps its
 				// prior value, 0 if never set.
 				case ConduitShapeType.Irregular:
 					break;
 				default:
-					PipeHeightField = DomainDataSet.FieldManager.AlternativeField("ConduitRise", (int)AlternativeType.Physical, (int)StormSewerElementType.Conduit, PhysicalAltID) as IUnitizedField;
+					PipeHeightField = DomainDataSet.FieldManager.AlternativeField("ConduitRise", (int)AlternativeType.PhysicalAlternative, (int)StormSewerElementType.Conduit, PhysicalAltID) as IUnitizedField;
 					break;
 			}
 
@@ -818,7 +818,7 @@ namespace Syrofen.StormSewer.Support.Tools
 		{
 			// The lookup uses the constructor's AlternativeID, while the pipe type and shape
 			// fields come from the active scenario's physical alternative.
-			IField PipeConduitTypeField = DomainDataSet.FieldManager.AlternativeField("CatalogPipeType_CatalogPipeID", (int)AlternativeType.Physical, (int)StormSewerElementType.Conduit, AlternativeID);
+			IField PipeConduitTypeField = DomainDataSet.FieldManager.AlternativeField("CatalogPipeType_CatalogPipeID", (int)AlternativeType.PhysicalAlternative, (int)StormSewerElementType.Conduit, AlternativeID);
 
 			int CatalogConduitTypeID = (int)PipeConduitTypeField.GetValue(Element.DownstreamPipeID);
 

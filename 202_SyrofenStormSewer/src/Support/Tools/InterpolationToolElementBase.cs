@@ -152,7 +152,7 @@ namespace Syrofen.StormSewer.Support.Tools
 					if (this.DomainProject.DomainDataSet.Exists(pipeID))
 						{
 						//curb to curb
-						if  (fromTypeID == (int)Syrofen.Framework.Support.DomainElementType.Manhole && 
+						if  (fromTypeID == (int)Syrofen.Framework.Support.DomainElementType.ManholeElementManager && 
 							DomainProject.DomainDataSet.DomainElementTypeID(pipeID) != (int)Syrofen.Framework.Support.DomainElementType.Pipe)
 							{
 							indexesToRemove.Add(i); //Remove this index b/c it's not allowed
@@ -163,7 +163,7 @@ namespace Syrofen.StormSewer.Support.Tools
 							{
 							indexesToRemove.Add(i); //Also Remove b/c illogical.	
 							}
-						else if (fromTypeID == (int)Syrofen.Framework.Support.DomainElementType.Manhole && IsDiversion(pipeID)) 
+						else if (fromTypeID == (int)Syrofen.Framework.Support.DomainElementType.ManholeElementManager && IsDiversion(pipeID)) 
 							{
 							indexesToRemove.Add(i);	//Cannot be a diversion.
 							}

@@ -39,7 +39,7 @@ namespace Syrofen.StormSewer.Application.Support.SWMM
         /// </summary>
         public Syrofen.Drawing.Control.Application.GenericCollectionEditorFormModel NewGenericCollectionEditorFormModelForTimeMass(CollectionDomainFieldDefinition acfd)
         {
-            return new Drawing.Control.Application.GenericCollectionEditorFormModel(
+            return new Syrofen.Drawing.Control.Application.GenericCollectionEditorFormModel(
                 acfd.Name,
                 PollutographListViewControlModel.PollutographElementEditorModel,
                 acfd,
@@ -49,7 +49,7 @@ namespace Syrofen.StormSewer.Application.Support.SWMM
 
         public Syrofen.Drawing.Control.Application.GenericCollectionEditorFormModel NewGenericCollectionEditorFormModelForTimeConcentration(CollectionDomainFieldDefinition acfd)
         {
-            return new Drawing.Control.Application.GenericCollectionEditorFormModel(
+            return new Syrofen.Drawing.Control.Application.GenericCollectionEditorFormModel(
                 acfd.Name,
                 PollutographListViewControlModel.PollutographElementEditorModel,
                 acfd,

@@ -52,7 +52,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.SWMM
         {
             IApplicationModel hootersApplicationModel = CollectionArguments.ApplicationModel;
             StormSewerEditorFormModelFactory editorFormModelFactory = 
-                (StormSewerEditorFormModelFactory)((Drawing.Control.Application.GraphicalApplicationModel)hootersApplicationModel).EditorFormModelFactory;
+                (StormSewerEditorFormModelFactory)((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)hootersApplicationModel).EditorFormModelFactory;
 
             SyrofenFormModel formModel = editorFormModelFactory.NewPollutographEditorFormModel();
             Forms.SWMM.PollutographEditorForm form = new Forms.SWMM.PollutographEditorForm(formModel);
@@ -75,7 +75,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.SWMM
         {
             IApplicationModel hootersApplicationModel = CollectionArguments.ApplicationModel;
             StormSewerEditorFormModelFactory editorFormModelFactory =
-                (StormSewerEditorFormModelFactory)((Drawing.Control.Application.GraphicalApplicationModel)hootersApplicationModel).EditorFormModelFactory;
+                (StormSewerEditorFormModelFactory)((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)hootersApplicationModel).EditorFormModelFactory;
 
             SyrofenFormModel formModel = editorFormModelFactory.NewPollutantManagerEditorFormModel();
             Forms.SWMM.PollutantManagerEditorForm form = new Forms.SWMM.PollutantManagerEditorForm(formModel);

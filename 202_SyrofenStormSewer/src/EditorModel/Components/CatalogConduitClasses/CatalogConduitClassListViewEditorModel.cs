@@ -164,7 +164,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.CatalogConduitClasses
                         this.Name,
                         TextManager.Current["ConduitCatalogIrregularChannelEditorUserControlModel"],
                         reportGenerator,
-                        ChartType.Point,
+                        ChartType.XYPoint,
                         this.TeeChart);
 
 

@@ -1337,7 +1337,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 			// Pond uses the culvert inlet dictionary library, and every other product uses the
 			// inlet coefficients library. The two libraries expose the same data under different
 			// field names, chosen below by the same product test.
-			if(DomainApplicationModel.Description.HmiProduct != (int)Syrofen.Framework.Application.HmiProduct.Pond)
+			if(DomainApplicationModel.Description.HmiProduct != (int)Syrofen.Support.Support.HmiProduct.Pond)
 			{
 				libraryName = "CulvertInletCoefficients";
 			}
@@ -1374,7 +1374,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 					
 					// Field names must match the library chosen above. A mismatch would leave
 					// references null and fail on the first GetValue.
-					if(DomainApplicationModel.Description.HmiProduct == (int)Syrofen.Framework.Application.HmiProduct.Pond)
+					if(DomainApplicationModel.Description.HmiProduct == (int)Syrofen.Support.Support.HmiProduct.Pond)
 					{
 						inletChartReference = element.EngineeringReferenceField("HmiCulvertInletChart");
 						nomographTypeReference = element.EngineeringReferenceField("HmiCulvertInletNomograph");

@@ -270,7 +270,7 @@ namespace Syrofen.StormSewer.Forms.Components.CatalogConduitClasses
 			
 			// Only a removal can leave the editor bound to an item that no longer exists; inserts
 			// and updates are handled by the list view handler or need no editor switch.
-			if (e.ItemChangeType != ItemChangeType.Remove)
+			if (e.ItemChangeType != ItemChangeType.ItemsRemoved)
 				return;
 
 			m_committing = true;
@@ -289,7 +289,7 @@ namespace Syrofen.StormSewer.Forms.Components.CatalogConduitClasses
 		{
 			// After an insert the model position already points at the new item, so the matching
 			// row is selected to keep the list in step with the editor.
-			if (e.ItemChangeType == ItemChangeType.Insert && catalogPipeManagerListViewControl.ListViewControl.ListViewModel.Position > -1)
+			if (e.ItemChangeType == ItemChangeType.ItemsAdded && catalogPipeManagerListViewControl.ListViewControl.ListViewModel.Position > -1)
 				catalogPipeManagerListViewControl.ListViewControl.ListView.Items[catalogPipeManagerListViewControl.ListViewControl.ListViewModel.Position].Selected = true;
 
 			ShowEditor();

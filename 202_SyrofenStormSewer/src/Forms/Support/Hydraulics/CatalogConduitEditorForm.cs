@@ -805,7 +805,7 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
 
       protected override void InitializeEvents()
       {
-         CatalogConduitEditorModel.FieldDefinitionNamed("CatalogConduitShape").ValueSet += new EventHandler(CatalogConduitEditorFormShape_ValueSet);
+         CatalogConduitEditorModel.BindingFieldDefinitionNamed("CatalogConduitShape").ValueSet += new EventHandler(CatalogConduitEditorFormShape_ValueSet);
          this.catalogPipeManagerListViewControl.ToolbarClicked += new EventHandler(catalogPipeManagerListViewControl_ElementsChanged);
          this.catalogPipeManagerListViewControl.DuplicateClicked += new EventHandler(catalogPipeManagerListViewControl_DuplicateClicked);
          this.catalogPipeManagerListViewControl.ReportClicked += new EventHandler(catalogPipeManagerListViewControl_ReportClicked);
@@ -882,7 +882,7 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
       /// </summary>
       protected override void DisposeEvents()
       {
-         CatalogConduitEditorModel.FieldDefinitionNamed("CatalogConduitShape").ValueSet -= new EventHandler(CatalogConduitEditorFormShape_ValueSet);
+         CatalogConduitEditorModel.BindingFieldDefinitionNamed("CatalogConduitShape").ValueSet -= new EventHandler(CatalogConduitEditorFormShape_ValueSet);
          this.catalogPipeManagerListViewControl.ItemsChanged -= new ItemsChangedEventHandler(catalogPipeManagerListViewControl_ItemsChanged);
          this.catalogPipeManagerListViewControl.PositionChanged -= new PositionChangeHandler(this.catalogPipeManagerListViewControl_PositionChanged);
          
@@ -955,12 +955,12 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
          switch (type)
          {
             case CatalogConduitShapeEnum.Box:
-            case CatalogConduitShapeEnum.Ellipitical:
+            case CatalogConduitShapeEnum.Elliptical:
             case CatalogConduitShapeEnum.LowProfileArch:
-            case CatalogConduitShapeEnum.HorizontalEllipitical:
+            case CatalogConduitShapeEnum.HorizontalElliptical:
             case CatalogConduitShapeEnum.SemiCircularArch:
             case CatalogConduitShapeEnum.SemiEllipticalArch:
-               UpdateRoughnessDisplay(RoughnessType.Constant);
+               UpdateRoughnessDisplay(Syrofen.Domain.LibraryObjects.CatalogConduit_ConduitRoughnessType.ConstantRoughness);
 
                BindConduitShapeAttributeField(fieldDefinitionControlConduitShape2, "CatalogConduitSpan");
                BindConduitShapeAttributeField(fieldDefinitionControlConduitShape3, "CatalogConduitRise");
@@ -978,8 +978,8 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
                fieldDefinitionControlFrictionMethod.Visible = false;
                irregularChannelEditorUserControl.Visible = false;
                break;
-            case CatalogConduitShapeEnum.ArchPipe:
-               UpdateRoughnessDisplay(RoughnessType.Constant);
+            case CatalogConduitShapeEnum.PipeArch:
+               UpdateRoughnessDisplay(Syrofen.Domain.LibraryObjects.CatalogConduit_ConduitRoughnessType.ConstantRoughness);
 
                BindConduitShapeAttributeField(fieldDefinitionControlConduitShape2, "CatalogConduitSpan");
                BindConduitShapeAttributeField(fieldDefinitionControlConduitShape3, "CatalogConduitRise");
@@ -1004,7 +1004,7 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
                irregularChannelEditorUserControl.Visible = false;
                break;
             case CatalogConduitShapeEnum.Circular:
-               UpdateRoughnessDisplay(RoughnessType.Constant);
+               UpdateRoughnessDisplay(Syrofen.Domain.LibraryObjects.CatalogConduit_ConduitRoughnessType.ConstantRoughness);
 
                BindConduitShapeAttributeField(fieldDefinitionControlConduitShape2, "CatalogConduitDiameter");
 
@@ -1022,7 +1022,7 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
                irregularChannelEditorUserControl.Visible = false;
                break;
             case CatalogConduitShapeEnum.Trapezoidal:
-               UpdateRoughnessDisplay(RoughnessType.Constant);
+               UpdateRoughnessDisplay(Syrofen.Domain.LibraryObjects.CatalogConduit_ConduitRoughnessType.ConstantRoughness);
 
                BindConduitShapeAttributeField(fieldDefinitionControlConduitShape2, "TrapezoidalChannelType_BottomWidth");
                BindConduitShapeAttributeField(fieldDefinitionControlConduitShape3, "TrapezoidalChannelType_LeftSideSlope");
@@ -1044,8 +1044,8 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
                break;
             // Only open irregular sections use the channel editor with its chart; the friction
             // method visibility is set afterwards by InitializeRoughnessTypeFieldsVisually.
-            case CatalogConduitShapeEnum.IrregularOpenSection:
-               UpdateRoughnessDisplay(RoughnessType.Constant);
+            case CatalogConduitShapeEnum.IrregularChannel:
+               UpdateRoughnessDisplay(Syrofen.Domain.LibraryObjects.CatalogConduit_ConduitRoughnessType.ConstantRoughness);
 
                BindConduitShapeAttributeField(fieldDefinitionControlConduitShape2, "OpenChannelWeightingMethod");
 
@@ -1083,7 +1083,7 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
             case CatalogConduitShapeEnum.ExtendedInletAdsStandard:
             case CatalogConduitShapeEnum.ExtendedInletMassStandard:
             case CatalogConduitShapeEnum.ExtendedInletMdotstandard:
-               UpdateRoughnessDisplay(RoughnessType.Constant);
+               UpdateRoughnessDisplay(Syrofen.Domain.LibraryObjects.CatalogConduit_ConduitRoughnessType.ConstantRoughness);
 
                BindConduitShapeAttributeField(fieldDefinitionControlConduitShape2, "CatalogConduitRise");
 
@@ -1101,8 +1101,8 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
                fieldDefinitionControlFrictionMethod.Visible = false;
 
                break;
-            case CatalogConduitShapeEnum.RectangularRoundedBottom:
-               UpdateRoughnessDisplay(RoughnessType.Constant);
+            case CatalogConduitShapeEnum.RectangularRoundBottom:
+               UpdateRoughnessDisplay(Syrofen.Domain.LibraryObjects.CatalogConduit_ConduitRoughnessType.ConstantRoughness);
 
                BindConduitShapeAttributeField(fieldDefinitionControlConduitShape2, "CatalogConduitRise");
                BindConduitShapeAttributeField(fieldDefinitionControlConduitShape3, "CatalogConduitSpan");
@@ -1122,7 +1122,7 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
                fieldDefinitionControlFrictionMethod.Visible = false;
                break;
             case CatalogConduitShapeEnum.RectangularTriangularBottom:
-               UpdateRoughnessDisplay(RoughnessType.Constant);
+               UpdateRoughnessDisplay(Syrofen.Domain.LibraryObjects.CatalogConduit_ConduitRoughnessType.ConstantRoughness);
 
                BindConduitShapeAttributeField(fieldDefinitionControlConduitShape2, "CatalogConduitRise");
                BindConduitShapeAttributeField(fieldDefinitionControlConduitShape3, "CatalogConduitSpan");
@@ -1141,8 +1141,8 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
                irregularChannelEditorUserControl.Visible = false;
                fieldDefinitionControlFrictionMethod.Visible = false;
                break;
-            case CatalogConduitShapeEnum.PowerShapedChannel:
-               UpdateRoughnessDisplay(RoughnessType.Constant);
+            case CatalogConduitShapeEnum.PowerChannel:
+               UpdateRoughnessDisplay(Syrofen.Domain.LibraryObjects.CatalogConduit_ConduitRoughnessType.ConstantRoughness);
 
                BindConduitShapeAttributeField(fieldDefinitionControlConduitShape2, "CatalogConduitRise");
                BindConduitShapeAttributeField(fieldDefinitionControlConduitShape3, "CatalogConduitSpan");
@@ -1163,8 +1163,8 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
                break;
             // Custom conduits use the elevation-width grid in place of fixed dimension fields, so
             // every numbered shape field is hidden.
-            case CatalogConduitShapeEnum.CustomConduit:
-               UpdateRoughnessDisplay(RoughnessType.Constant);
+            case CatalogConduitShapeEnum.CustomShape:
+               UpdateRoughnessDisplay(Syrofen.Domain.LibraryObjects.CatalogConduit_ConduitRoughnessType.ConstantRoughness);
 
                fieldDefinitionControlConduitShape2.Visible = false;
                fieldDefinitionControlConduitShape3.Visible = false;
@@ -1186,13 +1186,13 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
          // the roughness type value is read from the current element.
          if (CatalogConduitEditorModel.Count > 0 && CatalogConduitEditorModel.Position > -1)
          {
-            InitializeRoughnessTypeFieldsVisually((RoughnessType)fieldDefinitionControlRoughnessType.FieldDefinition.Value);
+            InitializeRoughnessTypeFieldsVisually((Syrofen.Domain.LibraryObjects.CatalogConduit_ConduitRoughnessType)fieldDefinitionControlRoughnessType.FieldDefinition.Value);
             RefreshBoundControls(null, null);
          }
       }
 
 
-      private void UpdateRoughnessDisplay(RoughnessType type)
+      private void UpdateRoughnessDisplay(Syrofen.Domain.LibraryObjects.CatalogConduit_ConduitRoughnessType type)
       {
          this.tabPageSupportElementFields.Refresh();
       }
@@ -1408,7 +1408,7 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
 
       private void fieldDefinitionControlRoughnessType_ComboSelectionCommitted(object sender, ComboSelectionCommittedEventArgs e)
       {
-         InitializeRoughnessTypeFieldsVisually((RoughnessType)e.Value);
+         InitializeRoughnessTypeFieldsVisually((Syrofen.Domain.LibraryObjects.CatalogConduit_ConduitRoughnessType)e.Value);
 
          if (irregularChannelEditorUserControl.Visible)
          {
@@ -1438,7 +1438,7 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
          RefreshBoundControls(aobject, e);
          // After a removal, the row at the model's new position is selected again so that the list
          // and the editor stay on the same element.
-         if (e.ItemChangeType == ItemChangeType.ItemRemoved)
+         if (e.ItemChangeType == ItemChangeType.ItemsRemoved)
          {
             if (this.catalogPipeManagerListViewControl.ListViewControl.ListViewModel.Position > -1)
             {
@@ -1478,7 +1478,7 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
       /// for those types. Dynamic types show only the friction method, and every other value shows
       /// the constant coefficients.
       /// </summary>
-      private void InitializeRoughnessTypeFieldsVisually(RoughnessType aroughnessType)
+      private void InitializeRoughnessTypeFieldsVisually(Syrofen.Domain.LibraryObjects.CatalogConduit_ConduitRoughnessType aroughnessType)
       {
          groupBoxRoughnessDepthCurve.Visible = false;
          groupBoxRoughnessFlow.Visible = false;
@@ -1487,7 +1487,7 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
 
          switch (aroughnessType)
          {
-            case RoughnessType.DepthDependent:
+            case Syrofen.Domain.LibraryObjects.CatalogConduit_ConduitRoughnessType.RoughnessDepth:
                if (CatalogConduitFormModel.IsSupported())
                {
                   groupBoxRoughnessDepthCurve.Visible = true;
@@ -1497,7 +1497,7 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
                   fieldDefinitionControlFrictionMethod.Visible = false;
                }
                break;
-            case RoughnessType.DischargeDependent:
+            case Syrofen.Domain.LibraryObjects.CatalogConduit_ConduitRoughnessType.RoughnessFlow:
                if (CatalogConduitFormModel.IsSupported())
                {
                   groupBoxRoughnessFlow.Visible = true;
@@ -1505,8 +1505,8 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
                   fieldDefinitionControlFrictionMethod.Visible = false;
                }
                break;
-            case RoughnessType.Dynamic:
-            case RoughnessType.DynamicWithReset:
+            case Syrofen.Domain.LibraryObjects.CatalogConduit_ConduitRoughnessType.Dynamic:
+            case Syrofen.Domain.LibraryObjects.CatalogConduit_ConduitRoughnessType.DynamicWithReset:
                groupBoxRoughnessDepthCurve.Visible = false;
                groupBoxRoughnessFlow.Visible = false;
                groupBoxRoughness.Visible = false;
