@@ -97,5 +97,7 @@ namespace Syrofen.Domain
 
         // The access type (ConnectionProperty.AccessType) of a connection that edits the schema (213).
         Schema = 101,
+        // A connection straight to the model file, which 202's parent form model opens to compact it (another version's).
+        DirectConnection
 	}
 }

@@ -128,5 +128,9 @@ namespace Syrofen.Support.Support
       // Product filters under which the storm events tree (202) hides depth, intensity and rain-file groups, none of
       // which is built here; numbered away from the end.
       H2OMap_CS = 20201, H2OMap_SWMM = 20202,
+      // Products 202's catalog conduit editor offers its roughness curves to (another version's, no plain match above); numbered away from the end.
+      StormSewer = 20230,
+      HammerAndHadden,
+      HammerSewer
       }
    }

@@ -56,6 +56,8 @@ namespace Syrofen.Framework.Adapting
 		None = 21702,
 		// The second line series the critical storm analyzer (204) adds beside the mean line (its median), which its bar chart draws with a cursor of its own; numbered away from the end.
 		SecondaryLine = 21703,
+		// The generic graph of a component's collection that 202's component list models print (another version's).
+		GenericGraph
 	}
 	
 	/// <summary>

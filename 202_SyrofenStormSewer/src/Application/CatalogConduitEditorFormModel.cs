@@ -104,8 +104,8 @@ namespace Syrofen.StormSewer.Application
       {
         // Reads the default from the CrossSectionType field of the catalog conduit support
         // element. The cast assumes that default holds a CrossSectionTypeEnum.
-        IEditField field = (IEditField)((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)ModelingElementType.StormSewerCatalogConduit).SupportElementField("CrossSectionType");
-        return (CrossSectionTypeEnum)field.DefaultValue;
+        IEditField crossSectionField = (IEditField)((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager).SupportElementField("CrossSectionType");
+        return (CrossSectionTypeEnum)crossSectionField.DefaultValue;
       }
     }
     #endregion

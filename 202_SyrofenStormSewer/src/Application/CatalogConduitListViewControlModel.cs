@@ -271,7 +271,7 @@ namespace Syrofen.StormSewer.Application
     protected override SyrofenFormModel NewReportFormModel(int position)
     {
       IPositioningFieldDefinition lblFieldDefinition = (IPositioningFieldDefinition)((IDomainElementEditorModel)ListViewEditorModel).FieldDefinitionNamed("Label");
-      IReportModel reportModel = ((GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor((int)Syrofen.Domain.ModelingElementType.StormSewerCatalogConduit,
+      IReportModel reportModel = ((GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor((int)Syrofen.Domain.SupportElementType.CatalogConduitElementManager,
         ((IDomainElementEditorModel)ListViewEditorModel).ElementIdAt(position), (IReportEditorModelEx)ListViewEditorModel, true, MeasureStringDelegate, null);
       // The title text gets its placeholder from the label of the current element, not the element
       // at position.

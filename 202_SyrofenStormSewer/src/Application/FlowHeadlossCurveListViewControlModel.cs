@@ -134,7 +134,7 @@ namespace Syrofen.StormSewer.Application
             rg.ReportSections.Add(graphSection);
             reportGenerators.Add(rg);
 
-            XtraGenericReportModel reportModel = new XtraGenericReportModel(ProjectManager.CurrentProject, reportGenerators);
+            XtraGenericReportModel reportModel = new XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject, reportGenerators);
             reportModel.MeasureStringDelegate = MeasureStringDelegate;
 
             // The report model is disposed whether or not the run succeeds or opening throws.
@@ -252,7 +252,7 @@ namespace Syrofen.StormSewer.Application
 			{
 			SynchronizableElementEditorModel.SynchronizeFromLibrary(((IDomainElementEditorModel)ListViewEditorModel).ElementId);
 
-            (ProjectManager.CurrentProject).MakeDirty();
+            (DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
 			}
 
 		public override void SynchronizeToLibrary()
@@ -291,14 +291,14 @@ namespace Syrofen.StormSewer.Application
                 }
 
             // Report type 104 identifies the detailed flow-headloss curve report for the factory.
-            IReportModel reportModel = DomainApplicationModel.ReportFormModelFactory.GenericDetailedReportFor(104,
+            IReportModel reportModel = ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor(104,
                                                                                                                FlowHeadlossCurveListViewEditorModel.ElementId,
                                                                                                                (IReportEditorModelEx)FlowHeadlossCurveListViewEditorModel,
                                                                                                                true,
                                                                                                                MeasureStringDelegate,
                                                                                                                graph);
 
-            return (DomainApplicationModel.ReportFormModelFactory.NewGenericReportFormModel(reportModel, "FlowHeadlossCurveReport", TextManager.Current["FlowHeadlossCurveEditorReportTitle", FlowHeadlossCurveListViewEditorModel.ElementLabel]));
+            return (((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.NewGenericReportFormModel(reportModel, "FlowHeadlossCurveReport", TextManager.Current["FlowHeadlossCurveEditorReportTitle", FlowHeadlossCurveListViewEditorModel.ElementLabel]));
             }
 
         #endregion Methods 

@@ -59,7 +59,7 @@ namespace Syrofen.StormSewer.Application
 
         public override void BrowseEngineeringLibrary()
         {
-            EngineeringLibraryEditorFormModel model = ((StormSewerEditorFormModelFactory) base.DomainApplicationModel.EditorFormModelFactory).NewEngineeringLibraryEditorFormModel(false, new EngineeringLibraryExplorerTreeNodeType[] { EngineeringLibraryExplorerTreeNodeType.Library }, this.StandardEngineeringLibraryTypes, true);
+            EngineeringLibraryEditorFormModel model = ((StormSewerEditorFormModelFactory) ((GraphicalApplicationModel)base.DomainApplicationModel).EditorFormModelFactory).NewEngineeringLibraryEditorFormModel(false, new EngineeringLibraryExplorerTreeNodeType[] { EngineeringLibraryExplorerTreeNodeType.Library }, this.StandardEngineeringLibraryTypes, true);
             StormSewerEngineeringLibrariesForm form = new StormSewerEngineeringLibrariesForm(model);
             FormLibrary.ShowDialog(form, base.DomainApplicationModel.UserInterface.OwnerWindow, true);
         }
@@ -91,7 +91,7 @@ namespace Syrofen.StormSewer.Application
             }
 
             reportGenerators.Add(gen);
-            reportModel = new XtraGenericReportModel(ProjectManager.CurrentProject, reportGenerators);
+            reportModel = new XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject, reportGenerators);
             reportModel.MeasureStringDelegate = this.MeasureStringDelegate;
 
             try
@@ -123,7 +123,7 @@ namespace Syrofen.StormSewer.Application
 
         public override object[] SelectEngineeringLibrary()
         {
-            EngineeringLibraryEditorFormModel model = ((StormSewerEditorFormModelFactory) base.DomainApplicationModel.EditorFormModelFactory).NewEngineeringLibraryEditorFormModel(true, new EngineeringLibraryExplorerTreeNodeType[] { EngineeringLibraryExplorerTreeNodeType.Library, EngineeringLibraryExplorerTreeNodeType.Folder }, this.StandardEngineeringLibraryTypes, false);
+            EngineeringLibraryEditorFormModel model = ((StormSewerEditorFormModelFactory) ((GraphicalApplicationModel)base.DomainApplicationModel).EditorFormModelFactory).NewEngineeringLibraryEditorFormModel(true, new EngineeringLibraryExplorerTreeNodeType[] { EngineeringLibraryExplorerTreeNodeType.Library, EngineeringLibraryExplorerTreeNodeType.Folder }, this.StandardEngineeringLibraryTypes, false);
             StormSewerEngineeringLibrariesForm form = new StormSewerEngineeringLibrariesForm(model);
             try
             {
@@ -185,7 +185,7 @@ namespace Syrofen.StormSewer.Application
         public override void SynchronizeFromLibrary()
         {
             SynchronizableElementEditorModel.SynchronizeFromLibrary(((IDomainElementEditorModel) base.ListViewEditorModel).ElementId);
-            ProjectManager.CurrentProject.MakeDirty();
+            ((ProjectBase)DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
         }
 
         public override void SynchronizeToLibrary()
@@ -294,7 +294,7 @@ namespace Syrofen.StormSewer.Application
                 inletType == Hec22InletType.DepthCapturedFlowType)
             {
                 // Report type 103 identifies the detailed inlet report for the factory.
-                reportModel = DomainApplicationModel.ReportFormModelFactory.GenericDetailedReportFor(
+                reportModel = ((GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor(
                     103,
                     InletListViewEditorModel.ElementId,
                     InletListViewEditorModel,
@@ -304,7 +304,7 @@ namespace Syrofen.StormSewer.Application
             }
             else
             {
-                reportModel = DomainApplicationModel.ReportFormModelFactory.GenericDetailedReportFor(
+                reportModel = ((GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor(
                     103,
                     InletListViewEditorModel.ElementId,
                     InletListViewEditorModel,
@@ -313,7 +313,7 @@ namespace Syrofen.StormSewer.Application
                     null);
             }
 
-            return (DomainApplicationModel.ReportFormModelFactory.NewGenericReportFormModel(reportModel, "InletReport",
+            return (((GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.NewGenericReportFormModel(reportModel, "InletReport",
                                                                                      TextManager.Current["InletEditorReportTitle", InletListViewEditorModel.ElementLabel]));
         }
         
@@ -387,7 +387,7 @@ namespace Syrofen.StormSewer.Application
 
         protected override IListViewEditorModel GetListViewEditorModel()
         {
-            return ((StormSewerEditorModelFactory)base.DomainApplicationModel.EditorModelFactory).NewInletListViewEditorModel(this.SelectedElementId);
+            return ((StormSewerEditorModelFactory)((GraphicalApplicationModel)base.DomainApplicationModel).EditorModelFactory).NewInletListViewEditorModel(this.SelectedElementId);
         }
 
         private void libraryForm_Disposed(object sender, System.EventArgs e)

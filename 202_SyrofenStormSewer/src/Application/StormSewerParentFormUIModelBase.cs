@@ -200,12 +200,12 @@ namespace Syrofen.StormSewer.Application
 			{
 				IField isBoundaryField = elementManager.DomainElementField("BoundaryConditionType", "BoundaryCondition");
 				FilterContextCollection outfallFilters = new FilterContextCollection();
-				outfallFilters.Add(isBoundaryField, ComparisonOperator.NotEqualTo, (int)BoundaryConditionTypeEnum.BoundaryElement);
+				outfallFilters.Add(isBoundaryField, ComparisonOperator.NotEqualTo, (int)BoundaryConditionTypeEnum.BoundaryElementType);
 				outfallIDs = (HmIDCollection)elementManager.SelectElementIDs(new SortContextCollection(), outfallFilters);
 
 				IField headwallIsBoundaryField = headwallManager.DomainElementField("BoundaryConditionType", "BoundaryCondition");
 				FilterContextCollection headwallFilters = new FilterContextCollection();
-				headwallFilters.Add(headwallIsBoundaryField, ComparisonOperator.NotEqualTo, (int)BoundaryConditionTypeEnum.BoundaryElement);
+				headwallFilters.Add(headwallIsBoundaryField, ComparisonOperator.NotEqualTo, (int)BoundaryConditionTypeEnum.BoundaryElementType);
 
 				headwallIDs = (HmIDCollection)headwallManager.SelectElementIDs(new SortContextCollection(), outfallFilters);
 
@@ -818,7 +818,7 @@ namespace Syrofen.StormSewer.Application
 			IDomainElementManager elementManager = domainDataSet.DomainElementManager(pondInletElementType);
 
 			FilterContextCollection filters = new FilterContextCollection();
-			FilterContext pondFilter = new FilterContext(uniqueField, ComparisonOperator.Equals, pondID);
+			FilterContext pondFilter = new FilterContext(uniqueField, ComparisonOperator.EqualTo, pondID);
 			filters.Add(pondFilter);
 
 			IScenario currentScenario = (IScenario)domainDataSet.ScenarioManager.Element(domainDataSet.ScenarioManager.ActiveScenarioID);
@@ -1213,12 +1213,12 @@ namespace Syrofen.StormSewer.Application
 
 		public UnitSystem DetermineUnitSystem(IProject project)
 		{
-			return UnitLibrary.DetermineUnitSystem(project);
+			return Syrofen.StormSewer.Library.UnitLibrary.DetermineUnitSystem(project);
 		}
 
 		public UnitConversionManager.UnitSystemIndex DetermineUnitSystemIndex(IProject project)
 		{
-			return UnitLibrary.DetermineUnitSystemIndex(project);
+			return Syrofen.StormSewer.Library.UnitLibrary.DetermineUnitSystemIndex(project);
 		}
 
 		#endregion
@@ -1347,7 +1347,7 @@ namespace Syrofen.StormSewer.Application
 			if (ApplicationModel.Description.HmiProduct != (int)HmiProduct.StormCAD)
 			{
 				IField timeAnalysisTypeField = manager.CalculationOptionsField("TimeAnalysisType");
-				if ((EpaNetEngine_TimeAnalysisTypeEnum)timeAnalysisTypeField.GetValue(calculationOptionsID) == EpaNetEngine_TimeAnalysisTypeEnum.SimulationPeriod)
+				if ((EpaNetEngine_TimeAnalysisTypeEnum)timeAnalysisTypeField.GetValue(calculationOptionsID) == EpaNetEngine_TimeAnalysisTypeEnum.EpsType)
 				{
 					return false;
 				}
@@ -1356,7 +1356,7 @@ namespace Syrofen.StormSewer.Application
 			IField gvfCalculationTypeField = manager.CalculationOptionsField("GvfCalculationType");
 			int calculationType = (int)gvfCalculationTypeField.GetValue(calculationOptionsID);
 
-			return calculationType == (int)GvfCalculation_CalculationType.Design;
+			return calculationType == (int)GVFCalculationType.Design;
 		}
 
 		protected DialogResult PromptForDesignAlternative(object data, string engineTypeName)
@@ -1377,7 +1377,7 @@ namespace Syrofen.StormSewer.Application
 			if (ApplicationModel.Description.HmiProduct != (int)HmiProduct.StormCAD)
 			{
 				IField timeAnalysisTypeField = manager.CalculationOptionsField("TimeAnalysisType");
-				if ((EpaNetEngine_TimeAnalysisTypeEnum)timeAnalysisTypeField.GetValue(calculationOptionsID) == EpaNetEngine_TimeAnalysisTypeEnum.SimulationPeriod)
+				if ((EpaNetEngine_TimeAnalysisTypeEnum)timeAnalysisTypeField.GetValue(calculationOptionsID) == EpaNetEngine_TimeAnalysisTypeEnum.EpsType)
 				{
 					return DialogResult.Yes;
 				}
@@ -1390,7 +1390,7 @@ namespace Syrofen.StormSewer.Application
 			IAlternative alternative = (IAlternative)CurrentGraphicalProject.DomainDataSet.AlternativeManager("Physical").Element(physicalAlternativeID);
 			string label = alternative.Label;
 
-			if (calculationType == (int)GvfCalculation_CalculationType.Design)
+			if (calculationType == (int)GVFCalculationType.Design)
 			{
 				DialogResult result = MessageBoxLibrary.ShowQuestionWithCancel(
 					(IWin32Window)ApplicationModel.UserInterface.OwnerWindow, 
@@ -1429,7 +1429,7 @@ namespace Syrofen.StormSewer.Application
 								IEditField labelField = (IEditField)alternativeManager.ModelingElementField("Label");
 								labelField.SetValue(newAlternativeID, inputBoxDialog.InputText);
 
-								ApplicationModel.ScenarioEventChannel.NotifyAlternativeAdded(this,
+								((IDomainApplicationModel)ApplicationModel).ScenarioEventChannel.NotifyAlternativeAdded(this,
 								                                                             currentScenario.Id,
 								                                                             newAlternativeID,
 								                                                             alternativeManager.AlternativeType().Id);
@@ -1568,7 +1568,7 @@ namespace Syrofen.StormSewer.Application
 		{
 			if (ApplicationModel != null)
 			{
-				ApplicationModel.DomainElementEventChannel.ElementsChanged += DomainElementEventChannel_ElementsChanged;
+				((IDomainApplicationModel)ApplicationModel).DomainElementEventChannel.ElementsChanged += DomainElementEventChannel_ElementsChanged;
 			}
 
 			base.InitializeEvents();
@@ -1581,7 +1581,7 @@ namespace Syrofen.StormSewer.Application
 		{
 			if (ApplicationModel != null)
 			{
-				ApplicationModel.DomainElementEventChannel.ElementsChanged -= DomainElementEventChannel_ElementsChanged;
+				((IDomainApplicationModel)ApplicationModel).DomainElementEventChannel.ElementsChanged -= DomainElementEventChannel_ElementsChanged;
 			}
 
 			base.DisposeEvents();
@@ -1681,7 +1681,7 @@ namespace Syrofen.StormSewer.Application
 			IDataSourceConnection dataSourceConnection = (IDataSourceConnection)dataSource;
 			dataSourceConnection.SetConnectionProperty(ConnectionProperty.FileName, fileName);
 			dataSourceConnection.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.DirectConnection);
-			dataSourceConnection.SetConnectionProperty(ConnectionProperty.UseReadAccess, false);
+			dataSourceConnection.SetConnectionProperty(ConnectionProperty.ReadOnlyFlag, false);
 			dataSourceConnection.Compact(CompactOperationContext.CompleteOperations);
 		}
 
@@ -1705,7 +1705,7 @@ namespace Syrofen.StormSewer.Application
 
 			try
 			{
-				ApplicationModel.ProjectManager.CheckExceededMaxOpenProjects();
+				((ProjectManagerBase)ApplicationModel.ProjectManager).CheckExceededMaxOpenProjects();
 			}
 			catch (ProjectException error)
 			{
@@ -1954,7 +1954,7 @@ namespace Syrofen.StormSewer.Application
 
 		protected NetworkBuilder.NetworkBuilderBase NewNetworkBuilder(IDomainDataSet domainDataSet)
 		{
-			return ApplicationModel.FactoryModel.NetworkFactory.NewNetworkBuilder(domainDataSet);
+			return ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)ApplicationModel).FactoryModel.NetworkFactory.NewNetworkBuilder(domainDataSet);
 		}
 
 		protected string FormatEngineeringProfileAnnotationNoUnits(params string[] args)
@@ -2006,7 +2006,7 @@ namespace Syrofen.StormSewer.Application
 
 			if (profileID != -1)
 			{
-				ApplicationModel.ShowFormRequestedEventChannel.NotifyShowFormRequested(ShowFormRequestType.ViewSpecificProfile, profileID, true);
+				ApplicationModel.ShowFormRequestedEventChannel.NotifyShowFormRequested(ShowFormRequestType.ViewSpecificProfile, profileID);
 			}
 		}
 
@@ -2034,7 +2034,7 @@ namespace Syrofen.StormSewer.Application
 					if (dataSet.Exists(id))
 					{
 						BoundaryConditionTypeEnum type = (BoundaryConditionTypeEnum)boundaryConditions[id];
-						if (type != BoundaryConditionTypeEnum.BoundaryElement)
+						if (type != BoundaryConditionTypeEnum.BoundaryElementType)
 						{
 							outfallsInTrace.Add(id);
 						}
@@ -2268,7 +2268,7 @@ namespace Syrofen.StormSewer.Application
 			Syrofen.Framework.Support.QueryParameter parameter = new Syrofen.Framework.Support.QueryParameter("", "", typeof(int), null, "", "", elementID);
 			Syrofen.Framework.Support.QueryParameter[] parameters = new Syrofen.Framework.Support.QueryParameter[] { parameter };
 
-			IPredefinedQueries predefinedQueries = ApplicationModel.FactoryModel.PredefinedQueryWrapper;
+			IPredefinedQueries predefinedQueries = ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)ApplicationModel).FactoryModel.PredefinedQueryWrapper;
 			string errorMessage;
 			HmIDCollection ids = predefinedQueries.ExecuteQuery(DrawingQueryType.GetProfilePath, CurrentGraphicalProject, parameters, null, null, out errorMessage);
 
@@ -2343,7 +2343,7 @@ namespace Syrofen.StormSewer.Application
 
 			if (profileID != -1)
 			{
-				ApplicationModel.ShowFormRequestedEventChannel.NotifyShowFormRequested(ShowFormRequestType.ViewSpecificProfile, profileID, true);
+				ApplicationModel.ShowFormRequestedEventChannel.NotifyShowFormRequested(ShowFormRequestType.ViewSpecificProfile, profileID);
 			}
 		}
 
@@ -2369,7 +2369,7 @@ namespace Syrofen.StormSewer.Application
 
 			if (profileID != -1)
 			{
-				ApplicationModel.ShowFormRequestedEventChannel.NotifyShowFormRequested(ShowFormRequestType.ViewSpecificProfile, profileID, true);
+				ApplicationModel.ShowFormRequestedEventChannel.NotifyShowFormRequested(ShowFormRequestType.ViewSpecificProfile, profileID);
 			}
 		}
 
@@ -2428,7 +2428,7 @@ namespace Syrofen.StormSewer.Application
 			}
 
 			StormSewer.Drawing.StormSewerPredefinedQueries predefinedQueries =
-				(StormSewer.Drawing.StormSewerPredefinedQueries) ApplicationModel.FactoryModel.PredefinedQueryWrapper;
+				(StormSewer.Drawing.StormSewerPredefinedQueries) ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)ApplicationModel).FactoryModel.PredefinedQueryWrapper;
 
 			predefinedQueries.FindShortestPathIds(
 				DrawingQueryType.GetShortestPath, 

@@ -653,7 +653,7 @@ namespace Syrofen.StormSewer.Forms
     /// </summary>
     private void collectionFieldDefinitionControl_ItemsChanged(object aobject, Syrofen.Framework.Adapting.ItemsChangedEventArgs e)
     {
-      if (e.ItemChangeType == Syrofen.Framework.Adapting.ItemChangeType.Edit)
+      if (e.ItemChangeType == Syrofen.Framework.Adapting.ItemChangeType.ItemsModified)
       {
         UpdateGraph();
       }
@@ -717,7 +717,7 @@ namespace Syrofen.StormSewer.Forms
     /// </summary>
     private void EditorModel_ItemsChanged(object aobject, Syrofen.Framework.Adapting.ItemsChangedEventArgs e)
     {
-      if (e.ItemChangeType == Syrofen.Framework.Adapting.ItemChangeType.Edit)
+      if (e.ItemChangeType == Syrofen.Framework.Adapting.ItemChangeType.ItemsModified)
       {
         RefreshBoundControls(this, EventArgs.Empty);
         UpdateGraph();

@@ -59,7 +59,9 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 
 	public abstract class GraphicalSupportElementEditorModelBase : 
 		                                 SelectableDomainElementTableEditorModelBase,
-																		 ISynchronizableElementEditorModel
+																		 ISynchronizableElementEditorModel,
+																		 // The list members below (check boxes, row labels, images) serve the support element list views, which take these models as list view editor models.
+																		 IListViewEditorModel
 	{
 		#region Fields
 

@@ -75,7 +75,7 @@ namespace Syrofen.StormSewer.Application.Alternatives
 				{
 					// Page breaks are turned off, so all records run together in one continuous
 					// report.
-					repSetModel.MeasureStringDelegate = MeasureStringDelegate;
+					repSetModel.MeasureStringDelegate = (Syrofen.Framework.Windows.Forms.Support.MeasureStringDelegate)MeasureStringDelegate;
 					repSetModel.UsePageBreak = false;
 					
 					// The progress form is not kept here. It is closed by

@@ -85,7 +85,7 @@ namespace Syrofen.StormSewer.Application.DockingManagers
 
                     using (XtraGenericReportModel areportmodel = new XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject, xxx))
                     {
-                        areportmodel.MeasureStringDelegate = MeasureStringDelegate;
+                        areportmodel.MeasureStringDelegate = (Syrofen.Framework.Windows.Forms.Support.MeasureStringDelegate)MeasureStringDelegate;
                         // Page breaks are turned off so the single generator's output is not split
                         // across forced pages.
                         areportmodel.UsePageBreak = false;
@@ -144,7 +144,7 @@ namespace Syrofen.StormSewer.Application.DockingManagers
 
                     using (XtraGenericReportModel areportmodel = new XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject, IDontLikeYou))
                     {
-                        areportmodel.MeasureStringDelegate = MeasureStringDelegate;
+                        areportmodel.MeasureStringDelegate = (Syrofen.Framework.Windows.Forms.Support.MeasureStringDelegate)MeasureStringDelegate;
                         areportmodel.UsePageBreak = false;
 
                         EyeCandyProgressForm form = new EyeCandyProgressForm(areportmodel);

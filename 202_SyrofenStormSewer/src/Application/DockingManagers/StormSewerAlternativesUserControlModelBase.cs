@@ -141,7 +141,7 @@ namespace Syrofen.StormSewer.Application.DockingManagers
                 // get report results        
                 using ( XtraGenericReportModel reportmodel = new XtraGenericReportModel( DomainApplicationModel.ProjectManager.CurrentProject, reportgenerators ) )
                 {
-                    reportmodel.MeasureStringDelegate = MeasureStringDelegate;
+                    reportmodel.MeasureStringDelegate = (Syrofen.Framework.Windows.Forms.Support.MeasureStringDelegate)MeasureStringDelegate;
                     // Sections of all alternatives run on without forced page breaks between them.
                     reportmodel.UsePageBreak = false;
 

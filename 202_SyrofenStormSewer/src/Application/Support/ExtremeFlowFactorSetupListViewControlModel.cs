@@ -135,10 +135,10 @@ namespace Syrofen.StormSewer.Application.Support
 			// There is no report selector window for this support element selection view. 
 			// Therefore its fine to put the Label field first because that's a safe assumption for now.
 			const bool blnLabelFieldFirstInTheListView = true;
-			IReportModel reportModel = DomainApplicationModel.ReportFormModelFactory.GenericDetailedReportFor(
+			IReportModel reportModel = ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor(
 				14, aintElementId, ListViewEditorModel, blnLabelFieldFirstInTheListView, MeasureStringDelegate);
 
-			return DomainApplicationModel.ReportFormModelFactory.NewGenericReportFormModel(reportModel, "ExtremeFlowFactorSetupReportTitle",
+			return ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.NewGenericReportFormModel(reportModel, "ExtremeFlowFactorSetupReportTitle",
 				Syrofen.Support.Support.TextManager.Current["ExtremeFlowFactorSetupReportTitle", ExtremeFlowFactorSetupListViewEditorModel.ElementLabel]);
 		}
 

@@ -45,7 +45,7 @@ namespace Syrofen.StormSewer.Application.Support
 			// The position is turned into an element id before the generator is built. The cast
 			// throws if the editor model does not implement IReportEditorModelEx.
 			return ((Syrofen.Framework.Adapting.IReportEditorModelEx)this.ListViewEditorModel).NewReportGenerator(
-				this.ListViewEditorModel.ElementIdAt(position));
+				((Syrofen.Framework.Adapting.IDomainElementEditorModel)this.ListViewEditorModel).ElementIdAt(position));
 		}
 
 		public override void ShowDetailedReport(int aintPosition)
@@ -148,7 +148,7 @@ namespace Syrofen.StormSewer.Application.Support
 			get
 			{
 				// The connection state is always for the current element, not for any given row.
-				return ((ISynchronizableEditorModel)this.SynchronizableElementEditorModel).IsSupportElementConnected(this.ListViewEditorModel.ElementId);
+				return ((ISynchronizableEditorModel)this.SynchronizableElementEditorModel).IsSupportElementConnected(((Syrofen.Framework.Adapting.IDomainElementEditorModel)this.ListViewEditorModel).ElementId);
 			}
 		}
 
@@ -194,7 +194,7 @@ namespace Syrofen.StormSewer.Application.Support
 			else
 			{
 				ExportToLibraryOperationEditorFormModel formModel = new ExportToLibraryOperationEditorFormModel(StandardEngineeringLibraryTypes, 
-					this.ApplicationModel.Description.HmiProduct, this.ApplicationModel);
+					(HmiProductBeta)this.ApplicationModel.Description.HmiProduct, this.ApplicationModel);
 
 				Syrofen.Framework.Windows.Forms.Forms.ExportToLibraryOperationEditorForm form = new Syrofen.Framework.Windows.Forms.Forms.ExportToLibraryOperationEditorForm(formModel);
 
@@ -208,7 +208,7 @@ namespace Syrofen.StormSewer.Application.Support
 					if (Guid.Empty != guid)
 					{
 						engineeringlibrary = Syrofen.Domain.LibraryObjects.EngineeringLibraryService.EngineeringLibrary(guid,
-							this.ApplicationModel.Description.HmiProduct);
+							(HmiProductBeta)this.ApplicationModel.Description.HmiProduct);
 					}
 				}
 
@@ -279,7 +279,7 @@ namespace Syrofen.StormSewer.Application.Support
 
 		public override void SynchronizeFromLibrary()
 		{
-			((ISynchronizableEditorModel)this.SynchronizableElementEditorModel).SynchronizeFromLibrary(this.ListViewEditorModel.ElementId);
+			((ISynchronizableEditorModel)this.SynchronizableElementEditorModel).SynchronizeFromLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)this.ListViewEditorModel).ElementId);
 		}
 
 		public override void SynchronizeToLibrary()
@@ -287,7 +287,7 @@ namespace Syrofen.StormSewer.Application.Support
 			// Pending row edits are committed first, so that the library receives the edited
 			// values and not the last committed ones.
 			this.ListViewEditorModel.Commit();
-			((ISynchronizableEditorModel)this.SynchronizableElementEditorModel).SynchronizeToLibrary(this.ListViewEditorModel.ElementId);
+			((ISynchronizableEditorModel)this.SynchronizableElementEditorModel).SynchronizeToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)this.ListViewEditorModel).ElementId);
 		}
 
 		public override void ImportFromLibrary(Syrofen.Domain.IEngineeringReference alibraryreference)
@@ -302,19 +302,19 @@ namespace Syrofen.StormSewer.Application.Support
 		{
 			// The commit comes first so the exported element carries the current edits.
 			this.ListViewEditorModel.Commit();
-			((ISynchronizableEditorModel)this.SynchronizableElementEditorModel).ExportToLibrary(this.ListViewEditorModel.ElementId,
+			((ISynchronizableEditorModel)this.SynchronizableElementEditorModel).ExportToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)this.ListViewEditorModel).ElementId,
 				aengineeringlibrary, folder, astringEngineeringReferenceName);
 		}
 
 		public override void ConnectToLibrary(Syrofen.Domain.IEngineeringReference alibraryreference)
 		{
-			((ISynchronizableEditorModel)this.SynchronizableElementEditorModel).ConnectToLibrary(this.ListViewEditorModel.ElementId, alibraryreference);
+			((ISynchronizableEditorModel)this.SynchronizableElementEditorModel).ConnectToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)this.ListViewEditorModel).ElementId, alibraryreference);
 		}
 
 		public override Syrofen.Domain.IEngineeringReference SelectEngineeringReferenceFromCurrentAsTemplate()
 		{    		
 			IBindingFieldDefinition bindingfielddefinition
-				= this.ListViewEditorModel.BindingFieldDefinitionNamed(
+				= ((Syrofen.Framework.Adapting.ElementEditorModelBase)this.ListViewEditorModel).BindingFieldDefinitionNamed(
 				"Label");
 
 			// The label seeds the template dialog. It is null when the field value is not a

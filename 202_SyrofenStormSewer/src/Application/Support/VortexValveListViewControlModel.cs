@@ -71,7 +71,7 @@ namespace Syrofen.StormSewer.Application.Support
             {
                 // Connection state is read for the element currently shown by the list view editor
                 // model, not for SelectedElementId.
-                return SynchronizableElementEditorModel.IsSupportElementConnected(ListViewEditorModel.ElementId);
+                return SynchronizableElementEditorModel.IsSupportElementConnected(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
             }
         }
 
@@ -148,14 +148,14 @@ namespace Syrofen.StormSewer.Application.Support
 		/// </summary>
 		public override void SynchronizeFromLibrary()
         {
-            SynchronizableElementEditorModel.SynchronizeFromLibrary(ListViewEditorModel.ElementId);
+            SynchronizableElementEditorModel.SynchronizeFromLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
         }
 
 		public override void SynchronizeToLibrary()
         {
             ((ICommitModel)ListViewEditorModel).Commit();
 
-            SynchronizableElementEditorModel.SynchronizeToLibrary(ListViewEditorModel.ElementId);
+            SynchronizableElementEditorModel.SynchronizeToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
         }
 		
 		public override void ImportFromLibrary(IEngineeringReference alibraryreference)
@@ -167,13 +167,13 @@ namespace Syrofen.StormSewer.Application.Support
         {
             ((ICommitModel)ListViewEditorModel).Commit();
 
-            SynchronizableElementEditorModel.ExportToLibrary(ListViewEditorModel.ElementId, aengineeringlibrary, folder,
+            SynchronizableElementEditorModel.ExportToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId, aengineeringlibrary, folder,
                                                              astringEngineeringReferenceName);
         }
 
 		public override void ConnectToLibrary(IEngineeringReference alibraryreference)
         {
-            SynchronizableElementEditorModel.ConnectToLibrary(ListViewEditorModel.ElementId, alibraryreference);
+            SynchronizableElementEditorModel.ConnectToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId, alibraryreference);
         }
 
         public override IEngineeringReference SelectEngineeringReferenceFromCurrentAsTemplate()
@@ -258,10 +258,10 @@ namespace Syrofen.StormSewer.Application.Support
             IPositioningFieldDefinition labelFieldDefinition = (IPositioningFieldDefinition)((IDomainElementEditorModel)ListViewEditorModel).FieldDefinitionNamed("Label");
             // Builds a detailed report from the list view editor model, which must implement
             // IReportEditorModelEx or the cast throws.
-            IReportModel reportModel = DomainApplicationModel.ReportFormModelFactory.GenericDetailedReportFor(ApplicationElementType.HydrographNode, aintElementId,
+            IReportModel reportModel = ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor(ApplicationElementType.HydrographNode, aintElementId,
                 (IReportEditorModelEx) ListViewEditorModel,
                 true, MeasureStringDelegate);
-            return DomainApplicationModel.ReportFormModelFactory.NewGenericReportFormModel(reportModel, "UnitSanitaryLoadReportTitle",
+            return ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.NewGenericReportFormModel(reportModel, "UnitSanitaryLoadReportTitle",
                 TextManager.Current["UnitSanitaryLoadReportTitle", ((IReportEditorModel)ListViewEditorModel).ElementLabel]);
 
         }

@@ -63,7 +63,7 @@ namespace Syrofen.StormSewer.Application.Support
             get
             {
                 // Uses the element currently shown in the list view, not SelectedElementId.
-                return SynchronizableElementEditorModel.IsSupportElementConnected(ListViewEditorModel.ElementId);
+                return SynchronizableElementEditorModel.IsSupportElementConnected(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
             }
         }
 
@@ -98,14 +98,14 @@ namespace Syrofen.StormSewer.Application.Support
 
 		public override void SynchronizeFromLibrary()
         {
-            SynchronizableElementEditorModel.SynchronizeFromLibrary(ListViewEditorModel.ElementId);
+            SynchronizableElementEditorModel.SynchronizeFromLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
         }
 
 		public override void SynchronizeToLibrary()
         {
             ((ICommitModel)ListViewEditorModel).Commit();
 
-            SynchronizableElementEditorModel.SynchronizeToLibrary(ListViewEditorModel.ElementId);
+            SynchronizableElementEditorModel.SynchronizeToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
         }
 		
 		public override void ImportFromLibrary(IEngineeringReference alibraryreference)
@@ -117,13 +117,13 @@ namespace Syrofen.StormSewer.Application.Support
         {
             ((ICommitModel)ListViewEditorModel).Commit();
 
-            SynchronizableElementEditorModel.ExportToLibrary(ListViewEditorModel.ElementId, aengineeringlibrary, folder,
+            SynchronizableElementEditorModel.ExportToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId, aengineeringlibrary, folder,
                                                              astringEngineeringReferenceName);
         }
 
 		public override void ConnectToLibrary(IEngineeringReference alibraryreference)
         {
-            SynchronizableElementEditorModel.ConnectToLibrary(ListViewEditorModel.ElementId, alibraryreference);
+            SynchronizableElementEditorModel.ConnectToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId, alibraryreference);
         }
 
         public override IEngineeringReference SelectEngineeringReferenceFromCurrentAsTemplate()
@@ -212,10 +212,10 @@ namespace Syrofen.StormSewer.Application.Support
         protected override SyrofenFormModel NewReportFormModel(int aintElementId)
         {
             IPositioningFieldDefinition labelFieldDefinition = (IPositioningFieldDefinition)((IDomainElementEditorModel)ListViewEditorModel).FieldDefinitionNamed("Label");
-            IReportModel reportModel = DomainApplicationModel.ReportFormModelFactory.GenericDetailedReportFor(ApplicationElementType.HydrographNode, aintElementId,
+            IReportModel reportModel = ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor(ApplicationElementType.HydrographNode, aintElementId,
                 (IReportEditorModelEx) ListViewEditorModel,
                 true, MeasureStringDelegate);
-            return DomainApplicationModel.ReportFormModelFactory.NewGenericReportFormModel(reportModel, "UnitSanitaryLoadReportTitle",
+            return ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.NewGenericReportFormModel(reportModel, "UnitSanitaryLoadReportTitle",
                 TextManager.Current["UnitSanitaryLoadReportTitle", ((IReportEditorModel)ListViewEditorModel).ElementLabel]);
 
         }

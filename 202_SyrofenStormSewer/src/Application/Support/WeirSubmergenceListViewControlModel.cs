@@ -61,7 +61,7 @@ namespace Syrofen.StormSewer.Application.Support
 			{
 				// Connection is looked up by the current list element id, so the answer follows
 				// the row that is selected.
-				return SynchronizableElementEditorModel.IsSupportElementConnected(ListViewEditorModel.ElementId);
+				return SynchronizableElementEditorModel.IsSupportElementConnected(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
 			}
 		}
 
@@ -102,7 +102,7 @@ namespace Syrofen.StormSewer.Application.Support
 
 		public override void SynchronizeFromLibrary()
 		{
-			SynchronizableElementEditorModel.SynchronizeFromLibrary(ListViewEditorModel.ElementId);
+			SynchronizableElementEditorModel.SynchronizeFromLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
 		}
 
 		public override void SynchronizeToLibrary()
@@ -111,7 +111,7 @@ namespace Syrofen.StormSewer.Application.Support
 			// on screen, not the last stored ones.
 			ListViewEditorModel.Commit();
 
-			SynchronizableElementEditorModel.SynchronizeToLibrary(ListViewEditorModel.ElementId);
+			SynchronizableElementEditorModel.SynchronizeToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
 		}
 
 		public override void ImportFromLibrary(IEngineeringReference alibraryreference)
@@ -125,12 +125,12 @@ namespace Syrofen.StormSewer.Application.Support
 			// left out of the exported reference.
 			ListViewEditorModel.Commit();
 
-			SynchronizableElementEditorModel.ExportToLibrary(ListViewEditorModel.ElementId, aengineeringlibrary, folder, astringEngineeringReferenceName);
+			SynchronizableElementEditorModel.ExportToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId, aengineeringlibrary, folder, astringEngineeringReferenceName);
 		}
 
 		public override void ConnectToLibrary(IEngineeringReference alibraryreference)
 		{
-			SynchronizableElementEditorModel.ConnectToLibrary(ListViewEditorModel.ElementId, alibraryreference);
+			SynchronizableElementEditorModel.ConnectToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId, alibraryreference);
 		}
 
 		/// <summary>
@@ -267,11 +267,11 @@ namespace Syrofen.StormSewer.Application.Support
 			const bool blnLabelFieldFirstInTheListView = true;
 			// The report uses the Label-first layout because this view has no report selector to
 			// choose another field order.
-			IReportModel reportModel = DomainApplicationModel.ReportFormModelFactory.GenericDetailedReportFor(13, aintElementId, ListViewEditorModel, blnLabelFieldFirstInTheListView, MeasureStringDelegate);
+			IReportModel reportModel = ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor(13, aintElementId, ListViewEditorModel, blnLabelFieldFirstInTheListView, MeasureStringDelegate);
 
 			// The title key and text come from the unit sanitary load report, not from a weir
 			// submergence one.
-			return DomainApplicationModel.ReportFormModelFactory.NewGenericReportFormModel(reportModel, "UnitSanitaryLoadReportTitle", Syrofen.Support.Support.TextManager.Current["UnitSanitaryLoadReportTitle", ListViewEditorModel.ElementLabel]);
+			return ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.NewGenericReportFormModel(reportModel, "UnitSanitaryLoadReportTitle", Syrofen.Support.Support.TextManager.Current["UnitSanitaryLoadReportTitle", ListViewEditorModel.ElementLabel]);
 		}
 
 		#endregion

@@ -215,7 +215,7 @@ namespace Syrofen.StormSewer.Components.CatalogConduitClasses
         /// </summary>
         private void DisplayControl(CatalogConduitShapeEnum type)
         {
-            if (type == CatalogConduitShapeEnum.IRREGULAR)
+            if (type == CatalogConduitShapeEnum.IrregularChannel)
             {
                 UpdateRoughnessDisplay(RoughnessType.Constant);
 
@@ -419,7 +419,7 @@ namespace Syrofen.StormSewer.Components.CatalogConduitClasses
             IBindingFieldDefinition fieldDefinitionMethod = CatalogConduitClassEditorControlModel.CatalogConduitClassEditorModel.BindingFieldDefinitionNamed("CatalogConduitShape");
 
             CatalogConduitShapeEnum shape = (CatalogConduitShapeEnum)fieldDefinitionMethod.Value;
-            if (shape != CatalogConduitShapeEnum.IRREGULAR)
+            if (shape != CatalogConduitShapeEnum.IrregularChannel)
             {
                 // The reset is repeated here so a shape change writes the value back to the model
                 // before DisplayControl reads it.

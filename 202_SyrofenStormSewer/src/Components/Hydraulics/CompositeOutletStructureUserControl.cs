@@ -306,15 +306,15 @@ namespace Syrofen.StormSewer.Components.Hydraulics
       ImageList toolbarImages = new ImageList();
 
       // Order is important
-      toolbarImages.Images.Add(GraphicResourceManager.Current["new"]);
-      toolbarImages.Images.Add(GraphicResourceManager.Current["delete"]);
-      toolbarImages.Images.Add(GraphicResourceManager.Current["rename"]);
-      toolbarImages.Images.Add(GraphicResourceManager.Current["report"]);
-      toolbarImages.Images.Add(GraphicResourceManager.Current["compute"]);
-      toolbarImages.Images.Add(GraphicResourceManager.Current["help"]);
-      toolbarImages.Images.Add(GraphicResourceManager.Current["duplicate"]);
-      toolbarImages.Images.Add(GraphicResourceManager.Current["expandall"]);
-      toolbarImages.Images.Add(GraphicResourceManager.Current["collapseall"]);
+      toolbarImages.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["new"]);
+      toolbarImages.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["delete"]);
+      toolbarImages.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["rename"]);
+      toolbarImages.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["report"]);
+      toolbarImages.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["compute"]);
+      toolbarImages.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["help"]);
+      toolbarImages.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["duplicate"]);
+      toolbarImages.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["expandall"]);
+      toolbarImages.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["collapseall"]);
 
       toolStripOutletStructure.ImageList = toolbarImages;
 
@@ -334,25 +334,25 @@ namespace Syrofen.StormSewer.Components.Hydraulics
       ImageList treeViewImages = new ImageList();
 
       // Order is important
-      treeViewImages.Images.Add(GraphicResourceManager.Current["compositeoutletstructure"]);
-      treeViewImages.Images.Add(GraphicResourceManager.Current["orifice"]);
-      treeViewImages.Images.Add(GraphicResourceManager.Current["riser"]);
-      treeViewImages.Images.Add(GraphicResourceManager.Current["flextable"]);
-      treeViewImages.Images.Add(GraphicResourceManager.Current["culvert"]);
-      treeViewImages.Images.Add(GraphicResourceManager.Current["weirsubmergence"]);
-      treeViewImages.Images.Add(GraphicResourceManager.Current["vortexvalve"]);
+      treeViewImages.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["compositeoutletstructure"]);
+      treeViewImages.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["orifice"]);
+      treeViewImages.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["riser"]);
+      treeViewImages.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["flextable"]);
+      treeViewImages.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["culvert"]);
+      treeViewImages.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["weirsubmergence"]);
+      treeViewImages.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["vortexvalve"]);
 
       treeViewControlCompositeStructures.TreeViewImageList = treeViewImages;
       #endregion
 
       #region Drop down button images
-      this.menuItemNewCompositeStructure.Image = GraphicResourceManager.Current["compositeoutletstructure"].ToBitmap();
-      this.menuItemNewOrifice.Image = GraphicResourceManager.Current["orifice"].ToBitmap();
-      this.menuItemNewRiser.Image = GraphicResourceManager.Current["riser"].ToBitmap();
-      this.menuItemNewCulvert.Image = GraphicResourceManager.Current["culvert"].ToBitmap();
-      this.menuItemNewWeir.Image = GraphicResourceManager.Current["weirsubmergence"].ToBitmap();
-      this.menuItemNewUserDefinedTable.Image = GraphicResourceManager.Current["flextable"].ToBitmap();
-      this.menuItemNewVortexValve.Image = GraphicResourceManager.Current["vortexvalve"].ToBitmap();
+      this.menuItemNewCompositeStructure.Image = ((System.Drawing.Icon)GraphicResourceManager.Current["compositeoutletstructure"]).ToBitmap();
+      this.menuItemNewOrifice.Image = ((System.Drawing.Icon)GraphicResourceManager.Current["orifice"]).ToBitmap();
+      this.menuItemNewRiser.Image = ((System.Drawing.Icon)GraphicResourceManager.Current["riser"]).ToBitmap();
+      this.menuItemNewCulvert.Image = ((System.Drawing.Icon)GraphicResourceManager.Current["culvert"]).ToBitmap();
+      this.menuItemNewWeir.Image = ((System.Drawing.Icon)GraphicResourceManager.Current["weirsubmergence"]).ToBitmap();
+      this.menuItemNewUserDefinedTable.Image = ((System.Drawing.Icon)GraphicResourceManager.Current["flextable"]).ToBitmap();
+      this.menuItemNewVortexValve.Image = ((System.Drawing.Icon)GraphicResourceManager.Current["vortexvalve"]).ToBitmap();
       #endregion
     }
 

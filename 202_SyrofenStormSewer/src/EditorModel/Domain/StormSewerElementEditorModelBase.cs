@@ -776,7 +776,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
                     
                     IList list = new ArrayList();
                     list.Add(Position);
-                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Set, list));
+                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, list));
                 }
             }
             finally
@@ -1662,7 +1662,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
                 // The editor has to be refreshed manually.
                 ArrayList list = new ArrayList(1);
                 list.Add(Position);
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Set, list));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, list));
 
                 Commit();
             }
@@ -2069,7 +2069,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
 
                     IList list = new ArrayList();
                     list.Add(Position);
-                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Set, list));
+                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, list));
                 }
             }
         }
@@ -2095,7 +2095,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
 
                     IList list = new ArrayList();
                     list.Add(Position);
-                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Set, list));
+                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, list));
                 }
             }
         }
@@ -2179,7 +2179,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
 
                     IList list = new ArrayList();
                     list.Add(Position);
-                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Set, list));
+                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, list));
                 }
             }
         }

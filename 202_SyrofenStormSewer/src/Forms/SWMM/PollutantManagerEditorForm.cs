@@ -336,7 +336,7 @@ namespace Syrofen.StormSewer.Forms.SWMM
 
         private void pollutantElementManagerListViewControl_HelpClicked( object sender, System.EventArgs e )
         {
-            this.HtmlHelp.ShowHelp( this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Topic, "35087" );
+            this.HtmlHelp.ShowHelp( this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "35087" );
         }
 	}
 }

@@ -880,7 +880,7 @@ namespace Syrofen.StormSewer.Forms.Support
 
 		private void extremeFlowFactorManagerListViewControl_HelpClicked( object sender, EventArgs e )
 		{
-			HtmlHelp.ShowHelp( this, HtmlHelp.HelpWindowType.Topic, FormModel.HelpId );
+			HtmlHelp.ShowHelp( this, HtmlHelp.HelpWindowType.TopicOnly, FormModel.HelpId );
 		}
 		#endregion
 

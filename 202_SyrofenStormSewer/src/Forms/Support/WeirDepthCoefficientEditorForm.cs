@@ -87,7 +87,7 @@ namespace Syrofen.StormSewer.Forms.Support
 
         protected override void InitializeVisually()
         {
-            Icon = GraphicResourceManager.Current["weirdepthcoeff"];
+            Icon = (System.Drawing.Icon)GraphicResourceManager.Current["weirdepthcoeff"];
         }
         #endregion
 
@@ -194,7 +194,7 @@ namespace Syrofen.StormSewer.Forms.Support
         {
             // Updates to an existing entry are ignored here. Only added or removed entries change
             // the selection state, which needs the buttons and bound controls refreshed.
-            if (e.ItemChangeType != ItemChangeType.Updated)
+            if (e.ItemChangeType != ItemChangeType.ItemsModified)
             {
                 toolStripButtonNew.Enabled = WeirDepthCoefficientEditorFormModel.WeirDepthCoefficientControlModel.WeirDepthCoefficientListViewEditorModel.Position > -1;
                 toolStripButtonDelete.Enabled = toolStripButtonNew.Enabled && cfdcWeirDepthCoefficient.CollectionTableModel.Position > -1;

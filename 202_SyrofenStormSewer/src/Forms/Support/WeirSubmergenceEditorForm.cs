@@ -306,7 +306,7 @@ namespace Syrofen.StormSewer.Forms.Support
 
         private void supportElementListViewControlWeirSubmergence_HelpClicked(object sender, EventArgs e)
         {
-            HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Primary, "60030");
+            HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TriPane, "60030");
         }
 
         private void supportElementListViewControlWeirSubmergence_SynchronizationExecuted(object sender, System.EventArgs e)

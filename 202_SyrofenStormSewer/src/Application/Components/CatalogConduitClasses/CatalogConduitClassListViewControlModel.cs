@@ -281,9 +281,9 @@ namespace Syrofen.StormSewer.Application.Components.CatalogConduitClasses {
             // The label field definition is read but not used later in this method.
             IPositioningFieldDefinition l_labelFieldDefinition = (IPositioningFieldDefinition)((IElementEditorModel)(IDomainElementEditorModel)ListViewEditorModel).FieldDefinitionNamed("Label");
 
-            IReportModel catalogConduitClassReportFormModel = DomainApplicationModel.ReportFormModelFactory.GenericDetailedReportFor(106, ((IDomainElementEditorModel)ListViewEditorModel).ElementIdAt(position), (IReportEditorModelEx)ListViewEditorModel, true, MeasureStringDelegate, null);
+            IReportModel catalogConduitClassReportFormModel = ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor(106, ((IDomainElementEditorModel)ListViewEditorModel).ElementIdAt(position), (IReportEditorModelEx)ListViewEditorModel, true, MeasureStringDelegate, null);
 
-            return DomainApplicationModel.ReportFormModelFactory.NewGenericReportFormModel( catalogConduitClassReportFormModel, "CatalogConduitReportTitle", TextManager.Current["CatalogConduitReportTitle", CatalogConduitClassEditorModel.ElementLabel] );
+            return ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.NewGenericReportFormModel( catalogConduitClassReportFormModel, "CatalogConduitReportTitle", TextManager.Current["CatalogConduitReportTitle", CatalogConduitClassEditorModel.ElementLabel] );
         }
 
         #region Model

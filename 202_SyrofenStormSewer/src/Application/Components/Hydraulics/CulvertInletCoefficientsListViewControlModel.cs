@@ -57,7 +57,7 @@ namespace Syrofen.StormSewer.Application.Components.Hydraulics
         {
             get
             {
-                return this.SynchronizableElementEditorModel.IsSupportElementConnected(this.ListViewEditorModel.ElementId);
+                return this.SynchronizableElementEditorModel.IsSupportElementConnected(((Syrofen.Framework.Adapting.IDomainElementEditorModel)this.ListViewEditorModel).ElementId);
             }
         }
 
@@ -91,10 +91,10 @@ namespace Syrofen.StormSewer.Application.Components.Hydraulics
 
         public override void SynchronizeFromLibrary()
         {
-            this.SynchronizableElementEditorModel.SynchronizeFromLibrary(this.ListViewEditorModel.ElementId);
+            this.SynchronizableElementEditorModel.SynchronizeFromLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)this.ListViewEditorModel).ElementId);
             // Pulling from the library changes project data, so the project is marked dirty for
             // saving.
-            this.DomainApplicationModel.ProjectManager.CurrentProject.MakeDirty();
+            ((Syrofen.Framework.Application.ProjectBase)this.DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
         }
 
         public override void SynchronizeToLibrary()
@@ -102,7 +102,7 @@ namespace Syrofen.StormSewer.Application.Components.Hydraulics
             // Commit first so pending list edits reach the element before it is written to the
             // library.
             this.ListViewEditorModel.Commit();
-            this.SynchronizableElementEditorModel.SynchronizeToLibrary(this.ListViewEditorModel.ElementId);
+            this.SynchronizableElementEditorModel.SynchronizeToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)this.ListViewEditorModel).ElementId);
         }
 
         public override void ImportFromLibrary(IDictionary<object, ICheckedEngineeringLibraryItem> checkedEngineeringReferenceItems)
@@ -156,7 +156,7 @@ namespace Syrofen.StormSewer.Application.Components.Hydraulics
             // Commit before export so the library receives the current values, not the last
             // committed ones.
             this.ListViewEditorModel.Commit();
-            this.SynchronizableElementEditorModel.ExportToLibrary(this.ListViewEditorModel.ElementId, aengineeringlibrary, folder, astringEngineeringReferenceName);
+            this.SynchronizableElementEditorModel.ExportToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)this.ListViewEditorModel).ElementId, aengineeringlibrary, folder, astringEngineeringReferenceName);
         }
 
 

@@ -94,7 +94,7 @@ namespace Syrofen.StormSewer.Application.Support.ExtremeFlowFactors
 
         public override void SynchronizeFromLibrary()
         {
-            ((ISynchronizableEditorModel)SynchronizableElementEditorModel).SynchronizeFromLibrary(ListViewEditorModel.ElementId);
+            ((ISynchronizableEditorModel)SynchronizableElementEditorModel).SynchronizeFromLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
             ((ProjectBase)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).MakeDirty();
         }
 
@@ -105,7 +105,7 @@ namespace Syrofen.StormSewer.Application.Support.ExtremeFlowFactors
         public override void SynchronizeToLibrary()
         {
             ListViewEditorModel.Commit();
-            ((ISynchronizableEditorModel)SynchronizableElementEditorModel).SynchronizeToLibrary(ListViewEditorModel.ElementId);
+            ((ISynchronizableEditorModel)SynchronizableElementEditorModel).SynchronizeToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
         }
 
         public override void ShowGraph(int aintPosition, object[] aobjectData)
@@ -206,7 +206,7 @@ namespace Syrofen.StormSewer.Application.Support.ExtremeFlowFactors
                                              string astringEngineeringReferenceName)
         {
             ListViewEditorModel.Commit();
-            ((ISynchronizableEditorModel)SynchronizableElementEditorModel).ExportToLibrary(ListViewEditorModel.ElementId, aengineeringlibrary, folder, astringEngineeringReferenceName);
+            ((ISynchronizableEditorModel)SynchronizableElementEditorModel).ExportToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId, aengineeringlibrary, folder, astringEngineeringReferenceName);
         }
 
         /// <summary>
@@ -316,7 +316,7 @@ namespace Syrofen.StormSewer.Application.Support.ExtremeFlowFactors
             IDomainProject project = DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject;
 
             return new ExtremeFlowFactorListViewEditorModel(
-                project.DomainDataSet.SupportElementManager((int)ModelingElementType.ExtremeFlowFactor), project.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, project.UndoManager, DomainApplicationModel, SelectedElementId);
+                project.DomainDataSet.SupportElementManager((int)SupportElementType.ExtremeFlowFactorElementManager), project.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, project.UndoManager, DomainApplicationModel, SelectedElementId);
         }
 
         /// <summary>
@@ -331,12 +331,12 @@ namespace Syrofen.StormSewer.Application.Support.ExtremeFlowFactors
 
         protected override SyrofenFormModel NewReportFormModel()
         {
-            return NewReportFormModel(ListViewEditorModel.ElementId);
+            return NewReportFormModel(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
         }
 
         protected override SyrofenFormModel NewReportFormModel(int aintElementId)
         {
-            return new GraphicalDetailedReportFormModel(DomainApplicationModel, (int)ModelingElementType.ExtremeFlowFactor,
+            return new GraphicalDetailedReportFormModel(DomainApplicationModel, (int)SupportElementType.ExtremeFlowFactorElementManager,
                                                         aintElementId, TextManager.Current["ExtremeFlowFactor"], true,
                                                         this.MeasureStringDelegate);
         }
