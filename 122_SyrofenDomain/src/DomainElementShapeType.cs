@@ -436,6 +436,14 @@ namespace Syrofen.Domain
         // The SewerGEMS network builder (076) adds adapters to its graph and reads pond facilities' upstream pond ids; no member above is either.
         AdapterElement = 76080,
         FacilityElement = 76081,
+        // Element kinds the SWMM input builder (107) tests for that no data set here has (pond outfall nodes, conditional
+        // nodes, hydrologic connections, cross structures, taps and trench drains, laterals' culverts, junctions and
+        // structures, segmented links, variable speed pump battery pumps, the alternative record, 2D closed conduits and
+        // overland flow); numbered away from the others.
+        PondOutfallNode = -10701, NodeConditional = -10702, NodeConditionalBoundary = -10703, HydrologicConnection = -10704,
+        GarvivikCrossStructureElement = -10705, FDOTTap = -10706, TrenchDrain = -10707, deLatCulvert = -10708,
+        deJunction = -10709, deStructure = -10710, SegmentedChannel = -10711, SegmentedConduit = -10712,
+        VspbAssetStormSewerPump = -10713, Alternative = -10714, ClosedConduit_2D = -10715, OverlandFlow = -10716,
         // Element and result kinds the InRoads drainage export (163) names that no data set here has (mesh and free
         // boundary nodes, troughs, outlets, vertical and cross-sectional structures, pump lifts, channel transitions and the
         // GVF structure and system flow result holders); numbered away from the others.
@@ -448,7 +456,23 @@ namespace Syrofen.Domain
         StructureNode,
         PrimitiveElement,
         CatchBasinDWG,
-        HydrologyAlternativeRecordElements
+        HydrologyAlternativeRecordElements,
+        // Element kinds the storm-sewer profiles (202: profile builders, profile component adapters, profile canvas, node
+        // profile actions) tell apart that no data set here has; numbered away from the others.
+        Pipecomponent = -20201, Component = -20202, Inlet = -20203, Pipe = -20204, Tank = -20205, Well = -20206,
+        InternalOutlet = -20207, GROUPUTILITYPIPE = -20208, STORAGETANK = -20209, HeadwallNode = -20210,
+        CatalogCrossSection = -20211, PrimePump = -20212, XSectionShape = -20213, PondedPump = -20214,
+        Junction = -20215, StormCatchBasin = -20216, StormTransition = -20217, StormInlet = -20218, StormTank = -20219,
+        StormMhole = -20220, StormDfull = -20221, StormTwall = -20222, StormOutfallStructure = -20223,
+        StormManhole = -20224, HmiDataSetTopology = -20225, PondPolygon = -20226, DE_PROFILE_TAP_ELEMENT = -20227,
+        DetentionTapLateralStructure = -20228, DetentionTapMainStructure = -20229, HydraulicStructure = -20230,
+        VFDPump = -20231, SubBasin = -20232, NodeLink = -20233, PondOutflowNode = -20234, OutletTideGate = -20235,
+        Divert = -20236, DirectInflow = -20237, HeadwallOutflow = -20238, AirValveNode = -20239,
+        // Element types of other products that 202's control centers and load collection actions tell
+        // apart (culvert laterals, curve and Manning series, channel sections, riprap, tees, sanitary
+        // flows and hydrographs), which no data set here has; numbered away from the others.
+        InletLateral = -20240, OutletLateral = -20241, CurveSeries = -20242, ManningSeries = -20243,
+        ChannelSection = -20244, RiprapStone = -20245, Tee = -20246, SanitaryFlow = -20247, Hydrograph = -20248
     }
 
 

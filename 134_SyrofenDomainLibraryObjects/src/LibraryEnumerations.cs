@@ -221,7 +221,9 @@ namespace Syrofen.Domain.LibraryObjects
         Degree45TiltBarType = 3,
         Degree30TiltbarType = 4,
         P50mmBy100mmType = 5,
-        ReticulineType = 6
+        ReticulineType = 6,
+        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        Grated_Area = 10701
     }
 
     public enum GutterShapeType
@@ -288,7 +290,9 @@ namespace Syrofen.Domain.LibraryObjects
         // The drain trench the storm-sewer LID editor (202) shows and the green roof with a drainage mat its
         // library editor shows; numbered away from the end.
         lidcDrainTrench = 20201,
-        GreenRoofWithDrainMat = 20202
+        GreenRoofWithDrainMat = 20202,
+        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        Undefined = 10701
     }
 
     public enum MinorLossType
@@ -353,7 +357,17 @@ namespace Syrofen.Domain.LibraryObjects
         // The demand proportion patterns, which the water demand collection (217) leaves out of its pattern choices.
         DemandProportion = 21715,
         // The code's own default pattern, which the demand control center (217) leaves out of its pattern choices.
-        CodeDefault = 21716
+        CodeDefault = 21716,
+        // The storm-sewer pattern categories that 202's sanitary load control center, sanitary load and
+        // sanitary inflow editors offer in the pattern editor: fixed (hourly) patterns, sanitary (unit
+        // load) patterns and inflow and base flow patterns; numbered away from the others. The
+        // editors name the first two under several names.
+        FIXED = 20210,
+        SANITARY = 20211,
+        Inflow = 20212,
+        BaseFlow = 20213,
+        Fixed = FIXED, FixedLoad = FIXED,
+        UnitLoad = SANITARY, LoadingUnit = SANITARY
     }
 
     public enum PatternFormatEnum

@@ -7,6 +7,10 @@ namespace Syrofen.Domain.StormSewer
     public enum ClimateAdjustmentType
     {
         None = 0,
-        CalculationDefined = 1
+        CalculationDefined = 1,
+        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        Constant = 10701, Monthly = 10702,
+        // The FAA adjustment that 100's rainfall validation warns about; numbered away from the others.
+        FAA = 101000
     }
 }

@@ -128,6 +128,13 @@ namespace Syrofen.Support.Support
       // Product filters under which the storm events tree (202) hides depth, intensity and rain-file groups, none of
       // which is built here; numbered away from the end.
       H2OMap_CS = 20201, H2OMap_SWMM = 20202,
+      // Products for which 202's control centers and load collection actions choose their element types,
+      // none of which is built here; numbered away from the end.
+      Sediment = 20220, PipeNet = 20221, HydroGEMS = 20222, Culverter = 20223,
+      PondPackCivilD = 20224, PondPack = 20225, SWMM = 20226, StormNETEngine = 20227,
+      // The product whose intensity storm events carry no snow catch factor (202's intensity storm events
+      // editor model); none is built here, numbered away from the end.
+      Sammamish = 20203,
       // Products 202's catalog conduit editor offers its roughness curves to (another version's, no plain match above); numbered away from the end.
       StormSewer = 20230,
       HammerAndHadden,

@@ -22,7 +22,9 @@ namespace Syrofen.Support.User
         Mid = 76002,
         HighWarning = 76003,
         // The level 076's SewerGEMS pressure pipe validation gives values outside the recommended range; no member above is it.
-        Normal = 76004
+        Normal = 76004,
+        // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
+        Major = 10701
     }
 
 
@@ -103,6 +105,12 @@ namespace Syrofen.Support.User
 		PackageComplete = 46, // the drawing window's "package saved, open its folder?" (141)
 		// The logical controls editor's "import controls?" question (217); numbered away from the end.
 		Prompt_ImportControls = 303,
+		// The storm-sewer control centers' "open for the selection?" questions (202's inflow, sanitary
+		// inflow and sanitary load control center actions); numbered away from the end.
+		InflowControlCenterPrompt = 20220,
+		InflowControlCenterPromptSanitary = 20221,
+		RelaunchSanitaryInflowControlCenter = 20222,
+		RelaunchSanitaryLoadsControlCenter = 20223,
 	}
 	
 	

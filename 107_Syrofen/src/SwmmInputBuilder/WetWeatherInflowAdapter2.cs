@@ -449,7 +449,7 @@ namespace Syrofen.SwmmInputBuilder
 
         protected override AlternativeType AltType
         {
-            get { return AlternativeType.WetWeather; }
+            get { return AlternativeType.InfiltrationAndInflowAlternative; }
         }
 
         protected override string LoadList
@@ -489,12 +489,12 @@ namespace Syrofen.SwmmInputBuilder
 
             SwmmDataHelper.DataManager dataManager = new SwmmDataHelper.DataManager();
 
-            dataManager.AddEntry("StormEventGroupType", SupportElementType.StormSewerMisc, true, DataChunkletType.Bulk, MessageKeys.MSG_INVALID_STORM_EVENT_GROUP_TYPE);
-            dataManager.AddEntry("StormEventsCollectionCount", SupportElementType.StormSewerMisc, true, DataChunkletType.Bulk);
-            dataManager.AddEntry("StormEventsCollection", SupportElementType.StormSewerMisc, true, DataChunkletType.Individual);
-            dataManager.AddEntry("RainDataFileType_RainFile", SupportElementType.StormSewerMisc, true, DataChunkletType.Bulk, MessageKeys.MSG_INVALID_RAIN_DATAFILE_TYPE);
-            dataManager.AddEntry("RainDataFileType", SupportElementType.StormSewerMisc, true, DataChunkletType.Bulk);
-            dataManager.AddEntry("RainUnits", SupportElementType.StormSewerMisc, true, DataChunkletType.Bulk);
+            dataManager.AddEntry("StormEventGroupType", SupportElementType.StormEventGroup, true, DataChunkletType.Bulk, MessageKeys.MSG_INVALID_STORM_EVENT_GROUP_TYPE);
+            dataManager.AddEntry("StormEventsCollectionCount", SupportElementType.StormEventGroup, true, DataChunkletType.Bulk);
+            dataManager.AddEntry("StormEventsCollection", SupportElementType.StormEventGroup, true, DataChunkletType.Individual);
+            dataManager.AddEntry("RainDataFileType_RainFile", SupportElementType.StormEventGroup, true, DataChunkletType.Bulk, MessageKeys.MSG_INVALID_RAIN_DATAFILE_TYPE);
+            dataManager.AddEntry("RainDataFileType", SupportElementType.StormEventGroup, true, DataChunkletType.Bulk);
+            dataManager.AddEntry("RainUnits", SupportElementType.StormEventGroup, true, DataChunkletType.Bulk);
 
             SwmmDataHelper.DataChunk stormSewerSupportElementCollectionDataChunk = SwmmDataHelper.Instance.GetDataChunk(dataManager);
 
@@ -502,10 +502,10 @@ namespace Syrofen.SwmmInputBuilder
             IScenario activeScenario = (IScenario)DomainDataSet.ScenarioManager.Element(activeScenarioID);
             // The storm is chosen by the alternative of the active scenario, so changing scenarios
             // changes the rainfall that is used.
-            int alternativeID = activeScenario.AlternativeID((int)AlternativeType.IDFCurveStormEvent);
+            int alternativeID = activeScenario.AlternativeID((int)AlternativeType.RainfallRunoffAlternative);
 
 
-            IField systemStormEventIDField = DomainDataSet.FieldManager.SystemRecordField("SystemStormEventID", (int)AlternativeType.IDFCurveStormEvent);
+            IField systemStormEventIDField = DomainDataSet.FieldManager.SystemRecordField("SystemStormEventID", (int)AlternativeType.RainfallRunoffAlternative);
             object systemStormEventID = systemStormEventIDField.GetValue(alternativeID);
 
             if (systemStormEventID != null)
@@ -513,7 +513,7 @@ namespace Syrofen.SwmmInputBuilder
                 string stormID = (string)systemStormEventID;
 
                 //find the selected storm
-                IModelingElementManager stormEventsManager = DomainDataSet.SupportElementManager((int)SupportElementType.StormSewerMisc);
+                IModelingElementManager stormEventsManager = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
                 ModelingElementCollection stormEvents = stormEventsManager.Elements();
 
                 int count = stormEvents.Count;
@@ -522,7 +522,7 @@ namespace Syrofen.SwmmInputBuilder
                 {
                     ISupportElement element = (ISupportElement)stormEvents[i];
                     StormEventGroupTypeEnum type = (StormEventGroupTypeEnum)stormSewerSupportElementCollectionDataChunk.GetValueAndValidate(
-                        "StormEventGroupType", element.Id, (int)SupportElementType.StormSewerMisc);
+                        "StormEventGroupType", element.Id, (int)SupportElementType.StormEventGroup);
 
                     // Only storm groups of type IdfCurve2 are searched, and all other group types
                     // are skipped.
@@ -558,7 +558,7 @@ namespace Syrofen.SwmmInputBuilder
                             IField field = stormEventsContainer.Field("StormEventIntensities");
                             ICollectionFieldListManager stormIntensities = (ICollectionFieldListManager)field.GetValue(j);
                             IField fieldStormIntensity = stormIntensities.Field("StormEventIntensities_StormEventIntensity");
-                            ((IUnitizedField)fieldStormIntensity).WorkingUnitIndex = UnitConversionManager.UnitIndex.INS_RAIN;
+                            ((IUnitizedField)fieldStormIntensity).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
                             IDictionary valuesIntensity = (IDictionary)fieldStormIntensity.GetValues();
                             int cnt = stormIntensities.Count;
 

@@ -117,13 +117,13 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
         	CatchmentElement catchmentElement = (CatchmentElement)IDomainElement;
 
             switch (catchmentElement.RunoffMethodType) {
-                case RunoffMethodTypeEnum.EpaSwmmRrmm:
+                case RunoffMethodTypeEnum.EpaSwmmRunoffMethodType:
                     // SWMM runoff catchments always get their real curb length, in feet, whether
                     // or not the run is calculate-only.
                     MapUnitizedValueToSection(_CatchmentDataChunk, subcatchRow, "WaterQuality_CurbLength", 
                                   "CurbLength", Unit.Feet);
                     break;
-                case RunoffMethodTypeEnum.SCS:
+                case RunoffMethodTypeEnum.UnitHydrographTypeType:
                 case RunoffMethodTypeEnum.Time:
                     // When only calculating, the curb length column carries a flag value giving
                     // the number of external hydrographs instead of a length; in a full run it is
@@ -310,66 +310,66 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
         private void InitializeMaps() {
             DataManager manager = new DataManager();
 
-            manager.AddEntry("RunoffMethodType", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
-            manager.AddEntry("Hydrologic_OutflowNode", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false,
+            manager.AddEntry("RunoffMethodType", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
+            manager.AddEntry("Hydrologic_OutflowNode", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false,
                                 DataChunkletType.Bulk, MessageKeys.FieldNotBlank);
-            manager.AddEntry("Hydrologic_UseScaledArea", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
-            manager.AddEntry("Hydrologic_Area", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+            manager.AddEntry("Hydrologic_UseScaledArea", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
+            manager.AddEntry("Hydrologic_Area", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
 
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_CharacteristicWidth", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_CharacteristicWidth", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative,
                                 false, DataChunkletType.Bulk, MessageKeys.FieldNotNegative, 0.0);
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_Slope", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_Slope", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative,
                                 false, DataChunkletType.Bulk, MessageKeys.FieldNotNegative, 0.0);
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_ManningsNImpervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_ManningsNImpervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative,
                                 false, DataChunkletType.Bulk, MessageKeys.FieldNotNegative, 0.0);
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_ManningsNPervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_ManningsNPervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative,
                                 false, DataChunkletType.Bulk, MessageKeys.FieldNotNegative, 0.0);
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_DepressionStorageImpervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_DepressionStorageImpervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative,
                                 false, DataChunkletType.Bulk, MessageKeys.FieldNotNegative, 0.0);
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_DepressionStoragePervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_DepressionStoragePervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative,
                                 false, DataChunkletType.Bulk, MessageKeys.FieldNotNegative, 0.0);
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_ZeroPercentImpervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_ZeroPercentImpervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative,
                                 false, DataChunkletType.Bulk, MessageKeys.PercentageOutOfRange, 0.0);
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_PercentImpervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_PercentImpervious", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative,
                                 false, DataChunkletType.Bulk, MessageKeys.PercentageOutOfRange, 0.0);
-            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_PercentRouted", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
+            manager.AddEntryWithDefault("EpaSwmmRunoffMethodType_PercentRouted", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative,
                                 false, DataChunkletType.Bulk, MessageKeys.PercentageOutOfRange, 0.0);
 
-            manager.AddEntry("SubareaRouting", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
-            manager.AddEntry("LossMethodType", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+            manager.AddEntry("SubareaRouting", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
+            manager.AddEntry("LossMethodType", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
 
             switch (_GlobalLossMethod) {
-                case LossMethodTypeEnum.SCS:
-                    manager.AddEntry("ScsCnType_CN", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false,
+                case LossMethodTypeEnum.ScsCnType:
+                    manager.AddEntry("ScsCnType_CN", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false,
                                         DataChunkletType.Bulk, MessageKeys.FieldGreaterThanZero);
-                    manager.AddEntry("LossMethodType_DryingTime", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false,
+                    manager.AddEntry("LossMethodType_DryingTime", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false,
                                         DataChunkletType.Bulk, MessageKeys.FieldGreaterThanZero);
                     break;
-                case LossMethodTypeEnum.GreenAmpt:
-                    manager.AddEntry("GreenAndAmptType_CapillarySuction", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false,
+                case LossMethodTypeEnum.GreenAndAmptType:
+                    manager.AddEntry("GreenAndAmptType_CapillarySuction", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false,
                                         DataChunkletType.Bulk, MessageKeys.FieldGreaterThanZero);
-                    manager.AddEntry("GreenAndAmptType_Ks", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
-                    manager.AddEntry("GreenAndAmptType_MoistureDeficit", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+                    manager.AddEntry("GreenAndAmptType_Ks", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
+                    manager.AddEntry("GreenAndAmptType_MoistureDeficit", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
                     break;
-                case LossMethodTypeEnum.Horton:
-                    manager.AddEntryWithDefault("GenericHortonType_fc", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk, 0.0);
-                    manager.AddEntryWithDefault("GenericHortonType_fo", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk, 0.0);
-                    manager.AddEntryWithDefault("GenericHortonType_K", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk, 0.0);
-                    manager.AddEntryWithDefault("LossMethodType_DryingTime", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk, 0.0);
-                    manager.AddEntryWithDefault("GenericHortonType_MaxVolume", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk, 0.0);
+                case LossMethodTypeEnum.GenericHortonType:
+                    manager.AddEntryWithDefault("GenericHortonType_fc", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk, 0.0);
+                    manager.AddEntryWithDefault("GenericHortonType_fo", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk, 0.0);
+                    manager.AddEntryWithDefault("GenericHortonType_K", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk, 0.0);
+                    manager.AddEntryWithDefault("LossMethodType_DryingTime", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk, 0.0);
+                    manager.AddEntryWithDefault("GenericHortonType_MaxVolume", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk, 0.0);
                     break;
             }
 
-            manager.AddEntry("Hydrologic_ApplyGroundWater", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+            manager.AddEntry("Hydrologic_ApplyGroundWater", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
 
             _CatchmentDataChunk = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(manager,
                                                                                       DomainElementTypeEnum.CatchmentElementManager,
-                                                                                      AlternativeTypeEnum.Input);
+                                                                                      AlternativeTypeEnum.HydrologicAlternative);
 
             manager.Reset();
-            manager.AddEntry("HMIGeometryScaledArea", DomainElementTypeEnum.Polygon, AlternativeType.HmiDataSetGeometryAlternative, true, DataChunkletType.Bulk);
-            manager.AddEntry("HMIGeometry", DomainElementTypeEnum.Polygon, AlternativeType.HmiDataSetGeometryAlternative, true, DataChunkletType.Bulk);
-            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementTypeEnum.Polygon, AlternativeType.HmiDataSetGeometryAlternative, _CatchmentDataChunk);
+            manager.AddEntry("HMIGeometryScaledArea", DomainElementTypeEnum.BasePolygonElementManager, AlternativeType.HmiDataSetGeometryAlternative, true, DataChunkletType.Bulk);
+            manager.AddEntry("HMIGeometry", DomainElementTypeEnum.BasePolygonElementManager, AlternativeType.HmiDataSetGeometryAlternative, true, DataChunkletType.Bulk);
+            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementTypeEnum.BasePolygonElementManager, AlternativeType.HmiDataSetGeometryAlternative, _CatchmentDataChunk);
 
             manager.Reset();
             manager.AddEntry("RainfallRunoff_UseLocalRainfall", DomainElementTypeEnum.CatchmentElementManager, AlternativeType.RainfallRunoffAlternative, false, DataChunkletType.Bulk);
@@ -380,18 +380,18 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
             SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementTypeEnum.CatchmentElementManager, AlternativeType.RainfallRunoffAlternative, _CatchmentDataChunk);
 
             manager.Reset();
-            manager.AddEntry("LandUsesCollectionCount", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
-            manager.AddEntry("InitialBuildupCollectionCount", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
-            manager.AddEntry("WaterQuality_CurbLength", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
-            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.OutputAlternativeB, _CatchmentDataChunk);
+            manager.AddEntry("LandUsesCollectionCount", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.WaterQualityAlternative, false, DataChunkletType.Bulk);
+            manager.AddEntry("InitialBuildupCollectionCount", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.WaterQualityAlternative, false, DataChunkletType.Bulk);
+            manager.AddEntry("WaterQuality_CurbLength", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.WaterQualityAlternative, false, DataChunkletType.Bulk);
+            SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.WaterQualityAlternative, _CatchmentDataChunk);
 
             manager.Reset();
-            manager.AddEntry("LandUsesCollection", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Individual);
-            manager.AddEntry("InitialBuildupCollection", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Individual);
+            manager.AddEntry("LandUsesCollection", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.WaterQualityAlternative, false, DataChunkletType.Individual);
+            manager.AddEntry("InitialBuildupCollection", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.WaterQualityAlternative, false, DataChunkletType.Individual);
             SwmmDataHelper.Instance.ApplyToDataChunk(manager, _CatchmentDataChunk);
 
             manager.Reset();
-            manager.AddEntry("InflowListCount", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Inflow, true, DataChunkletType.Bulk);
+            manager.AddEntry("InflowListCount", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.InfiltrationAndInflowAlternative, true, DataChunkletType.Bulk);
             SwmmDataHelper.Instance.ApplyToDataChunk(manager, _CatchmentDataChunk);
         }
 
@@ -438,7 +438,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
         /// resolved.
         /// </summary>
         private int TestForBoundaryElement(int outflowNodeID, DomainElementTypeEnum domainElementType) {
-            if (domainElementType == DomainElementTypeEnum.OutFall) {
+            if (domainElementType == DomainElementTypeEnum.OutfallElementManager) {
                 var boundaryConditionType = (BoundaryConditionTypeEnum)OutfallDataManager.GetValue("BoundaryConditionType", outflowNodeID);
 
                 if (boundaryConditionType != BoundaryConditionTypeEnum.Hydrograph) {
@@ -483,7 +483,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
                 // A catchment that discharges to another catchment is supported only when the
                 // receiving one uses the SWMM runoff method; otherwise a notification is raised
                 // and the ID is still returned.
-                if (runoffMethod != RunoffMethodTypeEnum.EpaSwmmRrmm) {
+                if (runoffMethod != RunoffMethodTypeEnum.EpaSwmmRunoffMethodType) {
                     SwmmValidatorLibrary.Instance[MessageKeys.NotSupportCatchmentOutflow].ApplyUserNotificationWithoutValidating(CurrentID, ElementType);
                 } else {
                     //By Default Catchments export their outflows to themselves.
@@ -534,7 +534,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
         }
 
         private void InitializeOutfallDataManager() {
-            _OutfallDataChunk = InitializeOutfallDataManagerImpl(DomainElementTypeEnum.OutFall);
+            _OutfallDataChunk = InitializeOutfallDataManagerImpl(DomainElementTypeEnum.OutfallElementManager);
         }
 
         private void InitializeHeadwallAsOutfallDataManager()
@@ -624,10 +624,10 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
         {
             DomainElementTypeEnum domainElementType = (DomainElementTypeEnum)DynamicDomainDataSet.DomainElementTypeID(nodeID);
 
-            if (domainElementType == DomainElementTypeEnum.OutFall)
+            if (domainElementType == DomainElementTypeEnum.OutfallElementManager)
             {
                 var boundaryConditionTypeField = DynamicDomainDataSet.FieldManager.DomainElementField("BoundaryConditionType",
-                                                                                                 (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementTypeEnum.OutFall);
+                                                                                                 (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementTypeEnum.OutfallElementManager);
 
                 var boundaryConditionType = (BoundaryConditionTypeEnum)boundaryConditionTypeField.GetValue(nodeID);
 
@@ -635,7 +635,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
                 {
 
                     var hydrographIDField = DynamicDomainDataSet.FieldManager.DomainElementField("BoundaryElementType_ElementID",
-                                                                                        (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementTypeEnum.OutFall);
+                                                                                        (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementTypeEnum.OutfallElementManager);
 
                    object hydrographSwmmNodeObject = hydrographIDField.GetValue(nodeID);
 
@@ -696,7 +696,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
             UnitHydrographMethodTypeEnum unitHydrographMethod = (UnitHydrographMethodTypeEnum)unitHydrographMethodField.GetValue(IDomainElement.Id);
             // The unit hydrograph field is read a second time here instead of using
             // unitHydrographMethod; both reads give the same element's value.
-            bool applySCSUnityCurve = (((CatchmentElement)IDomainElement).RunoffMethodType == RunoffMethodTypeEnum.SCS && (UnitHydrographMethodTypeEnum)unitHydrographMethodField.GetValue(IDomainElement.Id) == UnitHydrographMethodTypeEnum.Scs);
+            bool applySCSUnityCurve = (((CatchmentElement)IDomainElement).RunoffMethodType == RunoffMethodTypeEnum.UnitHydrographTypeType && (UnitHydrographMethodTypeEnum)unitHydrographMethodField.GetValue(IDomainElement.Id) == UnitHydrographMethodTypeEnum.ScsUnitHydrographType);
 
             bool useScaledAreaFlag = (bool)_CatchmentDataChunk.GetValue("Hydrologic_UseScaledArea", IDomainElement.Id);
 
@@ -711,10 +711,10 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
             } else {
                 // Non-SCS runoff and SCS with a non-SCS unit hydrograph both take the entered
                 // area; only SCS with the SCS unit hydrograph derives area from the curve below.
-                if (((CatchmentElement)IDomainElement).RunoffMethodType != RunoffMethodTypeEnum.SCS) {
+                if (((CatchmentElement)IDomainElement).RunoffMethodType != RunoffMethodTypeEnum.UnitHydrographTypeType) {
                     return MapUnitizedValueToSection(_CatchmentDataChunk, subcatchRow, "Hydrologic_Area", "TotalArea", Unit.Acres);
                 }
-                if (unitHydrographMethod != UnitHydrographMethodTypeEnum.Scs) {
+                if (unitHydrographMethod != UnitHydrographMethodTypeEnum.ScsUnitHydrographType) {
                     return MapUnitizedValueToSection(_CatchmentDataChunk, subcatchRow, "Hydrologic_Area", "TotalArea", Unit.Acres);
                 }
                 IField generalUnitHydrographCurveField = DynamicDomainDataSet.FieldManager.DomainElementField("GenericUnitHydrographCurve", "Hydrologic", "Catchment");
@@ -816,7 +816,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
         /// </summary>
         /// <returns>true if the catchment does not use the SWMM runoff method</returns>
         private bool IsNonSWMMCatchment() {
-            return (((CatchmentElement) IDomainElement).RunoffMethodType != RunoffMethodTypeEnum.EpaSwmmRrmm);
+            return (((CatchmentElement) IDomainElement).RunoffMethodType != RunoffMethodTypeEnum.EpaSwmmRunoffMethodType);
         }
 
         /// <summary>
@@ -870,13 +870,13 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
             string subareaRoutingLabel = "OUTLET";
 
             switch (subareaRouting) {
-                case SubareaRoutingEnum.ImperviousArea:
+                case SubareaRoutingEnum.ImperviousType:
                     subareaRoutingLabel = "IMPERVIOUS";
                     break;
-                case SubareaRoutingEnum.PerviousArea:
+                case SubareaRoutingEnum.PerviousType:
                     subareaRoutingLabel = "PERVIOUS";
                     break;
-                case SubareaRoutingEnum.None:
+                case SubareaRoutingEnum.OutletType:
                     subareaRoutingLabel = "OUTLET";
                     break;
             }
@@ -895,13 +895,13 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
             SwmmInputRow infiltrationRow = InfiltrationSection.NewInputRow();
 
             switch (_GlobalLossMethod) {
-                case LossMethodTypeEnum.SCS:
+                case LossMethodTypeEnum.ScsCnType:
                     isCN = MapCNData(infiltrationRow);
                     break;
-                case LossMethodTypeEnum.Horton:
+                case LossMethodTypeEnum.GenericHortonType:
                     MapHortonData(infiltrationRow);
                     break;
-                case LossMethodTypeEnum.GreenAmpt:
+                case LossMethodTypeEnum.GreenAndAmptType:
                     MapGreenAndAmptData(infiltrationRow);
                     break;
             }
@@ -924,7 +924,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
             // Time-method catchments without an SCS loss have no curve number, so CN 75 and a
             // 7-day drying time are written. Returning true suppresses the changed-loss-method
             // notice.
-            if (runOffmethod == RunoffMethodTypeEnum.Time && lossMethodType != LossMethodTypeEnum.SCS) {
+            if (runOffmethod == RunoffMethodTypeEnum.Time && lossMethodType != LossMethodTypeEnum.ScsCnType) {
                 MapUnitizedValueToSection(75, cnRow, "CurveNum", Unit.UnitlessUnit);
                 MapUnitizedValueToSection(7, cnRow, "Regen", Unit.Days);
 
@@ -982,7 +982,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
 
                 var landUseIDField = landUses.Field("LandUsesCollection_CatchmentLandUse");
                 var landUseAreaPercentField = (IUnitizedField)landUses.Field("LandUsesCollection_PercentLandUseArea");
-                landUseAreaPercentField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LandUseFraction_DecimalPercent;
+                landUseAreaPercentField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
                 var coverageSection = (SwmmCoveragesInputSection) InputFile.GetSection("COVERAGES");
 
@@ -1037,7 +1037,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
                 // The buildup collection is read through the field manager here, not through the
                 // InitialBuildupCollection entry loaded into the data chunk.
                 var polutantAndBuildupFieldCollection = DynamicDomainDataSet.FieldManager.DomainElementField("InitialBuildupCollection",
-                                                                (int)AlternativeTypeEnum.OutputAlternativeB, (int)DomainElementTypeEnum.CatchmentElementManager);
+                                                                (int)AlternativeTypeEnum.WaterQualityAlternative, (int)DomainElementTypeEnum.CatchmentElementManager);
 
                 var buildup = (ICollectionFieldListManager)polutantAndBuildupFieldCollection.GetValue(IDomainElement.Id);
 
@@ -1071,7 +1071,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
                         "SwmmValidationSource", IDomainElement.Id,
                         37002.ToString(CultureInfo.InvariantCulture),
                         DynamicDomainDataSet.ScenarioManager.ActiveScenarioID,
-                        "catchement", "initial buildup collection");
+                        new object[] { "catchement", "initial buildup collection" });
                     Notifications.Add(newUserNotification);
                 }
             }
@@ -1194,7 +1194,7 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
         /// Any unit system other than base US is treated as SI for flow.
         /// </summary>
         private UnitConversionManager.UnitIndex FlowUnitForUnitSystem(UnitConversionManager.UnitSystemIndex unitSystem) {
-            return unitSystem == UnitConversionManager.UnitSystemIndex.baseUS ? UnitConversionManager.UnitIndex.BaseUS_Flow : UnitConversionManager.UnitIndex.BaseSI_Flow;
+            return unitSystem == UnitConversionManager.UnitSystemIndex.UsCustomary ? UnitConversionManager.UnitIndex.CubicFeetPerSecond : UnitConversionManager.UnitIndex.CubicMetersPerSecond;
         }
 
         /// <summary>
@@ -1230,63 +1230,63 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
             DataManager manager = new DataManager();
 
             manager.AddEntry("Hydrologic_GwHcbUseReceivingNodeInvert", DomainElementTypeEnum.CatchmentElementManager,
-                                AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                                AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
             manager.AddEntry("Hydrologic_GwBottomElevationUseAquiferData", DomainElementTypeEnum.CatchmentElementManager,
-                                AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                                AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
             manager.AddEntry("Hydrologic_GwWaterTableElevationUseAquiferData", DomainElementTypeEnum.CatchmentElementManager,
-                                AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                                AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
             manager.AddEntry("Hydrologic_GwUnsatZoneMoistureUseAquiferData", DomainElementTypeEnum.CatchmentElementManager,
-                                AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                                AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
 
-            manager.AddEntry("Hydrologic_FixedSurfWaterDepth",DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+            manager.AddEntry("Hydrologic_FixedSurfWaterDepth",DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
 
             manager.AddEntry("Hydrologic_GroundwaterFlowCoefficient", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
             manager.AddEntry("Hydrologic_GroundwaterFlowExponent", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
             manager.AddEntry("Hydrologic_SurfWaterFlowCoefficient", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
             manager.AddEntry("Hydrologic_SurfWaterFlowExponent", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
             manager.AddEntry("Hydrologic_SurfGwInteractionCoeff", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
 
 
             manager.AddEntry("Hydrologic_SurfaceElevation", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
 
             manager.AddEntry("Hydrologic_GwChannelBottomHeight", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
             manager.AddEntry("Hydrologic_GwBottomElevation", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
             manager.AddEntry("Hydrologic_GwWaterTableElevation", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
             manager.AddEntry("Hydrologic_GwUnsatZoneMoisture", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.OutputAlternativeB, false, DataChunkletType.Bulk);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
 
-            manager.AddEntry("Hydrologic_AquiferName", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.Input,
+            manager.AddEntry("Hydrologic_AquiferName", DomainElementTypeEnum.CatchmentElementManager, AlternativeTypeEnum.HydrologicAlternative,
                                 false, DataChunkletType.Bulk, MessageKeys.FieldNotBlank);
 
             manager.AddEntry("Hydrologic_ReceivingNode", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.Input, false, DataChunkletType.Bulk, MessageKeys.FieldNotBlank);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk, MessageKeys.FieldNotBlank);
 
             manager.AddEntry("Hydrologic_GwEquationUnitSystem", DomainElementTypeEnum.CatchmentElementManager,
-                                AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+                                AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
 
             manager.AddEntry("Hydrologic_ApplyGwDeepwaterEqn", DomainElementTypeEnum.CatchmentElementManager,
-                                AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+                                AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
             manager.AddEntry("CustomGwDeepwaterEqn", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
 
             manager.AddEntry("Hydrologic_ApplyGwLateralEqn", DomainElementTypeEnum.CatchmentElementManager,
-                                AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+                                AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
             manager.AddEntry("CustomGwLateralEqn", DomainElementTypeEnum.CatchmentElementManager,
-                            AlternativeTypeEnum.Input, false, DataChunkletType.Bulk);
+                            AlternativeTypeEnum.HydrologicAlternative, false, DataChunkletType.Bulk);
 
 
             _CatchmentGroundwaterDataChunk = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(manager,
                                                                                                  DomainElementTypeEnum.CatchmentElementManager,
-                                                                                                 AlternativeTypeEnum.Input);
+                                                                                                 AlternativeTypeEnum.HydrologicAlternative);
         }
 
         #endregion ground water related set up

@@ -42,18 +42,18 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		void InitializeFields()
 		{
 			SwmmDataHelper.DataManager dataManager = new SwmmDataHelper.DataManager();
-			dataManager.AddEntry( "Physical_AirValveElevation", DomainElementType.AirValveElementManager, AlternativeType.Existing, false, DataChunkletType.Bulk );
-			dataManager.AddEntry( "Physical_GroundElevation", DomainElementType.AirValveElementManager, AlternativeType.Existing, false, DataChunkletType.Bulk );
+			dataManager.AddEntry( "Physical_AirValveElevation", DomainElementType.AirValveElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk );
+			dataManager.AddEntry( "Physical_GroundElevation", DomainElementType.AirValveElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk );
 			// The geometry comes from the Direct alternative, while the elevations come from
 			// Existing.
-			dataManager.AddEntry( "HMIGeometry", DomainElementType.AirValveElementManager, AlternativeType.Direct, false, DataChunkletType.Bulk );
+			dataManager.AddEntry( "HMIGeometry", DomainElementType.AirValveElementManager, AlternativeType.HmiDataSetGeometryAlternative, false, DataChunkletType.Bulk );
 
 			_AirValveDataChunk = SwmmDataHelper.Instance.GetDataChunk( dataManager );
 		}
 		public override void BuildSwmmInputSections()
 		{
 			// The unsupported warning is raised for every air valve before its junction is built.
-			SwmmValidatorLibrary.Instance[ MessageKeys.MapAirValveUnsupported ].ApplyUserNotificationWithoutValidating();
+			SwmmValidatorLibrary.Instance[ MessageKeys.MapAirValveUnsupported ].ApplyUserNotificationWithoutValidating(CurrentID, ElementType);
 			// The valve is registered with the builder's manholes and with the network map, so
 			// that connected conduits can find it when their inverts are mapped.
 			Builder.Manholes.Add( CurrentID );

@@ -9,6 +9,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     using Syrofen.Support.User;
     using Syrofen.SwmmInputBuilder;
     using static Syrofen.SwmmInputBuilder.SwmmDataHelper;
+    using DataManager = Syrofen.SwmmInputBuilder.SwmmDataHelper.DataManager;
 
 
     /// <summary>
@@ -38,7 +39,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             _InputFile = inputFile;
             // The junction section is fetched once, so every basin built by this instance adds
             // rows to the same section.
-            _JunctionSection = (SwmmJunctionInputSection)InputFile.GetSection(SwmmInputSections.Junctions);
+            _JunctionSection = (SwmmJunctionInputSection)InputFile.GetSection(SwmmSectionNames.JUNCTIONS);
             _SwmmInputBuilder = builder;
 
             InitializeDataChunks();
@@ -55,43 +56,43 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             manager.AddEntry("Physical_InvertElevation",
                                         DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.BaseMaster,
+                                        AlternativeType.PhysicalAlternative,
                                         true, DataChunkletType.Bulk);
 
             manager.AddEntry("Physical_GroundElevation",
                                          DomainElementType.CatchBasinElementManager,
-                                         AlternativeType.BaseMaster,
+                                         AlternativeType.PhysicalAlternative,
                                          true, DataChunkletType.Bulk);
 
             manager.AddEntry("Physical_SetRimToGroundElevation",
                                         DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.BaseMaster,
+                                        AlternativeType.PhysicalAlternative,
                                         true, DataChunkletType.Bulk);
 
             manager.AddEntry("Physical_RimElevation",
                                         DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.BaseMaster,
+                                        AlternativeType.PhysicalAlternative,
                                         false, DataChunkletType.Individual);
 
             manager.AddEntry("SurfaceStorageType",
                                         DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.BaseMaster,
+                                        AlternativeType.PhysicalAlternative,
                                         false, DataChunkletType.Individual,
                                         MessageKeys.OutletOptionCatchbasinDesignatoinCalculationRequired);
 
             manager.AddEntry("SurfaceConstantAreaType_SurfaceConstantArea",
                                         DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.BaseMaster,
+                                        AlternativeType.PhysicalAlternative,
                                         false, DataChunkletType.Individual,
                                         MessageKeys.CatchBasinConstantAreaTypeSurfaceConstantAreaMissing);
 
             manager.AddEntry("InitialSettings_InitialDepth", DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.InitialSettings,
+                                        AlternativeType.InitialSettingsAlternative,
                                         true, DataChunkletType.Bulk);
 
             manager.AddEntry("Physical_MaximumGutterDepth",
                             DomainElementType.CatchBasinElementManager,
-                            AlternativeType.BaseMaster,
+                            AlternativeType.PhysicalAlternative,
                             false, DataChunkletType.Individual);
 
             _PhysicalDataChunk = SwmmDataHelper.Instance.GetDataChunk(manager);
@@ -165,7 +166,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         /// </summary>
         protected void ApplyCurve(string label, Curve curve, string curveType)
         {
-            SwmmCurvesInputSection curveSection = (SwmmCurvesInputSection)InputFile.GetSection(SwmmInputSections.Curves);
+            SwmmCurvesInputSection curveSection = (SwmmCurvesInputSection)InputFile.GetSection(SwmmSectionNames.CURVES);
 
             for (int i = 0; i < curve.Count; i++)
             {
@@ -187,7 +188,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         protected void SetGeometryCoordinate(string nodeLabel, double x, double y)
         {
-            SwmmCoordinateInputSection coordinateSection = (SwmmCoordinateInputSection)InputFile.GetSection(SwmmInputSections.Coordinates);
+            SwmmCoordinateInputSection coordinateSection = (SwmmCoordinateInputSection)InputFile.GetSection(SwmmSectionNames.COORDINATES);
 
             SwmmInputRow row = coordinateSection.NewInputRow();
 

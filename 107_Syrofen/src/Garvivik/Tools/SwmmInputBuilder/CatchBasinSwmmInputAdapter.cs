@@ -66,7 +66,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         private void InitializeRoutingMethod()
         {
-            _SwmmRoutingMethod = (CivilStormDynamicEngine_SwmmRoutingMethodEnum)SwmmDataHelper.Instance.GetCalcOptionsValue(CalcOptions.SwmmRoutingMethod.ToString());
+            _SwmmRoutingMethod = (CivilStormDynamicEngine_SwmmRoutingMethodEnum)SwmmDataHelper.Instance.GetCalcOptionsValue("SwmmRoutingMethod");
         }
 
         public override void BuildSwmmInputSections()
@@ -123,20 +123,20 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             switch (inletType)
             {
-                case InletTypeEnum.SagSingle:
-                case InletTypeEnum.SagDouble:
-                case InletTypeEnum.SagGrate:
+                case InletTypeEnum.MaximumCapacityType:
+                case InletTypeEnum.HydrologicRatingCurveType:
+                case InletTypeEnum.PercentCapture:
 
                     EstablishHydrologicConfiguration(inletType);
 
                     break;
 
-                case InletTypeEnum.OneNode:
+                case InletTypeEnum.FullCaptureType:
                     _CurrentConfiguration = OneNodeConfiguration;
 
                     break;
 
-                case InletTypeEnum.ManualFlowSplitter:
+                case InletTypeEnum.HEC22CatalogInletType:
 
                     EstablishConfigurationForCatalogInlet();
 
@@ -153,12 +153,12 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         /// </summary>
         private void EstablishHydrologicConfiguration(InletTypeEnum inletType)
         {
-            CivilStormDynamicEngine_SwmmRoutingMethodEnum routingMethod = (CivilStormDynamicEngine_SwmmRoutingMethodEnum)SwmmDataHelper.Instance.GetCalcOptionsValue(CalcOptions.SwmmRoutingMethod.ToString());
+            CivilStormDynamicEngine_SwmmRoutingMethodEnum routingMethod = (CivilStormDynamicEngine_SwmmRoutingMethodEnum)SwmmDataHelper.Instance.GetCalcOptionsValue("SwmmRoutingMethod");
 
             if (routingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType)
             {
                 SwmmValidatorLibrary.Instance[MessageKeys.HydrologicInletsKinematicWaveRoutingMethodIsNotAllowed]
-                                     .Validate(-1, -1, inletType, SwmmValidationAlias.InletType);
+                                     .Validate(-1, -1, inletType, "InletType");
 
                 _CurrentConfiguration = OneNodeConfiguration;
                
@@ -197,7 +197,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     // This check runs for every one node dynamic sag catalog inlet. The validator
                     // is handed SagSingle so the rule treats it like a hydrologic sag inlet.
                     SwmmValidatorLibrary.Instance[MessageKeys.HydrologicInletsKinematicWaveRoutingMethodIsNotAllowed]
-                            .Validate(-1, -1, InletTypeEnum.SagSingle, SwmmValidationAlias.InletType);
+                            .Validate(-1, -1, InletTypeEnum.MaximumCapacityType, "InletType");
 
 
                 }
@@ -205,7 +205,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 {
                     //Built in inlets only care about a couple of details
 
-                    InletLocation location = (InletLocation)_InletData.GetValue(SwmmValidationAlias.InletLocation, CurrentID);
+                    InletLocation location = (InletLocation)_InletData.GetValue("InletLocation", CurrentID);
 
                     // For on grade inlets, a two node dynamic sag catalog inlet is rejected with a
                     // user notice and no layout is set. Other catalog types choose between the
@@ -218,14 +218,14 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                             {
                                 _CurrentConfiguration = null;
                                 SwmmValidatorLibrary.Instance[MessageKeys.CatchbasinInletLocationOptionSetToOnGradeWithDynamicInletIDUsed]
-                                                     .ApplyUserNotificationWithoutValidating(new ValidatorArgs(SwmmValidationAlias.InletLocation, this.IDomainElement.Id, (int)inletType, location));
+                                                     .ApplyUserNotificationWithoutValidating(new ValidatorArgs("InletLocation", this.IDomainElement.Id, (int)inletType, location));
 
                             }
                             else
                             {
                                 _CurrentConfiguration = DynamicConfiguration;
                                 SwmmValidatorLibrary.Instance[MessageKeys.HydrologicInletsKinematicWaveRoutingMethodIsNotAllowed]
-                                                  .Validate(-1, -1, InletTypeEnum.ManualFlowSplitter, SwmmValidationAlias.InletType);
+                                                  .Validate(-1, -1, InletTypeEnum.HEC22CatalogInletType, "InletType");
                                   
 
                             }
@@ -238,7 +238,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                                 // Under non kinematic routing the notice reports the type as the
                                 // two node flow splitter, not the catalog type actually read.
                                 SwmmValidatorLibrary.Instance[MessageKeys.CatchbasinInletLocationOptionSetToOnGradeWithDynamicInletIDUsed]
-                                                     .ApplyUserNotificationWithoutValidating(new ValidatorArgs(SwmmValidationAlias.InletLocation, this.IDomainElement.Id, (int)InletType.TwoNodeFlowSplitter, location));
+                                                     .ApplyUserNotificationWithoutValidating(new ValidatorArgs("InletLocation", this.IDomainElement.Id, (int)InletType.TwoNodeFlowSplitter, location));
 
                             }
                             else
@@ -276,43 +276,43 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             DataManager inletDataManager = new DataManager();
             inletDataManager.AddEntry("InletType",
                                         DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.BaseMaster,
+                                        AlternativeType.PhysicalAlternative,
                                         true,
                                         DataChunkletType.Bulk);
 
             inletDataManager.AddEntry("Physical_InvertElevation",
                                         DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.BaseMaster,
+                                        AlternativeType.PhysicalAlternative,
                                         true,
                                         DataChunkletType.Bulk);
 
             inletDataManager.AddEntry("Physical_RimElevation",
                                         DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.BaseMaster,
+                                        AlternativeType.PhysicalAlternative,
                                         true,
                                         DataChunkletType.Bulk);
 
             inletDataManager.AddEntry("Physical_GroundElevation",
                                         DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.BaseMaster,
+                                        AlternativeType.PhysicalAlternative,
                                         true,
                                         DataChunkletType.Bulk);
 
             inletDataManager.AddEntry("Physical_SetRimToGroundElevation",
                                         DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.BaseMaster,
+                                        AlternativeType.PhysicalAlternative,
                                         true,
                                         DataChunkletType.Bulk);
 
             inletDataManager.AddEntry("InletLocation",
                                         DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.BaseMaster,
+                                        AlternativeType.PhysicalAlternative,
                                         true,
                                         DataChunkletType.Individual);
 
             inletDataManager.AddEntry("CatalogInletType_InletID",
                                         DomainElementType.CatchBasinElementManager,
-                                        AlternativeType.BaseMaster,
+                                        AlternativeType.PhysicalAlternative,
                                         true,
                                         DataChunkletType.Individual,
                                         MessageKeys.Ignore);
@@ -360,12 +360,12 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         /// </summary>
         private SwmmCatchBasinData GetNewCatchBasinData(int elementID)
         {
-            InletTypeEnum inletType = (InletTypeEnum)_InletData.GetValue(SwmmValidationAlias.InletType, elementID);
+            InletTypeEnum inletType = (InletTypeEnum)_InletData.GetValue("InletType", elementID);
             string label = GetElementLabel(elementID, null);
             InletLocation location = (InletLocation)_InletData.GetValue("InletLocation", elementID);
             bool isCatalogDynamicOneNodeFlowCapture = false;
 
-            if (inletType == InletTypeEnum.ManualFlowSplitter)
+            if (inletType == InletTypeEnum.HEC22CatalogInletType)
             {
                 int? inletID = (int?)_InletData.GetValue("CatalogInletType_InletID", elementID);
 
@@ -496,7 +496,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
                 // True only for one node inlets under any routing method other than kinematic
                 // wave.
-                this._IsNonDynamicFullFlowCapture = (inletType == InletTypeEnum.OneNode && !(routingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType)) ? true : false;
+                this._IsNonDynamicFullFlowCapture = (inletType == InletTypeEnum.FullCaptureType && !(routingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType)) ? true : false;
 
                 this.IsGutterConnected = false;
             }
@@ -510,13 +510,13 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             {
                 if (routingMethod == CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType &&
                     location == InletLocation.InSag &&
-                    inletType == InletTypeEnum.ManualFlowSplitter &&
+                    inletType == InletTypeEnum.HEC22CatalogInletType &&
                     !this._IsCatalogDynamicOneNodeFlowCapture)
                 {
                     this._IsOneNode = false;
                 }
                 else if (routingMethod != CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType &&
-                        inletType != InletTypeEnum.OneNode)
+                        inletType != InletTypeEnum.FullCaptureType)
                 {
                     _IsOneNode = false;
                 }

@@ -68,8 +68,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             this._CxDataChunk = SwmmDataHelper.Instance.GetDataChunk(closedCxDataManager);
             // The side slopes are tagged with the lateral slope unit, so values read from this
             // chunk come in that unit.
-            _CxDataChunk.SetUnit("TrapizoidalCxType_CxLeftSideSlope", UnitConversionManager.UnitIndex.LateralSlope);
-            _CxDataChunk.SetUnit("TrapizoidalCxType_CxRightSideSlope", UnitConversionManager.UnitIndex.LateralSlope);
+            _CxDataChunk.SetUnit("TrapizoidalCxType_CxLeftSideSlope", UnitConversionManager.UnitIndex.UnitlessUnit);
+            _CxDataChunk.SetUnit("TrapizoidalCxType_CxRightSideSlope", UnitConversionManager.UnitIndex.UnitlessUnit);
 
 
             DataManager openCxDataManager = new DataManager();
@@ -89,20 +89,20 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             openCxDataManager.AddEntry("Physical_ManningsN", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, true, DataChunkletType.Individual);
 
             this._HwDataChunk = SwmmDataHelper.Instance.GetDataChunk(openCxDataManager);
-            _HwDataChunk.SetUnit("TrapizoidalCxType_CxLeftSideSlope", UnitConversionManager.UnitIndex.LateralSlope);
-            _HwDataChunk.SetUnit("TrapizoidalCxType_CxRightSideSlope", UnitConversionManager.UnitIndex.LateralSlope);
+            _HwDataChunk.SetUnit("TrapizoidalCxType_CxLeftSideSlope", UnitConversionManager.UnitIndex.UnitlessUnit);
+            _HwDataChunk.SetUnit("TrapizoidalCxType_CxRightSideSlope", UnitConversionManager.UnitIndex.UnitlessUnit);
 
             DataManager catalogConduitDataManager = new DataManager();
             // The catalog chunk is keyed by catalog conduit ID. ClassSizeCollection gives the
             // per-size rows used when a class size is set.
-            catalogConduitDataManager.AddEntry("TrapezoidalChannelType_BottomWidth", SupportElementType.ClassSizeCollection, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
-            catalogConduitDataManager.AddEntry("TrapezoidalChannelType_LeftSideSlope", SupportElementType.ClassSizeCollection, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
-            catalogConduitDataManager.AddEntry("TrapezoidalChannelType_RightSideSlope", SupportElementType.ClassSizeCollection, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
-            catalogConduitDataManager.AddEntry("CatalogConduitRise", SupportElementType.ClassSizeCollection, false, DataChunkletType.Individual, MessageKeys.Validation_20137);
-            catalogConduitDataManager.AddEntry("CatalogConduitRoughnessType", SupportElementType.ClassSizeCollection, false, DataChunkletType.Individual, MessageKeys.Validation_20108);
-            catalogConduitDataManager.AddEntry("ConstantRoughnessType_ManningsN", SupportElementType.ClassSizeCollection, false, DataChunkletType.Individual);
-            catalogConduitDataManager.AddEntry("CatalogConduitShape", SupportElementType.ClassSizeCollection, false, DataChunkletType.Individual);
-            catalogConduitDataManager.AddEntry("ClassSizeCollection", SupportElementType.ClassSizeCollection, false, DataChunkletType.Individual);
+            catalogConduitDataManager.AddEntry("TrapezoidalChannelType_BottomWidth", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
+            catalogConduitDataManager.AddEntry("TrapezoidalChannelType_LeftSideSlope", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
+            catalogConduitDataManager.AddEntry("TrapezoidalChannelType_RightSideSlope", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual, MessageKeys.Validation_20141);
+            catalogConduitDataManager.AddEntry("CatalogConduitRise", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual, MessageKeys.Validation_20137);
+            catalogConduitDataManager.AddEntry("CatalogConduitRoughnessType", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual, MessageKeys.Validation_20108);
+            catalogConduitDataManager.AddEntry("ConstantRoughnessType_ManningsN", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual);
+            catalogConduitDataManager.AddEntry("CatalogConduitShape", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual);
+            catalogConduitDataManager.AddEntry("ClassSizeCollection", SupportElementType.CatalogConduitElementManager, false, DataChunkletType.Individual);
 
             _CatalogConduitDataChunk = SwmmDataHelper.Instance.GetDataChunk(catalogConduitDataManager);
         }
@@ -190,7 +190,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             // The validator receives whether any end supplied a cross-section ID. Without a
             // positive ID nothing further is written for this link.
-            SwmmValidatorLibrary.Instance[MessageKeys.CSDChannelNotConnectToCrossSectionNode].Validate(this.IDomainElement.Id, (int)DomainElementType.ChannelLink, _CurrentCxID > 0, string.Empty);
+            SwmmValidatorLibrary.Instance[MessageKeys.CSDChannelNotConnectToCrossSectionNode].Validate(this.IDomainElement.Id, (int)DomainElementType.ChannelElementManager, _CurrentCxID > 0, string.Empty);
             if (_CurrentCxID <= 0)
             {
                 return;
@@ -200,7 +200,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         protected override int ElementType
         {
-            get { return (int)DomainElementType.ChannelLink; }
+            get { return (int)DomainElementType.ChannelElementManager; }
         }
 
         protected override bool HasOvertoppingWeir()
@@ -284,14 +284,14 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             CxDataTypeEnum cxDataType = (CxDataTypeEnum)GetCxDataChunk(_CurrentCxID).GetValue("CxDataType", _CurrentCxID);
             // The class size is empty here, so a constant roughness is always read from
             // Physical_ManningsN on the node.
-            SetRoughnessData(_CurrentCxID, string.Empty, cxDataType == CxDataTypeEnum.Irregular, _CurrentCxType, "RoughnessType", "Physical_ManningsN", GetCxDataChunk(_CurrentCxID));
+            SetRoughnessData(_CurrentCxID, string.Empty, cxDataType == CxDataTypeEnum.GenericCxType, _CurrentCxType, "RoughnessType", "Physical_ManningsN", GetCxDataChunk(_CurrentCxID));
 
             switch (cxDataType)
             {
-                case CxDataTypeEnum.Traizodal:
+                case CxDataTypeEnum.TrapizoidalCxType:
                     SetTrapezoidalChannelData(GetCxDataChunk(_CurrentCxID), _CurrentCxID, string.Empty, "TrapizoidalCxType_CxChannelDepth", "TrapizoidalCxType_CxBottomWidth", "TrapizoidalCxType_CxLeftSideSlope", "TrapizoidalCxType_CxRightSideSlope");
                     break;
-                case CxDataTypeEnum.Irregular:
+                case CxDataTypeEnum.GenericCxType:
                     CurrentCxRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.IRREGULAR.ToString());
                     // For an irregular section, Geom1 holds the transect name rather than a depth.
                     // The name comes from the link ID, so each link gets its own transect.
@@ -318,7 +318,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 CatalogConduitShapeEnum shape = (CatalogConduitShapeEnum)_CatalogConduitDataChunk.GetValue("CatalogConduitShape", (int)catalogConduitID);
                 // Roughness for catalog sections comes from the catalog chunk, keyed by catalog ID
                 // and typed as a class-size collection.
-                SetRoughnessData((int)catalogConduitID, catalogConduitSize, shape == CatalogConduitShapeEnum.IrregularChannel, (int)SupportElementType.ClassSizeCollection, "CatalogConduitRoughnessType", "ConstantRoughnessType_ManningsN", _CatalogConduitDataChunk);
+                SetRoughnessData((int)catalogConduitID, catalogConduitSize, shape == CatalogConduitShapeEnum.IrregularChannel, (int)SupportElementType.CatalogConduitElementManager, "CatalogConduitRoughnessType", "ConstantRoughnessType_ManningsN", _CatalogConduitDataChunk);
                 switch (shape)
                 {
                     case CatalogConduitShapeEnum.Trapezoidal:
@@ -409,7 +409,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             double roughness = 0;
             switch (roughnessType)
             {
-                case RoughnessTypeEnum.Constant:
+                case RoughnessTypeEnum.Single_RoughnessType:
                     // Irregular shapes and records without a class size take Manning's n from the
                     // record's own field. Otherwise it comes from the matching class-size row,
                     // which must exist.
@@ -432,8 +432,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     // whatever the machine's culture.
                     this.CurrentConduitRow.SetValue("ManningN", roughness.ToString(CultureInfo.InvariantCulture));
                     break;
-                case RoughnessTypeEnum.DepthVariablePa:
-                case RoughnessTypeEnum.FlowVariablePf:
+                case RoughnessTypeEnum.RoughnessDepth_RoughnessType:
+                case RoughnessTypeEnum.RoughnessFlow_RoughnessType:
                     break;
                 default:
                     SwmmValidatorLibrary.Instance[MessageKeys.Validation_20108].ApplyUserNotificationWithoutValidating(CurrentID, ElementType, new string[0]);

@@ -65,30 +65,30 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			// culvert weir and no validation is run.
 			if (StructureID == -1)
 			{
-				m_StructureEnum = CsControlStructureEnum.Weir;
+				m_StructureEnum = CsControlStructureEnum.CsWeirStructureType;
 				m_WeirSwmmInputAdapter.BuildCulvertWeir(m_ConduitElement, StartID);
 				return;
 			}
 			NetworkNode map = SwmmDataHelper.Instance.NetworkMap.GetNodeIfExists(StartID);
-			OMNI.ISwmmValidator val = OMNI.SwmmValidatorLibrary.Instance[Syrofen.Support.User.MessageKeys.SWMMStartConduitControlStructureValidator];
+			OMNI.Validator val = OMNI.SwmmValidatorLibrary.Instance[Syrofen.Support.User.MessageKeys.SWMMStartConduitControlStructureValidator];
 			// The result is not checked here, so validation does not stop the build.
-			OMNI.SwmmValidationResult res = 
+			bool res = 
 				val.Validate(new OMNI.SWMMStartConduitControlStructureValidatorArgs(CurrentID,ElementType,map,RouteMethod));
 		
 			m_StructureEnum = (CsControlStructureEnum)m_StructureTypeField.GetValue(StructureID);
 			// Structure types not listed here add nothing and leave no entry in any builder list.
 			switch (m_StructureEnum)
 			{
-				case CsControlStructureEnum.Orifice:
+				case CsControlStructureEnum.CsOrificeStructureType:
 					ApplyOutlet(m_OrificeSwmmInputAdapter, Builder.Orifices);
 					break;
 				case CsControlStructureEnum.Pump:
 				// Pump, rating and valve structures are all written as SWMM outlet links.
-				case CsControlStructureEnum.Rating:
+				case CsControlStructureEnum.CsOutletRatingCurveType:
 				case CsControlStructureEnum.Valve:		
 					ApplyOutlet(m_OutletLinkInputAdapter, Builder.Outlets);
 					break;
-				case CsControlStructureEnum.Weir:
+				case CsControlStructureEnum.CsWeirStructureType:
 					ApplyOutlet(m_WeirSwmmInputAdapter, Builder.Weirs);
 					break;
 			}

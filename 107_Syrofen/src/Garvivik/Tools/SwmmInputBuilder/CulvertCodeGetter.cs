@@ -50,7 +50,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			// The capacity is sized to the number of curve sets, since every cached key is a curve
 			// set ID.
-			int count = SwmmDataHelper.Instance.DataSet.SupportElementManager(SupportElementType.CurveSet).Count;
+			int count = SwmmDataHelper.Instance.DataSet.SupportElementManager((int)SupportElementType.CulvertInletCoefficients).Count;
 			_CulvertInletCoeffMap = new Dictionary<int, int>(count);
 		}
 
@@ -59,8 +59,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			DataManager manager = new DataManager();
 			// Duplicate culvert codes across curve sets are reported under the duplicate-code
 			// validation message.
-			manager.AddEntry(SolleliaProperties.CulvertInletCoefficientsSwmmCulvertCode, SupportElementType.CurveSet, false, DataChunkletType.Bulk, MessageKeys.Validation_GarvivikValidate_CulvertCode_Duplicate);
-			manager.AddEntry("BarrelShape", SupportElementType.CurveSet, false, DataChunkletType.Bulk);
+			manager.AddEntry("CulvertInletCoefficients_SwmmCulvertCode", SupportElementType.CulvertInletCoefficients, false, DataChunkletType.Bulk, MessageKeys.Validation_GarvivikValidate_CulvertCode_Duplicate);
+			manager.AddEntry("BarrelShape", SupportElementType.CulvertInletCoefficients, false, DataChunkletType.Bulk);
 
 			_CulvertCoeffDataChunk = SwmmDataHelper.Instance.GetDataChunk(manager);
 		}
@@ -68,9 +68,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		private void InitializeHeadwallDataChunk()
 		{
 			DataManager manager = new DataManager();
-			// Headwalls are read from the Flow alternative, one element at a time, and a missing
+			// Headwalls are read from the Physical alternative, one element at a time, and a missing
 			// value is reported against the culvert code property label.
-			manager.AddEntry(SolleliaProperties.PhysicalInletDescription, DomainElementType.HeadWall, AlternativeType.Flow, false, DataChunkletType.Individual, MessageKeys.PropertyLabel_CulvertCode);
+			manager.AddEntry("Physical_InletDescription", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.PropertyLabel_CulvertCode);
 
 			_HeadwallDataChunk = SwmmDataHelper.Instance.GetDataChunk(manager);
 		}
@@ -92,7 +92,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			}
 
 			bool isValid;
-			int culvertCode = (int)_CulvertCoeffDataChunk.GetValueAndValidate(SolleliaProperties.CulvertInletCoefficientsSwmmCulvertCode, coeffDataID, SupportElementType.CurveSet, out isValid);
+			int culvertCode = (int)_CulvertCoeffDataChunk.GetValueAndValidate("CulvertInletCoefficients_SwmmCulvertCode", coeffDataID, (int)SupportElementType.CulvertInletCoefficients, out isValid);
 			if (isValid)
 			{
 				// Only valid codes are cached; Add would throw on a duplicate key, which the
@@ -117,7 +117,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			DomainElementType nodeType = SwmmDataHelper.Instance.GetDomainElementTypeForID(nodeID);
 			// Only headwalls carry a culvert code; any other node type is reported as invalid
 			// rather than throwing.
-			if (nodeType == DomainElementType.HeadWall)
+			if (nodeType == DomainElementType.Headwall)
 			{
 				isValidNode = true;
 				return GetCulvertCodeFromHeadwall(nodeID);
@@ -174,7 +174,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 					return SwmmCulvertCodeMap.SwmmCulvertCodeBarrelShape.Box;
 				case ConduitShapeEnum.EllipticalArch:
 				case ConduitShapeEnum.PrefabEllipticalArch:
-					return SwmmCulvertCodeMap.SwmmCulvertCodeBarrelShape.Arch;
+					return SwmmCulvertCodeMap.SwmmCulvertCodeBarrelShape.PipeArch;
 				case ConduitShapeEnum.Ellipse:
 					return SwmmCulvertCodeMap.SwmmCulvertCodeBarrelShape.Ellipse;
 				// Any unlisted conduit shape is reported as a circle in the mismatch message.
@@ -195,7 +195,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 					return "CulvertShape_Ellipse";
 				case SwmmCulvertCodeMap.SwmmCulvertCodeBarrelShape.HorizontalEllipse:
 					return "CulvertShape_HorizontalEllipse";
-				case SwmmCulvertCodeMap.SwmmCulvertCodeBarrelShape.Arch:
+				case SwmmCulvertCodeMap.SwmmCulvertCodeBarrelShape.PipeArch:
 					return "CulvertShape_Arch";
 				case SwmmCulvertCodeMap.SwmmCulvertCodeBarrelShape.VerticalEllipse:
 					return "CulvertShape_VerticalEllipse";
@@ -255,7 +255,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		private void ApplyCulvertCodeConduitShapeMismatchMethod(int conduitID, SwmmCulvertCodeMap.SwmmCulvertCodeBarrelShape culvertCodeShape, SwmmCulvertCodeMap.SwmmCulvertCodeBarrelShape conduitShape)
 		{
 			// This only notifies the user; it does not stop the build or change the conduit.
-			SwmmValidatorLibrary.Instance[MessageKeys.Validation_GarvivikValidate_CulvertShape_Conflict].ApplyUserNotificationWithoutValidating(conduitID, SwmmValidator.PropertySet.Link, GetCulvertShapeStringForCulvertShape(culvertCodeShape), GetCulvertShapeStringForCulvertShape(conduitShape));		
+			SwmmValidatorLibrary.Instance[MessageKeys.Validation_GarvivikValidate_CulvertShape_Conflict].ApplyUserNotificationWithoutValidating(conduitID, (int)DomainElementType.ConduitElementManager, GetCulvertShapeStringForCulvertShape(culvertCodeShape), GetCulvertShapeStringForCulvertShape(conduitShape));		
 		}
 
 		#region headwall parsing / validation
@@ -264,7 +264,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			bool isValid;
 			// This relies on a valid result always being non-null, because .Value throws on null.
-			int? culvertCodeID = (int?)_HeadwallDataChunk.GetValueAndValidate(SolleliaProperties.PhysicalInletDescription, hwID, DomainElementType.HeadWall, out isValid);
+			int? culvertCodeID = (int?)_HeadwallDataChunk.GetValueAndValidate("Physical_InletDescription", hwID, (int)DomainElementType.Headwall, out isValid);
 			if (isValid)
 			{
 				return GetCulvertCodeFromCoeffInletData(culvertCodeID.Value);

@@ -42,7 +42,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 				ConduitTypeEnum HeadwallCrossSectionType = (ConduitTypeEnum)HeadwallDataChunk.GetValue("CrossSectionType", CurrentID);
 				// Example: invert 100.0 ft with a rise of 3.5 ft gives a top of 103.5 and a
 				// MaxDepth of 3.5. A rise of 0 gives a MaxDepth of 0.
-				double height = (HeadwallCrossSectionType == ConduitTypeEnum.CatalogConduitType) ? GetCatalogRise() : GetUserDefinedRise();
+				double height = (HeadwallCrossSectionType == ConduitTypeEnum.CatalogConduit) ? GetCatalogRise() : GetUserDefinedRise();
 
 				CurrentNodeCache.TopElevation = CurrentNodeCache.BottomElevation + height;
 			}
@@ -78,12 +78,12 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			CxDataTypeEnum cxType = (CxDataTypeEnum)HeadwallDataChunk.GetValue("CxDataType", CurrentID);
 			switch (cxType)
 			{			
-				case CxDataTypeEnum.TrapCxType:
+				case CxDataTypeEnum.TrapizoidalCxType:
 					return (double)HeadwallDataChunk.GetValue("TrapizoidalCxType_CxChannelDepth", CurrentID);					
 				
 				// The depth is the spread of the station elevations. Example: 102, 98.5 and 101
 				// give 3.5.
-				case CxDataTypeEnum.IrregularCxType:
+				case CxDataTypeEnum.GenericCxType:
 					ICollectionFieldListManager irregularChannels = 
 						(ICollectionFieldListManager) HeadwallDataChunk.GetValue("IrregularChannelCollection", CurrentID);
 					int numberOfPoints = irregularChannels.Count;
@@ -145,7 +145,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 			int intPondID = (int)pondID;
             if (DynamicDomainDataSet.Exists(intPondID) && SwmmDataHelper.Instance.IsDomainElementActive(intPondID))
-				SwmmValidatorLibrary.Instance[MessageKeys.UprphpondXset0fMdeOnXNotXmodeledXAsXaXpond7779].ApplyUserNotificationWithoutValidating(new ValidatorArgs("", IDomainElement.Id, (int)DomainElementType.StructureOutlet, null, new string[0]));
+				SwmmValidatorLibrary.Instance[MessageKeys.UprphpondXset0fMdeOnXNotXmodeledXAsXaXpond7779].ApplyUserNotificationWithoutValidating(new ValidatorArgs("", IDomainElement.Id, (int)DomainElementType.Headwall, null, new string[0]));
 		}
 
 	}

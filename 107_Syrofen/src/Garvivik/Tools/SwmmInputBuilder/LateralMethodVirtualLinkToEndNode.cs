@@ -5,6 +5,7 @@ using Syrofen.Support.Units;
 using System;
 using Syrofen.Domain.StormSewer;
 using Syrofen.SwmmInputBuilder;
+using Syrofen.Calculations.SWMM5.InputBuilder.SwmmTopology;
 
 namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 {
@@ -100,7 +101,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             if (referenceConduitID.HasValue)
             {
-                int refLinkStartNodeID = (int)LinkData.GetValue(SolleliaProperties.HmiTopologyStartNodeID, referenceConduitID.Value);
+                int refLinkStartNodeID = (int)LinkData.GetValue("HMITopologyStartNodeID", referenceConduitID.Value);
                 // The reference conduit's start node is preferred; a tank or reservoir there falls
                 // back to the conduit's stop node.
                 if (IsValidStartNode(refLinkStartNodeID))
@@ -109,7 +110,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 }
                 else
                 {
-                    _StopNodeID = (int)LinkData.GetValue(SolleliaProperties.HmiTopologyStopNodeID, referenceConduitID.Value);
+                    _StopNodeID = (int)LinkData.GetValue("HMITopologyStopNodeID", referenceConduitID.Value);
                 }
             }
             else
@@ -139,7 +140,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         void SetCxData()
         {
             // DUMMY sections are used for virtual links, so the link has no geometry of its own.
-            CurrentCxInputRow.SetValue(SwmmXSectionInputSection.XSectionInputFields.Type, SwmmXSectionInputSection.SectionTypes.DUMMY.ToString());
+            CurrentCxInputRow.SetValue(SwmmXSectionInputSection.TYPE, SwmmXSectionInputSection.SectionTypes.DUMMY.ToString());
         }
     }
 }

@@ -112,8 +112,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             DataManager dataManager = new DataManager();
             // Water quality values come from computed results, not input, and a value that is
             // missing only raises a MissingData message.
-            dataManager.AddEntry("WaterQuality_BOD", domType, AlternativeType.Computed, false, DataChunkletType.Individual, MessageKeys.MissingData);
-            dataManager.AddEntry("WaterQuality_H2S", domType, AlternativeType.Computed, false, DataChunkletType.Individual, MessageKeys.MissingData);
+            dataManager.AddEntry("WaterQuality_BOD", domType, AlternativeType.WaterQualityAlternative, false, DataChunkletType.Individual, MessageKeys.MissingData);
+            dataManager.AddEntry("WaterQuality_H2S", domType, AlternativeType.WaterQualityAlternative, false, DataChunkletType.Individual, MessageKeys.MissingData);
             _WaterQualityDataChunk = SwmmDataHelper.Instance.GetDataChunk(dataManager);
         }
 
@@ -127,10 +127,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // Headloss data is read as UpstreamNode input. Only the method entry is Bulk and
             // reports missing required data. The value entries are Individual, and the benching
             // method gives no missing-data message.
-            dataManager.AddEntry("HeadlossMethod", DomainElementType.UpstreamNode, AlternativeType.HeadlossAlternative, true, DataChunkletType.Bulk, MessageKeys.MissingRequiredData);
-            dataManager.AddEntry("AbsoluteType_AbsoluteHeadloss", DomainElementType.UpstreamNode, AlternativeType.HeadlossAlternative, true, DataChunkletType.Individual, MessageKeys.MissingData);
-            dataManager.AddEntry("StandardType_StandardHeadlossCoefficient", DomainElementType.UpstreamNode, AlternativeType.HeadlossAlternative, true, DataChunkletType.Individual, MessageKeys.MissingData);
-            dataManager.AddEntry("Hec22BenchingMethod", DomainElementType.UpstreamNode, AlternativeType.HeadlossAlternative, true, DataChunkletType.Individual);
+            dataManager.AddEntry("HeadlossMethod", DomainElementType.GravityStructureElementManager, AlternativeType.HeadlossAlternative, true, DataChunkletType.Bulk, MessageKeys.MissingRequiredData);
+            dataManager.AddEntry("AbsoluteType_AbsoluteHeadloss", DomainElementType.GravityStructureElementManager, AlternativeType.HeadlossAlternative, true, DataChunkletType.Individual, MessageKeys.MissingData);
+            dataManager.AddEntry("StandardType_StandardHeadlossCoefficient", DomainElementType.GravityStructureElementManager, AlternativeType.HeadlossAlternative, true, DataChunkletType.Individual, MessageKeys.MissingData);
+            dataManager.AddEntry("Hec22BenchingMethod", DomainElementType.GravityStructureElementManager, AlternativeType.HeadlossAlternative, true, DataChunkletType.Individual);
             _HeadlossDataChunk = SwmmDataHelper.Instance.GetDataChunk(dataManager);
         }
 

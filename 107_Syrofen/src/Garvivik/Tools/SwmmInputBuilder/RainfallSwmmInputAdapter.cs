@@ -45,7 +45,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     {
         get
         {
-            return (int)DomainObjectType.StormEventGroup;
+            return (int)SupportElementType.StormEventGroup;
         }
     }
 
@@ -131,7 +131,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             case StormEventGroupTypeEnum.ForecastedRainfallSeries:
                 // Not currently supported.....
-                IUserNotification userNotification = new CalculationUserNotification((int)DomainObjectType.StormEventGroup,
+                IUserNotification userNotification = new CalculationUserNotification((int)SupportElementType.StormEventGroup,
                     NotificationLevel.Error, "ForecastedRainfallNotSupported", "PreCalculationSource", SupportElement.Id, string.Empty,
                     DynamicDomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { eventGroupType.ToString() }, new Unit[] { Unit.None },
                     new string[1], -1);
@@ -152,7 +152,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     {
         bool bHasData;
 
-        string rainFile = (string)_StormEventGroupDataChunk.GetValueAndValidate("RainDataFileType_RainFile", SupportElement.Id, (int)DomainObjectType.StormEventGroup, out bHasData);
+        string rainFile = (string)_StormEventGroupDataChunk.GetValueAndValidate("RainDataFileType_RainFile", SupportElement.Id, (int)SupportElementType.StormEventGroup, out bHasData);
         // If there is no rain file value, no gage rows are written for an external source.
         if (!bHasData) return;
 
@@ -162,7 +162,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         //not have the same working directory as when a single file is run.
         if (InputFile.IsComputeFile || InputFile.SwmmFileType == SwmmInputFile.SwmmFileTypeEnum.HydrologyFile)
         {
-            string directory = (string)((DynamicDomainDataSet.DomainDataSetType().DataSource).GetConnectionProperty(ConnectionProperty.FileName));
+            string directory = (string)((Syrofen.Domain.ModelingObjects.DataSourceBase)DynamicDomainDataSet.DomainDataSetType().DataSource).GetConnectionProperty(ConnectionProperty.FileName);
             directory = System.IO.Path.GetDirectoryName(directory);
 
             string newFileName = System.IO.Path.Combine(directory, System.IO.Path.GetFileName(rainFile));
@@ -208,7 +208,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // ID.
             if (HasStation(stationID))
             {
-                SwmmValidatorLibrary.Instance[MessageKeys.DuplicateRaingageStationId].ApplyUserNotificationWithoutValidating(SupportElement.Id, (int)DomainObjectType.StormEventGroup);
+                SwmmValidatorLibrary.Instance[MessageKeys.DuplicateRaingageStationId].ApplyUserNotificationWithoutValidating(SupportElement.Id, (int)SupportElementType.StormEventGroup);
 
             }
             else
@@ -257,11 +257,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     private void WriteOutTimeSeries(int stormIndex, StormEventGroupTypeEnum groupType, string stormLabel)
     {
         IField startTimeField = _CurrentStormEventGroupCollection.Field("StormEvent_StartTime");
-        ((IUnitizedField) startTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Feet_010;
+        ((IUnitizedField) startTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
         IField endTimeField = _CurrentStormEventGroupCollection.Field("StormEvent_EndTime");
-        ((IUnitizedField) endTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_Hour_000;
+        ((IUnitizedField) endTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
         IField incrementField = _CurrentStormEventGroupCollection.Field("StormEvent_Increment");
-        ((IUnitizedField) incrementField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Feet_010;
+        ((IUnitizedField) incrementField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
         IField snowCatchFactorField = _CurrentStormEventGroupCollection.Field("StormEventsCollection_SnowCatchFactor");
 
         IField depthTypeField = _CurrentStormEventGroupCollection.Field("StormEventDepthType");
@@ -327,7 +327,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         IUnitizedField incrementField = _CurrentStormEventGroupCollection.Field(incrementFieldLabel) as IUnitizedField;
         // This working unit matches the one WriteOutTimeSeries sets on the same field, so the
         // interval on the gage row and the series times are read the same way.
-        incrementField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Feet_010;
+        incrementField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
         double incrementValue = incrementField.GetDoubleValue(index);
 
         // Pass in the time interval number and obtain a SWMM time interval string
@@ -413,7 +413,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         if (badIndex > -1)
         {
-            SwmmValidatorLibrary.Instance[MessageKeys.RemovedNegativeTimeSeriesPoints].ApplyUserNotificationWithoutValidating(this.SupportElement.Id, (int)DomainObjectType.StormEventGroup);
+            SwmmValidatorLibrary.Instance[MessageKeys.RemovedNegativeTimeSeriesPoints].ApplyUserNotificationWithoutValidating(this.SupportElement.Id, (int)SupportElementType.StormEventGroup);
         }
 
         // When at least one point survives, move the start forward past the dropped points. With
@@ -473,9 +473,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // The depth and intensity units follow the input file's unit system, so values are
             // written in millimetres for metric and inches for English.
             if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si)
-                return UnitConversionManager.UnitIndex.Length_Millimeters_010;
+                return UnitConversionManager.UnitIndex.Millimeters;
             else
-                return UnitConversionManager.UnitIndex.Length_Inches_100;
+                return UnitConversionManager.UnitIndex.Inches;
         }
     }
 
@@ -484,9 +484,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         get
         {
             if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si)
-                return UnitConversionManager.UnitIndex.Length_MillimetersPerHour_000;
+                return UnitConversionManager.UnitIndex.MilliMetersPerHour;
             else
-                return UnitConversionManager.UnitIndex.Length_InchesPerHour_000;
+                return UnitConversionManager.UnitIndex.InchesPerHour;
         }
     }
 

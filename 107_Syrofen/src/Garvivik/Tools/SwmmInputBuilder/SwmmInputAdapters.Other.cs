@@ -113,18 +113,18 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			dataManager.AddEntry("VolumeFunctionType_PondConstant", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
 			dataManager.AddEntry("Physical_UseVoidSpace", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
 			dataManager.AddEntry("Physical_VoidSpace", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
-			dataManager.AddEntry("WaterQuality_H2SRrate", (DomainElementType)ElementType, (AlternativeType)AlternativeType.WaterQuality, false, DataChunkletType.Individual);
-			dataManager.AddEntry("WaterQuality_H2SNodeTemperature", (DomainElementType)ElementType, (AlternativeType)AlternativeType.WaterQuality, false, DataChunkletType.Individual);
+			dataManager.AddEntry("WaterQuality_H2SRrate", (DomainElementType)ElementType, (AlternativeType)AlternativeType.WaterQualityAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("WaterQuality_H2SNodeTemperature", (DomainElementType)ElementType, (AlternativeType)AlternativeType.WaterQualityAlternative, false, DataChunkletType.Individual);
 			dataManager.AddEntry("GreenAmptType_SuctionHead", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR);
 			dataManager.AddEntry("GreenAmptType_Conductivity", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR);
 			dataManager.AddEntry("GreenAmptType_InitialDeficit", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.CURVEINPUTSECTION_BLANKPONDINITIALDEFICIENT);
-			dataManager.AddEntry("RainfallRunoff_EvapFactor", (DomainElementType)ElementType, (AlternativeType)AlternativeType.RainfallRunoff, false, DataChunkletType.Individual, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR);
+			dataManager.AddEntry("RainfallRunoff_EvapFactor", (DomainElementType)ElementType, (AlternativeType)AlternativeType.RainfallRunoffAlternative, false, DataChunkletType.Individual, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR);
 			dataManager.AddEntry("PondInfiltrationMethod", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual);
 			dataManager.AddEntry("VolumeType_MaximumCurveDepth", (DomainElementType)ElementType, (AlternativeType)AlternativeType.DesignAlternative, false, DataChunkletType.Individual, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR);
 			// Starting water surface type is read as a bulk chunklet, while the other fields here
 			// are read individually.
-			dataManager.AddEntry("StartingWSType", (DomainElementType)ElementType, (AlternativeType)AlternativeType.UserInput, false, DataChunkletType.Bulk);
-			dataManager.AddEntry("UserDefinedWSElevationType_InitialElevation", (DomainElementType)ElementType, (AlternativeType)AlternativeType.UserInput, false, DataChunkletType.Individual);
+			dataManager.AddEntry("StartingWSType", (DomainElementType)ElementType, (AlternativeType)AlternativeType.InitialSettingsAlternative, false, DataChunkletType.Bulk);
+			dataManager.AddEntry("UserDefinedWSElevationType_InitialElevation", (DomainElementType)ElementType, (AlternativeType)AlternativeType.InitialSettingsAlternative, false, DataChunkletType.Individual);
 
 			//Use the dataManager to hydrate the object with the necessary info
 			_PondPhysicalData = (SwmmDataHelper.DataChunk)SwmmDataHelper.Instance.GetDataChunk(dataManager);
@@ -178,7 +178,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 			// This runs after the pond is built, because both branches use BottomElevation as set
 			// by the build step. A non-zero start is the user elevation minus that bottom.
-			if((global::StartingWSTypeEnum)_PondPhysicalData.GetValue("StartingWSType", CurrentID) == global::StartingWSTypeEnum.Zero)
+			if((global::StartingWSTypeEnum)_PondPhysicalData.GetValue("StartingWSType", CurrentID) == global::StartingWSTypeEnum.PondInvertType)
 			{
 				_CurrentStorageRow.SetValue("InitDepth", "0");
 			}
@@ -248,10 +248,10 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 			switch (volType)
 			{
-				case VolumeTypeEnum.ElevationArea:
+				case VolumeTypeEnum.ElevationAreaType:
 					MapElevationAreaCurves(out elevations, out areas);
 					break;
-				case VolumeTypeEnum.ElevationVolume:
+				case VolumeTypeEnum.ElevationVolumeType:
 					MapElevationVolumeCurves(out elevations, out areas);
 					break;
 				case VolumeTypeEnum.StorageChamberVolume:
@@ -334,9 +334,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 																											 new MessageKeys[] { MessageKeys.DATAMANAGERFIELDINFO_INVALIDELEVATION }, "ElevationVolumeListItem_PondVolume",
 																											 new MessageKeys[] { MessageKeys.DATAMANAGERFIELDINFO_INVALIDWETARED, MessageKeys.PONDELEVATIONVOLUMETRANSLATOR_VOLUMESNOTINCREASING },
 																											 new MessageKeys[] { }, 1));
-				PondElevationVolumeTranslator volumeTranslator = new PondElevationVolumeTranslator(VolumeTypeEnum.ElevationVolume, CurrentID, DynamicDomainDataSet.ScenarioManager.ActiveScenarioID);
+				PondElevationVolumeTranslator volumeTranslator = new PondElevationVolumeTranslator(VolumeTypeEnum.ElevationVolumeType, CurrentID, DynamicDomainDataSet.ScenarioManager.ActiveScenarioID);
 				double[] volume;
-				volumeTranslator.Calculate(VolumeTypeEnum.ElevationVolume, elevationVolumeManager, out elevations, out areas, out volume);
+				volumeTranslator.Calculate(VolumeTypeEnum.ElevationVolumeType, elevationVolumeManager, out elevations, out areas, out volume);
 				Notifications.AddRange(volumeTranslator.Notifications);
 			}
 		}
@@ -441,7 +441,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 			// A user maximum curve depth can override the depth taken from the curve's range, but
 			// only for elevation-area and elevation-volume ponds, and only when it is above zero.
-			if (volType == VolumeTypeEnum.ElevationArea || volType == VolumeTypeEnum.ElevationVolume)
+			if (volType == VolumeTypeEnum.ElevationAreaType || volType == VolumeTypeEnum.ElevationVolumeType)
 			{
 				double maxDepthCurve = (double)_PondPhysicalData.GetValueAndValidate("VolumeType_MaximumCurveDepth", IDomainElement.Id, ElementType);
 				if (maxDepthCurve > 0) {maxdepth = maxDepthCurve;}

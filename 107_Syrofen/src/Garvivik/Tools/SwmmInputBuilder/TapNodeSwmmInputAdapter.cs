@@ -36,7 +36,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			get
 			{
-				return ModelingElementType.GenericInletOutlet;
+				return (int)ModelingElementType.GenericInletOutlet;
 			}
 		}
 
@@ -88,7 +88,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 				if (elevation < invert)
 				{
 					SwmmValidatorLibrary.Instance[MessageKeys.SWMM_ConnectionPipeTapInvertMismatch].
-						ApplyUserNotificationWithoutValidating(new ValidatorArgs("TapNodeDerivedResults_ConnectionElevation", IDomainElement.Id, ModelingElementType.GenericInletOutlet, null));
+						ApplyUserNotificationWithoutValidating(new ValidatorArgs("TapNodeDerivedResults_ConnectionElevation", IDomainElement.Id, (int)ModelingElementType.GenericInletOutlet, null));
 				}
                 return invert;
             }
@@ -101,7 +101,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         protected void SetCoordinatesForNode()
         {
             IField coordinateField = DynamicDomainDataSet.FieldManager.DomainElementField("HMIGeometry",
-                    DomainElementDataRetrievalIntentFlag.DisplayOrForm, IDomainElement.DomainElementTypeID);
+                    IDomainElement.DomainElementTypeID);
             // The cast throws if the geometry is not a point; a null value causes a failure when X
             // is read.
             GeometryPoint location = (GeometryPoint)coordinateField.GetValue(IDomainElement.Id);

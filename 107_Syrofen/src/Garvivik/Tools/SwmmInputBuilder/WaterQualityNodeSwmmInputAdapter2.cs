@@ -59,7 +59,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             int elementType = DynamicDomainDataSet.DomainElementTypeID(IDomainElement.Id);
             // Stage-storage units skip both the INFLOWS and the TREATMENT rows. The base sections
             // are still built for them.
-            if ( elementType != GarvivikElementTypes.StageStorageUnit)
+            if ( elementType != (int)DomainElementType.PondElementManager)
             {
                 MapPollutants();
                 MapTreatments();
@@ -102,7 +102,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 							// No local storm event was defined.
 							// This scenario would only happen if importing a scenario from say ICPR that did not have any storm events defined.
 							// No need to set the global atlas3 storm event due to this scenario will never happen with local storm events when using global ones.
-							SwmmValidatorLibrary.Instance[SwmmValidationMessages.UnitHydrographSetElementStormEventIsNull].ApplyUserNotificationWithoutValidating(new ValidatorArgs("RainfallRunoff_StormEventID", CurrentID, ElementType));
+							SwmmValidatorLibrary.Instance[MessageKeys.UnitHydrographSetElementStormEventIsNull].ApplyUserNotificationWithoutValidating(new ValidatorArgs("RainfallRunoff_StormEventID", CurrentID, ElementType));
 						}
 					}
 					else
@@ -184,29 +184,29 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		private void InitializeFields()
 		{
 			DataManager dataManager = new DataManager();
-			dataManager.AddEntry("PollutographCollectionCount", ElementType, GarvivikAlternativeID.Base, false, DataChunkletType.Bulk);
-            dataManager.AddEntry("TreatmentCollectionCount", ElementType, GarvivikAlternativeID.Base, false, DataChunkletType.Bulk);
-			dataManager.AddEntry("WaterQuality_ApplyTreatment", ElementType, GarvivikAlternativeID.Base, false, DataChunkletType.Bulk);
-			dataManager.AddEntry("TreatmentUnits", ElementType, GarvivikAlternativeID.Base, false, DataChunkletType.Bulk);
+			dataManager.AddEntry("PollutographCollectionCount", (DomainElementType)ElementType, AlternativeType.WaterQualityAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("TreatmentCollectionCount", (DomainElementType)ElementType, AlternativeType.WaterQualityAlternative, false, DataChunkletType.Bulk);
+			dataManager.AddEntry("WaterQuality_ApplyTreatment", (DomainElementType)ElementType, AlternativeType.WaterQualityAlternative, false, DataChunkletType.Bulk);
+			dataManager.AddEntry("TreatmentUnits", (DomainElementType)ElementType, AlternativeType.WaterQualityAlternative, false, DataChunkletType.Bulk);
 			// The first manager's entries build the chunk. The second manager below is applied
 			// onto the same chunk, so later GetValue calls can reach entries from both.
-			_WaterQualityNodeDataChunk = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(dataManager, ElementType, GarvivikAlternativeID.Base);
+			_WaterQualityNodeDataChunk = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(dataManager, (DomainElementType)ElementType, AlternativeType.WaterQualityAlternative);
 
 			dataManager = new DataManager();
-			dataManager.AddEntry("InflowListCount", ElementType, GarvivikAlternativeID.Bulk, false, DataChunkletType.Bulk);
-            dataManager.AddEntry("TreatmentCollection", ElementType, GarvivikAlternativeID.Base, false, DataChunkletType.Individual);
-            dataManager.AddEntry("PollutographCollection", ElementType, GarvivikAlternativeID.Base, false, DataChunkletType.Individual);
-			dataManager.AddEntry("InfiltrationAndInflow_ApplySWMMRTKUnitHydrographSet", ElementType, GarvivikAlternativeID.Bulk, false, DataChunkletType.Bulk);
+			dataManager.AddEntry("InflowListCount", (DomainElementType)ElementType, AlternativeType.InfiltrationAndInflowAlternative, false, DataChunkletType.Bulk);
+            dataManager.AddEntry("TreatmentCollection", (DomainElementType)ElementType, AlternativeType.WaterQualityAlternative, false, DataChunkletType.Individual);
+            dataManager.AddEntry("PollutographCollection", (DomainElementType)ElementType, AlternativeType.WaterQualityAlternative, false, DataChunkletType.Individual);
+			dataManager.AddEntry("InfiltrationAndInflow_ApplySWMMRTKUnitHydrographSet", (DomainElementType)ElementType, AlternativeType.InfiltrationAndInflowAlternative, false, DataChunkletType.Bulk);
 
 			SwmmDataHelper.Instance.ApplyToDataChunk(dataManager, _WaterQualityNodeDataChunk);
 
 			// These are support and modeling element fields, looked up by pollutograph or
 			// pollutant id rather than by node id.
-			m_PollutantIDField = DynamicDomainDataSet.FieldManager.SupportElementField("Pollutograph_PollutantID", GarvivikSupportElementType.Pollutograph);
-			m_PollutographLabelField = DynamicDomainDataSet.FieldManager.ModelingElementField("Label", GarvivikModelingElementType.Flow, GarvivikSupportElementType.Pollutograph);
-			m_PollutantLabelField = DynamicDomainDataSet.FieldManager.ModelingElementField("Label", GarvivikModelingElementType.Flow, GarvivikSupportElementType.Pollutant);
-			m_ConstituentLoadTypeField = DynamicDomainDataSet.FieldManager.SupportElementField("ConstituentInflowType", GarvivikSupportElementType.Pollutograph);
-			m_ConversionFactorField = DynamicDomainDataSet.FieldManager.SupportElementField("MassType_MassUnitsConversionFactor", GarvivikSupportElementType.Pollutograph);
+			m_PollutantIDField = DynamicDomainDataSet.FieldManager.SupportElementField("Pollutograph_PollutantID", (int)SupportElementType.PollutographElementManager);
+			m_PollutographLabelField = DynamicDomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, (int)SupportElementType.PollutographElementManager);
+			m_PollutantLabelField = DynamicDomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, (int)SupportElementType.PollutantElementManager);
+			m_ConstituentLoadTypeField = DynamicDomainDataSet.FieldManager.SupportElementField("ConstituentInflowType", (int)SupportElementType.PollutographElementManager);
+			m_ConversionFactorField = DynamicDomainDataSet.FieldManager.SupportElementField("MassType_MassUnitsConversionFactor", (int)SupportElementType.PollutographElementManager);
 		}
 
 		private void MapPollutants()
@@ -227,7 +227,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 // written.
                 if (pollutantDataCount == 0)
                 {
-                    SwmmValidatorLibrary.Instance[SwmmValidationMessages.PollutographElementWithZeroInflowsDefined].ApplyUserNotificationWithoutValidating(new ValidatorArgs("",
+                    SwmmValidatorLibrary.Instance[MessageKeys.PollutographElementWithZeroInflowsDefined].ApplyUserNotificationWithoutValidating(new ValidatorArgs("",
                         IDomainElement.Id,
                         IDomainElement.DomainElementTypeID));
                 }
@@ -264,7 +264,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
                         switch (constituentLoadType)
                         {
-                            case ConstituentInflowTypeEnum.Mass_Type:
+                            case ConstituentInflowTypeEnum.MassType:
                                 row.SetValue("Param_Type", "MASS");
 
                                 double conversionFactor = (double)m_ConversionFactorField.GetValue((int)pollutographwrapperIDObj);
@@ -273,7 +273,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                                 // become "28,3168".
                                 row.SetValue("UnitsFactor", conversionFactor.ToString(CultureInfo.InvariantCulture));
                                 break;
-                            case ConstituentInflowTypeEnum.Concentration_Type:
+                            case ConstituentInflowTypeEnum.ConcentrationType:
                                 row.SetValue("Param_Type", "CONCEN");
                                 // Concentration inflows are written with a units factor of 1.
                                 row.SetValue("UnitsFactor", "1");
@@ -348,11 +348,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 						// file's equations are read.
 						if (InputFile.EquationCoefficientUnitSystem == UnitSystemIndex.Si)
 						{
-							treatmentToExport = treatmentToExport.ConvertToUnitSystem(UnitsEnum.dimensionlessSI);
+							treatmentToExport = treatmentToExport.ConvertToUnitSystem(UnitsEnum.UnitlessUnit);
 						}
 						else
 						{
-							treatmentToExport = treatmentToExport.ConvertToUnitSystem(UnitsEnum.dimensionlessUS);
+							treatmentToExport = treatmentToExport.ConvertToUnitSystem(UnitsEnum.UnitlessUnit);
 						}
 
 						row.SetValue("Function", treatmentToExport.ToString());
@@ -370,7 +370,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 					IUserNotification notification = new StandardUserNotification(
 						IDomainElement.DomainElementTypeID, NotificationLevel.Major, MessageKeys.SwmmTreatmentElementHasBadPollutant.ToString(),
 						"SwmmValidationSource", IDomainElement.Id, 37002.ToString(),
-						DynamicDomainDataSet.ScenarioManager.ActiveScenarioID, "node", "treatment");
+						DynamicDomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { "node", "treatment" });
 					Notifications.Add(notification);
 				}
 			}
@@ -402,7 +402,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 				// label stays marked as done.
 				Builder.UnitHydrographRainGageMap.Add(unitHydrographLabel, 1);
 
-				ISupportElementManager supportElementManager = DynamicDomainDataSet.SupportElementManager(GarvivikSupportElementType.RTKUnitHydrographSet);
+				ISupportElementManager supportElementManager = DynamicDomainDataSet.SupportElementManager((int)SupportElementType.SWMMRTKUnitHydrographSet);
 
 				IField balticVolumeShortTermR = supportElementManager.SupportElementField("SWMMRTKUnitHydrographSet_DefaultShortTermR");
 				IField balticVolumeShortTermT = supportElementManager.SupportElementField("SWMMRTKUnitHydrographSet_DefaultShortTermT");

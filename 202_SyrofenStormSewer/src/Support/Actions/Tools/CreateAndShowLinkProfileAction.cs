@@ -44,7 +44,7 @@ public class CreateAndShowLinkProfileAction : FeatureTrackingActionBase<bool, IQ
 
       // A lateral sewer cannot be profiled, so the user is warned and the action still reports
       // success.
-      if (ElementTypeID == (int)DomainElementType.LateralSewer)
+      if (ElementTypeID == (int)DomainElementType.LateralLinkElementManager)
       {
          MessageBoxLibrary.ShowWarning(application.UserInterface.OwnerWindow as System.Windows.Forms.IWin32Window,
             TextManager.Current["LateralCanNotInProfile"],
@@ -69,7 +69,7 @@ public class CreateAndShowLinkProfileAction : FeatureTrackingActionBase<bool, IQ
       IProfileDomainManager profileManager = layout.DomainManager as IProfileDomainManager;
       // The profile runs start node, then the pipe, then stop node. A result of -1 means no
       // profile was created, so the form is not shown.
-      int profileID = profileManager.CreateDomainProfile(new HmIDCollection(sourceID, ElementID, destinationID), project);
+      int profileID = profileManager.CreateDomainProfile(new HmIDCollection(new int[] { sourceID, ElementID, destinationID }), project);
 
       if (profileID != -1)
       {

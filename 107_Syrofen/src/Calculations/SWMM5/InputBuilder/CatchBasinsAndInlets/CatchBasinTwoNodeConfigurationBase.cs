@@ -67,10 +67,10 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 			SurfaceStorageTypeEnum surfaceType = (SurfaceStorageTypeEnum) PhysicalDataChunk.GetValue("SurfaceStorageType", CatchBasinID);
 
 			//Default is to use manning's n and depression depth in menu options.
-			//For Custom ponded area only use a surface ponded area for the node.
-			if (surfaceType == SurfaceStorageTypeEnum.Custom)
+			//For a constant ponded area only use a surface ponded area for the node.
+			if (surfaceType == SurfaceStorageTypeEnum.SurfaceConstantAreaType)
 			{
-				// Only custom storage sets a ponded area, converted from acres to the input file's
+				// Only constant-area storage sets a ponded area, converted from acres to the input file's
 				// unit system. Every other storage type keeps the menu defaults.
 				double pondedArea = (double)PhysicalDataChunk.GetValue("SurfaceConstantAreaType_SurfaceConstantArea", CatchBasinID);
 				SurfaceRow.SetValue("PondedArea", pondedArea, Unit.Acres, InputFile.UnitSystem);
@@ -111,19 +111,19 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 			}
 
 			// Any other solve state, including other failures, counts as solved here.
-			if (_InletSolver.CurrentSolveState != SolveState.DepthToThresholdTooLow) return true;
+			if (_InletSolver.CurrentSolveState != SwmmGvfInletSolver.InletSolveState.DepthToThresholdTooLow) return true;
 
 			IUserNotification note = NewUserNotification(
-				InputBuilderMessages.CalculationIssue,
+				(int)DomainElementType.CatchBasinElementManager,
 				NotificationLevel.Warning,
-				InputBuilderMessageKeys.SolverMessage,
+				MessageKeys.ErrorSolvingGutter.ToString(),
 				"SwmmValidationSource",
 				CatchBasinID,
 				string.Empty,
 				SwmmDataHelper.Instance.ActiveScenarioID,
 				new object[] { TextMan.Current[InletSolver.ErrorMessage] },
 				new Unit[] { Unit.None },
-				new string[] { NoteDataItems.None });
+				new string[] { "none" });
 
 			NotificationsGenerated.Add(note);
 			

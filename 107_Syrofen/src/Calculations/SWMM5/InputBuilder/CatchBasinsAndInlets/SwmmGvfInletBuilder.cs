@@ -14,6 +14,7 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 
 using SupportInletTypeEnum = Syrofen.Domain.LibraryObjects.InletType;
+using GrateTypeType = Syrofen.Domain.LibraryObjects.GrateTypeType;
 namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 {
 	/// <summary>
@@ -65,13 +66,13 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 		private void InitializeCatchBasinInletData()
 		{
 			SwmmDataHelper.DataManager catchBasinInletManager = new SwmmDataHelper.DataManager();
-			catchBasinInletManager.AddEntry("CatalogInletType_InletID", DomainElementType.Hydraulic2DInlet, AlternativeType.Hydraulic, false, DataChunkletType.Individual);
-			catchBasinInletManager.AddEntry("Physical_CurbOpeningLength", DomainElementType.Hydraulic2DInlet, AlternativeType.Hydraulic, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
-			catchBasinInletManager.AddEntry("Physical_GrateLength", DomainElementType.Hydraulic2DInlet, AlternativeType.Hydraulic, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
-			catchBasinInletManager.AddEntry("Physical_GrateCloggingFactor", DomainElementType.Hydraulic2DInlet, AlternativeType.Hydraulic, false, DataChunkletType.Individual, MessageKeys.Range_0_to_50);
-			catchBasinInletManager.AddEntry("Physical_MaintenanceFactor", DomainElementType.Hydraulic2DInlet, AlternativeType.Hydraulic, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
-			catchBasinInletManager.AddEntry("Physical_SlotLength", DomainElementType.Hydraulic2DInlet, AlternativeType.Hydraulic, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
-			catchBasinInletManager.AddEntry("InletLocation", DomainElementType.Hydraulic2DInlet, AlternativeType.Hydraulic, false, DataChunkletType.Individual);
+			catchBasinInletManager.AddEntry("CatalogInletType_InletID", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
+			catchBasinInletManager.AddEntry("Physical_CurbOpeningLength", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
+			catchBasinInletManager.AddEntry("Physical_GrateLength", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
+			catchBasinInletManager.AddEntry("Physical_GrateCloggingFactor", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.Range_0_to_50);
+			catchBasinInletManager.AddEntry("Physical_MaintenanceFactor", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
+			catchBasinInletManager.AddEntry("Physical_SlotLength", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual, MessageKeys.NonNegativeNonZeroDouble);
+			catchBasinInletManager.AddEntry("InletLocation", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Individual);
 			_CatchBasinData = SwmmDataHelper.Instance.GetDataChunk(catchBasinInletManager);
 		}
 
@@ -92,7 +93,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 
 			// This read both fetches the ID and feeds validity; a failed validation with a value
 			// present still goes on to build the inlet.
-			int? _CatalogInletIDTemp = (int?)GetValidatedValue(_CatchBasinData, "CatalogInletType_InletID", _CatchBasinID, (int)DomainElementType.Hydraulic2DInlet);
+			int? _CatalogInletIDTemp = (int?)GetValidatedValue(_CatchBasinData, "CatalogInletType_InletID", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager);
 			if (_CatalogInletIDTemp.HasValue)
 			{
 				_CatalogInletID = _CatalogInletIDTemp.Value;
@@ -202,7 +203,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 			// unchanged.
 			if (inletLocation == InletLocation.InSag)
 			{
-				_Inlet.InletLoc = InletLoc.Sag;
+				_Inlet.InletLoc = InletLoc.InSag;
 				if (_Inlet.InterceptGutter != null)
 				{
 					_Inlet.InterceptGutter.GutterLongSlope = 0.0001;
@@ -232,9 +233,9 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 			SupportInletTypeEnum supportInletType = (SupportInletTypeEnum)_CatalogInletData.GetValue("InletType", _CatalogInletID);
 			// Both gutter/inlet pairing checks run before the switch, for every inlet type, using
 			// the gutter shape set by SetGutterData.
-			bool isValid = SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.IrregularGutterNotPairedWithDitch].Validate(new SwmmDoesNotIrregularInterceptGuttersValidator.SwmmIrregularGutterArgs(_CatchBasinID, _GutterBuilder.CurrentGutterShape, supportInletType));
+			bool isValid = SwmmValidatorLibrary.Instance[MessageKeys.IrregularGutterNotPairedWithDitch].Validate(new SwmmDoesNotIrregularInterceptGuttersValidator.SwmmIrregularGutterArgs(_CatchBasinID, _GutterBuilder.CurrentGutterShape, supportInletType));
 			UpdateValidity(isValid);
-			isValid = SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.TrapeziodalGutterNeedBeDitchOrGrate].Validate(new TrapGutterMustBePairedWithDitchOrGrate.TrapGutterMustBePairedArgs(_CatchBasinID, _GutterBuilder.CurrentGutterShape, supportInletType));
+			isValid = SwmmValidatorLibrary.Instance[MessageKeys.TrapeziodalGutterNeedBeDitchOrGrate].Validate(new TrapGutterMustBePairedWithDitchOrGrate.TrapGutterMustBePairedArgs(_CatchBasinID, _GutterBuilder.CurrentGutterShape, supportInletType));
 			UpdateValidity(isValid);
 			// The numeric InletType codes are what the GVF solver expects: 0 combination, 1 curb,
 			// 2 sump, 3 grate, 4 slot, 6 depth/flow curve, 100 UK kerb, 101 UK grating. An unknown
@@ -255,7 +256,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 				case SupportInletTypeEnum.Grate:
 					_Inlet.InletType = 3;
 					SetGrateData();
-					if (_GutterBuilder.CurrentGutterShape == GutterShapeTypeEnum.Trapezoidal)
+					if (_GutterBuilder.CurrentGutterShape == GutterShapeTypeEnum.TrapezoidalGutter)
 					{
 						// Runs after SetGrateData so that InletWidth already holds the grate width
 						// being compared.
@@ -266,7 +267,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 				case SupportInletTypeEnum.GratingUK:
 					_Inlet.InletType = 101;
 					SetGratingUKData();
-					if (_GutterBuilder.CurrentGutterShape == GutterShapeTypeEnum.Trapezoidal)
+					if (_GutterBuilder.CurrentGutterShape == GutterShapeTypeEnum.TrapezoidalGutter)
 					{
 						ValidateDitchBottomWidthVersusGrateWidth();
 					}
@@ -285,8 +286,8 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 				case SupportInletTypeEnum.Sump:
 					_Inlet.InletType = 2;
 					SetGrateData();
-					Validator sumpValidator = SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.SumpInletOnlyWithConventionalGutter];
-					isValid = SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.SumpInletOnlyWithConventionalGutter].Validate(_CatchBasinID, (int)DomainElementType.Hydraulic2DInlet, _GutterBuilder.CurrentGutterShape, "GutterShape");
+					Validator sumpValidator = SwmmValidatorLibrary.Instance[MessageKeys.SumpInletOnlyWithConventionalGutter];
+					isValid = SwmmValidatorLibrary.Instance[MessageKeys.SumpInletOnlyWithConventionalGutter].Validate(_CatchBasinID, (int)DomainElementType.CatchBasinElementManager, _GutterBuilder.CurrentGutterShape, "GutterShape");
 					UpdateValidity(isValid);
 					// Unlike grate and UK grating, the sump compares ditch bottom width to grate
 					// width whatever the gutter shape.
@@ -307,29 +308,29 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 		{
 			// Passes if the grate width is less than the ditch bottom width; the field names are
 			// used to label the message.
-			bool isValid = SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.TrapezoidalGutterBottomwidthLessGrateWidth].Validate(new SwmmValidation.SwmmGenericLessThan.SwmmGenericLessThanArgs("InletType_GrateWidth", _CatchBasinID, (int)DomainElementType.Hydraulic2DInlet, _Inlet.InletWidth, "Physical_DitchBottomWidth", _Inlet.InterceptGutter.DitchBottomWidth));
+			bool isValid = SwmmValidatorLibrary.Instance[MessageKeys.TrapezoidalGutterBottomwidthLessGrateWidth].Validate(new SwmmValidation.SwmmGenericLessThan.SwmmGenericLessThanArgs("InletType_GrateWidth", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager, _Inlet.InletWidth, "Physical_DitchBottomWidth", _Inlet.InterceptGutter.DitchBottomWidth));
 			UpdateValidity(isValid);
 		}
 
 		private void SetCurbData()
 		{
 
-			_Inlet.OpeningHeight = (double)GetValidatedValue(_CatalogInletData, "InletType_CurbOpeningHeight", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet);
-			_Inlet.ThroatAngle = (double)GetValidatedValue(_CatalogInletData, "InletType_ThroatAngle", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet);
-			_Inlet.LocalDepression = (double)GetValidatedValue(_CatalogInletData, "InletType_LocalDepression", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet);
-			_Inlet.DepressionWidth = (double)GetValidatedValue(_CatalogInletData, "InletType_DepressionWidth", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet);
+			_Inlet.OpeningHeight = (double)GetValidatedValue(_CatalogInletData, "InletType_CurbOpeningHeight", _CatalogInletID, (int)SupportElementType.InletElementManager);
+			_Inlet.ThroatAngle = (double)GetValidatedValue(_CatalogInletData, "InletType_ThroatAngle", _CatalogInletID, (int)SupportElementType.InletElementManager);
+			_Inlet.LocalDepression = (double)GetValidatedValue(_CatalogInletData, "InletType_LocalDepression", _CatalogInletID, (int)SupportElementType.InletElementManager);
+			_Inlet.DepressionWidth = (double)GetValidatedValue(_CatalogInletData, "InletType_DepressionWidth", _CatalogInletID, (int)SupportElementType.InletElementManager);
 			// Opening height, angle and depression come from the catalog inlet; opening length
 			// comes from the catch basin itself.
-			_Inlet.OpeningLength = (double)GetValidatedValue(_CatchBasinData, "Physical_CurbOpeningLength", _CatchBasinID, (int)DomainElementType.Hydraulic2DInlet);
+			_Inlet.OpeningLength = (double)GetValidatedValue(_CatchBasinData, "Physical_CurbOpeningLength", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager);
 		}
 
 		private void SetKerbUKData()
 		{
-			_Inlet.AngleAlphaInDegrees = (double)GetValidatedValue(_CatalogInletData, "KerbUK_AngleAlpha", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet);
-			_Inlet.AngleBetaInDegrees = (double)GetValidatedValue(_CatalogInletData, "KerbUK_AngleBeta", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet);
-			_Inlet.OpeningLength = (double)GetValidatedValue(_CatchBasinData, "Physical_CurbOpeningLength", _CatchBasinID, (int)DomainElementType.Hydraulic2DInlet);
-			_Inlet.GratingMaintenanceFactor = (double)GetValidatedValue(_CatchBasinData, "Physical_MaintenanceFactor", _CatchBasinID, (int)DomainElementType.Hydraulic2DInlet);
-			bool isValid = SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.KerbInletGammaLessThanBeta].Validate(new SwmmKerbInletAnglesValidator.KerbInletAnglesValidatorArgs("CatalogInletType_InletID", _CatchBasinID, (int)DomainElementType.Hydraulic2DInlet, _Inlet.AngleAlphaInDegrees, _Inlet.AngleBetaInDegrees));
+			_Inlet.AngleAlphaInDegrees = (double)GetValidatedValue(_CatalogInletData, "KerbUK_AngleAlpha", _CatalogInletID, (int)SupportElementType.InletElementManager);
+			_Inlet.AngleBetaInDegrees = (double)GetValidatedValue(_CatalogInletData, "KerbUK_AngleBeta", _CatalogInletID, (int)SupportElementType.InletElementManager);
+			_Inlet.OpeningLength = (double)GetValidatedValue(_CatchBasinData, "Physical_CurbOpeningLength", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager);
+			_Inlet.GratingMaintenanceFactor = (double)GetValidatedValue(_CatchBasinData, "Physical_MaintenanceFactor", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager);
+			bool isValid = SwmmValidatorLibrary.Instance[MessageKeys.KerbInletGammaLessThanBeta].Validate(new SwmmKerbInletAnglesValidator.KerbInletAnglesValidatorArgs("CatalogInletType_InletID", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager, _Inlet.AngleAlphaInDegrees, _Inlet.AngleBetaInDegrees));
 			this.UpdateValidity(isValid);
 		}
 
@@ -337,32 +338,32 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 		{
 			// Slot width is stored in OpeningHeight, which is the slot dimension the solver reads
 			// for this inlet type.
-			_Inlet.OpeningHeight = (double)GetValidatedValue(_CatalogInletData, "SlotType_SlotWidth", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet);
-			_Inlet.OpeningLength = (double)GetValidatedValue(_CatchBasinData, "Physical_SlotLength", _CatchBasinID, (int)DomainElementType.Hydraulic2DInlet);
+			_Inlet.OpeningHeight = (double)GetValidatedValue(_CatalogInletData, "SlotType_SlotWidth", _CatalogInletID, (int)SupportElementType.InletElementManager);
+			_Inlet.OpeningLength = (double)GetValidatedValue(_CatchBasinData, "Physical_SlotLength", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager);
 		}
 
 		private void SetGratingUKData()
 		{
-			_Inlet.GratingMaintenanceFactor = (double)GetValidatedValue(_CatchBasinData, "Physical_MaintenanceFactor", _CatchBasinID, (int)DomainElementType.Hydraulic2DInlet);
-			_Inlet.GratingType = (int)GetValidatedValue(_CatalogInletData, "CatchBasinGratingType", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet);
-			_Inlet.InletWidth = (double)GetValidatedValue(_CatalogInletData, "GratingUKType_GratingWidth", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet);
-			_Inlet.InletLength = (double)GetValidatedValue(_CatalogInletData, "GratingUKType_GratingLength", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet);
+			_Inlet.GratingMaintenanceFactor = (double)GetValidatedValue(_CatchBasinData, "Physical_MaintenanceFactor", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager);
+			_Inlet.GratingType = (int)GetValidatedValue(_CatalogInletData, "CatchBasinGratingType", _CatalogInletID, (int)SupportElementType.InletElementManager);
+			_Inlet.InletWidth = (double)GetValidatedValue(_CatalogInletData, "GratingUKType_GratingWidth", _CatalogInletID, (int)SupportElementType.InletElementManager);
+			_Inlet.InletLength = (double)GetValidatedValue(_CatalogInletData, "GratingUKType_GratingLength", _CatalogInletID, (int)SupportElementType.InletElementManager);
 		}
 
 		private void SetGrateData()
 		{
 			SetGrateType();
-			_Inlet.InletWidth = (double)GetValidatedValue(_CatalogInletData, "InletType_GrateWidth", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet);
-			_Inlet.InletLength = (double)GetValidatedValue(_CatchBasinData, "Physical_GrateLength", _CatchBasinID, (int)DomainElementType.Hydraulic2DInlet);
-			_Inlet.CloggingFactor = (double)GetValidatedValue(_CatchBasinData, "Physical_GrateCloggingFactor", _CatchBasinID, (int)DomainElementType.Hydraulic2DInlet);
+			_Inlet.InletWidth = (double)GetValidatedValue(_CatalogInletData, "InletType_GrateWidth", _CatalogInletID, (int)SupportElementType.InletElementManager);
+			_Inlet.InletLength = (double)GetValidatedValue(_CatchBasinData, "Physical_GrateLength", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager);
+			_Inlet.CloggingFactor = (double)GetValidatedValue(_CatchBasinData, "Physical_GrateCloggingFactor", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager);
 			// For a depressed conventional or V-shaped gutter, the grate must be narrower than the
 			// gutter width. This reuses the trapezoidal bottom-width message key.
-			if ((_GutterBuilder.CurrentGutterShape == GutterShapeTypeEnum.VShaped) || (_GutterBuilder.CurrentGutterShape == GutterShapeTypeEnum.Conventional))
+			if ((_GutterBuilder.CurrentGutterShape == GutterShapeTypeEnum.VShapedGutter) || (_GutterBuilder.CurrentGutterShape == GutterShapeTypeEnum.ConventionalGutter))
 			{
 				GVFGutter gutterTemp = _Inlet.InterceptGutter;
 				if (gutterTemp.IsGutterDepressed)
 				{
-					bool isValid = SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.TrapezoidalGutterBottomwidthLessGrateWidth].Validate(new SwmmValidation.SwmmGenericLessThan.SwmmGenericLessThanArgs("InletType_GrateWidth", _CatchBasinID, (int)DomainElementType.Hydraulic2DInlet, _Inlet.InletWidth, "Physical_GutterWidth", gutterTemp.GutterWidth));
+					bool isValid = SwmmValidatorLibrary.Instance[MessageKeys.TrapezoidalGutterBottomwidthLessGrateWidth].Validate(new SwmmValidation.SwmmGenericLessThan.SwmmGenericLessThanArgs("InletType_GrateWidth", _CatchBasinID, (int)DomainElementType.CatchBasinElementManager, _Inlet.InletWidth, "Physical_GutterWidth", gutterTemp.GutterWidth));
 					UpdateValidity(isValid);
 				}
 			}
@@ -372,28 +373,28 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 		{
 			object gratingValue = _CatalogInletData.GetValue("GrateType", _CatalogInletID);
 			// A grate type outside these cases leaves _Inlet.grateType unchanged.
-			switch ((GrateTypeEnum)gratingValue)
+			switch ((GrateTypeType)gratingValue)
 			{
-				case GrateTypeEnum.Bicycle_Safe:
-					_Inlet.grateType = GrateType.Bicycle_Safe;
+				case GrateTypeType.P30mmType:
+					_Inlet.grateType = GrateType.P30_MM;
 					break;
-				case GrateTypeEnum.Curved_Vane:
-					_Inlet.grateType = GrateType.Curved_vane;
+				case GrateTypeType.CurvedVeinType:
+					_Inlet.grateType = GrateType.CURVED_VANE;
 					break;
-				case GrateTypeEnum.Grated_Area:
+				case GrateTypeType.Grated_Area:
 					_Inlet.grateType = GrateType.Grated_area;
 					break;
-				case GrateTypeEnum.Long_Bar_Parallel_Bar:
-					_Inlet.grateType = GrateType.Long_bar_parallel;
+				case GrateTypeType.P50mmType:
+					_Inlet.grateType = GrateType.P50_MM;
 					break;
-				case GrateTypeEnum.Long_Bar_Perpendicular_Bar:
-					_Inlet.grateType = GrateType.Long_bar_perpendicular;
+				case GrateTypeType.P50mmBy100mmType:
+					_Inlet.grateType = GrateType.P50_MM_X_100_MM;
 					break;
-				case GrateTypeEnum.Long_Bar_45_Degree_Bar:
-					_Inlet.grateType = GrateType.Long_bar_45_deg;
+				case GrateTypeType.Degree45TiltBarType:
+					_Inlet.grateType = GrateType.FORTYFIVE_DEGREE_TILT_BAR;
 					break;
-				case GrateTypeEnum.Reticuline_Type:
-					_Inlet.grateType = GrateType.Reticuline;
+				case GrateTypeType.ReticulineType:
+					_Inlet.grateType = GrateType.RETICULINE;
 					break;
 			}
 		}
@@ -402,14 +403,14 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
 		{
 			// One point or fewer gives an empty capture curve with no table validation. Depth must
 			// rise and both columns must stay above the minimum.
-			int curveCount = (int)GetValidatedValue(_CatalogInletData, "DepthCapturedFlowCurveCount", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet);
+			int curveCount = (int)GetValidatedValue(_CatalogInletData, "DepthCapturedFlowCurveCount", _CatalogInletID, (int)SupportElementType.InletElementManager);
 			System.Collections.ArrayList _CaptureCurve = new System.Collections.ArrayList();
 			if (curveCount > 1)
 			{
 				ICollectionFieldListManager dcfCurve = (ICollectionFieldListManager)_CatalogInletData.GetValue("DepthCapturedFlowCurve", _CatalogInletID);
 				// The validation result is not merged into validity here; the points are read
 				// whatever it returns.
-				SwmmValidatorLibrary.Instance[MessageKeys.UserMessage.Invalid_Curve_Table].Validate(new CurveValidator.CurveValidatorArgs("DepthCapturedFlowCurve", _CatalogInletID, (int)DomainElementType.Hydraulic2DSupportInlet, dcfCurve, "DepthCapturedFlowCurve_Depth", new MessageKeys[] { MessageKeys.InteriorValue.Decreasing_Value, MessageKeys.InteriorValue.Integer_Minimum_Exclusive }, "DepthCapturedFlowCurve_CapturedFlow", new MessageKeys[] { MessageKeys.InteriorValue.Integer_Minimum_Exclusive }, 1.0));
+				SwmmValidatorLibrary.Instance[MessageKeys.Invalid_Curve_Table].Validate(new CurveValidator.CurveValidatorArgs("DepthCapturedFlowCurve", _CatalogInletID, (int)SupportElementType.InletElementManager, dcfCurve, "DepthCapturedFlowCurve_Depth", new MessageKeys[] { MessageKeys.Decreasing_Value, MessageKeys.Integer_Minimum_Exclusive }, "DepthCapturedFlowCurve_CapturedFlow", new MessageKeys[] { MessageKeys.Integer_Minimum_Exclusive }, 1));
 
 				IField depthField = dcfCurve.Field("DepthCapturedFlowCurve_Depth");
 				IField capturedFlowField = dcfCurve.Field("DepthCapturedFlowCurve_CapturedFlow");
