@@ -252,7 +252,7 @@ namespace Syrofen.StormSewer.Application
 			{
 			SynchronizableElementEditorModel.SynchronizeFromLibrary(((IDomainElementEditorModel)ListViewEditorModel).ElementId);
 
-            (DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
+            ((Syrofen.Framework.Application.ProjectBase)DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
 			}
 
 		public override void SynchronizeToLibrary()
@@ -268,7 +268,7 @@ namespace Syrofen.StormSewer.Application
 			{
 			// Assumes the editor model factory is the storm sewer factory, otherwise the cast
 			// throws.
-			return (((StormSewerEditorModelFactory)DomainApplicationModel.EditorModelFactory).NewFlowHeadlossCurveListViewEditorModel(SelectedElementId));
+			return (((StormSewerEditorModelFactory)((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).EditorModelFactory).NewFlowHeadlossCurveListViewEditorModel(SelectedElementId));
 			}
 
         /// <summary>

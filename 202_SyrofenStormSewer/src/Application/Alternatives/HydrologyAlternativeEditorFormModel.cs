@@ -197,7 +197,7 @@ namespace Syrofen.StormSewer.Application.Alternatives
                     // it. Touching this property also builds the hydrology table model if it does
                     // not exist yet.
                     m_contextMenuSelectionSet.SelectionSetInteraction = SelectionSetInteraction;
-					m_contextMenuSelectionSet.LoadContextMenu( ( ( IProjectApplicationModel )DomainApplicationModel ).ProjectManager.CurrentProject, HydrologyAlternativeTableModel, SelectionSetInteraction );
+					m_contextMenuSelectionSet.LoadContextMenu( ( IDomainProject )( ( IProjectApplicationModel )DomainApplicationModel ).ProjectManager.CurrentProject, HydrologyAlternativeTableModel, SelectionSetInteraction );
 				}
 				return m_contextMenuSelectionSet;
 			}

@@ -258,7 +258,7 @@ namespace Syrofen.StormSewer.Application.DockingManagers
                 DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
                 DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
                 DomainApplicationModel.DomainElementEventChannel,
-                DomainApplicationModel.ProjectManager.CurrentProject
+                (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject
                 );
         }
 

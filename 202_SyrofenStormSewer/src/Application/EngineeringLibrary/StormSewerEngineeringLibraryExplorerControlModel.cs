@@ -42,7 +42,7 @@ namespace Syrofen.StormSewer.Application.EngineeringLibrary
 					// project model, and a null CurrentProject fails here before any editor is
 					// built.
 					editorModelRet = new InletEngineeringPropertyGridEditorModel(aReference.EngineeringLibrary, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager,
-						((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, aReference.Id, isPropertiesReadOnly);
+						(IDomainProject)((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, aReference.Id, isPropertiesReadOnly);
 					break;
 				case "VortexValveLibrary":
 					// This editor and the others built with a name and number as their first
@@ -54,12 +54,12 @@ namespace Syrofen.StormSewer.Application.EngineeringLibrary
 					break;
 				case "CatalogConduitLibrary":
 					editorModelRet = new CatalogConduitEngineeringPropertyGridEditorModel(aReference.EngineeringLibrary, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager,
-						((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, aReference.Id, isPropertiesReadOnly);
+						(IDomainProject)((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, aReference.Id, isPropertiesReadOnly);
 					break;
 				
 				case "StormEventGroupLibrary":
 					editorModelRet = new StormEventGroupLibraryPropertyGridEditorModel(aReference.Id, aReference.EngineeringLibrary, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager,
-						((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, isPropertiesReadOnly);
+						(IDomainProject)((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, isPropertiesReadOnly);
 					break;
 				case "StormEventLibrary":
 				// Both the library type name and the element type name open the same editor.
@@ -79,12 +79,12 @@ namespace Syrofen.StormSewer.Application.EngineeringLibrary
 				
 				case "FlowHeadlossCurveLibrary":
 					editorModelRet = new FlowHeadlossLibraryPropertyGridEditorModel(aReference.Id, aReference.EngineeringLibrary, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.NumericPresentationManager,
-						EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, isPropertiesReadOnly);
+						EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager, (IDomainProject)((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, isPropertiesReadOnly);
 					break;
 				
 				case "LiquidLibrary":
 					editorModelRet = new LiquidReferencePropertyEditorModel(aReference.Id, aReference.EngineeringLibrary, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.NumericPresentationManager,
-						EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, isPropertiesReadOnly);
+						EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager, (IDomainProject)((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, isPropertiesReadOnly);
 					break;
 
 				case "MinorLossDictionary":
@@ -92,17 +92,17 @@ namespace Syrofen.StormSewer.Application.EngineeringLibrary
 					// The cast throws InvalidCastException if the channel passed to the
 					// constructor is not of that type.
 					editorModelRet = new MinorLossReferencePropertyEditorModel("MinorLossReferencePropertyEditorModel", 101, aReference.EngineeringLibrary, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.NumericPresentationManager,
-						(DomainElementEventChannel)EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, aReference.Id, isPropertiesReadOnly);
+						(DomainElementEventChannel)EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager, (IDomainProject)((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, aReference.Id, isPropertiesReadOnly);
 					break;
 				
 				case "ExtremeFlowFactorLibrary":
 					editorModelRet = new ExtremeFlowFactorEngineeringPropertyGridEditorModel(aReference.EngineeringLibrary, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager,
-						((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, aReference.Id, isPropertiesReadOnly);
+						(IDomainProject)((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, aReference.Id, isPropertiesReadOnly);
 					break;
 		
 				case "UnitSanitaryLoadLibrary":
 					editorModelRet = new UnitSanitaryLoadLibraryPropertyGridEditorModel(aReference.EngineeringLibrary, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager,
-						((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, aReference.Id, isPropertiesReadOnly);
+						(IDomainProject)((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, aReference.Id, isPropertiesReadOnly);
 					break;
 
 				case "WeirDepthCoefficientLibrary":
@@ -140,12 +140,12 @@ namespace Syrofen.StormSewer.Application.EngineeringLibrary
 				
 				case "CatalogGutterLibrary":
 					editorModelRet = new CatalogGutterLibraryEditorModel(aReference.EngineeringLibrary, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager,
-						((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, aReference.Id, isPropertiesReadOnly);
+						(IDomainProject)((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, aReference.Id, isPropertiesReadOnly);
 					break;
 				
 				case "LIDControlsLibrary":
 					editorModelRet = new LIDControlsLibraryPropertyGridEditorModel(aReference.Id, aReference.EngineeringLibrary, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.NumericPresentationManager, EngineeringLibrariesEventChannel, ((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject.UndoManager,
-						((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, isPropertiesReadOnly);
+						(IDomainProject)((IProjectApplicationModel)AppModel).ProjectManager.CurrentProject, AppModel, isPropertiesReadOnly);
 					break;
 				
 				case "StorageChamberLibrary":

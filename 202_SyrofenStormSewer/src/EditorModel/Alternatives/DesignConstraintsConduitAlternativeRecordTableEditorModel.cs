@@ -7,7 +7,6 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Adapting;
-using SewerDomain = Syrofen.Domain.ModelingObjects.StormSewer;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Application;
 using Syrofen.Domain.StormSewer;

@@ -9,7 +9,6 @@ using Syrofen.Framework.Application;
 using Syrofen.StormSewer.Support.Alternatives;
 using Syrofen.Support.Support;
 
-using RC = Syrofen.Framework.Localization.ResourceCollection;
 
 namespace Syrofen.StormSewer.EditorModel.Alternatives
 {

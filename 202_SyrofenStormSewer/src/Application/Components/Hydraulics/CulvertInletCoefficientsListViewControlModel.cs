@@ -132,7 +132,7 @@ namespace Syrofen.StormSewer.Application.Components.Hydraulics
                     // items just advance the progress.
                     if (checkedEngineeringLibraryItem.Checked && (checkedEngineeringLibraryItem.NodeType == EngineeringLibraryExplorerTreeNodeType.EngineeringReference))
                     {
-                        IEngineeringLibrary checkedEngineeringLibrary = Syrofen.Domain.LibraryObjects.EngineeringLibraryService.EngineeringLibrary(checkedEngineeringLibraryItem.LibraryGuid, this.ApplicationModel.Description.HmiProduct);
+                        IEngineeringLibrary checkedEngineeringLibrary = Syrofen.Domain.LibraryObjects.EngineeringLibraryService.EngineeringLibrary(checkedEngineeringLibraryItem.LibraryGuid, (HmiProductBeta)this.ApplicationModel.Description.HmiProduct);
                         IEngineeringReference checkedEngineeringReference = checkedEngineeringLibrary.GetEngineeringObject(checkedEngineeringLibraryItem.ReferenceGuid);
                         this.ImportFromLibrary(checkedEngineeringReference);
                     }

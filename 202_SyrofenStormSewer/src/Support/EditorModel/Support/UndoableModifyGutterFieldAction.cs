@@ -28,8 +28,8 @@ namespace Syrofen.StormSewer.Support.EditorModel.Support
             {
                 // Both catch basin element types are refreshed, since a gutter edit can affect
                 // descriptions on either.
-                Project.ProjectManager.ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetUpdateGutterDescriptionsAction(DomainElementType.CatchBasinDWG).Execute();
-                Project.ProjectManager.ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetUpdateGutterDescriptionsAction(DomainElementType.CatchBasinElementManager).Execute();
+                Project.ProjectManager.ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetUpdateGutterDescriptionsAction((int)DomainElementType.CatchBasinDWG).Execute();
+                Project.ProjectManager.ApplicationModel.GetActionFactory<StormSewerActionFactory>().GetUpdateGutterDescriptionsAction((int)DomainElementType.CatchBasinElementManager).Execute();
             }
         }
     }
