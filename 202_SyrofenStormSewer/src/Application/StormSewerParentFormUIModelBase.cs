@@ -2006,7 +2006,7 @@ namespace Syrofen.StormSewer.Application
 
 			if (profileID != -1)
 			{
-				ApplicationModel.ShowFormRequestedEventChannel.NotifyShowFormRequested(ShowFormRequestType.ViewSpecificProfile, profileID);
+				ApplicationModel.ShowFormRequestedEventChannel.NotifyShowFormRequested(ShowFormRequestType.ViewSpecificProfile, profileID, true);
 			}
 		}
 
@@ -2343,7 +2343,7 @@ namespace Syrofen.StormSewer.Application
 
 			if (profileID != -1)
 			{
-				ApplicationModel.ShowFormRequestedEventChannel.NotifyShowFormRequested(ShowFormRequestType.ViewSpecificProfile, profileID);
+				ApplicationModel.ShowFormRequestedEventChannel.NotifyShowFormRequested(ShowFormRequestType.ViewSpecificProfile, profileID, true);
 			}
 		}
 
@@ -2369,7 +2369,7 @@ namespace Syrofen.StormSewer.Application
 
 			if (profileID != -1)
 			{
-				ApplicationModel.ShowFormRequestedEventChannel.NotifyShowFormRequested(ShowFormRequestType.ViewSpecificProfile, profileID);
+				ApplicationModel.ShowFormRequestedEventChannel.NotifyShowFormRequested(ShowFormRequestType.ViewSpecificProfile, profileID, true);
 			}
 		}
 
