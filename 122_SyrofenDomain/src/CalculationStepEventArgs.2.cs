@@ -101,5 +101,7 @@ namespace Syrofen.Domain
         // An ODBC data source, whose open-file filter the storm-sewer products (204) offer with the current
         // database extension only; numbered away from the end.
         Odbc = 20401,
+        // A connection straight to the model file, which 202's parent form model opens to compact it (another version's).
+        DirectConnection
 	}
 }

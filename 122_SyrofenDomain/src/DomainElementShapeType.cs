@@ -450,6 +450,13 @@ namespace Syrofen.Domain
         MeshOutfall = -16301, MeshManhole = -16302, FreeEnt = -16303, FreeOut = -16304, Trough = -16305, Outlet = -16306,
         VerticalStructure = -16307, ElementCrossSectionalStructure = -16308, OutletStructure = -16309, PumpLift = -16310,
         GVFStructureResult = -16312, GVFSystemFlowResult = -16313,
+        // Element kinds 202's storm-sewer shell tells apart (another version's, no plain match above); numbered away from the end.
+        WeirStructure = 20220,
+        AbstractStructure,
+        StructureNode,
+        PrimitiveElement,
+        CatchBasinDWG,
+        HydrologyAlternativeRecordElements,
         // Element kinds the storm-sewer profiles (202: profile builders, profile component adapters, profile canvas, node
         // profile actions) tell apart that no data set here has; numbered away from the others.
         Pipecomponent = -20201, Component = -20202, Inlet = -20203, Pipe = -20204, Tank = -20205, Well = -20206,

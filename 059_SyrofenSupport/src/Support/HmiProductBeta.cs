@@ -135,5 +135,9 @@ namespace Syrofen.Support.Support
       // The product whose intensity storm events carry no snow catch factor (202's intensity storm events
       // editor model); none is built here, numbered away from the end.
       Sammamish = 20203,
+      // Products 202's catalog conduit editor offers its roughness curves to (another version's, no plain match above); numbered away from the end.
+      StormSewer = 20230,
+      HammerAndHadden,
+      HammerSewer
       }
    }

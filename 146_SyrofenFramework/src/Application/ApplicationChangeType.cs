@@ -138,5 +138,14 @@ namespace Syrofen.Framework.Application
         ToolsOpenSanitaryLoadsControlCenter = 20224, ToolsCloseSanitaryLoadsControlCenter = 20225,
         ToolsDisplayInflowControlCenter = 20226, ToolsCloseInflowControlCenter = 20227,
         ModelessDialogStarted = 20228, ModelessDialogStopped = 20229,
+        // 202's storm-sewer shell and scenario/report models raise these changes (another version's).
+        BeginRuleOfThirds,
+        EndRuleOfThirds,
+        ReportCompleted,
+        ReportGenerationCompleted,
+        ReportGenerationStarted,
+        ReportRunning,
+        StructuredDataChanged,
+        UserInterfaceStateChanged
     }
 }

@@ -108,7 +108,7 @@ namespace Syrofen.StormSewer.Application
         public override ImageList GetSynchronizationImageList(IContainer components)
             {
             ImageList synchronizationImageList = new ImageList();
-            Icon icon = (Icon)Support.GraphicResourceManager.Current["gpvcurve"];
+            Icon icon = (Icon)Syrofen.Support.Support.GraphicResourceManager.Current["gpvcurve"];
             synchronizationImageList.Images.Add(icon);
             return (synchronizationImageList);
             }
@@ -126,7 +126,7 @@ namespace Syrofen.StormSewer.Application
 
             // The graph section is always added here, unlike the inlet model, which adds it only
             // when a graph exists.
-            IGraphReportSection graphSection = new XtraReportGraphSection(Name, Label, rg, ChartType.LineSeries, ilgmLatestHwRatioReport, false);
+            IGraphReportSection graphSection = new XtraReportGraphSection(Name, Label, rg, ChartType.Line, ilgmLatestHwRatioReport, false);
             // The 500 by 375 size keeps a 4:3 aspect ratio.
             graphSection.GraphWidth = 500;
             graphSection.GraphHeight = 375;
@@ -134,7 +134,7 @@ namespace Syrofen.StormSewer.Application
             rg.ReportSections.Add(graphSection);
             reportGenerators.Add(rg);
 
-            XtraGenericReportModel reportModel = new XtraGenericReportModel(ProjectManager.CurrentProject, reportGenerators);
+            XtraGenericReportModel reportModel = new XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject, reportGenerators);
             reportModel.MeasureStringDelegate = MeasureStringDelegate;
 
             // The report model is disposed whether or not the run succeeds or opening throws.
@@ -252,7 +252,7 @@ namespace Syrofen.StormSewer.Application
 			{
 			SynchronizableElementEditorModel.SynchronizeFromLibrary(((IDomainElementEditorModel)ListViewEditorModel).ElementId);
 
-            (ProjectManager.CurrentProject).MakeDirty();
+            ((Syrofen.Framework.Application.ProjectBase)DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
 			}
 
 		public override void SynchronizeToLibrary()
@@ -268,7 +268,7 @@ namespace Syrofen.StormSewer.Application
 			{
 			// Assumes the editor model factory is the storm sewer factory, otherwise the cast
 			// throws.
-			return (((StormSewerEditorModelFactory)DomainApplicationModel.EditorModelFactory).NewFlowHeadlossCurveListViewEditorModel(SelectedElementId));
+			return (((StormSewerEditorModelFactory)((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).EditorModelFactory).NewFlowHeadlossCurveListViewEditorModel(SelectedElementId));
 			}
 
         /// <summary>
@@ -291,14 +291,14 @@ namespace Syrofen.StormSewer.Application
                 }
 
             // Report type 104 identifies the detailed flow-headloss curve report for the factory.
-            IReportModel reportModel = DomainApplicationModel.ReportFormModelFactory.GenericDetailedReportFor(104,
+            IReportModel reportModel = ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor(104,
                                                                                                                FlowHeadlossCurveListViewEditorModel.ElementId,
                                                                                                                (IReportEditorModelEx)FlowHeadlossCurveListViewEditorModel,
                                                                                                                true,
                                                                                                                MeasureStringDelegate,
                                                                                                                graph);
 
-            return (DomainApplicationModel.ReportFormModelFactory.NewGenericReportFormModel(reportModel, "FlowHeadlossCurveReport", TextManager.Current["FlowHeadlossCurveEditorReportTitle", FlowHeadlossCurveListViewEditorModel.ElementLabel]));
+            return (((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.NewGenericReportFormModel(reportModel, "FlowHeadlossCurveReport", TextManager.Current["FlowHeadlossCurveEditorReportTitle", FlowHeadlossCurveListViewEditorModel.ElementLabel]));
             }
 
         #endregion Methods 

@@ -45,7 +45,7 @@ namespace Syrofen.StormSewer.Application.Support
 			// Holds a single icon: every row shows the same image whatever its sync state.
 			System.Windows.Forms.ImageList imagelistReturnValue = new System.Windows.Forms.ImageList();
 
-            System.Drawing.Icon iconTemp = (System.Drawing.Icon)Support.Support.GraphicResourceManager.Current["extremeflowsetup"];
+            System.Drawing.Icon iconTemp = (System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["extremeflowsetup"];
             imagelistReturnValue.Images.Add(iconTemp);
 
 			return imagelistReturnValue;
@@ -135,11 +135,11 @@ namespace Syrofen.StormSewer.Application.Support
 			// There is no report selector window for this support element selection view. 
 			// Therefore its fine to put the Label field first because that's a safe assumption for now.
 			const bool blnLabelFieldFirstInTheListView = true;
-			IReportModel reportModel = DomainApplicationModel.ReportFormModelFactory.GenericDetailedReportFor(
+			IReportModel reportModel = ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor(
 				14, aintElementId, ListViewEditorModel, blnLabelFieldFirstInTheListView, MeasureStringDelegate);
 
-			return DomainApplicationModel.ReportFormModelFactory.NewGenericReportFormModel(reportModel, "ExtremeFlowFactorSetupReportTitle",
-				Support.Support.TextManager.Current["ExtremeFlowFactorSetupReportTitle", ExtremeFlowFactorSetupListViewEditorModel.ElementLabel]);
+			return ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.NewGenericReportFormModel(reportModel, "ExtremeFlowFactorSetupReportTitle",
+				Syrofen.Support.Support.TextManager.Current["ExtremeFlowFactorSetupReportTitle", ExtremeFlowFactorSetupListViewEditorModel.ElementLabel]);
 		}
 
 		private IParentFormUIModel ParentFormUIModel

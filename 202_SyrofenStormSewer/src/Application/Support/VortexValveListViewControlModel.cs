@@ -5,6 +5,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows;
 using EditorModels = Syrofen.StormSewer.EditorModel;
 using Syrofen.StormSewer.Forms.EngineeringLibraries;
+using Syrofen.StormSewer.Application.EngineeringLibrary;
 using Syrofen.Support.Support;
 using System.Collections.Generic;
 using Syrofen.Framework.Support;
@@ -53,8 +54,8 @@ namespace Syrofen.StormSewer.Application.Support
         public override System.Windows.Forms.ImageList GetSynchronizationImageList(IContainer components)
         {
             ImageList imageList = new ImageList();
-            imageList.Images.Add((Icon)Support.Support.GraphicResourceManager.Current["vortexvalve"]);
-            imageList.Images.Add((Icon)Support.Support.GraphicResourceManager.Current["vortexvalve"]);
+            imageList.Images.Add((Icon)Syrofen.Support.Support.GraphicResourceManager.Current["vortexvalve"]);
+            imageList.Images.Add((Icon)Syrofen.Support.Support.GraphicResourceManager.Current["vortexvalve"]);
 
             return imageList;
         }
@@ -70,7 +71,7 @@ namespace Syrofen.StormSewer.Application.Support
             {
                 // Connection state is read for the element currently shown by the list view editor
                 // model, not for SelectedElementId.
-                return SynchronizableElementEditorModel.IsSupportElementConnected(ListViewEditorModel.ElementId);
+                return SynchronizableElementEditorModel.IsSupportElementConnected(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
             }
         }
 
@@ -147,14 +148,14 @@ namespace Syrofen.StormSewer.Application.Support
 		/// </summary>
 		public override void SynchronizeFromLibrary()
         {
-            SynchronizableElementEditorModel.SynchronizeFromLibrary(ListViewEditorModel.ElementId);
+            SynchronizableElementEditorModel.SynchronizeFromLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
         }
 
 		public override void SynchronizeToLibrary()
         {
             ((ICommitModel)ListViewEditorModel).Commit();
 
-            SynchronizableElementEditorModel.SynchronizeToLibrary(ListViewEditorModel.ElementId);
+            SynchronizableElementEditorModel.SynchronizeToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
         }
 		
 		public override void ImportFromLibrary(IEngineeringReference alibraryreference)
@@ -166,13 +167,13 @@ namespace Syrofen.StormSewer.Application.Support
         {
             ((ICommitModel)ListViewEditorModel).Commit();
 
-            SynchronizableElementEditorModel.ExportToLibrary(ListViewEditorModel.ElementId, aengineeringlibrary, folder,
+            SynchronizableElementEditorModel.ExportToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId, aengineeringlibrary, folder,
                                                              astringEngineeringReferenceName);
         }
 
 		public override void ConnectToLibrary(IEngineeringReference alibraryreference)
         {
-            SynchronizableElementEditorModel.ConnectToLibrary(ListViewEditorModel.ElementId, alibraryreference);
+            SynchronizableElementEditorModel.ConnectToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId, alibraryreference);
         }
 
         public override IEngineeringReference SelectEngineeringReferenceFromCurrentAsTemplate()
@@ -182,8 +183,8 @@ namespace Syrofen.StormSewer.Application.Support
             IBindingFieldDefinition templateFieldDefinition = ((DomainElementEditorModelBase)ListViewEditorModel).BindingFieldDefinitionNamed("Label");
             string currentEngineeringReferenceName = templateFieldDefinition.Value as string;
 
-            EngineeringLibrariesForm engineeringLibraryContainerForm =
-                 new EngineeringLibrariesForm(DomainApplicationModel, true, StandardEngineeringLibraryTypes,
+            Syrofen.Framework.Windows.Forms.Forms.EngineeringLibrariesForm engineeringLibraryContainerForm =
+                 new Syrofen.Framework.Windows.Forms.Forms.EngineeringLibrariesForm(DomainApplicationModel, true, StandardEngineeringLibraryTypes,
                      new EngineeringLibraryExplorerTreeNodeType[] { EngineeringLibraryExplorerTreeNodeType.EngineeringReference },
                      currentEngineeringReferenceName);
             engineeringLibraryContainerForm.StartPosition = FormStartPosition.CenterParent;
@@ -257,10 +258,10 @@ namespace Syrofen.StormSewer.Application.Support
             IPositioningFieldDefinition labelFieldDefinition = (IPositioningFieldDefinition)((IDomainElementEditorModel)ListViewEditorModel).FieldDefinitionNamed("Label");
             // Builds a detailed report from the list view editor model, which must implement
             // IReportEditorModelEx or the cast throws.
-            IReportModel reportModel = DomainApplicationModel.ReportFormModelFactory.GenericDetailedReportFor(ApplicationElementType.HydrographNode, aintElementId,
+            IReportModel reportModel = ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor(ApplicationElementType.HydrographNode, aintElementId,
                 (IReportEditorModelEx) ListViewEditorModel,
                 true, MeasureStringDelegate);
-            return DomainApplicationModel.ReportFormModelFactory.NewGenericReportFormModel(reportModel, "UnitSanitaryLoadReportTitle",
+            return ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.NewGenericReportFormModel(reportModel, "UnitSanitaryLoadReportTitle",
                 TextManager.Current["UnitSanitaryLoadReportTitle", ((IReportEditorModel)ListViewEditorModel).ElementLabel]);
 
         }

@@ -5,6 +5,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows;
 using EditorModels = Syrofen.StormSewer.EditorModel;
 using Syrofen.StormSewer.Forms.EngineeringLibraries;
+using Syrofen.StormSewer.Application.EngineeringLibrary;
 using Syrofen.Support.Support;
 using System.Collections.Generic;
 using Syrofen.Framework.Support;
@@ -62,7 +63,7 @@ namespace Syrofen.StormSewer.Application.Support
             get
             {
                 // Uses the element currently shown in the list view, not SelectedElementId.
-                return SynchronizableElementEditorModel.IsSupportElementConnected(ListViewEditorModel.ElementId);
+                return SynchronizableElementEditorModel.IsSupportElementConnected(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
             }
         }
 
@@ -97,14 +98,14 @@ namespace Syrofen.StormSewer.Application.Support
 
 		public override void SynchronizeFromLibrary()
         {
-            SynchronizableElementEditorModel.SynchronizeFromLibrary(ListViewEditorModel.ElementId);
+            SynchronizableElementEditorModel.SynchronizeFromLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
         }
 
 		public override void SynchronizeToLibrary()
         {
             ((ICommitModel)ListViewEditorModel).Commit();
 
-            SynchronizableElementEditorModel.SynchronizeToLibrary(ListViewEditorModel.ElementId);
+            SynchronizableElementEditorModel.SynchronizeToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
         }
 		
 		public override void ImportFromLibrary(IEngineeringReference alibraryreference)
@@ -116,13 +117,13 @@ namespace Syrofen.StormSewer.Application.Support
         {
             ((ICommitModel)ListViewEditorModel).Commit();
 
-            SynchronizableElementEditorModel.ExportToLibrary(ListViewEditorModel.ElementId, aengineeringlibrary, folder,
+            SynchronizableElementEditorModel.ExportToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId, aengineeringlibrary, folder,
                                                              astringEngineeringReferenceName);
         }
 
 		public override void ConnectToLibrary(IEngineeringReference alibraryreference)
         {
-            SynchronizableElementEditorModel.ConnectToLibrary(ListViewEditorModel.ElementId, alibraryreference);
+            SynchronizableElementEditorModel.ConnectToLibrary(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId, alibraryreference);
         }
 
         public override IEngineeringReference SelectEngineeringReferenceFromCurrentAsTemplate()
@@ -130,8 +131,8 @@ namespace Syrofen.StormSewer.Application.Support
             IBindingFieldDefinition templateFieldDefinition = ((DomainElementEditorModelBase)ListViewEditorModel).BindingFieldDefinitionNamed("Label");
             string currentEngineeringReferenceName = templateFieldDefinition.Value as string;
 
-            EngineeringLibrariesForm engineeringLibraryContainerForm =
-                 new EngineeringLibrariesForm(DomainApplicationModel, true, StandardEngineeringLibraryTypes,
+            Syrofen.Framework.Windows.Forms.Forms.EngineeringLibrariesForm engineeringLibraryContainerForm =
+                 new Syrofen.Framework.Windows.Forms.Forms.EngineeringLibrariesForm(DomainApplicationModel, true, StandardEngineeringLibraryTypes,
                      new EngineeringLibraryExplorerTreeNodeType[] { EngineeringLibraryExplorerTreeNodeType.EngineeringReference },
                      currentEngineeringReferenceName);
             engineeringLibraryContainerForm.StartPosition = FormStartPosition.CenterParent;
@@ -160,13 +161,13 @@ namespace Syrofen.StormSewer.Application.Support
             Icon icon = null;
             // Four icons are added in a fixed order: plain, synced, plain again, then the
             // reference icon; code that picks images by index depends on this order.
-            icon = (Icon)Support.Support.GraphicResourceManager.Current["weirdepthcoeff"];
+            icon = (Icon)Syrofen.Support.Support.GraphicResourceManager.Current["weirdepthcoeff"];
             imageList.Images.Add(icon);
-            icon = (Icon)Support.Support.GraphicResourceManager.Current["weirdepthcoeffsynced"];
+            icon = (Icon)Syrofen.Support.Support.GraphicResourceManager.Current["weirdepthcoeffsynced"];
             imageList.Images.Add(icon);
-            icon = (Icon)Support.Support.GraphicResourceManager.Current["weirdepthcoeff"];
+            icon = (Icon)Syrofen.Support.Support.GraphicResourceManager.Current["weirdepthcoeff"];
             imageList.Images.Add(icon);
-            icon = (Icon)Support.Support.GraphicResourceManager.Current["engineeringreferencex"];
+            icon = (Icon)Syrofen.Support.Support.GraphicResourceManager.Current["engineeringreferencex"];
             imageList.Images.Add(icon);
 
             return imageList;
@@ -211,10 +212,10 @@ namespace Syrofen.StormSewer.Application.Support
         protected override SyrofenFormModel NewReportFormModel(int aintElementId)
         {
             IPositioningFieldDefinition labelFieldDefinition = (IPositioningFieldDefinition)((IDomainElementEditorModel)ListViewEditorModel).FieldDefinitionNamed("Label");
-            IReportModel reportModel = DomainApplicationModel.ReportFormModelFactory.GenericDetailedReportFor(ApplicationElementType.HydrographNode, aintElementId,
+            IReportModel reportModel = ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor(ApplicationElementType.HydrographNode, aintElementId,
                 (IReportEditorModelEx) ListViewEditorModel,
                 true, MeasureStringDelegate);
-            return DomainApplicationModel.ReportFormModelFactory.NewGenericReportFormModel(reportModel, "UnitSanitaryLoadReportTitle",
+            return ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.NewGenericReportFormModel(reportModel, "UnitSanitaryLoadReportTitle",
                 TextManager.Current["UnitSanitaryLoadReportTitle", ((IReportEditorModel)ListViewEditorModel).ElementLabel]);
 
         }

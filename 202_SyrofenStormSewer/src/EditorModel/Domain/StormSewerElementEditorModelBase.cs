@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using Syrofen.Drawing.Control.Application;
+using Syrofen.Drawing.Control.Forms;
 using Syrofen.Drawing.Control.EditorModel.Domain;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Adapting;
@@ -775,7 +776,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
                     
                     IList list = new ArrayList();
                     list.Add(Position);
-                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Set, list));
+                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, list));
                 }
             }
             finally
@@ -1605,7 +1606,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
         {
             IEditField fieldCollection = EditableDomainElementField("MinorLossCoefficientCollection", "Physical");
             CollectionDomainFieldDefinition collectionDefinition = new CollectionDomainFieldDefinition(fieldCollection.Name,
-                                                                                                        typeof(Water.Forms.EditorModel.Collections.Components.MinorLossCollectionEditorModel),
+                                                                                                        typeof(Syrofen.Water.Forms.EditorModel.Collections.Components.MinorLossCollectionEditorModel),
                                                                                                         this, NumericPresentationManager,
                                                                                                         fieldCollection, fieldCollection.Name,
                                                                                                         new CollectionEventArgs(ApplicationModel));
@@ -1661,7 +1662,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
                 // The editor has to be refreshed manually.
                 ArrayList list = new ArrayList(1);
                 list.Add(Position);
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Set, list));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, list));
 
                 Commit();
             }
@@ -2068,7 +2069,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
 
                     IList list = new ArrayList();
                     list.Add(Position);
-                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Set, list));
+                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, list));
                 }
             }
         }
@@ -2094,7 +2095,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
 
                     IList list = new ArrayList();
                     list.Add(Position);
-                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Set, list));
+                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, list));
                 }
             }
         }
@@ -2178,7 +2179,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
 
                     IList list = new ArrayList();
                     list.Add(Position);
-                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Set, list));
+                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, list));
                 }
             }
         }

@@ -231,14 +231,14 @@ namespace Syrofen.StormSewer.Forms.SWMM
 
 		protected override void InitializeText()
 		{
-			Text = Support.Support.TextManager.Current[Name];
+			Text = Syrofen.Support.Support.TextManager.Current[Name];
 		}
 
 		protected override void InitializeVisually()
 		{
 			base.InitializeVisually();
 
-			Icon = (System.Drawing.Icon)(Support.Support.GraphicResourceManager.Current["pollutant"]);
+			Icon = (System.Drawing.Icon)(Syrofen.Support.Support.GraphicResourceManager.Current["pollutant"]);
 		}
 
         /// <summary>
@@ -336,7 +336,7 @@ namespace Syrofen.StormSewer.Forms.SWMM
 
         private void pollutantElementManagerListViewControl_HelpClicked( object sender, System.EventArgs e )
         {
-            this.HtmlHelp.ShowHelp( this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Topic, "35087" );
+            this.HtmlHelp.ShowHelp( this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "35087" );
         }
 	}
 }
