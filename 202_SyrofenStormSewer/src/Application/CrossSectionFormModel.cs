@@ -6,7 +6,6 @@ using Syrofen.Support.Support;
 using Syrofen.StormSewer.Library;
 using Syrofen.StormSewer.Support;
 using Syrofen.StormSewer.Support.EditorModel.Collections;
-using Syrofen.StormSewer.Calculations;
 
 namespace Syrofen.StormSewer.Application
 {

@@ -7,7 +7,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Garvivik.Validation;
 using Syrofen.Framework.Manager;
-using Syrofen.StormSewer.Calculations;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Framework.Windows.Forms.Application;
 

@@ -3,7 +3,6 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Calculations.Support;
-using Syrofen.StormSewer.Calculations;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Adapting;
