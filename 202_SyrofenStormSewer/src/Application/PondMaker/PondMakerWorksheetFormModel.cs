@@ -86,13 +86,13 @@ namespace Syrofen.StormSewer.Application.PondMaker
             // again.
             singlePickMgr.SelectionEnded -= DrawingSelectionEnded;
 
-            AppModel.ApplicationEventChannel.NotifyApplicationChanged(null, ApplicationChangeType.RefreshWindow);
+            AppModel.ApplicationEventChannel.NotifyApplicationChanged(null, ApplicationChangeType.HideNonModalMapSelectOrPick);
 
-            // The lockdown owner was hidden in StartDrawingSelection, so it is locked again here
-            // once the window has been refreshed.
+            // The lockdown owner was hidden in StartDrawingSelection, so it is shown again here
+            // once the pick has ended.
             if (LockdownOwner != null)
             {
-                AppModel.ApplicationEventChannel.NotifyApplicationChanged(LockdownOwner, ApplicationChangeType.LockWindow);
+                AppModel.ApplicationEventChannel.NotifyApplicationChanged(LockdownOwner, ApplicationChangeType.ShowForm);
             }
 
             OnSelectionEnded();
@@ -384,11 +384,11 @@ namespace Syrofen.StormSewer.Application.PondMaker
         {
             switch (type)
             {
-                case PondMakerTreeNodeModelType.Step1_ScenarioSetup:
+                case PondMakerTreeNodeModelType.Step1_DesignScenarios:
                     return new SyrofenUserControlModel("test", ApplicationModel);
-                case PondMakerTreeNodeModelType.Step2_OutletStructure:
-                case PondMakerTreeNodeModelType.Step3_TargetFlowAndVolume:
-                case PondMakerTreeNodeModelType.Step4_PondDimensions:
+                case PondMakerTreeNodeModelType.Step2_StorageEstimate:
+                case PondMakerTreeNodeModelType.Step3_PondDimensions:
+                case PondMakerTreeNodeModelType.Step4_OutletDesign:
                 case PondMakerTreeNodeModelType.Step5_Routing:
                 case PondMakerTreeNodeModelType.Step6_Completed:
                     return new SyrofenUserControlModel("test", ApplicationModel);
@@ -464,9 +464,9 @@ namespace Syrofen.StormSewer.Application.PondMaker
             OnSelectionStarted();
             if (LockdownOwner != null)
             {
-                ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(LockdownOwner, ApplicationChangeType.HideWindow);
+                ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(LockdownOwner, ApplicationChangeType.HideForm);
             }
-            ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(null, ApplicationChangeType.SelectFromDrawingOpened);
+            ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(null, ApplicationChangeType.ShowNonModalMapSelectOrPick);
         }
 
         /// <summary>
@@ -1061,7 +1061,7 @@ namespace Syrofen.StormSewer.Application.PondMaker
                 scenario.ResultManager("PondPackNumericalEngine").Deactivate();
                 if (scenario.Id == activeScenarioId)
                 {
-                    DomainApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.ResultsChanged, activeScenarioId, activeScenarioId);
+                    DomainApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.Update, activeScenarioId, activeScenarioId);
                     closedScenariosResults = true;
                 }
             }
@@ -1076,7 +1076,7 @@ namespace Syrofen.StormSewer.Application.PondMaker
                     if (m_ScenarioIdsWhereNetworkResultsWereComputed[i] == activeScenarioId)
                     {
                         //the scenario ID is the same as the active scenario (and it was modified, so it could have been invalidated by the pond maker)
-                        DomainApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.ResultsChanged, activeScenarioId, activeScenarioId);
+                        DomainApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.Update, activeScenarioId, activeScenarioId);
                         return;
                     }
                 }

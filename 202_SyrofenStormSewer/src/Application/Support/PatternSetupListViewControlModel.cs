@@ -111,7 +111,7 @@ namespace Syrofen.StormSewer.Application.Support
 		{
 			System.Windows.Forms.ImageList imagelistReturnValue = new System.Windows.Forms.ImageList();
 
-            System.Drawing.Icon iconTemp = (System.Drawing.Icon)Support.Support.GraphicResourceManager.Current["patternsetup"];
+            System.Drawing.Icon iconTemp = (System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["patternsetup"];
             imagelistReturnValue.Images.Add(iconTemp);
 
 			return imagelistReturnValue;
@@ -138,14 +138,14 @@ namespace Syrofen.StormSewer.Application.Support
 		/// </summary>
 		protected override SyrofenFormModel NewReportFormModel(int position)
 		{
-			IPositioningFieldDefinition positioningFieldDefinition = (IPositioningFieldDefinition)ListViewEditorModel.FieldDefinitionNamed("Label");
+			IPositioningFieldDefinition positioningFieldDefinition = (IPositioningFieldDefinition)PatternSetupListViewEditorModel.FieldDefinitionNamed("Label");
 
-			IReportModel reportModel = DomainApplicationModel.ReportFormModelFactory.GenericDetailedReportFor(
-				15, ListViewEditorModel.ElementIdAt(position), ListViewEditorModel, true, MeasureStringDelegate);
+			IReportModel reportModel = ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor(
+				15, PatternSetupListViewEditorModel.ElementIdAt(position), PatternSetupListViewEditorModel, true, MeasureStringDelegate, null);
 
-			return DomainApplicationModel.ReportFormModelFactory.NewGenericReportFormModel(reportModel,
-				Support.Support.TextManager.Current["PatternSetupReportTitle", (string)positioningFieldDefinition.GetValueAt(position)],
-				Support.Support.TextManager.Current["PatternSetupReportTitle", (string)positioningFieldDefinition.GetValueAt(position)]);
+			return ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.NewGenericReportFormModel(reportModel,
+				Syrofen.Support.Support.TextManager.Current["PatternSetupReportTitle", (string)positioningFieldDefinition.GetValueAt(position)],
+				Syrofen.Support.Support.TextManager.Current["PatternSetupReportTitle", (string)positioningFieldDefinition.GetValueAt(position)]);
 		}
 
 		private IParentFormUIModel ParentFormUIModel

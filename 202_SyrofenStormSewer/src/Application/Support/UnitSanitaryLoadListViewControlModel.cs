@@ -371,7 +371,7 @@ namespace Syrofen.StormSewer.Application.Support
             IDomainProject project = DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject;
             // Assumes the current project is an IDomainProject; otherwise project is null and this
             // throws NullReferenceException.
-            return new UnitSanitaryLoadListViewEditorModel(SelectedElementId, project.DomainDataSet.SupportElementManager(DomainDataset.ElementType.UnitSanitaryLoad),
+            return new UnitSanitaryLoadListViewEditorModel(SelectedElementId, project.DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoadElementManager),
                                                     project.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, project.UndoManager, DomainApplicationModel);
         }
 
@@ -404,10 +404,10 @@ namespace Syrofen.StormSewer.Application.Support
         protected override SyrofenFormModel NewReportFormModel(int aintElementId)
         {
             // This value is not used by the rest of the method.
-            IPositioningFieldDefinition fieldDefinitionLabel = (IPositioningFieldDefinition)ListViewEditorModel.FieldDefinitionNamed("Label");
-            Syrofen.Framework.Application.IReportModel reportModel = this.DomainApplicationModel.ReportFormModelFactory.GenericDetailedReportFor((int)DomainDataset.ElementType.UnitSanitaryLoad,
-                aintElementId, ListViewEditorModel, true, MeasureStringDelegate, null);
-            return DomainApplicationModel.ReportFormModelFactory.NewGenericReportFormModel(reportModel, "CatalogConduitReportTitle",
+            IPositioningFieldDefinition fieldDefinitionLabel = (IPositioningFieldDefinition)UnitSanitaryLoadElementEditorModel.FieldDefinitionNamed("Label");
+            Syrofen.Framework.Application.IReportModel reportModel = ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor((int)SupportElementType.UnitSanitaryLoadElementManager,
+                aintElementId, UnitSanitaryLoadElementEditorModel, true, MeasureStringDelegate, null);
+            return ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.NewGenericReportFormModel(reportModel, "CatalogConduitReportTitle",
                 TextManager.Current["UnitSanitaryLoadReportTitle", UnitSanitaryLoadElementEditorModel.ElementLabel]);
         }
 

@@ -89,7 +89,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
 
 			CollectionReferenceField workingCollectionReferenceField = new CollectionReferenceField(CollectionFieldListManager.Field("PatternSetupCollection_SetupPattern") as IEditField);
-			IReferenceField workingReferenceField = workingCollectionReferenceField;
+			IReferenceField workingReferenceField = (IReferenceField)workingCollectionReferenceField;
 			IElementType elementType = ((IDomainField)workingCollectionReferenceField).FieldType.GetReferenceElementType();
 			CommandItemCollection editCommands = GenericFieldDefinitionFactory.NewSupportElementReferenceCommands(workingCollectionReferenceField, CollectionArguments.ApplicationModel, delegate() { return ElementId; }, this);
 			IFieldDefinition fd = new ChoiceDomainFieldDefinition(this, workingCollectionReferenceField, workingCollectionReferenceField.Name, workingCollectionReferenceField.DefaultValue);
@@ -116,7 +116,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 				DisposeLibrary.SafeDispose<HmIDCollection>(ref choiceids);
 				return emm.AvailableChoices(fd , id);
 			};
-			foreach (Command command in editCommands)
+			foreach (ICommandItem command in editCommands)
 			{
 				fd.ExtraEditCommands.Add(command);
 			}
@@ -242,7 +242,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
 			IPositioningFieldDefinition patternFd = (IPositioningFieldDefinition)FieldDefinitionNamed("PatternSetupCollection_SetupPattern");
 			
-			ParentFormUIModel.ExecuteCommand(CommandType.EditPatternCurveElementCommand, patternFd.GetValueAt(Position));
+			ParentFormUIModel.ExecuteCommand(Syrofen.Framework.Application.CommandType.EditPattern, patternFd.GetValueAt(Position));
 		}
 
 	}

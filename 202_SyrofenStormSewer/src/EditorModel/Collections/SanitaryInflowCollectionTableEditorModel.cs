@@ -118,7 +118,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
         {
             get
             {
-                return CollectionType.LeafList;
+                return CollectionType.Standard;
             }
         }
         #endregion

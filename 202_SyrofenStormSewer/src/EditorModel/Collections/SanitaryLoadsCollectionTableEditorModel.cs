@@ -46,12 +46,12 @@ namespace Syrofen.StormSewer.EditorModel.Collections
          // them yet.
          if (UnitSanitaryLoadManager == null)
          {
-            UnitSanitaryLoadManager = Project.DomainDataSet.SupportElementManager((int)SupportElementTypeIDs.UnitSanitaryLoad);
+            UnitSanitaryLoadManager = Project.DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoadElementManager);
          }
 
          if (PatternLoadManager == null)
          {
-            PatternLoadManager = Project.DomainDataSet.SupportElementManager((int)SupportElementTypeIDs.Pattern);
+            PatternLoadManager = Project.DomainDataSet.SupportElementManager((int)SupportElementType.PatternElementManager);
          }
 
          // Field definitions must exist before the column definitions, because the columns look
@@ -298,7 +298,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
       {
          get
          {
-            return CollectionType.Collection;
+            return CollectionType.Standard;
          }
       }
 
@@ -410,13 +410,13 @@ namespace Syrofen.StormSewer.EditorModel.Collections
          // fixed category.
          filter.Add(patternCategoryField, ComparisonOperator.EqualTo, 0); // Fixed
 
-         HmIDCollection selectedIds = (HmIDCollection)PatternLoadManager.SelectElementIDs(new SortContextCollection(), filter);
+         HmIDCollection selectedIds = (HmIDCollection)((ISupportElementManager)PatternLoadManager).SelectElementIDs(new SortContextCollection(), filter);
 
         // The wrapper adds one extra choice, the "fixed" text with value 0, in front of the
         // selected patterns.
         ModelingElementManagerWrapper wrapper =
             new ModelingElementManagerWrapper(selectedIds,
-              PatternLoadManager, true, new DictionaryEntryEx(TextManager.Current["fixed"], 0, DictionaryEntryExStringType.Text),
+              PatternLoadManager, true, new DictionaryEntryEx(TextManager.Current["fixed"], 0, DictionaryEntryExStringType.Key),
               Project.Options.ElementIdentifierFormat);
 
          return wrapper.AvailableChoices(fd, id);

@@ -57,7 +57,7 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
                     IEditField inflowPatternfield = (IEditField)CrossElementFieldListManager.Field("InflowPatternType_InflowPattern");
                     IEditField baseInflowfield = (IEditField)CrossElementFieldListManager.Field("InflowPatternType_BaseInflow");
 
-                    ((IUnitizedField)baseInflowfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowVolumePerCapita;
+                    ((IUnitizedField)baseInflowfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.GPDPerCapita;
                     // The working unit is set before the write so the base inflow is taken as flow
                     // per capita, not as plain flow.
                     baseInflowfield.SetValue(ElementIdAt(pos), baseInflow);
@@ -80,7 +80,7 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
             if (FieldDefinitions.Count == 0) return;
             DomainElementType id = (DomainElementType)ElementTypeID;
             // Virtual elements have no base inflow or pattern fields.
-            if (id != DomainElementType.Virtual)
+            if (id != DomainElementType.StormVirtualLink)
             {
                 IField field = null;
 
@@ -89,7 +89,7 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
                 FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name,
                     ((IEditField)field).DefaultValue,
                     NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
-                FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(HandleInflowPatternReadOnly);
+                ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(HandleInflowPatternReadOnly);
 
                 // InflowPattern - A pattern reference
                 field = CrossElementFieldListManager.Field("InflowPatternType_InflowPattern");
@@ -110,7 +110,7 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
 
                 for (int i = 0; i < coll.Count; i++)
                 {
-                    FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(coll[i]);
+                    ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(coll[i]);
                 }
             }
         }
@@ -120,7 +120,7 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
             base.InitializeColumnDefinitions();
             if (ColumnDefinitions.Count == 0) return;
             DomainElementType id = (DomainElementType)ElementTypeID;
-            if (id != DomainElementType.Virtual)
+            if (id != DomainElementType.StormVirtualLink)
             {
                 // Inserting before the last column keeps the hydrograph list as the final column.
                 ColumnDefinitions.Insert(ColumnDefinitions.Count - 1, new ColumnDefinition(FieldDefinitionNamed("InflowPatternType_BaseInflow"), 15));
@@ -158,8 +158,8 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
         {
             IDictionary catTypes = new Hashtable();
 
-            catTypes.Add( PatternCategoryEnum.Sanitary, null );
-            catTypes.Add( PatternCategoryEnum.Duration, null );
+            catTypes.Add( PatternCategoryEnum.SANITARY, null );
+            catTypes.Add( PatternCategoryEnum.FIXED, null );
 
             PatternEditorFormModel ef = new PatternEditorFormModel( DomainApplicationModel, catTypes );
             PatternEditorForm ff = new PatternEditorForm( ef );
@@ -181,15 +181,15 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
         /// </summary>
         private IList PatternList(IFieldDefinition fd, int id)
         {
-            IField field = DomainDataSet.FieldManager.SupportElementField("PatternCategory", (int)SupportElementTypeID.Pattern);
-            ISupportElementManager sem = DomainDataSet.SupportElementManager((int)SupportElementTypeID.Pattern);
+            IField field = DomainDataSet.FieldManager.SupportElementField("PatternCategory", (int)SupportElementType.PatternElementManager);
+            ISupportElementManager sem = DomainDataSet.SupportElementManager((int)SupportElementType.PatternElementManager);
 
             FilterContextCollection fcc = new FilterContextCollection();
-            fcc.Add(field, ComparisonOperator.EqualTo, (int)PatternCategoryEnum.Sanitary);
+            fcc.Add(field, ComparisonOperator.EqualTo, (int)PatternCategoryEnum.SANITARY);
 
             // Patterns.
             HmIDCollection sepatterns = (HmIDCollection)sem.SelectElementIDs(new SortContextCollection(), fcc);
-            ModelingElementManagerWrapper enw = new ModelingElementManagerWrapper(sepatterns, DomainDataSet.SupportElementManager((int)SupportElementTypeID.Pattern),
+            ModelingElementManagerWrapper enw = new ModelingElementManagerWrapper(sepatterns, DomainDataSet.SupportElementManager((int)SupportElementType.PatternElementManager),
                 true, new DictionaryEntryEx(TextManager.Current["FixedLoadPattern"], 0),
                 DomainApplicationModel.ProjectManager.CurrentProject.Options.ElementIdentifierFormat);
             return enw.AvailableChoices(fd, id);

@@ -136,17 +136,17 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
             ArrayList choiceList = new ArrayList(2);
             choiceList.Add(new DictionaryEntryEx(
                 TextManager.Current["inflowtype_fixedloadtype"],
-                (int)Syrofen.Support.Support.InflowControl.InflowType.FixedLoad));
+                (int)InflowTypeEnum.FixedLoadType));
 
             choiceList.Add(new DictionaryEntryEx(
                 TextManager.Current["inflowtype_hydrographloadtype"],
-                (int)Syrofen.Support.Support.InflowControl.InflowType.Hydrograph));
+                (int)InflowTypeEnum.HydrographLoadType));
 
             if (SupportsPatternLoad)
             {
                 choiceList.Add(new DictionaryEntryEx(
                 TextManager.Current["inflowtype_inflowpatterntype"],
-                (int)Syrofen.Support.Support.InflowControl.InflowType.InflowPattern));
+                (int)InflowTypeEnum.InflowPatternType));
             }
 
             return choiceList;
@@ -164,14 +164,14 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
         {
             // First build the filter
             IField hmField = DomainDataSet.FieldManager.SupportElementField("PatternCategory"
-                                         , (int)SupportElementTypes.InflowOutflowHydrograph);
+                                         , (int)SupportElementType.PatternElementManager);
             FilterContextCollection cfc = new FilterContextCollection();
 
             // Only hydrographs in the fixed-load pattern category are offered. Other
             // inflow/outflow hydrographs are left out of the list.
-            cfc.Add(hmField, ComparisonOperator.EqualTo, (int)Syrofen.Support.Support.InflowControl.HydrographPatternCategory.FixedLoad);
+            cfc.Add(hmField, ComparisonOperator.EqualTo, (int)Syrofen.Domain.LibraryObjects.PatternCategoryEnum.FixedLoad);
             HmIDCollection ids =
-                (HmIDCollection)DomainDataSet.SupportElementManager((int)SupportElementTypes.InflowOutflowHydrograph).SelectElementIDs(
+                (HmIDCollection)DomainDataSet.SupportElementManager((int)SupportElementType.PatternElementManager).SelectElementIDs(
                                                                                 new SortContextCollection(), cfc);
 
             // The wrapper adds an extra entry with value 0 ahead of the filtered patterns. That
@@ -179,7 +179,7 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
             // picked.
             ModelingElementManagerWrapper wrapper = new ModelingElementManagerWrapper(
                 ids,
-                DomainDataSet.SupportElementManager((int)SupportElementTypes.InflowOutflowHydrograph),
+                DomainDataSet.SupportElementManager((int)SupportElementType.PatternElementManager),
                 true,
                 new DictionaryEntryEx(TextManager.Current["FixedLoadPattern"],
                                    0)

@@ -34,7 +34,7 @@
 				InitializeComponent();
 
 				this.collectionFieldDefinitionControlInflow.CollectionDomainFieldDefinition = this.InflowCollectionFieldDefinition;
-				this.listViewControlInflow.ListViewModel = this.collectionFieldDefinitionControlInflow.FlexGridControl.TableModel;
+				this.listViewControlInflow.ListViewModel = (Syrofen.Framework.Adapting.IListViewEditorModel)this.collectionFieldDefinitionControlInflow.FlexGridControl.TableModel;
 				this.listViewControlInflow.ListView.FullRowSelect = true;
 			}
 
@@ -207,7 +207,7 @@
 			{
 				get
 				{
-					return (Drawing.Control.Application.GenericCollectionEditorFormModel)FormModel;
+					return (Syrofen.Drawing.Control.Application.GenericCollectionEditorFormModel)FormModel;
 				}
 			}
 
@@ -215,7 +215,7 @@
 			{
 				get
 				{
-					return (Drawing.Control.Application.GenericCollectionEditorFormModel)FormModel;
+					return (Syrofen.Drawing.Control.Application.GenericCollectionEditorFormModel)FormModel;
 				}
 			}
 
@@ -511,7 +511,7 @@
 					( Framework.Application.GenericGraphViewerFormModel )
 					this.GenericCollectionEditorFormModel.NewGenericGraphViewerFormModel( this.HydrographLoadCollection );
 
-				Drawing.Control.Forms.GenericGraphViewerForm form = new Drawing.Control.Forms.GenericGraphViewerForm( formmodel );
+				Syrofen.Drawing.Control.Forms.GenericGraphViewerForm form = new Syrofen.Drawing.Control.Forms.GenericGraphViewerForm( formmodel );
 
 				Framework.Windows.Forms.Library.FormLibrary.Show( form, this.GenericCollectionEditorFormModel.OwnerWindow );
 			}
@@ -557,8 +557,8 @@
 				get
 				{
 					return
-						this.FormModel.ApplicationDescription.HmiProduct != HmiProduct.Culvert &&
-						this.FormModel.ApplicationDescription.HmiProduct != HmiProduct.Stormwater &&
+						this.FormModel.ApplicationDescription.HmiProduct != (int)HmiProductBeta.CulvertMaster &&
+						this.FormModel.ApplicationDescription.HmiProduct != HmiProduct.StormCAD &&
 						this.SupportsPatternLoad( Syrofen.Domain.StandardDomainElementTypeName.GetStandardDomainElementTypeName( this.GenericCollectionEditorFormModel.DomainElementTypeId ) );
 				}
 			}

@@ -505,7 +505,7 @@ namespace Syrofen.StormSewer.Forms.Domain
         // refreshed below.
         switch (atypeLoadDefinition)
         {
-          case LoadDefinitionEnum.Hydrograph:
+          case LoadDefinitionEnum.SanitaryHydrographType:
             if( !panelSanitaryHydrograph.Visible)
               panelSanitaryHydrograph.Visible = true;
             // The three panels share space, and BringToFront decides which one is seen. Panels are
@@ -525,13 +525,13 @@ namespace Syrofen.StormSewer.Forms.Domain
             }
             break;
 
-          case LoadDefinitionEnum.Pattern:
+          case LoadDefinitionEnum.SanitaryPatternLoadType:
             if( !panelSanitaryPattern.Visible)
               panelSanitaryPattern.Visible = true;
             panelSanitaryPattern.BringToFront();
             break;
 
-          case LoadDefinitionEnum.Unit:
+          case LoadDefinitionEnum.SanitaryUnitLoadType:
             if( !panelSanitaryUnitLoad.Visible)
               panelSanitaryUnitLoad.Visible = true;
             panelSanitaryUnitLoad.BringToFront();
@@ -596,17 +596,17 @@ namespace Syrofen.StormSewer.Forms.Domain
     #region InsertMenu
     private void InsertSanitaryHydrograph(object aobject, EventArgs e)
     {
-      this.AddLoadDefintion (LoadDefinitionEnum.Hydrograph);
+      this.AddLoadDefintion (LoadDefinitionEnum.SanitaryHydrographType);
     }
 
     private void InsertSanitaryUnitLoad(object aobject, EventArgs e)
     {
-      this.AddLoadDefintion (LoadDefinitionEnum.Unit);
+      this.AddLoadDefintion (LoadDefinitionEnum.SanitaryUnitLoadType);
     }
 
     private void InsertSanitaryPattern(object aobject, EventArgs e)
     {
-      this.AddLoadDefintion(LoadDefinitionEnum.Pattern);
+      this.AddLoadDefintion(LoadDefinitionEnum.SanitaryPatternLoadType);
     }
 
     #endregion 

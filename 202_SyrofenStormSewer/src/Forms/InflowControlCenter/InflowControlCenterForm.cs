@@ -147,42 +147,42 @@ namespace Syrofen.StormSewer.Forms.InflowControlCenter
 				tabControlControlCenter.TabPages.Clear();
 
 				if (ControlCenterFormModel.SupportsElementType(
-					(int)StandardDomainElementType.Manhole, ElementContext))
+					(int)DomainElementType.ManholeElementManager, ElementContext))
 					tabControlControlCenter.TabPages.Add(tabPageManhole);
 
 				if (ControlCenterFormModel.SupportsElementType(
-					(int)StandardDomainElementType.CatchBasin, ElementContext))
+					(int)DomainElementType.CatchBasinElementManager, ElementContext))
 					tabControlControlCenter.TabPages.Add(tabPageCatchbasin);
 
 				if (ControlCenterFormModel.SupportsElementType(
-					(int)StandardDomainElementType.CrossSection, ElementContext))
+					(int)DomainElementType.CrossSectionNodeElementManager, ElementContext))
 					tabControlControlCenter.TabPages.Add(tabPageCrossSection);
 
 				if (ControlCenterFormModel.SupportsElementType(
-					(int)StandardDomainElementType.Outfall, ElementContext))
+					(int)DomainElementType.OutfallElementManager, ElementContext))
 					tabControlControlCenter.TabPages.Add(tabPageOutfall);
 
 				if (ControlCenterFormModel.SupportsElementType(
-					(int)StandardDomainElementType.WetWell, ElementContext))
+					(int)DomainElementType.WetWellElementManager, ElementContext))
 					tabControlControlCenter.TabPages.Add(tabPageWetWell);
 
 				if (ControlCenterFormModel.SupportsElementType(
-					(int)StandardDomainElementType.Catchment, ElementContext))
+					(int)DomainElementType.CatchmentElementManager, ElementContext))
 					tabControlControlCenter.TabPages.Add(tabPageCatchment);
 
 				if (ControlCenterFormModel.SupportsElementType(
-					(int)StandardDomainElementType.Pond, ElementContext))
+					(int)DomainElementType.PondElementManager, ElementContext))
 					tabControlControlCenter.TabPages.Add(tabPagePond);
 
 				if (ControlCenterFormModel.SupportsElementType(
-					(int)StandardDomainElementType.Connection, ElementContext) &&
+					(int)DomainElementType.PressureJunctionElementManager, ElementContext) &&
 					ControlCenterFormModel.SupportsPressureJunction)
 				{
 					tabControlControlCenter.TabPages.Add(tabPagePressureJunction);
 					// The pressure junction page is tagged here rather than with the others below,
 					// because it stands for the Connection element type and only exists when
 					// pressure junctions are supported.
-					tabPagePressureJunction.Tag = (int)StandardDomainElementType.Connection;
+					tabPagePressureJunction.Tag = (int)DomainElementType.PressureJunctionElementManager;
 				}
 
 				if (ControlCenterFormModel.SupportsElementType(
@@ -196,13 +196,13 @@ namespace Syrofen.StormSewer.Forms.InflowControlCenter
 				tabControlControlCenter.SelectedIndexChanged += new EventHandler(tabControlControlCenter_SelectedIndexChanged);
 			}
 			//Set the tags to correspond to the element type.
-			tabPageManhole.Tag = (int)StandardDomainElementType.Manhole;
-			tabPageCatchbasin.Tag = (int)StandardDomainElementType.CatchBasin;
-			tabPageOutfall.Tag = (int)StandardDomainElementType.Outfall;
-			tabPageCrossSection.Tag = (int)StandardDomainElementType.CrossSection;
-			tabPageWetWell.Tag = (int)StandardDomainElementType.WetWell;
-			tabPageCatchment.Tag = (int)StandardDomainElementType.Catchment;
-			tabPagePond.Tag = (int)StandardDomainElementType.Pond;
+			tabPageManhole.Tag = (int)DomainElementType.ManholeElementManager;
+			tabPageCatchbasin.Tag = (int)DomainElementType.CatchBasinElementManager;
+			tabPageOutfall.Tag = (int)DomainElementType.OutfallElementManager;
+			tabPageCrossSection.Tag = (int)DomainElementType.CrossSectionNodeElementManager;
+			tabPageWetWell.Tag = (int)DomainElementType.WetWellElementManager;
+			tabPageCatchment.Tag = (int)DomainElementType.CatchmentElementManager;
+			tabPagePond.Tag = (int)DomainElementType.PondElementManager;
 			tabPageHeadwall.Tag= (int)StormSewerElementType.Headwall;
 
 			#endregion
@@ -608,7 +608,7 @@ namespace Syrofen.StormSewer.Forms.InflowControlCenter
 			this.flexGridControlManhole.IsDockingWindow = false;
 			this.flexGridControlManhole.ListViewMode = false;
 			this.flexGridControlManhole.Name = "flexGridControlManhole";
-			this.flexGridControlManhole.QueryModelingElementType = Syrofen.Domain.ModelingElementType.MaintainingLinkedActivityElement;
+			this.flexGridControlManhole.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlManhole.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlManhole, ((bool)(resources.GetObject("flexGridControlManhole.ShowHelp"))));
 			this.flexGridControlManhole.SupportsColumnTooltips = false;
@@ -632,7 +632,7 @@ namespace Syrofen.StormSewer.Forms.InflowControlCenter
 			this.flexGridControlPond.IsDockingWindow = false;
 			this.flexGridControlPond.ListViewMode = false;
 			this.flexGridControlPond.Name = "flexGridControlPond";
-			this.flexGridControlPond.QueryModelingElementType = Syrofen.Domain.ModelingElementType.MaintainingLinkedActivityElement;
+			this.flexGridControlPond.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlPond.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlPond, ((bool)(resources.GetObject("flexGridControlPond.ShowHelp"))));
 			this.flexGridControlPond.SupportsColumnTooltips = false;
@@ -656,7 +656,7 @@ namespace Syrofen.StormSewer.Forms.InflowControlCenter
 			this.flexGridControlCatchBasin.IsDockingWindow = false;
 			this.flexGridControlCatchBasin.ListViewMode = false;
 			this.flexGridControlCatchBasin.Name = "flexGridControlCatchBasin";
-			this.flexGridControlCatchBasin.QueryModelingElementType = Syrofen.Domain.ModelingElementType.MaintainingLinkedActivityElement;
+			this.flexGridControlCatchBasin.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlCatchBasin.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlCatchBasin, ((bool)(resources.GetObject("flexGridControlCatchBasin.ShowHelp"))));
 			this.flexGridControlCatchBasin.SupportsColumnTooltips = false;
@@ -680,7 +680,7 @@ namespace Syrofen.StormSewer.Forms.InflowControlCenter
 			this.flexGridControlWetWell.IsDockingWindow = false;
 			this.flexGridControlWetWell.ListViewMode = false;
 			this.flexGridControlWetWell.Name = "flexGridControlWetWell";
-			this.flexGridControlWetWell.QueryModelingElementType = Syrofen.Domain.ModelingElementType.MaintainingLinkedActivityElement;
+			this.flexGridControlWetWell.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlWetWell.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlWetWell, ((bool)(resources.GetObject("flexGridControlWetWell.ShowHelp"))));
 			this.flexGridControlWetWell.SupportsColumnTooltips = false;
@@ -704,7 +704,7 @@ namespace Syrofen.StormSewer.Forms.InflowControlCenter
 			this.flexGridControlCatchment.IsDockingWindow = false;
 			this.flexGridControlCatchment.ListViewMode = false;
 			this.flexGridControlCatchment.Name = "flexGridControlCatchment";
-			this.flexGridControlCatchment.QueryModelingElementType = Syrofen.Domain.ModelingElementType.MaintainingLinkedActivityElement;
+			this.flexGridControlCatchment.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlCatchment.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlCatchment, ((bool)(resources.GetObject("flexGridControlCatchment.ShowHelp"))));
 			this.flexGridControlCatchment.SupportsColumnTooltips = false;
@@ -728,7 +728,7 @@ namespace Syrofen.StormSewer.Forms.InflowControlCenter
 			this.flexGridControlOutfall.IsDockingWindow = false;
 			this.flexGridControlOutfall.ListViewMode = false;
 			this.flexGridControlOutfall.Name = "flexGridControlOutfall";
-			this.flexGridControlOutfall.QueryModelingElementType = Syrofen.Domain.ModelingElementType.MaintainingLinkedActivityElement;
+			this.flexGridControlOutfall.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlOutfall.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlOutfall, ((bool)(resources.GetObject("flexGridControlOutfall.ShowHelp"))));
 			this.flexGridControlOutfall.SupportsColumnTooltips = false;
@@ -752,7 +752,7 @@ namespace Syrofen.StormSewer.Forms.InflowControlCenter
 			this.flexGridControlCrossSection.IsDockingWindow = false;
 			this.flexGridControlCrossSection.ListViewMode = false;
 			this.flexGridControlCrossSection.Name = "flexGridControlCrossSection";
-			this.flexGridControlCrossSection.QueryModelingElementType = Syrofen.Domain.ModelingElementType.MaintainingLinkedActivityElement;
+			this.flexGridControlCrossSection.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlCrossSection.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlCrossSection, ((bool)(resources.GetObject("flexGridControlCrossSection.ShowHelp"))));
 			this.flexGridControlCrossSection.SupportsColumnTooltips = false;
@@ -776,7 +776,7 @@ namespace Syrofen.StormSewer.Forms.InflowControlCenter
 			this.flexGridControlPressureJunction.IsDockingWindow = false;
 			this.flexGridControlPressureJunction.ListViewMode = false;
 			this.flexGridControlPressureJunction.Name = "flexGridControlPressureJunction";
-			this.flexGridControlPressureJunction.QueryModelingElementType = Syrofen.Domain.ModelingElementType.MaintainingLinkedActivityElement;
+			this.flexGridControlPressureJunction.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlPressureJunction.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlPressureJunction, ((bool)(resources.GetObject("flexGridControlPressureJunction.ShowHelp"))));
 			this.flexGridControlPressureJunction.SupportsColumnTooltips = false;
@@ -799,10 +799,10 @@ namespace Syrofen.StormSewer.Forms.InflowControlCenter
 			// 
 			// flexGridControlHydrograph
 			// 
-			((Syrofen.Framework.Windows.Forms.Grid.Components.CollectionFieldDefinitionControlBase)(this.flexGridControlHydrograph)).CollectionDomainFieldDefinition = null;
+			((Syrofen.Framework.Windows.Forms.Grid.Components.CollectionFieldDefinitionControl)(this.flexGridControlHydrograph)).CollectionDomainFieldDefinition = null;
 			resources.ApplyResources(this.flexGridControlHydrograph, "flexGridControlHydrograph");
 			this.flexGridControlHydrograph.Name = "flexGridControlHydrograph";
-			((Syrofen.Framework.Windows.Forms.Grid.Components.CollectionFieldDefinitionControlBase)(this.flexGridControlHydrograph)).NoCollectionDisplayText = "<No Collection>";
+			((Syrofen.Framework.Windows.Forms.Grid.Components.CollectionFieldDefinitionControl)(this.flexGridControlHydrograph)).NoCollectionDisplayText = "<No Collection>";
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlHydrograph, ((bool)(resources.GetObject("flexGridControlHydrograph.ShowHelp"))));
 			this.flexGridControlHydrograph.PositionChanged += new Syrofen.Framework.Adapting.PositionChangeHandler(this.flexGridControlHydrograph_PositionChanged);
 			// 
@@ -835,7 +835,7 @@ namespace Syrofen.StormSewer.Forms.InflowControlCenter
 			this.flexGridControlHeadwall.IsDockingWindow = false;
 			this.flexGridControlHeadwall.ListViewMode = false;
 			this.flexGridControlHeadwall.Name = "flexGridControlHeadwall";
-			this.flexGridControlHeadwall.QueryModelingElementType = Syrofen.Domain.ModelingElementType.MaintainingLinkedActivityElement;
+			this.flexGridControlHeadwall.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlHeadwall.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlHeadwall, ((bool)(resources.GetObject("flexGridControlHeadwall.ShowHelp"))));
 			this.flexGridControlHeadwall.SupportsColumnTooltips = false;
@@ -1137,35 +1137,35 @@ namespace Syrofen.StormSewer.Forms.InflowControlCenter
 			// Update the element table on the tab page.
 			switch (iTabPagetag)
 			{
-				case (int)StandardDomainElementType.Manhole:
+				case (int)DomainElementType.ManholeElementManager:
 					flexGridControlTemp = this.flexGridControlManhole;
 					iTabPagetag = (int)tabPageManhole.Tag;
 					break;
-				case (int)StandardDomainElementType.CatchBasin:
+				case (int)DomainElementType.CatchBasinElementManager:
 					flexGridControlTemp = this.flexGridControlCatchBasin;
 					iTabPagetag = (int)tabPageCatchbasin.Tag;
 					break;
-				case (int)StandardDomainElementType.CrossSection:
+				case (int)DomainElementType.CrossSectionNodeElementManager:
 					flexGridControlTemp = this.flexGridControlCrossSection;
 					iTabPagetag = (int)tabPageCrossSection.Tag;
 					break;
-				case (int)StandardDomainElementType.Outfall:
+				case (int)DomainElementType.OutfallElementManager:
 					flexGridControlTemp = this.flexGridControlOutfall;
 					iTabPagetag = (int)tabPageOutfall.Tag;
 					break;
-				case (int)StandardDomainElementType.WetWell:
+				case (int)DomainElementType.WetWellElementManager:
 					flexGridControlTemp = this.flexGridControlWetWell;
 					iTabPagetag = (int)tabPageWetWell.Tag;
 					break;
-				case (int)StandardDomainElementType.Catchment:
+				case (int)DomainElementType.CatchmentElementManager:
 					flexGridControlTemp = this.flexGridControlCatchment;
 					iTabPagetag = (int)tabPageCatchment.Tag;
 					break;
-				case (int)StandardDomainElementType.Pond:
+				case (int)DomainElementType.PondElementManager:
 					flexGridControlTemp = this.flexGridControlPond;
 					iTabPagetag = (int)tabPagePond.Tag;
 					break;
-				case (int)StandardDomainElementType.Connection:
+				case (int)DomainElementType.PressureJunctionElementManager:
 					flexGridControlTemp = this.flexGridControlPressureJunction;
 					iTabPagetag = (int)tabPagePressureJunction.Tag;
 					break;
@@ -1541,9 +1541,9 @@ namespace Syrofen.StormSewer.Forms.InflowControlCenter
 		{
 			switch (e.ItemChangeType) 
 			{
-				case ItemChangeType.Insertions:
-				case ItemChangeType.Deletions:
-				case ItemChangeType.Reset:
+				case ItemChangeType.ItemsAdded:
+				case ItemChangeType.ItemsRemoved:
+				case ItemChangeType.ItemsReset:
 					UpdateStatusBar();
 					break;
 			}
@@ -1916,7 +1916,7 @@ namespace Syrofen.StormSewer.Forms.InflowControlCenter
 					}
 					break;
 				case "Help":
-					HtmlHelp.ShowHelp(this, HelpWindowType.Element, "40020");
+					HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "40020");
 					break;
 				default:
 					// Any toolbar button whose tag has no case here raises an exception.

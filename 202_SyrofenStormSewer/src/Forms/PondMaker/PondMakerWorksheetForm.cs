@@ -595,7 +595,7 @@ namespace Syrofen.StormSewer.Forms.PondMaker
         /// </summary>
         public void LockApplication()
         {
-            PondMakerWorksheetFormModel.AppModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.LockApplication);
+            PondMakerWorksheetFormModel.AppModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ModalOperationStarted);
         }
 
         /// <summary>
@@ -603,7 +603,7 @@ namespace Syrofen.StormSewer.Forms.PondMaker
         /// </summary>
         public void UnlockApplication()
         {
-            PondMakerWorksheetFormModel.AppModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.UnlockApplication);
+            PondMakerWorksheetFormModel.AppModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ModalOperationEnded);
         }
 
         /// <summary>
@@ -1734,7 +1734,7 @@ namespace Syrofen.StormSewer.Forms.PondMaker
                     }
                     break;
                 case "Help":
-                    HtmlHelp.ShowHelp(this, HelpWindowType.Topic, FormModel.HelpId);
+                    HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, FormModel.HelpId);
                     break;
             }
         }

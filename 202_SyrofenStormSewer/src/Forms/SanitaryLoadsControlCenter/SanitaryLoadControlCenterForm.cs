@@ -127,30 +127,30 @@ namespace Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter
 			    // Each tab's Tag holds its element type ID as an int. InitializeText, LoadTabPage
 			    // and the menu handlers cast it back, so the designer's string Tag "1" has to be
 			    // replaced here.
-			    tabPageManhole.Tag = (int)DomainElementType.StormDomainManhole;
-			    tabPageCatchbasin.Tag = (int)DomainElementType.StormDomainCatchBasin;
-			    tabPageWetWell.Tag = (int)DomainElementType.StormDomainWetWell;
-			    tabPagePressureJunction.Tag = (int)DomainElementType.StormDomainOutlet;
-			    tabPagePropConn.Tag = (int)DomainElementType.StormPropertyConnection;
+			    tabPageManhole.Tag = (int)DomainElementType.ManholeElementManager;
+			    tabPageCatchbasin.Tag = (int)DomainElementType.CatchBasinElementManager;
+			    tabPageWetWell.Tag = (int)DomainElementType.WetWellElementManager;
+			    tabPagePressureJunction.Tag = (int)DomainElementType.OutfallElementManager;
+			    tabPagePropConn.Tag = (int)DomainElementType.PropertyConnectionElementManager;
 
 			    tabControlControlCenter.TabPages.Clear();
-			    if (ControlCenterFormModel.SupportsElementType((int)DomainElementType.StormDomainManhole, (int)ModelingElementType.TableEditor))
+			    if (ControlCenterFormModel.SupportsElementType((int)DomainElementType.ManholeElementManager, (int)AlternativeType.SanitaryLoadingAlternative))
 			        tabControlControlCenter.TabPages.Add(tabPageManhole);
-			    if (ControlCenterFormModel.SupportsElementType((int)DomainElementType.StormDomainCatchBasin, (int)ModelingElementType.TableEditor))
+			    if (ControlCenterFormModel.SupportsElementType((int)DomainElementType.CatchBasinElementManager, (int)AlternativeType.SanitaryLoadingAlternative))
 			        tabControlControlCenter.TabPages.Add(tabPageCatchbasin);
-			    if (ControlCenterFormModel.SupportsElementType((int)DomainElementType.StormDomainWetWell, (int)ModelingElementType.TableEditor))
+			    if (ControlCenterFormModel.SupportsElementType((int)DomainElementType.WetWellElementManager, (int)AlternativeType.SanitaryLoadingAlternative))
 			        tabControlControlCenter.TabPages.Add(tabPageWetWell);
-			    if (ControlCenterFormModel.SupportsElementType((int)DomainElementType.StormDomainOutlet, (int)ModelingElementType.TableEditor))
+			    if (ControlCenterFormModel.SupportsElementType((int)DomainElementType.OutfallElementManager, (int)AlternativeType.SanitaryLoadingAlternative))
 			        tabControlControlCenter.TabPages.Add(tabPagePressureJunction);
 			    // The pressure junction tab is shared. When PressureJunction is supported its Tag
 			    // is set to that type, and the page may be added a second time after being added
 			    // for StormDomainOutlet.
-			    if (ControlCenterFormModel.SupportsElementType((int)DomainElementType.PressureJunction, (int)ModelingElementType.TableEditor))
+			    if (ControlCenterFormModel.SupportsElementType((int)DomainElementType.PressureJunction, (int)AlternativeType.SanitaryLoadingAlternative))
 			    {
 			        tabPagePressureJunction.Tag = (int)DomainElementType.PressureJunction;
 			        tabControlControlCenter.TabPages.Add(tabPagePressureJunction);
 			    }
-			    if (ControlCenterFormModel.SupportsElementType((int)DomainElementType.StormPropertyConnection, (int)ModelingElementType.TableEditor))
+			    if (ControlCenterFormModel.SupportsElementType((int)DomainElementType.PropertyConnectionElementManager, (int)AlternativeType.SanitaryLoadingAlternative))
 			        tabControlControlCenter.TabPages.Add(tabPagePropConn);
 
 			    // Index 0 is read with no check, so at least one element type has to be supported
@@ -660,7 +660,7 @@ namespace Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter
             this.flexGridControlManhole.IsDockingWindow = false;
             this.flexGridControlManhole.ListViewMode = false;
             this.flexGridControlManhole.Name = "flexGridControlManhole";
-            this.flexGridControlManhole.QueryModelingElementType = Syrofen.Domain.ModelingElementType.TableEditor;
+            this.flexGridControlManhole.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
             this.flexGridControlManhole.RefreshAfterGlobalEdit = false;
             this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlManhole, ((bool)(resources.GetObject("flexGridControlManhole.ShowHelp"))));
             this.flexGridControlManhole.SupportsColumnTooltips = false;
@@ -684,7 +684,7 @@ namespace Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter
             this.flexGridControlWetWell.IsDockingWindow = false;
             this.flexGridControlWetWell.ListViewMode = false;
             this.flexGridControlWetWell.Name = "flexGridControlWetWell";
-            this.flexGridControlWetWell.QueryModelingElementType = Syrofen.Domain.ModelingElementType.TableEditor;
+            this.flexGridControlWetWell.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
             this.flexGridControlWetWell.RefreshAfterGlobalEdit = false;
             this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlWetWell, ((bool)(resources.GetObject("flexGridControlWetWell.ShowHelp"))));
             this.flexGridControlWetWell.SupportsColumnTooltips = false;
@@ -708,7 +708,7 @@ namespace Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter
             this.flexGridControlCatchBasin.IsDockingWindow = false;
             this.flexGridControlCatchBasin.ListViewMode = false;
             this.flexGridControlCatchBasin.Name = "flexGridControlCatchBasin";
-            this.flexGridControlCatchBasin.QueryModelingElementType = Syrofen.Domain.ModelingElementType.TableEditor;
+            this.flexGridControlCatchBasin.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
             this.flexGridControlCatchBasin.RefreshAfterGlobalEdit = false;
             this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlCatchBasin, ((bool)(resources.GetObject("flexGridControlCatchBasin.ShowHelp"))));
             this.flexGridControlCatchBasin.SupportsColumnTooltips = false;
@@ -732,7 +732,7 @@ namespace Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter
             this.flexGridControlPressureJunction.IsDockingWindow = false;
             this.flexGridControlPressureJunction.ListViewMode = false;
             this.flexGridControlPressureJunction.Name = "flexGridControlPressureJunction";
-            this.flexGridControlPressureJunction.QueryModelingElementType = Syrofen.Domain.ModelingElementType.TableEditor;
+            this.flexGridControlPressureJunction.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
             this.flexGridControlPressureJunction.RefreshAfterGlobalEdit = false;
             this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlPressureJunction, ((bool)(resources.GetObject("flexGridControlPressureJunction.ShowHelp"))));
             this.flexGridControlPressureJunction.SupportsColumnTooltips = false;
@@ -1013,24 +1013,24 @@ namespace Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter
 
             switch ((DomainElementType)elementTypeID)
             {
-                case DomainElementType.StormDomainManhole:
+                case DomainElementType.ManholeElementManager:
                     fgc = flexGridControlManhole;
                     elementTypeID = (int)tabPageManhole.Tag;
                     break;
-                case DomainElementType.StormDomainCatchBasin:
+                case DomainElementType.CatchBasinElementManager:
                     fgc = flexGridControlCatchBasin;
                     elementTypeID = (int)tabPageCatchbasin.Tag;
                     break;
-                case DomainElementType.StormDomainWetWell:
+                case DomainElementType.WetWellElementManager:
                     fgc = flexGridControlWetWell;
                     elementTypeID = (int)tabPageWetWell.Tag;
                     break;
-                case DomainElementType.StormDomainOutlet:
+                case DomainElementType.OutfallElementManager:
                 case DomainElementType.PressureJunction:
                     fgc = flexGridControlPressureJunction;
                     elementTypeID = (int)tabPagePressureJunction.Tag;
                     break;
-                case DomainElementType.StormPropertyConnection:
+                case DomainElementType.PropertyConnectionElementManager:
                     break;
             }
             
@@ -1098,7 +1098,7 @@ namespace Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter
         /// </summary>
         private int FindElement()
         {
-            IHmIDCollection domainTypeIds = new HmIDCollection(new int[] { TableModel.ElementTypeID });
+            HmIDCollection domainTypeIds = new HmIDCollection(new int[] { TableModel.ElementTypeID });
             DomainElementSearchFormModel model = new DomainElementSearchFormModel(domainTypeIds);
             using (DomainElementSearchForm search = new DomainElementSearchForm(model))
             {
@@ -1317,7 +1317,7 @@ namespace Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter
 
         private void menuItemAddPatternLoad_Click(object sender, EventArgs e)
         {
-            TableModel.NewInflowType = (int)LoadDefinitionEnum.FlowPattern;
+            TableModel.NewInflowType = (int)LoadDefinitionEnum.SanitaryPatternLoadType;
             // AddEx gives the new row's position, which is set only after FullRefresh so the grid
             // already holds the new row when it is selected.
             int newpos = TableModel.AddEx();
@@ -1329,7 +1329,7 @@ namespace Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter
 
         private void menuItemAddUnitLoad_Click(object sender, EventArgs e)
         {
-            TableModel.NewInflowType = (int)LoadDefinitionEnum.PerUnitLoad;
+            TableModel.NewInflowType = (int)LoadDefinitionEnum.SanitaryUnitLoadType;
             int newpos = TableModel.AddEx();
             CurrentFlexGridControl.FullRefresh();
             TableModel.Position = newpos;
@@ -1339,7 +1339,7 @@ namespace Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter
 
         private void menuItemAddHydrographLoad_Click(object sender, EventArgs e)
         {
-            TableModel.NewInflowType = (int)LoadDefinitionEnum.Hydrograph;
+            TableModel.NewInflowType = (int)LoadDefinitionEnum.SanitaryHydrographType;
             int newpos = TableModel.AddEx();
             CurrentFlexGridControl.FullRefresh();
             TableModel.Position = newpos;
@@ -1456,7 +1456,7 @@ namespace Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter
                 {
                     flexGridControlHydrograph.HandleLeave();
                 }
-                AddInflows( LoadDefinitionEnum.Hydrograph);
+                AddInflows( LoadDefinitionEnum.SanitaryHydrographType);
                 UpdateHydrographLoad(CurrentFlexGridControl.TableModel.Position);
             }
             finally
@@ -1470,7 +1470,7 @@ namespace Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter
             OverrideHasSelectedElements = true;
             try
             {
-                AddInflows(LoadDefinitionEnum.PerUnitLoad);
+                AddInflows(LoadDefinitionEnum.SanitaryUnitLoadType);
             }
             finally
             {
@@ -1483,7 +1483,7 @@ namespace Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter
             OverrideHasSelectedElements = true;
             try
             {
-                AddInflows(LoadDefinitionEnum.FlowPattern);
+                AddInflows(LoadDefinitionEnum.SanitaryPatternLoadType);
             }
             finally
             {
@@ -1497,18 +1497,18 @@ namespace Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter
             {
                 flexGridControlHydrograph.HandleLeave();
             }
-            AddInflows(LoadDefinitionEnum.Hydrograph);
+            AddInflows(LoadDefinitionEnum.SanitaryHydrographType);
             UpdateHydrographLoad(CurrentFlexGridControl.TableModel.Position);
         }
 
         private void menuItemInitializeUnitLoadsSelection_Click(object sender, EventArgs e)
         {
-            AddInflows(LoadDefinitionEnum.PerUnitLoad);
+            AddInflows(LoadDefinitionEnum.SanitaryUnitLoadType);
         }
 
         private void menuItemInitializePatternLoadsSelection_Click(object sender, EventArgs e)
         {
-            AddInflows(LoadDefinitionEnum.FlowPattern);
+            AddInflows(LoadDefinitionEnum.SanitaryPatternLoadType);
         }
 
         private void menuItemCreateSelectionSet_Click(object sender, EventArgs e)
@@ -1649,7 +1649,7 @@ namespace Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter
                     }
                     break;
                 case "Help":
-                    HtmlHelp.ShowHelp(this, HelpWindowType.Topic, "40042");
+                    HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "40042");
                     break;
                 default:
                     // Any button Tag not listed here throws, so a new button on this toolbar needs
