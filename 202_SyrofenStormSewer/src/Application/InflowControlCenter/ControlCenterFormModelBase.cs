@@ -111,6 +111,8 @@ namespace Syrofen.StormSewer.Application.InflowControlCenter
 					case HmiProductBeta.Sediment:
 					case HmiProductBeta.PipeNet:
 					case HmiProductBeta.HydroGEMS:			
+					// The storm-sewer product here (HmiProduct.StormCAD); the three above are another version's names, numbered away in 059.
+					case HmiProductBeta.StormCAD:
 						return DomainDataSet.DomainDataSetType().DomainElementType(elementTypeID).SupportsAlternativeType(alternativeType, true);
 
 					case HmiProductBeta.Culverter:

@@ -721,7 +721,7 @@ namespace Syrofen.StormSewer.Forms.Domain
       // model is committed.
       SanitaryLoadsCollectionEditorFormModel.Commit( 
         collectionFieldDefinitionControlSanitaryLoads.CollectionDomainFieldDefinition.GetAttribute(),  
-        collectionFieldDefinitionControlSanitaryLoads.CollectionTableModel.CollectionFieldListManager,  
+        ((CollectionFieldListManagerEditorModelBase)collectionFieldDefinitionControlSanitaryLoads.CollectionTableModel).CollectionFieldListManager,  
         SanitaryLoadsCollectionEditorFormModel.DomainElementId );
 
       SanitaryLoadsCollectionEditorFormModel.ElementEditorModel.Commit();

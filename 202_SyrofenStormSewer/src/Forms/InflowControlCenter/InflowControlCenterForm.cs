@@ -186,7 +186,7 @@ namespace Syrofen.StormSewer.Forms.InflowControlCenter
 				}
 
 				if (ControlCenterFormModel.SupportsElementType(
-					(int)StormSewerElementType.Headwall, ElementContext))
+					(int)DomainElementType.Headwall, ElementContext))
 					tabControlControlCenter.TabPages.Add(tabPageHeadwall);
 			}
 			finally
@@ -203,7 +203,7 @@ namespace Syrofen.StormSewer.Forms.InflowControlCenter
 			tabPageWetWell.Tag = (int)DomainElementType.WetWellElementManager;
 			tabPageCatchment.Tag = (int)DomainElementType.CatchmentElementManager;
 			tabPagePond.Tag = (int)DomainElementType.PondElementManager;
-			tabPageHeadwall.Tag= (int)StormSewerElementType.Headwall;
+			tabPageHeadwall.Tag= (int)DomainElementType.Headwall;
 
 			#endregion
 
@@ -1169,7 +1169,7 @@ namespace Syrofen.StormSewer.Forms.InflowControlCenter
 					flexGridControlTemp = this.flexGridControlPressureJunction;
 					iTabPagetag = (int)tabPagePressureJunction.Tag;
 					break;
-				case (int)StormSewerElementType.Headwall:
+				case (int)DomainElementType.Headwall:
 					flexGridControlTemp = this.flexGridControlHeadwall;
 					iTabPagetag = (int)tabPageHeadwall.Tag;
 					break;

@@ -145,9 +145,9 @@ namespace Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter
 			    // The pressure junction tab is shared. When PressureJunction is supported its Tag
 			    // is set to that type, and the page may be added a second time after being added
 			    // for StormDomainOutlet.
-			    if (ControlCenterFormModel.SupportsElementType((int)DomainElementType.PressureJunction, (int)AlternativeType.SanitaryLoadingAlternative))
+			    if (ControlCenterFormModel.SupportsElementType((int)DomainElementType.PressureJunctionElementManager, (int)AlternativeType.SanitaryLoadingAlternative))
 			    {
-			        tabPagePressureJunction.Tag = (int)DomainElementType.PressureJunction;
+			        tabPagePressureJunction.Tag = (int)DomainElementType.PressureJunctionElementManager;
 			        tabControlControlCenter.TabPages.Add(tabPagePressureJunction);
 			    }
 			    if (ControlCenterFormModel.SupportsElementType((int)DomainElementType.PropertyConnectionElementManager, (int)AlternativeType.SanitaryLoadingAlternative))
@@ -1026,7 +1026,7 @@ namespace Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter
                     elementTypeID = (int)tabPageWetWell.Tag;
                     break;
                 case DomainElementType.OutfallElementManager:
-                case DomainElementType.PressureJunction:
+                case DomainElementType.PressureJunctionElementManager:
                     fgc = flexGridControlPressureJunction;
                     elementTypeID = (int)tabPagePressureJunction.Tag;
                     break;
