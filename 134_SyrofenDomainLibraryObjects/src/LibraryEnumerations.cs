@@ -62,7 +62,9 @@ namespace Syrofen.Domain.LibraryObjects
         // The second box and basket handle variants that 202's catalog conduit list report names
         // (another version); none plainly the same as a member above. Numbered away from the end.
         Box2 = 20200,
-        BasketHandle2 = 20201
+        BasketHandle2 = 20201,
+        // The circular arch of 202's conduit class report field list; no plain match above.
+        CircularArch = 20202
     }
 
     public enum CatalogConduit_DummyShapeType

@@ -18,7 +18,15 @@ namespace Syrofen.Domain.StormSewer
     /// <summary>The headwater range of a composite outlet structure: user defined (0) or that of a pond.</summary>
     public enum HeadwaterTypeEnum
     {
-        Pond = 1
+        Pond = 1,
+        // The user defined range (0) that 202's composite outlet structure editor model names.
+        UserDefined = 0
+    }
+
+    /// <summary>Where the channel below a composite outlet structure's channel tailwater comes from (DownstreamChannelType): the conduit catalog.</summary>
+    public enum DownstreamChannelTypeEnum
+    {
+        ChannelCatalogType
     }
 
     /// <summary>Whether a composite outlet structure's stored tailwater uses its elevation-flow-tailwater table (StormEQTW).</summary>

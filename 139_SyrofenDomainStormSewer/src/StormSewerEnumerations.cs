@@ -173,7 +173,9 @@ public enum CatalogConduitShapeEnum
         ExtendedInletMassStandard = 202115,
         ExtendedInletMdotstandard = 202116,
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
-        AlConduit = 10701, AlConduit2 = 10702, AlPipe = 10703, ClosedIrregular = 10704, ConcrBox = 10705, ConcrClosedSlot = 10706, ConcrPipe = 10707, ConcrPipeNonCircular = 10708, ConcrShape = 10709, CorrPE = 10710, Ellip = 10711, IrregularShape = 10712, ModRectTriChannel = 10713, ModTrapezoidal = 10714, PVC = 10715, Plastic18 = 10716, Plastic36 = 10717, PowerCanalCirc = 10718, RectangularClosed = 10719, Steel18 = 10720, Steel30 = 10721, Steel60 = 10722
+        AlConduit = 10701, AlConduit2 = 10702, AlPipe = 10703, ClosedIrregular = 10704, ConcrBox = 10705, ConcrClosedSlot = 10706, ConcrPipe = 10707, ConcrPipeNonCircular = 10708, ConcrShape = 10709, CorrPE = 10710, Ellip = 10711, IrregularShape = 10712, ModRectTriChannel = 10713, ModTrapezoidal = 10714, PVC = 10715, Plastic18 = 10716, Plastic36 = 10717, PowerCanalCirc = 10718, RectangularClosed = 10719, Steel18 = 10720, Steel30 = 10721, Steel60 = 10722,
+        // The shallow channel (an elevation-width curve) of 202's conduit class report; no plain match above.
+        Shallow = 202117
 }
 
 /// <summary>

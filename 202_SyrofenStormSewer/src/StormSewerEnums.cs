@@ -214,7 +214,9 @@ namespace Syrofen.StormSewer
    {
       VNotchWeirType,
       IrregularWeirType,
-      RectangularWeirType
+      RectangularWeirType,
+      // The broad-crested weir that the outlet structure property grid gives a discharge coefficient.
+      BroadCrestedWeirType
    }
 
    public enum WetWellVolumeEnum

@@ -361,8 +361,8 @@ namespace Syrofen.StormSewer.Forms
       collectionFieldDefinitionControl.ItemsChanged += new Syrofen.Framework.Adapting.ItemsChangedEventHandler(collectionFieldDefinitionControl_ItemsChanged);
       collectionFieldDefinitionControl.FlexGridControl.Enter += new EventHandler(FlexGridControl_Enter);
       collectionFieldDefinitionControl.PositionChanged += new Syrofen.Framework.Adapting.PositionChangeHandler(collectionFieldDefinitionControl_PositionChanged);
-      collectionFieldDefinitionControl.CollectionTableModel.BeforeSortAndFilter += new EventHandler(BeforeSortAndFilter);
-      collectionFieldDefinitionControl.CollectionTableModel.AfterSortAndFilter += new EventHandler(AfterSortAndFilter);
+      ((Syrofen.Framework.Adapting.ISelectableTableEditorModel)collectionFieldDefinitionControl.CollectionTableModel).BeforeSortAndFilter += new EventHandler(BeforeSortAndFilter);
+      ((Syrofen.Framework.Adapting.ISelectableTableEditorModel)collectionFieldDefinitionControl.CollectionTableModel).AfterSortAndFilter += new EventHandler(AfterSortAndFilter);
 
       // The graph is drawn only when at least one curve exists; with none, the chart keeps no
       // model until a position change clears or fills it.
@@ -416,8 +416,8 @@ namespace Syrofen.StormSewer.Forms
         // are removed only when it exists.
         if(collectionFieldDefinitionControl.CollectionTableModel != null)
         {
-          collectionFieldDefinitionControl.CollectionTableModel.BeforeSortAndFilter -= new EventHandler(BeforeSortAndFilter);
-          collectionFieldDefinitionControl.CollectionTableModel.AfterSortAndFilter -= new EventHandler(AfterSortAndFilter);
+          ((Syrofen.Framework.Adapting.ISelectableTableEditorModel)collectionFieldDefinitionControl.CollectionTableModel).BeforeSortAndFilter -= new EventHandler(BeforeSortAndFilter);
+          ((Syrofen.Framework.Adapting.ISelectableTableEditorModel)collectionFieldDefinitionControl.CollectionTableModel).AfterSortAndFilter -= new EventHandler(AfterSortAndFilter);
         }
       }
  

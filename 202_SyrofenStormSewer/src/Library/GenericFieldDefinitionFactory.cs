@@ -294,14 +294,14 @@ namespace Syrofen.StormSewer.Library
                         // of that type, headed by a none entry with id 0.
                         if (referencedElementType is ISupportElementType)
                         {
-                            var choiceFieldDefinition = (ChoiceDomainFieldDefinition)ChoiceFieldDefinitionFactory.New(((IField)field).Name, editorModel, (IField)field, referenceField.ReferencedElementManager, new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.General), project.Options.ElementIdentifierFormat);
+                            var choiceFieldDefinition = (ChoiceDomainFieldDefinition)ChoiceFieldDefinitionFactory.New(((IField)field).Name, editorModel, (IField)field, referenceField.ReferencedElementManager, new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.Key), project.Options.ElementIdentifierFormat);
                             // When requested, choices are rebuilt on each query so newly created
                             // support elements appear.
                             if (showNoneChoice)
                             {
                                 choiceFieldDefinition.ChoicesDelegate = delegate(IFieldDefinition fieldDefinition, int id)
                                 {
-                                    var referenceElementManagerWrapper = new ModelingElementManagerWrapper(referenceField.ReferencedElementManager, true, new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.General), project.Options.ElementIdentifierFormat);
+                                    var referenceElementManagerWrapper = new ModelingElementManagerWrapper(referenceField.ReferencedElementManager, true, new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.Key), project.Options.ElementIdentifierFormat);
                                     return referenceElementManagerWrapper.AvailableChoices(fieldDefinition, id);
                                 };
                             }
@@ -344,7 +344,7 @@ namespace Syrofen.StormSewer.Library
                                     if ((index < 1) ||
                                         ((index > 0) && (!((IDomainProject)project).DomainDataSet.Exists(index))))
                                     {
-                                        retValue.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], DBNull.Value, DictionaryEntryExStringType.General));
+                                        retValue.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], DBNull.Value, DictionaryEntryExStringType.Key));
                                     }
 
                                     else
@@ -374,7 +374,7 @@ namespace Syrofen.StormSewer.Library
                                                                                       TextManager.Current["noneWithBrackets"],
                                                                                       DBNull.Value,
                                                                                       DictionaryEntryExStringType.
-                                                                                          General),
+                                                                                          Key),
                                                                                   project.Options.
                                                                                       ElementIdentifierFormat);
                                         }
@@ -424,7 +424,7 @@ namespace Syrofen.StormSewer.Library
             {
                 return domainFieldDefinition;
             }
-            domainFieldDefinition.ReadOnly = GetSUDAReadOnly(field);
+            ((FieldDefinitionBase)domainFieldDefinition).ReadOnly = GetSUDAReadOnly(field);
             return domainFieldDefinition;
         }
 

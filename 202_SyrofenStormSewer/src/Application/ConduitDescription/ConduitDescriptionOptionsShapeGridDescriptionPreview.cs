@@ -177,7 +177,7 @@ namespace Syrofen.StormSewer.Application.ConduitDescription
 
         private string GetPreviewValue(int aiIndex)
         {
-            IDomainElementManager theDomainElementManager = m_domainDataSet.DomainElementManager((int)Syrofen.Domain.StormSewer.StormSewerElementTypeEnum.Conduit);
+            IDomainElementManager theDomainElementManager = m_domainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.ConduitElementManager);
             int iElementID = GetElementIDfromConduitManager(theDomainElementManager, aiIndex);
 
             // Stays -1 unless a temporary conduit had to be added, and then tells the method to

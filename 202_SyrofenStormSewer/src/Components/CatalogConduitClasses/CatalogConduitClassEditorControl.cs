@@ -149,7 +149,7 @@ namespace Syrofen.StormSewer.Components.CatalogConduitClasses
             CatalogConduitClassEditorControlModel.CatalogConduitClassEditorModel.PositionChanged += new PositionChangeHandler(CatalogConduitClassEditorModel_PositionChanged);
             CatalogConduitClassEditorControlModel.CatalogConduitClassEditorModel.FormatChanged += new Syrofen.Framework.Support.FormatChangeHandler(CatalogConduitClassEditorModel_FormatChanged);
 
-            CatalogConduitClassEditorControlModel.CatalogConduitClassEditorModel.FieldDefinitionNamed("CatalogConduitShape").ValueSet += new EventHandler(CatalogConduitEditorFormShape_ValueSet);
+            ((FieldDefinitionBase)CatalogConduitClassEditorControlModel.CatalogConduitClassEditorModel.FieldDefinitionNamed("CatalogConduitShape")).ValueSet += new EventHandler(CatalogConduitEditorFormShape_ValueSet);
 
             collectionFieldDefinitionControlRoughnessDepth.PositionChanged += new PositionChangeHandler(collectionFieldDefinitionControlRoughnessDepth_PositionChanged);
             collectionFieldDefinitionControlRoughnessFlow.PositionChanged += new PositionChangeHandler(collectionFieldDefinitionControlRoughnessFlow_PositionChanged);
@@ -167,7 +167,7 @@ namespace Syrofen.StormSewer.Components.CatalogConduitClasses
             CatalogConduitClassEditorControlModel.CatalogConduitClassEditorModel.PositionChanged -= new PositionChangeHandler(CatalogConduitClassEditorModel_PositionChanged);
             CatalogConduitClassEditorControlModel.CatalogConduitClassEditorModel.FormatChanged -= new Syrofen.Framework.Support.FormatChangeHandler(CatalogConduitClassEditorModel_FormatChanged);
 
-            CatalogConduitClassEditorControlModel.CatalogConduitClassEditorModel.FieldDefinitionNamed("CatalogConduitShape").ValueSet -= new EventHandler(CatalogConduitEditorFormShape_ValueSet);
+            ((FieldDefinitionBase)CatalogConduitClassEditorControlModel.CatalogConduitClassEditorModel.FieldDefinitionNamed("CatalogConduitShape")).ValueSet -= new EventHandler(CatalogConduitEditorFormShape_ValueSet);
 
             collectionFieldDefinitionControlRoughnessDepth.PositionChanged -= new PositionChangeHandler(collectionFieldDefinitionControlRoughnessDepth_PositionChanged);
             collectionFieldDefinitionControlRoughnessFlow.PositionChanged -= new PositionChangeHandler(collectionFieldDefinitionControlRoughnessFlow_PositionChanged);

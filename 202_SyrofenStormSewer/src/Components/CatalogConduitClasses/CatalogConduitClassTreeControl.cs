@@ -7,6 +7,7 @@ using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Support.Support;
 using Syrofen.StormSewer.Application.Components.CatalogConduitClasses;
+using Syrofen.StormSewer.EditorModel.Components.CatalogConduitClasses;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -130,7 +131,7 @@ namespace Syrofen.StormSewer.Components.CatalogConduitClasses
             // that case is "class size" disabled, even though a node is selected.
             if (e.Selection != null
                 && !this.treeViewControlCatalogConduitClass.TreeModel.AllowNew(e.Selection)
-                && (e.Selection.Type == (int) CatalogPipeType.Catalog))
+                && (e.Selection.Type == (int) CatalogConduitClassNodeType.CatalogConduitClass))
             {
                 this.classSizeToolStripMenuItem.Enabled = false;
             }
@@ -371,14 +372,14 @@ namespace Syrofen.StormSewer.Components.CatalogConduitClasses
         {
             OnToolbarClicked();
             // A null parent adds the class at the root of the tree.
-            int pipeType = (int)CatalogPipeType.Catalog;
+            int pipeType = (int)CatalogConduitClassNodeType.CatalogConduitClass;
             this.treeViewControlCatalogConduitClass.TreeModel.AddElement(null, pipeType);
         }
 
         private void classToolStripMenuItem_Click(object sender, EventArgs e)
         {
             OnToolbarClicked();
-            int pipeType = (int)CatalogPipeType.Catalog;
+            int pipeType = (int)CatalogConduitClassNodeType.CatalogConduitClass;
             this.treeViewControlCatalogConduitClass.TreeModel.AddElement(null, pipeType);
         }
 
@@ -389,13 +390,13 @@ namespace Syrofen.StormSewer.Components.CatalogConduitClasses
             if (this.treeViewControlCatalogConduitClass.TreeModel.SelectedNodeModel != null)
             {
                 OnToolbarClicked();
-                int pipeType = (int)CatalogPipeType.PipeShape;
+                int pipeType = (int)CatalogConduitClassNodeType.CatalogConduitSize;
                 Syrofen.Framework.Adapting.ITreeNodeModel parentnode = this.treeViewControlCatalogConduitClass.TreeModel.SelectedNodeModel;
 
                 // When a size is selected, the new size goes under that size's class. This keeps
                 // sizes as direct children of a class. The cast assumes the selected model derives
                 // from TreeNodeModelBaseEx.
-                if (this.treeViewControlCatalogConduitClass.TreeModel.SelectedNodeModel.Type == (int)CatalogPipeType.PipeShape)
+                if (this.treeViewControlCatalogConduitClass.TreeModel.SelectedNodeModel.Type == (int)CatalogConduitClassNodeType.CatalogConduitSize)
                 {
                     parentnode = ((Syrofen.Framework.Adapting.TreeNodeModelBaseEx)this.treeViewControlCatalogConduitClass.TreeModel.SelectedNodeModel).Parent;
                 }
@@ -437,7 +438,7 @@ namespace Syrofen.StormSewer.Components.CatalogConduitClasses
         {
             OnToolbarClicked();
             // Uses the same help topic id that InitializeBindings registers for F1.
-            this.HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Migrate, "35023");
+            this.HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TriPane, "35023");
         }
 
         private void HandleBrowseEngineeringLibrary(object aobject, EventArgs e)

@@ -477,6 +477,17 @@ namespace Syrofen.StormSewer.Components.Hydraulics
     /// the selection. When resetFieldDefinition is false, the editor model already in the property
     /// grid is reused and the tailwater field keeps its current definition.
     /// </summary>
+    /// <summary>
+    /// The element id of a property grid (and graphable) editor model: a composite structure's
+    /// editor model is a domain element editor model, an outlet structure's a list manager editor
+    /// model over the structure list.
+    /// </summary>
+    private static int ElementIdOf(object editorModel)
+    {
+      IDomainElementEditorModel domainElementEditorModel = editorModel as IDomainElementEditorModel;
+      return domainElementEditorModel != null ? domainElementEditorModel.ElementId : ((ListManagerEditorModelBase)editorModel).ElementId;
+    }
+
     private void UpdateResults(object id, ITreeNodeModel selection, bool resetFieldDefinition)
     {
       IPropertyGridEditorModel propertyGridEditorModel =
@@ -496,15 +507,15 @@ namespace Syrofen.StormSewer.Components.Hydraulics
         // selection has moved to a different element, so reselecting the same element keeps its
         // component alive.
         if (this.componentGraphUserControl.GraphableComponent != null &&
-            this.componentGraphUserControl.GraphableComponent.ElementId !=
-            propertyGridEditorModel.ElementId)
+            ElementIdOf(this.componentGraphUserControl.GraphableComponent) !=
+            ElementIdOf(propertyGridEditorModel))
         {
           this.componentGraphUserControl.GraphableComponent.Dispose();
         }
 
         if (this.componentGraphUserControl.GraphableComponent == null ||
-            this.componentGraphUserControl.GraphableComponent.ElementId !=
-            propertyGridEditorModel.ElementId)
+            ElementIdOf(this.componentGraphUserControl.GraphableComponent) !=
+            ElementIdOf(propertyGridEditorModel))
         {
           // The property grid editor model is itself the graphable component, so this cast
           // requires every editor model reached here to implement IGraphableComponent.
@@ -531,7 +542,7 @@ namespace Syrofen.StormSewer.Components.Hydraulics
           // For a composite structure its own ElementId is passed both as the structure id and as
           // the parent id, together with its Position, because it is its own root.
           ITableEditorModel tableModel = ((IGraphableComponentWithTable)propertyGridEditorModel).ResultsTableFor(
-            propertyGridEditorModel.ElementId, propertyGridEditorModel.Position, propertyGridEditorModel.ElementId, tailwaterElevation);
+            ElementIdOf(propertyGridEditorModel), propertyGridEditorModel.Position, ElementIdOf(propertyGridEditorModel), tailwaterElevation);
 
           this.flexGridControlRatingTable.BeginUpdate();
           try
@@ -571,15 +582,15 @@ namespace Syrofen.StormSewer.Components.Hydraulics
         }
         
         if (this.componentGraphUserControl.GraphableComponent != null &&
-           this.componentGraphUserControl.GraphableComponent.ElementId !=
-           propertyGridEditorModel.ElementId)
+           ElementIdOf(this.componentGraphUserControl.GraphableComponent) !=
+           ElementIdOf(propertyGridEditorModel))
         {
           this.componentGraphUserControl.GraphableComponent.Dispose();
         }
 
         if (this.componentGraphUserControl.GraphableComponent == null ||
-            this.componentGraphUserControl.GraphableComponent.ElementId !=
-            propertyGridEditorModel.ElementId)
+            ElementIdOf(this.componentGraphUserControl.GraphableComponent) !=
+            ElementIdOf(propertyGridEditorModel))
         {
           this.componentGraphUserControl.GraphableComponent = (IGraphableComponent)propertyGridEditorModel;
         }
@@ -614,7 +625,7 @@ namespace Syrofen.StormSewer.Components.Hydraulics
 
 
           ITableEditorModel tableModel = ((IGraphableComponentWithTable)propertyGridEditorModel).ResultsTableFor(
-            outletStructureParentId, propertyGridEditorModel.ElementId, outletStructureParentId, tailwaterElevation);
+            outletStructureParentId, ElementIdOf(propertyGridEditorModel), outletStructureParentId, tailwaterElevation);
 
           this.flexGridControlRatingTable.BeginUpdate();
           try
@@ -865,7 +876,7 @@ namespace Syrofen.StormSewer.Components.Hydraulics
       switch ((string)e.ClickedItem.Tag)
       {
         case "New":
-          treeViewControlCompositeStructures.TreeModel.AddElement(null, (int)CompositeOutletStructureTreeNodeTypes.CompositeOutletStructure);
+          treeViewControlCompositeStructures.TreeModel.AddElement(null, (int)Syrofen.StormSewer.EditorModel.Components.CompositeOutletStructureNodeType.CompositeStructure);
           break;
 
         case "NewDropDown":
@@ -951,7 +962,7 @@ namespace Syrofen.StormSewer.Components.Hydraulics
           break;
 
         case "Help":
-          this.HtmlHelp.ShowHelp(this, HtmlHelpWindowType.HelpTopic, "60017");
+          this.HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "60017");
           break;
       }
     }
@@ -1040,7 +1051,7 @@ namespace Syrofen.StormSewer.Components.Hydraulics
         ((CompositeOutletStructureTreeEditorModelBase)this.treeViewControlCompositeStructures.TreeModel).MakeDirty();
       }
 
-      if (e.ItemChangeType == ItemChangeType.LabelChanged &&
+      if (e.ItemChangeType == ItemChangeType.ItemsModified &&
           this.treeViewControlCompositeStructures.TreeModel is CompositeOutletStructureTreeEditorModelBase)
       {
         ((this.treeViewControlCompositeStructures.TreeModel) as CompositeOutletStructureTreeEditorModelBase).RefreshLabel();
@@ -1091,7 +1102,7 @@ namespace Syrofen.StormSewer.Components.Hydraulics
     {
       this.CompositeOutletStructureUserControlModel.CompositeOutletStructuresControlModel.CompositeOutletStructureTreeEditorModel.RefreshLabel();
 
-      if (e.ItemChangeType == ItemChangeType.LabelChanged)
+      if (e.ItemChangeType == ItemChangeType.ItemsModified)
       {
 				this.propertyGridControl.PropertyGrid.Refresh();
       }
@@ -1293,7 +1304,7 @@ namespace Syrofen.StormSewer.Components.Hydraulics
     private void menuItemNewCompositeStructure_Click(object sender, EventArgs e)
     {
       this.treeViewControlCompositeStructures.TreeModel.AddElement(null,
-        (int)CompositeOutletStructureTreeNodeTypes.CompositeOutletStructure);
+        (int)Syrofen.StormSewer.EditorModel.Components.CompositeOutletStructureNodeType.CompositeStructure);
     }
 
     private void menuItemNewOrifice_Click(object sender, EventArgs e)
@@ -1315,12 +1326,12 @@ namespace Syrofen.StormSewer.Components.Hydraulics
         rootNodes.Length != 0)
       {
         this.treeViewControlCompositeStructures.TreeModel.AddElement(parentNode,
-          (int)OutletStructureTreeNodeTypes.Orifice);
+          (int)Syrofen.Domain.StormSewer.OutletStructureType.Orifice);
       }
       else
       {
         this.treeViewControlCompositeStructures.TreeModel.AddElement(null,
-          (int)CompositeOutletStructureTreeNodeTypes.CompositeOutletStructure);
+          (int)Syrofen.StormSewer.EditorModel.Components.CompositeOutletStructureNodeType.CompositeStructure);
 
         // AddElement is expected to select the new composite structure, and that selection becomes
         // the parent of the new part.
@@ -1335,7 +1346,7 @@ namespace Syrofen.StormSewer.Components.Hydraulics
         }
 
         this.treeViewControlCompositeStructures.TreeModel.AddElement(parentNode,
-          (int)OutletStructureTreeNodeTypes.Orifice);
+          (int)Syrofen.Domain.StormSewer.OutletStructureType.Orifice);
       }
     }
 
@@ -1356,12 +1367,12 @@ namespace Syrofen.StormSewer.Components.Hydraulics
         rootNodes.Length != 0)
       {
         this.treeViewControlCompositeStructures.TreeModel.AddElement(parentNode,
-          (int)OutletStructureTreeNodeTypes.Riser);
+          (int)Syrofen.Domain.StormSewer.OutletStructureType.Riser);
       }
       else
       {
         this.treeViewControlCompositeStructures.TreeModel.AddElement(null,
-          (int)CompositeOutletStructureTreeNodeTypes.CompositeOutletStructure);
+          (int)Syrofen.StormSewer.EditorModel.Components.CompositeOutletStructureNodeType.CompositeStructure);
 
         parentNode = this.treeViewControlCompositeStructures.TreeModel.SelectedNodeModel;
 
@@ -1374,7 +1385,7 @@ namespace Syrofen.StormSewer.Components.Hydraulics
         }
 
         this.treeViewControlCompositeStructures.TreeModel.AddElement(parentNode,
-          (int)OutletStructureTreeNodeTypes.Riser);
+          (int)Syrofen.Domain.StormSewer.OutletStructureType.Riser);
       }
     }
 
@@ -1395,12 +1406,12 @@ namespace Syrofen.StormSewer.Components.Hydraulics
         rootNodes.Length != 0)
       {
         this.treeViewControlCompositeStructures.TreeModel.AddElement(parentNode,
-          (int)OutletStructureTreeNodeTypes.Culvert);
+          (int)Syrofen.Domain.StormSewer.OutletStructureType.Culvert);
       }
       else
       {
         this.treeViewControlCompositeStructures.TreeModel.AddElement(null,
-          (int)CompositeOutletStructureTreeNodeTypes.CompositeOutletStructure);
+          (int)Syrofen.StormSewer.EditorModel.Components.CompositeOutletStructureNodeType.CompositeStructure);
 
         parentNode = this.treeViewControlCompositeStructures.TreeModel.SelectedNodeModel;
 
@@ -1413,7 +1424,7 @@ namespace Syrofen.StormSewer.Components.Hydraulics
         }
 
         this.treeViewControlCompositeStructures.TreeModel.AddElement(parentNode,
-          (int)OutletStructureTreeNodeTypes.Culvert);
+          (int)Syrofen.Domain.StormSewer.OutletStructureType.Culvert);
       }
     }
 
@@ -1434,12 +1445,12 @@ namespace Syrofen.StormSewer.Components.Hydraulics
         rootNodes.Length != 0)
       {
         this.treeViewControlCompositeStructures.TreeModel.AddElement(parentNode,
-          (int)OutletStructureTreeNodeTypes.Weir);
+          (int)Syrofen.Domain.StormSewer.OutletStructureType.Weir);
       }
       else
       {
         this.treeViewControlCompositeStructures.TreeModel.AddElement(null,
-          (int)CompositeOutletStructureTreeNodeTypes.CompositeOutletStructure);
+          (int)Syrofen.StormSewer.EditorModel.Components.CompositeOutletStructureNodeType.CompositeStructure);
 
         parentNode = this.treeViewControlCompositeStructures.TreeModel.SelectedNodeModel;
 
@@ -1452,7 +1463,7 @@ namespace Syrofen.StormSewer.Components.Hydraulics
         }
 
         this.treeViewControlCompositeStructures.TreeModel.AddElement(parentNode,
-          (int)OutletStructureTreeNodeTypes.Weir);
+          (int)Syrofen.Domain.StormSewer.OutletStructureType.Weir);
       }
     }
 
@@ -1473,12 +1484,12 @@ namespace Syrofen.StormSewer.Components.Hydraulics
         rootNodes.Length != 0)
       {
         this.treeViewControlCompositeStructures.TreeModel.AddElement(parentNode,
-          (int)OutletStructureTreeNodeTypes.Table);
+          (int)Syrofen.Domain.StormSewer.OutletStructureType.RatingTable);
       }
       else
       {
         this.treeViewControlCompositeStructures.TreeModel.AddElement(null,
-          (int)CompositeOutletStructureTreeNodeTypes.CompositeOutletStructure);
+          (int)Syrofen.StormSewer.EditorModel.Components.CompositeOutletStructureNodeType.CompositeStructure);
 
         parentNode = this.treeViewControlCompositeStructures.TreeModel.SelectedNodeModel;
 
@@ -1491,7 +1502,7 @@ namespace Syrofen.StormSewer.Components.Hydraulics
         }
 
         this.treeViewControlCompositeStructures.TreeModel.AddElement(parentNode,
-          (int)OutletStructureTreeNodeTypes.Table);
+          (int)Syrofen.Domain.StormSewer.OutletStructureType.RatingTable);
       }
     }
 
@@ -1512,12 +1523,12 @@ namespace Syrofen.StormSewer.Components.Hydraulics
         rootNodes.Length != 0)
       {
         this.treeViewControlCompositeStructures.TreeModel.AddElement(parentNode,
-          (int)OutletStructureTreeNodeTypes.VortexValve);
+          (int)Syrofen.Domain.StormSewer.OutletStructureType.VortexValve);
       }
       else
       {
         this.treeViewControlCompositeStructures.TreeModel.AddElement(null,
-          (int)CompositeOutletStructureTreeNodeTypes.CompositeOutletStructure);
+          (int)Syrofen.StormSewer.EditorModel.Components.CompositeOutletStructureNodeType.CompositeStructure);
         parentNode = this.treeViewControlCompositeStructures.TreeModel.SelectedNodeModel;
         if (parentNode != null)
         {
@@ -1527,7 +1538,7 @@ namespace Syrofen.StormSewer.Components.Hydraulics
           }
         }
         this.treeViewControlCompositeStructures.TreeModel.AddElement(parentNode,
-          (int)OutletStructureTreeNodeTypes.VortexValve);
+          (int)Syrofen.Domain.StormSewer.OutletStructureType.VortexValve);
       }
     }
 

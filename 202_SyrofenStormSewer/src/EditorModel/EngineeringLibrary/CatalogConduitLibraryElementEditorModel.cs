@@ -213,11 +213,11 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
                     // use the single constant roughness value fields.
                     if (CatalogConduitShapeEnum.Irregular == catShape)
                     {
-                        filter = new int[] { (int)ConduitRoughnessTypeEnum.Constant, (int)ConduitRoughnessTypeEnum.BankYFlow, (int)ConduitRoughnessTypeEnum.BankYDepth, (int)ConduitRoughnessTypeEnum.IrregularChannelCatalog, (int)ConduitRoughnessTypeEnum.BankZFlow };
+                        filter = new int[] { (int)CatalogConduitRoughnessTypeEnum.Constant, (int)CatalogConduitRoughnessTypeEnum.Flow, (int)CatalogConduitRoughnessTypeEnum.Depth, (int)CatalogConduitRoughnessTypeEnum.Irregular, (int)CatalogConduitRoughnessTypeEnum.BankChannel };
                     }
                     else
                     {
-                        filter = new int[] { (int)ConduitRoughnessTypeEnum.Constant };
+                        filter = new int[] { (int)CatalogConduitRoughnessTypeEnum.Constant };
                     }
 
                     tempList = GenericFieldDefinitionFactory.FilterRoughnessList(tempList, filter);
@@ -682,7 +682,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
                         // The display text adds the unit label; the value is the bare number
                         // string in the display unit, matching the Key and Value members set on
                         // the field definition.
-                        returnList.Add(new DictionaryEntryEx(displayStationString + " " + stationsFormatter.DisplayUnit.Label, stationsFormatter.StringFromDoubleUnit(stationValue, stationsFormatter.DisplayUnit), DictionaryEntryExStringType.Engineering));
+                        returnList.Add(new DictionaryEntryEx(displayStationString + " " + stationsFormatter.DisplayUnit.Label, stationsFormatter.StringFromDoubleUnit(stationValue, stationsFormatter.DisplayUnit), DictionaryEntryExStringType.Key));
                     }
                 }
             }
@@ -714,7 +714,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
                     if (stationValue > currentLeftBankStation)
                     {
                         string displayStationString = stationsFormatter.StringFromDoubleUnit(stationValue, stationsFormatter.DisplayUnit);
-                        returnList.Add(new DictionaryEntryEx(displayStationString + " " + stationsFormatter.DisplayUnit.Label, stationsFormatter.StringFromDoubleUnit(stationValue, stationsFormatter.DisplayUnit), DictionaryEntryExStringType.Engineering));
+                        returnList.Add(new DictionaryEntryEx(displayStationString + " " + stationsFormatter.DisplayUnit.Label, stationsFormatter.StringFromDoubleUnit(stationValue, stationsFormatter.DisplayUnit), DictionaryEntryExStringType.Key));
                     }
                 }
             }

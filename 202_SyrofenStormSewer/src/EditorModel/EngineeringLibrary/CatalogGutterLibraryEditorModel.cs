@@ -36,7 +36,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 		/// and remove are turned off, and edit is allowed only when isReadOnly is false.
 		/// </summary>
 		public CatalogGutterLibraryEditorModel(IModelingElementManager amanager, NumericPresentationManager anpm, DomainElementEventChannel achannel, UndoManager aundomanager, IDomainProject domainProject, IApplicationModel appModel, int aintLibraryReferenceId, bool isReadOnly)		
-			: base ("CatalogGutterLibraryEditorModel", ModelingElementType.EngineeringLibraryGutter, amanager, anpm, achannel, aundomanager, domainProject)
+			: base ("CatalogGutterLibraryEditorModel", (int)ModelingElementType.EngineeringLibrary, amanager, anpm, achannel, aundomanager, domainProject)
 			{
 			m_applicationModel = appModel;
 			m_isPropertiesReadOnly = isReadOnly;
@@ -174,12 +174,12 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 			// time and are read-only, so they always reflect the library entry for ElementId.
 			field = new EngineeringReferenceGuidField(new EngineeringReferenceDelegate(GetEngineeringReference));
 			defition = new DomainFieldDefinition(this, field, field.Name, 0);
-			defition.ReadOnly = true;
+			((FieldDefinitionBase)defition).ReadOnly = true;
 			FieldDefinitions.Add(defition);
 
 			field = new EngineeringLibrarySourceField(new EngineeringReferenceDelegate(GetEngineeringReference));
 			defition = new DomainFieldDefinition(this, field, field.Name, string.Empty);
-			defition.ReadOnly = true;
+			((FieldDefinitionBase)defition).ReadOnly = true;
 			FieldDefinitions.Add(defition);
 
 			// ElementID gets a default of 0 and is marked read-only through the definition just
@@ -187,7 +187,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 			editField = (IEditField)Manager.ModelingElementField("ElementID");
 			((IField)editField).Category = "GeneralCategory";
 			FieldDefinitions.Add(new DomainFieldDefinition(this, editField,((IField)editField).Name, 0));
-			FieldDefinitions[FieldDefinitions.Count-1].ReadOnly = true;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count-1]).ReadOnly = true;
 
 			editField = (IEditField)Manager.ModelingElementField("Label");
 			((IField)editField).Category = "GeneralCategory";
@@ -239,7 +239,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 			// added next opens the full irregular-channel dialog.
 			FieldDefinitions.Add(new CollectionDomainFieldDefinition(((IField)editField).Name, typeof(IrregularGutterCollectionTableEditorModel), this, NumericPresentationManager,((IField)editField), ((IField)editField).Name ));
 
-			FieldDefinitions[FieldDefinitions.Count-1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditIrregularGutterCrossSection", new string[0]], new SimpleCommand(new CommandDelegate(EditIrregularGutterCrossSection))));
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count-1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditIrregularGutterCrossSection", new string[0]], new SimpleCommand(new CommandDelegate(EditIrregularGutterCrossSection))));
 
 			// The count field gets no category, and it is never added by the filter, so it stays
 			// out of the displayed list.
@@ -263,7 +263,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 			FieldDefinitions.Add(new DomainFieldDefinition(this, editField, ((IField)editField).Name, editField.DefaultValue));
 
 			// The command text is passed as a literal rather than through TextManager.
-			FieldDefinitions[FieldDefinitions.Count-1].ExtraEditCommands.Add(new CommandItem("SelectRoughness", new SimpleCommand(new CommandDelegate(SelectLibraryRoughness))));
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count-1]).ExtraEditCommands.Add(new CommandItem("SelectRoughness", new SimpleCommand(new CommandDelegate(SelectLibraryRoughness))));
 
 			editField = (IEditField)EngineeringLibrary.EngineeringLibraryField("CatalogGutter_ManningsN");
 			((IField)editField).Category = "CatalogGutterRoughnessCategory";
@@ -337,7 +337,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 			IrregularChannelEditorFormModel irregularChannelEditorFormModel = null;
 
 			// Editor Model 
-			IrregularChannelEditorUserControlModelBase irregularChannelEditorUserControlModelBase = new IrregularChannelEditorUserControlModel.GutterCatalogIrregularChannelEditorUserControlModel( this, ApplicationModel, Project.DomainDataSet, "IrregularSectionEditorFormModel", "IrregularSectionEditorForm.Title");
+			IrregularChannelEditorUserControlModelBase irregularChannelEditorUserControlModelBase = new Syrofen.StormSewer.Application.Editors.IrregularChannelEditorUserControlModel.GutterCatalogIrregularChannelEditorUserControlModel( this, ApplicationModel, Project.DomainDataSet, "IrregularSectionEditorFormModel", "IrregularSectionEditorForm.Title");
 			irregularChannelEditorFormModel = new IrregularChannelEditorFormModel(ApplicationModel, irregularChannelEditorUserControlModelBase);
 
 			// Editor Form 

@@ -37,7 +37,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
                                             DomainElementEventChannel achannelDomainElements,
                                             UndoManager amanagerUndo,
                                             IDomainProject project)
-            : base(aintActiveScenarioId, astringEngineTypeName, "GutterCalculationSummaryViewerModel", (int)StandardElementTypeIndices.Gutter, amanager, anpm, achannelDomainElements, amanagerUndo, project)
+            : base(aintActiveScenarioId, astringEngineTypeName, "GutterCalculationSummaryViewerModel", (int)DomainElementType.GutterLinkElementManager, amanager, anpm, achannelDomainElements, amanagerUndo, project)
         {
             // The flag must be set before InitializeFieldDefinitions runs, because that method
             // returns without adding anything while IsInitialized is false.
@@ -98,7 +98,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
             {
                 ElementIds = new HmIDCollection();
 
-                ElementIds.AddRange(FilteredIDsDelayedCollection);
+                ElementIds.AddRange((HmIDCollection)FilteredIDsDelayedCollection);
             }
         }
 
@@ -137,7 +137,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
                                                     (IResultNonTimeVariantField)resultField,
                                                     Manager.DomainDataSet.ScenarioManager,
                                                     NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)],
-                                                    new int[] { 3, 4, (int)StandardElementTypeIndices.Gutter, 14 },
+                                                    new int[] { 3, 4, (int)DomainElementType.GutterLinkElementManager, 14 },
                                                     ActiveScenarioId));
 
 
@@ -148,7 +148,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
                                                     (IResultNonTimeVariantField)resultField,
                                                     Manager.DomainDataSet.ScenarioManager,
                                                     NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)],
-                                                    new int[] { (int)StandardElementTypeIndices.Gutter },
+                                                    new int[] { (int)DomainElementType.GutterLinkElementManager },
                                                     ActiveScenarioId));
 
 
@@ -159,7 +159,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
                                                     (IResultNonTimeVariantField)resultField,
                                                     Manager.DomainDataSet.ScenarioManager,
                                                     NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Velocity)],
-                                                    new int[] { (int)StandardElementTypeIndices.Gutter },
+                                                    new int[] { (int)DomainElementType.GutterLinkElementManager },
                                                     ActiveScenarioId));
 
 
@@ -197,7 +197,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
         /// </summary>
         protected override IResultField ResultAttributeNamed(string astringResultFieldName, string astringEngineTypeName, string astringRecordTypeName)
         {
-            return GutterElementManager.ResultField(astringResultFieldName, astringEngineTypeName, astringRecordTypeName);
+            return (IResultField)GutterElementManager.ResultField(astringResultFieldName, astringEngineTypeName, astringRecordTypeName);
         }
 
         /// <summary>
@@ -252,7 +252,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
             ReferenceField gutterLinkFieldStartNode = new ReferenceField(Manager.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology", "GutterLink") as IEditField);
 
 
-            if ((GutterLinkGutterType)gutterLinkFieldGutterType.GetValue(id) == GutterLinkGutterType.CatchBasin)
+            if ((GutterLinkGutterType)gutterLinkFieldGutterType.GetValue(id) == GutterLinkGutterType.DerivedFromStartInlet)
             {
                 // Get the gutter shape from the overlying catch basin.
                 int lintCatchBasinId = (int)gutterLinkFieldStartNode.GetValue(id);

@@ -600,7 +600,7 @@ namespace Syrofen.StormSewer.Forms.Support
         {
             GutterShapeFieldRefresh();
 
-            CatalogGutterManagerListViewControl.ListViewControl.RefreshListView(CatalogGutterManagerListViewControl.ListViewControl.ListViewModel.Position, Utility.MagicNumbers.ConstOneInt);
+            CatalogGutterManagerListViewControl.ListViewControl.RefreshListView(CatalogGutterManagerListViewControl.ListViewControl.ListViewModel.Position, 1);
         }
 
         /// <summary>
@@ -723,7 +723,7 @@ namespace Syrofen.StormSewer.Forms.Support
                     
                 break;
                     
-                case GutterShapeType.Trapezoid:
+                case GutterShapeType.Trapezoidal:
                     BindAndShowGutterField(fieldDefinitionControlGutterField1, "TrapezoidalGutterType_BottomWidth");
                     BindAndShowGutterField(fieldDefinitionControlGutterField2, "GutterShapeType_LeftSideSlope");
                     BindAndShowGutterField(fieldDefinitionControlGutterField3, "GutterShapeType_RightSideSlope");
@@ -764,16 +764,16 @@ namespace Syrofen.StormSewer.Forms.Support
                 // the roughness group is pushed below it. Design-time values (0,410) and height
                 // 400 are multiplied by AutoScaleFactor, so at a factor of 1.25 the group lands at
                 // y=513 and the box is 500 high.
-                groupBoxRoughness.Location = AutoScalePoint(new Point(Utility.MagicNumbers.ConstZeroInt, Utility.MagicNumbers.ConstFourHundredTenInt));
-                groupBoxCrossSectionShape.Height = (int)(Utility.MagicNumbers.ConstFourHundredInt * AutoScaleFactor.Height);
+                groupBoxRoughness.Location = AutoScalePoint(new Point(0, 410));
+                groupBoxCrossSectionShape.Height = (int)(400 * AutoScaleFactor.Height);
             }
             else
             {
                 // Non-irregular shapes only show up to five field rows, so the box shrinks to 161
                 // design units and the roughness group moves up to y=175; both scale with
                 // AutoScaleFactor the same way as the irregular layout.
-                groupBoxRoughness.Location = AutoScalePoint(new Point(Utility.MagicNumbers.ConstZeroInt, Utility.MagicNumbers.ConstOneHundredSeventyFiveInt));
-                groupBoxCrossSectionShape.Height = (int)(Convert.ToInt32(Utility.MagicNumbers.ConstOneHundredSixtyOneInt) * AutoScaleFactor.Height);
+                groupBoxRoughness.Location = AutoScalePoint(new Point(0, 175));
+                groupBoxCrossSectionShape.Height = (int)(Convert.ToInt32(161) * AutoScaleFactor.Height);
             }
         }
         private Point AutoScalePoint(Point pt)

@@ -70,34 +70,34 @@ namespace Syrofen.StormSewer.Support.CanvasLibrary
 
             // A combined descriptor shows two values in one cell. Its key is "ElementID\Label", so
             // it does not collide with the plain "Label" entry registered next.
-            m_listElements.Add(GetCombinedFieldDescriptor(AnnotationTableFieldDescriptorType.Conduit,
+            m_listElements.Add(GetCombinedFieldDescriptor(AnnotationTableFieldDescriptorType.Pipe,
                                                           new DomainElementType[] { DomainElementType.ConduitElementManager },
-                                                          AnnotationTableFieldType.Scenario,
+                                                          AnnotationTableFieldType.ModelingElementField,
                                                           "ElementID",
                                                           string.Empty,
                                                           string.Empty,
                                                           HorizontalJustification.Center,
                                                           false,
                                                           new DomainElementType[] { DomainElementType.ConduitElementManager },
-                                                          AnnotationTableFieldType.Scenario,
+                                                          AnnotationTableFieldType.ModelingElementField,
                                                           "Label",
                                                           string.Empty,
                                                           string.Empty,
                                                           HorizontalJustification.Center,
                                                           false));
 
-            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.Conduit,
+            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.Pipe,
                                                         new DomainElementType[] { DomainElementType.ConduitElementManager },
-                                                        AnnotationTableFieldType.Scenario,
+                                                        AnnotationTableFieldType.ModelingElementField,
                                                         "Label",
                                                         string.Empty,
                                                         string.Empty,
                                                         HorizontalJustification.Center,
                                                         false));
             
-            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.Conduit,
+            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.Pipe,
                                                         new DomainElementType[] { DomainElementType.BaseLinkElementManager },
-                                                        AnnotationTableFieldType.RawInput,
+                                                        AnnotationTableFieldType.DomainElementField,
                                                         "Physical_ConduitShapeLabel",
                                                         "Physical",
                                                         string.Empty,
@@ -106,23 +106,23 @@ namespace Syrofen.StormSewer.Support.CanvasLibrary
             
             // The last argument is true, so the label gets a unit placeholder: if the text for
             // this name were "Length", the label would read "Length (%u)".
-            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.Conduit,
+            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.Pipe,
                                                         new DomainElementType[]
                                                             {
-                                                                DomainElementType.BaseGutterElementManager,
-                                                                DomainElementType.BasePipeElementManager,
+                                                                DomainElementType.GutterLinkElementManager,
+                                                                DomainElementType.ConduitElementManager,
                                                                 DomainElementType.BaseLinkElementManager,
-                                                                DomainElementType.BaseChannelElementManager
+                                                                DomainElementType.ChannelElementManager
                                                             },
-                                                        AnnotationTableFieldType.Derived,
+                                                        AnnotationTableFieldType.ResultElementField,
                                                         "DerivedLinkResults_UnifiedLength",
                                                         "DerivedLinkResults",
                                                         "GravityDerivedEngine",
                                                         HorizontalJustification.Center, true));
 
-            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.Conduit,
+            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.Pipe,
                                                         new DomainElementType[] { DomainElementType.ConduitElementManager },
-                                                        AnnotationTableFieldType.Profile,
+                                                        AnnotationTableFieldType.CustomElementField,
                                                         "ProfileFieldType.SignedLength",
                                                         string.Empty,
                                                         string.Empty,
@@ -131,15 +131,15 @@ namespace Syrofen.StormSewer.Support.CanvasLibrary
 
             // The key "DerivedPhysicalLinkResults_UnifiedRise\Physical_Material" differs from the
             // plain rise entry registered further down, so both stay reachable in the map.
-            m_listElements.Add(GetCombinedFieldDescriptor(AnnotationTableFieldDescriptorType.Conduit,
+            m_listElements.Add(GetCombinedFieldDescriptor(AnnotationTableFieldDescriptorType.Pipe,
                                                           new DomainElementType[]
                                                               {
-                                                                  DomainElementType.BaseGutterElementManager,
-                                                                  DomainElementType.BasePipeElementManager,
+                                                                  DomainElementType.GutterLinkElementManager,
+                                                                  DomainElementType.ConduitElementManager,
                                                                   DomainElementType.BaseLinkElementManager,
-                                                                  DomainElementType.BaseChannelElementManager
+                                                                  DomainElementType.ChannelElementManager
                                                               },
-                                                          AnnotationTableFieldType.Derived,
+                                                          AnnotationTableFieldType.ResultElementField,
                                                           "DerivedPhysicalLinkResults_UnifiedRise",
                                                           "DerivedPhysicalLinkResults",
                                                           "GravityDerivedEngine",
@@ -147,47 +147,47 @@ namespace Syrofen.StormSewer.Support.CanvasLibrary
                                                           true,
                                                           new DomainElementType[]
                                                               {
-                                                                  DomainElementType.BasePipeElementManager,
+                                                                  DomainElementType.ConduitElementManager,
                                                                   DomainElementType.BaseLinkElementManager,
-                                                                  DomainElementType.BaseChannelElementManager
+                                                                  DomainElementType.ChannelElementManager
                                                               },
-                                                          AnnotationTableFieldType.RawInput,
+                                                          AnnotationTableFieldType.DomainElementField,
                                                           "Physical_Material",
                                                           "Physical",
                                                           string.Empty,
                                                           HorizontalJustification.Center,
                                                           false));
 
-            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.Conduit,
+            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.Pipe,
                                                         new DomainElementType[]
                                                             {
                                                                 DomainElementType.BaseLinkElementManager,
-                                                                DomainElementType.BaseChannelElementManager,
-                                                                DomainElementType.BasePipeElementManager
+                                                                DomainElementType.ChannelElementManager,
+                                                                DomainElementType.ConduitElementManager
                                                             },
-                                                        AnnotationTableFieldType.Derived,
+                                                        AnnotationTableFieldType.ResultElementField,
                                                         "BasicFlowResults_Flow",
                                                         "BasicFlowResults",
                                                         "IxsalioProductEngine",
                                                         HorizontalJustification.Center, true));
 
-            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.Conduit,
+            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.Pipe,
                                                         new DomainElementType[] { DomainElementType.BaseLinkElementManager },
-                                                        AnnotationTableFieldType.Derived,
+                                                        AnnotationTableFieldType.ResultElementField,
                                                         "GravityDerivedCapacityResults_FullFlowCapacity",
                                                         "GravityDerivedCapacityResults",
                                                         "GravityDerivedEngine",
                                                         HorizontalJustification.Center,
                                                         true));
 
-            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.Conduit,
+            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.Pipe,
                                                         new DomainElementType[]
                                                             {
                                                                 DomainElementType.BaseLinkElementManager,
-                                                                DomainElementType.BaseChannelElementManager,
-                                                                DomainElementType.BasePipeElementManager
+                                                                DomainElementType.ChannelElementManager,
+                                                                DomainElementType.ConduitElementManager
                                                             },
-                                                        AnnotationTableFieldType.Derived,
+                                                        AnnotationTableFieldType.ResultElementField,
                                                         "DerivedLinkResults_Slope",
                                                         "DerivedLinkResults",
                                                         "GravityDerivedEngine",
@@ -196,13 +196,13 @@ namespace Syrofen.StormSewer.Support.CanvasLibrary
 
             // Upstream invert is left-aligned and downstream is right-aligned, so the two halves
             // sit toward opposite sides of the shared cell.
-            m_listElements.Add(GetCombinedFieldDescriptor(AnnotationTableFieldDescriptorType.Conduit,
+            m_listElements.Add(GetCombinedFieldDescriptor(AnnotationTableFieldDescriptorType.Pipe,
                                                           new DomainElementType[]
                                                               {
                                                                   DomainElementType.BaseLinkElementManager,
-                                                                  DomainElementType.BaseChannelElementManager
+                                                                  DomainElementType.ChannelElementManager
                                                               },
-                                                          AnnotationTableFieldType.RawInput,
+                                                          AnnotationTableFieldType.DomainElementField,
                                                           "Physical_UpstreamInvert",
                                                           "Physical",
                                                           string.Empty,
@@ -211,102 +211,102 @@ namespace Syrofen.StormSewer.Support.CanvasLibrary
                                                           new DomainElementType[]
                                                               {
                                                                   DomainElementType.BaseLinkElementManager,
-                                                                  DomainElementType.BaseChannelElementManager
+                                                                  DomainElementType.ChannelElementManager
                                                               },
-                                                          AnnotationTableFieldType.RawInput,
+                                                          AnnotationTableFieldType.DomainElementField,
                                                           "Physical_DownstreamInvert",
                                                           "Physical",
                                                           string.Empty,
                                                           HorizontalJustification.Right,
                                                           true));
 
-            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.Conduit,
+            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.Pipe,
                                                         new DomainElementType[]
                                                             {
-                                                                DomainElementType.BaseGutterElementManager,
-                                                                DomainElementType.BasePipeElementManager,
+                                                                DomainElementType.GutterLinkElementManager,
+                                                                DomainElementType.ConduitElementManager,
                                                                 DomainElementType.BaseLinkElementManager,
-                                                                DomainElementType.BaseChannelElementManager
+                                                                DomainElementType.ChannelElementManager
                                                             },
-                                                        AnnotationTableFieldType.Derived,
+                                                        AnnotationTableFieldType.ResultElementField,
                                                         "DerivedPhysicalLinkResults_UnifiedRise",
                                                         "DerivedPhysicalLinkResults",
                                                         "GravityDerivedEngine",
                                                         HorizontalJustification.Center, true));
 
-            // Catch basin descriptors go into a separate inner map keyed by CatchBasin, so names
+            // Catch basin descriptors go into a separate inner map keyed by Node, so names
             // such as "Label" can repeat across descriptor types without clashing.
-            m_listElements.Add(GetCombinedFieldDescriptor(AnnotationTableFieldDescriptorType.CatchBasin,
+            m_listElements.Add(GetCombinedFieldDescriptor(AnnotationTableFieldDescriptorType.Node,
                                                           new DomainElementType[] { DomainElementType.CatchBasinElementManager },
-                                                          AnnotationTableFieldType.Scenario,
+                                                          AnnotationTableFieldType.ModelingElementField,
                                                           "ElementID",
                                                           string.Empty,
                                                           string.Empty,
                                                           HorizontalJustification.Center,
                                                           false,
                                                           new DomainElementType[] { DomainElementType.CatchBasinElementManager },
-                                                          AnnotationTableFieldType.Scenario,
+                                                          AnnotationTableFieldType.ModelingElementField,
                                                           "Label",
                                                           string.Empty,
                                                           string.Empty,
                                                           HorizontalJustification.Center,
                                                           false));
 
-            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.CatchBasin,
+            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.Node,
                                                         new DomainElementType[] { DomainElementType.CatchBasinElementManager },
-                                                        AnnotationTableFieldType.Scenario,
+                                                        AnnotationTableFieldType.ModelingElementField,
                                                         "Label",
                                                         string.Empty,
                                                         string.Empty,
                                                         HorizontalJustification.Center,
                                                         false));
 
-            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.CatchBasin,
+            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.Node,
                                                         new DomainElementType[]
                                                             {
                                                                 DomainElementType.CatchBasinElementManager,
-                                                                DomainElementType.BaseManholeElementManager
+                                                                DomainElementType.ManholeElementManager
                                                             },
-                                                        AnnotationTableFieldType.RawInput,
+                                                        AnnotationTableFieldType.DomainElementField,
                                                         "Physical_GroundElevation",
                                                         "Physical", string.Empty,
                                                         HorizontalJustification.Center, true));
 
-            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.CatchBasin,
+            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.Node,
                                                         new DomainElementType[]
                                                             {
-                                                                DomainElementType.BaseJunctionElementManager,
+                                                                DomainElementType.JunctionChamberElementManager,
                                                                 DomainElementType.OutfallElementManager,
-                                                                DomainElementType.BaseInletElementManager,
-                                                                DomainElementType.BaseManholeElementManager
+                                                                DomainElementType.CatchBasinElementManager,
+                                                                DomainElementType.ManholeElementManager
                                                             },
-                                                        AnnotationTableFieldType.RawInput,
+                                                        AnnotationTableFieldType.DomainElementField,
                                                         "Physical_InvertElevation",
                                                         "Physical",
                                                         string.Empty,
                                                         HorizontalJustification.Center,
                                                         true));
 
-            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.CatchBasin,
+            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.Node,
                                                         new DomainElementType[]
                                                             {
-                                                                DomainElementType.BaseStructureElementManager,
+                                                                DomainElementType.GravityStructureElementManager,
                                                                 DomainElementType.BaseNodeElementManager
                                                             },
-                                                        AnnotationTableFieldType.RawInput,
+                                                        AnnotationTableFieldType.DomainElementField,
                                                         "Physical_RimElevation",
                                                         "Physical",
                                                         string.Empty,
                                                         HorizontalJustification.Center,
                                                         true));
 
-            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.CatchBasin,
+            m_listElements.Add(GetSingleFieldDescriptor(AnnotationTableFieldDescriptorType.Node,
                                                         new DomainElementType[]
                                                             {
                                                                 DomainElementType.CatchBasinElementManager,
-                                                                DomainElementType.BaseManholeElementManager
+                                                                DomainElementType.ManholeElementManager
                                                             },
-                                                        AnnotationTableFieldType.Profile,
+                                                        AnnotationTableFieldType.CustomElementField,
                                                         "ProfileFieldType.CenterStation",
                                                         string.Empty, string.Empty, HorizontalJustification.Center, true));
         }

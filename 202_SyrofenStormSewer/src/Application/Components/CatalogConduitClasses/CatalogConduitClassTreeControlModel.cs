@@ -157,7 +157,7 @@ namespace Syrofen.StormSewer.Application.Components.CatalogConduitClasses
             var model = new StormSewerEngineeringLibraryEditorFormModel(
                 ( IApplicationModel )DomainApplicationModel,
                 false,
-                StandardEngineeringLibraryTypes, new[] { Press.EngineeringLibraryRoot }, false );
+                StandardEngineeringLibraryTypes, new[] { Press.Root }, false );
 
             var form = new StormSewerEngineeringLibrariesForm( model );
             FormLibrary.ShowDialog( form, ( ( IApplicationModel )DomainApplicationModel ).UserInterface.OwnerWindow, true );
@@ -172,7 +172,7 @@ namespace Syrofen.StormSewer.Application.Components.CatalogConduitClasses
         {
             // Acts on whatever node is selected in the tree at call time, so the selection must be
             // set before this is called.
-            TreeEditorModel.ConnectToLibrary(TreeEditorModel.SelectedNodeModel, alibraryreference);
+            TreeEditorModel.ConnectToLibrary((ISynchronizableTreeNodeModel)TreeEditorModel.SelectedNodeModel, alibraryreference);
         }
 
         /// <summary>
@@ -183,7 +183,7 @@ namespace Syrofen.StormSewer.Application.Components.CatalogConduitClasses
         /// <param name="astringEngineeringReferenceName">Name of the astring engineering reference.</param>
         public void ExportToLibrary(IEngineeringLibrary aengineeringlibrary, ITreeElement folder, string astringEngineeringReferenceName)
         {
-            TreeEditorModel.ExportToLibrary(TreeEditorModel.SelectedNodeModel, aengineeringlibrary,
+            TreeEditorModel.ExportToLibrary((ISynchronizableTreeNodeModel)TreeEditorModel.SelectedNodeModel, aengineeringlibrary,
                                             folder, astringEngineeringReferenceName);
         }
 
@@ -222,7 +222,7 @@ namespace Syrofen.StormSewer.Application.Components.CatalogConduitClasses
             var model = new StormSewerEngineeringLibraryEditorFormModel(
                 ( IApplicationModel )DomainApplicationModel,
                 true,
-                StandardEngineeringLibraryTypes, new[] { Press.EngineeringLibraryRoot, Press.EngineeringLibraryFolder }, false );
+                StandardEngineeringLibraryTypes, new[] { Press.Root, Press.Folder }, false );
 
             var form = new StormSewerEngineeringLibrariesForm( model );
 
@@ -260,7 +260,7 @@ namespace Syrofen.StormSewer.Application.Components.CatalogConduitClasses
                 ( IApplicationModel )DomainApplicationModel,
                 true,
                 astringEngineeringLibraryTypes,
-                new[] { Press.EngineeringLibraryEngineeringReference }, true );
+                new[] { Press.EngineeringReference }, true );
 
             var form = new StormSewerEngineeringLibrariesForm( model );
             form.StartPosition = FormStartPosition.CenterParent;
@@ -311,7 +311,7 @@ namespace Syrofen.StormSewer.Application.Components.CatalogConduitClasses
             var form = new EngineeringLibrariesForm(
                 ( IApplicationModel )DomainApplicationModel,
                 true, StandardEngineeringLibraryTypes,
-                new[] { Press.EngineeringLibraryEngineeringReference }, template );
+                new[] { Press.EngineeringReference }, template );
             form.StartPosition = FormStartPosition.CenterParent;
 
             FormLibrary.ShowDialog( form, ApplicationModel.UserInterface.OwnerWindow, false );
@@ -330,7 +330,7 @@ namespace Syrofen.StormSewer.Application.Components.CatalogConduitClasses
         /// </summary>
         public void SynchronizeFromLibrary()
         {
-            TreeEditorModel.SynchronizeFromLibrary( TreeEditorModel.SelectedNodeModel );
+            TreeEditorModel.SynchronizeFromLibrary( (ISynchronizableTreeNodeModel)TreeEditorModel.SelectedNodeModel );
         }
 
 
@@ -339,7 +339,7 @@ namespace Syrofen.StormSewer.Application.Components.CatalogConduitClasses
         /// </summary>
         public void SynchronizeToLibrary()
         {
-            TreeEditorModel.SynchronizeToLibrary( TreeEditorModel.SelectedNodeModel );
+            TreeEditorModel.SynchronizeToLibrary( (ISynchronizableTreeNodeModel)TreeEditorModel.SelectedNodeModel );
         }
 
         /// <summary>
@@ -400,7 +400,7 @@ namespace Syrofen.StormSewer.Application.Components.CatalogConduitClasses
                     var engRefItem = (CheckedEngineeringLibraryItem)kvpEngRefItem.Value;
                     // Checked folders and libraries also appear in the set. Only reference entries
                     // are imported.
-                    if (engRefItem.NodeType == Press.EngineeringLibraryEngineeringReference)
+                    if (engRefItem.NodeType == Press.EngineeringReference)
                     {
                         // The library is looked up again by its GUID for each item, so entries
                         // from several libraries can be mixed in one batch.

@@ -115,8 +115,8 @@ namespace Syrofen.StormSewer.EditorModel.Components.CatalogConduitClasses
             {
                 case CatalogConduitShapeEnum.Arch:
                 case CatalogConduitShapeEnum.Box:
-                case CatalogConduitShapeEnum.Circulararch:
-                case CatalogConduitShapeEnum.EllipticalNonstandard:
+                case CatalogConduitShapeEnum.CircularArch:
+                case CatalogConduitShapeEnum.EllipticalPipe:
                 case CatalogConduitShapeEnum.HorizontalEllipse:
                 case CatalogConduitShapeEnum.VerticalEllipse:
                     reportSectionMain.FieldDefinitions.Add(FieldDefinitionNamed("CatalogConduitSpan"));
@@ -171,7 +171,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.CatalogConduitClasses
                     break;
 
                 case CatalogConduitShapeEnum.Rectangular:
-                case CatalogConduitShapeEnum.SemicircularCulvert:
+                case CatalogConduitShapeEnum.SemiCircularPipe:
                 case CatalogConduitShapeEnum.Trapezoidal:
                 case CatalogConduitShapeEnum.Triangular:
                 case CatalogConduitShapeEnum.Egg:
@@ -255,7 +255,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.CatalogConduitClasses
                     customPipeSection.WrapTable = false;
                     reportGenerator.ReportSections.Add(customPipeSection);
                     break;
-                case CatalogConduitRoughnessTypeEnum.Roughness2:
+                case CatalogConduitRoughnessTypeEnum.Depth:
                     ICollectionFieldDefinition roughnessDepthCurveFieldDefinition = (ICollectionFieldDefinition)FieldDefinitionNamed("RoughnessDepthCurve");
                     customPipeSection = new XtraReportCollectionSection(
                         roughnessDepthCurveFieldDefinition.Name,
@@ -268,10 +268,10 @@ namespace Syrofen.StormSewer.EditorModel.Components.CatalogConduitClasses
                     customPipeSection.WrapTable = false;
                     reportGenerator.ReportSections.Add(customPipeSection);
                     break;
-                case CatalogConduitRoughnessTypeEnum.Varying:
+                case CatalogConduitRoughnessTypeEnum.KozenyKarmanWithBanks:
                     reportSectionRoughness.FieldDefinitions.Add(FieldDefinitionNamed("FrictionMethodType"));
                     break;
-                case CatalogConduitRoughnessTypeEnum.Composite:
+                case CatalogConduitRoughnessTypeEnum.SchoklitschWithBanks:
                     reportSectionRoughness.FieldDefinitions.Add(FieldDefinitionNamed("FrictionMethodType"));
 
                     // FrictionMethodType is read again as a typed value to decide which left,
@@ -283,7 +283,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.CatalogConduitClasses
 
                     switch(typeEnum)
                     {
-                        case FrictionMethodTypeEnum.ColebrookWhite:
+                        case FrictionMethodTypeEnum.DarcyWeisbach:
                             reportSectionChannelBank.FieldDefinitions.Add(FieldDefinitionNamed("IrregularChannelType_LeftBankStation"));
                             reportSectionChannelBank.FieldDefinitions.Add(FieldDefinitionNamed("BankChannelType_LeftDarcyWeisbachE"));
                             reportSectionChannelBank.FieldDefinitions.Add(FieldDefinitionNamed("IrregularChannelType_RightBankStation"));
@@ -297,7 +297,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.CatalogConduitClasses
                             reportSectionChannelBank.FieldDefinitions.Add(FieldDefinitionNamed("BankChannelType_RightHazenWilliamsC"));
                             reportSectionChannelBank.FieldDefinitions.Add(FieldDefinitionNamed("BankChannelType_ChannelHazenWilliamsC"));
                             break;
-                        case FrictionMethodTypeEnum.Kutters:
+                        case FrictionMethodTypeEnum.Kutter:
                             reportSectionChannelBank.FieldDefinitions.Add(FieldDefinitionNamed("IrregularChannelType_LeftBankStation"));
                             reportSectionChannelBank.FieldDefinitions.Add(FieldDefinitionNamed("BankChannelType_LeftKuttersN"));
                             reportSectionChannelBank.FieldDefinitions.Add(FieldDefinitionNamed("IrregularChannelType_RightBankStation"));
@@ -357,14 +357,14 @@ namespace Syrofen.StormSewer.EditorModel.Components.CatalogConduitClasses
  			switch(cclt)
             {
                 case CatalogConduit_ConduitShapeType.Arch:
-                case CatalogConduit_ConduitShapeType.Box:
-                case CatalogConduit_ConduitShapeType.Circulararch:
-                case CatalogConduit_ConduitShapeType.EllipticalNonstandard:
+                case CatalogConduit_ConduitShapeType.BoxPipe:
+                case CatalogConduit_ConduitShapeType.CircularArch:
+                case CatalogConduit_ConduitShapeType.EllipticalPipe:
 
                     list.Add(FieldDefinitionNamed("CatalogConduitSpan"));
                     list.Add(FieldDefinitionNamed("CatalogConduitRise"));
                     break;
-                case CatalogConduit_ConduitShapeType.Circular:
+                case CatalogConduit_ConduitShapeType.CircularPipe:
                     list.Add(FieldDefinitionNamed("CatalogConduitDiameter"));
                     break;
                 case CatalogConduit_ConduitShapeType.TrapezoidalChannel:

@@ -50,6 +50,26 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
         private IPondMakerHandler m_pondMakerHandler;
         #endregion
 
+        #region Constructors
+
+        // Written from the derived editor models' calls (the storm-sewer product's composite
+        // outlet structure editor model): the pond maker flag and handler are kept for
+        // IsPondMaker and PondMakerHandler.
+        protected CompositeOutletStructureEditorModelBase(IModelingElementManager manager, NumericPresentationManager npm, SupportElementEventChannel channel, UndoManager undomanager, IApplicationModel aapplicationmodel, IDomainProject project, bool isPondMaker, IPondMakerHandler pondMakerHandler)
+            : base("CompositeOutletStructureEditorModel", (int)SupportElementType.CompositeOutletStructureElementManager, manager, npm, channel, undomanager, aapplicationmodel, project)
+        {
+            m_boolIsPondMaker = isPondMaker;
+            m_pondMakerHandler = pondMakerHandler;
+        }
+
+        protected CompositeOutletStructureEditorModelBase(int id, IModelingElementManager manager, NumericPresentationManager npm, SupportElementEventChannel channel, UndoManager undomanager, IApplicationModel aapplicationmodel, IDomainProject project, bool isPondMaker, IPondMakerHandler pondMakerHandler)
+            : this(manager, npm, channel, undomanager, aapplicationmodel, project, isPondMaker, pondMakerHandler)
+        {
+            this.Position = InitializePositionFromID(id);
+        }
+
+        #endregion
+
         #region Interface IGraphableOutletStructureWithTable Implementations
 
         public abstract IGraphModel GraphModelFor (int id, int index);
@@ -114,12 +134,12 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
             // Headwater types other than the two listed only show the type itself.
             switch((int)headwaterType.Value)
             {
-                case ((int)HeadwaterTypeEnum.UserDefinedType):
+                case ((int)HeadwaterTypeEnum.UserDefined):
                     headwaterSection.FieldDefinitions.Add(this.FieldDefinitionNamed("UserDefinedType_Minimum"));
                     headwaterSection.FieldDefinitions.Add(this.FieldDefinitionNamed("UserDefinedType_Step"));
                     headwaterSection.FieldDefinitions.Add(this.FieldDefinitionNamed("UserDefinedType_Maximum"));
                     break;
-                case ((int)HeadwaterTypeEnum.PondAndCurveType):
+                case ((int)HeadwaterTypeEnum.Pond):
                     headwaterSection.FieldDefinitions.Add(this.FieldDefinitionNamed("UsePondType_Pond"));
                     headwaterSection.FieldDefinitions.Add(this.FieldDefinitionNamed("UserDefinedType_Minimum"));
                     headwaterSection.FieldDefinitions.Add(this.FieldDefinitionNamed("UserDefinedType_Maximum"));
@@ -142,12 +162,12 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
             // the tailwater settings section follows directly.
             switch((int)tailwaterType.Value)
             {
-                case ((int)TailwaterTypeEnum.FreeOutfallType):
+                case ((int)TailwaterTypeEnum.NoTailwater):
                     // For these cases the section is added before or after its extra fields;
                     // either way it is the same object, so the fields still appear.
                     reportGenerator.ReportSections.Add(tailwaterSection);
                     break;
-                case ((int)TailwaterTypeEnum.ChannelType):
+                case ((int)TailwaterTypeEnum.Channel):
                     IBindingFieldDefinition downstreamChannelType = this.BindingFieldDefinitionNamed("DownstreamChannelType");
                     tailwaterSection.FieldDefinitions.Add(downstreamChannelType);
                     reportGenerator.ReportSections.Add(tailwaterSection);
@@ -158,7 +178,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
                             break;
                     }
                     break;
-                case ((int)TailwaterTypeEnum.InterconnectedPondType):
+                case ((int)TailwaterTypeEnum.InterconnectedPonds):
                     tailwaterSection.FieldDefinitions.Add(this.FieldDefinitionNamed("InterconnectedPondsType_Minimum"));
                     tailwaterSection.FieldDefinitions.Add(this.FieldDefinitionNamed("InterconnectedPondsType_Step"));
                     tailwaterSection.FieldDefinitions.Add(this.FieldDefinitionNamed("InterconnectedPondsType_Maximum"));
@@ -169,12 +189,12 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
                     spotElevationsTwSection.UseGroupHeader = true;
                     reportGenerator.ReportSections.Add(spotElevationsTwSection);
                     break;
-                case ((int)TailwaterTypeEnum.ConstantTailwaterType):
+                case ((int)TailwaterTypeEnum.ConstantTailwater):
                     tailwaterSection.FieldDefinitions.Add(this.FieldDefinitionNamed("ConstantTailwaterType_ConstantTailwater"));
                     reportGenerator.ReportSections.Add(tailwaterSection);
                     break;
-                case ((int)TailwaterTypeEnum.BoundaryElevationFlowType):
-                case ((int)TailwaterTypeEnum.EQAChannelType):
+                case ((int)TailwaterTypeEnum.KnownWS):
+                case ((int)TailwaterTypeEnum.WSvAreaKnown):
                     break;
             }
     
@@ -194,7 +214,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
             // sections are appended in list order.
             for (int sectionIndex = 0; sectionIndex < osCollectionFieldlistManager.Count; ++sectionIndex)
             {
-                IReportEditorModelEx editorModel = NewOutletStructurePropertyGridEditorModel(elementId, sectionIndex, osCollectionFieldlistManager,
+                OutletStructurePropertyGridEditorModelBase editorModel = NewOutletStructurePropertyGridEditorModel(elementId, sectionIndex, osCollectionFieldlistManager,
                     "OutletStructureList", this.NumericPresentationManager, this.Project.ProjectManager.ApplicationModel as IDomainApplicationModel);
 				IReportGenerator generator = editorModel.NewReportGenerator(sectionIndex);
 
@@ -349,7 +369,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
                 IField tailwaterTypeField = this.SupportElementField("TailwaterType");
                 // This reads the tailwater type of this.ElementId, not of id, so the channel
                 // graphs follow the current element.
-                if((TailwaterTypeEnum)tailwaterTypeField.GetValue(this.ElementId) == TailwaterTypeEnum.ChannelType)
+                if((TailwaterTypeEnum)tailwaterTypeField.GetValue(this.ElementId) == TailwaterTypeEnum.Channel)
                 {
                     ReferenceField downstreamChannelFlowTypeField = new SupportReferenceField(this.SupportElementField("ChannelCatalogType_CatalogConduitID") as IEditField);
                     // The channel label shown in each graph name comes from the catalog conduit
@@ -494,9 +514,9 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 
             switch ((TailwaterTypeEnum)tailwaterType.Value)
             {
-                case TailwaterTypeEnum.FreeOutfallType:
+                case TailwaterTypeEnum.NoTailwater:
                     break;
-                case TailwaterTypeEnum.ChannelType:
+                case TailwaterTypeEnum.Channel:
                     IBindingFieldDefinition downstreamChannelType = this.BindingFieldDefinitionNamed("DownstreamChannelType");
                     fields.Add(downstreamChannelType);
                     switch ((int)downstreamChannelType.Value)
@@ -508,17 +528,17 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
                             break;
                     }
                     break;
-                case TailwaterTypeEnum.InterconnectedPondType:
+                case TailwaterTypeEnum.InterconnectedPonds:
                     IBindingFieldDefinition interconnectedPondType = this.BindingFieldDefinitionNamed("InterconnectedPondType");
                     fields.Add(interconnectedPondType);
                     switch ((InterconnectedPondTypeEnum)interconnectedPondType.Value)
                     {
-                        case InterconnectedPondTypeEnum.TypicalTailwaterPondType:
+                        case InterconnectedPondTypeEnum.None:
                             fields.Add(this.FieldDefinitionNamed("InterconnectedPondsType_Minimum"));
                             fields.Add(this.FieldDefinitionNamed("InterconnectedPondsType_Step"));
                             fields.Add(this.FieldDefinitionNamed("InterconnectedPondsType_Maximum"));
                             break;
-                        case InterconnectedPondTypeEnum.UsePondOutfallTailwaterPondType:
+                        case InterconnectedPondTypeEnum.Link:
                             fields.Add(this.FieldDefinitionNamed("UsePondOutfallType_PondOutfallID"));
                             // The range is refreshed from the chosen pond or outfall before the
                             // minimum and maximum are listed, since those two are read-only and
@@ -534,18 +554,18 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 
                     IBindingFieldDefinition stormEQTWBinding = this.BindingFieldDefinitionNamed("StormEQTW");
                     // The EQTW table field only appears when storm EQTW is switched on.
-                    if ((int)stormEQTWBinding.Value == (int)StormEQTWEnum.StormEQTWOn)
+                    if ((int)stormEQTWBinding.Value == (int)TailwaterUsingEQTWEnum.EQTW)
                     {
                     	fields.Add(this.FieldDefinitionNamed("StoreEQTWTableType_EQTWTableID"));
                     }
                     break;
-                case TailwaterTypeEnum.ConstantTailwaterType:
+                case TailwaterTypeEnum.ConstantTailwater:
                     fields.Add(this.FieldDefinitionNamed("ConstantTailwaterType_ConstantTailwater"));
                     break;
-                case TailwaterTypeEnum.BoundaryElevationFlowType:
+                case TailwaterTypeEnum.KnownWS:
                     fields.Add(this.FieldDefinitionNamed("BoundaryElevationFlowCurve"));
                     break;
-                case TailwaterTypeEnum.EQAChannelType:
+                case TailwaterTypeEnum.WSvAreaKnown:
                     fields.Add(this.FieldDefinitionNamed("EQAChannelCurve"));
                     break;
             }
@@ -562,12 +582,12 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 
             switch ((int)headwaterType.Value)
             {
-                case ((int)HeadwaterTypeEnum.UserDefinedType):
+                case ((int)HeadwaterTypeEnum.UserDefined):
                     fields.Add(this.FieldDefinitionNamed("UserDefinedType_Minimum"));
                     fields.Add(this.FieldDefinitionNamed("UserDefinedType_Step"));
                     fields.Add(this.FieldDefinitionNamed("UserDefinedType_Maximum"));
                     break;
-                case ((int)HeadwaterTypeEnum.PondAndCurveType):
+                case ((int)HeadwaterTypeEnum.Pond):
                     fields.Add(this.FieldDefinitionNamed("UsePondType_Pond"));
                     // For pond-based headwater the minimum and maximum are read-only and are
                     // refreshed from the pond before being listed.
@@ -606,7 +626,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 
             field = this.ModelingElementField("ElementID");
             this.FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, 0));
-            this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 
             this.FieldDefinitions.Add(this.NewLabelFieldDefinition(this));
             this.FieldDefinitions.Add(this.NewNotesFieldDefinition(this));
@@ -618,27 +638,27 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
             this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, (field as IEditField).DefaultValue, this.NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
             // Minimum and maximum become read-only when the headwater comes from a pond; the step
             // stays editable.
-            this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(GetHeadwaterRangeReadOnly);
+            ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(GetHeadwaterRangeReadOnly);
 
             field = this.SupportElementField("UserDefinedType_Step");
             this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, (field as IEditField).DefaultValue, this.NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
 
             field = this.SupportElementField("UserDefinedType_Maximum");
             this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, (field as IEditField).DefaultValue, this.NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
-            this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(GetHeadwaterRangeReadOnly);
+            ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(GetHeadwaterRangeReadOnly);
 
-            IDomainElementManager pondManager = this.Manager.DomainDataSet.DomainElementManager((int)Syrofen.Domain.ModelingElementType.Pond);
+            IDomainElementManager pondManager = this.Manager.DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.PondElementManager);
             field = this.SupportElementField("UsePondType_Pond");
             this.FieldDefinitions.Add(new ChoiceDomainFieldDefinition(this, field, field.Name, (field as IEditField).DefaultValue));
             (this.FieldDefinitions[this.FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoiceDisplayMember = "Key";
             (this.FieldDefinitions[this.FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoiceValueMember = "Value";
             (this.FieldDefinitions[this.FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).PickOnly = true;
             (this.FieldDefinitions[this.FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoicesDelegate = new ChoicesDelegate(this.HandlePondList);
-            this.FieldDefinitions[this.FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["selectFromDrawing"], new SimpleCommand(this.SelectPond)));
+            ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["selectFromDrawing"], new SimpleCommand(this.SelectPond)));
 
             field = this.SupportElementField("SpotElevationsHW");
             this.FieldDefinitions.Add(new CollectionDomainFieldDefinition(field.Name, typeof(SpotElevationsHWCollectionTableEditorModel), this, this.NumericPresentationManager, field, field.Name, (field as ICollectionField).GetEmptyCollectionFieldListManager()));
-            this.FieldDefinitions[this.FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["Edit"], new SimpleCommand(this.EditHWSpotElevations)));
+            ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["Edit"], new SimpleCommand(this.EditHWSpotElevations)));
 
             field = this.SupportElementField("SpotElevationsHWCount");
             IField sehwCountField = this.SupportElementField("SpotElevationsHWCount");
@@ -651,8 +671,8 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
             this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name, this, field as IEnumeratedField));
 
             field = this.SupportElementField("ChannelCatalogType_CatalogConduitID");
-            this.FieldDefinitions.Add(Syrofen.Framework.Adapting.ChoiceFieldDefinitionFactory.New(field.Name, this, field, (IModelingElementManager)this.Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduit), this.Project.Options.ElementIdentifierFormat));
-			this.FieldDefinitions[this.FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], new SimpleCommand(this.EditCatalogConduit)));
+            this.FieldDefinitions.Add(Syrofen.Framework.Adapting.ChoiceFieldDefinitionFactory.New(field.Name, this, field, (IModelingElementManager)this.Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager), this.Project.Options.ElementIdentifierFormat));
+			((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], new SimpleCommand(this.EditCatalogConduit)));
 
             field = this.SupportElementField("ChannelCatalogType_ChannelInvertElevation");
             this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, field as IEditField, this.NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
@@ -669,24 +689,24 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
             (this.FieldDefinitions[this.FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoiceValueMember = "Value";
             (this.FieldDefinitions[this.FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).PickOnly = true;
             (this.FieldDefinitions[this.FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoicesDelegate = new ChoicesDelegate(this.HandleTWPondList);
-            this.FieldDefinitions[this.FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["selectFromDrawing"], new SimpleCommand(this.SelectTWPond)));
+            ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["selectFromDrawing"], new SimpleCommand(this.SelectTWPond)));
 
             field = this.SupportElementField("InterconnectedPondsType_Minimum");
             this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, (field as IEditField).DefaultValue, this.NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
             // Minimum and maximum become read-only when the tailwater comes from a pond or
             // outfall; the step stays editable.
-            this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(GetICPMRangeReadOnly);
+            ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(GetICPMRangeReadOnly);
 
             field = this.SupportElementField("InterconnectedPondsType_Step");
             this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, (field as IEditField).DefaultValue, this.NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
 
             field = this.SupportElementField("InterconnectedPondsType_Maximum");
             this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, (field as IEditField).DefaultValue, this.NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
-            this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(GetICPMRangeReadOnly);
+            ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(GetICPMRangeReadOnly);
 
             field = this.SupportElementField("SpotElevationsTW");
             this.FieldDefinitions.Add(new CollectionDomainFieldDefinition(field.Name, typeof(SpotElevationsTWCollectionTableEditorModel), this, this.NumericPresentationManager, field, field.Name, (field as ICollectionField).GetEmptyCollectionFieldListManager()));
-            this.FieldDefinitions[this.FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["Edit"], new SimpleCommand(this.EditTWSpotElevations)));
+            ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["Edit"], new SimpleCommand(this.EditTWSpotElevations)));
 
             field = this.SupportElementField("SpotElevationsTWCount");
             this.FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, 0));
@@ -701,14 +721,14 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
             (this.FieldDefinitions[this.FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoiceValueMember = "Value";
             (this.FieldDefinitions[this.FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).PickOnly = true;
             (this.FieldDefinitions[this.FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoicesDelegate = new ChoicesDelegate(this.GetEQTWSeriesList);
-            this.FieldDefinitions[this.FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], new SimpleCommand(this.EditEQTW)));
+            ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], new SimpleCommand(this.EditEQTW)));
 
             field = this.SupportElementField("ConstantTailwaterType_ConstantTailwater");
             this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, (field as IEditField).DefaultValue, this.NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
 
             field = this.SupportElementField("BoundaryElevationFlowCurve");
             this.FieldDefinitions.Add(new CollectionDomainFieldDefinition(field.Name, typeof(ElevationFlowChannelCurveTableEditorModel), this, this.NumericPresentationManager, field, field.Name, (field as ICollectionField).GetEmptyCollectionFieldListManager()));
-            this.FieldDefinitions[this.FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], new SimpleCommand(this.EditElevFlow)));
+            ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], new SimpleCommand(this.EditElevFlow)));
 
             field = this.SupportElementField("BoundaryElevationFlowCurveCount");
             this.FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, 0));
@@ -717,7 +737,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
             // The label is changed on the shared field object itself, not only on this definition.
             field.Label = "ElevationFlowAreaCurve";
             this.FieldDefinitions.Add(new CollectionDomainFieldDefinition(field.Name, typeof(EQAChannelCurveTableEditorModel), this, this.NumericPresentationManager, field, field.Name, (field as ICollectionField).GetEmptyCollectionFieldListManager()));
-            this.FieldDefinitions[this.FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], new SimpleCommand(this.EditEQAChannel)));
+            ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], new SimpleCommand(this.EditEQAChannel)));
 
             field = this.SupportElementField("EQAChannelCurveCount");
             this.FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, 0));
@@ -763,7 +783,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 
                 try
                 {
-                    this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.PropertyChanged, new ArrayList()));
+                    this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
                 }
                 finally
                 {
@@ -870,7 +890,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
             gcefm.DomainElementTypeName = "";
             gcefm.DomainElementId = this.ElementId;
             gcefm.DomainElementTypeId = ElementTypeID;
-            IField labelField = this.Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.CompositeOutletStructure, 0);
+            IField labelField = this.Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, ElementTypeID);
             gcefm.DomainElementLabel = (string)labelField.GetValue(this.ElementId);
             gcefm.SetHelpId("60020");
 
@@ -886,7 +906,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
             gcefm.DomainElementTypeName = "";
             gcefm.DomainElementId = this.ElementId;
             gcefm.DomainElementTypeId = ElementTypeID;
-            IField labelField = this.Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.CompositeOutletStructure, 0);
+            IField labelField = this.Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, ElementTypeID);
             gcefm.DomainElementLabel = (string)labelField.GetValue(this.ElementId);
             gcefm.SetHelpId("60021");
 
@@ -901,7 +921,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
         protected void CompositeStructure_GraphRefreshed(object chartControl)
         {
             //Only want to change the label text.
-            (((LineChartControl)chartControl).Chart.Header as TextShape).Text = TextManager.Current["OutletStructureElevFlow"];
+            (((LineChartControl)chartControl).Chart.Header as Steema.TeeChart.TextShape).Text = TextManager.Current["OutletStructureElevFlow"];
         }
 
         /// <summary>
@@ -931,13 +951,13 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
         }
         protected virtual void SelectPond()
         {
-            this.DoSelectionSinglePick("UsePondType_Pond", (int)Syrofen.Domain.ModelingElementType.Pond);
+            this.DoSelectionSinglePick("UsePondType_Pond", (int)Syrofen.Domain.DomainElementType.PondElementManager);
         }
         protected virtual void SelectTWPond()
         {
             // Ponds and outfalls may be picked; outfalls are then checked by
             // HandleTWElementSelectionValidation.
-            this.DoSelectionSinglePick("UsePondOutfallType_PondOutfallID", this.HandleTWElementSelectionValidation, (int)Syrofen.Domain.ModelingElementType.Pond, (int)Syrofen.Domain.ModelingElementType.OutfallStructure);
+            this.DoSelectionSinglePick("UsePondOutfallType_PondOutfallID", this.HandleTWElementSelectionValidation, (int)Syrofen.Domain.DomainElementType.PondElementManager, (int)Syrofen.Domain.DomainElementType.OutfallElementManager);
         }
 
         /// <summary>
@@ -956,7 +976,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 
             if (pondId > 0 && this.Manager.DomainDataSet.Exists(pondId))
 			{
-                IDomainElementManager pondManager = this.Manager.DomainDataSet.DomainElementManager((int)Syrofen.Domain.ModelingElementType.Pond);
+                IDomainElementManager pondManager = this.Manager.DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.PondElementManager);
                 // The choice list holds just the selected pond, so the drop-down cannot switch to
                 // another pond; new ones come from drawing selection.
                 ModelingElementManagerWrapper wrapper = new ModelingElementManagerWrapper(new HmIDCollection(new int[]{pondId}),  (IModelingElementManager)pondManager, true, null, this.Project.Options.ElementIdentifierFormat);
@@ -1008,18 +1028,18 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
         protected bool GetHeadwaterRangeReadOnly(IFieldDefinition fd, int id)
         {
             IField headwaterTypeField = this.SupportElementField("HeadwaterType");
-            return (HeadwaterTypeEnum)headwaterTypeField.GetValue(id) == HeadwaterTypeEnum.PondAndCurveType;
+            return (HeadwaterTypeEnum)headwaterTypeField.GetValue(id) == HeadwaterTypeEnum.Pond;
         }
 
         protected bool GetICPMRangeReadOnly(IFieldDefinition fd, int id)
         {
             IField interconnectedPondTypeField = this.SupportElementField("InterconnectedPondType");
-            return (InterconnectedPondTypeEnum)interconnectedPondTypeField.GetValue(id) == InterconnectedPondTypeEnum.UsePondOutfallTailwaterPondType;
+            return (InterconnectedPondTypeEnum)interconnectedPondTypeField.GetValue(id) == InterconnectedPondTypeEnum.Link;
         }
 
         protected IList GetEQTWSeriesList(IFieldDefinition fd, int id)
         {
-            ISupportElementManager sem = this.Manager.DomainDataSet.SupportElementManager((int)SupportElementType.EQTWSeries);
+            ISupportElementManager sem = this.Manager.DomainDataSet.SupportElementManager((int)SupportElementType.EQTWTableElementManager);
             // The choices include a "new EQTW series" entry with value 0 ahead of the existing
             // series.
             ModelingElementManagerWrapper newDefinition = new ModelingElementManagerWrapper((IModelingElementManager)sem, true, new DictionaryEntryEx(TextManager.Current["newEQTWSeries"], 0, DictionaryEntryExStringType.DisplayString), this.Project.Options.ElementIdentifierFormat);
@@ -1035,18 +1055,18 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
         protected virtual bool HandleTWElementSelectionValidation(int elementId)
         {
             IDomainDataSet domainDataSet = this.Manager.DomainDataSet;
-            if (domainDataSet.DomainElementTypeID(elementId) != (int)Syrofen.Domain.ModelingElementType.OutfallStructure)
+            if (domainDataSet.DomainElementTypeID(elementId) != (int)Syrofen.Domain.DomainElementType.OutfallElementManager)
             {
                 return true;
             }
 
             //Check only the correct BoundaryConditionType
-            IDomainElementManager outfallElementManager = domainDataSet.DomainElementManager((int)Syrofen.Domain.ModelingElementType.OutfallStructure);
+            IDomainElementManager outfallElementManager = domainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.OutfallElementManager);
 
             IField outfallTypeField = outfallElementManager.DomainElementField("BoundaryConditionType", "BoundaryCondition");
             BoundaryConditionTypeEnum boundaryConditionType = (BoundaryConditionTypeEnum)outfallTypeField.GetValue(elementId);
 
-            if (boundaryConditionType != BoundaryConditionTypeEnum.DroppingPondBCType && boundaryConditionType != BoundaryConditionTypeEnum.FreeOutfallBCType)
+            if (boundaryConditionType != BoundaryConditionTypeEnum.BoundaryElementType && boundaryConditionType != BoundaryConditionTypeEnum.FreeOutfallType)
             {
                 MessageBoxLibrary.ShowWarning(null, TextManager.Current["InvalidOutfallForTWSelection"], this.ApplicationModel.Description.Label);
                 return false;

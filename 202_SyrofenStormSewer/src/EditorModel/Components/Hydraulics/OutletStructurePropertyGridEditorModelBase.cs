@@ -77,7 +77,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 				"CompositeOutletStructureResults") as IResultTimeVariantField;
 			// The tailwater series is read in the unit the user sees for elevations. Each entry in
 			// it yields one results table below.
-			resultField.WorkingUnitIndex =
+			((IUnitizedField)resultField).WorkingUnitIndex =
 				Syrofen.Support.Units.UnitConversionManager.Current.UnitIndexFor(
 					NumericPresentationManager[Syrofen.Framework.Support.StandardNumericFormatters.Elevation.ToString().ToLowerInvariant()].DisplayUnit);
 			
@@ -104,7 +104,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 					{										
 						IGraphReportSection graphReportSection =
 							new Syrofen.Framework.Windows.Forms.XtraReports.Support.XtraReportGraphSection("GraphSection", string.Empty, reportGenerator,
-							                                                              ChartType.GraphBuilderGraph,
+							                                                              ChartType.GenericGraph,
 							                                                              GraphModelFor(i), false);
 						graphReportSection.GraphWidth = 500;
 						graphReportSection.Scale = true;
@@ -334,21 +334,21 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 					
 					break;
 				}
-				case OutletStructureType.BuiltInRatingCurveType:
+				case OutletStructureType.RatingTable:
 				{
 					//Add
 					filteredFieldDefinitions.Add(FieldDefinitionNamed("OutletStructureList_Elevation"));
 					filteredFieldDefinitions.Add(FieldDefinitionNamed("ElevationFlowCurve"));
 					break;
 				}
-                case OutletStructureType.VortexValveType:
+                case OutletStructureType.VortexValve:
                 {
                     //Add
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("OutletStructureList_Elevation"));
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("VortexValveType_VortexValveID"));
                     break;
                 }
-				case OutletStructureType.CulvertType:
+				case OutletStructureType.Culvert:
 				{
 					//Add
 					filteredFieldDefinitions.Add(FieldDefinitionNamed("CulvertType"));
@@ -459,12 +459,12 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 				|| !this.DomainDataSet.NumericalEngine("PondPackNumericalEngine").ResultDataConnection.HasResults(id))
 			{
 				lstGraphTypes.Add(new DictionaryEntryEx(Syrofen.Support.Support.TextManager.Current["hfm.None"],
-					(int)-1, DictionaryEntryExStringType.ResourcedString));
+					(int)-1, DictionaryEntryExStringType.Key));
 			}
 			else
 			{
 				lstGraphTypes.Add(new DictionaryEntryEx(Syrofen.Support.Support.TextManager.Current["OutletStructureElevFlow"],
-					0, DictionaryEntryExStringType.ResourcedString));
+					0, DictionaryEntryExStringType.Key));
 			}
 			
 			return lstGraphTypes;
@@ -498,7 +498,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 				IResultTimeVariantField resultField =  DomainDataSet.FieldManager.ResultField(
 					"CompositeOutletStructureResults_TailwaterElevation", "PondPackNumericalEngine",
 					"CompositeOutletStructureResults") as IResultTimeVariantField;
-				resultField.WorkingUnitIndex =
+				((IUnitizedField)resultField).WorkingUnitIndex =
 					Syrofen.Support.Units.UnitConversionManager.Current.UnitIndexFor(
 						NumericPresentationManager[Syrofen.Framework.Support.StandardNumericFormatters.Elevation.ToString().ToLowerInvariant()].
 							DisplayUnit);
@@ -1247,13 +1247,13 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 					{
 						datas.Add(value, value);
 						possibleDownstreamOutletIDs.Add(new DictionaryEntryEx(value, value,
-						                                                      DictionaryEntryExStringType.ResourcedString));
+						                                                      DictionaryEntryExStringType.Key));
 					}
 				}
 			}
 
 			possibleDownstreamOutletIDs.Add(new DictionaryEntryEx(TextManager.Current["TWOutletID"], "TW",
-			                                                      DictionaryEntryExStringType.ResourcedString));
+			                                                      DictionaryEntryExStringType.Key));
 			return possibleDownstreamOutletIDs;
 		}
 
@@ -1337,7 +1337,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 			// Pond uses the culvert inlet dictionary library, and every other product uses the
 			// inlet coefficients library. The two libraries expose the same data under different
 			// field names, chosen below by the same product test.
-			if(DomainApplicationModel.Description.HmiProduct != (int)Syrofen.Support.Support.HmiProduct.Pond)
+			if(DomainApplicationModel.Description.HmiProduct != (int)Syrofen.Support.Support.HmiProductBeta.PondPack)
 			{
 				libraryName = "CulvertInletCoefficients";
 			}
@@ -1374,7 +1374,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 					
 					// Field names must match the library chosen above. A mismatch would leave
 					// references null and fail on the first GetValue.
-					if(DomainApplicationModel.Description.HmiProduct == (int)Syrofen.Support.Support.HmiProduct.Pond)
+					if(DomainApplicationModel.Description.HmiProduct == (int)Syrofen.Support.Support.HmiProductBeta.PondPack)
 					{
 						inletChartReference = element.EngineeringReferenceField("HmiCulvertInletChart");
 						nomographTypeReference = element.EngineeringReferenceField("HmiCulvertInletNomograph");
@@ -1456,11 +1456,11 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 					// library shape leaves the current culvert type unchanged while the
 					// coefficients are still replaced.
 					BarrelShape barrelShapeValue = (BarrelShape)barrelShapeReference.GetValue(element.Id);
-					if(barrelShapeValue == BarrelShape.Circular)
+					if(barrelShapeValue == BarrelShape.CircularPipe)
 					{
 						barrelShape.SetValue(this.ElementId, 0);
 					}
-					else if (barrelShapeValue == BarrelShape.Box)
+					else if (barrelShapeValue == BarrelShape.BoxPipe)
 					{
 						barrelShape.SetValue(this.ElementId, 1);
 					}

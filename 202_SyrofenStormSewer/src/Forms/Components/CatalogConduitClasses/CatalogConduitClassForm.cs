@@ -318,7 +318,7 @@ namespace Syrofen.StormSewer.Forms.Components.CatalogConduitClasses
 
 		private void catalogPipeManagerListViewControl_HelpClicked(object sender, EventArgs e)
 		{
-			HtmlHelp.ShowHelp(this, HelpWindowType.Content, "35023");
+			HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TOC, "35023");
 		}
 
 		#endregion

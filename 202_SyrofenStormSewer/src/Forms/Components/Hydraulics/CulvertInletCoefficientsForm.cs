@@ -202,7 +202,7 @@ namespace Syrofen.StormSewer.Forms.Components.Hydraulics
         private void listViewControlCulvertInletCoefficients_HelpClicked(object sender, EventArgs e)
         {
             // Uses the same help id as InitializeHelpEx; keep the two in step.
-            HtmlHelp.ShowHelp(this, HelpWindowType.Index, "80023");
+            HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Index, "80023");
         }
 
         /// <summary>

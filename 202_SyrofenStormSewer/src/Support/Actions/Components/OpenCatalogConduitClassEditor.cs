@@ -57,7 +57,7 @@ namespace Syrofen.StormSewer.Support.Actions.Components
             // untouched.
             if (result == DialogResult.OK || result == DialogResult.Yes)
             {
-                IDomainElementManager dem = project.DomainDataSet.DomainElementManager((int)DomainStormSewerElementManagerType.CatalogConduitClass);
+                IDomainElementManager dem = project.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 
                 //Refresh conduit descriptions
                 StormSewerActionFactory actionfactory = applicationModel.GetActionFactory<StormSewerActionFactory>();

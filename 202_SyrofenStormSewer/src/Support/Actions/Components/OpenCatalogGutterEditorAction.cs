@@ -35,10 +35,10 @@ namespace Syrofen.StormSewer.Support.Actions.Components
          DialogResult r = FormLibrary.ShowDialog(form, storm.UserInterface.OwnerWindow);
          if (r == DialogResult.OK || r == DialogResult.Yes)
          {
-            // Sag and Sump descriptions are refreshed separately, one action per gutter type. Both
+            // Catch basin and gutter link descriptions are refreshed separately, one action per element type. Both
             // run on any accepted close.
-            storm.GetActionFactory<StormSewerActionFactory>().GetUpdateGutterDescriptionsAction(CatalogGutterType.Sag).Execute();
-            storm.GetActionFactory<StormSewerActionFactory>().GetUpdateGutterDescriptionsAction(CatalogGutterType.Sump).Execute();
+            storm.GetActionFactory<StormSewerActionFactory>().GetUpdateGutterDescriptionsAction((int)Syrofen.Domain.DomainElementType.CatchBasinElementManager).Execute();
+            storm.GetActionFactory<StormSewerActionFactory>().GetUpdateGutterDescriptionsAction((int)Syrofen.Domain.DomainElementType.GutterLinkElementManager).Execute();
 
             // Returned for both OK and Yes. Callers get -2 only when the dialog is dismissed any
             // other way.

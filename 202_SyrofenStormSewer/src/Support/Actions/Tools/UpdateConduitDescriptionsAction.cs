@@ -55,8 +55,8 @@ namespace Syrofen.StormSewer.Support.Actions.Tools
 				try
 				{
 					// Progress is shown only when it was requested and the project is larger than
-					// ProjectSize.Faux.
-					controller.HandleConduitShapeLabel(elements, elements.ElementIDs(), this.ShowProgress && project.ProjectSize > ProjectSize.Faux, applicationModel.UserInterface.OwnerWindow as IWin32Window, this.RefreshUI);
+					// ProjectSize.Tiny.
+					controller.HandleConduitShapeLabel(elements, elements.ElementIDs(), this.ShowProgress && project.ProjectSize > ProjectSize.Tiny, applicationModel.UserInterface.OwnerWindow as IWin32Window, this.RefreshUI);
 				}
 				finally
 				{

@@ -18,7 +18,7 @@ namespace Syrofen.StormSewer.Support.Actions.Tools
         private int m_elementTypeID;
 
         /// <summary>
-        /// When filter is true, only elements with a standard gutter type whose catalog gutter has
+        /// When filter is true, only elements with a catalog gutter type whose catalog gutter has
         /// changed are updated; otherwise every element of the type is visited.
         /// </summary>
         public UpdateGutterDescriptionsAction(IQueryGraphicalApplicationState queryApplicationState, bool filter, int elementTypeID) :
@@ -38,15 +38,15 @@ namespace Syrofen.StormSewer.Support.Actions.Tools
             // filtering needs both conditions; any other element type filters on this flag alone.
             IField hasGutterCatalogChanged = domainElementManager.DomainElementField("Physical_HasGutterCatalogChanged", "Physical") ;
             
-            if (ElementTypeID == (int)DomainStormSewerElementManagerType.Link)
+            if (ElementTypeID == (int)DomainElementType.GutterLinkElementManager)
             {
                 IField gutterType = domainElementManager.DomainElementField("GutterLinkGutterType", "Physical");
-                filterContextCollection.Add(gutterType, ComparisonOperator.EqualTo, (int)InletGutterTypeEnum.Standard);
+                filterContextCollection.Add(gutterType, ComparisonOperator.EqualTo, (int)InletGutterTypeEnum.CatalogGutter);
             }
-            else if (ElementTypeID == (int)DomainStormSewerElementManagerType.Inlet)
+            else if (ElementTypeID == (int)DomainElementType.CatchBasinElementManager)
             {
                 IField gutterType = domainElementManager.DomainElementField("InletGutterType", "Physical");
-                filterContextCollection.Add(gutterType, ComparisonOperator.EqualTo, (int)InletGutterTypeEnum.Standard);
+                filterContextCollection.Add(gutterType, ComparisonOperator.EqualTo, (int)InletGutterTypeEnum.CatalogGutter);
             }
 
             filterContextCollection.Add(hasGutterCatalogChanged, ComparisonOperator.EqualTo, true);
@@ -80,7 +80,7 @@ namespace Syrofen.StormSewer.Support.Actions.Tools
                 IHmIDToObjectDictionary elementsCatalogGutterIDCollection = (IHmIDToObjectDictionary)catalogGutterIDField.GetValues(elementIDs);
 
                 //Get catalog gutter info
-                ISupportElementManager catalogGutterManager = domainDataSet.SupportElementManager((int)SupportElementManagerType.CatalogGutter);
+                ISupportElementManager catalogGutterManager = domainDataSet.SupportElementManager((int)SupportElementType.CatalogGutter);
                 IField catalogGutterShapeField = catalogGutterManager.SupportElementField("GutterShape");
                 IUnitizedField rightSideSlopeField = catalogGutterManager.SupportElementField("GutterShapeType_RightSideSlope") as IUnitizedField;
                 IUnitizedField leftSideSlopeField = catalogGutterManager.SupportElementField("GutterShapeType_LeftSideSlope") as IUnitizedField;
@@ -135,7 +135,7 @@ namespace Syrofen.StormSewer.Support.Actions.Tools
                         // writes geometry to no field.
                         switch ((GutterShapeTypeEnum)catalogGutterShapeField.GetValue(catalogGutterID)) 
                         {
-                            case GutterShapeTypeEnum.Conventional:
+                            case GutterShapeTypeEnum.ConventionalGutter:
 
                                 ((IUnitizedField)roadCrossSlopeEditField).WorkingUnitIndex = roadCrossSlopeField.WorkingUnitIndex;
                                 roadCrossSlopeEditField.SetValue(elementID, roadCrossSlopeField.GetDoubleValue(catalogGutterID));
@@ -156,7 +156,7 @@ namespace Syrofen.StormSewer.Support.Actions.Tools
                                 fieldIDsModified.Add(gutterWidthEditField.Id);
 
                                 break;
-                            case GutterShapeTypeEnum.Parabolic:
+                            case GutterShapeTypeEnum.ParabolicGutter:
 
                                 ((IUnitizedField)parabolicHeightEditField).WorkingUnitIndex = parabolicHeightField.WorkingUnitIndex;
                                 parabolicHeightEditField.SetValue(elementID, parabolicHeightField.GetDoubleValue(catalogGutterID));
@@ -167,7 +167,7 @@ namespace Syrofen.StormSewer.Support.Actions.Tools
                                 fieldIDsModified.Add(parabolicHeightEditField.Id);
                                 fieldIDsModified.Add(parabolicWidthEditField.Id);
                                 break;
-                            case GutterShapeTypeEnum.Trapezoidal:
+                            case GutterShapeTypeEnum.TrapezoidalGutter:
 
                                 ((IUnitizedField)gutterShapeTypeRightSideSlopeField).WorkingUnitIndex = rightSideSlopeField.WorkingUnitIndex;
                                 gutterShapeTypeRightSideSlopeField.SetValue(elementID, rightSideSlopeField.GetDoubleValue(catalogGutterID));
@@ -182,7 +182,7 @@ namespace Syrofen.StormSewer.Support.Actions.Tools
                                 fieldIDsModified.Add(gutterShapeTypeLeftSideSlopeField.Id);
                                 fieldIDsModified.Add(ditchBottomWidthEditField.Id);
                                 break;
-                            case GutterShapeTypeEnum.VShaped:
+                            case GutterShapeTypeEnum.VShapedGutter:
 
                                 ((IUnitizedField)curbCrossSlopeEditField).WorkingUnitIndex = curbCrossSlopeField.WorkingUnitIndex;
                                 curbCrossSlopeEditField.SetValue(elementID, curbCrossSlopeField.GetDoubleValue(catalogGutterID));
@@ -208,7 +208,7 @@ namespace Syrofen.StormSewer.Support.Actions.Tools
                         }
 
                         //write gutter link data
-                        if (ElementTypeID == (int)DomainStormSewerElementManagerType.Link) 
+                        if (ElementTypeID == (int)DomainElementType.GutterLinkElementManager) 
                         {
                             materialEditField.SetValue(elementID, materialField.GetValue(catalogGutterID));
                             manningsNEditField.SetValue(elementID, manningsNField.GetDoubleValue(catalogGutterID));
@@ -221,7 +221,7 @@ namespace Syrofen.StormSewer.Support.Actions.Tools
                 // The notification always names the Link element type, even when inlets were
                 // updated, and lists every visited element, including those skipped for having no
                 // catalog gutter.
-                applicationModel.DomainElementEventChannel.NotifyElementsModified((int)DomainStormSewerElementManagerType.Link, elementIDs, fieldIDsModified, domainProject);
+                applicationModel.DomainElementEventChannel.NotifyElementsModified((int)DomainElementType.GutterLinkElementManager, elementIDs, fieldIDsModified, domainProject);
             }
 
             return true;

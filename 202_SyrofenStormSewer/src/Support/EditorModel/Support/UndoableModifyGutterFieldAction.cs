@@ -24,7 +24,7 @@ namespace Syrofen.StormSewer.Support.EditorModel.Support
         {
             base.DoSucceeded();
 
-            if (m_undoActionState != UndoableActionState.kUndoCompleted)
+            if (m_undoActionState != UndoableActionState.UndoingAction)
             {
                 // Both catch basin element types are refreshed, since a gutter edit can affect
                 // descriptions on either.

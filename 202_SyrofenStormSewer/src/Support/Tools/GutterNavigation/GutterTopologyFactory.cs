@@ -7,7 +7,7 @@ namespace Syrofen.StormSewer.Support.Tools.GutterNavigation
 {
     /// <summary>
     /// Builds gutter topology from the start and stop nodes of a gutter, keeping only active
-    /// gutters joined at storm nodes.
+    /// gutters joined at catch basins.
     /// </summary>
     public class GutterTopologyFactory : IGutterTopologyFactory
     {
@@ -20,9 +20,9 @@ namespace Syrofen.StormSewer.Support.Tools.GutterNavigation
         public GutterTopologyFactory(IDomainDataSet dataSet)
         {
             _DataSet = dataSet;
-            _StartNodeField = dataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)ModelingElementProperty.PhysicalProperty, (int)DomainElementType.StormGutter);
-            _StopNodeField = dataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)ModelingElementProperty.PhysicalProperty, (int)DomainElementType.StormGutter);
-            _IsActiveField = dataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)ModelingElementProperty.InformationProperty, (int)DomainElementType.StormGutter);
+            _StartNodeField = dataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)ModelingElementProperty.PhysicalProperty, (int)DomainElementType.GutterLinkElementManager);
+            _StopNodeField = dataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)ModelingElementProperty.PhysicalProperty, (int)DomainElementType.GutterLinkElementManager);
+            _IsActiveField = dataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)ModelingElementProperty.InformationProperty, (int)DomainElementType.GutterLinkElementManager);
         }
 
         /// <summary>
@@ -49,8 +49,8 @@ namespace Syrofen.StormSewer.Support.Tools.GutterNavigation
         {
             int startNode = GetStartNodeID();
 
-            // Only a storm node links gutters together; any other end node gives an empty list.
-            if (IsElementType(startNode, DomainElementType.StormNode))
+            // Only a catch basin links gutters together; any other end node gives an empty list.
+            if (IsElementType(startNode, DomainElementType.CatchBasinElementManager))
             {
                 return GetGutterIDs(Search.GetIncomingLinkIDsToNode(startNode).ToArray());
             }
@@ -64,7 +64,7 @@ namespace Syrofen.StormSewer.Support.Tools.GutterNavigation
         {
             int stopNode = GetStopNodeID();
 
-            if (IsElementType(stopNode, DomainElementType.StormNode))
+            if (IsElementType(stopNode, DomainElementType.CatchBasinElementManager))
             {
                 return GetGutterIDs(Search.GetOutcomingLinkIDsFromNode(stopNode).ToArray());
             }
@@ -77,7 +77,7 @@ namespace Syrofen.StormSewer.Support.Tools.GutterNavigation
         private IList<int> GetGutterIDs(int[] allIds)
         {
             // Links at a node may be other element types or inactive, so both are filtered out.
-            return allIds.Where( id => IsElementType(id, DomainElementType.StormGutter) && IsActive(id) ).ToList();
+            return allIds.Where( id => IsElementType(id, DomainElementType.GutterLinkElementManager) && IsActive(id) ).ToList();
         }
 
         private bool IsActive(int id)
