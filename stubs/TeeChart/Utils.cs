@@ -102,15 +102,13 @@ namespace Steema.TeeChart
 					parts.SelectedIndex = 0;
 				DialogResult result = owner == null ? m_form.ShowDialog() : m_form.ShowDialog(owner);
 				m_chart.Invalidate();
+				if (CloseEditor != null)
+					CloseEditor(this, EventArgs.Empty);
 				return result;
 			}
 		}
 
-		/// <summary>Closes the editor while it shows.</summary>
-		public void CloseEditor()
-		{
-			if (m_form != null && !m_form.IsDisposed)
-				m_form.Close();
-		}
+		/// <summary>Raised when the editor has closed.</summary>
+		public event EventHandler CloseEditor;
 	}
 }

@@ -1020,6 +1020,11 @@ namespace Syrofen.Framework.Support
         Undo = 21711,
         // The active scenario is about to change (217's demand node editor commits its edits and keeps its rows' positions on it).
         ActiveScenarioChanging = 45,
+        // Changes 202's profile and cross-section viewers tell apart: an engine set or unset as the scenario's
+        // active one, the run summary's reference or custom calculation, the profiled element, and the scenario
+        // of a graph pane; numbered away from the end.
+        StarEngine = 20201, UnsetStarEngine = 20202, RunSummaryReference = 20203, ProfilingElement = 20204,
+        RunSummaryCustomCalc = 20205, CurrentScenarioForLeftGraphPane = 20206, CurrentScenarioForRightGraphPane = 20207,
     }
 
     public delegate void ScenarioManagerChangeHandler(object sender, ScenarioChangedEventArgs e);

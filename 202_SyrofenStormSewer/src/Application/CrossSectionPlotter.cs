@@ -36,10 +36,10 @@ namespace Syrofen.StormSewer.Application
         //for a trapizoidal section cotained in a cross section node, get the bottom width and its station units
         public void GetBottomWidthAndStationUnits(out double bottomWidthValue, out string stationUnit)
         {
-            string fieldname = CxElementField.TrapizoidalCxType_CxBottomWidth.ToString();
+            string fieldname = "TrapizoidalCxType_CxBottomWidth";
             // Every shape read looks up the field by name under alternative type 4 and the
             // cross-section element type. The cast throws if the field is not unitized.
-            IUnitizedField bottomWidthField = (IUnitizedField)DomainDataSet.FieldManager.DomainElementField(fieldname, PhysicalAlternativeTypeID, (int)ElementTypeEnums.CrossSection);
+            IUnitizedField bottomWidthField = (IUnitizedField)DomainDataSet.FieldManager.DomainElementField(fieldname, PhysicalAlternativeTypeID, (int)DomainElementType.CrossSectionNodeElementManager);
             bottomWidthValue = (double)bottomWidthField.GetValue(SelectedElementID);
             // The unit is returned as the text of the field's working unit index, not as a unit
             // label.
@@ -50,13 +50,13 @@ namespace Syrofen.StormSewer.Application
         public void GetSlopeValues(out double leftSlopeValue, out double rightSlopeValue)
         {
             //left side slope
-            string leftSideSlopeFieldname = CxElementField.TrapizoidalCxType_CxLeftSideSlope.ToString();
-            IUnitizedField leftSideSlopeField = (IUnitizedField)DomainDataSet.FieldManager.DomainElementField(leftSideSlopeFieldname, PhysicalAlternativeTypeID, (int)ElementTypeEnums.CrossSection);
+            string leftSideSlopeFieldname = "TrapizoidalCxType_CxLeftSideSlope";
+            IUnitizedField leftSideSlopeField = (IUnitizedField)DomainDataSet.FieldManager.DomainElementField(leftSideSlopeFieldname, PhysicalAlternativeTypeID, (int)DomainElementType.CrossSectionNodeElementManager);
             leftSlopeValue = (double)leftSideSlopeField.GetValue(SelectedElementID);
 
             //right side slope
-            string rightSideSlopeFieldname = CxElementField.TrapizoidalCxType_CxRightSideSlope.ToString();
-            IUnitizedField rightSideSlopeField = (IUnitizedField)DomainDataSet.FieldManager.DomainElementField(rightSideSlopeFieldname, PhysicalAlternativeTypeID, (int)ElementTypeEnums.CrossSection);
+            string rightSideSlopeFieldname = "TrapizoidalCxType_CxRightSideSlope";
+            IUnitizedField rightSideSlopeField = (IUnitizedField)DomainDataSet.FieldManager.DomainElementField(rightSideSlopeFieldname, PhysicalAlternativeTypeID, (int)DomainElementType.CrossSectionNodeElementManager);
             rightSlopeValue = (double)rightSideSlopeField.GetValue(SelectedElementID);
         }
 
@@ -67,12 +67,12 @@ namespace Syrofen.StormSewer.Application
         /// </summary>
         public void GetHeightAndElevationValuesAndUnits(out double heightValue, out double groundElevationValue, out string elevationUnit, out string heightUnit)
         {
-            string heightFieldName = CxElementField.TrapizoidalCxType_CxChannelDepth.ToString();
-            IUnitizedField heightField = (IUnitizedField)DomainDataSet.FieldManager.DomainElementField(heightFieldName, PhysicalAlternativeTypeID, (int)ElementTypeEnums.CrossSection);
+            string heightFieldName = "TrapizoidalCxType_CxChannelDepth";
+            IUnitizedField heightField = (IUnitizedField)DomainDataSet.FieldManager.DomainElementField(heightFieldName, PhysicalAlternativeTypeID, (int)DomainElementType.CrossSectionNodeElementManager);
             heightValue = (double)heightField.GetValue(SelectedElementID);
 
-            string elevationFieldName = ModelingElementField.Physical_GroundElevation.ToString();
-            IUnitizedField elevationField = (IUnitizedField)DomainDataSet.FieldManager.DomainElementField(elevationFieldName, PhysicalAlternativeTypeID, (int)ElementTypeEnums.CrossSection);
+            string elevationFieldName = "Physical_GroundElevation";
+            IUnitizedField elevationField = (IUnitizedField)DomainDataSet.FieldManager.DomainElementField(elevationFieldName, PhysicalAlternativeTypeID, (int)DomainElementType.CrossSectionNodeElementManager);
             groundElevationValue = (double)elevationField.GetValue(SelectedElementID);
 
             heightUnit = heightField.WorkingUnitIndex.ToString();
@@ -82,8 +82,8 @@ namespace Syrofen.StormSewer.Application
         //get the height value of a trapizoidal section of a cross section node
         public void GetHeightValueAndUnits(out double heightValue, out string heightUnit)
         {
-            string heightFieldName = CxElementField.TrapizoidalCxType_CxChannelDepth.ToString();
-            IUnitizedField heightField = (IUnitizedField)DomainDataSet.FieldManager.DomainElementField(heightFieldName, PhysicalAlternativeTypeID, (int)ElementTypeEnums.CrossSection);
+            string heightFieldName = "TrapizoidalCxType_CxChannelDepth";
+            IUnitizedField heightField = (IUnitizedField)DomainDataSet.FieldManager.DomainElementField(heightFieldName, PhysicalAlternativeTypeID, (int)DomainElementType.CrossSectionNodeElementManager);
             heightValue = (double)heightField.GetValue(SelectedElementID);
             heightUnit = heightField.WorkingUnitIndex.ToString();
         }
@@ -91,16 +91,16 @@ namespace Syrofen.StormSewer.Application
         //get the invert value of a cross section node
         public double GetElevationInvertValue()
         {
-            string elevationFieldName = ModelingElementField.Physical_InvertElevation.ToString();
-            IUnitizedField elevationField = (IUnitizedField)DomainDataSet.FieldManager.DomainElementField(elevationFieldName, PhysicalAlternativeTypeID, (int)ElementTypeEnums.CrossSection);
+            string elevationFieldName = "Physical_InvertElevation";
+            IUnitizedField elevationField = (IUnitizedField)DomainDataSet.FieldManager.DomainElementField(elevationFieldName, PhysicalAlternativeTypeID, (int)DomainElementType.CrossSectionNodeElementManager);
             return (double)elevationField.GetValue(SelectedElementID);
         }
 
         //get the current water depth of a trapizoidal section of a cross section node
         public double GetWaterDepth()
         {
-            string fieldname = ResultFieldName.BasicDepthResults_Depth.ToString();
-            IResultTimeVariantField waterDepthField = Project.DomainDataSet.FieldManager.ResultField(fieldname, m_currentScenario.GetActiveNumericalEngineTypeName(engineType.BasicDepthResults), engineType.BasicDepthResults) as IResultTimeVariantField;
+            string fieldname = "BasicDepthResults_Depth";
+            IResultTimeVariantField waterDepthField = Project.DomainDataSet.FieldManager.ResultField(fieldname, m_currentScenario.GetActiveNumericalEngineTypeName("BasicDepthResults"), "BasicDepthResults") as IResultTimeVariantField;
 
             // -1 means the active scenario has no results. Callers have to test for it before
             // treating the value as a depth.
@@ -113,8 +113,8 @@ namespace Syrofen.StormSewer.Application
 
         public double GetMaxRENDATIAValue()
         {
-            string fieldName = ResultFieldName.BasicHydraulicGradeResults_HydraulicGrade.ToString();
-            IResultTimeVariantField maxRENDATIAField = Project.DomainDataSet.FieldManager.ResultField(fieldName, m_currentScenario.GetActiveNumericalEngineTypeName(engineType.BasicHydraulicGradeResults), engineType.BasicHydraulicGradeResults) as IResultTimeVariantField;
+            string fieldName = "BasicHydraulicGradeResults_HydraulicGrade";
+            IResultTimeVariantField maxRENDATIAField = Project.DomainDataSet.FieldManager.ResultField(fieldName, m_currentScenario.GetActiveNumericalEngineTypeName("BasicHydraulicGradeResults"), "BasicHydraulicGradeResults") as IResultTimeVariantField;
 
             if (!maxRENDATIAField.HasResults(m_currentScenario.Id))
             {
@@ -127,8 +127,8 @@ namespace Syrofen.StormSewer.Application
         }
         public double GetMaxWaterDepth()
         {
-            string fieldName = ResultFieldName.DepthStatisticResults_MaximumDepth.ToString();
-            IResultField maxDepthField = Project.DomainDataSet.FieldManager.ResultField(fieldName,m_currentScenario.GetActiveNumericalEngineTypeName(engineType.DepthStatisticResults), engineType.DepthStatisticResults) as IResultField;            
+            string fieldName = "DepthStatisticResults_MaximumDepth";
+            IResultField maxDepthField = Project.DomainDataSet.FieldManager.ResultField(fieldName,m_currentScenario.GetActiveNumericalEngineTypeName("DepthStatisticResults"), "DepthStatisticResults") as IResultField;            
             // Unlike the two methods above, this one does not check HasResults first, so it has no
             // -1 fallback.
             return (double)maxDepthField.GetValue(SelectedElementID);
@@ -138,11 +138,11 @@ namespace Syrofen.StormSewer.Application
         //get Station and Elevation values an units 
         public void GetStationAndElevationValuesAndUnits(out double[] stationValues, out double[] elevationValues, double heightValue, out string stationUnit, out string elevationUnit)
         {
-            string cxTypeFieldname = CxElementField.CxDataType.ToString();
-            cxDataTypeEnums crossSectionTypeEnum = (cxDataTypeEnums)DomainDataSet.FieldManager.DomainElementField(cxTypeFieldname, PhysicalAlternativeTypeID, (int)ElementTypeEnums.CrossSection).GetValue(SelectedElementID);
+            string cxTypeFieldname = "CxDataType";
+            CxDataTypeEnum crossSectionTypeEnum = (CxDataTypeEnum)DomainDataSet.FieldManager.DomainElementField(cxTypeFieldname, PhysicalAlternativeTypeID, (int)DomainElementType.CrossSectionNodeElementManager).GetValue(SelectedElementID);
 
             //if it is a trapizoidal
-            if (crossSectionTypeEnum == cxDataTypeEnums.Trapizoidal)
+            if (crossSectionTypeEnum == CxDataTypeEnum.TrapizoidalCxType)
             {
                 ConvertTrapPropertiesToStationAndElevation(out stationValues, out elevationValues, out stationUnit, out elevationUnit);
             }
@@ -204,7 +204,7 @@ namespace Syrofen.StormSewer.Application
         {
 
             //get the field for the irregular cross section
-            IDomainElementManager elementManager = DomainDataSet.DomainElementManager((int)ElementTypeEnums.CrossSection);
+            IDomainElementManager elementManager = DomainDataSet.DomainElementManager((int)DomainElementType.CrossSectionNodeElementManager);
             // The field is looked up by string name and alternative label, so renaming either
             // breaks the lookup at runtime.
             IField field = elementManager.DomainElementField("IrregularChannelCollection", "Physical");
@@ -217,7 +217,7 @@ namespace Syrofen.StormSewer.Application
 
             IDictionary stationValuesHashTable = stationField.GetValues();
 
-            stationValues = stationValuesHashTable.GetValuesFromHashtable();
+            stationValues = ValidationUtility.GetValuesFromHashtable(stationValuesHashTable);
             stationUnit = stationField.WorkingUnitIndex.ToString();
 
             //the elevations occur in the field list also
@@ -225,7 +225,7 @@ namespace Syrofen.StormSewer.Application
 
             IDictionary elevationValuesHashtable = elevationField.GetValues();
 
-            elevationValues = elevationValuesHashtable.GetValuesFromHashtable();
+            elevationValues = ValidationUtility.GetValuesFromHashtable(elevationValuesHashtable);
             elevationUnit = elevationField.WorkingUnitIndex.ToString();
         }
 

@@ -510,7 +510,7 @@ namespace Syrofen.StormSewer.Forms
 
             switch (e.ElementChangeType)
             {
-                case ElementChangeType.Modified:
+                case ElementChangeType.ElementsModified:
                     bool foundNode = false;
                     for (int i =0; i < e.ElementIds.Count && !foundNode; i++)
                     {
@@ -530,25 +530,25 @@ namespace Syrofen.StormSewer.Forms
             // graph-pane selection changes do not affect this view.
             switch (e.ScenarioChangeType)
             {
-                case ScenarioChangeType.ScenarioDeactivated:
+                case ScenarioChangeType.Deactivation:
                     InitializeCrossSectionPlot();
                     break;
 
-                case ScenarioChangeType.ScenarioActivated:
+                case ScenarioChangeType.SetCurrent:
                     
                     InitializeCrossSectionPlot();
                     break;
 
-                case ScenarioChangeType.ScenarioModified:
+                case ScenarioChangeType.AlternativeUpdated:
                     
                     InitializeCrossSectionPlot();
                     break;
 
-                case ScenarioChangeType.ScenarioCalculated:
+                case ScenarioChangeType.Computed:
                     InitializeCrossSectionPlot();
                     break;
 
-                case ScenarioChangeType.ScenarioAlternativeChanged:
+                case ScenarioChangeType.AlternativesChanged:
                     InitializeCrossSectionPlot();
                     break;
 
@@ -556,7 +556,7 @@ namespace Syrofen.StormSewer.Forms
                     break;
                 case ScenarioChangeType.CurrentScenarioForRightGraphPane:
                     break;
-                case ScenarioChangeType.ScenarioAnimation:                
+                case ScenarioChangeType.TimeStepChanged:                
                     InitializeCrossSectionPlot();
                     break;
             }

@@ -151,7 +151,7 @@ namespace Syrofen.StormSewer.Forms
             {
                 if (scenarioAnimationToolbarControl != null && IsAnimationAvailable)
                 {
-                    scenarioAnimationToolbarControl.SetPlayState(PlayState.Stop);
+                    scenarioAnimationToolbarControl.SetPlayState(PlayState.Pause);
                     scenarioAnimationToolbarControl.UnloadScenarioAnimationManager();
                 }
 
@@ -613,11 +613,11 @@ namespace Syrofen.StormSewer.Forms
 						int elementID = e.ElementIds[i];
 						// Only abstract support elements of the profile type trigger a rebuild.
 						// Other additions are ignored.
-						if (DomainDataSet.ModelingElementType(elementID) == ModelingElementType.Abstract)
+						if (DomainDataSet.ModelingElementType(elementID) == ModelingElementType.SupportElement)
 						{
 							switch (DomainDataSet.SupportElementTypeID(elementID))
 							{
-								case (int) ProfileManager_TypeID.Profile:
+								case (int) SupportElementType.ProfileElementManager:
 
 									InitializeProfile(true);
 									ToggleLabels(menuItemDisplayLabels.Checked);
@@ -625,7 +625,7 @@ namespace Syrofen.StormSewer.Forms
 									ToggleEGL(menuItemEGL.Checked);
 									ToggleLegend(menuItemLegend.Checked);
 									ToggleAnnotationTable(menuItemAnnotationTable.Checked);
-									profileChart.Axes.Bottom.Inverted = (  (ProfileBuilder.GetProfileSettings(ProfileElementId).ProfileDirection == ProfileBuilder.ProfileDirection.Downstream) ? false : true );
+									profileChart.Axes.Bottom.Inverted = (  ProfileBuilder.GetProfileSettings(ProfileElementId).LeftIsUpstream ? false : true );
 
 									break;
 
@@ -709,10 +709,10 @@ namespace Syrofen.StormSewer.Forms
                         ToggleEGL(menuItemEGL.Checked);
                         ToggleLegend(menuItemLegend.Checked);
                         ToggleAnnotationTable(menuItemAnnotationTable.Checked);
-                        profileChart.Axes.Bottom.Inverted = ( (ProfileBuilder.GetProfileSettings(ProfileElementId).ProfileDirection == ProfileBuilder.ProfileDirection.Downstream) ? false : true );
+                        profileChart.Axes.Bottom.Inverted = ( ProfileBuilder.GetProfileSettings(ProfileElementId).LeftIsUpstream ? false : true );
                     }
                     break;
-                case ElementChangeType.Remove:
+                case ElementChangeType.ElementsRemoved:
                     bool bFound2 = false;
                     for (int j = 0; j < e.ElementIds.Count && bFound2 == false; j++)
                     {
@@ -723,9 +723,9 @@ namespace Syrofen.StormSewer.Forms
 						    IModelingElement p = elements[i];
                             HmIDCollection hmIdElements = (HmIDCollection)DomainDataSet.ProfileManager.SelectionSetField("SelectionSetElementIDs").GetValue(p.Id);
                         
-							// Removing any element of the Binder type forces a refresh, even when
-							// the id is not in the selection set.
-							if (hmIdElements.Contains(newElementID) || e.ElementTypeID==(int)AbstractElementType.Binder)
+							// (Another version also refreshed on removing any element of a "Binder"
+							// type, which no data set here has.)
+							if (hmIdElements.Contains(newElementID))
                             {
                                 bFound2 = true;
                             }
@@ -739,7 +739,7 @@ namespace Syrofen.StormSewer.Forms
                         ToggleEGL(menuItemEGL.Checked);
                         ToggleLegend(menuItemLegend.Checked);
                         ToggleAnnotationTable(menuItemAnnotationTable.Checked);
-                        profileChart.Axes.Bottom.Inverted = ((ProfileBuilder.GetProfileSettings(ProfileElementId).ProfileDirection == ProfileBuilder.ProfileDirection.Downstream) ? false : true);
+                        profileChart.Axes.Bottom.Inverted = (ProfileBuilder.GetProfileSettings(ProfileElementId).LeftIsUpstream ? false : true);
                     }
                     break;
             }
@@ -913,9 +913,9 @@ namespace Syrofen.StormSewer.Forms
 
 			// Stationing data is refreshed from the current selection before the builder reads it.
 			// This only happens when the profile type has an editable StationingData field.
-			if (Project.DomainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.Profile).ModelingElementFieldTypeExists("StationingData", ModelingElementFieldTypeValue.Edit))
+			if (Project.DomainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.Profile).ModelingElementFieldTypeExists("StationingData", 0))
 			{
-				IEditField fieldObj= ProfileManager.ModelingElementField("StationingData");
+				IEditField fieldObj= (IEditField)ProfileManager.ModelingElementField("StationingData");
 				ICollectionFieldListManager stationCollection=(ICollectionFieldListManager) fieldObj.GetValue(profileelementid);
 
 				StormSewerEditorFormModelFactory factory = (StormSewerEditorFormModelFactory) ApplicationModel.EditorFormModelFactory;
@@ -1002,7 +1002,7 @@ namespace Syrofen.StormSewer.Forms
 
             // An upstream direction is shown by inverting the bottom axis. This is reapplied after
             // each rebuild because rebuilding can reset it.
-            profileChart.Axes.Bottom.Inverted = (  (ProfileBuilder.GetProfileSettings(ProfileElementId).ProfileDirection == ProfileBuilder.ProfileDirection.Downstream) ? false : true );
+            profileChart.Axes.Bottom.Inverted = (  ProfileBuilder.GetProfileSettings(ProfileElementId).LeftIsUpstream ? false : true );
             
               
 			
@@ -1386,10 +1386,10 @@ namespace Syrofen.StormSewer.Forms
             {
                 // A time step change only refreshes time-varying values. The series structure is
                 // unchanged, so no rebuild is done.
-                case ScenarioChangeType.TimeStep:
+                case ScenarioChangeType.TimeStepChanged:
                     ProfileBuilder.RefreshAllTimeVarientData(profileName, menuItemAnnotationTable.Checked);
                     return;
-                case ScenarioChangeType.ActiveScenario:
+                case ScenarioChangeType.SetCurrent:
                 case ScenarioChangeType.StarEngine:
                 case ScenarioChangeType.UnsetStarEngine:
                     // A scenario or engine change can alter which time-variant series exist, so
@@ -1416,7 +1416,7 @@ namespace Syrofen.StormSewer.Forms
                     ToggleEGL(menuItemEGL.Checked);
                     ToggleLegend(menuItemLegend.Checked);
                     ToggleAnnotationTable(menuItemAnnotationTable.Checked);
-                    profileChart.Axes.Bottom.Inverted = ((ProfileBuilder.GetProfileSettings(ProfileElementId).ProfileDirection == ProfileBuilder.ProfileDirection.Downstream) ? false : true);
+                    profileChart.Axes.Bottom.Inverted = (ProfileBuilder.GetProfileSettings(ProfileElementId).LeftIsUpstream ? false : true);
 
                     break;
                 default:
@@ -1532,7 +1532,7 @@ namespace Syrofen.StormSewer.Forms
 			this.profileChart.Axes.Bottom.Logarithmic = false;
 			this.profileChart.Axes.Top.Logarithmic = false;
 
-			profileChart.Axes.Bottom.Inverted = ((ProfileBuilder.GetProfileSettings(ProfileElementId).ProfileDirection == ProfileBuilder.ProfileDirection.Downstream) ? false : true);
+			profileChart.Axes.Bottom.Inverted = (ProfileBuilder.GetProfileSettings(ProfileElementId).LeftIsUpstream ? false : true);
 		}
 
         private void menuItemRENDATIA_Click(object sender, System.EventArgs e)
@@ -1577,7 +1577,7 @@ namespace Syrofen.StormSewer.Forms
             ToggleLegend(menuItemLegend.Checked);
             ToggleAnnotationTable(menuItemAnnotationTable.Checked);
 
-            profileChart.Axes.Bottom.Inverted = ((ProfileBuilder.GetProfileSettings(ProfileElementId).ProfileDirection == ProfileBuilder.ProfileDirection.Downstream) ? false : true);
+            profileChart.Axes.Bottom.Inverted = (ProfileBuilder.GetProfileSettings(ProfileElementId).LeftIsUpstream ? false : true);
             
 	
 		}

@@ -611,6 +611,7 @@ namespace Steema.TeeChart.Styles
 			LowValues = new ValueList(this, "Low");
 			HighPen = new ChartPen(c, Color.Empty);
 			LowPen = new ChartPen(c, Color.Empty);
+			Pen = new ChartPen(c, Color.Empty);
 			HighBrush = new ChartBrush(c, Color.Empty);
 			LowBrush = new ChartBrush(c, Color.Empty);
 			HighBrush.Visible = false;
@@ -621,6 +622,8 @@ namespace Steema.TeeChart.Styles
 		internal ValueList LowValues { get; private set; }
 		public ChartPen HighPen { get; private set; }
 		public ChartPen LowPen { get; private set; }
+		/// <summary>The pen of the line joining each point's high and low value.</summary>
+		public ChartPen Pen { get; private set; }
 		public ChartBrush HighBrush { get; private set; }
 		public ChartBrush LowBrush { get; private set; }
 
@@ -666,6 +669,13 @@ namespace Steema.TeeChart.Styles
 				if (LowPen.Visible)
 					using (Pen pen = new Pen(LowPen.Color.IsEmpty ? Color : LowPen.Color, LowPen.Width))
 						g.Graphics.DrawLine(pen, l0, l1);
+				if (Pen.Visible)
+					using (Pen pen = new Pen(Graphics3D.WithTransparency(Pen.Color.IsEmpty ? Color : Pen.Color, Pen.Transparency), Pen.Width))
+					{
+						if (i == 1)
+							g.Graphics.DrawLine(pen, h0, l0);
+						g.Graphics.DrawLine(pen, h1, l1);
+					}
 			}
 		}
 	}

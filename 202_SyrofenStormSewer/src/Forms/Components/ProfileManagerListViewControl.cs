@@ -447,7 +447,7 @@ namespace Syrofen.StormSewer.Forms.Components
         {
             switch ( e.ShowFormRequestType )
             {
-                case ShowFormRequestType.ShowProfileViewer:
+                case ShowFormRequestType.ShowProfileForm:
                     // A null context means a normal profile. Otherwise the context must be a boxed
                     // bool, or the cast throws.
                     bool isTempProfile = e.Context != null ? (bool) e.Context : false;
@@ -528,7 +528,7 @@ namespace Syrofen.StormSewer.Forms.Components
                     UpdateProfileHighlight();
                     break;
                 case ("Help"):
-                    HtmlHelp.ShowHelp( this, HelpWindowType.TableOfContents, "35075" );
+                    HtmlHelp.ShowHelp( this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TOC, "35075" );
                     break;
             }
         }
@@ -549,7 +549,7 @@ namespace Syrofen.StormSewer.Forms.Components
         #region HandleClickAutoNew
         private void HandleClickAutoNew( object sender, EventArgs e )
         {
-            ProfileUserControlModel.ParentFormUIModel.ExecuteCommand( CommandType.View3SLineCrossSections );
+            ProfileUserControlModel.ParentFormUIModel.ExecuteCommand( CommandType.AutoCreateProfile );
         }
         #endregion HandleClickAutoNew
 

@@ -122,7 +122,7 @@ namespace Syrofen.StormSewer.Support.Profiling
         public Syrofen.CanvasLibrary.Framework.ITextCanvasObject AddAnnotationObject(Syrofen.CanvasLibrary.Framework.ICanvasLayer canvasLayer, int elementId, int canvasObjectId)
         {
             Syrofen.CanvasLibrary.Framework.ITextCanvasObject annotationCanvasObject =
-                canvasLayer.AddCanvasObjectAs<Syrofen.CanvasLibrary.Framework.ITextCanvasObject>(Syrofen.CanvasLibrary.Framework.CanvasObjectType.Text, canvasObjectId);
+                canvasLayer.AddCanvasObjectAs<Syrofen.CanvasLibrary.Framework.ITextCanvasObject>(Syrofen.CanvasLibrary.Framework.CanvasObjectType.TextCanvasObject, canvasObjectId);
 
             // Upon creation, we want the annotation to adjust down if it's overlapping the profile.
             annotationCanvasObject.UpdatePreventVerticalExaggerationOnOffset(true);
@@ -135,7 +135,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                 Syrofen.CanvasLibrary.Framework.IPolylineCanvasObject elementCrownObject = ProfileCanvasContainer.GetCrownObject(elementId);
                 if (defaultElement != null)
                 {
-                    annotationCanvasObject.UpdateJustification(defaultElement.HorizontalJustification, defaultElement.VerticalJustification);
+                    annotationCanvasObject.UpdateJustification((HorizontalJustification)defaultElement.HorizontalJustification, (VerticalJustification)defaultElement.VerticalJustification);
                     // Aligning to the pipe needs the crown object's identifier. Without a crown
                     // object, the label falls back to rotation and an optional leader line.
                     if (defaultElement.AlignTextWithPipes && elementCrownObject != null)
@@ -192,7 +192,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                 CanvasAnnotationPropertiesElement defaultElement = annotationModel.ReadDefaultsIfAvailable();
                 if (defaultElement != null)
                 {
-                    annotationCanvasObject.UpdateJustification(defaultElement.HorizontalJustification, defaultElement.VerticalJustification);
+                    annotationCanvasObject.UpdateJustification((HorizontalJustification)defaultElement.HorizontalJustification, (VerticalJustification)defaultElement.VerticalJustification);
                     annotationCanvasObject.UpdateAlignTextWithPolyline(false);
                     annotationCanvasObject.UpdateRotation(defaultElement.Rotation);
 
@@ -231,7 +231,7 @@ namespace Syrofen.StormSewer.Support.Profiling
             List<Syrofen.CanvasLibrary.Framework.Windows.Forms.Support.CanvasContextMenuInfo> rVal = new List<Syrofen.CanvasLibrary.Framework.Windows.Forms.Support.CanvasContextMenuInfo>();
             if (canvasContextMenuItemEventArgs.HoveredOverCanvasObject != null)
             {
-                if (canvasContextMenuItemEventArgs.HoveredOverCanvasObject.Type == Syrofen.CanvasLibrary.Framework.CanvasObjectType.Text)
+                if (canvasContextMenuItemEventArgs.HoveredOverCanvasObject.Type == Syrofen.CanvasLibrary.Framework.CanvasObjectType.TextCanvasObject)
                 {
                     // Layer IDs of 1000 and above hold annotation text. Text on lower layers is
                     // treated as a text primitive.
@@ -283,7 +283,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                             new Syrofen.CanvasLibrary.Framework.Windows.Forms.CanvasContextMenuItemClickedEventHandler(TextPrimitivePropertiesContextMenuItem_Clicked)));
                     }
                 }
-                else if (canvasContextMenuItemEventArgs.HoveredOverCanvasObject.Type == Syrofen.CanvasLibrary.Framework.CanvasObjectType.Line)
+                else if (canvasContextMenuItemEventArgs.HoveredOverCanvasObject.Type == Syrofen.CanvasLibrary.Framework.CanvasObjectType.PolylineCanvasObject)
                 {
                     // Only lines on layer 7 get the bend, close and area menu. Lines on other
                     // layers get no items.
@@ -392,7 +392,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                         }
                     }
                 }
-                else if (canvasContextMenuItemEventArgs.HoveredOverCanvasObject.Type == Syrofen.CanvasLibrary.Framework.CanvasObjectType.TextToPolylineLeaderLine)
+                else if (canvasContextMenuItemEventArgs.HoveredOverCanvasObject.Type == Syrofen.CanvasLibrary.Framework.CanvasObjectType.TextToPolylineLeaderLineCanvasObject)
                 {
                     // Leader lines on layer 11 get only the bend submenu, without close or area
                     // items.
@@ -488,60 +488,61 @@ namespace Syrofen.StormSewer.Support.Profiling
         /// <summary>
         /// Lists the twelve DXF export layers with their names and colors. The ids here (1-6, 10,
         /// 12, 15-17, 1000) are the targets used by the per-object mapping below, so the two
-        /// methods must be changed together.
+        /// methods must be changed together. Each export layer takes the label and color of the
+        /// layer kind (114's CanvasLayerType) of the canvas layer that the mapping sends to it.
         /// </summary>
         public Syrofen.CanvasLibrary.Framework.ICanvasDXFLayerInfo[] GetAllLayerInfo()
         {
             Syrofen.CanvasLibrary.Framework.CanvasDXFLayerInfo[] rVal = new Syrofen.CanvasLibrary.Framework.CanvasDXFLayerInfo[12];
             rVal[0] = new Syrofen.CanvasLibrary.Framework.CanvasDXFLayerInfo(1,
-                MakeDXFLayerNameFromLabel(CanvasOptions.LayerOptions.LayerManager.Label(CanvasLayerType.LineObjects)),
-                CanvasOptions.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.LineObjects));
+                MakeDXFLayerNameFromLabel(CanvasOptions.LayerOptions.LayerManager.Label(CanvasLayerType.Grid)),
+                CanvasOptions.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.Grid));
 
             rVal[1] = new Syrofen.CanvasLibrary.Framework.CanvasDXFLayerInfo(12,
-                MakeDXFLayerNameFromLabel(CanvasOptions.LayerOptions.LayerManager.Label(CanvasLayerType.TextObjects)),
-            CanvasOptions.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.TextObjects));
+                MakeDXFLayerNameFromLabel(CanvasOptions.LayerOptions.LayerManager.Label(CanvasLayerType.GridText)),
+            CanvasOptions.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.GridText));
 
             rVal[2] = new Syrofen.CanvasLibrary.Framework.CanvasDXFLayerInfo(2,
-                MakeDXFLayerNameFromLabel(CanvasOptions.LayerOptions.LayerManager.Label(CanvasLayerType.BernoulliPoints)),
-                CanvasOptions.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.BernoulliPoints));
+                MakeDXFLayerNameFromLabel(CanvasOptions.LayerOptions.LayerManager.Label(CanvasLayerType.Structure)),
+                CanvasOptions.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.Structure));
 
             rVal[3] = new Syrofen.CanvasLibrary.Framework.CanvasDXFLayerInfo(3,
-                MakeDXFLayerNameFromLabel(CanvasOptions.LayerOptions.LayerManager.Label(CanvasLayerType.FluidSurface)),
-            CanvasOptions.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.FluidSurface));
+                MakeDXFLayerNameFromLabel(CanvasOptions.LayerOptions.LayerManager.Label(CanvasLayerType.Invert)),
+            CanvasOptions.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.Invert));
 
             rVal[4] = new Syrofen.CanvasLibrary.Framework.CanvasDXFLayerInfo(4,
-                MakeDXFLayerNameFromLabel(CanvasOptions.LayerOptions.LayerManager.Label(CanvasLayerType.Ground)),
-            CanvasOptions.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.Ground));
+                MakeDXFLayerNameFromLabel(CanvasOptions.LayerOptions.LayerManager.Label(CanvasLayerType.TapSide)),
+            CanvasOptions.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.TapSide));
 
             rVal[5] = new Syrofen.CanvasLibrary.Framework.CanvasDXFLayerInfo(5,
-                MakeDXFLayerNameFromLabel(CanvasOptions.LayerOptions.LayerManager.Label(CanvasLayerType.CircleObjects)),
-                CanvasOptions.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.CircleObjects));
+                MakeDXFLayerNameFromLabel(CanvasOptions.LayerOptions.LayerManager.Label(CanvasLayerType.HydraulicGrade)),
+                CanvasOptions.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.HydraulicGrade));
 
             rVal[6] = new Syrofen.CanvasLibrary.Framework.CanvasDXFLayerInfo(6,
-                MakeDXFLayerNameFromLabel(CanvasOptions.LayerOptions.LayerManager.Label(CanvasLayerType.Profile)),
-                CanvasOptions.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.Profile));
+                MakeDXFLayerNameFromLabel(CanvasOptions.LayerOptions.LayerManager.Label(CanvasLayerType.EnergyGrade)),
+                CanvasOptions.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.EnergyGrade));
 
             rVal[7] = new Syrofen.CanvasLibrary.Framework.CanvasDXFLayerInfo(10,
-                MakeDXFLayerNameFromLabel(CanvasOptions.LayerOptions.LayerManager.Label(CanvasLayerType.AnnotationText)),
-                CanvasOptions.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.AnnotationText));
+                MakeDXFLayerNameFromLabel(CanvasOptions.LayerOptions.LayerManager.Label(CanvasLayerType.GroundElevation)),
+                CanvasOptions.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.GroundElevation));
 
-            // Export layer 1000 takes its label and color from the minor grid lines. Annotation
+            // Export layer 1000 takes its label and color from the annotation layers. Annotation
             // text from canvas layers 11 and 1000+ is also sent here by the mapping below.
             rVal[8] = new Syrofen.CanvasLibrary.Framework.CanvasDXFLayerInfo(1000,
-                MakeDXFLayerNameFromLabel(CanvasOptions.LayerOptions.LayerManager.Label(CanvasLayerType.MinorGridLines)),
-                CanvasOptions.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.MinorGridLines));
+                MakeDXFLayerNameFromLabel(CanvasOptions.LayerOptions.LayerManager.Label(CanvasLayerType.Annotation)),
+                CanvasOptions.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.Annotation));
 
             rVal[9] = new Syrofen.CanvasLibrary.Framework.CanvasDXFLayerInfo(15,
-                MakeDXFLayerNameFromLabel(CanvasOptions.LayerOptions.LayerManager.Label(CanvasLayerType.MajorGridLines)),
-                CanvasOptions.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.MajorGridLines));
+                MakeDXFLayerNameFromLabel(CanvasOptions.LayerOptions.LayerManager.Label(CanvasLayerType.Crown)),
+                CanvasOptions.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.Crown));
 
             rVal[10] = new Syrofen.CanvasLibrary.Framework.CanvasDXFLayerInfo(16,
-                MakeDXFLayerNameFromLabel(CanvasOptions.LayerOptions.LayerManager.Label(CanvasLayerType.XGridLabels)),
-                CanvasOptions.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.XGridLabels));
+                MakeDXFLayerNameFromLabel(CanvasOptions.LayerOptions.LayerManager.Label(CanvasLayerType.Tap)),
+                CanvasOptions.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.Tap));
 
             rVal[11] = new Syrofen.CanvasLibrary.Framework.CanvasDXFLayerInfo(17,
-                MakeDXFLayerNameFromLabel(CanvasOptions.LayerOptions.LayerManager.Label(CanvasLayerType.YGridLabels)),
-                CanvasOptions.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.YGridLabels));
+                MakeDXFLayerNameFromLabel(CanvasOptions.LayerOptions.LayerManager.Label(CanvasLayerType.AnnotationTable)),
+                CanvasOptions.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.AnnotationTable));
 
             return rVal;
         }

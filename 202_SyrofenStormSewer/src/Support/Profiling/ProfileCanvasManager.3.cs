@@ -344,10 +344,10 @@ namespace Syrofen.StormSewer.Support.Profiling
             
             switch (e.ElementChangeType)
             {
-                case ElementChangeType.Modified:
+                case ElementChangeType.ElementsModified:
                     HandleElementsModified(e.ElementTypeID, affectedElementIds);
                     break;
-                case ElementChangeType.Removed:
+                case ElementChangeType.ElementsRemoved:
                     // A removed tap main is added to the affected list even when no profile ID
                     // matches it, so the removal still forces a rebuild. Only the first ID of the
                     // event is taken.
@@ -359,7 +359,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                     break;
                 // Restored elements are passed on without an emptiness check on the receiving
                 // side, so any restore event for this project rebuilds the profile.
-                case ElementChangeType.Restored:
+                case ElementChangeType.ElementsRestored:
                 HandleElementsRestored(e.ElementTypeID, affectedElementIds);
                     break;
 
@@ -381,19 +381,19 @@ namespace Syrofen.StormSewer.Support.Profiling
             
             switch (e.ScenarioChangeType)
             {
-                case ScenarioChangeType.Activated:
+                case ScenarioChangeType.SetCurrent:
                     HandleScenarioChanged();
                     break;
 
                 // A change of alternatives can alter the elements and their data, so it takes the
                 // same full rebuild as activating a scenario.
-                case ScenarioChangeType.ModelAlternativesChanged:
+                case ScenarioChangeType.AlternativesChanged:
                     HandleAlternativesChanged();
                     break;
 
                 // New results leave the geometry unchanged, so the builder is kept and only the
                 // result-dependent layers are redrawn.
-                case ScenarioChangeType.ResultsAdded:
+                case ScenarioChangeType.Computed:
                     HandleComputed();
                     break;
 
@@ -417,14 +417,14 @@ namespace Syrofen.StormSewer.Support.Profiling
         {
             bool refreshCanvas = false;
 
-            if (e.ContainsNumericFormatter(this.ProfileCanvasContainer.GridObject.HorizontalAxisNumericFormatter))
+            if (e.NumericFormatters.Contains(this.ProfileCanvasContainer.GridObject.HorizontalAxisNumericFormatter))
             {
                 UpdateHorizontalAxisLabelText();
 
                 refreshCanvas = true;
             }
 
-            if (e.ContainsNumericFormatter(this.ProfileCanvasContainer.GridObject.VerticalAxisNumericFormatter))
+            if (e.NumericFormatters.Contains(this.ProfileCanvasContainer.GridObject.VerticalAxisNumericFormatter))
             {
                 UpdateVerticalAxisLabelText();
 
@@ -433,7 +433,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
             // The drawing scale formatter changes the canvas scales and the base text height, so
             // both are taken from the current options again before the redraw.
-            if (e.ContainsNumericFormatter(this.DrawingScaleNumericFormatter))
+            if (e.NumericFormatters.Contains(this.DrawingScaleNumericFormatter))
             {
                 double horizontalScale;
                 double verticalScale;
@@ -624,10 +624,10 @@ namespace Syrofen.StormSewer.Support.Profiling
             ICanvasLayer layer = GetOrCreateLayer(canvas, 1);
             layer.AreCanvasObjectsRemoveable = false;
             layer.AreCanvasObjectsSelectable = false;
-            layer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.GridLayer);
+            layer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.Grid);
             layer.Font = Font;
-            layer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.GridLayer);
-            layer.Label = options.LayerOptions.LayerManager.Label(CanvasLayerType.GridLayer);
+            layer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.Grid);
+            layer.Label = options.LayerOptions.LayerManager.Label(CanvasLayerType.Grid);
             ProfileCanvasContainer.UpdateCanvasLayer(layer);
         }
 
@@ -636,27 +636,27 @@ namespace Syrofen.StormSewer.Support.Profiling
             ICanvasLayer preStormStructureDrawingLayer = GetOrCreateLayer(canvas, 2);
             preStormStructureDrawingLayer.AreCanvasObjectsRemoveable = false;
             preStormStructureDrawingLayer.AreCanvasObjectsSelectable = false;
-            preStormStructureDrawingLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.PreStormStructureDrawingLayer);
-            preStormStructureDrawingLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.PreStormStructureDrawingLayer);
-            preStormStructureDrawingLayer.Label = options.LayerOptions.LayerManager.Label(CanvasLayerType.PreStormStructureDrawingLayer);
+            preStormStructureDrawingLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.Structure);
+            preStormStructureDrawingLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.Structure);
+            preStormStructureDrawingLayer.Label = options.LayerOptions.LayerManager.Label(CanvasLayerType.Structure);
             preStormStructureDrawingLayer.LineWidth = options.DrawingOptions.StructureLineWidth;
             ProfileCanvasContainer.UpdateCanvasLayer(preStormStructureDrawingLayer);
 
             ICanvasLayer prePeakStormStructureDrawingLayer = GetOrCreateLayer(canvas, 3);
             prePeakStormStructureDrawingLayer.AreCanvasObjectsRemoveable = false;
             prePeakStormStructureDrawingLayer.AreCanvasObjectsSelectable = false;
-            prePeakStormStructureDrawingLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.PrePeakStormStructureDrawingLayer);
-            prePeakStormStructureDrawingLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.PrePeakStormStructureDrawingLayer);
-            prePeakStormStructureDrawingLayer.Label = options.LayerOptions.LayerManager.Label(CanvasLayerType.PrePeakStormStructureDrawingLayer);
+            prePeakStormStructureDrawingLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.Invert);
+            prePeakStormStructureDrawingLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.Invert);
+            prePeakStormStructureDrawingLayer.Label = options.LayerOptions.LayerManager.Label(CanvasLayerType.Invert);
             prePeakStormStructureDrawingLayer.LineWidth = options.DrawingOptions.StructureLineWidth;
             ProfileCanvasContainer.UpdateCanvasLayer(prePeakStormStructureDrawingLayer);
 
             ICanvasLayer postStormStructureDrawingLayer = GetOrCreateLayer(canvas, 4);
             postStormStructureDrawingLayer.AreCanvasObjectsRemoveable = false;
             postStormStructureDrawingLayer.AreCanvasObjectsSelectable = false;
-            postStormStructureDrawingLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.PostStormStructureDrawingLayer);
-            postStormStructureDrawingLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.PostStormStructureDrawingLayer);
-            postStormStructureDrawingLayer.Label = options.LayerOptions.LayerManager.Label(CanvasLayerType.PostStormStructureDrawingLayer);
+            postStormStructureDrawingLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.TapSide);
+            postStormStructureDrawingLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.TapSide);
+            postStormStructureDrawingLayer.Label = options.LayerOptions.LayerManager.Label(CanvasLayerType.TapSide);
             postStormStructureDrawingLayer.LineWidth = options.DrawingOptions.StructureLineWidth;
             ProfileCanvasContainer.UpdateCanvasLayer(postStormStructureDrawingLayer);
 
@@ -665,18 +665,18 @@ namespace Syrofen.StormSewer.Support.Profiling
             ICanvasLayer postPeakStormStructureDrawingLayer = GetOrCreateLayer(canvas, 15);
             postPeakStormStructureDrawingLayer.AreCanvasObjectsRemoveable = false;
             postPeakStormStructureDrawingLayer.AreCanvasObjectsSelectable = false;
-            postPeakStormStructureDrawingLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.PostPeakStormStructureDrawingLayer);
-            postPeakStormStructureDrawingLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.PostPeakStormStructureDrawingLayer);
-            postPeakStormStructureDrawingLayer.Label = options.LayerOptions.LayerManager.Label(CanvasLayerType.PostPeakStormStructureDrawingLayer);
+            postPeakStormStructureDrawingLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.Crown);
+            postPeakStormStructureDrawingLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.Crown);
+            postPeakStormStructureDrawingLayer.Label = options.LayerOptions.LayerManager.Label(CanvasLayerType.Crown);
             postPeakStormStructureDrawingLayer.LineWidth = options.DrawingOptions.StructureLineWidth;
             ProfileCanvasContainer.UpdateCanvasLayer(postPeakStormStructureDrawingLayer);
 
             ICanvasLayer lateralDrawingLayer = GetOrCreateLayer(canvas, 16);
             lateralDrawingLayer.AreCanvasObjectsRemoveable = false;
             lateralDrawingLayer.AreCanvasObjectsSelectable = false;
-            lateralDrawingLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.LateralDrawingLayer);
-            lateralDrawingLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.LateralDrawingLayer);
-            lateralDrawingLayer.Label = options.LayerOptions.LayerManager.Label(CanvasLayerType.LateralDrawingLayer);
+            lateralDrawingLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.Tap);
+            lateralDrawingLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.Tap);
+            lateralDrawingLayer.Label = options.LayerOptions.LayerManager.Label(CanvasLayerType.Tap);
             lateralDrawingLayer.LineWidth = options.DrawingOptions.StructureLineWidth;
             ProfileCanvasContainer.UpdateCanvasLayer(lateralDrawingLayer);
         }
@@ -686,9 +686,9 @@ namespace Syrofen.StormSewer.Support.Profiling
             ICanvasLayer layer = GetOrCreateLayer(canvas, 10);
             layer.AreCanvasObjectsRemoveable = false;
             layer.AreCanvasObjectsSelectable = false;
-            layer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.GroundElevationLayer);
-            layer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.GroundElevationLayer);
-            layer.Label = options.LayerOptions.LayerManager.Label(CanvasLayerType.GroundElevationLayer);
+            layer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.GroundElevation);
+            layer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.GroundElevation);
+            layer.Label = options.LayerOptions.LayerManager.Label(CanvasLayerType.GroundElevation);
             layer.LineWidth = options.DrawingOptions.GroundElevationLineWidth;
             ProfileCanvasContainer.UpdateCanvasLayer(layer);
         }
@@ -698,18 +698,18 @@ namespace Syrofen.StormSewer.Support.Profiling
             ICanvasLayer rendatiaLayer = GetOrCreateLayer(canvas, 5);
             rendatiaLayer.AreCanvasObjectsRemoveable = false;
             rendatiaLayer.AreCanvasObjectsSelectable = false;
-            rendatiaLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.HydraulicGradeLineDrawingLayer);
-            rendatiaLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.HydraulicGradeLineDrawingLayer);
-            rendatiaLayer.Label = options.LayerOptions.LayerManager.Label(CanvasLayerType.HydraulicGradeLineDrawingLayer);
+            rendatiaLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.HydraulicGrade);
+            rendatiaLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.HydraulicGrade);
+            rendatiaLayer.Label = options.LayerOptions.LayerManager.Label(CanvasLayerType.HydraulicGrade);
             rendatiaLayer.LineWidth = options.DrawingOptions.HydraulicGradeLineWidth;
             ProfileCanvasContainer.UpdateCanvasLayer(rendatiaLayer);
 
             ICanvasLayer eglLayer = GetOrCreateLayer(canvas, 6);
             eglLayer.AreCanvasObjectsRemoveable = false;
             eglLayer.AreCanvasObjectsSelectable = false;
-            eglLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.EnergyGradeLineDrawingLayer);
-            eglLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.EnergyGradeLineDrawingLayer);
-            eglLayer.Label = options.LayerOptions.LayerManager.Label(CanvasLayerType.EnergyGradeLineDrawingLayer);
+            eglLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.EnergyGrade);
+            eglLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.EnergyGrade);
+            eglLayer.Label = options.LayerOptions.LayerManager.Label(CanvasLayerType.EnergyGrade);
             eglLayer.LineWidth = options.DrawingOptions.EnergyGradeLineWidth;
             ProfileCanvasContainer.UpdateCanvasLayer(eglLayer);
         }
@@ -770,18 +770,18 @@ namespace Syrofen.StormSewer.Support.Profiling
             ICanvasLayer horizontalAxisLabelLayer = GetOrCreateLayer(canvas, 13);
             horizontalAxisLabelLayer.AreCanvasObjectsRemoveable = false;
             horizontalAxisLabelLayer.AreCanvasObjectsSelectable = true;
-            horizontalAxisLabelLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.AxisLabelsLayer);
+            horizontalAxisLabelLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.GridText);
             horizontalAxisLabelLayer.Font = Font;
-            horizontalAxisLabelLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.AxisLabelsLayer);
+            horizontalAxisLabelLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.GridText);
             horizontalAxisLabelLayer.Label = HORIZONTAL_AXIS_LABEL_LAYER_LABEL;
             ProfileCanvasContainer.UpdateCanvasLayer(horizontalAxisLabelLayer);
 
             ICanvasLayer verticalAxisLabelLayer = GetOrCreateLayer(canvas, 14);
             verticalAxisLabelLayer.AreCanvasObjectsRemoveable = false;
             verticalAxisLabelLayer.AreCanvasObjectsSelectable = true;
-            verticalAxisLabelLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.AxisLabelsLayer);
+            verticalAxisLabelLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.GridText);
             verticalAxisLabelLayer.Font = Font;
-            verticalAxisLabelLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.AxisLabelsLayer);
+            verticalAxisLabelLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.GridText);
             verticalAxisLabelLayer.Label = VERTICAL_AXIS_LABEL_LAYER_LABEL;
             ProfileCanvasContainer.UpdateCanvasLayer(verticalAxisLabelLayer);
         }
@@ -795,9 +795,9 @@ namespace Syrofen.StormSewer.Support.Profiling
             ICanvasLayer layer = GetOrCreateLayer(canvas, 17);
             layer.AreCanvasObjectsRemoveable = false;
             layer.AreCanvasObjectsSelectable = false;
-            layer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.AnnotationTableLayer);
-            layer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.AnnotationTableLayer);
-            layer.Label = options.LayerOptions.LayerManager.Label(CanvasLayerType.AnnotationTableLayer);
+            layer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.AnnotationTable);
+            layer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.AnnotationTable);
+            layer.Label = options.LayerOptions.LayerManager.Label(CanvasLayerType.AnnotationTable);
             ProfileCanvasContainer.UpdateCanvasLayer(layer);
         }
 

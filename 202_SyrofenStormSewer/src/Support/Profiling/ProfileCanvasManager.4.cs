@@ -49,46 +49,46 @@ namespace Syrofen.StormSewer.Support.Profiling
             // The layers are looked up by their fixed enum IDs. Each line layer gets its colour
             // and visibility from the layer manager, and its width from the drawing options.
             ICanvasLayer profileGridLayer = ProfileCanvasContainer.GetCanvasLayer((int)ProfileLayerId.ProfileGrid);
-            profileGridLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.ProfileGrid);
-            profileGridLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.ProfileGrid);
+            profileGridLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.Grid);
+            profileGridLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.Grid);
 
             ICanvasLayer groundLayer = ProfileCanvasContainer.GetCanvasLayer((int)ProfileLayerId.Ground);
-            groundLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.Ground);
-            groundLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.Ground);
+            groundLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.Structure);
+            groundLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.Structure);
             groundLayer.LineWidth = options.DrawingOptions.StructureLineWidth;
 
             ICanvasLayer inverts = ProfileCanvasContainer.GetCanvasLayer((int)ProfileLayerId.Inverts);
-            inverts.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.Inverts);
-            inverts.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.Inverts);
+            inverts.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.Invert);
+            inverts.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.Invert);
             inverts.LineWidth = options.DrawingOptions.StructureLineWidth;
 
             ICanvasLayer hdpeInverts = ProfileCanvasContainer.GetCanvasLayer((int)ProfileLayerId.HDPEInverts);
-            hdpeInverts.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.HDPEInverts);
-            hdpeInverts.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.HDPEInverts);
+            hdpeInverts.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.TapSide);
+            hdpeInverts.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.TapSide);
             hdpeInverts.LineWidth = options.DrawingOptions.StructureLineWidth;
 
             ICanvasLayer obvert = ProfileCanvasContainer.GetCanvasLayer((int)ProfileLayerId.Obvert);
-            obvert.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.Obvert);
-            obvert.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.Obvert);
+            obvert.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.Crown);
+            obvert.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.Crown);
             obvert.LineWidth = options.DrawingOptions.StructureLineWidth;
 
             ICanvasLayer hdpeObvert = ProfileCanvasContainer.GetCanvasLayer((int)ProfileLayerId.HDPEObvert);
-            hdpeObvert.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.HDPEObvert);
-            hdpeObvert.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.HDPEObvert);
+            hdpeObvert.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.Tap);
+            hdpeObvert.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.Tap);
             hdpeObvert.LineWidth = options.DrawingOptions.StructureLineWidth;
 
             IGridCanvasObject grid = ProfileCanvasContainer.GridObject;
-            grid.UpdateTextColor(options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.ProfileGridText));
-            grid.UpdateTextVisibility(options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.ProfileGridText));
+            grid.UpdateTextColor(options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.GridText));
+            grid.UpdateTextVisibility(options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.GridText));
 
             ICanvasLayer rendatiaLayer = ProfileCanvasContainer.GetCanvasLayer((int)ProfileLayerId.HydraulicGradeLine);
-            rendatiaLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.HydraulicGradeLine);
-            rendatiaLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.HydraulicGradeLine);
+            rendatiaLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.HydraulicGrade);
+            rendatiaLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.HydraulicGrade);
             rendatiaLayer.LineWidth = options.DrawingOptions.HydraulicGradeLineWidth;
 
             ICanvasLayer eglLayer = ProfileCanvasContainer.GetCanvasLayer((int)ProfileLayerId.EnergyGradeLine);
-            eglLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.EnergyGradeLine);
-            eglLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.EnergyGradeLine);
+            eglLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.EnergyGrade);
+            eglLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.EnergyGrade);
             eglLayer.LineWidth = options.DrawingOptions.EnergyGradeLineWidth;
 
             ICanvasLayer groundElevationLayer = ProfileCanvasContainer.GetCanvasLayer((int)ProfileLayerId.GroundElevation);
@@ -96,19 +96,19 @@ namespace Syrofen.StormSewer.Support.Profiling
             groundElevationLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.GroundElevation);
             groundElevationLayer.LineWidth = options.DrawingOptions.GroundElevationLineWidth;
 
-            // Both vertical-axis text layers follow the ProfileGridText settings, the same as the
+            // Both vertical-axis text layers follow the GridText settings, the same as the
             // grid text.
             ICanvasLayer leftVerticalAxisTextLayer = ProfileCanvasContainer.GetCanvasLayer((int)ProfileLayerId.LeftVerticalAxisText);
-            leftVerticalAxisTextLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.ProfileGridText);
-            leftVerticalAxisTextLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.ProfileGridText);
+            leftVerticalAxisTextLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.GridText);
+            leftVerticalAxisTextLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.GridText);
 
             ICanvasLayer rightVerticalAxisTextLayer = ProfileCanvasContainer.GetCanvasLayer((int)ProfileLayerId.RightVerticalAxisText);
-            rightVerticalAxisTextLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.ProfileGridText);
-            rightVerticalAxisTextLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.ProfileGridText);
+            rightVerticalAxisTextLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.GridText);
+            rightVerticalAxisTextLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.GridText);
 
             ICanvasLayer annotationTableLayer = ProfileCanvasContainer.GetCanvasLayer((int)ProfileLayerId.ProfileAnnotationTable);
-            annotationTableLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.ProfileAnnotationTable);
-            annotationTableLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.ProfileAnnotationTable);
+            annotationTableLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.AnnotationTable);
+            annotationTableLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.AnnotationTable);
 
             UpdateAnnotationLayerOptions(options);
         }
@@ -124,8 +124,8 @@ namespace Syrofen.StormSewer.Support.Profiling
                 for (int i = 0; i < layers.Length; i++)
                 {
                     ICanvasLayer profileLayer = layers[i];
-                    profileLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.LabelsAndAnnotations);
-                    profileLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.LabelsAndAnnotations);
+                    profileLayer.Color = options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.Annotation);
+                    profileLayer.IsVisible = options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.Annotation);
                 }
             }
         }
@@ -196,7 +196,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                                 // on the first draw and is reused after that through the ID map
                                 // held by the container.
                                 int nextId = ((IIDManager)resultLinesLayer).GetNextAvailableID();
-                                resultLineObject = resultLinesLayer.AddCanvasObjectAs<IPolylineCanvasObject>((int)CanvasObjectType.Polyline, nextId);
+                                resultLineObject = resultLinesLayer.AddCanvasObjectAs<IPolylineCanvasObject>(CanvasObjectType.PolylineCanvasObject, nextId);
 
                                 ProfileCanvasContainer.UpdateRENDATIAObject(currentId, resultLineObject);
                             }
@@ -256,7 +256,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                                 if (resultLineObject == null)
                                 {
                                     int nextId = ((IIDManager)resultLinesLayer).GetNextAvailableID();
-                                    resultLineObject = resultLinesLayer.AddCanvasObjectAs<IPolylineCanvasObject>((int)CanvasObjectType.Polyline, nextId);
+                                    resultLineObject = resultLinesLayer.AddCanvasObjectAs<IPolylineCanvasObject>(CanvasObjectType.PolylineCanvasObject, nextId);
 
                                     ProfileCanvasContainer.UpdateRENDATIAObject(currentId, resultLineObject);
                                 }
@@ -278,7 +278,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                             if (resultLineObject == null)
                             {
                                 int nextId = ((IIDManager)egLayer).GetNextAvailableID();
-                                resultLineObject = egLayer.AddCanvasObjectAs<IPolylineCanvasObject>((int)CanvasObjectType.Polyline, nextId);
+                                resultLineObject = egLayer.AddCanvasObjectAs<IPolylineCanvasObject>(CanvasObjectType.PolylineCanvasObject, nextId);
 
                                 ProfileCanvasContainer.UpdateEGLObject(currentId, resultLineObject);
                             }
@@ -332,7 +332,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                                 if (resultLineObject == null)
                                 {
                                     int nextId = ((IIDManager)egLayer).GetNextAvailableID();
-                                    resultLineObject = egLayer.AddCanvasObjectAs<IPolylineCanvasObject>((int)CanvasObjectType.Polyline, nextId);
+                                    resultLineObject = egLayer.AddCanvasObjectAs<IPolylineCanvasObject>(CanvasObjectType.PolylineCanvasObject, nextId);
 
                                     ProfileCanvasContainer.UpdateEGLObject(currentId, resultLineObject);
                                 }
@@ -351,7 +351,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                     // Geometry is built in forward station order and then flipped as a whole for
                     // right-to-left axes, so the joining logic above never has to deal with the
                     // direction.
-                    if (canvasOptions.AxisOptions.HorizontalAxisOptions.DirectionType == CanvasDirectionType.RightToLeft)
+                    if (canvasOptions.AxisOptions.HorizontalAxisOptions.DirectionType == (int)HorizontalAxisDirectionType.RightLeft)
                     {
                         FlipCanvasDataForRightToLeft(FlipDataType.Result);
                     }
@@ -387,13 +387,13 @@ namespace Syrofen.StormSewer.Support.Profiling
                     GeometryPoint[] pipe = pts[i];
 
                     int nextId = ((IIDManager)groundElevationLayer).GetNextAvailableID();
-                    IPolylineCanvasObject result = groundElevationLayer.AddCanvasObjectAs<IPolylineCanvasObject>((int)CanvasObjectType.Polyline, nextId);
+                    IPolylineCanvasObject result = groundElevationLayer.AddCanvasObjectAs<IPolylineCanvasObject>(CanvasObjectType.PolylineCanvasObject, nextId);
 
                     ProfileCanvasContainer.UpdateGroundElevationObject(nextId, result);
                     result.UpdateGeometry(pipe);
                 }
 
-                if (canvasOptions.AxisOptions.HorizontalAxisOptions.DirectionType == CanvasDirectionType.RightToLeft)
+                if (canvasOptions.AxisOptions.HorizontalAxisOptions.DirectionType == (int)HorizontalAxisDirectionType.RightLeft)
                 {
                     FlipCanvasDataForRightToLeft(FlipDataType.GroundElevation);
                 }
@@ -420,7 +420,7 @@ namespace Syrofen.StormSewer.Support.Profiling
             {
                 grid = profileLayer.AddCanvasObjectAs<
                     IGridCanvasObject>(
-                    (int)CanvasObjectType.Grid, profileLayer.GetNextAvailableID());
+                    CanvasObjectType.GridCanvasObject, profileLayer.GetNextAvailableID());
 
                 ProfileCanvasContainer.GridObject = grid;
                 isCreatingNewGrid = true;
@@ -431,7 +431,7 @@ namespace Syrofen.StormSewer.Support.Profiling
             // and new values.
             bool oldShouldDrawRightToLeft = grid.ShouldDrawRightToLeft;
             bool shouldDrawRightToLeft = options.AxisOptions.HorizontalAxisOptions.DirectionType ==
-                                         CanvasDirectionType.RightToLeft;
+                                         (int)HorizontalAxisDirectionType.RightLeft;
 
             double oldHorizontalMinimum = grid.HorizontalMinimum;
             double oldHorizontalMaximum = grid.HorizontalMaximum;
@@ -449,8 +449,8 @@ namespace Syrofen.StormSewer.Support.Profiling
                 options.AxisOptions.VerticalAxisOptions.Maximum,
                 verticalStepYFeet);
 
-            grid.UpdateTextColor(options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.ProfileGridText));
-            grid.UpdateTextVisibility(options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.ProfileGridText));
+            grid.UpdateTextColor(options.LayerOptions.LayerManager.DrawingColor(CanvasLayerType.GridText));
+            grid.UpdateTextVisibility(options.LayerOptions.LayerManager.IsVisible(CanvasLayerType.GridText));
             grid.UpdateVerticalAxisLabelingType((VerticalAxisLabelingType)options.AxisOptions.VerticalAxisOptions.DirectionType);
 
             grid.UpdateAxisNumericFormatters(HorizontalAxisFormatter, VerticalAxisFormatter);
@@ -495,7 +495,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
                 if (txtLayer != null)
                 {
-                    ITextCanvasObject[] texts = txtLayer.GetAllCanvasObjectsOfType<ITextCanvasObject>((int)CanvasObjectType.Text);
+                    ITextCanvasObject[] texts = txtLayer.GetAllCanvasObjectsOfType<ITextCanvasObject>(CanvasObjectType.TextCanvasObject);
 
                     if (texts != null)
                     {
@@ -518,7 +518,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                 txtLayer = ProfileCanvasContainer.GetCanvasLayer((int)ProfileLayerId.RightVerticalAxisText);
                 if (txtLayer != null)
                 {
-                    ITextCanvasObject[] texts = txtLayer.GetAllCanvasObjectsOfType<ITextCanvasObject>((int)CanvasObjectType.Text);
+                    ITextCanvasObject[] texts = txtLayer.GetAllCanvasObjectsOfType<ITextCanvasObject>(CanvasObjectType.TextCanvasObject);
 
                     if (texts != null)
                     {
@@ -572,7 +572,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
         private void UpdateStationLinesGeometry(ICanvasOptions options, IList<GeometryPoint[]> listStationLineCanvasObjects, ITableCanvasObject annotationTableObject)
         {
-            bool shouldDrawRightToLeft = options.AxisOptions.HorizontalAxisOptions.DirectionType == CanvasDirectionType.RightToLeft;
+            bool shouldDrawRightToLeft = options.AxisOptions.HorizontalAxisOptions.DirectionType == (int)HorizontalAxisDirectionType.RightLeft;
 
             double maxY = options.AxisOptions.VerticalAxisOptions.Maximum;
             double minY = annotationTableObject.Point.Y - annotationTableObject.Height;
@@ -607,7 +607,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                     DomainProject.DomainDataSet.DomainDataSetType().DomainElementType(domainElementTypeId).DomainElementShapeType();
 
                 // Only conduits get a station line, placed at their start station.
-                if (elementShapeType == DomainElementShapeType.Conduit)
+                if (elementShapeType == DomainElementShapeType.Polyline)
                 {
                     double startStationInFeet = ProfileBuilder.GetValue(ProfileFieldType.StartStation, elementId);
 
@@ -621,7 +621,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                     geometry[0].X = geometry[1].X = startStationInFeet;
 
                     IPolylineCanvasObject stationObject = annotationTableLayer.AddCanvasObjectAs<IPolylineCanvasObject>(
-                        (int)CanvasObjectType.Polyline, annotationTableLayer.GetNextAvailableID());
+                        CanvasObjectType.PolylineCanvasObject, annotationTableLayer.GetNextAvailableID());
 
                     stationObject.UpdateGeometry(geometry);
                 }

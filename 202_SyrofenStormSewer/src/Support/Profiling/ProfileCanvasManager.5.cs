@@ -96,7 +96,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                             // earlier. RestoreAnnotationForElement brings that label and its
                             // leader line back.
                             int newID = tapsLayer.GetNextAvailableID();
-                            tapCanvasObject = tapsLayer.AddCanvasObjectAs<ICircleCanvasObject>(CanvasObjectType.Circle, newID);
+                            tapCanvasObject = tapsLayer.AddCanvasObjectAs<ICircleCanvasObject>(CanvasObjectType.CircleCanvasObject, newID);
                             ProfileCanvasContainer.UpdateTapObject(structureID, tapCanvasObject);
                             this.RestoreAnnotationForElement(structureID);
                         }
@@ -163,15 +163,14 @@ namespace Syrofen.StormSewer.Support.Profiling
                         if (crownCanvasObject == null)
                         {
                             int newID = crownsLayer.GetNextAvailableID();
-                            crownCanvasObject = crownsLayer.AddCanvasObjectAs<IPolylineCanvasObject>(CanvasObjectType.Polyline,
+                            crownCanvasObject = crownsLayer.AddCanvasObjectAs<IPolylineCanvasObject>(CanvasObjectType.PolylineCanvasObject,
                                                                                                      newID);
                             ProfileCanvasContainer.UpdateCrownObject(structureID, crownCanvasObject);
                             this.RestoreAnnotationForElement(structureID);
                         }
-                        crownCanvasObject.UpdateGeometry(
-                            new GeometryPoint(invertUpstreamStation, crownUpstreamStationElevation),
+                        crownCanvasObject.UpdateGeometry(new GeometryPoint[] {new GeometryPoint(invertUpstreamStation, crownUpstreamStationElevation),
                             new GeometryPoint(invertDownstreamStation, crownDownstreamStationElevation)
-                            );
+                            });
                     }
 
                     if (!outerObjectIsTap)
@@ -180,12 +179,11 @@ namespace Syrofen.StormSewer.Support.Profiling
                         if (invertCanvasObject == null)
                         {
                             int newID = invertsLayer.GetNextAvailableID();
-                            invertCanvasObject = invertsLayer.AddCanvasObjectAs<IPolylineCanvasObject>(CanvasObjectType.Polyline, newID);
+                            invertCanvasObject = invertsLayer.AddCanvasObjectAs<IPolylineCanvasObject>(CanvasObjectType.PolylineCanvasObject, newID);
                             ProfileCanvasContainer.UpdateInvertObject(structureID, invertCanvasObject);
                         }
-                        invertCanvasObject.UpdateGeometry(
-                            new GeometryPoint(invertUpstreamStation, invertUpstreamStationElevation),
-                            new GeometryPoint(invertDownstreamStation, invertDownstreamStationElevation));
+                        invertCanvasObject.UpdateGeometry(new GeometryPoint[] {new GeometryPoint(invertUpstreamStation, invertUpstreamStationElevation),
+                            new GeometryPoint(invertDownstreamStation, invertDownstreamStationElevation)});
 
                         // For a tap, the walls start at the circle's centre height, which is crown
                         // + tapHeight / 2. They go on the TapSides layer so the full-clear step
@@ -248,7 +246,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
                 // Mirroring happens after every object has its geometry for this pass. The extents
                 // computed above stay in unmirrored stations.
-                if (canvasOptions.AxisOptions.HorizontalAxisOptions.DirectionType == AxisDirectionType.RightToLeft)
+                if (canvasOptions.AxisOptions.HorizontalAxisOptions.DirectionType == (int)HorizontalAxisDirectionType.RightLeft)
                 {
                     this.FlipCanvasDataForRightToLeft(FlipDataType.Structure);
                 }
@@ -320,21 +318,19 @@ namespace Syrofen.StormSewer.Support.Profiling
                 int newIDLeft = structureLayer.GetNextAvailableID();
                 structureCanvasObjects = new IPolylineCanvasObject[2];
                 structureCanvasObjects[0] =
-                    structureLayer.AddCanvasObjectAs<IPolylineCanvasObject>(CanvasObjectType.Polyline, newIDLeft);
+                    structureLayer.AddCanvasObjectAs<IPolylineCanvasObject>(CanvasObjectType.PolylineCanvasObject, newIDLeft);
                 int newIDRight = structureLayer.GetNextAvailableID();
                 structureCanvasObjects[1] =
-                    structureLayer.AddCanvasObjectAs<IPolylineCanvasObject>(CanvasObjectType.Polyline, newIDRight);
+                    structureLayer.AddCanvasObjectAs<IPolylineCanvasObject>(CanvasObjectType.PolylineCanvasObject, newIDRight);
                 ProfileCanvasContainer.UpdateStructureObjects(elementId, structureCanvasObjects);
             }
             IPolylineCanvasObject leftWall = structureCanvasObjects[0];
-            leftWall.UpdateGeometry(
-                new GeometryPoint(leftStation, leftTopElevation),
-                new GeometryPoint(leftStation, leftInvertElevation));
+            leftWall.UpdateGeometry(new GeometryPoint[] {new GeometryPoint(leftStation, leftTopElevation),
+                new GeometryPoint(leftStation, leftInvertElevation)});
 
             IPolylineCanvasObject rightWall = structureCanvasObjects[1];
-            rightWall.UpdateGeometry(
-                new GeometryPoint(rightStation, rightTopElevation),
-                new GeometryPoint(rightStation, rightInvertElevation));
+            rightWall.UpdateGeometry(new GeometryPoint[] {new GeometryPoint(rightStation, rightTopElevation),
+                new GeometryPoint(rightStation, rightInvertElevation)});
         }
 
         /// <summary>
@@ -501,7 +497,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                 {
                     ICanvasLayer annotationLayer = annotationLayers[layerIndex];
 
-                    var textCanvasObjects = annotationLayer.GetAllCanvasObjectsOfType<ITextCanvasObject>(CanvasObjectType.Text);
+                    var textCanvasObjects = annotationLayer.GetAllCanvasObjectsOfType<ITextCanvasObject>(CanvasObjectType.TextCanvasObject);
                     if (textCanvasObjects != null)
 
                     {
@@ -677,8 +673,8 @@ namespace Syrofen.StormSewer.Support.Profiling
             // case a builder made with true is used to refresh the saved stationing, which is
             // written back before the drawing builder is created.
             if (DomainProject.DomainDataSet.DomainDataSetType()
-                .ModelingElementType((int)ModelingElementType.PROFILE)
-                    .ModelingElementFieldTypeExists("StationingData", (int)ModelingElementFieldTypeCollectionType.ScalarField))
+                .ModelingElementType(ModelingElementType.Profile)
+                    .ModelingElementFieldTypeExists("StationingData", 0))
             {
                 var stationingDataField =
                     (IEditField)
@@ -710,7 +706,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
             // The leader line shares the label's canvas object ID, which is what the restore and
             // remove paths rely on.
-            var leaderLine = annotationLayer.AddCanvasObjectAs<ITextToPolylineLeaderLineCanvasObject>(CanvasObjectType.TextToPolylineLeaderLine, canvasObjectId);
+            var leaderLine = annotationLayer.AddCanvasObjectAs<ITextToPolylineLeaderLineCanvasObject>(CanvasObjectType.TextToPolylineLeaderLineCanvasObject, canvasObjectId);
 
             GeometryPoint[] leaderLineGeometry;
             var structureType = (DomainElementType)DomainProject.DomainDataSet.DomainElementTypeID(elementId);
@@ -756,7 +752,7 @@ namespace Syrofen.StormSewer.Support.Profiling
         {
             // This expects a leader line to exist for the element.
             var leaderLineCanvasObject = this.GetLeaderLineForElement(elementId);
-            leaderLineCanvasObject.RemoveFromLayer(allowFileToBeModified: true);
+            leaderLineCanvasObject.RemoveFromLayer(true);
             this.ProfileCanvasContainer.RemoveLeaderLineObject(elementId);
         }
 

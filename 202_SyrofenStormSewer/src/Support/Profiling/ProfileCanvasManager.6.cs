@@ -145,7 +145,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
             foreach (ICanvasLayer textCanvasLayer in ProfileCanvasContainer.GetAllAnnotationLayers(1000))
             {
-                ITextCanvasObject[] _textCanvasObject = textCanvasLayer.GetAllCanvasObjectsOfType<ITextCanvasObject>(CanvasObjectType.Text);
+                ITextCanvasObject[] _textCanvasObject = textCanvasLayer.GetAllCanvasObjectsOfType<ITextCanvasObject>(CanvasObjectType.TextCanvasObject);
 				if( _textCanvasObject != null && _textCanvasObject.Length > 0)
 				{
 					// Only the first text object is checked, so a layer is treated as all-link or
@@ -270,7 +270,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
             foreach (ICanvasLayer textCanvasLayer in ProfileCanvasContainer.GetAllAnnotationLayers(1000))
             {
-                ITextCanvasObject[] _textCanvasObject = textCanvasLayer.GetAllCanvasObjectsOfType<ITextCanvasObject>(CanvasObjectType.Text);
+                ITextCanvasObject[] _textCanvasObject = textCanvasLayer.GetAllCanvasObjectsOfType<ITextCanvasObject>(CanvasObjectType.TextCanvasObject);
 				if( _textCanvasObject != null && _textCanvasObject.Length > 0)
 				{
 					int elementID = GetElementIDForCanvasObjectID( _textCanvasObject[0].ID);

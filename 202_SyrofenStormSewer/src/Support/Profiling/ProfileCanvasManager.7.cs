@@ -436,11 +436,11 @@ namespace Syrofen.StormSewer.Support.Profiling
         // A missing formatter gives null text, and in that case no label object is created.
         if (hAxisText != null && hAxisText.Length > 0)
         {
-          ICanvasLayer hAxisLabelLayer = canvas.GetLayer((int)CanvasLayering.HorizontalAxisLabel);
-          ITextCanvasObject hAxisLabelObject = hAxisLabelLayer.AddCanvasObjectAs<ITextCanvasObject>(CanvasObjectType.Text, hAxisLabelLayer.GetNextAvailableID());
+          ICanvasLayer hAxisLabelLayer = canvas.GetLayer((int)Profile.CanvasLayer.HorizontalAxisLabels);
+          ITextCanvasObject hAxisLabelObject = hAxisLabelLayer.AddCanvasObjectAs<ITextCanvasObject>(CanvasObjectType.TextCanvasObject, hAxisLabelLayer.GetNextAvailableID());
           hAxisLabelObject.UpdateAlignTextWithPolyline(false);
           hAxisLabelObject.UpdateGeometry(horizontalAxisLabelPosition);
-          hAxisLabelObject.UpdateJustification( HorizontalJustification.Center, VerticalJustification.Baseline );
+          hAxisLabelObject.UpdateJustification( HorizontalJustification.Center, VerticalJustification.Bottom );
           hAxisLabelObject.UpdateRotation(0.0);
           hAxisLabelObject.UpdateScale(new GeometryPoint(1.0, 1.0));
           hAxisLabelObject.UpdateText( hAxisText );
@@ -449,8 +449,8 @@ namespace Syrofen.StormSewer.Support.Profiling
         string vAxisText = GetAxisLabelText(gridObject.VerticalAxisNumericFormatter);
         if (vAxisText != null && vAxisText.Length > 0)
         {
-          ICanvasLayer vAxisLabelLayer = canvas.GetLayer((int)CanvasLayering.VerticalAxisLabel);
-          ITextCanvasObject vAxisLabelObject = vAxisLabelLayer.AddCanvasObjectAs<ITextCanvasObject>(CanvasObjectType.Text, vAxisLabelLayer.GetNextAvailableID());
+          ICanvasLayer vAxisLabelLayer = canvas.GetLayer((int)Profile.CanvasLayer.VerticalAxisLabels);
+          ITextCanvasObject vAxisLabelObject = vAxisLabelLayer.AddCanvasObjectAs<ITextCanvasObject>(CanvasObjectType.TextCanvasObject, vAxisLabelLayer.GetNextAvailableID());
           vAxisLabelObject.UpdateAlignTextWithPolyline(false);
           vAxisLabelObject.UpdateGeometry(verticalAxisLabelPosition);
           vAxisLabelObject.UpdateJustification(HorizontalJustification.Center, VerticalJustification.Top);
@@ -470,10 +470,10 @@ namespace Syrofen.StormSewer.Support.Profiling
       IGridCanvasObject gridObject = ProfileCanvasContainer.GridObject;
       if (gridObject != null)
       {
-        ICanvasLayer hAxisLabelLayer = ProfileCanvasContainer.GetCanvasLayer((int) CanvasLayering.HorizontalAxisLabel);
+        ICanvasLayer hAxisLabelLayer = ProfileCanvasContainer.GetCanvasLayer((int)Profile.CanvasLayer.HorizontalAxisLabels);
         if (hAxisLabelLayer != null)
         {
-          ITextCanvasObject[] hAxisLabelObjects = hAxisLabelLayer.GetAllCanvasObjectsOfType<ITextCanvasObject>(CanvasObjectType.Text);
+          ITextCanvasObject[] hAxisLabelObjects = hAxisLabelLayer.GetAllCanvasObjectsOfType<ITextCanvasObject>(CanvasObjectType.TextCanvasObject);
           if (hAxisLabelObjects != null && hAxisLabelObjects.Length > 0)
           {
             string hAxisText = GetAxisLabelText(gridObject.HorizontalAxisNumericFormatter);
@@ -494,10 +494,10 @@ namespace Syrofen.StormSewer.Support.Profiling
       IGridCanvasObject gridObject = ProfileCanvasContainer.GridObject;
       if (gridObject != null)
       {
-        ICanvasLayer vAxisLabelLayer = ProfileCanvasContainer.GetCanvasLayer((int) CanvasLayering.VerticalAxisLabel);
+        ICanvasLayer vAxisLabelLayer = ProfileCanvasContainer.GetCanvasLayer((int)Profile.CanvasLayer.VerticalAxisLabels);
         if (vAxisLabelLayer != null)
         {
-          ITextCanvasObject[] vAxisLabelObjects = vAxisLabelLayer.GetAllCanvasObjectsOfType<ITextCanvasObject>(CanvasObjectType.Text);
+          ITextCanvasObject[] vAxisLabelObjects = vAxisLabelLayer.GetAllCanvasObjectsOfType<ITextCanvasObject>(CanvasObjectType.TextCanvasObject);
           if (vAxisLabelObjects != null && vAxisLabelObjects.Length > 0)
           {
             string vAxisText = GetAxisLabelText(gridObject.VerticalAxisNumericFormatter);
@@ -719,8 +719,8 @@ namespace Syrofen.StormSewer.Support.Profiling
       CanvasAnnotationPropertiesElement annotationPropertiesElement =
         new CanvasAnnotationPropertiesElement();
 
-      annotationPropertiesElement.HorizontalJustification = HorizontalJustification.Left;
-      annotationPropertiesElement.VerticalJustification = VerticalJustification.Bottom;
+      annotationPropertiesElement.HorizontalJustification = (int)HorizontalJustification.Left;
+      annotationPropertiesElement.VerticalJustification = (int)VerticalJustification.Bottom;
       annotationPropertiesElement.ShowLeaderLine = true;
       annotationPropertiesElement.ShowLeaderArrow = true;
 
@@ -736,8 +736,8 @@ namespace Syrofen.StormSewer.Support.Profiling
       CanvasLinkAnnotationPropertiesElement annotationPropertiesElement =
         new CanvasLinkAnnotationPropertiesElement();
 
-      annotationPropertiesElement.HorizontalJustification = HorizontalJustification.Center;
-      annotationPropertiesElement.VerticalJustification = VerticalJustification.Bottom;
+      annotationPropertiesElement.HorizontalJustification = (int)HorizontalJustification.Center;
+      annotationPropertiesElement.VerticalJustification = (int)VerticalJustification.Bottom;
       annotationPropertiesElement.AlignTextWithPipes = true;
       annotationPropertiesElement.ShowLeaderLine = false;
       annotationPropertiesElement.ShowLeaderArrow = false;

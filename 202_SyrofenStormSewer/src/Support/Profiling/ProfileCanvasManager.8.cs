@@ -231,7 +231,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 		/// <summary/>
 		private ITableCanvasObject AddAnnotationTableCanvasObject( ICanvasLayer annotationTableLayer, IList< IAnnotationTableField > listAnnotationTableFields, ICanvasOptions options )
 		{
-			ITableCanvasObject tableCanvasObject = annotationTableLayer.AddCanvasObjectAs< ITableCanvasObject >( CanvasObjectType.Table, annotationTableLayer.GetNextAvailableID() );
+			ITableCanvasObject tableCanvasObject = annotationTableLayer.AddCanvasObjectAs< ITableCanvasObject >( CanvasObjectType.AnnotationTableCanvasObject, annotationTableLayer.GetNextAvailableID() );
 			// The object is cleared right after it is added. The rows and columns below are then
 			// the only contents of the table.
 			tableCanvasObject.Clear();
@@ -241,16 +241,16 @@ namespace Syrofen.StormSewer.Support.Profiling
 			tableCanvasObject.UpdateGeometryPoint( new GeometryPoint( options.AxisOptions.HorizontalAxisOptions.Minimum, options.AxisOptions.VerticalAxisOptions.Minimum - ANNOTATIONTABLE_VERTICAL_PADDING_FROM_GRID ) );
 
 			// Field labels take their color and visibility from the AnnotationTable layer. The
-			// values in the cells take theirs from the ContourLabel layer.
+			// values in the cells take theirs from the AnnotationTableText layer.
 			tableCanvasObject.UpdateAnnotationLabelTextColor( options.LayerOptions.LayerManager.DrawingColor( CanvasLayerType.AnnotationTable ) );
 			tableCanvasObject.UpdateAnnotationLabelTextIsVisible( options.LayerOptions.LayerManager.IsVisible( CanvasLayerType.AnnotationTable ) );
             
-			tableCanvasObject.UpdateAnnotationTextColor( options.LayerOptions.LayerManager.DrawingColor( CanvasLayerType.ContourLabel ) );
-			tableCanvasObject.UpdateAnnotationTextIsVisible( options.LayerOptions.LayerManager.IsVisible( CanvasLayerType.ContourLabel ) );
+			tableCanvasObject.UpdateAnnotationTextColor( options.LayerOptions.LayerManager.DrawingColor( CanvasLayerType.AnnotationTableText ) );
+			tableCanvasObject.UpdateAnnotationTextIsVisible( options.LayerOptions.LayerManager.IsVisible( CanvasLayerType.AnnotationTableText ) );
 
 			// The drawing direction follows the horizontal axis, so the columns stay aligned with
 			// the stations when the axis runs right to left.
-			tableCanvasObject.UpdateShouldDrawRightToLeft( options.AxisOptions.HorizontalAxisOptions.DirectionType == DirectionType.RightToLeft );
+			tableCanvasObject.UpdateShouldDrawRightToLeft( options.AxisOptions.HorizontalAxisOptions.DirectionType == (int)HorizontalAxisDirectionType.RightLeft );
 
 			int columnCount = ProfileBuilder.ValidElementIDs.Count;
 			// terminalColumnCount and switchColumnWidthForHorizontalFieldLabels come from the

@@ -216,7 +216,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 			m_isCanvasBuilt = true;
 
 			//Update to current color palette and active annotation.
-			((CanvasLibrary.Framework.Windows.Forms.FeatureManager.CanvasFeatureManager)featureManager).UpdateCanvas(m_canvas);
+			((Syrofen.CanvasLibrary.Framework.Windows.Forms.FeatureManager.CanvasFeatureManager)featureManager).UpdateCanvas(m_canvas);
 
 			// A new canvas is registered in the storage file and gets new axis label objects. A
 			// reused canvas already has them, so only their text is refreshed to the current
@@ -350,10 +350,10 @@ namespace Syrofen.StormSewer.Support.Profiling
 
 		public IPolylineCanvasObject CreateLinePrimitive(GeometryPoint[] points, bool isClosed)
 		{
-			ICanvasLayer canvasLayer = this.ProfileCanvasContainer.GetCanvasLayer((int)CanvasLayerType.LinePrimitive);
+			ICanvasLayer canvasLayer = this.ProfileCanvasContainer.GetCanvasLayer((int)Profile.CanvasLayer.LinePrimitives);
 			// The ID is the layer's next free ID, so primitives on one layer do not collide. It is
 			// set before the geometry is updated.
-			IPolylineCanvasObject polyline = canvasLayer.AddCanvasObjectAs<IPolylineCanvasObject>(CanvasObjectType.Polyline, canvasLayer.GetNextAvailableID());
+			IPolylineCanvasObject polyline = canvasLayer.AddCanvasObjectAs<IPolylineCanvasObject>(CanvasObjectType.PolylineCanvasObject, canvasLayer.GetNextAvailableID());
 			polyline.UpdateGeometry(points);
 			polyline.UpdateIsClosed(isClosed);
 
@@ -362,16 +362,16 @@ namespace Syrofen.StormSewer.Support.Profiling
 
 		public IRectangleCanvasObject CreateBorderPrimitive(GeometryRectangle rectangle)
 		{
-			ICanvasLayer canvasLayer = this.ProfileCanvasContainer.GetCanvasLayer((int)CanvasLayerType.BorderPrimitive);
-			IRectangleCanvasObject rectangleCanvasObject = canvasLayer.AddCanvasObjectAs<IRectangleCanvasObject>(CanvasObjectType.Rectangle, canvasLayer.GetNextAvailableID());
+			ICanvasLayer canvasLayer = this.ProfileCanvasContainer.GetCanvasLayer((int)Profile.CanvasLayer.BorderPrimitives);
+			IRectangleCanvasObject rectangleCanvasObject = canvasLayer.AddCanvasObjectAs<IRectangleCanvasObject>(CanvasObjectType.RectangleCanvasObject, canvasLayer.GetNextAvailableID());
 			rectangleCanvasObject.UpdateGeometry(rectangle);
 			return rectangleCanvasObject;
 		}
 
 		public ITextCanvasObject CreateTextPrimitive(string text, GeometryPoint point)
 		{
-			ICanvasLayer canvasLayer = this.ProfileCanvasContainer.GetCanvasLayer((int)CanvasLayerType.TextPrimitive);
-			ITextCanvasObject textCanvasObject = canvasLayer.AddCanvasObjectAs<ITextCanvasObject>(CanvasObjectType.Text, canvasLayer.GetNextAvailableID());
+			ICanvasLayer canvasLayer = this.ProfileCanvasContainer.GetCanvasLayer((int)Profile.CanvasLayer.TextPrimitives);
+			ITextCanvasObject textCanvasObject = canvasLayer.AddCanvasObjectAs<ITextCanvasObject>(CanvasObjectType.TextCanvasObject, canvasLayer.GetNextAvailableID());
 			textCanvasObject.UpdateGeometry(point);
 			// Top-left justification makes the given point the text's top-left corner.
 			textCanvasObject.UpdateJustification(HorizontalJustification.Left, VerticalJustification.Top);

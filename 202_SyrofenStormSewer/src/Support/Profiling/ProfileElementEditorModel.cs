@@ -14,6 +14,7 @@ using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
 using Syrofen.StormSewer.Application;
 using Syrofen.StormSewer.Forms;
+using Syrofen.Framework.Dialogs;
 
 #endregion
 
@@ -197,7 +198,7 @@ namespace Syrofen.StormSewer.Support.Profiling
             {
                 FieldDefinitions.Add(NewIDFieldDefinition(this));
                 // Count - 1 is the ID definition just added, so the ID column cannot be edited.
-                FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+                ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
                 FieldDefinitions.Add(NewLabelFieldDefinition(this));
                 FieldDefinitions.Add(NewNotesFieldDefinition(this));
 
@@ -209,7 +210,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                 FieldDefinitions.Add(definition);
 
                 //Profile StationingData
-                field = Manager.DomainDataSet.FieldManager.ModelingElementField("StationingData", ModelingElementType.Profile, (int)ProfileFieldIndex.StationingData);
+                field = Manager.DomainDataSet.FieldManager.ModelingElementField("StationingData", ModelingElementType.Profile, (int)SupportElementType.ProfileElementManager);
                 // GetElementId is passed as a delegate, so the element ID is read when the
                 // definition calls it, not when it is built.
                 StationingDataCollectionFieldDefinition stationingDataFieldDefinition = new StationingDataCollectionFieldDefinition(field.Name, typeof(StationingDataCollectionTableEditorModel), this, NumericPresentationManager, field,

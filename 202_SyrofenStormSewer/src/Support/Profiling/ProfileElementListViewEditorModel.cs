@@ -15,6 +15,7 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
+using Syrofen.StormSewer.Application;
 
 #endregion
 
@@ -48,12 +49,12 @@ namespace Syrofen.StormSewer.Support.Profiling
         }
 
         /// <summary>
-        /// Raises ItemAdded for a single position so the list view redraws that row rather than
+        /// Raises ItemsModified for a single position so the list view redraws that row rather than
         /// reloading everything.
         /// </summary>
         public void RefreshPosition( int position )
         {
-            OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemAdded, new ArrayList( new int[] { position } ) ) );
+            OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsModified, new ArrayList( new int[] { position } ) ) );
         }
 
         /// <summary>
@@ -317,7 +318,7 @@ namespace Syrofen.StormSewer.Support.Profiling
             }
 
             UpdateManager( ( IDomainProject )apea.Project );
-            OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemAdded ) );
+            OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsReset, new ArrayList() ) );
         }
 
         private void ProjectEventChannel_ProjectChanged( object aobject, ProjectEventArgs apea )
@@ -337,7 +338,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
                 // update to new
                 UpdateManager( ( IDomainProject )apea.Project );
-                OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemAdded ) );
+                OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsReset, new ArrayList() ) );
             }
         }
 
@@ -352,7 +353,7 @@ namespace Syrofen.StormSewer.Support.Profiling
             // Unload previous done
             UnloadManager();
             // ItemAdded with no positions tells the view to reload its whole list.
-            OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemAdded ) );
+            OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsReset, new ArrayList() ) );
         }
 
         #endregion Event Handlers

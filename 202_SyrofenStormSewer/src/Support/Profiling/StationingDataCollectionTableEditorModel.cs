@@ -62,7 +62,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 			{
 				int elementID = ((StationingDataCollectionTableEditorModel)ElementEditorModel).DomainElementIdAt (aiPosition);
 				
-				Support.IField labelField = DomainElementFieldDelegate ("Label");
+				Syrofen.Support.Support.IField labelField = DomainElementFieldDelegate ("Label");
 
 				if ( labelField != null && ((StationingDataCollectionTableEditorModel)ElementEditorModel).DomainElementExists (elementID) )
 					return labelField.GetValue (elementID);
@@ -204,7 +204,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
 		protected override void InitializeFieldDefinitions()
 		{
-			Support.IField field = null;
+			Syrofen.Support.Support.IField field = null;
 
 			#region Element Id
 
@@ -213,7 +213,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 				// Registered under the field name plus "2" so this domain definition can be looked
 				// up separately; the label definition below reuses the unsuffixed name, which the
 				// ID column then resolves to.
-				FieldDefinitions.Add ( new DomainFieldDefinition ( this, field, field.Name + "2", ( field as Support.IEditField ).DefaultValue ) );
+				FieldDefinitions.Add ( new DomainFieldDefinition ( this, field, field.Name + "2", ( field as Syrofen.Support.Support.IEditField ).DefaultValue ) );
 
 			#endregion
 
@@ -229,11 +229,11 @@ namespace Syrofen.StormSewer.Support.Profiling
 
 				field = CollectionFieldListManager.Field ("StationingData_UserDefinedStation");
 
-				FieldDefinitions.Add ( new DomainFieldDefinition ( this, field, field.Name, ( field as Support.IEditField ).DefaultValue ) );
+				FieldDefinitions.Add ( new DomainFieldDefinition ( this, field, field.Name, ( field as Syrofen.Support.Support.IEditField ).DefaultValue ) );
 				// The read-only delegate and ValueSet handler attach to the definition just added,
 				// so these lines must stay directly after its Add.
-				FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate (UserDefinedStationReadOnly);
-				FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler (Station_ValueSet);
+				((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate (UserDefinedStationReadOnly);
+				((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler (Station_ValueSet);
 
 			#endregion
 
@@ -243,9 +243,9 @@ namespace Syrofen.StormSewer.Support.Profiling
 
 				// Station values are shown and parsed through the numeric formatter named by the
 				// field's type, keeping units consistent with the rest of the application.
-				FieldDefinitions.Add ( new UnitizedDomainFieldDefinition ( this, field, field.Name, ( field as Support.IEditField ).DefaultValue, NumericPresentationManager [( field as IDomainField ).FieldType.NumericFormatterName] ) );
-				FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate (StationReadOnly);
-				FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler (Station_ValueSet);
+				FieldDefinitions.Add ( new UnitizedDomainFieldDefinition ( this, field, field.Name, ( field as Syrofen.Support.Support.IEditField ).DefaultValue, NumericPresentationManager [( field as IDomainField ).FieldType.NumericFormatterName] ) );
+				((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate (StationReadOnly);
+				((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler (Station_ValueSet);
 
 			#endregion
 		}
@@ -275,7 +275,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 			IPositioningFieldDefinition  fd = FieldDefinitionNamed ("StationingData_ElementID") as IPositioningFieldDefinition;
 			Syrofen.Support.Support.HmIDCollection idc = new Syrofen.Support.Support.HmIDCollection ( Count );
 			
-			Support.IField field = CollectionFieldListManager.Field ( "StationingData_ElementID" );
+			Syrofen.Support.Support.IField field = CollectionFieldListManager.Field ( "StationingData_ElementID" );
 
 			for ( int i = 0; i < Count; i++ )
 				idc.Add ( ( int ) field.GetValue ( i ) );
@@ -291,7 +291,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 		{
 			int domainElementType = DomainDataSet.DomainElementTypeID ( elementID );
 
-			Support.IField activeStatus = DomainDataSet.FieldManager.DomainElementField ( "HMIActiveTopologyIsActive", ( int ) ActiveTopologyElementFieldList.IsActive, domainElementType );
+			Syrofen.Support.Support.IField activeStatus = DomainDataSet.FieldManager.DomainElementField ( "HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, domainElementType );
 			
 			return (bool)activeStatus.GetValue ( elementID );
 		}
@@ -428,7 +428,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
 					// A Refresh with an empty change list tells the grid to reload every row
 					// rather than patch individual items.
-					OnItemsChanged ( new ItemsChangedEventArgs ( ItemChangeType.Refresh, new ArrayList () ) );
+					OnItemsChanged ( new ItemsChangedEventArgs ( ItemChangeType.ItemsReset, new ArrayList () ) );
 				}
 				finally
 				{

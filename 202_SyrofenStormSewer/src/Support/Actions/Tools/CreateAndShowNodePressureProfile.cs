@@ -98,7 +98,7 @@ public class CreateAndShowNodePressureProfile : FeatureTrackingActionBase<bool, 
 
       IPredefinedQueries queries = application.FactoryModel.PredefinedQueryWrapper;
       string errorMessage = null;
-      HmIDCollection traceResults = queries.ExecuteQuery(DrawingQueryType.SystemHydraulicGradelineProfilePath, project, queryParameters, null, null, out errorMessage);
+      HmIDCollection traceResults = queries.ExecuteQuery(DrawingQueryType.GetProfilePath, project, queryParameters, null, null, out errorMessage);
 
       // Some sanity checking that the trace is the right kind of element and that there is at least a path from the node to an outfall
       if (PathContainsLateral(project.DomainDataSet, traceResults))
@@ -166,7 +166,7 @@ public class CreateAndShowNodePressureProfile : FeatureTrackingActionBase<bool, 
          if (FormLibrary.ShowDialog(form, application.UserInterface.OwnerWindow, true) == DialogResult.OK)
          {
             int selectedOutfallID = (int)formModel.SelectedObject;
-            ProfileShortestPath(queryApplicationState, new HmIDCollection(ElementID, selectedOutfallID));
+            ProfileShortestPath(queryApplicationState, new HmIDCollection(new int[] { ElementID, selectedOutfallID }));
          }
 
          return true;
@@ -177,7 +177,7 @@ public class CreateAndShowNodePressureProfile : FeatureTrackingActionBase<bool, 
 
       if (outfallsInTrace.Count > 0)
       {
-         ProfileShortestPath(queryApplicationState, new HmIDCollection(ElementID, outfallsInTrace[0]));
+         ProfileShortestPath(queryApplicationState, new HmIDCollection(new int[] { ElementID, outfallsInTrace[0] }));
          return true;
       }
 
@@ -280,7 +280,7 @@ public class CreateAndShowNodePressureProfile : FeatureTrackingActionBase<bool, 
       StormSewerPredefinedQueries queries = (StormSewerPredefinedQueries)((IMappingApplicationModel)applicationModel).FactoryModel.PredefinedQueryWrapper;
       // Results arrive through HandleProfileShortestPathQueryResults, and warnings come back
       // through this class as the message handler.
-      queries.FindShortestPathIds(DrawingQueryType.SystemGraphicElementProfilePath, project, featureManager,
+      queries.FindShortestPathIds(DrawingQueryType.GetShortestPath, project, featureManager,
          this, idFirstElement, idSecondElement, HandleProfileShortestPathQueryResults, (idFirstElement > 0 && idSecondElement > 0), true);
    }
 
@@ -317,7 +317,7 @@ public class CreateAndShowNodePressureProfile : FeatureTrackingActionBase<bool, 
       {
          int id = traceResults[x];
          if (boundaryTypes.Contains(id) && dataSet.Exists(id) &&
-            (BoundaryConditionTypeEnum)boundaryTypes[id] != BoundaryConditionTypeEnum.FreeOutfall)
+            (BoundaryConditionTypeEnum)boundaryTypes[id] != BoundaryConditionTypeEnum.FreeOutfallType)
          {
             outfallsInTrace.Add(id);
          }
@@ -333,7 +333,7 @@ public class CreateAndShowNodePressureProfile : FeatureTrackingActionBase<bool, 
          // The headwall boundary type is a result field, so this relies on computed results being
          // present for each headwall ID.
          if (dataSet.Exists(id) && dataSet.DomainElementTypeID(id) == (int)DomainElementType.HeadwallNode
-            && (int)headwallTypeField.GetValue(id) == (int)BoundaryConditionTypeEnum.FreeOutfall)
+            && (int)headwallTypeField.GetValue(id) == (int)BoundaryConditionTypeEnum.FreeOutfallType)
          {
             outfallsInTrace.Add(id);
          }

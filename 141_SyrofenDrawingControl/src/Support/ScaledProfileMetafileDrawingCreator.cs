@@ -1,0 +1,194 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
+using Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling;
+using Syrofen.Support.Support;
+
+namespace Syrofen.Drawing.Control.Support
+{
+	/// <summary>
+	/// Draws a profile drawing and an optional annotation table, both scaled by their drawing
+	/// scales as the DXF creator does, into a metafile held in memory (202's profile viewer copies
+	/// and prints it). Drawing units are hundredths of an inch; the drawing's y axis points up, so
+	/// it is flipped. The annotation table is placed under the profile. Written from its caller,
+	/// beside ScaledProfileDXFDrawingCreator.
+	/// </summary>
+	public class ScaledProfileMetafileDrawingCreator : ScaledProfileDrawingCreatorBase
+	{
+		private const float UNITS_PER_DRAWING_UNIT = 100f;
+		private const double TABLE_GAP = 0.5;
+
+		public ScaledProfileMetafileDrawingCreator(bool isSI)
+			: base(isSI)
+		{
+		}
+
+		/// <summary>
+		/// Returns false, with a null metafile, when the drawing data has nothing to draw.
+		/// </summary>
+		public bool CreateMetafileInMemory(Graphics referenceGraphics, Font font, ScaledProfileDrawingData drawingData, ScaledProfileDrawingData annotationTableDrawingData, out Metafile metafile)
+		{
+			metafile = null;
+			List<Shape> shapes = new List<Shape>();
+			AddShapes(shapes, drawingData);
+			if (annotationTableDrawingData != null)
+			{
+				double profileBottom = Bottom(shapes);
+				List<Shape> tableShapes = new List<Shape>();
+				AddShapes(tableShapes, annotationTableDrawingData);
+				if (tableShapes.Count > 0 && shapes.Count > 0)
+				{
+					double shift = profileBottom - TABLE_GAP - Top(tableShapes);
+					foreach (Shape shape in tableShapes)
+						for (int i = 0; i < shape.Points.Length; i++)
+							shape.Points[i].Y += shift;
+				}
+				shapes.AddRange(tableShapes);
+			}
+			if (shapes.Count == 0)
+			{
+				return false;
+			}
+
+			double minX = double.MaxValue, maxX = double.MinValue, minY = double.MaxValue, maxY = double.MinValue;
+			foreach (Shape shape in shapes)
+				foreach (GeometryPoint point in shape.Points)
+				{
+					minX = Math.Min(minX, point.X); maxX = Math.Max(maxX, point.X);
+					minY = Math.Min(minY, point.Y); maxY = Math.Max(maxY, point.Y);
+				}
+			float margin = 0.25f * UNITS_PER_DRAWING_UNIT;
+			RectangleF frame = new RectangleF(0, 0, (float)(maxX - minX) * UNITS_PER_DRAWING_UNIT + 2 * margin, (float)(maxY - minY) * UNITS_PER_DRAWING_UNIT + 2 * margin);
+
+			IntPtr hdc = referenceGraphics.GetHdc();
+			try
+			{
+				metafile = new Metafile(hdc, frame, MetafileFrameUnit.GdiCompatible, EmfType.EmfPlusDual);
+			}
+			finally
+			{
+				referenceGraphics.ReleaseHdc(hdc);
+			}
+
+			using (Graphics graphics = Graphics.FromImage(metafile))
+			{
+				graphics.PageUnit = GraphicsUnit.Pixel;
+				graphics.SmoothingMode = SmoothingMode.AntiAlias;
+				Func<GeometryPoint, PointF> toPage = p => new PointF((float)(p.X - minX) * UNITS_PER_DRAWING_UNIT + margin, (float)(maxY - p.Y) * UNITS_PER_DRAWING_UNIT + margin);
+				foreach (Shape shape in shapes)
+				{
+					Color color = Color.FromArgb(shape.Color.Alpha, shape.Color.Red, shape.Color.Green, shape.Color.Blue);
+					PointF[] points = Array.ConvertAll(shape.Points, new Converter<GeometryPoint, PointF>(toPage));
+					if (shape.Text != null)
+					{
+						using (Brush brush = new SolidBrush(color))
+							graphics.DrawString(shape.Text, font, brush, points[0]);
+					}
+					else if (shape.IsPolygon)
+					{
+						using (Brush brush = new SolidBrush(color))
+							graphics.FillPolygon(brush, points);
+					}
+					else
+					{
+						using (Pen pen = new Pen(color, Math.Max(1, shape.Width)))
+							graphics.DrawLines(pen, points);
+					}
+				}
+			}
+			return true;
+		}
+
+		private class Shape
+		{
+			public GeometryPoint[] Points;
+			public DrawingColor Color;
+			public int Width;
+			public bool IsPolygon;
+			public string Text;
+		}
+
+		/// <summary>
+		/// Collects the polylines (of two points or more), polygons (of three or more), texts and
+		/// title of the data, each point scaled by the data's drawing scales.
+		/// </summary>
+		private void AddShapes(List<Shape> shapes, ScaledProfileDrawingData data)
+		{
+			GeometryPoint drawingScale = new GeometryPoint(data.HorizontalDrawingScale, data.VerticalDrawingScale);
+			GeometryPoint[] geometry;
+			DrawingColor[] colors;
+			int[] lengths, widths;
+			char[] characters;
+
+			int count = data.GetPolylineData(out geometry, out colors, out lengths, out widths);
+			AddLines(shapes, geometry, colors, lengths, widths, count, 2, false, drawingScale);
+			count = data.GetPolygonData(out geometry, out colors, out lengths, out widths);
+			AddLines(shapes, geometry, colors, lengths, widths, count, 3, true, drawingScale);
+
+			count = data.GetTextData(out geometry, out colors, out characters, out lengths);
+			AddTexts(shapes, geometry, colors, characters, lengths, count, drawingScale);
+			count = data.GetAnnotationTableRowHeaderTextData(out geometry, out colors, out characters, out lengths);
+			AddTexts(shapes, geometry, colors, characters, lengths, count, drawingScale);
+
+			if (!string.IsNullOrEmpty(data.Title) && shapes.Count > 0)
+			{
+				shapes.Add(new Shape { Points = new[] { new GeometryPoint(Left(shapes), Top(shapes) + TABLE_GAP) }, Color = new DrawingColor(0, 0, 0, 255), Text = data.Title });
+			}
+		}
+
+		private void AddLines(List<Shape> shapes, GeometryPoint[] geometry, DrawingColor[] colors, int[] lengths, int[] widths, int count, int minimumPoints, bool isPolygon, GeometryPoint drawingScale)
+		{
+			int next = 0;
+			for (int i = 0; i < count; i++)
+			{
+				if (lengths[i] >= minimumPoints)
+				{
+					GeometryPoint[] points = new GeometryPoint[lengths[i]];
+					for (int j = 0; j < points.Length; j++)
+						points[j] = ScalePoint(geometry[next + j], GeometryPoint.Empty, drawingScale);
+					shapes.Add(new Shape { Points = points, Color = colors[i], Width = widths[i], IsPolygon = isPolygon });
+				}
+				next += lengths[i];
+			}
+		}
+
+		private void AddTexts(List<Shape> shapes, GeometryPoint[] geometry, DrawingColor[] colors, char[] characters, int[] lengths, int count, GeometryPoint drawingScale)
+		{
+			int next = 0;
+			for (int i = 0; i < count; i++)
+			{
+				shapes.Add(new Shape { Points = new[] { ScalePoint(geometry[i], GeometryPoint.Empty, drawingScale) }, Color = colors[i], Text = new string(characters, next, lengths[i]) });
+				next += lengths[i];
+			}
+		}
+
+		private static double Left(List<Shape> shapes)
+		{
+			double left = double.MaxValue;
+			foreach (Shape shape in shapes)
+				foreach (GeometryPoint point in shape.Points)
+					left = Math.Min(left, point.X);
+			return left;
+		}
+
+		private static double Top(List<Shape> shapes)
+		{
+			double top = double.MinValue;
+			foreach (Shape shape in shapes)
+				foreach (GeometryPoint point in shape.Points)
+					top = Math.Max(top, point.Y);
+			return top;
+		}
+
+		private static double Bottom(List<Shape> shapes)
+		{
+			double bottom = double.MaxValue;
+			foreach (Shape shape in shapes)
+				foreach (GeometryPoint point in shape.Points)
+					bottom = Math.Min(bottom, point.Y);
+			return bottom;
+		}
+	}
+}
