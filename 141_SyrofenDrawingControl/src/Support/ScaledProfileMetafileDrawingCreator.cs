@@ -11,14 +11,19 @@ namespace Syrofen.Drawing.Control.Support
 	/// <summary>
 	/// Draws a profile drawing and an optional annotation table, both scaled by their drawing
 	/// scales as the DXF creator does, into a metafile held in memory (202's profile viewer copies
-	/// and prints it). Drawing units are hundredths of an inch; the drawing's y axis points up, so
-	/// it is flipped. The annotation table is placed under the profile. Written from its caller,
-	/// beside ScaledProfileDXFDrawingCreator.
+	/// and prints it). The scaled data is in storage units (feet or meters, the vertical one
+	/// exaggerated to the horizontal scale), so dividing by the horizontal drawing scale (storage
+	/// units per inch) gives inches on paper; the drawing's y axis points up, so it is flipped. The
+	/// annotation table is placed under the profile. Written from its caller, beside
+	/// ScaledProfileDXFDrawingCreator.
 	/// </summary>
 	public class ScaledProfileMetafileDrawingCreator : ScaledProfileDrawingCreatorBase
 	{
-		private const float UNITS_PER_DRAWING_UNIT = 100f;
+		// Inches between the profile and the annotation table, and around the drawing.
 		private const double TABLE_GAP = 0.5;
+		private const float MARGIN = 0.25f;
+
+		private double m_inchesPerUnit = 1.0;
 
 		public ScaledProfileMetafileDrawingCreator(bool isSI)
 			: base(isSI)
@@ -59,8 +64,9 @@ namespace Syrofen.Drawing.Control.Support
 					minX = Math.Min(minX, point.X); maxX = Math.Max(maxX, point.X);
 					minY = Math.Min(minY, point.Y); maxY = Math.Max(maxY, point.Y);
 				}
-			float margin = 0.25f * UNITS_PER_DRAWING_UNIT;
-			RectangleF frame = new RectangleF(0, 0, (float)(maxX - minX) * UNITS_PER_DRAWING_UNIT + 2 * margin, (float)(maxY - minY) * UNITS_PER_DRAWING_UNIT + 2 * margin);
+			float pixelsPerInch = referenceGraphics.DpiX;
+			float margin = MARGIN * pixelsPerInch;
+			RectangleF frame = new RectangleF(0, 0, (float)(maxX - minX) * pixelsPerInch + 2 * margin, (float)(maxY - minY) * pixelsPerInch + 2 * margin);
 
 			IntPtr hdc = referenceGraphics.GetHdc();
 			try
@@ -76,7 +82,7 @@ namespace Syrofen.Drawing.Control.Support
 			{
 				graphics.PageUnit = GraphicsUnit.Pixel;
 				graphics.SmoothingMode = SmoothingMode.AntiAlias;
-				Func<GeometryPoint, PointF> toPage = p => new PointF((float)(p.X - minX) * UNITS_PER_DRAWING_UNIT + margin, (float)(maxY - p.Y) * UNITS_PER_DRAWING_UNIT + margin);
+				Func<GeometryPoint, PointF> toPage = p => new PointF((float)(p.X - minX) * pixelsPerInch + margin, (float)(maxY - p.Y) * pixelsPerInch + margin);
 				foreach (Shape shape in shapes)
 				{
 					Color color = Color.FromArgb(shape.Color.Alpha, shape.Color.Red, shape.Color.Green, shape.Color.Blue);
@@ -112,11 +118,12 @@ namespace Syrofen.Drawing.Control.Support
 
 		/// <summary>
 		/// Collects the polylines (of two points or more), polygons (of three or more), texts and
-		/// title of the data, each point scaled by the data's drawing scales.
+		/// title of the data, each point scaled by the data's drawing scales and given in inches.
 		/// </summary>
 		private void AddShapes(List<Shape> shapes, ScaledProfileDrawingData data)
 		{
 			GeometryPoint drawingScale = new GeometryPoint(data.HorizontalDrawingScale, data.VerticalDrawingScale);
+			m_inchesPerUnit = data.HorizontalDrawingScale > 0 ? 1.0 / data.HorizontalDrawingScale : 1.0;
 			GeometryPoint[] geometry;
 			DrawingColor[] colors;
 			int[] lengths, widths;
@@ -147,7 +154,7 @@ namespace Syrofen.Drawing.Control.Support
 				{
 					GeometryPoint[] points = new GeometryPoint[lengths[i]];
 					for (int j = 0; j < points.Length; j++)
-						points[j] = ScalePoint(geometry[next + j], GeometryPoint.Empty, drawingScale);
+						points[j] = ToInches(ScalePoint(geometry[next + j], GeometryPoint.Empty, drawingScale));
 					shapes.Add(new Shape { Points = points, Color = colors[i], Width = widths[i], IsPolygon = isPolygon });
 				}
 				next += lengths[i];
@@ -159,9 +166,14 @@ namespace Syrofen.Drawing.Control.Support
 			int next = 0;
 			for (int i = 0; i < count; i++)
 			{
-				shapes.Add(new Shape { Points = new[] { ScalePoint(geometry[i], GeometryPoint.Empty, drawingScale) }, Color = colors[i], Text = new string(characters, next, lengths[i]) });
+				shapes.Add(new Shape { Points = new[] { ToInches(ScalePoint(geometry[i], GeometryPoint.Empty, drawingScale)) }, Color = colors[i], Text = new string(characters, next, lengths[i]) });
 				next += lengths[i];
 			}
+		}
+
+		private GeometryPoint ToInches(GeometryPoint point)
+		{
+			return new GeometryPoint(point.X * m_inchesPerUnit, point.Y * m_inchesPerUnit);
 		}
 
 		private static double Left(List<Shape> shapes)
