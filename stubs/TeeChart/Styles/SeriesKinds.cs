@@ -630,8 +630,15 @@ namespace Steema.TeeChart.Styles
 		public int Add(double x, double high, double low)
 		{
 			int index = Add(x, high);
-			LowValues.Items.Insert(index, low);
+			LowValues.Items[index] = low;
 			return index;
+		}
+
+		/// <summary>A point added with one value (Add(x, y)) has the high value y and a low of 0.</summary>
+		protected override void InsertPoint(int index, double x, double y, string text, Color color)
+		{
+			base.InsertPoint(index, x, y, text, color);
+			LowValues.Items.Insert(index, 0);
 		}
 
 		public override void Clear()
