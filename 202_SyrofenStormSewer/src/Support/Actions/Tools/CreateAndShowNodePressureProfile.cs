@@ -98,7 +98,7 @@ public class CreateAndShowNodePressureProfile : FeatureTrackingActionBase<bool, 
 
       IPredefinedQueries queries = application.FactoryModel.PredefinedQueryWrapper;
       string errorMessage = null;
-      HmIDCollection traceResults = queries.ExecuteQuery(DrawingQueryType.GetProfilePath, project, queryParameters, null, null, out errorMessage);
+      HmIDCollection traceResults = queries.ExecuteQuery(DrawingQueryType.FindTraceDownstream, project, queryParameters, null, null, out errorMessage);
 
       // Some sanity checking that the trace is the right kind of element and that there is at least a path from the node to an outfall
       if (PathContainsLateral(project.DomainDataSet, traceResults))
@@ -280,7 +280,7 @@ public class CreateAndShowNodePressureProfile : FeatureTrackingActionBase<bool, 
       StormSewerPredefinedQueries queries = (StormSewerPredefinedQueries)((IMappingApplicationModel)applicationModel).FactoryModel.PredefinedQueryWrapper;
       // Results arrive through HandleProfileShortestPathQueryResults, and warnings come back
       // through this class as the message handler.
-      queries.FindShortestPathIds(DrawingQueryType.GetShortestPath, project, featureManager,
+      queries.FindShortestPathIds(DrawingQueryType.FindShortestGraphicalPath, project, featureManager,
          this, idFirstElement, idSecondElement, HandleProfileShortestPathQueryResults, (idFirstElement > 0 && idSecondElement > 0), true);
    }
 
