@@ -611,6 +611,7 @@ namespace Steema.TeeChart.Styles
 			LowValues = new ValueList(this, "Low");
 			HighPen = new ChartPen(c, Color.Empty);
 			LowPen = new ChartPen(c, Color.Empty);
+			Pen = new ChartPen(c, Color.Empty);
 			HighBrush = new ChartBrush(c, Color.Empty);
 			LowBrush = new ChartBrush(c, Color.Empty);
 			HighBrush.Visible = false;
@@ -621,14 +622,23 @@ namespace Steema.TeeChart.Styles
 		internal ValueList LowValues { get; private set; }
 		public ChartPen HighPen { get; private set; }
 		public ChartPen LowPen { get; private set; }
+		/// <summary>The pen of the line joining each point's high and low value.</summary>
+		public ChartPen Pen { get; private set; }
 		public ChartBrush HighBrush { get; private set; }
 		public ChartBrush LowBrush { get; private set; }
 
 		public int Add(double x, double high, double low)
 		{
 			int index = Add(x, high);
-			LowValues.Items.Insert(index, low);
+			LowValues.Items[index] = low;
 			return index;
+		}
+
+		/// <summary>A point added with one value (Add(x, y)) has the high value y and a low of 0.</summary>
+		protected override void InsertPoint(int index, double x, double y, string text, Color color)
+		{
+			base.InsertPoint(index, x, y, text, color);
+			LowValues.Items.Insert(index, 0);
 		}
 
 		public override void Clear()
@@ -666,6 +676,13 @@ namespace Steema.TeeChart.Styles
 				if (LowPen.Visible)
 					using (Pen pen = new Pen(LowPen.Color.IsEmpty ? Color : LowPen.Color, LowPen.Width))
 						g.Graphics.DrawLine(pen, l0, l1);
+				if (Pen.Visible)
+					using (Pen pen = new Pen(Graphics3D.WithTransparency(Pen.Color.IsEmpty ? Color : Pen.Color, Pen.Transparency), Pen.Width))
+					{
+						if (i == 1)
+							g.Graphics.DrawLine(pen, h0, l0);
+						g.Graphics.DrawLine(pen, h1, l1);
+					}
 			}
 		}
 	}
