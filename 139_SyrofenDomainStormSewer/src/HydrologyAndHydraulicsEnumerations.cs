@@ -423,7 +423,13 @@ namespace Syrofen.Domain.StormSewer
 		None,
 		// Methods of older models that the dynamic products' data source (137) renumbers stored codes into.
 		FAARunwayCoeffA, FAArrunwayCoeffB, SlopedAreaFAArunwayCoeffA, SlopedAreaFAArunwayCoeffB,
-		RedundantBransbyWilliams, FixedTimes, ShockleySOS, AcceptableHMSV3_1
+		RedundantBransbyWilliams, FixedTimes, ShockleySOS, AcceptableHMSV3_1,
+		// Methods that 202's Tc list editor and its report sections name (another version), none plainly a
+		// method above; numbered away from the others.
+		BrooksType = 20201, KirpichPe94Type = 20202, SoilConservationService1993type = 20203, SoilConservationService1993type_Metric = 20204,
+		WilsonType = 20205, WilsonType_Metric = 20206, WpCivilDType = 20207, FulfordTcSpreadSheetVersion = 20208, FriendsTcNrcs = 20209,
+		Giandotti = 20210, KarafaSheetFlow = 20211, ManningsUserDefinedK = 20212, ManningsKenPipeFull = 20213, KirpichSpreadSheetVersion = 20214,
+		ManningsN = 20215
 	}
 
 	/// <summary>

@@ -207,7 +207,9 @@ public enum ConduitTypeEnum
         CatalogPipe = 76003,
         LocalPipeType = 76004,
         CatalogPipeType = 76005,
-        ConduitPipe = 76006
+        ConduitPipe = 76006,
+        // A pump conduit, whose section fields 202's conduit read-only handler locks; no member above is it.
+        Pump = 20201
 }
 
 /// <summary>

@@ -138,6 +138,9 @@ namespace Syrofen.Support.Support
       // Products 202's catalog conduit editor offers its roughness curves to (another version's, no plain match above); numbered away from the end.
       StormSewer = 20230,
       HammerAndHadden,
-      HammerSewer
+      HammerSewer,
+      // The sanitary, combined and two other storm-sewer products that 202's element editor and hydrology alternative models tell apart (another
+      // version's; no plain match above); numbered away from the end.
+      Sanitary = 20240, Allsat = 20241, SanitaryAndStorm = 20242, StormCADSubmittal = 20243
       }
    }

@@ -12,5 +12,7 @@ namespace Syrofen.Framework.Adapting
 		// an irregular section, rows linked to a graph, and a sub-component list with or without its graph;
 		// numbered away from the end.
 		DualRow = 20201, MultiRow = 20202, Irregular = 20203, GraphLinked = 20204, SubComponent = 20205, SubComponentGraph = 20206,
+		// A list whose report shows its rows' labels (202's Tc list); numbered away from the others.
+		List = 20207,
 	} 
 }

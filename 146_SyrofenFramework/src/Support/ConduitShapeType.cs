@@ -34,5 +34,13 @@ namespace Syrofen.Framework.Support
         Riser = 31,
         // A diversion link that the InRoads drainage export (163) writes as a zero-sized conduit; no member above is it.
         Diversion = 16301,
+        // Shapes that 202's conduit read-only handler tells apart (another version's shape list), none plainly a
+        // member above; numbered away from the others.
+        NoShape = 20201, ConcreteCurvedTop = 20202, BoxArch = 20203, ConcreteWinged = 20204, EggBased = 20205,
+        HorizEggSemiEllip = 20206, VertEggSemiEllip = 20207, EggFactor = 20208, OvalFlat = 20209, OvalQuarterCircle = 20210,
+        OvalFourCenter = 20211, OvalSuperellipse = 20212, ConcreteHorizontalElliptical = 20213, HorizEllipseFactor = 20214,
+        VertEllipseFactor = 20215, VerticalEllipse = 20216, BoxTown = 20217, AppB_Concrete = 20218, AppB_Concrete25 = 20219,
+        AppB_Concrete35 = 20220, AppB_Concrete41 = 20221, AppB_Concrete49 = 20222, AppB_Concrete66 = 20223, AppB_Concrete93 = 20224,
+        AppB_CorrPipeArch = 20225, AppB_SmoothSteelPipeArch = 20226,
     };
 }

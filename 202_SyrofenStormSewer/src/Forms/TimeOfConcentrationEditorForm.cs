@@ -18,6 +18,8 @@ using Syrofen.Domain.StormSewer;
 
 namespace Syrofen.StormSewer.Forms
 {
+	// The Tc methods as the storm-sewer domain (139) numbers them; the data's TcMethodType holds these.
+	using TcMethodTypeEnum = Syrofen.Domain.StormSewer.TcMethodTypeEnum;
 	public class TimeOfConcentrationEditorForm : SyrofenForm
 	{
 		protected Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fieldDefinitionControl5;
@@ -52,7 +54,7 @@ namespace Syrofen.StormSewer.Forms
 			// assigned.
 			collectionFieldDefinitionControlTcList.CollectionDomainFieldDefinition = CollectionFormModel.CollectionFieldDefinition;
 
-			listViewControlTc.ListViewModel = EditorModel;
+			listViewControlTc.ListViewModel = (IListViewEditorModel)EditorModel;
 			listViewControlTc.ListView.FullRowSelect = true;
 
 			InitializeHelpEx( buttonHelp, "9099" );
@@ -386,186 +388,186 @@ namespace Syrofen.StormSewer.Forms
 			switch (tcMethodType)
 			{
 				// A user-defined segment takes the time of concentration directly as one value.
-				case TcMethodTypeEnum.UserDefinedTcType:
-					fieldDefinitionControl1.FieldDefinition = EditorModel.FieldDefinitionNamed("UserDefinedTcType_TcValue");
+				case TcMethodTypeEnum.UserDefined:
+					fieldDefinitionControl1.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("UserDefinedTcType_TcValue");
 					CheckVisible(fieldDefinitionControl1);
 					fieldDefinitionControl2.Visible = false;
 					fieldDefinitionControl3.Visible = false;
 					fieldDefinitionControl4.Visible = false;
 					fieldDefinitionControl5.Visible = false;
 					break;
-				case TcMethodTypeEnum.CarterType:
-					fieldDefinitionControl1.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_HydraulicLength");
+				case TcMethodTypeEnum.Carter:
+					fieldDefinitionControl1.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_HydraulicLength");
 					CheckVisible(fieldDefinitionControl1);
-					fieldDefinitionControl2.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_Slope");
+					fieldDefinitionControl2.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_Slope");
 					CheckVisible(fieldDefinitionControl2);
 					fieldDefinitionControl3.Visible = false;
 					fieldDefinitionControl4.Visible = false;
 					fieldDefinitionControl5.Visible = false;
 					break;
-				case TcMethodTypeEnum.EagelsonType:
-					fieldDefinitionControl1.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_HydraulicLength");
+				case TcMethodTypeEnum.Eagleson:
+					fieldDefinitionControl1.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_HydraulicLength");
 					CheckVisible(fieldDefinitionControl1);
-					fieldDefinitionControl2.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_ManningsN");
+					fieldDefinitionControl2.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_ManningsN");
 					CheckVisible(fieldDefinitionControl2);
-					fieldDefinitionControl3.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_HydraulicRadius");
+					fieldDefinitionControl3.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_HydraulicRadius");
 					CheckVisible(fieldDefinitionControl3);
-					fieldDefinitionControl4.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_Slope");
+					fieldDefinitionControl4.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_Slope");
 					CheckVisible(fieldDefinitionControl4);
 					fieldDefinitionControl5.Visible = false;
 					break;
-				case TcMethodTypeEnum.EspeyWinslowType:
-					fieldDefinitionControl1.FieldDefinition = EditorModel.FieldDefinitionNamed("EspeyWinslowType_ChannelFactor");
+				case TcMethodTypeEnum.EspeyWinslow:
+					fieldDefinitionControl1.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("EspeyWinslowType_ChannelFactor");
 					CheckVisible(fieldDefinitionControl1);
-					fieldDefinitionControl2.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_HydraulicLength");
+					fieldDefinitionControl2.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_HydraulicLength");
 					CheckVisible(fieldDefinitionControl2);
-					fieldDefinitionControl3.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_Slope");
+					fieldDefinitionControl3.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_Slope");
 					CheckVisible(fieldDefinitionControl3);
-					fieldDefinitionControl4.FieldDefinition = EditorModel.FieldDefinitionNamed("EspeyWinslowType_PercentImpervious");
+					fieldDefinitionControl4.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("EspeyWinslowType_PercentImpervious");
 					CheckVisible(fieldDefinitionControl4);
 					fieldDefinitionControl5.Visible = false;
 					break;
-				case TcMethodTypeEnum.FaaType:
-					fieldDefinitionControl1.FieldDefinition = EditorModel.FieldDefinitionNamed("FaaType_OverlandQLength");
+				case TcMethodTypeEnum.FAA:
+					fieldDefinitionControl1.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("FaaType_OverlandQLength");
 					CheckVisible(fieldDefinitionControl1);
-					fieldDefinitionControl2.FieldDefinition = EditorModel.FieldDefinitionNamed("FaaType_RationalMethodC");
+					fieldDefinitionControl2.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("FaaType_RationalMethodC");
 					CheckVisible(fieldDefinitionControl2);
-					fieldDefinitionControl3.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_Slope");
+					fieldDefinitionControl3.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_Slope");
 					CheckVisible(fieldDefinitionControl3);
 					fieldDefinitionControl4.Visible = false;
 					fieldDefinitionControl5.Visible = false;
 					break;
 				case TcMethodTypeEnum.Hec22ShallowConc:
-					fieldDefinitionControl1.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_HydraulicLength");
+					fieldDefinitionControl1.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_HydraulicLength");
 					CheckVisible(fieldDefinitionControl1);
-					fieldDefinitionControl2.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_Slope");
+					fieldDefinitionControl2.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_Slope");
 					CheckVisible(fieldDefinitionControl2);
-					fieldDefinitionControl3.FieldDefinition = EditorModel.FieldDefinitionNamed("Hec22ShallowConcType_InterceptCoefficient");
+					fieldDefinitionControl3.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("Hec22ShallowConcType_InterceptCoefficient");
 					CheckVisible(fieldDefinitionControl3);
 					fieldDefinitionControl4.Visible = false;
 					fieldDefinitionControl5.Visible = false;
 					break;
 				case TcMethodTypeEnum.Hec22Sheet:
-					fieldDefinitionControl1.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_ManningsN");
+					fieldDefinitionControl1.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_ManningsN");
 					CheckVisible(fieldDefinitionControl1);
-					fieldDefinitionControl2.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_HydraulicLength");
+					fieldDefinitionControl2.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_HydraulicLength");
 					CheckVisible(fieldDefinitionControl2);
-					fieldDefinitionControl3.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_Slope");
+					fieldDefinitionControl3.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_Slope");
 					CheckVisible(fieldDefinitionControl3);
 					fieldDefinitionControl4.Visible = false;
 					fieldDefinitionControl5.Visible = false;
 					break;
-				case TcMethodTypeEnum.KerbyHathawayType:
-					fieldDefinitionControl1.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_ManningsN");
+				case TcMethodTypeEnum.KerbyHathaway:
+					fieldDefinitionControl1.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_ManningsN");
 					CheckVisible(fieldDefinitionControl1);
-					fieldDefinitionControl2.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_Slope");
+					fieldDefinitionControl2.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_Slope");
 					CheckVisible(fieldDefinitionControl2);
-					fieldDefinitionControl3.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_HydraulicLength");
+					fieldDefinitionControl3.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_HydraulicLength");
 					CheckVisible(fieldDefinitionControl3);
 					fieldDefinitionControl4.Visible = false;
 					fieldDefinitionControl5.Visible = false;
 					break;
-				case TcMethodTypeEnum.KirpichPAType:
-					fieldDefinitionControl1.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_TcMultiplier");
+				case TcMethodTypeEnum.KirpichPA:
+					fieldDefinitionControl1.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_TcMultiplier");
 					CheckVisible(fieldDefinitionControl1);
-					fieldDefinitionControl2.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_Slope");
+					fieldDefinitionControl2.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_Slope");
 					CheckVisible(fieldDefinitionControl2);
-					fieldDefinitionControl3.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_HydraulicLength");
+					fieldDefinitionControl3.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_HydraulicLength");
 					CheckVisible(fieldDefinitionControl3);
 					fieldDefinitionControl4.Visible = false;
 					fieldDefinitionControl5.Visible = false;
 					break;
-				case TcMethodTypeEnum.KirpichTNType:
-					fieldDefinitionControl1.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_HydraulicLength");
+				case TcMethodTypeEnum.KirpichTN:
+					fieldDefinitionControl1.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_HydraulicLength");
 					CheckVisible(fieldDefinitionControl1);
-					fieldDefinitionControl2.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_Slope");
+					fieldDefinitionControl2.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_Slope");
 					CheckVisible(fieldDefinitionControl2);
-					fieldDefinitionControl3.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_TcMultiplier");
+					fieldDefinitionControl3.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_TcMultiplier");
 					CheckVisible(fieldDefinitionControl3);
 					fieldDefinitionControl4.Visible = false;
 					fieldDefinitionControl5.Visible = false;
 					break;
-				case TcMethodTypeEnum.LengthAndVelocityType:
-					fieldDefinitionControl1.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_HydraulicLength");
+				case TcMethodTypeEnum.LengthVelocity:
+					fieldDefinitionControl1.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_HydraulicLength");
 					CheckVisible(fieldDefinitionControl1);
-					fieldDefinitionControl2.FieldDefinition = EditorModel.FieldDefinitionNamed("LengthAndVelocityType_Velocity");
+					fieldDefinitionControl2.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("LengthAndVelocityType_Velocity");
 					CheckVisible(fieldDefinitionControl2);
 					fieldDefinitionControl3.Visible = false;
 					fieldDefinitionControl4.Visible = false;
 					fieldDefinitionControl5.Visible = false;
 					break;
-				case TcMethodTypeEnum.ScsLagType:
-					fieldDefinitionControl1.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_HydraulicLength");
+				case TcMethodTypeEnum.SCSLag:
+					fieldDefinitionControl1.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_HydraulicLength");
 					CheckVisible(fieldDefinitionControl1);
-					fieldDefinitionControl2.FieldDefinition = EditorModel.FieldDefinitionNamed("ScsLagType_ScsCN");
+					fieldDefinitionControl2.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("ScsLagType_ScsCN");
 					CheckVisible(fieldDefinitionControl2);
-					fieldDefinitionControl3.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_Slope");
+					fieldDefinitionControl3.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_Slope");
 					CheckVisible(fieldDefinitionControl3);
 					fieldDefinitionControl4.Visible = false;
 					fieldDefinitionControl5.Visible = false;
 					break;
-				case TcMethodTypeEnum.Tr55SheetFlowType:
-					fieldDefinitionControl1.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_HydraulicLength");
+				case TcMethodTypeEnum.TR55SheetFlow:
+					fieldDefinitionControl1.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_HydraulicLength");
 					CheckVisible(fieldDefinitionControl1);
-					fieldDefinitionControl2.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_ManningsN");
+					fieldDefinitionControl2.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_ManningsN");
 					CheckVisible(fieldDefinitionControl2);
-					fieldDefinitionControl3.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_Slope");
+					fieldDefinitionControl3.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_Slope");
 					CheckVisible(fieldDefinitionControl3);
-					fieldDefinitionControl4.FieldDefinition = EditorModel.FieldDefinitionNamed("Tr55SheetFlowType_TwoYearTwentyFourHourPrecip");
+					fieldDefinitionControl4.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("Tr55SheetFlowType_TwoYearTwentyFourHourPrecip");
 					CheckVisible(fieldDefinitionControl4);
 					fieldDefinitionControl5.Visible = false;
 					break;
-				case TcMethodTypeEnum.Tr55ShallowConcentratedFlowType:
-					fieldDefinitionControl1.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_HydraulicLength");
+				case TcMethodTypeEnum.TR55ShallowConc:
+					fieldDefinitionControl1.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_HydraulicLength");
 					CheckVisible(fieldDefinitionControl1);
-					fieldDefinitionControl2.FieldDefinition = EditorModel.FieldDefinitionNamed("Tr55ShallowConcentratedFlowType_isPaved");
+					fieldDefinitionControl2.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("Tr55ShallowConcentratedFlowType_isPaved");
 					CheckVisible(fieldDefinitionControl2);
-					fieldDefinitionControl3.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_Slope");
+					fieldDefinitionControl3.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_Slope");
 					CheckVisible(fieldDefinitionControl3);
 					fieldDefinitionControl4.Visible = false;
 					fieldDefinitionControl5.Visible = false;
 					break;
 				// Both channel-flow methods take the same five inputs and are the only ones that
 				// fill fieldDefinitionControl5.
-				case TcMethodTypeEnum.Tr55ChannelFlowType:
+				case TcMethodTypeEnum.TR55ChannelFlow:
 				case TcMethodTypeEnum.Hec22ChannelFlow:
-					fieldDefinitionControl1.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_FlowArea");
+					fieldDefinitionControl1.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_FlowArea");
 					CheckVisible(fieldDefinitionControl1);
-					fieldDefinitionControl2.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_HydraulicLength");
+					fieldDefinitionControl2.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_HydraulicLength");
 					CheckVisible(fieldDefinitionControl2);
-					fieldDefinitionControl3.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_ManningsN");
+					fieldDefinitionControl3.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_ManningsN");
 					CheckVisible(fieldDefinitionControl3);
-					fieldDefinitionControl4.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_Slope");
+					fieldDefinitionControl4.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_Slope");
 					CheckVisible(fieldDefinitionControl4);
-					fieldDefinitionControl5.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_WettedPerimeter");
+					fieldDefinitionControl5.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_WettedPerimeter");
 					CheckVisible(fieldDefinitionControl5);
 					break;
 				// Friends and kinematic wave reuse the FAA overland length field rather than the
 				// shared hydraulic length.
-				case TcMethodTypeEnum.FriendsType:
-					fieldDefinitionControl1.FieldDefinition = EditorModel.FieldDefinitionNamed("FaaType_OverlandQLength");
+				case TcMethodTypeEnum.Friends:
+					fieldDefinitionControl1.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("FaaType_OverlandQLength");
 					CheckVisible(fieldDefinitionControl1);
-					fieldDefinitionControl2.FieldDefinition = EditorModel.FieldDefinitionNamed("FriendsType_HortonsRoughness");
+					fieldDefinitionControl2.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("FriendsType_HortonsRoughness");
 					CheckVisible(fieldDefinitionControl2);
-					fieldDefinitionControl3.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_Slope");
+					fieldDefinitionControl3.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_Slope");
 					CheckVisible(fieldDefinitionControl3);
 					fieldDefinitionControl4.Visible = false;
 					fieldDefinitionControl5.Visible = false;
 					break;
-				case TcMethodTypeEnum.KinematicWave:
-					fieldDefinitionControl1.FieldDefinition = EditorModel.FieldDefinitionNamed("FaaType_OverlandQLength");
+				case TcMethodTypeEnum.Kinematic:
+					fieldDefinitionControl1.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("FaaType_OverlandQLength");
 					CheckVisible(fieldDefinitionControl1);
-					fieldDefinitionControl2.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_ManningsN");
+					fieldDefinitionControl2.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_ManningsN");
 					CheckVisible(fieldDefinitionControl2);
-					fieldDefinitionControl3.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_Slope");
+					fieldDefinitionControl3.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_Slope");
 					CheckVisible(fieldDefinitionControl3);
 					fieldDefinitionControl4.Visible = false;
 					fieldDefinitionControl5.Visible = false;
 					break;
 				case TcMethodTypeEnum.None:
-					fieldDefinitionControl1.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_HydraulicLength");
+					fieldDefinitionControl1.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_HydraulicLength");
 					CheckVisible(fieldDefinitionControl1);
-					fieldDefinitionControl2.FieldDefinition = EditorModel.FieldDefinitionNamed("TcMethodType_Slope");
+					fieldDefinitionControl2.FieldDefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType_Slope");
 					CheckVisible(fieldDefinitionControl2);
 					fieldDefinitionControl1.Visible = false;
 					fieldDefinitionControl2.Visible = false;
@@ -584,7 +586,7 @@ namespace Syrofen.StormSewer.Forms
 			{
 				// The method is read per row from the TcMethodType column. If the model has no
 				// such field, the inputs are left exactly as they were.
-				IBindingFieldDefinition bindingdefinition = EditorModel.FieldDefinitionNamed("TcMethodType");
+				IBindingFieldDefinition bindingdefinition = EditorModel.BindingFieldDefinitionNamed("TcMethodType");
 				if (bindingdefinition != null)
 				{
 					// The stored value is cast straight to TcMethodTypeEnum, so it must hold one
@@ -721,72 +723,72 @@ namespace Syrofen.StormSewer.Forms
 		#region Event Handlers
 		private void HandleAddUserDefined(object aobject, EventArgs e)
 		{
-			AddTcMethod(TcMethodTypeEnum.UserDefinedTcType);
+			AddTcMethod(TcMethodTypeEnum.UserDefined);
 		}
 
 		private void HandleAddCarter(object aobject, EventArgs e)
 		{
-			AddTcMethod(TcMethodTypeEnum.CarterType);
+			AddTcMethod(TcMethodTypeEnum.Carter);
 		}
 
 		private void HandleAddEagleson(object aobject, EventArgs e)
 		{
-			AddTcMethod(TcMethodTypeEnum.EagelsonType);
+			AddTcMethod(TcMethodTypeEnum.Eagleson);
 		}
 
 		private void HandleAddFAA(object aobject, EventArgs e)
 		{
-			AddTcMethod(TcMethodTypeEnum.FaaType);
+			AddTcMethod(TcMethodTypeEnum.FAA);
 		}
 
 		private void HandleAddKerbyHathaway(object aobject, EventArgs e)
 		{
-			AddTcMethod(TcMethodTypeEnum.KerbyHathawayType);
+			AddTcMethod(TcMethodTypeEnum.KerbyHathaway);
 		}
 
 		private void HandleAddKirpichTN(object aobject, EventArgs e)
 		{
-			AddTcMethod(TcMethodTypeEnum.KirpichTNType);
+			AddTcMethod(TcMethodTypeEnum.KirpichTN);
 		}
 
 		private void HandleAddLengthVelocity(object aobject, EventArgs e)
 		{
-			AddTcMethod(TcMethodTypeEnum.LengthAndVelocityType);
+			AddTcMethod(TcMethodTypeEnum.LengthVelocity);
 		}
 
 		private void HandleAddSCS(object aobject, EventArgs e)
 		{
-			AddTcMethod(TcMethodTypeEnum.ScsLagType);
+			AddTcMethod(TcMethodTypeEnum.SCSLag);
 		}
 
 		private void HandleAddTr55Sheet(object aobject, EventArgs e)
 		{
-			AddTcMethod(TcMethodTypeEnum.Tr55SheetFlowType);
+			AddTcMethod(TcMethodTypeEnum.TR55SheetFlow);
 		}
 
 		private void HandleAddTr55Shallow(object aobject, EventArgs e)
 		{
-			AddTcMethod(TcMethodTypeEnum.Tr55ShallowConcentratedFlowType);
+			AddTcMethod(TcMethodTypeEnum.TR55ShallowConc);
 		}
 
 		private void HandleAddTr55Channel(object aobject, EventArgs e)
 		{
-			AddTcMethod(TcMethodTypeEnum.Tr55ChannelFlowType);
+			AddTcMethod(TcMethodTypeEnum.TR55ChannelFlow);
 		}
 
 		private void HandleAddEspeyWinslow(object aobject, EventArgs e)
 		{
-			AddTcMethod(TcMethodTypeEnum.EspeyWinslowType);
+			AddTcMethod(TcMethodTypeEnum.EspeyWinslow);
 		}
 
 		private void HandleAddFriends(object aobject, EventArgs e)
 		{
-			AddTcMethod(TcMethodTypeEnum.FriendsType);
+			AddTcMethod(TcMethodTypeEnum.Friends);
 		}
 
 		private void HandleAddKinematicWave(object aobject, EventArgs e)
 		{
-			AddTcMethod(TcMethodTypeEnum.KinematicWave);
+			AddTcMethod(TcMethodTypeEnum.Kinematic);
 		}
 
 		private void HandleAddHEC22Sheet(object aobject, EventArgs e)
@@ -806,7 +808,7 @@ namespace Syrofen.StormSewer.Forms
 
 		private void HandleAddKirpichPA(object aobject, EventArgs e)
 		{
-			AddTcMethod(TcMethodTypeEnum.KirpichPAType);
+			AddTcMethod(TcMethodTypeEnum.KirpichPA);
 		}
 
 		private void FlexGridControl_PositionChanged(object aobject, PositionEventArgs apea)

@@ -214,9 +214,9 @@ namespace Syrofen.StormSewer.Application.Alternatives
 		protected override ITableEditorModel NewAlternativeTableEditorModel( IDomainElementManager domainElementManager,
 			IDomainElementType domainElementType, IAlternative alternative  )
 		{
-			// A manager that is not an IStormAlternativeManager arrives as null and is passed on
-			// unchanged.
-			var stormManager = domainElementManager as IStormAlternativeManager;
+			// The element manager is handed on as the table's manager, as the storm-sewer product's
+			// alternative table form model does.
+			var stormManager = domainElementManager;
 			DomainElementType d = ( DomainElementType ) domainElementType.Id;
 			switch ( d )
 			{

@@ -18,6 +18,8 @@ using Syrofen.Framework.Windows.Forms.Support;
 
 namespace Syrofen.StormSewer.Application.Editors
 {
+    // The Tc methods as the storm-sewer domain (139) numbers them, as ITcCommand and TcCommandItem take them.
+    using TcMethodTypeEnum = Syrofen.Domain.StormSewer.TcMethodTypeEnum;
     /// <summary>
     /// Edits the Tc method list of a catchment through the collection field definition, and acts as
     /// the target for the add-method commands.
@@ -174,11 +176,11 @@ namespace Syrofen.StormSewer.Application.Editors
             /// The ICommitModel.UserCommittedEdits property needs to be set to true.
             /// Instead of adding a property you have the local control change the collection
             /// field to the new value, which magically commits changes and sets the isdirty() true.
-            this.CollectionDomainFieldDefinition.EditorModel.FieldDefinitions.Add(this.CollectionDomainFieldDefinition);
+            ((IElementEditorModel)this.CollectionDomainFieldDefinition.EditorModel).FieldDefinitions.Add(this.CollectionDomainFieldDefinition);
             // Adding the field temporarily makes the parent editor model commit it. It is removed
             // right after, so the parent's field list is left as it was.
             this.CollectionDomainFieldDefinition.EditorModel.Commit();
-            this.CollectionDomainFieldDefinition.EditorModel.FieldDefinitions.Remove(this.CollectionDomainFieldDefinition);
+            ((IElementEditorModel)this.CollectionDomainFieldDefinition.EditorModel).FieldDefinitions.Remove(this.CollectionDomainFieldDefinition);
             // Let stains know we want to commit
             base.Ok();
         }

@@ -160,7 +160,7 @@ namespace Syrofen.StormSewer.Application.Scenarios
         protected virtual CatchmentCalculationSummaryViewerModel NewCatchmentCalculationSummaryViewerModel()
         {
 			CatchmentCalculationSummaryViewerModel catchmentcalculationsummaryviewermodel = new CatchmentCalculationSummaryViewerModel(ActiveScenarioId, "CivilStormDynamicEngine",
-															((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.DomainElementManager((int)StormElementType.Catchment),
+															((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.CatchmentElementManager),
 															DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
 															DomainApplicationModel.SupportElementEventChannel,
 															DomainApplicationModel.ProjectManager.CurrentProject.UndoManager, ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject));
@@ -194,7 +194,7 @@ namespace Syrofen.StormSewer.Application.Scenarios
             GeneralCalculationSummaryViewerModel generalcalculationsummaryviewermodel = null;
             // Only the field list differs between the two branches; every other argument is the
             // same.
-            if (ApplicationModel.Description.ZalvebexProduct == 2)
+            if (ApplicationModel.Description.HmiProduct == 2)
                 generalcalculationsummaryviewermodel = new GeneralCalculationSummaryViewerModel(ActiveScenarioId, "CivilStormDynamicEngine",
                                                                 ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.ScenarioManager,
                                                                 DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
@@ -216,7 +216,7 @@ namespace Syrofen.StormSewer.Application.Scenarios
         {
             GutterCalculationSummaryViewerModel gutterSummary =
                    new GutterCalculationSummaryViewerModel(ActiveScenarioId, "CivilStormDynamicEngine",
-                                            ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.DomainElementManager((int)StormElementType.Gutter),
+                                            ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.GutterLinkElementManager),
                                             DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
                                             DomainApplicationModel.SupportElementEventChannel,
                                             DomainApplicationModel.ProjectManager.CurrentProject.UndoManager, ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject));

@@ -117,7 +117,7 @@ namespace Syrofen.StormSewer.Application.Scenarios
 			// Storm event data comes from the global storm event alternative manager and uses this
 			// viewer's own engine name.
 			GlobalStormEventCalculationSummaryViewerModel globalstormeventcalculationsummaryviewermodel = new GlobalStormEventCalculationSummaryViewerModel(ActiveScenarioId, EngineTypeName, 
-															((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.AlternativeManager((int)(EnumShared.AlternativeType.GlobalStormEvent)), 
+															((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.AlternativeManager((int)(Syrofen.Domain.AlternativeType.RainfallRunoffAlternative)), 
 															DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
 															DomainApplicationModel.SupportElementEventChannel,
 															DomainApplicationModel.ProjectManager.CurrentProject.UndoManager, ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject));

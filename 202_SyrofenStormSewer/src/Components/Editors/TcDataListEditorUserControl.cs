@@ -11,6 +11,8 @@ using Syrofen.Support.Units;
 
 namespace Syrofen.StormSewer.Components.Editors
 {
+	// The Tc methods as the storm-sewer domain (139) numbers them; the data's TcMethodType holds these.
+	using TcMethodTypeEnum = Syrofen.Domain.StormSewer.TcMethodTypeEnum;
 	/// <summary>
 	/// UI Control for Tc Data in the Storm Sewer DataList
 	/// </summary>
@@ -196,7 +198,7 @@ namespace Syrofen.StormSewer.Components.Editors
 			// MeasureString as a delegate. DisposeEvents clears the delegate before disposing the
 			// Graphics, so the model never calls into a disposed object.
 			Graphics = CreateGraphics();
-			TcDataListEditorUserControlModel.MeasureStringDelegate = Graphics.MeasureString;
+			TcDataListEditorUserControlModel.MeasureStringDelegate = new Syrofen.Framework.Windows.Forms.Support.MeasureStringDelegate(Graphics.MeasureString);
 		}
 
 	    protected override void DisposeEvents()
@@ -272,7 +274,7 @@ namespace Syrofen.StormSewer.Components.Editors
 					fieldDefinitionControlSlope.BringToFront();
 					break;
 
-				case TcMethodTypeEnum.Fri:
+				case TcMethodTypeEnum.Chezy:
 					fieldDefinitionControlHydraulicLength.Visible = true;
 					fieldDefinitionControlManningsN.Visible = true;
 					fieldDefinitionControlHydraulicRadius.Visible = true;
@@ -294,7 +296,7 @@ namespace Syrofen.StormSewer.Components.Editors
 					fieldDefinitionControlImpervious.BringToFront();
 					break;
 
-				case TcMethodTypeEnum.FriendsTcSpreadSheetVersion:
+				case TcMethodTypeEnum.Friends:
 					fieldDefinitionControlOverlandQLength.Visible = true;
 					fieldDefinitionControlHortonsRoughness.Visible = true;
 					fieldDefinitionControlSlope.Visible = true;
@@ -319,7 +321,7 @@ namespace Syrofen.StormSewer.Components.Editors
 					fieldDefinitionControlSlope.BringToFront();
 					break;
 
-				case TcMethodTypeEnum.Faa:
+				case TcMethodTypeEnum.FAA:
 					fieldDefinitionControlOverlandQLength.Visible = true;
 					fieldDefinitionControlRationalMethodC.Visible = true;
 					fieldDefinitionControlSlope.Visible = true;
@@ -337,7 +339,7 @@ namespace Syrofen.StormSewer.Components.Editors
 					fieldDefinitionControlSlope.BringToFront();
 					break;
 
-                case TcMethodTypeEnum.HEC22ShallowConc:
+                case TcMethodTypeEnum.Hec22ShallowConc:
                     fieldDefinitionControlHEC22InterceptCoeff.Visible = true;
                     fieldDefinitionControlHydraulicLength.Visible = true;
                     fieldDefinitionControlSlope.Visible = true;
@@ -372,7 +374,7 @@ namespace Syrofen.StormSewer.Components.Editors
 					fieldDefinitionControlVelocity.BringToFront();
 					break;
 
-				case TcMethodTypeEnum.ScsLag:
+				case TcMethodTypeEnum.SCSLag:
 					fieldDefinitionControlHydraulicLength.Visible = true;
 					fieldDefinitionControlSCSRunoffCN.Visible = true;
 					fieldDefinitionControlSlope.Visible = true;
@@ -381,7 +383,7 @@ namespace Syrofen.StormSewer.Components.Editors
 					fieldDefinitionControlSlope.BringToFront();
 					break;
 
-				case TcMethodTypeEnum.Tr55SheetFlowSpreadSheet:
+				case TcMethodTypeEnum.TR55SheetFlow:
 					fieldDefinitionControlManningsN.Visible = true;
 					fieldDefinitionControlHydraulicLength.Visible = true;
 					fieldDefinitionControlP.Visible = true;
@@ -392,7 +394,7 @@ namespace Syrofen.StormSewer.Components.Editors
 					fieldDefinitionControlSlope.BringToFront();
 					break;
 
-				case TcMethodTypeEnum.Tr55ShallowConcentratedFlow:
+				case TcMethodTypeEnum.TR55ShallowConc:
 					fieldDefinitionControlHydraulicLength.Visible = true;
 					fieldDefinitionControlSlope.Visible = true;
 				    // The same null test as in InitializeBindings picks the layout. Either the
@@ -414,7 +416,7 @@ namespace Syrofen.StormSewer.Components.Editors
 					fieldDefinitionControlSlope.BringToFront();
 					break;
 
-				case TcMethodTypeEnum.ChannelFlow:
+				case TcMethodTypeEnum.TR55ChannelFlow:
 				case TcMethodTypeEnum.ManningsN:
 					fieldDefinitionControlFlowArea.Visible = true;
 					fieldDefinitionControlWettedPerimeter.Visible = true;
@@ -428,7 +430,7 @@ namespace Syrofen.StormSewer.Components.Editors
 					fieldDefinitionControlHydraulicLength.BringToFront();
 					break;
 
-				case TcMethodTypeEnum.KinematicWaveSolution:
+				case TcMethodTypeEnum.Kinematic:
 					fieldDefinitionControlSlope.Visible = true;
 					fieldDefinitionControlHydraulicLength.Visible = true;
 					fieldDefinitionControlSlope.BringToFront();

@@ -71,11 +71,9 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
         /// </summary>
         public override IReportGenerator NewReportGenerator(int id)
         {
-            // The label is read through the StormSewerAlternative label field, so id must identify
-            // a record of that type.
-            IField iname = Manager.DomainDataSet.FieldManager.ModelingElementField(
-                ModelingElementRecordDefinition.RecordDefinition.LabelField.Name,
-                ModelingElementType.StormSewerAlternative);
+            // The label is read through the label field of this table's alternative type, so id must
+            // identify an alternative of that type.
+            IField iname = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Alternative, Alternative.AlternativeType().Id);
             string name = (string) iname.GetValue(id);
             string label = TextManager.Current["AlternativeEditorModelLabel", DomainElementType.Label, id.ToString(), name];
             IReportGenerator generator = new XtraReportGenerator(Name, label, 0, id);

@@ -172,13 +172,13 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 		/// </summary>
 		public virtual IReportGenerator NewReportGenerator(int elementId)
 		{
-			IField labeField = Manager.DomainDataSet.FieldManager.ModelingElementField(StormSewerConstants.Label, ModelingElementType.Project);
+			IField labeField = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Alternative, Alternative.AlternativeType().Id);
 			string id = (string)labeField.GetValue(elementId);
 			// The id is formatted with the invariant culture so the title does not change with
 			// locale.
-			string title = TextManager.Current[TextManagerIndex.AlternativeEditorModelLabel2ResourceKey, new string[] { Alternative.AlternativeType().Label, Label, elementId.ToString(CultureInfo.InvariantCulture), id }];
+			string title = TextManager.Current["AlternativeEditorModelLabel2", new string[] { Alternative.AlternativeType().Label, Label, elementId.ToString(CultureInfo.InvariantCulture), id }];
 
-			IReportGenerator rg = new XtraReportGenerator(this.Name, title, IndexedReportManager.Instance.GetDefaultReportTemplateItemIndex(this.GetType()), elementId);
+			IReportGenerator rg = new XtraReportGenerator(this.Name, title, 0, elementId);
 			ITableReportSection tableRS = new XtraReportCollectionSection(this.Name, title, rg, this);
 			tableRS.AddPageBreak = false;
 			tableRS.IsFlexTable = false;

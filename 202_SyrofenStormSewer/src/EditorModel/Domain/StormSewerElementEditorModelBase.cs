@@ -188,7 +188,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
 
             ReportSectionCollection reportSection = new ReportSectionCollection();
 
-            IField labelField = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Model, 5);
+            IField labelField = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 5);
 
             // The index into ids advances once per outfall group, not once per element. So the
             // element loaded as the current position is the nth selected ID, not a member of the
@@ -914,25 +914,23 @@ namespace Syrofen.StormSewer.EditorModel.Domain
             {
                 switch ((HeadlossMethodType)headlossBindingFieldDefinition.Value)
                 {
-                    case HeadlossMethodType.AashtoMethod:
-                        break;
-                    case HeadlossMethodType.AbsoluteMethod:
+                    case HeadlossMethodType.Absolute:
                         alist.Add(FieldDefinitionNamed("AbsoluteType_AbsoluteHeadloss"));
                         break;
-                    case HeadlossMethodType.Hec22Method:
+                    case HeadlossMethodType.Manhole_HEC22:
                         alist.Add(FieldDefinitionNamed("Hec22BenchingMethod"));
                         break;
-                    case HeadlossMethodType.GenericMethod:
+                    case HeadlossMethodType.UserDefined:
                         alist.Add(FieldDefinitionNamed("GenericType_DownstreamHeadlossCoefficient"));
                         alist.Add(FieldDefinitionNamed("GenericType_UpstreamHeadlossCoefficient"));
                         break;
-                    case HeadlossMethodType.StandardMethod:
+                    case HeadlossMethodType.Standard:
                         alist.Add(FieldDefinitionNamed("StandardType_StandardHeadlossCoefficient"));
                         break;
-                    case HeadlossMethodType.AashtoShapingMethod:
+                    case HeadlossMethodType.AASHTO:
                         alist.Add(FieldDefinitionNamed("AashtoShapingMethod"));
                         break;
-                    case HeadlossMethodType.BentleyFlowToHeadLossMethod:
+                    case HeadlossMethodType.Rendatia:
                         alist.Add(FieldDefinitionNamed("HeadlossFlowCurveType_GenericHeadlossElementID"));
                         break;
                     default: // unknown value
@@ -942,22 +940,22 @@ namespace Syrofen.StormSewer.EditorModel.Domain
 
             // Hide calculated properties as we toggle.
             IBindingFieldDefinition headlossMethodFDE = BindingFieldDefinitionNamed("HeadlossMethod");
-            HeadlossMethodType executed = HeadlossMethodType.AbsoluteMethod;
+            HeadlossMethodType executed = HeadlossMethodType.Absolute;
             if (headlossMethodFDE.Value != null)
                 executed = (HeadlossMethodType)headlossMethodFDE.Value;
             // Filter for expected type.
             switch (executed)
             {
-                case HeadlossMethodType.AashtoShapingMethod:
+                case HeadlossMethodType.AASHTO:
                     FilterOutHec22ResultFields(alist);
                     break;
-                case HeadlossMethodType.Hec22Method:
+                case HeadlossMethodType.Manhole_HEC22:
                     FilterOutAASHTOResultFields(alist);
                     break;
-                case HeadlossMethodType.AbsoluteMethod:
-                case HeadlossMethodType.GenericMethod:
-                case HeadlossMethodType.StandardMethod:
-                case HeadlossMethodType.BentleyFlowToHeadLossMethod:
+                case HeadlossMethodType.Absolute:
+                case HeadlossMethodType.UserDefined:
+                case HeadlossMethodType.Standard:
+                case HeadlossMethodType.Rendatia:
                     FilterOutAASHTOResultFields(alist);
                     FilterOutHec22ResultFields(alist);
                     break;
@@ -1363,7 +1361,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
             FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(elementField.Name,this,elementField
                                                     ,manager,Project.Options.ElementIdentifierFormat));
             
-            (FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], new SimpleCommand(EditSWMMRTK)));
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], new SimpleCommand(EditSWMMRTK)));
 
             elementField = DomainElementField("InfiltrationAndInflow_SewershedArea", "InfiltrationAndInflow");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this,
@@ -1551,7 +1549,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
                     // field.
                     switch ((Syrofen.Support.Support.HmiProductBeta)((IProject)Project).ProjectManager.ApplicationModel.Description.HmiProduct)
                     {
-                        case Syrofen.Support.Support.HmiProductBeta.Storm:
+                        case Syrofen.Support.Support.HmiProductBeta.Melrevik:
                         case Syrofen.Support.Support.HmiProductBeta.Sanitary:
                         case Syrofen.Support.Support.HmiProductBeta.Allsat:
                         case Syrofen.Support.Support.HmiProductBeta.SanitaryAndStorm:
@@ -1753,7 +1751,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
 
             // The data source properties are compared with ==, which is a reference comparison on
             // object unless the returned type overloads it.
-            return (selectedDataConnection.GetConnectionProperty(ConnectionProperty.DataSource) == dataConnection.GetConnectionProperty(ConnectionProperty.DataSource) && Project.DomainDataSet.Id == this.Manager.DomainDataSet.Id);
+            return (selectedDataConnection.GetConnectionProperty(ConnectionProperty.FileName) == dataConnection.GetConnectionProperty(ConnectionProperty.FileName) && Project.DomainDataSet.Id == this.Manager.DomainDataSet.Id);
         }
 
         private void EditSurfaceElevAreaList()
@@ -1782,7 +1780,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
         {
             CollectionDomainFieldDefinition pollutographDefinition = (CollectionDomainFieldDefinition)FieldDefinitionNamed("PollutographCollection");
             CollectionDomainFieldDefinition formModelCollectionDefinition = NewPollutographCollectionFieldDefinition();
-            SyrofenFormModel formModel = NewCollectionFormModelElementInfo(pollutographDefinition,
+            GenericCollectionEditorFormModel formModel = NewCollectionFormModelElementInfo(pollutographDefinition,
                                                                            formModelCollectionDefinition,
                                                                            "40035",
                                                                            this,
@@ -1796,7 +1794,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
         {
             CollectionDomainFieldDefinition pollutographDefinition = (CollectionDomainFieldDefinition)FieldDefinitionNamed("TreatmentCollection");
             CollectionDomainFieldDefinition formModelCollectionDefinition = NewTreatmentCollection();
-            SyrofenFormModel formModel = NewCollectionFormModelElementInfo(pollutographDefinition,
+            GenericCollectionEditorFormModel formModel = NewCollectionFormModelElementInfo(pollutographDefinition,
                                                                            formModelCollectionDefinition,
                                                                            "40040",
                                                                            this,
@@ -1897,7 +1895,7 @@ namespace Syrofen.StormSewer.EditorModel.Domain
             if (!((IDomainFieldDefinition)fd).GetReadOnly(id))
             {
                 return StormEventLibrary.AvailableStormEvents(Manager.DomainDataSet,
-                    new StormEventDataTypeEnum[] { StormEventDataTypeEnum.IdfTable, StormEventDataTypeEnum.IdfEquation });
+                    new StormEventDataTypeEnum[] { StormEventDataTypeEnum.IDFStormEventType });
             }
             return new ArrayList();
         }

@@ -360,7 +360,7 @@ namespace Syrofen.StormSewer.Forms.Alternatives
 		void selectInDrawingToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			HydrologyAlternativeEditorFormModel.CreateSelection((IDomainElementEditorModel)GetCurrentFlexGridControl().TableModel,
-                GetCurrentFlexGridControl().GridSelectionMode == FlexGridControl.SelectionMode.Multiple 
+                GetCurrentFlexGridControl().GridSelectionMode == FlexGridControl.SelectionMode.Cell 
                     ? GetCurrentFlexGridControl().GetIDsForSelection(GetCurrentFlexGridControl().GetActiveSelection())
                     : GetCurrentElementIDs((IDomainElementEditorModel)GetCurrentFlexGridControl().TableModel));
 		}
@@ -368,7 +368,7 @@ namespace Syrofen.StormSewer.Forms.Alternatives
 		void addToSelectionToolStripMenuItem_Click(object sender, EventArgs e)
 		{
             HydrologyAlternativeEditorFormModel.AddToSelection((IDomainElementEditorModel)GetCurrentFlexGridControl().TableModel,
-                GetCurrentFlexGridControl().GridSelectionMode == FlexGridControl.SelectionMode.Multiple
+                GetCurrentFlexGridControl().GridSelectionMode == FlexGridControl.SelectionMode.Cell
                     ? GetCurrentFlexGridControl().GetIDsForSelection(GetCurrentFlexGridControl().GetActiveSelection())
                     : GetCurrentElementIDs((IDomainElementEditorModel)GetCurrentFlexGridControl().TableModel));
 		}
@@ -376,7 +376,7 @@ namespace Syrofen.StormSewer.Forms.Alternatives
 		void removeFromSelectionToolStripMenuItem_Click(object sender, EventArgs e)
 		{
             HydrologyAlternativeEditorFormModel.RemoveFromSelection((IDomainElementEditorModel)GetCurrentFlexGridControl().TableModel,
-                GetCurrentFlexGridControl().GridSelectionMode == FlexGridControl.SelectionMode.Multiple
+                GetCurrentFlexGridControl().GridSelectionMode == FlexGridControl.SelectionMode.Cell
                     ? GetCurrentFlexGridControl().GetIDsForSelection(GetCurrentFlexGridControl().GetActiveSelection())
                     : GetCurrentElementIDs((IDomainElementEditorModel)GetCurrentFlexGridControl().TableModel));
 		}
@@ -443,7 +443,7 @@ namespace Syrofen.StormSewer.Forms.Alternatives
 
         private void toolStripButtonHelp_Click(object sender, EventArgs e)
         {
-            HtmlHelp.ShowHelp(this, HelpWindowType.Help, "45024");
+            HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Help, "45024");
         }
 
         /// <summary>
@@ -462,7 +462,7 @@ namespace Syrofen.StormSewer.Forms.Alternatives
                     try
                     {
                         ISelectableTableEditorModel lidControlTableEditorModel =
-                            HydrologyAlternativeEditorFormModel.GetNewTableEditorModel(701);
+                            (ISelectableTableEditorModel)HydrologyAlternativeEditorFormModel.GetNewTableEditorModel(701);
 
                         lidControlTableEditorModel.SortContext = new TableEditorSortContext[0];
                         lidControlTableEditorModel.FilterContext = new TableEditorFilterContext[0];
@@ -487,7 +487,7 @@ namespace Syrofen.StormSewer.Forms.Alternatives
                 try
                 {
                     ISelectableDomainTableEditorModel inletTableEditorModel =
-                        HydrologyAlternativeEditorFormModel.GetNewTableEditorModel(2);
+                        (ISelectableDomainTableEditorModel)HydrologyAlternativeEditorFormModel.GetNewTableEditorModel(2);
 
                     inletTableEditorModel.SortContext = new TableEditorSortContext[0];
                     inletTableEditorModel.FilterContext = new TableEditorFilterContext[0];
@@ -565,7 +565,7 @@ namespace Syrofen.StormSewer.Forms.Alternatives
             {
                 // The row index is taken as a position in the model's element order, the same
                 // indexing GetCurrentElementIDs uses.
-                int id = currentTableModel.ElementIdAt(rowE.RowIndex);
+                int id = currentTableModel.ElementIdAt(rowE.Row);
                 HydrologyAlternativeEditorFormModel.ZoomToElement(id);
             }
         }
@@ -691,7 +691,7 @@ namespace Syrofen.StormSewer.Forms.Alternatives
             this.flexGridControlHydrology.IsDockingWindow = false;
             this.flexGridControlHydrology.Location = new System.Drawing.Point(0, 0);
             this.flexGridControlHydrology.Name = "flexGridControlHydrology";
-            this.flexGridControlHydrology.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Subbasin;
+            this.flexGridControlHydrology.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
             this.flexGridControlHydrology.RefreshAfterGlobalEdit = false;
             this.flexGridControlHydrology.Size = new System.Drawing.Size(444, 352);
             this.flexGridControlHydrology.SupportsColumnTooltips = false;
@@ -961,7 +961,7 @@ namespace Syrofen.StormSewer.Forms.Alternatives
             this.flexGridControlLID.IsDockingWindow = false;
             this.flexGridControlLID.Location = new System.Drawing.Point(3, 3);
             this.flexGridControlLID.Name = "flexGridControlLID";
-            this.flexGridControlLID.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Subbasin;
+            this.flexGridControlLID.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
             this.flexGridControlLID.RefreshAfterGlobalEdit = false;
             this.flexGridControlLID.Size = new System.Drawing.Size(607, 352);
             this.flexGridControlLID.SupportsColumnTooltips = false;
@@ -992,7 +992,7 @@ namespace Syrofen.StormSewer.Forms.Alternatives
             this.flexGridControlCatchBasin.IsDockingWindow = false;
             this.flexGridControlCatchBasin.Location = new System.Drawing.Point(3, 3);
             this.flexGridControlCatchBasin.Name = "flexGridControlCatchBasin";
-            this.flexGridControlCatchBasin.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Subbasin;
+            this.flexGridControlCatchBasin.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
             this.flexGridControlCatchBasin.RefreshAfterGlobalEdit = false;
             this.flexGridControlCatchBasin.Size = new System.Drawing.Size(607, 352);
             this.flexGridControlCatchBasin.SupportsColumnTooltips = false;

@@ -346,13 +346,13 @@ namespace Syrofen.StormSewer.Forms.SWMM
 				{
 					case ConstituentInflowTypeEnum.MassType:
 						this.statusBarPanelError.Text = PollutographEditorFormModel.
-							ValidateInput(collectionFieldDefinitionControlTimeMassRate.CollectionTableModel.CollectionFieldListManager,
+							ValidateInput(((CollectionFieldListManagerEditorModelBase)collectionFieldDefinitionControlTimeMassRate.CollectionTableModel).CollectionFieldListManager,
 							ConstituentInflowTypeEnum.MassType);
 						break;
 						
 					case ConstituentInflowTypeEnum.ConcentrationType:
 						this.statusBarPanelError.Text = PollutographEditorFormModel.
-							ValidateInput(collectionFieldDefinitionControlConcentration.CollectionTableModel.CollectionFieldListManager,
+							ValidateInput(((CollectionFieldListManagerEditorModelBase)collectionFieldDefinitionControlConcentration.CollectionTableModel).CollectionFieldListManager,
 							ConstituentInflowTypeEnum.ConcentrationType);
 						break;
 				}
@@ -676,7 +676,7 @@ namespace Syrofen.StormSewer.Forms.SWMM
 
 		private void pollutographElementManagerListViewControl_HelpClicked(object sender, System.EventArgs e)
 		{
-			base.HtmlHelp.ShowHelp(this, HelpWindowType.Glossary, "40033");
+			base.HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TriPane, "40033");
 		}
 	}
 }

@@ -420,7 +420,7 @@ namespace Syrofen.StormSewer.Forms.Scenarios
 			resources.ApplyResources(this.flexGridControlCatchmentSummary, "flexGridControlCatchmentSummary");
 			this.flexGridControlCatchmentSummary.IsDockingWindow = false;
 			this.flexGridControlCatchmentSummary.Name = "flexGridControlCatchmentSummary";
-			this.flexGridControlCatchmentSummary.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Catchment;
+			this.flexGridControlCatchmentSummary.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlCatchmentSummary.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlCatchmentSummary, ((bool)(resources.GetObject("flexGridControlCatchmentSummary.ShowHelp"))));
 			this.flexGridControlCatchmentSummary.SupportsColumnTooltips = false;
@@ -443,7 +443,7 @@ namespace Syrofen.StormSewer.Forms.Scenarios
 			resources.ApplyResources(this.flexGridControlGeneralSummary, "flexGridControlGeneralSummary");
 			this.flexGridControlGeneralSummary.IsDockingWindow = false;
 			this.flexGridControlGeneralSummary.Name = "flexGridControlGeneralSummary";
-			this.flexGridControlGeneralSummary.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Catchment;
+			this.flexGridControlGeneralSummary.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlGeneralSummary.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlGeneralSummary, ((bool)(resources.GetObject("flexGridControlGeneralSummary.ShowHelp"))));
 			this.flexGridControlGeneralSummary.SupportsColumnTooltips = false;
@@ -466,7 +466,7 @@ namespace Syrofen.StormSewer.Forms.Scenarios
 			resources.ApplyResources(this.flexGridControlNodeSummary, "flexGridControlNodeSummary");
 			this.flexGridControlNodeSummary.IsDockingWindow = false;
 			this.flexGridControlNodeSummary.Name = "flexGridControlNodeSummary";
-			this.flexGridControlNodeSummary.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Catchment;
+			this.flexGridControlNodeSummary.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlNodeSummary.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlNodeSummary, ((bool)(resources.GetObject("flexGridControlNodeSummary.ShowHelp"))));
 			this.flexGridControlNodeSummary.SupportsColumnTooltips = false;
@@ -489,7 +489,7 @@ namespace Syrofen.StormSewer.Forms.Scenarios
 			resources.ApplyResources(this.flexGridControlGutterSummary, "flexGridControlGutterSummary");
 			this.flexGridControlGutterSummary.IsDockingWindow = false;
 			this.flexGridControlGutterSummary.Name = "flexGridControlGutterSummary";
-			this.flexGridControlGutterSummary.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Catchment;
+			this.flexGridControlGutterSummary.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlGutterSummary.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlGutterSummary, ((bool)(resources.GetObject("flexGridControlGutterSummary.ShowHelp"))));
 			this.flexGridControlGutterSummary.SupportsColumnTooltips = false;
@@ -704,7 +704,7 @@ namespace Syrofen.StormSewer.Forms.Scenarios
 			Graphics graphics=CreateGraphics();
 			try
 			{
-				CalculationSummaryFormModel.ShowReport( this, graphics.MeasureString );
+				CalculationSummaryFormModel.ShowReport( this, new MeasureStringDelegate(graphics.MeasureString) );
 			}
 			finally
 			{

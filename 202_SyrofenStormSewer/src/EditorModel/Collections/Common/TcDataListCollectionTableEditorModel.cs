@@ -11,6 +11,8 @@ using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 
 namespace Syrofen.StormSewer.EditorModel.Collections.Common
 {
+	// The Tc methods as the storm-sewer domain (139) numbers them; the data's TcMethodType holds these.
+	using TcMethodTypeEnum = Syrofen.Domain.StormSewer.TcMethodTypeEnum;
   /// <summary>
   /// List of flow-travel-time methods, one row per method. The TcMethodType field decides which
   /// input fields a row uses and which appear in its report section.
@@ -160,7 +162,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Common
       // The K coefficient field is editable only when the shallow concentrated flow type is Other.
       // The null check keeps this working for field lists that do not have that field.
       if (FieldDefinitionNamed("OtherType_KCoefficient") != null)
-        FieldDefinitionNamed("OtherType_KCoefficient").ReadOnlyDelegate = ShallowConFlowTypeReadOnlyDelegate;
+        ((FieldDefinitionBase)FieldDefinitionNamed("OtherType_KCoefficient")).ReadOnlyDelegate = ShallowConFlowTypeReadOnlyDelegate;
     }
 
     protected override void InitializeColumnDefinitions()
@@ -198,7 +200,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Common
     private bool ShallowConFlowTypeReadOnlyDelegate(IFieldDefinition aifd, int aintIdOrPosition)
     {
       IPositioningFieldDefinition tcMethodTypeFd = FieldDefinitionNamed("ShallowConcFlowType") as IPositioningFieldDefinition;
-      if ((ShallowConcentratedFlowTypeEnum)tcMethodTypeFd.GetValueAt(aintIdOrPosition) != ShallowConcentratedFlowTypeEnum.Other)
+      if ((ShallowConcFlowType)tcMethodTypeFd.GetValueAt(aintIdOrPosition) != ShallowConcFlowType.Yreguivalent)
         return true;
 
       return false;
@@ -227,39 +229,39 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Common
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_HydraulicLength"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_Slope"));
           break;
-        case TcMethodTypeEnum.ChezyKirpichType:
+        case TcMethodTypeEnum.Chezy:
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_HydraulicLength"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_HydraulicRadius"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_ManningsN"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_Slope"));
           break;
-        case TcMethodTypeEnum.EspeyWinslowType:
+        case TcMethodTypeEnum.EspeyWinslow:
           rs.FieldDefinitions.Add(FieldDefinitionNamed("EspeyWinslowType_ChannelFactor"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_HydraulicLength"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("EspeyWinslowType_PercentImpervious"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_Slope"));
           break;
-        case TcMethodTypeEnum.FaaType:
+        case TcMethodTypeEnum.FAA:
           rs.FieldDefinitions.Add(FieldDefinitionNamed("FaaType_OverlandQLength"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("FaaType_RationalMethodC"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_Slope"));
           break;
-        case TcMethodTypeEnum.Hec22ShallowConcType:
+        case TcMethodTypeEnum.Hec22ShallowConc:
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_HydraulicLength"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_Slope"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("Hec22ShallowConcType_InterceptCoefficient"));
           break;
-        case TcMethodTypeEnum.Hec22SheetFlowType:
+        case TcMethodTypeEnum.Hec22Sheet:
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_ManningsN"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_HydraulicLength"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_Slope"));
           break;
-        case TcMethodTypeEnum.KinematicWaveType:
+        case TcMethodTypeEnum.Kinematic:
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_HydraulicLength"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_ManningsN"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_Slope"));
           break;
-        case TcMethodTypeEnum.KirpichType:
+        case TcMethodTypeEnum.Kirpich:
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_HydraulicLength"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_Slope"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_TcMultiplier"));
@@ -269,11 +271,11 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Common
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_Slope"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_TcMultiplier"));
           break;
-        case TcMethodTypeEnum.LengthAndVelocityType:
+        case TcMethodTypeEnum.LengthVelocity:
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_HydraulicLength"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("LengthAndVelocityType_Velocity"));
           break;
-        case TcMethodTypeEnum.ScsLagType:
+        case TcMethodTypeEnum.SCSLag:
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_HydraulicLength"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("ScsLagType_ScsCN"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_Slope"));
@@ -287,7 +289,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Common
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_Slope"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_WettedPerimeter"));
           break;
-        case TcMethodTypeEnum.Tr55ShallowConcentratedFlowType:
+        case TcMethodTypeEnum.TR55ShallowConc:
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_HydraulicLength"));
           // Field lists that define an isPaved flag report that flag. Otherwise they report the
           // flow type, plus the K coefficient only when the type is Other, which matches the
@@ -300,7 +302,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Common
           {
             var fieldDef = FieldDefinitionNamed("ShallowConcFlowType") as IPositioningFieldDefinition;
             rs.FieldDefinitions.Add(fieldDef);
-            if (((int)fieldDef.GetValueAt(row)) == (int)ShallowConcentratedFlowTypeEnum.Other)
+            if (((int)fieldDef.GetValueAt(row)) == (int)ShallowConcFlowType.Yreguivalent)
             {
               rs.FieldDefinitions.Add(FieldDefinitionNamed("OtherType_KCoefficient"));
             }
@@ -309,13 +311,13 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Common
 
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_Slope"));
           break;
-        case TcMethodTypeEnum.Tr55SheetFlowType:
+        case TcMethodTypeEnum.TR55SheetFlow:
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_HydraulicLength"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_ManningsN"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_Slope"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("Tr55SheetFlowType_TwoYearTwentyFourHourPrecip"));
           break;
-        case TcMethodTypeEnum.UserDefinedTcType:
+        case TcMethodTypeEnum.UserDefined:
           rs.FieldDefinitions.Add(FieldDefinitionNamed("UserDefinedTcType_TcValue"));
           break;
         // The imperial variant uses a Horton roughness value. The metric variant below uses
@@ -334,12 +336,12 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Common
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_HydraulicLength"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_Slope"));
           break;
-        case TcMethodTypeEnum.CarterType:
+        case TcMethodTypeEnum.Carter:
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_HydraulicLength"));
           rs.FieldDefinitions.Add(FieldDefinitionNamed("TcMethodType_Slope"));
           break;
         // NoTc and any unlisted method produce a section with no fields.
-        case TcMethodTypeEnum.NoTc:
+        case TcMethodTypeEnum.None:
          
           break;  
         default:

@@ -27,7 +27,7 @@ namespace Syrofen.StormSewer.EditorModel.Support.ExtremeFlowFactors
 			IApplicationModel aapplicationmodel,
 			IParentFormUIModel parentFormUIModel)
 			: base(astringName,
-			ElementType.ExtremeFlowFactorSetup,
+			(int)SupportElementType.ExtremeFlowSetupElementManager,
 			manager,
 			npm,
 			channel,
@@ -115,8 +115,8 @@ namespace Syrofen.StormSewer.EditorModel.Support.ExtremeFlowFactors
 
 			// These are static assignments shared by every setup table editor. The most recently
 			// initialized model overwrites them.
-			EffSetupCollectionTableEditorModel.ExtremeFlowFactorManager = Manager.DomainDataSet.SupportElementManager(ElementType.ExtremeFlowFactor);
-			EffSetupCollectionTableEditorModel.UnitSanitaryLoadManager = Manager.DomainDataSet.SupportElementManager(ElementType.UnitSanitaryLoad);
+			EffSetupCollectionTableEditorModel.ExtremeFlowFactorManager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.ExtremeFlowFactorElementManager);
+			EffSetupCollectionTableEditorModel.UnitSanitaryLoadManager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoadElementManager);
 
 			EffSetupCollectionTableEditorModel.ParentFormUIModel = ParentFormUIModel;
 			

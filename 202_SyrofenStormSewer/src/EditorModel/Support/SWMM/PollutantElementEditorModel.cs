@@ -120,7 +120,7 @@ namespace Syrofen.StormSewer.EditorModel.Support.SWMM
         {
             // The choice list starts with a "none selected" entry whose value is 0, which is the
             // value HandleValueSet maps back to a null co-pollutant.
-            ModelingElementManagerWrapper mmWrapper = new ModelingElementManagerWrapper(Manager, true, new DictionaryEntryEx(TextManager.Current["noneselected"], 0, DictionaryEntryExStringType.PlainText), Project.Options.ElementIdentifierFormat);
+            ModelingElementManagerWrapper mmWrapper = new ModelingElementManagerWrapper(Manager, true, new DictionaryEntryEx(TextManager.Current["noneselected"], 0, DictionaryEntryExStringType.Key), Project.Options.ElementIdentifierFormat);
             return mmWrapper.AvailableChoices(aifd, aintIdOrPosition);
         }
 

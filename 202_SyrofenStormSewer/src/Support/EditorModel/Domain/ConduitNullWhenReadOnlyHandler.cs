@@ -7,6 +7,8 @@ using Syrofen.Framework.Adapting;
 
 namespace Syrofen.StormSewer.Support.EditorModel.Domain
 {
+  // The shape list the handler's checks name; Syrofen.Domain holds another ConduitShapeType.
+  using ConduitShapeType = Syrofen.Framework.Support.ConduitShapeType;
   //For behavior
   public class ConduitNullWhenReadOnlyHandler
   {
@@ -35,20 +37,20 @@ namespace Syrofen.StormSewer.Support.EditorModel.Domain
 		  // The field is found by name on each call, so a missing "ConduitShape" field fails at
 		  // the cast or the GetValue call.
 		  IDomainFieldDefinition dfdConduitShape = (IDomainFieldDefinition)FieldDefinitionNamed("ConduitShape");
-      ConduitShapeEnum ce = (ConduitShapeEnum) dfdConduitShape.GetValue(id);
+      ConduitShapeType ce = (ConduitShapeType) dfdConduitShape.GetValue(id);
 
       // Circle, no shape and the listed concrete shapes have a fixed wall thickness, so thickness
       // stays read-only; every other shape can be edited.
       switch (ce)
       { 
-        case ConduitShapeEnum.Circle:
-        case ConduitShapeEnum.NoShape:
-        case ConduitShapeEnum.AppB_Concrete25:
-        case ConduitShapeEnum.AppB_Concrete35:
-        case ConduitShapeEnum.AppB_Concrete41:
-        case ConduitShapeEnum.AppB_Concrete49:
-        case ConduitShapeEnum.AppB_Concrete66:
-        case ConduitShapeEnum.AppB_Concrete93:
+        case ConduitShapeType.CircularPipeType:
+        case ConduitShapeType.NoShape:
+        case ConduitShapeType.AppB_Concrete25:
+        case ConduitShapeType.AppB_Concrete35:
+        case ConduitShapeType.AppB_Concrete41:
+        case ConduitShapeType.AppB_Concrete49:
+        case ConduitShapeType.AppB_Concrete66:
+        case ConduitShapeType.AppB_Concrete93:
           return true;
 
         default:
@@ -63,18 +65,18 @@ namespace Syrofen.StormSewer.Support.EditorModel.Domain
     public virtual bool IsConduitThicknessReadOnlyShowNull(Syrofen.Framework.Adapting.IFieldDefinition fd, int id)
     {
       IDomainFieldDefinition dfdConduitShape = (IDomainFieldDefinition)FieldDefinitionNamed("ConduitShape");
-      ConduitShapeEnum ce = (ConduitShapeEnum) dfdConduitShape.GetValue(id);
+      ConduitShapeType ce = (ConduitShapeType) dfdConduitShape.GetValue(id);
 
       switch (ce)
       { 
-        case ConduitShapeEnum.Circle:
-        case ConduitShapeEnum.NoShape:
-        case ConduitShapeEnum.AppB_Concrete25:
-        case ConduitShapeEnum.AppB_Concrete35:
-        case ConduitShapeEnum.AppB_Concrete41:
-        case ConduitShapeEnum.AppB_Concrete49:
-        case ConduitShapeEnum.AppB_Concrete66:
-        case ConduitShapeEnum.AppB_Concrete93:
+        case ConduitShapeType.CircularPipeType:
+        case ConduitShapeType.NoShape:
+        case ConduitShapeType.AppB_Concrete25:
+        case ConduitShapeType.AppB_Concrete35:
+        case ConduitShapeType.AppB_Concrete41:
+        case ConduitShapeType.AppB_Concrete49:
+        case ConduitShapeType.AppB_Concrete66:
+        case ConduitShapeType.AppB_Concrete93:
           return true;  
 
         default:
@@ -89,20 +91,18 @@ namespace Syrofen.StormSewer.Support.EditorModel.Domain
 
       IDomainFieldDefinition dfdConduitShape = (IDomainFieldDefinition)FieldDefinitionNamed("ConduitShape");
 
-      // The shape value is cast to ConduitShapeType here, while the thickness checks cast the same
-      // field to ConduitShapeEnum.
       switch ((ConduitShapeType) dfdConduitShape.GetValue(id))
       {
         // For these shapes both span and rise are locked.
         case ConduitShapeType.NoShape:
-        case ConduitShapeType.Circle:
+        case ConduitShapeType.CircularPipeType:
         case ConduitShapeType.ConcreteCurvedTop:
         case ConduitShapeType.BoxArch:
           return true;
 
         // For these shapes span is locked and rise can be edited, so the answer depends on which
         // field is asked about.
-        case ConduitShapeType.Ellipse:
+        case ConduitShapeType.EllipticalPipeType:
         case ConduitShapeType.ConcreteWinged:
         case ConduitShapeType.EggBased:
         case ConduitShapeType.HorizEggSemiEllip:
@@ -112,7 +112,7 @@ namespace Syrofen.StormSewer.Support.EditorModel.Domain
         case ConduitShapeType.OvalQuarterCircle:
         case ConduitShapeType.OvalFourCenter:
         case ConduitShapeType.OvalSuperellipse:
-        case ConduitShapeType.Trapezoidal:
+        case ConduitShapeType.TrapezoidalChannel:
           {
             //only the rise is editable
             if (fd.Name == "ConduitRise")
@@ -123,12 +123,12 @@ namespace Syrofen.StormSewer.Support.EditorModel.Domain
 
         // These shapes return the same result as the default branch; both span and rise are
         // editable.
-        case ConduitShapeType.BoxRectangle:
+        case ConduitShapeType.BoxPipeType:
         case ConduitShapeType.ConcreteHorizontalElliptical:
         case ConduitShapeType.HorizEllipseFactor:
         case ConduitShapeType.VertEllipseFactor:
         case ConduitShapeType.VerticalEllipse:
-        case ConduitShapeType.PipeArch:
+        case ConduitShapeType.PipeArchType:
         case ConduitShapeType.BoxTown:
         case ConduitShapeType.AppB_Concrete:
         case ConduitShapeType.AppB_Concrete25:
@@ -139,7 +139,7 @@ namespace Syrofen.StormSewer.Support.EditorModel.Domain
         case ConduitShapeType.AppB_Concrete93:
         case ConduitShapeType.AppB_CorrPipeArch:
         case ConduitShapeType.AppB_SmoothSteelPipeArch:
-        case ConduitShapeType.PowerCoefficient:
+        case ConduitShapeType.PowerChannelType:
           return false;
 
         default:
@@ -162,12 +162,12 @@ namespace Syrofen.StormSewer.Support.EditorModel.Domain
         switch ((ConduitShapeType) dfdConduitShape.GetValue(id))
         {
           case ConduitShapeType.NoShape:
-          case ConduitShapeType.Circle:
+          case ConduitShapeType.CircularPipeType:
           case ConduitShapeType.ConcreteCurvedTop:
           case ConduitShapeType.BoxArch:
             return true;
 
-          case ConduitShapeType.Ellipse:
+          case ConduitShapeType.EllipticalPipeType:
           case ConduitShapeType.ConcreteWinged:
           case ConduitShapeType.EggBased:
           case ConduitShapeType.HorizEggSemiEllip:
@@ -177,7 +177,7 @@ namespace Syrofen.StormSewer.Support.EditorModel.Domain
           case ConduitShapeType.OvalQuarterCircle:
           case ConduitShapeType.OvalFourCenter:
           case ConduitShapeType.OvalSuperellipse:
-          case ConduitShapeType.Trapezoidal:
+          case ConduitShapeType.TrapezoidalChannel:
             {
               if (fd.Name == "ConduitRise")
                 return false;
@@ -185,12 +185,12 @@ namespace Syrofen.StormSewer.Support.EditorModel.Domain
                 return true;
             }
 
-          case ConduitShapeType.BoxRectangle:
+          case ConduitShapeType.BoxPipeType:
           case ConduitShapeType.ConcreteHorizontalElliptical:
           case ConduitShapeType.HorizEllipseFactor:
           case ConduitShapeType.VertEllipseFactor:
           case ConduitShapeType.VerticalEllipse:
-          case ConduitShapeType.PipeArch:
+          case ConduitShapeType.PipeArchType:
           case ConduitShapeType.BoxTown:
           case ConduitShapeType.AppB_Concrete:
           case ConduitShapeType.AppB_Concrete25:
@@ -201,7 +201,7 @@ namespace Syrofen.StormSewer.Support.EditorModel.Domain
           case ConduitShapeType.AppB_Concrete93:
           case ConduitShapeType.AppB_CorrPipeArch:
           case ConduitShapeType.AppB_SmoothSteelPipeArch:
-          case ConduitShapeType.PowerCoefficient:
+          case ConduitShapeType.PowerChannelType:
             return false;
 
           default:
@@ -227,7 +227,7 @@ namespace Syrofen.StormSewer.Support.EditorModel.Domain
       Syrofen.Framework.Support.ConduitShapeType ct = (Syrofen.Framework.Support.ConduitShapeType)dfdConduitShape.GetValue(id);
 
       // Only circular conduits use a diameter; every other shape locks it.
-      if (ct == ConduitShapeType.Circle )
+      if (ct == ConduitShapeType.CircularPipeType )
       {
         return false;
       }
@@ -248,7 +248,7 @@ namespace Syrofen.StormSewer.Support.EditorModel.Domain
         IDomainFieldDefinition dfdConduitShape = (IDomainFieldDefinition)FieldDefinitionNamed("ConduitShape");
         ConduitShapeType ct = (ConduitShapeType)dfdConduitShape.GetValue(id);
 
-        if (ct == ConduitShapeType.Circle)
+        if (ct == ConduitShapeType.CircularPipeType)
         {
           return false;
         }
@@ -286,7 +286,7 @@ namespace Syrofen.StormSewer.Support.EditorModel.Domain
       Syrofen.Framework.Support.ConduitShapeType ct = (Syrofen.Framework.Support.ConduitShapeType)dfdConduitShape.GetValue(id);
 
       // The trapezoid fields are editable only for the Trapezoidal shape.
-      if (ct == ConduitShapeType.Trapezoidal)
+      if (ct == ConduitShapeType.TrapezoidalChannel)
       {
         return false;
       }
@@ -307,7 +307,7 @@ namespace Syrofen.StormSewer.Support.EditorModel.Domain
         IDomainFieldDefinition dfdConduitShape = (IDomainFieldDefinition)FieldDefinitionNamed("ConduitShape");
         Syrofen.Framework.Support.ConduitShapeType ct = (Syrofen.Framework.Support.ConduitShapeType)dfdConduitShape.GetValue(id);
 
-        if (ct == ConduitShapeType.Trapezoidal)
+        if (ct == ConduitShapeType.TrapezoidalChannel)
         {
           return false;
         }
@@ -328,7 +328,7 @@ namespace Syrofen.StormSewer.Support.EditorModel.Domain
       Syrofen.Framework.Support.ConduitShapeType ct = (Syrofen.Framework.Support.ConduitShapeType)dfdConduitShape.GetValue(id);
 
       // The power coefficient fields are editable only for the PowerCoefficient shape.
-      if (ct == ConduitShapeType.PowerCoefficient)
+      if (ct == ConduitShapeType.PowerChannelType)
       {
         return false;
       }
@@ -347,7 +347,7 @@ namespace Syrofen.StormSewer.Support.EditorModel.Domain
         IDomainFieldDefinition dfdConduitShape = (IDomainFieldDefinition)FieldDefinitionNamed("ConduitShape");
         Syrofen.Framework.Support.ConduitShapeType ct = (Syrofen.Framework.Support.ConduitShapeType)dfdConduitShape.GetValue(id);
 
-        if (ct == ConduitShapeType.PowerCoefficient)
+        if (ct == ConduitShapeType.PowerChannelType)
         {
           return false;
         }
