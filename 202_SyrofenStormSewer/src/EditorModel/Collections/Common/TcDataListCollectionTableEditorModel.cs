@@ -159,7 +159,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Common
             break;
         }
       }
-      // The K coefficient field is editable only when the shallow concentrated flow type is Other.
+      // The K coefficient field is editable only when the shallow concentrated flow type is Other (139's Yreguivalent, a velocity coefficient of the user's).
       // The null check keeps this working for field lists that do not have that field.
       if (FieldDefinitionNamed("OtherType_KCoefficient") != null)
         ((FieldDefinitionBase)FieldDefinitionNamed("OtherType_KCoefficient")).ReadOnlyDelegate = ShallowConFlowTypeReadOnlyDelegate;
@@ -194,7 +194,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Common
     #endregion
 
     /// <summary>
-    /// Returns true (read-only) for any flow type other than Other. The cast assumes
+    /// Returns true (read-only) for any flow type other than Other (Yreguivalent). The cast assumes
     /// ShallowConcFlowType has a value at that position.
     /// </summary>
     private bool ShallowConFlowTypeReadOnlyDelegate(IFieldDefinition aifd, int aintIdOrPosition)
