@@ -141,6 +141,6 @@ namespace Syrofen.Support.Support
       HammerSewer,
       // The sanitary, combined and two other storm-sewer products that 202's element editor and hydrology alternative models tell apart (another
       // version's; no plain match above); numbered away from the end.
-      Sanitary = 20240, Allsat = 20241, SanitaryAndStorm = 20242, StormCADSubmittal = 20243
+      Sanitary = 20250, Allsat = 20251, SanitaryAndStorm = 20252, StormCADSubmittal = 20253
       }
    }
