@@ -367,7 +367,10 @@ namespace Syrofen.Domain.StormSewer
 		// the scenario's storm event duration field (202) takes from a delegate.
 		StormFromDatabase = 84, StormFromFrequency = 85,
 		// Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
-		ObservedEvents = 10701, IDFCurve = 10702, IdfCurve2 = 10703, ExternalSourceType = 10704, ForecastedRainfallSeries = 10705, SynthesizedRainfallSeries = 10706, SyntheticDesignStorm = 10707
+		ObservedEvents = 10701, IDFCurve = 10702, IdfCurve2 = 10703, ExternalSourceType = 10704, ForecastedRainfallSeries = 10705, SynthesizedRainfallSeries = 10706, SyntheticDesignStorm = 10707,
+		// A uniform-rainfall group, whose storms 202's storm event list (GetStormEventsAction) gives an average intensity;
+		// no storm event group here has it; numbered away from the others.
+		Uniform = 20250
 	}
 
 	public enum StormEventDepthTypeEnum

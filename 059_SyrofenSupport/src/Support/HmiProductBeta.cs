@@ -138,6 +138,9 @@ namespace Syrofen.Support.Support
       // Products 202's catalog conduit editor offers its roughness curves to (another version's, no plain match above); numbered away from the end.
       StormSewer = 20230,
       HammerAndHadden,
-      HammerSewer
+      HammerSewer,
+      // The product whose storm events tree (202) offers no time-depth or time-intensity groups, and the products for
+      // which 202's conduit design constraints offer no tractive stress; none is built here, numbered away from the end.
+      Declivit = 20240, FullEngineering = 20241, Academic = 20242
       }
    }

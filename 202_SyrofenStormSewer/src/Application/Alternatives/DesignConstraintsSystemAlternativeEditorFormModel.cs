@@ -41,7 +41,7 @@ namespace Syrofen.StormSewer.Application.Alternatives
         public void OpenBeSearch()
         {
             ApplicationModel.GetActionFactory<ActionFactory>()
-                            .GetOpenBeHelpTopicAction(BeHelpTopicType.DesignConstraintsSystemTab)
+                            .GetOpenBeHelpTopicAction(BeHelpTopicType.AutomatedDesign)
                             .Execute();
         }
 
@@ -245,13 +245,13 @@ namespace Syrofen.StormSewer.Application.Alternatives
                 {
                     IAlternativeTableEditorModel alternativeTable =
                         (IAlternativeTableEditorModel)DomainAppModel.EditorModelFactory
-                             .GetAlternativeTableEditorModel(HmIDBase.CONDUIT);
+                             .GetAlternativeTableEditorModel((int)DomainElementType.ConduitElementManager);
 
                     m_conduitDesignAlternativeRecordTableModel = new
                         DesignConstraintsConduitAlternativeRecordTableEditorModel(
                             alternativeTable,
-                            Alternative, DomainDataSet.DomainDataSetType().DomainElementType(HmIDBase.CONDUIT),
-                            DomainDataSet.DomainElementManager(HmIDBase.CONDUIT),
+                            Alternative, DomainDataSet.DomainDataSetType().DomainElementType((int)DomainElementType.ConduitElementManager),
+                            DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager),
                             NumericPresentationManager,
                             UndoManager, DomainElementEventChannel,DomainProject);
 
@@ -279,17 +279,17 @@ namespace Syrofen.StormSewer.Application.Alternatives
                 {
                     // Structures have no factory call like conduits and catch basins; their base
                     // table is built directly, and the element type and manager both come from
-                    // ControlStructure.ElementTypeId.
+                    // the gravity structure element type.
                     ITableEditorModel gravityStructureTableEditorModel = new GravityStructureAlternativeTableEditorModel(
-                        "GravityStructure", ControlStructure.ElementTypeId, 
-                        DomainDataSet.DomainElementManager(ControlStructure.ElementTypeId),
+                        "GravityStructure", (int)DomainElementType.GravityStructureElementManager, 
+                        DomainDataSet.DomainElementManager((int)DomainElementType.GravityStructureElementManager),
                         NumericPresentationManager, DomainElementEventChannel, UndoManager, DomainProject, DomainApplicationModel, null);
 
                     m_gravityStructureDesignAlternativeRecordTableModel = new
                         DesignConstraintsGravityStructureAlternativeRecordTableEditorModel(
                             gravityStructureTableEditorModel,
-                            Alternative, DomainDataSet.DomainDataSetType().DomainElementType(ControlStructure.ElementTypeId),
-                            DomainDataSet.DomainElementManager(ControlStructure.ElementTypeId),
+                            Alternative, DomainDataSet.DomainDataSetType().DomainElementType((int)DomainElementType.GravityStructureElementManager),
+                            DomainDataSet.DomainElementManager((int)DomainElementType.GravityStructureElementManager),
                             NumericPresentationManager,
                             UndoManager, DomainElementEventChannel, DomainProject);
 
@@ -314,15 +314,15 @@ namespace Syrofen.StormSewer.Application.Alternatives
                 {
                     IAlternativeTableEditorModel alternativeTable =
                            (IAlternativeTableEditorModel)DomainAppModel.EditorModelFactory
-                               .GetAlternativeTableEditorModel(HmIDBase.CATCHBASIN);
+                               .GetAlternativeTableEditorModel((int)DomainElementType.CatchBasinElementManager);
 
                     m_catchbasinDesignalternativeRecordTableModel = new
                         DesignConstraintsCatchbasinAlternativeRecordTableEditorModel(
                         alternativeTable,
                         Alternative,
                         DomainDataSet.DomainDataSetType().DomainElementType(
-                                        HmIDBase.CATCHBASIN),
-                        DomainDataSet.DomainElementManager(HmIDBase.CATCHBASIN), NumericPresentationManager,
+                                        (int)DomainElementType.CatchBasinElementManager),
+                        DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager), NumericPresentationManager,
                         UndoManager, DomainElementEventChannel,DomainProject);
 
                     m_catchbasinDesignalternativeRecordTableModel.SortContext =

@@ -131,7 +131,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 		/// </summary>
 		private void SelectToCreateFromStormEvent()
 		{
-			StormSewerEngineeringLibraryEditorFormModel engineeringLibraryFormModel = new StormSewerEngineeringLibraryEditorFormModel(DomainApplicationModel, true, "StormEventGroupLibrary", Syrofen.Framework.Windows.Forms.Adapting.EngineeringLibraryExplorerTreeNodeType.Data, false);
+			StormSewerEngineeringLibraryEditorFormModel engineeringLibraryFormModel = new StormSewerEngineeringLibraryEditorFormModel(DomainApplicationModel, true, "StormEventGroupLibrary", new Syrofen.Framework.Windows.Forms.Adapting.EngineeringLibraryExplorerTreeNodeType[] { Syrofen.Framework.Windows.Forms.Adapting.EngineeringLibraryExplorerTreeNodeType.Data }, false);
 			StormSewerEngineeringLibrariesForm stormSewerEngineeringLibrariesForm = new StormSewerEngineeringLibrariesForm(engineeringLibraryFormModel);
 
 			IEngineeringReference engineeringReference = null;
@@ -146,7 +146,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 			if (engineeringReference != null)
 			{
 				IField typeField = engineeringReference.EngineeringReferenceField("StormEventGroupType");
-				if ((StormEventGroupType)(typeField.GetValue(engineeringReference.Id)) == StormEventGroupType.TimeDepth || (StormEventGroupType)(typeField.GetValue(engineeringReference.Id)) == StormEventGroupType.TimeIntensity)
+				if ((StormEventGroupType)(typeField.GetValue(engineeringReference.Id)) == StormEventGroupType.Depth || (StormEventGroupType)(typeField.GetValue(engineeringReference.Id)) == StormEventGroupType.Intensity)
 				{
 					MessageBoxLibrary.ShowInfo(ApplicationModel.UserInterface.OwnerWindow as System.Windows.Forms.IWin32Window, TextManager.Current["ImportFromStormEvent_InvalidTypeMsg"], TextManager.Current["ImportFromStormEvent_InvalidTypeTitle"]);
 					engineeringReference = null;

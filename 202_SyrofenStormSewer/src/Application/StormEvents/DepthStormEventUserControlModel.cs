@@ -140,7 +140,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 		/// </summary>
 		public IEngineeringReference SelectToCreateFromStormEvent(StormEventDataType stormEventType)
 		{
-			StormSewerEngineeringLibraryEditorFormModel engineeringLibraryFormModel = new StormSewerEngineeringLibraryEditorFormModel(DomainApplicationModel, true, "StormEvent", Syrofen.Framework.Windows.Forms.Adapting.EngineeringLibraryExplorerTreeNodeType.Data, false);
+			StormSewerEngineeringLibraryEditorFormModel engineeringLibraryFormModel = new StormSewerEngineeringLibraryEditorFormModel(DomainApplicationModel, true, "StormEvent", new Syrofen.Framework.Windows.Forms.Adapting.EngineeringLibraryExplorerTreeNodeType[] { Syrofen.Framework.Windows.Forms.Adapting.EngineeringLibraryExplorerTreeNodeType.Data }, false);
 			StormSewerEngineeringLibrariesForm stormSewerEngineeringLibrariesForm = new StormSewerEngineeringLibrariesForm(engineeringLibraryFormModel);
 
 			IEngineeringReference engineeringReference = null;
@@ -170,7 +170,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 		/// </summary>
 		public IEngineeringReference SelectToCreateFromDictionary()
 		{
-			StormSewerEngineeringLibraryEditorFormModel engineeringLibraryFormModel = new StormSewerEngineeringLibraryEditorFormModel(DomainApplicationModel, true, "DimensionlessRainfallCurve", Syrofen.Framework.Windows.Forms.Adapting.EngineeringLibraryExplorerTreeNodeType.Data, false);
+			StormSewerEngineeringLibraryEditorFormModel engineeringLibraryFormModel = new StormSewerEngineeringLibraryEditorFormModel(DomainApplicationModel, true, "DimensionlessRainfallCurve", new Syrofen.Framework.Windows.Forms.Adapting.EngineeringLibraryExplorerTreeNodeType[] { Syrofen.Framework.Windows.Forms.Adapting.EngineeringLibraryExplorerTreeNodeType.Data }, false);
 			StormSewerEngineeringLibrariesForm stormSewerEngineeringLibrariesForm = new StormSewerEngineeringLibrariesForm(engineeringLibraryFormModel);
 
 			IEngineeringReference engineeringReference = null;
@@ -201,7 +201,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 			ICollectionFieldListManager dimensionlessList = (ICollectionFieldListManager)dimensionlessListField.GetValue(reference.Id);
 			IUnitizedField dimensionlessDepthField = dimensionlessList.Field("DimensionlessDepth") as IUnitizedField;
 			// Depths are compared as decimal fractions.
-			dimensionlessDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.DecimalFraction;
+			dimensionlessDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
 			for (int i = 1; i < dimensionlessList.Count; i++)
 			{
 				if (dimensionlessDepthField.GetDoubleValue(i) < dimensionlessDepthField.GetDoubleValue(i-1))
@@ -248,7 +248,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 		public bool SupportsSnowCatchFactor
 		{
 			// False only for the product named here.
-			get { return DomainApplicationModel.Description.HmiProduct != Syrofen.Domain.HmiProduct.HmiStormCad; }
+			get { return DomainApplicationModel.Description.HmiProduct != (int)HmiProductBeta.StormCAD; }
 		}
 
 		#endregion

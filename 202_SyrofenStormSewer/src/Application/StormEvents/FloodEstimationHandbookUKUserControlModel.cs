@@ -128,7 +128,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
         {
             IReportEditorModelEx reportEditorModel = new StormGroupReportEditorModel(
                         ActiveStormEventGroupID,
-                        (int)DomainElementType.StormEventGroup,
+                        (int)SupportElementType.StormEventGroup,
                         StormEventGroupManager,
                         DomainApplicationModel.SupportElementEventChannel,                        
                         ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager,
@@ -143,7 +143,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
             // Library status table for the storm event group, shown with a group header and widths
             // in characters.
             IReportSection librarySection = new XtraReportCollectionSection(ModelNames.LibraryStatusSection.ToString(),
-                TextManager.Current[MessageKeys.LibraryStatusSection.ToString()], reportGenerator, synchDetails);
+                TextManager.Current["LibraryStatusSection"], reportGenerator, synchDetails);
             ((ITableReportSection)librarySection).DisplayGroupHeader = true;
             ((ITableReportSection)librarySection).UseColumnWidthInCharacters = true;
             reportGenerator.ReportSections.Add(librarySection);

@@ -35,7 +35,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 
         public void MakeDirty()
         {
-            ApplicationModel.ProjectManager.CurrentProject.MakeDirty();
+            ((ProjectBase)DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
         }
 
         public override void Commit()
@@ -158,12 +158,12 @@ namespace Syrofen.StormSewer.Application.StormEvents
             IReportEditorModelEx reportEditorModel;
             reportEditorModel = new GenericIDFStormEventReportEditorModel(
                 ActiveStormEventGroupID,
-                (Int32)HmiMetadataLibrary.HmiMetadataClassIds.StormEventGroup,
+                (Int32)SupportElementType.StormEventGroup,
                 StormEventGroupManager,
                 DomainApplicationModel.SupportElementEventChannel,
-                ApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
-                ApplicationModel.ProjectManager.CurrentProject.UndoManager,
-                ApplicationModel.ProjectManager.CurrentProject,
+                DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
+                DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
+                (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject,
                 this.IDFCurveManager,
                 this.ActiveIDFCollection,
                 tables.Length > 0 ? tables[0] : null,
@@ -172,7 +172,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
             Syrofen.Framework.Support.IReportGenerator reportGenerator = reportEditorModel.NewReportGenerator(ActiveStormEventGroupID);
             Syrofen.Framework.Adapting.ITableEditorModel syncDetailsTable = IDFStormEventsEditorFormModel.StormEventGroupEditorModel.SynchronizationDetails;
 
-            Syrofen.Framework.Support.IReportSection headerSection = new Syrofen.Framework.Windows.Forms.XtraReports.Support.XtraReportCollectionSection("LibraryStatusSection",
+            Syrofen.Framework.Support.ITableReportSection headerSection = new Syrofen.Framework.Windows.Forms.XtraReports.Support.XtraReportCollectionSection("LibraryStatusSection",
                 Syrofen.Support.Support.TextManager.Current["LibraryStatusSection"], reportGenerator, syncDetailsTable);
             
             headerSection.DisplayGroupHeader = true;
@@ -197,7 +197,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
             repGens.Add(reportGenerator);
 
             return new Syrofen.Framework.Windows.Forms.XtraReports.EditorModel.XtraGenericReportModel(
-                ApplicationModel.ProjectManager.CurrentProject, repGens);
+                DomainApplicationModel.ProjectManager.CurrentProject, repGens);
         }
 
         public IDFCurveEquationTableModel IDFCurveTableModel
@@ -240,10 +240,10 @@ namespace Syrofen.StormSewer.Application.StormEvents
                     m_editorModelIDFCurve = new IDFCurveEquationEditorModel(
                         ActiveStormEventGroupID, 
                         StormEventGroupManager,
-                        ApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
+                        DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
                         DomainApplicationModel.SupportElementEventChannel,
-                        ApplicationModel.ProjectManager.CurrentProject.UndoManager,
-                        ApplicationModel.ProjectManager.CurrentProject);
+                        DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
+                        (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject);
                 }
                 return m_editorModelIDFCurve;
             }
@@ -253,7 +253,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
         {
             get
             {
-                return UnitConversionManager.Current.UnitIndexFor(ApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)].DisplayUnit);
+                return UnitConversionManager.Current.UnitIndexFor(DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)].DisplayUnit);
             }
         }
 
@@ -261,7 +261,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
         {
             get
             {
-                return UnitConversionManager.Current.UnitIndexFor(ApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormIntensity)].DisplayUnit);
+                return UnitConversionManager.Current.UnitIndexFor(DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormIntensity)].DisplayUnit);
             }
         }
 
@@ -280,7 +280,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
                         this.DomainDataSet,
                         this.NumericPresentationManager,
                         ActiveStormEventGroupID,
-                        MessageHandler, ApplicationModel.ProjectManager.CurrentProject.UndoManager);
+                        MessageHandler, DomainApplicationModel.ProjectManager.CurrentProject.UndoManager);
                 }
                 return m_idfCurveManager;
             }

@@ -33,7 +33,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 
         public void MakeDirty()
         {
-            ApplicationModel.ProjectManager.CurrentProject.MakeDirty();
+            ((ProjectBase)DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
         }
 
         public override void Dispose()
@@ -108,7 +108,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
             {
                 Hydro35TableEditorModel.Commit();
                 this.IDFCollectionFieldListManager.Commit();
-                ApplicationModel.ProjectManager.CurrentProject.MakeDirty();
+                ((ProjectBase)DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
             }
         }
 
@@ -126,19 +126,19 @@ namespace Syrofen.StormSewer.Application.StormEvents
             IReportEditorModelEx reportEditorModel;
             reportEditorModel = new StormGroupReportEditorModel(
                 ActiveStormEventGroupID,
-                (Int32)HmiMetadataLibrary.HmiMetadataClassIds.StormEventGroup,
+                (Int32)SupportElementType.StormEventGroup,
                 StormEventGroupManager,
                 DomainApplicationModel.SupportElementEventChannel,
-                ApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
-                ApplicationModel.ProjectManager.CurrentProject.UndoManager,
-                ApplicationModel.ProjectManager.CurrentProject,
+                DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
+                DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
+                (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject,
                 this.IDFTableReadOnlyUserControlModel.IDFTableEditorModel.ActiveIDFCollection,
                 tables.Length > 0 ? tables[0] : null);
 
             IReportGenerator reportGenerator = reportEditorModel.NewReportGenerator(this.ActiveStormEventGroupID);
             ITableEditorModel syncDetailsTable = IDFStormEventsEditorFormModel.StormEventGroupEditorModel.SynchronizationDetails;
 
-            IReportSection headerSection = new Syrofen.Framework.Windows.Forms.XtraReports.Support.XtraReportCollectionSection("LibraryStatusSection",
+            ITableReportSection headerSection = new Syrofen.Framework.Windows.Forms.XtraReports.Support.XtraReportCollectionSection("LibraryStatusSection",
                 TextManager.Current["LibraryStatusSection"], reportGenerator, syncDetailsTable);
 
             headerSection.DisplayGroupHeader = true;
@@ -162,7 +162,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
             repGens.Add(reportGenerator);
 
             return new Syrofen.Framework.Windows.Forms.XtraReports.EditorModel.XtraGenericReportModel(
-                ApplicationModel.ProjectManager.CurrentProject, repGens);
+                DomainApplicationModel.ProjectManager.CurrentProject, repGens);
         }
 
         public IDFTableReadOnlyUserControlModel IDFTableReadOnlyUserControlModel
@@ -185,7 +185,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
                 {
                     m_tableModelHydro35 = new Hydro35TableEditorModel(
                         Hydro35Manager,
-                        ApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager);
+                        DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager);
                 }
 
                 return m_tableModelHydro35;
@@ -200,7 +200,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
         /// </summary>
         void InitializeIDFCollection(Boolean reLoad)
         {
-            ISupportElementManager manager = DomainDataSet.SupportElementManager((Int32)HmiMetadataLibrary.HmiMetadataClassIds.StormEventGroup);
+            ISupportElementManager manager = DomainDataSet.SupportElementManager((Int32)SupportElementType.StormEventGroup);
             if (manager.Exists(this.ActiveStormEventGroupID))
             {
                 if (this.IsLoaded == false || reLoad)
@@ -213,9 +213,9 @@ namespace Syrofen.StormSewer.Application.StormEvents
                             IDFStormEventTreeNodeType.Hydro35,
                             "Hydro35",
                             this.DomainDataSet,
-                            ApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
+                            DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
                             this.ActiveStormEventGroupID,
-                            MessageHandler, ApplicationModel.ProjectManager.CurrentProject.UndoManager);
+                            MessageHandler, DomainApplicationModel.ProjectManager.CurrentProject.UndoManager);
                     }
                     else
                     {
@@ -240,7 +240,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
                     IEditField typeField = listManager.Field("StormEventType") as IEditField;
                     // Return periods below are written in the years unit set on the next line.
                     IEditField returnEventField = listManager.Field("StormEventsCollection_ReturnEvent") as IEditField;
-                    (returnEventField as IUnitizedField).WorkingUnitIndex = StormEventYearsCollectionOptions.YearsUnitIndex;
+                    (returnEventField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 
                     Int32 index;
                     // Defaults are rebuilt only when either the stored storm list or the IDF
@@ -271,32 +271,32 @@ namespace Syrofen.StormSewer.Application.StormEvents
                         // years. Identifiers are reused by position. With four saved identifiers,
                         // the 50 and 100 year storms get new GUIDs.
                         index = listManager.Add();
-                        typeField.SetValue(index, ElementaryType.Hydro35);
+                        typeField.SetValue(index, (int)StormEventDataTypeEnum.IDFStormEventType);
                         nameField.SetValue(index, builtInGUIDs.Length > 0 ? builtInGUIDs[0] : Guid.NewGuid().ToString());
                         returnEventField.SetValue(index, 2);
 
                         index = listManager.Add();
-                        typeField.SetValue(index, ElementaryType.Hydro35);
+                        typeField.SetValue(index, (int)StormEventDataTypeEnum.IDFStormEventType);
                         nameField.SetValue(index, builtInGUIDs.Length > 1 ? builtInGUIDs[1] : Guid.NewGuid().ToString());
                         returnEventField.SetValue(index, 5);
 
                         index = listManager.Add();
-                        typeField.SetValue(index, ElementaryType.Hydro35);
+                        typeField.SetValue(index, (int)StormEventDataTypeEnum.IDFStormEventType);
                         nameField.SetValue(index, builtInGUIDs.Length > 2 ? builtInGUIDs[2] : Guid.NewGuid().ToString());
                         returnEventField.SetValue(index, 10);
 
                         index = listManager.Add();
-                        typeField.SetValue(index, ElementaryType.Hydro35);
+                        typeField.SetValue(index, (int)StormEventDataTypeEnum.IDFStormEventType);
                         nameField.SetValue(index, builtInGUIDs.Length > 3 ? builtInGUIDs[3] : Guid.NewGuid().ToString());
                         returnEventField.SetValue(index, 25);
 
                         index = listManager.Add();
-                        typeField.SetValue(index, ElementaryType.Hydro35);
+                        typeField.SetValue(index, (int)StormEventDataTypeEnum.IDFStormEventType);
                         nameField.SetValue(index, builtInGUIDs.Length > 4 ? builtInGUIDs[4] : Guid.NewGuid().ToString());
                         returnEventField.SetValue(index, 50);
 
                         index = listManager.Add();
-                        typeField.SetValue(index, ElementaryType.Hydro35);
+                        typeField.SetValue(index, (int)StormEventDataTypeEnum.IDFStormEventType);
                         nameField.SetValue(index, builtInGUIDs.Length > 5 ? builtInGUIDs[5] : Guid.NewGuid().ToString());
                         returnEventField.SetValue(index, 100);
 

@@ -126,9 +126,9 @@ namespace Syrofen.StormSewer.Application.StormEvents
 			var field2 = StormEventGroupManager.SupportElementField("TableEquationType_IntensityUnit");
 			UnitConversionManager.UnitIndex currentIntensityUnitIndex = (UnitConversionManager.UnitIndex) field2.GetValue(ActiveStormEventGroupID);
 
-			// If either unit is Unknown, nothing is computed and an empty collection is returned,
+			// If either unit is None (unset), nothing is computed and an empty collection is returned,
 			// so HasResults reports false.
-			if(currentDurationUnitIndex != UnitConversionManager.UnitIndex.Unknown && currentIntensityUnitIndex != UnitConversionManager.UnitIndex.Unknown)
+			if(currentDurationUnitIndex != UnitConversionManager.UnitIndex.None && currentIntensityUnitIndex != UnitConversionManager.UnitIndex.None)
 			{
 				// Compute the storm event group
 				IDFLogPolynomialEquationManager.Compute(currentDurationUnitIndex, currentIntensityUnitIndex);
@@ -165,9 +165,9 @@ namespace Syrofen.StormSewer.Application.StormEvents
 		{
 			// Up to two tables are used. A missing first or second table is passed as null, and
 			// any extra tables are ignored.
-			IReportEditorModelEx uiReportEditorModelEx = new GenericIDFStormEventReportEditorModel(ActiveStormEventGroupID, (int) SupportElementType.StormEventGroup,
+			IReportEditorModelEx uiReportEditorModelEx = new GenericIDFStormEventReportEditorModel(ActiveStormEventGroupID, (int) Syrofen.Domain.SupportElementType.StormEventGroup,
 				StormEventGroupManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
-				DomainApplicationModel.ProjectManager.CurrentProject.UndoManager, DomainApplicationModel.ProjectManager.CurrentProject, IDFLogPolynomialEquationManager, ActiveIDFCollection,
+				DomainApplicationModel.ProjectManager.CurrentProject.UndoManager, (IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject, IDFLogPolynomialEquationManager, ActiveIDFCollection,
 				tables.Length > 0 ? tables [0] : null, tables.Length > 1 ? tables [1] : null);
 
 			IReportGenerator uiReportGenerator = uiReportEditorModelEx.NewReportGenerator(ActiveStormEventGroupID);
@@ -182,7 +182,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 
 
 			IGraphModel graphModel = (IGraphModel)graph;
-			IGraphReportSection graphReportSection = new XtraReportGraphSection(this.Name, uiReportGenerator.Label, uiReportGenerator, ChartType.IDFPlot, graphModel, false);
+			IGraphReportSection graphReportSection = new XtraReportGraphSection(this.Name, uiReportGenerator.Label, uiReportGenerator, ChartType.Line, graphModel, false);
 			// 500 by 375 keeps a 4:3 aspect ratio.
 			graphReportSection.GraphWidth = 500;
 			graphReportSection.GraphHeight = 375;
@@ -236,7 +236,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 						DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, 
 						DomainApplicationModel.SupportElementEventChannel, 
 						DomainApplicationModel.ProjectManager.CurrentProject.UndoManager, 
-						DomainApplicationModel.ProjectManager.CurrentProject);
+						(IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject);
 				}
 				return m_editorModelLogPolynomialEquation;
 			}

@@ -53,7 +53,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 
 		public void MakeDirty()
 		{
-			((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.MakeDirty();
+			((ProjectBase)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).MakeDirty();
 		}
 
 		public override void ForceReload()
@@ -255,7 +255,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 			IUnitizedField scratchField = dimensionlessDepthsList.Field("DimensionlessDepth") as IUnitizedField;
 			// The working unit is set before any value is read, so every comparison is made in the
 			// same unit.
-			scratchField.WorkingUnitIndex = StormEvents.DimensionlessRainCurvePointDataIntensityUnitIndex;
+			scratchField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
 
 			for (int i = 1; i < dimensionlessDepthsList.Count; i++)
 			{
@@ -433,7 +433,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 
 			if (notifications.Count > 0)
 			{
-				IUserNotificationManager userNotificationManager = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UserNotificationManager;
+				Syrofen.Framework.Manager.IUserNotificationManager userNotificationManager = ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UserNotificationManager;
 				for (int i = 0; i < notifications.Count; i++)
 				{
 					error += userNotificationManager.GetMessageFor(notifications[i]);

@@ -182,7 +182,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
 			IUnitizedField returnEventField = reference.EngineeringReferenceField("StormEvent_ReturnEvent") as IUnitizedField;
 			// The working unit is set before the value is read, so the return period text passed
 			// to OnReturnEventAdded is in return-event units.
-			returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.ReturnEvent;
+			returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 			Guid stormIdentifier = OnReturnEventAdded(returnEventField.GetDoubleValue(reference.Id).ToString());
 			int position = DepthStormEventUserControlModel.DepthStormEventsEditorModel.AddStormEvent(stormIdentifier, reference);
 			
@@ -550,7 +550,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
 				else
 				{
 					StormEventDepthCurveTimeSettingsElementEditorFormModel formModel = DepthStormEventUserControlModel.NewStormEventDepthCurveTimeSettingsElementEditorFormModel(TextManager.Current["EditTimeDepthReturnPeriod"], true);
-					DepthStormEventUserControlModel.DepthStormEventsEditorModel.GetTimeSettings(position, formModel.Element);
+					DepthStormEventUserControlModel.DepthStormEventsEditorModel.GetTimeSettings(position, (StormEventDepthCurveTimeSettingsElement)formModel.Element);
 					// The loaded settings are saved as the form's previous element, and
 					// EditStormEvent compares them against the edited element.
 					formModel.Save(formModel.Element);
@@ -566,7 +566,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
 									StartAnimation(TextManager.Current["UpdatingStormEvent"]);
 								}
 								Select();
-								EditStormEvent(position, formModel.PreviousElement, formModel.Element);
+								EditStormEvent(position, (StormEventDepthCurveTimeSettingsElement)formModel.PreviousElement, (StormEventDepthCurveTimeSettingsElement)formModel.Element);
 							}
 							finally
 							{
@@ -691,7 +691,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
 
 		private void ImportStormEvent(object sender, System.EventArgs e)
 		{
-			IEngineeringReference reference = DepthStormEventUserControlModel.SelectToCreateFromStormEvent(StormEventDataType.StormEvent);
+			IEngineeringReference reference = DepthStormEventUserControlModel.SelectToCreateFromStormEvent(StormEventDataType.DepthStormEvent);
 			if (reference != null)
 			{
 				AddStormEvent(reference);
@@ -929,7 +929,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
 		{
 			// Only cell value changes redraw the graph. ForceFullRefresh is cleared first so
 			// RefreshGraph does only a light redraw.
-			if (e.ItemChangeType == ItemChangeType.Change)
+			if (e.ItemChangeType == ItemChangeType.ItemsModified)
 			{
 				ForceFullRefresh = false;
 				RefreshGraph();

@@ -49,8 +49,8 @@ namespace Syrofen.StormSewer.Components.StormEvents
                 idfTableUserControl.ReLoadUserControl(FloodEstimationUKControlModel.IDFTableReadOnlyUserControlModel);
 
                 OnGraphRefreshed(igaugeReturnEvents, 
-                    UnitConversionManager.UnitIndex.Intensity,
-                    UnitConversionManager.UnitIndex.UHSlope);
+                    UnitConversionManager.UnitIndex.Hours,
+                    UnitConversionManager.UnitIndex.MilliMetersPerHour);
             }
         }
 

@@ -566,7 +566,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
     {
       // Cell edits skip the full rebuild, but every kind of change, including updates, marks the
       // model dirty.
-      if (e.ItemChangeType != ItemChangeType.Update)
+      if (e.ItemChangeType != ItemChangeType.ItemsModified)
       {
         RefreshBoundControls();
       }

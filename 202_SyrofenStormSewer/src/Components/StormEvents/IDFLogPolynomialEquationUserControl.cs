@@ -390,8 +390,8 @@ namespace Syrofen.StormSewer.Components.StormEvents
       else
       {
         // When the control is not loaded, the graph gets an empty collection with the default
-        // rainfall and IDF intensity units, so it shows nothing.
-        OnGraphRefreshed(new NullIDFCollectionFieldListManager(), UnitConversionManager.UnitIndex.Rainfall, UnitConversionManager.UnitIndex.IDFIntensity);
+        // duration and intensity units, so it shows nothing.
+        OnGraphRefreshed(new NullIDFCollectionFieldListManager(), UnitConversionManager.UnitIndex.Minutes, UnitConversionManager.UnitIndex.InchesPerHour);
       }
 
       if (flexGridControlIDFCurve.TableModel != null)
@@ -512,9 +512,9 @@ namespace Syrofen.StormSewer.Components.StormEvents
 
     private void IDFLogPolynomialEquationEditorModel_ItemsChanged(object aobject, ItemsChangedEventArgs e)
     {
-      if (e.ItemChangeType != ItemChangeType.Query)
+      if (e.ItemChangeType != ItemChangeType.ItemChangedNoAffect)
       {
-        // Query changes leave the data unchanged, so only other change types refresh. The refresh
+        // Changes that affect nothing (ItemChangedNoAffect) leave the data unchanged, so only other change types refresh. The refresh
         // is posted with BeginInvoke so it runs after the model finishes raising ItemsChanged, not
         // inside it.
         BeginInvoke(new MethodInvoker(RefreshBoundControls));

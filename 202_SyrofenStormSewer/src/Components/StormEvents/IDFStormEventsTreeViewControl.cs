@@ -388,7 +388,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
       {
          base.LoadUserControl (amodelUserControl);
 
-         if ( UserControlModel.ApplicationDescription.HmiProduct == Syrofen.Domain.ModelingObjects.HmiProduct.Declivit )
+         if ( UserControlModel.ApplicationDescription.HmiProduct == (int)Syrofen.Support.Support.HmiProductBeta.Declivit )
          {
             // In the Declivit product the first three entries of the New drop-down are removed,
             // which in the designer order are the time-depth item, the time-intensity item and the

@@ -454,10 +454,10 @@ namespace Syrofen.StormSewer.Components.StormEvents {
         
         protected override void InitializeVisually() {
             ImageList imageList = new ImageList();
-            imageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["rainfallcurve"]);
-            imageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["new"]);
-            imageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["delete"]);
-            imageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["timeseriesdata"]);
+            imageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["rainfallcurve"]);
+            imageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["new"]);
+            imageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["delete"]);
+            imageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["timeseriesdata"]);
             this.toolBarIDFTable.ImageList = imageList;
             this.toolBarButtonNewReturnEvent.ImageIndex = 0;
             this.toolBarButtonNewDuration.ImageIndex = 1;
@@ -519,8 +519,8 @@ namespace Syrofen.StormSewer.Components.StormEvents {
                     // The graph is only drawn for the concrete IDF collection type; any other
                     // collection field list manager leaves the graph untouched, though the toolbar
                     // state above is still updated.
-                    if (this.flexGridControlIDFTable.TableModel.CollectionFieldListManager is Syrofen.StormSewer.Support.StormEvents.IDFCollectionFieldListManager) {
-                        this.OnGraphRefreshed(((Syrofen.StormSewer.Support.StormEvents.IIDFCollectionFieldListManager)(((Syrofen.StormSewer.Support.StormEvents.IDFCollectionFieldListManager)(this.flexGridControlIDFTable.TableModel.CollectionFieldListManager)))), Syrofen.Support.Units.UnitConversionManager.UnitIndex.None, Syrofen.Support.Units.UnitConversionManager.UnitIndex.None);
+                    if (((Syrofen.Framework.Adapting.CollectionFieldListManagerEditorModelBase)this.flexGridControlIDFTable.TableModel).CollectionFieldListManager is Syrofen.StormSewer.Support.StormEvents.IDFCollectionFieldListManager) {
+                        this.OnGraphRefreshed(((Syrofen.StormSewer.Support.StormEvents.IIDFCollectionFieldListManager)(((Syrofen.StormSewer.Support.StormEvents.IDFCollectionFieldListManager)(((Syrofen.Framework.Adapting.CollectionFieldListManagerEditorModelBase)this.flexGridControlIDFTable.TableModel).CollectionFieldListManager)))), Syrofen.Support.Units.UnitConversionManager.UnitIndex.None, Syrofen.Support.Units.UnitConversionManager.UnitIndex.None);
                     }
                 }
                 finally {

@@ -656,7 +656,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
 
         private void ImportStormEvent(object sender, EventArgs e)
         {
-            IEngineeringReference reference = this.IntensityStormEventUserControlModel.SelectToCreateFromStormEvent(StormEventDataType.StormEvent);
+            IEngineeringReference reference = this.IntensityStormEventUserControlModel.SelectToCreateFromStormEvent(StormEventDataType.IntensityStormEvent);
             if (reference != null) {
                 AddStormEvent(reference);
                 try {
@@ -846,7 +846,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
         private void flexGridControlIntensityCurve_ItemsChanged(object aobject, ItemsChangedEventArgs e)
         {
             // Only cell edits redraw the graph, and they never trigger a full refresh.
-            if (e.ItemChangeType == ItemChangeType.Cell) {
+            if (e.ItemChangeType == ItemChangeType.ItemsModified) {
                 ForceFullRefresh = false;
                 RefreshGraph();
             }

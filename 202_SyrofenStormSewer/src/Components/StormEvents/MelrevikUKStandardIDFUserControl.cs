@@ -379,8 +379,8 @@ namespace Syrofen.StormSewer.Components.StormEvents
 
     private void flexGridControlIDFCurve_ItemsChanged(object aobject, ItemsChangedEventArgs e)
     {
-      // A change of type None does not refresh the controls, but it still marks the model dirty.
-      if (e.ItemChangeType != ItemChangeType.None)
+      // A change of type Empty (no items, no data) does not refresh the controls, but it still marks the model dirty.
+      if (e.ItemChangeType != ItemChangeType.Empty)
       {
         RefreshBoundControls();
       }
@@ -395,7 +395,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
     private void HandleValidationReturnEvent(string input)
     {
       // Return Events must be float or int
-      double returnEvent = input.ParseDoubleAny(Double.NaN);
+      double returnEvent = StringLibrary.ParseDoubleAny(input, Double.NaN);
       // ParseDoubleAny returns the NaN default for any text it cannot read as a number. The
       // warning is shown first, and then the exception aborts the caller's validation.
       if (Double.IsNaN(returnEvent))
@@ -418,8 +418,8 @@ namespace Syrofen.StormSewer.Components.StormEvents
 
     private void MelrevikUKStandardIDFEditorModel_ItemsChanged(object aobject, ItemsChangedEventArgs e)
     {
-      // Only Data changes mark the model dirty. Format and other change types leave it unchanged.
-      if (e.ItemChangeType == ItemChangeType.Data)
+      // Only data changes (ItemsModified) mark the model dirty. Format and other change types leave it unchanged.
+      if (e.ItemChangeType == ItemChangeType.ItemsModified)
       {
         MelrevikUKStandardIDFUserControlModel.MakeDirty();
       }

@@ -71,13 +71,13 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 			IField specifyLocalInletConstraints = this.Alternative.AlternativeField("Design_SpecifyLocalInletConstraints", this.DomainElementType.Id);
 			ColumnDefinition specifyLocalInletConstraintsColumn = ColumnDefinitionNamed("Design_SpecifyLocalInletConstraints");
 			specifyLocalInletConstraintsColumn.WidthInCharacters = 15;
-            specifyLocalInletConstraintsColumn.FieldDefinition.ValueSet += new EventHandler(SpecifyLocalInletConstraints_ValueSet);
+            ((FieldDefinitionBase)specifyLocalInletConstraintsColumn.FieldDefinition).ValueSet += new EventHandler(SpecifyLocalInletConstraints_ValueSet);
 			
 			// The read-only check and the null-when-read-only rule are both taken from the same
 			// shared InletNullWhenReadOnlyHandler.
-			specifyLocalInletConstraintsColumn.FieldDefinition.ReadOnlyDelegate += new ReadOnlyDelegate(this.InletNullWhenReadOnlyHandler.IsSpecifyLocalInletConstraintReadOnly);
+			((FieldDefinitionBase)specifyLocalInletConstraintsColumn.FieldDefinition).ReadOnlyDelegate += new ReadOnlyDelegate(this.InletNullWhenReadOnlyHandler.IsSpecifyLocalInletConstraintReadOnly);
             // When this delegate reports true, the cell shows null instead of its stored value.
-            specifyLocalInletConstraintsColumn.FieldDefinition.ReturnNullValueWhenReadOnlyDelegate = new ReadOnlyDelegate(this.InletNullWhenReadOnlyHandler.IsDesignConstraintReadOnlyShowNull);
+            ((FieldDefinitionBase)specifyLocalInletConstraintsColumn.FieldDefinition).ReturnNullValueWhenReadOnlyDelegate = new ReadOnlyDelegate(this.InletNullWhenReadOnlyHandler.IsDesignConstraintReadOnlyShowNull);
 
 			this.FieldDefinitions.Add(specifyLocalInletConstraintsColumn.FieldDefinition);
 			this.ColumnDefinitions.Add(specifyLocalInletConstraintsColumn);
@@ -104,7 +104,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 				this.AlternativeTypeId,
 				this.Alternative.Id);
 
-			this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this.TableEditorModel,
+			this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition((IElementEditorModel)this.TableEditorModel,
 				conduitLocalMaximumSpreadInSag,
 				conduitLocalMaximumSpreadInSag.Name,
 				conduitLocalMaximumSpreadInSag.DefaultValue,
@@ -114,13 +114,13 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 			// Count - 1 points at the definition added just above. Nothing may be added to
 			// FieldDefinitions between that Add and these lines, or the delegates end up on the
 			// wrong field.
-			this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(this.InletNullWhenReadOnlyHandler.IsLocalMaximumSpreadInSagReadOnly);
-            this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReturnNullValueWhenReadOnlyDelegate = new ReadOnlyDelegate(this.InletNullWhenReadOnlyHandler.IsDesignConstraintReadOnlyShowNull);
-            this.FieldDefinitions[this.FieldDefinitions.Count - 1].ValueSet += new EventHandler(SpecifyLocalInletConstraints_ValueSet);
+			((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(this.InletNullWhenReadOnlyHandler.IsLocalMaximumSpreadInSagReadOnly);
+            ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReturnNullValueWhenReadOnlyDelegate = new ReadOnlyDelegate(this.InletNullWhenReadOnlyHandler.IsDesignConstraintReadOnlyShowNull);
+            ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ValueSet += new EventHandler(SpecifyLocalInletConstraints_ValueSet);
 
 			// The new column wraps the new field definition, not localSpreadInSagColumn, whose
 			// definition was removed above.
-			this.ColumnDefinitions.Add(new ColumnDefinition(this.FieldDefinitions[this.FieldDefinitions.Count - 1], 15));
+			this.ColumnDefinitions.Add(new ColumnDefinition((IFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1], 15));
 			
 			#endregion
 			
@@ -141,18 +141,18 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 				this.AlternativeTypeId,
 				this.Alternative.Id);
 
-			this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this.TableEditorModel,
+			this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition((IElementEditorModel)this.TableEditorModel,
 				conduitLocalMaximumDepthInSag,
 				conduitLocalMaximumDepthInSag.Name,
 				conduitLocalMaximumDepthInSag.DefaultValue,
 				this.NumericPresentationManager[conduitLocalMaximumDepthInSag.FieldType.NumericFormatterName]
 				));
 
-			this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(this.InletNullWhenReadOnlyHandler.IsLocalMaximumDepthInSagReadOnly);
-			this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReturnNullValueWhenReadOnlyDelegate = new ReadOnlyDelegate(this.InletNullWhenReadOnlyHandler.IsDesignConstraintReadOnlyShowNull);
-            this.FieldDefinitions[this.FieldDefinitions.Count - 1].ValueSet += new EventHandler(SpecifyLocalInletConstraints_ValueSet);
+			((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(this.InletNullWhenReadOnlyHandler.IsLocalMaximumDepthInSagReadOnly);
+			((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReturnNullValueWhenReadOnlyDelegate = new ReadOnlyDelegate(this.InletNullWhenReadOnlyHandler.IsDesignConstraintReadOnlyShowNull);
+            ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ValueSet += new EventHandler(SpecifyLocalInletConstraints_ValueSet);
 
-			this.ColumnDefinitions.Add(new ColumnDefinition(this.FieldDefinitions[this.FieldDefinitions.Count - 1], 15));
+			this.ColumnDefinitions.Add(new ColumnDefinition((IFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1], 15));
 			
 			#endregion
 			
@@ -173,18 +173,18 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 				this.AlternativeTypeId,
 				this.Alternative.Id);
 
-			this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this.TableEditorModel,
+			this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition((IElementEditorModel)this.TableEditorModel,
 				conduitLocalMinimumEfficiencyOnGrade,
 				conduitLocalMinimumEfficiencyOnGrade.Name,
 				conduitLocalMinimumEfficiencyOnGrade.DefaultValue,
 				this.NumericPresentationManager[conduitLocalMinimumEfficiencyOnGrade.FieldType.NumericFormatterName]
 				));
 
-			this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(this.InletNullWhenReadOnlyHandler.IsLocalMinEfficiencyGradeReadOnly);
-			this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReturnNullValueWhenReadOnlyDelegate = new ReadOnlyDelegate(this.InletNullWhenReadOnlyHandler.IsDesignConstraintReadOnlyShowNull);
-            this.FieldDefinitions[this.FieldDefinitions.Count - 1].ValueSet += new EventHandler(SpecifyLocalInletConstraints_ValueSet);
+			((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(this.InletNullWhenReadOnlyHandler.IsLocalMinEfficiencyGradeReadOnly);
+			((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReturnNullValueWhenReadOnlyDelegate = new ReadOnlyDelegate(this.InletNullWhenReadOnlyHandler.IsDesignConstraintReadOnlyShowNull);
+            ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ValueSet += new EventHandler(SpecifyLocalInletConstraints_ValueSet);
 
-			this.ColumnDefinitions.Add(new ColumnDefinition(this.FieldDefinitions[this.FieldDefinitions.Count - 1], 15));
+			this.ColumnDefinitions.Add(new ColumnDefinition((IFieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1], 15));
 			
 			#endregion
 

@@ -38,7 +38,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
         {
             // Tractive stress is unsupported only for FullEngineering and Academic; every other
             // product supports it.
-            m_SupportsTractiveStress = (appModel.Description.HmiProduct != ProductId.FullEngineering) && (appModel.Description.HmiProduct != ProductId.Academic);
+            m_SupportsTractiveStress = (appModel.Description.HmiProduct != (int)HmiProductBeta.FullEngineering) && (appModel.Description.HmiProduct != (int)HmiProductBeta.Academic);
         }
         bool SupportsTractiveStress
         {

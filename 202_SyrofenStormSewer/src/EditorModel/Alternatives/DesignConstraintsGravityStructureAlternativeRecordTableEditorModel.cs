@@ -87,7 +87,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
                 Alternative.SystemRecordField("Design_SystemMatchlineOffset"), localPipeMatchingField, this.AlternativeTypeId, Alternative.Id);
             // The numeric formatter comes from the field type, so the offset shows in the
             // project's units.
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(TableEditorModel, localPipeMatchingDesignConstraintField, localPipeMatchingDesignConstraintField.Name, localPipeMatchingDesignConstraintField.DefaultValue,
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition((IElementEditorModel)TableEditorModel, localPipeMatchingDesignConstraintField, localPipeMatchingDesignConstraintField.Name, localPipeMatchingDesignConstraintField.DefaultValue,
                 NumericPresentationManager[localPipeMatchingDesignConstraintField.FieldType.NumericFormatterName]));
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(HandleLocalPipeMatchingReadOnly);
             this.ColumnDefinitions.Add(new ColumnDefinition((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1], 15));
@@ -99,7 +99,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
             localPipeMatchingDesignConstraintField = new LocalDesignConstraintsConduitWrapperField(systemPipeMatchingField, systemPipeMatchingField,
                 Alternative.SystemRecordField("Design_SystemAllowDropStructure"), localPipeMatchingField, this.AlternativeTypeId, Alternative.Id);
             // Drop structure permission uses a plain domain definition because it carries no unit.
-            FieldDefinitions.Add(new DomainFieldDefinition(TableEditorModel, localPipeMatchingDesignConstraintField, localPipeMatchingDesignConstraintField.Name, localPipeMatchingDesignConstraintField.DefaultValue));
+            FieldDefinitions.Add(new DomainFieldDefinition((IElementEditorModel)TableEditorModel, localPipeMatchingDesignConstraintField, localPipeMatchingDesignConstraintField.Name, localPipeMatchingDesignConstraintField.DefaultValue));
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count-1]).ReadOnlyDelegate = new ReadOnlyDelegate(HandleLocalPipeMatchingReadOnly);
             this.ColumnDefinitions.Add(new ColumnDefinition((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1], 15));
 
@@ -109,7 +109,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
             localPipeMatchingField = Alternative.AlternativeField("Design_LocalUseDropStructureToMinimizeCover", DomainElementType.Id);
             localPipeMatchingDesignConstraintField = new LocalDesignConstraintsConduitWrapperField(systemPipeMatchingField, systemPipeMatchingField,
                 Alternative.SystemRecordField("Design_SystemUseDropStructureToMinimizeCover"), localPipeMatchingField, this.AlternativeTypeId, Alternative.Id);
-            FieldDefinitions.Add(new DomainFieldDefinition(TableEditorModel, localPipeMatchingDesignConstraintField, localPipeMatchingDesignConstraintField.Name, localPipeMatchingDesignConstraintField.DefaultValue));
+            FieldDefinitions.Add(new DomainFieldDefinition((IElementEditorModel)TableEditorModel, localPipeMatchingDesignConstraintField, localPipeMatchingDesignConstraintField.Name, localPipeMatchingDesignConstraintField.DefaultValue));
             ((FieldDefinitionBase)this.FieldDefinitions[FieldDefinitions.Count-1]).ReadOnlyDelegate = new ReadOnlyDelegate(HandleLocalPipeMatchingReadOnly);
             this.ColumnDefinitions.Add(new ColumnDefinition((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1], 15));
 
@@ -119,7 +119,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
             localPipeMatchingField = Alternative.AlternativeField("Design_LocalMinimumDropDepth", DomainElementType.Id);
             localPipeMatchingDesignConstraintField = new LocalDesignConstraintsConduitWrapperField(systemPipeMatchingField, systemPipeMatchingField,
                 Alternative.SystemRecordField("Design_SystemMatchlineOffset"), localPipeMatchingField, this.AlternativeTypeId, Alternative.Id);
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(TableEditorModel, localPipeMatchingDesignConstraintField, localPipeMatchingDesignConstraintField.Name, localPipeMatchingDesignConstraintField.DefaultValue,
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition((IElementEditorModel)TableEditorModel, localPipeMatchingDesignConstraintField, localPipeMatchingDesignConstraintField.Name, localPipeMatchingDesignConstraintField.DefaultValue,
                 NumericPresentationManager[localPipeMatchingDesignConstraintField.FieldType.NumericFormatterName]));
             ((FieldDefinitionBase)this.FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(HandleLocalPipeMatchingReadOnly);
             this.ColumnDefinitions.Add(new ColumnDefinition((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1], 15));

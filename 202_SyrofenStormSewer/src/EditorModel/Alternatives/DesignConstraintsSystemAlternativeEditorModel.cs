@@ -257,7 +257,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 		{
 			IField field = Alternative.SystemRecordField(fieldName);
 
-			if (field.FieldDataType == FieldDataType.CollectionData)
+			if (field.FieldDataType == FieldDataType.Collection)
 			{
 				ICollectionFieldListManager fieldListManager = (ICollectionFieldListManager) field.GetValue(ElementId);
 
@@ -526,7 +526,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 
 			// Inlet limits are registered only when the data set type includes inlet alternatives.
 			// NewReportGenerator tests for their presence instead of repeating this check.
-			if( Manager.DomainDataSet.DomainDataSetType().DomainElementTypeExists(DomainElementType.InletAlternative) )
+			if( Manager.DomainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementType.CatchBasinElementManager) )
 			{
 				field = Alternative.SystemRecordField("Design_SystemMaximumSpreadInSag");
 				FieldDefinitions.Add(new UnitizedDomainFieldDefinition( this,
@@ -598,7 +598,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 					// Every material list element is reported as modified, with an empty second ID
 					// collection, whenever this alternative's elements change. This lets views
 					// that depend on the design limits refresh as well.
-					DomainElementEventChannel.NotifyElementsModified(DomainElementType.MaterialList, ((IModelingElementManager) Manager.DomainDataSet.DomainElementManager(DomainElementType.MaterialList)).ElementIDs(), new HmIDCollection(), Project);
+					DomainElementEventChannel.NotifyElementsModified((int)DomainElementType.Material, ((IModelingElementManager) Manager.DomainDataSet.DomainElementManager((int)DomainElementType.Material)).ElementIDs(), new HmIDCollection(), Project);
 				}
 				finally
 				{
@@ -643,7 +643,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 				try
 				{
 					Commit();
-					OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.AttributeChanged, new ArrayList(new[] { Position })));
+					OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(new[] { Position })));
 				}
 				finally
 				{
@@ -664,7 +664,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 				try
 				{
 					Commit();
-					OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.AttributeChanged, new ArrayList(new[] { Position })));
+					OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(new[] { Position })));
 				}
 				finally
 				{

@@ -1211,14 +1211,14 @@ namespace Syrofen.StormSewer.Forms.Alternatives
 
         /// <summary>
         /// This swaps between the fixed min/max fields and the velocity table panel by visibility
-        /// and z-order, since they occupy the same area. Only None and VariableFromTable are
+        /// and z-order, since they occupy the same area. Only Simple and Table (084's ConstraintType) are
         /// handled. Any other value leaves the current layout as it is.
         /// </summary>
         private void UpdateVelocityUI(Syrofen.Framework.Adapting.ComboSelectionCommittedEventArgs e)
         {
-            switch ((Syrofen.StormSewer.Domain.VelocityConstraintType)e.Value)
+            switch ((Syrofen.Calculations.GVFSolver.Design.ConstraintType)e.Value)
             {
-                case Syrofen.StormSewer.Domain.VelocityConstraintType.None:
+                case Syrofen.Calculations.GVFSolver.Design.ConstraintType.Simple:
                     panelVelocity.Visible = false;
                     // Bringing the fields forward after hiding the panel keeps them above it in
                     // the stacking order.
@@ -1226,7 +1226,7 @@ namespace Syrofen.StormSewer.Forms.Alternatives
                     fieldDefinitionControlMaxVelocity.BringToFront();
                     break;
 
-                case Syrofen.StormSewer.Domain.VelocityConstraintType.VariableFromTable:
+                case Syrofen.Calculations.GVFSolver.Design.ConstraintType.Table:
                     // The panel is raised and the fields sent back before it is shown, so the
                     // panel covers them when it appears.
                     panelVelocity.BringToFront();
@@ -1243,15 +1243,15 @@ namespace Syrofen.StormSewer.Forms.Alternatives
         /// </summary>
         private void UpdateCoverUI(Syrofen.Framework.Adapting.ComboSelectionCommittedEventArgs e)
         {
-            switch ((Syrofen.StormSewer.Domain.CoverConstraintsType)e.Value)
+            switch ((Syrofen.Calculations.GVFSolver.Design.ConstraintType)e.Value)
             {
-                case Syrofen.StormSewer.Domain.CoverConstraintsType.None:
+                case Syrofen.Calculations.GVFSolver.Design.ConstraintType.Simple:
                     panelCover.Visible = false;
                     fieldDefinitionControlMinCover.BringToFront();
                     fieldDefinitionControlMaxCover.BringToFront();
                     break;
 
-                case Syrofen.StormSewer.Domain.CoverConstraintsType.VariableFromTable:
+                case Syrofen.Calculations.GVFSolver.Design.ConstraintType.Table:
                     panelCover.BringToFront();
                     fieldDefinitionControlMinCover.SendToBack();
                     fieldDefinitionControlMaxCover.SendToBack();
@@ -1265,15 +1265,15 @@ namespace Syrofen.StormSewer.Forms.Alternatives
         private void UpdateSlopeUI(Syrofen.Framework.Adapting.ComboSelectionCommittedEventArgs e)
         {
             // This uses the same layout swap, applied to the slope table and min/max slope fields.
-            switch ((Syrofen.StormSewer.Domain.SlopeConstraintType)e.Value)
+            switch ((Syrofen.Calculations.GVFSolver.Design.ConstraintType)e.Value)
             {
-                case Syrofen.StormSewer.Domain.SlopeConstraintType.None:
+                case Syrofen.Calculations.GVFSolver.Design.ConstraintType.Simple:
                     panelSlope.Visible = false;
                     fieldDefinitionControlMinSlope.BringToFront();
                     fieldDefinitionControlMaxSlope.BringToFront();
                     break;
 
-                case Syrofen.StormSewer.Domain.SlopeConstraintType.VariableFromTable:
+                case Syrofen.Calculations.GVFSolver.Design.ConstraintType.Table:
                     panelSlope.BringToFront();
                     fieldDefinitionControlMinSlope.SendToBack();
                     fieldDefinitionControlMaxSlope.SendToBack();
@@ -1292,15 +1292,15 @@ namespace Syrofen.StormSewer.Forms.Alternatives
             // The cast assumes the flag field always holds a bool; a null value would throw here.
             var partFull = (bool)d.Value;
 
-            switch ((Syrofen.StormSewer.Domain.PercentFullConstraintType)e.Value)
+            switch ((Syrofen.Calculations.GVFSolver.Design.ConstraintType)e.Value)
             {
-                case Syrofen.StormSewer.Domain.PercentFullConstraintType.None:
+                case Syrofen.Calculations.GVFSolver.Design.ConstraintType.Simple:
                     panelPartFull.Visible = false;
                     fieldDefinitionControlIsPartFullDesign.BringToFront();
                     fieldDefinitionControlPercentageFull.BringToFront();
                     break;
 
-                case Syrofen.StormSewer.Domain.PercentFullConstraintType.VariableFromTable:
+                case Syrofen.Calculations.GVFSolver.Design.ConstraintType.Table:
                     panelPartFull.BringToFront();
                     fieldDefinitionControlIsPartFullDesign.SendToBack();
                     fieldDefinitionControlPercentageFull.SendToBack();

@@ -1220,7 +1220,7 @@ public class DesignConstraintsSystemAlternativeEditorForm : Syrofen.Framework.Wi
 
         void HandleTableModelInlet_ItemsChanged(object aobject, Syrofen.Framework.Adapting.ItemsChangedEventArgs e)
         {
-            if (e.ItemChangeType == Syrofen.Framework.Adapting.ItemChangeType.RecomputeOnly)
+            if (e.ItemChangeType == Syrofen.Framework.Adapting.ItemChangeType.ItemChangedNoAffect)
             {
                 return;
             }
@@ -1230,7 +1230,7 @@ public class DesignConstraintsSystemAlternativeEditorForm : Syrofen.Framework.Wi
 
         void HandleTableModelPipe_ItemsChanged(object aobject, Syrofen.Framework.Adapting.ItemsChangedEventArgs e)
         {
-            if (e.ItemChangeType == Syrofen.Framework.Adapting.ItemChangeType.RecomputeOnly)
+            if (e.ItemChangeType == Syrofen.Framework.Adapting.ItemChangeType.ItemChangedNoAffect)
             {
                 return;
             }
@@ -1240,7 +1240,7 @@ public class DesignConstraintsSystemAlternativeEditorForm : Syrofen.Framework.Wi
 
         void HandleTableModelNode_ItemsChanged(object aobject, Syrofen.Framework.Adapting.ItemsChangedEventArgs e)
         {
-            if (e.ItemChangeType == Syrofen.Framework.Adapting.ItemChangeType.RecomputeOnly)
+            if (e.ItemChangeType == Syrofen.Framework.Adapting.ItemChangeType.ItemChangedNoAffect)
             {
                 return;
             }

@@ -828,7 +828,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
                 this.ActiveEditorControl.Commit();
                 this.ActiveEditorControl.Visible = false;
             }
-            this.IDFStormEventsEditorFormModel.RefreshStormEvent(node.Identifier);
+            this.IDFStormEventsEditorFormModel.RefreshStormEvent((int)node.Identifier);
             // A null-object collection clears the chart's series without hiding the chart. This
             // differs from passing null, which hides the chart. The newly selected editor then
             // raises its own GraphRefreshed event with real data.
@@ -860,7 +860,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
                     // values. Those values predate the synchronization and would overwrite the
                     // data just pulled from the library.
                     this.ActiveEditorControl.CommitData = !ForceReload;
-                    this.ActiveEditorControl.Refresh(node.Identifier);
+                    this.ActiveEditorControl.Refresh((int)node.Identifier);
                     this.ActiveEditorControl.ForceFullRefresh = false;
                 }
                 else if (justLoaded && this.lineChartControlIDFCurves.GraphModel == null)
@@ -870,7 +870,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
                     // shown.
                     this.ActiveEditorControl.CommitData = false;
                     this.ActiveEditorControl.ForceFullRefresh = false;
-                    this.ActiveEditorControl.Refresh(node.Identifier);
+                    this.ActiveEditorControl.Refresh((int)node.Identifier);
                 }
                 else if (justLoaded && this.lineChartControlIDFCurves.GraphModel != null & shouldCompute)
                 {
@@ -909,7 +909,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
                     this.ActiveEditorControl = this.ukStandardIDFUserControl;
                     if (!ukStandardIDFUserControl.IsLoaded)
                     {
-                        this.ActiveEditorControl.Refresh(node.Identifier);
+                        this.ActiveEditorControl.Refresh((int)node.Identifier);
                         ukStandardIDFUserControl.LoadUserControl(IDFStormEventsEditorFormModel.UKStandardUserControlModel);
                         justLoaded = true;
                         shouldCompute = true;
@@ -920,7 +920,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
                     this.ActiveEditorControl = this.idfTableUserControlAustralia;
                     if (!idfTableUserControlAustralia.IsLoaded)
                     {
-                        this.ActiveEditorControl.Refresh(node.Identifier);
+                        this.ActiveEditorControl.Refresh((int)node.Identifier);
                         idfTableUserControlAustralia.LoadUserControl(IDFStormEventsEditorFormModel.AustraliaRainfallIDFUserControlModel);
                         justLoaded = true;
                         shouldCompute = true;
@@ -931,7 +931,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
                     this.ActiveEditorControl = this.floodEstimationUKUserControl;
                     if (!floodEstimationUKUserControl.IsLoaded)
                     {
-                        this.ActiveEditorControl.Refresh(node.Identifier);
+                        this.ActiveEditorControl.Refresh((int)node.Identifier);
                         floodEstimationUKUserControl.LoadUserControl(IDFStormEventsEditorFormModel.FloodEstimationUKControlModel);
                         justLoaded = true;
                         shouldCompute = true;
@@ -942,7 +942,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
                     this.ActiveEditorControl = this.idfHydro35TableUserControl;
                     if (!idfHydro35TableUserControl.IsLoaded)
                     {
-                        this.ActiveEditorControl.Refresh(node.Identifier);
+                        this.ActiveEditorControl.Refresh((int)node.Identifier);
                         idfHydro35TableUserControl.LoadUserControl(IDFStormEventsEditorFormModel.IDFHydro35UserControlModel);
                         justLoaded = true;
                         shouldCompute = true;
@@ -954,7 +954,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
                     this.ActiveEditorControl = (IDFStormEventUserControlBase)this.idfCurveEquationUserControl;
                     if (!idfCurveEquationUserControl.IsLoaded)
                     {
-                        this.ActiveEditorControl.Refresh(node.Identifier);
+                        this.ActiveEditorControl.Refresh((int)node.Identifier);
                         idfCurveEquationUserControl.LoadUserControl(IDFStormEventsEditorFormModel.IDFCurveEquationUserControlModel);
                         justLoaded = true;
                         shouldCompute = true;
@@ -965,7 +965,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
                     this.ActiveEditorControl = (IDFStormEventUserControlBase)this.idfLogPolynomialEquationUserControl1;
                     if (!idfLogPolynomialEquationUserControl1.IsLoaded)
                     {
-                        this.ActiveEditorControl.Refresh(node.Identifier);
+                        this.ActiveEditorControl.Refresh((int)node.Identifier);
                         idfLogPolynomialEquationUserControl1.LoadUserControl(IDFStormEventsEditorFormModel.IDFLogPolynomialEquationUserControlModel);
                         justLoaded = true;
                         shouldCompute = true;
@@ -976,7 +976,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
                     this.ActiveEditorControl = (IDFStormEventUserControlBase)this.idfTableUserControl;
                     if (!idfTableUserControl.IsLoaded)
                     {
-                        this.ActiveEditorControl.Refresh(node.Identifier);
+                        this.ActiveEditorControl.Refresh((int)node.Identifier);
                         // The IDF table type never sets shouldCompute. Its values come straight
                         // from the table, so there is nothing to compute on load.
                         idfTableUserControl.LoadUserControl(IDFStormEventsEditorFormModel.IDFTableUserControlModel);
@@ -988,7 +988,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
                     this.ActiveEditorControl = this.tableEquationUserControl;
                     if (!tableEquationUserControl.IsLoaded)
                     {
-                        this.ActiveEditorControl.Refresh(node.Identifier);
+                        this.ActiveEditorControl.Refresh((int)node.Identifier);
                         tableEquationUserControl.LoadUserControl(IDFStormEventsEditorFormModel.TableEquationUserControlModel);
                         justLoaded = true;
                         shouldCompute = true;
@@ -1000,7 +1000,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
                     this.ActiveEditorControl = this.DepthStormEventUserControl;
                     if (!DepthStormEventUserControl.IsLoaded)
                     {
-                        this.ActiveEditorControl.Refresh(node.Identifier);
+                        this.ActiveEditorControl.Refresh((int)node.Identifier);
                         DepthStormEventUserControl.LoadUserControl(IDFStormEventsEditorFormModel.DepthStormEventUserControlModel);
                         justLoaded = true;
                         shouldCompute = true;
@@ -1012,7 +1012,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
                     this.ActiveEditorControl = this.IntensityStormEventUserControl;
                     if (!IntensityStormEventUserControl.IsLoaded)
                     {
-                        this.ActiveEditorControl.Refresh(node.Identifier);
+                        this.ActiveEditorControl.Refresh((int)node.Identifier);
                         IntensityStormEventUserControl.LoadUserControl(IDFStormEventsEditorFormModel.IntensityStormEventUserControlModel);
                         justLoaded = true;
                         shouldCompute = true;
@@ -1024,7 +1024,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
                     this.ActiveEditorControl = this.RainfallStormEventUserControl;
                     if (!RainfallStormEventUserControl.IsLoaded)
                     {
-                        this.ActiveEditorControl.Refresh(node.Identifier);
+                        this.ActiveEditorControl.Refresh((int)node.Identifier);
                         RainfallStormEventUserControl.LoadUserControl(IDFStormEventsEditorFormModel.RainFileUserControlModel);
                         justLoaded = true;
                         refreshNode = true;
@@ -1265,7 +1265,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
                     this.ActiveEditorControl.ForceFullRefresh = true;
                     this.ActiveEditorControl.Visible = true;
                     this.RefreshGraph(new NullIDFCollectionFieldListManager(), false, 0, 0);                  
-                    this.ActiveEditorControl.Refresh(node.Identifier);
+                    this.ActiveEditorControl.Refresh((int)node.Identifier);
                     this.ActiveEditorControl.ForceFullRefresh = false;
                 }
                 else
@@ -1487,7 +1487,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
         {
             // Only additions or removals mark the form dirty. Position changes and value edits are
             // handled by other paths.
-            if (e.ItemChangeType == Syrofen.Framework.Adapting.ItemChangeType.AddedOrRemoved)
+            if (e.ItemChangeType == Syrofen.Framework.Adapting.ItemChangeType.ItemsAdded || e.ItemChangeType == Syrofen.Framework.Adapting.ItemChangeType.ItemsRemoved)
             {
                 RefreshBoundControls(this, EventArgs.Empty);
                 this.IDFStormEventsEditorFormModel.MakeDirty();

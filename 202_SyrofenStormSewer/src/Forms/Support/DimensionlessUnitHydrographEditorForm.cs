@@ -117,7 +117,7 @@ namespace Syrofen.StormSewer.Forms.Support
             {
                 // A new graph model is built from the table on every refresh, so the chart always
                 // reflects the current rows.
-                lineChartControl.GraphModel = collectionFieldDefinitionControl.CollectionTableModel.GraphModel();
+                lineChartControl.GraphModel = ((ICollectionFieldListManagerEditorModel)collectionFieldDefinitionControl.CollectionTableModel).GraphModel();
                 lineChartControl.Refresh();
                 // Legend style is set after Refresh, because the refresh can apply the saved chart
                 // settings and reset the legend.
@@ -178,10 +178,10 @@ namespace Syrofen.StormSewer.Forms.Support
 
         private void supportElementListViewControlDUH_ItemsChanged(object aobject, ItemsChangedEventArgs e)
         {
-            // UpdateItem changes are skipped. A full refresh forces the grid bindings to reload,
+            // Value edits (ItemsModified) are skipped. A full refresh forces the grid bindings to reload,
             // which would interfere with an edit in progress; adds, removes and other structural
             // changes still refresh.
-            if (e.ItemChangeType != ItemChangeType.UpdateItem)
+            if (e.ItemChangeType != ItemChangeType.ItemsModified)
             {
                 RefreshBoundControls(this, EventArgs.Empty);
             }
@@ -191,7 +191,7 @@ namespace Syrofen.StormSewer.Forms.Support
         {
             // Same rule as for the curve list. Editing a ratio cell does not rebuild the form;
             // adding or deleting rows does.
-            if (e.ItemChangeType != ItemChangeType.UpdateItem)
+            if (e.ItemChangeType != ItemChangeType.ItemsModified)
             {
                 RefreshBoundControls(this, EventArgs.Empty);
             }
@@ -490,7 +490,7 @@ namespace Syrofen.StormSewer.Forms.Support
         #region Help
         private void supportElementListViewControlDUH_HelpClicked(object sender, EventArgs e)
         {
-            this.HtmlHelp.ShowHelp(this, Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.DEFAULT, "60011");
+            this.HtmlHelp.ShowHelp(this, Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TriPane, "60011");
         }
         #endregion
     }

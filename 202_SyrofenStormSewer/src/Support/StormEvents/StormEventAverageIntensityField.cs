@@ -120,7 +120,8 @@ namespace Syrofen.StormSewer.Support.StormEvents
 
         public UnitConversionManager.UnitIndex StorageUnitIndex
         {
-            get { return UnitConversionManager.MeasuredProperty.VelocityPerTime.IntensityInMeterPerSecondSquared; }
+            // The rainfall reader (102) gives its intensities in centimeters per hour.
+            get { return UnitConversionManager.UnitIndex.CentimetersPerHour; }
         }
 
         public UnitConversionManager.UnitIndex WorkingUnitIndex

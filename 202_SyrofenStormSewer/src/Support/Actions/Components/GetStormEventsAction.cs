@@ -47,7 +47,7 @@ namespace Syrofen.StormSewer.Support.Actions.Components
             if (ShowStatus)
                 AnimationFormManager.Current.StartAnimation(TextManager.Current["loadGlobalStormData"], applicationModel.UserInterface.OwnerWindow);
 
-            ISupportElementManager stormEventManager = domainDataSet.SupportElementManager((int)SupportElementManagerType.StormEvent);
+            ISupportElementManager stormEventManager = domainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 
             ICrossElementFieldListManager feidListManager = stormEventManager.CrossElementFieldListManager("StormEventsCollection",
                 new SortContextCollection(), new FilterContextCollection());
@@ -58,15 +58,15 @@ namespace Syrofen.StormSewer.Support.Actions.Components
             IUnitizedField ArgsreturnEventField = (IUnitizedField)feidListManager.Field("StormEventsCollection_ReturnEvent");
             // Working units are set before any value is read, so return period, duration and depth
             // come back in these standard units.
-            ArgsreturnEventField.WorkingUnitIndex = (UnitConversionManager.UnitIndex)StandardUnitIndexes.ReturnPeriod;
+            ArgsreturnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 
             IField ArgsStormEventSourceField = new StormEventSourceField(domainDataSet, (HmiProductBeta)applicationModel.Description.HmiProduct);
 
             IUnitizedField ArgsDurationField = (IUnitizedField)feidListManager.Field("StormEvent_EndTime");
-            ArgsDurationField.WorkingUnitIndex = (UnitConversionManager.UnitIndex)StandardUnitIndexes.StreamDuration;
+            ArgsDurationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
 
             IUnitizedField ArgsDepthField = (IUnitizedField)feidListManager.Field("StormEvent_StormEventDepth");
-            ArgsDepthField.WorkingUnitIndex = (UnitConversionManager.UnitIndex)StandardUnitIndexes.StormEventDepth;
+            ArgsDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
             // Sized from the list count as a capacity hint; duplicate identifiers make the final
             // count smaller.

@@ -1,0 +1,20 @@
+// Written for the build (declared nowhere in the first commit): the IDF table control's dialog for
+// adding several durations at once; see AddRangeEditorFormBase.
+using Syrofen.Framework.Adapting;
+using Syrofen.StormSewer.Application.StormEvents;
+
+namespace Syrofen.StormSewer.Forms.StormEvents
+{
+    public class AddDurationsEditorForm : AddRangeEditorFormBase
+    {
+        public AddDurationsEditorForm(AddDurationsEditorFormModel formModel)
+            : base(formModel)
+        {
+        }
+
+        protected override ITableEditorModel TableModel
+        {
+            get { return ((AddDurationsEditorFormModel)FormModel).AddMultipleDurationsTableModel; }
+        }
+    }
+}
