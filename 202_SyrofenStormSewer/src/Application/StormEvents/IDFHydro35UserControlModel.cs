@@ -271,32 +271,32 @@ namespace Syrofen.StormSewer.Application.StormEvents
                         // years. Identifiers are reused by position. With four saved identifiers,
                         // the 50 and 100 year storms get new GUIDs.
                         index = listManager.Add();
-                        typeField.SetValue(index, (int)StormEventDataTypeEnum.IDFStormEventType);
+                        typeField.SetValue(index, (int)IDFStormEventTreeNodeType.Hydro35);
                         nameField.SetValue(index, builtInGUIDs.Length > 0 ? builtInGUIDs[0] : Guid.NewGuid().ToString());
                         returnEventField.SetValue(index, 2);
 
                         index = listManager.Add();
-                        typeField.SetValue(index, (int)StormEventDataTypeEnum.IDFStormEventType);
+                        typeField.SetValue(index, (int)IDFStormEventTreeNodeType.Hydro35);
                         nameField.SetValue(index, builtInGUIDs.Length > 1 ? builtInGUIDs[1] : Guid.NewGuid().ToString());
                         returnEventField.SetValue(index, 5);
 
                         index = listManager.Add();
-                        typeField.SetValue(index, (int)StormEventDataTypeEnum.IDFStormEventType);
+                        typeField.SetValue(index, (int)IDFStormEventTreeNodeType.Hydro35);
                         nameField.SetValue(index, builtInGUIDs.Length > 2 ? builtInGUIDs[2] : Guid.NewGuid().ToString());
                         returnEventField.SetValue(index, 10);
 
                         index = listManager.Add();
-                        typeField.SetValue(index, (int)StormEventDataTypeEnum.IDFStormEventType);
+                        typeField.SetValue(index, (int)IDFStormEventTreeNodeType.Hydro35);
                         nameField.SetValue(index, builtInGUIDs.Length > 3 ? builtInGUIDs[3] : Guid.NewGuid().ToString());
                         returnEventField.SetValue(index, 25);
 
                         index = listManager.Add();
-                        typeField.SetValue(index, (int)StormEventDataTypeEnum.IDFStormEventType);
+                        typeField.SetValue(index, (int)IDFStormEventTreeNodeType.Hydro35);
                         nameField.SetValue(index, builtInGUIDs.Length > 4 ? builtInGUIDs[4] : Guid.NewGuid().ToString());
                         returnEventField.SetValue(index, 50);
 
                         index = listManager.Add();
-                        typeField.SetValue(index, (int)StormEventDataTypeEnum.IDFStormEventType);
+                        typeField.SetValue(index, (int)IDFStormEventTreeNodeType.Hydro35);
                         nameField.SetValue(index, builtInGUIDs.Length > 5 ? builtInGUIDs[5] : Guid.NewGuid().ToString());
                         returnEventField.SetValue(index, 100);
 
