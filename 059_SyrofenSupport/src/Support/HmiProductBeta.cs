@@ -141,6 +141,9 @@ namespace Syrofen.Support.Support
       HammerSewer,
       // The sanitary, combined and two other storm-sewer products that 202's element editor and hydrology alternative models tell apart (another
       // version's; no plain match above); numbered away from the end.
-      Sanitary = 20250, Allsat = 20251, SanitaryAndStorm = 20252, StormCADSubmittal = 20253
+      Sanitary = 20250, Allsat = 20251, SanitaryAndStorm = 20252, StormCADSubmittal = 20253,
+      // The product whose storm events tree (202) offers no time-depth or time-intensity groups, and the products for
+      // which 202's conduit design constraints offer no tractive stress; none is built here, numbered away from the end.
+      Declivit = 20240, FullEngineering = 20241, Academic = 20242
       }
    }
