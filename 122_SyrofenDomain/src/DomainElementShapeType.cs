@@ -475,7 +475,15 @@ namespace Syrofen.Domain
         ChannelSection = -20244, RiprapStone = -20245, Tee = -20246, SanitaryFlow = -20247, Hydrograph = -20248,
         // The connection fitting (junction) node that 090's conduit culvert loader tells apart, which no
         // data set here has; numbered away from the others.
-        StormSewerConnectionFitting = -90001
+        StormSewerConnectionFitting = -90001,
+        // Other names 202's storm-sewer shell (its domain manager) gives the members above: the pressure junction, pressure pipe and
+        // air valve; the slotted inlet is an inlet kind no data set here has, numbered away from the others.
+        PressureJunction = PressureJunctionElementManager, PressurePipe = PressurePipeElementManager, AirValve = AirValveElementManager,
+        SlottedInlet = -20290,
+        // Kinds 202's storm-sewer FlexTable forms tell apart that no data set here has: outlets, hydraulic nodes, curves
+        // and patterns (no flow-order sort), and catchments and scenarios of the hydrology product (rows taken from the
+        // alternative selection); numbered away.
+        HmOutlet = -20292, HmHydraulicNode = -20293, HmCurve = -20294, HmPattern = -20295, Scenario = -20296, HmCatchment = -20297
     }
 
 

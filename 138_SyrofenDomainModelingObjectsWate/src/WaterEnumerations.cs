@@ -34,7 +34,9 @@ public enum PumpDefinitionTypeEnum
     // The extended design point pump with well drawdown that the combination pump curves (217) compute; numbered away from the others.
     DesignPointExtendedWellDrawdown = 21721,
     // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
-    HEAD_DISCHARGE_PUMP_CURVE = 10701, OPTIMIZED_FLOW_DEPTH_CURVE = 10702, PUMPFLOWDEPTHCURVE = 10703, PUMPFLOWVOLUMECURVE = 10704, PUMPTYPE1 = 10705, PUMPTYPE2 = 10706, PUMPTYPE3 = 10707, PUMPTYPE4 = 10708, PUMPTYPE5 = 10709
+    HEAD_DISCHARGE_PUMP_CURVE = 10701, OPTIMIZED_FLOW_DEPTH_CURVE = 10702, PUMPFLOWDEPTHCURVE = 10703, PUMPFLOWVOLUMECURVE = 10704, PUMPTYPE1 = 10705, PUMPTYPE2 = 10706, PUMPTYPE3 = 10707, PUMPTYPE4 = 10708, PUMPTYPE5 = 10709,
+    // Kinds 202's storm-sewer predefined queries select pumps by that no member above is (another version's); numbered away from the others.
+    ConstantSpeed = 20290, VariableSpeed, FixedSpeed, OnOffSpeedControlPump, TableData, UserCurveFunction, VFDSpeedControlPump, Undefined
 }
 
 public enum PumpEfficiencyTypeEnum

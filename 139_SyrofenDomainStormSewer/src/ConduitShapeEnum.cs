@@ -181,5 +181,8 @@ public enum ConduitShapeEnum
         // Link kinds 090's headwater range library gives no range for; numbered away from the others.
         Sag = 90003, Weir = 90004, Orifice = 90005, Natural = 90006,
         // The generic table shape that 176's MDX export sizes from the arch table; no member above is named so.
-        GenericMdxTable = 17600
+        GenericMdxTable = 17600,
+        // Shapes 202's storm-sewer project inventory counts conduits of that no member above is (two classes of
+        // rectangular top and a rough section, another version's); numbered away from the others.
+        RectangularTopClass1 = 20290, RectangularTopClass2, Rough
 }

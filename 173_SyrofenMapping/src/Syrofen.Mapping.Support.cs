@@ -186,7 +186,9 @@ namespace Syrofen.Mapping
 	    FindPathToNearestTank = 425, FindPathToNearestReservoir = 426,
 	    // 202's parent form model asks the drawing for the profile path and the shortest path (another version's queries).
 	    GetProfilePath,
-	    GetShortestPath
+	    GetShortestPath,
+	    // 202's storm-sewer predefined queries select pumps by their definition's kind (another version's kinds; the standard pump is StandardPump above); numbered away from the others.
+	    Pumps_ConstantSpeed = 20290, Pumps_VariableSpeed, Pumps_StandardPump, Pumps_FixedSpeed, Pumps_OnOffSpeed, Pumps_TableData, Pumps_UserCurveFunction, Pumps_VFD, Pumps_Undefined
     }
 
     /// <summary>

@@ -3870,6 +3870,8 @@ namespace Syrofen.Support.User
         // A pond whose volume type 176's MDX export does not convert.
         PondTypeNotSupported = 176001,
         // A user-defined depth-width section with more points than 176's MDX export's tables hold (11).
-        MDTooManyDepthWidthsGivenChannel = 176002
+        MDTooManyDepthWidthsGivenChannel = 176002,
+        // Named by 202's pollutograph editor: times out of order or negative, and a negative mass flow or concentration; numbered away from the others.
+        ValuesPopupTimeMustAscend = 20229001, ValuesPopupTimesMustBePositive, ValuesPopupMassFlowInvalid, ValuesPopupConcentrationInvalid
     }
 }

@@ -171,7 +171,7 @@ namespace Syrofen.StormSewer.Drawing
 
 			switch((DomainElementType)lintDomainTypeID)
 			{
-				case DomainElementType.Conduit:
+				case DomainElementType.ConduitElementManager:
 				{
 					UpdateConduitPipeInverts(newNodeID, oldLinkID, newLink1ID, newLink2ID, acompositeAction,project);
 					break;
@@ -190,7 +190,7 @@ namespace Syrofen.StormSewer.Drawing
 			if(DoesLinkTypeSupportControlStructure(lintDomainTypeID))
 				CopyControlStructures(linkManager, oldLinkID,newLink1ID,newLink2ID);
 			ReassignReferenceNodes(newNodeID, oldLinkID, newLink1ID, newLink2ID, acompositeAction, 
-									project, linkManager, DomainElementType.TailWater);
+									project, linkManager, DomainElementType.TapNodeElementManager);
 		}
 
 		/// <summary>
@@ -226,7 +226,7 @@ namespace Syrofen.StormSewer.Drawing
 			if(lstartCSID > 0 && CurrentProject.DomainDataSet.Exists(lstartCSID))
 			{
 				UndoableDomainElementCopyAction copyCSAction = new UndoableDomainElementCopyAction(
-					UndoableDomainElementCopyAction.CopyDomainElementMode.CopyElement, 
+					9, 
 					csSupportManager,
 					ApplicationModel.SupportElementEventChannel,
 					CurrentProject,
@@ -244,7 +244,7 @@ namespace Syrofen.StormSewer.Drawing
 			if(lstopCSID > 0 && CurrentProject.DomainDataSet.Exists(lstopCSID))
 			{
 				UndoableDomainElementCopyAction copyCSAction = new UndoableDomainElementCopyAction(
-					UndoableDomainElementCopyAction.CopyDomainElementMode.CopyElement, 
+					9, 
 					csSupportManager,
 					ApplicationModel.SupportElementEventChannel,
 					CurrentProject,
@@ -332,12 +332,12 @@ namespace Syrofen.StormSewer.Drawing
 			DomainElementType domainElementType = (DomainElementType)elementTypeID;
 			switch(domainElementType)
 			{
-				case DomainElementType.InletGrateInlet:
+				case DomainElementType.CatchBasinElementManager:
 				case DomainElementType.CurbInlet:
 				case DomainElementType.SlottedInlet:
 					return manager.DomainElementField("Physical_SetRimToGroundElevation", 
 													  "Physical");
-				case DomainElementType.ManholeOnGrade:
+				case DomainElementType.ManholeElementManager:
 					return manager.DomainElementField("Physical_SetTopToGroundElevation", 
 						"Physical");
 			}
@@ -354,11 +354,11 @@ namespace Syrofen.StormSewer.Drawing
 			DomainElementType domainElementType = (DomainElementType)elementTypeID;
 			switch(domainElementType)
 			{
-				case DomainElementType.InletGrateInlet:
+				case DomainElementType.CatchBasinElementManager:
 				case DomainElementType.CurbInlet:
 				case DomainElementType.SlottedInlet:
 					return manager.DomainElementField("Physical_RimElevation", "Physical");
-				case DomainElementType.ManholeOnGrade:
+				case DomainElementType.ManholeElementManager:
 					return manager.DomainElementField("Physical_TopElevation", "Physical");
 			}
 			return null;
@@ -496,8 +496,8 @@ namespace Syrofen.StormSewer.Drawing
 				{
 					case DomainElementType.Tank:
 					case DomainElementType.PressureJunction:
-					case DomainElementType.Pump:
-					case DomainElementType.Hydrant:
+					case DomainElementType.PumpElementManager:
+					case DomainElementType.IdahoHydrantElementManager:
 					case DomainElementType.AirValve:
 						oSetInvertUpStreamFlag.SetValue(newLink1ID, true);
 						break;
@@ -527,8 +527,8 @@ namespace Syrofen.StormSewer.Drawing
 				{
 					case DomainElementType.Tank:
 					case DomainElementType.PressureJunction:
-					case DomainElementType.Pump:
-					case DomainElementType.Hydrant:
+					case DomainElementType.PumpElementManager:
+					case DomainElementType.IdahoHydrantElementManager:
 					case DomainElementType.AirValve:
 						oInvertToDownStreamField.SetValue(newLink1ID, true);
 						break;

@@ -43,7 +43,7 @@ namespace Syrofen.StormSewer.Drawing
 			if (pondElementId != 0)
 			{
 				IDomainProject domainProject = (IDomainProject)project;
-				IField pondFiled = (IField)domainProject.DomainDataSet.DomainElementManager(elementTypeID).DomainElementField(DomainFieldNames.PhysicalModuleFields.PHYSICAL_UPSTREAM_POND_ID, DomainDataSetConstants.DomainGroups.PHYSICAL_FIELDS_GROUP);
+				IField pondFiled = (IField)domainProject.DomainDataSet.DomainElementManager(elementTypeID).DomainElementField(DomainFieldNames.PhysicalModuleFields.PHYSICAL_UPSTREAM_POND_ID, "Physical");
 
 				IDomainApplicationModel applicationModel = (IDomainApplicationModel)domainProject.ProjectManager.ApplicationModel;
 				UndoableDomainFieldModifiedAction fieldModifyUndoAction = new UndoableDomainFieldModifiedAction(elementTypeID, ret, (IEditField)pondFiled, pondElementId, applicationModel.DomainElementEventChannel, domainProject);
@@ -72,7 +72,7 @@ namespace Syrofen.StormSewer.Drawing
 				// keeps just the base behaviour.
 				case 1:
 				case 2:
-				case DomainElementTypeConstants.BOUNDARY_ELEMENT:
+				case (int)DomainElementType.OutfallElementManager:
 				case 9:
 				case 800:
 					RedirectCatchmentOutFlowNodes(nodeIdentifier, nodeIdentifiersToMerge, project, acompositeAction);
@@ -91,7 +91,7 @@ namespace Syrofen.StormSewer.Drawing
 		protected bool IsStartNode(int linkElementTypeID, int newLink1ID, int newNodeID)
 		{
 			IDomainElementManager elementOneManager = this.CurrentProject.DomainDataSet.DomainElementManager(linkElementTypeID);
-			IField startNodeField = elementOneManager.DomainElementField(HmMIDomainFieldNames.StartNodeID, DomainDataSetConstants.DomainGroups.TOPOLOGY_FIELDS_GROUP);
+			IField startNodeField = elementOneManager.DomainElementField(ModelingDateSetConstants.FieldName.HMITopologyStartNodeID, ModelingDateSetConstants.AlternativeType.HMIDataSetTopology);
 			return ((int)startNodeField.GetValue(newLink1ID) == newNodeID);
 		}
 
@@ -106,26 +106,26 @@ namespace Syrofen.StormSewer.Drawing
 			// their alternative or the referenced element field.
 			IDomainDataSetType ddsType = project.DomainDataSet.DomainDataSetType();
 
-			if (!ddsType.DomainElementTypeExists(DomainElementTypeConstants.BOUNDARY_ELEMENT))
+			if (!ddsType.DomainElementTypeExists((int)DomainElementType.OutfallElementManager))
 			{
 				return;
 			}
 
-			if (!ddsType.AlternativeTypeExists(DomainAlternativeTypeConstants.BOUNDARY_ELEMENT_ALT))
+			if (!ddsType.AlternativeTypeExists((int)AlternativeType.BoundaryConditionAlternative))
 			{
 				return;
 			}
 
-			if (!ddsType.AlternativeType(DomainAlternativeTypeConstants.BOUNDARY_ELEMENT_ALT).FieldTypeExists(DomainFieldNames.DomainAlternativeFieldNames.BOUNDARY_ELEMENT_TYPE_ELEMENT_ID))
+			if (!ddsType.AlternativeType((int)AlternativeType.BoundaryConditionAlternative).FieldTypeExists(DomainFieldNames.DomainAlternativeFieldNames.BOUNDARY_ELEMENT_TYPE_ELEMENT_ID))
 			{
 				return;
 			}
-			IField boundaryTypeField = project.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", DomainAlternativeTypeConstants.BOUNDARY_ELEMENT_ALT, DomainElementTypeConstants.BOUNDARY_ELEMENT, 0);
-			IField boundaryTypeIDField = project.DomainDataSet.FieldManager.AlternativeField(DomainFieldNames.DomainAlternativeFieldNames.BOUNDARY_ELEMENT_TYPE_ELEMENT_ID, DomainAlternativeTypeConstants.BOUNDARY_ELEMENT_ALT, DomainElementTypeConstants.BOUNDARY_ELEMENT, 0);
-			IField isLocal = project.DomainDataSet.FieldManager.AlternativeField(DomainFieldNames.BaseElementField.IS_LOCAL, DomainAlternativeTypeConstants.RUNOFF_AREA_ALT, DomainElementTypeConstants.BOUNDARY_ELEMENT, 0);
-			IDomainElementManager boundaryElementManager = project.DomainDataSet.DomainElementManager(DomainElementTypeConstants.BOUNDARY_ELEMENT);
+			IField boundaryTypeField = project.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementType.OutfallElementManager, 0);
+			IField boundaryTypeIDField = project.DomainDataSet.FieldManager.AlternativeField(DomainFieldNames.DomainAlternativeFieldNames.BOUNDARY_ELEMENT_TYPE_ELEMENT_ID, (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementType.OutfallElementManager, 0);
+			IField isLocal = project.DomainDataSet.FieldManager.AlternativeField(DomainFieldNames.BaseElementField.IS_LOCAL, (int)AlternativeType.BoundaryConditionAlternative, (int)DomainElementType.OutfallElementManager, 0);
+			IDomainElementManager boundaryElementManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager);
 			
-			HmIDCollection alternativeIDs = project.DomainDataSet.AlternativeManager(DomainAlternativeTypeConstants.BOUNDARY_ELEMENT_ALT).ElementIDs();
+			HmIDCollection alternativeIDs = project.DomainDataSet.AlternativeManager((int)AlternativeType.BoundaryConditionAlternative).ElementIDs();
 			FilterContextCollection filterContext = new FilterContextCollection();
 
 			// Index 0 matches the boundary condition type; index 1 is a placeholder whose value is
@@ -192,25 +192,25 @@ namespace Syrofen.StormSewer.Drawing
 			// outflow node field are skipped.
 			IDomainDataSetType ddsType = project.DomainDataSet.DomainDataSetType();
 
-			if (!ddsType.DomainElementTypeExists(DomainElementTypeConstants.RUNOFF_AREAS))
+			if (!ddsType.DomainElementTypeExists((int)DomainElementType.CatchmentElementManager))
 			{
 				return;
 			}
 
-			if (!ddsType.AlternativeTypeExists(DomainAlternativeTypeConstants.RUNOFF_AREA_ALT))
+			if (!ddsType.AlternativeTypeExists((int)AlternativeType.HydrologicAlternative))
 			{
 				return;
 			}
 
-			if (!ddsType.AlternativeType(DomainAlternativeTypeConstants.RUNOFF_AREA_ALT).FieldTypeExists(DomainFieldNames.DomainAlternativeFieldNames.OUTFLOW_NODE))
+			if (!ddsType.AlternativeType((int)AlternativeType.HydrologicAlternative).FieldTypeExists(DomainFieldNames.DomainAlternativeFieldNames.OUTFLOW_NODE))
 			{
 				return;
 			}
-			IField catchmentOutflowNodeIDField = project.DomainDataSet.FieldManager.AlternativeField(DomainFieldNames.DomainAlternativeFieldNames.OUTFLOW_NODE, DomainAlternativeTypeConstants.RUNOFF_AREA_ALT, DomainElementTypeConstants.RUNOFF_AREAS, 0);
-			IField isLocal = project.DomainDataSet.FieldManager.AlternativeField(DomainFieldNames.BaseElementField.IS_LOCAL, DomainAlternativeTypeConstants.RUNOFF_AREA_ALT, DomainElementTypeConstants.RUNOFF_AREAS, 0);
-			IDomainElementManager runoffAreaElementManager = project.DomainDataSet.DomainElementManager(DomainElementTypeConstants.RUNOFF_AREAS);
+			IField catchmentOutflowNodeIDField = project.DomainDataSet.FieldManager.AlternativeField(DomainFieldNames.DomainAlternativeFieldNames.OUTFLOW_NODE, (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager, 0);
+			IField isLocal = project.DomainDataSet.FieldManager.AlternativeField(DomainFieldNames.BaseElementField.IS_LOCAL, (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager, 0);
+			IDomainElementManager runoffAreaElementManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 			
-			HmIDCollection alternativeIDs = project.DomainDataSet.AlternativeManager(DomainAlternativeTypeConstants.RUNOFF_AREA_ALT).ElementIDs();
+			HmIDCollection alternativeIDs = project.DomainDataSet.AlternativeManager((int)AlternativeType.HydrologicAlternative).ElementIDs();
 			FilterContextCollection filterContext = new FilterContextCollection();
 
 			// The value 0 is a placeholder replaced with each merged node's ID in the loop.

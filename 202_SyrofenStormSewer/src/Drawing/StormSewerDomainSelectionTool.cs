@@ -91,7 +91,7 @@ namespace Syrofen.StormSewer.Drawing
 			{
 				if (drawingObject is ILinkDrawingObject || drawingObject is INodeDrawingObject)
 				{
-					if ((drawingObject.ElementTypeID != DomainElementTypeConstants.BOUNDARY_ELEMENT) &&
+					if ((drawingObject.ElementTypeID != (int)DomainElementType.OutfallElementManager) &&
 						(drawingObject.ElementTypeID != 10) &&
 						(drawingObject.ElementTypeID != 23))
 					{
@@ -112,7 +112,7 @@ namespace Syrofen.StormSewer.Drawing
 				TaggedMenuItem menuItem = (TaggedMenuItem)sender;
 				IDrawingObject drawingObject = (IDrawingObject)menuItem.Tag;
 
-				this.ParentFormUIModel.ExecuteCommand(Syrofen.StormSewer.Support.Actions.CommandType.CreatePondFromPolygon, drawingObject.ElementID);
+				this.ParentFormUIModel.ExecuteCommand(Syrofen.Framework.Application.CommandType.PondMakerForm, drawingObject.ElementID);
 			}
 		}
 
@@ -155,7 +155,7 @@ namespace Syrofen.StormSewer.Drawing
 					}
 				}
 
-				this.ParentFormUIModel.ExecuteCommand(Syrofen.StormSewer.Support.Actions.CommandType.CreateAndShowShortestPathProfile, selectedElementIdCollection);
+				this.ParentFormUIModel.ExecuteCommand(Syrofen.Framework.Application.CommandType.ProfileLinksAndNodes, selectedElementIdCollection);
 			}
 		}
 		#endregion

@@ -63,7 +63,7 @@ namespace Syrofen.StormSewer.Drawing
             IField catalogPipeField = conduitElementManager.DomainElementField("CatalogPipeType_CatalogPipeID", "Physical");
             IField designTypeField = conduitElementManager.DomainElementField("ConduitType", "Physical");
 
-            ISupportElementManager pipeCatalogManager = ((IModelingElementManager)conduitElementManager).DomainDataSet.SupportElementManager((int)ModelingElementTypesEnum.CatalogPipeLibrary);
+            ISupportElementManager pipeCatalogManager = ((IModelingElementManager)conduitElementManager).DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 
             IEditField shapeLabelField = (IEditField)conduitElementManager.DomainElementField("Physical_ConduitShapeLabel", "Physical");
 
@@ -105,7 +105,7 @@ namespace Syrofen.StormSewer.Drawing
                 // the whole id list.
                 if (showProgress && (progress.IsAborted))
                 {
-                    if (StoredResponseMessageBox.Show(PromptKey.HmAuto_BatchUpdateConduitDescriptions_Prompt, DialogResult.Yes, ownerWindow, TextManager.Current["BatchUpdateConduitDescriptions_Prompt"], TextManager.Current["BatchUpdateConduitDescriptions_Title"],
+                    if (StoredResponseMessageBox.Show(PromptKey.BatchUpdateConduitDescriptions, DialogResult.Yes, ownerWindow, TextManager.Current["BatchUpdateConduitDescriptions_Prompt"], TextManager.Current["BatchUpdateConduitDescriptions_Title"],
                         MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) == DialogResult.Yes)
                     {
                         break;
@@ -119,19 +119,19 @@ namespace Syrofen.StormSewer.Drawing
 
                 switch ((ConduitShapeEnum)shapeDictionary[id])
                 {
-                    case ConduitShapeEnum.Irregular:
+                    case ConduitShapeEnum.IrregularChannel:
                         formatStringId = "HmIrregularChannelLabelFormat";
                         break;
 
-                    case ConduitShapeEnum.Trapezoid:
+                    case ConduitShapeEnum.TrapezoidalConduitType:
                         formatStringId = "HmTrapezoidalChannelLabelFormat";
                         break;
 
-                    case ConduitShapeEnum.Circular:
+                    case ConduitShapeEnum.CircularConduitType:
                         formatStringId = "HmCircularPipeLabelFormat";
                         break;
 
-                    case ConduitShapeEnum.Box:
+                    case ConduitShapeEnum.BoxConduitType:
                         formatStringId = "HmBoxPipeLabelFormat";
                         break;
 
@@ -139,7 +139,7 @@ namespace Syrofen.StormSewer.Drawing
                         formatStringId = "HmEllipticalPipeLabelFormat";
                         break;
 
-                    case ConduitShapeEnum.Catalog:
+                    case ConduitShapeEnum.PipeCatalogConduitType:
                         formatStringId = "HmCatalogPipeLabelFormat";
                         break;
 
@@ -153,21 +153,18 @@ namespace Syrofen.StormSewer.Drawing
                         formatStringId = "HmVirtualLabelFormat";
                         break;
 
-                    case ConduitShapeEnum.Triangular:
+                    case ConduitShapeEnum.TriangularChannelType:
                         formatStringId = "HmTriangularChannelLabelFormat";
                         break;
-                    case ConduitShapeEnum.Rectangular:
+                    case ConduitShapeEnum.RectangularChannelType:
                         formatStringId = "HmRectangularChannelLabelFormat";
                         break;
-                    case ConduitShapeEnum.Parabolic:
+                    case ConduitShapeEnum.ParabolicChannelType:
                         formatStringId = "HmParabolicChannelLabelFormat";
                         break;
                     // Generic shapes have no label template, so their existing shape label is left
                     // untouched.
-                    case ConduitShapeEnum.Generic:
-                    case ConduitShapeEnum.GenericWithAreaOverride:
-                    case ConduitShapeEnum.GenericWithQOverride:
-                    case ConduitShapeEnum.GenericWithRimVariationOverride:
+                    case ConduitShapeEnum.GenericConduitType:
                         break;
 
                 }
@@ -216,7 +213,7 @@ namespace Syrofen.StormSewer.Drawing
             changedFields.Add(diameterHeightField.Id);
             changedFields.Add(designTypeField.Id);
 
-            UpdateSymbology(new DomainElementsChangedEventArgs(conduitElementManager.DomainElementType().Id, ElementChangeType.Edit, elementIds, changedFields, CurrentProject), conduitElementManager);
+            UpdateSymbology(new DomainElementsChangedEventArgs(conduitElementManager.DomainElementType().Id, ElementChangeType.ElementsModified, elementIds, changedFields, CurrentProject), conduitElementManager);
         }
 
         /// <summary>
@@ -251,7 +248,7 @@ namespace Syrofen.StormSewer.Drawing
                  HmIDCollection elementIDs = ((IModelingElementManager) elementManager).ElementIDs();
                  HmIDCollection fieldIDs = (HmIDCollection) ((DictionaryEntry) enumerator.Current).Value;
 
-                 UpdateSymbology(new DomainElementsChangedEventArgs((int) ((DictionaryEntry) enumerator.Current).Key, ElementChangeType.Edit, elementIDs, fieldIDs, CurrentProject), elementManager);
+                 UpdateSymbology(new DomainElementsChangedEventArgs((int) ((DictionaryEntry) enumerator.Current).Key, ElementChangeType.ElementsModified, elementIDs, fieldIDs, CurrentProject), elementManager);
               }
            }
         }

@@ -28,7 +28,7 @@ namespace Syrofen.StormSewer.Drawing
 				// point is the one used to create the node.
 				ElementIdentifier polyIdentifier = drawingControl.FindPolygon(ref worldPoint);//find a polygon under the point
 				//only attach to the polygon if it is an existing pond
-				if(polyIdentifier != null && polyIdentifier.ElementTypeID == DomainElementTypeConstants.POND)
+				if(polyIdentifier != null && polyIdentifier.ElementTypeID == (int)DomainElementType.PondElementManager)
 				{
 					// A polygon that is not a pond leaves pondID at 0, so the node is created
 					// without a pond.

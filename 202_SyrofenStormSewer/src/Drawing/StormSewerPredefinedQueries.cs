@@ -35,7 +35,7 @@ namespace Syrofen.StormSewer.Drawing
                 case DrawingQueryType.Pumps_VariableSpeed:
                     return GetPumpsOfType(project, PumpDefinitionTypeEnum.VariableSpeed);
                 case DrawingQueryType.Pumps_StandardPump:
-                    return GetPumpsOfType(project, PumpDefinitionTypeEnum.StandardPump);
+                    return GetPumpsOfType(project, PumpDefinitionTypeEnum.StandardType);
                 case DrawingQueryType.Pumps_FixedSpeed:
                    return GetPumpsOfType(project, PumpDefinitionTypeEnum.FixedSpeed);
                 case DrawingQueryType.Pumps_OnOffSpeed:
@@ -48,12 +48,12 @@ namespace Syrofen.StormSewer.Drawing
                     return GetPumpsOfType(project, PumpDefinitionTypeEnum.VFDSpeedControlPump);
                 case DrawingQueryType.Pumps_Undefined:
                     return GetPumpsOfType(project, PumpDefinitionTypeEnum.Undefined);
-                case DrawingQueryType.CustomConnectionsNotConnectedToClosestLink:
+                case DrawingQueryType.PropertyConnectionsNotConnectedToClosestLink:
                     // The connection check uses a platform-specific data set, chosen by whether
-                    // the license platform type is All; both the data set and the query are
+                    // the license platform type is ArcGIS (what the data set and query take); both the data set and the query are
                     // disposed after the run.
                     bool isConnect = ((IProject)project).ProjectManager.ApplicationModel.Description.LicensePlatformType ==
-                                Syrofen.LicensingFacade.LicensePlatformType.All;
+                                Syrofen.LicensingFacade.LicensePlatformType.ArcGIS;
                     using (IDataSet d = Syrofen.LoadBuilder.Library.PlatformSupportLibrary.NewDataSet(isConnect))
                     {
                        using (PropertyConnectionsNotConnectedToClosestLinkQuery q = new PropertyConnectionsNotConnectedToClosestLinkQuery(project.DomainDataSet, d, isConnect))

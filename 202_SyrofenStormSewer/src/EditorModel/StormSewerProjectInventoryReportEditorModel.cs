@@ -93,57 +93,57 @@ namespace Syrofen.StormSewer.EditorModel
 			// Each shape row counts active conduits whose physical ConduitShape equals that enum
 			// value; a shape with no conduits still gets a row with count 0.
 			int subcount = GetDomainSubcount((int)StormSewerDomainElementType.Conduit, "ConduitShape",
-				DomainFieldDataContributionType.Physical.ToString(), (int)ConduitShapeType.Circular); 
+				"Physical", (int)ConduitShapeEnum.CircularConduitType); 
 			subelementFieldDefinition = new ProjectInventorySubelementFieldDefinition(base.DomainDataSet, (int)StormSewerDomainElementType.Conduit, 
-				ConduitShapeType.Circular.ToString(), "  -" + GetSubelementLabel(fieldChoices, (int)ConduitShapeType.Circular), subcount);
+				ConduitShapeEnum.CircularConduitType.ToString(), "  -" + GetSubelementLabel(fieldChoices, (int)ConduitShapeEnum.CircularConduitType), subcount);
 			domainInventory.FieldDefinitions.Add(subelementFieldDefinition);
 
 			subcount = GetDomainSubcount((int)StormSewerDomainElementType.Conduit, "ConduitShape",
-				DomainFieldDataContributionType.Physical.ToString(), (int)ConduitShapeType.Rectangular);
+				"Physical", (int)ConduitShapeEnum.BoxConduitType);
 			subelementFieldDefinition = new ProjectInventorySubelementFieldDefinition(base.DomainDataSet, (int)StormSewerDomainElementType.Conduit,
-				ConduitShapeType.Rectangular.ToString(), "  -" + GetSubelementLabel(fieldChoices, (int)ConduitShapeType.Rectangular), subcount);
+				ConduitShapeEnum.BoxConduitType.ToString(), "  -" + GetSubelementLabel(fieldChoices, (int)ConduitShapeEnum.BoxConduitType), subcount);
 			domainInventory.FieldDefinitions.Add(subelementFieldDefinition);
 
 			subcount = GetDomainSubcount((int)StormSewerDomainElementType.Conduit, "ConduitShape",
-				DomainFieldDataContributionType.Physical.ToString(), (int)ConduitShapeType.RectangularTopClass1);
+				"Physical", (int)ConduitShapeEnum.RectangularTopClass1);
 			subelementFieldDefinition = new ProjectInventorySubelementFieldDefinition(base.DomainDataSet, (int)StormSewerDomainElementType.Conduit,
-				ConduitShapeType.RectangularTopClass1.ToString(), "  -" + GetSubelementLabel(fieldChoices, (int)ConduitShapeType.RectangularTopClass1), subcount);
+				ConduitShapeEnum.RectangularTopClass1.ToString(), "  -" + GetSubelementLabel(fieldChoices, (int)ConduitShapeEnum.RectangularTopClass1), subcount);
 			domainInventory.FieldDefinitions.Add(subelementFieldDefinition);
 
 			subcount = GetDomainSubcount((int)StormSewerDomainElementType.Conduit, "ConduitShape",
-				DomainFieldDataContributionType.Physical.ToString(), (int)ConduitShapeType.RectangularTopClass2);
+				"Physical", (int)ConduitShapeEnum.RectangularTopClass2);
 			subelementFieldDefinition = new ProjectInventorySubelementFieldDefinition(base.DomainDataSet, (int)StormSewerDomainElementType.Conduit,
-				ConduitShapeType.RectangularTopClass2.ToString(), "  -" + GetSubelementLabel(fieldChoices, (int)ConduitShapeType.RectangularTopClass2), subcount);
+				ConduitShapeEnum.RectangularTopClass2.ToString(), "  -" + GetSubelementLabel(fieldChoices, (int)ConduitShapeEnum.RectangularTopClass2), subcount);
 			domainInventory.FieldDefinitions.Add(subelementFieldDefinition);
 
 			subcount = GetDomainSubcount((int)StormSewerDomainElementType.Conduit, "ConduitShape",
-				DomainFieldDataContributionType.Physical.ToString(), (int)ConduitShapeType.Irregular);
+				"Physical", (int)ConduitShapeEnum.IrregularChannel);
 			subelementFieldDefinition = new ProjectInventorySubelementFieldDefinition(base.DomainDataSet, (int)StormSewerDomainElementType.Conduit,
-				ConduitShapeType.Irregular.ToString(), "  -" + GetSubelementLabel(fieldChoices, (int)ConduitShapeType.Irregular), subcount);
+				ConduitShapeEnum.IrregularChannel.ToString(), "  -" + GetSubelementLabel(fieldChoices, (int)ConduitShapeEnum.IrregularChannel), subcount);
 			domainInventory.FieldDefinitions.Add(subelementFieldDefinition);
 
 			subcount = GetDomainSubcount((int)StormSewerDomainElementType.Conduit, "ConduitShape",
-				DomainFieldDataContributionType.Physical.ToString(), (int)ConduitShapeType.Trapezoidal);
+				"Physical", (int)ConduitShapeEnum.TrapezoidalConduitType);
 			subelementFieldDefinition = new ProjectInventorySubelementFieldDefinition(base.DomainDataSet, (int)StormSewerDomainElementType.Conduit,
-				ConduitShapeType.Trapezoidal.ToString(), "  -" + GetSubelementLabel(fieldChoices, (int)ConduitShapeType.Trapezoidal), subcount);
+				ConduitShapeEnum.TrapezoidalConduitType.ToString(), "  -" + GetSubelementLabel(fieldChoices, (int)ConduitShapeEnum.TrapezoidalConduitType), subcount);
 			domainInventory.FieldDefinitions.Add(subelementFieldDefinition);
 
 			subcount = GetDomainSubcount((int)StormSewerDomainElementType.Conduit, "ConduitShape",
-				DomainFieldDataContributionType.Physical.ToString(), (int)ConduitShapeType.Elliptical);
+				"Physical", (int)ConduitShapeEnum.EllipseConduitType);
 			subelementFieldDefinition = new ProjectInventorySubelementFieldDefinition(base.DomainDataSet, (int)StormSewerDomainElementType.Conduit,
-				ConduitShapeType.Elliptical.ToString(), "  -" + GetSubelementLabel(fieldChoices, (int)ConduitShapeType.Elliptical), subcount);
+				ConduitShapeEnum.EllipseConduitType.ToString(), "  -" + GetSubelementLabel(fieldChoices, (int)ConduitShapeEnum.EllipseConduitType), subcount);
 			domainInventory.FieldDefinitions.Add(subelementFieldDefinition);
 
 			subcount = GetDomainSubcount((int)StormSewerDomainElementType.Conduit, "ConduitShape",
-				DomainFieldDataContributionType.Physical.ToString(), (int)ConduitShapeType.Arch);
+				"Physical", (int)ConduitShapeEnum.PipeArchConduitType);
 			subelementFieldDefinition = new ProjectInventorySubelementFieldDefinition(base.DomainDataSet, (int)StormSewerDomainElementType.Conduit,
-				ConduitShapeType.Arch.ToString(), "  -" + GetSubelementLabel(fieldChoices, (int)ConduitShapeType.Arch), subcount);
+				ConduitShapeEnum.PipeArchConduitType.ToString(), "  -" + GetSubelementLabel(fieldChoices, (int)ConduitShapeEnum.PipeArchConduitType), subcount);
 			domainInventory.FieldDefinitions.Add(subelementFieldDefinition);
 
 			subcount = GetDomainSubcount((int)StormSewerDomainElementType.Conduit, "ConduitShape",
-				DomainFieldDataContributionType.Physical.ToString(), (int)ConduitShapeType.Rough);
+				"Physical", (int)ConduitShapeEnum.Rough);
 			subelementFieldDefinition = new ProjectInventorySubelementFieldDefinition(base.DomainDataSet, (int)StormSewerDomainElementType.Conduit,
-				ConduitShapeType.Rough.ToString(), "  -" + GetSubelementLabel(fieldChoices, (int)ConduitShapeType.Rough), subcount);
+				ConduitShapeEnum.Rough.ToString(), "  -" + GetSubelementLabel(fieldChoices, (int)ConduitShapeEnum.Rough), subcount);
 			domainInventory.FieldDefinitions.Add(subelementFieldDefinition);
 
 		}
@@ -245,19 +245,19 @@ namespace Syrofen.StormSewer.EditorModel
 			IList fieldChoices = ChoiceFieldDefinitionFactory.NewFactoryChoiceList(inletTypeField as IEnumeratedField, true);
 
 			int subcount = GetDomainSubcount((int)StormSewerDomainElementType.InletLink, "InletType",
-				DomainFieldDataContributionType.Physical.ToString(), (int)InletType.MaximumCapacity);
+				"Physical", (int)InletType.MaximumCapacity);
 			subelementFieldDefinition = new ProjectInventorySubelementFieldDefinition(base.DomainDataSet, (int)StormSewerDomainElementType.InletLink, 
 				InletType.MaximumCapacity.ToString(), "  -" + GetSubelementLabel(fieldChoices, (int)InletType.MaximumCapacity), subcount);
 			domainInventory.FieldDefinitions.Add(subelementFieldDefinition);
 
 			subcount = GetDomainSubcount((int)StormSewerDomainElementType.InletLink, "InletType",
-				DomainFieldDataContributionType.Physical.ToString(), (int)InletType.PercentCapture);
+				"Physical", (int)InletType.PercentCapture);
 			subelementFieldDefinition = new ProjectInventorySubelementFieldDefinition(base.DomainDataSet, (int)StormSewerDomainElementType.InletLink,
 				InletType.PercentCapture.ToString(), "  -" + GetSubelementLabel(fieldChoices, (int)InletType.PercentCapture), subcount);
 			domainInventory.FieldDefinitions.Add(subelementFieldDefinition);
 
 			subcount = GetDomainSubcount((int)StormSewerDomainElementType.InletLink, "InletType",
-				DomainFieldDataContributionType.Physical.ToString(), (int)InletType.Hec22Inlet);
+				"Physical", (int)InletType.Hec22Inlet);
 			subelementFieldDefinition = new ProjectInventorySubelementFieldDefinition(base.DomainDataSet, (int)StormSewerDomainElementType.InletLink,
 				InletType.Hec22Inlet.ToString(), "  -" + GetSubelementLabel(fieldChoices, (int)InletType.Hec22Inlet), subcount);
 			domainInventory.FieldDefinitions.Add(subelementFieldDefinition);
@@ -267,14 +267,14 @@ namespace Syrofen.StormSewer.EditorModel
 			// sharing an inlet yield a single row whose count is 2.
 			int[] inletLinks = (int[])((IDomainField)inletLinkInletIDField).GetUniqueValues();
 
-			IField inletLabelField = base.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Inlet, 103);
+			IField inletLabelField = base.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, 103);
 			IField inletTypeFieldForInlets = base.DomainDataSet.FieldManager.SupportElementField("InletType", 103);
 			IList fieldInletTypeChoices = ChoiceFieldDefinitionFactory.NewFactoryChoiceList(inletTypeFieldForInlets as IEnumeratedField, true);
 
 			for(int i = 0; i < inletLinks.Length; i++)
 			{
 				subcount = GetDomainSubcount((int)StormSewerDomainElementType.InletLink, "CatalogInletType_InletID",
-				DomainFieldDataContributionType.Physical.ToString(), inletLinks[i]);
+				"Physical", inletLinks[i]);
 
 				string inletLabel = TextManager.Current["notApplicable"];
 				// Catalog inlet IDs above zero are looked up on the inlet catalog; zero or a

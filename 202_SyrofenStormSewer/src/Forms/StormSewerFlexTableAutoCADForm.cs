@@ -16,6 +16,7 @@ namespace Syrofen.StormSewer.Forms
     using Syrofen.Framework.Adapting;
     using Syrofen.Framework.EditorModel;
     using Syrofen.Framework.Windows.Forms.Application;
+using FlexTableFormModel = Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel;
     using Syrofen.Framework.Windows.Forms.Adapting;
 	using Syrofen.Framework.Windows.Forms.Grid.Components;
 
@@ -91,7 +92,7 @@ namespace Syrofen.StormSewer.Forms
 			IDomainDataSet ads = ((this.FormModel as FlexTableFormModel).CurrentProject as IDomainProject).DomainDataSet;
 
 			HmIDCollection colIDsSorted = StormSewerParentFormUIModelBase.Current.GetElementsInUKUpstreamToDownstreamOrder(
-                ads, this.FlexGridControl.TableModel.ElementTypeID, this.FormModel.ApplicationDescription.HmiProduct, true);
+                ads, ((IDomainElementEditorModel)this.FlexGridControl.TableModel).ElementTypeID, this.FormModel.ApplicationDescription.HmiProduct, true);
 
             // The table model must be a TableEditorModelWrapperBase around an
             // INetworkSelectableTableEditorModel, or the casts here and below throw.
@@ -102,7 +103,7 @@ namespace Syrofen.StormSewer.Forms
                 HmIDCollection selectedIDsOrdered = selectableTableEditorModel.SelectedIds;
                 // For scenarios the rows to keep come from AlternativeSelectedIds rather than
                 // SelectedIds.
-                if (selectableTableEditorModel.ElementTypeID == (int)DomainElementType.Scenario)
+                if (((IDomainElementEditorModel)selectableTableEditorModel).ElementTypeID == (int)DomainElementType.Scenario)
                 {
                     selectedIDsOrdered = ((INetworkSelectableTableEditorModel)((TableEditorModelWrapperBase)selectableTableEditorModel).TableEditorModel).AlternativeSelectedIds();
                 }
@@ -138,12 +139,12 @@ namespace Syrofen.StormSewer.Forms
 
                 // Scenario tables never get SelectedIds assigned here. Their new order reaches the
                 // table only through UpdateElementIDs below.
-                if (selectableTableEditorModel.ElementTypeID != (int)DomainElementType.Scenario)
+                if (((IDomainElementEditorModel)selectableTableEditorModel).ElementTypeID != (int)DomainElementType.Scenario)
                 {
                     selectableTableEditorModel.SelectedIds = colIDsSorted;
                 }
             }
-            else if (selectableTableEditorModel.ElementTypeID != (int)DomainElementType.Scenario)
+            else if (((IDomainElementEditorModel)selectableTableEditorModel).ElementTypeID != (int)DomainElementType.Scenario)
             {
                 selectableTableEditorModel.SelectedIds = colIDsSorted;
             }
@@ -167,14 +168,14 @@ namespace Syrofen.StormSewer.Forms
 			IDomainDataSet ads = ((this.FormModel as FlexTableFormModel).CurrentProject as IDomainProject).DomainDataSet;
 
 			HmIDCollection colIDsSorted = StormSewerParentFormUIModelBase.Current.GetElementsInUpstreamToDownstreamOrder(
-                ads, this.FlexGridControl.TableModel.ElementTypeID, this.FormModel.ApplicationDescription.HmiProduct);
+                ads, ((IDomainElementEditorModel)this.FlexGridControl.TableModel).ElementTypeID, this.FormModel.ApplicationDescription.HmiProduct);
 
             ISelectableDomainTableEditorModel selectableTableEditorModel = (ISelectableDomainTableEditorModel)this.FlexGridControl.TableModel;
             if (selectableTableEditorModel.SelectedIds != null)
             {
                 IHmIDToObjectDictionary idsToIndexMap = new HmIDToObjectHashtable(FlexGridControl.TableModel.Count);
                 HmIDCollection selectedIDsOrdered = selectableTableEditorModel.SelectedIds;
-                if (selectableTableEditorModel.ElementTypeID == (int)DomainElementType.Scenario)
+                if (((IDomainElementEditorModel)selectableTableEditorModel).ElementTypeID == (int)DomainElementType.Scenario)
                 {
                     selectedIDsOrdered = ((INetworkSelectableTableEditorModel)((TableEditorModelWrapperBase)selectableTableEditorModel).TableEditorModel).AlternativeSelectedIds();
                 }
@@ -202,12 +203,12 @@ namespace Syrofen.StormSewer.Forms
                     colIDsSorted.RemoveAt((int)indicesToRemove[index]);
                 }
 
-                if (selectableTableEditorModel.ElementTypeID != (int)DomainElementType.Scenario)
+                if (((IDomainElementEditorModel)selectableTableEditorModel).ElementTypeID != (int)DomainElementType.Scenario)
                 {
                     selectableTableEditorModel.SelectedIds = colIDsSorted;
                 }
             }
-            else if (selectableTableEditorModel.ElementTypeID != (int)DomainElementType.Scenario)
+            else if (((IDomainElementEditorModel)selectableTableEditorModel).ElementTypeID != (int)DomainElementType.Scenario)
             {
                 selectableTableEditorModel.SelectedIds = colIDsSorted;
             }
@@ -226,14 +227,14 @@ namespace Syrofen.StormSewer.Forms
 			IDomainDataSet ads = ((this.FormModel as FlexTableFormModel).CurrentProject as IDomainProject).DomainDataSet;
 
 			HmIDCollection colIDsSorted = StormSewerParentFormUIModelBase.Current.GetElementsInDownstreamToUpstreamOrder(
-                ads, this.FlexGridControl.TableModel.ElementTypeID, this.FormModel.ApplicationDescription.HmiProduct);
+                ads, ((IDomainElementEditorModel)this.FlexGridControl.TableModel).ElementTypeID, this.FormModel.ApplicationDescription.HmiProduct);
 
             ISelectableDomainTableEditorModel selectableTableEditorModel = (ISelectableDomainTableEditorModel)this.FlexGridControl.TableModel;
             if (selectableTableEditorModel.SelectedIds != null)
             {
                 IHmIDToObjectDictionary idsToIndexMap = new HmIDToObjectHashtable(FlexGridControl.TableModel.Count);
                 HmIDCollection selectedIDsOrdered = selectableTableEditorModel.SelectedIds;
-                if (selectableTableEditorModel.ElementTypeID == (int)DomainElementType.Scenario)
+                if (((IDomainElementEditorModel)selectableTableEditorModel).ElementTypeID == (int)DomainElementType.Scenario)
                 {
                     selectedIDsOrdered = ((INetworkSelectableTableEditorModel)((TableEditorModelWrapperBase)selectableTableEditorModel).TableEditorModel).AlternativeSelectedIds();
                 }
@@ -260,12 +261,12 @@ namespace Syrofen.StormSewer.Forms
                     colIDsSorted.RemoveAt((int)indicesToRemove[index]);
                 }
 
-                if (selectableTableEditorModel.ElementTypeID != (int)DomainElementType.Scenario)
+                if (((IDomainElementEditorModel)selectableTableEditorModel).ElementTypeID != (int)DomainElementType.Scenario)
                 {
                     selectableTableEditorModel.SelectedIds = colIDsSorted;
                 }
             }
-            else if (selectableTableEditorModel.ElementTypeID != (int)DomainElementType.Scenario)
+            else if (((IDomainElementEditorModel)selectableTableEditorModel).ElementTypeID != (int)DomainElementType.Scenario)
             {
                 selectableTableEditorModel.SelectedIds = colIDsSorted;
             }

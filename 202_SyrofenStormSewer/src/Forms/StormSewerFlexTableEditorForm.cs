@@ -12,6 +12,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Windows.Forms.Application;
+using FlexTableFormModel = Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.XtraReports.Forms;
@@ -414,10 +415,10 @@ namespace Syrofen.StormSewer.Forms
                     case DomainElementType.HmHydraulicNode:
                     case DomainElementType.HmCurve:
                     case DomainElementType.HmPattern:
-                    case DomainElementType.FlexTableMultipleElements:
                         break;
                     default:
-                        showDownstreamSywstemOptions = true;
+                        // Mixed-element tables carry FlexTableManagerElement's multiple-element type id (not a constant).
+                        showDownstreamSywstemOptions = tableModel.ElementTypeID != FlexTableManagerElement.MULTIPLE_ELEMENT_TYPEID;
                         break;
                 }
 			}
@@ -442,14 +443,14 @@ namespace Syrofen.StormSewer.Forms
 			// On link tables that report connected nodes, the ids of the selected links are passed
 			// through GetNodeIDs and the result becomes the selection. Other selectable tables use
 			// the row ids as they are.
-			if (flexGridControl.GridSelectionMode == FlexGridControl.SelectionMode.Rows &&
+			if (flexGridControl.GridSelectionMode == FlexGridControl.SelectionMode.Row &&
 					TableModel is INodeConnectedLinkTableEditorModel)
 			{
 				INodeConnectedLinkTableEditorModel linkModel = flexGridControl.TableModel as INodeConnectedLinkTableEditorModel;
 				linkModel.SelectedIds = linkModel.GetNodeIDs(flexGridControl.GetIDsForSelection(flexGridControl.GetActiveSelection()));
 				linkModel.ApplySortFilter();
 			} else
-				if ((flexGridControl.GridSelectionMode == FlexGridControl.SelectionMode.Rows) && 
+				if ((flexGridControl.GridSelectionMode == FlexGridControl.SelectionMode.Row) && 
 						TableModel is ISelectableDomainTableEditorModel)
 				{
 					((ISelectableDomainTableEditorModel)this.TableModel).SelectedIds = flexGridControl.GetIDsForSelection(flexGridControl.GetActiveSelection());
@@ -463,7 +464,7 @@ namespace Syrofen.StormSewer.Forms
 			// grid then narrows that further.
 			base.OpenAllRows(this, EventArgs.Empty);
 			this.HandleSelectFromDrawing(SelectionContextMenu, EventArgs.Empty);
-			if (flexGridControl.GridSelectionMode == FlexGridControl.SelectionMode.Rows)
+			if (flexGridControl.GridSelectionMode == FlexGridControl.SelectionMode.Row)
 			{
 				HmIDCollection selectedIds = flexGridControl.GetIDsForSelection(flexGridControl.GetActiveSelection());
 				if (selectedIds != null && selectedIds.Count > 0)

@@ -258,9 +258,9 @@ namespace Syrofen.StormSewer.Application.Support
             IPositioningFieldDefinition labelFieldDefinition = (IPositioningFieldDefinition)((IDomainElementEditorModel)ListViewEditorModel).FieldDefinitionNamed("Label");
             // Builds a detailed report from the list view editor model, which must implement
             // IReportEditorModelEx or the cast throws.
-            IReportModel reportModel = ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor(ApplicationElementType.HydrographNode, aintElementId,
+            IReportModel reportModel = ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor((int)SupportElementType.VortexValve, aintElementId,
                 (IReportEditorModelEx) ListViewEditorModel,
-                true, MeasureStringDelegate);
+                true, MeasureStringDelegate, null);
             return ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.NewGenericReportFormModel(reportModel, "UnitSanitaryLoadReportTitle",
                 TextManager.Current["UnitSanitaryLoadReportTitle", ((IReportEditorModel)ListViewEditorModel).ElementLabel]);
 
@@ -271,7 +271,7 @@ namespace Syrofen.StormSewer.Application.Support
            IDomainProject domainProject = DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject;
            // Expects the current project to be an IDomainProject; when it is not, domainProject is
            // null and this line throws.
-           ISupportElementManager vortexValveManager= domainProject.DomainDataSet.SupportElementManager(ElementIdentifier.VortexValve);
+           ISupportElementManager vortexValveManager= domainProject.DomainDataSet.SupportElementManager((int)SupportElementType.VortexValve);
             return new EditorModels.Support.VortexValveListViewEditorModel(SelectedElementId, vortexValveManager, domainProject.NumericPresentationManager,
                 DomainApplicationModel.SupportElementEventChannel, domainProject.UndoManager, DomainApplicationModel, domainProject);
 

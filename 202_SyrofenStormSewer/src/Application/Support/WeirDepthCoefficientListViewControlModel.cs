@@ -212,9 +212,9 @@ namespace Syrofen.StormSewer.Application.Support
         protected override SyrofenFormModel NewReportFormModel(int aintElementId)
         {
             IPositioningFieldDefinition labelFieldDefinition = (IPositioningFieldDefinition)((IDomainElementEditorModel)ListViewEditorModel).FieldDefinitionNamed("Label");
-            IReportModel reportModel = ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor(ApplicationElementType.HydrographNode, aintElementId,
+            IReportModel reportModel = ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor((int)SupportElementType.WeirDepthCoefficientManager, aintElementId,
                 (IReportEditorModelEx) ListViewEditorModel,
-                true, MeasureStringDelegate);
+                true, MeasureStringDelegate, null);
             return ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.NewGenericReportFormModel(reportModel, "UnitSanitaryLoadReportTitle",
                 TextManager.Current["UnitSanitaryLoadReportTitle", ((IReportEditorModel)ListViewEditorModel).ElementLabel]);
 
@@ -230,7 +230,7 @@ namespace Syrofen.StormSewer.Application.Support
             IDomainProject domainProject = DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject;
             // Expects the current project to be an IDomainProject; when it is not, domainProject
             // is null and this line throws.
-            ISupportElementManager weirDepthCoefficientManager = domainProject.DomainDataSet.SupportElementManager(ElementIdentifier.WeirDepthCoefficient);
+            ISupportElementManager weirDepthCoefficientManager = domainProject.DomainDataSet.SupportElementManager((int)SupportElementType.WeirDepthCoefficientManager);
             return new EditorModels.Support.WeirDepthCoefficientListViewEditorModel(SelectedElementId, weirDepthCoefficientManager, domainProject.NumericPresentationManager,
                 DomainApplicationModel.SupportElementEventChannel, domainProject.UndoManager, DomainApplicationModel, domainProject);
         }

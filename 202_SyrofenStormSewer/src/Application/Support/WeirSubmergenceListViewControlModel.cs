@@ -260,18 +260,18 @@ namespace Syrofen.StormSewer.Application.Support
 
 		protected override SyrofenFormModel NewReportFormModel(int aintElementId)
 		{
-			IPositioningFieldDefinition positioningFieldDefinition = (IPositioningFieldDefinition)ListViewEditorModel.FieldDefinitionNamed("Label");
+			IPositioningFieldDefinition positioningFieldDefinition = (IPositioningFieldDefinition)((IDomainElementEditorModel)ListViewEditorModel).FieldDefinitionNamed("Label");
 
 			// There is no report selector window for this support element selection view. 
 			// Therefore its fine to put the Label field first because that's a safe assumption for now.
 			const bool blnLabelFieldFirstInTheListView = true;
 			// The report uses the Label-first layout because this view has no report selector to
 			// choose another field order.
-			IReportModel reportModel = ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor(13, aintElementId, ListViewEditorModel, blnLabelFieldFirstInTheListView, MeasureStringDelegate);
+			IReportModel reportModel = ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor(13, aintElementId, ListViewEditorModel, blnLabelFieldFirstInTheListView, MeasureStringDelegate, null);
 
 			// The title key and text come from the unit sanitary load report, not from a weir
 			// submergence one.
-			return ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.NewGenericReportFormModel(reportModel, "UnitSanitaryLoadReportTitle", Syrofen.Support.Support.TextManager.Current["UnitSanitaryLoadReportTitle", ListViewEditorModel.ElementLabel]);
+			return ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.NewGenericReportFormModel(reportModel, "UnitSanitaryLoadReportTitle", Syrofen.Support.Support.TextManager.Current["UnitSanitaryLoadReportTitle", ((IReportEditorModel)ListViewEditorModel).ElementLabel]);
 		}
 
 		#endregion

@@ -125,7 +125,7 @@ namespace Syrofen.StormSewer.Application.Tools
 		/// </summary>
 		public void StartSelection()
 		{
-			((IApplicationModel)this.DomainApplicationModel).ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.SelectionStarted);
+			((IApplicationModel)this.DomainApplicationModel).ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.StartDrawingSelection);
 		}
 
 
@@ -134,7 +134,7 @@ namespace Syrofen.StormSewer.Application.Tools
 		/// </summary>
 		public void EndSelection()
 		{
-			((IApplicationModel)this.DomainApplicationModel).ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.SelectionComplete);
+			((IApplicationModel)this.DomainApplicationModel).ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndDrawingSelection);
 		}
 
 

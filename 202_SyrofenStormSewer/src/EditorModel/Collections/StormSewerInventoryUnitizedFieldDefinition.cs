@@ -37,12 +37,12 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             if( columnIndex <= 0 )
             {
                 displayUnit = UnitConversionManager.Current.UnitAt(
-                    UnitConversionManager.UnitIndex.Count);
+                    UnitConversionManager.UnitIndex.UnitlessUnit);
             }
             else
             {
                 displayUnit = UnitConversionManager.Current.UnitAt(
-                    UnitConversionManager.UnitIndex.Length);
+                    UnitConversionManager.UnitIndex.Feet);
             }
             
             m_numericConversionHandler = new NumericConversionHandler(displayUnit, numericFormatter);

@@ -15,7 +15,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
     /// <summary>
     /// ConduitPipeInventory
     /// </summary>
-    public class StormSewerPipeInventoryTableEditorModel : ElementEditorModelBase, ITableEditorModel, IFlexGridTableEditorModel, IReportEditorModelEx
+    public class StormSewerPipeInventoryTableEditorModel : ElementEditorModelBase, IElementEditorModel, ITableEditorModel, IFlexGridTableEditorModel, IReportEditorModelEx
     {
         #region Fields
         private IList m_shapeLabels;

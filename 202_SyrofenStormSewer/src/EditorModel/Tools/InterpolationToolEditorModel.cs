@@ -694,7 +694,7 @@ namespace Syrofen.StormSewer.EditorModel.Tools
 
             if (downStreamPipeID > 0 && Project.DomainDataSet.Exists(downStreamPipeID))
             {
-                IField activeTopologyField = Project.DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)DomainElementTypeEnum.ActiveTopology, 1);
+                IField activeTopologyField = Project.DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, 1);
                 // A selection that is not in the active topology is reset to 0 and committed, so
                 // the stored value agrees with the single "none" entry returned below.
                 if ((bool)activeTopologyField.GetValue(downStreamPipeID))
@@ -715,7 +715,7 @@ namespace Syrofen.StormSewer.EditorModel.Tools
 			
 			ArrayList emptyList = new ArrayList(1);
             // The single entry stores 0, which ValidateCommonSettings reports as no node selected.
-            emptyList.Add(new DictionaryEntryEx(TextManager.Current["none"], 0, DictionaryEntryExStringType.Translatable));
+            emptyList.Add(new DictionaryEntryEx(TextManager.Current["none"], 0, DictionaryEntryExStringType.Key));
 
             return emptyList;
         }
@@ -731,13 +731,13 @@ namespace Syrofen.StormSewer.EditorModel.Tools
             // add the "current" option.
             ModelingElementManagerWrapper emw = new ModelingElementManagerWrapper((IModelingElementManager)Project.DomainDataSet.ScenarioManager,
 															true,
-															new DictionaryEntryEx(TextManager.Current["none"], 0, DictionaryEntryExStringType.Translatable),
+															new DictionaryEntryEx(TextManager.Current["none"], 0, DictionaryEntryExStringType.Key),
                                                             Project.Options.ElementIdentifierFormat);
             // The wrapper already supplies a "none" entry with value 0.
             IList choices = emw.AvailableChoices(fd, id);
             // Inserting at index 0 puts "current scenario" (-1) first, ahead of the wrapper's
             // entries.
-            choices.Insert(0, new DictionaryEntryEx(TextManager.Current["InterpolationTool_CurrentScenario"], -1, DictionaryEntryExStringType.Translatable));
+            choices.Insert(0, new DictionaryEntryEx(TextManager.Current["InterpolationTool_CurrentScenario"], -1, DictionaryEntryExStringType.Key));
             return choices;
         }
 
@@ -766,7 +766,7 @@ namespace Syrofen.StormSewer.EditorModel.Tools
 				if(downStreamPipeCol.Count>0)
 				{
 					// Pipe choices are resolved through the pipe element manager.
-					IDomainElementManager nodeMgrDownstream = Project.DomainDataSet.DomainElementManager((int)DomainElementTypeEnum.Pipe);
+					IDomainElementManager nodeMgrDownstream = Project.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 
                     ModelingElementManagerWrapper emw = new ModelingElementManagerWrapper(downStreamPipeCol, (IModelingElementManager)nodeMgrDownstream, true,
                                                                                          null, Project.Options.ElementIdentifierFormat);
@@ -791,7 +791,7 @@ namespace Syrofen.StormSewer.EditorModel.Tools
 					}
 					// The list holds a single message entry with value 0, so picking it leaves the
 					// pipe cleared.
-					dsNodes.Add(new DictionaryEntryEx(TextManager.Current["InvalidDownstreamPipePath"], 0, DictionaryEntryExStringType.Translatable));
+					dsNodes.Add(new DictionaryEntryEx(TextManager.Current["InvalidDownstreamPipePath"], 0, DictionaryEntryExStringType.Key));
 					return dsNodes;
 
 				}
@@ -806,7 +806,7 @@ namespace Syrofen.StormSewer.EditorModel.Tools
 				}
 
                 // return blank list here
-                dsNodes.Add(new DictionaryEntryEx(TextManager.Current["NoDownstreamNodeIDSelected"], 0, DictionaryEntryExStringType.Translatable));
+                dsNodes.Add(new DictionaryEntryEx(TextManager.Current["NoDownstreamNodeIDSelected"], 0, DictionaryEntryExStringType.Key));
 				
                 return dsNodes;
             }

@@ -101,7 +101,7 @@ namespace Syrofen.StormSewer.Forms.Support
             // down so lines from the last entry do not linger.
             if (position > -1)
             {
-                graphModel = cfdcWeirDepthCoefficient.CollectionTableModel.GraphModel();
+                graphModel = ((CollectionElementTableEditorModelBase)cfdcWeirDepthCoefficient.CollectionTableModel).GraphModel();
             }
             else
             {
@@ -249,7 +249,7 @@ namespace Syrofen.StormSewer.Forms.Support
         }
         private void supportElementListViewControlWeirDepthCoefficient_HelpClicked(object sender, EventArgs e)
         {
-            HtmlHelp.ShowHelp(this, HelpWindowType.Window, "60029");
+            HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TriPane, "60029");
         }
 
         private void supportElementListViewControlWeirDepthCoefficient_SynchronizationExecuted(object sender, EventArgs e)

@@ -83,7 +83,7 @@ namespace Syrofen.StormSewer.Forms.Support
             IGraphModel gm = null;
             if (position > -1)
             {
-                gm = cfdcWeirSubmergence.CollectionTableModel.GraphModel();
+                gm = ((CollectionElementTableEditorModelBase)cfdcWeirSubmergence.CollectionTableModel).GraphModel();
             }
             else
             {

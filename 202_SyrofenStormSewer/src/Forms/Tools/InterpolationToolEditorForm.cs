@@ -187,7 +187,7 @@ namespace Syrofen.StormSewer.Forms.Tools
             // Show a modeless information Form
             SelectFromDrawingAssistanceForm modelessInformationForm = new SelectFromDrawingAssistanceForm(SinglePick, InterpolationToolEditorFormModel.FeatureManager, Syrofen.Support.Support.TextManager.Current["InterpolationTool_Select" + fieldName], Syrofen.Support.Support.TextManager.Current["InterpolationTool_" + fieldName]);
             // The helper form's find is limited to pipe and node IDs.
-            modelessInformationForm.UseFind(new HmIDCollection(new int[] { (int)HmID.PipeID, (int)HmID.NodeID}));
+            modelessInformationForm.UseFind(new HmIDCollection(new int[] { (int)Syrofen.Domain.DomainElementType.ConduitElementManager, (int)Syrofen.Domain.DomainElementType.ManholeElementManager}));
 
             // Show the modeless information Form and let the Owner window bask in peacefulness since we don't want the information Form to obstruct it
             FormLibrary.Show(modelessInformationForm, InterpolationToolEditorFormModel.OwnerWindow);

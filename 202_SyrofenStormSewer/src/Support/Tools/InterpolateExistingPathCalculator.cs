@@ -305,7 +305,7 @@ namespace Syrofen.StormSewer.Support.Tools
 				// change notice for all path nodes.
 				IUnitizedField fieldGroundElevation = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation", 4, 20, intPhysicalAlternativeId) as IUnitizedField; 
 				IUnitizedField fieldInvertElevation = DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", 4, 20, intPhysicalAlternativeId) as IUnitizedField; 
-                ((IDomainApplicationModel)DomainProject.ProjectManager.ApplicationModel).DomainElementEventChannel.NotifyElementsModified(intUpNodeDomainTypeId, NodeIds, new HmIDCollection(fieldGroundElevation.Id, fieldInvertElevation.Id), DomainProject);
+                ((IDomainApplicationModel)DomainProject.ProjectManager.ApplicationModel).DomainElementEventChannel.NotifyElementsModified(intUpNodeDomainTypeId, NodeIds, new HmIDCollection(new int[] {fieldGroundElevation.Id, fieldInvertElevation.Id}), DomainProject);
 
 				HmIDCollection fieldIdCollection = new HmIDCollection(fields.Count);
 				for(int j = 0; j < fields.Count; j++)
@@ -374,7 +374,7 @@ namespace Syrofen.StormSewer.Support.Tools
 			m_fieldUnifiedLength = StandardFieldNameLibrary.GetUnifiedLengthField(intUnifiedLengthDomainTypeId, DomainDataSet); 
 
 			// This is unitized to unified.
-			UnifiedLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Unified64;
+			UnifiedLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			HmIDCollection hmidUnifiedDomainTypeId = new HmIDCollection(); 
 			hmidUnifiedDomainTypeId.Add(intUnifiedLengthDomainTypeId); 

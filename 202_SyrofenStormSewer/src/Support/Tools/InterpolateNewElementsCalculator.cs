@@ -252,7 +252,7 @@ namespace Syrofen.StormSewer.Support.Tools
                                                                           defaultAltID) as IGeometryPointField;
       // Coordinates are read and computed in English distance units. They are converted to world
       // units only when elements are created.
-      activeTopology.WorkingUnitIndex = UnitConversionManager.UnitIndex.EnglishDistance;
+      activeTopology.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       GeometryPoint upNodePoint = GetGeometryPoint(upstreamNodeID, defaultAltID);
       GeometryPoint dnNodePoint = GetGeometryPoint(downstreamNodeID, defaultAltID);
 
@@ -260,7 +260,7 @@ namespace Syrofen.StormSewer.Support.Tools
       IGeometryPolylineField pipeGeometryField = DomainDataSet.FieldManager.DomainElementField("HMIGeometry",
                                                                             GeometryFieldDataType,
                                                                             LinkGeometryTypeID) as IGeometryPolylineField;
-      pipeGeometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.EnglishDistance;
+      pipeGeometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       IDomainElementManager nodeManager = DomainDataSet.DomainElementManager(upstreamNodeElemID);
 
       //init our node IDs here
@@ -397,7 +397,7 @@ namespace Syrofen.StormSewer.Support.Tools
 
       GeometryPoint[] geomPtsUp = null;
       GeometryPoint[] geomPtsDown = pipeGeometryField.GetPoints(this.Element.DownstreamPipeID);
-      pipeGeometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.EnglishDistance;
+      pipeGeometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       double downPipeLength = MathLibrary.CalculatePolylineLength(geomPtsDown);
       // delta is measured along the computed length. This scales it to the drawn polyline. For
       // example, delta 25 on a computed length of 100 with a drawn length of 120 cuts pieces of
@@ -530,13 +530,13 @@ namespace Syrofen.StormSewer.Support.Tools
       //'*** Left Bank Station ***
       IUnitizedField bankStationLeftField = DomainDataSet.DomainElementManager(CrossSectionNodeTypeID).DomainElementField("IrregularChannelType_LeftBankStation", "Physical") as IUnitizedField;
 
-      bankStationLeftField.WorkingUnitIndex = UnitConversionManager.UnitIndex.DefaultDistance;
+      bankStationLeftField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       double bankElevationLeft = bankStationLeftField.GetDoubleValue(crossSectionNodeID);
 
       //'*** Right Bank Station ***
       IUnitizedField bankStationRightField = DomainDataSet.DomainElementManager(CrossSectionNodeTypeID).DomainElementField("IrregularChannelType_RightBankStation", "Physical") as IUnitizedField;
 
-      bankStationRightField.WorkingUnitIndex = UnitConversionManager.UnitIndex.DefaultDistance;
+      bankStationRightField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       double bankElevationRight = bankStationRightField.GetDoubleValue(crossSectionNodeID);
 
       double[] elevations = riverSection.RelElevs_Meters;

@@ -618,7 +618,7 @@ namespace Syrofen.StormSewer.Support.Tools
 			IField CrossSectionTypeField = DomainElementManager.DomainElementField("CrossSectionType", "Physical") as IEditField;
 			// A catalog cross section takes its shape from the catalog conduit, which can override
 			// the node's own CxDataType below.
-			bool IsCatalogCxType = (((int)CrossSectionTypeField.GetValue(nodeID)) == (int)CrossSectionTypeEnum.Catalog);
+			bool IsCatalogCxType = (((int)CrossSectionTypeField.GetValue(nodeID)) == (int)ConduitTypeEnum.CatalogConduit);
 
 			bool IsCatalogCxSectionValid = false;
 
@@ -655,11 +655,11 @@ namespace Syrofen.StormSewer.Support.Tools
 
 					int ConduitShape = (int)ConduitShapeField.GetValue(CatalogConduitID);
 
-					if(ConduitShape == (int)CatalogConduitShapeEnum.Trapizoidal)
+					if(ConduitShape == (int)CatalogConduitShapeEnum.TrapezoidalChannel)
 					{
 						CxDataType = CxDataTypeEnum.TrapizoidalCxType;
 					}
-					else if(ConduitShape == (int)CatalogConduitShapeEnum.Generic)
+					else if(ConduitShape == (int)CatalogConduitShapeEnum.IrregularChannel)
 					{
 						CxDataType = CxDataTypeEnum.GenericCxType;
 					}
@@ -671,7 +671,7 @@ namespace Syrofen.StormSewer.Support.Tools
 
 					CxFilterContext.Add(GuidField, ComparisonOperator.EqualTo, CatalogCxClassSize);
 
-					TemporaryFinalSizes = (HmIDCollection)ClassSizeCollectionManager.SelectElementIDs(new SortContextCollection(), CxFilterContext);
+					TemporaryFinalSizes = (HmIDCollection)((ISelectableManager)ClassSizeCollectionManager).SelectElementIDs(new SortContextCollection(), CxFilterContext);
 
 					// With no matching class size, ClassSizeID stays -1 and the rise read below
 					// uses that ID.
@@ -766,7 +766,7 @@ namespace Syrofen.StormSewer.Support.Tools
 
 			// Catalog pipes take their height from the catalog entry. Others use the diameter for
 			// circular shapes and the rise for the rest.
-			if((int)PipeTypeField.GetValue(Element.DownstreamPipeID) == (int)ConduitTypeEnum.Catalog)
+			if((int)PipeTypeField.GetValue(Element.DownstreamPipeID) == (int)ConduitTypeEnum.CatalogConduit)
 			{
 				m_doubleLinkHeight = GetConduitCatalogDiameter();
 				return;
@@ -774,14 +774,14 @@ namespace Syrofen.StormSewer.Support.Tools
 
 			IUnitizedField PipeHeightField = null;
 
-			switch((ConduitShapeType)PipeShapeField.GetValue(Element.DownstreamPipeID) )
+			switch((Syrofen.Domain.ConduitShapeType)PipeShapeField.GetValue(Element.DownstreamPipeID) )
 			{
-				case ConduitShapeType.Circular:
+				case Syrofen.Domain.ConduitShapeType.RegularRound:
 					PipeHeightField = DomainDataSet.FieldManager.AlternativeField("ConduitDiameter", (int)AlternativeType.PhysicalAlternative, (int)StormSewerElementType.Conduit, PhysicalAltID) as IUnitizedField;
 					break;
 				// Irregular pipes leave PipeHeightField null, so m_doubleLinkHeight keeps its
 				// prior value, 0 if never set.
-				case ConduitShapeType.Irregular:
+				case Syrofen.Domain.ConduitShapeType.Irregular:
 					break;
 				default:
 					PipeHeightField = DomainDataSet.FieldManager.AlternativeField("ConduitRise", (int)AlternativeType.PhysicalAlternative, (int)StormSewerElementType.Conduit, PhysicalAltID) as IUnitizedField;

@@ -139,7 +139,7 @@ namespace Syrofen.StormSewer.Support.Tools
 				// Manhole and InletNode get only the existing-element check and the
 				// active-topology check.
 				int fromTypeID = this.DomainProject.DomainDataSet.DomainElementTypeID(nodeId);
-				IField isActiveTopologyField = this.DomainProject.DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)Syrofen.Framework.Support.DomainElementType.Pipe, 21);
+				IField isActiveTopologyField = this.DomainProject.DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)DomainElementType.ConduitElementManager, 21);
 
 				// This holds positions in outgoingPipeIDChoices, not pipe IDs. It starts with the
 				// choice count as its capacity because at most every choice is removed.
@@ -152,18 +152,18 @@ namespace Syrofen.StormSewer.Support.Tools
 					if (this.DomainProject.DomainDataSet.Exists(pipeID))
 						{
 						//curb to curb
-						if  (fromTypeID == (int)Syrofen.Framework.Support.DomainElementType.ManholeElementManager && 
-							DomainProject.DomainDataSet.DomainElementTypeID(pipeID) != (int)Syrofen.Framework.Support.DomainElementType.Pipe)
+						if  (fromTypeID == (int)DomainElementType.ManholeElementManager && 
+							DomainProject.DomainDataSet.DomainElementTypeID(pipeID) != (int)DomainElementType.ConduitElementManager)
 							{
 							indexesToRemove.Add(i); //Remove this index b/c it's not allowed
 							}
 						//inlet to inlet
-						else if (fromTypeID == (int)Syrofen.Framework.Support.DomainElementType.InletNode && 
-							DomainProject.DomainDataSet.DomainElementTypeID(pipeID) != (int)Syrofen.Framework.Support.DomainElementType.InletLink)
+						else if (fromTypeID == (int)DomainElementType.CatchBasinElementManager && 
+							DomainProject.DomainDataSet.DomainElementTypeID(pipeID) != (int)DomainElementType.GutterLinkElementManager)
 							{
 							indexesToRemove.Add(i); //Also Remove b/c illogical.	
 							}
-						else if (fromTypeID == (int)Syrofen.Framework.Support.DomainElementType.ManholeElementManager && IsDiversion(pipeID)) 
+						else if (fromTypeID == (int)DomainElementType.ManholeElementManager && IsDiversion(pipeID)) 
 							{
 							indexesToRemove.Add(i);	//Cannot be a diversion.
 							}
@@ -197,11 +197,11 @@ namespace Syrofen.StormSewer.Support.Tools
 
 			InterpolationCalculatorBase newInterpolateCalculator = null;
 
-			if (this.LayoutType == (int) InterpolationLayoutType.ExistingPath)
+			if (this.LayoutType == (int) LayoutTypeEnum.FollowExistingPath)
 				{
 				newInterpolateCalculator = NewInterpolateExistingPathCalculator(activeScenarioID, physicalAlternativeID);
 				}
-			else if(this.LayoutType == (int) InterpolationLayoutType.NewElements)
+			else if(this.LayoutType == (int) LayoutTypeEnum.LayoutNewElements)
 				{
 				newInterpolateCalculator = NewInterpolateNewElementsCalculator(activeScenarioID, physicalAlternativeID);
 				}
@@ -219,7 +219,7 @@ namespace Syrofen.StormSewer.Support.Tools
 				errorMessages.Add(Syrofen.Support.Support.TextManager.Current["UpstreamDownstreamNodesSame"]);
 				}
 
-			IStatusManager statusManager = new StatusManager(label, description, progressIndicator);
+			StatusManager statusManager = new StatusManager(label, description, progressIndicator);
 			if (errorMessages.Count > 0)
 				{
 				// The cancelled notice is given the index count + 1, which places it after the
@@ -481,7 +481,7 @@ namespace Syrofen.StormSewer.Support.Tools
 
 		protected virtual bool IsDiversion(int pipeID)
 			{
-			IDomainElementManager domainElementManager = this.DomainProject.DomainDataSet.DomainElementManager((int)Syrofen.Framework.Support.DomainElementType.Pipe);
+			IDomainElementManager domainElementManager = this.DomainProject.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 			IField isDivertedField = domainElementManager.DomainElementField("Physical_IsDivertedLink", "Physical");
 			return (bool) isDivertedField.GetValue(pipeID);
 			}
@@ -579,7 +579,7 @@ namespace Syrofen.StormSewer.Support.Tools
 						}
 
 					Syrofen.Framework.EditorModel.UndoableScenarioElementAddAction undoAddScenario = new Syrofen.Framework.EditorModel.UndoableScenarioElementAddAction(
-						(int) Syrofen.Framework.Support.DomainElementType.Scenario,
+						2,
 						this.DomainProject.ScenarioManager,
 						((Syrofen.Framework.Application.DomainApplicationModel)this.DomainProject.ProjectManager.ApplicationModel).ModelingElementEventChannel,
 						this.DomainProject,
@@ -628,7 +628,7 @@ namespace Syrofen.StormSewer.Support.Tools
 				}
 
 			Syrofen.Framework.EditorModel.UndoableAlternativeElementAddAction undoAddAlternative = new Syrofen.Framework.EditorModel.UndoableAlternativeElementAddAction(
-				(int) Syrofen.Framework.Support.DomainElementType.Alternative,
+				(int) Syrofen.Framework.EditorModel.AlternativesNodeType.Alternative,
 				this.DomainProject.DomainDataSet.AlternativeManager("Physical"),
 				((Syrofen.Framework.Application.DomainApplicationModel)this.DomainProject.ProjectManager.ApplicationModel).ModelingElementEventChannel,
 				this.DomainProject,
@@ -636,14 +636,14 @@ namespace Syrofen.StormSewer.Support.Tools
 				this.AlternativeLabel,
 				physicalAlternativeID,
 				scenarioID,
-				(int) StormSewerDomainElementType.MethodEpaSwmm);
+				(int) AlternativeType.PhysicalAlternative);
 			undoAddAlternative.DoAction(compositeUndoAction);
 			int alternativeID = undoAddAlternative.ElementId;
 
 			// The new child alternative is attached to the scenario outside the undoable action,
-			// and so is the local calculation method.
+			// and so is making the physical alternative local.
 			activeScenario.AlternativeID("Physical", alternativeID);
-			activeScenario.MakeAlternativeLocal((int) StormSewerDomainElementType.MethodEpaSwmm);
+			activeScenario.MakeAlternativeLocal((int) AlternativeType.PhysicalAlternative);
 			
 			return alternativeID;
 			}

@@ -278,13 +278,13 @@ namespace Syrofen.StormSewer.Support.Tools {
         }
 
         /// <summary>
-        /// Selects elements of type 1 whose Notes field is Like "2D"; these are the mesh nodes the
+        /// Selects elements of type 1 whose Notes field contains "2D"; these are the mesh nodes the
         /// links can attach to.
         /// </summary>
         protected int[] GetMeshNodeIDs() {
             IDomainElementManager elementManager = DomainDataSet.DomainElementManager(1);
             IField field = elementManager.ModelingElementField("Notes");
-            FilterContext filter = new FilterContext(field, ComparisonOperator.Like, "2D");
+            FilterContext filter = new FilterContext(field, ComparisonOperator.Contains, "2D");
             FilterContextCollection filterContextCollection = new FilterContextCollection(1);
             filterContextCollection.Add(filter);
             HmIDCollection elementIDs = (HmIDCollection)elementManager.SelectElementIDs(new SortContextCollection(), filterContextCollection);
@@ -316,7 +316,7 @@ namespace Syrofen.StormSewer.Support.Tools {
             int geometryAltID = scenario.AlternativeID("HmiDataSetGeometry");
 
             IGeometryPointField geometryPointField = DomainDataSet.FieldManager.AlternativeField("HMIGeometry", 1, 20, geometryAltID) as IGeometryPointField;
-            geometryPointField.WorkingUnitIndex = UnitConversionManager.UnitIndex.DFunitFt;
+            geometryPointField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             // With no tagged mesh nodes there is nothing to search, so no links are created.
             if (MeshNodeIDs.Length == 0) {
@@ -347,7 +347,7 @@ namespace Syrofen.StormSewer.Support.Tools {
                 int linkOnOtherSideIndex = edgesInPath[thisLinkIndex - 1];
 
                 IUnitizedField linkLengthField = Syrofen.Domain.StandardFieldNameLibrary.GetUnifiedLengthField(DomainDataSet, linkOnOtherSideIndex);
-                linkLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.DFunitFt;
+                linkLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
                 double linkLength = linkLengthField.GetDoubleValue(linkOnOtherSideIndex);
                 
@@ -538,7 +538,7 @@ namespace Syrofen.StormSewer.Support.Tools {
                     // radius and recalculate the opposite bank location
                     // else if the candidate is unchanged, the search is finished
                     // else recalculate the opposite bank location with a larger search box
-                    if (!MathLibrary.DoLineSegmentsIntersect(bestCandLocation, oppositeBankCandLocation, startPt, endPt)) {
+                    if (!MathLibrary.CheckIfLineIntersectWithPolyline(bestCandLocation, oppositeBankCandLocation, new GeometryPoint[] { startPt, endPt }, out _, out _, out _)) {
                         setSizeBetweenPtsIsInvalid = true;
                         scaleFactor *= 1.5;
                         if (averageLengthOfRecentMeshLinks > 0) {
@@ -773,7 +773,7 @@ namespace Syrofen.StormSewer.Support.Tools {
             IEditField editField;
 
             editField = supportElementManager.SupportElementField("CsControlStructure") as IEditField;
-            editField.SetValue(newAddedWeirControlID, (int)CsControlStructureType.SimpleWeir);
+            editField.SetValue(newAddedWeirControlID, (int)CsControlStructureEnum.CsWeirStructureType);
 
             editField = supportElementManager.ModelingElementField("Label") as IEditField;
             editField.SetValue(newAddedWeirControlID, "W-" + meskLinkLabel);
@@ -804,7 +804,7 @@ namespace Syrofen.StormSewer.Support.Tools {
             IEditField editField;
 
             editField = supportElementManager.SupportElementField("CsControlStructure") as IEditField;
-            editField.SetValue(newAddedOrificeControlID, (int)CsControlStructureType.Orifice);
+            editField.SetValue(newAddedOrificeControlID, (int)CsControlStructureEnum.CsOrificeStructureType);
 
             editField = supportElementManager.ModelingElementField("Label") as IEditField;
             editField.SetValue(newAddedOrificeControlID, "O-" + meskLinkLabel);
@@ -1181,7 +1181,7 @@ namespace Syrofen.StormSewer.Support.Tools {
                     double distToFarther = Math.Sqrt(Math.Pow(candX - posNormX, 2) + Math.Pow(candY - posNormY, 2));
                     double distToCloser = Math.Sqrt(Math.Pow(candX - fromX, 2) + Math.Pow(candY - fromY, 2));
                     // accept the candidate if it lies on the far side of the 1D line from the chosen candidate
-                    if (distToFarther < distToCloser && flag == false && MathLibrary.DoLineSegmentsIntersect(chosenCand, candPt, startPt, endPt)) {
+                    if (distToFarther < distToCloser && flag == false && MathLibrary.CheckIfLineIntersectWithPolyline(chosenCand, candPt, new GeometryPoint[] { startPt, endPt }, out _, out _, out _)) {
                         oppositeBankCandidateIDandDistance = sortedDistances[i];
                         foundBest = true;
                     }
@@ -1250,13 +1250,13 @@ namespace Syrofen.StormSewer.Support.Tools {
             int activeTopologyAlternativeID = scenario.AlternativeID("HMIActiveTopology");
 
             IGeometryPointField geometryPointField = DomainDataSet.FieldManager.AlternativeField("HMIGeometry", 1, 20, geometryAlternativeID) as IGeometryPointField;
-            geometryPointField.WorkingUnitIndex = UnitConversionManager.UnitIndex.DFunitFt;
+            geometryPointField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             GeometryPoint upstreamPoint = GetGeometryPoint(upstreamNodeID, geometryAlternativeID);
             GeometryPoint downstreamPoint = GetGeometryPoint(downstreamNodeID, geometryAlternativeID);
 
             IGeometryPolylineField geometryPolyline = (IGeometryPolylineField)(DomainDataSet.FieldManager.DomainElementField("HMIGeometry", 1, 21));
-            geometryPolyline.WorkingUnitIndex = UnitConversionManager.UnitIndex.DFunitFt;
+            geometryPolyline.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             IDomainElementManager junctionElementManager = DomainDataSet.DomainElementManager(domainElementTypeID);
 
@@ -1349,7 +1349,7 @@ namespace Syrofen.StormSewer.Support.Tools {
 
             GeometryPoint[] leftBankPts = null;
             GeometryPoint[] line = geometryPolyline.GetPoints(Element.DownstreamPipeID);
-            geometryPolyline.WorkingUnitIndex = UnitConversionManager.UnitIndex.DFunitFt;
+            geometryPolyline.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             double orginalLength = MathLibrary.CalculatePolylineLength(line);
             // Scales the model-length spacing to drawn polyline length. For example, dX 20 on a
             // 100 ft pipe drawn 200 long gives 40.

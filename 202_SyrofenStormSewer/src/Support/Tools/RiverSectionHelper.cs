@@ -19,17 +19,17 @@ namespace Syrofen.StormSewer.Support.Tools
         {
             int id = riverSection.ID;
 
-            IDomainElementManager channelPointManager = domainDataSet.DomainElementManager((int)DomainElementType.ConveyancePoint);
-            IField channelPointLabel = channelPointManager.ModelingElementField(DomainElementPropertyType.ModelingElementLabel);
-            IEditField channelPoints = (IEditField)channelPointManager.DomainElementField(DomainElementPropertyType.IrregularChannelCollection, ModelingElementProperty.PhysicalProperty);
+            IDomainElementManager channelPointManager = domainDataSet.DomainElementManager((int)DomainElementType.CrossSectionNodeElementManager);
+            IField channelPointLabel = channelPointManager.ModelingElementField("Label");
+            IEditField channelPoints = (IEditField)channelPointManager.DomainElementField("IrregularChannelCollection", "Physical");
             ICollectionFieldListManager channelPointCollection = (ICollectionFieldListManager)channelPoints.GetValue(id);
-            IUnitizedField stationsField = (IUnitizedField)channelPointCollection.Field(DomainElementPropertyType.IrregularChannelCollection_Station);
+            IUnitizedField stationsField = (IUnitizedField)channelPointCollection.Field("IrregularChannelCollection_Station");
             // Working units are forced to meters so the raw metric arrays are stored without
             // conversion.
             stationsField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
-            IUnitizedField relElevField = (IUnitizedField)channelPointCollection.Field(DomainElementPropertyType.IrregularChannelCollection_Elevation);
+            IUnitizedField relElevField = (IUnitizedField)channelPointCollection.Field("IrregularChannelCollection_Elevation");
             relElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
-            IUnitizedField channelGround = (IUnitizedField)channelPointManager.DomainElementField("Physical_GroundElevation", ModelingElementProperty.PhysicalProperty);
+            IUnitizedField channelGround = (IUnitizedField)channelPointManager.DomainElementField("Physical_GroundElevation", "Physical");
             channelGround.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 
             // RelElevs_Meters must be at least as long as Stations_Meters, or the loop throws.
@@ -56,15 +56,15 @@ namespace Syrofen.StormSewer.Support.Tools
             RiverSection riverSection = new RiverSection();
             riverSection.ID = crossSectionElementID;
 
-            IDomainElementManager channelPointManager = domainDataSet.DomainElementManager((int)DomainElementType.ConveyancePoint);
-            IField channelPointLabel = channelPointManager.ModelingElementField(DomainElementPropertyType.ModelingElementLabel);
-            IEditField channelPoints = (IEditField)channelPointManager.DomainElementField(DomainElementPropertyType.IrregularChannelCollection, ModelingElementProperty.PhysicalProperty);
+            IDomainElementManager channelPointManager = domainDataSet.DomainElementManager((int)DomainElementType.CrossSectionNodeElementManager);
+            IField channelPointLabel = channelPointManager.ModelingElementField("Label");
+            IEditField channelPoints = (IEditField)channelPointManager.DomainElementField("IrregularChannelCollection", "Physical");
             ICollectionFieldListManager channelPointCollection = (ICollectionFieldListManager)channelPoints.GetValue(riverSection.ID);
-            IUnitizedField stationsField = (IUnitizedField)channelPointCollection.Field(DomainElementPropertyType.IrregularChannelCollection_Station);
+            IUnitizedField stationsField = (IUnitizedField)channelPointCollection.Field("IrregularChannelCollection_Station");
             stationsField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
-            IUnitizedField relElevField = (IUnitizedField)channelPointCollection.Field(DomainElementPropertyType.IrregularChannelCollection_Elevation);
+            IUnitizedField relElevField = (IUnitizedField)channelPointCollection.Field("IrregularChannelCollection_Elevation");
             relElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
-            IUnitizedField channelInvert = (IUnitizedField)channelPointManager.DomainElementField("Physical_InvertElevation", ModelingElementProperty.PhysicalProperty);
+            IUnitizedField channelInvert = (IUnitizedField)channelPointManager.DomainElementField("Physical_InvertElevation", "Physical");
 
             riverSection.Label = (string)channelPointLabel.GetValue(crossSectionElementID);
             int pointCount = channelPointCollection.Count;

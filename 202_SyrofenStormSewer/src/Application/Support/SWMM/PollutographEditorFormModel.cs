@@ -69,7 +69,7 @@ namespace Syrofen.StormSewer.Application.Support.SWMM
             IField value;
             // The first supported field holds the time and the second the mass rate or
             // concentration.
-            if (aInflowTypeEnum == ConstituentInflowTypeEnum.MassFlowRate)
+            if (aInflowTypeEnum == ConstituentInflowTypeEnum.MassType)
             {
                 time = manager.Field(fields[0].Name);
                 value = manager.Field(fields[1].Name);
@@ -124,7 +124,7 @@ namespace Syrofen.StormSewer.Application.Support.SWMM
 
             if (invalidValue)
             {
-                if (aInflowTypeEnum == ConstituentInflowTypeEnum.MassFlowRate)
+                if (aInflowTypeEnum == ConstituentInflowTypeEnum.MassType)
                 {
                     errorMessage = TextManager.Current[MessageKeys.ValuesPopupMassFlowInvalid.ToString()];
                 }
