@@ -4,6 +4,7 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
+using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Framework.Windows.Forms.Adapting

@@ -136,7 +136,7 @@ namespace Syrofen.StormSewer.Application.Support
 			// Therefore its fine to put the Label field first because that's a safe assumption for now.
 			const bool blnLabelFieldFirstInTheListView = true;
 			IReportModel reportModel = ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor(
-				14, aintElementId, ListViewEditorModel, blnLabelFieldFirstInTheListView, MeasureStringDelegate, null);
+				14, aintElementId, (IReportEditorModelEx)ListViewEditorModel, blnLabelFieldFirstInTheListView, MeasureStringDelegate, null);
 
 			return ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.NewGenericReportFormModel(reportModel, "ExtremeFlowFactorSetupReportTitle",
 				Syrofen.Support.Support.TextManager.Current["ExtremeFlowFactorSetupReportTitle", ExtremeFlowFactorSetupListViewEditorModel.ElementLabel]);

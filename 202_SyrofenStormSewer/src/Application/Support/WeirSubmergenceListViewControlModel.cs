@@ -267,7 +267,7 @@ namespace Syrofen.StormSewer.Application.Support
 			const bool blnLabelFieldFirstInTheListView = true;
 			// The report uses the Label-first layout because this view has no report selector to
 			// choose another field order.
-			IReportModel reportModel = ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor(13, aintElementId, ListViewEditorModel, blnLabelFieldFirstInTheListView, MeasureStringDelegate, null);
+			IReportModel reportModel = ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).ReportFormModelFactory.GenericDetailedReportFor(13, aintElementId, (IReportEditorModelEx)ListViewEditorModel, blnLabelFieldFirstInTheListView, MeasureStringDelegate, null);
 
 			// The title key and text come from the unit sanitary load report, not from a weir
 			// submergence one.
