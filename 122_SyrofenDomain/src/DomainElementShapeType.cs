@@ -476,9 +476,10 @@ namespace Syrofen.Domain
         // The connection fitting (junction) node that 090's conduit culvert loader tells apart, which no
         // data set here has; numbered away from the others.
         StormSewerConnectionFitting = -90001,
-        // Other names 202's storm-sewer shell (its domain manager) gives the members above: the pressure junction, pressure pipe and
-        // air valve; the slotted inlet is an inlet kind no data set here has, numbered away from the others.
-        PressureJunction = PressureJunctionElementManager, PressurePipe = PressurePipeElementManager, AirValve = AirValveElementManager,
+        // The name 202's storm-sewer sanitary load control center gives the pressure junction (the same value, so
+        // ToString of that value may give either name); the slotted inlet is an inlet kind no data set here has,
+        // numbered away from the others.
+        PressureJunction = PressureJunctionElementManager,
         SlottedInlet = -20290,
         // Kinds 202's storm-sewer FlexTable forms tell apart that no data set here has: outlets, hydraulic nodes, curves
         // and patterns (no flow-order sort), and catchments and scenarios of the hydrology product (rows taken from the

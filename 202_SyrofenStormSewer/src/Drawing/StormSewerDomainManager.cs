@@ -176,7 +176,7 @@ namespace Syrofen.StormSewer.Drawing
 					UpdateConduitPipeInverts(newNodeID, oldLinkID, newLink1ID, newLink2ID, acompositeAction,project);
 					break;
 				}
-				case DomainElementType.PressurePipe:
+				case DomainElementType.PressurePipeElementManager:
 				{
 					UpdatePressurePipeInverts(newNodeID, oldLinkID, newLink1ID, newLink2ID, acompositeAction, project);
 					break;
@@ -307,11 +307,11 @@ namespace Syrofen.StormSewer.Drawing
 					return (IUnitizedField)storageNodeManager.DomainElementField(
 						"Physical_TankBaseElevation", 
 						"Physical");
-				case (int)(DomainElementType.AirValve):
+				case (int)(DomainElementType.AirValveElementManager):
 					return (IUnitizedField)storageNodeManager.DomainElementField(
 						"Physical_AirValveElevation", 
 						"Physical");
-				case (int)(DomainElementType.PressureJunction):
+				case (int)(DomainElementType.PressureJunctionElementManager):
 					return (IUnitizedField)storageNodeManager.DomainElementField(
 						"Physical_PressureJunctionElevation", 
 						"Physical");
@@ -490,15 +490,15 @@ namespace Syrofen.StormSewer.Drawing
 
 			// The flag is set only on pressure pipes whose new node is one of the listed pressure
 			// node types. Other cases still send a change notice for the unchanged flag.
-			if((DomainElementType)elementTypeID == DomainElementType.PressurePipe)
+			if((DomainElementType)elementTypeID == DomainElementType.PressurePipeElementManager)
 			{
 				switch((DomainElementType)CurrentProject.DomainDataSet.DomainElementTypeID(newNodeID))
 				{
 					case DomainElementType.Tank:
-					case DomainElementType.PressureJunction:
+					case DomainElementType.PressureJunctionElementManager:
 					case DomainElementType.PumpElementManager:
 					case DomainElementType.IdahoHydrantElementManager:
-					case DomainElementType.AirValve:
+					case DomainElementType.AirValveElementManager:
 						oSetInvertUpStreamFlag.SetValue(newLink1ID, true);
 						break;
 				}
@@ -521,15 +521,15 @@ namespace Syrofen.StormSewer.Drawing
 			IEditField oInvertToDownStreamField = CurrentProject.DomainDataSet.FieldManager.DomainElementField("Physical_SetInvertToDownstream", 4, elementTypeID) as IEditField;
 			IEditField oDownStreamInvertField = CurrentProject.DomainDataSet.FieldManager.DomainElementField("Physical_DownstreamInvert", 4, elementTypeID) as IEditField;
 
-			if((DomainElementType)elementTypeID == DomainElementType.PressurePipe)
+			if((DomainElementType)elementTypeID == DomainElementType.PressurePipeElementManager)
 			{
 				switch((DomainElementType)CurrentProject.DomainDataSet.DomainElementTypeID(newNodeID))
 				{
 					case DomainElementType.Tank:
-					case DomainElementType.PressureJunction:
+					case DomainElementType.PressureJunctionElementManager:
 					case DomainElementType.PumpElementManager:
 					case DomainElementType.IdahoHydrantElementManager:
-					case DomainElementType.AirValve:
+					case DomainElementType.AirValveElementManager:
 						oInvertToDownStreamField.SetValue(newLink1ID, true);
 						break;
 				}

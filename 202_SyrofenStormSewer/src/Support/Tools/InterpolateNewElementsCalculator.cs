@@ -530,13 +530,13 @@ namespace Syrofen.StormSewer.Support.Tools
       //'*** Left Bank Station ***
       IUnitizedField bankStationLeftField = DomainDataSet.DomainElementManager(CrossSectionNodeTypeID).DomainElementField("IrregularChannelType_LeftBankStation", "Physical") as IUnitizedField;
 
-      bankStationLeftField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+      bankStationLeftField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
       double bankElevationLeft = bankStationLeftField.GetDoubleValue(crossSectionNodeID);
 
       //'*** Right Bank Station ***
       IUnitizedField bankStationRightField = DomainDataSet.DomainElementManager(CrossSectionNodeTypeID).DomainElementField("IrregularChannelType_RightBankStation", "Physical") as IUnitizedField;
 
-      bankStationRightField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+      bankStationRightField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
       double bankElevationRight = bankStationRightField.GetDoubleValue(crossSectionNodeID);
 
       double[] elevations = riverSection.RelElevs_Meters;

@@ -139,7 +139,7 @@ namespace Syrofen.StormSewer.Support.Tools
 				// Manhole and InletNode get only the existing-element check and the
 				// active-topology check.
 				int fromTypeID = this.DomainProject.DomainDataSet.DomainElementTypeID(nodeId);
-				IField isActiveTopologyField = this.DomainProject.DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)DomainElementType.ConduitElementManager, 21);
+				IField isActiveTopologyField = this.DomainProject.DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, 21);
 
 				// This holds positions in outgoingPipeIDChoices, not pipe IDs. It starts with the
 				// choice count as its capacity because at most every choice is removed.
@@ -579,7 +579,7 @@ namespace Syrofen.StormSewer.Support.Tools
 						}
 
 					Syrofen.Framework.EditorModel.UndoableScenarioElementAddAction undoAddScenario = new Syrofen.Framework.EditorModel.UndoableScenarioElementAddAction(
-						2,
+						2, // the element type ScenarioTreeEditorModel adds scenarios with
 						this.DomainProject.ScenarioManager,
 						((Syrofen.Framework.Application.DomainApplicationModel)this.DomainProject.ProjectManager.ApplicationModel).ModelingElementEventChannel,
 						this.DomainProject,
