@@ -475,7 +475,16 @@ namespace Syrofen.Domain
         ChannelSection = -20244, RiprapStone = -20245, Tee = -20246, SanitaryFlow = -20247, Hydrograph = -20248,
         // The connection fitting (junction) node that 090's conduit culvert loader tells apart, which no
         // data set here has; numbered away from the others.
-        StormSewerConnectionFitting = -90001
+        StormSewerConnectionFitting = -90001,
+        // The name 202's storm-sewer sanitary load control center gives the pressure junction (the same value, so
+        // ToString of that value may give either name); the slotted inlet is an inlet kind no data set here has,
+        // numbered away from the others.
+        PressureJunction = PressureJunctionElementManager,
+        SlottedInlet = -20290,
+        // Kinds 202's storm-sewer FlexTable forms tell apart that no data set here has: outlets, hydraulic nodes, curves
+        // and patterns (no flow-order sort), and catchments and scenarios of the hydrology product (rows taken from the
+        // alternative selection); numbered away.
+        HmOutlet = -20292, HmHydraulicNode = -20293, HmCurve = -20294, HmPattern = -20295, Scenario = -20296, HmCatchment = -20297
     }
 
 

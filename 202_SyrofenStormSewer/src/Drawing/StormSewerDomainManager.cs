@@ -171,12 +171,12 @@ namespace Syrofen.StormSewer.Drawing
 
 			switch((DomainElementType)lintDomainTypeID)
 			{
-				case DomainElementType.Conduit:
+				case DomainElementType.ConduitElementManager:
 				{
 					UpdateConduitPipeInverts(newNodeID, oldLinkID, newLink1ID, newLink2ID, acompositeAction,project);
 					break;
 				}
-				case DomainElementType.PressurePipe:
+				case DomainElementType.PressurePipeElementManager:
 				{
 					UpdatePressurePipeInverts(newNodeID, oldLinkID, newLink1ID, newLink2ID, acompositeAction, project);
 					break;
@@ -190,7 +190,7 @@ namespace Syrofen.StormSewer.Drawing
 			if(DoesLinkTypeSupportControlStructure(lintDomainTypeID))
 				CopyControlStructures(linkManager, oldLinkID,newLink1ID,newLink2ID);
 			ReassignReferenceNodes(newNodeID, oldLinkID, newLink1ID, newLink2ID, acompositeAction, 
-									project, linkManager, DomainElementType.TailWater);
+									project, linkManager, DomainElementType.TapNodeElementManager);
 		}
 
 		/// <summary>
@@ -226,7 +226,7 @@ namespace Syrofen.StormSewer.Drawing
 			if(lstartCSID > 0 && CurrentProject.DomainDataSet.Exists(lstartCSID))
 			{
 				UndoableDomainElementCopyAction copyCSAction = new UndoableDomainElementCopyAction(
-					UndoableDomainElementCopyAction.CopyDomainElementMode.CopyElement, 
+					9, 
 					csSupportManager,
 					ApplicationModel.SupportElementEventChannel,
 					CurrentProject,
@@ -244,7 +244,7 @@ namespace Syrofen.StormSewer.Drawing
 			if(lstopCSID > 0 && CurrentProject.DomainDataSet.Exists(lstopCSID))
 			{
 				UndoableDomainElementCopyAction copyCSAction = new UndoableDomainElementCopyAction(
-					UndoableDomainElementCopyAction.CopyDomainElementMode.CopyElement, 
+					9, 
 					csSupportManager,
 					ApplicationModel.SupportElementEventChannel,
 					CurrentProject,
@@ -307,11 +307,11 @@ namespace Syrofen.StormSewer.Drawing
 					return (IUnitizedField)storageNodeManager.DomainElementField(
 						"Physical_TankBaseElevation", 
 						"Physical");
-				case (int)(DomainElementType.AirValve):
+				case (int)(DomainElementType.AirValveElementManager):
 					return (IUnitizedField)storageNodeManager.DomainElementField(
 						"Physical_AirValveElevation", 
 						"Physical");
-				case (int)(DomainElementType.PressureJunction):
+				case (int)(DomainElementType.PressureJunctionElementManager):
 					return (IUnitizedField)storageNodeManager.DomainElementField(
 						"Physical_PressureJunctionElevation", 
 						"Physical");
@@ -332,12 +332,12 @@ namespace Syrofen.StormSewer.Drawing
 			DomainElementType domainElementType = (DomainElementType)elementTypeID;
 			switch(domainElementType)
 			{
-				case DomainElementType.InletGrateInlet:
+				case DomainElementType.CatchBasinElementManager:
 				case DomainElementType.CurbInlet:
 				case DomainElementType.SlottedInlet:
 					return manager.DomainElementField("Physical_SetRimToGroundElevation", 
 													  "Physical");
-				case DomainElementType.ManholeOnGrade:
+				case DomainElementType.ManholeElementManager:
 					return manager.DomainElementField("Physical_SetTopToGroundElevation", 
 						"Physical");
 			}
@@ -354,11 +354,11 @@ namespace Syrofen.StormSewer.Drawing
 			DomainElementType domainElementType = (DomainElementType)elementTypeID;
 			switch(domainElementType)
 			{
-				case DomainElementType.InletGrateInlet:
+				case DomainElementType.CatchBasinElementManager:
 				case DomainElementType.CurbInlet:
 				case DomainElementType.SlottedInlet:
 					return manager.DomainElementField("Physical_RimElevation", "Physical");
-				case DomainElementType.ManholeOnGrade:
+				case DomainElementType.ManholeElementManager:
 					return manager.DomainElementField("Physical_TopElevation", "Physical");
 			}
 			return null;
@@ -490,15 +490,15 @@ namespace Syrofen.StormSewer.Drawing
 
 			// The flag is set only on pressure pipes whose new node is one of the listed pressure
 			// node types. Other cases still send a change notice for the unchanged flag.
-			if((DomainElementType)elementTypeID == DomainElementType.PressurePipe)
+			if((DomainElementType)elementTypeID == DomainElementType.PressurePipeElementManager)
 			{
 				switch((DomainElementType)CurrentProject.DomainDataSet.DomainElementTypeID(newNodeID))
 				{
 					case DomainElementType.Tank:
-					case DomainElementType.PressureJunction:
-					case DomainElementType.Pump:
-					case DomainElementType.Hydrant:
-					case DomainElementType.AirValve:
+					case DomainElementType.PressureJunctionElementManager:
+					case DomainElementType.PumpElementManager:
+					case DomainElementType.IdahoHydrantElementManager:
+					case DomainElementType.AirValveElementManager:
 						oSetInvertUpStreamFlag.SetValue(newLink1ID, true);
 						break;
 				}
@@ -521,15 +521,15 @@ namespace Syrofen.StormSewer.Drawing
 			IEditField oInvertToDownStreamField = CurrentProject.DomainDataSet.FieldManager.DomainElementField("Physical_SetInvertToDownstream", 4, elementTypeID) as IEditField;
 			IEditField oDownStreamInvertField = CurrentProject.DomainDataSet.FieldManager.DomainElementField("Physical_DownstreamInvert", 4, elementTypeID) as IEditField;
 
-			if((DomainElementType)elementTypeID == DomainElementType.PressurePipe)
+			if((DomainElementType)elementTypeID == DomainElementType.PressurePipeElementManager)
 			{
 				switch((DomainElementType)CurrentProject.DomainDataSet.DomainElementTypeID(newNodeID))
 				{
 					case DomainElementType.Tank:
-					case DomainElementType.PressureJunction:
-					case DomainElementType.Pump:
-					case DomainElementType.Hydrant:
-					case DomainElementType.AirValve:
+					case DomainElementType.PressureJunctionElementManager:
+					case DomainElementType.PumpElementManager:
+					case DomainElementType.IdahoHydrantElementManager:
+					case DomainElementType.AirValveElementManager:
 						oInvertToDownStreamField.SetValue(newLink1ID, true);
 						break;
 				}
