@@ -476,10 +476,7 @@ namespace Syrofen.Domain
         // The connection fitting (junction) node that 090's conduit culvert loader tells apart, which no
         // data set here has; numbered away from the others.
         StormSewerConnectionFitting = -90001,
-        // The name 202's storm-sewer sanitary load control center gives the pressure junction (the same value, so
-        // ToString of that value may give either name); the slotted inlet is an inlet kind no data set here has,
-        // numbered away from the others.
-        PressureJunction = PressureJunctionElementManager,
+        // The slotted inlet, an inlet kind no data set here has, numbered away from the others.
         SlottedInlet = -20290,
         // Kinds 202's storm-sewer FlexTable forms tell apart that no data set here has: outlets, hydraulic nodes, curves
         // and patterns (no flow-order sort), and catchments and scenarios of the hydrology product (rows taken from the

@@ -2270,7 +2270,7 @@ namespace Syrofen.StormSewer.Application
 
 			IPredefinedQueries predefinedQueries = ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)ApplicationModel).FactoryModel.PredefinedQueryWrapper;
 			string errorMessage;
-			HmIDCollection ids = predefinedQueries.ExecuteQuery(DrawingQueryType.GetProfilePath, CurrentGraphicalProject, parameters, null, null, out errorMessage);
+			HmIDCollection ids = predefinedQueries.ExecuteQuery(DrawingQueryType.TraceDownstream, CurrentGraphicalProject, parameters, null, null, out errorMessage);
 
 			if (ids.Count == 1 && IsPressureElement(ids[0]))
 			{
