@@ -33,7 +33,9 @@ namespace Syrofen.Calculations.HHSolver.Domain
         AllMethods = 1,
         PeakToPeak = 2,
         CentroidToCentroid = 3,
-        IncrementalPlugFlow = 4
+        IncrementalPlugFlow = 4,
+        // The half-drain time the storm-sewer pond node loader (090) sets; none of the methods above. Numbered away.
+        HalfDrain = 90001
     }
 
     /// <summary>
@@ -401,7 +403,12 @@ namespace Syrofen.Calculations.HHSolver.Domain
         // The pond route adapter's (090) runoff computation and pond water balance runs; numbered away from the others.
         H_RUNOFF_COMPUTATION = 90001, POND_WATER_BAL = 90002,
         // The culvert calculator and inlet kinds that the storm-sewer domain reader (090) takes as outside calculators.
-        CulvertCalculator = 90003, Inlet = 90004
+        CulvertCalculator = 90003, Inlet = 90004,
+        // The poly catchment whose hydrograph the EPA SWMM external loader (090) keys by its owner catchment.
+        PolyCatchment = 90005,
+        // Pond volume kinds the storm-sewer pond node loader (090) names that no solver form above is: annular
+        // cylinder, frustum (fully or stacked) and generic storage geometry ponds.
+        type_pond_annular_cylinder = 90006, type_pond_frustum_curve = 90007, type_storage_geometry = 90008
     }
 
     public enum AddReportType

@@ -11,6 +11,8 @@ namespace Syrofen.Domain.StormSewer
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
         Constant = 10701, Monthly = 10702,
         // The FAA adjustment that 100's rainfall validation warns about; numbered away from the others.
-        FAA = 101000
+        FAA = 101000,
+        // The annual adjustment 090's climate multiplier loader leaves rainfall unchanged for; numbered away from the others.
+        Annual = 90001
     }
 }

@@ -20,3 +20,16 @@ namespace Syrofen.Calculations.HandH
 		public const int StormSewerTop = (int)Syrofen.Domain.AlternativeType.HMIDataSetTopologyAlternative;
 	}
 }
+
+namespace Syrofen.Calculations.HandH.Support
+{
+	/// <summary>
+	/// Written for the build from its callers: the step of the run a calculation notification comes
+	/// from, given where a notification takes its element type (the EPA SWMM catchment calculator's
+	/// "run failed" message, which names no element). Numbered after UserNotificationSource's kinds.
+	/// </summary>
+	public static class CalculationStep
+	{
+		public const int ExecutingCalculation = 3;
+	}
+}

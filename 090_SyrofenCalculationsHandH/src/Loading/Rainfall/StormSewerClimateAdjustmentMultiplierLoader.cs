@@ -48,7 +48,8 @@ namespace Syrofen.Calculations.HandH.Loading.Rainfall
 
 			switch (ClimateAdjustmentType)
 			{
-				case ClimateAdjustmentType.Percentage:
+				// A constant adjustment (ConstantClimateType_ClimateAdjustment) is a percentage.
+				case ClimateAdjustmentType.Constant:
 					// A percentage is turned into a factor: 15 gives 1 + 15/100 = 1.15, and -10
 					// gives 0.9.
 					_Multiplier = 1 + p<double>("ConstantClimateType_ClimateAdjustment")/100;
@@ -70,9 +71,10 @@ namespace Syrofen.Calculations.HandH.Loading.Rainfall
 
 		#region Private Methods
 
+		// The climate fields are system fields of the rainfall-runoff alternative, beside the scenario's storm event.
 		private T p<T>(string fieldLabel)
 		{
-			return StormSewerHelperLibrary.GetSystemAlternativeValue<T>(_DataSet, _ScenarioID, AlternativeType.StormCollectionSystem, fieldLabel);
+			return StormSewerHelperLibrary.GetSystemAlternativeValue<T>(_DataSet, _ScenarioID, AlternativeType.RainfallRunoffAlternative, fieldLabel);
 		}
 
 		#endregion

@@ -23,8 +23,8 @@ namespace Syrofen.Calculations.HandH.Loading.Rainfall
 		#region Override Methods
 
 		/// <summary>
-		/// Storm sewer runs take the climate factor from the active scenario's storm collection
-		/// system alternative.
+		/// Storm sewer runs take the climate factor from the system fields of the active scenario's
+		/// rainfall-runoff alternative.
 		/// </summary>
 		protected override IClimateMultiplierLoader GetNewClimateMultiplierLoader() 
 		{

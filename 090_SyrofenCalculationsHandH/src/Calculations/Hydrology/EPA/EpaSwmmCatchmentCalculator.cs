@@ -7,6 +7,7 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Calculations.HandH.Loading;
+using Syrofen.Calculations.HandH.Support;
 using Syrofen.Support.Support;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Rainfall;
@@ -33,6 +34,8 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology.EPA
     // The storm-sewer enumerations (139), not 137's root-namespace copies of the same names.
     using LossMethodTypeEnum = Syrofen.Domain.StormSewer.LossMethodTypeEnum;
     using StormEventDepthTypeEnum = Syrofen.Domain.StormSewer.StormEventDepthTypeEnum;
+    // 111's reader class; inside Syrofen.Calculations the bare name is its namespace.
+    using SWMMResultReader = Syrofen.Calculations.SWMMResultReader.SWMMResultReader;
   public class EpaSwmmCatchmentCalculator
   {
     public EpaSwmmCatchmentCalculator(IDomainDataSet domainDataSet, IStormSewerHHDomainDataReader dataReader, IEngineFeedback engineFeedback)
@@ -230,7 +233,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology.EPA
       SWMMReader = new SWMMResultReader();
       SWMMReader.Open(filenames[0]);
 
-      labelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, Catchment.ElementType);
+      labelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, (int)DomainElementType.CatchmentElementManager);
       lblValues = labelField.GetValues(ids);
 
       simulationTimes = SWMMReader.DynamicResults.TimeStepsInSeconds();
@@ -331,7 +334,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology.EPA
 
     private HmIDCollection GetAttachedLIDs(int catchmentID)
     {
-      IDomainElementManager lidManager = DomainDataSet.DomainElementManager((int)DomainElementType.LIDCatchment);
+      IDomainElementManager lidManager = DomainDataSet.DomainElementManager((int)DomainElementType.LIDElementManager);
 
       IField activeField = lidManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
       IField parentCatchmentField = lidManager.DomainElementField("LID_ParentCatchment");
@@ -374,7 +377,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology.EPA
       SWMMReader = new SWMMResultReader();
       SWMMReader.Open(filenames[0]);
 
-      labelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, Catchment.ElementType);
+      labelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, (int)DomainElementType.CatchmentElementManager);
       lblValues = labelField.GetValues(ids);
       cache = DataReader.DataLoaderCache as IStormSewerDataLoaderCache;
 
@@ -425,7 +428,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology.EPA
             double[] convRainfallCurve = ArrayLibrary.ToDoubleArray(swmmRainfallCurve);
             // The rainfall curve is stored in mm/h against hours. It spans the first to the last
             // simulation time, with the engine step as its increment.
-            IFixedStepRainfallCurve rc = new FixedStepRainfallCurve(UnitConversionManager.UnitIndex.MmPerHour, UnitConversionManager.UnitIndex.Hours,
+            IFixedStepRainfallCurve rc = new FixedStepRainfallCurve(UnitConversionManager.UnitIndex.MilliMetersPerHour, UnitConversionManager.UnitIndex.Hours,
               ids[i], string.Empty, Guid.Empty, StormEventGroupTypeEnum.CumulativeTimeDepthTable, StormEventDepthTypeEnum.Cumulative,
               double.NaN, Unit.Hours.ConvertFrom(simulationTimes[0], Unit.Seconds),
               Unit.Hours.ConvertFrom(SWMMReader.DynamicResults.TimeStepInSeconds, Unit.Seconds),
@@ -496,14 +499,14 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology.EPA
       // Element type 800 is compared by number so that the network element-type libraries need not
       // be referenced. Only outfalls and type 800 can be redirected; every other type is returned
       // as is.
-      if (outflowType == DomainElementType.Outfall || (int)outflowType == 800)
+      if (outflowType == DomainElementType.OutfallElementManager || (int)outflowType == 800)
       {
         //Now, detect and Grab from OutletStructured/PondID/Headwall.
-        if (outflowType == DomainElementType.Outfall)
+        if (outflowType == DomainElementType.OutfallElementManager)
         {
           IField field = DomainDataSet.FieldManager.DomainElementField("BoundaryConditionType", "BoundaryCondition", "Outfall");
           BoundaryConditionTypeEnum boundaryConditionType = (BoundaryConditionTypeEnum)field.GetValue(outflowNodeID);
-          if (boundaryConditionType == BoundaryConditionTypeEnum.OutletStructures)
+          if (boundaryConditionType == BoundaryConditionTypeEnum.BoundaryElementType)
           {
             var structureField = new DomainReferenceField(DomainDataSet.FieldManager.DomainElementField(
               "BoundaryElementType_ElementID", "BoundaryCondition", "Outfall") as IEditField);
@@ -524,7 +527,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology.EPA
           {
             IField field = DomainDataSet.FieldManager.DomainElementField("BoundaryConditionType", "BoundaryCondition", "Headwall");
             BoundaryConditionTypeEnum boundaryConditionType = (BoundaryConditionTypeEnum)field.GetValue(outflowNodeID);
-            if (boundaryConditionType == BoundaryConditionTypeEnum.OutletStructures)
+            if (boundaryConditionType == BoundaryConditionTypeEnum.BoundaryElementType)
             {
               var structureField = new DomainReferenceField(DomainDataSet.FieldManager.DomainElementField(
                 "BoundaryElementType_ElementID", "BoundaryCondition", "Headwall") as IEditField);
@@ -716,12 +719,32 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology.EPA
       return hydrograph;
     }
 
+    /// <summary>
+    /// The runoff file builder (107) takes the dynamic model's loss kinds (137), where the catchments here
+    /// hold the storm-sewer ones (139): the three groups the loader runs (Horton, Green-Ampt, curve
+    /// number) are given as the kinds for which the builder writes those infiltration sections.
+    /// </summary>
+    private static global::LossMethodTypeEnum ToRunoffFileLossMethod(LossMethodTypeEnum lossMethod)
+    {
+      switch (lossMethod)
+      {
+        case LossMethodTypeEnum.Horton:
+          return global::LossMethodTypeEnum.UnitedStates;
+        case LossMethodTypeEnum.GreenAndAmpt:
+          return global::LossMethodTypeEnum.GreenAndAmptType;
+        case LossMethodTypeEnum.ScsCurveNumber:
+          return global::LossMethodTypeEnum.ScsCnType;
+        default:
+          return global::LossMethodTypeEnum.NRCS;
+      }
+    }
+
     private ISwmmRunoffFileBuilder CreateSwmmInputFile(HmIDCollection ids, LossMethodTypeEnum lossMethod, string filename, GetHydrographDelegate hydrographDelegate, bool lidOnly, IDictionary<int, int> HYGnumMap)
     {
       SwmmRunoffFileBuilder swmmFileBuilder = new SwmmRunoffFileBuilder(this.DomainDataSet, this.EngineFeedback, lidOnly);
       ModelingElementCollection modelingElements = new ModelingElementCollection(1);
 
-      IDomainElementManager subManager = DomainDataSet.DomainElementManager(Catchment.ElementType);
+      IDomainElementManager subManager = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 
       for(int i = 0; i < ids.Count; i++)
       {
@@ -745,7 +768,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology.EPA
         }
       }
 
-      swmmFileBuilder.BuildFile(modelingElements, lossMethod, HandleIsProcessCancelled);
+      swmmFileBuilder.BuildFile(modelingElements, ToRunoffFileLossMethod(lossMethod), HandleIsProcessCancelled);
 
       // Builder warnings go into the reader's warning list through the concrete
       // StormSewerHHSolverMessageManager. Any other message manager type makes this cast throw.
@@ -767,7 +790,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology.EPA
         {
           switch (notification.Level)
           {
-            case NotificationLevel.Info:
+            case NotificationLevel.Information:
               DataReader.Messages.InfoMessages.Add(notification);
               break;
 

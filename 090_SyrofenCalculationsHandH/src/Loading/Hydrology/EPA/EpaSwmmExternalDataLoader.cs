@@ -43,14 +43,14 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
         public void AddHydrograph(IDataHeader header, int HYGnum)
         {
             var catchmentId = header.ID;
-            if (header.FormType == FormTypeEnum.PolyCatchment)
+            if (header.FormType == DataType.PolyCatchment)
             {
                 // A poly catchment's hydrograph is keyed by its owner catchment, so its loss and
                 // runoff methods are read from the owner.
                 catchmentId = header.OwnerID;
             }
             var lossMethodType = (LossMethodTypeEnum)this.GetDomainElementValue("Catchment", "Hydrologic", "LossMethodType", catchmentId);
-            if (header.FormType == FormTypeEnum.PolyCatchment)
+            if (header.FormType == DataType.PolyCatchment)
             {
                 var runoffMethod = (RunoffMethodTypeEnum)this.GetDomainElementValue("Catchment", "Hydrologic", "RunoffMethodType", catchmentId);
                 // When an externally supplied hydrograph meets a loss method that
@@ -195,15 +195,15 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
         {
             switch (defaultInfiltration)
             {
-                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.Horton:
+                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.SwmmHortonType:
                     return LossMethodTypeEnum.Horton;
-                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.GreenAmpt:
+                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.SwmmGreenAndAmptType:
                     return LossMethodTypeEnum.GreenAndAmpt;
                 case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.GreenAmptEPATenYearNoise:
                     return LossMethodTypeEnum.GreenAmptEPATenYearNoise;
                 case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.HortonEPATenYearNoise:
                     return LossMethodTypeEnum.HortonEPATenYearNoise;
-                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.SCSCN:
+                case CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.SwmmScsCnType:
                     return LossMethodTypeEnum.ScsCurveNumber;
                 default:
                     return LossMethodTypeEnum.ScsCurveNumber;

@@ -69,18 +69,20 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Nodes
             IDataHeader volumeHeader = null;
             DataType readType = new DataType();
 
+            // Contour, elevation-area and stage-storage ponds read the volume forms that 087's pond
+            // loader gives those kinds.
             // Both frustum kinds share one curve type; any unlisted volume type reads generic
             // storage geometry.
             switch ((DynamicVolumeType)volumeType)
             {
                 case DynamicVolumeType.Contour:
-                    readType = DataType.type_pond_contour;
+                    readType = DataType.FRMVOLCNT;
                     break;
                 case DynamicVolumeType.ElevationAreaPair:
-                    readType = DataType.type_volume_area_elevation_pair_curve;
+                    readType = DataType.FRMVOLAREA;
                     break;
                 case DynamicVolumeType.StageStorage:
-                    readType = DataType.type_volume_elevation_curve;
+                    readType = DataType.FRMVOLTBL;
                     break;
                 case DynamicVolumeType.AnnularCylinder:
                     readType = DataType.type_pond_annular_cylinder;
@@ -94,9 +96,9 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Nodes
                     break;
             }
 
-            // The header uses Subarea as its start type and Pond as its stop type, with the pond
-            // ID as both owner and element.
-            volumeHeader = new DataHeader(readType, (int)Syrofen.Calculations.StormSewer.Library.DomainElementType.Subarea, (int)Syrofen.Calculations.StormSewer.Library.DomainElementType.Pond, ID, ID);
+            // The header is a node's storage data (087's pond loader's kinds), with the pond ID as
+            // both owner and element.
+            volumeHeader = new DataHeader(readType, ElementCategory.Node, NodeDataCategory.Storage, ID, ID);
             volumeHeader.Label = Label;
 
             return volumeHeader;

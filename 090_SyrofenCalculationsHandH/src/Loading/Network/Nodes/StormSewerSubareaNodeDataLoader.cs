@@ -29,14 +29,17 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Nodes
 
             // 6 is the stop type used for subarea headers; ReadDataImpl uses the same literal.
             int stop = 6;
-            int start = (int)Syrofen.Calculations.StormSewer.Library.DomainElementType.Subarea;
+            int start = ElementCategory.Node;
 
             IDataHeader subareaHeader = null;
 
+            // The read types are the catchment forms the storm-sewer loader factory gives each runoff
+            // method's loader (the unit hydrograph catchment, RTK, EPA SWMM, ILSAX, modified rational
+            // and time-area loaders), as 087's subarea loader reads a unit hydrograph catchment.
             switch (runOffMethod)
             {
                 case RunoffMethodTypeEnum.Unit_Hydrograph:
-                    subareaHeader = new DataHeader(DataType.type_input_unit_hydrograph, start, stop, OwnerID, ID, Label, string.Empty);
+                    subareaHeader = new DataHeader(DataType.FRMHYDSCS0, start, stop, OwnerID, ID, Label, string.Empty);
 
                     UnitHydrographMethodTypeEnum unitHydrographMethodType = (UnitHydrographMethodTypeEnum) GetDomainElementValue("Catchment", "Hydrologic", "UnitHydrographMethodType", ID);
 
@@ -45,22 +48,22 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Nodes
                     switch (unitHydrographMethodType)
                     {
                         case UnitHydrographMethodTypeEnum.RTK:
-                            subareaHeader = new DataHeader(DataType.type_input_scs_hydrograph, start, stop, OwnerID, ID, Label, string.Empty);
+                            subareaHeader = new DataHeader(DataType.FRMHYDRTK, start, stop, OwnerID, ID, Label, string.Empty);
                             break;
                     }
                     break;
                 case RunoffMethodTypeEnum.SWMM_EPA:
-                    subareaHeader = new DataHeader(DataType.type_input_epaswmm_hydrograph, start, stop, OwnerID, ID, Label, string.Empty);
+                    subareaHeader = new DataHeader(DataType.FRMHYDEPA, start, stop, OwnerID, ID, Label, string.Empty);
                     break;
                 case RunoffMethodTypeEnum.ILSAX:
-                    subareaHeader = new DataHeader(DataType.type_input_ilsax_hydrograph, start, stop, OwnerID, ID, Label, string.Empty);
+                    subareaHeader = new DataHeader(DataType.FRMHYDILSAX, start, stop, OwnerID, ID, Label, string.Empty);
                     break;
                 case RunoffMethodTypeEnum.ModifiedRational:
                 case RunoffMethodTypeEnum.Rational:
-                    subareaHeader = new DataHeader(DataType.type_input_rational_hydrograph, start, stop, OwnerID, ID, Label, string.Empty);
+                    subareaHeader = new DataHeader(DataType.FRMRATNETMOD, start, stop, OwnerID, ID, Label, string.Empty);
                     break;
                 case RunoffMethodTypeEnum.Time_Area_Method:
-                    subareaHeader = new DataHeader(DataType.type_input_time_area_hydrograph, start, stop, OwnerID, ID, Label, string.Empty);
+                    subareaHeader = new DataHeader(DataType.FRMHYDTIMEAREA, start, stop, OwnerID, ID, Label, string.Empty);
                     break;
             }
 
@@ -89,27 +92,27 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Nodes
             switch (runOffMethod)
             {
                 case RunoffMethodTypeEnum.Unit_Hydrograph:
-                    readType = DataType.type_input_unit_hydrograph;
+                    readType = DataType.FRMHYDSCS0;
                     break;
                 case RunoffMethodTypeEnum.SWMM_EPA:
-                    readType = DataType.type_input_epaswmm_hydrograph;
+                    readType = DataType.FRMHYDEPA;
                     break;
                 case RunoffMethodTypeEnum.ILSAX:
-                    readType = DataType.type_input_ilsax_hydrograph;
+                    readType = DataType.FRMHYDILSAX;
                     break;
                 case RunoffMethodTypeEnum.ModifiedRational:
                 case RunoffMethodTypeEnum.Rational:
-                    readType = DataType.type_input_rational_hydrograph;
+                    readType = DataType.FRMRATNETMOD;
                     break;
                 case RunoffMethodTypeEnum.Time_Area_Method:
-                    readType = DataType.type_input_time_area_hydrograph;
+                    readType = DataType.FRMHYDTIMEAREA;
                     break;
             }
 
             // With no matching method, the subarea is left null.
             if (readType != DataType.FRMNONE)
             {
-                subareaHeader = new DataHeader(readType, (int)Syrofen.Calculations.StormSewer.Library.DomainElementType.Subarea, 6, OwnerID, ID, Label, string.Empty);
+                subareaHeader = new DataHeader(readType, ElementCategory.Node, 6, OwnerID, ID, Label, string.Empty);
             }
 
             node.Subarea = subareaHeader;
