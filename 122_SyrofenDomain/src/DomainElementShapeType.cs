@@ -475,7 +475,9 @@ namespace Syrofen.Domain
         ChannelSection = -20244, RiprapStone = -20245, Tee = -20246, SanitaryFlow = -20247, Hydrograph = -20248,
         // The connection fitting (junction) node that 090's conduit culvert loader tells apart, which no
         // data set here has; numbered away from the others.
-        StormSewerConnectionFitting = -90001
+        StormSewerConnectionFitting = -90001,
+        // The network as a whole, which 090's storm-sewer network parser gives its network-wide messages; no data set here has it.
+        Network = -90002
     }
 
 

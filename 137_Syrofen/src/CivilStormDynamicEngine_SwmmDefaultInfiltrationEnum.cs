@@ -11,4 +11,7 @@ public enum CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum
 	 // The EPA ten-year noise variants that 090's EPA SWMM external loader names; no member above is plainly them. Numbered away from the others.
 	 GreenAmptEPATenYearNoise = 90001,
 	 HortonEPATenYearNoise = 90002,
+	 // The EPA SWMM and constant rate options that 090's storm-sewer network parser names beside the kinds above.
+	 EPA_SWMM = 90003,
+	 ConstantRate = 90004,
 }

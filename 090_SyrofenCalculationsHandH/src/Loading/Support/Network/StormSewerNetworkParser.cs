@@ -68,8 +68,8 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				// lines.
 				const int activeTopologyAlternativeTypeID = 3;
 
-				IField parentCatchmentField = domainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", DomainElementType.LIDElementManager);
-				IField isActiveField = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", activeTopologyAlternativeTypeID, DomainElementType.LIDElementManager);
+				IField parentCatchmentField = domainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", (int)DomainElementType.LIDElementManager);
+				IField isActiveField = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", activeTopologyAlternativeTypeID, (int)DomainElementType.LIDElementManager);
 
 				FilterContext parentCatchmentIDFilter = new FilterContext(parentCatchmentField, ComparisonOperator.EqualTo, parentCatchmentDomainElementID);
 				FilterContext isActiveFilter = new FilterContext(isActiveField, ComparisonOperator.EqualTo, true);
@@ -80,12 +80,12 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				// The result holds only LIDs that have this catchment as parent and are active in
 				// that topology. A catchment with no such LIDs gives an empty collection, not
 				// null.
-				return (HmIDCollection)domainDataSet.DomainElementManager(DomainElementType.LIDElementManager).SelectElementIDs(new SortContextCollection(), combinedFilter);
+				return (HmIDCollection)domainDataSet.DomainElementManager((int)DomainElementType.LIDElementManager).SelectElementIDs(new SortContextCollection(), combinedFilter);
 			}
 
 			protected override IUserNotification ValidateCatchments(HmIDCollection catchmentIDs)
 			{
-				IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager(DomainElementType.CatchmentElementManager);
+				IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 				IField catchmentIsActiveField = catchmentManager.DomainElementField("HMIActiveTopologyIsActive", HMIActiveTopologyConstants.FieldFullName);
 				IField catchmentIsWillRunoffField = catchmentManager.DomainElementField("RunoffMethodType", HydrologicAlternativeConstants.FieldFullName);
 				IField lossMethodField = catchmentManager.DomainElementField("LossMethodType", HydrologicAlternativeConstants.FieldFullName);
@@ -110,7 +110,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 					// if we have catchments with the mixed infiltration method return the message
 					if (wrongLossMethod.Count > 0)
 					{
-						IUserNotification n = new CalculationUserNotification(DomainElementType.Network, NotificationLevel.Error, "MixedSwmmInfiltrationMethods", 
+						IUserNotification n = new CalculationUserNotification((int)DomainElementType.Network, NotificationLevel.Error, "MixedSwmmInfiltrationMethods", 
 						"PreCalculationSource", EngineInput.ActiveScenario, string.Empty, EngineInput.ActiveScenario,
 						new object[0], new Unit[0], new string[0], -1);
 						return n;
@@ -126,7 +126,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				{
 					if (modifiedRationalUkCatchments.Count > 0)
 					{
-						IUserNotification n = new CalculationUserNotification(DomainElementType.Network, NotificationLevel.Error, "ModifiedRationalUKMethodNotSupported",
+						IUserNotification n = new CalculationUserNotification((int)DomainElementType.Network, NotificationLevel.Error, "ModifiedRationalUKMethodNotSupported",
 						"HydrologyValidationSource", EngineInput.ActiveScenario, string.Empty, EngineInput.ActiveScenario,
 						new object[0], new Unit[0], new string[0], -1);
 						// This error is only queued, unlike the infiltration one. Validation goes
@@ -149,7 +149,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 			/// </summary>
 			protected override int ValidateRationalMethodImpl(HmIDCollection catchmentIDs)
 			{
-				IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager(DomainElementType.CatchmentElementManager);
+				IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 				IField catchmentIsWillRunoffField = catchmentManager.DomainElementField("RunoffMethodType", HydrologicAlternativeConstants.FieldFullName);
 				IField catchmentIsActiveField = catchmentManager.DomainElementField("HMIActiveTopologyIsActive", HMIActiveTopologyConstants.FieldFullName);
 
@@ -198,7 +198,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                                     if (DataLoaderCache.GetRunoffMethodType(outflowNodeID) != RunoffMethodTypeEnum.SWMM_EPA)
                                     {
                                         IUserNotification n = new CalculationUserNotification(
-                                            DomainElementType.CatchmentElementManager,
+                                            (int)DomainElementType.CatchmentElementManager,
                                             NotificationLevel.Error, "ReferencedCatchmentMustUseEpaSwmmRunoff",
                                             "PreCalculationSource",
                                             catchmentID, string.Empty, EngineInput.ActiveScenario);
@@ -218,7 +218,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                                          ValidatedCatchmentMap.ContainsKey(outflowNodeID) == false)
                                 {
                                     IUserNotification n = new CalculationUserNotification(
-                                        DomainElementType.CatchmentElementManager,
+                                        (int)DomainElementType.CatchmentElementManager,
                                         NotificationLevel.Error, "ReferencedCatchmentMustUseEpaSwmmRunoff",
                                         "PreCalculationSource",
                                         catchmentID, string.Empty, EngineInput.ActiveScenario);
@@ -251,7 +251,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 			/// </summary>
 			protected override void ProcessLIDs(bool isValidating)
 			{
-				IDomainElementManager lidManager = DomainDataSet.DomainElementManager(DomainElementType.LIDElementManager);
+				IDomainElementManager lidManager = DomainDataSet.DomainElementManager((int)DomainElementType.LIDElementManager);
 				IField lidIsActiveField = lidManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
                 
                 FilterContextCollection filterContext = new FilterContextCollection();
@@ -348,7 +348,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				// For a virtual link the header takes the upstream and downstream node IDs. For
 				// example, ID -57 with nodes 120 and 300 gives a header with 120 and 300, and a
 				// real link 88 gives 88 twice.
-				IDataHeader addLinkHeader = new DataHeader((DataType)CalculationElementType.AddLink, 3, 
+				IDataHeader addLinkHeader = new DataHeader(DataType.FRMLINKCOMBINE, 3, 
                                                            21, linkID > 0 ? linkID : upstreamNodeID, linkID > 0 ? linkID : downstreamNodeID);
 
 				if (linkID > 0)
@@ -403,7 +403,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 			protected override void LoadIsActiveCaches()
 			{
 				// Add All Junctions to the Cache
-				IDomainElementManager junctionManager = DomainDataSet.DomainElementManager(DomainElementType.Junction);
+				IDomainElementManager junctionManager = DomainDataSet.DomainElementManager((int)DomainElementType.Junction);
 				IField junctionIsActiveField = junctionManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 				// The cache starts as the junction dictionary itself. Conduits are then added
 				// without a duplicate check, so a conduit ID that matches a junction ID would
@@ -411,7 +411,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				m_cacheNodeIsActive = (IHmIDToObjectDictionary)junctionIsActiveField.GetValues();
 
 				// Add All Conduits to the Cache
-				IDomainElementManager conduitManager = DomainDataSet.DomainElementManager(DomainElementType.ConduitElementManager);
+				IDomainElementManager conduitManager = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 				IField conduitIsActiveField = conduitManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 				IDictionary conduitIsActiveDictionairy = conduitIsActiveField.GetValues();
 				IDictionaryEnumerator enumerator = conduitIsActiveDictionairy.GetEnumerator();
@@ -421,7 +421,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				}
 
 				// Add Catchment outflows
-				IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager(DomainElementType.CatchmentElementManager);
+				IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 				IField catchmentIsActiveField = catchmentManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 				IDictionary catchmentIsActiveDictionairy = catchmentIsActiveField.GetValues();
 				enumerator = catchmentIsActiveDictionairy.GetEnumerator();
@@ -442,7 +442,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 			/// </summary>
 			protected override IUserNotification ValidateCatchmentCount()
 			{
-				IUserNotification n = new CalculationUserNotification(DomainElementType.Network, NotificationLevel.Error,
+				IUserNotification n = new CalculationUserNotification((int)DomainElementType.Network, NotificationLevel.Error,
 				            "NetworkInvalidRunoffMethodMix_STSW", "PreCalculationSource",
 				            EngineInput.ActiveScenario, string.Empty, EngineInput.ActiveScenario);
 				return n;
@@ -466,7 +466,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 					{
 						FilterContextCollection filterContext = new FilterContextCollection();
 						filterContext.IdsToFilter = ids;
-						IDomainElementManager manager = DomainDataSet.DomainElementManager(DomainElementType.CatchmentElementManager);
+						IDomainElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 						IField runoffField = manager.DomainElementField("RunoffMethodType", HydrologicAlternativeConstants.FieldFullName);
 						IField isActiveField = manager.DomainElementField("HMIActiveTopologyIsActive", HMIActiveTopologyConstants.FieldFullName);
 						filterContext.Add(isActiveField, ComparisonOperator.EqualTo, true);
@@ -492,7 +492,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                 // Only the epa swmm calc engine should produce this warning.
                 if (runoffType == 1)
                 {
-                    IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager(DomainElementType.CatchmentElementManager);
+                    IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 
                     int hydrologicAltId = EngineInput.GetActiveAlternativeID("Hydrologic");
                     int hmiAltId = EngineInput.GetActiveAlternativeID(HMIActiveTopologyConstants.FieldFullName);
@@ -568,7 +568,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 				// AdditionalFilterStringToFieldsMap so the SQL text can be tied back to the
 				// fields.
 				filterContext.AdditionalFilterSQL = isActiveField.Name + " = true AND (" +
-													runoffMethodTypeField.Name + " = " + ((int)RunoffMethodTypeEnum.UnitHydrograph).ToString() +
+													runoffMethodTypeField.Name + " = " + ((int)RunoffMethodTypeEnum.Unit_Hydrograph).ToString() +
 													" OR " + runoffMethodTypeField.Name + " = " + ((int)RunoffMethodTypeEnum.SWMM_EPA).ToString() +
 													" OR " + runoffMethodTypeField.Name + " = " + ((int)RunoffMethodTypeEnum.ModifiedRational_HEC).ToString() +
 													" OR " + runoffMethodTypeField.Name + " = " + ((int)RunoffMethodTypeEnum.ModifiedRational).ToString() + ")";
@@ -614,7 +614,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 			/// </summary>
 			private void ValidateLIDs()
 			{
-                IDomainElementManager lidManager = DomainDataSet.DomainElementManager(DomainElementType.LIDElementManager);
+                IDomainElementManager lidManager = DomainDataSet.DomainElementManager((int)DomainElementType.LIDElementManager);
                 IField isActiveField = lidManager.DomainElementField("HMIActiveTopologyIsActive", HMIActiveTopologyConstants.FieldFullName);
                 IField parentCatchmentIDField = new ReferenceField(lidManager.DomainElementField("LID_ParentCatchment") as IEditField);
 
@@ -628,7 +628,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                 {
                     HmIDCollection lidCollection = new HmIDCollection((HmIDCollection)lidAllParentCatchmentNotNullCollection);
 
-                    IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager(DomainElementType.CatchmentElementManager);
+                    IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
                     IField catchmentIsActiveField = catchmentManager.DomainElementField("HMIActiveTopologyIsActive", HMIActiveTopologyConstants.FieldFullName);
                     IField catchmentIsWillRunoffField = catchmentManager.DomainElementField("RunoffMethodType", HydrologicAlternativeConstants.FieldFullName);
 
@@ -650,7 +650,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                         if (parentCatchmentID <= 0 || catchmentManager.Exists(parentCatchmentID) == false)
                         {
                             // LID '{0}' has a missing or invalid parent catchment reference.
-                            IUserNotification n = new CalculationUserNotification(DomainElementType.LIDElementManager,
+                            IUserNotification n = new CalculationUserNotification((int)DomainElementType.LIDElementManager,
                                 NotificationLevel.Error, "SwmmLIDHasMissingParentCatchment", "SwmmValidationSource",
                                 lidCollection[j], string.Empty, EngineInput.ActiveScenario);
                             UserNotifications.Add(n);
@@ -665,7 +665,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                             if (!isCatchmentActive || (isWillRunoff != RunoffMethodTypeEnum.SWMM_EPA && isWillRunoff != RunoffMethodTypeEnum.ModifiedRational ))
                             {
                                 // LID '{0}' has a parent catchment that is inactive or uses neither EPA-SWMM nor Modified Rational runoff.
-                                IUserNotification n = new CalculationUserNotification(DomainElementType.LIDElementManager,
+                                IUserNotification n = new CalculationUserNotification((int)DomainElementType.LIDElementManager,
                                     NotificationLevel.Error, "SwmmUnassociatedLIDElement", "SwmmValidationSource",
                                     lidCollection[j], string.Empty, EngineInput.ActiveScenario);
                                 UserNotifications.Add(n);
@@ -682,7 +682,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
                             if (lidOutflowID > 0 && DomainDataSet.Exists(lidOutflowID) == false)
 				            {
 					            // LID '{0}' has a missing or invalid Underdrain outflow element reference.
-					            IUserNotification n = new CalculationUserNotification(DomainElementType.LIDElementManager,
+					            IUserNotification n = new CalculationUserNotification((int)DomainElementType.LIDElementManager,
 					                        NotificationLevel.Error, "SwmmUnderdrainElementDoesNotExist", "SwmmValidationSource",
 					                        lidCollection[j], string.Empty, EngineInput.ActiveScenario);
 					            UserNotifications.Add(n);
@@ -704,7 +704,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 						                parentRunoff != childRunoff)
 					                {
 						                // LID '{0}' sends infiltration to a catchment that does not use the Modified Rational method.
-						                IUserNotification n = new CalculationUserNotification(DomainElementType.LIDElementManager,
+						                IUserNotification n = new CalculationUserNotification((int)DomainElementType.LIDElementManager,
 						                            NotificationLevel.Error, "SwmmInvalidUnderdrainElement", "SwmmValidationSource",
 						                            lidCollection[j], string.Empty, EngineInput.ActiveScenario);
 						                UserNotifications.Add(n);
@@ -718,18 +718,18 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 
             /// <summary>
             /// Maps the engine's default infiltration option to the continuous loss method that
-            /// catchments must match. GreenAmpt and EPA_SWMM map to Green-Ampt, CurveNumber_USDA
+            /// catchments must match. Green-Ampt and EPA_SWMM map to Green-Ampt, curve number
             /// and Horton map to Horton, and ConstantRate maps to constant rate.
             /// </summary>
             private int GetCatchmentLossMethod( int defaultInfiltrationMethod )
 		    {
-		        if ( defaultInfiltrationMethod == (int) CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.GreenAmpt
+		        if ( defaultInfiltrationMethod == (int) CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.SwmmGreenAndAmptType
                     || defaultInfiltrationMethod == (int) CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.EPA_SWMM)
 		        {
                     return (int) LossMethodTypeEnum.GreenAmptCONTINUOUS;
 		        }
-                if (defaultInfiltrationMethod == (int) CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.CurveNumber_USDA
-                    || defaultInfiltrationMethod == (int)CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.Horton )
+                if (defaultInfiltrationMethod == (int) CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.SwmmScsCnType
+                    || defaultInfiltrationMethod == (int)CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.SwmmHortonType )
 		        {
                     return (int) LossMethodTypeEnum.HortonCONTINUOUS;
 		        }
