@@ -43,8 +43,8 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Nodes
 
                     UnitHydrographMethodTypeEnum unitHydrographMethodType = (UnitHydrographMethodTypeEnum) GetDomainElementValue("Catchment", "Hydrologic", "UnitHydrographMethodType", ID);
 
-                    // RTK replaces the generic unit hydrograph header with the SCS one; any other
-                    // unit hydrograph method keeps the generic header.
+                    // RTK replaces the unit hydrograph catchment header with the RTK catchment one; any
+                    // other unit hydrograph method keeps the unit hydrograph catchment header.
                     switch (unitHydrographMethodType)
                     {
                         case UnitHydrographMethodTypeEnum.RTK:
