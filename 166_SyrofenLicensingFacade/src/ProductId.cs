@@ -38,5 +38,13 @@ namespace Syrofen.LicensingFacade
 		Bentley_CivilStorm					= 1207,
 		Bentley_Calibrator					= 1211,
 
+		// Products the SUDA description's effective-product switch (204) accepts that no value above stands for
+		// (another version's; the CivilStorm, SewerGEMS, SewerCAD and StormCAD ids of that switch are the ones above);
+		// numbered away from the licence ids so that they match no other member and no other label of that switch.
+		Suda								= 20401,
+		CivilStormEvoke						= 20402,
+		SewerGemsAdvanced					= 20403,
+		SewerCadStandalone					= 20404,
+
 	}
 }

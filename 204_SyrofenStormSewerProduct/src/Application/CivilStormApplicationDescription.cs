@@ -24,14 +24,14 @@ namespace Syrofen.StormSewerProduct.Application
             LicensePlatformType platformType,
             string platformVersion
            )
-            : base(HmiProductBeta._CivilStorm,
+            : base(HmiProductBeta.Garvivik,
             "garvivik",
             version,
             platformType,
             platformVersion,
             ProductizationLibrary.GetCivilStormSupportedExtensions())
         {
-            ProductId = ProductId.CivilStorm;
+            ProductId = ProductId.Bentley_CivilStorm;
         }
         #endregion //Constructors
 

@@ -20,7 +20,7 @@ namespace Syrofen.StormSewerProduct.Application
             string platformVersion
             )
             : base(
-            HmiProductBeta._SewerGEMSStandalone,
+            HmiProductBeta.Washington,
             "Washington",
             version,
             platformType,
@@ -62,15 +62,15 @@ namespace Syrofen.StormSewerProduct.Application
             // leaves ProductId unchanged.
             switch (productId)
             {
-                case ProductId.CivilStorm:
+                case ProductId.Bentley_CivilStorm:
                 case ProductId.CivilStormEvoke:
                     break;
                 case ProductId.Suda:
                 case ProductId.SewerGemsAdvanced:
-                case ProductId.SewerGemsStandalone:
-                case ProductId.SewerCad:
+                case ProductId.Bentley_SewerGEMS:
+                case ProductId.Bentley_SewerCAD:
                 case ProductId.SewerCadStandalone:
-                case ProductId.StormCadStandalone:
+                case ProductId.Bentley_StormCAD:
                     break;
                 default:
                     throw new ArgumentException("Attempted to set product to an invalid value");

@@ -21,7 +21,7 @@ namespace Syrofen.StormSewerProduct.Application
             string platformVersion
             )
             : base(
-            HmiProductBeta._SewerCAD,
+            HmiProductBeta.Zendadex,
             "Zendadex",
             version,
             platformType,
@@ -30,7 +30,7 @@ namespace Syrofen.StormSewerProduct.Application
         {
             // Replaces whatever ProductId the base constructor leaves, so this edition's identity
             // is set last.
-            ProductId = ProductId.SewerCad;
+            ProductId = ProductId.Bentley_SewerCAD;
         }
 
         #endregion //Constructors

@@ -20,14 +20,14 @@ namespace Syrofen.StormSewerProduct.Application
             string platformVersion
             )
             : base(
-            HmiProductBeta._SewerGEMS,
+            HmiProductBeta.Ixsalio,
             "ixsalio",
             version,
             platformType,
             platformVersion,
             ProductizationLibrary.GetSewerGEMSSupportedExtensions())
         {
-            ProductId = ProductId.SewerGemsStandalone;
+            ProductId = ProductId.Bentley_SewerGEMS;
         }
 
         #endregion //Constructors

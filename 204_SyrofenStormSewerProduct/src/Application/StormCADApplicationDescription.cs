@@ -31,7 +31,7 @@ namespace Syrofen.StormSewerProduct.Application
             ProductizationLibrary.GetStormCADSupportedExtensions())
         {
             // Both constructors set the same ProductId, so subclasses built through the second
-            // constructor report StormCadStandalone unless they set it again.
+            // constructor report Bentley_StormCAD unless they set it again.
             ProductId = ProductId.Bentley_StormCAD;
         }
 
