@@ -481,7 +481,9 @@ namespace Syrofen.Domain
         // Kinds 202's storm-sewer FlexTable forms tell apart that no data set here has: outlets, hydraulic nodes, curves
         // and patterns (no flow-order sort), and catchments and scenarios of the hydrology product (rows taken from the
         // alternative selection); numbered away.
-        HmOutlet = -20292, HmHydraulicNode = -20293, HmCurve = -20294, HmPattern = -20295, Scenario = -20296, HmCatchment = -20297
+        HmOutlet = -20292, HmHydraulicNode = -20293, HmCurve = -20294, HmPattern = -20295, Scenario = -20296, HmCatchment = -20297,
+        // The network as a whole, which 090's storm-sewer network parser gives its network-wide messages; no data set here has it.
+        Network = -90002
     }
 
 
