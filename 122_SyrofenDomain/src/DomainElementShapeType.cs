@@ -476,6 +476,12 @@ namespace Syrofen.Domain
         // The connection fitting (junction) node that 090's conduit culvert loader tells apart, which no
         // data set here has; numbered away from the others.
         StormSewerConnectionFitting = -90001,
+        // The slotted inlet, an inlet kind no data set here has, numbered away from the others.
+        SlottedInlet = -20290,
+        // Kinds 202's storm-sewer FlexTable forms tell apart that no data set here has: outlets, hydraulic nodes, curves
+        // and patterns (no flow-order sort), and catchments and scenarios of the hydrology product (rows taken from the
+        // alternative selection); numbered away.
+        HmOutlet = -20292, HmHydraulicNode = -20293, HmCurve = -20294, HmPattern = -20295, Scenario = -20296, HmCatchment = -20297,
         // The network as a whole, which 090's storm-sewer network parser gives its network-wide messages; no data set here has it.
         Network = -90002
     }

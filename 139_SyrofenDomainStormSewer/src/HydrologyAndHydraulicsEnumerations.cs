@@ -367,7 +367,10 @@ namespace Syrofen.Domain.StormSewer
 		// the scenario's storm event duration field (202) takes from a delegate.
 		StormFromDatabase = 84, StormFromFrequency = 85,
 		// Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
-		ObservedEvents = 10701, IDFCurve = 10702, IdfCurve2 = 10703, ExternalSourceType = 10704, ForecastedRainfallSeries = 10705, SynthesizedRainfallSeries = 10706, SyntheticDesignStorm = 10707
+		ObservedEvents = 10701, IDFCurve = 10702, IdfCurve2 = 10703, ExternalSourceType = 10704, ForecastedRainfallSeries = 10705, SynthesizedRainfallSeries = 10706, SyntheticDesignStorm = 10707,
+		// A uniform-rainfall group, whose storms 202's storm event list (GetStormEventsAction) gives an average intensity;
+		// no storm event group here has it; numbered away from the others.
+		Uniform = 20250
 	}
 
 	public enum StormEventDepthTypeEnum
@@ -423,7 +426,13 @@ namespace Syrofen.Domain.StormSewer
 		None,
 		// Methods of older models that the dynamic products' data source (137) renumbers stored codes into.
 		FAARunwayCoeffA, FAArrunwayCoeffB, SlopedAreaFAArunwayCoeffA, SlopedAreaFAArunwayCoeffB,
-		RedundantBransbyWilliams, FixedTimes, ShockleySOS, AcceptableHMSV3_1
+		RedundantBransbyWilliams, FixedTimes, ShockleySOS, AcceptableHMSV3_1,
+		// Methods that 202's Tc list editor and its report sections name (another version), none plainly a
+		// method above; numbered away from the others.
+		BrooksType = 20201, KirpichPe94Type = 20202, SoilConservationService1993type = 20203, SoilConservationService1993type_Metric = 20204,
+		WilsonType = 20205, WilsonType_Metric = 20206, WpCivilDType = 20207, FulfordTcSpreadSheetVersion = 20208, FriendsTcNrcs = 20209,
+		Giandotti = 20210, KarafaSheetFlow = 20211, ManningsUserDefinedK = 20212, ManningsKenPipeFull = 20213, KirpichSpreadSheetVersion = 20214,
+		ManningsN = 20215
 	}
 
 	/// <summary>
