@@ -19,8 +19,8 @@ namespace Syrofen.Domain.ModelingObjects
 	///                                  a numerical engine type, calculated by class C of assembly A if
 	///                                  named; the first engine of the table is the main one (unless one
 	///                                  is set already); with subs,
-	///                                  a composite of the engines named (this one among them), the
-	///                                  first of them active
+	///                                  a composite of the engines named (this one among them, or others
+	///                                  added with it), the first of them active
 	///   alternative Name Id            an alternative type
 	///   result Name Engine             a result record type, whose fields the engine (named above) calculates
 	///   dataset Name DataType [options] a field of the data set itself
@@ -116,6 +116,11 @@ namespace Syrofen.Domain.ModelingObjects
 									INumericalEngineType[] subs = new INumericalEngineType[names.Length];
 									for (int n = 0; n < names.Length; n++)
 									{
+										// A sub engine that the table declares nowhere else is added here (it is not the main one).
+										if (!domainDataSetType.NumericalEngineTypeExists(names[n]))
+										{
+											domainDataSetType.AddNumericalEngineType(names[n]).Label = names[n];
+										}
 										subs[n] = domainDataSetType.NumericalEngineType(names[n]);
 									}
 									engineType.MakeComposite(subs, subs[0]);

@@ -1312,8 +1312,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 
             // The message key is what the validated read of this field reports when the value is
-            // invalid.
-            manager.AddEntry("PressureFrictionMethod", "IxsalioProductEngine", false, MessageKeys.SwmmPressureFrictionMethodInvalid);
+            // invalid: the key the pressure friction method's validator (SwmmValidatePressureFrictionMethod)
+            // is registered under.
+            manager.AddEntry("PressureFrictionMethod", "IxsalioProductEngine", false, MessageKeys.BarnesFrictionMethodNotValid);
 
             manager.AddEntry("SwmmCalcOptionsType_SkipSteadyStatePeriods", "IxsalioProductEngine", false);
             manager.AddEntry("SwmmCalcOptionsType_StartSweepingOn", "IxsalioProductEngine", false);

@@ -932,14 +932,15 @@ using Syrofen.SwmmInputBuilder;
 
                 #region support elements
                 // The booleans are checkIfLoaded and checkForDupeLabels; storm events skip both
-                // and use their own used-check.
+                // and use their own used-check. The storm events are the storm event groups that the
+                // rain gage adapter (RainfallSwmmInputAdapter) and the rainfall map read.
                 BuildStandardSupportElements("hmts.info.BuildStandardSupportElementsPollutants", SupportElementType.PollutantElementManager, false, true);
 
                 BuildStandardSupportElements("hmts.info.BuildStandardSupportElementsAquifers", SupportElementType.AquifersElementManager, true, true);
 
                 BuildStandardSupportElements("hmts.info.BuildStandardSupportElementsLandUses", SupportElementType.LandUseElementManager, false, true);
 
-                BuildStandardSupportElements("hmts.info.BuildStandardSupportElementsStormEvents", SupportElementType.StormEventElementManager, false, false);
+                BuildStandardSupportElements("hmts.info.BuildStandardSupportElementsStormEvents", SupportElementType.StormEventGroup, false, false);
 
                 BuildStandardSupportElements("hmts.info.BuildStandardSupportElementsPumpCurves", SupportElementType.IdahoPumpDefinitionElementManager, true, true);
 
@@ -1146,7 +1147,7 @@ using Syrofen.SwmmInputBuilder;
                 adapter.SupportElement = supportElement;
                 // Storm events are only written when used by the active rainfall, a local
                 // catchment rainfall, or an RTK element; their notifications are not collected.
-                if (supportType == SupportElementType.StormEventElementManager)
+                if (supportType == SupportElementType.StormEventGroup)
                 {
                     if (CheckIfStormEventUsed(supportElement.Id))
                     {
@@ -1280,7 +1281,7 @@ using Syrofen.SwmmInputBuilder;
                     SupportElementType.AquifersElementManager, 
                     SupportElementType.LandUseElementManager,
                     SupportElementType.IdahoPumpDefinitionElementManager,
-                    SupportElementType.StormEventElementManager,
+                    SupportElementType.StormEventGroup,
                     SupportElementType.PollutographElementManager,
                     SupportElementType.LIDControl
                 };
@@ -1321,7 +1322,7 @@ using Syrofen.SwmmInputBuilder;
                     return new AquiferSwmmInputAdapter(DynamicDomainDataSet, m_swmmInputFile, this);
                 case SupportElementType.LandUseElementManager:
                     return new LandUseSwmmInputAdapter(DynamicDomainDataSet, m_swmmInputFile, this);
-                case SupportElementType.StormEventElementManager:
+                case SupportElementType.StormEventGroup:
                     return new RainfallSwmmInputAdapter(DynamicDomainDataSet, m_swmmInputFile, this,
                                                         RainfallDataMap,
                                                         m_stormEventUsedMap, false);   // dont print uip file
@@ -1684,7 +1685,7 @@ using Syrofen.SwmmInputBuilder;
         /// <returns></returns>
         private bool CheckIfStormEventUsed(int stormEventId)
         {
-            ISupportElementManager mgr = DynamicDomainDataSet.SupportElementManager((int)SupportElementType.StormEventElementManager);
+            ISupportElementManager mgr = DynamicDomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 
             // The used storm event map is built once, on the first call, and then reused for every
             // storm event.

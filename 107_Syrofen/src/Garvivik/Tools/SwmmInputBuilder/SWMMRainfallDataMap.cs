@@ -47,7 +47,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 					int activeScenarioID = DynamicDomainDataSet.ScenarioManager.ActiveScenarioID;
 					IScenario activeScenario = (IScenario)DynamicDomainDataSet.ScenarioManager.Element(activeScenarioID);
 					int alternativeId = activeScenario.AlternativeID((int)AlternativeType.RainfallRunoffAlternative);
-					IField stormEventIdField = DynamicDomainDataSet.FieldManager.SystemRecordField("SystemStormEventID", (int)ModelingElementType.Alternative);
+					IField stormEventIdField = DynamicDomainDataSet.FieldManager.SystemRecordField("SystemStormEventID", (int)AlternativeType.RainfallRunoffAlternative);
 					object value = stormEventIdField.GetValue(alternativeId);
 					//check the alternative data for the rainfall GUID
 					if (value != null && value.ToString() != string.Empty)

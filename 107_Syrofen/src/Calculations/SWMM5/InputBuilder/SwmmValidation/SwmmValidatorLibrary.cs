@@ -173,6 +173,19 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmNewRENDATIA, NotificationLevel.Error, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmForWeir, NotificationLevel.Error, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmOutletNodeForWeir, NotificationLevel.Error, false));
+            // The field checks that the element adapters' data entries name (a blank reference, a negative
+            // value, a percentage out of 0 to 100, a value not above zero), made by the validators above.
+            _Instance.Add(new SwmmInvalidReferenceValidator(MessageKeys.FieldNotBlank));
+            _Instance.Add(MessageKeys.FieldNotNegative, new CannotBeNegativeValidator());
+            _Instance.Add(MessageKeys.PercentageOutOfRange, new SwmmInvalidPercentValueValidator());
+            _Instance.Add(MessageKeys.FieldGreaterThanZero, new MustBeGreaterThanZeroValidator());
+            // A Horton minimum infiltration rate must stay below its maximum (the pair's first below its second).
+            _Instance.Add(MessageKeys.MinInfiltrationRateHasInvalidValue, new SwmmInvalidHorton());
+            // The calculation options' warnings (CalcOptionsSwmmInputAdapter raises them without validating).
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SwmmCalcOptions_InvalidRoutingStepVsOutputIncrementField, NotificationLevel.Warning, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SwmmCalcOptions_InvalidDryStepVsHydrologicIncrementField, NotificationLevel.Warning, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SwmmCalcOptions_EventsEndDateTimeLessThanStart, NotificationLevel.Warning, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SwmmCalcOptions_EventsOutsideSimulationWrn, NotificationLevel.Warning, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmValidatorRENDATIAError, NotificationLevel.Error, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmAmXPVerticalPipe, NotificationLevel.Error, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmLocalOutletSingaledAsTailwater, NotificationLevel.Error, false));

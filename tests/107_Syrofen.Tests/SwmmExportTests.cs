@@ -1,0 +1,192 @@
+using System.Collections;
+using System.IO;
+using Syrofen.Calculations.HydrologyHydraulics.Calculations;
+using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects.Dynamic;
+using Syrofen.Domain.StormSewer;
+using Syrofen.Framework.Manager;
+using Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation;
+using Syrofen.Garvivik.Tools.SwmmInputBuilder;
+using Syrofen.Support.Support;
+using Syrofen.Support.Units;
+using Syrofen.Support.User;
+using Xunit;
+using static Syrofen.SwmmInputBuilder.Tests.DynamicModel;
+
+namespace Syrofen.SwmmInputBuilder.Tests
+{
+    /// <summary>
+    /// The export of a dynamic model of the storm and sewer product to a SWMM 5 input file, through
+    /// the builder the program's export command makes (IxsalioSwmmInputBuilder.BuildFile).
+    /// </summary>
+    public class SwmmExportTests : System.IDisposable
+    {
+        public SwmmExportTests()
+        {
+            // The test drives the program: it shows no prompts (a failed export's warning box).
+            TestUnitPermission.Assert();
+        }
+
+        public void Dispose()
+        {
+            TestUnitPermission.RevertAssert();
+        }
+
+        private static GarvivikSwmmInputBuilder NewBuilder(DynamicDomainDataSet dataSet, string folder)
+        {
+            // As the export command makes it (its temporary interface files in the local folder).
+            return new IxsalioSwmmInputBuilder(folder, dataSet,
+                Path.Combine(folder, "modelSwmm.hyg"), Path.Combine(folder, "modelSwmm.eqt"), Path.Combine(folder, "modelSwmm.cul"),
+                true, new UserNotificationManager(null, null) { EventsEnabled = false }, new Hashtable(), null,
+                new HydrologyHydraulicsRunner(dataSet, null, null),
+                UnitConversionManager.UnitSystemIndex.UsCustomary, UnitConversionManager.UnitIndex.CubicFeetPerSecond);
+        }
+
+        private static int Node(IDomainDataSet dataSet, DomainElementType type, string label, double x, double invert)
+        {
+            int id = Add(dataSet, type, label);
+            Set(dataSet, type, "HmiDataSetGeometry", "HMIGeometry", id, new GeometryPoint(x, 0));
+            Set(dataSet, type, "Physical", "Physical_InvertElevation", id, invert);
+            Set(dataSet, type, "Physical", "Physical_GroundElevation", id, invert + 6.0);
+            return id;
+        }
+
+        private static int Conduit(IDomainDataSet dataSet, string label, int start, int stop, double startX, double stopX, double diameter)
+        {
+            DomainElementType type = DomainElementType.ConduitElementManager;
+            int id = Add(dataSet, type, label);
+            Set(dataSet, type, "HmiDataSetGeometry", "HMIGeometry", id, new[] { new GeometryPoint(startX, 0), new GeometryPoint(stopX, 0) });
+            Set(dataSet, type, "HMIDataSetTopology", "HMITopologyStartNodeID", id, start);
+            Set(dataSet, type, "HMIDataSetTopology", "HMITopologyStopNodeID", id, stop);
+            Set(dataSet, type, "Physical", "ConduitDiameter", id, diameter);
+            Set(dataSet, type, "Physical", "Physical_SetInvertToUpstream", id, true);
+            Set(dataSet, type, "Physical", "Physical_SetInvertToDownstream", id, true);
+            return id;
+        }
+
+        private static int Catchment(IDomainDataSet dataSet, string label, int outflowNode, double x, double area)
+        {
+            DomainElementType type = DomainElementType.CatchmentElementManager;
+            int id = Add(dataSet, type, label);
+            Set(dataSet, type, "HmiDataSetGeometry", "HMIGeometry", id,
+                new[] { new[] { new GeometryPoint(x, 10), new GeometryPoint(x + 200, 10), new GeometryPoint(x + 200, 210), new GeometryPoint(x, 210), new GeometryPoint(x, 10) } });
+            Set(dataSet, type, "Hydrologic", "Hydrologic_Area", id, area);
+            Set(dataSet, type, "Hydrologic", "Hydrologic_OutflowNode", id, outflowNode);
+            Set(dataSet, type, "Hydrologic", "RunoffMethodType", id, (int)RunoffMethodTypeEnum.EpaSwmmRunoffMethodType);
+            Set(dataSet, type, "Hydrologic", "LossMethodType", id, (int)LossMethodTypeEnum.GenericHortonType);
+            Set(dataSet, type, "Hydrologic", "EpaSwmmRunoffMethodType_CharacteristicWidth", id, 400.0);
+            Set(dataSet, type, "Hydrologic", "EpaSwmmRunoffMethodType_Slope", id, 0.01);
+            Set(dataSet, type, "Hydrologic", "EpaSwmmRunoffMethodType_PercentImpervious", id, 40.0);
+            Set(dataSet, type, "Hydrologic", "GenericHortonType_fo", id, 3.0);
+            Set(dataSet, type, "Hydrologic", "GenericHortonType_fc", id, 0.5);
+            Set(dataSet, type, "Hydrologic", "GenericHortonType_K", id, 4.0 / 3600);
+            return id;
+        }
+
+        [Fact]
+        public void CalculationOptionsOfTheProductEngineAreWrittenToTheOptions()
+        {
+            using (DynamicModel model = new DynamicModel())
+            {
+                DynamicDomainDataSet dataSet = model.Create();
+                int scenarioID = dataSet.ScenarioManager.ActiveScenarioID;
+                int calcOptionsID = ((IScenario)dataSet.ScenarioManager.Element(scenarioID)).CalculationOptionsID("IxsalioProductEngine");
+                ICalculationOptionsManager options = dataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine");
+                ((IEditField)options.CalculationOptionsField("SwmmRoutingMethod")).SetValue(calcOptionsID, (int)CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType);
+                ((IEditField)options.CalculationOptionsField("SwmmDefaultInfiltration")).SetValue(calcOptionsID, (int)CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.SwmmGreenAndAmptType);
+                // A dry step (0.1 h) below the hydrologic step (0.25 h) is raised to it.
+                ((IEditField)options.CalculationOptionsField("SwmmCalcOptionsType_DryStep")).SetValue(calcOptionsID, 0.1);
+
+                // As the builder's BuildFile sets up and reads the options (its first step).
+                SwmmInputFile file = new SwmmInputFile(UnitConversionManager.UnitSystemIndex.UsCustomary, UnitConversionManager.UnitIndex.CubicFeetPerSecond);
+                SwmmDataHelper.InitializeInstance(dataSet, null);
+                SwmmValidatorLibrary.InitializeLibrary(scenarioID, dataSet, file);
+                try
+                {
+                    CalcOptionsSwmmInputAdapter adapter = new CalcOptionsSwmmInputAdapter(dataSet, file, NewBuilder(dataSet, model.Folder));
+                    adapter.BuildSwmmInputSections();
+                    Assert.Equal(LossMethodTypeEnum.GreenAndAmptType, adapter.LossMethod);
+
+                    string fileName = Path.Combine(model.Folder, "options.inp");
+                    StreamWriter writer = new StreamWriter(fileName);
+                    file.WriteToStream(ref writer);
+                    writer.Close();
+                    string text = File.ReadAllText(fileName);
+                    Assert.Matches(@"FLOW_UNITS\s+CFS", text);
+                    Assert.Matches(@"FLOW_ROUTING\s+KINWAVE", text);
+                    Assert.Matches(@"INFILTRATION\s+GREEN_AMPT", text);
+                    Assert.Matches(@"START_DATE\s+01/01/2000", text);
+                    Assert.Matches(@"END_TIME\s+06:00:00", text);
+                    Assert.Matches(@"REPORT_STEP\s+00:15:00", text);
+                    Assert.Matches(@"WET_STEP\s+00:15:00", text);
+                    Assert.Matches(@"DRY_STEP\s+00:15:00", text);
+                    Assert.Matches(@"ROUTING_STEP\s+00:00:30", text);
+                    IUserNotification notice = Assert.Single(SwmmValidatorLibrary.Instance.GetAllUserNotificationsGenerated());
+                    Assert.Equal(MessageKeys.SwmmCalcOptions_InvalidDryStepVsHydrologicIncrementField.ToString(), notice.MessageKey);
+                    Assert.Equal(NotificationLevel.Warning, notice.Level);
+                }
+                finally
+                {
+                    SwmmDataHelper.ClearOutInstance();
+                    SwmmValidatorLibrary.PurgeLibrary();
+                }
+            }
+        }
+
+        /// <summary>
+        /// A rain gage: a storm event group of a synthesized rainfall series with one storm, whose
+        /// incremental depths are given every hour, set as the scenario's storm.
+        /// </summary>
+        private static void RainGage(IDomainDataSet dataSet, string label, double[] depths)
+        {
+            ISupportElementManager groups = dataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
+            int group = groups.Add();
+            ((IEditLabeled)groups.Element(group)).Label = label;
+            ((IEditField)groups.SupportElementField("StormEventGroupType")).SetValue(group, (int)StormEventGroupTypeEnum.SynthesizedRainfallSeries);
+            IEditField stormsField = (IEditField)groups.SupportElementField("StormEventsCollection");
+            ICollectionFieldListManager storms = (ICollectionFieldListManager)stormsField.GetValue(group);
+            storms.Add();
+            string guid = System.Guid.NewGuid().ToString();
+            ((IEditField)storms.Field("StormEventsCollection_StormIdentifier")).SetValue(0, guid);
+            ((IEditField)storms.Field("StormEventsCollection_Label")).SetValue(0, "Storm");
+            ((IEditField)storms.Field("StormEventsCollection_ReturnEvent")).SetValue(0, 10.0);
+            ((IEditField)storms.Field("StormEvent_Increment")).SetValue(0, 60.0);
+            ICollectionFieldListManager series = (ICollectionFieldListManager)storms.Field("StormEventDepths").GetValue(0);
+            for (int i = 0; i < depths.Length; i++)
+            {
+                series.Add();
+                ((IEditField)series.Field("StormEventDepths_StormEventDepth")).SetValue(i, depths[i]);
+            }
+            ((IEditField)storms.Field("StormEventDepths")).SetValue(0, series);
+            stormsField.SetValue(group, storms);
+
+            IScenario scenario = (IScenario)dataSet.ScenarioManager.Element(dataSet.ScenarioManager.ActiveScenarioID);
+            int rainfallRunoff = scenario.AlternativeID((int)AlternativeType.RainfallRunoffAlternative);
+            ((IEditField)dataSet.FieldManager.SystemRecordField("SystemStormEventID", (int)AlternativeType.RainfallRunoffAlternative)).SetValue(rainfallRunoff, guid);
+        }
+
+        [Fact(Skip = "Open: the export gets through the calculation options and stops at the catchments' land use and initial buildup tables (collections of the WaterQuality alternative), which 137's schema cannot hold yet: 137's catchment engine input reads the whole alternative record, and 131's bulk reader selects a collection field as a column. The rain gage's depth table (a collection inside the storms' collection) is not held either: 196's converter finds no parent collection for such a field of an older model. Past them: LID_ParentCatchment, which 107 reads as a field outside any alternative (137's schema table has no form for one), the manholes' NodeConditional element types, which no data set has, and notices of about 100 message keys that no validator is registered under")]
+        public void DynamicModelIsWrittenToTheInputFile()
+        {
+            using (DynamicModel model = new DynamicModel())
+            {
+                DynamicDomainDataSet dataSet = model.Create();
+                int j1 = Node(dataSet, DomainElementType.ManholeElementManager, "J-1", 0, 110.0);
+                int j2 = Node(dataSet, DomainElementType.ManholeElementManager, "J-2", 300, 108.0);
+                int j3 = Node(dataSet, DomainElementType.ManholeElementManager, "J-3", 600, 106.0);
+                int o1 = Node(dataSet, DomainElementType.OutfallElementManager, "O-1", 900, 104.0);
+                Conduit(dataSet, "C-1", j1, j2, 0, 300, 1.5);
+                Conduit(dataSet, "C-2", j2, j3, 300, 600, 2.0);
+                Conduit(dataSet, "C-3", j3, o1, 600, 900, 2.5);
+                Catchment(dataSet, "S-1", j1, 0, 2.5);
+                Catchment(dataSet, "S-2", j2, 300, 4.0);
+                RainGage(dataSet, "Gage", new[] { 0.1, 0.5, 0.3, 0.1 });
+
+                string fileName = Path.Combine(model.Folder, "model.inp");
+                IList notifications = NewBuilder(dataSet, model.Folder).BuildFile(fileName);
+                string text = File.ReadAllText(fileName);
+                Assert.Contains("[JUNCTIONS]", text);
+            }
+        }
+    }
+}
