@@ -448,9 +448,9 @@ namespace Syrofen.StormSewer.Forms.Components
             switch ( e.ShowFormRequestType )
             {
                 case ShowFormRequestType.ShowProfileForm:
-                    // A null context means a normal profile. Otherwise the context must be a boxed
-                    // bool, or the cast throws.
-                    bool isTempProfile = e.Context != null ? (bool) e.Context : false;
+                    // The profile actions send the new profile's id as the context and the
+                    // temporary flag as IsTemporary.
+                    bool isTempProfile = e.IsTemporary;
                     ViewSelectedProfile( isTempProfile );
                     break;
                 default:

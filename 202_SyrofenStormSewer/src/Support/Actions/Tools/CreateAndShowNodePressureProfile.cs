@@ -309,7 +309,7 @@ public class CreateAndShowNodePressureProfile : FeatureTrackingActionBase<bool, 
    private bool HasMultipleTerminatingOutfallsInTraceResults(HmIDCollection traceResults, IDomainDataSet dataSet, out HmIDCollection outfallsInTrace)
    {
       outfallsInTrace = new HmIDCollection();
-      IDomainElementManager boundaryConditionManager = dataSet.DomainElementManager((int)DomainElementType.BoundaryCondition);
+      IDomainElementManager boundaryConditionManager = dataSet.DomainElementManager((int)DomainElementType.OutfallElementManager);
       IHmIDToObjectDictionary boundaryTypes = (IHmIDToObjectDictionary)boundaryConditionManager.DomainElementField(
          "BoundaryConditionType", "BoundaryCondition").GetValues();
 
@@ -323,7 +323,7 @@ public class CreateAndShowNodePressureProfile : FeatureTrackingActionBase<bool, 
          }
       }
 
-      IDomainElementManager headwallManager = dataSet.DomainElementManager((int)DomainElementType.HeadwallNode);
+      IDomainElementManager headwallManager = dataSet.DomainElementManager((int)DomainElementType.Headwall);
       IField headwallTypeField = headwallManager.ResultField("HeadwallBoundaryType",
             "HeadwallNodeDerivedResults");
 
@@ -332,7 +332,7 @@ public class CreateAndShowNodePressureProfile : FeatureTrackingActionBase<bool, 
          int id = traceResults[x];
          // The headwall boundary type is a result field, so this relies on computed results being
          // present for each headwall ID.
-         if (dataSet.Exists(id) && dataSet.DomainElementTypeID(id) == (int)DomainElementType.HeadwallNode
+         if (dataSet.Exists(id) && dataSet.DomainElementTypeID(id) == (int)DomainElementType.Headwall
             && (int)headwallTypeField.GetValue(id) == (int)BoundaryConditionTypeEnum.FreeOutfallType)
          {
             outfallsInTrace.Add(id);
