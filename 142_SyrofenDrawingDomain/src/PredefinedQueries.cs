@@ -206,9 +206,11 @@ namespace Syrofen.Drawing.Domain
                     return this.FindConnectedNetworkWithoutOutfall(project, out errorMessage);
 
                 case DrawingQueryType.TraceUpstream:
+                case DrawingQueryType.TraceUpstreamIdsWithoutResults:
                     return this.FindTraceUpstream(project, queryParameters, out errorMessage);
 
                 case DrawingQueryType.TraceDownstream:
+                case DrawingQueryType.TraceDownstreamIdsWithoutResults:
                     return this.FindTraceDownstream(project, queryParameters, out errorMessage);
 
                 case DrawingQueryType.ConnectedElementsInSubnetwork:
