@@ -63,9 +63,10 @@ namespace Syrofen.StormSewerProduct.Application
 			// return a usable manager at that point.
 			m_datasource = new IxsalioDataSource(new PresentationUnitsManager(NPMDelegate.Invoke()));
 			ConnectionType conntype = DomainApplicationModel.GetDataSourceConnectionType();
-			// SQL Server Compact uses the unsuffixed schema file, while other connection types
-			// embed their name, e.g. "Syrofen.Domain.SchemaVersion.<conntype>.bin".
-			GenericDataSource.ExpectedSchemaVersionFileName = Path.Combine(ProjectProperties.DefaultAppFilesDir, conntype == ConnectionType.SqlServerCompact ? "Syrofen.Domain.SchemaVersion.bin" : "Syrofen.Domain.SchemaVersion." + conntype + ".bin");
+			// The default connection type (another version's SqlServerCompact, here Jet4pt0, the type
+			// 136's GenericDataSource also gives the unsuffixed file) uses the unsuffixed schema file,
+			// while other connection types embed their name, e.g. "Syrofen.Domain.SchemaVersion.<conntype>.bin".
+			GenericDataSource.ExpectedSchemaVersionFileName = Path.Combine(ProjectProperties.DefaultAppFilesDir, conntype == ConnectionType.Jet4pt0 ? "Syrofen.Domain.SchemaVersion.bin" : "Syrofen.Domain.SchemaVersion." + conntype + ".bin");
 			GenericDataSource.ActiveProduct = ActiveProduct;
 		}
 
@@ -109,9 +110,9 @@ namespace Syrofen.StormSewerProduct.Application
 			get
 			{
 				ConnectionType conntype = DomainApplicationModel.GetDataSourceConnectionType();
-				// Follows the same naming rule as the schema file: the plain name for SQL Server
-				// Compact, otherwise the connection type is inserted before ".db".
-				return (conntype == ConnectionType.SqlServerCompact) ? "StormSewerPrototype.db" : "StormSewerPrototype." + conntype + ".db";
+				// Follows the same naming rule as the schema file: the plain name for the default
+				// connection type (Jet4pt0), otherwise the connection type is inserted before ".db".
+				return (conntype == ConnectionType.Jet4pt0) ? "StormSewerPrototype.db" : "StormSewerPrototype." + conntype + ".db";
 			}
 		}
 

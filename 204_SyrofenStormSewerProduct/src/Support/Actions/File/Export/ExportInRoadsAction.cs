@@ -361,7 +361,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Export
 
         private void DisplayUserNotifications()
         {
-            this.ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.UserInterface);
+            this.ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ShowUserNotifications);
         }
 
         #endregion
