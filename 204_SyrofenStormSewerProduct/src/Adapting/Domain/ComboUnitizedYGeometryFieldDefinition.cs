@@ -1,6 +1,7 @@
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 

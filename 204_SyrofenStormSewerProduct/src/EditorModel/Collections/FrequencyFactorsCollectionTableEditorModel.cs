@@ -1,5 +1,6 @@
 using Syrofen.Domain;
 using Syrofen.Framework.Support;
+using Syrofen.Framework.Manager;
 using Syrofen.Framework.Adapting;
 using Syrofen.Support.Support;
 
