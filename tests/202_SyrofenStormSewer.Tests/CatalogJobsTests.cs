@@ -109,7 +109,7 @@ namespace Syrofen.StormSewer.Tests
             Assert.Equal(1, catalog.Count);
         }
 
-        [Fact(Skip = "Open: while the inlet form loads, a unitized inlet field's DisplayUnitLabel finds no numeric formatter (NullReferenceException in UnitizedDomainFieldDefinition.DisplayUnit) and Mono disposes the dialog before its modal loop runs")]
+        [Fact(Skip = "Open: the inlet form loads (its fields now find their formatters) but Mono disposes the dialog before its modal loop runs (ObjectDisposedException in Application.RunLoop); not yet traced")]
         public void TheInletEditorFromTheFactoryStoresAnAddedAndEditedInletAndReturnsIt()
         {
             object width = null;
@@ -149,6 +149,22 @@ namespace Syrofen.StormSewer.Tests
             Assert.Equal(-2, id);
             ISupportElementManager controls = DataSet.SupportElementManager((int)SupportElementType.LIDControl);
             Assert.Equal(1, controls.Count);
+        }
+
+
+        /// <summary>
+        /// The inlet editor's angle fields (throat angle, UK kerb angles) are shown with the
+        /// degree formatter: 139's schema named it "Ang0", the formatter is "ang0".
+        /// </summary>
+        [Fact]
+        public void TheInletEditorsThroatAngleIsShownInDegrees()
+        {
+            StormSewerEditorModelFactory factory = (StormSewerEditorModelFactory)m_model.EditorModelFactory;
+            using (Syrofen.StormSewer.EditorModel.InletListViewEditorModel inlets = factory.NewInletListViewEditorModel(-1))
+            {
+                UnitizedDomainFieldDefinition angle = (UnitizedDomainFieldDefinition)inlets.FieldDefinitionNamed("InletType_ThroatAngle");
+                Assert.Equal(Unit.AngleDegrees.Label, angle.DisplayUnitLabel);
+            }
         }
 
         /// <summary>
