@@ -20,7 +20,7 @@ namespace Syrofen.Domain.ModelingObjects
 	///                                  named; the first engine of the table is the main one (unless one
 	///                                  is set already); with subs,
 	///                                  a composite of the engines named (this one among them), the
-	///                                  first of them active
+	///                                  first of them active; an engine named again is reopened
 	///   alternative Name Id            an alternative type
 	///   result Name Engine             a result record type, whose fields the engine (named above) calculates
 	///   dataset Name DataType [options] a field of the data set itself
@@ -98,7 +98,10 @@ namespace Syrofen.Domain.ModelingObjects
 							owner = domainDataSetType.SupportElementType(parts[1]);
 							break;
 						case "engine":
-							INumericalEngineType engineType = domainDataSetType.AddNumericalEngineType(parts[1]);
+							// An engine named again (further down the table) is reopened, as a standard alternative type is:
+							// its subs and the calculation options under it are added to it.
+							INumericalEngineType engineType = domainDataSetType.NumericalEngineTypeExists(parts[1])
+								? domainDataSetType.NumericalEngineType(parts[1]) : domainDataSetType.AddNumericalEngineType(parts[1]);
 							engineType.Label = parts[1];
 							for (int i = 2; i < parts.Length; i++)
 							{

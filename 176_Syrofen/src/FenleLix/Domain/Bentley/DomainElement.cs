@@ -128,20 +128,20 @@ namespace Syrofen.FenleLix.Domain.Bentley {
         /// </summary>
         protected override void InitializeFields() {
             base.InitializeFields();
-            AddFieldDef("Physical_UserDefinedLength", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0, UnitIndex.Meters);
-            AddFieldDef("Physical_IsUserDefinedLength", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, true);
-            Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("ConduitType", AlternativeType.HmiDataSetGeometryAlternative, 0));
-            Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("ConduitShape", AlternativeType.HmiDataSetGeometryAlternative, 2));
-            AddFieldDef("Physical_SetInvertToUpstream", FieldDataType.Boolean, AlternativeType.HmiDataSetGeometryAlternative, false);
-            AddFieldDef("Physical_UpstreamInvert", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0, UnitIndex.Meters);
-            AddFieldDef("Physical_SetInvertToDownstream", FieldDataType.Boolean, AlternativeType.HmiDataSetGeometryAlternative, false);
-            AddFieldDef("Physical_DownstreamInvert", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0, UnitIndex.Meters);
-            AddFieldDef("ConduitDiameter", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0, UnitIndex.Millimeters);
-            AddFieldDef("Physical_NumberOfBarrels", FieldDataType.Integer, AlternativeType.HmiDataSetGeometryAlternative, 1);
+            AddFieldDef("Physical_UserDefinedLength", FieldDataType.Real, AlternativeType.PhysicalAlternative, 0.0, UnitIndex.Meters);
+            AddFieldDef("Physical_IsUserDefinedLength", FieldDataType.Real, AlternativeType.PhysicalAlternative, true);
+            Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("ConduitType", AlternativeType.PhysicalAlternative, 0));
+            Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("ConduitShape", AlternativeType.PhysicalAlternative, 2));
+            AddFieldDef("Physical_SetInvertToUpstream", FieldDataType.Boolean, AlternativeType.PhysicalAlternative, false);
+            AddFieldDef("Physical_UpstreamInvert", FieldDataType.Real, AlternativeType.PhysicalAlternative, 0.0, UnitIndex.Meters);
+            AddFieldDef("Physical_SetInvertToDownstream", FieldDataType.Boolean, AlternativeType.PhysicalAlternative, false);
+            AddFieldDef("Physical_DownstreamInvert", FieldDataType.Real, AlternativeType.PhysicalAlternative, 0.0, UnitIndex.Meters);
+            AddFieldDef("ConduitDiameter", FieldDataType.Real, AlternativeType.PhysicalAlternative, 0.0, UnitIndex.Millimeters);
+            AddFieldDef("Physical_NumberOfBarrels", FieldDataType.Integer, AlternativeType.PhysicalAlternative, 1);
             AddReferenceFieldDef("HMITopologyStartNodeID", AlternativeType.HMIDataSetTopologyAlternative);
             AddReferenceFieldDef("HMITopologyStopNodeID", AlternativeType.HMIDataSetTopologyAlternative);
-            AddFieldDef("Physical_ManningsN", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0);
-            AddFieldDef("Physical_DarcyWeisbachE", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0, UnitIndex.Millimeters);
+            AddFieldDef("Physical_ManningsN", FieldDataType.Real, AlternativeType.PhysicalAlternative, 0.0);
+            AddFieldDef("Physical_DarcyWeisbachE", FieldDataType.Real, AlternativeType.PhysicalAlternative, 0.0, UnitIndex.Millimeters);
             // Geometry is read from the end nodes at export time, so both StartNode and StopNode
             // must be set before it is read.
             AddFunctionFieldDef("HMIGeometry", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, GetPipeGeometry);
