@@ -265,6 +265,9 @@ namespace Syrofen.Domain.StormSewer
 		SCSTrReturnFrequency100Yr_100H,
 		// The Chicago storm applied through the modified rational method (103's catchment outflow results).
 		ChicagoModifiedRational,
+		// The product's (UK) modified rational method that 176's MDX export reads of a catchment: 1005, the value
+		// that 176's imports write and 204's GVF compute action looks for.
+		Ixsalio = 1005,
 	}
 
 	public enum UnitHydrographMethodTypeEnum

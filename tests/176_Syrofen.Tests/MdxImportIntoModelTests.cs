@@ -5,7 +5,10 @@ using System.Xml.Linq;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.FenleLix.Domain.Bentley;
+using Syrofen.FenleLix.Maps.Bentley2ToMDX;
 using Syrofen.FenleLix.Maps.MDXToBentley;
+using Syrofen.StormSewerProduct.Support.File.FenleLix.Data;
+using Syrofen.StormSewerProduct.Support.File.FenleLix.Export.MDX;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Xunit;
@@ -20,28 +23,55 @@ namespace Syrofen.FenleLix.Tests
     public class MdxImportIntoModelTests : IDisposable
     {
         private readonly string mdxFile = Path.Combine(Path.GetTempPath(), "net176-" + Guid.NewGuid().ToString("N") + ".mdx");
+        private readonly string exportedFile = Path.Combine(Path.GetTempPath(), "net176-" + Guid.NewGuid().ToString("N") + ".mdx");
         private readonly string modelFile = Path.Combine(Path.GetTempPath(), "net176-" + Guid.NewGuid().ToString("N") + ".sqlite");
-        private StormSewerDataSource source;
+        private readonly string secondModelFile = Path.Combine(Path.GetTempPath(), "net176-" + Guid.NewGuid().ToString("N") + ".sqlite");
+        private StormSewerDataSource source, secondSource;
 
         public void Dispose()
         {
-            if (source != null && source.IsOpen())
-                source.Close();
-            foreach (string f in new[] { mdxFile, modelFile })
+            foreach (StormSewerDataSource s in new[] { source, secondSource })
+                if (s != null && s.IsOpen())
+                    s.Close();
+            foreach (string f in new[] { mdxFile, exportedFile, modelFile, secondModelFile })
                 if (File.Exists(f))
                     File.Delete(f);
         }
 
+        private static StormSewerDataSource NewModel(string file)
+        {
+            StormSewerDataSource s = new StormSewerDataSource();
+            s.SetConnectionProperty(ConnectionProperty.FileName, file);
+            s.Create();
+            s.Open();
+            s.BeginSchemaEdit();
+            s.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName);
+            s.EndSchemaEdit();
+            return s;
+        }
+
         private IDomainDataSet NewModel()
         {
-            source = new StormSewerDataSource();
-            source.SetConnectionProperty(ConnectionProperty.FileName, modelFile);
-            source.Create();
-            source.Open();
-            source.BeginSchemaEdit();
-            source.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName);
-            source.EndSchemaEdit();
+            source = NewModel(modelFile);
             return source.StormSewerDomainDataSet;
+        }
+
+        /// <summary>The made MDX file: two pipes from MH-1 through MH-2 to the outfall OUT-1.</summary>
+        private void MakeMdxFile()
+        {
+            new XElement("FenleLix",
+                new XElement("Site",
+                    new XElement("Networks",
+                        new XElement("Network", new XAttribute("Name", "N1"),
+                            new XElement("Pipes",
+                                new XElement("Pipe", new XAttribute("PipeNumber", "1.000"), new XAttribute("Length", "40"),
+                                    new XAttribute("Diameter", "300"), new XAttribute("USIL", "10.5"), new XAttribute("Fall", "0.4"),
+                                    new XAttribute("DSPipeIndex", "2"),
+                                    Manhole("USManhole", "MH-1", 100, 12), Manhole("DSManhole", "MH-2", 140, 11.8)),
+                                new XElement("Pipe", new XAttribute("PipeNumber", "1.001"), new XAttribute("Length", "30"),
+                                    new XAttribute("Diameter", "375"), new XAttribute("USIL", "10.0"), new XAttribute("Fall", "0.3"),
+                                    new XAttribute("DSPipeIndex", "0"),
+                                    Manhole("USManhole", "MH-2", 140, 11.8), Manhole("DSManhole", "OUT-1", 170, 11))))))).Save(mdxFile);
         }
 
         private static XElement Manhole(string element, string name, double easting, double cover)
@@ -60,19 +90,7 @@ namespace Syrofen.FenleLix.Tests
         [Fact]
         public void AnMdxFileImportedIntoANewModelGivesItsConduitsSizesInvertsAndLengths()
         {
-            new XElement("FenleLix",
-                new XElement("Site",
-                    new XElement("Networks",
-                        new XElement("Network", new XAttribute("Name", "N1"),
-                            new XElement("Pipes",
-                                new XElement("Pipe", new XAttribute("PipeNumber", "1.000"), new XAttribute("Length", "40"),
-                                    new XAttribute("Diameter", "300"), new XAttribute("USIL", "10.5"), new XAttribute("Fall", "0.4"),
-                                    new XAttribute("DSPipeIndex", "2"),
-                                    Manhole("USManhole", "MH-1", 100, 12), Manhole("DSManhole", "MH-2", 140, 11.8)),
-                                new XElement("Pipe", new XAttribute("PipeNumber", "1.001"), new XAttribute("Length", "30"),
-                                    new XAttribute("Diameter", "375"), new XAttribute("USIL", "10.0"), new XAttribute("Fall", "0.3"),
-                                    new XAttribute("DSPipeIndex", "0"),
-                                    Manhole("USManhole", "MH-2", 140, 11.8), Manhole("DSManhole", "OUT-1", 170, 11))))))).Save(mdxFile);
+            MakeMdxFile();
 
             IDomainDataSet dataSet = NewModel();
             BentleyData data = new MDXToBentleyFileMapper().ConvertFile(mdxFile);
@@ -87,5 +105,33 @@ namespace Syrofen.FenleLix.Tests
             Assert.Equal(9.7, Physical(dataSet, DomainElementType.ConduitElementManager, "Physical_DownstreamInvert", second, UnitConversionManager.UnitIndex.Meters), 6);
             Assert.Equal(30.0, Physical(dataSet, DomainElementType.ConduitElementManager, "Physical_UserDefinedLength", second, UnitConversionManager.UnitIndex.Meters), 6);
         }
-    }
+    
+        [Fact]
+        public void AModelExportedToMdxAndImportedIntoANewModelKeepsItsConduits()
+        {
+            MakeMdxFile();
+            IDomainDataSet model = NewModel();
+            BentleyData data = new MDXToBentleyFileMapper().ConvertFile(mdxFile);
+            new BentleyDataWriter().WriteData(data, model);
+
+            // The export as the program's export command runs it for an MDX file with the pipes numbered
+            // from their labels: the network's conduits, down to its outfall.
+            int outfall = data.Nodes.Single(n => n.ItemType == "Outfall").ID;
+            MDDataLoaderFactory factory = new MDDataLoaderFactory(model, model.ScenarioManager.ActiveScenarioID, false, false);
+            Assert.True(new FenleLixMDXFileExporter(factory).Export(exportedFile, data.Conduits.Select(c => c.ID), outfall,
+                new FenleLixBranchManagerWithPipeSort(), conduit => conduit.Label.Substring("Pipe ".Length)));
+
+            secondSource = NewModel(secondModelFile);
+            IDomainDataSet back = secondSource.StormSewerDomainDataSet;
+            BentleyData backData = new MDXToBentleyFileMapper().ConvertFile(exportedFile);
+            new BentleyDataWriter().WriteData(backData, back);
+
+            Assert.Equal(new[] { "Pipe 1.000", "Pipe 1.001" }, backData.Conduits.Select(c => c.Label).OrderBy(l => l));
+            int second = backData.Conduits.Single(c => c.Label == "Pipe 1.001").ID;
+            Assert.Equal(375.0, Physical(back, DomainElementType.ConduitElementManager, "ConduitDiameter", second, UnitConversionManager.UnitIndex.Millimeters), 6);
+            Assert.Equal(10.0, Physical(back, DomainElementType.ConduitElementManager, "Physical_UpstreamInvert", second, UnitConversionManager.UnitIndex.Meters), 6);
+            Assert.Equal(9.7, Physical(back, DomainElementType.ConduitElementManager, "Physical_DownstreamInvert", second, UnitConversionManager.UnitIndex.Meters), 6);
+            Assert.Equal(30.0, Physical(back, DomainElementType.ConduitElementManager, "Physical_UserDefinedLength", second, UnitConversionManager.UnitIndex.Meters), 6);
+        }
+}
 }

@@ -3870,6 +3870,10 @@ namespace Syrofen.Support.User
         // A pond whose volume type 176's MDX export does not convert.
         PondTypeNotSupported = 176001,
         // A user-defined depth-width section with more points than 176's MDX export's tables hold (11).
-        MDTooManyDepthWidthsGivenChannel = 176002
+        MDTooManyDepthWidthsGivenChannel = 176002,
+        // A field that 176's MDX export does not carry, holding other than its default.
+        MDXUnSupportedFieldOutsideDefaultMessage = 176003,
+        // A composite-area catchment, whose runoff method 176's MDX export does not carry.
+        RunoffMethodNotSupportedInCompositeTypes = 176004
     }
 }

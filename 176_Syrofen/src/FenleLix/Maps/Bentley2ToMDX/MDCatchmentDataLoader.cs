@@ -12,6 +12,9 @@ using Syrofen.Support.User;
 
 namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
 {
+    // The storm-sewer data set's runoff methods (139), not the dynamic model's of the same name (137).
+    using RunoffMethodTypeEnum = Syrofen.Domain.StormSewer.RunoffMethodTypeEnum;
+
     /// <summary>
     /// Builds export catchments with outline, time of concentration, runoff coefficient and area.
     /// With weighting on, the area is multiplied by the runoff coefficient.
@@ -28,7 +31,7 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
         #region Constructors
 
         public MDCatchmentDataLoader(MDDataLoaderFactory factory, bool useWeightedAreas = true)
-            : base(DomainElementType.Catchment, factory)
+            : base(DomainElementType.CatchmentElementManager, factory)
         {
             _UseWeightedAreas = useWeightedAreas;
         }
@@ -39,7 +42,7 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
 
         protected override void InitializeFields()
         {
-            AddFieldsToDataMap(AlternativeType.Combined, DomainElementType.Catchment, new string[]
+            AddFieldsToDataMap(AlternativeType.HydrologicAlternative, DomainElementType.CatchmentElementManager, new string[]
             {
                 "Hydrologic_Cv",
                 "RationalMethodType_RationalCCoefficient",
@@ -49,10 +52,10 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
                 "SubareaCollection"
             });
 
-            AddFieldToDataMap(AlternativeType.Existing, DomainElementType.Catchment, UnitConversionManager.UnitIndex.Coordinate2, "HMIGeometry");
-            AddFieldToDataMap(AlternativeType.Combined, DomainElementType.Catchment, UnitConversionManager.UnitIndex.Area, "Hydrologic_Area");
-            AddFieldToDataMap(AlternativeType.Existing, DomainElementType.Catchment, UnitConversionManager.UnitIndex.Area, "HMIGeometryScaledArea");
-            AddResultFieldToDataMap("StandardCatchmentResults_CompositeTc", "StandardCatchmentResults", "IxsalioProductEngine", DomainElementType.Catchment, UnitConversionManager.UnitIndex.Time);
+            AddFieldToDataMap(AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.CatchmentElementManager, UnitConversionManager.UnitIndex.None, "HMIGeometry");
+            AddFieldToDataMap(AlternativeType.HydrologicAlternative, DomainElementType.CatchmentElementManager, UnitConversionManager.UnitIndex.Hectares, "Hydrologic_Area");
+            AddFieldToDataMap(AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.CatchmentElementManager, UnitConversionManager.UnitIndex.Hectares, "HMIGeometryScaledArea");
+            AddResultFieldToDataMap("StandardCatchmentResults_CompositeTc", "StandardCatchmentResults", "IxsalioProductEngine", DomainElementType.CatchmentElementManager, UnitConversionManager.UnitIndex.Minutes);
         }
 
         protected override FenleLixCatchment GetNewElementImpl()
@@ -60,22 +63,22 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
             _CurrentCatchment = new FenleLixCatchment();
 
             _CurrentCatchment.ID = CurrentID;
-            _CurrentCatchment.Tc = (double)GetFieldValue(CurrentID, DomainElementType.Catchment, "StandardCatchmentResults_CompositeTc");
+            _CurrentCatchment.Tc = (double)GetFieldValue(CurrentID, DomainElementType.CatchmentElementManager, "StandardCatchmentResults_CompositeTc");
 
             // Only the first ring of the catchment geometry is used.
-            GeometryPoint[] polygonVertices = ((GeometryPoint[][])GetFieldValue(CurrentID, DomainElementType.Catchment, "HMIGeometry"))[0];
+            GeometryPoint[] polygonVertices = ((GeometryPoint[][])GetFieldValue(CurrentID, DomainElementType.CatchmentElementManager, "HMIGeometry"))[0];
 
             // First point is equal to last point, so remove last point in list.
             _CurrentCatchment.Geometry = polygonVertices.Take(polygonVertices.Length - 1).ToList();
                         
-            RunoffMethodTypeEnum runoffType = (RunoffMethodTypeEnum)GetFieldValue(CurrentID, DomainElementType.Catchment, "RunoffMethodType");
-            AreaDefinitionTypeEnum areaDefinitionType = (AreaDefinitionTypeEnum)GetFieldValue(CurrentID, DomainElementType.Catchment, "AreaDefinitionType");
+            RunoffMethodTypeEnum runoffType = (RunoffMethodTypeEnum)GetFieldValue(CurrentID, DomainElementType.CatchmentElementManager, "RunoffMethodType");
+            AreaDefinitionTypeEnum areaDefinitionType = (AreaDefinitionTypeEnum)GetFieldValue(CurrentID, DomainElementType.CatchmentElementManager, "AreaDefinitionType");
 
             // The area must be read before Cv is set, because GetArea fills IsScaledArea on the
             // current catchment.
             double totalArea = GetArea();
 
-            if (areaDefinitionType == AreaDefinitionTypeEnum.SingleArea)
+            if (areaDefinitionType == AreaDefinitionTypeEnum.Basic)
             {
                 SetSingleArea(CurrentID, runoffType, totalArea);
             }
@@ -115,7 +118,7 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
         /// </summary>
         void SetCompositeArea(int id, RunoffMethodTypeEnum runoffMethod, double catchmentArea)
         {
-            MDFactory.ValidationManager.ApplyMessage(MessageKeys.RunoffMethodNotSupportedInCompositeTypes, id, (int)DomainElementType.Catchment, "");
+            MDFactory.ValidationManager.ApplyMessage(MessageKeys.RunoffMethodNotSupportedInCompositeTypes, id, (int)DomainElementType.CatchmentElementManager, "");
 
             Boolean isSupportedRunoffMethod = IsSupportedRunoffMethod(runoffMethod);
 
@@ -133,15 +136,15 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
 
         private double GetArea()
         {
-            _CurrentCatchment.IsScaledArea = (bool)((ElementDataLoaderBase<FenleLixCatchment>)this).GetFieldValue("Hydrologic_UseScaledArea", _CurrentCatchment.ID);
+            _CurrentCatchment.IsScaledArea = (bool)GetFieldValue("Hydrologic_UseScaledArea", _CurrentCatchment.ID);
 
             if (_CurrentCatchment.IsScaledArea)
             {
-                return (double)GetFieldValue(_CurrentCatchment.ID, DomainElementType.Catchment, "HMIGeometryScaledArea");
+                return (double)GetFieldValue(_CurrentCatchment.ID, DomainElementType.CatchmentElementManager, "HMIGeometryScaledArea");
             }
             else
             {
-                return (double)GetFieldValue(_CurrentCatchment.ID, DomainElementType.Catchment, "Hydrologic_Area");
+                return (double)GetFieldValue(_CurrentCatchment.ID, DomainElementType.CatchmentElementManager, "Hydrologic_Area");
             }
         }
 
@@ -151,13 +154,13 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
 
             switch (runoffMethod)
             {
-                case RunoffMethodTypeEnum.Modified:
+                case RunoffMethodTypeEnum.ModifiedRational:
                 case RunoffMethodTypeEnum.Rational:
-                    cvValue = (double)GetFieldValue(catchmentID, DomainElementType.Catchment, "RationalMethodType_RationalCCoefficient");
+                    cvValue = (double)GetFieldValue(catchmentID, DomainElementType.CatchmentElementManager, "RationalMethodType_RationalCCoefficient");
                     break;
 
                 case RunoffMethodTypeEnum.Ixsalio:
-                    cvValue = (double)GetFieldValue(catchmentID, DomainElementType.Catchment, "Hydrologic_Cv");
+                    cvValue = (double)GetFieldValue(catchmentID, DomainElementType.CatchmentElementManager, "Hydrologic_Cv");
                     break;
 
                 // Runoff methods other than these use a coefficient of 1.0, which leaves the area
@@ -182,10 +185,10 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
                 return totalCatchmentArea;
             }
 
-            ICollectionFieldListManager subareaListManager = (ICollectionFieldListManager)GetFieldValue(id, DomainElementType.Catchment, "SubareaCollection");
+            ICollectionFieldListManager subareaListManager = (ICollectionFieldListManager)GetFieldValue(id, DomainElementType.CatchmentElementManager, "SubareaCollection");
             IUnitizedField percentArea = (IUnitizedField)subareaListManager.Field("SubareaCollection_PercentOfTotalArea");
             // Percentages are read as fractions, so 60% comes back as 0.6.
-            percentArea.WorkingUnitIndex = UnitConversionManager.UnitIndex.Fraction;
+            percentArea.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
 
             Syrofen.Support.Support.IField cvField = subareaListManager.Field("SubareaCollection_RunoffCoefficient");
 
@@ -213,9 +216,9 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
                 return 1.0;
             }
 
-            ICollectionFieldListManager subareaListManager = (ICollectionFieldListManager)GetFieldValue(id, DomainElementType.Catchment, "SubareaCollection");
+            ICollectionFieldListManager subareaListManager = (ICollectionFieldListManager)GetFieldValue(id, DomainElementType.CatchmentElementManager, "SubareaCollection");
             IUnitizedField percentArea = (IUnitizedField)subareaListManager.Field("SubareaCollection_PercentOfTotalArea");
-            percentArea.WorkingUnitIndex = UnitConversionManager.UnitIndex.Fraction;
+            percentArea.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
 
             Syrofen.Support.Support.IField cvField = subareaListManager.Field("SubareaCollection_RunoffCoefficient");
 
@@ -236,7 +239,7 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
         {
             return (runoffMethod == RunoffMethodTypeEnum.Ixsalio ||
                     runoffMethod == RunoffMethodTypeEnum.Rational ||
-                    runoffMethod == RunoffMethodTypeEnum.Modified);
+                    runoffMethod == RunoffMethodTypeEnum.ModifiedRational);
         }
 
         #endregion

@@ -53,7 +53,7 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
         /// read them only when first created.
         /// </summary>
         public MDDataLoaderFactory(IDomainDataSet dataSet, int scenarioID, bool useWeightedCatchmentArea, bool supportsNoncircularConduits)
-            : base(dataSet, scenarioID, LoaderReadMethod.ClosestParent)
+            : base(dataSet, scenarioID, LoaderReadMethod.Subset)
         {
             _SupportsNoncircularConduits = supportsNoncircularConduits;
             _UseWeightedCatchmentArea = useWeightedCatchmentArea; 
@@ -85,17 +85,17 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
         {
             switch (DataManager.GetDomainElementTypeForID(nodeID))
             {
-                case DomainElementType.Manhole:
+                case DomainElementType.ManholeElementManager:
                     return ManholeDataLoader.GetElement(nodeID);
                 case DomainElementType.Transition:
                     return TransitionDataLoader.GetElement(nodeID);
-                case DomainElementType.CatchBasin:
+                case DomainElementType.CatchBasinElementManager:
                     return CatchBasinDataLoader.GetElement(nodeID);
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                     return OutfallDataLoader.GetElement(nodeID);
                 case DomainElementType.Headwall:
                     return HeadwallDataLoader.GetElement(nodeID);
-                case DomainElementType.PondOutlet:
+                case DomainElementType.PondOutletStructureElementManager:
                     return PondOutletDataLoader.GetElement(nodeID);
                 default:
                     throw new System.ArgumentOutOfRangeException("Invalid FenleLix Node Type");
@@ -135,7 +135,7 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
             {
                 if (_CatchBasinDataLoader == null)
                 {
-                    _CatchBasinDataLoader = new MDGravityStructureDataLoader(DomainElementType.CatchBasin, this);
+                    _CatchBasinDataLoader = new MDGravityStructureDataLoader(DomainElementType.CatchBasinElementManager, this);
                 }
                 return _CatchBasinDataLoader;
             }

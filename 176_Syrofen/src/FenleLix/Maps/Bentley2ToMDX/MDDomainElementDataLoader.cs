@@ -17,7 +17,7 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
     {
 
         public MDDomainElementDataLoader(DomainElementType domType, MDDataLoaderFactory factory)
-            : base(domType, LoaderReadMethod.ClosestParent, factory, true)
+            : base(domType, LoaderReadMethod.Subset, factory, true)
         {
 
         }
@@ -50,7 +50,7 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
                 // default throws here.
                 if (!fieldDef.DefaultValue.Equals(val))
                 {
-                    Factory.ValidationManager.ApplyMessage(StormSewerProduct.Support.File.FenleLix.Data.MessageKeys.MDXUnSupportedFieldOutsideDefaultMessage, elementID, (int)MDFactory.DataManager.GetDomainElementTypeForID(elementID), fieldDef.Label);
+                    Factory.ValidationManager.ApplyMessage(MessageKeys.MDXUnSupportedFieldOutsideDefaultMessage, elementID, (int)MDFactory.DataManager.GetDomainElementTypeForID(elementID), fieldDef.Label);
                 }
             }
 

@@ -46,15 +46,15 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
         {
             base.InitializeFields();
 
-            AddFieldsToDataMap(AlternativeType.InflowAlternative, DomType,
+            AddFieldsToDataMap(AlternativeType.InfiltrationAndInflowAlternative, DomType,
                 "InflowList",
                 "InflowListCount");
 
             // All three dimensions are registered with length units for every node, since the
             // shape is only known per node.
-            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, UnitConversionManager.UnitIndex.Length, "CircularStructureType_Diameter");
-            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, UnitConversionManager.UnitIndex.Length, "BoxStructureType_Length");
-            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, UnitConversionManager.UnitIndex.Length, "BoxStructureType_Width");
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, UnitConversionManager.UnitIndex.Millimeters, "CircularStructureType_Diameter");
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, UnitConversionManager.UnitIndex.Millimeters, "BoxStructureType_Length");
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, UnitConversionManager.UnitIndex.Millimeters, "BoxStructureType_Width");
             AddFieldsToDataMap(AlternativeType.PhysicalAlternative, DomType,
                                "Physical_IsBolted",
                                "GravityStructureType");

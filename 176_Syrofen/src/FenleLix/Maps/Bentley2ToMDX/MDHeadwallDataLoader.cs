@@ -48,7 +48,7 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
             base.InitializeFields();
             // Base fields are registered first; the upstream pond field is then added to the
             // physical alternative for headwalls only.
-            AddFieldsToDataMap(AlternativeType.Physical,
+            AddFieldsToDataMap(AlternativeType.PhysicalAlternative,
                                DomainElementType.Headwall,
                                new string[]
                                    {

@@ -44,9 +44,9 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
 			IField typeFld = list.Field("InflowType");
 			IUnitizedField fixedFld = (IUnitizedField)list.Field("FixedLoadType_FixedLoad");
 			// Unit indexes are set before reading, so each value comes back in the same units.
-			fixedFld.WorkingUnitIndex = uomUI.Unit_FlowRateSmall;
+			fixedFld.WorkingUnitIndex = uomUI.LitersPerSecond;
 			IUnitizedField baseFld = (IUnitizedField)list.Field("InflowPatternType_BaseInflow");
-			baseFld.WorkingUnitIndex = uomUI.Unit_FlowRateSmall;
+			baseFld.WorkingUnitIndex = uomUI.LitersPerSecond;
 			IField patternFld = list.Field("InflowPatternType_InflowPattern");
 			
 			double baseInflow = 0;
@@ -54,10 +54,10 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
 			{
 				switch((InflowTypeEnum)typeFld.GetValue(i))
 				{
-					case InflowTypeEnum.Fixed:
+					case InflowTypeEnum.FixedLoadType:
 						baseInflow += fixedFld.GetDoubleValue(i);
 						break;
-					case InflowTypeEnum.Hydrograph:
+					case InflowTypeEnum.HydrographLoadType:
 						if(patternFld.GetValue(i) == null )
 						{
 							baseInflow += baseFld.GetDoubleValue(i);
@@ -71,7 +71,7 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
 
 		protected override void InitializeFields()
 		{
-			AddFieldsToDataMap(AlternativeType.Design, DomType,
+			AddFieldsToDataMap(AlternativeType.InfiltrationAndInflowAlternative, DomType,
 				new []{"InflowListCount", "InflowList"});
         }
         #endregion

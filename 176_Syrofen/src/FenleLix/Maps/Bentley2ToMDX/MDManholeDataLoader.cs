@@ -9,7 +9,7 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
 	{
         #region constructor
         public MDManholeDataLoader(MDDataLoaderFactory factory)
-			: base(DomainElementType.Manhole, factory)
+			: base(DomainElementType.ManholeElementManager, factory)
 		{}
         #endregion
 
@@ -27,7 +27,7 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
 		protected override void InitializeFields()
 		{
 			base.InitializeFields();
-			AddFieldsToDataMap(AlternativeType.Steady, DomainElementType.Manhole, new []{"Physical_IsBolted"});
+			AddFieldsToDataMap(AlternativeType.PhysicalAlternative, DomainElementType.ManholeElementManager, new []{"Physical_IsBolted"});
 		}
         #endregion
     }

@@ -28,9 +28,9 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
         #region Subclass Contract overrides
         protected override void InitializeFields()
 		{
-			AddFieldsToDataMap(AlternativeType.Current, DomType, new[] { "HMIGeometry", });
-			AddFieldToDataMap(AlternativeType.Steady, DomType, unitIndex.Unit_Elevation, "Physical_InvertElevation");
-			AddFieldToDataMap(AlternativeType.Steady, DomType, unitIndex.Unit_Elevation, "Physical_GroundElevation");
+			AddFieldsToDataMap(AlternativeType.HmiDataSetGeometryAlternative, DomType, new[] { "HMIGeometry", });
+			AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Meters, "Physical_InvertElevation");
+			AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Meters, "Physical_GroundElevation");
         }
 
         /// <summary>

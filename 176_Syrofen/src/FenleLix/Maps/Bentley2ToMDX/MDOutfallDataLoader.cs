@@ -4,12 +4,12 @@ using Syrofen.FenleLix.Domain.Bentley2;
 
 namespace Syrofen.FenleLix.Maps.Bentley2ToMDX {
     public class MDOutfallDataLoader : MDNodeDataLoader<FenleLixNode> {
-        public MDOutfallDataLoader(MDDataLoaderFactory factory) : base(DomainElementType.Outfall, factory) {
+        public MDOutfallDataLoader(MDDataLoaderFactory factory) : base(DomainElementType.OutfallElementManager, factory) {
         }
 
         protected override void InitializeFields() {
             base.InitializeFields();
-            AddFieldsToDataMap(AlternativeType.Outfall, DomainElementType.Outfall, 
+            AddFieldsToDataMap(AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallElementManager, 
                 "BoundaryConditionType",
                 "BoundaryElementType_ElementID"
                 );
@@ -20,12 +20,12 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX {
         /// a null value throws.
         /// </summary>
         public bool IsABoundaryElementType(int outfallID) {
-            return (BoundaryConditionTypeEnum)GetFieldValue(outfallID, DomainElementType.Outfall, "BoundaryConditionType") == BoundaryConditionTypeEnum.BoundaryElementType;
+            return (BoundaryConditionTypeEnum)GetFieldValue(outfallID, DomainElementType.OutfallElementManager, "BoundaryConditionType") == BoundaryConditionTypeEnum.BoundaryElementType;
         }
 
         public int? GetBoundaryElementID(int outfallID){
             // Null when the outfall names no boundary element.
-            return (int?)GetFieldValue(outfallID, DomainElementType.Outfall, "BoundaryElementType_ElementID");
+            return (int?)GetFieldValue(outfallID, DomainElementType.OutfallElementManager, "BoundaryElementType_ElementID");
         }
 
         protected override FenleLixNode InitializeNewNode() {

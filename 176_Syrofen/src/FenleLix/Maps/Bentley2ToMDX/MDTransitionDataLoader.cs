@@ -8,11 +8,11 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX {
         }
         protected override void InitializeFields() {
             base.InitializeFields();
-            AddFieldsToDataMap(AlternativeType.Transition, DomainElementType.Transition,
+            AddFieldsToDataMap(AlternativeType.HeadlossAlternative, DomainElementType.Transition,
                 "StandardType_StandardHeadlossCoefficient");
             // This length is read from the Connection alternative with the long-length unit index,
             // not from the Transition alternative.
-            AddFieldToDataMap(AlternativeType.Connection, DomainElementType.Transition, UnitConversionManager.UnitIndex.LongLength, "Physical_TransitionLength");
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomainElementType.Transition, UnitConversionManager.UnitIndex.Millimeters, "Physical_TransitionLength");
         }
 
         protected override void SetStructureShapeData(int nodeID) {

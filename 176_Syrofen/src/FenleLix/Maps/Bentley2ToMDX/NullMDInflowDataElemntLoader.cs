@@ -9,7 +9,7 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
 	{
         #region Constructor
         public NullMDInflowDataElemntLoader(MDDataLoaderFactory factory)
-			: base(DomainElementType.Inflow, factory)
+			: base(DomainElementType.Transition, factory)
 		{}
         #endregion
 

@@ -8,7 +8,7 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX {
 	public class PondDataLoader : DomainElementDataLoaderBase<FenleLixPond> {
         BentleyDataReader _Reader;
         public PondDataLoader(DataLoaderFactoryBase factory, BentleyDataReader reader)
-            : base(DomainElementType.Pond, LoaderReadMethod.ReadAlteratives, factory, true) {
+            : base(DomainElementType.PondElementManager, LoaderReadMethod.All, factory, true) {
             _Reader = reader;
         }
          
@@ -25,7 +25,7 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX {
     public class PondOutletStructureDataLoader : DomainElementDataLoaderBase<FenleLixPond> {
         BentleyDataReader _Reader;
         public PondOutletStructureDataLoader(DataLoaderFactoryBase factory, BentleyDataReader reader)
-            : base(DomainElementType.PondOutlet, LoaderReadMethod.ReadAlteratives, factory, true) {
+            : base(DomainElementType.PondOutletStructureElementManager, LoaderReadMethod.All, factory, true) {
             _Reader = reader;
         }
 
@@ -49,7 +49,7 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX {
         private void ApplyOutletStructureToPondOutlet(PondOutletStructure pondOutlet) {
             // Only composite outlets get separate structure data; a composite without a structure
             // id keeps none.
-            if ((PondOutletDataTypeEnum)pondOutlet["PondOutletDataType"] == PondOutletDataTypeEnum.Composite) {
+            if ((PondOutletDataTypeEnum)pondOutlet["PondOutletDataType"] == PondOutletDataTypeEnum.PondCompositeOutletType) {
                 var compOutLetID = (int?)pondOutlet["PondCompositeOutletType_CompositeOutletStrucuteID"];
                 if (compOutLetID.HasValue) {
                     pondOutlet.OutletData = _Reader.CreateSupportElement<CompositeOutletStructure>(compOutLetID.Value);

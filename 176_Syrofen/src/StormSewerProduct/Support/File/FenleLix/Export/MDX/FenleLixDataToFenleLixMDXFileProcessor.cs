@@ -142,7 +142,7 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Export.MDX
 			// A node of type Pond is cast to FenleLixPond, so a non-pond object here gives a
 			// null and fails inside PopulateAsPond.
 			var mh = _CurrentPipe.GetChild("DSManhole") as MDXNode;
-			if (Factory.DataManager.GetDomainElementTypeForID(node.ID) == DomainElementType.Pond)
+			if (Factory.DataManager.GetDomainElementTypeForID(node.ID) == DomainElementType.PondElementManager)
 			{
 				PopulateAsPond(node as FenleLixPond, mh);
 			}
@@ -161,7 +161,7 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Export.MDX
 		protected override void SetUpstreamNodeData(FenleLixNode node)
 		{
 			var mh = _CurrentPipe.GetChild("USManhole") as MDXNode;
-			if (Factory.DataManager.GetDomainElementTypeForID(node.ID) == DomainElementType.Pond)
+			if (Factory.DataManager.GetDomainElementTypeForID(node.ID) == DomainElementType.PondElementManager)
 			{
 				PopulateAsPond(node as FenleLixPond, mh);
 			}
@@ -197,9 +197,9 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Export.MDX
 
 			switch(source.Shape)
 			{
-				case FenleLixStructureShapeType.Circle:
+				case FenleLixStructureShapeType.Circular:
 					// Diameter and dimensions are truncated to whole units by the int casts;
-					// shapes other than Circle and Box write no size.
+					// shapes other than Circular and Box write no size.
 					target.SetElementValue("Diameter", (int)source.Diameter);
 					break;
 
