@@ -132,6 +132,13 @@ namespace Syrofen.FenleLix.Tests
             Assert.Equal(10.0, Physical(back, DomainElementType.ConduitElementManager, "Physical_UpstreamInvert", second, UnitConversionManager.UnitIndex.Meters), 6);
             Assert.Equal(9.7, Physical(back, DomainElementType.ConduitElementManager, "Physical_DownstreamInvert", second, UnitConversionManager.UnitIndex.Meters), 6);
             Assert.Equal(30.0, Physical(back, DomainElementType.ConduitElementManager, "Physical_UserDefinedLength", second, UnitConversionManager.UnitIndex.Meters), 6);
+            // The manholes keep their cover level (metres), diameter (millimetres) and place (metres).
+            int mh1 = backData.Nodes.Single(n => n.Label == "MH-1").ID;
+            Assert.Equal(12.0, Physical(back, DomainElementType.ManholeElementManager, "Physical_GroundElevation", mh1, UnitConversionManager.UnitIndex.Meters), 6);
+            Assert.Equal(1200.0, Physical(back, DomainElementType.ManholeElementManager, "CircularStructureType_Diameter", mh1, UnitConversionManager.UnitIndex.Millimeters), 6);
+            IField geometry = back.DomainElementManager((int)DomainElementType.ManholeElementManager).DomainElementField("HMIGeometry", "HmiDataSetGeometry");
+            ((IUnitizedField)geometry).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+            Assert.Equal(100.0, ((GeometryPoint)geometry.GetValue(mh1)).X, 6);
         }
 }
 }

@@ -60,8 +60,8 @@ namespace Syrofen.FenleLix.Domain.Bentley
     {
         private Func<object> _ValueGenerator;
         public FunctionFieldDefinition(string fieldLabel, FieldDataType dataType, 
-            AlternativeType altType, Func<object> valueFunction)
-            :base(fieldLabel, null, dataType, altType)
+            AlternativeType altType, Func<object> valueFunction, UnitIndex unit = UnitIndex.None)
+            :base(fieldLabel, null, dataType, altType, unit)
         {
             _ValueGenerator = valueFunction;
         }
@@ -78,7 +78,7 @@ namespace Syrofen.FenleLix.Domain.Bentley
         {
             // The copy shares the same delegate, so it still computes from the original owner's
             // state.
-            return new FunctionFieldDefinition(this.Label, this.DataType, this.AltType, this._ValueGenerator);
+            return new FunctionFieldDefinition(this.Label, this.DataType, this.AltType, this._ValueGenerator, this.WorkingUnit);
         }
     }
 

@@ -23,7 +23,7 @@ namespace Syrofen.FenleLix.Domain.Bentley {
 
         protected override void InitializeFields() {
             base.InitializeFields();
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("HMIGeometry", null, FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("HMIGeometry", null, FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, UnitIndex.Feet));
             Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("AreaDefinitionType", AlternativeType.HydrologicAlternative, 0));
             Fields.AddPrimitiveFieldDefinition(new FieldDefinition("Hydrologic_Area", 0.0, FieldDataType.Real, AlternativeType.HydrologicAlternative, UnitIndex.Hectares));
             Fields.AddPrimitiveFieldDefinition(new FieldDefinition("Hydrologic_UseScaledArea", true, FieldDataType.Boolean, AlternativeType.HydrologicAlternative));
@@ -144,7 +144,7 @@ namespace Syrofen.FenleLix.Domain.Bentley {
             AddFieldDef("Physical_DarcyWeisbachE", FieldDataType.Real, AlternativeType.PhysicalAlternative, 0.0, UnitIndex.Millimeters);
             // Geometry is read from the end nodes at export time, so both StartNode and StopNode
             // must be set before it is read.
-            AddFunctionFieldDef("HMIGeometry", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, GetPipeGeometry);
+            AddFunctionFieldDef("HMIGeometry", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, GetPipeGeometry, UnitIndex.Feet);
             AddFieldDef("Headloss_EntranceLossCoefficient", FieldDataType.Real, AlternativeType.HeadlossAlternative, 0.0);
         }
 
@@ -223,9 +223,9 @@ namespace Syrofen.FenleLix.Domain.Bentley {
         }
 
         protected void AddFunctionFieldDef(string fieldLabel, FieldDataType dataType, AlternativeType altType,
-                Func<object> valueCreator) {
+                Func<object> valueCreator, UnitIndex displayUnit = UnitIndex.None) {
             this.Fields.AddPrimitiveFieldDefinition(new FunctionFieldDefinition(fieldLabel,
-                dataType, altType, valueCreator));
+                dataType, altType, valueCreator, displayUnit));
         }
     }
 }

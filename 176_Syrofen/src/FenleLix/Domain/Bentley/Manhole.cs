@@ -19,10 +19,10 @@ namespace Syrofen.FenleLix.Domain.Bentley
             // the structure type.
             Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("HeadlossMethod", AlternativeType.HeadlossAlternative, 3));
             Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("GravityStructureType", AlternativeType.PhysicalAlternative, 0));
-            // These dimensions are in metres, while the elevations that Node adds are in feet.
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("CircularStructureType_Diameter", 0.0d, FieldDataType.Real, AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Meters));
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("BoxStructureType_Length", 0.0d, FieldDataType.Real, AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Meters)); 
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("BoxStructureType_Width", 0.0d, FieldDataType.Real, AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Meters));
+            // These dimensions are the MDX manhole's, in millimetres, while the elevations that Node adds are in metres.
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("CircularStructureType_Diameter", 0.0d, FieldDataType.Real, AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Millimeters));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("BoxStructureType_Length", 0.0d, FieldDataType.Real, AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Millimeters)); 
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("BoxStructureType_Width", 0.0d, FieldDataType.Real, AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Millimeters));
             Fields.AddPrimitiveFieldDefinition(new FieldDefinition("StandardType_StandardHeadlossCoefficient", 0.0d, FieldDataType.Real, AlternativeType.HeadlossAlternative, UnitConversionManager.UnitIndex.UnitlessUnit));
             Fields.AddPrimitiveFieldDefinition(new FieldDefinition("Physical_IsBolted", false, FieldDataType.Boolean, AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.UnitlessUnit));
 

@@ -19,9 +19,10 @@ namespace Syrofen.FenleLix.Domain.Bentley
             base.InitializeFields();
 
             // The declared type is Double, but the default value is a GeometryPoint.
-            AddFieldDef("HMIGeometry", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, new GeometryPoint(0, 0), UnitConversionManager.UnitIndex.Feet);
-            AddFieldDef("Physical_InvertElevation", FieldDataType.Real, AlternativeType.PhysicalAlternative, 0.0d, UnitConversionManager.UnitIndex.Feet);
-            AddFieldDef("Physical_GroundElevation", FieldDataType.Real, AlternativeType.PhysicalAlternative, 0.0d, UnitConversionManager.UnitIndex.Feet);
+            // The point (easting, northing) and the elevations are the MDX file's, in metres.
+            AddFieldDef("HMIGeometry", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, new GeometryPoint(0, 0), UnitConversionManager.UnitIndex.Meters);
+            AddFieldDef("Physical_InvertElevation", FieldDataType.Real, AlternativeType.PhysicalAlternative, 0.0d, UnitConversionManager.UnitIndex.Meters);
+            AddFieldDef("Physical_GroundElevation", FieldDataType.Real, AlternativeType.PhysicalAlternative, 0.0d, UnitConversionManager.UnitIndex.Meters);
         }
         #endregion
 

@@ -52,7 +52,7 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
                 "SubareaCollection"
             });
 
-            AddFieldToDataMap(AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.CatchmentElementManager, UnitConversionManager.UnitIndex.None, "HMIGeometry");
+            AddFieldToDataMap(AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.CatchmentElementManager, UnitConversionManager.UnitIndex.Meters, "HMIGeometry");
             AddFieldToDataMap(AlternativeType.HydrologicAlternative, DomainElementType.CatchmentElementManager, UnitConversionManager.UnitIndex.Hectares, "Hydrologic_Area");
             AddFieldToDataMap(AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.CatchmentElementManager, UnitConversionManager.UnitIndex.Hectares, "HMIGeometryScaledArea");
             AddResultFieldToDataMap("StandardCatchmentResults_CompositeTc", "StandardCatchmentResults", "IxsalioProductEngine", DomainElementType.CatchmentElementManager, UnitConversionManager.UnitIndex.Minutes);

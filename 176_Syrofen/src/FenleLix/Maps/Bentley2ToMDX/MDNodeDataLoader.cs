@@ -28,7 +28,7 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
         #region Subclass Contract overrides
         protected override void InitializeFields()
 		{
-			AddFieldsToDataMap(AlternativeType.HmiDataSetGeometryAlternative, DomType, new[] { "HMIGeometry", });
+			AddFieldToDataMap(AlternativeType.HmiDataSetGeometryAlternative, DomType, unitIndex.Feet, "HMIGeometry");
 			AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Meters, "Physical_InvertElevation");
 			AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Meters, "Physical_GroundElevation");
         }
