@@ -51,7 +51,7 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Export.SWS
 				// dimensions alone.
 				_CurrentPipe.SetValue(FenleLixPipeFieldType.UpstreamStructureType, (double)manhole.Shape);
 
-				if(manhole.Shape == StructureShape.Circular)
+				if(manhole.Shape == FenleLixStructureShapeType.Circular)
 				{
 					// For a circular manhole the diameter goes in the diameter field; otherwise
 					// length fills that field and width is added.
@@ -76,7 +76,7 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Export.SWS
 			{
 				FenleLixManhole manhole = node as FenleLixManhole;
 
-				if(manhole.Shape == StructureShape.Circular)
+				if(manhole.Shape == FenleLixStructureShapeType.Circular)
 				{
 					_CurrentPipe.SetValue(FenleLixPipeFieldType.DownstreamManholeDiameter, manhole.Diameter);
 				}
