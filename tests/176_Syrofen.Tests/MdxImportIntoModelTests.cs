@@ -18,7 +18,8 @@ namespace Syrofen.FenleLix.Tests
     /// <summary>
     /// The MDX import as the FenleLix import action runs it for an ".mdx" file: the file mapped to the
     /// storm-sewer-side element model (MDXToBentleyFileMapper) and written (BentleyDataWriter) into a new
-    /// storm-sewer model (139), whose conduits are read back.
+    /// storm-sewer model (139), whose conduits and catchments are read back; and the MDX export as the
+    /// export command runs it (FenleLixMDXFileExporter over MDDataLoaderFactory) of such a model, imported again.
     /// </summary>
     public class MdxImportIntoModelTests : IDisposable
     {
@@ -106,6 +107,36 @@ namespace Syrofen.FenleLix.Tests
             Assert.Equal(30.0, Physical(dataSet, DomainElementType.ConduitElementManager, "Physical_UserDefinedLength", second, UnitConversionManager.UnitIndex.Meters), 6);
         }
     
+        [Fact]
+        public void APipesOwnAreaImportedIntoANewModelIsACatchmentDrainingToItsUpstreamManhole()
+        {
+            new XElement("FenleLix",
+                new XElement("Site",
+                    new XElement("Networks",
+                        new XElement("Network", new XAttribute("Name", "N1"),
+                            new XElement("Pipes",
+                                new XElement("Pipe", new XAttribute("PipeNumber", "1.000"), new XAttribute("Diameter", "225"),
+                                    new XAttribute("USIL", "10"), new XAttribute("Fall", "0.2"), new XAttribute("DSPipeIndex", "0"),
+                                    new XAttribute("Area", "0.04"), new XAttribute("TimeOfEntry", "4"), new XAttribute("IF", "0.9"),
+                                    new XElement("UserSpecified", new XAttribute("Area", "true")),
+                                    Manhole("USManhole", "MH-1", 100, 12), Manhole("DSManhole", "OUT-1", 130, 11))))))).Save(mdxFile);
+
+            IDomainDataSet dataSet = NewModel();
+            BentleyData data = new MDXToBentleyFileMapper().ConvertFile(mdxFile);
+            new BentleyDataWriter().WriteData(data, dataSet);
+
+            IDomainElementManager catchments = dataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
+            int catchment = Assert.Single(data.Catchments).ID;
+            Assert.Equal(1, catchments.Count);
+            Assert.Equal(data.Conduits.Single().StartNode.ID, Convert.ToInt32(catchments.DomainElementField("Hydrologic_OutflowNode", "Hydrologic").GetValue(catchment)));
+            IField area = catchments.DomainElementField("Hydrologic_Area", "Hydrologic");
+            ((IUnitizedField)area).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hectares;
+            Assert.Equal(0.04, Convert.ToDouble(area.GetValue(catchment)), 6);
+            IField tc = catchments.DomainElementField("Hydrologic_TimeOfConcentration", "Hydrologic");
+            ((IUnitizedField)tc).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
+            Assert.Equal(4.0, Convert.ToDouble(tc.GetValue(catchment)), 6);
+        }
+
         [Fact]
         public void AModelExportedToMdxAndImportedIntoANewModelKeepsItsConduits()
         {

@@ -10,9 +10,9 @@ using Xunit;
 namespace Syrofen.FenleLix.Tests
 {
     /// <summary>
-    /// The MDX import as the FenleLix import action runs it for an ".mdx" file, as far as it runs: the
-    /// file mapped to the storm-sewer-side element model (MDXToBentleyFileMapper). Writing that model
-    /// into a storm-sewer model (BentleyDataWriter) waits on 139's schema (no GVFEngine sub-engine).
+    /// The MDX import as the FenleLix import action runs it for an ".mdx" file: the file mapped to the
+    /// storm-sewer-side element model (MDXToBentleyFileMapper). Writing that model into a storm-sewer
+    /// model (BentleyDataWriter) is tested in MdxImportIntoModelTests.
     /// </summary>
     public class MdxImportTests : IDisposable
     {
