@@ -3872,6 +3872,10 @@ namespace Syrofen.Support.User
         // A user-defined depth-width section with more points than 176's MDX export's tables hold (11).
         MDTooManyDepthWidthsGivenChannel = 176002,
         // Named by 202's pollutograph editor: times out of order or negative, and a negative mass flow or concentration; numbered away from the others.
-        ValuesPopupTimeMustAscend = 20229001, ValuesPopupTimesMustBePositive, ValuesPopupMassFlowInvalid, ValuesPopupConcentrationInvalid
+        ValuesPopupTimeMustAscend = 20229001, ValuesPopupTimesMustBePositive, ValuesPopupMassFlowInvalid, ValuesPopupConcentrationInvalid,
+        // A field that 176's MDX export does not carry, holding other than its default.
+        MDXUnSupportedFieldOutsideDefaultMessage = 176003,
+        // A composite-area catchment, whose runoff method 176's MDX export does not carry.
+        RunoffMethodNotSupportedInCompositeTypes = 176004
     }
 }

@@ -23,7 +23,7 @@ namespace Syrofen.FenleLix.Domain.Bentley {
 
         protected override void InitializeFields() {
             base.InitializeFields();
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("HMIGeometry", null, FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("HMIGeometry", null, FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, UnitIndex.Feet));
             Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("AreaDefinitionType", AlternativeType.HydrologicAlternative, 0));
             Fields.AddPrimitiveFieldDefinition(new FieldDefinition("Hydrologic_Area", 0.0, FieldDataType.Real, AlternativeType.HydrologicAlternative, UnitIndex.Hectares));
             Fields.AddPrimitiveFieldDefinition(new FieldDefinition("Hydrologic_UseScaledArea", true, FieldDataType.Boolean, AlternativeType.HydrologicAlternative));
@@ -128,23 +128,23 @@ namespace Syrofen.FenleLix.Domain.Bentley {
         /// </summary>
         protected override void InitializeFields() {
             base.InitializeFields();
-            AddFieldDef("Physical_UserDefinedLength", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0, UnitIndex.Meters);
-            AddFieldDef("Physical_IsUserDefinedLength", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, true);
-            Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("ConduitType", AlternativeType.HmiDataSetGeometryAlternative, 0));
-            Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("ConduitShape", AlternativeType.HmiDataSetGeometryAlternative, 2));
-            AddFieldDef("Physical_SetInvertToUpstream", FieldDataType.Boolean, AlternativeType.HmiDataSetGeometryAlternative, false);
-            AddFieldDef("Physical_UpstreamInvert", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0, UnitIndex.Meters);
-            AddFieldDef("Physical_SetInvertToDownstream", FieldDataType.Boolean, AlternativeType.HmiDataSetGeometryAlternative, false);
-            AddFieldDef("Physical_DownstreamInvert", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0, UnitIndex.Meters);
-            AddFieldDef("ConduitDiameter", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0, UnitIndex.Millimeters);
-            AddFieldDef("Physical_NumberOfBarrels", FieldDataType.Integer, AlternativeType.HmiDataSetGeometryAlternative, 1);
+            AddFieldDef("Physical_UserDefinedLength", FieldDataType.Real, AlternativeType.PhysicalAlternative, 0.0, UnitIndex.Meters);
+            AddFieldDef("Physical_IsUserDefinedLength", FieldDataType.Real, AlternativeType.PhysicalAlternative, true);
+            Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("ConduitType", AlternativeType.PhysicalAlternative, 0));
+            Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("ConduitShape", AlternativeType.PhysicalAlternative, 2));
+            AddFieldDef("Physical_SetInvertToUpstream", FieldDataType.Boolean, AlternativeType.PhysicalAlternative, false);
+            AddFieldDef("Physical_UpstreamInvert", FieldDataType.Real, AlternativeType.PhysicalAlternative, 0.0, UnitIndex.Meters);
+            AddFieldDef("Physical_SetInvertToDownstream", FieldDataType.Boolean, AlternativeType.PhysicalAlternative, false);
+            AddFieldDef("Physical_DownstreamInvert", FieldDataType.Real, AlternativeType.PhysicalAlternative, 0.0, UnitIndex.Meters);
+            AddFieldDef("ConduitDiameter", FieldDataType.Real, AlternativeType.PhysicalAlternative, 0.0, UnitIndex.Millimeters);
+            AddFieldDef("Physical_NumberOfBarrels", FieldDataType.Integer, AlternativeType.PhysicalAlternative, 1);
             AddReferenceFieldDef("HMITopologyStartNodeID", AlternativeType.HMIDataSetTopologyAlternative);
             AddReferenceFieldDef("HMITopologyStopNodeID", AlternativeType.HMIDataSetTopologyAlternative);
-            AddFieldDef("Physical_ManningsN", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0);
-            AddFieldDef("Physical_DarcyWeisbachE", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, 0.0, UnitIndex.Millimeters);
+            AddFieldDef("Physical_ManningsN", FieldDataType.Real, AlternativeType.PhysicalAlternative, 0.0);
+            AddFieldDef("Physical_DarcyWeisbachE", FieldDataType.Real, AlternativeType.PhysicalAlternative, 0.0, UnitIndex.Millimeters);
             // Geometry is read from the end nodes at export time, so both StartNode and StopNode
             // must be set before it is read.
-            AddFunctionFieldDef("HMIGeometry", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, GetPipeGeometry);
+            AddFunctionFieldDef("HMIGeometry", FieldDataType.Real, AlternativeType.HmiDataSetGeometryAlternative, GetPipeGeometry, UnitIndex.Feet);
             AddFieldDef("Headloss_EntranceLossCoefficient", FieldDataType.Real, AlternativeType.HeadlossAlternative, 0.0);
         }
 
@@ -223,9 +223,9 @@ namespace Syrofen.FenleLix.Domain.Bentley {
         }
 
         protected void AddFunctionFieldDef(string fieldLabel, FieldDataType dataType, AlternativeType altType,
-                Func<object> valueCreator) {
+                Func<object> valueCreator, UnitIndex displayUnit = UnitIndex.None) {
             this.Fields.AddPrimitiveFieldDefinition(new FunctionFieldDefinition(fieldLabel,
-                dataType, altType, valueCreator));
+                dataType, altType, valueCreator, displayUnit));
         }
     }
 }
