@@ -73,7 +73,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
                     GraphSeriesModels.Add(
                         new GraphSeriesModel(
                             i,
-                            ((ILabeled)column).Label,
+                            ((IField)column).Label,
                             ChartType.Line,
                             new IGraphFieldDefinition[] { bottomDef, leftDef })
                     );
