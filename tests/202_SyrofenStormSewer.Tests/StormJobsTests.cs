@@ -112,8 +112,8 @@ namespace Syrofen.StormSewer.Tests
         }
 
         // Open: the editor opens from the factory and takes the IDF table, but the run stops in the
-        // time-intensity group's panel (its storm list model, on creating and on the editor's
-        // closing, fails) and the modal editor then stays open; skipped so that the run does not hang.
+        // time-intensity group's panel (its storm list model reads a storm events column 139 does not hold, after
+        // the four added here) and the modal editor then stays open; skipped so that the run does not hang.
         [Fact(Skip = "open: the time-intensity storm panel fails on the storm-sewer model and the editor then stays open")]
         public void TheStormEditorFromTheFactoryMakesAChicagoStormFromAnEnteredIdfTablePeakingAtTheTablesShortestDurationIntensity()
         {
