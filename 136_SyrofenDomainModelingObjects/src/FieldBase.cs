@@ -14,7 +14,7 @@ namespace Syrofen.Domain.ModelingObjects
     /// element ID.
     /// </summary>
     [DebuggerDisplay("{Name,nq}")]
-    public abstract class FieldBase : IDomainField
+    public abstract class FieldBase : IDomainField, ICloneable
     {
         /// <summary>
         /// Batches of fewer ids than this are read one value at a time; larger batches read every
