@@ -40,12 +40,15 @@ namespace Syrofen.Drawing.Control.Support
 			AddShapes(shapes, drawingData);
 			if (annotationTableDrawingData != null)
 			{
-				double profileBottom = Bottom(shapes);
+				double left, right, profileBottom, top;
+				Bounds(shapes, out left, out right, out profileBottom, out top);
 				List<Shape> tableShapes = new List<Shape>();
 				AddShapes(tableShapes, annotationTableDrawingData);
 				if (tableShapes.Count > 0 && shapes.Count > 0)
 				{
-					double shift = profileBottom - TABLE_GAP - Top(tableShapes);
+					double tableBottom, tableTop;
+					Bounds(tableShapes, out left, out right, out tableBottom, out tableTop);
+					double shift = profileBottom - TABLE_GAP - tableTop;
 					foreach (Shape shape in tableShapes)
 						for (int i = 0; i < shape.Points.Length; i++)
 							shape.Points[i].Y += shift;
@@ -57,13 +60,8 @@ namespace Syrofen.Drawing.Control.Support
 				return false;
 			}
 
-			double minX = double.MaxValue, maxX = double.MinValue, minY = double.MaxValue, maxY = double.MinValue;
-			foreach (Shape shape in shapes)
-				foreach (GeometryPoint point in shape.Points)
-				{
-					minX = Math.Min(minX, point.X); maxX = Math.Max(maxX, point.X);
-					minY = Math.Min(minY, point.Y); maxY = Math.Max(maxY, point.Y);
-				}
+			double minX, maxX, minY, maxY;
+			Bounds(shapes, out minX, out maxX, out minY, out maxY);
 			float pixelsPerInch = referenceGraphics.DpiX;
 			float margin = MARGIN * pixelsPerInch;
 			RectangleF frame = new RectangleF(0, 0, (float)(maxX - minX) * pixelsPerInch + 2 * margin, (float)(maxY - minY) * pixelsPerInch + 2 * margin);
@@ -141,7 +139,9 @@ namespace Syrofen.Drawing.Control.Support
 
 			if (!string.IsNullOrEmpty(data.Title) && shapes.Count > 0)
 			{
-				shapes.Add(new Shape { Points = new[] { new GeometryPoint(Left(shapes), Top(shapes) + TABLE_GAP) }, Color = new DrawingColor(0, 0, 0, 255), Text = data.Title });
+				double left, right, bottom, top;
+				Bounds(shapes, out left, out right, out bottom, out top);
+				shapes.Add(new Shape { Points = new[] { new GeometryPoint(left, top + TABLE_GAP) }, Color = new DrawingColor(0, 0, 0, 255), Text = data.Title });
 			}
 		}
 
@@ -176,31 +176,16 @@ namespace Syrofen.Drawing.Control.Support
 			return new GeometryPoint(point.X * m_inchesPerUnit, point.Y * m_inchesPerUnit);
 		}
 
-		private static double Left(List<Shape> shapes)
+		/// <summary>The extremes of the shapes' points (MaxValue and MinValue the wrong way round when there are none).</summary>
+		private static void Bounds(List<Shape> shapes, out double minX, out double maxX, out double minY, out double maxY)
 		{
-			double left = double.MaxValue;
+			minX = double.MaxValue; maxX = double.MinValue; minY = double.MaxValue; maxY = double.MinValue;
 			foreach (Shape shape in shapes)
 				foreach (GeometryPoint point in shape.Points)
-					left = Math.Min(left, point.X);
-			return left;
-		}
-
-		private static double Top(List<Shape> shapes)
-		{
-			double top = double.MinValue;
-			foreach (Shape shape in shapes)
-				foreach (GeometryPoint point in shape.Points)
-					top = Math.Max(top, point.Y);
-			return top;
-		}
-
-		private static double Bottom(List<Shape> shapes)
-		{
-			double bottom = double.MaxValue;
-			foreach (Shape shape in shapes)
-				foreach (GeometryPoint point in shape.Points)
-					bottom = Math.Min(bottom, point.Y);
-			return bottom;
+				{
+					minX = Math.Min(minX, point.X); maxX = Math.Max(maxX, point.X);
+					minY = Math.Min(minY, point.Y); maxY = Math.Max(maxY, point.Y);
+				}
 		}
 	}
 }
