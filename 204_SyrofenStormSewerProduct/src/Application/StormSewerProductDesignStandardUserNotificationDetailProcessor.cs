@@ -22,7 +22,7 @@ namespace Syrofen.StormSewerProduct.Application
 		/// Gets element IDs.
 		/// </summary>
 		/// <returns></returns>
-		protected override Syrofen.Support.Support.HmIDCollection GetElementIds(Domain.IDomainDataSet adataset)
+		protected override Syrofen.Support.Support.HmIDCollection GetElementIds(Syrofen.Domain.IDomainDataSet adataset)
 		{
 			// This adds nothing over the base class. It only marks the override point.
 			return base.GetElementIds(adataset);
@@ -36,14 +36,14 @@ namespace Syrofen.StormSewerProduct.Application
 		/// <param name="aintTimeStepIndex">Time step index</param>
 		/// <param name="aengine">aengine</param>
 		/// <returns>Bolean</returns>
-		public override bool Process(int aintElementId, int aintScenarioId, int aintTimeStepIndex, Domain.INumericalEngine aengine, string messageKey)
+		public override bool Process(int aintElementId, int aintScenarioId, int aintTimeStepIndex, Syrofen.Domain.INumericalEngine aengine, string messageKey)
 		{
 			if (aengine == null)
 			{
 				return false;
 			}
 
-			Domain.IDomainDataSet aDomainSet = aengine.ResultDataConnection.DomainDataSet;
+			Syrofen.Domain.IDomainDataSet aDomainSet = aengine.ResultDataConnection.DomainDataSet;
 
 			// A scenario ID not known to the data set returns false before any progress events
 			// fire.
@@ -70,7 +70,7 @@ namespace Syrofen.StormSewerProduct.Application
 		/// Retrieves the user notifications.
 		/// </summary>
 		/// <returns>Bool</returns>
-		protected override bool RetrieveUserNotifications(Syrofen.Support.Support.HmIDCollection acollectionIds, int aintScenarioId, int aintTimeStepIndex, string messageKey, Domain.INumericalEngine aengine)
+		protected override bool RetrieveUserNotifications(Syrofen.Support.Support.HmIDCollection acollectionIds, int aintScenarioId, int aintTimeStepIndex, string messageKey, Syrofen.Domain.INumericalEngine aengine)
 		{
 			bool blnRetrieved = false;
 

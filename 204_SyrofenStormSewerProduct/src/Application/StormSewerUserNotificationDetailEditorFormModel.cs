@@ -92,13 +92,13 @@ namespace Syrofen.StormSewerProduct.Application
 			/// <summary>
 			/// Initializes the time steps.
 			/// </summary>
-			protected override void InitializeTimeSteps(Domain.IResultDataConnection rdc, int scenarioID)
+			protected override void InitializeTimeSteps(Syrofen.Domain.IResultDataConnection rdc, int scenarioID)
 			{
 				// This assumes rdc is a GenericCompositeResultDataConnection. Any other type gives
 				// null here, and the next line throws.
 				Domain.ModelingObjects.GenericCompositeResultDataConnection genericdc = rdc as Domain.ModelingObjects.GenericCompositeResultDataConnection;
 
-				Domain.IResultDataConnection eventResultDataConnection = genericdc.GetActiveResultDataConnection(scenarioID);
+				Syrofen.Domain.IResultDataConnection eventResultDataConnection = genericdc.GetActiveResultDataConnection(scenarioID);
 				if (eventResultDataConnection is Domain.ITranslatingTimeStepsResultDataConnection)
 				{
 					// use hydraulic time step

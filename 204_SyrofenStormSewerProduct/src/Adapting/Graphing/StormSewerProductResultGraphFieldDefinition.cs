@@ -12,7 +12,7 @@ namespace Syrofen.StormSewerProduct.Adapting.Graphing
     /// </summary>
     public class StormSewerProductResultGraphFieldDefinition : ResultUnitizedTimeVariantGraphFieldDefinitionBase
 	{
-        public StormSewerProductResultGraphFieldDefinition(AxisType axisType, IGraphModel graphModel, IResultTimeVariantField field, Support.Units.NumericFormatter numericFormatter, string label, Support.Units.Unit minYValueUnit, double largestTimeStep) : base(axisType, graphModel, field, numericFormatter, largestTimeStep)
+        public StormSewerProductResultGraphFieldDefinition(AxisType axisType, IGraphModel graphModel, IResultTimeVariantField field, Syrofen.Support.Units.NumericFormatter numericFormatter, string label, Syrofen.Support.Units.Unit minYValueUnit, double largestTimeStep) : base(axisType, graphModel, field, numericFormatter, largestTimeStep)
         {
             this.label = label;
             this.minYValueUnit = minYValueUnit;
@@ -21,7 +21,7 @@ namespace Syrofen.StormSewerProduct.Adapting.Graphing
         /// <summary>
         /// Without a largest time step argument, 0.0 is passed to the base.
         /// </summary>
-        public StormSewerProductResultGraphFieldDefinition(AxisType axisType, IGraphModel graphModel, IResultTimeVariantField field, Support.Units.NumericFormatter numericFormatter, string label, Support.Units.Unit minYValueUnit)
+        public StormSewerProductResultGraphFieldDefinition(AxisType axisType, IGraphModel graphModel, IResultTimeVariantField field, Syrofen.Support.Units.NumericFormatter numericFormatter, string label, Syrofen.Support.Units.Unit minYValueUnit)
             : base(axisType, graphModel, field, numericFormatter, 0.0)
         {
             this.label = label;
@@ -29,8 +29,8 @@ namespace Syrofen.StormSewerProduct.Adapting.Graphing
         }
 
         private string label;
-        private Support.Units.Unit minYValueUnit;
-        private Support.Units.Unit MinYValueUnit
+        private Syrofen.Support.Units.Unit minYValueUnit;
+        private Syrofen.Support.Units.Unit MinYValueUnit
         {
             get { return minYValueUnit; }
         }

@@ -1,3 +1,4 @@
+using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Reporting.Application;
 using Syrofen.StormSewerProduct.Support.Application;

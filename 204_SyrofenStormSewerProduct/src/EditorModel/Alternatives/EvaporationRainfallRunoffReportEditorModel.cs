@@ -1,3 +1,4 @@
+using Syrofen.Framework.Manager;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Support;

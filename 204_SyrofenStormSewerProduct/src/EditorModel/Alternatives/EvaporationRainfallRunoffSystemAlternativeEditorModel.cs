@@ -1,3 +1,4 @@
+using Syrofen.Framework.Manager;
 using System;
 using System.Collections;
 using System.ComponentModel;

@@ -1,3 +1,4 @@
+using Syrofen.Framework.Manager;
 using System.Globalization;
 using Syrofen.Domain;
 using Syrofen.Framework.EditorModel;

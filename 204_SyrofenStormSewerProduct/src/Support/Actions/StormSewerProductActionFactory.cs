@@ -526,12 +526,12 @@ namespace Syrofen.StormSewerProduct.Support.Actions
       return new OpenAquifersAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), id);
     }
 
-    public OpenControlSetsAction GetOpenControlSetsAction()
+    public Syrofen.StormSewerProduct.Support.Actions.Components.SWMM.OpenControlSetsAction GetOpenControlSetsAction()
     {
       return GetOpenControlSetsAction(-1);
     }
 
-    public OpenControlSetsAction GetOpenControlSetsAction(int id)
+    public Syrofen.StormSewerProduct.Support.Actions.Components.SWMM.OpenControlSetsAction GetOpenControlSetsAction(int id)
     {
       return new OpenControlSetsAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), id);
     }

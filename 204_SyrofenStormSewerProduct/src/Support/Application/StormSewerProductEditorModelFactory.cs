@@ -502,7 +502,7 @@ namespace Syrofen.StormSewerProduct.Support.Application
   /// News the GL drawing control model.
   /// </summary>
   /// <returns></returns>
-  public Drawing.Control.Application.GLDrawingControlModelBase NewGLDrawingControlModel()
+  public Syrofen.Drawing.Control.Application.GLDrawingControlModelBase NewGLDrawingControlModel()
   {
    // The drawing control model is created under the fixed name "GLDrawingControlModel".
    return new StormSewerProductGLDrawingControlModel("GLDrawingControlModel", this.DomainApplicationModel);

@@ -36,7 +36,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydrology
             }
         }
 
-        public EditorModel.Components.Hydrology.HydrographListViewEditorModel HydrographListViewEditorModel
+        public Syrofen.StormSewerProduct.EditorModel.Components.Hydrology.HydrographListViewEditorModel HydrographListViewEditorModel
         {
             // Yields null if the list view editor model is of any other type.
             get { return ListViewEditorModel as EditorModel.Components.Hydrology.HydrographListViewEditorModel; }

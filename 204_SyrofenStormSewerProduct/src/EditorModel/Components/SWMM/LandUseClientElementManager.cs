@@ -167,7 +167,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
 		}
 
 		#region Compute Reporter Implementation
-		public override Framework.Support.ReportSectionCollection NewElementResultsReportSection(Support.Support.HmIDCollection ids)
+		public override Framework.Support.ReportSectionCollection NewElementResultsReportSection(Syrofen.Support.Support.HmIDCollection ids)
 		{
 			//No results
 			return null;

@@ -447,7 +447,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
     /// <summary>
     /// The default pipe set from SetupDefaultFilter. It is null until that method has run.
     /// </summary>
-    protected Support.Support.HmIDCollection BaseConduitIDs {
+    protected Syrofen.Support.Support.HmIDCollection BaseConduitIDs {
       get {
         return m_idsBaseConduitIDs;
       }
@@ -460,7 +460,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
     /// <summary>
     /// Null until SetupDefaultFilter assigns it. After that it is never null.
     /// </summary>
-    private Support.Support.HmIDCollection m_idsBaseConduitIDs = null;
+    private Syrofen.Support.Support.HmIDCollection m_idsBaseConduitIDs = null;
 
     #endregion Member Variables
   }

@@ -1,3 +1,4 @@
+using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;

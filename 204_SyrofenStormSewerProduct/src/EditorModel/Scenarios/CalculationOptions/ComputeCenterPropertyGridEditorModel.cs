@@ -39,7 +39,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
 		/// <param name="aundomanager">The manager's undo manager.</param>
 		/// <param name="project">The domain project</param>
 		public ComputeCenterPropertyGridEditorModel(int scenarioId, int id, string numericalEngineTypeName,
-			int engineTypeID, Domain.ICalculationOptionsManager manager, NumericPresentationManager anpm, 
+			int engineTypeID, Syrofen.Domain.ICalculationOptionsManager manager, NumericPresentationManager anpm, 
 			DomainElementEventChannel achannel, UndoManager aundomanager, 
 			Syrofen.Framework.Application.IDomainProject project)
 			: base(id, numericalEngineTypeName, engineTypeID,  manager, anpm, achannel, aundomanager, project)

@@ -17,7 +17,7 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.StormSewer.EditorModel.Domain;
 using Syrofen.StormSewerProduct.Support.Tools.Analysis;
-using StormSewerTextManager=Syrofen.StormSewerProduct.Support.TextManager;
+using StormSewerTextManager=Syrofen.Support.Support.TextManager;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis {
     /// <summary>

@@ -1,3 +1,4 @@
+using Syrofen.Drawing.Control.Support;
 using System;
 using System.Collections;
 using System.Collections.Generic;

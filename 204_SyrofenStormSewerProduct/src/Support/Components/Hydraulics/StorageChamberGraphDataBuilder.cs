@@ -1,3 +1,4 @@
+using Syrofen.Support.Units;
 using System;
 using System.Collections.Generic;
 using Syrofen.Hydraulics.VolumeElements;

@@ -1,3 +1,4 @@
+using Syrofen.Framework.Windows.Forms.Support.Wizard;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;

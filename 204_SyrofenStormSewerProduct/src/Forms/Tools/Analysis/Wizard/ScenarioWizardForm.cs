@@ -1,3 +1,4 @@
+using Syrofen.Framework.Windows.Forms.Support.Wizard;
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;

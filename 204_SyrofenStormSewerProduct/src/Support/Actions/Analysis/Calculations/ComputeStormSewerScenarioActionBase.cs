@@ -17,7 +17,6 @@ using Syrofen.Domain.StormSewer.Library;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using CivilStormDynamicEngine_PressureFrictionMethodEnum = Syrofen.Calculations.StormSewer.Domain.CivilStormDynamicEngine_PressureFrictionMethodEnum;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 {

@@ -1,3 +1,4 @@
+using Syrofen.StormSewer.Support.Profiling;
 using System.Collections;
 using System.Collections.Generic;
 using Syrofen.Domain.StormSewer;

@@ -104,32 +104,32 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         }
 
         // Methods
-        private Syrofen.Domain.StormSewer.ConduitShapeEnum CatalogConduitToConduitShapeEnum(Syrofen.Domain.StormSewer.CatalogConduitShapeEnum catalogConduitShape)
+        private global::ConduitShapeEnum CatalogConduitToConduitShapeEnum(global::CatalogConduitShapeEnum catalogConduitShape)
         {
             switch (catalogConduitShape)
             {
-                case Syrofen.Domain.StormSewer.CatalogConduitShapeEnum.Circular:
-                    return Syrofen.Domain.StormSewer.ConduitShapeEnum.Circular;
+                case global::CatalogConduitShapeEnum.Circular:
+                    return global::ConduitShapeEnum.Circular;
 
-                case Syrofen.Domain.StormSewer.CatalogConduitShapeEnum.ArchCement:
-                    return Syrofen.Domain.StormSewer.ConduitShapeEnum.ArchShaped;
+                case global::CatalogConduitShapeEnum.ArchCement:
+                    return global::ConduitShapeEnum.ArchShaped;
 
-                case Syrofen.Domain.StormSewer.CatalogConduitShapeEnum.Elliptical:
-                    return Syrofen.Domain.StormSewer.ConduitShapeEnum.EggShaped;
+                case global::CatalogConduitShapeEnum.Elliptical:
+                    return global::ConduitShapeEnum.EggShaped;
 
-                case Syrofen.Domain.StormSewer.CatalogConduitShapeEnum.PipeArch:
-                    return Syrofen.Domain.StormSewer.ConduitShapeEnum.Pipearch;
+                case global::CatalogConduitShapeEnum.PipeArch:
+                    return global::ConduitShapeEnum.Pipearch;
 
-                case Syrofen.Domain.StormSewer.CatalogConduitShapeEnum.Trapezoidal:
-                    return Syrofen.Domain.StormSewer.ConduitShapeEnum.Trapezoidal;
+                case global::CatalogConduitShapeEnum.Trapezoidal:
+                    return global::ConduitShapeEnum.Trapezoidal;
 
-                case Syrofen.Domain.StormSewer.CatalogConduitShapeEnum.Rectangular:
-                    return Syrofen.Domain.StormSewer.ConduitShapeEnum.BoxShaped;
+                case global::CatalogConduitShapeEnum.Rectangular:
+                    return global::ConduitShapeEnum.BoxShaped;
 
-                case Syrofen.Domain.StormSewer.CatalogConduitShapeEnum.Triangular:
-                    return Syrofen.Domain.StormSewer.ConduitShapeEnum.Triangular;
+                case global::CatalogConduitShapeEnum.Triangular:
+                    return global::ConduitShapeEnum.Triangular;
             }
-            return Syrofen.Domain.StormSewer.ConduitShapeEnum.ArchShaped;
+            return global::ConduitShapeEnum.ArchShaped;
         }
 
         /// <summary>
@@ -208,7 +208,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                 leftSlopeKeyFieldName = "ClassSizeCollection_LeftSideSlope";
                 // The catalog shape is read from the catalog element's ID, not from the conduit's
                 // ID.
-                conduitShape = this.CatalogConduitToConduitShapeEnum((Syrofen.Domain.StormSewer.CatalogConduitShapeEnum)this.ConduitLoader.GetValue("CatalogConduitShape", catalogPipeID.Value));
+                conduitShape = this.CatalogConduitToConduitShapeEnum((global::CatalogConduitShapeEnum)this.ConduitLoader.GetValue("CatalogConduitShape", catalogPipeID.Value));
                 // This must come before the switch, since MapAttribute reads through the catalog
                 // data it sets up.
                 this.InitializeCatalogConduitData(catalogPipeID.Value);
@@ -216,31 +216,31 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             // Shapes not listed here write no pipeShape and no dimensions.
             switch (conduitShape)
             {
-                case Syrofen.Domain.StormSewer.ConduitShapeEnum.Circular:
+                case global::ConduitShapeEnum.Circular:
                     this.LoadConduitCirularData(diameterKeyFieldName);
                     return;
 
-                case Syrofen.Domain.StormSewer.ConduitShapeEnum.ArchShaped:
+                case global::ConduitShapeEnum.ArchShaped:
                     this.LoadRiseSpanData(riseKeyFieldName, spanKeyFieldName);
                     return;
 
-                case Syrofen.Domain.StormSewer.ConduitShapeEnum.EggShaped:
+                case global::ConduitShapeEnum.EggShaped:
                     this.LoadEggPipeBoxData(riseKeyFieldName);
                     return;
 
-                case Syrofen.Domain.StormSewer.ConduitShapeEnum.Pipearch:
+                case global::ConduitShapeEnum.Pipearch:
                     this.LoadRiseSpanData(riseKeyFieldName, spanKeyFieldName);
                     return;
 
-                case Syrofen.Domain.StormSewer.ConduitShapeEnum.Trapezoidal:
+                case global::ConduitShapeEnum.Trapezoidal:
                     this.LoadTrapezoidalData(riseKeyFieldName, baseWidthKeyFieldName, rightSlopeKeyFieldName, leftSlopeKeyFieldName);
                     return;
 
-                case Syrofen.Domain.StormSewer.ConduitShapeEnum.BoxShaped:
+                case global::ConduitShapeEnum.BoxShaped:
                     this.LoadRectangularData(riseKeyFieldName, spanKeyFieldName);
                     return;
 
-                case Syrofen.Domain.StormSewer.ConduitShapeEnum.Triangular:
+                case global::ConduitShapeEnum.Triangular:
                     this.LoadTriangularData(riseKeyFieldName, spanKeyFieldName);
                     return;
             }
