@@ -483,7 +483,16 @@ namespace Syrofen.Domain
         // alternative selection); numbered away.
         HmOutlet = -20292, HmHydraulicNode = -20293, HmCurve = -20294, HmPattern = -20295, Scenario = -20296, HmCatchment = -20297,
         // The network as a whole, which 090's storm-sewer network parser gives its network-wide messages; no data set here has it.
-        Network = -90002
+        Network = -90002,
+        // Element kinds 204's drawing (layout controller, domain manager, link connectivity rules, selection tool, storm network
+        // builder, 2D result animation) tells apart that no storm-sewer data set here has (another version's: BMP catchments,
+        // tailwaters, pollutant and buildup defaults, water quality treatments, groundwater influences, 2D faces, basins, swales,
+        // rivers, control structures, weirs, stress pipes, pond inflow warehouses, pump and water supply pipes, operational nodes,
+        // pressure pipe diversions, stage-storage nodes, system head curves, and the hydrograph key of a selection); numbered away.
+        BmpCatchment = -20401, Tailwater = -20402, PollutantLoadDefault = -20403, AccumDefault = -20404, StormWQTreatment = -20405,
+        GroundwaterInfluence = -20406, GenericFace = -20407, Basin = -20408, Swale = -20409, River = -20410, ControlStructure = -20411,
+        Energy_Elhp_Weir = -20412, StressPipe = -20413, IFWDPondInflow = -20414, PMP = -20415, WSPipe = -20416, OperationalNode = -20417,
+        PressurePipeDiversion = -20418, StageStorageCurve = -20419, SystemHeadCurveID = -20420, HydrographElementID = -20421
     }
 
 

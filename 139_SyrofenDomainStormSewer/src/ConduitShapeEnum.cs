@@ -184,5 +184,7 @@ public enum ConduitShapeEnum
         GenericMdxTable = 17600,
         // Shapes 202's storm-sewer project inventory counts conduits of that no member above is (two classes of
         // rectangular top and a rough section, another version's); numbered away from the others.
-        RectangularTopClass1 = 20290, RectangularTopClass2, Rough
+        RectangularTopClass1 = 20290, RectangularTopClass2, Rough,
+        // The iris (an orifice plate in a conduit) whose start structure 204's layout controller draws as an orifice; numbered away from the others.
+        Iris = 20490
 }

@@ -27,5 +27,8 @@ namespace Syrofen.LicensingFacade
         Server = 19,
         // The water SCADA platform, on which the SCADA simulator's auto compute runs (217).
         WaterSCADA = 20,
+        // The SewerGEMS platform, under which 204's feature manager runs its queries in light mode (another version's;
+        // no platform here is it); numbered away from the others.
+        SewerGEMS = 20401,
     }
 }

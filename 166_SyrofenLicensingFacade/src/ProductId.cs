@@ -45,6 +45,9 @@ namespace Syrofen.LicensingFacade
 		CivilStormEvoke						= 20402,
 		SewerGemsAdvanced					= 20403,
 		SewerCadStandalone					= 20404,
+		// StormCAD editions whose lateral tool 204's layout controller offers property connections first (another version's).
+		StormCADJunctionCenter				= 20405,
+		StormCADSubscription				= 20406,
 
 	}
 }

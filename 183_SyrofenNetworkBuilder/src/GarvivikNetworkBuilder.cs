@@ -16,7 +16,10 @@ namespace Syrofen.NetworkBuilder
     CrossSection = 7,
     Catchbasin = 8,
     PondOutletStructure = 9,
-    Pond = 10
+    Pond = 10,
+    // Vertex kinds 204's storm network builder gives that no member above is: a free node, a junction, a junction whose
+    // outgoing link is kept apart (no downstream topology link) and a diversion splitter; numbered away from the others.
+    Free = 20401, Junction = 20402, JunctionWithNoDownstreamTopologyLink = 20403, DiversionSplitter = 20404
   }
 
   public enum GarvivikEdgeTypes
@@ -26,6 +29,8 @@ namespace Syrofen.NetworkBuilder
     /// <summary>
     /// All is 9 rather than the next number in the sequence.
     /// </summary>
-    All = 9
+    All = 9,
+    // The edge kind 204's storm network builder gives links no calculation supports; numbered away from the others.
+    CalculationNotSupported = 20401
   }
 }

@@ -1,18 +1,12 @@
 // TEMPORARY placeholders so that the whole cycle compiles past the declaration phase; each owner replaces its own and deletes its lines.
 public class DTMSettingElementManager { }
-public class MeshRoughnessSubAreaManager { }
-public class MeshRoughnessSubAreaPointsManager { }
 public class BreaklinesManager { }
 public class BreaklinePolyline3DElement { }
 public class SubnetworkElementManager { }
 public class SubnetworkElement { }
-public class NodeInfo { }
-public class LinkInfo { }
 public class StatisticsSingleElementResultEditorModel { }
 public class ScenarioCreatorTableModel { }
 public class BranchLabelingSettingEditorModel { }
-public class ScalableMeshWrapper { }
-public class ScalableMeshQuery { }
 public class SwmmReportFile { }
 public class GenericStormSewerDomainElementPropertyGridEditorModel { }
 public class GutterSectionPropertyGridEditorModel { }

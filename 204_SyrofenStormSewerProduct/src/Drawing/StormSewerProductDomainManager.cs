@@ -161,7 +161,7 @@ namespace Syrofen.StormSewerProduct.Drawing
             if (!IsElementTypeAllowedToMorph(newNodeElementTypeID) ||
                 !IsElementTypeAllowedToMorph(previousNodeType))
             {
-                return AllowMorphResult.RESULT_ERROR;
+                return AllowMorphResult.No;
             }
             return base.CanMorphNode( newNodeElementTypeID, previousNodeType, previousNodeId, project );
         }

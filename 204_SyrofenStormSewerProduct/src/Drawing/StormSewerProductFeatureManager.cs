@@ -111,7 +111,7 @@ namespace Syrofen.StormSewerProduct.Drawing
         {
             // Handles only the closest-sewer property-connection query itself; every other query
             // goes to the base class.
-            if (drawingQueryType == BaseSupportProduct.Drawing.Library.GraphicalProductQueryType.PropertyConnectionsNotConnectedToClosestSewer)
+            if (drawingQueryType == DrawingQueryType.PropertyConnectionsNotConnectedToClosestLink)
             {
                 errorMessage = string.Empty;
                 // Light mode is used only under the SewerGEMS license platform and is passed both

@@ -91,7 +91,7 @@ namespace Syrofen.StormSewerProduct.Drawing
             // The action gets a Modified event built from elementIds with an empty attribute list.
             // The returned ids, not elementIds, drive the symbology refresh below.
             HmIDCollection invalidElementIds = ((IApplicationModel)CurrentProject.ProjectManager.ApplicationModel).GetActionFactory<StormSewerProductActionFactory>().GetUpdateConduitDescriptionAction(
-                new DomainElementsChangedEventArgs((int)DomainElementType.ConduitElementManager, ElementChangeType.Modified, elementIds, new HmIDCollection(), CurrentProject), showProgress, OverrideFilter, refresh).Execute();
+                new DomainElementsChangedEventArgs((int)DomainElementType.ConduitElementManager, ElementChangeType.ElementsModified, elementIds, new HmIDCollection(), CurrentProject), showProgress, OverrideFilter, refresh).Execute();
 
             if (invalidElementIds != null)
             {
@@ -112,7 +112,7 @@ namespace Syrofen.StormSewerProduct.Drawing
 
                 // Add all sub-types of ConduitShape.
                 //
-                IEnumerable<IFieldType> conduitSubTypes = FieldLibrary.GetSubEnumeratedFieldTypes(conduitShape.FieldType);
+                IEnumerable<IFieldType> conduitSubTypes = FieldLibrary.GetSubEnumeratedFieldTypes(((IDomainField)conduitShape).FieldType);
                 foreach (IFieldType subTypes in conduitSubTypes)
                 {
                     type_ids.Add(subTypes.Id);
@@ -121,7 +121,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                 // The event is typed with the manager's element type id, not a hard-coded conduit
                 // id, so it stays consistent with the manager passed in.
                 DomainElementsChangedEventArgs e = new DomainElementsChangedEventArgs(conduitElementManager.DomainElementType().Id, 
-                    ElementChangeType.Modified, invalidElementIds, type_ids, CurrentProject);
+                    ElementChangeType.ElementsModified, invalidElementIds, type_ids, CurrentProject);
 
                 this.UpdateSymbology(e, conduitElementManager);
             }
@@ -185,8 +185,8 @@ namespace Syrofen.StormSewerProduct.Drawing
                     IList dependentTypes = new ArrayList(9);
                     dependentTypes.Add((NodeTool)NodeTools[DomainElementType.PressureJunctionElementManager]);
                     dependentTypes.Add((NodeTool)NodeTools[DomainElementType.PumpElementManager]);
-                    dependentTypes.Add((NodeTool)NodeTools[DomainElementType.VariableSpeedPumpBattery]);
-                    dependentTypes.Add((NodeTool)NodeTools[DomainElementType.AirValve]);
+                    dependentTypes.Add((NodeTool)NodeTools[DomainElementType.VariableSpeedPumpBatteryElementManager]);
+                    dependentTypes.Add((NodeTool)NodeTools[DomainElementType.AirValveElementManager]);
                     dependentTypes.Add((NodeTool)NodeTools[DomainElementType.WetWellElementManager]);
                     dependentTypes.Add((NodeTool)NodeTools[DomainElementType.ManholeElementManager]);
                     dependentTypes.Add((NodeTool)NodeTools[DomainElementType.JunctionChamberElementManager]);
@@ -194,7 +194,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                     LinkToolsMap.Add((LinkTool)LinkTools[DomainElementType.PressurePipeElementManager], dependentTypes);
                     return dependentTypes;
 
-                case DomainElementType.LateralLink:
+                case DomainElementType.LateralLinkElementManager:
                     IList dependentTypesLateralLink = new ArrayList(8);
 
                     // Only the order differs between products. The first entry is presumably the
@@ -212,12 +212,12 @@ namespace Syrofen.StormSewerProduct.Drawing
                         dependentTypesLateralLink.Add((NodeTool)NodeTools[DomainElementType.PropertyConnectionElementManager]);
                     }
                     
-                    dependentTypesLateralLink.Add((NodeTool)NodeTools[DomainElementType.Tap]);
+                    dependentTypesLateralLink.Add((NodeTool)NodeTools[DomainElementType.TapNodeElementManager]);
                     dependentTypesLateralLink.Add((NodeTool)NodeTools[DomainElementType.ManholeElementManager]);
                     dependentTypesLateralLink.Add((NodeTool)NodeTools[DomainElementType.JunctionChamberElementManager]);
-                    dependentTypesLateralLink.Add((NodeTool)NodeTools[DomainElementType.CrossSectionNode]);
+                    dependentTypesLateralLink.Add((NodeTool)NodeTools[DomainElementType.CrossSectionNodeElementManager]);
                     dependentTypesLateralLink.Add((NodeTool)NodeTools[DomainElementType.Headwall]);
-                    LinkToolsMap.Add((LinkTool)LinkTools[DomainElementType.LateralLink], dependentTypesLateralLink);
+                    LinkToolsMap.Add((LinkTool)LinkTools[DomainElementType.LateralLinkElementManager], dependentTypesLateralLink);
                     return dependentTypesLateralLink;
 
                 case DomainElementType.ConduitElementManager:
@@ -227,8 +227,8 @@ namespace Syrofen.StormSewerProduct.Drawing
                     dependentTypesConduit.Add((NodeTool)NodeTools[DomainElementType.ManholeElementManager]);
                     dependentTypesConduit.Add((NodeTool)NodeTools[DomainElementType.CatchBasinElementManager]);
                     dependentTypesConduit.Add((NodeTool)NodeTools[DomainElementType.JunctionChamberElementManager]);
-                    dependentTypesConduit.Add((NodeTool)NodeTools[DomainElementType.CrossSectionNode]);
-                    dependentTypesConduit.Add((NodeTool)NodeTools[DomainElementType.PondOutletStructure]);
+                    dependentTypesConduit.Add((NodeTool)NodeTools[DomainElementType.CrossSectionNodeElementManager]);
+                    dependentTypesConduit.Add((NodeTool)NodeTools[DomainElementType.PondOutletStructureElementManager]);
                     dependentTypesConduit.Add((NodeTool)NodeTools[DomainElementType.Headwall]);
                     dependentTypesConduit.Add((NodeTool)NodeTools[DomainElementType.PumpElementManager]);
                     dependentTypesConduit.Add((NodeTool)NodeTools[DomainElementType.WetWellElementManager]);
@@ -239,17 +239,17 @@ namespace Syrofen.StormSewerProduct.Drawing
                 case DomainElementType.GutterLinkElementManager:
                     IList dependentTypesGutter = new ArrayList(3);
                     dependentTypesGutter.Add((NodeTool)NodeTools[DomainElementType.CatchBasinElementManager]);
-                    dependentTypesGutter.Add((NodeTool)NodeTools[DomainElementType.CrossSectionNode]);
+                    dependentTypesGutter.Add((NodeTool)NodeTools[DomainElementType.CrossSectionNodeElementManager]);
                     dependentTypesGutter.Add((NodeTool)NodeTools[DomainElementType.OutfallElementManager]);
                     LinkToolsMap.Add((LinkTool)LinkTools[DomainElementType.GutterLinkElementManager], dependentTypesGutter);
                     return dependentTypesGutter;
 
                 case DomainElementType.ChannelElementManager:
                     IList dependentTypesChannel = new ArrayList(6);
-                    dependentTypesChannel.Add((NodeTool)NodeTools[DomainElementType.CrossSectionNode]);
+                    dependentTypesChannel.Add((NodeTool)NodeTools[DomainElementType.CrossSectionNodeElementManager]);
                     dependentTypesChannel.Add((NodeTool)NodeTools[DomainElementType.CatchBasinElementManager]);
                     dependentTypesChannel.Add((NodeTool)NodeTools[DomainElementType.ManholeElementManager]);
-                    dependentTypesChannel.Add((NodeTool)NodeTools[DomainElementType.PondOutletStructure]);
+                    dependentTypesChannel.Add((NodeTool)NodeTools[DomainElementType.PondOutletStructureElementManager]);
                     dependentTypesChannel.Add((NodeTool)NodeTools[DomainElementType.Headwall]);
                     dependentTypesChannel.Add((NodeTool)NodeTools[DomainElementType.WetWellElementManager]);
                     dependentTypesChannel.Add((NodeTool)NodeTools[DomainElementType.OutfallElementManager]);
@@ -271,28 +271,28 @@ namespace Syrofen.StormSewerProduct.Drawing
 
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.BmpCatchment));
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.CatchmentElementManager));
-            dataSets.Add(ds.DomainElementManager((int)DomainElementType.LID));
-            dataSets.Add(ds.DomainElementManager((int)DomainElementType.PumpStation));
-            dataSets.Add(ds.DomainElementManager((int)DomainElementType.ScadaElement));
-            dataSets.Add(ds.DomainElementManager((int)DomainElementType.Tap));
+            dataSets.Add(ds.DomainElementManager((int)DomainElementType.LIDElementManager));
+            dataSets.Add(ds.DomainElementManager((int)DomainElementType.PumpStationElementManager));
+            dataSets.Add(ds.DomainElementManager((int)DomainElementType.ScadaElementManager));
+            dataSets.Add(ds.DomainElementManager((int)DomainElementType.TapNodeElementManager));
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.PropertyConnectionElementManager));
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.ManholeElementManager));
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.CatchBasinElementManager));
-            dataSets.Add(ds.DomainElementManager((int)DomainElementType.PondOutletStructure));
+            dataSets.Add(ds.DomainElementManager((int)DomainElementType.PondOutletStructureElementManager));
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.Headwall));
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.OutfallElementManager));
-            dataSets.Add(ds.DomainElementManager((int)DomainElementType.CrossSectionNode));
+            dataSets.Add(ds.DomainElementManager((int)DomainElementType.CrossSectionNodeElementManager));
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.PumpElementManager));
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.WetWellElementManager));
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.PressureJunctionElementManager));
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.JunctionChamberElementManager));
-            dataSets.Add(ds.DomainElementManager((int)DomainElementType.AirValve));
-            dataSets.Add(ds.DomainElementManager((int)DomainElementType.VariableSpeedPumpBattery));
+            dataSets.Add(ds.DomainElementManager((int)DomainElementType.AirValveElementManager));
+            dataSets.Add(ds.DomainElementManager((int)DomainElementType.VariableSpeedPumpBatteryElementManager));
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.ConduitElementManager));
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.ChannelElementManager));
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.GutterLinkElementManager));
             dataSets.Add(ds.DomainElementManager((int)DomainElementType.PressurePipeElementManager));
-            dataSets.Add(ds.DomainElementManager((int)DomainElementType.LateralLink));
+            dataSets.Add(ds.DomainElementManager((int)DomainElementType.LateralLinkElementManager));
 
             return dataSets;
         }
@@ -342,28 +342,28 @@ namespace Syrofen.StormSewerProduct.Drawing
             ailist.Add(LayoutTools[DomainElementType.PressurePipeElementManager]);
             ailist.Add(LayoutTools[DomainElementType.ChannelElementManager]);
             ailist.Add(LayoutTools[DomainElementType.GutterLinkElementManager]);
-            ailist.Add(LayoutTools[DomainElementType.LateralLink]);
+            ailist.Add(LayoutTools[DomainElementType.LateralLinkElementManager]);
 
             ailist.Add(this.NodeTools[DomainElementType.CatchBasinElementManager]);
             ailist.Add(this.NodeTools[DomainElementType.ManholeElementManager]);
             ailist.Add(this.NodeTools[DomainElementType.JunctionChamberElementManager]);
-            ailist.Add(this.NodeTools[DomainElementType.CrossSectionNode]);
+            ailist.Add(this.NodeTools[DomainElementType.CrossSectionNodeElementManager]);
             ailist.Add(this.NodeTools[DomainElementType.OutfallElementManager]);
-            ailist.Add(this.NodeTools[DomainElementType.Tap]);
+            ailist.Add(this.NodeTools[DomainElementType.TapNodeElementManager]);
             ailist.Add(this.NodeTools[DomainElementType.PropertyConnectionElementManager]);
             ailist.Add(this.PolygonTools[DomainElementType.CatchmentElementManager]);
-            ailist.Add(this.PolygonTools[DomainElementType.LID]);
+            ailist.Add(this.PolygonTools[DomainElementType.LIDElementManager]);
             ailist.Add(this.PolygonTools[DomainElementType.BmpCatchment]);
-            ailist.Add(this.NodeTools[DomainElementType.PondOutletStructure]);
+            ailist.Add(this.NodeTools[DomainElementType.PondOutletStructureElementManager]);
             ailist.Add(this.NodeTools[DomainElementType.Headwall]);
 
             ailist.Add(NodeTools[DomainElementType.PumpElementManager]);
             ailist.Add(NodeTools[DomainElementType.WetWellElementManager]);
             ailist.Add(NodeTools[DomainElementType.PressureJunctionElementManager]);
-            ailist.Add(PolygonTools[DomainElementType.PumpStation]);
-            ailist.Add(NodeTools[DomainElementType.VariableSpeedPumpBattery]);
-            ailist.Add(NodeTools[DomainElementType.AirValve]);
-            ailist.Add(NodeTools[DomainElementType.ScadaElement]);
+            ailist.Add(PolygonTools[DomainElementType.PumpStationElementManager]);
+            ailist.Add(NodeTools[DomainElementType.VariableSpeedPumpBatteryElementManager]);
+            ailist.Add(NodeTools[DomainElementType.AirValveElementManager]);
+            ailist.Add(NodeTools[DomainElementType.ScadaElementManager]);
 
             ailist.Add(this.PrimitiveTools[StandardDrawingToolCursorKey.PaletteNonDomainElementsBorder]);
             ailist.Add(this.PrimitiveTools[StandardDrawingToolCursorKey.PaletteNonDomainElementsText]);
@@ -381,7 +381,7 @@ namespace Syrofen.StormSewerProduct.Drawing
             this.GetLinkToolNodes(DomainElementType.ConduitElementManager);
             this.GetLinkToolNodes(DomainElementType.GutterLinkElementManager);
             this.GetLinkToolNodes(DomainElementType.ChannelElementManager);
-            this.GetLinkToolNodes(DomainElementType.LateralLink);
+            this.GetLinkToolNodes(DomainElementType.LateralLinkElementManager);
 
             return ailist;
         }
@@ -398,7 +398,7 @@ namespace Syrofen.StormSewerProduct.Drawing
         {
             IScenario scenario = (IScenario)this.CurrentProject.DomainDataSet.ScenarioManager.Element(scenarioId);
             IResultTimeVariantField landaVioionField = this.CurrentProject.DomainDataSet.FieldManager.ResultField(StandardFieldName.LandaVioion,
-                scenario.GetActiveNumericalEngineTypeName(TableName.HmiStandardResultRecord), TableName.HmiStandardResultRecord) as IResultTimeVariantField;
+                scenario.GetActiveNumericalEngineTypeName(GarvivikResultFieldName.HMIStandardResultRecord), GarvivikResultFieldName.HMIStandardResultRecord) as IResultTimeVariantField;
             
             if (landaVioionField.HasResults(scenarioId))
             {
@@ -429,10 +429,10 @@ namespace Syrofen.StormSewerProduct.Drawing
                     (int)DomainElementType.PressurePipeElementManager, flowDirValues);
 
                 typeIds.Clear(); 
-                typeIds.Add((int)DomainElementType.LateralLink);
+                typeIds.Add((int)DomainElementType.LateralLinkElementManager);
                 flowDirValues = landaVioionField.GetValues( typeIds, scenarioId, timeStep);
                 this.FeatureManager.UpdateFeaturesLandaVioions(this.CurrentProject, scenarioId,
-                    (int)DomainElementType.LateralLink, flowDirValues);
+                    (int)DomainElementType.LateralLinkElementManager, flowDirValues);
             }
             else
             {
@@ -475,11 +475,11 @@ namespace Syrofen.StormSewerProduct.Drawing
                 (int)DomainElementType.BmpCatchment, this.DomainManager, CursorFactory.Pond, DomainApplicationModel.Description.Label); 
             tools.Add(DomainElementType.BmpCatchment, pondTool);
 
-            PolygonElementTool pumpstationTool = new PolygonElementTool(StandardDrawingToolCursorKey.PalettePumpStation, (int)DomainElementType.PumpStation, this.DomainManager, CursorFactory.PumpStation, DEFAULT_NUMBER_OF_SIDES_FOR_PUMP_STATION, DomainApplicationModel.Description.Label);
-            tools.Add(DomainElementType.PumpStation, pumpstationTool);
+            PolygonElementTool pumpstationTool = new PolygonElementTool(StandardDrawingToolCursorKey.PalettePumpStation, (int)DomainElementType.PumpStationElementManager, this.DomainManager, CursorFactory.PumpStation, DEFAULT_NUMBER_OF_SIDES_FOR_PUMP_STATION, DomainApplicationModel.Description.Label);
+            tools.Add(DomainElementType.PumpStationElementManager, pumpstationTool);
 
-            PolygonElementTool lidTool = new PolygonElementTool(StandardDrawingToolCursorKey.PaletteLID, (int)DomainElementType.LID, this.DomainManager, CursorFactory.LID, DEFAULT_NUMBER_OF_SIDES_FOR_PUMP_STATION, DomainApplicationModel.Description.Label);
-            tools.Add(DomainElementType.LID, lidTool);
+            PolygonElementTool lidTool = new PolygonElementTool(StandardDrawingToolCursorKey.PaletteLID, (int)DomainElementType.LIDElementManager, this.DomainManager, CursorFactory.LID, DEFAULT_NUMBER_OF_SIDES_FOR_PUMP_STATION, DomainApplicationModel.Description.Label);
+            tools.Add(DomainElementType.LIDElementManager, lidTool);
             return tools;
         }
 
@@ -505,7 +505,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                           (LinkTool)LinkTools[DomainElementType.ChannelElementManager], 
                                           (LinkTool)LinkTools[DomainElementType.GutterLinkElementManager],
                                           (LinkTool)LinkTools[DomainElementType.PressurePipeElementManager],
-                                          (LinkTool)LinkTools[DomainElementType.LateralLink]},
+                                          (LinkTool)LinkTools[DomainElementType.LateralLinkElementManager]},
                         LinkToolsMap, this.DomainManager, DomainApplicationModel.Description.Label);
                     // Cursor changes from every layout tool go through one handler so the canvas
                     // cursor follows the active sub-tool.
@@ -517,7 +517,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                           (LinkTool)LinkTools[DomainElementType.ConduitElementManager], 
                                           (LinkTool)LinkTools[DomainElementType.GutterLinkElementManager],
                                           (LinkTool)LinkTools[DomainElementType.PressurePipeElementManager],
-                                          (LinkTool)LinkTools[DomainElementType.LateralLink]},
+                                          (LinkTool)LinkTools[DomainElementType.LateralLinkElementManager]},
                         LinkToolsMap, this.DomainManager, DomainApplicationModel.Description.Label);
                     channelTool.CursorChanged += new CursorChangedEventHandler(HandleTool_CursorChanged); 
                     m_dicLayoutTools.Add(DomainElementType.ChannelElementManager,channelTool);
@@ -527,7 +527,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                           (LinkTool)LinkTools[DomainElementType.ConduitElementManager], 
                                           (LinkTool)LinkTools[DomainElementType.ChannelElementManager],
                                           (LinkTool)LinkTools[DomainElementType.PressurePipeElementManager],
-                                          (LinkTool)LinkTools[DomainElementType.LateralLink]},
+                                          (LinkTool)LinkTools[DomainElementType.LateralLinkElementManager]},
                         LinkToolsMap, this.DomainManager, DomainApplicationModel.Description.Label);
                     gutterTool.CursorChanged += new CursorChangedEventHandler(HandleTool_CursorChanged); 
                     m_dicLayoutTools.Add(DomainElementType.GutterLinkElementManager,gutterTool);
@@ -538,21 +538,21 @@ namespace Syrofen.StormSewerProduct.Drawing
                                           (LinkTool)LinkTools[DomainElementType.ConduitElementManager], 
                                           (LinkTool)LinkTools[DomainElementType.ChannelElementManager],
                                           (LinkTool)LinkTools[DomainElementType.GutterLinkElementManager],
-                                          (LinkTool)LinkTools[DomainElementType.LateralLink]},
+                                          (LinkTool)LinkTools[DomainElementType.LateralLinkElementManager]},
                         LinkToolsMap, this.DomainManager, DomainApplicationModel.Description.Label);
                     pressurePipeTool.CursorChanged += new CursorChangedEventHandler(HandleTool_CursorChanged); 
                     m_dicLayoutTools.Add(DomainElementType.PressurePipeElementManager,pressurePipeTool);
 
 
                     Syrofen.Drawing.Domain.LayoutTool lateralLinkTool = new Syrofen.Drawing.Domain.LayoutTool(StandardDrawingToolCursorKey.PaletteLateralLink, 
-                        new LinkTool[]{(LinkTool)LinkTools[DomainElementType.LateralLink], 
+                        new LinkTool[]{(LinkTool)LinkTools[DomainElementType.LateralLinkElementManager], 
                                           (LinkTool)LinkTools[DomainElementType.ConduitElementManager], 
                                           (LinkTool)LinkTools[DomainElementType.ChannelElementManager],
                                           (LinkTool)LinkTools[DomainElementType.GutterLinkElementManager],
                                           (LinkTool)LinkTools[DomainElementType.PressurePipeElementManager]},
                         LinkToolsMap, this.DomainManager, DomainApplicationModel.Description.Label);
                     lateralLinkTool.CursorChanged += new CursorChangedEventHandler(HandleTool_CursorChanged); 
-                    m_dicLayoutTools.Add(DomainElementType.LateralLink, lateralLinkTool);
+                    m_dicLayoutTools.Add(DomainElementType.LateralLinkElementManager, lateralLinkTool);
 
 
                 }
@@ -589,8 +589,8 @@ namespace Syrofen.StormSewerProduct.Drawing
                     m_dicLinkTools.Add(DomainElementType.PressurePipeElementManager, pressurePipeTool);
 
                     LinkTool lateralLinkTool = new LinkTool(StandardDrawingToolCursorKey.PaletteLateralLink, 
-                        (int)DomainElementType.LateralLink, this.DomainManager);
-                    m_dicLinkTools.Add(DomainElementType.LateralLink, lateralLinkTool);
+                        (int)DomainElementType.LateralLinkElementManager, this.DomainManager);
+                    m_dicLinkTools.Add(DomainElementType.LateralLinkElementManager, lateralLinkTool);
                 }
                 return m_dicLinkTools;
             }
@@ -623,16 +623,16 @@ namespace Syrofen.StormSewerProduct.Drawing
                     m_dicNodeTools.Add(DomainElementType.JunctionChamberElementManager, JunctionChamberTool);
 
                     NodeTool crossSectionNodeTool = new NodeTool(StandardDrawingToolCursorKey.PaletteCrossSectionNode, 
-                        (int)DomainElementType.CrossSectionNode, this.DomainManager, CursorFactory.CrossSection, DomainApplicationModel.Description.Label);  
-                    m_dicNodeTools.Add(DomainElementType.CrossSectionNode, crossSectionNodeTool);
+                        (int)DomainElementType.CrossSectionNodeElementManager, this.DomainManager, CursorFactory.CrossSection, DomainApplicationModel.Description.Label);  
+                    m_dicNodeTools.Add(DomainElementType.CrossSectionNodeElementManager, crossSectionNodeTool);
 
                     NodeTool outfallTool = new NodeTool(StandardDrawingToolCursorKey.PaletteOutfall, 
                         (int)DomainElementType.OutfallElementManager, this.DomainManager, CursorFactory.Outfall, DomainApplicationModel.Description.Label); 
                         m_dicNodeTools.Add(DomainElementType.OutfallElementManager, outfallTool);
 
                     NodeTool pondOutletStructureTool = new NodeTool(StandardDrawingToolCursorKey.PalettePondOutletStructure, 
-                        (int)DomainElementType.PondOutletStructure, this.DomainManager, CursorFactory.OutletStructure, DomainApplicationModel.Description.Label); 
-                        m_dicNodeTools.Add(DomainElementType.PondOutletStructure, pondOutletStructureTool);
+                        (int)DomainElementType.PondOutletStructureElementManager, this.DomainManager, CursorFactory.OutletStructure, DomainApplicationModel.Description.Label); 
+                        m_dicNodeTools.Add(DomainElementType.PondOutletStructureElementManager, pondOutletStructureTool);
 
                     NodeTool headwallTool = new NodeTool(StandardDrawingToolCursorKey.PaletteHeadwall, 
                         (int)DomainElementType.Headwall, this.DomainManager,
@@ -653,21 +653,21 @@ namespace Syrofen.StormSewerProduct.Drawing
                     m_dicNodeTools.Add(DomainElementType.PressureJunctionElementManager, PressureJunctionTool);
                     
                     NodeTool VariableSpeedPumpBatteryTool = new NodeTool(StandardDrawingToolCursorKey.PaletteVariableSpeedPumpBattery, 
-                        (int)DomainElementType.VariableSpeedPumpBattery, this.DomainManager, CursorFactory.VariableSpeedPumpBattery);
-                    m_dicNodeTools.Add(DomainElementType.VariableSpeedPumpBattery, VariableSpeedPumpBatteryTool);
+                        (int)DomainElementType.VariableSpeedPumpBatteryElementManager, this.DomainManager, CursorFactory.VariableSpeedPumpBattery);
+                    m_dicNodeTools.Add(DomainElementType.VariableSpeedPumpBatteryElementManager, VariableSpeedPumpBatteryTool);
                   
                     NodeTool airValveTool = new NodeTool(StandardDrawingToolCursorKey.PaletteAirValve, 
-                        (int)DomainElementType.AirValve, this.DomainManager, CursorFactory.AirValve);
-                    m_dicNodeTools.Add(DomainElementType.AirValve, airValveTool);
+                        (int)DomainElementType.AirValveElementManager, this.DomainManager, CursorFactory.AirValve);
+                    m_dicNodeTools.Add(DomainElementType.AirValveElementManager, airValveTool);
 
                     NodeTool scadaTool = new NodeTool(StandardDrawingToolCursorKey.PaletteScadaElement, 
-                        (int)DomainElementType.ScadaElement, this.DomainManager, CursorFactory.ScadaElement);
-                    m_dicNodeTools.Add(DomainElementType.ScadaElement, scadaTool);
+                        (int)DomainElementType.ScadaElementManager, this.DomainManager, CursorFactory.ScadaElement);
+                    m_dicNodeTools.Add(DomainElementType.ScadaElementManager, scadaTool);
 
                     NodeTool tapTool = new NodeTool(
-                        StandardDrawingToolCursorKey.PaletteTapNode, (int)DomainElementType.Tap,
+                        StandardDrawingToolCursorKey.PaletteTapNode, (int)DomainElementType.TapNodeElementManager,
                          this.DomainManager, CursorFactory.Tap);
-                    m_dicNodeTools.Add(DomainElementType.Tap, tapTool);
+                    m_dicNodeTools.Add(DomainElementType.TapNodeElementManager, tapTool);
 
                     NodeTool propertyConnectionTool = new NodeTool(
                         StandardDrawingToolCursorKey.PalettePropertyConnection, 
@@ -727,28 +727,28 @@ namespace Syrofen.StormSewerProduct.Drawing
                 case (int)DomainElementType.ChannelElementManager:
                 case (int)DomainElementType.GutterLinkElementManager:
                 case (int)DomainElementType.PressurePipeElementManager:
-                case (int)DomainElementType.LateralLink:
-                    return ShapeType.Line;
+                case (int)DomainElementType.LateralLinkElementManager:
+                    return ShapeType.Polyline;
                 case (int)DomainElementType.ManholeElementManager:
                 case (int)DomainElementType.CatchBasinElementManager:
                 case (int)DomainElementType.OutfallElementManager:
-                case (int)DomainElementType.PondOutletStructure:
-                case (int)DomainElementType.CrossSectionNode:
+                case (int)DomainElementType.PondOutletStructureElementManager:
+                case (int)DomainElementType.CrossSectionNodeElementManager:
                 case (int)DomainElementType.WetWellElementManager:
                 case (int)DomainElementType.PressureJunctionElementManager:
                 case (int)DomainElementType.JunctionChamberElementManager:
-                case (int)DomainElementType.ScadaElement:
-                case (int)DomainElementType.Tap:
+                case (int)DomainElementType.ScadaElementManager:
+                case (int)DomainElementType.TapNodeElementManager:
                 case (int)DomainElementType.PumpElementManager:
-                case (int)DomainElementType.VariableSpeedPumpBattery:
-                case (int)DomainElementType.AirValve:
+                case (int)DomainElementType.VariableSpeedPumpBatteryElementManager:
+                case (int)DomainElementType.AirValveElementManager:
                 case (int)DomainElementType.Headwall:
                 case (int)DomainElementType.PropertyConnectionElementManager:
                     return ShapeType.Point;
                 case (int)DomainElementType.CatchmentElementManager:
                 case (int)DomainElementType.BmpCatchment:
-                case (int)DomainElementType.PumpStation:
-                case (int)DomainElementType.LID:
+                case (int)DomainElementType.PumpStationElementManager:
+                case (int)DomainElementType.LIDElementManager:
                     return ShapeType.Polygon;
                 default:
                     throw new IndexOutOfRangeException("The element type " + TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName(elementTypeID)] +
@@ -767,46 +767,46 @@ namespace Syrofen.StormSewerProduct.Drawing
 			switch (elementTypeID)
 			{
 				case (int)DomainElementType.ManholeElementManager:
-					return DrawingSymbol.Manhole;
+					return DrawingSymbol.Circle;
 				case (int)DomainElementType.CatchBasinElementManager:
-					return DrawingSymbol.CatchBasin;
+					return DrawingSymbol.Square;
 				case (int)DomainElementType.OutfallElementManager:
-					return DrawingSymbol.Outfall;
-				case (int)DomainElementType.PondOutletStructure:
-					return DrawingSymbol.PondOutletStructure;
+					return DrawingSymbol.Triangle;
+				case (int)DomainElementType.PondOutletStructureElementManager:
+					return DrawingSymbol.FilledTriangle;
                 case (int)DomainElementType.Headwall:
                     return DrawingSymbol.Headwall;
-				case (int)DomainElementType.CrossSectionNode:
-					return DrawingSymbol.CrossSectionNode;
+				case (int)DomainElementType.CrossSectionNodeElementManager:
+					return DrawingSymbol.Diamond;
 				case (int)DomainElementType.PumpElementManager:
 					return DrawingSymbol.Pump;
 				case (int)DomainElementType.WetWellElementManager:
-					return DrawingSymbol.Wetwell;
+					return DrawingSymbol.WetWell;
 				case (int)DomainElementType.JunctionChamberElementManager:
-					return DrawingSymbol.JunctionChamber;
+					return DrawingSymbol.CircleInSquare;
 				case (int)DomainElementType.PressureJunctionElementManager:
-					return DrawingSymbol.PressureJunction;
-				case (int)DomainElementType.AirValve:
+					return DrawingSymbol.FilledCircle;
+				case (int)DomainElementType.AirValveElementManager:
 					return DrawingSymbol.AirValve;
-				case (int)DomainElementType.VariableSpeedPumpBattery:
+				case (int)DomainElementType.VariableSpeedPumpBatteryElementManager:
 					return DrawingSymbol.VariableSpeedPumpBattery;
-				case (int)DomainElementType.ScadaElement:
+				case (int)DomainElementType.ScadaElementManager:
 					return DrawingSymbol.ScadaElement;
-				case (int)DomainElementType.Tap:
-					return DrawingSymbol.Tap;
+				case (int)DomainElementType.TapNodeElementManager:
+					return DrawingSymbol.TapNode;
                 case (int)DomainElementType.PropertyConnectionElementManager:
-                    return DrawingSymbol.PropertyConnection;
+                    return DrawingSymbol.FilledSquare;
 				case (int)DomainElementType.CatchmentElementManager:
 				case (int)DomainElementType.BmpCatchment:
-				case (int)DomainElementType.PumpStation:
-				case (int)DomainElementType.LID:
+				case (int)DomainElementType.PumpStationElementManager:
+				case (int)DomainElementType.LIDElementManager:
 					return DrawingSymbol.Polygon;
 				case (int)DomainElementType.ConduitElementManager:
 				case (int)DomainElementType.ChannelElementManager:
 				case (int)DomainElementType.GutterLinkElementManager:
 				case (int)DomainElementType.PressurePipeElementManager:
-				case (int)DomainElementType.LateralLink:
-					return DrawingSymbol.Line;
+				case (int)DomainElementType.LateralLinkElementManager:
+					return DrawingSymbol.Polyline;
 				default:
 					throw new IndexOutOfRangeException("The element type " + TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName(elementTypeID)] +
 						" was not handled.");
@@ -826,12 +826,12 @@ namespace Syrofen.StormSewerProduct.Drawing
             IDomainElementManager catchmentManager = this.CurrentProject.DomainDataSet.DomainElementManager(domainElementTypeId);
             IAlternativeField outflowNodeIDfield = (IAlternativeField)catchmentManager.DomainDataSet.FieldManager.AlternativeField(
                 StandardFieldName.CatchmentHydrologicOutflowNode,
-                (int)ModelingElementType.Hydrologic, domainElementTypeId, 0);
+                (int)AlternativeType.HydrologicAlternative, domainElementTypeId, 0);
             for (int i = 0; i < scenarioIds.Length; i++)
             {
                 int scenarioId = scenarioIds[i];
                 IScenario scenario = (IScenario)catchmentManager.DomainDataSet.ScenarioManager.Element(scenarioId);
-                int alternativeID = scenario.AlternativeID((int)ModelingElementType.Hydrologic);
+                int alternativeID = scenario.AlternativeID((int)AlternativeType.HydrologicAlternative);
                 // The alternative field is shared across scenarios. It must be switched to each
                 // scenario's alternative before GetValues, or the values of the previous scenario
                 // would be read.
@@ -865,7 +865,7 @@ namespace Syrofen.StormSewerProduct.Drawing
         /// </summary>
         private void UpdateAllOutletStructureUpstreamPondConnectionDecorations(int[] scenarioIds)
         {
-            UpdateAllOutletStructureUpstreamPondConnectionDecorationsImpl(scenarioIds, DomainElementType.PondOutletStructure);
+            UpdateAllOutletStructureUpstreamPondConnectionDecorationsImpl(scenarioIds, DomainElementType.PondOutletStructureElementManager);
             UpdateAllOutletStructureUpstreamPondConnectionDecorationsImpl(scenarioIds, DomainElementType.Headwall);
         }
 
@@ -881,12 +881,12 @@ namespace Syrofen.StormSewerProduct.Drawing
             IDomainElementManager outletNodeManager = this.CurrentProject.DomainDataSet.DomainElementManager(domainElementTypeId);
             IAlternativeField upstreamPondIDfield = (IAlternativeField)outletNodeManager.DomainDataSet.FieldManager.AlternativeField(
                 StandardFieldName.OutletConnectionPhysicalUpstreamPondID,
-                (int)ModelingElementType.ElementPhysical, domainElementTypeId, 0);
+                (int)AlternativeType.PhysicalAlternative, domainElementTypeId, 0);
             for (int i = 0; i < scenarioIds.Length; i++)
             {
                 int scenarioId = scenarioIds[i];
                 IScenario scenario = (IScenario)outletNodeManager.DomainDataSet.ScenarioManager.Element(scenarioId);
-                int alternativeID = scenario.AlternativeID((int)ModelingElementType.ElementPhysical);
+                int alternativeID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
                 upstreamPondIDfield.ActiveAlternativeID = alternativeID;
                 IDictionary upstreamPondIDValues = upstreamPondIDfield.GetValues();
                 IDictionaryEnumerator upstreamPondIDValuesEnum = upstreamPondIDValues.GetEnumerator();
@@ -932,13 +932,13 @@ namespace Syrofen.StormSewerProduct.Drawing
             IDomainElementManager outfallManager = this.CurrentProject.DomainDataSet.DomainElementManager(domainElementTypeId);
             IAlternativeField elementIDfield = (IAlternativeField)outfallManager.DomainDataSet.FieldManager.AlternativeField(
                 StandardFieldName.OutfallBoundaryElementTypeElementID,
-                (int)ModelingElementType.BoundaryElement, domainElementTypeId, 0);
+                (int)AlternativeType.BoundaryConditionAlternative, domainElementTypeId, 0);
             IAlternativeField routeToCatchmentIDfield = (IAlternativeField)outfallManager.DomainDataSet.FieldManager.AlternativeField(
                 StandardFieldName.OutfallBoundaryConditionRouteToCatchmentID,
-                (int)ModelingElementType.BoundaryElement, domainElementTypeId, 0);
+                (int)AlternativeType.BoundaryConditionAlternative, domainElementTypeId, 0);
             IAlternativeField boundaryConditionTypeField = (IAlternativeField)outfallManager.DomainDataSet.FieldManager.AlternativeField(
                 StandardFieldName.OutfallBoundaryConditionType,
-                (int)ModelingElementType.BoundaryElement, domainElementTypeId, 0);
+                (int)AlternativeType.BoundaryConditionAlternative, domainElementTypeId, 0);
             // Only headwalls also have an upstream pond. For outfalls this field stays null and
             // the pond check below is skipped.
             IAlternativeField upstreamPondIDfield = null;
@@ -946,17 +946,17 @@ namespace Syrofen.StormSewerProduct.Drawing
             {
                 upstreamPondIDfield = (IAlternativeField)outfallManager.DomainDataSet.FieldManager.AlternativeField(
                     StandardFieldName.OutletConnectionPhysicalUpstreamPondID,
-                    (int)ModelingElementType.ElementPhysical, domainElementTypeId, 0);
+                    (int)AlternativeType.PhysicalAlternative, domainElementTypeId, 0);
             }
             for (int i = 0; i < scenarioIds.Length; i++)
             {
                 int scenarioId = scenarioIds[i];
                 IScenario scenario = (IScenario)outfallManager.DomainDataSet.ScenarioManager.Element(scenarioId);
-                int boundaryElementAlternativeID = scenario.AlternativeID((int)ModelingElementType.BoundaryElement);
+                int boundaryElementAlternativeID = scenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternative);
                 // Boundary fields follow the boundary-element alternative. The pond field follows
                 // the physical alternative. Each scenario can pick these alternatives
                 // independently.
-                int physicalAlternativeID = scenario.AlternativeID((int)ModelingElementType.ElementPhysical);
+                int physicalAlternativeID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
                 elementIDfield.ActiveAlternativeID = boundaryElementAlternativeID;
                 routeToCatchmentIDfield.ActiveAlternativeID = boundaryElementAlternativeID;
                 boundaryConditionTypeField.ActiveAlternativeID = boundaryElementAlternativeID;
@@ -983,7 +983,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                     // A missing value or a non-elevation condition leads to removal. A boxed int
                     // is compared to the enum's int value here, so the cast works on the stored
                     // type.
-                    if (referencedElementId == null || boundaryConditionType == null || (int)boundaryConditionType != (int)BoundaryConditionTypeEnum.Elevation)
+                    if (referencedElementId == null || boundaryConditionType == null || (int)boundaryConditionType != (int)BoundaryConditionTypeEnum.BoundaryElementType)
                     {
                         bool drawConnection = false;
                         if (upstreamPondIDValues != null)
@@ -1045,24 +1045,24 @@ namespace Syrofen.StormSewerProduct.Drawing
         {
             IDomainElementManager elementManager = this.CurrentProject.DomainDataSet.DomainElementManager(elementTypeId);
             IAlternativeField hasStartControlStructureField = (IAlternativeField)elementManager.DomainDataSet.FieldManager.AlternativeField(
-                StandardFieldName.PhysicalHasStartControlStructure, (int)ModelingElementType.ElementPhysical, elementTypeId, 0);
+                StandardFieldName.PhysicalHasStartControlStructure, (int)AlternativeType.PhysicalAlternative, elementTypeId, 0);
             IAlternativeField hasStopControlStructureField = (IAlternativeField)elementManager.DomainDataSet.FieldManager.AlternativeField(
-                StandardFieldName.PhysicalHasStopControlStructure, (int)ModelingElementType.ElementPhysical, elementTypeId, 0);
+                StandardFieldName.PhysicalHasStopControlStructure, (int)AlternativeType.PhysicalAlternative, elementTypeId, 0);
             IAlternativeField hasFlapGateField = (IAlternativeField)elementManager.DomainDataSet.FieldManager.AlternativeField(
-                StandardFieldName.PhysicalLinkHasFlapGate, (int)ModelingElementType.ElementPhysical, elementTypeId, 0);
+                StandardFieldName.PhysicalLinkHasFlapGate, (int)AlternativeType.PhysicalAlternative, elementTypeId, 0);
             // Only conduits have a shape field. For channels it stays null and no link is treated
             // as Iris.
             IAlternativeField conduitShapeField = null;
             if (elementTypeId == (int)DomainElementType.ConduitElementManager)
             {
                 conduitShapeField = (IAlternativeField)elementManager.DomainDataSet.FieldManager.AlternativeField(
-                    StandardFieldName.ConduitPhysicalConduitShape, (int)ModelingElementType.ElementPhysical, elementTypeId, 0);
+                    StandardFieldName.ConduitPhysicalConduitShape, (int)AlternativeType.PhysicalAlternative, elementTypeId, 0);
             }
             for (int scenarioIndex = 0; scenarioIndex < scenarioIds.Length; scenarioIndex++)
             {
                 int scenarioId = scenarioIds[scenarioIndex];
                 IScenario scenario = (IScenario)elementManager.DomainDataSet.ScenarioManager.Element(scenarioId);
-                int alternativeID = scenario.AlternativeID((int)ModelingElementType.ElementPhysical);
+                int alternativeID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
                 hasStartControlStructureField.ActiveAlternativeID = alternativeID;
                 hasStopControlStructureField.ActiveAlternativeID = alternativeID;
                 hasFlapGateField.ActiveAlternativeID = alternativeID;
@@ -1102,18 +1102,18 @@ namespace Syrofen.StormSewerProduct.Drawing
                         // "Iris" conduit
                         if (hasStart)
                         {
-                            structType |= LinkControlStructureType.Orifice;
+                            structType |= LinkControlStructureType.Center;
                         }
                     }
                     else
                     {
                         if (hasStart && isStartControlStructureFieldAvailable)
                         {
-                            structType |= LinkControlStructureType.StartControlStructure;
+                            structType |= LinkControlStructureType.Start;
                         }
                         if (hasStop && isStopControlStructureFieldAvailable)
                         {
-                            structType |= LinkControlStructureType.StopControlStructure;
+                            structType |= LinkControlStructureType.Stop;
                         }
                         if (hasFlapGate && isFlapGateFieldAvailable)
                         {
@@ -1135,11 +1135,11 @@ namespace Syrofen.StormSewerProduct.Drawing
             out bool isFlapGateAvailable)
         {
             IDomainField startControlStructure = (IDomainField)CurrentProject.DomainDataSet.FieldManager.DomainElementField(
-                StandardFieldName.PhysicalHasStartControlStructure, (int)ModelingElementType.ElementPhysical, domainElementTypeId);
+                StandardFieldName.PhysicalHasStartControlStructure, (int)AlternativeType.PhysicalAlternative, domainElementTypeId);
             IDomainField stopControlStructure = (IDomainField)CurrentProject.DomainDataSet.FieldManager.DomainElementField(
-                StandardFieldName.PhysicalHasStopControlStructure, (int)ModelingElementType.ElementPhysical, domainElementTypeId);
+                StandardFieldName.PhysicalHasStopControlStructure, (int)AlternativeType.PhysicalAlternative, domainElementTypeId);
             IDomainField flapGate = (IDomainField)CurrentProject.DomainDataSet.FieldManager.DomainElementField(
-                StandardFieldName.PhysicalLinkHasFlapGate, (int)ModelingElementType.ElementPhysical, domainElementTypeId);
+                StandardFieldName.PhysicalLinkHasFlapGate, (int)AlternativeType.PhysicalAlternative, domainElementTypeId);
 
             string activeProductFilter = CurrentProject.DomainDataSet.DomainDataSetType().ActiveProductFilter;
             string activeEngineTypeName = ((CompositeNumericalEngineBase)CurrentProject.DomainDataSet.NumericalEngine("IxsalioProductEngine")).GetActiveNumericalEngine(scenarioId).NumericalEngineTypeName;
@@ -1156,7 +1156,7 @@ namespace Syrofen.StormSewerProduct.Drawing
         {
             UpdateControlledElementDecorations(scenarioIds, (int)DomainElementType.PressurePipeElementManager);
             UpdateControlledElementDecorations(scenarioIds, (int)DomainElementType.PumpElementManager);
-            UpdateControlledElementDecorations(scenarioIds, (int)DomainElementType.VariableSpeedPumpBattery);
+            UpdateControlledElementDecorations(scenarioIds, (int)DomainElementType.VariableSpeedPumpBatteryElementManager);
         }
 
         /// <summary>
@@ -1258,11 +1258,11 @@ namespace Syrofen.StormSewerProduct.Drawing
 
                     // Here the alternative id is given directly to AlternativeField instead of
                     // being set afterwards as the active alternative.
-                    if (engineTypeEnum == CivilStormDynamicEngine_EngineTypeEnum.EPA)
+                    if (engineTypeEnum == CivilStormDynamicEngine_EngineTypeEnum.SwmmCalcOptionsType)
                     {
-                        int physicalAlternativeId = scenario.AlternativeID((int)ModelingElementType.ElementPhysical);
+                        int physicalAlternativeId = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
                         IAlternativeField conduitIsDivertedLink = (IAlternativeField)domainProject.DomainDataSet.FieldManager.AlternativeField(
-                            StandardFieldName.PhysicalLinkIsDiversionLink, (int)ModelingElementType.ElementPhysical, (int)DomainElementType.ConduitElementManager, physicalAlternativeId);
+                            StandardFieldName.PhysicalLinkIsDiversionLink, (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physicalAlternativeId);
                         IHmIDToObjectDictionary conduitIsDivertedLinkDict = (IHmIDToObjectDictionary)(conduitIsDivertedLink.GetValues());
                         linkIds = new int[conduitIsDivertedLinkDict.Count];
                         diversionValues = new bool[conduitIsDivertedLinkDict.Count];
@@ -1330,23 +1330,23 @@ namespace Syrofen.StormSewerProduct.Drawing
                     {
                         outflowNodeIDfield = (IAlternativeField)dataSet.FieldManager.AlternativeField(
                             StandardFieldName.CatchmentHydrologicOutflowNode,
-                            (int)ModelingElementType.Hydrologic, elementTypeId, 0);
+                            (int)AlternativeType.HydrologicAlternative, elementTypeId, 0);
                     }
-                    int alternativeID = scenario.AlternativeID((int)ModelingElementType.Hydrologic);
+                    int alternativeID = scenario.AlternativeID((int)AlternativeType.HydrologicAlternative);
                     outflowNodeIDfield.ActiveAlternativeID = alternativeID;
                     referencedValue = outflowNodeIDfield.GetValue(id);
                 }
-                else if (elementTypeId == (int)DomainElementType.PondOutletStructure
+                else if (elementTypeId == (int)DomainElementType.PondOutletStructureElementManager
                     || elementTypeId == (int)DomainElementType.Headwall)
                 {
                     if (upstreamPondField == null)
                     {
                         upstreamPondField = (IAlternativeField)dataSet.FieldManager.AlternativeField(
                             StandardFieldName.OutletConnectionPhysicalUpstreamPondID,
-                            (int)ModelingElementType.ElementPhysical, elementTypeId, 0);
+                            (int)AlternativeType.PhysicalAlternative, elementTypeId, 0);
                     }
 
-                    int alternativeID = scenario.AlternativeID((int)ModelingElementType.ElementPhysical);
+                    int alternativeID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
                     upstreamPondField.ActiveAlternativeID = alternativeID;
                     referencedValue = upstreamPondField.GetValue(id);
                 }
@@ -1357,15 +1357,15 @@ namespace Syrofen.StormSewerProduct.Drawing
                     {
                         elementIdField = (IAlternativeField)dataSet.FieldManager.AlternativeField(
                             StandardFieldName.OutfallBoundaryElementTypeElementID,
-                            (int)ModelingElementType.BoundaryElement, elementTypeId, 0);
+                            (int)AlternativeType.BoundaryConditionAlternative, elementTypeId, 0);
                         boundaryConditionTypeField = (IAlternativeField)dataSet.FieldManager.AlternativeField(
                             StandardFieldName.OutfallBoundaryConditionType,
-                            (int)ModelingElementType.BoundaryElement, elementTypeId, 0);
+                            (int)AlternativeType.BoundaryConditionAlternative, elementTypeId, 0);
                         routeToCatchmentIDField = (IAlternativeField)dataSet.FieldManager.AlternativeField(
                             StandardFieldName.OutfallBoundaryConditionRouteToCatchmentID,
-                            (int)ModelingElementType.BoundaryElement, elementTypeId, 0);
+                            (int)AlternativeType.BoundaryConditionAlternative, elementTypeId, 0);
                     }
-                    int alternativeID = scenario.AlternativeID((int)ModelingElementType.BoundaryElement);
+                    int alternativeID = scenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternative);
                     elementIdField.ActiveAlternativeID = alternativeID;
                     boundaryConditionTypeField.ActiveAlternativeID = alternativeID;
                     routeToCatchmentIDField.ActiveAlternativeID = alternativeID;
@@ -1378,14 +1378,14 @@ namespace Syrofen.StormSewerProduct.Drawing
                     if (referencedValue == null)
                     {
                         referencedValue = routeToCatchmentIDField.GetValue(id);
-                        boundaryConditionType = (int)BoundaryConditionTypeEnum.Elevation;
+                        boundaryConditionType = (int)BoundaryConditionTypeEnum.BoundaryElementType;
                     }
                 }
                 if (referencedValue != null)
                 {
                     // A null type applies to catchment and pond references and means "always
                     // draw". For boundary references the line is drawn only for Elevation.
-                    if (boundaryConditionType == null || (BoundaryConditionTypeEnum)boundaryConditionType == BoundaryConditionTypeEnum.Elevation)
+                    if (boundaryConditionType == null || (BoundaryConditionTypeEnum)boundaryConditionType == BoundaryConditionTypeEnum.BoundaryElementType)
                     {
                         int elementId = (int)referencedValue;
                         int domainElementId = dataSet.DomainElementTypeID(elementId);
@@ -1417,7 +1417,7 @@ namespace Syrofen.StormSewerProduct.Drawing
             {
                 switch (e.ScenarioChangeType)
                 {
-                    case ScenarioChangeType.ElementAlternativeChanged:
+                    case ScenarioChangeType.SetCurrent:
                         // Element alternative switches that happen while views are being switched
                         // are skipped, and only the active scenario is redrawn.
                         if (!FeatureManager.IsSwitchingViews)
@@ -1428,7 +1428,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                 // Topology is rebuilt only if the element alternative really
                                 // differs from the previous scenario's. Rebuilding topology is the
                                 // costly step. The decorations below are refreshed every time.
-                                if (this.AlternativeChanged(e.ScenarioId, previousScenarioId, AlternativeType.ElementAlternative))
+                                if (this.AlternativeChanged(e.ScenarioId, previousScenarioId, AlternativeType.HMIActiveTopologyAlternative))
                                 {
                                     this.UpdateAllActiveTopology(scenarioIds);
                                 }
@@ -1445,7 +1445,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                         }
 
                         break;
-                    case ScenarioChangeType.AlternativeChanged:
+                    case ScenarioChangeType.AlternativesChanged:
                         if (e.ScenarioId == CurrentProject.ScenarioManager.ActiveScenarioID)
                         {
                             // Each changed alternative type refreshes only the decorations that
@@ -1456,23 +1456,23 @@ namespace Syrofen.StormSewerProduct.Drawing
                             for (int i = 0; i < alternativeIds.Count; i++)
                             {
                                 int alternativeTypeId = ((ElementIdentifier)alternativeIds[i]).ElementTypeID;
-                                if (alternativeTypeId == (int)ModelingElementType.HmiGeometryTypes)
+                                if (alternativeTypeId == (int)AlternativeType.HmiDataSetGeometryAlternative)
                                 {
                                     this.UpdateAllActiveTopology(scenarioIds);
                                     needsRefreshDrawing = true;
                                 }
-                                else if (alternativeTypeId == (int)ModelingElementType.Hydrologic)
+                                else if (alternativeTypeId == (int)AlternativeType.HydrologicAlternative)
                                 {
                                     this.UpdateAllCatchmentOutflowNodeConnectionDecorations(scenarioIds);
                                     needsRefreshDrawing = true;
                                 }
-                                else if (alternativeTypeId == (int)ModelingElementType.ElementPhysical)
+                                else if (alternativeTypeId == (int)AlternativeType.PhysicalAlternative)
                                 {
                                     this.UpdateAllOutletStructureUpstreamPondConnectionDecorations(scenarioIds);
                                     this.UpdateAllControlStructureDecorations(scenarioIds);
                                     needsRefreshDrawing = true;
                                 }
-                                else if (alternativeTypeId == (int)ModelingElementType.BoundaryElement)
+                                else if (alternativeTypeId == (int)AlternativeType.BoundaryConditionAlternative)
                                 {
                                     this.UpdateAllOutfallBoundaryElementConnectionDecorations(scenarioIds);
                                     needsRefreshDrawing = true;
@@ -1480,10 +1480,10 @@ namespace Syrofen.StormSewerProduct.Drawing
                             }
                         }
                         break;
-                    case ScenarioChangeType.ComputeEnded:
+                    case ScenarioChangeType.Computed:
                         this.HandleComputed(e.ScenarioId, e.TimeStepIdentifier);
                         break;
-                    case ScenarioChangeType.TimeVariantSymbologyChanged:
+                    case ScenarioChangeType.TimeStepChanged:
                         if (((GraphicalDomainGlobalUserOptions)DomainApplicationModel.UserOptions).AutoRefresh)
                         {
                             this.UpdateTimeVariantSymbology();
@@ -1538,12 +1538,12 @@ namespace Syrofen.StormSewerProduct.Drawing
         private void SetDepthRangeColorRange(int scenarioId)
         {
             IDomainElementManager manholeManager = this.CurrentProject.DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager);
-            IResultFieldStatistics depthOutMaxField = (IResultFieldStatistics)manholeManager.ResultField(StandardFieldName.BoundingDepthResultsDepthOut, NumericalEngineNames.SwmmEngineName, StandardDomainRecordName.BoundingDepthResults);
-            ((IUnitizedField)depthOutMaxField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length_m;
+            IResultFieldStatistics depthOutMaxField = (IResultFieldStatistics)manholeManager.ResultField(StandardFieldName.BoundingDepthResultsDepthOut, StandardCalculationOptionFieldName.SwmmEngine, StandardDomainRecordName.BoundingDepthResults);
+            ((IUnitizedField)depthOutMaxField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
             
             HmIDCollection manholeTypeIds = new HmIDCollection();
             manholeTypeIds.Add((int)DomainElementType.ManholeElementManager);
-            double [] min_max = depthOutMaxField.GetStatistics(scenarioId, manholeTypeIds, new StatisticType[] { StatisticType.Min, StatisticType.Max }, new FilterContextCollection());
+            double [] min_max = depthOutMaxField.GetStatistics(scenarioId, manholeTypeIds, new StatisticType[] { StatisticType.Minimum, StatisticType.Maximum }, new FilterContextCollection());
 
             const double LEFT_DEPTH_COLOR_VALUE = 250;
             const double MIDDLE_DEPTH_COLOR_VALUE = 250;
@@ -1600,15 +1600,15 @@ namespace Syrofen.StormSewerProduct.Drawing
         private void AddPolygonsFeatureFor2DResults(int scenarioId)
         {
             IField XYfield = (IField)this.CurrentProject.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", StandardDomainElementTypeName.Manhole);
-            ((IUnitizedField)XYfield).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length_m;
+            ((IUnitizedField)XYfield).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
             IDictionary allXYValues = XYfield.GetValues();
             double width = 10;
             double height = 12;
             bool widthChanged = false, heightChanged = false;
 
 
-            IField startNodeField = (IField)this.CurrentProject.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)ModelingElementType.HmiTopologyTypes, (int)DomainElementType.ConduitElementManager);
-            IField stopNodeField = (IField)this.CurrentProject.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)ModelingElementType.HmiTopologyTypes, (int)DomainElementType.ConduitElementManager);
+            IField startNodeField = (IField)this.CurrentProject.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager);
+            IField stopNodeField = (IField)this.CurrentProject.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager);
             HmIDCollection allConduitIds = this.CurrentProject.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs();
 
             for (int i = allConduitIds.Count / 3; i < allConduitIds.Count; i++)
@@ -1670,9 +1670,9 @@ namespace Syrofen.StormSewerProduct.Drawing
             if(((StormSewerProductProject)CurrentProject).MeshGenerationOptions.ViewDepthResults)
             {
                 IScenario scenario = (IScenario)this.CurrentProject.DomainDataSet.ScenarioManager.Element(scenarioId);
-                ICompositeNumericalEngine compositeEngine = (ICompositeNumericalEngine)this.CurrentProject.DomainDataSet.NumericalEngine(NumericalEngineNames.IxsalioProductEngineName);
+                ICompositeNumericalEngine compositeEngine = (ICompositeNumericalEngine)this.CurrentProject.DomainDataSet.NumericalEngine(StandardCalculationOptionFieldName.IxsalioProductEngine);
                 INumericalEngine numericEngine = compositeEngine.GetActiveNumericalEngine(scenarioId);
-                if (numericEngine.NumericalEngineTypeName.Equals(NumericalEngineNames.SwmmEngineName))
+                if (numericEngine.NumericalEngineTypeName.Equals(StandardCalculationOptionFieldName.SwmmEngine))
                 {
                     
                     HmIDCollection manholeTypeIds = new HmIDCollection(1);
@@ -1681,7 +1681,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                     if (((StormSewerProductProject)CurrentProject).MeshGenerationOptions.MeshResultsCurrentField == "BasicDepthResults_Depth")
                     {
                         IResultTimeVariantField depthOutField = this.CurrentProject.DomainDataSet.FieldManager.ResultField(StandardFieldName.BoundingDepthResultsDepthOut,
-                        scenario.GetActiveNumericalEngineTypeName(TableName.HmiStandardResultRecord), StandardDomainRecordName.BoundingDepthResults) as IResultTimeVariantField;
+                        scenario.GetActiveNumericalEngineTypeName(GarvivikResultFieldName.HMIStandardResultRecord), StandardDomainRecordName.BoundingDepthResults) as IResultTimeVariantField;
 
                         if (depthOutField.HasResults(scenarioId))
                         {
@@ -1692,7 +1692,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                     else
                     {
                         IResultField velocity2DResultField = this.CurrentProject.DomainDataSet.FieldManager.ResultField(StandardFieldName.StorageNodeResultsVelocity2DMagnitudeMax,
-                            scenario.GetActiveNumericalEngineTypeName(TableName.HmiStandardResultRecord), StandardDomainRecordName.StorageNodeResults) as IResultField;
+                            scenario.GetActiveNumericalEngineTypeName(GarvivikResultFieldName.HMIStandardResultRecord), StandardDomainRecordName.StorageNodeResults) as IResultField;
                         if (velocity2DResultField.HasResults(scenarioId))
                         {
                             IDictionary velocity2DResult = velocity2DResultField.GetValues();
@@ -1777,14 +1777,14 @@ namespace Syrofen.StormSewerProduct.Drawing
             {
                 switch (e.ElementChangeType)
                 {
-                    case ElementChangeType.Added:
+                    case ElementChangeType.ElementsAdded:
                         switch (e.ElementTypeID)
                         {
                             case (int)DomainElementType.ConduitElementManager:
                             case (int)DomainElementType.ChannelElementManager:
                             case (int)DomainElementType.GutterLinkElementManager:
                             case (int)DomainElementType.PressurePipeElementManager:
-                            case (int)DomainElementType.LateralLink:
+                            case (int)DomainElementType.LateralLinkElementManager:
                                 {
                                     // Geometry is read in metres. The feature manager is given
                                     // coordinates in that unit.
@@ -1792,28 +1792,28 @@ namespace Syrofen.StormSewerProduct.Drawing
                                     StandardFieldName.InternalGeometry, StandardDomainRecordName.InternalGeometry);
                                     IEditField activeFeatureEdit = (IEditField)domainElementManager.DomainElementField(StandardFieldName.GeometryHasActiveGeometry,
                                     StandardDomainRecordName.GeometryHasActive);
-                                    ((IUnitizedField)elementXYs).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length_m;
+                                    ((IUnitizedField)elementXYs).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
                                     startNodeField = domainElementManager.DomainElementField(StandardFieldName.GeometryTopologyStartNodeID, StandardDomainRecordName.GeometryTopology);
                                     stopNodeField = domainElementManager.DomainElementField(StandardFieldName.GeometryTopologyStopNodeID, StandardDomainRecordName.GeometryTopology);
                                     if (e.ElementTypeID == (int)DomainElementType.ConduitElementManager || e.ElementTypeID == (int)DomainElementType.ChannelElementManager)
                                     {
                                         hasControlStructure0 = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
-                                        StandardFieldName.PhysicalHasStartControlStructure, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
+                                        StandardFieldName.PhysicalHasStartControlStructure, (int)AlternativeType.PhysicalAlternative, e.ElementTypeID, 0);
                                         hasControlStructure1 = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
-                                        StandardFieldName.PhysicalHasStopControlStructure, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
+                                        StandardFieldName.PhysicalHasStopControlStructure, (int)AlternativeType.PhysicalAlternative, e.ElementTypeID, 0);
                                         hasControlStructure2 = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
-                                        StandardFieldName.PhysicalLinkHasFlapGate, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
+                                        StandardFieldName.PhysicalLinkHasFlapGate, (int)AlternativeType.PhysicalAlternative, e.ElementTypeID, 0);
                                         if (e.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                                         {
                                             conduitShapeField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
-                                                StandardFieldName.ConduitPhysicalConduitShape, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
+                                                StandardFieldName.ConduitPhysicalConduitShape, (int)AlternativeType.PhysicalAlternative, e.ElementTypeID, 0);
                                         }
                                     }
 
                                     if (e.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                                     {
                                         isDiversionLinkField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
-                                        StandardFieldName.PhysicalLinkIsDiversionLink, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
+                                        StandardFieldName.PhysicalLinkIsDiversionLink, (int)AlternativeType.PhysicalAlternative, e.ElementTypeID, 0);
                                     }
                                     for (int i = 0; i < e.ElementIds.Count; i++)
                                     {
@@ -1837,7 +1837,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                             {
                                                 int scenarioId = allScenarioIds[scenarioIndex];
                                                 IScenario scenario = (IScenario)e.Project.ScenarioManager.Element(scenarioId);
-                                                int alternativeID = scenario.AlternativeID((int)ModelingElementType.ElementPhysical);
+                                                int alternativeID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
                                                 object structure0 = null;
                                                 object structure1 = null;
                                                 object structure2 = null;
@@ -1876,18 +1876,18 @@ namespace Syrofen.StormSewerProduct.Drawing
                                                         // "Iris" conduit
                                                         if (structure0 != null && (bool)structure0)
                                                         {
-                                                            linkControlStructureType |= LinkControlStructureType.Orifice;
+                                                            linkControlStructureType |= LinkControlStructureType.Center;
                                                         }
                                                     }
                                                     else
                                                     {
                                                         if (structure0 != null && (bool)structure0)
                                                         {
-                                                            linkControlStructureType |= LinkControlStructureType.StartControlStructure;
+                                                            linkControlStructureType |= LinkControlStructureType.Start;
                                                         }
                                                         if (structure1 != null && (bool)structure1)
                                                         {
-                                                            linkControlStructureType |= LinkControlStructureType.StopControlStructure;
+                                                            linkControlStructureType |= LinkControlStructureType.Stop;
                                                         }
                                                         if (structure2 != null && (bool)structure2)
                                                         {
@@ -1899,11 +1899,11 @@ namespace Syrofen.StormSewerProduct.Drawing
                                                 {
                                                     if (structure0 != null && (bool)structure0)
                                                     {
-                                                        linkControlStructureType |= LinkControlStructureType.StartControlStructure;
+                                                        linkControlStructureType |= LinkControlStructureType.Start;
                                                     }
                                                     if (structure1 != null && (bool)structure1)
                                                     {
-                                                        linkControlStructureType |= LinkControlStructureType.StopControlStructure;
+                                                        linkControlStructureType |= LinkControlStructureType.Stop;
                                                     }
                                                     if (structure2 != null && (bool)structure2)
                                                     {
@@ -1918,13 +1918,13 @@ namespace Syrofen.StormSewerProduct.Drawing
                                             if (e.ElementTypeID == (int)DomainElementType.PressurePipeElementManager)
                                             {
                                                 hasCheckValveField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
-                                                StandardFieldName.PhysicalLinkHasCheckValve, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
+                                                StandardFieldName.PhysicalLinkHasCheckValve, (int)AlternativeType.PhysicalAlternative, e.ElementTypeID, 0);
 
                                                 for (int scenarioIndex = 0; scenarioIndex < allScenarioIds.Length; scenarioIndex++)
                                                 {
                                                     int scenarioId = allScenarioIds[scenarioIndex];
                                                     IScenario scenario = (IScenario)e.Project.ScenarioManager.Element(scenarioId);
-                                                    int alternativeID = scenario.AlternativeID((int)ModelingElementType.ElementPhysical);
+                                                    int alternativeID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
 
                                                     hasCheckValveField.ActiveAlternativeID = alternativeID;
                                                     object checkValveValue = hasCheckValveField.GetValue(id);
@@ -1960,7 +1960,7 @@ namespace Syrofen.StormSewerProduct.Drawing
 
                                     IEditField activeFeatureEdit = (IEditField)domainElementManager.DomainElementField(StandardFieldName.GeometryHasActiveGeometry,
                                         StandardDomainRecordName.GeometryHasActive);
-                                    ((IUnitizedField)elementPolys).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length_m;
+                                    ((IUnitizedField)elementPolys).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
 
                                     for (int i = 0; i < e.ElementIds.Count; i++)
                                     {
@@ -1979,19 +1979,19 @@ namespace Syrofen.StormSewerProduct.Drawing
                                     doneSomething = true;
                                 }
                                 break;
-                            case (int)DomainElementType.LID:
-                            case (int)DomainElementType.PumpStation:
+                            case (int)DomainElementType.LIDElementManager:
+                            case (int)DomainElementType.PumpStationElementManager:
                                 {
-                                    // LIDs and pump stations keep active geometry per geometry
+                                    // LIDs and pump stations keep active geometry per active topology
                                     // alternative, so the flag is written through the active
                                     // scenario's alternative field.
                                     IScenario scenario = (IScenario)e.Project.ScenarioManager.Element(e.Project.ScenarioManager.ActiveScenarioID);
-                                    int alternativeID = scenario.AlternativeID((int)ModelingElementType.HmiGeometryTypes);
+                                    int alternativeID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
                                     elementPolys = (IGeometryPolygonField)domainElementManager.DomainElementField(
                                         StandardFieldName.InternalGeometry, StandardDomainRecordName.InternalGeometry);
                                     IAlternativeField activeEditField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
-                                            StandardFieldName.GeometryHasActiveGeometry, (int)ModelingElementType.HmiGeometryTypes, e.ElementTypeID, alternativeID);
-                                    ((IUnitizedField)elementPolys).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length_m;
+                                            StandardFieldName.GeometryHasActiveGeometry, (int)AlternativeType.HMIActiveTopologyAlternative, e.ElementTypeID, alternativeID);
+                                    ((IUnitizedField)elementPolys).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
                                     for (int i = 0; i < e.ElementIds.Count; i++)
                                     {
                                         int id = e.ElementIds[i];
@@ -2006,7 +2006,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                             default:
                                 elementXY = (IGeometryPointField)domainElementManager.DomainElementField(StandardFieldName.InternalGeometry, StandardDomainRecordName.InternalGeometry);
                                 IEditField activeEdit = (IEditField)domainElementManager.DomainElementField(StandardFieldName.GeometryHasActiveGeometry, StandardDomainRecordName.GeometryHasActive);
-                                ((IUnitizedField)elementXY).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length_m;
+                                ((IUnitizedField)elementXY).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
                                 for (int i = 0; i < e.ElementIds.Count; i++)
                                 {
                                     int id = e.ElementIds[i];
@@ -2024,7 +2024,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                         }
                         FeatureManager.NotifyFeaturesChanged(e.Project);
                         break;
-                    case ElementChangeType.Removed:
+                    case ElementChangeType.ElementsRemoved:
                         FeatureManager.RemoveFeatures(e.Project, e.ElementTypeID, e.ElementIds);
                         if(FeatureManager is StormSewerProductFeatureManager)
                         {
@@ -2035,7 +2035,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                             FeatureManager.NotifyFeaturesChanged(e.Project);
                         }
                         break;
-                    case ElementChangeType.Modified:
+                    case ElementChangeType.ElementsModified:
                         // The order of the graphical actions matters only for their side effects.
                         // Only an active-state change sets doneConductor, which is passed on to
                         // the product feature manager's notification.
@@ -2075,7 +2075,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                             foreach (int id in e.ElementIds)
                             {
                                 int pumpStationId = (int)pumpStationField.GetValue(id);
-                                FeatureManager.UpdateFeatureConnection(CurrentProject, scenarioId, e.ElementTypeID, id, (int)DomainElementType.PumpStation, pumpStationId);
+                                FeatureManager.UpdateFeatureConnection(CurrentProject, scenarioId, e.ElementTypeID, id, (int)DomainElementType.PumpStationElementManager, pumpStationId);
                             }
                         }
                         // Label regeneration is skipped in batch mode and for local-only edits. It
@@ -2101,14 +2101,14 @@ namespace Syrofen.StormSewerProduct.Drawing
 
                                 // Add all sub-types of ConduitShape.
                                 //
-                                IEnumerable<IFieldType> conduitSubTypes = FieldLibrary.GetSubEnumeratedFieldTypes(conduitShape.FieldType);
+                                IEnumerable<IFieldType> conduitSubTypes = FieldLibrary.GetSubEnumeratedFieldTypes(((IDomainField)conduitShape).FieldType);
                                 xYField = domainElementManager.DomainElementField("IrregularChannelCollection", StandardDomainRecordName.ConduitPhysical);
                                 foreach (IFieldType subType in conduitSubTypes)
                                 {
                                     type_ids.Add(subType.Id);
                                 }
                                 // Add all sub-types of ConduitType
-                                conduitSubTypes = FieldLibrary.GetSubEnumeratedFieldTypes(presentationTypeField.FieldType);
+                                conduitSubTypes = FieldLibrary.GetSubEnumeratedFieldTypes(((IDomainField)presentationTypeField).FieldType);
                                 foreach (IFieldType subTypes in conduitSubTypes)
                                 {
                                     type_ids.Add(subTypes.Id);
@@ -2166,9 +2166,9 @@ namespace Syrofen.StormSewerProduct.Drawing
                         }
                         if (e.ElementTypeID == (int)DomainElementType.PumpElementManager)
                         {
-                            isVariableSpeedPumpField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField("Physical_IsVariableSpeedPump", (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
-                            vspTypeField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField("VSPType", (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
-                            controlNodeField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField("FixedHeadType_ControlNode", (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
+                            isVariableSpeedPumpField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField("Physical_IsVariableSpeedPump", (int)AlternativeType.PhysicalAlternative, e.ElementTypeID, 0);
+                            vspTypeField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField("VSPType", (int)AlternativeType.PhysicalAlternative, e.ElementTypeID, 0);
+                            controlNodeField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField("FixedHeadType_ControlNode", (int)AlternativeType.PhysicalAlternative, e.ElementTypeID, 0);
                             // A pump draws a line to its control node only when it is variable
                             // speed, of the fixed-head control-node type, and has a control node.
                             // In any other case the line is removed, so a change to any of the
@@ -2179,7 +2179,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                 {
                                     int scenarioId = allScenarioIds[i];
                                     IScenario scenario = (IScenario)e.Project.ScenarioManager.Element(scenarioId);
-                                    int alternativeID = scenario.AlternativeID((int)ModelingElementType.ElementPhysical);
+                                    int alternativeID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
                                     isVariableSpeedPumpField.ActiveAlternativeID = alternativeID;
                                     vspTypeField.ActiveAlternativeID = alternativeID;
                                     controlNodeField.ActiveAlternativeID = alternativeID;
@@ -2193,7 +2193,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                         bool isVsp = (bool)iter.Value;
                                         VSPTypeEnum vspType = (VSPTypeEnum)(int)vspTypeValues[iter.Int32Key];
                                         object controlNodeId = controlNodeIdValues[iter.Int32Key];
-                                        if (isVsp && vspType == VSPTypeEnum.FixedHeadControlNodeBased && controlNodeId != null)
+                                        if (isVsp && vspType == VSPTypeEnum.FixedHeadType && controlNodeId != null)
                                         {
                                             int domainTypeId = domainElementManager.DomainDataSet.DomainElementTypeID((int)controlNodeId);
                                             FeatureManager.UpdateFeatureConnection(e.Project, scenarioId, e.ElementTypeID, iter.Int32Key, domainTypeId, (int)controlNodeId);
@@ -2207,16 +2207,16 @@ namespace Syrofen.StormSewerProduct.Drawing
                                 doneSomething = true;
                             }
                         }
-                        else if (e.ElementTypeID == (int)DomainElementType.VariableSpeedPumpBattery)
+                        else if (e.ElementTypeID == (int)DomainElementType.VariableSpeedPumpBatteryElementManager)
                         {
-                            controlNodeField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(StandardFieldName.VariableSpeedPumpBatteryPhysicalControlNode, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
+                            controlNodeField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(StandardFieldName.VariableSpeedPumpBatteryPhysicalControlNode, (int)AlternativeType.PhysicalAlternative, e.ElementTypeID, 0);
                             if (e.AttributeIds.Contains(controlNodeField.Id))
                             {
                                 for (int i = 0; i < allScenarioIds.Length; i++)
                                 {
                                     int scenarioId = allScenarioIds[i];
                                     IScenario scenario = (IScenario)e.Project.ScenarioManager.Element(scenarioId);
-                                    int alternativeID = scenario.AlternativeID((int)ModelingElementType.ElementPhysical);
+                                    int alternativeID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
                                     controlNodeField.ActiveAlternativeID = alternativeID;
                                     IHmIDToObjectDictionary controlNodeIdValues = (IHmIDToObjectDictionary)controlNodeField.GetValues(e.ElementIds);
                                     IHmIDToObjectDictionaryEnumerator iter = controlNodeIdValues.GetEnumerator();
@@ -2239,14 +2239,14 @@ namespace Syrofen.StormSewerProduct.Drawing
                         else if (e.ElementTypeID == (int)DomainElementType.PressurePipeElementManager)
                         {
                             hasCheckValveField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
-                                       StandardFieldName.PhysicalLinkHasCheckValve, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
+                                       StandardFieldName.PhysicalLinkHasCheckValve, (int)AlternativeType.PhysicalAlternative, e.ElementTypeID, 0);
                             if (e.AttributeIds.Contains(hasCheckValveField.Id))
                             {
                                 for (int i = 0; i < allScenarioIds.Length; i++)
                                 {
                                     int scenarioId = allScenarioIds[i];
                                     IScenario scenario = (IScenario)e.Project.ScenarioManager.Element(scenarioId);
-                                    int alternativeID = scenario.AlternativeID((int)ModelingElementType.ElementPhysical);
+                                    int alternativeID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
                                     hasCheckValveField.ActiveAlternativeID = alternativeID;
                                     IHmIDToObjectDictionary openedValues = (IHmIDToObjectDictionary)hasCheckValveField.GetValues(e.ElementIds);
                                     IHmIDToObjectDictionaryEnumerator iter = openedValues.GetEnumerator();
@@ -2260,7 +2260,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                         }
                         // The downstream link is stored on the directed node feature. Zero stands
                         // for no downstream link.
-                        if (e.ElementTypeID == (int)DomainElementType.PumpElementManager || e.ElementTypeID == (int)DomainElementType.VariableSpeedPumpBattery)
+                        if (e.ElementTypeID == (int)DomainElementType.PumpElementManager || e.ElementTypeID == (int)DomainElementType.VariableSpeedPumpBatteryElementManager)
                         {
                             IField field = domainElementManager.DomainElementField(StandardFieldName.GeometryTopologyDownstreamLinkID, StandardDomainRecordName.GeometryTopology);
                             if (e.AttributeIds.Contains(field.Id))
@@ -2324,14 +2324,14 @@ namespace Syrofen.StormSewerProduct.Drawing
                         {
                             outflowNodeIDfield = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
                                     StandardFieldName.CatchmentHydrologicOutflowNode,
-                                (int)ModelingElementType.Hydrologic, e.ElementTypeID, 0);
+                                (int)AlternativeType.HydrologicAlternative, e.ElementTypeID, 0);
                             if (e.AttributeIds.Contains(outflowNodeIDfield.Id))
                             {
                                 for (int scenarioIndex = 0; scenarioIndex < allScenarioIds.Length; scenarioIndex++)
                                 {
                                     int scenarioId = allScenarioIds[scenarioIndex];
                                     IScenario scenario = (IScenario)e.Project.ScenarioManager.Element(scenarioId);
-                                    int alternativeID = scenario.AlternativeID((int)ModelingElementType.Hydrologic);
+                                    int alternativeID = scenario.AlternativeID((int)AlternativeType.HydrologicAlternative);
                                     outflowNodeIDfield.ActiveAlternativeID = alternativeID;
                                     IHmIDToObjectDictionary outflowNodeIDValues = (IHmIDToObjectDictionary)outflowNodeIDfield.GetValues(e.ElementIds);
                                     IHmIDToObjectDictionaryEnumerator iter = outflowNodeIDValues.GetEnumerator();
@@ -2351,14 +2351,14 @@ namespace Syrofen.StormSewerProduct.Drawing
                                 doneSomething = true;
                             }
                         }
-                        if (e.ElementTypeID == (int)DomainElementType.LID)
+                        if (e.ElementTypeID == (int)DomainElementType.LIDElementManager)
                         {
                             // The LID parent is a modeling element field, not an alternative
                             // field. The same values apply to every scenario, and the loop repeats
                             // them per scenario.
                             parentCatchmentIDField = domainElementManager.DomainDataSet.FieldManager.ModelingElementField(
                                 "LID_ParentCatchment",
-                                ModelingElementType.HmiGeometryTypes, e.ElementTypeID);
+                                ModelingElementType.DomainElement, e.ElementTypeID);
                             if (e.AttributeIds.Contains(parentCatchmentIDField.Id))
                             {
                                 for (int scenarioIndex = 0; scenarioIndex < allScenarioIds.Length; scenarioIndex++)
@@ -2383,19 +2383,19 @@ namespace Syrofen.StormSewerProduct.Drawing
                                 doneSomething = true;
                             }
                         }
-                        if (e.ElementTypeID == (int)DomainElementType.PondOutletStructure
+                        if (e.ElementTypeID == (int)DomainElementType.PondOutletStructureElementManager
                             || e.ElementTypeID == (int)DomainElementType.Headwall)
                         {
                             upstreamPondField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
                                 StandardFieldName.OutletConnectionPhysicalUpstreamPondID,
-                                (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
+                                (int)AlternativeType.PhysicalAlternative, e.ElementTypeID, 0);
                             if (e.AttributeIds.Contains(upstreamPondField.Id))
                             {
                                 for (int scenarioIndex = 0; scenarioIndex < allScenarioIds.Length; scenarioIndex++)
                                 {
                                     int scenarioId = allScenarioIds[scenarioIndex];
                                     IScenario scenario = (IScenario)e.Project.ScenarioManager.Element(scenarioId);
-                                    int alternativeID = scenario.AlternativeID((int)ModelingElementType.ElementPhysical);
+                                    int alternativeID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
                                     upstreamPondField.ActiveAlternativeID = alternativeID;
                                     IHmIDToObjectDictionary upstreamPondIDValues = (IHmIDToObjectDictionary)upstreamPondField.GetValues(e.ElementIds);
                                     IHmIDToObjectDictionaryEnumerator iter = upstreamPondIDValues.GetEnumerator();
@@ -2421,14 +2421,14 @@ namespace Syrofen.StormSewerProduct.Drawing
                         {
                             elementIdField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
                                 StandardFieldName.OutfallBoundaryElementTypeElementID,
-                                (int)ModelingElementType.BoundaryElement, e.ElementTypeID, 0);
+                                (int)AlternativeType.BoundaryConditionAlternative, e.ElementTypeID, 0);
                             if (e.AttributeIds.Contains(elementIdField.Id))
                             {
                                 for (int scenarioIndex = 0; scenarioIndex < allScenarioIds.Length; scenarioIndex++)
                                 {
                                     int scenarioId = allScenarioIds[scenarioIndex];
                                     IScenario scenario = (IScenario)e.Project.ScenarioManager.Element(scenarioId);
-                                    int alternativeID = scenario.AlternativeID((int)ModelingElementType.BoundaryElement);
+                                    int alternativeID = scenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternative);
                                     elementIdField.ActiveAlternativeID = alternativeID;
                                     IHmIDToObjectDictionary elementIds = (IHmIDToObjectDictionary)elementIdField.GetValues(e.ElementIds);
                                     IHmIDToObjectDictionaryEnumerator iter = elementIds.GetEnumerator();
@@ -2449,7 +2449,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                             }
                             boundaryConditionTypeField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
                                 StandardFieldName.OutfallBoundaryConditionType,
-                                (int)ModelingElementType.BoundaryElement, e.ElementTypeID, 0);
+                                (int)AlternativeType.BoundaryConditionAlternative, e.ElementTypeID, 0);
                             // When the type becomes Elevation the line is drawn, and any other
                             // type removes it. Elements without a referenced element are skipped.
                             // Their lines were already handled when the element id field changed.
@@ -2459,7 +2459,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                 {
                                     int scenarioId = allScenarioIds[scenarioIndex];
                                     IScenario scenario = (IScenario)e.Project.ScenarioManager.Element(scenarioId);
-                                    int alternativeID = scenario.AlternativeID((int)ModelingElementType.BoundaryElement);
+                                    int alternativeID = scenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternative);
                                     elementIdField.ActiveAlternativeID = alternativeID;
                                     boundaryConditionTypeField.ActiveAlternativeID = alternativeID;
                                     IHmIDToObjectDictionary elementIds = (IHmIDToObjectDictionary)elementIdField.GetValues(e.ElementIds);
@@ -2473,7 +2473,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                             object boundaryConditionType = boundaryConditionTypes[iter.Int32Key];
                                             if (boundaryConditionType != null)
                                             {
-                                                if ((BoundaryConditionTypeEnum)boundaryConditionType == BoundaryConditionTypeEnum.Elevation)
+                                                if ((BoundaryConditionTypeEnum)boundaryConditionType == BoundaryConditionTypeEnum.BoundaryElementType)
                                                 {
                                                     FeatureManager.UpdateFeatureConnection(e.Project, scenarioId, e.ElementTypeID, iter.Int32Key, domainTypeId, (int)iter.Value);
                                                 }
@@ -2489,14 +2489,14 @@ namespace Syrofen.StormSewerProduct.Drawing
                             }
                             routeToCatchmentIDField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
                                 StandardFieldName.OutfallBoundaryConditionRouteToCatchmentID,
-                                (int)ModelingElementType.BoundaryElement, e.ElementTypeID, 0);
+                                (int)AlternativeType.BoundaryConditionAlternative, e.ElementTypeID, 0);
                             if (e.AttributeIds.Contains(routeToCatchmentIDField.Id))
                             {
                                 for (int scenarioIndex = 0; scenarioIndex < allScenarioIds.Length; scenarioIndex++)
                                 {
                                     int scenarioId = allScenarioIds[scenarioIndex];
                                     IScenario scenario = (IScenario)e.Project.ScenarioManager.Element(scenarioId);
-                                    int alternativeID = scenario.AlternativeID((int)ModelingElementType.BoundaryElement);
+                                    int alternativeID = scenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternative);
                                     routeToCatchmentIDField.ActiveAlternativeID = alternativeID;
                                     IHmIDToObjectDictionary referencedCatchments = (IHmIDToObjectDictionary)routeToCatchmentIDField.GetValues(e.ElementIds);
                                     IHmIDToObjectDictionaryEnumerator iter = referencedCatchments.GetEnumerator();
@@ -2522,11 +2522,11 @@ namespace Syrofen.StormSewerProduct.Drawing
                         if (e.ElementTypeID == (int)DomainElementType.ConduitElementManager || e.ElementTypeID == (int)DomainElementType.ChannelElementManager)
                         {
                             hasControlStructure0 = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
-                                StandardFieldName.PhysicalHasStartControlStructure, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
+                                StandardFieldName.PhysicalHasStartControlStructure, (int)AlternativeType.PhysicalAlternative, e.ElementTypeID, 0);
                             hasControlStructure1 = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
-                                StandardFieldName.PhysicalHasStopControlStructure, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
+                                StandardFieldName.PhysicalHasStopControlStructure, (int)AlternativeType.PhysicalAlternative, e.ElementTypeID, 0);
                             hasControlStructure2 = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
-                                StandardFieldName.PhysicalLinkHasFlapGate, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
+                                StandardFieldName.PhysicalLinkHasFlapGate, (int)AlternativeType.PhysicalAlternative, e.ElementTypeID, 0);
                             bool attributeIdNeedChange = e.AttributeIds.Contains(hasControlStructure0.Id)
                                 || e.AttributeIds.Contains(hasControlStructure1.Id)
                                 || e.AttributeIds.Contains(hasControlStructure2.Id);
@@ -2535,13 +2535,13 @@ namespace Syrofen.StormSewerProduct.Drawing
                                 if (e.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                                 {
                                     conduitShapeField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
-                                        StandardFieldName.ConduitPhysicalConduitShape, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
+                                        StandardFieldName.ConduitPhysicalConduitShape, (int)AlternativeType.PhysicalAlternative, e.ElementTypeID, 0);
                                 }
                                 for (int scenarioIndex = 0; scenarioIndex < allScenarioIds.Length; scenarioIndex++)
                                 {
                                     int scenarioId = allScenarioIds[scenarioIndex];
                                     IScenario scenario = (IScenario)e.Project.ScenarioManager.Element(scenarioId);
-                                    int alternativeID = scenario.AlternativeID((int)ModelingElementType.ElementPhysical);
+                                    int alternativeID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
                                     hasControlStructure0.ActiveAlternativeID = alternativeID;
                                     hasControlStructure1.ActiveAlternativeID = alternativeID;
                                     hasControlStructure2.ActiveAlternativeID = alternativeID;
@@ -2569,18 +2569,18 @@ namespace Syrofen.StormSewerProduct.Drawing
                                                 // "Iris" conduit
                                                 if (structure0 != null && (bool)structure0)
                                                 {
-                                                    linkControlStructureType |= LinkControlStructureType.Orifice;
+                                                    linkControlStructureType |= LinkControlStructureType.Center;
                                                 }
                                             }
                                             else
                                             {
                                                 if (structure0 != null && (bool)structure0)
                                                 {
-                                                    linkControlStructureType |= LinkControlStructureType.StartControlStructure;
+                                                    linkControlStructureType |= LinkControlStructureType.Start;
                                                 }
                                                 if (structure1 != null && (bool)structure1)
                                                 {
-                                                    linkControlStructureType |= LinkControlStructureType.StopControlStructure;
+                                                    linkControlStructureType |= LinkControlStructureType.Stop;
                                                 }
                                                 if (structure2 != null && (bool)structure2)
                                                 {
@@ -2592,11 +2592,11 @@ namespace Syrofen.StormSewerProduct.Drawing
                                         {
                                             if (structure0 != null && (bool)structure0)
                                             {
-                                                linkControlStructureType |= LinkControlStructureType.StartControlStructure;
+                                                linkControlStructureType |= LinkControlStructureType.Start;
                                             }
                                             if (structure1 != null && (bool)structure1)
                                             {
-                                                linkControlStructureType |= LinkControlStructureType.StopControlStructure;
+                                                linkControlStructureType |= LinkControlStructureType.Stop;
                                             }
                                             if (structure2 != null && (bool)structure2)
                                             {
@@ -2614,20 +2614,20 @@ namespace Syrofen.StormSewerProduct.Drawing
                         if (e.ElementTypeID == (int)DomainElementType.ConduitElementManager)
                         {
                             conduitShapeField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
-                                StandardFieldName.ConduitPhysicalConduitShape, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
+                                StandardFieldName.ConduitPhysicalConduitShape, (int)AlternativeType.PhysicalAlternative, e.ElementTypeID, 0);
                             if (e.AttributeIds.Contains(conduitShapeField.Id))
                             {
                                 hasControlStructure0 = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
-                                    StandardFieldName.PhysicalHasStartControlStructure, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
+                                    StandardFieldName.PhysicalHasStartControlStructure, (int)AlternativeType.PhysicalAlternative, e.ElementTypeID, 0);
                                 hasControlStructure1 = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
-                                    StandardFieldName.PhysicalHasStopControlStructure, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
+                                    StandardFieldName.PhysicalHasStopControlStructure, (int)AlternativeType.PhysicalAlternative, e.ElementTypeID, 0);
                                 hasControlStructure2 = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
-                                    StandardFieldName.PhysicalLinkHasFlapGate, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
+                                    StandardFieldName.PhysicalLinkHasFlapGate, (int)AlternativeType.PhysicalAlternative, e.ElementTypeID, 0);
                                 for (int scenarioIndex = 0; scenarioIndex < allScenarioIds.Length; scenarioIndex++)
                                 {
                                     int scenarioId = allScenarioIds[scenarioIndex];
                                     IScenario scenario = (IScenario)e.Project.ScenarioManager.Element(scenarioId);
-                                    int alternativeID = scenario.AlternativeID((int)ModelingElementType.ElementPhysical);
+                                    int alternativeID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
                                     hasControlStructure0.ActiveAlternativeID = alternativeID;
                                     hasControlStructure1.ActiveAlternativeID = alternativeID;
                                     hasControlStructure2.ActiveAlternativeID = alternativeID;
@@ -2649,18 +2649,18 @@ namespace Syrofen.StormSewerProduct.Drawing
                                             // "Iris" conduit
                                             if (structure0 != null && (bool)structure0)
                                             {
-                                                linkControlStructureType |= LinkControlStructureType.Orifice;
+                                                linkControlStructureType |= LinkControlStructureType.Center;
                                             }
                                         }
                                         else
                                         {
                                             if (structure0 != null && (bool)structure0)
                                             {
-                                                linkControlStructureType |= LinkControlStructureType.StartControlStructure;
+                                                linkControlStructureType |= LinkControlStructureType.Start;
                                             }
                                             if (structure1 != null && (bool)structure1)
                                             {
-                                                linkControlStructureType |= LinkControlStructureType.StopControlStructure;
+                                                linkControlStructureType |= LinkControlStructureType.Stop;
                                             }
                                             if (structure2 != null && (bool)structure2)
                                             {
@@ -2673,14 +2673,14 @@ namespace Syrofen.StormSewerProduct.Drawing
                                 doneSomething = true;
                             }
                             isDiversionLinkField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
-                                StandardFieldName.PhysicalLinkIsDiversionLink, (int)ModelingElementType.ElementPhysical, e.ElementTypeID, 0);
+                                StandardFieldName.PhysicalLinkIsDiversionLink, (int)AlternativeType.PhysicalAlternative, e.ElementTypeID, 0);
                             if (e.AttributeIds.Contains(isDiversionLinkField.Id))
                             {
                                 for (int scenarioIndex = 0; scenarioIndex < allScenarioIds.Length; scenarioIndex++)
                                 {
                                     int scenarioId = allScenarioIds[scenarioIndex];
                                     IScenario scenario = (IScenario)e.Project.ScenarioManager.Element(scenarioId);
-                                    int alternativeID = scenario.AlternativeID((int)ModelingElementType.ElementPhysical);
+                                    int alternativeID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
                                     isDiversionLinkField.ActiveAlternativeID = alternativeID;
                                     IHmIDToObjectDictionary isDiversionLinkValues = (IHmIDToObjectDictionary)isDiversionLinkField.GetValues(e.ElementIds);
                                     IHmIDToObjectDictionaryEnumerator iter = isDiversionLinkValues.GetEnumerator();
@@ -2694,7 +2694,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                         }
                         // SCADA and tap lines do not depend on alternatives. The same target is
                         // drawn for each scenario in use, and a null target removes the line.
-                        if (e.ElementTypeID == (int)DomainElementType.ScadaElement)
+                        if (e.ElementTypeID == (int)DomainElementType.ScadaElementManager)
                         {
                             IField targetField = domainElementManager.DomainElementField(StandardFieldName.ScadaTargetElement, "Scada");
                             if (e.AttributeIds.Contains(targetField.Id))
@@ -2721,7 +2721,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                 doneSomething = true;
                             }
                         }
-                        if (e.ElementTypeID == (int)DomainElementType.Tap)
+                        if (e.ElementTypeID == (int)DomainElementType.TapNodeElementManager)
                         {
                             IField ReferenceField = domainElementManager.DomainElementField(
                                 StandardFieldName.GeometryTopologyReferenceNodeLinkID, StandardDomainRecordName.GeometryTopology);
@@ -2766,7 +2766,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                             this.UpdateSymbology(e, domainElementManager);
                         } 
                         break;
-                    case ElementChangeType.Restored:
+                    case ElementChangeType.ElementsRestored:
                         FeatureManager.RestoreFeatures(e.Project, e.ElementTypeID, e.ElementIds);
                         FeatureManager.NotifyFeaturesChanged(e.Project);
                         break;
@@ -2842,8 +2842,8 @@ namespace Syrofen.StormSewerProduct.Drawing
             bool doneSomething = false;
             switch ((SupportElementType)e.ElementTypeID)
             {
-                case SupportElementType.SimpleAction:
-                    if (e.ElementChangeType == ElementChangeType.Modified)
+                case SupportElementType.IdahoControlActionElementManager:
+                    if (e.ElementChangeType == ElementChangeType.ElementsModified)
                     {
                         IField elementIdField = elementManager.SupportElementField(StandardFieldName.SimpleActionElement);
                         for (int i = 0; i < e.AttributeIds.Count; i++)
@@ -2856,19 +2856,19 @@ namespace Syrofen.StormSewerProduct.Drawing
                             }
                         }
                     }
-                    else if (e.ElementChangeType == ElementChangeType.Removed)
+                    else if (e.ElementChangeType == ElementChangeType.ElementsRemoved)
                     {
                         this.UpdateControlledElementDecorations(allActiveScenarioIds);
                         doneSomething = true;
                     }
-                    else if (e.ElementChangeType == ElementChangeType.Restored)
+                    else if (e.ElementChangeType == ElementChangeType.ElementsRestored)
                     {
                         this.UpdateControlledElementDecorations(allActiveScenarioIds);
                         doneSomething = true;
                     }
                     break;
-                case SupportElementType.Control:
-                    if (e.ElementChangeType == ElementChangeType.Modified)
+                case SupportElementType.IdahoControlElementManager:
+                    if (e.ElementChangeType == ElementChangeType.ElementsModified)
                     {
                         IField controlActionField = elementManager.SupportElementField(StandardFieldName.ControlCategoryBasedControlAction);
                         IField elseActionField = elementManager.SupportElementField("LogicalType_ElseAction");
@@ -2878,24 +2878,24 @@ namespace Syrofen.StormSewerProduct.Drawing
                             doneSomething = true;
                         }
                     }
-                    else if (e.ElementChangeType == ElementChangeType.Removed)
+                    else if (e.ElementChangeType == ElementChangeType.ElementsRemoved)
                     {
                         this.UpdateControlledElementDecorations(allActiveScenarioIds);
                         doneSomething = true;
                     }
-                    else if (e.ElementChangeType == ElementChangeType.Restored)
+                    else if (e.ElementChangeType == ElementChangeType.ElementsRestored)
                     {
                         this.UpdateControlledElementDecorations(allActiveScenarioIds);
                         doneSomething = true;
                     }
                     break;
-                case SupportElementType.ControlSet:
-                    if (e.ElementChangeType == ElementChangeType.Modified)
+                case SupportElementType.IdahoLogicalControlSetElementManager:
+                    if (e.ElementChangeType == ElementChangeType.ElementsModified)
                     {
                         int scenarioId = e.Project.DomainDataSet.ScenarioManager.ActiveScenarioID;
                         IScenario scenario = (IScenario)e.Project.DomainDataSet.ScenarioManager.Element(scenarioId);
-                        int alternativeID = scenario.AlternativeID((int)ModelingElementType.Operational);
-                        ISystemRecordField field = e.Project.DomainDataSet.AlternativeManager((int)ModelingElementType.Operational).SystemRecordField(StandardFieldName.OperationalSetSelectionInformationIDCSetID);
+                        int alternativeID = scenario.AlternativeID((int)AlternativeType.OperationalAlternative);
+                        ISystemRecordField field = e.Project.DomainDataSet.AlternativeManager((int)AlternativeType.OperationalAlternative).SystemRecordField(StandardFieldName.OperationalSetSelectionInformationIDCSetID);
                         object controlSetIdValue = field.GetValue(alternativeID);
                         // Only the control set selected by the active scenario's operational
                         // alternative matters. Edits to other sets are ignored.
@@ -2905,19 +2905,19 @@ namespace Syrofen.StormSewerProduct.Drawing
                             doneSomething = true;
                         }
                     }
-                    else if (e.ElementChangeType == ElementChangeType.Removed)
+                    else if (e.ElementChangeType == ElementChangeType.ElementsRemoved)
                     {
                         this.UpdateControlledElementDecorations(allActiveScenarioIds);
                         doneSomething = true;
                     }
-                    else if (e.ElementChangeType == ElementChangeType.Restored)
+                    else if (e.ElementChangeType == ElementChangeType.ElementsRestored)
                     {
                         this.UpdateControlledElementDecorations(allActiveScenarioIds);
                         doneSomething = true;
                     }
                     break;
-                case SupportElementType.PumpedFlowResultsTable:
-                    if (e.ElementChangeType == ElementChangeType.Modified && e.ElementIds.Count == 1)
+                case SupportElementType.CatalogConduitElementManager:
+                    if (e.ElementChangeType == ElementChangeType.ElementsModified && e.ElementIds.Count == 1)
                     {
                         IDomainElementManager domainElementManager = e.Project.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
                         IField conduitType = domainElementManager.DomainElementField(StandardFieldName.ConduitPhysicalConduitType,
@@ -2927,7 +2927,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                         FilterContextCollection context = new FilterContextCollection();
                         // Only culvert conduits whose catalog id equals the edited table's id are
                         // flagged.
-                        context.Add(conduitType, ComparisonOperator.EqualTo, (int)ComputationalPipeType.Culvert);
+                        context.Add(conduitType, ComparisonOperator.EqualTo, (int)ConduitTypeEnum.CatalogConduit);
                         context.Add(catalogId, ComparisonOperator.EqualTo, e.ElementIds[0]);
 
                         // select all conduit ids that meet criteria
@@ -2941,13 +2941,13 @@ namespace Syrofen.StormSewerProduct.Drawing
                                 // The same filter context is reused to restrict SetValues to the
                                 // selected ids.
                                 context.IdsToFilter = queriedIds;
-                                hasShapeLabelChanged.SetValues(SetValuesOperation.Replace, true, context);
+                                hasShapeLabelChanged.SetValues(SetValuesOperation.Set, true, context);
                             }
                         }
                     }
                     break;
-                case SupportElementType.TimeVariantInformationTable:
-                    if (e.ElementChangeType == ElementChangeType.Modified && e.ElementIds.Count == 1)
+                case SupportElementType.CatalogGutter:
+                    if (e.ElementChangeType == ElementChangeType.ElementsModified && e.ElementIds.Count == 1)
                     {
                         IDomainElementManager domainElementManager = e.Project.DomainDataSet.DomainElementManager(
                             (int)DomainElementType.GutterLinkElementManager);
@@ -2956,7 +2956,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                         IField catalogIdField = domainElementManager.DomainElementField(StandardFieldName.GutterPhysicalCatalogID,
                             StandardDomainRecordName.GutterPhysical);
                         FilterContextCollection context = new FilterContextCollection();
-                        context.Add(gutterTypeField, ComparisonOperator.EqualTo, (int)GutterType.Simple);
+                        context.Add(gutterTypeField, ComparisonOperator.EqualTo, (int)GutterLinkGutterType.CatalogGutter);
                         context.Add(catalogIdField, ComparisonOperator.EqualTo, e.ElementIds[0]);
 
                         // select all gutter ids that meet criteria
@@ -2969,7 +2969,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                     StandardFieldName.GutterPhysicalHasGutterCatalogChanged,
                                     StandardDomainRecordName.GutterPhysical) as ISelectableField;
                                 context.IdsToFilter = queriedIds;
-                                hasShapeLabelChanged.SetValues(SetValuesOperation.Replace, true, context);
+                                hasShapeLabelChanged.SetValues(SetValuesOperation.Set, true, context);
                             }
                         }
                     }
@@ -2990,7 +2990,7 @@ namespace Syrofen.StormSewerProduct.Drawing
         /// </summary>
         protected override void HandleModelingElementEventChannel_ElementsChanged(object aobject, DomainElementsChangedEventArgs e)
         {
-            if (e.ElementTypeID == (int)ModelingElementType.Operational && e.ElementChangeType == ElementChangeType.Modified)
+            if (e.ElementTypeID == (int)AlternativeType.OperationalAlternative && e.ElementChangeType == ElementChangeType.ElementsModified)
             {
                 int[] allActiveScenarioIds;
                 this.FeatureManager.GetScenariosInUse(e.Project, out allActiveScenarioIds);
@@ -3001,7 +3001,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                 {
                     int scenarioId = allActiveScenarioIds[i];
                     IScenario scenario = (IScenario)e.Project.ScenarioManager.Element(scenarioId);
-                    int alternativeId = scenario.AlternativeID((int)ModelingElementType.Operational);
+                    int alternativeId = scenario.AlternativeID((int)AlternativeType.OperationalAlternative);
                     if (e.ElementIds.Contains(alternativeId))
                     {
                         pumpScenarioIds.Add(scenarioId);
@@ -3012,7 +3012,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                     this.UpdateControlledElementDecorations(pumpScenarioIds.ToArray());
                 }
             }
-            else if (e.ElementTypeID == (int)ModelingElementType.ElementPhysical && e.ElementChangeType == ElementChangeType.Modified)
+            else if (e.ElementTypeID == (int)AlternativeType.PhysicalAlternative && e.ElementChangeType == ElementChangeType.ElementsModified)
             {
                 int[] allActiveScenarioIds;
                 this.FeatureManager.GetScenariosInUse(e.Project, out allActiveScenarioIds);
@@ -3021,7 +3021,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                 {
                     int scenarioId = allActiveScenarioIds[i];
                     IScenario scenario = (IScenario)e.Project.ScenarioManager.Element(scenarioId);
-                    int alternativeId = scenario.AlternativeID((int)ModelingElementType.ElementPhysical);
+                    int alternativeId = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
                     if (e.ElementIds.Contains(alternativeId))
                     {
                         linkScenarioIds.Add(scenarioId);
@@ -3032,7 +3032,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                     this.UpdateAllControlStructureDecorations(linkScenarioIds.ToArray());
                 }
             }
-            if (e.ElementChangeType == ElementChangeType.Modified)
+            if (e.ElementChangeType == ElementChangeType.ElementsModified)
             {
                 ICalculationOptionsManager calcOptions = e.Project.DomainDataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine");
                 IField engineField = calcOptions.CalculationOptionsField("EngineType");

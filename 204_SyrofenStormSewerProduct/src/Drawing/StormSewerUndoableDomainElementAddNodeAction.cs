@@ -62,7 +62,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                 double elevation = dTMSettingElement.GetSurfaceElevation(m_point.X, m_point.Y, out isWithin);
                 if (isWithin)
                 {
-                    ((IUnitizedField)GroundElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_ft_tenths;
+                    ((IUnitizedField)GroundElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                     ((IEditField)GroundElevationField).SetValue(ElementId, elevation);
                 }
             }

@@ -72,10 +72,10 @@ namespace Syrofen.StormSewerProduct.Drawing
             {
                 // Working unit is forced to length on every access so reads and writes use the
                 // same units.
-                IField field = m_manager.DomainElementField("Physical_GroundElevation", "Physical");
-                ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.length;
+                IField @field = m_manager.DomainElementField("Physical_GroundElevation", "Physical");
+                ((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
-                return field;
+                return @field;
             }
         }
 
@@ -182,7 +182,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                 // Update catchment boundaries
                 if (((StormSewerProductProject)Project).DTMSettingElementManager.RunCatchmentDelineation
                     && m_elementIds.Count == 1
-                    && m_elementTypeID == (int)ProductSharedElementType.Inlet)
+                    && m_elementTypeID == (int)DomainElementType.CatchBasinElementManager)
                 {
                     int elementID = m_elementIds[0];
 
@@ -210,13 +210,13 @@ namespace Syrofen.StormSewerProduct.Drawing
 
         private void UpdateCatchbasinCatchmentBoundary(int catchbasinId, GeometryPoint inletPoint, DTMSettingElement dtm)
         {
-            IDomainElementManager catchbasinManager = Project.DomainDataSet.DomainElementManager((int)ProductSharedElementType.Catchment);
+            IDomainElementManager catchbasinManager = Project.DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
             IField upstreamInletArrayField = catchbasinManager.DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
 
             // Run catchment delineation for original outflow inlet of this catchbasin, and the new one
             FilterContextCollection catchbasinFilterContexts = new FilterContextCollection();
-            catchbasinFilterContexts.Add(upstreamInletArrayField, ComparisonOperator.array_contains, catchbasinId);
-            HmIDCollection upstreamInletId = ((ISelectableManager)catchbasinManager).SelectElementIDs(new SortContextCollection(), catchbasinFilterContexts);
+            catchbasinFilterContexts.Add(upstreamInletArrayField, ComparisonOperator.EqualTo, catchbasinId);
+            HmIDCollection upstreamInletId = (HmIDCollection)((ISelectableManager)catchbasinManager).SelectElementIDs(new SortContextCollection(), catchbasinFilterContexts);
 
             // Skips the update unless exactly one catchment has this inlet as its outflow node.
             if (upstreamInletId.Count != 1)

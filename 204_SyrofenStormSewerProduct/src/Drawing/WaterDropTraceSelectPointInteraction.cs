@@ -44,7 +44,7 @@ namespace Syrofen.StormSewerProduct.Drawing
 
             // Tells listeners the application view changed as the interaction starts; the
             // completion and cancel paths send Restored to match it.
-            m_eventChannel.NotifyApplicationChanged(this, ApplicationChangeType.Refreshed);
+            m_eventChannel.NotifyApplicationChanged(this, ApplicationChangeType.InteractiveModeStarted);
         }
 
         #region DrawingInteractionBase Methods
@@ -79,8 +79,8 @@ namespace Syrofen.StormSewerProduct.Drawing
         /// <remarks>Template pattern method</remarks>
         protected override void HandleInteractionCompletedCore(IDrawingControl drawingControl, MouseEventArgs e)
         {
-            // Undoes the Refreshed notice sent from the constructor.
-            m_eventChannel.NotifyApplicationChanged(this, ApplicationChangeType.Restored);
+            // Undoes the InteractiveModeStarted notice sent from the constructor.
+            m_eventChannel.NotifyApplicationChanged(this, ApplicationChangeType.InteractiveModeEnded);
         }
 
         /// <summary>
@@ -90,9 +90,9 @@ namespace Syrofen.StormSewerProduct.Drawing
         /// <remarks>Template pattern method</remarks>
         protected override void HandleInteractionCancelledCore(IDrawingControl drawingControl)
         {
-            // A cancel also sends Restored, so the view is put back whether the interaction
+            // A cancel also sends InteractiveModeEnded, so the view is put back whether the interaction
             // completes or is cancelled.
-            m_eventChannel.NotifyApplicationChanged(this, ApplicationChangeType.Restored);
+            m_eventChannel.NotifyApplicationChanged(this, ApplicationChangeType.InteractiveModeEnded);
         }
 
         /// <summary>

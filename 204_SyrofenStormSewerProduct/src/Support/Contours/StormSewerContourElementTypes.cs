@@ -19,7 +19,7 @@ namespace Syrofen.StormSewerProduct.Support.Contours
         /// other field falls through to the base class.
         /// </summary>
         public CrossSectionContouringElementType(IDomainDataSet domainDataSet)
-            : base((int)ElementTypeEnum.CxElementType, domainDataSet)
+            : base((int)DomainElementType.CrossSectionNodeElementManager, domainDataSet)
         {
         }
 
@@ -49,7 +49,7 @@ namespace Syrofen.StormSewerProduct.Support.Contours
             if (domainField.Name == "Physical_InvertElevation")
             {
                 IDomainField physicalField = (IDomainField) DomainDataSet.FieldManager.DomainElementField("Physical_InvertElevation",
-                    (int)FieldGroupEnum.PhysicalData, ElementTypeID);
+                    (int)AlternativeType.PhysicalAlternative, ElementTypeID);
                 return base.GetMinAndMax(physicalField, out min, out max, estimate);
             }
             return base.GetMinAndMax(domainField, out min, out max, estimate);
@@ -68,7 +68,7 @@ namespace Syrofen.StormSewerProduct.Support.Contours
         {
             // The cast assumes scenarioId names a scenario in this data set.
             IScenario scenario = (IScenario)DomainDataSet.ScenarioManager.Element(scenarioId);
-            int physicalAlternativeId = scenario.AlternativeID((int)HydraulicElementIdentifier.Physical);
+            int physicalAlternativeId = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
 
             // Filled by GetCrossSectionIdsByType. Its values are null, and only the keys are used,
             // as a set.
@@ -78,11 +78,11 @@ namespace Syrofen.StormSewerProduct.Support.Contours
             //Retrieve the invert elevation field and get its values
 
             IAlternativeField invertElevationField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation",
-                (int)FieldGroupEnum.PhysicalData, ElementTypeID, physicalAlternativeId);
+                (int)AlternativeType.PhysicalAlternative, ElementTypeID, physicalAlternativeId);
             IHmIDToDoubleDictionary invertElevationValues = (IHmIDToDoubleDictionary)invertElevationField.GetValues();
 
             //Use the base class to build the TIN
-            base.GetTinPoints(invertElevationField, scenarioId, invertElevationValues, trapazoidalCrossSectionIds, ref tinPoints);
+            base.GetTinPoints((IDomainField)invertElevationField, scenarioId, invertElevationValues, trapazoidalCrossSectionIds, ref tinPoints);
         }
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace Syrofen.StormSewerProduct.Support.Contours
         private void GetCrossSectionIdsByType(int physicalAlternativeId, IHmIDToObjectDictionary selectionSetElementIds, out IHmIDToObjectDictionary trapazoidalCrossSections)
         {
             IAlternativeField crossSectionTypeField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField("CxDataType",
-                (int)FieldGroupEnum.PhysicalData, ElementTypeID, physicalAlternativeId);
+                (int)AlternativeType.PhysicalAlternative, ElementTypeID, physicalAlternativeId);
             IHmIDToObjectDictionary crossSectionType = (IHmIDToObjectDictionary)crossSectionTypeField.GetValues();
 
             // Sized for every cross section, which is the upper bound on how many can pass the
@@ -129,7 +129,7 @@ namespace Syrofen.StormSewerProduct.Support.Contours
     {
         #region Public Methods
         public JunctionChamberContouringElementType(IDomainDataSet domainDataSet)
-            : base((int)ElementTypeEnum.JunctionChamberElementType, domainDataSet)
+            : base((int)DomainElementType.JunctionChamberElementManager, domainDataSet)
         {
         }
 
@@ -141,16 +141,16 @@ namespace Syrofen.StormSewerProduct.Support.Contours
             if (domainField.Name == "Physical_InvertElevation")
             {
                 IScenario scenario = (IScenario)DomainDataSet.ScenarioManager.Element(scenarioId);
-                int physicalAlternativeId = scenario.AlternativeID((int)HydraulicElementIdentifier.Physical);
+                int physicalAlternativeId = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
 
                 IAlternativeField invertElevationField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField(
-                    "Physical_InvertElevation", (int)FieldGroupEnum.PhysicalData, base.ElementTypeID,
+                    "Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, base.ElementTypeID,
                     physicalAlternativeId);
                 IHmIDToDoubleDictionary invertElevationValues = (IHmIDToDoubleDictionary)invertElevationField.GetValues();
 
                 // The alternative field is handed to the base class, so the points carry the
                 // physical alternative's values for this scenario.
-                base.GetTinPoints(invertElevationField, scenarioId, invertElevationValues, selectionSetElementIds, ref tinPoints);
+                base.GetTinPoints((IDomainField)invertElevationField, scenarioId, invertElevationValues, selectionSetElementIds, ref tinPoints);
             }
             else
             {
@@ -168,7 +168,7 @@ namespace Syrofen.StormSewerProduct.Support.Contours
             if (domainField.Name == "Physical_InvertElevation")
             {
                 fieldToCompute = (IDomainField)DomainDataSet.FieldManager.DomainElementField("Physical_InvertElevation",
-                    (int)FieldGroupEnum.PhysicalData, base.ElementTypeID);
+                    (int)AlternativeType.PhysicalAlternative, base.ElementTypeID);
             }
 
             return base.GetMinAndMax(fieldToCompute, out min, out max, estimate);
@@ -184,7 +184,7 @@ namespace Syrofen.StormSewerProduct.Support.Contours
     {
         #region Public Methods
         public OutfallContouringElementType(IDomainDataSet domainDataSet)
-            : base((int)ElementTypeEnum.OutfallElementType, domainDataSet)
+            : base((int)DomainElementType.OutfallElementManager, domainDataSet)
         {
         }
 
@@ -197,15 +197,15 @@ namespace Syrofen.StormSewerProduct.Support.Contours
             {
                 //Get the base elevation field and its values and use the base class to build the TIN
                 IScenario scenario = (IScenario)DomainDataSet.ScenarioManager.Element(scenarioId);
-                int physicalAlternativeId = scenario.AlternativeID((int)HydraulicElementIdentifier.Physical);
+                int physicalAlternativeId = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
 
                 IAlternativeField baseElevationField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField(
-                    "Physical_InvertElevation", (int)FieldGroupEnum.PhysicalData, base.ElementTypeID,
+                    "Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, base.ElementTypeID,
                     physicalAlternativeId);
                 IHmIDToDoubleDictionary tankBaseElevationValues = (IHmIDToDoubleDictionary)baseElevationField.GetValues();
 
                 // The values hold outfall invert elevations, whatever the variable is called.
-                base.GetTinPoints(baseElevationField, scenarioId, tankBaseElevationValues, selectionSetElementIds, ref tinPoints);
+                base.GetTinPoints((IDomainField)baseElevationField, scenarioId, tankBaseElevationValues, selectionSetElementIds, ref tinPoints);
             }
             else
             {
@@ -220,7 +220,7 @@ namespace Syrofen.StormSewerProduct.Support.Contours
             if (domainField.Name == "Physical_InvertElevation")
             {
                 fieldToCompute = (IDomainField)DomainDataSet.FieldManager.DomainElementField("Physical_InvertElevation",
-                    (int)FieldGroupEnum.PhysicalData, base.ElementTypeID);
+                    (int)AlternativeType.PhysicalAlternative, base.ElementTypeID);
             }
             return base.GetMinAndMax(fieldToCompute, out min, out max, estimate);
         }
@@ -236,7 +236,7 @@ namespace Syrofen.StormSewerProduct.Support.Contours
     {
         #region Public Methods
         public PressureJunctionContouringElementType(IDomainDataSet domainDataSet)
-            : base((int)ElementTypeEnum.PressureJunctionElementType, domainDataSet)
+            : base((int)DomainElementType.PressureJunctionElementManager, domainDataSet)
         {
         }
 
@@ -248,14 +248,14 @@ namespace Syrofen.StormSewerProduct.Support.Contours
             if (domainField.Name == "Physical_InvertElevation")
             {
                 IScenario scenario = (IScenario)DomainDataSet.ScenarioManager.Element(scenarioId);
-                int physicalAlternativeId = scenario.AlternativeID((int)HydraulicElementIdentifier.Physical);
+                int physicalAlternativeId = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
 
                 IAlternativeField invertElevationField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField(
-                    "Physical_PressureJunctionElevation", (int)FieldGroupEnum.PhysicalData,
+                    "Physical_PressureJunctionElevation", (int)AlternativeType.PhysicalAlternative,
                     base.ElementTypeID, physicalAlternativeId);
                 IHmIDToDoubleDictionary invertElevationValues = (IHmIDToDoubleDictionary)invertElevationField.GetValues();
 
-                base.GetTinPoints(invertElevationField, scenarioId, invertElevationValues, selectionSetElementIds, ref tinPoints);
+                base.GetTinPoints((IDomainField)invertElevationField, scenarioId, invertElevationValues, selectionSetElementIds, ref tinPoints);
             }
             else
             {
@@ -274,7 +274,7 @@ namespace Syrofen.StormSewerProduct.Support.Contours
             if (domainField.Name == "Physical_InvertElevation")
             {
                 fieldToCompute = (IDomainField)DomainDataSet.FieldManager.DomainElementField("Physical_PressureJunctionElevation",
-                    (int)FieldGroupEnum.PhysicalData, base.ElementTypeID);
+                    (int)AlternativeType.PhysicalAlternative, base.ElementTypeID);
             }
 
             return base.GetMinAndMax(fieldToCompute, out min, out max, estimate);
@@ -291,7 +291,7 @@ namespace Syrofen.StormSewerProduct.Support.Contours
     {
         #region Public Methods
         public PumpContouringElementType(IDomainDataSet domainDataSet)
-            : base((int)ElementTypeEnum.PumpElementType, domainDataSet)
+            : base((int)DomainElementType.PumpElementManager, domainDataSet)
         {
         }
 
@@ -304,14 +304,14 @@ namespace Syrofen.StormSewerProduct.Support.Contours
             {
                 //Get the base elevation field and its values and use the base class to build the TIN
                 IScenario scenario = (IScenario)DomainDataSet.ScenarioManager.Element(scenarioId);
-                int physicalAlternativeId = scenario.AlternativeID((int)HydraulicElementIdentifier.Physical);
+                int physicalAlternativeId = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
 
                 IAlternativeField baseElevationField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField(
-                    "Physical_InvertElevation", (int)FieldGroupEnum.PhysicalData, base.ElementTypeID,
+                    "Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, base.ElementTypeID,
                     physicalAlternativeId);
                 IHmIDToDoubleDictionary tankBaseElevationValues = (IHmIDToDoubleDictionary)baseElevationField.GetValues();
 
-                base.GetTinPoints(baseElevationField, scenarioId, tankBaseElevationValues, selectionSetElementIds, ref tinPoints);
+                base.GetTinPoints((IDomainField)baseElevationField, scenarioId, tankBaseElevationValues, selectionSetElementIds, ref tinPoints);
             }
             else if (domainField.Name == "BasicHydraulicGradeResults_HydraulicGrade")
             {
@@ -342,7 +342,7 @@ namespace Syrofen.StormSewerProduct.Support.Contours
             if (domainField.Name == "Physical_InvertElevation")
             {
                 fieldToCompute = (IDomainField)DomainDataSet.FieldManager.DomainElementField("Physical_InvertElevation",
-                    (int)FieldGroupEnum.PhysicalData, base.ElementTypeID);
+                    (int)AlternativeType.PhysicalAlternative, base.ElementTypeID);
             }
             else if (domainField.Name == "BasicHydraulicGradeResults_HydraulicGrade")
             {
@@ -365,7 +365,7 @@ namespace Syrofen.StormSewerProduct.Support.Contours
     {
         #region Public Methods
         public WetWellContouringElementType(IDomainDataSet domainDataSet)
-            : base((int)ElementTypeEnum.WetWellElementType, domainDataSet)
+            : base((int)DomainElementType.WetWellElementManager, domainDataSet)
         {
         }
 
@@ -385,14 +385,14 @@ namespace Syrofen.StormSewerProduct.Support.Contours
             if (domainField.Name == "Physical_InvertElevation")
             {
                 IScenario scenario = (IScenario)DomainDataSet.ScenarioManager.Element(scenarioId);
-                int physicalAlternativeId = scenario.AlternativeID((int)HydraulicElementIdentifier.Physical);
+                int physicalAlternativeId = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
 
                 IAlternativeField tankBaseElevationField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField(
-                    "Physical_TankBaseElevation", (int)FieldGroupEnum.PhysicalData, base.ElementTypeID,
+                    "Physical_TankBaseElevation", (int)AlternativeType.PhysicalAlternative, base.ElementTypeID,
                     physicalAlternativeId);
                 IHmIDToDoubleDictionary tankBaseElevationValues = (IHmIDToDoubleDictionary)tankBaseElevationField.GetValues();
 
-                base.GetTinPoints(tankBaseElevationField, scenarioId, tankBaseElevationValues, selectionSetElementIds, ref tinPoints);
+                base.GetTinPoints((IDomainField)tankBaseElevationField, scenarioId, tankBaseElevationValues, selectionSetElementIds, ref tinPoints);
             }
             else
             {
@@ -412,7 +412,7 @@ namespace Syrofen.StormSewerProduct.Support.Contours
             if (domainField.Name == "Physical_InvertElevation")
             {
                 fieldToCompute = (IDomainField)DomainDataSet.FieldManager.DomainElementField("Physical_TankBaseElevation",
-                    (int)FieldGroupEnum.PhysicalData, base.ElementTypeID);
+                    (int)AlternativeType.PhysicalAlternative, base.ElementTypeID);
             }
             return base.GetMinAndMax(fieldToCompute, out min, out max, estimate);
         }

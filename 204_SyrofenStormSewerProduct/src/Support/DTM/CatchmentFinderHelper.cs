@@ -305,7 +305,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
 
 			IGeometryPolygonField field = (IGeometryPolygonField)manager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
 			// Rings are read in meters whatever the project units are.
-			field.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.m_m;
+			field.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
 
 			GeometryPoint[][] catchmentBoundary = field.GetRings(catchmentId);
 			return catchmentBoundary;
@@ -349,7 +349,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
             IGeometryPolygonField field = (IGeometryPolygonField)manager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
 
             // The unit must be set before SetRings so the points are read as meters.
-            field.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.m_m;
+            field.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
 			field.SetRings(catchmentId, geometryPoints);
 		}
 

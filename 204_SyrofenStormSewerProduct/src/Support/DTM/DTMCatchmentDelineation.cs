@@ -49,7 +49,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
 			{
 				// Any exception during delineation is shown to the user. boundaryList then stays
 				// null and the method returns without changing the model.
-				MessageBox.Show(m_project.ProjectManager.ApplicationModel.UserInterface.OwnerWindow, ex.Message);
+				MessageBox.Show((IWin32Window)m_project.ProjectManager.ApplicationModel.UserInterface.OwnerWindow, ex.Message);
 			}
 
 			if (boundaryList == null)
@@ -76,17 +76,17 @@ namespace Syrofen.StormSewerProduct.Support.DTM
 			int newCatchmentId = undoableAddAction.ElementId;
 			IField pondField = dem.DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
 			// Ties the new catchment to the inlet as its outflow node.
-			pondField.SetValue(newCatchmentId, catchbasinId);
+			((IEditField)pondField).SetValue(newCatchmentId, catchbasinId);
 
 			HmIDCollection newIdCollection = new HmIDCollection();
 			newIdCollection.Add(newCatchmentId);
 			HmIDCollection fieldIdCollection = new HmIDCollection();
 			fieldIdCollection.Add(pondField.Id);
 			// Observers are told that the outflow field changed on the new element.
-			m_project.ProjectManager.ApplicationModel.DomainElementEventChannel.NotifyElementsModified(6, newIdCollection, fieldIdCollection, m_project);
+			((IDomainApplicationModel)m_project.ProjectManager.ApplicationModel).DomainElementEventChannel.NotifyElementsModified(6, newIdCollection, fieldIdCollection, m_project);
 
 			IField closedField = dem.DomainElementField("Hydrologic_UseScaledArea", "Hydrologic");
-			closedField.SetValue(newCatchmentId, true);
+			((IEditField)closedField).SetValue(newCatchmentId, true);
 
 		}
 
@@ -205,7 +205,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
 
 		public string NextCatchmentLabel()
 		{
-			return m_project.ElementLabelGeneratorManager[6].NextElementLabel();
+			return ((ILabeledElementDomainProject)m_project).ElementLabelGeneratorManager[6].NextElementLabel();
 		}
 
 		public void ShowNotFoundCatchmentMessage()
@@ -223,8 +223,8 @@ namespace Syrofen.StormSewerProduct.Support.DTM
 			IField xField = dem.DomainElementField("HMIGeometryXCoordinate", "HmiDataSetGeometry");
 			IField yField = dem.DomainElementField("HMIGeometryYCoordinate", "HmiDataSetGeometry");
 
-			((IUnitizedField)xField).WorkingUnitIndex = UnitConversionManager.UnitIndex.FtUS;
-			((IUnitizedField)yField).WorkingUnitIndex = UnitConversionManager.UnitIndex.FtUS;
+			((IUnitizedField)xField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+			((IUnitizedField)yField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			IDictionary topoDic = topoField.GetValues();
 			IDictionary xDic = xField.GetValues();
 			IDictionary yDic = yField.GetValues();
@@ -586,7 +586,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
 		{
 			string fileName = @"c:\temp\catsetting.txt";
 
-			if (!File.Exists(fileName))
+			if (!System.IO.File.Exists(fileName))
 				return null;
 
 			CatchmentDelineationSetting searchOption = new CatchmentDelineationSetting();

@@ -1671,7 +1671,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
                 TRexCoreClient tRexClient = new Syrofen.TerrainExtractor.Support.TRexCoreClient();
                 tRexClient.ApplicationModel = originalDtm.ApplicationModel as IApplicationModel;
                 if (!TestUnitPermission.IsTestUnitRunning() && tRexClient.IsAtLeastMicrostationSS3
-                    && originalDtm.DTMType == DTMTypeOptions.CADBasedDMT)
+                    && originalDtm.DTMType == (int)Syrofen.TerrainExtractor.Data.Store.DemTypes.BentleyDGN)
                 {
                     m_minimumDepth *= tRexClient.GetDGNScaleFactor();
                 }

@@ -35,7 +35,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
             int upstreamNodeId = (int)startNodeField.GetValue(gutterId);
             int downstreamNodeId = (int)endNodeField.GetValue(gutterId);
             IField geometryField = m_dataSet.FieldManager.DomainElementField("HMIGeometry", 1, 20);
-            ((IUnitizedField)(geometryField)).WorkingUnitIndex = UnitConversionManager.UnitIndex.MetricLength;
+            ((IUnitizedField)(geometryField)).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
             GeometryPoint upstreamPoint = (GeometryPoint)geometryField.GetValue(upstreamNodeId);
             GeometryPoint downstreamPoint = (GeometryPoint)geometryField.GetValue(downstreamNodeId);
             bool upPointInModel;

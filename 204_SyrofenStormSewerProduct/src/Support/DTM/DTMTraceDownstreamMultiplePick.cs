@@ -55,14 +55,14 @@ namespace Syrofen.StormSewerProduct.Support.DTM
 
       // When this file exists, inlets are burned into the terrain before tracing and the trace
       // runs on the returned terrain setting instead of the active one.
-      if (File.Exists("c:\\temp\\addInletForDownTrace.txt"))
+      if (System.IO.File.Exists("c:\\temp\\addInletForDownTrace.txt"))
       {
         DTMCatchmentDelineation selectedCatchmentDelineation =
          new DTMCatchmentDelineation(m_domainProject.DomainDataSet, dtmSetting, null, m_domainProject);
 
         IDictionary<int, IList<double>> dgElsForInlets;
         IDictionary<int, GeometryPoint> centerPointsIDic = selectedCatchmentDelineation.GetCatchbasinCenterMap(dtmSetting);
-        HmIDCollection inleltIDs = ((IModelingElementManager)m_domainProject.DomainDataSet.DomainElementManager((int)ElementType.Inlet)).ElementIDs();
+        HmIDCollection inleltIDs = ((IModelingElementManager)m_domainProject.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager)).ElementIDs();
         IDictionary<int, IList<GeometryPoint>> inletPointsMap = selectedCatchmentDelineation.GetCatchbasinInletLocationsInTerrainModel(inleltIDs,
             dtmSetting, centerPointsIDic, out dgElsForInlets);
 
@@ -84,11 +84,11 @@ namespace Syrofen.StormSewerProduct.Support.DTM
         IList<GeometryPoint[]> tracePoints;
         // The mode is chosen by marker files: up.txt wins over cat.txt, and with neither present
         // the trace runs downstream.
-        if (File.Exists("c:\\temp\\up.txt"))
+        if (System.IO.File.Exists("c:\\temp\\up.txt"))
         {
           tracePoints = dtmSetting.GetTraceUpstreamPoints(startPhysicalPoint, minimumLowPointDepth);
         }
-        else if (File.Exists("c:\\temp\\cat.txt"))
+        else if (System.IO.File.Exists("c:\\temp\\cat.txt"))
         {
           tracePoints = GetCatchmentBoundary(startPhysicalPoint, dtmSetting, minimumLowPointDepth);
         }
@@ -136,7 +136,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
     /// </summary>
     public void OnSelectionEnded()
     {
-      ((IApplicationModel)((IProject)m_domainProject).ProjectManager.ApplicationModel).ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ObjectIsInEditMode);
+      ((IApplicationModel)((IProject)m_domainProject).ProjectManager.ApplicationModel).ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.InteractiveModeEnded);
       if (SelectionEnded != null)
       {
         SelectionEnded(this, EventArgs.Empty);

@@ -122,9 +122,9 @@ namespace Syrofen.StormSewerProduct.Support.DTM
             IField groundElevationField = nodeDEM.DomainElementField("Physical_GroundElevation", "Physical");
             IField updateGroundElevationFromTerrainModelField = nodeDEM.DomainElementField("Physical_UpdateGroundElevationFromTerrainModel", "Physical");
             
-            ((IUnitizedField)geometryField).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFoot;
-            ((IUnitizedField)invertElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFoot;
-            ((IUnitizedField)groundElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFoot;
+            ((IUnitizedField)geometryField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            ((IUnitizedField)invertElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            ((IUnitizedField)groundElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             IField labelField = nodeDEM.ModelingElementField("Label");
             IDictionary<int, int> id2IDMap = new Dictionary<int, int>(nodes.Count);
@@ -195,10 +195,10 @@ namespace Syrofen.StormSewerProduct.Support.DTM
             IField conduitGeometryField = conduitDEM.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
 
             labelField = conduitDEM.ModelingElementField("Label");
-            ((IUnitizedField)conduitRiseField).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFoot;
-            ((IUnitizedField)conduitSpanField).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFoot;
-            ((IUnitizedField)userDefinedLengthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFoot;
-            ((IUnitizedField)conduitGeometryField).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFoot;
+            ((IUnitizedField)conduitRiseField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            ((IUnitizedField)conduitSpanField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            ((IUnitizedField)userDefinedLengthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            ((IUnitizedField)conduitGeometryField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             double height = 30;
 
@@ -223,8 +223,8 @@ namespace Syrofen.StormSewerProduct.Support.DTM
                     int linkID = conduitDEM.Add();
                     ((IEditField)startNodeIdField).SetValue(linkID, id2IDMap[li.StartId]);
                     ((IEditField)stopNodeIdField).SetValue(linkID, id2IDMap[li.StopId]);
-                    ((IEditField)typeField).SetValue(linkID, (int)TwoDModelingLinkType.Conduit);
-                    ((IEditField)shape).SetValue(linkID, (int)ConduitShape.Irregular);
+                    ((IEditField)typeField).SetValue(linkID, (int)ConduitTypeEnum.UserDefined);
+                    ((IEditField)shape).SetValue(linkID, (int)ConduitShapeEnum.IrregularChannel);
                     ((IEditField)conduitRiseField).SetValue(linkID, height);
                     double conduitArea = m_resolution * m_resolution;
                     // Span is the square root of half the cell area divided by the scaling factor,
@@ -235,7 +235,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
                     double conduitSpan = Math.Sqrt(0.5 * conduitArea / m_scalingFactor);
                     double userDefinedLength = m_scalingFactor * conduitSpan;
                     ((IEditField)conduitSpanField).SetValue(linkID, conduitSpan);
-                    ((IEditField)roughnessTypeField).SetValue(linkID, (int)RoughnessType.ManningsN);
+                    ((IEditField)roughnessTypeField).SetValue(linkID, (int)RoughnessTypeEnum.Single_RoughnessType);
                     ((IEditField)manningsNField).SetValue(linkID, li.ManningsN);
                     ((IEditField)userDefinedLengthField).SetValue(linkID, userDefinedLength);
                     ((IEditField)labelField).SetValue(linkID, linkID.ToString());
@@ -288,7 +288,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
             IDictionary<int, NodeInfo> idNodeInfoMap = null;
             // The id map is only built when there are break lines, or when that marker file
             // exists. UpdateNodeElevationsUsingBreakLines looks up every link end in this map.
-            if ((breakLines != null && breakLines.Count > 0) || File.Exists(@"c:\temp\includebreakline.txt"))
+            if ((breakLines != null && breakLines.Count > 0) || System.IO.File.Exists(@"c:\temp\includebreakline.txt"))
             {
                 idNodeInfoMap = new Dictionary<int, NodeInfo>();
             }

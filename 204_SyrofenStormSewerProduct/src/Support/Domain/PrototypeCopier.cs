@@ -323,7 +323,7 @@ namespace Syrofen.StormSewerProduct.Support.Domain
                     object sourceValue = sourceFields[i].GetValue(sourcePrototypeID);
                     // Only references to support elements are remapped to destination catalog IDs.
                     // Other reference values are written as they are.
-                    if (sourceFields[i].FieldDataType == FieldDataType.Reference)
+                    if (sourceFields[i].FieldDataType == FieldDataType.Referenced)
                     {
                         DomainReferenceField referenceField = new DomainReferenceField(sourceFields[i] as IEditField);
                         IElementType referenceType = referenceField.FieldType.GetReferenceElementType();

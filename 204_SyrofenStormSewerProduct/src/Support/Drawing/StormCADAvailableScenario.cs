@@ -23,7 +23,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                 return string.Empty;
             }
 
-            IField labelField = ScenarioManager.ModelingElementField(StormsewerElementFields.Label);
+            IField labelField = ScenarioManager.ModelingElementField("Label");
             string label = (string)labelField.GetValue(Id);
 
             IScenario scenario = (IScenario)ScenarioManager.Element(Id);
@@ -32,7 +32,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
             // this id is read through that manager's field.
             int calcOptionsId = scenario.CalculationOptionsID("IxsalioProductEngine");
 
-            IField flowProfileMethod = ScenarioManager.CalculationOptionsManager("IxsalioProductEngine").CalculationOptionsField(IxsalioProductEngine.CalculationOptionFields.FlowProfileMethod);
+            IField flowProfileMethod = ScenarioManager.CalculationOptionsManager("IxsalioProductEngine").CalculationOptionsField("FlowProfileMethod");
             int flowProfileValue = (int)flowProfileMethod.GetValue(calcOptionsId);
 
             string flowProfileMethodDesc = String.Empty;
@@ -42,15 +42,15 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
             switch (flowProfileValue)
             {
                 case 0:
-                    flowProfileMethodDesc = Syrofen.Support.Support.TextManager.Current[IxsalioProductEngineText.flowprofilemethod_capacityanalysistype];
+                    flowProfileMethodDesc = Syrofen.Support.Support.TextManager.Current["flowprofilemethod_capacityanalysistype"];
                     break;
                 case 1:
-                    flowProfileMethodDesc = Syrofen.Support.Support.TextManager.Current[IxsalioProductEngineText.flowprofilemethod_backwateranalysistype];
+                    flowProfileMethodDesc = Syrofen.Support.Support.TextManager.Current["flowprofilemethod_backwateranalysistype"];
                     break;
                 default:
                     break;
             }
-            return Syrofen.Support.Support.TextManager.Current[ProductText.MelrevikScenarioToolTip, label, flowProfileMethodDesc];
+            return Syrofen.Support.Support.TextManager.Current["MelrevikScenarioToolTip", label, flowProfileMethodDesc];
         }
     }
 }

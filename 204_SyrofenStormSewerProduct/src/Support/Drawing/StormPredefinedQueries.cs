@@ -44,15 +44,15 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
 
       switch (queryType)
       {
-        case DrawingQueryType.FindLoops:
+        case DrawingQueryType.LoopsInNetwork:
           return FindLoops(project, ref errorMessage);
-        case DrawingQueryType.FindTapsWithoutReferenceLink:
+        case DrawingQueryType.TapsWithoutReferenceLink:
           return FindTapsWithoutReferenceLink(project.DomainDataSet);
-        case DrawingQueryType.FindInletsInSagWithBypassGutters:
+        case DrawingQueryType.InletsInSagWithBypassGutters:
           return FindInletsInSagWithBypassGutters(project.DomainDataSet);
-        case DrawingQueryType.FindInletsOnGradeWithoutBypassGutters:
+        case DrawingQueryType.InletsOnGradeWithoutBypassGutters:
           return FindInletsOnGradeWithoutBypassGutters(project.DomainDataSet);
-        case DrawingQueryType.FindInletsWithoutAttachedCatchment:
+        case DrawingQueryType.InletsWithoutAttachedCatchment:
           return FindInletsWithoutAttachedCatchment(project.DomainDataSet);
         default:
           return base.ExecuteQuery(queryType, project, scenarioId, queryParameters, messageHandler, progressIndicator, out errorMessage);
@@ -73,23 +73,23 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
 
       // The headwall boundary type is read from a derived result field, so it reflects the last
       // computed state rather than an input.
-      if (downstreamTypeId == (int)ElementTypeGlobalIdEnum.StormHeadwallNode)
+      if (downstreamTypeId == (int)DomainElementType.Headwall)
       {
-        IField boundaryTypeField = domainDataSet.DomainElementManager((int)ElementTypeGlobalIdEnum.StormHeadwallNode).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
+        IField boundaryTypeField = domainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
         int boundaryType = (int)boundaryTypeField.GetValue(downstreamElementId);
 
-        if (boundaryType == (int)HeadwallBoundaryTypes.Boundary_To_Generic)
+        if (boundaryType == (int)HeadwallNetworkConnectionType.PondOutlet)
         {
           isGenericHeadwall = true;
         }
 
-        if (boundaryType == (int)HeadwallBoundaryTypes.Boundary_To_Detailed)
+        if (boundaryType == (int)HeadwallNetworkConnectionType.Outlet)
         {
           isDetailedHeadwall = true;
         }
       }
 
-      if (downstreamTypeId == (int)ElementTypeGlobalIdEnum.StormPondNode || isGenericHeadwall)
+      if (downstreamTypeId == (int)DomainElementType.PondElementManager || isGenericHeadwall)
       {
         IField upstreamPondField = domainDataSet.DomainElementManager(downstreamTypeId).DomainElementField("Physical_UpstreamPondID", "Physical");
         object o = upstreamPondField.GetValue(downstreamElementId);
@@ -107,12 +107,12 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
         return pondTrace;
       }
 
-      if (downstreamTypeId == (int)ElementTypeGlobalIdEnum.StormOutletNode || isDetailedHeadwall)
+      if (downstreamTypeId == (int)DomainElementType.PondOutletStructureElementManager || isDetailedHeadwall)
       {
         IField boundaryConditionTypeField = domainDataSet.DomainElementManager(downstreamTypeId).DomainElementField("BoundaryConditionType", "BoundaryCondition");
         BoundaryConditionTypeEnum boundaryConditionType = (BoundaryConditionTypeEnum)boundaryConditionTypeField.GetValue(downstreamElementId);
 
-        if (boundaryConditionType == BoundaryConditionTypeEnum.DownstreamStructure)
+        if (boundaryConditionType == BoundaryConditionTypeEnum.BoundaryElementType)
         {
           IField upstreamStructureField = domainDataSet.DomainElementManager(downstreamTypeId).DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
           object o = upstreamStructureField.GetValue(downstreamElementId);
@@ -136,7 +136,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
       // A lateral is not traced itself; the trace starts from its first end node that is neither a
       // tap nor an outlet. If no such node exists, the id becomes 0 and the active check below
       // decides.
-      if (domainDataSet.DomainElementTypeID(downstreamElementId) == (int)ElementTypeGlobalIdEnum.Lateral)
+      if (domainDataSet.DomainElementTypeID(downstreamElementId) == (int)DomainElementType.LateralLinkElementManager)
       {
         downstreamElementId = FindLateralNonTapEndNode(domainDataSet, downstreamElementId);
       }
@@ -160,24 +160,24 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
       bool isGenericHeadwall = false;
       bool isDetailedHeadwall = false;
 
-      if (upstreamTypeId == (int)ElementTypeGlobalIdEnum.StormHeadwallNode)
+      if (upstreamTypeId == (int)DomainElementType.Headwall)
       {
-        IField boundaryTypeField = domainDataSet.DomainElementManager((int)ElementTypeGlobalIdEnum.StormHeadwallNode).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
+        IField boundaryTypeField = domainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
         int boundaryType = (int)boundaryTypeField.GetValue(upstreamElementId);
 
-        if (boundaryType == (int)HeadwallBoundaryTypes.Boundary_To_Generic)
+        if (boundaryType == (int)HeadwallNetworkConnectionType.PondOutlet)
         {
           isGenericHeadwall = true;
         }
 
-        if (boundaryType == (int)HeadwallBoundaryTypes.Boundary_To_Detailed)
+        if (boundaryType == (int)HeadwallNetworkConnectionType.Outlet)
         {
           isDetailedHeadwall = true;
         }
 
-        if (boundaryType == (int)HeadwallBoundaryTypes.Boundary_From_Flow)
+        if (boundaryType == (int)HeadwallNetworkConnectionType.Outlet)
         {
-          IField boundaryElementField = domainDataSet.DomainElementManager((int)ElementTypeGlobalIdEnum.StormHeadwallNode).DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
+          IField boundaryElementField = domainDataSet.DomainElementManager((int)DomainElementType.Headwall).DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
           object o = boundaryElementField.GetValue(upstreamElementId);
 
           if (o == null)
@@ -192,7 +192,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
         }
       }
 
-      if (upstreamTypeId == (int)ElementTypeGlobalIdEnum.StormPondNode || isGenericHeadwall)
+      if (upstreamTypeId == (int)DomainElementType.PondElementManager || isGenericHeadwall)
       {
         IField upstreamPondField = domainDataSet.DomainElementManager(upstreamTypeId).DomainElementField("Physical_UpstreamPondID", "Physical");
         object o = upstreamPondField.GetValue(upstreamElementId);
@@ -211,12 +211,12 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
         return pondTrace;
       }
 
-      if (upstreamTypeId == (int)ElementTypeGlobalIdEnum.StormOutletNode || isDetailedHeadwall)
+      if (upstreamTypeId == (int)DomainElementType.PondOutletStructureElementManager || isDetailedHeadwall)
       {
         IField boundaryConditionTypeField = domainDataSet.DomainElementManager(upstreamTypeId).DomainElementField("BoundaryConditionType", "BoundaryCondition");
         BoundaryConditionTypeEnum boundaryConditionType = (BoundaryConditionTypeEnum)boundaryConditionTypeField.GetValue(upstreamElementId);
 
-        if (boundaryConditionType == BoundaryConditionTypeEnum.DownstreamStructure)
+        if (boundaryConditionType == BoundaryConditionTypeEnum.BoundaryElementType)
         {
           IField downstreamStructureField = domainDataSet.DomainElementManager(upstreamTypeId).DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
           object o = downstreamStructureField.GetValue(upstreamElementId);
@@ -233,7 +233,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
         }
       }
 
-      if (domainDataSet.DomainElementTypeID(upstreamElementId) == (int)ElementTypeGlobalIdEnum.Lateral)
+      if (domainDataSet.DomainElementTypeID(upstreamElementId) == (int)DomainElementType.LateralLinkElementManager)
       {
         upstreamElementId = FindLateralNonTapEndNode(domainDataSet, upstreamElementId);
       }
@@ -253,25 +253,25 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
     /// </summary>
     private int FindLateralNonTapEndNode(IDomainDataSet domainDataSet, int lateralId)
     {
-      IField tableField = domainDataSet.DomainElementManager((int)ElementTypeGlobalIdEnum.Lateral).DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
+      IField tableField = domainDataSet.DomainElementManager((int)DomainElementType.LateralLinkElementManager).DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
       object o = tableField.GetValue(lateralId);
 
       if (o != null)
       {
-        if (domainDataSet.DomainElementTypeID((int)o) != (int)ElementTypeGlobalIdEnum.Tap
-            && domainDataSet.DomainElementTypeID((int)o) != (int)ElementTypeGlobalIdEnum.StormOutletNode)
+        if (domainDataSet.DomainElementTypeID((int)o) != (int)DomainElementType.TapNodeElementManager
+            && domainDataSet.DomainElementTypeID((int)o) != (int)DomainElementType.PondOutletStructureElementManager)
         {
           return (int)o;
         }
       }
 
-      tableField = domainDataSet.DomainElementManager((int)ElementTypeGlobalIdEnum.Lateral).DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
+      tableField = domainDataSet.DomainElementManager((int)DomainElementType.LateralLinkElementManager).DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
       o = tableField.GetValue(lateralId);
 
       if (o != null)
       {
-        if (domainDataSet.DomainElementTypeID((int)o) != (int)ElementTypeGlobalIdEnum.Tap
-            && domainDataSet.DomainElementTypeID((int)o) != (int)ElementTypeGlobalIdEnum.StormOutletNode)
+        if (domainDataSet.DomainElementTypeID((int)o) != (int)DomainElementType.TapNodeElementManager
+            && domainDataSet.DomainElementTypeID((int)o) != (int)DomainElementType.PondOutletStructureElementManager)
         {
           return (int)o;
         }
@@ -287,8 +287,8 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
     private HmIDCollection FindTapsWithoutReferenceLink(IDomainDataSet domainDataSet)
     {
       HmIDCollection resultsList = new HmIDCollection();
-      HmIDCollection tapIdList = ((IModelingElementManager)domainDataSet.DomainElementManager((int)ElementTypeGlobalIdEnum.Tap)).ElementIDs();
-      IField topologyField = domainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", (int)FieldClassification.HMITopology, (int)ElementTypeGlobalIdEnum.Tap);
+      HmIDCollection tapIdList = ((IModelingElementManager)domainDataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager)).ElementIDs();
+      IField topologyField = domainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.TapNodeElementManager);
       // The values are read once into a dictionary, so the loop does no per-tap field reads.
       IDictionary topologyDictionary = topologyField.GetValues();
 
@@ -322,21 +322,21 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
     {
       HmIDCollection resultsList = new HmIDCollection();
 
-      IField inletLocationField = domainDataSet.DomainElementManager((int)ElementTypeGlobalIdEnum.Node).DomainElementField("InletLocation", "Physical");
-      IField activeTopologyField = domainDataSet.DomainElementManager((int)ElementTypeGlobalIdEnum.Node).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
+      IField inletLocationField = domainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).DomainElementField("InletLocation", "Physical");
+      IField activeTopologyField = domainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 
       // Select all active sags with inlets
       FilterContextCollection fcc1 = new FilterContextCollection();
-      fcc1.Add(inletLocationField, ComparisonOperator.EqualTo, (object)(int)InletLocationEnum.InSag);
+      fcc1.Add(inletLocationField, ComparisonOperator.EqualTo, (object)(int)InletLocation.InSag);
       fcc1.Add(activeTopologyField, ComparisonOperator.EqualTo, (object)true);
 
-      IField referenceNodeField = domainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", (int)FieldClassification.HMITopology, (int)ElementTypeGlobalIdEnum.Tap);
+      IField referenceNodeField = domainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.TapNodeElementManager);
       IDictionary referenceNodeValues = referenceNodeField.GetValues();
-      DomainReferenceField startNodeField = new DomainReferenceField(domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)FieldClassification.HMITopology, (int)ElementTypeGlobalIdEnum.Conduit) as IEditField);
-      DomainReferenceField stopNodeField = new DomainReferenceField(domainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)FieldClassification.HMITopology, (int)ElementTypeGlobalIdEnum.Conduit) as IEditField);
-      DomainReferenceField attachedToReferenceLinkField = new DomainReferenceField(domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)FieldClassification.HMIActiveTopology, (int)ElementTypeGlobalIdEnum.Conduit) as IEditField);
+      DomainReferenceField startNodeField = new DomainReferenceField(domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager) as IEditField);
+      DomainReferenceField stopNodeField = new DomainReferenceField(domainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager) as IEditField);
+      DomainReferenceField attachedToReferenceLinkField = new DomainReferenceField(domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.ConduitElementManager) as IEditField);
 
-      using (IHmIDDelayedCollection sagIdList = ((ISelectableManager)domainDataSet.DomainElementManager((int)ElementTypeGlobalIdEnum.Node)).SelectElementIDs(new SortContextCollection(), fcc1))
+      using (IHmIDDelayedCollection sagIdList = ((ISelectableManager)domainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager)).SelectElementIDs(new SortContextCollection(), fcc1))
       {
         HmIDCollection idList = (HmIDCollection)sagIdList;
 
@@ -357,7 +357,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
           // Check each active conduit for whether it starts at the node
           foreach (int linkId in linkIdList)
           {
-            if (domainDataSet.DomainElementTypeID(linkId) == (int)ElementTypeGlobalIdEnum.Conduit)
+            if (domainDataSet.DomainElementTypeID(linkId) == (int)DomainElementType.ConduitElementManager)
             {
               bool isAttached = (bool)((ReferenceField)attachedToReferenceLinkField).GetValue(linkId);
 
@@ -386,21 +386,21 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
     {
       HmIDCollection resultsList = new HmIDCollection();
 
-      IField inletLocationField = domainDataSet.DomainElementManager((int)ElementTypeGlobalIdEnum.Node).DomainElementField("InletLocation", "Physical");
-      IField activeTopologyField = domainDataSet.DomainElementManager((int)ElementTypeGlobalIdEnum.Node).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
+      IField inletLocationField = domainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).DomainElementField("InletLocation", "Physical");
+      IField activeTopologyField = domainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 
       // Select all active onGrade nodes with inlets
       FilterContextCollection fcc1 = new FilterContextCollection();
-      fcc1.Add(inletLocationField, ComparisonOperator.EqualTo, (object)(int)InletLocationEnum.OnGrade);
+      fcc1.Add(inletLocationField, ComparisonOperator.EqualTo, (object)(int)InletLocation.OnGrade);
       fcc1.Add(activeTopologyField, ComparisonOperator.EqualTo, (object)true);
 
-      IField referenceNodeField = domainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", (int)FieldClassification.HMITopology, (int)ElementTypeGlobalIdEnum.Tap);
+      IField referenceNodeField = domainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.TapNodeElementManager);
       IDictionary referenceNodeValues = referenceNodeField.GetValues();
-      DomainReferenceField startNodeField = new DomainReferenceField(domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)FieldClassification.HMITopology, (int)ElementTypeGlobalIdEnum.Conduit) as IEditField);
-      DomainReferenceField stopNodeField = new DomainReferenceField(domainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)FieldClassification.HMITopology, (int)ElementTypeGlobalIdEnum.Conduit) as IEditField);
-      DomainReferenceField attachedToReferenceLinkField = new DomainReferenceField(domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)FieldClassification.HMIActiveTopology, (int)ElementTypeGlobalIdEnum.Conduit) as IEditField);
+      DomainReferenceField startNodeField = new DomainReferenceField(domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager) as IEditField);
+      DomainReferenceField stopNodeField = new DomainReferenceField(domainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager) as IEditField);
+      DomainReferenceField attachedToReferenceLinkField = new DomainReferenceField(domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.ConduitElementManager) as IEditField);
 
-      using (IHmIDDelayedCollection onGradeIdList = ((ISelectableManager)domainDataSet.DomainElementManager((int)ElementTypeGlobalIdEnum.Node)).SelectElementIDs(new SortContextCollection(), fcc1))
+      using (IHmIDDelayedCollection onGradeIdList = ((ISelectableManager)domainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager)).SelectElementIDs(new SortContextCollection(), fcc1))
       {
         HmIDCollection idList = (HmIDCollection)onGradeIdList;
 
@@ -419,7 +419,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
           foreach (int linkId in linkIdList)
           {
             // Check each active conduit for whether it starts at the node
-            if (domainDataSet.DomainElementTypeID(linkId) == (int)ElementTypeGlobalIdEnum.Conduit)
+            if (domainDataSet.DomainElementTypeID(linkId) == (int)DomainElementType.ConduitElementManager)
             {
               bool isAttached = (bool)((ReferenceField)attachedToReferenceLinkField).GetValue(linkId);
 
@@ -453,15 +453,15 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
     {
       HmIDCollection resultsList = new HmIDCollection();
 
-      IField catchmentReferenceNodeField = domainDataSet.DomainElementManager((int)ElementTypeGlobalIdEnum.Catchment).DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
-      IField nodeActiveField = domainDataSet.DomainElementManager((int)ElementTypeGlobalIdEnum.Node).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
-      IField catchmentActiveField = domainDataSet.DomainElementManager((int)ElementTypeGlobalIdEnum.Catchment).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
+      IField catchmentReferenceNodeField = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager).DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
+      IField nodeActiveField = domainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
+      IField catchmentActiveField = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 
       // Step 1: Select all active inlet nodes
       FilterContextCollection fcc1 = new FilterContextCollection();
       fcc1.Add(nodeActiveField, ComparisonOperator.EqualTo, (object)true);
 
-      using (IHmIDDelayedCollection idList = ((ISelectableManager)domainDataSet.DomainElementManager((int)ElementTypeGlobalIdEnum.Node)).SelectElementIDs(new SortContextCollection(), fcc1))
+      using (IHmIDDelayedCollection idList = ((ISelectableManager)domainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager)).SelectElementIDs(new SortContextCollection(), fcc1))
       {
         HmIDCollection nodeIdList = (HmIDCollection)idList;
 
@@ -476,7 +476,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
           fcc2.Add(catchmentActiveField, ComparisonOperator.EqualTo, (object)true);
           fcc2.Add(catchmentReferenceNodeField, ComparisonOperator.EqualTo, (object)nodeId);
 
-          HmIDCollection catchmentIdList = (HmIDCollection)((ISelectableManager)domainDataSet.DomainElementManager((int)ElementTypeGlobalIdEnum.Catchment)).SelectElementIDs(new SortContextCollection(), fcc2);
+          HmIDCollection catchmentIdList = (HmIDCollection)((ISelectableManager)domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager)).SelectElementIDs(new SortContextCollection(), fcc2);
           if (catchmentIdList.Count > 0)
           {
             addResult = true;
@@ -528,7 +528,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
       }
 
       // Check taps for loop
-      IDomainElementManager tapElementManager = project.DomainDataSet.DomainElementManager((int)ElementTypeGlobalIdEnum.WaterTap);
+      IDomainElementManager tapElementManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager);
       HmIDCollection tapIds = ((IModelingElementManager)tapElementManager).ElementIDs();
       IField topologyActiveField = tapElementManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
       for (int i = 0; i < tapIds.Count; ++i)

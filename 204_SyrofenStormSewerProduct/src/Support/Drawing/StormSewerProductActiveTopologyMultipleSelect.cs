@@ -69,7 +69,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
       {
         for(int i = 0; i < attachedScadas.Count; i++)
         {
-          AddNode((int)ElementTypeGlobalIdEnum.Scada, attachedScadas[i], ref ssitemCollection);
+          AddNode((int)DomainElementType.ScadaElementManager, attachedScadas[i], ref ssitemCollection);
         }
       }
     }
@@ -91,7 +91,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
       {
         for (int i = 0; i < tapsAttachedToLink.Count; i++)
         {
-          AddNode((int)ElementTypeGlobalIdEnum.Tap, tapsAttachedToLink[i], ref ssitemCollection);
+          AddNode((int)DomainElementType.TapNodeElementManager, tapsAttachedToLink[i], ref ssitemCollection);
         }
       }
     }
@@ -113,7 +113,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
         return;
       }
 
-      if(elementTypeId == (int)ElementTypeGlobalIdEnum.Scada)
+      if(elementTypeId == (int)DomainElementType.ScadaElementManager)
       {
         if (ScadaToReferencedElementMap.Contains(id))
         {
@@ -123,7 +123,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
         }
       }
 
-      if (elementTypeId == (int)ElementTypeGlobalIdEnum.Tap)
+      if (elementTypeId == (int)DomainElementType.TapNodeElementManager)
       {
         if (m_tapToLinkMap.Contains(id))
         {
@@ -140,7 +140,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
     /// </summary>
     private void CacheScadaAssociatedElements()
     {
-      IField scadaTargetField = DomainDataSet.FieldManager.DomainElementField("Scada_TargetElement", (int)FieldClassification.Scada, (int)ElementTypeGlobalIdEnum.Scada);
+      IField scadaTargetField = DomainDataSet.FieldManager.DomainElementField("Scada_TargetElement", (int)AlternativeType.ScadaAlternative, (int)DomainElementType.ScadaElementManager);
       IHmIDToObjectDictionary scadaTargetValues = (IHmIDToObjectDictionary)scadaTargetField.GetValues();
 
       IHmIDToObjectDictionaryEnumerator targetElementScadaEnumerator = scadaTargetValues.GetEnumerator();
@@ -169,7 +169,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
     private void CacheTapsAttachedToLinks()
     {
       IField tapField = DomainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", 
-        (int)FieldClassification.HMITopology, (int)ElementTypeGlobalIdEnum.Tap);
+        (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.TapNodeElementManager);
       IHmIDToObjectDictionary linkTapValues = (IHmIDToObjectDictionary)tapField.GetValues();
 
       IHmIDToObjectDictionaryEnumerator linkTapEnumerator = linkTapValues.GetEnumerator();

@@ -112,8 +112,8 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                     // With one element selected, a spot elevation or tap has no editor, graph or
                     // table items.
                     IDrawingObject selectedObject = (IDrawingObject)selectedElements[0];
-                    if (selectedObject.ElementTypeID == (int)DomainElementType.SpotElevationID
-                        || selectedObject.ElementTypeID == (int)DomainElementType.TapID)
+                    if (selectedObject.ElementTypeID == (int)DomainElementType.IdahoSpotElevationElementManager
+                        || selectedObject.ElementTypeID == (int)DomainElementType.TapNodeElementManager)
                     {
                         enableEditorAndGraph = false;
                     }
@@ -198,7 +198,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                     }
 
                     // pond maker
-                    if ((int) drawingObject.ElementTypeID == (int)DomainElementType.WshedElementTypeId)
+                    if ((int) drawingObject.ElementTypeID == (int)DomainElementType.Watershed)
                     {
                         if (
                             ((IApplicationModel)
@@ -218,8 +218,8 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                     {
                         switch ((DomainElementType)drawingObject.ElementTypeID )
                         {
-                            case DomainElementType.PumpID:
-                            case DomainElementType.IdahoPumpId:
+                            case DomainElementType.PumpElementManager:
+                            case DomainElementType.StandardPumpElementManager:
                                 TaggedMenuItem item =
                                     new TaggedMenuItem { Text = TextManager.Current["idahoPumpCurveMenuItem"] };
                                 item.Tag = drawingObject.ID;
@@ -228,7 +228,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                                 contextMenu.MenuItems.Add(item);
                                 
                                 // Only a pump, not an IdahoPump, gets the system head curve item.
-                                if (drawingObject.ElementTypeID == (int)DomainElementType.PumpID)
+                                if (drawingObject.ElementTypeID == (int)DomainElementType.PumpElementManager)
                                 {
                                     item =
                                         new TaggedMenuItem {Text = TextManager.Current["NewSystemHeadCurve"]};
@@ -247,7 +247,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                                 break;
                             // Pump stations leave useSpecialFolder false, so the flow meter block
                             // adds its own leading separator after the combination curve.
-                            case DomainElementType.PumpStationID:
+                            case DomainElementType.PumpStationElementManager:
                                 item = new TaggedMenuItem(TextManager.Current["combinationPumpCurve"], 
                                                                                     CombinationPumpCurve_Click);
                                 item.Tag = drawingObject.ID;
@@ -278,14 +278,14 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                     // single selected type keeps it when the pressure engine is active.
                     switch ((DomainElementType)((IDrawingObject)drawingControl.DrawingObjectSelection.GetProperDomainSelection()[0]).ElementTypeID)
                     {
-                        case DomainElementType.ManholeID:
-                        case DomainElementType.ConduitID:
-                        case DomainElementType.OutfallID:
-                        case DomainElementType.HeadwallID:
-                        case DomainElementType.PondID:
-                        case DomainElementType.TapID:
-                        case DomainElementType.ChannelNodeID:
-                        case DomainElementType.PumpStationID:
+                        case DomainElementType.ManholeElementManager:
+                        case DomainElementType.ConduitElementManager:
+                        case DomainElementType.OutfallElementManager:
+                        case DomainElementType.Headwall:
+                        case DomainElementType.PondElementManager:
+                        case DomainElementType.TapNodeElementManager:
+                        case DomainElementType.CrossSectionNodeElementManager:
+                        case DomainElementType.PumpStationElementManager:
                         case DomainElementType.SystemHeadCurveID:
                             showHydrographElement = false;
                             break;
@@ -339,7 +339,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                 }
                 // A cross-section node gets its own view item; it follows the editor flag, so it
                 // is hidden when editors are disabled.
-                if (selectionCount == 1 && enableEditorAndGraph && ((IDrawingObject) selectedElements[0]).ElementTypeID == (int) DomainElementType.CrossSectionNodeID)
+                if (selectionCount == 1 && enableEditorAndGraph && ((IDrawingObject) selectedElements[0]).ElementTypeID == (int) DomainElementType.CrossSectionNodeElementManager)
                 {
                     TaggedMenuItem item = new TaggedMenuItem(TextManager.Current["CrossSectionNode"], 
                                                                                     CrossSectionView_Click);
@@ -472,7 +472,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
             // If the drawing object is not a tap, then call the
             // base class (StormSewerDomainSelectionTool) class
             // function below
-            if ( nodeDrawingObject.ElementTypeID != (int)DomainElementType.TapID )
+            if ( nodeDrawingObject.ElementTypeID != (int)DomainElementType.TapNodeElementManager )
             {
                 base.ModifyContextMenuForNode(drawingControl,
                     nodeDrawingObject, worldPoint, contextMenu);
@@ -491,7 +491,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                 ((IDomainProject)drawingControl.Project).DomainDataSet.FieldManager.DomainElementField(
                     "HMITopologyReferenceNodeLinkID",
                     2,
-                    (int)DomainElementType.TapID);
+                    (int)DomainElementType.TapNodeElementManager);
 
             object referenceNodeLinkId = referenceNodeLinkField.GetValue(nodeDrawingObject.ID);
 
@@ -509,9 +509,9 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
 
                 // Only conduits, channels and pressure pipes are valid attach targets; the first
                 // matching link in the FindLinks order is used.
-                if ((links[i].ElementTypeID != (int)DomainElementType.ConduitID) &&
-                        (links[i].ElementTypeID != (int)DomainElementType.ChannelID) &&
-                        (links[i].ElementTypeID != (int)DomainElementType.PressurePipeID))
+                if ((links[i].ElementTypeID != (int)DomainElementType.ConduitElementManager) &&
+                        (links[i].ElementTypeID != (int)DomainElementType.ChannelElementManager) &&
+                        (links[i].ElementTypeID != (int)DomainElementType.PressurePipeElementManager))
                 {
                     continue;
                 }
@@ -640,7 +640,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
         {
             TaggedMenuItem item = (TaggedMenuItem)sender;
             int nodeId = (int) item.Tag;
-            ParentFormUIModel.ExecuteCommand(CommandType.CrossSectionalView, nodeId); ;
+            ParentFormUIModel.ExecuteCommand(CommandType.CrossSectionPlot, nodeId); ;
         }
 
         /// <summary>
@@ -679,11 +679,11 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                             // stays true.
                             switch (elementType)
                             {
-                                case DomainElementType.ManholeID:
-                                case DomainElementType.ConduitID:
-                                case DomainElementType.OutfallID:
-                                case DomainElementType.HeadwallID:
-                                case DomainElementType.PondID:
+                                case DomainElementType.ManholeElementManager:
+                                case DomainElementType.ConduitElementManager:
+                                case DomainElementType.OutfallElementManager:
+                                case DomainElementType.Headwall:
+                                case DomainElementType.PondElementManager:
 
                                     showHydrographElement = true;
                                     break;
@@ -704,9 +704,9 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
             // the hydrograph action.
             IHmIDToObjectDictionary elementIDs = new HmIDToObjectHashtable();
 
-            elementIDs.Add((int)DomainElementType.PressurePipeID, null);
-            elementIDs.Add((int)DomainElementType.PressureJunctionID, null);
-            elementIDs.Add((int)DomainElementType.PumpID, null);
+            elementIDs.Add((int)DomainElementType.PressurePipeElementManager, null);
+            elementIDs.Add((int)DomainElementType.PressureJunctionElementManager, null);
+            elementIDs.Add((int)DomainElementType.PumpElementManager, null);
 
             IDictionary result = GetSelectedElementIDsElementTypeIDs(drawingControl, elementIDs);
 
@@ -716,6 +716,27 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
         #endregion //Selection set logic
 
         #region Create Prototype/Merge Nodes/Morph Link Helpers
+
+        /// <summary>
+        /// Declared nowhere in the first commit; written from its caller: the shortest-path profile
+        /// item is offered when two or more elements are selected and all of them are links or
+        /// nodes, between which the profile runs.
+        /// </summary>
+        private bool ShouldAddProfileShortestPathMenuitem(IList selectedElements)
+        {
+            if (selectedElements == null || selectedElements.Count < 2)
+            {
+                return false;
+            }
+            foreach (object selectedElement in selectedElements)
+            {
+                if (!(selectedElement is ILinkDrawingObject) && !(selectedElement is INodeDrawingObject))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
 
         /// <summary>
         /// Whether or not to add the morph link menu item to the drawing object's context menu.
@@ -729,9 +750,9 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
             // Only pressure pipes and conduits can be morphed; the type is read from the data set,
             // not the drawing object.
             if ((int)currentProject.DomainDataSet.DomainElementTypeID(domainElementSelection.ElementID)
-                == (int)DomainElementType.PressurePipeID ||
+                == (int)DomainElementType.PressurePipeElementManager ||
                 (int)currentProject.DomainDataSet.DomainElementTypeID(domainElementSelection.ElementID)
-                == (int)DomainElementType.ConduitID)
+                == (int)DomainElementType.ConduitElementManager)
             {
                 return true;
             }
@@ -755,12 +776,12 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
             // ShouldAddMergeLinkMenuitem limits this call to those two types.
             switch (domainElementSelection.ElementTypeID)
             {
-                case (int)DomainElementType.ConduitID:
+                case (int)DomainElementType.ConduitElementManager:
                     morphLinkMenuItem = 
                         new TaggedMenuItem(TextManager.Current["morphConduitToPressurePipe"]);
                     morphLinkMenuItem.Click += MorphConduitToPressurePipe_Click;
                     break;
-                case (int)DomainElementType.PressurePipeID:
+                case (int)DomainElementType.PressurePipeElementManager:
                     morphLinkMenuItem = 
                         new TaggedMenuItem(TextManager.Current["morphPressurePipeToConduit"]);
                     morphLinkMenuItem.Click += MorphPressurePipeToConduit_Click;
@@ -810,11 +831,11 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                 // variable.
                 IField field = dataset.FieldManager.DomainElementField("HMIActiveTopologyIsActive",
                                                          3,
-                                                         (int)DomainElementType.CatchBasinID);
+                                                         (int)DomainElementType.CatchBasinElementManager);
 
                 if (domainSelection[i] is INodeDrawingObject &&
                     ((INodeDrawingObject)domainSelection[i]).ElementTypeID ==
-                    (int)DomainElementType.CatchBasinID)
+                    (int)DomainElementType.CatchBasinElementManager)
                 {
                     int elementID = ((INodeDrawingObject)domainSelection[i]).ElementID;
 
@@ -841,7 +862,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
             int elementID = drawingObject.ID;
             int elementTypeID = drawingObject.ElementTypeID;
 
-            ParentFormUIModel.ExecuteCommand(CommandType.OpenEPSTable, new object[] {elementTypeID, elementID});
+            ParentFormUIModel.ExecuteCommand(CommandType.EPSTable, new object[] {elementTypeID, elementID});
         }
 
         private void HandleCulvertEQT_Click(object sender, EventArgs e)
@@ -923,7 +944,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
 
             MorphLinkAction morphLink = ((IApplicationModel)((IParentFormUIModel)ParentFormUIModel).ApplicationModel).GetActionFactory<StormSewerProductActionFactory>()
                 .GetMorphLinkAction((int)
-                DomainElementType.PressurePipeID,
+                DomainElementType.PressurePipeElementManager,
                 new ElementIdentifier(drawingObject.ElementTypeID,
                 drawingObject.ElementID));
 
@@ -937,7 +958,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
 
             MorphLinkAction morphLink = ((IApplicationModel)((IParentFormUIModel)ParentFormUIModel).ApplicationModel).GetActionFactory<StormSewerProductActionFactory>()
                 .GetMorphLinkAction((int)
-                DomainElementType.ConduitID,
+                DomainElementType.ConduitElementManager,
                 new ElementIdentifier(drawingObject.ElementTypeID,
                 drawingObject.ElementID));
             morphLink.Execute();
@@ -987,7 +1008,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
             IDomainDataSet dataset = domainProject.DomainDataSet;
             IField field = dataset.FieldManager.DomainElementField("HMIActiveTopologyIsActive",
                                                      3,
-                                                     (int)DomainElementType.CatchBasinID);
+                                                     (int)DomainElementType.CatchBasinElementManager);
 
             // Only active catch basins are sent; other selected elements and inactive basins are
             // left out, so the collection may hold fewer IDs than the selection.
@@ -996,7 +1017,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
             {
                 if (drawingSelection[i] is INodeDrawingObject &&
                     ((INodeDrawingObject)drawingSelection[i]).ElementTypeID ==
-                    (int)DomainElementType.CatchBasinID)
+                    (int)DomainElementType.CatchBasinElementManager)
                 {
                     int elementID = ((INodeDrawingObject)drawingSelection[i]).ElementID;
 

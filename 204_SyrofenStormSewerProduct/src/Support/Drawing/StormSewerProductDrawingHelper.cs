@@ -26,37 +26,37 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
           return new int[] 
           { 
               /*Junctions*/
-              (int)DomainElementType.MANHOLE,
-              (int)DomainElementType.INLET,
-              (int)DomainElementType.OUTFALL,
-              (int)DomainElementType.POND_OUTLET_STRUCTURE,
-              (int)DomainElementType.HEADWALL,
-              (int)DomainElementType.CROSS_SECTION_NODE,
-              (int)DomainElementType.PUMP,
-              (int)DomainElementType.WET_WELL,
-              (int)DomainElementType.GENERAL_STRUCTURE,
-              (int)DomainElementType.TINE,
-              (int)DomainElementType.PUMP_BATTERY,
-              (int)DomainElementType.AIR_VALVE,
-              (int)DomainElementType.PALETTE_SCADA_ELEMENT,
-              (int)DomainElementType.PALETTE_TAP_NODE,
-              (int)DomainElementType.PALETTE_PROPERTY_CONNECTION,
+              (int)DomainElementType.ManholeElementManager,
+              (int)DomainElementType.CatchBasinElementManager,
+              (int)DomainElementType.OutfallElementManager,
+              (int)DomainElementType.PondOutletStructureElementManager,
+              (int)DomainElementType.Headwall,
+              (int)DomainElementType.CrossSectionNodeElementManager,
+              (int)DomainElementType.PumpElementManager,
+              (int)DomainElementType.WetWellElementManager,
+              (int)DomainElementType.JunctionChamberElementManager,
+              (int)DomainElementType.PressureJunctionElementManager,
+              (int)DomainElementType.VariableSpeedPumpBatteryElementManager,
+              (int)DomainElementType.AirValveElementManager,
+              (int)DomainElementType.ScadaElementManager,
+              (int)DomainElementType.TapNodeElementManager,
+              (int)DomainElementType.PropertyConnectionElementManager,
               /*Links*/
-              (int)DomainElementType.CONDUIT,
-              (int)DomainElementType.CHANNEL,
-              (int)DomainElementType.GUTTER,
-              (int)DomainElementType.TRANSITION,
-              (int)DomainElementType.CONDUIT_BRANCH,
-              (int)DomainElementType.PUMP_STATION,
-              (int)DomainElementType.LID,
-              (int)DomainElementType.SHAPE_POND_AREA,
-              (int)DomainElementType.SHAPE_SUBCATCHMENT_AREA,
+              (int)DomainElementType.ConduitElementManager,
+              (int)DomainElementType.ChannelElementManager,
+              (int)DomainElementType.GutterLinkElementManager,
+              (int)DomainElementType.PressurePipeElementManager,
+              (int)DomainElementType.LateralLinkElementManager,
+              (int)DomainElementType.PumpStationElementManager,
+              (int)DomainElementType.LIDElementManager,
+              (int)DomainElementType.PondElementManager,
+              (int)DomainElementType.CatchmentElementManager,
               /*Drawing Objects*/
-              (int)DomainElementType.BACKGROUND,
-              (int)DomainElementType.INNER_BOX,
-              (int)DomainElementType.LINE,
-              (int)DomainElementType.SHAPE_CONTOUR,
-              (int)DomainElementType.SHAPE_AREA
+              (int)NonDomainElementTypes.Border,
+              (int)NonDomainElementTypes.Text,
+              (int)NonDomainElementTypes.Line,
+              (int)NonDomainElementTypes.Contour,
+              (int)NonDomainElementTypes.ResultPolygon
           };
         }
 
@@ -68,79 +68,79 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
         {
             switch (elementTypeId)
             {
-                case (int)DomainElementType.MANHOLE:
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.NODE, elementTypeId, ShapeType.POINT, DrawingSymbol.NODE_JUNCTION, TextManager.Current["manhole"], false);
-                case (int)DomainElementType.INLET:
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.NODE, elementTypeId, ShapeType.POINT, DrawingSymbol.NODE_INLET, TextManager.Current["catchbasin"], false);
-                case (int)DomainElementType.OUTFALL:
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.NODE, elementTypeId, ShapeType.POINT, DrawingSymbol.NODE_OUTFALL, TextManager.Current["outfall"], false);
-                case (int)DomainElementType.POND_OUTLET_STRUCTURE:
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.NODE, elementTypeId, ShapeType.POINT, DrawingSymbol.NODE_POND_OUTLET_STRUCTURE, TextManager.Current["pondOutletStructure"], false);
-                case (int)DomainElementType.HEADWALL:
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.PUMP_BATTERY, elementTypeId, ShapeType.POINT, DrawingSymbol.NODE_HEADWALL, TextManager.Current["headwall"], false);
-                case (int)DomainElementType.CROSS_SECTION_NODE:
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.NODE, elementTypeId, ShapeType.POINT, DrawingSymbol.NODE_CROSS_SECTION_NODE, TextManager.Current["crossSectionNode"], false); 
-                case (int)DomainElementType.PUMP:
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.PUMP_BATTERY, elementTypeId, ShapeType.POINT, DrawingSymbol.LINK_PUMP, TextManager.Current["pump"], false);
-                case (int)DomainElementType.WET_WELL:
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.NODE, elementTypeId, ShapeType.POINT, DrawingSymbol.NODE_WET_WELL, TextManager.Current["wetWellNode"], false);
-                case (int) DomainElementType.GENERAL_STRUCTURE:
+                case (int)DomainElementType.ManholeElementManager:
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.Node, elementTypeId, ShapeType.Point, DrawingSymbol.Circle, TextManager.Current["manhole"], false);
+                case (int)DomainElementType.CatchBasinElementManager:
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.Node, elementTypeId, ShapeType.Point, DrawingSymbol.Square, TextManager.Current["catchbasin"], false);
+                case (int)DomainElementType.OutfallElementManager:
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.Node, elementTypeId, ShapeType.Point, DrawingSymbol.Triangle, TextManager.Current["outfall"], false);
+                case (int)DomainElementType.PondOutletStructureElementManager:
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.Node, elementTypeId, ShapeType.Point, DrawingSymbol.FilledTriangle, TextManager.Current["pondOutletStructure"], false);
+                case (int)DomainElementType.Headwall:
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.DirectedNode, elementTypeId, ShapeType.Point, DrawingSymbol.Headwall, TextManager.Current["headwall"], false);
+                case (int)DomainElementType.CrossSectionNodeElementManager:
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.Node, elementTypeId, ShapeType.Point, DrawingSymbol.Diamond, TextManager.Current["crossSectionNode"], false); 
+                case (int)DomainElementType.PumpElementManager:
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.DirectedNode, elementTypeId, ShapeType.Point, DrawingSymbol.Pump, TextManager.Current["pump"], false);
+                case (int)DomainElementType.WetWellElementManager:
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.Node, elementTypeId, ShapeType.Point, DrawingSymbol.WetWell, TextManager.Current["wetWellNode"], false);
+                case (int) DomainElementType.JunctionChamberElementManager:
                   // The label key here is the enum name itself, so renaming the enum member also
                   // changes which text is looked up.
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.NODE, elementTypeId, ShapeType.POINT, DrawingSymbol.NODE_GENERAL_STRUCTURE, TextManager.Current[DomainElementType.GENERAL_STRUCTURE.ToString()], false);
-                case (int) DomainElementType.TINE:
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.NODE, elementTypeId, ShapeType.POINT, DrawingSymbol.NODE_TINE, TextManager.Current[DomainElementType.TINE.ToString()], false);
-                case (int) DomainElementType.PUMP_BATTERY:
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.PUMP_BATTERY, elementTypeId, ShapeType.POINT, DrawingSymbol.NODE_PUMP_BATTERY, TextManager.Current["PaletteVariableSpeedPumpBattery"], false);
-                case (int) DomainElementType.AIR_VALVE:
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.NODE, elementTypeId, ShapeType.POINT, DrawingSymbol.NODE_PALETTE_AIR_VALVE, TextManager.Current["PaletteAirValve"], false);
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.Node, elementTypeId, ShapeType.Point, DrawingSymbol.CircleInSquare, TextManager.Current[DomainElementType.JunctionChamberElementManager.ToString()], false);
+                case (int) DomainElementType.PressureJunctionElementManager:
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.Node, elementTypeId, ShapeType.Point, DrawingSymbol.FilledCircle, TextManager.Current[DomainElementType.PressureJunctionElementManager.ToString()], false);
+                case (int) DomainElementType.VariableSpeedPumpBatteryElementManager:
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.DirectedNode, elementTypeId, ShapeType.Point, DrawingSymbol.VariableSpeedPumpBattery, TextManager.Current["PaletteVariableSpeedPumpBattery"], false);
+                case (int) DomainElementType.AirValveElementManager:
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.Node, elementTypeId, ShapeType.Point, DrawingSymbol.AirValve, TextManager.Current["PaletteAirValve"], false);
                 // These two palette nodes pass the non-connective flag explicitly; the property
                 // connection passes false, the same value the shorter overload would use, and the
                 // SCADA element passes true.
-                case (int) DomainElementType.PALETTE_PROPERTY_CONNECTION:
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.NODE, elementTypeId, ShapeType.POINT, DrawingSymbol.NODE_PALETTE_PROPERTY_CONNECTION, TextManager.Current["PalettePropertyConnection"], false, false);
-                case (int)DomainElementType.PALETTE_SCADA_ELEMENT:
-                    return CreateLayerDefintion(drawing, LayerDefinitionType.NODE, elementTypeId, ShapeType.POINT, DrawingSymbol.NODE_PALETTE_SCADA_ELEMENT, TextManager.Current["PaletteScadaElement"], false, true);
-                case (int)DomainElementType.PALETTE_TAP_NODE:
+                case (int) DomainElementType.PropertyConnectionElementManager:
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.Node, elementTypeId, ShapeType.Point, DrawingSymbol.FilledSquare, TextManager.Current["PalettePropertyConnection"], false, false);
+                case (int)DomainElementType.ScadaElementManager:
+                    return CreateLayerDefintion(drawing, LayerDefinitionType.Node, elementTypeId, ShapeType.Point, DrawingSymbol.ScadaElement, TextManager.Current["PaletteScadaElement"], false, true);
+                case (int)DomainElementType.TapNodeElementManager:
                    // The tap node is the only layer that is changed after creation to have
                    // reference nodes; the flag is set before the definition is returned.
-                   ILayerDefinition layerDefinition = CreateLayerDefintion(drawing, LayerDefinitionType.NODE, elementTypeId, ShapeType.POINT, DrawingSymbol.NODE_PALETTE_TAP_NODE, TextManager.Current["PaletteTapNode"], false);
+                   ILayerDefinition layerDefinition = CreateLayerDefintion(drawing, LayerDefinitionType.Node, elementTypeId, ShapeType.Point, DrawingSymbol.TapNode, TextManager.Current["PaletteTapNode"], false);
                    layerDefinition.HasReferenceNodes = true;
                    return layerDefinition;
                 // Pump stations and LIDs are drawn as catchment-style area shapes, not as nodes,
                 // so their symbol cannot be changed but their symbol style can.
-                case (int)DomainElementType.PUMP_STATION:
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.CATCHMENT_POND, elementTypeId, ShapeType.SHAPE_SUBCATCHMENT_AREA, DrawingSymbol.DRAWING_SHAPE_SUBCATCHMENT_AREA, TextManager.Current["PumpStation"], false);
-                case (int)DomainElementType.LID:
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.CATCHMENT_POND, elementTypeId, ShapeType.SHAPE_SUBCATCHMENT_AREA, DrawingSymbol.DRAWING_SHAPE_SUBCATCHMENT_AREA, TextManager.Current["LID"], false);
-                case (int)DomainElementType.CONDUIT:
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.CONDUIT, elementTypeId, ShapeType.LINE, DrawingSymbol.LINK_CONDUIT, TextManager.Current["conduit"], false);
-                case (int)DomainElementType.CHANNEL:
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.CONDUIT, elementTypeId, ShapeType.LINE, DrawingSymbol.LINK_CONDUIT, TextManager.Current["channel"], false);
-                case (int)DomainElementType.GUTTER:
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.CONDUIT, elementTypeId, ShapeType.LINE, DrawingSymbol.LINK_CONDUIT, TextManager.Current["gutter"], false);
-                case (int)DomainElementType.TRANSITION:
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.CONDUIT, elementTypeId, ShapeType.LINE, DrawingSymbol.LINK_CONDUIT, TextManager.Current[DomainElementType.TRANSITION.ToString()], false);
-                case (int)DomainElementType.CONDUIT_BRANCH:
+                case (int)DomainElementType.PumpStationElementManager:
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.Polygon, elementTypeId, ShapeType.Polygon, DrawingSymbol.PolygonSymbol, TextManager.Current["PumpStation"], false);
+                case (int)DomainElementType.LIDElementManager:
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.Polygon, elementTypeId, ShapeType.Polygon, DrawingSymbol.PolygonSymbol, TextManager.Current["LID"], false);
+                case (int)DomainElementType.ConduitElementManager:
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.Link, elementTypeId, ShapeType.Polyline, DrawingSymbol.LineSymbol, TextManager.Current["conduit"], false);
+                case (int)DomainElementType.ChannelElementManager:
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.Link, elementTypeId, ShapeType.Polyline, DrawingSymbol.LineSymbol, TextManager.Current["channel"], false);
+                case (int)DomainElementType.GutterLinkElementManager:
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.Link, elementTypeId, ShapeType.Polyline, DrawingSymbol.LineSymbol, TextManager.Current["gutter"], false);
+                case (int)DomainElementType.PressurePipeElementManager:
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.Link, elementTypeId, ShapeType.Polyline, DrawingSymbol.LineSymbol, TextManager.Current[DomainElementType.PressurePipeElementManager.ToString()], false);
+                case (int)DomainElementType.LateralLinkElementManager:
                   // Conduit branches use the plain conduit symbol but are marked as not
                   // splittable, unlike the other link layers.
-                  ILayerDefinition conduitBranchLayerDefintion = CreateLayerDefintion(drawing, LayerDefinitionType.CONDUIT, elementTypeId, ShapeType.LINE, DrawingSymbol.LINK_CONDUIT, TextManager.Current[DomainElementType.CONDUIT_BRANCH.ToString()], false);
+                  ILayerDefinition conduitBranchLayerDefintion = CreateLayerDefintion(drawing, LayerDefinitionType.Link, elementTypeId, ShapeType.Polyline, DrawingSymbol.LineSymbol, TextManager.Current[DomainElementType.LateralLinkElementManager.ToString()], false);
                   conduitBranchLayerDefintion.CanBeSplit = false;
                   return conduitBranchLayerDefintion;
-                case (int)DomainElementType.BACKGROUND:
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.DRAWING_OBJECT, elementTypeId, ShapeType.SHAPE_BOX, DrawingSymbol.LINK_CONDUIT, TextManager.Current["border"], false);
-                case (int)DomainElementType.INNER_BOX:
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.DRAWING_OBJECT, elementTypeId, ShapeType.SHAPE_RECTANGLE, DrawingSymbol.DRAWING_TEXT, TextManager.Current["text"], false);
-                case (int)DomainElementType.LINE:
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.DRAWING_OBJECT, elementTypeId, ShapeType.SHAPE_LINE, DrawingSymbol.LINK_CONDUIT, TextManager.Current["line"], false);
-                case (int)DomainElementType.SHAPE_POND_AREA:
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.CATCHMENT_POND, elementTypeId, ShapeType.SHAPE_SUBCATCHMENT_AREA, DrawingSymbol.DRAWING_SHAPE_SUBCATCHMENT_AREA, TextManager.Current["pond"], false);
-                case (int)DomainElementType.SHAPE_SUBCATCHMENT_AREA:
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.CATCHMENT_POND, elementTypeId, ShapeType.SHAPE_SUBCATCHMENT_AREA, DrawingSymbol.DRAWING_SHAPE_SUBCATCHMENT_AREA, TextManager.Current["catchment"], false);
-                case (int)DomainElementType.SHAPE_CONTOUR:
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.DRAWING_OBJECT, elementTypeId, ShapeType.SHAPE_SUBCATCHMENT_AREA, DrawingSymbol.DRAWING_SHAPE_SUBCATCHMENT_AREA, TextManager.Current["contour"], false); 
-                case (int)DomainElementType.SHAPE_AREA:
-                  return CreateLayerDefintion(drawing, LayerDefinitionType.DRAWING_OBJECT, elementTypeId, ShapeType.SHAPE_SUBCATCHMENT_AREA, DrawingSymbol.DRAWING_SHAPE_SUBCATCHMENT_AREA, TextManager.Current["Polygon"], false); 
+                case (int)NonDomainElementTypes.Border:
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.NonDomain, elementTypeId, ShapeType.Rectangle, DrawingSymbol.LineSymbol, TextManager.Current["border"], false);
+                case (int)NonDomainElementTypes.Text:
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.NonDomain, elementTypeId, ShapeType.Text, DrawingSymbol.Text, TextManager.Current["text"], false);
+                case (int)NonDomainElementTypes.Line:
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.NonDomain, elementTypeId, ShapeType.LinePrimitive, DrawingSymbol.LineSymbol, TextManager.Current["line"], false);
+                case (int)DomainElementType.PondElementManager:
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.Polygon, elementTypeId, ShapeType.Polygon, DrawingSymbol.PolygonSymbol, TextManager.Current["pond"], false);
+                case (int)DomainElementType.CatchmentElementManager:
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.Polygon, elementTypeId, ShapeType.Polygon, DrawingSymbol.PolygonSymbol, TextManager.Current["catchment"], false);
+                case (int)NonDomainElementTypes.Contour:
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.NonDomain, elementTypeId, ShapeType.Polygon, DrawingSymbol.PolygonSymbol, TextManager.Current["contour"], false); 
+                case (int)NonDomainElementTypes.ResultPolygon:
+                  return CreateLayerDefintion(drawing, LayerDefinitionType.NonDomain, elementTypeId, ShapeType.Polygon, DrawingSymbol.PolygonSymbol, TextManager.Current["Polygon"], false); 
             }
 
             // Any element type not listed above gets null, so callers must handle a missing
@@ -173,24 +173,24 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
 
       /// <summary>
       /// Builds a layer definition and derives from its layer type which symbol settings the user
-      /// may edit. Symbol style always starts as ACTUAL.
+      /// may edit. Symbol style always starts as CAD (actual size).
       /// </summary>
       private ILayerDefinition CreateLayerDefintion(Syrofen.Drawing.Drawing drawing, LayerDefinitionType layerDefinitionType, int elementTypeID, ShapeType shapeType, DrawingSymbol symbol, string label, bool canDelete, bool hasNonConnectiveNodes)
         {
-          // PUMP_BATTERY layers are the only ones passed to LayerDefinition as a pump station;
-          // HEADWALL, PUMP and PUMP_BATTERY all take this path.
-          bool isPumpStation = layerDefinitionType == LayerDefinitionType.PUMP_BATTERY;
+          // DirectedNode layers (PUMP_BATTERY) are the only ones passed to LayerDefinition as a pump station;
+          // headwall, pump and pump battery layers all take this path.
+          bool isPumpStation = layerDefinitionType == LayerDefinitionType.DirectedNode;
           // PUMP_BATTERY also counts as a node, so those layers still get node symbol editing;
           // dropping it here would lock their symbol.
-          bool isNode = (layerDefinitionType == LayerDefinitionType.NODE) || (layerDefinitionType == LayerDefinitionType.PUMP_BATTERY);
-          bool isLink = layerDefinitionType == LayerDefinitionType.CONDUIT;
-          bool isCatchment = layerDefinitionType == LayerDefinitionType.CATCHMENT_POND;
+          bool isNode = (layerDefinitionType == LayerDefinitionType.Node) || (layerDefinitionType == LayerDefinitionType.DirectedNode);
+          bool isLink = layerDefinitionType == LayerDefinitionType.Link;
+          bool isCatchment = layerDefinitionType == LayerDefinitionType.Polygon;
 
           ILayerDefinition layerDefinition = new LayerDefinition(drawing, shapeType, elementTypeID, symbol, isPumpStation, hasNonConnectiveNodes);
           layerDefinition.Label = label;
           layerDefinition.CanDelete = canDelete;
           layerDefinition.CanChangeSymbol = isNode;
-          layerDefinition.SymbolStyle = SymbolStyle.ACTUAL;
+          layerDefinition.SymbolStyle = SymbolStyle.CAD;
           // Only DRAWING_OBJECT layers (border, text box, line, contour, polygon) keep a fixed
           // symbol style, since they match none of the three flags.
           layerDefinition.CanChangeSymbolStyle = isNode | isLink | isCatchment;  

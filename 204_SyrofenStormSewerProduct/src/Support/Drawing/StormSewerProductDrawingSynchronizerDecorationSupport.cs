@@ -189,7 +189,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                     // the int cast. Only fixed head variable speed pumps that have a control node
                     // get a connection here.
                     if ((bool)isVariableSpeedPumpEnum.Value && pumpTypeIdsMap.Contains(isVariableSpeedPumpEnum.Int32Key)
-                        && ((VSPTypeEnum)pumpTypeIdsMap[isVariableSpeedPumpEnum.Int32Key]) == VSPTypeEnum.FixedHead
+                        && ((VSPTypeEnum)pumpTypeIdsMap[isVariableSpeedPumpEnum.Int32Key]) == VSPTypeEnum.FixedHeadType
                         && vSPControlNodeIdMap.Contains(isVariableSpeedPumpEnum.Int32Key) && vSPControlNodeIdMap[isVariableSpeedPumpEnum.Int32Key] != null)
                     {
                         int refNodeKey = (int)vSPControlNodeIdMap[isVariableSpeedPumpEnum.Int32Key];
@@ -355,7 +355,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                         // boundary conditions of type InsideArea draw a connection. Every other
                         // type connects unconditionally.
                         if (linkTypeIds == null
-                            || ((BoundaryConditionTypeEnum)linkTypeIds[referenceNodeEnum.Int32Key]) == BoundaryConditionTypeEnum.InsideArea)
+                            || ((BoundaryConditionTypeEnum)linkTypeIds[referenceNodeEnum.Int32Key]) == BoundaryConditionTypeEnum.BoundaryElementType)
                         {
                             int nodeKey = referenceNodeEnum.Int32Key;
                             int elementId = (int)referenceNodeEnum.Value;
@@ -422,7 +422,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                 if (controlLinkIdEnum.Value != null)
                 {
                     int linkElementId = controlLinkIdEnum.Int32Key;
-                    LinkControlStructureType linkControlStructure = LinkControlStructureType.No;
+                    LinkControlStructureType linkControlStructure = LinkControlStructureType.Undefined;
                     // A natural conduit shape gets Both whenever its start flag is set, and its
                     // stop flag is not consulted. For example, start true and stop false on a
                     // natural conduit gives Both. On any other shape the same flags give Start

@@ -98,8 +98,8 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                     }
 
                     // Ignore support element links
-                    if ((int)DomainElementType.StormJunction == startElementTypeID &&
-                       (int)DomainElementType.StormJunction == stopElementTypeID)
+                    if ((int)DomainElementType.StormSewerJunction == startElementTypeID &&
+                       (int)DomainElementType.StormSewerJunction == stopElementTypeID)
                     {
                         return false;
                     }
@@ -107,18 +107,18 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                     // A storm junction may hold at most two links in all, incoming and outgoing
                     // counted together. With one in and one out (count 2) a new conduit is
                     // refused; with one link it is allowed.
-                    if ((int)DomainElementType.StormJunction == startElementTypeID)
+                    if ((int)DomainElementType.StormSewerJunction == startElementTypeID)
                     {
                         if (includeLinkCountTest)
                         {
                             IDomainElementManager manager = GetManager(startElementTypeID, project);
 
-                            HmIDCollection incomingLinkIDs = manager.DomainDataSet.GetIncomingLinkIDsToNode(startElementID);
+                            HmIDCollection incomingLinkIDs = ((IDomainDataSetSearch)manager.DomainDataSet).GetIncomingLinkIDsToNode(startElementID);
                             // A null collection counts as no links, so a node with no links yet
                             // passes the test.
                             int linkCount = incomingLinkIDs == null ? 0 : incomingLinkIDs.Count;
                             
-                            HmIDCollection outcomingLinkIDs = manager.DomainDataSet.GetOutcomingLinkIDsFromNode(startElementID);
+                            HmIDCollection outcomingLinkIDs = ((IDomainDataSetSearch)manager.DomainDataSet).GetOutcomingLinkIDsFromNode(startElementID);
                             linkCount = linkCount + (outcomingLinkIDs == null ? 0 : outcomingLinkIDs.Count);
 
                             if (linkCount >= 2)
@@ -130,16 +130,16 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
 
                     // The stop end is checked the same way, so a conduit between two junctions
                     // already refused above never gets here.
-                    if ((int)DomainElementType.StormJunction == stopElementTypeID)
+                    if ((int)DomainElementType.StormSewerJunction == stopElementTypeID)
                     {
                         if (includeLinkCountTest)
                         {
                             IDomainElementManager manager = GetManager(stopElementTypeID, project);
 
-                            HmIDCollection incomingLinkIDs = manager.DomainDataSet.GetIncomingLinkIDsToNode(stopElementID);
+                            HmIDCollection incomingLinkIDs = ((IDomainDataSetSearch)manager.DomainDataSet).GetIncomingLinkIDsToNode(stopElementID);
                             int linkCount = incomingLinkIDs == null ? 0 : incomingLinkIDs.Count;
 
-                            HmIDCollection outcomingLinkIDs = manager.DomainDataSet.GetOutcomingLinkIDsFromNode(stopElementID);
+                            HmIDCollection outcomingLinkIDs = ((IDomainDataSetSearch)manager.DomainDataSet).GetOutcomingLinkIDsFromNode(stopElementID);
                             linkCount = linkCount + (outcomingLinkIDs == null ? 0 : outcomingLinkIDs.Count);
                             
                             if (linkCount >= 2)
@@ -182,8 +182,8 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                         {
                             return true;
                         }
-                        if ((int)DomainElementType.ModelingElement == startElementTypeID ||
-                            (int)DomainElementType.ModelingElement == stopElementTypeID)
+                        if ((int)DomainElementType.BaseNodeElementManager == startElementTypeID ||
+                            (int)DomainElementType.BaseNodeElementManager == stopElementTypeID)
                         {
                             return true;
                         }
@@ -219,7 +219,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
 
                     return false;
                 }
-                case (int)DomainElementType.Orifice:
+                case (int)DomainElementType.BaseOrifice:
                 {
                     if ((int)DomainElementType.PollutantLoadDefault == startElementTypeID || (int)DomainElementType.PollutantLoadDefault == stopElementTypeID)
                     {
@@ -290,16 +290,16 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                     // The channel uses the same two-link limit on storm junctions as the conduit.
                     // It runs before the type acceptance below, so a full junction is refused even
                     // though storm junctions are otherwise accepted.
-                    if ((int)DomainElementType.StormJunction == startElementTypeID)
+                    if ((int)DomainElementType.StormSewerJunction == startElementTypeID)
                     {
                         if (includeLinkCountTest)
                         {
                             IDomainElementManager manager = GetManager(startElementTypeID, project);
 
-                            HmIDCollection incomingLinkIDs = manager.DomainDataSet.GetIncomingLinkIDsToNode(startElementID);
+                            HmIDCollection incomingLinkIDs = ((IDomainDataSetSearch)manager.DomainDataSet).GetIncomingLinkIDsToNode(startElementID);
                             int linkCount = incomingLinkIDs == null ? 0 : incomingLinkIDs.Count;
 
-                            HmIDCollection outcomingLinkIDs = manager.DomainDataSet.GetOutcomingLinkIDsFromNode(startElementID);
+                            HmIDCollection outcomingLinkIDs = ((IDomainDataSetSearch)manager.DomainDataSet).GetOutcomingLinkIDsFromNode(startElementID);
                             linkCount = linkCount + (outcomingLinkIDs == null ? 0 : outcomingLinkIDs.Count);
 
                             if (linkCount >= 2)
@@ -309,16 +309,16 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                         }
                     }
 
-                    if ((int)DomainElementType.StormJunction == stopElementTypeID)
+                    if ((int)DomainElementType.StormSewerJunction == stopElementTypeID)
                     {
                         if (includeLinkCountTest)
                         {
                             IDomainElementManager manager = GetManager(stopElementTypeID, project);
 
-                            HmIDCollection incomingLinkIDs = manager.DomainDataSet.GetIncomingLinkIDsToNode(stopElementID);
+                            HmIDCollection incomingLinkIDs = ((IDomainDataSetSearch)manager.DomainDataSet).GetIncomingLinkIDsToNode(stopElementID);
                             int linkCount = incomingLinkIDs == null ? 0 : incomingLinkIDs.Count;
 
-                            HmIDCollection outcomingLinkIDs = manager.DomainDataSet.GetOutcomingLinkIDsFromNode(stopElementID);
+                            HmIDCollection outcomingLinkIDs = ((IDomainDataSetSearch)manager.DomainDataSet).GetOutcomingLinkIDsFromNode(stopElementID);
                             linkCount = linkCount + (outcomingLinkIDs == null ? 0 : outcomingLinkIDs.Count);
 
                             if (linkCount >= 2)
@@ -330,9 +330,9 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
 
                     // A channel is valid only if at least one end is a storm junction, storm
                     // water-quality treatment, pump or storm inlet. Any other pairing is refused.
-                    if ((int)DomainElementType.StormJunction == startElementTypeID ||
+                    if ((int)DomainElementType.StormSewerJunction == startElementTypeID ||
                         (int)DomainElementType.StormWQTreatment == startElementTypeID ||
-                        (int)DomainElementType.StormJunction == stopElementTypeID ||
+                        (int)DomainElementType.StormSewerJunction == stopElementTypeID ||
                         (int)DomainElementType.StormWQTreatment == stopElementTypeID)
                     {
                         return true;
@@ -364,8 +364,8 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                         return false;
                     }
 
-                    if ((int)DomainElementType.StormJunction == startElementTypeID || 
-                        (int)DomainElementType.StormJunction == stopElementTypeID)
+                    if ((int)DomainElementType.StormSewerJunction == startElementTypeID || 
+                        (int)DomainElementType.StormSewerJunction == stopElementTypeID)
                     {
                         return false;
                     }

@@ -20,7 +20,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
     {
         private IFeatureManager m_featureManager;
         private IDomainApplicationModel m_applicationModel;
-        private IProject m_project;
+        private IDomainProject m_project;
         private IDictionary<int, TwoDResultColorSetting> m_scenarioIdResultColorSettingMap;
         /// <summary>
         /// A null entry means the cache was reset; it is rebuilt on the next update.
@@ -33,8 +33,8 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
         public TwoDResultAnimation(IDomainApplicationModel applicationModel)
         {
             m_applicationModel = applicationModel;
-            m_featureManager = applicationModel.FeatureManager;
-            m_project = applicationModel.ProjectManager.CurrentProject;
+            m_featureManager = ((Syrofen.Drawing.Control.Application.GraphicalParentFormModelBase)((StormSewerProductApplicationModel)applicationModel).ParentFormModel).LayoutController.FeatureManager;
+            m_project = (IDomainProject)applicationModel.ProjectManager.CurrentProject;
             m_scenarioIdResultColorSettingMap = new Dictionary<int, TwoDResultColorSetting>();
             m_scenarioIdResultColorIndexMap = new Dictionary<int, IDictionary<int, int>>();
         }
@@ -53,7 +53,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                 double meshRes = ((StormSewerProductProject)m_project).MeshGenerationOptions.MeshResolutionFt;
                 string meshResultsCurrentField = ((StormSewerProductProject)m_project).MeshGenerationOptions.MeshResultsCurrentField;
                 IField manholeXField = m_project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", "Manhole");
-                ((IUnitizedField)manholeXField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CPS;
+                ((IUnitizedField)manholeXField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                 IDictionary nodeXDic = manholeXField.GetValues();
                 // Every node id must have a coordinate in nodeXDic, or the cast on the next line
                 // throws.
@@ -277,7 +277,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
 
         private void Generate2DNodeIds()
         {
-            IDomainElementManager manager = m_project.DomainDataSet.DomainElementManager((int)DomainElementType.ModelingElement);
+            IDomainElementManager manager = m_project.DomainDataSet.DomainElementManager((int)DomainElementType.BaseNodeElementManager);
             m_2DModelingNodeIDs = manager.ElementIDs();
         }
 

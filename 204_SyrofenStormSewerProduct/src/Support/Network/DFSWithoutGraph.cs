@@ -286,11 +286,11 @@ namespace Syrofen.StormSewerProduct.Support.Network
       {
          int type = (int)m_elementTypesMap[ nodeId ];
          if ( (type == (int)DomainElementType.WaterNode)
-               || (type == (int)DomainElementType.HydraulicNode)
+               || (type == (int)DomainElementType.HmHydraulicNode)
                || (type == (int)DomainElementType.Junction)
                || (type == (int)DomainElementType.ManholeElementManager)
-               || (type == (int)DomainElementType.WWTPNode)
-               || (type == (int)DomainElementType.Reservoir)
+               || (type == (int)DomainElementType.WWTP)
+               || (type == (int)DomainElementType.IdahoReservoirElementManager)
                || (type == (int)DomainElementType.OutfallElementManager)
                || (type == (int)DomainElementType.Tank)
                || (type == (int)DomainElementType.PondOutletStructureElementManager) )

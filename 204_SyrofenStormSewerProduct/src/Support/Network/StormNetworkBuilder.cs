@@ -140,13 +140,13 @@ namespace Syrofen.StormSewerProduct.Support.Network
                     // rejects the link.
                     if ((DomainElementType)DomainDataSet.DomainElementTypeID(linkId) == DomainElementType.LateralLinkElementManager)
                     {
-                        if ((DomainElementType)DomainDataSet.DomainElementTypeID(stopNode) == DomainElementType.Tap)
+                        if ((DomainElementType)DomainDataSet.DomainElementTypeID(stopNode) == DomainElementType.TapNodeElementManager)
                         {
                             object referencedElement = TapNodeReferencedElementMap[stopNode];
                             if (referencedElement != null)
                                 stopNode = NetworkConnectionHelper.GetTapNodeReferencedNode(DomainDataSet, (int)referencedElement, startNodeDic, stopNodeDic);
                         }
-                        else if ((DomainElementType)DomainDataSet.DomainElementTypeID(startNode) == DomainElementType.Tap)
+                        else if ((DomainElementType)DomainDataSet.DomainElementTypeID(startNode) == DomainElementType.TapNodeElementManager)
                         {
                             object referencedElement = TapNodeReferencedElementMap[startNode];
                             if (referencedElement != null)
@@ -179,7 +179,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
 
         public override bool CanSearchStartAtNode(int domainElementTypeId)
         {
-            if (domainElementTypeId == (int)DomainElementType.Tap)
+            if (domainElementTypeId == (int)DomainElementType.TapNodeElementManager)
                 return false;
             return true;
         }
@@ -212,11 +212,11 @@ namespace Syrofen.StormSewerProduct.Support.Network
                 {
                     // Ponds have their own activity field. All other end points use the
                     // Scenario-typed activity field.
-                    parentPresentAltActiveField = dataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.ActiveTopology, (int)DomainElementType.PondElementManager);
+                    parentPresentAltActiveField = dataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.PondElementManager);
                 }
                 else
                 {
-                    parentPresentAltActiveField = dataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.ActiveTopology, (int)DomainElementType.Scenario);
+                    parentPresentAltActiveField = dataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.Scenario);
                 }
                 if ((bool)parentPresentAltActiveField.GetValue(terminatingElementId) == false)
                 {
@@ -233,7 +233,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
                     && terminatingElementType == (int)DomainElementType.Headwall)
                 {
                     if (headwallBoundaryType.Contains(terminatingElementId)
-                        && (BoundaryConditionTypeEnum)headwallBoundaryType[terminatingElementId] == BoundaryConditionTypeEnum.InternalConnection)
+                        && (BoundaryConditionTypeEnum)headwallBoundaryType[terminatingElementId] == BoundaryConditionTypeEnum.BoundaryElementType)
                     {
                         terminatingElements.RemoveAt(hmidCount);
                         hmidCount--;
@@ -243,7 +243,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
                 else
                 {
                     if (outfallBoundaryType.Contains(terminatingElementId)
-                        && (BoundaryConditionTypeEnum)outfallBoundaryType[terminatingElementId] == BoundaryConditionTypeEnum.InternalConnection)
+                        && (BoundaryConditionTypeEnum)outfallBoundaryType[terminatingElementId] == BoundaryConditionTypeEnum.BoundaryElementType)
                     {
                         terminatingElements.RemoveAt(hmidCount);
                         hmidCount--;
@@ -326,16 +326,16 @@ namespace Syrofen.StormSewerProduct.Support.Network
             {
                 case DomainElementType.ConduitElementManager:
                 case DomainElementType.Culvert:
-                    return GarvivikEdgeTypes.Gvf;
+                    return GarvivikEdgeTypes.GravityPipe;
 
                 case DomainElementType.PressurePipeElementManager:
                     return GarvivikEdgeTypes.PressurePipe;
 
-                case DomainElementType.OpenChannel:
-                    return GarvivikEdgeTypes.Gvf;
+                case DomainElementType.ChannelElementManager:
+                    return GarvivikEdgeTypes.GravityPipe;
 
                 case DomainElementType.LateralLinkElementManager:
-                    return GarvivikEdgeTypes.Gvf;
+                    return GarvivikEdgeTypes.GravityPipe;
 
                 default:
                     return GarvivikEdgeTypes.CalculationNotSupported;
@@ -348,23 +348,23 @@ namespace Syrofen.StormSewerProduct.Support.Network
             DomainElementType elementType = (DomainElementType)ElementIdElementTypeDic[(int)id];
             switch (elementType)
             {
-                case DomainElementType.HydraulicNode:
+                case DomainElementType.HmHydraulicNode:
                     return GarvivikVertexTypes.Free;
 
                 case DomainElementType.ManholeElementManager:
                 case DomainElementType.Outlet:
                 case DomainElementType.CatchBasinElementManager:
-                case DomainElementType.CrossSectionNode:
+                case DomainElementType.CrossSectionNodeElementManager:
                     return GarvivikVertexTypes.Free;
 
                 case DomainElementType.StageStorageCurve:
-                    return GarvivikVertexTypes.Storage;
+                    return GarvivikVertexTypes.Pond;
 
-                case DomainElementType.StormSewerPump:
+                case DomainElementType.PumpElementManager:
                     return GarvivikVertexTypes.JunctionWithNoDownstreamTopologyLink;
 
                 case DomainElementType.OutfallElementManager:
-                    return GarvivikVertexTypes.OutfallOrHeadwall;
+                    return GarvivikVertexTypes.Outfall;
 
                 case DomainElementType.Junction:
                     return GarvivikVertexTypes.Junction;
@@ -378,12 +378,12 @@ namespace Syrofen.StormSewerProduct.Support.Network
                     // is a free node.
                     IField boundaryTypeField = DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
                     int boundaryCondition = (int)boundaryTypeField.GetValue(id);
-                    if (boundaryCondition == (int)BoundaryConditionTypeEnum.InternalConnection)
-                        return GarvivikVertexTypes.OutfallOrHeadwall;
+                    if (boundaryCondition == (int)Syrofen.NetworkBuilder.HeadwallNetworkConnectionType.Outlet)
+                        return GarvivikVertexTypes.Outfall;
                     return GarvivikVertexTypes.Free;
 
                 case DomainElementType.PondElementManager:
-                    return GarvivikVertexTypes.Storage;
+                    return GarvivikVertexTypes.Pond;
 
                 case DomainElementType.OperationalNode:
                     return GarvivikVertexTypes.JunctionWithNoDownstreamTopologyLink;
@@ -478,8 +478,8 @@ namespace Syrofen.StormSewerProduct.Support.Network
         /// </summary>
         private void AddEdgesFromBoundaryElementConnectionType(int domainElementTypeId)
         {
-            IField boundaryConditionTypeField = dataSet.FieldManager.DomainElementField("BoundaryConditionType", (int)AlternativeType.BoundaryCondition, domainElementTypeId);
-            IField boundaryElementIdField = dataSet.FieldManager.DomainElementField("BoundaryElementType_ElementID", (int)AlternativeType.BoundaryCondition, domainElementTypeId);
+            IField boundaryConditionTypeField = dataSet.FieldManager.DomainElementField("BoundaryConditionType", (int)AlternativeType.BoundaryConditionAlternative, domainElementTypeId);
+            IField boundaryElementIdField = dataSet.FieldManager.DomainElementField("BoundaryElementType_ElementID", (int)AlternativeType.BoundaryConditionAlternative, domainElementTypeId);
 
             IHmIDToObjectDictionary boundaryConditionTypeDictionary = (IHmIDToObjectDictionary)boundaryConditionTypeField.GetValues();
             IHmIDToObjectDictionary boundaryElementIdDictionary = (IHmIDToObjectDictionary)boundaryElementIdField.GetValues();
@@ -489,7 +489,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
             {
                 int terminatingElementId = elementId.Int32Key;
                 BoundaryConditionTypeEnum terminatingElementsBoundaryCondition = (BoundaryConditionTypeEnum)elementId.Value;
-                if (terminatingElementsBoundaryCondition != BoundaryConditionTypeEnum.InternalConnection)
+                if (terminatingElementsBoundaryCondition != BoundaryConditionTypeEnum.BoundaryElementType)
                     continue;
 
                 // Both the null check and the existence check must come before the cast on the
@@ -593,7 +593,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
             {
                 if (m_pumpManager == null)
                 {
-                    m_pumpManager = dataSet.DomainElementManager((int)DomainElementType.StormSewerPump);
+                    m_pumpManager = dataSet.DomainElementManager((int)DomainElementType.PumpElementManager);
                 }
                 return m_pumpManager;
             }
@@ -609,7 +609,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
             {
                 if (m_pondIdIsActiveDictionary == null)
                 {
-                    IField pondTopologyIsActiveField = GetAlternativeField("HMIActiveTopologyIsActive", AlternativeType.ActiveTopology, DomainElementType.PondElementManager);
+                    IField pondTopologyIsActiveField = GetAlternativeField("HMIActiveTopologyIsActive", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.PondElementManager);
                     m_pondIdIsActiveDictionary = (IHmIDToObjectDictionary)pondTopologyIsActiveField.GetValues();
                 }
                 return m_pondIdIsActiveDictionary;
@@ -626,7 +626,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
             {
                 if (m_tapNodeReferencedElementMap == null)
                 {
-                    IField tapNodeReferencedLinkID = GetAlternativeField("HMITopologyReferenceNodeLinkID", AlternativeType.Topology, DomainElementType.Tap);
+                    IField tapNodeReferencedLinkID = GetAlternativeField("HMITopologyReferenceNodeLinkID", AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.TapNodeElementManager);
                     m_tapNodeReferencedElementMap = tapNodeReferencedLinkID.GetValues();
                 }
                 return m_tapNodeReferencedElementMap;

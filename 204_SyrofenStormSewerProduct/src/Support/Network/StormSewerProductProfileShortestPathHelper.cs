@@ -127,7 +127,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
 			{
 				int typeId = ((IElementType)elementTypes[i]).Id;
 				DomainElementShapeType typeShape = domainDataSet.DomainDataSetType().DomainElementType(typeId).DomainElementShapeType();
-				if( typeShape == DomainElementShapeType.Link && typeId != (int)ModelingElementType.Pump )
+				if( typeShape == DomainElementShapeType.Polyline && typeId != (int)ModelingElementType.Pump )
 				{
 					linkTypes.Add( typeId );
 				}

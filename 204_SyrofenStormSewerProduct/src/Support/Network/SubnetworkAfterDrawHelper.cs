@@ -141,13 +141,13 @@ namespace Syrofen.StormSewerProduct.Support.Network
 
 			IField nodeGeometryField = m_dataSet.FieldManager.DomainElementField(
 				"HMIGeometry", 
-				(int)ModelingElementType.Node, (int)ModelingNodePropertyIds.Graphicalpoint);
-			((IUnitizedField)nodeGeometryField).WorkingUnitIndex = StormSewerProductConstants.MapUnitIndex;
+				(int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.BaseNodeElementManager);
+			((IUnitizedField)nodeGeometryField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
 
 			IField inletGeometryField = m_dataSet.FieldManager.DomainElementField(
 				"HMIGeometry", 
-				(int)ModelingElementType.Node, (int)ModelingInletPropertyIds.InletLocation);
-			((IUnitizedField)inletGeometryField).WorkingUnitIndex = StormSewerProductConstants.MapUnitIndex;
+				(int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.CatchBasinElementManager);
+			((IUnitizedField)inletGeometryField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
             
 			pondIds =  new HmIDCollection();
 			
@@ -157,13 +157,13 @@ namespace Syrofen.StormSewerProduct.Support.Network
 				
 				switch( m_dataSet.DomainElementTypeID( nodeId ))
 				{
-					case (int)ModelingElementType.Pond:
+					case (int)DomainElementType.PondElementManager:
 						pondIds.Add( nodeId );
 						break;
                     // Inlets are placed at their inlet location rather than at the general node
                     // point.
-                    case (int)ModelingElementType.StormInlet:
-                    case (int)ModelingElementType.SewerInlet:
+                    case (int)DomainElementType.CatchBasinElementManager:
+                    case (int)DomainElementType.Inlet:
 						geometryCollection.Add((GeometryPoint)inletGeometryField.GetValue(nodeId));
 						break;
 					default:
@@ -182,8 +182,8 @@ namespace Syrofen.StormSewerProduct.Support.Network
 
 			IField polylineGeometryField = m_dataSet.FieldManager.DomainElementField(
 				"HMIGeometry", 
-				(int)ModelingElementType.Node, (int)ModelingLinkPropertyIds.Graphicalpath);
-			((IUnitizedField)polylineGeometryField).WorkingUnitIndex = StormSewerProductConstants.MapUnitIndex;
+				(int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.BaseLinkElementManager);
+			((IUnitizedField)polylineGeometryField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
 
 			for(int i=0; i<linkIds.Count; i++)
 			{
@@ -214,9 +214,9 @@ namespace Syrofen.StormSewerProduct.Support.Network
 			int addCount = lengthCollection.Count;
 
 			IGeometryPolygonField geometryField = (IGeometryPolygonField)m_dataSet.FieldManager.DomainElementField(
-				"HMIGeometry", (int)ModelingElementType.Node, 
-				(int)ModelingPondPropertyIds.Footprintshapepoints);
-			((IUnitizedField)geometryField).WorkingUnitIndex = StormSewerProductConstants.MapUnitIndex;
+				"HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, 
+				(int)DomainElementType.PondElementManager);
+			((IUnitizedField)geometryField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
 
 			for(int i=0; i<pondIds.Count; i++)
 			{

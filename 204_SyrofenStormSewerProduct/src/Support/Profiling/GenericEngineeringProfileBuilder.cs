@@ -14,12 +14,12 @@ namespace Syrofen.StormSewerProduct.Support.Profiling
 
 		public GeometryPointCollection GetHGLs()
 		{
-			return GetComputedValuesImpl(ProfileFieldType.RENDATIA);
+			return GetComputedValuesImpl(ProfileFieldType.HydraulicGradeLine);
 		}
 
 		public GeometryPointCollection GetEGLs()
 		{
-			return GetComputedValuesImpl(ProfileFieldType.EGL);
+			return GetComputedValuesImpl(ProfileFieldType.EnergyGradeLine);
 		}
 
 		protected override bool SupportsEGL

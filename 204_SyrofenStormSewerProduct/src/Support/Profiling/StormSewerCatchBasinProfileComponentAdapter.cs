@@ -88,10 +88,10 @@ namespace Syrofen.StormSewerProduct.Support.Profiling
 				{
 					return;
 				}
-				double rendatiaInValue = GetUnitizedFieldValue(rendatiaInField, DomainElement.Id, ProfileUnitType.StationUnit);
+				double rendatiaInValue = GetUnitizedFieldValue(rendatiaInField, DomainElement.Id, ProfileUnitType.Elevation);
 
 				IUnitizedField rendatiaOutField = GetHydraulicGradeLineOutField();
-				double rendatiaOutValue = GetUnitizedFieldValue(rendatiaOutField, DomainElement.Id, ProfileUnitType.StationUnit);
+				double rendatiaOutValue = GetUnitizedFieldValue(rendatiaOutField, DomainElement.Id, ProfileUnitType.Elevation);
 
 				// Both in and out values must be numbers; one NaN leaves the basin without points.
 				if (double.IsNaN(rendatiaInValue) || double.IsNaN(rendatiaOutValue))

@@ -128,16 +128,16 @@ namespace Syrofen.StormSewerProduct.Support.Profiling
 
 			// When the previous node is a boundary, or a headwall marked as start node, and the
 			// result start id is a conduit, the data is treated as already in profile order.
-			if(DomainElementManager.DomainDataSet.DomainElementTypeID(PreviousElementID) == (int)StormSewerElementTypes.Nodes.StormBoundary)
+			if(DomainElementManager.DomainDataSet.DomainElementTypeID(PreviousElementID) == (int)DomainElementType.OutfallElementManager)
 			{
-				if (DomainElementManager.DomainDataSet.DomainElementTypeID(sectionStartNodeIDFromResultFile) == (int)StormSewerElementTypes.Links.StormConduit)
+				if (DomainElementManager.DomainDataSet.DomainElementTypeID(sectionStartNodeIDFromResultFile) == (int)DomainElementType.ConduitElementManager)
 					sectionDataIsSameDirection = true;
 			}
-			else if(DomainElementManager.DomainDataSet.DomainElementTypeID(PreviousElementID) == (int)StormSewerElementTypes.Nodes.StormHeadwall)
+			else if(DomainElementManager.DomainDataSet.DomainElementTypeID(PreviousElementID) == (int)DomainElementType.Headwall)
 			{
-				var boundaryType = DomainElementManager.DomainDataSet.DomainElementManager((int)StormSewerElementTypes.Nodes.StormHeadwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
-				var headwallBoundaryType = (HeadwallBoundaryTypeField.enumHeadwallBoundaryType)boundaryType.GetValue(PreviousElementID); 
-				if (headwallBoundaryType == HeadwallBoundaryTypeField.enumHeadwallBoundaryType.HeadwallIsStartNode && DomainElementManager.DomainDataSet.DomainElementTypeID(sectionStartNodeIDFromResultFile) == (int)StormSewerElementTypes.Links.StormConduit)
+				var boundaryType = DomainElementManager.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
+				var headwallBoundaryType = (Syrofen.NetworkBuilder.HeadwallNetworkConnectionType)(int)boundaryType.GetValue(PreviousElementID); 
+				if (headwallBoundaryType == Syrofen.NetworkBuilder.HeadwallNetworkConnectionType.PondInlet && DomainElementManager.DomainDataSet.DomainElementTypeID(sectionStartNodeIDFromResultFile) == (int)DomainElementType.ConduitElementManager)
 					sectionDataIsSameDirection = true;
 			}
 
@@ -271,25 +271,26 @@ namespace Syrofen.StormSewerProduct.Support.Profiling
 				{
 					// GVF lengths are stored as distance from the far end, and this reads them in
 					// reverse. Example: stored 0, 40, 100 become distances 0, 60, 100.
-					double totalLength = GetUnitizedFieldValue(lengthField, valueCollection.Count - 1, ProfileUnitType.LengthUnit);
+					double totalLength = GetUnitizedFieldValue(lengthField, valueCollection.Count - 1, ProfileUnitType.Length);
 					for (int i = 0; i < valueCollection.Count; i++)
 					{
-						sectionLengths[i] = totalLength - GetUnitizedFieldValue(lengthField, valueCollection.Count - 1 - i, ProfileUnitType.LengthUnit);
-						sectionHGLs[i] = GetUnitizedFieldValue(rendatiaField, valueCollection.Count - 1 - i, ProfileUnitType.StationUnit);
+						sectionLengths[i] = totalLength - GetUnitizedFieldValue(lengthField, valueCollection.Count - 1 - i, ProfileUnitType.Length);
+						sectionHGLs[i] = GetUnitizedFieldValue(rendatiaField, valueCollection.Count - 1 - i, ProfileUnitType.Elevation);
 					}
 					return;
 				}
 			}
 			else
 			{
-				if (resultDataConnection is CivilStorm.Calculations.SWMM5.Domain.SWMMResultDataConnection)
+				// 108's SWMM result connection is told by its type name: this part does not reference 108.
+				if (resultDataConnection.GetType().FullName == "Syrofen.CivilStorm.Calculations.SWMM5.Domain.SWMMResultDataConnection")
 				{
 					IField sectionalResultsField = GetResultField("SectionsResults", "SectionalLinkResults");
 					ICollectionFieldListManager sectionalResultsCollection = (ICollectionFieldListManager)sectionalResultsField.GetValue(DomainElement.Id);
 					IUnitizedField sectionRendatia = (IUnitizedField)sectionalResultsCollection.Field("SectionsResults_SectionResultsHydraulicGrade");
 					IUnitizedField sectionDistance = (IUnitizedField)sectionalResultsCollection.Field("SectionsResults_SectionResultsDistance");
-					IDictionary sectionHGLS = GetUnitizedFieldValues(sectionRendatia, ProfileUnitType.StationUnit);
-					IDictionary sectionDistances = GetUnitizedFieldValues(sectionDistance, ProfileUnitType.LengthUnit);
+					IDictionary sectionHGLS = GetUnitizedFieldValues(sectionRendatia, ProfileUnitType.Elevation);
+					IDictionary sectionDistances = GetUnitizedFieldValues(sectionDistance, ProfileUnitType.Length);
 
 					sectionLengths = new double[sectionDistances.Count];
 					sectionHGLs = new double[sectionDistances.Count];
@@ -316,7 +317,7 @@ namespace Syrofen.StormSewerProduct.Support.Profiling
 					}
 				}
 
-				if (resultDataConnection is CSDResultDataConnection)
+				if (resultDataConnection is CSDResultDataConnectionBase)
 				{
 					IUnitizedField inRENDATIAField = (IUnitizedField)GetResultField("BoundingHydraulicGradeResults_HydraulicGradeLineIn", "BoundingHydraulicGradeResults");
 					IUnitizedField midRENDATIAField = (IUnitizedField)GetResultField("MiddleHydraulicGradeResults_HydraulicGradeMiddle", "MiddleHydraulicGradeResults");
@@ -348,14 +349,14 @@ namespace Syrofen.StormSewerProduct.Support.Profiling
 		{
 			if (m_RENDATIAInField == null)
 				m_RENDATIAInField = (IUnitizedField)DomainElementManager.ResultField("BoundingHydraulicGradeResults_HydraulicGradeLineIn", "BoundingHydraulicGradeResults");
-			return GetUnitizedFieldValue(m_RENDATIAInField, DomainElement.Id, ProfileUnitType.StationUnit);
+			return GetUnitizedFieldValue(m_RENDATIAInField, DomainElement.Id, ProfileUnitType.Elevation);
 		}
 
 		protected double GetRENDATIAOut()
 		{
 			if (m_RENDATIAOutField == null)
 				m_RENDATIAOutField = (IUnitizedField)DomainElementManager.ResultField("BoundingHydraulicGradeResults_HydraulicGradeLineOut", "BoundingHydraulicGradeResults");
-			return GetUnitizedFieldValue(m_RENDATIAOutField, DomainElement.Id, ProfileUnitType.StationUnit);
+			return GetUnitizedFieldValue(m_RENDATIAOutField, DomainElement.Id, ProfileUnitType.Elevation);
 		}
 
 		protected IResultDataConnection GetResultDataConnection(int scenarioID)

@@ -325,11 +325,11 @@ namespace Syrofen.StormSewerProduct.Support.Profiling
             for (sectionIndex = 0; sectionIndex < sectionalLinkResultList.Count; sectionIndex++)
             {
                 // The distance is measured back from the right end of the component.
-                double rightNormalizedDistance = ProfileComponent.Length - GetUnitizedFieldValue(distanceField, sectionIndex, Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling.ProfileComponentAdapter.ProfileUnitType.Horizontal) * chamberSlope;
+                double rightNormalizedDistance = ProfileComponent.Length - GetUnitizedFieldValue(distanceField, sectionIndex, Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling.ProfileComponentAdapter.ProfileUnitType.Station) * chamberSlope;
 
                 // Stations are mirrored when flow runs right to left, or when the start node is on
                 // the right.
-                if ((linkLandaVioion == LandaVioion.RightToLeft) || (!IsStartNodeLeft && linkLandaVioion != LandaVioion.RightToLeft))
+                if ((linkLandaVioion == LandaVioion.Negative) || (!IsStartNodeLeft && linkLandaVioion != LandaVioion.Negative))
                 {
                     normalizedDistance = ProfileComponent.LeftStation + rightNormalizedDistance;
                 }
@@ -344,13 +344,13 @@ namespace Syrofen.StormSewerProduct.Support.Profiling
 
                 // Reversed flow reads the RENDATIA values in reverse index order, so they pair with the
                 // mirrored stations.
-                if (linkLandaVioion != LandaVioion.RightToLeft)
+                if (linkLandaVioion != LandaVioion.Negative)
                 {
-                    rendatiaElevation = GetUnitizedFieldValue(hydraulicGradeField, sectionIndex, Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling.ProfileComponentAdapter.ProfileUnitType.Vertical);
+                    rendatiaElevation = GetUnitizedFieldValue(hydraulicGradeField, sectionIndex, Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling.ProfileComponentAdapter.ProfileUnitType.Elevation);
                 }
                 else
                 {
-                    rendatiaElevation = GetUnitizedFieldValue(hydraulicGradeField, sectionalLinkResultList.Count - 1 - sectionIndex, Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling.ProfileComponentAdapter.ProfileUnitType.Vertical);
+                    rendatiaElevation = GetUnitizedFieldValue(hydraulicGradeField, sectionalLinkResultList.Count - 1 - sectionIndex, Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling.ProfileComponentAdapter.ProfileUnitType.Elevation);
                 }
 
                 if (double.IsNaN(normalizedDistance) || double.IsNaN(rendatiaElevation))

@@ -47,11 +47,11 @@ namespace Syrofen.StormSewerProduct.Support.Profiling
                     return;
                 }
 
-                double hydraulicGradeLineIn = GetUnitizedFieldValue(hydraulicGradeLineInField, DomainElement.Id, ProfileComponentAdapter.ProfileUnitType.Vertical);
+                double hydraulicGradeLineIn = GetUnitizedFieldValue(hydraulicGradeLineInField, DomainElement.Id, ProfileComponentAdapter.ProfileUnitType.Elevation);
 
 
                 IUnitizedField hydraulicGradeLineOutField = GetHydraulicGradeLineOutField();
-                double hydraulicGradeLineOut = GetUnitizedFieldValue(hydraulicGradeLineOutField, DomainElement.Id, ProfileComponentAdapter.ProfileUnitType.Vertical);
+                double hydraulicGradeLineOut = GetUnitizedFieldValue(hydraulicGradeLineOutField, DomainElement.Id, ProfileComponentAdapter.ProfileUnitType.Elevation);
 
                 if (double.IsNaN(hydraulicGradeLineIn) || double.IsNaN(hydraulicGradeLineOut))
                 {

@@ -51,7 +51,7 @@ namespace Syrofen.StormSewerProduct.Support.Profiling
                 // A pressure pipe is drawn as a conduit only when the active scenario's result
                 // connection is gravity-based and reports it as a conduit link; in every other
                 // case it gets the pressure pipe adapter.
-                case DomainElementType.StormPressurePipe:
+                case DomainElementType.PressurePipeElementManager:
 
                     IResultDataConnection resultDataConnection =
                         GetResultDataConnection(base.DomainProject.DomainDataSet.ScenarioManager.ActiveScenarioID);
@@ -72,7 +72,7 @@ namespace Syrofen.StormSewerProduct.Support.Profiling
                     return new StormSewerPressurePipeProfileComponentAdapter(
                         domainElementID, adomainProject, base.LinkResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap);
 
-                case DomainElementType.StormConduit:
+                case DomainElementType.ConduitElementManager:
                     return new StormSewerConduitProfileComponentAdapter(
                         domainElementID, adomainProject, base.LinkResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap);
 
@@ -84,16 +84,16 @@ namespace Syrofen.StormSewerProduct.Support.Profiling
                     return new StormSewerCatchBasinProfileComponentAdapter(
                         domainElementID, adomainProject, base.NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap);
 
-                case DomainElementType.StormJunctionChamber:
+                case DomainElementType.JunctionChamberElementManager:
                     return new StormSewerJunctionChamberProfileComponentAdapter(domainElementID, adomainProject, base.NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap);
 
-                case DomainElementType.StormOpenChannel:
+                case DomainElementType.ChannelElementManager:
                     return new StormSewerChannelProfileComponentAdapter(
                         domainElementID, adomainProject, base.LinkResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap);
                     
                 // A tap ignores the left station passed in and is placed at its own station along
                 // its host pipe.
-                case DomainElementType.StormTap:
+                case DomainElementType.TapNodeElementManager:
 
                     double tapStation = GetTapStation(domainElementID);
                     
@@ -114,17 +114,17 @@ namespace Syrofen.StormSewerProduct.Support.Profiling
         /// </summary>
         protected double GetTapStation(int domainElementID)
         {
-            Syrofen.Support.Support.IField field = base.DomainProject.DomainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", DataType.Integer, (int)DomainElementType.StormTap);
+            Syrofen.Support.Support.IField field = base.DomainProject.DomainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.TapNodeElementManager);
             int linkId = (int)field.GetValue(domainElementID);
-            IDomainElementManager domainElementManager = base.DomainProject.DomainDataSet.DomainElementManager((int)DomainElementType.StormConduit);
+            IDomainElementManager domainElementManager = base.DomainProject.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
             // The working unit is set before reading so that the length and the tap distance are
             // both in feet and can be added to each other.
             IField unitizedField = domainElementManager.ResultField("DerivedLinkResults_UnifiedLength", "DerivedLinkResults");
-            ((IUnitizedField)unitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.LinearFeet;
+            ((IUnitizedField)unitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             double linkLength = (double)unitizedField.GetValue(linkId);
 
-            field = base.DomainProject.DomainDataSet.FieldManager.DomainElementField("HMIGeometryReferenceNodeDistanceFromEndPoint", DataType.Real, (int)DomainElementType.StormTap);
-            ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LinearFeet;
+            field = base.DomainProject.DomainDataSet.FieldManager.DomainElementField("HMIGeometryReferenceNodeDistanceFromEndPoint", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.TapNodeElementManager);
+            ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             double tapStation = (double)field.GetValue(domainElementID);
             
             field =  domainElementManager.DomainElementField("Physical_IsUserDefinedLength", "Physical");
@@ -136,16 +136,16 @@ namespace Syrofen.StormSewerProduct.Support.Profiling
             // 150 gives 40 * 150 / 100 = 60. A scaled length of zero would divide by zero.
             if (isUserDefined)
             {
-                IUnitizedField unitField = (IUnitizedField)base.DomainProject.DomainDataSet.FieldManager.DomainElementField("HMIGeometryScaledLength", DataType.Real, (int)DomainElementType.StormConduit);
-                unitField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LinearFeet;
+                IUnitizedField unitField = (IUnitizedField)base.DomainProject.DomainDataSet.FieldManager.DomainElementField("HMIGeometryScaledLength", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.ConduitElementManager);
+                unitField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                 double scaledLength = unitField.GetDoubleValue(linkId);
 
                 tapStation = tapStation * linkLength / scaledLength;
             }
-            field =  base.DomainProject.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", DataType.Integer, LinkElementTypeID);
+            field =  base.DomainProject.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, LinkElementTypeID);
             int startStructureId = (int)field.GetValue(linkId);
 
-            field =  base.DomainProject.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", DataType.Integer, LinkElementTypeID);
+            field =  base.DomainProject.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, LinkElementTypeID);
             int stopStructureId = (int)field.GetValue(linkId);
 
             StormSewerProfileComponentAdapterBase startAdapter = 

@@ -77,7 +77,7 @@ namespace Syrofen.StormSewerProduct.Support.Profiling
                     return new StormSewerCatchBasinProfileComponentAdapter(
                         base.ProfileSettingsElement, adomainElement.Id, adomainProject, base.NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
 
-                case DomainElementType.StormJunctionChamber:
+                case DomainElementType.JunctionChamberElementManager:
 
                     return new StormSewerJunctionChamberProfileComponentAdapter(
                         base.ProfileSettingsElement, adomainElement.Id, adomainProject, base.NodeResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
@@ -85,7 +85,7 @@ namespace Syrofen.StormSewerProduct.Support.Profiling
                 // A pressure pipe is shown as a conduit only when the active scenario has a
                 // gravity-based result connection and that connection marks the pipe as a conduit
                 // link; in every other case it uses the pressure pipe adapter.
-                case DomainElementType.StormPressurePipe:
+                case DomainElementType.PressurePipeElementManager:
 
                     IResultDataConnection resultDataConnection =
                         GetResultDataConnection(base.DomainDataSet.ScenarioManager.ActiveScenarioID);
@@ -106,19 +106,19 @@ namespace Syrofen.StormSewerProduct.Support.Profiling
                     return new StormSewerPressurePipeProfileComponentAdapter(
                         base.ProfileSettingsElement, adomainElement.Id, adomainProject, base.LinkResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
 
-                case DomainElementType.StormConduit:
+                case DomainElementType.ConduitElementManager:
 
                     return new StormSewerConduitProfileComponentAdapter(
                         base.ProfileSettingsElement, adomainElement.Id, adomainProject, base.LinkResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
 
-                case DomainElementType.StormOpenChannel:
+                case DomainElementType.ChannelElementManager:
 
                     return new StormSewerChannelProfileComponentAdapter(
                         base.ProfileSettingsElement, adomainElement.Id, adomainProject, base.LinkResultProfileAdapter, aleftStation, apreviousElementId, anextElementId, elementIdToStationDataMap, astationUnit, astationDecimalDigits, aelevationUnit, aelevationDecimalDigits, adischargeUnit, adischargeDecimalDigits, aslopeUnit, aslopeDecimalDigits, ariseUnit, ariseDecimalDigits);
 
                 // The station for a tap comes from its host pipe and that pipe's end structures,
                 // not from the left station passed in.
-                case DomainElementType.StormTap:
+                case DomainElementType.TapNodeElementManager:
 
                     double tapStation = GetTapStation(adomainElement.Id, elementIdToStationDataMap, astationUnit);
 
@@ -149,9 +149,9 @@ namespace Syrofen.StormSewerProduct.Support.Profiling
         {
             
             IField field = 
-                base.DomainProject.DomainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", DataType.Integer, (int)DomainElementType.StormTap);
+                base.DomainProject.DomainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.TapNodeElementManager);
             int linkId = (int)field.GetValue(domainElementID);
-            IDomainElementManager domainElementManager = base.DomainProject.DomainDataSet.DomainElementManager((int)DomainElementType.StormConduit);
+            IDomainElementManager domainElementManager = base.DomainProject.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
             IUnitizedField unitizedField = (IUnitizedField)domainElementManager.ResultField("DerivedLinkResults_UnifiedLength", "DerivedLinkResults");
             // The length, the tap distance and the scaled length are all read in this same unit,
             // so the sums below stay consistent with the structure stations.
@@ -159,7 +159,7 @@ namespace Syrofen.StormSewerProduct.Support.Profiling
             unitizedField.WorkingUnitIndex = unitIndex;
             double linkLength = unitizedField.GetDoubleValue(linkId);
 
-            unitizedField = (IUnitizedField)base.DomainProject.DomainDataSet.FieldManager.DomainElementField("HMIGeometryReferenceNodeDistanceFromEndPoint", DataType.Real, (int)DomainElementType.StormTap);
+            unitizedField = (IUnitizedField)base.DomainProject.DomainDataSet.FieldManager.DomainElementField("HMIGeometryReferenceNodeDistanceFromEndPoint", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.TapNodeElementManager);
             unitizedField.WorkingUnitIndex = unitIndex;
             double tapStation = unitizedField.GetDoubleValue(domainElementID);
 
@@ -171,17 +171,17 @@ namespace Syrofen.StormSewerProduct.Support.Profiling
             // length of 150 gives 60. A scaled length of zero would divide by zero.
             if (isUserDefined)
             {
-                IUnitizedField unitField = (IUnitizedField)base.DomainProject.DomainDataSet.FieldManager.DomainElementField("HMIGeometryScaledLength", DataType.Real, (int)DomainElementType.StormConduit);
+                IUnitizedField unitField = (IUnitizedField)base.DomainProject.DomainDataSet.FieldManager.DomainElementField("HMIGeometryScaledLength", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.ConduitElementManager);
                 unitField.WorkingUnitIndex = unitIndex;
                 double scaledLength = unitField.GetDoubleValue(linkId);
 
                 tapStation = tapStation * linkLength / scaledLength;
             }
             
-            field = base.DomainProject.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", DataType.Integer, LinkElementTypeID);
+            field = base.DomainProject.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, LinkElementTypeID);
             int startStructureId = (int)field.GetValue(linkId);
 
-            field = base.DomainProject.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", DataType.Integer, LinkElementTypeID);
+            field = base.DomainProject.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, LinkElementTypeID);
             int stopStructureId = (int)field.GetValue(linkId);
 
             // The stations used here are the user-defined ones from the map, not the centre of an
