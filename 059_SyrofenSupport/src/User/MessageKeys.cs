@@ -3876,6 +3876,8 @@ namespace Syrofen.Support.User
         // A field that 176's MDX export does not carry, holding other than its default.
         MDXUnSupportedFieldOutsideDefaultMessage = 176003,
         // A composite-area catchment, whose runoff method 176's MDX export does not carry.
-        RunoffMethodNotSupportedInCompositeTypes = 176004
+        RunoffMethodNotSupportedInCompositeTypes = 176004,
+        // A conduit whose label holds no pipe number, which 204's SWS (FenleLix) export of pre-numbered elements needs.
+        Elements_NotIncluded_No_Pipe_Number = 204001
     }
 }

@@ -27,7 +27,10 @@ namespace Syrofen.Support.LandXML.Data
             Box,
             Trapezoid,
             Egg,
-            Ellipse
+            Ellipse,
+            // The arch pipe that 204's storm-sewer LandXML import tells apart; no LandXML shape element
+            // read here gives it yet.
+            Arch
         }
 
         public PipeLandXmlElement() : base(LandXmlStrings.EL_PIPE)

@@ -117,7 +117,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Import
             // set definition to hydrograph
             int recordID = sanManager.Add();
             IEditField loadDefinitionField = (IEditField)sanManager.Field("LoadDefinition");
-            loadDefinitionField.SetValue(recordID, LoadDefinitionEnum.SpecifyHydrograph);
+            loadDefinitionField.SetValue(recordID, LoadDefinitionEnum.SanitaryHydrographType);
 
             IField hydrographID = sanManager.Field("SanitaryHydrographType_HydrographIndex");
             // The index is read back after setting the definition because the new record only gets
@@ -130,10 +130,10 @@ namespace Syrofen.StormSewerProduct.Support.File.Import
                 (ICollectionFieldListManager)hydrographListField.GetValue(elementID);
 
             IEditField timeSecField = (IEditField)manager.Field("SanitaryInflowHydrographCurve_SanitaryHydTime");
-            ((IUnitizedField)timeSecField).WorkingUnitIndex = (UnitConversionManager.UnitIndex)SyrofenMethods.Settings.TimeDistribution.UnitIndex;
+            ((IUnitizedField)timeSecField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
             IEditField flowCFsField = (IEditField)manager.Field("SanitaryInflowHydrographCurve_SanitaryHydFlow");
-            ((IUnitizedField)flowCFsField).WorkingUnitIndex = (UnitConversionManager.UnitIndex)SyrofenMethods.Settings.LoadFlow.UnitIndex;
+            ((IUnitizedField)flowCFsField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
             // Rows go straight into the backing DataTable, so this only works when the manager is
             // the in-memory kind; any other kind fails the cast.
             InMemoryCollectionFieldListManagerBase inManager = (InMemoryCollectionFieldListManagerBase)manager;
@@ -185,7 +185,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Import
             // set definition to hydrograph
             int recordID = inflowManager.Add();
             IEditField loadDefinitionField = (IEditField)inflowManager.Field("InflowType");
-            loadDefinitionField.SetValue(recordID, InflowTypeEnum.SpecifiedHydrograph);
+            loadDefinitionField.SetValue(recordID, InflowTypeEnum.HydrographLoadType);
 
             IField hydrographID = inflowManager.Field("HydrographLoadType_HydrographIndex");
             int hydID = (int)hydrographID.GetValue(recordID);
@@ -197,10 +197,10 @@ namespace Syrofen.StormSewerProduct.Support.File.Import
  
         
             IEditField timeSecField = (IEditField)manager.Field("InflowHydrographList_HydrographTime");
-            ((IUnitizedField)timeSecField).WorkingUnitIndex = (UnitConversionManager.UnitIndex)SyrofenMethods.Settings.TimeDistribution.UnitIndex;
+            ((IUnitizedField)timeSecField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
             IEditField flowCFsField = (IEditField)manager.Field("InflowHydrographList_HydrographFlow");
-            ((IUnitizedField)flowCFsField).WorkingUnitIndex = (UnitConversionManager.UnitIndex)SyrofenMethods.Settings.LoadFlow.UnitIndex;
+            ((IUnitizedField)flowCFsField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
             
             InMemoryCollectionFieldListManagerBase inManager = (InMemoryCollectionFieldListManagerBase)manager;
             System.Data.DataTable tbl = inManager.DataTable;

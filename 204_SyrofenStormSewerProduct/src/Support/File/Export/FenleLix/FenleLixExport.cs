@@ -387,7 +387,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
       // the upstream-trace query.
       QueryParameter param = new QueryParameter("", "", typeof(int), Unit.None, "", "", -1);
       param.Value = aiSelectOutHmiID;
-      HmIDCollection collResultSet = pdqQueryService.ExecuteQuery(DrawingQueryType.TraceUpstreamLinks, CurrentProject, new QueryParameter[] { param }, null, null, out strMessage);
+      HmIDCollection collResultSet = pdqQueryService.ExecuteQuery(DrawingQueryType.TraceUpstream, CurrentProject, new QueryParameter[] { param }, null, null, out strMessage);
       // The query message is ignored; an empty trace is reported as an exception, which
       // OutfallSelectionForm_FormClosed logs and rethrows.
       if (collResultSet == null || collResultSet.Count <= 0)
@@ -471,7 +471,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
     /// </summary>
     private void AddCatchmentElements(ref HmIDCollection ahmIDCollection)
     {
-      IDomainElementManager domCatchmentElementManager = DomainDataSet.DomainElementManager((int)DomainElementType.RationalCatchment);
+      IDomainElementManager domCatchmentElementManager = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
       IField outflowNodeField = domCatchmentElementManager.DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
       IDictionaryEnumerator hydrologicOutflowEnumerator = outflowNodeField.GetValues().GetEnumerator();
       while (hydrologicOutflowEnumerator.MoveNext())
@@ -528,11 +528,11 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
         return new DomainElementType[] {
           DomainElementType.ChannelElementManager,
           DomainElementType.ConduitElementManager,
-          DomainElementType.Inlet,
-          DomainElementType.RunoffCurveCatchment,
+          DomainElementType.CatchBasinElementManager,
+          DomainElementType.CatchmentElementManager,
           DomainElementType.Headwall,
           DomainElementType.ManholeElementManager,
-          DomainElementType.Storage,
+          DomainElementType.PondElementManager,
           DomainElementType.OutfallElementManager
         };
       }
@@ -545,14 +545,14 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
         return new DomainElementType[] {
           DomainElementType.ChannelElementManager,
           DomainElementType.ConduitElementManager,
-          DomainElementType.Inlet,
-          DomainElementType.RunoffCurveCatchment,
+          DomainElementType.CatchBasinElementManager,
+          DomainElementType.CatchmentElementManager,
           DomainElementType.Headwall,
           DomainElementType.ManholeElementManager,
-          DomainElementType.Storage,
+          DomainElementType.PondElementManager,
           DomainElementType.OutfallElementManager,
           DomainElementType.Weir,
-          DomainElementType.Orifice
+          DomainElementType.PondOutletStructureElementManager
         };
       }
     }
@@ -606,7 +606,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
       outfallFilters.Add(isActiveField, ComparisonOperator.EqualTo, true);
 
       // Type is not Free (open)
-      outfallFilters.Add(boundaryConditionTypeField, ComparisonOperator.NotEqual, (int)BoundaryConditionType.Open);
+      outfallFilters.Add(boundaryConditionTypeField, ComparisonOperator.NotEqualTo, (int)BoundaryConditionTypeEnum.FreeOutfallType);
 
       using (IHmIDDelayedCollection outfallCollection = GetFilteredIds(DomainElementType.OutfallElementManager, outfallFilters))
       {
@@ -624,7 +624,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
       headwallFilters.Add(isActiveField, ComparisonOperator.EqualTo, true);
 
       // Type is Free (open)
-      headwallFilters.Add(headwallBoundaryTypeField, ComparisonOperator.EqualTo, (int)BoundaryConditionType.Open);
+      headwallFilters.Add(headwallBoundaryTypeField, ComparisonOperator.EqualTo, (int)Syrofen.NetworkBuilder.HeadwallNetworkConnectionType.Outlet);
 
       using (IHmIDDelayedCollection headwallCollection = GetFilteredIds(DomainElementType.Headwall, headwallFilters))
       {

@@ -123,7 +123,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
             }
             catch (Exception ex)
             {
-             TraceLibrary.WriteLine(HmTraceLevel.Level1, this, "SelectionSinglePick_SelectionEnded", ex);
+             TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "SelectionSinglePick_SelectionEnded", ex);
                 // Rethrowing with "throw ex" resets the stack trace to this method; the trace log
                 // above keeps the original detail.
                 throw ex;
@@ -150,14 +150,14 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
 
                 // Platform-hosted feature managers take a prompt string. The stand-alone manager
                 // is reached through a cast that assumes it implements IStandAloneFeatureManager.
-                if (FeatureManager.PlatformType != PlatformType.PlatformIndependent)
+                if (FeatureManager.PlatformType != PlatformType.All)
                     FeatureManager.DoSinglePick(SelectionSinglePick, false, Tks.Current["selectFromDrawingPrompt"]);
                 else
                     (FeatureManager as IStandAloneFeatureManager).DoSingleElementPick(SelectionSinglePick);
             }
             catch (Exception ex)
             {
-               TraceLibrary.WriteLine(HmTraceLevel.Level1, this, "ExtraEditCommandDrawingElementSelection()", ex);
+               TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "ExtraEditCommandDrawingElementSelection()", ex);
                 throw ex;
             }
         }
@@ -170,10 +170,10 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
         {
             IList collOutfallsList = new ArrayList();
 
-            int iOutfallElementType = (int)ModelingElementType.Outfall;
+            int iOutfallElementType = (int)DomainElementType.OutfallElementManager;
             // The label field is requested for the Conduit element type and then read with outfall
             // IDs.
-            IField fldLabel = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Conduit);
+            IField fldLabel = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, (int)DomainElementType.OutfallElementManager);
 
             HmIDCollection.IHmIDCollectionEnumerator enumOutfalls = m_collActiveOutfall.GetEnumerator();
             while (enumOutfalls.MoveNext())
@@ -232,7 +232,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
                                                                     "MicroDraiangeExportOutfallSelection.OutfallSelected", 
                                                                     0, // store single ID
                                                                     new GenericGetOneObjectWithOneParameterEventHandler<int, bool>(IsValidOutfallElement), 
-                                                                    new int[]{(int)ModelingElementType.Outfall, (int)ModelingElementType.ExternalPond});
+                                                                    new int[]{(int)DomainElementType.OutfallElementManager, (int)DomainElementType.PondElementManager});
                 }
                 return (m_selectionSinglePick);
             }

@@ -20,22 +20,22 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         protected override void InitializeFieldsAndReaders()
         {
             // alt data
-            int iRecordId = GetAlternativeID(AlternativeType.Base);
+            int iRecordId = GetAlternativeID(AlternativeType.PhysicalAlternative);
             // The working unit is set before GetValues, so the values come back already converted
             // to the export's elevation unit.
-            IField field = DomainDataSet.FieldManager.AlternativeField(ModelingFieldNames.Airvalve.Physical_GroundElevation, (int)AlternativeType.Base, (int)WaterElementType.Airvalve, iRecordId);
+            IField field = DomainDataSet.FieldManager.AlternativeField(ModelingFieldNames.Airvalve.Physical_GroundElevation, (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.AirValveElementManager, iRecordId);
             ((IUnitizedField)field).WorkingUnitIndex = Units.ElevationUnit;
             var ventElevationValDict = field.GetValues();
             AddDictionary(ModelingFieldNames.Airvalve.Physical_GroundElevation, ventElevationValDict);
 
-            field = DomainDataSet.FieldManager.AlternativeField(ModelingFieldNames.Airvalve.Physical_AirValveElevation, (int)AlternativeType.Base, (int)WaterElementType.Airvalve, iRecordId);
+            field = DomainDataSet.FieldManager.AlternativeField(ModelingFieldNames.Airvalve.Physical_AirValveElevation, (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.AirValveElementManager, iRecordId);
             ((IUnitizedField)field).WorkingUnitIndex = Units.ElevationUnit;
             var airValveElevationValDict = field.GetValues();
             AddDictionary(ModelingFieldNames.Airvalve.Physical_AirValveElevation, airValveElevationValDict);
 
             // These are added only if the fields exist, with an empty string used as the default.
-            AddDictionaryCheckingIfExists((DomainElementType)WaterElementType.Airvalve, AlternativeType.CurrentRecord, ModelingFieldNames.Airvalve.LibraryItem, string.Empty);
-            AddDictionaryCheckingIfExists((DomainElementType)WaterElementType.Airvalve, AlternativeType.CurrentRecord, ModelingFieldNames.Airvalve.LibraryItemDescription, string.Empty);
+            AddDictionaryCheckingIfExists(DomainElementType.AirValveElementManager, AlternativeType.HMIUserDefinedExtensionsAlternative, ModelingFieldNames.Airvalve.LibraryItem, string.Empty);
+            AddDictionaryCheckingIfExists(DomainElementType.AirValveElementManager, AlternativeType.HMIUserDefinedExtensionsAlternative, ModelingFieldNames.Airvalve.LibraryItemDescription, string.Empty);
         }
     }
 }

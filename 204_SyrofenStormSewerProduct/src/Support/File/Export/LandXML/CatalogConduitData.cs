@@ -39,7 +39,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         /// <param name="dataSet"></param>
         private void InitializeSourceCollection(Syrofen.Domain.IDomainDataSet dataSet)
         {
-            IField fld = dataSet.FieldManager.SupportElementField(ModelingFieldNames.CatalogConduit.ClassSizeCollection, (int)WaterSupportElementType.CatalogConduit);
+            IField fld = dataSet.FieldManager.SupportElementField(ModelingFieldNames.CatalogConduit.ClassSizeCollection, (int)SupportElementType.CatalogConduitElementManager);
             _ClassesCollection = ((ICollectionFieldListManager)(fld.GetValue(_CatalogConduitID)));
             _ClassesCount = ((IListManager)_ClassesCollection).Count;
         }
@@ -129,7 +129,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                     return _Units.WidthUnit;
                 case ModelingFieldNames.CatalogConduit.ClassSizeCollectionRightSideSlope:  // used for trapezoidal pipes
                 case ModelingFieldNames.CatalogConduit.ClassSizeCollectionLeftSideSlope:
-                    return UnitConversionManager.UnitIndex.DimensionlessRatio;
+                    return UnitConversionManager.UnitIndex.None;
                 default:
                     return UnitConversionManager.UnitIndex.None;
             }

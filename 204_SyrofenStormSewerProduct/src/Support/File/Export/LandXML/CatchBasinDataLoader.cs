@@ -24,39 +24,39 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             int iRecordId;
 
             // external flows
-            iRecordId = GetAlternativeID(AlternativeType.ExternalFlow);
+            iRecordId = GetAlternativeID(AlternativeType.SystemFlowsAlternative);
             string[] fieldNames = new string[]{ModelingFieldNames.CatchBasin.SystemFlows_AdditionalFlow,
                 ModelingFieldNames.CatchBasin.SystemFlows_ExternalCArea,
                 ModelingFieldNames.CatchBasin.SystemFlows_ExternalTc};
-            IAlternativeRecordDataReader altAndResultDataReader = GetDomainElementDataReader(AlternativeType.ExternalFlow,
-                                                                                               (DomainElementType)WaterElementType.Catchbasin,
+            IAlternativeRecordDataReader altAndResultDataReader = GetDomainElementDataReader(AlternativeType.SystemFlowsAlternative,
+                                                                                               DomainElementType.CatchBasinElementManager,
                                                                                                fieldNames,
                                                                                                iRecordId);
             AddDictionary(ModelingFieldNames.CatchBasin.SystemFlows_AdditionalFlow, altAndResultDataReader, Units.FlowUnit);
             AddDictionary(ModelingFieldNames.CatchBasin.SystemFlows_ExternalCArea, altAndResultDataReader, Units.AreaUnit);
             // External time of concentration is always exported in minutes, whatever the user's
             // units are.
-            AddDictionary(ModelingFieldNames.CatchBasin.SystemFlows_ExternalTc, altAndResultDataReader, UnitConversionManager.UnitIndex.Minute);
+            AddDictionary(ModelingFieldNames.CatchBasin.SystemFlows_ExternalTc, altAndResultDataReader, UnitConversionManager.UnitIndex.Minutes);
 
 
 
             // base and inletLocation alts
-            iRecordId = GetAlternativeID(AlternativeType.Base);
+            iRecordId = GetAlternativeID(AlternativeType.PhysicalAlternative);
             fieldNames = new string[]{ModelingFieldNames.CatchBasin.InletLocation, 
                     ModelingFieldNames.CatchBasin.OnGradeType_LongitudinalSlope, 
                     "Physical_DepressedGutter", 
                     ModelingFieldNames.CatchBasin.Physical_GutterCrossSlope,
                     ModelingFieldNames.CatchBasin.Physical_GutterWidth};
-            altAndResultDataReader = GetDomainElementDataReader(AlternativeType.Base,
-                                                                (DomainElementType)WaterElementType.Catchbasin,
+            altAndResultDataReader = GetDomainElementDataReader(AlternativeType.PhysicalAlternative,
+                                                                DomainElementType.CatchBasinElementManager,
                                                                 fieldNames,
                                                                 iRecordId);
             AddDictionary(ModelingFieldNames.CatchBasin.InletLocation, altAndResultDataReader);
             // Slopes are exported as vertical over horizontal ratios, for example 0.02 for a 2
             // percent grade.
-            AddDictionary(ModelingFieldNames.CatchBasin.OnGradeType_LongitudinalSlope, altAndResultDataReader, UnitConversionManager.UnitIndex.VerticalOverHorizontal);
+            AddDictionary(ModelingFieldNames.CatchBasin.OnGradeType_LongitudinalSlope, altAndResultDataReader, UnitConversionManager.UnitIndex.FootPerFoot);
             AddDictionary("Physical_DepressedGutter", altAndResultDataReader);            
-            AddDictionary(ModelingFieldNames.CatchBasin.Physical_GutterCrossSlope, altAndResultDataReader, UnitConversionManager.UnitIndex.VerticalOverHorizontal);
+            AddDictionary(ModelingFieldNames.CatchBasin.Physical_GutterCrossSlope, altAndResultDataReader, UnitConversionManager.UnitIndex.FootPerFoot);
             AddDictionary(ModelingFieldNames.CatchBasin.Physical_GutterWidth, altAndResultDataReader, Units.LinearUnit);
 
             // gravity structure shape and gravity structure alts            
@@ -65,8 +65,8 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                                     ModelingFieldNames.CatchBasin.BoxStructureType_Length, 
                                     ModelingFieldNames.CatchBasin.BoxStructureType_Width};
 
-            altAndResultDataReader = GetDomainElementDataReader(AlternativeType.Base,
-                                                                (DomainElementType)ModelingElementType.Catchbasin,
+            altAndResultDataReader = GetDomainElementDataReader(AlternativeType.PhysicalAlternative,
+                                                                DomainElementType.CatchBasinElementManager,
                                                                 fieldNames,
                                                                 iRecordId);
             AddDictionary(ModelingFieldNames.CatchBasin.GravityStructureType, altAndResultDataReader);            
@@ -76,11 +76,11 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             AddDictionary(ModelingFieldNames.CatchBasin.BoxStructureType_Width, altAndResultDataReader, Units.DiameterUnit);
 
             // HeadlossAlts
-            iRecordId = GetAlternativeID(AlternativeType.ComputedHeadLoss);
+            iRecordId = GetAlternativeID(AlternativeType.HeadlossAlternative);
             fieldNames = new string[]{ModelingFieldNames.CatchBasin.StandardType_StandardHeadlossCoefficient, 
                                     ModelingFieldNames.CatchBasin.HeadlossMethod};
-            altAndResultDataReader = GetDomainElementDataReader(AlternativeType.ComputedHeadLoss,
-                                                                (DomainElementType)WaterElementType.Catchbasin,
+            altAndResultDataReader = GetDomainElementDataReader(AlternativeType.HeadlossAlternative,
+                                                                DomainElementType.CatchBasinElementManager,
                                                                 fieldNames,
                                                                 iRecordId);
             AddDictionary(ModelingFieldNames.CatchBasin.HeadlossMethod, altAndResultDataReader);            

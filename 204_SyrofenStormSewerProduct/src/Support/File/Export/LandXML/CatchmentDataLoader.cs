@@ -31,17 +31,17 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
 
             // HMIGeometry alts
-            iRecordId = GetAlternativeID(AlternativeType.HMIRecord);            
+            iRecordId = GetAlternativeID(AlternativeType.HmiDataSetGeometryAlternative);            
             string[] fieldNames = new string[] { ModelingFieldNames.Catchment.HMIGeometry, ModelingFieldNames.Catchment.HMIGeometryScaledArea };
-            IAlternativeRecordDataReader altAndResultReaders = GetDomainElementDataReader(AlternativeType.HMIRecord,
-                                                                   DomainElementType.BasePolygonElement,
+            IAlternativeRecordDataReader altAndResultReaders = GetDomainElementDataReader(AlternativeType.HmiDataSetGeometryAlternative,
+                                                                   DomainElementType.BasePolygonElementManager,
                                                                    fieldNames,
                                                                    iRecordId);
             AddDictionary(ModelingFieldNames.Catchment.HMIGeometry, altAndResultReaders);
             AddDictionary(ModelingFieldNames.Catchment.HMIGeometryScaledArea, altAndResultReaders, Units.AreaUnit);
 
             // Hydrology Alts
-            iRecordId = GetAlternativeID(AlternativeType.Hydrology);
+            iRecordId = GetAlternativeID(AlternativeType.HydrologicAlternative);
             fieldNames = new string[] {ModelingFieldNames.Catchment.Hydrologic_Area, 
                                        ModelingFieldNames.Catchment.Hydrologic_UseScaledArea, 
                                        ModelingFieldNames.Catchment.Hydrologic_OutflowNode,
@@ -50,9 +50,9 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                                        ModelingFieldNames.Catchment.Hydrologic_TimeOfConcentration,
                                        ModelingFieldNames.Catchment.Hydrologic_Cv,
                                        ModelingFieldNames.Catchment.AreaDefinitionType};
-            // This reader is requested with AlternativeType.HMIRecord even though the record ID
+            // This reader is requested with AlternativeType.HmiDataSetGeometryAlternative even though the record ID
             // comes from the hydrology alternative.
-            altAndResultReaders = GetDomainElementDataReader(AlternativeType.HMIRecord,
+            altAndResultReaders = GetDomainElementDataReader(AlternativeType.HmiDataSetGeometryAlternative,
                                                              DomainElementType.CatchmentElementManager,
                                                              fieldNames,
                                                              iRecordId);
@@ -74,7 +74,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         private IDictionary GetTcDictionary()
         {
             IUnitizedField fld = (IUnitizedField)DomainDataSet.FieldManager.ResultField(ModelingFieldNames.Catchment.StandardCatchmentResults_CompositeTc, "IxsalioProductEngine", "StandardCatchmentResults");
-            fld.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minute;
+            fld.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
             return ((IField)fld).GetValues();
         }
 

@@ -23,7 +23,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             int iRecordId;
 
             // Base Alts
-            iRecordId = GetAlternativeID(AlternativeType.Base);
+            iRecordId = GetAlternativeID(AlternativeType.PhysicalAlternative);
             string[] fieldNames = new string[] {
                 ModelingFieldNames.Conduit.ConduitShape,
                 ModelingFieldNames.Conduit.ConduitRise,
@@ -37,8 +37,8 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                 ModelingFieldNames.Conduit.ConduitType,
                 ModelingFieldNames.Conduit.Physical_NumberOfBarrels};
 
-            IAlternativeRecordDataReader altAndResultDataReader = GetDomainElementDataReader(AlternativeType.Base,
-                                                                (DomainElementType)ModelingElementType.Conduit,
+            IAlternativeRecordDataReader altAndResultDataReader = GetDomainElementDataReader(AlternativeType.PhysicalAlternative,
+                                                                DomainElementType.ConduitElementManager,
                                                                 fieldNames,
                                                                 iRecordId);
             AddDictionary(ModelingFieldNames.Conduit.ConduitShape, altAndResultDataReader);            
@@ -76,20 +76,20 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             }
 
             // add dictionaries for catalog conduit rise & span.
-            IUnitizedField fldCatRise = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField(ModelingFieldNames.Conduit.CatalogConduitRise, (int)WaterSupportElementType.CatalogConduit);
+            IUnitizedField fldCatRise = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField(ModelingFieldNames.Conduit.CatalogConduitRise, (int)SupportElementType.CatalogConduitElementManager);
             fldCatRise.WorkingUnitIndex = Units.HeightUnit;
 
-            IUnitizedField fldCatSpan = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField(ModelingFieldNames.Conduit.CatalogConduitSpan, (int)WaterSupportElementType.CatalogConduit);
+            IUnitizedField fldCatSpan = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField(ModelingFieldNames.Conduit.CatalogConduitSpan, (int)SupportElementType.CatalogConduitElementManager);
             fldCatSpan.WorkingUnitIndex = Units.WidthUnit;
 
-            IUnitizedField fldCatDiamater = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField(ModelingFieldNames.Conduit.CatalogConduitDiameter, (int)WaterSupportElementType.CatalogConduit);
+            IUnitizedField fldCatDiamater = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField(ModelingFieldNames.Conduit.CatalogConduitDiameter, (int)SupportElementType.CatalogConduitElementManager);
             fldCatDiamater.WorkingUnitIndex = Units.DiameterUnit;
 
-            IField fldCatShape = DomainDataSet.FieldManager.SupportElementField(ModelingFieldNames.Conduit.CatalogConduitShape, (int)WaterSupportElementType.CatalogConduit);
-            IUnitizedField fldTrapezoidalBottomWidth = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField(ModelingFieldNames.Conduit.TrapezoidalChannelType_BottomWidth, (int)WaterSupportElementType.CatalogConduit);
+            IField fldCatShape = DomainDataSet.FieldManager.SupportElementField(ModelingFieldNames.Conduit.CatalogConduitShape, (int)SupportElementType.CatalogConduitElementManager);
+            IUnitizedField fldTrapezoidalBottomWidth = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField(ModelingFieldNames.Conduit.TrapezoidalChannelType_BottomWidth, (int)SupportElementType.CatalogConduitElementManager);
             fldTrapezoidalBottomWidth.WorkingUnitIndex = Units.WidthUnit;
-            IField fldTrapezoidalRightSideSlope = DomainDataSet.FieldManager.SupportElementField(ModelingFieldNames.Conduit.TrapezoidalChannelType_RightSideSlope, (int)WaterSupportElementType.CatalogConduit);
-            IField fldTrapezoidalLeftSideSlope = DomainDataSet.FieldManager.SupportElementField(ModelingFieldNames.Conduit.TrapezoidalChannelType_LeftSideSlope, (int)WaterSupportElementType.CatalogConduit);
+            IField fldTrapezoidalRightSideSlope = DomainDataSet.FieldManager.SupportElementField(ModelingFieldNames.Conduit.TrapezoidalChannelType_RightSideSlope, (int)SupportElementType.CatalogConduitElementManager);
+            IField fldTrapezoidalLeftSideSlope = DomainDataSet.FieldManager.SupportElementField(ModelingFieldNames.Conduit.TrapezoidalChannelType_LeftSideSlope, (int)SupportElementType.CatalogConduitElementManager);
            
            
             AddDictionary(ModelingFieldNames.Conduit.CatalogConduitRise, ((IField)fldCatRise).GetValues());

@@ -27,10 +27,10 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 		protected override void InitializeFieldsAndReaders()
 		{
 
-			int altID = GetAlternativeID(AlternativeType.SWConstants);
+			int altID = GetAlternativeID(AlternativeType.PhysicalAlternative);
 			string[] fieldNames = new string[] { "Physical_SetRimToGroundElevation","Physical_RimElevation" };
-			IAlternativeRecordDataReader reader = GetDomainElementDataReader(AlternativeType.SWConstants,
-															DomainElementType.GravityStructure, fieldNames, altID);
+			IAlternativeRecordDataReader reader = GetDomainElementDataReader(AlternativeType.PhysicalAlternative,
+															DomainElementType.GravityStructureElementManager, fieldNames, altID);
 			AddDictionary("Physical_RimElevation", reader,  Units.ElevationUnit);
 			// Read without a unit because it is a flag, not a measurement.
 			AddDictionary("Physical_SetRimToGroundElevation", ((IFieldCollectionDataReader)reader)
@@ -40,17 +40,17 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			string[] fieldNames2 = new string[]{ "GravityStructureType", "CircularStructureType_Diameter",
 																		"BoxStructureType_Length", "BoxStructureType_Width"};
 			IAlternativeRecordDataReader reader2 
-				= GetDomainElementDataReader(AlternativeType.SWConstants, DomainElementType.GravityStructure,
+				= GetDomainElementDataReader(AlternativeType.PhysicalAlternative, DomainElementType.GravityStructureElementManager,
 																					fieldNames2, altID);
 			AddDictionary("GravityStructureType", reader2.GetValues("GravityStructureType") );
 			AddDictionary("CircularStructureType_Diameter", reader2, Units.LinearUnit);
 			AddDictionary("BoxStructureType_Width", reader2, Units.LinearUnit);
 			AddDictionary("BoxStructureType_Length", reader2, Units.LinearUnit);
 
-			int altID1 = GetAlternativeID(AlternativeType.HydraulicElementConstants);
+			int altID1 = GetAlternativeID(AlternativeType.PhysicalAlternative);
 			string[] fieldNames1 = new string[]{"StandardType_StandardHeadlossCoefficient", "HeadlossMethod"};
 			IAlternativeRecordDataReader reader1 
-				= GetDomainElementDataReader(AlternativeType.HydraulicElementConstants, DomainElementType.HydraulicStructure,
+				= GetDomainElementDataReader(AlternativeType.PhysicalAlternative, DomainElementType.HydraulicStructure,
 																					fieldNames1, altID1);
 			AddDictionary("HeadlossMethod", reader1 );
 			AddDictionary("StandardType_StandardHeadlossCoefficient", reader1);

@@ -6,6 +6,7 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.LandXML.Data;
 using Syrofen.Domain;
+using Syrofen.NetworkBuilder;
 
 namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 {
@@ -25,17 +26,17 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
 		protected override void InitializeFieldsAndReaders()
 		{
-			int altID = GetAlternativeID(AlternativeType.SWConstants);
-			AddDictionary("Physical_GroundElevation", AlternativeType.SWConstants, altID, Units.ElevationUnit);
-			AddDictionary("Physical_InvertElevation", AlternativeType.SWConstants, altID, Units.ElevationUnit);
-			AddDictionary("Physical_InletDescription", AlternativeType.SWConstants, altID);
+			int altID = GetAlternativeID(AlternativeType.PhysicalAlternative);
+			AddDictionary("Physical_GroundElevation", AlternativeType.PhysicalAlternative, altID, Units.ElevationUnit);
+			AddDictionary("Physical_InvertElevation", AlternativeType.PhysicalAlternative, altID, Units.ElevationUnit);
+			AddDictionary("Physical_InletDescription", AlternativeType.PhysicalAlternative, altID);
 
 			AddIsActiveFieldForType( DomainElementType.Headwall );
 
 			// Caches a culvert structure label field from the modeling element with ID 180 for
 			// callers of CulvertInletLabelField.
 			_CulvertCoefficientLabel
-				= DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.CulvertStructure, 180 );			
+				= DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.SupportElement, (int)SupportElementType.CulvertInletCoefficients );			
 		}
 
 		public IField CulvertInletLabelField
@@ -64,9 +65,9 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			return DomainDataSet.SupportElementManager( (int)elType ).Exists( id );
 		}
 
-		internal HeadwallNetworkBoundaryType GetBoundaryType( int headwallID )
+		internal HeadwallNetworkConnectionType GetBoundaryType( int headwallID )
 		{
-			return (HeadwallNetworkBoundaryType)BoundaryConditionTypeField.GetValue( headwallID );
+			return (HeadwallNetworkConnectionType)BoundaryConditionTypeField.GetValue( headwallID );
 		}
 
 		#region internal methods

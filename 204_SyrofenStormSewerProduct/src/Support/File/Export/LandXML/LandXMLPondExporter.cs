@@ -62,7 +62,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
             //Calculates top and bottom of pond based the pond volume type.
             //The pond data loader will setup the readers.
-            LandXmlDomElement.SetValue("StructType", StructLandXmlElement.StructType.Combined);
+            LandXmlDomElement.SetValue("StructType", StructLandXmlElement.StructType.Inlet);
             // Ponds export as a combined structure whose rim is the highest and sump the lowest
             // elevation found for the pond's volume type.
             double top;
@@ -98,17 +98,17 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             VolumeTypeEnum volumeType = (VolumeTypeEnum)NodeDataLoader.GetValue("VolumeType", CurrentID);
             switch (volumeType)
             {
-                case VolumeTypeEnum.ElevationArea:
+                case VolumeTypeEnum.ElevationAreaType:
                     GetElevAreaTopAndBottom(out top, out bottom);
                     break;
-                case VolumeTypeEnum.ElevationVolume:
+                case VolumeTypeEnum.ElevationVolumeType:
                     GetElevVolumeTopAndBottom(out top, out bottom);
                     break;
-                case VolumeTypeEnum.PipeVolume:
+                case VolumeTypeEnum.PipeVolumeType:
                     GetPipeVolumeTopAndBottom(out top, out bottom);
                     break;
-                case VolumeTypeEnum.PondVolume:
-                case VolumeTypeEnum.StoragePond:
+                case VolumeTypeEnum.VolumeFunctionType:
+                // (The storage pond volume type of another version has no member here.)
                     GetVolumeFunctionTapAndBottom(out top, out bottom);
                     break;
                 case VolumeTypeEnum.StorageChamberVolume:
@@ -223,7 +223,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             {
                 if (_ElevationAreaField == null)
                 {
-                    _ElevationAreaField = DomainDataSet.FieldManager.DomainElementField("ElevationAreaListItem", (int)AlternativeType.DesignVariable, (int)DomainElementType.PondElementManager);
+                    _ElevationAreaField = DomainDataSet.FieldManager.DomainElementField("ElevationAreaListItem", (int)AlternativeType.DesignAlternative, (int)DomainElementType.PondElementManager);
                 }
 
                 return _ElevationAreaField;
@@ -235,7 +235,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             {
                 if (_ElevationVolumeField == null)
                 {
-                    _ElevationVolumeField = DomainDataSet.FieldManager.DomainElementField("ElevationVolumeListItem", (int)AlternativeType.DesignVariable, (int)DomainElementType.PondElementManager);
+                    _ElevationVolumeField = DomainDataSet.FieldManager.DomainElementField("ElevationVolumeListItem", (int)AlternativeType.DesignAlternative, (int)DomainElementType.PondElementManager);
                 }
 
                 return _ElevationVolumeField;

@@ -18,7 +18,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 		{
 		public LandXMLPropertyConnectionExporter( IDomainDataSet dataSet, List< IUserNotification > listUserNotification,
 			bool hasResults, PropertyConnectionDataLoader nodeLoader, PipeNetworkManager manager, string calcEngine )
-			: base( DomainElementType.StaticTopologyObject, dataSet, listUserNotification, hasResults, nodeLoader, manager, calcEngine )
+			: base( DomainElementType.PropertyConnectionElementManager, dataSet, listUserNotification, hasResults, nodeLoader, manager, calcEngine )
 			{
 			}
 
@@ -26,7 +26,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			{
 			base.LoadData();
 
-			((LandXmlDataElement)LandXmlDomElement).SetValue( "StructType", StructLandXmlElement.StructType.STORMSEWER_TAP );
+			((LandXmlDataElement)LandXmlDomElement).SetValue( "StructType", StructLandXmlElement.StructType.Connection );
 
 			SetPropertyConnectionData();
 			}

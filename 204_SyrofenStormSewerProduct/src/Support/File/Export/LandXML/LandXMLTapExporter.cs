@@ -17,7 +17,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 		{
 		public LandXMLTapExporter( IDomainDataSet dataSet, List< IUserNotification > listUserNotification,
 			bool hasResults, TapNodeDataLoader nodeLoader, PipeNetworkManager manager, string calcEngine )
-			: base( DomainElementType.Tap, dataSet, listUserNotification, hasResults, nodeLoader, manager, calcEngine )
+			: base( DomainElementType.TapNodeElementManager, dataSet, listUserNotification, hasResults, nodeLoader, manager, calcEngine )
 			{
 			}
 
@@ -25,7 +25,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			{
 			base.LoadData();
 
-			((LandXmlDataElement)LandXmlDomElement).SetValue( "StructType", StructLandXmlElement.StructType.STORMSEWER_TAP );
+			((LandXmlDataElement)LandXmlDomElement).SetValue( "StructType", StructLandXmlElement.StructType.Connection );
 
 			SetTapData();
 			}
@@ -51,7 +51,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			else
 				{
 				CalculationUserNotification note = new CalculationUserNotification(
-					(int)DomainElementType.Tap, NotificationLevel.Warning,
+					(int)DomainElementType.TapNodeElementManager, NotificationLevel.Warning,
 					"LandXML.Export.NoReferenceLinkForTap", "LandXmlExportInfo" );
 				UserNotifications.Add( note );
 				}

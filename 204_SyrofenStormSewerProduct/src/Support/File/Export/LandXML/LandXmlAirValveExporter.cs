@@ -14,7 +14,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 		#region constructor
 		public LandXmlAirValveExporter( IDomainDataSet dataSet, List< IUserNotification > listUserNotification,
 				bool hasResults, NodeDataLoader nodeLoader, AirValveDataLoader airValveDataLoader, PipeNetworkManager manager, string calcEngine )
-			: base( DomainElementType.AirValve, dataSet, listUserNotification, hasResults, nodeLoader, manager, calcEngine )
+			: base( DomainElementType.AirValveElementManager, dataSet, listUserNotification, hasResults, nodeLoader, manager, calcEngine )
 		{
 			_airValveDataLoader = airValveDataLoader;
 		}
@@ -33,7 +33,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 		{
 			base.LoadData();
 
-			LandXmlDomElement.SetValue( "StructType", StructLandXmlElement.StructType.OpenStructure);
+			LandXmlDomElement.SetValue( "StructType", StructLandXmlElement.StructType.Connection);
 
 			// The ground elevation is written as the rim and the valve elevation as the sump; both
 			// must be registered as doubles by the air valve loader or the cast throws.

@@ -32,7 +32,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			base.LoadData();
 
 			// Called after base.LoadData so the closed type replaces any structure type set there.
-			LandXmlDomElement.SetValue( "StructType", StructLandXmlElement.StructType.ClosedStructure );
+			LandXmlDomElement.SetValue( "StructType", StructLandXmlElement.StructType.Inlet );
 
 			LandXmlDomElement.SetValue( "additionalflow", (double)NodeDataLoader.GetValue("SystemFlows_AdditionalFlow", CurrentID) );
 			LandXmlDomElement.SetValue( "externalcarea", (double)NodeDataLoader.GetValue("SystemFlows_ExternalCArea", CurrentID) );

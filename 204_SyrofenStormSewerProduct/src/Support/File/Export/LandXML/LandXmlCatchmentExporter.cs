@@ -96,7 +96,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			// is using single C or subareas to calc C
 			AreaDefinitionTypeEnum areaDefintionType 
 				= (AreaDefinitionTypeEnum)m_CatchmentDataLoader.GetValue( "AreaDefinitionType", CurrentID );
-			if ( areaDefintionType == AreaDefinitionTypeEnum.Subareas )
+			if ( areaDefintionType == AreaDefinitionTypeEnum.Advanced )
 			{
 				// as multiple areas
 				LoadAsMultipleAreas( catchmentLabel );
@@ -117,11 +117,11 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
 			switch ( method )
 			{
-				case RunoffMethodTypeEnum.RationalMethod:
-				case RunoffMethodTypeEnum.ExtendedRationalMethod:
+				case RunoffMethodTypeEnum.RationalMethodType:
+				case RunoffMethodTypeEnum.ModifiedRationalMethodType:
 					C = (double)m_CatchmentDataLoader.GetValue( "RationalMethodType_RationalCCoefficient", CurrentID );
 					break;
-				case RunoffMethodTypeEnum.SCSMethod:
+				case RunoffMethodTypeEnum.UnitHydrographTypeType:
 					// the volumetric runoff coefficient is exported as the rational C,
 					// LandXML specification has no other place for it
 					C = (double)m_CatchmentDataLoader.GetValue( "Hydrologic_Cv", CurrentID );
@@ -182,7 +182,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			{
 				if ( null == _SubareasField )
 				{
-					_SubareasField = DomainDataSet.FieldManager.DomainElementField( "SubareaCollection", (int)AlternativeType.SWInputData, (int)DomainElementType.CatchmentElementManager );
+					_SubareasField = DomainDataSet.FieldManager.DomainElementField( "SubareaCollection", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager );
 				}
 				return _SubareasField;
 			}

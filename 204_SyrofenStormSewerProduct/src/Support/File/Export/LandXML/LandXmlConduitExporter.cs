@@ -74,7 +74,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
       if (conduitType == USER_DEFINED)
       {
-        ConduitShapeType shapeType = (ConduitShapeType)m_ConduitLoader.GetValue("ConduitShape", CurrentID); 
+        ConduitShapeEnum shapeType = (ConduitShapeEnum)m_ConduitLoader.GetValue("ConduitShape", CurrentID); 
         double rise = (double)m_ConduitLoader.GetValue("ConduitRise", CurrentID);
         double span = (double)m_ConduitLoader.GetValue("ConduitSpan", CurrentID);
 
@@ -85,26 +85,24 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
         switch (shapeType)
         {
-          // These shapes have no pipeShape mapping and keep only the span and rise written above.
-          case ConduitShapeType.Box:
-          case ConduitShapeType.OpenBox:
-          case ConduitShapeType.Egg:
-          case ConduitShapeType.HorseShoe:
-          case ConduitShapeType.Ellipse:
-          case ConduitShapeType.OpenEgg:
-          case ConduitShapeType.OpenEllipse:
+          // These shapes (and the open box, open egg and open ellipse, which the storm-sewer shape list
+          // does not hold) have no pipeShape mapping and keep only the span and rise written above.
+          case ConduitShapeEnum.BoxConduitType:
+          case ConduitShapeEnum.EggConduitType:
+          case ConduitShapeEnum.HorseshoeConduitType:
+          case ConduitShapeEnum.EllipseConduitType:
             break;
-          case ConduitShapeType.Circular:
+          case ConduitShapeEnum.CircularConduitType:
             double diameter = (double)m_ConduitLoader.GetValue("ConduitDiameter", CurrentID);
             LandXmlDomElement.SetValue("pipeShape", CIRCULAR_PIPE_SHAPE);
             LandXmlDomElement.SetValue("diameter", diameter);
             break;
-          case ConduitShapeType.ArchBottom:
+          case ConduitShapeEnum.Arch:
             LandXmlDomElement.SetValue("pipeShape", SEMICIRCLE_PIPE_SHAPE);
             LandXmlDomElement.SetValue("width", span);
             LandXmlDomElement.SetValue("height", rise);
             break;
-          case ConduitShapeType.Trapezoidal:
+          case ConduitShapeEnum.TrapezoidalConduitType:
             double bottomWidth = (double)m_ConduitLoader.GetValue("TrapezoidalChannelType_BaseWidth", CurrentID);
             double rightSlope = (double)m_ConduitLoader.GetValue("TrapezoidalChannelType_RightSideSlope", CurrentID);
             double leftSlope = (double)m_ConduitLoader.GetValue("TrapezoidalChannelType_LeftSideSlope", CurrentID);
@@ -116,7 +114,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             LandXmlDomElement.SetValue("widthBottom", bottomWidth);
             LandXmlDomElement.SetValue("widthTop", topWidth);
             break;
-          case ConduitShapeType.Triangular:
+          case ConduitShapeEnum.TriangularChannelType:
             // A triangle is exported as a trapezoid with a zero bottom width and the span as its
             // top width.
             LandXmlDomElement.SetValue("pipeShape", TRAPEZOID_PIPE_SHAPE);
@@ -124,14 +122,13 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             LandXmlDomElement.SetValue("widthBottom", 0);
             LandXmlDomElement.SetValue("widthTop", span);
             break;
-          case ConduitShapeType.Semicircular:
+          case ConduitShapeEnum.SemiCircularConduitType:
             LandXmlDomElement.SetValue("pipeShape", MOON_PIPE_SHAPE);
             LandXmlDomElement.SetValue("span", span);
             LandXmlDomElement.SetValue("height", rise);
             break;
           // Rectangles and squares are trapezoids with equal top and bottom widths.
-          case ConduitShapeType.Rectangular:
-          case ConduitShapeType.Square:
+          case ConduitShapeEnum.RectangularChannelType:
             LandXmlDomElement.SetValue("pipeShape", TRAPEZOID_PIPE_SHAPE);
             LandXmlDomElement.SetValue("height", rise);
             LandXmlDomElement.SetValue("widthBottom", span);
@@ -159,17 +156,17 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             // Unlike the user-defined branch, catalog shapes with no mapping get no span or rise
             // at all.
             case CatalogConduitShapeEnum.Box:
-            case CatalogConduitShapeEnum.OpenBox:
+            case CatalogConduitShapeEnum.BoxChannel:
             case CatalogConduitShapeEnum.Ellipse:
               break;
             // A catalog horseshoe is approximated as a rectangle of span by rise.
-            case CatalogConduitShapeEnum.HorseShoe:
+            case CatalogConduitShapeEnum.HorseshoePipe:
               LandXmlDomElement.SetValue("pipeShape", TRAPEZOID_PIPE_SHAPE);
               LandXmlDomElement.SetValue("height", rise);
               LandXmlDomElement.SetValue("widthBottom", span);
               LandXmlDomElement.SetValue("widthTop", span);
               break;
-            case CatalogConduitShapeEnum.ArchBottom:
+            case CatalogConduitShapeEnum.PipeArch:
               LandXmlDomElement.SetValue("pipeShape", SEMICIRCLE_PIPE_SHAPE);
               LandXmlDomElement.SetValue("width", span);
               LandXmlDomElement.SetValue("height", rise);

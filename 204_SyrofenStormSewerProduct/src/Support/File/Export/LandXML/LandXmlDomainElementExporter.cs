@@ -48,15 +48,15 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
       m_listUserNotification = listUserNotification;
       // InletDelegate falls back to whichever inlet element type this data set defines, checked in
       // this order.
-      if (domType == DomainElementType.InletDelegate)
+      if (domType == DomainElementType.CatchBasinElementManager)
       {
-        if (DomainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementType.InletDelegate))
+        if (DomainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementType.CatchBasinElementManager))
         {
-          m_DomainElementType = DomainElementType.InletDelegate;
+          m_DomainElementType = DomainElementType.CatchBasinElementManager;
         }
-        else if (DomainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementType.CatchBasinInlet))
+        else if (DomainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementType.CatchBasinElementManager))
         {
-          m_DomainElementType = DomainElementType.CatchBasinInlet;
+          m_DomainElementType = DomainElementType.CatchBasinElementManager;
         }
         else
         {
@@ -120,7 +120,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         // export.
         if (_IsActiveMap == null)
         {
-          _IsActiveMap = DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", DomainFieldType.Bool, (int)DomainElementType).GetValues();
+          _IsActiveMap = DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType).GetValues();
         }
         return _IsActiveMap;
       }
@@ -152,9 +152,9 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
     protected virtual void InitializeFieldsAndReaders()
     {
-      m_Label = m_domainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Element, (int)DomainElementType);
+      m_Label = m_domainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, (int)DomainElementType);
 
-      m_Notes = m_domainDataSet.FieldManager.ModelingElementField("Notes", ModelingElementType.Element, (int)DomainElementType);
+      m_Notes = m_domainDataSet.FieldManager.ModelingElementField("Notes", ModelingElementType.DomainElement, (int)DomainElementType);
     }
 
     //--------------------------------------------------
@@ -301,8 +301,8 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
       string descriptionKey = "LandXmlExportInfo";
       StandardUserNotification userNotification = new StandardUserNotification((int)DomainElementType,
-                                                                                NotificationLevel.Info,
-                                                                                MessageKeys.LandXmlExportInfo.ToString(),
+                                                                                NotificationLevel.Information,
+                                                                                MessageKeys.LANDXMLElementLabelChanged.ToString(),
                                                                                 descriptionKey,
                                                                                 CurrentID,
                                                                                 string.Empty,

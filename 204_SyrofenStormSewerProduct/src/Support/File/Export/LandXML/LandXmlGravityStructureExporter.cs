@@ -74,20 +74,20 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
       switch (structureType)
       {
         case GravityStructureType.Box:
-          LandXmlDomElement.SetValue("StructType", StructLandXmlElement.StructType.Box);          
+          LandXmlDomElement.SetValue("StructType", StructLandXmlElement.StructType.Rectangular);          
           LandXmlDomElement.SetValue("width", GravityStructureDataLoader.GetValue("BoxStructureType_Width", CurrentID));        
           LandXmlDomElement.SetValue("length", GravityStructureDataLoader.GetValue("BoxStructureType_Length", CurrentID));
           SetHeadloss();
           break;
         case GravityStructureType.Circular:
-          LandXmlDomElement.SetValue("StructType", StructLandXmlElement.StructType.Cyl);
+          LandXmlDomElement.SetValue("StructType", StructLandXmlElement.StructType.Circular);
           LandXmlDomElement.SetValue("diameter", GravityStructureDataLoader.GetValue("CircularStructureType_Diameter", CurrentID));
           SetHeadloss();
           break;
         // Catch basins are written as a general structure with no dimensions and no headloss
         // check, so they never raise the headloss warning.
-        case GravityStructureType.CatchBasin:
-          LandXmlDomElement.SetValue("StructType", StructLandXmlElement.StructType.General);
+        case GravityStructureType.NoStructureType:
+          LandXmlDomElement.SetValue("StructType", StructLandXmlElement.StructType.Connection);
           break;
       }
 

@@ -69,20 +69,20 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			{
 			int hmiGeometryAlternativeId = GetAlternativeID( AlternativeType.HmiDataSetGeometryAlternative );
 			int physicalAlternativeId = GetAlternativeID( AlternativeType.PhysicalAlternative );
-			int hmiTopologyAlternativeId = GetAlternativeID( AlternativeType.HMITopology );
-			IField geomField = DomainDataSet.FieldManager.AlternativeField( "HMIGeometry", ( int ) AlternativeType.HmiDataSetGeometryAlternative, ( int ) DomainElementType.Link, hmiGeometryAlternativeId );
+			int hmiTopologyAlternativeId = GetAlternativeID( AlternativeType.HMIDataSetTopologyAlternative );
+			IField geomField = DomainDataSet.FieldManager.AlternativeField( "HMIGeometry", ( int ) AlternativeType.HmiDataSetGeometryAlternative, ( int ) DomainElementType.BaseLinkElementManager, hmiGeometryAlternativeId );
 			IDictionary geometryValues = geomField.GetValues();
 			AddDictionary( "HMIGeometry", geometryValues );
 
 			string[] topologyFields = new string[] { "HMITopologyStartNodeID", "HMITopologyStopNodeID" };
-			IAlternativeRecordDataReader topologyElementReader = GetDomainElementDataReader( AlternativeType.HMITopology, DomainElementType.Link, topologyFields, hmiTopologyAlternativeId );
+			IAlternativeRecordDataReader topologyElementReader = GetDomainElementDataReader( AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.BaseLinkElementManager, topologyFields, hmiTopologyAlternativeId );
 			AddDictionary( "HMITopologyStartNodeID", topologyElementReader );
 			AddDictionary( "HMITopologyStopNodeID", topologyElementReader );
 
 			// These notes fields may be absent from the data set, in which case an empty string is
 			// used as the default.
-			AddDictionaryCheckingIfExists<string>( DomainElementType.Link, AlternativeType.Notes, "LibraryItem", string.Empty );
-			AddDictionaryCheckingIfExists<string>( DomainElementType.Link, AlternativeType.Notes, "LibraryItemDescription", string.Empty );
+			AddDictionaryCheckingIfExists<string>( DomainElementType.BaseLinkElementManager, AlternativeType.HMIUserDefinedExtensionsAlternative, "LibraryItem", string.Empty );
+			AddDictionaryCheckingIfExists<string>( DomainElementType.BaseLinkElementManager, AlternativeType.HMIUserDefinedExtensionsAlternative, "LibraryItemDescription", string.Empty );
 
 			InitializeRoughnessFieldsAndReaders();
 			}
@@ -97,13 +97,13 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			int physicalAlternativeId = GetAlternativeID( AlternativeType.PhysicalAlternative );
 			string[] roughnessFields = new string[] { "Physical_Material", "Physical_ManningsN", "Physical_HazenWilliamsC", "Physical_KuttersN", "Physical_DarcyWeisbachE" };
 			IAlternativeRecordDataReader roughnessReader;
-			if ( DomainDataSet.DomainDataSetType().DomainElementTypeExists( ( int ) StormSewerDomainElementType.PipeRoughness ) )
+			if ( DomainDataSet.DomainDataSetType().DomainElementTypeExists( ( int ) DomainElementType.ConduitElementManager ) )
 				{
-				roughnessReader = GetDomainElementDataReader( AlternativeType.PhysicalAlternative, ( DomainElementType ) StormSewerDomainElementType.PipeRoughness, roughnessFields, physicalAlternativeId );
+				roughnessReader = GetDomainElementDataReader( AlternativeType.PhysicalAlternative, ( DomainElementType ) DomainElementType.ConduitElementManager, roughnessFields, physicalAlternativeId );
 				}
-			else if ( DomainDataSet.DomainDataSetType().DomainElementTypeExists( ( int ) DomainElementType.Project ) )
+			else if ( DomainDataSet.DomainDataSetType().DomainElementTypeExists( ( int ) DomainElementType.DomainProject ) )
 				{
-				roughnessReader = GetDomainElementDataReader( AlternativeType.PhysicalAlternative, DomainElementType.Project, roughnessFields, physicalAlternativeId );
+				roughnessReader = GetDomainElementDataReader( AlternativeType.PhysicalAlternative, DomainElementType.DomainProject, roughnessFields, physicalAlternativeId );
 				}
 			else
 				{

@@ -54,7 +54,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			base.InitializeFieldsAndReaders();
 
 			m_NodeLabelField = DomainDataSet.FieldManager.ModelingElementField(
-				"Label", ModelingElementType.Domain, (int) DomainElementType.Node );
+				"Label", ModelingElementType.DomainElement, (int) DomainElementType.BaseNodeElementManager );
 			}
 
 		protected override void SetXmlDomainElement()
@@ -96,8 +96,8 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 					{
 					StandardUserNotification note = new StandardUserNotification(
 						(int)DomainElementType, NotificationLevel.Warning,
-						MessageKeys.XmlExportLinkGeomHasCenter.ToString(),
-						"LandXmlExportInfo", CurrentID, ( (int) MessageKeys.XmlExportLinkGeomHasCenter ).ToString() );
+						MessageKeys.LANDXMLPipeBendExport.ToString(),
+						"LandXmlExportInfo", CurrentID, ( (int) MessageKeys.LANDXMLPipeBendExport ).ToString() );
 					UserNotifications.Add( note );
 
 					String geomPts = "";
@@ -154,7 +154,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 					}
 				StandardUserNotification note = new StandardUserNotification(
 					(int)DomainElementType, NotificationLevel.Warning,
-					MessageKeys.BadTopoNetworkLocForXmlData.ToString(), "LandXmlExportInfo", CurrentID, ( (int) MessageKeys.BadTopoNetworkLocForXmlData ).ToString(),
+					MessageKeys.LANDXMLPipeNetworkNotConsistent.ToString(), "LandXmlExportInfo", CurrentID, ( (int) MessageKeys.LANDXMLPipeNetworkNotConsistent ).ToString(),
 					DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { loc } );
 				UserNotifications.Add( note );
 				}

@@ -44,7 +44,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			{
 			base.LoadData();
 
-			((LandXmlDataElement)LandXmlDomElement).SetValue( "StructType", StructLandXmlElement.StructType.STORMSEWER_OUTFALL );
+			((LandXmlDataElement)LandXmlDomElement).SetValue( "StructType", StructLandXmlElement.StructType.Outlet );
 
 			double invertElevation = ( double ) NodeDataLoader.GetValue( "Physical_InvertElevation", CurrentID );
 			((LandXmlDataElement)LandXmlDomElement).SetValue( "elevSump", invertElevation );

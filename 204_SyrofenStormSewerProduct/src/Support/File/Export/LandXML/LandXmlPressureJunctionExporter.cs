@@ -41,7 +41,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         {
             base.LoadData();
             
-            LandXmlDomElement.SetValue("StructType", StructLandXmlElement.StructType.Cistern);
+            LandXmlDomElement.SetValue("StructType", StructLandXmlElement.StructType.Rectangular);
 
             double groundElevation = (double)_pressureJunctionDataLoader.GetValue(
                                "Physical_GroundElevation", CurrentID);

@@ -68,7 +68,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 				rimElevation = topElevation;
 
 			((LandXmlDataElement)LandXmlDomElement).SetValue( "elevRim", rimElevation );
-			((LandXmlDataElement)LandXmlDomElement).SetValue( "StructType", StructLandXmlElement.StructType.STORMSEWER_TAP );
+			((LandXmlDataElement)LandXmlDomElement).SetValue( "StructType", StructLandXmlElement.StructType.Connection );
 			}
 
 		#endregion

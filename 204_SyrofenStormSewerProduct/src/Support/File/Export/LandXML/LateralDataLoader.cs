@@ -24,7 +24,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			{
 			int physicalAlternativeId = GetAlternativeID( AlternativeType.PhysicalAlternative );
 			int hmiGeometryAlternativeId = GetAlternativeID( AlternativeType.HmiDataSetGeometryAlternative );
-			int hmiTopologyAlternativeId = GetAlternativeID( AlternativeType.HMITopology );
+			int hmiTopologyAlternativeId = GetAlternativeID( AlternativeType.HMIDataSetTopologyAlternative );
 
 			// Each field is registered with its unit index; index None leaves values unconverted.
 			AddDictionary( DomainElementType.LateralLinkElementManager, AlternativeType.PhysicalAlternative, "Physical_LateralManningsN", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
@@ -36,13 +36,13 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			AddDictionary( DomainElementType.LateralLinkElementManager, AlternativeType.PhysicalAlternative, "Physical_DownstreamInvert", physicalAlternativeId, Units.ElevationUnit );
 			AddDictionary( DomainElementType.LateralLinkElementManager, AlternativeType.PhysicalAlternative, "Physical_UserDefinedLength", physicalAlternativeId, Units.LinearUnit );
 			AddDictionary( DomainElementType.LateralLinkElementManager, AlternativeType.PhysicalAlternative, "Physical_IsUserDefinedLength", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
-			AddDictionary( DomainElementType.LateralLinkElementManager, AlternativeType.HMITopology, "HMITopologyStopNodeID", hmiTopologyAlternativeId, UnitConversionManager.UnitIndex.None );
-			AddDictionary( DomainElementType.LateralLinkElementManager, AlternativeType.HMITopology, "HMITopologyStartNodeID", hmiTopologyAlternativeId, UnitConversionManager.UnitIndex.None );
+			AddDictionary( DomainElementType.LateralLinkElementManager, AlternativeType.HMIDataSetTopologyAlternative, "HMITopologyStopNodeID", hmiTopologyAlternativeId, UnitConversionManager.UnitIndex.None );
+			AddDictionary( DomainElementType.LateralLinkElementManager, AlternativeType.HMIDataSetTopologyAlternative, "HMITopologyStartNodeID", hmiTopologyAlternativeId, UnitConversionManager.UnitIndex.None );
 			AddDictionary( DomainElementType.LateralLinkElementManager, AlternativeType.HmiDataSetGeometryAlternative, "HMIGeometry", hmiGeometryAlternativeId, UnitConversionManager.UnitIndex.None );
 			AddDictionary( DomainElementType.LateralLinkElementManager, AlternativeType.HmiDataSetGeometryAlternative, "HMIGeometryScaledLength", hmiGeometryAlternativeId, Units.LinearUnit );
 
-			AddDictionaryCheckingIfExists<string>( DomainElementType.LateralLinkElementManager, AlternativeType.Notes, "LibraryItem", string.Empty );
-			AddDictionaryCheckingIfExists<string>( DomainElementType.LateralLinkElementManager, AlternativeType.Notes, "LibraryItemDescription", string.Empty );
+			AddDictionaryCheckingIfExists<string>( DomainElementType.LateralLinkElementManager, AlternativeType.HMIUserDefinedExtensionsAlternative, "LibraryItem", string.Empty );
+			AddDictionaryCheckingIfExists<string>( DomainElementType.LateralLinkElementManager, AlternativeType.HMIUserDefinedExtensionsAlternative, "LibraryItemDescription", string.Empty );
 			}
 
 		/// <summary>

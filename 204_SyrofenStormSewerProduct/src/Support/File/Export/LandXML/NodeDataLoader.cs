@@ -47,13 +47,13 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			int physicalAlternativeId		= GetAlternativeID( AlternativeType.PhysicalAlternative );
 
 			IField geom					= DomainDataSet.FieldManager.AlternativeField(
-			"HMIGeometry", ( int ) AlternativeType.HmiDataSetGeometryAlternative, ( int ) DomainElementType.Node, hmiGeometryAlternativeId );
+			"HMIGeometry", ( int ) AlternativeType.HmiDataSetGeometryAlternative, ( int ) DomainElementType.BaseNodeElementManager, hmiGeometryAlternativeId );
 			// Elevations are read for the storm sewer node type, but geometry uses the generic
 			// node type.
 			IField groundElv			= DomainDataSet.FieldManager.AlternativeField(
-			"Physical_GroundElevation", ( int ) AlternativeType.PhysicalAlternative, ( int ) StormSewerDomainElementType.Node, physicalAlternativeId );
+			"Physical_GroundElevation", ( int ) AlternativeType.PhysicalAlternative, ( int ) DomainElementType.BaseNodeElementManager, physicalAlternativeId );
 			IField invertElv			= DomainDataSet.FieldManager.AlternativeField(
-			"Physical_InvertElevation", ( int ) AlternativeType.PhysicalAlternative, ( int ) StormSewerDomainElementType.Node, physicalAlternativeId );
+			"Physical_InvertElevation", ( int ) AlternativeType.PhysicalAlternative, ( int ) DomainElementType.BaseNodeElementManager, physicalAlternativeId );
 			( ( IUnitizedField ) groundElv ).WorkingUnitIndex = base.Units.ElevationUnit;
 			( ( IUnitizedField ) invertElv ).WorkingUnitIndex = base.Units.ElevationUnit;
 			IDictionary geometryValues	= geom.GetValues();
@@ -62,9 +62,9 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			AddDictionary( "HMIGeometry", geometryValues );
 			AddDictionary( "Physical_GroundElevation", groundElvValues );
 			AddDictionary( "Physical_InvertElevation", invertElvValues );
-			AddIsActiveFieldForType( DomainElementType.Node );
-			AddDictionaryCheckingIfExists<string>( DomainElementType.Node, AlternativeType.Notes, "LibraryItem", string.Empty );
-			AddDictionaryCheckingIfExists<string>( DomainElementType.Node, AlternativeType.Notes, "LibraryItemDescription", string.Empty );
+			AddIsActiveFieldForType( DomainElementType.BaseNodeElementManager );
+			AddDictionaryCheckingIfExists<string>( DomainElementType.BaseNodeElementManager, AlternativeType.HMIUserDefinedExtensionsAlternative, "LibraryItem", string.Empty );
+			AddDictionaryCheckingIfExists<string>( DomainElementType.BaseNodeElementManager, AlternativeType.HMIUserDefinedExtensionsAlternative, "LibraryItemDescription", string.Empty );
 			// This is set last, after all the fields are loaded, and it fixes the unit that
 			// ConvertPointValToWorkingUnit uses.
 			m_NodePointUnit = UnitConversionManager.Current.UnitAt( Units.LinearUnit );

@@ -104,7 +104,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             {
                 PipeNetworkElement element = GetPipeNetworkForElement(elementID, domType);
 
-                if (domType == DomainElementType.GravityConduit || domType == DomainElementType.PressureConduit)
+                if (domType == DomainElementType.ConduitElementManager || domType == DomainElementType.PressurePipeElementManager)
                 {
                     return element.PipeLandXmlElement;
                 }
@@ -126,30 +126,30 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                 String label = String.Empty;
                 switch (domType)
                 {
-                    case DomainElementType.GravityConduit:
-                    case DomainElementType.ChannelReach:
-                    case DomainElementType.PressureConduit:
+                    case DomainElementType.ConduitElementManager:
+                    case DomainElementType.ChannelElementManager:
+                    case DomainElementType.PressurePipeElementManager:
                     case DomainElementType.BaseLinkElementManager:
-                    case DomainElementType.SyrofenVortexTEK:
+                    case DomainElementType.LateralLinkElementManager:
                         // All link types share the values read for BaseLink.
                         label = (String)_LinkPipeElements[elementID];
                         break;
 
                     case DomainElementType.ManholeElementManager:
-                    case DomainElementType.GravityTransition:
+                    case DomainElementType.Transition:
                     case DomainElementType.OutfallElementManager:
-                    case DomainElementType.JunctionConnection:
+                    case DomainElementType.JunctionChamberElementManager:
                     case DomainElementType.Inlet:
                     case DomainElementType.PressureJunctionElementManager:
-                    case DomainElementType.OCInlet:
+                    case DomainElementType.CatchBasinElementManager:
                     case DomainElementType.BaseNodeElementManager:
-                    case DomainElementType.MH_Downstream:
+                    case DomainElementType.GravityStructureElementManager:
                     case DomainElementType.PropertyConnectionElementManager:
                         // All node types share the values read for BaseNode.
                         label = (String)_NodePipeElements[elementID];
                         break;
 
-                    case DomainElementType.Tap:
+                    case DomainElementType.TapNodeElementManager:
                         {
                             // A tap with no reference link gets an empty label, which is counted
                             // as blank.
@@ -165,14 +165,12 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                                 DomainElementType nodeType = (DomainElementType)_dataSet.DomainElementTypeID(outflowNodeID.Value);
                                 // An outflow to a StormSewerNode is given an empty label instead
                                 // of a lookup in the node map.
-                                label = (nodeType != DomainElementType.StormSewerNode) ? (String)_NodePipeElements[outflowNodeID.Value] : String.Empty;
+                                label = (nodeType != DomainElementType.BaseNodeElementManager) ? (String)_NodePipeElements[outflowNodeID.Value] : String.Empty;
                             }
                             break;
                         }
 
-                    case DomainElementType.FlowPump:
-                    case DomainElementType.CentrifugalInlinePump:
-                    case DomainElementType.CentrifugalInlinePumpWiz:
+                    case DomainElementType.PumpElementManager:
                         {
                             // This direct cast throws if the pump has no entry in the
                             // downstream-link map.
@@ -249,7 +247,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         /// </summary>
         private Boolean NetworkFieldExists(String fieldLabel)
         {
-            return ((IModelingElementType)_dataSet.DomainDataSetType().AlternativeType((Int32)AlternativeType.ModelInput)).FieldTypeExists(fieldLabel);
+            return ((IModelingElementType)_dataSet.DomainDataSetType().AlternativeType((Int32)AlternativeType.HMIUserDefinedExtensionsAlternative)).FieldTypeExists(fieldLabel);
         }
 
         private void InitializeNetworks()
@@ -258,17 +256,17 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             {
                 _PipeNetworkMap = new Dictionary<string, PipeNetworkElement>();
                 _LinkPipeElements = _dataSet.FieldManager.DomainElementField(_ActiveNetworkFieldLabel,
-                                                                            (Int32)AlternativeType.ModelInput, 
+                                                                            (Int32)AlternativeType.HMIUserDefinedExtensionsAlternative, 
                                                                             (Int32)DomainElementType.BaseLinkElementManager).GetValues();
                 _NodePipeElements = _dataSet.FieldManager.DomainElementField(_ActiveNetworkFieldLabel, 
-                                                                            (Int32)AlternativeType.ModelInput, 
+                                                                            (Int32)AlternativeType.HMIUserDefinedExtensionsAlternative, 
                                                                             (Int32)DomainElementType.BaseNodeElementManager).GetValues();
                 _TapToReferencePipeId = _dataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID",
-                                                                                (Int32)AlternativeType.Topology,
-                                                                                (Int32)DomainElementType.Tap).GetValues();
+                                                                                (Int32)AlternativeType.HMIDataSetTopologyAlternative,
+                                                                                (Int32)DomainElementType.TapNodeElementManager).GetValues();
                 // Pump downstream links are read through the FlowPump manager. GetNetworkLabel
                 // uses this map for all three pump types.
-                _PumpIdToDownstreamLinkId = _dataSet.DomainElementManager((Int32)DomainElementType.FlowPump).DomainElementField("HMITopologyDownstreamLinkID", "HMIDataSetTopology").GetValues();
+                _PumpIdToDownstreamLinkId = _dataSet.DomainElementManager((Int32)DomainElementType.PumpElementManager).DomainElementField("HMITopologyDownstreamLinkID", "HMIDataSetTopology").GetValues();
                 _CatchmentToOutflowNodeID = _dataSet.DomainElementManager((Int32)DomainElementType.CatchmentElementManager).DomainElementField("Hydrologic_OutflowNode", "Hydrologic").GetValues();
             }
             else
@@ -304,8 +302,8 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         {
             PipeNetworkElement pipeNetworkElement = new PipeNetworkElement();
 
-            pipeNetworkElement.SetValue(PipeNetworkElement.LabelAttribute_nameXmlAttribute, label);
-            pipeNetworkElement.SetValue(PipeNetworkElement.PipeNetTypeAttribute_pipeNetTypeXmlAttribute, PipeNetworkElement.PipeNetworkType.gravity);
+            pipeNetworkElement.SetValue(LandXmlStrings.ATT_NAME, label);
+            pipeNetworkElement.SetValue(LandXmlStrings.ATT_PIPE_NET_TYPE, PipeNetworkElement.PipeNetworkType.storm);
 
             _landXmlDataSet.AddPipeNetwork(pipeNetworkElement);
             return pipeNetworkElement;

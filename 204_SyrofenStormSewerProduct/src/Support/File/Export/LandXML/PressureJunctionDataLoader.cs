@@ -49,8 +49,8 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
             // These library fields are added only if they exist for the type, with an empty string
             // as the default.
-            AddDictionaryCheckingIfExists<String>(DomainElementType.PressureJunctionElementManager, AlternativeType.ModelInput, "LibraryItem", String.Empty);
-            AddDictionaryCheckingIfExists<String>(DomainElementType.PressureJunctionElementManager, AlternativeType.ModelInput, "LibraryItemDescription", String.Empty);
+            AddDictionaryCheckingIfExists<String>(DomainElementType.PressureJunctionElementManager, AlternativeType.HMIUserDefinedExtensionsAlternative, "LibraryItem", String.Empty);
+            AddDictionaryCheckingIfExists<String>(DomainElementType.PressureJunctionElementManager, AlternativeType.HMIUserDefinedExtensionsAlternative, "LibraryItemDescription", String.Empty);
         }
 
         #endregion

@@ -26,7 +26,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         protected override void InitializeFieldsAndReaders()
         {
             int physicalAltIndex = GetAlternativeID(AlternativeType.PhysicalAlternative);
-            IField diameter = DomainDataSet.FieldManager.AlternativeField("Physical_PipeDiameter", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressureConduit, physicalAltIndex);
+            IField diameter = DomainDataSet.FieldManager.AlternativeField("Physical_PipeDiameter", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressurePipeElementManager, physicalAltIndex);
             ((IUnitizedField)diameter).WorkingUnitIndex = Units.DiameterUnit;
             IDictionary diameterDictionary = diameter.GetValues();
             AddDictionary("Physical_PipeDiameter", diameterDictionary);

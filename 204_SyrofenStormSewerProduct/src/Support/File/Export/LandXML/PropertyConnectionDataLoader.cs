@@ -29,10 +29,10 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             int physicalAltID = GetAlternativeID(AlternativeType.PhysicalAlternative);
             // Geometry is read from the Default alternative, while elevations are read from
             // Physical.
-            int geometryAltID = GetAlternativeID(AlternativeType.Default);
+            int geometryAltID = GetAlternativeID(AlternativeType.HmiDataSetGeometryAlternative);
 
             //Default - Geometry
-            AddDictionary("HMIGeometry", AlternativeType.Default, geometryAltID, this.Units.LinearUnit);
+            AddDictionary("HMIGeometry", AlternativeType.HmiDataSetGeometryAlternative, geometryAltID, this.Units.LinearUnit);
 
             //Physical - Ground Elevation, Invert Elevation           
             AddDictionary("Physical_GroundElevation", AlternativeType.PhysicalAlternative, physicalAltID, this.Units.ElevationUnit);

@@ -183,8 +183,8 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             ProjectLandXmlElement _project = (ProjectLandXmlElement)m_LandXmlDataSet.GetElement("Project");
             _project.AddElement();
 
-            _project.SetValue(ProjectLandXmlElement.LabelAttribute_nameXmlAttribute, ((IProject)proj).Options.Title);
-            _project.SetValue(ProjectLandXmlElement.DescAttribute_descXmlAttribute, ((IProject)proj).Options.Notes);
+            _project.SetValue(LandXmlStrings.ATT_NAME, ((IProject)proj).Options.Title);
+            _project.SetValue(LandXmlStrings.ATT_DESC, ((IProject)proj).Options.Notes);
             
         }
 
@@ -216,7 +216,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             
             
             // Only SI selects the metric names. Every other index is treated as imperial.
-            if (m_UnitSystemIndex == UnitConversionManager.UnitSystemIndex.SI)
+            if (m_UnitSystemIndex == UnitConversionManager.UnitSystemIndex.Si)
             {
                 areaUnit = "squareMeter";
                 linearUnit = "meter";
@@ -256,20 +256,20 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             // m_Units is kept because every loader reads its working units from it.
             m_Units = (UnitsLandXmlElement)m_LandXmlDataSet.GetElement("Units");
             m_Units.AddElement();
-            m_Units.SetValue(UnitsLandXmlElement.AreaUnitAttribute_areaUnitXmlAttribute, areaUnit);
-            m_Units.SetValue(UnitsLandXmlElement.LinearUnitAttribute_linearUnitXmlAttribute, linearUnit);
-            m_Units.SetValue(UnitsLandXmlElement.VolumeUnitAttribute_volumeUnitXmlAttribute, volumeUnit);
-            m_Units.SetValue(UnitsLandXmlElement.TemperatureUnitAttribute_temperatureUnitXmlAttribute, temperatureUnit);
-            m_Units.SetValue(UnitsLandXmlElement.PressureUnitAttribute_pressureUnitXmlAttribute, pressureUnit);
-            m_Units.SetValue(UnitsLandXmlElement.DiameterUnitAttribute_diameterUnitXmlAttribute, diameterUnit);
-            m_Units.SetValue(UnitsLandXmlElement.WidthUnitAttribute_widthUnitXmlAttribute, widthUnit);
-            m_Units.SetValue(UnitsLandXmlElement.HeightUnitAttribute_heightUnitXmlAttribute, heightUnit);
-            m_Units.SetValue(UnitsLandXmlElement.VelocityUnitAttribute_velocityUnitXmlAttribute, velocityUnit);
-            m_Units.SetValue(UnitsLandXmlElement.FlowUnitAttribute_flowUnitXmlAttribute, flowUnit);
-            m_Units.SetValue(UnitsLandXmlElement.AngularUnitAttribute_angularUnitXmlAttribute, angularUnit);
-            m_Units.SetValue(UnitsLandXmlElement.DirectionUnitAttribute_directionUnitXmlAttribute, directionUnit);
-            m_Units.SetValue(UnitsLandXmlElement.LatLongAngularUnitAttribute_latLongAngularUnitXmlAttribute, latLongAngularUnit);
-            m_Units.SetValue(UnitsLandXmlElement.ElevationUnitAttribute_elevationUnitXmlAttribute, elevationUnit);
+            m_Units.SetValue("areaUnit", areaUnit);
+            m_Units.SetValue("linearUnit", linearUnit);
+            m_Units.SetValue("volumeUnit", volumeUnit);
+            m_Units.SetValue("temperatureUnit", temperatureUnit);
+            m_Units.SetValue("pressureUnit", pressureUnit);
+            m_Units.SetValue("diameterUnit", diameterUnit);
+            m_Units.SetValue("widthUnit", widthUnit);
+            m_Units.SetValue("heightUnit", heightUnit);
+            m_Units.SetValue("velocityUnit", velocityUnit);
+            m_Units.SetValue("flowUnit", flowUnit);
+            m_Units.SetValue("angularUnit", angularUnit);
+            m_Units.SetValue("directionUnit", directionUnit);
+            m_Units.SetValue("latLongAngularUnit", latLongAngularUnit);
+            m_Units.SetValue("elevationUnit", elevationUnit);
 
 
             

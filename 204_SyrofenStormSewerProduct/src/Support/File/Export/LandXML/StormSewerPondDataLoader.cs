@@ -27,27 +27,27 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         {
             int physicalAltID = GetAlternativeID(AlternativeType.PhysicalAlternative);
             // Geometry comes from the Default alternative, and the volume data from Physical.
-            int geometryAltID = GetAlternativeID(AlternativeType.Default);
+            int geometryAltID = GetAlternativeID(AlternativeType.HmiDataSetGeometryAlternative);
 
             //Default - Geometry
-            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Default, "HMIGeometry", geometryAltID, UnitConversionManager.UnitIndex.Unitless);
+            AddDictionary(DomainElementType.PondElementManager, AlternativeType.HmiDataSetGeometryAlternative, "HMIGeometry", geometryAltID, UnitConversionManager.UnitIndex.None);
 
             //Physical - VolumeType
-            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.PhysicalAlternative, "VolumeType", physicalAltID, UnitConversionManager.UnitIndex.Unitless);
+            AddDictionary(DomainElementType.PondElementManager, AlternativeType.PhysicalAlternative, "VolumeType", physicalAltID, UnitConversionManager.UnitIndex.None);
 
             //Physical - VolumeFunction - Pond Invert
-            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.PhysicalAlternative, "VolumeFunctionType_PondInvertElevation", physicalAltID, Units.ElevationUnit);
+            AddDictionary(DomainElementType.PondElementManager, AlternativeType.PhysicalAlternative, "VolumeFunctionType_PondInvertElevation", physicalAltID, Units.ElevationUnit);
 
             //Physical - VolumeFunction - Max Pond Depth
-            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.PhysicalAlternative, "VolumeFunctionType_PondMaxDepth", physicalAltID, Units.ElevationUnit);
+            AddDictionary(DomainElementType.PondElementManager, AlternativeType.PhysicalAlternative, "VolumeFunctionType_PondMaxDepth", physicalAltID, Units.ElevationUnit);
 
             //Physical - PipeVolume 
-            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.PhysicalAlternative, "PipeVolumeType_UpstreamInvert", physicalAltID, Units.ElevationUnit);
-            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.PhysicalAlternative, "PipeVolumeType_DownstreamInvert", physicalAltID, Units.ElevationUnit);
-            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.PhysicalAlternative, "PipeVolumeType_PipeDiameter", physicalAltID, Units.ElevationUnit);
+            AddDictionary(DomainElementType.PondElementManager, AlternativeType.PhysicalAlternative, "PipeVolumeType_UpstreamInvert", physicalAltID, Units.ElevationUnit);
+            AddDictionary(DomainElementType.PondElementManager, AlternativeType.PhysicalAlternative, "PipeVolumeType_DownstreamInvert", physicalAltID, Units.ElevationUnit);
+            AddDictionary(DomainElementType.PondElementManager, AlternativeType.PhysicalAlternative, "PipeVolumeType_PipeDiameter", physicalAltID, Units.ElevationUnit);
             
             //Physical - Storage Chamber
-            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.PhysicalAlternative, "StorageChamberSystemType_StorageSystemElevation", physicalAltID, Units.ElevationUnit);
+            AddDictionary(DomainElementType.PondElementManager, AlternativeType.PhysicalAlternative, "StorageChamberSystemType_StorageSystemElevation", physicalAltID, Units.ElevationUnit);
 
             //Physical - Library
             this.AddNullDictionary<String>("LibraryItem", String.Empty);

@@ -27,7 +27,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             base.InitializeFieldsAndReaders();
 
             // This key is not used below; the result fields do not depend on the alternative.
-            int tableKey = GetAlternativeID(AlternativeType.DesignVariable);
+            int tableKey = GetAlternativeID(AlternativeType.DesignAlternative);
 
             if (HasResults)
             {

@@ -40,10 +40,10 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
         private void AddConduitFields()
         {
-            int tableKey = GetAlternativeID(AlternativeType.DesignVariable);
+            int tableKey = GetAlternativeID(AlternativeType.DesignAlternative);
             // All the conduit design fields below come from the design-variable alternative of the
             // conduit element type.
-            const int conduitAltType = (int) AlternativeType.DesignVariable;
+            const int conduitAltType = (int) AlternativeType.DesignAlternative;
             const int conduitType = (int) DomainElementType.ConduitElementManager;
             // Fields given UnitIndex.None keep their stored values; the others are converted to
             // the export working units.
@@ -55,14 +55,14 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             ApplyDictionary("ConduitSpan", conduitAltType, conduitType, tableKey, Units.WidthUnit);
             ApplyDictionary("ConduitDiameter", conduitAltType, conduitType, tableKey, Units.DiameterUnit);
             ApplyDictionary("TrapezoidalChannelType_BaseWidth", conduitAltType, conduitType, tableKey, Units.WidthUnit);
-            ApplyDictionary("TrapezoidalChannelType_RightSideSlope", conduitAltType, conduitType, tableKey, UnitConversionManager.UnitIndex.RunOverRise);
-            ApplyDictionary("TrapezoidalChannelType_LeftSideSlope", conduitAltType, conduitType, tableKey, UnitConversionManager.UnitIndex.RunOverRise);
+            ApplyDictionary("TrapezoidalChannelType_RightSideSlope", conduitAltType, conduitType, tableKey, UnitConversionManager.UnitIndex.HorizontalPerVertical);
+            ApplyDictionary("TrapezoidalChannelType_LeftSideSlope", conduitAltType, conduitType, tableKey, UnitConversionManager.UnitIndex.HorizontalPerVertical);
             ApplyDictionary("Physical_NumberOfBarrels", conduitAltType, conduitType, tableKey, UnitConversionManager.UnitIndex.None);
             ApplyDictionary("isCulvert", conduitAltType, conduitType, tableKey, UnitConversionManager.UnitIndex.None);
 
             // The catalog shape belongs to the catalog support element, not to the conduit, so it
             // uses the support-element overload.
-            ApplyDictionary("CatalogConduitShape", SupportElementType.FullCatalogConduit, UnitConversionManager.UnitIndex.None);
+            ApplyDictionary("CatalogConduitShape", SupportElementType.CatalogConduitElementManager, UnitConversionManager.UnitIndex.None);
         }
 
         private void ApplyDictionary(string fieldName, SupportElementType supportType, UnitConversionManager.UnitIndex unit)
@@ -128,7 +128,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
                 // The inlet C coefficient has no unit, so only area and time get working units.
                 clnetInstUpStreamInletDrainageArea.WorkingUnitIndex = Units.AreaUnit;
-                clnetInstInletTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time;
+                clnetInstInletTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
 
                 AddDictionary("RatConduitResults_UpstreamInletDrainageArea", clnetInstUpStreamInletDrainageArea.GetValues());
                 AddDictionary("RatConduitResults_UpstreamInletC", clnetInstUpStreamInletC.GetValues());

@@ -31,9 +31,9 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         {
             base.InitializeFieldsAndReaders();
 
-            const int XCAlternatvieType = (int)AlternativeType.DesignVariable;
-            const int XCType = (int)DomainElementType.StormSewerCrossSection;
-            int tableKey = GetAlternativeID(AlternativeType.DesignVariable);
+            const int XCAlternatvieType = (int)AlternativeType.DesignAlternative;
+            const int XCType = (int)DomainElementType.CrossSectionNodeElementManager;
+            int tableKey = GetAlternativeID(AlternativeType.DesignAlternative);
 
             //Override the Physical_GroundElevation added by the NodeDataLoader with a dictionary that does not Ground at zero when empty
 
@@ -70,13 +70,13 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                                                             "TrapizoidalCxType_CxLeftSideSlope",
                                                             "TrapizoidalCxType_CxBottomWidth"};
 
-            IAlternativeRecordDataReader reader = GetDomainElementDataReader(AlternativeType.DesignVariable, DomainElementType.StormSewerCrossSection, dataTypes, tableKey);
+            IAlternativeRecordDataReader reader = GetDomainElementDataReader(AlternativeType.DesignAlternative, DomainElementType.CrossSectionNodeElementManager, dataTypes, tableKey);
             AddDictionary("CxDataType", reader);
             // Depth and width take the export length units; the side slopes are kept as run over
             // rise.
             AddDictionary("TrapizoidalCxType_CxChannelDepth", reader, Units.HeightUnit);
-            AddDictionary("TrapizoidalCxType_CxRightSideSlope", reader, UnitConversionManager.UnitIndex.RunOverRise);
-            AddDictionary("TrapizoidalCxType_CxLeftSideSlope", reader, UnitConversionManager.UnitIndex.RunOverRise);
+            AddDictionary("TrapizoidalCxType_CxRightSideSlope", reader, UnitConversionManager.UnitIndex.HorizontalPerVertical);
+            AddDictionary("TrapizoidalCxType_CxLeftSideSlope", reader, UnitConversionManager.UnitIndex.HorizontalPerVertical);
             AddDictionary("TrapizoidalCxType_CxBottomWidth", reader, Units.WidthUnit);
         }
     }

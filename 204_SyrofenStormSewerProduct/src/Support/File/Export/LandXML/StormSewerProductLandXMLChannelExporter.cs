@@ -90,7 +90,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             // dimensions and the localized "none" material.
             GetChannelXCData(out height, out bottomWidth, out topWidth, out material);
 
-            LandXmlDomElement.SetValue("pipeShape", (int)PipeLandXMLElement.Shape.Trapezoid);
+            LandXmlDomElement.SetValue("pipeShape", (int)PipeLandXmlElement.PipeShape.Trapezoid);
             LandXmlDomElement.SetValue("height", height);
             LandXmlDomElement.SetValue("widthBottom", bottomWidth);
             LandXmlDomElement.SetValue("widthTop", topWidth);
@@ -147,11 +147,11 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             int cxID;
             // The start node takes priority; the stop node is used only when the start node is not
             // a cross section.
-            if (DomainDataSet.DomainElementTypeID(startNodeId) == (int)DomainElementType.StormSewerCrossSection)
+            if (DomainDataSet.DomainElementTypeID(startNodeId) == (int)DomainElementType.CrossSectionNodeElementManager)
             {
                 cxID = startNodeId;
             }
-            else if (DomainDataSet.DomainElementTypeID(stopNodeId) == (int)DomainElementType.StormSewerCrossSection)
+            else if (DomainDataSet.DomainElementTypeID(stopNodeId) == (int)DomainElementType.CrossSectionNodeElementManager)
             {
                 cxID = stopNodeId;
             }
@@ -162,7 +162,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
             CxDataTypeEnum dataType = (CxDataTypeEnum)CrossSectionLoader.GetValue("CxDataType", cxID);
 
-            if (dataType == CxDataTypeEnum.EquationBased)
+            if (dataType == CxDataTypeEnum.TrapizoidalCxType)
             {
                 double chan_depth = ReadCrossSectionValue("TrapizoidalCxType_CxChannelDepth", cxID);
                 double right_side_Slope = ReadCrossSectionValue("TrapizoidalCxType_CxRightSideSlope", cxID);
@@ -195,7 +195,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         {
             get
             {
-                return NodeLoaders.Get(DomainElementType.StormSewerCrossSection) as StormSewerProductCrossSectionDataLoader;
+                return NodeLoaders.Get(DomainElementType.CrossSectionNodeElementManager) as StormSewerProductCrossSectionDataLoader;
             }
         }
 

@@ -84,10 +84,10 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         {
             switch ((DomainElementType)base.DomainDataSet.DomainElementTypeID(nodeID))
             {
-                case DomainElementType.Node:
-                case DomainElementType.Inlet:
-                case DomainElementType.Outlet:
-                case DomainElementType.CrossSection:
+                case DomainElementType.ManholeElementManager:
+                case DomainElementType.CatchBasinElementManager:
+                case DomainElementType.OutfallElementManager:
+                case DomainElementType.CrossSectionNodeElementManager:
                 case DomainElementType.JunctionChamberElementManager:
                     return true;
             }
@@ -109,27 +109,27 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             switch (catalogConduitShape)
             {
                 case global::CatalogConduitShapeEnum.Circular:
-                    return global::ConduitShapeEnum.Circular;
+                    return global::ConduitShapeEnum.CircularConduitType;
 
-                case global::CatalogConduitShapeEnum.ArchCement:
-                    return global::ConduitShapeEnum.ArchShaped;
+                case global::CatalogConduitShapeEnum.Archbarrel:
+                    return global::ConduitShapeEnum.Arch;
 
                 case global::CatalogConduitShapeEnum.Elliptical:
-                    return global::ConduitShapeEnum.EggShaped;
+                    return global::ConduitShapeEnum.EggConduitType;
 
                 case global::CatalogConduitShapeEnum.PipeArch:
-                    return global::ConduitShapeEnum.Pipearch;
+                    return global::ConduitShapeEnum.PipeArchConduitType;
 
                 case global::CatalogConduitShapeEnum.Trapezoidal:
-                    return global::ConduitShapeEnum.Trapezoidal;
+                    return global::ConduitShapeEnum.TrapezoidalConduitType;
 
                 case global::CatalogConduitShapeEnum.Rectangular:
-                    return global::ConduitShapeEnum.BoxShaped;
+                    return global::ConduitShapeEnum.BoxConduitType;
 
                 case global::CatalogConduitShapeEnum.Triangular:
-                    return global::ConduitShapeEnum.Triangular;
+                    return global::ConduitShapeEnum.TriangularChannelType;
             }
-            return global::ConduitShapeEnum.ArchShaped;
+            return global::ConduitShapeEnum.Arch;
         }
 
         /// <summary>
@@ -216,31 +216,31 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             // Shapes not listed here write no pipeShape and no dimensions.
             switch (conduitShape)
             {
-                case global::ConduitShapeEnum.Circular:
+                case global::ConduitShapeEnum.CircularConduitType:
                     this.LoadConduitCirularData(diameterKeyFieldName);
                     return;
 
-                case global::ConduitShapeEnum.ArchShaped:
+                case global::ConduitShapeEnum.Arch:
                     this.LoadRiseSpanData(riseKeyFieldName, spanKeyFieldName);
                     return;
 
-                case global::ConduitShapeEnum.EggShaped:
+                case global::ConduitShapeEnum.EggConduitType:
                     this.LoadEggPipeBoxData(riseKeyFieldName);
                     return;
 
-                case global::ConduitShapeEnum.Pipearch:
+                case global::ConduitShapeEnum.PipeArchConduitType:
                     this.LoadRiseSpanData(riseKeyFieldName, spanKeyFieldName);
                     return;
 
-                case global::ConduitShapeEnum.Trapezoidal:
+                case global::ConduitShapeEnum.TrapezoidalConduitType:
                     this.LoadTrapezoidalData(riseKeyFieldName, baseWidthKeyFieldName, rightSlopeKeyFieldName, leftSlopeKeyFieldName);
                     return;
 
-                case global::ConduitShapeEnum.BoxShaped:
+                case global::ConduitShapeEnum.BoxConduitType:
                     this.LoadRectangularData(riseKeyFieldName, spanKeyFieldName);
                     return;
 
-                case global::ConduitShapeEnum.Triangular:
+                case global::ConduitShapeEnum.TriangularChannelType:
                     this.LoadTriangularData(riseKeyFieldName, spanKeyFieldName);
                     return;
             }

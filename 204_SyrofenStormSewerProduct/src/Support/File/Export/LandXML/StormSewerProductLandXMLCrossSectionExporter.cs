@@ -13,7 +13,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
     public class StormSewerProductLandXMLCrossSectionExporter : LandXmlNodeExporter
     {
         // Methods
-        public StormSewerProductLandXMLCrossSectionExporter(IDomainDataSet dataSet, List<Syrofen.Support.User.IUserNotification> listUserNotification, bool hasResults, NodeDataLoader nodeLoader, PipeNetworkManager manager, string calcEngine) : base(DomainElementType.CrossSection, dataSet, listUserNotification, hasResults, nodeLoader, manager, calcEngine)
+        public StormSewerProductLandXMLCrossSectionExporter(IDomainDataSet dataSet, List<Syrofen.Support.User.IUserNotification> listUserNotification, bool hasResults, NodeDataLoader nodeLoader, PipeNetworkManager manager, string calcEngine) : base(DomainElementType.CrossSectionNodeElementManager, dataSet, listUserNotification, hasResults, nodeLoader, manager, calcEngine)
         {
         }
 
@@ -25,7 +25,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         protected override void LoadData()
         {
             base.LoadData();
-            ((LandXmlDataElement)base.LandXmlDomElement).SetValue("StructType", StructLandXmlElement.StructType.CurbInlet);
+            ((LandXmlDataElement)base.LandXmlDomElement).SetValue("StructType", StructLandXmlElement.StructType.Inlet);
             double rimElevation = (double)base.NodeDataLoader.GetValue("Physical_GroundElevation", base.CurrentID);
             ((LandXmlDataElement)base.LandXmlDomElement).SetValue("elevRim", rimElevation);
             int dataType = (int)this.CrossSectionDataLoader.GetValue("CxDataType", base.CurrentID);

@@ -63,7 +63,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             this.BuildPipeNetworkManager();
             // The node and link loaders need the units built above, so BuildUnits must run first.
             this.m_NodeDataLoader = this.GetNewNodeDataLoader(this.m_domainDataSet, this.m_Units, this.m_boolHasResults);
-            this.m_LinkDataLoader = new StormSewerProductLandXMLLinkDataLoader(this.m_domainDataSet, this.m_Units, this.m_boolHasResults, DomainElementType.Link, this.CalcEngine);
+            this.m_LinkDataLoader = new StormSewerProductLandXMLLinkDataLoader(this.m_domainDataSet, this.m_Units, this.m_boolHasResults, DomainElementType.BaseLinkElementManager, this.CalcEngine);
             this.ExportDomainElements();
             // The file is written only after every element has been added to the in-memory data
             // set.
@@ -176,7 +176,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         {
             get
             {
-                return DomainElementType.StormSewerProductLink;
+                return DomainElementType.BaseLinkElementManager;
             }
         }
 
@@ -231,18 +231,18 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                 if (this.m_NodeLoaders == null)
                 {
                     this.m_NodeLoaders = new StormSewerProductNodeLoaders(this.DataSet);
-                    this.m_NodeLoaders.AddLoader(DomainElementType.Inlet, this.m_CatchBasinDataLoader);
-                    this.m_NodeLoaders.AddLoader(DomainElementType.Node, this.m_NodeDataLoader);
-                    this.m_NodeLoaders.AddLoader(DomainElementType.CrossSection, this.CrossSectionDataLoader);
-                    this.m_NodeLoaders.AddLoader(DomainElementType.Outlet, this.OutfallDataLoader);
+                    this.m_NodeLoaders.AddLoader(DomainElementType.CatchBasinElementManager, this.m_CatchBasinDataLoader);
+                    this.m_NodeLoaders.AddLoader(DomainElementType.ManholeElementManager, this.m_NodeDataLoader);
+                    this.m_NodeLoaders.AddLoader(DomainElementType.CrossSectionNodeElementManager, this.CrossSectionDataLoader);
+                    this.m_NodeLoaders.AddLoader(DomainElementType.OutfallElementManager, this.OutfallDataLoader);
                     this.m_NodeLoaders.AddLoader(DomainElementType.PondElementManager, this.PondOutletDataLoader);
-                    this.m_NodeLoaders.AddLoader(DomainElementType.StormSewerProductPumpStation, this.PumpDataLoader);
-                    this.m_NodeLoaders.AddLoader(DomainElementType.StormSewerProductWetWell, this.WetWellDataLoader);
+                    this.m_NodeLoaders.AddLoader(DomainElementType.PumpElementManager, this.PumpDataLoader);
+                    this.m_NodeLoaders.AddLoader(DomainElementType.WetWellElementManager, this.WetWellDataLoader);
                     this.m_NodeLoaders.AddLoader(DomainElementType.JunctionChamberElementManager, this.m_JunctionChamberDataLoader);
                     this.m_NodeLoaders.AddLoader(DomainElementType.PressureJunctionElementManager, this.m_PressureJunctionDataLoader);
-                    this.m_NodeLoaders.AddLoader(DomainElementType.AirValve, this.m_AirValveDataLoader);
-                    this.m_NodeLoaders.AddLoader(DomainElementType.FenleLixHeadwall, this.m_HeadwallLoader);
-                    this.m_NodeLoaders.AddLoader(DomainElementType.PressureNetworkBlowOff, this.m_TapNodeLoader);
+                    this.m_NodeLoaders.AddLoader(DomainElementType.AirValveElementManager, this.m_AirValveDataLoader);
+                    this.m_NodeLoaders.AddLoader(DomainElementType.Headwall, this.m_HeadwallLoader);
+                    this.m_NodeLoaders.AddLoader(DomainElementType.TapNodeElementManager, this.m_TapNodeLoader);
                     this.m_NodeLoaders.AddLoader(DomainElementType.PropertyConnectionElementManager, this.m_PropertyConnectionLoader);
                 }
                 return this.m_NodeLoaders;

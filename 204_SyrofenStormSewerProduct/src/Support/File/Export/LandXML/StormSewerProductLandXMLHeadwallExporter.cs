@@ -5,6 +5,7 @@ using Syrofen.Support.User;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain;
+using Syrofen.NetworkBuilder;
 
 namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 {
@@ -69,7 +70,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
             // A null ID or an ID with no catalog entry both leave the placeholder label in place.
             if (coefficientID.HasValue && 
-                _HeadwallLoader.SupportElementExists(SupportElementType.CulvertInletCoefficientCatalog, coefficientID.Value))
+                _HeadwallLoader.SupportElementExists(SupportElementType.CulvertInletCoefficients, coefficientID.Value))
             {
                 label = (string)_HeadwallLoader.CulvertInletLabelField.GetValue(coefficientID.Value);
             }
@@ -83,22 +84,19 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         /// </summary>
         private void SetStructType()
         {
-            HeadwallNetworkBoundaryType boundaryType =
+            HeadwallNetworkConnectionType boundaryType =
                 _HeadwallLoader.GetBoundaryType(CurrentID);
             switch (boundaryType)
             {
-                case HeadwallNetworkBoundaryType.External:
-                case HeadwallNetworkBoundaryType.InternalSoffit:
-                case HeadwallNetworkBoundaryType.InternalInvert:
+                case HeadwallNetworkConnectionType.Outlet:
                     LandXmlDomElement.SetValue(
                         "StructType",
-                        StructLandXmlElement.StructType.EndWall);
+                        StructLandXmlElement.StructType.Outlet);
                     break;
-                case HeadwallNetworkBoundaryType.InternalJunction:
-                case HeadwallNetworkBoundaryType.ExternalJunction:
+                case HeadwallNetworkConnectionType.PondOutlet:
                     LandXmlDomElement.SetValue(
                         "StructType",
-                        StructLandXmlElement.StructType.MitreredEndWall);
+                        StructLandXmlElement.StructType.Outlet);
                     break;
                 // Any other boundary type leaves the struct type as the base loader set it.
                 default:

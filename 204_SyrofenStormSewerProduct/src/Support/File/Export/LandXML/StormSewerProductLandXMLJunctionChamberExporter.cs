@@ -34,7 +34,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         protected override void LoadData()
         {
             base.LoadData();
-            LandXmlDomElement.SetValue("StructType", StructLandXmlElement.StructType.Cistern);
+            LandXmlDomElement.SetValue("StructType", StructLandXmlElement.StructType.Rectangular);
 #region rim and sump
 
             double 

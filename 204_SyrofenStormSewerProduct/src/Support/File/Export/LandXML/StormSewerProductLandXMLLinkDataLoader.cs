@@ -23,8 +23,8 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         /// </summary>
         protected override void InitializeFieldsAndReaders(DomainElementType baseLinkType)
         {
-            int busAlternativeID = this.GetAlternativeID(AlternativeType.ScenarioBuilderBase);
-            int simAlternativeID = this.GetAlternativeID(AlternativeType.ScenarioBase);
+            int busAlternativeID = this.GetAlternativeID(AlternativeType.HmiDataSetGeometryAlternative);
+            int simAlternativeID = this.GetAlternativeID(AlternativeType.PhysicalAlternative);
 
             string[] fieldNames = new string[]
             {
@@ -37,7 +37,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             // The invert flags and values are read from the conduit base type so that every
             // conduit kind shares one reader.
             IAlternativeRecordDataReader pipeReader = this.GetDomainElementDataReader(
-                AlternativeType.ScenarioBase, DomainElementType.BaseConduit, fieldNames, simAlternativeID);
+                AlternativeType.PhysicalAlternative, DomainElementType.BaseLinkElementManager, fieldNames, simAlternativeID);
             this.AddDictionary("Physical_SetInvertToUpstream", pipeReader);
             this.AddDictionary("Physical_SetInvertToDownstream", pipeReader);
             // The inverts are converted to the export elevation unit, while the flags carry no
@@ -46,13 +46,13 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             this.AddDictionary("Physical_DownstreamInvert", pipeReader, this.Units.ElevationUnit);
             //Add length field/dict from base.
             IUnitizedField lengthField = (IUnitizedField)this.DomainDataSet.FieldManager.AlternativeField(
-                "HMIGeometryScaledLength", (int)AlternativeType.ScenarioBuilderBase, (int)DomainElementType.BaseConduit, busAlternativeID);
+                "HMIGeometryScaledLength", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.BaseLinkElementManager, busAlternativeID);
             
             IField isUserLengthField = this.DomainDataSet.FieldManager.AlternativeField(
-                "Physical_IsUserDefinedLength", (int)AlternativeType.ScenarioBase, (int)baseLinkType, simAlternativeID);
+                "Physical_IsUserDefinedLength", (int)AlternativeType.PhysicalAlternative, (int)baseLinkType, simAlternativeID);
 
             IUnitizedField userLengthField = (IUnitizedField)this.DomainDataSet.FieldManager.AlternativeField(
-                "Physical_UserDefinedLength", (int)AlternativeType.ScenarioBase, (int)baseLinkType, simAlternativeID);
+                "Physical_UserDefinedLength", (int)AlternativeType.PhysicalAlternative, (int)baseLinkType, simAlternativeID);
 
             // Both lengths are set to the same linear unit so the exporter can pick either one
             // without converting.
@@ -70,12 +70,12 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             // default, so the material lookup still returns a value without that alternative.
             this.AddDictionaryCheckingIfExists<string>(
                 DomainElementType.Pipe,
-                AlternativeType.StormSewerMx,
+                AlternativeType.HMIUserDefinedExtensionsAlternative,
                 "LibraryItem",
                 string.Empty);
             this.AddDictionaryCheckingIfExists<string>(
                 DomainElementType.Pipe,
-                AlternativeType.StormSewerMx,
+                AlternativeType.HMIUserDefinedExtensionsAlternative,
                 "LibraryItemDescription",
                 string.Empty);
         }
@@ -86,13 +86,13 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         /// </summary>
         protected override void InitializeFieldsAndReaders()
         {
-            int busAlternativeID = this.GetAlternativeID(AlternativeType.ScenarioBuilderBase);
-            int simAlternativeID = this.GetAlternativeID(AlternativeType.ScenarioBase);
-            int topologyAlternativeID = this.GetAlternativeID(AlternativeType.Topology);
+            int busAlternativeID = this.GetAlternativeID(AlternativeType.HmiDataSetGeometryAlternative);
+            int simAlternativeID = this.GetAlternativeID(AlternativeType.PhysicalAlternative);
+            int topologyAlternativeID = this.GetAlternativeID(AlternativeType.HMIDataSetTopologyAlternative);
 
 			IField modelingGeometryField =
 			this.DomainDataSet.FieldManager.AlternativeField("HMIGeometry",
-					(int)AlternativeType.ScenarioBuilderBase,
+					(int)AlternativeType.HmiDataSetGeometryAlternative,
 					(int)DomainElementType.Pipe,
 					busAlternativeID);
 			IDictionary modelingGeometryDictionary = modelingGeometryField.GetValues();
@@ -107,7 +107,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             // The start and stop node IDs come from the topology alternative; the link exporter
             // uses them for activity checks and for endpoint labels.
             IAlternativeRecordDataReader busReader = this.GetDomainElementDataReader(
-                AlternativeType.Topology, DomainElementType.Pipe, busFieldNames, topologyAlternativeID);
+                AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.Pipe, busFieldNames, topologyAlternativeID);
             this.AddDictionary("HMITopologyStartNodeID", busReader);
             this.AddDictionary("HMITopologyStopNodeID", busReader);
 
@@ -117,7 +117,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         protected override void InitializeRoughnessFieldsAndReaders()
         {
             int sewerVarainceAlternativeID = this.GetAlternativeID(
-                AlternativeType.ScenarioBase);
+                AlternativeType.PhysicalAlternative);
             
             string[] sewerFieldNames = new string[]
             {
@@ -131,7 +131,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             // Roughness is read on the base link type so that all link kinds share one set of
             // values.
             IAlternativeRecordDataReader sewerReader = this.GetDomainElementDataReader(
-                AlternativeType.ScenarioBase, DomainElementType.BaseLinkElementManager, sewerFieldNames, sewerVarainceAlternativeID);
+                AlternativeType.PhysicalAlternative, DomainElementType.BaseLinkElementManager, sewerFieldNames, sewerVarainceAlternativeID);
             
             this.AddDictionary("Physical_Material", sewerReader);
             this.AddDictionary("Physical_ManningsN", sewerReader);

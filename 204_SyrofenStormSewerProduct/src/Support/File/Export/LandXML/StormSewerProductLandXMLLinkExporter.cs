@@ -53,7 +53,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 				StandardUserNotification notImportedNotification = new StandardUserNotification(
 					(int)DomainElementType,
 					NotificationLevel.Error,
-                    MessageKeys.CannotExportLinkNoEndPoint.ToString(),
+                    MessageKeys.LANDXMLInvalidNodeReference.ToString(),
                     "LandXmlExportInfo",
                     CurrentID,
 					"", DomainDataSet.ScenarioManager.ActiveScenarioID);
@@ -68,7 +68,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			base.InitializeFieldsAndReaders();
 			// The label field is read from the flex table element type so that node labels can be
 			// looked up for any node ID.
-			m_NodeLabelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.FlexTable, 20);
+			m_NodeLabelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 20);
 		}
 
         protected override void SetXmlDomainElement()
@@ -198,10 +198,10 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                 StandardUserNotification bendWarning = new StandardUserNotification(
                        (int)this.DomainElementType,
                        NotificationLevel.Error,
-                       MessageKeys.LandXmlExportLogicalFlow.ToString(),
+                       MessageKeys.LANDXMLPipeBendExport.ToString(),
                        "LandXmlExportInfo",
                        CurrentID, 
-                       ((int)MessageKeys.LandXmlExportLogicalFlow).ToString(),
+                       ((int)MessageKeys.LANDXMLPipeBendExport).ToString(),
                        DomainDataSet.ScenarioManager.ActiveScenarioID,
                        new object[] { badEndPoints });
 
@@ -230,7 +230,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                 case (int)DomainElementType.OutfallElementManager:
                 case (int)DomainElementType.CatchBasinElementManager:
                 case (int)DomainElementType.JunctionChamberElementManager:
-                case (int)DomainElementType.FlexTable:
+                case (int)DomainElementType.ManholeElementManager:
                     return true;
                 default:
                     return false;

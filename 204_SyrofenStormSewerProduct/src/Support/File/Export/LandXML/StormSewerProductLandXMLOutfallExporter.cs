@@ -41,7 +41,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         {
             base.LoadData();
 
-            LandXmlDomElement.SetValue("StructType", StructLandXmlElement.StructType.MitreredEndWall);
+            LandXmlDomElement.SetValue("StructType", StructLandXmlElement.StructType.Outlet);
 
             double
                 groundElevation = (double)NodeDataLoader.GetValue(

@@ -58,7 +58,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
             // Pumps are written as open-ended structures, so no box or circular dimensions are
             // expected for them.
-            LandXmlDomElement.SetValue("StructType", StructLandXmlElement.StructType.OpenEnd);
+            LandXmlDomElement.SetValue("StructType", StructLandXmlElement.StructType.Outlet);
 
             if (this.HasResults)
             {

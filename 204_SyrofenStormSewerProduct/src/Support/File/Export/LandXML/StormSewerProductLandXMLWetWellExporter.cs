@@ -36,16 +36,16 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             // whatever it wrote.
             base.LoadData();
 
-            LandXmlDomElement.SetValue("StructType", StructLandXmlElement.StructType.OpenEnd);
+            LandXmlDomElement.SetValue("StructType", StructLandXmlElement.StructType.Outlet);
 
-            OperatingRange operatingRange = (OperatingRange)WetWellDataLoader.GetValue("OperatingRangeType", CurrentID);
+            OperatingRangeTypeEnum operatingRange = (OperatingRangeTypeEnum)WetWellDataLoader.GetValue("OperatingRangeType", CurrentID);
             // When the operating range is neither level based nor elevation based, sump and rim
             // are both exported as zero.
             double elevSump = 0;
             double elevRim = 0;
             switch (operatingRange)
             {
-                case OperatingRange.LevelBased:
+                case OperatingRangeTypeEnum.OperatingRange_LevelType:
                     double baseElevation = (double)WetWellDataLoader.GetValue("Physical_TankBaseElevation", CurrentID);
                     double minLevel = (double)WetWellDataLoader.GetValue("Physical_TankMinimumLevel", CurrentID);
                     double maxLevel = (double)WetWellDataLoader.GetValue("Physical_TankMaximumLevel", CurrentID);
@@ -54,7 +54,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                     elevSump = baseElevation + minLevel;
                     elevRim = baseElevation + maxLevel;
                     break;
-                case OperatingRange.ElevationBased:
+                case OperatingRangeTypeEnum.OperatingRange_ElevationType:
                     elevSump = (double)WetWellDataLoader.GetValue("Physical_TankMinimumElevation", CurrentID);
                     elevRim = (double)WetWellDataLoader.GetValue("Physical_TankMaximumElevation", CurrentID);
                     break;

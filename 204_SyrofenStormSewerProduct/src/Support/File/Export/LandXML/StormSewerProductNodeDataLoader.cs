@@ -22,12 +22,12 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             // Every pump ID is taken here. Each array appended below is matched to these IDs.
             HmIDCollection idcAllEnabledSewers = sewerManager.ElementIDs();
 
-            int geometryAltId = this.GetAlternativeID(AlternativeType.Base);
+            int geometryAltId = this.GetAlternativeID(AlternativeType.HmiDataSetGeometryAlternative);
             int scenarioAltId = this.GetAlternativeID(AlternativeType.Scenario);
-            int isActiveAltId = this.GetAlternativeID(AlternativeType.ActiveTopology);
+            int isActiveAltId = this.GetAlternativeID(AlternativeType.HMIActiveTopologyAlternative);
 
             //--- Geometry alternative data ---
-            var hmiGeoField = DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.Base, (int)DomainElementType.PumpElementManager, geometryAltId);
+            var hmiGeoField = DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.PumpElementManager, geometryAltId);
             var xyArray = hmiGeoField.GetValues();
 
             AppendToDictionary("HMIGeometry", idcAllEnabledSewers, xyArray);
@@ -41,7 +41,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             var groundArray = groundField.GetValues();
             AppendToDictionary("Physical_GroundElevation", idcAllEnabledSewers, groundArray);
             
-            var isActiveField = DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.ActiveTopology,
+            var isActiveField = DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative,
                 (int)DomainElementType.PressureJunctionElementManager, isActiveAltId);
             var isActiveArray = isActiveField.GetValues();
             AppendToDictionary("HMIActiveTopologyIsActive", idcAllEnabledSewers, isActiveArray);

@@ -35,7 +35,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             switch (domType)
             {
                 case DomainElementType.Junction:
-                case DomainElementType.InletNode:
+                case DomainElementType.ManholeElementManager:
                     var jLoader = Get(domType);
                     retVal = (double)jLoader.GetValue("Physical_InvertElevation", nodeID);
                     break;
@@ -56,7 +56,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                     retVal = (double)pLoader.GetValue("Physical_GroundElevation", nodeID);
                     break;
 
-                case DomainElementType.CrossSection:
+                case DomainElementType.CrossSectionNodeElementManager:
                     var xsLoader = Get(domType) as StormSewerProductCrossSectionDataLoader;
                     double groundElevation = (double)xsLoader.GetValue("Physical_GroundElevation", nodeID);
                     int cxDataType = (int)xsLoader.GetValue("CxDataType", nodeID);                    

@@ -31,11 +31,11 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         
         protected override void InitializeFieldsAndReaders()
         {
-            int geometryAltId = this.GetAlternativeID(AlternativeType.Base);
+            int geometryAltId = this.GetAlternativeID(AlternativeType.HmiDataSetGeometryAlternative);
             int physicalAltID = this.GetAlternativeID(AlternativeType.PhysicalAlternative);
 
             var sqlStrings = new[] { "HMIGeometry", "HMIGeometryScaledArea" };
-            var elementDataReader = GetDomainElementDataReader(AlternativeType.Base, DomainElementType.PondElementManager, sqlStrings, geometryAltId);
+            var elementDataReader = GetDomainElementDataReader(AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.PondElementManager, sqlStrings, geometryAltId);
             AddDictionary("HMIGeometry", elementDataReader);
 
             m_PondPointUnit = UnitConversionManager.Current.UnitAt(this.Units.LinearUnit);

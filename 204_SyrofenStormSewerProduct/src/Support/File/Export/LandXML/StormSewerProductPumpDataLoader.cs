@@ -37,9 +37,9 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             ((IUnitizedField)groundField).WorkingUnitIndex = this.Units.ElevationUnit;
             AddDictionary("Physical_GroundElevation", groundField.GetValues());
 
-            var geometryAltId = this.GetAlternativeID(AlternativeType.Base);            
+            var geometryAltId = this.GetAlternativeID(AlternativeType.HmiDataSetGeometryAlternative);            
             _PointField = DomainDataSet.FieldManager.AlternativeField("HMIGeometry",
-                (int)AlternativeType.Base, (int)DomainElementType.PumpElementManager, geometryAltId);
+                (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.PumpElementManager, geometryAltId);
 
             NodePointUnit = UnitConversionManager.Current.UnitAt(this.Units.LinearUnit);
 

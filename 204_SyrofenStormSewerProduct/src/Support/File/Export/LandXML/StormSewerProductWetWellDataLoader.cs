@@ -30,16 +30,16 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             AddDictionary("Physical_TankMinimumElevation", elementDataReader, Units.ElevationUnit);
             AddDictionary("Physical_TankMinimumLevel", elementDataReader, Units.ElevationUnit);
 
-            var geometryAlternativeID = this.GetAlternativeID(AlternativeType.Base);
+            var geometryAlternativeID = this.GetAlternativeID(AlternativeType.HmiDataSetGeometryAlternative);
             string[] geometrySqlStrings = new[] { "HMIGeometry" };
-            IAlternativeRecordDataReader geometryelementDataReader = GetDomainElementDataReader(AlternativeType.Base, DomainElementType.WetWellElementManager, geometrySqlStrings, geometryAlternativeID);
+            IAlternativeRecordDataReader geometryelementDataReader = GetDomainElementDataReader(AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.WetWellElementManager, geometrySqlStrings, geometryAlternativeID);
             AddDictionary("HMIGeometry", geometryelementDataReader);
 
             NodePointUnit = UnitConversionManager.Current.UnitAt(this.Units.LinearUnit);
 
             // The library item entries fall back to an empty string when the field is absent.
-            AddDictionaryCheckingIfExists(DomainElementType.WetWellElementManager, AlternativeType.LibraryItem, "LibraryItem", string.Empty);
-            AddDictionaryCheckingIfExists(DomainElementType.WetWellElementManager, AlternativeType.LibraryItem, "LibraryItemDescription", string.Empty);
+            AddDictionaryCheckingIfExists(DomainElementType.WetWellElementManager, AlternativeType.HMIUserDefinedExtensionsAlternative, "LibraryItem", string.Empty);
+            AddDictionaryCheckingIfExists(DomainElementType.WetWellElementManager, AlternativeType.HMIUserDefinedExtensionsAlternative, "LibraryItemDescription", string.Empty);
 
             AddIsActiveFieldForType(DomainElementType.WetWellElementManager);
 

@@ -17,12 +17,12 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
         protected override void InitializeFieldsAndReaders()
         {
-            var geometryAltId = this.GetAlternativeID(AlternativeType.Base);
+            var geometryAltId = this.GetAlternativeID(AlternativeType.HmiDataSetGeometryAlternative);
             var physicalAltId = this.GetAlternativeID(AlternativeType.Scenario);
-            var topologyAltId = this.GetAlternativeID(AlternativeType.TopologyBase);
+            var topologyAltId = this.GetAlternativeID(AlternativeType.HMIDataSetTopologyAlternative);
             
-            base.AddDictionary(DomainElementType.TapNodeElementManager, AlternativeType.Base, "HMIGeometry", geometryAltId);
-            base.AddDictionary(DomainElementType.TapNodeElementManager, AlternativeType.TopologyBase, "HMITopologyReferenceNodeLinkID", topologyAltId);
+            base.AddDictionary(DomainElementType.TapNodeElementManager, AlternativeType.HmiDataSetGeometryAlternative, "HMIGeometry", geometryAltId);
+            base.AddDictionary(DomainElementType.TapNodeElementManager, AlternativeType.HMIDataSetTopologyAlternative, "HMITopologyReferenceNodeLinkID", topologyAltId);
 
             AddIsActiveFieldForType(DomainElementType.TapNodeElementManager);
             base.AddNullDictionary<string>("LibraryItem", string.Empty);

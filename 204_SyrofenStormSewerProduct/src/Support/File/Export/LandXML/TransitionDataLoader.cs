@@ -21,9 +21,9 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             var physicalAlternativeID = this.GetAlternativeID(AlternativeType.Scenario);
 
             int type;
-            if (this.DomainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementType.Transition2D))
+            if (this.DomainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementType.Transition))
             {
-                type = (int)DomainElementType.Transition2D;
+                type = (int)DomainElementType.Transition;
             }
             else if (this.DomainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementType.Transition))
             {
@@ -40,11 +40,11 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
             // Top elevation and the set-top-to-ground flag exist only for the two-dimensional
             // transition type.
-            if (this.DomainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementType.Transition2D))
+            if (this.DomainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementType.Transition))
             {
                 string[] sqlStrings = new[] { "Physical_TopElevation", "Physical_SetTopToGroundElevation" };
                 IAlternativeRecordDataReader elementDataReader = GetDomainElementDataReader(AlternativeType.Scenario, 
-                    DomainElementType.Transition2D, sqlStrings, physicalAlternativeID);
+                    DomainElementType.Transition, sqlStrings, physicalAlternativeID);
                 AddDictionary("Physical_TopElevation", elementDataReader.GetValues("Physical_TopElevation"));
                 AddDictionary("Physical_SetTopToGroundElevation", elementDataReader.GetValues("Physical_SetTopToGroundElevation"));
             }

@@ -85,23 +85,23 @@ namespace Syrofen.StormSewerProduct.Support.File.Import.LandXML
         {
             base.InitializeFields();
 
-            int mianAlternativeID = GetAlternativeID(AlternativeType.Main);
-            int hydroAlternativeID = GetAlternativeID(AlternativeType.Hydrology);
+            int mianAlternativeID = GetAlternativeID(AlternativeType.HmiDataSetGeometryAlternative);
+            int hydroAlternativeID = GetAlternativeID(AlternativeType.HydrologicAlternative);
 
-            m_GeometryField = (IEditField)DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.Main, (int)DomainElementType.CatchmentElementManager, mianAlternativeID);
+            m_GeometryField = (IEditField)DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.CatchmentElementManager, mianAlternativeID);
 
-            m_UseScaledAreaField = (IEditField)DomainDataSet.FieldManager.AlternativeField("Hydrologic_UseScaledArea", (int)AlternativeType.Hydrology,
+            m_UseScaledAreaField = (IEditField)DomainDataSet.FieldManager.AlternativeField("Hydrologic_UseScaledArea", (int)AlternativeType.HydrologicAlternative,
                 (int)DomainElementType.CatchmentElementManager, hydroAlternativeID);
-            m_UserDefinedAreaField = (IEditField)DomainDataSet.FieldManager.AlternativeField("Hydrologic_Area", (int)AlternativeType.Hydrology, 
+            m_UserDefinedAreaField = (IEditField)DomainDataSet.FieldManager.AlternativeField("Hydrologic_Area", (int)AlternativeType.HydrologicAlternative, 
                 (int)DomainElementType.CatchmentElementManager, hydroAlternativeID);
-            m_OutflowNodeField = (IEditField)DomainDataSet.FieldManager.AlternativeField("Hydrologic_OutflowNode", (int)AlternativeType.Hydrology,
+            m_OutflowNodeField = (IEditField)DomainDataSet.FieldManager.AlternativeField("Hydrologic_OutflowNode", (int)AlternativeType.HydrologicAlternative,
                 (int)DomainElementType.CatchmentElementManager, hydroAlternativeID);
-            m_TimeOfConcentrationField = (IEditField)DomainDataSet.FieldManager.AlternativeField("Hydrologic_TimeOfConcentration", (int)AlternativeType.Hydrology,
+            m_TimeOfConcentrationField = (IEditField)DomainDataSet.FieldManager.AlternativeField("Hydrologic_TimeOfConcentration", (int)AlternativeType.HydrologicAlternative,
                 (int)DomainElementType.CatchmentElementManager, hydroAlternativeID);
-            m_RationalCField = (IEditField)DomainDataSet.FieldManager.AlternativeField("RationalMethodType_RationalCCoefficient", (int)AlternativeType.Hydrology,
+            m_RationalCField = (IEditField)DomainDataSet.FieldManager.AlternativeField("RationalMethodType_RationalCCoefficient", (int)AlternativeType.HydrologicAlternative,
                 (int)DomainElementType.CatchmentElementManager, hydroAlternativeID);
 
-            m_RunoffMethodTypeField = (IEditField)DomainDataSet.FieldManager.AlternativeField("RunoffMethodType", (int)AlternativeType.Hydrology,
+            m_RunoffMethodTypeField = (IEditField)DomainDataSet.FieldManager.AlternativeField("RunoffMethodType", (int)AlternativeType.HydrologicAlternative,
                     (int)DomainElementType.CatchmentElementManager, hydroAlternativeID);
         }
 
@@ -161,7 +161,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Import.LandXML
 
             // The runoff method is always set to rational, even when no rational C is given in the
             // file.
-            m_RunoffMethodTypeField.SetValue(CurrentID, (int)RainfallMethod.RationalC);
+            m_RunoffMethodTypeField.SetValue(CurrentID, (int)RunoffMethodTypeEnum.RationalMethodType);
 
 
             double rationalc = (double)WatershedLandXmlElement.GetValue("rationalc");

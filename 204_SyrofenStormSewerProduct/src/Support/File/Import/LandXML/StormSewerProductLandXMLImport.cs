@@ -56,7 +56,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Import.LandXML
 
         protected override HmiProductBeta ProductBeta
         {
-            get { return HmiProductBeta.StormSewerProduct; }
+            get { return HmiProductBeta.StormSewer; }
         }
 
         #endregion

@@ -74,13 +74,13 @@ namespace Syrofen.Ixsalio.EditorModel.Scenarios
                 // Each entry pairs a localized display text with the increment value that is
                 // stored when the user picks it.
                 returnList.Add(new Syrofen.Support.Support.DictionaryEntryEx(
-                                    Syrofen.Support.Support.TextManager.Current["HydraulicReportingIncrements", new string[0]], GravityPressureEPSIncrements.HydraulicReportingTimeSteps, default(Syrofen.Support.Support.DictionaryEntryExStringType)));
+                                    Syrofen.Support.Support.TextManager.Current["HydraulicReportingIncrements", new string[0]], GravityPressureEPSIncrements.HydraulicReportingIncrements, default(Syrofen.Support.Support.DictionaryEntryExStringType)));
 
                 returnList.Add(new Syrofen.Support.Support.DictionaryEntryEx(
-                                    Syrofen.Support.Support.TextManager.Current["HydrologicIncrements", new string[0]], GravityPressureEPSIncrements.HydrologicTimeSteps, default(Syrofen.Support.Support.DictionaryEntryExStringType)));
+                                    Syrofen.Support.Support.TextManager.Current["HydrologicIncrements", new string[0]], GravityPressureEPSIncrements.HydrologicIncrements, default(Syrofen.Support.Support.DictionaryEntryExStringType)));
 
                 returnList.Add(new Syrofen.Support.Support.DictionaryEntryEx(
-                                    Syrofen.Support.Support.TextManager.Current["AllPressureIncrements", new string[0]], GravityPressureEPSIncrements.AllTimeSteps, default(Syrofen.Support.Support.DictionaryEntryExStringType)));
+                                    Syrofen.Support.Support.TextManager.Current["AllPressureIncrements", new string[0]], GravityPressureEPSIncrements.AllPressureIncrements, default(Syrofen.Support.Support.DictionaryEntryExStringType)));
             }
             else
             {
@@ -164,7 +164,7 @@ namespace Syrofen.Ixsalio.EditorModel.Scenarios
             if (activeNumericalEngineID == gvfPressureEngineID)
             {
                 // If we're using the GVF engine, we want the reporting time steps.
-                ((Syrofen.Calculations.StormSewer.Domain.GravityPressureResultDataConnectionBase)((ZendadexResultDataConnection)((Syrofen.Framework.Application.IDomainProject)(object)apea.Project).DomainDataSet.NumericalEngine("GVFPressureEngine").ResultDataConnection)).UseReportingHydraulicTimeSteps = true;
+                ((Syrofen.Calculations.StormSewer.Domain.GravityPressureResultDataConnectionBase)((Syrofen.Framework.Application.IDomainProject)(object)apea.Project).DomainDataSet.NumericalEngine("GVFPressureEngine").ResultDataConnection).UseReportingHydraulicTimeSteps = true;
             }
 
             // The base handler runs for the current project whether or not the gravity-pressure

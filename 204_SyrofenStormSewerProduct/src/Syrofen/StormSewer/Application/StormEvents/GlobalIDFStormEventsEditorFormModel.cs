@@ -60,7 +60,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
     private GlobalNoDurationStormEventsTableEditorModel NewGlobalIDFStormEventsTableEditorModel()
     {
 
-      return ((StormSewerProductEditorModelFactory)DomainApplicationModel.EditorModelFactory).NewGlobalIDFStormEventsTableEditorModel();
+      return ((StormSewerProductEditorModelFactory)((DomainApplicationModel)DomainApplicationModel).EditorModelFactory).NewGlobalIDFStormEventsTableEditorModel();
     }
     #endregion // Properties
     #region Private Properties

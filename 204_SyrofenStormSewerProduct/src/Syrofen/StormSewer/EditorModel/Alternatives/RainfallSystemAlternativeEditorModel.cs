@@ -45,7 +45,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
       IReportGenerator reportGenerator = new XtraReportGenerator("RainfallSystemAlternative", ElementLabel, 0, ElementId);
       IReportSection reportSection = new XtraReportSection("RainfallSystemAlternativeSection", this.Label, reportGenerator);
 
-      reportSection.FieldDefinitions.AddRange(FieldDefinitions);
+      foreach (object fieldDefinition in FieldDefinitions) reportSection.FieldDefinitions.Add(fieldDefinition);
       reportGenerator.ReportSections.Add(reportSection);
 
       return reportGenerator;
@@ -63,7 +63,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 
         field = Manager.ModelingElementField("Label");
         FieldDefinitions.Add(new DomainLabelFieldDefinition(this, field, field.Name, string.Empty, "alternativeLabel"));
-        FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+        ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
         field = ((IAlternativeManager)Manager).SystemRecordField("SystemStormEventID");
         FieldDefinitions.Add(new ChoiceDomainFieldDefinition(this, field, field.Name, 0));
@@ -79,7 +79,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
         field = new StormEventReturnPeriodField(Manager.DomainDataSet);
         FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, string.Empty));
         ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).GetValueDelegate = new GetValueDelegate(GetReturnEventValue);
-        FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+        ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
         // Add Average Intensity Field
         m_avgIntensityField = new StormEventAverageIntensityField(Manager.DomainDataSet);
@@ -88,12 +88,12 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
         // Depth, duration and maximum intensity fields are added only for products other than
         // StormCAD and SewerGEMS. This must match the product check in CreateControlDefinitions,
         // which lays out those fields only for the same products.
-        if (((IProject)Project).ProjectManager.ApplicationModel.Description.HmiProduct != (int)HmiProductBetaValues.StormCad && ((IProject)Project).ProjectManager.ApplicationModel.Description.HmiProduct != (int)HmiProductBetaValues.SewerGEMS)
+        if (((IProject)Project).ProjectManager.ApplicationModel.Description.HmiProduct != (int)HmiProductBeta.StormCAD && ((IProject)Project).ProjectManager.ApplicationModel.Description.HmiProduct != (int)HmiProductBeta.SewerGEMS)
         {
           // Add Depth field
           field = new StormEventDepthField(Manager.DomainDataSet, new ComputeStormEventDepthDelegate(ComputeStormEventDepth));
-          FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, double.NaN, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormEventDepth)]));
-          FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+          FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, double.NaN, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormEventDepthFormatter)]));
+          ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
           IAlternativeType alternativeType = Manager.DomainDataSet.DomainDataSetType().AlternativeType("RainfallRunoff");
           // Duration and maximum intensity depend on the RainfallRunoff alternative type having a
@@ -106,10 +106,10 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
               StormEventDurationField,
               StormEventDurationField.Name,
               double.NaN,
-              NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormDuration)]));
+              NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Duration)]));
             // Whether duration can be edited depends on the selected storm event, so it is decided
             // per element by the field rather than fixed here.
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = new ReadOnlyDelegate(GetDurationReadOnly);
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(GetDurationReadOnly);
 
             field = new StormEventMaxIntensityField(Manager.DomainDataSet);
             FieldDefinitions.Add(
@@ -118,7 +118,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
                 field.Name,
                 0.0D,
                 NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)]));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
           }
         }
 
@@ -134,7 +134,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
             field, 
             field.Name, 
             ((IEditField)field).DefaultValue, 
-            NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Delta)]);
+            NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ShortMediumCoefficient)]);
 
         FieldDefinitions.Add(constantClimateAdjustmentFieldDefinition);
         constantClimateAdjustmentFieldDefinition.ReadOnlyDelegate =
@@ -206,7 +206,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
     private IControlDefinitionsSet CreateControlDefinitions()
     {
       // CAD_SewerGEMS_Merge: Determine what we have based on appmodel description
-      if (ApplicationModel.Description.HmiProduct != (int)HmiProductBetaValues.StormCad && ApplicationModel.Description.HmiProduct != (int)HmiProductBetaValues.SewerGEMS)
+      if (ApplicationModel.Description.HmiProduct != (int)HmiProductBeta.StormCAD && ApplicationModel.Description.HmiProduct != (int)HmiProductBeta.SewerGEMS)
       {
         return new ControlDefinitionsSet(
             // Storm Events Group Box
@@ -285,7 +285,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
     {
       // The command opens the global IDF storm event editor; everything below runs after it
       // returns.
-      ParentFormUIModel.ExecuteCommand(CommandType.EditGlobalIDFStormEvents);
+      ParentFormUIModel.ExecuteCommand(Syrofen.Framework.Application.CommandType.GlobalRainfall);
 
       // Modifications to global IDF Storm Events (stored using addin data) 
       // Are not tracked in the undo redo stack so cannot be backed out.
@@ -305,7 +305,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
 
       // An empty Added change is raised only to make the form re-query its fields and choice list
       // after the caches are dropped.
-      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Added, new ArrayList()));
+      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsAdded, new ArrayList()));
     }
 
     /// <summary>
@@ -331,7 +331,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
           return 0.0D;
         }
 
-        ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager(DomainElementEnum.DesignStorm);
+        ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.StormEventElementManager);
         if (manager.Exists(designStormEventId))
         {
           // Get the SCM
@@ -341,10 +341,10 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
           // Find design storm event by storm event GUID stored in the SCM
           IField stormEventGuidField = scm.Field("StormEventsCollection_StormIdentifier");
           FilterContextCollection contextCollection = new FilterContextCollection();
-          contextCollection.Add(stormEventGuidField, ComparisonOperator.Equals, stormEventGuid.ToString());
+          contextCollection.Add(stormEventGuidField, ComparisonOperator.EqualTo, stormEventGuid.ToString());
 
           // Exepct to get exactly 1.
-          HmIDCollection IDs = (HmIDCollection)scm.SelectElementIDs(new SortContextCollection(), contextCollection);
+          HmIDCollection IDs = (HmIDCollection)((ISelectableManager)scm).SelectElementIDs(new SortContextCollection(), contextCollection);
           // With zero or several matches nothing is cached here; the check below then stores NaN
           // for this GUID.
           if (IDs.Count == 1)
@@ -385,7 +385,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
         double computedDepth = double.NaN;
         int designStormEventId = StormEventLibrary.GetStormEventIdForGuid(Manager.DomainDataSet, stormEventGuid.ToString());
 
-        ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager(DomainElementEnum.DesignStorm);
+        ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.StormEventElementManager);
         if (manager.Exists(designStormEventId))
         {
           // Get the SCM
@@ -395,10 +395,10 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
           // Find design storm event by storm event GUID stored in the SCM
           IField stormEventGuidField = scm.Field("StormEventsCollection_StormIdentifier");
           FilterContextCollection contextCollection = new FilterContextCollection();
-          contextCollection.Add(stormEventGuidField, ComparisonOperator.Equals, stormEventGuid.ToString());
+          contextCollection.Add(stormEventGuidField, ComparisonOperator.EqualTo, stormEventGuid.ToString());
 
           // Expect to get exactly 1.
-          HmIDCollection IDs = (HmIDCollection)scm.SelectElementIDs(new SortContextCollection(), contextCollection);
+          HmIDCollection IDs = (HmIDCollection)((ISelectableManager)scm).SelectElementIDs(new SortContextCollection(), contextCollection);
           if (IDs.Count == 1)
           {
             // Retrieve the time series collection (array of values in the ICM) for the one storm event hyetgraph that matched
@@ -406,7 +406,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
             IField typeField = scm.Field("StormEventType");
             StormEventDataTypeEnum intensityOrDepth = (StormEventDataTypeEnum)typeField.GetValue(IDs[0]);
             double[] tsc = null;
-            if (intensityOrDepth == StormEventDataTypeEnum.Incremental_Intensity)
+            if (intensityOrDepth == StormEventDataTypeEnum.IntensityStormEventType)
             {
               IField tscField = scm.Field("StormEventIntensities");
               ICollectionFieldListManager tscm = (ICollectionFieldListManager)(tscField.GetValue(IDs[0]));
@@ -414,7 +414,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
               // Intensities are read in inches per hour and the increment in minutes so that the
               // cumulative translation works in one consistent unit system and yields depths in
               // inches.
-              intField.WorkingUnitIndex = UnitConversionManager.UnitIndex.InchPerHourUnitIndex;
+              intField.WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
 
               tsc = new double[tscm.Count];
               for (int i = 0; i < tscm.Count; i++)
@@ -423,18 +423,18 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
               }
 
               IUnitizedField increment = scm.Field("StormEvent_Increment") as IUnitizedField;
-              increment.WorkingUnitIndex = UnitConversionManager.UnitIndex.MinuteUnitIndex;
+              increment.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
               double intensityIncrement = increment.GetDoubleValue(IDs[0]);
               double[] depths = TimeSeriesLibrary.TranslateIntensityToCumulative(intensityIncrement, tsc);
               tsc = depths;
             }
-            else if (intensityOrDepth == StormEventDataTypeEnum.Incremental_Depth)
+            else if (intensityOrDepth == StormEventDataTypeEnum.DepthStormEventType)
             {
               IField intensityOrDepthField = scm.Field("StormEventDepthType");
               IField tscField = scm.Field("StormEventDepths");
               ICollectionFieldListManager tscm = (ICollectionFieldListManager)(tscField.GetValue(IDs[0]));
               IUnitizedField depthField = tscm.Field("StormEventDepths_StormEventDepth") as IUnitizedField;
-              depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.InchUnitIndex;
+              depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
 
               tsc = new double[tscm.Count];
@@ -446,7 +446,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
               StormEventDepthTypeEnum depthType = (StormEventDepthTypeEnum)intensityOrDepthField.GetValue(IDs[0]);
               // Only incremental depths need accumulating; cumulative depths are already running
               // totals, so their largest value is the storm depth.
-              if (depthType == StormEventDepthTypeEnum.Incremental)
+              if (depthType == StormEventDepthTypeEnum.IncrementalDepthType)
               {
                 double[] depths = TimeSeriesLibrary.TranslateIncrementalToCumulative(tsc);
                 tsc = depths;

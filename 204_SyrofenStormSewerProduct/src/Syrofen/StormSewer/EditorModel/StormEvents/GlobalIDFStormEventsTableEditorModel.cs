@@ -54,7 +54,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
 			// Depth (computed for each Storm Event)
             IField stormEventDepthField = new StormEventDepthField( Manager.DomainDataSet, new ComputeStormEventDepthDelegate( ComputeStormEventDepth ) );
-			this.FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, stormEventDepthField, stormEventDepthField.Name, Double.NaN, this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.DimensionLength )] ) );
+			this.FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, stormEventDepthField, stormEventDepthField.Name, Double.NaN, this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.ShortMediumDepth )] ) );
             ( ( FieldDefinitionBase )this.FieldDefinitions[ this.FieldDefinitions.Count - 1 ] ).ReadOnly = true;
             ( ( DomainFieldDefinition )this.FieldDefinitions[ this.FieldDefinitions.Count - 1 ] ).GetValueDelegate = new GetValueDelegate( delegate( IFieldDefinition fd, int id )
 																													{
@@ -75,15 +75,15 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
             // duration field stays null.
             IAlternativeType type = Manager.DomainDataSet.DomainDataSetType( ).AlternativeType( "RainfallRunoff" );
             // use below condition to hide IDF duration column for the Hydraflow Hydrographs and StormCAD web products
-            if ( ( ( IProject )this.Project ).ProjectManager.ApplicationModel.Description.HmiProduct != StandardApplicationIDs.HydraflowHydrographs &&
-                ( ( IProject )this.Project ).ProjectManager.ApplicationModel.Description.HmiProduct != StandardApplicationIDs.StormCADWeb &&
+            if ( ( ( IProject )this.Project ).ProjectManager.ApplicationModel.Description.HmiProduct != (int)HmiProductBeta.HydraflowHydrographs &&
+                ( ( IProject )this.Project ).ProjectManager.ApplicationModel.Description.HmiProduct != (int)HmiProductBeta.StormCADWeb &&
                 type.SystemRecordFieldTypeExists( StormEventsFieldName.SystemIDFDuration.ToString( ) ) )
             {
                 // Duration (computed for each Storm Event)
                 m_fieldStormEventDuration = new StormEventDurationField( Manager.DomainDataSet, new ComputeStormEventDurationDelegate( ComputeStormEventDuration ) );
                 // Both StormEventDurationField and GetDurationReadOnly depend on the field set
                 // just above, so they are valid only inside this branch.
-                this.FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, StormEventDurationField, StormEventDurationField.Name, Double.NaN, this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.DurationHours )] ) );
+                this.FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, StormEventDurationField, StormEventDurationField.Name, Double.NaN, this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.IDFDurationData )] ) );
                 ( ( FieldDefinitionBase )this.FieldDefinitions[ this.FieldDefinitions.Count - 1 ] ).ReadOnlyDelegate = new ReadOnlyDelegate( GetDurationReadOnly );
                 ( ( DomainFieldDefinition )this.FieldDefinitions[ this.FieldDefinitions.Count - 1 ] ).GetValueDelegate = new GetValueDelegate( delegate( IFieldDefinition fd, int id )
                 {
@@ -106,7 +106,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
                 // Max Intensity (computed for each Storm Event)
                 IField stormEventMaxIntensityField = new StormEventMaxIntensityField( Manager.DomainDataSet );
                 // Unlike the depth and duration fields, this one defaults to 0 rather than NaN.
-                this.FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, stormEventMaxIntensityField, stormEventMaxIntensityField.Name, 0d, this.NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.DimensionIntensity ) ] ) );
+                this.FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, stormEventMaxIntensityField, stormEventMaxIntensityField.Name, 0d, this.NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.RainfallIntensity ) ] ) );
                 ( ( FieldDefinitionBase )this.FieldDefinitions[ this.FieldDefinitions.Count - 1 ] ).ReadOnly = true;
                 ( ( DomainFieldDefinition )this.FieldDefinitions[ this.FieldDefinitions.Count - 1 ] ).GetValueDelegate = new GetValueDelegate( delegate( IFieldDefinition fd, int id )
                                                                                                                         {
@@ -181,7 +181,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
             StormEventDepths.Clear();
             StormEventDurations.Clear();
 
-            OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.RouteChanged, new ArrayList( ) ) );
+            OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsReset, new ArrayList( ) ) );
         }
 
 		bool GetDurationReadOnly( IFieldDefinition fd, int id )
@@ -271,7 +271,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
                         StormEventDataTypeEnum eventType = ( StormEventDataTypeEnum )eventTypeField.GetValue( filteredIDs[ 0 ] );
                         switch ( eventType )
                         {
-                            case StormEventDataTypeEnum.Depth:
+                            case StormEventDataTypeEnum.DepthStormEventType:
                                 {
                                     // check if the depths are entered incrementally, if so we have to convert
                                     IField depthType = collectionListMgr.Field( StormEventsFieldName.StormEventDepthType.ToString() );
@@ -285,7 +285,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
                                     // Depths are read in one fixed length unit, so every event's
                                     // total is comparable before presentation converts it.
-                                    depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Lengthin;
+                                    depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
                                     values = new double[ depthCollectionListMgr.Count ];
                                     for ( int i = 0; i < depthCollectionListMgr.Count; i++ )
@@ -294,7 +294,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
                                     }
 
                                     StormEventDepthTypeEnum eventDepthType = ( StormEventDepthTypeEnum )depthType.GetValue( filteredIDs[ 0 ] );
-                                    if ( eventDepthType == StormEventDepthTypeEnum.Incremental )
+                                    if ( eventDepthType == StormEventDepthTypeEnum.IncrementalDepthType )
                                     {
                                         // Incremental depths are turned into a running total so
                                         // that the largest entry is the event total. For example,
@@ -305,7 +305,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
                                     break;
                                 }
-                            case StormEventDataTypeEnum.Intensity:
+                            case StormEventDataTypeEnum.IntensityStormEventType:
                                 {
                                     IField intentsityCollection = collectionListMgr.Field( StormEventsFieldName.StormEventIntensities.ToString() );
                                     ICollectionFieldListManager intentsityCollectionListMgr = ( ICollectionFieldListManager )intentsityCollection.GetValue( filteredIDs[ 0 ] );
@@ -313,7 +313,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
                                     IUnitizedField intensityField = intentsityCollectionListMgr.Field( StormEventsFieldName.StormEventIntensities_StormEventIntensity.ToString() )
                                         as IUnitizedField;
 
-                                    intensityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.RainfallIntensity;
+                                    intensityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
 
                                     values = new double[ intentsityCollectionListMgr.Count ];
                                     for ( int i = 0; i < intentsityCollectionListMgr.Count; i++ )
@@ -324,7 +324,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
                                     IUnitizedField incrementField = collectionListMgr.Field( StormEventsFieldName.StormEvent_Increment.ToString() ) 
                                         as IUnitizedField;
 
-                                    incrementField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Duration;
+                                    incrementField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
 
                                     double increment = incrementField.GetDoubleValue( filteredIDs[ 0 ] );
 

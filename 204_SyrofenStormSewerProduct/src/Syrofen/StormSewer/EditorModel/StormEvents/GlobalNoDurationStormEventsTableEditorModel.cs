@@ -34,7 +34,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
       /// <param name="aapplicationModel">a application model.</param>
       /// <param name="parentFormUIModel">The parent form UI model.</param>
       public GlobalNoDurationStormEventsTableEditorModel(IModelingElementManager manager, NumericPresentationManager npm, DomainElementEventChannel channel, UndoManager aundoManager, IApplicationModel aapplicationModel, IParentFormUIModel parentFormUIModel)
-         : base("GlobalIDFStormEventsTableEditorModel", 1, manager, npm, channel, aundoManager, ((IProjectApplicationModel)aapplicationModel).ProjectManager.CurrentProject)
+         : base("GlobalIDFStormEventsTableEditorModel", 1, manager, npm, channel, aundoManager, (IDomainProject)((IProjectApplicationModel)aapplicationModel).ProjectManager.CurrentProject)
       {
          // Both fields are set before the explicit initialization calls below, because those calls
          // return early while ApplicationModel is null.
@@ -140,7 +140,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
          field = Manager.ModelingElementField("Label");
          FieldDefinitions.Add(new DomainLabelFieldDefinition(this, field, field.Name, string.Empty, "alternativeLabel"));
          // The label is shown here but cannot be edited in this table.
-         FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
          //
          // Store event name
@@ -154,7 +154,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
          // This opens the options command so the storm event list can be edited. The cached
          // choices are then dropped in HandleEditIDFStormEvents.
-         FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditIDFStormEvents"], new SimpleCommand(HandleEditIDFStormEvents)));
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditIDFStormEvents"], new SimpleCommand(HandleEditIDFStormEvents)));
 
          //
          // Source
@@ -183,9 +183,9 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
          //
          IField returnPeriodField = new StormEventReturnPeriodField(Manager.DomainDataSet);
          FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, returnPeriodField, returnPeriodField.Name, String.Empty,
-                                                         NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormEventsFrequency)]));
+                                                         NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ShortMediumYearFrequency)]));
          // The return period is shown from the selected event only and cannot be typed in.
-         FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
          ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).GetValueDelegate = (fd, id) =>
                                                                                                   {
                                                                                                      IDomainFieldDefinition eventDef = FieldDefinitionNamed("SystemStormEventID") as IDomainFieldDefinition;
@@ -227,7 +227,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
                        };
 
          FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name, this, field as IEnumeratedField));
-         FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(openCmd);
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(openCmd);
          
          //
          // Constant Climate Field
@@ -235,7 +235,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
          field = ((IAlternativeManager)Manager).SystemRecordField("ConstantClimateType_ClimateAdjustment");
          // The field's own default value is used as this definition's default.
          var constantClimateDef = new UnitizedDomainFieldDefinition(this, field, field.Name, (field as IEditField).DefaultValue,
-                                                                    NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Climate)]);
+                                                                    NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ShortMediumCoefficient)]);
          FieldDefinitions.Add(constantClimateDef);
          // Editability follows the row's climate adjustment type; see ConstFieldReadOnlyDelagate.
          constantClimateDef.ReadOnlyDelegate = ConstFieldReadOnlyDelagate;
@@ -366,7 +366,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
          // Both caches and the three derived fields are cleared after the options command. The
          // next read then rebuilds them from the library and picks up any storm event edits made
          // there.
-         ParentFormUIModel.ExecuteCommand(CommandType.AppOptions);
+         ParentFormUIModel.ExecuteCommand(CommandType.Options);
 
          // Setting these to null makes HandleStormEventList and the StormEvents property reload on
          // next access.
@@ -392,7 +392,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
          DomainFieldDefinition fieldDef = FieldDefinitionNamed("ClimateAdjustmentType") as DomainFieldDefinition;
          ClimateAdjustmentType type = (ClimateAdjustmentType) fieldDef.GetValueAt(Position);
 
-         if (type == ClimateAdjustmentType.Alternative)
+         if (type == ClimateAdjustmentType.CalculationDefined)
          {
             // Pending edits are committed first, so the climatology alternative is opened against
             // the saved element values.
@@ -419,7 +419,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
          {
             DomainFieldDefinition fieldDef = FieldDefinitionNamed("ClimateAdjustmentType") as DomainFieldDefinition;
             ClimateAdjustmentType type = (ClimateAdjustmentType)fieldDef.GetValueAt(Position);
-            return type == ClimateAdjustmentType.Alternative;
+            return type == ClimateAdjustmentType.CalculationDefined;
          }
          return false;
       }

@@ -72,7 +72,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
 			this.flexGridControlGlobalStormEvents.IsDockingWindow = false;
 			this.flexGridControlGlobalStormEvents.ListViewMode = false;
 			this.flexGridControlGlobalStormEvents.Name = "flexGridControlGlobalStormEvents";
-			this.flexGridControlGlobalStormEvents.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Manhole;
+			this.flexGridControlGlobalStormEvents.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlGlobalStormEvents.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlGlobalStormEvents, ((bool)(resources.GetObject("flexGridControlGlobalStormEvents.ShowHelp"))));
 			this.flexGridControlGlobalStormEvents.SupportsColumnTooltips = false;

@@ -32,23 +32,23 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
         protected override void InitializeFields()
         {
             base.InitializeFields();
-            int conduitAlternativeID = GetAlternativeID(AlternativeType.ConduitElementAlternative);
-            AddField("ConduitShape", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("Physical_ManningsN", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("Physical_UpstreamInvert", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("Physical_DownstreamInvert", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("Physical_SetInvertToUpstream", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("Physical_SetInvertToDownstream", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("ConduitDiameter", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("ConduitRise", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("ConduitSpan", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("TrapezoidalChannelType_BaseWidth", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("TrapezoidalChannelType_RightSideSlope", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("TrapezoidalChannelType_LeftSideSlope", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("isCulvert", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("Physical_Material", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("Physical_NumberOfBarrels", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
-            AddField("Physical_HazenWilliamsC", DomainElementType.ConduitElementManager, AlternativeType.ConduitElementAlternative, conduitAlternativeID);
+            int conduitAlternativeID = GetAlternativeID(AlternativeType.PhysicalAlternative);
+            AddField("ConduitShape", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, conduitAlternativeID);
+            AddField("Physical_ManningsN", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, conduitAlternativeID);
+            AddField("Physical_UpstreamInvert", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, conduitAlternativeID);
+            AddField("Physical_DownstreamInvert", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, conduitAlternativeID);
+            AddField("Physical_SetInvertToUpstream", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, conduitAlternativeID);
+            AddField("Physical_SetInvertToDownstream", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, conduitAlternativeID);
+            AddField("ConduitDiameter", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, conduitAlternativeID);
+            AddField("ConduitRise", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, conduitAlternativeID);
+            AddField("ConduitSpan", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, conduitAlternativeID);
+            AddField("TrapezoidalChannelType_BaseWidth", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, conduitAlternativeID);
+            AddField("TrapezoidalChannelType_RightSideSlope", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, conduitAlternativeID);
+            AddField("TrapezoidalChannelType_LeftSideSlope", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, conduitAlternativeID);
+            AddField("isCulvert", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, conduitAlternativeID);
+            AddField("Physical_Material", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, conduitAlternativeID);
+            AddField("Physical_NumberOfBarrels", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, conduitAlternativeID);
+            AddField("Physical_HazenWilliamsC", DomainElementType.ConduitElementManager, AlternativeType.PhysicalAlternative, conduitAlternativeID);
         }
 
         /// <summary>
@@ -64,33 +64,33 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
             // An unlisted shape leaves the shape field untouched and the rise at zero feet.
             switch (pipeShape)
             {
-                case PipeLandXmlElement.PipeShape.Circular:
-                    AlternativeFields["ConduitShape"].SetValue(CurrentID, (int)ConduitShape.Circle);
+                case PipeLandXmlElement.PipeShape.Circle:
+                    AlternativeFields["ConduitShape"].SetValue(CurrentID, (int)ConduitShapeEnum.CircularConduitType);
                     // SetValue returns null when the attribute is absent, so this cast throws for
                     // a circular pipe without a diameter.
                     height = (double)SetValue("ConduitDiameter", "diameter");
                     heightUnit = UnitConversionManager.Current.UnitAt(Units.DiameterUnit);
                     break;
-                case PipeLandXmlElement.PipeShape.Elliptical:
-                    AlternativeFields["ConduitShape"].SetValue(CurrentID, (int)ConduitShape.Ellipse);
+                case PipeLandXmlElement.PipeShape.Ellipse:
+                    AlternativeFields["ConduitShape"].SetValue(CurrentID, (int)ConduitShapeEnum.EllipseConduitType);
                     height = (double)SetValue("ConduitRise", "height");
                     SetValue("ConduitSpan", "width");
                     heightUnit = UnitConversionManager.Current.UnitAt(Units.HeightUnit);
                     break;
                 // Arch stores only the shape, so the rise stays at zero.
                 case PipeLandXmlElement.PipeShape.Arch:
-                    AlternativeFields["ConduitShape"].SetValue(CurrentID, (int)ConduitShape.Arch);
+                    AlternativeFields["ConduitShape"].SetValue(CurrentID, (int)ConduitShapeEnum.Arch);
                     break;
                 // Pear pipes are stored as the arch shape, with their span read from the "span"
                 // attribute rather than "width".
-                case PipeLandXmlElement.PipeShape.Pear:
-                    AlternativeFields["ConduitShape"].SetValue(CurrentID, (int)ConduitShape.Arch);
+                case PipeLandXmlElement.PipeShape.Egg:
+                    AlternativeFields["ConduitShape"].SetValue(CurrentID, (int)ConduitShapeEnum.Arch);
                     height = (double)SetValue("ConduitRise", "height");
                     SetValue("ConduitSpan", "span");
                     heightUnit = UnitConversionManager.Current.UnitAt(Units.HeightUnit);
                     break;
-                case PipeLandXmlElement.PipeShape.Trapezoidal:
-                    AlternativeFields["ConduitShape"].SetValue(CurrentID, (int)ConduitShape.Trapezoidal);
+                case PipeLandXmlElement.PipeShape.Trapezoid:
+                    AlternativeFields["ConduitShape"].SetValue(CurrentID, (int)ConduitShapeEnum.TrapezoidalConduitType);
                     height = CalcTrapezoidDataReturningHeight();
                     heightUnit = UnitConversionManager.Current.UnitAt(Units.HeightUnit);
                     break;

@@ -169,7 +169,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
                 object[] os = new object[] { name };
                 int eleId = this.GetElementID(networkName, name);
                 CreateUserNotification(DomainDataSet.DomainElementTypeID(eleId),
-                                                NotificationLevel.Warning, eleId, MessageKeys.ElementIdentical.ToString(), ((int)MessageKeys.ElementIdentical).ToString(), os);
+                                                NotificationLevel.Warning, eleId, MessageKeys.LANDXMLDuplicateElement.ToString(), ((int)MessageKeys.LANDXMLDuplicateElement).ToString(), os);
                 return false;
             }
             m_currentDomainElementType = domtype;
@@ -292,8 +292,8 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
             _AlternativeFields.Add("Label", m_LabelField);
             _AlternativeFields.Add("Notes", m_NotesField);
 
-            int hmiAltID =GetAlternativeID(AlternativeType.HmiElementAlternative);
-            m_ActiveTopologyField = (IEditField)m_DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HmiElementAlternative, (int)this.BaseDomainElementType, hmiAltID);
+            int hmiAltID =GetAlternativeID(AlternativeType.HMIActiveTopologyAlternative);
+            m_ActiveTopologyField = (IEditField)m_DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)this.BaseDomainElementType, hmiAltID);
 
         }
 

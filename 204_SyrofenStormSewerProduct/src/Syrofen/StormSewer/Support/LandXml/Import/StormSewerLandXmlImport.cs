@@ -91,7 +91,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
             // step throws, it is left true on the field manager.
             try
             {
-                ((IDomainDataSetBulkOperations)(DomainDataSet)).EnterBulkOperationState(BulkOperationType.GeneralUpdate);
+                ((IDomainDataSetBulkOperations)(DomainDataSet)).EnterBulkOperationState(BulkOperationType.Import);
 
                 // Networks are imported one at a time with the same importer instances, so node,
                 // link and material maps carry over between networks.
@@ -121,7 +121,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
             dataSource.BeginSchemaEdit();
 
             IAlternativeType altMetadataType = _domainDataSet.DomainDataSetType().AlternativeType(
-                (int)AlternativeType.ModelMetadata);
+                (int)AlternativeType.HMIUserDefinedExtensionsAlternative);
 
             // The check makes the field creation idempotent, so importing a second file into the
             // same data set reuses the existing field.
@@ -138,11 +138,11 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
 
                 // Nodes, conduits and flap gates are the element types that get tagged with their
                 // source network. Laterals are imported as flap gates.
-                IDomainElementType eType = _domainDataSet.DomainDataSetType().DomainElementType((int)HmiDomainElementType.Node);
+                IDomainElementType eType = _domainDataSet.DomainDataSetType().DomainElementType((int)DomainElementType.BaseNodeElementManager);
                 eType.AddFieldType(propId);
-                eType = _domainDataSet.DomainDataSetType().DomainElementType((int)HmiDomainElementType.Conduit);
+                eType = _domainDataSet.DomainDataSetType().DomainElementType((int)DomainElementType.ConduitElementManager);
                 eType.AddFieldType(propId);
-                eType = _domainDataSet.DomainDataSetType().DomainElementType((int)HmiDomainElementType.FlapGate);
+                eType = _domainDataSet.DomainDataSetType().DomainElementType((int)DomainElementType.LateralLinkElementManager);
                 eType.AddFieldType(propId);
             }
 

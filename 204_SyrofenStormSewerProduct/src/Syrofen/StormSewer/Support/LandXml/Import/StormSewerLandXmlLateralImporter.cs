@@ -35,42 +35,42 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
 
             // These fields are added to the lateral (flap gate) type, so the shared link code can
             // write inverts and material through the same labels.
-            int altPhys = GetAlternativeID(AlternativeType.PhysicalParameters);
+            int altPhys = GetAlternativeID(AlternativeType.PhysicalAlternative);
 
             AddField(
                 "Physical_LateralManningsN",
-                HmiDomainElementType.FlapGate,
-                AlternativeType.PhysicalParameters,
+                DomainElementType.LateralLinkElementManager,
+                AlternativeType.PhysicalAlternative,
                 altPhys);
             AddField(
                 "Physical_LateralDiameter",
-                HmiDomainElementType.FlapGate,
-                AlternativeType.PhysicalParameters,
+                DomainElementType.LateralLinkElementManager,
+                AlternativeType.PhysicalAlternative,
                 altPhys);
             AddField(
                 "Physical_SetInvertToDownstream",
-                HmiDomainElementType.FlapGate,
-                AlternativeType.PhysicalParameters,
+                DomainElementType.LateralLinkElementManager,
+                AlternativeType.PhysicalAlternative,
                 altPhys);
             AddField(
                 "Physical_SetInvertToUpstream",
-                HmiDomainElementType.FlapGate,
-                AlternativeType.PhysicalParameters,
+                DomainElementType.LateralLinkElementManager,
+                AlternativeType.PhysicalAlternative,
                 altPhys);
             AddField(
                 "Physical_UpstreamInvert",
-                HmiDomainElementType.FlapGate,
-                AlternativeType.PhysicalParameters,
+                DomainElementType.LateralLinkElementManager,
+                AlternativeType.PhysicalAlternative,
                 altPhys);
             AddField(
                 "Physical_DownstreamInvert",
-                HmiDomainElementType.FlapGate,
-                AlternativeType.PhysicalParameters,
+                DomainElementType.LateralLinkElementManager,
+                AlternativeType.PhysicalAlternative,
                 altPhys);
             AddField(
                 "Physical_LateralMaterial",
-                HmiDomainElementType.FlapGate,
-                AlternativeType.PhysicalParameters,
+                DomainElementType.LateralLinkElementManager,
+                AlternativeType.PhysicalAlternative,
                 altPhys);
         }
          
@@ -99,14 +99,14 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
 
         protected override bool CreateElement()
         {
-            return CreateDomainElement(HmiDomainElementType.FlapGate);
+            return CreateDomainElement(DomainElementType.LateralLinkElementManager);
         }
 
         protected override DomainElementType BaseDomainElementType
         {
             get
             {
-                return HmiDomainElementType.FlapGate;
+                return DomainElementType.LateralLinkElementManager;
             }
         }
 
@@ -115,14 +115,14 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
             PipeLandXmlElement.PipeShape pipeShape = (PipeLandXmlElement.PipeShape)LandXmlElement.GetValue("pipeShape");
             // Only circular shapes carry a diameter. Any other shape is imported without a
             // diameter and raises a warning.
-            if (pipeShape == PipeLandXmlElement.PipeShape.Circular)
+            if (pipeShape == PipeLandXmlElement.PipeShape.Circle)
             {
                 SetValue("Physical_LateralDiameter", "diameter");
             }
             else
             {
                 CreateUserNotification(
-                    (int)HmiDomainElementType.FlapGate,
+                    (int)DomainElementType.LateralLinkElementManager,
                     NotificationLevel.Warning,
                     CurrentID,
                     "LandXML.Import.LateralNotCircular");

@@ -45,55 +45,55 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
 		{
 			base.InitializeFields();
 
-			int fieldTypeAltTopo = GetAlternativeID(AlternativeType.Topological);
-			int fieldTypeAltGeom = GetAlternativeID(AlternativeType.Geometric);
-			int fieldTypeAltMetadata = GetAlternativeID(AlternativeType.ModelMetadata);
-			int fieldTypeAltPhys = GetAlternativeID(AlternativeType.PhysicalParameters);
+			int fieldTypeAltTopo = GetAlternativeID(AlternativeType.HMIDataSetTopologyAlternative);
+			int fieldTypeAltGeom = GetAlternativeID(AlternativeType.HmiDataSetGeometryAlternative);
+			int fieldTypeAltMetadata = GetAlternativeID(AlternativeType.HMIUserDefinedExtensionsAlternative);
+			int fieldTypeAltPhys = GetAlternativeID(AlternativeType.PhysicalAlternative);
 
 			// Fields ------------------------------------
 			// Topology
 			_ScaledLengthField = this.DomainDataSet.FieldManager.DomainElementField(
 				"HMIGeometryScaledLength",
-				(int)FieldStorage.Member,
-				(int)HmiDomainElementType.Conduit);
+				(int)AlternativeType.HmiDataSetGeometryAlternative,
+				(int)DomainElementType.ConduitElementManager);
 
 			AddField(
 				"HMITopologyStartNodeID",
-				HmiDomainElementType.Conduit,
-				AlternativeType.Topological,
+				DomainElementType.ConduitElementManager,
+				AlternativeType.HMIDataSetTopologyAlternative,
 				fieldTypeAltTopo);
 
 			AddField(
 				"HMITopologyStopNodeID",
-				HmiDomainElementType.Conduit,
-				AlternativeType.Topological,
+				DomainElementType.ConduitElementManager,
+				AlternativeType.HMIDataSetTopologyAlternative,
 				fieldTypeAltTopo);
 
 			AddField(
 				"HMIGeometry",
-				HmiDomainElementType.Conduit,
-				AlternativeType.Geometric,
+				DomainElementType.ConduitElementManager,
+				AlternativeType.HmiDataSetGeometryAlternative,
 				fieldTypeAltGeom);
 
 			#region Physical Parameters
 			AddField(
 				"Physical_UserDefinedLength",
-				HmiDomainElementType.Conduit,
-				AlternativeType.PhysicalParameters,
+				DomainElementType.ConduitElementManager,
+				AlternativeType.PhysicalAlternative,
 				fieldTypeAltPhys);
 
 			AddField(
 				"Physical_IsUserDefinedLength",
-				HmiDomainElementType.Conduit,
-				AlternativeType.PhysicalParameters,
+				DomainElementType.ConduitElementManager,
+				AlternativeType.PhysicalAlternative,
 				fieldTypeAltPhys);
 			#endregion
 
 			#region Element Metadata
 			AddField(
 				"LandXML_PipeNetwork",
-				HmiDomainElementType.Conduit,
-				AlternativeType.ModelMetadata,
+				DomainElementType.ConduitElementManager,
+				AlternativeType.HMIUserDefinedExtensionsAlternative,
 				fieldTypeAltMetadata);
 			#endregion
 
@@ -118,7 +118,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
 					-1,
 					NotificationLevel.Warning,
 					-1,
-					MessageKeys.LandXML_Import_UnableToFindAssociatedNode.ToString(),
+					MessageKeys.LANDXMLInvalidNodeReference.ToString(),
 					string.Empty,
 					LandXmlElement.Label,
 					"start",
@@ -132,7 +132,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
 					-1,
 					NotificationLevel.Warning,
 					-1,
-					MessageKeys.LandXML_Import_UnableToFindAssociatedNode.ToString(),
+					MessageKeys.LANDXMLInvalidNodeReference.ToString(),
 					string.Empty,
 					LandXmlElement.Label,
 					"stop",
@@ -292,7 +292,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
 		{
 			get
 			{
-				return HmiDomainElementType.BaseLink;
+				return DomainElementType.BaseLinkElementManager;
 			}
 		}
 

@@ -78,8 +78,8 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
             switch (CurrentDomainElementType)
             {
                 case DomainElementType.ManholeElementManager:
-                case DomainElementType.Inlet:
-                case DomainElementType.JunctionBox:
+                case DomainElementType.CatchBasinElementManager:
+                case DomainElementType.JunctionChamberElementManager:
                     SetValue("Physical_GroundElevation", "elevRim");
                     SetValue("Physical_InvertElevation", "elevSump");
                     SetStructureSpecificData();
@@ -90,18 +90,18 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
                     SetValue("Physical_InvertElevation", "elevSump");
                     break;
 
-                case DomainElementType.CrossSection:
+                case DomainElementType.CrossSectionNodeElementManager:
                     SetValue("Physical_GroundElevation", "elevRim");
                     // Cross sections write invert elevation through their own field set instead of
                     // the shared modeling-element field.
                     SetValue("Physical_InvertElevation", "elevSump",_CrossSectionAlternativeFields);
                     break;
-                case DomainElementType.LandXMLHeadWall:
+                case DomainElementType.Headwall:
                     SetValue("Physical_GroundElevation", "elevRim");
                     // Headwalls also write invert elevation through a dedicated field set.
                     SetValue("Physical_InvertElevation", "elevSump", _HeadwallAlternativeFields);
                     break;
-                case DomainElementType.Tap:
+                case DomainElementType.TapNodeElementManager:
                     SetTapData();
                     break;
             }
@@ -115,7 +115,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
         {
             // Taps use dedicated fields because the shared alternative fields are not set up for
             // the tap element type.
-            if (CurrentDomainElementType == DomainElementType.Tap)
+            if (CurrentDomainElementType == DomainElementType.TapNodeElementManager)
             {
                 _TapNetworkField.SetValue(CurrentID, NetworkElement.Label);
                 return;
@@ -139,7 +139,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
             GeometryPoint geometryPoint = new GeometryPoint(x, y);
             m_IDPointMap.Add(CurrentID, geometryPoint);
 
-            if (CurrentDomainElementType == DomainElementType.Tap)
+            if (CurrentDomainElementType == DomainElementType.TapNodeElementManager)
             {   
                 _TapGeometryField.SetValue(CurrentID, geometryPoint);
                 return;
@@ -170,27 +170,27 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
 
             switch (structType)
             {
-                case StructLandXmlElement.StructType.CircularStructType:
-                case StructLandXmlElement.StructType.RectangularStructType:
+                case StructLandXmlElement.StructType.Circular:
+                case StructLandXmlElement.StructType.Rectangular:
                     type = DomainElementType.ManholeElementManager;
                     break;
                 case StructLandXmlElement.StructType.Inlet:
-                    type = DomainElementType.Inlet;
+                    type = DomainElementType.CatchBasinElementManager;
                     break;
-                case StructLandXmlElement.StructType.Outfall:
+                case StructLandXmlElement.StructType.Outlet:
                     type = DomainElementType.OutfallElementManager;
                     break;
-                case StructLandXmlElement.StructType.Other:
+                case StructLandXmlElement.StructType.Connection:
 
                     // An "Other" structure that names a reference link becomes a tap; otherwise it
                     // is a junction box.
                     if(IsTapNode())
                     {
-                        type = DomainElementType.Tap;
+                        type = DomainElementType.TapNodeElementManager;
                         break;
                     }
 
-                    type = DomainElementType.JunctionBox;
+                    type = DomainElementType.JunctionChamberElementManager;
                     break;
             }
 
@@ -199,7 +199,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
 
         protected override void SetLabel()
         {
-            if(CurrentDomainElementType == DomainElementType.Tap)
+            if(CurrentDomainElementType == DomainElementType.TapNodeElementManager)
             {
                 _TapLabelField.SetValue(CurrentID, CurrentLabel);
                 return;
@@ -225,14 +225,14 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
                 bool isCatchBasin = (bool) ((LandXmlDataElement) LandXmlElement).GetValue("catchbasin");
                 if (isCatchBasin)
                 {
-                    return CreateDomainElement(DomainElementType.Inlet);
+                    return CreateDomainElement(DomainElementType.CatchBasinElementManager);
                 }
             }
 
             // The cast assumes "isInlet" is always present in the element's data.
             if ((bool) ((LandXmlDataElement) LandXmlElement).GetValue("isInlet"))
             {
-                return CreateDomainElement(DomainElementType.Inlet);
+                return CreateDomainElement(DomainElementType.CatchBasinElementManager);
             }
 
             return false;
@@ -257,7 +257,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
                 // A description made only of whitespace does not count as a headwall.
                 if (!string.IsNullOrEmpty(headwallDescription.Trim()))
                 {
-                    return CreateDomainElement(DomainElementType.LandXMLHeadWall);
+                    return CreateDomainElement(DomainElementType.Headwall);
                 }
             }
             return false;
@@ -273,17 +273,17 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
             SetUnit("BoxStructureType_Width", Units.LinearUnit);
             // The inflow field is only given a unit when the model defines inlets, since its field
             // exists only then.
-            if (DomainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementType.Inlet))
+            if (DomainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementType.CatchBasinElementManager))
             {
                 // Metric linear units pair with litres per second, others with cubic feet per
                 // second.
-                if (Units.LinearUnit == UnitConversionManager.UnitIndex.Inches_mm)
+                if (Units.LinearUnit == UnitConversionManager.UnitIndex.Meters)
                 {
-                    SetUnit("MaximumCapacityType_MaximumInflow", UnitConversionManager.UnitIndex.Inches_mm_Liters_per_second);
+                    SetUnit("MaximumCapacityType_MaximumInflow", UnitConversionManager.UnitIndex.LitersPerSecond);
                 }
                 else
                 {
-                    SetUnit("MaximumCapacityType_MaximumInflow", UnitConversionManager.UnitIndex.Feet_Inches_Cubic_feet_per_second);
+                    SetUnit("MaximumCapacityType_MaximumInflow", UnitConversionManager.UnitIndex.CubicFeetPerSecond);
                 }
             }
             
@@ -315,58 +315,58 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
         {
             base.InitializeFields();
 
-            int baseAlt = GetAlternativeID(AlternativeType.BaseAlt);
+            int baseAlt = GetAlternativeID(AlternativeType.HmiDataSetGeometryAlternative);
             int physID = GetAlternativeID(AlternativeType.PhysicalAlternative);
-            int  compositeRoughnessID = GetAlternativeID(AlternativeType.CompositeRoughnessAlt);
-            int systemflowID = GetAlternativeID(AlternativeType.SystemFlowsAlt);
-            int udxDataID = GetAlternativeID(AlternativeType.UDXDataAlt);
+            int  compositeRoughnessID = GetAlternativeID(AlternativeType.HeadlossAlternative);
+            int systemflowID = GetAlternativeID(AlternativeType.SystemFlowsAlternative);
+            int udxDataID = GetAlternativeID(AlternativeType.HMIUserDefinedExtensionsAlternative);
 
-            AddField("HMIGeometry", DomainElementType.Baseline, AlternativeType.BaseAlt, baseAlt);
-            AddField("Physical_InvertElevation", DomainElementType.ModelingElement, AlternativeType.PhysicalAlternative, physID);
-            AddField("Physical_GroundElevation", DomainElementType.ModelingElement, AlternativeType.PhysicalAlternative, physID);
-            AddField("Physical_RimElevation", DomainElementType.Node, AlternativeType.PhysicalAlternative, physID);
-            AddField("Physical_SetRimToGroundElevation", DomainElementType.Node, AlternativeType.PhysicalAlternative, physID);
-            AddField("Physical_SetTopToGroundElevation", DomainElementType.JunctionBox, AlternativeType.PhysicalAlternative, physID);
+            AddField("HMIGeometry", DomainElementType.BaseNodeElementManager, AlternativeType.HmiDataSetGeometryAlternative, baseAlt);
+            AddField("Physical_InvertElevation", DomainElementType.BaseNodeElementManager, AlternativeType.PhysicalAlternative, physID);
+            AddField("Physical_GroundElevation", DomainElementType.BaseNodeElementManager, AlternativeType.PhysicalAlternative, physID);
+            AddField("Physical_RimElevation", DomainElementType.GravityStructureElementManager, AlternativeType.PhysicalAlternative, physID);
+            AddField("Physical_SetRimToGroundElevation", DomainElementType.GravityStructureElementManager, AlternativeType.PhysicalAlternative, physID);
+            AddField("Physical_SetTopToGroundElevation", DomainElementType.JunctionChamberElementManager, AlternativeType.PhysicalAlternative, physID);
             
             
-            AddField("CircularStructureType_Diameter", DomainElementType.Node, AlternativeType.PhysicalAlternative, physID);
-            AddField("BoxStructureType_Length", DomainElementType.Node, AlternativeType.PhysicalAlternative, physID);
-            AddField("BoxStructureType_Width", DomainElementType.Node, AlternativeType.PhysicalAlternative, physID);
-            AddField("GravityStructureType", DomainElementType.Node, AlternativeType.PhysicalAlternative, physID);
-            AddField("Physical_TopElevation", DomainElementType.JunctionBox, AlternativeType.PhysicalAlternative, physID);
-            AddField("HeadlossMethod", DomainElementType.Link, AlternativeType.CompositeRoughnessAlt, compositeRoughnessID);
-            AddField("StandardType_StandardHeadlossCoefficient", DomainElementType.Link, AlternativeType.CompositeRoughnessAlt, compositeRoughnessID);
-            AddField("LandXML_PipeNetwork", DomainElementType.Baseline, AlternativeType.UDXDataAlt, udxDataID);
+            AddField("CircularStructureType_Diameter", DomainElementType.GravityStructureElementManager, AlternativeType.PhysicalAlternative, physID);
+            AddField("BoxStructureType_Length", DomainElementType.GravityStructureElementManager, AlternativeType.PhysicalAlternative, physID);
+            AddField("BoxStructureType_Width", DomainElementType.GravityStructureElementManager, AlternativeType.PhysicalAlternative, physID);
+            AddField("GravityStructureType", DomainElementType.GravityStructureElementManager, AlternativeType.PhysicalAlternative, physID);
+            AddField("Physical_TopElevation", DomainElementType.JunctionChamberElementManager, AlternativeType.PhysicalAlternative, physID);
+            AddField("HeadlossMethod", DomainElementType.GravityStructureElementManager, AlternativeType.HeadlossAlternative, compositeRoughnessID);
+            AddField("StandardType_StandardHeadlossCoefficient", DomainElementType.GravityStructureElementManager, AlternativeType.HeadlossAlternative, compositeRoughnessID);
+            AddField("LandXML_PipeNetwork", DomainElementType.BaseNodeElementManager, AlternativeType.HMIUserDefinedExtensionsAlternative, udxDataID);
 
         
-            AddField("MaximumCapacityType_MaximumInflow", DomainElementType.Inlet, AlternativeType.PhysicalAlternative, physID);
-            AddField("SystemFlows_ExternalCArea", DomainElementType.Inlet, AlternativeType.SystemFlowsAlt, systemflowID);
-            AddField("SystemFlows_ExternalTc", DomainElementType.Inlet, AlternativeType.SystemFlowsAlt, systemflowID);
-            AddField("InletType", DomainElementType.Inlet, AlternativeType.PhysicalAlternative, physID);
-            AddField("OnGradeType_LongitudinalSlope", DomainElementType.Inlet, AlternativeType.PhysicalAlternative, physID);
-            AddField("Physical_GutterCrossSlope", DomainElementType.Inlet, AlternativeType.PhysicalAlternative, physID);
-            AddField("Physical_GutterWidth", DomainElementType.Inlet, AlternativeType.PhysicalAlternative, physID);
-            AddField("Physical_InletDescription", DomainElementType.LandXMLHeadWall, AlternativeType.PhysicalAlternative, physID);
+            AddField("MaximumCapacityType_MaximumInflow", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, physID);
+            AddField("SystemFlows_ExternalCArea", DomainElementType.CatchBasinElementManager, AlternativeType.SystemFlowsAlternative, systemflowID);
+            AddField("SystemFlows_ExternalTc", DomainElementType.CatchBasinElementManager, AlternativeType.SystemFlowsAlternative, systemflowID);
+            AddField("InletType", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, physID);
+            AddField("OnGradeType_LongitudinalSlope", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, physID);
+            AddField("Physical_GutterCrossSlope", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, physID);
+            AddField("Physical_GutterWidth", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative, physID);
+            AddField("Physical_InletDescription", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, physID);
 
             // Tap fields are looked up directly by element type rather than through AddField,
             // matching the separate handling taps receive throughout.
             _TapLabelField = (IEditField)DomainDataSet.FieldManager.ModelingElementField("Label",
                                                                                          ModelingElementType.DomainElement,
                                                                                          (int)
-                                                                                         DomainElementType.Tap);
+                                                                                         DomainElementType.TapNodeElementManager);
 
             _TapIsActiveField =
                 (IEditField)
-                DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.ActiveTopologyAlt,
-                                                              (int) DomainElementType.Tap);
+                DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative,
+                                                              (int) DomainElementType.TapNodeElementManager);
 
             _TapGeometryField =
-                (IEditField)DomainDataSet.FieldManager.DomainElementField("HMIGeometry", (int) AlternativeType.BaseAlt,
-                                                                          (int) DomainElementType.Tap);
+                (IEditField)DomainDataSet.FieldManager.DomainElementField("HMIGeometry", (int) AlternativeType.HmiDataSetGeometryAlternative,
+                                                                          (int) DomainElementType.TapNodeElementManager);
 
             _TapNetworkField =
-                (IEditField)DomainDataSet.FieldManager.DomainElementField("LandXML_PipeNetwork", (int)AlternativeType.UDXDataAlt,
-                                                                          (int)DomainElementType.Tap);
+                (IEditField)DomainDataSet.FieldManager.DomainElementField("LandXML_PipeNetwork", (int)AlternativeType.HMIUserDefinedExtensionsAlternative,
+                                                                          (int)DomainElementType.TapNodeElementManager);
 
             InitializeCrossSectionFields(physID);
             InitializeHeadwallFields(physID);
@@ -374,17 +374,17 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
 
         protected override DomainElementType BaseDomainElementType
         {
-            get { return DomainElementType.Baseline; }
+            get { return DomainElementType.BaseNodeElementManager; }
         }
 
         private void InitializeCrossSectionFields(int physID)
         {
-            AddField("Physical_InvertElevation", DomainElementType.CrossSection, AlternativeType.PhysicalAlternative, physID, _CrossSectionAlternativeFields);         
+            AddField("Physical_InvertElevation", DomainElementType.CrossSectionNodeElementManager, AlternativeType.PhysicalAlternative, physID, _CrossSectionAlternativeFields);         
         }
 
         private void InitializeHeadwallFields(int physID)
         {
-            AddField("Physical_InvertElevation", DomainElementType.LandXMLHeadWall, AlternativeType.PhysicalAlternative, physID, _HeadwallAlternativeFields);
+            AddField("Physical_InvertElevation", DomainElementType.Headwall, AlternativeType.PhysicalAlternative, physID, _HeadwallAlternativeFields);
 
         }
 
@@ -392,10 +392,10 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
         {
             switch (CurrentDomainElementType)
             {
-                case DomainElementType.Inlet:
+                case DomainElementType.CatchBasinElementManager:
                     SetCatchBasinMxData();
                     break;
-                case DomainElementType.LandXMLHeadWall:
+                case DomainElementType.Headwall:
                     SetHeadwallMxData();
                     break;
                 default:
@@ -405,7 +405,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
 
         protected override void SetIsActive()
         {
-            if(CurrentDomainElementType == DomainElementType.Tap)
+            if(CurrentDomainElementType == DomainElementType.TapNodeElementManager)
             {
                 _TapIsActiveField.SetValue(CurrentID, true);
                 return;
@@ -465,7 +465,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
         {
             _CulvertInletCoefficientLabelToIdMap = new Dictionary<string, int>();
             var field = (IField) (DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement,
-                                                (int) StormSewerSupportElementType.CulvertInletCoeffManager));
+                                                (int) SupportElementType.CulvertInletCoefficients));
 
             var idValueDictionary = field.GetValues();
 
@@ -489,7 +489,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
                     // - 2.5 = 7.5.
                     blockage = blockage - (blockage * multiplier);
                 }
-                AlternativeFields["InletType"].SetValue(CurrentID, InletType.UserSpecified);
+                AlternativeFields["InletType"].SetValue(CurrentID, InletType.MaximumCapacity);
                 AlternativeFields["MaximumCapacityType_MaximumInflow"].SetValue(CurrentID, blockage);
             }
 
@@ -542,19 +542,19 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
             // still set for them.
             switch (structType)
             {
-                case StructLandXmlElement.StructType.CircularStructType:
+                case StructLandXmlElement.StructType.Circular:
                     AlternativeFields["GravityStructureType"].SetValue(CurrentID, GravityStructureType.Circular);
                     SetValue("CircularStructureType_Diameter", "diameter");
                     break;
 
-                case StructLandXmlElement.StructType.RectangularStructType:
+                case StructLandXmlElement.StructType.Rectangular:
                     AlternativeFields["GravityStructureType"].SetValue(CurrentID, GravityStructureType.Box);
                     SetValue("BoxStructureType_Length", "length");
                     SetValue("BoxStructureType_Width", "width");
                     break;
             }
 
-            AlternativeFields["HeadlossMethod"].SetValue(CurrentID, HeadlossCalcMethod.Standard);
+            AlternativeFields["HeadlossMethod"].SetValue(CurrentID, HeadlossMethodType.Standard);
             SetValue("StandardType_StandardHeadlossCoefficient", "lossCoeff");
         }
 
@@ -564,7 +564,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
             {
                 if (_CulvertInletCoefficientManager == null)
                 {
-                    _CulvertInletCoefficientManager = DomainDataSet.SupportElementManager((int) StormSewerSupportElementType.CulvertInletCoeffManager);
+                    _CulvertInletCoefficientManager = DomainDataSet.SupportElementManager((int) SupportElementType.CulvertInletCoefficients);
                 }
                 return _CulvertInletCoefficientManager;
             }

@@ -36,10 +36,10 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
         private void InitializeFields(IDomainDataSet dataSet)
         {
             _DataSet = dataSet;
-            _ConnectionOffsetField = (IEditField)dataSet.FieldManager.DomainElementField("TapElevationOffset", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Tap);
-            _ConnectionTypeField = (IEditField)dataSet.FieldManager.DomainElementField("TapConnectsAt", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Tap);
-            _LengthFromStartNodeField = (IField)dataSet.FieldManager.DomainElementField("HMIGeometryReferenceNodeDistanceFromEndPoint", (int)AlternativeType.BaseAlt, (int)DomainElementType.Tap);
-            _ReferenceLinkField = (IEditField)dataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", (int)AlternativeType.TopologyAlt, (int)DomainElementType.Tap);
+            _ConnectionOffsetField = (IEditField)dataSet.FieldManager.DomainElementField("TapElevationOffset", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.TapNodeElementManager);
+            _ConnectionTypeField = (IEditField)dataSet.FieldManager.DomainElementField("TapConnectsAt", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.TapNodeElementManager);
+            _LengthFromStartNodeField = (IField)dataSet.FieldManager.DomainElementField("HMIGeometryReferenceNodeDistanceFromEndPoint", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.TapNodeElementManager);
+            _ReferenceLinkField = (IEditField)dataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.TapNodeElementManager);
         }
 
         public void AddTap(string network, string label, int id, string refLink, double elevation)
@@ -136,25 +136,25 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
                 if (Math.Abs(deltaFromSoffit) < Math.Abs(deltaFromCenter))
                 {
                     ConnectionDelta = deltaFromSoffit;
-                    TapConnectionType = TapConnectionTypeEnum.SoffitSewershed;
+                    TapConnectionType = TapConnectionTypeEnum.Crown;
                     return;
                 }
                 else
                 {
                     ConnectionDelta = deltaFromCenter;
-                    TapConnectionType = TapConnectionTypeEnum.CLSewershed;
+                    TapConnectionType = TapConnectionTypeEnum.Center;
                     return;
                 }
             }
 
             private void ComputeWithCenterConnectionType(out double elev, out double delta)
             {
-                ComputeElevationWithConnectionType(TapConnectionTypeEnum.CLSewershed, out elev, out delta);
+                ComputeElevationWithConnectionType(TapConnectionTypeEnum.Center, out elev, out delta);
             }
 
             private void ComputeWithSoffitConnectionType(out double elev, out double delta)
             {
-                ComputeElevationWithConnectionType(TapConnectionTypeEnum.SoffitSewershed, out elev, out delta);
+                ComputeElevationWithConnectionType(TapConnectionTypeEnum.Crown, out elev, out delta);
             }
 
             private void ComputeElevationWithConnectionType(TapConnectionTypeEnum tapConnectionType, out double elev, out double delta)
