@@ -47,10 +47,10 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			AddDictionary("BoxStructureType_Width", reader2, Units.LinearUnit);
 			AddDictionary("BoxStructureType_Length", reader2, Units.LinearUnit);
 
-			int altID1 = GetAlternativeID(AlternativeType.PhysicalAlternative);
+			int altID1 = GetAlternativeID(AlternativeType.HeadlossAlternative);
 			string[] fieldNames1 = new string[]{"StandardType_StandardHeadlossCoefficient", "HeadlossMethod"};
 			IAlternativeRecordDataReader reader1 
-				= GetDomainElementDataReader(AlternativeType.PhysicalAlternative, DomainElementType.HydraulicStructure,
+				= GetDomainElementDataReader(AlternativeType.HeadlossAlternative, DomainElementType.GravityStructureElementManager,
 																					fieldNames1, altID1);
 			AddDictionary("HeadlossMethod", reader1 );
 			AddDictionary("StandardType_StandardHeadlossCoefficient", reader1);

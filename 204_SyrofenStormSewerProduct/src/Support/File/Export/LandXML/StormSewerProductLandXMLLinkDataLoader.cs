@@ -69,12 +69,12 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             // Library items are added only if the field exists, with an empty string as the
             // default, so the material lookup still returns a value without that alternative.
             this.AddDictionaryCheckingIfExists<string>(
-                DomainElementType.Pipe,
+                DomainElementType.BaseLinkElementManager,
                 AlternativeType.HMIUserDefinedExtensionsAlternative,
                 "LibraryItem",
                 string.Empty);
             this.AddDictionaryCheckingIfExists<string>(
-                DomainElementType.Pipe,
+                DomainElementType.BaseLinkElementManager,
                 AlternativeType.HMIUserDefinedExtensionsAlternative,
                 "LibraryItemDescription",
                 string.Empty);
@@ -93,7 +93,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			IField modelingGeometryField =
 			this.DomainDataSet.FieldManager.AlternativeField("HMIGeometry",
 					(int)AlternativeType.HmiDataSetGeometryAlternative,
-					(int)DomainElementType.Pipe,
+					(int)DomainElementType.BaseLinkElementManager,
 					busAlternativeID);
 			IDictionary modelingGeometryDictionary = modelingGeometryField.GetValues();
 			AddDictionary("HMIGeometry", modelingGeometryDictionary);
@@ -107,7 +107,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             // The start and stop node IDs come from the topology alternative; the link exporter
             // uses them for activity checks and for endpoint labels.
             IAlternativeRecordDataReader busReader = this.GetDomainElementDataReader(
-                AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.Pipe, busFieldNames, topologyAlternativeID);
+                AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.BaseLinkElementManager, busFieldNames, topologyAlternativeID);
             this.AddDictionary("HMITopologyStartNodeID", busReader);
             this.AddDictionary("HMITopologyStopNodeID", busReader);
 
