@@ -110,10 +110,10 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                 GeometryPoint center = points[centerIndex];
                 LandXmlDomElement.SetValue(
                     "X", NodeLoaders.Get(
-                    DomainElementType.Culvert).ConvertPointValToWorkingUnit(center.X));
+                    DomainElementType.ManholeElementManager).ConvertPointValToWorkingUnit(center.X));
                 LandXmlDomElement.SetValue(
                     "Y", NodeLoaders.Get(
-                    DomainElementType.Culvert).ConvertPointValToWorkingUnit(center.Y));
+                    DomainElementType.ManholeElementManager).ConvertPointValToWorkingUnit(center.Y));
 
                 // LandXML keeps a single center, so any geometry with more than one bend is
                 // reported to the user.

@@ -23,7 +23,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             HmIDCollection idcAllEnabledSewers = sewerManager.ElementIDs();
 
             int geometryAltId = this.GetAlternativeID(AlternativeType.HmiDataSetGeometryAlternative);
-            int scenarioAltId = this.GetAlternativeID(AlternativeType.Scenario);
+            int scenarioAltId = this.GetAlternativeID(AlternativeType.PhysicalAlternative);
             int isActiveAltId = this.GetAlternativeID(AlternativeType.HMIActiveTopologyAlternative);
 
             //--- Geometry alternative data ---
@@ -36,7 +36,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             // keyed by pump IDs. This relies on those values lining up with the pump ID
             // collection.
             var groundField = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation",
-                (int)AlternativeType.Scenario, (int)DomainElementType.PressureJunctionElementManager, scenarioAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressureJunctionElementManager, scenarioAltId);
             ((IUnitizedField)groundField).WorkingUnitIndex = this.Units.ElevationUnit;
             var groundArray = groundField.GetValues();
             AppendToDictionary("Physical_GroundElevation", idcAllEnabledSewers, groundArray);

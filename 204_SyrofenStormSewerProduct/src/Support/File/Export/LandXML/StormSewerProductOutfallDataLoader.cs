@@ -16,12 +16,12 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         {
             base.InitializeFieldsAndReaders();
 
-            var alternativeID = this.GetAlternativeID(AlternativeType.Scenario);
+            var alternativeID = this.GetAlternativeID(AlternativeType.PhysicalAlternative);
             // The base's ground elevation entry is removed first. Otherwise the Add below would
             // meet an existing key.
             base.RemoveFromDictionary("Physical_GroundElevation");
             var groundField = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation",
-                (int)AlternativeType.Scenario, (int)DomainElementType.OutfallElementManager, alternativeID);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.OutfallElementManager, alternativeID);
             ((IUnitizedField)groundField).WorkingUnitIndex = this.Units.ElevationUnit;
             var groundArray = groundField.GetValues();
             AddDictionary("Physical_GroundElevation", groundArray);

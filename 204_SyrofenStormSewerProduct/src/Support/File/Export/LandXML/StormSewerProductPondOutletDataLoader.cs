@@ -19,10 +19,10 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             // The inherited ground elevation is dropped and replaced below with the pond outlet's
             // own scenario value.
             base.RemoveFromDictionary("Physical_GroundElevation");
-            var alternativeID = this.GetAlternativeID(AlternativeType.Scenario);            
+            var alternativeID = this.GetAlternativeID(AlternativeType.PhysicalAlternative);            
 
             var groundField = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation",
-                (int)AlternativeType.Scenario, (int)DomainElementType.PondOutletStructureElementManager, alternativeID);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondOutletStructureElementManager, alternativeID);
             ((IUnitizedField)groundField).WorkingUnitIndex = this.Units.ElevationUnit;
             var groundArray = groundField.GetValues();
             AddDictionary("Physical_GroundElevation", groundArray);            

@@ -25,15 +25,15 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
         protected override void InitializeFieldsAndReaders()
         {
-            int physcialAltId = this.GetAlternativeID(AlternativeType.Scenario);
+            int physcialAltId = this.GetAlternativeID(AlternativeType.PhysicalAlternative);
             var invertElevField = DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation",
-                (int)AlternativeType.Scenario, (int)DomainElementType.PumpElementManager, physcialAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PumpElementManager, physcialAltId);
             ((IUnitizedField)invertElevField).WorkingUnitIndex = this.Units.ElevationUnit;
             var invertElevArray = invertElevField.GetValues();
             AddDictionary("Physical_InvertElevation", invertElevArray);
 
             var groundField = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation",
-                (int)AlternativeType.Scenario, (int)DomainElementType.PumpElementManager, physcialAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PumpElementManager, physcialAltId);
             ((IUnitizedField)groundField).WorkingUnitIndex = this.Units.ElevationUnit;
             AddDictionary("Physical_GroundElevation", groundField.GetValues());
 

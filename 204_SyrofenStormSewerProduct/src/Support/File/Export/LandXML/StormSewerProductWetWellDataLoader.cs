@@ -17,10 +17,10 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
         protected override void InitializeFieldsAndReaders()
         {
-            var physicalAlternativeID = this.GetAlternativeID(AlternativeType.Scenario);
+            var physicalAlternativeID = this.GetAlternativeID(AlternativeType.PhysicalAlternative);
             string[] sqlStrings = new[] { "OperatingRangeType",
                 "Physical_TankBaseElevation", "Physical_TankMaximumElevation", "Physical_TankMaximumLevel", "Physical_TankMinimumElevation", "Physical_TankMinimumLevel" };
-            IAlternativeRecordDataReader elementDataReader = GetDomainElementDataReader(AlternativeType.Scenario, DomainElementType.WetWellElementManager, sqlStrings, physicalAlternativeID);
+            IAlternativeRecordDataReader elementDataReader = GetDomainElementDataReader(AlternativeType.PhysicalAlternative, DomainElementType.WetWellElementManager, sqlStrings, physicalAlternativeID);
             // The operating range type decides which of the level or elevation fields the exporter
             // uses, so both sets are always loaded.
             AddDictionary("OperatingRangeType", elementDataReader);

@@ -18,7 +18,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         protected override void InitializeFieldsAndReaders()
         {
             var geometryAltId = this.GetAlternativeID(AlternativeType.HmiDataSetGeometryAlternative);
-            var physicalAltId = this.GetAlternativeID(AlternativeType.Scenario);
+            var physicalAltId = this.GetAlternativeID(AlternativeType.PhysicalAlternative);
             var topologyAltId = this.GetAlternativeID(AlternativeType.HMIDataSetTopologyAlternative);
             
             base.AddDictionary(DomainElementType.TapNodeElementManager, AlternativeType.HmiDataSetGeometryAlternative, "HMIGeometry", geometryAltId);

@@ -18,7 +18,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
         protected override void InitializeFieldsAndReaders()
         {
-            var physicalAlternativeID = this.GetAlternativeID(AlternativeType.Scenario);
+            var physicalAlternativeID = this.GetAlternativeID(AlternativeType.PhysicalAlternative);
 
             int type;
             if (this.DomainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementType.Transition))
@@ -31,9 +31,9 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             }
             else
             {
-                type = (int)DomainElementType.Junction;
+                type = (int)DomainElementType.ManholeElementManager;
             }
-            var field = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.Scenario, type, physicalAlternativeID);
+            var field = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.PhysicalAlternative, type, physicalAlternativeID);
             ((IUnitizedField)field).WorkingUnitIndex = Units.ElevationUnit;
             var values = field.GetValues();
             AddDictionary("Physical_GroundElevation", values);
@@ -43,7 +43,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             if (this.DomainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementType.Transition))
             {
                 string[] sqlStrings = new[] { "Physical_TopElevation", "Physical_SetTopToGroundElevation" };
-                IAlternativeRecordDataReader elementDataReader = GetDomainElementDataReader(AlternativeType.Scenario, 
+                IAlternativeRecordDataReader elementDataReader = GetDomainElementDataReader(AlternativeType.PhysicalAlternative, 
                     DomainElementType.Transition, sqlStrings, physicalAlternativeID);
                 AddDictionary("Physical_TopElevation", elementDataReader.GetValues("Physical_TopElevation"));
                 AddDictionary("Physical_SetTopToGroundElevation", elementDataReader.GetValues("Physical_SetTopToGroundElevation"));
