@@ -269,7 +269,11 @@ namespace Syrofen.Domain.LibraryObjects
         KerbUK = 100,
         GratingUK = 101,
         // The median drop inlet that the InRoads drainage export (163) writes; no member above is it.
-        MedianDrop = 16301
+        MedianDrop = 16301,
+        // The catalog inlet kinds 204's storm-sewer editor filters its inlet fields by that no member
+        // above is; numbered away from the others.
+        BarGrate = 20401, CurveGrate = 20402, Custom = 20403, GenericRating = 20404, MultipleSlottedCurb = 20405,
+        SingleSlottedCurb = 20406, SquareBarGrate = 20407
     }
 
     public enum LCRType

@@ -14,7 +14,6 @@ public class BranchLabelingSettingEditorModel { }
 public class ScalableMeshWrapper { }
 public class ScalableMeshQuery { }
 public class SwmmReportFile { }
-public class GenericStormSewerDomainElementPropertyGridEditorModel { }
 public class GutterSectionPropertyGridEditorModel { }
 public class OpenEnergyPricingEditorActionBase { }
 public class PumpStationPumpCollectionEditorForm { }

@@ -24,7 +24,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
         #region Constructors
 
-        public GenericStormSewerDomainElementAlternativeEditorModel(string name, int elementTypeID, IModelingElementManager manager, NumericPresentationManager npm, DomainElementEventChannel channel, UndoManager undomanager, IDomainProject project, Drawing.Domain.IGraphicalParentFormUIModel parentFormUIModel, ModelingElementEventChannel modelingElementEventChannel, ScenarioEventChannel scenarioEventChannel)
+        public GenericStormSewerDomainElementAlternativeEditorModel(string name, int elementTypeID, IModelingElementManager manager, NumericPresentationManager npm, DomainElementEventChannel channel, UndoManager undomanager, IDomainProject project, Syrofen.Drawing.Domain.IGraphicalParentFormUIModel parentFormUIModel, ModelingElementEventChannel modelingElementEventChannel, ScenarioEventChannel scenarioEventChannel)
             : base(name, elementTypeID, manager, npm, channel, undomanager, project, parentFormUIModel, modelingElementEventChannel, scenarioEventChannel)
         {          
         }

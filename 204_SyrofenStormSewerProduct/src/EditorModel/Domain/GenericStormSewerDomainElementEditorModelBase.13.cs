@@ -14,6 +14,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
     {
         private sealed partial class bn
         {
+            // The editor model the delegates below read, and the dependent field each one reads last.
+            public GenericStormSewerDomainElementEditorModelBase jc;
+            public IField dependentField;
+
             #region Roughness
 
             /// <summary>

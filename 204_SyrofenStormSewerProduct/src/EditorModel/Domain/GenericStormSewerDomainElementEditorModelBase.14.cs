@@ -7,6 +7,7 @@ using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Windows.Forms.Adapting;
 using Syrofen.Support.Support;
+using SupportInletTypeEnum = Syrofen.Domain.LibraryObjects.InletType;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Domain
 {
@@ -78,7 +79,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             internal bool IsHiddenUnlessDitch(IFieldDefinition fd, int id)
             {
                 IDomainFieldDefinition inletTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
-                if ((DomainInletTypeEnum)inletTypeField.GetValue(id) == DomainInletTypeEnum.CatalogInlet)
+                if ((InletTypeEnum)inletTypeField.GetValue(id) == InletTypeEnum.Catalog)
                 {
                     IDomainFieldDefinition catalogField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
                     int catalogInletID = (int)catalogField.GetValue(id);
@@ -98,7 +99,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             internal bool IsHiddenUnlessDitchSecondary(IFieldDefinition fd, int id)
             {
                 IDomainFieldDefinition inletTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
-                if ((DomainInletTypeEnum)inletTypeField.GetValue(id) == DomainInletTypeEnum.CatalogInlet)
+                if ((InletTypeEnum)inletTypeField.GetValue(id) == InletTypeEnum.Catalog)
                 {
                     IDomainFieldDefinition catalogField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
                     int catalogInletID = (int)catalogField.GetValue(id);
@@ -115,7 +116,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             internal bool IsHiddenUnlessGrateLike(IFieldDefinition fd, int id)
             {
                 IDomainFieldDefinition inletTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
-                if ((DomainInletTypeEnum)inletTypeField.GetValue(id) == DomainInletTypeEnum.CatalogInlet)
+                if ((InletTypeEnum)inletTypeField.GetValue(id) == InletTypeEnum.Catalog)
                 {
                     IDomainFieldDefinition catalogField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
                     int catalogInletID = (int)catalogField.GetValue(id);
@@ -134,7 +135,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             internal bool IsHiddenUnlessGrateLikeSecondary(IFieldDefinition fd, int id)
             {
                 IDomainFieldDefinition inletTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
-                if ((DomainInletTypeEnum)inletTypeField.GetValue(id) == DomainInletTypeEnum.CatalogInlet)
+                if ((InletTypeEnum)inletTypeField.GetValue(id) == InletTypeEnum.Catalog)
                 {
                     IDomainFieldDefinition catalogField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
                     int catalogInletID = (int)catalogField.GetValue(id);
@@ -152,7 +153,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             internal bool IsHiddenUnlessCurbLike(IFieldDefinition fd, int id)
             {
                 IDomainFieldDefinition inletTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
-                if ((DomainInletTypeEnum)inletTypeField.GetValue(id) == DomainInletTypeEnum.CatalogInlet)
+                if ((InletTypeEnum)inletTypeField.GetValue(id) == InletTypeEnum.Catalog)
                 {
                     IDomainFieldDefinition catalogField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
                     int catalogInletID = (int)catalogField.GetValue(id);
@@ -172,7 +173,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             internal bool IsHiddenUnlessCurbLikeSecondary(IFieldDefinition fd, int id)
             {
                 IDomainFieldDefinition inletTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
-                if ((DomainInletTypeEnum)inletTypeField.GetValue(id) == DomainInletTypeEnum.CatalogInlet)
+                if ((InletTypeEnum)inletTypeField.GetValue(id) == InletTypeEnum.Catalog)
                 {
                     IDomainFieldDefinition catalogField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
                     int catalogInletID = (int)catalogField.GetValue(id);
@@ -190,7 +191,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             internal bool IsHiddenUnlessGrateOrSlot(IFieldDefinition fd, int id)
             {
                 IDomainFieldDefinition inletTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
-                if ((DomainInletTypeEnum)inletTypeField.GetValue(id) == DomainInletTypeEnum.CatalogInlet)
+                if ((InletTypeEnum)inletTypeField.GetValue(id) == InletTypeEnum.Catalog)
                 {
                     IDomainFieldDefinition catalogField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
                     int catalogInletID = (int)catalogField.GetValue(id);
@@ -210,7 +211,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             internal bool IsHiddenUnlessGrateOrSlotSecondary(IFieldDefinition fd, int id)
             {
                 IDomainFieldDefinition inletTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
-                if ((DomainInletTypeEnum)inletTypeField.GetValue(id) == DomainInletTypeEnum.CatalogInlet)
+                if ((InletTypeEnum)inletTypeField.GetValue(id) == InletTypeEnum.Catalog)
                 {
                     IDomainFieldDefinition catalogField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
                     int catalogInletID = (int)catalogField.GetValue(id);
@@ -228,7 +229,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             internal bool IsHiddenUnlessGeneric(IFieldDefinition fd, int id)
             {
                 IDomainFieldDefinition inletTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
-                if ((DomainInletTypeEnum)inletTypeField.GetValue(id) == DomainInletTypeEnum.CatalogInlet)
+                if ((InletTypeEnum)inletTypeField.GetValue(id) == InletTypeEnum.Catalog)
                 {
                     IDomainFieldDefinition catalogField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
                     int catalogInletID = (int)catalogField.GetValue(id);
@@ -247,7 +248,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             internal bool IsHiddenUnlessGenericSecondary(IFieldDefinition fd, int id)
             {
                 IDomainFieldDefinition inletTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
-                if ((DomainInletTypeEnum)inletTypeField.GetValue(id) == DomainInletTypeEnum.CatalogInlet)
+                if ((InletTypeEnum)inletTypeField.GetValue(id) == InletTypeEnum.Catalog)
                 {
                     IDomainFieldDefinition catalogField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
                     int catalogInletID = (int)catalogField.GetValue(id);
@@ -265,7 +266,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             internal bool IsHiddenUnlessGenericRating(IFieldDefinition fd, int id)
             {
                 IDomainFieldDefinition inletTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
-                if ((DomainInletTypeEnum)inletTypeField.GetValue(id) == DomainInletTypeEnum.CatalogInlet)
+                if ((InletTypeEnum)inletTypeField.GetValue(id) == InletTypeEnum.Catalog)
                 {
                     IDomainFieldDefinition catalogField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
                     int catalogInletID = (int)catalogField.GetValue(id);
@@ -283,7 +284,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             internal bool IsHiddenUnlessGenericRatingSecondary(IFieldDefinition fd, int id)
             {
                 IDomainFieldDefinition inletTypeField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("InletType") as IDomainFieldDefinition;
-                if ((DomainInletTypeEnum)inletTypeField.GetValue(id) == DomainInletTypeEnum.CatalogInlet)
+                if ((InletTypeEnum)inletTypeField.GetValue(id) == InletTypeEnum.Catalog)
                 {
                     IDomainFieldDefinition catalogField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("CatalogInletType_InletID") as IDomainFieldDefinition;
                     int catalogInletID = (int)catalogField.GetValue(id);

@@ -60,7 +60,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                // The coefficient is shown only for basin time-area runs that do not use ICPR.
                if (
                   (RunoffMethodTypeEnum)messageField.GetValue(elementID) == RunoffMethodTypeEnum.RATIONAL_TIMEAREA &&
-                  (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.BASIN &&
+                  (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.Basic &&
                   (TimeAreaMethodEnum)methodField.GetValue(elementID) != TimeAreaMethodEnum.ICPR) {
                   return true;
                }
@@ -117,9 +117,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                methodField = DomainElementField("UnitHydrographMethodType", "Hydrologic");
                inletField = DomainElementField("LossMethodType", "Hydrologic");
                if ((RunoffMethodTypeEnum)messageField.GetValue(elementID) == RunoffMethodTypeEnum.RATIONAL &&
-                  (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.SUBAREAS) {
-                  ((IEditField)cField).SetValue(elementID, (int)AreaDefinitionTypeEnum.BASIN);
-                  FieldNameToEnumValueMap[cField.Name] = (int)AreaDefinitionTypeEnum.BASIN;
+                  (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.Advanced) {
+                  ((IEditField)cField).SetValue(elementID, (int)AreaDefinitionTypeEnum.Basic);
+                  FieldNameToEnumValueMap[cField.Name] = (int)AreaDefinitionTypeEnum.Basic;
                }
                // Time-area with curve number loss shows CN whatever the area definition, before
                // the basin-only rule below.
@@ -131,7 +131,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                // changed to BASIN is the one tested.
                return (((int)messageField.GetValue(elementID) == USER_HYDROGRAPH && (int)methodField.GetValue(elementID) != USGS_RTK_METHOD) ||
                   (int)messageField.GetValue(elementID) == RATIONAL) &&
-                  (int)cField.GetValue(elementID) == (int)AreaDefinitionTypeEnum.BASIN
+                  (int)cField.GetValue(elementID) == (int)AreaDefinitionTypeEnum.Basic
                ;
 
             case "CnAreaList":
@@ -139,11 +139,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
 
             case "RationalMethodType_RationalCCoefficient":
                cField = DomainElementField("AreaDefinitionType", "Hydrologic");
-               return (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.BASIN;
+               return (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.Basic;
 
             case "Hydrologic_Cv":
                cField = DomainElementField("AreaDefinitionType", "Hydrologic");
-               return (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.BASIN;
+               return (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.Basic;
 
             case "ConstantLossFraction":
                inletField = DomainElementField("LossMethodType", "Hydrologic");
@@ -153,7 +153,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                if ((RunoffMethodTypeEnum)messageField.GetValue(elementID) == RunoffMethodTypeEnum.RATIONAL_TIMEAREA) {
                   cField = DomainElementField("AreaDefinitionType", "Hydrologic");
                   return ((LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE_FRACTION &&
-                  (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.BASIN);
+                  (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.Basic);
                } else {
                   return ((LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE_FRACTION);
                }
@@ -164,7 +164,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                if ((RunoffMethodTypeEnum)messageField.GetValue(elementID) == RunoffMethodTypeEnum.RATIONAL_TIMEAREA) {
                   cField = DomainElementField("AreaDefinitionType", "Hydrologic");
                   return ((LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE &&
-                  (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.BASIN);
+                  (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.Basic);
                } else {
                   return ((LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE);
                }
@@ -178,7 +178,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                   // INITIAL_AND_CONSTANT_LOSS_RATE.
                   return (((LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE_FRACTION
                   || (LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE)
-                  && (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.BASIN);
+                  && (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.Basic);
                } else {
                   return ((LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE_FRACTION ||
                       (LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE);
@@ -198,10 +198,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                   // Rational is always basin-based. The value is forced to BASIN and the map is
                   // updated so later checks see the same value without reading it again.
                   case RunoffMethodTypeEnum.RATIONAL:
-                     ((IEditField)field).SetValue(elementID, (int)AreaDefinitionTypeEnum.BASIN);
+                     ((IEditField)field).SetValue(elementID, (int)AreaDefinitionTypeEnum.Basic);
                      // The map entry must match what was written to the field, or enum-driven
                      // lookups keyed by field name would act on the old area definition.
-                     FieldNameToEnumValueMap[field.Name] = (int)AreaDefinitionTypeEnum.BASIN;
+                     FieldNameToEnumValueMap[field.Name] = (int)AreaDefinitionTypeEnum.Basic;
                      return false;
                   case RunoffMethodTypeEnum.RATIONAL_TIMEAREA:
                      methodField = DomainElementField("TimeAreaMethodType", "Hydrologic");
@@ -232,8 +232,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                         methodField = DomainElementField("UnitHydrographMethodType", "Hydrologic");
                         //#271 new SCS unit hydrographs are only basins
                         if ((UnitHydrographMethodTypeEnum)methodField.GetValue(elementID) == UnitHydrographMethodTypeEnum.STANDARD_SCS_UNIT_HYDROGRAPH) {
-                           ((IEditField)field).SetValue(elementID, (int)AreaDefinitionTypeEnum.BASIN);
-                           FieldNameToEnumValueMap[field.Name] = (int)AreaDefinitionTypeEnum.BASIN;
+                           ((IEditField)field).SetValue(elementID, (int)AreaDefinitionTypeEnum.Basic);
+                           FieldNameToEnumValueMap[field.Name] = (int)AreaDefinitionTypeEnum.Basic;
                            return false;
                         } else { //no reason to restrict to subarea other than preference
                            LossMethodTypeEnum lossMethod = (LossMethodTypeEnum)inletField.GetValue(elementID);
@@ -248,8 +248,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                      }
                   // WSDOT is the reverse of Rational. It is forced to SUBAREAS but stays visible.
                   case RunoffMethodTypeEnum.WSDOT:
-                     ((IEditField)field).SetValue(elementID, (int)AreaDefinitionTypeEnum.SUBAREAS);
-                     FieldNameToEnumValueMap[field.Name] = (int)AreaDefinitionTypeEnum.SUBAREAS;
+                     ((IEditField)field).SetValue(elementID, (int)AreaDefinitionTypeEnum.Advanced);
+                     FieldNameToEnumValueMap[field.Name] = (int)AreaDefinitionTypeEnum.Advanced;
                      return true;
                }
                // The nested switch has no default. Runoff methods not listed reach the tail check
@@ -267,7 +267,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                // This reads the area definition before any reset below. For WSDOT and standard SCS
                // the return value does not use it, so reading it early makes no difference to the
                // result.
-               bool isSubareaRunoffModel = (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.SUBAREAS;
+               bool isSubareaRunoffModel = (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.Advanced;
                runoffMethod = (RunoffMethodTypeEnum)messageField.GetValue(elementID);
                switch (runoffMethod) {
                   case RunoffMethodTypeEnum.USGS_21028:
@@ -296,15 +296,15 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                   case RunoffMethodTypeEnum.Prismatic_Channel:
                      return isSubareaRunoffModel;
                   case RunoffMethodTypeEnum.WSDOT:
-                     ((IEditField)cField).SetValue(elementID, (int)AreaDefinitionTypeEnum.SUBAREAS);
-                     FieldNameToEnumValueMap["AreaDefinitionType"] = (int)AreaDefinitionTypeEnum.SUBAREAS;
+                     ((IEditField)cField).SetValue(elementID, (int)AreaDefinitionTypeEnum.Advanced);
+                     FieldNameToEnumValueMap["AreaDefinitionType"] = (int)AreaDefinitionTypeEnum.Advanced;
                      return true;
                   case RunoffMethodTypeEnum.USER_HYDROGRAPH:
                      methodField = DomainElementField("UnitHydrographMethodType", "Hydrologic");
                      UnitHydrographMethodTypeEnum umht = (UnitHydrographMethodTypeEnum)methodField.GetValue(elementID);
                      if (umht == UnitHydrographMethodTypeEnum.STANDARD_SCS_UNIT_HYDROGRAPH) {
-                        ((IEditField)cField).SetValue(elementID, (int)AreaDefinitionTypeEnum.BASIN);
-                        FieldNameToEnumValueMap["AreaDefinitionType"] = (int)AreaDefinitionTypeEnum.BASIN;
+                        ((IEditField)cField).SetValue(elementID, (int)AreaDefinitionTypeEnum.Basic);
+                        FieldNameToEnumValueMap["AreaDefinitionType"] = (int)AreaDefinitionTypeEnum.Basic;
                         return false;
                      } else {
                         return isSubareaRunoffModel;

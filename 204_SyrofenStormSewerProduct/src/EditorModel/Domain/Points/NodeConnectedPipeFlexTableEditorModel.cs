@@ -3,7 +3,6 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points {
   using Syrofen.Framework.Adapting;
   using Syrofen.Framework.EditorModel;
   using Syrofen.Framework.Manager;
-  using Syrofen.Framework.Resources;
   using Syrofen.Framework.Support;
   using Syrofen.StormSewer;
   using Syrofen.StormSewer.Calculations;

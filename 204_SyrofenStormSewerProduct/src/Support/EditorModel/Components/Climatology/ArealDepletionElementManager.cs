@@ -314,7 +314,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Climatology
 			// Each field is fetched as a model-level system record field, so all rows read from
 			// the one record whose id the delegate returns.
 			Fields[fieldName] = DomainDataSet.FieldManager.SystemRecordField(fieldName,
-				HmRecordKindEnum.Model);
+				(int)AlternativeType.RainfallRunoffAlternative);
 		}
 
 		private void Load() 

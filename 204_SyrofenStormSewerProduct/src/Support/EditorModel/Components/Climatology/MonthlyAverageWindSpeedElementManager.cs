@@ -220,7 +220,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Climatology
 		private void AddField(string fieldName) 
 		{
 			Fields[fieldName] = DomainDataSet.FieldManager.SystemRecordField(fieldName,
-				HmRecordKindEnum.Model);
+				(int)AlternativeType.RainfallRunoffAlternative);
 		}
 
 		private void Load() 

@@ -66,6 +66,15 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons
          return (IElementListManagerElement)Elements()[position];
       }
 
+      // The element list interface asks for its typed collection: the same rows as Elements().
+      ElementListManagerElementCollection IElementListManager.Elements()
+      {
+         ElementListManagerElementCollection elements = new ElementListManagerElementCollection();
+         foreach ( IElementListManagerElement element in Elements() )
+            elements.Add( element );
+         return elements;
+      }
+
       /// <summary>
       /// While loading, rows come from the stored collection, so it is not grown again. Otherwise a
       /// slot is added there too, keeping both lists the same length.
