@@ -1,5 +1,4 @@
 // TEMPORARY placeholders so that the whole cycle compiles past the declaration phase; each owner replaces its own and deletes its lines.
-public class DTMSettingElementManager { }
 public class MeshRoughnessSubAreaManager { }
 public class MeshRoughnessSubAreaPointsManager { }
 public class BreaklinesManager { }

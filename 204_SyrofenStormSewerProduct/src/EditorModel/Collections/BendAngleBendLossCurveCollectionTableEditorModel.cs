@@ -98,7 +98,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
             //Bend Angle
             field = (IEditField)CollectionFieldListManager.Field(BendAngleColumnName);
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, field.DefaultValue,
-                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ScalarDouble)]));
+                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Scalar)]));
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = !IsEditable;
 
             //Bend Coefficient
@@ -106,7 +106,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
             // The coefficient is shown with the no-decimal integer formatter, while the angle uses
             // the scalar double formatter.
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, field.DefaultValue,
-                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ScalarNoDecimalInt)]));
+                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals0)]));
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = !IsEditable;
         }
 

@@ -48,7 +48,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
                 "RoughnessDepthCurve_Depth",
                 FieldDefinitionType.UnitizedDomainFieldDefinition,
                 this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(
-                                    StandardNumericFormatters.Length4Digit)]);
+                                    StandardNumericFormatters.LengthFourDigits)]);
 
             AddNewDomainFieldDefinition(
                 "RoughnessDepthCurve_ManningsN",
@@ -56,7 +56,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
                 this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(
                                     StandardNumericFormatters.Decimal)]);
             // Adds a command on the Manning's n cell to pick the value from the material library.
-            FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(
                 new CommandItem(
                     TextManager.Current["SelectManningsN"],
                     new SimpleCommand(new CommandDelegate(SelectManningsN))));

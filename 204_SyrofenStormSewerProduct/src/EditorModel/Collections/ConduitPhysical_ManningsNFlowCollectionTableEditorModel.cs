@@ -36,7 +36,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
                 ));
 
             AddNewDomainFieldDefinition("RoughnessFlowCurve_Flow", FieldDefinitionType.UnitizedDomainFieldDefinition,
-                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowRate)]);
+                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)]);
 			
 		}
 

@@ -89,15 +89,15 @@ using Syrofen.Domain.ModelingObjects;
 
          // Each shape-specific field lists the shapes it applies to; on rows of any other shape
          // the cell is read-only.
-         AddUnitizedFieldDefinition("GutterSectionCollection_RoadCrossSlope", StandardNumericFormatters.SlopeArcTangent, GutterShapeTypeEnum.CurbAndGutterShape, GutterShapeTypeEnum.RightOnlyShape);
-         AddUnitizedFieldDefinition("GutterSectionCollection_GutterWidth", StandardNumericFormatters.FlowthroughDepth, GutterShapeTypeEnum.CurbAndGutterShape, GutterShapeTypeEnum.RightOnlyShape);
-         AddUnitizedFieldDefinition("GutterSectionCollection_GutterCrossSlope", StandardNumericFormatters.SlopeArcTangent, GutterShapeTypeEnum.CurbAndGutterShape, GutterShapeTypeEnum.RightOnlyShape);
-         AddUnitizedFieldDefinition("GutterSectionCollection_CurbCrossSlope", StandardNumericFormatters.SlopeArcTangent, GutterShapeTypeEnum.CurbAndGutterShape, GutterShapeTypeEnum.RightOnlyShape);
-         AddUnitizedFieldDefinition("GutterSectionCollection_ParabolicHeight", StandardNumericFormatters.FlowthroughDepth, GutterShapeTypeEnum.TriangularShape);
-         AddUnitizedFieldDefinition("GutterSectionCollection_ParabolicWidth", StandardNumericFormatters.FlowthroughDepth, GutterShapeTypeEnum.TriangularShape);
-         AddUnitizedFieldDefinition("GutterSectionCollection_RightSideSlope", StandardNumericFormatters.Slope, GutterShapeTypeEnum.TrapezoidalShape);
-         AddUnitizedFieldDefinition("GutterSectionCollection_LeftSideSlope", StandardNumericFormatters.Slope, GutterShapeTypeEnum.TrapezoidalShape);
-         AddUnitizedFieldDefinition("GutterSectionCollection_BottomWidth", StandardNumericFormatters.FlowthroughDepth, GutterShapeTypeEnum.TrapezoidalShape);
+         AddUnitizedFieldDefinition("GutterSectionCollection_RoadCrossSlope", StandardNumericFormatters.SlopeArcTangent, GutterShapeTypeEnum.ConventionalGutter, GutterShapeTypeEnum.VShapedGutter);
+         AddUnitizedFieldDefinition("GutterSectionCollection_GutterWidth", StandardNumericFormatters.FlowthroughDepth, GutterShapeTypeEnum.ConventionalGutter, GutterShapeTypeEnum.VShapedGutter);
+         AddUnitizedFieldDefinition("GutterSectionCollection_GutterCrossSlope", StandardNumericFormatters.SlopeArcTangent, GutterShapeTypeEnum.ConventionalGutter, GutterShapeTypeEnum.VShapedGutter);
+         AddUnitizedFieldDefinition("GutterSectionCollection_CurbCrossSlope", StandardNumericFormatters.SlopeArcTangent, GutterShapeTypeEnum.ConventionalGutter, GutterShapeTypeEnum.VShapedGutter);
+         AddUnitizedFieldDefinition("GutterSectionCollection_ParabolicHeight", StandardNumericFormatters.FlowthroughDepth, GutterShapeTypeEnum.ParabolicGutter);
+         AddUnitizedFieldDefinition("GutterSectionCollection_ParabolicWidth", StandardNumericFormatters.FlowthroughDepth, GutterShapeTypeEnum.ParabolicGutter);
+         AddUnitizedFieldDefinition("GutterSectionCollection_RightSideSlope", StandardNumericFormatters.Slope, GutterShapeTypeEnum.TrapezoidalGutter);
+         AddUnitizedFieldDefinition("GutterSectionCollection_LeftSideSlope", StandardNumericFormatters.Slope, GutterShapeTypeEnum.TrapezoidalGutter);
+         AddUnitizedFieldDefinition("GutterSectionCollection_BottomWidth", StandardNumericFormatters.FlowthroughDepth, GutterShapeTypeEnum.TrapezoidalGutter);
 
       }
 

@@ -123,7 +123,7 @@ using Syrofen.Domain.ModelingObjects;
          editField = new Syrofen.Domain.ModelingObjects.ReferenceField(fieldPatternList);
          // The pattern choices begin with a "fixed" entry whose value is 0, placed ahead of the
          // patterns named by the manager.
-         var modelingManagerWrapper = new ModelingElementManagerWrapper(PatternManager as IModelingElementManager, false, new DictionaryEntryEx(TextManager.Current["fixed"], 0, DictionaryEntryExStringType.DirectValue), ElementIdentifierFormat.ElementNamePrefix);
+         var modelingManagerWrapper = new ModelingElementManagerWrapper(PatternManager as IModelingElementManager, false, new DictionaryEntryEx(TextManager.Current["fixed"], 0, DictionaryEntryExStringType.Key), ElementIdentifierFormat.LabelOnly);
          // Choices are key/value pairs: Key is what is shown and Value is what is stored.
          // DBNull.Value is passed as the empty value.
          this.FieldDefinitions.Add(

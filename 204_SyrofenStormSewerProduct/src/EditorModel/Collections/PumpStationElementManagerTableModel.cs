@@ -359,14 +359,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
                 new FieldDefinition(this, field, field.Name));
             // PumpID identifies the linked pump and cannot be edited; ReturnNullValueWhenReadOnly
             // false still shows its value.
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
-            FieldDefinitions[FieldDefinitions.Count - 1].ReturnNullValueWhenReadOnly = false;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReturnNullValueWhenReadOnly = false;
             
             field = PumpStationManager.Field("Label");
             FieldDefinitions.Add(
                 new FieldDefinition(this, field, field.Name));
             // Label is shown for reference only and comes from the pump itself.
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             field = PumpStationManager.Field("PumpStatus");
             FieldDefinitions.Add(
@@ -375,7 +375,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
             ((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
             ((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
             ((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).PickOnly = true;
-            FieldDefinitions[FieldDefinitions.Count - 1].ReturnNullValueWhenReadOnly = false;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReturnNullValueWhenReadOnly = false;
 
             field = PumpStationManager.Field("PumpDefinitionID");
             // Pick-only list of existing pump definitions, with an extra command that opens the
@@ -390,7 +390,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
             cfd.ChoiceValueMember = "Value";
             cfd.PickOnly = true;
             FieldDefinitions.Add(cfd);
-            FieldDefinitions[FieldDefinitions.Count - 1].ReturnNullValueWhenReadOnly = false;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReturnNullValueWhenReadOnly = false;
 
             field = PumpStationManager.Field("OnElevation");
             // On and Off elevations are shown in the unit of their field's type category.
@@ -398,14 +398,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
                 new UnitizedFieldDefinition(
                 this, field, field.Name,
                 NumericPresentationManager[((ObjectListAttributeModel)field).TypeCategory]));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReturnNullValueWhenReadOnly = false;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReturnNullValueWhenReadOnly = false;
 
             field = PumpStationManager.Field("OffElevation");
             FieldDefinitions.Add(
                 new UnitizedFieldDefinition(
                 this, field, field.Name,
                 NumericPresentationManager[((ObjectListAttributeModel)field).TypeCategory]));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReturnNullValueWhenReadOnly = false;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReturnNullValueWhenReadOnly = false;
         }
 
         /// <summary>

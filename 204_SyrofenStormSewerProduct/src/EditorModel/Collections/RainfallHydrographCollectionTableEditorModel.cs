@@ -71,7 +71,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
                 FieldDefinitionType.UnitizedDomainFieldDefinition,
                 this.NumericPresentationManager[
                     NumericFormatterLibrary.GetNumericFormatterName(
-                    StandardNumericFormatters.Rainfall)]);
+                    StandardNumericFormatters.RainDepth)]);
         }
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
             newGridDefinition = new UnitizedGraphFieldDefinition(
                 AxisType.LeftAxis, NewGenericCollectionGraphModel(),
                 (IUnitizedField)CollectionFieldListManager.Field("RainfallHydrograph_Flow"),
-                NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Rainfall)] );
+                NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RainDepth)] );
             arrayGraphFieldDefinitions[0] = newGridDefinition;
 
             

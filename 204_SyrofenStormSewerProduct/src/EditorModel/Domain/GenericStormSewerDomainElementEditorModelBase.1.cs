@@ -12,6 +12,7 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.StormSewer.EditorModel.Domain;
+using Syrofen.StormSewer.Support.EditorModel.Domain;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Domain
 {
@@ -35,6 +36,43 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
         #region Variables
 
         private bool m_boolIsCommitting;
+
+        // Channels and caches the other parts read through their properties.
+        private IGraphicalParentFormUIModel m_parentFormUIModel;
+        private ModelingElementEventChannel m_modelingElementEventChannel;
+        private ScenarioEventChannel m_scenarioEventChannel;
+        private IDictionary m_libraryMap = new Hashtable();
+        private FieldCollection m_fields;
+        private FieldCollection m_fieldsResults;
+        private IList m_listResultFieldDefinitions;
+        private bool m_boolIncludeTimeVariantResults = true;
+        private IField m_fieldLabel;
+        private Dictionary<KeyValuePair<string, string>, IAlternativeField> m_FieldsDictionary;
+        private Dictionary<string, int> m_AlternativeIDsDictionary;
+
+        // The field maps InitializeStandardFieldDefinitions rebuilds and the filters read.
+        private List<IField> m_listControllingFields;
+        private List<IField> m_listUncontrolledFields;
+        private Dictionary<string, IField> m_mapFilteredFields;
+        private Dictionary<string, IField> m_mapExclusions;
+        private Dictionary<string, IField> m_mapCustomizationExclusions;
+        private Dictionary<string, IFieldDefinition> m_fieldDefinitionMap;
+        private Dictionary<string, int> m_fieldNameToEnumValueMap;
+        private Dictionary<string, bool> m_subEnumFieldNameToVisibleMap;
+
+        // The choice lists built on first use (materials, culvert inlet coefficients, signals).
+        private IList m_listAllMaterials;
+        private IList m_listMaterials;
+        private IList m_listCxMaterials;
+        private IList m_listGutterMaterials;
+        private IList m_listGutterAllMaterials;
+        private IList m_listConduitCulvertInletCoeffElements;
+        private IList m_listAllConduitCulvertInletCoeffElements;
+        private IList m_historicalSignals;
+        private IList m_realTimeSignals;
+
+        private ConduitNullWhenReadOnlyHandler m_conduitReadOnlyHandler;
+        private InletNullWhenReadOnlyHandler m_inletReadOnlyHandler;
         private IList m_listColumnDefinitions = new ArrayList();
         private IFlexGridTableEditorModel m_flexTableEditorModel;
         private SupportElementEventChannel m_supportElementEventChannel;
@@ -166,6 +204,147 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
         protected T DomVal<T>(string name, string alternativeTypeName, int elementID)
         {
             return (T)DomainElementField(name, alternativeTypeName).GetValue(elementID);
+        }
+
+        #endregion
+
+        #region Field filters
+
+        /// <summary>
+        /// Whether one field is shown for the element: the filter of the element's own type
+        /// decides, and a scenario customization can then only hide it (IsFieldCustomized).
+        /// </summary>
+        protected bool ApplyCustomFilter(IField field, int elementID, bool hasCustomization, IDictionary<string, bool> customizationVisibilityMap)
+        {
+            bool visible;
+            switch ((DomainElementType)ElementTypeID)
+            {
+                case DomainElementType.ManholeElementManager:
+                    visible = ApplyManholeFilter(field, elementID);
+                    break;
+                case DomainElementType.CatchBasinElementManager:
+                    visible = ApplyCatchbasinFilter(field, elementID);
+                    break;
+                case DomainElementType.ConduitElementManager:
+                    visible = ApplyHasCrossSectionFilter(field, elementID, hasCustomization);
+                    break;
+                case DomainElementType.ChannelElementManager:
+                    visible = ApplyChannelFilter(field, elementID);
+                    break;
+                case DomainElementType.OutfallElementManager:
+                    visible = ApplyOutfallFilter(field, elementID);
+                    break;
+                case DomainElementType.CatchmentElementManager:
+                    visible = ApplyCatchmentFilter(field, elementID);
+                    break;
+                case DomainElementType.PondElementManager:
+                    visible = ApplyPondFilter(field, elementID);
+                    break;
+                case DomainElementType.PondOutletStructureElementManager:
+                    visible = ApplyPondOutletFilter(field, elementID);
+                    break;
+                case DomainElementType.CrossSectionNodeElementManager:
+                    return ApplyCrossSectionFilter(field, elementID, hasCustomization, customizationVisibilityMap);
+                case DomainElementType.GutterLinkElementManager:
+                    visible = ApplyGutterFilter(field, elementID);
+                    break;
+                case DomainElementType.PumpElementManager:
+                    visible = ApplyPumpFilter(field, elementID);
+                    break;
+                case DomainElementType.WetWellElementManager:
+                    visible = ApplyWetWellFilter(field, elementID);
+                    break;
+                case DomainElementType.PressureJunctionElementManager:
+                    visible = ApplyPressureJunctionFilter(field, elementID);
+                    break;
+                case DomainElementType.PressurePipeElementManager:
+                    visible = ApplyPressurePipeFilter(field, elementID);
+                    break;
+                case DomainElementType.JunctionChamberElementManager:
+                    visible = ApplyJunctionChamberFilter(field, elementID);
+                    break;
+                case DomainElementType.LateralLinkElementManager:
+                    visible = ApplyLateralFilter(field, elementID);
+                    break;
+                case DomainElementType.TapNodeElementManager:
+                    visible = ApplyTapNodeElementFilter(field, elementID);
+                    break;
+                case DomainElementType.PropertyConnectionElementManager:
+                    visible = ApplyPropertyConnectionElementFilter(field, elementID);
+                    break;
+                case DomainElementType.ScadaElementManager:
+                    visible = ApplyScadaElementFilter(field, elementID);
+                    break;
+                case DomainElementType.PumpStationElementManager:
+                    visible = ApplyPumpStationFilter(field, elementID);
+                    break;
+                case DomainElementType.VariableSpeedPumpBatteryElementManager:
+                    visible = ApplyVSPBFilter(field, elementID);
+                    break;
+                case DomainElementType.AirValveElementManager:
+                    visible = ApplyAirValveFilter(field, elementID);
+                    break;
+                case DomainElementType.LIDElementManager:
+                    visible = ApplyLIDFilter(field, elementID);
+                    break;
+                case DomainElementType.Headwall:
+                    return ApplyHeadwallFilter(field, elementID, hasCustomization, customizationVisibilityMap);
+                default:
+                    visible = true;
+                    break;
+            }
+            return IsFieldCustomized(field.Name, visible, hasCustomization, customizationVisibilityMap);
+        }
+
+        /// <summary>
+        /// A field that exists only under some choices of a parent enumerated field is shown when
+        /// the parent is shown and holds one of those choices. The parent's value is the one a
+        /// filter has fixed in FieldNameToEnumValueMap, else enumValue when not -1, else the
+        /// element's stored value; the parent's own visibility is kept in
+        /// SubEnumFieldNameIsVisibleMap.
+        /// </summary>
+        protected bool FilterEnumeratedField(bool visible, IDomainField field, int elementID, bool hasCustomization, Dictionary<string, bool> customizationVisibilityMap, int enumValue)
+        {
+            if (!visible)
+                return false;
+
+            IEnumeratedTypeMember[] members;
+            if (field.FieldType.IsEnumeratedMemberField)
+                members = new IEnumeratedTypeMember[] { field.FieldType.ParentEnumeratedTypeMember };
+            else if (field.FieldType.IsSharedEnumeratedMemberField)
+                members = field.FieldType.GetSharedEnumeratedMembers();
+            else
+                return true;
+            if (members == null || members.Length == 0)
+                return true;
+
+            string parentName = members[0].ParentFieldType.Name;
+            IDomainElementField elementField = field as IDomainElementField;
+            IField parentField = DomainElementField(parentName, elementField != null ? elementField.AlternativeType.Name : string.Empty);
+            if (parentField == null)
+                return true;
+
+            bool parentVisible;
+            if (!SubEnumFieldNameIsVisibleMap.TryGetValue(parentName, out parentVisible))
+            {
+                parentVisible = ApplyCustomFilter(parentField, elementID, hasCustomization, customizationVisibilityMap);
+                if (parentVisible && parentField is IDomainField)
+                    parentVisible = FilterEnumeratedField(true, (IDomainField)parentField, elementID, hasCustomization, customizationVisibilityMap, -1);
+                SubEnumFieldNameIsVisibleMap[parentName] = parentVisible;
+            }
+            if (!parentVisible)
+                return false;
+
+            int parentValue;
+            if (!FieldNameToEnumValueMap.TryGetValue(parentName, out parentValue))
+                parentValue = enumValue != -1 ? enumValue : Convert.ToInt32(parentField.GetValue(elementID));
+
+            foreach (IEnumeratedTypeMember member in members)
+            {
+                if (Convert.ToInt32(member.EnumerationValue) == parentValue)
+                    return true;
+            }
+            return false;
         }
 
         #endregion

@@ -47,7 +47,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 IList crossSectionList = ChoiceFieldDefinitionFactory.NewFactoryChoiceList((IEnumeratedField)EditableDomainElementField("GutterShape", "Physical"), true, ActiveSolver);
                 // The none entry goes at index 0, so it is shown first. It uses -1, the same value
                 // the gutter-type handlers write to clear the shape.
-                crossSectionList.Insert(0, new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.Localized));
+                crossSectionList.Insert(0, new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.Key));
                 return crossSectionList;
             }
             else
@@ -276,7 +276,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         {
                             woCustList = ChoiceFieldDefinitionFactory.NewFactoryChoiceList((IEnumeratedField)DomainElementField("ConduitShape", "Physical"), true);
                             IList noneList = new System.Collections.ArrayList(woCustList.Count);
-                            noneList.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], -1, DictionaryEntryExStringType.Localized));
+                            noneList.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], -1, DictionaryEntryExStringType.Key));
                             // With no catalog shapes, a stored shape is reset to -1 so the value
                             // matches the single None choice. The write is skipped when the value
                             // is already -1.
@@ -403,7 +403,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         }
                         // None is inserted at index 0, after the catalog shapes are added, so it
                         // is always the first choice.
-                        retList2.Insert(0, new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.Localized));
+                        retList2.Insert(0, new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.Key));
                         return retList2;
                     }
                 default:
@@ -456,7 +456,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                 // Here the None entry uses the localized text as its value. The shape lists use -1
                 // as the value for none.
-                m_listGutterMaterials.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], TextManager.Current["hfm.None"],DictionaryEntryExStringType.Localized));
+                m_listGutterMaterials.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], TextManager.Current["hfm.None"],DictionaryEntryExStringType.Key));
 
                 ReferenceField catGutRef = new ReferenceField(EditableDomainElementField("CatalogGutterType_CatalogGutterID", "Physical"));
                 int iCatGutID = (int)catGutRef.GetValue(id);
@@ -465,7 +465,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 if ((iCatGutID > 0) && (Project.DomainDataSet.Exists(iCatGutID)))
                 {
                     string strGutMat = (string)catGutMatFld.GetValue(iCatGutID);
-                    m_listGutterMaterials.Add(new DictionaryEntryEx(strGutMat, strGutMat, DictionaryEntryExStringType.Localized));
+                    m_listGutterMaterials.Add(new DictionaryEntryEx(strGutMat, strGutMat, DictionaryEntryExStringType.Key));
                     IEditField materialFld = EditableDomainElementField("Physical_GutterMaterial", "Physical");
                     // Building the list also writes the catalog gutter's material into the
                     // element, so the material always follows the catalog entry.
@@ -498,7 +498,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             // its roughness is ignored.
                             if (!LibraryMap.Contains(value))
                             {
-                                m_listGutterAllMaterials.Add(new DictionaryEntryEx(value, value, DictionaryEntryExStringType.Localized));
+                                m_listGutterAllMaterials.Add(new DictionaryEntryEx(value, value, DictionaryEntryExStringType.Key));
 
                                 IField mannField = library.EngineeringLibraryField("MaterialLibraryManningsCoefficient");
                                 MaterialRoughnesses roughness = new MaterialRoughnesses();
@@ -539,7 +539,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         // holds a label supplies its roughness values.
                         if (!LibraryMap.Contains(value))
                         {
-                            m_listAllMaterials.Add(new DictionaryEntryEx(value, value, DictionaryEntryExStringType.Localized));
+                            m_listAllMaterials.Add(new DictionaryEntryEx(value, value, DictionaryEntryExStringType.Key));
 
                             IField mannField = library.EngineeringLibraryField("MaterialLibraryManningsCoefficient");
                             IField kuttersField = library.EngineeringLibraryField("MaterialLibraryKuttersNCoefficient");
@@ -638,7 +638,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // The list is rebuilt on every call outside a commit, so a change to the catalog
                 // shows up the next time the list is opened.
                 m_listCxMaterials = new ArrayList(materialObjs.Count);
-                m_listCxMaterials.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], TextManager.Current["hfm.None"], DictionaryEntryExStringType.Localized));
+                m_listCxMaterials.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], TextManager.Current["hfm.None"], DictionaryEntryExStringType.Key));
 
                 //Add unique materials to the list:
                 IDictionary materialMap = new Hashtable();
@@ -650,7 +650,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     // list None, A, B.
                     if (!materialMap.Contains(condMaterial))
                     {
-                        m_listCxMaterials.Add(new DictionaryEntryEx(condMaterial, condMaterial, DictionaryEntryExStringType.Localized));
+                        m_listCxMaterials.Add(new DictionaryEntryEx(condMaterial, condMaterial, DictionaryEntryExStringType.Key));
                         materialMap.Add(condMaterial, true);
                     }
                 }
@@ -675,7 +675,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             string value = (string)field.GetValue(hmid_col[j]);
                             if (!LibraryMap.Contains(value))
                             {
-                                m_listAllMaterials.Add(new DictionaryEntryEx(value, value, DictionaryEntryExStringType.Localized));
+                                m_listAllMaterials.Add(new DictionaryEntryEx(value, value, DictionaryEntryExStringType.Key));
 
                                 IField mannField = library.EngineeringLibraryField("MaterialLibraryManningsCoefficient");
                                 IField kuttersField = library.EngineeringLibraryField("MaterialLibraryKuttersNCoefficient");
@@ -724,7 +724,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             IHmIDToObjectDictionary materialObjs = (IHmIDToObjectDictionary)materialFld.GetValues(condIDs);
             // The None entry has the string "0" as its value. The entries added below use element
             // IDs as their values.
-            m_listConduitCulvertInletCoeffElements.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], "0", DictionaryEntryExStringType.Localized));
+            m_listConduitCulvertInletCoeffElements.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], "0", DictionaryEntryExStringType.Key));
 
             //Add unique labels to the list:
             IDictionary materialMap = new Hashtable();
@@ -735,7 +735,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // same label cannot be chosen from this list.
                 if (!materialMap.Contains(condMaterial))
                 {
-                    m_listConduitCulvertInletCoeffElements.Add(new DictionaryEntryEx(condMaterial, condIDs[i], DictionaryEntryExStringType.Localized));
+                    m_listConduitCulvertInletCoeffElements.Add(new DictionaryEntryEx(condMaterial, condIDs[i], DictionaryEntryExStringType.Key));
                     materialMap.Add(condMaterial, true);
                 }
             }

@@ -53,7 +53,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         // entries with that label are skipped.
                         if(!LibraryMap.Contains(label))
                         {
-                            m_listAllMaterials.Add(new DictionaryEntryEx(label, label, DictionaryEntryExStringType.NotSqlString));
+                            m_listAllMaterials.Add(new DictionaryEntryEx(label, label, DictionaryEntryExStringType.Key));
                             IField mField = engineeringLibrary.EngineeringLibraryField("MaterialLibraryManningsCoefficient");
                             IField kField = engineeringLibrary.EngineeringLibraryField("MaterialLibraryKuttersNCoefficient");
                             IField eField = engineeringLibrary.EngineeringLibraryField("MaterialLibraryRoughnessHeight");
@@ -204,7 +204,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // PVC and Concrete give None, Concrete, PVC.
                 m_listMaterials = new ArrayList(materialidToObjectDictionary.Count);
                 m_listMaterials.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], 
-                    TextManager.Current["hfm.None"], DictionaryEntryExStringType.NotSqlString));
+                    TextManager.Current["hfm.None"], DictionaryEntryExStringType.Key));
                 IDictionary materialDictionary = new Hashtable();
 
                 for (int i = 0; i < nodeIDCollection.Count; i++)
@@ -214,7 +214,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     // make Hashtable.Add throw.
                     if (!materialDictionary.Contains(value))
                     {
-                        m_listMaterials.Add(new DictionaryEntryEx(value, value, DictionaryEntryExStringType.NotSqlString));
+                        m_listMaterials.Add(new DictionaryEntryEx(value, value, DictionaryEntryExStringType.Key));
                         materialDictionary.Add(value, true);
                     }
                 }
@@ -248,7 +248,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             string label = (string)libraryField.GetValue(materialLibraryCollectionIDs[j]);
                             if (!LibraryMap.Contains(label))
                             {
-                                m_listAllMaterials.Add(new DictionaryEntryEx(label, label, DictionaryEntryExStringType.NotSqlString));
+                                m_listAllMaterials.Add(new DictionaryEntryEx(label, label, DictionaryEntryExStringType.Key));
                                 IField mField = engineeringLibrary.EngineeringLibraryField("MaterialLibraryManningsCoefficient");
                                 IField kField = engineeringLibrary.EngineeringLibraryField("MaterialLibraryKuttersNCoefficient");
                                 IField eField = engineeringLibrary.EngineeringLibraryField("MaterialLibraryRoughnessHeight");
@@ -312,7 +312,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                                           true,
                                                           new DictionaryEntryEx(TextManager.Current["noneWithBrackets"],
                                                                                 DBNull.Value,
-                                                                                DictionaryEntryExStringType.NotSqlString),
+                                                                                DictionaryEntryExStringType.Key),
                                                           Project.Options.ElementIdentifierFormat);
 
                     // Keeps the choices in the order the catalog query returned them instead of
@@ -326,7 +326,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             IList availableEntries = new ArrayList();
             availableEntries.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"],
                                                           DBNull.Value,
-                                                          DictionaryEntryExStringType.NotSqlString));
+                                                          DictionaryEntryExStringType.Key));
             return availableEntries;
 
         }

@@ -677,7 +677,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 {
                     switch (e.ElementChangeType)
                     {
-                        case ElementChangeType.Remove:
+                        case ElementChangeType.ElementsRemoved:
                             {
                                 // Removing a signal clears the cached signal lists, so the next
                                 // lookup rebuilds them; additions and edits leave the cache as it

@@ -17,6 +17,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             // The editor model the delegates below read, and the dependent field each one reads last.
             public GenericStormSewerDomainElementEditorModelBase jc;
             public IField dependentField;
+            public IField field;
 
             #region Roughness
 
@@ -222,7 +223,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             /// </summary>
             internal bool ApplyTailwaterElevationDependentField(IFieldDefinition fieldDefinition, int domainElementID)
             {
-                if (jc.ElementTypeID == (int)DomainElementType.EndwallNode)
+                if (jc.ElementTypeID == (int)DomainElementType.Headwall)
                 {
                     IField field = jc.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
                     HeadwallNetworkBoundaryType headwallNetworkBoundaryType = (HeadwallNetworkBoundaryType)field.GetValue(domainElementID);
@@ -246,7 +247,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             /// </summary>
             internal bool ApplyStartNodePropertiesDependentField(IFieldDefinition fieldDefinition, int domainElementID)
             {
-                if (jc.ElementTypeID == (int)DomainElementType.EndwallNode)
+                if (jc.ElementTypeID == (int)DomainElementType.Headwall)
                 {
                     if (jc is IAlternativeTableEditorModel)
                         return false;
@@ -263,9 +264,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         switch (startNodeType)
                         {
                             case DomainElementType.JunctionNode:
-                            case DomainElementType.ManholeNode:
+                            case DomainElementType.ManholeElementManager:
                             case DomainElementType.OutletNode:
-                            case DomainElementType.ChannelJunction:
+                            case DomainElementType.CrossSectionNodeElementManager:
                                 return true;
                             default:
                                 return false;
@@ -299,14 +300,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         // kinds return false and every other start node returns true.
                         switch (startNodeType)
                         {
-                            case DomainElementType.CBNode:
-                            case DomainElementType.InletNode:
-                            case DomainElementType.OptiCBReferenceLine:
-                            case DomainElementType.ManholeNode:
+                            case DomainElementType.CatchBasinElementManager:
+                            case DomainElementType.ManholeElementManager:
                             case DomainElementType.JunctionNode:
-                            case DomainElementType.ChannelConstriction:
-                            case DomainElementType.ChannelJunction:
-                            case DomainElementType.DynamicProject:
+                            case DomainElementType.CrossSectionNodeElementManager:
                             case DomainElementType.OutletNode:
                                 return false;
                             default:
@@ -330,26 +327,22 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         DomainElementType startNodeType = (DomainElementType)jc.Manager.DomainDataSet.DomainElementTypeID(startNodeID);
                         switch (startNodeType)
                         {
-                            case DomainElementType.CBNode:
-                            case DomainElementType.InletNode:
-                            case DomainElementType.OptiCBReferenceLine:
-                            case DomainElementType.ManholeNode:
+                            case DomainElementType.CatchBasinElementManager:
+                            case DomainElementType.ManholeElementManager:
                             case DomainElementType.JunctionNode:
-                            case DomainElementType.ChannelConstriction:
-                            case DomainElementType.ChannelJunction:
-                            case DomainElementType.DynamicProject:
+                            case DomainElementType.CrossSectionNodeElementManager:
                             case DomainElementType.OutletNode:
                                 return false;
                             // Only gutters list LateralDischarge. It returns false like the
                             // structure nodes above.
-                            case DomainElementType.LateralDischarge:
+                            case DomainElementType.LateralLinkElementManager:
                                 return false;
                             default:
                                 return true;
                         }
                     }
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.ChannelClosedConduit)
+                else if (jc.ElementTypeID == (int)DomainElementType.ChannelElementManager)
                 {
                     if (jc is IAlternativeTableEditorModel)
                         return false;
@@ -362,13 +355,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         DomainElementType startNodeType = (DomainElementType)jc.Manager.DomainDataSet.DomainElementTypeID(startNodeID);
                         switch (startNodeType)
                         {
-                            case DomainElementType.CBNode:
-                            case DomainElementType.InletNode:
-                            case DomainElementType.OptiCBReferenceLine:
-                            case DomainElementType.ManholeNode:
+                            case DomainElementType.CatchBasinElementManager:
+                            case DomainElementType.ManholeElementManager:
                             case DomainElementType.JunctionNode:
-                            case DomainElementType.ChannelConstriction:
-                            case DomainElementType.ChannelJunction:
+                            case DomainElementType.CrossSectionNodeElementManager:
                             case DomainElementType.OutletNode:
                                 return false;
                             default:
@@ -391,7 +381,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             /// </summary>
             internal bool ApplyStopNodePropertiesDependentField(IFieldDefinition fieldDefinition, int domainElementID)
             {
-                if (jc.ElementTypeID == (int)DomainElementType.EndwallNode)
+                if (jc.ElementTypeID == (int)DomainElementType.Headwall)
                 {
                     if (jc is IAlternativeTableEditorModel)
                         return false;
@@ -404,9 +394,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         switch (prevType)
                         {
                             case DomainElementType.JunctionNode:
-                            case DomainElementType.ManholeNode:
+                            case DomainElementType.ManholeElementManager:
                             case DomainElementType.OutletNode:
-                            case DomainElementType.ChannelJunction:
+                            case DomainElementType.CrossSectionNodeElementManager:
                                 return true;
                             default:
                                 return false;
@@ -437,14 +427,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         switch (prevType)
                         {
                             case DomainElementType.JunctionNode:
-                            case DomainElementType.ManholeNode:
+                            case DomainElementType.ManholeElementManager:
                             case DomainElementType.OutletNode:
-                            case DomainElementType.CBNode:
-                            case DomainElementType.InletNode:
-                            case DomainElementType.OptiCBReferenceLine:
-                            case DomainElementType.ChannelConstriction:
-                            case DomainElementType.ChannelJunction:
-                            case DomainElementType.DynamicProject:
+                            case DomainElementType.CatchBasinElementManager:
+                            case DomainElementType.CrossSectionNodeElementManager:
                                 return false;
                             default:
                                 return true;
@@ -468,23 +454,19 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         switch (prevType)
                         {
                             case DomainElementType.JunctionNode:
-                            case DomainElementType.ManholeNode:
+                            case DomainElementType.ManholeElementManager:
                             case DomainElementType.OutletNode:
-                            case DomainElementType.CBNode:
-                            case DomainElementType.InletNode:
-                            case DomainElementType.OptiCBReferenceLine:
-                            case DomainElementType.ChannelConstriction:
-                            case DomainElementType.ChannelJunction:
-                            case DomainElementType.DynamicProject:
+                            case DomainElementType.CatchBasinElementManager:
+                            case DomainElementType.CrossSectionNodeElementManager:
                                 return false;
-                            case DomainElementType.LateralDischarge:
+                            case DomainElementType.LateralLinkElementManager:
                                 return false;
                             default:
                                 return true;
                         }
                     }
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.ChannelClosedConduit)
+                else if (jc.ElementTypeID == (int)DomainElementType.ChannelElementManager)
                 {
                     if (jc is IAlternativeTableEditorModel)
                         return false;
@@ -498,13 +480,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         switch (prevType)
                         {
                             case DomainElementType.JunctionNode:
-                            case DomainElementType.ManholeNode:
+                            case DomainElementType.ManholeElementManager:
                             case DomainElementType.OutletNode:
-                            case DomainElementType.CBNode:
-                            case DomainElementType.InletNode:
-                            case DomainElementType.OptiCBReferenceLine:
-                            case DomainElementType.ChannelConstriction:
-                            case DomainElementType.ChannelJunction:
+                            case DomainElementType.CatchBasinElementManager:
+                            case DomainElementType.CrossSectionNodeElementManager:
                                 return false;
                             default:
                                 return true;
@@ -526,7 +505,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             /// </summary>
             internal bool ApplySetInvertToUpstreamDependentField(IFieldDefinition fieldDefinition, int domainElementID)
             {
-                if (jc.ElementTypeID == (int)DomainElementType.EndwallNode)
+                if (jc.ElementTypeID == (int)DomainElementType.Headwall)
                 {
                     if (jc is IAlternativeTableEditorModel)
                         return false;
@@ -539,9 +518,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     switch (startNodeType)
                     {
                         case DomainElementType.JunctionNode:
-                        case DomainElementType.ManholeNode:
+                        case DomainElementType.ManholeElementManager:
                         case DomainElementType.OutletNode:
-                        case DomainElementType.ChannelJunction:
+                        case DomainElementType.CrossSectionNodeElementManager:
                             return true;
                         default:
                             break;
@@ -579,7 +558,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             /// </summary>
             internal bool ApplySetInvertToDownstreamDependentField(IFieldDefinition fieldDefinition, int domainElementID)
             {
-                if (jc.ElementTypeID == (int)DomainElementType.EndwallNode)
+                if (jc.ElementTypeID == (int)DomainElementType.Headwall)
                 {
                     if (jc is IAlternativeTableEditorModel)
                         return false;
@@ -592,9 +571,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     switch (startNodeType)
                     {
                         case DomainElementType.JunctionNode:
-                        case DomainElementType.ManholeNode:
+                        case DomainElementType.ManholeElementManager:
                         case DomainElementType.OutletNode:
-                        case DomainElementType.ChannelJunction:
+                        case DomainElementType.CrossSectionNodeElementManager:
                             return true;
                         default:
                             break;
@@ -872,7 +851,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         return true;
                     }
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.Node)
+                else if (jc.ElementTypeID == (int)DomainElementType.BaseNodeElementManager)
                 {
                     IField nodeInletGutterTypeField = jc.DomainElementField("InletGutterType", "Physical");
                     if ((InletGutterTypeEnum)nodeInletGutterTypeField.GetValue(domainElementID) != InletGutterTypeEnum.NotANodeInlet)

@@ -154,7 +154,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         if (structureConduitToID > 0 && (Manager.DomainDataSet.Exists(structureConduitToID)))
                         {
                             DomainElementType elementType = (DomainElementType)Manager.DomainDataSet.DomainElementTypeID(structureConduitToID);
-                            if (elementType == DomainElementType.ManholeElementManager || elementType == DomainElementType.Inlet || elementType == DomainElementType.Structure)
+                            if (elementType == DomainElementType.ManholeElementManager || elementType == DomainElementType.Inlet || elementType == DomainElementType.GravityStructureElementManager)
                             {
                                 //check that the element ID is the HEC-22 method
                                 IField controllingField2 = Manager.DomainDataSet.FieldManager.DomainElementField("HeadlossMethod", (int)DSPopulationRule.SubTableID, Manager.DomainDataSet.DomainElementTypeID(structureConduitToID));
@@ -168,7 +168,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         }
                         return false;
                     }
-                    else if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.ManholeElementManager || ElementTypeID == (int)DomainElementType.Structure)
+                    else if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.ManholeElementManager || ElementTypeID == (int)DomainElementType.GravityStructureElementManager)
                     {
                         // check the headloss method of this element
                         controllingField = DomainElementField("HeadlossMethod", "Headloss");
@@ -206,7 +206,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         if (structureConduitToID > 0 && (Manager.DomainDataSet.Exists(structureConduitToID)))
                         {
                             DomainElementType elementType = (DomainElementType)Manager.DomainDataSet.DomainElementTypeID(structureConduitToID);
-                            if (elementType == DomainElementType.ManholeElementManager || elementType == DomainElementType.Inlet || elementType == DomainElementType.Structure)
+                            if (elementType == DomainElementType.ManholeElementManager || elementType == DomainElementType.Inlet || elementType == DomainElementType.GravityStructureElementManager)
                             {
                                 //check that the element ID is the HEC-22 method
                                 IField controllingField2 = Manager.DomainDataSet.FieldManager.DomainElementField("HeadlossMethod", (int)DSPopulationRule.SubTableID, Manager.DomainDataSet.DomainElementTypeID(structureConduitToID));
@@ -222,7 +222,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         }
                         return false;
                     }
-                    else if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.ManholeElementManager || ElementTypeID == (int)DomainElementType.Structure)
+                    else if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.ManholeElementManager || ElementTypeID == (int)DomainElementType.GravityStructureElementManager)
                     {
                         // check the headloss method of this element
                         controllingField = DomainElementField("HeadlossMethod", "Headloss");
@@ -248,7 +248,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         if (structureConduitToID > 0 && (Manager.DomainDataSet.Exists(structureConduitToID)))
                         {
                             DomainElementType elementType = (DomainElementType)Manager.DomainDataSet.DomainElementTypeID(structureConduitToID);
-                            if (elementType == DomainElementType.ManholeElementManager || elementType == DomainElementType.Inlet || elementType == DomainElementType.Structure)
+                            if (elementType == DomainElementType.ManholeElementManager || elementType == DomainElementType.Inlet || elementType == DomainElementType.GravityStructureElementManager)
                             {
                                 //check that the element ID is the HEC-22 method
                                 IField controllingField2 = Manager.DomainDataSet.FieldManager.DomainElementField("HeadlossMethod", (int)DSPopulationRule.SubTableID, Manager.DomainDataSet.DomainElementTypeID(structureConduitToID));
@@ -264,7 +264,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         }
                         return false;
                     }
-                    else if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.ManholeElementManager || ElementTypeID == (int)DomainElementType.Structure)
+                    else if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.ManholeElementManager || ElementTypeID == (int)DomainElementType.GravityStructureElementManager)
                     {
                         // check the headloss method of this element
                         controllingField = DomainElementField("HeadlossMethod", "Headloss");
@@ -284,7 +284,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 case "Hec22ThirdEditionNodeResults_TotalStructureEnergyLosses":
 
                     // Only displayed if headloss method type is HEC-22 3rd Ed
-                    if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.ManholeElementManager || ElementTypeID == (int)DomainElementType.Structure)
+                    if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.ManholeElementManager || ElementTypeID == (int)DomainElementType.GravityStructureElementManager)
                     {
                         // check the headloss method of this element
                         controllingField = DomainElementField("HeadlossMethod", "Headloss");
@@ -322,7 +322,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 case "GVFAashtoHeadlossResults_StructureShapingCorrectionFactor":
                 case "GVFAashtoHeadlossResults_UnadjustedHeadloss":
                     //The AASHTO Headloss results only applies when they're using the AASHTO headloss method
-                    if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.ManholeElementManager || ElementTypeID == (int)DomainElementType.Structure)
+                    if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.ManholeElementManager || ElementTypeID == (int)DomainElementType.GravityStructureElementManager)
                     {
                         // check the headloss method of this element
                         controllingField = DomainElementField("HeadlossMethod", "Headloss");
@@ -842,7 +842,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             // The update recalculates if needed and ignores exceptions, so a failed description
             // refresh never interrupts the edit that triggered it.
             ApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetUpdateConduitDescriptionAction(
-                new DomainElementsChangedEventArgs(ElementTypeID, ElementChangeType.Changed, ElementIds,
+                new DomainElementsChangedEventArgs(ElementTypeID, ElementChangeType.ElementsModified, ElementIds,
                     null, Project),
                         showProgress, shouldRecalculateIfRequired: true, ignoreExceptions: true).Execute();
         }

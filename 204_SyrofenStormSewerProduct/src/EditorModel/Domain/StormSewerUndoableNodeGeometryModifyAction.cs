@@ -111,7 +111,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // The field is fetched on every read and its working unit is set to Distance_1F,
                 // so the stored and restored values use the same unit.
                 IField groundElevationField = DomainDataSet.FieldManager.DomainElementField("Physical_GroundElevation", FieldDataType.GeometricLength, ElementTypeID);
-                ((IUnitizedField)(groundElevationField)).WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_1F;
+                ((IUnitizedField)(groundElevationField)).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                 
                 return groundElevationField;
             }

@@ -42,7 +42,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain
             NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
             // Lag time is editable only when the row's cover type is PervAreasWithCN; for every
             // other cover type it is read-only.
-            FieldDefinitions[FieldDefinitions.Count-1].ReadOnlyDelegate = delegate(IFieldDefinition fd, int id)
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count-1]).ReadOnlyDelegate = delegate(IFieldDefinition fd, int id)
                 {
                     IField field1 = CollectionFieldListManager.Field("CoverType");
                     // The cover type is read for each row id when the check runs, so changing the

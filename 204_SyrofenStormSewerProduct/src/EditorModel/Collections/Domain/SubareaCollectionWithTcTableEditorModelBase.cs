@@ -106,7 +106,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain
 					dictList.Add(new Syrofen.Support.Support.DictionaryEntryEx(
 						elist[i].Label,
 						elist[i].EnumerationValue,
-						Syrofen.Support.Support.DictionaryEntryExStringType.AsString));
+						Syrofen.Support.Support.DictionaryEntryExStringType.Key));
 
 					break;
 				}
@@ -141,7 +141,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain
 					// composite value.
 					this.Commit();
 					Syrofen.Support.Support.IEditField editComposite = CollectionFieldListManager.Field("TcMethodType_CompositeTc") as Syrofen.Support.Support.IEditField;
-					((Syrofen.Domain.IUnitizedField)editComposite).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.TimeShort;
+					((Syrofen.Domain.IUnitizedField)editComposite).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Minutes;
 
 					// Alternatives get NaN instead of a computed value, matching the column being
 					// left out of their layout.
@@ -164,7 +164,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain
 					// Raises a change for this single position so the grid refreshes the
 					// recomputed composite cell.
 					OnItemsChanged(new Syrofen.Framework.Adapting.ItemsChangedEventArgs(
-						Syrofen.Framework.Adapting.ItemChangeType.FieldValuesChanged,
+						Syrofen.Framework.Adapting.ItemChangeType.ItemsModified,
 						new System.Collections.ArrayList(new int[] { Position })));
 
 					this.Commit();
@@ -185,7 +185,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain
 
 				Calculations.HHSolver.Domain.IRainfallCurve rainfall = rainfallReader.ReadRainfall(Arguments.ElementID, dds.ScenarioManager.ActiveScenarioID);
 				Syrofen.Support.Support.IEditField editComposite = CollectionFieldListManager.Field("TcMethodType_CompositeTc") as Syrofen.Support.Support.IEditField;
-				((Syrofen.Domain.IUnitizedField)editComposite).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.TimeShort;
+				((Syrofen.Domain.IUnitizedField)editComposite).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Minutes;
 
 				for (int i = 0; i < CollectionFieldListManager.Count; i++)
 				{

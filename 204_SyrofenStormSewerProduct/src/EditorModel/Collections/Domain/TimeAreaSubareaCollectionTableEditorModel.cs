@@ -24,15 +24,15 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain
             // switches.
             switch (CurrentLossMethod)
             {
-                case LossMethodTypeEnum.ScsCurveNumber7:
+                case Syrofen.Domain.StormSewer.LossMethodTypeEnum.ScsCurveNumber:
                     AddChoiceFieldDefinition("CoverType");
 						AddUnitizedFieldDefinition("SubareaCollection_RunoffCoefficient");
                     break;
-                case LossMethodTypeEnum.GreenAndAmptMethod:
+                case Syrofen.Domain.StormSewer.LossMethodTypeEnum.GreenAndAmpt:
                     AddUnitizedFieldDefinition("SubareaCollection_InitialLoss");
                     AddUnitizedFieldDefinition("SubareaCollection_ConstantLossFraction");
                     break;
-                case LossMethodTypeEnum.HorortonMethod:
+                case Syrofen.Domain.StormSewer.LossMethodTypeEnum.Horton:
                     AddUnitizedFieldDefinition("SubareaCollection_InitialLoss");
                     AddUnitizedFieldDefinition("SubareaCollection_ConstantLossRate");
                     break;
@@ -41,7 +41,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain
             }
         }
 
-        private LossMethodTypeEnum CurrentLossMethod
+        private Syrofen.Domain.StormSewer.LossMethodTypeEnum CurrentLossMethod
         {
             get { return Arguments.LossMethod; }
         }
@@ -52,15 +52,15 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain
 
             switch (CurrentLossMethod)
             {
-                case LossMethodTypeEnum.ScsCurveNumber7:
+                case Syrofen.Domain.StormSewer.LossMethodTypeEnum.ScsCurveNumber:
                     AddColumnDefinition("CoverType", 15);
                     AddColumnDefinition("SubareaCollection_RunoffCoefficient", 15);
                     break;
-                case LossMethodTypeEnum.GreenAndAmptMethod:
+                case Syrofen.Domain.StormSewer.LossMethodTypeEnum.GreenAndAmpt:
                     AddColumnDefinition("SubareaCollection_InitialLoss", 15);
                     AddColumnDefinition("SubareaCollection_ConstantLossFraction", 15);
                     break;
-                case LossMethodTypeEnum.HorortonMethod:
+                case Syrofen.Domain.StormSewer.LossMethodTypeEnum.Horton:
                     AddColumnDefinition("SubareaCollection_InitialLoss", 15);
                     AddColumnDefinition("SubareaCollection_ConstantLossRate", 15);
                     break;

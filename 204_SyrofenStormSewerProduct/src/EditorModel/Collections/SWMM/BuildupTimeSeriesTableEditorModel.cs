@@ -38,18 +38,18 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
             ifield = (IEditField)CollectionFieldListManager.Field("BuildupTimeSeries_BuildUpMassPerAreaPerTime");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(
                 this, (IField)ifield, ((IField)ifield).Name, ifield.DefaultValue,
-                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PollutantLoadingPerArea)]));
+                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.MassPerArea)]));
 
             ifield = (IEditField)CollectionFieldListManager.Field("BuildupTimeSeries_BuildUpMassPerLengthPerTime");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(
                 this, (IField)ifield, ((IField)ifield).Name, ifield.DefaultValue,
-                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PollutantLoadingPerLength)]));
+                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.MassPerLength)]));
 
             ifield = (IEditField)CollectionFieldListManager.Field("BuildupTimeSeries_Time");
             // Time uses the pipe-time formatter, so its displayed units follow that setting.
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(
                 this, (IField)ifield, ((IField)ifield).Name, ifield.DefaultValue,
-                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PipeTime)]));
+                NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Short)]));
         }
 
 		protected override void InitializeColumnDefinitions()

@@ -64,7 +64,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
           editfield.Name,
           editfield.DefaultValue,
           NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(
-          StandardNumericFormatters.UnitlessQuantification)]));
+          StandardNumericFormatters.Scalar)]));
     }
 
     protected override void InitializeColumnDefinitions()
@@ -90,7 +90,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
           AxisType.LeftAxis, NewGenericCollectionGraphModel(),
           CollectionFieldListManager.Field("TemperatureTimeSeries_Temperature"),
           NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(
-          StandardNumericFormatters.UnitlessQuantification)]);
+          StandardNumericFormatters.Scalar)]);
       graph[1] = tempvalue;
       return graph;
     }

@@ -66,25 +66,25 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
                 // int, the cast throws and the catch block takes over.
                 _CalcOptionsID = (int)imcflm.DataTable.Columns["CalculationOptionsID"].DefaultValue;
                 IDomainDataSet dds = GetDataSet();
-                DateTime bd = (DateTime)StormSewerHelperLibrary.GetCalcOptionsValue(dds, _CalcOptionsID, "BaseDate", UnitConversionManager.UnitIndex.US);
-                DateTime ast = (DateTime)StormSewerHelperLibrary.GetCalcOptionsValue(dds, _CalcOptionsID, "AnalysisStartTime", UnitConversionManager.UnitIndex.US);
+                DateTime bd = (DateTime)StormSewerHelperLibrary.GetCalcOptionsValue(dds, _CalcOptionsID, "BaseDate", UnitConversionManager.UnitIndex.None);
+                DateTime ast = (DateTime)StormSewerHelperLibrary.GetCalcOptionsValue(dds, _CalcOptionsID, "AnalysisStartTime", UnitConversionManager.UnitIndex.None);
                 
                 // Both the date column and the time column take a full DateTime; their formats
                 // decide which part is shown.
                 DateTime aeTime, aeDate; 
-                DurationTypeEnum durType = (DurationTypeEnum)StormSewerHelperLibrary.GetCalcOptionsValue(dds, _CalcOptionsID, "DurationType", UnitConversionManager.UnitIndex.US);
+                DurationTypeEnum durType = (DurationTypeEnum)StormSewerHelperLibrary.GetCalcOptionsValue(dds, _CalcOptionsID, "DurationType", UnitConversionManager.UnitIndex.None);
                 // With an explicit analysis end, the end comes straight from the options;
                 // otherwise it is start plus duration.
                 if (durType == DurationTypeEnum.AnalysisEnd)
                 {
-                    aeDate = (DateTime)StormSewerHelperLibrary.GetCalcOptionsValue(dds, _CalcOptionsID, "SwmmCalcOptionsType_AnalysisEndDate", UnitConversionManager.UnitIndex.US);
-                    aeTime = (DateTime)StormSewerHelperLibrary.GetCalcOptionsValue(dds, _CalcOptionsID, "SwmmCalcOptionsType_AnalysisEndTime", UnitConversionManager.UnitIndex.US);
+                    aeDate = (DateTime)StormSewerHelperLibrary.GetCalcOptionsValue(dds, _CalcOptionsID, "SwmmCalcOptionsType_AnalysisEndDate", UnitConversionManager.UnitIndex.None);
+                    aeTime = (DateTime)StormSewerHelperLibrary.GetCalcOptionsValue(dds, _CalcOptionsID, "SwmmCalcOptionsType_AnalysisEndTime", UnitConversionManager.UnitIndex.None);
                 }
                 else
                 {
                     // Duration is in seconds, read with US units so that no unit conversion
                     // changes it.
-                    double dur = (double)StormSewerHelperLibrary.GetCalcOptionsValue(dds, _CalcOptionsID, "EpsType_Duration", UnitConversionManager.UnitIndex.US); // seconds
+                    double dur = (double)StormSewerHelperLibrary.GetCalcOptionsValue(dds, _CalcOptionsID, "EpsType_Duration", UnitConversionManager.UnitIndex.None); // seconds
                     // The start is the base date's day joined with the analysis start's clock
                     // time. For example, base 2010-06-01 with start 06:30:00 and a duration of
                     // 7200 gives an end of 08:30:00 on the same day.

@@ -45,7 +45,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
       FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(editfield.Name, this, editfield, pollutanttags, project.Options.ElementIdentifierFormat));
       // The command goes on the field just added, so it belongs to the pollutant column; it must
       // stay right after that Add.
-      FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(
+      ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(
         new CommandItem(TextManager.Current["EditPollutant"],
         new SimpleCommand(new CommandDelegate(EditPollutant))));
       editfield = (IEditField)CollectionFieldListManager.Field("InitialBuildupCollection_InitialBuildup");
@@ -56,7 +56,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
           editfield.Name,
           editfield.DefaultValue,
           NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(
-          StandardNumericFormatters.MassDensityArea)]));
+          StandardNumericFormatters.MassPerArea)]));
     }
 
     protected override void InitializeColumnDefinitions()

@@ -58,12 +58,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 			// format from the current project's options.
 			ifield = AttributeNamed("BuildupCollection_BuildupPollutant");
 			this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(ifield.Name, this, ifield, DomainDataSet.SupportElementManager(DomainElementCategoryEnumeration.Pollutant), (ApplicationModel as IDomainApplicationModel).ProjectManager.CurrentProject.Options.ElementIdentifierFormat));
-			this.FieldDefinitions[this.FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditPollutant"], new SimpleCommand(HandleEditPollutant)));
+			((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditPollutant"], new SimpleCommand(HandleEditPollutant)));
 
 			// Maximum build-up stays editable for all four function types. The rate constant below
 			// is locked for time-series rows.
-			ApplyUnitizedFieldDefinition("BuildupCollection_MaximumBuildup", BuildupFunctEnum.Exponential, BuildupFunctEnum.Saturation, BuildupFunctEnum.Power, BuildupFunctEnum.Timeseries);
-			ApplyUnitizedFieldDefinition("BuildupCollection_BuildupRateConst", BuildupFunctEnum.Exponential, BuildupFunctEnum.Saturation, BuildupFunctEnum.Power);
+			ApplyUnitizedFieldDefinition("BuildupCollection_MaximumBuildup", BuildupFunctEnum.ExponentialBuildupFunctType, BuildupFunctEnum.SaturationBuildupFunctType, BuildupFunctEnum.PowerBuildupFunctType, (BuildupFunctEnum)Syrofen.Domain.ModelingObjects.Dynamic.BuildupFunctEnum.TimeSeriesBuildup);
+			ApplyUnitizedFieldDefinition("BuildupCollection_BuildupRateConst", BuildupFunctEnum.ExponentialBuildupFunctType, BuildupFunctEnum.SaturationBuildupFunctType, BuildupFunctEnum.PowerBuildupFunctType);
 			// Editing the function type commits straight away through ValueSet. The other fields
 			// then re-evaluate their read-only state against the new type stored for that row.
 			ifield = AttributeNamed("BuildupFunct");
@@ -73,9 +73,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 			((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ValueSet += new EventHandler(LandUseBuildupCollectionTableEditorModel_ValueSet);
 
 			// Each of these constants is editable only under the one function type it belongs to.
-			ApplyUnitizedFieldDefinition("PowerBuildupFunctType_PowerConst", BuildupFunctEnum.Power);
-			ApplyUnitizedFieldDefinition("SaturationBuildupFunctType_HalfSaturationConst", BuildupFunctEnum.Saturation);
-			ApplyUnitizedFieldDefinition("TimeSeriesBuildupType_BuildUpScalingFactor", BuildupFunctEnum.Timeseries);
+			ApplyUnitizedFieldDefinition("PowerBuildupFunctType_PowerConst", BuildupFunctEnum.PowerBuildupFunctType);
+			ApplyUnitizedFieldDefinition("SaturationBuildupFunctType_HalfSaturationConst", BuildupFunctEnum.SaturationBuildupFunctType);
+			ApplyUnitizedFieldDefinition("TimeSeriesBuildupType_BuildUpScalingFactor", (BuildupFunctEnum)Syrofen.Domain.ModelingObjects.Dynamic.BuildupFunctEnum.TimeSeriesBuildup);
 
 			// This column definition always uses BuildupTimeSeriesTableEditorModel. The dialog
 			// opened from its extra command builds its own definition, and that one depends on the
@@ -88,8 +88,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 					ifield,
 					ifield.Name,
 					new CollectionEventArgs(ApplicationModel)));
-			this.FieldDefinitions[this.FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditBuildupTimeSeriesCollection"], new SimpleCommand(EditBuildupTimeSeriesCollection)));
-			((FieldDefinitionBase)this.FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetReadOnlyDelagateFromSupportedTypes(BuildupFunctEnum.Timeseries);
+			((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditBuildupTimeSeriesCollection"], new SimpleCommand(EditBuildupTimeSeriesCollection)));
+			((FieldDefinitionBase)this.FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetReadOnlyDelagateFromSupportedTypes((BuildupFunctEnum)Syrofen.Domain.ModelingObjects.Dynamic.BuildupFunctEnum.TimeSeriesBuildup);
 
 			// This is a plain count field with 0 passed to the definition. It is not added to the
 			// grid columns.
@@ -105,7 +105,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 			this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(ifield.Name,
 					this,
 					(IEnumeratedField)ifield));
-			((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetReadOnlyDelagateFromSupportedTypes(BuildupFunctEnum.Exponential, BuildupFunctEnum.Power, BuildupFunctEnum.Saturation, BuildupFunctEnum.Timeseries);
+			((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetReadOnlyDelagateFromSupportedTypes(BuildupFunctEnum.ExponentialBuildupFunctType, BuildupFunctEnum.PowerBuildupFunctType, BuildupFunctEnum.SaturationBuildupFunctType, (BuildupFunctEnum)Syrofen.Domain.ModelingObjects.Dynamic.BuildupFunctEnum.TimeSeriesBuildup);
 		}
 
 		/// <summary>

@@ -72,7 +72,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 			// The pollutant choice list follows the project's identifier format, the same way the
 			// build-up editor does.
 			this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name, this, field, DomainDataSet.SupportElementManager(DomainElementCategoryEnumeration.Pollutant), (base.CollectionArguments.ApplicationModel as IDomainApplicationModel).ProjectManager.CurrentProject.Options.ElementIdentifierFormat));
-			this.FieldDefinitions[this.FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditPollutant"], new SimpleCommand(HandleEditPollutant)));
+			((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditPollutant"], new SimpleCommand(HandleEditPollutant)));
 
 			// Unlike the build-up editor, changing the function type raises no immediate commit.
 			// The exponent lock below is based on whatever value GetValueAt returns for the row.
@@ -86,7 +86,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 						field,
 						field.Name,
 					    field.DefaultValue,
-						this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(Framework.Support.StandardNumericFormatters.OneDigitSignDigits)]));
+						this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(Framework.Support.StandardNumericFormatters.NumericDecimal1)]));
 
 			// The exponent is locked only for rows using the exponential wash-off function, and
 			// stays editable for all other types.
@@ -95,7 +95,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 						field,
 						field.Name,
 					    field.DefaultValue,
-						this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(Framework.Support.StandardNumericFormatters.OneDigitSignDigits)]));
+						this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(Framework.Support.StandardNumericFormatters.NumericDecimal1)]));
 			((FieldDefinitionBase)this.FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate( ExponentFieldReadOnlyDelagate );
 
 			// Both efficiencies use the dimensionless percent formatter, while the coefficient and
@@ -105,14 +105,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 						field,
 						field.Name,
 					    field.DefaultValue,
-						this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(Framework.Support.StandardNumericFormatters.DimensionlessPercent)]));
+						this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(Framework.Support.StandardNumericFormatters.Percent)]));
 
 			field = AttributeNamed("WashoffCollection_WashoffRemovalEff");
 			this.FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this,
 						field,
 						field.Name,
 					    field.DefaultValue,
-						this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(Framework.Support.StandardNumericFormatters.DimensionlessPercent)]));
+						this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(Framework.Support.StandardNumericFormatters.Percent)]));
 		}
 
 

@@ -71,11 +71,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 			// ChoicesDelegate set next replaces the list the factory would otherwise supply.
 			this.FieldDefinitions.Add( ChoiceFieldDefinitionFactory.New( ieditfield.Name, this, (IField)ieditfield, ((DynamicDomainDataSet)this.DomainDataSet).LandUseElementManager, ElementIdentifierFormat.IdLabel ) );
 			((ChoiceDomainFieldDefinition)this.FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = HandleLandUseList;
-			this.FieldDefinitions[this.FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditLandUses"], new SimpleCommand(EditLandUses)));
+			((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditLandUses"], new SimpleCommand(EditLandUses)));
 
 			ieditfield = (IEditField)this.CollectionFieldListManager.Field( "LandUsesCollection_PercentLandUseArea" );
 			// The area share is shown with the dimensionless percent formatter.
-			this.FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, ieditfield, ieditfield.Name, ieditfield.DefaultValue, this.NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.DimensionlessPercent ) ] ) );
+			this.FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, ieditfield, ieditfield.Name, ieditfield.DefaultValue, this.NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Percent ) ] ) );
 		}
 
 

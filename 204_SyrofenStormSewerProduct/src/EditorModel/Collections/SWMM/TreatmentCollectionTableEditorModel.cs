@@ -54,7 +54,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
             FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(ief.Name,this, ief, ids, project.Options.ElementIdentifierFormat)); 
             // Attaches the Edit button to the definition just added, which is the pollutant field,
             // because Add puts it last.
-            FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["buttonEdit"],
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["buttonEdit"],
                 new SimpleCommand(new CommandDelegate(this.HandleEditPollutant))));
 
             ief = (IEditField)CollectionFieldListManager.Field("TreatmentCollection_Treatment");                        

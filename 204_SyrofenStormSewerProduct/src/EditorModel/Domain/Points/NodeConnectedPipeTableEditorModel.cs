@@ -61,7 +61,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
             HmIDCollection nodeIds = new HmIDCollection();
             foreach (int id in ids)
             {
-                if (Manager.DomainDataSet.DomainElementTypeID(id) == DomainElementType.Link)
+                if (Manager.DomainDataSet.DomainElementTypeID(id) == DomainElementType.BaseLinkElementManager)
                 {
                     List<int> nodeIdList;
                     if (LinkIDMap.TryGetValue(id, out nodeIdList))
@@ -85,8 +85,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
 
         public int GetUnfilteredCount()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Info, this, "GetUnfilteredCount", $"Count:  {GetCount()}");
-            TraceLibrary.WriteLine(HmTraceLevel.Info, this, "GetUnfilteredCount", $"Count:  {Manager.Count + LinkCount}");
+            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetUnfilteredCount", $"Count:  {GetCount()}");
+            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetUnfilteredCount", $"Count:  {Manager.Count + LinkCount}");
             // Counts one row per element plus one per pipe occurrence. A pipe connected to two
             // listed nodes is therefore counted twice.
             return ElementIds.Count + LinkCount;
@@ -228,7 +228,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
             ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).GetValueDelegate = GetNodeLabel;
 
             //Add Pipe Label field.
-            field = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, DomainElementType.Link);
+            field = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, DomainElementType.BaseLinkElementManager);
             var pipeLabelFieldDefinition = new Adapting.Domain.Points.DomainFieldDefinitionFacade(this, field, "PipeLabel", ((IEditField)field).DefaultValue);
             FieldDefinitions.Add(pipeLabelFieldDefinition);
 
@@ -377,7 +377,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
             LinkPositionMap.Clear();
             LinkLabelMap.Clear();
             LinkCount = 0;
-            IField labelField = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, DomainElementType.Link);
+            IField labelField = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, DomainElementType.BaseLinkElementManager);
             int position = startPosition;
             for (int i = 0; i < elementIds.Count; i++)
             {
@@ -391,7 +391,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
                 foreach (int incomingID in incomingIDs)
                 {
                     //Check the link type again here incase pipe segmentation.
-                    if (Manager.DomainDataSet.DomainElementTypeID(incomingID) == DomainElementType.Link)
+                    if (Manager.DomainDataSet.DomainElementTypeID(incomingID) == DomainElementType.BaseLinkElementManager)
                     {
                         if (!LinkPositionMap.ContainsKey(incomingID))
                         {
@@ -419,7 +419,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
                 foreach (int outgoingID in outgoingIDs)
                 {
                     //Check the link type again here incase pipe segmentation.
-                    if (Manager.DomainDataSet.DomainElementTypeID(outgoingID) == DomainElementType.Link)
+                    if (Manager.DomainDataSet.DomainElementTypeID(outgoingID) == DomainElementType.BaseLinkElementManager)
                     {
                         if (!LinkPositionMap.ContainsKey(outgoingID))
                         {
@@ -616,24 +616,24 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
         /// </summary>
         protected override void HandleElementsChanged(object asender, DomainElementsChangedEventArgs e)
         {
-            if (e.ElementChangeType == ElementChangeType.Edit)
+            if (e.ElementChangeType == ElementChangeType.ElementsModified)
             {
                 if (ValidElementTypeIDs.ContainsKey(e.ElementTypeID))
                 {
                     base.HandleElementsChanged(asender, e);
                 }
-                else if (e.ElementTypeID == DomainElementType.Link)
+                else if (e.ElementTypeID == DomainElementType.BaseLinkElementManager)
                 {
                     //Check if link labels have changed
                     IField labelField =
                         Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link,
-                            DomainElementType.Link);
+                            DomainElementType.BaseLinkElementManager);
                     if (e.AttributeIds.Contains(labelField.Id))
                     {
                         // Recomputes LinkLabelMap so that the cached in and out label text
                         // reflects the renamed pipe.
                         InitializeConnectedLinkIds(ElementIds);
-                        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Rebuild, new System.Collections.ArrayList()));
+                        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new System.Collections.ArrayList()));
                     }
                     else
                     {

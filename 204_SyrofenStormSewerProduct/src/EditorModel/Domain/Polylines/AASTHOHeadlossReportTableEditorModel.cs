@@ -52,69 +52,69 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.GVFGravityStructureDownstreamResults_DownstreamConduitFlow, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.GVFGravityStructureDownstreamResults);
             // Numeric results get a default of 0.0 and the formatter named by their field type,
             // which governs display units and precision.
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.GVFGravityStructureDownstreamResults_DownstreamConduitVelocity, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.GVFGravityStructureDownstreamResults);
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.GVFGravityStructureDownstreamResults_DownstreamConduitVelocityHead, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.GVFGravityStructureDownstreamResults);
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.BoundingHydraulicGradeResults_HydraulicGradeLineOut, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.BoundingHydraulicGradeResults);
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.BoundingEnergyGradeLineResults_EnergyGradeLineOut, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.BoundingEnergyGradeLineResults);
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             // AdjustedHeadloss is also added again near the end, so the same field is defined
             // twice. Columns resolve it by name, so only one column appears per table type.
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.GVFAashtoHeadlossResults_AdjustedHeadloss, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.GVFAashtoHeadlossResults);
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.GVFAashtoHeadlossResults_ContractionLossCoefficient, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.GVFAashtoHeadlossResults);
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.GVFAashtoHeadlossResults_ContractionLoss, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.GVFAashtoHeadlossResults);
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.GVFAashtoHeadlossResults_BendLossControllingPipe, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.GVFAashtoHeadlossResults);
             FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name, this, field, conduitManager, 0, this.Project.Options.ElementIdentifierFormat));
 
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.GVFAashtoHeadlossResults_BendLossPipeAngle, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.GVFAashtoHeadlossResults);
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.GVFAashtoHeadlossResults_BendLossConduitFlow, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.GVFAashtoHeadlossResults);
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.GVFAashtoHeadlossResults_BendLossPipeVelocity, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.GVFAashtoHeadlossResults);
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.GVFAashtoHeadlossResults_BendLossPipeVelocityHead, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.GVFAashtoHeadlossResults);
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.GVFAashtoHeadlossResults_BendLossCoefficient, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.GVFAashtoHeadlossResults);
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.GVFAashtoHeadlossResults_BendLoss, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.GVFAashtoHeadlossResults);
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.GVFAashtoHeadlossResults_ExpansionLossControllingPipe, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.GVFAashtoHeadlossResults);
             FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name, this, field, conduitManager, 0, this.Project.Options.ElementIdentifierFormat));
 
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.GVFAashtoHeadlossResults_ExpansionLossPipeFlow, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.GVFAashtoHeadlossResults);
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.GVFAashtoHeadlossResults_ExpansionLossPipeVelocity, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.GVFAashtoHeadlossResults);
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.GVFAashtoHeadlossResults_ExpansionLossPipeVelocityHead, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.GVFAashtoHeadlossResults);
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.GVFAashtoHeadlossResults_ExpansionLossCoefficient, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.GVFAashtoHeadlossResults);
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.GVFAashtoHeadlossResults_ExpansionLoss, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.GVFAashtoHeadlossResults);
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             // Boolean flag with default false. It uses a plain definition because it has no unit
             // or formatter.
@@ -122,7 +122,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
             FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, false));
 
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.GVFAashtoHeadlossResults_NonPipedFlowCorrectionFactor, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.GVFAashtoHeadlossResults);
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             // The shaping method is an input field on domain element type 40, not a result. It is
             // shown as a choice list of its enumerated values, and the cast yields null if the
@@ -131,19 +131,19 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
             FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name, this, field as IEnumeratedField));
 
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.GVFAashtoHeadlossResults_StructureShapingCorrectionFactor, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.GVFAashtoHeadlossResults);
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.GVFAashtoHeadlossResults_UnadjustedHeadloss, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.GVFAashtoHeadlossResults);
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.GVFAashtoHeadlossResults_AdjustedHeadloss, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.GVFAashtoHeadlossResults);
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.BoundingHydraulicGradeResults_HydraulicGradeLineIn, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.BoundingHydraulicGradeResults);
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
 
             field = Manager.DomainDataSet.FieldManager.ResultField(GlobalNames.Fields.BoundingEnergyGradeLineResults_EnergyGradeLineIn, GlobalNames.EngineName.IxsalioProductEngine, GlobalNames.ElementTypes.BoundingEnergyGradeLineResults);
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[field.FieldType.NumericFormatterName]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, 0.0, NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName]));
         }
 
         /// <summary>
@@ -235,7 +235,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
             typeCollection.Add(typeField, ComparisonOperator.EqualTo, HeadlossType);
             // ElementIds and SelectedIds end up as the same collection reference, not separate
             // copies.
-            ElementIds = Manager.SelectElementIDs(new SortContextCollection(), typeCollection);
+            ElementIds = (HmIDCollection)((ISelectableManager)Manager).SelectElementIDs(new SortContextCollection(), typeCollection);
             SelectedIds = ElementIds;
         }
 

@@ -45,7 +45,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 			// The adjusted map is rebuilt before the rebind is raised, so that the grid's requests
 			// for rows index the new doubled ids.
 			InitializeAdjustedElementIDs(ids);
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ControlRebind, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 
 		/// <summary>
@@ -176,7 +176,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 					// forces a full rebind of the coordinate rows.
 					if (e.AttributeIds.Contains(attChanged.Id))
 					{
-						OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ControlRebind, new ArrayList()));
+						OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 					}
 				}
 			}
@@ -349,7 +349,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 								Project.DomainDataSet.SupportElementManager(106),
 				Project.Options.ElementIdentifierFormat));
 			(FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoicesDelegate = new ChoicesDelegate(HandleSectionSizes);
-			FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;  //requested by users for this control to be readonly
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;  //requested by users for this control to be readonly
 			// Setting values is switched off on every domain field definition, which keeps it
 			// consistent with the AllowNew, AllowEdit and AllowRemove flags that are always false.
 			for (int i = 0; i < FieldDefinitions.Count; i++)

@@ -167,7 +167,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
       } catch(System.Exception exc) {
         // Failures are logged at Notify level and not rethrown, so the table gets the null result
         // and not an exception.
-        Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Notify, this,
+        Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Release, this,
                                  "SortAndFilterEelementIdsImpl", exc);
       }
       return elementIds;
@@ -383,7 +383,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
         for(int i = 0; i < FieldDefinitions.Count; i++) {
           ColumnDefinitions.Add(new Syrofen.Framework.Adapting.ColumnDefinition(
             FieldDefinitions[i] as Syrofen.Framework.Adapting.IFieldDefinition, 15));
-          Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Notify, this,
+          Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Release, this,
             "InitializeColumnDefinitions", (FieldDefinitions[i] as Syrofen.Framework.Adapting.FieldDefinitionBase).Name);
         }
       } else {

@@ -170,7 +170,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Calculato
 					arraylistAvailableChoices.Add(new DictionaryEntryEx(
 						DisplayLabel(enumerator.Int32Key, (string)enumerator.Value, (string)idToTagDictionary[enumerator.Int32Key]),
 						enumerator.Int32Key,
-						DictionaryEntryExStringType.Discrete));
+						DictionaryEntryExStringType.Key));
 				}
 
 				// sort, if desired
@@ -198,9 +198,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Calculato
 				// text.
 				switch(IdentifierFormat)
 				{
-					case ElementIdentifierFormat.Id:
+					case ElementIdentifierFormat.IdOnly:
 						return id.ToString(CultureInfo.InvariantCulture);
-					case ElementIdentifierFormat.Tag:
+					case ElementIdentifierFormat.LabelOnly:
 						return TextManager.Current["HydrographLabelTag", label, tag];
 					default:
 						return TextManager.Current["hfa.ModelingElementManagerWrapperAvailableChoicesKeyValue", id.ToString(CultureInfo.InvariantCulture), TextManager.Current["HydrographLabelTag", label, tag]];

@@ -102,7 +102,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydrology
          {
             var field = (ITimeSeriesCollectionField) fields[i];
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, field.DefaultValue, NumericPresentationManager[field.NumericFormatterName]));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
          }
       }
 
@@ -137,8 +137,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydrology
 
             // Generic time and flow fields are used so one axis serves every hydrograph and does
             // not belong to any single field.
-            GenericUnitizedField gufFirst = new GenericUnitizedField(1, nfFirst.Name, UnitConversionManager.UnitIndex.Time);
-            GenericUnitizedField gufSecond = new GenericUnitizedField(2, nfSecond.Name, UnitConversionManager.UnitIndex.Flow);
+            GenericUnitizedField gufFirst = new GenericUnitizedField(1, nfFirst.Name, UnitConversionManager.UnitIndex.Minutes);
+            GenericUnitizedField gufSecond = new GenericUnitizedField(2, nfSecond.Name, UnitConversionManager.UnitIndex.CubicFeetPerSecond);
 
             gfds[0] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), gufFirst, nfFirst);
             gfds[0].Label = nfFirst.Label;

@@ -84,16 +84,16 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydrology
                                                                  (field as IEditField).DefaultValue,
                                  this.NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
          // Every flow edit commits straight away; Flow_ValueSet guards against re-entry.
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].ValueSet += new EventHandler(Flow_ValueSet);
+         ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ValueSet += new EventHandler(Flow_ValueSet);
 
          // time field
          TimeField.Clear();
          if (ParentEditorModel != null && ParentEditorModel.Position > ElementEditorModelBase.NO_POSITION)
          {
             IField startField = ParentEditorModel.TimeFieldNamed("Hydrographs_StartTime");
-            (startField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.MilliSeconds;
+            (startField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Milliseconds;
             IField incrementField = ParentEditorModel.TimeFieldNamed("Hydrographs_Increment");
-            (incrementField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.MilliSeconds;
+            (incrementField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Milliseconds;
             TimeField.Start = (double)(object)startField.GetValue(ParentEditorModel.ElementId);
             TimeField.Step  = (double)(object)incrementField.GetValue(ParentEditorModel.ElementId);
          }
@@ -115,7 +115,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydrology
                                                                  TimeField.DefaultValue,
                                  this.NumericPresentationManager[StandardNumericFormatters.Time.ToString().ToLower(CultureInfo.InvariantCulture)]));
          // Time is derived from start and step, so it is never editable.
-         this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
+         ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 
       }
 

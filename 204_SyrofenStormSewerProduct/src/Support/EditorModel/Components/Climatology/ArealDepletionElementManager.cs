@@ -252,7 +252,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Climatology
 			// The default value of 0.0 differs from the pervious column's default of 1.0.
 			return new DisconnectedAttributeDefinition("ImperviousFraction",
 				typeof(double),
-				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Integer),
+				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals0),
 				Unit.UnitlessPercent,
 				ChoiceValidaterFactory.Current.None(),
 				"Impervious",
@@ -267,7 +267,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Climatology
 		{
 			return new DisconnectedAttributeDefinition("PerviousFraction",
 				typeof(double),
-				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Integer),
+				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals0),
 				Unit.UnitlessPercent,
 				ChoiceValidaterFactory.Current.None(),
 				"Pervious",

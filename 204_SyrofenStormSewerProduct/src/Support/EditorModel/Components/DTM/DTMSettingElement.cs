@@ -404,8 +404,8 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM
 					return false;
 				}
 			}
-			else if((DTMType == (int)DemTypes.Xml) ||
-				(DTMType == (int)DemTypes.Dgn) || (DTMType == (int)DemTypes.Dwg) || (DTMType == (int)DemTypes.ESRIShape))
+			else if((DTMType == (int)DemTypes.LandXml) ||
+				(DTMType == (int)DemTypes.BentleyDGN) || (DTMType == (int)DemTypes.DXFContour) || (DTMType == (int)DemTypes.ShapeFile))
 			{
 				string fileName = string.Empty;
 
@@ -425,9 +425,9 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM
 
 				// Xml needs .xml, Dgn and Dwg accept .dwg or .dxf, and ESRIShape needs .shp.
 				// Extensions are compared after lowercasing, so ".DWG" passes.
-				if((DTMType == (int)DemTypes.Xml) && (!fileExtention.Equals(".xml")) ||
-					(((DTMType == (int)DemTypes.Dgn) || (DTMType == (int)DemTypes.Dwg)) && ((!fileExtention.Equals(".dwg"))&&(!fileExtention.Equals(".dxf"))) ||
-					(DTMType == (int)DemTypes.ESRIShape) && (!fileExtention.Equals(".shp"))))
+				if((DTMType == (int)DemTypes.LandXml) && (!fileExtention.Equals(".xml")) ||
+					(((DTMType == (int)DemTypes.BentleyDGN) || (DTMType == (int)DemTypes.DXFContour)) && ((!fileExtention.Equals(".dwg"))&&(!fileExtention.Equals(".dxf"))) ||
+					(DTMType == (int)DemTypes.ShapeFile) && (!fileExtention.Equals(".shp"))))
 				{
 					errorMessage = "NoValidTerrainModelData";
 					m_dtmDataValid = false;
@@ -457,7 +457,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM
 
 		public bool NeedToSetElevationField()
 		{
-			if((DTMType == (int)DemTypes.Dgn) || (DTMType == (int)DemTypes.Dwg) || (DTMType == (int)DemTypes.ESRIShape))
+			if((DTMType == (int)DemTypes.BentleyDGN) || (DTMType == (int)DemTypes.DXFContour) || (DTMType == (int)DemTypes.ShapeFile))
 			{
 				return true;
 			}
@@ -471,8 +471,8 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM
 		/// </summary>
 		public void SetTerrainModelLabel()
 		{
-			if((DTMType == (int)DemTypes.Tin) || (DTMType == (int)DemTypes.Xml) ||
-				(DTMType == (int)DemTypes.Dgn) || (DTMType == (int)DemTypes.Dwg) || (DTMType == (int)DemTypes.ESRIShape))
+			if((DTMType == (int)DemTypes.Tin) || (DTMType == (int)DemTypes.LandXml) ||
+				(DTMType == (int)DemTypes.BentleyDGN) || (DTMType == (int)DemTypes.DXFContour) || (DTMType == (int)DemTypes.ShapeFile))
 			{
 				string fileName = string.Empty;
 				
@@ -518,7 +518,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM
 					return;
 				}
 			}
-			else if(DTMType == (int)DemTypes.Rapid)
+			else if(DTMType == (int)DemTypes.SurfaceObject)
 			{
 				if((DTMModelString != null)&&(!DTMModelString.Equals(string.Empty)))
 				{
@@ -600,7 +600,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM
 			// earlier is kept.
 			if(!m_projectWiseSerializedString.Equals(string.Empty))
 			{
-				if(m_dtmType != (int)DemTypes.Rapid)
+				if(m_dtmType != (int)DemTypes.SurfaceObject)
 				{
 					try
 					{
@@ -760,7 +760,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM
 			string fileDir = string.Empty;
 			string fileName = string.Empty;
 
-			if((DTMType != (int)DemTypes.Rapid) && (m_fileProxy != null))
+			if((DTMType != (int)DemTypes.SurfaceObject) && (m_fileProxy != null))
 			{
 				string dtmFileLocalName = m_fileProxy.LocalFileName;
 				fileDir = Path.GetDirectoryName(dtmFileLocalName);
@@ -778,7 +778,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM
 			
 			// Rapid models are not read from a file, so they load without the file existence
 			// check.
-			if(File.Exists(fileFullName) || DTMType == (int)DemTypes.Rapid)
+			if(File.Exists(fileFullName) || DTMType == (int)DemTypes.SurfaceObject)
 			{
 				try
 				{
@@ -1050,11 +1050,11 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM
 				case DemTypes.None:
 					return null;
 				case DemTypes.Tin:
-				case DemTypes.Xml:
-				case DemTypes.Dgn:
-				case DemTypes.Dwg:
-				case DemTypes.ESRIShape:
-				case DemTypes.Rapid:
+				case DemTypes.LandXml:
+				case DemTypes.BentleyDGN:
+				case DemTypes.DXFContour:
+				case DemTypes.ShapeFile:
+				case DemTypes.SurfaceObject:
 					return m_trexClient.CreateDem(demType);
 				default:
 					return null;
@@ -1258,7 +1258,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM
 			// units. Both failures can be reported together in one message.
 			if(m_minorLineInterval < SmallContourLineInterval)
 			{
-				NumericFormatter numericFormatter = ApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SystemGeneralLength)];
+				NumericFormatter numericFormatter = ApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Length)];
 				string tempString = numericFormatter.StringFromDoubleUnit(SmallContourLineInterval, Unit.Feet) + " " + numericFormatter.DisplayUnitLabel;
 				errorMsg += TextManager.Current["ContourMinorIntervalTooSmall", tempString];
 				errorMsg += "\r";

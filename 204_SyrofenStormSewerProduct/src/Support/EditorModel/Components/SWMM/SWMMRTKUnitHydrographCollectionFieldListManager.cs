@@ -385,7 +385,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.SWMM
                 new UnitizedObjectListAttributeModel(
                     NewAttributeDefinition("R",
                     typeof(double),
-                    NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Basic4),
+                    NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.General_4Significant_DefaultUnit),
                     Unit.UnitlessUnit),
                 this,
                 "R"));
@@ -395,7 +395,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.SWMM
                 new UnitizedObjectListAttributeModel(
                     NewAttributeDefinition("T",
                     typeof(double),
-                    NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Duration5),
+                    NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Duration),
                     Unit.Hours),
                 this,
                 "T"));
@@ -404,7 +404,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.SWMM
                 new UnitizedObjectListAttributeModel(
                     NewAttributeDefinition("K",
                     typeof(double),
-                    NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Basic4),
+                    NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.General_4Significant_DefaultUnit),
                     Unit.UnitlessUnit),
                 this,
                 "K"));
@@ -413,7 +413,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.SWMM
                 new UnitizedObjectListAttributeModel(
                     NewAttributeDefinition("MaximumDepth",
                     typeof(double),
-                    NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Basic2),
+                    NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals2),
                     Unit.Feet),
                 this,
                 "MaximumDepth"));
@@ -422,7 +422,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.SWMM
                 new UnitizedObjectListAttributeModel(
                     NewAttributeDefinition("RecoveryRate",
                     typeof(double),
-                    NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Velocity1),
+                    NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Velocity),
                     Unit.InchesPerDay),
                 this,
                 "RecoveryRate"));
@@ -431,7 +431,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.SWMM
                 new UnitizedObjectListAttributeModel(
                     NewAttributeDefinition("StartingDepth",
                     typeof(double),
-                    NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Basic2),
+                    NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals2),
                     Unit.Feet),
                 this,
                 "StartingDepth"));

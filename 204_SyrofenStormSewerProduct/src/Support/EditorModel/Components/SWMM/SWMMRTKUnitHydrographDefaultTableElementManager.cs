@@ -116,7 +116,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.SWMM
             return new DisconnectedAttributeDefinition(
                 "StartingDepth",
                 typeof(double),
-                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Number_3Decimals_Internal),
+                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HydraulicsDecimal),
                 Unit.Feet,
                 ChoiceValidaterFactory.Current.None(),
                 "StartingDepth",
@@ -132,7 +132,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.SWMM
             return new DisconnectedAttributeDefinition(
                 "RecoveryRate",
                 typeof(double),
-                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Number_6Decimals_Internal),
+                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal6DigitsPrecision),
                 Unit.InchesPerDay,
                 ChoiceValidaterFactory.Current.None(),
                 "RecoveryRate",
@@ -145,7 +145,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.SWMM
             return new DisconnectedAttributeDefinition(
                 "MaximumDepth",
                 typeof(double),
-                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Number_3Decimals_Internal),
+                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HydraulicsDecimal),
                 Unit.Feet,
                 ChoiceValidaterFactory.Current.None(),
                 "MaximumDepth",
@@ -161,7 +161,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.SWMM
             return new DisconnectedAttributeDefinition(
                 "K",
                 typeof(double),
-                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Number_3Significant),
+                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HydraulicsDecimal),
                 Unit.UnitlessUnit,
                 ChoiceValidaterFactory.Current.None(),
                 "K",
@@ -174,7 +174,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.SWMM
             return new DisconnectedAttributeDefinition(
                 "R",
                 typeof(double),
-                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Number_3Significant),
+                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HydraulicsDecimal),
                 Unit.UnitlessUnit,
                 ChoiceValidaterFactory.Current.None(),
                 "R",
@@ -190,7 +190,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.SWMM
             return new DisconnectedAttributeDefinition(
                 "T",
                 typeof(double),
-                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Hours_SignificantDigitBasic),
+                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Hydrological_ElapsedTime),
                 Unit.Hours,
                 ChoiceValidaterFactory.Current.None(),
                 "T",

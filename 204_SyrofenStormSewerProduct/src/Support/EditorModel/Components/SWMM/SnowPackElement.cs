@@ -40,26 +40,26 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.SWMM
 
 	            // An id of 0 or below shows the definition's default value; sets for such ids are
 	            // dropped.
-	            return ElementId <= 0 ? PlowableFieldDefinition.DefaultValue.ToString() : PlowableFieldDefinition.GetValue( ElementId ).ToString();
+	            return ElementId <= 0 ? PlowableFieldDefinition.DefaultValue.ToString() : ((IDomainFieldDefinition)PlowableFieldDefinition).GetValue( ElementId ).ToString();
 	        }
 	        set
 	        {
 	            if ( PlowableFieldDefinition != null && ElementId > 0)
-	                PlowableFieldDefinition.SetValue( ElementId, value );
+	                ((IDomainFieldDefinition)PlowableFieldDefinition).SetValue( ElementId, value );
 	        }
 	    }
 
 		public string Impervious
 	    {
             // Unlike Plowable, there is no null check here. A missing definition throws on access.
-            get { return ElementId <= 0 ? ImperviousFieldDefinition.DefaultValue.ToString() : ImperviousFieldDefinition.GetValue( ElementId ).ToString(); }
-			set { if ( ElementId > 0 ) ImperviousFieldDefinition.SetValue( ElementId, value ); }
+            get { return ElementId <= 0 ? ImperviousFieldDefinition.DefaultValue.ToString() : ((IDomainFieldDefinition)ImperviousFieldDefinition).GetValue( ElementId ).ToString(); }
+			set { if ( ElementId > 0 ) ((IDomainFieldDefinition)ImperviousFieldDefinition).SetValue( ElementId, value ); }
 		}
 
 		public string Pervious
 		{
-            get {  return ElementId <= 0 ? PerviousFieldDefinition.DefaultValue.ToString() : PerviousFieldDefinition.GetValue( ElementId ).ToString(); }
-            set { if ( ElementId > 0 ) PerviousFieldDefinition.SetValue( ElementId, value ); }
+            get {  return ElementId <= 0 ? PerviousFieldDefinition.DefaultValue.ToString() : ((IDomainFieldDefinition)PerviousFieldDefinition).GetValue( ElementId ).ToString(); }
+            set { if ( ElementId > 0 ) ((IDomainFieldDefinition)PerviousFieldDefinition).SetValue( ElementId, value ); }
 		}
 
 		IFieldDefinition PlowableFieldDefinition

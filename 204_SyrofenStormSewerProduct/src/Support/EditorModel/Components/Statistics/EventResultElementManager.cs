@@ -130,7 +130,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
             return new DisconnectedAttributeDefinition(
                 "Duration",
                 typeof(double),
-                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Seconds_4SignificantDigits),
+                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_SecondDecimals),
                 Unit.Seconds,
                 ChoiceValidaterFactory.Current.None(),
                 "Duration",
@@ -169,7 +169,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
             return new DisconnectedAttributeDefinition(
                 "ExceedanceFrequency",
                 typeof(double),
-                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percent_4SignificantDigits),
+                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percent),
                 Unit.UnitlessPercent,
                 ChoiceValidaterFactory.Current.None(),
                 "ExceedanceFrequency",
@@ -183,7 +183,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
             return new DisconnectedAttributeDefinition(
                 "ReturnPeriod",
                 typeof(double),
-                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Days_4SignificantDigits),
+                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Long),
                 Unit.Days,
                 ChoiceValidaterFactory.Current.None(),
                 "ReturnPeriod",

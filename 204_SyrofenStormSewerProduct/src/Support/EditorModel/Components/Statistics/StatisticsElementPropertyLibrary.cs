@@ -464,42 +464,42 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 						case 0: // "Precipitation"
 							if (statsSelect.StatsType == StatisticMethodEnum.Total)
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultThree);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HydraulicsDecimal);
 							}
 							else
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultSix);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FixedSix);
 							}
 						case 1: // "Snow Depth",
 							if (statsSelect.StatsType == StatisticMethodEnum.Total)
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultOne);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NumericDecimal1);
 							}
 							else
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultThree);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HydraulicsDecimal);
 							}
 						case 2: // "Losses"
 							if (statsSelect.StatsType == StatisticMethodEnum.Total)
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultThree);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HydraulicsDecimal);
 							}
 							else
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultSix);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FixedSix);
 							}
 						case 3: // Surface Runoff
 						case 4: // Groundwater Flow
 							if (statsSelect.StatsType == StatisticMethodEnum.Total)
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultOne);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NumericDecimal1);
 							}
 							else
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultFive);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal6DigitsPrecision);
 							}
 						case 5: // Groundwater Elevation
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultTwo);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals2);
 						default:
 							// Only variable types above 5 are pollutants here. A pollutant with a
 							// statistic other than concentration or load gets no formatter and
@@ -508,15 +508,15 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 							{
 								if (statsSelect.StatsType == StatisticMethodEnum.MeanConcen || statsSelect.StatsType == StatisticMethodEnum.PeakConcen) 
 								{
-									return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultZero);
+									return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals0);
 								}
 								else if (statsSelect.StatsType == StatisticMethodEnum.MeanLoad || statsSelect.StatsType == StatisticMethodEnum.PeakLoad) 
 								{
-									return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultTwoSignificantDigits);
+									return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.General_4Significant_DefaultUnit);
 								}
 								else if (statsSelect.StatsType == StatisticMethodEnum.TotalLoad) 
 								{
-									return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultScientificNotation);
+									return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SixSignificantDigits);
 								}
 							}
 							break;
@@ -528,19 +528,19 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 					{
 						case 0: // Depth
 						case 1: // Head
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultThree);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HydraulicsDecimal);
 						case 2: // Volume
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultOne);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NumericDecimal1);
 						case 3: // Lateral Inflow
 						case 4: // Total Inflow
 						case 5: // Flooding
 							if (statsSelect.StatsType == StatisticMethodEnum.Total)
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultOne);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NumericDecimal1);
 							}
 							else
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultFive);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal6DigitsPrecision);
 							}
 						default:
 							// Unlike the unit mapping, node pollutants pick their formatter from
@@ -549,15 +549,15 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 							if (statsSelect.StatsType == StatisticMethodEnum.Mean || statsSelect.StatsType == StatisticMethodEnum.Peak || 
 								statsSelect.StatsType == StatisticMethodEnum.MeanConcen || statsSelect.StatsType == StatisticMethodEnum.PeakConcen) 
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultZero);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals0);
 							}
 							else if (statsSelect.StatsType == StatisticMethodEnum.MeanLoad || statsSelect.StatsType == StatisticMethodEnum.PeakLoad) 
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultTwoSignificantDigits);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.General_4Significant_DefaultUnit);
 							}
 							else if (statsSelect.StatsType == StatisticMethodEnum.TotalLoad) 
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultScientificNotation);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SixSignificantDigits);
 							}
 							break;
 					}
@@ -568,32 +568,32 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 						case 0: // Flow
 							if (statsSelect.StatsType == StatisticMethodEnum.Total)
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultOne);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NumericDecimal1);
 							}
 							else
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultFive);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal6DigitsPrecision);
 							}
 						case 1: // Depth
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultThree);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HydraulicsDecimal);
 						case 2: // Velocity
 							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Velocity);
 						case 3: // FroudeNo
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultOneDigitPrecision);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NumericDecimal1);
 						case 4: // Capacity
 							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percent);
 						default:
 							if (statsSelect.StatsType == StatisticMethodEnum.MeanConcen || statsSelect.StatsType == StatisticMethodEnum.PeakConcen) 
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultZero);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals0);
 							}
 							else if (statsSelect.StatsType == StatisticMethodEnum.MeanLoad || statsSelect.StatsType == StatisticMethodEnum.PeakLoad) 
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultTwoSignificantDigits);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.General_4Significant_DefaultUnit);
 							}
 							else if (statsSelect.StatsType == StatisticMethodEnum.TotalLoad) 
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultScientificNotation);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SixSignificantDigits);
 							}
 							break;
 					}
@@ -602,15 +602,15 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 					switch (statsSelect.VariableType)
 					{
 						case 0: // Head
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultThree);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HydraulicsDecimal);
 						case 1: // Discharge
 							if (statsSelect.StatsType == StatisticMethodEnum.Total)
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultOne);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NumericDecimal1);
 							}
 							else
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultFive);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal6DigitsPrecision);
 							}
 					}
 					break;
@@ -628,31 +628,31 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 						case 0: // Temp
 							if (statsSelect.StatsType == StatisticMethodEnum.Total)
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultOne);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NumericDecimal1);
 							}
 							else
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultSeven);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FixedSeven);
 							}
 						case 1: // Precip
 							if (statsSelect.StatsType == StatisticMethodEnum.Total)
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultThree);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HydraulicsDecimal);
 							}
 							else
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultSix);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FixedSix);
 							}
 						case 2: // Snow
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultThree);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HydraulicsDecimal);
 						case 3: // Infil
 							if (statsSelect.StatsType == StatisticMethodEnum.Total)
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultThree);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HydraulicsDecimal);
 							}
 							else
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultFour);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.General_4Significant_DefaultUnit);
 							}
 						case 4: // Dry
 						case 5: // Wet
@@ -664,14 +664,14 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 						case 11: // NodeDischarge
 							if (statsSelect.StatsType == StatisticMethodEnum.Total)
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultOne);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NumericDecimal1);
 							}
 							else
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultFive);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal6DigitsPrecision);
 							}
 						case 12: // Storage
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultOne);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NumericDecimal1);
 					}
 					break;
 			}
@@ -697,20 +697,20 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 					switch (statsSelect.VariableType)
 					{
 						case 0: // "Precipitation"
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultSix);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FixedSix);
 						case 1: // "Snow Depth",
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultThree);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HydraulicsDecimal);
 						case 2: // "Losses"
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultSix);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FixedSix);
 						case 3: // Surface Runoff
 						case 4: // Groundwater Flow
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultFive);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal6DigitsPrecision);
 						case 5: // Groundwater Elevation
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultTwo);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals2);
 						default:
 							if (statsSelect.VariableType > 5) 
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultZero);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals0);
 							}
 							break;
 					}
@@ -721,17 +721,17 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 					{
 						case 0: // "Depth"
 						case 1: // "Head"
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultThree);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HydraulicsDecimal);
 						case 2: // "Volume"
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultOne);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NumericDecimal1);
 						case 3: // "Lateral Inflow"
 						case 4: // "Total Inflow"
 						case 5: // "Flooding"
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultFive);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal6DigitsPrecision);
 						default:
 							if (statsSelect.VariableType > 5) 
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultZero);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals0);
 							}
 							break;
 					}
@@ -740,19 +740,19 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 					switch (statsSelect.VariableType)
 					{
 						case 0: // "Flow"
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultFive);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal6DigitsPrecision);
 						case 1: // "Depth"
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultThree);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HydraulicsDecimal);
 						case 2: // "Velocity"
 							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Velocity);
 						case 3: // "Froude No"
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultOneDigitPrecision);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NumericDecimal1);
 						case 4: // "Capacity"
 							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percent);
 						default:
 							if (statsSelect.VariableType > 4) 
 							{
-								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultZero);
+								return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals0);
 							}
 							break;
 					}
@@ -761,9 +761,9 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 					switch (statsSelect.VariableType)
 					{
 						case 0: // "Head"
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultThree);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HydraulicsDecimal);
 						case 1: // "Discharge"
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultFive);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal6DigitsPrecision);
 					}
 					break;
 				case ObjectCategoryEnum.System:
@@ -778,13 +778,13 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 					switch (statsSelect.VariableType)
 					{
 						case 0: // "Temperature"
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultSeven);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FixedSeven);
 						case 1: // "Precipitation"
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultSix);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FixedSix);
 						case 2: // "Snow Depth"
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultThree);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HydraulicsDecimal);
 						case 3: // "Losses"
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultFour);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.General_4Significant_DefaultUnit);
 						case 4: // "Dry Inflow"
 						case 5: // "Wet Inflow"
 						case 6: // "Groundwater Inflow"
@@ -793,9 +793,9 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 						case 9: // "Total Inflow"
 						case 10: // "Flooding"
 						case 11: // "Node Discharge"
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultFive);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal6DigitsPrecision);
 						case 12: // Storage Volume
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultOne);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NumericDecimal1);
 					}
 					break;
 			}
@@ -819,18 +819,18 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 					{
 						case 0: //"Precipitation"
 						case 2: //"Losses"
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultThree);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HydraulicsDecimal);
 						default:
-							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultOne);
+							return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NumericDecimal1);
 					}
 				case ObjectCategoryEnum.Link:
 				case ObjectCategoryEnum.Node:
 				case ObjectCategoryEnum.Pump:
 				case ObjectCategoryEnum.AirValve:
 				case ObjectCategoryEnum.System:
-					return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultOne);
+					return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NumericDecimal1);
 			}
-			return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HmDefaultOne);
+			return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NumericDecimal1);
 		}
 		
 		/// <summary>

@@ -149,9 +149,9 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons
             var OnElevField = DomainDataSet.FieldManager.DomainElementField( "Operational_OnElevation", "Operational", "StandardPump" ) as IUnitizedField;
             // The working unit is set before any value is written; Load and Commit set the same
             // unit, so reads and writes convert alike.
-            OnElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Angle_Radian;
+            OnElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleRadians;
             var OffElevField = DomainDataSet.FieldManager.DomainElementField( "Operational_OffElevation", "Operational", "StandardPump" ) as IUnitizedField;
-            OffElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Angle_Radian;
+            OffElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleRadians;
 
             refField.SetValue( pos, element.PumpID );
             if ( element.PumpID > 0 && DomainDataSet.Exists( element.PumpID ) )
@@ -173,9 +173,9 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons
          var status = DomainDataSet.FieldManager.DomainElementField( "PumpStatus", "InitialSettings", "StandardPump" );
          var PumpDefRef = new ReferenceField( DomainDataSet.FieldManager.DomainElementField( "Physical_PumpDefinitionID", "Physical", "StandardPump" ) as IEditField );
          var OnElevField = DomainDataSet.FieldManager.DomainElementField( "Operational_OnElevation", "Operational", "StandardPump" ) as IUnitizedField;
-         OnElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Angle_Radian;
+         OnElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleRadians;
          var OffElevField = DomainDataSet.FieldManager.DomainElementField( "Operational_OffElevation", "Operational", "StandardPump" ) as IUnitizedField;
-         OffElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Angle_Radian;
+         OffElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleRadians;
 
          for ( int i = 0; i < Count; i++ )
          {
@@ -397,9 +397,9 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons
             var status = DomainDataSet.FieldManager.DomainElementField( "PumpStatus", "InitialSettings", "StandardPump" );
             var PumpDefRef = new ReferenceField( DomainDataSet.FieldManager.DomainElementField( "Physical_PumpDefinitionID", "Physical", "StandardPump" ) as IEditField );
             var OnElevField = DomainDataSet.FieldManager.DomainElementField( "Operational_OnElevation", "Operational", "StandardPump" ) as IUnitizedField;
-            OnElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Angle_Radian;
+            OnElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleRadians;
             var OffElevField = DomainDataSet.FieldManager.DomainElementField( "Operational_OffElevation", "Operational", "StandardPump" ) as IUnitizedField;
-            OffElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Angle_Radian;
+            OffElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleRadians;
 
             for ( int i = 0; i < CollectionFieldListManager.Count; i++ )
             {

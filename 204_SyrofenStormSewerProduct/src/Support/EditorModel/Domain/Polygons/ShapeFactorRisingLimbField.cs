@@ -56,7 +56,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons
         {
             get
             {
-                return UnitConversionManager.UnitIndex.Hydrograph_Shape_F_Factor;
+                return UnitConversionManager.UnitIndex.None;
             }
             set
             {
@@ -67,7 +67,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons
         {
             get
             {
-                return UnitConversionManager.UnitIndex.Hydrograph_Shape_F_Factor;
+                return UnitConversionManager.UnitIndex.None;
             }
         }
 
