@@ -68,7 +68,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         // types of every product, not only the active one.
                         this.Manager.DomainDataSet.DomainDataSetType().ActiveProductFilter = null;//we want ALL product alternatives
 
-                        DomainDataSetType dataSetType = Manager.DomainDataSet.DomainDataSetType();
+                        IDomainDataSetType dataSetType = Manager.DomainDataSet.DomainDataSetType();
                         AlternativeTypeCollection alternativeTypes = dataSetType.AlternativeTypes();
                         m_fields = new Syrofen.Support.Support.FieldCollection();
                         

@@ -183,6 +183,16 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             return ((IPrototypeDomainElementManager)Manager).PrototypeDomainElementField(name);
         }
 
+        /// <summary>
+        /// The alternative an alternative editor shows for one alternative type; 0 when none has
+        /// been set.
+        /// </summary>
+        public int GetActiveAlternativeID(string alternativeTypeName)
+        {
+            int alternativeID;
+            return AlternativeIDMap.TryGetValue(alternativeTypeName, out alternativeID) ? alternativeID : 0;
+        }
+
         protected IField DomainElementField(string name)
         {
             return DomainElementField(name, string.Empty);
@@ -481,7 +491,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
         public virtual IReportGenerator NewReportGenerator(int elementId)
         {
-            return XtraReportGenerator.NewReportGenerator(Name, ElementLabel, Project.DomainDataSet.ScenarioManager.ActiveScenarioID, elementId, ReportFieldDefinitions(), true);
+            return Syrofen.Framework.Windows.Forms.XtraReports.Support.XtraReportGenerator.NewReportGenerator(Name, ElementLabel, Project.DomainDataSet.ScenarioManager.ActiveScenarioID, elementId, ReportFieldDefinitions(), true);
         }
 
         /// <summary>

@@ -93,7 +93,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                 // Only the row at Position is reported as changed, so the grid refreshes that
                 // single row.
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ValueChanged, new System.Collections.ArrayList(new int[] { Position })));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new System.Collections.ArrayList(new int[] { Position })));
             }
         }
 
@@ -113,7 +113,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // A null value is read as the enum default, so the cast below cannot fail on an
                 // empty field.
                 GutterLinkGutterType gutterType = gutterFieldDef.GetValue(ElementId) == null ? default(GutterLinkGutterType) : (GutterLinkGutterType)gutterFieldDef.GetValue(ElementId);
-                if(gutterType == GutterLinkGutterType.Catalog)
+                if(gutterType == GutterLinkGutterType.CatalogGutter)
                 {
                     DomainReferenceField aRef = new DomainReferenceField(
                         (IEditField)DomainElementField("CatalogGutterType_CatalogGutterID", "Physical"));
@@ -211,7 +211,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             //the below code is executed for the column in a grid of the editor model
             switch (cnduitTypeEnumValue)
             {
-                case ConduitTypeEnum.Conduit:
+                case ConduitTypeEnum.UserDefined:
                     {
                         // Indexes are collected first and removed afterwards, so removing an entry
                         // cannot shift the positions still being checked.
@@ -307,7 +307,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                 case CatalogConduitShapeEnum.MetalBox:
                                     retList2.Add(GetEntry(retList, ConduitShape.MetalBoxCatalog));
                                     break;
-                                case CatalogConduitShapeEnum.Circular:
+                                case CatalogConduitShapeEnum.CircularConduitType:
                                     retList2.Add(GetEntry(retList, ConduitShape.CircularCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.Elliptical:
@@ -328,7 +328,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                 case CatalogConduitShapeEnum.PipeArch:
                                     retList2.Add(GetEntry(retList, ConduitShape.PipeArchCatalog));
                                     break;
-                                case CatalogConduitShapeEnum.Semicircular:
+                                case CatalogConduitShapeEnum.SemiCircularConduitType:
                                     retList2.Add(GetEntry(retList, ConduitShape.SemicircularCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.Trapezoidal:
@@ -425,7 +425,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             // cache is null, an empty list is returned rather than null.
             if (m_boolIsCommitting)
             {
-                if ((GutterLinkGutterType)gutterLinkType.GetValue(id) == GutterLinkGutterType.Catalog)
+                if ((GutterLinkGutterType)gutterLinkType.GetValue(id) == GutterLinkGutterType.CatalogGutter)
                 {
                     if (m_listGutterMaterials == null)
                     {
@@ -445,7 +445,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 }
             }
 
-            if ((GutterLinkGutterType)gutterLinkType.GetValue(id) == GutterLinkGutterType.Catalog)
+            if ((GutterLinkGutterType)gutterLinkType.GetValue(id) == GutterLinkGutterType.CatalogGutter)
             {
                 ISupportElementManager mm = Manager.DomainDataSet.SupportElementManager(20);
                 IField catGutMatFld = mm.SupportElementField("CatalogGutter_Material");
@@ -611,7 +611,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 switch (cxDataEnum)
                 {
                     case CxDataTypeEnum.Circular:
-                        iCatCondShp = (int)CatalogConduitShapeEnum.Circular;
+                        iCatCondShp = (int)CatalogConduitShapeEnum.CircularConduitType;
                         break;
                     case CxDataTypeEnum.MetaCulvert:
                         iCatCondShp = (int)CatalogConduitShapeEnum.Arch;

@@ -111,7 +111,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     case ConduitShapeEnum.CircularCatalogedLateral:
                         catalogShapeID = 8;
                         break;
-                    case ConduitShapeEnum.Circular:
+                    case ConduitShapeEnum.CircularConduitType:
                         catalogShapeID = 3;
                         break;
                     case ConduitShapeEnum.CircularEggCatalogedLateral:
@@ -141,7 +141,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     case ConduitShapeEnum.ConduitInConduitCatalogedLateral:
                         catalogShapeID = 27;
                         break;
-                    case ConduitShapeEnum.Semicircular:
+                    case ConduitShapeEnum.SemiCircularConduitType:
                         catalogShapeID = 22;
                         break;
                     case ConduitShapeEnum.BoxCulvert:
@@ -187,7 +187,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // pipe are listed.
                 if (catalogShapeID != -1)
                 {
-                    filterContext.Add(paramIDField, ComparisonOperator.eEquals, catalogShapeID);
+                    filterContext.Add(paramIDField, ComparisonOperator.EqualTo, catalogShapeID);
                 }
 
                 HmIDCollection nodeIDCollection = (HmIDCollection)supportElementManager.SelectElementIDs(
@@ -468,7 +468,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             double hazen = 0;
             // This default unit stays in use only if neither branch below assigns one. On every
             // path that reaches the Darcy copy, one of them has already replaced it.
-            UnitConversionManager.UnitIndex kField = UnitConversionManager.UnitIndex.InchOverHour;
+            UnitConversionManager.UnitIndex kField = UnitConversionManager.UnitIndex.InchesPerHour;
             EditableDomainElementField("Physical_Material", "Physical").SetValue(elementId, materialID);
             
             // Custom catalog shapes store their coefficients directly on the pipe row. Other
@@ -496,7 +496,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 IField classGuidField = classManager.Field("ClassSizeCollection_Guid");
 
                 FilterContextCollection filterContext = new FilterContextCollection();
-                filterContext.Add(classGuidField, ComparisonOperator.eEquals,
+                filterContext.Add(classGuidField, ComparisonOperator.EqualTo,
                                   classSize);
 
                 HmIDCollection classSizeIDCollection = (HmIDCollection)((ISelectableManager)classManager).SelectElementIDs(

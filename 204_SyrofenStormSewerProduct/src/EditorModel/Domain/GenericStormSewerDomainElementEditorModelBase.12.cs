@@ -387,7 +387,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     {
                         if ((int)conShapeField.GetValue(this.ElementId) == (int)ConduitShapeEnum.DropShape)
                         {
-                            conShapeField.SetValue(this.ElementId, (int)ConduitShapeEnum.Circular);
+                            conShapeField.SetValue(this.ElementId, (int)ConduitShapeEnum.CircularConduitType);
                         }
                     }
                     else
@@ -472,7 +472,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
         /// <param name="e">The contents of the event.</param>
         private void FlexTableEditorModel_ItemsChanged(object aobject, Syrofen.Framework.Adapting.ItemsChangedEventArgs e)
         {
-            if (e.ItemChangeType == Syrofen.Framework.Adapting.ItemChangeType.TableContents)
+            if (e.ItemChangeType == Syrofen.Framework.Adapting.ItemChangeType.ItemsReset)
             {
                 ResetSolverCache(this.Project.DomainDataSet.ScenarioManager.ActiveScenarioID);
             }
@@ -515,7 +515,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 ResetSolverCache(this.Project.DomainDataSet.ScenarioManager.ActiveScenarioID);
                 // An empty change list with the TableContents type tells the table to reload
                 // everything, because the solver cache reset invalidates the calculated columns.
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.TableContents, new ArrayList()));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
             }
         }
 
@@ -526,7 +526,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             if (this.Project.ProjectManager.CurrentProject != this.Project) return;
             switch (e.ScenarioChangeType)
             {
-                case ScenarioChangeType.DeActivate:
+                case ScenarioChangeType.SetCurrent:
                     ResetSolverCache(e.ScenarioId);
                     break;
                 default:
@@ -684,7 +684,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                 // is.
                                 m_historicalSignals = null;
                                 m_realTimeSignals = null;
-                                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.TableContents, new ArrayList()));
+                                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
                                 break;
                             }
                         default:

@@ -63,7 +63,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     // Circular conduits keep indexes 0, 3 and 4 under every solver, plus 1 and 2
                     // under the dynamic engine. Other shapes keep 0, 1 and 2 under the dynamic
                     // engine and only 0 otherwise.
-                    if ((ConduitShapeEnum)shapeField.GetValue(domainElementID) == ConduitShapeEnum.Circular)
+                    if ((ConduitShapeEnum)shapeField.GetValue(domainElementID) == ConduitShapeEnum.CircularConduitType)
                     {
                         if (jc.ActiveSolver == "CivilStormDynamicEngine")
                         {

@@ -90,7 +90,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 							// Catalog choices are offered only when the gutter type is Catalog;
 							// any other type falls through to the list holding only the "none"
 							// entry.
-							if ((GutterLinkGutterType)typeField.GetValue(id) == GutterLinkGutterType.Catalog)
+							if ((GutterLinkGutterType)typeField.GetValue(id) == GutterLinkGutterType.CatalogGutter)
 							{
 								ISupportElementManager sem = Manager.DomainDataSet.SupportElementManager(20);
 								IField catalogShapeField = sem.SupportElementField("GutterShape");

@@ -69,7 +69,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
           Manager.DomainDataSet.DomainElementManager(100);
         // This field is compared with HeadlossType below, so only records using this table's
         // headloss method pass.
-        Support.Support.IField milm = hgm.DomainElementField("HeadlossMethod", "Headloss");
+        Syrofen.Support.Support.IField milm = hgm.DomainElementField("HeadlossMethod", "Headloss");
 
         // Setup with IDs of all aggregate pipes that end on a valid type, 
         Syrofen.Support.Support.FilterContextCollection fc = new Syrofen.Support.Support.FilterContextCollection();
@@ -77,7 +77,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
         // subset of endNodeIds.
         fc.IdsToFilter = endNodeIds;
         // HeadlossType is 1 in this class, so this keeps records whose HeadlossMethod equals 1.
-        fc.Add(milm, Support.Support.ComparisonOperator.EqualTo, HeadlossType);
+        fc.Add(milm, Syrofen.Support.Support.ComparisonOperator.EqualTo, HeadlossType);
 
         // do the select and get an id collection of all GHE's with a specified headloss method.
         HmIDCollection idsfromGME = ((Syrofen.Domain.ISelectableManager)(object)hgm).SelectElementIDs(
@@ -105,7 +105,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
           fc2.AdditionalFilterStringToFieldsMap[fieldStopNodeID.Name] = fieldStopNodeID;
         } else if(idsfromGME.Count == 1) {
           // A single match uses a plain equality filter instead of a one-item IN list.
-          fc2.Add(fieldStopNodeID, Support.Support.ComparisonOperator.EqualTo,
+          fc2.Add(fieldStopNodeID, Syrofen.Support.Support.ComparisonOperator.EqualTo,
                       idsfromGME[idsfromGME.Count - 1]);
         }
 
@@ -144,7 +144,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
           // Replaces any IdsToFilter the caller set, so user filters can only narrow the default
           // pipe set, never widen it.
           filterContexts.IdsToFilter = BaseConduitIDs;
-          elementIds = SelectableManager.SelectElementIDs(sortContexts, filterContexts);
+          elementIds = ((Syrofen.Domain.ISelectableManager)Manager).SelectElementIDs(sortContexts, filterContexts);
           if(FilterContext != null && FilterContext.Length > 0) {
             for(int i = 0; i < FilterContext.Length; i++) {
               Syrofen.Framework.Adapting.TableEditorFilterContext filter = FilterContext[i];

@@ -99,7 +99,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
         // at are never selected.
         endStructureManholesFilterContext.IdsToFilter = uniqueEndNodeIDsForThisModel;
         endStructureManholesFilterContext.Add(structInletHeadlossField,
-                                              ComparisonOperator.Equals,
+                                              ComparisonOperator.EqualTo,
                                               this.HeadlossType);
         HmIDCollection inletStructureIDsWithSelectedHeadloss =
            (HmIDCollection) ((ISelectableManager) inletStructureElements).SelectElementIDs(
@@ -136,7 +136,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
         else if (inletStructureIDsWithSelectedHeadloss.Count == 1)
         {
           manholesWithConduitsFilterContext.Add(structureNodeIDField,
-                                                ComparisonOperator.Equals,
+                                                ComparisonOperator.EqualTo,
                                                 inletStructureIDsWithSelectedHeadloss[ inletStructureIDsWithSelectedHeadloss.Count - 1 ]);
         }
 
@@ -180,7 +180,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
           // report rows.
           filterContexts.IdsToFilter = this.BaseConduitIDs;
 
-          elementIDs = this.SelectableManager.SelectElementIDs(sortContexts, filterContexts);
+          elementIDs = ((ISelectableManager)this.Manager).SelectElementIDs(sortContexts, filterContexts);
 
           if (this.FilterContext != null && this.FilterContext.Length > 0)
           {

@@ -259,7 +259,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons
       /// </summary>
       protected override object NewElement( object[] aarrayArgs )
       {
-         PumpStationElement element = new PumpStationElement( DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.Label, 68 ) );
+         PumpStationElement element = new PumpStationElement( DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.DomainElement, 68 ) );
          if ( aarrayArgs.Length == 1 && aarrayArgs[0] is int )
          {
             element.PumpID = (int)aarrayArgs[0];
@@ -350,7 +350,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons
 
             cAttrDef = new DisconnectedAttributeDefinition( "OnElevation",
                 typeof( double ),
-                NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Element ),
+                NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Elevation ),
                 Unit.Feet,
                 ChoiceValidaterFactory.Current.None(),
                 "Operational_OnElevation",
@@ -363,7 +363,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons
 
             cAttrDef = new DisconnectedAttributeDefinition( "OffElevation",
                 typeof( double ),
-                NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Element ),
+                NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Elevation ),
                 Unit.Feet,
                 ChoiceValidaterFactory.Current.None(),
                 "Operational_OffElevation",
@@ -392,7 +392,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons
                m_cflm = (ICollectionFieldListManager)suppField.GetValue( PumpStationID );
             }
 
-            IField labelField = DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.Label, 68 );
+            IField labelField = DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.DomainElement, 68 );
             var pumpId = new ReferenceField( CollectionFieldListManager.Field( "MemberPumps_PumpID" ) as IEditField );
             var status = DomainDataSet.FieldManager.DomainElementField( "PumpStatus", "InitialSettings", "StandardPump" );
             var PumpDefRef = new ReferenceField( DomainDataSet.FieldManager.DomainElementField( "Physical_PumpDefinitionID", "Physical", "StandardPump" ) as IEditField );

@@ -46,7 +46,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines
                 // The default columns follow the same order as the full list in
                 // HeadlossAASHTOFlexTableManagerElement.GetAvailableFields. Keep the two lists in
                 // step when adding or moving a column.
-                fieldToAdd = DomainDataSet.FieldManager.ModelingElementField("Label", ElementTypeIds.ModelingElement, 203);
+                fieldToAdd = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 203);
 				flexColumnDefinitionCollection.Add(new FlexTableColumnDefinition(fieldToAdd, 15, fieldToAdd.Label));
 
 				fieldToAdd = DomainDataSet.FieldManager.ResultField("GVFGravityStructureDownstreamResults_DownstreamConduit", "IxsalioProductEngine", "GVFGravityStructureDownstreamResults");

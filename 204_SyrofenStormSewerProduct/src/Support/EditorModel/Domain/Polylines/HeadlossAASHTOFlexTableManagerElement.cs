@@ -40,7 +40,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines
 #pragma warning restore 618
 
             // Label is always the first column in both the full and the short list.
-            fieldCollection.Add(DomainDataSet.FieldManager.ModelingElementField("Label", ElementTypeIds.ModelingElement, 203));
+            fieldCollection.Add(DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 203));
 
             if (HeadlossTableType == 0)
             {

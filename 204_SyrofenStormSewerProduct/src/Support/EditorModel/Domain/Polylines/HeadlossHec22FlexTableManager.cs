@@ -141,7 +141,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines
                 labels.Add(TextManager.Current["Hec22_EnergyGradeLineOut"]);
 
                 // The element's own "Label" field is shown under the upstream conduit heading.
-                field = DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.Element, 3 );
+                field = DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.DomainElement, 3 );
                 columnDefinitions.Add( new FlexTableColumnDefinition(field, 15, TextManager.Current["Hec22_UpstreamConduit"] ) );
                 labels.Add(TextManager.Current["Hec22_UpstreamConduit"]);
 

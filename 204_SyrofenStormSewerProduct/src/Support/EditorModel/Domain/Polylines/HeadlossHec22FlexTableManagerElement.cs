@@ -84,7 +84,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines
                 availableFields.Add( DomainDataSet.FieldManager.ResultField("GVFHec22PipeResults_DownStructEglOut", "GVFEngine", "GVFHec22PipeResults" ));
                 // The "Label" field of the element is shown under the upstream conduit heading, so
                 // the row's own element stands for the upstream conduit.
-                availableFields.Add( DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Element, 3));
+                availableFields.Add( DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 3));
                 availableFields.Add( DomainDataSet.FieldManager.ResultField("GVFHec22PipeResults_EquivalentDiameter", "GVFEngine", "GVFHec22PipeResults"));
                 availableFields.Add( DomainDataSet.FieldManager.ResultField("BasicFlowResults_Flow", "GVFEngine", "BasicFlowResults"));
                 availableFields.Add( DomainDataSet.FieldManager.ResultField("GVFHec22PipeResults_DeflectionAngle", "GVFEngine", "GVFHec22PipeResults"));
@@ -154,7 +154,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines
                 availableFields.Add( DomainDataSet.FieldManager.ResultField("GVFHec22PipeResults_DownstreamConduit", "GVFEngine", "GVFHec22PipeResults"));
                 availableFields.Add( DomainDataSet.FieldManager.ResultField("GVFHec22PipeResults_DownStructRendatiaOut", "GVFEngine", "GVFHec22PipeResults"));
                 availableFields.Add( DomainDataSet.FieldManager.ResultField("GVFHec22PipeResults_DownStructEglOut", "GVFEngine", "GVFHec22PipeResults"));
-                availableFields.Add( DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Element, 3));
+                availableFields.Add( DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 3));
                 availableFields.Add( DomainDataSet.FieldManager.ResultField("GVFHec22PipeResults_DeflectionAngle", "GVFEngine", "GVFHec22PipeResults" ));
                 availableFields.Add( DomainDataSet.FieldManager.ResultField("GVFHec22PipeResults_InitialHeadlossCoefficient", "GVFEngine", "GVFHec22PipeResults"));
                 availableFields.Add( DomainDataSet.FieldManager.ResultField("GVFHec22PipeResults_DiameterCorrectionFactor", "GVFEngine", "GVFHec22PipeResults"));
