@@ -30,6 +30,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
         private const int USER_HYDROGRAPH = (int)RunoffMethodTypeEnum.USER_HYDROGRAPH;
         private const int RATIONAL_TIMEAREA = (int)RunoffMethodTypeEnum.RATIONAL_TIMEAREA;
         private const int USGS_RTK_METHOD = (int)UnitHydrographMethodTypeEnum.RTKUnitHydrographType;
+        // The SCS unit hydrograph (its ScsUnitHydrographMethodType field is shown under it) and
+        // the standard and user dimensionless SCS shapes.
+        private const int USER_UNIT_HYDROGRAPH = (int)UnitHydrographMethodTypeEnum.ScsUnitHydrographType;
+        private const int STANDARD_SCS_UH = (int)ScsUnitHydrographMethodTypeEnum.DefaultCurvilinearType;
+        private const int USER_SCS_UH = (int)ScsUnitHydrographMethodTypeEnum.DimensionlessUnitHydrographType;
 
         #endregion
 

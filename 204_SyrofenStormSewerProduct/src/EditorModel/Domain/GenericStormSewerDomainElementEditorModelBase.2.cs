@@ -231,7 +231,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                      } else {
                         methodField = DomainElementField("UnitHydrographMethodType", "Hydrologic");
                         //#271 new SCS unit hydrographs are only basins
-                        if ((UnitHydrographMethodTypeEnum)methodField.GetValue(elementID) == UnitHydrographMethodTypeEnum.STANDARD_SCS_UNIT_HYDROGRAPH) {
+                        if ((UnitHydrographMethodTypeEnum)methodField.GetValue(elementID) == UnitHydrographMethodTypeEnum.ScsUnitHydrographType) {
                            ((IEditField)field).SetValue(elementID, (int)AreaDefinitionTypeEnum.Basic);
                            FieldNameToEnumValueMap[field.Name] = (int)AreaDefinitionTypeEnum.Basic;
                            return false;
@@ -302,7 +302,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                   case RunoffMethodTypeEnum.USER_HYDROGRAPH:
                      methodField = DomainElementField("UnitHydrographMethodType", "Hydrologic");
                      UnitHydrographMethodTypeEnum umht = (UnitHydrographMethodTypeEnum)methodField.GetValue(elementID);
-                     if (umht == UnitHydrographMethodTypeEnum.STANDARD_SCS_UNIT_HYDROGRAPH) {
+                     if (umht == UnitHydrographMethodTypeEnum.ScsUnitHydrographType) {
                         ((IEditField)cField).SetValue(elementID, (int)AreaDefinitionTypeEnum.Basic);
                         FieldNameToEnumValueMap["AreaDefinitionType"] = (int)AreaDefinitionTypeEnum.Basic;
                         return false;

@@ -74,7 +74,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                 /// this is only for dynamic, so we should not call it for snap-shot
                 case "GVFConduitResults_CalculatedBendAngle":
-                    if (ElementTypeID == (int)DomainElementType.StormConduit)
+                    if (ElementTypeID == (int)DomainElementType.ConduitElementManager)
                     {
                         // For any other element type no controlling field is set, so the field
                         // stays visible through the default return at the end.
@@ -144,7 +144,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     // We need to use the current 
                     // element id to get the downstream conduit so we know which headloss method to 
                     // look at.
-                    if (ElementTypeID == (int)DomainElementType.StormConduit)
+                    if (ElementTypeID == (int)DomainElementType.ConduitElementManager)
                     {
                         ReferenceField field = new ReferenceField(DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology") as IEditField);
                         int structureConduitToID = (int)field.GetValue(elementId);
@@ -198,7 +198,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 case "GVFHec22PipeResults_UsesRelativeFlowCorrectionFactor":
                     //The HEC-22 Conduit-Specific Headloss Result only applies when they're using the HEC-22 headloss method
 
-                    if (ElementTypeID == (int)DomainElementType.StormConduit)
+                    if (ElementTypeID == (int)DomainElementType.ConduitElementManager)
                     {
                         ReferenceField field = new ReferenceField(DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology") as IEditField);
                         int structureConduitToID = (int)field.GetValue(elementId);
@@ -240,7 +240,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 case "Hec22ThirdEditionLinkResults_AngledInflowEnergyLoss":
                 case "EntranceLossControlType":
                     // Only displayed if headloss method type is HEC-22 3rd Ed
-                    if (ElementTypeID == (int)DomainElementType.StormConduit)
+                    if (ElementTypeID == (int)DomainElementType.ConduitElementManager)
                     {
                         ReferenceField field = new ReferenceField(DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology") as IEditField);
                         int structureConduitToID = (int)field.GetValue(elementId);

@@ -345,7 +345,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                             // the whole catalogue is shown.
                                             if (! availableShapesLookup.ContainsKey((int) availShape.Value))
                                             {
-                                                FilterContext shapeFilter = new FilterContext(shapeTypeField, ComparisonOperator.NotEqual, (int) availShape.Value);
+                                                FilterContext shapeFilter = new FilterContext(shapeTypeField, ComparisonOperator.NotEqualTo, (int) availShape.Value);
                                                 fcc.Add(shapeFilter);
                                             }
 
@@ -369,7 +369,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                             availableIds, manager, true,
                                             new DictionaryEntryEx(
                                                 TextManager.Current["noneWithBrackets"], 0,
-                                                DictionaryEntryExStringType.AsToString), ((IProject)Project).Options.ElementIdentifierFormat);
+                                                DictionaryEntryExStringType.Key), ((IProject)Project).Options.ElementIdentifierFormat);
                                         // Keeps the catalogue entries in the order the select
                                         // returned them.
                                         wrapper.PreserveOrder = true;
@@ -379,7 +379,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                 }
 
                                 IList noneChoiceList = new ArrayList();
-                                noneChoiceList.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.AsToString));
+                                noneChoiceList.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.Key));
                                 return noneChoiceList;
                             };
 

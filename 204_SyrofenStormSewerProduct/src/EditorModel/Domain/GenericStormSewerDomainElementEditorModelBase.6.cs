@@ -148,7 +148,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 										DictionaryEntryEx choice = (DictionaryEntryEx) supportedChoices[i];
 										if(! lookup.ContainsKey((int)choice.Value) )
 										{
-											FilterContext fc = new FilterContext(catalogShapeField, ComparisonOperator.NotEqual, (int)choice.Value);
+											FilterContext fc = new FilterContext(catalogShapeField, ComparisonOperator.NotEqualTo, (int)choice.Value);
 											gutterFilters.Add(fc);
 										}
 									}
@@ -254,7 +254,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 					materialFieldDefinition.ReadOnlyDelegate = delegate(IFieldDefinition fieldDef, int id)
 						{
 							IDomainFieldDefinition conduitTypeFieldDef = FieldDefinitionNamed("ConduitType") as IDomainFieldDefinition;
-							return (ConduitTypeEnum)conduitTypeFieldDef.GetValue(id) == ConduitTypeEnum.Catalog;
+							return (ConduitTypeEnum)conduitTypeFieldDef.GetValue(id) == ConduitTypeEnum.CatalogConduit;
 						};
 						
 					fd = materialFieldDefinition;

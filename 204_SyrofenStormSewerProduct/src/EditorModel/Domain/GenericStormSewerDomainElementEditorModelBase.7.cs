@@ -24,6 +24,7 @@ using Syrofen.Calculations.Dynamic;
 using Syrofen.StormSewer;
 using Syrofen.StormSewer.Library;
 using Syrofen.StormSewer.EditorModel.Domain;
+using SupportInletTypeEnum = Syrofen.Domain.LibraryObjects.InletType;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Domain
 {
@@ -182,7 +183,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             // Every Initialize method adds the definition and then registers the last list entry
             // by name, so the list and the name map stay in step; this must follow the Add
             // directly.
-            FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, FieldDefinitions[FieldDefinitions.Count - 1]);
+            FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, (IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]);
         }
 
         private void InitializeLabelField()
@@ -194,7 +195,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 labelField,
                 labelField.Name,
                 labelField.DefaultValue));
-            FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, FieldDefinitions[FieldDefinitions.Count - 1]);
+            FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, (IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]);
         }
 
         private void InitializeNotesField()
@@ -206,7 +207,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 notesField,
                 notesField.Name,
                 notesField.DefaultValue));
-            FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, FieldDefinitions[FieldDefinitions.Count - 1]);
+            FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, (IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]);
 
             // The Notes definition is looked up by name after being added, so the edit command is
             // attached only when the name lookup finds it.
@@ -231,7 +232,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 new CollectionEventArgs(ApplicationModel));
             cdfdGISIDs.ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditNotes"], new SimpleCommand(EditGISIDs)));
             FieldDefinitions.Add(cdfdGISIDs);
-            FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, FieldDefinitions[FieldDefinitions.Count - 1]);
+            FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, (IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]);
             // The GIS ID count field is added as a separate definition with a default of 0, next
             // to the collection it counts.
             IField gisIDsCountField = Manager.ModelingElementField("HMIModelingElementGISIDsCount");
@@ -241,7 +242,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 gisIDsCountField,
                 gisIDsCountField.Name,
                 0));
-            FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, FieldDefinitions[FieldDefinitions.Count - 1]);
+            FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, (IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]);
         }
 
         private IFieldDefinition NewFieldDefinition(IField field)
@@ -353,17 +354,17 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     FieldDefinitions.Add(NewReverseCommandFieldDefinition());
                     // The reverse command is added before the start and stop node fields, so it
                     // comes first among the topology fields.
-                    FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, FieldDefinitions[FieldDefinitions.Count - 1]);
+                    FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, (IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]);
 
                     field = EditableDomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
                     // The boolean argument marks the start node (true) versus the stop node
                     // (false); both use the same definition type.
                     FieldDefinitions.Add(new StartStopNodeLabelFieldDefinition(this, field, field.Name, field.DefaultValue, Manager, true, Project));
-                    FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, FieldDefinitions[FieldDefinitions.Count - 1]);
+                    FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, (IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]);
 
                     field = EditableDomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
                     FieldDefinitions.Add(new StartStopNodeLabelFieldDefinition(this, field, field.Name, field.DefaultValue, Manager, false, Project));
-                    FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, FieldDefinitions[FieldDefinitions.Count - 1]);
+                    FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, (IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]);
                 }
                 else if (elementType.DomainElementShapeType() == DomainElementShapeType.Node)
                 {
@@ -379,7 +380,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoiceValueMember = "Value";
                     (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoicesDelegate = GetPipeElement;
                     (FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["domainTopologyDownstreamLinkIDLabel"], new SimpleCommand(SelectDownstreamLink)));
-                    FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, FieldDefinitions[FieldDefinitions.Count - 1]);
+                    FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, (IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]);
                 }
                 else if (elementType.DomainElementShapeType() == DomainElementShapeType.ReferenceNode)
                 {
@@ -392,7 +393,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoiceValueMember = "Value";
                     (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoicesDelegate = GetReferenceList;
                     (FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["SelectElement"], new SimpleCommand(SelectReferenceElement)));
-                    FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, FieldDefinitions[FieldDefinitions.Count - 1]);
+                    FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, (IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]);
                 }
             }
         }

@@ -88,7 +88,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         switch (typeValue)
                         {
                             case DomainElementType.Junction:
-                            case DomainElementType.PressureJunctionNode:
+                            case DomainElementType.PressureJunctionElementManager:
                             case DomainElementType.DynamicTank:
                             case DomainElementType.ContainmentStructure:
                                 {
@@ -114,7 +114,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         switch (typeValue)
                         {
                             case DomainElementType.Junction:
-                            case DomainElementType.PressureJunctionNode:
+                            case DomainElementType.PressureJunctionElementManager:
                             case DomainElementType.DynamicTank:
                             case DomainElementType.ContainmentStructure:
                                 {
@@ -340,7 +340,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             case DomainElementType.PondElementManager:
                             case DomainElementType.WetWellElementManager:
                             case DomainElementType.CrossSectionNode:
-                            case DomainElementType.PressureJunctionNode:
+                            case DomainElementType.PressureJunctionElementManager:
                             case DomainElementType.RENDATIAGradeControlElement:
                             case DomainElementType.PropertyConnectionElementManager:
                                 {
@@ -396,7 +396,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             case DomainElementType.PondElementManager:
                             case DomainElementType.WetWellElementManager:
                             case DomainElementType.CrossSectionNode:
-                            case DomainElementType.PressureJunctionNode:
+                            case DomainElementType.PressureJunctionElementManager:
                             case DomainElementType.RENDATIAGradeControlElement:
                             case DomainElementType.PropertyConnectionElementManager:
                                 {

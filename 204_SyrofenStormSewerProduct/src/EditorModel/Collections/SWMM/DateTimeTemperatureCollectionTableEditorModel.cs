@@ -88,7 +88,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 
       tempvalue = new UnitizedGraphFieldDefinition(
           AxisType.LeftAxis, NewGenericCollectionGraphModel(),
-          CollectionFieldListManager.Field("TemperatureTimeSeries_Temperature"),
+          (IUnitizedField)CollectionFieldListManager.Field("TemperatureTimeSeries_Temperature"),
           NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(
           StandardNumericFormatters.Scalar)]);
       graph[1] = tempvalue;

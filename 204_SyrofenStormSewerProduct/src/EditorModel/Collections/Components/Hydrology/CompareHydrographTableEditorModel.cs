@@ -113,7 +113,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydrology
          // hydrograph.
          for (int i = 0; i < FieldDefinitions.Count; i++)
          {
-            ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitions[i], 15));
+            ColumnDefinitions.Add(new ColumnDefinition((IFieldDefinition)FieldDefinitions[i], 15));
          }
       }
 

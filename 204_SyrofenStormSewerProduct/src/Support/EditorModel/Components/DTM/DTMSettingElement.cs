@@ -78,7 +78,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM
 		{
 			if(applicationModel != null)
 			{
-				RealDWGLibrary.InitializeRealDWGDllDirectory(applicationModel.Description.LicensePlatformType == LicensingFacade.LicensePlatformType.V8i, applicationModel.Description.PlatformVersion);
+				RealDWGLibrary.InitializeRealDWGDllDirectory(applicationModel.Description.LicensePlatformType == LicensingFacade.LicensePlatformType.MicroStation, applicationModel.Description.PlatformVersion);
 			}
 			
 			m_applicationModel = applicationModel;
@@ -93,7 +93,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM
 		/// </summary>
 		public DTMSettingElement(IProjectApplicationModel applicationModel, object dtm, Unit sourceUnit)
 		{
-			RealDWGLibrary.InitializeRealDWGDllDirectory(applicationModel.Description.LicensePlatformType == LicensingFacade.LicensePlatformType.V8i, applicationModel.Description.PlatformVersion);
+			RealDWGLibrary.InitializeRealDWGDllDirectory(applicationModel.Description.LicensePlatformType == LicensingFacade.LicensePlatformType.MicroStation, applicationModel.Description.PlatformVersion);
 
 			m_applicationModel = applicationModel;
 			m_trexClient = new TRexCoreClient();
@@ -778,7 +778,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM
 			
 			// Rapid models are not read from a file, so they load without the file existence
 			// check.
-			if(File.Exists(fileFullName) || DTMType == (int)DemTypes.SurfaceObject)
+			if(System.IO.File.Exists(fileFullName) || DTMType == (int)DemTypes.SurfaceObject)
 			{
 				try
 				{
@@ -787,7 +787,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM
 						((IDemElevationFieldName)m_dtm).ElevationFieldName =  ElevationField;
 					}
 
-					((IDemLoadable)m_dtm).Load(m_applicationModel.ProjectManager.CurrentProject.DomainDataSet, 
+					((IDemLoadable)m_dtm).Load(((IDomainProject)m_applicationModel.ProjectManager.CurrentProject).DomainDataSet, 
 											   fileDir, fileName, m_applicationModel.ProjectManager.CurrentProject, new NullProgressIndicator(), 
 											   SourceUnit, SourceUnit, 0, DTMModelString);
 					// The load can return without throwing and still report that nothing was
