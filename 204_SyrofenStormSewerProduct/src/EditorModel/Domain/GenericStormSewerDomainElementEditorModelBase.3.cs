@@ -415,7 +415,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // throwing.
                 if (libraryInletElementId > 0 && Manager.DomainDataSet.Exists(libraryInletElementId))
                 {
-                    IField controlField = Manager.DomainDataSet.FieldManager.SupportElementField("InletType", (int)SupportElementType.HydraulicInlet);
+                    IField controlField = Manager.DomainDataSet.FieldManager.SupportElementField("InletType", (int)SupportElementType.InletElementManager);
                     // The inlet subtype is read from the library inlet element and not from the
                     // domain inlet, because the field visibility depends on the catalog entry.
                     InletType elementinletType = (InletType)controlField.GetValue(libraryInletElementId);
@@ -492,7 +492,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             // Apply the valid filter first so we are supporting the correct fields
                             string validFilter = ProductFilterLibrary.GetValidProductFilter(
                                 (HmiProductBeta)ApplicationModel.Description.HmiProduct,
-                                ProductFilterFormat.ProductParsedString,
+                                ProductFilterFormat.ActiveSolver,
                                 this.Manager.DomainDataSet,
                                 this.Manager.DomainDataSet.ScenarioManager.ActiveScenarioID);
 
@@ -548,7 +548,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             // Apply the valid filter first so we are supporting the correct results fields.
                             string validFilter = ProductFilterLibrary.GetValidProductFilter(
                                     (HmiProductBeta)ApplicationModel.Description.HmiProduct,
-                                    ProductFilterFormat.ProductParsedString,
+                                    ProductFilterFormat.ActiveSolver,
                                     this.Manager.DomainDataSet,
                                     this.Manager.DomainDataSet.ScenarioManager.ActiveScenarioID);
 

@@ -28,7 +28,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
         {
             string restrictProductQuery = ProductFilterLibrary.GetValidProductFilter(
                 (HmiProductBeta) this.ApplicationModel.Description.HmiProduct, 
-                ProductFilterFormat.QueryString,
+                ProductFilterFormat.ActiveSolver,
                 base.Manager.DomainDataSet,
                 base.Manager.DomainDataSet.ScenarioManager.ActiveScenarioID);
             
@@ -187,46 +187,46 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 case (int)StormSewer.StormSewerDomainElementType.Conduit:
                     fd = NewConduitFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.Lateral:
+                case (int)DomainElementType.LateralLinkElementManager:
                     fd = NewLateralFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.Pump:
+                case (int)DomainElementType.PumpElementManager:
                     fd = NewPumpFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.Headwall:
+                case (int)DomainElementType.Headwall:
                     fd = NewHeadwallFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.CrossSection:
+                case (int)DomainElementType.CrossSectionNodeElementManager:
                     fd = NewCrossSectionFieldDefinition(field);
                     break;
                 case (int)StormSewer.StormSewerDomainElementType.Gutter:
                     fd = NewGutterFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.CatchBasin:
+                case (int)DomainElementType.CatchBasinElementManager:
                     fd = NewCatchBasinFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.PondOutletStructure:
+                case (int)DomainElementType.PondOutletStructureElementManager:
                     fd = NewPondOutletStructureFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.LID:
+                case (int)DomainElementType.LIDElementManager:
                     fd = NewLIDFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.PumpStation:
+                case (int)DomainElementType.PumpStationElementManager:
                     fd = NewPumpStationFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.PressurePipe:
+                case (int)DomainElementType.PressurePipeElementManager:
                     fd = NewPressurePipeFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.Catchment:
+                case (int)DomainElementType.CatchmentElementManager:
                     fd = NewCatchmentFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.ScadaElement:
+                case (int)DomainElementType.ScadaElementManager:
                     fd = NewScadaElementFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.TapNode:
+                case (int)DomainElementType.TapNodeElementManager:
                     fd = NewTapNodeElementFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.PropertyConnection:
+                case (int)DomainElementType.PropertyConnectionElementManager:
                     fd = NewPropertyConnectionElementFieldDefinition(field);
                     break;
                 case (int)StormSewer.StormSewerDomainElementType.Outfall:
@@ -446,7 +446,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
         /// </summary>
         private IFieldDefinition NewPropertyConnectionSanitaryUnitLoadIDField(IField field)
         {
-            IDomainElementManager propertyConnectionManager = base.Manager.DomainDataSet.DomainElementManager((int)StormSewerDomainElementType.PropertyConnection);
+            IDomainElementManager propertyConnectionManager = base.Manager.DomainDataSet.DomainElementManager((int)DomainElementType.PropertyConnectionElementManager);
 
             IReferenceField editField = new DomainReferenceField(field as IEditField);
 
@@ -495,7 +495,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
         /// </summary>
         private IFieldDefinition NewPropertyConnectionSanitaryPatternIDField(IField field)
         {
-            IDomainElementManager propertyConnectionManager = base.Manager.DomainDataSet.DomainElementManager((int)StormSewerDomainElementType.PropertyConnection);
+            IDomainElementManager propertyConnectionManager = base.Manager.DomainDataSet.DomainElementManager((int)DomainElementType.PropertyConnectionElementManager);
 
             IReferenceField editField = new DomainReferenceField(field as IEditField);
 

@@ -179,13 +179,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 switch (field.Name)
                 {
                     case "Physical_ManningsN":
-                        return (int)enumFieldPipe.GetValue(calculationOptionsID) == (int)FrictionMethodTypeEnum.ManningsN;
+                        return (int)enumFieldPipe.GetValue(calculationOptionsID) == (int)FrictionMethodTypeEnum.Manning;
                     case "Physical_HazenWilliamsC":
-                        return (int)enumFieldPipe.GetValue(calculationOptionsID) == (int)FrictionMethodTypeEnum.HazenWilliamsC;
+                        return (int)enumFieldPipe.GetValue(calculationOptionsID) == (int)FrictionMethodTypeEnum.HazenWilliams;
                     case "Physical_DarcyWeisbachE":
-                        return (int)enumFieldPipe.GetValue(calculationOptionsID) == (int)FrictionMethodTypeEnum.DarcyWeisbachE;
+                        return (int)enumFieldPipe.GetValue(calculationOptionsID) == (int)FrictionMethodTypeEnum.DarcyWeisbach;
                     case "Physical_KuttersN":
-                        return (int)enumFieldPipe.GetValue(calculationOptionsID) == (int)FrictionMethodTypeEnum.KuttersN;
+                        return (int)enumFieldPipe.GetValue(calculationOptionsID) == (int)FrictionMethodTypeEnum.Kutter;
                 }
 
                 return false;
@@ -224,25 +224,25 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             return ((RoughnessTypeEnum)roughnessType.GetValue(elementID) == RoughnessTypeEnum.Manning) &&
                                    ((FrictionMethodTypeEnum)enumFieldHM.GetValue(
                                        calculationOptionsID) ==
-                                    FrictionMethodTypeEnum.ManningsN);
+                                    FrictionMethodTypeEnum.Manning);
 
                         case "Physical_HazenWilliamsC":
                             return ((RoughnessTypeEnum)roughnessType.GetValue(elementID) == RoughnessTypeEnum.Manning) &&
                                    ((FrictionMethodTypeEnum)enumFieldHM.GetValue(
                                        calculationOptionsID) ==
-                                    FrictionMethodTypeEnum.HazenWilliamsC);
+                                    FrictionMethodTypeEnum.HazenWilliams);
 
                         case "Physical_DarcyWeisbachE":
                             return ((RoughnessTypeEnum)roughnessType.GetValue(elementID) == RoughnessTypeEnum.Manning) &&
                                    ((FrictionMethodTypeEnum)enumFieldHM.GetValue(
                                        calculationOptionsID) ==
-                                    FrictionMethodTypeEnum.DarcyWeisbachE);
+                                    FrictionMethodTypeEnum.DarcyWeisbach);
 
                         case "Physical_KuttersN":
                             return ((RoughnessTypeEnum)roughnessType.GetValue(elementID) == RoughnessTypeEnum.Manning) &&
                                    ((FrictionMethodTypeEnum)enumFieldHM.GetValue(
                                        calculationOptionsID) ==
-                                    FrictionMethodTypeEnum.KuttersN);
+                                    FrictionMethodTypeEnum.Kutter);
 
                         case "BankChannelType_LeftManningsN":
                         case "BankChannelType_ChannelManningsN":
@@ -250,28 +250,28 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             return ((RoughnessTypeEnum)roughnessType.GetValue(elementID) == RoughnessTypeEnum.AKP81) &&
                                    ((FrictionMethodTypeEnum)enumFieldHM.GetValue(
                                        calculationOptionsID) ==
-                                    FrictionMethodTypeEnum.ManningsN);
+                                    FrictionMethodTypeEnum.Manning);
                         case "BankChannelType_LeftHazenWilliamsC":
                         case "BankChannelType_ChannelHazenWilliamsC":
                         case "BankChannelType_RightHazenWilliamsC":
                             return ((RoughnessTypeEnum)roughnessType.GetValue(elementID) == RoughnessTypeEnum.AKP81) &&
                                    ((FrictionMethodTypeEnum)enumFieldHM.GetValue(
                                        calculationOptionsID) ==
-                                    FrictionMethodTypeEnum.HazenWilliamsC);
+                                    FrictionMethodTypeEnum.HazenWilliams);
                         case "BankChannelType_LeftDarcyWeisbachE":
                         case "BankChannelType_ChannelDarcyWeisbachE":
                         case "BankChannelType_RightDarcyWeisbachE":
                             return ((RoughnessTypeEnum)roughnessType.GetValue(elementID) == RoughnessTypeEnum.AKP81) &&
                                    ((FrictionMethodTypeEnum)enumFieldHM.GetValue(
                                        calculationOptionsID) ==
-                                    FrictionMethodTypeEnum.DarcyWeisbachE);
+                                    FrictionMethodTypeEnum.DarcyWeisbach);
                         case "BankChannelType_LeftKuttersN":
                         case "BankChannelType_ChannelKuttersN":
                         case "BankChannelType_RightKuttersN":
                             return ((RoughnessTypeEnum)roughnessType.GetValue(elementID) == RoughnessTypeEnum.AKP81) &&
                                    ((FrictionMethodTypeEnum)enumFieldHM.GetValue(
                                        calculationOptionsID) ==
-                                    FrictionMethodTypeEnum.KuttersN);
+                                    FrictionMethodTypeEnum.Kutter);
                     }
                 }
             }
@@ -336,10 +336,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         {
                             // For these node types the flag is shown and the user's value is kept.
                             case DomainElementType.ManholeElementManager:
-                            case DomainElementType.Catchbasin:
+                            case DomainElementType.CatchBasinElementManager:
                             case DomainElementType.PondElementManager:
                             case DomainElementType.WetWellElementManager:
-                            case DomainElementType.CrossSectionNode:
+                            case DomainElementType.CrossSectionNodeElementManager:
                             case DomainElementType.PressureJunctionElementManager:
                             case DomainElementType.RENDATIAGradeControlElement:
                             case DomainElementType.PropertyConnectionElementManager:
@@ -392,10 +392,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         switch (typeValue)
                         {
                             case DomainElementType.ManholeElementManager:
-                            case DomainElementType.Catchbasin:
+                            case DomainElementType.CatchBasinElementManager:
                             case DomainElementType.PondElementManager:
                             case DomainElementType.WetWellElementManager:
-                            case DomainElementType.CrossSectionNode:
+                            case DomainElementType.CrossSectionNodeElementManager:
                             case DomainElementType.PressureJunctionElementManager:
                             case DomainElementType.RENDATIAGradeControlElement:
                             case DomainElementType.PropertyConnectionElementManager:
