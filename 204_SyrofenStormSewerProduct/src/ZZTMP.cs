@@ -1,8 +1,6 @@
 // TEMPORARY placeholders so that the whole cycle compiles past the declaration phase; each owner replaces its own and deletes its lines.
 public class MeshRoughnessSubAreaManager { }
 public class MeshRoughnessSubAreaPointsManager { }
-public class BreaklinesManager { }
-public class BreaklinePolyline3DElement { }
 public class SubnetworkElementManager { }
 public class SubnetworkElement { }
 public class NodeInfo { }
