@@ -435,7 +435,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                 // The field is read-only only when the element's boundary condition is
                 // BoundaryElement.
-                return (BoundaryConditionTypeEnum)boundaryTypeField.GetValue(id) == BoundaryConditionTypeEnum.BoundaryElement;
+                return (BoundaryConditionTypeEnum)boundaryTypeField.GetValue(id) == BoundaryConditionTypeEnum.BoundaryElementType;
             }
 
             /// <summary>
@@ -482,7 +482,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // condition type decides. The order matters: this check comes after the null check
                 // on the boundary field but before the pond field lookup.
                 if (owner is IAlternativeTableEditorModel)
-                    return (BoundaryConditionTypeEnum)boundaryTypeField.GetValue(id) != BoundaryConditionTypeEnum.BoundaryElement;
+                    return (BoundaryConditionTypeEnum)boundaryTypeField.GetValue(id) != BoundaryConditionTypeEnum.BoundaryElementType;
 
                 IDomainFieldDefinition pondField = ((ElementEditorModelBase)owner).FieldDefinitionNamed("Physical_UpstreamPondID") as IDomainFieldDefinition;
                 // Editors without Physical_UpstreamPondID leave the connection editable.
@@ -494,7 +494,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // The pond connection is read-only when an upstream pond is set (a boxed int above
                 // zero) or the boundary condition is anything other than BoundaryElement. Either
                 // condition alone is enough. A null or non-int pond value counts as no pond.
-                return (pondID is int && (int)pondID > 0) || boundaryType != BoundaryConditionTypeEnum.BoundaryElement;
+                return (pondID is int && (int)pondID > 0) || boundaryType != BoundaryConditionTypeEnum.BoundaryElementType;
             }
 
             internal bool IsGenericReadOnlyFourth(IFieldDefinition fd, int id)

@@ -56,7 +56,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             SelectableCollectionElementTableEditorModelBase listm = (SelectableCollectionElementTableEditorModelBase)((IDomainFieldDefinition)FieldDefinitionNamed("IrregularChannelCollection")).GetValue(elementId);
             ICollectionFieldListManager cflm = listm.CollectionFieldListManager;
             IUnitizedField stField = (IUnitizedField)cflm.Field("IrregularChannelCollection_Station");
-            NumericFormatter nf = NumericPresentationManager[stField.FieldType.NumericFormatterName];
+            NumericFormatter nf = NumericPresentationManager[((IDomainField)stField).FieldType.NumericFormatterName];
             Unit storageUnit = UnitConversionManager.Current.UnitAt(stField.StorageUnitIndex);
 
             IDomainFieldDefinition rb = (IDomainFieldDefinition)FieldDefinitionNamed("IrregularChannelType_RightBankStation");
@@ -340,7 +340,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             {
                 int subnetID = subnetIDs[i];
                 FilterContextCollection fcc = new FilterContextCollection();
-                fcc.Add(subnetworkOutfallIDField, ComparisonOperator.Equals,
+                fcc.Add(subnetworkOutfallIDField, ComparisonOperator.EqualTo,
                     subnetID);
                 fcc.IdsToFilter = selectedIds;
                 HmIDCollection ids = (HmIDCollection)((ISelectableManager)Manager).SelectElementIDs(new SortContextCollection(), fcc);

@@ -61,7 +61,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
             HmIDCollection nodeIds = new HmIDCollection();
             foreach (int id in ids)
             {
-                if (Manager.DomainDataSet.DomainElementTypeID(id) == DomainElementType.BaseLinkElementManager)
+                if (Manager.DomainDataSet.DomainElementTypeID(id) == (int)DomainElementType.BaseLinkElementManager)
                 {
                     List<int> nodeIdList;
                     if (LinkIDMap.TryGetValue(id, out nodeIdList))
@@ -212,7 +212,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
         protected override void InitializeFieldDefinitions()
         {
             InitializeStandardFieldDefinitions(FieldCollection);
-            IntializeSupportedResultFieldDefinitions(Manager.SupportedResultFields());
+            IntializeSupportedResultFieldDefinitions(((IDomainElementManager)Manager).SupportedResultFields());
             InitializeUserDataExtensionFieldDefinitions();
 
             IField field = null;
@@ -228,7 +228,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
             ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).GetValueDelegate = GetNodeLabel;
 
             //Add Pipe Label field.
-            field = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, DomainElementType.BaseLinkElementManager);
+            field = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, (int)DomainElementType.BaseLinkElementManager);
             var pipeLabelFieldDefinition = new Adapting.Domain.Points.DomainFieldDefinitionFacade(this, field, "PipeLabel", ((IEditField)field).DefaultValue);
             FieldDefinitions.Add(pipeLabelFieldDefinition);
 
@@ -377,7 +377,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
             LinkPositionMap.Clear();
             LinkLabelMap.Clear();
             LinkCount = 0;
-            IField labelField = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, DomainElementType.BaseLinkElementManager);
+            IField labelField = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, (int)DomainElementType.BaseLinkElementManager);
             int position = startPosition;
             for (int i = 0; i < elementIds.Count; i++)
             {
@@ -391,7 +391,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
                 foreach (int incomingID in incomingIDs)
                 {
                     //Check the link type again here incase pipe segmentation.
-                    if (Manager.DomainDataSet.DomainElementTypeID(incomingID) == DomainElementType.BaseLinkElementManager)
+                    if (Manager.DomainDataSet.DomainElementTypeID(incomingID) == (int)DomainElementType.BaseLinkElementManager)
                     {
                         if (!LinkPositionMap.ContainsKey(incomingID))
                         {
@@ -419,7 +419,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
                 foreach (int outgoingID in outgoingIDs)
                 {
                     //Check the link type again here incase pipe segmentation.
-                    if (Manager.DomainDataSet.DomainElementTypeID(outgoingID) == DomainElementType.BaseLinkElementManager)
+                    if (Manager.DomainDataSet.DomainElementTypeID(outgoingID) == (int)DomainElementType.BaseLinkElementManager)
                     {
                         if (!LinkPositionMap.ContainsKey(outgoingID))
                         {
@@ -622,12 +622,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
                 {
                     base.HandleElementsChanged(asender, e);
                 }
-                else if (e.ElementTypeID == DomainElementType.BaseLinkElementManager)
+                else if (e.ElementTypeID == (int)DomainElementType.BaseLinkElementManager)
                 {
                     //Check if link labels have changed
                     IField labelField =
                         Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link,
-                            DomainElementType.BaseLinkElementManager);
+                            (int)DomainElementType.BaseLinkElementManager);
                     if (e.AttributeIds.Contains(labelField.Id))
                     {
                         // Recomputes LinkLabelMap so that the cached in and out label text

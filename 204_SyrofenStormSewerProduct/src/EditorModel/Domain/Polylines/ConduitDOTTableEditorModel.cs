@@ -224,7 +224,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 			{
 				notesFd.ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditNotes"], new SimpleCommand(EditNotes)));
 			}
-			IntializeSupportedResultFieldDefinitions(Manager.SupportedResultFields());
+			IntializeSupportedResultFieldDefinitions(((IDomainElementManager)Manager).SupportedResultFields());
 
 			InitializeUserDataExtensionFieldDefinitions();
 
@@ -260,7 +260,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 			FieldDefinitions.Add(new ComboUnitizedResultTimeVariantFieldDefinition(this, RENDATIAIn, RENDATIAOut, "DepthUpstreamDownstream",
 				TextManager.Current["DepthUpstreamDownstream"],
 				Manager.DomainDataSet.ScenarioManager,
-				NumericPresentationManager[RENDATIAIn.FieldType.NumericFormatterName], top1, top2));
+				NumericPresentationManager[((IDomainField)RENDATIAIn).FieldType.NumericFormatterName], top1, top2));
 
 
 
@@ -271,7 +271,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 			FieldDefinitions.Add(new ComboUnitizedDomainFieldDefinition(this, invB, invB, "InvertUpstreamDownstream",
 				TextManager.Current["InvertUpstreamDownstream"],
 				0.00,
-				NumericPresentationManager[invB.FieldType.NumericFormatterName], top1, top2));
+				NumericPresentationManager[((IDomainField)invB).FieldType.NumericFormatterName], top1, top2));
 
 			// The ground elevation column uses the invert field's numeric formatter, so both
 			// elevation columns display with the same format.
@@ -280,7 +280,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 			FieldDefinitions.Add(new ComboUnitizedDomainFieldDefinition(this, gndB, gndB, "GroundElevationUpstreamDownstream",
 				TextManager.Current["GroundElevationUpstreamDownstream"],
 				0.00,
-				NumericPresentationManager[invB.FieldType.NumericFormatterName], top1, top2));
+				NumericPresentationManager[((IDomainField)invB).FieldType.NumericFormatterName], top1, top2));
 
 
 			//these are fields retrieved from the node class
@@ -292,7 +292,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 			FieldDefinitions.Add(new ComboUnitizedResultTimeVariantFieldDefinition(this, EGLOut, EGLIn, "EGLUpstreamDownstream",
 				TextManager.Current["EGLUpstreamDownstream"],
 				Manager.DomainDataSet.ScenarioManager,
-				NumericPresentationManager[EGLOut.FieldType.NumericFormatterName], top1, top2));
+				NumericPresentationManager[((IDomainField)EGLOut).FieldType.NumericFormatterName], top1, top2));
 
 
 			//these do not cause a need for updating the combo boxes, and they are cached
@@ -304,7 +304,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 			FieldDefinitions.Add(new ComboUnitizedResultTimeVariantFieldDefinition(this, HGLB, HGLA, "RENDATIAUpstreamDownstream",
 				TextManager.Current["RENDATIAUpstreamDownstream"],
 				Manager.DomainDataSet.ScenarioManager,
-				NumericPresentationManager[EGLOut.FieldType.NumericFormatterName], null, null));
+				NumericPresentationManager[((IDomainField)EGLOut).FieldType.NumericFormatterName], null, null));
 
 			IField XField = Manager.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", "BaseNode");
 			FieldDefinitions.Add(new ComboUnitizedXGeometryFieldDefinition(this, XField, "XUpstreamDownstream",
@@ -628,14 +628,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 
 			if (selectedShape != -1)
 			{
-				filterContexts.Add(catalogConduitShape, ComparisonOperator.Equals, selectedShape);
+				filterContexts.Add(catalogConduitShape, ComparisonOperator.EqualTo, selectedShape);
 			}
 
 			// A material of "None" or an empty string adds no material filter, so every material
 			// of the shape is listed.
 			if (selectedMaterial != TextManager.Current["hfm.None"] && selectedMaterial != "")
 			{
-				filterContexts.Add(catalogConduitMaterial, ComparisonOperator.Equals, selectedMaterial);
+				filterContexts.Add(catalogConduitMaterial, ComparisonOperator.EqualTo, selectedMaterial);
 			}
 
 			var sortContexts = new SortContextCollection();
