@@ -51,7 +51,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
 		private void SelectManningsN()
 		{
 			EngineeringLibrariesForm manningForm = new StormSewerEngineeringLibrariesForm(CollectionArguments.ApplicationModel, true,
-                "MaterialLibrary", EngineeringLibraryExplorerTreeNodeType.EngineeringMaterialElementElement);
+                "MaterialLibrary", new EngineeringLibraryExplorerTreeNodeType[] { EngineeringLibraryExplorerTreeNodeType.EngineeringMaterialElementElement }, false);
 
 			manningForm.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			// The result is read only after the modal dialog closes, so DialogResult and the

@@ -110,7 +110,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             {
                 // The field is fetched on every read and its working unit is set to Distance_1F,
                 // so the stored and restored values use the same unit.
-                IField groundElevationField = DomainDataSet.FieldManager.DomainElementField("Physical_GroundElevation", FieldDataType.GeometricLength, ElementTypeID);
+                IField groundElevationField = DomainDataSet.FieldManager.DomainElementField("Physical_GroundElevation", (int)AlternativeType.PhysicalAlternative, ElementTypeID);
                 ((IUnitizedField)(groundElevationField)).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                 
                 return groundElevationField;
@@ -121,7 +121,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
         {
             get
             {
-                return DomainDataSet.FieldManager.DomainElementField("Physical_UpdateGroundElevationFromTerrainModel", FieldDataType.GeometricLength, ElementTypeID);
+                return DomainDataSet.FieldManager.DomainElementField("Physical_UpdateGroundElevationFromTerrainModel", (int)AlternativeType.PhysicalAlternative, ElementTypeID);
             }
         }
 

@@ -387,7 +387,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
                 // into the slots right after the node's own row.
                 ElementIDMap[position++] = elementIds[i];
                 //Get incoming links.
-                HmIDCollection incomingIDs = Manager.DomainDataSet.GetIncomingLinkIDsToNode(elementIds[i]);
+                HmIDCollection incomingIDs = ((IDomainDataSetSearch)Manager.DomainDataSet).GetIncomingLinkIDsToNode(elementIds[i]);
                 foreach (int incomingID in incomingIDs)
                 {
                     //Check the link type again here incase pipe segmentation.
@@ -415,7 +415,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
                     }
                 }
                 //Get outgoing links.
-                HmIDCollection outgoingIDs = Manager.DomainDataSet.GetOutcomingLinkIDsFromNode(elementIds[i]);
+                HmIDCollection outgoingIDs = ((IDomainDataSetSearch)Manager.DomainDataSet).GetOutcomingLinkIDsFromNode(elementIds[i]);
                 foreach (int outgoingID in outgoingIDs)
                 {
                     //Check the link type again here incase pipe segmentation.

@@ -374,7 +374,6 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 				switch (resultField.FieldDataType)
 				{
 					case FieldDataType.Integer:
-					case FieldDataType.Short:
 					case FieldDataType.Real:
 					case FieldDataType.Boolean:
 						newFieldDefinition = new MultiRowResultNonTimeVariantFieldDefinition(this, resultField, Manager.DomainDataSet.ScenarioManager);
@@ -398,7 +397,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 
 						break;
 
-					case FieldDataType.Enum:
+					case FieldDataType.Enumerated:
 						newFieldDefinition = FieldDefinitionFactory.NewResultsFieldDefinition(resultField, this, DomainElementManager);
 						break;
 				}
@@ -426,7 +425,6 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 			switch (attribute.FieldDataType)
 			{
 				case FieldDataType.Integer:
-				case FieldDataType.Short:
 				case FieldDataType.Real:
 				case FieldDataType.Boolean:
 					newFieldDefinition = new MultiRowDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue);
@@ -439,7 +437,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
                                                                                                    attribute.DefaultValue,
 																		NumericPresentationManager[fieldType.NumericFormatterName]);
 					break;
-				case FieldDataType.HmIDEx:
+				case FieldDataType.Referenced:
 					//we pass the typeFd for caching purposes and to avoid multiple recalcs
 					if (attribute.Name == "HMITopologyStartNodeID" || attribute.Name == "HMITopologyStopNodeID")
 					{
@@ -454,7 +452,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 					}
 					
 					break;
-				case FieldDataType.Enum://enumerated
+				case FieldDataType.Enumerated://enumerated
 					newFieldDefinition = new MultiRowChoiceDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue);
 					(newFieldDefinition as ChoiceDomainFieldDefinition).ChoiceDisplayMember = "Key";
 					(newFieldDefinition as ChoiceDomainFieldDefinition).ChoiceValueMember = "Value";

@@ -27,7 +27,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Calculato
 			// The project is read before the initializers run because both of them depend on it.
 			// If there is no current domain project, m_project stays null and the table ends up
 			// with no fields and no columns.
-			m_project = CollectionArguments.ApplicationModel.ProjectManager.CurrentProject as IDomainProject;
+			m_project = ((IProjectApplicationModel)CollectionArguments.ApplicationModel).ProjectManager.CurrentProject as IDomainProject;
 
 			// Both initializers are called again here once the project is known, since without a
 			// project they return without adding anything.

@@ -788,7 +788,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM
 					}
 
 					((IDemLoadable)m_dtm).Load(((IDomainProject)m_applicationModel.ProjectManager.CurrentProject).DomainDataSet, 
-											   fileDir, fileName, m_applicationModel.ProjectManager.CurrentProject, new NullProgressIndicator(), 
+											   fileDir, fileName, (IDomainProject)m_applicationModel.ProjectManager.CurrentProject, new NullProgressIndicator(), 
 											   SourceUnit, SourceUnit, 0, DTMModelString);
 					// The load can return without throwing and still report that nothing was
 					// loaded, so validity comes from Loaded rather than from the lack of an

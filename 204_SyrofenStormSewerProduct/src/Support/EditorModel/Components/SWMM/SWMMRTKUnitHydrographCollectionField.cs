@@ -40,7 +40,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.SWMM
         {
             get
             {
-                return FieldDataType.CollectionField;
+                return Syrofen.Support.Support.FieldDataType.Collection;
             }
         }
 

@@ -128,7 +128,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 		{
 			get
 			{
-				return FieldDataType.Unitized;
+				return Syrofen.Support.Support.FieldDataType.Real;
 			}
 		}
 

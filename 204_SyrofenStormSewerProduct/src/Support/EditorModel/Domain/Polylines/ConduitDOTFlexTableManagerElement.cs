@@ -62,7 +62,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines
 			flexColumnDefinitionCollection.Add(new FlexTableColumnDefinition(fieldToAdd, 15, fieldToAdd.Label));
 
 			//Node
-			fieldToAdd = new ComboDomainElementField(-6, FieldDataType.IElementReference, "NodeUpstreamDownstream", TextManager.Current["NodeUpstreamDownstream"], "HMIDataSetTopology", "BaseNode");
+			fieldToAdd = new ComboDomainElementField(-6, FieldDataType.Referenced, "NodeUpstreamDownstream", TextManager.Current["NodeUpstreamDownstream"], "HMIDataSetTopology", "BaseNode");
 			flexColumnDefinitionCollection.Add(new FlexTableColumnDefinition(fieldToAdd, 15, fieldToAdd.Label));
 
 			//X
@@ -163,7 +163,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines
 						// GetAvailableFields. A name that is renamed there falls through to the
 						// default branch and is looked up as an ordinary domain field.
 						case "NodeUpstreamDownstream":
-							return new ComboDomainElementField(0, FieldDataType.IElementReference, name, TextManager.Current[name, new string[0]], descriptor1, descriptor2);
+							return new ComboDomainElementField(0, FieldDataType.Referenced, name, TextManager.Current[name, new string[0]], descriptor1, descriptor2);
 						case "InvertUpstreamDownstream":
 						case "GroundElevationUpstreamDownstream":
 						case "XUpstreamDownstream":
