@@ -570,20 +570,19 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                 // Control types not listed in the first group, including new ones, count as having
                 // no underdrain.
-                switch((Syrofen.Domain.StormSewer.LIDControlType)lidControlType)
+                switch((Syrofen.Domain.LibraryObjects.LIDControlType)lidControlType)
                 {
                     // has underdrain
-                    case Syrofen.Domain.StormSewer.LIDControlType.VegetativeSwale:
-                    case Syrofen.Domain.StormSewer.LIDControlType.InfiltrationTrench:
-                    case Syrofen.Domain.StormSewer.LIDControlType.RainGarden:
-                    case Syrofen.Domain.StormSewer.LIDControlType.PermeablePavement:
-                    case Syrofen.Domain.StormSewer.LIDControlType.StorageTank:
+                    case Syrofen.Domain.LibraryObjects.LIDControlType.VegetativeSwale:
+                    case Syrofen.Domain.LibraryObjects.LIDControlType.InfiltrationTrench:
+                    case Syrofen.Domain.LibraryObjects.LIDControlType.RainGarden:
+                    case Syrofen.Domain.LibraryObjects.LIDControlType.PorousPavement:
+                    case Syrofen.Domain.LibraryObjects.LIDControlType.RainBarrel:
                         return true;
 
                     // does not have underdrain
-                    case Syrofen.Domain.StormSewer.LIDControlType.RoofDisconnection:
-                    case Syrofen.Domain.StormSewer.LIDControlType.GreenRoof:
-                    case Syrofen.Domain.StormSewer.LIDControlType.Buffer:
+                    case Syrofen.Domain.LibraryObjects.LIDControlType.RooftopDisconnection:
+                    case Syrofen.Domain.LibraryObjects.LIDControlType.GreenRoof:
                     default:
                         return false;
                 }

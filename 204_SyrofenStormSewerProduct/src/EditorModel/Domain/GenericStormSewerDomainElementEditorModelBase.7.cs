@@ -400,7 +400,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
         private ICommandFieldDefinition NewReverseCommandFieldDefinition()
         {
-            NodeReversalField field = new NodeReversalField();
+            Syrofen.Framework.Manager.NodeReversalField field = new Syrofen.Framework.Manager.NodeReversalField();
             return new CommandFieldDefinition(
                 this,
                 field,

@@ -146,13 +146,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             model.DomainElementId = ElementId;
             model.DomainElementTypeId = ElementTypeID;
             model.SetHelpId("9107");
-            GenericCollectionEditorForm form = new GenericCollectionEditorForm(model, false, false);
+            Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm form = new Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm(model, false, false);
             FormLibrary.ShowDialog(form, ApplicationModel.UserInterface.OwnerWindow);
         }
 
         private void EditNotes()
         {
-            NotesFieldEditorFormModel formModel = new NotesFieldEditorFormModel(ApplicationModel, this);
+            Syrofen.Framework.Dialogs.NotesFieldEditorFormModel formModel = new Syrofen.Framework.Dialogs.NotesFieldEditorFormModel(ApplicationModel, this);
             NotesFieldEditorForm form = new NotesFieldEditorForm(formModel);
             FormLibrary.ShowDialog(form, ApplicationModel.UserInterface.OwnerWindow);
         }
@@ -225,7 +225,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             CollectionDomainFieldDefinition gmtry = (CollectionDomainFieldDefinition)FieldDefinitionNamed("HMIGeometry");
             PolygonGeometryTableEditorModel editm = (PolygonGeometryTableEditorModel)gmtry.Value;
 
-            GeometryPolygonPointCollectionEditorForm vceForm = new GeometryPolygonPointCollectionEditorForm(NewCollectionFormModelElementInfo(gmtry, gmtry, "35101", this, ApplicationModel, ElementId, ElementTypeID));
+            Syrofen.Drawing.Control.Forms.GeometryPolygonPointCollectionEditorForm vceForm = new Syrofen.Drawing.Control.Forms.GeometryPolygonPointCollectionEditorForm(NewCollectionFormModelElementInfo(gmtry, gmtry, "35101", this, ApplicationModel, ElementId, ElementTypeID));
             // Commit before showing the dialog so the vertex editor works on saved geometry. On
             // cancel, CancelEdit followed by BeginEdit drops the dialog's changes and reopens an
             // edit session for this model.
@@ -256,7 +256,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             CollectionDomainFieldDefinition gmtry = (CollectionDomainFieldDefinition)FieldDefinitionNamed("HMIGeometry");
             PolylineGeometryTableEditorModel editm = (PolylineGeometryTableEditorModel)gmtry.Value;
 
-            GeometryPolylinePointCollectionEditorForm vceForm = new GeometryPolylinePointCollectionEditorForm(NewCollectionFormModelElementInfo(gmtry, gmtry, "35028", this, ApplicationModel, ElementId, ElementTypeID));
+            Syrofen.Drawing.Control.Forms.GeometryPolylinePointCollectionEditorForm vceForm = new Syrofen.Drawing.Control.Forms.GeometryPolylinePointCollectionEditorForm(NewCollectionFormModelElementInfo(gmtry, gmtry, "35028", this, ApplicationModel, ElementId, ElementTypeID));
             // Same order as the polygon editor: commit first, then record an undo action only on
             // OK with modifications, otherwise discard and restart editing.
             Commit();

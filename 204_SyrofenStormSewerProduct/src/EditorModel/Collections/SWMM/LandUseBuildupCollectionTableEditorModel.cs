@@ -160,7 +160,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 					null);
 			aFormModel.SetHelpId("60062");
 
-			GenericCollectionEditorForm anEditorForm = new GenericCollectionEditorForm(aFormModel, false, false);
+			Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm anEditorForm = new Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm(aFormModel, false, false);
 
 			FormLibrary.ShowDialog(anEditorForm, ApplicationModel.UserInterface.OwnerWindow, true);
 		}

@@ -506,7 +506,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 
 		private void EditNotes()
 		{
-			NotesFieldEditorFormModel notesFieldEditorFormModel = new NotesFieldEditorFormModel(ApplicationModel, this);
+			Syrofen.Framework.Dialogs.NotesFieldEditorFormModel notesFieldEditorFormModel = new Syrofen.Framework.Dialogs.NotesFieldEditorFormModel(ApplicationModel, this);
 			NotesFieldEditorForm notesFieldEditorForm = new NotesFieldEditorForm(notesFieldEditorFormModel);
 			FormLibrary.ShowDialog(notesFieldEditorForm, ApplicationModel.UserInterface.OwnerWindow, true);
 		}
