@@ -124,7 +124,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                // Time-area with curve number loss shows CN whatever the area definition, before
                // the basin-only rule below.
                if ((RunoffMethodTypeEnum)messageField.GetValue(elementID) == RunoffMethodTypeEnum.RATIONAL_TIMEAREA &&
-                  (LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.SCS_CURVE_NUMBER) {
+                  (LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.ScsCnType) {
                   return true;
                }
                // The area definition is read again here after the possible reset, so a value just
@@ -163,10 +163,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                messageField = DomainElementField("RunoffMethodType", "Hydrologic");
                if ((RunoffMethodTypeEnum)messageField.GetValue(elementID) == RunoffMethodTypeEnum.RATIONAL_TIMEAREA) {
                   cField = DomainElementField("AreaDefinitionType", "Hydrologic");
-                  return ((LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE &&
+                  return ((LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.fLossType &&
                   (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.Basic);
                } else {
-                  return ((LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE);
+                  return ((LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.fLossType);
                }
 
             case "InitialLoss":
@@ -177,11 +177,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                   // Initial loss goes with either constant-rate loss method, but not with
                   // INITIAL_AND_CONSTANT_LOSS_RATE.
                   return (((LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE_FRACTION
-                  || (LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE)
+                  || (LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.fLossType)
                   && (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.Basic);
                } else {
                   return ((LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE_FRACTION ||
-                      (LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE);
+                      (LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.fLossType);
                }
 
             // The area definition is hidden where a runoff method permits only one choice, and in
@@ -210,9 +210,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                      // method combined with one of the three constant-rate loss methods. Every
                      // other mix hides it without resetting it.
                      if ((TimeAreaMethodEnum)methodField.GetValue(elementID) != TimeAreaMethodEnum.ICPR) {
-                        if ((LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.INITIAL_AND_CONSTANT_LOSS_RATE ||
+                        if ((LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.InitialAndConstant ||
                            (LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE_FRACTION ||
-                           (LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE
+                           (LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.fLossType
                            ) {
                            return true;
                         }
@@ -239,7 +239,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                            LossMethodTypeEnum lossMethod = (LossMethodTypeEnum)inletField.GetValue(elementID);
                            // Apart from the standard SCS case, the choice is offered only with SCS
                            // curve number loss.
-                           if (lossMethod == LossMethodTypeEnum.SCS_CURVE_NUMBER) {
+                           if (lossMethod == LossMethodTypeEnum.ScsCnType) {
                               return true;
                            } else {
                               return false;
@@ -282,10 +282,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                      // method is one of the four listed (curve number included, unlike
                      // AreaDefinitionType), and the method is not ICPR.
                      if (isSubareaRunoffModel && (
-                           (lossMethod == LossMethodTypeEnum.INITIAL_AND_CONSTANT_LOSS_RATE) ||
+                           (lossMethod == LossMethodTypeEnum.InitialAndConstant) ||
                            (lossMethod == LossMethodTypeEnum.CONSTANT_LOSS_RATE_FRACTION) ||
-                           (lossMethod == LossMethodTypeEnum.CONSTANT_LOSS_RATE) ||
-                           (lossMethod == LossMethodTypeEnum.SCS_CURVE_NUMBER)) &&
+                           (lossMethod == LossMethodTypeEnum.fLossType) ||
+                           (lossMethod == LossMethodTypeEnum.ScsCnType)) &&
                         (TimeAreaMethodEnum)methodField.GetValue(elementID) != TimeAreaMethodEnum.ICPR) {
                         return true;
                      } else {

@@ -60,8 +60,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                 // Box structure length and width are copied for every inlet type, before the type
                 // switch, so they are set even when the type matches no case below.
-                structureLength.SetValue( ElementId, inletLength.GetDoubleValue( ID ) );
-                structureWidth.SetValue( ElementId, inletWidth.GetDoubleValue( ID ) );
+                ((IEditField)structureLength).SetValue( ElementId, inletLength.GetDoubleValue( ID ) );
+                ((IEditField)structureWidth).SetValue( ElementId, inletWidth.GetDoubleValue( ID ) );
                 // Each inlet type copies only the dimensions it uses; types not listed here change
                 // nothing beyond the structure length and width set above.
                 switch ((SupportInletTypeEnum)Type.GetValue(ID))
@@ -70,23 +70,23 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         // The working unit is copied before the value so the element field reads
                         // the default in the catalog's unit, not a different one.
                         CurbLength.WorkingUnitIndex = DefaultCurbLength.WorkingUnitIndex;
-                        CurbLength.SetValue(ElementId, DefaultCurbLength.GetDoubleValue(ID));
+                        ((IEditField)CurbLength).SetValue(ElementId, DefaultCurbLength.GetDoubleValue(ID));
                         GrateLength.WorkingUnitIndex = DefaultGrateLength.WorkingUnitIndex;
-                        GrateLength.SetValue(ElementId, DefaultGrateLength.GetDoubleValue(ID));
+                        ((IEditField)GrateLength).SetValue(ElementId, DefaultGrateLength.GetDoubleValue(ID));
                         break;
                     case SupportInletTypeEnum.MultipleSlottedCurb:
                     case SupportInletTypeEnum.Custom:
                         CurbLength.WorkingUnitIndex = DefaultCurbLength.WorkingUnitIndex;
-                        CurbLength.SetValue(ElementId, DefaultCurbLength.GetDoubleValue(ID));
+                        ((IEditField)CurbLength).SetValue(ElementId, DefaultCurbLength.GetDoubleValue(ID));
                         break;
                     case SupportInletTypeEnum.BarGrate:
                     case SupportInletTypeEnum.CurveGrate:
                         GrateLength.WorkingUnitIndex = DefaultGrateLength.WorkingUnitIndex;
-                        GrateLength.SetValue(ElementId, DefaultGrateLength.GetDoubleValue(ID));
+                        ((IEditField)GrateLength).SetValue(ElementId, DefaultGrateLength.GetDoubleValue(ID));
                         break;
                     case SupportInletTypeEnum.Slot:
                         SlotLength.WorkingUnitIndex = DefaultSlotLength.WorkingUnitIndex;
-                        SlotLength.SetValue(ElementId, DefaultSlotLength.GetDoubleValue(ID));
+                        ((IEditField)SlotLength).SetValue(ElementId, DefaultSlotLength.GetDoubleValue(ID));
                         break;
                     case SupportInletTypeEnum.SquareBarGrate:
                         // Grating type is an enumerated value, so it is copied as an int with no
@@ -379,7 +379,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoiceDisplayMember = "Key";
                     (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoiceValueMember = "Value";
                     (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoicesDelegate = GetPipeElement;
-                    (FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["domainTopologyDownstreamLinkIDLabel"], new SimpleCommand(SelectDownstreamLink)));
+                    ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["domainTopologyDownstreamLinkIDLabel"], new SimpleCommand(SelectDownstreamLink)));
                     FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, (IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]);
                 }
                 else if (elementType.DomainElementShapeType() == DomainElementShapeType.ReferenceNode)
@@ -392,7 +392,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoiceDisplayMember = "Key";
                     (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoiceValueMember = "Value";
                     (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoicesDelegate = GetReferenceList;
-                    (FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["SelectElement"], new SimpleCommand(SelectReferenceElement)));
+                    ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["SelectElement"], new SimpleCommand(SelectReferenceElement)));
                     FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, (IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]);
                 }
             }
