@@ -157,11 +157,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             if (elementType == DomainElementType.ManholeElementManager || elementType == DomainElementType.Inlet || elementType == DomainElementType.GravityStructureElementManager)
                             {
                                 //check that the element ID is the HEC-22 method
-                                IField controllingField2 = Manager.DomainDataSet.FieldManager.DomainElementField("HeadlossMethod", (int)DSPopulationRule.SubTableID, Manager.DomainDataSet.DomainElementTypeID(structureConduitToID));
+                                IField controllingField2 = Manager.DomainDataSet.FieldManager.DomainElementField("HeadlossMethod", (int)AlternativeType.HeadlossAlternative, Manager.DomainDataSet.DomainElementTypeID(structureConduitToID));
                                 // This group is shown for both the HEC-22 method and its
                                 // mass-transfer variant.
-                                bool changedDS = (HeadlossMethodType)controllingField2.GetValue(structureConduitToID) == HeadlossMethodType.Hec22Method ||
-                                    (HeadlossMethodType)controllingField2.GetValue(structureConduitToID) == HeadlossMethodType.Hec22MethodMassTransfer;
+                                bool changedDS = (HeadlossMethodType)controllingField2.GetValue(structureConduitToID) == HeadlossMethodType.Manhole_HEC22 ||
+                                    (HeadlossMethodType)controllingField2.GetValue(structureConduitToID) == HeadlossMethodType.Manhole_HEC22Energy;
                                 return changedDS;
                             }
                             return false;
@@ -172,7 +172,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     {
                         // check the headloss method of this element
                         controllingField = DomainElementField("HeadlossMethod", "Headloss");
-                        return ((HeadlossMethodType)controllingField.GetValue(elementId) == HeadlossMethodType.Hec22Method || (HeadlossMethodType)controllingField.GetValue(elementId) == HeadlossMethodType.Hec22MethodMassTransfer);
+                        return ((HeadlossMethodType)controllingField.GetValue(elementId) == HeadlossMethodType.Manhole_HEC22 || (HeadlossMethodType)controllingField.GetValue(elementId) == HeadlossMethodType.Manhole_HEC22Energy);
                     }
                     else
                     {
@@ -209,10 +209,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             if (elementType == DomainElementType.ManholeElementManager || elementType == DomainElementType.Inlet || elementType == DomainElementType.GravityStructureElementManager)
                             {
                                 //check that the element ID is the HEC-22 method
-                                IField controllingField2 = Manager.DomainDataSet.FieldManager.DomainElementField("HeadlossMethod", (int)DSPopulationRule.SubTableID, Manager.DomainDataSet.DomainElementTypeID(structureConduitToID));
+                                IField controllingField2 = Manager.DomainDataSet.FieldManager.DomainElementField("HeadlossMethod", (int)AlternativeType.HeadlossAlternative, Manager.DomainDataSet.DomainElementTypeID(structureConduitToID));
                                 // Unlike the group above, these correction-factor results show
                                 // only for the plain HEC-22 method, not the mass-transfer variant.
-                                if ((HeadlossMethodType)controllingField2.GetValue(structureConduitToID) == HeadlossMethodType.Hec22Method)
+                                if ((HeadlossMethodType)controllingField2.GetValue(structureConduitToID) == HeadlossMethodType.Manhole_HEC22)
                                 {
                                     return true;
                                 }
@@ -226,7 +226,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     {
                         // check the headloss method of this element
                         controllingField = DomainElementField("HeadlossMethod", "Headloss");
-                        return (HeadlossMethodType)controllingField.GetValue(elementId) == HeadlossMethodType.Hec22Method;
+                        return (HeadlossMethodType)controllingField.GetValue(elementId) == HeadlossMethodType.Manhole_HEC22;
                     }
                     else
                     {
@@ -251,10 +251,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             if (elementType == DomainElementType.ManholeElementManager || elementType == DomainElementType.Inlet || elementType == DomainElementType.GravityStructureElementManager)
                             {
                                 //check that the element ID is the HEC-22 method
-                                IField controllingField2 = Manager.DomainDataSet.FieldManager.DomainElementField("HeadlossMethod", (int)DSPopulationRule.SubTableID, Manager.DomainDataSet.DomainElementTypeID(structureConduitToID));
+                                IField controllingField2 = Manager.DomainDataSet.FieldManager.DomainElementField("HeadlossMethod", (int)AlternativeType.HeadlossAlternative, Manager.DomainDataSet.DomainElementTypeID(structureConduitToID));
                                 // These results show only when the stop node uses the
                                 // mass-transfer variant.
-                                if ((int)controllingField2.GetValue(structureConduitToID) == (int)HeadlossMethodType.Hec22MethodMassTransfer)
+                                if ((int)controllingField2.GetValue(structureConduitToID) == (int)HeadlossMethodType.Manhole_HEC22Energy)
                                 {
                                     return true;
                                 }
@@ -268,7 +268,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     {
                         // check the headloss method of this element
                         controllingField = DomainElementField("HeadlossMethod", "Headloss");
-                        return (HeadlossMethodType)controllingField.GetValue(elementId) == HeadlossMethodType.Hec22MethodMassTransfer;
+                        return (HeadlossMethodType)controllingField.GetValue(elementId) == HeadlossMethodType.Manhole_HEC22Energy;
                     }
                     else
                     {
@@ -290,7 +290,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         controllingField = DomainElementField("HeadlossMethod", "Headloss");
                         // Node-level third edition results apply only to nodes that use the
                         // mass-transfer variant.
-                        if ((int)controllingField.GetValue(elementId) == (int)HeadlossMethodType.Hec22MethodMassTransfer)
+                        if ((int)controllingField.GetValue(elementId) == (int)HeadlossMethodType.Manhole_HEC22Energy)
                         {
                             return true;
                         }
@@ -329,7 +329,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                         // AASHTO results appear only on nodes whose headloss method is AASHTO;
                         // other element types always show them.
-                        if ((int)controllingField.GetValue(elementId) == (int)HeadlossMethodType.AashtoMethod)
+                        if ((int)controllingField.GetValue(elementId) == (int)HeadlossMethodType.AASHTO)
                         {
                             return true;
                         }

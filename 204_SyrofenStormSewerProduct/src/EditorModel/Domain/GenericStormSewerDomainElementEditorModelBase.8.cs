@@ -270,50 +270,46 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 			switch(conduitShape)
 			{
 			case CatalogConduitShapeEnum.Egg:
-				return ConduitShapeEnum.Egg;
-			case CatalogConduitShapeEnum.BasketHandle:
-				return ConduitShapeEnum.BasketHandle;
+				return ConduitShapeEnum.EggConduitType;
+			case CatalogConduitShapeEnum.BasketHandlePipe:
+				return ConduitShapeEnum.BasketHandleConduitType;
 			case CatalogConduitShapeEnum.HorizontalEllipse:
 				return ConduitShapeEnum.HorizontalEllipse;
-			case CatalogConduitShapeEnum.RectangularRound:
-				return ConduitShapeEnum.RectangularRound;
-			case CatalogConduitShapeEnum.Circle:
-				return ConduitShapeEnum.Circle;
-			case CatalogConduitShapeEnum.SemiElliptical:
-				return ConduitShapeEnum.SemiElliptical;
+			case CatalogConduitShapeEnum.RectRoundChannel:
+				return ConduitShapeEnum.RectRoundChannelType;
+			case CatalogConduitShapeEnum.CircularPipe:
+				return ConduitShapeEnum.CircularConduitType;
+			case CatalogConduitShapeEnum.SemiEllipticalPipe:
+				return ConduitShapeEnum.SemiEllipseConduitType;
 			case CatalogConduitShapeEnum.Arch:
 				return ConduitShapeEnum.Arch;
-			case CatalogConduitShapeEnum.RectangularTriangular:
-				return ConduitShapeEnum.RectangularTriangular;
+			case CatalogConduitShapeEnum.RectTriangleChannel:
+				return ConduitShapeEnum.RectTriangleChannelType;
 			case CatalogConduitShapeEnum.Horseshoe:
-				return ConduitShapeEnum.Horseshoe;
+				return ConduitShapeEnum.HorseshoeConduitType;
 			case CatalogConduitShapeEnum.Gothic:
-				return ConduitShapeEnum.Gothic;
+				return ConduitShapeEnum.GothicConduitType;
 			case CatalogConduitShapeEnum.Trapezoidal:
-				return ConduitShapeEnum.Trapezoidal;
+				return ConduitShapeEnum.TrapezoidalConduitType;
 			case CatalogConduitShapeEnum.SemiCircular:
-				return ConduitShapeEnum.SemiCircular;
-			case CatalogConduitShapeEnum.Catenary:
-				return ConduitShapeEnum.Catenary;
+				return ConduitShapeEnum.SemiCircularConduitType;
 			case CatalogConduitShapeEnum.Box:
-				return ConduitShapeEnum.Box;
+				return ConduitShapeEnum.BoxConduitType;
 			case CatalogConduitShapeEnum.RectangularClosed:
-				return ConduitShapeEnum.RectangularClosed;
-			case CatalogConduitShapeEnum.Parabolic:
-				return ConduitShapeEnum.Parabolic;
-			case CatalogConduitShapeEnum.Power:
-				return ConduitShapeEnum.Power;
-			case CatalogConduitShapeEnum.ModifiedBasketHandle:
-				return ConduitShapeEnum.ModifiedBasketHandle;
+				return ConduitShapeEnum.BoxConduitType;
+			case CatalogConduitShapeEnum.ParabolicChannel:
+				return ConduitShapeEnum.ParabolicChannelType;
+			case CatalogConduitShapeEnum.PowerChannel:
+				return ConduitShapeEnum.PowerChannelType;
 			case CatalogConduitShapeEnum.Triangular:
-				return ConduitShapeEnum.Triangular;
+				return ConduitShapeEnum.TriangularChannelType;
 			case CatalogConduitShapeEnum.VerticalEllipse:
 				return ConduitShapeEnum.VerticalEllipse;
 			case CatalogConduitShapeEnum.PipeArch:
-				return ConduitShapeEnum.PipeArch;
+				return ConduitShapeEnum.PipeArchConduitType;
 			// Any unlisted catalog shape falls back to Circle.
 			default:
-				return ConduitShapeEnum.Circle;
+				return ConduitShapeEnum.CircularConduitType;
 			}
 		}
 

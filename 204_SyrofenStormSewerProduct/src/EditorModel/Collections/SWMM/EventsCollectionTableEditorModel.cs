@@ -75,7 +75,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
                 DurationTypeEnum durType = (DurationTypeEnum)StormSewerHelperLibrary.GetCalcOptionsValue(dds, _CalcOptionsID, "DurationType", UnitConversionManager.UnitIndex.None);
                 // With an explicit analysis end, the end comes straight from the options;
                 // otherwise it is start plus duration.
-                if (durType == DurationTypeEnum.AnalysisEnd)
+                if (durType == DurationTypeEnum.EndDateEndTime)
                 {
                     aeDate = (DateTime)StormSewerHelperLibrary.GetCalcOptionsValue(dds, _CalcOptionsID, "SwmmCalcOptionsType_AnalysisEndDate", UnitConversionManager.UnitIndex.None);
                     aeTime = (DateTime)StormSewerHelperLibrary.GetCalcOptionsValue(dds, _CalcOptionsID, "SwmmCalcOptionsType_AnalysisEndTime", UnitConversionManager.UnitIndex.None);

@@ -57,7 +57,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 			// The pollutant choice list is built from the pollutant manager, using the identifier
 			// format from the current project's options.
 			ifield = AttributeNamed("BuildupCollection_BuildupPollutant");
-			this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(ifield.Name, this, ifield, DomainDataSet.SupportElementManager(DomainElementCategoryEnumeration.Pollutant), (ApplicationModel as IDomainApplicationModel).ProjectManager.CurrentProject.Options.ElementIdentifierFormat));
+			this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(ifield.Name, this, ifield, DomainDataSet.SupportElementManager((int)SupportElementType.PollutantElementManager), (ApplicationModel as IDomainApplicationModel).ProjectManager.CurrentProject.Options.ElementIdentifierFormat));
 			((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditPollutant"], new SimpleCommand(HandleEditPollutant)));
 
 			// Maximum build-up stays editable for all four function types. The rate constant below
@@ -173,7 +173,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 		private Syrofen.Framework.Adapting.CollectionDomainFieldDefinition GetBuildUpTimeSeriesFieldDefinition()
 		{
 			BldupNormalizerEnum aBuildUpNormalizerType = (BldupNormalizerEnum)base.BindingFieldDefinitionNamed("BldupNormalizer").Value;
-			Type aBuildUpTimeSeriesType = aBuildUpNormalizerType == BldupNormalizerEnum.Area ? typeof(BuildupTimeSeriesAreaNormalizerTableEditorModel) : typeof(BuildupTimeSeriesLengthNormalizerTableEditorModel);
+			Type aBuildUpTimeSeriesType = aBuildUpNormalizerType == BldupNormalizerEnum.AreaNormalizerType ? typeof(BuildupTimeSeriesAreaNormalizerTableEditorModel) : typeof(BuildupTimeSeriesLengthNormalizerTableEditorModel);
 
 			IEditField aCollectionField = AttributeNamed("BuildupTimeSeries");
 			Syrofen.Framework.Adapting.CollectionDomainFieldDefinition aBuildUpTimeSeriesCollectionDomainFieldDefinition = new Syrofen.Framework.Adapting.CollectionDomainFieldDefinition(

@@ -71,7 +71,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 			field = AttributeNamed("WashoffCollection_WashoffPollutant");
 			// The pollutant choice list follows the project's identifier format, the same way the
 			// build-up editor does.
-			this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name, this, field, DomainDataSet.SupportElementManager(DomainElementCategoryEnumeration.Pollutant), (base.CollectionArguments.ApplicationModel as IDomainApplicationModel).ProjectManager.CurrentProject.Options.ElementIdentifierFormat));
+			this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name, this, field, DomainDataSet.SupportElementManager((int)SupportElementType.PollutantElementManager), (base.CollectionArguments.ApplicationModel as IDomainApplicationModel).ProjectManager.CurrentProject.Options.ElementIdentifierFormat));
 			((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditPollutant"], new SimpleCommand(HandleEditPollutant)));
 
 			// Unlike the build-up editor, changing the function type raises no immediate commit.
@@ -174,7 +174,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
 		/// </summary>
 		private bool ExponentFieldReadOnlyDelagate(IFieldDefinition aifd, int positionID)
 		{
-			return WashoffFunctionType(positionID) == WashoffFunctEnum.ExponentialFunctionWashoff;
+			return WashoffFunctionType(positionID) == WashoffFunctEnum.ExponentialFunctType;
 		}
 
 		/// <summary>

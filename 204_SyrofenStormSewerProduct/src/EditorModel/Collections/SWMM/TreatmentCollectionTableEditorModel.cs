@@ -49,7 +49,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
             IDomainProject project = ((IProjectApplicationModel)dam).ProjectManager.CurrentProject as IDomainProject;
             // The pollutant list comes from the current project; with no domain project open,
             // project is null and this line throws.
-            IModelingElementManager ids = project.DomainDataSet.SupportElementManager((int)DomainElementTypeEnum.Pollutant);
+            IModelingElementManager ids = project.DomainDataSet.SupportElementManager((int)SupportElementType.PollutantElementManager);
             IEditField ief = (IEditField)CollectionFieldListManager.Field("TreatmentCollection_PollutantID");
             FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(ief.Name,this, ief, ids, project.Options.ElementIdentifierFormat)); 
             // Attaches the Edit button to the definition just added, which is the pollutant field,

@@ -331,7 +331,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 					// Duration-based runs end at start plus the duration in hours, so this also
 					// triggers the StartDateTime read; otherwise the end date and end time fields
 					// are combined the same way as the start.
-					if (durationType == DurationTypeEnum.DurationBased)
+					if (durationType == DurationTypeEnum.UserDefinedDuration)
 					{
 						IField durationField = calcOptions.CalculationOptionsField("EpsType_Duration");
 						((IUnitizedField)durationField).WorkingUnitIndex = (UnitConversionManager.UnitIndex)99; //BUG : no enumeration for hours

@@ -1015,7 +1015,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 
 			if (engineType == CivilStormDynamicEngine_EngineTypeEnum.DynamicWave)
 			{
-				ISupportElementManager supportMgr = domainDataSet.SupportElementManager(SupportElementClassEnum.Pollutant);
+				ISupportElementManager supportMgr = domainDataSet.SupportElementManager((int)SupportElementType.PollutantElementManager);
 			
 				// A pollutant label is read only when the active scenario's engine is dynamic wave
 				// and at least one pollutant exists. In every other case the variable part of the
