@@ -91,7 +91,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     case SupportInletTypeEnum.SquareBarGrate:
                         // Grating type is an enumerated value, so it is copied as an int with no
                         // working unit to match.
-                        GratingType.SetValue(ElementId, (int)DefaultGratingType.GetValue(ID));
+                        ((IEditField)GratingType).SetValue(ElementId, (int)DefaultGratingType.GetValue(ID));
                         break;
                 }
 
@@ -152,7 +152,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 if ((int)entry.Value == value)
                     return entry;
             }
-            return new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.Text);
+            return new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.Key);
         }
 
         private void AddFieldToMap(IField field)
@@ -275,7 +275,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
         {
             CommandItemCollection commands = new CommandItemCollection();
 
-            if (field.FieldDataType == FieldDataType.Reference)
+            if (field.FieldDataType == FieldDataType.Referenced)
             {
                 IReferenceField referenceField = (IReferenceField)field;
                 IElementType elementType = field.FieldType.GetReferenceElementType();
@@ -346,7 +346,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // reference link.
                 IDomainElementType elementType = ((IDomainDataSet)Manager.DomainDataSet).DomainDataSetType().DomainElementType(ElementTypeID);
 
-                if (elementType.DomainElementShapeType() == DomainElementShapeType.Link)
+                if (elementType.DomainElementShapeType() == DomainElementShapeType.Polyline)
                 {
                     IEditField field = null;
 
@@ -366,7 +366,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     FieldDefinitions.Add(new StartStopNodeLabelFieldDefinition(this, field, field.Name, field.DefaultValue, Manager, false, Project));
                     FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, (IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]);
                 }
-                else if (elementType.DomainElementShapeType() == DomainElementShapeType.Node)
+                else if (elementType.DomainElementShapeType() == DomainElementShapeType.Point)
                 {
                     // node is automatically upstream in storm sewer work.
                     IEditField field = EditableDomainElementField("HMITopologyDownstreamLinkID", "HMIDataSetTopology");

@@ -156,7 +156,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 			case FieldDataType.UnitizedDouble:
 				return FieldDefinitionFactory.NewResultsFieldDefinition(aresultField, this.NumericPresentationManager[((IDomainField)aresultField).FieldType.NumericFormatterName], this, DomainElementManager);
 
-			case FieldDataType.Enum:
+			case FieldDataType.Enumerated:
 				return FieldDefinitionFactory.NewResultsFieldDefinition(aresultField, this, DomainElementManager);
 
 			case FieldDataType.Collection:

@@ -238,7 +238,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 
 
 			//upstream downstream node labels
-			attribute = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.HmiManhole, 0);
+			attribute = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 0);
 			FieldDefinitions.Add(new ComboNodeLabelDomainFieldDefinition(this, attribute,
 				"NodeUpstreamDownstream",
 				TextManager.Current["NodeUpstreamDownstream"],
