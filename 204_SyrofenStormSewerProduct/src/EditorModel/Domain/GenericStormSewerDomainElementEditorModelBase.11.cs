@@ -177,9 +177,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 }
 
                 FilterContextCollection filterContext = new FilterContextCollection();
-                IDataSet conduitLibraryDataSet = Manager.DomainDataSet;
+                IDomainDataSet conduitLibraryDataSet = Manager.DomainDataSet;
                 ISupportElementManager supportElementManager =
-                                conduitLibraryDataSet.SupportElementManager((int)SupportElementTargetEnum.HmCatalogPipe);
+                                conduitLibraryDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 
                 IField paramIDField = supportElementManager.SupportElementField("CatalogConduitShape");
 
@@ -284,7 +284,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             if ((ConduitTypeEnum)physicalConduitTypeField.GetValue(id) == ConduitTypeEnum.Lateral)
             {
                 ISupportElementManager supportElementManager =
-                    Manager.DomainDataSet.SupportElementManager((int)SupportElementTargetEnum.HmCatalogPipe);
+                    Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 
                 IField paramIDField = supportElementManager.SupportElementField("CatalogConduitShape");
                 
@@ -453,7 +453,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
         private ConduitShapeEnum CopyRoughnessSettings(int elementId, int id, string classSize)
         {
             ISupportElementManager supportElementManager =
-                Manager.DomainDataSet.SupportElementManager((int)SupportElementTargetEnum.HmCatalogPipe);
+                Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 
             IField paramIDField = supportElementManager.SupportElementField("CatalogConduitShape");
             IField materialIDField = supportElementManager.SupportElementField("CatalogConduit_Material");
@@ -582,7 +582,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
         private void CopyRoughnessFlowCollection(int elementId, int id)
         {
             ISupportElementManager supportElementManager =
-                Manager.DomainDataSet.SupportElementManager((int)SupportElementTargetEnum.HmCatalogPipe);
+                Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 
             IField rolField = supportElementManager.SupportElementField("RoughnessFlowCurve");
             ICollectionFieldListManager rolManager =
@@ -625,7 +625,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
         private void CopyRoughnessDepthCollection(int elementId, int id)
         {
             ISupportElementManager supportElementManager =
-                Manager.DomainDataSet.SupportElementManager((int)SupportElementTargetEnum.HmCatalogPipe);
+                Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 
             IField rolField = supportElementManager.SupportElementField("RoughnessDepthCurve");
             ICollectionFieldListManager rolManager =
@@ -687,7 +687,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     int id = (int)value;
 
                     ISupportElementManager supportElementManager =
-                                    Manager.DomainDataSet.SupportElementManager((int)SupportElementTargetEnum.HmHeadwallCulvertInlet);
+                                    Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CulvertInletCoefficients);
 
                     IUnitizedField cField =
                         (IUnitizedField)supportElementManager.SupportElementField("CulvertInletCoefficients_CulvertK");

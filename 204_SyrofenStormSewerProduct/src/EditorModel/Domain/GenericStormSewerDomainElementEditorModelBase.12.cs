@@ -564,11 +564,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                 switch ((InfiltrationLoadTypeEnum)infiltrationField.GetValue(id))
                 {
-                    case InfiltrationLoadTypeEnum.LengthBased:
+                    case InfiltrationLoadTypeEnum.LinkLengthType:
                         return UnitLibrary.DimensionListToDictionary(Dimension.Length.AvailableUnitsSorted);
-                    case InfiltrationLoadTypeEnum.DiameterBased:
+                    case InfiltrationLoadTypeEnum.ConduitRiseLengthType:
                         return UnitLibrary.DimensionListToDictionary(Dimension.DiameterLength.AvailableUnitsSorted);
-                    case InfiltrationLoadTypeEnum.EnclosedAreaBased:
+                    case InfiltrationLoadTypeEnum.ConduitSurfaceAreaType:
                         return UnitLibrary.DimensionListToDictionary(Dimension.Area.AvailableUnitsSorted);
                     default:
                         return new ArrayList();
