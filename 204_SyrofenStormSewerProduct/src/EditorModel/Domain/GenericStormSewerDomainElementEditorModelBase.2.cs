@@ -343,13 +343,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
 
             case "TcDataList":
                // Each Tc input needs both the matching TcComputeType and the shared TcItemCheck.
-               if (this.DomVal<TCInputTypeEnum>("TcComputeType", "Hydrologic", elementID) != TCInputTypeEnum.ENTER_TIME_FLOW_CRITERIA) {
+               if (this.DomVal<TCInputTypeEnum>("TcComputeType", "Hydrologic", elementID) != TCInputTypeEnum.Advanced) {
                   return false;
                }
                return TcItemCheck(elementID);
 
             case "Hydrologic_TimeOfConcentration":
-               if (this.DomVal<TCInputTypeEnum>("TcComputeType", "Hydrologic", elementID) != TCInputTypeEnum.TOTAL_TC) {
+               if (this.DomVal<TCInputTypeEnum>("TcComputeType", "Hydrologic", elementID) != TCInputTypeEnum.UserDefined) {
                   return false;
                }
                return TcItemCheck(elementID);

@@ -282,7 +282,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                 // sends the lookup to the solver-based exclusion branch below.
                                 int gutterShapeID = shapeField.GetValue(id) != null ? (int)shapeField.GetValue(id) : -1;
 
-                                if (((InletGutterTypeEnum)type.GetValue(id)) == InletGutterTypeEnum.Catalog)
+                                if (((InletGutterTypeEnum)type.GetValue(id)) == InletGutterTypeEnum.CatalogGutter)
                                 {
                                     ISupportElementManager manager =
                                         Manager.DomainDataSet.SupportElementManager(20);
