@@ -307,7 +307,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                 case CatalogConduitShapeEnum.MetalBox:
                                     retList2.Add(GetEntry(retList, ConduitShape.MetalBoxCatalog));
                                     break;
-                                case CatalogConduitShapeEnum.CircularConduitType:
+                                case CatalogConduitShapeEnum.CircularPipe:
                                     retList2.Add(GetEntry(retList, ConduitShape.CircularCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.Elliptical:
@@ -328,7 +328,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                 case CatalogConduitShapeEnum.PipeArch:
                                     retList2.Add(GetEntry(retList, ConduitShape.PipeArchCatalog));
                                     break;
-                                case CatalogConduitShapeEnum.SemiCircularConduitType:
+                                case CatalogConduitShapeEnum.SemiCircular:
                                     retList2.Add(GetEntry(retList, ConduitShape.SemicircularCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.Trapezoidal:
@@ -611,7 +611,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 switch (cxDataEnum)
                 {
                     case CxDataTypeEnum.Circular:
-                        iCatCondShp = (int)CatalogConduitShapeEnum.CircularConduitType;
+                        iCatCondShp = (int)CatalogConduitShapeEnum.CircularPipe;
                         break;
                     case CxDataTypeEnum.MetaCulvert:
                         iCatCondShp = (int)CatalogConduitShapeEnum.Arch;
