@@ -1,14 +1,10 @@
 // TEMPORARY placeholders so that the whole cycle compiles past the declaration phase; each owner replaces its own and deletes its lines.
-public class DTMSettingElementManager { }
-public class BreaklinesManager { }
-public class BreaklinePolyline3DElement { }
 public class SubnetworkElementManager { }
 public class SubnetworkElement { }
 public class StatisticsSingleElementResultEditorModel { }
 public class ScenarioCreatorTableModel { }
 public class BranchLabelingSettingEditorModel { }
 public class SwmmReportFile { }
-public class GenericStormSewerDomainElementPropertyGridEditorModel { }
 public class GutterSectionPropertyGridEditorModel { }
 public class OpenEnergyPricingEditorActionBase { }
 public class PumpStationPumpCollectionEditorForm { }

@@ -53,7 +53,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         // entries with that label are skipped.
                         if(!LibraryMap.Contains(label))
                         {
-                            m_listAllMaterials.Add(new DictionaryEntryEx(label, label, DictionaryEntryExStringType.NotSqlString));
+                            m_listAllMaterials.Add(new DictionaryEntryEx(label, label, DictionaryEntryExStringType.Key));
                             IField mField = engineeringLibrary.EngineeringLibraryField("MaterialLibraryManningsCoefficient");
                             IField kField = engineeringLibrary.EngineeringLibraryField("MaterialLibraryKuttersNCoefficient");
                             IField eField = engineeringLibrary.EngineeringLibraryField("MaterialLibraryRoughnessHeight");
@@ -111,7 +111,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     case ConduitShapeEnum.CircularCatalogedLateral:
                         catalogShapeID = 8;
                         break;
-                    case ConduitShapeEnum.Circular:
+                    case ConduitShapeEnum.CircularConduitType:
                         catalogShapeID = 3;
                         break;
                     case ConduitShapeEnum.CircularEggCatalogedLateral:
@@ -141,7 +141,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     case ConduitShapeEnum.ConduitInConduitCatalogedLateral:
                         catalogShapeID = 27;
                         break;
-                    case ConduitShapeEnum.Semicircular:
+                    case ConduitShapeEnum.SemiCircularConduitType:
                         catalogShapeID = 22;
                         break;
                     case ConduitShapeEnum.BoxCulvert:
@@ -177,9 +177,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 }
 
                 FilterContextCollection filterContext = new FilterContextCollection();
-                IDataSet conduitLibraryDataSet = Manager.DomainDataSet;
+                IDomainDataSet conduitLibraryDataSet = Manager.DomainDataSet;
                 ISupportElementManager supportElementManager =
-                                conduitLibraryDataSet.SupportElementManager((int)SupportElementTargetEnum.HmCatalogPipe);
+                                conduitLibraryDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 
                 IField paramIDField = supportElementManager.SupportElementField("CatalogConduitShape");
 
@@ -187,7 +187,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // pipe are listed.
                 if (catalogShapeID != -1)
                 {
-                    filterContext.Add(paramIDField, ComparisonOperator.eEquals, catalogShapeID);
+                    filterContext.Add(paramIDField, ComparisonOperator.EqualTo, catalogShapeID);
                 }
 
                 HmIDCollection nodeIDCollection = (HmIDCollection)supportElementManager.SelectElementIDs(
@@ -204,7 +204,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // PVC and Concrete give None, Concrete, PVC.
                 m_listMaterials = new ArrayList(materialidToObjectDictionary.Count);
                 m_listMaterials.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], 
-                    TextManager.Current["hfm.None"], DictionaryEntryExStringType.NotSqlString));
+                    TextManager.Current["hfm.None"], DictionaryEntryExStringType.Key));
                 IDictionary materialDictionary = new Hashtable();
 
                 for (int i = 0; i < nodeIDCollection.Count; i++)
@@ -214,7 +214,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     // make Hashtable.Add throw.
                     if (!materialDictionary.Contains(value))
                     {
-                        m_listMaterials.Add(new DictionaryEntryEx(value, value, DictionaryEntryExStringType.NotSqlString));
+                        m_listMaterials.Add(new DictionaryEntryEx(value, value, DictionaryEntryExStringType.Key));
                         materialDictionary.Add(value, true);
                     }
                 }
@@ -248,7 +248,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             string label = (string)libraryField.GetValue(materialLibraryCollectionIDs[j]);
                             if (!LibraryMap.Contains(label))
                             {
-                                m_listAllMaterials.Add(new DictionaryEntryEx(label, label, DictionaryEntryExStringType.NotSqlString));
+                                m_listAllMaterials.Add(new DictionaryEntryEx(label, label, DictionaryEntryExStringType.Key));
                                 IField mField = engineeringLibrary.EngineeringLibraryField("MaterialLibraryManningsCoefficient");
                                 IField kField = engineeringLibrary.EngineeringLibraryField("MaterialLibraryKuttersNCoefficient");
                                 IField eField = engineeringLibrary.EngineeringLibraryField("MaterialLibraryRoughnessHeight");
@@ -284,7 +284,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             if ((ConduitTypeEnum)physicalConduitTypeField.GetValue(id) == ConduitTypeEnum.Lateral)
             {
                 ISupportElementManager supportElementManager =
-                    Manager.DomainDataSet.SupportElementManager((int)SupportElementTargetEnum.HmCatalogPipe);
+                    Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 
                 IField paramIDField = supportElementManager.SupportElementField("CatalogConduitShape");
                 
@@ -312,7 +312,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                                           true,
                                                           new DictionaryEntryEx(TextManager.Current["noneWithBrackets"],
                                                                                 DBNull.Value,
-                                                                                DictionaryEntryExStringType.NotSqlString),
+                                                                                DictionaryEntryExStringType.Key),
                                                           Project.Options.ElementIdentifierFormat);
 
                     // Keeps the choices in the order the catalog query returned them instead of
@@ -326,7 +326,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             IList availableEntries = new ArrayList();
             availableEntries.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"],
                                                           DBNull.Value,
-                                                          DictionaryEntryExStringType.NotSqlString));
+                                                          DictionaryEntryExStringType.Key));
             return availableEntries;
 
         }
@@ -453,7 +453,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
         private ConduitShapeEnum CopyRoughnessSettings(int elementId, int id, string classSize)
         {
             ISupportElementManager supportElementManager =
-                Manager.DomainDataSet.SupportElementManager((int)SupportElementTargetEnum.HmCatalogPipe);
+                Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 
             IField paramIDField = supportElementManager.SupportElementField("CatalogConduitShape");
             IField materialIDField = supportElementManager.SupportElementField("CatalogConduit_Material");
@@ -468,7 +468,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             double hazen = 0;
             // This default unit stays in use only if neither branch below assigns one. On every
             // path that reaches the Darcy copy, one of them has already replaced it.
-            UnitConversionManager.UnitIndex kField = UnitConversionManager.UnitIndex.InchOverHour;
+            UnitConversionManager.UnitIndex kField = UnitConversionManager.UnitIndex.InchesPerHour;
             EditableDomainElementField("Physical_Material", "Physical").SetValue(elementId, materialID);
             
             // Custom catalog shapes store their coefficients directly on the pipe row. Other
@@ -496,7 +496,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 IField classGuidField = classManager.Field("ClassSizeCollection_Guid");
 
                 FilterContextCollection filterContext = new FilterContextCollection();
-                filterContext.Add(classGuidField, ComparisonOperator.eEquals,
+                filterContext.Add(classGuidField, ComparisonOperator.EqualTo,
                                   classSize);
 
                 HmIDCollection classSizeIDCollection = (HmIDCollection)((ISelectableManager)classManager).SelectElementIDs(
@@ -582,7 +582,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
         private void CopyRoughnessFlowCollection(int elementId, int id)
         {
             ISupportElementManager supportElementManager =
-                Manager.DomainDataSet.SupportElementManager((int)SupportElementTargetEnum.HmCatalogPipe);
+                Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 
             IField rolField = supportElementManager.SupportElementField("RoughnessFlowCurve");
             ICollectionFieldListManager rolManager =
@@ -625,7 +625,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
         private void CopyRoughnessDepthCollection(int elementId, int id)
         {
             ISupportElementManager supportElementManager =
-                Manager.DomainDataSet.SupportElementManager((int)SupportElementTargetEnum.HmCatalogPipe);
+                Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 
             IField rolField = supportElementManager.SupportElementField("RoughnessDepthCurve");
             ICollectionFieldListManager rolManager =
@@ -687,7 +687,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     int id = (int)value;
 
                     ISupportElementManager supportElementManager =
-                                    Manager.DomainDataSet.SupportElementManager((int)SupportElementTargetEnum.HmHeadwallCulvertInlet);
+                                    Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CulvertInletCoefficients);
 
                     IUnitizedField cField =
                         (IUnitizedField)supportElementManager.SupportElementField("CulvertInletCoefficients_CulvertK");

@@ -60,7 +60,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                // The coefficient is shown only for basin time-area runs that do not use ICPR.
                if (
                   (RunoffMethodTypeEnum)messageField.GetValue(elementID) == RunoffMethodTypeEnum.RATIONAL_TIMEAREA &&
-                  (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.BASIN &&
+                  (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.Basic &&
                   (TimeAreaMethodEnum)methodField.GetValue(elementID) != TimeAreaMethodEnum.ICPR) {
                   return true;
                }
@@ -117,21 +117,21 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                methodField = DomainElementField("UnitHydrographMethodType", "Hydrologic");
                inletField = DomainElementField("LossMethodType", "Hydrologic");
                if ((RunoffMethodTypeEnum)messageField.GetValue(elementID) == RunoffMethodTypeEnum.RATIONAL &&
-                  (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.SUBAREAS) {
-                  ((IEditField)cField).SetValue(elementID, (int)AreaDefinitionTypeEnum.BASIN);
-                  FieldNameToEnumValueMap[cField.Name] = (int)AreaDefinitionTypeEnum.BASIN;
+                  (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.Advanced) {
+                  ((IEditField)cField).SetValue(elementID, (int)AreaDefinitionTypeEnum.Basic);
+                  FieldNameToEnumValueMap[cField.Name] = (int)AreaDefinitionTypeEnum.Basic;
                }
                // Time-area with curve number loss shows CN whatever the area definition, before
                // the basin-only rule below.
                if ((RunoffMethodTypeEnum)messageField.GetValue(elementID) == RunoffMethodTypeEnum.RATIONAL_TIMEAREA &&
-                  (LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.SCS_CURVE_NUMBER) {
+                  (LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.ScsCnType) {
                   return true;
                }
                // The area definition is read again here after the possible reset, so a value just
                // changed to BASIN is the one tested.
                return (((int)messageField.GetValue(elementID) == USER_HYDROGRAPH && (int)methodField.GetValue(elementID) != USGS_RTK_METHOD) ||
                   (int)messageField.GetValue(elementID) == RATIONAL) &&
-                  (int)cField.GetValue(elementID) == (int)AreaDefinitionTypeEnum.BASIN
+                  (int)cField.GetValue(elementID) == (int)AreaDefinitionTypeEnum.Basic
                ;
 
             case "CnAreaList":
@@ -139,11 +139,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
 
             case "RationalMethodType_RationalCCoefficient":
                cField = DomainElementField("AreaDefinitionType", "Hydrologic");
-               return (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.BASIN;
+               return (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.Basic;
 
             case "Hydrologic_Cv":
                cField = DomainElementField("AreaDefinitionType", "Hydrologic");
-               return (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.BASIN;
+               return (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.Basic;
 
             case "ConstantLossFraction":
                inletField = DomainElementField("LossMethodType", "Hydrologic");
@@ -153,7 +153,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                if ((RunoffMethodTypeEnum)messageField.GetValue(elementID) == RunoffMethodTypeEnum.RATIONAL_TIMEAREA) {
                   cField = DomainElementField("AreaDefinitionType", "Hydrologic");
                   return ((LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE_FRACTION &&
-                  (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.BASIN);
+                  (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.Basic);
                } else {
                   return ((LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE_FRACTION);
                }
@@ -163,10 +163,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                messageField = DomainElementField("RunoffMethodType", "Hydrologic");
                if ((RunoffMethodTypeEnum)messageField.GetValue(elementID) == RunoffMethodTypeEnum.RATIONAL_TIMEAREA) {
                   cField = DomainElementField("AreaDefinitionType", "Hydrologic");
-                  return ((LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE &&
-                  (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.BASIN);
+                  return ((LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.fLossType &&
+                  (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.Basic);
                } else {
-                  return ((LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE);
+                  return ((LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.fLossType);
                }
 
             case "InitialLoss":
@@ -177,11 +177,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                   // Initial loss goes with either constant-rate loss method, but not with
                   // INITIAL_AND_CONSTANT_LOSS_RATE.
                   return (((LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE_FRACTION
-                  || (LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE)
-                  && (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.BASIN);
+                  || (LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.fLossType)
+                  && (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.Basic);
                } else {
                   return ((LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE_FRACTION ||
-                      (LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE);
+                      (LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.fLossType);
                }
 
             // The area definition is hidden where a runoff method permits only one choice, and in
@@ -198,10 +198,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                   // Rational is always basin-based. The value is forced to BASIN and the map is
                   // updated so later checks see the same value without reading it again.
                   case RunoffMethodTypeEnum.RATIONAL:
-                     ((IEditField)field).SetValue(elementID, (int)AreaDefinitionTypeEnum.BASIN);
+                     ((IEditField)field).SetValue(elementID, (int)AreaDefinitionTypeEnum.Basic);
                      // The map entry must match what was written to the field, or enum-driven
                      // lookups keyed by field name would act on the old area definition.
-                     FieldNameToEnumValueMap[field.Name] = (int)AreaDefinitionTypeEnum.BASIN;
+                     FieldNameToEnumValueMap[field.Name] = (int)AreaDefinitionTypeEnum.Basic;
                      return false;
                   case RunoffMethodTypeEnum.RATIONAL_TIMEAREA:
                      methodField = DomainElementField("TimeAreaMethodType", "Hydrologic");
@@ -210,9 +210,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                      // method combined with one of the three constant-rate loss methods. Every
                      // other mix hides it without resetting it.
                      if ((TimeAreaMethodEnum)methodField.GetValue(elementID) != TimeAreaMethodEnum.ICPR) {
-                        if ((LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.INITIAL_AND_CONSTANT_LOSS_RATE ||
+                        if ((LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.InitialAndConstant ||
                            (LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE_FRACTION ||
-                           (LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.CONSTANT_LOSS_RATE
+                           (LossMethodTypeEnum)inletField.GetValue(elementID) == LossMethodTypeEnum.fLossType
                            ) {
                            return true;
                         }
@@ -231,15 +231,15 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                      } else {
                         methodField = DomainElementField("UnitHydrographMethodType", "Hydrologic");
                         //#271 new SCS unit hydrographs are only basins
-                        if ((UnitHydrographMethodTypeEnum)methodField.GetValue(elementID) == UnitHydrographMethodTypeEnum.STANDARD_SCS_UNIT_HYDROGRAPH) {
-                           ((IEditField)field).SetValue(elementID, (int)AreaDefinitionTypeEnum.BASIN);
-                           FieldNameToEnumValueMap[field.Name] = (int)AreaDefinitionTypeEnum.BASIN;
+                        if ((UnitHydrographMethodTypeEnum)methodField.GetValue(elementID) == UnitHydrographMethodTypeEnum.ScsUnitHydrographType) {
+                           ((IEditField)field).SetValue(elementID, (int)AreaDefinitionTypeEnum.Basic);
+                           FieldNameToEnumValueMap[field.Name] = (int)AreaDefinitionTypeEnum.Basic;
                            return false;
                         } else { //no reason to restrict to subarea other than preference
                            LossMethodTypeEnum lossMethod = (LossMethodTypeEnum)inletField.GetValue(elementID);
                            // Apart from the standard SCS case, the choice is offered only with SCS
                            // curve number loss.
-                           if (lossMethod == LossMethodTypeEnum.SCS_CURVE_NUMBER) {
+                           if (lossMethod == LossMethodTypeEnum.ScsCnType) {
                               return true;
                            } else {
                               return false;
@@ -248,8 +248,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                      }
                   // WSDOT is the reverse of Rational. It is forced to SUBAREAS but stays visible.
                   case RunoffMethodTypeEnum.WSDOT:
-                     ((IEditField)field).SetValue(elementID, (int)AreaDefinitionTypeEnum.SUBAREAS);
-                     FieldNameToEnumValueMap[field.Name] = (int)AreaDefinitionTypeEnum.SUBAREAS;
+                     ((IEditField)field).SetValue(elementID, (int)AreaDefinitionTypeEnum.Advanced);
+                     FieldNameToEnumValueMap[field.Name] = (int)AreaDefinitionTypeEnum.Advanced;
                      return true;
                }
                // The nested switch has no default. Runoff methods not listed reach the tail check
@@ -267,7 +267,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                // This reads the area definition before any reset below. For WSDOT and standard SCS
                // the return value does not use it, so reading it early makes no difference to the
                // result.
-               bool isSubareaRunoffModel = (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.SUBAREAS;
+               bool isSubareaRunoffModel = (AreaDefinitionTypeEnum)cField.GetValue(elementID) == AreaDefinitionTypeEnum.Advanced;
                runoffMethod = (RunoffMethodTypeEnum)messageField.GetValue(elementID);
                switch (runoffMethod) {
                   case RunoffMethodTypeEnum.USGS_21028:
@@ -282,10 +282,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                      // method is one of the four listed (curve number included, unlike
                      // AreaDefinitionType), and the method is not ICPR.
                      if (isSubareaRunoffModel && (
-                           (lossMethod == LossMethodTypeEnum.INITIAL_AND_CONSTANT_LOSS_RATE) ||
+                           (lossMethod == LossMethodTypeEnum.InitialAndConstant) ||
                            (lossMethod == LossMethodTypeEnum.CONSTANT_LOSS_RATE_FRACTION) ||
-                           (lossMethod == LossMethodTypeEnum.CONSTANT_LOSS_RATE) ||
-                           (lossMethod == LossMethodTypeEnum.SCS_CURVE_NUMBER)) &&
+                           (lossMethod == LossMethodTypeEnum.fLossType) ||
+                           (lossMethod == LossMethodTypeEnum.ScsCnType)) &&
                         (TimeAreaMethodEnum)methodField.GetValue(elementID) != TimeAreaMethodEnum.ICPR) {
                         return true;
                      } else {
@@ -296,15 +296,15 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
                   case RunoffMethodTypeEnum.Prismatic_Channel:
                      return isSubareaRunoffModel;
                   case RunoffMethodTypeEnum.WSDOT:
-                     ((IEditField)cField).SetValue(elementID, (int)AreaDefinitionTypeEnum.SUBAREAS);
-                     FieldNameToEnumValueMap["AreaDefinitionType"] = (int)AreaDefinitionTypeEnum.SUBAREAS;
+                     ((IEditField)cField).SetValue(elementID, (int)AreaDefinitionTypeEnum.Advanced);
+                     FieldNameToEnumValueMap["AreaDefinitionType"] = (int)AreaDefinitionTypeEnum.Advanced;
                      return true;
                   case RunoffMethodTypeEnum.USER_HYDROGRAPH:
                      methodField = DomainElementField("UnitHydrographMethodType", "Hydrologic");
                      UnitHydrographMethodTypeEnum umht = (UnitHydrographMethodTypeEnum)methodField.GetValue(elementID);
-                     if (umht == UnitHydrographMethodTypeEnum.STANDARD_SCS_UNIT_HYDROGRAPH) {
-                        ((IEditField)cField).SetValue(elementID, (int)AreaDefinitionTypeEnum.BASIN);
-                        FieldNameToEnumValueMap["AreaDefinitionType"] = (int)AreaDefinitionTypeEnum.BASIN;
+                     if (umht == UnitHydrographMethodTypeEnum.ScsUnitHydrographType) {
+                        ((IEditField)cField).SetValue(elementID, (int)AreaDefinitionTypeEnum.Basic);
+                        FieldNameToEnumValueMap["AreaDefinitionType"] = (int)AreaDefinitionTypeEnum.Basic;
                         return false;
                      } else {
                         return isSubareaRunoffModel;
@@ -343,13 +343,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain {
 
             case "TcDataList":
                // Each Tc input needs both the matching TcComputeType and the shared TcItemCheck.
-               if (this.DomVal<TCInputTypeEnum>("TcComputeType", "Hydrologic", elementID) != TCInputTypeEnum.ENTER_TIME_FLOW_CRITERIA) {
+               if (this.DomVal<TCInputTypeEnum>("TcComputeType", "Hydrologic", elementID) != TCInputTypeEnum.Advanced) {
                   return false;
                }
                return TcItemCheck(elementID);
 
             case "Hydrologic_TimeOfConcentration":
-               if (this.DomVal<TCInputTypeEnum>("TcComputeType", "Hydrologic", elementID) != TCInputTypeEnum.TOTAL_TC) {
+               if (this.DomVal<TCInputTypeEnum>("TcComputeType", "Hydrologic", elementID) != TCInputTypeEnum.UserDefined) {
                   return false;
                }
                return TcItemCheck(elementID);

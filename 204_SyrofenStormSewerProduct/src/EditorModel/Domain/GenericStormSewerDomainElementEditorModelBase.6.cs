@@ -90,7 +90,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 							// Catalog choices are offered only when the gutter type is Catalog;
 							// any other type falls through to the list holding only the "none"
 							// entry.
-							if ((GutterLinkGutterType)typeField.GetValue(id) == GutterLinkGutterType.Catalog)
+							if ((GutterLinkGutterType)typeField.GetValue(id) == GutterLinkGutterType.CatalogGutter)
 							{
 								ISupportElementManager sem = Manager.DomainDataSet.SupportElementManager(20);
 								IField catalogShapeField = sem.SupportElementField("GutterShape");
@@ -148,7 +148,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 										DictionaryEntryEx choice = (DictionaryEntryEx) supportedChoices[i];
 										if(! lookup.ContainsKey((int)choice.Value) )
 										{
-											FilterContext fc = new FilterContext(catalogShapeField, ComparisonOperator.NotEqual, (int)choice.Value);
+											FilterContext fc = new FilterContext(catalogShapeField, ComparisonOperator.NotEqualTo, (int)choice.Value);
 											gutterFilters.Add(fc);
 										}
 									}
@@ -254,7 +254,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 					materialFieldDefinition.ReadOnlyDelegate = delegate(IFieldDefinition fieldDef, int id)
 						{
 							IDomainFieldDefinition conduitTypeFieldDef = FieldDefinitionNamed("ConduitType") as IDomainFieldDefinition;
-							return (ConduitTypeEnum)conduitTypeFieldDef.GetValue(id) == ConduitTypeEnum.Catalog;
+							return (ConduitTypeEnum)conduitTypeFieldDef.GetValue(id) == ConduitTypeEnum.CatalogConduit;
 						};
 						
 					fd = materialFieldDefinition;

@@ -61,7 +61,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
             HmIDCollection nodeIds = new HmIDCollection();
             foreach (int id in ids)
             {
-                if (Manager.DomainDataSet.DomainElementTypeID(id) == DomainElementType.Link)
+                if (Manager.DomainDataSet.DomainElementTypeID(id) == (int)DomainElementType.BaseLinkElementManager)
                 {
                     List<int> nodeIdList;
                     if (LinkIDMap.TryGetValue(id, out nodeIdList))
@@ -85,8 +85,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
 
         public int GetUnfilteredCount()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Info, this, "GetUnfilteredCount", $"Count:  {GetCount()}");
-            TraceLibrary.WriteLine(HmTraceLevel.Info, this, "GetUnfilteredCount", $"Count:  {Manager.Count + LinkCount}");
+            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetUnfilteredCount", $"Count:  {GetCount()}");
+            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetUnfilteredCount", $"Count:  {Manager.Count + LinkCount}");
             // Counts one row per element plus one per pipe occurrence. A pipe connected to two
             // listed nodes is therefore counted twice.
             return ElementIds.Count + LinkCount;
@@ -212,7 +212,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
         protected override void InitializeFieldDefinitions()
         {
             InitializeStandardFieldDefinitions(FieldCollection);
-            IntializeSupportedResultFieldDefinitions(Manager.SupportedResultFields());
+            IntializeSupportedResultFieldDefinitions(((IDomainElementManager)Manager).SupportedResultFields());
             InitializeUserDataExtensionFieldDefinitions();
 
             IField field = null;
@@ -228,7 +228,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
             ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).GetValueDelegate = GetNodeLabel;
 
             //Add Pipe Label field.
-            field = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, DomainElementType.Link);
+            field = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, (int)DomainElementType.BaseLinkElementManager);
             var pipeLabelFieldDefinition = new Adapting.Domain.Points.DomainFieldDefinitionFacade(this, field, "PipeLabel", ((IEditField)field).DefaultValue);
             FieldDefinitions.Add(pipeLabelFieldDefinition);
 
@@ -377,7 +377,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
             LinkPositionMap.Clear();
             LinkLabelMap.Clear();
             LinkCount = 0;
-            IField labelField = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, DomainElementType.Link);
+            IField labelField = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, (int)DomainElementType.BaseLinkElementManager);
             int position = startPosition;
             for (int i = 0; i < elementIds.Count; i++)
             {
@@ -387,11 +387,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
                 // into the slots right after the node's own row.
                 ElementIDMap[position++] = elementIds[i];
                 //Get incoming links.
-                HmIDCollection incomingIDs = Manager.DomainDataSet.GetIncomingLinkIDsToNode(elementIds[i]);
+                HmIDCollection incomingIDs = ((IDomainDataSetSearch)Manager.DomainDataSet).GetIncomingLinkIDsToNode(elementIds[i]);
                 foreach (int incomingID in incomingIDs)
                 {
                     //Check the link type again here incase pipe segmentation.
-                    if (Manager.DomainDataSet.DomainElementTypeID(incomingID) == DomainElementType.Link)
+                    if (Manager.DomainDataSet.DomainElementTypeID(incomingID) == (int)DomainElementType.BaseLinkElementManager)
                     {
                         if (!LinkPositionMap.ContainsKey(incomingID))
                         {
@@ -415,11 +415,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
                     }
                 }
                 //Get outgoing links.
-                HmIDCollection outgoingIDs = Manager.DomainDataSet.GetOutcomingLinkIDsFromNode(elementIds[i]);
+                HmIDCollection outgoingIDs = ((IDomainDataSetSearch)Manager.DomainDataSet).GetOutcomingLinkIDsFromNode(elementIds[i]);
                 foreach (int outgoingID in outgoingIDs)
                 {
                     //Check the link type again here incase pipe segmentation.
-                    if (Manager.DomainDataSet.DomainElementTypeID(outgoingID) == DomainElementType.Link)
+                    if (Manager.DomainDataSet.DomainElementTypeID(outgoingID) == (int)DomainElementType.BaseLinkElementManager)
                     {
                         if (!LinkPositionMap.ContainsKey(outgoingID))
                         {
@@ -616,24 +616,24 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
         /// </summary>
         protected override void HandleElementsChanged(object asender, DomainElementsChangedEventArgs e)
         {
-            if (e.ElementChangeType == ElementChangeType.Edit)
+            if (e.ElementChangeType == ElementChangeType.ElementsModified)
             {
                 if (ValidElementTypeIDs.ContainsKey(e.ElementTypeID))
                 {
                     base.HandleElementsChanged(asender, e);
                 }
-                else if (e.ElementTypeID == DomainElementType.Link)
+                else if (e.ElementTypeID == (int)DomainElementType.BaseLinkElementManager)
                 {
                     //Check if link labels have changed
                     IField labelField =
                         Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link,
-                            DomainElementType.Link);
+                            (int)DomainElementType.BaseLinkElementManager);
                     if (e.AttributeIds.Contains(labelField.Id))
                     {
                         // Recomputes LinkLabelMap so that the cached in and out label text
                         // reflects the renamed pipe.
                         InitializeConnectedLinkIds(ElementIds);
-                        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Rebuild, new System.Collections.ArrayList()));
+                        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new System.Collections.ArrayList()));
                     }
                     else
                     {
