@@ -4,8 +4,6 @@ public class MeshRoughnessSubAreaManager { }
 public class MeshRoughnessSubAreaPointsManager { }
 public class BreaklinesManager { }
 public class BreaklinePolyline3DElement { }
-public class SubnetworkElementManager { }
-public class SubnetworkElement { }
 public class NodeInfo { }
 public class LinkInfo { }
 public class StatisticsSingleElementResultEditorModel { }
@@ -13,13 +11,11 @@ public class ScenarioCreatorTableModel { }
 public class BranchLabelingSettingEditorModel { }
 public class ScalableMeshWrapper { }
 public class ScalableMeshQuery { }
-public class SwmmReportFile { }
 public class GenericStormSewerDomainElementPropertyGridEditorModel { }
 public class GutterSectionPropertyGridEditorModel { }
 public class OpenEnergyPricingEditorActionBase { }
 public class PumpStationPumpCollectionEditorForm { }
 public class ScenarioPropertyEditorModel { }
-public interface ICanvasProfileStorageFile { }
 namespace Syrofen.Domain { public class DomainObject { } }
 namespace Syrofen.StormSewerProduct.Forms.Results.Scenarios { public class ConvexCalculationExecutiveSummaryForm { } }
 namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM { class ZZ { } }

@@ -46,9 +46,9 @@ namespace Syrofen.StormSewerProduct.Application
 		{
 			// The connection property default and the library service are both set to the design
 			// connection type, so they agree from the start.
-			ConnectionPropertyHelper.DefaultValue( ConnectionProperty.ConnectionType , ConnectionType.DESIGN );
+			ConnectionPropertyHelper.DefaultValue( ConnectionProperty.ConnectionType , ConnectionType.Jet4pt0 );
 
-			EngineeringLibraryService.ConnectionType = ConnectionType.DESIGN; 
+			EngineeringLibraryService.ConnectionType = ConnectionType.Jet4pt0; 
 
 			InitializeTextManager();
 
@@ -135,7 +135,7 @@ namespace Syrofen.StormSewerProduct.Application
 						"PumpResults_PumpHead",
 						"PumpResults",
                         new DomainElementType[] { 
-                                DomainElementType.Node,
+                                DomainElementType.BaseNodeElementManager,
                                 DomainElementType.ConduitElementManager
                             });
 				}
@@ -163,7 +163,7 @@ namespace Syrofen.StormSewerProduct.Application
 			// IDs of zero or less are not looked up, so that side is left untouched.
 			if (oldScenarioID > 0)
 			{
-				ZendadexResultDataConnection oldScenarioConnection = dataSet.GetZendadexResultDataConnectionForScenario(oldScenarioID);
+				GravityPressureResultDataConnectionBase oldScenarioConnection = GetGVFResultDataConnectionForScenario(dataSet, oldScenarioID);
 				// A scenario with no result connection is skipped without error.
 				if (oldScenarioConnection != null)
 				{
@@ -173,7 +173,7 @@ namespace Syrofen.StormSewerProduct.Application
 
 			if (newScenarioID > 0)
 			{
-				ZendadexResultDataConnection newScenarioConnection = dataSet.GetZendadexResultDataConnectionForScenario(newScenarioID);
+				GravityPressureResultDataConnectionBase newScenarioConnection = GetGVFResultDataConnectionForScenario(dataSet, newScenarioID);
 				if (newScenarioConnection != null)
 				{
 					newScenarioConnection.UseHydrographTimeSteps = true;
@@ -201,12 +201,25 @@ namespace Syrofen.StormSewerProduct.Application
 			return dataSet.NumericalEngine("IxsalioProductEngine").ResultDataConnection.TimeStepsInSeconds(scenarioID);
 		}
 
+		/// <summary>
+		/// The scenario's result connection of the GVF pressure engine (the Zendadex result connection,
+		/// as 098's GetZendadexResultDataConnectionForScenario finds it; that class is still out of 098),
+		/// or null when another engine is active for the scenario.
+		/// </summary>
+		static GravityPressureResultDataConnectionBase GetGVFResultDataConnectionForScenario(IDomainDataSet dataSet, int scenarioID)
+		{
+			if (StormSewerHelperLibrary.GetActiveCalcEngineForScenario(dataSet, scenarioID) != "GVFPressureEngine")
+				return null;
+			GenericCompositeResultDataConnection genericRDC = dataSet.NumericalEngine("IxsalioProductEngine").ResultDataConnection as GenericCompositeResultDataConnection;
+			return genericRDC.GetActiveResultDataConnection(scenarioID) as GravityPressureResultDataConnectionBase;
+		}
+
 		double[] GVFConvexTimeStepInSecondsCalculator(int scenarioID, IDomainDataSet dataSet)
 		{
 			int calcOptionsID = StormSewerHelperLibrary.GetCalcOptionIDForScenario(dataSet, scenarioID);
 			// The step is asked for in seconds so it is in the same unit as the times it filters.
 			double timeIncInSeconds = (double)StormSewerHelperLibrary.GetCalcOptionsValue(dataSet, calcOptionsID, "EpsType_HydrologicTimeStep", UnitConversionManager.UnitIndex.Seconds);
-			GravityPressureResultDataConnectionBase connection = dataSet.GetZendadexResultDataConnectionForScenario(scenarioID);
+			GravityPressureResultDataConnectionBase connection = GetGVFResultDataConnectionForScenario(dataSet, scenarioID);
 			// These times come from the scenario's result connection, not from the numerical
 			// engine used in the other branch.
 			double[] uberTimes = connection.UberTimeStepsInSeconds(scenarioID);
@@ -366,6 +379,16 @@ namespace Syrofen.StormSewerProduct.Application
 			}
 		}
 
+		/// <summary>
+		/// The feature tracking GUID of a product's licensed model size. The licensing service hands
+		/// these out and none is known here, so it gives Guid.Empty, which leaves the model size
+		/// tracking of LicensedApplicationModel off (a plain stand-in).
+		/// </summary>
+		static Guid GetLicensedModelSizeFeatureTrackingGuid(int hmiProduct, int modelSizeLimit)
+		{
+			return Guid.Empty;
+		}
+
 		public override bool SupportsQuickGraph {
 			get {
 				// Products 9 and 15 turn quick graphs off. Every other product uses the base class
@@ -419,7 +442,7 @@ namespace Syrofen.StormSewerProduct.Application
 
 		protected override DefaultLicensedFeatureModel NewLicensedFeatureModel(bool shouldCheckForLicense)
 		{
-			ActiveLicenseFeatureModel licenseModel = new ActiveLicenseFeatureModel(WindowOwner, shouldCheckForLicense, (IApplicationDescription)Description, EmptyProject, this);
+			ActiveLicenseFeatureModel licenseModel = new ActiveLicenseFeatureModel(WindowOwner, EmptyProject, shouldCheckForLicense, (int)((IApplicationDescription)Description).ProductId, ((IApplicationDescription)Description).DisplayVersion, this);
 			// The resource key used for the message shown when the model goes over the licensed
 			// limit.
 			licenseModel.ExceedLicenseKey = "hfa.regExceededNumberOfInletsWithParams";

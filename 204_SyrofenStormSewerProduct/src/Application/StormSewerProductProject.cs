@@ -256,12 +256,12 @@ namespace Syrofen.StormSewerProduct.Application
             }
         }
 
-        public ICanvasProfileStorageFile CanvasStorageFile
+        public ICanvasManager CanvasStorageFile
         {
-            //The cast to ICanvasProfileStorageFile is intential to alert the user
+            //The cast to ICanvasManager (the interface IStormSewerProject names and
+            //CanvasProfileStorageFile implements) is intential to alert the user
             //if a change required a different interface to be returned
-            //or from IProjectFile to CanvasProfileStorageFile
-            get { return (ICanvasProfileStorageFile)(this.ProjectFiles[CanvasStorageFileIndex]); }
+            get { return (ICanvasManager)(this.ProjectFiles[CanvasStorageFileIndex]); }
         }
 
         public ProfileSettingsElementManager ProfileSettingsElementManager

@@ -219,7 +219,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Mesh
                                                        InterpolateTool, 
                                                        featureManager,
                                                        domainManager, 
-                                                       ((StormSewer.StormSewerProductProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).BreaklinesManager.GetAllGeometry3DPoints(false));
+                                                       ((StormSewerProductProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).BreaklinesManager.GetAllGeometry3DPoints(false));
         }
 
         private MeshLinkInterpolationToolElement m_InterpolateTool;
@@ -240,7 +240,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Mesh
             m_InterpolateTool = new MeshLinkInterpolationToolElement((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, 
                                                                      ((LayoutControllerBase)LayoutController).DomainManager , 
                                                                     (IMeshLinkGenerationOptions)CurrentElement);
-            m_InterpolateTool.BreakLinePoints = ((StormSewer.StormSewerProductProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).BreaklinesManager.GetAllGeometry3DPoints(false);
+            m_InterpolateTool.BreakLinePoints = ((StormSewerProductProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).BreaklinesManager.GetAllGeometry3DPoints(false);
             m_InterpolateTool.UpstreamNodeID = CurrentElement.UpstreamNodeID;
             m_InterpolateTool.DownstreamNodeID = CurrentElement.DownstreamNodeID;
             // The tool is set to work on the 1D layout.

@@ -123,7 +123,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
 
                 int num = search.NumberOfSubNetworks;
 
-                SubnetworkElementManager subnetworkManager = ((StormSewer.StormSewerProductProject)this.Project).SubnetworkElementManager;
+                SubnetworkElementManager subnetworkManager = ((StormSewerProductProject)this.Project).SubnetworkElementManager;
                 // Existing subnetworks are cleared first so that the element at index i below is
                 // the one just added.
                 subnetworkManager.DeleteAllElements();
@@ -193,14 +193,14 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
                     m_featureManager.UpdateAfterDraw(this.Project, (int)AfterDrawType.SubnetworkColorCoding, drawingData);
                 }
 
-                ((StormSewer.StormSewerProductProject)this.Project).SubnetworkElementManager.CorlorCodingIsShown = true;
+                ((StormSewerProductProject)this.Project).SubnetworkElementManager.CorlorCodingIsShown = true;
             }
         }
 
         public void RemoveAfterDraw()
         {
             m_featureManager.RemoveAfterDraw(this.Project, (int)AfterDrawType.SubnetworkColorCoding);
-            ((StormSewer.StormSewerProductProject)this.Project).SubnetworkElementManager.CorlorCodingIsShown = false;
+            ((StormSewerProductProject)this.Project).SubnetworkElementManager.CorlorCodingIsShown = false;
         }
 
         public void ShowFlowArrow()
@@ -208,7 +208,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
             using (new CursorWaitCursor(WaitCursorStyle.HourglassWaitCursor, null))
             {
                 UpdateFlowArrows(LandaVioion.DownStreamToLowStream);
-                ((StormSewer.StormSewerProductProject)this.Project).SubnetworkElementManager.FlowArrowIsShown = true;
+                ((StormSewerProductProject)this.Project).SubnetworkElementManager.FlowArrowIsShown = true;
             }
         }
 
@@ -217,7 +217,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
             using (new CursorWaitCursor(WaitCursorStyle.HourglassWaitCursor, null))
             {
                 UpdateFlowArrows(LandaVioion.Clear);
-                ((StormSewer.StormSewerProductProject)this.Project).SubnetworkElementManager.FlowArrowIsShown = false;
+                ((StormSewerProductProject)this.Project).SubnetworkElementManager.FlowArrowIsShown = false;
             }
         }
 
@@ -307,7 +307,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
                 {
                     m_subnetworkListViewEditorModel = new SubnetworkListViewEditorModel(
                             "SubnetworkListViewEditorModel",
-                        ((StormSewer.StormSewerProductProject)Project).SubnetworkElementManager, null, ((IProjectApplicationModel)ApplicationModel).ProjectManager);
+                        ((StormSewerProductProject)Project).SubnetworkElementManager, null, ((IProjectApplicationModel)ApplicationModel).ProjectManager);
                 }
 
                 return m_subnetworkListViewEditorModel;

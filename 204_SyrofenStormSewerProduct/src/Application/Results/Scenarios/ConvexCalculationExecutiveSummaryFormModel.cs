@@ -14,6 +14,7 @@ using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.StormSewerProduct.EditorModel.Results.Scenarios;
+using Syrofen.StormSewerProduct.EditorModel.Results.Melrevik.ScenarioPlan;
 
 namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
 {
