@@ -483,7 +483,10 @@ namespace Syrofen.Domain
         // alternative selection); numbered away.
         HmOutlet = -20292, HmHydraulicNode = -20293, HmCurve = -20294, HmPattern = -20295, Scenario = -20296, HmCatchment = -20297,
         // The network as a whole, which 090's storm-sewer network parser gives its network-wide messages; no data set here has it.
-        Network = -90002
+        Network = -90002,
+        // Kinds 204's element symbology list, node flex tables and property grid navigation name that no data set here
+        // has (hydrograph, inlet, basin, hydrologic and boundary nodes of other products); numbered away from the others.
+        NRCSHydrographNode = -20460, HMRUnitHydrographNode = -20461, MOUSEUnitHydrographNode = -20462, GenericHydraulicElementNode = -20463, RetentionBasinNode = -20464, AgriculturalInletNode = -20465, DrainageInletNode = -20466, SpecialManhole = -20467, StormSewerGroupHydraulicStructure = -20468, EvaporationNode = -20469, RainfallNode = -20470, ModeledHydrologicElementNode = -20471, RouteNode = -20472, Wetland = -20473, BaseflowNode = -20474, SourceBoundaryCondition = -20475, CriticalDepthSection = -20476
     }
 
 

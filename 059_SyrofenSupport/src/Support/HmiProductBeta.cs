@@ -144,6 +144,10 @@ namespace Syrofen.Support.Support
       Sanitary = 20250, Allsat = 20251, SanitaryAndStorm = 20252, StormCADSubmittal = 20253,
       // The product whose storm events tree (202) offers no time-depth or time-intensity groups, and the products for
       // which 202's conduit design constraints offer no tractive stress; none is built here, numbered away from the end.
-      Declivit = 20240, FullEngineering = 20241, Academic = 20242
+      Declivit = 20240, FullEngineering = 20241, Academic = 20242,
+      // The editions 204's project and parent form tell apart (the edition whose urban solver other editions switch off,
+      // the products whose engineering library type info is dropped on a catalog upgrade, and the reviewer edition
+      // the storm-sewer product filters name); none is built here, numbered away from the end.
+      FenleLix = 20470, ChannelManager = 20471, InRoadsStormAndSanitaryAnalysis = 20472, HydraulicsAndHydrology = 20473, StormSewerReviewer = 20474
       }
    }

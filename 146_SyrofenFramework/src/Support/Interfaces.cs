@@ -1269,6 +1269,9 @@ namespace Syrofen.Framework.Support
         DistanceFineNoSep = 20473,
         // The scenario wizard's (204) climate change percentages and storm durations, shown as plain numbers (general format); numbered away from the end.
         Raw = 20474, RawThreeDecimals = 20475,
+        // Formatters the storm-sewer product's project (204) registers itself: nominal sanitary loads by area and per capita,
+        // and the extended period's date and time; numbered away from the end.
+        VolumeNominal = 20540, PopulationDensityNominal = 20541, FlowNominal = 20542, UnitLoadPerCapitaNominal = 20543, ExtendedPeriod = 20544,
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);

@@ -59,7 +59,7 @@ namespace Syrofen.StormSewerProduct.Application
 			using (var reportModel = new XtraGenericReportModel(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject,
 				reportGeneratorCollection))
 			{
-				reportModel.MeasureStringDelegate = MeasureStringDelegate;
+				reportModel.MeasureStringDelegate = (Syrofen.Framework.Windows.Forms.Support.MeasureStringDelegate)MeasureStringDelegate;
 
 				try
 				{

@@ -64,9 +64,9 @@ namespace Syrofen.StormSewerProduct.Application
         {
             IxsalioDataSource ads = new IxsalioDataSource();
             ads.ExpectedSchemaVersionFileName = Path.Combine(ApplicationModel.Description.AppFilesDirectory, "Syrofen.Domain.SchemaVersion.bin");
-            ads.SetConnectionProperty(ConnectionProperty.DatabaseType, ConnectionType.IxsalioSewerGEMS);
-            ads.SetConnectionProperty(ConnectionProperty.DatabasePath, astringFilename);
-            ads.SetConnectionProperty(ConnectionProperty.AllowReadOnly, false);
+            ads.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Jet4pt0);
+            ads.SetConnectionProperty(ConnectionProperty.FileName, astringFilename);
+            ads.SetConnectionProperty(ConnectionProperty.ReadOnlyFlag, false);
 
             bool result = false;
             // IsDataSource is checked before anything is opened. A file that fails this check
@@ -115,7 +115,7 @@ namespace Syrofen.StormSewerProduct.Application
 
             // AllowReadOnly stays false for the whole probe and is set back to true just before
             // disposal.
-            ads.SetConnectionProperty(ConnectionProperty.AllowReadOnly, true);
+            ads.SetConnectionProperty(ConnectionProperty.ReadOnlyFlag, true);
             ads.Dispose();
             return result;
         }
@@ -166,7 +166,7 @@ namespace Syrofen.StormSewerProduct.Application
                     , index
                     );
                 HmIDCollection IDS = (HmIDCollection)
-                    listManagerCFLM.SelectElementIDs(new SortContextCollection(), ctxC);
+                    ((ISelectableManager)listManagerCFLM).SelectElementIDs(new SortContextCollection(), ctxC);
                 // Exactly one list entry must match index. Zero or duplicate matches fall through
                 // to the null at the end.
                 if (IDS.Count == 1)
@@ -188,7 +188,7 @@ namespace Syrofen.StormSewerProduct.Application
                             childField = listManagerCFLM.Field("LinearOutflowCollection");
                             ctxC.Add(fieldLinearOutFlowID, ComparisonOperator.EqualTo, (int)fieldID.GetValue(IDS[0]));
                             break;
-                        case PondMakerEstimatedStorageMethodEnum.Curvilinear:
+                        case PondMakerEstimatedStorageMethodEnum.CurvilinearOutflowEstimate:
                             childField = listManagerCFLM.Field("CurvilinearCollection");
                             ctxC.Add(fieldCurvilinearID, ComparisonOperator.EqualTo, (int)fieldID.GetValue(IDS[0]));
                             break;
@@ -197,11 +197,11 @@ namespace Syrofen.StormSewerProduct.Application
                             ctxC.Add(fieldUpperBoundID, ComparisonOperator.EqualTo, (int)fieldID.GetValue(IDS[0]));
                             break;
                     }
-                    if ((PondMakerEstimatedStorageMethodEnum)fieldStorageMethod.GetValue(IDS[0]) != PondMakerEstimatedStorageMethodEnum.UserDefined)
+                    if ((PondMakerEstimatedStorageMethodEnum)fieldStorageMethod.GetValue(IDS[0]) != PondMakerEstimatedStorageMethodEnum.Custom)
                     {
                         IField inflowField = listManagerCFLM.Field("InflowHydrographCollection");
                         HmIDCollection IDS2 = (HmIDCollection)
-                            listManagerCFLM.SelectElementIDs(new SortContextCollection(), ctxC);
+                            ((ISelectableManager)listManagerCFLM).SelectElementIDs(new SortContextCollection(), ctxC);
                         // A graph is built only when the hydrograph lookup yields exactly one row;
                         // otherwise the method returns null.
                         if (IDS.Count == 1 && IDS2.Count == 1)
@@ -233,7 +233,7 @@ namespace Syrofen.StormSewerProduct.Application
                         IField inflowField = listManagerCFLM.Field("InflowHydrographCollection");
                         ctxC.Add(fieldID, ComparisonOperator.EqualTo, index);
                         HmIDCollection IDS2 = (HmIDCollection)
-                            listManagerCFLM.SelectElementIDs(new SortContextCollection(), ctxC);
+                            ((ISelectableManager)listManagerCFLM).SelectElementIDs(new SortContextCollection(), ctxC);
                         ICollectionFieldListManager listManagerInFlow
                                 = (ICollectionFieldListManager)inflowField.GetValue(IDS2[0]);
                         var estimatedStorageHydrographTableEditorModel
@@ -296,7 +296,7 @@ namespace Syrofen.StormSewerProduct.Application
             {
                 if (m_controlModelScenarioManager == null)
                 {
-                    m_controlModelScenarioManager = (StormSewerProductScenarioUserControlModel)NewDockingUserControlModel(DockingManagerType.ScenarioManager);
+                    m_controlModelScenarioManager = (StormSewerProductScenarioUserControlModel)NewDockingUserControlModel(DockingManagerType.Scenario);
                 }
 
                 return m_controlModelScenarioManager;
@@ -571,7 +571,7 @@ namespace Syrofen.StormSewerProduct.Application
                 return true;
             }
 
-            OpenFileStatusType = OpenFileStatusType.NoProgress;
+            OpenFileStatusType = OpenFileStatusType.Succes;
             return base.OpenFileWithSpecifiedExtensionImpl(fileName, aboolAsDatabase);
         }
 
@@ -714,10 +714,10 @@ namespace Syrofen.StormSewerProduct.Application
                     StandardUserNotification userNotification = new StandardUserNotification(
                         -1
                         , NotificationLevel.Warning
-                        , MessageKeys.CURVE_PRESSURE_KUTTERS_STM.ToString()
+                        , MessageKeys.SWCKuttersNotValidPressureFrictionMethod.ToString()
                         , "SewerCADImportValidation"
                         , -1
-                        , ((int)MessageKeys.CURVE_PRESSURE_KUTTERS_STM).ToString());
+                        , ((int)MessageKeys.SWCKuttersNotValidPressureFrictionMethod).ToString());
                     notifications.Add(userNotification);
                 }
             }

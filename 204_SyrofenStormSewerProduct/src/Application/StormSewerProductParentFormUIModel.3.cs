@@ -142,17 +142,17 @@ namespace Syrofen.StormSewerProduct.Application
          tempSB.Length = 0; //clear the string
          // Transitions have no rim, so the template holds only the label and the invert line, and
          // labelFieldSource has two entries.
-         elementType = (int)DomainElementType.FlumpTransition;
-         labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, (int)DomainElementType.FlumpTransition));
+         elementType = (int)DomainElementType.Transition;
+         labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, (int)DomainElementType.Transition));
          labelField.Add(new ModelingElementFieldNameProperties(labelFieldSource[0]));
-         labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", 4, (int)DomainElementType.FlumpTransition));
+         labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", 4, (int)DomainElementType.Transition));
          labelField.Add(new DomainElementFieldNameProperties((IDomainElementField)labelFieldSource[1]));
          tempSB.AppendFormat("<{0}>\n", labelFieldSource[0].Name);
          tempSB.AppendFormat("{0} <{1}> <{2}>\n", invertOut, labelFieldSource[1].Name, units);
 
 
          annotationDef.Add(new
-            CanvasAnnotationDefinition(labelField.ToArray(), (int)DomainElementType.FlumpTransition, TextManager.Current["engineeringProfileDefaultAnnotation_transitionAnnotation"], tempSB.ToString()
+            CanvasAnnotationDefinition(labelField.ToArray(), (int)DomainElementType.Transition, TextManager.Current["engineeringProfileDefaultAnnotation_transitionAnnotation"], tempSB.ToString()
                                       , 1.0, new GeometryPoint(8, 25), true));
 
          // The builder is not cleared here because it is replaced with a new instance a few lines
@@ -178,7 +178,7 @@ namespace Syrofen.StormSewerProduct.Application
          tempSB.AppendFormat("{0} {1}{2}{3} {1}{4}{3}"
                            , TextManager.Current["engineeringProfileDefaultAnnotation_invertOut"], leftParen, labelFieldSource[2].Name, rightParen, units);
          annotationDef.Add(new
-            CanvasAnnotationDefinition(labelField.ToArray(), (int)DomainElementType.FlumpTransition, TextManager.Current["engineeringProfileDefaultAnnotation_conduitInvertAnnotation"], tempSB.ToString()
+            CanvasAnnotationDefinition(labelField.ToArray(), (int)DomainElementType.Transition, TextManager.Current["engineeringProfileDefaultAnnotation_conduitInvertAnnotation"], tempSB.ToString()
                                       , 1.0, new GeometryPoint(8, 5), false));
          
                            
@@ -239,7 +239,7 @@ namespace Syrofen.StormSewerProduct.Application
 
          // Free outfalls, and the other types passed to CreateDefaultLabel below, get a generic
          // label at the standard node offset instead of a hand-built template.
-         annotationDef.Add(CreateDefaultLabel(DomainElementType.FreeOutfall,
+         annotationDef.Add(CreateDefaultLabel(DomainElementType.FreeOutlet,
                                               1, //ScaleFactor
                                               8, 25)); //Left, Top
 
@@ -286,13 +286,13 @@ namespace Syrofen.StormSewerProduct.Application
                                                          , true));
 
 
-         annotationDef.Add(CreateDefaultLabel(DomainElementType.PumpStation,
+         annotationDef.Add(CreateDefaultLabel(DomainElementType.PumpStationElementManager,
                                       1, //ScaleFactor
                                       8, 25)); //Left, Top
-         annotationDef.Add(CreateDefaultLabel(DomainElementType.Orifice,
+         annotationDef.Add(CreateDefaultLabel(DomainElementType.BaseOrifice,
                                       1, //ScaleFactor
                                       8, 25)); //Left, Top
-         annotationDef.Add(CreateDefaultLabel(DomainElementType.TideGate,
+         annotationDef.Add(CreateDefaultLabel(DomainElementType.OutletTideGate,
                                       1, //ScaleFactor
                                       8, 25)); //Left, Top
          annotationDef.Add(CreateDefaultLabel(DomainElementType.Weir,
@@ -420,7 +420,7 @@ namespace Syrofen.StormSewerProduct.Application
          labelField.Clear();
          labelFieldSource.Clear();
          tempSB.Length = 0; //clear the string
-         elementType = (int)DomainElementType.AirValve;
+         elementType = (int)DomainElementType.AirValveElementManager;
          labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, elementType));
          labelField.Add(new ModelingElementFieldNameProperties(labelFieldSource[0]));
          labelFieldSource.Add(CurrentGraphicalProject.DomainDataSet.FieldManager.DomainElementField("Physical_AirValveElevation", 4, elementType));
@@ -439,6 +439,18 @@ namespace Syrofen.StormSewerProduct.Application
          // Callers receive the definitions in the order they were added: for node types, each main
          // label is followed by its invert-results definition.
          return annotationDef.ToArray();
+      }
+
+      /// <summary>
+      /// The default profile label of an element type that has no template of its own: the
+      /// element's label, under the type's name, scaled by scaleFactor and drawn at (left, top).
+      /// </summary>
+      private CanvasAnnotationDefinition CreateDefaultLabel(DomainElementType elementType, double scaleFactor, double left, double top)
+      {
+         IField labelField = CurrentGraphicalProject.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, (int)elementType);
+         return new CanvasAnnotationDefinition(new ModelingElementFieldNameProperties(labelField), (int)elementType,
+                                               TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)elementType)],
+                                               string.Empty, string.Empty, scaleFactor, new GeometryPoint(left, top), true);
       }
    }
 }

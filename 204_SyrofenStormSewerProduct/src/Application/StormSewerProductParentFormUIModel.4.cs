@@ -65,7 +65,7 @@ namespace Syrofen.StormSewerProduct.Application
             var dt = dataSet.DomainDataSetType().DomainElementType(typeId);
             var shapeType = dt.DomainElementShapeType();
 
-            if (shapeType == DomainElementShapeType.Conduit)
+            if (shapeType == DomainElementShapeType.Polyline)
             {
                for (var j = i; j < ids.Count; j++)
                   conKids.Add(ids[j]);
@@ -80,7 +80,7 @@ namespace Syrofen.StormSewerProduct.Application
          var shapeType0 = dataSet.DomainDataSetType().DomainElementType(dataSet.DomainElementTypeID(ids[0])).DomainElementShapeType();
          // Starts with a node when the first id is not a conduit. For example, with ids [N1, C1,
          // N2, C2], stickyKids is [N1] and conKids is [C1, N2, C2].
-         bool toConduit = (shapeType0 != DomainElementShapeType.Conduit);
+         bool toConduit = (shapeType0 != DomainElementShapeType.Polyline);
 
          int lastElemId = 0, j0 = 0, j1 = 0;
          var rval = new Syrofen.Support.Support.HmIDCollection(ids.Count);
@@ -92,7 +92,7 @@ namespace Syrofen.StormSewerProduct.Application
             var id = stickyKids[j0];
             // An outfall is always appended as it comes and forces the next pick to be from
             // stickyKids again, so the alternation does not flip after it.
-            bool isOutfall = (dataSet.DomainElementTypeID(id) == (int)DynamicDomainElementType.Outfall);
+            bool isOutfall = (dataSet.DomainElementTypeID(id) == (int)DomainElementType.OutfallElementManager);
             if (isOutfall)
             {
                rval.Add(id);
@@ -113,12 +113,12 @@ namespace Syrofen.StormSewerProduct.Application
                   j0++;
 
                   elemTypeId = dataSet.DomainElementTypeID(id);
-                  if (elemTypeId == (int)DynamicDomainElementType.WeirStructure || elemTypeId == (int)DynamicDomainElementType.HeadwallStructure)
+                  if (elemTypeId == (int)DomainElementType.Weir || elemTypeId == (int)DomainElementType.Headwall)
                   {
                      var bcType = (BoundaryConditionTypeEnum)dataSet.DomainElementManager(elemTypeId).DomainElementField("BoundaryConditionType", "BoundaryCondition").GetValue(id);
                      // The boundary element is looked up only when the condition type is Pipe; a
                      // null element id falls through to the normal toggle.
-                     if (bcType == BoundaryConditionTypeEnum.Pipe)
+                     if (bcType == BoundaryConditionTypeEnum.BoundaryElementType)
                      {
                         var bcElemIdField = dataSet.DomainElementManager(dataSet.DomainElementTypeID(id)).DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
                         var bcElemIdObj = bcElemIdField.GetValue(id);
@@ -128,7 +128,7 @@ namespace Syrofen.StormSewerProduct.Application
                            // A weir or headwall whose pipe boundary condition points at a
                            // non-outfall element skips the toggle below, so the next pass also
                            // reads from stickyKids and no pipe follows this element.
-                           if (dataSet.DomainElementTypeID(bcElemId) != (int)DynamicDomainElementType.Outfall)
+                           if (dataSet.DomainElementTypeID(bcElemId) != (int)DomainElementType.OutfallElementManager)
                               continue;
                         }
                      }
@@ -249,7 +249,7 @@ namespace Syrofen.StormSewerProduct.Application
                      // it, the type info for PumpCurveLibrary is dropped as well.
                      EngineeringLibraryService.DropEngineeringLibraryTypeInfo(
                         libraryTypeName,
-                        new HmiProductBeta[] { HmiProductBeta.ChannelManager, HmiProductBeta.InRoadsStormAndSanitaryAnalysis, HmiProductBeta.StormCAD, HmiProductBeta.Pondpack, HmiProductBeta.HydraulicsAndHydrology });
+                        new HmiProductBeta[] { HmiProductBeta.ChannelManager, HmiProductBeta.InRoadsStormAndSanitaryAnalysis, HmiProductBeta.StormCAD, HmiProductBeta.PondPack, HmiProductBeta.HydraulicsAndHydrology });
                   }
                }
             }
@@ -262,7 +262,7 @@ namespace Syrofen.StormSewerProduct.Application
 
       protected override SyrofenDockingUserControlModel NewDockingUserControlModel(DockingManagerType atypeDockingManager)
       {
-         if (atypeDockingManager == DockingManagerType.PropertyGridControl)
+         if (atypeDockingManager == DockingManagerType.Properties)
          {
             var propertyGridModel = (PropertyGridUserControlModel)this.StormSewerProductParentFormModel.GraphicalEditorFormModelFactory.NewPropertyGridUserControlModel();
             // Only the property grid docking control gets navigation support; other docking types
@@ -275,7 +275,7 @@ namespace Syrofen.StormSewerProduct.Application
 
       protected override void DisplayUserNotifications()
       {
-         this.ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.DisplayUserNotifications);
+         this.ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ShowUserNotifications);
       }
 
       protected override void AddIntermediateUserNotifications(IDomainProject project)
@@ -296,7 +296,7 @@ namespace Syrofen.StormSewerProduct.Application
       protected virtual IrregularChannelEditorUserControlModelBase NewConduitIrregularSectionEditorFormModel(
          IDomainElementEditorModel irregularSectionEditorParentDomainEditorModel)
       {
-         return new IrregularChannelEditorUserControlModel.ConduitDomainIrregularChannelEditorUserControlModel(
+         return new Syrofen.StormSewer.Application.Editors.IrregularChannelEditorUserControlModel.ConduitDomainIrregularChannelEditorUserControlModel(
             irregularSectionEditorParentDomainEditorModel,
             this.ApplicationModel,
             this.CurrentGraphicalProject.DomainDataSet,
@@ -307,7 +307,7 @@ namespace Syrofen.StormSewerProduct.Application
       protected virtual IrregularChannelEditorUserControlModelBase NewCrossSectionIrregularSectionEditorFormModel(
          IDomainElementEditorModel irregularSectionEditorParentDomainEditorModel)
       {
-         return new IrregularChannelEditorUserControlModel.CrossSectionDomainIrregularChannelEditorUserControlModel(
+         return new Syrofen.StormSewer.Application.Editors.IrregularChannelEditorUserControlModel.CrossSectionDomainIrregularChannelEditorUserControlModel(
             irregularSectionEditorParentDomainEditorModel,
             this.ApplicationModel,
             this.CurrentGraphicalProject.DomainDataSet,
@@ -317,10 +317,10 @@ namespace Syrofen.StormSewerProduct.Application
 
       protected override void CreatePrototypeFromElement(CreatePrototypeEventArgs e)
       {
-         PrototypeUserControlModelBase prototypeUserControlModel = this.PrototypeProxy.WrappedControl.GetPrototypeUserControlModel();
+         PrototypeUserControlModelBase prototypeUserControlModel = ((Syrofen.Drawing.Control.Components.PrototypeControl)this.PrototypeProxy.WrappedControl).GetPrototypeUserControlModel();
 
          // Select the element that this prototype is being based on.
-         IPrototypeEditorModel ptm = prototypeUserControlModel.PrototypeTreeEditorModel;
+         PrototypeTreeEditorModel ptm = prototypeUserControlModel.PrototypeTreeEditorModel;
          ITreeNodeModel[] treeNodes = ptm.GetRootTreeNodeModels();
 
          // Only root nodes are matched against the element type. If none matches, nothing is
@@ -329,18 +329,18 @@ namespace Syrofen.StormSewerProduct.Application
          {
             if (node.DomainElementTypeId == e.ElementIdentifier.ElementTypeID)
             {
-               this.PrototypeProxy.WrappedControl.SelectPrototype(node);
+               ((Syrofen.Drawing.Control.Components.PrototypeControl)this.PrototypeProxy.WrappedControl).SelectPrototype(node);
                break;
             }
          }
 
          // If an element was selected, create a new prototype under it.
-         if (this.PrototypeProxy.WrappedControl.GetSelectedNode() != null)
+         if (((Syrofen.Drawing.Control.Components.PrototypeControl)this.PrototypeProxy.WrappedControl).GetSelectedNode() != null)
          {
             // AddPrototype creates the copy under the selected type node. The newest child is
             // assumed to be last, and it becomes the selection that the label and field copy then
             // target.
-            this.PrototypeProxy.WrappedControl.AddPrototype(); // Add the Copy!
+            ((Syrofen.Drawing.Control.Components.PrototypeControl)this.PrototypeProxy.WrappedControl).AddPrototype(); // Add the Copy!
 
             var childNodes = ptm.GetChildTreeNodeModels(ptm.SelectedNodeModel);
             if (childNodes.Length > 0)
@@ -361,8 +361,8 @@ namespace Syrofen.StormSewerProduct.Application
                                   256, null);
                if (FormLibrary.ShowDialog(form, this.ApplicationModel.UserInterface.OwnerWindow, false) == DialogResult.OK)
                {
-                  this.PrototypeProxy.WrappedControl.UpdateLabel(form.InputText);
-                  this.PrototypeProxy.WrappedControl.MakeCurrent();
+                  ((Syrofen.Drawing.Control.Components.PrototypeControl)this.PrototypeProxy.WrappedControl).UpdateLabel(form.InputText);
+                  ((Syrofen.Drawing.Control.Components.PrototypeControl)this.PrototypeProxy.WrappedControl).MakeCurrent();
 
                   IPropertyGridEditorModel elementEditorModel = (IPropertyGridEditorModel)this.EditorModelFactory.PropertyGridEditorModelFor((DomainElementType)e.ElementIdentifier.ElementTypeID, e.ElementIdentifier.ID, this.CurrentGraphicalProject);
 
@@ -444,7 +444,7 @@ namespace Syrofen.StormSewerProduct.Application
                   // user cancels out of the CreatePrototype method, so we have to delete it manually.  If the
                   // user chooses not to create a prototype but finishes editing the prototype, then
                   // the PrototypeUserControl handles deletion.
-                  this.PrototypeProxy.WrappedControl.DeletePrototype();
+                  ((Syrofen.Drawing.Control.Components.PrototypeControl)this.PrototypeProxy.WrappedControl).DeletePrototype();
                }
 
                // Disposed on both the OK and the cancel path.
@@ -550,8 +550,8 @@ namespace Syrofen.StormSewerProduct.Application
             // Cloned so that removing outfall and inlet structure types does not change the shared
             // DomainElementTypeIds collection.
             var idcRV = (Syrofen.Support.Support.HmIDCollection)this.DomainElementTypeIds.Clone();
-            idcRV.Remove((int)DynamicDomainElementType.OutfallStructure);
-            idcRV.Remove((int)DynamicDomainElementType.InletStructure);
+            idcRV.Remove((int)DomainElementType.OutfallStructure);
+            idcRV.Remove((int)DomainElementType.StructureInlet);
             return idcRV;
          }
       }
@@ -575,7 +575,7 @@ namespace Syrofen.StormSewerProduct.Application
                   NewConduitIrregularSectionEditorFormModel(irregularSectionEditorParentDomainEditorModel);
                irregularChannelEditorFormModel = new IrregularChannelEditorFormModel(this.ApplicationModel, irregularChannelEditorUserControlModel);
                break;
-            case DomainElementType.CrossSection:
+            case DomainElementType.CrossSectionNodeElementManager:
                irregularChannelEditorUserControlModel =
                   NewCrossSectionIrregularSectionEditorFormModel(irregularSectionEditorParentDomainEditorModel);
                irregularChannelEditorFormModel = new IrregularChannelEditorFormModel(this.ApplicationModel, irregularChannelEditorUserControlModel);

@@ -79,50 +79,50 @@ namespace Syrofen.StormSewerProduct.Application
 		{
 			switch (supportElementType)
 			{
-				case SupportElementType.Aquifer:
+				case SupportElementType.AquifersElementManager:
 					
 					this.ApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetOpenAquiferAction().Execute();
 
 					break;
 
-				case SupportElementType.CompositeOutlet:
+				case SupportElementType.CompositeOutletStructureElementManager:
 
 					this.ApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetOpenCompositeOutletStructureEditorAction(null, elementId).Execute();
 
 					break;
 
-				case SupportElementType.ControlSet:
+				case SupportElementType.ControlSetElementManager:
 					
 					this.ApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetOpenControlSetsAction().Execute();
 
 					break;
 
-				case SupportElementType.CulvertInletCoefficient:
+				case SupportElementType.CulvertInletCoefficients:
 					
 					this.ApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetOpenCulvertInletCoefficientEditor(elementId).Execute();
 
 					break;
 
-				case SupportElementType.FlowPattern:
+				case SupportElementType.PatternElementManager:
 
 					IDictionary filterPatterns = new Hashtable();
 
 					// Both flow patterns and flow demands are enabled in the filter so either kind
 					// can be picked in the pattern editor.
-					filterPatterns.Add(PatternCategoryEnum.FlowPattern, true);
-					filterPatterns.Add(PatternCategoryEnum.FlowDemand, true);
+					filterPatterns.Add(PatternCategoryEnum.FlowGeneralPattern, true);
+					filterPatterns.Add(PatternCategoryEnum.WaterDemandVariationPattern, true);
 
 					this.ApplicationModel.GetActionFactory<WaterActionFactory>().GetOpenPatternEditorAction(filterPatterns, elementId);
 
 					break;
 
-				case SupportElementType.LandUse:
+				case SupportElementType.LandUseElementManager:
 					
 					this.ApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetOpenLandUseAction(elementId).Execute();
 
 					break;
 
-				case SupportElementType.RTKTable:
+				case SupportElementType.RTKSetElementManager:
 					
 					this.ApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetOpenRTKTablesEditorAction(elementId).Execute();
 
@@ -134,7 +134,7 @@ namespace Syrofen.StormSewerProduct.Application
 
 					break;
 
-				case SupportElementType.SWMMUnitHydrographRTKTable:
+				case SupportElementType.SWMMRTKUnitHydrographSet:
 					
 					this.ApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetOpenSWMMRTKUnitHydrographAction().Execute();
 
@@ -148,12 +148,12 @@ namespace Syrofen.StormSewerProduct.Application
 
 				// These types deliberately open no editor here and also bypass the base handler,
 				// so a double click on them does nothing.
-				case SupportElementType.Pollutant:
-				case SupportElementType.UnitHydrograph:
-				case SupportElementType.StormData:
-				case SupportElementType.Zone:
-				case SupportElementType.GutterSection:
-				case SupportElementType.InletCatalog:
+				case SupportElementType.PollutantElementManager:
+				case SupportElementType.DimensionlessUnitHydrographElementManager:
+				case SupportElementType.StormEventElementManager:
+				case SupportElementType.ZoneElementManager:
+				case SupportElementType.CatalogGutter:
+				case SupportElementType.InletElementManager:
 
 					break;
 

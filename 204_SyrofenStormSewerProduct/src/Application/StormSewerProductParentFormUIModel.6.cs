@@ -57,7 +57,7 @@ namespace Syrofen.StormSewerProduct.Application {
 
 			ModelingElementType type = dataSet.ModelingElementType(elementId);
 			switch (type) {
-				case ModelingElementType.ModelHydraulicElement: {
+				case ModelingElementType.DomainElement: {
 
 						int elementTypeId = dataSet.DomainElementTypeID(elementId);
 						IDomainElementManager manager = dataSet.DomainElementManager(elementTypeId);
@@ -74,7 +74,7 @@ namespace Syrofen.StormSewerProduct.Application {
 						LayoutController.FeatureManager.CenterOn(ParentFormModel.CurrentProject as IDomainProject, elementTypeId, elementId, LayoutController.FeatureManager.GetCurrentZoom());
 						break;
 					}
-				case ModelingElementType.SupportComponent: {
+				case ModelingElementType.SupportElement: {
 						SupportElementType supportElemType = (SupportElementType)dataSet.SupportElementTypeID(elementId);
 
 						OpenComponentEditor(elementId, supportElemType);
@@ -88,7 +88,7 @@ namespace Syrofen.StormSewerProduct.Application {
 
 		private void GetPondDownstreamIDs(PropertyGridNavigationChangedEventArgs e) {
 
-			IDomainElementManager pondElementManager = CurrentGraphicalProject.DomainDataSet.DomainElementManager((int)DomainElementType.PondOutletStructure);
+			IDomainElementManager pondElementManager = CurrentGraphicalProject.DomainDataSet.DomainElementManager((int)DomainElementType.PondOutletStructureElementManager);
 			IDomainElementManager pondOutletElementManager = CurrentGraphicalProject.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
 
 			IField upstreamPondIDFieldForPond = pondElementManager.DomainElementField("Physical_UpstreamPondID", "Physical");
@@ -105,8 +105,8 @@ namespace Syrofen.StormSewerProduct.Application {
 			pondFilter.AdditionalFilterStringToFieldsMap[upstreamPondIDFieldForPond.Name] = upstreamPondIDFieldForPond;
 			pondOutletFilter.AdditionalFilterStringToFieldsMap[upstreamPondIDFieldForPondOutlet.Name] = upstreamPondIDFieldForPondOutlet;
 
-			HmIDCollection pondIds = pondElementManager.SelectElementIDs(new SortContextCollection(), pondFilter);
-			HmIDCollection pondOutletIds = pondOutletElementManager.SelectElementIDs(new SortContextCollection(), pondOutletFilter);
+			HmIDCollection pondIds = (HmIDCollection)pondElementManager.SelectElementIDs(new SortContextCollection(), pondFilter);
+			HmIDCollection pondOutletIds = (HmIDCollection)pondOutletElementManager.SelectElementIDs(new SortContextCollection(), pondOutletFilter);
 
 			// Results from both managers are merged into one new collection before the query
 			// collections are disposed, so the IDs are copied out first.
@@ -127,9 +127,33 @@ namespace Syrofen.StormSewerProduct.Application {
 
 			// Label edits do not affect results. Any other element change invalidates the
 			// gravity-derived results for the active scenario.
-			if (e.ElementChangeType == ElementChangeType.ElementLabelChanged) return;
+			if (e.ElementChangeType == ElementChangeType.ChangeRename) return;
 
 			DeactivateGravityDerivedEngineResultsForScenario(CurrentGraphicalProject.DomainDataSet.ScenarioManager.ActiveScenarioID);
+		}
+
+		/// <summary>
+		/// The gravity-derived engine's results of the scenario no longer match the changed model, so
+		/// they are deactivated (a result connection that is not active is left alone).
+		/// </summary>
+		private void DeactivateGravityDerivedEngineResultsForScenario(int scenarioId) {
+			IResultDataConnection connection = CurrentGraphicalProject.DomainDataSet.NumericalEngine("GravityDerivedEngine").ResultDataConnection;
+			if (connection.IsActive(scenarioId)) connection.Deactivate(scenarioId);
+		}
+
+		/// <summary>
+		/// Delineates on the active terrain model the catchment draining to the catch basin and adds it
+		/// with the catch basin as its outflow node. A catch basin that is inactive or off the terrain
+		/// surface gets none.
+		/// </summary>
+		private void CreateCatchmentForCatchbasinInTerrainModel(int catchbasinId) {
+			DTMSettingElement activeTerrainModel = ((StormSewerProductApplicationModel)ApplicationModel).GetActiveTerrainModel();
+			Syrofen.StormSewerProduct.Support.DTM.DTMCatchmentDelineation delineation = new Syrofen.StormSewerProduct.Support.DTM.DTMCatchmentDelineation(
+				CurrentGraphicalProject.DomainDataSet, activeTerrainModel, ((IDomainApplicationModel)ApplicationModel).DomainElementEventChannel, CurrentGraphicalProject);
+			System.Collections.Generic.IDictionary<int, GeometryPoint> catchbasinCenters = delineation.GetCatchbasinCenterMap(activeTerrainModel);
+			GeometryPoint inletPoint;
+			if (catchbasinCenters.TryGetValue(catchbasinId, out inletPoint))
+				delineation.FindCatchmentForInlet(catchbasinId, inletPoint);
 		}
 
 		protected override void InitializeCreateCatchment() {
@@ -157,14 +181,14 @@ namespace Syrofen.StormSewerProduct.Application {
 
 			SelectionSetItem item = selectedItems[0];
 
-			if (item.ElementTypeId != (int)DomainElementType.Condiut || item.Ids.Count > 1) return;
+			if (item.ElementTypeId != (int)DomainElementType.CatchBasinElementManager || item.Ids.Count > 1) return;
 
 			int itemId = item.Ids[0];
 
 			IField isActiveTopologyField = CurrentGraphicalProject.DomainDataSet.FieldManager.DomainElementField(
 				"HMIActiveTopologyIsActive",
-				(int)ModelingChannelType.ModelHydraulicElements,
-				(int)DomainElementType.Condiut);
+				(int)AlternativeType.HMIActiveTopologyAlternative,
+				(int)DomainElementType.CatchBasinElementManager);
 
 			// Conduits outside the active topology get no catchment.
 			bool isActiveTopology = (bool)isActiveTopologyField.GetValue(itemId);
@@ -186,7 +210,7 @@ namespace Syrofen.StormSewerProduct.Application {
 				return;
 			}
 
-			if (CurrentGraphicalProject.DomainDataSet.ModelingElementType(e.ID) != ModelingElementType.ModelHydraulicElement) {
+			if (CurrentGraphicalProject.DomainDataSet.ModelingElementType(e.ID) != ModelingElementType.DomainElement) {
 				e.IDs = null;
 				e.Completed = false;
 				return;
@@ -200,38 +224,38 @@ namespace Syrofen.StormSewerProduct.Application {
 			switch (type) {
 				case DomainElementType.JunctionNode:
 				case DomainElementType.StorageNode:
-				case DomainElementType.Condiut:
-				case DomainElementType.RiverNode:
-				case DomainElementType.BasicNonLinkPressure:
-				case DomainElementType.SewerCADSystemFitting:
-				case DomainElementType.EndNode:
+				case DomainElementType.CatchBasinElementManager:
+				case DomainElementType.CrossSectionNodeElementManager:
+				case DomainElementType.PressureJunctionElementManager:
+				case DomainElementType.JunctionChamberElementManager:
+				case DomainElementType.ManholeElementManager:
 				case DomainElementType.SourceBoundaryCondition:
-				case DomainElementType.PondOutletStructure:
-				case DomainElementType.TemperatureNetworkElement:
+				case DomainElementType.PondOutletStructureElementManager:
+				case DomainElementType.WetWellElementManager:
 				case DomainElementType.CriticalDepthSection:
 					GetNodeDownstreamIDs(e);
 					break;
 
 				case DomainElementType.ChannelElementManager:
 				case DomainElementType.Weir:
-				case DomainElementType.PipeSizePressure:
-				case DomainElementType.PipeSizeNetworkLink:
-				case DomainElementType.SectionPointPairLink:
+				case DomainElementType.PressurePipeElementManager:
+				case DomainElementType.ConduitElementManager:
+				case DomainElementType.GutterLinkElementManager:
 					GetDownstreamNodeID(e);
 					break;
 
 				// Pond-related types each need their own lookup, because ponds connect through
 				// outlet structures and headwalls rather than plain topology.
 				case DomainElementType.Headwall: GetHeadwallDownsreamIDs(e); break;
-				case DomainElementType.LidControl: GetDownstreamCatchmentIDsForLID(e); break;
+				case DomainElementType.LIDElementManager: GetDownstreamCatchmentIDsForLID(e); break;
 				case DomainElementType.OutfallElementManager: GetOutfallDownstreamIDs(e); break;
 				case DomainElementType.CatchmentElementManager: GetCatchmentDownstreamIDs(e); break;
 
-				case DomainElementType.Tap: GetTapDownstreamIDs(e); break;
+				case DomainElementType.TapNodeElementManager: GetTapDownstreamIDs(e); break;
 
 				// Detention volumes are resolved through the upstream pond field on pond outlet
 				// structures and headwalls.
-				case DomainElementType.DetentionVolume:
+				case DomainElementType.PondElementManager:
 					GetPondDownstreamIDs(e);
 					break;
 			}
@@ -251,7 +275,7 @@ namespace Syrofen.StormSewerProduct.Application {
 				return;
 			}
 
-			if (CurrentGraphicalProject.DomainDataSet.ModelingElementType(e.ID) != ModelingElementType.ModelHydraulicElement) {
+			if (CurrentGraphicalProject.DomainDataSet.ModelingElementType(e.ID) != ModelingElementType.DomainElement) {
 				e.IDs = null;
 				e.Completed = false;
 				return;
@@ -262,30 +286,30 @@ namespace Syrofen.StormSewerProduct.Application {
 			switch (type) {
 				case DomainElementType.JunctionNode:
 				case DomainElementType.StorageNode:
-				case DomainElementType.Condiut:
+				case DomainElementType.CatchBasinElementManager:
 				// Outfalls and taps are treated as ordinary nodes when going upstream, but they
 				// have their own handlers going downstream.
 				case DomainElementType.OutfallElementManager:
-				case DomainElementType.RiverNode:
-				case DomainElementType.BasicNonLinkPressure:
-				case DomainElementType.SewerCADSystemFitting:
-				case DomainElementType.Tap:
-				case DomainElementType.EndNode:
+				case DomainElementType.CrossSectionNodeElementManager:
+				case DomainElementType.PressureJunctionElementManager:
+				case DomainElementType.JunctionChamberElementManager:
+				case DomainElementType.TapNodeElementManager:
+				case DomainElementType.ManholeElementManager:
 				case DomainElementType.SourceBoundaryCondition:
-				case DomainElementType.TemperatureNetworkElement:
+				case DomainElementType.WetWellElementManager:
 				case DomainElementType.CriticalDepthSection:
 					GetNodeUpstreamIDs(e); break;
 
 				case DomainElementType.ChannelElementManager:
 				case DomainElementType.Weir:
-				case DomainElementType.PipeSizePressure:
-				case DomainElementType.PipeSizeNetworkLink:
-				case DomainElementType.SectionPointPairLink:
+				case DomainElementType.PressurePipeElementManager:
+				case DomainElementType.ConduitElementManager:
+				case DomainElementType.GutterLinkElementManager:
 					GetUpstreamNodeID(e); break;
 
-				case DomainElementType.DetentionVolume: GetPondUpstreamIDs(e); break;
+				case DomainElementType.PondElementManager: GetPondUpstreamIDs(e); break;
 				case DomainElementType.CatchmentElementManager: GetUpstreamLIDsForCatchment(e); break;
-				case DomainElementType.PondOutletStructure: GetPondOutletStructureUpstreamIDs(e); break;
+				case DomainElementType.PondOutletStructureElementManager: GetPondOutletStructureUpstreamIDs(e); break;
 				case DomainElementType.Headwall: GetHeadwallsUpstreamIDs(e); break;
 			}
 		}
@@ -297,18 +321,18 @@ namespace Syrofen.StormSewerProduct.Application {
 		/// <param name="e"></param>
 		protected override void ScenarioEventChannel_ScenarioChanged(object sender, ScenarioChangedEventArgs e) {
 			switch (e.ScenarioChangeType) {
-				case ScenarioChangeType.ScenarioModified:
+				case ScenarioChangeType.ScenarioModifiedInMemory:
 					// A modified scenario marks the project dirty. It also clears the compute
 					// indicator's modified flag.
 					CurrentGraphicalProject.MakeDirty();
 					((StormSewerProductProject)CurrentGraphicalProject).ComputeStatusIndicator.WasModified = false;
 					break;
-				case ScenarioChangeType.ActiveScenarioCanged:
+				case ScenarioChangeType.SetCurrent:
 					// Switching the active scenario recomputes it straight away.
 					ApplicationModel.GetActionFactory<StormSewerProductActionFactory>()
 						.GetComputeActiveScenarioAction(e.ScenarioId).Execute();
 					break;
-				case ScenarioChangeType.OptionSetActiveOptionChanged:
+				case ScenarioChangeType.CalculationOptionsChanged:
 					PropertyGridControl.RefreshControls();
 					break;
 			}
@@ -316,7 +340,7 @@ namespace Syrofen.StormSewerProduct.Application {
 
 		protected override void ApplicationEventChannel_ApplicationChanged(object aobject, ApplicationChangedArgs aaea) {
 
-			if (aaea.ChangeType == ApplicationChangeType.Drawing_DrawingOptionsChanged) {
+			if (aaea.ChangeType == ApplicationChangeType.DisplayOptions) {
 				// Null is passed so the drawing options are applied with no particular target.
 				ApplyDrawingOptions(null);
 			}
@@ -406,14 +430,14 @@ namespace Syrofen.StormSewerProduct.Application {
 
 		protected int GetUpstreamNodeIDForLink(int linkDomainElementID) {
 			IDomainDataSet d_Ds = CurrentGraphicalProject.DomainDataSet;
-			IField stopNodeField = d_Ds.DomainElementManager((int)TopologyDomainElementID.TopologyNetowrkLinkElementID).DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
+			IField stopNodeField = d_Ds.DomainElementManager((int)DomainElementType.BaseLinkElementManager).DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
 
 			double upstrmInvert = 0.0, downstrmInvert = 0.0;
 
 			int linkTypeID = d_Ds.DomainElementTypeID(linkDomainElementID);
 
 			bool isLinkWithInvert = false;
-			bool isPipeLink = linkTypeID == (int)DomainElementType.ChannelElementManager || linkTypeID == (int)DomainElementType.PipeSizeNetworkLink || linkTypeID == (int)DomainElementType.Weir;
+			bool isPipeLink = linkTypeID == (int)DomainElementType.ChannelElementManager || linkTypeID == (int)DomainElementType.ConduitElementManager || linkTypeID == (int)DomainElementType.Weir;
 
 			if (isPipeLink) isLinkWithInvert = true;
 
@@ -432,7 +456,7 @@ namespace Syrofen.StormSewerProduct.Application {
 			// treated as the upstream end; otherwise the stop node is. Equal inverts count as
 			// draining from start to stop.
 			if (upstrmInvert >= downstrmInvert) {
-				IField startNodeField = d_Ds.DomainElementManager((int)TopologyDomainElementID.TopologyNetowrkLinkElementID).DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
+				IField startNodeField = d_Ds.DomainElementManager((int)DomainElementType.BaseLinkElementManager).DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
 				int? startNodeID = (int?)startNodeField.GetValue(linkDomainElementID);
 
 				// A link with no start node returns 0. Callers add this 0 to their node lists like
@@ -442,7 +466,7 @@ namespace Syrofen.StormSewerProduct.Application {
 				int startNodeDomainElementType = CurrentGraphicalProject.DomainDataSet.DomainElementTypeID(startNodeID.Value);
 
 				switch (startNodeDomainElementType) {
-					case (int)DomainElementType.PondOutletStructure:
+					case (int)DomainElementType.PondOutletStructureElementManager:
 					case (int)DomainElementType.Headwall:
 						// A pond outlet structure or headwall at the upstream end is replaced by
 						// the pond recorded on it, so the pond stands in for its outlet in node
@@ -459,7 +483,7 @@ namespace Syrofen.StormSewerProduct.Application {
 				int endNodeDomainElementType = CurrentGraphicalProject.DomainDataSet.DomainElementTypeID(endNodeID.Value);
 
 				switch (endNodeDomainElementType) {
-					case (int)DomainElementType.PondOutletStructure:
+					case (int)DomainElementType.PondOutletStructureElementManager:
 					case (int)DomainElementType.Headwall:
 						// A headwall or outfall at the downstream end is replaced by the element
 						// in its boundary condition field, when that field holds a positive ID.
@@ -473,7 +497,7 @@ namespace Syrofen.StormSewerProduct.Application {
 		private int GetUpstreamPond(int pondOutletNodeId) {
 			int nodeTypeId = CurrentGraphicalProject.DomainDataSet.DomainElementTypeID(pondOutletNodeId);
 
-			if (nodeTypeId == (int)DomainElementType.Headwall || nodeTypeId == (int)DomainElementType.PondOutletStructure) {
+			if (nodeTypeId == (int)DomainElementType.Headwall || nodeTypeId == (int)DomainElementType.PondOutletStructureElementManager) {
 				IDomainElementManager manager = CurrentGraphicalProject.DomainDataSet.DomainElementManager(nodeTypeId);
 				IField field = manager.DomainElementField("Physical_UpstreamPondID", "Physical");
 
@@ -513,7 +537,7 @@ namespace Syrofen.StormSewerProduct.Application {
 				QueryParameter domElUIGuidParam = new QueryParameter("", "", typeof(int), Syrofen.Support.Units.Unit.None, "", "", -1);
 				domElUIGuidParam.Value = outletElementID;
 
-				HmIDCollection statementResults = predefQueries.ExecuteQuery(DrawingQueryType.GetNetworkConduitsConnectedToElement,
+				HmIDCollection statementResults = predefQueries.ExecuteQuery(DrawingQueryType.FindConnectedLinks,
 					(IDomainProject)ParentFormModel.CurrentProject, new IQueryParameter[] { domElUIGuidParam }, null, null, out reason);
 
 				// One outlet with no connected conduits aborts the whole call with an exception.
@@ -560,7 +584,7 @@ namespace Syrofen.StormSewerProduct.Application {
 
 				SelectionState selState = LayoutController.FeatureManager.GetSelectionState(project);
 
-				if (selState == SelectionState.MultiSelect && e.EditorModel == null) {
+				if (selState == SelectionState.Many && e.EditorModel == null) {
 					e.SupportsNavigation = true;
 				}
 			} else {

@@ -105,7 +105,7 @@ namespace Syrofen.StormSewerProduct.Application
 
         public void UpdateConduitDescriptions()
         {
-            IDomainElementManager dataObjectManager = CurrentGraphicalProject.DomainDataSet.DomainElementManager(DataObjectType.BaseConduit);
+            IDomainElementManager dataObjectManager = CurrentGraphicalProject.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
             HmIDCollection ids = dataObjectManager.ElementIDs();
 
             try
@@ -116,14 +116,14 @@ namespace Syrofen.StormSewerProduct.Application
                 // The event args describe a Change to every conduit in the project, because a
                 // catalog edit can affect any pipe's description.
                 actionFactory.GetUpdateConduitDescriptionAction(new DomainElementsChangedEventArgs(
-                    DataObjectType.BaseConduit, ElementChangeType.Change, ids, null, CurrentGraphicalProject), true, true, true).Execute();
+                    (int)DomainElementType.ConduitElementManager, ElementChangeType.ElementsModified, ids, null, CurrentGraphicalProject), true, true, true).Execute();
 
                 // Notify other listeners that descriptions have changed
                 HmIDCollection dataObjectIDs = new HmIDCollection();
                 // Only the catalog pipe ID field is reported as modified, so listeners hear that
                 // this one field changed for every conduit.
                 dataObjectIDs.Add(dataObjectManager.DomainElementField("CatalogPipeType_CatalogPipeID", "Physical").Id);
-                ApplicationModel.DomainElementEventChannel.NotifyElementsModified(DataObjectType.BaseConduit, ids, dataObjectIDs, CurrentGraphicalProject);
+                ((IDomainApplicationModel)ApplicationModel).DomainElementEventChannel.NotifyElementsModified((int)DomainElementType.ConduitElementManager, ids, dataObjectIDs, CurrentGraphicalProject);
             }
             finally
             {

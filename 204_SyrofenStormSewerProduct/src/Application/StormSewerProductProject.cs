@@ -80,9 +80,9 @@ namespace Syrofen.StormSewerProduct.Application
         /// because CanvasStorageFile looks the file up by that position.
         /// </summary>
         public StormSewerProductProject( UnitSystem aunitsystemDefault, ProjectManagerBase aprojectmanager ) :
-            base( ProjectMode.Normal, aunitsystemDefault, aprojectmanager)
+            base( ProjectMode.Database, aunitsystemDefault, aprojectmanager)
         {
-            var projectFileProperties = new ProjectFileProperties( ProjectMode.Prototype, aunitsystemDefault, NewPrototypeTempFileMover() );
+            var projectFileProperties = new ProjectFileProperties( ProjectMode.File, aunitsystemDefault, NewPrototypeTempFileMover() );
             projectFileProperties.UserNotificationManager = UserNotificationManager;
             // The profile canvas file uses the compound extension ".profiles.dwh", which keeps it
             // apart from the plain ".dwh" drawing file.
@@ -131,10 +131,10 @@ namespace Syrofen.StormSewerProduct.Application
                     engineSummaryStatus = resultField.GetValue(scenarioId);
                     switch ((EngineSummaryStatus)engineSummaryStatus)
                     {
-                        case EngineSummaryStatus.ComputeFailure:
-                            selectedScenarioStatus = ScenarioComputeStatus.Failure;
+                        case EngineSummaryStatus.SummaryErrorsGenerated:
+                            selectedScenarioStatus = ScenarioComputeStatus.Error;
                             break;
-                        case EngineSummaryStatus.ComputeWarning:
+                        case EngineSummaryStatus.SummaryWarningsGenerated:
                             selectedScenarioStatus = ScenarioComputeStatus.Warning;
                             break;
                         default:
@@ -147,7 +147,7 @@ namespace Syrofen.StormSewerProduct.Application
             catch
             {
             }
-            return ScenarioComputeStatus.Failure;
+            return ScenarioComputeStatus.Error;
         }
 
         public override void MakeDirty()
@@ -219,7 +219,7 @@ namespace Syrofen.StormSewerProduct.Application
             ds.DomainDataSetType().ActiveProductFilter =
                 ProductFilterLibrary.GetValidProductFilter(
                 (HmiProductBeta)ProjectManager.ApplicationModel.Description.HmiProduct,
-                ProductFilterFormat.Production, ds, scenarioID);
+                ProductFilterFormat.CurrentProduct, ds, scenarioID);
         }
 
         #endregion
@@ -524,9 +524,9 @@ namespace Syrofen.StormSewerProduct.Application
                 {
                     double[] timeStepsSec = stEngine.ResultDataConnection.TimeStepsInSeconds(scenarioID);
 
-                    HmIDCollection manholeIDs = ((IModelingElementManager)DomainDataSet.DomainElementManager((int)HmIDType.SewerManhole)).ElementIDs();
-                    HmIDCollection catchBasinIDs = ((IModelingElementManager)DomainDataSet.DomainElementManager((int)HmIDType.SewerNode)).ElementIDs();
-                    HmIDCollection wetWellIDs = ((IModelingElementManager)DomainDataSet.DomainElementManager((int)HmIDType.SewerWetWell)).ElementIDs();
+                    HmIDCollection manholeIDs = ((IModelingElementManager)DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager)).ElementIDs();
+                    HmIDCollection catchBasinIDs = ((IModelingElementManager)DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager)).ElementIDs();
+                    HmIDCollection wetWellIDs = ((IModelingElementManager)DomainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager)).ElementIDs();
                     
                     // ids is the very collection returned for manholes, and the AddRange calls
                     // below append catch basins and wet wells to it. A node that appears in more
@@ -536,12 +536,12 @@ namespace Syrofen.StormSewerProduct.Application
                     ids.AddRange(wetWellIDs);
 
                     IScenario scenario = (IScenario)((IModelingElementManager)DomainDataSet.ScenarioManager).Element(scenarioID);
-                    int hydraulicAlternativeID = scenario.AlternativeID((int)AlternativeType.Hydraulic);
-                    int arrangementAlternativeID = scenario.AlternativeID((int)AlternativeType.Arrangement);
-                    IField fieldInvertAdjustedAlternative = DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.Hydraulic, (int)HmIDType.SewerNodeElement, hydraulicAlternativeID);
+                    int hydraulicAlternativeID = scenario.AlternativeID((int)AlternativeType.HmiDataSetGeometryAlternative);
+                    int arrangementAlternativeID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
+                    IField fieldInvertAdjustedAlternative = DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.BaseNodeElementManager, hydraulicAlternativeID);
                     ((IUnitizedField)fieldInvertAdjustedAlternative).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 
-                    IField fieldOn = DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.Arrangement, (int)HmIDType.SewerNodeElement, arrangementAlternativeID);
+                    IField fieldOn = DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.BaseNodeElementManager, arrangementAlternativeID);
                     // pull out of loop for quick on/off values
                     IDictionary scenarioFieldOn = fieldOn.GetValues();
 
@@ -660,7 +660,7 @@ namespace Syrofen.StormSewerProduct.Application
                     string nominalPath = ((ProjectFileBase)ProjectFiles[i]).NominalPath.Replace(extension, SettingsFileExtension);
                     // Prototype files also get their transaction path moved, so that their working
                     // copy follows the new name.
-                    if (((ProjectFileBase)ProjectFiles[i]).Mode == ProjectMode.Prototype)
+                    if (((ProjectFileBase)ProjectFiles[i]).Mode == ProjectMode.File)
                         ((ProjectFileBase)ProjectFiles[i]).TransactionPath = nominalPath;
                     ((ProjectFileBase)ProjectFiles[i]).NominalPath = nominalPath;
                 }
@@ -763,13 +763,13 @@ namespace Syrofen.StormSewerProduct.Application
             // The text key is built by appending "Product" to the edition name, so a new edition
             // name needs a matching text entry.
             IUserNotification message = new StandardUserNotification(-1,
-                                            NotificationLevel.Note, "SourceProductDoesNotMatchCurrentProduct", "ProjectFileSource",
+                                            NotificationLevel.Information, "SourceProductDoesNotMatchCurrentProduct", "ProjectFileSource",
                                             -1, String.Empty, -1,
                                             new object[] { TextManager.Current[sourceProduct+ "Product"], ProjectManager.ApplicationModel.Description.LabelShort });
             UserNotificationManager.AddIntermediateMessage(message);
             UserNotificationManager.PostMessages();
 
-            ProjectManager.ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.UserNotificationAdded);
+            ProjectManager.ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.UserNotificationPostedForProject);
 
         }
 
@@ -780,13 +780,13 @@ namespace Syrofen.StormSewerProduct.Application
         private void CreateAndAddUrbanFloodSolverUserNotification()
         {
             IUserNotification message = new StandardUserNotification(-1,
-                                            NotificationLevel.Note, "UrbanFloodSolverNotSupported", "ProjectFileSource",
+                                            NotificationLevel.Information, "UrbanFloodSolverNotSupported", "ProjectFileSource",
                                             -1, String.Empty, -1,
                                             new object[] { ProjectManager.ApplicationModel.Description.LabelShort }, new Unit[] { Unit.None }, new string[] { null });
             UserNotificationManager.AddIntermediateMessage(message);
             UserNotificationManager.PostMessages();
 
-            ((IDomainApplicationModel)ProjectManager.ApplicationModel).ShowDockingManagerRequestedEventChannel.NotifyShowDockingManagerRequested(this, DockingManagerType.Console, -1);
+            ((IDomainApplicationModel)ProjectManager.ApplicationModel).ShowDockingManagerRequestedEventChannel.NotifyShowDockingManagerRequested(this, DockingManagerType.UserNotifications, -1);
         }
 
         /// <summary>
@@ -927,30 +927,30 @@ namespace Syrofen.StormSewerProduct.Application
                 {
                     m_listDefaultElementLabelGenerators = new ArrayList();
 
-                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)HmIDType.SewerConduit, "PaletteConduit", TextManager.Current["PaletteConduitPrefix"]));
-                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)HmIDType.SewerChannel, "PaletteChannel", TextManager.Current["PaletteChannelPrefix"]));
-                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)HmIDType.SewerGutter, "PaletteGutter", TextManager.Current["PaletteGutterPrefix"]));
-                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)HmIDType.SewerPressurePipe, "PalettePressurePipe", TextManager.Current["PalettePressurePipePrefix"]));
-                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)HmIDType.LateralLink, "PaletteLateralLink", TextManager.Current["PaletteLateralLinkPrefix"]));
-                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)HmIDType.SewerNode, "PaletteCatchBasin", TextManager.Current["PaletteCatchBasinPrefix"]));
-                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)HmIDType.SewerManhole, "PaletteManhole", TextManager.Current["PaletteManholePrefix"]));
-                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)HmIDType.SewerJunction, "PaletteJunctionChamber", TextManager.Current["PaletteJunctionChamberPrefix"]));
-                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)HmIDType.SewerInlet, "PaletteCrossSectionNode", TextManager.Current["PaletteCrossSectionNodePrefix"]));
-                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)HmIDType.SewerOutfall, "PaletteOutfall", TextManager.Current["PaletteOutfallPrefix"]));
-                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)HmIDType.Catchment, "PaletteCatchment", TextManager.Current["PaletteCatchmentPrefix"]));
-                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)HmIDType.LID, "PaletteLID", TextManager.Current["PaletteLIDPrefix"]));
-                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)HmIDType.SewerPondOutletStructure, "PalettePondOutletStructure", TextManager.Current["PalettePondOutletStructurePrefix"]));
-                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)HmIDType.SewerPond, "PalettePond", TextManager.Current["PalettePondPrefix"]));
-                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)HmIDType.Headwall, "PaletteHeadwall", TextManager.Current["PaletteHeadwallPrefix"]));
-                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)HmIDType.SewerPump, "PalettePump", TextManager.Current["PalettePumpPrefix"]));
-                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)HmIDType.SewerWetWell, "PaletteWetWell", TextManager.Current["PaletteWetWellPrefix"]));
-                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)HmIDType.PressureJunction, "PalettePressureJunction", TextManager.Current["PalettePressureJunctionPrefix"]));
-                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)HmIDType.PumpStation, "PalettePumpStation", TextManager.Current["PalettePumpStationPrefix"]));
-                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)HmIDType.VariableSpeedPumpBattery, "PaletteVariableSpeedPumpBattery", TextManager.Current["PaletteVariableSpeedPumpBatteryPrefix"]));
-                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)HmIDType.AirValve, "PaletteAirValve", TextManager.Current["PaletteAirValvePrefix"]));
-                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)HmIDType.StormScadaElement, "PaletteScadaElement", TextManager.Current["PaletteScadaElementPrefix"]));
-                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)HmIDType.TapNode, "PaletteTapNode", TextManager.Current["PaletteTapNodePrefix"]));
-                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)HmIDType.InfrastructureConnection, "PalettePropertyConnection", TextManager.Current["PalettePropertyConnectionPrefix"]));
+                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)DomainElementType.ConduitElementManager, "PaletteConduit", TextManager.Current["PaletteConduitPrefix"]));
+                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)DomainElementType.ChannelElementManager, "PaletteChannel", TextManager.Current["PaletteChannelPrefix"]));
+                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)DomainElementType.GutterLinkElementManager, "PaletteGutter", TextManager.Current["PaletteGutterPrefix"]));
+                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)DomainElementType.PressurePipeElementManager, "PalettePressurePipe", TextManager.Current["PalettePressurePipePrefix"]));
+                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)DomainElementType.LateralLinkElementManager, "PaletteLateralLink", TextManager.Current["PaletteLateralLinkPrefix"]));
+                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)DomainElementType.CatchBasinElementManager, "PaletteCatchBasin", TextManager.Current["PaletteCatchBasinPrefix"]));
+                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)DomainElementType.ManholeElementManager, "PaletteManhole", TextManager.Current["PaletteManholePrefix"]));
+                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)DomainElementType.JunctionChamberElementManager, "PaletteJunctionChamber", TextManager.Current["PaletteJunctionChamberPrefix"]));
+                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)DomainElementType.CrossSectionNodeElementManager, "PaletteCrossSectionNode", TextManager.Current["PaletteCrossSectionNodePrefix"]));
+                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)DomainElementType.OutfallElementManager, "PaletteOutfall", TextManager.Current["PaletteOutfallPrefix"]));
+                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)DomainElementType.CatchmentElementManager, "PaletteCatchment", TextManager.Current["PaletteCatchmentPrefix"]));
+                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)DomainElementType.LIDElementManager, "PaletteLID", TextManager.Current["PaletteLIDPrefix"]));
+                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)DomainElementType.PondOutletStructureElementManager, "PalettePondOutletStructure", TextManager.Current["PalettePondOutletStructurePrefix"]));
+                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)DomainElementType.PondElementManager, "PalettePond", TextManager.Current["PalettePondPrefix"]));
+                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)DomainElementType.Headwall, "PaletteHeadwall", TextManager.Current["PaletteHeadwallPrefix"]));
+                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)DomainElementType.PumpElementManager, "PalettePump", TextManager.Current["PalettePumpPrefix"]));
+                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)DomainElementType.WetWellElementManager, "PaletteWetWell", TextManager.Current["PaletteWetWellPrefix"]));
+                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)DomainElementType.PressureJunctionElementManager, "PalettePressureJunction", TextManager.Current["PalettePressureJunctionPrefix"]));
+                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)DomainElementType.PumpStationElementManager, "PalettePumpStation", TextManager.Current["PalettePumpStationPrefix"]));
+                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)DomainElementType.VariableSpeedPumpBatteryElementManager, "PaletteVariableSpeedPumpBattery", TextManager.Current["PaletteVariableSpeedPumpBatteryPrefix"]));
+                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)DomainElementType.AirValveElementManager, "PaletteAirValve", TextManager.Current["PaletteAirValvePrefix"]));
+                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)DomainElementType.ScadaElementManager, "PaletteScadaElement", TextManager.Current["PaletteScadaElementPrefix"]));
+                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)DomainElementType.TapNodeElementManager, "PaletteTapNode", TextManager.Current["PaletteTapNodePrefix"]));
+                    m_listDefaultElementLabelGenerators.Add(new ElementLabelGenerator((int)DomainElementType.PropertyConnectionElementManager, "PalettePropertyConnection", TextManager.Current["PalettePropertyConnectionPrefix"]));
 
                 }
                 return m_listDefaultElementLabelGenerators;

@@ -393,7 +393,7 @@ namespace Syrofen.StormSewerProduct.Application
 
 		void InitializConduitDesFormatHasBrachFormat()
 		{
-			Domain.IFieldManager fieldMngr = Project.DomainDataSet.FieldManager;
+			Syrofen.Domain.IFieldManager fieldMngr = Project.DomainDataSet.FieldManager;
 			// The array holds exactly 22 slots and 22 fields are assigned below. Adding a field
 			// without growing the array throws IndexOutOfRangeException, and an unfilled slot
 			// would be null in the loop.

@@ -96,13 +96,13 @@ namespace Syrofen.StormSewerProduct.Application
 			{
 				// This assumes rdc is a GenericCompositeResultDataConnection. Any other type gives
 				// null here, and the next line throws.
-				Domain.ModelingObjects.GenericCompositeResultDataConnection genericdc = rdc as Domain.ModelingObjects.GenericCompositeResultDataConnection;
+				Syrofen.Domain.ModelingObjects.GenericCompositeResultDataConnection genericdc = rdc as Syrofen.Domain.ModelingObjects.GenericCompositeResultDataConnection;
 
 				Syrofen.Domain.IResultDataConnection eventResultDataConnection = genericdc.GetActiveResultDataConnection(scenarioID);
-				if (eventResultDataConnection is Domain.ITranslatingTimeStepsResultDataConnection)
+				if (eventResultDataConnection is Syrofen.Domain.ITranslatingTimeStepsResultDataConnection)
 				{
 					// use hydraulic time step
-					Domain.ITranslatingTimeStepsResultDataConnection tstrdc = eventResultDataConnection as Domain.ITranslatingTimeStepsResultDataConnection;
+					Syrofen.Domain.ITranslatingTimeStepsResultDataConnection tstrdc = eventResultDataConnection as Syrofen.Domain.ITranslatingTimeStepsResultDataConnection;
 					// Both flags are saved so the raw hydraulic steps can be read with both
 					// switched off, then restored. If TimeStepsInSeconds throws, the flags stay
 					// false.

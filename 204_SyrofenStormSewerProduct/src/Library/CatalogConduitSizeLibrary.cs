@@ -30,7 +30,7 @@ namespace Syrofen.StormSewerProduct.Library
                 return new ArrayList();
             }
 
-            ISupportElementManager catalogConduitManager = domainDataSet.SupportElementManager(CatalogConduit.SupportType);
+            ISupportElementManager catalogConduitManager = domainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
             // An unknown id also yields an empty list, so callers never need to tell "no sizes"
             // apart from "no such conduit".
             if (catalogConduitManager.Exists(catalogConduitID) == false)

@@ -89,9 +89,9 @@ namespace Syrofen.StormSewerProduct.Library
 			string activeEngineName = ActiveEngineLibrary.GetActiveNumericalEngineName(project.DomainDataSet, project.DomainDataSet.ScenarioManager.ActiveScenarioID);
 		 if (activeEngineName == "CivilStormDynamicEngine" || activeEngineName == "SwmmEngine")
 		 {
-		  if (project.DomainDataSet.DomainElementTypeID(id) == (int)DomainElementType.Structure)
+		  if (project.DomainDataSet.DomainElementTypeID(id) == (int)DomainElementType.PondElementManager)
 		  {
-		   IDomainElementManager pondManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.Structure);
+		   IDomainElementManager pondManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager);
 		   IField pondOutletDataTypeField = pondManager.DomainElementField("PondOutletDataType", "Physical");
 		   hasOutletStructure = (int)pondOutletDataTypeField.GetValue(id) == (int)CaPondOutType.OutletStructure;
 		  }
@@ -171,8 +171,8 @@ namespace Syrofen.StormSewerProduct.Library
 					case DomainElementType.Pipe:
 					case DomainElementType.CatchmentElementManager:
 					case DomainElementType.PondElementManager:
-					case DomainElementType.Subbasin:
-					case DomainElementType.Inflow:
+					case DomainElementType.SubBasin:
+					case DomainElementType.StormInflow:
 						retVal = true;
 						break;
 				}

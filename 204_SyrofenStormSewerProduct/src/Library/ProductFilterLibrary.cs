@@ -31,14 +31,14 @@ namespace Syrofen.StormSewerProduct.Library
 			IDictionary<HmiProductBeta, IDictionary<string, bool>> productSolverMap = new Dictionary<HmiProductBeta, IDictionary<string, bool>>();
 
 			//Order: Do DW, GVF, GVFPressure, SWMM, and 2DF
-			AddSupportedEngines(productSolverMap, HmiProductBeta.CivilStorm51, false, false, false, true, true);
+			AddSupportedEngines(productSolverMap, HmiProductBeta.Garvivik, false, false, false, true, true);
 			// Argument order after the product is DW, GVF, GVFPressure, SWMM, 2D flood, matching
 			// the AddSupportedEngines parameters.
-			AddSupportedEngines(productSolverMap, HmiProductBeta.SewerQ_GEMS51, true, true, true, true, false);
-			AddSupportedEngines(productSolverMap, HmiProductBeta.SewerQ_CAD51, true, true, false, true, false);
-			AddSupportedEngines(productSolverMap, HmiProductBeta.StormCAD51, false, false, true, false, false);
-			AddSupportedEngines(productSolverMap, HmiProductBeta.StormQ_Main51, false, true, false, false, false);
-			AddSupportedEngines(productSolverMap, HmiProductBeta.HmiModeler51, true, true, true, true, false);
+			AddSupportedEngines(productSolverMap, HmiProductBeta.Ixsalio, true, true, true, true, false);
+			AddSupportedEngines(productSolverMap, HmiProductBeta.Zendadex, true, true, false, true, false);
+			AddSupportedEngines(productSolverMap, HmiProductBeta.Melrevik, false, false, true, false, false);
+			AddSupportedEngines(productSolverMap, HmiProductBeta.StormSewer, false, true, false, false, false);
+			AddSupportedEngines(productSolverMap, HmiProductBeta.Washington, true, true, true, true, false);
 
 			string validProductFilter = null;
 			string originalEngineName = null;
@@ -72,7 +72,7 @@ namespace Syrofen.StormSewerProduct.Library
 			{
 				// Test runs always get the product name so results do not depend on the selected
 				// engine.
-				if (productFilterFormat == ProductFilterFormat.ProductName && !TestUnitPermission.IsTestUnitRunning())
+				if (productFilterFormat == ProductFilterFormat.ActiveSolver && !TestUnitPermission.IsTestUnitRunning())
 				{
 					return originalEngineName;
 				}

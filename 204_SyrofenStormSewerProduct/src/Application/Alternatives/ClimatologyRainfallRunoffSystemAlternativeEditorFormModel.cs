@@ -138,12 +138,12 @@ namespace Syrofen.StormSewerProduct.Application.Alternatives
                 // so Hydromax is the fallback for any unreadable path.
                 if ( System.IO.File.Exists( climateFile ) && EpaSwmmClimateFile.IsEpaSwmmClimateFile( climateFile ) )
                 {
-                    ClimatologyEditorModel.BindingFieldDefinitionNamed( "ClimateFileType" ).Value = (int)ClimateFileType.EPASWMM;
+                    ClimatologyEditorModel.BindingFieldDefinitionNamed( "ClimateFileType" ).Value = (int)ClimateFileType.EpaSwmm5;
                     
                 }
                 else
                 {
-                    ClimatologyEditorModel.BindingFieldDefinitionNamed( "ClimateFileType" ).Value = (int)ClimateFileType.Hydromax;
+                    ClimatologyEditorModel.BindingFieldDefinitionNamed( "ClimateFileType" ).Value = (int)ClimateFileType.UserCreated;
                 }
             }
         }
@@ -155,7 +155,7 @@ namespace Syrofen.StormSewerProduct.Application.Alternatives
         public bool ShouldDisplayClimateFileUnit()
         {
             var fileType = (ClimateFileType) ClimatologyEditorModel.BindingFieldDefinitionNamed( "ClimateFileType" ).Value;
-            return (fileType == ClimateFileType.EPASWMM);
+            return (fileType == ClimateFileType.EpaSwmm5);
         }
 
 		#endregion

@@ -96,9 +96,9 @@ namespace Syrofen.StormSewerProduct.Application.Components
             RealTimeKinematicListViewEditorModel.Commit();
 
             return new RealTimeKinematicElementReportEditorModel("RealTimeKinematicElementListViewEditorModel",
-                (int)DomainElementType.RealTimeKinematic,
+                (int)SupportElementType.RTKSetElementManager,
                 ((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet.
-                SupportElementManager((int)DomainElementType.RealTimeKinematic),
+                SupportElementManager((int)SupportElementType.RTKSetElementManager),
                 ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager,
                 DomainApplicationModel.SupportElementEventChannel,
                 ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager,

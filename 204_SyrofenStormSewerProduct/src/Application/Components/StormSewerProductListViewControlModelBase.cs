@@ -34,7 +34,7 @@ namespace Syrofen.StormSewerProduct.Application.Components {
          // XtraGenericSupportElementReportFormModel. A subclass override returning another type
          // makes this throw.
          XtraGenericSupportElementReportFormModel formModel = (XtraGenericSupportElementReportFormModel) 
-            NewReportFormModel(ListViewEditorModel.ElementIdAt(aintPosition));
+            NewReportFormModel(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementIdAt(aintPosition));
 
          formModel.MeasureStringDelegate = MeasureStringDelegate;
          formModel.ShowReport();
@@ -86,7 +86,7 @@ namespace Syrofen.StormSewerProduct.Application.Components {
          // null and DomainDataSet throws.
          IDomainDataSet domainDataSet = (((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject).DomainDataSet;
          INumericalEngine numericalEngine = domainDataSet.NumericalEngine("PondPackNumericalEngine");
-         return numericalEngine.ResultDataConnection.HasResults(ListViewEditorModel.ElementIdAt(position));
+         return numericalEngine.ResultDataConnection.HasResults(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementIdAt(position));
       }
 
       #endregion
@@ -94,14 +94,14 @@ namespace Syrofen.StormSewerProduct.Application.Components {
       #region ReportFormModelFaculty Members
 
       protected override SyrofenFormModel NewReportFormModel() {
-         return NewReportFormModel(ListViewEditorModel.ElementId);
+         return NewReportFormModel(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
       }
 
       protected override SyrofenFormModel NewReportFormModel(int id) {
          // Pending list edits are committed before the element type and report are read.
          ListViewEditorModel.Commit();
          IDomainFieldDefinition fieldDefinition = (IDomainFieldDefinition) ListViewEditorModel.FieldDefinitionNamed("Label");
-         int elementTypeId = ListViewEditorModel.ElementTypeID;
+         int elementTypeId = ((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementTypeID;
          ElementIdentifier identifer = new ElementIdentifier(elementTypeId, id);
 
          XtraGenericSupportElementReportFormModel rval =

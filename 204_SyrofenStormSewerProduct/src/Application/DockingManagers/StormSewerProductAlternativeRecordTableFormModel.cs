@@ -88,7 +88,7 @@ namespace Syrofen.StormSewerProduct.Application.DockingManagers
 					reportGenerators.Label = reportGenerator.Label;
 
 					xtraReportModel = new XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject, reportGenerators);
-					xtraReportModel.MeasureStringDelegate = MeasureStringDelegate;
+					xtraReportModel.MeasureStringDelegate = (Syrofen.Framework.Windows.Forms.Support.MeasureStringDelegate)MeasureStringDelegate;
 					processInProgressForm = new EyeCandyProgressForm((IProcessInProgress) xtraReportModel, 
 						ApplicationModel.UserInterface.OwnerWindow);
 					// Page breaks are turned off so each report runs on as one continuous
@@ -129,7 +129,7 @@ namespace Syrofen.StormSewerProduct.Application.DockingManagers
 					ReportGeneratorCollection reportGenerators = new ReportGeneratorCollection();
 					reportGenerators.Add(reportGenerator);
 					xtraReportModel = new XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject, reportGenerators);
-					xtraReportModel.MeasureStringDelegate = MeasureStringDelegate;
+					xtraReportModel.MeasureStringDelegate = (Syrofen.Framework.Windows.Forms.Support.MeasureStringDelegate)MeasureStringDelegate;
 					processInProgressForm = new EyeCandyProgressForm((IProcessInProgress) xtraReportModel, 
 						ApplicationModel.UserInterface.OwnerWindow);
 					xtraReportModel.UsePageBreak = false;
@@ -185,14 +185,14 @@ namespace Syrofen.StormSewerProduct.Application.DockingManagers
 				// Rainfall and operational system alternatives get their own editors. Other types
 				// fall back to the base editor. Only the rainfall editor takes the parent form
 				// model.
-				case (int)AlternativeType.RainfallAlternative:
+				case (int)AlternativeType.RainfallRunoffAlternative:
 					return new RainfallSystemAlternativeEditorModel(ParentFormUIModel,
 						aalternative.Manager,
 						((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager,
 						DomainApplicationModel.ModelingElementEventChannel,
 						((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager,
 						aalternative, DomainApplicationModel, GetPosition(aalternative));
-				case (int)AlternativeType.OperationalSystemAlternative:
+				case (int)AlternativeType.OperationalAlternative:
 					return new OperationalSystemAlternativeEditorModel(aalternative.Manager, 
 						((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager,
 						(DomainElementEventChannel)DomainApplicationModel.ModelingElementEventChannel,
@@ -222,7 +222,7 @@ namespace Syrofen.StormSewerProduct.Application.DockingManagers
 		#region private methods
 		private ITableEditorModel NewAlternativeTableEditorModelBasic(IDomainElementManager domainElementManager, IAlternative alternative, IDomainElementType domainElementType)
 		{
-			return new StormSewerAlternativeRecordTableEditorModel(DomainApplicationModel.EditorModelFactory.GetAlternativeTableEditorModel(domainElementType.Id),
+			return new StormSewerAlternativeRecordTableEditorModel(((Syrofen.Framework.Application.DomainApplicationModel)DomainApplicationModel).EditorModelFactory.GetAlternativeTableEditorModel(domainElementType.Id),
 				alternative, domainElementType, domainElementManager, ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager,
 				((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.UndoManager,
 				DomainApplicationModel.DomainElementEventChannel,

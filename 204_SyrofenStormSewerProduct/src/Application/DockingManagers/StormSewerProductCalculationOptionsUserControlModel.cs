@@ -39,7 +39,7 @@ namespace Syrofen.StormSewerProduct.Application.DockingManagers
    {    
     // The factory cast requires the application's editor model factory to be the storm product
     // factory.
-    return ((StormSewerProductEditorModelFactory)DomainApplicationModel.EditorModelFactory).NewCalculationOptionsPropertyGridEditorModel(identifier);
+    return ((StormSewerProductEditorModelFactory)((Syrofen.Framework.Application.DomainApplicationModel)DomainApplicationModel).EditorModelFactory).NewCalculationOptionsPropertyGridEditorModel(identifier);
    }
    return null;
   } // GetActiveSelectionEditorModel

@@ -194,7 +194,7 @@ namespace Syrofen.StormSewerProduct.Application.DockingManagers
    {
     // SCADA elements, tap nodes and lateral links get their own property editors; every other
     // element type uses the base editor.
-    if (((ElementSymbologyTreeNodeModel)TreeEditorModel.SelectedNodeModel).ElementSymbology.ElementTypeID == (int)DomainElementType.ScadaElement)
+    if (((ElementSymbologyTreeNodeModel)TreeEditorModel.SelectedNodeModel).ElementSymbology.ElementTypeID == (int)DomainElementType.ScadaElementManager)
     {
      return new ElementSymbologyScadaElementTypePropertyEditorModel(ElementSymbologyNodeElementTypeManager,
       "ElementSymbology",
@@ -213,7 +213,7 @@ namespace Syrofen.StormSewerProduct.Application.DockingManagers
       FeatureManager,
       ElementSymbologyManagerCollection);
     }
-    else if (((ElementSymbologyTreeNodeModel)TreeEditorModel.SelectedNodeModel).ElementSymbology.ElementTypeID == (int)DomainElementType.LateralLink)
+    else if (((ElementSymbologyTreeNodeModel)TreeEditorModel.SelectedNodeModel).ElementSymbology.ElementTypeID == (int)DomainElementType.LateralLinkElementManager)
     {
      // Lateral links use the link element type manager, not the node manager used by the two
      // branches above.

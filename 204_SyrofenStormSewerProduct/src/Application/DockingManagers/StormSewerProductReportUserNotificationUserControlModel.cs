@@ -46,7 +46,7 @@ namespace Syrofen.StormSewerProduct.Application.DockingManagers
 
             // The control's own measuring delegate is handed to the report so text is sized the
             // same way as on screen.
-            reportModel.MeasureStringDelegate = MeasureStringDelegate;
+            reportModel.MeasureStringDelegate = (Syrofen.Framework.Windows.Forms.Support.MeasureStringDelegate)MeasureStringDelegate;
 
             try
             {

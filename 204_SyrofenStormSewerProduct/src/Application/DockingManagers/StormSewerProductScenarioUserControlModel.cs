@@ -58,7 +58,7 @@ namespace Syrofen.StormSewerProduct.Application.DockingManagers
    if (NewScenarioTreeEditorModel().SelectedNodeModel == null)
     return null;
 
-   return ((StormSewerProductEditorModelFactory)DomainApplicationModel.EditorModelFactory).NewScenarioPropertyEditorModel((int)NewScenarioTreeEditorModel().SelectedNodeModel.Identifier);
+   return ((StormSewerProductEditorModelFactory)((Syrofen.Framework.Application.DomainApplicationModel)DomainApplicationModel).EditorModelFactory).NewScenarioPropertyEditorModel((int)NewScenarioTreeEditorModel().SelectedNodeModel.Identifier);
   } // GetActiveSelectionEditorModel
 
   #endregion
@@ -72,7 +72,7 @@ namespace Syrofen.StormSewerProduct.Application.DockingManagers
    // or running the report throws.
    try
    {
-    ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.BeginReportWork);
+    ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ReportGenerationStarted);
     // Assumes a scenario node is selected; SelectedNodeModel is not checked for null here.
     int scenarioID = (int)NewScenarioTreeEditorModel().SelectedNodeModel.Identifier;
     IField scenarioNameField = DomainProject.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Scenario, 0);
@@ -87,7 +87,7 @@ namespace Syrofen.StormSewerProduct.Application.DockingManagers
 
     // The title resource is formatted with the scenario's label.
     IReportGenerator reportGenerator = new XtraReportGenerator("ScenarioSummaryReport", TextManager.Current["ScenarioSummaryReport", scenarioName], scenarioID, calculationOptionsId);
-    reportGenerator.ScenarioSummarySection = ApplicationModel.ReportSectionFactory.NewScenarioSummarySection(new object[] { reportGenerator });
+    reportGenerator.ScenarioSummarySection = ((Syrofen.Framework.Application.DomainApplicationModel)ApplicationModel).ReportSectionFactory.NewScenarioSummarySection(new object[] { reportGenerator });
     ReportGeneratorCollection reports = new ReportGeneratorCollection();
     reports.Add(reportGenerator);
 
@@ -107,7 +107,7 @@ namespace Syrofen.StormSewerProduct.Application.DockingManagers
     using (XtraGenericReportModel reportModel = new XtraGenericReportModel(DomainProject, reports))
     {
      reportModel.UsePageBreak = false;
-     reportModel.MeasureStringDelegate = MeasureStringDelegate;
+     reportModel.MeasureStringDelegate = (Syrofen.Framework.Windows.Forms.Support.MeasureStringDelegate)MeasureStringDelegate;
 
      // The progress form is closed by FormManager.CloseAll in the finally below rather than being
      // disposed directly.
@@ -130,7 +130,7 @@ namespace Syrofen.StormSewerProduct.Application.DockingManagers
    }
    finally
    {
-    ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndReportWork);
+    ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ReportGenerationCompleted);
    }
   }
 

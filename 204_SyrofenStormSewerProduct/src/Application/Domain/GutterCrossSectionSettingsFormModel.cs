@@ -1,3 +1,4 @@
+using TextManager = Syrofen.Support.Support.TextManager;
 namespace Syrofen.StormSewerProduct.Application.Domain
 {
     using Support.EditorModel.Components.DTM;

@@ -277,7 +277,7 @@ namespace Syrofen.StormSewerProduct.Application.Domain {
 		}
 
 		private IPropertyGridEditorModel CreateGutterEditorModel() {
-			IPropertyGridEditorModel model = ((StormSewerProductEditorModelFactory)DomainApplicationModel.EditorModelFactory).PropertyGridEditorModelFor(DomainElementType.GutterLinkElementManager, Navigator.CurrentGutter.GutterID) as IPropertyGridEditorModel;
+			IPropertyGridEditorModel model = ((StormSewerProductEditorModelFactory)((Syrofen.Framework.Application.DomainApplicationModel)DomainApplicationModel).EditorModelFactory).PropertyGridEditorModelFor(DomainElementType.GutterLinkElementManager, Navigator.CurrentGutter.GutterID) as IPropertyGridEditorModel;
 			return model;
 		}
 
@@ -397,7 +397,7 @@ namespace Syrofen.StormSewerProduct.Application.Domain {
 
 		private void ScenarioEventChannel_ScenarioChanged(object sender, ScenarioChangedEventArgs e) {
 			switch (e.ScenarioChangeType) {
-				case ScenarioChangeType.ActiveScenario:
+				case ScenarioChangeType.SetCurrent:
 					RefreshGutterSectionsRequested?.Invoke(this, EventArgs.Empty);
 					break;
 			}
@@ -418,7 +418,7 @@ namespace Syrofen.StormSewerProduct.Application.Domain {
 					_GutterSectionCollectionFieldDefinition.DisposeInternalEditorModel();
 				_GutterSectionCollectionFieldDefinition.EndEdit();
 				ResetGutterSectionsRequested?.Invoke(this, EventArgs.Empty);
-			} else if (aaea.ChangeType == ApplicationChangeType.CalculationComplete) {
+			} else if (aaea.ChangeType == ApplicationChangeType.EndCompute) {
 				// After a calculation the field definition is rebuilt first, so the list view gets
 				// results for the current gutter before the refresh is raised.
 				UpdatePosition();
@@ -444,7 +444,7 @@ namespace Syrofen.StormSewerProduct.Application.Domain {
 			try {
                 if (e.ElementTypeID == (int)DomainElementType.GutterLinkElementManager) {
                     // If the current gutter was deleted, navigate to the nearest existing gutter
-				    if (e.ElementChangeType == ElementChangeType.Delete) {
+				    if (e.ElementChangeType == ElementChangeType.ElementsRemoved) {
 				        // For a deleted current gutter, search downstream first for a gutter that
 				        // still exists, then upstream; MoveDownstream and MoveUpstream also
 				        // recenter the map at each step.
@@ -473,7 +473,7 @@ namespace Syrofen.StormSewerProduct.Application.Domain {
                             }
                         }
                     }
-				    else if (e.ElementChangeType == ElementChangeType.AttributeChanged) {
+				    else if (e.ElementChangeType == ElementChangeType.ElementsModified) {
 				        IField field = e.Project.DomainDataSet.FieldManager.DomainElementField("GutterSectionCollection", "HmiDataSetGeometry", "GutterLink");
 				        // Sections are reset only when the changed attributes include the section
 				        // collection and the changed elements include the shown gutter.
@@ -482,7 +482,7 @@ namespace Syrofen.StormSewerProduct.Application.Domain {
 					        RefreshGutterSectionsRequested?.Invoke(this, EventArgs.Empty);
 				        }
                     }
-                    else if (e.ElementChangeType == ElementChangeType.NewElement) {
+                    else if (e.ElementChangeType == ElementChangeType.ElementsAdded) {
 				        // The current gutter is reloaded after any new gutter is added, since the
 				        // topology may have changed around it.
 				        SetCurrentElement(Navigator.CurrentGutter.GutterID);

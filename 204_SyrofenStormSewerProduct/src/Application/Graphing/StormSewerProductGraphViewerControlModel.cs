@@ -28,7 +28,7 @@ namespace Syrofen.StormSewerProduct.Application.Graphing
 		{
 			IProject project = DomainApplicationModel.ProjectManager.CurrentProject;
 
-			return new StormSewerProductGraphModel(DomainApplicationModel, project.DomainDataSet, element, project.NumericPresentationManager);
+			return new StormSewerProductGraphModel(DomainApplicationModel, ((IDomainProject)project).DomainDataSet, element, project.NumericPresentationManager);
 		}
 
 		public override GraphTableEditorModelBase NewGraphTableEditorModel(IGraphModel graphModel)
@@ -36,7 +36,7 @@ namespace Syrofen.StormSewerProduct.Application.Graphing
 			IProject project = DomainApplicationModel.ProjectManager.CurrentProject;
 
 			return new StormSewerProductGraphTableEditorModel(string.Empty,
-				project.NumericPresentationManager, graphModel, project.DomainDataSet);
+				project.NumericPresentationManager, graphModel, ((IDomainProject)project).DomainDataSet);
 		}
 
 		public override GraphOptionsFormModel NewGraphOptionsFormModel(Framework.Manager.GraphElement graphElement)
@@ -53,7 +53,7 @@ namespace Syrofen.StormSewerProduct.Application.Graphing
 		public override GraphOptionsFieldsPickerTreeEditorModel NewGraphOptionsFieldsPickerTreeEditorModel(IMessageHandler messageHandler)
 		{
 			return new GraphOptionsFieldsPickerTreeEditorModel(messageHandler, DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
-				DomainApplicationModel.CommonGraphFieldsManager, DomainApplicationModel.GraphDefaultsManager);
+				((Syrofen.Framework.Application.DomainApplicationModel)DomainApplicationModel).CommonGraphFieldsManager, ((Syrofen.Framework.Application.DomainApplicationModel)DomainApplicationModel).GraphDefaultsManager);
 		}
 	}
 }

@@ -25,7 +25,7 @@ namespace Syrofen.StormSewerProduct.Application.Graphing
 			// project is open now.
 			IProject project = DomainApplicationModel.ProjectManager.CurrentProject;
 
-			return new StormSewerProductGraphModel(DomainApplicationModel, project.DomainDataSet, element, project.NumericPresentationManager);
+			return new StormSewerProductGraphModel(DomainApplicationModel, ((IDomainProject)project).DomainDataSet, element, project.NumericPresentationManager);
 		}
 
 		public override GraphTableEditorModelBase NewGraphTableEditorModel(IGraphModel graphModel)
@@ -33,7 +33,7 @@ namespace Syrofen.StormSewerProduct.Application.Graphing
 			IProject project = DomainApplicationModel.ProjectManager.CurrentProject;
 
 			return new StormSewerProductGraphTableEditorModel(string.Empty,
-				project.NumericPresentationManager, graphModel, project.DomainDataSet);
+				project.NumericPresentationManager, graphModel, ((IDomainProject)project).DomainDataSet);
 		}
 
         public override GraphOptionsFormModel NewGraphOptionsFormModel(Framework.Manager.GraphElement graphElement)
@@ -48,7 +48,7 @@ namespace Syrofen.StormSewerProduct.Application.Graphing
         public override GraphOptionsFieldsPickerTreeEditorModel NewGraphOptionsFieldsPickerTreeEditorModel(IMessageHandler messageHandler)
         {
             return new GraphOptionsFieldsPickerTreeEditorModel(messageHandler, DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
-                DomainApplicationModel.CommonGraphFieldsManager, DomainApplicationModel.GraphDefaultsManager);
+                ((Syrofen.Framework.Application.DomainApplicationModel)DomainApplicationModel).CommonGraphFieldsManager, ((Syrofen.Framework.Application.DomainApplicationModel)DomainApplicationModel).GraphDefaultsManager);
         }
     }
 }

@@ -73,10 +73,10 @@ namespace Syrofen.StormSewerProduct.Application.Scenarios
           int calcOptionId = scenario.CalculationOptionsID(Unused);
           ICalculationOptionsManager manager = ((IDomainProject)(AppModel as IProjectApplicationModel).ProjectManager.CurrentProject).DomainDataSet.
             ScenarioManager.CalculationOptionsManager(Unused);
-          IField field = manager.CalculationOptionsField("HmiActiveSubNumericalEngine");
+          Syrofen.Support.Support.IField @field = manager.CalculationOptionsField("HmiActiveSubNumericalEngine");
           // The field value is cast directly to int, so the option must hold a boxed int or this
           // throws.
-          int activeNumericalEngineID = (int)field.GetValue(calcOptionId);
+          int activeNumericalEngineID = (int)@field.GetValue(calcOptionId);
           int gvfEngineID = ((IDomainProject)(AppModel as IProjectApplicationModel).ProjectManager.CurrentProject).DomainDataSet.DomainDataSetType().
             NumericalEngineType("GVFPressureEngine").Id;
           if (activeNumericalEngineID == gvfEngineID)

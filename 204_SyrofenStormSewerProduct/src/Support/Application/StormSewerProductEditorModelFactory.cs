@@ -420,30 +420,30 @@ namespace Syrofen.StormSewerProduct.Support.Application
    // Support types not listed here return null, and callers must handle that.
    switch ((SupportElementType)supportElementTypeId)
    {
-    case SupportElementType.Aquifer:
+    case SupportElementType.AquifersElementManager:
      return NewAcquiferElementReportEditorModel(elementId);
 
-    case SupportElementType.ControlSet:
+    case SupportElementType.ControlSetElementManager:
      return NewControlSetElementReportEditorModel(elementId);
 
-    case SupportElementType.LandUse:
+    case SupportElementType.LandUseElementManager:
      return NewLandUseElementReportEditorModel(elementId);
 
-    case SupportElementType.Pollutant:
+    case SupportElementType.PollutantElementManager:
      // Pollutant and Pollutograph reports are built by the base factory. The other support types
      // use this class's methods.
      return base.NewPollutantElementReportEditorModel(elementId);
 
-    case SupportElementType.RealTimeKinematic:
+    case SupportElementType.RTKSetElementManager:
      return NewRealTimeKinematicElementReportEditorModel(elementId);
 
-    case SupportElementType.Pollutograph:
+    case SupportElementType.PollutographElementManager:
      return base.NewPollutographReportEditorModel(elementId, null);
 
     case SupportElementType.SnowPack:
      return NewSnowPackElementReportEditorModel(elementId);
 
-    case SupportElementType.SWMMRTKUnitHydrograph:
+    case SupportElementType.SWMMRTKUnitHydrographSet:
      return NewSWMMRTKUnitHydrographListViewEditorModel(-1);
 
     default:
@@ -517,7 +517,7 @@ namespace Syrofen.StormSewerProduct.Support.Application
    // The hard cast throws InvalidCastException if the current project is not an IDomainProject.
    // The alternative manager is the one for GlobalIDFAlternative.
    IDomainDataSet domainDataSet = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet;
-   IAlternativeManager model = domainDataSet.AlternativeManager((int)DomainElementType.GlobalIDFAlternative);
+   IAlternativeManager model = domainDataSet.AlternativeManager((int)AlternativeType.RainfallRunoffAlternative);
    return new GlobalIDFStormEventsTableEditorModel(
     model,
     DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
@@ -537,7 +537,7 @@ namespace Syrofen.StormSewerProduct.Support.Application
    // The alternative type used here is GlobalIDFAlternative, the same type the climatology and IDF
    // storm-event editors read. The alternative opened is always the one the active scenario
    // references.
-   int alternativeTypeIDEvaporationRainfallRunoff = (int)DomainElementType.GlobalIDFAlternative;
+   int alternativeTypeIDEvaporationRainfallRunoff = (int)AlternativeType.RainfallRunoffAlternative;
    IScenario scenario = (IScenario)CurrentProject.ScenarioManager.Element(CurrentProject.ScenarioManager.ActiveScenarioID);
    IAlternativeManager manager = CurrentProject.ScenarioManager.DomainDataSet.AlternativeManager(alternativeTypeIDEvaporationRainfallRunoff);
    // The alternative id comes from the active scenario, not from the id argument.
@@ -560,7 +560,7 @@ namespace Syrofen.StormSewerProduct.Support.Application
    // The editor receives both the alternative and its position in manager.Elements(). With ids [3,
    // 7, 9] and rainfallAlternativeid 7, index is 1. If no id matches, alternative stays null and
    // index stays -1, and both are passed on as they are.
-   int alternativeTypeIDClimatologyRainfallRunoff = (int)DomainElementType.GlobalIDFAlternative;
+   int alternativeTypeIDClimatologyRainfallRunoff = (int)AlternativeType.RainfallRunoffAlternative;
    IScenario scenario = (IScenario)CurrentProject.ScenarioManager.Element(CurrentProject.ScenarioManager.ActiveScenarioID);
    IAlternativeManager manager = CurrentProject.ScenarioManager.DomainDataSet.AlternativeManager(alternativeTypeIDClimatologyRainfallRunoff);
    IAlternative alternative = null;
@@ -613,7 +613,7 @@ namespace Syrofen.StormSewerProduct.Support.Application
    // This finds the active scenario's GlobalIDFAlternative and its position in the manager's
    // collection. It uses the same search as the climatology overload, and the same null / -1
    // result when the id is absent.
-   int alternativeTypeIDEvaporationRainfallRunoff = (int)DomainElementType.GlobalIDFAlternative;
+   int alternativeTypeIDEvaporationRainfallRunoff = (int)AlternativeType.RainfallRunoffAlternative;
    IScenario scenario = (IScenario)CurrentProject.ScenarioManager.Element(CurrentProject.ScenarioManager.ActiveScenarioID);
    IAlternativeManager domainDataSet = CurrentProject.ScenarioManager.DomainDataSet.AlternativeManager(alternativeTypeIDEvaporationRainfallRunoff);
    int alternativeROR = scenario.AlternativeID(alternativeTypeIDEvaporationRainfallRunoff);
@@ -652,8 +652,8 @@ namespace Syrofen.StormSewerProduct.Support.Application
    return new AquiferElementListViewEditorModel(
     elementID,
     "AquiferElementListViewEditorModel",
-    (int)SupportElementType.Aquifer,
-    CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.Aquifer),
+    (int)SupportElementType.AquifersElementManager,
+    CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.AquifersElementManager),
     CurrentProject.NumericPresentationManager,
     DomainApplicationModel.SupportElementEventChannel,
     CurrentProject.UndoManager,
@@ -670,8 +670,8 @@ namespace Syrofen.StormSewerProduct.Support.Application
    // Report models take the element id after the undo manager, unlike the list view models.
    return new AcquiferElementReportEditorModel(
     "AcquiferElementReportEditorModel",
-    (int)SupportElementType.Aquifer,
-    CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.Aquifer),
+    (int)SupportElementType.AquifersElementManager,
+    CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.AquifersElementManager),
     CurrentProject.NumericPresentationManager,
     DomainApplicationModel.SupportElementEventChannel,
     CurrentProject.UndoManager,
@@ -725,8 +725,8 @@ namespace Syrofen.StormSewerProduct.Support.Application
    return new LandUseElementListViewEditorModel(
     id,
     "LandUseElementListViewEditorModel",
-    (int)SupportElementType.LandUse,
-    CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.LandUse),
+    (int)SupportElementType.LandUseElementManager,
+    CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.LandUseElementManager),
     CurrentProject.NumericPresentationManager,
     DomainApplicationModel.SupportElementEventChannel,
     CurrentProject.UndoManager,
@@ -742,8 +742,8 @@ namespace Syrofen.StormSewerProduct.Support.Application
   {
    return new LandUseElementReportEditorModel(
     "LandUseElementReportEditorModel",
-    (int)SupportElementType.LandUse,
-    CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.LandUse),
+    (int)SupportElementType.LandUseElementManager,
+    CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.LandUseElementManager),
     CurrentProject.NumericPresentationManager,
     DomainApplicationModel.SupportElementEventChannel,
     CurrentProject.UndoManager,
@@ -760,8 +760,8 @@ namespace Syrofen.StormSewerProduct.Support.Application
    // The control set list view takes no element id.
    return new ControlSetElementListViewEditorModel(
     "ControlSetElementListViewEditorModel",
-    (int)SupportElementType.ControlSet,
-    CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ControlSet),
+    (int)SupportElementType.ControlSetElementManager,
+    CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ControlSetElementManager),
     CurrentProject.NumericPresentationManager,
     DomainApplicationModel.SupportElementEventChannel,
     CurrentProject.UndoManager,
@@ -777,8 +777,8 @@ namespace Syrofen.StormSewerProduct.Support.Application
   {
    return new ControlSetElementReportEditorModel(
     "ControlSetElementReportEditorModel",
-    (int)SupportElementType.ControlSet,
-    CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ControlSet),
+    (int)SupportElementType.ControlSetElementManager,
+    CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ControlSetElementManager),
     CurrentProject.NumericPresentationManager,
     DomainApplicationModel.SupportElementEventChannel,
     CurrentProject.UndoManager,
@@ -795,8 +795,8 @@ namespace Syrofen.StormSewerProduct.Support.Application
   {
    return new RealTimeKinematicElementReportEditorModel(
     "RealTimeKinematicElementReportEditorModel",
-    (int)SupportElementType.RealTimeKinematic,
-    CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.RealTimeKinematic),
+    (int)SupportElementType.RTKSetElementManager,
+    CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.RTKSetElementManager),
     CurrentProject.NumericPresentationManager,
     DomainApplicationModel.SupportElementEventChannel,
     CurrentProject.UndoManager,
@@ -814,8 +814,8 @@ namespace Syrofen.StormSewerProduct.Support.Application
    return new RealTimeKinematicElementListViewEditorModel(
     id,
     "RealTimeKinematicElementListViewEditorModel",
-    (int)SupportElementType.RealTimeKinematic,
-    CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.RealTimeKinematic),
+    (int)SupportElementType.RTKSetElementManager,
+    CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.RTKSetElementManager),
     CurrentProject.NumericPresentationManager,
     DomainApplicationModel.SupportElementEventChannel,
     CurrentProject.UndoManager,
@@ -832,7 +832,7 @@ namespace Syrofen.StormSewerProduct.Support.Application
    // Unlike the other support list views, this constructor takes no name string and no type id.
    return new SWMMRTKUnitHydrographListViewEditorModel(
     id,
-    CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.SWMMRTKUnitHydrograph),
+    CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.SWMMRTKUnitHydrographSet),
     CurrentProject.NumericPresentationManager,
     DomainApplicationModel.SupportElementEventChannel,
     CurrentProject.UndoManager,

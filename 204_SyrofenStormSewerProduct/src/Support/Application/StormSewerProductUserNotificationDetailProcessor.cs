@@ -38,11 +38,11 @@ namespace Syrofen.StormSewerProduct.Support.Application
             switch (messageKey)
             {
                 case "STMDWFNotSupported":
-                    return GenerateDWFMessages(aintScenarioId, messageKey, DomainElementType.ManholeElement, DomainElementType.InletElement);
+                    return GenerateDWFMessages(aintScenarioId, messageKey, DomainElementType.ManholeElementManager, DomainElementType.CatchBasinElementManager);
                 case "STMPressureJucDWFNotSupported":
-                    return GenerateDWFMessages(aintScenarioId, messageKey, DomainElementType.PressureJunctionElement);
+                    return GenerateDWFMessages(aintScenarioId, messageKey, DomainElementType.PressureJunctionElementManager);
                 case "STMWetWellDWFNotSupported":
-                    return GenerateDWFMessages(aintScenarioId, messageKey, DomainElementType.WetWellElement);
+                    return GenerateDWFMessages(aintScenarioId, messageKey, DomainElementType.WetWellElementManager);
                 case "STMPressureEnginePressuresBelowZero":
                     return GeneratePressuresBelowZeroMessages(aintScenarioId, aengine, messageKey);
             }
@@ -88,7 +88,7 @@ namespace Syrofen.StormSewerProduct.Support.Application
                 FilterContextCollection filters = new FilterContextCollection();
                 // The filter is ">= 0" on a count, so it selects every element of the type that
                 // has that field.
-                filters.Add(sanitaryLoadsField, ComparisonOperator.GreaterThanOrEqual, 0);
+                filters.Add(sanitaryLoadsField, ComparisonOperator.GreaterThanOrEqualTo, 0);
                 using (IHmIDDelayedCollection idCollection = elementManager.SelectElementIDs(new SortContextCollection(), filters))
                 {
                     foreach (int id in idCollection)

@@ -59,7 +59,7 @@ namespace Syrofen.StormSewerProduct.Adapting.Collections.Components
 			// The value is always Read, so the grid never allows edits to result rows.
 			get
 			{
-				return EditStatus.Read;
+				return EditStatus.ReadOnly;
 			}
 			// Assignments are ignored on purpose so the field stays read-only.
 			set

@@ -63,7 +63,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydraulics
                     = new XtraReportGraphSection("GraphSection",
                                                     String.Empty,
                                                     reportGenerator,
-                                                    ChartType.Undefined,
+                                                    ChartType.None,
                                                     ActiveGraphModel,
                                                     false);
                 graphSection.Scale = false;

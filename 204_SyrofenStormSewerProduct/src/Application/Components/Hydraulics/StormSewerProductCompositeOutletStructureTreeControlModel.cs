@@ -139,7 +139,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydraulics
       // batch is done.
       if (!isBatchrun)
       {
-        DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ModelRun);
+        DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndCompute);
       }
 
       return calculatorSuccess;
@@ -148,7 +148,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydraulics
     public override void ComputeAll(object ownerWindow)
     {
       ClosePondMakerRelatedResults();
-      DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ModelRun);
+      DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndCompute);
       ITreeNodeModel[] rootTreeNodeModels = CompositeOutletStructureTreeEditorModel.GetRootTreeNodeModels();
 
       IList<IOutletStructureTopologyData> supportComponentTopologies = new List<IOutletStructureTopologyData>();
@@ -205,7 +205,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydraulics
         bestCompositeRunner.Dispose();
       }
 
-      DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ModelRun);
+      DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndCompute);
     }
 
     /// <summary>

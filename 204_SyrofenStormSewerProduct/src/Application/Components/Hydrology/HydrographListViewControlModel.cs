@@ -39,7 +39,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydrology
         public Syrofen.StormSewerProduct.EditorModel.Components.Hydrology.HydrographListViewEditorModel HydrographListViewEditorModel
         {
             // Yields null if the list view editor model is of any other type.
-            get { return ListViewEditorModel as EditorModel.Components.Hydrology.HydrographListViewEditorModel; }
+            get { return ListViewEditorModel as Syrofen.StormSewerProduct.EditorModel.Components.Hydrology.HydrographListViewEditorModel; }
         }
 
         protected override IListViewEditorModel GetListViewEditorModel()
@@ -47,7 +47,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydrology
             // The current project must be an IDomainProject; otherwise the cast yields null and
             // this line throws.
             ISupportElementManager supportElementManager = (base.DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet.SupportElementManager(113);
-            return new EditorModel.Components.Hydrology.HydrographListViewEditorModel(supportElementManager, CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.ProjectManager.CurrentProject.UndoManager, DomainApplicationModel);
+            return new Syrofen.StormSewerProduct.EditorModel.Components.Hydrology.HydrographListViewEditorModel(supportElementManager, CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, DomainApplicationModel.ProjectManager.CurrentProject.UndoManager, DomainApplicationModel);
         }
     }
 }

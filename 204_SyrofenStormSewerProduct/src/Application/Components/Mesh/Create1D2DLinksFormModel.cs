@@ -75,9 +75,9 @@ namespace Syrofen.StormSewerProduct.Application.Components.Mesh
         {
             int[] filterElementTypes = 
                       {
-                            (int)DomainElementType.Node,
+                            (int)DomainElementType.BaseNodeElementManager,
                             (int)DomainElementType.Junction,
-                            (int)DomainElementType.Storage,
+                            (int)DomainElementType.PondElementManager,
                             (int)DomainElementType.Weir
                         };
 
@@ -115,7 +115,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Mesh
         /// </summary>
         public void StartSelection()
         {
-            this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.DisableGridSelection);
+            this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.Disable);
         }
 
         /// <summary>
@@ -124,7 +124,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Mesh
         /// </summary>
         public void EndSelection()
         {
-            this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EnableGridSelection);
+            this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.Enable);
         }
 
         public void SelectionEnded()

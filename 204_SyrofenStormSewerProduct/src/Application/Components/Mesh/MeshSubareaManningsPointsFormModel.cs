@@ -52,7 +52,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Mesh
         /// </summary>
         public void Lock()
         {
-            this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.DisableGridSelection);
+            this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.Disable);
         }
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Mesh
         /// </summary>
         public void Unlock()
         {
-            this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EnableGridSelection);
+            this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.Enable);
         }
 
         public object OwnerWindow

@@ -206,15 +206,15 @@ namespace Syrofen.StormSewerProduct.Application.Components.Mesh
         private DBFFieldInfo[] GetPolygonDBFields()
         {
             List<DBFFieldInfo> list = new List<DBFFieldInfo>();
-            list.Add(new DBFFieldInfo(ColumnName_ID, DBFFieldType.Integer));
-            DBFFieldInfo fieldLabel = new DBFFieldInfo(ColumnName_Label, DBFFieldType.Character);
+            list.Add(new DBFFieldInfo(ColumnName_ID, DBFFieldType.Numeric));
+            DBFFieldInfo fieldLabel = new DBFFieldInfo(ColumnName_Label, DBFFieldType.Text);
             fieldLabel.FieldLength = 20;
             list.Add(fieldLabel);
-            DBFFieldInfo fieldManningsN = new DBFFieldInfo(ColumnName_ManningsN, DBFFieldType.Character);
+            DBFFieldInfo fieldManningsN = new DBFFieldInfo(ColumnName_ManningsN, DBFFieldType.Text);
             fieldManningsN.FieldLength = 10;
             fieldManningsN.NumberOfDecimalPlaces = fieldManningsN.FieldLength - 1;
             list.Add(fieldManningsN);
-            DBFFieldInfo fieldMaterialCategory = new DBFFieldInfo(ColumnName_MaterialCategory, DBFFieldType.Character);
+            DBFFieldInfo fieldMaterialCategory = new DBFFieldInfo(ColumnName_MaterialCategory, DBFFieldType.Text);
             fieldMaterialCategory.FieldLength = 20;
             list.Add(fieldMaterialCategory);
 

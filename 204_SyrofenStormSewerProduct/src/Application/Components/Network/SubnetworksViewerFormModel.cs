@@ -78,9 +78,9 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
                 // centroids and node points share one unit.
                 IField nodeCoordinateField = this.Project.DomainDataSet.FieldManager.DomainElementField(
                 "HMIGeometry",
-                (int)DomainElementType.Node,
-                (int)NodeField.Geometry);
-                ((IUnitizedField)nodeCoordinateField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_US_Short;
+                (int)AlternativeType.HmiDataSetGeometryAlternative,
+                (int)DomainElementType.BaseNodeElementManager);
+                ((IUnitizedField)nodeCoordinateField).WorkingUnitIndex = UnitConversionManager.UnitIndex.FtUS;
                 IDictionary nodeCoordinates = nodeCoordinateField.GetValues();
 
                 IDomainElementManager hmiDatasetBoundaryManager = this.Project.DomainDataSet.DomainElementManager((int)DomainElementType.HmiDataBoundary);
@@ -88,7 +88,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
                 {
                     IGeometryPolygonField geometryField =
                         (IGeometryPolygonField)hmiDatasetBoundaryManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
-                    geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_US_Short;
+                    geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FtUS;
                     HmIDCollection geometryIDs = hmiDatasetBoundaryManager.ElementIDs();
                     for (int i = 0; i < geometryIDs.Count; i++ )
                     {
@@ -207,7 +207,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
         {
             using (new CursorWaitCursor(WaitCursorStyle.HourglassWaitCursor, null))
             {
-                UpdateFlowArrows(LandaVioion.DownStreamToLowStream);
+                UpdateFlowArrows(LandaVioion.Positive);
                 ((StormSewerProductProject)this.Project).SubnetworkElementManager.FlowArrowIsShown = true;
             }
         }
@@ -216,7 +216,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
         {
             using (new CursorWaitCursor(WaitCursorStyle.HourglassWaitCursor, null))
             {
-                UpdateFlowArrows(LandaVioion.Clear);
+                UpdateFlowArrows(LandaVioion.NoFlow);
                 ((StormSewerProductProject)this.Project).SubnetworkElementManager.FlowArrowIsShown = false;
             }
         }
@@ -365,7 +365,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
         private void UpdateFlowArrows(LandaVioion landaVioion)
         {
             UpdateFlowForOneElementType((int)DomainElementType.ConduitElementManager, landaVioion);
-            UpdateFlowForOneElementType((int)DomainElementType.OrificeLink, landaVioion);
+            UpdateFlowForOneElementType((int)DomainElementType.BaseOrifice, landaVioion);
             UpdateFlowForOneElementType((int)DomainElementType.PumpElementManager, landaVioion);
         }
 
@@ -401,7 +401,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
             IAlternativeManager alternativeManager = this.Project.DomainDataSet.AlternativeManager("HMIDataSetTopology");
             IAlternative alternative = (IAlternative)alternativeManager.Element(
                 scenario.AlternativeID(alternativeManager.AlternativeType().Id));
-            IAlternativeRecord alternativeRecord = alternative.AlternativeRecord((int)DomainElementType.Link);
+            IAlternativeRecord alternativeRecord = alternative.AlternativeRecord((int)DomainElementType.BaseLinkElementManager);
             IAlternativeRecordDataReader reader = alternativeRecord.GetDataReader(
                 new string[] { "HMITopologyStartNodeID", "HMITopologyStopNodeID" });
             linkStartNodeMap = reader.GetValues("HMITopologyStartNodeID");
@@ -411,19 +411,19 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
         private void PickElementToRunTrace()
         {
             int[] elementTypesForSelection = new int[]{
-                (int)DomainElementType.Node,
+                (int)DomainElementType.BaseNodeElementManager,
                 (int)DomainElementType.CatchmentElementManager,
                 (int)DomainElementType.OutfallElementManager,
                 (int)DomainElementType.Publish,
                 (int)DomainElementType.Junction,
-                (int)DomainElementType.Divider,
-                (int)DomainElementType.Storage,
-                (int)DomainElementType.FlowDiversion,
+                (int)DomainElementType.Diversion,
+                (int)DomainElementType.PondElementManager,
+                (int)DomainElementType.Diversion,
                 (int)DomainElementType.Weir,
                 (int)DomainElementType.UnitHydrograph,
                 (int)DomainElementType.ConduitElementManager,
                 (int)DomainElementType.PumpElementManager,
-                (int)DomainElementType.OrificeLink,
+                (int)DomainElementType.BaseOrifice,
                 (int)DomainElementType.Culvert
             };
 

@@ -141,8 +141,8 @@ namespace Syrofen.StormSewerProduct.Application.Components.SWMM
             this.AquiferListViewEditorModel.Commit();
 
             return new AcquiferElementReportEditorModel("AquiferElementListViewEditorModel", 
-                                                        (int)StormSewerDomainElementType.AquiferElement, 
-                                                        ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)StormSewerDomainElementType.AquiferElement), 
+                                                        (int)SupportElementType.AquifersElementManager, 
+                                                        ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementType.AquifersElementManager), 
                                                         DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, 
                                                         DomainApplicationModel.SupportElementEventChannel, 
                                                         DomainApplicationModel.ProjectManager.CurrentProject.UndoManager, 

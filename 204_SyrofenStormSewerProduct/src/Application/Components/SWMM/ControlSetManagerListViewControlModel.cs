@@ -164,8 +164,8 @@ namespace Syrofen.StormSewerProduct.Application.Components.SWMM
         this.ListViewEditorModel.Commit();
 
         return new ControlSetElementReportEditorModel("ControlSetElementListViewEditorModel",
-                                                    (int)StormSewerDomainElementType.ControlSetElement,
-                                                    ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)StormSewerDomainElementType.ControlSetElement),
+                                                    (int)SupportElementType.ControlSetElementManager,
+                                                    ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementType.ControlSetElementManager),
                                                     DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
                                                     DomainApplicationModel.SupportElementEventChannel,
                                                     DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,

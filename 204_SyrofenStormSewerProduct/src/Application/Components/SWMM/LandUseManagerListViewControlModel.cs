@@ -166,8 +166,8 @@ namespace Syrofen.StormSewerProduct.Application.Components.SWMM
         this.ListViewEditorModel.Commit();
 
         return new LandUseElementReportEditorModel("LandUseElementListViewEditorModel",
-                                                    (int)StormSewerDomainElementType.LandUseElement,
-                                                    ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)StormSewerDomainElementType.LandUseElement),
+                                                    (int)SupportElementType.LandUseElementManager,
+                                                    ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementType.LandUseElementManager),
                                                     DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
                                                     DomainApplicationModel.SupportElementEventChannel,
                                                     DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,

@@ -18,30 +18,30 @@ namespace Syrofen.StormSewerProduct.Support.Application.Import
             switch (elementTypeName.ToLower(CultureInfo.InvariantCulture))
             {
                 case "pressurepipe":
-                    return (int)DomainElementType.StandardLinksElement;
+                    return (int)DomainElementType.PressurePipeElementManager;
                 case "gravitypipe":
-                    return (int)DomainElementType.GravityStandardLinksElement;
+                    return (int)DomainElementType.ConduitElementManager;
                 case "outlet":
-                    return (int)DomainElementType.OutletsElement;
+                    return (int)DomainElementType.OutfallElementManager;
                 case "manhole":
-                    return (int)DomainElementType.ManholeElement;
+                    return (int)DomainElementType.ManholeElementManager;
                 case "junctionchamber":
-                    return (int)DomainElementType.JunctionChamberElement;
+                    return (int)DomainElementType.JunctionChamberElementManager;
                 case "wetwell":
-                    return (int)DomainElementType.WetWellElement;
+                    return (int)DomainElementType.WetWellElementManager;
                 case "pump":
-                    return (int)DomainElementType.PumpWaterElement;
+                    return (int)DomainElementType.PumpElementManager;
                 case "pressurejunction":
-                    return (int)DomainElementType.PressureJunctionElement;
+                    return (int)DomainElementType.PressureJunctionElementManager;
                 // Both "pipe" and "gravitypipe" resolve to the same gravity link type.
                 case "pipe":
                     // Plain pipes get mapped to gravity pipes in the storm sewer product.
-                    return (int)DomainElementType.GravityStandardLinksElement;
+                    return (int)DomainElementType.ConduitElementManager;
                 case "inlet":
-                    return (int)DomainElementType.InletElement;
+                    return (int)DomainElementType.CatchBasinElementManager;
                 // "junction" has no type of its own here and is treated as a manhole.
                 case "junction":
-                    return (int)DomainElementType.ManholeElement;
+                    return (int)DomainElementType.ManholeElementManager;
                 default:
                     // Return an invalid element type if the string doesn't match.  This will result in an
                     // error when trying to read the element from XML.  For now this seems helpful to know

@@ -1,3 +1,5 @@
+using TextManager = Syrofen.Support.Support.TextManager;
+using Syrofen.Domain;
 namespace Syrofen.StormSewerProduct.Application.EditorModel.Domain.Polylines
 {
     using System.Data;
@@ -39,14 +41,14 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Domain.Polylines
             // Load mode while adding the single row; AcceptChanges afterwards keeps the table from
             // showing as modified.
             TableTypesTable.BeginLoadData();
-            TableTypesTable.Rows.Add(new object[] { TextManager.Current["ConduitDOTReport"], (int)FlexTableType.ConduitDesignOverTopReporting });
+            TableTypesTable.Rows.Add(new object[] { TextManager.Current["ConduitDOTReport"], (int)DomainElementType.ConduitElementManager });
             TableTypesTable.EndLoadData();
             ///set this so it does not appear as changed
             TableTypesTable.AcceptChanges();
 
             TableTypesTable.DefaultView.Sort = DisplayFieldName;
 
-            return (int)FlexTableType.ConduitDesignOverTopReporting;
+            return (int)DomainElementType.ConduitElementManager;
         }
     }
 }

@@ -74,9 +74,9 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
 				// write into.
 				InitializeCriticalStormAnalysisFields(domainDataSet, conduitType);
 
-				IPositioningFieldDefinition idDefinition = TableEditorModel.FieldDefinitionNamed("PipeID") as IPositioningFieldDefinition;
-				IPositioningFieldDefinition scenarioLabelDefinition = TableEditorModel.FieldDefinitionNamed("ScenarioLabel") as IPositioningFieldDefinition;
-				UnitizedDomainFieldDefinition flowDefinition = TableEditorModel.FieldDefinitionNamed("Flow") as UnitizedDomainFieldDefinition;
+				IPositioningFieldDefinition idDefinition = ((Syrofen.Framework.Adapting.IElementEditorModel)TableEditorModel).FieldDefinitionNamed("PipeID") as IPositioningFieldDefinition;
+				IPositioningFieldDefinition scenarioLabelDefinition = ((Syrofen.Framework.Adapting.IElementEditorModel)TableEditorModel).FieldDefinitionNamed("ScenarioLabel") as IPositioningFieldDefinition;
+				UnitizedDomainFieldDefinition flowDefinition = ((Syrofen.Framework.Adapting.IElementEditorModel)TableEditorModel).FieldDefinitionNamed("Flow") as UnitizedDomainFieldDefinition;
 
 				if (domainDataSet != null && idDefinition != null && flowDefinition != null)
 				{
@@ -148,8 +148,8 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
 			// Graphs the conduit at the table's current row; assumes PipeID and ConduitLabel
 			// columns exist.
 			int currentRecordPosition = TableEditorModel.Position;
-			IPositioningFieldDefinition idDefinition = TableEditorModel.FieldDefinitionNamed("PipeID") as IPositioningFieldDefinition;
-			IPositioningFieldDefinition labelDefinition = TableEditorModel.FieldDefinitionNamed("ConduitLabel") as IPositioningFieldDefinition;
+			IPositioningFieldDefinition idDefinition = ((Syrofen.Framework.Adapting.IElementEditorModel)TableEditorModel).FieldDefinitionNamed("PipeID") as IPositioningFieldDefinition;
+			IPositioningFieldDefinition labelDefinition = ((Syrofen.Framework.Adapting.IElementEditorModel)TableEditorModel).FieldDefinitionNamed("ConduitLabel") as IPositioningFieldDefinition;
 			int id = (int)idDefinition.GetValueAt(currentRecordPosition);
 			string label = (string)labelDefinition.GetValueAt(currentRecordPosition);
 			GetActionFactory<StormSewerProductActionFactory>().GetOpenCriticalStormSummaryGraphAction(ScenarioIDs, id, label, CriticalStormSummaryOptions, ownerWindow, false).Execute();
@@ -181,7 +181,7 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
 					// Schema edit is always closed in finally, even if adding a field throws
 					// partway.
 					dataSource.BeginSchemaEdit();
-					IFieldType fieldType = udxAlternativeType.AddFieldType(UDX_FIELD_FLOW_ANALYSISTYPE, FieldDataType.ShortText);
+					IFieldType fieldType = udxAlternativeType.AddFieldType(UDX_FIELD_FLOW_ANALYSISTYPE, FieldDataType.Text);
 					fieldType.Category = fieldCategory;
 					fieldType.Label = TextManager.Current["toolStripLabelCSAAnalysisType"];
 					fieldType.Notes = fieldType.Label;
@@ -191,7 +191,7 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
 					fieldType.SetAssociatedAction(" ", " ", paramData); // so this shows up right.
 					domainType.AddFieldType(fieldType.Id);
 
-					fieldType = udxAlternativeType.AddFieldType(UDX_FIELD_FLOW_CRITICALSCENARIO, FieldDataType.ShortText);
+					fieldType = udxAlternativeType.AddFieldType(UDX_FIELD_FLOW_CRITICALSCENARIO, FieldDataType.Text);
 					fieldType.Category = fieldCategory;
 					fieldType.Label = TextManager.Current["CriticalSummary_ScenarioLabel"];
 					fieldType.Notes = fieldType.Label;
@@ -199,7 +199,7 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
 					fieldType.SetAssociatedAction(" ", " ", paramData); // so this shows up right.
 					domainType.AddFieldType(fieldType.Id);
 
-					fieldType = udxAlternativeType.AddFieldType(UDX_FIELD_FLOW_ANALYSISRESULT, FieldDataType.FloatingPointNumber);
+					fieldType = udxAlternativeType.AddFieldType(UDX_FIELD_FLOW_ANALYSISRESULT, FieldDataType.Real);
 					fieldType.Category = fieldCategory;
 					fieldType.Label = TextManager.Current["Flow"];
 					fieldType.Notes = fieldType.Label;

@@ -68,9 +68,9 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
                 IDomainElementType domainType = domainDataSet.DomainDataSetType().DomainElementType((int)EditableFieldType.CommonProperties);
                 InitializeCriticalStormAnalysisFields(domainDataSet, domainType);
 
-                IPositioningFieldDefinition nodeIDFd = TableEditorModel.FieldDefinitionNamed("NodeID") as IPositioningFieldDefinition;
-                IPositioningFieldDefinition scenarioLabelFd = TableEditorModel.FieldDefinitionNamed("ScenarioLabel") as IPositioningFieldDefinition;
-                UnitizedDomainFieldDefinition rendatiaFd = TableEditorModel.FieldDefinitionNamed("HydraulicGrade") as UnitizedDomainFieldDefinition;
+                IPositioningFieldDefinition nodeIDFd = ((Syrofen.Framework.Adapting.IElementEditorModel)TableEditorModel).FieldDefinitionNamed("NodeID") as IPositioningFieldDefinition;
+                IPositioningFieldDefinition scenarioLabelFd = ((Syrofen.Framework.Adapting.IElementEditorModel)TableEditorModel).FieldDefinitionNamed("ScenarioLabel") as IPositioningFieldDefinition;
+                UnitizedDomainFieldDefinition rendatiaFd = ((Syrofen.Framework.Adapting.IElementEditorModel)TableEditorModel).FieldDefinitionNamed("HydraulicGrade") as UnitizedDomainFieldDefinition;
 
                 //ok, the work begins here.
                 if (domainDataSet != null && nodeIDFd != null && rendatiaFd != null)
@@ -250,8 +250,8 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
         {
             int row = TableEditorModel.Position;
 
-            IPositioningFieldDefinition nodeIDFd = TableEditorModel.FieldDefinitionNamed("NodeID") as IPositioningFieldDefinition;
-            IPositioningFieldDefinition upstreamNodeLabelFd = TableEditorModel.FieldDefinitionNamed("UpstreamNodeLabel") as IPositioningFieldDefinition;
+            IPositioningFieldDefinition nodeIDFd = ((Syrofen.Framework.Adapting.IElementEditorModel)TableEditorModel).FieldDefinitionNamed("NodeID") as IPositioningFieldDefinition;
+            IPositioningFieldDefinition upstreamNodeLabelFd = ((Syrofen.Framework.Adapting.IElementEditorModel)TableEditorModel).FieldDefinitionNamed("UpstreamNodeLabel") as IPositioningFieldDefinition;
 
             int nodeId = (int)nodeIDFd.GetValueAt(row);
             string upstreamNodeLabel = (string)upstreamNodeLabelFd.GetValueAt(row);
@@ -454,7 +454,7 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
                     domainType.AddFieldType(criticalScenarioField.Id);
 
                     //Create a new field type for the analysis result
-                    IFieldType analysisResultField = udxAlternativeType.AddFieldType(UDX_FIELD_RENDATIA_ANALYSISRESULT, FieldDataType.Number);
+                    IFieldType analysisResultField = udxAlternativeType.AddFieldType(UDX_FIELD_RENDATIA_ANALYSISRESULT, FieldDataType.Real);
                     analysisResultField.Category = dbScreenLabel;
                     analysisResultField.Label = TextManager.Current["HydraulicGrade"];
                     analysisResultField.Notes = analysisResultField.Label;
