@@ -29,7 +29,7 @@ namespace Syrofen.Drawing.Control.Reports { class ZZ { } }
 // 217's left-out files (the 217 group brings them into 217 and deletes these)
 namespace Syrofen.Water.Forms.Application.Scenarios { public class PressureCalculationResultsSummaryUserControlModel { } public class PressureCalculationResultsSummaryGraphViewFormModel { } }
 namespace Syrofen.Water.Forms.EditorModel.Scenarios { public class PressureCalculationResultsSummaryListViewEditorModel { } public class CalculationResultsInfoMessagesListViewEditorModel { } public class CalculationResultsStatusMessagesListViewEditorModel { } public class TrialsListViewEditorModel { } public class PressureCalculationResultsSummaryGraphModel { } }
-namespace Syrofen.Water.Forms.Application.Components { public class PipeInventoryFormModel { } public class LateralInventoryFormModel { } public class EPSResultsFormModel { } }
+namespace Syrofen.Water.Forms.Application.Components { public class PipeInventoryFormModel { } public class LateralInventoryFormModel { } }
 namespace Syrofen.Water.Forms.Support.Actions.Reports { public class CustomReportActionBase { } }
 namespace Syrofen.Water.Forms.EditorModel.Alternatives { class ZZ { } }
 namespace Syrofen.Water.Forms.Forms.Alternatives { class ZZ { } }

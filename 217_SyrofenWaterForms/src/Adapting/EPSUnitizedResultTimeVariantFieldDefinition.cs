@@ -45,7 +45,7 @@ namespace Syrofen.Water.Forms.Adapting
             object val;
             // The owning editor model must be an EPSResultsTableEditorModel; the row position
             // selects the scenario element.
-            IModelingElement elem = (EditorModel as EPSResultsTableEditorModel).GetElementAtPosition(aid);
+            Syrofen.Framework.Manager.TimeStepElement elem = (EditorModel as EPSResultsTableEditorModel).GetElementAtPosition(aid);
 			int scenarioId = elem.ScenarioId;
 			int elementId = (EditorModel as EPSResultsTableEditorModel).ElementId;
 
@@ -116,7 +116,7 @@ namespace Syrofen.Water.Forms.Adapting
 
         public NumericFormatterEditorModel NumericFormatterEditorModel()
         {
-            return new NumericFormatterEditorModel(NumericFormatter.Name, EditorModel.NumericPresentationManager);
+            return new NumericFormatterEditorModel(NumericFormatter.Name, ((ElementEditorModelBase)(object)EditorModel).NumericPresentationManager);
         }
 
         #endregion

@@ -22,27 +22,27 @@ namespace Syrofen.StormSewerProduct.Application.Components
 			IDomainElementManager manager = this.DomainDataSet.DomainElementManager(elementTypeID);
 			switch ((DomainElementType)elementTypeID)
 			{
-				case DomainElementType.COND:
+				case DomainElementType.ConduitElementManager:
 					return GetConduitEPSResultFields(manager);
-				case DomainElementType.PRESSURE_PIPE:
+				case DomainElementType.PressurePipeElementManager:
 					return GetPressurePipeEPSResultFields(manager);
-				case DomainElementType.MANHOLE:
+				case DomainElementType.ManholeElementManager:
 					return GetManholeEPSResultFields(manager);
-				case DomainElementType.JUNCTION_CHAMBER:
+				case DomainElementType.JunctionChamberElementManager:
 					return GetJunctionChamberEPSResultFields(manager);
-				case DomainElementType.WETWELL:
+				case DomainElementType.WetWellElementManager:
 					return GetWetWellEPSResultFields(manager);
-				case DomainElementType.OUTFALL:
+				case DomainElementType.OutfallElementManager:
 					return GetOutfallEPSResultFields(manager);
-				case DomainElementType.PRESSURE_JUNCTION_TYPE:
+				case DomainElementType.PressureJunctionElementManager:
 					return GetPressureJunctionEPSResultFields(manager);
-				case DomainElementType.PUMP:
+				case DomainElementType.PumpElementManager:
 					return GetPumpEPSResultFields(manager);
-				case DomainElementType.VSPB:
+				case DomainElementType.VariableSpeedPumpBatteryElementManager:
 					return GetVSPBEPSResultFields(manager);
 				// Both VSPB types share one list: the pump fields plus the battery lead flow and
 				// lag pump count.
-				case DomainElementType.VSPB_EX:
+				case DomainElementType.VSPBPressurePipe:
 					return GetVSPBEPSResultFields(manager);
 				default:
 					return base.GetEPSResultFields(elementTypeID);

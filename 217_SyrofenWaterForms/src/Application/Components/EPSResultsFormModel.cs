@@ -325,43 +325,43 @@ namespace Syrofen.Water.Forms.Application.Components
 				case DomainElementType.IdahoPipeElementManager:
 					return PipeEPSResultFields(domainElementManager);
 				case DomainElementType.IdahoTankElementManager:
-				case DomainElementType.IdahoHydroTankElementManager:
+				case DomainElementType.HydropneumaticTankElementManager:
 					// The same helper serves both tank kinds; the flag selects the conventional
 					// tank fields.
 					return TankEPSResultFields(domainElementManager, (elementTypeID == (int)DomainElementType.IdahoTankElementManager));
 				case DomainElementType.IdahoReservoirElementManager:
 					return ReservoirEPSResultFields(domainElementManager);
-				case DomainElementType.IdahoPRVElementManager:
-				case DomainElementType.IdahoPSVElementManager:
-				case DomainElementType.IdahoPBVElementManager:
-				case DomainElementType.IdahoFCVElementManager:
-				case DomainElementType.IdahoTCVElementManager:
-				case DomainElementType.IdahoGPVElementManager:
-				case DomainElementType.IdahoCheckValveElementManager:
+				case DomainElementType.PRVElementManager:
+				case DomainElementType.PSVElementManager:
+				case DomainElementType.PBVElementManager:
+				case DomainElementType.FCVElementManager:
+				case DomainElementType.TCVElementManager:
+				case DomainElementType.GPVElementManager:
+				case DomainElementType.CheckValve:
                     // Check valves are grouped with the control valves here, so
                     // CheckValveEPSResultField is not used by this mapping.
                     return ValveEPSResultFields(domainElementManager, true);
-				case DomainElementType.IdahoIsolationValveElementManager:
+				case DomainElementType.PressureIsolationValveElementManager:
 					return IsoValveEPSResultFields(domainElementManager);
 				// These link types report the valve fields without velocity.
-				case DomainElementType.IdahoValveWithLinearAreaChangeElementManager:
+				case DomainElementType.ValveWithLinearAreaChange:
 				case DomainElementType.TurbineElementManager:
-				case DomainElementType.IdahoOrificeBetweenPipesElementManager:
+				case DomainElementType.OrificeBetweenTwoPipes:
 					return ValveEPSResultFields(domainElementManager, false);
-				case DomainElementType.IdahoSurgeTankElementManager:
+				case DomainElementType.SurgeTank:
 					return SurgeTankEPSResultFields(domainElementManager);
-				case DomainElementType.IdahoAirValveElementManager:
+				case DomainElementType.AirValveElementManager:
 					return AirValveResultFields(domainElementManager);
-				case DomainElementType.IdahoSurgeValveElementManager:
-				case DomainElementType.IdahoRuptureDiskElementManager:
-				case DomainElementType.IdahoDischargeToAtmosphereElementManager:
-				case DomainElementType.IdahoPeriodicHeadFlowElementManager:
+				case DomainElementType.SavSrvElementManager:
+				case DomainElementType.RuptureDisk:
+				case DomainElementType.DischargeToAtmosphere:
+				case DomainElementType.PeriodicHeadFlow:
 					return HGLEPSResultField(domainElementManager);
-				case DomainElementType.IdahoCustomerMeterElementManager:
+				case DomainElementType.CustomerNodeElementManager:
 					return CustomerNodeFields(domainElementManager);
 				case DomainElementType.StandardPumpElementManager:
 					return PumpEPSResultFields(domainElementManager);
-				case DomainElementType.IdahoVariableSpeedPumpBatteryElementManager:
+				case DomainElementType.VariableSpeedPumpBatteryElementManager:
 					return VSPBEPSResultFields(domainElementManager);
 				default:
 					return new FieldCollection();

@@ -185,7 +185,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
 			}
 			// A "no data" entry with a NaN value is always appended, even when the field is not
 			// found and the list would otherwise be empty.
-			returnChoiceList.Add( new DictionaryEntryEx ( TextManager.Current["NoDataAvailable_ShortText"], double.NaN, DictionaryEntryExStringType.Static ) );
+			returnChoiceList.Add( new DictionaryEntryEx ( TextManager.Current["NoDataAvailable_ShortText"], double.NaN, DictionaryEntryExStringType.HasBeenTranslated ) );
 
 			return returnChoiceList;
 		}
