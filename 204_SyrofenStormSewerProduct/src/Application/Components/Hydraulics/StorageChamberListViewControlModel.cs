@@ -30,7 +30,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydraulics
         public StorageChamberPropertyGridEditorModel GetPropertyGridEditorModel()
         {
             IDomainProject project = ProjectApplicationModel.ProjectManager.CurrentProject as IDomainProject;
-            return new StorageChamberPropertyGridEditorModel(project.DomainDataSet.SupportElementManager(ElementTypes.StorageChamber.ElementTypeID),
+            return new StorageChamberPropertyGridEditorModel(project.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.StorageChamber),
                  project.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, project.UndoManager, DomainApplicationModel, project);
         }
 
@@ -112,7 +112,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydraulics
         protected override IListViewEditorModel GetListViewEditorModel()
         {
             IDomainProject project = ProjectApplicationModel.ProjectManager.CurrentProject as IDomainProject;
-            return new StorageChamberListViewEditorModel(project.DomainDataSet.SupportElementManager(ElementTypes.StorageChamber.ElementTypeID),
+            return new StorageChamberListViewEditorModel(project.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.StorageChamber),
                 project.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, project.UndoManager, DomainApplicationModel, project);
         }
         #endregion

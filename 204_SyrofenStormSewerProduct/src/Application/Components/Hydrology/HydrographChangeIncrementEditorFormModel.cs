@@ -99,7 +99,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydrology
             increment = fldIncrement.GetDoubleValue(ID);
             endTime = fldEndTime.GetDoubleValue(ID);
 
-            IList<IUserNotification> notification = StormEventLibrary.ValidateTimes(ElementTypes.Hydrograph.ElementTypeID, ID, DomainDataSet.ScenarioManager.ActiveScenarioID,
+            IList<IUserNotification> notification = StormEventLibrary.ValidateTimes((int)SupportElementType.HydrographManager, ID, DomainDataSet.ScenarioManager.ActiveScenarioID,
                 time, increment, endTime, Unit.Seconds, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.General));
 
             // On any validation message the form stays open, because CancelClose is set and
@@ -132,8 +132,8 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydrology
             //Calc if not empty
             if ( count > 0 )
             {
-                IHHModelingElement element = new HHModelingElement(ID, ElementTypes.Hydrograph.ElementTypeID,
-                    (((IDomainProject)ProjectApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager(ElementTypes.Hydrograph.ElementTypeID)),
+                IHHModelingElement element = new HHModelingElement(ID, (int)SupportElementType.HydrographManager,
+                    (((IDomainProject)ProjectApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementType.HydrographManager)),
                     ChangeIncrementEditorModel.Label, String.Empty, DataType.Hydrograph);
 
                 IHHNumericalEngine engine = ((IDomainProject)ProjectApplicationModel.ProjectManager.CurrentProject).DomainDataSet.NumericalEngine("PondPackNumericalEngine") as IHHNumericalEngine;
@@ -223,7 +223,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydrology
             {
                 if ( m_editorModel == null )
                 {
-                    IModelingElementManager manager = ((IDomainProject)ProjectApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet.SupportElementManager(ElementTypes.Hydrograph.ElementTypeID);
+                    IModelingElementManager manager = ((IDomainProject)ProjectApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet.SupportElementManager((int)SupportElementType.HydrographManager);
                     m_editorModel = new HydrographChangeIncrementEditorModel(ID, manager, CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel,
                                                                             ProjectApplicationModel.ProjectManager.CurrentProject.UndoManager, DomainApplicationModel);
                 }

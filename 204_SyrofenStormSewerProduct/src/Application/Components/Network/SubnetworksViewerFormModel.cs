@@ -80,7 +80,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
                 "HMIGeometry",
                 (int)AlternativeType.HmiDataSetGeometryAlternative,
                 (int)DomainElementType.BaseNodeElementManager);
-                ((IUnitizedField)nodeCoordinateField).WorkingUnitIndex = UnitConversionManager.UnitIndex.FtUS;
+                ((IUnitizedField)nodeCoordinateField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                 IDictionary nodeCoordinates = nodeCoordinateField.GetValues();
 
                 IDomainElementManager hmiDatasetBoundaryManager = this.Project.DomainDataSet.DomainElementManager((int)DomainElementType.HmiDataBoundary);
@@ -88,7 +88,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
                 {
                     IGeometryPolygonField geometryField =
                         (IGeometryPolygonField)hmiDatasetBoundaryManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
-                    geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FtUS;
+                    geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                     HmIDCollection geometryIDs = hmiDatasetBoundaryManager.ElementIDs();
                     for (int i = 0; i < geometryIDs.Count; i++ )
                     {

@@ -48,9 +48,9 @@ namespace Syrofen.StormSewerProduct.Application.Tools.Analysis
       // The values stored here are the integer casts of RENDATIAAnalysisType, which matches the int
       // type of DefaultRENDATIAAnalysisType.
       IList analysisOptions = new ArrayList();
-      analysisOptions.Add(new DictionaryEntryEx(TextManager.Current["hglanalysistype_maximum"], (int)RENDATIAAnalysisType.Maximum, DictionaryEntryExStringType.Label));
-      analysisOptions.Add(new DictionaryEntryEx(TextManager.Current["hglanalysistype_mean"], (int)RENDATIAAnalysisType.Mean, DictionaryEntryExStringType.Label));
-      analysisOptions.Add(new DictionaryEntryEx(TextManager.Current["hglanalysistype_median"], (int)RENDATIAAnalysisType.Median, DictionaryEntryExStringType.Label));
+      analysisOptions.Add(new DictionaryEntryEx(TextManager.Current["hglanalysistype_maximum"], (int)RENDATIAAnalysisType.Maximum, DictionaryEntryExStringType.HasBeenTranslated));
+      analysisOptions.Add(new DictionaryEntryEx(TextManager.Current["hglanalysistype_mean"], (int)RENDATIAAnalysisType.Mean, DictionaryEntryExStringType.HasBeenTranslated));
+      analysisOptions.Add(new DictionaryEntryEx(TextManager.Current["hglanalysistype_median"], (int)RENDATIAAnalysisType.Median, DictionaryEntryExStringType.HasBeenTranslated));
 
       return analysisOptions;
     }
