@@ -87,7 +87,7 @@ namespace Syrofen.StormSewerProduct.Application
 		/// </summary>
 		public NotificationLevel GetHighestNotificationLevel(UserNotificationEditorModel editorModel)
 		{
-			NotificationLevel highestUserNotificationLevel = NotificationLevel.Info;
+			NotificationLevel highestUserNotificationLevel = NotificationLevel.Information;
 			int numRows = editorModel.Count;
 
 			for (int i = 0; i < numRows; i++)

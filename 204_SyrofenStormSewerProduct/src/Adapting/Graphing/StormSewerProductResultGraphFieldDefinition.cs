@@ -72,7 +72,7 @@ namespace Syrofen.StormSewerProduct.Adapting.Graphing
 				// array, so the graph still gets a series of two points.
 				if (resultField.HasResults(scenarioID))
 				{
-					values = resultField.GetValuesOverTime(graphSeriesModel.Id, scenarioID);
+					values = (double[])resultField.GetValuesOverTime(graphSeriesModel.Id, scenarioID);
 				}
 				else
 				{

@@ -214,7 +214,7 @@ namespace Syrofen.StormSewerProduct.Support.Application
 		{
 			// "EpsType_Duration" and the three true flags are handed to the flex table manager
 			// unchanged.
-			return new FlexTableManagerUserControlModel("FlexTableManager", this.DomainApplicationModel, new FlexTableDefinitionEventChannel(), (ISelectionSetInteraction)GraphicalParentFormModel.ParentFormUIModel.LayoutController.DomainManager, this.FeatureManager, this.FeatureManager, "EpsType_Duration", true, true, true);
+			return new Syrofen.Framework.Windows.Forms.Application.FlexTableManagerUserControlModel("FlexTableManager", this.DomainApplicationModel, new FlexTableDefinitionEventChannel(), (ISelectionSetInteraction)GraphicalParentFormModel.ParentFormUIModel.LayoutController.DomainManager, this.FeatureManager, this.FeatureManager, "EpsType_Duration", true, true, true);
 		}
 
 		public override SyrofenDockingUserControlModel NewProfileManagerListViewControlModel()

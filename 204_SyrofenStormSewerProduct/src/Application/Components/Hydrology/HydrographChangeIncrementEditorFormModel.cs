@@ -183,7 +183,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydrology
                     // example, 1800 s of start becomes 0.5 h.
                     timeField.Start = Unit.Hours.ConvertFrom(fldStartTime.GetDoubleValue(ID), Unit.Seconds);
                     timeField.Step = Unit.Hours.ConvertFrom(fldIncrement.GetDoubleValue(ID), Unit.Seconds);
-                    timeField.SetValues(SetValuesOperation.Auto, count);
+                    timeField.SetValues(SetValuesOperation.ArrayLength, count);
 
                     fieldName = "HydrographCollection";
                     field = DomainDataSet.FieldManager.SupportElementField(fieldName, "Hydrographs");

@@ -190,7 +190,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
                 // shown.
                 if (drawingData != null)
                 {
-                    m_featureManager.UpdateAfterDraw(this.Project, (int)AfterDrawType.SubnetworkColorCoding, drawingData);
+                    m_featureManager.UpdateAfterDraw(this.Project, (int)Syrofen.Mapping.AfterDrawIDs.Subnetworks, drawingData);
                 }
 
                 ((StormSewerProductProject)this.Project).SubnetworkElementManager.CorlorCodingIsShown = true;
@@ -199,7 +199,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
 
         public void RemoveAfterDraw()
         {
-            m_featureManager.RemoveAfterDraw(this.Project, (int)AfterDrawType.SubnetworkColorCoding);
+            m_featureManager.RemoveAfterDraw(this.Project, (int)Syrofen.Mapping.AfterDrawIDs.Subnetworks);
             ((StormSewerProductProject)this.Project).SubnetworkElementManager.CorlorCodingIsShown = false;
         }
 

@@ -48,9 +48,9 @@ namespace Syrofen.StormSewerProduct.Application.Tools.Analysis
       // The values stored here are the integer casts of RENDATIAAnalysisType, which matches the int
       // type of DefaultRENDATIAAnalysisType.
       IList analysisOptions = new ArrayList();
-      analysisOptions.Add(new DictionaryEntryEx(TextManager.Current["hglanalysistype_maximum"], (int)RENDATIAAnalysisType.Maximum, DictionaryEntryExStringType.HasBeenTranslated));
-      analysisOptions.Add(new DictionaryEntryEx(TextManager.Current["hglanalysistype_mean"], (int)RENDATIAAnalysisType.Mean, DictionaryEntryExStringType.HasBeenTranslated));
-      analysisOptions.Add(new DictionaryEntryEx(TextManager.Current["hglanalysistype_median"], (int)RENDATIAAnalysisType.Median, DictionaryEntryExStringType.HasBeenTranslated));
+      analysisOptions.Add(new DictionaryEntryEx(TextManager.Current["hglanalysistype_maximum"], (int)Syrofen.StormSewerProduct.Support.Tools.Analysis.RENDATIAAnalysisType.MaxRENDATIA, DictionaryEntryExStringType.HasBeenTranslated));
+      analysisOptions.Add(new DictionaryEntryEx(TextManager.Current["hglanalysistype_mean"], (int)Syrofen.StormSewerProduct.Support.Tools.Analysis.RENDATIAAnalysisType.MeanRENDATIA, DictionaryEntryExStringType.HasBeenTranslated));
+      analysisOptions.Add(new DictionaryEntryEx(TextManager.Current["hglanalysistype_median"], (int)Syrofen.StormSewerProduct.Support.Tools.Analysis.RENDATIAAnalysisType.MedianRENDATIA, DictionaryEntryExStringType.HasBeenTranslated));
 
       return analysisOptions;
     }

@@ -203,10 +203,10 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
 					fieldType.Category = fieldCategory;
 					fieldType.Label = TextManager.Current["Flow"];
 					fieldType.Notes = fieldType.Label;
-					fieldType.NumericFormatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GeneralNumber);
+					fieldType.NumericFormatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GeneralNumbers);
 					// Result storage unit is CFS, matching the conversion made before values are
 					// written.
-					fieldType.StorageUnit(UnitConversionManager.UnitIndex.US_CFS);
+					fieldType.StorageUnit(UnitConversionManager.UnitIndex.CubicFeetPerSecond);
 					fieldType.DefaultValue(defaultValue);
 					fieldType.OrderIndex = 602;
 					fieldType.SetAssociatedAction(" ", " ", paramData); // so this shows up right.

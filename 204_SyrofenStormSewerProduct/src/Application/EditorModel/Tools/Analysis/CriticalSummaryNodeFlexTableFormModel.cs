@@ -65,7 +65,7 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
             {
                 // Fields are added to the common properties element type, so every node type gets
                 // them.
-                IDomainElementType domainType = domainDataSet.DomainDataSetType().DomainElementType((int)EditableFieldType.CommonProperties);
+                IDomainElementType domainType = domainDataSet.DomainDataSetType().DomainElementType((int)DomainElementType.BaseNodeElementManager);
                 InitializeCriticalStormAnalysisFields(domainDataSet, domainType);
 
                 IPositioningFieldDefinition nodeIDFd = ((Syrofen.Framework.Adapting.IElementEditorModel)TableEditorModel).FieldDefinitionNamed("NodeID") as IPositioningFieldDefinition;
@@ -82,9 +82,9 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
                     // alternative of this type.
                     int udxAlternativeID = varActiveScenario.AlternativeID("HMIUserDefinedExtensions"); //alternative id, so we can grab udxs
 
-                    IField criticalScenarioField = domainDataSet.FieldManager.AlternativeField(UDX_FIELD_RENDATIA_CRITICALSCENARIO, 100, (int)EditableFieldType.CommonProperties, udxAlternativeID);
-                    IField analysisTypeField = domainDataSet.FieldManager.AlternativeField(UDX_FIELD_RENDATIA_ANALYSISTYPE, 100, (int)EditableFieldType.CommonProperties, udxAlternativeID);
-                    IField analysisResultField = domainDataSet.FieldManager.AlternativeField(UDX_FIELD_RENDATIA_ANALYSISRESULT, 100, (int)EditableFieldType.CommonProperties, udxAlternativeID);
+                    IField criticalScenarioField = domainDataSet.FieldManager.AlternativeField(UDX_FIELD_RENDATIA_CRITICALSCENARIO, 100, (int)DomainElementType.BaseNodeElementManager, udxAlternativeID);
+                    IField analysisTypeField = domainDataSet.FieldManager.AlternativeField(UDX_FIELD_RENDATIA_ANALYSISTYPE, 100, (int)DomainElementType.BaseNodeElementManager, udxAlternativeID);
+                    IField analysisResultField = domainDataSet.FieldManager.AlternativeField(UDX_FIELD_RENDATIA_ANALYSISRESULT, 100, (int)DomainElementType.BaseNodeElementManager, udxAlternativeID);
 
                     IEditField criticalScenarioEditField = null;
                     IEditField analysisTypeEditField = null;
@@ -168,7 +168,7 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
         {
             string analysisText = "";
 
-            if (CriticalStormSummaryOptions.CSAAnalysisType == CSA_AnalysisType.RENDATIA)
+            if (CriticalStormSummaryOptions.CSAAnalysisType == Syrofen.StormSewerProduct.Support.Tools.Analysis.CSAAnalysisType.RENDATIA)
             {
                 analysisText = TextManager.Current["csaanalysis_rendatia"] + " (";
 
@@ -458,10 +458,10 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
                     analysisResultField.Category = dbScreenLabel;
                     analysisResultField.Label = TextManager.Current["HydraulicGrade"];
                     analysisResultField.Notes = analysisResultField.Label;
-                    analysisResultField.NumericFormatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal3);
+                    analysisResultField.NumericFormatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ThreeDecimalPlaces);
                     // Stored in feet; ExportCriticalScenarios converts values to feet before
                     // writing them.
-                    analysisResultField.StorageUnit(UnitConversionManager.UnitIndex.feet);
+                    analysisResultField.StorageUnit(UnitConversionManager.UnitIndex.Feet);
                     analysisResultField.DefaultValue(0d);
                     analysisResultField.OrderIndex = 602;
                     analysisResultField.SetAssociatedAction(" ", " ", parameters);

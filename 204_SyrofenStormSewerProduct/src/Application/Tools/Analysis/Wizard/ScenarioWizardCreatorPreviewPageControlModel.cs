@@ -94,7 +94,7 @@ using System;
 
 				int stormGroupId = ScenarioWizard.StormEventGroupID;
 				IIDFAutoFillCollectionFieldListManager autoFillFieldListManager = new IDFAutoFillCollectionFieldListManager(GetIDFCollection(stormGroupId), CurrentProject.NumericPresentationManager, stormGroupId, DomainDataSet);
-				ScenarioWizardAutoFiller scenarioWizardAutoFiller = new ScenarioWizardAutoFiller(DomainDataSet, ApplicationModel.Description.HmiProduct);
+				ScenarioWizardAutoFiller scenarioWizardAutoFiller = new ScenarioWizardAutoFiller(DomainDataSet, (HmiProductBeta)ApplicationModel.Description.HmiProduct);
 
 				scenarioWizardAutoFiller.AutoFill(ScenarioWizard, autoFillFieldListManager);
 
