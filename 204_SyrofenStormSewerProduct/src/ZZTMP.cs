@@ -27,8 +27,6 @@ namespace Syrofen.Calculations.StormSewer.Domain.Library { class ZZ { } }
 namespace Syrofen.StormSewer.Support.Components.Graph { class Resources { } }
 namespace Syrofen.Drawing.Control.Reports { class ZZ { } }
 // 217's left-out files (the 217 group brings them into 217 and deletes these)
-namespace Syrofen.Water.Forms.Application.Scenarios { public class PressureCalculationResultsSummaryUserControlModel { } public class PressureCalculationResultsSummaryGraphViewFormModel { } }
-namespace Syrofen.Water.Forms.EditorModel.Scenarios { public class PressureCalculationResultsSummaryListViewEditorModel { } public class CalculationResultsInfoMessagesListViewEditorModel { } public class CalculationResultsStatusMessagesListViewEditorModel { } public class TrialsListViewEditorModel { } public class PressureCalculationResultsSummaryGraphModel { } }
 namespace Syrofen.Water.Forms.Application.Components { public class PipeInventoryFormModel { } public class LateralInventoryFormModel { } }
 namespace Syrofen.Water.Forms.Support.Actions.Reports { public class CustomReportActionBase { } }
 namespace Syrofen.Water.Forms.EditorModel.Alternatives { class ZZ { } }

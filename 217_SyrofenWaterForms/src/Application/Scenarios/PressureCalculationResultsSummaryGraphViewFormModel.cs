@@ -335,9 +335,9 @@ namespace Syrofen.Water.Forms.Application.Scenarios
                 // other product, including one added later, falls to EpaNetEngine.
                 switch ((HmiProductBeta)this.ApplicationModel.Description.HmiProduct)
                 {
-                    case HmiProductBeta.CivilQ:
-                    case HmiProductBeta.FLOWTrace: //CCN-206
-                    case HmiProductBeta.StormNET:
+                    case HmiProductBeta.Garvivik:
+                    case HmiProductBeta.Ixsalio: //CCN-206
+                    case HmiProductBeta.Zendadex:
                         return "GVFPressureEngine";
                     default:
                     return "EpaNetEngine";

@@ -12,7 +12,6 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Water.Forms.Support.Scenarios;
-using HmiScada.Water.Forms.Support;
 using Syrofen.Domain.ModelingObjects.Water;
 using DevExpress.XtraReports.UI;
 using Syrofen.Domain.ModelingObjects;

@@ -22,14 +22,14 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
 		{
             // The storage unit comes from the time variant field even when a non time variant
             // field is also given, so both are taken to share a storage unit.
-            Unit storageUnit = UnitConversionManager.Current.UnitAt(resultField.StorageUnitIndex);
+            Unit storageUnit = UnitConversionManager.Current.UnitAt(((Syrofen.Domain.IUnitizedField)resultField).StorageUnitIndex);
 		    m_numericConversionHandler = new NumericConversionHandler(storageUnit, numericFormatter);
         }
 
         public AnalysisSummaryUnitizedResultTimeVariantFieldDefinition(IEditorModel amodel, IResultTimeVariantField resultField, IScenarioManager scenarioManager, NumericFormatter numericFormatter, IResultNonTimeVariantField nonTimeVariantResultField)
             : base(amodel, resultField, scenarioManager)
         {
-            Unit storageUnit = UnitConversionManager.Current.UnitAt(resultField.StorageUnitIndex);
+            Unit storageUnit = UnitConversionManager.Current.UnitAt(((Syrofen.Domain.IUnitizedField)resultField).StorageUnitIndex);
             m_numericConversionHandler = new NumericConversionHandler(storageUnit, numericFormatter);
             m_nonTimeVariantResultField = nonTimeVariantResultField;
         }

@@ -111,7 +111,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
             }
 
             // Because we've changed the whole listView, alert all views to update.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsChanged, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
         }
 
         /// <summary>

@@ -163,7 +163,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
                 ((FireFlowStatisticsElementManager)ElementManager).Clear();
             }
 
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Replaced, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         /// <summary>
@@ -573,7 +573,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
             m_intActiveScenarioID = DomainDataSet.ScenarioManager.ActiveScenarioID;
             InitializeFieldDefinitions();
             InitializeColumnDefinitions();
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Replaced, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         #endregion
@@ -716,7 +716,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
                 progressIndicator.EndTask();
             }
 
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Replaced, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         private IList CalculationStatusMessagesAt(int timeStep, string engineTypeName)
@@ -791,7 +791,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
 
             PopulateFireFlowStatisticsElementManager(fireFlowIds);
 
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Replaced, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         public override string GetRowLabelAt(int aindex)

@@ -59,9 +59,9 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
             HmiProductBeta hmiProduct = (HmiProductBeta)(DomainApplicationModel.Description.HmiProduct);
             switch (hmiProduct)
             {
-                case HmiProductBeta.HmiProjectBeta:
-                case HmiProductBeta.HmiHauiMobileBeta:
-                case HmiProductBeta.HmiHauiEngineBeta:
+                case HmiProductBeta.Garvivik:
+                case HmiProductBeta.Ixsalio:
+                case HmiProductBeta.Zendadex:
                     domainElementModelingElementID = SubnetworkID;
                     break;
             }
@@ -82,7 +82,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
             // text resource rather than one field's label, since the axis serves them all. Pie
             // charts always keep the field label.
             if ((int)NumericFormatterToNumberOccurencesMap[numericFormatter.Name] > 1 
-                && GraphElement.ChartType != ChartType.ChartTypePieBeta)
+                && GraphElement.ChartType != ChartType.None)
             {
                 displayLabel = TextManager.Current[numericFormatter.Name.ToLower(System.Globalization.CultureInfo.InvariantCulture)];
             }

@@ -104,7 +104,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
 
 			if(scenarioID < 1) return;
 
-			ElementManager.Elements().Clear();
+			((Syrofen.Framework.Manager.IObjectListManager)ElementManager).Elements().Clear();
 
 			m_intScenarioId = scenarioID;
 			this.ActiveScenario = (IScenario) ScenarioManager.Element(ActiveScenarioId);
@@ -209,8 +209,8 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
 		{
 			switch (e.ScenarioChangeType)
 			{
-				case (ScenarioChangeType.ScenarioActivated):
-				case (ScenarioChangeType.ScenarioActiveAlternativeChanged):
+				case (ScenarioChangeType.SetCurrent):
+				case (ScenarioChangeType.AlternativesChanged):
 					m_intScenarioId = e.ScenarioId;
 					ActiveScenario = (IScenario) ScenarioManager.Element(e.ScenarioId);
 					m_ielementmanager = new TimeStepElementListManager(TimeSteps, e.ScenarioId, ScenarioManager);
@@ -630,8 +630,8 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
 		/// </summary>
 		protected override object ElementAt(int aiIndex)
 		{
-			if (aiIndex >0) return ElementManager.ElementAt(aiIndex-1);
-			return ElementManager.ElementAt(aiIndex);
+			if (aiIndex >0) return ((Syrofen.Framework.Manager.IObjectListManager)ElementManager).Elements()[aiIndex-1];
+			return ((Syrofen.Framework.Manager.IObjectListManager)ElementManager).Elements()[aiIndex];
 		}
 
 		#endregion // Properties
@@ -664,7 +664,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
 		{
 			// The relative flow change is unitless, so it is converted with no unit change and
 			// only the flow-change display format is applied.
-			NumericConversionHandler converter = new NumericConversionHandler(Unit.UnitlessUnit, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowChangeFormatter)]);
+			NumericConversionHandler converter = new NumericConversionHandler(Unit.UnitlessUnit, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RelativeFlowChangeFormatter)]);
 			return converter.ViewStringFromStorageDouble(relativeFlowChange);
 		}
 		#endregion

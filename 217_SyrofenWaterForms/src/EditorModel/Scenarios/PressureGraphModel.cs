@@ -155,7 +155,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
           // When more than one field shares a numeric formatter and the chart is not NonPrimitive,
           // the axis label becomes the formatter's localized name. This lets fields that share an
           // axis get one common label.
-          if (((int)NumericFormatterToNumberOccurencesMap[numericFormatter.Name] > 1) & (this.GraphElement.ChartType != Syrofen.Framework.Adapting.ChartType.NonPrimitive))
+          if (((int)NumericFormatterToNumberOccurencesMap[numericFormatter.Name] > 1) & (this.GraphElement.ChartType != Syrofen.Framework.Adapting.ChartType.None))
           {
               label = Syrofen.Support.Support.TextManager.Current[numericFormatter.Name.ToLower(System.Globalization.CultureInfo.InvariantCulture)];
           }
@@ -380,7 +380,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
       /// <value>The field.</value>
       public IUnitizedField Field
       {
-         get { return field; }
+         get { return this.field; }
       }
 
       #endregion Properties 
@@ -681,7 +681,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
          }
          if (DomainDataSet == null)
          {
-            this.ElementManager.Elements().Clear();
+            ((Syrofen.Framework.Manager.IObjectListManager)this.ElementManager).Elements().Clear();
             this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsRemoved, new System.Collections.ArrayList()));
          }
 
@@ -974,13 +974,13 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
       {
          Syrofen.Support.Support.IField field = null;
 
-         field = ((Syrofen.Domain.IModifiableObjectListManager)this.ElementManager).SupportedFields()[0];
+         field = ((Syrofen.Support.Support.IListManager)this.ElementManager).SupportedFields()[0];
          this.FieldDefinitions.Add(Syrofen.Framework.Adapting.FieldDefinition.NewFieldDefinition(this, field, field.Name));
 
-         field = ((Syrofen.Domain.IModifiableObjectListManager)this.ElementManager).SupportedFields()[1];
+         field = ((Syrofen.Support.Support.IListManager)this.ElementManager).SupportedFields()[1];
          this.FieldDefinitions.Add(Syrofen.Framework.Adapting.FieldDefinition.NewFieldDefinition(this, field, field.Name));
 
-         field = ((Syrofen.Domain.IModifiableObjectListManager)this.ElementManager).SupportedFields()[2];
+         field = ((Syrofen.Support.Support.IListManager)this.ElementManager).SupportedFields()[2];
          this.FieldDefinitions.Add(Syrofen.Framework.Adapting.FieldDefinition.NewFieldDefinition(this, field, field.Name));
       }
 
@@ -1003,7 +1003,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
       {
          Syrofen.Support.Units.NumericConversionHandler nch = new Syrofen.Support.Units.NumericConversionHandler(
             Syrofen.Support.Units.Unit.UnitlessUnit,
-            NumericPresentationManager[Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.RelativeFlowChange)]);
+            NumericPresentationManager[Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.RelativeFlowChangeFormatter)]);
          return nch.ViewStringFromStorageDouble(relativeFlowChange);
       }
 

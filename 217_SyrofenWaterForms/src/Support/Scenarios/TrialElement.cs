@@ -131,7 +131,7 @@ namespace Syrofen.Water.Forms.Support.Scenarios
         {
             return new DisconnectedAttributeDefinition("RelativeFlowChange",
                 typeof(double),
-                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal_6),
+                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal6DigitsPrecision),
                 Unit.UnitlessUnit,
                 ChoiceValidaterFactory.Current.None(),
                 "RelativeFlowChange",
