@@ -44,7 +44,7 @@ namespace Syrofen.Water.Forms.EditorModel.Alternatives
         {
             IReportGenerator rg = new Syrofen.Framework.Windows.Forms.XtraReports.Support.XtraReportGenerator(this.Name, ElementLabel, 0, elementId);
             IReportSection rs = new Syrofen.Framework.Windows.Forms.XtraReports.Support.XtraReportSection(Name, ElementLabel, rg);
-            rs.FieldDefinitions.AddRange(FieldDefinitions);
+            foreach (object fieldDefinition in FieldDefinitions) rs.FieldDefinitions.Add(fieldDefinition);
             rg.ReportSections.Add(rs);
             return rg;
         }
@@ -82,15 +82,15 @@ namespace Syrofen.Water.Forms.EditorModel.Alternatives
                 fieldIdahoControlSetId = new Syrofen.Domain.ModelingObjects.ReferenceField((IEditField)fieldIdahoControlSetIdRef);
                 // The choice list holds every control set plus an extra entry with value 0,
                 // labelled as all operational controls.
-                ModelingElementManagerWrapper emwIdahoControlSetIdRef = new ModelingElementManagerWrapper(Manager.DomainDataSet.SupportElementManager((int)DomainElementType.ControlSet), true, new DictionaryEntryEx(TextManager.Current["AllOperationalControls"], 0), Project.Options.ElementIdentifierFormat);
+                ModelingElementManagerWrapper emwIdahoControlSetIdRef = new ModelingElementManagerWrapper(Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoLogicalControlSetElementManager), true, new DictionaryEntryEx(TextManager.Current["AllOperationalControls"], 0), Project.Options.ElementIdentifierFormat);
                 // DBNull is passed as the default value for this choice field.
                 FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(fieldIdahoControlSetId.Name, this, fieldIdahoControlSetId, emwIdahoControlSetIdRef.NewChoicesDelegate(), true, System.DBNull.Value));
                 ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
                 ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
                 // Both extra commands open further editors from the choice field: one opens the
                 // control sets, the other the logical control set manager.
-                FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditControlSets"], new SimpleCommand(new CommandDelegate(EditControlSets))));
-                FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["toolStripMenuItemAddRemoveControlSets"], new SimpleCommand(new CommandDelegate(EditLogicalControlSet))));
+                ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditControlSets"], new SimpleCommand(new CommandDelegate(EditControlSets))));
+                ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["toolStripMenuItemAddRemoveControlSets"], new SimpleCommand(new CommandDelegate(EditLogicalControlSet))));
 
                 // Must run after every field definition has been added, since it only reaches
                 // definitions already in the list.
@@ -123,7 +123,7 @@ namespace Syrofen.Water.Forms.EditorModel.Alternatives
         /// <returns></returns>
         private string DefaultControlSetLabel()
         {
-            ISupportElementManager sem = Project.DomainDataSet.SupportElementManager((int)DomainElementType.ControlSet);
+            ISupportElementManager sem = Project.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoLogicalControlSetElementManager);
             return UntitledNameLibrary.NewElementLabel("ControlSet", sem);
         }
 
@@ -132,14 +132,14 @@ namespace Syrofen.Water.Forms.EditorModel.Alternatives
         /// </summary>
         private void AddControlSet(string label)
         {
-            ISupportElementManager sem = Project.DomainDataSet.SupportElementManager((int)DomainElementType.ControlSet);
-            UndoableDomainElementAddAction undoAction = new UndoableDomainElementAddAction((int)DomainElementType.ControlSet, sem, ((IDomainApplicationModel)Project.ProjectManager.ApplicationModel).SupportElementEventChannel, Project, label);
+            ISupportElementManager sem = Project.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoLogicalControlSetElementManager);
+            UndoableDomainElementAddAction undoAction = new UndoableDomainElementAddAction((int)SupportElementType.IdahoLogicalControlSetElementManager, sem, ((IDomainApplicationModel)Project.ProjectManager.ApplicationModel).SupportElementEventChannel, Project, label);
             undoAction.DoAction(UndoManager);
         }
 
         private bool ControlSetsAvailable()
         {
-            ISupportElementManager sem = Project.DomainDataSet.SupportElementManager((int)DomainElementType.ControlSet);
+            ISupportElementManager sem = Project.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoLogicalControlSetElementManager);
             return (sem.Count > 0);
         }
 
@@ -168,7 +168,7 @@ namespace Syrofen.Water.Forms.EditorModel.Alternatives
                 {
                     // The proposed name is a fresh untitled label, and input is limited to 256
                     // characters.
-                    Syrofen.Framework.Windows.Forms.Forms.InputBoxForm inputBox = new Syrofen.Framework.Windows.Forms.Forms.InputBoxForm(TextManager.Current["ControlSetInputBoxLabel"], TextManager.Current["ControlSetInputBoxGroup"], DefaultControlSetLabel(), 256);
+                    Syrofen.Framework.Windows.Forms.Forms.InputBoxForm inputBox = new Syrofen.Framework.Windows.Forms.Forms.InputBoxForm(TextManager.Current["ControlSetInputBoxLabel"], TextManager.Current["ControlSetInputBoxGroup"], DefaultControlSetLabel(), 256, null);
                     if (FormLibrary.ShowDialog(inputBox, this, false) == DialogResult.OK)
                     {
                         // The set is added before the control sets open, so it is already listed

@@ -228,7 +228,7 @@ namespace Syrofen.Water.Forms.Forms.Scenarios {
 			if (disposing)
 			{
 				//unsubscribe from the play method!!!
-				scenarioAnimationToolbarControl.SetPlayState(PlayState.PAUSED);
+				scenarioAnimationToolbarControl.SetPlayState(PlayState.Pause);
 				DisposeDynamicEvents();
 				scenarioAnimationToolbarControl.UnloadScenarioAnimationManager();
 
@@ -780,7 +780,7 @@ namespace Syrofen.Water.Forms.Forms.Scenarios {
 		/// </summary>
 		private void InitializeLegend() 
 		{
-			if (GraphModel.GraphElement.ChartType == Syrofen.Framework.Adapting.ChartType.PointsOnly) 
+			if (GraphModel.GraphElement.ChartType == Syrofen.Framework.Adapting.ChartType.XYPoint) 
 			{
 			    if (lineChartControl.Chart.Series.Count > 1) 
 			    {
@@ -790,7 +790,7 @@ namespace Syrofen.Water.Forms.Forms.Scenarios {
 			    lineChartControl.Chart.Legend.Visible = menuItemSettingsLegend.Checked;
 				lineChartControl.Chart.Legend.Alignment = LegendAlignments.Bottom;
 			}
-			else if (GraphModel.GraphElement.ChartType == Syrofen.Framework.Adapting.ChartType.Line || GraphModel.GraphElement.ChartType == Syrofen.Framework.Adapting.ChartType.StepLine) 
+			else if (GraphModel.GraphElement.ChartType == Syrofen.Framework.Adapting.ChartType.Line || GraphModel.GraphElement.ChartType == Syrofen.Framework.Adapting.ChartType.XYLine) 
 			{
 				lineChartControl.Chart.Legend.Visible = false;
 				menuItemSettingsDetailedLabels.Checked = true;
@@ -850,7 +850,7 @@ namespace Syrofen.Water.Forms.Forms.Scenarios {
 			// When several fields are dependent, the last one found wins.
 			for (int ii = 0; ii < (GraphModel.FieldDefinitions.Length); ii++) 
 			{
-				if (GraphModel.FieldDefinitions[ii].AxisType == Syrofen.Framework.Adapting.AxisType.Dependant)
+				if (GraphModel.FieldDefinitions[ii].AxisType == Syrofen.Framework.Adapting.AxisType.LeftAxis)
 				{
 					animatableField = GraphModel.FieldDefinitions[ii];
 				}
@@ -879,17 +879,17 @@ namespace Syrofen.Water.Forms.Forms.Scenarios {
 
 		private void ScenarioEventChannel_ScenarioChanged( object sender, ScenarioChangedEventArgs e ) {
 			switch (e.ScenarioChangeType) {
-				case ScenarioChangeType.AnimationTimeStepChanged:
+				case ScenarioChangeType.TimeStepChanged:
 					HandleTimeStepChanged(e.TimeStepIdentifier.Index);
 					break;
-				case ScenarioChangeType.CalculationElementsChanged:
+				case ScenarioChangeType.CalculationOptionsChanged:
 				{
 					((Syrofen.Framework.Adapting.DomainGraphModel)lineChartControl.GraphModel).Update();
 					InitializeAnimationIndicator();
 					break;
 				}
-				case ScenarioChangeType.ScenarioChanged:
-				case ScenarioChangeType.ScenarioResultsChanged:
+				case ScenarioChangeType.SetCurrent:
+				case ScenarioChangeType.ResultsCreated:
 				{
 		            // The active scenario may have been deleted. Without this check, the step
 		            // reload and the title lookup would run on a scenario that no longer exists.

@@ -598,7 +598,7 @@ namespace Syrofen.Water.Forms.UserControls.Scenarios
 
 			switch(e.ScenarioChangeType)
 			{
-				case ScenarioChangeType.ScenarioCollectionChanged:
+				case ScenarioChangeType.ScenariosDataChanged:
 					// On a scenario collection change, the summary reloads only for a real
 					// scenario id that differs from the active one. This avoids reloading the
 					// scenario already shown.
@@ -607,8 +607,8 @@ namespace Syrofen.Water.Forms.UserControls.Scenarios
 						UpdateCalculationSummary(scenarioId,PressureCalculationSummaryControlModel.PressureSubnetworkID);
 					}
 					break;
-				case ScenarioChangeType.SimulationCreated :
-				case ScenarioChangeType.SimulationChanged :
+				case ScenarioChangeType.Computed :
+				case ScenarioChangeType.ResultsCreated :
 					// Simulation create or change always reloads for a positive id, even when it
 					// is the active scenario, because its results changed.
 					if (scenarioId > 0)
@@ -676,7 +676,7 @@ namespace Syrofen.Water.Forms.UserControls.Scenarios
 					ShowGraph();
 					break;
 				case "Help":
-				    HtmlHelp.ShowHelp(this,Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Normal,9005);
+				    HtmlHelp.ShowHelp(this,Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TriPane,9005);
 					break;
 			}
 		}
