@@ -27,5 +27,4 @@ namespace Syrofen.Calculations.StormSewer.Domain.Library { class ZZ { } }
 namespace Syrofen.StormSewer.Support.Components.Graph { class Resources { } }
 namespace Syrofen.Drawing.Control.Reports { class ZZ { } }
 // 217's left-out files (the 217 group brings them into 217 and deletes these)
-namespace Syrofen.Water.Forms.Application.Components { public class PipeInventoryFormModel { } public class LateralInventoryFormModel { } }
 namespace Syrofen.Water.Forms.Forms.Alternatives { class ZZ { } }

@@ -68,7 +68,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
 
 		protected override string GetVolumeFormatterName() 
 		{
-			return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Volume);
+			return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.VolumeUnit);
 		}
 
 		protected override IDomainElementManager GetPipeManagerForDerivingFormatters() 

@@ -27,7 +27,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
     /// adds an all-diameters total row, an all-materials total column and, if a volume formatter
     /// exists, a volume column. All edit operations are no-ops.
     /// </summary>
-    public class PipeInventoryTableEditorModel: ElementEditorModelBase, ITableEditorModel, IReportEditorModelEx
+    public class PipeInventoryTableEditorModel: ElementEditorModelBase, IElementEditorModel, ITableEditorModel, IReportEditorModelEx
     {
         protected IList m_listColumnDefinitions;
         private IList m_diameters;
@@ -49,7 +49,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
             // Column definitions must be built after the three collections are assigned, because
             // the field definitions read them in their constructors.
             InitializeColumnDefinitions();
-            Unit diameterDisplayUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.InsideDiameter);
+            Unit diameterDisplayUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Inches);
             m_diameterConversionHandler = new NumericConversionHandler(diameterDisplayUnit, DiameterFormatter);
         }
 
@@ -522,7 +522,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
             : base(amodel)
         {
             m_diameters = ((PipeInventoryTableEditorModel)amodel).Diameters;
-            Unit diameterDisplayUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.InsideDiameter);
+            Unit diameterDisplayUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Inches);
             m_numericConversionHandler = new NumericConversionHandler(diameterDisplayUnit, numericFormatter);
         }
 
@@ -753,7 +753,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
             m_diameters = ((PipeInventoryTableEditorModel)amodel).Diameters;
             m_materials = ((PipeInventoryTableEditorModel)amodel).Materials;
             m_totalLengths = ((PipeInventoryTableEditorModel)amodel).TotalLengths;
-            Unit volumeDisplayUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Volume);
+            Unit volumeDisplayUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Gallons);
             m_numericConversionHandler = new NumericConversionHandler(volumeDisplayUnit, numericFormatter);
         }
 

@@ -130,7 +130,7 @@ namespace Syrofen.Water.Forms.Support.Components
 				alternateRecordDataReader = physicalPipeAlternativeRecord.GetDataReader(new string[] { GetMaterialFieldName(), GetDiameterFieldName() });
 
 				m_materialDic = alternateRecordDataReader.GetValues(GetMaterialFieldName());
-				m_diameterDic = alternateRecordDataReader.GetValues(GetDiameterFieldName(), UnitIndex.UsDiameter);
+				m_diameterDic = alternateRecordDataReader.GetValues(GetDiameterFieldName(), UnitConversionManager.UnitIndex.Inches);
 			}
 			else
 			{
@@ -138,7 +138,7 @@ namespace Syrofen.Water.Forms.Support.Components
 				IUnitizedField diameterField = m_domainDataSet.FieldManager.DomainElementField("Physical_PipeDiameter", "Physical", "PressurePipe") as IUnitizedField;
 				// Sets the working unit before reading, so these diameters match the UsDiameter
 				// values from the other branch.
-				diameterField.WorkingUnitIndex = UnitIndex.UsDiameter;
+				diameterField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
 				m_materialDic = materialField.GetValues();
 				m_diameterDic = diameterField.GetValues();
