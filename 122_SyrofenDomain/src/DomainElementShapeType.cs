@@ -492,7 +492,10 @@ namespace Syrofen.Domain
         BmpCatchment = -20401, Tailwater = -20402, PollutantLoadDefault = -20403, AccumDefault = -20404, StormWQTreatment = -20405,
         GroundwaterInfluence = -20406, GenericFace = -20407, Basin = -20408, Swale = -20409, River = -20410, ControlStructure = -20411,
         Energy_Elhp_Weir = -20412, StressPipe = -20413, IFWDPondInflow = -20414, PMP = -20415, WSPipe = -20416, OperationalNode = -20417,
-        PressurePipeDiversion = -20418, StageStorageCurve = -20419, SystemHeadCurveID = -20420, HydrographElementID = -20421
+        PressurePipeDiversion = -20418, StageStorageCurve = -20419, SystemHeadCurveID = -20420, HydrographElementID = -20421,
+        // Kinds 204's element symbology list, node flex tables and property grid navigation name that no data set here
+        // has (hydrograph, inlet, basin, hydrologic and boundary nodes of other products); numbered away from the others.
+        NRCSHydrographNode = -20460, HMRUnitHydrographNode = -20461, MOUSEUnitHydrographNode = -20462, GenericHydraulicElementNode = -20463, RetentionBasinNode = -20464, AgriculturalInletNode = -20465, DrainageInletNode = -20466, SpecialManhole = -20467, StormSewerGroupHydraulicStructure = -20468, EvaporationNode = -20469, RainfallNode = -20470, ModeledHydrologicElementNode = -20471, RouteNode = -20472, Wetland = -20473, BaseflowNode = -20474, SourceBoundaryCondition = -20475, CriticalDepthSection = -20476
     }
 
 

@@ -147,6 +147,10 @@ namespace Syrofen.Support.Support
       Declivit = 20240, FullEngineering = 20241, Academic = 20242,
       // The two products for which 204's global IDF storm events table hides the IDF duration column; none is
       // built here, numbered away from the end.
-      HydraflowHydrographs = 20460, StormCADWeb = 20461
+      HydraflowHydrographs = 20460, StormCADWeb = 20461,
+      // The editions 204's project and parent form tell apart (the edition whose urban solver other editions switch off,
+      // the products whose engineering library type info is dropped on a catalog upgrade, and the reviewer edition
+      // the storm-sewer product filters name); none is built here, numbered away from the end.
+      FenleLix = 20470, ChannelManager = 20471, InRoadsStormAndSanitaryAnalysis = 20472, HydraulicsAndHydrology = 20473, StormSewerReviewer = 20474
       }
    }

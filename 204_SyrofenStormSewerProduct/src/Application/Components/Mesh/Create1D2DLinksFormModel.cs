@@ -75,9 +75,9 @@ namespace Syrofen.StormSewerProduct.Application.Components.Mesh
         {
             int[] filterElementTypes = 
                       {
-                            (int)DomainElementType.Node,
+                            (int)DomainElementType.BaseNodeElementManager,
                             (int)DomainElementType.Junction,
-                            (int)DomainElementType.Storage,
+                            (int)DomainElementType.PondElementManager,
                             (int)DomainElementType.Weir
                         };
 
@@ -115,7 +115,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Mesh
         /// </summary>
         public void StartSelection()
         {
-            this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.DisableGridSelection);
+            this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.Disable);
         }
 
         /// <summary>
@@ -124,7 +124,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Mesh
         /// </summary>
         public void EndSelection()
         {
-            this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EnableGridSelection);
+            this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.Enable);
         }
 
         public void SelectionEnded()
@@ -219,7 +219,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Mesh
                                                        InterpolateTool, 
                                                        featureManager,
                                                        domainManager, 
-                                                       ((StormSewer.StormSewerProductProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).BreaklinesManager.GetAllGeometry3DPoints(false));
+                                                       ((StormSewerProductProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).BreaklinesManager.GetAllGeometry3DPoints(false));
         }
 
         private MeshLinkInterpolationToolElement m_InterpolateTool;
@@ -240,7 +240,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Mesh
             m_InterpolateTool = new MeshLinkInterpolationToolElement((IDomainProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, 
                                                                      ((LayoutControllerBase)LayoutController).DomainManager , 
                                                                     (IMeshLinkGenerationOptions)CurrentElement);
-            m_InterpolateTool.BreakLinePoints = ((StormSewer.StormSewerProductProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).BreaklinesManager.GetAllGeometry3DPoints(false);
+            m_InterpolateTool.BreakLinePoints = ((StormSewerProductProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).BreaklinesManager.GetAllGeometry3DPoints(false);
             m_InterpolateTool.UpstreamNodeID = CurrentElement.UpstreamNodeID;
             m_InterpolateTool.DownstreamNodeID = CurrentElement.DownstreamNodeID;
             // The tool is set to work on the 1D layout.

@@ -78,9 +78,9 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
                 // centroids and node points share one unit.
                 IField nodeCoordinateField = this.Project.DomainDataSet.FieldManager.DomainElementField(
                 "HMIGeometry",
-                (int)DomainElementType.Node,
-                (int)NodeField.Geometry);
-                ((IUnitizedField)nodeCoordinateField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_US_Short;
+                (int)AlternativeType.HmiDataSetGeometryAlternative,
+                (int)DomainElementType.BaseNodeElementManager);
+                ((IUnitizedField)nodeCoordinateField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                 IDictionary nodeCoordinates = nodeCoordinateField.GetValues();
 
                 IDomainElementManager hmiDatasetBoundaryManager = this.Project.DomainDataSet.DomainElementManager((int)DomainElementType.HmiDataBoundary);
@@ -88,7 +88,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
                 {
                     IGeometryPolygonField geometryField =
                         (IGeometryPolygonField)hmiDatasetBoundaryManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
-                    geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_US_Short;
+                    geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                     HmIDCollection geometryIDs = hmiDatasetBoundaryManager.ElementIDs();
                     for (int i = 0; i < geometryIDs.Count; i++ )
                     {
@@ -123,7 +123,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
 
                 int num = search.NumberOfSubNetworks;
 
-                SubnetworkElementManager subnetworkManager = ((StormSewer.StormSewerProductProject)this.Project).SubnetworkElementManager;
+                SubnetworkElementManager subnetworkManager = ((StormSewerProductProject)this.Project).SubnetworkElementManager;
                 // Existing subnetworks are cleared first so that the element at index i below is
                 // the one just added.
                 subnetworkManager.DeleteAllElements();
@@ -190,25 +190,25 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
                 // shown.
                 if (drawingData != null)
                 {
-                    m_featureManager.UpdateAfterDraw(this.Project, (int)AfterDrawType.SubnetworkColorCoding, drawingData);
+                    m_featureManager.UpdateAfterDraw(this.Project, (int)Syrofen.Mapping.AfterDrawIDs.Subnetworks, drawingData);
                 }
 
-                ((StormSewer.StormSewerProductProject)this.Project).SubnetworkElementManager.CorlorCodingIsShown = true;
+                ((StormSewerProductProject)this.Project).SubnetworkElementManager.CorlorCodingIsShown = true;
             }
         }
 
         public void RemoveAfterDraw()
         {
-            m_featureManager.RemoveAfterDraw(this.Project, (int)AfterDrawType.SubnetworkColorCoding);
-            ((StormSewer.StormSewerProductProject)this.Project).SubnetworkElementManager.CorlorCodingIsShown = false;
+            m_featureManager.RemoveAfterDraw(this.Project, (int)Syrofen.Mapping.AfterDrawIDs.Subnetworks);
+            ((StormSewerProductProject)this.Project).SubnetworkElementManager.CorlorCodingIsShown = false;
         }
 
         public void ShowFlowArrow()
         {
             using (new CursorWaitCursor(WaitCursorStyle.HourglassWaitCursor, null))
             {
-                UpdateFlowArrows(LandaVioion.DownStreamToLowStream);
-                ((StormSewer.StormSewerProductProject)this.Project).SubnetworkElementManager.FlowArrowIsShown = true;
+                UpdateFlowArrows(LandaVioion.Positive);
+                ((StormSewerProductProject)this.Project).SubnetworkElementManager.FlowArrowIsShown = true;
             }
         }
 
@@ -216,8 +216,8 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
         {
             using (new CursorWaitCursor(WaitCursorStyle.HourglassWaitCursor, null))
             {
-                UpdateFlowArrows(LandaVioion.Clear);
-                ((StormSewer.StormSewerProductProject)this.Project).SubnetworkElementManager.FlowArrowIsShown = false;
+                UpdateFlowArrows(LandaVioion.NoFlow);
+                ((StormSewerProductProject)this.Project).SubnetworkElementManager.FlowArrowIsShown = false;
             }
         }
 
@@ -307,7 +307,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
                 {
                     m_subnetworkListViewEditorModel = new SubnetworkListViewEditorModel(
                             "SubnetworkListViewEditorModel",
-                        ((StormSewer.StormSewerProductProject)Project).SubnetworkElementManager, null, ((IProjectApplicationModel)ApplicationModel).ProjectManager);
+                        ((StormSewerProductProject)Project).SubnetworkElementManager, null, ((IProjectApplicationModel)ApplicationModel).ProjectManager);
                 }
 
                 return m_subnetworkListViewEditorModel;
@@ -365,7 +365,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
         private void UpdateFlowArrows(LandaVioion landaVioion)
         {
             UpdateFlowForOneElementType((int)DomainElementType.ConduitElementManager, landaVioion);
-            UpdateFlowForOneElementType((int)DomainElementType.OrificeLink, landaVioion);
+            UpdateFlowForOneElementType((int)DomainElementType.BaseOrifice, landaVioion);
             UpdateFlowForOneElementType((int)DomainElementType.PumpElementManager, landaVioion);
         }
 
@@ -401,7 +401,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
             IAlternativeManager alternativeManager = this.Project.DomainDataSet.AlternativeManager("HMIDataSetTopology");
             IAlternative alternative = (IAlternative)alternativeManager.Element(
                 scenario.AlternativeID(alternativeManager.AlternativeType().Id));
-            IAlternativeRecord alternativeRecord = alternative.AlternativeRecord((int)DomainElementType.Link);
+            IAlternativeRecord alternativeRecord = alternative.AlternativeRecord((int)DomainElementType.BaseLinkElementManager);
             IAlternativeRecordDataReader reader = alternativeRecord.GetDataReader(
                 new string[] { "HMITopologyStartNodeID", "HMITopologyStopNodeID" });
             linkStartNodeMap = reader.GetValues("HMITopologyStartNodeID");
@@ -411,19 +411,19 @@ namespace Syrofen.StormSewerProduct.Application.Components.Network
         private void PickElementToRunTrace()
         {
             int[] elementTypesForSelection = new int[]{
-                (int)DomainElementType.Node,
+                (int)DomainElementType.BaseNodeElementManager,
                 (int)DomainElementType.CatchmentElementManager,
                 (int)DomainElementType.OutfallElementManager,
                 (int)DomainElementType.Publish,
                 (int)DomainElementType.Junction,
-                (int)DomainElementType.Divider,
-                (int)DomainElementType.Storage,
-                (int)DomainElementType.FlowDiversion,
+                (int)DomainElementType.Diversion,
+                (int)DomainElementType.PondElementManager,
+                (int)DomainElementType.Diversion,
                 (int)DomainElementType.Weir,
                 (int)DomainElementType.UnitHydrograph,
                 (int)DomainElementType.ConduitElementManager,
                 (int)DomainElementType.PumpElementManager,
-                (int)DomainElementType.OrificeLink,
+                (int)DomainElementType.BaseOrifice,
                 (int)DomainElementType.Culvert
             };
 
