@@ -16,7 +16,6 @@ public class ScalableMeshQuery { }
 public class SwmmReportFile { }
 public class GenericStormSewerDomainElementPropertyGridEditorModel { }
 public class GutterSectionPropertyGridEditorModel { }
-public class OpenEnergyPricingEditorActionBase { }
 public class PumpStationPumpCollectionEditorForm { }
 public class ScenarioPropertyEditorModel { }
 public interface ICanvasProfileStorageFile { }

@@ -44,8 +44,8 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
 
 			// Working units must be set before any values are read, so the reads return plain
 			// decimals. Percent of total area is read as a ratio, e.g. 25% comes back as 0.25.
-			runoffCoefficientList.WorkingUnitIndex = UnitConversionManager.UnitIndex.RainfallIntensity_Decimal;
-			percentOfTotalAreaList.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ratio_Decimal;
+			runoffCoefficientList.WorkingUnitIndex = UnitConversionManager.UnitIndex.None;
+			percentOfTotalAreaList.WorkingUnitIndex = UnitConversionManager.UnitIndex.None;
 
 			IDomainProject project = queryApplicationState.QueryCurrentProject<IDomainProject>();
 			IDomainDataSet domainDataSet = project.DomainDataSet;
@@ -54,7 +54,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
 			// for the active scenario. If the result field is missing, the as-cast yields null and
 			// the next line throws.
 			IResultNonTimeVariantField area = domainDataSet.FieldManager.ResultField("GravityDerivedPolygonResults_UnifiedArea", "GravityDerivedEngine", "GravityDerivedPolygonResults") as IResultNonTimeVariantField;
-			((IUnitizedField)area).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area_Project;
+			((IUnitizedField)area).WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
 
 			double subcatchArea = (double)area.GetValue(DomainEditorModel.ElementId, domainDataSet.ScenarioManager.ActiveScenarioID);
 

@@ -246,7 +246,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
                             "GravityDerivedPolygonResults") as IUnitizedField;
                     // The working unit must be set before the read so the area comes back in
                     // StdcAREAFlow units.
-                    field.WorkingUnitIndex = UnitConversionManager.UnitIndex.StdcAREAFlow;
+                    field.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
                     // The area is the result value for the active scenario.
                     workingArea =
                         (double)
@@ -415,13 +415,13 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
             var f = subareaCollection.Field("SubareaCollection_PercentOfTotalArea") as IUnitizedField;
             // Working units are set before any read so the calculator receives percentile area,
             // percent wetness and surface depth in inches.
-            f.WorkingUnitIndex = UnitConversionManager.UnitIndex.DimlessPercentile;
+            f.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
             var surface = (IUnitizedField)subareaCollection.Field("SubareaCollection_SurfaceIntendedToDrain");
             var awet = (IUnitizedField)subareaCollection.Field("SubareaCollection_AntecedentWetness");
 
-            awet.WorkingUnitIndex = UnitConversionManager.UnitIndex.DimlessPercent;
+            awet.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
             var ukSoilField = subareaCollection.Field("UKSoilIndex");
-            surface.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthIn;
+            surface.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
             double retVal = 0.0;
             for (int i = 0; i < numSubareas; ++i)
             {                           

@@ -87,8 +87,8 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Drawing
                     diameterField = LinkManager.DomainElementField("ConduitDiameter", "Physical");
                     IUnitizedField pressurePipeDiameterFieldField = PreviousLinkManager.DomainElementField("Physical_PipeDiameter", "Physical") as IUnitizedField;
 
-                    ((IEditField)conduitTypeField).SetValue(LinkID, (int)ConduitTypeEnum.Userdefined);
-                    ((IEditField)conduitShapeField).SetValue(LinkID, (int)ConduitShapeEnum.Circular);
+                    ((IEditField)conduitTypeField).SetValue(LinkID, (int)ConduitTypeEnum.UserDefined);
+                    ((IEditField)conduitShapeField).SetValue(LinkID, (int)ConduitShapeEnum.CircularConduitType);
                     ((IEditField)diameterField).SetValue(LinkID, pressurePipeDiameterFieldField.GetDoubleValue(PreviousLinkID));
 
                     // This value is assigned here but not used later in this branch; the roughness
@@ -106,8 +106,8 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Drawing
                     // A virtual pipe becomes a user defined conduit with a VirtualOrifice shape
                     // and keeps its virtual role without any size.
                     conduitShapeField = LinkManager.DomainElementField("ConduitShape", "Physical");
-                    ((IEditField)conduitTypeField).SetValue(LinkID, (int)ConduitTypeEnum.Userdefined);
-                    ((IEditField)conduitShapeField).SetValue(LinkID, (int)ConduitShapeEnum.VirtualOrifice);
+                    ((IEditField)conduitTypeField).SetValue(LinkID, (int)ConduitTypeEnum.UserDefined);
+                    ((IEditField)conduitShapeField).SetValue(LinkID, (int)ConduitShapeEnum.DummyConduitType);
                 }
 
             }
@@ -185,10 +185,10 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Drawing
 
                 // A virtual orifice conduit has no section to measure, so it becomes a virtual
                 // pressure pipe and is given no diameter.
-                if (conduitShape != ConduitShapeEnum.VirtualOrifice)
+                if (conduitShape != ConduitShapeEnum.DummyConduitType)
                 {
                     // Special handling for user defined conduits
-                    if (conduitType == ConduitTypeEnum.Userdefined)
+                    if (conduitType == ConduitTypeEnum.UserDefined)
                     {
                         conduitDataReader.LoadUserdefinedConduit(PreviousLinkID, gvfConduit, conduitType, true, conduitShapeDict,
                             diameterDict, riseDict, spanDict, frictionMethod, roughnessType, roughnessLengthDict, ref isOrificeCalcNeeded);

@@ -169,11 +169,11 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 
                         switch ((ConduitShapeEnum)shapes[id])
 						{
-							case ConduitShapeEnum.Circular:
+							case ConduitShapeEnum.CircularConduitType:
 								format = "HmCircularPipeLabelFormat";
 								break;
 
-							case ConduitShapeEnum.BoxType:
+							case ConduitShapeEnum.BoxConduitType:
 								format = "HmBoxPipeLabelFormat";
 								break;
 
@@ -187,73 +187,73 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
                                 break;
 
 
-							case ConduitShapeEnum.Trapezoidal:
+							case ConduitShapeEnum.TrapezoidalConduitType:
 								format = "HmTrapezoidalChannelLabelFormat";
 								break;
 
-							case ConduitShapeEnum.Triangular:
+							case ConduitShapeEnum.TriangularChannelType:
 								format = "HmTriangularChannelLabelFormat";
 								break;
 
-							case ConduitShapeEnum.Rectangular:
+							case ConduitShapeEnum.RectangularChannelType:
 								format = "HmRectangularChannelLabelFormat";
 								break;
 
 							// Both arch variants share one template.
 							case ConduitShapeEnum.Arch:
-							case ConduitShapeEnum.ArchTopWithSlope:
+							case ConduitShapeEnum.PipeArchConduitType:
 								format = "HmArchPipeLabelFormat";
 								break;
 
-							case ConduitShapeEnum.BasketHandle:
+							case ConduitShapeEnum.BasketHandleConduitType:
 								format = "HmBasketHandlePipeLabelFormat";
 								break;
 
-							case ConduitShapeEnum.Egg:
+							case ConduitShapeEnum.EggConduitType:
 								format = "HmEggPipeLabelFormat";
 								break;
 
-							case ConduitShapeEnum.Semi_Ellipse:
+							case ConduitShapeEnum.SemiEllipseConduitType:
 								format = "HmSemiEllipsePipeLabelFormat";
 								break;
 
-							case ConduitShapeEnum.Semi_Circular:
+							case ConduitShapeEnum.SemiCircularConduitType:
 								format = "HmSemiCircularPipeLabelFormat";
 								break;
 
-							case ConduitShapeEnum.Catenary:
+							case ConduitShapeEnum.CatenaryConduitType:
 								format = "HmCatenaryPipeLabelFormat";
 								break;
 
-							case ConduitShapeEnum.Gothic:
+							case ConduitShapeEnum.GothicConduitType:
 								format = "HmGothicPipeLabelFormat";
 								break;
 
-							case ConduitShapeEnum.ModBasketHandle:
+							case ConduitShapeEnum.ModBasketHandleConduitType:
 								format = "HmModBasketHandlePipeLabelFormat";
 								break;
 
-							case ConduitShapeEnum.RectRound:
+							case ConduitShapeEnum.RectRoundChannelType:
 								format = "HmRectRoundChannelLabelFormat";
 								break;
 
-							case ConduitShapeEnum.RectTriangle:
+							case ConduitShapeEnum.RectTriangleChannelType:
 								format = "HmRectTriangleChannelLabelFormat";
 								break;
 
-							case ConduitShapeEnum.Power:
+							case ConduitShapeEnum.PowerChannelType:
 								format = "HmPowerChannelLabelFormat";
 								break;
 
-                            case ConduitShapeEnum.Parabolic:
+                            case ConduitShapeEnum.ParabolicChannelType:
 								format = "HmParabolicChannelLabelFormat";
 								break;
 
-							case ConduitShapeEnum.IrregularClosedSection:
+							case ConduitShapeEnum.IrregularClosedSectionType:
 								format = "HmIrregularClosedSectionLabelFormat";
 								break;
 
-							case ConduitShapeEnum.Horseshoe:
+							case ConduitShapeEnum.HorseshoeConduitType:
 								format = "HmHorseshoePipeLabelFormat";
 								break;
 

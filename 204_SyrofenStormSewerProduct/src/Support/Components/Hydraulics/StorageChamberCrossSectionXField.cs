@@ -22,7 +22,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydraulics
         /// <summary>
         /// Starts at StormLength. Callers may change it, while StorageUnitIndex stays StormLength.
         /// </summary>
-        private UnitConversionManager.UnitIndex _workingUnit = UnitConversionManager.UnitIndex.StormLength;
+        private UnitConversionManager.UnitIndex _workingUnit = UnitConversionManager.UnitIndex.Feet;
 
         #endregion
 
@@ -63,7 +63,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydraulics
         {
             get
             {
-                return UnitConversionManager.UnitIndex.StormLength;
+                return UnitConversionManager.UnitIndex.Feet;
             }
         }
 

@@ -171,25 +171,25 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydraulics
         private void InitializeFields()
         {
             AddField("StorageChamberType");
-            AddField("StorageChamber_EffectiveLength", UnitConversionManager.UnitIndex.StormLength);
-            AddField("StorageChamber_StorageMultiplier", UnitConversionManager.UnitIndex.Percentage);
-            AddField("PipeStorage_Thickness", UnitConversionManager.UnitIndex.StormLength);
+            AddField("StorageChamber_EffectiveLength", UnitConversionManager.UnitIndex.Feet);
+            AddField("StorageChamber_StorageMultiplier", UnitConversionManager.UnitIndex.PercentPercent);
+            AddField("PipeStorage_Thickness", UnitConversionManager.UnitIndex.Feet);
 
-            AddField("PipeStorage_Rise", UnitConversionManager.UnitIndex.StormLength);
+            AddField("PipeStorage_Rise", UnitConversionManager.UnitIndex.Feet);
 
-            AddField("PipeStorage_Span", UnitConversionManager.UnitIndex.StormLength);
+            AddField("PipeStorage_Span", UnitConversionManager.UnitIndex.Feet);
 
-            AddField("CircularPipeStorageType_Diameter", UnitConversionManager.UnitIndex.StormLength);
+            AddField("CircularPipeStorageType_Diameter", UnitConversionManager.UnitIndex.Feet);
 
-            AddField("ArchPipeStorageType_BottomDistance", UnitConversionManager.UnitIndex.StormLength);
+            AddField("ArchPipeStorageType_BottomDistance", UnitConversionManager.UnitIndex.Feet);
 
-            AddField("ArchPipeStorageType_BottomRadius", UnitConversionManager.UnitIndex.StormLength);
+            AddField("ArchPipeStorageType_BottomRadius", UnitConversionManager.UnitIndex.Feet);
 
-            AddField("ArchPipeStorageType_CornerRadius", UnitConversionManager.UnitIndex.StormLength);
+            AddField("ArchPipeStorageType_CornerRadius", UnitConversionManager.UnitIndex.Feet);
 
-            AddField("ArchPipeStorageType_FullArea", UnitConversionManager.UnitIndex.AcreArea);
+            AddField("ArchPipeStorageType_FullArea", UnitConversionManager.UnitIndex.Acres);
 
-            AddField("ArchPipeStorageType_TopRadius", UnitConversionManager.UnitIndex.StormLength);
+            AddField("ArchPipeStorageType_TopRadius", UnitConversionManager.UnitIndex.Feet);
 
             AddField("LevelWidthCurve");
 
@@ -375,9 +375,9 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydraulics
             IUnitizedField widthField = (IUnitizedField)levelWidths.Field("LevelWidthCurve_Width");
             IUnitizedField outerWidthField = (IUnitizedField)levelWidths.Field("LevelWidthCurve_OuterWidth");
 
-            levelField.WorkingUnitIndex = UnitConversionManager.UnitIndex.StormLength;
-            widthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.StormLength;
-            outerWidthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.StormLength;
+            levelField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            widthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            outerWidthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             int count = levelWidths.Count;
             // At least two rows are needed to form a curve. Building still continues with fewer,
@@ -414,12 +414,12 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydraulics
 
             ICollectionFieldListManager points = (ICollectionFieldListManager)GetValue("DepthVolumePerLengthCurve");
             IUnitizedField depthField = (IUnitizedField)points.Field("DepthVolumePerLengthCurve_Depth");
-            // Working units are set before reading, so depths come back in StormLength and volumes
-            // in StormVolumeLengthFraction.
-            depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.StormLength;
+            // Working units are set before reading, so depths come back in feet and volumes
+            // in cubic feet per foot (square feet).
+            depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             IUnitizedField volumeField = (IUnitizedField)points.Field("DepthVolumePerLengthCurve_VolumePerLength");
-            volumeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.StormVolumeLengthFraction;
+            volumeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;
 
             int count = points.Count;
             // At least two points are needed to form a curve. Fewer marks the data invalid, but

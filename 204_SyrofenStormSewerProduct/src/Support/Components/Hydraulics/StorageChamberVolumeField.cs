@@ -22,7 +22,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydraulics
         /// <summary>
         /// StormVolume, the same unit as StorageUnitIndex.
         /// </summary>
-        private UnitConversionManager.UnitIndex _workingUnit = UnitConversionManager.UnitIndex.StormVolume;
+        private UnitConversionManager.UnitIndex _workingUnit = UnitConversionManager.UnitIndex.CubicFeet;
 
         #endregion
 
@@ -72,7 +72,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydraulics
         {
             get
             {
-                return UnitConversionManager.UnitIndex.StormVolume;
+                return UnitConversionManager.UnitIndex.CubicFeet;
             }
         }
 

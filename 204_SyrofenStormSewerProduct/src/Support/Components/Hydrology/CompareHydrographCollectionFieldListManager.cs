@@ -135,11 +135,11 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
                 // not in the minutes used by the single-hydrograph table.
                 ISupportElementManager seMgrHydrographs = DomainDataSet.SupportElementManager(supportElementType.Hydrograph);
                 IUnitizedField hydrographStartTime = seMgrHydrographs.SupportElementField("Hydrographs_StartTime") as IUnitizedField;
-                hydrographStartTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_Hour;
+                hydrographStartTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                 IUnitizedField hydrographIncrement = seMgrHydrographs.SupportElementField("Hydrographs_Increment") as IUnitizedField;
-                hydrographIncrement.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_Hour;
+                hydrographIncrement.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                 IUnitizedField hydrographEndTime = seMgrHydrographs.SupportElementField("Hydrographs_EndTime") as IUnitizedField;
-                hydrographEndTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_Hour;
+                hydrographEndTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                 IField hydrographCollectionField = seMgrHydrographs.SupportElementField("HydrographCollection");
 
                 // Row count and flow values come from this per-hydrograph collection, so the time
@@ -419,7 +419,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
                     return;
 
                 DataColumn hydrographCollectionTimeDataColumn = DataTable.Columns.Add(timeField.Name, typeof(double));
-                ITimeSeriesCollectionField iTimeSeriesCollectionField = new CompareHydrographUnitizedCollectionField(hydrographCollectionTimeDataColumn, MainDataView, UnitConversionManager.UnitIndex.Time_Hour, StandardNumericFormatters.X_Decimals.ToString().ToLowerInvariant(), this, id);
+                ITimeSeriesCollectionField iTimeSeriesCollectionField = new CompareHydrographUnitizedCollectionField(hydrographCollectionTimeDataColumn, MainDataView, UnitConversionManager.UnitIndex.Hours, StandardNumericFormatters.X_Decimals.ToString().ToLowerInvariant(), this, id);
                 Fields.Add(iTimeSeriesCollectionField);
                 FieldMap[iTimeSeriesCollectionField.Name] = iTimeSeriesCollectionField;
                 if (IDToIndexMap.ContainsKey(id))
@@ -436,7 +436,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
                 // The flow column name has "_" and the id appended so that several hydrographs'
                 // flow columns can live in one table.
                 hydrographCollectionTimeDataColumn = DataTable.Columns.Add(flowField.Name + "_" + id.ToString(), typeof(double));
-                iTimeSeriesCollectionField = new CompareHydrographUnitizedCollectionField(hydrographCollectionTimeDataColumn, MainDataView, UnitConversionManager.UnitIndex.Flow_cfs, StandardNumericFormatters.Y_Decimals.ToString().ToLowerInvariant(), this, id);
+                iTimeSeriesCollectionField = new CompareHydrographUnitizedCollectionField(hydrographCollectionTimeDataColumn, MainDataView, UnitConversionManager.UnitIndex.CubicFeetPerSecond, StandardNumericFormatters.Y_Decimals.ToString().ToLowerInvariant(), this, id);
                 Fields.Add(iTimeSeriesCollectionField);
                 FieldMap[iTimeSeriesCollectionField.Name] = iTimeSeriesCollectionField;
 

@@ -103,9 +103,9 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
             IUnitizedField hydrographIncrement = seMgrHydrographs.SupportElementField("Hydrographs_Increment") as IUnitizedField;
             IUnitizedField hydrographEndTime = seMgrHydrographs.SupportElementField("Hydrographs_EndTime") as IUnitizedField;
             // Minutes here match the minute storage unit of the default time field.
-            hydrographStartTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_Minute;
-            hydrographIncrement.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_Minute;
-            hydrographEndTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_Minute;
+            hydrographStartTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
+            hydrographIncrement.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
+            hydrographEndTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
 
             IField hydrographCollectionCount = seMgrHydrographs.SupportElementField("HydrographCollectionCount");
 
@@ -126,7 +126,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
             ICollectionFieldListManager hcflm = (ICollectionFieldListManager)hydrographCollectionField.GetValue(hydrographID);
             IUnitizedField flowField = hcflm.Field("HydrographCollection_Flow") as IUnitizedField;
             // Force units from CFS
-            flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow_cfs;
+            flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 
             DataTable.BeginLoadData();
@@ -268,7 +268,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
 
             DataColumn hydrographCollectionTimeDataColumn = DataTable.Columns["RainfallCurveTime"];
             // Time is stored in hours here, unlike the minute-based default field.
-            ITimeSeriesCollectionField iTimeSeriesCollectionField = new HydrographUnitizedCollectionField(hydrographCollectionTimeDataColumn, MainDataView, UnitConversionManager.UnitIndex.Time_Hour, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.X_Decimals), this);
+            ITimeSeriesCollectionField iTimeSeriesCollectionField = new HydrographUnitizedCollectionField(hydrographCollectionTimeDataColumn, MainDataView, UnitConversionManager.UnitIndex.Hours, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.X_Decimals), this);
             Fields.Add(iTimeSeriesCollectionField);
             FieldMap["RainfallCurveTime"] = iTimeSeriesCollectionField;
             iTimeSeriesCollectionField.Label = TextManager.Current["rainfallcurvetime"];
@@ -366,16 +366,16 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
         private void InitializeDefaultFields()
         {
             DataColumn hydrographCollectionTimeDataColumn = DataTable.Columns["RainfallCurveTime"];
-            ITimeSeriesCollectionField iTimeSeriesCollectionField = new HydrographUnitizedCollectionField(hydrographCollectionTimeDataColumn, MainDataView, UnitConversionManager.UnitIndex.Time_Minute, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.X_Decimals), this);
+            ITimeSeriesCollectionField iTimeSeriesCollectionField = new HydrographUnitizedCollectionField(hydrographCollectionTimeDataColumn, MainDataView, UnitConversionManager.UnitIndex.Minutes, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.X_Decimals), this);
             Fields.Add(iTimeSeriesCollectionField);
             FieldMap["RainfallCurveTime"] = iTimeSeriesCollectionField;
             iTimeSeriesCollectionField.Label = TextManager.Current["rainfallcurvetime"];
 
-            AddFlowField("HydrographCollection_Flow1", "HydrographCollection_Flow", UnitConversionManager.UnitIndex.Flow_cfs, StandardNumericFormatters.Y_Decimals.ToString().ToLowerInvariant());
-            AddFlowField("HydrographCollection_Flow2", "HydrographCollection_Flow", UnitConversionManager.UnitIndex.Flow_cfs, StandardNumericFormatters.Y_Decimals.ToString().ToLowerInvariant());
-            AddFlowField("HydrographCollection_Flow3", "HydrographCollection_Flow", UnitConversionManager.UnitIndex.Flow_cfs, StandardNumericFormatters.Y_Decimals.ToString().ToLowerInvariant());
-            AddFlowField("HydrographCollection_Flow4", "HydrographCollection_Flow", UnitConversionManager.UnitIndex.Flow_cfs, StandardNumericFormatters.Y_Decimals.ToString().ToLowerInvariant());
-            AddFlowField("HydrographCollection_Flow5", "HydrographCollection_Flow", UnitConversionManager.UnitIndex.Flow_cfs, StandardNumericFormatters.Y_Decimals.ToString().ToLowerInvariant());
+            AddFlowField("HydrographCollection_Flow1", "HydrographCollection_Flow", UnitConversionManager.UnitIndex.CubicFeetPerSecond, StandardNumericFormatters.Y_Decimals.ToString().ToLowerInvariant());
+            AddFlowField("HydrographCollection_Flow2", "HydrographCollection_Flow", UnitConversionManager.UnitIndex.CubicFeetPerSecond, StandardNumericFormatters.Y_Decimals.ToString().ToLowerInvariant());
+            AddFlowField("HydrographCollection_Flow3", "HydrographCollection_Flow", UnitConversionManager.UnitIndex.CubicFeetPerSecond, StandardNumericFormatters.Y_Decimals.ToString().ToLowerInvariant());
+            AddFlowField("HydrographCollection_Flow4", "HydrographCollection_Flow", UnitConversionManager.UnitIndex.CubicFeetPerSecond, StandardNumericFormatters.Y_Decimals.ToString().ToLowerInvariant());
+            AddFlowField("HydrographCollection_Flow5", "HydrographCollection_Flow", UnitConversionManager.UnitIndex.CubicFeetPerSecond, StandardNumericFormatters.Y_Decimals.ToString().ToLowerInvariant());
         }
 
         /// <summary>

@@ -88,11 +88,11 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			IUnitizedField unitizedField = xcflm.Field("StormEventsCollection_ReturnEvent") as IUnitizedField;
 			// Working units must be set before the values are read, so the doubles come back in
 			// years, minutes and inches.
-			unitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.TimeYears;
+			unitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 			IUnitizedField unitizedField2 = xcflm.Field("StormEvent_EndTime") as IUnitizedField;
-			unitizedField2.WorkingUnitIndex = UnitConversionManager.UnitIndex.TimeMinutes;
+			unitizedField2.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
 			IUnitizedField unitizedField3 = xcflm.Field("StormEvent_StormEventDepth") as IUnitizedField;
-			unitizedField3.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInches;
+			unitizedField3.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 			IField field = domainDataSet.FieldManager.SystemRecordField("SystemStormEventID", "RainfallRunoff");
 			// The stored storm event id is a GUID string; an empty value skips the lookup.
 			string text = (string)field.GetValue(rainfallRunoffAltID);

@@ -285,58 +285,58 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			IResultTimeVariantField boundedHydraulicGradeField = (IResultTimeVariantField)this.DomainDataSet.FieldManager.ResultField("BoundingHydraulicGradeResults_HydraulicGradeLineOut", "IxsalioProductEngine", "BoundingHydraulicGradeResults");
 			// Elevations are read in feet and flows in cfs, so all comparisons between them use
 			// consistent units.
-			boundedHydraulicGradeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetCustomary;
+			((IUnitizedField)boundedHydraulicGradeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			IResultTimeVariantField maximumBoundedHydraulicGradeField = (IResultTimeVariantField)this.DomainDataSet.FieldManager.ResultField("BasicHydraulicGradeResults_HydraulicGrade", "IxsalioProductEngine", "BasicHydraulicGradeResults");
-			maximumBoundedHydraulicGradeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetCustomary;
+			((IUnitizedField)maximumBoundedHydraulicGradeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			IAlternativeField maximumRimElevationField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Physical_RimElevation", 4, (int)DomainElementType.BaseStructure, 0);
-			maximumRimElevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetCustomary;
+			((IUnitizedField)maximumRimElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			IAlternativeField outfallRimElevationField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Physical_RimElevation", 4, (int)DomainElementType.OutfallElementManager, 0);
 
 			IAlternativeField requiredFreeboardField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Design_RequiredFreeboard", 41, (int)DomainElementType.BaseStructure, 0);
-			requiredFreeboardField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetCustomary;
+			((IUnitizedField)requiredFreeboardField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			IAlternativeField maximumRENDATIAActiveTopologyField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", 3, (int)DomainElementType.BaseNodeElementManager, 0);
 			IAlternativeField minimumRENDATIAActiveTopologyField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", 3, (int)DomainElementType.BaseLinkElementManager, 0);
 
 			IResultNonTimeVariantField maxOverflowField = (IResultNonTimeVariantField)this.DomainDataSet.FieldManager.ResultField("OverflowStatistics_MaximumOverflow", "IxsalioProductEngine", "OverflowStatistics");
-			maxOverflowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CfsCustomary;
+			((IUnitizedField)maxOverflowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 			IResultTimeVariantField flowOutVolumeResult = (IResultTimeVariantField)this.DomainDataSet.FieldManager.ResultField("LostFlowResults_ResultLostFlow", "IxsalioProductEngine", "LostFlowResults");
 
 			IResultNonTimeVariantField overflowVolumeResult = (IResultNonTimeVariantField)this.DomainDataSet.FieldManager.ResultField("OverflowStatistics_MaximumOverflow", "IxsalioProductEngine", "OverflowStatistics");
 
 			IResultTimeVariantField totalFlowOutResult = (IResultTimeVariantField)this.DomainDataSet.FieldManager.ResultField("FlowOutResults_TotalFlowOut", "IxsalioProductEngine", "FlowOutResults");
-			totalFlowOutResult.WorkingUnitIndex = UnitConversionManager.UnitIndex.CfsCustomary;
+			((IUnitizedField)totalFlowOutResult).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 			IResultTimeVariantField pipeResultFlowField = (IResultTimeVariantField)this.DomainDataSet.FieldManager.ResultField("BasicFlowResults_Flow", "IxsalioProductEngine", "BasicFlowResults");
-			pipeResultFlowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CfsCustomary;
+			((IUnitizedField)pipeResultFlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 			IResultNonTimeVariantField pipeResultVelocityField = (IResultNonTimeVariantField)this.DomainDataSet.FieldManager.ResultField("VelocityStatistics_MaxVelocity", "IxsalioProductEngine", "VelocityStatistics");
-			pipeResultVelocityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetPerSecond;
+			((IUnitizedField)pipeResultVelocityField).WorkingUnitIndex = UnitConversionManager.UnitIndex.VelocityFeetPerSecond;
 
 			IResultNonTimeVariantField pipeResultCapacityField = (IResultNonTimeVariantField)this.DomainDataSet.FieldManager.ResultField("FlowStatisticsResults_MaxFlow", "IxsalioProductEngine", "FlowStatisticsResults");
-			pipeResultCapacityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CfsCustomary;
+			((IUnitizedField)pipeResultCapacityField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 			IResultNonTimeVariantField q100Field = (IResultNonTimeVariantField)this.DomainDataSet.FieldManager.ResultField("GravityDerivedCapacityResults_FullFlowCapacity", "GravityDerivedEngine", "GravityDerivedCapacityResults");
-			q100Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.CfsCustomary;
+			((IUnitizedField)q100Field).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 			IResultNonTimeVariantField calculatedInflowField = (IResultNonTimeVariantField)this.DomainDataSet.FieldManager.ResultField("StandardNodeStatistics_MaxCalcedInflow", "IxsalioProductEngine", "StandardNodeStatistics");
-			calculatedInflowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CfsCustomary;
+			((IUnitizedField)calculatedInflowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 			IResultTimeVariantField totalFlowInResult = (IResultTimeVariantField)this.DomainDataSet.FieldManager.ResultField("FlowInResults_TotalFlowIn", "IxsalioProductEngine", "FlowInResults");
-			totalFlowInResult.WorkingUnitIndex = UnitConversionManager.UnitIndex.CfsCustomary;
+			((IUnitizedField)totalFlowInResult).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 			IAlternativeField upstreamInvertField =(IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Physical_UpstreamInvert", "Physical", "Conduit", 0);
-			upstreamInvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetCustomary;
+			((IUnitizedField)upstreamInvertField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			IAlternativeField downstreamInvertField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Physical_DownstreamInvert", "Physical", "Conduit", 0);
-			downstreamInvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetCustomary;
+			((IUnitizedField)downstreamInvertField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			IAlternativeField groundElevationField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation", 4, (int)DomainElementType.BaseNodeElementManager, 0);
-			groundElevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetCustomary;
+			((IUnitizedField)groundElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			IAlternativeField conduitShape = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("ConduitShape", "Physical", "Conduit", 0);
 
@@ -540,16 +540,16 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 								bool currentConduitIsCulvert = (bool)conduitIsCulvert.GetValue(conduitID);
 								switch(currentConduitShapeEnum)
 								{
-									case ConduitShapeEnum.Arc:
+									case ConduitShapeEnum.PipeArchConduitType:
 									case ConduitShapeEnum.Arch:
 										domainElementTypeMap[physicalAltID][conduitID] = currentConduitIsCulvert
 											? TextManager.Current["CondutElementType_Culvert"]
 											: TextManager.Current["ConduitElementType_ClosedSection"];
 										break;
-									case ConduitShapeEnum.Rectangular:
+									case ConduitShapeEnum.RectangularChannelType:
 										domainElementTypeMap[physicalAltID][conduitID] = TextManager.Current["ConduitElementType_OpenChannel"];
 										break;
-									case ConduitShapeEnum.Trapezoidal:
+									case ConduitShapeEnum.TrapezoidalConduitType:
 										domainElementTypeMap[physicalAltID][conduitID] = TextManager.Current["ConduitElementType_Channel"];
 										break;
 									default:
@@ -1027,16 +1027,16 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			IField labelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.ModelingElement, 0);
 
 			IResultTimeVariantField flowField = (IResultTimeVariantField)DomainDataSet.FieldManager.ResultField("BasicFlowResults_Flow", "IxsalioProductEngine", "BasicFlowResults");
-			flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CfsCustomary;
+			((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 			IResultNonTimeVariantField velocityField = (IResultNonTimeVariantField)DomainDataSet.FieldManager.ResultField("VelocityStatistics_MaxVelocity", "IxsalioProductEngine", "VelocityStatistics");
-			velocityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetPerSecond;
+			((IUnitizedField)velocityField).WorkingUnitIndex = UnitConversionManager.UnitIndex.VelocityFeetPerSecond;
 
 			IResultNonTimeVariantField flowCapacityField = (IResultNonTimeVariantField)DomainDataSet.FieldManager.ResultField("FlowStatisticsResults_MaxFlow", "IxsalioProductEngine", "FlowStatisticsResults");
-			flowCapacityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CfsCustomary;
+			((IUnitizedField)flowCapacityField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 			IResultNonTimeVariantField q100Field = (IResultNonTimeVariantField)DomainDataSet.FieldManager.ResultField("GravityDerivedCapacityResults_FullFlowCapacity", "GravityDerivedEngine", "GravityDerivedCapacityResults");
-			q100Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.CfsCustomary;
+			((IUnitizedField)q100Field).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 			ICompositeNumericalEngine compositeNumericalEngine = (ICompositeNumericalEngine)DomainDataSet.NumericalEngine("IxsalioProductEngine");
 			INumericalEngine numericalEngine = compositeNumericalEngine.GetActiveNumericalEngine(csaNodeResults.CriticalScenarioID);
@@ -1415,9 +1415,9 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 		protected virtual void GetGraphResultFields(out IResultNonTimeVariantField maxRENDATIAInField, out IResultTimeVariantField rendatiaInField)
 		{
 			maxRENDATIAInField = (IResultNonTimeVariantField)DomainDataSet.FieldManager.ResultField("StandardStatistics_MaximumRENDATIA", "IxsalioProductEngine", "StandardStatistics");
-			maxRENDATIAInField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetCustomary;
+			((IUnitizedField)maxRENDATIAInField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			rendatiaInField = (IResultTimeVariantField)DomainDataSet.FieldManager.ResultField("BoundingHydraulicGradeResults_HydraulicGradeLineOut", "IxsalioProductEngine", "BoundingHydraulicGradeResults");
-			rendatiaInField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetCustomary;
+			((IUnitizedField)rendatiaInField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 		}
 
 		protected int GetPipeID(int activeTopAltID, IDictionary<int, IHmIDToObjectDictionary> activeTopologyMap, HmIDCollection pipeIDs, out DomainElementType domainElementType)
@@ -1643,12 +1643,12 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			IField guidField = stormEventsCollectionParentFieldLisManager.Field("StormEventsCollection_StormIdentifier");
 			ICrossElementFieldListManager stormEventsCollectionParentAndChildField = stormEventSet.CrossElementFieldListManager("StormEventsCollection", new SortContextCollection(), new FilterContextCollection());
 			IUnitizedField returnFrequencyField = (IUnitizedField)stormEventsCollectionParentAndChildField.Field("StormEventsCollection_ReturnEvent");
-			returnFrequencyField.WorkingUnitIndex = UnitConversionManager.UnitIndex.YearCustomary;
+			returnFrequencyField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 			IField timingLabelField = stormEventsCollectionParentAndChildField.Field("StormEventsCollection_Label");
 			NumericConversionHandler returnEventFreqHandler = new NumericConversionHandler(UnitConversionManager.Current.UnitAt(returnFrequencyField.WorkingUnitIndex), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Feet8)]);
 
 			IUnitizedField endTimeField = (IUnitizedField)stormEventsCollectionParentAndChildField.Field("StormEvent_EndTime");
-			endTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.HoursCustomary;
+			endTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 			NumericConversionHandler endTimeHandler = new NumericConversionHandler(UnitConversionManager.Current.UnitAt(endTimeField.WorkingUnitIndex), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time3)]);
 			IField profileLibraryGuidField = stormEventsCollectionParentAndChildField.Field("StormEvent_DimensionlessCurveLibraryGUID");
 			IField profileReferenceGuidField = stormEventsCollectionParentAndChildField.Field("StormEvent_DimensionlessCurveGUID");

@@ -192,17 +192,17 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
             // Elevations are read in feet and flows in cubic feet per second, so comparisons
             // between RENDATIA, soffit and ground use one unit. Velocity is read in kilometres per
             // hour.
-            fieldRENDATIAOut.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFeet;
+            ((IUnitizedField)fieldRENDATIAOut).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             IResultTimeVariantField fieldBasicRENDATIA = DomainDataSet.FieldManager.ResultField("BasicHydraulicGradeResults_HydraulicGrade",
                                                     "IxsalioProductEngine",
                                                     "BasicHydraulicGradeResults") as IResultTimeVariantField;
-            fieldBasicRENDATIA.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFeet;
+            ((IUnitizedField)fieldBasicRENDATIA).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             IAlternativeField alternativeRimElevationPhysical = DomainDataSet.FieldManager.AlternativeField("Physical_RimElevation",
                                                                 PhysicalAlternativeTypeID,
                                                                 JunctionElementTypeID, 0) as IAlternativeField;
-            alternativeRimElevationPhysical.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFeet;
+            ((IUnitizedField)alternativeRimElevationPhysical).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             IAlternativeField alternativeChannelRimElevationPhysical = DomainDataSet.FieldManager.AlternativeField("Physical_RimElevation",
                                                                        PhysicalAlternativeTypeID,
@@ -211,7 +211,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
             IAlternativeField alternativeFreeboardConduit = DomainDataSet.FieldManager.AlternativeField("Design_RequiredFreeboard",
                                                             DesignAlternativeTypeID,
                                                             JunctionElementTypeID, 0) as IAlternativeField;
-            alternativeFreeboardConduit.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFeet;
+            ((IUnitizedField)alternativeFreeboardConduit).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             IAlternativeField alternativeIsNetworkElementActive = DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive",
                 ActiveTopologyAlternativeTypeID, NetworkElementTypeID, 0) as IAlternativeField;
@@ -222,7 +222,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
             IResultNonTimeVariantField fieldMaximumOverflow = DomainDataSet.FieldManager.ResultField("OverflowStatistics_MaximumOverflow",
                                                               "IxsalioProductEngine",
                                                               "OverflowStatistics") as IResultNonTimeVariantField;
-            fieldMaximumOverflow.WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowCFS;
+            ((IUnitizedField)fieldMaximumOverflow).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
             IResultTimeVariantField fieldLostFlowResults = DomainDataSet.FieldManager.ResultField("LostFlowResults_ResultLostFlow",
                                                            "IxsalioProductEngine",
@@ -235,57 +235,57 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
             IResultTimeVariantField fieldFlowOut = DomainDataSet.FieldManager.ResultField("FlowOutResults_TotalFlowOut",
                                                    "IxsalioProductEngine",
                                                    "FlowOutResults") as IResultTimeVariantField;
-            fieldFlowOut.WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowCFS;
+            ((IUnitizedField)fieldFlowOut).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
             IResultTimeVariantField fieldFlow = DomainDataSet.FieldManager.ResultField("BasicFlowResults_Flow",
                                                 "IxsalioProductEngine",
                                                 "BasicFlowResults") as IResultTimeVariantField;
-            fieldFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowCFS;
+            ((IUnitizedField)fieldFlow).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
             IResultTimeVariantField fieldRENDATIAInOut = DomainDataSet.FieldManager.ResultField("BoundingHydraulicGradeResults_HydraulicGradeLineIn",
                 "IxsalioProductEngine",
                 "BoundingHydraulicGradeResults") as IResultTimeVariantField;
-            fieldRENDATIAInOut.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFeet;
+            ((IUnitizedField)fieldRENDATIAInOut).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             IResultTimeVariantField fieldBoundingRENDATIA = DomainDataSet.FieldManager.ResultField("BoundingHydraulicGradeResults_HydraulicGradeLineOut",
                 "IxsalioProductEngine",
                 "BoundingHydraulicGradeResults") as IResultTimeVariantField;
-            fieldBoundingRENDATIA.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFeet;
+            ((IUnitizedField)fieldBoundingRENDATIA).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             IResultNonTimeVariantField fieldMaxVelocity = DomainDataSet.FieldManager.ResultField("VelocityStatistics_MaxVelocity",
                                                           "IxsalioProductEngine",
                                                           "VelocityStatistics") as IResultNonTimeVariantField;
             // Velocity uses a different unit from the length and flow fields, so the reported
             // maximum velocity is in kilometres per hour.
-            fieldMaxVelocity.WorkingUnitIndex = UnitConversionManager.UnitIndex.VelocityKilometersPerHour;
+            ((IUnitizedField)fieldMaxVelocity).WorkingUnitIndex = UnitConversionManager.UnitIndex.VelocityKilometersPerHour;
 
             IResultNonTimeVariantField fieldFullFlowCapacity = DomainDataSet.FieldManager.ResultField("GravityDerivedCapacityResults_FullFlowCapacity",
                                                                "GravityDerivedEngine",
                                                                "GravityDerivedCapacityResults") as IResultNonTimeVariantField;
-            fieldFullFlowCapacity.WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowCFS;
+            ((IUnitizedField)fieldFullFlowCapacity).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
             IResultNonTimeVariantField fieldCalculatedInflow = DomainDataSet.FieldManager.ResultField("StandardNodeStatistics_MaxCalcedInflow",
                                                                "IxsalioProductEngine",
                                                                "StandardNodeStatistics") as IResultNonTimeVariantField;
-            fieldCalculatedInflow.WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowCFS;
+            ((IUnitizedField)fieldCalculatedInflow).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
             IResultTimeVariantField fieldFlowIn = DomainDataSet.FieldManager.ResultField("FlowInResults_TotalFlowIn",
                                                   "IxsalioProductEngine",
                                                   "FlowInResults") as IResultTimeVariantField;
-            fieldFlowIn.WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowCFS;
+            ((IUnitizedField)fieldFlowIn).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
             IAlternativeField upstreamInvert = DomainDataSet.FieldManager.AlternativeField("Physical_UpstreamInvert",
                                                "Physical", "Conduit", 0) as IAlternativeField;
-            upstreamInvert.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFeet;
+            ((IUnitizedField)upstreamInvert).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             IAlternativeField downstreamInvert = DomainDataSet.FieldManager.AlternativeField("Physical_DownstreamInvert",
                                                  "Physical", "Conduit", 0) as IAlternativeField;
-            downstreamInvert.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFeet;
+            ((IUnitizedField)downstreamInvert).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             IAlternativeField groundElevationPhysical = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation",
                                                         PhysicalAlternativeTypeID,
                                                         PipeNodeElementTypeID, 0) as IAlternativeField;
-            groundElevationPhysical.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFeet;
+            ((IUnitizedField)groundElevationPhysical).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             IAlternativeField conduitShapeAlternativeField = DomainDataSet.FieldManager.AlternativeField("ConduitShape",
                                                              "Physical", "Conduit", 0) as IAlternativeField;
@@ -590,8 +590,8 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
                                 // Section.
                                 switch (conduitShape)
                                 {
-                                    case ConduitShapeEnum.Circle:
-                                    case ConduitShapeEnum.Box:
+                                    case ConduitShapeEnum.CircularConduitType:
+                                    case ConduitShapeEnum.BoxConduitType:
 
                                         if (isCulvert)
                                         {
@@ -606,13 +606,13 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
                                     case ConduitShapeEnum.Irregular:
                                         conduitElementType[physicalID][linkID] = TextManager.Current["ConduitElementType_OpenChannel"];
                                         break;
-                                    case ConduitShapeEnum.Trapezoidal:
-                                    case ConduitShapeEnum.Triangular:
-                                    case ConduitShapeEnum.Rectangular:
-                                    case ConduitShapeEnum.Parabolic:
-                                    case ConduitShapeEnum.PowerFunction:
-                                    case ConduitShapeEnum.RectangularTriangular:
-                                    case ConduitShapeEnum.RectangularRound:
+                                    case ConduitShapeEnum.TrapezoidalConduitType:
+                                    case ConduitShapeEnum.TriangularChannelType:
+                                    case ConduitShapeEnum.RectangularChannelType:
+                                    case ConduitShapeEnum.ParabolicChannelType:
+                                    case ConduitShapeEnum.PowerChannelType:
+                                    case ConduitShapeEnum.RectTriangleChannelType:
+                                    case ConduitShapeEnum.RectRoundChannelType:
                                         conduitElementType[physicalID][linkID] = TextManager.Current["ConduitElementType_Channel"];
                                         break;
                                     default:
@@ -1035,17 +1035,17 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
             IResultTimeVariantField flowTotalInField = DomainDataSet.FieldManager.ResultField("BasicFlowResults_Flow",
                            "IxsalioProductEngine",
                            "BasicFlowResults") as IResultTimeVariantField;
-            flowTotalInField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowCFS;
+            ((IUnitizedField)flowTotalInField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
             IResultNonTimeVariantField maxVelocityField = DomainDataSet.FieldManager.ResultField("VelocityStatistics_MaxVelocity",
                                                           "IxsalioProductEngine",
                                                           "VelocityStatistics") as IResultNonTimeVariantField;
-            maxVelocityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VelocityKilometersPerHour;
+            ((IUnitizedField)maxVelocityField).WorkingUnitIndex = UnitConversionManager.UnitIndex.VelocityKilometersPerHour;
 
             IResultNonTimeVariantField fullFlowCapacityField = DomainDataSet.FieldManager.ResultField("GravityDerivedCapacityResults_FullFlowCapacity",
                                                                "GravityDerivedEngine",
                                                                "GravityDerivedCapacityResults") as IResultNonTimeVariantField;
-            fullFlowCapacityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowCFS;
+            ((IUnitizedField)fullFlowCapacityField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
             
             ICompositeNumericalEngine compositeNumericalEngine = DomainDataSet.NumericalEngine("IxsalioProductEngine")
                                                                  as ICompositeNumericalEngine;

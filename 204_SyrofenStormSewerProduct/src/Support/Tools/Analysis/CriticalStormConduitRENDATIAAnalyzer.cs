@@ -48,7 +48,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 		{
 			rendatiaInField = DomainDataSet.FieldManager.ResultField("BoundingHydraulicGradeResults_HydraulicGradeLineIn", "IxsalioProductEngine", "BoundingHydraulicGradeResults") as IResultTimeVariantField;
 			// Values are read in length units so upstream and downstream grades compare directly.
-			rendatiaInField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+			((IUnitizedField)rendatiaInField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			maxRendatiaInField = null;
 		}
 
@@ -62,14 +62,14 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 
 			// Holds one peak grade per scenario, keyed by the scenario's position in scenarioIDs
 			// rather than by scenario ID.
-			IGraphField maxRENDATIAInField = new CriticalStormPeakFlowGraphField(id, "BoundingHydraulicGradeResults_HydraulicGradeLineIn", UnitConversionManager.UnitIndex.Length);
+			IGraphField maxRENDATIAInField = new CriticalStormPeakFlowGraphField(id, "BoundingHydraulicGradeResults_HydraulicGradeLineIn", UnitConversionManager.UnitIndex.Feet);
 
 			IResultNonTimeVariantField rendatiaInMaxField;
 			IResultTimeVariantField rendatiaInTimeVariantField;
 			GetGraphResultFields(out rendatiaInMaxField, out rendatiaInTimeVariantField);
 
 			IResultTimeVariantField rendatiaOutTimeVariantField = DomainDataSet.FieldManager.ResultField("BoundingHydraulicGradeResults_HydraulicGradeLineOut", "IxsalioProductEngine", "BoundingHydraulicGradeResults") as IResultTimeVariantField;
-			rendatiaOutTimeVariantField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+			((IUnitizedField)rendatiaOutTimeVariantField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			double peakFlow = Double.NaN;
 
@@ -193,7 +193,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 
 			};
 
-			IGraphField meanPeakFlowField = new CriticalStormPeakFlowGraphField(id, "criticalStorMMean", UnitConversionManager.UnitIndex.Length);
+			IGraphField meanPeakFlowField = new CriticalStormPeakFlowGraphField(id, "criticalStorMMean", UnitConversionManager.UnitIndex.Feet);
 			// The statistic is repeated once per scenario so that it draws as a flat reference at
 			// every scenario position.
 			for (int index = 0; index < scenarioIDs.Count; index++)
@@ -201,7 +201,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 				meanPeakFlowField.SetValue(index, meanPeakFlow);
 			}
 
-			IGraphField medianPeakFlowField = new CriticalStormPeakFlowGraphField(id, "criticalStormMedian", UnitConversionManager.UnitIndex.Length);
+			IGraphField medianPeakFlowField = new CriticalStormPeakFlowGraphField(id, "criticalStormMedian", UnitConversionManager.UnitIndex.Feet);
 			for (int index = 0; index < scenarioIDs.Count; index++)
 			{
 				medianPeakFlowField.SetValue(index, medianPeakFlow);

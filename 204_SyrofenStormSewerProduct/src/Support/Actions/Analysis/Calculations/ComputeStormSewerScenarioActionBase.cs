@@ -497,7 +497,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 
             // Reading in the default unit index returns the value in default units rather than the
             // user's display units, which the method name says are hours.
-            field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Default;
+            field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
             double durationHours = field.GetDoubleValue(solverID);
             return durationHours;
         }

@@ -106,7 +106,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain
                                                                                                                     {
                                                                                                                         IBindingFieldDefinition conduitType = null;
                                                                                                                         conduitType = base.DomainEditorModel.FieldDefinitionNamed("ConduitType") as IBindingFieldDefinition;
-                                                                                                                        if (conduitType != null &&(ConduitTypeEnum) conduitType.Value == ConduitTypeEnum.PipeCircular)
+                                                                                                                        if (conduitType != null &&(ConduitTypeEnum) conduitType.Value == ConduitTypeEnum.ConduitCircular)
                                                                                                                         {
                                                                                                                             enabled = true;
                                                                                                                         }

@@ -192,7 +192,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
 
          IEditField stormIdentifierField = collectionFieldListManager.Field("StormEventsCollection_StormIdentifier") as IEditField;
          IEditField returnEventField = collectionFieldListManager.Field("StormEventsCollection_ReturnEvent") as IEditField;
-         ((IUnitizedField)returnEventField).WorkingUnitIndex = UnitConversionManager.UnitIndex.NumberOfYears;
+         ((IUnitizedField)returnEventField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
          IEditField stormEventsCollection_LabelField = collectionFieldListManager.Field("StormEventsCollection_Label") as IEditField;
          IEditField stormEvent_StartTimeField = collectionFieldListManager.Field("StormEvent_StartTime") as IEditField;
          IEditField stormEvent_IncrementField = collectionFieldListManager.Field("StormEvent_Increment") as IEditField;
@@ -207,8 +207,8 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
          
          IEditField stormEvent_DimensionlessCurveGUIDField = collectionFieldListManager.Field("StormEvent_DimensionlessCurveGUID") as IEditField;
 
-         ((IUnitizedField)stormEvent_StormEventDepthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inch;
-         ((IUnitizedField)stormEvent_StormEventDurationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minute;
+         ((IUnitizedField)stormEvent_StormEventDepthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
+         ((IUnitizedField)stormEvent_StormEventDurationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
 
          int stormEvent = collectionFieldListManager.Add();
          stormEvent_WasConstructedField.SetValue(stormEvent, true);
@@ -231,9 +231,9 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
          }
          stormEvent_StormEventDurationField.SetValue(stormEvent, element.Duration);
 
-         ((IUnitizedField)stormEvent_StartTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minute;
-         ((IUnitizedField)stormEvent_IncrementField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minute;
-         ((IUnitizedField)stormEvent_EndTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minute;
+         ((IUnitizedField)stormEvent_StartTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
+         ((IUnitizedField)stormEvent_IncrementField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
+         ((IUnitizedField)stormEvent_EndTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
 
          NumericConversionHandler timeExtended = new NumericConversionHandler(Unit.Minutes, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ExtendedLabelTime)]);
 
@@ -280,7 +280,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
          if (ScenarioWizard.StormEventGroupType == IncrementalDepthStormEventGroupType)
          {
             stormEvent_DepthCollectionField = depthCollectionFieldListManager.Field("StormEventDepths_StormEventDepth") as IEditField ;
-            ((IUnitizedField)stormEvent_DepthCollectionField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inch;
+            ((IUnitizedField)stormEvent_DepthCollectionField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
          }
          else
          {
@@ -315,7 +315,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
          ICollectionFieldListManager dimenstionlessDepths = (ICollectionFieldListManager)depthField1.GetValue(profile.Id);
 
          IUnitizedField dimenstionlessDepth = dimenstionlessDepths.Field("DimensionlessDepth") as IUnitizedField;
-         dimenstionlessDepth.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ratio;
+         dimenstionlessDepth.WorkingUnitIndex = UnitConversionManager.UnitIndex.None;
 
          double[] timeArray = new double[dimenstionlessDepths.Count];
          double[] depthArray = new double[dimenstionlessDepths.Count];
@@ -391,13 +391,13 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
          if (timeType == DimensionlessRainfallCurveType.Dimensionless)
          {
             IUnitizedField startTimeProfile = profile.EngineeringReferenceField("StartDimTime") as IUnitizedField;
-            startTimeProfile.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ratio;
+            startTimeProfile.WorkingUnitIndex = UnitConversionManager.UnitIndex.None;
 
             IUnitizedField incrementTimeProfile = profile.EngineeringReferenceField("DimIncrement") as IUnitizedField;
-            incrementTimeProfile.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ratio;
+            incrementTimeProfile.WorkingUnitIndex = UnitConversionManager.UnitIndex.None;
 
             IUnitizedField endTimeProfile = profile.EngineeringReferenceField("StopDimTime") as IUnitizedField;
-            endTimeProfile.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ratio;
+            endTimeProfile.WorkingUnitIndex = UnitConversionManager.UnitIndex.None;
 
             // Ratios are scaled by the element duration. For example, a start ratio of 0.1 with a
             // 120 min duration gives 12 min.
@@ -605,7 +605,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
 
          IEditField climateAdjustmentTypeField = DomainDataSet.FieldManager.SystemRecordField("ClimateAdjustmentType", "RainfallRunoff") as IEditField;
          IEditField climateAdjustmentField = DomainDataSet.FieldManager.SystemRecordField("ConstantClimateType_ClimateAdjustment", "RainfallRunoff") as IEditField;
-         ((IUnitizedField)climateAdjustmentField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
+         ((IUnitizedField)climateAdjustmentField).WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
          // The first alternative for a return period is a root. Any later alternative with the
          // same return period is added as its child.
@@ -867,24 +867,24 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
 
             IEditField labelField = calculationOptionsManager.ModelingElementField("Label") as IEditField;
             IEditField durationField = calculationOptionsManager.CalculationOptionsField("EpsType_Duration") as IEditField;
-            ((IUnitizedField)durationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minute;
+            ((IUnitizedField)durationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
             IEditField hydraulicStepField = calculationOptionsManager.CalculationOptionsField("CivilStormDynamicEngine_CalcTimeStep") as IEditField;
-            ((IUnitizedField)hydraulicStepField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minute;
+            ((IUnitizedField)hydraulicStepField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
             IEditField outputStepField = calculationOptionsManager.CalculationOptionsField("CivilStormDynamicEngine_OutputIncrement") as IEditField;
-            ((IUnitizedField)outputStepField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minute;
+            ((IUnitizedField)outputStepField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
             IEditField swmmOutputStepField = calculationOptionsManager.CalculationOptionsField("SwmmCalcOptionsType_SwmmOutputIncrement") as IEditField;
-            ((IUnitizedField)swmmOutputStepField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minute;
+            ((IUnitizedField)swmmOutputStepField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
             IEditField swmmRoutingTimeStep = calculationOptionsManager.CalculationOptionsField("SwmmCalcOptionsType_RoutingTimeStep") as IEditField;
-            ((IUnitizedField)swmmRoutingTimeStep).WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
+            ((IUnitizedField)swmmRoutingTimeStep).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             IEditField timeAnalysisTypeField = calculationOptionsManager.CalculationOptionsField("TimeAnalysisType") as IEditField;
             IEditField hydraulicTimeStep = calculationOptionsManager.CalculationOptionsField("EpsType_HydraulicTimeStep") as IEditField;
-            ((IUnitizedField)hydraulicTimeStep).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minute;
+            ((IUnitizedField)hydraulicTimeStep).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
             IEditField hydrologicTimeStep = calculationOptionsManager.CalculationOptionsField("EpsType_HydrologicTimeStep") as IEditField;
-            ((IUnitizedField)hydrologicTimeStep).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minute;
+            ((IUnitizedField)hydrologicTimeStep).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
             IEditField swmmUseBentleyTransitionEquation = calculationOptionsManager.CalculationOptionsField("SwmmCalcOptionsType_UseBentleyTransitionEquation") as IEditField;
             IEditField swmmUseCompatibleHydraulicSolver = calculationOptionsManager.CalculationOptionsField("SwmmCalcOptionsType_SolverCompatibility") as IEditField;
             IEditField swmmInletTransitionDepth = calculationOptionsManager.CalculationOptionsField("SwmmEngine_InletTransitionDepth") as IEditField;
-            ((IUnitizedField)swmmInletTransitionDepth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Foot;
+            ((IUnitizedField)swmmInletTransitionDepth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             // Which field receives the wizard output increment depends on the chosen solver.
             IEditField outputIncrementField = null;
@@ -1045,7 +1045,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
             if (double.IsNaN(element.FixedTimeCurveDuration) || element.FixedTimeCurveDuration == 0.0)
             {
                IUnitizedField stopTimeField = profileObject.EngineeringReferenceField("StopTime") as IUnitizedField;
-               stopTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minute;
+               stopTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
                element.FixedTimeCurveDuration = stopTimeField.GetDoubleValue(profileObject.Id);
             }
          }
