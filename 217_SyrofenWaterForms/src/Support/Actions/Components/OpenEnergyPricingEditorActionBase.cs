@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using Syrofen.Framework.Application;
+using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Water.Forms.Application.Components;
