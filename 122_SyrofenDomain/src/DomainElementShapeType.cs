@@ -483,7 +483,10 @@ namespace Syrofen.Domain
         // alternative selection); numbered away.
         HmOutlet = -20292, HmHydraulicNode = -20293, HmCurve = -20294, HmPattern = -20295, Scenario = -20296, HmCatchment = -20297,
         // The network as a whole, which 090's storm-sewer network parser gives its network-wide messages; no data set here has it.
-        Network = -90002
+        Network = -90002,
+        // Kinds 204's roughness, irregular section and darcy-weisbach actions tell apart that no data set here has: confluences,
+        // conduit sections, inlet types and the storm element; numbered away.
+        Confluence = -20480, ConduitSection = -20481, InletType = -20482, Storm = -20483
     }
 
 

@@ -45,6 +45,24 @@ namespace Syrofen.LicensingFacade
 		CivilStormEvoke						= 20402,
 		SewerGemsAdvanced					= 20403,
 		SewerCadStandalone					= 20404,
+		// Editions 204's compute and validate actions tell apart (which solvers an edition runs) that no value above stands for;
+		// numbered away from the licence ids.
+		StormSewerDW = 20490,
+		StormSewerDW_PW = 20491,
+		StormSewerDW_CAD = 20492,
+		StormSewerDW_CAD_PW = 20493,
+		StormSewerDW_NWBuilder = 20494,
+		StormSewerDW_LoadBuilder = 20495,
+		Sewer8 = 20496,
+		Storm8 = 20497,
+		StormGems = 20498,
+		WaterOpsOpertator = 20499,
+		WaterPrimerOperator = 20500,
+		WaterPrimerSUDA = 20501,
+		WaterObserver = 20502,
+		WaterFacilitator = 20503,
+		WaterConductor = 20504,
+		WaterPressureOperator = 20505,
 
 	}
 }

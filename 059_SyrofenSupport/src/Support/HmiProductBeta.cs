@@ -144,6 +144,11 @@ namespace Syrofen.Support.Support
       Sanitary = 20250, Allsat = 20251, SanitaryAndStorm = 20252, StormCADSubmittal = 20253,
       // The product whose storm events tree (202) offers no time-depth or time-intensity groups, and the products for
       // which 202's conduit design constraints offer no tractive stress; none is built here, numbered away from the end.
-      Declivit = 20240, FullEngineering = 20241, Academic = 20242
+      Declivit = 20240, FullEngineering = 20241, Academic = 20242,
+      // Products 204's compute, validate and publish actions tell apart (other hydraulic programs and editions whose runs or
+      // solvers they refuse or label); none is built here, numbered away from the end.
+      HmiSWMM4 = 20490, HmiSewerCADGP = 20491, FlowMaster = 20492, ChannelModeller = 20493, GradualVariedFlow = 20494, SanitarySewer = 20495,
+      WaterDistribution = 20496, EpanetOnly = 20497, StormwaterManagement = 20498, FlowMasterReviewer = 20499, FlowMasterXM = 20500,
+      PondMasterXM = 20501, CatchmentXM = 20502, CulvertMasterXM = 20503, StormConveyanceProduct = 20504, Press = 20505, Hec22 = 20506
       }
    }

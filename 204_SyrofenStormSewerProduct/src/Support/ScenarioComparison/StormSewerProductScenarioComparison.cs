@@ -80,7 +80,7 @@ namespace Syrofen.StormSewerProduct.Support.ScenarioComparison
 			// Now we know FM1 and FM2 are the same, so we just focus on one of them
 			switch( frictionMethod1)
 			{
-				case CivilStormDynamicEngine_PressureFrictionMethodEnum.HazenWilliams:
+				case CivilStormDynamicEngine_PressureFrictionMethodEnum.HazenWilliamsType:
 					return (frictionMethodToBeCompared == FrictionMethodTypeEnum.HazenWilliams);
 				case CivilStormDynamicEngine_PressureFrictionMethodEnum.KozenyCarman:
 					return (frictionMethodToBeCompared == FrictionMethodTypeEnum.KozenyCarman);

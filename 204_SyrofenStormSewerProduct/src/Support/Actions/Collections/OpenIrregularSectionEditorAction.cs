@@ -70,7 +70,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
 
           break;
 
-        case DomainElementType.CrossSection:
+        case DomainElementType.CrossSectionNodeElementManager:
         case DomainElementType.StorageNode:
           chaNelFieldDefin = new CrossSectionIrregularChannelStationElevationCollectionFieldDefinition(DomainField.Name + "Model",
                                                                                                        typeof (ChannelPhys_GenericChannelListCollectionTableEditorModel), DomainEditorModel, (IDomainApplicationModel) applicationModel, project.NumericPresentationManager, DomainField, DomainField.Name, new CollectionEventArgs(applicationModel),
@@ -103,7 +103,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
                                                                                      irregularSectionEditorModel = this.NewConduitIrregularSectionEditorFormModel(this.DomainEditorModel, applicationModel, project.DomainDataSet);
                                                                                    break;
 
-                                                                                  case DomainElementType.CrossSection:
+                                                                                  case DomainElementType.CrossSectionNodeElementManager:
                                                                                    case DomainElementType.StorageNode:
                                                                                    irregularSectionEditorModel = this.NewCrossSectionIrregularSectionEditorFormModel(this.DomainEditorModel, applicationModel, project.DomainDataSet);
                                                                                       break;

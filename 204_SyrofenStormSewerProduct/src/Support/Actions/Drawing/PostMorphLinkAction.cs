@@ -53,7 +53,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Drawing
             IField spanField = null;
             IUnitizedField roughnessLengthField = null;
             IField roughnessTypeField = null;
-            EpaNetEngine_FrictionMethodEnum pipeFrictionMethod = EpaNetEngine_FrictionMethodEnum.Mannings;
+            EpaNetEngine_FrictionMethodEnum pipeFrictionMethod = EpaNetEngine_FrictionMethodEnum.ManningsType;
             HmFrictionMethodEnum hmFrictionMethod = HmFrictionMethodEnum.Undefined;
 
             // The calculation options are read from the active scenario, so the friction method
@@ -251,7 +251,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Drawing
             // as it is, and the other three values are derived from it.
             switch (fromFrictionMethod)
             {
-                case EpaNetEngine_FrictionMethodEnum.DarcyWeisbach:
+                case EpaNetEngine_FrictionMethodEnum.DarcyWeisbachType:
                     {
                         double mannings = RoughnessConversionLibrary.GetManningsNFromDarcyWeisbachE(darcyWeisbachEPressurePipeUnitizedField.GetDoubleValue(PreviousLinkID));
                         darcyWeisbachEConduitUnitizedField.SetValue(LinkID, RoughnessConversionLibrary.GetDarcyWeisbachEFromManningsN(mannings));
@@ -260,7 +260,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Drawing
                         manningsNConduitUnitizedField.SetValue(LinkID, mannings);
                     }
                     break;
-                case EpaNetEngine_FrictionMethodEnum.HazenWilliams:
+                case EpaNetEngine_FrictionMethodEnum.HazenWilliamsType:
                     {
                         double mannings = RoughnessConversionLibrary.GetManningsNFromHazenWilliamsC(hazenWilliamsCPressurePipeUnitizedField.GetDoubleValue(PreviousLinkID));
                         darcyWeisbachEConduitUnitizedField.SetValue(LinkID, RoughnessConversionLibrary.GetDarcyWeisbachEFromManningsN(mannings));
@@ -270,7 +270,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Drawing
                     }
                     break;
 
-                case EpaNetEngine_FrictionMethodEnum.Mannings:
+                case EpaNetEngine_FrictionMethodEnum.ManningsType:
                     {
                         double mannings = manningsNPressurePipeUnitizedField.GetDoubleValue(PreviousLinkID);
                         darcyWeisbachEConduitUnitizedField.SetValue(LinkID, RoughnessConversionLibrary.GetDarcyWeisbachEFromManningsN(mannings));

@@ -46,7 +46,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File
             // linkage credentials at all.
             switch (applicationModel.Description.HmiProduct)
             {
-                case HmiProductBeta.IxsalioCivilStorm8i:
+                case HmiProductBeta.Washington:
                     appId = "22609";
                     annId = "22615";
                     break;

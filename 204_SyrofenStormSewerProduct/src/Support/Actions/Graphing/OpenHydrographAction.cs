@@ -98,8 +98,8 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Graphing
             switch (domainElementType)
             {
                 case (int)DomainElementType.Junction:
-                case (int)DomainElementType.Subbasin:
-                case (int)DomainElementType.Link:
+                case (int)DomainElementType.CatchmentElementManager:
+                case (int)DomainElementType.BaseLinkElementManager:
                 case (int)DomainElementType.Inlet:
                 case (int)DomainElementType.Outlet:
                     return true;
@@ -153,13 +153,13 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Graphing
                             resultField = (IResultTimeVariantField)project.DomainDataSet.FieldManager.ResultField("FlowOutResults_TotalFlowOut", "IxsalioProductEngine", "FlowOutResults");
                             resultTimeVariantField = new TotalFlowTimeVariantResultField(resultField, "FlowOutResults", project.DomainDataSet);
                             break;
-                        case DomainElementType.Link:
+                        case DomainElementType.BaseLinkElementManager:
                             resultField = (IResultTimeVariantField)project.DomainDataSet.FieldManager.ResultField("FlowOutResults_TotalFlowOut", "IxsalioProductEngine", "FlowOutResults");
                             resultTimeVariantField = new TotalFlowTimeVariantResultField(resultField, "FlowOutResults", project.DomainDataSet);
                             break;
                         // Subbasins read the basic flow result; every other supported type reads
                         // total flow out.
-                        case DomainElementType.Subbasin:
+                        case DomainElementType.CatchmentElementManager:
                             resultField = (IResultTimeVariantField)project.DomainDataSet.FieldManager.ResultField("BasicFlowResults_Flow", "IxsalioProductEngine", "BasicFlowResults");
                             resultTimeVariantField = new TotalFlowTimeVariantResultField(resultField, "BasicFlowResults", project.DomainDataSet);
                             break;

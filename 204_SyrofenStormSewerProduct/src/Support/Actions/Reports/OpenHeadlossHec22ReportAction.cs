@@ -48,10 +48,10 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Reports
          LayoutControllerBase layoutController = queryApplicationState.QueryLayoutController<LayoutControllerBase>();
 
          // Only polyline elements make up the rows of the table.
-         var domainElementManager = project.DomainDataSet.DomainElementManager((Int32)ModelingElementType.Polyline);
+         var domainElementManager = project.DomainDataSet.DomainElementManager((Int32)DomainElementType.BaseLinkElementManager);
 
          Hec22HeadlossReportTableEditorModel headlossReportFixedTableEditorModel =
-             new Hec22HeadlossReportTableEditorModel(HeadlossType, (Int32)ModelingElementType.Polyline, domainElementManager,
+             new Hec22HeadlossReportTableEditorModel(HeadlossType, (Int32)DomainElementType.BaseLinkElementManager, domainElementManager,
                                                    project.NumericPresentationManager,
                                                    applicationModel.DomainElementEventChannel,
                                                    project.UndoManager, project);

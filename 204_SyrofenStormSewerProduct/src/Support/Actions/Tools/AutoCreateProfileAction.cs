@@ -207,7 +207,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 				}
 				// The first node is the start of the profile, so no pond inlet is placed before
 				// it.
-				if (i > 0 && dataSet.DomainElementTypeID(nodeHMID) == (int)DomainElementType.StructurePond)
+				if (i > 0 && dataSet.DomainElementTypeID(nodeHMID) == (int)DomainElementType.PondElementManager)
 				{
 					int pondInletHMID = GetInletIDForPond(nodeHMID, dataSet);
 					if (pondInletHMID > 0)
@@ -218,7 +218,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 
 				ids.Add(nodeHMID);
 
-				if (dataSet.DomainElementTypeID(nodeHMID) == (int)DomainElementType.StructurePond)
+				if (dataSet.DomainElementTypeID(nodeHMID) == (int)DomainElementType.PondElementManager)
 				{
 					int pondOutletHMID = GetOutletIDForPond(nodeHMID, dataSet);
 					if (pondOutletHMID > 0)

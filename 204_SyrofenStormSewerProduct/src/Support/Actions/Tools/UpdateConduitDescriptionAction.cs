@@ -116,12 +116,12 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 
                     IField localConduitShapeLabelField = idem.DomainElementField("Physical_UseLocalConduitShapeLabel", "Physical");
 
-					Unit ftUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FeetTenths)].DisplayUnit;
-					Unit ulUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.UnitlessTwoDecimalNumberFormatter)].DisplayUnit;
-					Unit inUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.InchTenths)].DisplayUnit;
-					Unit ftPerFtUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FootPerFootSlope)].DisplayUnit;
-					Unit ftPerSecondUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FeetPerSecond)].DisplayUnit;
-					Unit secUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Seconds)].DisplayUnit;
+					Unit ftUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Feet)].DisplayUnit;
+					Unit ulUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TwoDecimalPlaces)].DisplayUnit;
+					Unit inUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Inches)].DisplayUnit;
+					Unit ftPerFtUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Slope)].DisplayUnit;
+					Unit ftPerSecondUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Velocity)].DisplayUnit;
+					Unit secUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeInSeconds)].DisplayUnit;
 
 					IHmIDToObjectDictionary shapes = (IHmIDToObjectDictionary)conduitShapeField.GetValues(IDs);
 

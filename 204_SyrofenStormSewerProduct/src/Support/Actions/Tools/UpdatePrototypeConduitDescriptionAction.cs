@@ -97,12 +97,12 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 
 				// Display units are resolved once, before the loop, and passed to the formatter so
 				// that each label shows values in the project's chosen units.
-				Unit ftUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FeetTenths)].DisplayUnit;
-				Unit ulUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.UnitlessTwoDecimalNumberFormatter)].DisplayUnit;
-				Unit inUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.InchTenths)].DisplayUnit;
-				Unit ftPerFtUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FootPerFootSlope)].DisplayUnit;
-				Unit ftPerSecondUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FeetPerSecond)].DisplayUnit;
-				Unit secUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Seconds)].DisplayUnit;
+				Unit ftUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Feet)].DisplayUnit;
+				Unit ulUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TwoDecimalPlaces)].DisplayUnit;
+				Unit inUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Inches)].DisplayUnit;
+				Unit ftPerFtUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Slope)].DisplayUnit;
+				Unit ftPerSecondUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Velocity)].DisplayUnit;
+				Unit secUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeInSeconds)].DisplayUnit;
 
 				// Shapes are fetched in one bulk call; the loop then indexes this dictionary by
 				// ID.

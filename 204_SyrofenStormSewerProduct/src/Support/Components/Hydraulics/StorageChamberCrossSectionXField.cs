@@ -95,7 +95,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydraulics
         {
             get
             {
-                return FieldDataType.Number;
+                return FieldDataType.Real;
             }
         }
 

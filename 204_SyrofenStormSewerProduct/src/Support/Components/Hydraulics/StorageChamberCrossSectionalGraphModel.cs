@@ -86,10 +86,10 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydraulics
             _LengthFormatter = NumericPresentationManager["length"];
 
             IGraphFieldDefinition xFieldDefinition
-                = new UnitizedGraphFieldDefinition(AxisType.XAxis, this, _XField, NumericPresentationManager["length"]);
+                = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, this, _XField, NumericPresentationManager["length"]);
 
             IGraphFieldDefinition yFieldDefinition
-                = new UnitizedGraphFieldDefinition(AxisType.YAxis, this, _YField, NumericPresentationManager["length"]);
+                = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, this, _YField, NumericPresentationManager["length"]);
 
             IGraphFieldDefinition[] fieldDefinitions = new IGraphFieldDefinition[] { xFieldDefinition, yFieldDefinition };
 

@@ -96,7 +96,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydraulics
         {
             get
             {
-                return FieldDataType.Number;
+                return FieldDataType.Real;
             }
         }
 

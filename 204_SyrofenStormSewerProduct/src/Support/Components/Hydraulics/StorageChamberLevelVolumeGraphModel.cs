@@ -34,10 +34,10 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydraulics
         public void Initialize()
         {
             IGraphFieldDefinition levelFieldDefinition
-                = new UnitizedGraphFieldDefinition(AxisType.XAxis, this, _levelField, NumericPresentationManager["elevation"]);
+                = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, this, _levelField, NumericPresentationManager["elevation"]);
 
             IGraphFieldDefinition volumeFieldDefinition
-                = new UnitizedGraphFieldDefinition(AxisType.YAxis, this, _volumeField, NumericPresentationManager["volumeunit"]);
+                = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, this, _volumeField, NumericPresentationManager["volumeunit"]);
 
             IGraphFieldDefinition[] fieldDefinitions = new IGraphFieldDefinition[] { levelFieldDefinition, volumeFieldDefinition };
             SetFieldDefinitions(fieldDefinitions);

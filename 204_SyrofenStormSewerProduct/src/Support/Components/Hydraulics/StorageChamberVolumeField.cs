@@ -145,7 +145,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydraulics
         {
             get
             {
-                return FieldDataType.Number;
+                return FieldDataType.Real;
             }
         }
     }

@@ -419,7 +419,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
                     return;
 
                 DataColumn hydrographCollectionTimeDataColumn = DataTable.Columns.Add(timeField.Name, typeof(double));
-                ITimeSeriesCollectionField iTimeSeriesCollectionField = new CompareHydrographUnitizedCollectionField(hydrographCollectionTimeDataColumn, MainDataView, UnitConversionManager.UnitIndex.Hours, StandardNumericFormatters.X_Decimals.ToString().ToLowerInvariant(), this, id);
+                ITimeSeriesCollectionField iTimeSeriesCollectionField = new CompareHydrographUnitizedCollectionField(hydrographCollectionTimeDataColumn, MainDataView, UnitConversionManager.UnitIndex.Hours, StandardNumericFormatters.HydrographTime.ToString().ToLowerInvariant(), this, id);
                 Fields.Add(iTimeSeriesCollectionField);
                 FieldMap[iTimeSeriesCollectionField.Name] = iTimeSeriesCollectionField;
                 if (IDToIndexMap.ContainsKey(id))
@@ -436,7 +436,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
                 // The flow column name has "_" and the id appended so that several hydrographs'
                 // flow columns can live in one table.
                 hydrographCollectionTimeDataColumn = DataTable.Columns.Add(flowField.Name + "_" + id.ToString(), typeof(double));
-                iTimeSeriesCollectionField = new CompareHydrographUnitizedCollectionField(hydrographCollectionTimeDataColumn, MainDataView, UnitConversionManager.UnitIndex.CubicFeetPerSecond, StandardNumericFormatters.Y_Decimals.ToString().ToLowerInvariant(), this, id);
+                iTimeSeriesCollectionField = new CompareHydrographUnitizedCollectionField(hydrographCollectionTimeDataColumn, MainDataView, UnitConversionManager.UnitIndex.CubicFeetPerSecond, StandardNumericFormatters.Flow.ToString().ToLowerInvariant(), this, id);
                 Fields.Add(iTimeSeriesCollectionField);
                 FieldMap[iTimeSeriesCollectionField.Name] = iTimeSeriesCollectionField;
 
@@ -570,7 +570,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
         /// <value>The type of the field data.</value>
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.Numeric; }
+            get { return FieldDataType.Real; }
         }
 
         /// <summary>

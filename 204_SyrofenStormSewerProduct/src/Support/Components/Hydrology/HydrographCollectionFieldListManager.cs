@@ -268,7 +268,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
 
             DataColumn hydrographCollectionTimeDataColumn = DataTable.Columns["RainfallCurveTime"];
             // Time is stored in hours here, unlike the minute-based default field.
-            ITimeSeriesCollectionField iTimeSeriesCollectionField = new HydrographUnitizedCollectionField(hydrographCollectionTimeDataColumn, MainDataView, UnitConversionManager.UnitIndex.Hours, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.X_Decimals), this);
+            ITimeSeriesCollectionField iTimeSeriesCollectionField = new HydrographUnitizedCollectionField(hydrographCollectionTimeDataColumn, MainDataView, UnitConversionManager.UnitIndex.Hours, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HydrographTime), this);
             Fields.Add(iTimeSeriesCollectionField);
             FieldMap["RainfallCurveTime"] = iTimeSeriesCollectionField;
             iTimeSeriesCollectionField.Label = TextManager.Current["rainfallcurvetime"];
@@ -366,16 +366,16 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
         private void InitializeDefaultFields()
         {
             DataColumn hydrographCollectionTimeDataColumn = DataTable.Columns["RainfallCurveTime"];
-            ITimeSeriesCollectionField iTimeSeriesCollectionField = new HydrographUnitizedCollectionField(hydrographCollectionTimeDataColumn, MainDataView, UnitConversionManager.UnitIndex.Minutes, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.X_Decimals), this);
+            ITimeSeriesCollectionField iTimeSeriesCollectionField = new HydrographUnitizedCollectionField(hydrographCollectionTimeDataColumn, MainDataView, UnitConversionManager.UnitIndex.Minutes, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.HydrographTime), this);
             Fields.Add(iTimeSeriesCollectionField);
             FieldMap["RainfallCurveTime"] = iTimeSeriesCollectionField;
             iTimeSeriesCollectionField.Label = TextManager.Current["rainfallcurvetime"];
 
-            AddFlowField("HydrographCollection_Flow1", "HydrographCollection_Flow", UnitConversionManager.UnitIndex.CubicFeetPerSecond, StandardNumericFormatters.Y_Decimals.ToString().ToLowerInvariant());
-            AddFlowField("HydrographCollection_Flow2", "HydrographCollection_Flow", UnitConversionManager.UnitIndex.CubicFeetPerSecond, StandardNumericFormatters.Y_Decimals.ToString().ToLowerInvariant());
-            AddFlowField("HydrographCollection_Flow3", "HydrographCollection_Flow", UnitConversionManager.UnitIndex.CubicFeetPerSecond, StandardNumericFormatters.Y_Decimals.ToString().ToLowerInvariant());
-            AddFlowField("HydrographCollection_Flow4", "HydrographCollection_Flow", UnitConversionManager.UnitIndex.CubicFeetPerSecond, StandardNumericFormatters.Y_Decimals.ToString().ToLowerInvariant());
-            AddFlowField("HydrographCollection_Flow5", "HydrographCollection_Flow", UnitConversionManager.UnitIndex.CubicFeetPerSecond, StandardNumericFormatters.Y_Decimals.ToString().ToLowerInvariant());
+            AddFlowField("HydrographCollection_Flow1", "HydrographCollection_Flow", UnitConversionManager.UnitIndex.CubicFeetPerSecond, StandardNumericFormatters.Flow.ToString().ToLowerInvariant());
+            AddFlowField("HydrographCollection_Flow2", "HydrographCollection_Flow", UnitConversionManager.UnitIndex.CubicFeetPerSecond, StandardNumericFormatters.Flow.ToString().ToLowerInvariant());
+            AddFlowField("HydrographCollection_Flow3", "HydrographCollection_Flow", UnitConversionManager.UnitIndex.CubicFeetPerSecond, StandardNumericFormatters.Flow.ToString().ToLowerInvariant());
+            AddFlowField("HydrographCollection_Flow4", "HydrographCollection_Flow", UnitConversionManager.UnitIndex.CubicFeetPerSecond, StandardNumericFormatters.Flow.ToString().ToLowerInvariant());
+            AddFlowField("HydrographCollection_Flow5", "HydrographCollection_Flow", UnitConversionManager.UnitIndex.CubicFeetPerSecond, StandardNumericFormatters.Flow.ToString().ToLowerInvariant());
         }
 
         /// <summary>
@@ -480,7 +480,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
         /// <value>The type of the field data.</value>
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.Numeric; }
+            get { return FieldDataType.Real; }
         }
 
         /// <summary>

@@ -270,7 +270,7 @@ namespace Syrofen.StormSewerProduct.Support.Results.Scenarios
 				// must be ready by the first read.
 				if( m_fieldInletType == null)
 				{
-					m_fieldInletType = DomainDataSet.FieldManager.DomainElementField( "InletType", "Physical", ElementTypeEnum.CatchBasin.ToString());
+					m_fieldInletType = DomainDataSet.FieldManager.DomainElementField( "InletType", "Physical", "CatchBasin");
 				}
 				return m_fieldInletType;
 			}
@@ -282,7 +282,7 @@ namespace Syrofen.StormSewerProduct.Support.Results.Scenarios
 			{
 				if( m_fieldInletID == null)
 				{
-                    m_fieldInletID = DomainDataSet.FieldManager.DomainElementField("CatalogInletType_InletID", "Physical", ElementTypeEnum.CatchBasin.ToString());
+                    m_fieldInletID = DomainDataSet.FieldManager.DomainElementField("CatalogInletType_InletID", "Physical", "CatchBasin");
 				}
 				return m_fieldInletID;
 			}

@@ -20,9 +20,9 @@ namespace Syrofen.StormSewerProduct.Support.Results.Scenarios
 
             // All three catchment fields are looked up once here, so the data set must already
             // hold them when this field is built.
-            m_fieldArea = DomainDataSet.FieldManager.DomainElementField("Hydrologic_Area", "Hydrologic", ElementTypeEnum.Catchment.ToString());
-            m_fieldScaledArea = DomainDataSet.FieldManager.DomainElementField("HMIGeometryScaledArea", "HmiDataSetGeometry", ElementTypeEnum.Catchment.ToString());
-            m_fieldUseScaledArea = DomainDataSet.FieldManager.DomainElementField("Hydrologic_UseScaledArea", "Hydrologic", ElementTypeEnum.Catchment.ToString());
+            m_fieldArea = DomainDataSet.FieldManager.DomainElementField("Hydrologic_Area", "Hydrologic", "Catchment");
+            m_fieldScaledArea = DomainDataSet.FieldManager.DomainElementField("HMIGeometryScaledArea", "HmiDataSetGeometry", "Catchment");
+            m_fieldUseScaledArea = DomainDataSet.FieldManager.DomainElementField("Hydrologic_UseScaledArea", "Hydrologic", "Catchment");
 			((IUnitizedField) ScaledAreaField).WorkingUnitIndex = ((IUnitizedField) AreaField).WorkingUnitIndex;
 		}
 

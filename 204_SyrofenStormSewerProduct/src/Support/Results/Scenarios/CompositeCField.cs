@@ -20,11 +20,11 @@ namespace Syrofen.StormSewerProduct.Support.Results.Scenarios
 		{
 			CompositeAreaField = compositeAreaField;
 
-			AreaDefinitionTypeField = domainDataSet.FieldManager.DomainElementField( "AreaDefinitionType", "Hydrologic", ElementTypeEnum.Catchment.ToString()) ;
+			AreaDefinitionTypeField = domainDataSet.FieldManager.DomainElementField( "AreaDefinitionType", "Hydrologic", "Catchment") ;
 			// The cast with 'as' gives null if the field is not unitized, and later reads would
 			// then fail.
-			RationalMethodCField = domainDataSet.FieldManager.DomainElementField( "RationalMethodType_RationalCCoefficient", "Hydrologic", ElementTypeEnum.Catchment.ToString())as IUnitizedField;
-			SubareaCollectionField = domainDataSet.FieldManager.DomainElementField( "SubareaCollection", "Hydrologic", ElementTypeEnum.Catchment.ToString());
+			RationalMethodCField = domainDataSet.FieldManager.DomainElementField( "RationalMethodType_RationalCCoefficient", "Hydrologic", "Catchment")as IUnitizedField;
+			SubareaCollectionField = domainDataSet.FieldManager.DomainElementField( "SubareaCollection", "Hydrologic", "Catchment");
 		}
 
 

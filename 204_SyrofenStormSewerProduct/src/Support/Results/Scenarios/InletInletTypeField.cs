@@ -218,7 +218,7 @@ namespace Syrofen.StormSewerProduct.Support.Results.Scenarios
 				{
 					// Inlet types are read from the inlet support element, not from the catch
 					// basin.
-					m_fieldInletType = DomainDataSet.FieldManager.SupportElementField( "InletType", ElementTypeEnum.Inlet.ToString());
+					m_fieldInletType = DomainDataSet.FieldManager.SupportElementField( "InletType", "Inlet");
 				}
 				return m_fieldInletType;
 			}
@@ -230,7 +230,7 @@ namespace Syrofen.StormSewerProduct.Support.Results.Scenarios
 			{
 				if( m_fieldCatchbasinInletType == null)
 				{
-                    m_fieldCatchbasinInletType = DomainDataSet.FieldManager.DomainElementField("InletType", "Physical", ElementTypeEnum.CatchBasin.ToString());
+                    m_fieldCatchbasinInletType = DomainDataSet.FieldManager.DomainElementField("InletType", "Physical", "CatchBasin");
                 }
 				return m_fieldCatchbasinInletType;
 			}
@@ -242,7 +242,7 @@ namespace Syrofen.StormSewerProduct.Support.Results.Scenarios
 			{
 				if( m_fieldInletID == null)
 				{
-                    m_fieldInletID = DomainDataSet.FieldManager.DomainElementField("CatalogInletType_InletID", "Physical", ElementTypeEnum.CatchBasin.ToString());
+                    m_fieldInletID = DomainDataSet.FieldManager.DomainElementField("CatalogInletType_InletID", "Physical", "CatchBasin");
 				}
 				return m_fieldInletID;
 			}

@@ -52,11 +52,11 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			fieldCollection.Add(new ObjectListAttributeModel(attributeDefinition, this, "ScenarioID"));
 			// Units set here (years, minutes, inches) match the working units set in
 			// GetStormEventData, so the shown values need no conversion.
-			attributeDefinition = new DisconnectedAttributeDefinition("ReturnPeriod", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SignificantDigitsOpenpop), Unit.Years, ChoiceValidaterFactory.Current.None(), "CriticalScenario_ReturnPeriod", string.Empty, string.Empty, 0.0);
+			attributeDefinition = new DisconnectedAttributeDefinition("ReturnPeriod", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ThreeSigDigits), Unit.Years, ChoiceValidaterFactory.Current.None(), "CriticalScenario_ReturnPeriod", string.Empty, string.Empty, 0.0);
 			fieldCollection.Add(new ObjectListAttributeModel(attributeDefinition, this, "ReturnPeriod"));
 			attributeDefinition = new DisconnectedAttributeDefinition("Duration", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ThreeDecimalPlaces), Unit.Minutes, ChoiceValidaterFactory.Current.None(), "CriticalScenario_Duration", string.Empty, string.Empty, 0.0);
 			fieldCollection.Add(new ObjectListAttributeModel(attributeDefinition, this, "Duration"));
-			attributeDefinition = new DisconnectedAttributeDefinition("Depth", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.OneDecimalPlaceOpenpop), Unit.Inches, ChoiceValidaterFactory.Current.None(), "CriticalScenario_Depth", string.Empty, string.Empty, 0.0);
+			attributeDefinition = new DisconnectedAttributeDefinition("Depth", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NumericDecimal1), Unit.Inches, ChoiceValidaterFactory.Current.None(), "CriticalScenario_Depth", string.Empty, string.Empty, 0.0);
 			fieldCollection.Add(new ObjectListAttributeModel(attributeDefinition, this, "Depth"));
 			return fieldCollection;
 		}

@@ -118,7 +118,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			// Creating CriticalSummaryManager
 			CriticalSummaryElementManager criticalSummaryManager = new CriticalSummaryElementManager(this.Options.RENDATIAAnalysisType, this.Options.FlowAnalysisType);
 
-			IField labelField = this.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.ModelingElement, 0);
+			IField labelField = this.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 0);
 
 			//modeling elements
 			IHmIDToObjectDictionary modelingElementLabel = (IHmIDToObjectDictionary)labelField.GetValues(new HmIDCollection(nodeIDs));
@@ -290,12 +290,12 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			IResultTimeVariantField maximumBoundedHydraulicGradeField = (IResultTimeVariantField)this.DomainDataSet.FieldManager.ResultField("BasicHydraulicGradeResults_HydraulicGrade", "IxsalioProductEngine", "BasicHydraulicGradeResults");
 			((IUnitizedField)maximumBoundedHydraulicGradeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
-			IAlternativeField maximumRimElevationField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Physical_RimElevation", 4, (int)DomainElementType.BaseStructure, 0);
+			IAlternativeField maximumRimElevationField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Physical_RimElevation", 4, (int)DomainElementType.GravityStructureElementManager, 0);
 			((IUnitizedField)maximumRimElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			IAlternativeField outfallRimElevationField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Physical_RimElevation", 4, (int)DomainElementType.OutfallElementManager, 0);
 
-			IAlternativeField requiredFreeboardField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Design_RequiredFreeboard", 41, (int)DomainElementType.BaseStructure, 0);
+			IAlternativeField requiredFreeboardField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Design_RequiredFreeboard", 41, (int)DomainElementType.GravityStructureElementManager, 0);
 			((IUnitizedField)requiredFreeboardField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			IAlternativeField maximumRENDATIAActiveTopologyField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", 3, (int)DomainElementType.BaseNodeElementManager, 0);
@@ -1024,7 +1024,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 
 		protected virtual void AssignNodeCriticalScenario(int nodeID, CriticalStormAnalysisResultsCache resultsCache, CriticalSummaryElement nodeSummary, CriticalStormAnalysisNodeResults csaNodeResults)
 		{
-			IField labelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.ModelingElement, 0);
+			IField labelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 0);
 
 			IResultTimeVariantField flowField = (IResultTimeVariantField)DomainDataSet.FieldManager.ResultField("BasicFlowResults_Flow", "IxsalioProductEngine", "BasicFlowResults");
 			((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
@@ -1253,7 +1253,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			NumericFormatter numericFormatter = NumericPresentationManager[rendatiaInField.FieldType.NumericFormatterName];
 
 			Unit numericalUnit = Unit.None;
-			if (numericFormatter.Name == NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow3))
+			if (numericFormatter.Name == NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow3DecimalPlaces))
 			{
 				numericalUnit = Unit.CFS;
 			}
@@ -1328,7 +1328,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 				}
 			}
 
-			NumericFormatter elevationInHours = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time3)];
+			NumericFormatter elevationInHours = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)];
 			NumericFormatter elevationInMinutes = new NumericFormatter(elevationInHours.NumericFormatterId, elevationInHours.Name, Unit.Hours, elevationInHours.FormatCode, 0, Unit.Hours, Unit.Hours, true, elevationInHours.Label);
 			NumericFormatter elevationInHoursRound = new NumericFormatter(elevationInHours.NumericFormatterId, elevationInHours.Name, Unit.Hours, elevationInHours.FormatCode, 2, Unit.Hours, Unit.Hours, true, elevationInHours.Label);
 			elevationInMinutes.DisplayUnit = Unit.Minutes;
@@ -1645,11 +1645,11 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			IUnitizedField returnFrequencyField = (IUnitizedField)stormEventsCollectionParentAndChildField.Field("StormEventsCollection_ReturnEvent");
 			returnFrequencyField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 			IField timingLabelField = stormEventsCollectionParentAndChildField.Field("StormEventsCollection_Label");
-			NumericConversionHandler returnEventFreqHandler = new NumericConversionHandler(UnitConversionManager.Current.UnitAt(returnFrequencyField.WorkingUnitIndex), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Feet8)]);
+			NumericConversionHandler returnEventFreqHandler = new NumericConversionHandler(UnitConversionManager.Current.UnitAt(returnFrequencyField.WorkingUnitIndex), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Feet)]);
 
 			IUnitizedField endTimeField = (IUnitizedField)stormEventsCollectionParentAndChildField.Field("StormEvent_EndTime");
 			endTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
-			NumericConversionHandler endTimeHandler = new NumericConversionHandler(UnitConversionManager.Current.UnitAt(endTimeField.WorkingUnitIndex), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time3)]);
+			NumericConversionHandler endTimeHandler = new NumericConversionHandler(UnitConversionManager.Current.UnitAt(endTimeField.WorkingUnitIndex), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)]);
 			IField profileLibraryGuidField = stormEventsCollectionParentAndChildField.Field("StormEvent_DimensionlessCurveLibraryGUID");
 			IField profileReferenceGuidField = stormEventsCollectionParentAndChildField.Field("StormEvent_DimensionlessCurveGUID");
 			IField elementIDFieldForConversions = stormEventsCollectionParentAndChildField.Field("ElementID");
@@ -1685,11 +1685,11 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 							if (String.IsNullOrEmpty(profileLabel))
 							{
 								StormEventGroupType eventType = (StormEventGroupType)stormEventsGroupTypeField.GetValue((int)elementIDFieldForConversions.GetValue(0));
-								if (eventType == StormEventGroupType.DepthProfiles)
+								if (eventType == StormEventGroupType.Depth)
 								{
 									profileLabel = TextManager.Current["CriticalSummary_DepthProfile"];
 								}
-								else if (eventType == StormEventGroupType.IntensityProfiles)
+								else if (eventType == StormEventGroupType.Intensity)
 								{
 									profileLabel = TextManager.Current["CriticalSummary_IntensityProfile"];
 								}

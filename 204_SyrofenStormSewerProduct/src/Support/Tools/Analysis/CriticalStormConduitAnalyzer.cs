@@ -44,7 +44,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
             int[] originalScenarioIDs = (int[])scenarioIDs.Clone();
             CriticalSummaryElementManager linkManager = new CriticalSummaryElementManager(Options.RENDATIAAnalysisType, Options.FlowAnalysisType);
 
-            IField labelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Any, 0);
+            IField labelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.All, 0);
             IHmIDToObjectDictionary labelMap = (IHmIDToObjectDictionary)labelField.GetValues();
 
             CriticalStormAnalysisResultsCache resultsCache = OpenOutputFiles(scenarioIDs, new HmIDCollection(conduitIDs));
@@ -1031,7 +1031,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
             // The analysis is complete.
             // Store the critical data into the summary element.
             IField maximumOverflowField = DomainDataSet.FieldManager.ModelingElementField(
-                "Label", ModelingElementType.Any, 0);
+                "Label", ModelingElementType.All, 0);
             IResultTimeVariantField flowTotalInField = DomainDataSet.FieldManager.ResultField("BasicFlowResults_Flow",
                            "IxsalioProductEngine",
                            "BasicFlowResults") as IResultTimeVariantField;

@@ -143,10 +143,10 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 				}
 			}
 
-			NumericFormatter defaultPipeFlowFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DefaultHydraulicGradeLine)];
+			NumericFormatter defaultPipeFlowFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)];
 			NumericConversionHandler pipeFlowConversionHandler = new NumericConversionHandler(Unit.Feet, defaultPipeFlowFormatter);
 
-			NumericFormatter defaultStormDurationFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DefaultStormDuration)];
+			NumericFormatter defaultStormDurationFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormEventDuration)];
 			NumericFormatter stormDurationMinutesFormatter = new NumericFormatter(defaultStormDurationFormatter.NumericFormatterId, defaultStormDurationFormatter.Name, Unit.Hours, defaultStormDurationFormatter.FormatCode, 0, Unit.Hours, Unit.Hours, true, defaultStormDurationFormatter.Label);
 			NumericFormatter stormDurationHoursFormatter = new NumericFormatter(defaultStormDurationFormatter.NumericFormatterId, defaultStormDurationFormatter.Name, Unit.Hours, defaultStormDurationFormatter.FormatCode, 2, Unit.Hours, Unit.Hours, true, defaultStormDurationFormatter.Label);
 
@@ -183,7 +183,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 
 			}
 
-			IGraphFieldDefinition upstreamRENDATIAFieldDefinition = new UnitizedGraphFieldDefinition(AxisType.Left, graphModel, maxRENDATIAInField, defaultPipeFlowFormatter);
+			IGraphFieldDefinition upstreamRENDATIAFieldDefinition = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, graphModel, maxRENDATIAInField, defaultPipeFlowFormatter);
 			// The main series carries the index and value of the scenario closest to the chosen
 			// statistic, so that scenario can be picked out on the chart.
 			IGraphSeriesModel graphSeriesModelWithMinimumPeakFlow = new CriticalStormGraphSeriesModel(maxRENDATIAInField.Id, seriesIdentifyingString, ChartType.Line, new[] { upstreamRENDATIAFieldDefinition })
@@ -207,8 +207,8 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 				medianPeakFlowField.SetValue(index, medianPeakFlow);
 			}
 
-			IGraphFieldDefinition meanPeakFlowFieldDefinition = new UnitizedGraphFieldDefinition(AxisType.Left, graphModel, meanPeakFlowField, defaultPipeFlowFormatter);
-			IGraphFieldDefinition medianPeakFlowFieldDefinition = new UnitizedGraphFieldDefinition(AxisType.Left, graphModel, medianPeakFlowField, defaultPipeFlowFormatter);
+			IGraphFieldDefinition meanPeakFlowFieldDefinition = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, graphModel, meanPeakFlowField, defaultPipeFlowFormatter);
+			IGraphFieldDefinition medianPeakFlowFieldDefinition = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, graphModel, medianPeakFlowField, defaultPipeFlowFormatter);
 			IGraphSeriesModel meanPeakFlowSeriesModel = new CriticalStormGraphSeriesModel(id, meanPeakFlowField.Label, ChartType.Point, new[] { meanPeakFlowFieldDefinition });
 			IGraphSeriesModel medianPeakFlowSeriesModel = new CriticalStormGraphSeriesModel(id, medianPeakFlowField.Label, ChartType.Horizontal, new[] { medianPeakFlowFieldDefinition });
 

@@ -135,7 +135,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 						{
 							if (IsPondMaker)
 							{
-								IUserNotification userNotification = new CalculationUserNotification(2, NotificationLevel.ErrorHigh, "GVFRationalNotSupportedWithPondMaker", "PreCalculationSource", Scenarios[i].Id, string.Empty, Scenarios[i].Id, new object[0], new Unit[0], new string[0], -1);
+								IUserNotification userNotification = new CalculationUserNotification(2, NotificationLevel.Error, "GVFRationalNotSupportedWithPondMaker", "PreCalculationSource", Scenarios[i].Id, string.Empty, Scenarios[i].Id, new object[0], new Unit[0], new string[0], -1);
 								bool autoRefresh = ((UserNotificationManager)domainProject.UserNotificationManager).AutoRefresh;
 								// The batch turned AutoRefresh off, so it is turned on briefly so
 								// that this error shows at once, then set back to its prior value.
@@ -191,7 +191,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 				for (int k = 0; k < domainProject.UserNotificationManager.Count; k++)
 				{
 					IUserNotification userNotification2 = domainProject.UserNotificationManager.Elements()[k] as IUserNotification;
-					if (userNotification2.Level == NotificationLevel.ErrorHigh)
+					if (userNotification2.Level == NotificationLevel.Error)
 					{
 						MessageBoxLibrary.ShowWarning(TextManager.Current["BatchRunHasErrors"], domainApplicationModel.Description.Label);
 						break;
@@ -206,7 +206,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 				domainProject.DomainDataSet.ScenarioManager.ActiveScenarioID = activeScenarioID;
 				if (domainProject.UserNotificationManager.Count > 0)
 				{
-					domainApplicationModel.ShowDockingManagerRequestedEventChannel.NotifyShowDockingManagerRequested(domainProject, DockingManagerType.UserNotificationManager, 0);
+					domainApplicationModel.ShowDockingManagerRequestedEventChannel.NotifyShowDockingManagerRequested(domainProject, DockingManagerType.UserNotifications, 0);
 				}
 				domainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ComputeDone, null, true);
 				domainApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.ScenarioHasBeenSwitched, activeScenarioID);
@@ -214,8 +214,8 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 				// the computed scenarios.
 				if (aboolIsDesignScenario)
 				{
-					IDomainElementManager domainElementManager = (((domainApplicationModel as IProjectApplicationModel).ProjectManager.CurrentProject as IDomainProject).DomainDataSet as IDomainDataSet).DomainElementManager(DomainElementType.ConduitElement);
-					domainApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetUpdateConduitDescriptionAction(new DomainElementsChangedEventArgs(DomainElementType.ConduitElement, ElementChangeType.ElementsModified, domainElementManager.ElementIDs(), new HmIDCollection(), (domainApplicationModel as IProjectApplicationModel).ProjectManager.CurrentProject as IDomainProject), true, true, true).Execute();
+					IDomainElementManager domainElementManager = (((domainApplicationModel as IProjectApplicationModel).ProjectManager.CurrentProject as IDomainProject).DomainDataSet as IDomainDataSet).DomainElementManager(DomainElementType.ConduitElementManager);
+					domainApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetUpdateConduitDescriptionAction(new DomainElementsChangedEventArgs(DomainElementType.ConduitElementManager, ElementChangeType.ElementsModified, domainElementManager.ElementIDs(), new HmIDCollection(), (domainApplicationModel as IProjectApplicationModel).ProjectManager.CurrentProject as IDomainProject), true, true, true).Execute();
 				}
 			}
 			// Reached only when no run returned early.

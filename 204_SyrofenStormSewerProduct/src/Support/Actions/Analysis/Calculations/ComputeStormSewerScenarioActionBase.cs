@@ -117,11 +117,11 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             switch ((HmiProductBeta)project.ProjectManager.ApplicationModel.Description.HmiProduct)
             {
                 case HmiProductBeta.HmiSWMM4:
-                case HmiProductBeta.HmiSWMM5:
+                case HmiProductBeta.SWMM:
                     noLicenseMessage = "ExceededNumberOfInletsInLicense";
                     break;
-                case HmiProductBeta.HmiStormCAD:
-                case HmiProductBeta.HmiSewerCAD:
+                case HmiProductBeta.Garvivik:
+                case HmiProductBeta.Zendadex:
                 case HmiProductBeta.HmiSewerCADGP:
                     noLicenseMessage = "ExceededNumberOfLinksInLicense";
                     break;
@@ -159,7 +159,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
         {
             // The sanitary-load notice applies only to StormCAD projects. All other products
             // return with no notifications added.
-            if (project.ProjectManager.ApplicationModel.Description.HmiProduct != (int)HmiProductBeta.HmiStormCAD)
+            if (project.ProjectManager.ApplicationModel.Description.HmiProduct != (int)HmiProductBeta.Garvivik)
             {
                 return;
             }
@@ -288,7 +288,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 {
                     Completed = false;
                     Cancelled = true;
-                    SetScenarioStatus(queryApplicationState, ActiveScenarioID, ScenarioComputeStatus.Abrupt, false);
+                    SetScenarioStatus(queryApplicationState, ActiveScenarioID, ScenarioComputeStatus.Error, false);
                 }
                 else
                 {
@@ -334,7 +334,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 // only warnings or information, the status set by the engine path stays in place.
                 if (!Completed)
                 {
-                    SetScenarioStatus(queryApplicationState, ActiveScenarioID, ScenarioComputeStatus.Abrupt, false);
+                    SetScenarioStatus(queryApplicationState, ActiveScenarioID, ScenarioComputeStatus.Error, false);
                 }
             }
             catch (EngineWarningsException x)
@@ -342,7 +342,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 AddUserNotifications(queryApplicationState, x.UserNotifications);
                 Completed = true;
                 Cancelled = false;
-                SetScenarioStatus(queryApplicationState, ActiveScenarioID, ScenarioComputeStatus.CompletedWithWarning, false);
+                SetScenarioStatus(queryApplicationState, ActiveScenarioID, ScenarioComputeStatus.Warning, false);
             }
             finally
             {
@@ -534,16 +534,16 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             Guid guid = Guid.Empty;
             switch (gravityMethod)
             {
-                case CivilStormDynamicEngine_PressureFrictionMethodEnum.Manning:
+                case CivilStormDynamicEngine_PressureFrictionMethodEnum.ManningsType:
                     guid = FeatureTrackingGUIDs.GravityFrictionMethod_Mannings;
                     break;
-                case CivilStormDynamicEngine_PressureFrictionMethodEnum.DarcyWeisbach:
+                case CivilStormDynamicEngine_PressureFrictionMethodEnum.DarcyWeisbachType:
                     guid = FeatureTrackingGUIDs.GravityFrictionMethod_DarcyWeisbach;
                     break;
-                case CivilStormDynamicEngine_PressureFrictionMethodEnum.HazenWilliams:
+                case CivilStormDynamicEngine_PressureFrictionMethodEnum.HazenWilliamsType:
                     guid = FeatureTrackingGUIDs.GravityFrictionMethod_HazenWilliams;
                     break;
-                case CivilStormDynamicEngine_PressureFrictionMethodEnum.Kutters:
+                case CivilStormDynamicEngine_PressureFrictionMethodEnum.KuttersType:
                     guid = FeatureTrackingGUIDs.GravityFrictionMethod_Kutters;
                     break;
             }
@@ -563,16 +563,16 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             Guid guid = Guid.Empty;
             switch (presMethod)
             {
-                case CivilStormDynamicEngine_PressureFrictionMethodEnum.Manning:
+                case CivilStormDynamicEngine_PressureFrictionMethodEnum.ManningsType:
                     guid = FeatureTrackingGUIDs.PressureFrictionMethod_Mannings;
                     break;
-                case CivilStormDynamicEngine_PressureFrictionMethodEnum.DarcyWeisbach:
+                case CivilStormDynamicEngine_PressureFrictionMethodEnum.DarcyWeisbachType:
                     guid = FeatureTrackingGUIDs.PressureFrictionMethod_DarcyWeisbach;
                     break;
-                case CivilStormDynamicEngine_PressureFrictionMethodEnum.HazenWilliams:
+                case CivilStormDynamicEngine_PressureFrictionMethodEnum.HazenWilliamsType:
                     guid = FeatureTrackingGUIDs.PressureFrictionMethod_HazenWilliams;
                     break;
-                case CivilStormDynamicEngine_PressureFrictionMethodEnum.Kutters:
+                case CivilStormDynamicEngine_PressureFrictionMethodEnum.KuttersType:
                     guid = FeatureTrackingGUIDs.PressureFrictionMethod_Kutters;
                     break;
             }

@@ -70,7 +70,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                     case HmiProductBeta.GradualVariedFlow:
                         // These products cannot use the dynamic solver at all, whatever licence is
                         // active. The product's short label is passed so the message can name it.
-                        userNotification = new CalculationUserNotification(2, NotificationLevel.Fatal, "NumericalSolverNotSupported", SourceKeys.PreCalculationSource, project.DomainDataSet.ScenarioManager.ActiveScenarioID, String.Empty, project.DomainDataSet.ScenarioManager.ActiveScenarioID, dwStormApplicationModel.Description.LabelShort);
+                        userNotification = new CalculationUserNotification(2, NotificationLevel.FatalError, "NumericalSolverNotSupported", SourceKeys.PreCalculation, project.DomainDataSet.ScenarioManager.ActiveScenarioID, String.Empty, project.DomainDataSet.ScenarioManager.ActiveScenarioID, dwStormApplicationModel.Description.LabelShort);
                         break;
 
                     // Here the block depends on the licence rather than the product. Only the
@@ -87,7 +87,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                             case ProductId.StormSewerDW_CAD_PW:
                             case ProductId.StormSewerDW_NWBuilder:
                             case ProductId.StormSewerDW_LoadBuilder:
-                                userNotification = new CalculationUserNotification(2, NotificationLevel.Fatal, "SUDANumericalSolverNotSupported", SourceKeys.PreCalculationSource, project.DomainDataSet.ScenarioManager.ActiveScenarioID, String.Empty, project.DomainDataSet.ScenarioManager.ActiveScenarioID);
+                                userNotification = new CalculationUserNotification(2, NotificationLevel.FatalError, "SUDANumericalSolverNotSupported", SourceKeys.PreCalculation, project.DomainDataSet.ScenarioManager.ActiveScenarioID, String.Empty, project.DomainDataSet.ScenarioManager.ActiveScenarioID);
                                 break;
                         }
                         // This break closes the outer PondPack case. Without it the code would not
@@ -114,7 +114,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             // engine is refused with a fatal notification that lists the three allowed engines.
             if (ComputeHydrologyOnly && sEngineName != "CivilStormDynamicEngine" && sEngineName != "SwmmEngine" && sEngineName != "GVFPressureEngine")
             {
-                IUserNotification userNotification = new CalculationUserNotification(2, NotificationLevel.Fatal, "HydrologyCalculationsNotSupported", SourceKeys.HydrologyValidationSource, ActiveScenarioID, string.Empty, ActiveScenarioID,
+                IUserNotification userNotification = new CalculationUserNotification(2, NotificationLevel.FatalError, "HydrologyCalculationsNotSupported", SourceKeys.HydrologyValidation, ActiveScenarioID, string.Empty, ActiveScenarioID,
                     new object[] { TextManager.Current["hmiactivesubnumericalengine_civilstormdynamicengine"], TextManager.Current["hmiactivesubnumericalengine_swmmengine"], TextManager.Current["hmiactivesubnumericalengine_gvfpressureengine"] }, new Unit[3] { Unit.None, Unit.None, Unit.None }, new string[3] { string.Empty, string.Empty, string.Empty });
 
                 System.Collections.IList userNotifications = new System.Collections.ArrayList();
@@ -143,7 +143,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 dwStormApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.AnalysisComputeHydrology);
 
                 // US11035 - Verify catchments exist in active topology before calling compute
-                IDomainElementManager catchmentDataSet = project.DomainDataSet.DomainElementManager(DomainElementTypeEnum.COONCatchment);
+                IDomainElementManager catchmentDataSet = project.DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
                 // This filter keeps only the catchments that are active in the current topology.
                 // It is built once and used again by both queries below.
                 IField catchmentActiveTopologyElementCountField = catchmentDataSet.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
@@ -238,7 +238,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 
             // The dynamic engine always does the calculation here, even when another engine name
             // is active. Every setting below must be made before Run is called.
-            INumericalEngine dwNumericalEngine = project.DomainDataSet.NumericalEngine(NumericalEngineEnum.CivilStormDynamicEngine);
+            INumericalEngine dwNumericalEngine = project.DomainDataSet.NumericalEngine("CivilStormDynamicEngine");
             dwNumericalEngine.NumericalEnginePath = stormApplicationModel.Description.AppFilesDirectory;
             ((CSDNumericalEngineBase)dwNumericalEngine).ValidateData = true;
             ((CSDNumericalEngineBase)dwNumericalEngine).ComputeHydrology = computeHydrology;
@@ -265,7 +265,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 
             // The above call actually un-does the SS3 library loads warning that gets inserted before compute in the 
             // 'Calculations.ValidateAndCheckForErrors4' virtual method.
-            ApplySanitaryLoadsUserNotificationIfNeeded(project, scenarios, SourceKeys.HydraulicsValidationSource);
+            ApplySanitaryLoadsUserNotificationIfNeeded(project, scenarios, SourceKeys.HydraulicsValidation);
 
             // One fatal notification anywhere in the list stops the run with an exception.
             // Warnings alone let the run finish.
@@ -275,7 +275,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 {
                     IUserNotification notification = (IUserNotification)project.UserNotificationManager.Elements()[i];
 
-                    if (notification.Level == NotificationLevel.Fatal)
+                    if (notification.Level == NotificationLevel.FatalError)
                     {
                         throw new EngineFatalErrorException();
                     }
@@ -289,7 +289,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
         {
             MultiFileDomainProjectBase project = queryApplicationState.QueryCurrentProject<MultiFileDomainProjectBase>();
 
-            IField runCompletedField = project.DomainDataSet.ScenarioManager.ResultField("HmiScenarioResultRecord_RunCompleted", NumericalEngineEnum.CivilStormDynamicEngine);
+            IField runCompletedField = project.DomainDataSet.ScenarioManager.ResultField("HmiScenarioResultRecord_RunCompleted", "CivilStormDynamicEngine");
 
             // The run-completed time is cast straight to DateTime. This assumes the engine has
             // written a result record for the scenario.
@@ -353,7 +353,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 {
                     IDomainProject project = queryApplicationState.QueryCurrentProject<IDomainProject>();
 
-                    INumericalEngine numericalEngine = project.DomainDataSet.NumericalEngine(NumericalEngineEnum.CivilStormDynamicEngine);
+                    INumericalEngine numericalEngine = project.DomainDataSet.NumericalEngine("CivilStormDynamicEngine");
                     numericalEngine.ResultDataConnection.Close(ActiveScenarioID);
                 }
             }
@@ -372,7 +372,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             ModelingElementCollection scenarios = new ModelingElementCollection();
             scenarios.Add(project.DomainDataSet.ScenarioManager.Element(ActiveScenarioID));
 
-            CSDNumericalEngine dwNumericalEngine = (CSDNumericalEngine)project.DomainDataSet.NumericalEngine(NumericalEngineEnum.CivilStormDynamicEngine);
+            CSDNumericalEngineBase dwNumericalEngine = (CSDNumericalEngineBase)project.DomainDataSet.NumericalEngine("CivilStormDynamicEngine");
             dwNumericalEngine.ComputeGutters(scenarios);
         }
         //==================================================================================================
@@ -387,16 +387,16 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
         //--------------------------------------------------------------------------------------------------
         private Int32 AllowComputeLimit(IDomainProject project)
         {
-            IDomainElementManager catchmentDataSet = project.DomainDataSet.DomainElementManager(DomainElementTypeEnum.COONCatchment);
-            IDomainElementManager conduitDataSet = project.DomainDataSet.DomainElementManager(DomainElementTypeEnum.COONConduit);
-            IDomainElementManager inletDataSet = project.DomainDataSet.DomainElementManager(DomainElementTypeEnum.COONInlet);
+            IDomainElementManager catchmentDataSet = project.DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
+            IDomainElementManager conduitDataSet = project.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
+            IDomainElementManager inletDataSet = project.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager);
 
             Int32 elementsSum = catchmentDataSet.Count + conduitDataSet.Count + inletDataSet.Count;
 
             if ((HmiProductBeta)project.ProjectManager.ApplicationModel.Description.HmiProduct == HmiProductBeta.CulvertMaster ||
                 (HmiProductBeta)project.ProjectManager.ApplicationModel.Description.HmiProduct == HmiProductBeta.ChannelModeller)
             {
-                elementsSum += project.DomainDataSet.DomainElementManager(DomainElementTypeEnum.COONPressureCulvert).Count;
+                elementsSum += project.DomainDataSet.DomainElementManager((int)DomainElementType.PressurePipeElementManager).Count;
             }
 
             return elementsSum;

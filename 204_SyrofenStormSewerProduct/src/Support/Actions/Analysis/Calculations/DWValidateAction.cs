@@ -48,7 +48,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             ModelingElementCollection scenarios = new ModelingElementCollection();
             scenarios.Add(project.DomainDataSet.ScenarioManager.Element(ActiveScenarioID));
 
-            INumericalEngine dwNumericalEngine = project.DomainDataSet.NumericalEngine(NumericalEngineEnum.CivilStormDynamicEngine);
+            INumericalEngine dwNumericalEngine = project.DomainDataSet.NumericalEngine("CivilStormDynamicEngine");
             ((Syrofen.CivilStorm.Calculations.CSDNumericalEngineBase)dwNumericalEngine).ValidateData = true;
             ((Syrofen.CivilStorm.Calculations.CSDNumericalEngineBase)dwNumericalEngine).NumericFormatterMap = stormApplicationModel.NumericFormatterMap;
             ((Syrofen.CivilStorm.Calculations.CSDNumericalEngineBase)dwNumericalEngine).OwnerWindow = stormApplicationModel.UserInterface.OwnerWindow;
@@ -99,7 +99,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 
                 // The sanitary warning is added after everything else, so it appears whether or
                 // not the engine threw.
-                ApplySanitaryLoadsUserNotificationIfNeeded(project, scenarios, SourceKeys.HydraulicsValidationSource);
+                ApplySanitaryLoadsUserNotificationIfNeeded(project, scenarios, SourceKeys.HydraulicsValidation);
             }
 
             // The sanitary warning alone can lead to the "with errors" message while the method

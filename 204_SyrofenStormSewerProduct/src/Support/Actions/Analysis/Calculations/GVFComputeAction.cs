@@ -72,7 +72,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 case HmiProductBeta.StormCAD:
                     License activeLicense = applicationModel.LicensedFeatureSet.GetActiveLicense();
                     ProductId productID = (ProductId)(activeLicense.Product.ID);
-                    if (productID == ProductId.SUDA)
+                    if (productID == ProductId.Suda)
                     {
                         userNotification = new CalculationUserNotification(2, NotificationLevel.Error, "SUDANumericalSolverNotSupported", "PreCalculationSource", project.DomainDataSet.ScenarioManager.ActiveScenarioID, string.Empty, project.DomainDataSet.ScenarioManager.ActiveScenarioID);
                     }
@@ -226,7 +226,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
         {
             // The status is always reset to Unknown, ignoring the compute outcome, so later code
             // must set the final status.
-            SetScenarioStatus(queryApplicationState, scenarioID, ScenarioComputeStatus.Unknown, false);
+            SetScenarioStatus(queryApplicationState, scenarioID, ScenarioComputeStatus.Compute, false);
         }
 
         protected override void ComputeCompleted(IQueryApplicationState queryApplicationState)
@@ -257,7 +257,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                     // because a design run may change sizes; batch runs skip this user interface
                     // refresh.
                     IDomainElementManager mgr = (appModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet.DomainElementManager(3);
-                    appModel.GetActionFactory<StormSewerProductActionFactory>().GetUpdateConduitDescriptionAction(new DomainElementsChangedEventArgs(3, ElementChangeType.Update, mgr.ElementIDs(), new HmIDCollection(), appModel.ProjectManager.CurrentProject as IDomainProject), true, true, true).Execute();
+                    appModel.GetActionFactory<StormSewerProductActionFactory>().GetUpdateConduitDescriptionAction(new DomainElementsChangedEventArgs(3, ElementChangeType.ElementsUpdated, mgr.ElementIDs(), new HmIDCollection(), appModel.ProjectManager.CurrentProject as IDomainProject), true, true, true).Execute();
                 }
             }
             // Layout is resynchronised only after a design run and only when a DTM surface reader
@@ -317,7 +317,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 
             // Single time step runs skip the prompt entirely and are treated as Yes, so no
             // alternative is ever created for them.
-            if ((EpaNetEngine_TimeAnalysisTypeEnum)calcOptionField.GetValue(activeSystemCalculationOptionsID) == EpaNetEngine_TimeAnalysisTypeEnum.SingleTimeStep) // do not prompt
+            if ((EpaNetEngine_TimeAnalysisTypeEnum)calcOptionField.GetValue(activeSystemCalculationOptionsID) == EpaNetEngine_TimeAnalysisTypeEnum.SteadyStateType) // do not prompt
             {
                 return DialogResult.Yes;
             }

@@ -64,7 +64,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 case Syrofen.Support.Support.HmiProductBeta.WaterDistribution:
                 case Syrofen.Support.Support.HmiProductBeta.EpanetOnly:
                 case Syrofen.Support.Support.HmiProductBeta.StormwaterManagement:
-                    wrongEngineNotification = new CalculationUserNotification(NotificationObjectType.Network, NotificationLevel.Critical, "NumericalSolverNotSupported", "PreCalculationSource", project.DomainDataSet.ScenarioManager.ActiveScenarioID, String.Empty, project.DomainDataSet.ScenarioManager.ActiveScenarioID, casModel.Description.LabelShort);
+                    wrongEngineNotification = new CalculationUserNotification(NotificationObjectType.Network, NotificationLevel.FatalError, "NumericalSolverNotSupported", "PreCalculationSource", project.DomainDataSet.ScenarioManager.ActiveScenarioID, String.Empty, project.DomainDataSet.ScenarioManager.ActiveScenarioID, casModel.Description.LabelShort);
                     break;
                 case Syrofen.Support.Support.HmiProductBeta.StormSewer:
                     var license = casModel.LicensedFeatureSet.GetActiveLicense();
@@ -73,13 +73,13 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                     // critical notification as the other products.
                     switch (productID)
                     {
-                        case LicensingFacade.ProductId.SewerGems:
-                        case LicensingFacade.ProductId.Sewer:
+                        case LicensingFacade.ProductId.Bentley_SewerGEMS:
+                        case LicensingFacade.ProductId.Bentley_SewerCAD:
                         case LicensingFacade.ProductId.StormGems:
                         case LicensingFacade.ProductId.Sewer8:
-                        case LicensingFacade.ProductId.Storm:
+                        case LicensingFacade.ProductId.Bentley_StormCAD:
                         case LicensingFacade.ProductId.Storm8:
-                            wrongEngineNotification = new CalculationUserNotification(NotificationObjectType.Network, NotificationLevel.Critical, "NumericalSolverNotSupported", "PreCalculationSource", project.DomainDataSet.ScenarioManager.ActiveScenarioID, String.Empty, project.DomainDataSet.ScenarioManager.ActiveScenarioID, casModel.Description.LabelShort);
+                            wrongEngineNotification = new CalculationUserNotification(NotificationObjectType.Network, NotificationLevel.FatalError, "NumericalSolverNotSupported", "PreCalculationSource", project.DomainDataSet.ScenarioManager.ActiveScenarioID, String.Empty, project.DomainDataSet.ScenarioManager.ActiveScenarioID, casModel.Description.LabelShort);
                             break;
                     }
                     break;
@@ -217,7 +217,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             // Always marks the scenario as computed successfully, whatever status the caller
             // gives.
             base.SetScenarioStatus(queryApplicationState, scenarioID
-                , Syrofen.Framework.Application.ScenarioComputeStatus.SuccessfulComputation
+                , Syrofen.Framework.Application.ScenarioComputeStatus.Success
                 , false);
         }
 
@@ -254,7 +254,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                     var linkManager = (applicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet.DomainElementManager(ConduitElementTypeID);
                     // All conduits are reported as updated so every description is rebuilt from
                     // the design results.
-                    applicationModel.GetActionFactory<StormSewerProductActionFactory>().GetUpdateConduitDescriptionAction(new DomainElementsChangedEventArgs(ConduitElementTypeID, ElementChangeType.Updated, linkManager.ElementIDs(), new Syrofen.Support.Support.HmIDCollection(), applicationModel.ProjectManager.CurrentProject as IDomainProject), true, true, !IsBatchRun).Execute();
+                    applicationModel.GetActionFactory<StormSewerProductActionFactory>().GetUpdateConduitDescriptionAction(new DomainElementsChangedEventArgs(ConduitElementTypeID, ElementChangeType.ElementsUpdated, linkManager.ElementIDs(), new Syrofen.Support.Support.HmIDCollection(), applicationModel.ProjectManager.CurrentProject as IDomainProject), true, true, !IsBatchRun).Execute();
                 }
             }
 
@@ -296,7 +296,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             var calcOpsManager = currentProject.DomainDataSet.ScenarioManager.CalculationOptionsManager(engineTypeName);
             var timeAnalysisType = calcOpsManager.CalculationOptionsField("TimeAnalysisType");
             // EPS runs skip the design prompt and always compute.
-            if ((EpaNetEngine_TimeAnalysisTypeEnum)timeAnalysisType.GetValue(calculationOptionsID) == EpaNetEngine_TimeAnalysisTypeEnum.EPS)
+            if ((EpaNetEngine_TimeAnalysisTypeEnum)timeAnalysisType.GetValue(calculationOptionsID) == EpaNetEngine_TimeAnalysisTypeEnum.EpsType)
             {
                 return DialogResult.Yes;
             }

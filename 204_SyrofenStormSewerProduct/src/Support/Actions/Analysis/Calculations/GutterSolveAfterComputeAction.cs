@@ -166,7 +166,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             // compute.
             switch (productId)
             {
-                case HmiProductBeta.CivilStorm:
+                case HmiProductBeta.Washington:
                     queryConsistencyFailNotification = new CalculationUserNotification(Severity.Critical,NotificationLevel.Modal,
                         "NumericalSolverNotSupported", "PreCalculationSource", project.DomainDataSet.ScenarioManager.ActiveScenarioID,string.Empty,project.DomainDataSet.ScenarioManager.ActiveScenarioID,appModel.Description.LabelShort );
                     break;
@@ -197,7 +197,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
         protected override void SetScenarioStatus(IQueryApplicationState queryApplicationState, int scenarioID)
         {
             // Always marks the scenario as successful, whatever the gutter engine did.
-            SetScenarioStatus(queryApplicationState, scenarioID, ScenarioComputeStatus.Successful,false);
+            SetScenarioStatus(queryApplicationState, scenarioID, ScenarioComputeStatus.Success,false);
         }
         
         protected override Guid SolverFeatureTrackingGUID

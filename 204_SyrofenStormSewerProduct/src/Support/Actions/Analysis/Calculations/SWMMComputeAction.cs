@@ -43,7 +43,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 			// compute.
 			switch ((HmiProductBeta)applicationModel.Description.HmiProduct)
 			{
-				case HmiProductBeta.Culvert:
+				case HmiProductBeta.CulvertMaster:
 				case HmiProductBeta.Press:
 				case HmiProductBeta.Hec22:
 					// The short product label is passed as the message argument and is also used
@@ -52,7 +52,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 																	"NumericalSolverNotSupported", "PreCalculationSource", project.DomainDataSet.ScenarioManager.ActiveScenarioID,
 																	string.Empty, project.DomainDataSet.ScenarioManager.ActiveScenarioID, applicationModel.Description.LabelShort);
                     break;
-                case HmiProductBeta.Sudan:
+                case HmiProductBeta.Melrevik:
                     LicensingFacade.License license = applicationModel.LicensedFeatureSet.GetActiveLicense();
                     // Only the licence product ID is checked here, against
                     // SudaUnsupportedProductIds.
@@ -77,6 +77,20 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 			}
 
 			return true;
+		}
+
+		protected override void ComputeImpl(IQueryApplicationState queryApplicationState)
+		{
+			IDomainProject project = queryApplicationState.QueryCurrentProject<IDomainProject>();
+			IDomainApplicationModel applicationModel = queryApplicationState.QueryApplicationModel<IDomainApplicationModel>();
+
+			INumericalEngine numericalEngine = project.DomainDataSet.NumericalEngine("SwmmEngine");
+			numericalEngine.NumericalEnginePath = applicationModel.Description.AppFilesDirectory;
+			((ILicensedNumericalEngine)numericalEngine).SetLicensingInfo(applicationModel.LicensedFeatureSet.GetActiveLicense());
+
+			ModelingElementCollection scenarios = new ModelingElementCollection();
+			scenarios.Add(project.DomainDataSet.ScenarioManager.Element(ActiveScenarioID));
+			numericalEngine.Run(scenarios);
 		}
 
 		protected override void FeatureTrackCalculationOptions(IDomainProject project)
@@ -140,7 +154,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             if (project.ProjectManager.ApplicationModel.Description.HmiProduct
                         == (int)HmiProductBeta.PondPack ||
                     project.ProjectManager.ApplicationModel.Description.HmiProduct
-                    == (int)HmiProductBeta.Sudan)
+                    == (int)HmiProductBeta.Melrevik)
             {
                 IDomainElementManager elementManagerOrifices = project.DomainDataSet.DomainElementManager((int)HmiModelingElementType.FloodControlDevice);
                 countLimit = countLimit + elementManagerOrifices.Count;

@@ -134,7 +134,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 						scenario.Id).Count > 0)
 					{
 						IUserNotification un = new CalculationUserNotification(2,
-							NotificationLevel.Info, MessageKeys.SewerBuildingController.ToString(),
+							NotificationLevel.Information, MessageKeys.SewerBuildingController.ToString(),
 							sourceKey, scenario.Id, "-1", scenario.Id);
 						((UserNotificationManager)project.UserNotificationManager).Insert(0, un);
 					}

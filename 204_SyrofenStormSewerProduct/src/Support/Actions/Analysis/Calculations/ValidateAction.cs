@@ -195,7 +195,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             else
             {
                 // The SUDA product has its own message key for an unsupported solver.
-                string unsupportedEngineID = applicationModel.Description.HmiProduct == HmiProductBeta.SUDAProduct
+                string unsupportedEngineID = applicationModel.Description.HmiProduct == HmiProductBeta.Melrevik
                     ? "SUDANumericalSolverNotSupported"
                     : "NumericalSolverNotSupported";
                 
@@ -242,29 +242,29 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 
             switch (applicationModel.Description.HmiProduct)
             {
-                case HmiProductBeta.SewerCADProduct:
+                case HmiProductBeta.Zendadex:
                     validEngines.Add("CivilStormDynamicEngine");
                     validEngines.Add("SwmmEngine");
                     validEngines.Add("GVFEngine");
                     validEngines.Add("GVFPressureEngine");
                     break;
 
-                case HmiProductBeta.SewerGEMSProduct:
+                case HmiProductBeta.Ixsalio:
                     validEngines.Add("CivilStormDynamicEngine");
                     validEngines.Add("SwmmEngine");
                     validEngines.Add("GVFEngine");
                     break;
 
-                case HmiProductBeta.StormCADProduct:
+                case HmiProductBeta.Garvivik:
                 case HmiProductBeta.StormConveyanceProduct:
                     validEngines.Add("GVFEngine");
                     break;
 
-                case HmiProductBeta.PondPackProduct:
+                case HmiProductBeta.PondPack:
                     validEngines.Add("GVFPressureEngine");
                     break;
 
-                case HmiProductBeta.SUDAProduct:
+                case HmiProductBeta.Melrevik:
                     // For SUDA, the allowed engines depend on the licensed product, not on the
                     // application product.
                     switch (applicationModel.LicensedFeatureSet.GetActiveLicense().Product.ID)
@@ -276,7 +276,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                             validEngines.Add("GVFPressureEngine");
                             break;
 
-                        case ProductId.WaterGEMS:
+                        case ProductId.Bentley_WaterGEMS:
                             validEngines.Add("CivilStormDynamicEngine");
                             validEngines.Add("SwmmEngine");
                             validEngines.Add("GVFEngine");

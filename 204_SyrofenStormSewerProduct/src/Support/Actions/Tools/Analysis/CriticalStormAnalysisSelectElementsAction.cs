@@ -38,7 +38,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis
 			HmIDCollection nodeIDsToSelect = new HmIDCollection();
 			nodeIDsToSelect.Add((int)ModelingElementType.StormField);
 			nodeIDsToSelect.Add((int)ModelingElementType.StormJunction);
-			nodeIDsToSelect.Add((int)ModelingElementType.Outfall);
+			nodeIDsToSelect.Add((int)DomainElementType.OutfallElementManager);
 			
 			// The outfall boundary condition type is used to filter the outfall manager's IDs
 			// below.
@@ -50,7 +50,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis
 			{
 				IDomainElementManager idem = project.DomainDataSet.DomainElementManager(nodeIDsToSelect[i]);
 
-				if (nodeIDsToSelect[i] == (int)ModelingElementType.Outfall)
+				if (nodeIDsToSelect[i] == (int)DomainElementType.OutfallElementManager)
 				{
 					FilterContextCollection filterCol = new FilterContextCollection();
 					// Free outfalls are left out; every other outfall type is included.

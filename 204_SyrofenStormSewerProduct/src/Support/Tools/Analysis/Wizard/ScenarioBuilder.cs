@@ -49,7 +49,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
          // Snapshot of the shared ExtendedLabelTime formatter. The label code below changes its
          // DisplayUnit and DecimalDigits through SetTimeExtendedFormattedBasedOnDuration, so a
          // private copy is kept and restored in the finally block.
-         NumericFormatter idfDepthFormatterStash = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ExtendedLabelTime)];
+         NumericFormatter idfDepthFormatterStash = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Extended)];
 
          NumericFormatter idfDepthFormatter = new NumericFormatter(idfDepthFormatterStash.NumericFormatterId, idfDepthFormatterStash.Name, idfDepthFormatterStash.FormatCode, idfDepthFormatterStash.DecimalDigits, idfDepthFormatterStash.DisplayUnit, idfDepthFormatterStash.DisplayUnit, true, idfDepthFormatterStash.Label);
          idfDepthFormatter.InitializeFrom(idfDepthFormatterStash);
@@ -84,7 +84,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
             // Restores the shared ExtendedLabelTime formatter from the snapshot. This runs on
             // success, on abort and on exception, so the duration-based unit changes made while
             // labelling never outlive this call.
-            NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ExtendedLabelTime)].InitializeFrom(idfDepthFormatter);
+            NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Extended)].InitializeFrom(idfDepthFormatter);
             progressIndicator.Done();
          }
 
@@ -126,14 +126,14 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                if (profile != null)
                {
                   string profileLabel = profile.Label ;
-                  NumericFormatter x2TimeFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ReturnPeriod)];
+                  NumericFormatter x2TimeFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormReturnPeriod)];
                   NumericConversionHandler returnPeriodConversionHandler = new NumericConversionHandler(Unit.Years, x2TimeFormatter);
 
                   AssignFixedTimeCurveDuration(element);
 
                   string stormEventLabel = TextManager.Current["StormEventGroupLabel", returnPeriodConversionHandler.ViewStringFromStorageDouble(element.ReturnPeriod), x2TimeFormatter.DisplayUnit.Label, profileLabel];
                   
-                  if (stormEventGroupType == IDFStormEventTreeNodeType.IDFCollectionAussie)
+                  if (stormEventGroupType == IDFStormEventTreeNodeType.AustralianRainfall)
                   {
                      // The Aussie IDF collection labels by the IDF column header at
                      // ReturnPeriodIndex instead of the numeric return period.
@@ -235,9 +235,9 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
          ((IUnitizedField)stormEvent_IncrementField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
          ((IUnitizedField)stormEvent_EndTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
 
-         NumericConversionHandler timeExtended = new NumericConversionHandler(Unit.Minutes, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ExtendedLabelTime)]);
+         NumericConversionHandler timeExtended = new NumericConversionHandler(Unit.Minutes, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Extended)]);
 
-         NumericFormatter depthFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.IDFAccumulatedDepthInches)];
+         NumericFormatter depthFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.CumulativeRainfall)];
          // A copy is used so that forcing at least three decimals below does not change the shared
          // depth formatter.
          NumericFormatter depthFormatterAdditionalDigits = new NumericFormatter(depthFormatter.NumericFormatterId, depthFormatter.Name, depthFormatter.DisplayUnit, depthFormatter.FormatCode, depthFormatter.DecimalDigits);
@@ -257,7 +257,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
          // The formatter unit is chosen from the element duration first. Fixed time curves then
          // switch it to the fixed curve duration before labelling.
          SetTimeExtendedFormattedBasedOnDuration(element.Duration, timeExtended);
-         if (curveTimeType == DimensionlessRainfallCurveType.Dimensionless)
+         if (curveTimeType == DimensionlessRainfallCurveType.DimensionlessTime)
          {
 
             stormEventsCollection_LabelField.SetValue(stormEvent, TextManager.Current["ScenarioCreator_StormEventLabel_Dimensionless", timeExtended.ViewStringFromStorageDouble(element.Duration), timeExtended.Formatter.DisplayUnit.Label, climateChangeSuffix]);
@@ -388,7 +388,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
       /// </summary>
       private void SetStormEventTimeValues(ScenarioCreatorElement element, IEngineeringReference profile, IEditField startTimeField, IEditField incrementTimeField, IEditField endTimeField, int rowID, DimensionlessRainfallCurveType timeType)
       {
-         if (timeType == DimensionlessRainfallCurveType.Dimensionless)
+         if (timeType == DimensionlessRainfallCurveType.DimensionlessTime)
          {
             IUnitizedField startTimeProfile = profile.EngineeringReferenceField("StartDimTime") as IUnitizedField;
             startTimeProfile.WorkingUnitIndex = UnitConversionManager.UnitIndex.None;
@@ -569,16 +569,16 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
 
          string profileLabel = profile.Label ;
 
-         NumericFormatter x2TimeFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ReturnPeriod)];
+         NumericFormatter x2TimeFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormReturnPeriod)];
          NumericConversionHandler returnPeriodConversionHandler = new NumericConversionHandler(Unit.Years, x2TimeFormatter);
 
          string alternativeLabel = TextManager.Current["StormEventGroupLabel", returnPeriodConversionHandler.ViewStringFromStorageDouble(element.ReturnPeriod), x2TimeFormatter.DisplayUnit.Label, profileLabel];
-         if (stormEventGroupType == IDFStormEventTreeNodeType.IDFCollectionAussie)
+         if (stormEventGroupType == IDFStormEventTreeNodeType.AustralianRainfall)
          {
             alternativeLabel = TextManager.Current["StormEventGroupLabel_Aussie", ((ILabeled)columns[element.ReturnPeriodIndex]).Label, profileLabel];
          }
 
-         NumericFormatter timeFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ExtendedLabelTime)];
+         NumericFormatter timeFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Extended)];
          NumericConversionHandler durationConversionFormatter = new NumericConversionHandler(Unit.Minutes, timeFormatter);
 
          SetTimeExtendedFormattedBasedOnDuration(element.Duration, durationConversionFormatter);
@@ -833,7 +833,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                IField timeDataTypeField = library.EngineeringLibraryField("TimeDataType");
                DimensionlessRainfallCurveType curveTimeType = (DimensionlessRainfallCurveType)timeDataTypeField.GetValue(treeElement.Id);
 
-               if (curveTimeType == DimensionlessRainfallCurveType.FixedDimensionless)
+               if (curveTimeType == DimensionlessRainfallCurveType.DimensionlessTime)
                {
                   references.Add(treeElement);
                }
@@ -903,10 +903,10 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
 
             IEditField activeSubEngineField = calculationOptionsManager.CalculationOptionsField("HmiActiveSubNumericalEngine") as IEditField;
 
-            NumericFormatter timeFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ExtendedLabelTime)];
+            NumericFormatter timeFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Extended)];
             NumericConversionHandler durationConversionFormatter = new NumericConversionHandler(Unit.Minutes, timeFormatter);
 
-            NumericFormatter depthFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.IDFAccumulatedDepthInches)];
+            NumericFormatter depthFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.CumulativeRainfall)];
             NumericFormatter depthFormatterAdditionalDigits = new NumericFormatter(depthFormatter.NumericFormatterId, depthFormatter.Name, depthFormatter.DisplayUnit, depthFormatter.FormatCode, depthFormatter.DecimalDigits);
             depthFormatterAdditionalDigits.InitializeFrom(depthFormatter);
             if (depthFormatterAdditionalDigits.DecimalDigits < 3)
@@ -1040,7 +1040,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
          IField timeDataTypeField = profileObject.EngineeringReferenceField("TimeDataType");
          DimensionlessRainfallCurveType curveTimeType = (DimensionlessRainfallCurveType)timeDataTypeField.GetValue(profileObject.Id);
 
-         if (curveTimeType == DimensionlessRainfallCurveType.FixedDimensionless)
+         if (curveTimeType == DimensionlessRainfallCurveType.DimensionlessTime)
          {
             if (double.IsNaN(element.FixedTimeCurveDuration) || element.FixedTimeCurveDuration == 0.0)
             {
@@ -1071,13 +1071,13 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
             // first scenario made per key is the root and later ones become its children.
             IDictionary<string, int> profileScenarioIDMap = DictionaryLibrary.NewDictionary<string, int>(ScenarioWizard.ScenarioCreator.Count);
 
-            NumericFormatter returnPeriodFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ReturnPeriod)];
+            NumericFormatter returnPeriodFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormReturnPeriod)];
             NumericConversionHandler longTimeHandler = new NumericConversionHandler(Unit.Years, returnPeriodFormatter);
 
-            NumericFormatter durationFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ExtendedLabelTime)];
+            NumericFormatter durationFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Extended)];
             NumericConversionHandler extendedTimeHandler = new NumericConversionHandler(Unit.Minutes, durationFormatter);
 
-            NumericFormatter depthFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.IDFAccumulatedDepthInches)];
+            NumericFormatter depthFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.CumulativeRainfall)];
             NumericFormatter depthFormatterAdditionalDigits = new NumericFormatter(depthFormatter.NumericFormatterId, depthFormatter.Name, depthFormatter.DisplayUnit, depthFormatter.FormatCode, depthFormatter.DecimalDigits);
             depthFormatterAdditionalDigits.InitializeFrom(depthFormatter);
             if (depthFormatterAdditionalDigits.DecimalDigits < 3)
@@ -1267,13 +1267,13 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
 
          IEditField item = DomainDataSet.ScenarioManager.ModelingElementField("Label") as IEditField;
 
-         NumericFormatter returnPeriodFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ReturnPeriod)];
+         NumericFormatter returnPeriodFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormReturnPeriod)];
          NumericConversionHandler longTimeHandler = new NumericConversionHandler(Unit.Years, returnPeriodFormatter);
 
-         NumericFormatter durationFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ExtendedLabelTime)];
+         NumericFormatter durationFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Extended)];
          NumericConversionHandler extendedTimeHandler = new NumericConversionHandler(Unit.Minutes, durationFormatter);
 
-         NumericFormatter depthFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.IDFAccumulatedDepthInches)];
+         NumericFormatter depthFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.CumulativeRainfall)];
          NumericFormatter depthFormatterAdditionalDigits = new NumericFormatter(depthFormatter.NumericFormatterId, depthFormatter.Name, depthFormatter.DisplayUnit, depthFormatter.FormatCode, depthFormatter.DecimalDigits);
          depthFormatterAdditionalDigits.InitializeFrom(depthFormatter);
          if (depthFormatterAdditionalDigits.DecimalDigits < 3)
@@ -1292,7 +1292,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
 
          // Dimensionless curves label with the element duration. Return period grouping puts the
          // return period first, while duration grouping swaps the two.
-         if (curveTimeType == DimensionlessRainfallCurveType.Dimensionless)
+         if (curveTimeType == DimensionlessRainfallCurveType.DimensionlessTime)
          {
             SetTimeExtendedFormattedBasedOnDuration(element.Duration, extendedTimeHandler);
             if (ScenarioWizard.ScenarioOrganizationType == ReturnPeriodProfileGrouping)
@@ -1300,7 +1300,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                label3 = extendedTimeHandler.ViewStringFromStorageDouble(element.Duration);
                label4 = extendedTimeHandler.Formatter.DisplayUnit.ShortLabel;
 
-               if (stormEventGroupType != IDFStormEventTreeNodeType.IDFCollectionAussie)
+               if (stormEventGroupType != IDFStormEventTreeNodeType.AustralianRainfall)
                {
                   profileScenarioLabelID = "ScenarioWizard_ScenarioLabel_ProfileReturnPeriod";
                }
@@ -1321,7 +1321,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                label3 = longTimeHandler.ViewStringFromStorageDouble(element.ReturnPeriod);
                label4 = longTimeHandler.Formatter.DisplayUnit.ShortLabel;
 
-               if (stormEventGroupType != IDFStormEventTreeNodeType.IDFCollectionAussie)
+               if (stormEventGroupType != IDFStormEventTreeNodeType.AustralianRainfall)
                {
                   profileScenarioLabelID = "ScenarioWizard_ScenarioLabel_ProfileDuration";
                }
@@ -1346,7 +1346,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                label5 = depthConversionHandler.ViewStringFromStorageDouble(element.Depth);
                label6 = depthConversionHandler.Formatter.DisplayUnit.ShortLabel;
 
-               if (stormEventGroupType != IDFStormEventTreeNodeType.IDFCollectionAussie)
+               if (stormEventGroupType != IDFStormEventTreeNodeType.AustralianRainfall)
                {
                   profileScenarioLabelID = "ScenarioWizard_ScenarioLabel_ProfileReturnPeriod_FixedDimensionless";
                }
@@ -1369,7 +1369,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                label5 = longTimeHandler.ViewStringFromStorageDouble(element.ReturnPeriod);
                label6 = longTimeHandler.Formatter.DisplayUnit.ShortLabel;
 
-               if (stormEventGroupType != IDFStormEventTreeNodeType.IDFCollectionAussie)
+               if (stormEventGroupType != IDFStormEventTreeNodeType.AustralianRainfall)
                {
                   profileScenarioLabelID = "ScenarioWizard_ScenarioLabel_ProfileDuration_FixedDimensionless";
                }
@@ -1387,7 +1387,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
             label3 = extendedTimeHandler.ViewStringFromStorageDouble(element.Duration);
             label4 = extendedTimeHandler.Formatter.DisplayUnit.ShortLabel;
 
-            if (stormEventGroupType != IDFStormEventTreeNodeType.IDFCollectionAussie)
+            if (stormEventGroupType != IDFStormEventTreeNodeType.AustralianRainfall)
             {
                profileScenarioLabelID = "ScenarioWizard_ScenarioLabel_ProfileDuration_Dimensionless";
             }

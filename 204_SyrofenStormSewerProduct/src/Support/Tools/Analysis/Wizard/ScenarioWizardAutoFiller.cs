@@ -265,7 +265,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                 {
                     IField timeType = library.EngineeringLibraryField("TimeDataType");
                     DimensionlessRainfallCurveType dataType = (DimensionlessRainfallCurveType)timeType.GetValue(child.Id);
-                    if (dataType == DimensionlessRainfallCurveType.VariableIntervalText)
+                    if (dataType == DimensionlessRainfallCurveType.Time)
                     {
                         references.Add(child);
                     }
@@ -501,7 +501,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                 {
                     IField timeType = library.EngineeringLibraryField("TimeDataType");
                     DimensionlessRainfallCurveType dataType = (DimensionlessRainfallCurveType)timeType.GetValue(child.Id);
-                    if (dataType == DimensionlessRainfallCurveType.VariableIntervalText)
+                    if (dataType == DimensionlessRainfallCurveType.Time)
                     {
                         StormEventProfileElement newProfile = new StormEventProfileElement();
                         newProfile.ProfileLibrary = library.Guid.ToString();
@@ -602,28 +602,28 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                 FieldMap.Add(loaderList.Name, loaderList);
 
                 attributeDefinition = new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("Profile", typeof(string), string.Empty, Unit.None, Syrofen.Framework.Support.ChoiceValidaterFactory.Current.FromChoiceDelegate(null), "ScenarioCreator_Profile", string.Empty, string.Empty, Guid.Empty);
-                loaderList = new Syrofen.StormSewerProduct.Adapting.Tools.Analysis.Wizard.SelectableObjectListAttributeModel(attributeDefinition, this, "Profile", FieldDataType.StringValue);
+                loaderList = new Syrofen.StormSewerProduct.Adapting.Tools.Analysis.Wizard.SelectableObjectListAttributeModel(attributeDefinition, this, "Profile", FieldDataType.Text);
                 Fields.Add(loaderList);
                 FieldMap.Add(loaderList.Name, loaderList);
 
                 // ProfileID reuses the Profile label key and has an integer default of 0.
                 attributeDefinition = new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("ProfileID", typeof(int), string.Empty, Unit.None, Syrofen.Framework.Support.ChoiceValidaterFactory.Current.None(), "ScenarioCreator_Profile", string.Empty, string.Empty, 0);
-                loaderList = new Syrofen.StormSewerProduct.Adapting.Tools.Analysis.Wizard.SelectableObjectListAttributeModel(attributeDefinition, this, "ProfileID", FieldDataType.IntValue);
+                loaderList = new Syrofen.StormSewerProduct.Adapting.Tools.Analysis.Wizard.SelectableObjectListAttributeModel(attributeDefinition, this, "ProfileID", FieldDataType.Integer);
                 Fields.Add(loaderList);
                 FieldMap.Add(loaderList.Name, loaderList);
 
-                attributeDefinition = new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("FixedTimeCurveDuration", typeof(double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.OutputGeneric), Unit.Minutes, Syrofen.Framework.Support.ChoiceValidaterFactory.Current.None(), "ScenarioCreator_FixedTimeCurveDuration", string.Empty, string.Empty, 0.0);
+                attributeDefinition = new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("FixedTimeCurveDuration", typeof(double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.General), Unit.Minutes, Syrofen.Framework.Support.ChoiceValidaterFactory.Current.None(), "ScenarioCreator_FixedTimeCurveDuration", string.Empty, string.Empty, 0.0);
                 loaderList = new Syrofen.Framework.Manager.UnitizedObjectListAttributeModel(attributeDefinition, this, "FixedTimeCurveDuration");
                 Fields.Add(loaderList);
                 FieldMap.Add(loaderList.Name, loaderList);
 
                 // Return period is held in years and uses the depth output formatter.
-                attributeDefinition = new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("ReturnPeriod", typeof(double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.OutputDepth), Unit.Years, Syrofen.Framework.Support.ChoiceValidaterFactory.Current.None(), "ScenarioCreator_ReturnPeriod", string.Empty, string.Empty, 0.0);
+                attributeDefinition = new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("ReturnPeriod", typeof(double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.Depth), Unit.Years, Syrofen.Framework.Support.ChoiceValidaterFactory.Current.None(), "ScenarioCreator_ReturnPeriod", string.Empty, string.Empty, 0.0);
                 loaderList = new Syrofen.Framework.Manager.UnitizedObjectListAttributeModel(attributeDefinition, this, "ReturnPeriod");
                 Fields.Add(loaderList);
                 FieldMap.Add(loaderList.Name, loaderList);
 
-                attributeDefinition = new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("Duration", typeof(double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.OutputGeneric), Unit.Minutes, Syrofen.Framework.Support.ChoiceValidaterFactory.Current.None(), "ScenarioCreator_Duration", string.Empty, string.Empty, 0.0);
+                attributeDefinition = new Syrofen.Framework.Manager.DisconnectedAttributeDefinition("Duration", typeof(double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.General), Unit.Minutes, Syrofen.Framework.Support.ChoiceValidaterFactory.Current.None(), "ScenarioCreator_Duration", string.Empty, string.Empty, 0.0);
                 loaderList = new Syrofen.Framework.Manager.UnitizedObjectListAttributeModel(attributeDefinition, this, "Duration");
                 Fields.Add(loaderList);
                 FieldMap.Add(loaderList.Name, loaderList);
