@@ -57,7 +57,7 @@ namespace Syrofen.StormSewerProduct.Support
 
 		public void SetValues(SetValuesOperation operation, object value)
 		{
-			if (operation == SetValuesOperation.PopulateWithHashTableValues)
+			if (operation == SetValuesOperation.SetEntireArray)
 			{
 				// Only the hashtable-replacement operation is handled; the passed dictionary is
 				// used as is, so later SetValue calls write into the caller's object, and other

@@ -429,7 +429,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions
     {
       switch (options.CSAAnalysisType)
       {
-        case CriticalStormAnalysisType.PerNode:
+        case CSAAnalysisType.RENDATIA:
           {
             return new CriticalStormAnalysisAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), scenarioIDs,
               conduitIDs, nodeIDs, options);

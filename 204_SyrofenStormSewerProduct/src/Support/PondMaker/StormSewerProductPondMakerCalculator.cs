@@ -70,7 +70,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
             IField startingPondWaterElevationsTypeField = pondMakerElementsManager.SupportElementField("StartingWSType");
             StartingWSTypeEnum startingWaterElevationsType = (StartingWSTypeEnum)startingPondWaterElevationsTypeField.GetValue(PondMakerID);
 
-            if (startingWaterElevationsType == StartingWSTypeEnum.UseInitialElevation)
+            if (startingWaterElevationsType == StartingWSTypeEnum.UserDefinedWSElevationType)
             {
                 IUnitizedField initialElevationField = (IUnitizedField)pondMakerElementsManager.SupportElementField("UserDefinedWSElevationType_InitialElevation");
                 // The working unit must be set before the read so the elevation comes back in

@@ -29,17 +29,17 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
 		/// </summary>
 		protected override int GetPhysicalAlternativeTypeID()
 		{
-			return (int)PhaseManagementAlternativeType.Physical;
+			return (int)AlternativeType.PhysicalAlternative;
 		}
 
 		protected override int GetInitialConditionAlternativeTypeID()
 		{
-			return (int)PhaseManagementAlternativeType.InitialConditionConstant;
+			return (int)AlternativeType.InitialConditionAlternative;
 		}
 
 		protected override int GetInfiltrationAndInflowAlternativeTypeID()
 		{
-			return (int)PhaseManagementAlternativeType.InfiltrationAndInflowShared;
+			return (int)AlternativeType.InfiltrationAndInflowAlternative;
 		}
 
 		protected override void CopyPondOutletConfigurationToPondOutletElement(int pondOutletId , int pondMakerId)

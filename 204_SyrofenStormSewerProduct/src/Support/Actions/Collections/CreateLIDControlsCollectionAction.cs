@@ -56,13 +56,13 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
                     // alternative, so the table edits that same alternative's data.
                     if (DomainField is IAlternativeField)
                     {
-                        domainField = domainProject.DomainDataSet.FieldManager.AlternativeField(
+                        domainField = (IDomainField)domainProject.DomainDataSet.FieldManager.AlternativeField(
                             collectionFieldName, alternativeName, elementTypeName,
                             ((IAlternativeField)DomainField).ActiveAlternativeID);
                     }
                     else
                     {
-                        domainField = domainProject.DomainDataSet.FieldManager.DomainElementField(
+                        domainField = (IDomainField)domainProject.DomainDataSet.FieldManager.DomainElementField(
                             collectionFieldName, alternativeName, elementTypeName);
                     }
                 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using Syrofen.Drawing.Control.Forms;
 using Syrofen.Domain;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Framework.Adapting;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using Syrofen.Drawing.Control.Forms;
 using Syrofen.Calculations.SWMM5;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
@@ -22,6 +23,10 @@ using IField = Syrofen.Support.Support.IField;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.Collections
 {
+    // The subarea tables follow 139's storm-sewer runoff and loss methods (137's global enums of the same names are another version's).
+    using LossMethodTypeEnum = Syrofen.Domain.StormSewer.LossMethodTypeEnum;
+    using RunoffMethodTypeEnum = Syrofen.Domain.StormSewer.RunoffMethodTypeEnum;
+
     /// <summary>
     /// Class that builds the <see cref="CollectionDomainFieldDefinition"/> and the command to show the form.
     /// </summary>
@@ -265,35 +270,35 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
             CollectionDomainFieldDefinition cfd = null;
             if (DomainEditorModel.ElementId > -1)
             {
-                // The runoff method picks the table. KinematicWave and DynamicWave share the
+                // The runoff method picks the table. Rational and ModifiedRational share the
                 // rational method table.
                 switch ((RunoffMethodTypeEnum) field1.GetValue(DomainEditorModel.ElementId))
                 {
-                    case RunoffMethodTypeEnum.KinematicWave:
-                    case RunoffMethodTypeEnum.DynamicWave:
+                    case RunoffMethodTypeEnum.Rational:
+                    case RunoffMethodTypeEnum.ModifiedRational:
                         cfd = new CollectionDomainFieldDefinition(domainField.Name,
                                                                   typeof (
                                                                       RationalMethodSubareaCollectionTableEditorModel)
                                                                   , DomainEditorModel, npm,
                                                                   domainField, settings);
                         break;
-                    case RunoffMethodTypeEnum.Uk_Ratio:
+                    case RunoffMethodTypeEnum.ModifiedRational_UK:
                         cfd = new CollectionDomainFieldDefinition(domainField.Name,
                                                                    typeof (RationalMethodUKSubareaCollectionTableEditorModel)
                                                                    , DomainEditorModel, npm,
                                                                    domainField, settings);
                         break;
-                    case RunoffMethodTypeEnum.TimeArea:
+                    case RunoffMethodTypeEnum.Time_Area_Method:
                         cfd = new CollectionDomainFieldDefinition(domainField.Name,
                                                                   typeof (TimeAreaSubareaCollectionTableEditorModel)
                                                                   , DomainEditorModel, npm,
                                                                   domainField, settings);
                         break;
 
-                    case RunoffMethodTypeEnum.NoField:
+                    case RunoffMethodTypeEnum.Unit_Hydrograph:
                         // With no runoff method, only the SCS curve number loss method has its own
                         // table. Every other loss method falls back to the null table.
-                        if (lossMethodType == LossMethodTypeEnum.SCS_CurveNumber)
+                        if (lossMethodType == LossMethodTypeEnum.ScsCurveNumber)
                         {
                             cfd = new CollectionDomainFieldDefinition(domainField.Name,
                                                                       typeof (
@@ -346,7 +351,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
             RunoffMethodTypeEnum runoffMethodEnum =
                 (RunoffMethodTypeEnum)runoffMethodTypeField.GetValue(DomainEditorModel.ElementId);
 
-            if (runoffMethodEnum != RunoffMethodTypeEnum.Uk_Ratio)
+            if (runoffMethodEnum != RunoffMethodTypeEnum.ModifiedRational_UK)
             {
                 base.ExecuteCommand(queryApplicationState);
             }

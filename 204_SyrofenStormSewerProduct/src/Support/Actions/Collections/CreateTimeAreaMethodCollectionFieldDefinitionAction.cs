@@ -57,7 +57,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
             editInUnitArea = true;
             if (DomainEditorModel.ElementId > -1)
             {
-                editInUnitArea = (LossMethodTypeEnum)lossMethodField.GetValue(DomainEditorModel.ElementId) == LossMethodTypeEnum.NoField;
+                editInUnitArea = (Syrofen.Domain.StormSewer.LossMethodTypeEnum)lossMethodField.GetValue(DomainEditorModel.ElementId) == Syrofen.Domain.StormSewer.LossMethodTypeEnum.None;
             }
 
 
@@ -71,7 +71,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
                                                                     // the field.
                                                                     if (DomainEditorModel.ElementId == -1)
                                                                     {
-                                                                        return ((int)LossMethodTypeEnum.NoField);
+                                                                        return ((int)Syrofen.Domain.StormSewer.LossMethodTypeEnum.None);
                                                                     }
 
                                                                     if (lossMethodField is IAlternativeField)

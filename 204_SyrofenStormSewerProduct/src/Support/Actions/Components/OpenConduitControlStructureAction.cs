@@ -34,7 +34,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Components
 
 		/// <summary>
 		/// Returns the id chosen in the editor only when the dialog ends with Yes. Any other result
-		/// returns NoElementID.
+		/// returns -2 (nothing chosen, as 202's component editors give).
 		/// </summary>
 		protected override int ExecuteImpl(IQueryGraphicalApplicationState queryApplicationState)
 		{
@@ -48,7 +48,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Components
 				return model.SelectedElementId;
 			}
 
-			return ElementID.NoElementID;
+			return -2;
 		}
 
 		#endregion
@@ -81,7 +81,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Components
 
 		/// <summary>
 		/// Returns the editor's selected element id only on a Yes result. Cancel or any other close
-		/// returns NoElementID.
+		/// returns -2 (nothing chosen, as 202's component editors give).
 		/// </summary>
 		protected override int ExecuteImpl(IQueryGraphicalApplicationState queryApplicationState)
 		{
@@ -97,7 +97,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Components
 				return model.SelectedElementId;
 			}
 
-			return ElementID.NoElementID;
+			return -2;
 		}
 
 		#endregion

@@ -30,7 +30,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Components
 			IApplicationModel applicationModel = queryApplicationState.QueryApplicationModel<IApplicationModel>();
 			applicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.EPSResultsTable);
 			var domainProject = queryApplicationState.QueryCurrentProject<IDomainProject>();
-			var layoutController = queryApplicationState.QueryLayoutController<Drawing.Domain.LayoutControllerBase>();
+			var layoutController = queryApplicationState.QueryLayoutController<Syrofen.Drawing.Domain.LayoutControllerBase>();
 			ElementIdentifier[] elementIds;
 
 			// An ElementIdentifier array passed as args wins; any other value, including null,

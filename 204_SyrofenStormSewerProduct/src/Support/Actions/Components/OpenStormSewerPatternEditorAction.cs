@@ -26,8 +26,8 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Components
 			// The dictionary is keyed by category and the values are left null, so only the keys
 			// decide which categories are visible.
 			System.Collections.IDictionary visiblePatterns = new System.Collections.Hashtable();
-			visiblePatterns.Add(PatternCategoryEnum.Components, null);
-			visiblePatterns.Add(PatternCategoryEnum.Operational, null);
+			visiblePatterns.Add(PatternCategoryEnum.Hydraulic, null);
+			visiblePatterns.Add(PatternCategoryEnum.OperationalPump, null);
 			IApplicationModel domain = queryApplicationState.QueryApplicationModel<IApplicationModel>();
 			domain.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingMark);
 			var viewModel = new PatternEditorFormModel(domain, visiblePatterns);

@@ -138,7 +138,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Drawing
 			StreamWriter catOut = null;
 			// The timing log is written only when the trigger file exists. Note that the file
 			// written has a different name from the file checked.
-			if (File.Exists(@"c:\temp\OutputCatPerformance.txt"))
+			if (System.IO.File.Exists(@"c:\temp\OutputCatPerformance.txt"))
 			{
 				catOut = new StreamWriter(@"c:\temp\CatPerformance.txt");
 				catOut.WriteLine("Catchbasin ID       Run Time");

@@ -1,3 +1,4 @@
+using FlexTableFormModel = Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel;
 using Syrofen.Domain;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Framework.Manager;

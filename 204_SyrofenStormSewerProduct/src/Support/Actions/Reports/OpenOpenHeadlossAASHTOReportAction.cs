@@ -1,3 +1,4 @@
+using FlexTableFormModel = Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel;
 using System;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Application;

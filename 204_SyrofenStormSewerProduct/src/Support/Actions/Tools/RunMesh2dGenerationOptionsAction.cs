@@ -130,7 +130,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
           else
           {
             string terrainPath = options.ScalableMeshFilePath;
-            if (File.Exists(terrainPath) == false)
+            if (System.IO.File.Exists(terrainPath) == false)
             {
               // A missing scalable mesh file skips generation without any message to the user.
               isSanityCheckValid = false;
@@ -164,7 +164,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
         if (options.ShowScalableMeshBoundary && mesh != null)
         {
           string filePath = options.ScalableMeshFilePath;
-          if (File.Exists(filePath) == true)
+          if (System.IO.File.Exists(filePath) == true)
           {
             var points = mesh.GetTerrainBoundaryPoints();
             var drawingData = new ContourDefinitionDrawingData();

@@ -112,7 +112,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 
                     IField powerField = idem.DomainElementField("PowerChannelType_PowerExponenet", "Physical");
 
-                    ISupportElementManager catalogPipeMgr = idem.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogPipe);
+                    ISupportElementManager catalogPipeMgr = idem.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 
                     IField localConduitShapeLabelField = idem.DomainElementField("Physical_UseLocalConduitShapeLabel", "Physical");
 

@@ -91,7 +91,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 
                 IField powerField = ipdem.PrototypeDomainElementField("PowerChannelType_PowerExponenet", "Physical");
 
-                ISupportElementManager catalogPipeMgr = ipdem.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogPipe);
+                ISupportElementManager catalogPipeMgr = ipdem.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 
                 IField localConduitLabelField = ipdem.PrototypeDomainElementField("Physical_UseLocalConduitShapeLabel", "Physical");
 

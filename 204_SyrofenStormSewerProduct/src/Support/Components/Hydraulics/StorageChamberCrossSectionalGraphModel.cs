@@ -96,7 +96,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydraulics
             SetFieldDefinitions(fieldDefinitions);
             
             // A single area series with id -1 and an empty name fills the chamber outline.
-            IGraphSeriesModel seriesModel = new GraphSeriesModel(-1, string.Empty, ChartType.Area, fieldDefinitions);
+            IGraphSeriesModel seriesModel = new GraphSeriesModel(-1, string.Empty, ChartType.Shape, fieldDefinitions);
             GraphSeriesModels.Add(seriesModel);
         }
 

@@ -133,7 +133,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
             {
                 // Times are read in hours here, so the compare time columns are stored in hours,
                 // not in the minutes used by the single-hydrograph table.
-                ISupportElementManager seMgrHydrographs = DomainDataSet.SupportElementManager(supportElementType.Hydrograph);
+                ISupportElementManager seMgrHydrographs = DomainDataSet.SupportElementManager((int)SupportElementType.HydrographManager);
                 IUnitizedField hydrographStartTime = seMgrHydrographs.SupportElementField("Hydrographs_StartTime") as IUnitizedField;
                 hydrographStartTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                 IUnitizedField hydrographIncrement = seMgrHydrographs.SupportElementField("Hydrographs_Increment") as IUnitizedField;
@@ -153,7 +153,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
                 timeField.Step = hydrographIncrement.GetDoubleValue(id);
                 // Fills Start, Start+Step, ... for Count entries; for example Start 0, Step 0.25
                 // and Count 4 give 0, 0.25, 0.5, 0.75 hours.
-                timeField.SetValues(SetValuesOperation.FillByStepAndCount, hcflm.Count);
+                timeField.SetValues(SetValuesOperation.ArrayLength, hcflm.Count);
 
                 // From the hydrograph use the flow field
                 IUnitizedField flowField = hcflm.Field("HydrographCollection_Flow") as IUnitizedField;
@@ -273,8 +273,8 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
                     // Ids of zero or below, and ids not in the data set, get an empty label.
                     if (id > 0 && DomainDataSet.Exists(id))
                     {
-                        IField modelingField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Hydrograph, supportElementType.Hydrograph);
-                        IField mainField = DomainDataSet.FieldManager.SupportElementField("Hydrographs_Tag", supportElementType.Hydrograph);
+                        IField modelingField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Hydrograph, (int)SupportElementType.HydrographManager);
+                        IField mainField = DomainDataSet.FieldManager.SupportElementField("Hydrographs_Tag", (int)SupportElementType.HydrographManager);
                         return TextManager.Current["HydrographLabelTag", new string[] { (string)modelingField.GetValue(id), (string)mainField.GetValue(id) }];
                     }
                 }

@@ -97,7 +97,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
         /// <param name="hydrographID">The hydrograph ID.</param>
         public void Load(int hydrographID)
         {
-            ISupportElementManager seMgrHydrographs = DomainDataSet.SupportElementManager(supportElementType.Hydrograph);
+            ISupportElementManager seMgrHydrographs = DomainDataSet.SupportElementManager((int)SupportElementType.HydrographManager);
             IField hydrographCollectionField = seMgrHydrographs.SupportElementField("HydrographCollection");
             IUnitizedField hydrographStartTime = seMgrHydrographs.SupportElementField("Hydrographs_StartTime") as IUnitizedField;
             IUnitizedField hydrographIncrement = seMgrHydrographs.SupportElementField("Hydrographs_Increment") as IUnitizedField;
@@ -119,7 +119,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
             TimeField timeField = new TimeField();
             timeField.Start = startTime;
             timeField.Step = increment;
-            timeField.SetValues(SetValuesOperation.FillByStepAndCount, rowCount);
+            timeField.SetValues(SetValuesOperation.ArrayLength, rowCount);
 
             // From the hydrograph use the flow field
 

@@ -31,8 +31,8 @@ namespace Syrofen.StormSewerProduct.Support.Results.Scenarios
 		public object GetValue( int id)
 		{
 			// The catch basin's own inlet type decides whether its inlet id means anything.
-			InletType inletType = (InletType) InletTypeField.GetValue( id);
-			if( inletType != InletType.CatchBasin)
+			InletTypeEnum inletType = (InletTypeEnum) InletTypeField.GetValue( id);
+			if( inletType != InletTypeEnum.HEC22CatalogInletType)
 			{
 				// Non catch basin inlet types report 0 rather than a stored id, so 0 stands for no
 				// inlet.

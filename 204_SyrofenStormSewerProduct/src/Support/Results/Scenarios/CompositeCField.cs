@@ -41,7 +41,7 @@ namespace Syrofen.StormSewerProduct.Support.Results.Scenarios
 		{
 			// A rational-method catchment uses its single C coefficient directly; every other area
 			// definition is treated as subareas.
-			if(( AreaDefinitionTypeEnum) AreaDefinitionTypeField.GetValue( id) == AreaDefinitionTypeEnum.RationalMethod)
+			if(( AreaDefinitionTypeEnum) AreaDefinitionTypeField.GetValue( id) == AreaDefinitionTypeEnum.Basic)
 			{
 				return RationalMethodCField.GetDoubleValue( id);
 			}

@@ -32,8 +32,8 @@ namespace Syrofen.StormSewerProduct.Support.Results.Scenarios
 		{
 			// Only catch basins get an inlet type here; everything else returns -1, which matches
 			// the not-applicable member's value.
-			InletType inletType = (InletType) CatchbasinInletTypeField.GetValue( id);
-			if(  inletType != InletType.CatchBasin)
+			InletTypeEnum inletType = (InletTypeEnum) CatchbasinInletTypeField.GetValue( id);
+			if(  inletType != InletTypeEnum.HEC22CatalogInletType)
 			{
 				return -1;
 			}

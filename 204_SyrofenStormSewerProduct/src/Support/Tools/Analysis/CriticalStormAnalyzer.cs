@@ -680,7 +680,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			// grade is closest to the group's mean or median. Example: peaks 10.2, 10.8 and 11.5
 			// have a mean of about 10.83, so the 10.8 scenario is kept. Ties keep the earlier
 			// scenario because the comparison is strict.
-			if (Options.CSAAnalysisType == CriticalStormAnalysisType.MinMax && Options.RENDATIAAnalysisType != RENDATIAAnalysisType.MaximumRENDATIA)
+			if (Options.CSAAnalysisType == CSAAnalysisType.RENDATIA && Options.RENDATIAAnalysisType != RENDATIAAnalysisType.MaxRENDATIA)
 			{
 				foreach (var outerReturnPeriodEntry in Options.ScenariosByReturnPeriod)
 				{
@@ -1077,7 +1077,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 
 				nodeSummary.HydraulicGrade = hydraulicGradeLine[nodeID];
 
-				if (Options.RENDATIAAnalysisType != RENDATIAAnalysisType.MaximumRENDATIA)
+				if (Options.RENDATIAAnalysisType != RENDATIAAnalysisType.MaxRENDATIA)
 				{
 					if (Options.RENDATIAAnalysisType == RENDATIAAnalysisType.MeanRENDATIA)
 					{
@@ -1358,7 +1358,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 
 			//Get columnar graph field
 			var graphModelSeries = new CriticalStormGraphSeriesModel(maxRENDATIAIn.Id, seriesLabel, 
-				ChartType.Columnar, maxRENDATIAInGraphFieldDef);
+				ChartType.Bar, new IGraphFieldDefinition[] { maxRENDATIAInGraphFieldDef });
 
 			graphModelSeries.MaximumPeakFlowIndex = index;
 			graphModelSeries.PeakFlow = scenarioPeakFlow;
@@ -1380,8 +1380,8 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			IGraphFieldDefinition maxRENDATIATrendLineGraphFieldDef = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, graphModel, (IUnitizedField)maxRENDATIATrendLine, numericFormatter);
 
 			var graphModelSeries2 = new CriticalStormGraphSeriesModel(id, maxRENDATIAInAvegage.Label,
-																   ChartType.Line, maxRENDATIAInAvegageGraphFieldDef);
-			var graphModelSeries3 = new CriticalStormGraphSeriesModel(id, maxRENDATIATrendLine.Label, ChartType.SecondaryLine, maxRENDATIATrendLineGraphFieldDef);
+																   ChartType.Line, new IGraphFieldDefinition[] { maxRENDATIAInAvegageGraphFieldDef });
+			var graphModelSeries3 = new CriticalStormGraphSeriesModel(id, maxRENDATIATrendLine.Label, ChartType.SecondaryLine, new IGraphFieldDefinition[] { maxRENDATIATrendLineGraphFieldDef });
 
 			ProgressIndicator.IncrementStep();
 			ProgressIndicator.EndTask();

@@ -666,7 +666,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
                 // progress and cancel stay responsive during the long read.
                 if (q % 10 == 0)
                 {
-                    Application.DoEvents();
+                    System.Windows.Forms.Application.DoEvents();
                 }
             }
 
@@ -677,7 +677,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
             // The shortlist is built only for flow analysis in mean or median mode. In
             // maximum-flow mode the shortlist map stays empty and every scenario is analysed.
             if (Options.CSAAnalysisType == CSAAnalysisType.Flow
-                    && Options.FlowAnalysisType != FlowAnalysisType.MaximumFlow)
+                    && Options.FlowAnalysisType != FlowAnalysisType.MaxFlow)
             {
                 // Scenarios are grouped by return period, then by the inner key. One critical
                 // scenario is picked per conduit for each group, so a conduit can collect several.
@@ -913,7 +913,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 
                     double currentMaximumFlow = resultsCache.MaxPipeFlow[scenarioID][linkID];
 
-                    if (Options.FlowAnalysisType != FlowAnalysisType.MaximumFlow)
+                    if (Options.FlowAnalysisType != FlowAnalysisType.MaxFlow)
                     {
                         currentMaximumFlow = resultsCache.MeanOrMedianFlowMap[scenarioID][linkID];
                     }
@@ -1095,7 +1095,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 
                 // In mean or median mode the reported flow is the group value when one is stored
                 // for this scenario and link. Otherwise the raw peak is kept.
-                if (Options.FlowAnalysisType != FlowAnalysisType.MaximumFlow
+                if (Options.FlowAnalysisType != FlowAnalysisType.MaxFlow
                         && resultsCache.MeanOrMedianFlowMap.ContainsKey(csaNodeResults.CriticalScenarioID)
                         && resultsCache.MeanOrMedianFlowMap[linkSummary.ScenarioID].Contains(linkID))
                 {

@@ -209,8 +209,8 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 
 			IGraphFieldDefinition meanPeakFlowFieldDefinition = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, graphModel, meanPeakFlowField, defaultPipeFlowFormatter);
 			IGraphFieldDefinition medianPeakFlowFieldDefinition = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, graphModel, medianPeakFlowField, defaultPipeFlowFormatter);
-			IGraphSeriesModel meanPeakFlowSeriesModel = new CriticalStormGraphSeriesModel(id, meanPeakFlowField.Label, ChartType.Point, new[] { meanPeakFlowFieldDefinition });
-			IGraphSeriesModel medianPeakFlowSeriesModel = new CriticalStormGraphSeriesModel(id, medianPeakFlowField.Label, ChartType.Horizontal, new[] { medianPeakFlowFieldDefinition });
+			IGraphSeriesModel meanPeakFlowSeriesModel = new CriticalStormGraphSeriesModel(id, meanPeakFlowField.Label, ChartType.XYPoint, new[] { meanPeakFlowFieldDefinition });
+			IGraphSeriesModel medianPeakFlowSeriesModel = new CriticalStormGraphSeriesModel(id, medianPeakFlowField.Label, ChartType.SecondaryLine, new[] { medianPeakFlowFieldDefinition });
 
 			ProgressIndicator.IncrementStep();
 			ProgressIndicator.EndTask();

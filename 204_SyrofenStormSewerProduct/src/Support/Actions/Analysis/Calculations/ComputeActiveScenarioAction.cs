@@ -168,7 +168,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 if (!TestUnitPermission.IsTestUnitRunning())
                 {
                     MessageBoxLibrary.ShowWarning(TextManager.Current["validationcomplete_witherrors"], applicationModel.Description.Label);
-                    applicationModel.GetActionFactory<Drawing.Control.Support.Actions.GraphicalActionFactory>()
+                    applicationModel.GetActionFactory<Syrofen.Drawing.Control.Support.Actions.GraphicalActionFactory>()
                             .GetShowDockingManagerAction(FeatureTrackingGUIDs.AnalysisUserNotifications, DockingManagerType.DockHide).Execute();
                 }
                 else
@@ -285,7 +285,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             userNotifications.IgnoreDuplicates = false;
             userNotifications.Refresh();
 
-            applicationModel.GetActionFactory<Drawing.Control.Support.Actions.GraphicalActionFactory>()
+            applicationModel.GetActionFactory<Syrofen.Drawing.Control.Support.Actions.GraphicalActionFactory>()
                 .GetShowDockingManagerAction(FeatureTrackingGUIDs.AnalysisUserNotifications, DockingManagerType.DockHide).Execute();
         }
 

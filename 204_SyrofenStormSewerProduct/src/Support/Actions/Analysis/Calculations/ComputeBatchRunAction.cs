@@ -142,7 +142,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 								try
 								{
 									((UserNotificationManager)domainProject.UserNotificationManager).AutoRefresh = true;
-									domainProject.UserNotificationManager.Add(userNotification);
+									domainProject.UserNotificationManager.Add(new object[] { userNotification });
 									domainProject.UserNotificationManager.Refresh();
 								}
 								finally
@@ -208,8 +208,8 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 				{
 					domainApplicationModel.ShowDockingManagerRequestedEventChannel.NotifyShowDockingManagerRequested(domainProject, DockingManagerType.UserNotifications, 0);
 				}
-				domainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ComputeDone, null, true);
-				domainApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.ScenarioHasBeenSwitched, activeScenarioID);
+				domainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndCompute, null, true);
+				domainApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.SetCurrent, activeScenarioID);
 				// Conduit descriptions are refreshed for every conduit element, not only those in
 				// the computed scenarios.
 				if (aboolIsDesignScenario)

@@ -132,7 +132,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 
             // The notification is tied to the active scenario as both its scenario and element id,
             // and carries no format arguments.
-            IUserNotification noLicenseNotification = new CalculationUserNotification(2, NotificationLevel.Error, noLicenseMessage, CalculationSource.PreCalculationSource.ToString(), ActiveScenarioID, string.Empty, ActiveScenarioID, new object[0], new Unit[0], new string[0], -1);
+            IUserNotification noLicenseNotification = new CalculationUserNotification(2, NotificationLevel.Error, noLicenseMessage, SourceKeys.PreCalculation.ToString(), ActiveScenarioID, string.Empty, ActiveScenarioID, new object[0], new Unit[0], new string[0], -1);
 
             IList list = new ArrayList(1);
             list.Add(noLicenseNotification);
@@ -172,7 +172,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                     continue;
                 }
                 IUserNotification un = new CalculationUserNotification(2, NotificationLevel.Information, MessageKeys.SanitaryLoadsNotCalculated.ToString(), sourceKey, scenario.Id, "-1", scenario.Id);
-                ((UserNotificationManager)project.UserNotificationManager).Insert(0, un);
+                ((UserNotificationManager)project.UserNotificationManager).Insert(0, new object[] { un });
             }
         }
 
@@ -226,7 +226,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                     Completed = false;
                     Cancelled = true;
 
-                    domainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.OutputManagerShow);
+                    domainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ShowUserNotifications);
                     return new KeyValuePair<bool, bool>(Completed, Cancelled);
                 }
                 return new KeyValuePair<bool, bool>(true, true);
@@ -380,7 +380,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                             }
                         }
 
-                        domainApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.ModifiedScenarioCollection, ActiveScenarioID);
+                        domainApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.ScenariosDataChanged, ActiveScenarioID);
                         domainApplicationModel.ScenarioEventChannel.NotifyTimeStepChanged(this, ActiveScenarioID, 0);
                     }
                     finally
@@ -676,7 +676,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                             // the warning, bringing the manager to exactly 1000.
                             Array.Resize(ref userNotifications, numSlots + 1);
 
-                            IUserNotification userNotificationFull = new CalculationUserNotification(-1, NotificationLevel.Warning, MessageKeys.LimitOfUserMessages.ToString(), CalculationSource.HydraulicsValidationSource.ToString(), -1, string.Empty, -1, new object[] { MaxNotificationsInManager }, new Unit[] { Unit.None }, new string[] { string.Empty }, -1);
+                            IUserNotification userNotificationFull = new CalculationUserNotification(-1, NotificationLevel.Warning, MessageKeys.LimitOfUserMessages.ToString(), SourceKeys.HydraulicsValidation.ToString(), -1, string.Empty, -1, new object[] { MaxNotificationsInManager }, new Unit[] { Unit.None }, new string[] { string.Empty }, -1);
 
                             userNotifications[userNotifications.Length - 1] = userNotificationFull;
                         }

@@ -33,7 +33,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
         #region Constructor
         //--------------------------------------------------------------------------------------------------
         public DWComputeAction(IQueryApplicationState queryApplicationState, int scenarioID, IMessageHandler messageHandler, bool computeHydrologyOnly, bool isBatchRun)
-            : base("DWComputeAction", queryApplicationState, scenarioID, messageHandler, isBatchRun)
+            : base("DWComputeAction", queryApplicationState, scenarioID, messageHandler, isBatchRun, null)
         {
             // This flag decides which checks AllowCompute makes and which message ComputeCompleted
             // shows, so it has to be set before either of them runs.
@@ -49,7 +49,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             // Limit the maximum number of network elements to compute based upon the product license.
             IDomainApplicationModel dwStormApplicationModel = (IDomainApplicationModel)project.ProjectManager.ApplicationModel;
 
-            ((DefaultLicensedFeatureModel)dwStormApplicationModel.LicensedFeatureSet).ExceedLicenseKey = MessageFiles.Root.ExceededNumberOfLinksInLicense;
+            ((DefaultLicensedFeatureModel)dwStormApplicationModel.LicensedFeatureSet).ExceedLicenseKey = "ExceededNumberOfLinksInLicense";
 
             // The engine name is read once here. It is used only by the hydrology-only checks
             // further down.
@@ -159,7 +159,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                     // skipped.
                     if (catchmentActiveTopologyCollection.Count == 0 && !TestUnitPermission.IsTestUnitRunning())
                     {
-                        MessageBoxLibrary.ShowWarning(dwStormApplicationModel.UserInterface.OwnerWindow as IWin32Window, TextManager.Current["catchmentCountZero"], dwStormApplicationModel.Description.Label);
+                        MessageBoxLibrary.ShowWarning(dwStormApplicationModel.UserInterface.OwnerWindow as System.Windows.Forms.IWin32Window, TextManager.Current["catchmentCountZero"], dwStormApplicationModel.Description.Label);
 
                         return false;
                     }
@@ -187,7 +187,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                             // earlier check has already returned.
                             if (catchmentActiveTopologyCollection.Count == epaRunoffMethodCollection.Count)
                             {
-                                MessageBoxLibrary.ShowWarning(dwStormApplicationModel.UserInterface.OwnerWindow as IWin32Window, TextManager.Current["allCatchmentsEPARunoffHydrologyOnlyNotSupported"], dwStormApplicationModel.Description.Label);
+                                MessageBoxLibrary.ShowWarning(dwStormApplicationModel.UserInterface.OwnerWindow as System.Windows.Forms.IWin32Window, TextManager.Current["allCatchmentsEPARunoffHydrologyOnlyNotSupported"], dwStormApplicationModel.Description.Label);
 
                                 return false;
                             }

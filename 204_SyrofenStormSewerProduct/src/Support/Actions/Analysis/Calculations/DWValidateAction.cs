@@ -68,7 +68,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 
             try
             {
-                stormApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ValidateScenarioStart);
+                stormApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.StartCompute);
 
                 ((IValidatingNumericalEngine)dwNumericalEngine).Validate(scenarios);
             }
@@ -90,11 +90,11 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             {
                 // The finish event is always raised, so anything listening to the start event is
                 // never left waiting.
-                stormApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ValidateScenarioFinish);
+                stormApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndCompute);
 
                 if (HasTapResults(project.DomainDataSet))
                 {
-                    stormApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.CalculationStatusChanged, ActiveScenarioID);
+                    stormApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.Computed, ActiveScenarioID);
                 }
 
                 // The sanitary warning is added after everything else, so it appears whether or
@@ -107,7 +107,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             if (project.UserNotificationManager.Count > 0)
             {
                 MessageBoxLibrary.ShowInfo((System.Windows.Forms.IWin32Window)stormApplicationModel.UserInterface.OwnerWindow, TextManager.Current["validationcomplete_witherrors"], stormApplicationModel.Description.Label);
-                stormApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ShowUserNotification);
+                stormApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ShowUserNotifications);
             }
             else
             {
@@ -133,7 +133,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                     {
                         IUserNotification notification = new CalculationUserNotification(2, NotificationLevel.Warning, MessageKeys.SS3LibrarySelectionWarning.ToString(), sourceKey, scenario.Id, "-1", scenario.Id);
 
-                        ((UserNotificationManager)project.UserNotificationManager).Insert(0, notification);
+                        ((UserNotificationManager)project.UserNotificationManager).Insert(0, new object[] { notification });
                     }
                 }
             }

@@ -168,12 +168,12 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             string xmlDocPath;
 
             xmlDocPath = Path.Combine(applicationModel.Description.LocalUserSettingsDirectory, xmlDocName);
-            if (!File.Exists(xmlDocPath))
+            if (!System.IO.File.Exists(xmlDocPath))
             {
                 xmlDocPath = Path.Combine(applicationModel.Description.CommonApplicationSettingsDirectory, xmlDocName);
             }
             
-            if (!File.Exists(xmlDocPath))
+            if (!System.IO.File.Exists(xmlDocPath))
             {
                 GVFNetwork.IncludeConduitFlowTravelTimeInDesign = false;
                 return;
@@ -265,7 +265,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             // reflect.
             if (calcOoptionIndex == (int)GVFCalculationType.Design && DTMSurfaceReader != null)
             {
-                ((StormSewerProductApplicationModel)appModel).ParentFormModel.LayoutController.SynchronizeWithDatabase(appModel.ProjectManager.CurrentProject as Drawing.Domain.IGraphicalProject, new Syrofen.Support.User.NullProgressIndicator());
+                ((StormSewerProductApplicationModel)appModel).ParentFormModel.LayoutController.SynchronizeWithDatabase(appModel.ProjectManager.CurrentProject as Syrofen.Drawing.Domain.IGraphicalProject, new Syrofen.Support.User.NullProgressIndicator());
             }
             // The summary window opens only for interactive runs, outside unit tests, and when the
             // user option asks for it.
@@ -288,16 +288,16 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             // checking.
             if (productType == 4)
             {
-                IField field = project.DomainDataSet.AlternativeManager((int)AlternativeType.Design).SystemRecordField("Design_SystemIncludeTractiveStressDesign");
+                IField field = project.DomainDataSet.AlternativeManager((int)AlternativeType.DesignAlternative).SystemRecordField("Design_SystemIncludeTractiveStressDesign");
                 // Takes the first design alternative returned for the active scenario; an empty
                 // list would throw here.
-                int systemDesignID = Domain.StormSewer.Library.StormSewerHelperLibrary.GetAlternativeIDsForScenario(project.DomainDataSet, project.DomainDataSet.ScenarioManager.ActiveScenarioID, AlternativeType.Design)[0];
+                int systemDesignID = Syrofen.Domain.StormSewer.Library.StormSewerHelperLibrary.GetAlternativeIDsForScenario(project.DomainDataSet, project.DomainDataSet.ScenarioManager.ActiveScenarioID, AlternativeType.DesignAlternative)[0];
                 if ((bool)field.GetValue(systemDesignID))
                 {
                     CalculationUserNotification notification = new CalculationUserNotification(systemDesignID, NotificationLevel.Warning, ((MessageKeys)StormSewerProductMessageKeys.DesignerEngineTractiveInSewerUserNotificationWarning).ToString(), "DesignerEngineCalcError", systemDesignID, "", project.DomainDataSet.ScenarioManager.ActiveScenarioID);
                     // Inserted at index 0 so the warning is listed ahead of the engine's own
                     // notifications.
-                    project.UserNotificationManager.Insert(0, notification);
+                    project.UserNotificationManager.Insert(0, new object[] { notification });
                 }
             }
         }
@@ -330,7 +330,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 
             if (calcOoptionIndex == (int)GVFCalculationType.Design)
             {
-                DialogResult result = MessageBoxLibrary.ShowQuestionWithCancel(currentProject.ProjectManager.ApplicationModel.UserInterface.OwnerWindow, TextManager.Current["DesignQuestion", physicalAlternativeName], TextManager.Current["DesignCaption", scenario.Label]);
+                DialogResult result = MessageBoxLibrary.ShowQuestionWithCancel((System.Windows.Forms.IWin32Window)currentProject.ProjectManager.ApplicationModel.UserInterface.OwnerWindow, TextManager.Current["DesignQuestion", physicalAlternativeName], TextManager.Current["DesignCaption", scenario.Label]);
                 IAlternativeManager altMan = currentProject.DomainDataSet.AlternativeManager("Physical");
 
                 string defaultPrefix = TextManager.Current[(((IElementType)altMan.AlternativeType()).Name + "Alternative").ToLowerInvariant()];

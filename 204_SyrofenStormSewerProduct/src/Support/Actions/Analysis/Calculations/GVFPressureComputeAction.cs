@@ -64,7 +64,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 case Syrofen.Support.Support.HmiProductBeta.WaterDistribution:
                 case Syrofen.Support.Support.HmiProductBeta.EpanetOnly:
                 case Syrofen.Support.Support.HmiProductBeta.StormwaterManagement:
-                    wrongEngineNotification = new CalculationUserNotification(NotificationObjectType.Network, NotificationLevel.FatalError, "NumericalSolverNotSupported", "PreCalculationSource", project.DomainDataSet.ScenarioManager.ActiveScenarioID, String.Empty, project.DomainDataSet.ScenarioManager.ActiveScenarioID, casModel.Description.LabelShort);
+                    wrongEngineNotification = new CalculationUserNotification(2, NotificationLevel.FatalError, "NumericalSolverNotSupported", "PreCalculationSource", project.DomainDataSet.ScenarioManager.ActiveScenarioID, String.Empty, project.DomainDataSet.ScenarioManager.ActiveScenarioID, casModel.Description.LabelShort);
                     break;
                 case Syrofen.Support.Support.HmiProductBeta.StormSewer:
                     var license = casModel.LicensedFeatureSet.GetActiveLicense();
@@ -79,7 +79,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                         case LicensingFacade.ProductId.Sewer8:
                         case LicensingFacade.ProductId.Bentley_StormCAD:
                         case LicensingFacade.ProductId.Storm8:
-                            wrongEngineNotification = new CalculationUserNotification(NotificationObjectType.Network, NotificationLevel.FatalError, "NumericalSolverNotSupported", "PreCalculationSource", project.DomainDataSet.ScenarioManager.ActiveScenarioID, String.Empty, project.DomainDataSet.ScenarioManager.ActiveScenarioID, casModel.Description.LabelShort);
+                            wrongEngineNotification = new CalculationUserNotification(2, NotificationLevel.FatalError, "NumericalSolverNotSupported", "PreCalculationSource", project.DomainDataSet.ScenarioManager.ActiveScenarioID, String.Empty, project.DomainDataSet.ScenarioManager.ActiveScenarioID, casModel.Description.LabelShort);
                             break;
                     }
                     break;
@@ -312,7 +312,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 DialogResult userResult;
                 if (!Syrofen.Support.Support.TestUnitPermission.IsTestUnitRunning())
                 {
-                    userResult = MessageBoxLibrary.ShowQuestionWithCancel(currentProject.ProjectManager.ApplicationModel.UserInterface.OwnerWindow,
+                    userResult = MessageBoxLibrary.ShowQuestionWithCancel((System.Windows.Forms.IWin32Window)currentProject.ProjectManager.ApplicationModel.UserInterface.OwnerWindow,
                                                                           Syrofen.Support.Support.TextManager.Current["DesignQuestion", physicalAlternativeLabel],
                                                                           Syrofen.Support.Support.TextManager.Current["DesignCaption", currentScenario.Label]);
                 }

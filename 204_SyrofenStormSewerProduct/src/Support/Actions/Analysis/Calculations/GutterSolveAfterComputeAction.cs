@@ -30,10 +30,10 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
         protected bool HasCountOfNonPristmaticGutters(IQueryApplicationState queryApplicationState)
         {
             IDomainProject cp = queryApplicationState.QueryCurrentProject<IDomainProject>();
-            IDomainElementManager gutterElementManager = cp.DomainDataSet.DomainElementManager(DomainDataSetElements.Gutter);
+            IDomainElementManager gutterElementManager = cp.DomainDataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager);
 
             var gutterFactory = new GutterEngineDataFactory(cp.DomainDataSet, ActiveScenarioID);
-            var gutterIDs = ((IModelingElementManager) cp.DomainDataSet.DomainElementManager(DomainDataSetElements.Gutter)).ElementIDs();
+            var gutterIDs = ((IModelingElementManager) cp.DomainDataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager)).ElementIDs();
 
             var sectionGutterIDs = new System.Collections.Generic.Dictionary<int, GutterData>(gutterIDs.Count);
             foreach (var gutterID in gutterIDs)
@@ -125,7 +125,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
         protected bool QueryNonPristmaticGutters(IQueryApplicationState queryApplicationState)
         {
             IDomainProject cp = queryApplicationState.QueryCurrentProject<IDomainProject>();
-            IDomainElementManager gutterElementManager = cp.DomainDataSet.DomainElementManager(DomainDataSetElements.Gutter);
+            IDomainElementManager gutterElementManager = cp.DomainDataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager);
 
             int dataset = ((IScenario) cp.DomainDataSet.ScenarioManager.Element(ActiveScenarioID)).AlternativeID("HmiDataSetGeometry");
 
@@ -147,7 +147,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 
         protected override bool AllowCompute(IDomainProject project)
         {
-            IDomainElementManager nodeManager = project.DomainDataSet.DomainElementManager(DomainDataSetElements.Node);
+            IDomainElementManager nodeManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.BaseNodeElementManager);
             int nodeCount = nodeManager.Count;
 
             IScenario activeScenario = project.DomainDataSet.ScenarioManager.Element(ActiveScenarioID) as IScenario;
@@ -167,7 +167,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             switch (productId)
             {
                 case HmiProductBeta.Washington:
-                    queryConsistencyFailNotification = new CalculationUserNotification(Severity.Critical,NotificationLevel.Modal,
+                    queryConsistencyFailNotification = new CalculationUserNotification(2, NotificationLevel.FatalError,
                         "NumericalSolverNotSupported", "PreCalculationSource", project.DomainDataSet.ScenarioManager.ActiveScenarioID,string.Empty,project.DomainDataSet.ScenarioManager.ActiveScenarioID,appModel.Description.LabelShort );
                     break;
                 case HmiProductBeta.FlowMasterReviewer:
@@ -177,7 +177,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                     // is blocked; any other active license is allowed through.
                     if ((int)flowMasterReviewerLicense.Product.ID == SudaProductId)
                     {
-                        queryConsistencyFailNotification = new CalculationUserNotification(Severity.Critical, NotificationLevel.Modal,
+                        queryConsistencyFailNotification = new CalculationUserNotification(2, NotificationLevel.FatalError,
                         "SUDANumericalSolverNotSupported", "PreCalculationSource", project.DomainDataSet.ScenarioManager.ActiveScenarioID, string.Empty, project.DomainDataSet.ScenarioManager.ActiveScenarioID);
                     }
                     break;

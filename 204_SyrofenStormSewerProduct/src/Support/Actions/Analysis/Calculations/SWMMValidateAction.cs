@@ -63,7 +63,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 			{
 				// BeginCalculations is always paired with CompleteCalculations in the finally
 				// block.
-				applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.BeginCalculations);
+				applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.StartCompute);
 
 				((IValidatingNumericalEngine)engine).Validate(scenarios);
 			}
@@ -84,7 +84,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 			}
 			finally
 			{
-				applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.CompleteCalculations);
+				applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndCompute);
 
 				// The sewer system is rebuilt only when tap data has been persisted for this
 				// scenario.
@@ -107,7 +107,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 					TextManager.Current["validationcomplete_witherrors"], applicationModel.Description.Label);
 
 				applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, 
-					ApplicationChangeType.UserNotificationsLoaded);
+					ApplicationChangeType.UserNotificationPostedForProject);
 			}
 			else
 			{
@@ -136,7 +136,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 						IUserNotification un = new CalculationUserNotification(2,
 							NotificationLevel.Information, MessageKeys.SewerBuildingController.ToString(),
 							sourceKey, scenario.Id, "-1", scenario.Id);
-						((UserNotificationManager)project.UserNotificationManager).Insert(0, un);
+						((UserNotificationManager)project.UserNotificationManager).Insert(0, new object[] { un });
 					}
 				}
 			}

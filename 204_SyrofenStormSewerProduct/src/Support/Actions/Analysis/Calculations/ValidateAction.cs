@@ -115,7 +115,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 
                         // This is paired with the completed notification in the finally block, so
                         // listeners always see completion, even when validation throws.
-                        applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.CalculationsActionStarted);
+                        applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.StartCompute);
 
                         if (engine.GetActiveNumericalEngine(ActiveScenarioID).NumericalEngineTypeName == "GVFPressureEngine")
                         {
@@ -171,11 +171,11 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                         // Closes any forms still open, including the progress form when it is not
                         // a pressure-engine indicator.
                         FormManager.Current.CloseAll();
-                        applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.CalculationsActionCompleted);
+                        applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndCompute);
                         //If tap results present, fire refresh element layer change to remove circle marker graphics
                         if (HasTapResults(project.DomainDataSet))
                         {
-                            applicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.RefreshElementDrawingLayers, ActiveScenarioID);
+                            applicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.DrawingNeedsSync, ActiveScenarioID);
                         }
                     }
 
@@ -183,7 +183,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                     if (project.UserNotificationManager.Count > 0)
                     {
                         MessageBoxLibrary.ShowInfo((IWin32Window)applicationModel.UserInterface.OwnerWindow, TextManager.Current["validationcomplete_witherrors"], applicationModel.Description.Label);
-                        applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.CalculationUserNotificationsFiltered);
+                        applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.UserNotificationPostedForProject);
                     }
                     else
                     {
@@ -200,7 +200,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                     : "NumericalSolverNotSupported";
                 
                 IUserNotification errorMessage = new CalculationUserNotification(
-                    NotificationStatus.StatusError, 
+                    2, 
                     NotificationLevel.Error,
                     unsupportedEngineID,
                     "PreCalculationSource",
@@ -217,7 +217,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 MessageBoxLibrary.ShowInfo(applicationModel.UserInterface.OwnerWindow as IWin32Window,
                             TextManager.Current["ValidationExecutionFailed"],
                             applicationModel.Description.Label);
-                applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.CalculationUserNotificationsFiltered);
+                applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.UserNotificationPostedForProject);
             }
             return isValidated;
 		}

@@ -95,7 +95,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain
 								conduitTypeFd = DomainEditorModel.FieldDefinitionNamed( "ConduitType" ) as IBindingFieldDefinition;
 								// A conduit enables the command only when its ConduitType is Pipe;
 								// other conduit types, or no ConduitType field, leave it disabled.
-								if( conduitTypeFd != null && (ConduitTypeEnum)conduitTypeFd.Value == ConduitTypeEnum.Pipe )
+								if( conduitTypeFd != null && (ConduitTypeEnum)conduitTypeFd.Value == ConduitTypeEnum.ConduitPipe )
 								{
 									before8Behavior = true;
 								}

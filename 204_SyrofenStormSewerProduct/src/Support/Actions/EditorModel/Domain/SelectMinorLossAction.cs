@@ -84,7 +84,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain
             {
                 if (FormLibrary.ShowDialog(engineeringLibrariesForm, appModel.UserInterface.OwnerWindow, false) == DialogResult.OK && engineeringLibrariesForm.SelectedEngineeringElement != null)
                 {
-                    return engineeringLibrariesForm.SelectedEngineeringElement;
+                    return (IEngineeringReference)engineeringLibrariesForm.SelectedEngineeringElement;
                 }
             }
             finally

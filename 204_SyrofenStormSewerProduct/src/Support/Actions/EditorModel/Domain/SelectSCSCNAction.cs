@@ -76,10 +76,10 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain
                                                                                                             // Any loss method other than SCSCN leaves the
                                                                                                             // command disabled, whatever the area definition.
                                                                                                             IBindingFieldDefinition lossMethod = base.DomainEditorModel.FieldDefinitionNamed("LossMethodType") as IBindingFieldDefinition;
-                                                                                                            if ((LossMethodTypeEnum)lossMethod.Value == LossMethodTypeEnum.SCSCN)
+                                                                                                            if ((Syrofen.Domain.StormSewer.LossMethodTypeEnum)lossMethod.Value == Syrofen.Domain.StormSewer.LossMethodTypeEnum.ScsCurveNumber)
                                                                                                             {
                                                                                                                 IBindingFieldDefinition areaDefinition = base.DomainEditorModel.FieldDefinitionNamed("AreaDefinitionType") as IBindingFieldDefinition;
-                                                                                                                if ((AreaDefinitionTypeEnum)areaDefinition.Value == AreaDefinitionTypeEnum.ToTal)
+                                                                                                                if ((AreaDefinitionTypeEnum)areaDefinition.Value == AreaDefinitionTypeEnum.Basic)
                                                                                                                 {
                                                                                                                     enabled = true;
                                                                                                                 }
@@ -107,7 +107,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain
             {
                 if (FormLibrary.ShowDialog(engineeringLibrariesForm, appModel.UserInterface.OwnerWindow, false) == DialogResult.OK && engineeringLibrariesForm.SelectedEngineeringElement != null)
                 {
-                    return engineeringLibrariesForm.SelectedEngineeringElement;
+                    return (IEngineeringReference)engineeringLibrariesForm.SelectedEngineeringElement;
                 }
             }
             finally

@@ -1,3 +1,4 @@
+using StructuredStorageLibrary = Syrofen.StormSewerProduct.Library.StructuredStorageLibrary;
 using System;
 using System.IO;
 using System.Collections.Generic;

@@ -75,7 +75,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Export
             // The suggested name is the project file name with its extension swapped, e.g.
             // "Site.stsw" becomes "Site.inp".
             dlg.FileName = GetDefaultSaveFileName(project, dlg.DefaultExt);
-            return (dlg.ShowPrompt(applicationModel.UserInterface.OwnerWindow,
+            return (dlg.ShowPrompt((System.Windows.Forms.IWin32Window)applicationModel.UserInterface.OwnerWindow,
                     new SaveDelegate(ExportSwmm5Prompt), null) == System.Windows.Forms.DialogResult.OK);
         }
 

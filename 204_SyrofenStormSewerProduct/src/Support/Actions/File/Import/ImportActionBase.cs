@@ -219,7 +219,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
             {
                 try
                 {
-                    project.ProjectManager.CheckExceededMaxOpenProjects();
+                    ((ProjectManagerBase)project.ProjectManager).CheckExceededMaxOpenProjects();
                 }
                 catch (Exception ex)
                 {

@@ -141,7 +141,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
             InRoadsImporter importer = new InRoadsImporter(project);
             // process the data
             // temporarily suppress any construction finished events on project
-            applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.SuppressConstructionFinisheEvents);
+            applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ModalOperationStarted);
             // The context is set after the lock check, so a locked file never sets it.
             // ResetContext near the end of the method undoes it.
             ContextManager.Context = FeatureTrackingGUIDs.FileImportInRoads;
@@ -198,14 +198,14 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
         finally
         {
             // restore construction finished events are restored for the project
-            applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ConstructionFinishedEventsRestored);
+            applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ModalOperationEnded);
             // Runs on success, failure and exception alike, so suppressed construction-finished
             // events are always restored. Scenario listeners are told about the data set whenever
             // the project still has one, even after a failed import.
             if (project != null && (project.DomainDataSet != null))
             {
                project.ProjectManager.NotifyCurrentProjectChanged();
-               applicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.DataSetCreated, project.DomainDataSet.ScenarioManager.ActiveScenarioID);
+               applicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.New, project.DomainDataSet.ScenarioManager.ActiveScenarioID);
             }
         }
         #endregion
@@ -227,7 +227,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
       {
           // Pumps pending window messages, such as the error box just dismissed, before the wait
           // cursor is shown.
-          Application.DoEvents();
+          System.Windows.Forms.Application.DoEvents();
           try
           {
               Cursor.Current = Cursors.WaitCursor;
@@ -291,7 +291,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
       #endregion
         private void DisplayUserNotifications(IApplicationModel applicationModel)
         {
-              applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.InvalidateUserNotifications);
+              applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.UserNotificationPostedForProject);
         }
 
         private void DisplayMessage(bool aboolDisplayMessage, IApplicationModel applicationModel)
@@ -368,7 +368,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
             {
                 try
                 {
-                    project.ProjectManager.CheckExceededMaxOpenProjects();
+                    ((ProjectManagerBase)project.ProjectManager).CheckExceededMaxOpenProjects();
                 }
                 catch (Exception ex)
                 {

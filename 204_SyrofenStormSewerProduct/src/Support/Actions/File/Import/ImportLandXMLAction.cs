@@ -127,7 +127,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
 
             try
             {
-                applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.SuppressConstructionFinisheEvents);
+                applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ModalOperationStarted);
                 
                 if (!m_isMXDrainageImport)
                 {
@@ -147,7 +147,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
                         // informational box is skipped under unit tests.
                         if (userNotifications.Length > 0)
                         {
-                            applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.InvalidateUserNotifications);
+                            applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.UserNotificationPostedForProject);
 
                             if (!TestUnitPermission.IsTestUnitRunning())
                             {
@@ -180,7 +180,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
                         layoutController.SynchronizeWithDatabase(project as IGraphicalProject, new ProgressIndicatorForm(true, applicationModel.UserInterface.OwnerWindow));
                         if (iCount > 0)
                         {
-                            applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.InvalidateUserNotifications);
+                            applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.UserNotificationPostedForProject);
                         }
                         retVal = true;
                     }
@@ -197,14 +197,14 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
             }
             finally
             {
-                applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ConstructionFinishedEventsRestored);
+                applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ModalOperationEnded);
                 // Scenario listeners are notified even when the import failed or was cancelled, as
                 // long as the project has a data set. ContextManager.ResetContext runs here in
                 // finally, unlike in the InRoads action.
                 if (project != null && (project.DomainDataSet != null))
                 {
 
-                    applicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.DataSetCreated, project.DomainDataSet.ScenarioManager.ActiveScenarioID);
+                    applicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.New, project.DomainDataSet.ScenarioManager.ActiveScenarioID);
 
                 }
                 ContextManager.ResetContext();
@@ -342,7 +342,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
             {
                 try
                 {
-                    project.ProjectManager.CheckExceededMaxOpenProjects();
+                    ((ProjectManagerBase)project.ProjectManager).CheckExceededMaxOpenProjects();
                 }
                 catch (Exception ex)
                 {

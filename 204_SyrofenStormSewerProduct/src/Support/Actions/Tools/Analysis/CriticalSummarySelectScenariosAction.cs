@@ -47,7 +47,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis
 			// Options must be registered before Read or Write so the storage manager fills or
 			// saves them.
 			storageManager.Register(options);
-			if (File.Exists(pathname))
+			if (System.IO.File.Exists(pathname))
 			{
 				storageManager.Read();
 			}

@@ -73,7 +73,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis
 			// node and conduit.
 			if (!IsRENDATIA)
 			{
-				if (options.CSAAnalysisType == CriticalStormSummaryAnalysisType.Node)
+				if (options.CSAAnalysisType == CSAAnalysisType.RENDATIA)
 				{
 					return new CriticalStormAnalyzer(domainDataSet, ownerWindow, progressIndicator, numericPresentationManager, product, options);
 				}

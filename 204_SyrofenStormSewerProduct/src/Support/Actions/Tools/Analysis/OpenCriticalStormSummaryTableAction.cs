@@ -169,7 +169,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis
             string flexTableStorageFile = null;
             // Node and conduit tables keep separate layout files, since their columns differ.
             // Every type other than Node falls through to conduit.
-            if (criticalStormSummaryOptions.CSAAnalysisType == CriticalStormAnalysisType.Node)
+            if (criticalStormSummaryOptions.CSAAnalysisType == CSAAnalysisType.RENDATIA)
             {
                 flexTableStorageFile = Path.Combine(applicationModel.Description.LocalUserSettingsDirectory, @"NodeCriticalSummarySettings.xml");
             }
@@ -258,7 +258,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis
             CriticalSummaryElementManager csaStormElementManager = applicationModel.GetActionFactory<StormSewerProductActionFactory>().GetCriticalStormAnalysisAction(scenarioIDs, conduitIDs, nodeIDs, options).Execute();
             LayoutControllerBase layoutController = queryApplicationState.QueryLayoutController<LayoutControllerBase>();
 
-            if (options.CSAAnalysisType == CriticalStormAnalysisType.Node)
+            if (options.CSAAnalysisType == CSAAnalysisType.RENDATIA)
             {
                 FlexTableManager flexTableManager = new CriticalSummaryNodeFlexTableManager(project.DomainDataSet, flexTableStorageElement.FlexTableManagerCache, csaStormElementManager);
                 // A new cache has no layouts, and ElementAt(0) needs at least one.

@@ -55,12 +55,12 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
             {
                 scenarioWizard.ScenarioCreator.Delete(0);
             }
-            IField eventGroupTypeField = DomainDataSet.FieldManager.SupportElementField("StormEventGroupType", (int)StormEventGroupFieldIndex.StormEventGroupType);
+            IField eventGroupTypeField = DomainDataSet.FieldManager.SupportElementField("StormEventGroupType", (int)SupportElementType.StormEventGroup);
             StormEventGroupTypeEnum type = (StormEventGroupTypeEnum)eventGroupTypeField.GetValue(scenarioWizard.StormEventGroupID);
             // The group type picks the branch. ImportedAustralia reads one IDF cell per profile
             // through the profile's own indices. Every other type walks the whole IDF grid using
             // the check columns set above.
-            if (type != StormEventGroupTypeEnum.ImportedAustralia)
+            if (type != StormEventGroupTypeEnum.Aussie)
             {
                 ProcessNonAustraliaSettings(scenarioWizard, autoFillCollection, returnColumns);
             }
@@ -87,7 +87,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
             IEditField returnPeriodIndexField = (IEditField)scenarioWizard.ScenarioCreator.Field("ReturnPeriodIndex");
             IEditField durationIndexField = (IEditField)scenarioWizard.ScenarioCreator.Field("DurationIndex");
             IEditField fixedTimeDurationField = (IEditField)scenarioWizard.ScenarioCreator.Field("FixedTimeCurveDuration");
-            IField eventGroupTypeField = DomainDataSet.FieldManager.SupportElementField("StormEventGroupType", (int)StormEventGroupFieldIndex.StormEventGroupType);
+            IField eventGroupTypeField = DomainDataSet.FieldManager.SupportElementField("StormEventGroupType", (int)SupportElementType.StormEventGroup);
             StormEventGroupTypeEnum type = (StormEventGroupTypeEnum)eventGroupTypeField.GetValue(scenarioWizard.StormEventGroupID);
 
             FieldCollection reportColumns = autoFillCollection.IDFCollection.Columns();
@@ -167,7 +167,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
             IEditField returnPeriodIndexField = (IEditField)scenarioWizard.ScenarioCreator.Field("ReturnPeriodIndex");
             IEditField durationIndexField = (IEditField)scenarioWizard.ScenarioCreator.Field("DurationIndex");
             IEditField fixedTimeDurationField = (IEditField)scenarioWizard.ScenarioCreator.Field("FixedTimeCurveDuration");
-            IField eventGroupTypeField = DomainDataSet.FieldManager.SupportElementField("StormEventGroupType", (int)StormEventGroupFieldIndex.StormEventGroupType);
+            IField eventGroupTypeField = DomainDataSet.FieldManager.SupportElementField("StormEventGroupType", (int)SupportElementType.StormEventGroup);
             StormEventGroupTypeEnum type = (StormEventGroupTypeEnum)eventGroupTypeField.GetValue(scenarioWizard.StormEventGroupID);
 
             FieldCollection reportColumns = autoFillCollection.IDFCollection.Columns();

@@ -35,7 +35,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis.Wizard
 
             ScenarioWizardFormModel sherpaStormWizardFormModel = new ScenarioWizardFormModel(applicationModel);
 
-            ScenarioWizardForm scenarioWizardForm = new ScenarioWizardForm(sherpaStormWizardFormModel);
+            ScenarioWizardForm scenarioWizardForm = new ScenarioWizardForm(sherpaStormWizardFormModel, 6);
 
             scenarioWizardForm.HelpManager = new HtmlHelp(applicationModel.Description.HelpFile);
 
