@@ -485,8 +485,8 @@ namespace Syrofen.Domain
         // The network as a whole, which 090's storm-sewer network parser gives its network-wide messages; no data set here has it.
         Network = -90002,
         // Kinds 204's roughness, irregular section and darcy-weisbach actions tell apart that no data set here has: confluences,
-        // conduit sections, inlet types and the storm element; numbered away.
-        Confluence = -20480, ConduitSection = -20481, InletType = -20482, Storm = -20483
+        // conduit sections, inlet types, the storm element and gutter laterals (told apart from gutters); numbered away.
+        Confluence = -20480, ConduitSection = -20481, InletType = -20482, Storm = -20483, GutterLateral = -20484
     }
 
 

@@ -21,7 +21,9 @@ namespace Syrofen.Support.Library
 			STGM_READ = 0x00000000,
 			STGM_READWRITE = 0x00000002,
 			STGM_SHARE_EXCLUSIVE = 0x00000010,
-			SHARE_DENY_WRITE = 0x00000020
+			SHARE_DENY_WRITE = 0x00000020,
+			// Direct (unbuffered) mode, the default, which 204's DGN model extraction names.
+			STGM_DIRECT = 0x00000000
 		}
 
 		public enum STGFMT : int

@@ -146,6 +146,8 @@ namespace Syrofen.Framework.Application
         ReportGenerationStarted,
         ReportRunning,
         StructuredDataChanged,
-        UserInterfaceStateChanged
+        UserInterfaceStateChanged,
+        // 204's compute actions clear and query the output (user notification) pane and ask the docking panes to refresh; numbered away from the others.
+        OutputManagerClear = 20480, OutputManagerQueryVisibileState = 20481, DockingManagerRefreshRequested = 20482
     }
 }

@@ -53,15 +53,15 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
 			
 			// Both fields are resolved under defaultPhaseId, so both writes land in the design's
 			// default phase.
-			IEditField outletTypeField = (IEditField)DomainDataSet.FieldManager.AlternativeField("PondOutletDataType",(int)ElementType.PondOutlet,(int)DataType.Enumeration,defaultPhaseId);
-			IEditField compositeOutletStructureField = (IEditField)DomainDataSet.FieldManager.AlternativeField("PondCompositeOutletType_CompositeOutletStrucuteID",(int)ElementType.PondOutlet,(int)DataType.Enumeration,defaultPhaseId);
+			IEditField outletTypeField = (IEditField)DomainDataSet.FieldManager.AlternativeField("PondOutletDataType",(int)AlternativeType.PhysicalAlternative,(int)DomainElementType.PondOutletStructureElementManager,defaultPhaseId);
+			IEditField compositeOutletStructureField = (IEditField)DomainDataSet.FieldManager.AlternativeField("PondCompositeOutletType_CompositeOutletStrucuteID",(int)AlternativeType.PhysicalAlternative,(int)DomainElementType.PondOutletStructureElementManager,defaultPhaseId);
 	
 			int elementType=(int)(DomainElementType.PondOutletStructureElementManager);
 			// The element is marked as a composite outlet, and then given the worksheet's designed
 			// structure ID read from the support element.
-			SetFieldData(outletTypeField, elementType, pondOutletId, PondOutletDataTypeEnum.CompositeOutlet);
+			SetFieldData(outletTypeField, elementType, pondOutletId, PondOutletDataTypeEnum.Composite);
 
-			IField compositeOutletStructureIDField = DomainDataSet.FieldManager.SupportElementField("PondMaker_DesignOutletStructureID", (int)DomainElementType.PondMakerWorksheet);
+			IField compositeOutletStructureIDField = DomainDataSet.FieldManager.SupportElementField("PondMaker_DesignOutletStructureID", (int)SupportElementType.PondMaker);
 			object compositeOutletObject = compositeOutletStructureIDField.GetValue(pondMakerId);
 			SetFieldData(compositeOutletStructureField, elementType, pondOutletId,compositeOutletObject);
 		}

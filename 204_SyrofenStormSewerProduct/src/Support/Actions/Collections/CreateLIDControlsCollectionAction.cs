@@ -42,7 +42,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
             string helpFileID;
             IDictionary<string, string> options;
             DomainField.FieldType.GetAssociatedAction(out actionScript, out helpFileID, out options);
-            if (domainField.FieldDataType != (FieldDataType)FieldDataTypeDev15.Collection)
+            if (domainField.FieldDataType != FieldDataType.Collection)
             {
                 string alternativeName = ((IDomainElementField)DomainField).AlternativeType.Name;
                 string elementTypeName = ((IDomainElementField)DomainField).DomainElementType.Name;

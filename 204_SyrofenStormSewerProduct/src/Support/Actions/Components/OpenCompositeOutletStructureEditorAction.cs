@@ -60,7 +60,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Components
 						CompositeOutletStructureEditorForm compositeOutletStructureEditorForm = new CompositeOutletStructureEditorForm(formModel);
 						formModel.CompositeOutletStructureForm = compositeOutletStructureEditorForm;
 						return compositeOutletStructureEditorForm;
-					}, appModel.UserInterface.OwnerWindow, true, ApplicationChangeType.ModelingElements, ApplicationChangeType.ResultsAndReport);
+					}, appModel.UserInterface.OwnerWindow, true, ApplicationChangeType.FormOpened, ApplicationChangeType.FormClosed);
 
 
 			return true;

@@ -54,7 +54,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Drawing
             IUnitizedField roughnessLengthField = null;
             IField roughnessTypeField = null;
             EpaNetEngine_FrictionMethodEnum pipeFrictionMethod = EpaNetEngine_FrictionMethodEnum.ManningsType;
-            HmFrictionMethodEnum hmFrictionMethod = HmFrictionMethodEnum.Undefined;
+            HmFrictionMethodEnum hmFrictionMethod = HmFrictionMethodEnum.NoFriction;
 
             // The calculation options are read from the active scenario, so the friction method
             // used for conversion is whichever one that scenario has set.

@@ -44,7 +44,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File
 
             // Each product maps to a fixed pair of linkage ids. Products not listed here get no
             // linkage credentials at all.
-            switch (applicationModel.Description.HmiProduct)
+            switch ((HmiProductBeta)applicationModel.Description.HmiProduct)
             {
                 case HmiProductBeta.Washington:
                     appId = "22609";

@@ -50,7 +50,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Graphing
             // filled in by DisplayHydrograph.
             GraphElement element = new GraphElement(
                 0,
-                project.GraphElementManager,
+                ((ProjectBase)project).GraphElementManager,
                 project.NumericPresentationManager,
                 project.DomainDataSet);
             element.Label = TextManager.Current["NewHydrograph"];

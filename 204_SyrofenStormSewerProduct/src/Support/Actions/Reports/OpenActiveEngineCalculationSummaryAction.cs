@@ -21,10 +21,10 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Reports
             IDomainProject currentProject = queryApplicationState.QueryCurrentProject<IDomainProject>();
             // The explicit cast throws InvalidCastException if the engine registered as
             // "IxsalioProductEngine" is not composite.
-            Domain.ICompositeNumericalEngine compositeEngine = (Domain.ICompositeNumericalEngine)currentProject.DomainDataSet.NumericalEngine("IxsalioProductEngine");
+            Syrofen.Domain.ICompositeNumericalEngine compositeEngine = (Syrofen.Domain.ICompositeNumericalEngine)currentProject.DomainDataSet.NumericalEngine("IxsalioProductEngine");
             // Which engine is active depends on the scenario, so the report type can differ
             // between scenarios.
-            Domain.INumericalEngine activeNumericalEngine = compositeEngine.GetActiveNumericalEngine(ActiveScenarioID);
+            Syrofen.Domain.INumericalEngine activeNumericalEngine = compositeEngine.GetActiveNumericalEngine(ActiveScenarioID);
 
             // The match on the engine type name is exact and case-sensitive. A new engine type
             // needs its own case here, or opening the report throws.

@@ -71,7 +71,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Reports
          //   Create report sections for the container
          Int32 scenarioId = project.DomainDataSet.ScenarioManager.ActiveScenarioID;
          // The report title uses the label of the node with ID 0 in the active scenario.
-         IField labelOfFirstIDField = project.DomainDataSet.FieldManager.ModelingElementField(ModelingFieldNames.Label, ModelingElementType.Node, 0);
+         IField labelOfFirstIDField = project.DomainDataSet.FieldManager.ModelingElementField(ModelingFieldNames.Label, ModelingElementType.DomainElement, 0);
          var labelOfFirstNode = (string)labelOfFirstIDField.GetValue(scenarioId);
 
          var appModel = (AppModel)applicationModel;

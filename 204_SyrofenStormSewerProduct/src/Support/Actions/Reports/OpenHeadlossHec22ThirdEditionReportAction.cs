@@ -81,7 +81,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Reports
 
          FlexTableFormModel flexTableFormModel = new FlexTableFormModel(applicationModel, headlossReportFixedTableEditorModel,
                                                      tableDefinitionEventChannel,
-                                                     layoutController.DomainManager, "35055",
+                                                     (layoutController.DomainManager as ISelectionSetInteraction), "35055",
                                                      layoutController.FeatureManager, true,
                                                      flexTableManagerElement);
 

@@ -76,7 +76,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Reports
             element.SetSelectedFields(element.GetAvailableFields(0));
            
             FlexTableFormModel tableFormModel = new FlexTableFormModel(modelingApplication, editor, flexTableDefinitionEventChannel,
-                                                                       layoutController.DomainManager, "35055", layoutController.FeatureManager, true, element);
+                                                                       (layoutController.DomainManager as ISelectionSetInteraction), "35055", layoutController.FeatureManager, true, element);
 
             FlexTableEditorModel flexTable = new FlexTableEditorModel(editor, element, modelingApplication.ScenarioEventChannel, 
                                                                       flexTableDefinitionEventChannel,

@@ -265,7 +265,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 		private int GetOutletIDForPond(int pondElementID, IDomainDataSet domainDataSet)
 		{
 			int outletID = 0;
-			IDomainElementManager domainElementManagerStructure = domainDataSet.DomainElementManager((int)DomainElementType.PondOutletStructure);
+			IDomainElementManager domainElementManagerStructure = domainDataSet.DomainElementManager((int)DomainElementType.PondOutletStructureElementManager);
 			IDomainElementManager domainElementManagerCatchment = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 			IField fieldStructure = domainElementManagerStructure.DomainElementField("Physical_UpstreamPondID", "Physical");
 			IField fieldCatchment = domainElementManagerCatchment.DomainElementField("Physical_UpstreamPondID", "Physical");

@@ -64,7 +64,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
             Syrofen.Framework.Windows.Forms.Library.FormLibrary.EnableOwnerWindow(m_parentFormUIModel.ApplicationModel.UserInterface.OwnerWindow);
             // Raised so that views drop or redraw the temporary link elements the form created.
             m_parentFormUIModel.ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this,
-                ApplicationChangeType.TemporaryElementsCollectionChanged);
+                ApplicationChangeType.ProjectDataChanged);
         }
 
     }

@@ -48,7 +48,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 
 			// The type of the first ID decides the path for the whole batch. If it is a prototype,
 			// the whole collection goes to the prototype action and the code below is skipped.
-			if (EventArgs.ElementIds.Count > 0 && domainProject.DomainDataSet.ModelingElementType(EventArgs.ElementIds[0]).Equals(ModelingElementType.Prototype))
+			if (EventArgs.ElementIds.Count > 0 && domainProject.DomainDataSet.ModelingElementType(EventArgs.ElementIds[0]).Equals(ModelingElementType.PrototypeDomainElement))
 			{
 				UpdatePrototypeConduitDescriptionAction action = new UpdatePrototypeConduitDescriptionAction(queryApplicationState, EventArgs, ShowProgress, OverrideFilter, RefreshUI);
 				return action.Execute();

@@ -84,14 +84,14 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 
     protected override bool OnBeforeExecute(IQueryGraphicalApplicationState queryApplicationState, ref bool returnValue)
     {
-      queryApplicationState.QueryApplicationModel<IApplicationModel>().ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.BeforeExecuteAction);
+      queryApplicationState.QueryApplicationModel<IApplicationModel>().ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ModalOperationStarted);
 
       return base.OnBeforeExecute(queryApplicationState, ref returnValue);
     }
 
     protected override void OnAfterExecute(IQueryGraphicalApplicationState queryApplicationState)
     {
-      queryApplicationState.QueryApplicationModel<IApplicationModel>().ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.AfterExecuteAction);
+      queryApplicationState.QueryApplicationModel<IApplicationModel>().ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ModalOperationEnded);
 
       base.OnAfterExecute(queryApplicationState);
     }
@@ -141,7 +141,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
           m_project.UserNotificationManager.AddRange(usernotifs);
           m_project.UserNotificationManager.Refresh();
 
-          applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.UpdateProblems);
+          applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.UserNotificationPostedForProject);
         }
       }
 
@@ -210,9 +210,9 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
           // the gutter is skipped; no data with Success stores nothing.
           if (gutterData == null)
           {
-            if (result != GutterCrossSectionResultEnum.Success)
+            if (result != GutterCrossSectionResultEnum.NoError)
             {
-              var un = new StandardUserNotification(10, NotificationLevel.Medium,
+              var un = new StandardUserNotification(10, NotificationLevel.Warning,
                                                     result.ToString(), "HydraulicResults", gutterId, string.Empty,
                                                     m_domainDataSet.ScenarioManager.ActiveScenarioID);
               usernotifs.Add(un);

@@ -317,19 +317,19 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydraulics
             StorageChamberTypeEnum type = (StorageChamberTypeEnum)GetValue("StorageChamberType");
             switch (type)
             {
-                case StorageChamberTypeEnum.CircularPipeStorage:
+                case StorageChamberTypeEnum.CircularPipeStorageType:
                     _Volume = BuildCircular();
                     break;
-                case StorageChamberTypeEnum.BasicPipeStorage:
+                case StorageChamberTypeEnum.BoxPipeStorageType:
                     _Volume = BuildBox();
                     break;
-                case StorageChamberTypeEnum.LevelWidth:
+                case StorageChamberTypeEnum.LevelWidthStorageType:
                     _Volume = BuildLevelWidth();
                     break;
-                case StorageChamberTypeEnum.ArchPipeStorage:
+                case StorageChamberTypeEnum.PipeArchStorageType:
                     _Volume = BuildArch();
                     break;
-                case StorageChamberTypeEnum.VolumePerUnitLength:
+                case StorageChamberTypeEnum.VolumePerLengthStorageType:
                     _Volume = BuildVolumePerUnitLength();
                     // A volume-per-length table has no shape to draw, so only the level-volume
                     // graph is possible.
@@ -533,13 +533,13 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydraulics
         /// </summary>
         private void AddField(string fieldName)
         {
-            IField field = _DataSet.FieldManager.SupportElementField(fieldName, ElementTypes.StorageChamber);
+            IField field = _DataSet.FieldManager.SupportElementField(fieldName, (int)SupportElementType.StorageChamber);
             _FieldMap.Add(fieldName, field);
         }
 
         private void AddField(string fieldName, UnitConversionManager.UnitIndex unit)
         {
-            IUnitizedField field = (IUnitizedField)_DataSet.FieldManager.SupportElementField(fieldName, ElementTypes.StorageChamber);
+            IUnitizedField field = (IUnitizedField)_DataSet.FieldManager.SupportElementField(fieldName, (int)SupportElementType.StorageChamber);
             // The working unit is fixed here, so later reads return values in this unit, for
             // example StormLength for lengths in feet.
             field.WorkingUnitIndex = unit;

@@ -273,7 +273,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
                     // Ids of zero or below, and ids not in the data set, get an empty label.
                     if (id > 0 && DomainDataSet.Exists(id))
                     {
-                        IField modelingField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Hydrograph, (int)SupportElementType.HydrographManager);
+                        IField modelingField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, (int)SupportElementType.HydrographManager);
                         IField mainField = DomainDataSet.FieldManager.SupportElementField("Hydrographs_Tag", (int)SupportElementType.HydrographManager);
                         return TextManager.Current["HydrographLabelTag", new string[] { (string)modelingField.GetValue(id), (string)mainField.GetValue(id) }];
                     }

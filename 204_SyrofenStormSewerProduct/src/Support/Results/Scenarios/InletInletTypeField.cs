@@ -169,7 +169,7 @@ namespace Syrofen.StormSewerProduct.Support.Results.Scenarios
         public FieldDataType FieldDataType
 		{
             // This data type lets the -1 not-applicable value sit alongside the real inlet types.
-            get { return FieldDataType.EnumeratedNADynamic; }
+            get { return FieldDataType.Enumerated; }
 		}
 
 		/// <summary>

@@ -1250,7 +1250,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 
 			GetGraphResultFields(out maxRENDATIAInField, out rendatiaInField);
 
-			NumericFormatter numericFormatter = NumericPresentationManager[rendatiaInField.FieldType.NumericFormatterName];
+			NumericFormatter numericFormatter = NumericPresentationManager[((IDomainField)rendatiaInField).FieldType.NumericFormatterName];
 
 			Unit numericalUnit = Unit.None;
 			if (numericFormatter.Name == NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow3DecimalPlaces))

@@ -169,7 +169,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 {
                     MessageBoxLibrary.ShowWarning(TextManager.Current["validationcomplete_witherrors"], applicationModel.Description.Label);
                     applicationModel.GetActionFactory<Syrofen.Drawing.Control.Support.Actions.GraphicalActionFactory>()
-                            .GetShowDockingManagerAction(FeatureTrackingGUIDs.AnalysisUserNotifications, DockingManagerType.DockHide).Execute();
+                            .GetShowDockingManagerAction(FeatureTrackingGUIDs.AnalysisUserNotifications, DockingManagerType.UserNotifications).Execute();
                 }
                 else
                 {
@@ -286,7 +286,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             userNotifications.Refresh();
 
             applicationModel.GetActionFactory<Syrofen.Drawing.Control.Support.Actions.GraphicalActionFactory>()
-                .GetShowDockingManagerAction(FeatureTrackingGUIDs.AnalysisUserNotifications, DockingManagerType.DockHide).Execute();
+                .GetShowDockingManagerAction(FeatureTrackingGUIDs.AnalysisUserNotifications, DockingManagerType.UserNotifications).Execute();
         }
 
         #endregion

@@ -166,7 +166,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 
             foreach (IModelingElement scenario in scenarios)
             {
-                List<int> activeExtModelID = StormSewerHelperLibrary.GetElementsWithSanitaryLoads(project.DomainDataSet, scenario.Id);
+                HmIDCollection activeExtModelID = StormSewerHelperLibrary.GetElementsWithSanitaryLoads(project.DomainDataSet, scenario.Id);
                 if (activeExtModelID.Count <= 0)
                 {
                     continue;
@@ -437,7 +437,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                     {
                         if (!IsBatchRun)
                         {
-                        domainApplicationModel.GetActionFactory<ActionFactory>().GetShowDockingManagerAction(Guid.Empty, DockingManagerType.OutputManager);
+                        domainApplicationModel.GetActionFactory<ActionFactory>().GetShowDockingManagerAction(Guid.Empty, DockingManagerType.UserNotifications);
                         }
                     }
                 }
@@ -702,7 +702,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                     userNotificationManager.Refresh();
                     // For interactive runs, the output manager is shown even when the batch was
                     // null or dropped.
-                    applicationModel.ShowDockingManagerRequestedEventChannel.NotifyShowDockingManagerRequested(project, DockingManagerType.OutputManager, 0);
+                    applicationModel.ShowDockingManagerRequestedEventChannel.NotifyShowDockingManagerRequested(project, DockingManagerType.UserNotifications, 0);
                 }
             }
             finally

@@ -60,7 +60,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             int networkNodeCount = elemMgr.Count;
             IScenario scenario = project.DomainDataSet.ScenarioManager.Element(ActiveScenarioID) as IScenario;
             IDomainApplicationModel applicationModel = (IDomainApplicationModel)project.ProjectManager.ApplicationModel;
-            applicationModel.LicensedFeatureSet.ExceedLicenseKey = "ExceededNumberOfInletsInLicense";
+            ((DefaultLicensedFeatureModel)applicationModel.LicensedFeatureSet).ExceedLicenseKey = "ExceededNumberOfInletsInLicense";
             IUserNotification userNotification = null;
             // Only FlowMaster, and StormCAD under a SUDA license, are blocked; every other product
             // passes with no notification.
@@ -265,7 +265,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             // reflect.
             if (calcOoptionIndex == (int)GVFCalculationType.Design && DTMSurfaceReader != null)
             {
-                ((StormSewerProductApplicationModel)appModel).ParentFormModel.LayoutController.SynchronizeWithDatabase(appModel.ProjectManager.CurrentProject as Syrofen.Drawing.Domain.IGraphicalProject, new Syrofen.Support.User.NullProgressIndicator());
+                ((Syrofen.Drawing.Control.Application.GraphicalParentFormModelBase)((StormSewerProductApplicationModel)appModel).ParentFormModel).LayoutController.SynchronizeWithDatabase(appModel.ProjectManager.CurrentProject as Syrofen.Drawing.Domain.IGraphicalProject, new Syrofen.Support.User.NullProgressIndicator());
             }
             // The summary window opens only for interactive runs, outside unit tests, and when the
             // user option asks for it.

@@ -59,7 +59,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             IUserNotification wrongEngineNotification = null;
             // Only a non-null notification blocks the compute, so products and license IDs not
             // listed here fall through and are allowed.
-            switch (casModel.Description.HmiProduct)
+            switch ((Syrofen.Support.Support.HmiProductBeta)casModel.Description.HmiProduct)
             {
                 case Syrofen.Support.Support.HmiProductBeta.WaterDistribution:
                 case Syrofen.Support.Support.HmiProductBeta.EpanetOnly:
@@ -120,7 +120,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                                                                         FeatureTrackingGUIDs.AnalysisComputeSCADA);
                 gvfPressureEngine.SetLicensingInfo(licenseProvider);
 
-                bool computeHydrology = currentProject.Options.ComputeHydrology;
+                bool computeHydrology = ((DomainProjectOptions)currentProject.Options).ComputeHydrology;
                 if (applicationModel.UserInterface != null)
                 {
                     gvfPressureEngine.OwnerWindow = applicationModel.UserInterface.OwnerWindow;
@@ -394,7 +394,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             }
             double totalDurationHours = GetCalculationDurationInHours(currentProject);
             // The returned GUID is not used here.
-            FeatureTrackingLibrary.GetDurationFeatureTrackingGUID(totalDurationHours, applicationModel.Description.HmiProduct);
+            FeatureTrackingLibrary.GetDurationFeatureTrackingGUID(totalDurationHours, (Syrofen.Support.Support.HmiProductBeta)applicationModel.Description.HmiProduct);
         }
 
         private IAnimationOptionsControlModel AnimationOptionsControlModel { get; set; }

@@ -144,9 +144,9 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 
         private int AllowComputeLimit(Framework.Application.IDomainProject project)
         {
-            IDomainElementManager elementManagerNodes = project.DomainDataSet.DomainElementManager((int)HmiModelingElementType.Node);
-            IDomainElementManager elementManagerPipes = project.DomainDataSet.DomainElementManager((int)HmiModelingElementType.Link);
-            IDomainElementManager elementManagerReaches = project.DomainDataSet.DomainElementManager((int)HmiModelingElementType.HeadlossObject);
+            IDomainElementManager elementManagerNodes = project.DomainDataSet.DomainElementManager((int)DomainElementType.BaseNodeElementManager);
+            IDomainElementManager elementManagerPipes = project.DomainDataSet.DomainElementManager((int)DomainElementType.BaseLinkElementManager);
+            IDomainElementManager elementManagerReaches = project.DomainDataSet.DomainElementManager((int)DomainElementType.ChannelElementManager);
             // Counts nodes, links and headloss objects, plus flood control devices for PondPack
             // and Sudan.
             int countLimit = elementManagerNodes.Count + elementManagerPipes.Count + elementManagerReaches.Count;
@@ -156,7 +156,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                     project.ProjectManager.ApplicationModel.Description.HmiProduct
                     == (int)HmiProductBeta.Melrevik)
             {
-                IDomainElementManager elementManagerOrifices = project.DomainDataSet.DomainElementManager((int)HmiModelingElementType.FloodControlDevice);
+                IDomainElementManager elementManagerOrifices = project.DomainDataSet.DomainElementManager((int)DomainElementType.PondOutletStructureElementManager);
                 countLimit = countLimit + elementManagerOrifices.Count;
             }
 
@@ -176,7 +176,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 
             // With the end-time option, the duration is the span from the base date plus start
             // time to the end date plus end time.
-            if ((int)durationTypeField.GetValue(calculationOptionsID) == (int)Syrofen.Support.Support.SwmmCalcOptionsType_DurationType.EndTime)
+            if ((int)durationTypeField.GetValue(calculationOptionsID) == (int)DurationTypeEnum.EndDateEndTime)
             {
                 IField endTimeField = calcOptionsMgr.CalculationOptionsField("SwmmCalcOptionsType_AnalysisEndTime");
                 IField endDateField = calcOptionsMgr.CalculationOptionsField("SwmmCalcOptionsType_AnalysisEndDate");

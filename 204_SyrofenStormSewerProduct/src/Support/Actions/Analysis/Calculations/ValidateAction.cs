@@ -195,7 +195,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             else
             {
                 // The SUDA product has its own message key for an unsupported solver.
-                string unsupportedEngineID = applicationModel.Description.HmiProduct == HmiProductBeta.Melrevik
+                string unsupportedEngineID = (HmiProductBeta)applicationModel.Description.HmiProduct == HmiProductBeta.Melrevik
                     ? "SUDANumericalSolverNotSupported"
                     : "NumericalSolverNotSupported";
                 
@@ -240,7 +240,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
         {
             IList<string> validEngines = new List<string>();
 
-            switch (applicationModel.Description.HmiProduct)
+            switch ((HmiProductBeta)applicationModel.Description.HmiProduct)
             {
                 case HmiProductBeta.Zendadex:
                     validEngines.Add("CivilStormDynamicEngine");
@@ -267,7 +267,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 case HmiProductBeta.Melrevik:
                     // For SUDA, the allowed engines depend on the licensed product, not on the
                     // application product.
-                    switch (applicationModel.LicensedFeatureSet.GetActiveLicense().Product.ID)
+                    switch ((ProductId)applicationModel.LicensedFeatureSet.GetActiveLicense().Product.ID)
                     {
                         case ProductId.WaterOpsOpertator:
                             validEngines.Add("CivilStormDynamicEngine");

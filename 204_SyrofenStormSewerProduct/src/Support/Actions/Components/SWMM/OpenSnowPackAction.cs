@@ -37,8 +37,8 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Components.SWMM
 				() => new SnowPackManagerEditorForm(formModel),
 				applicationModel.UserInterface.OwnerWindow,
 				true,
-				ApplicationChangeType.MultipleModel,
-				ApplicationChangeType.SinglePropertyUI);
+				ApplicationChangeType.FormOpened,
+				ApplicationChangeType.FormClosed);
 			// Always -2, because the modeless form is still open and no choice has been made yet.
 			return -2;
 		}

@@ -57,7 +57,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain
                         {
                             materialName = base.DomainEditorModel.FieldDefinitionNamed("Physical_GutterMaterial") as IBindingFieldDefinition;
                         }
-                        else if (base.DomainEditorModel.ElementTypeID == (int)DomainElementType.GutterLinkElementManager)
+                        else if (base.DomainEditorModel.ElementTypeID == (int)DomainElementType.GutterLateral)
                         {
                             materialName = base.DomainEditorModel.FieldDefinitionNamed("Physical_LateralMaterial") as IBindingFieldDefinition;
                         }
@@ -150,7 +150,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain
                                                                                                                     break;
                                                                                                                 // Gutter laterals always qualify when a row is
                                                                                                                 // selected.
-                                                                                                                case (int)DomainElementType.GutterLinkElementManager:
+                                                                                                                case (int)DomainElementType.GutterLateral:
                                                                                                                     {
                                                                                                                         enabled = true;
                                                                                                                     }

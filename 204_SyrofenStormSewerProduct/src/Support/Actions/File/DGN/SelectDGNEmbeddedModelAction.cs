@@ -64,7 +64,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.DGN
 
 				foreach(KeyValuePair<string, string> data in availableModels)
 				{
-					currentModel = embeddedModels.Add() as DGNEmbeddedModelElement;
+					currentModel = embeddedModels.Add(new object[0]) as DGNEmbeddedModelElement;
 
 					currentModel.DGNModelName = data.Key;
 					currentModel.Label = data.Value;

@@ -186,8 +186,8 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Export
             {
                 // Views are notified even after a failure, because the tap run and the builder may
                 // have changed project or scenario state.
-                ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ProjectPropertyChanged);
-                ((StormSewerProductApplicationModel)ApplicationModel).ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.Current, Project.ScenarioManager.ActiveScenarioID);
+                ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ProjectDataChanged);
+                ((StormSewerProductApplicationModel)ApplicationModel).ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.SetCurrent, Project.ScenarioManager.ActiveScenarioID);
 
                 #region Delete interface input files
 

@@ -95,7 +95,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
                         // Notices are raised and shown only when the import produced at least one.
                         if (userNotifications.Count > 0)
                         {
-                            ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.UserNotificationsChanged);
+                            ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.UserNotificationPostedForProject);
 
                             // The information box is suppressed under unit tests so it cannot
                             // block them.
@@ -113,12 +113,12 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
                 {
                     // The database change and scenario activation are announced even when the
                     // import fails or throws, so views refresh.
-                    ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.DataBaseMarkedReviewed);
+                    ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ProjectDataChanged);
 
                     // Guarded because project creation may leave no project or data set.
                     if (DomainProject != null && DomainProject.DomainDataSet != null)
                     {
-                        ApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.ActivateScenario, DomainProject.DomainDataSet.ScenarioManager.ActiveScenarioID);
+                        ApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.SetCurrent, DomainProject.DomainDataSet.ScenarioManager.ActiveScenarioID);
                     }
                 }
             }

@@ -204,7 +204,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
             // the project still has one, even after a failed import.
             if (project != null && (project.DomainDataSet != null))
             {
-               project.ProjectManager.NotifyCurrentProjectChanged();
+               ((ProjectManagerBase)project.ProjectManager).NotifyCurrentProjectChanged();
                applicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.New, project.DomainDataSet.ScenarioManager.ActiveScenarioID);
             }
         }

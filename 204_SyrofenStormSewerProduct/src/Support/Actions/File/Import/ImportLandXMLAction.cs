@@ -204,7 +204,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
                 if (project != null && (project.DomainDataSet != null))
                 {
 
-                    applicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.New, project.DomainDataSet.ScenarioManager.ActiveScenarioID);
+                    ((IDomainApplicationModel)applicationModel).ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.New, project.DomainDataSet.ScenarioManager.ActiveScenarioID);
 
                 }
                 ContextManager.ResetContext();

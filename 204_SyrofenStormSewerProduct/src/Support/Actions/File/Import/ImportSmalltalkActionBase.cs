@@ -308,11 +308,11 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
          IDataSource dataSource = new IxsalioDataSource();
          IDataSourceConnection dataSourceConnection = dataSource as IDataSourceConnection;
 
-         dataSourceConnection.SetConnectionProperty(ConnectionProperty.DatabasePath,
+         dataSourceConnection.SetConnectionProperty(ConnectionProperty.FileName,
              fileName);
          dataSourceConnection.SetConnectionProperty(ConnectionProperty.ConnectionType,
-             ConnectionType.StormSewerDatasource);
-         dataSourceConnection.SetConnectionProperty(ConnectionProperty.ValidateDataModel,
+             ConnectionType.Jet4pt0);
+         dataSourceConnection.SetConnectionProperty(ConnectionProperty.EnableSchemaUpdate,
              false);
          dataSourceConnection.Compact(CompactOperationContext.CompleteOperations);
       }

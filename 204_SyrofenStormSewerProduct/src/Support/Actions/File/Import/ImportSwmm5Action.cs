@@ -169,7 +169,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
                {
                   graphicalProject.UserNotificationManager.PostMessages();
                   ((IDomainApplicationModel)((IQueryApplicationState)queryApplicationState).
-                     QueryApplicationModel<IDomainApplicationModel>()).ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.RefreshLabelColumnData);
+                     QueryApplicationModel<IDomainApplicationModel>()).ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.PresentationChange);
                }
 
                // The first progress form is closed here unless the reload has already disposed it;
@@ -184,7 +184,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
                progressIndicator = new Framework.Windows.Forms.Forms.ProgressIndicatorForm(true, applicationModel.UserInterface.OwnerWindow);
                LayoutControllerBase layoutController = queryApplicationState.QueryLayoutController<LayoutControllerBase>();
                layoutController.SynchronizeWithDatabase(graphicalProject, progressIndicator);
-               applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.PropertyEditorGridRefreshAll);
+               applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.PresentationChange);
             }
             else
             {

@@ -36,8 +36,8 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis
 			// The list holds element type codes, not element IDs; each code selects which manager
 			// to read from.
 			HmIDCollection nodeIDsToSelect = new HmIDCollection();
-			nodeIDsToSelect.Add((int)ModelingElementType.StormField);
-			nodeIDsToSelect.Add((int)ModelingElementType.StormJunction);
+			nodeIDsToSelect.Add((int)DomainElementType.CatchBasinElementManager);
+			nodeIDsToSelect.Add((int)DomainElementType.ManholeElementManager);
 			nodeIDsToSelect.Add((int)DomainElementType.OutfallElementManager);
 			
 			// The outfall boundary condition type is used to filter the outfall manager's IDs
@@ -54,7 +54,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis
 				{
 					FilterContextCollection filterCol = new FilterContextCollection();
 					// Free outfalls are left out; every other outfall type is included.
-					filterCol.Add(nodeType, ComparisonOperator.NotEqualTo, (int)OutfallBoundaryConditionType.FreeOutfall);
+					filterCol.Add(nodeType, ComparisonOperator.NotEqualTo, (int)BoundaryConditionTypeEnum.FreeOutfallType);
 					using (IHmIDDelayedCollection dIDs = idem.SelectElementIDs(new SortContextCollection(), filterCol))
 					{
 						// A null selection adds nothing rather than failing.
