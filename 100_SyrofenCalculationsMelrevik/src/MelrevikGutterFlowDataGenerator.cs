@@ -14,6 +14,18 @@ namespace Syrofen.Calculations.Melrevik
       IDomainDataSet _DataSet;
 
       /// <summary>
+      /// Reads the gutters' start and stop flows of the given scenario from the GVF engine's gutter flow results.
+      /// </summary>
+      public MelrevikGutterFlowDataGenerator(IDomainDataSet dataSet, int scenarioID)
+      {
+         _DataSet = dataSet;
+         _ScenarioID = scenarioID;
+         _GutterFlowMap = new Dictionary<int, IGutterFlowData>();
+         _GutterStartFlowField = (IResultField)dataSet.FieldManager.ResultField("GutterFlowResults_StartFlow", "GVFEngine", "GutterFlowResults");
+         _GutterStopFlowField = (IResultField)dataSet.FieldManager.ResultField("GutterFlowResults_StopFlow", "GVFEngine", "GutterFlowResults");
+      }
+
+      /// <summary>
       /// Results are cached by gutter ID, so later changes to the stored fields are not seen for a
       /// gutter already read.
       /// </summary>

@@ -59,7 +59,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
 			int elementType=(int)(DomainElementType.PondOutletStructureElementManager);
 			// The element is marked as a composite outlet, and then given the worksheet's designed
 			// structure ID read from the support element.
-			SetFieldData(outletTypeField, elementType, pondOutletId, PondOutletDataTypeEnum.Composite);
+			SetFieldData(outletTypeField, elementType, pondOutletId, PondOutletDataTypeEnum.PondCompositeOutletType);
 
 			IField compositeOutletStructureIDField = DomainDataSet.FieldManager.SupportElementField("PondMaker_DesignOutletStructureID", (int)SupportElementType.PondMaker);
 			object compositeOutletObject = compositeOutletStructureIDField.GetValue(pondMakerId);

@@ -150,7 +150,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 						// message box whose answer can be stored under the prompt key. Answering
 						// No resumes the loop, and the flag stays set, so the prompt can come back
 						// on later passes.
-						if(ShowProgress && progressIndicator.IsAborted && StoredResponseMessageBox.Show(PromptKey.BatchSetDescriptionFromPipeShape, DialogResult.Yes,
+						if(ShowProgress && progressIndicator.IsAborted && StoredResponseMessageBox.Show(PromptKey.BatchUpdateConduitDescriptions, DialogResult.Yes,
 							domainApplicationModel.UserInterface.OwnerWindow as IWin32Window,
 							TextManager.Current["BatchUpdateConduitDescriptions_Prompt"],
 							TextManager.Current["BatchUpdateConduitDescriptions_Title"],

@@ -179,7 +179,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                         // active catchments as the first. The two counts can then be compared
                         // directly.
                         epaRunoffMethodfilterContextCollection.Add(filterContext);
-                        epaRunoffMethodfilterContextCollection.Add(epaRunoffMethodfilterContextCollectionElementCountField, ComparisonOperator.EqualTo, (int)HydrologicRunoffModelMethodology.EPASWMM);
+                        epaRunoffMethodfilterContextCollection.Add(epaRunoffMethodfilterContextCollectionElementCountField, ComparisonOperator.EqualTo, (int)RunoffMethodTypeEnum.EpaSwmmRunoffMethodType);
                         using (IHmIDDelayedCollection epaRunoffMethodCollection = catchmentDataSet.SelectElementIDs(new SortContextCollection(), epaRunoffMethodfilterContextCollection))
                         {
                             // Equal counts means every active catchment uses EPA SWMM runoff. This
@@ -211,7 +211,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 
             // Records which duration setting and pressure friction method the user chose, for
             // licence feature tracking.
-            FeatureTrackDurationField(project.DomainDataSet, nEnum, licensedFeatureSet, CalculationOptions.CalculationOptionsFieldEnum.EpsType_Duration);
+            FeatureTrackDurationField(project.DomainDataSet, nEnum, licensedFeatureSet, "EpsType_Duration");
             FeatureTrackPressureFrictionMethod(project);
         }
         //--------------------------------------------------------------------------------------------------

@@ -158,7 +158,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             // compute is then refused.
             licenseFeatureModel.ExceedLicenseKey = "ExceededNumberOfInletsInLicense";
 
-            UserNotification queryConsistencyFailNotification = null;
+            IUserNotification queryConsistencyFailNotification = null;
 
             HmiProductBeta productId = (HmiProductBeta)appModel.Description.HmiProduct;
             
