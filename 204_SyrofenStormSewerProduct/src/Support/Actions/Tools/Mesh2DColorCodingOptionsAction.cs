@@ -114,7 +114,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
             // A temporary manager built only for this dialog, so that edits do not touch the
             // project's symbology until the user confirms.
             ElementSymbologyColorCodingDefinitionManager colorCodingDefMngr = new ElementSymbologyColorCodingDefinitionManager(
-                10, new SymbologyDefinitionsManager(applicationModel, project));
+                10, new SymbologyDefinitionsManager((Syrofen.Mapping.Support.IMappingApplicationModel)applicationModel, project));
             // The type ID must match the one passed to the form model below so the dialog edits
             // this same definition.
             int index = colorCodingDefMngr.AddElement(MESH_COLORCODING_TYPEID, true);
@@ -126,7 +126,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
             ElementSymbologyColorCodingDefinitionEditorModel colorCodingEditorModel =
                 new ElementSymbologyColorCodingDefinitionEditorModel(colorCodingDefMngr,
                 TextManager.Current["Mesh2DColorCodingDefinitionEditor"],
-                                applicationModel, colorCodingDefMngr.Position, layoutController.FeatureManager,
+                                applicationModel, colorCodingDefMngr.Position, (Syrofen.Mapping.Support.IFeatureAnnotationManager)layoutController.FeatureManager,
                                 elementSymbologyManagerCollection, false, true);
 
             ColorCodingPropertiesFormModel colorCodinbPropertiesFormModel =
@@ -134,7 +134,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 
             ColorCodingPropertiesForm colorCodingPropertiesForm =
                 new ColorCodingPropertiesForm(colorCodinbPropertiesFormModel, applicationModel,
-                            ElementSymbologyEditType.Add, "35071");
+                            ElementSymbologyEditType.Create, "35071");
 
             DialogResult result = FormLibrary.ShowDialog(colorCodingPropertiesForm, applicationModel.UserInterface.OwnerWindow, false);
 

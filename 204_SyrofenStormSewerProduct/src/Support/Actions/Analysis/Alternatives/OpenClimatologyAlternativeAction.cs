@@ -56,7 +56,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Alternatives
                                                 domainProject.DomainDataSet.ScenarioManager.ActiveScenarioID);
             // The cast assumes the scenario manager's element for the active scenario id
             // implements IScenario; any other type throws here.
-            RainfallAlternativeID = scenario.AlternativeID(AlternativeType.RainfallRunoffAlternative);
+            RainfallAlternativeID = scenario.AlternativeID((int)AlternativeType.RainfallRunoffAlternative);
          }
 
          // The feature use is marked before the form is built, so it is recorded even if building

@@ -182,7 +182,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
         private bool IsProjectNonEmpty(IDomainProject project)
         {
             bool returnValue = false;
-            IDomainElementTypeSet elementTypeSet = project.DomainDataSet.DomainDataSetType().DomainElementTypes(false);
+            DomainElementTypeCollection elementTypeSet = project.DomainDataSet.DomainDataSetType().DomainElementTypes(false);
             foreach (IDomainElementType elementType in elementTypeSet)
             {
                 if (project.DomainDataSet.DomainElementManager(elementType.Id).Count > 0)
