@@ -3,7 +3,6 @@ public class StatisticsSingleElementResultEditorModel { }
 public class ScenarioCreatorTableModel { }
 public class BranchLabelingSettingEditorModel { }
 public class GutterSectionPropertyGridEditorModel { }
-public class OpenEnergyPricingEditorActionBase { }
 public class PumpStationPumpCollectionEditorForm { }
 public class ScenarioPropertyEditorModel { }
 namespace Syrofen.Domain { public class DomainObject { } }

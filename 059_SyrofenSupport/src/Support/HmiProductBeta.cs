@@ -151,6 +151,11 @@ namespace Syrofen.Support.Support
       // The editions 204's project and parent form tell apart (the edition whose urban solver other editions switch off,
       // the products whose engineering library type info is dropped on a catalog upgrade, and the reviewer edition
       // the storm-sewer product filters name); none is built here, numbered away from the end.
-      FenleLix = 20470, ChannelManager = 20471, InRoadsStormAndSanitaryAnalysis = 20472, HydraulicsAndHydrology = 20473, StormSewerReviewer = 20474
+      FenleLix = 20470, ChannelManager = 20471, InRoadsStormAndSanitaryAnalysis = 20472, HydraulicsAndHydrology = 20473, StormSewerReviewer = 20474,
+      // Products 204's compute, validate and publish actions tell apart (other hydraulic programs and editions whose runs or
+      // solvers they refuse or label); none is built here, numbered away from the end.
+      HmiSWMM4 = 20490, HmiSewerCADGP = 20491, FlowMaster = 20492, ChannelModeller = 20493, GradualVariedFlow = 20494, SanitarySewer = 20495,
+      WaterDistribution = 20496, EpanetOnly = 20497, StormwaterManagement = 20498, FlowMasterReviewer = 20499, FlowMasterXM = 20500,
+      PondMasterXM = 20501, CatchmentXM = 20502, CulvertMasterXM = 20503, StormConveyanceProduct = 20504, Press = 20505, Hec22 = 20506
       }
    }

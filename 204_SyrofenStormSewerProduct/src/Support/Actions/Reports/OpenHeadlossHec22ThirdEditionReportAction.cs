@@ -1,3 +1,4 @@
+using FlexTableFormModel = Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel;
 using Syrofen.Domain;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Framework.Manager;
@@ -48,10 +49,10 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Reports
          LayoutControllerBase layoutController = queryApplicationState.QueryLayoutController<LayoutControllerBase>();
 
          // Only polyline elements make up the rows of the table.
-         var domainElementManager = project.DomainDataSet.DomainElementManager((Int32)ModelingElementType.Polyline);
+         var domainElementManager = project.DomainDataSet.DomainElementManager((Int32)DomainElementType.BaseLinkElementManager);
 
          Hec22ThirdEditionHeadlossReportTableEditorModel headlossReportFixedTableEditorModel =
-             new Hec22ThirdEditionHeadlossReportTableEditorModel(HeadlossType, (Int32)ModelingElementType.Polyline, domainElementManager,
+             new Hec22ThirdEditionHeadlossReportTableEditorModel(HeadlossType, (Int32)DomainElementType.BaseLinkElementManager, domainElementManager,
                                                    project.NumericPresentationManager,
                                                    applicationModel.DomainElementEventChannel,
                                                    project.UndoManager, project);
@@ -80,7 +81,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Reports
 
          FlexTableFormModel flexTableFormModel = new FlexTableFormModel(applicationModel, headlossReportFixedTableEditorModel,
                                                      tableDefinitionEventChannel,
-                                                     layoutController.DomainManager, "35055",
+                                                     (layoutController.DomainManager as ISelectionSetInteraction), "35055",
                                                      layoutController.FeatureManager, true,
                                                      flexTableManagerElement);
 

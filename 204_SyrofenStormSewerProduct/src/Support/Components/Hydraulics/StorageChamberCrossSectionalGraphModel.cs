@@ -86,17 +86,17 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydraulics
             _LengthFormatter = NumericPresentationManager["length"];
 
             IGraphFieldDefinition xFieldDefinition
-                = new UnitizedGraphFieldDefinition(AxisType.XAxis, this, _XField, NumericPresentationManager["length"]);
+                = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, this, _XField, NumericPresentationManager["length"]);
 
             IGraphFieldDefinition yFieldDefinition
-                = new UnitizedGraphFieldDefinition(AxisType.YAxis, this, _YField, NumericPresentationManager["length"]);
+                = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, this, _YField, NumericPresentationManager["length"]);
 
             IGraphFieldDefinition[] fieldDefinitions = new IGraphFieldDefinition[] { xFieldDefinition, yFieldDefinition };
 
             SetFieldDefinitions(fieldDefinitions);
             
             // A single area series with id -1 and an empty name fills the chamber outline.
-            IGraphSeriesModel seriesModel = new GraphSeriesModel(-1, string.Empty, ChartType.Area, fieldDefinitions);
+            IGraphSeriesModel seriesModel = new GraphSeriesModel(-1, string.Empty, ChartType.Shape, fieldDefinitions);
             GraphSeriesModels.Add(seriesModel);
         }
 

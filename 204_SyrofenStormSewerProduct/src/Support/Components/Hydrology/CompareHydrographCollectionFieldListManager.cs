@@ -133,13 +133,13 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
             {
                 // Times are read in hours here, so the compare time columns are stored in hours,
                 // not in the minutes used by the single-hydrograph table.
-                ISupportElementManager seMgrHydrographs = DomainDataSet.SupportElementManager(supportElementType.Hydrograph);
+                ISupportElementManager seMgrHydrographs = DomainDataSet.SupportElementManager((int)SupportElementType.HydrographManager);
                 IUnitizedField hydrographStartTime = seMgrHydrographs.SupportElementField("Hydrographs_StartTime") as IUnitizedField;
-                hydrographStartTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_Hour;
+                hydrographStartTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                 IUnitizedField hydrographIncrement = seMgrHydrographs.SupportElementField("Hydrographs_Increment") as IUnitizedField;
-                hydrographIncrement.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_Hour;
+                hydrographIncrement.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                 IUnitizedField hydrographEndTime = seMgrHydrographs.SupportElementField("Hydrographs_EndTime") as IUnitizedField;
-                hydrographEndTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time_Hour;
+                hydrographEndTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                 IField hydrographCollectionField = seMgrHydrographs.SupportElementField("HydrographCollection");
 
                 // Row count and flow values come from this per-hydrograph collection, so the time
@@ -153,7 +153,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
                 timeField.Step = hydrographIncrement.GetDoubleValue(id);
                 // Fills Start, Start+Step, ... for Count entries; for example Start 0, Step 0.25
                 // and Count 4 give 0, 0.25, 0.5, 0.75 hours.
-                timeField.SetValues(SetValuesOperation.FillByStepAndCount, hcflm.Count);
+                timeField.SetValues(SetValuesOperation.ArrayLength, hcflm.Count);
 
                 // From the hydrograph use the flow field
                 IUnitizedField flowField = hcflm.Field("HydrographCollection_Flow") as IUnitizedField;
@@ -273,8 +273,8 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
                     // Ids of zero or below, and ids not in the data set, get an empty label.
                     if (id > 0 && DomainDataSet.Exists(id))
                     {
-                        IField modelingField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Hydrograph, supportElementType.Hydrograph);
-                        IField mainField = DomainDataSet.FieldManager.SupportElementField("Hydrographs_Tag", supportElementType.Hydrograph);
+                        IField modelingField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, (int)SupportElementType.HydrographManager);
+                        IField mainField = DomainDataSet.FieldManager.SupportElementField("Hydrographs_Tag", (int)SupportElementType.HydrographManager);
                         return TextManager.Current["HydrographLabelTag", new string[] { (string)modelingField.GetValue(id), (string)mainField.GetValue(id) }];
                     }
                 }
@@ -419,7 +419,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
                     return;
 
                 DataColumn hydrographCollectionTimeDataColumn = DataTable.Columns.Add(timeField.Name, typeof(double));
-                ITimeSeriesCollectionField iTimeSeriesCollectionField = new CompareHydrographUnitizedCollectionField(hydrographCollectionTimeDataColumn, MainDataView, UnitConversionManager.UnitIndex.Time_Hour, StandardNumericFormatters.X_Decimals.ToString().ToLowerInvariant(), this, id);
+                ITimeSeriesCollectionField iTimeSeriesCollectionField = new CompareHydrographUnitizedCollectionField(hydrographCollectionTimeDataColumn, MainDataView, UnitConversionManager.UnitIndex.Hours, StandardNumericFormatters.HydrographTime.ToString().ToLowerInvariant(), this, id);
                 Fields.Add(iTimeSeriesCollectionField);
                 FieldMap[iTimeSeriesCollectionField.Name] = iTimeSeriesCollectionField;
                 if (IDToIndexMap.ContainsKey(id))
@@ -436,7 +436,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
                 // The flow column name has "_" and the id appended so that several hydrographs'
                 // flow columns can live in one table.
                 hydrographCollectionTimeDataColumn = DataTable.Columns.Add(flowField.Name + "_" + id.ToString(), typeof(double));
-                iTimeSeriesCollectionField = new CompareHydrographUnitizedCollectionField(hydrographCollectionTimeDataColumn, MainDataView, UnitConversionManager.UnitIndex.Flow_cfs, StandardNumericFormatters.Y_Decimals.ToString().ToLowerInvariant(), this, id);
+                iTimeSeriesCollectionField = new CompareHydrographUnitizedCollectionField(hydrographCollectionTimeDataColumn, MainDataView, UnitConversionManager.UnitIndex.CubicFeetPerSecond, StandardNumericFormatters.Flow.ToString().ToLowerInvariant(), this, id);
                 Fields.Add(iTimeSeriesCollectionField);
                 FieldMap[iTimeSeriesCollectionField.Name] = iTimeSeriesCollectionField;
 
@@ -570,7 +570,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
         /// <value>The type of the field data.</value>
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.Numeric; }
+            get { return FieldDataType.Real; }
         }
 
         /// <summary>

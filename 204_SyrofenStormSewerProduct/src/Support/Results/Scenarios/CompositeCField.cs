@@ -20,11 +20,11 @@ namespace Syrofen.StormSewerProduct.Support.Results.Scenarios
 		{
 			CompositeAreaField = compositeAreaField;
 
-			AreaDefinitionTypeField = domainDataSet.FieldManager.DomainElementField( "AreaDefinitionType", "Hydrologic", ElementTypeEnum.Catchment.ToString()) ;
+			AreaDefinitionTypeField = domainDataSet.FieldManager.DomainElementField( "AreaDefinitionType", "Hydrologic", "Catchment") ;
 			// The cast with 'as' gives null if the field is not unitized, and later reads would
 			// then fail.
-			RationalMethodCField = domainDataSet.FieldManager.DomainElementField( "RationalMethodType_RationalCCoefficient", "Hydrologic", ElementTypeEnum.Catchment.ToString())as IUnitizedField;
-			SubareaCollectionField = domainDataSet.FieldManager.DomainElementField( "SubareaCollection", "Hydrologic", ElementTypeEnum.Catchment.ToString());
+			RationalMethodCField = domainDataSet.FieldManager.DomainElementField( "RationalMethodType_RationalCCoefficient", "Hydrologic", "Catchment")as IUnitizedField;
+			SubareaCollectionField = domainDataSet.FieldManager.DomainElementField( "SubareaCollection", "Hydrologic", "Catchment");
 		}
 
 
@@ -41,7 +41,7 @@ namespace Syrofen.StormSewerProduct.Support.Results.Scenarios
 		{
 			// A rational-method catchment uses its single C coefficient directly; every other area
 			// definition is treated as subareas.
-			if(( AreaDefinitionTypeEnum) AreaDefinitionTypeField.GetValue( id) == AreaDefinitionTypeEnum.RationalMethod)
+			if(( AreaDefinitionTypeEnum) AreaDefinitionTypeField.GetValue( id) == AreaDefinitionTypeEnum.Basic)
 			{
 				return RationalMethodCField.GetDoubleValue( id);
 			}

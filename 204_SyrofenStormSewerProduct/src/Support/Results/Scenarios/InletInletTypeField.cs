@@ -32,8 +32,8 @@ namespace Syrofen.StormSewerProduct.Support.Results.Scenarios
 		{
 			// Only catch basins get an inlet type here; everything else returns -1, which matches
 			// the not-applicable member's value.
-			InletType inletType = (InletType) CatchbasinInletTypeField.GetValue( id);
-			if(  inletType != InletType.CatchBasin)
+			InletTypeEnum inletType = (InletTypeEnum) CatchbasinInletTypeField.GetValue( id);
+			if(  inletType != InletTypeEnum.HEC22CatalogInletType)
 			{
 				return -1;
 			}
@@ -169,7 +169,7 @@ namespace Syrofen.StormSewerProduct.Support.Results.Scenarios
         public FieldDataType FieldDataType
 		{
             // This data type lets the -1 not-applicable value sit alongside the real inlet types.
-            get { return FieldDataType.EnumeratedNADynamic; }
+            get { return FieldDataType.Enumerated; }
 		}
 
 		/// <summary>
@@ -218,7 +218,7 @@ namespace Syrofen.StormSewerProduct.Support.Results.Scenarios
 				{
 					// Inlet types are read from the inlet support element, not from the catch
 					// basin.
-					m_fieldInletType = DomainDataSet.FieldManager.SupportElementField( "InletType", ElementTypeEnum.Inlet.ToString());
+					m_fieldInletType = DomainDataSet.FieldManager.SupportElementField( "InletType", "Inlet");
 				}
 				return m_fieldInletType;
 			}
@@ -230,7 +230,7 @@ namespace Syrofen.StormSewerProduct.Support.Results.Scenarios
 			{
 				if( m_fieldCatchbasinInletType == null)
 				{
-                    m_fieldCatchbasinInletType = DomainDataSet.FieldManager.DomainElementField("InletType", "Physical", ElementTypeEnum.CatchBasin.ToString());
+                    m_fieldCatchbasinInletType = DomainDataSet.FieldManager.DomainElementField("InletType", "Physical", "CatchBasin");
                 }
 				return m_fieldCatchbasinInletType;
 			}
@@ -242,7 +242,7 @@ namespace Syrofen.StormSewerProduct.Support.Results.Scenarios
 			{
 				if( m_fieldInletID == null)
 				{
-                    m_fieldInletID = DomainDataSet.FieldManager.DomainElementField("CatalogInletType_InletID", "Physical", ElementTypeEnum.CatchBasin.ToString());
+                    m_fieldInletID = DomainDataSet.FieldManager.DomainElementField("CatalogInletType_InletID", "Physical", "CatchBasin");
 				}
 				return m_fieldInletID;
 			}

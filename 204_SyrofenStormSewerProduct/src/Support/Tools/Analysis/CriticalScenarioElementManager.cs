@@ -52,11 +52,11 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			fieldCollection.Add(new ObjectListAttributeModel(attributeDefinition, this, "ScenarioID"));
 			// Units set here (years, minutes, inches) match the working units set in
 			// GetStormEventData, so the shown values need no conversion.
-			attributeDefinition = new DisconnectedAttributeDefinition("ReturnPeriod", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SignificantDigitsOpenpop), Unit.Years, ChoiceValidaterFactory.Current.None(), "CriticalScenario_ReturnPeriod", string.Empty, string.Empty, 0.0);
+			attributeDefinition = new DisconnectedAttributeDefinition("ReturnPeriod", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ThreeSigDigits), Unit.Years, ChoiceValidaterFactory.Current.None(), "CriticalScenario_ReturnPeriod", string.Empty, string.Empty, 0.0);
 			fieldCollection.Add(new ObjectListAttributeModel(attributeDefinition, this, "ReturnPeriod"));
 			attributeDefinition = new DisconnectedAttributeDefinition("Duration", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ThreeDecimalPlaces), Unit.Minutes, ChoiceValidaterFactory.Current.None(), "CriticalScenario_Duration", string.Empty, string.Empty, 0.0);
 			fieldCollection.Add(new ObjectListAttributeModel(attributeDefinition, this, "Duration"));
-			attributeDefinition = new DisconnectedAttributeDefinition("Depth", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.OneDecimalPlaceOpenpop), Unit.Inches, ChoiceValidaterFactory.Current.None(), "CriticalScenario_Depth", string.Empty, string.Empty, 0.0);
+			attributeDefinition = new DisconnectedAttributeDefinition("Depth", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NumericDecimal1), Unit.Inches, ChoiceValidaterFactory.Current.None(), "CriticalScenario_Depth", string.Empty, string.Empty, 0.0);
 			fieldCollection.Add(new ObjectListAttributeModel(attributeDefinition, this, "Depth"));
 			return fieldCollection;
 		}
@@ -88,11 +88,11 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			IUnitizedField unitizedField = xcflm.Field("StormEventsCollection_ReturnEvent") as IUnitizedField;
 			// Working units must be set before the values are read, so the doubles come back in
 			// years, minutes and inches.
-			unitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.TimeYears;
+			unitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 			IUnitizedField unitizedField2 = xcflm.Field("StormEvent_EndTime") as IUnitizedField;
-			unitizedField2.WorkingUnitIndex = UnitConversionManager.UnitIndex.TimeMinutes;
+			unitizedField2.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
 			IUnitizedField unitizedField3 = xcflm.Field("StormEvent_StormEventDepth") as IUnitizedField;
-			unitizedField3.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInches;
+			unitizedField3.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 			IField field = domainDataSet.FieldManager.SystemRecordField("SystemStormEventID", "RainfallRunoff");
 			// The stored storm event id is a GUID string; an empty value skips the lookup.
 			string text = (string)field.GetValue(rainfallRunoffAltID);

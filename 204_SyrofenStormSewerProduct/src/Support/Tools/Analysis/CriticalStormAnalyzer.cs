@@ -118,7 +118,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			// Creating CriticalSummaryManager
 			CriticalSummaryElementManager criticalSummaryManager = new CriticalSummaryElementManager(this.Options.RENDATIAAnalysisType, this.Options.FlowAnalysisType);
 
-			IField labelField = this.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.ModelingElement, 0);
+			IField labelField = this.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 0);
 
 			//modeling elements
 			IHmIDToObjectDictionary modelingElementLabel = (IHmIDToObjectDictionary)labelField.GetValues(new HmIDCollection(nodeIDs));
@@ -285,58 +285,58 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			IResultTimeVariantField boundedHydraulicGradeField = (IResultTimeVariantField)this.DomainDataSet.FieldManager.ResultField("BoundingHydraulicGradeResults_HydraulicGradeLineOut", "IxsalioProductEngine", "BoundingHydraulicGradeResults");
 			// Elevations are read in feet and flows in cfs, so all comparisons between them use
 			// consistent units.
-			boundedHydraulicGradeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetCustomary;
+			((IUnitizedField)boundedHydraulicGradeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			IResultTimeVariantField maximumBoundedHydraulicGradeField = (IResultTimeVariantField)this.DomainDataSet.FieldManager.ResultField("BasicHydraulicGradeResults_HydraulicGrade", "IxsalioProductEngine", "BasicHydraulicGradeResults");
-			maximumBoundedHydraulicGradeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetCustomary;
+			((IUnitizedField)maximumBoundedHydraulicGradeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
-			IAlternativeField maximumRimElevationField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Physical_RimElevation", 4, (int)DomainElementType.BaseStructure, 0);
-			maximumRimElevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetCustomary;
+			IAlternativeField maximumRimElevationField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Physical_RimElevation", 4, (int)DomainElementType.GravityStructureElementManager, 0);
+			((IUnitizedField)maximumRimElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			IAlternativeField outfallRimElevationField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Physical_RimElevation", 4, (int)DomainElementType.OutfallElementManager, 0);
 
-			IAlternativeField requiredFreeboardField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Design_RequiredFreeboard", 41, (int)DomainElementType.BaseStructure, 0);
-			requiredFreeboardField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetCustomary;
+			IAlternativeField requiredFreeboardField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Design_RequiredFreeboard", 41, (int)DomainElementType.GravityStructureElementManager, 0);
+			((IUnitizedField)requiredFreeboardField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			IAlternativeField maximumRENDATIAActiveTopologyField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", 3, (int)DomainElementType.BaseNodeElementManager, 0);
 			IAlternativeField minimumRENDATIAActiveTopologyField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", 3, (int)DomainElementType.BaseLinkElementManager, 0);
 
 			IResultNonTimeVariantField maxOverflowField = (IResultNonTimeVariantField)this.DomainDataSet.FieldManager.ResultField("OverflowStatistics_MaximumOverflow", "IxsalioProductEngine", "OverflowStatistics");
-			maxOverflowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CfsCustomary;
+			((IUnitizedField)maxOverflowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 			IResultTimeVariantField flowOutVolumeResult = (IResultTimeVariantField)this.DomainDataSet.FieldManager.ResultField("LostFlowResults_ResultLostFlow", "IxsalioProductEngine", "LostFlowResults");
 
 			IResultNonTimeVariantField overflowVolumeResult = (IResultNonTimeVariantField)this.DomainDataSet.FieldManager.ResultField("OverflowStatistics_MaximumOverflow", "IxsalioProductEngine", "OverflowStatistics");
 
 			IResultTimeVariantField totalFlowOutResult = (IResultTimeVariantField)this.DomainDataSet.FieldManager.ResultField("FlowOutResults_TotalFlowOut", "IxsalioProductEngine", "FlowOutResults");
-			totalFlowOutResult.WorkingUnitIndex = UnitConversionManager.UnitIndex.CfsCustomary;
+			((IUnitizedField)totalFlowOutResult).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 			IResultTimeVariantField pipeResultFlowField = (IResultTimeVariantField)this.DomainDataSet.FieldManager.ResultField("BasicFlowResults_Flow", "IxsalioProductEngine", "BasicFlowResults");
-			pipeResultFlowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CfsCustomary;
+			((IUnitizedField)pipeResultFlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 			IResultNonTimeVariantField pipeResultVelocityField = (IResultNonTimeVariantField)this.DomainDataSet.FieldManager.ResultField("VelocityStatistics_MaxVelocity", "IxsalioProductEngine", "VelocityStatistics");
-			pipeResultVelocityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetPerSecond;
+			((IUnitizedField)pipeResultVelocityField).WorkingUnitIndex = UnitConversionManager.UnitIndex.VelocityFeetPerSecond;
 
 			IResultNonTimeVariantField pipeResultCapacityField = (IResultNonTimeVariantField)this.DomainDataSet.FieldManager.ResultField("FlowStatisticsResults_MaxFlow", "IxsalioProductEngine", "FlowStatisticsResults");
-			pipeResultCapacityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CfsCustomary;
+			((IUnitizedField)pipeResultCapacityField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 			IResultNonTimeVariantField q100Field = (IResultNonTimeVariantField)this.DomainDataSet.FieldManager.ResultField("GravityDerivedCapacityResults_FullFlowCapacity", "GravityDerivedEngine", "GravityDerivedCapacityResults");
-			q100Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.CfsCustomary;
+			((IUnitizedField)q100Field).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 			IResultNonTimeVariantField calculatedInflowField = (IResultNonTimeVariantField)this.DomainDataSet.FieldManager.ResultField("StandardNodeStatistics_MaxCalcedInflow", "IxsalioProductEngine", "StandardNodeStatistics");
-			calculatedInflowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CfsCustomary;
+			((IUnitizedField)calculatedInflowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 			IResultTimeVariantField totalFlowInResult = (IResultTimeVariantField)this.DomainDataSet.FieldManager.ResultField("FlowInResults_TotalFlowIn", "IxsalioProductEngine", "FlowInResults");
-			totalFlowInResult.WorkingUnitIndex = UnitConversionManager.UnitIndex.CfsCustomary;
+			((IUnitizedField)totalFlowInResult).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 			IAlternativeField upstreamInvertField =(IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Physical_UpstreamInvert", "Physical", "Conduit", 0);
-			upstreamInvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetCustomary;
+			((IUnitizedField)upstreamInvertField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			IAlternativeField downstreamInvertField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Physical_DownstreamInvert", "Physical", "Conduit", 0);
-			downstreamInvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetCustomary;
+			((IUnitizedField)downstreamInvertField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			IAlternativeField groundElevationField = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation", 4, (int)DomainElementType.BaseNodeElementManager, 0);
-			groundElevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetCustomary;
+			((IUnitizedField)groundElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			IAlternativeField conduitShape = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("ConduitShape", "Physical", "Conduit", 0);
 
@@ -540,16 +540,16 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 								bool currentConduitIsCulvert = (bool)conduitIsCulvert.GetValue(conduitID);
 								switch(currentConduitShapeEnum)
 								{
-									case ConduitShapeEnum.Arc:
+									case ConduitShapeEnum.PipeArchConduitType:
 									case ConduitShapeEnum.Arch:
 										domainElementTypeMap[physicalAltID][conduitID] = currentConduitIsCulvert
 											? TextManager.Current["CondutElementType_Culvert"]
 											: TextManager.Current["ConduitElementType_ClosedSection"];
 										break;
-									case ConduitShapeEnum.Rectangular:
+									case ConduitShapeEnum.RectangularChannelType:
 										domainElementTypeMap[physicalAltID][conduitID] = TextManager.Current["ConduitElementType_OpenChannel"];
 										break;
-									case ConduitShapeEnum.Trapezoidal:
+									case ConduitShapeEnum.TrapezoidalConduitType:
 										domainElementTypeMap[physicalAltID][conduitID] = TextManager.Current["ConduitElementType_Channel"];
 										break;
 									default:
@@ -680,7 +680,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			// grade is closest to the group's mean or median. Example: peaks 10.2, 10.8 and 11.5
 			// have a mean of about 10.83, so the 10.8 scenario is kept. Ties keep the earlier
 			// scenario because the comparison is strict.
-			if (Options.CSAAnalysisType == CriticalStormAnalysisType.MinMax && Options.RENDATIAAnalysisType != RENDATIAAnalysisType.MaximumRENDATIA)
+			if (Options.CSAAnalysisType == CSAAnalysisType.RENDATIA && Options.RENDATIAAnalysisType != RENDATIAAnalysisType.MaxRENDATIA)
 			{
 				foreach (var outerReturnPeriodEntry in Options.ScenariosByReturnPeriod)
 				{
@@ -1024,19 +1024,19 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 
 		protected virtual void AssignNodeCriticalScenario(int nodeID, CriticalStormAnalysisResultsCache resultsCache, CriticalSummaryElement nodeSummary, CriticalStormAnalysisNodeResults csaNodeResults)
 		{
-			IField labelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.ModelingElement, 0);
+			IField labelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 0);
 
 			IResultTimeVariantField flowField = (IResultTimeVariantField)DomainDataSet.FieldManager.ResultField("BasicFlowResults_Flow", "IxsalioProductEngine", "BasicFlowResults");
-			flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CfsCustomary;
+			((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 			IResultNonTimeVariantField velocityField = (IResultNonTimeVariantField)DomainDataSet.FieldManager.ResultField("VelocityStatistics_MaxVelocity", "IxsalioProductEngine", "VelocityStatistics");
-			velocityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetPerSecond;
+			((IUnitizedField)velocityField).WorkingUnitIndex = UnitConversionManager.UnitIndex.VelocityFeetPerSecond;
 
 			IResultNonTimeVariantField flowCapacityField = (IResultNonTimeVariantField)DomainDataSet.FieldManager.ResultField("FlowStatisticsResults_MaxFlow", "IxsalioProductEngine", "FlowStatisticsResults");
-			flowCapacityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CfsCustomary;
+			((IUnitizedField)flowCapacityField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 			IResultNonTimeVariantField q100Field = (IResultNonTimeVariantField)DomainDataSet.FieldManager.ResultField("GravityDerivedCapacityResults_FullFlowCapacity", "GravityDerivedEngine", "GravityDerivedCapacityResults");
-			q100Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.CfsCustomary;
+			((IUnitizedField)q100Field).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 			ICompositeNumericalEngine compositeNumericalEngine = (ICompositeNumericalEngine)DomainDataSet.NumericalEngine("IxsalioProductEngine");
 			INumericalEngine numericalEngine = compositeNumericalEngine.GetActiveNumericalEngine(csaNodeResults.CriticalScenarioID);
@@ -1077,7 +1077,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 
 				nodeSummary.HydraulicGrade = hydraulicGradeLine[nodeID];
 
-				if (Options.RENDATIAAnalysisType != RENDATIAAnalysisType.MaximumRENDATIA)
+				if (Options.RENDATIAAnalysisType != RENDATIAAnalysisType.MaxRENDATIA)
 				{
 					if (Options.RENDATIAAnalysisType == RENDATIAAnalysisType.MeanRENDATIA)
 					{
@@ -1250,10 +1250,10 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 
 			GetGraphResultFields(out maxRENDATIAInField, out rendatiaInField);
 
-			NumericFormatter numericFormatter = NumericPresentationManager[rendatiaInField.FieldType.NumericFormatterName];
+			NumericFormatter numericFormatter = NumericPresentationManager[((IDomainField)rendatiaInField).FieldType.NumericFormatterName];
 
 			Unit numericalUnit = Unit.None;
-			if (numericFormatter.Name == NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow3))
+			if (numericFormatter.Name == NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow3DecimalPlaces))
 			{
 				numericalUnit = Unit.CFS;
 			}
@@ -1328,7 +1328,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 				}
 			}
 
-			NumericFormatter elevationInHours = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time3)];
+			NumericFormatter elevationInHours = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)];
 			NumericFormatter elevationInMinutes = new NumericFormatter(elevationInHours.NumericFormatterId, elevationInHours.Name, Unit.Hours, elevationInHours.FormatCode, 0, Unit.Hours, Unit.Hours, true, elevationInHours.Label);
 			NumericFormatter elevationInHoursRound = new NumericFormatter(elevationInHours.NumericFormatterId, elevationInHours.Name, Unit.Hours, elevationInHours.FormatCode, 2, Unit.Hours, Unit.Hours, true, elevationInHours.Label);
 			elevationInMinutes.DisplayUnit = Unit.Minutes;
@@ -1358,7 +1358,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 
 			//Get columnar graph field
 			var graphModelSeries = new CriticalStormGraphSeriesModel(maxRENDATIAIn.Id, seriesLabel, 
-				ChartType.Columnar, maxRENDATIAInGraphFieldDef);
+				ChartType.Bar, new IGraphFieldDefinition[] { maxRENDATIAInGraphFieldDef });
 
 			graphModelSeries.MaximumPeakFlowIndex = index;
 			graphModelSeries.PeakFlow = scenarioPeakFlow;
@@ -1380,8 +1380,8 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			IGraphFieldDefinition maxRENDATIATrendLineGraphFieldDef = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, graphModel, (IUnitizedField)maxRENDATIATrendLine, numericFormatter);
 
 			var graphModelSeries2 = new CriticalStormGraphSeriesModel(id, maxRENDATIAInAvegage.Label,
-																   ChartType.Line, maxRENDATIAInAvegageGraphFieldDef);
-			var graphModelSeries3 = new CriticalStormGraphSeriesModel(id, maxRENDATIATrendLine.Label, ChartType.SecondaryLine, maxRENDATIATrendLineGraphFieldDef);
+																   ChartType.Line, new IGraphFieldDefinition[] { maxRENDATIAInAvegageGraphFieldDef });
+			var graphModelSeries3 = new CriticalStormGraphSeriesModel(id, maxRENDATIATrendLine.Label, ChartType.SecondaryLine, new IGraphFieldDefinition[] { maxRENDATIATrendLineGraphFieldDef });
 
 			ProgressIndicator.IncrementStep();
 			ProgressIndicator.EndTask();
@@ -1415,9 +1415,9 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 		protected virtual void GetGraphResultFields(out IResultNonTimeVariantField maxRENDATIAInField, out IResultTimeVariantField rendatiaInField)
 		{
 			maxRENDATIAInField = (IResultNonTimeVariantField)DomainDataSet.FieldManager.ResultField("StandardStatistics_MaximumRENDATIA", "IxsalioProductEngine", "StandardStatistics");
-			maxRENDATIAInField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetCustomary;
+			((IUnitizedField)maxRENDATIAInField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			rendatiaInField = (IResultTimeVariantField)DomainDataSet.FieldManager.ResultField("BoundingHydraulicGradeResults_HydraulicGradeLineOut", "IxsalioProductEngine", "BoundingHydraulicGradeResults");
-			rendatiaInField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FeetCustomary;
+			((IUnitizedField)rendatiaInField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 		}
 
 		protected int GetPipeID(int activeTopAltID, IDictionary<int, IHmIDToObjectDictionary> activeTopologyMap, HmIDCollection pipeIDs, out DomainElementType domainElementType)
@@ -1643,13 +1643,13 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			IField guidField = stormEventsCollectionParentFieldLisManager.Field("StormEventsCollection_StormIdentifier");
 			ICrossElementFieldListManager stormEventsCollectionParentAndChildField = stormEventSet.CrossElementFieldListManager("StormEventsCollection", new SortContextCollection(), new FilterContextCollection());
 			IUnitizedField returnFrequencyField = (IUnitizedField)stormEventsCollectionParentAndChildField.Field("StormEventsCollection_ReturnEvent");
-			returnFrequencyField.WorkingUnitIndex = UnitConversionManager.UnitIndex.YearCustomary;
+			returnFrequencyField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 			IField timingLabelField = stormEventsCollectionParentAndChildField.Field("StormEventsCollection_Label");
-			NumericConversionHandler returnEventFreqHandler = new NumericConversionHandler(UnitConversionManager.Current.UnitAt(returnFrequencyField.WorkingUnitIndex), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Feet8)]);
+			NumericConversionHandler returnEventFreqHandler = new NumericConversionHandler(UnitConversionManager.Current.UnitAt(returnFrequencyField.WorkingUnitIndex), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Feet)]);
 
 			IUnitizedField endTimeField = (IUnitizedField)stormEventsCollectionParentAndChildField.Field("StormEvent_EndTime");
-			endTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.HoursCustomary;
-			NumericConversionHandler endTimeHandler = new NumericConversionHandler(UnitConversionManager.Current.UnitAt(endTimeField.WorkingUnitIndex), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time3)]);
+			endTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+			NumericConversionHandler endTimeHandler = new NumericConversionHandler(UnitConversionManager.Current.UnitAt(endTimeField.WorkingUnitIndex), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)]);
 			IField profileLibraryGuidField = stormEventsCollectionParentAndChildField.Field("StormEvent_DimensionlessCurveLibraryGUID");
 			IField profileReferenceGuidField = stormEventsCollectionParentAndChildField.Field("StormEvent_DimensionlessCurveGUID");
 			IField elementIDFieldForConversions = stormEventsCollectionParentAndChildField.Field("ElementID");
@@ -1685,11 +1685,11 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 							if (String.IsNullOrEmpty(profileLabel))
 							{
 								StormEventGroupType eventType = (StormEventGroupType)stormEventsGroupTypeField.GetValue((int)elementIDFieldForConversions.GetValue(0));
-								if (eventType == StormEventGroupType.DepthProfiles)
+								if (eventType == StormEventGroupType.Depth)
 								{
 									profileLabel = TextManager.Current["CriticalSummary_DepthProfile"];
 								}
-								else if (eventType == StormEventGroupType.IntensityProfiles)
+								else if (eventType == StormEventGroupType.Intensity)
 								{
 									profileLabel = TextManager.Current["CriticalSummary_IntensityProfile"];
 								}

@@ -48,7 +48,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 		{
 			rendatiaInField = DomainDataSet.FieldManager.ResultField("BoundingHydraulicGradeResults_HydraulicGradeLineIn", "IxsalioProductEngine", "BoundingHydraulicGradeResults") as IResultTimeVariantField;
 			// Values are read in length units so upstream and downstream grades compare directly.
-			rendatiaInField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+			((IUnitizedField)rendatiaInField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			maxRendatiaInField = null;
 		}
 
@@ -62,14 +62,14 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 
 			// Holds one peak grade per scenario, keyed by the scenario's position in scenarioIDs
 			// rather than by scenario ID.
-			IGraphField maxRENDATIAInField = new CriticalStormPeakFlowGraphField(id, "BoundingHydraulicGradeResults_HydraulicGradeLineIn", UnitConversionManager.UnitIndex.Length);
+			IGraphField maxRENDATIAInField = new CriticalStormPeakFlowGraphField(id, "BoundingHydraulicGradeResults_HydraulicGradeLineIn", UnitConversionManager.UnitIndex.Feet);
 
 			IResultNonTimeVariantField rendatiaInMaxField;
 			IResultTimeVariantField rendatiaInTimeVariantField;
 			GetGraphResultFields(out rendatiaInMaxField, out rendatiaInTimeVariantField);
 
 			IResultTimeVariantField rendatiaOutTimeVariantField = DomainDataSet.FieldManager.ResultField("BoundingHydraulicGradeResults_HydraulicGradeLineOut", "IxsalioProductEngine", "BoundingHydraulicGradeResults") as IResultTimeVariantField;
-			rendatiaOutTimeVariantField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+			((IUnitizedField)rendatiaOutTimeVariantField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			double peakFlow = Double.NaN;
 
@@ -143,10 +143,10 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 				}
 			}
 
-			NumericFormatter defaultPipeFlowFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DefaultHydraulicGradeLine)];
+			NumericFormatter defaultPipeFlowFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)];
 			NumericConversionHandler pipeFlowConversionHandler = new NumericConversionHandler(Unit.Feet, defaultPipeFlowFormatter);
 
-			NumericFormatter defaultStormDurationFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DefaultStormDuration)];
+			NumericFormatter defaultStormDurationFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormEventDuration)];
 			NumericFormatter stormDurationMinutesFormatter = new NumericFormatter(defaultStormDurationFormatter.NumericFormatterId, defaultStormDurationFormatter.Name, Unit.Hours, defaultStormDurationFormatter.FormatCode, 0, Unit.Hours, Unit.Hours, true, defaultStormDurationFormatter.Label);
 			NumericFormatter stormDurationHoursFormatter = new NumericFormatter(defaultStormDurationFormatter.NumericFormatterId, defaultStormDurationFormatter.Name, Unit.Hours, defaultStormDurationFormatter.FormatCode, 2, Unit.Hours, Unit.Hours, true, defaultStormDurationFormatter.Label);
 
@@ -183,7 +183,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 
 			}
 
-			IGraphFieldDefinition upstreamRENDATIAFieldDefinition = new UnitizedGraphFieldDefinition(AxisType.Left, graphModel, maxRENDATIAInField, defaultPipeFlowFormatter);
+			IGraphFieldDefinition upstreamRENDATIAFieldDefinition = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, graphModel, maxRENDATIAInField, defaultPipeFlowFormatter);
 			// The main series carries the index and value of the scenario closest to the chosen
 			// statistic, so that scenario can be picked out on the chart.
 			IGraphSeriesModel graphSeriesModelWithMinimumPeakFlow = new CriticalStormGraphSeriesModel(maxRENDATIAInField.Id, seriesIdentifyingString, ChartType.Line, new[] { upstreamRENDATIAFieldDefinition })
@@ -193,7 +193,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 
 			};
 
-			IGraphField meanPeakFlowField = new CriticalStormPeakFlowGraphField(id, "criticalStorMMean", UnitConversionManager.UnitIndex.Length);
+			IGraphField meanPeakFlowField = new CriticalStormPeakFlowGraphField(id, "criticalStorMMean", UnitConversionManager.UnitIndex.Feet);
 			// The statistic is repeated once per scenario so that it draws as a flat reference at
 			// every scenario position.
 			for (int index = 0; index < scenarioIDs.Count; index++)
@@ -201,16 +201,16 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 				meanPeakFlowField.SetValue(index, meanPeakFlow);
 			}
 
-			IGraphField medianPeakFlowField = new CriticalStormPeakFlowGraphField(id, "criticalStormMedian", UnitConversionManager.UnitIndex.Length);
+			IGraphField medianPeakFlowField = new CriticalStormPeakFlowGraphField(id, "criticalStormMedian", UnitConversionManager.UnitIndex.Feet);
 			for (int index = 0; index < scenarioIDs.Count; index++)
 			{
 				medianPeakFlowField.SetValue(index, medianPeakFlow);
 			}
 
-			IGraphFieldDefinition meanPeakFlowFieldDefinition = new UnitizedGraphFieldDefinition(AxisType.Left, graphModel, meanPeakFlowField, defaultPipeFlowFormatter);
-			IGraphFieldDefinition medianPeakFlowFieldDefinition = new UnitizedGraphFieldDefinition(AxisType.Left, graphModel, medianPeakFlowField, defaultPipeFlowFormatter);
-			IGraphSeriesModel meanPeakFlowSeriesModel = new CriticalStormGraphSeriesModel(id, meanPeakFlowField.Label, ChartType.Point, new[] { meanPeakFlowFieldDefinition });
-			IGraphSeriesModel medianPeakFlowSeriesModel = new CriticalStormGraphSeriesModel(id, medianPeakFlowField.Label, ChartType.Horizontal, new[] { medianPeakFlowFieldDefinition });
+			IGraphFieldDefinition meanPeakFlowFieldDefinition = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, graphModel, meanPeakFlowField, defaultPipeFlowFormatter);
+			IGraphFieldDefinition medianPeakFlowFieldDefinition = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, graphModel, medianPeakFlowField, defaultPipeFlowFormatter);
+			IGraphSeriesModel meanPeakFlowSeriesModel = new CriticalStormGraphSeriesModel(id, meanPeakFlowField.Label, ChartType.XYPoint, new[] { meanPeakFlowFieldDefinition });
+			IGraphSeriesModel medianPeakFlowSeriesModel = new CriticalStormGraphSeriesModel(id, medianPeakFlowField.Label, ChartType.SecondaryLine, new[] { medianPeakFlowFieldDefinition });
 
 			ProgressIndicator.IncrementStep();
 			ProgressIndicator.EndTask();

@@ -168,8 +168,8 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 if (!TestUnitPermission.IsTestUnitRunning())
                 {
                     MessageBoxLibrary.ShowWarning(TextManager.Current["validationcomplete_witherrors"], applicationModel.Description.Label);
-                    applicationModel.GetActionFactory<Drawing.Control.Support.Actions.GraphicalActionFactory>()
-                            .GetShowDockingManagerAction(FeatureTrackingGUIDs.AnalysisUserNotifications, DockingManagerType.DockHide).Execute();
+                    applicationModel.GetActionFactory<Syrofen.Drawing.Control.Support.Actions.GraphicalActionFactory>()
+                            .GetShowDockingManagerAction(FeatureTrackingGUIDs.AnalysisUserNotifications, DockingManagerType.UserNotifications).Execute();
                 }
                 else
                 {
@@ -285,8 +285,8 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             userNotifications.IgnoreDuplicates = false;
             userNotifications.Refresh();
 
-            applicationModel.GetActionFactory<Drawing.Control.Support.Actions.GraphicalActionFactory>()
-                .GetShowDockingManagerAction(FeatureTrackingGUIDs.AnalysisUserNotifications, DockingManagerType.DockHide).Execute();
+            applicationModel.GetActionFactory<Syrofen.Drawing.Control.Support.Actions.GraphicalActionFactory>()
+                .GetShowDockingManagerAction(FeatureTrackingGUIDs.AnalysisUserNotifications, DockingManagerType.UserNotifications).Execute();
         }
 
         #endregion

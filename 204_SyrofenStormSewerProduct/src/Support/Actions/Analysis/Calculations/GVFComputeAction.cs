@@ -60,7 +60,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             int networkNodeCount = elemMgr.Count;
             IScenario scenario = project.DomainDataSet.ScenarioManager.Element(ActiveScenarioID) as IScenario;
             IDomainApplicationModel applicationModel = (IDomainApplicationModel)project.ProjectManager.ApplicationModel;
-            applicationModel.LicensedFeatureSet.ExceedLicenseKey = "ExceededNumberOfInletsInLicense";
+            ((DefaultLicensedFeatureModel)applicationModel.LicensedFeatureSet).ExceedLicenseKey = "ExceededNumberOfInletsInLicense";
             IUserNotification userNotification = null;
             // Only FlowMaster, and StormCAD under a SUDA license, are blocked; every other product
             // passes with no notification.
@@ -72,7 +72,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 case HmiProductBeta.StormCAD:
                     License activeLicense = applicationModel.LicensedFeatureSet.GetActiveLicense();
                     ProductId productID = (ProductId)(activeLicense.Product.ID);
-                    if (productID == ProductId.SUDA)
+                    if (productID == ProductId.Suda)
                     {
                         userNotification = new CalculationUserNotification(2, NotificationLevel.Error, "SUDANumericalSolverNotSupported", "PreCalculationSource", project.DomainDataSet.ScenarioManager.ActiveScenarioID, string.Empty, project.DomainDataSet.ScenarioManager.ActiveScenarioID);
                     }
@@ -168,12 +168,12 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             string xmlDocPath;
 
             xmlDocPath = Path.Combine(applicationModel.Description.LocalUserSettingsDirectory, xmlDocName);
-            if (!File.Exists(xmlDocPath))
+            if (!System.IO.File.Exists(xmlDocPath))
             {
                 xmlDocPath = Path.Combine(applicationModel.Description.CommonApplicationSettingsDirectory, xmlDocName);
             }
             
-            if (!File.Exists(xmlDocPath))
+            if (!System.IO.File.Exists(xmlDocPath))
             {
                 GVFNetwork.IncludeConduitFlowTravelTimeInDesign = false;
                 return;
@@ -226,7 +226,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
         {
             // The status is always reset to Unknown, ignoring the compute outcome, so later code
             // must set the final status.
-            SetScenarioStatus(queryApplicationState, scenarioID, ScenarioComputeStatus.Unknown, false);
+            SetScenarioStatus(queryApplicationState, scenarioID, ScenarioComputeStatus.Compute, false);
         }
 
         protected override void ComputeCompleted(IQueryApplicationState queryApplicationState)
@@ -257,7 +257,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                     // because a design run may change sizes; batch runs skip this user interface
                     // refresh.
                     IDomainElementManager mgr = (appModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet.DomainElementManager(3);
-                    appModel.GetActionFactory<StormSewerProductActionFactory>().GetUpdateConduitDescriptionAction(new DomainElementsChangedEventArgs(3, ElementChangeType.Update, mgr.ElementIDs(), new HmIDCollection(), appModel.ProjectManager.CurrentProject as IDomainProject), true, true, true).Execute();
+                    appModel.GetActionFactory<StormSewerProductActionFactory>().GetUpdateConduitDescriptionAction(new DomainElementsChangedEventArgs(3, ElementChangeType.ElementsUpdated, mgr.ElementIDs(), new HmIDCollection(), appModel.ProjectManager.CurrentProject as IDomainProject), true, true, true).Execute();
                 }
             }
             // Layout is resynchronised only after a design run and only when a DTM surface reader
@@ -265,7 +265,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             // reflect.
             if (calcOoptionIndex == (int)GVFCalculationType.Design && DTMSurfaceReader != null)
             {
-                ((StormSewerProductApplicationModel)appModel).ParentFormModel.LayoutController.SynchronizeWithDatabase(appModel.ProjectManager.CurrentProject as Drawing.Domain.IGraphicalProject, new Syrofen.Support.User.NullProgressIndicator());
+                ((Syrofen.Drawing.Control.Application.GraphicalParentFormModelBase)((StormSewerProductApplicationModel)appModel).ParentFormModel).LayoutController.SynchronizeWithDatabase(appModel.ProjectManager.CurrentProject as Syrofen.Drawing.Domain.IGraphicalProject, new Syrofen.Support.User.NullProgressIndicator());
             }
             // The summary window opens only for interactive runs, outside unit tests, and when the
             // user option asks for it.
@@ -288,16 +288,16 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             // checking.
             if (productType == 4)
             {
-                IField field = project.DomainDataSet.AlternativeManager((int)AlternativeType.Design).SystemRecordField("Design_SystemIncludeTractiveStressDesign");
+                IField field = project.DomainDataSet.AlternativeManager((int)AlternativeType.DesignAlternative).SystemRecordField("Design_SystemIncludeTractiveStressDesign");
                 // Takes the first design alternative returned for the active scenario; an empty
                 // list would throw here.
-                int systemDesignID = Domain.StormSewer.Library.StormSewerHelperLibrary.GetAlternativeIDsForScenario(project.DomainDataSet, project.DomainDataSet.ScenarioManager.ActiveScenarioID, AlternativeType.Design)[0];
+                int systemDesignID = Syrofen.Domain.StormSewer.Library.StormSewerHelperLibrary.GetAlternativeIDsForScenario(project.DomainDataSet, project.DomainDataSet.ScenarioManager.ActiveScenarioID, AlternativeType.DesignAlternative)[0];
                 if ((bool)field.GetValue(systemDesignID))
                 {
                     CalculationUserNotification notification = new CalculationUserNotification(systemDesignID, NotificationLevel.Warning, ((MessageKeys)StormSewerProductMessageKeys.DesignerEngineTractiveInSewerUserNotificationWarning).ToString(), "DesignerEngineCalcError", systemDesignID, "", project.DomainDataSet.ScenarioManager.ActiveScenarioID);
                     // Inserted at index 0 so the warning is listed ahead of the engine's own
                     // notifications.
-                    project.UserNotificationManager.Insert(0, notification);
+                    project.UserNotificationManager.Insert(0, new object[] { notification });
                 }
             }
         }
@@ -317,7 +317,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 
             // Single time step runs skip the prompt entirely and are treated as Yes, so no
             // alternative is ever created for them.
-            if ((EpaNetEngine_TimeAnalysisTypeEnum)calcOptionField.GetValue(activeSystemCalculationOptionsID) == EpaNetEngine_TimeAnalysisTypeEnum.SingleTimeStep) // do not prompt
+            if ((EpaNetEngine_TimeAnalysisTypeEnum)calcOptionField.GetValue(activeSystemCalculationOptionsID) == EpaNetEngine_TimeAnalysisTypeEnum.SteadyStateType) // do not prompt
             {
                 return DialogResult.Yes;
             }
@@ -330,7 +330,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 
             if (calcOoptionIndex == (int)GVFCalculationType.Design)
             {
-                DialogResult result = MessageBoxLibrary.ShowQuestionWithCancel(currentProject.ProjectManager.ApplicationModel.UserInterface.OwnerWindow, TextManager.Current["DesignQuestion", physicalAlternativeName], TextManager.Current["DesignCaption", scenario.Label]);
+                DialogResult result = MessageBoxLibrary.ShowQuestionWithCancel((System.Windows.Forms.IWin32Window)currentProject.ProjectManager.ApplicationModel.UserInterface.OwnerWindow, TextManager.Current["DesignQuestion", physicalAlternativeName], TextManager.Current["DesignCaption", scenario.Label]);
                 IAlternativeManager altMan = currentProject.DomainDataSet.AlternativeManager("Physical");
 
                 string defaultPrefix = TextManager.Current[(((IElementType)altMan.AlternativeType()).Name + "Alternative").ToLowerInvariant()];

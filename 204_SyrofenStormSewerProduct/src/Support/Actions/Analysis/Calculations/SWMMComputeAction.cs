@@ -43,7 +43,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 			// compute.
 			switch ((HmiProductBeta)applicationModel.Description.HmiProduct)
 			{
-				case HmiProductBeta.Culvert:
+				case HmiProductBeta.CulvertMaster:
 				case HmiProductBeta.Press:
 				case HmiProductBeta.Hec22:
 					// The short product label is passed as the message argument and is also used
@@ -52,7 +52,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 																	"NumericalSolverNotSupported", "PreCalculationSource", project.DomainDataSet.ScenarioManager.ActiveScenarioID,
 																	string.Empty, project.DomainDataSet.ScenarioManager.ActiveScenarioID, applicationModel.Description.LabelShort);
                     break;
-                case HmiProductBeta.Sudan:
+                case HmiProductBeta.Melrevik:
                     LicensingFacade.License license = applicationModel.LicensedFeatureSet.GetActiveLicense();
                     // Only the licence product ID is checked here, against
                     // SudaUnsupportedProductIds.
@@ -77,6 +77,20 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 			}
 
 			return true;
+		}
+
+		protected override void ComputeImpl(IQueryApplicationState queryApplicationState)
+		{
+			IDomainProject project = queryApplicationState.QueryCurrentProject<IDomainProject>();
+			IDomainApplicationModel applicationModel = queryApplicationState.QueryApplicationModel<IDomainApplicationModel>();
+
+			INumericalEngine numericalEngine = project.DomainDataSet.NumericalEngine("SwmmEngine");
+			numericalEngine.NumericalEnginePath = applicationModel.Description.AppFilesDirectory;
+			((ILicensedNumericalEngine)numericalEngine).SetLicensingInfo(applicationModel.LicensedFeatureSet.GetActiveLicense());
+
+			ModelingElementCollection scenarios = new ModelingElementCollection();
+			scenarios.Add(project.DomainDataSet.ScenarioManager.Element(ActiveScenarioID));
+			numericalEngine.Run(scenarios);
 		}
 
 		protected override void FeatureTrackCalculationOptions(IDomainProject project)
@@ -130,9 +144,9 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 
         private int AllowComputeLimit(Framework.Application.IDomainProject project)
         {
-            IDomainElementManager elementManagerNodes = project.DomainDataSet.DomainElementManager((int)HmiModelingElementType.Node);
-            IDomainElementManager elementManagerPipes = project.DomainDataSet.DomainElementManager((int)HmiModelingElementType.Link);
-            IDomainElementManager elementManagerReaches = project.DomainDataSet.DomainElementManager((int)HmiModelingElementType.HeadlossObject);
+            IDomainElementManager elementManagerNodes = project.DomainDataSet.DomainElementManager((int)DomainElementType.BaseNodeElementManager);
+            IDomainElementManager elementManagerPipes = project.DomainDataSet.DomainElementManager((int)DomainElementType.BaseLinkElementManager);
+            IDomainElementManager elementManagerReaches = project.DomainDataSet.DomainElementManager((int)DomainElementType.ChannelElementManager);
             // Counts nodes, links and headloss objects, plus flood control devices for PondPack
             // and Sudan.
             int countLimit = elementManagerNodes.Count + elementManagerPipes.Count + elementManagerReaches.Count;
@@ -140,9 +154,9 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             if (project.ProjectManager.ApplicationModel.Description.HmiProduct
                         == (int)HmiProductBeta.PondPack ||
                     project.ProjectManager.ApplicationModel.Description.HmiProduct
-                    == (int)HmiProductBeta.Sudan)
+                    == (int)HmiProductBeta.Melrevik)
             {
-                IDomainElementManager elementManagerOrifices = project.DomainDataSet.DomainElementManager((int)HmiModelingElementType.FloodControlDevice);
+                IDomainElementManager elementManagerOrifices = project.DomainDataSet.DomainElementManager((int)DomainElementType.PondOutletStructureElementManager);
                 countLimit = countLimit + elementManagerOrifices.Count;
             }
 
@@ -162,7 +176,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 
             // With the end-time option, the duration is the span from the base date plus start
             // time to the end date plus end time.
-            if ((int)durationTypeField.GetValue(calculationOptionsID) == (int)Syrofen.Support.Support.SwmmCalcOptionsType_DurationType.EndTime)
+            if ((int)durationTypeField.GetValue(calculationOptionsID) == (int)DurationTypeEnum.EndDateEndTime)
             {
                 IField endTimeField = calcOptionsMgr.CalculationOptionsField("SwmmCalcOptionsType_AnalysisEndTime");
                 IField endDateField = calcOptionsMgr.CalculationOptionsField("SwmmCalcOptionsType_AnalysisEndDate");

@@ -49,7 +49,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
          // Snapshot of the shared ExtendedLabelTime formatter. The label code below changes its
          // DisplayUnit and DecimalDigits through SetTimeExtendedFormattedBasedOnDuration, so a
          // private copy is kept and restored in the finally block.
-         NumericFormatter idfDepthFormatterStash = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ExtendedLabelTime)];
+         NumericFormatter idfDepthFormatterStash = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Extended)];
 
          NumericFormatter idfDepthFormatter = new NumericFormatter(idfDepthFormatterStash.NumericFormatterId, idfDepthFormatterStash.Name, idfDepthFormatterStash.FormatCode, idfDepthFormatterStash.DecimalDigits, idfDepthFormatterStash.DisplayUnit, idfDepthFormatterStash.DisplayUnit, true, idfDepthFormatterStash.Label);
          idfDepthFormatter.InitializeFrom(idfDepthFormatterStash);
@@ -84,7 +84,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
             // Restores the shared ExtendedLabelTime formatter from the snapshot. This runs on
             // success, on abort and on exception, so the duration-based unit changes made while
             // labelling never outlive this call.
-            NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ExtendedLabelTime)].InitializeFrom(idfDepthFormatter);
+            NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Extended)].InitializeFrom(idfDepthFormatter);
             progressIndicator.Done();
          }
 
@@ -126,14 +126,14 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                if (profile != null)
                {
                   string profileLabel = profile.Label ;
-                  NumericFormatter x2TimeFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ReturnPeriod)];
+                  NumericFormatter x2TimeFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormReturnPeriod)];
                   NumericConversionHandler returnPeriodConversionHandler = new NumericConversionHandler(Unit.Years, x2TimeFormatter);
 
                   AssignFixedTimeCurveDuration(element);
 
                   string stormEventLabel = TextManager.Current["StormEventGroupLabel", returnPeriodConversionHandler.ViewStringFromStorageDouble(element.ReturnPeriod), x2TimeFormatter.DisplayUnit.Label, profileLabel];
                   
-                  if (stormEventGroupType == IDFStormEventTreeNodeType.IDFCollectionAussie)
+                  if (stormEventGroupType == IDFStormEventTreeNodeType.AustralianRainfall)
                   {
                      // The Aussie IDF collection labels by the IDF column header at
                      // ReturnPeriodIndex instead of the numeric return period.
@@ -192,7 +192,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
 
          IEditField stormIdentifierField = collectionFieldListManager.Field("StormEventsCollection_StormIdentifier") as IEditField;
          IEditField returnEventField = collectionFieldListManager.Field("StormEventsCollection_ReturnEvent") as IEditField;
-         ((IUnitizedField)returnEventField).WorkingUnitIndex = UnitConversionManager.UnitIndex.NumberOfYears;
+         ((IUnitizedField)returnEventField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
          IEditField stormEventsCollection_LabelField = collectionFieldListManager.Field("StormEventsCollection_Label") as IEditField;
          IEditField stormEvent_StartTimeField = collectionFieldListManager.Field("StormEvent_StartTime") as IEditField;
          IEditField stormEvent_IncrementField = collectionFieldListManager.Field("StormEvent_Increment") as IEditField;
@@ -207,8 +207,8 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
          
          IEditField stormEvent_DimensionlessCurveGUIDField = collectionFieldListManager.Field("StormEvent_DimensionlessCurveGUID") as IEditField;
 
-         ((IUnitizedField)stormEvent_StormEventDepthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inch;
-         ((IUnitizedField)stormEvent_StormEventDurationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minute;
+         ((IUnitizedField)stormEvent_StormEventDepthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
+         ((IUnitizedField)stormEvent_StormEventDurationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
 
          int stormEvent = collectionFieldListManager.Add();
          stormEvent_WasConstructedField.SetValue(stormEvent, true);
@@ -231,13 +231,13 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
          }
          stormEvent_StormEventDurationField.SetValue(stormEvent, element.Duration);
 
-         ((IUnitizedField)stormEvent_StartTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minute;
-         ((IUnitizedField)stormEvent_IncrementField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minute;
-         ((IUnitizedField)stormEvent_EndTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minute;
+         ((IUnitizedField)stormEvent_StartTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
+         ((IUnitizedField)stormEvent_IncrementField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
+         ((IUnitizedField)stormEvent_EndTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
 
-         NumericConversionHandler timeExtended = new NumericConversionHandler(Unit.Minutes, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ExtendedLabelTime)]);
+         NumericConversionHandler timeExtended = new NumericConversionHandler(Unit.Minutes, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Extended)]);
 
-         NumericFormatter depthFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.IDFAccumulatedDepthInches)];
+         NumericFormatter depthFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.CumulativeRainfall)];
          // A copy is used so that forcing at least three decimals below does not change the shared
          // depth formatter.
          NumericFormatter depthFormatterAdditionalDigits = new NumericFormatter(depthFormatter.NumericFormatterId, depthFormatter.Name, depthFormatter.DisplayUnit, depthFormatter.FormatCode, depthFormatter.DecimalDigits);
@@ -257,7 +257,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
          // The formatter unit is chosen from the element duration first. Fixed time curves then
          // switch it to the fixed curve duration before labelling.
          SetTimeExtendedFormattedBasedOnDuration(element.Duration, timeExtended);
-         if (curveTimeType == DimensionlessRainfallCurveType.Dimensionless)
+         if (curveTimeType == DimensionlessRainfallCurveType.DimensionlessTime)
          {
 
             stormEventsCollection_LabelField.SetValue(stormEvent, TextManager.Current["ScenarioCreator_StormEventLabel_Dimensionless", timeExtended.ViewStringFromStorageDouble(element.Duration), timeExtended.Formatter.DisplayUnit.Label, climateChangeSuffix]);
@@ -280,7 +280,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
          if (ScenarioWizard.StormEventGroupType == IncrementalDepthStormEventGroupType)
          {
             stormEvent_DepthCollectionField = depthCollectionFieldListManager.Field("StormEventDepths_StormEventDepth") as IEditField ;
-            ((IUnitizedField)stormEvent_DepthCollectionField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inch;
+            ((IUnitizedField)stormEvent_DepthCollectionField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
          }
          else
          {
@@ -315,7 +315,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
          ICollectionFieldListManager dimenstionlessDepths = (ICollectionFieldListManager)depthField1.GetValue(profile.Id);
 
          IUnitizedField dimenstionlessDepth = dimenstionlessDepths.Field("DimensionlessDepth") as IUnitizedField;
-         dimenstionlessDepth.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ratio;
+         dimenstionlessDepth.WorkingUnitIndex = UnitConversionManager.UnitIndex.None;
 
          double[] timeArray = new double[dimenstionlessDepths.Count];
          double[] depthArray = new double[dimenstionlessDepths.Count];
@@ -388,16 +388,16 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
       /// </summary>
       private void SetStormEventTimeValues(ScenarioCreatorElement element, IEngineeringReference profile, IEditField startTimeField, IEditField incrementTimeField, IEditField endTimeField, int rowID, DimensionlessRainfallCurveType timeType)
       {
-         if (timeType == DimensionlessRainfallCurveType.Dimensionless)
+         if (timeType == DimensionlessRainfallCurveType.DimensionlessTime)
          {
             IUnitizedField startTimeProfile = profile.EngineeringReferenceField("StartDimTime") as IUnitizedField;
-            startTimeProfile.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ratio;
+            startTimeProfile.WorkingUnitIndex = UnitConversionManager.UnitIndex.None;
 
             IUnitizedField incrementTimeProfile = profile.EngineeringReferenceField("DimIncrement") as IUnitizedField;
-            incrementTimeProfile.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ratio;
+            incrementTimeProfile.WorkingUnitIndex = UnitConversionManager.UnitIndex.None;
 
             IUnitizedField endTimeProfile = profile.EngineeringReferenceField("StopDimTime") as IUnitizedField;
-            endTimeProfile.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ratio;
+            endTimeProfile.WorkingUnitIndex = UnitConversionManager.UnitIndex.None;
 
             // Ratios are scaled by the element duration. For example, a start ratio of 0.1 with a
             // 120 min duration gives 12 min.
@@ -569,16 +569,16 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
 
          string profileLabel = profile.Label ;
 
-         NumericFormatter x2TimeFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ReturnPeriod)];
+         NumericFormatter x2TimeFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormReturnPeriod)];
          NumericConversionHandler returnPeriodConversionHandler = new NumericConversionHandler(Unit.Years, x2TimeFormatter);
 
          string alternativeLabel = TextManager.Current["StormEventGroupLabel", returnPeriodConversionHandler.ViewStringFromStorageDouble(element.ReturnPeriod), x2TimeFormatter.DisplayUnit.Label, profileLabel];
-         if (stormEventGroupType == IDFStormEventTreeNodeType.IDFCollectionAussie)
+         if (stormEventGroupType == IDFStormEventTreeNodeType.AustralianRainfall)
          {
             alternativeLabel = TextManager.Current["StormEventGroupLabel_Aussie", ((ILabeled)columns[element.ReturnPeriodIndex]).Label, profileLabel];
          }
 
-         NumericFormatter timeFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ExtendedLabelTime)];
+         NumericFormatter timeFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Extended)];
          NumericConversionHandler durationConversionFormatter = new NumericConversionHandler(Unit.Minutes, timeFormatter);
 
          SetTimeExtendedFormattedBasedOnDuration(element.Duration, durationConversionFormatter);
@@ -605,7 +605,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
 
          IEditField climateAdjustmentTypeField = DomainDataSet.FieldManager.SystemRecordField("ClimateAdjustmentType", "RainfallRunoff") as IEditField;
          IEditField climateAdjustmentField = DomainDataSet.FieldManager.SystemRecordField("ConstantClimateType_ClimateAdjustment", "RainfallRunoff") as IEditField;
-         ((IUnitizedField)climateAdjustmentField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
+         ((IUnitizedField)climateAdjustmentField).WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
          // The first alternative for a return period is a root. Any later alternative with the
          // same return period is added as its child.
@@ -833,7 +833,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                IField timeDataTypeField = library.EngineeringLibraryField("TimeDataType");
                DimensionlessRainfallCurveType curveTimeType = (DimensionlessRainfallCurveType)timeDataTypeField.GetValue(treeElement.Id);
 
-               if (curveTimeType == DimensionlessRainfallCurveType.FixedDimensionless)
+               if (curveTimeType == DimensionlessRainfallCurveType.DimensionlessTime)
                {
                   references.Add(treeElement);
                }
@@ -867,24 +867,24 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
 
             IEditField labelField = calculationOptionsManager.ModelingElementField("Label") as IEditField;
             IEditField durationField = calculationOptionsManager.CalculationOptionsField("EpsType_Duration") as IEditField;
-            ((IUnitizedField)durationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minute;
+            ((IUnitizedField)durationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
             IEditField hydraulicStepField = calculationOptionsManager.CalculationOptionsField("CivilStormDynamicEngine_CalcTimeStep") as IEditField;
-            ((IUnitizedField)hydraulicStepField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minute;
+            ((IUnitizedField)hydraulicStepField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
             IEditField outputStepField = calculationOptionsManager.CalculationOptionsField("CivilStormDynamicEngine_OutputIncrement") as IEditField;
-            ((IUnitizedField)outputStepField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minute;
+            ((IUnitizedField)outputStepField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
             IEditField swmmOutputStepField = calculationOptionsManager.CalculationOptionsField("SwmmCalcOptionsType_SwmmOutputIncrement") as IEditField;
-            ((IUnitizedField)swmmOutputStepField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minute;
+            ((IUnitizedField)swmmOutputStepField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
             IEditField swmmRoutingTimeStep = calculationOptionsManager.CalculationOptionsField("SwmmCalcOptionsType_RoutingTimeStep") as IEditField;
-            ((IUnitizedField)swmmRoutingTimeStep).WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
+            ((IUnitizedField)swmmRoutingTimeStep).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             IEditField timeAnalysisTypeField = calculationOptionsManager.CalculationOptionsField("TimeAnalysisType") as IEditField;
             IEditField hydraulicTimeStep = calculationOptionsManager.CalculationOptionsField("EpsType_HydraulicTimeStep") as IEditField;
-            ((IUnitizedField)hydraulicTimeStep).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minute;
+            ((IUnitizedField)hydraulicTimeStep).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
             IEditField hydrologicTimeStep = calculationOptionsManager.CalculationOptionsField("EpsType_HydrologicTimeStep") as IEditField;
-            ((IUnitizedField)hydrologicTimeStep).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minute;
+            ((IUnitizedField)hydrologicTimeStep).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
             IEditField swmmUseBentleyTransitionEquation = calculationOptionsManager.CalculationOptionsField("SwmmCalcOptionsType_UseBentleyTransitionEquation") as IEditField;
             IEditField swmmUseCompatibleHydraulicSolver = calculationOptionsManager.CalculationOptionsField("SwmmCalcOptionsType_SolverCompatibility") as IEditField;
             IEditField swmmInletTransitionDepth = calculationOptionsManager.CalculationOptionsField("SwmmEngine_InletTransitionDepth") as IEditField;
-            ((IUnitizedField)swmmInletTransitionDepth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Foot;
+            ((IUnitizedField)swmmInletTransitionDepth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             // Which field receives the wizard output increment depends on the chosen solver.
             IEditField outputIncrementField = null;
@@ -903,10 +903,10 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
 
             IEditField activeSubEngineField = calculationOptionsManager.CalculationOptionsField("HmiActiveSubNumericalEngine") as IEditField;
 
-            NumericFormatter timeFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ExtendedLabelTime)];
+            NumericFormatter timeFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Extended)];
             NumericConversionHandler durationConversionFormatter = new NumericConversionHandler(Unit.Minutes, timeFormatter);
 
-            NumericFormatter depthFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.IDFAccumulatedDepthInches)];
+            NumericFormatter depthFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.CumulativeRainfall)];
             NumericFormatter depthFormatterAdditionalDigits = new NumericFormatter(depthFormatter.NumericFormatterId, depthFormatter.Name, depthFormatter.DisplayUnit, depthFormatter.FormatCode, depthFormatter.DecimalDigits);
             depthFormatterAdditionalDigits.InitializeFrom(depthFormatter);
             if (depthFormatterAdditionalDigits.DecimalDigits < 3)
@@ -1040,12 +1040,12 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
          IField timeDataTypeField = profileObject.EngineeringReferenceField("TimeDataType");
          DimensionlessRainfallCurveType curveTimeType = (DimensionlessRainfallCurveType)timeDataTypeField.GetValue(profileObject.Id);
 
-         if (curveTimeType == DimensionlessRainfallCurveType.FixedDimensionless)
+         if (curveTimeType == DimensionlessRainfallCurveType.DimensionlessTime)
          {
             if (double.IsNaN(element.FixedTimeCurveDuration) || element.FixedTimeCurveDuration == 0.0)
             {
                IUnitizedField stopTimeField = profileObject.EngineeringReferenceField("StopTime") as IUnitizedField;
-               stopTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minute;
+               stopTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
                element.FixedTimeCurveDuration = stopTimeField.GetDoubleValue(profileObject.Id);
             }
          }
@@ -1071,13 +1071,13 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
             // first scenario made per key is the root and later ones become its children.
             IDictionary<string, int> profileScenarioIDMap = DictionaryLibrary.NewDictionary<string, int>(ScenarioWizard.ScenarioCreator.Count);
 
-            NumericFormatter returnPeriodFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ReturnPeriod)];
+            NumericFormatter returnPeriodFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormReturnPeriod)];
             NumericConversionHandler longTimeHandler = new NumericConversionHandler(Unit.Years, returnPeriodFormatter);
 
-            NumericFormatter durationFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ExtendedLabelTime)];
+            NumericFormatter durationFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Extended)];
             NumericConversionHandler extendedTimeHandler = new NumericConversionHandler(Unit.Minutes, durationFormatter);
 
-            NumericFormatter depthFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.IDFAccumulatedDepthInches)];
+            NumericFormatter depthFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.CumulativeRainfall)];
             NumericFormatter depthFormatterAdditionalDigits = new NumericFormatter(depthFormatter.NumericFormatterId, depthFormatter.Name, depthFormatter.DisplayUnit, depthFormatter.FormatCode, depthFormatter.DecimalDigits);
             depthFormatterAdditionalDigits.InitializeFrom(depthFormatter);
             if (depthFormatterAdditionalDigits.DecimalDigits < 3)
@@ -1267,13 +1267,13 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
 
          IEditField item = DomainDataSet.ScenarioManager.ModelingElementField("Label") as IEditField;
 
-         NumericFormatter returnPeriodFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ReturnPeriod)];
+         NumericFormatter returnPeriodFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StormReturnPeriod)];
          NumericConversionHandler longTimeHandler = new NumericConversionHandler(Unit.Years, returnPeriodFormatter);
 
-         NumericFormatter durationFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ExtendedLabelTime)];
+         NumericFormatter durationFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Extended)];
          NumericConversionHandler extendedTimeHandler = new NumericConversionHandler(Unit.Minutes, durationFormatter);
 
-         NumericFormatter depthFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.IDFAccumulatedDepthInches)];
+         NumericFormatter depthFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.CumulativeRainfall)];
          NumericFormatter depthFormatterAdditionalDigits = new NumericFormatter(depthFormatter.NumericFormatterId, depthFormatter.Name, depthFormatter.DisplayUnit, depthFormatter.FormatCode, depthFormatter.DecimalDigits);
          depthFormatterAdditionalDigits.InitializeFrom(depthFormatter);
          if (depthFormatterAdditionalDigits.DecimalDigits < 3)
@@ -1292,7 +1292,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
 
          // Dimensionless curves label with the element duration. Return period grouping puts the
          // return period first, while duration grouping swaps the two.
-         if (curveTimeType == DimensionlessRainfallCurveType.Dimensionless)
+         if (curveTimeType == DimensionlessRainfallCurveType.DimensionlessTime)
          {
             SetTimeExtendedFormattedBasedOnDuration(element.Duration, extendedTimeHandler);
             if (ScenarioWizard.ScenarioOrganizationType == ReturnPeriodProfileGrouping)
@@ -1300,7 +1300,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                label3 = extendedTimeHandler.ViewStringFromStorageDouble(element.Duration);
                label4 = extendedTimeHandler.Formatter.DisplayUnit.ShortLabel;
 
-               if (stormEventGroupType != IDFStormEventTreeNodeType.IDFCollectionAussie)
+               if (stormEventGroupType != IDFStormEventTreeNodeType.AustralianRainfall)
                {
                   profileScenarioLabelID = "ScenarioWizard_ScenarioLabel_ProfileReturnPeriod";
                }
@@ -1321,7 +1321,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                label3 = longTimeHandler.ViewStringFromStorageDouble(element.ReturnPeriod);
                label4 = longTimeHandler.Formatter.DisplayUnit.ShortLabel;
 
-               if (stormEventGroupType != IDFStormEventTreeNodeType.IDFCollectionAussie)
+               if (stormEventGroupType != IDFStormEventTreeNodeType.AustralianRainfall)
                {
                   profileScenarioLabelID = "ScenarioWizard_ScenarioLabel_ProfileDuration";
                }
@@ -1346,7 +1346,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                label5 = depthConversionHandler.ViewStringFromStorageDouble(element.Depth);
                label6 = depthConversionHandler.Formatter.DisplayUnit.ShortLabel;
 
-               if (stormEventGroupType != IDFStormEventTreeNodeType.IDFCollectionAussie)
+               if (stormEventGroupType != IDFStormEventTreeNodeType.AustralianRainfall)
                {
                   profileScenarioLabelID = "ScenarioWizard_ScenarioLabel_ProfileReturnPeriod_FixedDimensionless";
                }
@@ -1369,7 +1369,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                label5 = longTimeHandler.ViewStringFromStorageDouble(element.ReturnPeriod);
                label6 = longTimeHandler.Formatter.DisplayUnit.ShortLabel;
 
-               if (stormEventGroupType != IDFStormEventTreeNodeType.IDFCollectionAussie)
+               if (stormEventGroupType != IDFStormEventTreeNodeType.AustralianRainfall)
                {
                   profileScenarioLabelID = "ScenarioWizard_ScenarioLabel_ProfileDuration_FixedDimensionless";
                }
@@ -1387,7 +1387,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
             label3 = extendedTimeHandler.ViewStringFromStorageDouble(element.Duration);
             label4 = extendedTimeHandler.Formatter.DisplayUnit.ShortLabel;
 
-            if (stormEventGroupType != IDFStormEventTreeNodeType.IDFCollectionAussie)
+            if (stormEventGroupType != IDFStormEventTreeNodeType.AustralianRainfall)
             {
                profileScenarioLabelID = "ScenarioWizard_ScenarioLabel_ProfileDuration_Dimensionless";
             }
