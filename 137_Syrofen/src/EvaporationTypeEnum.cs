@@ -8,5 +8,7 @@ public enum EvaporationTypeEnum
 	 MonthlyEvaporationType = 2,
 	 TimeSeriesEvaporationType = 3,
 	 // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
-	 Pan = 10701, Temperature = 10702
+	 Pan = 10701, Temperature = 10702,
+	 // The Penman-Monteith evaporation the climatology editor (204) offers; numbered away from the others.
+	 PenmanMonteith = 20401
 }

@@ -36,7 +36,9 @@ public enum PumpDefinitionTypeEnum
     // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
     HEAD_DISCHARGE_PUMP_CURVE = 10701, OPTIMIZED_FLOW_DEPTH_CURVE = 10702, PUMPFLOWDEPTHCURVE = 10703, PUMPFLOWVOLUMECURVE = 10704, PUMPTYPE1 = 10705, PUMPTYPE2 = 10706, PUMPTYPE3 = 10707, PUMPTYPE4 = 10708, PUMPTYPE5 = 10709,
     // Kinds 202's storm-sewer predefined queries select pumps by that no member above is (another version's); numbered away from the others.
-    ConstantSpeed = 20290, VariableSpeed, FixedSpeed, OnOffSpeedControlPump, TableData, UserCurveFunction, VFDSpeedControlPump, Undefined
+    ConstantSpeed = 20290, VariableSpeed, FixedSpeed, OnOffSpeedControlPump, TableData, UserCurveFunction, VFDSpeedControlPump, Undefined,
+    // The storm-sewer pump kinds the project inventory report (204) counts; numbered away from the others.
+    ScheduledPump = 20401, PumpCurve = 20402, OutgoingGradeStructure = 20403, OutgoingConduit = 20404, Off = 20405, IdealPump = 20406, GeneralPump = 20407
 }
 
 public enum PumpEfficiencyTypeEnum
@@ -235,7 +237,9 @@ public enum TankSectionEnum
 {
     CircularTankSectionType = 0,
     NonCircularTankSectionType = 1,
-    VariableAreaTankSectionType = 2
+    VariableAreaTankSectionType = 2,
+    // The storm-sewer wet well tank kinds the project inventory report (204) counts; numbered away from the end.
+    NoTank = 20401, EITank = 20402, CSTank = 20403
 }
 
 public enum TargetDirectedNodeAttributeEnum

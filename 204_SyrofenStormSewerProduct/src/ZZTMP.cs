@@ -8,9 +8,6 @@ public class SubnetworkElementManager { }
 public class SubnetworkElement { }
 public class NodeInfo { }
 public class LinkInfo { }
-public class StatisticsSingleElementResultEditorModel { }
-public class ScenarioCreatorTableModel { }
-public class BranchLabelingSettingEditorModel { }
 public class ScalableMeshWrapper { }
 public class ScalableMeshQuery { }
 public class SwmmReportFile { }
@@ -21,7 +18,6 @@ public class PumpStationPumpCollectionEditorForm { }
 public class ScenarioPropertyEditorModel { }
 public interface ICanvasProfileStorageFile { }
 namespace Syrofen.Domain { public class DomainObject { } }
-namespace Syrofen.StormSewerProduct.Forms.Results.Scenarios { public class ConvexCalculationExecutiveSummaryForm { } }
 namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM { class ZZ { } }
 namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines { class ZZ { } }
 namespace Syrofen.StormSewerProduct.Support.Network { class ZZ { } }

@@ -1269,6 +1269,9 @@ namespace Syrofen.Framework.Support
         DistanceFineNoSep = 20473,
         // The scenario wizard's (204) climate change percentages and storm durations, shown as plain numbers (general format); numbered away from the end.
         Raw = 20474, RawThreeDecimals = 20475,
+        // Formatters the storm-sewer product's editors (204) name and no member above stands for: climatology and evaporation
+        // rates, SWMM snow pack, aquifer, RTK and quality values, outlet rating tables, statistics, DTM and scenario wizard settings; numbered away from the end.
+        MMTimesHour = 20480, EvaporationInches = 20481, DimensionFormatter = 20482, RainfallHyetographIntensityNodeEditor = 20483, StructureRatingTable = 20484, DurationHours = 20485, DurationFull = 20486, Decimals1Fmt = 20487, Decimals5Fmt = 20488, Decimals6Fmt = 20489, SecondaryResult = 20490, RainfallFormatter = 20491, MultipleDigitsAfterDecimal = 20492, General_P2_0 = 20493, ExtendedDecimal = 20494, ExtraExtendedDecimal = 20495, CommaSeparatedDecimalFmt = 20496, Twothousand = 20497, PositiveShortValueFormatter = 20498, OnePointMinimum2Max4 = 20499, FixedTimeCurveDurationNumber = 20500, DistanceRelativeDisplay = 20501, DesignStormMagnitude = 20502, DecimalDynamicPrecision3 = 20503, DecimalDynamicPrecision1thousends = 20504, ClimaticAdjustmentConstant = 20505,
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);

@@ -25,6 +25,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Alternatives {
   /// Provides element editor model functionality for climatology rainfall runoff alternative elements.
   /// </summary>
   public class ClimatologyRainfallRunoffSystemAlternativeEditorModel : SystemAlternativeRecordEditorModelBase {
+    // Names of the alternative's fields, under which the editor form binds its controls.
+    public const string TemperatureDataType = "TemperatureDataType";
+    public const string EvaporationType = "EvaporationType";
+    public const string WindSpeedDataType = "WindSpeedDataType";
+    public const string RainfallRunoff_ClimateFile = "RainfallRunoff_ClimateFile";
+    public const string RainfallRunoff_SpecifyClimateFileStartDate = "RainfallRunoff_SpecifyClimateFileStartDate";
+    public const string RainfallRunoff_ClimateFileStartDate = "RainfallRunoff_ClimateFileStartDate";
     private MonthlyEvaporationTableEditorModel m_tableEditorModelMonthlyEvaporations;
     private ManagerItems.MonthlyEvaporationElementManager m_managerMonthlyEvaporations;
     private MonthlyPanCoefficientTableEditorModel m_tableEditorModelMonthlyPanCoefficients;
@@ -355,33 +362,33 @@ namespace Syrofen.StormSewerProduct.EditorModel.Alternatives {
                                                   (IEnumeratedField)field));
 
         AddFieldDefinition("MonthlyAveragesType_JanWindSpeed",
-                           StandardNumericFormatters.WindSpeed);
+                           StandardNumericFormatters.Velocity);
         AddFieldDefinition("MonthlyAveragesType_FebWindSpeed",
-                           StandardNumericFormatters.WindSpeed);
+                           StandardNumericFormatters.Velocity);
         AddFieldDefinition("MonthlyAveragesType_MarWindSpeed",
-                           StandardNumericFormatters.WindSpeed);
+                           StandardNumericFormatters.Velocity);
         AddFieldDefinition("MonthlyAveragesType_AprWindSpeed",
-                           StandardNumericFormatters.WindSpeed);
+                           StandardNumericFormatters.Velocity);
         AddFieldDefinition("MonthlyAveragesType_MayWindSpeed",
-                           StandardNumericFormatters.WindSpeed);
+                           StandardNumericFormatters.Velocity);
         AddFieldDefinition("MonthlyAveragesType_JunWindSpeed",
-                           StandardNumericFormatters.WindSpeed);
+                           StandardNumericFormatters.Velocity);
         AddFieldDefinition("MonthlyAveragesType_JulWindSpeed",
-                           StandardNumericFormatters.WindSpeed);
+                           StandardNumericFormatters.Velocity);
         AddFieldDefinition("MonthlyAveragesType_AugWindSpeed",
-                           StandardNumericFormatters.WindSpeed);
+                           StandardNumericFormatters.Velocity);
         AddFieldDefinition("MonthlyAveragesType_SepWindSpeed",
-                           StandardNumericFormatters.WindSpeed);
+                           StandardNumericFormatters.Velocity);
         AddFieldDefinition("MonthlyAveragesType_OctWindSpeed",
-                           StandardNumericFormatters.WindSpeed);
+                           StandardNumericFormatters.Velocity);
         AddFieldDefinition("MonthlyAveragesType_NovWindSpeed",
-                           StandardNumericFormatters.WindSpeed);
+                           StandardNumericFormatters.Velocity);
         AddFieldDefinition("MonthlyAveragesType_DecWindSpeed",
-                           StandardNumericFormatters.WindSpeed);
+                           StandardNumericFormatters.Velocity);
 
         // snow data
         AddFieldDefinition("RainfallRunoff_SnowDividingTemperature",
-                           StandardNumericFormatters.TemperatureFahrenheit);
+                           StandardNumericFormatters.Temperature);
         AddFieldDefinition("RainfallRunoff_SnowATIWeight");
         AddFieldDefinition("RainfallRunoff_SnowNegativeMeltRatio");
         AddFieldDefinition("RainfallRunoff_SnowElevationAboveMSL",

@@ -43,13 +43,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Alternatives
             fieldDefinitions.Add(evaporationTypeFieldDefinition);
             // The cast assumes the EvaporationType field holds an EvaporationType value; any other
             // value falls through to the default case and prints only Label and EvaporationType.
-            switch ((EvaporationType)evaporationTypeFieldDefinition.Value)
+            switch ((EvaporationTypeEnum)evaporationTypeFieldDefinition.Value)
             {
-                case EvaporationType.ConstantEvaporation:
+                case EvaporationTypeEnum.ConstantEvaporationType:
                     fieldDefinitions.Add(FieldDefinitionNamed("RainfallRunoff_EvapDuringDryPeriods"));
                     fieldDefinitions.Add(FieldDefinitionNamed("ConstantEvaporationType_ConstantEvaporation"));
                     break;
-                case EvaporationType.MonthlyEvaporationTable:
+                case EvaporationTypeEnum.MonthlyEvaporationType:
                     fieldDefinitions.Add(FieldDefinitionNamed("RainfallRunoff_EvapDuringDryPeriods"));
                     fieldDefinitions.Add(FieldDefinitionNamed("MonthlyEvaporationType_January"));
                     // The field name is spelled "Feburary" to match the attribute name used in
@@ -67,15 +67,15 @@ namespace Syrofen.StormSewerProduct.EditorModel.Alternatives
                     fieldDefinitions.Add(FieldDefinitionNamed("MonthlyEvaporationType_November"));
                     fieldDefinitions.Add(FieldDefinitionNamed("MonthlyEvaporationType_December"));
                     break;
-                case EvaporationType.TimeEvaporationTable:
+                case EvaporationTypeEnum.TimeSeriesEvaporationType:
                     fieldDefinitions.Add(FieldDefinitionNamed("RainfallRunoff_EvapDuringDryPeriods"));
                     fieldDefinitions.Add(FieldDefinitionNamed("TimeEvaporationCurve"));
                     break;
                 // The temperature and pan methods print only the dry-period flag and no rates.
-                case EvaporationType.TemperatureMontheEvaporation:
+                case EvaporationTypeEnum.Temperature:
                     fieldDefinitions.Add(FieldDefinitionNamed("RainfallRunoff_EvapDuringDryPeriods"));
                     break;
-                case EvaporationType.GrossPanEvaporation:
+                case EvaporationTypeEnum.Pan:
                     fieldDefinitions.Add(FieldDefinitionNamed("RainfallRunoff_EvapDuringDryPeriods"));
                     break;
                 default:

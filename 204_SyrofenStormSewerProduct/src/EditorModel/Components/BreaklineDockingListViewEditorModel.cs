@@ -96,7 +96,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components
             IList l_ilist = new ArrayList(1);
             l_ilist.Add(aposition);
 
-            OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Change, l_ilist, ListViewItemAttributeChangeType.Label));
+            OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, l_ilist, ListViewItemAttributeChangeType.LabelChanged));
             Commit();
             return true;
         }
@@ -122,7 +122,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components
             {
                 l_arlist.Add(i);
             }
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Total, l_arlist));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, l_arlist));
         }
 
         #endregion methods
@@ -340,7 +340,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components
             InitializeFieldDefinitions();
             InitializeColumnDefinitions();
             SetPosition(this.Count > 0 ? 0 : -1, false, true);
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Total, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         private void ProjectEventChannel_ProjectChanged(object aobject, ProjectEventArgs apea)
@@ -376,7 +376,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components
                 SetPosition(-1, false, true);
             }
 
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Total, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         private void ProjectEventChannel_ProjectClosed(object aobject, ProjectEventArgs apea)
@@ -390,7 +390,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components
             InitializeFieldDefinitions();
             InitializeColumnDefinitions();
             SetPosition(-1, false, true);
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Total, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         #endregion Event Handling

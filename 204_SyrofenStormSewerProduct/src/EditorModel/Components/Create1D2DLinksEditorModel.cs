@@ -56,7 +56,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components
 			// node id.
 			FieldDefinitions.Add(new ChoiceFieldDefinition(this, localField, localField.Name));
 
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
 		
 			((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).PickOnly = true;
 			((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
@@ -66,7 +66,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components
 			localField = new ObjectAttributeModel(New1DNodeSelectDefinition("DownstreamNodeID"), Element, "DownstreamNodeID");
 			FieldDefinitions.Add(new ChoiceFieldDefinition(this, localField, localField.Name));
 
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
 			
 			((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).PickOnly = true;
 			((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
@@ -75,11 +75,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components
 
 			// Defaults are stored in feet: 100 between links here, 300 between mesh links, 10 for
 			// the widths and 5 for the rectangle length.
-			localField = new ObjectAttributeModel(NewUnitizedDefinition("DistBetweenLinks", StandardNumericFormatters.FractionalWholeNumber, Unit.Feet, 100.0), Element, "DistBetweenLinks");
+			localField = new ObjectAttributeModel(NewUnitizedDefinition("DistBetweenLinks", StandardNumericFormatters.WholeNumber, Unit.Feet, 100.0), Element, "DistBetweenLinks");
 			// This formatter is reused by every whole-number length field below.
-			NumericFormatter formatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FractionalWholeNumber)];
+			NumericFormatter formatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.WholeNumber)];
 			FieldDefinitions.Add(new UnitizedFieldDefinition(this, localField, localField.Name, formatter)); 
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
 
 			localField = new ObjectAttributeModel(NewDropDownDefinition("LinkElevationType"), Element, "LinkElevationType");
 			FieldDefinitions.Add(new ChoiceFieldDefinition(this, localField, localField.Name));
@@ -87,7 +87,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components
 			((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
 			((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
 			((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = new ChoicesDelegate(GetLinkElevationTypes);
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
 
 			localField = new ObjectAttributeModel(NewDropDownDefinition("LinkConnectionType"), Element, "LinkConnectionType");
 			FieldDefinitions.Add(new ChoiceFieldDefinition(this, localField, localField.Name));
@@ -95,49 +95,49 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components
 			((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
 			((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
 			((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = new ChoicesDelegate(GetLinkConnectionTypes);
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
 
 			localField = new ObjectAttributeModel(NewCheckboxDefinition("IsUsingMeshDeltaX"), Element, "IsUsingMeshDeltaX");
 			FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, localField, localField.Name));
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
 
-			localField = new ObjectAttributeModel(NewUnitizedDefinition("DistBetweenMeshLinks", StandardNumericFormatters.FractionalWholeNumber, Unit.Feet, 300.0), Element, "DistBetweenMeshLinks");
+			localField = new ObjectAttributeModel(NewUnitizedDefinition("DistBetweenMeshLinks", StandardNumericFormatters.WholeNumber, Unit.Feet, 300.0), Element, "DistBetweenMeshLinks");
 			FieldDefinitions.Add(new UnitizedFieldDefinition(this, localField, localField.Name, formatter)); 
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
 
 			// Manning's n is unitless, shown to four decimals, with default 0.03.
-			localField = new ObjectAttributeModel(NewUnitizedDefinition("ManningsN", StandardNumericFormatters.TenThousandths, Unit.UnitlessUnit, 0.03), Element, "ManningsN");
-			NumericFormatter manningsN_formatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TenThousandths)];
+			localField = new ObjectAttributeModel(NewUnitizedDefinition("ManningsN", StandardNumericFormatters.FourDecimalPlaces, Unit.UnitlessUnit, 0.03), Element, "ManningsN");
+			NumericFormatter manningsN_formatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FourDecimalPlaces)];
 			FieldDefinitions.Add(new UnitizedFieldDefinition(this, localField, localField.Name, manningsN_formatter)); 
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
 
-			localField = new ObjectAttributeModel(NewUnitizedDefinition("RectWidth", StandardNumericFormatters.FractionalWholeNumber, Unit.Feet, 10.0), Element, "RectWidth");
+			localField = new ObjectAttributeModel(NewUnitizedDefinition("RectWidth", StandardNumericFormatters.WholeNumber, Unit.Feet, 10.0), Element, "RectWidth");
 			FieldDefinitions.Add(new UnitizedFieldDefinition(this, localField, localField.Name, formatter)); 
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
 
-			localField = new ObjectAttributeModel(NewUnitizedDefinition("RectLength", StandardNumericFormatters.FractionalWholeNumber, Unit.Feet, 5.0), Element, "RectLength");
+			localField = new ObjectAttributeModel(NewUnitizedDefinition("RectLength", StandardNumericFormatters.WholeNumber, Unit.Feet, 5.0), Element, "RectLength");
 			FieldDefinitions.Add(new UnitizedFieldDefinition(this, localField, localField.Name, formatter)); 
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
 
 			// Both coefficients use the same US weir coefficient unit, two decimals, and default
 			// 3.0.
 			localField = new ObjectAttributeModel(NewUnitizedDefinition("WeirCoeff", StandardNumericFormatters.TwoDecimalPlaces, Unit.WeirCoefficientUs, 3.0), Element, "WeirCoeff");
 			NumericFormatter weirCoeffFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TwoDecimalPlaces)];
 			FieldDefinitions.Add(new UnitizedFieldDefinition(this, localField, localField.Name, weirCoeffFormatter)); 
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
 
-			localField = new ObjectAttributeModel(NewUnitizedDefinition("WeirWidth", StandardNumericFormatters.FractionalWholeNumber, Unit.Feet, 10.0), Element, "WeirWidth");
+			localField = new ObjectAttributeModel(NewUnitizedDefinition("WeirWidth", StandardNumericFormatters.WholeNumber, Unit.Feet, 10.0), Element, "WeirWidth");
 			FieldDefinitions.Add(new UnitizedFieldDefinition(this, localField, localField.Name, formatter)); 
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
 
 			localField = new ObjectAttributeModel(NewUnitizedDefinition("OrificeCoeff", StandardNumericFormatters.TwoDecimalPlaces, Unit.WeirCoefficientUs, 3.0), Element, "OrificeCoeff");
 			NumericFormatter orificeCoeffFormatter = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TwoDecimalPlaces)];
 			FieldDefinitions.Add(new UnitizedFieldDefinition(this, localField, localField.Name, orificeCoeffFormatter)); 
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
 
-			localField = new ObjectAttributeModel(NewUnitizedDefinition("OrificeWidth", StandardNumericFormatters.FractionalWholeNumber, Unit.Feet, 10.0), Element, "OrificeWidth");
+			localField = new ObjectAttributeModel(NewUnitizedDefinition("OrificeWidth", StandardNumericFormatters.WholeNumber, Unit.Feet, 10.0), Element, "OrificeWidth");
 			FieldDefinitions.Add(new UnitizedFieldDefinition(this, localField, localField.Name, formatter)); 
-			FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(CreateLinksEditorModel_ValueSet);
 
 		}
 

@@ -71,7 +71,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += MeshOptionsEditorModel_ValueSet;
 
             tmpField = new ObjectAttributeModel(NewScaleFactorDefinition(), Element, "ScaleFactor");
-            NumericFormatter numFormatter1 = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Factor)];
+            NumericFormatter numFormatter1 = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Coefficient)];
             FieldDefinitions.Add(new UnitizedFieldDefinition(this, tmpField, tmpField.Name, numFormatter1)); 
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += MeshOptionsEditorModel_ValueSet;
 
@@ -255,7 +255,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components
 
         private IAttributeDefinition NewScaleFactorDefinition()
         {
-            return new DisconnectedAttributeDefinition("ScaleFactor", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Factor), Unit.UnitlessUnit, ChoiceValidaterFactory.Current.None(), "ScaleFactor", string.Empty, null, 1.0);
+            return new DisconnectedAttributeDefinition("ScaleFactor", typeof(double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Coefficient), Unit.UnitlessUnit, ChoiceValidaterFactory.Current.None(), "ScaleFactor", string.Empty, null, 1.0);
         }
 
         private IAttributeDefinition NewManningsNDefinition()

@@ -234,7 +234,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Graphing
 			}
 
 			// A missing analysis type field counts as having a duration.
-			return (TimeAnalysisType)durationField.GetValue(calculationOptionsId) == TimeAnalysisType.Specified;
+			return (EpaNetEngine_TimeAnalysisTypeEnum)durationField.GetValue(calculationOptionsId) == EpaNetEngine_TimeAnalysisTypeEnum.EpsType;
 		}
 
 		protected override IGraphFieldDefinition NewTimeSeriesTimeFromStartGraphFieldDefinition(AxisType axisType, IUnitizedField field, NumericFormatter numericFormatter, IDomainDataSet domainSet, int timeSeriesId)

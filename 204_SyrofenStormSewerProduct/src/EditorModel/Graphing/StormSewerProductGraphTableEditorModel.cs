@@ -215,7 +215,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Graphing
 			if (firstTimeField != null)
 			{
 				IFieldDefinition nfd = new GraphTimeFieldDefinition(firstTimeField, this, CachedTimeValues,
-					NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.UnrestrictedIntegerFormatter)]);
+					NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.BasicInt)]);
 				FieldDefinitions.Add(nfd);
 				// Inserted at index 0 so the time column comes first, while the time field is
 				// added last to FieldDefinitions.
@@ -348,7 +348,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Graphing
 					scenarioToUse = (IScenario)DomainDataSet.ScenarioManager.Element(currentScenarioId);
 
 					IField timeAnalysisTypeField = ActiveEngineLibrary.GetTimeAnalysisTypeField(DomainDataSet, currentScenarioId);
-					if (timeAnalysisTypeField != null && (Syrofen.Calculations.Pressure.TimeAnalysisType)timeAnalysisTypeField.GetValue(calculationOptionsId) == Syrofen.Calculations.Pressure.TimeAnalysisType.DurationAnalysis)
+					if (timeAnalysisTypeField != null && (Syrofen.Calculations.Pressure.TimeAnalysisType)timeAnalysisTypeField.GetValue(calculationOptionsId) == Syrofen.Calculations.Pressure.TimeAnalysisType.EPS)
 					{
 						largestTimeStep = totalSimulationTime;
 					}

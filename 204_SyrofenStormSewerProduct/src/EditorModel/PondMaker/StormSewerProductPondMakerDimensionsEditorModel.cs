@@ -97,20 +97,20 @@ namespace Syrofen.StormSewerProduct.EditorModel.PondMaker
 					case DynamicVolumeType.IrrFromExpression:
 					case DynamicVolumeType.IrrFromModifiedRational:
 					case DynamicVolumeType.IrrFromRational:
-						list.Add(new DictionaryEntryEx(TextManager.Current["PondElevationVsVolume"], (int) VolumeGraphType.Volume, DictionaryEntryExStringType.ValueThenKey));
+						list.Add(new DictionaryEntryEx(TextManager.Current["PondElevationVsVolume"], (int) VolumeGraphType.Volume, DictionaryEntryExStringType.Key));
 						break;
 					case DynamicVolumeType.IrrFromArea:
 					case DynamicVolumeType.IrrFromSurface:
-						list.Add(new DictionaryEntryEx(TextManager.Current["PondElevationVsAreaSurface"], (int) VolumeGraphType.AreaSurface, DictionaryEntryExStringType.ValueThenKey));
-						list.Add(new DictionaryEntryEx(TextManager.Current["PondElevationVsVolume"], (int) VolumeGraphType.Volume, DictionaryEntryExStringType.ValueThenKey));
+						list.Add(new DictionaryEntryEx(TextManager.Current["PondElevationVsAreaSurface"], (int) VolumeGraphType.AreaSurface, DictionaryEntryExStringType.Key));
+						list.Add(new DictionaryEntryEx(TextManager.Current["PondElevationVsVolume"], (int) VolumeGraphType.Volume, DictionaryEntryExStringType.Key));
 						break;
 					default:
 						// The -1 value marks "none" and makes GraphModelFor return null.
-						list.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.ValueThenKey));
+						list.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.Key));
 						break;
 				}
 			} else {
-				list.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.ValueThenKey));
+				list.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.Key));
 			}
 
 			return list;
@@ -287,7 +287,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.PondMaker
 							} else {
 								fd = NewFieldDefinition(SupportElementField(field.Name));
 							}
-						} else if (field is IEditField && field is IModelingElementField && ((IModelingElementField) field).SupportedModelingElementType == ModelingElementType.Pond) {
+						} else if (field is IEditField && field is IModelingElementField && ((IModelingElementField) field).SupportedModelingElementType == ModelingElementType.SupportElement) {
 							fd = NewFieldDefinition(EditableSupportElementField(field.Name));
 						}
 					}

@@ -54,12 +54,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Reports
             // Types not listed here get no breakdown rows.
             switch (domainElementType.Id)
             {
-                case (int)PureStormProductDomainElementTypes.Conduit: AddSubconduitFields(domainInventory); break;
-                case (int)PureStormProductDomainElementTypes.Catchbasin: AddSubcatchbasinFields(domainInventory); break;
-                case (int)PureStormProductDomainElementTypes.Wetwell: AddSubWetellFields(domainInventory); break;
+                case (int)DomainElementType.ConduitElementManager: AddSubconduitFields(domainInventory); break;
+                case (int)DomainElementType.CatchBasinElementManager: AddSubcatchbasinFields(domainInventory); break;
+                case (int)DomainElementType.WetWellElementManager: AddSubWetellFields(domainInventory); break;
                 // Both pump types share one breakdown, each counted under its own element type ID.
-                case (int)PureStormProductDomainElementTypes.AirGaugePump: AddSubPumpFields(domainInventory, (int)PureStormProductDomainElementTypes.AirGaugePump); break;
-                case (int)PureStormProductDomainElementTypes.VariablePump: AddSubPumpFields(domainInventory, (int)PureStormProductDomainElementTypes.VariablePump); break;
+                case (int)DomainElementType.PumpElementManager: AddSubPumpFields(domainInventory, (int)DomainElementType.PumpElementManager); break;
+                case (int)DomainElementType.VariableSpeedPumpBatteryElementManager: AddSubPumpFields(domainInventory, (int)DomainElementType.VariableSpeedPumpBatteryElementManager); break;
             }
         }
 
@@ -76,17 +76,17 @@ namespace Syrofen.StormSewerProduct.EditorModel.Reports
             var wetWellLabels = ChoiceFieldDefinitionFactory.NewFactoryChoiceList((IEnumeratedField)wetWellField, true);
 
             // Counts wet wells whose Physical TankSection value equals the given enum.
-            int count = GetDomainSubcount((int)PureStormProductDomainElementTypes.Wetwell, "TankSection", "Physical", (int)TankSectionEnum.NoTank);
+            int count = GetDomainSubcount((int)DomainElementType.WetWellElementManager, "TankSection", "Physical", (int)TankSectionEnum.NoTank);
 
-            newField = new ProjectInventorySubelementFieldDefinition(DomainDataSet, (int)PureStormProductDomainElementTypes.Wetwell, TankSectionEnum.NoTank.ToString(), ("  -" + GetSubelementLabel(wetWellLabels, (int)TankSectionEnum.NoTank)), count);
+            newField = new ProjectInventorySubelementFieldDefinition(DomainDataSet, (int)DomainElementType.WetWellElementManager, TankSectionEnum.NoTank.ToString(), ("  -" + GetSubelementLabel(wetWellLabels, (int)TankSectionEnum.NoTank)), count);
             domainInventory.FieldDefinitions.Add(newField);
 
-            count = GetDomainSubcount((int)PureStormProductDomainElementTypes.Wetwell, "TankSection", "Physical", (int)TankSectionEnum.EITank);
-            newField = new ProjectInventorySubelementFieldDefinition(DomainDataSet, (int)PureStormProductDomainElementTypes.Wetwell, TankSectionEnum.EITank.ToString(), ("  -" + GetSubelementLabel(wetWellLabels, (int)TankSectionEnum.EITank)), count);
+            count = GetDomainSubcount((int)DomainElementType.WetWellElementManager, "TankSection", "Physical", (int)TankSectionEnum.EITank);
+            newField = new ProjectInventorySubelementFieldDefinition(DomainDataSet, (int)DomainElementType.WetWellElementManager, TankSectionEnum.EITank.ToString(), ("  -" + GetSubelementLabel(wetWellLabels, (int)TankSectionEnum.EITank)), count);
             domainInventory.FieldDefinitions.Add(newField);
 
-            count = GetDomainSubcount((int)PureStormProductDomainElementTypes.Wetwell, "TankSection", "Physical", (int)TankSectionEnum.CSTank);
-            newField = new ProjectInventorySubelementFieldDefinition(DomainDataSet, (int)PureStormProductDomainElementTypes.Wetwell, TankSectionEnum.CSTank.ToString(), ("  -" + GetSubelementLabel(wetWellLabels, (int)TankSectionEnum.CSTank)), count);
+            count = GetDomainSubcount((int)DomainElementType.WetWellElementManager, "TankSection", "Physical", (int)TankSectionEnum.CSTank);
+            newField = new ProjectInventorySubelementFieldDefinition(DomainDataSet, (int)DomainElementType.WetWellElementManager, TankSectionEnum.CSTank.ToString(), ("  -" + GetSubelementLabel(wetWellLabels, (int)TankSectionEnum.CSTank)), count);
             domainInventory.FieldDefinitions.Add(newField);
         }
 
@@ -104,8 +104,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Reports
 
             // Argument order here differs from the wet well call; this overload takes the field
             // name, then the result group, then the engine.
-            int count = GetDomainSubcount(elementTypeID, "PumpDefinitionType", "DerivedPumpResults", "GravityDerivedEngine", (int)PumpDefinitionTypeEnum.ConstantPower);
-            newField = new ProjectInventorySubelementFieldDefinition(DomainDataSet, elementTypeID, PumpDefinitionTypeEnum.ConstantPower.ToString(), ("  -" + GetSubelementLabel(pumpDefinitionTypeLabels, (int)PumpDefinitionTypeEnum.ConstantPower)), count);
+            int count = GetDomainSubcount(elementTypeID, "PumpDefinitionType", "DerivedPumpResults", "GravityDerivedEngine", (int)PumpDefinitionTypeEnum.ConstantPowerType);
+            newField = new ProjectInventorySubelementFieldDefinition(DomainDataSet, elementTypeID, PumpDefinitionTypeEnum.ConstantPowerType.ToString(), ("  -" + GetSubelementLabel(pumpDefinitionTypeLabels, (int)PumpDefinitionTypeEnum.ConstantPowerType)), count);
             domainInventory.FieldDefinitions.Add(newField);
 
             count = GetDomainSubcount(elementTypeID, "PumpDefinitionType", "DerivedPumpResults", "GravityDerivedEngine", (int)PumpDefinitionTypeEnum.GeneralPump);

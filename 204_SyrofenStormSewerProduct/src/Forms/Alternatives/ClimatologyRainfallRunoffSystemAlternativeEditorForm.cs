@@ -478,15 +478,15 @@ namespace Syrofen.StormSewerProduct.Forms.Alternatives
       IBindingFieldDefinition adjustmentsType = ClimatologyEditorModel.BindingFieldDefinitionNamed("ClimateAdjustmentType");
       switch ((ClimateAdjustmentType)adjustmentsType.Value)
       {
-          case ClimateAdjustmentType.MonthlyAdjustments:
+          case ClimateAdjustmentType.Monthly:
               AdjustmentsGroupBox.Visible = true;
               climateAdjustmentFieldDefControl.Visible = false;
               break;
-          case ClimateAdjustmentType.ConstantAdjustment:
+          case ClimateAdjustmentType.Constant:
               climateAdjustmentFieldDefControl.Visible = true;
               AdjustmentsGroupBox.Visible = false;
               break;
-          case ClimateAdjustmentType.NoAdjustment:
+          case ClimateAdjustmentType.None:
           default:
               AdjustmentsGroupBox.Visible = false;
               climateAdjustmentFieldDefControl.Visible = false;
@@ -533,11 +533,11 @@ namespace Syrofen.StormSewerProduct.Forms.Alternatives
     private void DisplayEvaporationControls()
     {
       IBindingFieldDefinition monthlyPatternSoilMoistureField = ClimatologyEditorModel.BindingFieldDefinitionNamed("EvaporationType");
-      switch ((EvaporationType)monthlyPatternSoilMoistureField.Value)
+      switch ((EvaporationTypeEnum)monthlyPatternSoilMoistureField.Value)
       {
         default:
           break;
-        case EvaporationType.None:
+        case EvaporationTypeEnum.NoEvaporationType:
           groupBoxConstantEvaporation.Visible = false;
           groupBoxMonthlyEvaporation.Visible = false;
           groupBoxTimeSeriesEvaporation.Visible = false;
@@ -545,7 +545,7 @@ namespace Syrofen.StormSewerProduct.Forms.Alternatives
           fieldDefinitionControlSoilRecoveryPattern.Visible = false;
           fieldDefinitionEvapDuringDryTime.Visible = false;
           break;
-        case EvaporationType.Constant:
+        case EvaporationTypeEnum.ConstantEvaporationType:
           {
             fieldDefinitionEvapDuringDryTime.Visible = true;
             groupBoxConstantEvaporation.Visible = true;
@@ -556,7 +556,7 @@ namespace Syrofen.StormSewerProduct.Forms.Alternatives
               fieldDefinitionControlSoilRecoveryPattern.Visible = true;
             break;
           }
-        case EvaporationType.Monthly:
+        case EvaporationTypeEnum.MonthlyEvaporationType:
           {
             fieldDefinitionEvapDuringDryTime.Visible = true;
             groupBoxMonthlyEvaporation.Visible = true;
@@ -567,7 +567,7 @@ namespace Syrofen.StormSewerProduct.Forms.Alternatives
               fieldDefinitionControlSoilRecoveryPattern.Visible = true;
             break;
           }
-        case EvaporationType.TimeSeries:
+        case EvaporationTypeEnum.TimeSeriesEvaporationType:
           {
             fieldDefinitionEvapDuringDryTime.Visible = true;
             groupBoxTimeSeriesEvaporation.Visible = true;
@@ -578,7 +578,7 @@ namespace Syrofen.StormSewerProduct.Forms.Alternatives
               fieldDefinitionControlSoilRecoveryPattern.Visible = true;
             break;
           }
-        case EvaporationType.PenmanMonteith:
+        case EvaporationTypeEnum.PenmanMonteith:
           {
             fieldDefinitionEvapDuringDryTime.Visible = true;
             groupBoxClimateFile.Visible = false;
@@ -589,7 +589,7 @@ namespace Syrofen.StormSewerProduct.Forms.Alternatives
               fieldDefinitionControlSoilRecoveryPattern.Visible = true;
             break;
           }
-        case EvaporationType.ClimateFile:
+        case EvaporationTypeEnum.Pan:
           {
             fieldDefinitionEvapDuringDryTime.Visible = true;
             groupBoxClimateFile.Visible = true;
@@ -922,7 +922,7 @@ namespace Syrofen.StormSewerProduct.Forms.Alternatives
       this.flexGridControlArealDepletion.IsDockingWindow = false;
       this.flexGridControlArealDepletion.ListViewMode = false;
       this.flexGridControlArealDepletion.Name = "flexGridControlArealDepletion";
-      this.flexGridControlArealDepletion.QueryModelingElementType = Syrofen.Domain.ModelingElementType.SewerInlet;
+      this.flexGridControlArealDepletion.QueryModelingElementType = Syrofen.Domain.ModelingElementType.None;
       this.flexGridControlArealDepletion.RefreshAfterGlobalEdit = false;
       this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlArealDepletion, ((bool)(resources.GetObject("flexGridControlArealDepletion.ShowHelp"))));
       this.flexGridControlArealDepletion.SupportsColumnTooltips = false;
@@ -1091,7 +1091,7 @@ namespace Syrofen.StormSewerProduct.Forms.Alternatives
       this.flexGridControlMonthlyAverageWindSpeed.IsDockingWindow = false;
       this.flexGridControlMonthlyAverageWindSpeed.ListViewMode = false;
       this.flexGridControlMonthlyAverageWindSpeed.Name = "flexGridControlMonthlyAverageWindSpeed";
-      this.flexGridControlMonthlyAverageWindSpeed.QueryModelingElementType = Syrofen.Domain.ModelingElementType.SewerInlet;
+      this.flexGridControlMonthlyAverageWindSpeed.QueryModelingElementType = Syrofen.Domain.ModelingElementType.None;
       this.flexGridControlMonthlyAverageWindSpeed.RefreshAfterGlobalEdit = false;
       this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlMonthlyAverageWindSpeed, ((bool)(resources.GetObject("flexGridControlMonthlyAverageWindSpeed.ShowHelp"))));
       this.flexGridControlMonthlyAverageWindSpeed.SupportsColumnTooltips = false;
@@ -1181,7 +1181,7 @@ namespace Syrofen.StormSewerProduct.Forms.Alternatives
       this.flexGridControlMonthlyEvaporation.IsDockingWindow = false;
       this.flexGridControlMonthlyEvaporation.ListViewMode = false;
       this.flexGridControlMonthlyEvaporation.Name = "flexGridControlMonthlyEvaporation";
-      this.flexGridControlMonthlyEvaporation.QueryModelingElementType = Syrofen.Domain.ModelingElementType.SewerInlet;
+      this.flexGridControlMonthlyEvaporation.QueryModelingElementType = Syrofen.Domain.ModelingElementType.None;
       this.flexGridControlMonthlyEvaporation.RefreshAfterGlobalEdit = false;
       this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlMonthlyEvaporation, ((bool)(resources.GetObject("flexGridControlMonthlyEvaporation.ShowHelp"))));
       this.flexGridControlMonthlyEvaporation.SupportsColumnTooltips = false;
@@ -1205,7 +1205,7 @@ namespace Syrofen.StormSewerProduct.Forms.Alternatives
       this.flexGridControlPanCoefficient.IsDockingWindow = false;
       this.flexGridControlPanCoefficient.ListViewMode = false;
       this.flexGridControlPanCoefficient.Name = "flexGridControlPanCoefficient";
-      this.flexGridControlPanCoefficient.QueryModelingElementType = Syrofen.Domain.ModelingElementType.SewerInlet;
+      this.flexGridControlPanCoefficient.QueryModelingElementType = Syrofen.Domain.ModelingElementType.None;
       this.flexGridControlPanCoefficient.RefreshAfterGlobalEdit = false;
       this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlPanCoefficient, ((bool)(resources.GetObject("flexGridControlPanCoefficient.ShowHelp"))));
       this.flexGridControlPanCoefficient.SupportsColumnTooltips = false;

@@ -12,6 +12,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components
     using System.ComponentModel;
     using System.Drawing;
     using System.Windows.Forms;
+    using Syrofen.Support.Library;
 
     public class RealTimeKinematicManagerEditorForm : SyrofenForm
     {
@@ -38,7 +39,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components
         : base(aformModelSyrofen)
         {
             InitializeComponent();
-            this.Icon = (Icon)Support.GraphicResourceManager.Current["rtktable"];
+            this.Icon = (Icon)Syrofen.Support.Support.GraphicResourceManager.Current["rtktable"];
         }
 
         protected override void Dispose(bool disposing)
@@ -337,10 +338,10 @@ namespace Syrofen.StormSewerProduct.Forms.Components
 
         protected override void InitializeText()
         {
-            this.Text = Support.TextManager.Current[this.Name];
-            this.groupBoxRapidInflow.Text = Support.TextManager.Current[@"hmfs.RTKRapidInflow"];
-            this.groupBoxModerateInfiltration.Text = Support.TextManager.Current[@"hmfs.RTKModerateInfiltration"];
-            this.groupBoxSlowInfiltration.Text = Support.TextManager.Current[@"hmfs.RTKSlowInfiltration"];
+            this.Text = Syrofen.Support.Support.TextManager.Current[this.Name];
+            this.groupBoxRapidInflow.Text = Syrofen.Support.Support.TextManager.Current[@"hmfs.RTKRapidInflow"];
+            this.groupBoxModerateInfiltration.Text = Syrofen.Support.Support.TextManager.Current[@"hmfs.RTKModerateInfiltration"];
+            this.groupBoxSlowInfiltration.Text = Syrofen.Support.Support.TextManager.Current[@"hmfs.RTKSlowInfiltration"];
         }
 
         protected override void DisposeEvents()
@@ -530,7 +531,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components
 
         private void ListViewControl_HelpClicked(object sender, EventArgs e)
         {
-            this.HtmlHelp.ShowHelp(this, Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Topic, "40032");
+            this.HtmlHelp.ShowHelp(this, Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "40032");
         }
 
         private void ValidateInput()
@@ -572,7 +573,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components
             //Insert Warning
             if (ldRapidR == 0 || ldRapidT == 0 || ldRapidK == 0)
             {
-                warningstringRapid = Support.TextManager.Current[@"rapidValZero"];
+                warningstringRapid = Syrofen.Support.Support.TextManager.Current[@"rapidValZero"];
             }
 
 
@@ -592,7 +593,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components
             //Insert Warning
             if (ldModR == 0 || ldModT == 0 || ldModK == 0)
             {
-                warningstringModerate = Support.TextManager.Current[@"modValZero"];
+                warningstringModerate = Syrofen.Support.Support.TextManager.Current[@"modValZero"];
             }
 
 
@@ -610,7 +611,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components
             //Insert Warning
             if (ldSlowR == 0 || ldSlowT == 0 || ldSlowK == 0)
             {
-                warningstringSlow = Support.TextManager.Current[@"slowValZero"];
+                warningstringSlow = Syrofen.Support.Support.TextManager.Current[@"slowValZero"];
             }
 
 
@@ -626,7 +627,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components
             // single message only when at least one component has a zero.
             if (warningstringRapid != string.Empty || warningstringModerate != string.Empty || warningstringSlow != string.Empty)
             {
-                this.awarningString = Support.TextManager.Current[@"RTKvalZero",warningstringRapid,warningstringModerate,warningstringSlow];
+                this.awarningString = Syrofen.Support.Support.TextManager.Current[@"RTKvalZero",warningstringRapid,warningstringModerate,warningstringSlow];
             }
         }
 
@@ -638,7 +639,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components
         {
             if (aerrorString != string.Empty)
             {
-                this.statusBarPanelError.Icon = (Icon)Support.GraphicResourceManager.Current[@"error"];
+                this.statusBarPanelError.Icon = (Icon)Syrofen.Support.Support.GraphicResourceManager.Current[@"error"];
             }
             else
             {

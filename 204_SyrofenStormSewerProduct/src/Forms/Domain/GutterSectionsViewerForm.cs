@@ -324,7 +324,7 @@ namespace Syrofen.StormSewerProduct.Forms.Domain
 
         private void HelpClicked(object sender, EventArgs e)
         {
-            base.HtmlHelp.ShowHelp(this, HelpWindowType.Browser, "81810");
+            base.HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "81810");
 
         }
 
@@ -424,7 +424,7 @@ namespace Syrofen.StormSewerProduct.Forms.Domain
 
             // Elevation and relative distance formats change only how the plot is labelled, so
             // redrawing the current section is enough.
-            if (afea.ContainsNumericFormatterNamed(NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ElevationDisplay)) ||
+            if (afea.ContainsNumericFormatterNamed(NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)) ||
                 afea.ContainsNumericFormatterNamed(NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DistanceRelativeDisplay)))
             {
                 UpdateGutterSectionPlotAt(sectionsListView.ListViewModel.Position);
@@ -432,7 +432,7 @@ namespace Syrofen.StormSewerProduct.Forms.Domain
 
             // Slope, length and area formats appear in the list's unit columns, so the model rows
             // are refreshed before the column headers and values.
-            if (afea.ContainsNumericFormatterNamed(NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.InverseSlope)) ||
+            if (afea.ContainsNumericFormatterNamed(NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SideSlope)) ||
                 afea.ContainsNumericFormatterNamed(NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Length)) ||
                 afea.ContainsNumericFormatterNamed(NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Area)))
             {

@@ -25,31 +25,31 @@ namespace Syrofen.StormSewerProduct.Forms.Reports
 
 			Syrofen.Framework.Adapting.ITableEditorModel tableModel;
 
-			tableModel = ConduitPressurePipeInventoryFormModel.StormSewerPipeInventoryFormModel.NewStormSewerPipeInventoryTableEditorModelFor( Syrofen.Domain.StormSewer.PipeSizeType.CircularPipe );
+			tableModel = ConduitPressurePipeInventoryFormModel.StormSewerPipeInventoryFormModel.NewStormSewerPipeInventoryTableEditorModelFor( (int)Syrofen.Framework.Support.ConduitShapeType.CircularPipeType );
 			BindTable( tableModel, tabPageCircularPipe, flexGridControlCircularPipe );
 
-			tableModel = ConduitPressurePipeInventoryFormModel.StormSewerPipeInventoryFormModel.NewStormSewerPipeInventoryTableEditorModelFor( Syrofen.Domain.StormSewer.PipeSizeType.BoxPipe );
+			tableModel = ConduitPressurePipeInventoryFormModel.StormSewerPipeInventoryFormModel.NewStormSewerPipeInventoryTableEditorModelFor( (int)Syrofen.Framework.Support.ConduitShapeType.BoxPipeType );
 			BindTable( tableModel, tabPageBoxPipe, flexGridControlBoxPipe );
 
-			tableModel = ConduitPressurePipeInventoryFormModel.StormSewerPipeInventoryFormModel.NewStormSewerPipeInventoryTableEditorModelFor( Syrofen.Domain.StormSewer.PipeSizeType.EllipticalPipe );
+			tableModel = ConduitPressurePipeInventoryFormModel.StormSewerPipeInventoryFormModel.NewStormSewerPipeInventoryTableEditorModelFor( (int)Syrofen.Framework.Support.ConduitShapeType.EllipticalPipeType );
 			BindTable( tableModel, tabPageEllipticalPipe, flexGridControlEllipticalPipe );
 
-			tableModel = ConduitPressurePipeInventoryFormModel.StormSewerPipeInventoryFormModel.NewStormSewerPipeInventoryTableEditorModelFor( Syrofen.Domain.StormSewer.PipeSizeType.IrregularChannel );
+			tableModel = ConduitPressurePipeInventoryFormModel.StormSewerPipeInventoryFormModel.NewStormSewerPipeInventoryTableEditorModelFor( (int)Syrofen.Framework.Support.ConduitShapeType.IrregularChannelType );
 			BindTable( tableModel, tabPageIrregularChannel, flexGridControlIrregularChannel );
 
-			tableModel = ConduitPressurePipeInventoryFormModel.StormSewerPipeInventoryFormModel.NewStormSewerPipeInventoryTableEditorModelFor( Syrofen.Domain.StormSewer.PipeSizeType.RectangularChannel );
+			tableModel = ConduitPressurePipeInventoryFormModel.StormSewerPipeInventoryFormModel.NewStormSewerPipeInventoryTableEditorModelFor( (int)Syrofen.Framework.Support.ConduitShapeType.RectangularChannel );
 			BindTable( tableModel, tabPageRectangularChannel, flexGridControlRectangularChannel );
 
-			tableModel = ConduitPressurePipeInventoryFormModel.StormSewerPipeInventoryFormModel.NewStormSewerPipeInventoryTableEditorModelFor( Syrofen.Domain.StormSewer.PipeSizeType.TrapezoidalChannel );
+			tableModel = ConduitPressurePipeInventoryFormModel.StormSewerPipeInventoryFormModel.NewStormSewerPipeInventoryTableEditorModelFor( (int)Syrofen.Framework.Support.ConduitShapeType.TrapezoidalChannel );
 			BindTable( tableModel, tabPageTrapezoidalChannel, flexGridControlTrapezoidalChannel );
 
-			tableModel = ConduitPressurePipeInventoryFormModel.StormSewerPipeInventoryFormModel.NewStormSewerPipeInventoryTableEditorModelFor( Syrofen.Domain.StormSewer.PipeSizeType.TriangularChannel);
+			tableModel = ConduitPressurePipeInventoryFormModel.StormSewerPipeInventoryFormModel.NewStormSewerPipeInventoryTableEditorModelFor( (int)Syrofen.Framework.Support.ConduitShapeType.TriangularChannel);
 			BindTable( tableModel, tabPageTriangularChannel, flexGridControlTriangularChannel );
 
-			tableModel = ConduitPressurePipeInventoryFormModel.StormSewerPipeInventoryFormModel.NewStormSewerPipeInventoryTableEditorModelFor( Syrofen.Domain.StormSewer.PipeSizeType.VirtualPipe );
+			tableModel = ConduitPressurePipeInventoryFormModel.StormSewerPipeInventoryFormModel.NewStormSewerPipeInventoryTableEditorModelFor( (int)Syrofen.Framework.Support.ConduitShapeType.VirtualType );
 			BindTable( tableModel, tabPageVirtual, flexGridControlVirtual );
 
-			tableModel = ConduitPressurePipeInventoryFormModel.StormSewerPipeInventoryFormModel.NewStormSewerPipeInventoryTableEditorModelFor( Syrofen.Domain.StormSewer.PipeSizeType.PipeArch );
+			tableModel = ConduitPressurePipeInventoryFormModel.StormSewerPipeInventoryFormModel.NewStormSewerPipeInventoryTableEditorModelFor( (int)Syrofen.Framework.Support.ConduitShapeType.PipeArchType );
 			BindTable( tableModel, tabPagePipeArch, flexGridControlPipeArch );
 
 			tableModel = ( ( Syrofen.Water.Forms.Application.Components.PipeInventoryFormModel )ConduitPressurePipeInventoryFormModel.LateralInventoryFormModel ).PipeInventoryTableEditorModel;
@@ -80,13 +80,13 @@ namespace Syrofen.StormSewerProduct.Forms.Reports
 		protected override void InitializeVisually()
 		{
 			ImageList imageList = new ImageList();
-			imageList.Images.Add( Syrofen.Support.Support.GraphicResourceManager.Current[ "report" ] );
-			imageList.Images.Add( Syrofen.Support.Support.GraphicResourceManager.Current[ "help" ] );
+			imageList.Images.Add( (System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current[ "report" ] );
+			imageList.Images.Add( (System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current[ "help" ] );
 			toolStripPipeInventory.ImageList			= imageList;
 			toolStripButtonReport.ImageIndex			= 0;
 			toolStripButtonHelp.ImageIndex				= 1;
 
-			this.Icon = Syrofen.Support.Support.GraphicResourceManager.Current[ "pressurepipeinventory" ];
+			this.Icon = (System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current[ "pressurepipeinventory" ];
 		}
 
 		private void BindTable( Syrofen.Framework.Adapting.ITableEditorModel tableModel, TabPage tabPage, Syrofen.Framework.Windows.Forms.Grid.Components.FlexGridControl flexGridControl )
@@ -134,7 +134,7 @@ namespace Syrofen.StormSewerProduct.Forms.Reports
 		/// </summary>
 		private void toolStripButtonHelp_Click( object sender, EventArgs e )
 		{
-			HtmlHelp.ShowHelp( this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Topic, "50014" );
+			HtmlHelp.ShowHelp( this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "50014" );
 		}
 
 		private void buttonClose_Click( object sender, EventArgs e )

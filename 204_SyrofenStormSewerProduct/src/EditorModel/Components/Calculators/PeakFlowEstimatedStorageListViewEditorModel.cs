@@ -184,7 +184,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Calculators
                                              (String)estimatedStorageGraphListLabelField.GetValue(i),
                                              (String)estimatedStorageGraphListTagField.GetValue(i)
                                           ],
-                                          (Int32)estimatedStorageGraphListIDField.GetValue(i), DictionaryEntryExStringType.Normal));
+                                          (Int32)estimatedStorageGraphListIDField.GetValue(i), DictionaryEntryExStringType.Key));
                      break;
                   case PeakEstimateType.Scs:
                      if (totalInflowVolume)
@@ -193,7 +193,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Calculators
                                                 (String)estimatedStorageGraphListLabelField.GetValue(i),
                                                 (String)estimatedStorageGraphListTagField.GetValue(i)
                                              ],
-                                             (Int32)estimatedStorageGraphListIDField.GetValue(i), DictionaryEntryExStringType.Normal));
+                                             (Int32)estimatedStorageGraphListIDField.GetValue(i), DictionaryEntryExStringType.Key));
                      }
                      break;
                }
@@ -201,12 +201,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Calculators
 
             if (tempList.Count == 0)
             {
-               tempList.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.Normal));
+               tempList.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.Key));
             }
          }
          else
          {
-            tempList.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.Normal));
+            tempList.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.Key));
          }
          return tempList;
       }
@@ -247,7 +247,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Calculators
             filterContextCollection.Add(estimatedStorageGraphListIDField, ComparisonOperator.EqualTo, index);
             // Selects the graph-list rows whose ID equals index. Zero matches or more than one
             // match gives a null graph model.
-            HmIDCollection estimatedIDs = fieldManager.SelectElementIDs(new SortContextCollection(), filterContextCollection);                
+            HmIDCollection estimatedIDs = (HmIDCollection)((ISelectableManager)fieldManager).SelectElementIDs(new SortContextCollection(), filterContextCollection);                
 
             //the query should only have returned one row
             if (estimatedIDs.Count == 1)
@@ -289,7 +289,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Calculators
                if (((PeakEstimateType)estimatedStorageTypeField.GetValue(estimatedIDs[0])) != PeakEstimateType.Scs)
                {
                   IField ifcField = fieldManager.Field("InflowHydrographCollection");
-                  HmIDCollection targetedIDs = fieldManager.SelectElementIDs(new SortContextCollection(), filterContextCollection);
+                  HmIDCollection targetedIDs = (HmIDCollection)((ISelectableManager)fieldManager).SelectElementIDs(new SortContextCollection(), filterContextCollection);
                   //the query should only have returned on row
                   if (estimatedIDs.Count == 1 && targetedIDs.Count == 1)
                   {
@@ -309,7 +309,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Calculators
                   // without a count check, so an empty selection throws here.
                   IField ifcField = fieldManager.Field("InflowHydrographCollection");
                   filterContextCollection.Add(estimatedStorageGraphListIDField, ComparisonOperator.EqualTo, index);
-                  HmIDCollection targetedIDs = fieldManager.SelectElementIDs(new SortContextCollection(), filterContextCollection);
+                  HmIDCollection targetedIDs = (HmIDCollection)((ISelectableManager)fieldManager).SelectElementIDs(new SortContextCollection(), filterContextCollection);
                   ICollectionFieldListManager ifcCollection = (ICollectionFieldListManager)ifcField.GetValue(targetedIDs[0]);                  
                   EstimatedStorageHydrographTableEditorModel tableEditorModel =
                      new EstimatedStorageHydrographTableEditorModel(ifcCollection, ifcCollection, ifcField.Name,
@@ -387,7 +387,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Calculators
                                                                                     NumericFormatterName]));
 			// Makes the stretch field read-only unless the curvilinear outflow estimate is
 			// enabled. It depends on that field's definition, which is added just above.
-			FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = Stretch_ReadOnly;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = Stretch_ReadOnly;
 
 			field = SupportElementField("PondDimension");
 			FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name, this, (IEnumeratedField) field));

@@ -138,7 +138,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.DTM
             // that row's text.
             ArrayList aplist = new ArrayList(1);
             aplist.Add(aposition);
-            OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, aplist, ListViewItemAttributeChangeType.Label));
+            OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, aplist, ListViewItemAttributeChangeType.LabelChanged));
 
             Commit();
             return true;

@@ -195,7 +195,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.DTM
             FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, field, field.Name));
             // This makes the field just added read-only, so this line has to stay right after the
             // MajorLineInterval add.
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
 
             field = new ObjectAttributeModel(NewContourMinorLineIntervalAttributeDefinition(), Element, "MinorLineInterval");
@@ -573,7 +573,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.DTM
             foreach (var availableDEMType in allPossibleDEMTypes)
             {
                 list.Add(new DictionaryEntryEx(availableDEMType.Label, (int)availableDEMType.DEMType,
-                                               DictionaryEntryExStringType.Raw));
+                                               DictionaryEntryExStringType.Key));
             }
 
             return list;
@@ -595,7 +595,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.DTM
                     {
                         string currentString = (string)demFieldList[i];
 
-                        list.Add(new DictionaryEntryEx(currentString, currentString, DictionaryEntryExStringType.Raw));
+                        list.Add(new DictionaryEntryEx(currentString, currentString, DictionaryEntryExStringType.Key));
                     }
                 }
             }

@@ -195,7 +195,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
                      supportElementField.Name,
                      ((IEditField)supportElementField).DefaultValue));
             // This Edit command opens a dialog editor for the level-width curve table.
-            FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(
                 new CommandItem(
                     TextManager.Current["edit"],
                     new SimpleCommand(EditDepthWidthCurve)));
@@ -211,7 +211,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
                     ((IEditField)supportElementField).DefaultValue));
             // The same positional rule applies: this must directly follow the
             // "DepthVolumePerLengthCurve" Add, or the command attaches to the wrong definition.
-            FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(
                 new CommandItem(
                     TextManager.Current["edit"],
                     new SimpleCommand(EditVolumePerLengthCurve)));

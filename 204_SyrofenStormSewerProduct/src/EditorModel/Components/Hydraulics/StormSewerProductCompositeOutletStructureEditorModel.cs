@@ -499,29 +499,29 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
                   // index.
                   if ( !isPropUseDownstreamBoundary )
                   {
-                     retVal.Add( new DictionaryEntryEx( formatter.StringFromDoubleUnit( tailwaterElevations[i], Unit.Feet ), i, DictionaryEntryExStringType.Explicit ) );
+                     retVal.Add( new DictionaryEntryEx( formatter.StringFromDoubleUnit( tailwaterElevations[i], Unit.Feet ), i, DictionaryEntryExStringType.Key ) );
                   }
                   else
                   {
-                     retVal.Add( new DictionaryEntryEx( TextManager.Current["TWDownstreamChannel"], i, DictionaryEntryExStringType.Explicit ) );
+                     retVal.Add( new DictionaryEntryEx( TextManager.Current["TWDownstreamChannel"], i, DictionaryEntryExStringType.Key ) );
                   }
                }
                else
                {
-                  retVal.Add( new DictionaryEntryEx( TextManager.Current["TWFreeOutfall"], i, DictionaryEntryExStringType.Explicit ) );
+                  retVal.Add( new DictionaryEntryEx( TextManager.Current["TWFreeOutfall"], i, DictionaryEntryExStringType.Key ) );
                }
             }
 
             if ( retVal.Count == 0 )
             {
-               retVal.Add( new DictionaryEntryEx( TextManager.Current["notApplicable"], -1, DictionaryEntryExStringType.Explicit ) );
+               retVal.Add( new DictionaryEntryEx( TextManager.Current["notApplicable"], -1, DictionaryEntryExStringType.Key ) );
             }
 
             return retVal;
          }
 
          IList defaultRetVal = new ArrayList();
-         defaultRetVal.Add( new DictionaryEntryEx( TextManager.Current["notApplicable"], -1, DictionaryEntryExStringType.Explicit ) );
+         defaultRetVal.Add( new DictionaryEntryEx( TextManager.Current["notApplicable"], -1, DictionaryEntryExStringType.Key ) );
          return defaultRetVal;
       }
 
@@ -609,7 +609,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
          FieldDefinitions.Add( new DomainFieldDefinition( this, field, field.Name, 0 ) );
          // The last-added definition is changed through index Count - 1. Each such line therefore
          // has to stay directly after its matching Add.
-         FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
          FieldDefinitions.Add( NewLabelFieldDefinition( this ) );
          FieldDefinitions.Add( NewNotesFieldDefinition( this) );
@@ -622,17 +622,17 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
             NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName] ) );
             // The headwater range fields are read-only whenever GetHeadwaterRangeReadOnly says so;
             // the three fields share one rule.
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = GetHeadwaterRangeReadOnly;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetHeadwaterRangeReadOnly;
 
          field = SupportElementField( "UserDefinedType_Step" );
          FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, field, field.Name, ( field as IEditField ).DefaultValue,
             NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName] ) );
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = GetHeadwaterRangeReadOnly;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetHeadwaterRangeReadOnly;
 
          field = SupportElementField( "UserDefinedType_Maximum" );
          FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, field, field.Name, ( field as IEditField ).DefaultValue,
             NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName] ) );
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = GetHeadwaterRangeReadOnly;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetHeadwaterRangeReadOnly;
 
          field = new SupportReferenceField( SupportElementField( "UsePondType_Pond" ) as IEditField );
          FieldDefinitions.Add( new ChoiceDomainFieldDefinition( this, field, field.Name, ( field as IEditField ).DefaultValue ) );
@@ -642,13 +642,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
          ( (ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1] ).ChoicesDelegate = HandlePondList;
          // Lets the user pick the pond in the drawing as well as from the list; SelectPond starts
          // that pick.
-         FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add( new CommandItem( TextManager.Current["selectFromDrawing"],
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add( new CommandItem( TextManager.Current["selectFromDrawing"],
             new SimpleCommand( SelectPond ) ) );
 
          field = SupportElementField( "SpotElevationsHW" );
          FieldDefinitions.Add( new CollectionDomainFieldDefinition( field.Name, typeof( SpotElevationsHWCollectionTableEditorModel ),
             this, NumericPresentationManager, field, field.Name, ( field as ICollectionField ).GetEmptyCollectionFieldListManager() ) );
-         FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add( new CommandItem( TextManager.Current["Edit"], new SimpleCommand( EditHWSpotElevations ) ) );
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add( new CommandItem( TextManager.Current["Edit"], new SimpleCommand( EditHWSpotElevations ) ) );
 
          // This field value is never used; only the SpotElevationsHWCount field fetched again on
          // the next line is registered.
@@ -668,28 +668,28 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
          ( (ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1] ).ChoiceValueMember   = "Value";
          ( (ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1] ).PickOnly   = true;
          ( (ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1] ).ChoicesDelegate = HandleTWPondList;
-         FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add( new CommandItem( TextManager.Current["selectFromDrawing"],
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add( new CommandItem( TextManager.Current["selectFromDrawing"],
             new SimpleCommand( SelectTWPond ) ) );
 
          field = SupportElementField( "InterconnectedPondsType_Minimum" );
          FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, field, field.Name, ( field as IEditField ).DefaultValue,
             NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName] ) );
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = GetICPMRangeReadOnly;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetICPMRangeReadOnly;
 
          field = SupportElementField( "InterconnectedPondsType_Step" );
          FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, field, field.Name, ( field as IEditField ).DefaultValue,
             NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName] ) );
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = GetICPMRangeReadOnly;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetICPMRangeReadOnly;
 
          field = SupportElementField( "InterconnectedPondsType_Maximum" );
          FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, field, field.Name, ( field as IEditField ).DefaultValue,
             NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName] ) );
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = GetICPMRangeReadOnly;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetICPMRangeReadOnly;
 
          field = SupportElementField( "SpotElevationsTW" );
          FieldDefinitions.Add( new CollectionDomainFieldDefinition( field.Name, typeof( SpotElevationsTWCollectionTableEditorModel ),
             this, NumericPresentationManager, field, field.Name, ( field as ICollectionField ).GetEmptyCollectionFieldListManager() ) );
-         FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add( new CommandItem( TextManager.Current["Edit"], new SimpleCommand( EditTWSpotElevations ) ) );
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add( new CommandItem( TextManager.Current["Edit"], new SimpleCommand( EditTWSpotElevations ) ) );
 
          field = SupportElementField( "SpotElevationsTWCount" );
          FieldDefinitions.Add( new DomainFieldDefinition( this, field, field.Name, 0 ) );
@@ -765,14 +765,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
             IDomainElementManager pondManager = Manager.DomainDataSet.DomainElementManager( (int)ElementTypeEnum.StormSewerPond );
 
             ModelingElementManagerWrapper pondManagerWrapper = new ModelingElementManagerWrapper( new HmIDCollection( new int[] { downstreamElementID } ), (IModelingElementManager)pondManager, true,
-               new DictionaryEntryEx( TextManager.Current["automaticSelectionWithBrackets"], 0, DictionaryEntryExStringType.Explicit ),
+               new DictionaryEntryEx( TextManager.Current["automaticSelectionWithBrackets"], 0, DictionaryEntryExStringType.Key ),
                Project.Options.ElementIdentifierFormat );
 
             return pondManagerWrapper.AvailableChoices( fd, id );
          }
 
          IList defaultRetVal = new ArrayList();
-         defaultRetVal.Add( new DictionaryEntryEx( TextManager.Current["automaticSelectionWithBrackets"], 0, DictionaryEntryExStringType.Explicit ) );
+         defaultRetVal.Add( new DictionaryEntryEx( TextManager.Current["automaticSelectionWithBrackets"], 0, DictionaryEntryExStringType.Key ) );
          return defaultRetVal;
       }
 
@@ -789,14 +789,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
             IDomainElementManager pondManager = Manager.DomainDataSet.DomainElementManager( Manager.DomainDataSet.DomainElementTypeID( downstreamElementID ) );
 
             ModelingElementManagerWrapper pondManagerWrapper = new ModelingElementManagerWrapper( new HmIDCollection( new int[] { downstreamElementID } ), (IModelingElementManager)pondManager, true,
-               new DictionaryEntryEx( TextManager.Current["automaticSelectionWithBrackets"], 0, DictionaryEntryExStringType.Explicit ),
+               new DictionaryEntryEx( TextManager.Current["automaticSelectionWithBrackets"], 0, DictionaryEntryExStringType.Key ),
                Project.Options.ElementIdentifierFormat );
 
             return pondManagerWrapper.AvailableChoices( fd, id );
          }
 
          IList defaultRetVal = new ArrayList();
-         defaultRetVal.Add( new DictionaryEntryEx( TextManager.Current["automaticSelectionWithBrackets"], 0, DictionaryEntryExStringType.Explicit ) );
+         defaultRetVal.Add( new DictionaryEntryEx( TextManager.Current["automaticSelectionWithBrackets"], 0, DictionaryEntryExStringType.Key ) );
          return defaultRetVal;
       }
 

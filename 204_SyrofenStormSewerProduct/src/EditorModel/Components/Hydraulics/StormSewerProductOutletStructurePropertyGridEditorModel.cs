@@ -243,7 +243,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 
             IResultTimeVariantField id_Downstream = this.DomainDataSet.FieldManager.ResultField("CompositeOutletStructureResults_DownstreamID", "PondPackNumericalEngine", "CompositeOutletStructureResults") as IResultTimeVariantField;
 
-            NumericFormatter frm = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ManLength)];
+            NumericFormatter frm = NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Length)];
 
             ((HHResultDataConnection)this.DomainDataSet.NumericalEngine("PondPackNumericalEngine").ResultDataConnection).OutletStructureTailwaterIndex = j;
             ((HHResultDataConnection)this.DomainDataSet.NumericalEngine("PondPackNumericalEngine").ResultDataConnection).UseOutletStructureRow = true;

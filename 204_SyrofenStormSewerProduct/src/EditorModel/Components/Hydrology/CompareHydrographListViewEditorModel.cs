@@ -37,8 +37,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydrology
 
             // Only the one changed row is reported, flagged as a checkbox change, so listeners can
             // refresh that row alone.
-            OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Change, new ArrayList(new int[] {aposition}),
-                                                             ListViewItemAttributeChangeType.Checked));
+            OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(new int[] {aposition}),
+                                                             ListViewItemAttributeChangeType.CheckChanged));
 
             // Setting a check always succeeds.
             return true;

@@ -31,7 +31,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydrology
         /// </summary>
         public IField TimeFieldNamed(string name)
         {
-            return Manager.SupportElementField(name);
+            return ((ISupportElementManager)Manager).SupportElementField(name);
         }
 
         /// <summary>

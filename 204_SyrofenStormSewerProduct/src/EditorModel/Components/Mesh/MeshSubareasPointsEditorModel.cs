@@ -172,7 +172,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Mesh
 		/// </summary>
 		public void Refresh()
 		{
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ContentsChanged, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 
 		}
 

@@ -72,7 +72,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Network
 			((ProjectBase)this.CurrentProject).MakeDirty();
 			IList coll = new ArrayList(1);
 			coll.Add(aposition);
-			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ContentsChanged, coll, ListViewItemAttributeChangeType.Name));
+			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsReset, coll, ListViewItemAttributeChangeType.LabelChanged));
 
 
 			Commit();
@@ -245,7 +245,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Network
 			// Selects the first row, or -1 when the project has no subnetworks, so the view never
 			// points past an empty list.
 			SetPosition(Count > 0 ? 0:-1, false, true);
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ContentsChanged, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 
 		}
 		private void ProjectEventChannel_ProjectChanged(object aobject, ProjectEventArgs apea)
@@ -278,7 +278,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Network
 				this.SetPosition(-1, false, true);
 
 			}
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ContentsChanged, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 
 		private void ProjectEventChannel_ProjectClosed(object aobject, ProjectEventArgs apea)
@@ -289,7 +289,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Network
 			InitializeFieldDefinitions();
 			InitializeColumnDefinitions();
 			SetPosition(-1, false, true);
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ContentsChanged, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 
 

@@ -35,13 +35,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
 			// Porosity, wilting point, field capacity and unsaturated zone moisture all use three
 			// decimals, so a value such as 0.4 shows as 0.400.
 			ief = AttributeNamed("Aquifers_Porosity");
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, ief, ief.Name, ief.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals3Fmt)]));
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, ief, ief.Name, ief.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ThreeDecimalPlaces)]));
 
 			ief = AttributeNamed("Aquifers_WiltingPoint");
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, ief, ief.Name, ief.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals3Fmt)]));
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, ief, ief.Name, ief.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ThreeDecimalPlaces)]));
 
 			ief = AttributeNamed("Aquifers_FieldCapacity");
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, ief, ief.Name, ief.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals3Fmt)]));
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, ief, ief.Name, ief.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ThreeDecimalPlaces)]));
 
 			// Conductivity and lower groundwater loss rate use six decimals so that small rates
 			// are not rounded to zero on display.
@@ -52,10 +52,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, ief, ief.Name, ief.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.CommaSeparatedDecimalFmt)]));
 
 			ief = AttributeNamed("Aquifers_TensionSlope");
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, ief, ief.Name, ief.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SlopeFmt)]));
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, ief, ief.Name, ief.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Slope)]));
 
 			ief = AttributeNamed("Aquifers_UpperEvaporationFraction");
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, ief, ief.Name, ief.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals3Fmt)]));
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, ief, ief.Name, ief.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ThreeDecimalPlaces)]));
 
 			// Depths and elevations use one decimal.
 			ief = AttributeNamed("Aquifers_LowerEvaporationDepth");
@@ -71,7 +71,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, ief, ief.Name, ief.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals1Fmt)]));
 
 			ief = AttributeNamed("Aquifers_UnsaturatedZoneMoisture");
-			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, ief, ief.Name, ief.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals3Fmt)]));
+			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, ief, ief.Name, ief.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ThreeDecimalPlaces)]));
 		}
 	}
 

@@ -49,13 +49,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
 			IEditField ief = null;
 
 			ief = AttributeNamed( "LandUse_StreetCleaningInterval" );
-			this.FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, ief, ief.Name, ief.DefaultValue, this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals0Fmt)] ) );
+			this.FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, ief, ief.Name, ief.DefaultValue, this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimals0)] ) );
 
 			ief = AttributeNamed( "LandUse_PollutantAvailability" );
 			this.FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, ief, ief.Name, ief.DefaultValue, this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.CommaSeparatedDecimalFmt )] ) );
 
 			ief = AttributeNamed( "LandUse_LastCleaned" );
-			this.FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, ief, ief.Name, ief.DefaultValue, this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Decimals0Fmt )] ) );
+			this.FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, ief, ief.Name, ief.DefaultValue, this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Decimals0 )] ) );
 
 			ief = AttributeNamed("LandUse_UnitSystem");
 			this.FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(ief.Name, this, (IEnumeratedField)ief));

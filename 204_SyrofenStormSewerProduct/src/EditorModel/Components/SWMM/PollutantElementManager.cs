@@ -62,7 +62,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
 
 			// Co-pollutant fraction
 			ief = AttributeNamed( "Pollutant_CoFraction" );
-			FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, ief, ief.Name, ief.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Decimals3Fmt )] ) );
+			FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, ief, ief.Name, ief.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.ThreeDecimalPlaces )] ) );
 
 			// I and I concentration
 			ief = AttributeNamed( "Pollutant_IAndIConcentration" );

@@ -210,7 +210,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
                     ListManager.SupportedFields()[5],
                     ListManager.SupportedFields()[5].Name,
                     ((IEditField)ListManager.SupportedFields()[5]).DefaultValue,
-                    NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.InfiltrationRateFormatter)]));
+                    NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.InfiltrationRate)]));
             ((DomainFieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReturnNullValueWhenReadOnlyDelegate = new ReadOnlyDelegate(GetBlankReadOnly);
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(GetDataReadOnly);
 

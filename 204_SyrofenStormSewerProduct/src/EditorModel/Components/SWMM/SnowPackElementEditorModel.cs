@@ -112,7 +112,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, f.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.WholeNumber)]));
 
             f = AttributeNamed("SnowPack_PlowableImperviousArea");
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, f.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DecimalNumeric)]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, f.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal)]));
 
             f = AttributeNamed("SnowPack_PerviousMinimumMeltCoefficient");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, f.DefaultValue, StandardFormatters.SnowMeltCoefficientFormatter()));
@@ -139,17 +139,17 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, f.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.WholeNumber)]));
 
             f = AttributeNamed("SnowPack_SnowTransferredOut");
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, f.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DecimalNumeric)]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, f.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal)]));
             f = AttributeNamed("SnowPack_SnowTransfereredImpervious");
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, f.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DecimalNumeric)]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, f.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal)]));
             f = AttributeNamed("SnowPack_SnowTransferredPervious");
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, f.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DecimalNumeric)]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, f.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal)]));
 
             f = AttributeNamed("SnowPack_SnowMeltImmediate");
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, f.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DecimalNumeric)]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, f.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal)]));
 
             f = AttributeNamed("SnowPack_SnowMovedCatchment");
-            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, f.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DecimalNumeric)]));
+            FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, f.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Decimal)]));
 
             f = AttributeNamed("SnowPack_SnowCatchment");
             // Pick-only choice field whose list is built on demand by InitializeDomainElementList.
@@ -163,7 +163,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
 
             // Adds a command that starts a single pick in the drawing. It relies on the catchment
             // field being the last one added just above.
-            FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["selectSnowCatchment"], new SimpleCommand(new CommandDelegate(SelectCatchment))));
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["selectSnowCatchment"], new SimpleCommand(new CommandDelegate(SelectCatchment))));
         }
 
         #endregion Protected Methods 

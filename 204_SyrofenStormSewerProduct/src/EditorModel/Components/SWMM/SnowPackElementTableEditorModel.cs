@@ -61,7 +61,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
         /// </summary>
         public bool HasFormatter(int position)
         {
-            return NumericFormatters[position].Name != NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GenericNumeralFormatter);
+            return NumericFormatters[position].Name != NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GeneralNumbers);
         }
         /// <summary>
         /// After the user edits a formatter, its display unit may have changed. The labels are
@@ -130,8 +130,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
         {
             NumericFormatters.Add(NumericPresentationManager["snowmeltcoefficientformatter"]);
             NumericFormatters.Add(NumericPresentationManager["snowmeltcoefficientformatter"]);
-            NumericFormatters.Add(NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TemperatureFormatter)]);
-            NumericFormatters.Add(NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GenericNumeralFormatter)]);
+            NumericFormatters.Add(NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Temperature)]);
+            NumericFormatters.Add(NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GeneralNumbers)]);
             NumericFormatters.Add(NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DimensionFormatter)]);
             NumericFormatters.Add(NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DimensionFormatter)]);
             NumericFormatters.Add(NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DimensionFormatter)]);
@@ -145,7 +145,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
             SnowPackLabels.Clear();
             SnowPackLabels.Add(TextManager.Current["MinMeltCoeff"] + " (" + NumericPresentationManager["snowmeltcoefficientformatter"].DisplayUnitLabel + ")");
             SnowPackLabels.Add(TextManager.Current["MaxMeltCoeff"] + " (" + NumericPresentationManager["snowmeltcoefficientformatter"].DisplayUnitLabel + ")");
-            SnowPackLabels.Add(TextManager.Current["BaseTemperature"] + " (" + NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TemperatureFormatter)].DisplayUnitLabel + ")");
+            SnowPackLabels.Add(TextManager.Current["BaseTemperature"] + " (" + NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Temperature)].DisplayUnitLabel + ")");
             SnowPackLabels.Add(TextManager.Current["FractionFreeWaterCapacity"]);
             SnowPackLabels.Add(TextManager.Current["InitialSnowDepth"] + " (" + NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DimensionFormatter)].DisplayUnitLabel + ")");
             SnowPackLabels.Add(TextManager.Current["InitialFreeWater"] + " (" + NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DimensionFormatter)].DisplayUnitLabel + ")");

@@ -295,7 +295,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Statistics
             // chosen variable.
             MinValueAttributeDefinition = new UnitChangingDisconnectedAttributeDefinition("MinEventValue",
                              typeof(Double),
-                             NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FlowG),
+                             NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow),
                              Unit.None,
                              ChoiceValidaterFactory.Current.None(),
                              "MinEventValue",
@@ -325,7 +325,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Statistics
             // GetMinimumEventVolumeUnit whenever the variable changes.
             MinEventVolumeAttributeDefinition = new UnitChangingDisconnectedAttributeDefinition("MinEventVolume",
                              typeof(Double),
-                             NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Volume1G),
+                             NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.VolumeUnit),
                              Unit.CubicFeet,
                              ChoiceValidaterFactory.Current.None(),
                              "MinEventVolume",
@@ -342,7 +342,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Statistics
             // whatever unit is displayed.
             return new DisconnectedAttributeDefinition("SeperationTime",
                              typeof(Double),
-                             NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time1G),
+                             NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time),
                              Unit.Hours,
                              ChoiceValidaterFactory.Current.None(),
                              "SeperationTime",

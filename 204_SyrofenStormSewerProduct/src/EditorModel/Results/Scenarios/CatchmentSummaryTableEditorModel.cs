@@ -110,7 +110,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         /// </summary>
         protected override void InitializeElementIds()
         {
-            IField field = Manager.DomainElementField(
+            IField field = ((IDomainElementManager)Manager).DomainElementField(
                 "HMIActiveTopologyIsActive", "HMIActiveTopology");
             FilterContextCollection filterCollection = new FilterContextCollection();
             filterCollection.Add(field, ComparisonOperator.EqualTo, true);
@@ -166,21 +166,21 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             // Result columns show 0 when a result is missing.
             FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(resultField,
                 NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0d,
-                this, Manager));
+                this, (IDomainElementManager)Manager));
 
             resultField = ResultField(
                 "GVFCatchmentResults_CatchmentIntensity",
                 "GVFCatchmentResults");
             FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(resultField,
                 NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0d,
-                this, Manager));
+                this, (IDomainElementManager)Manager));
 
             resultField = ResultField(
                 "GVFCatchmentResults_CatchmentRationalFlow",
                 "GVFCatchmentResults");
             FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(resultField,
                 NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0d,
-                this, Manager));
+                this, (IDomainElementManager)Manager));
         }
 
 
@@ -188,14 +188,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             string resultFieldName,
             string resultRecordTypeName)
         {
-            return (IResultField)Manager.ResultField(resultFieldName, resultRecordTypeName);
+            return (IResultField)((IDomainElementManager)Manager).ResultField(resultFieldName, resultRecordTypeName);
         }
 
         private IField                          DomainElementField(
             string fieldName,
             string alternativeTypeName)
         {
-            return Manager.DomainElementField(fieldName, alternativeTypeName);
+            return ((IDomainElementManager)Manager).DomainElementField(fieldName, alternativeTypeName);
         }
 
         #endregion //Protected methods

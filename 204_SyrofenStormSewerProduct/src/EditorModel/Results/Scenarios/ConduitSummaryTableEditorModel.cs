@@ -198,34 +198,34 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 
       resultField = ResultField("BasicFlowResults_Flow", "BasicFlowResults");
       FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(
-                             resultField, NumericPresentationManager[resultField.FieldType.NumericFormatterName], 0.0, this,
+                             resultField, NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this,
                              (IDomainElementManager)Manager));
 
       resultField = ResultField("BasicVelocityResults_Velocity", "BasicVelocityResults");
       FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(
-                             resultField, NumericPresentationManager[resultField.FieldType.NumericFormatterName], 0.0, this,
+                             resultField, NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this,
                              (IDomainElementManager)Manager));
 
       resultField = ResultField("BoundingHydraulicGradeResults_HydraulicGradeLineIn",
         "BoundingHydraulicGradeResults");
       FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(
-                             resultField, NumericPresentationManager[resultField.FieldType.NumericFormatterName], 0.0, this,
+                             resultField, NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this,
                              (IDomainElementManager)Manager));
 
       resultField = ResultField("BoundingHydraulicGradeResults_HydraulicGradeLineOut",
         "BoundingHydraulicGradeResults");
       FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(
-                             resultField, NumericPresentationManager[resultField.FieldType.NumericFormatterName], 0.0, this,
+                             resultField, NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this,
                              (IDomainElementManager)Manager));
 
       resultField = ResultField("BoundingDepthResults_DepthIn", "BoundingDepthResults");
       FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(
-                             resultField, NumericPresentationManager[resultField.FieldType.NumericFormatterName], 0.0, this,
+                             resultField, NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this,
                              (IDomainElementManager)Manager));
 
       resultField = ResultField("BoundingDepthResults_DepthOut", "BoundingDepthResults");
       FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(
-                             resultField, NumericPresentationManager[resultField.FieldType.NumericFormatterName], 0.0, this,
+                             resultField, NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this,
                              (IDomainElementManager)Manager));
     }
 

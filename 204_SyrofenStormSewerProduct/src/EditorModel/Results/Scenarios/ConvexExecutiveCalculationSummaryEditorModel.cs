@@ -252,13 +252,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             ASHSupport.IField field = null;
             // label:
             FieldDefinitions.Add(new DomainFieldDefinition(this, GetAttribute, FieldNames.Label));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             //calc options
             field = new CalculationOptionsField(base.Manager.DomainDataSet.DomainDataSetType().NumericalEngineType("GVFPressureEngine"), base.Manager.DomainDataSet);
             ICalculationOptionsManager manager = base.Manager.DomainDataSet.ScenarioManager.CalculationOptionsManager("GVFPressureEngine");
             FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name, this, field, manager, this.Project.Options.ElementIdentifierFormat));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             IResultField field2 = (IResultField)base.Manager.DomainDataSet.FieldManager.ResultField(
                 "ElementResults_SubnetworkID", "GVFPressureEngine", "ElementResults");
@@ -292,7 +292,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).PickOnly = true;
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = new ChoicesDelegate(HandleNodeSummaryFilter);
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = false;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = false;
 
 
             SubnetworkIDField pipeSubnetworkChoices = new SubnetworkIDField("PipeReportFilter");
@@ -314,7 +314,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).PickOnly = true;
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = new ChoicesDelegate(HandlePipeSummaryFilter);
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = false;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = false;
 
             SubnetworkIDField pondSubnetworkChoices = new SubnetworkIDField("PondReportFilter");
             if (ids.Length > 0 && ids[0] == -1)
@@ -335,7 +335,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).PickOnly = true;
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = new ChoicesDelegate(HandlePipeSummaryFilter);
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = false;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = false;
 
             SubnetworkIDField conn = new SubnetworkIDField("PressureSubnetworkID");           
 
@@ -368,21 +368,21 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).PickOnly = true;
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = new ChoicesDelegate(HandlePressureSubnetworkFilter);            
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = false;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = false;
             // The highlight command reads whatever value this field holds when it runs, so it
             // always acts on the subnetwork currently shown.
-            FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(ASHSupport.TextManager.Current["HighlightSubnetwork"], new SimpleCommand(new CommandDelegate(HighlightPressureSubnetwork))));
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(ASHSupport.TextManager.Current["HighlightSubnetwork"], new SimpleCommand(new CommandDelegate(HighlightPressureSubnetwork))));
             
             field = new ConvexSubnetworkResultsTextField(
                 base.Manager.DomainDataSet);
             FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, string.Empty));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             // status field:
             ASHSupport.IField statusField = this.Manager.DomainDataSet.ScenarioManager.ResultField(
                 "EngineSummaryStatus", "GVFPressureEngine");
             FieldDefinitions.Add(new DomainFieldDefinition(this, statusField, statusField.Name, 0));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
         }
 
         private void UpdateEditorModel(IProject project)
@@ -454,18 +454,18 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                         Int32 value = ids[i];
                         if (value == -1)
                         {
-                            m_listNodeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["GravitySubnetworkLabel"], (object)value, DictionaryEntryExStringType.NotTranslated));
+                            m_listNodeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["GravitySubnetworkLabel"], (object)value, DictionaryEntryExStringType.Key));
                         }
                         else
                         {
-                            m_listNodeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["PressureSubnetworkLabel", value.ToString()], (object)value, DictionaryEntryExStringType.NotTranslated));
+                            m_listNodeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["PressureSubnetworkLabel", value.ToString()], (object)value, DictionaryEntryExStringType.Key));
                         }
                     }
                 }
                 else
                 {
                     m_listNodeSubnetworkList = new ArrayList();
-                    m_listNodeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["notAvailable"], -2, DictionaryEntryExStringType.NotTranslated));
+                    m_listNodeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["notAvailable"], -2, DictionaryEntryExStringType.Key));
                 }
             }
             return m_listNodeSubnetworkList;
@@ -490,18 +490,18 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                         Int32 value = ids[i];
                         if (value == -1)
                         {
-                            m_listPipeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["GravitySubnetworkLabel"], value, DictionaryEntryExStringType.NotTranslated));
+                            m_listPipeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["GravitySubnetworkLabel"], value, DictionaryEntryExStringType.Key));
                         }
                         else
                         {
-                            m_listPipeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["PressureSubnetworkLabel", value.ToString()], value, DictionaryEntryExStringType.NotTranslated));
+                            m_listPipeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["PressureSubnetworkLabel", value.ToString()], value, DictionaryEntryExStringType.Key));
                         }
                     }
                 }
                 else
                 {
                     m_listPipeSubnetworkList = new ArrayList();
-                    m_listPipeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["notAvailable"], -2, DictionaryEntryExStringType.NotTranslated));
+                    m_listPipeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["notAvailable"], -2, DictionaryEntryExStringType.Key));
                 }
             }
             return m_listPipeSubnetworkList;
@@ -527,18 +527,18 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                         Int32 value = ids[i];
                         if (value == -1)
                         {
-                            m_listPondSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["GravitySubnetworkLabel"], value, DictionaryEntryExStringType.NotTranslated));
+                            m_listPondSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["GravitySubnetworkLabel"], value, DictionaryEntryExStringType.Key));
                         }
                         else
                         {
-                            m_listPondSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["PressureSubnetworkLabel", value.ToString()], value, DictionaryEntryExStringType.NotTranslated));
+                            m_listPondSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["PressureSubnetworkLabel", value.ToString()], value, DictionaryEntryExStringType.Key));
                         }
                     }
                 }
                 else
                 {
                     m_listPondSubnetworkList = new ArrayList();
-                    m_listPondSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["notAvailable"], -2, DictionaryEntryExStringType.NotTranslated));
+                    m_listPondSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["notAvailable"], -2, DictionaryEntryExStringType.Key));
                 }
 
             }
@@ -685,7 +685,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                         if ( value > -1)
                         {                            
                             m_listPressureSubnetworkList.Add(new DictionaryEntryEx(
-                                TextManager.Current["PressureSubnetworkLabel", value.ToString()], (value - 1), DictionaryEntryExStringType.NotTranslated));
+                                TextManager.Current["PressureSubnetworkLabel", value.ToString()], (value - 1), DictionaryEntryExStringType.Key));
                         }
                     }
 
@@ -695,13 +695,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                     if (m_listPressureSubnetworkList.Count == 0)
                     {
                         m_listPressureSubnetworkList = new ArrayList();
-                        m_listPressureSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["notAvailable"], -2, DictionaryEntryExStringType.NotTranslated));
+                        m_listPressureSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["notAvailable"], -2, DictionaryEntryExStringType.Key));
                     }
                 }
                 else
                 {
                     m_listPressureSubnetworkList = new ArrayList();
-                    m_listPressureSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["notAvailable"], -2, DictionaryEntryExStringType.NotTranslated));
+                    m_listPressureSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["notAvailable"], -2, DictionaryEntryExStringType.Key));
                 }
             }
 

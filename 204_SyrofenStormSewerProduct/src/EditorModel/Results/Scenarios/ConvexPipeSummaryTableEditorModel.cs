@@ -228,7 +228,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                 labelField.Name, (labelField as IEditField).DefaultValue));
 
             // The label column comes from the element and is shown, not edited.
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             //Time to Max Flow, Max Flow
             rField = ResultField("FlowStatisticsResults_TimeToMaxFlow",

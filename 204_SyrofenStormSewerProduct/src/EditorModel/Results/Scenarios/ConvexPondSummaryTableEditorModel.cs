@@ -214,7 +214,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             FieldDefinitions.Add(new DomainFieldDefinition(this, labelField,
                 labelField.Name, (labelField as IEditField).DefaultValue));
 
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             //Time to Max WS Elev, Max WS Elev
             rField = ResultField("StandardStatistics_TimeToMaximumRENDATIA",

@@ -56,7 +56,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       {
         // The ArrayList passed here is empty, so listeners only get a general DataChanged signal
         // and no list of changed items.
-        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.DataChanged, new ArrayList()));
+        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
       }
     }
 
@@ -129,12 +129,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
     /// </summary>
     protected override void InitializeElementIds()
     {
-      IField activeField = Manager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
+      IField activeField = ((IDomainElementManager)Manager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
       FilterContextCollection allFilters = new FilterContextCollection();
       allFilters.Add(activeField, ComparisonOperator.EqualTo, true);
       allFilters.AdditionalFilterStringToFieldsMap["HMIActiveTopologyIsActive"] = activeField;
 
-      ElementIds = Manager.SelectElementIDs(new SortContextCollection(), allFilters);
+      ElementIds = (HmIDCollection)((ISelectableManager)Manager).SelectElementIDs(new SortContextCollection(), allFilters);
 
       // Starts with every listed row selected. Both properties hold the same collection.
       SelectedIds = ElementIds;
@@ -152,7 +152,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 
       // label 
       desiredField = Manager.ModelingElementField("Label");
-      FieldDefinitions.Add(new DomainFieldDefinition(this, desiredField, desiredField.Name, desiredField.DefaultValue));
+      FieldDefinitions.Add(new DomainFieldDefinition(this, desiredField, desiredField.Name, ((IEditField)desiredField).DefaultValue));
       ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
       // inletType
@@ -179,11 +179,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       desiredResultField = ResultField("CatchbasinNodeResults_CapturedFlow", "CatchbasinNodeResults");
       // Flows use the fixed three-decimal formatter, while the later columns take the formatter of
       // their own field type.
-      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Default3DDecimalPlaces)], 0.0, this, Manager));
+      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ThreeDecimalPlaces)], 0.0, this, Manager));
 
       // BypassedFlow
       desiredResultField = ResultField("GVFBypassedFlowResults_BypassedTotalFlow", "GVFBypassedFlowResults");
-      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Default3DDecimalPlaces)], 0.0, this, Manager));
+      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ThreeDecimalPlaces)], 0.0, this, Manager));
 
       // target inlet ID
       desiredResultField = ResultField("GVFBypassedFlowResults_BypassedTargetID", "GVFBypassedFlowResults");
@@ -198,20 +198,20 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 
       // CaptureEfficiency
       desiredResultField = ResultField("CatchbasinNodeResults_CaptureEfficiency", "CatchbasinNodeResults");
-      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[((IDomainField)desiredResultField).FieldType.NumericFormatterName], 0.0, this, Manager));
+      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[((IDomainField)desiredResultField).FieldType.NumericFormatterName], 0.0, this, (IDomainElementManager)Manager));
 
       // depth
       desiredResultField = ResultField("CatchBasinGutterResults_Depth", "CatchBasinGutterResults");
-      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[((IDomainField)desiredResultField).FieldType.NumericFormatterName], 0.0, this, Manager));
+      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[((IDomainField)desiredResultField).FieldType.NumericFormatterName], 0.0, this, (IDomainElementManager)Manager));
 
       // spread
       desiredResultField = ResultField("CatchBasinGutterResults_Spread", "CatchBasinGutterResults");
-      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[((IDomainField)desiredResultField).FieldType.NumericFormatterName], 0.0, this, Manager));
+      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[((IDomainField)desiredResultField).FieldType.NumericFormatterName], 0.0, this, (IDomainElementManager)Manager));
     }
 
     private IResultField ResultField(string resultFieldName, string resultRecordTypeName)
     {
-      return Manager.ResultField(resultFieldName, resultRecordTypeName);
+      return ((IDomainElementManager)Manager).ResultField(resultFieldName, resultRecordTypeName);
     }
 
     private void InitializeColumnDefinitions()
@@ -228,7 +228,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 
     private IField DomainElementField(string fieldName, string alternativeTypeName)
     {
-      return Manager.DomainElementField(fieldName, alternativeTypeName);
+      return ((IDomainElementManager)Manager).DomainElementField(fieldName, alternativeTypeName);
     }
 
     #endregion
@@ -240,7 +240,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       // applicable" entry with value 0, so an ID of 0 still shows a label.
       ModelingElementManagerWrapper choicesManager = new ModelingElementManagerWrapper(Manager.DomainDataSet.SupportElementManager(103),
         true,
-        new DictionaryEntryEx(TextManager.Current["notApplicableWithParentheses"], 0, DictionaryEntryExStringType.Label),
+        new DictionaryEntryEx(TextManager.Current["notApplicableWithParentheses"], 0, DictionaryEntryExStringType.Key),
         ((IProject) Project).Options.ElementIdentifierFormat);
 
       return choicesManager.AvailableChoices(fd, id);
@@ -279,10 +279,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         IList choices = new ArrayList();
 
         choices.Add( new DictionaryEntryEx(
-          TextManager.Current["notApplicableWithParentheses"], Double.NaN, DictionaryEntryExStringType.Label ) );
+          TextManager.Current["notApplicableWithParentheses"], Double.NaN, DictionaryEntryExStringType.Key ) );
 
         choices.Add( new DictionaryEntryEx(
-          TextManager.Current["notApplicableWithParentheses"], 0, DictionaryEntryExStringType.Label ) );
+          TextManager.Current["notApplicableWithParentheses"], 0, DictionaryEntryExStringType.Key ) );
 
         return choices;
       }

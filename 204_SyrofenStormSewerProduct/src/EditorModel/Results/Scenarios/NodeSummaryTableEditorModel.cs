@@ -48,7 +48,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       }
       else
       {
-        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.DataChanged, new ArrayList()));
+        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
       }
     }
 
@@ -127,12 +127,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
     /// </summary>
     protected override void InitializeElementIds()
     {
-      IField activeField = Manager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
+      IField activeField = ((IDomainElementManager)Manager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
       FilterContextCollection allFilters = new FilterContextCollection();
       allFilters.Add(activeField, ComparisonOperator.EqualTo, true);
       allFilters.AdditionalFilterStringToFieldsMap["HMIActiveTopologyIsActive"] = activeField;
 
-      ElementIds = Manager.SelectElementIDs(new SortContextCollection(), allFilters);
+      ElementIds = (HmIDCollection)((ISelectableManager)Manager).SelectElementIDs(new SortContextCollection(), allFilters);
       SelectedIds = ElementIds;
     }
 
@@ -148,7 +148,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 
       // label 
       desiredField = Manager.ModelingElementField("Label");
-      FieldDefinitions.Add(new DomainFieldDefinition(this, desiredField, desiredField.Name, desiredField.DefaultValue));
+      FieldDefinitions.Add(new DomainFieldDefinition(this, desiredField, desiredField.Name, ((IEditField)desiredField).DefaultValue));
       ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
       // element type 
@@ -168,38 +168,38 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 
       // TotalFlowIn
       desiredResultField = ResultField("FlowInResults_TotalFlowIn", "FlowInResults");
-      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[desiredResultField.FieldType.NumericFormatterName], 0.0, this, Manager));
+      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[((IDomainField)desiredResultField).FieldType.NumericFormatterName], 0.0, this, Manager));
 
       // TotalFlowOut
       desiredResultField = ResultField("FlowOutResults_TotalFlowOut", "FlowOutResults");
-      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[desiredResultField.FieldType.NumericFormatterName], 0.0, this, Manager));
+      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[((IDomainField)desiredResultField).FieldType.NumericFormatterName], 0.0, this, Manager));
 
       // ground elevation
       desiredField = DomainElementField("Physical_GroundElevation", "Physical");
-      FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, desiredField, desiredField.Name, desiredField.DefaultValue, NumericPresentationManager[desiredField.FieldType.NumericFormatterName]));
+      FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, desiredField, desiredField.Name, ((IEditField)desiredField).DefaultValue, NumericPresentationManager[((IDomainField)desiredField).FieldType.NumericFormatterName]));
       ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
       // Invert elevation
       desiredField = DomainElementField("Physical_InvertElevation", "Physical");
       // The stored value is replaced by GetInvertValue, which reads invert elevation by the
       // element's own type.
-      FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, desiredField, desiredField.Name, desiredField.DefaultValue, NumericPresentationManager[desiredField.FieldType.NumericFormatterName]));
+      FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, desiredField, desiredField.Name, ((IEditField)desiredField).DefaultValue, NumericPresentationManager[((IDomainField)desiredField).FieldType.NumericFormatterName]));
       ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).GetValueDelegate = new GetValueDelegate(GetInvertValue);
       ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
       // EGL IN
       desiredResultField = ResultField("BoundingEnergyGradeLineResults_EnergyGradeLineIn", "BoundingEnergyGradeLineResults");
-      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[((IDomainField)desiredResultField).FieldType.NumericFormatterName], 0.0d, this, Manager));
+      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[((IDomainField)desiredResultField).FieldType.NumericFormatterName], 0.0d, this, (IDomainElementManager)Manager));
 
       // EGL OUT
       desiredResultField = ResultField("BoundingEnergyGradeLineResults_EnergyGradeLineOut", "BoundingEnergyGradeLineResults");
-      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[((IDomainField)desiredResultField).FieldType.NumericFormatterName], 0.0d, this, Manager));
+      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[((IDomainField)desiredResultField).FieldType.NumericFormatterName], 0.0d, this, (IDomainElementManager)Manager));
 
     }
 
     private IResultField ResultField(string resultFieldName, string resultRecordTypeName)
     {
-      return Manager.ResultField(resultFieldName, resultRecordTypeName);
+      return ((IDomainElementManager)Manager).ResultField(resultFieldName, resultRecordTypeName);
     }
 
     private void InitializeColumnDefinitions()
@@ -214,7 +214,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 
     private IField DomainElementField(string fieldName, string alternativeTypeName)
     {
-      return Manager.DomainElementField(fieldName, alternativeTypeName);
+      return ((IDomainElementManager)Manager).DomainElementField(fieldName, alternativeTypeName);
     }
 
     #endregion
@@ -277,7 +277,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         choices.Add(new DictionaryEntryEx(
           TextManager.Current["notApplicableWithParentheses"],
           outfallId,
-          DictionaryEntryExStringType.Label));
+          DictionaryEntryExStringType.Key));
 
         return choices;
       }
@@ -286,7 +286,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       choices.Add(new DictionaryEntryEx(
         TextManager.Current["notApplicableWithParentheses"],
         Double.NaN,
-        DictionaryEntryExStringType.Label));
+        DictionaryEntryExStringType.Key));
 
       return choices;
     }

@@ -195,7 +195,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 
 
 			field = Manager.ModelingElementField("Label");
-			FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, field.DefaultValue));
+			FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, ((IEditField)field).DefaultValue));
 			((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 			
 			// Manually add in the 'SummaryElementType' field (which is calculated from 'DomElemType', but is represented as an enum type);
@@ -220,22 +220,22 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 			// Inflow
 			resultField = ResultField("FlowInResults_TotalFlowIn", "FlowInResults");
 			this.FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(resultField,
-				NumericPresentationManager[resultField.FieldType.NumericFormatterName], 0.0, this, Manager));
+				NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this, Manager));
 
 			// Flow Out
 			resultField = ResultField("FlowOutResults_TotalFlowOut", "FlowOutResults");
 			this.FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(resultField,
-				NumericPresentationManager[resultField.FieldType.NumericFormatterName], 0.0, this, Manager));
+				NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this, Manager));
 
 			// Hydraulic Grade
 			resultField = ResultField("BasicHydraulicGradeResults_HydraulicGrade", "BasicHydraulicGradeResults");
 			this.FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(resultField,
-				NumericPresentationManager[resultField.FieldType.NumericFormatterName], 0.0, this, Manager));
+				NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this, Manager));
 
 			// Volume
 			resultField = ResultField("BasicVolumeResults_Volume", "BasicVolumeResults");
 			this.FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(resultField,
-				NumericPresentationManager[resultField.FieldType.NumericFormatterName], 0.0, this, Manager));
+				NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this, Manager));
 		}
 
 		/// <summary>

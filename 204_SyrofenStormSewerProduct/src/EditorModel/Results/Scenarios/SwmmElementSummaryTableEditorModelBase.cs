@@ -92,14 +92,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         protected override void InitializeFieldDefinitions()
         {
             // Element ID
-            IField field = Project.DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.ModelingElement, 20);
+            IField field = Project.DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.DomainElement, 20);
             // A value of -1 is used as the default for ElementID.
             FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, -1));
             ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
             // Label
-            field = Project.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.ModelingElement, 20);
-            _LabelFieldDefinition = new DomainFieldDefinition(this, field, field.Name, field.DefaultValue);
+            field = Project.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 20);
+            _LabelFieldDefinition = new DomainFieldDefinition(this, field, field.Name, ((IEditField)field).DefaultValue);
             FieldDefinitions.Add(_LabelFieldDefinition);
             ((FieldDefinitionBase)_LabelFieldDefinition).ReadOnly = true;
             _LabelFieldDefinition.SetSupportsSetValues(false);
@@ -119,7 +119,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             // The result field is looked up under the engine name "IxsalioProductEngine".
             IResultField resultField = ResultField(resultFieldName, resultRecordName);
             IFieldDefinition resultFieldDefinition = FieldDefinitionFactory.NewResultsFieldDefinition(resultField,
-                                                                                   NumericPresentationManager[resultField.FieldType.NumericFormatterName], 0.0, this,
+                                                                                   NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this,
                                                                                    Manager);
             // Manually forcing the RunoffStatistics to read-only results properties.
             // The RunoffStatistics are represented as fields in the results, but modeled as a node in

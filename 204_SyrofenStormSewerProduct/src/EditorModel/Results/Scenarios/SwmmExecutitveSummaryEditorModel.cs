@@ -248,7 +248,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 		private IFieldDefinition CreateUnitizedDomainElementFieldDefinition(IField sourceField)
 		{
 			return new UnitizedDomainFieldDefinition(this, sourceField, sourceField.Name, double.NaN, 
-                NumericPresentationManager[sourceField.FieldType.NumericFormatterName]);
+                NumericPresentationManager[((IDomainField)sourceField).FieldType.NumericFormatterName]);
 		}
 
 		private IFieldDefinition CreateReferenceDomainElementFieldDefinition(IField sourceField)

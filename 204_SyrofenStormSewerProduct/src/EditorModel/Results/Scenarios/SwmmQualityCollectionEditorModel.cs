@@ -53,31 +53,31 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 
             // Masses use the RainFall_0_0000 formatter, giving four decimals, so small loads are
             // not shown as zero.
-            AddNewDomainFieldDefinition("FlowQuality_DryWeatherInflow", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.RainFall_0_0000));
-            AddNewDomainFieldDefinition("FlowQuality_WetWeatherInflow", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.RainFall_0_0000));
-            AddNewDomainFieldDefinition("FlowQuality_GroundWaterInflow", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.RainFall_0_0000));
-            AddNewDomainFieldDefinition("FlowQuality_RDIIInflow", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.RainFall_0_0000));
-            AddNewDomainFieldDefinition("FlowQuality_ExternalInflow", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.RainFall_0_0000));
-            AddNewDomainFieldDefinition("FlowQuality_ExternalOutflow", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.RainFall_0_0000));
-            AddNewDomainFieldDefinition("FlowQuality_FloodingLoss", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.RainFall_0_0000));
-            AddNewDomainFieldDefinition("FlowQuality_ExfilLoss", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.RainFall_0_0000));
-            AddNewDomainFieldDefinition("FlowQuality_MassReacted", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.RainFall_0_0000));
-            AddNewDomainFieldDefinition("FlowQuality_InitialStoredMass", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.RainFall_0_0000));
-            AddNewDomainFieldDefinition("FlowQuality_FinalStoredMass", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.RainFall_0_0000));
+            AddNewDomainFieldDefinition("FlowQuality_DryWeatherInflow", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.FourDecimalPlaces));
+            AddNewDomainFieldDefinition("FlowQuality_WetWeatherInflow", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.FourDecimalPlaces));
+            AddNewDomainFieldDefinition("FlowQuality_GroundWaterInflow", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.FourDecimalPlaces));
+            AddNewDomainFieldDefinition("FlowQuality_RDIIInflow", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.FourDecimalPlaces));
+            AddNewDomainFieldDefinition("FlowQuality_ExternalInflow", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.FourDecimalPlaces));
+            AddNewDomainFieldDefinition("FlowQuality_ExternalOutflow", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.FourDecimalPlaces));
+            AddNewDomainFieldDefinition("FlowQuality_FloodingLoss", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.FourDecimalPlaces));
+            AddNewDomainFieldDefinition("FlowQuality_ExfilLoss", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.FourDecimalPlaces));
+            AddNewDomainFieldDefinition("FlowQuality_MassReacted", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.FourDecimalPlaces));
+            AddNewDomainFieldDefinition("FlowQuality_InitialStoredMass", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.FourDecimalPlaces));
+            AddNewDomainFieldDefinition("FlowQuality_FinalStoredMass", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.FourDecimalPlaces));
             // The continuity error is a percentage, so it takes the P2 formatter instead of the
             // mass formatter.
             AddNewDomainFieldDefinition("FlowQuality_ContinuityError", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.General_P2_0));
 
             // The runoff group follows the routing group; both end with their own continuity error
             // column.
-            AddNewDomainFieldDefinition("RunoffQuality_InitialBuildUp", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.RainFall_0_0000));
-            AddNewDomainFieldDefinition("RunoffQuality_SurfaceBuildup", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.RainFall_0_0000));
-            AddNewDomainFieldDefinition("RunoffQuality_WetDeposition", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.RainFall_0_0000));
-            AddNewDomainFieldDefinition("RunoffQuality_SweepingRemoval", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.RainFall_0_0000));
-            AddNewDomainFieldDefinition("RunoffQuality_InfiltrationLoss", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.RainFall_0_0000));
-            AddNewDomainFieldDefinition("RunoffQuality_BMPRemoval", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.RainFall_0_0000));
-            AddNewDomainFieldDefinition("RunoffQuality_SurfaceRunoff", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.RainFall_0_0000));
-            AddNewDomainFieldDefinition("RunoffQuality_RemainingBuildup", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.RainFall_0_0000));
+            AddNewDomainFieldDefinition("RunoffQuality_InitialBuildUp", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.FourDecimalPlaces));
+            AddNewDomainFieldDefinition("RunoffQuality_SurfaceBuildup", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.FourDecimalPlaces));
+            AddNewDomainFieldDefinition("RunoffQuality_WetDeposition", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.FourDecimalPlaces));
+            AddNewDomainFieldDefinition("RunoffQuality_SweepingRemoval", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.FourDecimalPlaces));
+            AddNewDomainFieldDefinition("RunoffQuality_InfiltrationLoss", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.FourDecimalPlaces));
+            AddNewDomainFieldDefinition("RunoffQuality_BMPRemoval", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.FourDecimalPlaces));
+            AddNewDomainFieldDefinition("RunoffQuality_SurfaceRunoff", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.FourDecimalPlaces));
+            AddNewDomainFieldDefinition("RunoffQuality_RemainingBuildup", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.FourDecimalPlaces));
             AddNewDomainFieldDefinition("RunoffQuality_ContinuityError", FieldDefinitionType.UnitizedDomainFieldDefinition, GetFormatter(StandardNumericFormatters.General_P2_0));
         }
 

@@ -202,7 +202,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
 				case "SteadyStateHydrographEquivalent":
 				case "SteadyStateType_UseSimpleControls":
 					controllingField = CalculationOptionsField("TimeAnalysisType");
-					if((TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == TimeAnalysisTypeEnum.SteadyState)
+					if((EpaNetEngine_TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == EpaNetEngine_TimeAnalysisTypeEnum.SteadyStateType)
 						return true;
 					else
 						return false;
@@ -222,7 +222,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
                     else if ((int)controllingField.GetValue(elementID) == GVFPressureEngine)
                     {
                         controllingField = CalculationOptionsField("TimeAnalysisType");
-                        if ((TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == TimeAnalysisTypeEnum.EPS)
+                        if ((EpaNetEngine_TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == EpaNetEngine_TimeAnalysisTypeEnum.EpsType)
                             return true;
                         else
                             return false;
@@ -238,7 +238,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
                     if ((int)controllingField.GetValue(elementID) != GVFPressureEngine)
                         return true;
                     controllingField = CalculationOptionsField("TimeAnalysisType");
-                    if ((TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == TimeAnalysisTypeEnum.EPS)
+                    if ((EpaNetEngine_TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == EpaNetEngine_TimeAnalysisTypeEnum.EpsType)
                         return true;
                     else
                         return false;
@@ -246,13 +246,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
 				case "EpsType_HydrologicTimeStep":
 				case "OverrideReportingTimeStep":
 					controllingField = CalculationOptionsField("TimeAnalysisType");
-					if((TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == TimeAnalysisTypeEnum.EPS)
+					if((EpaNetEngine_TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == EpaNetEngine_TimeAnalysisTypeEnum.EpsType)
 						return true;
 					else
 						return false;
 				case "EpsType_ReportingTimeStep":
 					controllingField = CalculationOptionsField("TimeAnalysisType");
-					if((TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == TimeAnalysisTypeEnum.EPS)
+					if((EpaNetEngine_TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == EpaNetEngine_TimeAnalysisTypeEnum.EpsType)
 					{
 						controllingField = CalculationOptionsField("OverrideReportingTimeStep");
 						// The reporting time step is shown only for EPS runs whose reporting
@@ -271,7 +271,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
                     else if ((int)controllingField.GetValue(elementID) == GVFPressureEngine)
 					{
 						controllingField = CalculationOptionsField("TimeAnalysisType");
-                        if ((TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == TimeAnalysisTypeEnum.SteadyState)
+                        if ((EpaNetEngine_TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == EpaNetEngine_TimeAnalysisTypeEnum.SteadyStateType)
 							return true;
 						else
 							return false;
@@ -286,7 +286,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
                     else if ((int)controllingField.GetValue(elementID) == GVFPressureEngine)
                     {
                         controllingField = CalculationOptionsField("TimeAnalysisType");
-                        if ((TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == TimeAnalysisTypeEnum.EPS)
+                        if ((EpaNetEngine_TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == EpaNetEngine_TimeAnalysisTypeEnum.EpsType)
                             return true;
                         else
                             return false;

@@ -64,7 +64,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis {
             get {
                 if (m_field == null) {
                     m_field = Project.DomainDataSet.FieldManager.
-                        ModelingElementField("Label", ModelingElementType.Catchment, 0);
+                        ModelingElementField("Label", ModelingElementType.DomainElement, 0);
                 }
                 return m_field;
             }
@@ -95,7 +95,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis {
                 ElementIds.Add(idmap[id]);
             }
             // The visible row set has been replaced, so the whole view is refreshed.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.RefreshAll));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new System.Collections.ArrayList()));
         }
 
         /// <summary>
@@ -163,7 +163,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis {
                 }
             }
 
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.RefreshAll));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new System.Collections.ArrayList()));
         }
 
         /// <summary>
@@ -178,7 +178,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis {
             for (int i = 0; i < manager.Count; i++) {
                 myManager.Elements().Add(manager.Elements()[i]);
             }
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.RefreshAll));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new System.Collections.ArrayList()));
         }
 
         #endregion
@@ -268,66 +268,66 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis {
             // Numeric results default to NaN, not zero, so a missing value is not read as a real
             // 0.
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, double.NaN, 
-                NumericPresentationManager[field.TypeCategory]));
+                NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
             field = CriticalSummaryElementManager.Field("DischargeVolume");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, double.NaN, 
-                NumericPresentationManager[field.TypeCategory]));
+                NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
             
             field = CriticalSummaryElementManager.Field("MaximumVelocity");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, double.NaN, 
-                NumericPresentationManager[field.TypeCategory]));
+                NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
             field = CriticalSummaryElementManager.Field("Flow");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, double.NaN, 
-                NumericPresentationManager[field.TypeCategory]));
+                NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
             
             field = CriticalSummaryElementManager.Field("Status");
             FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, String.Empty));
 
             field = CriticalSummaryElementManager.Field("ConduitSoffit");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, double.NaN, 
-                NumericPresentationManager[field.TypeCategory]));
+                NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
             field = CriticalSummaryElementManager.Field("ConduitInvert");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, double.NaN, 
-                NumericPresentationManager[field.TypeCategory]));
+                NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
             
             field = CriticalSummaryElementManager.Field("ConduitRise");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, double.NaN, 
-                NumericPresentationManager[field.TypeCategory]));
+                NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
             field = CriticalSummaryElementManager.Field("ConduitFreeboardStart");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, double.NaN,
-                NumericPresentationManager[field.TypeCategory]));
+                NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
             field = CriticalSummaryElementManager.Field("ElevationGroundStart");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, double.NaN,
-                NumericPresentationManager[field.TypeCategory]));
+                NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
             field = CriticalSummaryElementManager.Field("InvertStop");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, double.NaN,
-                NumericPresentationManager[field.TypeCategory]));
+                NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
             field = CriticalSummaryElementManager.Field("SoffitStop");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, double.NaN,
-                NumericPresentationManager[field.TypeCategory]));
+                NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
             field = CriticalSummaryElementManager.Field("ConduitFreeboardStop");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, double.NaN,
-                NumericPresentationManager[field.TypeCategory]));
+                NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
             field = CriticalSummaryElementManager.Field("ElevationGroundStop");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, double.NaN,
-                NumericPresentationManager[field.TypeCategory]));
+                NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
             field = CriticalSummaryElementManager.Field("HydraulicGradeIn");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, double.NaN,
-                NumericPresentationManager[field.TypeCategory]));
+                NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
             field = CriticalSummaryElementManager.Field("HydraulicGradeOut");
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, double.NaN,
-                NumericPresentationManager[field.TypeCategory]));
+                NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
             field = CriticalSummaryElementManager.Field("StatusColor");
             DomainColorFieldDefinition fd = new DomainColorFieldDefinition(ColorDisplayFormat.NameAndSwatch, this, field,

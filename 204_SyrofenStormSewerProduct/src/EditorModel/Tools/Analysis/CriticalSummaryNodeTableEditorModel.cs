@@ -179,7 +179,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis
       public void ApplyStatusColors(CriticalStormSummaryOptionsElement options)
       {
          // Statuses not listed in the switch leave the element's StatusColor unchanged.
-         foreach (var element in CriticalSummaryElementManager.Elements())
+         foreach (CriticalSummaryElement element in CriticalSummaryElementManager.Elements())
          {
             switch (element.CriticalSummaryStatus)
             {
@@ -364,47 +364,47 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis
          field = CriticalSummaryElementManager.Field("RimElevation");
          // Unitized fields pick their display units from the presentation manager by the field's
          // type category.
-         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[field.TypeCategory]));
+         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
          // required freeboard
          field = CriticalSummaryElementManager.Field("RequiredFreeboard");
-         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[field.TypeCategory]));
+         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
          // freeboard elevation
          field = CriticalSummaryElementManager.Field("FreeboardElevation");
-         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[field.TypeCategory]));
+         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
          // freeboard height
          field = CriticalSummaryElementManager.Field("FreeboardHeight");
-         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[field.TypeCategory]));
+         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
          // surcharged depth
          field = CriticalSummaryElementManager.Field("SurchargedDepth");
-         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[field.TypeCategory]));
+         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
          // flow over capacity
          field = CriticalSummaryElementManager.Field("FlowOverCapacity");
-         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[field.TypeCategory]));
+         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
          // flooded
          field = CriticalSummaryElementManager.Field("FlowFlooded");
-         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[field.TypeCategory]));
+         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
          // flooded volume
          field = CriticalSummaryElementManager.Field("FloodedVolume");
-         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[field.TypeCategory]));
+         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
          // discharge volume
          field = CriticalSummaryElementManager.Field("DischargeVolume");
-         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[field.TypeCategory]));
+         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
          // maximum velocity
          field = CriticalSummaryElementManager.Field("MaximumVelocity");
-         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[field.TypeCategory]));
+         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
          // flow in the inletpipe
          field = CriticalSummaryElementManager.Field("PipeFlow");
-         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[field.TypeCategory]));
+         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
          //critical node summary status
          field = CriticalSummaryElementManager.Field("Status");
@@ -412,11 +412,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis
 
          // hydraulicGrade
          field = CriticalSummaryElementManager.Field("HydraulicGrade");
-         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[field.TypeCategory]));
+         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
          // soffit
          field = CriticalSummaryElementManager.Field("Soffit");
-         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[field.TypeCategory]));
+         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, Double.NaN, NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
          //Status Color
          field = CriticalSummaryElementManager.Field("StatusColor");

@@ -99,16 +99,16 @@ namespace Syrofen.StormSewerProduct.Forms.Components.DTM
             this.Text = FormModel.Label;
 
             //actions
-            buttonOK.Text = Support.TextManager.Current[buttonOK.Name];
-            buttonCancel.Text = Support.TextManager.Current[buttonCancel.Name];
-            buttonHelp.Text = Support.TextManager.Current[buttonHelp.Name];
-            buttonResetToDefaults.Text = Support.TextManager.Current[buttonResetToDefaults.Name];
-            groupHeaderAccuracy.GroupLabel = Support.TextManager.Current[groupHeaderAccuracy.Name];
+            buttonOK.Text = Syrofen.Support.Support.TextManager.Current[buttonOK.Name];
+            buttonCancel.Text = Syrofen.Support.Support.TextManager.Current[buttonCancel.Name];
+            buttonHelp.Text = Syrofen.Support.Support.TextManager.Current[buttonHelp.Name];
+            buttonResetToDefaults.Text = Syrofen.Support.Support.TextManager.Current[buttonResetToDefaults.Name];
+            groupHeaderAccuracy.GroupLabel = Syrofen.Support.Support.TextManager.Current[groupHeaderAccuracy.Name];
         }
 
         protected override void InitializeVisually()
         {
-            Icon = (Icon)Support.GraphicResourceManager.Current["catchment"];
+            Icon = (Icon)Syrofen.Support.Support.GraphicResourceManager.Current["catchment"];
         }
 
         protected override void InitializeEvents()

@@ -54,7 +54,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.DTM
         {
             DTMSettingElement dtmSettingElement = DTMTraceSelectAssistanceFormModel.CurrentElement.GetActiveDTM();
 
-            string currentText = Support.TextManager.Current["TraceFlowDownstream"];
+            string currentText = Syrofen.Support.Support.TextManager.Current["TraceFlowDownstream"];
             // With no active DTM, the title has no label suffix.
             if (dtmSettingElement != null)
             {
@@ -62,16 +62,16 @@ namespace Syrofen.StormSewerProduct.Forms.Components.DTM
             }
             this.Text = currentText;
 
-            buttonApply.Text = Support.TextManager.Current["Apply"];
+            buttonApply.Text = Syrofen.Support.Support.TextManager.Current["Apply"];
 
-            labelSelect.Text = Support.TextManager.Current["SelectTraceFlowStartPoint"];
-            labelWarning.Text = Support.TextManager.Current["SelectTraceFlowValidPoint"];
-            groupHeaderUserControlOption.GroupLabel = Support.TextManager.Current["Options"];
+            labelSelect.Text = Syrofen.Support.Support.TextManager.Current["SelectTraceFlowStartPoint"];
+            labelWarning.Text = Syrofen.Support.Support.TextManager.Current["SelectTraceFlowValidPoint"];
+            groupHeaderUserControlOption.GroupLabel = Syrofen.Support.Support.TextManager.Current["Options"];
 
             // Puts the error icon beside the warning label, using the same text as the label.
-            this.errorProvider1.SetError(labelWarning, Support.TextManager.Current["SelectTraceFlowValidPoint"]);
+            this.errorProvider1.SetError(labelWarning, Syrofen.Support.Support.TextManager.Current["SelectTraceFlowValidPoint"]);
 
-            toolStripButtonClear.Text = Support.TextManager.Current[toolStripButtonClear.Name];
+            toolStripButtonClear.Text = Syrofen.Support.Support.TextManager.Current[toolStripButtonClear.Name];
 
             // Starts in the select state, matching the valid-point branch of HandlePointSelected.
             panelWarning.Visible = false;
@@ -80,7 +80,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.DTM
             panelSelect.Visible = true;
             panelSelect.BringToFront();
 
-            toolStripButtonClear.ToolTipText = Support.TextManager.Current["ClearTraceResults"];
+            toolStripButtonClear.ToolTipText = Syrofen.Support.Support.TextManager.Current["ClearTraceResults"];
 
             base.InitializeText();
         }
@@ -96,10 +96,10 @@ namespace Syrofen.StormSewerProduct.Forms.Components.DTM
 
             ImageList imageList = new ImageList(components);
 
-            System.Drawing.Icon helpIcon = (System.Drawing.Icon)Support.GraphicResourceManager.Current["help"];
+            System.Drawing.Icon helpIcon = (System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["help"];
             imageList.Images.Add(helpIcon);
 
-            System.Drawing.Icon clearIcon = (System.Drawing.Icon)Support.GraphicResourceManager.Current["clear"];
+            System.Drawing.Icon clearIcon = (System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["clear"];
             imageList.Images.Add(clearIcon);
 
             this.toolStripTraceDown.ImageList = imageList;
@@ -239,7 +239,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.DTM
             switch (itemTag)
             {
                 case "Help":
-                    this.HtmlHelp.ShowHelp(this, HelpWindowType.Splitter, "80026");
+                    this.HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "80026");
                     break;
                 case "Clear":
                     // The finally block restores the cursor even when clearing throws.

@@ -144,7 +144,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Hydraulics
 
 		private void controlStructuresListViewControl_HelpClicked(object sender, EventArgs e)
 		{
-			HtmlHelp.ShowHelp(this, HelpWindowType.Help, "60018");
+			HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "60018");
 		}
 
 		protected override void SyrofenForm_Load(object sender, EventArgs e)

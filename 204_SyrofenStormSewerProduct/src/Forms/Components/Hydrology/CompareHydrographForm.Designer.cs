@@ -74,7 +74,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Hydrology
 			if (e is ListViewItemsChangedEventArgs)
 			{
 				ListViewItemsChangedEventArgs lviceArgs = (ListViewItemsChangedEventArgs)e;
-				if (lviceArgs.ItemAttributeChangeType == ListViewItemAttributeChangeType.CheckState)
+				if (lviceArgs.ItemAttributeChangeType == ListViewItemAttributeChangeType.CheckChanged)
 				{
 					int elementId = CompareHydrographFormModel.CompareHydrographListViewEditorModel.ElementIdAt(lviceArgs.ItemIndices[0]);
 					if(!CompareHydrographFormModel.CompareHydrographListViewEditorModel.GetCheckedAt(lviceArgs.ItemIndices[0]))

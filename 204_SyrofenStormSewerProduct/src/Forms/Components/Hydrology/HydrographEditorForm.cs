@@ -236,7 +236,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Hydrology
 
       private void hydrographListViewControl_ItemsChanged(object aobject, ItemsChangedEventArgs e)
       {
-         if (e.ItemChangeType == ItemChangeType.SingleFieldValue)
+         if (e.ItemChangeType == ItemChangeType.ItemsModified)
             RefreshBoundControls(this, EventArgs.Empty);
       }
 
@@ -333,7 +333,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Hydrology
 
       private void hydrographListViewControl_HelpClicked(object sender, EventArgs e)
       {
-         HtmlHelp.ShowHelp(this, HelpWindowType.Topic, "60009");
+         HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "60009");
       }
 
       private void Hydrograph_BeforePaste(object sender, EventArgs e)
@@ -357,7 +357,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Hydrology
       {
          // Only single-field edits trigger a refresh. Bulk changes such as a paste are handled by
          // the paste handlers.
-         if (e.ItemChangeType == ItemChangeType.SingleFieldValue)
+         if (e.ItemChangeType == ItemChangeType.ItemsModified)
             RefreshBoundControls(this, e);
       }
 

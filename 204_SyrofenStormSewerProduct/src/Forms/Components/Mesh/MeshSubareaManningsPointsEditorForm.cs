@@ -179,7 +179,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Mesh
 					flexGridControlPoints.DeleteSelectedItems();
 					break;
 				case "Help":
-					HtmlHelp.ShowHelp(this, Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Topic, "80024");
+					HtmlHelp.ShowHelp(this, Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "80024");
 					break;
 			}
 
@@ -293,7 +293,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Mesh
 			this.flexGridControlPoints.IsDockingWindow = false;
 			this.flexGridControlPoints.ListViewMode = false;
 			this.flexGridControlPoints.Name = "flexGridControlPoints";
-			this.flexGridControlPoints.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Subarea;
+			this.flexGridControlPoints.QueryModelingElementType = Syrofen.Domain.ModelingElementType.None;
 			this.flexGridControlPoints.RefreshAfterGlobalEdit = false;
 			this.flexGridControlPoints.SupportsColumnTooltips = false;
 			this.flexGridControlPoints.TableModel = null;

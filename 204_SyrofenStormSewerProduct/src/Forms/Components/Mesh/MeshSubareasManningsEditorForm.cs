@@ -278,7 +278,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Mesh
 					BrowseExportToSHPFile();
 					break;
 				case "Help":
-					HtmlHelp.ShowHelp(this, Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Topic, "80024");
+					HtmlHelp.ShowHelp(this, Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "80024");
 					break;
 			}
 
@@ -349,7 +349,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Mesh
 			this.flexGridControlSubAreas.IsDockingWindow = false;
 			this.flexGridControlSubAreas.ListViewMode = false;
 			this.flexGridControlSubAreas.Name = "flexGridControlSubAreas";
-			this.flexGridControlSubAreas.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Subarea;
+			this.flexGridControlSubAreas.QueryModelingElementType = Syrofen.Domain.ModelingElementType.None;
 			this.flexGridControlSubAreas.RefreshAfterGlobalEdit = false;
 			this.flexGridControlSubAreas.SupportsColumnTooltips = false;
 			this.flexGridControlSubAreas.TableModel = null;

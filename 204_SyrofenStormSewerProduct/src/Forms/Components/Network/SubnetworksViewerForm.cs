@@ -87,20 +87,20 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Network
         /// </summary>
         override protected void InitializeVisually()
         {
-            Icon = GraphicResourceManager.Current["networkreviewer"];
+            Icon = (System.Drawing.Icon)GraphicResourceManager.Current["networkreviewer"];
 
             // The images are added in a fixed order, and each index set below refers to that
             // order. Adding or reordering an image here means the ImageIndex values must change
             // too.
             System.Windows.Forms.ImageList imageList = new System.Windows.Forms.ImageList();
-            imageList.Images.Add(GraphicResourceManager.Current["compute"]);
-            imageList.Images.Add(GraphicResourceManager.Current["zoomtoselection"]);
-            imageList.Images.Add(GraphicResourceManager.Current["colorcoding"]);
-            imageList.Images.Add(GraphicResourceManager.Current["flowarrow"]);
-            imageList.Images.Add(GraphicResourceManager.Current["traceupstream"]);
-            imageList.Images.Add(GraphicResourceManager.Current["tracedownstream"]);
-            imageList.Images.Add(GraphicResourceManager.Current["traceconnected"]);
-            imageList.Images.Add(GraphicResourceManager.Current["help"]);
+            imageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["compute"]);
+            imageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["zoomtoselection"]);
+            imageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["colorcoding"]);
+            imageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["flowarrow"]);
+            imageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["traceupstream"]);
+            imageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["tracedownstream"]);
+            imageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["traceconnected"]);
+            imageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["help"]);
             toolStripSubnetworks.ImageList = imageList;
 
             toolStripButtonRun.ImageIndex = 0;
@@ -255,7 +255,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Network
                     SubnetworksViewerFormModel.TraceConnected();
                     break;
                 case "Help":
-                    HtmlHelp.ShowHelp(this, HelpWindowType.TopicHelp, FormModel.HelpId);
+                    HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, FormModel.HelpId);
                     break;
             }
         }

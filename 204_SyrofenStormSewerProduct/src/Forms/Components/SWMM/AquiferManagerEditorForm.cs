@@ -457,7 +457,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.SWMM
 
 		private void ListViewControl_HelpClicked( object sender, EventArgs e )
 		{
-			HtmlHelp.ShowHelp( this, HelpWindowType.Contents, "35086" );
+			HtmlHelp.ShowHelp( this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "35086" );
 		}
 	}
 }

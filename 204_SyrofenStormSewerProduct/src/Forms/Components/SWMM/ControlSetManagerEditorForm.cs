@@ -294,7 +294,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.SWMM
 		//
 		private void ListViewControl_HelpClicked( object sender, EventArgs e )
 		{
-			HtmlHelp.ShowHelp( this,HelpWindowType.Secondary,"35090" );
+			HtmlHelp.ShowHelp( this,Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly,"35090" );
 		}
 
 		#endregion

@@ -533,7 +533,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.SWMM
 
         private void supportElementListViewControl_HelpClicked(object sender, EventArgs e)
         {
-            HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Topic,
+            HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly,
                 "35088");
         }
 

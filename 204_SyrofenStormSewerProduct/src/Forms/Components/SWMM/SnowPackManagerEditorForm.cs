@@ -61,7 +61,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.SWMM
       protected override void InitializeVisually()
       {
          base.InitializeVisually();
-         Icon = (Icon)Support.GraphicResourceManager.Current["snow"];
+         Icon = (Icon)Syrofen.Support.Support.GraphicResourceManager.Current["snow"];
       }
 
       protected override void InitializeBindings()
@@ -95,11 +95,11 @@ namespace Syrofen.StormSewerProduct.Forms.Components.SWMM
 
       protected override void InitializeText()
       {
-         this.Text = Support.TextManager.Current[this.Name];
-         this.buttonHelp.Text = Support.TextManager.Current[buttonHelp.Name];
-         this.buttonClose.Text = Support.TextManager.Current[buttonClose.Name];
-         this.tabPageSnowPackParameters.Text = Support.TextManager.Current["SnowPackParameters"];
-         this.tabPageSnowRemovalParameters.Text = Support.TextManager.Current["SnowRemovalParameters"];
+         this.Text = Syrofen.Support.Support.TextManager.Current[this.Name];
+         this.buttonHelp.Text = Syrofen.Support.Support.TextManager.Current[buttonHelp.Name];
+         this.buttonClose.Text = Syrofen.Support.Support.TextManager.Current[buttonClose.Name];
+         this.tabPageSnowPackParameters.Text = Syrofen.Support.Support.TextManager.Current["SnowPackParameters"];
+         this.tabPageSnowRemovalParameters.Text = Syrofen.Support.Support.TextManager.Current["SnowRemovalParameters"];
         }
 
       protected override void DisposeEvents()
@@ -240,7 +240,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.SWMM
         // index 0; the same shifted index is stored in the menu item's Tag for the handler.
         if (SnowPackEditorModel.SnowPackElementTableEditorModel.HasFormatter(e.Row - 1))
         {
-          TaggedMenuItem itemUnitsAndFormatting = new TaggedMenuItem(Support.TextManager.Current["unitsMenuItemCaption"], HandleUnitsAndFormatting);
+          TaggedMenuItem itemUnitsAndFormatting = new TaggedMenuItem(Syrofen.Support.Support.TextManager.Current["unitsMenuItemCaption"], HandleUnitsAndFormatting);
           itemUnitsAndFormatting.Tag = e.Row - 1;
           e.ContextMenu.MenuItems.Add(itemUnitsAndFormatting);
         }
@@ -495,7 +495,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.SWMM
             this.flexGridControlSnowPackParameters.ListViewMode = false;
             resources.ApplyResources(this.flexGridControlSnowPackParameters, "flexGridControlSnowPackParameters");
             this.flexGridControlSnowPackParameters.Name = "flexGridControlSnowPackParameters";
-            this.flexGridControlSnowPackParameters.QueryModelingElementType = Syrofen.Domain.ModelingElementType.SewerOutlet;
+            this.flexGridControlSnowPackParameters.QueryModelingElementType = Syrofen.Domain.ModelingElementType.None;
             this.flexGridControlSnowPackParameters.RefreshAfterGlobalEdit = false;
             this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlSnowPackParameters, ((bool)(resources.GetObject("flexGridControlSnowPackParameters.ShowHelp"))));
             this.flexGridControlSnowPackParameters.SupportsColumnTooltips = false;

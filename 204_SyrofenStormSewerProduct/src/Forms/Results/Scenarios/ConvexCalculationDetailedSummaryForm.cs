@@ -168,7 +168,7 @@ namespace Syrofen.StormSewerProduct.Forms.Results.Scenarios
             resources.ApplyResources(this.flexGridControlCatchments, "flexGridControlCatchments");
             this.flexGridControlCatchments.IsDockingWindow = false;
             this.flexGridControlCatchments.Name = "flexGridControlCatchments";
-            this.flexGridControlCatchments.QueryModelingElementType = ModelingElementType.Catchment;
+            this.flexGridControlCatchments.QueryModelingElementType = ModelingElementType.DomainElement;
             this.flexGridControlCatchments.RefreshAfterGlobalEdit = false;
             this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlCatchments, ((bool)(resources.GetObject("flexGridControlCatchments.ShowHelp"))));
             this.flexGridControlCatchments.SupportsColumnTooltips = false;
@@ -192,7 +192,7 @@ namespace Syrofen.StormSewerProduct.Forms.Results.Scenarios
             resources.ApplyResources(this.flexGridControlConduitSummary, "flexGridControlConduitSummary");
             this.flexGridControlConduitSummary.IsDockingWindow = false;
             this.flexGridControlConduitSummary.Name = "flexGridControlConduitSummary";
-            this.flexGridControlConduitSummary.QueryModelingElementType = ModelingElementType.Catchment;
+            this.flexGridControlConduitSummary.QueryModelingElementType = ModelingElementType.DomainElement;
             this.flexGridControlConduitSummary.RefreshAfterGlobalEdit = false;
             this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlConduitSummary, ((bool)(resources.GetObject("flexGridControlConduitSummary.ShowHelp"))));
             this.flexGridControlConduitSummary.SupportsColumnTooltips = false;
@@ -216,7 +216,7 @@ namespace Syrofen.StormSewerProduct.Forms.Results.Scenarios
             resources.ApplyResources(this.flexGridControlNodeSummary, "flexGridControlNodeSummary");
             this.flexGridControlNodeSummary.IsDockingWindow = false;
             this.flexGridControlNodeSummary.Name = "flexGridControlNodeSummary";
-            this.flexGridControlNodeSummary.QueryModelingElementType = ModelingElementType.Catchment;
+            this.flexGridControlNodeSummary.QueryModelingElementType = ModelingElementType.DomainElement;
             this.flexGridControlNodeSummary.RefreshAfterGlobalEdit = false;
             this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlNodeSummary, ((bool)(resources.GetObject("flexGridControlNodeSummary.ShowHelp"))));
             this.flexGridControlNodeSummary.SupportsColumnTooltips = false;
@@ -240,7 +240,7 @@ namespace Syrofen.StormSewerProduct.Forms.Results.Scenarios
             resources.ApplyResources(this.flexGridControlInlet, "flexGridControlInlet");
             this.flexGridControlInlet.IsDockingWindow = false;
             this.flexGridControlInlet.Name = "flexGridControlInlet";
-            this.flexGridControlInlet.QueryModelingElementType = ModelingElementType.Catchment;
+            this.flexGridControlInlet.QueryModelingElementType = ModelingElementType.DomainElement;
             this.flexGridControlInlet.RefreshAfterGlobalEdit = false;
             this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlInlet, ((bool)(resources.GetObject("flexGridControlInlet.ShowHelp"))));
             this.flexGridControlInlet.SupportsColumnTooltips = false;
@@ -263,7 +263,7 @@ namespace Syrofen.StormSewerProduct.Forms.Results.Scenarios
             resources.ApplyResources(this.flexGridControlPondSummary, "flexGridControlPondSummary");
             this.flexGridControlPondSummary.IsDockingWindow = false;
             this.flexGridControlPondSummary.Name = "flexGridControlPondSummary";
-            this.flexGridControlPondSummary.QueryModelingElementType = ModelingElementType.Catchment;
+            this.flexGridControlPondSummary.QueryModelingElementType = ModelingElementType.DomainElement;
             this.flexGridControlPondSummary.RefreshAfterGlobalEdit = false;
             this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlPondSummary, ((bool)(resources.GetObject("flexGridControlPondSummary.ShowHelp"))));
             this.flexGridControlPondSummary.SupportsColumnTooltips = false;

@@ -130,12 +130,12 @@ namespace Syrofen.StormSewerProduct.Forms.Tools.Analysis
 			// Setting Frozen column must be set after ShowDialog().
 			bool isFrozenColumnSet = (TableModel.ColumnDefinitions.Count == 0);
 
-			if (FormModel is FlexTableFormModel && ((FlexTableFormModel) this.FormModel).IsCurrentProjectAssociated)
+			if (FormModel is Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel && ((Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel) this.FormModel).IsCurrentProjectAssociated)
 			{
 				// Tag must hold a FlexTableManagerElement here, or this cast throws.
 				FlexTableManagerElement managerElement = (FlexTableManagerElement) Tag;
 				
-				SyrofenFormModel formModel = new SyrofenFormModel("FlexTableFormModel", ((FlexTableFormModel) this.FormModel).FlexTableApplicationModel);
+				SyrofenFormModel formModel = new SyrofenFormModel("FlexTableFormModel", ((Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel) this.FormModel).FlexTableApplicationModel);
                 FlexTableColumnPickerControlModel controlModel = NewFlexTableColumnPickerControlModel(managerElement, false);
 				FlexTableEditorForm flexTableEditorForm = new FlexTableEditorForm(formModel,
                     base.FlexTableFormModel.TableEditorModel as FlexTableEditorModel, false, "35058");
@@ -422,7 +422,7 @@ namespace Syrofen.StormSewerProduct.Forms.Tools.Analysis
                 // showing.
                 Cursor = Cursors.WaitCursor;
                 // The current project must be an IDomainProject, or this line throws.
-                IDomainDataSet dataSet = (((FlexTableFormModel)this.FormModel).CurrentProject as IDomainProject).DomainDataSet;
+                IDomainDataSet dataSet = (((Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel)this.FormModel).CurrentProject as IDomainProject).DomainDataSet;
                 HmIDCollection dendriticOrder = StormSewerParentFormUIModelBase.Current.GetElementsInUKUpstreamToDownstreamOrder(dataSet
                                                                                            , this.FlexGridControl.TableModel.ElementTypeID
                                                                                            , FormModel.ApplicationDescription.HmiProduct

@@ -82,16 +82,16 @@ namespace Syrofen.StormSewerProduct.UserControls.Components.Breaklines
 			// "afterdraw" is the seventh icon added, so Highlight uses 6. Inserting or reordering
 			// an icon shifts every later index.
 			ImageList toolStripImages = new ImageList();
-			toolStripImages.Images.Add((System.Drawing.Icon)Support.GraphicResourceManager.Current["new"]);
-			toolStripImages.Images.Add((System.Drawing.Icon)Support.GraphicResourceManager.Current["delete"]);
-			toolStripImages.Images.Add((System.Drawing.Icon)Support.GraphicResourceManager.Current["rename"]);
-			toolStripImages.Images.Add((System.Drawing.Icon)Support.GraphicResourceManager.Current["edit"]);
-			toolStripImages.Images.Add((System.Drawing.Icon)Support.GraphicResourceManager.Current["import"]);
-			toolStripImages.Images.Add((System.Drawing.Icon)Support.GraphicResourceManager.Current["export"]);
-			toolStripImages.Images.Add((System.Drawing.Icon)Support.GraphicResourceManager.Current["afterdraw"]);
-			toolStripImages.Images.Add((System.Drawing.Icon)Support.GraphicResourceManager.Current["help"]);
-			toolStripImages.Images.Add((System.Drawing.Icon)Support.GraphicResourceManager.Current["dtmtraceflowdownstream"]);
-			toolStripImages.Images.Add((System.Drawing.Icon)Support.GraphicResourceManager.Current["catchment"]);
+			toolStripImages.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["new"]);
+			toolStripImages.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["delete"]);
+			toolStripImages.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["rename"]);
+			toolStripImages.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["edit"]);
+			toolStripImages.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["import"]);
+			toolStripImages.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["export"]);
+			toolStripImages.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["afterdraw"]);
+			toolStripImages.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["help"]);
+			toolStripImages.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["dtmtraceflowdownstream"]);
+			toolStripImages.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["catchment"]);
 
 			//set Toolstrip Image
 			toolStripBreaklines.ImageList = toolStripImages;
@@ -107,20 +107,20 @@ namespace Syrofen.StormSewerProduct.UserControls.Components.Breaklines
 			this.toolStripButtonExport.ImageIndex = 5;
 
 			ImageList listViewImage = new ImageList();
-			listViewImage.Images.Add((System.Drawing.Icon)Support.GraphicResourceManager.Current["line"]);
+			listViewImage.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["line"]);
 			this.listViewControlBreaklines.ListView.SmallImageList = listViewImage;
 		}
 
 		protected override void InitializeText()
 		{
-			toolStripButtonNew.ToolTipText = Support.TextManager.Current["toolTipNew"];
-			toolStripButtonDelete.ToolTipText = Support.TextManager.Current["toolTipDelete"];
-			toolStripButtonRename.ToolTipText = Support.TextManager.Current["toolTipRename"];
-			toolStripButtonEdit.ToolTipText = Support.TextManager.Current["tooltipEdit"];
-			toolStripButtonImport.ToolTipText = Support.TextManager.Current["toolTipImport"];
-			toolStripButtonHighlight.ToolTipText = Support.TextManager.Current["toolTipHighlightBreakline"];
-			toolStripButtonExport.ToolTipText = Support.TextManager.Current["toolTipExport"];
-			toolStripButtonHelp.ToolTipText = Support.TextManager.Current["toolTipHelp"];
+			toolStripButtonNew.ToolTipText = Syrofen.Support.Support.TextManager.Current["toolTipNew"];
+			toolStripButtonDelete.ToolTipText = Syrofen.Support.Support.TextManager.Current["toolTipDelete"];
+			toolStripButtonRename.ToolTipText = Syrofen.Support.Support.TextManager.Current["toolTipRename"];
+			toolStripButtonEdit.ToolTipText = Syrofen.Support.Support.TextManager.Current["tooltipEdit"];
+			toolStripButtonImport.ToolTipText = Syrofen.Support.Support.TextManager.Current["toolTipImport"];
+			toolStripButtonHighlight.ToolTipText = Syrofen.Support.Support.TextManager.Current["toolTipHighlightBreakline"];
+			toolStripButtonExport.ToolTipText = Syrofen.Support.Support.TextManager.Current["toolTipExport"];
+			toolStripButtonHelp.ToolTipText = Syrofen.Support.Support.TextManager.Current["toolTipHelp"];
 		}
 
 		protected override void InitializeEvents()
@@ -181,7 +181,7 @@ namespace Syrofen.StormSewerProduct.UserControls.Components.Breaklines
 			// The separator is inserted at index 0. Both branches below depend on that position:
 			// the "no selection" branch removes index 0 again.
 			e.ContextMenu.MenuItems.Add(0, new MenuItem("-"));
-			e.ContextMenu.MenuItems[e.ContextMenu.MenuItems.Count - 1].Text = Support.TextManager.Current["frameworkWinFormsEdit"];
+			e.ContextMenu.MenuItems[e.ContextMenu.MenuItems.Count - 1].Text = Syrofen.Support.Support.TextManager.Current["frameworkWinFormsEdit"];
 
 			// With a selection, the menu gets a highlight toggle that shows the current state,
 			// plus an Edit item appended at the end in place of the last item. With no selection,
@@ -189,7 +189,7 @@ namespace Syrofen.StormSewerProduct.UserControls.Components.Breaklines
 			if (((ListViewControl)aobject).ListView.SelectedItems.Count > 0)
 			{
 				MenuItem highlight = new MenuItem(
-				   Support.TextManager.Current["toolTipHighlightBreakline"]
+				   Syrofen.Support.Support.TextManager.Current["toolTipHighlightBreakline"]
 				   , new EventHandler(HandleToggleAfterDraw));
 				// The check mark mirrors m_isHighlightOn, so the field must stay in step with the
 				// toolbar button.
@@ -202,14 +202,14 @@ namespace Syrofen.StormSewerProduct.UserControls.Components.Breaklines
 				// this control's Edit handler.
 				e.ContextMenu.MenuItems.RemoveAt(e.ContextMenu.MenuItems.Count - 1);
 				e.ContextMenu.MenuItems.Add(e.ContextMenu.MenuItems.Count, new MenuItem(
-					Support.TextManager.Current["frameworkWinFormsEdit"]
+					Syrofen.Support.Support.TextManager.Current["frameworkWinFormsEdit"]
 					, new EventHandler(HandleClickEdit)));
 			}
 			else
 			{
 				e.ContextMenu.MenuItems.RemoveAt(0);
 				e.ContextMenu.MenuItems.Add(0, new MenuItem(
-					Support.TextManager.Current["rightclickmenunew"], new EventHandler(HandleClickNew)));
+					Syrofen.Support.Support.TextManager.Current["rightclickmenunew"], new EventHandler(HandleClickNew)));
 			}
 		}
 
@@ -372,9 +372,9 @@ namespace Syrofen.StormSewerProduct.UserControls.Components.Breaklines
 			saveFileDialog1.AddExtension = true;
 			saveFileDialog1.CheckFileExists = true;
 			saveFileDialog1.CheckPathExists = true;
-			saveFileDialog1.Filter = Support.TextManager.Current["shpFiles"] + " (*.shp)|*.shp";
+			saveFileDialog1.Filter = Syrofen.Support.Support.TextManager.Current["shpFiles"] + " (*.shp)|*.shp";
 			saveFileDialog1.RestoreDirectory = true;
-			saveFileDialog1.Title = Support.TextManager.Current["breaklinesBrowseShpDialogTitle"];
+			saveFileDialog1.Title = Syrofen.Support.Support.TextManager.Current["breaklinesBrowseShpDialogTitle"];
 
 			if (saveFileDialog1.ShowPrompt(null, false) == System.Windows.Forms.DialogResult.OK)
 			{
@@ -404,9 +404,9 @@ namespace Syrofen.StormSewerProduct.UserControls.Components.Breaklines
 			// CheckFileExists is false so that a new file name can be chosen for the export.
 			saveFileDialog1.CheckFileExists = false;
 			saveFileDialog1.CheckPathExists = true;
-			saveFileDialog1.Filter = Support.TextManager.Current["shpFiles"] + " (*.shp)|*.shp";
+			saveFileDialog1.Filter = Syrofen.Support.Support.TextManager.Current["shpFiles"] + " (*.shp)|*.shp";
 			saveFileDialog1.RestoreDirectory = true;
-			saveFileDialog1.Title = Support.TextManager.Current["breaklinesExportShpDialogTitle"];
+			saveFileDialog1.Title = Syrofen.Support.Support.TextManager.Current["breaklinesExportShpDialogTitle"];
 
 			if (saveFileDialog1.ShowPrompt(null, false) == System.Windows.Forms.DialogResult.OK)
 			{
@@ -422,7 +422,7 @@ namespace Syrofen.StormSewerProduct.UserControls.Components.Breaklines
 				}
 				else
 				{
-					string msg = Support.TextManager.Current["breaklinesExportedShpSuccess", exportedCount.ToString(CultureInfo.InvariantCulture)];
+					string msg = Syrofen.Support.Support.TextManager.Current["breaklinesExportedShpSuccess", exportedCount.ToString(CultureInfo.InvariantCulture)];
 					MessageBox.Show(msg);
 				}
 			}

@@ -322,7 +322,7 @@ namespace Syrofen.StormSewerProduct.UserControls.Components.DTM {
 				 DTMDockingUserControlModel.ClearTraceDownstreamPath();
 				 break;
 			 case "Help":
-				 HtmlHelp.ShowHelp(this, HelpWindowType.Context, "80024");
+				 HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "80024");
 				 break;				
              case "Catchment":
                  // The button's checked state and the stored setting are flipped together so they

@@ -224,7 +224,7 @@ namespace Syrofen.StormSewerProduct.UserControls.Components.Statistics
                     break;
 
                 case "Help":
-                    base.HtmlHelp.ShowHelp(this, HelpWindowType.Popup, "60050");
+                    base.HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "60050");
                     break;
                 default:
                     break;

@@ -116,11 +116,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
       field = StormEventProfileElementManager.Field("ReturnPeriod");
       this.FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, field, field.Name)); 
       // Return period and duration identify the row and cannot be edited; only the profile can.
-      this.FieldDefinitions[this.FieldDefinitions.Count-1].ReadOnly = true;
+      ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count-1]).ReadOnly = true;
 
       field = StormEventProfileElementManager.Field("Duration");
       this.FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, field, field.Name));
-      this.FieldDefinitions[this.FieldDefinitions.Count-1].ReadOnly = true;
+      ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count-1]).ReadOnly = true;
     }
 
     protected override void InitializeColumnDefinitions(int stormEventGroupID)

@@ -178,7 +178,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
       FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, fieldClimateChange, fieldClimateChange.Name));
 
       // The climate change percentage only becomes editable once "AddClimateChange" is ticked.
-      FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = GetClimateChangeReadOnly;
+      ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetClimateChangeReadOnly;
 
       // The duration defaults to NaN, meaning no duration until a design storm profile supplies
       // one.
@@ -214,7 +214,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
         try
         {
           Commit();
-          OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ValueSet, new ArrayList(new int[] { Position })));
+          OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(new int[] { Position })));
         }
         finally
         { Committing = false; }
@@ -291,7 +291,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
           // Second commit pushes the duration written straight to the element.
           Commit();
 
-          OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ValueSet, new ArrayList(new int[] { Position })));
+          OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(new int[] { Position })));
         }
         finally
         { Committing = false; }
@@ -364,7 +364,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
 
               if (addToList)
               {
-                ReferenceMap[library.Guid.ToString()].Add(new DictionaryEntryEx(((IEditLabeled)(IEngineeringReference)references[indexReference]).Label, ((IEngineeringReference)(IEngineeringReference)references[indexReference]).Guid.ToString(), DictionaryEntryExStringType.Name));
+                ReferenceMap[library.Guid.ToString()].Add(new DictionaryEntryEx(((IEditLabeled)(IEngineeringReference)references[indexReference]).Label, ((IEngineeringReference)(IEngineeringReference)references[indexReference]).Guid.ToString(), DictionaryEntryExStringType.Key));
               }
             }
           }
@@ -398,7 +398,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
           // name.
           if (library.IsSourceAvailable())
           {
-            Libraries.Add(new DictionaryEntryEx(Path.GetFileName(library.Source), library.Guid.ToString(), DictionaryEntryExStringType.Name));
+            Libraries.Add(new DictionaryEntryEx(Path.GetFileName(library.Source), library.Guid.ToString(), DictionaryEntryExStringType.Key));
           }
         }
       }

@@ -150,7 +150,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
 
             // Defaults: routing step 5 seconds, calculation step 1.5 minutes, output increment 3
             // minutes and a simulation duration multiplier of 2.
-            ad = new DisconnectedAttributeDefinition("RoutingTimeStep", typeof(Double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeStepShort), Unit.Seconds, ChoiceValidaterFactory.Current.None(), "ScenarioWizard_RoutingTimeStep", string.Empty, string.Empty, (double)5);
+            ad = new DisconnectedAttributeDefinition("RoutingTimeStep", typeof(Double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Short), Unit.Seconds, ChoiceValidaterFactory.Current.None(), "ScenarioWizard_RoutingTimeStep", string.Empty, string.Empty, (double)5);
 			af = new ObjectAttributeModel(ad, Element, "RoutingTimeStep");
 			FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, af, af.Name));
 
@@ -239,9 +239,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
             IList list = new ArrayList();
 
             list.Add(new DictionaryEntryEx(TextManager.Current["swmmcalcoptionstype_solvercompatiability_bentleytype"],
-                (int)SWMMSolverCompatibilityType.BentleySWMM5, DictionaryEntryExStringType.Text));
+                (int)SWMMSolverCompatibilityType.BentleySWMM5, DictionaryEntryExStringType.Key));
             list.Add(new DictionaryEntryEx(TextManager.Current["swmmcalcoptionstype_solvercompatiability_epatype"],
-                (int) SWMMSolverCompatibilityType.OpenSWMM, DictionaryEntryExStringType.Text));
+                (int) SWMMSolverCompatibilityType.OpenSWMM, DictionaryEntryExStringType.Key));
 
             return list;
         }
@@ -320,7 +320,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
                             {
                                 ReferenceMap[engineeringLibrary.Guid.ToString()].Add(
                                     new DictionaryEntryEx(((IEngineeringReference)mec[j]).Label, ((IEngineeringReference)mec[j]).Guid.ToString(),
-                                                              DictionaryEntryExStringType.Text));
+                                                              DictionaryEntryExStringType.Key));
                             }
                         }
                     }
@@ -356,7 +356,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
                     {
                         // Shows the file name of the library source and stores the library Guid
                         // string as the value.
-                        Libraries.Add(new DictionaryEntryEx(Path.GetFileName(library.Source), library.Guid.ToString(), DictionaryEntryExStringType.Text));
+                        Libraries.Add(new DictionaryEntryEx(Path.GetFileName(library.Source), library.Guid.ToString(), DictionaryEntryExStringType.Key));
                     }
                 }
 

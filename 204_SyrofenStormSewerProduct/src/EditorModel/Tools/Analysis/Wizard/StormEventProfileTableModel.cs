@@ -63,7 +63,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
             field.SetValues(operation, newValue, fcc);
 
             // If we don't do this, the DataGridView doesn't refresh
-            this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsValueChanged, new ArrayList()));
+            this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
         }
 
         public Syrofen.Framework.Adapting.GlobalEditEditorModel NewGlobalEditEditorModel(IFieldDefinition fieldDefinition)
@@ -88,7 +88,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
 
         public void FullRefresh()
         {
-            this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsValueChanged, new ArrayList()));
+            this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
         }
 
         /// <summary>
@@ -424,7 +424,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
                     {
                         // Shows the file name of the library source. The stored value is the
                         // library GUID as a string.
-                        Libraries.Add(new DictionaryEntryEx(Path.GetFileName(library.Source), library.Guid.ToString(), DictionaryEntryExStringType.TrimEnd));
+                        Libraries.Add(new DictionaryEntryEx(Path.GetFileName(library.Source), library.Guid.ToString(), DictionaryEntryExStringType.Key));
                     }
                 }
 
@@ -480,7 +480,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
                         
                         if (shouldAdd)
                         {
-                            ReferenceMap[library.Guid.ToString()].Add(new DictionaryEntryEx(((IEditLabeled)((IEngineeringReference)references[j])).Label, ((IEngineeringReference)references[j]).Guid.ToString(), DictionaryEntryExStringType.TrimEnd));
+                            ReferenceMap[library.Guid.ToString()].Add(new DictionaryEntryEx(((IEditLabeled)((IEngineeringReference)references[j])).Label, ((IEngineeringReference)references[j]).Guid.ToString(), DictionaryEntryExStringType.Key));
                         }
 
                     }
@@ -556,7 +556,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
                     IPositioningFieldDefinition libFieldDef = this.FieldDefinitionNamed("ProfileLibrary") as IPositioningFieldDefinition;
                     IPositioningFieldDefinition profFieldDef = this.FieldDefinitionNamed("Profile") as IPositioningFieldDefinition;
                     libFieldDef.SetValueAt(this.Position, elf.SelectedEngineeringLibrary.Guid.ToString());
-                    profFieldDef.SetValueAt(this.Position, elf.SelectedEngineeringElement.Guid.ToString());
+                    profFieldDef.SetValueAt(this.Position, ((IEngineeringReference)elf.SelectedEngineeringElement).Guid.ToString());
 
                 }
             }
@@ -612,7 +612,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
                 try
                 {
                     this.Commit();
-                    this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsValueChanged, new ArrayList(new int[] { this.Position })));
+                    this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(new int[] { this.Position })));
                 }
                 finally
                 {

@@ -217,7 +217,7 @@ namespace Syrofen.StormSewerProduct.UserControls.Tools.Analysis.Wizard
       this.listViewControlStormEventProfiles.ListViewMode = true;
       this.listViewControlStormEventProfiles.Location = new System.Drawing.Point(3, 3);
       this.listViewControlStormEventProfiles.Name = "listViewControlStormEventProfiles";
-      this.listViewControlStormEventProfiles.QueryModelingElementType = Syrofen.Domain.ModelingElementType.StormEventProfile;
+      this.listViewControlStormEventProfiles.QueryModelingElementType = Syrofen.Domain.ModelingElementType.None;
       this.listViewControlStormEventProfiles.RefreshAfterGlobalEdit = false;
       this.listViewControlStormEventProfiles.Size = new System.Drawing.Size(226, 289);
       this.listViewControlStormEventProfiles.SupportsColumnTooltips = false;

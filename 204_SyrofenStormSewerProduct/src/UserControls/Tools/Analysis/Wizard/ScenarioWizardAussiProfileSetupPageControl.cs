@@ -270,7 +270,7 @@ namespace Syrofen.StormSewerProduct.UserControls.Tools.Analysis.Wizard
       this.flexGridControlStormEventProfiles.ListViewMode = false;
       this.flexGridControlStormEventProfiles.Location = new System.Drawing.Point(3, 167);
       this.flexGridControlStormEventProfiles.Name = "flexGridControlStormEventProfiles";
-      this.flexGridControlStormEventProfiles.QueryModelingElementType = Syrofen.Domain.ModelingElementType.StormEventProfile;
+      this.flexGridControlStormEventProfiles.QueryModelingElementType = Syrofen.Domain.ModelingElementType.None;
       this.flexGridControlStormEventProfiles.RefreshAfterGlobalEdit = false;
       this.flexGridControlStormEventProfiles.Size = new System.Drawing.Size(568, 125);
       this.flexGridControlStormEventProfiles.SupportsColumnTooltips = false;

@@ -48,7 +48,7 @@ namespace Syrofen.StormSewerProduct.UserControls.Tools.Analysis.Wizard
             this.flexGridControlScenarioCreator.ListViewMode = false;
             this.flexGridControlScenarioCreator.Location = new System.Drawing.Point(0, 25);
             this.flexGridControlScenarioCreator.Name = "flexGridControlScenarioCreator";
-            this.flexGridControlScenarioCreator.QueryModelingElementType = Syrofen.Domain.ModelingElementType.StormPipe;
+            this.flexGridControlScenarioCreator.QueryModelingElementType = Syrofen.Domain.ModelingElementType.None;
             this.flexGridControlScenarioCreator.RefreshAfterGlobalEdit = false;
             this.flexGridControlScenarioCreator.Size = new System.Drawing.Size(582, 272);
             this.flexGridControlScenarioCreator.SupportsColumnTooltips = false;

@@ -315,7 +315,7 @@ namespace Syrofen.StormSewerProduct.UserControls.Tools.Analysis.Wizard
       this.flexGridControlStormEventProfiles.ListViewMode = false;
       this.flexGridControlStormEventProfiles.Location = new System.Drawing.Point(3, 41);
       this.flexGridControlStormEventProfiles.Name = "flexGridControlStormEventProfiles";
-      this.flexGridControlStormEventProfiles.QueryModelingElementType = Syrofen.Domain.ModelingElementType.NA;
+      this.flexGridControlStormEventProfiles.QueryModelingElementType = Syrofen.Domain.ModelingElementType.None;
       this.flexGridControlStormEventProfiles.RefreshAfterGlobalEdit = false;
       this.flexGridControlStormEventProfiles.Size = new System.Drawing.Size(568, 133);
       this.flexGridControlStormEventProfiles.SupportsColumnTooltips = false;

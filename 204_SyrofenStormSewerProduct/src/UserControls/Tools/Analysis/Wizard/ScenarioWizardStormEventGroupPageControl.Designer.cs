@@ -118,7 +118,7 @@ namespace Syrofen.StormSewerProduct.UserControls.Tools.Analysis.Wizard
             this.flexGridControlClimateChanges.ListViewMode = false;
             this.flexGridControlClimateChanges.Location = new System.Drawing.Point(0, 25);
             this.flexGridControlClimateChanges.Name = "flexGridControlClimateChanges";
-            this.flexGridControlClimateChanges.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Element;
+            this.flexGridControlClimateChanges.QueryModelingElementType = Syrofen.Domain.ModelingElementType.None;
             this.flexGridControlClimateChanges.RefreshAfterGlobalEdit = false;
             this.flexGridControlClimateChanges.Size = new System.Drawing.Size(169, 109);
             this.flexGridControlClimateChanges.SupportsColumnTooltips = false;

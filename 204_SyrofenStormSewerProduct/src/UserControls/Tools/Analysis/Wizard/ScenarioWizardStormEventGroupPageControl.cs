@@ -113,8 +113,8 @@ namespace Syrofen.StormSewerProduct.UserControls.Tools.Analysis.Wizard
         {
             //Climate Change Tool-specific imagelist setup:
             ImageList imagelistClimateChange = new ImageList();
-            imagelistClimateChange.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["new"]);
-            imagelistClimateChange.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["delete"]);
+            imagelistClimateChange.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["new"]);
+            imagelistClimateChange.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["delete"]);
             toolStripClimateChanges.ImageList = imagelistClimateChange;
             toolStripButtonNewClimateChange.ImageIndex = 0;
             toolStripButtonDeleteClimateChange.ImageIndex = 1;
@@ -122,7 +122,7 @@ namespace Syrofen.StormSewerProduct.UserControls.Tools.Analysis.Wizard
             // Return periods and durations share one image list holding a single image, so both
             // check-all buttons use index 0.
             ImageList imagelistReturnPeriodsAndDurations = new ImageList();
-            imagelistReturnPeriodsAndDurations.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["checkall"]);
+            imagelistReturnPeriodsAndDurations.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["checkall"]);
 
             //Return Period Tool-specific imagelist setup:
             toolStripReturnPeriods.ImageList = imagelistReturnPeriodsAndDurations;
