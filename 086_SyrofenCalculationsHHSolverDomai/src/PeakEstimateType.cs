@@ -13,6 +13,8 @@ namespace Syrofen.Calculations.HHSolver.Domain
 		InflowHydrograph = 6,
 		// Kinds the H&H solver (085) uses that no member above is.
 		NotDefined = 7,
-		BasinElevDischarge = 8
+		BasinElevDischarge = 8,
+		// The SCS estimate 204's peak flow estimated storage lists; numbered away from the others.
+		Scs = 20401
 	}
 }

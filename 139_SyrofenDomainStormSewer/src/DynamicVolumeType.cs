@@ -34,5 +34,7 @@ namespace Syrofen.Domain.StormSewer
 		IrrFromExpression,
 		IrrFromModifiedRational,
 		IrrFromRational,
+		// Irregular pond volumes taken from a surface (204's pond maker); numbered away from the others.
+		IrrFromSurface = 20401,
 	}
 }

@@ -82,6 +82,8 @@ namespace Syrofen.Domain.StormSewer
 		DepthTailwater,
 		LevelTailwater,
 		UserDefined,
+		// A tailwater taken from the downstream boundary condition (204's outlet structures); numbered away from the others.
+		UseDownstreamBoundaryCondition = 20401,
 	}
 
 	public enum PondOutletDataTypeEnum
@@ -373,7 +375,10 @@ namespace Syrofen.Domain.StormSewer
 		ObservedEvents = 10701, IDFCurve = 10702, IdfCurve2 = 10703, ExternalSourceType = 10704, ForecastedRainfallSeries = 10705, SynthesizedRainfallSeries = 10706, SyntheticDesignStorm = 10707,
 		// A uniform-rainfall group, whose storms 202's storm event list (GetStormEventsAction) gives an average intensity;
 		// no storm event group here has it; numbered away from the others.
-		Uniform = 20250
+		Uniform = 20250,
+		// Storm event group kinds the scenario wizard (204) tells apart and no member above is; numbered away from the others.
+		AEP = 20401, Synthetic = 20402, Historical = 20403, Frequency = 20404, DimensionlessSCS = 20405, DimensionlessNOAA14 = 20406, DesignStormFixedTimeSpacing = 20407,
+		SyntheticProportional = 20408, SyntheticSCSType2 = 20409, SyntheticProportionalType1 = 20410, Class100Year = 20411, Class50Year_Annual = 20412, Class25Year_Annual_Partial = 20413, Aussie = 20414
 	}
 
 	public enum StormEventDepthTypeEnum

@@ -12,9 +12,7 @@ public class ScalableMeshWrapper { }
 public class ScalableMeshQuery { }
 public class SwmmReportFile { }
 public class GenericStormSewerDomainElementPropertyGridEditorModel { }
-public class GutterSectionPropertyGridEditorModel { }
 public class OpenEnergyPricingEditorActionBase { }
-public class PumpStationPumpCollectionEditorForm { }
 public class ScenarioPropertyEditorModel { }
 public interface ICanvasProfileStorageFile { }
 namespace Syrofen.Domain { public class DomainObject { } }

@@ -144,6 +144,8 @@ namespace Syrofen.Support.Support
       Sanitary = 20250, Allsat = 20251, SanitaryAndStorm = 20252, StormCADSubmittal = 20253,
       // The product whose storm events tree (202) offers no time-depth or time-intensity groups, and the products for
       // which 202's conduit design constraints offer no tractive stress; none is built here, numbered away from the end.
-      Declivit = 20240, FullEngineering = 20241, Academic = 20242
+      Declivit = 20240, FullEngineering = 20241, Academic = 20242,
+      // The platforms the storm-sewer calculation options (204) offer their solvers by (another version's; no plain match above); numbered away from the end.
+      StormCadAndGeoPac = 20480, AutoCad = 20481, MicroStation = 20482, CivilSite = 20483
       }
    }

@@ -65,6 +65,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Alternatives
             return FieldDefinitions;
         }
 
+        /// <summary>
+        /// Alternative records have no element results (as 202's alternative record tables).
+        /// </summary>
+        public Syrofen.Framework.Support.ReportSectionCollection NewElementResultsReportSection(Syrofen.Support.Support.HmIDCollection ids)
+        {
+            return new Syrofen.Framework.Support.ReportSectionCollection();
+        }
+
         #endregion
 
         #region INamable Members

@@ -232,7 +232,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components
         /// </summary>
         private void MeshOptionsEditorModel_ValueSet(object sender, EventArgs e)
         {
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Changed, new ArrayListEx()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayListEx()));
         }
 
         private IAttributeDefinition NewMeshTypeDefinition()

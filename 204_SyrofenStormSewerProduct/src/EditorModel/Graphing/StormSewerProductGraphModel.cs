@@ -145,7 +145,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Graphing
 			//Legend title with units for a specific numeric formatter
 			if (NumericFormatterToNumberOccurencesMap != null && 
 				(int)NumericFormatterToNumberOccurencesMap[numericFormatter.Name] > 1 &&
-				GraphElement.ChartType != ChartType.ChartTypeXY)
+				GraphElement.ChartType != ChartType.XYLine)
 			{
 				// When several checked fields share this formatter and the chart is not XY, the
 				// legend shows the formatter's localized name instead of a single field label.
@@ -460,7 +460,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Graphing
                             fields = GetCheckedFieldsFor(GraphElement, -1);
                         }
 
-						if (GraphElement.ChartType == ChartType.ChartTypeXY)
+						if (GraphElement.ChartType == ChartType.XYLine)
 						{
 							if (type != (int)WaterDomainElementType.ScadaElement)
 							{

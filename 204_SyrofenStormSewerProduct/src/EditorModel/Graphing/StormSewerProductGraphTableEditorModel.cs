@@ -145,7 +145,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Graphing
 							UnitConversionManager.UnitIndex oldWUI = unitIntField.WorkingUnitIndex;
 							// Times are read in the built-in double unit so they are seconds and
 							// compare equal across scenarios; the unit is restored after the loop.
-							unitIntField.WorkingUnitIndex = UnitConversionManager.UnitIndex.BuiltInUnitDouble;
+							unitIntField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
 							Array timeValues = null;
 
@@ -335,7 +335,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Graphing
 				{
 					// Duration is read in seconds so it matches the built-in unit used for the
 					// time values.
-					durationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.BuiltInUnitDouble;
+					durationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 					totalSimulationTime = durationField.GetDoubleValue(calculationOptionsId);
 				}
 				else

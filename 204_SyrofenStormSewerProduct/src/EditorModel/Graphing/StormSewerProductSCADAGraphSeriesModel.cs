@@ -80,7 +80,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Graphing
 
 				// Extracted from the result data connection.
 				Unit resultTimeUnit = m_presentationUnitsManager.GetDisplayUnitFor("datetime");
-				Unit resultUnitSeconds = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.BuiltInUnitDouble);
+				Unit resultUnitSeconds = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Seconds);
 
 				// Adjust for the unit difference
 				if (resultTimeUnit.Dimension == resultUnitSeconds.Dimension && resultTimeUnit != resultUnitSeconds)

@@ -1,4 +1,4 @@
-using System;
+using System; using Syrofen.Framework.Dialogs;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -62,7 +62,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.PondMaker
 			IList fieldList = new ArrayList(FieldDefinitions.Count);
 			IDictionary<string, bool> fieldValueMap = new Dictionary<string, bool>(FieldDefinitions.Count);
 			FilterFields(fieldList);
-			((ArrayList) fieldList).Sort(new FieldDefinitionCategoryComparer());
+			((ArrayList) fieldList).Sort(new FieldCategoryComparer());
 			((ArrayList) fieldList).Sort(new DomainFieldDefinitionOrderComparer());
 			// ElementID, Label and Notes are appended after both sorts, so they always come last
 			// whatever the category and order comparers do.
@@ -97,12 +97,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.PondMaker
 					case DynamicVolumeType.IrrFromExpression:
 					case DynamicVolumeType.IrrFromModifiedRational:
 					case DynamicVolumeType.IrrFromRational:
-						list.Add(new DictionaryEntryEx(TextManager.Current["PondElevationVsVolume"], (int) VolumeGraphType.Volume, DictionaryEntryExStringType.Key));
+						list.Add(new DictionaryEntryEx(TextManager.Current["PondElevationVsVolume"], (int) VolumeGraphType.ElevationVolume, DictionaryEntryExStringType.Key));
 						break;
 					case DynamicVolumeType.IrrFromArea:
 					case DynamicVolumeType.IrrFromSurface:
-						list.Add(new DictionaryEntryEx(TextManager.Current["PondElevationVsAreaSurface"], (int) VolumeGraphType.AreaSurface, DictionaryEntryExStringType.Key));
-						list.Add(new DictionaryEntryEx(TextManager.Current["PondElevationVsVolume"], (int) VolumeGraphType.Volume, DictionaryEntryExStringType.Key));
+						list.Add(new DictionaryEntryEx(TextManager.Current["PondElevationVsAreaSurface"], (int) VolumeGraphType.ElevationArea, DictionaryEntryExStringType.Key));
+						list.Add(new DictionaryEntryEx(TextManager.Current["PondElevationVsVolume"], (int) VolumeGraphType.ElevationVolume, DictionaryEntryExStringType.Key));
 						break;
 					default:
 						// The -1 value marks "none" and makes GraphModelFor return null.
@@ -388,7 +388,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.PondMaker
 					// Enumeration and Boolean fields control the visibility of dependent fields,
 					// so they are collected as controlling fields whether or not they are
 					// excluded; others are kept only when not excluded.
-					if ((field.FieldDataType == FieldDataType.Enumeration) || (field.FieldDataType == FieldDataType.Boolean)) {
+					if ((field.FieldDataType == FieldDataType.Enumerated) || (field.FieldDataType == FieldDataType.Boolean)) {
 						this.ControllingFields.Add(field);
 					} else if (!ExcludedFields.ContainsKey(field.Name)) {
 						this.UncontrolledFields.Add(field);
@@ -426,7 +426,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.PondMaker
 				// field whose parent is already recorded is visible only when the parent is
 				// visible and holds a matching value. A duplicate field name here would throw from
 				// Dictionary.Add.
-				if ((field.FieldDataType == FieldDataType.Enumeration) || (field.FieldDataType == FieldDataType.Boolean)) {
+				if ((field.FieldDataType == FieldDataType.Enumerated) || (field.FieldDataType == FieldDataType.Boolean)) {
 					SubEnumFieldNameIsVisibleMap.Add(field.Name, displayField);
 				}
 				IFieldDefinition fieldDefinition = FieldDefinitionNamed(field.Name);

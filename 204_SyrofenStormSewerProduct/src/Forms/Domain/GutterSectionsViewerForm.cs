@@ -157,7 +157,7 @@ namespace Syrofen.StormSewerProduct.Forms.Domain
                 // During a batch calculation, only the station list with its toolbar and the
                 // property grid are disabled, so the plot stays viewable. Every other lock type is
                 // handled by the base form.
-                case ApplicationLockType.BatchCalculation:
+                case ApplicationLockType.ComputeModel:
                     splitContainerGutterSections.Panel1.Enabled = false;
                     splitContainerResults.Panel2.Enabled = false;
                     break;
@@ -172,7 +172,7 @@ namespace Syrofen.StormSewerProduct.Forms.Domain
         {
             switch (e.ApplicationLockType)
             {
-                case ApplicationLockType.BatchCalculation:
+                case ApplicationLockType.ComputeModel:
                     splitContainerGutterSections.Panel1.Enabled = true;
                     splitContainerResults.Panel2.Enabled = true;
                     break;

@@ -176,10 +176,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Calculators
 
                switch (calculationType)
                {
-                  case PeakEstimateType.LinearOutflow:
-                  case PeakEstimateType.CurvilinearOutflow:
-                  case PeakEstimateType.UpperBounds:
-                  case PeakEstimateType.LowerBounds:
+                  case PeakEstimateType.LinearEstimate:
+                  case PeakEstimateType.Curvilinear:
+                  case PeakEstimateType.MaximumEstimate:
+                  case PeakEstimateType.MinimumEstimate:
                      tempList.Add(new DictionaryEntryEx(TextManager.Current["PeakEstimateLabel",
                                              (String)estimatedStorageGraphListLabelField.GetValue(i),
                                              (String)estimatedStorageGraphListTagField.GetValue(i)
@@ -261,22 +261,22 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Calculators
                PeakEstimateType ptype = (PeakEstimateType)estimatedStorageTypeField.GetValue(estimatedIDs[0]);
                switch (ptype)
                {
-                  case PeakEstimateType.LowerBounds:
+                  case PeakEstimateType.MinimumEstimate:
                      resultsField = fieldManager.Field("LowerBoundaryCollection");
                      filterContextCollection.Add(lowerBgIDField, ComparisonOperator.EqualTo, 
                                                                (Int32)estimatedStorageGraphListIDField.GetValue(estimatedIDs[0]));
                      break;
-                  case PeakEstimateType.LinearOutflow:
+                  case PeakEstimateType.LinearEstimate:
                      resultsField = fieldManager.Field("LinearOutflowCollection");
                      filterContextCollection.Add(linearIDField, ComparisonOperator.EqualTo, 
                                                                (Int32)estimatedStorageGraphListIDField.GetValue(estimatedIDs[0]));
                      break;
-                  case PeakEstimateType.CurvilinearOutflow:
+                  case PeakEstimateType.Curvilinear:
                      resultsField = fieldManager.Field("CurvilinearCollection");
                      filterContextCollection.Add(curvilinearIDField, ComparisonOperator.EqualTo, 
                                                                (Int32)estimatedStorageGraphListIDField.GetValue(estimatedIDs[0]));
                      break;
-                  case PeakEstimateType.UpperBounds:
+                  case PeakEstimateType.MaximumEstimate:
                      resultsField = fieldManager.Field("UpperBoundaryCollection");
                      filterContextCollection.Add(upperBGIDField, ComparisonOperator.EqualTo, 
                                                                (Int32)estimatedStorageGraphListIDField.GetValue(estimatedIDs[0]));

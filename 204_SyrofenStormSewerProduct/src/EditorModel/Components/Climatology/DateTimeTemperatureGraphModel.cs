@@ -10,7 +10,7 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics;
-using UnitName = Syrofen.Support.Units.UnitConversionManager.UnitName;
+using UnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex;
 using Syrofen.StormSewerProduct.Adapting.Support.Statistics;
 
 #endregion
@@ -89,7 +89,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Climatology
                 // Sets the working unit to Celsius before any temperature is read, so every
                 // GetValue(i) below comes back in C, matching the C unit given to
                 // TemperatureField.
-                temperatureField.WorkingUnitIndex = UnitName.C.ToIndex();
+                temperatureField.WorkingUnitIndex = UnitIndex.Celsius;
 
                 // The first reading is the origin, so its x value is 0; if readings are out of
                 // order, earlier ones get negative hours. Example: a first reading at 06:00 and
@@ -120,8 +120,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Climatology
 
             // Both fields are sized from their arrays, which always have the same length, so point
             // i pairs hours i with temperature i.
-            this.TimeFromFirstDateTimeField = new StatisticsValueGraphField(timeFromFirstDateTimeValues.Length, UnitName.hr.ToIndex(), UnitName.hr.ToIndex());
-            this.TemperatureField = new StatisticsValueGraphField(temperatureValues.Length, UnitName.C.ToIndex(), UnitName.C.ToIndex());
+            this.TimeFromFirstDateTimeField = new StatisticsValueGraphField(timeFromFirstDateTimeValues.Length, UnitIndex.Hours, UnitIndex.Hours);
+            this.TemperatureField = new StatisticsValueGraphField(temperatureValues.Length, UnitIndex.Celsius, UnitIndex.Celsius);
 
             this.TimeFromFirstDateTimeField.SetValues(SetValuesOperation.SplineSourcePointsAndInitialize, timeFromFirstDateTimeValues);
             this.TemperatureField.SetValues(SetValuesOperation.SplineSourcePointsAndInitialize, temperatureValues);

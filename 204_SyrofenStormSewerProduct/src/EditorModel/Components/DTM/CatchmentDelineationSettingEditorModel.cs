@@ -38,7 +38,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.DTM
             // Reset acts on the element itself, not through the field definitions. A multiple
             // change with an empty list is raised so that views reload all values.
             DTMSettingElementManager.ResetToDefault();
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.MultipleActive, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
         }
         #endregion
 

@@ -244,7 +244,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.DTM
                 "DTMSettingSourceType",
                 string.Empty,
                 null,
-                (int)DemTypes.BMSFile);
+                (int)DemTypes.BentleyDTM);
         }
 
         private IAttributeDefinition NewLabelAttributeDefinition()
@@ -328,7 +328,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.DTM
                 "DTMSettingSourceUnit",
                 string.Empty,
                 null,
-                (int)Syrofen.Support.Units.Unit.Meters);
+                Syrofen.Support.Units.Unit.Meters);
         }
 
         private IAttributeDefinition NewDTMBoundaryLineColorAttributeDefinition()
@@ -482,7 +482,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.DTM
             {
                 // DGN terrain models need the client check to pass. Otherwise the user gets a
                 // warning and nothing changes, though AfterBrowseFile still fires.
-                if (DTMSettingElement.DTMType == (int)DemTypes.DGNFile && !m_trexClient.IsAtLeastMicrostationSS3)
+                if (DTMSettingElement.DTMType == (int)DemTypes.BentleyDGN && !m_trexClient.IsAtLeastMicrostationSS3)
                 {
                     MessageBoxLibrary.ShowWarning(m_applicationModel.UserInterface.OwnerWindow,
                         TextManager.Current["NotSupportDGNDTM"], m_applicationModel.Description.Label);
@@ -533,7 +533,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.DTM
 
                 // Only these three types carry selectable elevation fields. The cast assumes their
                 // data implements field support.
-                if (DemTypes.DXFContours == dt || DemTypes.DXFPoints == dt || DemTypes.Shapefile == dt)
+                if (DemTypes.DXFContour == dt || DemTypes.DXFPoint == dt || DemTypes.ShapeFile == dt)
                 {
                     m_elevationSources = ((IDemDataSupportsFields) demData).GetFieldList();
                 }
@@ -563,12 +563,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.DTM
             ArrayList list = new ArrayList();
 
             DataSourceInfo[] allPossibleDEMTypes = new DataSourceInfo[]
-                                                       {new DataSourceInfo(TextManager.Current["BentleyTerrainModelFile"],DemTypes.BMSFile),
-                                                        new DataSourceInfo(TextManager.Current["BentleyDGNTerrainModel"],DemTypes.DGNFile),
-                                                        new DataSourceInfo(TextManager.Current["LandXMLTerrainModelFile"],DemTypes.LandXML),
-                                                        new DataSourceInfo(TextManager.Current["DXFPointTerrainModelFile"],DemTypes.DXFPoints),
-                                                        new DataSourceInfo(TextManager.Current["DXFContoursTerrainModelFile"],DemTypes.DXFContours),
-                                                        new DataSourceInfo(TextManager.Current["ShapefileTerrainModelFile"],DemTypes.Shapefile)};
+                                                       {new DataSourceInfo(TextManager.Current["BentleyTerrainModelFile"],DemTypes.BentleyDTM),
+                                                        new DataSourceInfo(TextManager.Current["BentleyDGNTerrainModel"],DemTypes.BentleyDGN),
+                                                        new DataSourceInfo(TextManager.Current["LandXMLTerrainModelFile"],DemTypes.LandXml),
+                                                        new DataSourceInfo(TextManager.Current["DXFPointTerrainModelFile"],DemTypes.DXFPoint),
+                                                        new DataSourceInfo(TextManager.Current["DXFContoursTerrainModelFile"],DemTypes.DXFContour),
+                                                        new DataSourceInfo(TextManager.Current["ShapefileTerrainModelFile"],DemTypes.ShapeFile)};
 
             foreach (var availableDEMType in allPossibleDEMTypes)
             {
@@ -583,9 +583,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.DTM
         {
             ArrayList list = new ArrayList();
             
-            if (DemTypes.DXFContours == (DemTypes)DTMSettingElement.DTMType || 
-                DemTypes.DXFPoints   == (DemTypes)DTMSettingElement.DTMType ||
-                DemTypes.Shapefile   == (DemTypes)DTMSettingElement.DTMType)
+            if (DemTypes.DXFContour == (DemTypes)DTMSettingElement.DTMType || 
+                DemTypes.DXFPoint   == (DemTypes)DTMSettingElement.DTMType ||
+                DemTypes.ShapeFile   == (DemTypes)DTMSettingElement.DTMType)
             {
                 IList demFieldList = ElevationSources;
 

@@ -1,4 +1,4 @@
-using System;
+using System; using Syrofen.Drawing.Control.Forms;
 using System.Collections;
 using System.Collections.Generic;
 using Syrofen.Drawing.Control.Application;
@@ -23,7 +23,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
         , IReportEditorModelEx
     {
         public ConduitControlStructureListViewEditorModel(IModelingElementManager manager, NumericPresentationManager npm, SupportElementEventChannel channel, UndoManager undomanager, IApplicationModel aapplicationmodel, IDomainProject project)
-            : base("ConduitControlStructureListViewEditorModel", (int)StandardSupportElementTypeName.ConduitControlStructure, manager, npm, channel, undomanager, aapplicationmodel, project)
+            : base("ConduitControlStructureListViewEditorModel", (int)SupportElementType.ControlStructureElementElementManager, manager, npm, channel, undomanager, aapplicationmodel, project)
         {
         }
 

@@ -104,7 +104,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 
                     break;
 
-                case CsControlStructureEnum.RatingCurve:
+                case CsControlStructureEnum.CsOutletRatingCurveType:
                     ApplyFieldDefinition("DepthOrHeadType");
                     ApplyFieldDefinition("OutletRatingCurve");
                     break;

@@ -236,7 +236,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 
                 // Only the volume-per-length type lacks a cross-section graph. Every other type,
                 // and any value added to the enum later, returns true.
-                return storageChamberType != Syrofen.StormSewer.StorageChamberTypeEnum.VolumePerLength;
+                return storageChamberType != Syrofen.StormSewer.StorageChamberTypeEnum.VolumePerLengthStorageType;
             }
             return true;
         }
@@ -294,22 +294,22 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
             // itself.
             switch ((Syrofen.StormSewer.StorageChamberTypeEnum)storageChamberType.Value)
             {
-                case Syrofen.StormSewer.StorageChamberTypeEnum.Circular:
+                case Syrofen.StormSewer.StorageChamberTypeEnum.CircularPipeStorageType:
                     hydraulics.FieldDefinitions.Add(FieldDefinitionNamed("StorageChamber_StorageMultiplier"));
                     hydraulics.FieldDefinitions.Add(FieldDefinitionNamed("PipeStorage_Thickness"));
                     hydraulics.FieldDefinitions.Add(FieldDefinitionNamed("CircularPipeStorageType_Diameter"));
                     break;
-                case Syrofen.StormSewer.StorageChamberTypeEnum.Pipe:
+                case Syrofen.StormSewer.StorageChamberTypeEnum.BoxPipeStorageType:
                     hydraulics.FieldDefinitions.Add(FieldDefinitionNamed("StorageChamber_StorageMultiplier"));
                     hydraulics.FieldDefinitions.Add(FieldDefinitionNamed("PipeStorage_Thickness"));
                     hydraulics.FieldDefinitions.Add(FieldDefinitionNamed("PipeStorage_Rise"));
                     hydraulics.FieldDefinitions.Add(FieldDefinitionNamed("PipeStorage_Span"));
                     break;
-                case Syrofen.StormSewer.StorageChamberTypeEnum.LevelWidth:
+                case Syrofen.StormSewer.StorageChamberTypeEnum.LevelWidthStorageType:
                     hydraulics.FieldDefinitions.Add(FieldDefinitionNamed("StorageChamber_StorageMultiplier"));
                     hydraulics.FieldDefinitions.Add(FieldDefinitionNamed("PipeStorage_Thickness"));
                     break;
-                case Syrofen.StormSewer.StorageChamberTypeEnum.Arch:
+                case Syrofen.StormSewer.StorageChamberTypeEnum.PipeArchStorageType:
                     hydraulics.FieldDefinitions.Add(FieldDefinitionNamed("StorageChamber_StorageMultiplier"));
                     hydraulics.FieldDefinitions.Add(FieldDefinitionNamed("PipeStorage_Rise"));
                     hydraulics.FieldDefinitions.Add(FieldDefinitionNamed("PipeStorage_Span"));
@@ -319,7 +319,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
                     hydraulics.FieldDefinitions.Add(FieldDefinitionNamed("ArchPipeStorageType_BottomDistance"));
                     hydraulics.FieldDefinitions.Add(FieldDefinitionNamed("ArchPipeStorageType_TopRadius"));
                     break;
-                case Syrofen.StormSewer.StorageChamberTypeEnum.VolumePerLength:
+                case Syrofen.StormSewer.StorageChamberTypeEnum.VolumePerLengthStorageType:
                     hydraulics.FieldDefinitions.Add(FieldDefinitionNamed("VolumePerLengthStorageType_MaximumWidth"));
                     break;
             }
@@ -329,7 +329,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
             // it.
             switch ((Syrofen.StormSewer.StorageChamberTypeEnum)storageChamberType.Value)
             {
-                case Syrofen.StormSewer.StorageChamberTypeEnum.LevelWidth:
+                case Syrofen.StormSewer.StorageChamberTypeEnum.LevelWidthStorageType:
                     IReportSection levelWidth =
                         new Syrofen.Framework.Windows.Forms.XtraReports.Support.XtraReportCollectionSection(
                             "LevelWidthCurve", TextManager.Current["LevelWidthCurve"],
@@ -344,7 +344,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
                     ((ITableReportSection)levelWidth).WrapTable = true;
                     report.ReportSections.Add(levelWidth);
                     break;
-                case Syrofen.StormSewer.StorageChamberTypeEnum.VolumePerLength:
+                case Syrofen.StormSewer.StorageChamberTypeEnum.VolumePerLengthStorageType:
                     IReportSection depthWidth =
                         new Syrofen.Framework.Windows.Forms.XtraReports.Support.XtraReportCollectionSection(
                             "DepthVolumePerLengthCurve",
@@ -390,8 +390,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
                     field,
                     "60050");
 
-            Syrofen.Framework.Windows.Forms.Grid.Forms.GenericCollectionEditorForm form =
-                new Syrofen.Framework.Windows.Forms.Grid.Forms.GenericCollectionEditorForm(model, false, false);
+            Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm form =
+                new Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm(model, false, false);
 
             // The dialog is modal and owned by the application's main window.
             Syrofen.Framework.Windows.Forms.Library.FormLibrary.ShowDialog(form,
@@ -414,8 +414,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
                     field,
                     "60051");
 
-            Syrofen.Framework.Windows.Forms.Grid.Forms.GenericCollectionEditorForm form =
-                new Syrofen.Framework.Windows.Forms.Grid.Forms.GenericCollectionEditorForm(model, false, false);
+            Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm form =
+                new Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm(model, false, false);
 
             Syrofen.Framework.Windows.Forms.Library.FormLibrary.ShowDialog(form,
                                                                            ApplicationModel.UserInterface.
@@ -479,12 +479,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
             IBindingFieldDefinition field = BindingFieldDefinitionNamed("StorageChamberType");
             switch ((Syrofen.StormSewer.StorageChamberTypeEnum)field.Value)
             {
-                case Syrofen.StormSewer.StorageChamberTypeEnum.Circular:
+                case Syrofen.StormSewer.StorageChamberTypeEnum.CircularPipeStorageType:
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("StorageChamber_StorageMultiplier"));
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("PipeStorage_Thickness"));
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("CircularPipeStorageType_Diameter"));
                     break;
-                case Syrofen.StormSewer.StorageChamberTypeEnum.Pipe:
+                case Syrofen.StormSewer.StorageChamberTypeEnum.BoxPipeStorageType:
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("StorageChamber_StorageMultiplier"));
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("PipeStorage_Thickness"));
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("PipeStorage_Rise"));
@@ -492,11 +492,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
                     break;
                 // Unlike the report, the grid shows the curve field itself for the LevelWidth type
                 // and leaves out PipeStorage_Thickness.
-                case Syrofen.StormSewer.StorageChamberTypeEnum.LevelWidth:
+                case Syrofen.StormSewer.StorageChamberTypeEnum.LevelWidthStorageType:
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("StorageChamber_StorageMultiplier"));
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("LevelWidthCurve"));
                     break;
-                case Syrofen.StormSewer.StorageChamberTypeEnum.Arch:
+                case Syrofen.StormSewer.StorageChamberTypeEnum.PipeArchStorageType:
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("StorageChamber_StorageMultiplier"));
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("PipeStorage_Rise"));
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("PipeStorage_Span"));
@@ -508,7 +508,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
                     break;
                 // For VolumePerLength, the curve field sits inline in the grid, which opens it
                 // through its Edit command.
-                case Syrofen.StormSewer.StorageChamberTypeEnum.VolumePerLength:
+                case Syrofen.StormSewer.StorageChamberTypeEnum.VolumePerLengthStorageType:
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("VolumePerLengthStorageType_MaximumWidth"));
                     filteredFieldDefinitions.Add(FieldDefinitionNamed("DepthVolumePerLengthCurve"));
                     break;

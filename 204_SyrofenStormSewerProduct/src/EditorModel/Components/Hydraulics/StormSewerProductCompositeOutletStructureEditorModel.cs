@@ -129,7 +129,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
          // for any other tailwater type the type row built above never reaches the report.
          switch ((int)tailwaterTypeFd.Value)
          {
-            case ( int )TailwaterTypeEnum.InterconnectedPond:
+            case ( int )TailwaterTypeEnum.InterconnectedPonds:
 
                // Recomputes the tailwater range from the linked element before the minimum, step
                // and maximum fields are added.
@@ -762,7 +762,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 
          if ( downstreamElementID > 0 && Manager.DomainDataSet.Exists( downstreamElementID ) )
          {
-            IDomainElementManager pondManager = Manager.DomainDataSet.DomainElementManager( (int)ElementTypeEnum.StormSewerPond );
+            IDomainElementManager pondManager = Manager.DomainDataSet.DomainElementManager( (int)DomainElementType.PondElementManager );
 
             ModelingElementManagerWrapper pondManagerWrapper = new ModelingElementManagerWrapper( new HmIDCollection( new int[] { downstreamElementID } ), (IModelingElementManager)pondManager, true,
                new DictionaryEntryEx( TextManager.Current["automaticSelectionWithBrackets"], 0, DictionaryEntryExStringType.Key ),
@@ -812,7 +812,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 
          TailwaterTypeEnum tailwaterType = (TailwaterTypeEnum)tailwaterTypeFd.Value;
 
-         if ( tailwaterType == TailwaterTypeEnum.InterconnectedPond )
+         if ( tailwaterType == TailwaterTypeEnum.InterconnectedPonds )
          {
             IBindingFieldDefinition interconnectedPondTypeFd = BindingFieldDefinitionNamed( "InterconnectedPondType" );
 
@@ -972,7 +972,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 
       protected override void SelectPond()
       {
-         DoSelectionSinglePick( "UsePondType_Pond", ( int ) ElementTypeEnum.StormSewerPond );
+         DoSelectionSinglePick( "UsePondType_Pond", ( int ) DomainElementType.PondElementManager );
       }
 
       /// <summary>
@@ -988,7 +988,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
          // A tailwater may be a pond or any of the listed junction, inlet or outlet node types,
          // unlike the headwater, which allows ponds only.
          DoSelectionSinglePick( "UsePondOutfallType_PondOutfallID", HandleTWElementSelectionValidation,
-            ( int ) ElementTypeEnum.StormSewerPond, ( int ) ElementTypeEnum.StormSewerJunction, ( int ) ElementTypeEnum.StormSewerOutlet,
+            ( int ) DomainElementType.PondElementManager, ( int ) ElementTypeEnum.StormSewerJunction, ( int ) ElementTypeEnum.StormSewerOutlet,
             ( int ) ElementTypeEnum.StormSewerInlet, ( int ) ElementTypeEnum.StormSewerJunctionFromNode,
             ( int ) ElementTypeEnum.StormSewerJunctionToNode );
       }

@@ -22,7 +22,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydrology
     ,IListViewEditorModel
     {
         public HydrographListViewEditorModel(IModelingElementManager manager, NumericPresentationManager npm, SupportElementEventChannel channel, UndoManager undomanager, IApplicationModel aapplicationmodel)
-            : base("HydrographListViewEditorModel", (int)StandardSupportElementTypeName.Hydrographs, manager, npm, channel, undomanager, aapplicationmodel)
+            : base("HydrographListViewEditorModel", (int)SupportElementType.HydrographManager, manager, npm, channel, undomanager, aapplicationmodel)
         {
         }
 

@@ -94,7 +94,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Network
 			{
 				positions.Add(position);
 			}
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Selection, positions));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.PositionChanged, positions));
 		}
 
 		public override void Dispose()

@@ -100,7 +100,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
 		private IList HandleCoPollutantChoices(IFieldDefinition aifd, int aintIdOrPosition)
 		{
 			ModelingElementManagerWrapper mmw = new ModelingElementManagerWrapper(Manager, true,
-				new DictionaryEntryEx(TextManager.Current["noneselected"], 0, DictionaryEntryExStringType.NotSetByConstructor), ((IProject)Project).Options.ElementIdentifierFormat);
+				new DictionaryEntryEx(TextManager.Current["noneselected"], 0, DictionaryEntryExStringType.Key), ((IProject)Project).Options.ElementIdentifierFormat);
 			return mmw.AvailableChoices(aifd, aintIdOrPosition);
 		}
 	}

@@ -36,7 +36,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
 			IApplicationModel applicationModel
 			)
 			: base("SWMMRTKUnitHydrographEditorModel",
-				(int)SimpleNetworkElementType.SWMMRTKUnitHydrograph,
+				(int)SupportElementType.SWMMRTKUnitHydrographSet,
 				amanager, anpm, achannel, aundomanager, applicationModel)
 		{
 			// Run after the base constructor, so ElementId holds whatever value it has at that

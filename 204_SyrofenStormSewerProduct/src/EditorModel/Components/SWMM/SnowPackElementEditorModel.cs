@@ -234,7 +234,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
         {
             m_selectionSinglePick = new SelectionSinglePick(Manager.DomainDataSet, this, astringFieldname, avalidTypeIds);
             m_selectionSinglePick.SelectionEnded += new SelectionEndedEventHandler(HandleSelectionEnded);
-            ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.SelectionStarted);
+            ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.InteractiveModeStarted);
             if (SelectionStarted != null)
             {
                 SelectionStarted(this, EventArgs.Empty);
@@ -263,7 +263,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
             IDomainProject p = (IDomainProject)((DomainApplicationModel)ApplicationModel).ProjectManager.CurrentProject;
             IDataSourceConnection currentConnection = (IDataSourceConnection)p.DomainDataSet.DomainDataSetManager.DataSource;
             IDataSourceConnection editorConnection = (IDataSourceConnection)(Manager.DomainDataSet.DomainDataSetManager.DataSource);
-            return (currentConnection.GetConnectionProperty(ConnectionProperty.DataSource) == editorConnection.GetConnectionProperty(ConnectionProperty.DataSource)) && p.DomainDataSet.Id == Manager.DomainDataSet.Id;
+            return (currentConnection.GetConnectionProperty(ConnectionProperty.FileName) == editorConnection.GetConnectionProperty(ConnectionProperty.FileName)) && p.DomainDataSet.Id == Manager.DomainDataSet.Id;
         }
 
         /// <summary>
@@ -272,7 +272,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
         /// </summary>
         void HandleSelectionEnded(object sender, SelectionEndedEventArgs args)
         {
-            ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.SelectionEnded);
+            ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.InteractiveModeEnded);
             if (SelectionEnded != null)
             {
                 SelectionEnded(this, EventArgs.Empty);

@@ -92,8 +92,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Statistics
             ExceedanceFrequencyField = new StatisticsValueGraphField(exceedanceFrequencies.Length,
                 UnitConversionManager.UnitIndex.UnitlessUnit, UnitConversionManager.UnitIndex.UnitlessUnit);
 
-            ValueField.SetValues(SetValuesOperation.SV_DataCopy, values);
-            ExceedanceFrequencyField.SetValues(SetValuesOperation.SV_DataCopy, exceedanceFrequencies);
+            ValueField.SetValues(SetValuesOperation.SetEntireArray, values);
+            ExceedanceFrequencyField.SetValues(SetValuesOperation.SetEntireArray, exceedanceFrequencies);
 
             // Axes depend on the fields created above, so this must follow their creation.
             InitializeFieldDefinitions();
@@ -124,7 +124,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Statistics
 
             GraphSeriesModels.Clear();
             GraphSeriesModels.Add(new GraphSeriesModel(1, "Flow Exceedance Frequency example",
-                ChartType.LineChart, fieldDefs));
+                ChartType.Line, fieldDefs));
         }
 
         #endregion

@@ -135,8 +135,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Statistics
             ExceedanceFrequencyField = new StatisticsValueGraphField(exceedanceFrequencies.Length,
                 UnitConversionManager.UnitIndex.UnitlessUnit, UnitConversionManager.UnitIndex.UnitlessUnit);
 
-            ValueField.SetValues(SetValuesOperation.SV_DataCopy, values);
-            ExceedanceFrequencyField.SetValues(SetValuesOperation.SV_DataCopy, exceedanceFrequencies);
+            ValueField.SetValues(SetValuesOperation.SetEntireArray, values);
+            ExceedanceFrequencyField.SetValues(SetValuesOperation.SetEntireArray, exceedanceFrequencies);
 
             InitializeFieldDefinitions();
             return true;
@@ -166,7 +166,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Statistics
 
             GraphSeriesModels.Clear();
             GraphSeriesModels.Add(new ColumnTypeLineSeriesModel("Flow Exceedance Frequency example",
-                ChartType.LineChart, fieldDefs));
+                ChartType.Line, fieldDefs));
         }
 
         #endregion

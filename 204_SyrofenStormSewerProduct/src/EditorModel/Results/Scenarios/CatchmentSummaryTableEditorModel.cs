@@ -93,7 +93,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             }
             else
             {
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemReloaded, new ArrayList()));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
             }
         }
 
@@ -116,7 +116,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             filterCollection.Add(field, ComparisonOperator.EqualTo, true);
             filterCollection.AdditionalFilterStringToFieldsMap["HMIActiveTopologyIsActive"] = field;
 
-            ElementIds = ((ISelectableManager)Manager).SelectElementIDs(
+            ElementIds = (HmIDCollection)((ISelectableManager)Manager).SelectElementIDs(
                 new SortContextCollection(), filterCollection);
             SelectedIds = ElementIds;
         }

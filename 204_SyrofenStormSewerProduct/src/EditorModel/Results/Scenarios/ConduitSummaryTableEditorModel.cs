@@ -45,7 +45,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       }
       else
       {
-        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.AddChange, new ArrayList()));
+        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsAdded, new ArrayList()));
       }
     }
 
@@ -300,7 +300,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       switch ((DomainElementType)typeIndex)
       {
         case DomainElementType.Weir:
-        case DomainElementType.Orifice:
+        case DomainElementType.BaseOrifice:
           tmp.Add(new DictionaryEntryEx(TextManager.Current["notApplicable"], -1));
           break;
 

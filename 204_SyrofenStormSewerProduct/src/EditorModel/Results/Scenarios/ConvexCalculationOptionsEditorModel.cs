@@ -1,4 +1,4 @@
-using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Adapting; using Syrofen.Framework.Dialogs;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
@@ -160,12 +160,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 				
 				// At Debug4 trace level this lists every definition name between Start and End
 				// markers, which shows the final set after the removals and additions above.
-				TraceLibrary.WriteLine( HmTraceLevel.Debug4, this, "InitializeFieldDefinitions", "Start" );
+				TraceLibrary.WriteLine( HmTraceLevel.Debug2, this, "InitializeFieldDefinitions", "Start" );
 				for (int i=0; i < FieldDefinitions.Count; i++)
 				{
-					TraceLibrary.WriteLine( HmTraceLevel.Debug4, this, "InitializeFieldDefinitions", ((Syrofen.Framework.Adapting.IFieldDefinition) FieldDefinitions[i]).Name );
+					TraceLibrary.WriteLine( HmTraceLevel.Debug2, this, "InitializeFieldDefinitions", ((Syrofen.Framework.Adapting.IFieldDefinition) FieldDefinitions[i]).Name );
 				}
-				TraceLibrary.WriteLine( HmTraceLevel.Debug4, this, "InitializeFieldDefinitions", "End" );
+				TraceLibrary.WriteLine( HmTraceLevel.Debug2, this, "InitializeFieldDefinitions", "End" );
 			}
 		}
 		
@@ -233,7 +233,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 
 		private void EditNotes()
 		{
-			Syrofen.Framework.Application.NotesFieldEditorFormModel fdf = new NotesFieldEditorFormModel(ApplicationModel, this);
+			Syrofen.Framework.Dialogs.NotesFieldEditorFormModel fdf = new NotesFieldEditorFormModel(ApplicationModel, this);
 			Syrofen.Framework.Windows.Forms.Forms.NotesFieldEditorForm nfef = new Syrofen.Framework.Windows.Forms.Forms.NotesFieldEditorForm(fdf);
 			nfef.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			Syrofen.Framework.Windows.Forms.Library.FormLibrary.ShowDialog( nfef, ApplicationModel.UserInterface.OwnerWindow, true );
@@ -274,7 +274,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 				                                                                              NewBendAngleBendLossCurveCollection());
 			fdf.SetHelpId( "40006" );
 			
-			Syrofen.Framework.Windows.Forms.Grid.Forms.GenericCollectionEditorForm cef = new Syrofen.Framework.Windows.Forms.Grid.Forms.GenericCollectionEditorForm(fdf, true, false);
+			Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm cef = new Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm(fdf, true, false);
 			Syrofen.Framework.Windows.Forms.Library.FormLibrary.ShowDialog(cef, ApplicationModel.UserInterface.OwnerWindow, false);
 			// The dialog is disposed right after it closes, because the form is not kept anywhere
 			// after this method.
@@ -364,7 +364,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 			fieldDefinitions.Add( FieldDefinitionNamed( "FlowProfileMethod" ) );
 			// The number of profile steps is listed only when the Standard flow profile method is
 			// chosen.
-			if ( (int) BindingFieldDefinitionNamed( "FlowProfileMethod" ).Value == (int) Domain.StormSewer.FlowProfileMethodEnum.Standard )
+			if ( (int) BindingFieldDefinitionNamed( "FlowProfileMethod" ).Value == (int) Syrofen.Domain.StormSewer.FlowProfileMethodEnum.Standard )
 			{
 				fieldDefinitions.Add( FieldDefinitionNamed( "GVFEngine_NumberOfFlowProfileSteps" ) );
 			}

@@ -28,7 +28,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             NumericPresentationManager npm,
             DomainElementEventChannel channel, IDomainProject project)
             : base("ZendadexExecutiveCalculationSummaryEditorModel",
-                (int)DomainElementType.ScenarioDataSetManager, manager,
+                (int)DomainElementType.Scenario, manager,
                 npm, channel, new UndoManager(10), project)
         {
             // The editor describes a single scenario, given by id.
@@ -74,8 +74,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         public void HandleScenarioChanged(ScenarioChangedEventArgs e)
         {
             ScenarioChangeType type = e.ScenarioChangeType;
-            if (type == ScenarioChangeType.ScenarioOptionsChanged ||
-                type == ScenarioChangeType.ScenarioDatasetRenamed)
+            if (type == ScenarioChangeType.CalculationOptionsChanged ||
+                type == ScenarioChangeType.ScenarioNameChangedInDomainDataSet)
             {
                 // Clearing the cached choice lists makes the next dropdown request rebuild them
                 // from the results of the scenario now in effect.
@@ -557,9 +557,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             IFeatureManager featureManager = g.FeatureManager;
             // Any overlay already drawn for the subnetwork report is removed first, so only one
             // highlighted subnetwork is visible at a time.
-            if (featureManager.IsAfterDrawEnabled(base.Project, (int)AfterDrawTypes.SubnetworkReport))
+            if (featureManager.IsAfterDrawEnabled(base.Project, (int)AfterDrawIDs.ZendadexPressureSummarySubnetwork))
             {
-                featureManager.RemoveAfterDraw(base.Project, (int)AfterDrawTypes.SubnetworkReport);
+                featureManager.RemoveAfterDraw(base.Project, (int)AfterDrawIDs.ZendadexPressureSummarySubnetwork);
             }
 
             HighlightSubnetwork(subnetworkID);
@@ -592,12 +592,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             // of that type. The switch below only reads keys that are added here.
             IDictionary<DomainElementType, ASHSupport.IField> fields = new Dictionary<DomainElementType, ASHSupport.IField>(10);
             
-            fields.Add(DomainElementType.ConvexLink, base.Project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", FieldNames.ConvexLink));
-            fields.Add(DomainElementType.ConvexJunction, base.Project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", FieldNames.ConvexJunction));
-            fields.Add(DomainElementType.ConvexFixedUserLink, base.Project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", FieldNames.ConvexFixedUserLink));
-            fields.Add(DomainElementType.ConvexVariableUserLink, base.Project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", FieldNames.ConvexVariableUserLink));
-            fields.Add(DomainElementType.ConvexAirValve, base.Project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", FieldNames.ConvexAirValve));
-            fields.Add(DomainElementType.ConvexConduit, base.Project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", FieldNames.ConvexConduit));
+            fields.Add(DomainElementType.PressurePipeElementManager, base.Project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", FieldNames.ConvexLink));
+            fields.Add(DomainElementType.PressureJunctionElementManager, base.Project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", FieldNames.ConvexJunction));
+            fields.Add(DomainElementType.PumpElementManager, base.Project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", FieldNames.ConvexFixedUserLink));
+            fields.Add(DomainElementType.VariableSpeedPumpBatteryElementManager, base.Project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", FieldNames.ConvexVariableUserLink));
+            fields.Add(DomainElementType.AirValveElementManager, base.Project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", FieldNames.ConvexAirValve));
+            fields.Add(DomainElementType.ConduitElementManager, base.Project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", FieldNames.ConvexConduit));
             
             for (int i = 0; i < ids.Count; i++)
             {
@@ -614,11 +614,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                     {
                         // Node-like elements are drawn as single blue points, one color for each
                         // point.
-                        case DomainElementType.ConvexLink:
-                        case DomainElementType.ConvexJunction:
-                        case DomainElementType.ConvexFixedUserLink:
-                        case DomainElementType.ConvexVariableUserLink:
-                        case DomainElementType.ConvexAirValve:
+                        case DomainElementType.PressurePipeElementManager:
+                        case DomainElementType.PressureJunctionElementManager:
+                        case DomainElementType.PumpElementManager:
+                        case DomainElementType.VariableSpeedPumpBatteryElementManager:
+                        case DomainElementType.AirValveElementManager:
                             {
                                 IGeometryPointField field = (IGeometryPointField)fields[type];
                                 GeometryPoint point = field.GetPoint(id);
@@ -630,7 +630,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                         // many points belong to each conduit, so the drawing can split the array
                         // again. Two conduits with 3 and 2 vertices give 5 points and counts {3,
                         // 2}.
-                        case DomainElementType.ConvexConduit:
+                        case DomainElementType.ConduitElementManager:
                             {
                                 IGeometryPolylineField field = (IGeometryPolylineField)fields[type];
 
@@ -652,12 +652,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             float width = 3.0f * 2.0f;
 
             data.SetPointData(pointGeometry.ToArray(), pointColors.ToArray(), width);
-            data.SetPolygonData(polylineGeometry.ToArray(), ((List<int>)polylineCount).ToArray(), polylineColors.ToArray(), width, AfterDrawColorDataStyle.Selection);
+            data.SetPolygonData(polylineGeometry.ToArray(), ((List<int>)polylineCount).ToArray(), polylineColors.ToArray(), width, AfterDrawColorDataStyle.ColorPerElement);
 
             // Removing before updating replaces the previous overlay of this type instead of
             // layering on top of it.
-            featureManager.RemoveAfterDraw(base.Project, (int)AfterDrawTypes.SubnetworkReport);
-            featureManager.UpdateAfterDraw(base.Project, (int)AfterDrawTypes.SubnetworkReport, data);
+            featureManager.RemoveAfterDraw(base.Project, (int)AfterDrawIDs.ZendadexPressureSummarySubnetwork);
+            featureManager.UpdateAfterDraw(base.Project, (int)AfterDrawIDs.ZendadexPressureSummarySubnetwork, data);
         }
 
         private IList m_listPressureSubnetworkList = null;

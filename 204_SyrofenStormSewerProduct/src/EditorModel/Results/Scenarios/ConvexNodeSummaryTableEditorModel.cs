@@ -90,7 +90,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       switch (e.ScenarioChangeType)
       {
         case ScenarioChangeType.SetCurrent:
-        case ScenarioChangeType.ResultsCleared:
+        case ScenarioChangeType.ClearResults:
           // RockyEditorModel has perpetual issue rebinding so throw event
           OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
           break;
@@ -294,17 +294,17 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         if (m_fieldMap == null)
         {
           m_fieldMap = base.FieldIDToFieldMap;
-          IField field = null;
+          IField labelField = null;
           IResultField resultField = null;
 
           // an exception is made for the Label because we don't display the field name
           // in the table header.
-          field = Manager.ModelingElementField("Label");
+          labelField = Manager.ModelingElementField("Label");
           // Entries are added only when missing, so names already in the base map keep their base
           // field.
-          if (!m_fieldMap.Contains(field.Name))
+          if (!m_fieldMap.Contains(labelField.Name))
           {
-            m_fieldMap.Add(field.Name, field);
+            m_fieldMap.Add(labelField.Name, labelField);
           }
 
           resultField = this.ResultField("StandardStatistics_TimeToMaximumRENDATIA", "StandardStatistics", "GVFPressureEngine");

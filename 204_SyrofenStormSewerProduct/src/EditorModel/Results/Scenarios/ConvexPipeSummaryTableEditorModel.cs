@@ -91,7 +91,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             switch (e.ScenarioChangeType)
                 {
                 case ScenarioChangeType.SetCurrent:
-                case ScenarioChangeType.ResultsChanged:
+                case ScenarioChangeType.ResultsCreated:
                     // Rows and results are rebuilt by the view on a reset, so an empty change list
                     // is passed.
                     OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
@@ -400,7 +400,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                             {
                             HmiZendadexSubNetwork subNetwork = subNetworks.GetSubNetwork(i);
 
-                            if (subNetwork.SubNetworkType == HmiZendadexSubNetworkTypes.Trunk)
+                            if (subNetwork.SubNetworkType == HmiZendadexSubNetworkTypes.GravitySubNetwork)
                                 {
                                 // Example: trunk edges [7, 4, 2] with ids {2, 7} present become
                                 // rows 2, 7.

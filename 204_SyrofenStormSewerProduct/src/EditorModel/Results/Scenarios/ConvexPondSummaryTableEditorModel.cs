@@ -83,7 +83,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             switch (e.ScenarioChangeType)
                 {
                 case ScenarioChangeType.SetCurrent:
-                case ScenarioChangeType.ResultsChanged:
+                case ScenarioChangeType.ResultsCreated:
                     OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
                     break;
 
@@ -368,7 +368,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                             {
                             HmiZendadexSubNetwork subNetwork = subNetworks.GetSubNetwork(i);
 
-                            if (subNetwork.SubNetworkType == HmiZendadexSubNetworkTypes.Trunk)
+                            if (subNetwork.SubNetworkType == HmiZendadexSubNetworkTypes.GravitySubNetwork)
                                 {
                                 // Example: trunk nodes [9, 5, 3] with ids {3, 9} present become
                                 // rows 3, 9.

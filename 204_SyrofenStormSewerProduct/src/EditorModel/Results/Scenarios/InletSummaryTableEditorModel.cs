@@ -23,7 +23,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                                               IMelrevikResultSelectableTableEditorModel
   {
     public InletSummaryTableEditorModel(IModelingElementManager manager, NumericPresentationManager npm, DomainElementEventChannel channel, UndoManager aundoManager, IDomainProject project)
-      : base("InletSummaryTableEditorModel", (int)DomainElementType.Catchbasin, manager, npm, channel, aundoManager, project)
+      : base("InletSummaryTableEditorModel", (int)DomainElementType.CatchBasinElementManager, manager, npm, channel, aundoManager, project)
     {
       // Runs after the base constructor, so FieldDefinitions must already be filled by then,
       // presumably through InitializeFieldDefinitions. If it were empty, the table would get no
@@ -179,11 +179,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       desiredResultField = ResultField("CatchbasinNodeResults_CapturedFlow", "CatchbasinNodeResults");
       // Flows use the fixed three-decimal formatter, while the later columns take the formatter of
       // their own field type.
-      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ThreeDecimalPlaces)], 0.0, this, Manager));
+      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ThreeDecimalPlaces)], 0.0, this, (IDomainElementManager)Manager));
 
       // BypassedFlow
       desiredResultField = ResultField("GVFBypassedFlowResults_BypassedTotalFlow", "GVFBypassedFlowResults");
-      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ThreeDecimalPlaces)], 0.0, this, Manager));
+      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ThreeDecimalPlaces)], 0.0, this, (IDomainElementManager)Manager));
 
       // target inlet ID
       desiredResultField = ResultField("GVFBypassedFlowResults_BypassedTargetID", "GVFBypassedFlowResults");
@@ -211,7 +211,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 
     private IResultField ResultField(string resultFieldName, string resultRecordTypeName)
     {
-      return ((IDomainElementManager)Manager).ResultField(resultFieldName, resultRecordTypeName);
+      return (IResultField)((IDomainElementManager)Manager).ResultField(resultFieldName, resultRecordTypeName);
     }
 
     private void InitializeColumnDefinitions()
@@ -219,7 +219,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       for (int i = 0; i < FieldDefinitions.Count; i++)
       {
         IFieldDefinition fd = ((IFieldDefinition)FieldDefinitions[i]);
-        fd.ReadOnly = true;
+        ((FieldDefinitionBase)fd).ReadOnly = true;
         // Every column gets width 15 and is forced read-only, whatever the definition allowed
         // before.
         ColumnDefinitions.Add(new ColumnDefinition(fd, 15));

@@ -168,11 +168,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 
       // TotalFlowIn
       desiredResultField = ResultField("FlowInResults_TotalFlowIn", "FlowInResults");
-      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[((IDomainField)desiredResultField).FieldType.NumericFormatterName], 0.0, this, Manager));
+      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[((IDomainField)desiredResultField).FieldType.NumericFormatterName], 0.0, this, (IDomainElementManager)Manager));
 
       // TotalFlowOut
       desiredResultField = ResultField("FlowOutResults_TotalFlowOut", "FlowOutResults");
-      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[((IDomainField)desiredResultField).FieldType.NumericFormatterName], 0.0, this, Manager));
+      FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(desiredResultField, NumericPresentationManager[((IDomainField)desiredResultField).FieldType.NumericFormatterName], 0.0, this, (IDomainElementManager)Manager));
 
       // ground elevation
       desiredField = DomainElementField("Physical_GroundElevation", "Physical");
@@ -199,7 +199,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 
     private IResultField ResultField(string resultFieldName, string resultRecordTypeName)
     {
-      return ((IDomainElementManager)Manager).ResultField(resultFieldName, resultRecordTypeName);
+      return (IResultField)((IDomainElementManager)Manager).ResultField(resultFieldName, resultRecordTypeName);
     }
 
     private void InitializeColumnDefinitions()
@@ -207,7 +207,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       for (int i = 0; i < FieldDefinitions.Count; i++)
       {
         IFieldDefinition fd = ((IFieldDefinition) FieldDefinitions[i]);
-        fd.ReadOnly = true;
+        ((FieldDefinitionBase)fd).ReadOnly = true;
         ColumnDefinitions.Add(new ColumnDefinition(fd, 15));
       }
     }
@@ -230,13 +230,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       IUnitizedField invertField = null;
       switch ((DomainElementType)Manager.DomainDataSet.DomainElementTypeID(id))
       {
-        case DomainElementType.CrossSectionNode:
+        case DomainElementType.CrossSectionNodeElementManager:
           invertField = Manager.DomainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", "Physical", "CrossSectionNode") as IUnitizedField;
           break;
         case DomainElementType.Junction:
-        case DomainElementType.Catchbasin:
-        case DomainElementType.NullStructure:
-        case DomainElementType.Bend:
+        case DomainElementType.CatchBasinElementManager:
+        case DomainElementType.ManholeElementManager:
+        case DomainElementType.JunctionElement:
           invertField = Manager.DomainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", 4, 204) as IUnitizedField;
           break;
         default:

@@ -220,22 +220,22 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 			// Inflow
 			resultField = ResultField("FlowInResults_TotalFlowIn", "FlowInResults");
 			this.FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(resultField,
-				NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this, Manager));
+				NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this, (IDomainElementManager)Manager));
 
 			// Flow Out
 			resultField = ResultField("FlowOutResults_TotalFlowOut", "FlowOutResults");
 			this.FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(resultField,
-				NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this, Manager));
+				NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this, (IDomainElementManager)Manager));
 
 			// Hydraulic Grade
 			resultField = ResultField("BasicHydraulicGradeResults_HydraulicGrade", "BasicHydraulicGradeResults");
 			this.FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(resultField,
-				NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this, Manager));
+				NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this, (IDomainElementManager)Manager));
 
 			// Volume
 			resultField = ResultField("BasicVolumeResults_Volume", "BasicVolumeResults");
 			this.FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(resultField,
-				NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this, Manager));
+				NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this, (IDomainElementManager)Manager));
 		}
 
 		/// <summary>

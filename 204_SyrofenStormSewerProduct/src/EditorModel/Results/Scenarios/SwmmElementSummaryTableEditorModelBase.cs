@@ -120,7 +120,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             IResultField resultField = ResultField(resultFieldName, resultRecordName);
             IFieldDefinition resultFieldDefinition = FieldDefinitionFactory.NewResultsFieldDefinition(resultField,
                                                                                    NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this,
-                                                                                   Manager);
+                                                                                   (IDomainElementManager)Manager);
             // Manually forcing the RunoffStatistics to read-only results properties.
             // The RunoffStatistics are represented as fields in the results, but modeled as a node in
             // the ResutlsSTudies FieldTree. The node is marked as results only but the value is not.
@@ -134,7 +134,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         {
             IResultField resultField = ResultField(resultFieldName, resultRecordName);
             // Unlike AddUnitizedResultFieldDefinition, no numeric formatter is passed here.
-            IFieldDefinition resultFieldDefinition = FieldDefinitionFactory.NewResultsFieldDefinition(resultField, this, Manager);
+            IFieldDefinition resultFieldDefinition = FieldDefinitionFactory.NewResultsFieldDefinition(resultField, this, (IDomainElementManager)Manager);
             // Manually forcing the RunoffStatistics to read-only results properties.
             // The RunoffStatistics are represented as fields in the results, but modeled as a node in
             // the ResutlsSTudies FieldTree. The node is marked as results only but the value is not.

@@ -38,7 +38,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         /// <param name="manager"></param>
         public SwmmExecutitveSummaryEditorModel(int id, IModelingElementManager manager, NumericPresentationManager npm,
             DomainElementEventChannel channel, IDomainProject project) :
-            base("SWMMExecutiveCalculationSummaryEditorModel", (int)DomainElementType.ModelingElement, manager, npm, channel, new UndoManager(10), project)
+            base("SWMMExecutiveCalculationSummaryEditorModel", (int)DomainElementType.BaseNodeElementManager, manager, npm, channel, new UndoManager(10), project)
         {
             _SourceID = id;
 
@@ -201,7 +201,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 				case FieldDataType.Reference:
 					fieldDefinition = CreateReferenceDomainElementFieldDefinition(field);
                     break;
-				case FieldDataType.Enumeration:
+				case FieldDataType.Enumerated:
 					fieldDefinition = CreateEnumeratedDomainElementFieldDefinition(field);
 					break;
 				default:

@@ -26,7 +26,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         private string[] _Categories = { LINK_FLOW_CAT, LINK_FLOW_CLASS_CAT };
 
         public SwmmLinkSummaryTableEditorModel(IModelingElementManager manager, NumericPresentationManager npm, DomainElementEventChannel channel, UndoManager aundoManager, IDomainProject project)
-            : base("LinkSummaryEditorModel", DomainElementType.Link, manager, npm, channel, aundoManager, project)
+            : base("LinkSummaryEditorModel", DomainElementType.BaseLinkElementManager, manager, npm, channel, aundoManager, project)
         {   }
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         /// </summary>
         protected override DomainElementType[] SupportedElementTypes
         {
-            get { return new DomainElementType[] { DomainElementType.ConduitElementManager, DomainElementType.WeirFlow, DomainElementType.Orifice }; }
+            get { return new DomainElementType[] { DomainElementType.ConduitElementManager, DomainElementType.Weir, DomainElementType.BaseOrifice }; }
         }
 
         public override string[] Categories

@@ -21,7 +21,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         private const string NODE_INFLOWS_SUMMARY = "SwmmNodeSummary_NodeInflows";
 
         public SwmmNodeSummaryTableEditorModel(IModelingElementManager manager, NumericPresentationManager npm, DomainElementEventChannel channel, UndoManager aundoManager, IDomainProject project)
-            : base("NodeSummaryEditorModel", DomainElementType.Node, manager, npm, channel, aundoManager, project)
+            : base("NodeSummaryEditorModel", DomainElementType.BaseNodeElementManager, manager, npm, channel, aundoManager, project)
         { }
 
         /// <summary>
@@ -52,9 +52,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         protected override DomainElementType[] SupportedElementTypes
         {
             get { return new DomainElementType[] {
-                DomainElementType.Junction, DomainElementType.ManholeElementManager, DomainElementType.Storage, 
-                DomainElementType.OutfallElementManager, DomainElementType.DividerJunction, DomainElementType.Inlets, 
-                DomainElementType.BasicInlets, DomainElementType.Hyperlinks, DomainElementType.DrainageWell}; }
+                DomainElementType.Junction, DomainElementType.ManholeElementManager, DomainElementType.PondElementManager, 
+                DomainElementType.OutfallElementManager, DomainElementType.JunctionChamberElementManager, DomainElementType.Inlet, 
+                DomainElementType.CatchBasinElementManager, DomainElementType.JunctionNode, DomainElementType.WetWellElementManager}; }
         }
 
         public override string[] Categories

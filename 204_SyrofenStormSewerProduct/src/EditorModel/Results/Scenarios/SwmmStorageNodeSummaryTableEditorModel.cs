@@ -22,7 +22,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 		/// <param name="aundoManager">the undo manager</param>
 		/// <param name="project">domain project</param>
         public SwmmStorageNodeSummaryTableEditorModel(IModelingElementManager manager, NumericPresentationManager npm, DomainElementEventChannel channel,UndoManager aundoManager, IDomainProject project)
-			: base("StorageEditorModel",DomainElementType.Storage,manager,npm, channel,aundoManager, project)
+			: base("StorageEditorModel",DomainElementType.PondElementManager,manager,npm, channel,aundoManager, project)
 		{
 
 		}
@@ -33,7 +33,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         /// </summary>
         protected override DomainElementType[] SupportedElementTypes
         {
-            get { return new DomainElementType[] { DomainElementType.Storage, DomainElementType.Analytical }; }
+            get { return new DomainElementType[] { DomainElementType.PondElementManager, DomainElementType.StorageNode }; }
         }
 
         /// <summary>

@@ -1,4 +1,4 @@
-using System;
+using System; using Syrofen.Framework.Dialogs;
 using System.Collections;
 using System.Collections.Generic;
 using Syrofen.Domain;
@@ -257,7 +257,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
 						controllingField = CalculationOptionsField("OverrideReportingTimeStep");
 						// The reporting time step is shown only for EPS runs whose reporting
 						// override is set to EntireDuration.
-						if((ReportingTimeStepType)controllingField.GetValue(elementID) == ReportingTimeStepType.EntireDuration)
+						if((EpaNetEngine_OverrideReportingTimeStepEnum)controllingField.GetValue(elementID) == EpaNetEngine_OverrideReportingTimeStepEnum.All)
 							return true;
 						else
 							return false;
@@ -392,9 +392,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
 									// DateTime fields whose names end in neither "Time" nor "Date"
 									// keep the factory's format.
 									if (((DomainDateTimeFieldDefinition)fieldDefinition).Name.EndsWith("Time"))
-										((DomainDateTimeFieldDefinition)fieldDefinition).Format = DateTimeFormat.TimeOnly;
+										((DomainDateTimeFieldDefinition)fieldDefinition).Format = DateTimeFormat.Time;
 									else if(((DomainDateTimeFieldDefinition)fieldDefinition).Name.EndsWith("Date"))
-										((DomainDateTimeFieldDefinition)fieldDefinition).Format = DateTimeFormat.DateOnly;
+										((DomainDateTimeFieldDefinition)fieldDefinition).Format = DateTimeFormat.Date;
 								}
 
 							}
@@ -895,7 +895,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
 							// different set of time steps, and the old index may not exist in it.
 							scenario.ActiveTimeStep = 0;
 							((IDomainApplicationModel)this.ApplicationModel).ScenarioEventChannel.NotifyTimeStepChanged(this, scenarioID, 0);
-							((IDomainApplicationModel)this.ApplicationModel).ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.ActiveCalcOptionsChanged, scenarioID); 
+							((IDomainApplicationModel)this.ApplicationModel).ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.CalculationOptionsChanged, scenarioID); 
 						}
 					}
 				}

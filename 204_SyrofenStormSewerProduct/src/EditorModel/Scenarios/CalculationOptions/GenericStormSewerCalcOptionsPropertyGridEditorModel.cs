@@ -101,12 +101,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
 
                 // The "HmFrictionMethod" setting is checked first; when it selects Darcy-Weisbach,
                 // the friction factor method is not added even for the GVF engines.
-                if (dollapFriction == PressurePipeFrictionMethodEnum.DarcyWeisbach)
+                if (dollapFriction == PressurePipeFrictionMethodEnum.DarcyWeisbachType)
                 {
                     fieldList.Add(fieldDefinition1);
                 }
 
-                else if (pressureFriction == PressurePipeFrictionMethodEnum.DarcyWeisbach)
+                else if (pressureFriction == PressurePipeFrictionMethodEnum.DarcyWeisbachType)
                 {
                     fieldList.Add(fieldDefinition1);
                     if (engineElementType == "GVFEngine" || engineElementType == "GVFPressureEngine")
@@ -114,7 +114,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
                 }
             }
 
-            ((ArrayList)fieldList).Sort(new Framework.Support.FieldDefinitionCategoryComparer());
+            ((ArrayList)fieldList).Sort(new Framework.Support.FieldCategoryComparer());
             ((ArrayList)fieldList).Sort(new Framework.Support.DomainFieldDefinitionOrderComparer());
 
             // The standard fields are added after sorting so that they stay at the top.

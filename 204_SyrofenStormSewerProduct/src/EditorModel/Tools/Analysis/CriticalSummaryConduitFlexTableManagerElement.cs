@@ -155,7 +155,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis
     /// </summary>
     protected override void PersistenceDataForField(IField field, out DomainFieldType type, out string descriptor1, out string descriptor2)
     {
-      type = DomainFieldType.Element;
+      type = DomainFieldType.DomainElementField;
       descriptor1 = string.Empty;
       descriptor2 = string.Empty;
     }

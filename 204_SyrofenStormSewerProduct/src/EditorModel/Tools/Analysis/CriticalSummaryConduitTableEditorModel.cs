@@ -330,7 +330,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis {
                 NumericPresentationManager[((IAttributeDefinition)field).TypeCategory]));
 
             field = CriticalSummaryElementManager.Field("StatusColor");
-            DomainColorFieldDefinition fd = new DomainColorFieldDefinition(ColorDisplayFormat.NameAndSwatch, this, field,
+            DomainColorFieldDefinition fd = new DomainColorFieldDefinition(ColorDisplayFormat.KnownColor, this, field,
                 field.Name, default(DrawingColor));
             FieldDefinitions.Add(fd);
 

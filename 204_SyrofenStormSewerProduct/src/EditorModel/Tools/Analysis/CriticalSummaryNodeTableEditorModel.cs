@@ -422,7 +422,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis
          field = CriticalSummaryElementManager.Field("StatusColor");
          // The colour defaults to a new DrawingColor, and the value is shown as a named colour
          // preview.
-         var differenceColorFieldDefinition = new DomainColorFieldDefinition(ColorDisplayFormat.NamedPreview, this, field, field.Name, new DrawingColor());
+         var differenceColorFieldDefinition = new DomainColorFieldDefinition(ColorDisplayFormat.KnownColor, this, field, field.Name, new DrawingColor());
          FieldDefinitions.Add(differenceColorFieldDefinition);
       }
 

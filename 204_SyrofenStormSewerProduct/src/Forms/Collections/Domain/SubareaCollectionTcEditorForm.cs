@@ -147,7 +147,7 @@ namespace Syrofen.StormSewerProduct.Forms.Collections.Domain
                        visibleControlFieldNameList.Add("EspeyWinslowType_ChannelFactor");
                        visibleControlFieldNameList.Add("EspeyWinslowType_PercentImpervious");
                     break;
-                case TcMethodTypeEnum.FaaType:
+                case TcMethodTypeEnum.FAAType:
                     visibleControlList.Add(fieldDefinitionControlTc1);
                     visibleControlList.Add(fieldDefinitionControlTc2);
                     visibleControlList.Add(fieldDefinitionControlTc3);
@@ -202,7 +202,7 @@ namespace Syrofen.StormSewerProduct.Forms.Collections.Domain
                     visibleControlFieldNameList.Add("TcMethodType_ManningsN");
                     visibleControlFieldNameList.Add("TcMethodType_AdditionalTime");
                     break;
-                case TcMethodTypeEnum.KirpichType_1940:
+                case TcMethodTypeEnum.KirpichTNType:
                     visibleControlList.Add(fieldDefinitionControlTc1);
                     visibleControlList.Add(fieldDefinitionControlTc2);
                     visibleControlList.Add(fieldDefinitionControlTc3);
@@ -224,7 +224,7 @@ namespace Syrofen.StormSewerProduct.Forms.Collections.Domain
                     visibleControlFieldNameList.Add("TcMethodType_HydraulicLength");
                     visibleControlFieldNameList.Add("LengthAndVelocityType_Velocity");
                     break;
-                case TcMethodTypeEnum.ScsType_Lag:
+                case TcMethodTypeEnum.ScsLagType:
                     visibleControlList.Add(fieldDefinitionControlTc1);
                     visibleControlList.Add(fieldDefinitionControlTc2);
                     visibleControlList.Add(fieldDefinitionControlTc3);
@@ -235,7 +235,7 @@ namespace Syrofen.StormSewerProduct.Forms.Collections.Domain
                 // Both user-defined variants share one layout that fills all five controls. This
                 // is the only case that shows Tc5.
                 case TcMethodTypeEnum.UserDefinedFlowType:
-                case TcMethodTypeEnum.User_DefinedType:
+                case TcMethodTypeEnum.UserDefinedTcType:
                     visibleControlList.Add(fieldDefinitionControlTc1);
                     visibleControlList.Add(fieldDefinitionControlTc2);
                     visibleControlList.Add(fieldDefinitionControlTc3);

@@ -185,7 +185,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.DTM
             #region Check whether the TerrainModel Path exists
             // A DGN source type may have an empty path, and every other type needs a non-blank
             // file name. The check trims the path, so a path of only spaces counts as empty.
-            if ( pnDemType != DemTypes.BentleyTrexDgn7
+            if ( pnDemType != DemTypes.BentleyDGN
                  &&
                  sDTMPath.Trim().Length == 0 )
             {
@@ -299,7 +299,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.DTM
         private void fieldDefinitionControlDataSourceType_ComboSelectionCommitted(object sender, ComboSelectionCommittedEventArgs e)
         {
             
-            if ( ( DemTypes ) e.Value == DemTypes.BentleyTrexDgn7 )
+            if ( ( DemTypes ) e.Value == DemTypes.BentleyDGN )
             {
                 TRexCoreClient tRexCoreClient = new TRexCoreClient();
                 tRexCoreClient.ApplicationModel = DTMSettingSingleElementEditorFormModel.IApplicationModel;

@@ -118,7 +118,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Hydraulics
 			item = new ToolStripMenuItem(
 					Syrofen.Support.Support.TextManager.Current[InsertRatingCurve],
 					GetIcon("ratingtable").ToBitmap(),
-					GetInsertAction(CsControlStructureEnum.RatingCurve));
+					GetInsertAction(CsControlStructureEnum.CsOutletRatingCurveType));
 			menu.Items.Add(item);
 
 			item = new ToolStripMenuItem(
@@ -186,7 +186,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Hydraulics
 					GetInsertAction(CsControlStructureEnum.WeirStructure));
 			var insertRating = new MenuItem(
 					Syrofen.Support.Support.TextManager.Current[InsertRatingCurve],
-					GetInsertAction(CsControlStructureEnum.RatingCurve));
+					GetInsertAction(CsControlStructureEnum.CsOutletRatingCurveType));
 			var insertFuncUS = new MenuItem(
 					Syrofen.Support.Support.TextManager.Current[InsertFuncUS],
 					GetInsertAction(CsControlStructureEnum.SimplifiedOrificeStructureUS));

@@ -479,27 +479,27 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Hydraulics
 
         private void HandleInsertCircularStorage(object aobject, EventArgs e)
         {
-            AddStorageChamber(StorageChamberTypeEnum.CircularStorageChamber);
+            AddStorageChamber(StorageChamberTypeEnum.CircularPipeStorageType);
         }
 
         private void HandleInsertBoxStorage(object aobject, EventArgs e)
         {
-            AddStorageChamber(StorageChamberTypeEnum.BoxStorageChamber);
+            AddStorageChamber(StorageChamberTypeEnum.BoxPipeStorageType);
         }
 
         private void HandleInsertLevelWidthStorage(object aobject, EventArgs e)
         {
-            AddStorageChamber(StorageChamberTypeEnum.LevelWidthLookupStorageChamber);
+            AddStorageChamber(StorageChamberTypeEnum.LevelWidthStorageType);
         }
 
         private void HandleInsertPipeArchStorage(object aobject, EventArgs e)
         {
-            AddStorageChamber(StorageChamberTypeEnum.PipeArchStorageChamber);
+            AddStorageChamber(StorageChamberTypeEnum.PipeArchStorageType);
         }
 
         private void HandleInsertVolumePerLengthStorage(object aobject, EventArgs e)
         {
-            AddStorageChamber(StorageChamberTypeEnum.ReferenceFilesStorageChamber);
+            AddStorageChamber(StorageChamberTypeEnum.VolumePerLengthStorageType);
         }
 
         private void buttonClose_Click(object sender, EventArgs e)

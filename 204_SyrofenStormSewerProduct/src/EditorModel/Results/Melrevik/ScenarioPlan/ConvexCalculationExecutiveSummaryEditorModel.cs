@@ -28,7 +28,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Melrevik.ScenarioPlan
     /// </summary>
     public ConvexCalculationExecutiveSummaryEditorModel(int id, IModelingElementManager manager, NumericPresentationManager npm,
                                                         DomainElementEventChannel channel, UndoManager aundoManager, IDomainProject project)
-      : base("MelrevikCalculationExecutiveSummaryEditorModel", (int)DomainElementType.Calculation, manager, npm, channel, aundoManager, project)
+      : base("MelrevikCalculationExecutiveSummaryEditorModel", (int)DomainElementType.Scenario, manager, npm, channel, aundoManager, project)
     {
       // The single scenario ID is added before InitializePosition so Position can find it;
       // InitializeFieldDefinitions then sees Position > -1.

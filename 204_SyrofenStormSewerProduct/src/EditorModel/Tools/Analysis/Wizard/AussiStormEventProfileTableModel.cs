@@ -48,7 +48,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
       
       IDomainProject proj = (this.ApplicationModel as IProjectApplicationModel).ProjectManager.CurrentProject as IDomainProject;
       IDomainDataSet dataSet = proj.DomainDataSet;
-      ISupportElementManager storm = dataSet.SupportElementManager(DomainElementType.StormEventGroup);
+      ISupportElementManager storm = dataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
       IField field = storm.SupportElementField("StormEventGroupType");
       StormEventGroupTypeEnum engineeringLibrary = (StormEventGroupTypeEnum)field.GetValue(stormEventGroupID);
 
@@ -167,7 +167,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
 
             bool addCurve = true;
 
-            if(stormEventGroupType == StormEventGroupTypeEnum.AUS && type == DimensionlessRainfallCurveType.ByStormProfile)
+            if(stormEventGroupType == StormEventGroupTypeEnum.Aussie && type == DimensionlessRainfallCurveType.ByStormProfile)
             {
               addCurve = false;
             }

@@ -122,7 +122,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
 			cfd.SupportsNoPositionChoicesDelegate = true;
 			FieldDefinitions.Add(cfd);
 
-			ad = new DisconnectedAttributeDefinition("StormEventDepthType", typeof(int), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(), "ScenarioWizard_StormEventDepthType", string.Empty, string.Empty, (int)StormEventDepthTypeEnum.VolumeUnits);
+			ad = new DisconnectedAttributeDefinition("StormEventDepthType", typeof(int), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(), "ScenarioWizard_StormEventDepthType", string.Empty, string.Empty, (int)StormEventDepthTypeEnum.Cumulative);
 			af = new ObjectAttributeModel(ad, Element, "StormEventDepthType");
 			cfd = new ChoiceFieldDefinition(this, af, af.Name);
 			cfd.ChoiceDisplayMember = "Key";
@@ -137,7 +137,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
             //Solver
             ad = new DisconnectedAttributeDefinition("Solver", typeof(int), string.Empty, Unit.None,
                 ChoiceValidaterFactory.Current.None(), "ScenarioWizard_Solver", string.Empty, string.Empty,
-                (int)ScenarioWizardSolverType.SewerCalc);
+                (int)ScenarioWizardSolverType.GVFConvex);
             af = new ObjectAttributeModel(ad, Element, "Solver");
             cfd = new ChoiceFieldDefinition(this, af, af.Name);
             cfd.ChoiceDisplayMember = "Key";
@@ -207,7 +207,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
                 string.Empty, false);
             af = new ObjectAttributeModel(ad, Element, "SpecifyMinimumTimeInterval");
             FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, af, af.Name));
-            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += (sender, e) => OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.FieldReadOnly, new ArrayList()));
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += (sender, e) => OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
 
             // Defaults to 60 seconds. It is read-only unless SpecifyMinimumTimeInterval is set.
             ad = new DisconnectedAttributeDefinition("MinimumTimeInterval", typeof(Double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DurationFull), Unit.Seconds, ChoiceValidaterFactory.Current.None(), "ScenarioWizard_MinimumTimeInterval", string.Empty, "MinimumTimeInterval_Notes", 60);
@@ -215,7 +215,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
             FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, af, af.Name));
             ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetIntervalReadOnly;
 
-            ad = new DisconnectedAttributeDefinition("SolverCompatibility", typeof(int), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(), "SwmmCalcOptionsType_SolverCompatibility", string.Empty, string.Empty, (int)SWMMSolverCompatibilityType.BentleySWMM5);
+            ad = new DisconnectedAttributeDefinition("SolverCompatibility", typeof(int), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(), "SwmmCalcOptionsType_SolverCompatibility", string.Empty, string.Empty, (int)SwmmCompatibilityEnum.CurrentSwmmVersion);
             af = new ObjectAttributeModel(ad, Element, "SolverCompatibility");
             cfd = new ChoiceFieldDefinition(this, af, af.Name);
             cfd.ChoiceDisplayMember = "Key";
@@ -239,9 +239,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
             IList list = new ArrayList();
 
             list.Add(new DictionaryEntryEx(TextManager.Current["swmmcalcoptionstype_solvercompatiability_bentleytype"],
-                (int)SWMMSolverCompatibilityType.BentleySWMM5, DictionaryEntryExStringType.Key));
+                (int)SwmmCompatibilityEnum.CurrentSwmmVersion, DictionaryEntryExStringType.Key));
             list.Add(new DictionaryEntryEx(TextManager.Current["swmmcalcoptionstype_solvercompatiability_epatype"],
-                (int) SWMMSolverCompatibilityType.OpenSWMM, DictionaryEntryExStringType.Key));
+                (int) SwmmCompatibilityEnum.SWMM_5_1, DictionaryEntryExStringType.Key));
 
             return list;
         }
@@ -264,12 +264,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
 
             // The storm event group type is read from the project's support elements by group id.
             IDomainDataSet ds = (DomainProject as Syrofen.Framework.Application.IDomainProject).DomainDataSet;
-            ISupportElementManager sem = ds.SupportElementManager(ElementTypeConstants.StormEventGroup);
+            ISupportElementManager sem = ds.SupportElementManager((int)SupportElementType.StormEventGroup);
             IField stormEventGroupType = sem.SupportElementField("StormEventGroupType");
             StormEventGroupTypeEnum set = (StormEventGroupTypeEnum)stormEventGroupType.GetValue(stormEventGroupID);
 
             EngineeringLibraryCollection listAvailableLibraries =
-                EngineeringLibraryService.EngineeringLibraries(DimensionlessRainfallCurveConstants.ElementType,
+                EngineeringLibraryService.EngineeringLibraries("DimensionlessRainfallCurve",
                     (HmiProductBeta)ApplicationModel.Description.HmiProduct);
 
             // Lists are built only when ReferenceMap is null. RefreshAvailableStormEventProfiles
@@ -442,7 +442,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
 
         private IList HandleStormEventGroupList(IFieldDefinition aifd, int aintIdOrPosition)
         {
-            ISupportElementManager sem = DomainDataSet.SupportElementManager(ElementTypeConstants.StormEventGroup);
+            ISupportElementManager sem = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
             IField stormEventGroupType = sem.SupportElementField("StormEventGroupType");
 
             FilterContextCollection fcc = new FilterContextCollection();
@@ -453,7 +453,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
             // inside this block.
             using (IHmIDDelayedCollection hmidc = sem.SelectElementIDs(new SortContextCollection(), fcc))
             {
-                ModelingElementManagerWrapper memw = new ModelingElementManagerWrapper((HmIDCollection)hmidc, sem as IModelingElementManager, true, null, ElementIdentifierFormat.Label);
+                ModelingElementManagerWrapper memw = new ModelingElementManagerWrapper((HmIDCollection)hmidc, sem as IModelingElementManager, true, null, ElementIdentifierFormat.LabelOnly);
                 return memw.AvailableChoices(aifd, aintIdOrPosition);
             }
         }
@@ -510,7 +510,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
         private void BrowseLibrary()
         {
             EngineeringLibrariesForm form =
-                new EngineeringLibrariesForm(ApplicationModel, true, DimensionlessRainfallCurveConstants.ElementType,
+                new EngineeringLibrariesForm(ApplicationModel, true, "DimensionlessRainfallCurve",
                                              new[] {EngineeringLibraryExplorerTreeNodeType.Library}, false);
             form.RefreshLibraries = false;
             form.SupportsBatchLibraryImport = false;
