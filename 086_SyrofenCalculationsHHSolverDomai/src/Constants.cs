@@ -408,7 +408,13 @@ namespace Syrofen.Calculations.HHSolver.Domain
         PolyCatchment = 90005,
         // Pond volume kinds the storm-sewer pond node loader (090) names that no solver form above is: annular
         // cylinder, frustum (fully or stacked) and generic storage geometry ponds.
-        type_pond_annular_cylinder = 90006, type_pond_frustum_curve = 90007, type_storage_geometry = 90008
+        type_pond_annular_cylinder = 90006, type_pond_frustum_curve = 90007, type_storage_geometry = 90008,
+        // A composite outlet structure's rating curve and its structures' capacity tables, which 204's outlet structure editors read
+        // from the structure results (another version's); numbered away from the others.
+        OutletSturctureRatingCurve = 20401, CircularOrificeCapacity = 20402, RectangularOrificeCapacity = 20403, OrificeFlowRisersCapacity = 20404,
+        WeirFlowRisersCapacity = 20405, BroadCrestedWeirCapacity = 20406, ContractedRectangularWeirCapacity = 20407, VNotchWeirCapacity = 20408,
+        CustomFlowRatingTableCapacity = 20409, PowStructureCustomCapacity = 20410, TraditionalCulvertCapacity = 20411, StandpipeCulvertCapacity = 20412,
+        GenericStructureCapacity = 20413
     }
 
     public enum AddReportType

@@ -202,7 +202,8 @@ namespace Syrofen.Domain.LibraryObjects
         // A curve symmetrical about its peak, which 202's generated depth storm event takes a duration for.
         Symmetrical = 42,
         // Curve kinds the scenario wizard (204) tells apart (time in minutes or hours, design storms, by storm profile, SCS type II); numbered away from the others.
-        Minutes = 20401, Hours = 20402, DesignStorm = 20403, ByStormProfile = 20404, SCSType2 = 20405
+        Minutes = 20401, Hours = 20402, DesignStorm = 20403, ByStormProfile = 20404, SCSType2 = 20405,
+        Timeseries = 20406, SCSType1 = 20407, Voluem_percentage = 20408, Intensity_percentage = 20409
     }
 
     public enum ExtremeFlowFactorDataType

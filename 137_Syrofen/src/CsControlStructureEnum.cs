@@ -34,5 +34,7 @@ public enum CsControlStructureEnum
         WeirStructure = 76011,
         OrificeStructure = 76012,
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
-        Pump = 10701, Valve = 10702, Outlet = 10703, OutletFunction = 10704, OutletFunctionMetric = 10705
+        Pump = 10701, Valve = 10702, Outlet = 10703, OutletFunction = 10704, OutletFunctionMetric = 10705,
+        // Structures 204's conduit control structure editor tells apart that no member above is (another version's); numbered away from the others.
+        FreeFallControl = 20401, SimplifiedOrificeStructureUS = 20402, SimplifiedOrificeStructureSI = 20403
 }

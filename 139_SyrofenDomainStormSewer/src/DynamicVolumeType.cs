@@ -35,6 +35,6 @@ namespace Syrofen.Domain.StormSewer
 		IrrFromModifiedRational,
 		IrrFromRational,
 		// Irregular pond volumes taken from a surface (204's pond maker); numbered away from the others.
-		IrrFromSurface = 20401,
+		IrrFromSurface = 20401, IrrFromArea = 20402,
 	}
 }

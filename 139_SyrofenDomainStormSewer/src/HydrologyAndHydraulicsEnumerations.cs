@@ -14,7 +14,9 @@ namespace Syrofen.Domain.StormSewer
 		VortexValve,
 		Pump,
 		Circular,
-		Rectangular
+		Rectangular,
+		// A structure whose flows are given over time (204's outlet structure grid); numbered away from the others.
+		CustomFlowTimeTable = 20401
 	}
 
 	public enum OrificeType
@@ -378,7 +380,7 @@ namespace Syrofen.Domain.StormSewer
 		Uniform = 20250,
 		// Storm event group kinds the scenario wizard (204) tells apart and no member above is; numbered away from the others.
 		AEP = 20401, Synthetic = 20402, Historical = 20403, Frequency = 20404, DimensionlessSCS = 20405, DimensionlessNOAA14 = 20406, DesignStormFixedTimeSpacing = 20407,
-		SyntheticProportional = 20408, SyntheticSCSType2 = 20409, SyntheticProportionalType1 = 20410, Class100Year = 20411, Class50Year_Annual = 20412, Class25Year_Annual_Partial = 20413, Aussie = 20414
+		SyntheticProportional = 20408, SyntheticSCSType2 = 20409, SyntheticProportionalType1 = 20410, Class100Year = 20411, Class50Year_Annual = 20412, Class25Year_Annual_Partial = 20413, Aussie = 20414, GeneralStorm = 20415
 	}
 
 	public enum StormEventDepthTypeEnum

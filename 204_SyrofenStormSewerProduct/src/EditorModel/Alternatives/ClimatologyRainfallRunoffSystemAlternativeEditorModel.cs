@@ -250,7 +250,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Alternatives {
 
         // Monthly Evaporation Pattern
         field = AttributeNamed("RainfallRunoff_MonthlyEvaporationPatternID");
-        ISupportElementManager m_monthlySupportElementManager = Manager.DomainDataSet.SupportElementManager(SupportElementTypes.Pattern);
+        ISupportElementManager m_monthlySupportElementManager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.PatternElementManager);
         // The choices are the patterns held by the data set's pattern support manager, labelled
         // with the project's element identifier format.
         IChoiceFieldDefinition fd = ChoiceFieldDefinitionFactory.New(field.Name,
@@ -442,7 +442,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Alternatives {
       IDictionary allowedCategoryTypes = new Hashtable();
       // The Hashtable acts as a set of allowed categories, with null values. Only runoff patterns
       // may be shown or created from this editor.
-      allowedCategoryTypes.Add(PatternCategoryEnum.RunoffPattern, null);
+      allowedCategoryTypes.Add(PatternCategoryEnum.Hydraulic, null);
 
       PatternEditorFormModel formModel = new PatternEditorFormModel(ApplicationModel, allowedCategoryTypes);
       formModel.InitiallyHighlightedPatternId = categoryId;

@@ -150,7 +150,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Alternatives
 
             FieldDefinitions.Add( new ClimatologyLabelFieldDefinition( this, (string[])((ArrayList)MonthNames).ToArray( typeof( string ) ) ) );
 
-            FieldDefinitions.Add( Syrofen.Framework.Adapting.FieldDefinition.NewFieldDefinition( this, ElementManager.SupportedFields()[ElementManager.GetIndex( "Evaporation" )], "Evaporation" ) );
+            FieldDefinitions.Add( Syrofen.Framework.Adapting.FieldDefinition.NewFieldDefinition( this, ElementManager.SupportedFields()[0], "Evaporation" ) );
         }
 
         /// <summary>

@@ -148,7 +148,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Alternatives
             FieldDefinitions.Add( new ClimatologyLabelFieldDefinition( this, (string[])((ArrayList)MonthNames).ToArray( typeof( string ) ) ) );
 
             FieldDefinitions.Add( Syrofen.Framework.Adapting.FieldDefinition.NewFieldDefinition( this, ElementManager.SupportedFields()[
-                ElementManager.GetIndex( "PanCoefficient" )], "PanCoefficient" ) );
+                0], "PanCoefficient" ) );
         }
 
         /// <summary>

@@ -205,7 +205,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components
 			// from reaching the topology lookup below.
 			if( selectedNodeIndex > 0 && CurrentProject.DomainDataSet.Exists(selectedNodeIndex))
 			{
-				IField activeChoiceField = CurrentProject.DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", Syrofen.Domain.FieldTypes.BooleanType, 1);
+				IField activeChoiceField = CurrentProject.DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, 1);
 				// A node that has been made inactive in the active topology is cleared back to 0
 				// and committed, so the field never keeps pointing at an inactive element.
 				if(Convert.ToBoolean(activeChoiceField.GetValue(selectedNodeIndex)))
@@ -247,7 +247,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components
 			shpFileDlg.RestoreDirectory = true;
 			shpFileDlg.Title = TextManager.Current["meshBoundsPolygonBrowseDialogTitle"];
 
-			if (shpFileDlg.ShowPrompt(null) == DialogResult.OK)
+			if (shpFileDlg.ShowPrompt(null, false) == DialogResult.OK)
 			{
 				if (attributeName == "InactiveArea_PolygonShpFile")
 				{

@@ -332,7 +332,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.PondMaker
 		private IFieldDefinition NewFieldDefinition(IDomainField field, string ActiveSolver) {
 			CommandItemCollection extraEditCommands = new CommandItemCollection();
 			// TimeSpan fields never get the support element reference commands.
-			if (field.FieldDataType != FieldDataType.TimeSpan) {
+			if (field.FieldDataType != FieldDataType.TimeOfDay) {
 				string fieldClass;
 				string fieldTypeConverter;
 				IDictionary<string, string> propertyMap;

@@ -65,7 +65,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.PondMaker
 	        double pipeDiameter;
 	        // For LengthType, PipeLengthOrDiameter holds the length and the other dimension is
 	        // read from the element. Otherwise it holds the diameter.
-	        if (pondDimensionType == PondMakerPondDimensionType.LengthType)
+	        if (pondDimensionType == PondMakerPondDimensionType.kCalculatePipeDiameter)
 	        {
 	            pipeDiameter = lengthField.GetDoubleValue(ElementId);
 	            pipeLength = PipeLengthOrDiameter;

@@ -746,7 +746,7 @@ namespace Syrofen.StormSewerProduct.Forms.Alternatives
           this.ClimatologyFormModel.TemperatureCollectionFormModel.DomainElementLabel = this.ClimatologyFormModel.ClimatologyEditorModel.RainfallRunoffAlternative.Label;
           this.ClimatologyFormModel.TemperatureCollectionFormModel.DomainElementTypeName = TextManager.Current[this.ClimatologyFormModel.ClimatologyEditorModel.RainfallRunoffAlternative.AlternativeType().Name];
           // The report uses the grid's current sort and filter.
-          this.ClimatologyFormModel.TemperatureCollectionFormModel.OpenReport(this, this.collectionFieldDefinitionControlTimeSeriesTemperature.CollectionTableModel.SortContext, this.collectionFieldDefinitionControlTimeSeriesTemperature.CollectionTableModel.FilterContext);
+          this.ClimatologyFormModel.TemperatureCollectionFormModel.OpenReport(this, ((ISelectableTableEditorModel)this.collectionFieldDefinitionControlTimeSeriesTemperature.CollectionTableModel).SortContext, ((ISelectableTableEditorModel)this.collectionFieldDefinitionControlTimeSeriesTemperature.CollectionTableModel).FilterContext);
       }
     }
 
@@ -778,7 +778,7 @@ namespace Syrofen.StormSewerProduct.Forms.Alternatives
         this.ClimatologyFormModel.EvaporationCollectionFormModel.MeasureStringDelegate = new MeasureStringDelegate(graphics.MeasureString);
         this.ClimatologyFormModel.EvaporationCollectionFormModel.DomainElementLabel = this.ClimatologyFormModel.ClimatologyEditorModel.RainfallRunoffAlternative.Label;
         this.ClimatologyFormModel.EvaporationCollectionFormModel.DomainElementTypeName = TextManager.Current[this.ClimatologyFormModel.ClimatologyEditorModel.RainfallRunoffAlternative.AlternativeType().Name];
-        this.ClimatologyFormModel.EvaporationCollectionFormModel.OpenReport(this, this.collectionFieldDefinitionControlTimeSeriesEvaporation.CollectionTableModel.SortContext, this.collectionFieldDefinitionControlTimeSeriesEvaporation.CollectionTableModel.FilterContext);
+        this.ClimatologyFormModel.EvaporationCollectionFormModel.OpenReport(this, ((ISelectableTableEditorModel)this.collectionFieldDefinitionControlTimeSeriesEvaporation.CollectionTableModel).SortContext, ((ISelectableTableEditorModel)this.collectionFieldDefinitionControlTimeSeriesEvaporation.CollectionTableModel).FilterContext);
       }
     }
 
@@ -788,7 +788,7 @@ namespace Syrofen.StormSewerProduct.Forms.Alternatives
     private void collectionEditorToolbarUserControlTimeSeriesEvaporation_GraphClicked(object sender, System.EventArgs e)
     {
       this.collectionFieldDefinitionControlTimeSeriesEvaporation.HandleLeave();
-      this.ClimatologyFormModel.EvaporationCollectionFormModel.OpenGraph(this, this.collectionFieldDefinitionControlTimeSeriesEvaporation.CollectionDomainFieldDefinition);
+      this.ClimatologyFormModel.EvaporationCollectionFormModel.OpenGraph(this, (CollectionDomainFieldDefinition)this.collectionFieldDefinitionControlTimeSeriesEvaporation.CollectionDomainFieldDefinition);
     }
 
     private void collectionEditorToolbarUserControlTimeSeriesEvaporation_DeleteClicked(object sender, System.EventArgs e)

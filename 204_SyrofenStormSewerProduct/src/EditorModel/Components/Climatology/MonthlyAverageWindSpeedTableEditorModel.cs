@@ -1,4 +1,4 @@
-using System.Collections;
+using System.Collections; using Syrofen.StormSewerProduct.EditorModel.Alternatives;
 using System.Collections.Generic;
 using Syrofen.Framework.Adapting;
 using Syrofen.Support.Support;

@@ -151,7 +151,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
                     FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, field.DefaultValue, NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
                     break;
 
-                case FieldDataType.Enum:
+                case FieldDataType.Enumerated:
                     FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(fieldName, this, (IEnumeratedField)field));
                     break;
 

@@ -16,6 +16,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
     public partial class ConduitControlStructurePropertyGridEditorModel : ConduitControlStructureListViewEditorModel
         , IPropertyGridEditorModel
     {
+        public ConduitControlStructurePropertyGridEditorModel(
+            IModelingElementManager manager, Syrofen.Framework.Manager.NumericPresentationManager npm, Syrofen.Framework.Support.SupportElementEventChannel channel,
+            Syrofen.Framework.Support.UndoManager undomanager, IApplicationModel aapplicationmodel, IDomainProject project)
+            : base(manager, npm, channel, undomanager, aapplicationmodel, project)
+        {
+        }
+
         /// <summary>
         /// Rebuilt on every FilteredFieldDefinitions call. The grid shows the fields in the order
         /// they are added.
@@ -36,7 +43,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
             // A value that matches no case shows only the common fields and the selector.
             switch (ApplyFieldReturningVal<CsControlStructureEnum>("CsControlStructure"))
             {
-                case CsControlStructureEnum.Orifice:
+                case CsControlStructureEnum.CsOrificeStructureType:
                     ApplyFieldDefinition("CsOrificeStructureType_CsOrificeCoefficient");
                     ApplyFieldDefinition("CsStructureOrificeType");
                     ApplyFieldDefinition("CsOrificeStructureType_OrificeOpenCloseTime");
@@ -44,23 +51,23 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
                     // An orifice shape other than Circle or Rectangle adds no size fields.
                     switch (ApplyFieldReturningVal<CsOrificeShapeEnum>("CsOrificeShape"))
                     {
-                        case CsOrificeShapeEnum.Circle:
+                        case CsOrificeShapeEnum.CsCircleOrificeType:
                             ApplyFieldDefinition("CsCircleOrificeType_CsOrificeDiameter");
                             break;
 
-                        case CsOrificeShapeEnum.Rectangle:
+                        case CsOrificeShapeEnum.CsRectangleOrificeType:
                             ApplyFieldDefinition("CsRectangleOrificeType_CsOrificeWidth");
                             ApplyFieldDefinition("CsRectangleOrificeType_CsOrificeHeight");
                             break;
                     }
                     break;
 
-                case CsControlStructureEnum.Weir:
+                case CsControlStructureEnum.CsWeirStructureType:
                     // Each weir type adds its own set of fields. An unmatched weir type adds none
                     // beyond the selector.
                     switch (ApplyFieldReturningVal<CsStructureWeirTypeEnum>("CsStructureWeirType"))
                     {
-                        case CsStructureWeirTypeEnum.RoadwayWeir:
+                        case CsStructureWeirTypeEnum.CsRoadWeirType:
                             ApplyFieldDefinition("CsWeirStructureType_CsWeirLength");
                             ApplyFieldDefinition("CsWeirStructureType_CsWeirCoefficient");
                             ApplyFieldDefinition("CsWeirStructureType_CsTopElevation");
@@ -69,14 +76,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
                             ApplyFieldDefinition("CsrRoadSurfaceType");
                             break;
 
-                        case CsStructureWeirTypeEnum.SideWeir:
+                        case CsStructureWeirTypeEnum.CsSideFlowWeirType:
                             ApplyFieldDefinition("CsWeirStructureType_CsWeirLength");
                             ApplyFieldDefinition("CsWeirStructureType_CsSideWeirCoefficient");
                             ApplyFieldDefinition("CsWeirStructureType_CsTopElevation");
                             ApplyFieldDefinition("CsWeirStructureType_CsWeirCanSurcharge");
                             break;
 
-                        case CsStructureWeirTypeEnum.BroadCrestedWeir:
+                        case CsStructureWeirTypeEnum.CsTransverseWeirType:
                             ApplyFieldDefinition("CsWeirStructureType_CsWeirLength");
                             ApplyFieldDefinition("CsWeirStructureType_CsWeirCoefficient");
                             ApplyFieldDefinition("CsWeirStructureType_CsTopElevation");
@@ -84,7 +91,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
                             ApplyFieldDefinition("CsNumberOfContractions");
                             break;
 
-                        case CsStructureWeirTypeEnum.TrapezoidalWeirWithSideContractions:
+                        case CsStructureWeirTypeEnum.CsTrapezoidalWeirType:
                             ApplyFieldDefinition("CsWeirStructureType_CsWeirLength");
                             ApplyFieldDefinition("CsWeirStructureType_CsWeirCoefficient");
                             ApplyFieldDefinition("CsTrapezoidalWeirType_WeirEndCoefficient");
@@ -94,7 +101,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
                             ApplyFieldDefinition("CsNumberOfContractions");
                             break;
 
-                        case CsStructureWeirTypeEnum.VNotchWeir:
+                        case CsStructureWeirTypeEnum.CsVNotchWeirType:
                             ApplyFieldDefinition("CsVNotchWeirType_WeirAngle");
                             ApplyFieldDefinition("CsVNotchWeirType_WeirCoefficient");
                             ApplyFieldDefinition("CsWeirStructureType_CsTopElevation");
@@ -111,7 +118,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 
                 // Pressure flow control shows the US flow unit and free fall control shows the SI
                 // one, as these cases are written.
-                case CsControlStructureEnum.PressureFlowControl:
+                case CsControlStructureEnum.CsConduitControlFunctionType:
                     ApplyFieldDefinition("DepthOrHeadType");
                     ApplyFieldDefinition("ControlFunctionUSFlowUnit");
                     ApplyFieldDefinition("CsConduitControlFunctionType_CsConduitControlCoefficient");

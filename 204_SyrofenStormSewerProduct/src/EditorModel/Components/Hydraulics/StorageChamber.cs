@@ -388,7 +388,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
                     "GenericCollectionEditorFormModel",
                     this,
                     field,
-                    "60050");
+                    "60050", field);
 
             Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm form =
                 new Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm(model, false, false);
@@ -412,7 +412,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
                     "GenericCollectionEditorFormModel",
                     this,
                     field,
-                    "60051");
+                    "60051", field);
 
             Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm form =
                 new Syrofen.Drawing.Control.Forms.GenericCollectionEditorForm(model, false, false);
@@ -465,6 +465,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
     public class StorageChamberPropertyGridEditorModel : StorageChamberListViewEditorModel,
                                                          Syrofen.Framework.Adapting.IPropertyGridEditorModel
     {
+        public StorageChamberPropertyGridEditorModel(
+            IModelingElementManager manager, Syrofen.Framework.Manager.NumericPresentationManager npm, SupportElementEventChannel channel,
+            UndoManager undomanager, IApplicationModel aapplicationmodel, IDomainProject project)
+            : base(manager, npm, channel, undomanager, aapplicationmodel, project)
+        {
+        }
+
         /// <summary>
         /// Filtereds the field definitions.
         /// </summary>

@@ -35,7 +35,7 @@ using Syrofen.Support.Units;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 {
-   public class StormSewerProductCompositeOutletStructureEditorModel : CompositeOutletStructureEditorModelBase
+   public class StormSewerProductCompositeOutletStructureEditorModel : CompositeOutletStructureEditorModelBase, IPropertyGridEditorModel
    {
       private IOutletStructureTopologyData m_topology;
 
@@ -91,7 +91,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
                headwaterSection.FieldDefinitions.Add(FieldDefinitionNamed( "UserDefinedType_Maximum" ));
                break;
 
-            case ( int )HeadwaterTypeEnum.UsePondStage:
+            case ( int )HeadwaterTypeEnum.Pond:
 
                // Refreshes the stored headwater range from the linked pond before the fields are
                // read, so the report shows current values rather than the last saved ones.
@@ -178,7 +178,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
          // follow the composite's own settings in list order.
          for ( int i = 0; i < cflm.Count; i++ )
          {
-            IReportEditorModelEx outletStructureEditorModel = NewOutletStructurePropertyGridEditorModel(elementId, i, cflm, "OutletStructureList",
+            IReportEditorModelEx outletStructureEditorModel = (IReportEditorModelEx)NewOutletStructurePropertyGridEditorModel(elementId, i, cflm, "OutletStructureList",
                NumericPresentationManager, Project.ProjectManager.ApplicationModel as IDomainApplicationModel);
 
             IReportGenerator structureReportGenerator = outletStructureEditorModel.NewReportGenerator( i );
@@ -215,7 +215,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 
             // Makes the result values come back in the elevation display unit, so the labels below
             // can be formatted without converting.
-            tailwaterElevationResultField.WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor( NumericPresentationManager[StandardNumericFormatters.Elevation.ToString().ToLowerInvariant()].DisplayUnit );
+            ((IUnitizedField)tailwaterElevationResultField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor( NumericPresentationManager[StandardNumericFormatters.Elevation.ToString().ToLowerInvariant()].DisplayUnit );
 
             double[] tailwaterElevations = (double[])tailwaterElevationResultField.GetValuesOverTime( elementId, elementId );
 
@@ -484,7 +484,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 
             NumericFormatter formatter = NumericPresentationManager[StandardNumericFormatters.Elevation.ToString().ToLowerInvariant()];
 
-            IField field = Manager.DomainDataSet.FieldManager.SupportElementField( "TailwaterType", (int)ElementTypeEnum.StormSewerElement );
+            IField field = Manager.DomainDataSet.FieldManager.SupportElementField( "TailwaterType", (int)SupportElementType.CompositeOutletStructureElementManager );
 
             bool isPropUseDownstreamBoundary = ((int)field.GetValue(id)) == (int)TailwaterTypeEnum.UseDownstreamBoundaryCondition;
 
@@ -820,7 +820,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 
             switch ((InterconnectedPondTypeEnum)interconnectedPondTypeFd.Value)
             {
-               case InterconnectedPondTypeEnum.UserDefined:
+               case InterconnectedPondTypeEnum.None:
 
                   fields.Add( FieldDefinitionNamed( "InterconnectedPondsType_Minimum" ));
                   fields.Add( FieldDefinitionNamed( "InterconnectedPondsType_Step" ));
@@ -828,7 +828,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 
                   break;
 
-               case InterconnectedPondTypeEnum.UsePondOutfallStage:
+               case InterconnectedPondTypeEnum.Link:
 
                   fields.Add( FieldDefinitionNamed("UsePondOutfallType_PondOutfallID" ));
                   // Recomputes the range before its fields are added. Each time this list is
@@ -896,7 +896,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 
          // Tells listeners that the focused element changed, with the composite structure window
          // as the sender.
-         ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged( CompositeStructureWindow, ApplicationChangeType.FocusedElementChanged );
+         ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged( CompositeStructureWindow, ApplicationChangeType.EditorSelectionChanged );
       }
 
       protected override void EditEQTW()
@@ -988,9 +988,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
          // A tailwater may be a pond or any of the listed junction, inlet or outlet node types,
          // unlike the headwater, which allows ponds only.
          DoSelectionSinglePick( "UsePondOutfallType_PondOutfallID", HandleTWElementSelectionValidation,
-            ( int ) DomainElementType.PondElementManager, ( int ) ElementTypeEnum.StormSewerJunction, ( int ) ElementTypeEnum.StormSewerOutlet,
-            ( int ) ElementTypeEnum.StormSewerInlet, ( int ) ElementTypeEnum.StormSewerJunctionFromNode,
-            ( int ) ElementTypeEnum.StormSewerJunctionToNode );
+            ( int ) DomainElementType.PondElementManager, ( int ) DomainElementType.ManholeElementManager, ( int ) DomainElementType.OutfallElementManager,
+            ( int ) DomainElementType.CatchBasinElementManager, ( int ) DomainElementType.JunctionChamberElementManager,
+            ( int ) DomainElementType.JunctionChamberElementManager );
       }
 
       IOutletStructureTopologyData StructureTopology

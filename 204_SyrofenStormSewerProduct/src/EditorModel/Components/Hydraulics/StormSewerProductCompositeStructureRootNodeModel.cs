@@ -109,7 +109,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
         /// </summary>
         public override ITreeNodeModel DuplicateElement()
         {
-            UndoableDomainElementCopyAction copyAction = new UndoableDomainElementCopyAction(CompositeOutletStructure.StandardCompositeOutletStructureType, CompositeOutletStructureManager, DomainApplicationModel.SupportElementEventChannel, Project, NewOutletStructureLabelDelegate, (int)Identifier);
+            UndoableDomainElementCopyAction copyAction = new UndoableDomainElementCopyAction((int)SupportElementType.CompositeOutletStructureElementManager, CompositeOutletStructureManager, DomainApplicationModel.SupportElementEventChannel, Project, NewOutletStructureLabelDelegate, (int)Identifier);
 
             copyAction.DoAction(((IProject)Project).UndoManager);
 

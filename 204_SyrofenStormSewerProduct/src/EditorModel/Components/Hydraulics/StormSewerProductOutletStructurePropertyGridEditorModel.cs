@@ -28,7 +28,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
     /// is the composite structure and ElementId the row of this structure in the outlet structure
     /// list.
     /// </summary>
-    public class StormSewerProductOutletStructurePropertyGridEditorModel : OutletStructurePropertyGridEditorModelBase
+    public class StormSewerProductOutletStructurePropertyGridEditorModel : OutletStructurePropertyGridEditorModelBase, IReportEditorModelEx
     {
         #region Constructors
 
@@ -87,7 +87,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
                 // This relies on the three connection settings just above. Tailwater index -1 asks
                 // for every tailwater, and the row setting picks this structure.
                 object value = resultTimeVariantField.GetValue(ParentId, ParentId, (int)outletType);
-                IField field = this.DomainDataSet.SupportElementManager((int)SupportElementManagerId.Network).SupportElementField("OutletStructureList");
+                IField field = this.DomainDataSet.SupportElementManager((int)SupportElementType.CompositeOutletStructureElementManager).SupportElementField("OutletStructureList");
                 IField outletIdField = CollectionFieldListManager.Field("OutletStructureList_OutletID");
                 string outletName = (string)outletIdField.GetValue(position);
                 // Any other result type, or a collection with no rows, falls through and returns
@@ -168,8 +168,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
                 if (args.Length > 1 && args[1] is double[])
                 {
                     NumericFormatter frm = NumericPresentationManager[StandardNumericFormatters.StructureRatingTable.ToString().ToLowerInvariant()];
-                    IField tailwaterTypeField = this.DomainDataSet.FieldManager.SupportElementField("TailwaterType", (int)SupportElementManagerId.Network);
-                    bool isDownstreamChannel = (int)tailwaterTypeField.GetValue(ParentId) == (int)TailwaterType.DownstreamChannel;
+                    IField tailwaterTypeField = this.DomainDataSet.FieldManager.SupportElementField("TailwaterType", (int)SupportElementType.CompositeOutletStructureElementManager);
+                    bool isDownstreamChannel = (int)tailwaterTypeField.GetValue(ParentId) == (int)TailwaterTypeEnum.Channel;
                     tailwaters = CreateTailwaterList((double[])args[1], frm, isDownstreamChannel);
                 }
                 else
@@ -297,8 +297,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
                 // time for the scenario.
                 double[] tailwaterElevations = (double[])tailwaterElevationResultTimeVariantField.GetValuesOverTime(ParentId, scenarioId);
                 NumericFormatter frm = NumericPresentationManager[StandardNumericFormatters.StructureRatingTable.ToString().ToLowerInvariant()];
-                IField tailwaterTypeField = this.DomainDataSet.FieldManager.SupportElementField("TailwaterType", (int)SupportElementManagerId.Network);
-                bool isDownstreamChannel = (int)tailwaterTypeField.GetValue(ParentId) == (int)TailwaterType.DownstreamChannel;
+                IField tailwaterTypeField = this.DomainDataSet.FieldManager.SupportElementField("TailwaterType", (int)SupportElementType.CompositeOutletStructureElementManager);
+                bool isDownstreamChannel = (int)tailwaterTypeField.GetValue(ParentId) == (int)TailwaterTypeEnum.Channel;
                 return CreateTailwaterList(tailwaterElevations, frm, isDownstreamChannel);
             }
 
@@ -368,9 +368,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
                     IPositioningFieldDefinition orificeTypeField = (IPositioningFieldDefinition)FieldDefinitionNamed("OrificeType");
                     switch ((int)orificeTypeField.GetValueAt(index))
                     {
-                        case (int)OrificeType.CircularOrifice:
+                        case (int)OrificeType.Circular:
                             return DataType.CircularOrificeCapacity;
-                        case (int)OrificeType.RectangularOrifice:
+                        case (int)OrificeType.Rectangular:
                             return DataType.RectangularOrificeCapacity;
                     }
                     break;
@@ -396,7 +396,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
                             return DataType.VNotchWeirCapacity;
                     }
                     break;
-                case OutletStructureType.SingleStageOutletCurve:
+                case OutletStructureType.RatingTable:
                     return DataType.CustomFlowRatingTableCapacity;
 
                 case OutletStructureType.CustomFlowTimeTable:

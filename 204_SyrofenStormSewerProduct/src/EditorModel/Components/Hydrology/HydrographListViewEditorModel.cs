@@ -85,7 +85,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydrology
             CollectionElementTableEditorModelBase hydrographCollection = (CollectionElementTableEditorModelBase)hydrographCollectionFieldDefinition.GetValue(elementId);
             IGraphModel graphModel = hydrographCollection.GraphModel();
 
-            IGraphReportSection graphSection = new Syrofen.Framework.Windows.Forms.XtraReports.Support.XtraReportGraphSection("HydrographCollection", TextManager.Current["HydrographCollection"], reportGenerator, ChartType.AreaWithLines, graphModel, false);
+            IGraphReportSection graphSection = new Syrofen.Framework.Windows.Forms.XtraReports.Support.XtraReportGraphSection("HydrographCollection", TextManager.Current["HydrographCollection"], reportGenerator, ChartType.Line, graphModel, false);
             graphSection.GraphWidth = 600;
             graphSection.Scale = true;
             graphSection.UseLegends = false;
@@ -182,7 +182,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydrology
             // The cast assumes the chart control is a LineChartControl and its header is a
             // TextShape.
             LineChartControl graphControl = (LineChartControl)chartControl;
-            (graphControl.Chart.Header as TextShape).Text = ElementLabel;
+            (graphControl.Chart.Header as Steema.TeeChart.TextShape).Text = ElementLabel;
         }
     }
 }

@@ -130,7 +130,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Network
 				// returns null.
 				if(ElementManager != null && id > -1 && id < Count)
 				{
-					return (SubnetworkElement) ElementManager.Elements()[id];
+					return (SubnetworkElement) ((IObjectListManager)ElementManager).Elements()[id];
 				}
 				return null;
 			}
@@ -171,7 +171,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Network
 
 		#region  Project accessors
 		protected IProject CurrentProject
-		{ get{ return m_projectEventChannel.CurrentProject;}
+		{ get{ return ((IProjectManager)m_projectEventChannel).CurrentProject;}
 		}
 		#endregion
 

@@ -17,7 +17,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
     /// CA, intensity and rational flow.
     /// </summary>
     public class CatchmentSummaryTableEditorModel
-        : SelectableDomainElementTableEditorModelBase, IMelrevikResultSelectableTableEditorModel
+        : SelectableDomainElementTableEditorModelBase, IMelrevikResultSelectableTableEditorModel, ITableEditorModel
     {
         private IList m_listColumnDefinitions;
         #region Construction

@@ -15,7 +15,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
   /// Read-only, sortable summary of links in the active topology, with fixed columns built once
   /// from the field definitions.
   /// </summary>
-  public class ConduitSummaryTableEditorModel : SelectableDomainElementTableEditorModelBase, IMelrevikResultSelectableTableEditorModel
+  public class ConduitSummaryTableEditorModel : SelectableDomainElementTableEditorModelBase, IMelrevikResultSelectableTableEditorModel, ITableEditorModel
   {
     private IList m_listColumnDefinitions;
 

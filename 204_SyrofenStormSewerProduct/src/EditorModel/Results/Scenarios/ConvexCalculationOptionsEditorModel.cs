@@ -178,7 +178,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 			switch(type)
 			{
 				case FieldDataType.Boolean:
-				case FieldDataType.Long:
+				case FieldDataType.Integer:
 				case FieldDataType.Text:
 				case FieldDataType.Real:
 					newFieldDefinition = new Syrofen.Framework.Adapting.DomainFieldDefinition( this,

@@ -412,7 +412,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                         // Enum and collection results get no generic definition here; the choice
                         // and curve fields they need are added by name further down with pick-only
                         // or collection editors.
-                        case FieldDataType.Enum:
+                        case FieldDataType.Enumerated:
                             break;
                         case FieldDataType.DoubleCollection:
                             break;

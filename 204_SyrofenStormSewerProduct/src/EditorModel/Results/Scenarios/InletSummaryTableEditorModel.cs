@@ -20,7 +20,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
   /// read-only and no rows can be added, edited or removed.
   /// </summary>
   public class InletSummaryTableEditorModel : SelectableDomainElementTableEditorModelBase,
-                                              IMelrevikResultSelectableTableEditorModel
+                                              IMelrevikResultSelectableTableEditorModel, ITableEditorModel
   {
     public InletSummaryTableEditorModel(IModelingElementManager manager, NumericPresentationManager npm, DomainElementEventChannel channel, UndoManager aundoManager, IDomainProject project)
       : base("InletSummaryTableEditorModel", (int)DomainElementType.CatchBasinElementManager, manager, npm, channel, aundoManager, project)

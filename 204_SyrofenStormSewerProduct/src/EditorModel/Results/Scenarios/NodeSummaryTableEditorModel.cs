@@ -18,7 +18,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
   /// and energy grade lines. It is built on element type 20.
   /// </summary>
   public class NodeSummaryTableEditorModel : SelectableDomainElementTableEditorModelBase,
-                                             IMelrevikResultSelectableTableEditorModel
+                                             IMelrevikResultSelectableTableEditorModel, ITableEditorModel
   {
     public NodeSummaryTableEditorModel(IModelingElementManager manager, NumericPresentationManager npm, Syrofen.Framework.Support.DomainElementEventChannel channel, UndoManager aundoManager, IDomainProject project)
       : base("NodeSummaryTableEditorModel", 20, manager, npm, channel, aundoManager, project)

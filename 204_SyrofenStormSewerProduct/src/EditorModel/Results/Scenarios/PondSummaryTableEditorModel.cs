@@ -12,7 +12,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 	/// <summary>
 	/// StormSewerProduct.EditorModel.Results.Scenarios.PondSummaryTableEditorModel
 	/// </summary>
-	public class PondSummaryTableEditorModel : SelectableDomainElementTableEditorModelBase, IMelrevikResultSelectableTableEditorModel
+	public class PondSummaryTableEditorModel : SelectableDomainElementTableEditorModelBase, IMelrevikResultSelectableTableEditorModel, ITableEditorModel
 	{
 		/// <summary>
 		/// Built lazily by ColumnDefinitions and filled once in the constructor, one entry per

@@ -16,7 +16,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
     /// <summary>
     /// StormSewerProduct.EditorModel.Results.Scenarios.SwmmElementSummaryTableEditorModelBase
     /// </summary>
-    public abstract class SwmmElementSummaryTableEditorModelBase : SelectableDomainElementTableEditorModelBase
+    public abstract class SwmmElementSummaryTableEditorModelBase : SelectableDomainElementTableEditorModelBase, ITableEditorModel
     {
         /// <summary>
         /// Created on first access, and subclasses may replace it through the protected setter.

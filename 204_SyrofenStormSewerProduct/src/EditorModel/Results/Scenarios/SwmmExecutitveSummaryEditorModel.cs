@@ -186,7 +186,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 			{
 				case FieldDataType.Boolean:
 				case FieldDataType.Text:
-				case FieldDataType.Float:
+				case FieldDataType.Real:
 					fieldDefinition = CreateBasicDomainElementFieldDefinition(field);
 					break;
 				// Integer fields get a non-unitized result definition when they are results, so
@@ -195,10 +195,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                     fieldDefinition = CreateIntegerResultFieldDefinition(field);
 					break;
 				// Unit fields default to NaN, which keeps missing results apart from a real zero.
-				case FieldDataType.Unit:
+				case FieldDataType.UnitizedDouble:
 					fieldDefinition = CreateUnitizedDomainElementFieldDefinition(field);
 					break;
-				case FieldDataType.Reference:
+				case FieldDataType.Referenced:
 					fieldDefinition = CreateReferenceDomainElementFieldDefinition(field);
                     break;
 				case FieldDataType.Enumerated:

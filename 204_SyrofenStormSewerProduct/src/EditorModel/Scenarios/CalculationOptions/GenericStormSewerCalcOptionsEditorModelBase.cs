@@ -492,7 +492,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
 		{
 			CommandItemCollection commands = new CommandItemCollection();
 
-			if(field.FieldDataType == FieldDataType.Identifier)
+			if(field.FieldDataType == FieldDataType.ElementID)
 			{
 				IReferenceField referenceField = field as IReferenceField;
 				if(referenceField != null)
@@ -572,7 +572,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
 				if(fieldDefinition is DomainFieldDefinition)
 				{
                     // Custom commands do not currently work with display of the filtered fields.
-                    if (fieldDefinition.FieldDataType != FieldDataType.Command)
+                    if (fieldDefinition.FieldDataType != FieldDataType.Custom)
                     {
                         ((DomainFieldDefinition)fieldDefinition).ReadOnlyDelegate = delegate(IFieldDefinition fd, int id)
                         {

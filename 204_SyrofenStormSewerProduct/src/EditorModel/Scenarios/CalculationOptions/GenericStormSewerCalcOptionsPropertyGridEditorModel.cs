@@ -92,12 +92,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
                 PressurePipeFrictionMethodEnum dollapFriction =
                     dollapFrictionfielddef != null ?
                         (PressurePipeFrictionMethodEnum)dollapFrictionfielddef.Value :
-                        PressurePipeFrictionMethodEnum.FrictionCoefficient;
+                        PressurePipeFrictionMethodEnum.HazenWilliamsType;
 
                 PressurePipeFrictionMethodEnum pressureFriction =
                     pressurefrictionfielddef != null ?
                         (PressurePipeFrictionMethodEnum)pressurefrictionfielddef.Value :
-                        PressurePipeFrictionMethodEnum.Manning;
+                        PressurePipeFrictionMethodEnum.ManningsType;
 
                 // The "HmFrictionMethod" setting is checked first; when it selects Darcy-Weisbach,
                 // the friction factor method is not added even for the GVF engines.

@@ -122,14 +122,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis
     public override int GetTableType()
     {
       // This table only ever reports the conduit type, whatever was set.
-      return (int)CriticalSummaryTableType.Conduits;
+      return (int)DomainElementType.ConduitElementManager;
     }
 
     public override void SetTableType(int tableTypeId)
     {
       // Any requested type is ignored and the conduit type is stored, so a saved definition always
       // reloads as a conduit table.
-      FlexTableDefinitionRow.DomainElementTypeID = (int)CriticalSummaryTableType.Conduits;
+      FlexTableDefinitionRow.DomainElementTypeID = (int)DomainElementType.ConduitElementManager;
     }
 
     public override DomainElementTypeCollection GetDomainElementTypes()

@@ -277,7 +277,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Hydraulics
 		{
 			// Insert and add changes are skipped here because Add refreshes the grid itself once
 			// the new row is positioned and committed.
-			if (e.ItemChangeType != ItemChangeType.InsertAdd)
+			if (e.ItemChangeType != ItemChangeType.ItemsAdded)
 			{
 				RefreshPropertyGrid(conduitControlStructuresListViewControl.ListViewControl.ListViewModel.Position);
 			}

@@ -474,7 +474,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Hydraulics
 
         private void storageChambersListViewControl_HelpClicked(object sender, EventArgs e)
         {
-            HtmlHelp.ShowHelp(this, HtmlHelp.HelpWindowType.Internal, "81040");
+            HtmlHelp.ShowHelp(this, HtmlHelp.HelpWindowType.TopicOnly, "81040");
         }
 
         private void HandleInsertCircularStorage(object aobject, EventArgs e)
@@ -516,7 +516,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Hydraulics
 
         private void propertyGridControl_ItemsChanged(object aobject, ItemsChangedEventArgs e)
         {
-            if (e.ItemChangeType == ItemChangeType.Modified)
+            if (e.ItemChangeType == ItemChangeType.ItemsModified)
             {
                 RefreshGraph(StorageChamberEditorFormModel.StorageChamberControlModel.StorageChamberListViewEditorModel.Position);
             }
@@ -526,7 +526,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Hydraulics
         {
             // ValueChanged is left out, so ordinary edits to a value do not rebuild the graphs or
             // the grid. Every other kind of change refreshes all three.
-            if (e.ItemChangeType != ItemChangeType.ValueChanged)
+            if (e.ItemChangeType != ItemChangeType.ItemsModified)
             {
                 //ensure the graph refreshes as well
                 DisplayStorageChamber(storageChambersListViewControl.ListViewControl.ListViewModel.Position);

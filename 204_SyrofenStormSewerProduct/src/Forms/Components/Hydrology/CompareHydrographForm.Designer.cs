@@ -76,8 +76,8 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Hydrology
 				ListViewItemsChangedEventArgs lviceArgs = (ListViewItemsChangedEventArgs)e;
 				if (lviceArgs.ItemAttributeChangeType == ListViewItemAttributeChangeType.CheckChanged)
 				{
-					int elementId = CompareHydrographFormModel.CompareHydrographListViewEditorModel.ElementIdAt(lviceArgs.ItemIndices[0]);
-					if(!CompareHydrographFormModel.CompareHydrographListViewEditorModel.GetCheckedAt(lviceArgs.ItemIndices[0]))
+					int elementId = CompareHydrographFormModel.CompareHydrographListViewEditorModel.ElementIdAt((int)lviceArgs.ItemIndices[0]);
+					if(!CompareHydrographFormModel.CompareHydrographListViewEditorModel.GetCheckedAt((int)lviceArgs.ItemIndices[0]))
 					{
 						CompareHydrographFormModel.CompareHydrographTableModel.RemoveHydrograph(elementId);
 					}

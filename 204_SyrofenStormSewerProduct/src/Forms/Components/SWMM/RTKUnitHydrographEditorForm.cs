@@ -62,11 +62,11 @@ namespace Syrofen.StormSewerProduct.Forms.Components.SWMM
       // whichever definition is currently selected in the list.
       flexGridControlDefaultTable.TableModel = SWMMRTKUnitHydrographEditorFormModel.SWMMRTKUnitHydrographListViewControlModel.SWMMRTKUnitHydrographListViewEditorModel.SWMMRTKUnitHydrographDefaultTableEditorModel;
       
-      IField monthlyOverrideSF = SWMMRTKUnitHydrographEditorFormModel.DomainDataSet.FieldManager.SupportElementField( RTKUnitHydrographPropertyNames.MonthlyOverrideList, SupportElementType.DefaultRTKForRainfall );
+      IField monthlyOverrideSF = SWMMRTKUnitHydrographEditorFormModel.DomainDataSet.FieldManager.SupportElementField( "MonthlyOverrideList", (int)Syrofen.Domain.SupportElementType.SWMMRTKUnitHydrographSet );
       // The field definition bound to MonthlyOverrideList is cast to
       // CollectionDomainFieldDefinition; any other definition type throws InvalidCastException
       // here.
-      swmmUnitHydrographCollectionFieldDefinitionControl.CollectionDomainFieldDefinition = (CollectionDomainFieldDefinition)SWMMRTKUnitHydrographEditorFormModel.SWMMRTKUnitHydrographListViewControlModel.SWMMRTKUnitHydrographListViewEditorModel.BindingFieldDefinitionNamed( RTKUnitHydrographPropertyNames.MonthlyOverrideList );
+      swmmUnitHydrographCollectionFieldDefinitionControl.CollectionDomainFieldDefinition = (CollectionDomainFieldDefinition)SWMMRTKUnitHydrographEditorFormModel.SWMMRTKUnitHydrographListViewControlModel.SWMMRTKUnitHydrographListViewEditorModel.BindingFieldDefinitionNamed( "MonthlyOverrideList" );
 
       // Both editors are usable only when the list holds at least one definition; an empty list
       // leaves them disabled until RefreshBoundControls runs after items are added.
@@ -264,7 +264,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.SWMM
     private void SWMMRTKUnitHydrographListViewControl_HelpClicked( object sender, System.EventArgs e )
     {
       // This is the same help topic id that InitializeBindings registers with InitializeHelpEx.
-      HtmlHelp.ShowHelp( this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicHelp, "60074" );
+      HtmlHelp.ShowHelp( this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "60074" );
     }
 
     #region Component Designer generated code

@@ -78,7 +78,7 @@ namespace Syrofen.StormSewerProduct.Forms.Results.Scenarios
             _FlexGridControl.Location = new System.Drawing.Point(0, 0);
             _FlexGridControl.Margin = new Padding(4, 4, 4, 4);
             _FlexGridControl.Name = "flexGridControl";
-            _FlexGridControl.QueryModelingElementType = Domain.ModelingElementType.StormSewerJunction;
+            _FlexGridControl.QueryModelingElementType = Syrofen.Domain.ModelingElementType.None;
             _FlexGridControl.RefreshAfterGlobalEdit = false;
             _FlexGridControl.Size = new System.Drawing.Size(553, 372);
             _FlexGridControl.SupportsColumnTooltips = false;

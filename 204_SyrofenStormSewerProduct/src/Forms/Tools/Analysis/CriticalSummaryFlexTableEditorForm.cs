@@ -1,5 +1,5 @@
 #region Namespace References and Licensing Information
-using System;
+using System; using Syrofen.StormSewerProduct.Support.Tools.Analysis;
 
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -218,7 +218,7 @@ namespace Syrofen.StormSewerProduct.Forms.Tools.Analysis
 		{
             // Hydraulic grade line results use the node column picker; every other result type
             // uses the conduit picker.
-            if (CriticalSummaryFlexTableFormModel.CriticalStormSummaryOptions.CSAAnalysisType == CSAResultType.HydraulicGradeLine)
+            if (CriticalSummaryFlexTableFormModel.CriticalStormSummaryOptions.CSAAnalysisType == CSAAnalysisType.RENDATIA)
             {
                 return new CriticalSummaryNodeFlexTableColumnPickerControlModel(
                     "CriticalSummaryFlexTableColumnPickerControlModel", base.FlexTableFormModel.FlexTableApplicationModel, NewFlexTableManagerElement(), base.FlexTableFormModel.FlexTableDefinitionEventChannel, addingFlexTable);
@@ -364,7 +364,7 @@ namespace Syrofen.StormSewerProduct.Forms.Tools.Analysis
 			e.ContextMenu.MenuItems.Add("-");
    
             // Only the menu text depends on the analysis type; both items run the same handler.
-            if (CriticalSummaryFlexTableFormModel.CriticalStormSummaryOptions.CSAAnalysisType == CSAResultType.HydraulicGradeLine)
+            if (CriticalSummaryFlexTableFormModel.CriticalStormSummaryOptions.CSAAnalysisType == CSAAnalysisType.RENDATIA)
             {
                 // Add new menuitem.
                 e.ContextMenu.MenuItems.Add(new MenuItem(TextManager.Current["OpenCriticalStormRENDATIAGraph"],
@@ -424,7 +424,7 @@ namespace Syrofen.StormSewerProduct.Forms.Tools.Analysis
                 // The current project must be an IDomainProject, or this line throws.
                 IDomainDataSet dataSet = (((Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel)this.FormModel).CurrentProject as IDomainProject).DomainDataSet;
                 HmIDCollection dendriticOrder = StormSewerParentFormUIModelBase.Current.GetElementsInUKUpstreamToDownstreamOrder(dataSet
-                                                                                           , this.FlexGridControl.TableModel.ElementTypeID
+                                                                                           , ((IDomainElementEditorModel)this.FlexGridControl.TableModel).ElementTypeID
                                                                                            , FormModel.ApplicationDescription.HmiProduct
                                                                                            , true);
 

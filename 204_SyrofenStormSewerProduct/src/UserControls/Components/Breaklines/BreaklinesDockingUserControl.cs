@@ -331,7 +331,7 @@ namespace Syrofen.StormSewerProduct.UserControls.Components.Breaklines
 					break;
 
 				case "Help":
-					HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Internal, "80024");
+					HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "80024");
 					break;
 
 				default:

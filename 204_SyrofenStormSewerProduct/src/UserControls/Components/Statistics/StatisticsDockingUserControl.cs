@@ -318,7 +318,7 @@ namespace Syrofen.StormSewerProduct.UserControls.Components.Statistics
 
             // A negative separation time is rejected only for the Calendar period; other periods
             // accept it as given.
-            if (statisticsSelection.TimePeriod == EventTimePeriodEnum.Calendar && statisticsSelection.MinEventDelta < 0)
+            if (statisticsSelection.TimePeriod == EventTimePeriodEnum.EventDependent && statisticsSelection.MinEventDelta < 0)
             {
                 MessageBoxLibrary.ShowInfo(this.ParentForm, TextManager.Current["StatisticsSeparationTimeNegative"], this.DockingUserControlModel.ApplicationDescription.Label);
                 return;

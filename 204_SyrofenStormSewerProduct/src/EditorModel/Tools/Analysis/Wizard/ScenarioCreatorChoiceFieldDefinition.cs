@@ -116,7 +116,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
 
     public override FieldDataType FieldDataType
     {
-      get { return FieldDataType.EditField; }
+      get { return FieldDataType.Custom; }
     }
 
     protected override object ObjectFromString(int aintIdOrPosition, string astring)

@@ -279,7 +279,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
                     if (stormEventType == DimensionlessRainfallCurveType.DesignStorm)
                     {
                       IUnitizedField fieldTotalDuration = engineeringLibrary.EngineeringLibraryField("StopTime") as IUnitizedField;
-                      fieldTotalDuration.WorkingUnitIndex = UnitConversionManager.UnitIndex.MinutesIndex;
+                      fieldTotalDuration.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
                       ((ScenarioCreatorElement)Element).FixedTimeCurveDuration = fieldTotalDuration.GetDoubleValue(engineeringReference.Id);
                     }
                   }

@@ -28,7 +28,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
         public void FullRefresh()
         {
             // An empty Set change makes views reload every field.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Set, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
         }
 
         /// <summary>
@@ -78,7 +78,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
             // used only inside this block.
             using (IHmIDDelayedCollection indices = ((ISelectableManager)supportElementManager).SelectElementIDs(new SortContextCollection(), filterContexts))
             {
-                ModelingElementManagerWrapper modelingElementManagerWrapper = new ModelingElementManagerWrapper((HmIDCollection)indices, supportElementManager as IModelingElementManager, true);
+                ModelingElementManagerWrapper modelingElementManagerWrapper = new ModelingElementManagerWrapper((HmIDCollection)indices, supportElementManager as IModelingElementManager, true, null, ElementIdentifierFormat.LabelOnly);
                 return modelingElementManagerWrapper.AvailableChoices(aifd, aintIdOrPosition);
             }
         }

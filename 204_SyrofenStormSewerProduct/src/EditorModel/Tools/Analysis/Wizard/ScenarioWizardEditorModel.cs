@@ -122,7 +122,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
 			cfd.SupportsNoPositionChoicesDelegate = true;
 			FieldDefinitions.Add(cfd);
 
-			ad = new DisconnectedAttributeDefinition("StormEventDepthType", typeof(int), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(), "ScenarioWizard_StormEventDepthType", string.Empty, string.Empty, (int)StormEventDepthTypeEnum.Cumulative);
+			ad = new DisconnectedAttributeDefinition("StormEventDepthType", typeof(int), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(), "ScenarioWizard_StormEventDepthType", string.Empty, string.Empty, (int)StormEventDepthTypeEnum.CumulativeDepthType);
 			af = new ObjectAttributeModel(ad, Element, "StormEventDepthType");
 			cfd = new ChoiceFieldDefinition(this, af, af.Name);
 			cfd.ChoiceDisplayMember = "Key";

@@ -158,7 +158,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
                 // Missing curves are skipped, not rejected.
                 if (libraryRef != Guid.Empty)
                 {
-                    IEngineeringLibrary selectedEngineeringLibrary = EngineeringLibraryService.EngineeringLibrary(libraryRef, this.ApplicationModel.Description.HmiProduct);
+                    IEngineeringLibrary selectedEngineeringLibrary = EngineeringLibraryService.EngineeringLibrary(libraryRef, (HmiProductBeta)this.ApplicationModel.Description.HmiProduct);
                     if (profileRef != Guid.Empty && selectedEngineeringLibrary.Exists(profileRef))
                     {
                         var selectedEngineeringElement = selectedEngineeringLibrary.GetEngineeringObject(profileRef);
@@ -396,7 +396,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
             var goupTypeSup = supportManager.SupportElementField("StormEventGroupType");
             var eventGroupType = (StormEventGroupTypeEnum)goupTypeSup.GetValue(stormEventGroupID);
 
-            EngineeringLibraryCollection libraries = EngineeringLibraryService.EngineeringLibraries("DimensionlessRainfallCurve", this.ApplicationModel.Description.HmiProduct);
+            EngineeringLibraryCollection libraries = EngineeringLibraryService.EngineeringLibraries("DimensionlessRainfallCurve", (HmiProductBeta)this.ApplicationModel.Description.HmiProduct);
             if (ReferenceMap == null)
             {
                 ReferenceMap = DictionaryLibrary.NewDictionary<string, IList>(libraries.Count);

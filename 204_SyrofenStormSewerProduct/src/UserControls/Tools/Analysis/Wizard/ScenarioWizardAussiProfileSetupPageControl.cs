@@ -212,7 +212,7 @@ namespace Syrofen.StormSewerProduct.UserControls.Tools.Analysis.Wizard
     {
       // Depth type applies only to general storms; every other group hides it, and the refresh
       // below then skips it.
-      if ((StormEventGroup) e.Value == StormEventGroup.GeneralStorm)
+      if ((Syrofen.Domain.StormSewer.StormEventGroupTypeEnum) e.Value == Syrofen.Domain.StormSewer.StormEventGroupTypeEnum.GeneralStorm)
       {
         fieldDefinitionControlStormEventDepthType.Visible = true;
       }
