@@ -29,12 +29,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Alternatives
         /// </summary>
         public IReportGenerator NewReportGenerator(int id)
         {
-            IField field = Manager.DomainDataSet.FieldManager.ModelingElementField(ConstantsCore.LabelField);
+            IField field = Manager.ModelingElementField("Label");
             string label = (string)field.GetValue(id);
 
             // The id is formatted with the invariant culture so the subtitle does not depend on
             // local number format.
-            string subTitle = TextManager.Current[ConstantsDocumentation.AlternativeEditorModelLabel, new string[] { DomainElementType.Label,id.ToString(CultureInfo.InvariantCulture), label }];
+            string subTitle = TextManager.Current["AlternativeEditorModelLabel", new string[] { DomainElementType.Label,id.ToString(CultureInfo.InvariantCulture), label }];
             IReportGenerator reportGenerator = new XtraReportGenerator(this.Name, subTitle);
 
             ITableReportSection tableReportSection = new XtraReportCollectionSection(Name, subTitle, reportGenerator, this);

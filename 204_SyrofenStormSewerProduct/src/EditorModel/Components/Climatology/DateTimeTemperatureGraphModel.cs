@@ -67,10 +67,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Climatology
         {
             // Reads the temperature series stored on the hydrology alternative of whichever
             // scenario is active when this runs.
-            IField temperatureTimeSeriesField = m_domainDataSet.FieldManager.SystemRecordField("TemperatureTimeSeries", (int)ClimateElementSubtype.Climate);
+            IField temperatureTimeSeriesField = m_domainDataSet.FieldManager.SystemRecordField("TemperatureTimeSeries", (int)AlternativeType.RainfallRunoffAlternative);
             int scenarioID = m_domainDataSet.ScenarioManager.ActiveScenarioID;
             IScenario scenario = (IScenario)m_domainDataSet.ScenarioManager.Element(scenarioID);
-            int alternativeID = scenario.AlternativeID(ScenarioAlternativeType.Hydrology);
+            int alternativeID = scenario.AlternativeID((int)AlternativeType.RainfallRunoffAlternative);
 
             ICollectionFieldListManager temperatureTimeSeries = (ICollectionFieldListManager)temperatureTimeSeriesField.GetValue(alternativeID);
             int count = temperatureTimeSeries.Count;
@@ -123,8 +123,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Climatology
             this.TimeFromFirstDateTimeField = new StatisticsValueGraphField(timeFromFirstDateTimeValues.Length, UnitIndex.Hours, UnitIndex.Hours);
             this.TemperatureField = new StatisticsValueGraphField(temperatureValues.Length, UnitIndex.Celsius, UnitIndex.Celsius);
 
-            this.TimeFromFirstDateTimeField.SetValues(SetValuesOperation.SplineSourcePointsAndInitialize, timeFromFirstDateTimeValues);
-            this.TemperatureField.SetValues(SetValuesOperation.SplineSourcePointsAndInitialize, temperatureValues);
+            this.TimeFromFirstDateTimeField.SetValues(SetValuesOperation.SetEntireArray, timeFromFirstDateTimeValues);
+            this.TemperatureField.SetValues(SetValuesOperation.SetEntireArray, temperatureValues);
 
             InitializeFieldDefinitions(validStartDateTime, startDateTime);
         }
@@ -143,7 +143,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Climatology
                     AxisType.LeftAxis,
                     this,
                     TemperatureField,
-                    this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GenericElevation)]
+                    this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)]
                     ), 
                 
                 // Y
@@ -151,7 +151,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Climatology
                     AxisType.BottomAxis,
                     this,
                     TimeFromFirstDateTimeField,
-                    this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GenericGraphElevation)]
+                    this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)]
                     )
             };
 

@@ -937,7 +937,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
                     break;
                 case SyrofenProduct.CivilSite:
                 License license = ApplicationModel.LicensedFeatureSet.GetActiveLicense();
-                if (license.IsSUDAEnabled)
+                if (license.Product.IsSUDA)
                 {
                     // The non-short-circuit | evaluates every comparison; for bools the result is
                     // the same as with ||.
