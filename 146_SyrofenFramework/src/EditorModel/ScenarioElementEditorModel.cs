@@ -9,7 +9,8 @@ using Syrofen.Framework.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 
-namespace Syrofen.Framework.EditorModel;
+namespace Syrofen.Framework.EditorModel
+{
 
 /// <summary>
 /// Editor model for one scenario's properties. Each alternative type and each numerical engine type
@@ -27,7 +28,7 @@ public class ScenarioElementEditorModel : DomainElementEditorModelBase
 	/// </summary>
 	public ScenarioElementEditorModel(string aname, int elementTypeID, IModelingElementManager amanager, DomainElementEventChannel achannel, IScenarioEventChannel scenarioeventchannel,
 	                                  UndoManager aundomanager, string[] calculationoptionnames, int[] calculationnameids, IApplicationModel aapplicationmodel, NumericPresentationManager anpm)
-		: base(aname, elementTypeID, amanager, anpm, achannel, aundomanager, aapplicationmodel.ProjectManager.CurrentProject)
+		: base(aname, elementTypeID, amanager, anpm, achannel, aundomanager, ((IProjectApplicationModel)aapplicationmodel).ProjectManager.CurrentProject as IDomainProject)
 	{
 		this.calculationoptionnames = calculationoptionnames;
 		this.calculationnameids     = calculationnameids;
@@ -62,12 +63,12 @@ public class ScenarioElementEditorModel : DomainElementEditorModelBase
 		var labelfield = (IEditField)slist["Label"];
 		IDomainFieldDefinition labelfd = new DomainFieldDefinition(this, labelfield, labelfield.Name, labelfield.DefaultValue);
 		// The scenario label is shown here but cannot be edited in this grid.
-		labelfd.ReadOnly = true;
+		((FieldDefinitionBase)labelfd).ReadOnly = true;
 		FieldDefinitions.Add(labelfd);
 
 		var notesfield = (IEditField)slist["Notes"];
 		IDomainFieldDefinition notesfd = new DomainFieldDefinition(this, notesfield, notesfield.Name, notesfield.DefaultValue);
-		notesfd.ExtraEditCommands.Add(new CommandItem("EditNotes", new SimpleCommand(EditNotes)));
+		((FieldDefinitionBase)notesfd).ExtraEditCommands.Add(new CommandItem("EditNotes", new SimpleCommand(EditNotes)));
 		FieldDefinitions.Add(notesfd);
 
 		AlternativeTypeCollection attypes = Manager.DomainDataSet.DomainDataSetType().AlternativeTypes();
@@ -81,7 +82,7 @@ public class ScenarioElementEditorModel : DomainElementEditorModelBase
 
 			var atfield = new ScenarioField(attypes[i], Manager.DomainDataSet);
 			IAlternativeManager manager = Manager.DomainDataSet.AlternativeManager(attypes[i].Id);
-			IChoiceFieldDefinition choices = ChoiceFieldDefinitionFactory.New(attypes[i].Name + "alternative", this, atfield, manager, Project.Options.ElementIdentifierFormat);
+			var choices = (ChoiceDomainFieldDefinition)ChoiceFieldDefinitionFactory.New(attypes[i].Name + "alternative", this, atfield, manager, Project.Options.ElementIdentifierFormat);
 			choices.ChoiceDisplayMember = "Key";
 			choices.ChoiceValueMember = "Value";
 			choices.ChoicesDelegate = HandleUpdateChoiceList;
@@ -107,7 +108,7 @@ public class ScenarioElementEditorModel : DomainElementEditorModelBase
 					                    // This lookup only finds the flag when the IsLocal field's
 					                    // name is the choice name followed by "IsLocal"; if either
 					                    // naming changes, the lookup breaks.
-					                    IBindingFieldDefinition isLocal2 = FieldDefinitionNamed(((DomainFieldDefinition)choices).Name + "IsLocal");
+					                    IBindingFieldDefinition isLocal2 = BindingFieldDefinitionNamed(((DomainFieldDefinition)choices).Name + "IsLocal");
 					                    isLocal2.Value = isLocal;
 				                    }
 			                    };
@@ -119,7 +120,7 @@ public class ScenarioElementEditorModel : DomainElementEditorModelBase
 		{
 			var options = new CalculationOptionsField(netypes[i], Manager.DomainDataSet);
 			ICalculationOptionsManager manager = Manager.DomainDataSet.ScenarioManager.CalculationOptionsManager(netypes[i].Name);
-			IChoiceFieldDefinition choices = ChoiceFieldDefinitionFactory.New(options.Name, this, options, manager, Project.Options.ElementIdentifierFormat);
+			var choices = (ChoiceDomainFieldDefinition)ChoiceFieldDefinitionFactory.New(options.Name, this, options, manager, Project.Options.ElementIdentifierFormat);
 			choices.ChoiceDisplayMember = "Key";
 			choices.ChoiceValueMember = "Value";
 			choices.ChoicesDelegate = HandleUpdateCalculationOptionsList;
@@ -149,7 +150,7 @@ public class ScenarioElementEditorModel : DomainElementEditorModelBase
 		var calcOptionTypeField = new ActiveNumericalEngineTypeField(Manager.DomainDataSet);
 		// The default shown for the active engine type is the localized "hfe.None" text, not an
 		// engine name.
-		IChoiceFieldDefinition calcOptionTypeChoice = new ChoiceDomainFieldDefinition(this, calcOptionTypeField, calcOptionTypeField.Name, TextManager.Current["hfe.None"]);
+		var calcOptionTypeChoice = new ChoiceDomainFieldDefinition(this, calcOptionTypeField, calcOptionTypeField.Name, TextManager.Current["hfe.None"]);
 		calcOptionTypeChoice.ChoiceDisplayMember = "Key";
 		calcOptionTypeChoice.ChoiceValueMember = "Value";
 		calcOptionTypeChoice.ChoicesDelegate = HandleUpdateCalculationOptionTypeList;
@@ -183,7 +184,7 @@ public class ScenarioElementEditorModel : DomainElementEditorModelBase
 		}
 		catch (Exception ex)
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "ToHashtable", ex, "Error Occurring when clicking on property grid");
+			TraceLibrary.WriteLine(HmTraceLevel.Caution, this, "ToHashtable", ex, "Error Occurring when clicking on property grid");
 		}
 		return propertyBag;
 	}
@@ -403,4 +404,36 @@ public class ScenarioElementEditorModel : DomainElementEditorModelBase
 	}
 
 	#endregion
+}
+}
+
+namespace Syrofen.Framework.Adapting
+{
+	using Syrofen.Framework.EditorModel;
+
+	/// <summary>
+	/// The properties of one scenario in a property grid: the scenario editor model's fields over
+	/// the scenario with the given id alone. Products filter the fields the grid shows.
+	/// </summary>
+	public class ScenarioPropertyEditorModel : ScenarioElementEditorModel, IPropertyGridEditorModel
+	{
+		public ScenarioPropertyEditorModel(string aname, int elementTypeID, IModelingElementManager amanager, int id, DomainElementEventChannel achannel,
+		                                   IScenarioEventChannel scenarioeventchannel, UndoManager aundomanager, string[] calculationoptionnames, int[] calculationnameids,
+		                                   IApplicationModel aapplicationmodel, NumericPresentationManager anpm)
+			: base(aname, elementTypeID, amanager, achannel, scenarioeventchannel, aundomanager, calculationoptionnames, calculationnameids, aapplicationmodel, anpm)
+		{
+			// The grid shows this one scenario, so the context holds its id alone.
+			ElementIds.Clear();
+			ElementIds.Add(id);
+			InitializePosition();
+		}
+
+		/// <summary>
+		/// All the scenario's fields; products override this to show fewer.
+		/// </summary>
+		public virtual IList FilteredFieldDefinitions()
+		{
+			return FieldDefinitions;
+		}
+	}
 }

@@ -1,4 +1,4 @@
-using System;
+using System; using Syrofen.Framework.Dialogs;
 using System.Collections;
 using System.Globalization;
 using System.Windows.Forms;
