@@ -1,12 +1,7 @@
 // TEMPORARY placeholders so that the whole cycle compiles past the declaration phase; each owner replaces its own and deletes its lines.
-public class StatisticsSingleElementResultEditorModel { }
-public class ScenarioCreatorTableModel { }
-public class BranchLabelingSettingEditorModel { }
-public class GutterSectionPropertyGridEditorModel { }
-public class PumpStationPumpCollectionEditorForm { }
+
 public class ScenarioPropertyEditorModel { }
 namespace Syrofen.Domain { public class DomainObject { } }
-namespace Syrofen.StormSewerProduct.Forms.Results.Scenarios { public class ConvexCalculationExecutiveSummaryForm { } }
 namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM { class ZZ { } }
 namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines { class ZZ { } }
 namespace Syrofen.StormSewerProduct.Support.Network { class ZZ { } }

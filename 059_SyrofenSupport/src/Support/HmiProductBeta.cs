@@ -156,6 +156,8 @@ namespace Syrofen.Support.Support
       // solvers they refuse or label); none is built here, numbered away from the end.
       HmiSWMM4 = 20490, HmiSewerCADGP = 20491, FlowMaster = 20492, ChannelModeller = 20493, GradualVariedFlow = 20494, SanitarySewer = 20495,
       WaterDistribution = 20496, EpanetOnly = 20497, StormwaterManagement = 20498, FlowMasterReviewer = 20499, FlowMasterXM = 20500,
-      PondMasterXM = 20501, CatchmentXM = 20502, CulvertMasterXM = 20503, StormConveyanceProduct = 20504, Press = 20505, Hec22 = 20506
+      PondMasterXM = 20501, CatchmentXM = 20502, CulvertMasterXM = 20503, StormConveyanceProduct = 20504, Press = 20505, Hec22 = 20506,
+      // The platforms the storm-sewer calculation options (204) offer their solvers by (another version's; no plain match above); numbered away from the end.
+      StormCadAndGeoPac = 20480, AutoCad = 20481, MicroStation = 20482, CivilSite = 20483
       }
    }

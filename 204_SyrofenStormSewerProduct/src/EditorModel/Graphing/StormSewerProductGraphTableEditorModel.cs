@@ -145,7 +145,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Graphing
 							UnitConversionManager.UnitIndex oldWUI = unitIntField.WorkingUnitIndex;
 							// Times are read in the built-in double unit so they are seconds and
 							// compare equal across scenarios; the unit is restored after the loop.
-							unitIntField.WorkingUnitIndex = UnitConversionManager.UnitIndex.BuiltInUnitDouble;
+							unitIntField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
 							Array timeValues = null;
 
@@ -215,7 +215,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Graphing
 			if (firstTimeField != null)
 			{
 				IFieldDefinition nfd = new GraphTimeFieldDefinition(firstTimeField, this, CachedTimeValues,
-					NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.UnrestrictedIntegerFormatter)]);
+					NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.BasicInt)]);
 				FieldDefinitions.Add(nfd);
 				// Inserted at index 0 so the time column comes first, while the time field is
 				// added last to FieldDefinitions.
@@ -335,7 +335,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Graphing
 				{
 					// Duration is read in seconds so it matches the built-in unit used for the
 					// time values.
-					durationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.BuiltInUnitDouble;
+					durationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 					totalSimulationTime = durationField.GetDoubleValue(calculationOptionsId);
 				}
 				else
@@ -348,7 +348,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Graphing
 					scenarioToUse = (IScenario)DomainDataSet.ScenarioManager.Element(currentScenarioId);
 
 					IField timeAnalysisTypeField = ActiveEngineLibrary.GetTimeAnalysisTypeField(DomainDataSet, currentScenarioId);
-					if (timeAnalysisTypeField != null && (Syrofen.Calculations.Pressure.TimeAnalysisType)timeAnalysisTypeField.GetValue(calculationOptionsId) == Syrofen.Calculations.Pressure.TimeAnalysisType.DurationAnalysis)
+					if (timeAnalysisTypeField != null && (Syrofen.Calculations.Pressure.TimeAnalysisType)timeAnalysisTypeField.GetValue(calculationOptionsId) == Syrofen.Calculations.Pressure.TimeAnalysisType.EPS)
 					{
 						largestTimeStep = totalSimulationTime;
 					}

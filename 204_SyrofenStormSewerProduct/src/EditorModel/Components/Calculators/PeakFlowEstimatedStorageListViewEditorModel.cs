@@ -176,15 +176,15 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Calculators
 
                switch (calculationType)
                {
-                  case PeakEstimateType.LinearOutflow:
-                  case PeakEstimateType.CurvilinearOutflow:
-                  case PeakEstimateType.UpperBounds:
-                  case PeakEstimateType.LowerBounds:
+                  case PeakEstimateType.LinearEstimate:
+                  case PeakEstimateType.Curvilinear:
+                  case PeakEstimateType.MaximumEstimate:
+                  case PeakEstimateType.MinimumEstimate:
                      tempList.Add(new DictionaryEntryEx(TextManager.Current["PeakEstimateLabel",
                                              (String)estimatedStorageGraphListLabelField.GetValue(i),
                                              (String)estimatedStorageGraphListTagField.GetValue(i)
                                           ],
-                                          (Int32)estimatedStorageGraphListIDField.GetValue(i), DictionaryEntryExStringType.Normal));
+                                          (Int32)estimatedStorageGraphListIDField.GetValue(i), DictionaryEntryExStringType.Key));
                      break;
                   case PeakEstimateType.Scs:
                      if (totalInflowVolume)
@@ -193,7 +193,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Calculators
                                                 (String)estimatedStorageGraphListLabelField.GetValue(i),
                                                 (String)estimatedStorageGraphListTagField.GetValue(i)
                                              ],
-                                             (Int32)estimatedStorageGraphListIDField.GetValue(i), DictionaryEntryExStringType.Normal));
+                                             (Int32)estimatedStorageGraphListIDField.GetValue(i), DictionaryEntryExStringType.Key));
                      }
                      break;
                }
@@ -201,12 +201,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Calculators
 
             if (tempList.Count == 0)
             {
-               tempList.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.Normal));
+               tempList.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.Key));
             }
          }
          else
          {
-            tempList.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.Normal));
+            tempList.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.Key));
          }
          return tempList;
       }
@@ -247,7 +247,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Calculators
             filterContextCollection.Add(estimatedStorageGraphListIDField, ComparisonOperator.EqualTo, index);
             // Selects the graph-list rows whose ID equals index. Zero matches or more than one
             // match gives a null graph model.
-            HmIDCollection estimatedIDs = fieldManager.SelectElementIDs(new SortContextCollection(), filterContextCollection);                
+            HmIDCollection estimatedIDs = (HmIDCollection)((ISelectableManager)fieldManager).SelectElementIDs(new SortContextCollection(), filterContextCollection);                
 
             //the query should only have returned one row
             if (estimatedIDs.Count == 1)
@@ -261,22 +261,22 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Calculators
                PeakEstimateType ptype = (PeakEstimateType)estimatedStorageTypeField.GetValue(estimatedIDs[0]);
                switch (ptype)
                {
-                  case PeakEstimateType.LowerBounds:
+                  case PeakEstimateType.MinimumEstimate:
                      resultsField = fieldManager.Field("LowerBoundaryCollection");
                      filterContextCollection.Add(lowerBgIDField, ComparisonOperator.EqualTo, 
                                                                (Int32)estimatedStorageGraphListIDField.GetValue(estimatedIDs[0]));
                      break;
-                  case PeakEstimateType.LinearOutflow:
+                  case PeakEstimateType.LinearEstimate:
                      resultsField = fieldManager.Field("LinearOutflowCollection");
                      filterContextCollection.Add(linearIDField, ComparisonOperator.EqualTo, 
                                                                (Int32)estimatedStorageGraphListIDField.GetValue(estimatedIDs[0]));
                      break;
-                  case PeakEstimateType.CurvilinearOutflow:
+                  case PeakEstimateType.Curvilinear:
                      resultsField = fieldManager.Field("CurvilinearCollection");
                      filterContextCollection.Add(curvilinearIDField, ComparisonOperator.EqualTo, 
                                                                (Int32)estimatedStorageGraphListIDField.GetValue(estimatedIDs[0]));
                      break;
-                  case PeakEstimateType.UpperBounds:
+                  case PeakEstimateType.MaximumEstimate:
                      resultsField = fieldManager.Field("UpperBoundaryCollection");
                      filterContextCollection.Add(upperBGIDField, ComparisonOperator.EqualTo, 
                                                                (Int32)estimatedStorageGraphListIDField.GetValue(estimatedIDs[0]));
@@ -289,7 +289,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Calculators
                if (((PeakEstimateType)estimatedStorageTypeField.GetValue(estimatedIDs[0])) != PeakEstimateType.Scs)
                {
                   IField ifcField = fieldManager.Field("InflowHydrographCollection");
-                  HmIDCollection targetedIDs = fieldManager.SelectElementIDs(new SortContextCollection(), filterContextCollection);
+                  HmIDCollection targetedIDs = (HmIDCollection)((ISelectableManager)fieldManager).SelectElementIDs(new SortContextCollection(), filterContextCollection);
                   //the query should only have returned on row
                   if (estimatedIDs.Count == 1 && targetedIDs.Count == 1)
                   {
@@ -309,7 +309,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Calculators
                   // without a count check, so an empty selection throws here.
                   IField ifcField = fieldManager.Field("InflowHydrographCollection");
                   filterContextCollection.Add(estimatedStorageGraphListIDField, ComparisonOperator.EqualTo, index);
-                  HmIDCollection targetedIDs = fieldManager.SelectElementIDs(new SortContextCollection(), filterContextCollection);
+                  HmIDCollection targetedIDs = (HmIDCollection)((ISelectableManager)fieldManager).SelectElementIDs(new SortContextCollection(), filterContextCollection);
                   ICollectionFieldListManager ifcCollection = (ICollectionFieldListManager)ifcField.GetValue(targetedIDs[0]);                  
                   EstimatedStorageHydrographTableEditorModel tableEditorModel =
                      new EstimatedStorageHydrographTableEditorModel(ifcCollection, ifcCollection, ifcField.Name,
@@ -387,7 +387,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Calculators
                                                                                     NumericFormatterName]));
 			// Makes the stretch field read-only unless the curvilinear outflow estimate is
 			// enabled. It depends on that field's definition, which is added just above.
-			FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = Stretch_ReadOnly;
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = Stretch_ReadOnly;
 
 			field = SupportElementField("PondDimension");
 			FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name, this, (IEnumeratedField) field));

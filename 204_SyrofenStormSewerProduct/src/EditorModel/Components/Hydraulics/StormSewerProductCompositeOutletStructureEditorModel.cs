@@ -35,7 +35,7 @@ using Syrofen.Support.Units;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 {
-   public class StormSewerProductCompositeOutletStructureEditorModel : CompositeOutletStructureEditorModelBase
+   public class StormSewerProductCompositeOutletStructureEditorModel : CompositeOutletStructureEditorModelBase, IPropertyGridEditorModel
    {
       private IOutletStructureTopologyData m_topology;
 
@@ -91,7 +91,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
                headwaterSection.FieldDefinitions.Add(FieldDefinitionNamed( "UserDefinedType_Maximum" ));
                break;
 
-            case ( int )HeadwaterTypeEnum.UsePondStage:
+            case ( int )HeadwaterTypeEnum.Pond:
 
                // Refreshes the stored headwater range from the linked pond before the fields are
                // read, so the report shows current values rather than the last saved ones.
@@ -129,7 +129,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
          // for any other tailwater type the type row built above never reaches the report.
          switch ((int)tailwaterTypeFd.Value)
          {
-            case ( int )TailwaterTypeEnum.InterconnectedPond:
+            case ( int )TailwaterTypeEnum.InterconnectedPonds:
 
                // Recomputes the tailwater range from the linked element before the minimum, step
                // and maximum fields are added.
@@ -178,7 +178,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
          // follow the composite's own settings in list order.
          for ( int i = 0; i < cflm.Count; i++ )
          {
-            IReportEditorModelEx outletStructureEditorModel = NewOutletStructurePropertyGridEditorModel(elementId, i, cflm, "OutletStructureList",
+            IReportEditorModelEx outletStructureEditorModel = (IReportEditorModelEx)NewOutletStructurePropertyGridEditorModel(elementId, i, cflm, "OutletStructureList",
                NumericPresentationManager, Project.ProjectManager.ApplicationModel as IDomainApplicationModel);
 
             IReportGenerator structureReportGenerator = outletStructureEditorModel.NewReportGenerator( i );
@@ -215,7 +215,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 
             // Makes the result values come back in the elevation display unit, so the labels below
             // can be formatted without converting.
-            tailwaterElevationResultField.WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor( NumericPresentationManager[StandardNumericFormatters.Elevation.ToString().ToLowerInvariant()].DisplayUnit );
+            ((IUnitizedField)tailwaterElevationResultField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor( NumericPresentationManager[StandardNumericFormatters.Elevation.ToString().ToLowerInvariant()].DisplayUnit );
 
             double[] tailwaterElevations = (double[])tailwaterElevationResultField.GetValuesOverTime( elementId, elementId );
 
@@ -484,7 +484,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 
             NumericFormatter formatter = NumericPresentationManager[StandardNumericFormatters.Elevation.ToString().ToLowerInvariant()];
 
-            IField field = Manager.DomainDataSet.FieldManager.SupportElementField( "TailwaterType", (int)ElementTypeEnum.StormSewerElement );
+            IField field = Manager.DomainDataSet.FieldManager.SupportElementField( "TailwaterType", (int)SupportElementType.CompositeOutletStructureElementManager );
 
             bool isPropUseDownstreamBoundary = ((int)field.GetValue(id)) == (int)TailwaterTypeEnum.UseDownstreamBoundaryCondition;
 
@@ -499,29 +499,29 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
                   // index.
                   if ( !isPropUseDownstreamBoundary )
                   {
-                     retVal.Add( new DictionaryEntryEx( formatter.StringFromDoubleUnit( tailwaterElevations[i], Unit.Feet ), i, DictionaryEntryExStringType.Explicit ) );
+                     retVal.Add( new DictionaryEntryEx( formatter.StringFromDoubleUnit( tailwaterElevations[i], Unit.Feet ), i, DictionaryEntryExStringType.Key ) );
                   }
                   else
                   {
-                     retVal.Add( new DictionaryEntryEx( TextManager.Current["TWDownstreamChannel"], i, DictionaryEntryExStringType.Explicit ) );
+                     retVal.Add( new DictionaryEntryEx( TextManager.Current["TWDownstreamChannel"], i, DictionaryEntryExStringType.Key ) );
                   }
                }
                else
                {
-                  retVal.Add( new DictionaryEntryEx( TextManager.Current["TWFreeOutfall"], i, DictionaryEntryExStringType.Explicit ) );
+                  retVal.Add( new DictionaryEntryEx( TextManager.Current["TWFreeOutfall"], i, DictionaryEntryExStringType.Key ) );
                }
             }
 
             if ( retVal.Count == 0 )
             {
-               retVal.Add( new DictionaryEntryEx( TextManager.Current["notApplicable"], -1, DictionaryEntryExStringType.Explicit ) );
+               retVal.Add( new DictionaryEntryEx( TextManager.Current["notApplicable"], -1, DictionaryEntryExStringType.Key ) );
             }
 
             return retVal;
          }
 
          IList defaultRetVal = new ArrayList();
-         defaultRetVal.Add( new DictionaryEntryEx( TextManager.Current["notApplicable"], -1, DictionaryEntryExStringType.Explicit ) );
+         defaultRetVal.Add( new DictionaryEntryEx( TextManager.Current["notApplicable"], -1, DictionaryEntryExStringType.Key ) );
          return defaultRetVal;
       }
 
@@ -609,7 +609,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
          FieldDefinitions.Add( new DomainFieldDefinition( this, field, field.Name, 0 ) );
          // The last-added definition is changed through index Count - 1. Each such line therefore
          // has to stay directly after its matching Add.
-         FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
          FieldDefinitions.Add( NewLabelFieldDefinition( this ) );
          FieldDefinitions.Add( NewNotesFieldDefinition( this) );
@@ -622,17 +622,17 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
             NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName] ) );
             // The headwater range fields are read-only whenever GetHeadwaterRangeReadOnly says so;
             // the three fields share one rule.
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = GetHeadwaterRangeReadOnly;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetHeadwaterRangeReadOnly;
 
          field = SupportElementField( "UserDefinedType_Step" );
          FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, field, field.Name, ( field as IEditField ).DefaultValue,
             NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName] ) );
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = GetHeadwaterRangeReadOnly;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetHeadwaterRangeReadOnly;
 
          field = SupportElementField( "UserDefinedType_Maximum" );
          FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, field, field.Name, ( field as IEditField ).DefaultValue,
             NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName] ) );
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = GetHeadwaterRangeReadOnly;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetHeadwaterRangeReadOnly;
 
          field = new SupportReferenceField( SupportElementField( "UsePondType_Pond" ) as IEditField );
          FieldDefinitions.Add( new ChoiceDomainFieldDefinition( this, field, field.Name, ( field as IEditField ).DefaultValue ) );
@@ -642,13 +642,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
          ( (ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1] ).ChoicesDelegate = HandlePondList;
          // Lets the user pick the pond in the drawing as well as from the list; SelectPond starts
          // that pick.
-         FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add( new CommandItem( TextManager.Current["selectFromDrawing"],
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add( new CommandItem( TextManager.Current["selectFromDrawing"],
             new SimpleCommand( SelectPond ) ) );
 
          field = SupportElementField( "SpotElevationsHW" );
          FieldDefinitions.Add( new CollectionDomainFieldDefinition( field.Name, typeof( SpotElevationsHWCollectionTableEditorModel ),
             this, NumericPresentationManager, field, field.Name, ( field as ICollectionField ).GetEmptyCollectionFieldListManager() ) );
-         FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add( new CommandItem( TextManager.Current["Edit"], new SimpleCommand( EditHWSpotElevations ) ) );
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add( new CommandItem( TextManager.Current["Edit"], new SimpleCommand( EditHWSpotElevations ) ) );
 
          // This field value is never used; only the SpotElevationsHWCount field fetched again on
          // the next line is registered.
@@ -668,28 +668,28 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
          ( (ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1] ).ChoiceValueMember   = "Value";
          ( (ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1] ).PickOnly   = true;
          ( (ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1] ).ChoicesDelegate = HandleTWPondList;
-         FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add( new CommandItem( TextManager.Current["selectFromDrawing"],
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add( new CommandItem( TextManager.Current["selectFromDrawing"],
             new SimpleCommand( SelectTWPond ) ) );
 
          field = SupportElementField( "InterconnectedPondsType_Minimum" );
          FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, field, field.Name, ( field as IEditField ).DefaultValue,
             NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName] ) );
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = GetICPMRangeReadOnly;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetICPMRangeReadOnly;
 
          field = SupportElementField( "InterconnectedPondsType_Step" );
          FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, field, field.Name, ( field as IEditField ).DefaultValue,
             NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName] ) );
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = GetICPMRangeReadOnly;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetICPMRangeReadOnly;
 
          field = SupportElementField( "InterconnectedPondsType_Maximum" );
          FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, field, field.Name, ( field as IEditField ).DefaultValue,
             NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName] ) );
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = GetICPMRangeReadOnly;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = GetICPMRangeReadOnly;
 
          field = SupportElementField( "SpotElevationsTW" );
          FieldDefinitions.Add( new CollectionDomainFieldDefinition( field.Name, typeof( SpotElevationsTWCollectionTableEditorModel ),
             this, NumericPresentationManager, field, field.Name, ( field as ICollectionField ).GetEmptyCollectionFieldListManager() ) );
-         FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add( new CommandItem( TextManager.Current["Edit"], new SimpleCommand( EditTWSpotElevations ) ) );
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add( new CommandItem( TextManager.Current["Edit"], new SimpleCommand( EditTWSpotElevations ) ) );
 
          field = SupportElementField( "SpotElevationsTWCount" );
          FieldDefinitions.Add( new DomainFieldDefinition( this, field, field.Name, 0 ) );
@@ -762,17 +762,17 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 
          if ( downstreamElementID > 0 && Manager.DomainDataSet.Exists( downstreamElementID ) )
          {
-            IDomainElementManager pondManager = Manager.DomainDataSet.DomainElementManager( (int)ElementTypeEnum.StormSewerPond );
+            IDomainElementManager pondManager = Manager.DomainDataSet.DomainElementManager( (int)DomainElementType.PondElementManager );
 
             ModelingElementManagerWrapper pondManagerWrapper = new ModelingElementManagerWrapper( new HmIDCollection( new int[] { downstreamElementID } ), (IModelingElementManager)pondManager, true,
-               new DictionaryEntryEx( TextManager.Current["automaticSelectionWithBrackets"], 0, DictionaryEntryExStringType.Explicit ),
+               new DictionaryEntryEx( TextManager.Current["automaticSelectionWithBrackets"], 0, DictionaryEntryExStringType.Key ),
                Project.Options.ElementIdentifierFormat );
 
             return pondManagerWrapper.AvailableChoices( fd, id );
          }
 
          IList defaultRetVal = new ArrayList();
-         defaultRetVal.Add( new DictionaryEntryEx( TextManager.Current["automaticSelectionWithBrackets"], 0, DictionaryEntryExStringType.Explicit ) );
+         defaultRetVal.Add( new DictionaryEntryEx( TextManager.Current["automaticSelectionWithBrackets"], 0, DictionaryEntryExStringType.Key ) );
          return defaultRetVal;
       }
 
@@ -789,14 +789,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
             IDomainElementManager pondManager = Manager.DomainDataSet.DomainElementManager( Manager.DomainDataSet.DomainElementTypeID( downstreamElementID ) );
 
             ModelingElementManagerWrapper pondManagerWrapper = new ModelingElementManagerWrapper( new HmIDCollection( new int[] { downstreamElementID } ), (IModelingElementManager)pondManager, true,
-               new DictionaryEntryEx( TextManager.Current["automaticSelectionWithBrackets"], 0, DictionaryEntryExStringType.Explicit ),
+               new DictionaryEntryEx( TextManager.Current["automaticSelectionWithBrackets"], 0, DictionaryEntryExStringType.Key ),
                Project.Options.ElementIdentifierFormat );
 
             return pondManagerWrapper.AvailableChoices( fd, id );
          }
 
          IList defaultRetVal = new ArrayList();
-         defaultRetVal.Add( new DictionaryEntryEx( TextManager.Current["automaticSelectionWithBrackets"], 0, DictionaryEntryExStringType.Explicit ) );
+         defaultRetVal.Add( new DictionaryEntryEx( TextManager.Current["automaticSelectionWithBrackets"], 0, DictionaryEntryExStringType.Key ) );
          return defaultRetVal;
       }
 
@@ -812,7 +812,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 
          TailwaterTypeEnum tailwaterType = (TailwaterTypeEnum)tailwaterTypeFd.Value;
 
-         if ( tailwaterType == TailwaterTypeEnum.InterconnectedPond )
+         if ( tailwaterType == TailwaterTypeEnum.InterconnectedPonds )
          {
             IBindingFieldDefinition interconnectedPondTypeFd = BindingFieldDefinitionNamed( "InterconnectedPondType" );
 
@@ -820,7 +820,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 
             switch ((InterconnectedPondTypeEnum)interconnectedPondTypeFd.Value)
             {
-               case InterconnectedPondTypeEnum.UserDefined:
+               case InterconnectedPondTypeEnum.None:
 
                   fields.Add( FieldDefinitionNamed( "InterconnectedPondsType_Minimum" ));
                   fields.Add( FieldDefinitionNamed( "InterconnectedPondsType_Step" ));
@@ -828,7 +828,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 
                   break;
 
-               case InterconnectedPondTypeEnum.UsePondOutfallStage:
+               case InterconnectedPondTypeEnum.Link:
 
                   fields.Add( FieldDefinitionNamed("UsePondOutfallType_PondOutfallID" ));
                   // Recomputes the range before its fields are added. Each time this list is
@@ -896,7 +896,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 
          // Tells listeners that the focused element changed, with the composite structure window
          // as the sender.
-         ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged( CompositeStructureWindow, ApplicationChangeType.FocusedElementChanged );
+         ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged( CompositeStructureWindow, ApplicationChangeType.EditorSelectionChanged );
       }
 
       protected override void EditEQTW()
@@ -972,7 +972,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
 
       protected override void SelectPond()
       {
-         DoSelectionSinglePick( "UsePondType_Pond", ( int ) ElementTypeEnum.StormSewerPond );
+         DoSelectionSinglePick( "UsePondType_Pond", ( int ) DomainElementType.PondElementManager );
       }
 
       /// <summary>
@@ -988,9 +988,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
          // A tailwater may be a pond or any of the listed junction, inlet or outlet node types,
          // unlike the headwater, which allows ponds only.
          DoSelectionSinglePick( "UsePondOutfallType_PondOutfallID", HandleTWElementSelectionValidation,
-            ( int ) ElementTypeEnum.StormSewerPond, ( int ) ElementTypeEnum.StormSewerJunction, ( int ) ElementTypeEnum.StormSewerOutlet,
-            ( int ) ElementTypeEnum.StormSewerInlet, ( int ) ElementTypeEnum.StormSewerJunctionFromNode,
-            ( int ) ElementTypeEnum.StormSewerJunctionToNode );
+            ( int ) DomainElementType.PondElementManager, ( int ) DomainElementType.ManholeElementManager, ( int ) DomainElementType.OutfallElementManager,
+            ( int ) DomainElementType.CatchBasinElementManager, ( int ) DomainElementType.JunctionChamberElementManager,
+            ( int ) DomainElementType.JunctionChamberElementManager );
       }
 
       IOutletStructureTopologyData StructureTopology

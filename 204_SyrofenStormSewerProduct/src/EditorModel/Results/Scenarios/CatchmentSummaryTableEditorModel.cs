@@ -17,7 +17,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
     /// CA, intensity and rational flow.
     /// </summary>
     public class CatchmentSummaryTableEditorModel
-        : SelectableDomainElementTableEditorModelBase, IMelrevikResultSelectableTableEditorModel
+        : SelectableDomainElementTableEditorModelBase, IMelrevikResultSelectableTableEditorModel, ITableEditorModel
     {
         private IList m_listColumnDefinitions;
         #region Construction
@@ -93,7 +93,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             }
             else
             {
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemReloaded, new ArrayList()));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
             }
         }
 
@@ -110,13 +110,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         /// </summary>
         protected override void InitializeElementIds()
         {
-            IField field = Manager.DomainElementField(
+            IField field = ((IDomainElementManager)Manager).DomainElementField(
                 "HMIActiveTopologyIsActive", "HMIActiveTopology");
             FilterContextCollection filterCollection = new FilterContextCollection();
             filterCollection.Add(field, ComparisonOperator.EqualTo, true);
             filterCollection.AdditionalFilterStringToFieldsMap["HMIActiveTopologyIsActive"] = field;
 
-            ElementIds = ((ISelectableManager)Manager).SelectElementIDs(
+            ElementIds = (HmIDCollection)((ISelectableManager)Manager).SelectElementIDs(
                 new SortContextCollection(), filterCollection);
             SelectedIds = ElementIds;
         }
@@ -166,21 +166,21 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             // Result columns show 0 when a result is missing.
             FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(resultField,
                 NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0d,
-                this, Manager));
+                this, (IDomainElementManager)Manager));
 
             resultField = ResultField(
                 "GVFCatchmentResults_CatchmentIntensity",
                 "GVFCatchmentResults");
             FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(resultField,
                 NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0d,
-                this, Manager));
+                this, (IDomainElementManager)Manager));
 
             resultField = ResultField(
                 "GVFCatchmentResults_CatchmentRationalFlow",
                 "GVFCatchmentResults");
             FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(resultField,
                 NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0d,
-                this, Manager));
+                this, (IDomainElementManager)Manager));
         }
 
 
@@ -188,14 +188,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             string resultFieldName,
             string resultRecordTypeName)
         {
-            return (IResultField)Manager.ResultField(resultFieldName, resultRecordTypeName);
+            return (IResultField)((IDomainElementManager)Manager).ResultField(resultFieldName, resultRecordTypeName);
         }
 
         private IField                          DomainElementField(
             string fieldName,
             string alternativeTypeName)
         {
-            return Manager.DomainElementField(fieldName, alternativeTypeName);
+            return ((IDomainElementManager)Manager).DomainElementField(fieldName, alternativeTypeName);
         }
 
         #endregion //Protected methods

@@ -28,7 +28,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             NumericPresentationManager npm,
             DomainElementEventChannel channel, IDomainProject project)
             : base("ZendadexExecutiveCalculationSummaryEditorModel",
-                (int)DomainElementType.ScenarioDataSetManager, manager,
+                (int)DomainElementType.Scenario, manager,
                 npm, channel, new UndoManager(10), project)
         {
             // The editor describes a single scenario, given by id.
@@ -74,8 +74,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         public void HandleScenarioChanged(ScenarioChangedEventArgs e)
         {
             ScenarioChangeType type = e.ScenarioChangeType;
-            if (type == ScenarioChangeType.ScenarioOptionsChanged ||
-                type == ScenarioChangeType.ScenarioDatasetRenamed)
+            if (type == ScenarioChangeType.CalculationOptionsChanged ||
+                type == ScenarioChangeType.ScenarioNameChangedInDomainDataSet)
             {
                 // Clearing the cached choice lists makes the next dropdown request rebuild them
                 // from the results of the scenario now in effect.
@@ -252,13 +252,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             ASHSupport.IField field = null;
             // label:
             FieldDefinitions.Add(new DomainFieldDefinition(this, GetAttribute, FieldNames.Label));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             //calc options
             field = new CalculationOptionsField(base.Manager.DomainDataSet.DomainDataSetType().NumericalEngineType("GVFPressureEngine"), base.Manager.DomainDataSet);
             ICalculationOptionsManager manager = base.Manager.DomainDataSet.ScenarioManager.CalculationOptionsManager("GVFPressureEngine");
             FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name, this, field, manager, this.Project.Options.ElementIdentifierFormat));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             IResultField field2 = (IResultField)base.Manager.DomainDataSet.FieldManager.ResultField(
                 "ElementResults_SubnetworkID", "GVFPressureEngine", "ElementResults");
@@ -292,7 +292,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).PickOnly = true;
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = new ChoicesDelegate(HandleNodeSummaryFilter);
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = false;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = false;
 
 
             SubnetworkIDField pipeSubnetworkChoices = new SubnetworkIDField("PipeReportFilter");
@@ -314,7 +314,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).PickOnly = true;
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = new ChoicesDelegate(HandlePipeSummaryFilter);
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = false;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = false;
 
             SubnetworkIDField pondSubnetworkChoices = new SubnetworkIDField("PondReportFilter");
             if (ids.Length > 0 && ids[0] == -1)
@@ -335,7 +335,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).PickOnly = true;
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = new ChoicesDelegate(HandlePipeSummaryFilter);
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = false;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = false;
 
             SubnetworkIDField conn = new SubnetworkIDField("PressureSubnetworkID");           
 
@@ -368,21 +368,21 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).PickOnly = true;
             ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = new ChoicesDelegate(HandlePressureSubnetworkFilter);            
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = false;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = false;
             // The highlight command reads whatever value this field holds when it runs, so it
             // always acts on the subnetwork currently shown.
-            FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(ASHSupport.TextManager.Current["HighlightSubnetwork"], new SimpleCommand(new CommandDelegate(HighlightPressureSubnetwork))));
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(ASHSupport.TextManager.Current["HighlightSubnetwork"], new SimpleCommand(new CommandDelegate(HighlightPressureSubnetwork))));
             
             field = new ConvexSubnetworkResultsTextField(
                 base.Manager.DomainDataSet);
             FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, string.Empty));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             // status field:
             ASHSupport.IField statusField = this.Manager.DomainDataSet.ScenarioManager.ResultField(
                 "EngineSummaryStatus", "GVFPressureEngine");
             FieldDefinitions.Add(new DomainFieldDefinition(this, statusField, statusField.Name, 0));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
         }
 
         private void UpdateEditorModel(IProject project)
@@ -454,18 +454,18 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                         Int32 value = ids[i];
                         if (value == -1)
                         {
-                            m_listNodeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["GravitySubnetworkLabel"], (object)value, DictionaryEntryExStringType.NotTranslated));
+                            m_listNodeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["GravitySubnetworkLabel"], (object)value, DictionaryEntryExStringType.Key));
                         }
                         else
                         {
-                            m_listNodeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["PressureSubnetworkLabel", value.ToString()], (object)value, DictionaryEntryExStringType.NotTranslated));
+                            m_listNodeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["PressureSubnetworkLabel", value.ToString()], (object)value, DictionaryEntryExStringType.Key));
                         }
                     }
                 }
                 else
                 {
                     m_listNodeSubnetworkList = new ArrayList();
-                    m_listNodeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["notAvailable"], -2, DictionaryEntryExStringType.NotTranslated));
+                    m_listNodeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["notAvailable"], -2, DictionaryEntryExStringType.Key));
                 }
             }
             return m_listNodeSubnetworkList;
@@ -490,18 +490,18 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                         Int32 value = ids[i];
                         if (value == -1)
                         {
-                            m_listPipeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["GravitySubnetworkLabel"], value, DictionaryEntryExStringType.NotTranslated));
+                            m_listPipeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["GravitySubnetworkLabel"], value, DictionaryEntryExStringType.Key));
                         }
                         else
                         {
-                            m_listPipeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["PressureSubnetworkLabel", value.ToString()], value, DictionaryEntryExStringType.NotTranslated));
+                            m_listPipeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["PressureSubnetworkLabel", value.ToString()], value, DictionaryEntryExStringType.Key));
                         }
                     }
                 }
                 else
                 {
                     m_listPipeSubnetworkList = new ArrayList();
-                    m_listPipeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["notAvailable"], -2, DictionaryEntryExStringType.NotTranslated));
+                    m_listPipeSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["notAvailable"], -2, DictionaryEntryExStringType.Key));
                 }
             }
             return m_listPipeSubnetworkList;
@@ -527,18 +527,18 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                         Int32 value = ids[i];
                         if (value == -1)
                         {
-                            m_listPondSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["GravitySubnetworkLabel"], value, DictionaryEntryExStringType.NotTranslated));
+                            m_listPondSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["GravitySubnetworkLabel"], value, DictionaryEntryExStringType.Key));
                         }
                         else
                         {
-                            m_listPondSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["PressureSubnetworkLabel", value.ToString()], value, DictionaryEntryExStringType.NotTranslated));
+                            m_listPondSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["PressureSubnetworkLabel", value.ToString()], value, DictionaryEntryExStringType.Key));
                         }
                     }
                 }
                 else
                 {
                     m_listPondSubnetworkList = new ArrayList();
-                    m_listPondSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["notAvailable"], -2, DictionaryEntryExStringType.NotTranslated));
+                    m_listPondSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["notAvailable"], -2, DictionaryEntryExStringType.Key));
                 }
 
             }
@@ -557,9 +557,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             IFeatureManager featureManager = g.FeatureManager;
             // Any overlay already drawn for the subnetwork report is removed first, so only one
             // highlighted subnetwork is visible at a time.
-            if (featureManager.IsAfterDrawEnabled(base.Project, (int)AfterDrawTypes.SubnetworkReport))
+            if (featureManager.IsAfterDrawEnabled(base.Project, (int)AfterDrawIDs.ZendadexPressureSummarySubnetwork))
             {
-                featureManager.RemoveAfterDraw(base.Project, (int)AfterDrawTypes.SubnetworkReport);
+                featureManager.RemoveAfterDraw(base.Project, (int)AfterDrawIDs.ZendadexPressureSummarySubnetwork);
             }
 
             HighlightSubnetwork(subnetworkID);
@@ -592,12 +592,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             // of that type. The switch below only reads keys that are added here.
             IDictionary<DomainElementType, ASHSupport.IField> fields = new Dictionary<DomainElementType, ASHSupport.IField>(10);
             
-            fields.Add(DomainElementType.ConvexLink, base.Project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", FieldNames.ConvexLink));
-            fields.Add(DomainElementType.ConvexJunction, base.Project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", FieldNames.ConvexJunction));
-            fields.Add(DomainElementType.ConvexFixedUserLink, base.Project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", FieldNames.ConvexFixedUserLink));
-            fields.Add(DomainElementType.ConvexVariableUserLink, base.Project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", FieldNames.ConvexVariableUserLink));
-            fields.Add(DomainElementType.ConvexAirValve, base.Project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", FieldNames.ConvexAirValve));
-            fields.Add(DomainElementType.ConvexConduit, base.Project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", FieldNames.ConvexConduit));
+            fields.Add(DomainElementType.PressurePipeElementManager, base.Project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", FieldNames.ConvexLink));
+            fields.Add(DomainElementType.PressureJunctionElementManager, base.Project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", FieldNames.ConvexJunction));
+            fields.Add(DomainElementType.PumpElementManager, base.Project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", FieldNames.ConvexFixedUserLink));
+            fields.Add(DomainElementType.VariableSpeedPumpBatteryElementManager, base.Project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", FieldNames.ConvexVariableUserLink));
+            fields.Add(DomainElementType.AirValveElementManager, base.Project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", FieldNames.ConvexAirValve));
+            fields.Add(DomainElementType.ConduitElementManager, base.Project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", FieldNames.ConvexConduit));
             
             for (int i = 0; i < ids.Count; i++)
             {
@@ -614,11 +614,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                     {
                         // Node-like elements are drawn as single blue points, one color for each
                         // point.
-                        case DomainElementType.ConvexLink:
-                        case DomainElementType.ConvexJunction:
-                        case DomainElementType.ConvexFixedUserLink:
-                        case DomainElementType.ConvexVariableUserLink:
-                        case DomainElementType.ConvexAirValve:
+                        case DomainElementType.PressurePipeElementManager:
+                        case DomainElementType.PressureJunctionElementManager:
+                        case DomainElementType.PumpElementManager:
+                        case DomainElementType.VariableSpeedPumpBatteryElementManager:
+                        case DomainElementType.AirValveElementManager:
                             {
                                 IGeometryPointField field = (IGeometryPointField)fields[type];
                                 GeometryPoint point = field.GetPoint(id);
@@ -630,7 +630,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                         // many points belong to each conduit, so the drawing can split the array
                         // again. Two conduits with 3 and 2 vertices give 5 points and counts {3,
                         // 2}.
-                        case DomainElementType.ConvexConduit:
+                        case DomainElementType.ConduitElementManager:
                             {
                                 IGeometryPolylineField field = (IGeometryPolylineField)fields[type];
 
@@ -652,12 +652,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             float width = 3.0f * 2.0f;
 
             data.SetPointData(pointGeometry.ToArray(), pointColors.ToArray(), width);
-            data.SetPolygonData(polylineGeometry.ToArray(), ((List<int>)polylineCount).ToArray(), polylineColors.ToArray(), width, AfterDrawColorDataStyle.Selection);
+            data.SetPolygonData(polylineGeometry.ToArray(), ((List<int>)polylineCount).ToArray(), polylineColors.ToArray(), width, AfterDrawColorDataStyle.ColorPerElement);
 
             // Removing before updating replaces the previous overlay of this type instead of
             // layering on top of it.
-            featureManager.RemoveAfterDraw(base.Project, (int)AfterDrawTypes.SubnetworkReport);
-            featureManager.UpdateAfterDraw(base.Project, (int)AfterDrawTypes.SubnetworkReport, data);
+            featureManager.RemoveAfterDraw(base.Project, (int)AfterDrawIDs.ZendadexPressureSummarySubnetwork);
+            featureManager.UpdateAfterDraw(base.Project, (int)AfterDrawIDs.ZendadexPressureSummarySubnetwork, data);
         }
 
         private IList m_listPressureSubnetworkList = null;
@@ -685,7 +685,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                         if ( value > -1)
                         {                            
                             m_listPressureSubnetworkList.Add(new DictionaryEntryEx(
-                                TextManager.Current["PressureSubnetworkLabel", value.ToString()], (value - 1), DictionaryEntryExStringType.NotTranslated));
+                                TextManager.Current["PressureSubnetworkLabel", value.ToString()], (value - 1), DictionaryEntryExStringType.Key));
                         }
                     }
 
@@ -695,13 +695,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                     if (m_listPressureSubnetworkList.Count == 0)
                     {
                         m_listPressureSubnetworkList = new ArrayList();
-                        m_listPressureSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["notAvailable"], -2, DictionaryEntryExStringType.NotTranslated));
+                        m_listPressureSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["notAvailable"], -2, DictionaryEntryExStringType.Key));
                     }
                 }
                 else
                 {
                     m_listPressureSubnetworkList = new ArrayList();
-                    m_listPressureSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["notAvailable"], -2, DictionaryEntryExStringType.NotTranslated));
+                    m_listPressureSubnetworkList.Add(new DictionaryEntryEx(TextManager.Current["notAvailable"], -2, DictionaryEntryExStringType.Key));
                 }
             }
 

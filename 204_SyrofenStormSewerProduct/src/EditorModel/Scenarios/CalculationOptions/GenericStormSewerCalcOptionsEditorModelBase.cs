@@ -1,4 +1,4 @@
-using System;
+using System; using Syrofen.Framework.Dialogs;
 using System.Collections;
 using System.Collections.Generic;
 using Syrofen.Domain;
@@ -202,7 +202,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
 				case "SteadyStateHydrographEquivalent":
 				case "SteadyStateType_UseSimpleControls":
 					controllingField = CalculationOptionsField("TimeAnalysisType");
-					if((TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == TimeAnalysisTypeEnum.SteadyState)
+					if((EpaNetEngine_TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == EpaNetEngine_TimeAnalysisTypeEnum.SteadyStateType)
 						return true;
 					else
 						return false;
@@ -222,7 +222,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
                     else if ((int)controllingField.GetValue(elementID) == GVFPressureEngine)
                     {
                         controllingField = CalculationOptionsField("TimeAnalysisType");
-                        if ((TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == TimeAnalysisTypeEnum.EPS)
+                        if ((EpaNetEngine_TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == EpaNetEngine_TimeAnalysisTypeEnum.EpsType)
                             return true;
                         else
                             return false;
@@ -238,7 +238,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
                     if ((int)controllingField.GetValue(elementID) != GVFPressureEngine)
                         return true;
                     controllingField = CalculationOptionsField("TimeAnalysisType");
-                    if ((TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == TimeAnalysisTypeEnum.EPS)
+                    if ((EpaNetEngine_TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == EpaNetEngine_TimeAnalysisTypeEnum.EpsType)
                         return true;
                     else
                         return false;
@@ -246,18 +246,18 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
 				case "EpsType_HydrologicTimeStep":
 				case "OverrideReportingTimeStep":
 					controllingField = CalculationOptionsField("TimeAnalysisType");
-					if((TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == TimeAnalysisTypeEnum.EPS)
+					if((EpaNetEngine_TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == EpaNetEngine_TimeAnalysisTypeEnum.EpsType)
 						return true;
 					else
 						return false;
 				case "EpsType_ReportingTimeStep":
 					controllingField = CalculationOptionsField("TimeAnalysisType");
-					if((TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == TimeAnalysisTypeEnum.EPS)
+					if((EpaNetEngine_TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == EpaNetEngine_TimeAnalysisTypeEnum.EpsType)
 					{
 						controllingField = CalculationOptionsField("OverrideReportingTimeStep");
 						// The reporting time step is shown only for EPS runs whose reporting
 						// override is set to EntireDuration.
-						if((ReportingTimeStepType)controllingField.GetValue(elementID) == ReportingTimeStepType.EntireDuration)
+						if((EpaNetEngine_OverrideReportingTimeStepEnum)controllingField.GetValue(elementID) == EpaNetEngine_OverrideReportingTimeStepEnum.All)
 							return true;
 						else
 							return false;
@@ -271,7 +271,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
                     else if ((int)controllingField.GetValue(elementID) == GVFPressureEngine)
 					{
 						controllingField = CalculationOptionsField("TimeAnalysisType");
-                        if ((TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == TimeAnalysisTypeEnum.SteadyState)
+                        if ((EpaNetEngine_TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == EpaNetEngine_TimeAnalysisTypeEnum.SteadyStateType)
 							return true;
 						else
 							return false;
@@ -286,7 +286,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
                     else if ((int)controllingField.GetValue(elementID) == GVFPressureEngine)
                     {
                         controllingField = CalculationOptionsField("TimeAnalysisType");
-                        if ((TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == TimeAnalysisTypeEnum.EPS)
+                        if ((EpaNetEngine_TimeAnalysisTypeEnum)controllingField.GetValue(elementID) == EpaNetEngine_TimeAnalysisTypeEnum.EpsType)
                             return true;
                         else
                             return false;
@@ -392,9 +392,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
 									// DateTime fields whose names end in neither "Time" nor "Date"
 									// keep the factory's format.
 									if (((DomainDateTimeFieldDefinition)fieldDefinition).Name.EndsWith("Time"))
-										((DomainDateTimeFieldDefinition)fieldDefinition).Format = DateTimeFormat.TimeOnly;
+										((DomainDateTimeFieldDefinition)fieldDefinition).Format = DateTimeFormat.Time;
 									else if(((DomainDateTimeFieldDefinition)fieldDefinition).Name.EndsWith("Date"))
-										((DomainDateTimeFieldDefinition)fieldDefinition).Format = DateTimeFormat.DateOnly;
+										((DomainDateTimeFieldDefinition)fieldDefinition).Format = DateTimeFormat.Date;
 								}
 
 							}
@@ -492,7 +492,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
 		{
 			CommandItemCollection commands = new CommandItemCollection();
 
-			if(field.FieldDataType == FieldDataType.Identifier)
+			if(field.FieldDataType == FieldDataType.ElementID)
 			{
 				IReferenceField referenceField = field as IReferenceField;
 				if(referenceField != null)
@@ -572,7 +572,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
 				if(fieldDefinition is DomainFieldDefinition)
 				{
                     // Custom commands do not currently work with display of the filtered fields.
-                    if (fieldDefinition.FieldDataType != FieldDataType.Command)
+                    if (fieldDefinition.FieldDataType != FieldDataType.Custom)
                     {
                         ((DomainFieldDefinition)fieldDefinition).ReadOnlyDelegate = delegate(IFieldDefinition fd, int id)
                         {
@@ -895,7 +895,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
 							// different set of time steps, and the old index may not exist in it.
 							scenario.ActiveTimeStep = 0;
 							((IDomainApplicationModel)this.ApplicationModel).ScenarioEventChannel.NotifyTimeStepChanged(this, scenarioID, 0);
-							((IDomainApplicationModel)this.ApplicationModel).ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.ActiveCalcOptionsChanged, scenarioID); 
+							((IDomainApplicationModel)this.ApplicationModel).ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.CalculationOptionsChanged, scenarioID); 
 						}
 					}
 				}
@@ -937,7 +937,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
                     break;
                 case SyrofenProduct.CivilSite:
                 License license = ApplicationModel.LicensedFeatureSet.GetActiveLicense();
-                if (license.IsSUDAEnabled)
+                if (license.Product.IsSUDA)
                 {
                     // The non-short-circuit | evaluates every comparison; for bools the result is
                     // the same as with ||.

@@ -118,7 +118,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Hydraulics
 			item = new ToolStripMenuItem(
 					Syrofen.Support.Support.TextManager.Current[InsertRatingCurve],
 					GetIcon("ratingtable").ToBitmap(),
-					GetInsertAction(CsControlStructureEnum.RatingCurve));
+					GetInsertAction(CsControlStructureEnum.CsOutletRatingCurveType));
 			menu.Items.Add(item);
 
 			item = new ToolStripMenuItem(
@@ -144,7 +144,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Hydraulics
 
 		private void controlStructuresListViewControl_HelpClicked(object sender, EventArgs e)
 		{
-			HtmlHelp.ShowHelp(this, HelpWindowType.Help, "60018");
+			HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "60018");
 		}
 
 		protected override void SyrofenForm_Load(object sender, EventArgs e)
@@ -186,7 +186,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Hydraulics
 					GetInsertAction(CsControlStructureEnum.WeirStructure));
 			var insertRating = new MenuItem(
 					Syrofen.Support.Support.TextManager.Current[InsertRatingCurve],
-					GetInsertAction(CsControlStructureEnum.RatingCurve));
+					GetInsertAction(CsControlStructureEnum.CsOutletRatingCurveType));
 			var insertFuncUS = new MenuItem(
 					Syrofen.Support.Support.TextManager.Current[InsertFuncUS],
 					GetInsertAction(CsControlStructureEnum.SimplifiedOrificeStructureUS));
@@ -277,7 +277,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Hydraulics
 		{
 			// Insert and add changes are skipped here because Add refreshes the grid itself once
 			// the new row is positioned and committed.
-			if (e.ItemChangeType != ItemChangeType.InsertAdd)
+			if (e.ItemChangeType != ItemChangeType.ItemsAdded)
 			{
 				RefreshPropertyGrid(conduitControlStructuresListViewControl.ListViewControl.ListViewModel.Position);
 			}

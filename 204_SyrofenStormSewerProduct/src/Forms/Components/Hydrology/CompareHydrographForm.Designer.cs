@@ -74,10 +74,10 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Hydrology
 			if (e is ListViewItemsChangedEventArgs)
 			{
 				ListViewItemsChangedEventArgs lviceArgs = (ListViewItemsChangedEventArgs)e;
-				if (lviceArgs.ItemAttributeChangeType == ListViewItemAttributeChangeType.CheckState)
+				if (lviceArgs.ItemAttributeChangeType == ListViewItemAttributeChangeType.CheckChanged)
 				{
-					int elementId = CompareHydrographFormModel.CompareHydrographListViewEditorModel.ElementIdAt(lviceArgs.ItemIndices[0]);
-					if(!CompareHydrographFormModel.CompareHydrographListViewEditorModel.GetCheckedAt(lviceArgs.ItemIndices[0]))
+					int elementId = CompareHydrographFormModel.CompareHydrographListViewEditorModel.ElementIdAt((int)lviceArgs.ItemIndices[0]);
+					if(!CompareHydrographFormModel.CompareHydrographListViewEditorModel.GetCheckedAt((int)lviceArgs.ItemIndices[0]))
 					{
 						CompareHydrographFormModel.CompareHydrographTableModel.RemoveHydrograph(elementId);
 					}

@@ -224,7 +224,7 @@ namespace Syrofen.StormSewerProduct.UserControls.Components.Statistics
                     break;
 
                 case "Help":
-                    base.HtmlHelp.ShowHelp(this, HelpWindowType.Popup, "60050");
+                    base.HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "60050");
                     break;
                 default:
                     break;
@@ -318,7 +318,7 @@ namespace Syrofen.StormSewerProduct.UserControls.Components.Statistics
 
             // A negative separation time is rejected only for the Calendar period; other periods
             // accept it as given.
-            if (statisticsSelection.TimePeriod == EventTimePeriodEnum.Calendar && statisticsSelection.MinEventDelta < 0)
+            if (statisticsSelection.TimePeriod == EventTimePeriodEnum.EventDependent && statisticsSelection.MinEventDelta < 0)
             {
                 MessageBoxLibrary.ShowInfo(this.ParentForm, TextManager.Current["StatisticsSeparationTimeNegative"], this.DockingUserControlModel.ApplicationDescription.Label);
                 return;

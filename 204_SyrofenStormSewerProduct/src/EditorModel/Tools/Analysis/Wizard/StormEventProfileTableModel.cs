@@ -63,7 +63,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
             field.SetValues(operation, newValue, fcc);
 
             // If we don't do this, the DataGridView doesn't refresh
-            this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsValueChanged, new ArrayList()));
+            this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
         }
 
         public Syrofen.Framework.Adapting.GlobalEditEditorModel NewGlobalEditEditorModel(IFieldDefinition fieldDefinition)
@@ -88,7 +88,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
 
         public void FullRefresh()
         {
-            this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsValueChanged, new ArrayList()));
+            this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
         }
 
         /// <summary>
@@ -158,7 +158,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
                 // Missing curves are skipped, not rejected.
                 if (libraryRef != Guid.Empty)
                 {
-                    IEngineeringLibrary selectedEngineeringLibrary = EngineeringLibraryService.EngineeringLibrary(libraryRef, this.ApplicationModel.Description.HmiProduct);
+                    IEngineeringLibrary selectedEngineeringLibrary = EngineeringLibraryService.EngineeringLibrary(libraryRef, (HmiProductBeta)this.ApplicationModel.Description.HmiProduct);
                     if (profileRef != Guid.Empty && selectedEngineeringLibrary.Exists(profileRef))
                     {
                         var selectedEngineeringElement = selectedEngineeringLibrary.GetEngineeringObject(profileRef);
@@ -396,7 +396,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
             var goupTypeSup = supportManager.SupportElementField("StormEventGroupType");
             var eventGroupType = (StormEventGroupTypeEnum)goupTypeSup.GetValue(stormEventGroupID);
 
-            EngineeringLibraryCollection libraries = EngineeringLibraryService.EngineeringLibraries("DimensionlessRainfallCurve", this.ApplicationModel.Description.HmiProduct);
+            EngineeringLibraryCollection libraries = EngineeringLibraryService.EngineeringLibraries("DimensionlessRainfallCurve", (HmiProductBeta)this.ApplicationModel.Description.HmiProduct);
             if (ReferenceMap == null)
             {
                 ReferenceMap = DictionaryLibrary.NewDictionary<string, IList>(libraries.Count);
@@ -424,7 +424,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
                     {
                         // Shows the file name of the library source. The stored value is the
                         // library GUID as a string.
-                        Libraries.Add(new DictionaryEntryEx(Path.GetFileName(library.Source), library.Guid.ToString(), DictionaryEntryExStringType.TrimEnd));
+                        Libraries.Add(new DictionaryEntryEx(Path.GetFileName(library.Source), library.Guid.ToString(), DictionaryEntryExStringType.Key));
                     }
                 }
 
@@ -480,7 +480,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
                         
                         if (shouldAdd)
                         {
-                            ReferenceMap[library.Guid.ToString()].Add(new DictionaryEntryEx(((IEditLabeled)((IEngineeringReference)references[j])).Label, ((IEngineeringReference)references[j]).Guid.ToString(), DictionaryEntryExStringType.TrimEnd));
+                            ReferenceMap[library.Guid.ToString()].Add(new DictionaryEntryEx(((IEditLabeled)((IEngineeringReference)references[j])).Label, ((IEngineeringReference)references[j]).Guid.ToString(), DictionaryEntryExStringType.Key));
                         }
 
                     }
@@ -556,7 +556,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
                     IPositioningFieldDefinition libFieldDef = this.FieldDefinitionNamed("ProfileLibrary") as IPositioningFieldDefinition;
                     IPositioningFieldDefinition profFieldDef = this.FieldDefinitionNamed("Profile") as IPositioningFieldDefinition;
                     libFieldDef.SetValueAt(this.Position, elf.SelectedEngineeringLibrary.Guid.ToString());
-                    profFieldDef.SetValueAt(this.Position, elf.SelectedEngineeringElement.Guid.ToString());
+                    profFieldDef.SetValueAt(this.Position, ((IEngineeringReference)elf.SelectedEngineeringElement).Guid.ToString());
 
                 }
             }
@@ -612,7 +612,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
                 try
                 {
                     this.Commit();
-                    this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsValueChanged, new ArrayList(new int[] { this.Position })));
+                    this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(new int[] { this.Position })));
                 }
                 finally
                 {
