@@ -144,6 +144,9 @@ namespace Syrofen.Support.Support
       Sanitary = 20250, Allsat = 20251, SanitaryAndStorm = 20252, StormCADSubmittal = 20253,
       // The product whose storm events tree (202) offers no time-depth or time-intensity groups, and the products for
       // which 202's conduit design constraints offer no tractive stress; none is built here, numbered away from the end.
-      Declivit = 20240, FullEngineering = 20241, Academic = 20242
+      Declivit = 20240, FullEngineering = 20241, Academic = 20242,
+      // The storm and sewer products whose icon the storm-sewer ribbon window (205) chooses, and the water products
+      // it gives the pressure pipe-only inventory report; none is built here, numbered away from the end.
+      StormNet = 20500, SewerNet = 20501, WaterMainnet = 20502, WaterSupply = 20503, WaterDistrict = 20504
       }
    }

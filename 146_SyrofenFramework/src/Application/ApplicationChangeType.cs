@@ -146,6 +146,8 @@ namespace Syrofen.Framework.Application
         ReportGenerationStarted,
         ReportRunning,
         StructuredDataChanged,
-        UserInterfaceStateChanged
+        UserInterfaceStateChanged,
+        // The storm-sewer ribbon window (205) tells that an import ran and opened no project; numbered away from the others.
+        Imported = 20590
     }
 }

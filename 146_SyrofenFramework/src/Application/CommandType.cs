@@ -566,6 +566,8 @@ namespace Syrofen.Framework.Application
         DomainElementTypeFlexTable = 290, QueryTool = 291,
         DisplayHelpItem = 292,
         Import = 293,
+        // The general export that the storm-sewer backstage's LandXML button runs (205); numbered away from the end.
+        Export = 20590,
         NoArgsReportElementTable = 294,
         AddFiles = 295,
         BackgroundImageLayersDock = 296,

@@ -4,7 +4,6 @@ using Syrofen.Drawing.UI.Integration.Application;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.UI.Integration;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Drawing.Domain.UI.Integration.Application;
 
 #endregion //Using Directives
 

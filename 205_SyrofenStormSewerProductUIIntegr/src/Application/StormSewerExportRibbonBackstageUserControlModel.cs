@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.UI.Integration;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Framework.Windows.Forms.Controls;
 using Syrofen.Drawing.UI.Integration.Application;
 
 

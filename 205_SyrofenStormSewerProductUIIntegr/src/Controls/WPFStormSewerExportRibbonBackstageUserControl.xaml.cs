@@ -14,7 +14,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Drawing.UI.Integration.Application;
-using Syrofen.Drawing.Domain.UI.Integration.Application;
 
 #endregion //Using Directives
 
@@ -123,7 +122,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Controls
 		private void buttonFileExportSubmodels_Click( object sender, RoutedEventArgs e )
 		{
 			RibbonServices.IsBackstageOpen = false;
-			RibbonBackstageUserControlModel.ExecuteCommand( CommandType.ExportSubmodel );
+			RibbonBackstageUserControlModel.ExecuteCommand( CommandType.SubmodelsExport );
 		}
 
 		private void buttonFileExportSWMMv5_Click( object sender, RoutedEventArgs e )
@@ -155,7 +154,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Controls
 		private void buttonFileExportPublishIModel_Click( object sender, RoutedEventArgs e )
 		{
 			RibbonServices.IsBackstageOpen = false;
-            RibbonBackstageUserControlModel.ExecuteCommand(CommandType.ExportIModel);
+            RibbonBackstageUserControlModel.ExecuteCommand(CommandType.PublishIModel);
         }
 
 		/// <summary>
@@ -165,7 +164,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Controls
 		private void buttonFileExportPublishMapIModel_Click( object sender, RoutedEventArgs e )
 		{
 			RibbonServices.IsBackstageOpen = false;
-            RibbonBackstageUserControlModel.ExecuteCommand(CommandType.ExportMapMobileIModel);
+            RibbonBackstageUserControlModel.ExecuteCommand(CommandType.PublishMapMobileIModel);
         }
 
 		private void buttonFileExportTables_Click(object sender, RoutedEventArgs e)

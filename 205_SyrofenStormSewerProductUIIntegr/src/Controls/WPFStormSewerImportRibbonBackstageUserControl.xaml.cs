@@ -14,10 +14,6 @@ using Syrofen.Support.Support;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Drawing.UI.Integration.Application;
-using Syrofen.Drawing.Domain.UI.Integration.Application;
-using Syrofen.Framework.Application.Forms;
-using Syrofen.Framework.Application.Messaging.Events;
-using Syrofen.Drawing.UI.Integration.Support.Properties;
 
 #endregion //Using Directives
 

@@ -1,40 +1,24 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using System.Data;
 using System.Windows.Forms;
 
 using TD.SandDock;
 
-using Syrofen.Framework.Drawing.UI.Commands;
 using Syrofen.Framework.Support.Actions;
-using Syrofen.Framework.UI.DrawingControl;
-using Syrofen.Framework.UI.Integration.Forms;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Framework.UI.ProgressReporting;
+using Syrofen.Drawing.UI.Integration.Forms;
 using Syrofen.Drawing.UI.Integration.Support.Commands;
-using Syrofen.ProjectWise.Facade;
 using Syrofen.StormSewerProduct.Support.Actions;
-using Syrofen.StormSewerProduct.StormSewerSupport.Forms.ControlCenter;
-using Syrofen.StormSewerProduct.StormSewerSupport.Forms.EditorForms.WpfEditorFormHelpers;
-using Syrofen.StormSewerProduct.StormSewerSupport.Forms.ModelessForms;
-using Syrofen.StormSewerProduct.Support.Project.DataObjects;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components;
-using Syrofen.StormSewerProduct.StormSewerSupport.Forms.ControlCenter.SandDockConverison;
-using Syrofen.StormSewerProduct.Support.EditorModel.EditorElements;
-using Syrofen.StormSewerProduct.Support.EditorModel.EditorElements.Nodes;
 using System.Drawing;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Support.Exceptions;
 
 using TextManager = Syrofen.Support.Support.TextManager;
 using ButtonSize = Syrofen.Framework.UI.Integration.ButtonSize;
 using ButtonStyle = Syrofen.Framework.UI.Integration.ButtonStyle;
 using RadRibbonButtonGroup = Syrofen.Framework.UI.Integration.RadRibbonButtonGroup;
-using Syrofen.StormSewerProduct.Threading;
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.Drawing.Control.Application;
-using Syrofen.Framework.Windows.Forms.Forms.CosEditor;
-using Syrofen.Framework.Support.UI.Monikers;
 using Syrofen.Drawing.UI.Integration.Application;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.UI.Integration;
@@ -44,20 +28,12 @@ using Syrofen.Support.Units;
 using Syrofen.StormSewerProduct.UI.Integration.Support.Commands;
 using Syrofen.Water.Forms;
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Domain.DataObjects;
-using Syrofen.Support.UI;
-using Syrofen.Framework.Commercial.Support;
-using Syrofen.Drawing.LegacyControl.Support.Layout;
-using Syrofen.Water.Support.EditorModel.Components.PumpSetup;
-using Syrofen.Drawing.Domain.Graphical;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.Climatology;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM;
-using Syrofen.Drawing.Control.Support.Selection;
 
 using Syrofen.Framework.Support;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.ProjectWiseFacade;
-using Syrofen.StormSewerProduct.StormSewerSupport.Forms.ControlCenter.FlexTable;
 
 namespace Syrofen.StormSewerProduct.UI.Integration.Forms
 {
@@ -71,7 +47,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
             // This is a static default, so every progress animation form opened later uses this
             // product's icon. It is set right after the base constructor so it is in place before
             // any progress form can be shown.
-            ProcessAnimationForm.DefaultIconResourceName = ParentFormModel.ApplicationDescription.DefaultIconResourceName;
+            ProcessAnimationForm.DefaultIconResourceName = ((StormSewerProductApplicationDescriptionBase)ParentFormModel.ApplicationDescription).DefaultIconResourceName;
 
             InitializePanelFiller();
             // Reading Handle forces the native window to be created here if it does not exist yet,
@@ -107,7 +83,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
             ImportDatabase(!ParentFormModel.IsProjectWiseAvailable);
         }
 
-        public void ImportGeneric(IAction<bool> actionType) {
+        public void ImportGeneric(Syrofen.Framework.Support.Actions.IAction<bool> actionType) {
             bool actionExecuted = false;
 
             // Form.Cursor sets the cursor for this form, and Cursor.Current changes it at once,
@@ -162,9 +138,9 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
         {
             // Only CYMNET counts as the sanitary sewer product here. Every other product value
             // gets the hydrology and critical storm entries.
-            bool isSanitarySewer= (HmiProductBeta)ParentFormModel.ApplicationDescription.HmiProduct == HmiProductBeta.CYMNET;
+            bool isSanitarySewer= (HmiProductBeta)ParentFormModel.ApplicationDescription.HmiProduct == HmiProductBeta.Sanitary;
 
-            this.RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("AnalysisCompute"), ButtonSize.Large, ButtonStyle.Split, "AnalysisComputeSplit");
+            this.RibbonBuilder.AddButtonToButtonGroup(group1, RibbonCommandFactory.GetUICommand("AnalysisCompute"), ButtonSize.Large, ButtonStyle.DropDown, "AnalysisComputeSplit");
 
             // The split button's own command is repeated as the first menu item, so it can still
             // be reached from the drop-down.
@@ -193,19 +169,19 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
 
         protected override void Home_AddAnalysisGroup_ButtonGroup2(RadRibbonButtonGroup group2)
         {
-            this.RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("AnalysisValidate"), ButtonSize.Normal, ButtonStyle.Default, "AnalysisValidateSplit");
+            this.RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("AnalysisValidate"), ButtonSize.Medium, ButtonStyle.Regular, "AnalysisValidateSplit");
 
             // The extended period results browser is only added when the UI model supports
             // extended period simulation. Any code that looks up this command must allow for it
             // being absent.
             if (this.GraphicalParentFormUIModel.SupportExtendedPeriodSimulation)
             {
-                this.RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("AnalysisEPSResultsBrowser"), TextManager.Current["AnalysisEPSResultsBrowserShort"], ButtonSize.Normal, ButtonStyle.Default);
+                this.RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("AnalysisEPSResultsBrowser"), TextManager.Current["AnalysisEPSResultsBrowserShort"], ButtonSize.Medium, ButtonStyle.Regular);
             }
 
-            this.RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("AnalysisCalculationSummary"), TextManager.Current["AnalysisCalculationSummaryShort"], ButtonSize.Normal, ButtonStyle.Default);
-            this.RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("AnalysisUserNotifications"), TextManager.Current["AnalysisUserNotificationsShort"], ButtonSize.Normal, ButtonStyle.Default);
-            this.RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("ToolsDesignStandards"), TextManager.Current["ToolsDesignStandards"], ButtonSize.Normal, ButtonStyle.Default);
+            this.RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("AnalysisCalculationSummary"), TextManager.Current["AnalysisCalculationSummaryShort"], ButtonSize.Medium, ButtonStyle.Regular);
+            this.RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("AnalysisUserNotifications"), TextManager.Current["AnalysisUserNotificationsShort"], ButtonSize.Medium, ButtonStyle.Regular);
+            this.RibbonBuilder.AddButtonToButtonGroup(group2, RibbonCommandFactory.GetUICommand("ToolsDesignStandards"), TextManager.Current["ToolsDesignStandards"], ButtonSize.Medium, ButtonStyle.Regular);
         }
 
         /// <summary>
@@ -245,13 +221,13 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
 
             RibbonBuilder.AddButtonToButtonGroup("Home_CommonComponents_Group1",
                 RibbonCommandFactory.GetUICommand("AnalysisRTKTables"),
-                ButtonSize.Normal,
-                ButtonStyle.Default);
+                ButtonSize.Medium,
+                ButtonStyle.Regular);
         
             RibbonBuilder.AddButtonToButtonGroup("Home_CommonComponents_Group1",
                 RibbonCommandFactory.GetUICommand("ComponentsPumpDefinitions"),
-                ButtonSize.Normal,
-                ButtonStyle.Default);
+                ButtonSize.Medium,
+                ButtonStyle.Regular);
         }
 
         /// <summary>
@@ -301,21 +277,21 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
             // Graphs are only offered when extended period simulation is supported, the same as on
             // the Analysis tab.
             if (this.GraphicalParentFormUIModel.SupportExtendedPeriodSimulation) {
-                RibbonBuilder.AddButtonToButtonGroup(viewGroup, RibbonCommandFactory.GetUICommand("ViewGraphs"), ButtonSize.Large, ButtonStyle.Default);
+                RibbonBuilder.AddButtonToButtonGroup(viewGroup, RibbonCommandFactory.GetUICommand("ViewGraphs"), ButtonSize.Large, ButtonStyle.Regular);
             }
-            RibbonBuilder.AddButtonToButtonGroup(viewGroup, RibbonCommandFactory.GetUICommand("ViewProfiles"), ButtonSize.Large, ButtonStyle.Default);
-            RibbonBuilder.AddButtonToButtonGroup(viewGroup, RibbonCommandFactory.GetUICommand("ViewFlexTables"), ButtonSize.Large, ButtonStyle.Split, "ViewFlexTablesSplit");
+            RibbonBuilder.AddButtonToButtonGroup(viewGroup, RibbonCommandFactory.GetUICommand("ViewProfiles"), ButtonSize.Large, ButtonStyle.Regular);
+            RibbonBuilder.AddButtonToButtonGroup(viewGroup, RibbonCommandFactory.GetUICommand("ViewFlexTables"), ButtonSize.Large, ButtonStyle.DropDown, "ViewFlexTablesSplit");
 
             // The split's first menu item repeats the button command, and the per-element flex
             // table items follow it.
             RibbonBuilder.AddMenuItemToDropDownButton("ViewFlexTablesSplit", RibbonCommandFactory.GetUICommand("ViewFlexTables"), true);
             AddFlexTableDropDownMenuItems("ViewFlexTablesSplit");
 
-            RibbonBuilder.AddButtonToButtonGroup(viewGroup, RibbonCommandFactory.GetUICommand("ViewSelectionSets"), ButtonSize.Normal, ButtonStyle.Default);
-            RibbonBuilder.AddButtonToButtonGroup(viewGroup, RibbonCommandFactory.GetUICommand("ViewProperties"), ButtonSize.Normal, ButtonStyle.Default);
+            RibbonBuilder.AddButtonToButtonGroup(viewGroup, RibbonCommandFactory.GetUICommand("ViewSelectionSets"), ButtonSize.Medium, ButtonStyle.Regular);
+            RibbonBuilder.AddButtonToButtonGroup(viewGroup, RibbonCommandFactory.GetUICommand("ViewProperties"), ButtonSize.Medium, ButtonStyle.Regular);
             // A short caption is used for the button, while the split menu item below keeps the
             // command's own text.
-            RibbonBuilder.AddButtonToButtonGroup(viewGroup, RibbonCommandFactory.GetUICommand("ViewRefreshDrawing"), Syrofen.Support.Support.TextManager.Current["ViewRefreshDrawingShort"], ButtonSize.Normal, ButtonStyle.Split, "ViewRefreshDrawingSplit");
+            RibbonBuilder.AddButtonToButtonGroup(viewGroup, RibbonCommandFactory.GetUICommand("ViewRefreshDrawing"), Syrofen.Support.Support.TextManager.Current["ViewRefreshDrawingShort"], ButtonSize.Medium, ButtonStyle.DropDown, "ViewRefreshDrawingSplit");
 
             RibbonBuilder.AddMenuItemToDropDownButton("ViewRefreshDrawingSplit", RibbonCommandFactory.GetUICommand("ViewRefreshDrawing"), true);
             // Auto refresh is a checked item, so its menu entry shows a tick state.
@@ -405,7 +381,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
                     "customreport");
 
             RadRibbonButtonGroup reportGroup2 = this.RibbonBuilder.AddButtonGroupToRibbonGroup(reportGroup, "Home_Reports_Group2");
-            RibbonBuilder.AddButtonToButtonGroup(reportGroup2, RibbonCommandFactory.GetUICommand("ReportXMLGenerated"), ButtonSize.Large, ButtonStyle.Default);
+            RibbonBuilder.AddButtonToButtonGroup(reportGroup2, RibbonCommandFactory.GetUICommand("ReportXMLGenerated"), ButtonSize.Large, ButtonStyle.Regular);
         }
 
         /// <summary>
@@ -414,10 +390,10 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
         /// </summary>
         protected override void Analysis_AddAnalysisToolsGroupImpl(Telerik.Windows.Controls.RadRibbonGroup analysisGroup) {
             var analysis2ButtonGroup = RibbonBuilder.AddButtonGroupToRibbonGroup(analysisGroup, "Analysis_AnalysisGroup1");
-            RibbonBuilder.AddButtonToButtonGroup(analysis2ButtonGroup, RibbonCommandFactory.GetUICommand("AnalysisEnergyCosts"), ButtonSize.Large, ButtonStyle.Default);
-            RibbonBuilder.AddButtonToButtonGroup(analysis2ButtonGroup, RibbonCommandFactory.GetUICommand("AnalysisComputeCenter"), ButtonSize.Normal, ButtonStyle.Default);
-            RibbonBuilder.AddButtonToButtonGroup(analysis2ButtonGroup, RibbonCommandFactory.GetUICommand("DefaultDesignConstraints"), Syrofen.Support.Support.TextManager.Current["DefaultDesignConstraintsShort"], ButtonSize.Normal, ButtonStyle.Default);
-            RibbonBuilder.AddButtonToButtonGroup(analysis2ButtonGroup, RibbonCommandFactory.GetUICommand("AnalysisTools"), ButtonSize.Normal, ButtonStyle.DropDown, "AnalysisTools");
+            RibbonBuilder.AddButtonToButtonGroup(analysis2ButtonGroup, RibbonCommandFactory.GetUICommand("AnalysisEnergyCosts"), ButtonSize.Large, ButtonStyle.Regular);
+            RibbonBuilder.AddButtonToButtonGroup(analysis2ButtonGroup, RibbonCommandFactory.GetUICommand("AnalysisComputeCenter"), ButtonSize.Medium, ButtonStyle.Regular);
+            RibbonBuilder.AddButtonToButtonGroup(analysis2ButtonGroup, RibbonCommandFactory.GetUICommand("DefaultDesignConstraints"), Syrofen.Support.Support.TextManager.Current["DefaultDesignConstraintsShort"], ButtonSize.Medium, ButtonStyle.Regular);
+            RibbonBuilder.AddButtonToButtonGroup(analysis2ButtonGroup, RibbonCommandFactory.GetUICommand("AnalysisTools"), ButtonSize.Medium, ButtonStyle.DropDown, "AnalysisTools");
 
             RibbonBuilder.AddMenuItemToDropDownButton("AnalysisTools", RibbonCommandFactory.GetUICommand("AnalysisStatistics"), false);
             RibbonBuilder.AddMenuItemToDropDownButton("AnalysisTools", RibbonCommandFactory.GetUICommand("AnalysisTotalizingFlowMeters"), true);
@@ -428,13 +404,13 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
             // The sanitary test is the same as in Home_AddAnalysisGroup_ComputeButton. Both
             // compute menus should change together so the Home and Analysis tabs offer the same
             // items.
-            bool isSanitarySewer = (HmiProductBeta)ParentFormModel.ApplicationDescription.HmiProduct == HmiProductBeta.CYMNET;
+            bool isSanitarySewer = (HmiProductBeta)ParentFormModel.ApplicationDescription.HmiProduct == HmiProductBeta.Sanitary;
 
             RadRibbonButtonGroup computeGroup2 = RibbonBuilder.AddButtonGroupToRibbonGroup(computeGroup, "Analysis_ComputeGroup1", true);
             // The drop-down name "Analysis_Compute" differs from the Home tab's
             // "AnalysisComputeSplit". Each split button needs its own name because menu items are
             // attached by name.
-            RibbonBuilder.AddButtonToButtonGroup(computeGroup2, RibbonCommandFactory.GetUICommand("AnalysisCompute"), ButtonSize.Large, ButtonStyle.Split, "Analysis_Compute");
+            RibbonBuilder.AddButtonToButtonGroup(computeGroup2, RibbonCommandFactory.GetUICommand("AnalysisCompute"), ButtonSize.Large, ButtonStyle.DropDown, "Analysis_Compute");
 
             RibbonBuilder.AddMenuItemToDropDownButton("Analysis_Compute", RibbonCommandFactory.GetUICommand("AnalysisCompute"), false);
             if (!isSanitarySewer)
@@ -451,13 +427,13 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
                 RibbonBuilder.AddCheckedMenuItemToDropDownButton("Analysis_Compute", RibbonCommandFactory.GetUICommand("AnalysisAlwaysComputeHydrology"), false);
             }
 
-            RibbonBuilder.AddButtonToButtonGroup(computeGroup2, RibbonCommandFactory.GetUICommand("AnalysisValidate"), ButtonSize.Normal, ButtonStyle.Default, "Analysis_ValidateSplit");
+            RibbonBuilder.AddButtonToButtonGroup(computeGroup2, RibbonCommandFactory.GetUICommand("AnalysisValidate"), ButtonSize.Medium, ButtonStyle.Regular, "Analysis_ValidateSplit");
             if (this.GraphicalParentFormUIModel.SupportExtendedPeriodSimulation) {
-                RibbonBuilder.AddButtonToButtonGroup(computeGroup2, RibbonCommandFactory.GetUICommand("AnalysisEPSResultsBrowser"), TextManager.Current["AnalysisEPSResultsBrowserShort"], ButtonSize.Normal, ButtonStyle.Default);
+                RibbonBuilder.AddButtonToButtonGroup(computeGroup2, RibbonCommandFactory.GetUICommand("AnalysisEPSResultsBrowser"), TextManager.Current["AnalysisEPSResultsBrowserShort"], ButtonSize.Medium, ButtonStyle.Regular);
             }
-            RibbonBuilder.AddButtonToButtonGroup(computeGroup2, RibbonCommandFactory.GetUICommand("AnalysisCalculationSummary"), TextManager.Current["AnalysisCalculationSummaryShort"], ButtonSize.Normal, ButtonStyle.Default);
-            RibbonBuilder.AddButtonToButtonGroup(computeGroup2, RibbonCommandFactory.GetUICommand("AnalysisUserNotifications"), TextManager.Current["AnalysisUserNotificationsShort"], ButtonSize.Normal, ButtonStyle.Default);
-            RibbonBuilder.AddButtonToButtonGroup(computeGroup2, RibbonCommandFactory.GetUICommand("ToolsDesignStandards"), TextManager.Current["ToolsDesignStandards"], ButtonSize.Normal, ButtonStyle.Default);
+            RibbonBuilder.AddButtonToButtonGroup(computeGroup2, RibbonCommandFactory.GetUICommand("AnalysisCalculationSummary"), TextManager.Current["AnalysisCalculationSummaryShort"], ButtonSize.Medium, ButtonStyle.Regular);
+            RibbonBuilder.AddButtonToButtonGroup(computeGroup2, RibbonCommandFactory.GetUICommand("AnalysisUserNotifications"), TextManager.Current["AnalysisUserNotificationsShort"], ButtonSize.Medium, ButtonStyle.Regular);
+            RibbonBuilder.AddButtonToButtonGroup(computeGroup2, RibbonCommandFactory.GetUICommand("ToolsDesignStandards"), TextManager.Current["ToolsDesignStandards"], ButtonSize.Medium, ButtonStyle.Regular);
         }
 
         /// <summary>
@@ -468,24 +444,24 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
             RadRibbonButtonGroup resultsGroup1 = RibbonBuilder.AddButtonGroupToRibbonGroup(resultsGroup, "ResultsGroup1");
 
             if (this.GraphicalParentFormUIModel.SupportExtendedPeriodSimulation) {
-                RibbonBuilder.AddButtonToButtonGroup(resultsGroup1, RibbonCommandFactory.GetUICommand("ViewGraphs"), ButtonSize.Large, ButtonStyle.Default);
+                RibbonBuilder.AddButtonToButtonGroup(resultsGroup1, RibbonCommandFactory.GetUICommand("ViewGraphs"), ButtonSize.Large, ButtonStyle.Regular);
             }
-            RibbonBuilder.AddButtonToButtonGroup(resultsGroup1, RibbonCommandFactory.GetUICommand("ViewProfiles"), ButtonSize.Large, ButtonStyle.Default);
-            RibbonBuilder.AddButtonToButtonGroup(resultsGroup1, RibbonCommandFactory.GetUICommand("ViewFlexTables"), ButtonSize.Large, ButtonStyle.Split, "Analysis_ViewFlexTables");
+            RibbonBuilder.AddButtonToButtonGroup(resultsGroup1, RibbonCommandFactory.GetUICommand("ViewProfiles"), ButtonSize.Large, ButtonStyle.Regular);
+            RibbonBuilder.AddButtonToButtonGroup(resultsGroup1, RibbonCommandFactory.GetUICommand("ViewFlexTables"), ButtonSize.Large, ButtonStyle.DropDown, "Analysis_ViewFlexTables");
             RibbonBuilder.AddMenuItemToDropDownButton("Analysis_ViewFlexTables", RibbonCommandFactory.GetUICommand("ViewFlexTables"), true);
             AddFlexTableDropDownMenuItems("Analysis_ViewFlexTables");
 
             RadRibbonButtonGroup resultsGroup2 = RibbonBuilder.AddButtonGroupToRibbonGroup(resultsGroup, "ResultsGroup2", true);
-            RibbonBuilder.AddButtonToButtonGroup(resultsGroup2, RibbonCommandFactory.GetUICommand("ViewProperties"), ButtonSize.Large, ButtonStyle.Default);
+            RibbonBuilder.AddButtonToButtonGroup(resultsGroup2, RibbonCommandFactory.GetUICommand("ViewProperties"), ButtonSize.Large, ButtonStyle.Regular);
 
             RadRibbonButtonGroup resultsGroup3 = RibbonBuilder.AddButtonGroupToRibbonGroup(resultsGroup, "ResultsGroup3", true);
-            RibbonBuilder.AddButtonToButtonGroup(resultsGroup3, RibbonCommandFactory.GetUICommand("ViewSelectionSets"), ButtonSize.Normal, ButtonStyle.Default);
-            RibbonBuilder.AddButtonToButtonGroup(resultsGroup3, RibbonCommandFactory.GetUICommand("ViewQueries"), ButtonSize.Normal, ButtonStyle.Default);
-            RibbonBuilder.AddButtonToButtonGroup(resultsGroup3, RibbonCommandFactory.GetUICommand("ViewNetworkNavigator"), TextManager.Current["ViewNetworkNavigatorShort"], ButtonSize.Normal, ButtonStyle.Default);
+            RibbonBuilder.AddButtonToButtonGroup(resultsGroup3, RibbonCommandFactory.GetUICommand("ViewSelectionSets"), ButtonSize.Medium, ButtonStyle.Regular);
+            RibbonBuilder.AddButtonToButtonGroup(resultsGroup3, RibbonCommandFactory.GetUICommand("ViewQueries"), ButtonSize.Medium, ButtonStyle.Regular);
+            RibbonBuilder.AddButtonToButtonGroup(resultsGroup3, RibbonCommandFactory.GetUICommand("ViewNetworkNavigator"), TextManager.Current["ViewNetworkNavigatorShort"], ButtonSize.Medium, ButtonStyle.Regular);
 
             RadRibbonButtonGroup resultsGroup4 = RibbonBuilder.AddButtonGroupToRibbonGroup(resultsGroup, "ResultsGroup4", true);
-            RibbonBuilder.AddButtonToButtonGroup(resultsGroup4, RibbonCommandFactory.GetUICommand("ViewContours"), ButtonSize.Normal, ButtonStyle.Default);
-            RibbonBuilder.AddButtonToButtonGroup(resultsGroup4, RibbonCommandFactory.GetUICommand("ViewRefreshDrawing"), Syrofen.Support.Support.TextManager.Current["ViewRefreshDrawingShort"], ButtonSize.Normal, ButtonStyle.Split, "Analysis_ViewRefreshDrawing");
+            RibbonBuilder.AddButtonToButtonGroup(resultsGroup4, RibbonCommandFactory.GetUICommand("ViewContours"), ButtonSize.Medium, ButtonStyle.Regular);
+            RibbonBuilder.AddButtonToButtonGroup(resultsGroup4, RibbonCommandFactory.GetUICommand("ViewRefreshDrawing"), Syrofen.Support.Support.TextManager.Current["ViewRefreshDrawingShort"], ButtonSize.Medium, ButtonStyle.DropDown, "Analysis_ViewRefreshDrawing");
 
             RibbonBuilder.AddMenuItemToDropDownButton("Analysis_ViewRefreshDrawing", RibbonCommandFactory.GetUICommand("ViewRefreshDrawing"), true);
             RibbonBuilder.AddCheckedMenuItemToDropDownButton("Analysis_ViewRefreshDrawing", RibbonCommandFactory.GetUICommand("ViewAutoRefresh"), false);
@@ -497,7 +473,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
         /// </summary>
         protected override void Analysis_AddSCADAGroup_ProductButtonsImpl(Telerik.Windows.Controls.RadRibbonGroup scadaGroup) {
             RadRibbonButtonGroup scadaGroup1 = RibbonBuilder.AddButtonGroupToRibbonGroup(scadaGroup, "Analysis_SCADAGroup1");
-            RibbonBuilder.AddButtonToButtonGroup(scadaGroup1, RibbonCommandFactory.GetUICommand("SCADAConnectSewer"), ButtonSize.Large, ButtonStyle.Split, "SCADAConnectSewer");
+            RibbonBuilder.AddButtonToButtonGroup(scadaGroup1, RibbonCommandFactory.GetUICommand("SCADAConnectSewer"), ButtonSize.Large, ButtonStyle.DropDown, "SCADAConnectSewer");
 
             RibbonBuilder.AddMenuItemToDropDownButton("SCADAConnectSewer", RibbonCommandFactory.GetUICommand("SCADAConnectSewer"), false);
             RibbonBuilder.AddMenuItemToDropDownButton("SCADAConnectSewer", RibbonCommandFactory.GetUICommand("ComponentsSCADASignal"), false);
@@ -526,11 +502,11 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
             RibbonBuilder.AddMenuItemToDropDownButton("Analysis_Loading", RibbonCommandFactory.GetUICommand("ToolsSanitaryInflowControlCenter"), false);
             RibbonBuilder.AddMenuItemToDropDownButton("Analysis_Loading", RibbonCommandFactory.GetUICommand("ToolsSanitaryLoadControlCenter"), false);
 
-            RibbonBuilder.AddButtonToButtonGroup(stormCatchGroup1, RibbonCommandFactory.GetUICommand("Analysis_ExtremeFlows"), ButtonSize.Normal, ButtonStyle.DropDown, "Analysis_ExtremeFlows");
+            RibbonBuilder.AddButtonToButtonGroup(stormCatchGroup1, RibbonCommandFactory.GetUICommand("Analysis_ExtremeFlows"), ButtonSize.Medium, ButtonStyle.DropDown, "Analysis_ExtremeFlows");
             RibbonBuilder.AddMenuItemToDropDownButton("Analysis_ExtremeFlows", RibbonCommandFactory.GetUICommand("ComponentsExtremeFlowFactor"), false);
             RibbonBuilder.AddMenuItemToDropDownButton("Analysis_ExtremeFlows", RibbonCommandFactory.GetUICommand("ExtremeFlowSetups"), false);
 
-            RibbonBuilder.AddButtonToButtonGroup(stormCatchGroup1, RibbonCommandFactory.GetUICommand("Analysis_Runoff"), ButtonSize.Normal, ButtonStyle.DropDown, "Analysis_Runoff");
+            RibbonBuilder.AddButtonToButtonGroup(stormCatchGroup1, RibbonCommandFactory.GetUICommand("Analysis_Runoff"), ButtonSize.Medium, ButtonStyle.DropDown, "Analysis_Runoff");
             RibbonBuilder.AddMenuItemToDropDownButton("Analysis_Runoff", RibbonCommandFactory.GetUICommand("LIDControls"), true);
             RibbonBuilder.AddMenuItemToDropDownButton("Analysis_Runoff", RibbonCommandFactory.GetUICommand("AnalysisRTKTables"), false);
             RibbonBuilder.AddMenuItemToDropDownButton("Analysis_Runoff", RibbonCommandFactory.GetUICommand("AnalysisSWMMRTKUnitHydrograph"), false);
@@ -538,13 +514,13 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
 
             Telerik.Windows.Controls.RadRibbonGroup stormOperationalGroup = RibbonBuilder.AddRibbonGroupToTab(componentsTab, "Components_OperationalGroup", TextManager.Current["Components_OperationalGroup"], "logicalcontrol");
             RadRibbonButtonGroup stormOperationalGroup1 = RibbonBuilder.AddButtonGroupToRibbonGroup(stormOperationalGroup, "Components_Operational_Group1");
-            RibbonBuilder.AddButtonToButtonGroup(stormOperationalGroup1, RibbonCommandFactory.GetUICommand("ComponentsPumpDefinitions"), ButtonSize.Normal, ButtonStyle.Default);
+            RibbonBuilder.AddButtonToButtonGroup(stormOperationalGroup1, RibbonCommandFactory.GetUICommand("ComponentsPumpDefinitions"), ButtonSize.Medium, ButtonStyle.Regular);
 
-            RibbonBuilder.AddButtonToButtonGroup(stormOperationalGroup1, RibbonCommandFactory.GetUICommand("AnalysisPatterns"), ButtonSize.Normal, ButtonStyle.Split, "AnalysisPatternsSplit");
+            RibbonBuilder.AddButtonToButtonGroup(stormOperationalGroup1, RibbonCommandFactory.GetUICommand("AnalysisPatterns"), ButtonSize.Medium, ButtonStyle.DropDown, "AnalysisPatternsSplit");
             RibbonBuilder.AddMenuItemToDropDownButton("AnalysisPatternsSplit", RibbonCommandFactory.GetUICommand("AnalysisPatterns"), false);
             RibbonBuilder.AddMenuItemToDropDownButton("AnalysisPatternsSplit", RibbonCommandFactory.GetUICommand("ComponentsPatternSetups"), false);
 
-            RibbonBuilder.AddButtonToButtonGroup(stormOperationalGroup1, RibbonCommandFactory.GetUICommand("ComponentsLogicalControls"), ButtonSize.Normal, ButtonStyle.Default);
+            RibbonBuilder.AddButtonToButtonGroup(stormOperationalGroup1, RibbonCommandFactory.GetUICommand("ComponentsLogicalControls"), ButtonSize.Medium, ButtonStyle.Regular);
 
             Telerik.Windows.Controls.RadRibbonGroup stormCatalogGroup = RibbonBuilder.AddRibbonGroupToTab(componentsTab, "Components_CatalogGroup", TextManager.Current["Components_CatalogGroup"], "pipecatalog");
             RadRibbonButtonGroup stormCatalogGroup1 = RibbonBuilder.AddButtonGroupToRibbonGroup(stormCatalogGroup, "Components_Catalog_Group1");
@@ -556,12 +532,12 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
             RibbonBuilder.AddMenuItemToDropDownButton("Analysis_Catalogs", RibbonCommandFactory.GetUICommand("Catalog_CulvertCatalog"), true);
             RibbonBuilder.AddMenuItemToDropDownButton("Analysis_Catalogs", RibbonCommandFactory.GetUICommand("ComponentsEngineeringLibrary"), false);
 
-            RibbonBuilder.AddButtonToButtonGroup(stormCatalogGroup1, RibbonCommandFactory.GetUICommand("ViewPrototypes"), ButtonSize.Large, ButtonStyle.Default);
+            RibbonBuilder.AddButtonToButtonGroup(stormCatalogGroup1, RibbonCommandFactory.GetUICommand("ViewPrototypes"), ButtonSize.Large, ButtonStyle.Regular);
 
             Telerik.Windows.Controls.RadRibbonGroup stormOtherGroup = RibbonBuilder.AddRibbonGroupToTab(componentsTab, "Components_OtherGroup", TextManager.Current["Components_OtherGroup"], "stormwatercontrols");
             RadRibbonButtonGroup stormOtherGroup1 = RibbonBuilder.AddButtonGroupToRibbonGroup(stormOtherGroup, "Analysis_ComponentGroup3");
 
-            RibbonBuilder.AddButtonToButtonGroup(stormOtherGroup1, RibbonCommandFactory.GetUICommand("Analysis_StormwaterControls"), ButtonSize.Normal, ButtonStyle.DropDown, "Analysis_StormwaterControls");
+            RibbonBuilder.AddButtonToButtonGroup(stormOtherGroup1, RibbonCommandFactory.GetUICommand("Analysis_StormwaterControls"), ButtonSize.Medium, ButtonStyle.DropDown, "Analysis_StormwaterControls");
             RibbonBuilder.AddMenuItemToDropDownButton("Analysis_StormwaterControls", RibbonCommandFactory.GetUICommand("CompositeOutletStructureEditorFormModel"), false);
             RibbonBuilder.AddMenuItemToDropDownButton("Analysis_StormwaterControls", RibbonCommandFactory.GetUICommand("ComponentsConduitControlStructures"), true);
             RibbonBuilder.AddMenuItemToDropDownButton("Analysis_StormwaterControls", RibbonCommandFactory.GetUICommand("ComponentsStorageChambers"), false);
@@ -569,11 +545,11 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
             RibbonBuilder.AddMenuItemToDropDownButton("Analysis_StormwaterControls", RibbonCommandFactory.GetUICommand("ComponentsWeirSubmergence"), false);
             RibbonBuilder.AddMenuItemToDropDownButton("Analysis_StormwaterControls", RibbonCommandFactory.GetUICommand("ComponentsVortexValves"), false);
 
-            RibbonBuilder.AddButtonToButtonGroup(stormOtherGroup1, RibbonCommandFactory.GetUICommand("Analysis_Losses"), ButtonSize.Normal, ButtonStyle.DropDown, "Analysis_Losses");
+            RibbonBuilder.AddButtonToButtonGroup(stormOtherGroup1, RibbonCommandFactory.GetUICommand("Analysis_Losses"), ButtonSize.Medium, ButtonStyle.DropDown, "Analysis_Losses");
             RibbonBuilder.AddMenuItemToDropDownButton("Analysis_Losses", RibbonCommandFactory.GetUICommand("ComponentsMinorLoss"), false);
             RibbonBuilder.AddMenuItemToDropDownButton("Analysis_Losses", RibbonCommandFactory.GetUICommand("FlowHeadlossCurves"), false);
 
-            RibbonBuilder.AddButtonToButtonGroup(stormOtherGroup1, RibbonCommandFactory.GetUICommand("Analysis_SWMMExtensions"), ButtonSize.Normal, ButtonStyle.DropDown, "Analysis_SWMMExtensions");
+            RibbonBuilder.AddButtonToButtonGroup(stormOtherGroup1, RibbonCommandFactory.GetUICommand("Analysis_SWMMExtensions"), ButtonSize.Medium, ButtonStyle.DropDown, "Analysis_SWMMExtensions");
             RibbonBuilder.AddMenuItemToDropDownButton("Analysis_SWMMExtensions", RibbonCommandFactory.GetUICommand("AnalysisControlSets"), true);
             RibbonBuilder.AddMenuItemToDropDownButton("Analysis_SWMMExtensions", RibbonCommandFactory.GetUICommand("Climatology"), false);
             RibbonBuilder.AddMenuItemToDropDownButton("Analysis_SWMMExtensions", RibbonCommandFactory.GetUICommand("buttonTextSnowPack"), false);
@@ -594,9 +570,9 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
             Telerik.Windows.Controls.RadRibbonGroup stormLinkGroup = this.RibbonBuilder.AddRibbonGroupToTab(layoutTab, "Layout_Links", TextManager.Current["Layout_Links"], "conduit");
             RadRibbonButtonGroup stormLinkGroup1 = this.RibbonBuilder.AddButtonGroupToRibbonGroup(stormLinkGroup, "LayoutGroup1");
             this.RibbonBuilder.AddButtonToButtonGroup(stormLinkGroup1, RibbonCommandFactory.GetUICommand("PaletteConduit"), ButtonSize.Large, ButtonStyle.Toggle);
-            this.RibbonBuilder.AddButtonToButtonGroup(stormLinkGroup1, RibbonCommandFactory.GetUICommand("PaletteLateralLink"), ButtonSize.Normal, ButtonStyle.Toggle);
-            this.RibbonBuilder.AddButtonToButtonGroup(stormLinkGroup1, RibbonCommandFactory.GetUICommand("PaletteChannel"), ButtonSize.Normal, ButtonStyle.Toggle);
-            this.RibbonBuilder.AddButtonToButtonGroup(stormLinkGroup1, RibbonCommandFactory.GetUICommand("PaletteGutter"), ButtonSize.Normal, ButtonStyle.Toggle);
+            this.RibbonBuilder.AddButtonToButtonGroup(stormLinkGroup1, RibbonCommandFactory.GetUICommand("PaletteLateralLink"), ButtonSize.Medium, ButtonStyle.Toggle);
+            this.RibbonBuilder.AddButtonToButtonGroup(stormLinkGroup1, RibbonCommandFactory.GetUICommand("PaletteChannel"), ButtonSize.Medium, ButtonStyle.Toggle);
+            this.RibbonBuilder.AddButtonToButtonGroup(stormLinkGroup1, RibbonCommandFactory.GetUICommand("PaletteGutter"), ButtonSize.Medium, ButtonStyle.Toggle);
         }
 
         /// <summary>
@@ -607,12 +583,12 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
             RadRibbonButtonGroup stormNodeGroup1 = this.RibbonBuilder.AddButtonGroupToRibbonGroup(stormNodeGroup, "LayoutGroup2");
             this.RibbonBuilder.AddButtonToButtonGroup(stormNodeGroup1, RibbonCommandFactory.GetUICommand("PaletteManhole"), ButtonSize.Large, ButtonStyle.Toggle);
             this.RibbonBuilder.AddButtonToButtonGroup(stormNodeGroup1, RibbonCommandFactory.GetUICommand("PaletteCatchBasin"), ButtonSize.Large, ButtonStyle.Toggle);
-            this.RibbonBuilder.AddButtonToButtonGroup(stormNodeGroup1, RibbonCommandFactory.GetUICommand("PaletteOutfall"), ButtonSize.Normal, ButtonStyle.Toggle);
-            this.RibbonBuilder.AddButtonToButtonGroup(stormNodeGroup1, RibbonCommandFactory.GetUICommand("PaletteJunctionChamber"), ButtonSize.Normal, ButtonStyle.Toggle);
-            this.RibbonBuilder.AddButtonToButtonGroup(stormNodeGroup1, RibbonCommandFactory.GetUICommand("PaletteHeadwall"), ButtonSize.Normal, ButtonStyle.Toggle);
-            this.RibbonBuilder.AddButtonToButtonGroup(stormNodeGroup1, RibbonCommandFactory.GetUICommand("PaletteCrossSectionNode"), ButtonSize.Normal, ButtonStyle.Toggle);
-            this.RibbonBuilder.AddButtonToButtonGroup(stormNodeGroup1, RibbonCommandFactory.GetUICommand("PaletteTapNode"), ButtonSize.Normal, ButtonStyle.Toggle);
-            this.RibbonBuilder.AddButtonToButtonGroup(stormNodeGroup1, RibbonCommandFactory.GetUICommand("PalettePropertyConnection"), ButtonSize.Normal, ButtonStyle.Toggle);
+            this.RibbonBuilder.AddButtonToButtonGroup(stormNodeGroup1, RibbonCommandFactory.GetUICommand("PaletteOutfall"), ButtonSize.Medium, ButtonStyle.Toggle);
+            this.RibbonBuilder.AddButtonToButtonGroup(stormNodeGroup1, RibbonCommandFactory.GetUICommand("PaletteJunctionChamber"), ButtonSize.Medium, ButtonStyle.Toggle);
+            this.RibbonBuilder.AddButtonToButtonGroup(stormNodeGroup1, RibbonCommandFactory.GetUICommand("PaletteHeadwall"), ButtonSize.Medium, ButtonStyle.Toggle);
+            this.RibbonBuilder.AddButtonToButtonGroup(stormNodeGroup1, RibbonCommandFactory.GetUICommand("PaletteCrossSectionNode"), ButtonSize.Medium, ButtonStyle.Toggle);
+            this.RibbonBuilder.AddButtonToButtonGroup(stormNodeGroup1, RibbonCommandFactory.GetUICommand("PaletteTapNode"), ButtonSize.Medium, ButtonStyle.Toggle);
+            this.RibbonBuilder.AddButtonToButtonGroup(stormNodeGroup1, RibbonCommandFactory.GetUICommand("PalettePropertyConnection"), ButtonSize.Medium, ButtonStyle.Toggle);
         }
 
         /// <summary>
@@ -622,9 +598,9 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
             var sandBasin = this.RibbonBuilder.AddRibbonGroupToTab(layoutTab, "Layout_RunoffandPond", TextManager.Current["Layout_RunoffandPond"], "catchment");
             RadRibbonButtonGroup sandBasin1 = this.RibbonBuilder.AddButtonGroupToRibbonGroup(sandBasin, "LayoutGroup4");
             this.RibbonBuilder.AddButtonToButtonGroup(sandBasin1, RibbonCommandFactory.GetUICommand("PaletteCatchment"), ButtonSize.Large, ButtonStyle.Toggle);
-            this.RibbonBuilder.AddButtonToButtonGroup(sandBasin1, RibbonCommandFactory.GetUICommand("PaletteLID"), ButtonSize.Normal, ButtonStyle.Toggle);
-            this.RibbonBuilder.AddButtonToButtonGroup(sandBasin1, RibbonCommandFactory.GetUICommand("PalettePond"), ButtonSize.Normal, ButtonStyle.Toggle);
-            this.RibbonBuilder.AddButtonToButtonGroup(sandBasin1, RibbonCommandFactory.GetUICommand("PalettePondOutletStructure"), ButtonSize.Normal, ButtonStyle.Toggle);
+            this.RibbonBuilder.AddButtonToButtonGroup(sandBasin1, RibbonCommandFactory.GetUICommand("PaletteLID"), ButtonSize.Medium, ButtonStyle.Toggle);
+            this.RibbonBuilder.AddButtonToButtonGroup(sandBasin1, RibbonCommandFactory.GetUICommand("PalettePond"), ButtonSize.Medium, ButtonStyle.Toggle);
+            this.RibbonBuilder.AddButtonToButtonGroup(sandBasin1, RibbonCommandFactory.GetUICommand("PalettePondOutletStructure"), ButtonSize.Medium, ButtonStyle.Toggle);
         }
 
         /// <summary>
@@ -637,9 +613,9 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
             this.RibbonBuilder.AddButtonToButtonGroup(pressureGroup1, RibbonCommandFactory.GetUICommand("PalettePressurePipe"), ButtonSize.Large, ButtonStyle.Toggle);
 
             var pressureNodeGroup1 = this.RibbonBuilder.AddButtonGroupToRibbonGroup(pressureGroup, "LayoutGroup3a", true);
-            this.RibbonBuilder.AddButtonToButtonGroup(pressureNodeGroup1, RibbonCommandFactory.GetUICommand("PalettePressureJunction"), ButtonSize.Normal, ButtonStyle.Toggle);
-            this.RibbonBuilder.AddButtonToButtonGroup(pressureNodeGroup1, RibbonCommandFactory.GetUICommand("PaletteWetWell"), ButtonSize.Normal, ButtonStyle.Toggle);
-            this.RibbonBuilder.AddButtonToButtonGroup(pressureNodeGroup1, RibbonCommandFactory.GetUICommand("PalettePump"), ButtonSize.Normal, ButtonStyle.Toggle);
+            this.RibbonBuilder.AddButtonToButtonGroup(pressureNodeGroup1, RibbonCommandFactory.GetUICommand("PalettePressureJunction"), ButtonSize.Medium, ButtonStyle.Toggle);
+            this.RibbonBuilder.AddButtonToButtonGroup(pressureNodeGroup1, RibbonCommandFactory.GetUICommand("PaletteWetWell"), ButtonSize.Medium, ButtonStyle.Toggle);
+            this.RibbonBuilder.AddButtonToButtonGroup(pressureNodeGroup1, RibbonCommandFactory.GetUICommand("PalettePump"), ButtonSize.Medium, ButtonStyle.Toggle);
 
             this.RibbonBuilder.AddButtonToButtonGroup(pressureNodeGroup1, RibbonCommandFactory.GetUICommand("Layout_OtherPressure"), ButtonSize.Large, ButtonStyle.DropDown, "Layout_OtherPressure");
             RibbonBuilder.AddMenuItemToDropDownButton("Layout_OtherPressure", RibbonCommandFactory.GetUICommand("PaletteAirValve"), false);
@@ -669,7 +645,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
                 "customreport");
 
             RadRibbonButtonGroup reportCustomGroup1 = this.RibbonBuilder.AddButtonGroupToRibbonGroup(reportCustomGroup, "Report_CustomReportGroup_Group1");
-            this.RibbonBuilder.AddButtonToButtonGroup(reportCustomGroup1, RibbonCommandFactory.GetUICommand("ReportXMLGenerated"), ButtonSize.Large, ButtonStyle.Default);
+            this.RibbonBuilder.AddButtonToButtonGroup(reportCustomGroup1, RibbonCommandFactory.GetUICommand("ReportXMLGenerated"), ButtonSize.Large, ButtonStyle.Regular);
             // The dialog launcher is attached by the group name "Report_CustomRemportGroup", which
             // must match the name used to create the group above.
             this.RibbonBuilder.AddDialogLauncherToRibbonGroup("Report_CustomRemportGroup", RibbonCommandFactory.GetUICommand("ReportOptions"));
@@ -697,7 +673,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
 
             RadRibbonButtonGroup reportCustomGroup4 = this.RibbonBuilder.AddButtonGroupToRibbonGroup(reportFlexGroup, "Report_ElementTables_FlexTablesGroup2", true);
             RibbonBuilder.AddButtonToButtonGroup(reportCustomGroup4, RibbonCommandFactory.GetUICommand(
-                "ViewFlexTables"), ButtonSize.Large, ButtonStyle.Split,
+                "ViewFlexTables"), ButtonSize.Large, ButtonStyle.DropDown,
                 "Report_ViewFlexTables");
 
             AddFlexTableDropDownMenuItems("Report_ViewFlexTables");
@@ -709,8 +685,8 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
                 "flextables");
 
             RadRibbonButtonGroup reportCustomGroup5 = this.RibbonBuilder.AddButtonGroupToRibbonGroup(reportsGroup, "Reports_Group3");
-            this.RibbonBuilder.AddButtonToButtonGroup(reportCustomGroup5, RibbonCommandFactory.GetUICommand("ReportScenarioSummary"), ButtonSize.Normal, ButtonStyle.Default);
-            this.RibbonBuilder.AddButtonToButtonGroup(reportCustomGroup5, RibbonCommandFactory.GetUICommand("ReportProjectInventory"), ButtonSize.Normal, ButtonStyle.Default);
+            this.RibbonBuilder.AddButtonToButtonGroup(reportCustomGroup5, RibbonCommandFactory.GetUICommand("ReportScenarioSummary"), ButtonSize.Medium, ButtonStyle.Regular);
+            this.RibbonBuilder.AddButtonToButtonGroup(reportCustomGroup5, RibbonCommandFactory.GetUICommand("ReportProjectInventory"), ButtonSize.Medium, ButtonStyle.Regular);
 
             // The product value is cast to HmiProductBeta, the same as elsewhere in this form. The
             // three water products get the pressure pipe-only inventory, and every other product
@@ -720,9 +696,9 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
             // before putting more lines in either branch.
             if (hmiProductType == HmiProductBeta.WaterMainnet || hmiProductType == HmiProductBeta.WaterSupply || hmiProductType == HmiProductBeta.WaterDistrict)
 
-                this.RibbonBuilder.AddButtonToButtonGroup(reportCustomGroup5, RibbonCommandFactory.GetUICommand("ReportPressurePipeInventory"), ButtonSize.Normal, ButtonStyle.Default);
+                this.RibbonBuilder.AddButtonToButtonGroup(reportCustomGroup5, RibbonCommandFactory.GetUICommand("ReportPressurePipeInventory"), ButtonSize.Medium, ButtonStyle.Regular);
             else
-                this.RibbonBuilder.AddButtonToButtonGroup(reportCustomGroup5, RibbonCommandFactory.GetUICommand("ReportConduitPressurePipeInventory"), ButtonSize.Normal, ButtonStyle.Default);
+                this.RibbonBuilder.AddButtonToButtonGroup(reportCustomGroup5, RibbonCommandFactory.GetUICommand("ReportConduitPressurePipeInventory"), ButtonSize.Medium, ButtonStyle.Regular);
 
             // Product-specific report buttons are added after all the shared groups, so they
             // appear at the end of the report tab.
@@ -734,7 +710,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
         /// button's own command is also its first menu item.
         /// </summary>
         protected virtual void Report_AddLinkDropDownButton(RadRibbonButtonGroup elementTablesGroup) {
-            this.RibbonBuilder.AddButtonToButtonGroup(elementTablesGroup, RibbonCommandFactory.GetUICommand("MenuItemPaletteConduit"), TextManager.Current["Report_ConduitTable"], ButtonSize.Large, ButtonStyle.Split, "Report_ConduitTable");
+            this.RibbonBuilder.AddButtonToButtonGroup(elementTablesGroup, RibbonCommandFactory.GetUICommand("MenuItemPaletteConduit"), TextManager.Current["Report_ConduitTable"], ButtonSize.Large, ButtonStyle.DropDown, "Report_ConduitTable");
 
             this.RibbonBuilder.AddMenuItemToDropDownButton("Report_ConduitTable", RibbonCommandFactory.GetUICommand("MenuItemPaletteConduit"), false);
             this.RibbonBuilder.AddMenuItemToDropDownButton("Report_ConduitTable", RibbonCommandFactory.GetUICommand("MenuItemPaletteLateralLink"), false);
@@ -747,7 +723,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
         /// last entry.
         /// </summary>
         protected virtual void Report_AddNodeDropDownButton(RadRibbonButtonGroup elementTablesGroup) {
-            this.RibbonBuilder.AddButtonToButtonGroup(elementTablesGroup, RibbonCommandFactory.GetUICommand("MenuItemPaletteManhole"), TextManager.Current["Report_ManholeTable"], ButtonSize.Large, ButtonStyle.Split, "Report_ManholeTable");
+            this.RibbonBuilder.AddButtonToButtonGroup(elementTablesGroup, RibbonCommandFactory.GetUICommand("MenuItemPaletteManhole"), TextManager.Current["Report_ManholeTable"], ButtonSize.Large, ButtonStyle.DropDown, "Report_ManholeTable");
             this.RibbonBuilder.AddMenuItemToDropDownButton("Report_ManholeTable", RibbonCommandFactory.GetUICommand("MenuItemPaletteManhole"), false);
             this.RibbonBuilder.AddMenuItemToDropDownButton("Report_ManholeTable", RibbonCommandFactory.GetUICommand("MenuItemPaletteCatchBasin"), false);
             this.RibbonBuilder.AddMenuItemToDropDownButton("Report_ManholeTable", RibbonCommandFactory.GetUICommand("MenuItemPaletteOutfall"), false);
@@ -765,7 +741,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
         /// This method is virtual. It adds the catchment table split with its LID and pond entries.
         /// </summary>
         protected virtual void Report_AddPolygonDropDownButton(RadRibbonButtonGroup elementTablesGroup) {
-            this.RibbonBuilder.AddButtonToButtonGroup(elementTablesGroup, RibbonCommandFactory.GetUICommand("MenuItemPaletteCatchment"), TextManager.Current["Report_CatchmentTable"], ButtonSize.Large, ButtonStyle.Split, "Report_CatchmentTable");
+            this.RibbonBuilder.AddButtonToButtonGroup(elementTablesGroup, RibbonCommandFactory.GetUICommand("MenuItemPaletteCatchment"), TextManager.Current["Report_CatchmentTable"], ButtonSize.Large, ButtonStyle.DropDown, "Report_CatchmentTable");
             this.RibbonBuilder.AddMenuItemToDropDownButton("Report_CatchmentTable", RibbonCommandFactory.GetUICommand("MenuItemPaletteCatchment"), false);
             this.RibbonBuilder.AddMenuItemToDropDownButton("Report_CatchmentTable", RibbonCommandFactory.GetUICommand("MenuItemPaletteLID"), false);
             this.RibbonBuilder.AddMenuItemToDropDownButton("Report_CatchmentTable", RibbonCommandFactory.GetUICommand("MenuItemPalettePond"), false);
@@ -776,7 +752,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
         /// entries.
         /// </summary>
         protected virtual void Report_AddPressureDropDownButton(RadRibbonButtonGroup tablesGroup2) {
-            this.RibbonBuilder.AddButtonToButtonGroup(tablesGroup2, RibbonCommandFactory.GetUICommand("MenuItemPalettePressurePipe"), TextManager.Current["Report_PressurePipeTable"], ButtonSize.Large, ButtonStyle.Split, "Report_PressurePipeTable");
+            this.RibbonBuilder.AddButtonToButtonGroup(tablesGroup2, RibbonCommandFactory.GetUICommand("MenuItemPalettePressurePipe"), TextManager.Current["Report_PressurePipeTable"], ButtonSize.Large, ButtonStyle.DropDown, "Report_PressurePipeTable");
             this.RibbonBuilder.AddMenuItemToDropDownButton("Report_PressurePipeTable", RibbonCommandFactory.GetUICommand("MenuItemPalettePressurePipe"), true);
             this.RibbonBuilder.AddMenuItemToDropDownButton("Report_PressurePipeTable", RibbonCommandFactory.GetUICommand("MenuItemPalettePump"), false);
             this.RibbonBuilder.AddMenuItemToDropDownButton("Report_PressurePipeTable", RibbonCommandFactory.GetUICommand("MenuItemPaletteWetWell"), false);
@@ -826,7 +802,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
                     return base.GetProductIcon();
                 case Syrofen.Support.Support.HmiProductBeta.SewerNet:
                     return base.GetProductIcon();
-                case Syrofen.Support.Support.HmiProductBeta.CYMNET:
+                case Syrofen.Support.Support.HmiProductBeta.Sanitary:
                     return base.GetProductIcon();
                 default:
                     return base.GetProductIcon();
@@ -862,7 +838,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Forms
             // type. A null manager just leaves the status bar with X and Y only.
             DTMSettingElementManager dtmManager = ((StormSewerProductProject)CurrentGraphicalProject).DTMSettingElementManager;
             if (dtmManager != null) {
-                dtmManager.GetActiveDTM();
+                dtmToUse = dtmManager.GetActiveDTM();
             }
 
             // A surface elevation is only looked up when a DTM is present. The out flag decides

@@ -26,7 +26,13 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
 
     public event EventHandler CanExecuteChanged;
 
-    public abstract void Execute(object parameter);
+    /// <summary>
+    /// Does nothing by default: a command whose button toggles (a checked menu item) leaves the
+    /// toggling to its RibbonUICommand.
+    /// </summary>
+    public virtual void Execute(object parameter)
+    {
+    }
 
     public abstract bool CanExecute(object parameter);
 
@@ -50,6 +56,15 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
         IProject project = DomainApplicationModel.ProjectManager.CurrentProject;
         return project != null && project.IsOpen;
       }
+    }
+
+    /// <summary>
+    /// True for a command whose state follows the project: InitializeEvents then hooks the
+    /// project manager's opened and closing events to ProjectManager_ProjectOpened/Closing.
+    /// </summary>
+    protected virtual bool ShouldInitializeProjectEvents
+    {
+      get { return false; }
     }
 
     /// <summary>The lock the parent form's model holds; None when there is none.</summary>
@@ -79,6 +94,11 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
       {
         formModel.ApplicationLock += FormModel_ApplicationLock;
         formModel.ApplicationUnlock += FormModel_ApplicationUnlock;
+      }
+      if (ShouldInitializeProjectEvents)
+      {
+        DomainApplicationModel.ProjectManager.ProjectOpened += ProjectManager_ProjectOpened;
+        DomainApplicationModel.ProjectManager.ProjectClosing += ProjectManager_ProjectClosing;
       }
     }
 

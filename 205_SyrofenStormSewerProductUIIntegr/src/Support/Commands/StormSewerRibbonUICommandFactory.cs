@@ -7,12 +7,9 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.UI.Integration;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Framework.Windows.Forms.Support.User;
 using Syrofen.StormSewerProduct.UI.Integration.Support.Commands.Backstage;
 using Syrofen.StormSewerProduct.UI.Integration.Support.Commands.Tools;
-using Syrofen.UI.Support.Actions;
 using Key = System.Windows.Input.Key;
-using ModifierKeys = Syrofen.Support.User.ModifierKeys;
 using Syrofen.StormSewerProduct.Support.Actions;
 using Syrofen.StormSewerProduct.UI.Integration.Support.Commands.Analysis;
 using Syrofen.Water.Forms.Support.Actions;
@@ -335,7 +332,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         /// this method runs, not when the user picks the entry. The bool type argument of
         /// RibbonBackstageActionCommand has to agree with the action that GetExportSwmm5Action
         /// returns. The tooltip key "File_ExportSWMM5ExtTooltip" is a string literal rather than a
-        /// RibbonUserInterfaceIds constant, so the compiler cannot catch a misspelling. The command
+        /// StormSewerRibbonCommandExtendedTooltipKeys constant, so the compiler cannot catch a misspelling. The command
         /// name is "FileExportSwmm", without the 5 that the import name "FileImportSwmm5" has; the
         /// switch labels use the same spellings.
         /// </summary>
@@ -368,7 +365,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             var command = new RibbonUICommand(new RibbonBackstageCommand("FileExportLandXML",
                                                                          ParentFormUIModel,
-                                                                         CommandType.FileExportLandXML,
+                                                                         CommandType.LandXmlExport,
                                                                          true,
                                                                          true,
                                                                          RibbonServices),
@@ -597,15 +594,15 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         /// <summary>
         /// F6 is the only hotkey bound in this factory; the breaklines command passes
         /// RibbonHotKey.None. Binding F6 to another command built here would give two commands the
-        /// same key. The tooltip comes from the Compute_ group of RibbonUserInterfaceIds even
+        /// same key. The tooltip comes from the Compute_ group of StormSewerRibbonCommandExtendedTooltipKeys even
         /// though the name starts with Analysis.
         /// </summary>
         private IRibbonUICommand CreateComputeHydrologyCommand()
         {
             return new RibbonUICommand(new RibbonCommand("AnalysisComputeHydrology",
                                                          ParentFormUIModel,
-                                                         CommandType.AnalysisComputeHydrology,
-                                                         true), "AnalysisComputeHydrology", "AnalysisComputeHydrology", "AnalysisComputeHydrology", Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Compute_ComputeHydrologyExtTooltip, "computehydrology", string.Empty, RibbonHotKey.F6);
+                                                         CommandType.ComputeHydrology,
+                                                         true), "AnalysisComputeHydrology", "AnalysisComputeHydrology", "AnalysisComputeHydrology", StormSewerRibbonCommandExtendedTooltipKeys.Compute_ComputeHydrologyExtTooltip, "computehydrology", string.Empty, RibbonHotKey.F6);
         }
 
         /// <summary>
@@ -619,7 +616,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                              "AnalysisAlwaysComputeHydrology",
                                              "AnalysisAlwaysComputeHydrology",
                                              "AnalysisAlwaysComputeHydrology",
-                                             Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Compute_AlwaysComputeHydrologyExtTooltip,
+                                             StormSewerRibbonCommandExtendedTooltipKeys.Compute_AlwaysComputeHydrologyExtTooltip,
                                              string.Empty,
                                              string.Empty);
         }
@@ -634,7 +631,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                              "AnalysisAlwaysValidateDesignStandards",
                                              "AnalysisAlwaysValidateDesignStandards",
                                              "AnalysisAlwaysValidateDesignStandards",
-                                             Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Tools_AlwaysValidateDesignStandardsExtTooltip,
+                                             StormSewerRibbonCommandExtendedTooltipKeys.Tools_AlwaysValidateDesignStandardsExtTooltip,
                                              string.Empty,
                                              string.Empty);
         }
@@ -650,7 +647,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                      "AnalysisTools",
                                                                      "AnalysisTools",
                                                                      "AnalysisTools",
-                                                                     Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.AnalysisToolsExtTooltip,
+                                                                     StormSewerRibbonCommandExtendedTooltipKeys.AnalysisToolsExtTooltip,
                                                                      "more");
         }
 
@@ -660,7 +657,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                      "Analysis_ExtremeFlows",
                                                                      "Analysis_ExtremeFlows",
                                                                      "Analysis_ExtremeFlows",
-                                                                     Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Analysis_ExtremeFlowsExtTooltip,
+                                                                     StormSewerRibbonCommandExtendedTooltipKeys.Analysis_ExtremeFlowsExtTooltip,
                                                                      "extremeflows",
                                                                      string.Empty);
         }
@@ -671,7 +668,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                      "Analysis_StormData",
                                                                      "Analysis_StormData",
                                                                      "Analysis_StormData",
-                                                                     Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Analysis_StormDataExtTooltip,
+                                                                     StormSewerRibbonCommandExtendedTooltipKeys.Analysis_StormDataExtTooltip,
                                                                      "stormdata",
                                                                      "stormdata32");
         }
@@ -685,7 +682,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                      "Analysis_Losses",
                                                                      "Analysis_Losses",
                                                                      "Analysis_Losses",
-                                                                     Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Analysis_LossesExtTooltip,
+                                                                     StormSewerRibbonCommandExtendedTooltipKeys.Analysis_LossesExtTooltip,
                                                                      "losses",
                                                                      string.Empty);
         }
@@ -700,7 +697,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                      "Analysis_LoadCenter",
                                                                      "Analysis_LoadCenter",
                                                                      "Analysis_LoadCenter",
-                                                                     Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Analysis_LoadCenterExtTooltip,
+                                                                     StormSewerRibbonCommandExtendedTooltipKeys.Analysis_LoadCenterExtTooltip,
                                                                      "loadcontrolcenter",
                                                                      "loadcontrolcenter32");
         }
@@ -714,12 +711,12 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonCommand("analysisunitsanitaryload",
                                                              ParentFormUIModel,
-                                                             CommandType.AnalysisUnitSanitaryLoad,
+                                                             CommandType.UnitSanitaryLoadEditor,
                                                              true),
                                                                   "analysisunitsanitaryload",
                                                                   "analysisunitsanitaryload",
                                                                   "analysisunitsanitaryload",
-                                                                  Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_UnitSanitaryLoadsExtTooltip,
+                                                                  StormSewerRibbonCommandExtendedTooltipKeys.Components_UnitSanitaryLoadsExtTooltip,
                                                                   "loading",
                                                                   string.Empty);
         }
@@ -740,7 +737,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                      "ToolsSanitaryLoadControlCenter",
                                                                      "ToolsSanitaryLoadControlCenter",
                                                                      "ToolsSanitaryLoadControlCenter",
-                                                                     Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Tools_SanitaryLoadControlCenterExtTooltip,
+                                                                     StormSewerRibbonCommandExtendedTooltipKeys.Tools_SanitaryLoadControlCenterExtTooltip,
                                                                      "loadcontrolcenter",
                                                                      "controlcenter32");
         }
@@ -749,12 +746,12 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonCommand("ComponentsExtremeFlowFactor",
                                                          ParentFormUIModel,
-                                                         CommandType.AnalysisInitialWaterLevel,
+                                                         CommandType.ExtremeFlowFactorEditor,
                                                          true),
                                                                      "ComponentsExtremeFlowFactor",
                                                                      "ComponentsExtremeFlowFactor",
                                                                      "ComponentsExtremeFlowFactor",
-                                                                     Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_ExtremeFlowsExtTooltip,
+                                                                     StormSewerRibbonCommandExtendedTooltipKeys.Components_ExtremeFlowsExtTooltip,
                                                                      "extremeflows",
                                                                      string.Empty);
         }
@@ -763,12 +760,12 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonCommand("ExtremeFlowSetups",
                                                              ParentFormUIModel,
-                                                             CommandType.ExtremeFlowSetups,
+                                                             CommandType.ExtremeFlowFactorSetupEditor,
                                                              true),
                                                                      "ExtremeFlowSetups",
                                                                      "ExtremeFlowSetups",
                                                                      "ExtremeFlowSetups",
-                                                                     Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_ExtremeFlowSetupExtTooltip,
+                                                                     StormSewerRibbonCommandExtendedTooltipKeys.Components_ExtremeFlowSetupExtTooltip,
                                                                      "extremeflowsetup",
                                                                      string.Empty);
         }
@@ -777,12 +774,12 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonCommand("ComponentsPatternSetups",
                                                              ParentFormUIModel,
-                                                             CommandType.PatternSetups,
+                                                             CommandType.PatternSetupEditor,
                                                              true),
                                                                      "ComponentsPatternSetups",
                                                                      "ComponentsPatternSetups",
                                                                      "ComponentsPatternSetups",
-                                                                     Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_PatternSetupExtTooltip,
+                                                                     StormSewerRibbonCommandExtendedTooltipKeys.Components_PatternSetupExtTooltip,
                                                                      "patternsetup",
                                                                      string.Empty);
         }
@@ -796,7 +793,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                      "ComponentsLogicalControls",
                                                                      "ComponentsLogicalControls",
                                                                      "ComponentsLogicalControls",
-                                                                     Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_ControlsExtTooltip,
+                                                                     StormSewerRibbonCommandExtendedTooltipKeys.Components_ControlsExtTooltip,
                                                                      "logicalcontrol",
                                                                      string.Empty);
         }
@@ -805,12 +802,12 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonCommand("ComponentsMinorLoss",
                                                              ParentFormUIModel,
-                                                             CommandType.MinorLoss,
+                                                             CommandType.MinorLossCoefficients,
                                                              true),
                                                                      "ComponentsMinorLoss",
                                                                      "ComponentsMinorLoss",
                                                                      "ComponentsMinorLoss",
-                                                                     Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_MinorLossExtTooltip,
+                                                                     StormSewerRibbonCommandExtendedTooltipKeys.Components_MinorLossExtTooltip,
                                                                      "minorloss",
                                                                      string.Empty);
         }
@@ -818,7 +815,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         /// <summary>
         /// Most catalog, component and tool entries follow this shape. A RibbonCommand keyed by a
         /// CommandType value with the flag set to true is wrapped in a RibbonUICommand. The name is
-        /// repeated three times and followed by a RibbonUserInterfaceIds tooltip constant and a
+        /// repeated three times and followed by a StormSewerRibbonCommandExtendedTooltipKeys tooltip constant and a
         /// small icon key. In every method of this shape the name string appears four times, and
         /// the case label in CreateCommand is a fifth copy; all five stay equal. This entry also
         /// names a large icon, "designconstraints32".
@@ -827,48 +824,48 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonCommand("DefaultDesignConstraints",
                                                          ParentFormUIModel,
-                                                         CommandType.DefaultConstraints,
+                                                         CommandType.DefaultDesignConstraints,
                                                          true),
                                                                      "DefaultDesignConstraints",
                                                                      "DefaultDesignConstraints",
                                                                      "DefaultDesignConstraints",
-                                                                     Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_DesignConstraintsExtTooltip,
+                                                                     StormSewerRibbonCommandExtendedTooltipKeys.Components_DesignConstraintsExtTooltip,
                                                                      "designconstraints",
                                                                      "designconstraints32");
         }
 
         /// <summary>
-        /// Built for the "AnalysisCumulativeRainfallCurves" label, with CommandType.StormData. The
+        /// Built for the "AnalysisCumulativeRainfallCurves" label, with CommandType.CumulativeRainfallCurves. The
         /// "Analysis_StormData" drop-down is a separate command made by CreateStormDataMenuCommand.
         /// </summary>
         private IRibbonUICommand CreateStormDataCommand()
         {
             return new RibbonUICommand(new RibbonCommand("AnalysisCumulativeRainfallCurves",
                                                              ParentFormUIModel,
-                                                             CommandType.StormData,
+                                                             CommandType.CumulativeRainfallCurves,
                                                              true),
                                                                      "AnalysisCumulativeRainfallCurves",
                                                                      "AnalysisCumulativeRainfallCurves",
                                                                      "AnalysisCumulativeRainfallCurves",
-                                                                     Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_StormDataExtTooltip,
+                                                                     StormSewerRibbonCommandExtendedTooltipKeys.Components_StormDataExtTooltip,
                                                                      "rainfallcurve",
                                                                      string.Empty);
         }
 
         /// <summary>
-        /// Same shape as the storm data command, but with CommandType.GlobalStormData and its own
+        /// Same shape as the storm data command, but with CommandType.GlobalRainfall and its own
         /// tooltip and icon. The two are separate commands and do not share state here.
         /// </summary>
         private IRibbonUICommand CreateGlobalStormDataCommand()
         {
             return new RibbonUICommand(new RibbonCommand("AnalysisHydrologySystemRainfall",
                                                              ParentFormUIModel,
-                                                             CommandType.GlobalStormData,
+                                                             CommandType.GlobalRainfall,
                                                              true),
                                                                      "AnalysisHydrologySystemRainfall",
                                                                      "AnalysisHydrologySystemRainfall",
                                                                      "AnalysisHydrologySystemRainfall",
-                                                                     Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_GlobalStormDataExtTooltip,
+                                                                     StormSewerRibbonCommandExtendedTooltipKeys.Components_GlobalStormDataExtTooltip,
                                                                      "globalrainfallcurve",
                                                                      string.Empty);
         }
@@ -883,7 +880,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                      "Analysis_Catalogs",
                                                                      "Analysis_Catalogs",
                                                                      "Analysis_Catalogs",
-                                                                     Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Analysis_CatalogsExtTooltip,
+                                                                     StormSewerRibbonCommandExtendedTooltipKeys.Analysis_CatalogsExtTooltip,
                                                                      "",
                                                                      "catalogs32");
         }
@@ -897,7 +894,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                      "AnalysisPipeCatalog",
                                                                      "AnalysisPipeCatalog",
                                                                      "AnalysisPipeCatalog",
-                                                                     Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_ConduitCatalogExtTooltip,
+                                                                     StormSewerRibbonCommandExtendedTooltipKeys.Components_ConduitCatalogExtTooltip,
                                                                      "pipecatalog",
                                                                      string.Empty);
         }
@@ -906,12 +903,12 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonCommand("ComponentsInlets",
                                                          ParentFormUIModel,
-                                                         CommandType.Inlets,
+                                                         CommandType.InletEditor,
                                                          true),
                                                                      "ComponentsInlets",
                                                                      "ComponentsInlets",
                                                                      "ComponentsInlets",
-                                                                     Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_InletCatalogExtTooltip,
+                                                                     StormSewerRibbonCommandExtendedTooltipKeys.Components_InletCatalogExtTooltip,
                                                                      "inlet",
                                                                      string.Empty);
         }
@@ -925,7 +922,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                      "ComponentsGutterCatalog",
                                                                      "ComponentsGutterCatalog",
                                                                      "ComponentsGutterCatalog",
-                                                                     Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_GutterCatalogExtTooltip,
+                                                                     StormSewerRibbonCommandExtendedTooltipKeys.Components_GutterCatalogExtTooltip,
                                                                      "guttercatalog",
                                                                      string.Empty);
         }
@@ -945,7 +942,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                      "Catalog_CulvertCatalog",
                                                                      "Catalog_CulvertCatalog",
                                                                      "Catalog_CulvertCatalog",
-                                                                     Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_CulvertCatalogExtTooltip,
+                                                                     StormSewerRibbonCommandExtendedTooltipKeys.Components_CulvertCatalogExtTooltip,
                                                                      "culvertcatalog",
                                                                      string.Empty);
         }
@@ -959,7 +956,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                      "FlowHeadlossCurves",
                                                                      "FlowHeadlossCurves",
                                                                      "FlowHeadlossCurves",
-                                                                     Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_FlowHeadlosCurvesExtTooltip,
+                                                                     StormSewerRibbonCommandExtendedTooltipKeys.Components_FlowHeadlosCurvesExtTooltip,
                                                                      "gpvcurve",
                                                                      "gpvcurve32");
         }
@@ -970,7 +967,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                      "Analysis_Runoff",
                                                                      "Analysis_Runoff",
                                                                      "Analysis_Runoff",
-                                                                     Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Analysis_RunoffExtTooltip,
+                                                                     StormSewerRibbonCommandExtendedTooltipKeys.Analysis_RunoffExtTooltip,
                                                                      "runoff",
                                                                      string.Empty);
         }
@@ -984,7 +981,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                      "LIDControls",
                                                                      "LIDControls",
                                                                      "LIDControls",
-                                                                     Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_LIDControlsExtTooltip,
+                                                                     StormSewerRibbonCommandExtendedTooltipKeys.Components_LIDControlsExtTooltip,
                                                                      "lid",
                                                                      string.Empty);
         }
@@ -998,7 +995,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                     "AnalysisRTKTables",
                                                                     "AnalysisRTKTables",
                                                                     "AnalysisRTKTables",
-                                                                    Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_RTKTablesExtTooltip,
+                                                                    StormSewerRibbonCommandExtendedTooltipKeys.Components_RTKTablesExtTooltip,
                                                                     "rtktable",
                                                                     string.Empty);
         }
@@ -1012,7 +1009,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                     "AnalysisSWMMRTKUnitHydrograph",
                                                                     "AnalysisSWMMRTKUnitHydrograph",
                                                                     "AnalysisSWMMRTKUnitHydrograph",
-                                                                    Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_SWMMRTKUnitHydrographsExtTooltip,
+                                                                    StormSewerRibbonCommandExtendedTooltipKeys.Components_SWMMRTKUnitHydrographsExtTooltip,
                                                                     "rtk_swmm",
                                                                     string.Empty);
         }
@@ -1020,12 +1017,12 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonCommand("AnalysisUnitHydrograph",
                                                              ParentFormUIModel,
-                                                             CommandType.UnitHydrograph,
+                                                             CommandType.DimensionlessUnitHydrograph,
                                                              true),
                                                                     "AnalysisUnitHydrograph",
                                                                     "AnalysisUnitHydrograph",
                                                                     "AnalysisUnitHydrograph",
-                                                                    Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_SWMMRTKUnitHydrographsExtTooltip,
+                                                                    StormSewerRibbonCommandExtendedTooltipKeys.Components_SWMMRTKUnitHydrographsExtTooltip,
                                                                     "dimensionlessunithydrograph",
                                                                     string.Empty);
         }
@@ -1036,7 +1033,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                     "Analysis_Operational",
                                                                     "Analysis_Operational",
                                                                     "Analysis_Operational",
-                                                                    Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Analysis_OperationalExtTooltip,
+                                                                    StormSewerRibbonCommandExtendedTooltipKeys.Analysis_OperationalExtTooltip,
                                                                     "logicalcontrol",
                                                                     string.Empty);
         }
@@ -1046,12 +1043,12 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonCommand("ComponentsPumpDefinitions",
                                                           ParentFormUIModel,
-                                                          CommandType.PumpDefinitions,
+                                                          CommandType.PumpCurves,
                                                           true),
                                                                     "ComponentsPumpDefinitions",
                                                                     "ComponentsPumpDefinitions",
                                                                     "ComponentsPumpDefinitions",
-                                                                    Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_PumpDefinitionsExtTooltip,
+                                                                    StormSewerRibbonCommandExtendedTooltipKeys.Components_PumpDefinitionsExtTooltip,
                                                                     "pumpcurve",
                                                                     string.Empty);
         }
@@ -1060,12 +1057,12 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonCommand("AnalysisPatterns",
                                                           ParentFormUIModel,
-                                                          CommandType.Patterns,
+                                                          CommandType.EditPattern,
                                                           true),
                                                                     "AnalysisPatterns",
                                                                     "AnalysisPatterns",
                                                                     "AnalysisPatterns",
-                                                                    Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_PatternsExtTooltip,
+                                                                    StormSewerRibbonCommandExtendedTooltipKeys.Components_PatternsExtTooltip,
                                                                     "pattern",
                                                                     string.Empty);
         }
@@ -1074,12 +1071,12 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonCommand("AnalysisControlSets",
                                                           ParentFormUIModel,
-                                                          CommandType.ControlSets,
+                                                          CommandType.ControlSet,
                                                           true),
                                                                     "AnalysisControlSets",
                                                                     "AnalysisControlSets",
                                                                     "AnalysisControlSets",
-                                                                    Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_ControlsExtTooltip,
+                                                                    StormSewerRibbonCommandExtendedTooltipKeys.Components_ControlsExtTooltip,
                                                                     "controlset",
                                                                     string.Empty);
         }
@@ -1098,7 +1095,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                     "CompositeOutletStructureEditorFormModel",
                                                                     "CompositeOutletStructureEditorFormModel",
                                                                     "CompositeOutletStructureEditorFormModel",
-                                                                    Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_OutletStructuresExtTooltip,
+                                                                    StormSewerRibbonCommandExtendedTooltipKeys.Components_OutletStructuresExtTooltip,
                                                                     "compositeoutletstructure",
                                                                     "compositeoutletstructure32");
         }
@@ -1109,7 +1106,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                        "Analysis_StormwaterControls",
                                        "Analysis_StormwaterControls",
                                        "Analysis_StormwaterControls",
-                                       Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Analysis_StormwaterControlsExtTooltip,
+                                       StormSewerRibbonCommandExtendedTooltipKeys.Analysis_StormwaterControlsExtTooltip,
                                        "stormwatercontrols",
                                        string.Empty);
         }
@@ -1123,7 +1120,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                     "ComponentsConduitControlStructures",
                                                                     "ComponentsConduitControlStructures",
                                                                     "ComponentsConduitControlStructures",
-                                                                    Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_ConduitControlStructuresExtTooltip,
+                                                                    StormSewerRibbonCommandExtendedTooltipKeys.Components_ConduitControlStructuresExtTooltip,
                                                                     "conduitcontrolstructure",
                                                                     string.Empty);
         }
@@ -1137,7 +1134,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                     "ComponentsStorageChambers",
                                                                     "ComponentsStorageChambers",
                                                                     "ComponentsStorageChambers",
-                                                                    Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.ComponentsStorageChambersExtTooltip,
+                                                                    StormSewerRibbonCommandExtendedTooltipKeys.ComponentsStorageChambersExtTooltip,
                                                                     "storagechamber",
                                                                     string.Empty);
         }
@@ -1151,7 +1148,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                     "ComponentsWeirDepthCoefficient",
                                                                     "ComponentsWeirDepthCoefficient",
                                                                     "ComponentsWeirDepthCoefficient",
-                                                                    Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_WeirDepthExtTooltip,
+                                                                    StormSewerRibbonCommandExtendedTooltipKeys.Components_WeirDepthExtTooltip,
                                                                     "weirdepthcoeff",
                                                                     string.Empty);
         }
@@ -1165,7 +1162,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                     "ComponentsWeirSubmergence",
                                                                     "ComponentsWeirSubmergence",
                                                                     "ComponentsWeirSubmergence",
-                                                                    Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_WeirSubmergenceExtTooltip,
+                                                                    StormSewerRibbonCommandExtendedTooltipKeys.Components_WeirSubmergenceExtTooltip,
                                                                     "weirsubmergence",
                                                                     string.Empty);
         }
@@ -1179,7 +1176,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                     "ComponentsVortexValves",
                                                                     "ComponentsVortexValves",
                                                                     "ComponentsVortexValves",
-                                                                    Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_VortextValvesExtTooltip,
+                                                                    StormSewerRibbonCommandExtendedTooltipKeys.Components_VortextValvesExtTooltip,
                                                                     "vortexvalve",
                                                                     string.Empty);
         }
@@ -1190,7 +1187,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                        "Analysis_SWMMExtensions",
                                        "Analysis_SWMMExtensions",
                                        "Analysis_SWMMExtensions",
-                                       Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Analysis_SWMMExtensionsExtTooltip,
+                                       StormSewerRibbonCommandExtendedTooltipKeys.Analysis_SWMMExtensionsExtTooltip,
                                        "swmmextensions",
                                        string.Empty);
         }
@@ -1204,7 +1201,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                     "Climatology",
                                                                     "Climatology",
                                                                     "Climatology",
-                                                                    Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.SWMM_ClimatologyExtTooltip,
+                                                                    StormSewerRibbonCommandExtendedTooltipKeys.SWMM_ClimatologyExtTooltip,
                                                                     "climatology",
                                                                     string.Empty);
         }
@@ -1217,12 +1214,12 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonCommand("buttonTextSnowPack",
                                                           ParentFormUIModel,
-                                                          CommandType.Snowpack,
+                                                          CommandType.SnowPack,
                                                           true),
                                                                     "buttonTextSnowPack",
                                                                     "buttonTextSnowPack",
                                                                     "buttonTextSnowPack",
-                                                                    Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.SWMM_SnowpackExtTooltip,
+                                                                    StormSewerRibbonCommandExtendedTooltipKeys.SWMM_SnowpackExtTooltip,
                                                                     "snow",
                                                                     string.Empty);
         }
@@ -1236,7 +1233,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                     "AnalysisAquifers",
                                                                     "AnalysisAquifers",
                                                                     "AnalysisAquifers",
-                                                                    Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.SWMM_AquifersExtTooltip,
+                                                                    StormSewerRibbonCommandExtendedTooltipKeys.SWMM_AquifersExtTooltip,
                                                                     "aquifer",
                                                                     string.Empty);
         }
@@ -1250,7 +1247,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                     "AnalysisPollutants",
                                                                     "AnalysisPollutants",
                                                                     "AnalysisPollutants",
-                                                                    Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.SWMM_PollutantsExtTooltip,
+                                                                    StormSewerRibbonCommandExtendedTooltipKeys.SWMM_PollutantsExtTooltip,
                                                                     "pollutant",
                                                                     string.Empty);
         }
@@ -1259,12 +1256,12 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonCommand("AnalysisPollutographs",
                                                           ParentFormUIModel,
-                                                          CommandType.Pollutographs,
+                                                          CommandType.Pollutograph,
                                                           true),
                                                                     "AnalysisPollutographs",
                                                                     "AnalysisPollutographs",
                                                                     "AnalysisPollutographs",
-                                                                    Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.SWMM_PollutographsExtTooltip,
+                                                                    StormSewerRibbonCommandExtendedTooltipKeys.SWMM_PollutographsExtTooltip,
                                                                     "pollutograph",
                                                                     string.Empty);
         }
@@ -1273,12 +1270,12 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonCommand("AnalysisLandUse",
                                                           ParentFormUIModel,
-                                                          CommandType.LandUses,
+                                                          CommandType.LandUse,
                                                           true),
                                                                     "AnalysisLandUse",
                                                                     "AnalysisLandUse",
                                                                     "AnalysisLandUse",
-                                                                    Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.SWMM_LandUsesExtTooltip,
+                                                                    StormSewerRibbonCommandExtendedTooltipKeys.SWMM_LandUsesExtTooltip,
                                                                     "landuse",
                                                                     string.Empty);
         }
@@ -1287,12 +1284,12 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonCommand("ComponentsSCADASignal",
                                                           ParentFormUIModel,
-                                                          CommandType.SCADASignals,
+                                                          CommandType.ScadaSignal,
                                                           true),
                                        "ComponentsSCADASignal",
                                        "ComponentsSCADASignal",
                                        "ComponentsSCADASignal",
-                                       Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Components_SCADASignalsExtTooltip,
+                                       StormSewerRibbonCommandExtendedTooltipKeys.Components_SCADASignalsExtTooltip,
                                        "scadasignal",
                                        string.Empty);
         }
@@ -1311,7 +1308,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                        "Analysis_CriticalStorm",
                                        "Analysis_CriticalStorm",
                                        "Analysis_CriticalStorm",
-                                       Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.AnalysisCriticalStorm_ExtTooltip,
+                                       StormSewerRibbonCommandExtendedTooltipKeys.AnalysisCriticalStorm_ExtTooltip,
                                        "criticalstormanalysis16",
                                        string.Empty);
         }
@@ -1327,7 +1324,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                "Layout_OtherStorm",
                                                                "Layout_OtherStorm",
                                                                "Layout_OtherStorm",
-                                                               Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Layout_OtherStormExtTooltip,
+                                                               StormSewerRibbonCommandExtendedTooltipKeys.Layout_OtherStormExtTooltip,
                                                                "otherstormpressure",
                                                                "otherstormpressure32");
         }
@@ -1341,7 +1338,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                "Layout_OtherPressure",
                                                                "Layout_OtherPressure",
                                                                "Layout_OtherPressure",
-                                                               Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Layout_OtherPressureExtTooltip,
+                                                               StormSewerRibbonCommandExtendedTooltipKeys.Layout_OtherPressureExtTooltip,
                                                                "otherstormpressure",
                                                                "otherstormpressure32");
         }
@@ -1358,17 +1355,17 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         /// </summary>
         private IRibbonUICommand CreateLayoutCommand()
         {
-            return new Drawing.UI.Integration.Support.Commands.Drawing.DrawingToolToggleButtonRibbonUICommand(((Drawing.Control.Application.GraphicalParentFormUIModelBase)ParentFormUIModel).LayoutController
+            return new Syrofen.Drawing.UI.Integration.Support.Commands.Drawing.DrawingToolToggleButtonRibbonUICommand(((Syrofen.Drawing.Control.Application.GraphicalParentFormUIModelBase)ParentFormUIModel).LayoutController
                                                                                           .DrawingToolManager,
                                                                                       LayoutCommands,
-                                                                                      new DrawingToolCommand(ParentFormUIModel,
+                                                                                      new Syrofen.Drawing.UI.Integration.Support.Commands.Drawing.DrawingToolCommand(ParentFormUIModel,
                                                                                                              "PaletteConduit",
                                                                                                              FeatureTrackingGUIDs.ToolsLayoutConduit,
                                                                                                              DrawingControlDelegate),
                                                                                       "PaletteLayout",
                                                                                       "PaletteLayout",
                                                                                       "PaletteLayout",
-                                                                                      Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.PaletteLayout_ExtTooltip,
+                                                                                      StormSewerRibbonCommandExtendedTooltipKeys.PaletteLayout_ExtTooltip,
                                                                                       "layout",
                                                                                       "layout32");
         }
@@ -1401,7 +1398,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                "ComponentsLibraryUpdater",
                "ComponentsLibraryUpdater",
                "ComponentsLibraryUpdater",
-               Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds
+               StormSewerRibbonCommandExtendedTooltipKeys
                .Manage_UpdateConduitDescriptionsExtTooltip,
                "updateconduitdescriptions",
                "updateconduitdescriptions32");
@@ -1413,7 +1410,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                        "ToolsMore",
                                        "ToolsMore",
                                        "ToolsMore",
-                                       Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Tools_MoreExtTooltip,
+                                       StormSewerRibbonCommandExtendedTooltipKeys.Tools_MoreExtTooltip,
                                        "more");
         }
 
@@ -1423,7 +1420,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                      "Analysis_Loading",
                                                                      "Analysis_Loading",
                                                                      "Analysis_Loading",
-                                                                     Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Analysis_LoadingExtTooltip,
+                                                                     StormSewerRibbonCommandExtendedTooltipKeys.Analysis_LoadingExtTooltip,
                                                                      "loading",
                                                                      "loading32");
         }
@@ -1431,7 +1428,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         /// <summary>
         /// Cast to StormSewerActionFactory, with the same build-time InvalidCastException rule as
         /// the load control center. The tooltip key is a literal,
-        /// "Tools_InflowControlCenterExtTooltip", not a RibbonUserInterfaceIds constant.
+        /// "Tools_InflowControlCenterExtTooltip", not a StormSewerRibbonCommandExtendedTooltipKeys constant.
         /// </summary>
         private IRibbonUICommand CreateInflowControlCenterCommand()
         {
@@ -1448,14 +1445,14 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
 
         /// <summary>
         /// SCADAConnectSewer, ToolsPondMaker and ToolsHydraulicReviewer give their tooltip keys as
-        /// literals rather than RibbonUserInterfaceIds constants, so a misspelling in any of them
+        /// literals rather than StormSewerRibbonCommandExtendedTooltipKeys constants, so a misspelling in any of them
         /// compiles.
         /// </summary>
         private IRibbonUICommand CreateSCADAConnectSewerCommand()
         {
             return new RibbonUICommand(new RibbonCommand("SCADAConnectSewer",
                                                           ParentFormUIModel,
-                                                          CommandType.SCADAConnectSewer,
+                                                          CommandType.SCADAConnect,
                                                           true),
                                                                     "SCADAConnectSewer",
                                                                     "SCADAConnectSewer",
@@ -1494,19 +1491,19 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         }
 
         /// <summary>
-        /// Built under the name "ToolsInterpolation" with CommandType.ToolsElementInferencing. The
+        /// Built under the name "ToolsInterpolation" with CommandType.InterpolationTool. The
         /// name and the CommandType are independent, so renaming one does not rename the other.
         /// </summary>
         private IRibbonUICommand CreateElementInferencingCommand()
         {
             return new RibbonUICommand(new RibbonCommand("ToolsInterpolation",
                                                           ParentFormUIModel,
-                                                          CommandType.ToolsElementInferencing,
+                                                          CommandType.InterpolationTool,
                                                           true),
                                                                     "ToolsInterpolation",
                                                                     "ToolsInterpolation",
                                                                     "ToolsInterpolation",
-                                                                    Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Tools_ElementPropertyInferencingExtTooltip,
+                                                                    StormSewerRibbonCommandExtendedTooltipKeys.Tools_ElementPropertyInferencingExtTooltip,
                                                                     "interpolate",
                                                                     string.Empty);
         }
@@ -1515,12 +1512,12 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonCommand("ToolsAssignTapsToLinks",
                                                          ParentFormUIModel,
-                                                         CommandType.ToolsAssignTapsToLinks,
+                                                         CommandType.AssignTapsToLinksTool,
                                                          true),
                                                              "ToolsAssignTapsToLinks",
                                                              "ToolsAssignTapsToLinks",
                                                              "ToolsAssignTapsToLinks",
-                                                             Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Tools_AssignTapsToLinksExtTooltip,
+                                                             StormSewerRibbonCommandExtendedTooltipKeys.Tools_AssignTapsToLinksExtTooltip,
                                                              "assigntapstolinks",
                                                              string.Empty);
         }
@@ -1535,7 +1532,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                        "Tools_2DModeling",
                                        "Tools_2DModeling",
                                        "Tools_2DModeling",
-                                       Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Tools_2DModelingTooltip,
+                                       StormSewerRibbonCommandExtendedTooltipKeys.Tools_2DModelingTooltip,
                                        "mesh2d16",
                                        "mesh2d32");
         }
@@ -1548,12 +1545,12 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonCommand("Tools_2DMeshOptions",
                                                          ParentFormUIModel,
-                                                         CommandType.Tools2DMeshOptions,
+                                                         CommandType.Mesh2DGenerationOptions,
                                                          true),
                                                             "Tools_2DMeshOptions",
                                                             "Tools_2DMeshOptions",
                                                             "Tools_2DMeshOptions",
-                                                            Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Tools_2DMeshOptionsTooltip,
+                                                            StormSewerRibbonCommandExtendedTooltipKeys.Tools_2DMeshOptionsTooltip,
                                                             "mesh2d16");
         }
 
@@ -1561,12 +1558,12 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonCommand("Tools_2DMeshRoughnessZones",
                                                          ParentFormUIModel,
-                                                         CommandType.Tools2DMeshRoughnessZones,
+                                                         CommandType.Mesh2DRoughnessZones,
                                                          true),
                                                             "Tools_2DMeshRoughnessZones",
                                                             "Tools_2DMeshRoughnessZones",
                                                             "Tools_2DMeshRoughnessZones",
-                                                            Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Tools_2DMeshRoughnessZonesTooltip,
+                                                            StormSewerRibbonCommandExtendedTooltipKeys.Tools_2DMeshRoughnessZonesTooltip,
                                                             "selectbypolygon");
         }
 
@@ -1574,12 +1571,12 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonCommand("Tools_2DColorCodingOptions",
                                                          ParentFormUIModel,
-                                                         CommandType.Tools2DColorCodingOptions,
+                                                         CommandType.Mesh2DColorCodingOptions,
                                                          true),
                                                             "Tools_2DColorCodingOptions",
                                                             "Tools_2DColorCodingOptions",
                                                             "Tools_2DColorCodingOptions",
-                                                            Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Tools_2DColorCodingOptionsTooltip,
+                                                            StormSewerRibbonCommandExtendedTooltipKeys.Tools_2DColorCodingOptionsTooltip,
                                                             "colorcodingramp");
         }
 
@@ -1590,11 +1587,11 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         /// </summary>
         private IRibbonUICommand Create2DBreaklinesCommand()
         {
-            return new RibbonUICommand(new Drawing.UI.Integration.Support.Commands.View.OpenDockingViewCommand(ParentFormUIModel, DockingManagerType.MeshBreaklines, FeatureTrackingGUIDs.ToolsBreaklines),
+            return new RibbonUICommand(new Syrofen.Drawing.UI.Integration.Support.Commands.View.OpenDockingViewCommand(ParentFormUIModel, DockingManagerType.Breaklines, FeatureTrackingGUIDs.ToolsBreaklines),
                                        "Tools_2DBreaklines",
                                        "Tools_2DBreaklines",
                                        "Tools_2DBreaklines",
-                                       Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Tools_2DBreaklinesTooltip,
+                                       StormSewerRibbonCommandExtendedTooltipKeys.Tools_2DBreaklinesTooltip,
                                        "line",
                                        string.Empty,
                                        Syrofen.Framework.UI.Integration.RibbonHotKey.None);
@@ -1611,7 +1608,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                              "Tools_View2DMeshDepthResults",
                                              "Tools_View2DMeshDepthResults",
                                              "Tools_View2DMeshDepthResults",
-                                             Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Tools_View2DMeshDepthResultsTooltip,
+                                             StormSewerRibbonCommandExtendedTooltipKeys.Tools_View2DMeshDepthResultsTooltip,
                                              string.Empty);
         }
 
@@ -1619,12 +1616,12 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonCommand("Tools_2DLink1D2DConnections",
                                                          ParentFormUIModel,
-                                                         CommandType.Tools2DLink1D2DConnections,
+                                                         CommandType.Create1D2DLinks,
                                                          true),
                                                             "Tools_2DLink1D2DConnections",
                                                             "Tools_2DLink1D2DConnections",
                                                             "Tools_2DLink1D2DConnections",
-                                                            Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Tools_2DLink1D2DConnectionsTooltip,
+                                                            StormSewerRibbonCommandExtendedTooltipKeys.Tools_2DLink1D2DConnectionsTooltip,
                                                             "externaltool");
         }
 
@@ -1639,7 +1636,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                name,
                                                                "Layout_OtherStorm",
                                                                "Layout_OtherStorm",
-                                                               Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Layout_OtherPressureExtTooltip,
+                                                               StormSewerRibbonCommandExtendedTooltipKeys.Layout_OtherPressureExtTooltip,
                                                                "otherstormpressure",
                                                                "otherstormpressure32");
         }
@@ -1653,7 +1650,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                name,
                                                                "Layout_OtherPressure",
                                                                "Layout_OtherPressure",
-                                                               Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Layout_OtherPressureExtTooltip,
+                                                               StormSewerRibbonCommandExtendedTooltipKeys.Layout_OtherPressureExtTooltip,
                                                                "otherstormpressure",
                                                                "otherstormpressure32");
         }
@@ -1667,7 +1664,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                                                     "DOTReport",
                                                                     "DOTReport",
                                                                     "DOTReport",
-                                                                    Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Report_DOTReportExtTooltip,
+                                                                    StormSewerRibbonCommandExtendedTooltipKeys.Report_DOTReportExtTooltip,
                                                                     "dotreport",
                                                                     string.Empty);
         }
@@ -1676,12 +1673,12 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonCommand("CombinedPipeNodeTable",
                                                           ParentFormUIModel,
-                                                          CommandType.CombinedPipeNodeTable,
+                                                          CommandType.ConduitCombinedPipeNodeTable,
                                                           true),
                                                                     "CombinedPipeNodeTable",
                                                                     "CombinedPipeNodeTable",
                                                                     "CombinedPipeNodeTable",
-                                                                    Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Report_CombinedPipeNodeTableExtTooltip,
+                                                                    StormSewerRibbonCommandExtendedTooltipKeys.Report_CombinedPipeNodeTableExtTooltip,
                                                                     "flextable",
                                                                     string.Empty);
         }
@@ -1690,12 +1687,12 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonCommand("NetworkElementsTable",
                                                           ParentFormUIModel,
-                                                          CommandType.NetworkElementsTable,
+                                                          CommandType.ConduitNetworkElementsTable,
                                                           true),
                                                                     "NetworkElementsTable",
                                                                     "NetworkElementsTable",
                                                                     "NetworkElementsTable",
-                                                                    Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Report_NetworkElementsTableExtTooltip,
+                                                                    StormSewerRibbonCommandExtendedTooltipKeys.Report_NetworkElementsTableExtTooltip,
                                                                     "flextable",
                                                                     string.Empty);
         }
@@ -1718,7 +1715,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         {
             return new RibbonUICommand(new RibbonCommand("Hec22TableAReport",
                                                              ParentFormUIModel,
-                                                             CommandType.Hec22TableAReport,
+                                                             CommandType.ConduitHec22TableA,
                                                              true),
                                                                     "Hec22TableAReport",
                                                                     "Hec22TableAReport",
@@ -1744,7 +1741,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                        "ReportHeadlossHec22Detailed",
                                        "ReportHeadlossHec22Detailed",
                                        "ReportHeadlossHec22Detailed",
-                                       Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Report_HeadlossHec22DetailedExtTooltip,
+                                       StormSewerRibbonCommandExtendedTooltipKeys.Report_ReportHeadlossHec22DetailedExtTooltip,
                                        "flextable",
                                        string.Empty);
         }
@@ -1759,7 +1756,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                        "ReportHeadlossHec22Summary",
                                        "ReportHeadlossHec22Summary",
                                        "ReportHeadlossHec22Summary",
-                                       Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Report_HeadlossHec22SummaryExtTooltip,
+                                       StormSewerRibbonCommandExtendedTooltipKeys.Report_ReportHeadlossHec22SummaryExtTooltip,
                                        "flextable",
                                        string.Empty);
         }
@@ -1778,7 +1775,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                        "ReportHeadlossHec22ThirdEditionDetailed",
                                        "ReportHeadlossHec22ThirdEditionDetailed",
                                        "ReportHeadlossHec22ThirdEditionDetailed",
-                                       Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Report_HeadlossHec22ThirdEditionDetailedExtTooltip,
+                                       StormSewerRibbonCommandExtendedTooltipKeys.Report_ReportHeadlossHec22ThirdEditionDetailedExtTooltip,
                                        "flextable",
                                        string.Empty);
         }
@@ -1793,7 +1790,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                        "ReportHeadlossHec22ThirdEditionSummary",
                                        "ReportHeadlossHec22ThirdEditionSummary",
                                        "ReportHeadlossHec22ThirdEditionSummary",
-                                       Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Report_HeadlossHec22ThirdEditionSummaryExtTooltip,
+                                       StormSewerRibbonCommandExtendedTooltipKeys.Report_ReportHeadlossHec22ThirdEditionSummaryExtTooltip,
                                        "flextable",
                                        string.Empty);
         }
@@ -1827,7 +1824,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                        "ReportHeadlossAASHTODetailed",
                                        "ReportHeadlossAASHTODetailed",
                                        "ReportHeadlossAASHTODetailed",
-                                       Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Report_HeadlossAASHTODetailedExtTooltip,
+                                       StormSewerRibbonCommandExtendedTooltipKeys.Report_ReportHeadlossAASHTODetailedExtTooltip,
                                        "flextable",
                                        string.Empty);
         }
@@ -1842,7 +1839,7 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
                                        "ReportHeadlossAASHTOSummary",
                                        "ReportHeadlossAASHTOSummary",
                                        "ReportHeadlossAASHTOSummary",
-                                       Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.Report_HeadlossAASHTOSummaryExtTooltip,
+                                       StormSewerRibbonCommandExtendedTooltipKeys.Report_ReportHeadlossAASHTOSummaryExtTooltip,
                                        "flextable",
                                        string.Empty);
         }
@@ -1853,11 +1850,11 @@ namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands
         /// </summary>
         protected override IRibbonUICommand CreateDockingViewsCommand()
         {
-            return new RibbonUICommand(new Drawing.UI.Integration.Support.Commands.View.MoreViewsCommand(ParentFormUIModel),
+            return new RibbonUICommand(new Syrofen.Drawing.UI.Integration.Support.Commands.View.MoreViewsCommand(ParentFormUIModel),
                        "ViewMoreViews",
                        "ViewMoreViews",
                        "ViewMoreViews",
-                       Syrofen.Framework.UI.Integration.RibbonUserInterfaceIds.View_DockingWindowsExtTooltip,
+                       Syrofen.Drawing.UI.Integration.RibbonCommandExtendedTooltipKeys.View_DockingWindowsExtTooltip,
                        "more");
         }
 

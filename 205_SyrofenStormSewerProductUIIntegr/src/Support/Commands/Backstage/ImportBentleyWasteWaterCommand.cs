@@ -1,15 +1,11 @@
 using Syrofen.Drawing.UI.Integration.Support.Commands.Backstage;
-using Syrofen.Framework.Support;
+using Syrofen.Framework.Support.Actions;
 using Syrofen.Framework.UI.Integration;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.StormSewerProduct.UI.Integration.Forms;
 using Syrofen.StormSewerProduct.UI.Integration.Support.Commands.Backstage;
 using System;
-using Syrofen.Domain.SewerGEMS.ImportExport;
-using Syrofen.Domain.StormWater.ImportExport;
-using Syrofen.Domain.WasteWater.ImportExport;
-using Syrofen.Domain.Water.ImportExport;
 using Syrofen.Framework.Application;
 
 

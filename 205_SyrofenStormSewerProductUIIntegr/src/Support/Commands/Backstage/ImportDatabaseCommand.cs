@@ -1,5 +1,5 @@
 using Syrofen.Drawing.UI.Integration.Support.Commands.Backstage;
-using Syrofen.Framework.Support;
+using Syrofen.Framework.Support.Actions;
 using Syrofen.Framework.UI.Integration;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Forms;

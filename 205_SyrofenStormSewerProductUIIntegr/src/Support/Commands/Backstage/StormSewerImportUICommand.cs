@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Input;
+using Syrofen.Drawing.UI.Integration.Application;
 using Syrofen.Drawing.UI.Integration.Support.Commands.Backstage;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.UI.Integration;
