@@ -63,7 +63,7 @@ namespace Syrofen.Melrevik.Starter
          Assembly.GetAssembly(typeof(StormSewerExportRibbonBackstageUserControlModel));
 
          IApplicationModel applicationModel = new StormSewerProductApplicationModel(args, ProductizationLibrary.NewStormCADApplicationDescription(
-            Assembly.GetExecutingAssembly().GetName().Version, LicensePlatformType.Connect, Assembly.GetExecutingAssembly().GetName().Version.ToString()));
+            Assembly.GetExecutingAssembly().GetName().Version, LicensePlatformType.StandaloneWithBentleyAccountSupport, Assembly.GetExecutingAssembly().GetName().Version.ToString()));
          StormSewerProductParentFormModel parentFormModel = new StormSewerProductParentFormModel(applicationModel);
 
          // The parent form UI model manages recent documents but not recent files.
@@ -96,7 +96,7 @@ namespace Syrofen.Melrevik.Starter
          parentFormModel.StormSewerProductApplicationModel.WindowOwner = m_splashForm.Handle.ToInt32();
 
          // This blocks until the main window closes. Cleanup and the exit code read follow it.
-         ribbonParentForm.StartApplication(new ApplicationContextBase(ApplicationMode.Normal, false));
+         ribbonParentForm.StartApplication(new ApplicationContextBase(ApplicationMode.Run, false));
 
          melrevik_parentform_model.CloseParentFormUIModel();
 

@@ -96,6 +96,8 @@ namespace Syrofen.Framework.Windows.Forms.Resources
         public const string Catchbasin = "catchbasin";
         public const string CatchbasinX = "catchbasinx";
         public const string Catchment = "catchment";
+        // The storm-sewer program's own icon (227's window and start), shipped in its SyrofenResources.
+        public const string MelrevikIcon = "MelrevikIcon";
         public const string CatchmentX = "catchmentx";
         public const string ChangeDataSource = "datasource";
         public const string Channel = "channel";

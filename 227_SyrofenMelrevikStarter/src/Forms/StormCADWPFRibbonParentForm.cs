@@ -15,11 +15,12 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.UI.Integration;
 using Syrofen.Support.Support;
 using Syrofen.Melrevik.Application;
-using Syrofen.Melrevik.Application.Services;
-using Syrofen.Melrevik.Persistence;
 using Syrofen.Melrevik.Starter.Support.Commands;
 using Syrofen.StormSewerProduct;
+using Syrofen.StormSewerProduct.UI.Integration;
 using Syrofen.StormSewerProduct.UI.Integration.Forms;
+using Syrofen.Framework.Windows.Forms.Resources;
+using Syrofen.Water.Forms.Library;
 
 using Telerik.Windows.Controls;
 
@@ -79,13 +80,13 @@ public class StormCADWPFRibbonParentForm : StormSewerWPFRibbonParentForm
   [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "0")]
   protected override void Home_CommonComponentsGroupImpl(RadRibbonGroup componentsGroup)
   {
-    RadRibbonButtonGroup buttonGroup = RibbonBuilder.AddButtonGroupToRibbonGroup(componentsGroup, RibbonUINames.Home_CommonComponents_Group1);
+    RadRibbonButtonGroup buttonGroup = RibbonBuilder.AddButtonGroupToRibbonGroup(componentsGroup, StormSewerRibbonButtonGroupNames.Home_CommonComponents_Group1);
     // The last argument names this dropdown, and the menu items below find it by that name. The
     // button must be added before them, and the name must stay unique in the ribbon.
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("Analysis_StormData"), ButtonSize.Large, ButtonStyle.LargeWithTextBelowIcon, RibbonUINames.Analysis_StormData);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Analysis_StormData, RibbonCommandFactory.GetUICommand("AnalysisCumulativeRainfallCurves"), false);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Analysis_StormData, RibbonCommandFactory.GetUICommand("AnalysisHydrologySystemRainfall"), false);
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("FlowHeadlossCurves"), ButtonSize.Large, ButtonStyle.Default);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("Analysis_StormData"), ButtonSize.Large, ButtonStyle.DropDown, StormSewerRibbonButtonNames.Analysis_StormData);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Analysis_StormData, RibbonCommandFactory.GetUICommand("AnalysisCumulativeRainfallCurves"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Analysis_StormData, RibbonCommandFactory.GetUICommand("AnalysisHydrologySystemRainfall"), false);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("FlowHeadlossCurves"), ButtonSize.Large, ButtonStyle.Regular);
   }
 
   /// <summary>Adds the StormCAD menu items to the Ribbon FlexTable components drop down menu.</summary>
@@ -132,18 +133,18 @@ public class StormCADWPFRibbonParentForm : StormSewerWPFRibbonParentForm
     // The fourth argument names this item as a submenu, and the AddMenuItemToMenuItem calls below
     // find it by that name. The Layout_OtherStorm command appears in several menus, each under its
     // own name, so items reach the right menu only while those names stay distinct.
-    RibbonBuilder.AddMenuItemToDropDownButton(buttonName, RibbonCommandFactory.GetUICommand("Layout_OtherStorm"), false, RibbonUINames.Select_SBEOtherStorm);
-    RibbonBuilder.AddMenuItemToMenuItem(RibbonUINames.Select_SBEOtherStorm, RibbonCommandFactory.GetUICommand("SBEPaletteLID"), false);
-    RibbonBuilder.AddMenuItemToMenuItem(RibbonUINames.Select_SBEOtherStorm, RibbonCommandFactory.GetUICommand("SBEPalettePond"), false);
-    RibbonBuilder.AddMenuItemToMenuItem(RibbonUINames.Select_SBEOtherStorm, RibbonCommandFactory.GetUICommand("SBEPalettePondOutletStructure"), false);
-    RibbonBuilder.AddMenuItemToDropDownButton(buttonName, RibbonCommandFactory.GetUICommand("Layout_OtherPressure"), false, RibbonUINames.Select_SBEOtherPressure);
-    RibbonBuilder.AddMenuItemToMenuItem(RibbonUINames.Select_SBEOtherPressure, RibbonCommandFactory.GetUICommand("SBEPalettePressurePipe"), true);
-    RibbonBuilder.AddMenuItemToMenuItem(RibbonUINames.Select_SBEOtherPressure, RibbonCommandFactory.GetUICommand("SBEPalettePump"), false);
-    RibbonBuilder.AddMenuItemToMenuItem(RibbonUINames.Select_SBEOtherPressure, RibbonCommandFactory.GetUICommand("SBEPaletteWetWell"), false);
-    RibbonBuilder.AddMenuItemToMenuItem(RibbonUINames.Select_SBEOtherPressure, RibbonCommandFactory.GetUICommand("SBEPalettePressureJunction"), true);
-    RibbonBuilder.AddMenuItemToMenuItem(RibbonUINames.Select_SBEOtherPressure, RibbonCommandFactory.GetUICommand("SBEPalettePumpStation"), false);
-    RibbonBuilder.AddMenuItemToMenuItem(RibbonUINames.Select_SBEOtherPressure, RibbonCommandFactory.GetUICommand("SBEPaletteVariableSpeedPumpBattery"), false);
-    RibbonBuilder.AddMenuItemToMenuItem(RibbonUINames.Select_SBEOtherPressure, RibbonCommandFactory.GetUICommand("SBEPaletteAirValve"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(buttonName, RibbonCommandFactory.GetUICommand("Layout_OtherStorm"), false, StormSewerRibbonButtonNames.Select_SBEOtherStorm);
+    RibbonBuilder.AddMenuItemToMenuItem(StormSewerRibbonButtonNames.Select_SBEOtherStorm, RibbonCommandFactory.GetUICommand("SBEPaletteLID"), false);
+    RibbonBuilder.AddMenuItemToMenuItem(StormSewerRibbonButtonNames.Select_SBEOtherStorm, RibbonCommandFactory.GetUICommand("SBEPalettePond"), false);
+    RibbonBuilder.AddMenuItemToMenuItem(StormSewerRibbonButtonNames.Select_SBEOtherStorm, RibbonCommandFactory.GetUICommand("SBEPalettePondOutletStructure"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(buttonName, RibbonCommandFactory.GetUICommand("Layout_OtherPressure"), false, StormSewerRibbonButtonNames.Select_SBEOtherPressure);
+    RibbonBuilder.AddMenuItemToMenuItem(StormSewerRibbonButtonNames.Select_SBEOtherPressure, RibbonCommandFactory.GetUICommand("SBEPalettePressurePipe"), true);
+    RibbonBuilder.AddMenuItemToMenuItem(StormSewerRibbonButtonNames.Select_SBEOtherPressure, RibbonCommandFactory.GetUICommand("SBEPalettePump"), false);
+    RibbonBuilder.AddMenuItemToMenuItem(StormSewerRibbonButtonNames.Select_SBEOtherPressure, RibbonCommandFactory.GetUICommand("SBEPaletteWetWell"), false);
+    RibbonBuilder.AddMenuItemToMenuItem(StormSewerRibbonButtonNames.Select_SBEOtherPressure, RibbonCommandFactory.GetUICommand("SBEPalettePressureJunction"), true);
+    RibbonBuilder.AddMenuItemToMenuItem(StormSewerRibbonButtonNames.Select_SBEOtherPressure, RibbonCommandFactory.GetUICommand("SBEPalettePumpStation"), false);
+    RibbonBuilder.AddMenuItemToMenuItem(StormSewerRibbonButtonNames.Select_SBEOtherPressure, RibbonCommandFactory.GetUICommand("SBEPaletteVariableSpeedPumpBattery"), false);
+    RibbonBuilder.AddMenuItemToMenuItem(StormSewerRibbonButtonNames.Select_SBEOtherPressure, RibbonCommandFactory.GetUICommand("SBEPaletteAirValve"), false);
   }
 
   /// <summary>Adds the StormCAD product select by attribute button items to the ribbon.</summary>
@@ -165,29 +166,29 @@ public class StormCADWPFRibbonParentForm : StormSewerWPFRibbonParentForm
     RibbonBuilder.AddMenuItemToDropDownButton(buttonName, RibbonCommandFactory.GetUICommand("SBAPaletteCatchment"), true);
     // This submenu name is the SBA counterpart of Select_SBEOtherStorm. Sharing one name would
     // merge the two menus' items.
-    RibbonBuilder.AddMenuItemToDropDownButton(buttonName, RibbonCommandFactory.GetUICommand("Layout_OtherStorm"), false, RibbonUINames.Select_SBAOtherStorm);
-    RibbonBuilder.AddMenuItemToMenuItem(RibbonUINames.Select_SBAOtherStorm, RibbonCommandFactory.GetUICommand("SBAPaletteLID"), false);
-    RibbonBuilder.AddMenuItemToMenuItem(RibbonUINames.Select_SBAOtherStorm, RibbonCommandFactory.GetUICommand("SBAPalettePond"), false);
-    RibbonBuilder.AddMenuItemToMenuItem(RibbonUINames.Select_SBAOtherStorm, RibbonCommandFactory.GetUICommand("SBAPalettePondOutletStructure"), false);
-    RibbonBuilder.AddMenuItemToDropDownButton(buttonName, RibbonCommandFactory.GetUICommand("Layout_OtherPressure"), false, RibbonUINames.Select_SBAOtherPressure);
-    RibbonBuilder.AddMenuItemToMenuItem(RibbonUINames.Select_SBAOtherPressure, RibbonCommandFactory.GetUICommand("SBAPalettePressurePipe"), true);
-    RibbonBuilder.AddMenuItemToMenuItem(RibbonUINames.Select_SBAOtherPressure, RibbonCommandFactory.GetUICommand("SBAPalettePump"), false);
-    RibbonBuilder.AddMenuItemToMenuItem(RibbonUINames.Select_SBAOtherPressure, RibbonCommandFactory.GetUICommand("SBAPaletteWetWell"), false);
-    RibbonBuilder.AddMenuItemToMenuItem(RibbonUINames.Select_SBAOtherPressure, RibbonCommandFactory.GetUICommand("SBAPalettePressureJunction"), true);
-    RibbonBuilder.AddMenuItemToMenuItem(RibbonUINames.Select_SBAOtherPressure, RibbonCommandFactory.GetUICommand("SBAPalettePumpStation"), false);
-    RibbonBuilder.AddMenuItemToMenuItem(RibbonUINames.Select_SBAOtherPressure, RibbonCommandFactory.GetUICommand("SBAPaletteVariableSpeedPumpBattery"), false);
-    RibbonBuilder.AddMenuItemToMenuItem(RibbonUINames.Select_SBAOtherPressure, RibbonCommandFactory.GetUICommand("SBAPaletteAirValve"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(buttonName, RibbonCommandFactory.GetUICommand("Layout_OtherStorm"), false, StormSewerRibbonButtonNames.Select_SBAOtherStorm);
+    RibbonBuilder.AddMenuItemToMenuItem(StormSewerRibbonButtonNames.Select_SBAOtherStorm, RibbonCommandFactory.GetUICommand("SBAPaletteLID"), false);
+    RibbonBuilder.AddMenuItemToMenuItem(StormSewerRibbonButtonNames.Select_SBAOtherStorm, RibbonCommandFactory.GetUICommand("SBAPalettePond"), false);
+    RibbonBuilder.AddMenuItemToMenuItem(StormSewerRibbonButtonNames.Select_SBAOtherStorm, RibbonCommandFactory.GetUICommand("SBAPalettePondOutletStructure"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(buttonName, RibbonCommandFactory.GetUICommand("Layout_OtherPressure"), false, StormSewerRibbonButtonNames.Select_SBAOtherPressure);
+    RibbonBuilder.AddMenuItemToMenuItem(StormSewerRibbonButtonNames.Select_SBAOtherPressure, RibbonCommandFactory.GetUICommand("SBAPalettePressurePipe"), true);
+    RibbonBuilder.AddMenuItemToMenuItem(StormSewerRibbonButtonNames.Select_SBAOtherPressure, RibbonCommandFactory.GetUICommand("SBAPalettePump"), false);
+    RibbonBuilder.AddMenuItemToMenuItem(StormSewerRibbonButtonNames.Select_SBAOtherPressure, RibbonCommandFactory.GetUICommand("SBAPaletteWetWell"), false);
+    RibbonBuilder.AddMenuItemToMenuItem(StormSewerRibbonButtonNames.Select_SBAOtherPressure, RibbonCommandFactory.GetUICommand("SBAPalettePressureJunction"), true);
+    RibbonBuilder.AddMenuItemToMenuItem(StormSewerRibbonButtonNames.Select_SBAOtherPressure, RibbonCommandFactory.GetUICommand("SBAPalettePumpStation"), false);
+    RibbonBuilder.AddMenuItemToMenuItem(StormSewerRibbonButtonNames.Select_SBAOtherPressure, RibbonCommandFactory.GetUICommand("SBAPaletteVariableSpeedPumpBattery"), false);
+    RibbonBuilder.AddMenuItemToMenuItem(StormSewerRibbonButtonNames.Select_SBAOtherPressure, RibbonCommandFactory.GetUICommand("SBAPaletteAirValve"), false);
   }
 
   /// <summary>Adds the analysis tools group to the ribbon.</summary>
   /// <param name="analysisGroup">The ribbon group to add analysis tools group too.</param>
   protected override void Analysis_AddAnalysisToolsGroupImpl(RadRibbonGroup analysisGroup)
   {
-    RadRibbonButtonGroup buttonGroup = RibbonBuilder.AddButtonGroupToRibbonGroup(analysisGroup, RibbonUINames.Analysis_AnalysisGroup1);
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("AnalysisComputeCenter"), ButtonSize.Medium, ButtonStyle.Default);
+    RadRibbonButtonGroup buttonGroup = RibbonBuilder.AddButtonGroupToRibbonGroup(analysisGroup, StormSewerRibbonButtonGroupNames.Analysis_AnalysisGroup1);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("AnalysisComputeCenter"), ButtonSize.Medium, ButtonStyle.Regular);
     // The third argument replaces the command's text with the shorter
     // DefaultDesignConstraintsShort label.
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("DefaultDesignConstraints"), TextManager.Current["DefaultDesignConstraintsShort"], ButtonSize.Medium,ButtonStyle.Default);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("DefaultDesignConstraints"), TextManager.Current["DefaultDesignConstraintsShort"], ButtonSize.Medium,ButtonStyle.Regular);
   }
 
   /// <summary>Adds the StormCAD-specific buttons to the SCADA group of the Analysis ribbon.</summary>
@@ -201,44 +202,44 @@ public class StormCADWPFRibbonParentForm : StormSewerWPFRibbonParentForm
   [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "0")]
   protected override void Components_AddComponentButtons(RadRibbonTab componentsTab)
   {
-    RadRibbonGroup stormDataGroup = RibbonBuilder.AddRibbonGroupToTab(componentsTab, RibbonUINames.Components_CommonGroup, TextManager.Current["Components_CommonGroup"], ImageNames.StormData);
-    RadRibbonButtonGroup components_CommonGroup = RibbonBuilder.AddButtonGroupToRibbonGroup(stormDataGroup, RibbonUINames.Analysis_ComponentGroup1);
-    // This name differs from RibbonUINames.Analysis_StormData on the Home tab. That lets both
+    RadRibbonGroup stormDataGroup = RibbonBuilder.AddRibbonGroupToTab(componentsTab, StormSewerRibbonGroupNames.Components_CommonGroup, TextManager.Current["Components_CommonGroup"], StandardGraphicResourceNames.StormData);
+    RadRibbonButtonGroup components_CommonGroup = RibbonBuilder.AddButtonGroupToRibbonGroup(stormDataGroup, StormSewerRibbonButtonGroupNames.Analysis_ComponentGroup1);
+    // This name differs from StormSewerRibbonButtonNames.Analysis_StormData on the Home tab. That lets both
     // Storm Data dropdowns exist at once, each with its own two items.
-    RibbonBuilder.AddButtonToButtonGroup(components_CommonGroup, RibbonCommandFactory.GetUICommand("Analysis_StormData"), ButtonSize.Large, ButtonStyle.LargeWithTextBelowIcon, RibbonUINames.Components_StormData);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Components_StormData, RibbonCommandFactory.GetUICommand("AnalysisCumulativeRainfallCurves"), false);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Components_StormData, RibbonCommandFactory.GetUICommand("AnalysisHydrologySystemRainfall"), false);
+    RibbonBuilder.AddButtonToButtonGroup(components_CommonGroup, RibbonCommandFactory.GetUICommand("Analysis_StormData"), ButtonSize.Large, ButtonStyle.DropDown, StormSewerRibbonButtonNames.Components_StormData);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Components_StormData, RibbonCommandFactory.GetUICommand("AnalysisCumulativeRainfallCurves"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Components_StormData, RibbonCommandFactory.GetUICommand("AnalysisHydrologySystemRainfall"), false);
 
     // "pipecatalog" is an image key given as a literal, so it must match the resource name
     // exactly.
-    RadRibbonGroup catalogsGroup = RibbonBuilder.AddRibbonGroupToTab(componentsTab, RibbonUINames.Components_CatalogGroup, TextManager.Current["Components_CatalogGroup"], "pipecatalog");
-    RadRibbonButtonGroup components_CatalogGroup = RibbonBuilder.AddButtonGroupToRibbonGroup(catalogsGroup, RibbonUINames.Analysis_ComponentGroup2);
+    RadRibbonGroup catalogsGroup = RibbonBuilder.AddRibbonGroupToTab(componentsTab, StormSewerRibbonGroupNames.Components_CatalogGroup, TextManager.Current["Components_CatalogGroup"], "pipecatalog");
+    RadRibbonButtonGroup components_CatalogGroup = RibbonBuilder.AddButtonGroupToRibbonGroup(catalogsGroup, StormSewerRibbonButtonGroupNames.Analysis_ComponentGroup2);
     // No name is passed for this button, so its name is read back from the created button. The
     // menu items below attach to it by that name.
-    string catalogMenuButtonName = RibbonBuilder.AddButtonToButtonGroup(components_CatalogGroup, RibbonCommandFactory.GetUICommand("Analysis_Catalogs"), ButtonSize.Large, ButtonStyle.LargeWithTextBelowIcon).Name;
+    string catalogMenuButtonName = RibbonBuilder.AddButtonToButtonGroup(components_CatalogGroup, RibbonCommandFactory.GetUICommand("Analysis_Catalogs"), ButtonSize.Large, ButtonStyle.DropDown).Name;
     RibbonBuilder.AddMenuItemToDropDownButton(catalogMenuButtonName, RibbonCommandFactory.GetUICommand("AnalysisPipeCatalog"), false);
     RibbonBuilder.AddMenuItemToDropDownButton(catalogMenuButtonName, RibbonCommandFactory.GetUICommand("ComponentsInlets"), false);
     RibbonBuilder.AddMenuItemToDropDownButton(catalogMenuButtonName, RibbonCommandFactory.GetUICommand("ComponentsGutterCatalog"), true);
     RibbonBuilder.AddMenuItemToDropDownButton(catalogMenuButtonName, RibbonCommandFactory.GetUICommand("Catalog_CulvertCatalog"), true);
     RibbonBuilder.AddMenuItemToDropDownButton(catalogMenuButtonName, RibbonCommandFactory.GetUICommand("ComponentsEngineeringLibrary"), false);
-    RibbonBuilder.AddButtonToButtonGroup(components_CatalogGroup, RibbonCommandFactory.GetUICommand("ViewPrototypes"), ButtonSize.Large, ButtonStyle.Default);
+    RibbonBuilder.AddButtonToButtonGroup(components_CatalogGroup, RibbonCommandFactory.GetUICommand("ViewPrototypes"), ButtonSize.Large, ButtonStyle.Regular);
 
-    RadRibbonGroup componentsOtherGroup = RibbonBuilder.AddRibbonGroupToTab(componentsTab, RibbonUINames.Components_OtherGroup, TextManager.Current["Components_OtherGroup"], "gpvcurve");
-    RadRibbonButtonGroup components_OtherGroup = RibbonBuilder.AddButtonGroupToRibbonGroup(componentsOtherGroup, RibbonUINames.Analysis_ComponentGroup3);
-    RibbonBuilder.AddButtonToButtonGroup(components_OtherGroup, RibbonCommandFactory.GetUICommand("FlowHeadlossCurves"), ButtonSize.Medium, ButtonStyle.Default);
+    RadRibbonGroup componentsOtherGroup = RibbonBuilder.AddRibbonGroupToTab(componentsTab, StormSewerRibbonGroupNames.Components_OtherGroup, TextManager.Current["Components_OtherGroup"], "gpvcurve");
+    RadRibbonButtonGroup components_OtherGroup = RibbonBuilder.AddButtonGroupToRibbonGroup(componentsOtherGroup, StormSewerRibbonButtonGroupNames.Analysis_ComponentGroup3);
+    RibbonBuilder.AddButtonToButtonGroup(components_OtherGroup, RibbonCommandFactory.GetUICommand("FlowHeadlossCurves"), ButtonSize.Medium, ButtonStyle.Regular);
   }
 
   /// <summary>Adds the StormCAD-specific buttons to the Link group on the layout tab.</summary>
   /// <param name="layoutTab">Layout tab.</param>
   protected override void Layout_AddLinkGroup(RadRibbonTab layoutTab)
   {
-    RadRibbonGroup linkGroup = RibbonBuilder.AddRibbonGroupToTab(layoutTab, RibbonUINames.Layout_Links, TextManager.Current["Layout_Links"], ImageNames.Conduit);
-    RadRibbonButtonGroup buttonGroup = RibbonBuilder.AddButtonGroupToRibbonGroup(linkGroup, RibbonUINames.LayoutGroup1);
+    RadRibbonGroup linkGroup = RibbonBuilder.AddRibbonGroupToTab(layoutTab, Syrofen.Drawing.UI.Integration.RibbonGroupNames.Layout_Links, TextManager.Current["Layout_Links"], StandardGraphicResourceNames.Conduit);
+    RadRibbonButtonGroup buttonGroup = RibbonBuilder.AddButtonGroupToRibbonGroup(linkGroup, StormSewerRibbonButtonGroupNames.LayoutGroup1);
 
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PaletteConduit"), ButtonSize.Large, ButtonStyle.LargeWithTextUnderneath);
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PaletteLateralLink"), ButtonSize.Medium, ButtonStyle.LargeWithTextUnderneath);
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PaletteChannel"), ButtonSize.Medium, ButtonStyle.LargeWithTextUnderneath);
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PaletteGutter"), ButtonSize.Medium, ButtonStyle.LargeWithTextUnderneath);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PaletteConduit"), ButtonSize.Large, ButtonStyle.Regular);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PaletteLateralLink"), ButtonSize.Medium, ButtonStyle.Regular);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PaletteChannel"), ButtonSize.Medium, ButtonStyle.Regular);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PaletteGutter"), ButtonSize.Medium, ButtonStyle.Regular);
   }
 
   /// <summary>Adds the StormCAD-specific buttons to the Node group on the layout tab.</summary>
@@ -246,51 +247,51 @@ public class StormCADWPFRibbonParentForm : StormSewerWPFRibbonParentForm
   [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "0")]
   protected override void Layout_AddNodeGroup(RadRibbonTab layoutTab)
   {
-    RadRibbonGroup nodeGroup = RibbonBuilder.AddRibbonGroupToTab(layoutTab, RibbonUINames.Layout_Nodes, TextManager.Current["Layout_Nodes"], ImageNames.CatchBasin);
-    RadRibbonButtonGroup buttonGroup = RibbonBuilder.AddButtonGroupToRibbonGroup(nodeGroup, RibbonUINames.LayoutGroup2);
+    RadRibbonGroup nodeGroup = RibbonBuilder.AddRibbonGroupToTab(layoutTab, Syrofen.Drawing.UI.Integration.RibbonGroupNames.Layout_Nodes, TextManager.Current["Layout_Nodes"], StandardGraphicResourceNames.Catchbasin);
+    RadRibbonButtonGroup buttonGroup = RibbonBuilder.AddButtonGroupToRibbonGroup(nodeGroup, StormSewerRibbonButtonGroupNames.LayoutGroup2);
 
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PaletteCatchBasin"), ButtonSize.Large, ButtonStyle.LargeWithTextUnderneath);
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PaletteManhole"), ButtonSize.Large, ButtonStyle.LargeWithTextUnderneath);
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PaletteOutfall"), ButtonSize.Medium, ButtonStyle.LargeWithTextUnderneath);
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PaletteJunctionChamber"), ButtonSize.Medium, ButtonStyle.LargeWithTextUnderneath);
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PaletteHeadwall"), ButtonSize.Medium, ButtonStyle.LargeWithTextUnderneath);
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PaletteCrossSectionNode"), ButtonSize.Medium, ButtonStyle.LargeWithTextUnderneath);
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PaletteTapNode"), ButtonSize.Medium, ButtonStyle.LargeWithTextUnderneath);
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PalettePropertyConnection"), ButtonSize.Medium, ButtonStyle.LargeWithTextUnderneath);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PaletteCatchBasin"), ButtonSize.Large, ButtonStyle.Regular);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PaletteManhole"), ButtonSize.Large, ButtonStyle.Regular);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PaletteOutfall"), ButtonSize.Medium, ButtonStyle.Regular);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PaletteJunctionChamber"), ButtonSize.Medium, ButtonStyle.Regular);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PaletteHeadwall"), ButtonSize.Medium, ButtonStyle.Regular);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PaletteCrossSectionNode"), ButtonSize.Medium, ButtonStyle.Regular);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PaletteTapNode"), ButtonSize.Medium, ButtonStyle.Regular);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PalettePropertyConnection"), ButtonSize.Medium, ButtonStyle.Regular);
   }
 
   /// <summary>Adds the StormCAD-specific buttons to the Runoff Ponds group on the layout tab.</summary>
   /// <param name="layoutTab">Layout tab.</param>
   protected override void Layout_AddRunoffPondGroup(RadRibbonTab layoutTab)
   {
-    RadRibbonGroup runoffpoundGroup = RibbonBuilder.AddRibbonGroupToTab(layoutTab, RibbonUINames.Layout_RunoffandPond, TextManager.Current["Layout_RunoffandPond"], ImageNames.Catchment);
-    RadRibbonButtonGroup buttonGroup = RibbonBuilder.AddButtonGroupToRibbonGroup(runoffpoundGroup, RibbonUINames.LayoutGroup4);
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PaletteCatchment"), ButtonSize.Large, ButtonStyle.LargeWithTextUnderneath);
+    RadRibbonGroup runoffpoundGroup = RibbonBuilder.AddRibbonGroupToTab(layoutTab, StormSewerRibbonGroupNames.Layout_RunoffandPond, TextManager.Current["Layout_RunoffandPond"], StandardGraphicResourceNames.Catchment);
+    RadRibbonButtonGroup buttonGroup = RibbonBuilder.AddButtonGroupToRibbonGroup(runoffpoundGroup, StormSewerRibbonButtonGroupNames.LayoutGroup4);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("PaletteCatchment"), ButtonSize.Large, ButtonStyle.Regular);
     // A second button group keeps this dropdown apart from the Catchment button.
-    RadRibbonButtonGroup buttonGroup1 = RibbonBuilder.AddButtonGroupToRibbonGroup(runoffpoundGroup, RibbonUINames.LayoutGroup5);
-    // This dropdown is named RibbonUINames.Layout_OtherStormRunoffPond, and the three items below
+    RadRibbonButtonGroup buttonGroup1 = RibbonBuilder.AddButtonGroupToRibbonGroup(runoffpoundGroup, StormSewerRibbonButtonGroupNames.LayoutGroup5);
+    // This dropdown is named StormSewerRibbonButtonNames.Layout_OtherStormRunoffPond, and the three items below
     // attach to it by that name.
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup1, RibbonCommandFactory.GetUICommand("Layout_OtherStorm"), ButtonSize.Large, ButtonStyle.LargeWithTextBelowIcon, RibbonUINames.Layout_OtherStormRunoffPond);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Layout_OtherStormRunoffPond, RibbonCommandFactory.GetUICommand("PaletteLID"), false);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Layout_OtherStormRunoffPond, RibbonCommandFactory.GetUICommand("PalettePond"), false);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Layout_OtherStormRunoffPond, RibbonCommandFactory.GetUICommand("PalettePondOutletStructure"), false);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup1, RibbonCommandFactory.GetUICommand("Layout_OtherStorm"), ButtonSize.Large, ButtonStyle.DropDown, StormSewerRibbonButtonNames.Layout_OtherStormRunoffPond);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Layout_OtherStormRunoffPond, RibbonCommandFactory.GetUICommand("PaletteLID"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Layout_OtherStormRunoffPond, RibbonCommandFactory.GetUICommand("PalettePond"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Layout_OtherStormRunoffPond, RibbonCommandFactory.GetUICommand("PalettePondOutletStructure"), false);
   }
 
   /// <summary>Adds the StormCAD-specific buttons to the Pressure group on the layout tab.</summary>
   /// <param name="layoutTab">Layout tab.</param>
   protected override void Layout_AddPressureGroup(RadRibbonTab layoutTab)
   {
-    RadRibbonGroup pressureGroup = RibbonBuilder.AddRibbonGroupToTab(layoutTab, RibbonUINames.Layout_Pressure, TextManager.Current["Layout_Pressure"], ImageNames.Pump);
-    RadRibbonButtonGroup buttonGroup = RibbonBuilder.AddButtonGroupToRibbonGroup(pressureGroup, RibbonUINames.LayoutGroup6);
+    RadRibbonGroup pressureGroup = RibbonBuilder.AddRibbonGroupToTab(layoutTab, StormSewerRibbonGroupNames.Layout_Pressure, TextManager.Current["Layout_Pressure"], StandardGraphicResourceNames.Pump);
+    RadRibbonButtonGroup buttonGroup = RibbonBuilder.AddButtonGroupToRibbonGroup(pressureGroup, StormSewerRibbonButtonGroupNames.LayoutGroup6);
     // This dropdown's name is what the seven pressure items below attach to.
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("Layout_OtherPressure"), ButtonSize.Large, ButtonStyle.LargeWithTextBelowIcon, RibbonUINames.Layout_OtherPressure);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Layout_OtherPressure, RibbonCommandFactory.GetUICommand("PalettePressurePipe"), true);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Layout_OtherPressure, RibbonCommandFactory.GetUICommand("PalettePressureJunction"), false);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Layout_OtherPressure, RibbonCommandFactory.GetUICommand("PaletteWetWell"), false);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Layout_OtherPressure, RibbonCommandFactory.GetUICommand("PaletteAirValve"), true);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Layout_OtherPressure, RibbonCommandFactory.GetUICommand("PalettePump"), false);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Layout_OtherPressure, RibbonCommandFactory.GetUICommand("PalettePumpStation"), false);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Layout_OtherPressure, RibbonCommandFactory.GetUICommand("PaletteVariableSpeedPumpBattery"), false);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup, RibbonCommandFactory.GetUICommand("Layout_OtherPressure"), ButtonSize.Large, ButtonStyle.DropDown, StormSewerRibbonButtonNames.Layout_OtherPressure);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Layout_OtherPressure, RibbonCommandFactory.GetUICommand("PalettePressurePipe"), true);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Layout_OtherPressure, RibbonCommandFactory.GetUICommand("PalettePressureJunction"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Layout_OtherPressure, RibbonCommandFactory.GetUICommand("PaletteWetWell"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Layout_OtherPressure, RibbonCommandFactory.GetUICommand("PaletteAirValve"), true);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Layout_OtherPressure, RibbonCommandFactory.GetUICommand("PalettePump"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Layout_OtherPressure, RibbonCommandFactory.GetUICommand("PalettePumpStation"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Layout_OtherPressure, RibbonCommandFactory.GetUICommand("PaletteVariableSpeedPumpBattery"), false);
   }
 
   /// <summary>Adds the StormCAD-specific buttons to the SCADA group on the layout tab.</summary>
@@ -305,26 +306,26 @@ public class StormCADWPFRibbonParentForm : StormSewerWPFRibbonParentForm
   protected override void AddProductElementTablesButtons(RadRibbonGroup elementTablesGroup)
   {
     //1st button group: links
-    RadRibbonButtonGroup buttonGroup1 = RibbonBuilder.AddButtonGroupToRibbonGroup(elementTablesGroup, RibbonUINames.ElementTablesGroup1, true);
+    RadRibbonButtonGroup buttonGroup1 = RibbonBuilder.AddButtonGroupToRibbonGroup(elementTablesGroup, StormSewerRibbonButtonGroupNames.ElementTablesGroup1, true);
     // These use the same command IDs as AddFlexTableDropDownMenuItems, laid out as buttons grouped
     // by element kind.
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup1, RibbonCommandFactory.GetUICommand("MenuItemPaletteConduit"), ButtonSize.Large, ButtonStyle.Default);
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup1, RibbonCommandFactory.GetUICommand("MenuItemPaletteLateralLink"), ButtonSize.Medium, ButtonStyle.Default);
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup1, RibbonCommandFactory.GetUICommand("MenuItemPaletteChannel"), ButtonSize.Medium, ButtonStyle.Default);
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup1, RibbonCommandFactory.GetUICommand("MenuItemPaletteGutter"), ButtonSize.Medium, ButtonStyle.Default);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup1, RibbonCommandFactory.GetUICommand("MenuItemPaletteConduit"), ButtonSize.Large, ButtonStyle.Regular);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup1, RibbonCommandFactory.GetUICommand("MenuItemPaletteLateralLink"), ButtonSize.Medium, ButtonStyle.Regular);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup1, RibbonCommandFactory.GetUICommand("MenuItemPaletteChannel"), ButtonSize.Medium, ButtonStyle.Regular);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup1, RibbonCommandFactory.GetUICommand("MenuItemPaletteGutter"), ButtonSize.Medium, ButtonStyle.Regular);
     //2nd button group: nodes
-    RadRibbonButtonGroup buttonGroup2 = RibbonBuilder.AddButtonGroupToRibbonGroup(elementTablesGroup, RibbonUINames.ElementTablesGroup2, true);
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup2, RibbonCommandFactory.GetUICommand("MenuItemPaletteCatchBasin"), ButtonSize.Large, ButtonStyle.Default);
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup2, RibbonCommandFactory.GetUICommand("MenuItemPaletteManhole"), ButtonSize.Large, ButtonStyle.Default);
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup2, RibbonCommandFactory.GetUICommand("MenuItemPaletteOutfall"), ButtonSize.Medium, ButtonStyle.Default);
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup2, RibbonCommandFactory.GetUICommand("MenuItemPaletteJunctionChamber"), ButtonSize.Medium, ButtonStyle.Default);
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup2, RibbonCommandFactory.GetUICommand("MenuItemPaletteHeadwall"), ButtonSize.Medium, ButtonStyle.Default);
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup2, RibbonCommandFactory.GetUICommand("MenuItemPaletteCrossSectionNode"), ButtonSize.Medium, ButtonStyle.Default);
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup2, RibbonCommandFactory.GetUICommand("MenuItemPaletteTapNode"), ButtonSize.Medium, ButtonStyle.Default);
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup2, RibbonCommandFactory.GetUICommand("MenuItemPalettePropertyConnection"), ButtonSize.Medium, ButtonStyle.Default);
+    RadRibbonButtonGroup buttonGroup2 = RibbonBuilder.AddButtonGroupToRibbonGroup(elementTablesGroup, StormSewerRibbonButtonGroupNames.ElementTablesGroup2, true);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup2, RibbonCommandFactory.GetUICommand("MenuItemPaletteCatchBasin"), ButtonSize.Large, ButtonStyle.Regular);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup2, RibbonCommandFactory.GetUICommand("MenuItemPaletteManhole"), ButtonSize.Large, ButtonStyle.Regular);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup2, RibbonCommandFactory.GetUICommand("MenuItemPaletteOutfall"), ButtonSize.Medium, ButtonStyle.Regular);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup2, RibbonCommandFactory.GetUICommand("MenuItemPaletteJunctionChamber"), ButtonSize.Medium, ButtonStyle.Regular);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup2, RibbonCommandFactory.GetUICommand("MenuItemPaletteHeadwall"), ButtonSize.Medium, ButtonStyle.Regular);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup2, RibbonCommandFactory.GetUICommand("MenuItemPaletteCrossSectionNode"), ButtonSize.Medium, ButtonStyle.Regular);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup2, RibbonCommandFactory.GetUICommand("MenuItemPaletteTapNode"), ButtonSize.Medium, ButtonStyle.Regular);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup2, RibbonCommandFactory.GetUICommand("MenuItemPalettePropertyConnection"), ButtonSize.Medium, ButtonStyle.Regular);
     //3rd button group: polygons
-    RadRibbonButtonGroup buttonGroup3 = RibbonBuilder.AddButtonGroupToRibbonGroup(elementTablesGroup, RibbonUINames.ElementTablesGroup3, true);
-    RibbonBuilder.AddButtonToButtonGroup(buttonGroup3, RibbonCommandFactory.GetUICommand("MenuItemPaletteCatchment"), ButtonSize.Large, ButtonStyle.Default);
+    RadRibbonButtonGroup buttonGroup3 = RibbonBuilder.AddButtonGroupToRibbonGroup(elementTablesGroup, StormSewerRibbonButtonGroupNames.ElementTablesGroup3, true);
+    RibbonBuilder.AddButtonToButtonGroup(buttonGroup3, RibbonCommandFactory.GetUICommand("MenuItemPaletteCatchment"), ButtonSize.Large, ButtonStyle.Regular);
   }
 
   /// <summary>Adds the link button used for the link element table generation.</summary>
@@ -334,11 +335,11 @@ public class StormCADWPFRibbonParentForm : StormSewerWPFRibbonParentForm
     // One command backs both the button and the first menu item. The button takes its text from
     // Report_ConduitTable instead of the command's own text, and its name lets the menu items
     // below attach.
-    RibbonBuilder.AddButtonToButtonGroup(elementTablesGroup, RibbonCommandFactory.GetUICommand("MenuItemPaletteConduit"), TextManager.Current["Report_ConduitTable"], ButtonSize.Large, ButtonStyle.LargeWithTextOnRightInDropdown, RibbonUINames.Report_ConduitTable);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Report_ConduitTable, RibbonCommandFactory.GetUICommand("MenuItemPaletteConduit"), false);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Report_ConduitTable, RibbonCommandFactory.GetUICommand("MenuItemPaletteLateralLink"), false);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Report_ConduitTable, RibbonCommandFactory.GetUICommand("MenuItemPaletteChannel"), false);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Report_ConduitTable, RibbonCommandFactory.GetUICommand("MenuItemPaletteGutter"), false);
+    RibbonBuilder.AddButtonToButtonGroup(elementTablesGroup, RibbonCommandFactory.GetUICommand("MenuItemPaletteConduit"), TextManager.Current["Report_ConduitTable"], ButtonSize.Large, ButtonStyle.DropDown, StormSewerRibbonButtonNames.Report_ConduitTable);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Report_ConduitTable, RibbonCommandFactory.GetUICommand("MenuItemPaletteConduit"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Report_ConduitTable, RibbonCommandFactory.GetUICommand("MenuItemPaletteLateralLink"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Report_ConduitTable, RibbonCommandFactory.GetUICommand("MenuItemPaletteChannel"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Report_ConduitTable, RibbonCommandFactory.GetUICommand("MenuItemPaletteGutter"), false);
   }
 
   /// <summary>Adds the node button used for the node element table generation.</summary>
@@ -346,20 +347,20 @@ public class StormCADWPFRibbonParentForm : StormSewerWPFRibbonParentForm
   protected override void Report_AddNodeDropDownButton(RadRibbonButtonGroup elementTablesGroup)
   {
     // The button and the first item share the CatchBasin command, and the button text comes from
-    // Report_CatchBasinTable. The items below attach by RibbonUINames.Report_CatchBasinTable.
-    RibbonBuilder.AddButtonToButtonGroup(elementTablesGroup, RibbonCommandFactory.GetUICommand("MenuItemPaletteCatchBasin"), TextManager.Current["Report_CatchBasinTable"], ButtonSize.Large, ButtonStyle.LargeWithTextOnRightInDropdown, RibbonUINames.Report_CatchBasinTable);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Report_CatchBasinTable, RibbonCommandFactory.GetUICommand("MenuItemPaletteCatchBasin"), false);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Report_CatchBasinTable, RibbonCommandFactory.GetUICommand("MenuItemPaletteManhole"), false);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Report_CatchBasinTable, RibbonCommandFactory.GetUICommand("MenuItemPaletteOutfall"), false);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Report_CatchBasinTable, RibbonCommandFactory.GetUICommand("MenuItemPaletteJunctionChamber"), false);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Report_CatchBasinTable, RibbonCommandFactory.GetUICommand("MenuItemPaletteHeadwall"), false);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Report_CatchBasinTable, RibbonCommandFactory.GetUICommand("MenuItemPaletteCrossSectionNode"), false);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Report_CatchBasinTable, RibbonCommandFactory.GetUICommand("MenuItemPaletteTapNode"), false);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Report_CatchBasinTable, RibbonCommandFactory.GetUICommand("MenuItemPalettePropertyConnection"), true);
+    // Report_CatchBasinTable. The items below attach by StormSewerRibbonButtonNames.Report_CatchBasinTable.
+    RibbonBuilder.AddButtonToButtonGroup(elementTablesGroup, RibbonCommandFactory.GetUICommand("MenuItemPaletteCatchBasin"), TextManager.Current["Report_CatchBasinTable"], ButtonSize.Large, ButtonStyle.DropDown, StormSewerRibbonButtonNames.Report_CatchBasinTable);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Report_CatchBasinTable, RibbonCommandFactory.GetUICommand("MenuItemPaletteCatchBasin"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Report_CatchBasinTable, RibbonCommandFactory.GetUICommand("MenuItemPaletteManhole"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Report_CatchBasinTable, RibbonCommandFactory.GetUICommand("MenuItemPaletteOutfall"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Report_CatchBasinTable, RibbonCommandFactory.GetUICommand("MenuItemPaletteJunctionChamber"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Report_CatchBasinTable, RibbonCommandFactory.GetUICommand("MenuItemPaletteHeadwall"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Report_CatchBasinTable, RibbonCommandFactory.GetUICommand("MenuItemPaletteCrossSectionNode"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Report_CatchBasinTable, RibbonCommandFactory.GetUICommand("MenuItemPaletteTapNode"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Report_CatchBasinTable, RibbonCommandFactory.GetUICommand("MenuItemPalettePropertyConnection"), true);
     // This submenu name belongs to the node table dropdown. It is distinct from the polygon
     // table's submenu, so each gets its own items.
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Report_CatchBasinTable, RibbonCommandFactory.GetUICommand("Layout_OtherStorm"), false, RibbonUINames.Home_Layout_OtherStormNodes);
-    RibbonBuilder.AddMenuItemToMenuItem(RibbonUINames.Home_Layout_OtherStormNodes, RibbonCommandFactory.GetUICommand("MenuItemPalettePondOutletStructure"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Report_CatchBasinTable, RibbonCommandFactory.GetUICommand("Layout_OtherStorm"), false, StormSewerRibbonButtonNames.Home_Layout_OtherStormNodes);
+    RibbonBuilder.AddMenuItemToMenuItem(StormSewerRibbonButtonNames.Home_Layout_OtherStormNodes, RibbonCommandFactory.GetUICommand("MenuItemPalettePondOutletStructure"), false);
   }
 
   /// <summary>Adds the polygon button used for the polygon element table generation.</summary>
@@ -368,13 +369,13 @@ public class StormCADWPFRibbonParentForm : StormSewerWPFRibbonParentForm
   {
     // The button and the first item share the Catchment command. The button text comes from
     // Report_CatchmentTable, and the items below attach by that name.
-    RibbonBuilder.AddButtonToButtonGroup(elementTablesGroup, RibbonCommandFactory.GetUICommand("MenuItemPaletteCatchment"), TextManager.Current["Report_CatchmentTable"], ButtonSize.Large,ButtonStyle.LargeWithTextOnRightInDropdown, RibbonUINames.Report_CatchmentTable);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Report_CatchmentTable,RibbonCommandFactory.GetUICommand("MenuItemPaletteCatchment"), true);
+    RibbonBuilder.AddButtonToButtonGroup(elementTablesGroup, RibbonCommandFactory.GetUICommand("MenuItemPaletteCatchment"), TextManager.Current["Report_CatchmentTable"], ButtonSize.Large,ButtonStyle.DropDown, StormSewerRibbonButtonNames.Report_CatchmentTable);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Report_CatchmentTable,RibbonCommandFactory.GetUICommand("MenuItemPaletteCatchment"), true);
     // This submenu name is separate from Home_Layout_OtherStormNodes, so LID and Pond land only
     // under the polygon table dropdown.
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Report_CatchmentTable, RibbonCommandFactory.GetUICommand("Layout_OtherStorm"), false, RibbonUINames.Home_Layout_OtherStormPolygons);
-    RibbonBuilder.AddMenuItemToMenuItem(RibbonUINames.Home_Layout_OtherStormPolygons, RibbonCommandFactory.GetUICommand("MenuItemPaletteLID"), false);
-    RibbonBuilder.AddMenuItemToMenuItem(RibbonUINames.Home_Layout_OtherStormPolygons, RibbonCommandFactory.GetUICommand("MenuItemPalettePond"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Report_CatchmentTable, RibbonCommandFactory.GetUICommand("Layout_OtherStorm"), false, StormSewerRibbonButtonNames.Home_Layout_OtherStormPolygons);
+    RibbonBuilder.AddMenuItemToMenuItem(StormSewerRibbonButtonNames.Home_Layout_OtherStormPolygons, RibbonCommandFactory.GetUICommand("MenuItemPaletteLID"), false);
+    RibbonBuilder.AddMenuItemToMenuItem(StormSewerRibbonButtonNames.Home_Layout_OtherStormPolygons, RibbonCommandFactory.GetUICommand("MenuItemPalettePond"), false);
   }
 
   /// <summary>Adds the StormCAD product specific buttons to the the reports tab.</summary>
@@ -383,24 +384,24 @@ public class StormCADWPFRibbonParentForm : StormSewerWPFRibbonParentForm
   protected override void AddProductSpecificReportButtons(RadRibbonTab reportTab)
   {
     // SW Elements group
-    RadRibbonButtonGroup elementTablesGroup = RibbonBuilder.AddButtonGroupToRibbonGroup("ReportsGroup", RibbonUINames.ElementTablesGroup4, true);
-    RibbonBuilder.AddButtonToButtonGroup(elementTablesGroup, RibbonCommandFactory.GetUICommand("DOTReport"), ButtonSize.Medium, ButtonStyle.Default);
-    RibbonBuilder.AddButtonToButtonGroup(elementTablesGroup, RibbonCommandFactory.GetUICommand("CombinedPipeNodeTable"), ButtonSize.Medium, ButtonStyle.Default);
-    RibbonBuilder.AddButtonToButtonGroup(elementTablesGroup, RibbonCommandFactory.GetUICommand("NetworkElementsTable"), ButtonSize.Medium, ButtonStyle.Default);
+    RadRibbonButtonGroup elementTablesGroup = RibbonBuilder.AddButtonGroupToRibbonGroup("ReportsGroup", StormSewerRibbonButtonGroupNames.ElementTablesGroup4, true);
+    RibbonBuilder.AddButtonToButtonGroup(elementTablesGroup, RibbonCommandFactory.GetUICommand("DOTReport"), ButtonSize.Medium, ButtonStyle.Regular);
+    RibbonBuilder.AddButtonToButtonGroup(elementTablesGroup, RibbonCommandFactory.GetUICommand("CombinedPipeNodeTable"), ButtonSize.Medium, ButtonStyle.Regular);
+    RibbonBuilder.AddButtonToButtonGroup(elementTablesGroup, RibbonCommandFactory.GetUICommand("NetworkElementsTable"), ButtonSize.Medium, ButtonStyle.Regular);
     // The Hec22 button is named so that its five report items can attach to it as dropdown
     // entries.
-    RibbonBuilder.AddButtonToButtonGroup(elementTablesGroup, RibbonCommandFactory.GetUICommand("Report_Hec22"), ButtonSize.Medium, ButtonStyle.LargeWithTextBelowIcon, RibbonUINames.Report_Hec22);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Report_Hec22, RibbonCommandFactory.GetUICommand("Hec22TableAReport"), true);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Report_Hec22, RibbonCommandFactory.GetUICommand("ReportHeadlossHec22Detailed"), false);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Report_Hec22, RibbonCommandFactory.GetUICommand("ReportHeadlossHec22Summary"), true);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Report_Hec22, RibbonCommandFactory.GetUICommand("ReportHeadlossHec22ThirdEditionDetailed"), false);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Report_Hec22, RibbonCommandFactory.GetUICommand("ReportHeadlossHec22ThirdEditionSummary"), false);
+    RibbonBuilder.AddButtonToButtonGroup(elementTablesGroup, RibbonCommandFactory.GetUICommand("Report_Hec22"), ButtonSize.Medium, ButtonStyle.DropDown, StormSewerRibbonButtonNames.Report_Hec22);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Report_Hec22, RibbonCommandFactory.GetUICommand("Hec22TableAReport"), true);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Report_Hec22, RibbonCommandFactory.GetUICommand("ReportHeadlossHec22Detailed"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Report_Hec22, RibbonCommandFactory.GetUICommand("ReportHeadlossHec22Summary"), true);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Report_Hec22, RibbonCommandFactory.GetUICommand("ReportHeadlossHec22ThirdEditionDetailed"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Report_Hec22, RibbonCommandFactory.GetUICommand("ReportHeadlossHec22ThirdEditionSummary"), false);
 
 
     // The AASHTO button is named for the same reason, so its two headloss reports attach below it.
-    RibbonBuilder.AddButtonToButtonGroup(elementTablesGroup, RibbonCommandFactory.GetUICommand("Report_AASHTO"), ButtonSize.Medium, ButtonStyle.LargeWithTextBelowIcon, RibbonUINames.Report_AASHTO);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Report_AASHTO, RibbonCommandFactory.GetUICommand("ReportHeadlossAASHTODetailed"), false);
-    RibbonBuilder.AddMenuItemToDropDownButton(RibbonUINames.Report_AASHTO, RibbonCommandFactory.GetUICommand("ReportHeadlossAASHTOSummary"), false);
+    RibbonBuilder.AddButtonToButtonGroup(elementTablesGroup, RibbonCommandFactory.GetUICommand("Report_AASHTO"), ButtonSize.Medium, ButtonStyle.DropDown, StormSewerRibbonButtonNames.Report_AASHTO);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Report_AASHTO, RibbonCommandFactory.GetUICommand("ReportHeadlossAASHTODetailed"), false);
+    RibbonBuilder.AddMenuItemToDropDownButton(StormSewerRibbonButtonNames.Report_AASHTO, RibbonCommandFactory.GetUICommand("ReportHeadlossAASHTOSummary"), false);
   }
 
     /// <summary>Creates a RibbonUICommandFactoryBase specific to StormCAD.</summary>
@@ -429,7 +430,7 @@ public class StormCADWPFRibbonParentForm : StormSewerWPFRibbonParentForm
         // The current project is read as an IDomainProject to reach its data set, and every lookup
         // below goes through that data set.
         IDomainDataSet dataSet = (ParentFormModel.CurrentProject as IDomainProject).DomainDataSet;
-        IField scenarioLabelField = dataSet.ScenarioManager.ModelingElementField(ModelingElementFields.Label);
+        IField scenarioLabelField = dataSet.ScenarioManager.ModelingElementField(StandardModelingElementFieldID.Label);
         // The label is a plain cast, so a null label passes through as null into the tooltip
         // format.
         string scenarioLabel = (string)scenarioLabelField.GetValue(scenarioID);
@@ -470,7 +471,7 @@ public class StormCADWPFRibbonParentForm : StormSewerWPFRibbonParentForm
     {
         // The icon is loaded from the assembly that holds MelrevikParentFormUIModel, so the
         // resource must live in that assembly.
-        return (System.Drawing.Icon)GraphicResourceManager.Current[ImageNames.MelrevikIcon,
+        return (System.Drawing.Icon)GraphicResourceManager.Current[StandardGraphicResourceNames.MelrevikIcon,
                     System.Reflection.Assembly.GetAssembly(typeof(MelrevikParentFormUIModel))];
     }
 
@@ -492,7 +493,7 @@ public class StormCADWPFRibbonParentForm : StormSewerWPFRibbonParentForm
 
       // This uses the same image name as GetProductIcon, but looks it up without an assembly
       // argument.
-      this.Icon = (System.Drawing.Icon)GraphicResourceManager.Current[ImageNames.MelrevikIcon];
+      this.Icon = (System.Drawing.Icon)GraphicResourceManager.Current[StandardGraphicResourceNames.MelrevikIcon];
       this.ResetZOrder();
     }
 

@@ -5,13 +5,10 @@ using Syrofen.Drawing.UI.Integration.Support.Commands.Backstage;
 using Syrofen.Melrevik.Starter.Support.Commands.Backstage;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.UI.Integration;
-using Syrofen.Framework.UI.Integration.Data;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.StormSewerProduct.UI.Integration;
 using Syrofen.StormSewerProduct.UI.Integration.Support.Commands;
 using Syrofen.StormSewerProduct.UI.Integration.Support.Commands.Backstage;
-using Syrofen.StormSewerProduct.UI.Integration.Support.Commands.Component;
-using Syrofen.StormSewerProduct.UI.Integration.Support.Commands.Ribbon;
 
 namespace Syrofen.Melrevik.Starter.Support.Commands
 {
