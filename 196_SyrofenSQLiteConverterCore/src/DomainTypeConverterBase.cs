@@ -107,10 +107,11 @@ namespace Syrofen.SQLiteConverter.Core
               table.ParentFromTableName = GetJetCollectionTableName(jetType, fieldType.ParentCollectionFieldType);
             }
 
-            // Set when the parent collection is itself a member of another collection.
+            // Set when the parent collection is itself a member of another collection: the table of
+            // that outer collection (the one the parent collection's field is held in).
             if (fieldType.ParentCollectionFieldType.IsCollectionMemberField)
             {
-              table.NestedCollectionTableName = GetJetCollectionTableName(jetType, fieldType.ParentCollectionFieldType.ParentCollectionFieldType);
+              table.NestedCollectionTableName = GetJetCollectionTableName(jetType, fieldType.ParentCollectionFieldType);
             }
           }
 

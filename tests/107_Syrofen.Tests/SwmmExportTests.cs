@@ -1,5 +1,6 @@
 using System.Collections;
 using System.IO;
+using System.Text.RegularExpressions;
 using Syrofen.Calculations.HydrologyHydraulics.Calculations;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
@@ -165,7 +166,7 @@ namespace Syrofen.SwmmInputBuilder.Tests
             ((IEditField)dataSet.FieldManager.SystemRecordField("SystemStormEventID", (int)AlternativeType.RainfallRunoffAlternative)).SetValue(rainfallRunoff, guid);
         }
 
-        [Fact(Skip = "Open: the export gets through the calculation options and stops at the catchments' land use and initial buildup tables (collections of the WaterQuality alternative), which 137's schema cannot hold yet: 137's catchment engine input reads the whole alternative record, and 131's bulk reader selects a collection field as a column. The rain gage's depth table (a collection inside the storms' collection) is not held either: 196's converter finds no parent collection for such a field of an older model. Past them: LID_ParentCatchment, which 107 reads as a field outside any alternative (137's schema table has no form for one), the manholes' NodeConditional element types, which no data set has, and notices of about 100 message keys that no validator is registered under")]
+        [Fact]
         public void DynamicModelIsWrittenToTheInputFile()
         {
             using (DynamicModel model = new DynamicModel())
@@ -185,8 +186,41 @@ namespace Syrofen.SwmmInputBuilder.Tests
                 string fileName = Path.Combine(model.Folder, "model.inp");
                 IList notifications = NewBuilder(dataSet, model.Folder).BuildFile(fileName);
                 string text = File.ReadAllText(fileName);
-                Assert.Contains("[JUNCTIONS]", text);
+                // Junctions: invert and maximum depth (ground less invert) in feet.
+                string junctions = Section(text, "JUNCTIONS");
+                Assert.Matches(@"(?m)^J-1 110 6 0 ", junctions);
+                Assert.Matches(@"(?m)^J-2 108 6 0 ", junctions);
+                Assert.Matches(@"(?m)^J-3 106 6 0 ", junctions);
+                Assert.DoesNotContain("O-1", junctions);
+                // Conduits: their nodes, length (from the geometry) and Manning's n.
+                string conduits = Section(text, "CONDUITS");
+                Assert.Matches(@"(?m)^C-1 J-1 J-2 300 0\.013 ", conduits);
+                Assert.Matches(@"(?m)^C-2 J-2 J-3 300 0\.013 ", conduits);
+                Assert.Matches(@"(?m)^C-3 J-3 O-1 300 0\.013 ", conduits);
+                // Cross-sections: circular, the diameter in feet, one barrel.
+                string sections = Section(text, "XSECTIONS");
+                Assert.Matches(@"(?m)^C-1 CIRCULAR 1\.5 0 0 0 1", sections);
+                Assert.Matches(@"(?m)^C-2 CIRCULAR 2 0 0 0 1", sections);
+                Assert.Matches(@"(?m)^C-3 CIRCULAR 2\.5 0 0 0 1", sections);
+                // Subcatchments: the storm's rain gage, the outflow node, area (acres), percent
+                // impervious, width (feet) and slope (percent).
+                string subcatchments = Section(text, "SUBCATCHMENTS");
+                Assert.Matches(@"(?m)^S-1 (\S+) J-1 2\.5 40 400 1 ", subcatchments);
+                Assert.Matches(@"(?m)^S-2 (\S+) J-2 4 40 400 1 ", subcatchments);
+                string gage = Regex.Match(subcatchments, @"(?m)^S-1 (\S+)").Groups[1].Value;
+                // The rain gage: the storm's hourly depths as a volume series.
+                Assert.Matches(@"(?m)^" + Regex.Escape(gage) + @" VOLUME 01:00:00 1\.0 TIMESERIES " + Regex.Escape(gage) + "_TS ", Section(text, "RAINGAGES"));
+                Assert.Matches(@"(?m)^" + Regex.Escape(gage) + @"_TS\s+01:00:00 0\.5 ", Section(text, "TIMESERIES"));
             }
+        }
+
+        /// <summary>The lines of an input file's section, up to the next section.</summary>
+        private static string Section(string text, string name)
+        {
+            int start = text.IndexOf("[" + name + "]");
+            Assert.True(start >= 0, name);
+            int end = text.IndexOf("\n[", start + 1);
+            return end < 0 ? text.Substring(start) : text.Substring(start, end - start);
         }
     }
 }

@@ -45,7 +45,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Tests
             Set(dataSet, DomainElementType.CatchmentElementManager, "Hydrologic", "LossMethodType", ids.Catchment, (int)LossMethodTypeEnum.GreenAndAmptType);
             Set(dataSet, DomainElementType.CatchmentElementManager, "Hydrologic", "Hydrologic_TimeOfConcentration", ids.Catchment, 0.25);
             ((IEditField)dataSet.FieldManager.SupportElementField("LIDControlType", (int)SupportElementType.LIDControl)).SetValue(ids.Control, 2);
-            Set(dataSet, DomainElementType.LIDElementManager, "Hydrologic", "LID_ParentCatchment", ids.Lid, ids.Catchment);
+            // The parent catchment is a field of the element itself (outside any alternative).
+            ((IEditField)dataSet.DomainElementManager((int)DomainElementType.LIDElementManager).DomainElementField("LID_ParentCatchment")).SetValue(ids.Lid, ids.Catchment);
             Set(dataSet, DomainElementType.LIDElementManager, "Hydrologic", "Hydrologic_LIDControlID", ids.Lid, ids.Control);
             Set(dataSet, DomainElementType.LIDElementManager, "Hydrologic", "Hydrologic_LIDControlArea", ids.Lid, 120.0);
             Set(dataSet, DomainElementType.WetWellElementManager, "Physical", "Physical_TankBaseElevation", ids.WetWell, 95.0);
@@ -58,7 +59,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Tests
             Assert.Equal(101.5, (double)Get(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_InvertElevation", ids.Up), 6);
             Assert.Equal(0.9, (double)Get(dataSet, DomainElementType.ConduitElementManager, "Physical", "ConduitRise", ids.Conduit), 6);
             Assert.Equal(2500.0, (double)Get(dataSet, DomainElementType.CatchmentElementManager, "Hydrologic", "Hydrologic_Area", ids.Catchment), 6);
-            Assert.Equal(ids.Catchment, (int)Get(dataSet, DomainElementType.LIDElementManager, "Hydrologic", "LID_ParentCatchment", ids.Lid));
+            Assert.Equal(ids.Catchment, (int)dataSet.DomainElementManager((int)DomainElementType.LIDElementManager).DomainElementField("LID_ParentCatchment").GetValue(ids.Lid));
             Assert.Equal(ids.Control, (int)Get(dataSet, DomainElementType.LIDElementManager, "Hydrologic", "Hydrologic_LIDControlID", ids.Lid));
             Assert.Equal(120.0, (double)Get(dataSet, DomainElementType.LIDElementManager, "Hydrologic", "Hydrologic_LIDControlArea", ids.Lid), 6);
             Assert.Equal(2, (int)dataSet.FieldManager.SupportElementField("LIDControlType", (int)SupportElementType.LIDControl).GetValue(ids.Control));

@@ -52,9 +52,13 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             {
                 int fieldTypeID = fieldTypeIDs[i];
                 // Only top-level fields are bulk-loaded; enumerated-member and collection fields
-                // are left out of both lists and are read on demand through GetValues.
+                // (a collection itself has no column) and the fields that another type of the
+                // element's chain holds (their columns are in that type's table) are left out of
+                // both lists and are read on demand through GetValues.
                 if (DataConnection.DomainElementFieldTypeDataBroker.GetEnumeratedTypeMemberParentID(fieldTypeID) == 0 &&
-                    DataConnection.DomainElementFieldTypeDataBroker.GetCollectionFieldTypeParentID(fieldTypeID) == 0)
+                    DataConnection.DomainElementFieldTypeDataBroker.GetCollectionFieldTypeParentID(fieldTypeID) == 0 &&
+                    DataConnection.DomainElementFieldTypeDataBroker.GetFieldDataType(fieldTypeID) != FieldDataType.Collection &&
+                    DataConnection.DomainElementTypeDataBroker.GetBaseParentIDSupportingFieldTypeID(domainElementTypeID, fieldTypeID) == domainElementTypeID)
                 {
                     // Double fields and all other fields go into separate lists because the bulk
                     // load builds a double dictionary for the first and an object dictionary for

@@ -920,6 +920,13 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                     }
                 }
 
+                // Collections inside another collection's rows (a storm's depths) keep their counts
+                // in those rows, which this pass does not cover: they are skipped as well.
+                if (!collectionField.IsNull("CollectionFieldTypeID") && collectionField.CollectionFieldTypeID != 0)
+                {
+                    continue;
+                }
+
                 // The cached count field is taken to be the field type whose ID directly follows
                 // the collection's ID. For example, a collection with field type ID 120 keeps its
                 // count in field type 121.

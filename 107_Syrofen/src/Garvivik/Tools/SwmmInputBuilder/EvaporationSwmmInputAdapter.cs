@@ -98,42 +98,44 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
         /// <summary>
         /// Field names must match the stored system field names exactly, including the spelling
-        /// "Feburary", or the lookup will not find the field.
+        /// "Feburary", or the lookup will not find the field. They are the RainfallRunoff
+        /// alternative's system fields (ElementType is the notices' element type).
         /// </summary>
         private void InitalizeFields()
         {
-            m_EvapType = DynamicDomainDataSet.FieldManager.SystemRecordField("EvaporationType", ElementType);
-            m_ConstantEvapRate = DynamicDomainDataSet.FieldManager.SystemRecordField("ConstantEvaporationType_ConstantEvaporation", ElementType);
-            m_EvapTimeSeries = DynamicDomainDataSet.FieldManager.SystemRecordField("TimeEvaporationCurve", ElementType);
-            m_TimeSeriesCount = DynamicDomainDataSet.FieldManager.SystemRecordField("TimeEvaporationCurveCount", ElementType);
+            int alternativeType = (int)AlternativeType.RainfallRunoffAlternative;
+            m_EvapType = DynamicDomainDataSet.FieldManager.SystemRecordField("EvaporationType", alternativeType);
+            m_ConstantEvapRate = DynamicDomainDataSet.FieldManager.SystemRecordField("ConstantEvaporationType_ConstantEvaporation", alternativeType);
+            m_EvapTimeSeries = DynamicDomainDataSet.FieldManager.SystemRecordField("TimeEvaporationCurve", alternativeType);
+            m_TimeSeriesCount = DynamicDomainDataSet.FieldManager.SystemRecordField("TimeEvaporationCurveCount", alternativeType);
 
-            m_Jan = DynamicDomainDataSet.FieldManager.SystemRecordField("MonthlyEvaporationType_January", ElementType);
-            m_Feb = DynamicDomainDataSet.FieldManager.SystemRecordField("MonthlyEvaporationType_Feburary", ElementType);
-            m_March = DynamicDomainDataSet.FieldManager.SystemRecordField("MonthlyEvaporationType_March", ElementType);
-            m_April = DynamicDomainDataSet.FieldManager.SystemRecordField("MonthlyEvaporationType_April", ElementType);
-            m_May = DynamicDomainDataSet.FieldManager.SystemRecordField("MonthlyEvaporationType_May", ElementType);
-            m_June = DynamicDomainDataSet.FieldManager.SystemRecordField("MonthlyEvaporationType_June", ElementType);
-            m_July = DynamicDomainDataSet.FieldManager.SystemRecordField("MonthlyEvaporationType_July", ElementType);
-            m_August = DynamicDomainDataSet.FieldManager.SystemRecordField("MonthlyEvaporationType_August", ElementType);
-            m_Sept = DynamicDomainDataSet.FieldManager.SystemRecordField("MonthlyEvaporationType_September", ElementType);
-            m_Oct = DynamicDomainDataSet.FieldManager.SystemRecordField("MonthlyEvaporationType_October", ElementType);
-            m_Nov = DynamicDomainDataSet.FieldManager.SystemRecordField("MonthlyEvaporationType_November", ElementType);
-            m_Dec = DynamicDomainDataSet.FieldManager.SystemRecordField("MonthlyEvaporationType_December", ElementType);
+            m_Jan = DynamicDomainDataSet.FieldManager.SystemRecordField("MonthlyEvaporationType_January", alternativeType);
+            m_Feb = DynamicDomainDataSet.FieldManager.SystemRecordField("MonthlyEvaporationType_Feburary", alternativeType);
+            m_March = DynamicDomainDataSet.FieldManager.SystemRecordField("MonthlyEvaporationType_March", alternativeType);
+            m_April = DynamicDomainDataSet.FieldManager.SystemRecordField("MonthlyEvaporationType_April", alternativeType);
+            m_May = DynamicDomainDataSet.FieldManager.SystemRecordField("MonthlyEvaporationType_May", alternativeType);
+            m_June = DynamicDomainDataSet.FieldManager.SystemRecordField("MonthlyEvaporationType_June", alternativeType);
+            m_July = DynamicDomainDataSet.FieldManager.SystemRecordField("MonthlyEvaporationType_July", alternativeType);
+            m_August = DynamicDomainDataSet.FieldManager.SystemRecordField("MonthlyEvaporationType_August", alternativeType);
+            m_Sept = DynamicDomainDataSet.FieldManager.SystemRecordField("MonthlyEvaporationType_September", alternativeType);
+            m_Oct = DynamicDomainDataSet.FieldManager.SystemRecordField("MonthlyEvaporationType_October", alternativeType);
+            m_Nov = DynamicDomainDataSet.FieldManager.SystemRecordField("MonthlyEvaporationType_November", alternativeType);
+            m_Dec = DynamicDomainDataSet.FieldManager.SystemRecordField("MonthlyEvaporationType_December", alternativeType);
 
-            m_panJan = DynamicDomainDataSet.FieldManager.SystemRecordField("ClimateFileType_JanPanCoefficient", ElementType);
-            m_panFeb = DynamicDomainDataSet.FieldManager.SystemRecordField("ClimateFileType_FebPanCoefficient", ElementType);
-            m_panMar = DynamicDomainDataSet.FieldManager.SystemRecordField("ClimateFileType_MarPanCoefficient", ElementType);
-            m_panApr = DynamicDomainDataSet.FieldManager.SystemRecordField("ClimateFileType_AprPanCoefficient", ElementType);
-            m_panMay = DynamicDomainDataSet.FieldManager.SystemRecordField("ClimateFileType_MayPanCoefficient", ElementType);
-            m_panJun = DynamicDomainDataSet.FieldManager.SystemRecordField("ClimateFileType_JunPanCoefficient", ElementType);
-            m_panJul = DynamicDomainDataSet.FieldManager.SystemRecordField("ClimateFileType_JulPanCoefficient", ElementType);
-            m_panAug = DynamicDomainDataSet.FieldManager.SystemRecordField("ClimateFileType_AugPanCoefficient", ElementType);
-            m_panSep = DynamicDomainDataSet.FieldManager.SystemRecordField("ClimateFileType_SepPanCoefficient", ElementType);
-            m_panOct = DynamicDomainDataSet.FieldManager.SystemRecordField("ClimateFileType_OctPanCoefficient", ElementType);
-            m_panNov = DynamicDomainDataSet.FieldManager.SystemRecordField("ClimateFileType_NovPanCoefficient", ElementType);
-            m_panDec = DynamicDomainDataSet.FieldManager.SystemRecordField("ClimateFileType_DecPanCoefficient", ElementType);
+            m_panJan = DynamicDomainDataSet.FieldManager.SystemRecordField("ClimateFileType_JanPanCoefficient", alternativeType);
+            m_panFeb = DynamicDomainDataSet.FieldManager.SystemRecordField("ClimateFileType_FebPanCoefficient", alternativeType);
+            m_panMar = DynamicDomainDataSet.FieldManager.SystemRecordField("ClimateFileType_MarPanCoefficient", alternativeType);
+            m_panApr = DynamicDomainDataSet.FieldManager.SystemRecordField("ClimateFileType_AprPanCoefficient", alternativeType);
+            m_panMay = DynamicDomainDataSet.FieldManager.SystemRecordField("ClimateFileType_MayPanCoefficient", alternativeType);
+            m_panJun = DynamicDomainDataSet.FieldManager.SystemRecordField("ClimateFileType_JunPanCoefficient", alternativeType);
+            m_panJul = DynamicDomainDataSet.FieldManager.SystemRecordField("ClimateFileType_JulPanCoefficient", alternativeType);
+            m_panAug = DynamicDomainDataSet.FieldManager.SystemRecordField("ClimateFileType_AugPanCoefficient", alternativeType);
+            m_panSep = DynamicDomainDataSet.FieldManager.SystemRecordField("ClimateFileType_SepPanCoefficient", alternativeType);
+            m_panOct = DynamicDomainDataSet.FieldManager.SystemRecordField("ClimateFileType_OctPanCoefficient", alternativeType);
+            m_panNov = DynamicDomainDataSet.FieldManager.SystemRecordField("ClimateFileType_NovPanCoefficient", alternativeType);
+            m_panDec = DynamicDomainDataSet.FieldManager.SystemRecordField("ClimateFileType_DecPanCoefficient", alternativeType);
 
-            m_DryOnlyField = DynamicDomainDataSet.FieldManager.SystemRecordField("RainfallRunoff_EvapDuringDryPeriods", ElementType);
+            m_DryOnlyField = DynamicDomainDataSet.FieldManager.SystemRecordField("RainfallRunoff_EvapDuringDryPeriods", alternativeType);
         }
 
         #endregion

@@ -131,31 +131,33 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                                      true, DataChunkletType.Bulk);
             SwmmDataHelper.Instance.ApplyToDataChunk(baseLinkDataMgr, _BaseLinkData);
 
+            // The inverts, maximum flow and H2S fields are the physical link type's (the conduits' and
+            // channels' parent; the water product's pipe type is no storm or sewer link).
             SwmmDataHelper.DataManager dataMgr = new SwmmDataHelper.DataManager();
             dataMgr.AddEntry("Physical_SetInvertToUpstream",
-                             DomainElementType.IdahoPipeElementManager, AlternativeType.PhysicalAlternative,
+                             DomainElementType.PhysicalLinkElementManager, AlternativeType.PhysicalAlternative,
                              true, DataChunkletType.Bulk);
-            dataMgr.AddEntry("Physical_UpstreamInvert", DomainElementType.IdahoPipeElementManager,
+            dataMgr.AddEntry("Physical_UpstreamInvert", DomainElementType.PhysicalLinkElementManager,
                              AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk);
             dataMgr.AddEntry("Physical_SetInvertToDownstream",
-                             DomainElementType.IdahoPipeElementManager, AlternativeType.PhysicalAlternative,
+                             DomainElementType.PhysicalLinkElementManager, AlternativeType.PhysicalAlternative,
                              true, DataChunkletType.Bulk);
-            dataMgr.AddEntry("Physical_DownstreamInvert", DomainElementType.IdahoPipeElementManager,
+            dataMgr.AddEntry("Physical_DownstreamInvert", DomainElementType.PhysicalLinkElementManager,
                              AlternativeType.PhysicalAlternative, true, DataChunkletType.Bulk);
             // Maximum flow has an extra validation message key, unlike the other pipe fields.
             dataMgr.AddEntry("Physical_MaximumFlow",
-                             DomainElementType.IdahoPipeElementManager, AlternativeType.PhysicalAlternative, true,
+                             DomainElementType.PhysicalLinkElementManager, AlternativeType.PhysicalAlternative, true,
                              DataChunkletType.Bulk, MessageKeys.SwmmInputBuilder_ManholeReallyHighValue);
-            _PhysicalLinkData = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(dataMgr, DomainElementType.IdahoPipeElementManager, AlternativeType.PhysicalAlternative);
+            _PhysicalLinkData = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(dataMgr, DomainElementType.PhysicalLinkElementManager, AlternativeType.PhysicalAlternative);
             
             SwmmDataHelper.DataManager dataMgrWQ = new SwmmDataHelper.DataManager();
-            dataMgrWQ.AddEntry("WaterQuality_H2SFluxCoefficient", DomainElementType.IdahoPipeElementManager,
+            dataMgrWQ.AddEntry("WaterQuality_H2SFluxCoefficient", DomainElementType.PhysicalLinkElementManager,
                              AlternativeType.WaterQualityAlternative, true, DataChunkletType.Bulk);
-            dataMgrWQ.AddEntry("WaterQuality_H2SLossFactor", DomainElementType.IdahoPipeElementManager,
+            dataMgrWQ.AddEntry("WaterQuality_H2SLossFactor", DomainElementType.PhysicalLinkElementManager,
                                AlternativeType.WaterQualityAlternative, true, DataChunkletType.Bulk);
-            dataMgrWQ.AddEntry("WaterQuality_H2STemperature", DomainElementType.IdahoPipeElementManager,
+            dataMgrWQ.AddEntry("WaterQuality_H2STemperature", DomainElementType.PhysicalLinkElementManager,
                                AlternativeType.WaterQualityAlternative, true, DataChunkletType.Bulk);
-            _WaterQualityData = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(dataMgrWQ, DomainElementType.IdahoPipeElementManager, AlternativeType.WaterQualityAlternative);
+            _WaterQualityData = SwmmDataHelper.Instance.GetAlternativeReaderDataChunk(dataMgrWQ, DomainElementType.PhysicalLinkElementManager, AlternativeType.WaterQualityAlternative);
         }
 
         public override bool IsValidElement()

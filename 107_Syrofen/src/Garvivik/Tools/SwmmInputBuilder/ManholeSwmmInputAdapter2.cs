@@ -49,12 +49,14 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             SwmmDataHelper.Instance.ApplyAlternativeReaderToDataChunk(manager, DomainElementType.ManholeElementManager, AlternativeType.PhysicalAlternative, dataChunk);
 
             manager.Reset();
-            manager.AddEntry("InitialSettings_InitialDepth", DomainElementType.NodeConditionalBoundary,
+            // The initial depth and the invert are held by the gravity node type (the conditional node types of
+            // another version, which no data set has).
+            manager.AddEntry("InitialSettings_InitialDepth", DomainElementType.GravityNodeElementManager,
                              AlternativeType.InitialSettingsAlternative, true, DataChunkletType.Bulk, MessageKeys.SwmmInputBuilder_ManholeReallyHighValue);
             SwmmDataHelper.Instance.ApplyToDataChunk(manager, dataChunk);
 
             manager.Reset();
-            manager.AddEntry("Physical_InvertElevation", DomainElementType.NodeConditional, AlternativeType.PhysicalAlternative,
+            manager.AddEntry("Physical_InvertElevation", DomainElementType.GravityNodeElementManager, AlternativeType.PhysicalAlternative,
                 true, DataChunkletType.Bulk);
             SwmmDataHelper.Instance.ApplyToDataChunk(manager, dataChunk);
         }

@@ -257,11 +257,12 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     private void WriteOutTimeSeries(int stormIndex, StormEventGroupTypeEnum groupType, string stormLabel)
     {
         IField startTimeField = _CurrentStormEventGroupCollection.Field("StormEvent_StartTime");
-        ((IUnitizedField) startTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+        // The start and the increment are read in seconds, the unit SWMM's time steps are built from.
+        ((IUnitizedField) startTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
         IField endTimeField = _CurrentStormEventGroupCollection.Field("StormEvent_EndTime");
         ((IUnitizedField) endTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
         IField incrementField = _CurrentStormEventGroupCollection.Field("StormEvent_Increment");
-        ((IUnitizedField) incrementField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+        ((IUnitizedField) incrementField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
         IField snowCatchFactorField = _CurrentStormEventGroupCollection.Field("StormEventsCollection_SnowCatchFactor");
 
         IField depthTypeField = _CurrentStormEventGroupCollection.Field("StormEventDepthType");
@@ -327,7 +328,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         IUnitizedField incrementField = _CurrentStormEventGroupCollection.Field(incrementFieldLabel) as IUnitizedField;
         // This working unit matches the one WriteOutTimeSeries sets on the same field, so the
         // interval on the gage row and the series times are read the same way.
-        incrementField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+        incrementField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
         double incrementValue = incrementField.GetDoubleValue(index);
 
         // Pass in the time interval number and obtain a SWMM time interval string

@@ -311,7 +311,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         /// </summary>
         IField SystemRecordField(string fieldName)
         {
-            return DynamicDomainDataSet.FieldManager.SystemRecordField(fieldName, ElementType);
+            // The RainfallRunoff alternative's system fields (ElementType is the notices' element type).
+            return DynamicDomainDataSet.FieldManager.SystemRecordField(fieldName, (int)AlternativeType.RainfallRunoffAlternative);
         }
 
         /// <summary>

@@ -246,6 +246,116 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
             _Instance.Add(new ValidatorGeneric(MessageKeys.SwmWhatIfSameRunOrder, NotificationLevel.Error, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmNoConverge, NotificationLevel.Error, false));
             _Instance.Add(new ValidatorGeneric(MessageKeys.swmInteroplation1, NotificationLevel.Error, false));
+            // The checks that the element adapters' data entries and contracts name, which no validator of
+            // this part makes: each key gets the generic validator (it passes; its notice is raised only where
+            // an adapter raises it without validating). A value above zero, not negative, and a reference set
+            // are checked by the validators above.
+            foreach (MessageKeys key in new MessageKeys[] {
+                MessageKeys.CSDChannelNotConnectToCrossSectionNode,
+                MessageKeys.CURVEINPUTSECTION_BLANKPONDINITIALDEFICIENT,
+                MessageKeys.Calculations_20143, MessageKeys.CatchBasinConstantAreaTypeSurfaceConstantAreaMissing,
+                MessageKeys.CatchmentImperviousPercentageIsLessThanTotalLIDPercentage,
+                MessageKeys.ConduitStartDoesNotExistMessageKey, MessageKeys.ConduitStopDoesNotExistMessageKey,
+                MessageKeys.ControlStructureInvalid, MessageKeys.CrestElevationMustBeLessThanTopElevation,
+                MessageKeys.CurveCountMessage, MessageKeys.CurveValidator, MessageKeys.DATAMANAGERFIELDINFO_INVALIDFACTOR,
+                MessageKeys.DEPTH_RATIO_VOLUME_RATIO_CURVE_COUNT, MessageKeys.DOMAINFIELDRANGEMANIPULATOR_INVALIDMINIMUMVALUE,
+                MessageKeys.DataRetrieval_RecoverableNull_OKWarning_1, MessageKeys.DataSource_SwmmLIDControl,
+                MessageKeys.DataSource_SwmmLIDControl_Soil, MessageKeys.DefaultMessageKeys_LibraryInvalid,
+                MessageKeys.DefaultMessageKeys_LibraryNotFound, MessageKeys.DefaultMessageKeys_LibraryOutOfRange,
+                MessageKeys.Default_CFG_PropertyNotAboveProperty, MessageKeys.Default_CFG_PropertyNotSmallerThanProperty,
+                MessageKeys.Default_CFG_PropertyOutOfRange, MessageKeys.DisconnectedPumpNonVirtualIncomingLink,
+                MessageKeys.DiversionLink_Cutoff_InvalidProperty_Invalid, MessageKeys.DiversionLink_Weir_InvalidProperty_Invalid,
+                MessageKeys.DividerRatingCurveIsInvalid, MessageKeys.Generic_ParamContext, MessageKeys.Generic_Time,
+                MessageKeys.HydrologicInletsKinematicWaveRoutingMethodIsNotAllowed, MessageKeys.Ignore,
+                MessageKeys.Integer_Minimum_Exclusive, MessageKeys.InvalidInputValueUsedForCalculationDescription,
+                MessageKeys.LIDAreaExceedsSubCatchmentArea, MessageKeys.LIDControlArea,
+                MessageKeys.LIDControlID, MessageKeys.MSG_INVALID_RAIN_DATAFILE_TYPE,
+                MessageKeys.MSG_INVALID_STORM_EVENT_GROUP_TYPE, MessageKeys.MissingData, MessageKeys.MissingRequiredData,
+                MessageKeys.NoRainFile, MessageKeys.NonNegativeNonZeroDouble,
+                MessageKeys.OutOfRangeIntegerInput, MessageKeys.OutOfRangeValueDescription,
+                MessageKeys.OutletOptionCatchbasinDesignatoinCalculationRequired, MessageKeys.PatternSetupRecordMissing,
+                MessageKeys.PropertyLabel_CulvertCode, MessageKeys.PumpCurveRowCountMustBeBetweenTwoAndTwentyThousand,
+                MessageKeys.RainfallNotPartOfStormEventGroup, MessageKeys.Range_0_to_50, MessageKeys.Range_0_to_90,
+                MessageKeys.SWMMInputBuilder_MissingData,
+                MessageKeys.StormSewer_DepressedGutterCrossSlopeInvalid, MessageKeys.SumpInletOnlyWithConventionalGutter,
+                MessageKeys.SurfaceConstantAreaTypeStorageMessageKey, MessageKeys.SurfaceDepthAreaListCountMessageKey,
+                MessageKeys.SurfaceStorageTypeMessageKey, MessageKeys.SwmmFlowMonitoring_WiltingPoint,
+                MessageKeys.SwmmInletData_HydrologicCurveListItemCount, MessageKeys.SwmmInletData_MaximumCapacity,
+                MessageKeys.SwmmInletData_PercentCapture, MessageKeys.SwmmInputBuilderError,
+                MessageKeys.SwmmInputBuilder_ManholeReallyHighValue, MessageKeys.SwmmInputBuilder_SurfaceStorageTypis,
+                MessageKeys.SwmmPumpDownstreamLinkIDInvalid, MessageKeys.SwmmValidation_FieldCapacity,
+                MessageKeys.SwmmValidation_WiltingPoint,
+                MessageKeys.TrapezoidalGutterBottomwidthLessGrateWidth, MessageKeys.UnexpectedEnumerationInput,
+                MessageKeys.UnexpectedNullValue, MessageKeys.UnexpectedNumericalValue, MessageKeys.UninitializedString,
+                MessageKeys.UnitizedFieldOutOfRange, MessageKeys.VARIABLE_AREA_TANK_SECTION_TYPE_TOTAL_ACTIVE_VOLUME,
+                MessageKeys.Validation_20137, MessageKeys.Validation_20141,
+                MessageKeys.Validation_GarvivikValidate_CulvertCode_Duplicate, MessageKeys.WrongNumberOfLoadingUnits,
+                MessageKeys.kPhysicalPipeDiameterAttributeDataMissingOrSuspect })
+            {
+                _Instance.Add(new ValidatorGeneric(key, NotificationLevel.Error, false));
+            }
+            // The checks whose callers name them under other keys than the validators' own (with the
+            // validators' arguments): each validator is registered under its callers' key too.
+            _Instance.Add(MessageKeys.AdverseSlopeWarning, new AdverseSlopeValidatior());
+            _Instance.Add(MessageKeys.kAdverseConduitSlopeExistsKey, new AdverseSlopeValidatior());
+            _Instance.Add(MessageKeys.CSDCrossSectionTrapezoidalAreaZero, new TrapezoidalChannelAreaTooSmall());
+            _Instance.Add(MessageKeys.Invalid_Curve_Table, new CurveValidator());
+            _Instance.Add(MessageKeys.SWMMFLOWSIMULATIONDATAMANAGER_INVALIDELEVATIONAREACURVE, new CurveValidator());
+            _Instance.Add(MessageKeys.IrregularGutterNotPairedWithDitch, new SwmmDoesNotIrregularInterceptGuttersValidator());
+            _Instance.Add(MessageKeys.TrapeziodalGutterNeedBeDitchOrGrate, new TrapGutterMustBePairedWithDitchOrGrate());
+            _Instance.Add(MessageKeys.KerbInletGammaLessThanBeta, new SwmmKerbInletAnglesValidator());
+            _Instance.Add(MessageKeys.ModifiedBasketTypeChanged, new ModBasketValidator());
+            _Instance.Add(MessageKeys.RecRoundSwitch, new RecRoundChannelValidator());
+            _Instance.Add(MessageKeys.RectTriangularSwitch, new RecTriangChannelValidator());
+            _Instance.Add(MessageKeys.ValueMustBeGreaterThanZero, new MustBeGreaterThanZeroValidator());
+            _Instance.Add(MessageKeys.ValueMustBeGreaterThanOrEqualToZero, new CannotBeNegativeValidator());
+            _Instance.Add(new SwmmInvalidReferenceValidator(MessageKeys.SwmmInputBuilder_ReferenceNotSet));
+            // The notices the adapters raise without validating (their callers give no level: warnings, as
+            // the export goes on past each; information where the key says so).
+            foreach (MessageKeys key in new MessageKeys[] {
+                MessageKeys.CONDUITCHANNELSECTION_INVALIDROUGHNESS, MessageKeys.CURVEINPUTSECTION_NOSUPPORTAREAREDUCTION,
+                MessageKeys.CannotFindBypassForCatchBasin, MessageKeys.CatchBasinConnectedToMoreThanOneGutter,
+                MessageKeys.CatchbasinInletLocationOptionSetToOnGradeWithDynamicInletIDUsed,
+                MessageKeys.CircularFillDepthMessage, MessageKeys.CotsSwmmValidation_0000014,
+                MessageKeys.CulvertStartAndStopAreDifferent, MessageKeys.Default_CFG_GutterBoundaryNotCatchBasin,
+                MessageKeys.Default_CFG_PropertyInvalidForAlternativeType, MessageKeys.DuplicateRaingageStationId,
+                MessageKeys.ElementCouldNotFindPattern, MessageKeys.ElementHydrographMissingWithID,
+                MessageKeys.GlobalInfiltrationHasChanged, MessageKeys.ImproperInputToAddExtraJunction, MessageKeys.InactiveLID,
+                MessageKeys.InletBasinBypassInletUnsupported, MessageKeys.JunctionNodeMustBeActualJunction,
+                MessageKeys.LinkDataCannotBeConvertedToCurve, MessageKeys.LinkStartAndStopControlStructures,
+                MessageKeys.MapAirValveUnsupported, MessageKeys.NotSupportCatchmentOutflow,
+                MessageKeys.OutfallLessThanConnectingPipeRSI, MessageKeys.PartialNetworkLinkStart,
+                MessageKeys.PollutographElementWithZeroInflowsDefined, MessageKeys.RemovedNegativeTimeSeriesPoints,
+                MessageKeys.SWMMExportWarningVSPB, MessageKeys.SWMMIssueVSPBConversion,
+                MessageKeys.SWMMMANCOMPSELECTIONMANCOMPSELELEMENT_PRESSUREJUNCTION_DESCRIPTION,
+                MessageKeys.SWMM_AllElementsMustPointToValidLink, MessageKeys.SWMM_ConnectionPipeTapInvertMismatch,
+                MessageKeys.SWMM_MissingStormEvent, MessageKeys.SWMM_downloadTimePatterns_NotAllPointsPositive,
+                MessageKeys.StormEvent_DataPseudoMissing, MessageKeys.SwmmBuilder_EdaBypassGutterIgnored,
+                MessageKeys.SwmmBuilder_InletWithOutgutter, MessageKeys.SwmmInputBuilder_AppurtenanceHeightIsNegative,
+                MessageKeys.SwmmInputBuilder_GarvivikMultiPartControlRulesNotFERC, MessageKeys.SwmmInputBuilder_NodeRimToGround,
+                MessageKeys.SwmmPumpDisconnected, MessageKeys.SwmmPumpNonVirtualLink, MessageKeys.SwmmPumpToPump,
+                MessageKeys.SwmmPumpTooManyBindingLinks, MessageKeys.SwmmToSwmmCatchmentIdentificationError,
+                MessageKeys.SwmmValidation_SoilConductivity, MessageKeys.SwmmValidation_SoilConductivitySlope,
+                MessageKeys.SwmmValidation_SoilFieldCapacity, MessageKeys.SwmmValidation_SoilPorosity,
+                MessageKeys.SwmmValidation_SoilSuctionHead, MessageKeys.SwmmValidation_SoilWiltingPoint,
+                MessageKeys.SwmmValidation_StorageConductivity, MessageKeys.SwmmValidation_StorageVoidRatio,
+                MessageKeys.SwmmValidation_SurfaceRoughness, MessageKeys.SwmmValidation_SurfaceSlope,
+                MessageKeys.SwmmValidation_SurfaceVegeCover, MessageKeys.SwmmValidation_Underdrain,
+                MessageKeys.TotalLandPercentageGreaterThan100, MessageKeys.UndefinedConduitShape,
+                MessageKeys.UnderdrainInvalidObjectType, MessageKeys.UnderdrainInvalidRunoffType,
+                MessageKeys.UnderdrainInvalidUsage, MessageKeys.UnitHydrographSetElementStormEventIsNull,
+                MessageKeys.UprphpondXset0fMdeOnXNotXmodeledXAsXaXpond7779, MessageKeys.Valid_BoundaryConditionUnsupportedBySWMM,
+                MessageKeys.Validation_20108, MessageKeys.Validation_36103, MessageKeys.Validation_36104,
+                MessageKeys.Validation_ConnectedLateralToLateralInflowNode, MessageKeys.Validation_DirectRunoffWorkaround,
+                MessageKeys.Validation_GarvivikValidate_CulvertShape_Conflict,
+                MessageKeys.Validation_MultipleLateralsConnectedToNode,
+                MessageKeys.Validator_BoundaryCondition_RouteToMissingCatchment,
+                MessageKeys.Validator_OutfallNode_TooManyAdjacentObjects, MessageKeys.WrongSubcatment,
+                MessageKeys.kFrictionSlopeNotSupportedMessageKey, MessageKeys.kNegativeEntryLossMessageKey })
+            {
+                _Instance.Add(new ValidatorGeneric(key, NotificationLevel.Warning, false));
+            }
+            _Instance.Add(new ValidatorGeneric(MessageKeys.DividerFlowIsArbitraryZeroInformation, NotificationLevel.Information, false));
             #endregion
             // The list is already empty on a new instance. This leaves initialisation with no
             // notices, however the registrations above behave.

@@ -89,7 +89,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
     /// <summary>
     /// A new data set type gets the product's engine (its schema table) and then the dynamic
     /// types (DynamicSchema.txt), both read by 136's DomainDataSetTypeSchema, and the product's
-    /// current schema version.
+    /// current schema version. A low impact development's parent catchment is a field of the
+    /// element itself, outside any alternative (as the SWMM export and the hydrology loaders read
+    /// it), which the schema table has no form for.
     /// </summary>
     protected override void AddStandardTypesImpl(IDomainDataSetType domainDataSetType)
     {
@@ -98,6 +100,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         DataConnection.SupportElementFieldTypeDataBroker);
       DomainDataSetTypeSchema.AddTypes(domainDataSetType, typeof(DynamicDataSource).Assembly, "Syrofen.Domain.ModelingObjects.Dynamic.DynamicSchema.txt",
         DataConnection.SupportElementFieldTypeDataBroker);
+      IFieldType parentCatchment = domainDataSetType.DomainElementType("LID").AddFieldType("LID_ParentCatchment", FieldDataType.Referenced);
+      parentCatchment.Label = "LID_ParentCatchment";
+      parentCatchment.SetReferenceElementType(domainDataSetType.DomainElementType("Catchment"));
       domainDataSetType.SetSchemaVersion(NewModelSchemaVersion);
     }
     #endregion
