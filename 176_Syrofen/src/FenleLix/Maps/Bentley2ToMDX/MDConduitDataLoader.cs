@@ -1,9 +1,11 @@
 // Written for the build: the export's conduit loader, which MDDataLoaderFactory makes and the
 // export processors read (GetElement), but no file of the first commit holds. Only what its
-// callers use: it loads one conduit with its end nodes, section, inverts, catchments and loads.
+// callers use: it loads one conduit with its end nodes, section, inverts, catchments and loads, and
+// for the SWS export (which holds other sections) the cross-section file of the non-circular ones.
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.FenleLix.Domain.Bentley2;
+using Syrofen.FenleLix.Domain.SEC;
 using Syrofen.Support.Units;
 using unitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex;
 
@@ -30,6 +32,7 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
                 "Physical_SetInvertToUpstream", "Physical_SetInvertToDownstream", "Physical_IsUserDefinedLength", "Physical_ManningsN");
             AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Millimeters, "ConduitDiameter");
             AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Millimeters, "ConduitRise");
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Millimeters, "ConduitSpan");
             AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Millimeters, "Physical_DarcyWeisbachE");
             AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Meters, "Physical_UserDefinedLength");
             AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, unitIndex.Meters, "Physical_UpstreamInvert");
@@ -57,6 +60,8 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
             bool isCircular = (int)GetFieldValue(CurrentID, DomType, "ConduitShape") == (int)ConduitShapeEnum.CircularConduitType;
             conduit.SectionType = isCircular || !_SupportsNoncircularConduits ? FenleLixConduitSectionType.CircularSection : FenleLixConduitSectionType.DefaultSection;
             conduit.Diameter = (double)GetFieldValue(CurrentID, DomType, isCircular ? "ConduitDiameter" : "ConduitRise");
+            if (!isCircular && _SupportsNoncircularConduits)
+                AddSection(conduit);
             conduit.BarrelCount = (int)GetFieldValue(CurrentID, DomType, "Physical_NumberOfBarrels");
             conduit.ManningsRoughness = (double)GetFieldValue(CurrentID, DomType, "Physical_ManningsN");
             conduit.DarcyE = (double)GetFieldValue(CurrentID, DomType, "Physical_DarcyWeisbachE");
@@ -74,5 +79,33 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
 
             return conduit;
         }
+
+        /// <summary>
+        /// Writes the conduit's shape as a section of the cross-section file; the conduit then names
+        /// it by a negative diameter (as the SWS file does). A shape the section initializer does not
+        /// know keeps its rise as the diameter.
+        /// </summary>
+        private void AddSection(FenleLixConduit conduit)
+        {
+            var shape = (ConduitShapeEnum)(int)GetFieldValue(CurrentID, DomType, "ConduitShape");
+            double riseInFt = Unit.Feet.ConvertFrom((double)GetFieldValue(CurrentID, DomType, "ConduitRise"), Unit.Millimeters);
+            double spanInFt = Unit.Feet.ConvertFrom((double)GetFieldValue(CurrentID, DomType, "ConduitSpan"), Unit.Millimeters);
+            var initializer = new MDHydraulicSectionInitializer();
+            MDHydraulicSectionFacade section = initializer.GetHydraulicsHelper(shape, riseInFt) ?? initializer.GetHydraulicsHelper(shape, riseInFt, spanInFt);
+            if (section == null)
+                return;
+            section.Compute();
+            if (SECFile == null)
+                SECFile = new FenleLixSECFile();
+            conduit.SectionType = FenleLixConduitSectionType.UserDefinedSection;
+            conduit.Diameter = -SECFile.AddNewSection(section.IsOpen, section.RiseInMM, section.SpanInMM, section.Channel, section.Cover, section.AreaPerimeter, section.Symbol);
+        }
+
+        /// <summary>
+        /// The cross-section file of the loaded non-circular conduits; null until one is loaded.
+        /// </summary>
+        public FenleLixSECFile SECFile { get; private set; }
+
+        public bool SECFileGenerated { get { return SECFile != null; } }
     }
 }

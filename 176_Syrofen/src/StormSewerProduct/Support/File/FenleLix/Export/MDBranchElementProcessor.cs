@@ -8,6 +8,7 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.FenleLix.Domain.Bentley2;
 using Syrofen.Domain.StormSewer;
+using Syrofen.NetworkBuilder;
 
 namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Export
 {
@@ -33,7 +34,7 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Export
 		private void InitalizeFields()
 		{
 			_Factory.DataManager.AddResultFieldToDataMap("HeadwallBoundaryType", "HeadwallNodeDerivedResults", "GravityDerivedEngine",
-				Domain.DomainElementType.HEADWALL, UnitConversionManager.UnitIndex.UnitLess);	
+				Domain.DomainElementType.Headwall, UnitConversionManager.UnitIndex.None);	
 		}
 
 		public void FilterToValidElements(HmIDCollection elementIDs)
@@ -43,28 +44,26 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Export
 			foreach (int elementID in elementIDs)
 				switch (_Factory.DataManager.GetDomainElementTypeForID(elementID))
 				{
-					case Syrofen.Domain.DomainElementType.ROUND_MANHOLE:
-					case Syrofen.Domain.DomainElementType.STRUCTURE_RECT:
-					case Syrofen.Domain.DomainElementType.STRUCTURE_BOX:
+					case Syrofen.Domain.DomainElementType.ManholeElementManager:
+					case Syrofen.Domain.DomainElementType.CatchBasinElementManager:
+					case Syrofen.Domain.DomainElementType.Transition:
 						_Manholes.Add(elementID, elementID);
 						break;
-					case Syrofen.Domain.DomainElementType.HEADWALL:
+					case Syrofen.Domain.DomainElementType.Headwall:
 						ProcessHeadwall(elementID);
 						break;
-					case Syrofen.Domain.DomainElementType.CONDUIT:
+					case Syrofen.Domain.DomainElementType.ConduitElementManager:
 						_Links.Add(elementID, elementID);
 						break;
-					case Syrofen.Domain.DomainElementType.LATERAL_END_ELMT:
+					case Syrofen.Domain.DomainElementType.LateralLinkElementManager:
 						LateralIDs.Add(elementID);
 						break;
-					case Syrofen.Domain.DomainElementType.OUTFALL:
+					case Syrofen.Domain.DomainElementType.OutfallElementManager:
 						_Outfalls.Add(elementID, elementID);
 						break;
-					// Vented outfalls and junction chambers are left out of every set on purpose
-					// by this switch; other types fall through and are ignored.
-					case Syrofen.Domain.DomainElementType.VENTED_OUTFALL:
-						break;
-					case Syrofen.Domain.DomainElementType.JUNCTION_CHAMBER:
+					// Junction chambers are left out of every set on purpose by this switch; other
+					// types fall through and are ignored.
+					case Syrofen.Domain.DomainElementType.JunctionChamberElementManager:
 						break;
 				}
 
@@ -87,13 +86,13 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Export
 			_Factory.Finder.GetBoundingLateralNodes(latID, out startNodeID, out stopNodeID);
 
 			Syrofen.Domain.DomainElementType startNodeType = _Factory.DataManager.GetDomainElementTypeForID(startNodeID);
-			// When one end of a lateral is a roof drain, the other end is the node dropped from
-			// the manholes.
-			if (_Factory.DataManager.GetDomainElementTypeForID(stopNodeID) == Domain.DomainElementType.ROOF_DRAIN_NODE)
+			// When one end of a lateral is a roof drain (a property connection here), the other end
+			// is the node dropped from the manholes.
+			if (_Factory.DataManager.GetDomainElementTypeForID(stopNodeID) == Domain.DomainElementType.PropertyConnectionElementManager)
 			{
 				RemoveNode(startNodeID);
 			}
-			else if (startNodeType == Domain.DomainElementType.ROOF_DRAIN_NODE)
+			else if (startNodeType == Domain.DomainElementType.PropertyConnectionElementManager)
 			{
 				RemoveNode(stopNodeID);
 			}
@@ -147,21 +146,20 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Export
 			{
 				// Headwalls acting as outlets are written as manholes, inlets as outfalls; other
 				// boundary types are dropped.
-				case HeadwallNetworkBoundaryType.JunctionOutlet:
-				case HeadwallNetworkBoundaryType.PondOutlet:
-				case HeadwallNetworkBoundaryType.StormSystemJunctionOutlet:
+				case HeadwallNetworkConnectionType.Outlet:
+				case HeadwallNetworkConnectionType.PondOutlet:
 					Manholes.Add(hwHeadID, hwHeadID);
 					break;
-				case HeadwallNetworkBoundaryType.OutfallInlet:
-				case HeadwallNetworkBoundaryType.PondInlet:
+				case HeadwallNetworkConnectionType.Inlet:
+				case HeadwallNetworkConnectionType.PondInlet:
 					Outfalls.Add(hwHeadID, hwHeadID);
 					break;
 			}
 		}
 
-		private HeadwallNetworkBoundaryType GetHeadwallBoundaryType( int hwID )
+		private HeadwallNetworkConnectionType GetHeadwallBoundaryType( int hwID )
 		{
-			return ( HeadwallNetworkBoundaryType )(int)_Factory.DataManager.GetValue( Domain.DomainElementType.HEADWALL, "HeadwallBoundaryType", hwID );
+			return ( HeadwallNetworkConnectionType )(int)_Factory.DataManager.GetValue( Domain.DomainElementType.Headwall, "HeadwallBoundaryType", hwID );
 		}
 
 		public IDictionary Manholes { get { return _Manholes; } }

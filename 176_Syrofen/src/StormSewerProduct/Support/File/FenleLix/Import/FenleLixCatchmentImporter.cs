@@ -23,20 +23,20 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Import
 
 		protected override DomainElementType DomType
 		{
-			get { return DomainElementType.Catchment; }
+			get { return DomainElementType.CatchmentElementManager; }
 		}
 
 		protected override void SetElementData()
 		{
-			SetValue("RunoffMethodType", AlternativeType.None, 1005);
-			SetValue("Hydrologic_UseScaledArea", AlternativeType.None, false);
-			SetValue("Hydrologic_Area", AlternativeType.None, UnitConversionManager.UnitIndex.UnitIndex_English__Acre__area_size, CurrentElement.Area);
-			SetValue("Hydrologic_TimeOfConcentration", AlternativeType.None, UnitConversionManager.UnitIndex.UnitIndex_English__minute__time_span, CurrentElement.Tc);
-            SetValue("Hydrologic_Cv", AlternativeType.None, CurrentElement.Cv);
+			SetValue("RunoffMethodType", AlternativeType.HydrologicAlternative, 1005);
+			SetValue("Hydrologic_UseScaledArea", AlternativeType.HydrologicAlternative, false);
+			SetValue("Hydrologic_Area", AlternativeType.HydrologicAlternative, UnitConversionManager.UnitIndex.Hectares, CurrentElement.Area);
+			SetValue("Hydrologic_TimeOfConcentration", AlternativeType.HydrologicAlternative, UnitConversionManager.UnitIndex.Minutes, CurrentElement.Tc);
+            SetValue("Hydrologic_Cv", AlternativeType.HydrologicAlternative, CurrentElement.Cv);
             // The same Cv value feeds both the general runoff coefficient and the rational C
             // coefficient, so the two always match after import.
-            SetValue("RationalMethodType_RationalCCoefficient", AlternativeType.None, CurrentElement.Cv);
-			SetValue("Hydrologic_OutflowNode", AlternativeType.None, CurrentElement.OutflowNode.ID);
+            SetValue("RationalMethodType_RationalCCoefficient", AlternativeType.HydrologicAlternative, CurrentElement.Cv);
+			SetValue("Hydrologic_OutflowNode", AlternativeType.HydrologicAlternative, CurrentElement.OutflowNode.ID);
 		}
         protected override object GetElementGeometryData()
         {

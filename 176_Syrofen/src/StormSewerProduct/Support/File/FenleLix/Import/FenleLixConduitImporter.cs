@@ -18,7 +18,7 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Import
 		{
 		}
 
-        protected override DomainElementType DomType { get { return DomainElementType.Conduit; } }
+        protected override DomainElementType DomType { get { return DomainElementType.ConduitElementManager; } }
 
         protected override void SetElementData()
         {
@@ -27,10 +27,10 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Import
         }
         private void SetConnectivity()
         {
-            // Connectivity is written to the Hmi alternative, while the physical properties go to
-            // the Conduit alternative.
-            SetValue("HMITopologyStartNodeID", AlternativeType.Hmi, CurrentElement.StartNode.ID);
-            SetValue("HMITopologyStopNodeID", AlternativeType.Hmi, CurrentElement.StopNode.ID);
+            // Connectivity is written to the topology alternative, while the physical properties go
+            // to the physical alternative.
+            SetValue("HMITopologyStartNodeID", AlternativeType.HMIDataSetTopologyAlternative, CurrentElement.StartNode.ID);
+            SetValue("HMITopologyStopNodeID", AlternativeType.HMIDataSetTopologyAlternative, CurrentElement.StopNode.ID);
         }
 
         protected override object GetElementGeometryData()
@@ -44,19 +44,19 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Import
         {
             // The length comes from the source data rather than from the distance between the
             // nodes, so the user-defined length flag is turned on before the length is set.
-            SetValue("Physical_IsUserDefinedLength", AlternativeType.Conduit, true);
-            SetValue("Physical_UserDefinedLength", AlternativeType.Conduit, UnitConversionManager.UnitIndex.UnitIndex_English__feet__length_short, CurrentElement.Length);
-            SetValue("Physical_ManningsN", AlternativeType.Conduit, CurrentElement.ManningsRoughness);
-            SetValue("Physical_DarcyWeisbachE", AlternativeType.Conduit, UnitConversionManager.UnitIndex.UnitIndex_English__inch__length_pipe, CurrentElement.DarcyE);
+            SetValue("Physical_IsUserDefinedLength", AlternativeType.PhysicalAlternative, true);
+            SetValue("Physical_UserDefinedLength", AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Meters, CurrentElement.Length);
+            SetValue("Physical_ManningsN", AlternativeType.PhysicalAlternative, CurrentElement.ManningsRoughness);
+            SetValue("Physical_DarcyWeisbachE", AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Millimeters, CurrentElement.DarcyE);
             SetShapeData();
             // Both "set invert to" flags are cleared, so the explicit upstream and downstream
             // inverts written here are the ones used.
-            SetValue("Physical_SetInvertToUpstream", AlternativeType.Conduit, false);
-            SetValue("Physical_UpstreamInvert", AlternativeType.Conduit, UnitConversionManager.UnitIndex.UnitIndex_English__feet__length_short, CurrentElement.UpstreamInvert);
-            SetValue("Physical_DownstreamInvert", AlternativeType.Conduit, UnitConversionManager.UnitIndex.UnitIndex_English__feet__length_short, CurrentElement.DownstramInvert);
-            SetValue("Physical_SetInvertToDownstream", AlternativeType.Conduit, false);
-            SetValue("Physical_UseLocalConduitShapeLabel", AlternativeType.Conduit, true);
-            SetValue("Physical_ConduitShapeLabel", AlternativeType.Conduit, CurrentElement.Label);
+            SetValue("Physical_SetInvertToUpstream", AlternativeType.PhysicalAlternative, false);
+            SetValue("Physical_UpstreamInvert", AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Meters, CurrentElement.UpstreamInvert);
+            SetValue("Physical_DownstreamInvert", AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Meters, CurrentElement.DownstramInvert);
+            SetValue("Physical_SetInvertToDownstream", AlternativeType.PhysicalAlternative, false);
+            SetValue("Physical_UseLocalConduitShapeLabel", AlternativeType.PhysicalAlternative, true);
+            SetValue("Physical_ConduitShapeLabel", AlternativeType.PhysicalAlternative, CurrentElement.Label);
         }
 
         private void SetShapeData()
@@ -65,7 +65,7 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Import
             switch (CurrentElement.SectionType)
             {
                 case Msd.FenleLixConduitSectionType.CircularSection:
-                    SetValue("ConduitDiameter", AlternativeType.Conduit, UnitConversionManager.UnitIndex.UnitIndex_English__inch__length_pipe, CurrentElement.Diameter);
+                    SetValue("ConduitDiameter", AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Millimeters, CurrentElement.Diameter);
                     break;
                 case Msd.FenleLixConduitSectionType.DefaultSection:
                     SetDefaultSectionData();
@@ -106,46 +106,46 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Import
             switch (section.Shape)
             {
                 case Msd.FenleLixStandardCatalogSection.ShapeType.EggShape:
-                    SetValue("ConduitShape", AlternativeType.Conduit, 7);
-                    SetValue("ConduitRise", AlternativeType.Conduit, UnitConversionManager.UnitIndex.UnitIndex_English__feet__length_short, section.Rise);
+                    SetValue("ConduitShape", AlternativeType.PhysicalAlternative, 7);
+                    SetValue("ConduitRise", AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Meters, section.Rise);
                     break;
                 case Msd.FenleLixStandardCatalogSection.ShapeType.MultiBarrelCircular:
-                    SetValue("ConduitShape", AlternativeType.Conduit, 2);
+                    SetValue("ConduitShape", AlternativeType.PhysicalAlternative, 2);
                     // For multi-barrel sections the catalogue rise is used as the diameter of each
                     // barrel.
-                    SetValue("ConduitDiameter", AlternativeType.Conduit, UnitConversionManager.UnitIndex.UnitIndex_English__inch__length_pipe, section.Rise);
-                    SetValue("Physical_NumberOfBarrels", AlternativeType.Conduit, section.BarrelCount);
+                    SetValue("ConduitDiameter", AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Millimeters, section.Rise);
+                    SetValue("Physical_NumberOfBarrels", AlternativeType.PhysicalAlternative, section.BarrelCount);
                     break;
                 case Msd.FenleLixStandardCatalogSection.ShapeType.Rectangle:
-                    SetValue("ConduitShape", AlternativeType.Conduit, 3);
-                    SetValue("ConduitRise", AlternativeType.Conduit, UnitConversionManager.UnitIndex.UnitIndex_English__inch__length_pipe, section.Rise);
-                    SetValue("ConduitSpan", AlternativeType.Conduit, UnitConversionManager.UnitIndex.UnitIndex_English__inch__length_pipe, section.Span);
+                    SetValue("ConduitShape", AlternativeType.PhysicalAlternative, 3);
+                    SetValue("ConduitRise", AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Millimeters, section.Rise);
+                    SetValue("ConduitSpan", AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Millimeters, section.Span);
                     break;
                 case Msd.FenleLixStandardCatalogSection.ShapeType.Trapezoid:
-                    SetValue("ConduitShape", AlternativeType.Conduit, 1);
-                    SetValue("ConduitRise", AlternativeType.Conduit, UnitConversionManager.UnitIndex.UnitIndex_English__feet__length_short, section.Rise);
-                    SetValue("TrapezoidalChannelType_BaseWidth", AlternativeType.Conduit, UnitConversionManager.UnitIndex.UnitIndex_English__feet__length_short, section.Span);
+                    SetValue("ConduitShape", AlternativeType.PhysicalAlternative, 1);
+                    SetValue("ConduitRise", AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Meters, section.Rise);
+                    SetValue("TrapezoidalChannelType_BaseWidth", AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Meters, section.Span);
                     // The single H:V value is applied to both sides, so imported trapezoids are
                     // always symmetric.
-                    SetValue("TrapezoidalChannelType_LeftSideSlope", AlternativeType.Conduit, UnitConversionManager.UnitIndex.UnitIndex_English__dimensionless__slope, section.HV);
-                    SetValue("TrapezoidalChannelType_RightSideSlope", AlternativeType.Conduit, UnitConversionManager.UnitIndex.UnitIndex_English__dimensionless__slope, section.HV);
+                    SetValue("TrapezoidalChannelType_LeftSideSlope", AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.None, section.HV);
+                    SetValue("TrapezoidalChannelType_RightSideSlope", AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.None, section.HV);
                     break;
             }
         }
 
         private void MapOpenSection()
         {
-            SetValue("ConduitShape", AlternativeType.Conduit, 0);
+            SetValue("ConduitShape", AlternativeType.PhysicalAlternative, 0);
 			// The collection is taken from the element's current value and new rows are appended
 			// to it, so rows that already exist stay ahead of the imported ones.
-			ICollectionFieldListManager list = (ICollectionFieldListManager) this.GetDomainElementField("IrregularChannelCollection", AlternativeType.Conduit).GetValue(this.CurrentElement.ID);
+			ICollectionFieldListManager list = (ICollectionFieldListManager) this.GetDomainElementField("IrregularChannelCollection", AlternativeType.PhysicalAlternative).GetValue(this.CurrentElement.ID);
 			IUnitizedField stationField = (IUnitizedField) list.Field("IrregularChannelCollection_Station");
 			IUnitizedField elevationField = (IUnitizedField) list.Field("IrregularChannelCollection_Elevation");
 
             // Working units are set before any rows are written, so station and elevation are read
-            // as feet.
-            stationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitIndex_English__feet__length_short;
-            elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitIndex_English__feet__length_short;
+            // as metres.
+            stationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+            elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 
             // Point X is the station and point Y is the elevation, and rows are added in the order
             // the source returns them.
@@ -157,7 +157,7 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Import
                 ((IEditField)elevationField).SetValue(index, point.Y);
             }
 
-            SetValue("IrregularChannelCollection", AlternativeType.Conduit, list);
+            SetValue("IrregularChannelCollection", AlternativeType.PhysicalAlternative, list);
         }
 
         private void MapClosedSection()
@@ -170,15 +170,15 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Import
                 CurrentElement.IrregularSection.GetChannelPoints(),
                 CurrentElement.IrregularSection.GetCoverPoints());
 
-            SetValue("ConduitShape", AlternativeType.Conduit, 22);
+            SetValue("ConduitShape", AlternativeType.PhysicalAlternative, 22);
 
             ICollectionFieldListManager gfl = (ICollectionFieldListManager)
-                this.GetDomainElementField("ElevationWidthCurve", AlternativeType.Conduit)
+                this.GetDomainElementField("ElevationWidthCurve", AlternativeType.PhysicalAlternative)
                 .GetValue(this.CurrentElement.ID);
             IUnitizedField elevField = (IUnitizedField)gfl.Field("ElevationWidthCurve_IrregClosedElevation");
             IUnitizedField widthField = (IUnitizedField)gfl.Field("ElevationWidthCurve_IrregClosedWidth");
-            elevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitIndex_English__feet__length_short;
-            widthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitIndex_English__feet__length_short;
+            elevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+            widthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 
             // In the converted curve, X is the elevation and Y is the width, matching the field
             // order below.
@@ -189,7 +189,7 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Import
                 ((IEditField)elevField).SetValue(index, point.X);
                 ((IEditField)widthField).SetValue(index, point.Y);
             }
-            SetValue("ElevationWidthCurve", AlternativeType.Conduit, gfl);
+            SetValue("ElevationWidthCurve", AlternativeType.PhysicalAlternative, gfl);
         }
     }
 }

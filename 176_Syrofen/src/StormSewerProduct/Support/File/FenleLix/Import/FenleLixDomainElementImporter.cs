@@ -69,7 +69,7 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Import
 
         private void SetGeometryData()
         {
-            SetValue("HMIGeometry", AlternativeType.Base, GetElementGeometryData());
+            SetValue("HMIGeometry", AlternativeType.HmiDataSetGeometryAlternative, GetElementGeometryData());
         }
 
         protected abstract object GetElementGeometryData();
@@ -107,20 +107,20 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Import
             // importers that refer to it, rely on this ID.
             _CurrentElement.ID = DomainElementManager.Add();
             LabelField.SetValue(_CurrentElement.ID, _CurrentElement.Label);
-            // New elements are marked active in the Normal alternative.
-            this.SetValue("HMIActiveTopologyIsActive", AlternativeType.Normal, true);
+            // New elements are marked active in the active topology alternative.
+            this.SetValue("HMIActiveTopologyIsActive", AlternativeType.HMIActiveTopologyAlternative, true);
         }
         protected void SetValue(string fieldName, AlternativeType altType, object value)
         {
             GetDomainElementField(fieldName, altType).SetValue(_CurrentElement.ID, value);
         }
         /// <summary>
-        /// A nullUnit or default unit is taken to mean the value is already in storage units, so it
+        /// The default unit (None) is taken to mean the value is already in storage units, so it
         /// is written without conversion.
         /// </summary>
         protected void SetValue(string fieldName, AlternativeType altType, Syrofen.Support.Units.UnitConversionManager.UnitIndex unit, double value)
         {
-            if (unit == Syrofen.Support.Units.UnitConversionManager.UnitIndex.nullUnit || unit == default(Syrofen.Support.Units.UnitConversionManager.UnitIndex))
+            if (unit == default(Syrofen.Support.Units.UnitConversionManager.UnitIndex))
             {
                 SetValue(fieldName, altType, (object)value);
             }

@@ -163,11 +163,11 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Import
             // The unit is set before the write so the ratio is stored unitless. M5-60 is likewise
             // stored in millimetres.
             double rValue = (double)_CurrentFile.CalcOptions.GetCalcOptionValue(FenleLixCalcOptionType.RatioR);
-            (rField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.unitless;
+            (rField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             rField.SetValue(stormGroupID, rValue);
 
             IEditField mField = _DataSet.SupportElementManager(StormEventGroupSupportElementType).SupportElementField("UKStandardType_M560") as IEditField;
-            (mField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.milliMeter;
+            (mField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
             double mValue = (double)_CurrentFile.CalcOptions.GetCalcOptionValue(FenleLixCalcOptionType.M560);
             mField.SetValue(stormGroupID, mValue);
 
@@ -191,7 +191,7 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Import
                 .GetValue(stormEventGroupID) as ICollectionFieldListManager;
             IUnitizedField field = rowCollection.Field("StormEventsCollection_ReturnEvent") as IUnitizedField;
             // The filter value is in years, so the field has to be compared in years.
-            field.WorkingUnitIndex = UnitConversionManager.UnitIndex.year;
+            field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
             FilterContextCollection filter = new FilterContextCollection();
             filter.Add((IField)field, ComparisonOperator.EqualTo, returnPeriodYears);
             HmIDCollection matchingRows = ((ISelectableManager)rowCollection).SelectElementIDs(new SortContextCollection(), filter) as HmIDCollection;
@@ -224,7 +224,7 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Import
                 (runoffManager.SystemRecordField("SystemStormEventID") as IEditField).SetValue(runoffAltID, stormGuidString);
 
                 IEditField returnPeriodField = rowCollection.Field("StormEventsCollection_ReturnEvent") as IEditField;
-                (returnPeriodField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.year;
+                (returnPeriodField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
                 // The matched row's return period is written again in years.
                 returnPeriodField.SetValue(row, returnPeriod);
             }

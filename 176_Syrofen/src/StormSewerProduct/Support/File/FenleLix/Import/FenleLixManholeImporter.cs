@@ -28,19 +28,19 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Import
 
            // The shape enum is written as its integer value, so its numbering has to line up with
            // the target structure type values.
-           SetValue("GravityStructureType", AlternativeType.Physical, (int)CurrentElement.Shape);
+           SetValue("GravityStructureType", AlternativeType.PhysicalAlternative, (int)CurrentElement.Shape);
 
            // Only circular and box shapes get dimensions; any other shape keeps just its type,
            // with no size written.
            switch (CurrentElement.Shape)
            {
               case FenleLixStructureShapeType.Circular:
-                  SetValue("CircularStructureType_Diameter", AlternativeType.Physical, UnitConversionManager.UnitIndex.LinearShortNoninches, CurrentElement.Diameter);
+                  SetValue("CircularStructureType_Diameter", AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Millimeters, CurrentElement.Diameter);
                   break;
 
               case FenleLixStructureShapeType.Box:
-                  SetValue("BoxStructureType_Length", AlternativeType.Physical, UnitConversionManager.UnitIndex.LinearShortNoninches, CurrentElement.Length);
-                  SetValue("BoxStructureType_Width", AlternativeType.Physical, UnitConversionManager.UnitIndex.LinearShortNoninches, CurrentElement.Width);
+                  SetValue("BoxStructureType_Length", AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Millimeters, CurrentElement.Length);
+                  SetValue("BoxStructureType_Width", AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Millimeters, CurrentElement.Width);
                   break;
            }
 
@@ -53,15 +53,15 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Import
            // inflow list.
            if (CurrentElement.InjectedInflow > 0)
            {
-              IEditField inflowCollection = GetDomainElementField("InflowList", AlternativeType.Inflow);
+              IEditField inflowCollection = GetDomainElementField("InflowList", AlternativeType.DryLoadAlternative);
 
               ICollectionFieldListManager inflowManager = (ICollectionFieldListManager)inflowCollection.GetValue(CurrentElement.ID);
 
               IUnitizedField flowField = (IUnitizedField)inflowManager.Field("FixedLoadType_FixedLoad");
 
-              // The flow is read in large flow units, so the imported value is taken to be in
-              // those units.
-              flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowLarge;
+              // The flow is read in litres per second, so the imported value is taken to be in
+              // that unit.
+              flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LitersPerSecond;
 
               IEditField inflowType = (IEditField)inflowManager.Field("InflowType");
 
@@ -69,7 +69,7 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Import
               // fixed loads.
               int rowIndex = inflowManager.Add();
 
-              inflowType.SetValue(rowIndex, (int)Hub.InflowTypeEnum.FixedLoad);
+              inflowType.SetValue(rowIndex, (int)global::InflowTypeEnum.FixedLoadType);
               ((IEditField)flowField).SetValue(rowIndex, CurrentElement.InjectedInflow);
 
               // The edited list is written back to the element so the new row is stored.
@@ -86,7 +86,7 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Import
 
         protected override DomainElementType DomType
         {
-            get { return DomainElementType.Manhole; }
+            get { return DomainElementType.ManholeElementManager; }
         }
 
         #endregion

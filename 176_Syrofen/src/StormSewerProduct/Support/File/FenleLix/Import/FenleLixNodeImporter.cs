@@ -25,10 +25,10 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Import
 			// element's current state.
 			CurrentElement.ComputeInvert();
 
-			// Both elevations are written to the EXISTING alternative in the elevation-datum unit,
-			// so the stored value is converted from that unit.
-			SetValue( "Physical_InvertElevation", AlternativeType.EXISTING, UnitConversionManager.UnitIndex.ElevationElevationDatum, CurrentElement.Invert );
-			SetValue( "Physical_GroundElevation", AlternativeType.EXISTING, UnitConversionManager.UnitIndex.ElevationElevationDatum, CurrentElement.CoverLevel );
+			// Both elevations are written to the physical alternative in metres, so the stored
+			// value is converted from that unit.
+			SetValue( "Physical_InvertElevation", AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Meters, CurrentElement.Invert );
+			SetValue( "Physical_GroundElevation", AlternativeType.PhysicalAlternative, UnitConversionManager.UnitIndex.Meters, CurrentElement.CoverLevel );
 		}
 
 		protected override object GetElementGeometryData()

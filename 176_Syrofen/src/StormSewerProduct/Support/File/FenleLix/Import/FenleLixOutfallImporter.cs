@@ -34,7 +34,7 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Import
         /// </summary>
         protected override DomainElementType DomType
         {
-            get { return DomainElementType.Outfall; }
+            get { return DomainElementType.OutfallElementManager; }
         }
 
         #endregion
