@@ -1,6 +1,5 @@
 // TEMPORARY placeholders so that the whole cycle compiles past the declaration phase; each owner replaces its own and deletes its lines.
 
-public class ScenarioPropertyEditorModel { }
 namespace Syrofen.Domain { public class DomainObject { } }
 namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM { class ZZ { } }
 namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines { class ZZ { } }

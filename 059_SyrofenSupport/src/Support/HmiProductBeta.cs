@@ -158,6 +158,9 @@ namespace Syrofen.Support.Support
       WaterDistribution = 20496, EpanetOnly = 20497, StormwaterManagement = 20498, FlowMasterReviewer = 20499, FlowMasterXM = 20500,
       PondMasterXM = 20501, CatchmentXM = 20502, CulvertMasterXM = 20503, StormConveyanceProduct = 20504, Press = 20505, Hec22 = 20506,
       // The platforms the storm-sewer calculation options (204) offer their solvers by (another version's; no plain match above); numbered away from the end.
-      StormCadAndGeoPac = 20480, AutoCad = 20481, MicroStation = 20482, CivilSite = 20483
+      StormCadAndGeoPac = 20480, AutoCad = 20481, MicroStation = 20482, CivilSite = 20483,
+      // The storm and sewer products whose icon the storm-sewer ribbon window (205) chooses, and the water products
+      // it gives the pressure pipe-only inventory report; none is built here, numbered away from the end.
+      StormNet = 20520, SewerNet = 20521, WaterMainnet = 20522, WaterSupply = 20523, WaterDistrict = 20524
       }
    }
