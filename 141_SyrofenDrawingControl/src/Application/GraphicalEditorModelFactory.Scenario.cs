@@ -19,7 +19,7 @@ namespace Syrofen.Drawing.Control.Application
       {
          // CurrentDomainProject must be non-null; it is dereferenced several times. The two empty
          // arrays are passed as empty lists.
-         return new GenericScenarioPropertyGridEditorModel( "Scenario", ( int )ElementType.Scenario,
+         return new GenericScenarioPropertyGridEditorModel( "Scenario", ( int )ModelingElementType.Scenario,
                                                              CurrentDomainProject.DomainDataSet.ScenarioManager, id,
                                                                  DomainApplicationModel.ModelingElementEventChannel,
                                                                  DomainApplicationModel.ScenarioEventChannel,
@@ -35,7 +35,7 @@ namespace Syrofen.Drawing.Control.Application
       {
          // Same arguments as the scenario grid except for the name; the same non-null project
          // requirement applies.
-         return new GenericComputeCenterScenarioPropertyGridEditorModel( "ScenarioPropertyGrid", ( int )ElementType.Scenario,
+         return new GenericComputeCenterScenarioPropertyGridEditorModel( "ScenarioPropertyGrid", ( int )ModelingElementType.Scenario,
                                                              CurrentDomainProject.DomainDataSet.ScenarioManager, id,
                                                                  DomainApplicationModel.ModelingElementEventChannel,
                                                                  DomainApplicationModel.ScenarioEventChannel,

@@ -1,6 +1,7 @@
 using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Dialogs;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;

@@ -9,7 +9,6 @@ using Syrofen.Framework.Application;
 using Syrofen.DesignStandards;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.StormSewer.Calculations;
 using Syrofen.LoadBuilder.StormSewer;
 using Syrofen.StormSewer.EditorModel.Domain;
 using Syrofen.Support.LandXML;

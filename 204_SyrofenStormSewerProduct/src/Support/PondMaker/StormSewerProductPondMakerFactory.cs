@@ -13,7 +13,6 @@ using Syrofen.Framework.Windows.Forms;
 using Syrofen.ScenarioComparison.Domain;
 using Syrofen.StormSewer;
 using Syrofen.StormSewer.Application.Components.Hydraulics;
-using Syrofen.StormSewer.Calculations;
 using Syrofen.StormSewer.EditorModel.PondMaker;
 using Syrofen.StormSewer.Support.PondMaker;
 using Syrofen.Support.LandXML;
@@ -27,7 +26,6 @@ using Syrofen.StormSewerProduct.EditorModel.Collections.Components.Calculators;
 using Syrofen.StormSewerProduct.EditorModel.PondMaker;
 using Syrofen.StormSewerProduct.Application.Components.Calculators;
 using ssp = Syrofen.StormSewerProduct.Application.StormSewerProductParentFormModel;
-using GraphResources = Syrofen.StormSewer.Support.Components.Graph.Resources;
 
 
 namespace Syrofen.StormSewerProduct.Support.PondMaker

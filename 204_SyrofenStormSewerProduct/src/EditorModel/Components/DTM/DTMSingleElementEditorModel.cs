@@ -19,7 +19,6 @@ using Syrofen.Domain;
 using Syrofen.Mapping.Support;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Support.Units;
-using ColorDictionary=System.Collections.Generic.Dictionary<Syrofen.Domain.DomainObject, System.Drawing.Color>;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM;
 
 #endregion

@@ -5,7 +5,6 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points {
   using Syrofen.Framework.Manager;
   using Syrofen.Framework.Support;
   using Syrofen.StormSewer;
-  using Syrofen.StormSewer.Calculations;
   using Syrofen.StormSewer.EditorModel.Domain;
   using Syrofen.Support.Library;
 

@@ -17,7 +17,6 @@ using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.Framework.Windows.Forms.Grid;
 using Syrofen.StormSewerProduct.EditorModel.Results.Scenarios;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Calculations.SWMM5.Domain;
 using Syrofen.Calculations.SWMM5;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios

@@ -1,5 +1,4 @@
 using Syrofen.Drawing;
-using Syrofen.Drawing.Control.Reports;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Reporting;
