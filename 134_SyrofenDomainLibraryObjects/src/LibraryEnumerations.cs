@@ -273,8 +273,10 @@ namespace Syrofen.Domain.LibraryObjects
         // The catalog inlet kinds 204's storm-sewer editor filters its inlet fields by that no member
         // above is; numbered away from the others.
         BarGrate = 20401, CurveGrate = 20402, Custom = 20403, GenericRating = 20404, MultipleSlottedCurb = 20405,
-        SingleSlottedCurb = 20406, SquareBarGrate = 20407
-    }
+        SingleSlottedCurb = 20406, SquareBarGrate = 20407,
+        // The catalog inlet kinds 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        InletStandard = 20600, InletLowHead = 20601, InletContinuousDepressedGrate = 20602, InletCombinationShortWidth = 20603
+}
 
     public enum LCRType
     {

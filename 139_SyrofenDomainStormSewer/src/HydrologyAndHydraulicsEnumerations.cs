@@ -268,7 +268,9 @@ namespace Syrofen.Domain.StormSewer
 		// The product's (UK) modified rational method that 176's MDX export reads of a catchment: 1005, the value
 		// that 176's imports write and 204's GVF compute action looks for.
 		Ixsalio = 1005,
-	}
+        // The runoff methods 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        ModifiedRationalCriticalStorm = 20600, FEMA = 20601, DesignInput = 20602
+}
 
 	public enum UnitHydrographMethodTypeEnum
 	{
@@ -373,8 +375,10 @@ namespace Syrofen.Domain.StormSewer
 		ObservedEvents = 10701, IDFCurve = 10702, IdfCurve2 = 10703, ExternalSourceType = 10704, ForecastedRainfallSeries = 10705, SynthesizedRainfallSeries = 10706, SyntheticDesignStorm = 10707,
 		// A uniform-rainfall group, whose storms 202's storm event list (GetStormEventsAction) gives an average intensity;
 		// no storm event group here has it; numbered away from the others.
-		Uniform = 20250
-	}
+		Uniform = 20250,
+        // The storm event group kinds 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        Design = 20600, FEMA = 20601, DesignInput = 20602
+}
 
 	public enum StormEventDepthTypeEnum
 	{
@@ -458,8 +462,10 @@ namespace Syrofen.Domain.StormSewer
 	{
 		Linear,
 		HEC,
-		UserDefined
-	}
+		UserDefined,
+        // The time-area methods 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        ICPR = 20600, Fixed = 20601
+}
 
 	public enum TimeModeType
 	{

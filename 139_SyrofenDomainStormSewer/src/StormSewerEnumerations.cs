@@ -175,7 +175,9 @@ public enum CatalogConduitShapeEnum
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
         AlConduit = 10701, AlConduit2 = 10702, AlPipe = 10703, ClosedIrregular = 10704, ConcrBox = 10705, ConcrClosedSlot = 10706, ConcrPipe = 10707, ConcrPipeNonCircular = 10708, ConcrShape = 10709, CorrPE = 10710, Ellip = 10711, IrregularShape = 10712, ModRectTriChannel = 10713, ModTrapezoidal = 10714, PVC = 10715, Plastic18 = 10716, Plastic36 = 10717, PowerCanalCirc = 10718, RectangularClosed = 10719, Steel18 = 10720, Steel30 = 10721, Steel60 = 10722,
         // The shallow channel (an elevation-width curve) of 202's conduit class report; no plain match above.
-        Shallow = 202117
+        Shallow = 202117,
+        // The catalog shapes 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        BattleGround = 20600, BourbonStreet = 20601, City = 20602, Custom = 20603, FilledCircular = 20604, GothicArch = 20605, Kleinstadt = 20606, MetalBox = 20607, ModifiedCircular1 = 20608, ModifiedCircular2 = 20609, ModifiedCircular3 = 20610, ModifiedCircular4 = 20611, Modified_Circular3 = 20612, Modified_Circular4 = 20613, Modified_Circular5 = 20614, Modified_Circular6 = 20615, PointGrey = 20616, Power = 20617, Quadrilateral = 20618, RectangularBox = 20619, ReinforcedConcreteBox = 20620, SmallBox = 20621, Snow = 20622, TorontoWaterfront = 20623, Trapezoidal2 = 20624
 }
 
 /// <summary>
@@ -211,7 +213,9 @@ public enum ConduitTypeEnum
         CatalogPipeType = 76005,
         ConduitPipe = 76006,
         // A pump conduit, whose section fields 202's conduit read-only handler locks; no member above is it.
-        Pump = 20201
+        Pump = 20201,
+        // The conduit kinds 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        Lateral = 20600, Cell = 20601
 }
 
 /// <summary>

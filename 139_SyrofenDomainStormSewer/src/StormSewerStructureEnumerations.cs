@@ -31,8 +31,10 @@ namespace Syrofen.Domain.StormSewer
         HORIZSEGMENT_TYPE = 76014,
         OVERBANK_CHANNEL_TYPE = 76015,
         // The kind under which 202's irregular channel editor also checks the roughness warnings; none plainly the same as a member above.
-        All = 202001
-    }
+        All = 202001,
+        // The roughness kinds 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        AKP81 = 20600, KuttersN = 20601
+}
 
 	public enum GravityStructureType
 	{

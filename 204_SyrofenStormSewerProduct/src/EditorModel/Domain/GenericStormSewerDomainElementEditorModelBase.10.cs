@@ -14,6 +14,7 @@ using Syrofen.Drawing;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Framework.Windows.Forms.Components;
 using DrawingActions = Syrofen.Drawing.Control.Support.Actions;
+using ConduitShape = ConduitShapeEnum;
 using Syrofen.StormSewer.EditorModel.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.LibraryObjects;
@@ -296,108 +297,108 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                 default:
                                     continue;
                                 case CatalogConduitShapeEnum.SmallBox:
-                                    retList2.Add(GetEntry(retList, ConduitShape.SmallBoxCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.SmallBoxCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.ReinforcedConcreteBox:
-                                    retList2.Add(GetEntry(retList, ConduitShape.ReinforcedConcreteBCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.ReinforcedConcreteBCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.RectangularBox:
-                                    retList2.Add(GetEntry(retList, ConduitShape.RectangularBoxCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.RectangularBoxCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.MetalBox:
-                                    retList2.Add(GetEntry(retList, ConduitShape.MetalBoxCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.MetalBoxCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.CircularPipe:
-                                    retList2.Add(GetEntry(retList, ConduitShape.CircularCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.CircularCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.Elliptical:
-                                    retList2.Add(GetEntry(retList, ConduitShape.EllipticalCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.EllipticalCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.GothicArch:
-                                    retList2.Add(GetEntry(retList, ConduitShape.GothicArchCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.GothicArchCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.HorizontalElliptical:
-                                    retList2.Add(GetEntry(retList, ConduitShape.HorizontalEllipticalCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.HorizontalEllipticalCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.Arch:
-                                    retList2.Add(GetEntry(retList, ConduitShape.ArchCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.ArchCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.LowProfileArch:
-                                    retList2.Add(GetEntry(retList, ConduitShape.LowProfileArchCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.LowProfileArchCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.PipeArch:
-                                    retList2.Add(GetEntry(retList, ConduitShape.PipeArchCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.PipeArchCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.SemiCircular:
-                                    retList2.Add(GetEntry(retList, ConduitShape.SemicircularCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.SemicircularCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.Trapezoidal:
-                                    retList2.Add(GetEntry(retList, ConduitShape.TrapezoidalCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.TrapezoidalCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.VerticalElliptical:
-                                    retList2.Add(GetEntry(retList, ConduitShape.VerticalEllipticalCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.VerticalEllipticalCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.Quadrilateral:
-                                    retList2.Add(GetEntry(retList, ConduitShape.QuadrilateralCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.QuadrilateralCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.Trapezoidal2:
-                                    retList2.Add(GetEntry(retList, ConduitShape.TrapezoidalCatalog2));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.TrapezoidalCatalog2));
                                     break;
                                 case CatalogConduitShapeEnum.Modified_Circular3:
-                                    retList2.Add(GetEntry(retList, ConduitShape.ModCircular3Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.ModCircular3Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.Modified_Circular5:
-                                    retList2.Add(GetEntry(retList, ConduitShape.ModCircular5Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.ModCircular5Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.Modified_Circular6:
-                                    retList2.Add(GetEntry(retList, ConduitShape.ModCircular6Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.ModCircular6Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.Irregular:
                                     // An irregular catalog shape is offered only when the factory
                                     // list includes irregular culverts.
                                     if (bAllowIrregular)
                                     {
-                                        retList2.Add(GetEntry(retList, ConduitShape.IrregularCulvert));
+                                        retList2.Add(GetEntry(retList, (int)ConduitShape.IrregularCulvert));
                                     }
                                     break;
                                 case CatalogConduitShapeEnum.ModifiedCircular1:
-                                    retList2.Add(GetEntry(retList, ConduitShape.ModCircular1Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.ModCircular1Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.ModifiedCircular2:
-                                    retList2.Add(GetEntry(retList, ConduitShape.ModCircular2Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.ModCircular2Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.ModifiedCircular3:
-                                    retList2.Add(GetEntry(retList, ConduitShape.ModCircular3Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.ModCircular3Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.ModifiedCircular4:
-                                    retList2.Add(GetEntry(retList, ConduitShape.ModCircular4Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.ModCircular4Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.Modified_Circular4:
-                                    retList2.Add(GetEntry(retList, ConduitShape.ModCircular4Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.ModCircular4Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.Power:
-                                    retList2.Add(GetEntry(retList, ConduitShape.Power));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.Power));
                                     break;
                                 case CatalogConduitShapeEnum.City:
-                                    retList2.Add(GetEntry(retList, ConduitShape.TS1Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.TS1Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.PointGrey:
-                                    retList2.Add(GetEntry(retList, ConduitShape.TS2Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.TS2Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.Kleinstadt:
-                                    retList2.Add(GetEntry(retList, ConduitShape.TS3Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.TS3Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.Snow:
-                                    retList2.Add(GetEntry(retList, ConduitShape.TS4Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.TS4Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.BattleGround:
-                                    retList2.Add(GetEntry(retList, ConduitShape.TS5Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.TS5Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.BourbonStreet:
-                                    retList2.Add(GetEntry(retList, ConduitShape.TS6Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.TS6Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.TorontoWaterfront:
-                                    retList2.Add(GetEntry(retList, ConduitShape.TS7Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.TS7Catalog));
                                     break;
                             }
                         }

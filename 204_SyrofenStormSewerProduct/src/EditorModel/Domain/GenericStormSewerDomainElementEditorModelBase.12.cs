@@ -135,7 +135,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 IDomainFieldDefinition cType = (IDomainFieldDefinition)this.FieldDefinitionNamed("ConduitType");
                 // Roughness fill-in only applies to pipe-type conduits; other conduit types keep
                 // their own roughness values.
-                if ((int)cType.GetValue(this.ElementId) == (int)ConduitTypeEnum.PipeType)
+                if ((int)cType.GetValue(this.ElementId) == (int)ConduitTypeEnum.ConduitPipe)
                 {
                     IDomainFieldDefinition ifd = (IDomainFieldDefinition)sender;
                     String fieldValue = (String)ifd.GetValue(this.ElementId);
@@ -181,7 +181,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 IDomainFieldDefinition cType = (IDomainFieldDefinition)this.FieldDefinitionNamed("CrossSectionType");
                 // The cross-section type is compared against the ConduitTypeEnum pipe value, not
                 // CrossSectionTypeEnum, so the match depends on the two enums sharing that number.
-                if ((int)cType.GetValue(this.ElementId) == (int)ConduitTypeEnum.PipeType)
+                if ((int)cType.GetValue(this.ElementId) == (int)ConduitTypeEnum.ConduitPipe)
                 {
                     IDomainFieldDefinition ifd = (IDomainFieldDefinition)sender;
                     String fieldValue = (String)ifd.GetValue(this.ElementId);
@@ -300,7 +300,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             // reports read-only.
             IDomainFieldDefinition ct = (IDomainFieldDefinition)this.FieldDefinitionNamed("ConduitType");
             ConduitTypeEnum conDitType = (ConduitTypeEnum)ct.GetValue(id);
-            if (conDitType == ConduitTypeEnum.PipeType)
+            if (conDitType == ConduitTypeEnum.ConduitPipe)
             {
                 // Make sure the section size is cleared out...
                 if (!m_boolIsCommitting)
@@ -380,7 +380,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // For pipes only a drop shape is replaced; for other types, or when the type field
                 // is missing, the shape is forced to the bridge type only when the solver offers
                 // no drop shape.
-                if ((int)ct.GetValue(this.ElementId) == (int)ConduitTypeEnum.PipeType)
+                if ((int)ct.GetValue(this.ElementId) == (int)ConduitTypeEnum.ConduitPipe)
                 {
                     IDomainFieldDefinition conShapeField = (IDomainFieldDefinition)this.FieldDefinitionNamed("ConduitShape");
                     if (!hasDropShape)
@@ -751,17 +751,17 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
         bool TcItemCheck(int id)
         {
             bool retVal = false;
-            RunoffMethodTypeEnum rmte = this.DomVal<RunoffMethodTypeEnum>("RunoffMethodType", FieldCategoryEnum.Hydrologic, id);
+            Syrofen.Domain.StormSewer.RunoffMethodTypeEnum rmte = this.DomVal<Syrofen.Domain.StormSewer.RunoffMethodTypeEnum>("RunoffMethodType", FieldCategoryEnum.Hydrologic, id);
             switch (rmte)
             {
                 case Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.Rational:
                 case Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.ModifiedRational:
-                case Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.NRCSTR55:
+                case Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.ScsCurveNumber:
                     return true;
                 case Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.UnitHydrograph:
                     UnitHydrographMethodTypeEnum uhmte = this.DomVal<UnitHydrographMethodTypeEnum>("UnitHydrographMethodType", FieldCategoryEnum.Hydrologic, id);
-                    return uhmte == UnitHydrographMethodTypeEnum.UserUnitHydrograph;
-                case Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.UserTimeAreaHydrology:
+                    return uhmte == UnitHydrographMethodTypeEnum.ScsUnitHydrographType;
+                case Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.Time_Area_Method:
                     TimeAreaMethodEnum tame = this.DomVal<TimeAreaMethodEnum>("TimeAreaMethodType", FieldCategoryEnum.Hydrologic, id);
                     if (tame == TimeAreaMethodEnum.Fixed)
                     {
@@ -772,7 +772,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     {
                         // For variable time areas, if the area most report effective area, you can turn this on:
                         LossMethodTypeEnum lmte = this.DomVal<LossMethodTypeEnum>("LossMethodType", FieldCategoryEnum.Hydrologic, id);
-                        if (lmte == LossMethodTypeEnum.NRCSCN ||
+                        if (lmte == LossMethodTypeEnum.ScsCnType ||
                             lmte == LossMethodTypeEnum.KinematicWave ||
                             lmte == LossMethodTypeEnum.NRCSCNEffectivePrecip)
                         {

@@ -95,7 +95,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 case "UKCatchmentResults_ModifiedRationalUKC":
                     controllingField = DomainElementField("RunoffMethodType", "Hydrologic");
                     //If "UK Modified Rational" runoff method is not selected, hide this value
-                    return (int)controllingField.GetValue(elementId) == (int)RunoffMethod.UkModifiedRational;
+                    return (int)controllingField.GetValue(elementId) == (int)Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.ModifiedRational_UK;
                 case "DerivedCatchmentResults_CompositeCn":
                 case "StandardCatchmentResults_CompositeCn":
                     controllingField = DomainElementField("RunoffMethodType", "Hydrologic");
@@ -104,7 +104,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                     // Rational runoff combined with a user-defined unit hydrograph hides the
                     // composite CN, whatever loss method is set.
-                    if (((int)controllingField.GetValue(elementId) == (int)RunoffMethod.Rational && (int)tertiaryControllingField.GetValue(elementId) == (int)UnitHydrographMethod.UserDefined))
+                    if (((int)controllingField.GetValue(elementId) == (int)Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.Rational && (int)tertiaryControllingField.GetValue(elementId) == (int)UnitHydrographMethodTypeEnum.ScsUnitHydrographType))
                     {
                         return false;
                     }
@@ -112,9 +112,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     // Otherwise the composite CN is shown only for Rational, Modified or Modified
                     // Rational Critical Storm runoff, and only with the SCS curve number loss
                     // method.
-                    return ((int)controllingField.GetValue(elementId) == (int)RunoffMethod.Rational || (int)controllingField.GetValue(elementId) == (int)RunoffMethod.Modified ||
-                        (int)controllingField.GetValue(elementId) == (int)RunoffMethod.ModifiedRationalCriticalStorm) &&
-                        ((int)secondaryControllingField.GetValue(elementId) == (int)LossMethod.SCSCurveNumber);
+                    return ((int)controllingField.GetValue(elementId) == (int)Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.Rational || (int)controllingField.GetValue(elementId) == (int)Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.ModifiedRational ||
+                        (int)controllingField.GetValue(elementId) == (int)Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.ModifiedRationalCriticalStorm) &&
+                        ((int)secondaryControllingField.GetValue(elementId) == (int)LossMethodTypeEnum.ScsCnType);
                 case "DerivedCatchmentResults_CompositeTc":
                     // The derived composite Tc is always hidden; only the standard result is
                     // checked through TcItemCheck.
@@ -422,23 +422,23 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     switch (field.Name)
                     {
                         case "Physical_CurbOpeningLength":
-                            if ((elementinletType == InletType.InletStandard) || (elementinletType == InletType.InletStandardCombination) || (elementinletType == InletType.InletLowHead))
+                            if ((elementinletType == InletType.InletStandard) || (elementinletType == InletType.Combination) || (elementinletType == InletType.InletLowHead))
                                 return true;
                             break;
                         case "Physical_GrateLength":
-                            if ((elementinletType == InletType.InletStandard) || (elementinletType == InletType.InletGrate) || (elementinletType == InletType.InletContinuousDepressedGrate))
+                            if ((elementinletType == InletType.InletStandard) || (elementinletType == InletType.Grate) || (elementinletType == InletType.InletContinuousDepressedGrate))
                                 return true;
                             break;
                         case "Physical_GrateCloggingFactor":
-                            if ((elementinletType == InletType.InletStandard) || (elementinletType == InletType.InletGrate) || (elementinletType == InletType.InletContinuousDepressedGrate))
+                            if ((elementinletType == InletType.InletStandard) || (elementinletType == InletType.Grate) || (elementinletType == InletType.InletContinuousDepressedGrate))
                                 return true;
                             break;
                         case "Physical_SlotLength":
-                            if (elementinletType == InletType.InletSlotted)
+                            if (elementinletType == InletType.Slot)
                                 return true;
                             break;
                         case "Physical_MaintenanceFactor":
-                            if ((elementinletType == InletType.InletCombinationShortWidth) || (elementinletType == InletType.InletStandardCombination))
+                            if ((elementinletType == InletType.InletCombinationShortWidth) || (elementinletType == InletType.Combination))
                                 return true;
                             break;
                         case "Physical_GratingType":

@@ -480,7 +480,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                 modelingElementIDs,
                                 manager,
                                 true,
-                                new DictionaryEntryEx(TextManager.Current["none"], 0, DictionaryEntryExStringType.DisplayAndValueAreEqual),
+                                new DictionaryEntryEx(TextManager.Current["none"], 0, DictionaryEntryExStringType.Key),
                                 ((IProject)base.Project).Options.ElementIdentifierFormat);
 
                         return wrapper.AvailableChoices(fd, id);
@@ -534,7 +534,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                 modelingElementIDs,
                                 manager,
                                 true,
-                                new DictionaryEntryEx(TextManager.Current["fixed"], 0, DictionaryEntryExStringType.DisplayAndValueAreEqual),
+                                new DictionaryEntryEx(TextManager.Current["fixed"], 0, DictionaryEntryExStringType.Key),
                                 ((IProject)base.Project).Options.ElementIdentifierFormat);
 
                         return wrapper.AvailableChoices(fd, id);

@@ -16,6 +16,7 @@ using Syrofen.Domain;
 using Syrofen.StormSewer.EditorModel.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.StormSewerProduct.Support.Actions;
+using RunoffMethodEnum = Syrofen.Domain.StormSewer.RunoffMethodTypeEnum;
 
 
 namespace Syrofen.StormSewerProduct.EditorModel.Domain
@@ -42,7 +43,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         // event groups, whatever the row's runoff method.
                         if (this is Syrofen.Framework.Adapting.IAlternativeTableEditorModel)
                         {
-                            return StormEventLibrary.AvailableStormEvents(Manager.DomainDataSet, StormEventGroupTypeEnum.Design, StormEventGroupTypeEnum.FEMA, StormEventGroupTypeEnum.DesignInput);
+                            return StormEventLibrary.AvailableStormEvents(Manager.DomainDataSet, new StormEventGroupTypeEnum[] { StormEventGroupTypeEnum.Design, StormEventGroupTypeEnum.FEMA, StormEventGroupTypeEnum.DesignInput });
                         }
 
                         IField runoffMethod = DomainElementField("RunoffMethodType", "Hydrologic");
@@ -50,21 +51,21 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         // DesignInput events.
                         if ((RunoffMethodEnum) runoffMethod.GetValue(id) == RunoffMethodEnum.Rational)
                         {
-                            return StormEventLibrary.AvailableStormEvents(Manager.DomainDataSet, StormEventGroupTypeEnum.Design, StormEventGroupTypeEnum.FEMA, StormEventGroupTypeEnum.DesignInput);
+                            return StormEventLibrary.AvailableStormEvents(Manager.DomainDataSet, new StormEventGroupTypeEnum[] { StormEventGroupTypeEnum.Design, StormEventGroupTypeEnum.FEMA, StormEventGroupTypeEnum.DesignInput });
                         }
-                        else if ((RunoffMethodEnum) runoffMethod.GetValue(id) == RunoffMethodEnum.None || 
+                        else if ((RunoffMethodEnum) runoffMethod.GetValue(id) == RunoffMethodEnum.NoRunoffMethod || 
                             (RunoffMethodEnum) runoffMethod.GetValue(id) == RunoffMethodEnum.FEMA ||
                             (RunoffMethodEnum) runoffMethod.GetValue(id) == RunoffMethodEnum.DesignInput)
                         {
                             // None, FEMA and DesignInput runoff methods offer only Design and FEMA
                             // events. Any other runoff method falls through to the empty list.
-                            return StormEventLibrary.AvailableStormEvents(Manager.DomainDataSet, StormEventGroupTypeEnum.Design, StormEventGroupTypeEnum.FEMA);
+                            return StormEventLibrary.AvailableStormEvents(Manager.DomainDataSet, new StormEventGroupTypeEnum[] { StormEventGroupTypeEnum.Design, StormEventGroupTypeEnum.FEMA });
                         }
                     }
                     else
                     {
                         // Non-junction elements always offer all three storm event groups.
-                        return StormEventLibrary.AvailableStormEvents(Manager.DomainDataSet, StormEventGroupTypeEnum.Design, StormEventGroupTypeEnum.FEMA, StormEventGroupTypeEnum.DesignInput);
+                        return StormEventLibrary.AvailableStormEvents(Manager.DomainDataSet, new StormEventGroupTypeEnum[] { StormEventGroupTypeEnum.Design, StormEventGroupTypeEnum.FEMA, StormEventGroupTypeEnum.DesignInput });
                     }
                 }
 

@@ -251,7 +251,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 			switch(roughnessType)
 			{
 			case CatalogConduitRoughnessTypeEnum.ManningsNDepth:
-				return RoughnessTypeEnum.ManningsNDepth;
+				return RoughnessTypeEnum.RoughnessDepth_RoughnessType;
 			case CatalogConduitRoughnessTypeEnum.HazenWilliams:
 				return RoughnessTypeEnum.HazenWilliams;
 			case CatalogConduitRoughnessTypeEnum.KuttersN:
