@@ -492,7 +492,10 @@ namespace Syrofen.Domain
         BmpCatchment = -20401, Tailwater = -20402, PollutantLoadDefault = -20403, AccumDefault = -20404, StormWQTreatment = -20405,
         GroundwaterInfluence = -20406, GenericFace = -20407, Basin = -20408, Swale = -20409, River = -20410, ControlStructure = -20411,
         Energy_Elhp_Weir = -20412, StressPipe = -20413, IFWDPondInflow = -20414, PMP = -20415, WSPipe = -20416, OperationalNode = -20417,
-        PressurePipeDiversion = -20418, StageStorageCurve = -20419, SystemHeadCurveID = -20420, HydrographElementID = -20421
+        PressurePipeDiversion = -20418, StageStorageCurve = -20419, SystemHeadCurveID = -20420, HydrographElementID = -20421,
+        // Node kinds 204's element editor base tells apart (another version's dynamic tank, containment structure and
+        // hydraulic grade control element); none plainly the same as a member above, numbered away.
+        DynamicTank = -20600, ContainmentStructure = -20601, RENDATIAGradeControlElement = -20602
     }
 
 

@@ -269,7 +269,9 @@ namespace Syrofen.Domain.StormSewer
 		// that 176's imports write and 204's GVF compute action looks for.
 		Ixsalio = 1005,
         // The runoff methods 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
-        ModifiedRationalCriticalStorm = 20600, FEMA = 20601, DesignInput = 20602
+        ModifiedRationalCriticalStorm = 20600, FEMA = 20601, DesignInput = 20602,
+        // The deprecated modified rational method and an unknown method that 204's element editor base names (another version); numbered away from the others.
+        ModifiedRational_DEPRECATED = 20603, Unknown = 20604
 }
 
 	public enum UnitHydrographMethodTypeEnum

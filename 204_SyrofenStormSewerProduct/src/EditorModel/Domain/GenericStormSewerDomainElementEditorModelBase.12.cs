@@ -758,7 +758,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 case Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.ModifiedRational:
                 case Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.ScsCurveNumber:
                     return true;
-                case Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.UnitHydrograph:
+                case Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.Unit_Hydrograph:
                     UnitHydrographMethodTypeEnum uhmte = this.DomVal<UnitHydrographMethodTypeEnum>("UnitHydrographMethodType", FieldCategoryEnum.Hydrologic, id);
                     return uhmte == UnitHydrographMethodTypeEnum.ScsUnitHydrographType;
                 case Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.Time_Area_Method:

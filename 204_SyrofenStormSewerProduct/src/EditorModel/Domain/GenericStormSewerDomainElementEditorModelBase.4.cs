@@ -287,7 +287,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         // The value is unboxed to an int before the enum cast, so it must be a
                         // boxed Int32 or the cast throws.
                         int runoffMethodType = (int)(System.Int32)(System.Object)base.BindingFieldDefinitionNamed("RunoffMethodType").Value;
-                        if ((Syrofen.Domain.StormSewer.RunoffMethodTypeEnum)runoffMethodType == RunoffMethodTypeEnum.UserEntered)
+                        if ((Syrofen.Domain.StormSewer.RunoffMethodTypeEnum)runoffMethodType == Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.UserDefined)
                         {
                             fd = NewFieldDefinition(EditableDomainElementField(field.Name, ((IDomainElementField)field).AlternativeType.Name) as IDomainField, ActiveSolver);
 
