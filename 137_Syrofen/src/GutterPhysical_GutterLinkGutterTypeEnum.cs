@@ -7,5 +7,7 @@ public enum GutterPhysical_GutterLinkGutterTypeEnum
 {
 	UserDefined,
 	CatalogGutter,
-	DerivedFromStartInlet
+	DerivedFromStartInlet,
+        // The gutter link kind 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        NotGutterLink = 20600
 }

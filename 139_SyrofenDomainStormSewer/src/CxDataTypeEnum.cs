@@ -15,5 +15,7 @@ public enum CxDataTypeEnum
         SimpleTrapezoidal = 76000,
         Generic = 76001,
         Trapezoidal = 76002,
-        TRAPEZOIDAL = 76003
+        TRAPEZOIDAL = 76003,
+        // The cross-section kinds 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        Circular = 20600, MetaCulvert = 20601, ArchPipe = 20602
 }

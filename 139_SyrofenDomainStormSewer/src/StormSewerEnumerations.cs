@@ -234,5 +234,7 @@ public enum GutterLinkGutterType
         UpstreamCatchBasinGutter = 76003,
         DownStreamCatchbasinGutter = 76004,
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
-        RightBoundary = 10701, LeftBoundary = 10702, ImportXSection = 10703
+        RightBoundary = 10701, LeftBoundary = 10702, ImportXSection = 10703,
+        // The gutter kinds 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        Type2 = 20600, OneTimeSetting = 20601
 }

@@ -579,36 +579,36 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 			int conduitShapeValue = (int)conduitShapeFd.GetValue(id);
 			int selectedShape;
 			IField sortField = null;
-			// The shape enum is mapped to the numeric shape code the catalog uses; note that code
+			// The conduit shape (ConduitShapeEnum) is mapped to the numeric shape code the catalog uses; note that code
 			// 5 is not used. Circular sections are sorted by diameter and every other listed shape
 			// by rise. An unlisted shape gives -1, with no shape filter and no sort.
-			switch ((Syrofen.Framework.Support.ConduitShapeType)conduitShapeValue)
+			switch ((ConduitShapeEnum)conduitShapeValue)
 			{
-				case Syrofen.Framework.Support.ConduitShapeType.Circular:
+				case ConduitShapeEnum.CircularConduitType:
 					selectedShape = 0;
 					sortField = mngr.SupportElementField("CatalogConduitDiameter");
 					break;
-				case Syrofen.Framework.Support.ConduitShapeType.Arch:
+				case ConduitShapeEnum.Arch:
 					selectedShape = 1;
 					sortField = mngr.SupportElementField("CatalogConduitRise");
 					break;
-				case Syrofen.Framework.Support.ConduitShapeType.Elliptical:
+				case ConduitShapeEnum.EllipseConduitType:
 					selectedShape = 2;
 					sortField = mngr.SupportElementField("CatalogConduitRise");
 					break;
-				case Syrofen.Framework.Support.ConduitShapeType.Box:
+				case ConduitShapeEnum.BoxConduitType:
 					selectedShape = 3;
 					sortField = mngr.SupportElementField("CatalogConduitRise");
 					break;
-				case Syrofen.Framework.Support.ConduitShapeType.Rectangular:
+				case ConduitShapeEnum.RectangularChannelType:
 					selectedShape = 4;
 					sortField = mngr.SupportElementField("CatalogConduitRise");
 					break;
-				case Syrofen.Framework.Support.ConduitShapeType.SemiCircular:
+				case ConduitShapeEnum.SemiCircularConduitType:
 					selectedShape = 6;
 					sortField = mngr.SupportElementField("CatalogConduitRise");
 					break;
-				case Syrofen.Framework.Support.ConduitShapeType.Horseshoe:
+				case ConduitShapeEnum.HorseshoeConduitType:
 					selectedShape = 7;
 					sortField = mngr.SupportElementField("CatalogConduitRise");
 					break;
