@@ -250,7 +250,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 		{
 			switch(roughnessType)
 			{
-			case CatalogConduitRoughnessTypeEnum.ManningsNDepth:
+			case CatalogConduitRoughnessTypeEnum.Depth:
 				return RoughnessTypeEnum.RoughnessDepth_RoughnessType;
 			case CatalogConduitRoughnessTypeEnum.HazenWilliams:
 				return RoughnessTypeEnum.HazenWilliams;
