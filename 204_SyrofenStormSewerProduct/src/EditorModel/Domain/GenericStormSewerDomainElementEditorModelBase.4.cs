@@ -133,7 +133,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                 fieldDefinition = NewFieldDefinition(DomainElementField(field.Name, ((IDomainElementField)field).AlternativeType.Name));
                             }
                         }
-                        else if (field is IEditField && field is IModelingElementField && ((IModelingElementField)field).SupportedModelingElementType == ModelingElementType.Catchment)
+                        else if (field is IEditField && field is IModelingElementField && ((IModelingElementField)field).SupportedModelingElementType == ModelingElementType.DomainElement)
                         {
                             fieldDefinition = NewFieldDefinition(DomainElementField(field.Name));
                         }
