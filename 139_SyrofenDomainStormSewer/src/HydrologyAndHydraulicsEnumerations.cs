@@ -166,8 +166,10 @@ namespace Syrofen.Domain.StormSewer
         RoughnessFlow = 76007,
         // The Darcy-Weisbach roughness of a catalog irregular channel, for which 202's library table shows the
         // Darcy-Weisbach, Hazen-Williams and Kutter columns; numbered away from the end.
-        DarcyWeisbach = 20201
-    }
+        DarcyWeisbach = 20201,
+        // The catalog roughness kinds 204's element editor base maps to a conduit's (another version); none plainly the same as a member above, numbered away from the others.
+        HazenWilliams = 20600, KuttersN = 20601
+}
 
 	public enum RatingTableTypeEnum
 	{
@@ -272,7 +274,11 @@ namespace Syrofen.Domain.StormSewer
 		// The product's (UK) modified rational method that 176's MDX export reads of a catchment: 1005, the value
 		// that 176's imports write and 204's GVF compute action looks for.
 		Ixsalio = 1005,
-	}
+        // The runoff methods 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        ModifiedRationalCriticalStorm = 20600, FEMA = 20601, DesignInput = 20602,
+        // The deprecated modified rational method and an unknown method that 204's element editor base names (another version); numbered away from the others.
+        ModifiedRational_DEPRECATED = 20603, Unknown = 20604
+}
 
 	public enum UnitHydrographMethodTypeEnum
 	{
@@ -380,8 +386,10 @@ namespace Syrofen.Domain.StormSewer
 		Uniform = 20250,
 		// Storm event group kinds the scenario wizard (204) tells apart and no member above is; numbered away from the others.
 		AEP = 20401, Synthetic = 20402, Historical = 20403, Frequency = 20404, DimensionlessSCS = 20405, DimensionlessNOAA14 = 20406, DesignStormFixedTimeSpacing = 20407,
-		SyntheticProportional = 20408, SyntheticSCSType2 = 20409, SyntheticProportionalType1 = 20410, Class100Year = 20411, Class50Year_Annual = 20412, Class25Year_Annual_Partial = 20413, Aussie = 20414, GeneralStorm = 20415
-	}
+		SyntheticProportional = 20408, SyntheticSCSType2 = 20409, SyntheticProportionalType1 = 20410, Class100Year = 20411, Class50Year_Annual = 20412, Class25Year_Annual_Partial = 20413, Aussie = 20414, GeneralStorm = 20415,
+        // The storm event group kinds 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        Design = 20600, FEMA = 20601, DesignInput = 20602
+}
 
 	public enum StormEventDepthTypeEnum
 	{
@@ -465,8 +473,10 @@ namespace Syrofen.Domain.StormSewer
 	{
 		Linear,
 		HEC,
-		UserDefined
-	}
+		UserDefined,
+        // The time-area methods 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        ICPR = 20600, Fixed = 20601
+}
 
 	public enum TimeModeType
 	{

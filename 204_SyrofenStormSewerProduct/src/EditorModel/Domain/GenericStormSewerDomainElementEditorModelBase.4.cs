@@ -133,7 +133,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                 fieldDefinition = NewFieldDefinition(DomainElementField(field.Name, ((IDomainElementField)field).AlternativeType.Name));
                             }
                         }
-                        else if (field is IEditField && field is IModelingElementField && ((IModelingElementField)field).SupportedModelingElementType == ModelingElementType.Catchment)
+                        else if (field is IEditField && field is IModelingElementField && ((IModelingElementField)field).SupportedModelingElementType == ModelingElementType.DomainElement)
                         {
                             fieldDefinition = NewFieldDefinition(DomainElementField(field.Name));
                         }
@@ -287,7 +287,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         // The value is unboxed to an int before the enum cast, so it must be a
                         // boxed Int32 or the cast throws.
                         int runoffMethodType = (int)(System.Int32)(System.Object)base.BindingFieldDefinitionNamed("RunoffMethodType").Value;
-                        if ((Syrofen.Domain.StormSewer.RunoffMethodTypeEnum)runoffMethodType == RunoffMethodTypeEnum.UserEntered)
+                        if ((Syrofen.Domain.StormSewer.RunoffMethodTypeEnum)runoffMethodType == Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.UserDefined)
                         {
                             fd = NewFieldDefinition(EditableDomainElementField(field.Name, ((IDomainElementField)field).AlternativeType.Name) as IDomainField, ActiveSolver);
 
@@ -480,7 +480,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                 modelingElementIDs,
                                 manager,
                                 true,
-                                new DictionaryEntryEx(TextManager.Current["none"], 0, DictionaryEntryExStringType.DisplayAndValueAreEqual),
+                                new DictionaryEntryEx(TextManager.Current["none"], 0, DictionaryEntryExStringType.Key),
                                 ((IProject)base.Project).Options.ElementIdentifierFormat);
 
                         return wrapper.AvailableChoices(fd, id);
@@ -534,7 +534,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                 modelingElementIDs,
                                 manager,
                                 true,
-                                new DictionaryEntryEx(TextManager.Current["fixed"], 0, DictionaryEntryExStringType.DisplayAndValueAreEqual),
+                                new DictionaryEntryEx(TextManager.Current["fixed"], 0, DictionaryEntryExStringType.Key),
                                 ((IProject)base.Project).Options.ElementIdentifierFormat);
 
                         return wrapper.AvailableChoices(fd, id);

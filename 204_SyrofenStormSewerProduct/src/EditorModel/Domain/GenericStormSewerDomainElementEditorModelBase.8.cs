@@ -250,8 +250,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 		{
 			switch(roughnessType)
 			{
-			case CatalogConduitRoughnessTypeEnum.ManningsNDepth:
-				return RoughnessTypeEnum.ManningsNDepth;
+			case CatalogConduitRoughnessTypeEnum.Depth:
+				return RoughnessTypeEnum.RoughnessDepth_RoughnessType;
 			case CatalogConduitRoughnessTypeEnum.HazenWilliams:
 				return RoughnessTypeEnum.HazenWilliams;
 			case CatalogConduitRoughnessTypeEnum.KuttersN:
