@@ -389,7 +389,7 @@ namespace Syrofen.Domain.StormSewer
 		SyntheticProportional = 20408, SyntheticSCSType2 = 20409, SyntheticProportionalType1 = 20410, Class100Year = 20411, Class50Year_Annual = 20412, Class25Year_Annual_Partial = 20413, Aussie = 20414, GeneralStorm = 20415,
         // The storm event group kinds 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
         Design = 20600, FEMA = 20601, DesignInput = 20602
-}
+	}
 
 	public enum StormEventDepthTypeEnum
 	{
