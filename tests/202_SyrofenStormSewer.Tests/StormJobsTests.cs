@@ -111,10 +111,7 @@ namespace Syrofen.StormSewer.Tests
                 process.WaitForExit();
         }
 
-        // Open: the editor opens from the factory and takes the IDF table, but the run stops in the
-        // time-intensity group's panel (its storm list model reads a storm events column 139 does not hold, after
-        // the four added here) and the modal editor then stays open; skipped so that the run does not hang.
-        [Fact(Skip = "open: the time-intensity storm panel fails on the storm-sewer model and the editor then stays open")]
+        [Fact]
         public void TheStormEditorFromTheFactoryMakesAChicagoStormFromAnEnteredIdfTablePeakingAtTheTablesShortestDurationIntensity()
         {
             Exception failure = null;
@@ -126,7 +123,7 @@ namespace Syrofen.StormSewer.Tests
             {
                 try
                 {
-                    Capture("j202storm_1");
+                    Capture("j202storm2_1");
                     IDFStormEventsEditorFormModel formModel = (IDFStormEventsEditorFormModel)editor.FormModel;
                     IDFStormEventsTreeViewEditorModel tree = formModel.IDFStormEventsTreeViewControlModel.IDFStormEventsTreeViewEditorModel;
 
@@ -158,12 +155,14 @@ namespace Syrofen.StormSewer.Tests
                     {
                         generator.Show(editor);
                         System.Windows.Forms.Application.DoEvents();
+                        // Its data format chosen as an IDF table (alternating blocks), whose panel holds the import.
+                        generatorModel.ChicagoStormGeneratorEditorModel.BindingFieldDefinitionNamed("ChicagoStormDataFormatType").Value = (int)ChicagoStormDataFormatType.IDFCurve_AltBlocks;
                         // The generator's "import from IDF table": the selector offers the model's
                         // IDF storms; the 10-year storm of the table is chosen.
                         WhenShown<IDFStormSelectorForm>(selector =>
                         {
                             selectorTitle = selector.Text;
-                            Capture("j202storm_3");
+                            Capture("j202storm2_3");
                             IDFStormSelectorEditorModel choice = (IDFStormSelectorEditorModel)((IDFStormSelectorFormModel)selector.FormModel).ChicagoStormEditorModel;
                             choice.SelectedIDFStorm = StormOf(((IDomainProject)m_model.ProjectManager.CurrentProject).DomainDataSet, (int)table.Identifier, 10.0);
                             selector.DialogResult = DialogResult.OK;
@@ -171,7 +170,7 @@ namespace Syrofen.StormSewer.Tests
                         });
                         Assert.Equal(ImportState.Success, generatorModel.ImportIDFTable());
                         System.Windows.Forms.Application.DoEvents();
-                        Capture("j202storm_2");
+                        Capture("j202storm2_2");
                         Assert.Null(generatorModel.Validate(false));
                         generatorModel.Ok();
                         generated = generatorModel.ChicagoStormEventCurve.ChicagoStormEvent.Intensities;
@@ -205,6 +204,30 @@ namespace Syrofen.StormSewer.Tests
             // 5-minute intensity of the table.
             Assert.Equal(3, generated.Length);
             Assert.Equal(idfIntensity, generated.Max(), 6);
+        }
+
+        /// <summary>
+        /// A duration is placed among an IDF table's rows in the unit it is entered and stored in
+        /// (the minutes formatter's): after 5 minutes, 10 minutes goes at the end and 2 minutes
+        /// first (the rows were read in seconds, so each later duration went first and the table
+        /// came out in descending order).
+        /// </summary>
+        [Fact]
+        public void AnIdfTableDurationIsPlacedAmongTheRowsInTheUnitItIsEnteredIn()
+        {
+            IDomainProject project = (IDomainProject)m_model.ProjectManager.CurrentProject;
+            int group = project.DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup).Add();
+            IDFCollectionFieldListManager idf = new IDFCollectionFieldListManager(IDFStormEventTreeNodeType.IdfTable, "IDFCurve",
+                project.DomainDataSet, project.NumericPresentationManager, group, null, null);
+            idf.AddingRange = true;
+            idf.AddDuration(5.0);
+
+            Syrofen.Support.Support.Pair later = idf.NewDurationInserted(10.0);
+            Syrofen.Support.Support.Pair earlier = idf.NewDurationInserted(2.0);
+
+            Assert.False((bool)later.First);
+            Assert.True((bool)earlier.First);
+            Assert.Equal(0, (int)earlier.Second);
         }
 
         /// <summary>

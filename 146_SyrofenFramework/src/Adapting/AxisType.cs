@@ -22,8 +22,9 @@ namespace Syrofen.Framework.Adapting
 		Time = 15,
 		// The vertical and second horizontal axes the pump curve plot chart (217) tells apart; numbered away from the end.
 		Vertical = 21741, VerticalPrimary = 21742, VerticalSecondary = 21743, VerticalTertiary = 21744, Vertical1 = 21745, Vertical2 = 21746, Horizontal2 = 21747,
-		// The axes the storm-sewer graphs (202) name: upper left, a cartesian intensity axis, an axis linked to
-		// another series (horizontal and vertical) and the first series' horizontal axis; numbered away from the end.
-		UpperLeft = 20201, Cartesian = 20202, Linked = 20203, LinkedY = 20204, Series1XAxis = 20205,
+		// The axes the storm-sewer graphs (202) name: upper left, an axis linked to another series (horizontal
+		// and vertical) and the first series' horizontal axis; numbered away from the end. The Chicago storm's
+		// cartesian intensity axis is the left axis its IDF graph (IDFGraphModel) plots intensities on.
+		UpperLeft = 20201, Cartesian = LeftAxis, Linked = 20203, LinkedY = 20204, Series1XAxis = 20205,
 	}
 }

@@ -1405,6 +1405,7 @@ namespace Syrofen.Framework.Support {
             StormSewer(StandardNumericFormatters.TimeInHoursMinutesSeconds, Units.Unit.Hours, 3, Units.Unit.Hours),
             StormSewer(StandardNumericFormatters.TimeInSeconds, Units.Unit.Seconds, 0, Units.Unit.Seconds),
             StormSewer(StandardNumericFormatters.Time_SecondDecimals, Units.Unit.Seconds, 2, Units.Unit.Seconds),
+            StormSewer(StandardNumericFormatters.Time, Units.Unit.Minutes, 1, Units.Unit.Minutes),
             StormSewer(StandardNumericFormatters.xDiameterDefault, Units.Unit.InchesPerHour, 3, Units.Unit.MilliMetersPerHour),
             StormSewer(StandardNumericFormatters.xShortDefault, Units.Unit.Hours, 3, Units.Unit.Hours),
             StormSewer(StandardNumericFormatters.xVelocityDefault, Units.Unit.Inches, 3, Units.Unit.Millimeters),

@@ -259,7 +259,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 
         /// <summary>
         /// Finds where a new duration belongs, assuming rows are in ascending duration order. The
-        /// duration is taken in the TimeShort display unit. Returns (true, index of the first
+        /// duration is taken in the minutes formatter's display unit, the unit AddDuration writes it in. Returns (true, index of the first
         /// larger row), or (false, -1) when the value belongs at the end. For example, with rows 5,
         /// 10 and 15 and a new value of 12, the result is (true, 2).
         /// </summary>
@@ -270,7 +270,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
             savedDurationWorkingUnitIndex = ((IUnitizedField)duration_minsField).WorkingUnitIndex;
             try
             {
-                NumericFormatter timeShort=NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Short)];
+                NumericFormatter timeShort=NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Minutes)];
                 ((IUnitizedField)duration_minsField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(timeShort.DisplayUnit);
 
                 int index = -1;
