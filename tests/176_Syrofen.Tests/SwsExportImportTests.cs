@@ -181,10 +181,10 @@ namespace Syrofen.FenleLix.Tests
             return pipe;
         }
 
-        // Runs through once 139's schema holds what the import writes: the conduit's shape label
-        // (Physical_UseLocalConduitShapeLabel, Physical_ConduitShapeLabel) and the storm event group's
-        // UK standard fields (UKStandardType_R, UKStandardType_M560, UKStandardLocation).
-        [Fact(Skip = "139's schema lacks the conduit shape label fields and the storm event group's UK standard fields the SWS import writes")]
+        // The import also writes the conduit's shape label (Physical_UseLocalConduitShapeLabel,
+        // Physical_ConduitShapeLabel) and the storm event group's UK standard fields (UKStandardType_R,
+        // UKStandardType_M560, UKStandardLocation), which 139's schema holds.
+        [Fact]
         public void AnSwsFileImportedIntoANewModelGivesItsConduitsManholesAndOutfall()
         {
             string swsFile = Path.Combine(directory, "made.sws");
