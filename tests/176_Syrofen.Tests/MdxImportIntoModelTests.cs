@@ -171,5 +171,37 @@ namespace Syrofen.FenleLix.Tests
             ((IUnitizedField)geometry).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
             Assert.Equal(100.0, ((GeometryPoint)geometry.GetValue(mh1)).X, 6);
         }
+
+        [Fact]
+        public void AnMdxFileWithFsrRainfallImportedIntoANewModelGivesAUkStandardStormEventGroup()
+        {
+            new XElement("FenleLix",
+                new XElement("Site",
+                    new XElement("Networks",
+                        new XElement("Network", new XAttribute("Name", "N1"),
+                            new XElement("DesignCriteria",
+                                new XElement("FSRRainfall", new XAttribute("M5-60", "20"), new XAttribute("RatioR", "0.4"),
+                                    new XAttribute("ReturnPeriod", "30"), new XAttribute("Region", "Scotland and Ireland"))),
+                            new XElement("Pipes",
+                                new XElement("Pipe", new XAttribute("PipeNumber", "1.000"), new XAttribute("Diameter", "225"),
+                                    new XAttribute("USIL", "10"), new XAttribute("Fall", "0.2"), new XAttribute("DSPipeIndex", "0"),
+                                    Manhole("USManhole", "MH-1", 100, 12), Manhole("DSManhole", "OUT-1", 130, 11))))))).Save(mdxFile);
+
+            IDomainDataSet dataSet = NewModel();
+            BentleyData data = new MDXToBentleyFileMapper().ConvertFile(mdxFile);
+            new BentleyDataWriter().WriteData(data, dataSet);
+
+            ISupportElementManager groups = dataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
+            int group = Assert.Single(data.RainfallData).ID;
+            Assert.Equal(1, groups.Count);
+            IUnitizedField r = (IUnitizedField)groups.SupportElementField("UKStandardType_R");
+            r.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
+            Assert.Equal(0.4, r.GetDoubleValue(group), 6);
+            // M5-60 is a depth in millimetres, as 202's UK standard IDF code reads it.
+            IUnitizedField m560 = (IUnitizedField)groups.SupportElementField("UKStandardType_M560");
+            m560.WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
+            Assert.Equal(20.0, m560.GetDoubleValue(group), 6);
+            Assert.Equal(1, Convert.ToInt32(groups.SupportElementField("UKStandardLocation").GetValue(group)));
+        }
 }
 }

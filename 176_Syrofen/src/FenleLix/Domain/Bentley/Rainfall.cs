@@ -41,10 +41,12 @@ namespace Syrofen.FenleLix.Domain.Bentley
         protected override void InitializeFields()
         {
             // The defaults are integers (100 and 0) while the declared type is String.
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("StormEventGroupType", 100, FieldDataType.Text, UnitConversionManager.UnitIndex.UnitlessUnit));
+            // The group type and the location are enumerated (no unit) in 139's schema, and M5-60 is the
+            // MDX file's depth in millimetres (as 202's UK standard IDF code reads it).
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("StormEventGroupType", 100, FieldDataType.Text));
             Fields.AddPrimitiveFieldDefinition(new FieldDefinition("UKStandardType_R", 0.0d, FieldDataType.Real, UnitConversionManager.UnitIndex.UnitlessUnit));
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("UKStandardType_M560", 0.0d, FieldDataType.Real, UnitConversionManager.UnitIndex.Meters));
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("UKStandardLocation", 0, FieldDataType.Text, UnitConversionManager.UnitIndex.UnitlessUnit));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("UKStandardType_M560", 0.0d, FieldDataType.Real, UnitConversionManager.UnitIndex.Millimeters));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("UKStandardLocation", 0, FieldDataType.Text));
         }
     }
 }
