@@ -2,6 +2,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Mapping.Support;
 using Syrofen.StormSewer.Application;
 using Syrofen.StormSewer.Forms.Components;
+using Syrofen.Support.Support;
 
 namespace Syrofen.StormSewer.Support.Profiling
 {
@@ -25,6 +26,19 @@ namespace Syrofen.StormSewer.Support.Profiling
             m_parentFormUIModel = parentFormUIModel;
             m_profileShortestPathHelper = profileShortestPathHelper;
         }
+
+        /// <summary>
+        /// As above, with the ids of the element types the editor is restricted to (204's factory).
+        /// </summary>
+        public ProfileElementEditorFormModel(IDomainApplicationModel domainApplicationModel,
+            StormSewerParentFormUIModelBase parentFormUIModel, IProfileShortestPathHelper profileShortestPathHelper,
+            HmIDCollection elementTypeIds)
+            : this(domainApplicationModel, parentFormUIModel, profileShortestPathHelper)
+        {
+            m_elementTypeIds = elementTypeIds;
+        }
+
+        private readonly HmIDCollection m_elementTypeIds;
 
         /// <summary>
         /// The editor model of the profile being edited; the profiles window sets it before it

@@ -20,7 +20,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
     /// <summary>
     /// Table that lists elements of several types in one grid.
     /// </summary>
-    public class MultiElementsTableEditorModel : StormSewerMultipleElementsEditorModelBase
+    public class MultiElementsTableEditorModel : StormSewerMultipleElementsEditorModelBase, ITableEditorModel
     {
         /// <summary>
         /// The base receives a fixed name and no element type or manager, because rows come from

@@ -89,7 +89,7 @@ namespace Syrofen.StormSewerProduct.Support.Application
             // The empty string and int arrays and the two nulls are handed straight to the
             // scenario property grid model. Only its filtered field definitions end up in the
             // section.
-            IPropertyGridEditorModel editorModel = new Syrofen.Drawing.Control.EditorModel.Scenarios.GenericScenarioPropertyGridEditorModel("ScenarioSummarySection", SolverType.NumericSolver, scenarioManager, scenarioId, null, null, Project.UndoManager, new string[] { }, new int[] { }, DomainApplicationModel, Project.NumericPresentationManager);
+            IPropertyGridEditorModel editorModel = new Syrofen.Drawing.Control.EditorModel.Scenarios.GenericScenarioPropertyGridEditorModel("ScenarioSummarySection", (int)ModelingElementType.Scenario, scenarioManager, scenarioId, null, null, Project.UndoManager, new string[] { }, new int[] { }, DomainApplicationModel, Project.NumericPresentationManager);
             ((ArrayList)reportSection.FieldDefinitions).AddRange(editorModel.FilteredFieldDefinitions());
             return reportSection;
         }

@@ -15,7 +15,7 @@ using Syrofen.StormSewer.EditorModel.Domain;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
 {
-    public class NodeConnectedPipeTableEditorModel : StormSewerElementEditorModelBase, INodeConnectedLinkTableEditorModel
+    public class NodeConnectedPipeTableEditorModel : StormSewerElementEditorModelBase, INodeConnectedLinkTableEditorModel, ITableEditorModel
     {
         #region Member Variables
 
