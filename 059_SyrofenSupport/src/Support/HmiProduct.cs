@@ -23,5 +23,8 @@ namespace Syrofen.Support.Support
         // The storm-sewer product that 202's parent form model tests for; its V8i release has no product code of its own here.
         public const int StormCAD = (int)HmiProductBeta.StormCAD;
         public const int StormCADV8i = (int)HmiProductBeta.StormCAD;
+        // Two products 204's scenario panel offers the scenario wizard to; no product code of their own here.
+        public const int DTM5Wizard = 20440;
+        public const int StormCADIxsalio = 20441;
     }
 }

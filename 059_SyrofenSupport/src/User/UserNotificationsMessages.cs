@@ -26,7 +26,9 @@ namespace Syrofen.Support.User
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
         Major = 10701,
         // The level at which 176's MDX import reports an MDX value it could not map; none above is named so.
-        Alert = 17600
+        Alert = 17600,
+        // No notification: 204's notification panel shows no icon for it.
+        None = 20450
     }
 
 

@@ -23,5 +23,7 @@ namespace Syrofen.Framework.Application
         DrawingTransaction = 21710,
         DataModification = 21711,
         ModalDialog = 21712,
+        // The read-only lock 204's notification panels let pass without locking themselves.
+        ReadOnly = 20450,
 	}
 }

@@ -53,7 +53,7 @@ namespace Syrofen.StormSewerProduct.Library
                 string label = (string)labelField.GetValue(i);
                 // Each entry pairs the size label with its guid string, in collection order, e.g.
                 // three stored sizes give three entries with the label as key.
-                catalogConduitSizes.Add(new DictionaryEntryEx(label, guid, DictionaryEntryExStringType.Guid));
+                catalogConduitSizes.Add(new DictionaryEntryEx(label, guid, DictionaryEntryExStringType.Key));
             }
 
             return catalogConduitSizes;

@@ -93,7 +93,7 @@ namespace Syrofen.StormSewerProduct.Library
 		  {
 		   IDomainElementManager pondManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager);
 		   IField pondOutletDataTypeField = pondManager.DomainElementField("PondOutletDataType", "Physical");
-		   hasOutletStructure = (int)pondOutletDataTypeField.GetValue(id) == (int)CaPondOutType.OutletStructure;
+		   hasOutletStructure = (int)pondOutletDataTypeField.GetValue(id) == (int)PondOutletDataTypeEnum.PondCompositeOutletType;
 		  }
 		 }
 			return hasOutletStructure;

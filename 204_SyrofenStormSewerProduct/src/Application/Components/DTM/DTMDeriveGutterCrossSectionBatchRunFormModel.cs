@@ -279,7 +279,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.DTM
 		
 		HmIDCollection GetGutterIdsInSelectionSet(out bool hasSelectionSetSelected)
 		{
-			IField selectSetElementIdsField = DomainDataSet.SelectionSetManager.SelectionSetField( SelectionSetField.SelectionSetElementIDs );
+			IField selectSetElementIdsField = DomainDataSet.SelectionSetManager.SelectionSetField( "SelectionSetElementIDs" );
 			int selectionSetId = DTMDeriveGutterCrossSectionBatchRunEditorModel.SelectionSetId;
 			// Ids below 1 mean no selection set is chosen; null is returned and the flag tells the
 			// caller why.

@@ -24,7 +24,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydraulics
         public ConduitControlStructurePropertyGridEditorModel GetPropertyGridEditorModel()
         {
             IDomainProject project = ProjectApplicationModel.ProjectManager.CurrentProject as IDomainProject;
-            return new ConduitControlStructurePropertyGridEditorModel(project.DomainDataSet.SupportElementManager(ElementTypes.ConduitControlStructureCollection.ElementTypeID),
+            return new ConduitControlStructurePropertyGridEditorModel(project.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.ControlStructureElementElementManager),
                  project.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, project.UndoManager, DomainApplicationModel, project);
         }
 
@@ -42,7 +42,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydraulics
         protected override IListViewEditorModel GetListViewEditorModel()
         {
             IDomainProject project = ProjectApplicationModel.ProjectManager.CurrentProject as IDomainProject;
-            return new ConduitControlStructureListViewEditorModel(project.DomainDataSet.SupportElementManager(ElementTypes.ConduitControlStructureCollection.ElementTypeID),
+            return new ConduitControlStructureListViewEditorModel(project.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.ControlStructureElementElementManager),
                 project.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, project.UndoManager, DomainApplicationModel, project);
         }
         #endregion

@@ -243,8 +243,8 @@ namespace Syrofen.StormSewerProduct.Application.Components.Mesh
             m_InterpolateTool.BreakLinePoints = ((StormSewerProductProject)((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject).BreaklinesManager.GetAllGeometry3DPoints(false);
             m_InterpolateTool.UpstreamNodeID = CurrentElement.UpstreamNodeID;
             m_InterpolateTool.DownstreamNodeID = CurrentElement.DownstreamNodeID;
-            // The tool is set to work on the 1D layout.
-            m_InterpolateTool.LayoutType = (int)LayoutType.OneD;
+            // The tool is set to work on the 1D layout (the existing path between the two nodes).
+            m_InterpolateTool.LayoutType = (int)LayoutTypeEnum.FollowExistingPath;
 
         }
         #endregion

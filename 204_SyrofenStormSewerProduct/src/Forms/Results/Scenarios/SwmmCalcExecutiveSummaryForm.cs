@@ -581,7 +581,7 @@ namespace Syrofen.StormSewerProduct.Forms.Results.Scenarios
             this.flexGridControlCatchmentsSummary.Location = new System.Drawing.Point(0, 0);
             this.flexGridControlCatchmentsSummary.Margin = new System.Windows.Forms.Padding(4);
             this.flexGridControlCatchmentsSummary.Name = "flexGridControlCatchmentsSummary";
-            this.flexGridControlCatchmentsSummary.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Hydrograph;
+            this.flexGridControlCatchmentsSummary.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
             this.flexGridControlCatchmentsSummary.RefreshAfterGlobalEdit = false;
             this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlCatchmentsSummary, false);
             this.flexGridControlCatchmentsSummary.Size = new System.Drawing.Size(284, 212);
@@ -613,7 +613,7 @@ namespace Syrofen.StormSewerProduct.Forms.Results.Scenarios
             this.flexGridControlStorageUnits.Location = new System.Drawing.Point(0, 0);
             this.flexGridControlStorageUnits.Margin = new System.Windows.Forms.Padding(4);
             this.flexGridControlStorageUnits.Name = "flexGridControlStorageUnits";
-            this.flexGridControlStorageUnits.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Hydrograph;
+            this.flexGridControlStorageUnits.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
             this.flexGridControlStorageUnits.RefreshAfterGlobalEdit = false;
             this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlStorageUnits, false);
             this.flexGridControlStorageUnits.Size = new System.Drawing.Size(284, 212);
@@ -644,7 +644,7 @@ namespace Syrofen.StormSewerProduct.Forms.Results.Scenarios
             this.flexGridControlPumpsSummary.Location = new System.Drawing.Point(0, 0);
             this.flexGridControlPumpsSummary.Margin = new System.Windows.Forms.Padding(4);
             this.flexGridControlPumpsSummary.Name = "flexGridControlPumpsSummary";
-            this.flexGridControlPumpsSummary.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Hydrograph;
+            this.flexGridControlPumpsSummary.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
             this.flexGridControlPumpsSummary.RefreshAfterGlobalEdit = false;
             this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlPumpsSummary, false);
             this.flexGridControlPumpsSummary.Size = new System.Drawing.Size(284, 212);
