@@ -150,6 +150,8 @@ namespace Syrofen.Framework.Application
         // 204's compute actions clear and query the output (user notification) pane and ask the docking panes to refresh; numbered away from the others.
         OutputManagerClear = 20480, OutputManagerQueryVisibileState = 20481, DockingManagerRefreshRequested = 20482,
         // The storm-sewer ribbon window (205) tells that an import ran and opened no project; numbered away from the others.
-        Imported = 20590
+        Imported = 20590,
+        // 204's mesh subarea roughness editor tells that it locks and unlocks the drawing while open; numbered away from the others.
+        MeshRoughnessSubAreaFormLocked = 20460, MeshRoughnessSubAreaFormUnlocked = 20461
     }
 }
