@@ -68,12 +68,12 @@ namespace Syrofen.StormSewerProduct.Application.Import
 			IDomainDataSet domainDataSet = (CurrentProject as IDomainProject).DomainDataSet;
 			IDomainDataSetType domainDataSetType = domainDataSet.DomainDataSetType();
 			DomainElementTypeCollection domainElementTypes = domainDataSetType.DomainElementTypes();
-			IModelingElementType hydElementType = domainDataSetType.ModelingElementType(ModelingElementType.Hyd);
+			IModelingElementType hydElementType = domainDataSetType.ModelingElementType(ModelingElementType.DomainElement);
 			// Without the HMIGemsID field the map is left null rather than empty, so consumers
 			// must handle null.
-			if (hydElementType.ModelingElementFieldTypeExists("HMIGemsID", VersionIndependentFieldType.ID))
+			if (((IStandardModelingElementType)hydElementType).ModelingElementFieldTypeExists("HMIGemsID", 0))
 			{
-				Syrofen.Support.Support.IField gemsIDField = domainDataSet.FieldManager.ModelingElementField("HMIGemsID", ModelingElementType.Hyd, VersionIndependentFieldType.ID);
+				Syrofen.Support.Support.IField gemsIDField = domainDataSet.FieldManager.ModelingElementField("HMIGemsID", ModelingElementType.DomainElement, 0);
 				GemsToDotNetIdMap = new Hashtable();
 				foreach (IDomainElementType domainElementType in domainElementTypes)
 				{
