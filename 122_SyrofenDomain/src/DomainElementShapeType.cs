@@ -498,7 +498,9 @@ namespace Syrofen.Domain
         NRCSHydrographNode = -20460, HMRUnitHydrographNode = -20461, MOUSEUnitHydrographNode = -20462, GenericHydraulicElementNode = -20463, RetentionBasinNode = -20464, AgriculturalInletNode = -20465, DrainageInletNode = -20466, SpecialManhole = -20467, StormSewerGroupHydraulicStructure = -20468, EvaporationNode = -20469, RainfallNode = -20470, ModeledHydrologicElementNode = -20471, RouteNode = -20472, Wetland = -20473, BaseflowNode = -20474, SourceBoundaryCondition = -20475, CriticalDepthSection = -20476,
         // Kinds 204's roughness, irregular section and darcy-weisbach actions tell apart that no data set here has: confluences,
         // conduit sections, inlet types, the storm element and gutter laterals (told apart from gutters); numbered away.
-        Confluence = -20480, ConduitSection = -20481, InletType = -20482, Storm = -20483, GutterLateral = -20484
+        Confluence = -20480, ConduitSection = -20481, InletType = -20482, Storm = -20483, GutterLateral = -20484,
+        // Micro structures, which 204's DTM ground elevation update leaves out beside manholes; numbered away.
+        MicroStructure = -20490
     }
 
 

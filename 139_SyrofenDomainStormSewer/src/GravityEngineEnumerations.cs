@@ -24,7 +24,11 @@ namespace Syrofen.Domain.StormSewer
 		// before the simulation, a plain validation); none plainly the same as a member above.
 		Calculation = 202001,
 		Validation_Simulation = 202002,
-		Validation = 202003
+		Validation = 202003,
+		// The pressure run kinds 204's GVF progress adapter tells apart.
+		ActualMinPressure = 204001,
+		OptimalPressureSeries = 204002,
+		OptimalMinPressure = 204003
 	}
 
 	public enum HmFrictionMethodEnum

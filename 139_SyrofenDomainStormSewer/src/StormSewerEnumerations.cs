@@ -230,5 +230,7 @@ public enum GutterLinkGutterType
         UpstreamCatchBasinGutter = 76003,
         DownStreamCatchbasinGutter = 76004,
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
-        RightBoundary = 10701, LeftBoundary = 10702, ImportXSection = 10703
+        RightBoundary = 10701, LeftBoundary = 10702, ImportXSection = 10703,
+        // The gutter type 204's Manning's n picker names; numbered away from the others.
+        VeryShallowPavement = 20401
 }

@@ -3878,6 +3878,13 @@ namespace Syrofen.Support.User
         // A composite-area catchment, whose runoff method 176's MDX export does not carry.
         RunoffMethodNotSupportedInCompositeTypes = 176004,
         // A conduit whose label holds no pipe number, which 204's SWS (FenleLix) export of pre-numbered elements needs.
-        Elements_NotIncluded_No_Pipe_Number = 204001
+        Elements_NotIncluded_No_Pipe_Number = 204001,
+        // Named by 204's compute/validate actions: sanitary loads left uncalculated, the cap on a run's
+        // user messages (two names), an SS3 library selection, and the sewer building controller note.
+        SanitaryLoadsNotCalculated = 204002,
+        LimitOfUserMessages = 204003,
+        SS3LibrarySelectionWarning = 204004,
+        MaximumNumberofUserNotificationsExceeded = 204005,
+        SewerBuildingController = 204006
     }
 }

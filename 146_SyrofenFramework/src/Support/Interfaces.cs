@@ -1025,6 +1025,8 @@ namespace Syrofen.Framework.Support
         // of a graph pane; numbered away from the end.
         StarEngine = 20201, UnsetStarEngine = 20202, RunSummaryReference = 20203, ProfilingElement = 20204,
         RunSummaryCustomCalc = 20205, CurrentScenarioForLeftGraphPane = 20206, CurrentScenarioForRightGraphPane = 20207,
+        // The sewer system was rebuilt from tap results (204's SWMM validation); numbered away from the end.
+        BuildSewerSystem = 20401,
     }
 
     public delegate void ScenarioManagerChangeHandler(object sender, ScenarioChangedEventArgs e);

@@ -219,7 +219,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions
 		/// </summary>
 		public override PublishIModelAction GetPublishIModelAction(object data)
 		{
-			return new StormSewerPublishIModelAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), data);
+			return new File.StormSewerPublishIModelAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), data);
 		}
 
     public override DesignSyncExportAction GetDesignSyncExportAction(bool createNewRepository)
@@ -262,7 +262,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions
       StormSewerProductApplicationModel stormSewerApplicationModel = base.GetQueryApplicationState<IQueryApplicationState>().QueryApplicationModel<StormSewerProductApplicationModel>();
       // A new control model is created for every action, so animation settings are not shared
       // between two compute actions built by this factory.
-      IAnimationOptionsControlModel animationOptionsControlModel = stormSewerApplicationModel.EditorFormModelFactory.NewScenarioAnimationOptionsControlModel();
+      IAnimationOptionsControlModel animationOptionsControlModel = (IAnimationOptionsControlModel)stormSewerApplicationModel.EditorFormModelFactory.NewScenarioAnimationOptionsControlModel();
 
       return new GVFPressureComputeAction( base.GetQueryApplicationState<IQueryApplicationState>(), activeScenarioID, this,
         isBatchRun, queryComputeApplicationState, animationOptionsControlModel);
@@ -398,7 +398,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions
       IQueryComputeApplicationState queryComputeApplicationState = new GVFEngineQueryComputeApplicationState(false,
         base.GetQueryApplicationState<IQueryApplicationState>());
       StormSewerProductApplicationModel stormSewerApplicationModel = base.GetQueryApplicationState<IQueryApplicationState>().QueryApplicationModel<StormSewerProductApplicationModel>();
-      IAnimationOptionsControlModel animationOptionsControlModel = stormSewerApplicationModel.EditorFormModelFactory.NewScenarioAnimationOptionsControlModel();
+      IAnimationOptionsControlModel animationOptionsControlModel = (IAnimationOptionsControlModel)stormSewerApplicationModel.EditorFormModelFactory.NewScenarioAnimationOptionsControlModel();
 
       return new GVFComputeAction( base.GetQueryApplicationState<IQueryApplicationState>(), scenarioID, this, isBatchRun,
         queryComputeApplicationState, animationOptionsControlModel );
@@ -533,7 +533,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions
 
     public Syrofen.StormSewerProduct.Support.Actions.Components.SWMM.OpenControlSetsAction GetOpenControlSetsAction(int id)
     {
-      return new OpenControlSetsAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), id);
+      return new Syrofen.StormSewerProduct.Support.Actions.Components.SWMM.OpenControlSetsAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), id);
     }
 
     public OpenLandUseAction GetOpenLandUseAction()

@@ -82,13 +82,13 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
       }
 
       /// <summary>
-      /// The list view uses its own view model type, unlike the property grid and the dialog.
+      /// The list view takes the gutter section editor model that is also a list view model (as the property grid and the dialog do).
       /// </summary>
       protected override CollectionDomainFieldDefinition NewCollectionFieldDefinition(IApplicationModel applicationModel, NumericPresentationManager npm, Type collectionTableType)
       {
          return new CollectionDomainFieldDefinition(
          DomainField.Name,
-         typeof(GutterSectionListViewModel),
+         typeof(GutterSectionPropertyGridEditorModel),
          DomainEditorModel,
          npm,
          DomainField,

@@ -17,6 +17,7 @@ using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.StormSewer.Application.Editors;
 using Syrofen.StormSewer.Forms.Editors;
 using Syrofen.StormSewerProduct.EditorModel.Collections;
+using IrregularChannelEditorUserControlModel = Syrofen.StormSewer.Application.Editors.IrregularChannelEditorUserControlModel;
 
 #endregion Using Directives
 

@@ -42,7 +42,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Components
 			// A null topology argument is allowed, and the editor then starts with empty topology
 			// data.
 			if (OutletStructureTopologyData == null)
-				OutletStructureTopologyData = new OutletStructureTopologyData();
+				OutletStructureTopologyData = new OutletStructureTopologyData(false, false, -1, -1);
 
 			CompositeOutletStructureEditorFormModelBase formModel = new StormSewerProductCompositeOutletStructureEditorFormModel(appModel, OutletStructureTopologyData);
 			formModel.OwnerWindow = appModel.UserInterface.OwnerWindow;

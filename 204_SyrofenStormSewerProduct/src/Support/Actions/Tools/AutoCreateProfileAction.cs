@@ -245,8 +245,8 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 			}
 
 			// The ID list is built from the start node towards node numEdges. For any direction
-			// other than Upstream, the list and the label are reversed together.
-			if (direction == ProfileDirection.Upstream)
+			// other than UpToDown (from the upstream end), the list and the label are reversed together.
+			if (direction == ProfileDirection.UpToDown)
 			{
 				label = GetProfileLabel(dataSet, startNodeHMID, downstreamElementID);
 			}

@@ -90,8 +90,8 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 		private bool ElementTypeSupportsGroundElevation(IDomainDataSet domainDataSet, int elementTypeID)
 		{
 			IDomainElementManager domainElementManager = domainDataSet.DomainElementManager(elementTypeID);
-			if (domainElementManager.DomainElementType().DomainElementShapeType() == DomainElementShapeType.Node ||
-				domainElementManager.DomainElementType().DomainElementShapeType() == DomainElementShapeType.Label)
+			if (domainElementManager.DomainElementType().DomainElementShapeType() == DomainElementShapeType.Point ||
+				domainElementManager.DomainElementType().DomainElementShapeType() == DomainElementShapeType.LabelAnnotation)
 			{
 				DomainElementType elementType = (DomainElementType)elementTypeID;
 				if (elementType == DomainElementType.ManholeElementManager || elementType == DomainElementType.MicroStructure)

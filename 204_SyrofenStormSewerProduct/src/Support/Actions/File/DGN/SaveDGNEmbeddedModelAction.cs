@@ -9,6 +9,8 @@ using Syrofen.Framework.Support.Actions;
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.StormSewerProduct.Support.File.DGN;
 using Syrofen.StormSewerProduct.Library;
+using StructuredStorageLibrary = Syrofen.StormSewerProduct.Library.StructuredStorageLibrary;
+using DGNGZipStream = Syrofen.StormSewerProduct.Support.File.DGN.DGNGZipStream;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.File.DGN
 {

@@ -155,13 +155,13 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis
             // Spawn full-featured flextable forms with all the report data
             FlexTableManagerStorageElement flexTableStorageElement = new FlexTableManagerStorageElement(100012);
 
-            CriticalStormSummaryOptionsElement criticalStormSummaryOptions = new CriticalStormSummaryOptionsElement(project.UserOptions);
+            CriticalStormSummaryOptionsElement criticalStormSummaryOptions = new CriticalStormSummaryOptionsElement(applicationModel.UserOptions);
             IStorageFile optionsStorageFile = new XmlStorageFileBase("Critical Storm Summary", Path.Combine(applicationModel.Description.LocalUserSettingsDirectory, @"CriticalSummarySettings.xml"));
             IStorageManager criticalSummaryOptionsManager = new StorageManagerBase(optionsStorageFile);
             // The options must be registered before Read, or the saved values have nowhere to
             // load. On a first run there is no file, so the defaults from UserOptions stay.
             criticalSummaryOptionsManager.Register(criticalStormSummaryOptions);
-            if (File.Exists(Path.Combine(applicationModel.Description.LocalUserSettingsDirectory, @"CriticalSummarySettings.xml")))
+            if (System.IO.File.Exists(Path.Combine(applicationModel.Description.LocalUserSettingsDirectory, @"CriticalSummarySettings.xml")))
             {
                 criticalSummaryOptionsManager.Read();
             }
@@ -183,7 +183,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis
             flexTableStorageManager.Register(flexTableStorageElement);
             // The read is skipped when the file is missing, so a first run starts from an empty
             // cache and the manager below adds a default layout.
-            if (File.Exists(flexTableStorageFile))
+            if (System.IO.File.Exists(flexTableStorageFile))
             {
                 flexTableStorageManager.Read();
             }
