@@ -500,7 +500,10 @@ namespace Syrofen.Domain
         // conduit sections, inlet types, the storm element and gutter laterals (told apart from gutters); numbered away.
         Confluence = -20480, ConduitSection = -20481, InletType = -20482, Storm = -20483, GutterLateral = -20484,
         // Micro structures, which 204's DTM ground elevation update leaves out beside manholes; numbered away.
-        MicroStructure = -20490
+        MicroStructure = -20490,
+        // Pond maker worksheets, their simplified kind, composite outlets and scenarios, whose results 204's pond maker engine
+        // wrapper does not read; numbered away.
+        PondMaker = -20491, PondCompositeOutlet = -20492, PondMakerSimplified = -20493, StormScenario = -20494
     }
 
 

@@ -77,7 +77,11 @@ namespace Syrofen.StormSewer
       InactiveTargetElement,
       // A design or target scenario without pond results, after a compute just run or not (202's pond maker calculator).
       ScenarioDesignRunDidNotHaveResults,
-      ScenarioDidNotHaveResults
+      ScenarioDidNotHaveResults,
+      // No results of an outlet structure, of the pond maker worksheet's run, or of a named element (204's pond maker engine wrapper).
+      OutletStructureResultsDoNotExist,
+      PondMakerResultsDoNotExist,
+      ResultsDoNotExist
    }
 
    public enum PondOutletDataTypeEnum

@@ -105,14 +105,14 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
 
             // Setting the working unit makes GetValue convert into feet and square feet whatever
             // display units the project uses.
-            elevationResultField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFFeet;
-            areaResultField.WorkingUnitIndex = UnitConversionManager.UnitIndex.AreaFtFt;
+            ((IUnitizedField)elevationResultField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            ((IUnitizedField)areaResultField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;
 
-            topElevationResultField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFFeet;
-            topAreaResultField.WorkingUnitIndex = UnitConversionManager.UnitIndex.AreaFtFt;
+            ((IUnitizedField)topElevationResultField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            ((IUnitizedField)topAreaResultField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;
 
-            botElevationResultField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFFeet;
-            botAreaResultField.WorkingUnitIndex = UnitConversionManager.UnitIndex.AreaFtFt;
+            ((IUnitizedField)botElevationResultField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            ((IUnitizedField)botAreaResultField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;
 
             List<double> elevations = new List<double>();
             List<double> areas = new List<double>();
@@ -214,8 +214,8 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
                 IUnitizedField elevationField = (IUnitizedField)reporting.Field("VolumeResultsTable_Elevation");
                 IUnitizedField volumeField = (IUnitizedField)reporting.Field("VolumeResultsTable_VolumeSum");
 
-                elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFFeet;
-                volumeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VolumeFFt;
+                elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+                volumeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
 
                 elevationsFeet = new double[reporting.Count];
                 volumeCubicFeet = new double[reporting.Count];
@@ -346,8 +346,8 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
                             IUnitizedField elevationField = (IUnitizedField)ratingCurveCollection.Field("OutletStructureRatingCurve_PondWaterSurfaceElevation");
                             IUnitizedField flowField = (IUnitizedField)ratingCurveCollection.Field("OutletStructureRatingCurve_Q");
 
-                            elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFFeet;
-                            flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowCfs;
+                            elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+                            flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
 
                             elevationsFeet = new double[ratingCurveCollection.Count];
                             flowsCFS = new double[ratingCurveCollection.Count];
@@ -366,7 +366,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
                 }
                 else
                 {
-                        throw new PondMakerException(PondMakerExceptionEnum.OutletStructureResultsDoNotExist);
+                        throw new PondMakerException(Syrofen.StormSewer.PondMakerExceptionEnum.OutletStructureResultsDoNotExist);
                 }
 
             }
@@ -409,7 +409,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
 
             GetPeakOutflowFlowAndVolumeResultFromElement(scenarioId, pondId, out peakFlowCFS, out peakVolumeCubicFeet);
 
-            IDomainElementManager pondManager = (IDomainElementManager)DomainDataSet.DomainElementManager((int)DomainElementType.StormWaterPond);
+            IDomainElementManager pondManager = (IDomainElementManager)DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager);
 
             double topOfPond = CalculateTopOfPond(pondMakerId, pondId, scenarioId);
             maxWaterElevationFeet = GetMaxWaterSurfaceElevation(pondId, scenarioId, pondManager);
@@ -436,7 +436,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
             {
                 int elementTypeID = DomainDataSet.DomainElementTypeID(elementId);
 
-                if (elementTypeID == (int)DomainElementType.StormCatchment)
+                if (elementTypeID == (int)DomainElementType.CatchmentElementManager)
                 {
                     getDesignResults = false;
                 }
@@ -491,7 +491,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
                     case DomainElementType.StormScenario:
                         break;
 
-                    case DomainElementType.StormOutfall:
+                    case DomainElementType.OutfallElementManager:
                         {
                             // activeEngineName stays empty when the main engine is not composite.
                             // The time-step lookup in GetResultsFromFlow then looks up an engine
@@ -500,12 +500,12 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
                             break;
                         }
 
-                    case DomainElementType.StormWaterPond:
+                    case DomainElementType.PondElementManager:
                         {
                             GetPondResultsFromFlow(activeEngineName, elementManager, elementId, scenarioId, getDesignResults, out peakFlowCfs, out volumeCubicFeet);
                             break;
                         }
-                    case DomainElementType.StormCatchment:
+                    case DomainElementType.CatchmentElementManager:
                         if (getDesignResults)
                         {
                             GetCatchmentDesignResults(elementManager, elementId, scenarioId, out peakFlowCfs, out volumeCubicFeet);
@@ -516,10 +516,10 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
                         }
                         break;
                     case DomainElementType.StormInlet:
-                    case DomainElementType.StormInlet8:
-                    case DomainElementType.StormOutletStructure:
-                    case DomainElementType.StormNode:
-                    case DomainElementType.CompositeJunction:
+                    case DomainElementType.CatchBasinElementManager:
+                    case DomainElementType.PondOutletStructureElementManager:
+                    case DomainElementType.ManholeElementManager:
+                    case DomainElementType.JunctionChamberElementManager:
                         {
                             GetJunctionResults(elementManager, elementId, scenarioId, out peakFlowCfs, out volumeCubicFeet);
                             break;
@@ -557,7 +557,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
         private void GetJunctionResults(IDomainElementManager elementManager, int elementId, int scenarioId, out double peakFlowCfs, out double volumeCubicFeet)
         {
             IResultTimeVariantField totalFlowInResultField = (IResultTimeVariantField)elementManager.ResultField("FlowInResults_TotalFlowIn", "FlowInResults");
-            totalFlowInResultField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowCfs;
+            ((IUnitizedField)totalFlowInResultField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
 
             double[] flowValuesInCFS = (double[])totalFlowInResultField.GetValuesOverTime(elementId, scenarioId);
 
@@ -581,7 +581,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
             if (double.IsNaN(peakFlowCfs) || double.IsNaN(volumeCubicFeet))
             {
                 string elementName = (string)elementManager.ModelingElementField("Label").GetValue(elementId);
-                throw new PondMakerException(PondMakerExceptionEnum.ResultsDoNotExist, elementName);
+                throw new PondMakerException(Syrofen.StormSewer.PondMakerExceptionEnum.ResultsDoNotExist, elementName);
             }
         }
 
@@ -605,17 +605,17 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
         private void GetCatchmentDesignResults(IDomainElementManager elementManager, int elementId, int scenarioId, out double designFlowCfs, out double designVolumeCubicFeet)
         {
             IResultNonTimeVariantField flowStatisticsField = (IResultNonTimeVariantField)elementManager.ResultField("FlowStatisticsResults_MaxFlow", "FlowStatisticsResults");
-            flowStatisticsField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowCfs;
+            ((IUnitizedField)flowStatisticsField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
             designFlowCfs = (double)flowStatisticsField.GetValue(elementId, scenarioId);
 
             IResultNonTimeVariantField standardCatchmentResults = (IResultNonTimeVariantField)elementManager.ResultField("StandardCatchmentResults_RunoffVolume", "StandardCatchmentResults");
-            standardCatchmentResults.WorkingUnitIndex = UnitConversionManager.UnitIndex.VolumeFFt;
+            ((IUnitizedField)standardCatchmentResults).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
             designVolumeCubicFeet = (double)standardCatchmentResults.GetValue(elementId, scenarioId);
 
             if (double.IsNaN(designFlowCfs) || double.IsNaN(designVolumeCubicFeet))
             {
                 string elementName = (string)elementManager.ModelingElementField("Label").GetValue(elementId);
-                throw new PondMakerException(PondMakerExceptionEnum.ResultsDoNotExist, elementName);
+                throw new PondMakerException(Syrofen.StormSewer.PondMakerExceptionEnum.ResultsDoNotExist, elementName);
             }
         }
 
@@ -656,7 +656,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
         {
             peakFlowCfs = double.NaN;
             volumeCubicFeet = double.NaN;
-            flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowCfs;
+            ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
             double[] flowValues = (double[])flowField.GetValuesOverTime(elementId, scenarioId);
 
             //get peak flow out
@@ -673,7 +673,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
             if(timeStepsInSeconds.Length <= 1)
             {
                 string elementName = (string)elementManager.ModelingElementField("Label").GetValue(elementId);
-                throw new PondMakerException(PondMakerExceptionEnum.ResultsDoNotExist, elementName);
+                throw new PondMakerException(Syrofen.StormSewer.PondMakerExceptionEnum.ResultsDoNotExist, elementName);
             }
 
             StripNaNValues(timeStepsInSeconds, flowValues);
@@ -715,7 +715,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
 
             if (!numericalEngine.ResultDataConnection.HasResults(pondMakerId))
             {
-                throw new PondMakerException(PondMakerExceptionEnum.PondMakerResultsDoNotExist);
+                throw new PondMakerException(Syrofen.StormSewer.PondMakerExceptionEnum.PondMakerResultsDoNotExist);
             }
         }
 
@@ -729,26 +729,26 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
 
             switch (storageMethod)
             {
-                case PondMakerEstimatedStorageMethodEnum.Linear:
+                case PondMakerEstimatedStorageMethodEnum.LinearOutflow:
                     volumeResultField = (IUnitizedField)collection.Field("DetentionStorageEstimatesCollection_Linear");
                     break;
-                case PondMakerEstimatedStorageMethodEnum.LowerEndArea:
+                case PondMakerEstimatedStorageMethodEnum.LowerBoundary:
                     volumeResultField = (IUnitizedField)collection.Field("DetentionStorageEstimatesCollection_Lower");
                     break;
-                case PondMakerEstimatedStorageMethodEnum.UpperEndArea:
+                case PondMakerEstimatedStorageMethodEnum.UpperBoundary:
                     volumeResultField = (IUnitizedField)collection.Field("DetentionStorageEstimatesCollection_Upper");
                     break;
-                case PondMakerEstimatedStorageMethodEnum.Total:
+                case PondMakerEstimatedStorageMethodEnum.TotalInflowVolume:
                     volumeResultField = (IUnitizedField)collection.Field("DetentionStorageEstimatesCollection_Total");
                     break;
-                case PondMakerEstimatedStorageMethodEnum.Curvilinear:
+                case PondMakerEstimatedStorageMethodEnum.CurvilinearOutflowEstimate:
                     volumeResultField = (IUnitizedField)collection.Field("DetentionStorageEstimatesCollection_Curvilinear");
                     break;
             }
 
             if (volumeResultField != null)
             {
-                volumeResultField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VolumeFFt;
+                volumeResultField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
             }
 
             return volumeResultField;
@@ -778,7 +778,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
         private double GetMaxWaterSurfaceElevation(int pondId, int scenarioId, IDomainElementManager pondManager)
         {
             IResultTimeVariantField waterSurfaceElevationField = (IResultTimeVariantField)pondManager.ResultField("BasicHydraulicGradeResults_HydraulicGrade", "IxsalioProductEngine", "BasicHydraulicGradeResults");
-            waterSurfaceElevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFFeet;
+            ((IUnitizedField)waterSurfaceElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             // This assumes the named engine is composite. If it is not, the cast gives null and
             // the next call fails.
             ICompositeNumericalEngine masterEngine = DomainDataSet.NumericalEngine("IxsalioProductEngine") as ICompositeNumericalEngine;
@@ -812,7 +812,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
         private double GetMaxPondVolume(int pondId, int scenarioId, IDomainElementManager pondManager)
         {
             IResultTimeVariantField pondVolumeField = (IResultTimeVariantField)pondManager.ResultField("BasicVolumeResults_Volume", "IxsalioProductEngine", "BasicVolumeResults");
-            pondVolumeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VolumeFFt;
+            ((IUnitizedField)pondVolumeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
             ICompositeNumericalEngine masterEngine = DomainDataSet.NumericalEngine("IxsalioProductEngine") as ICompositeNumericalEngine;
             INumericalEngine activeEngine = masterEngine.GetActiveNumericalEngine(scenarioId);
             bool useHydrologicTimeSteps = false;
@@ -887,7 +887,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
             PondMakerPondDimensionType pondDimension = (PondMakerPondDimensionType)pondDimensionField.GetValue(pondMakerId);
 
             IResultNonTimeVariantField resultFieldDimension = null;
-            if (pondDimension == PondMakerPondDimensionType.PipeDiameter)
+            if (pondDimension == PondMakerPondDimensionType.kCalculatePipeDiameter)
             {
                 resultFieldDimension = (IResultNonTimeVariantField)DomainDataSet.FieldManager.ResultField("PeakFlowEstimatedStorageResults_EstimatedDiameter", "PondPackNumericalEngine", "PeakFlowEstimatedStorageResults");
             }
@@ -895,7 +895,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
             {
                 resultFieldDimension = (IResultNonTimeVariantField)DomainDataSet.FieldManager.ResultField("PeakFlowEstimatedStorageResults_EstimatedLength", "PondPackNumericalEngine", "PeakFlowEstimatedStorageResults");
             }
-            resultFieldDimension.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFFeet;
+            ((IUnitizedField)resultFieldDimension).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             return (double)resultFieldDimension.GetValue(pondMakerId, pondMakerId);
         }
         #endregion

@@ -59,8 +59,8 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
 			// Only conduits and pond outlets are searched, so other link types at the node never
 			// reach the active check.
 			HmIDCollection restrictiveTypes = new HmIDCollection();
-			restrictiveTypes.Add((int)ElementType.Conduit);
-			restrictiveTypes.Add((int)ElementType.PondOutlet);
+			restrictiveTypes.Add((int)DomainElementType.ConduitElementManager);
+			restrictiveTypes.Add((int)DomainElementType.PondOutletStructureElementManager);
 
 			// Incoming links are added after outgoing ones, so a link counts whichever end of it
 			// touches the entrance.
@@ -135,19 +135,19 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
 					// row whose HydrographType_CurvilinearID equals 3.
 					switch ((PondMakerEstimatedStorageMethodEnum)typeField.GetValue(estimatedStoragIDs[0]))
 					{
-						case PondMakerEstimatedStorageMethodEnum.LowerBoundaryMethod:
+						case PondMakerEstimatedStorageMethodEnum.LowerBoundary:
 							estimatedStoragCollectionField = estimatedStorageCollectionFieldListManager.Field("LowerBoundaryCollection");
 							fCtx.Add(hydrographLowerBoundaryIdField, ComparisonOperator.EqualTo, (int)idField.GetValue(estimatedStoragIDs[0])); 
 							break;
-						case PondMakerEstimatedStorageMethodEnum.LinearOutflowMethod:
+						case PondMakerEstimatedStorageMethodEnum.LinearOutflow:
 							estimatedStoragCollectionField = estimatedStorageCollectionFieldListManager.Field("LinearOutflowCollection");
 							fCtx.Add(hydrographLinearOutflowIdField, ComparisonOperator.EqualTo, (int)idField.GetValue(estimatedStoragIDs[0]));
 							break;
-						case PondMakerEstimatedStorageMethodEnum.CurvilinearMethod:
+						case PondMakerEstimatedStorageMethodEnum.CurvilinearOutflowEstimate:
 							estimatedStoragCollectionField = estimatedStorageCollectionFieldListManager.Field("CurvilinearCollection");
 							fCtx.Add(hydrographCurvilinearIdField, ComparisonOperator.EqualTo, (int)idField.GetValue(estimatedStoragIDs[0])); 
 							break;
-						case PondMakerEstimatedStorageMethodEnum.UpperBoundaryMethod:
+						case PondMakerEstimatedStorageMethodEnum.UpperBoundary:
 							estimatedStoragCollectionField = estimatedStorageCollectionFieldListManager.Field("UpperBoundaryCollection");
 							fCtx.Add(hydrographUpperBoundaryIdField, ComparisonOperator.EqualTo, (int)idField.GetValue(estimatedStoragIDs[0]));
 							break;
@@ -194,7 +194,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
 
 		public override PondMakerPondDimensionsEditorModel NewPondDimensionsEditorModel(int elementId , UndoManager undoManager)
 		{
-            ISupportElementManager supportElementManager = CurrentProject.DomainDataSet.SupportElementManager((int)DomainElementType.PondMakerWorksheet);
+            ISupportElementManager supportElementManager = CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
 
             return new StormSewerProductPondMakerDimensionsEditorModel(elementId, this, supportElementManager, CurrentProject.NumericPresentationManager, ((IDomainApplicationModel)ApplicationModel).SupportElementEventChannel, undoManager,CurrentProject,ApplicationModel);
 		}
