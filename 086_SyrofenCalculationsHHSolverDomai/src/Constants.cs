@@ -414,7 +414,9 @@ namespace Syrofen.Calculations.HHSolver.Domain
         OutletSturctureRatingCurve = 20401, CircularOrificeCapacity = 20402, RectangularOrificeCapacity = 20403, OrificeFlowRisersCapacity = 20404,
         WeirFlowRisersCapacity = 20405, BroadCrestedWeirCapacity = 20406, ContractedRectangularWeirCapacity = 20407, VNotchWeirCapacity = 20408,
         CustomFlowRatingTableCapacity = 20409, PowStructureCustomCapacity = 20410, TraditionalCulvertCapacity = 20411, StandpipeCulvertCapacity = 20412,
-        GenericStructureCapacity = 20413
+        GenericStructureCapacity = 20413,
+        // The data type 204's pond maker engine wrapper gives the pond maker worksheet's own element (another version's); numbered away.
+        PRE_5_0_CALC_ACCESSORS_DONTUSE = 20420
     }
 
     public enum AddReportType

@@ -49,7 +49,9 @@ namespace Syrofen.Domain.StormSewer
         StraightTrapezoid = 101,
         Circular = 102,
         Pyramidal = 103,
-        EmbankmentCompute = 104
+        EmbankmentCompute = 104,
+        // A stage preload estimate, which 204's pond maker factory leaves without a storage collection; numbered away.
+        StagePreload = 20401
     }
 
     /// <summary>The orientation of an area orifice to the flow (the one copy built of 137's and 202's).</summary>

@@ -16,7 +16,9 @@ namespace Syrofen.Domain.StormSewer
         kCalculatePipeLength = 5,
         kCalculatePipeDiameter = 6,
         InlineStructure = 7,
-        ProxyPipe = 8
+        ProxyPipe = 8,
+        // The elevation dimension type 204's pond maker engine wrapper sets for its curve run; numbered away.
+        ElevationType = 20401
     }
 
     /// <summary>Where a pond maker design target (peak flow and volume) comes from.</summary>

@@ -62,7 +62,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
                 scenarios.Add(DomainDataSet.ScenarioManager.Element(scenarioIds[i]));
             }
 
-            StormSewerProductBatchRunEditorFormModel batchRun = new StormSewerProductBatchRunEditorFormModel(ApplicationModel, BatchRunType.Active, 0, (ParentFormModel.ParentFormUIModel as StormSewerProductParentFormUIModel), true);
+            StormSewerProductBatchRunEditorFormModel batchRun = new StormSewerProductBatchRunEditorFormModel(ApplicationModel, BatchRunType.Custom, 0, (ParentFormModel.ParentFormUIModel as StormSewerProductParentFormUIModel), true);
             batchRun.ExecuteBatchRun(scenarios);
 
             // The result is the negation of ValidBatch, so a batch that reports itself valid comes
@@ -432,7 +432,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
         public bool GetTargetPeakFlowAndVolumeResultFromElement(int scenarioId, int elementId, PondMakerTargetSourceEnum targetSource, out double peakFlowCfs, out double volumeCubicFeet)
         {
             bool getDesignResults = true;
-            if (targetSource == PondMakerTargetSourceEnum.FlowResult)
+            if (targetSource == PondMakerTargetSourceEnum.TargetScenario)
             {
                 int elementTypeID = DomainDataSet.DomainElementTypeID(elementId);
 

@@ -53,7 +53,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
 			int dataSetTopologyId = scenario.AlternativeID("HMIDataSetTopology");
 			int activeTopologyId = scenario.AlternativeID("HMIActiveTopology");
 
-			IField isActiveTopology = domainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)DomainElementType.ActiveTopologySettings, (int)DataType.Boolean, activeTopologyId);
+			IField isActiveTopology = domainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.BaseLinkElementManager, activeTopologyId);
 
 
 			// Only conduits and pond outlets are searched, so other link types at the node never
@@ -220,11 +220,11 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
 			// uses cumulative volume.
 			if (pondDimensionType == PondMakerPondDimensionType.InlineStructure || pondDimensionType == PondMakerPondDimensionType.ProxyPipe)
 			{
-				return (int)PondDimensions.VolumeTypeEnum.Incremental;
+				return (int)Syrofen.Calculations.HHSolver.Domain.Support.Worksheets.PondDimensions.VolumeTypeEnum.Incremental;
 			}
 			else
 			{
-				return (int)PondDimensions.VolumeTypeEnum.Cumulative;
+				return (int)Syrofen.Calculations.HHSolver.Domain.Support.Worksheets.PondDimensions.VolumeTypeEnum.Cumulative;
 			}
 		}
 	}
