@@ -503,7 +503,9 @@ namespace Syrofen.Domain
         MicroStructure = -20490,
         // Pond maker worksheets, their simplified kind, composite outlets and scenarios, whose results 204's pond maker engine
         // wrapper does not read; numbered away.
-        PondMaker = -20491, PondCompositeOutlet = -20492, PondMakerSimplified = -20493, StormScenario = -20494
+        PondMaker = -20491, PondCompositeOutlet = -20492, PondMakerSimplified = -20493, StormScenario = -20494,
+        // Inflow element kinds 204's scenario comparison lists that no data set here has; numbered away.
+        Interconnection = -20495, AuxiliaryInlet = -20496, WeirDroppedGrateInlet = -20497, CompositeExternalInflowNode = -20498
     }
 
 

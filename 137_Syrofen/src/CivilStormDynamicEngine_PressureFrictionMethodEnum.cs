@@ -8,5 +8,8 @@ public enum CivilStormDynamicEngine_PressureFrictionMethodEnum
 	 DarcyWeisbachType = 2,
 	 KuttersType = 3,
 	 // Kinds of their own that the SWMM input builder (107) names.
-	 CivilStormDynamicEngine_PressureFrictionMethodEnum_BarnesFriction = 4
+	 CivilStormDynamicEngine_PressureFrictionMethodEnum_BarnesFriction = 4,
+	 // Pressure methods 204's scenario comparison tells apart that no member above is; numbered away.
+	 KozenyCarman = 20401,
+	 ColebrookWhite = 20402
 }

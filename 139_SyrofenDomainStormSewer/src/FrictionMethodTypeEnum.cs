@@ -10,6 +10,9 @@ namespace Syrofen.Domain.StormSewer
 		Manning,
 		HazenWilliams,
 		DarcyWeisbach,
-		Kutter
+		Kutter,
+		// Methods 204's scenario comparison tells apart that no member above is; numbered away.
+		KozenyCarman = 20401,
+		ColebrookWhite = 20402
 	}
 }

@@ -36,16 +36,16 @@ namespace Syrofen.StormSewerProduct.Support.ScenarioComparison
 			HmIDCollection idCollection = new HmIDCollection();
 
 			// Aggregate pipes, interconnections, manholes, inlets and catch basins to the element select collection
-			idCollection.Add( (int) ElementTypeEnum.Pipe );
-			idCollection.Add( (int) ElementTypeEnum.Interconnection );
-			idCollection.Add( (int) ElementTypeEnum.Manhole );
-			idCollection.Add( (int) ElementTypeEnum.Inlet );
-			idCollection.Add( (int) ElementTypeEnum.AuxiliaryInlet );
-			idCollection.Add( (int) ElementTypeEnum.WeirDroppedGrateInlet );
-			idCollection.Add( (int) ElementTypeEnum.CatchBasin );
+			idCollection.Add( (int) DomainElementType.ConduitElementManager );
+			idCollection.Add( (int) DomainElementType.Interconnection );
+			idCollection.Add( (int) DomainElementType.ManholeElementManager );
+			idCollection.Add( (int) DomainElementType.StormInlet );
+			idCollection.Add( (int) DomainElementType.AuxiliaryInlet );
+			idCollection.Add( (int) DomainElementType.WeirDroppedGrateInlet );
+			idCollection.Add( (int) DomainElementType.CatchBasinElementManager );
 						
 			// Aggregate composite external inflow element types.
-			idCollection.Add( (int) ElementTypeEnum.CompositeExternalInflowNode );
+			idCollection.Add( (int) DomainElementType.CompositeExternalInflowNode );
 
 			// Return the inflow element type collection
 			return idCollection;
@@ -86,8 +86,8 @@ namespace Syrofen.StormSewerProduct.Support.ScenarioComparison
 					return (frictionMethodToBeCompared == FrictionMethodTypeEnum.KozenyCarman);
 				case CivilStormDynamicEngine_PressureFrictionMethodEnum.ColebrookWhite:
 					return (frictionMethodToBeCompared == FrictionMethodTypeEnum.ColebrookWhite);
-				case CivilStormDynamicEngine_PressureFrictionMethodEnum.Darcy:
-					return (frictionMethodToBeCompared == FrictionMethodTypeEnum.Darcy );
+				case CivilStormDynamicEngine_PressureFrictionMethodEnum.DarcyWeisbachType:
+					return (frictionMethodToBeCompared == FrictionMethodTypeEnum.DarcyWeisbach );
 				// Any pressure method not listed above never asks for a roughness comparison.
 				default:
 					return false;
@@ -106,10 +106,10 @@ namespace Syrofen.StormSewerProduct.Support.ScenarioComparison
 			HmIDCollection elementIDCollection = GetElementTypesThatSupportInflow();
 			
 			// Remove inlets from the element select collection
-			elementIDCollection.Remove( (int) ElementTypeEnum.Inlet);
+			elementIDCollection.Remove( (int) DomainElementType.StormInlet);
 			// Weir dropped grate inlets and catch basins stay in the list; only these two inlet
 			// types are taken out.
-			elementIDCollection.Remove( (int) ElementTypeEnum.AuxiliaryInlet);
+			elementIDCollection.Remove( (int) DomainElementType.AuxiliaryInlet);
 
 			// Return the Sanitary load element type collection
 			return elementIDCollection;
