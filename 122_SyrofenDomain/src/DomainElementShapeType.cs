@@ -501,7 +501,14 @@ namespace Syrofen.Domain
         Confluence = -20480, ConduitSection = -20481, InletType = -20482, Storm = -20483, GutterLateral = -20484,
         // Node kinds 204's element editor base tells apart (another version's dynamic tank, containment structure and
         // hydraulic grade control element); none plainly the same as a member above, numbered away.
-        DynamicTank = -20600, ContainmentStructure = -20601, RENDATIAGradeControlElement = -20602
+        DynamicTank = -20600, ContainmentStructure = -20601, RENDATIAGradeControlElement = -20602,
+        // Micro structures, which 204's DTM ground elevation update leaves out beside manholes; numbered away.
+        MicroStructure = -20490,
+        // Pond maker worksheets, their simplified kind, composite outlets and scenarios, whose results 204's pond maker engine
+        // wrapper does not read; numbered away.
+        PondMaker = -20491, PondCompositeOutlet = -20492, PondMakerSimplified = -20493, StormScenario = -20494,
+        // Inflow element kinds 204's scenario comparison lists that no data set here has; numbered away.
+        Interconnection = -20495, AuxiliaryInlet = -20496, WeirDroppedGrateInlet = -20497, CompositeExternalInflowNode = -20498
     }
 
 

@@ -236,5 +236,7 @@ public enum GutterLinkGutterType
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
         RightBoundary = 10701, LeftBoundary = 10702, ImportXSection = 10703,
         // The gutter kinds 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
-        Type2 = 20600, OneTimeSetting = 20601
+        Type2 = 20600, OneTimeSetting = 20601,
+        // The gutter type 204's Manning's n picker names; numbered away from the others.
+        VeryShallowPavement = 20401
 }
