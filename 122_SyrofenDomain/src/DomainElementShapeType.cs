@@ -483,7 +483,32 @@ namespace Syrofen.Domain
         // alternative selection); numbered away.
         HmOutlet = -20292, HmHydraulicNode = -20293, HmCurve = -20294, HmPattern = -20295, Scenario = -20296, HmCatchment = -20297,
         // The network as a whole, which 090's storm-sewer network parser gives its network-wide messages; no data set here has it.
-        Network = -90002
+        Network = -90002,
+        // Element kinds 204's drawing (layout controller, domain manager, link connectivity rules, selection tool, storm network
+        // builder, 2D result animation) tells apart that no storm-sewer data set here has (another version's: BMP catchments,
+        // tailwaters, pollutant and buildup defaults, water quality treatments, groundwater influences, 2D faces, basins, swales,
+        // rivers, control structures, weirs, stress pipes, pond inflow warehouses, pump and water supply pipes, operational nodes,
+        // pressure pipe diversions, stage-storage nodes, system head curves, and the hydrograph key of a selection); numbered away.
+        BmpCatchment = -20401, Tailwater = -20402, PollutantLoadDefault = -20403, AccumDefault = -20404, StormWQTreatment = -20405,
+        GroundwaterInfluence = -20406, GenericFace = -20407, Basin = -20408, Swale = -20409, River = -20410, ControlStructure = -20411,
+        Energy_Elhp_Weir = -20412, StressPipe = -20413, IFWDPondInflow = -20414, PMP = -20415, WSPipe = -20416, OperationalNode = -20417,
+        PressurePipeDiversion = -20418, StageStorageCurve = -20419, SystemHeadCurveID = -20420, HydrographElementID = -20421,
+        // Kinds 204's element symbology list, node flex tables and property grid navigation name that no data set here
+        // has (hydrograph, inlet, basin, hydrologic and boundary nodes of other products); numbered away from the others.
+        NRCSHydrographNode = -20460, HMRUnitHydrographNode = -20461, MOUSEUnitHydrographNode = -20462, GenericHydraulicElementNode = -20463, RetentionBasinNode = -20464, AgriculturalInletNode = -20465, DrainageInletNode = -20466, SpecialManhole = -20467, StormSewerGroupHydraulicStructure = -20468, EvaporationNode = -20469, RainfallNode = -20470, ModeledHydrologicElementNode = -20471, RouteNode = -20472, Wetland = -20473, BaseflowNode = -20474, SourceBoundaryCondition = -20475, CriticalDepthSection = -20476,
+        // Kinds 204's roughness, irregular section and darcy-weisbach actions tell apart that no data set here has: confluences,
+        // conduit sections, inlet types, the storm element and gutter laterals (told apart from gutters); numbered away.
+        Confluence = -20480, ConduitSection = -20481, InletType = -20482, Storm = -20483, GutterLateral = -20484,
+        // Node kinds 204's element editor base tells apart (another version's dynamic tank, containment structure and
+        // hydraulic grade control element); none plainly the same as a member above, numbered away.
+        DynamicTank = -20600, ContainmentStructure = -20601, RENDATIAGradeControlElement = -20602,
+        // Micro structures, which 204's DTM ground elevation update leaves out beside manholes; numbered away.
+        MicroStructure = -20490,
+        // Pond maker worksheets, their simplified kind, composite outlets and scenarios, whose results 204's pond maker engine
+        // wrapper does not read; numbered away.
+        PondMaker = -20491, PondCompositeOutlet = -20492, PondMakerSimplified = -20493, StormScenario = -20494,
+        // Inflow element kinds 204's scenario comparison lists that no data set here has; numbered away.
+        Interconnection = -20495, AuxiliaryInlet = -20496, WeirDroppedGrateInlet = -20497, CompositeExternalInflowNode = -20498
     }
 
 

@@ -200,7 +200,10 @@ namespace Syrofen.Domain.LibraryObjects
         Time = 0,
         DimensionlessTime = 1,
         // A curve symmetrical about its peak, which 202's generated depth storm event takes a duration for.
-        Symmetrical = 42
+        Symmetrical = 42,
+        // Curve kinds the scenario wizard (204) tells apart (time in minutes or hours, design storms, by storm profile, SCS type II); numbered away from the others.
+        Minutes = 20401, Hours = 20402, DesignStorm = 20403, ByStormProfile = 20404, SCSType2 = 20405,
+        Timeseries = 20406, SCSType1 = 20407, Voluem_percentage = 20408, Intensity_percentage = 20409
     }
 
     public enum ExtremeFlowFactorDataType
@@ -269,8 +272,14 @@ namespace Syrofen.Domain.LibraryObjects
         KerbUK = 100,
         GratingUK = 101,
         // The median drop inlet that the InRoads drainage export (163) writes; no member above is it.
-        MedianDrop = 16301
-    }
+        MedianDrop = 16301,
+        // The catalog inlet kinds 204's storm-sewer editor filters its inlet fields by that no member
+        // above is; numbered away from the others.
+        BarGrate = 20401, CurveGrate = 20402, Custom = 20403, GenericRating = 20404, MultipleSlottedCurb = 20405,
+        SingleSlottedCurb = 20406, SquareBarGrate = 20407,
+        // The catalog inlet kinds 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        InletStandard = 20600, InletLowHead = 20601, InletContinuousDepressedGrate = 20602, InletCombinationShortWidth = 20603
+}
 
     public enum LCRType
     {

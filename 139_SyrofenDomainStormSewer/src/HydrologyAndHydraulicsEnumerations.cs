@@ -14,7 +14,9 @@ namespace Syrofen.Domain.StormSewer
 		VortexValve,
 		Pump,
 		Circular,
-		Rectangular
+		Rectangular,
+		// A structure whose flows are given over time (204's outlet structure grid); numbered away from the others.
+		CustomFlowTimeTable = 20401
 	}
 
 	public enum OrificeType
@@ -82,6 +84,8 @@ namespace Syrofen.Domain.StormSewer
 		DepthTailwater,
 		LevelTailwater,
 		UserDefined,
+		// A tailwater taken from the downstream boundary condition (204's outlet structures); numbered away from the others.
+		UseDownstreamBoundaryCondition = 20401,
 	}
 
 	public enum PondOutletDataTypeEnum
@@ -162,8 +166,10 @@ namespace Syrofen.Domain.StormSewer
         RoughnessFlow = 76007,
         // The Darcy-Weisbach roughness of a catalog irregular channel, for which 202's library table shows the
         // Darcy-Weisbach, Hazen-Williams and Kutter columns; numbered away from the end.
-        DarcyWeisbach = 20201
-    }
+        DarcyWeisbach = 20201,
+        // The catalog roughness kinds 204's element editor base maps to a conduit's (another version); none plainly the same as a member above, numbered away from the others.
+        HazenWilliams = 20600, KuttersN = 20601
+}
 
 	public enum RatingTableTypeEnum
 	{
@@ -268,7 +274,11 @@ namespace Syrofen.Domain.StormSewer
 		// The product's (UK) modified rational method that 176's MDX export reads of a catchment: 1005, the value
 		// that 176's imports write and 204's GVF compute action looks for.
 		Ixsalio = 1005,
-	}
+        // The runoff methods 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        ModifiedRationalCriticalStorm = 20600, FEMA = 20601, DesignInput = 20602,
+        // The deprecated modified rational method and an unknown method that 204's element editor base names (another version); numbered away from the others.
+        ModifiedRational_DEPRECATED = 20603, Unknown = 20604
+}
 
 	public enum UnitHydrographMethodTypeEnum
 	{
@@ -373,7 +383,12 @@ namespace Syrofen.Domain.StormSewer
 		ObservedEvents = 10701, IDFCurve = 10702, IdfCurve2 = 10703, ExternalSourceType = 10704, ForecastedRainfallSeries = 10705, SynthesizedRainfallSeries = 10706, SyntheticDesignStorm = 10707,
 		// A uniform-rainfall group, whose storms 202's storm event list (GetStormEventsAction) gives an average intensity;
 		// no storm event group here has it; numbered away from the others.
-		Uniform = 20250
+		Uniform = 20250,
+		// Storm event group kinds the scenario wizard (204) tells apart and no member above is; numbered away from the others.
+		AEP = 20401, Synthetic = 20402, Historical = 20403, Frequency = 20404, DimensionlessSCS = 20405, DimensionlessNOAA14 = 20406, DesignStormFixedTimeSpacing = 20407,
+		SyntheticProportional = 20408, SyntheticSCSType2 = 20409, SyntheticProportionalType1 = 20410, Class100Year = 20411, Class50Year_Annual = 20412, Class25Year_Annual_Partial = 20413, Aussie = 20414, GeneralStorm = 20415,
+        // The storm event group kinds 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        Design = 20600, FEMA = 20601, DesignInput = 20602
 	}
 
 	public enum StormEventDepthTypeEnum
@@ -458,8 +473,10 @@ namespace Syrofen.Domain.StormSewer
 	{
 		Linear,
 		HEC,
-		UserDefined
-	}
+		UserDefined,
+        // The time-area methods 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
+        ICPR = 20600, Fixed = 20601
+}
 
 	public enum TimeModeType
 	{

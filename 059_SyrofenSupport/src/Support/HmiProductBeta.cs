@@ -145,8 +145,22 @@ namespace Syrofen.Support.Support
       // The product whose storm events tree (202) offers no time-depth or time-intensity groups, and the products for
       // which 202's conduit design constraints offer no tractive stress; none is built here, numbered away from the end.
       Declivit = 20240, FullEngineering = 20241, Academic = 20242,
+      // The two products for which 204's global IDF storm events table hides the IDF duration column; none is
+      // built here, numbered away from the end.
+      HydraflowHydrographs = 20460, StormCADWeb = 20461,
+      // The editions 204's project and parent form tell apart (the edition whose urban solver other editions switch off,
+      // the products whose engineering library type info is dropped on a catalog upgrade, and the reviewer edition
+      // the storm-sewer product filters name); none is built here, numbered away from the end.
+      FenleLix = 20470, ChannelManager = 20471, InRoadsStormAndSanitaryAnalysis = 20472, HydraulicsAndHydrology = 20473, StormSewerReviewer = 20474,
+      // Products 204's compute, validate and publish actions tell apart (other hydraulic programs and editions whose runs or
+      // solvers they refuse or label); none is built here, numbered away from the end.
+      HmiSWMM4 = 20490, HmiSewerCADGP = 20491, FlowMaster = 20492, ChannelModeller = 20493, GradualVariedFlow = 20494, SanitarySewer = 20495,
+      WaterDistribution = 20496, EpanetOnly = 20497, StormwaterManagement = 20498, FlowMasterReviewer = 20499, FlowMasterXM = 20500,
+      PondMasterXM = 20501, CatchmentXM = 20502, CulvertMasterXM = 20503, StormConveyanceProduct = 20504, Press = 20505, Hec22 = 20506,
+      // The platforms the storm-sewer calculation options (204) offer their solvers by (another version's; no plain match above); numbered away from the end.
+      StormCadAndGeoPac = 20480, AutoCad = 20481, MicroStation = 20482, CivilSite = 20483,
       // The storm and sewer products whose icon the storm-sewer ribbon window (205) chooses, and the water products
       // it gives the pressure pipe-only inventory report; none is built here, numbered away from the end.
-      StormNet = 20500, SewerNet = 20501, WaterMainnet = 20502, WaterSupply = 20503, WaterDistrict = 20504
+      StormNet = 20520, SewerNet = 20521, WaterMainnet = 20522, WaterSupply = 20523, WaterDistrict = 20524
       }
    }

@@ -59,7 +59,7 @@ namespace Syrofen.StormSewerProduct.Application
 			using (var reportModel = new XtraGenericReportModel(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject,
 				reportGeneratorCollection))
 			{
-				reportModel.MeasureStringDelegate = MeasureStringDelegate;
+				reportModel.MeasureStringDelegate = (Syrofen.Framework.Windows.Forms.Support.MeasureStringDelegate)MeasureStringDelegate;
 
 				try
 				{
@@ -87,7 +87,7 @@ namespace Syrofen.StormSewerProduct.Application
 		/// </summary>
 		public NotificationLevel GetHighestNotificationLevel(UserNotificationEditorModel editorModel)
 		{
-			NotificationLevel highestUserNotificationLevel = NotificationLevel.Info;
+			NotificationLevel highestUserNotificationLevel = NotificationLevel.Information;
 			int numRows = editorModel.Count;
 
 			for (int i = 0; i < numRows; i++)

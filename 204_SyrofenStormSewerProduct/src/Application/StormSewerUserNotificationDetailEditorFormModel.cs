@@ -92,17 +92,17 @@ namespace Syrofen.StormSewerProduct.Application
 			/// <summary>
 			/// Initializes the time steps.
 			/// </summary>
-			protected override void InitializeTimeSteps(Domain.IResultDataConnection rdc, int scenarioID)
+			protected override void InitializeTimeSteps(Syrofen.Domain.IResultDataConnection rdc, int scenarioID)
 			{
 				// This assumes rdc is a GenericCompositeResultDataConnection. Any other type gives
 				// null here, and the next line throws.
-				Domain.ModelingObjects.GenericCompositeResultDataConnection genericdc = rdc as Domain.ModelingObjects.GenericCompositeResultDataConnection;
+				Syrofen.Domain.ModelingObjects.GenericCompositeResultDataConnection genericdc = rdc as Syrofen.Domain.ModelingObjects.GenericCompositeResultDataConnection;
 
-				Domain.IResultDataConnection eventResultDataConnection = genericdc.GetActiveResultDataConnection(scenarioID);
-				if (eventResultDataConnection is Domain.ITranslatingTimeStepsResultDataConnection)
+				Syrofen.Domain.IResultDataConnection eventResultDataConnection = genericdc.GetActiveResultDataConnection(scenarioID);
+				if (eventResultDataConnection is Syrofen.Domain.ITranslatingTimeStepsResultDataConnection)
 				{
 					// use hydraulic time step
-					Domain.ITranslatingTimeStepsResultDataConnection tstrdc = eventResultDataConnection as Domain.ITranslatingTimeStepsResultDataConnection;
+					Syrofen.Domain.ITranslatingTimeStepsResultDataConnection tstrdc = eventResultDataConnection as Syrofen.Domain.ITranslatingTimeStepsResultDataConnection;
 					// Both flags are saved so the raw hydraulic steps can be read with both
 					// switched off, then restored. If TimeStepsInSeconds throws, the flags stay
 					// false.

@@ -30,7 +30,7 @@ namespace Syrofen.StormSewerProduct.Library
                 return new ArrayList();
             }
 
-            ISupportElementManager catalogConduitManager = domainDataSet.SupportElementManager(CatalogConduit.SupportType);
+            ISupportElementManager catalogConduitManager = domainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
             // An unknown id also yields an empty list, so callers never need to tell "no sizes"
             // apart from "no such conduit".
             if (catalogConduitManager.Exists(catalogConduitID) == false)
@@ -53,7 +53,7 @@ namespace Syrofen.StormSewerProduct.Library
                 string label = (string)labelField.GetValue(i);
                 // Each entry pairs the size label with its guid string, in collection order, e.g.
                 // three stored sizes give three entries with the label as key.
-                catalogConduitSizes.Add(new DictionaryEntryEx(label, guid, DictionaryEntryExStringType.Guid));
+                catalogConduitSizes.Add(new DictionaryEntryEx(label, guid, DictionaryEntryExStringType.Key));
             }
 
             return catalogConduitSizes;

@@ -14,6 +14,7 @@ using Syrofen.Drawing;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Framework.Windows.Forms.Components;
 using DrawingActions = Syrofen.Drawing.Control.Support.Actions;
+using ConduitShape = ConduitShapeEnum;
 using Syrofen.StormSewer.EditorModel.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.LibraryObjects;
@@ -47,7 +48,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 IList crossSectionList = ChoiceFieldDefinitionFactory.NewFactoryChoiceList((IEnumeratedField)EditableDomainElementField("GutterShape", "Physical"), true, ActiveSolver);
                 // The none entry goes at index 0, so it is shown first. It uses -1, the same value
                 // the gutter-type handlers write to clear the shape.
-                crossSectionList.Insert(0, new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.Localized));
+                crossSectionList.Insert(0, new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.Key));
                 return crossSectionList;
             }
             else
@@ -93,7 +94,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                 // Only the row at Position is reported as changed, so the grid refreshes that
                 // single row.
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ValueChanged, new System.Collections.ArrayList(new int[] { Position })));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new System.Collections.ArrayList(new int[] { Position })));
             }
         }
 
@@ -113,7 +114,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // A null value is read as the enum default, so the cast below cannot fail on an
                 // empty field.
                 GutterLinkGutterType gutterType = gutterFieldDef.GetValue(ElementId) == null ? default(GutterLinkGutterType) : (GutterLinkGutterType)gutterFieldDef.GetValue(ElementId);
-                if(gutterType == GutterLinkGutterType.Catalog)
+                if(gutterType == GutterLinkGutterType.CatalogGutter)
                 {
                     DomainReferenceField aRef = new DomainReferenceField(
                         (IEditField)DomainElementField("CatalogGutterType_CatalogGutterID", "Physical"));
@@ -211,7 +212,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             //the below code is executed for the column in a grid of the editor model
             switch (cnduitTypeEnumValue)
             {
-                case ConduitTypeEnum.Conduit:
+                case ConduitTypeEnum.UserDefined:
                     {
                         // Indexes are collected first and removed afterwards, so removing an entry
                         // cannot shift the positions still being checked.
@@ -276,7 +277,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         {
                             woCustList = ChoiceFieldDefinitionFactory.NewFactoryChoiceList((IEnumeratedField)DomainElementField("ConduitShape", "Physical"), true);
                             IList noneList = new System.Collections.ArrayList(woCustList.Count);
-                            noneList.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], -1, DictionaryEntryExStringType.Localized));
+                            noneList.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], -1, DictionaryEntryExStringType.Key));
                             // With no catalog shapes, a stored shape is reset to -1 so the value
                             // matches the single None choice. The write is skipped when the value
                             // is already -1.
@@ -296,114 +297,114 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                 default:
                                     continue;
                                 case CatalogConduitShapeEnum.SmallBox:
-                                    retList2.Add(GetEntry(retList, ConduitShape.SmallBoxCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.SmallBoxCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.ReinforcedConcreteBox:
-                                    retList2.Add(GetEntry(retList, ConduitShape.ReinforcedConcreteBCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.ReinforcedConcreteBCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.RectangularBox:
-                                    retList2.Add(GetEntry(retList, ConduitShape.RectangularBoxCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.RectangularBoxCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.MetalBox:
-                                    retList2.Add(GetEntry(retList, ConduitShape.MetalBoxCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.MetalBoxCatalog));
                                     break;
-                                case CatalogConduitShapeEnum.Circular:
-                                    retList2.Add(GetEntry(retList, ConduitShape.CircularCatalog));
+                                case CatalogConduitShapeEnum.CircularPipe:
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.CircularCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.Elliptical:
-                                    retList2.Add(GetEntry(retList, ConduitShape.EllipticalCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.EllipticalCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.GothicArch:
-                                    retList2.Add(GetEntry(retList, ConduitShape.GothicArchCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.GothicArchCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.HorizontalElliptical:
-                                    retList2.Add(GetEntry(retList, ConduitShape.HorizontalEllipticalCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.HorizontalEllipticalCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.Arch:
-                                    retList2.Add(GetEntry(retList, ConduitShape.ArchCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.ArchCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.LowProfileArch:
-                                    retList2.Add(GetEntry(retList, ConduitShape.LowProfileArchCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.LowProfileArchCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.PipeArch:
-                                    retList2.Add(GetEntry(retList, ConduitShape.PipeArchCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.PipeArchCatalog));
                                     break;
-                                case CatalogConduitShapeEnum.Semicircular:
-                                    retList2.Add(GetEntry(retList, ConduitShape.SemicircularCatalog));
+                                case CatalogConduitShapeEnum.SemiCircular:
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.SemicircularCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.Trapezoidal:
-                                    retList2.Add(GetEntry(retList, ConduitShape.TrapezoidalCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.TrapezoidalCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.VerticalElliptical:
-                                    retList2.Add(GetEntry(retList, ConduitShape.VerticalEllipticalCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.VerticalEllipticalCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.Quadrilateral:
-                                    retList2.Add(GetEntry(retList, ConduitShape.QuadrilateralCatalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.QuadrilateralCatalog));
                                     break;
                                 case CatalogConduitShapeEnum.Trapezoidal2:
-                                    retList2.Add(GetEntry(retList, ConduitShape.TrapezoidalCatalog2));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.TrapezoidalCatalog2));
                                     break;
                                 case CatalogConduitShapeEnum.Modified_Circular3:
-                                    retList2.Add(GetEntry(retList, ConduitShape.ModCircular3Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.ModCircular3Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.Modified_Circular5:
-                                    retList2.Add(GetEntry(retList, ConduitShape.ModCircular5Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.ModCircular5Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.Modified_Circular6:
-                                    retList2.Add(GetEntry(retList, ConduitShape.ModCircular6Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.ModCircular6Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.Irregular:
                                     // An irregular catalog shape is offered only when the factory
                                     // list includes irregular culverts.
                                     if (bAllowIrregular)
                                     {
-                                        retList2.Add(GetEntry(retList, ConduitShape.IrregularCulvert));
+                                        retList2.Add(GetEntry(retList, (int)ConduitShape.IrregularCulvert));
                                     }
                                     break;
                                 case CatalogConduitShapeEnum.ModifiedCircular1:
-                                    retList2.Add(GetEntry(retList, ConduitShape.ModCircular1Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.ModCircular1Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.ModifiedCircular2:
-                                    retList2.Add(GetEntry(retList, ConduitShape.ModCircular2Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.ModCircular2Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.ModifiedCircular3:
-                                    retList2.Add(GetEntry(retList, ConduitShape.ModCircular3Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.ModCircular3Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.ModifiedCircular4:
-                                    retList2.Add(GetEntry(retList, ConduitShape.ModCircular4Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.ModCircular4Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.Modified_Circular4:
-                                    retList2.Add(GetEntry(retList, ConduitShape.ModCircular4Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.ModCircular4Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.Power:
-                                    retList2.Add(GetEntry(retList, ConduitShape.Power));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.Power));
                                     break;
                                 case CatalogConduitShapeEnum.City:
-                                    retList2.Add(GetEntry(retList, ConduitShape.TS1Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.TS1Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.PointGrey:
-                                    retList2.Add(GetEntry(retList, ConduitShape.TS2Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.TS2Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.Kleinstadt:
-                                    retList2.Add(GetEntry(retList, ConduitShape.TS3Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.TS3Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.Snow:
-                                    retList2.Add(GetEntry(retList, ConduitShape.TS4Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.TS4Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.BattleGround:
-                                    retList2.Add(GetEntry(retList, ConduitShape.TS5Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.TS5Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.BourbonStreet:
-                                    retList2.Add(GetEntry(retList, ConduitShape.TS6Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.TS6Catalog));
                                     break;
                                 case CatalogConduitShapeEnum.TorontoWaterfront:
-                                    retList2.Add(GetEntry(retList, ConduitShape.TS7Catalog));
+                                    retList2.Add(GetEntry(retList, (int)ConduitShape.TS7Catalog));
                                     break;
                             }
                         }
                         // None is inserted at index 0, after the catalog shapes are added, so it
                         // is always the first choice.
-                        retList2.Insert(0, new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.Localized));
+                        retList2.Insert(0, new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.Key));
                         return retList2;
                     }
                 default:
@@ -425,7 +426,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             // cache is null, an empty list is returned rather than null.
             if (m_boolIsCommitting)
             {
-                if ((GutterLinkGutterType)gutterLinkType.GetValue(id) == GutterLinkGutterType.Catalog)
+                if ((GutterLinkGutterType)gutterLinkType.GetValue(id) == GutterLinkGutterType.CatalogGutter)
                 {
                     if (m_listGutterMaterials == null)
                     {
@@ -445,7 +446,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 }
             }
 
-            if ((GutterLinkGutterType)gutterLinkType.GetValue(id) == GutterLinkGutterType.Catalog)
+            if ((GutterLinkGutterType)gutterLinkType.GetValue(id) == GutterLinkGutterType.CatalogGutter)
             {
                 ISupportElementManager mm = Manager.DomainDataSet.SupportElementManager(20);
                 IField catGutMatFld = mm.SupportElementField("CatalogGutter_Material");
@@ -456,7 +457,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                 // Here the None entry uses the localized text as its value. The shape lists use -1
                 // as the value for none.
-                m_listGutterMaterials.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], TextManager.Current["hfm.None"],DictionaryEntryExStringType.Localized));
+                m_listGutterMaterials.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], TextManager.Current["hfm.None"],DictionaryEntryExStringType.Key));
 
                 ReferenceField catGutRef = new ReferenceField(EditableDomainElementField("CatalogGutterType_CatalogGutterID", "Physical"));
                 int iCatGutID = (int)catGutRef.GetValue(id);
@@ -465,7 +466,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 if ((iCatGutID > 0) && (Project.DomainDataSet.Exists(iCatGutID)))
                 {
                     string strGutMat = (string)catGutMatFld.GetValue(iCatGutID);
-                    m_listGutterMaterials.Add(new DictionaryEntryEx(strGutMat, strGutMat, DictionaryEntryExStringType.Localized));
+                    m_listGutterMaterials.Add(new DictionaryEntryEx(strGutMat, strGutMat, DictionaryEntryExStringType.Key));
                     IEditField materialFld = EditableDomainElementField("Physical_GutterMaterial", "Physical");
                     // Building the list also writes the catalog gutter's material into the
                     // element, so the material always follows the catalog entry.
@@ -498,7 +499,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             // its roughness is ignored.
                             if (!LibraryMap.Contains(value))
                             {
-                                m_listGutterAllMaterials.Add(new DictionaryEntryEx(value, value, DictionaryEntryExStringType.Localized));
+                                m_listGutterAllMaterials.Add(new DictionaryEntryEx(value, value, DictionaryEntryExStringType.Key));
 
                                 IField mannField = library.EngineeringLibraryField("MaterialLibraryManningsCoefficient");
                                 MaterialRoughnesses roughness = new MaterialRoughnesses();
@@ -539,7 +540,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         // holds a label supplies its roughness values.
                         if (!LibraryMap.Contains(value))
                         {
-                            m_listAllMaterials.Add(new DictionaryEntryEx(value, value, DictionaryEntryExStringType.Localized));
+                            m_listAllMaterials.Add(new DictionaryEntryEx(value, value, DictionaryEntryExStringType.Key));
 
                             IField mannField = library.EngineeringLibraryField("MaterialLibraryManningsCoefficient");
                             IField kuttersField = library.EngineeringLibraryField("MaterialLibraryKuttersNCoefficient");
@@ -611,7 +612,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 switch (cxDataEnum)
                 {
                     case CxDataTypeEnum.Circular:
-                        iCatCondShp = (int)CatalogConduitShapeEnum.Circular;
+                        iCatCondShp = (int)CatalogConduitShapeEnum.CircularPipe;
                         break;
                     case CxDataTypeEnum.MetaCulvert:
                         iCatCondShp = (int)CatalogConduitShapeEnum.Arch;
@@ -638,7 +639,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // The list is rebuilt on every call outside a commit, so a change to the catalog
                 // shows up the next time the list is opened.
                 m_listCxMaterials = new ArrayList(materialObjs.Count);
-                m_listCxMaterials.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], TextManager.Current["hfm.None"], DictionaryEntryExStringType.Localized));
+                m_listCxMaterials.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], TextManager.Current["hfm.None"], DictionaryEntryExStringType.Key));
 
                 //Add unique materials to the list:
                 IDictionary materialMap = new Hashtable();
@@ -650,7 +651,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     // list None, A, B.
                     if (!materialMap.Contains(condMaterial))
                     {
-                        m_listCxMaterials.Add(new DictionaryEntryEx(condMaterial, condMaterial, DictionaryEntryExStringType.Localized));
+                        m_listCxMaterials.Add(new DictionaryEntryEx(condMaterial, condMaterial, DictionaryEntryExStringType.Key));
                         materialMap.Add(condMaterial, true);
                     }
                 }
@@ -675,7 +676,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             string value = (string)field.GetValue(hmid_col[j]);
                             if (!LibraryMap.Contains(value))
                             {
-                                m_listAllMaterials.Add(new DictionaryEntryEx(value, value, DictionaryEntryExStringType.Localized));
+                                m_listAllMaterials.Add(new DictionaryEntryEx(value, value, DictionaryEntryExStringType.Key));
 
                                 IField mannField = library.EngineeringLibraryField("MaterialLibraryManningsCoefficient");
                                 IField kuttersField = library.EngineeringLibraryField("MaterialLibraryKuttersNCoefficient");
@@ -724,7 +725,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             IHmIDToObjectDictionary materialObjs = (IHmIDToObjectDictionary)materialFld.GetValues(condIDs);
             // The None entry has the string "0" as its value. The entries added below use element
             // IDs as their values.
-            m_listConduitCulvertInletCoeffElements.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], "0", DictionaryEntryExStringType.Localized));
+            m_listConduitCulvertInletCoeffElements.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], "0", DictionaryEntryExStringType.Key));
 
             //Add unique labels to the list:
             IDictionary materialMap = new Hashtable();
@@ -735,7 +736,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // same label cannot be chosen from this list.
                 if (!materialMap.Contains(condMaterial))
                 {
-                    m_listConduitCulvertInletCoeffElements.Add(new DictionaryEntryEx(condMaterial, condIDs[i], DictionaryEntryExStringType.Localized));
+                    m_listConduitCulvertInletCoeffElements.Add(new DictionaryEntryEx(condMaterial, condIDs[i], DictionaryEntryExStringType.Key));
                     materialMap.Add(condMaterial, true);
                 }
             }

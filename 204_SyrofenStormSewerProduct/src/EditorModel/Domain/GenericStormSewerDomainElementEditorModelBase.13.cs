@@ -14,6 +14,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
     {
         private sealed partial class bn
         {
+            // The editor model the delegates below read, and the dependent field each one reads last.
+            public GenericStormSewerDomainElementEditorModelBase jc;
+            public IField dependentField;
+            public IField field;
+
             #region Roughness
 
             /// <summary>
@@ -58,7 +63,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     // Circular conduits keep indexes 0, 3 and 4 under every solver, plus 1 and 2
                     // under the dynamic engine. Other shapes keep 0, 1 and 2 under the dynamic
                     // engine and only 0 otherwise.
-                    if ((ConduitShapeEnum)shapeField.GetValue(domainElementID) == ConduitShapeEnum.Circular)
+                    if ((ConduitShapeEnum)shapeField.GetValue(domainElementID) == ConduitShapeEnum.CircularConduitType)
                     {
                         if (jc.ActiveSolver == "CivilStormDynamicEngine")
                         {
@@ -218,7 +223,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             /// </summary>
             internal bool ApplyTailwaterElevationDependentField(IFieldDefinition fieldDefinition, int domainElementID)
             {
-                if (jc.ElementTypeID == (int)DomainElementType.EndwallNode)
+                if (jc.ElementTypeID == (int)DomainElementType.Headwall)
                 {
                     IField field = jc.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
                     HeadwallNetworkBoundaryType headwallNetworkBoundaryType = (HeadwallNetworkBoundaryType)field.GetValue(domainElementID);
@@ -242,7 +247,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             /// </summary>
             internal bool ApplyStartNodePropertiesDependentField(IFieldDefinition fieldDefinition, int domainElementID)
             {
-                if (jc.ElementTypeID == (int)DomainElementType.EndwallNode)
+                if (jc.ElementTypeID == (int)DomainElementType.Headwall)
                 {
                     if (jc is IAlternativeTableEditorModel)
                         return false;
@@ -259,9 +264,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         switch (startNodeType)
                         {
                             case DomainElementType.JunctionNode:
-                            case DomainElementType.ManholeNode:
+                            case DomainElementType.ManholeElementManager:
                             case DomainElementType.OutletNode:
-                            case DomainElementType.ChannelJunction:
+                            case DomainElementType.CrossSectionNodeElementManager:
                                 return true;
                             default:
                                 return false;
@@ -295,14 +300,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         // kinds return false and every other start node returns true.
                         switch (startNodeType)
                         {
-                            case DomainElementType.CBNode:
-                            case DomainElementType.InletNode:
-                            case DomainElementType.OptiCBReferenceLine:
-                            case DomainElementType.ManholeNode:
+                            case DomainElementType.CatchBasinElementManager:
+                            case DomainElementType.ManholeElementManager:
                             case DomainElementType.JunctionNode:
-                            case DomainElementType.ChannelConstriction:
-                            case DomainElementType.ChannelJunction:
-                            case DomainElementType.DynamicProject:
+                            case DomainElementType.CrossSectionNodeElementManager:
                             case DomainElementType.OutletNode:
                                 return false;
                             default:
@@ -326,26 +327,22 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         DomainElementType startNodeType = (DomainElementType)jc.Manager.DomainDataSet.DomainElementTypeID(startNodeID);
                         switch (startNodeType)
                         {
-                            case DomainElementType.CBNode:
-                            case DomainElementType.InletNode:
-                            case DomainElementType.OptiCBReferenceLine:
-                            case DomainElementType.ManholeNode:
+                            case DomainElementType.CatchBasinElementManager:
+                            case DomainElementType.ManholeElementManager:
                             case DomainElementType.JunctionNode:
-                            case DomainElementType.ChannelConstriction:
-                            case DomainElementType.ChannelJunction:
-                            case DomainElementType.DynamicProject:
+                            case DomainElementType.CrossSectionNodeElementManager:
                             case DomainElementType.OutletNode:
                                 return false;
                             // Only gutters list LateralDischarge. It returns false like the
                             // structure nodes above.
-                            case DomainElementType.LateralDischarge:
+                            case DomainElementType.LateralLinkElementManager:
                                 return false;
                             default:
                                 return true;
                         }
                     }
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.ChannelClosedConduit)
+                else if (jc.ElementTypeID == (int)DomainElementType.ChannelElementManager)
                 {
                     if (jc is IAlternativeTableEditorModel)
                         return false;
@@ -358,13 +355,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         DomainElementType startNodeType = (DomainElementType)jc.Manager.DomainDataSet.DomainElementTypeID(startNodeID);
                         switch (startNodeType)
                         {
-                            case DomainElementType.CBNode:
-                            case DomainElementType.InletNode:
-                            case DomainElementType.OptiCBReferenceLine:
-                            case DomainElementType.ManholeNode:
+                            case DomainElementType.CatchBasinElementManager:
+                            case DomainElementType.ManholeElementManager:
                             case DomainElementType.JunctionNode:
-                            case DomainElementType.ChannelConstriction:
-                            case DomainElementType.ChannelJunction:
+                            case DomainElementType.CrossSectionNodeElementManager:
                             case DomainElementType.OutletNode:
                                 return false;
                             default:
@@ -387,7 +381,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             /// </summary>
             internal bool ApplyStopNodePropertiesDependentField(IFieldDefinition fieldDefinition, int domainElementID)
             {
-                if (jc.ElementTypeID == (int)DomainElementType.EndwallNode)
+                if (jc.ElementTypeID == (int)DomainElementType.Headwall)
                 {
                     if (jc is IAlternativeTableEditorModel)
                         return false;
@@ -400,9 +394,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         switch (prevType)
                         {
                             case DomainElementType.JunctionNode:
-                            case DomainElementType.ManholeNode:
+                            case DomainElementType.ManholeElementManager:
                             case DomainElementType.OutletNode:
-                            case DomainElementType.ChannelJunction:
+                            case DomainElementType.CrossSectionNodeElementManager:
                                 return true;
                             default:
                                 return false;
@@ -433,14 +427,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         switch (prevType)
                         {
                             case DomainElementType.JunctionNode:
-                            case DomainElementType.ManholeNode:
+                            case DomainElementType.ManholeElementManager:
                             case DomainElementType.OutletNode:
-                            case DomainElementType.CBNode:
-                            case DomainElementType.InletNode:
-                            case DomainElementType.OptiCBReferenceLine:
-                            case DomainElementType.ChannelConstriction:
-                            case DomainElementType.ChannelJunction:
-                            case DomainElementType.DynamicProject:
+                            case DomainElementType.CatchBasinElementManager:
+                            case DomainElementType.CrossSectionNodeElementManager:
                                 return false;
                             default:
                                 return true;
@@ -464,23 +454,19 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         switch (prevType)
                         {
                             case DomainElementType.JunctionNode:
-                            case DomainElementType.ManholeNode:
+                            case DomainElementType.ManholeElementManager:
                             case DomainElementType.OutletNode:
-                            case DomainElementType.CBNode:
-                            case DomainElementType.InletNode:
-                            case DomainElementType.OptiCBReferenceLine:
-                            case DomainElementType.ChannelConstriction:
-                            case DomainElementType.ChannelJunction:
-                            case DomainElementType.DynamicProject:
+                            case DomainElementType.CatchBasinElementManager:
+                            case DomainElementType.CrossSectionNodeElementManager:
                                 return false;
-                            case DomainElementType.LateralDischarge:
+                            case DomainElementType.LateralLinkElementManager:
                                 return false;
                             default:
                                 return true;
                         }
                     }
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.ChannelClosedConduit)
+                else if (jc.ElementTypeID == (int)DomainElementType.ChannelElementManager)
                 {
                     if (jc is IAlternativeTableEditorModel)
                         return false;
@@ -494,13 +480,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         switch (prevType)
                         {
                             case DomainElementType.JunctionNode:
-                            case DomainElementType.ManholeNode:
+                            case DomainElementType.ManholeElementManager:
                             case DomainElementType.OutletNode:
-                            case DomainElementType.CBNode:
-                            case DomainElementType.InletNode:
-                            case DomainElementType.OptiCBReferenceLine:
-                            case DomainElementType.ChannelConstriction:
-                            case DomainElementType.ChannelJunction:
+                            case DomainElementType.CatchBasinElementManager:
+                            case DomainElementType.CrossSectionNodeElementManager:
                                 return false;
                             default:
                                 return true;
@@ -522,7 +505,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             /// </summary>
             internal bool ApplySetInvertToUpstreamDependentField(IFieldDefinition fieldDefinition, int domainElementID)
             {
-                if (jc.ElementTypeID == (int)DomainElementType.EndwallNode)
+                if (jc.ElementTypeID == (int)DomainElementType.Headwall)
                 {
                     if (jc is IAlternativeTableEditorModel)
                         return false;
@@ -535,9 +518,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     switch (startNodeType)
                     {
                         case DomainElementType.JunctionNode:
-                        case DomainElementType.ManholeNode:
+                        case DomainElementType.ManholeElementManager:
                         case DomainElementType.OutletNode:
-                        case DomainElementType.ChannelJunction:
+                        case DomainElementType.CrossSectionNodeElementManager:
                             return true;
                         default:
                             break;
@@ -575,7 +558,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             /// </summary>
             internal bool ApplySetInvertToDownstreamDependentField(IFieldDefinition fieldDefinition, int domainElementID)
             {
-                if (jc.ElementTypeID == (int)DomainElementType.EndwallNode)
+                if (jc.ElementTypeID == (int)DomainElementType.Headwall)
                 {
                     if (jc is IAlternativeTableEditorModel)
                         return false;
@@ -588,9 +571,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     switch (startNodeType)
                     {
                         case DomainElementType.JunctionNode:
-                        case DomainElementType.ManholeNode:
+                        case DomainElementType.ManholeElementManager:
                         case DomainElementType.OutletNode:
-                        case DomainElementType.ChannelJunction:
+                        case DomainElementType.CrossSectionNodeElementManager:
                             return true;
                         default:
                             break;
@@ -868,7 +851,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         return true;
                     }
                 }
-                else if (jc.ElementTypeID == (int)DomainElementType.Node)
+                else if (jc.ElementTypeID == (int)DomainElementType.BaseNodeElementManager)
                 {
                     IField nodeInletGutterTypeField = jc.DomainElementField("InletGutterType", "Physical");
                     if ((InletGutterTypeEnum)nodeInletGutterTypeField.GetValue(domainElementID) != InletGutterTypeEnum.NotANodeInlet)

@@ -74,7 +74,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                 /// this is only for dynamic, so we should not call it for snap-shot
                 case "GVFConduitResults_CalculatedBendAngle":
-                    if (ElementTypeID == (int)DomainElementType.StormConduit)
+                    if (ElementTypeID == (int)DomainElementType.ConduitElementManager)
                     {
                         // For any other element type no controlling field is set, so the field
                         // stays visible through the default return at the end.
@@ -95,7 +95,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 case "UKCatchmentResults_ModifiedRationalUKC":
                     controllingField = DomainElementField("RunoffMethodType", "Hydrologic");
                     //If "UK Modified Rational" runoff method is not selected, hide this value
-                    return (int)controllingField.GetValue(elementId) == (int)RunoffMethod.UkModifiedRational;
+                    return (int)controllingField.GetValue(elementId) == (int)Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.ModifiedRational_UK;
                 case "DerivedCatchmentResults_CompositeCn":
                 case "StandardCatchmentResults_CompositeCn":
                     controllingField = DomainElementField("RunoffMethodType", "Hydrologic");
@@ -104,7 +104,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                     // Rational runoff combined with a user-defined unit hydrograph hides the
                     // composite CN, whatever loss method is set.
-                    if (((int)controllingField.GetValue(elementId) == (int)RunoffMethod.Rational && (int)tertiaryControllingField.GetValue(elementId) == (int)UnitHydrographMethod.UserDefined))
+                    if (((int)controllingField.GetValue(elementId) == (int)Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.Rational && (int)tertiaryControllingField.GetValue(elementId) == (int)UnitHydrographMethodTypeEnum.ScsUnitHydrographType))
                     {
                         return false;
                     }
@@ -112,9 +112,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     // Otherwise the composite CN is shown only for Rational, Modified or Modified
                     // Rational Critical Storm runoff, and only with the SCS curve number loss
                     // method.
-                    return ((int)controllingField.GetValue(elementId) == (int)RunoffMethod.Rational || (int)controllingField.GetValue(elementId) == (int)RunoffMethod.Modified ||
-                        (int)controllingField.GetValue(elementId) == (int)RunoffMethod.ModifiedRationalCriticalStorm) &&
-                        ((int)secondaryControllingField.GetValue(elementId) == (int)LossMethod.SCSCurveNumber);
+                    return ((int)controllingField.GetValue(elementId) == (int)Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.Rational || (int)controllingField.GetValue(elementId) == (int)Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.ModifiedRational ||
+                        (int)controllingField.GetValue(elementId) == (int)Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.ModifiedRationalCriticalStorm) &&
+                        ((int)secondaryControllingField.GetValue(elementId) == (int)LossMethodTypeEnum.ScsCnType);
                 case "DerivedCatchmentResults_CompositeTc":
                     // The derived composite Tc is always hidden; only the standard result is
                     // checked through TcItemCheck.
@@ -144,7 +144,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     // We need to use the current 
                     // element id to get the downstream conduit so we know which headloss method to 
                     // look at.
-                    if (ElementTypeID == (int)DomainElementType.StormConduit)
+                    if (ElementTypeID == (int)DomainElementType.ConduitElementManager)
                     {
                         ReferenceField field = new ReferenceField(DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology") as IEditField);
                         int structureConduitToID = (int)field.GetValue(elementId);
@@ -154,25 +154,25 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         if (structureConduitToID > 0 && (Manager.DomainDataSet.Exists(structureConduitToID)))
                         {
                             DomainElementType elementType = (DomainElementType)Manager.DomainDataSet.DomainElementTypeID(structureConduitToID);
-                            if (elementType == DomainElementType.ManholeElementManager || elementType == DomainElementType.Inlet || elementType == DomainElementType.Structure)
+                            if (elementType == DomainElementType.ManholeElementManager || elementType == DomainElementType.Inlet || elementType == DomainElementType.GravityStructureElementManager)
                             {
                                 //check that the element ID is the HEC-22 method
-                                IField controllingField2 = Manager.DomainDataSet.FieldManager.DomainElementField("HeadlossMethod", (int)DSPopulationRule.SubTableID, Manager.DomainDataSet.DomainElementTypeID(structureConduitToID));
+                                IField controllingField2 = Manager.DomainDataSet.FieldManager.DomainElementField("HeadlossMethod", (int)AlternativeType.HeadlossAlternative, Manager.DomainDataSet.DomainElementTypeID(structureConduitToID));
                                 // This group is shown for both the HEC-22 method and its
                                 // mass-transfer variant.
-                                bool changedDS = (HeadlossMethodType)controllingField2.GetValue(structureConduitToID) == HeadlossMethodType.Hec22Method ||
-                                    (HeadlossMethodType)controllingField2.GetValue(structureConduitToID) == HeadlossMethodType.Hec22MethodMassTransfer;
+                                bool changedDS = (HeadlossMethodType)controllingField2.GetValue(structureConduitToID) == HeadlossMethodType.Manhole_HEC22 ||
+                                    (HeadlossMethodType)controllingField2.GetValue(structureConduitToID) == HeadlossMethodType.Manhole_HEC22Energy;
                                 return changedDS;
                             }
                             return false;
                         }
                         return false;
                     }
-                    else if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.ManholeElementManager || ElementTypeID == (int)DomainElementType.Structure)
+                    else if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.ManholeElementManager || ElementTypeID == (int)DomainElementType.GravityStructureElementManager)
                     {
                         // check the headloss method of this element
                         controllingField = DomainElementField("HeadlossMethod", "Headloss");
-                        return ((HeadlossMethodType)controllingField.GetValue(elementId) == HeadlossMethodType.Hec22Method || (HeadlossMethodType)controllingField.GetValue(elementId) == HeadlossMethodType.Hec22MethodMassTransfer);
+                        return ((HeadlossMethodType)controllingField.GetValue(elementId) == HeadlossMethodType.Manhole_HEC22 || (HeadlossMethodType)controllingField.GetValue(elementId) == HeadlossMethodType.Manhole_HEC22Energy);
                     }
                     else
                     {
@@ -198,7 +198,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 case "GVFHec22PipeResults_UsesRelativeFlowCorrectionFactor":
                     //The HEC-22 Conduit-Specific Headloss Result only applies when they're using the HEC-22 headloss method
 
-                    if (ElementTypeID == (int)DomainElementType.StormConduit)
+                    if (ElementTypeID == (int)DomainElementType.ConduitElementManager)
                     {
                         ReferenceField field = new ReferenceField(DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology") as IEditField);
                         int structureConduitToID = (int)field.GetValue(elementId);
@@ -206,13 +206,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         if (structureConduitToID > 0 && (Manager.DomainDataSet.Exists(structureConduitToID)))
                         {
                             DomainElementType elementType = (DomainElementType)Manager.DomainDataSet.DomainElementTypeID(structureConduitToID);
-                            if (elementType == DomainElementType.ManholeElementManager || elementType == DomainElementType.Inlet || elementType == DomainElementType.Structure)
+                            if (elementType == DomainElementType.ManholeElementManager || elementType == DomainElementType.Inlet || elementType == DomainElementType.GravityStructureElementManager)
                             {
                                 //check that the element ID is the HEC-22 method
-                                IField controllingField2 = Manager.DomainDataSet.FieldManager.DomainElementField("HeadlossMethod", (int)DSPopulationRule.SubTableID, Manager.DomainDataSet.DomainElementTypeID(structureConduitToID));
+                                IField controllingField2 = Manager.DomainDataSet.FieldManager.DomainElementField("HeadlossMethod", (int)AlternativeType.HeadlossAlternative, Manager.DomainDataSet.DomainElementTypeID(structureConduitToID));
                                 // Unlike the group above, these correction-factor results show
                                 // only for the plain HEC-22 method, not the mass-transfer variant.
-                                if ((HeadlossMethodType)controllingField2.GetValue(structureConduitToID) == HeadlossMethodType.Hec22Method)
+                                if ((HeadlossMethodType)controllingField2.GetValue(structureConduitToID) == HeadlossMethodType.Manhole_HEC22)
                                 {
                                     return true;
                                 }
@@ -222,11 +222,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         }
                         return false;
                     }
-                    else if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.ManholeElementManager || ElementTypeID == (int)DomainElementType.Structure)
+                    else if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.ManholeElementManager || ElementTypeID == (int)DomainElementType.GravityStructureElementManager)
                     {
                         // check the headloss method of this element
                         controllingField = DomainElementField("HeadlossMethod", "Headloss");
-                        return (HeadlossMethodType)controllingField.GetValue(elementId) == HeadlossMethodType.Hec22Method;
+                        return (HeadlossMethodType)controllingField.GetValue(elementId) == HeadlossMethodType.Manhole_HEC22;
                     }
                     else
                     {
@@ -240,7 +240,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 case "Hec22ThirdEditionLinkResults_AngledInflowEnergyLoss":
                 case "EntranceLossControlType":
                     // Only displayed if headloss method type is HEC-22 3rd Ed
-                    if (ElementTypeID == (int)DomainElementType.StormConduit)
+                    if (ElementTypeID == (int)DomainElementType.ConduitElementManager)
                     {
                         ReferenceField field = new ReferenceField(DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology") as IEditField);
                         int structureConduitToID = (int)field.GetValue(elementId);
@@ -248,13 +248,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         if (structureConduitToID > 0 && (Manager.DomainDataSet.Exists(structureConduitToID)))
                         {
                             DomainElementType elementType = (DomainElementType)Manager.DomainDataSet.DomainElementTypeID(structureConduitToID);
-                            if (elementType == DomainElementType.ManholeElementManager || elementType == DomainElementType.Inlet || elementType == DomainElementType.Structure)
+                            if (elementType == DomainElementType.ManholeElementManager || elementType == DomainElementType.Inlet || elementType == DomainElementType.GravityStructureElementManager)
                             {
                                 //check that the element ID is the HEC-22 method
-                                IField controllingField2 = Manager.DomainDataSet.FieldManager.DomainElementField("HeadlossMethod", (int)DSPopulationRule.SubTableID, Manager.DomainDataSet.DomainElementTypeID(structureConduitToID));
+                                IField controllingField2 = Manager.DomainDataSet.FieldManager.DomainElementField("HeadlossMethod", (int)AlternativeType.HeadlossAlternative, Manager.DomainDataSet.DomainElementTypeID(structureConduitToID));
                                 // These results show only when the stop node uses the
                                 // mass-transfer variant.
-                                if ((int)controllingField2.GetValue(structureConduitToID) == (int)HeadlossMethodType.Hec22MethodMassTransfer)
+                                if ((int)controllingField2.GetValue(structureConduitToID) == (int)HeadlossMethodType.Manhole_HEC22Energy)
                                 {
                                     return true;
                                 }
@@ -264,11 +264,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         }
                         return false;
                     }
-                    else if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.ManholeElementManager || ElementTypeID == (int)DomainElementType.Structure)
+                    else if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.ManholeElementManager || ElementTypeID == (int)DomainElementType.GravityStructureElementManager)
                     {
                         // check the headloss method of this element
                         controllingField = DomainElementField("HeadlossMethod", "Headloss");
-                        return (HeadlossMethodType)controllingField.GetValue(elementId) == HeadlossMethodType.Hec22MethodMassTransfer;
+                        return (HeadlossMethodType)controllingField.GetValue(elementId) == HeadlossMethodType.Manhole_HEC22Energy;
                     }
                     else
                     {
@@ -284,13 +284,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 case "Hec22ThirdEditionNodeResults_TotalStructureEnergyLosses":
 
                     // Only displayed if headloss method type is HEC-22 3rd Ed
-                    if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.ManholeElementManager || ElementTypeID == (int)DomainElementType.Structure)
+                    if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.ManholeElementManager || ElementTypeID == (int)DomainElementType.GravityStructureElementManager)
                     {
                         // check the headloss method of this element
                         controllingField = DomainElementField("HeadlossMethod", "Headloss");
                         // Node-level third edition results apply only to nodes that use the
                         // mass-transfer variant.
-                        if ((int)controllingField.GetValue(elementId) == (int)HeadlossMethodType.Hec22MethodMassTransfer)
+                        if ((int)controllingField.GetValue(elementId) == (int)HeadlossMethodType.Manhole_HEC22Energy)
                         {
                             return true;
                         }
@@ -322,14 +322,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 case "GVFAashtoHeadlossResults_StructureShapingCorrectionFactor":
                 case "GVFAashtoHeadlossResults_UnadjustedHeadloss":
                     //The AASHTO Headloss results only applies when they're using the AASHTO headloss method
-                    if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.ManholeElementManager || ElementTypeID == (int)DomainElementType.Structure)
+                    if (ElementTypeID == (int)DomainElementType.Inlet || ElementTypeID == (int)DomainElementType.ManholeElementManager || ElementTypeID == (int)DomainElementType.GravityStructureElementManager)
                     {
                         // check the headloss method of this element
                         controllingField = DomainElementField("HeadlossMethod", "Headloss");
 
                         // AASHTO results appear only on nodes whose headloss method is AASHTO;
                         // other element types always show them.
-                        if ((int)controllingField.GetValue(elementId) == (int)HeadlossMethodType.AashtoMethod)
+                        if ((int)controllingField.GetValue(elementId) == (int)HeadlossMethodType.AASHTO)
                         {
                             return true;
                         }
@@ -415,30 +415,30 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // throwing.
                 if (libraryInletElementId > 0 && Manager.DomainDataSet.Exists(libraryInletElementId))
                 {
-                    IField controlField = Manager.DomainDataSet.FieldManager.SupportElementField("InletType", (int)SupportElementType.HydraulicInlet);
+                    IField controlField = Manager.DomainDataSet.FieldManager.SupportElementField("InletType", (int)SupportElementType.InletElementManager);
                     // The inlet subtype is read from the library inlet element and not from the
                     // domain inlet, because the field visibility depends on the catalog entry.
                     InletType elementinletType = (InletType)controlField.GetValue(libraryInletElementId);
                     switch (field.Name)
                     {
                         case "Physical_CurbOpeningLength":
-                            if ((elementinletType == InletType.InletStandard) || (elementinletType == InletType.InletStandardCombination) || (elementinletType == InletType.InletLowHead))
+                            if ((elementinletType == InletType.InletStandard) || (elementinletType == InletType.Combination) || (elementinletType == InletType.InletLowHead))
                                 return true;
                             break;
                         case "Physical_GrateLength":
-                            if ((elementinletType == InletType.InletStandard) || (elementinletType == InletType.InletGrate) || (elementinletType == InletType.InletContinuousDepressedGrate))
+                            if ((elementinletType == InletType.InletStandard) || (elementinletType == InletType.Grate) || (elementinletType == InletType.InletContinuousDepressedGrate))
                                 return true;
                             break;
                         case "Physical_GrateCloggingFactor":
-                            if ((elementinletType == InletType.InletStandard) || (elementinletType == InletType.InletGrate) || (elementinletType == InletType.InletContinuousDepressedGrate))
+                            if ((elementinletType == InletType.InletStandard) || (elementinletType == InletType.Grate) || (elementinletType == InletType.InletContinuousDepressedGrate))
                                 return true;
                             break;
                         case "Physical_SlotLength":
-                            if (elementinletType == InletType.InletSlotted)
+                            if (elementinletType == InletType.Slot)
                                 return true;
                             break;
                         case "Physical_MaintenanceFactor":
-                            if ((elementinletType == InletType.InletCombinationShortWidth) || (elementinletType == InletType.InletStandardCombination))
+                            if ((elementinletType == InletType.InletCombinationShortWidth) || (elementinletType == InletType.Combination))
                                 return true;
                             break;
                         case "Physical_GratingType":
@@ -492,7 +492,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             // Apply the valid filter first so we are supporting the correct fields
                             string validFilter = ProductFilterLibrary.GetValidProductFilter(
                                 (HmiProductBeta)ApplicationModel.Description.HmiProduct,
-                                ProductFilterFormat.ProductParsedString,
+                                ProductFilterFormat.ActiveSolver,
                                 this.Manager.DomainDataSet,
                                 this.Manager.DomainDataSet.ScenarioManager.ActiveScenarioID);
 
@@ -548,7 +548,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             // Apply the valid filter first so we are supporting the correct results fields.
                             string validFilter = ProductFilterLibrary.GetValidProductFilter(
                                     (HmiProductBeta)ApplicationModel.Description.HmiProduct,
-                                    ProductFilterFormat.ProductParsedString,
+                                    ProductFilterFormat.ActiveSolver,
                                     this.Manager.DomainDataSet,
                                     this.Manager.DomainDataSet.ScenarioManager.ActiveScenarioID);
 
@@ -842,7 +842,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             // The update recalculates if needed and ignores exceptions, so a failed description
             // refresh never interrupts the edit that triggered it.
             ApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetUpdateConduitDescriptionAction(
-                new DomainElementsChangedEventArgs(ElementTypeID, ElementChangeType.Changed, ElementIds,
+                new DomainElementsChangedEventArgs(ElementTypeID, ElementChangeType.ElementsModified, ElementIds,
                     null, Project),
                         showProgress, shouldRecalculateIfRequired: true, ignoreExceptions: true).Execute();
         }

@@ -28,7 +28,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
         {
             string restrictProductQuery = ProductFilterLibrary.GetValidProductFilter(
                 (HmiProductBeta) this.ApplicationModel.Description.HmiProduct, 
-                ProductFilterFormat.QueryString,
+                ProductFilterFormat.ActiveSolver,
                 base.Manager.DomainDataSet,
                 base.Manager.DomainDataSet.ScenarioManager.ActiveScenarioID);
             
@@ -133,7 +133,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                 fieldDefinition = NewFieldDefinition(DomainElementField(field.Name, ((IDomainElementField)field).AlternativeType.Name));
                             }
                         }
-                        else if (field is IEditField && field is IModelingElementField && ((IModelingElementField)field).SupportedModelingElementType == ModelingElementType.Catchment)
+                        else if (field is IEditField && field is IModelingElementField && ((IModelingElementField)field).SupportedModelingElementType == ModelingElementType.DomainElement)
                         {
                             fieldDefinition = NewFieldDefinition(DomainElementField(field.Name));
                         }
@@ -187,46 +187,46 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 case (int)StormSewer.StormSewerDomainElementType.Conduit:
                     fd = NewConduitFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.Lateral:
+                case (int)DomainElementType.LateralLinkElementManager:
                     fd = NewLateralFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.Pump:
+                case (int)DomainElementType.PumpElementManager:
                     fd = NewPumpFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.Headwall:
+                case (int)DomainElementType.Headwall:
                     fd = NewHeadwallFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.CrossSection:
+                case (int)DomainElementType.CrossSectionNodeElementManager:
                     fd = NewCrossSectionFieldDefinition(field);
                     break;
                 case (int)StormSewer.StormSewerDomainElementType.Gutter:
                     fd = NewGutterFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.CatchBasin:
+                case (int)DomainElementType.CatchBasinElementManager:
                     fd = NewCatchBasinFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.PondOutletStructure:
+                case (int)DomainElementType.PondOutletStructureElementManager:
                     fd = NewPondOutletStructureFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.LID:
+                case (int)DomainElementType.LIDElementManager:
                     fd = NewLIDFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.PumpStation:
+                case (int)DomainElementType.PumpStationElementManager:
                     fd = NewPumpStationFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.PressurePipe:
+                case (int)DomainElementType.PressurePipeElementManager:
                     fd = NewPressurePipeFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.Catchment:
+                case (int)DomainElementType.CatchmentElementManager:
                     fd = NewCatchmentFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.ScadaElement:
+                case (int)DomainElementType.ScadaElementManager:
                     fd = NewScadaElementFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.TapNode:
+                case (int)DomainElementType.TapNodeElementManager:
                     fd = NewTapNodeElementFieldDefinition(field);
                     break;
-                case (int)StormSewer.StormSewerDomainElementType.PropertyConnection:
+                case (int)DomainElementType.PropertyConnectionElementManager:
                     fd = NewPropertyConnectionElementFieldDefinition(field);
                     break;
                 case (int)StormSewer.StormSewerDomainElementType.Outfall:
@@ -287,7 +287,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         // The value is unboxed to an int before the enum cast, so it must be a
                         // boxed Int32 or the cast throws.
                         int runoffMethodType = (int)(System.Int32)(System.Object)base.BindingFieldDefinitionNamed("RunoffMethodType").Value;
-                        if ((Syrofen.Domain.StormSewer.RunoffMethodTypeEnum)runoffMethodType == RunoffMethodTypeEnum.UserEntered)
+                        if ((Syrofen.Domain.StormSewer.RunoffMethodTypeEnum)runoffMethodType == Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.UserDefined)
                         {
                             fd = NewFieldDefinition(EditableDomainElementField(field.Name, ((IDomainElementField)field).AlternativeType.Name) as IDomainField, ActiveSolver);
 
@@ -446,7 +446,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
         /// </summary>
         private IFieldDefinition NewPropertyConnectionSanitaryUnitLoadIDField(IField field)
         {
-            IDomainElementManager propertyConnectionManager = base.Manager.DomainDataSet.DomainElementManager((int)StormSewerDomainElementType.PropertyConnection);
+            IDomainElementManager propertyConnectionManager = base.Manager.DomainDataSet.DomainElementManager((int)DomainElementType.PropertyConnectionElementManager);
 
             IReferenceField editField = new DomainReferenceField(field as IEditField);
 
@@ -480,7 +480,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                 modelingElementIDs,
                                 manager,
                                 true,
-                                new DictionaryEntryEx(TextManager.Current["none"], 0, DictionaryEntryExStringType.DisplayAndValueAreEqual),
+                                new DictionaryEntryEx(TextManager.Current["none"], 0, DictionaryEntryExStringType.Key),
                                 ((IProject)base.Project).Options.ElementIdentifierFormat);
 
                         return wrapper.AvailableChoices(fd, id);
@@ -495,7 +495,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
         /// </summary>
         private IFieldDefinition NewPropertyConnectionSanitaryPatternIDField(IField field)
         {
-            IDomainElementManager propertyConnectionManager = base.Manager.DomainDataSet.DomainElementManager((int)StormSewerDomainElementType.PropertyConnection);
+            IDomainElementManager propertyConnectionManager = base.Manager.DomainDataSet.DomainElementManager((int)DomainElementType.PropertyConnectionElementManager);
 
             IReferenceField editField = new DomainReferenceField(field as IEditField);
 
@@ -534,7 +534,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                 modelingElementIDs,
                                 manager,
                                 true,
-                                new DictionaryEntryEx(TextManager.Current["fixed"], 0, DictionaryEntryExStringType.DisplayAndValueAreEqual),
+                                new DictionaryEntryEx(TextManager.Current["fixed"], 0, DictionaryEntryExStringType.Key),
                                 ((IProject)base.Project).Options.ElementIdentifierFormat);
 
                         return wrapper.AvailableChoices(fd, id);
@@ -570,20 +570,19 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                 // Control types not listed in the first group, including new ones, count as having
                 // no underdrain.
-                switch((Syrofen.Domain.StormSewer.LIDControlType)lidControlType)
+                switch((Syrofen.Domain.LibraryObjects.LIDControlType)lidControlType)
                 {
                     // has underdrain
-                    case Syrofen.Domain.StormSewer.LIDControlType.VegetativeSwale:
-                    case Syrofen.Domain.StormSewer.LIDControlType.InfiltrationTrench:
-                    case Syrofen.Domain.StormSewer.LIDControlType.RainGarden:
-                    case Syrofen.Domain.StormSewer.LIDControlType.PermeablePavement:
-                    case Syrofen.Domain.StormSewer.LIDControlType.StorageTank:
+                    case Syrofen.Domain.LibraryObjects.LIDControlType.VegetativeSwale:
+                    case Syrofen.Domain.LibraryObjects.LIDControlType.InfiltrationTrench:
+                    case Syrofen.Domain.LibraryObjects.LIDControlType.RainGarden:
+                    case Syrofen.Domain.LibraryObjects.LIDControlType.PorousPavement:
+                    case Syrofen.Domain.LibraryObjects.LIDControlType.RainBarrel:
                         return true;
 
                     // does not have underdrain
-                    case Syrofen.Domain.StormSewer.LIDControlType.RoofDisconnection:
-                    case Syrofen.Domain.StormSewer.LIDControlType.GreenRoof:
-                    case Syrofen.Domain.StormSewer.LIDControlType.Buffer:
+                    case Syrofen.Domain.LibraryObjects.LIDControlType.RooftopDisconnection:
+                    case Syrofen.Domain.LibraryObjects.LIDControlType.GreenRoof:
                     default:
                         return false;
                 }

@@ -24,6 +24,7 @@ using Syrofen.Calculations.Dynamic;
 using Syrofen.StormSewer;
 using Syrofen.StormSewer.Library;
 using Syrofen.StormSewer.EditorModel.Domain;
+using SupportInletTypeEnum = Syrofen.Domain.LibraryObjects.InletType;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Domain
 {
@@ -59,8 +60,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                 // Box structure length and width are copied for every inlet type, before the type
                 // switch, so they are set even when the type matches no case below.
-                structureLength.SetValue( ElementId, inletLength.GetDoubleValue( ID ) );
-                structureWidth.SetValue( ElementId, inletWidth.GetDoubleValue( ID ) );
+                ((IEditField)structureLength).SetValue( ElementId, inletLength.GetDoubleValue( ID ) );
+                ((IEditField)structureWidth).SetValue( ElementId, inletWidth.GetDoubleValue( ID ) );
                 // Each inlet type copies only the dimensions it uses; types not listed here change
                 // nothing beyond the structure length and width set above.
                 switch ((SupportInletTypeEnum)Type.GetValue(ID))
@@ -69,28 +70,28 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         // The working unit is copied before the value so the element field reads
                         // the default in the catalog's unit, not a different one.
                         CurbLength.WorkingUnitIndex = DefaultCurbLength.WorkingUnitIndex;
-                        CurbLength.SetValue(ElementId, DefaultCurbLength.GetDoubleValue(ID));
+                        ((IEditField)CurbLength).SetValue(ElementId, DefaultCurbLength.GetDoubleValue(ID));
                         GrateLength.WorkingUnitIndex = DefaultGrateLength.WorkingUnitIndex;
-                        GrateLength.SetValue(ElementId, DefaultGrateLength.GetDoubleValue(ID));
+                        ((IEditField)GrateLength).SetValue(ElementId, DefaultGrateLength.GetDoubleValue(ID));
                         break;
                     case SupportInletTypeEnum.MultipleSlottedCurb:
                     case SupportInletTypeEnum.Custom:
                         CurbLength.WorkingUnitIndex = DefaultCurbLength.WorkingUnitIndex;
-                        CurbLength.SetValue(ElementId, DefaultCurbLength.GetDoubleValue(ID));
+                        ((IEditField)CurbLength).SetValue(ElementId, DefaultCurbLength.GetDoubleValue(ID));
                         break;
                     case SupportInletTypeEnum.BarGrate:
                     case SupportInletTypeEnum.CurveGrate:
                         GrateLength.WorkingUnitIndex = DefaultGrateLength.WorkingUnitIndex;
-                        GrateLength.SetValue(ElementId, DefaultGrateLength.GetDoubleValue(ID));
+                        ((IEditField)GrateLength).SetValue(ElementId, DefaultGrateLength.GetDoubleValue(ID));
                         break;
                     case SupportInletTypeEnum.Slot:
                         SlotLength.WorkingUnitIndex = DefaultSlotLength.WorkingUnitIndex;
-                        SlotLength.SetValue(ElementId, DefaultSlotLength.GetDoubleValue(ID));
+                        ((IEditField)SlotLength).SetValue(ElementId, DefaultSlotLength.GetDoubleValue(ID));
                         break;
                     case SupportInletTypeEnum.SquareBarGrate:
                         // Grating type is an enumerated value, so it is copied as an int with no
                         // working unit to match.
-                        GratingType.SetValue(ElementId, (int)DefaultGratingType.GetValue(ID));
+                        ((IEditField)GratingType).SetValue(ElementId, (int)DefaultGratingType.GetValue(ID));
                         break;
                 }
 
@@ -151,7 +152,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 if ((int)entry.Value == value)
                     return entry;
             }
-            return new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.Text);
+            return new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.Key);
         }
 
         private void AddFieldToMap(IField field)
@@ -182,7 +183,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             // Every Initialize method adds the definition and then registers the last list entry
             // by name, so the list and the name map stay in step; this must follow the Add
             // directly.
-            FieldDefinitionMap.Add(FieldDefinitions[FieldDefinitions.Count - 1].Name, FieldDefinitions[FieldDefinitions.Count - 1]);
+            FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, (IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]);
         }
 
         private void InitializeLabelField()
@@ -194,7 +195,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 labelField,
                 labelField.Name,
                 labelField.DefaultValue));
-            FieldDefinitionMap.Add(FieldDefinitions[FieldDefinitions.Count - 1].Name, FieldDefinitions[FieldDefinitions.Count - 1]);
+            FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, (IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]);
         }
 
         private void InitializeNotesField()
@@ -206,7 +207,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 notesField,
                 notesField.Name,
                 notesField.DefaultValue));
-            FieldDefinitionMap.Add(FieldDefinitions[FieldDefinitions.Count - 1].Name, FieldDefinitions[FieldDefinitions.Count - 1]);
+            FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, (IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]);
 
             // The Notes definition is looked up by name after being added, so the edit command is
             // attached only when the name lookup finds it.
@@ -231,7 +232,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 new CollectionEventArgs(ApplicationModel));
             cdfdGISIDs.ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditNotes"], new SimpleCommand(EditGISIDs)));
             FieldDefinitions.Add(cdfdGISIDs);
-            FieldDefinitionMap.Add(FieldDefinitions[FieldDefinitions.Count - 1].Name, FieldDefinitions[FieldDefinitions.Count - 1]);
+            FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, (IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]);
             // The GIS ID count field is added as a separate definition with a default of 0, next
             // to the collection it counts.
             IField gisIDsCountField = Manager.ModelingElementField("HMIModelingElementGISIDsCount");
@@ -241,7 +242,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 gisIDsCountField,
                 gisIDsCountField.Name,
                 0));
-            FieldDefinitionMap.Add(FieldDefinitions[FieldDefinitions.Count - 1].Name, FieldDefinitions[FieldDefinitions.Count - 1]);
+            FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, (IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]);
         }
 
         private IFieldDefinition NewFieldDefinition(IField field)
@@ -274,7 +275,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
         {
             CommandItemCollection commands = new CommandItemCollection();
 
-            if (field.FieldDataType == FieldDataType.Reference)
+            if (field.FieldDataType == FieldDataType.Referenced)
             {
                 IReferenceField referenceField = (IReferenceField)field;
                 IElementType elementType = field.FieldType.GetReferenceElementType();
@@ -345,7 +346,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // reference link.
                 IDomainElementType elementType = ((IDomainDataSet)Manager.DomainDataSet).DomainDataSetType().DomainElementType(ElementTypeID);
 
-                if (elementType.DomainElementShapeType() == DomainElementShapeType.Link)
+                if (elementType.DomainElementShapeType() == DomainElementShapeType.Polyline)
                 {
                     IEditField field = null;
 
@@ -353,19 +354,19 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     FieldDefinitions.Add(NewReverseCommandFieldDefinition());
                     // The reverse command is added before the start and stop node fields, so it
                     // comes first among the topology fields.
-                    FieldDefinitionMap.Add(FieldDefinitions[FieldDefinitions.Count - 1].Name, FieldDefinitions[FieldDefinitions.Count - 1]);
+                    FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, (IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]);
 
                     field = EditableDomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
                     // The boolean argument marks the start node (true) versus the stop node
                     // (false); both use the same definition type.
                     FieldDefinitions.Add(new StartStopNodeLabelFieldDefinition(this, field, field.Name, field.DefaultValue, Manager, true, Project));
-                    FieldDefinitionMap.Add(FieldDefinitions[FieldDefinitions.Count - 1].Name, FieldDefinitions[FieldDefinitions.Count - 1]);
+                    FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, (IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]);
 
                     field = EditableDomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
                     FieldDefinitions.Add(new StartStopNodeLabelFieldDefinition(this, field, field.Name, field.DefaultValue, Manager, false, Project));
-                    FieldDefinitionMap.Add(FieldDefinitions[FieldDefinitions.Count - 1].Name, FieldDefinitions[FieldDefinitions.Count - 1]);
+                    FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, (IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]);
                 }
-                else if (elementType.DomainElementShapeType() == DomainElementShapeType.Node)
+                else if (elementType.DomainElementShapeType() == DomainElementShapeType.Point)
                 {
                     // node is automatically upstream in storm sewer work.
                     IEditField field = EditableDomainElementField("HMITopologyDownstreamLinkID", "HMIDataSetTopology");
@@ -378,8 +379,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoiceDisplayMember = "Key";
                     (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoiceValueMember = "Value";
                     (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoicesDelegate = GetPipeElement;
-                    (FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["domainTopologyDownstreamLinkIDLabel"], new SimpleCommand(SelectDownstreamLink)));
-                    FieldDefinitionMap.Add(FieldDefinitions[FieldDefinitions.Count - 1].Name, FieldDefinitions[FieldDefinitions.Count - 1]);
+                    ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["domainTopologyDownstreamLinkIDLabel"], new SimpleCommand(SelectDownstreamLink)));
+                    FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, (IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]);
                 }
                 else if (elementType.DomainElementShapeType() == DomainElementShapeType.ReferenceNode)
                 {
@@ -391,15 +392,15 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoiceDisplayMember = "Key";
                     (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoiceValueMember = "Value";
                     (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoicesDelegate = GetReferenceList;
-                    (FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["SelectElement"], new SimpleCommand(SelectReferenceElement)));
-                    FieldDefinitionMap.Add(FieldDefinitions[FieldDefinitions.Count - 1].Name, FieldDefinitions[FieldDefinitions.Count - 1]);
+                    ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["SelectElement"], new SimpleCommand(SelectReferenceElement)));
+                    FieldDefinitionMap.Add(((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Name, (IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]);
                 }
             }
         }
 
         private ICommandFieldDefinition NewReverseCommandFieldDefinition()
         {
-            NodeReversalField field = new NodeReversalField();
+            Syrofen.Framework.Manager.NodeReversalField field = new Syrofen.Framework.Manager.NodeReversalField();
             return new CommandFieldDefinition(
                 this,
                 field,

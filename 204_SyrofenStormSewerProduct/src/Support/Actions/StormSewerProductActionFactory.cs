@@ -219,7 +219,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions
 		/// </summary>
 		public override PublishIModelAction GetPublishIModelAction(object data)
 		{
-			return new StormSewerPublishIModelAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), data);
+			return new File.StormSewerPublishIModelAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), data);
 		}
 
     public override DesignSyncExportAction GetDesignSyncExportAction(bool createNewRepository)
@@ -262,7 +262,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions
       StormSewerProductApplicationModel stormSewerApplicationModel = base.GetQueryApplicationState<IQueryApplicationState>().QueryApplicationModel<StormSewerProductApplicationModel>();
       // A new control model is created for every action, so animation settings are not shared
       // between two compute actions built by this factory.
-      IAnimationOptionsControlModel animationOptionsControlModel = stormSewerApplicationModel.EditorFormModelFactory.NewScenarioAnimationOptionsControlModel();
+      IAnimationOptionsControlModel animationOptionsControlModel = (IAnimationOptionsControlModel)stormSewerApplicationModel.EditorFormModelFactory.NewScenarioAnimationOptionsControlModel();
 
       return new GVFPressureComputeAction( base.GetQueryApplicationState<IQueryApplicationState>(), activeScenarioID, this,
         isBatchRun, queryComputeApplicationState, animationOptionsControlModel);
@@ -398,7 +398,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions
       IQueryComputeApplicationState queryComputeApplicationState = new GVFEngineQueryComputeApplicationState(false,
         base.GetQueryApplicationState<IQueryApplicationState>());
       StormSewerProductApplicationModel stormSewerApplicationModel = base.GetQueryApplicationState<IQueryApplicationState>().QueryApplicationModel<StormSewerProductApplicationModel>();
-      IAnimationOptionsControlModel animationOptionsControlModel = stormSewerApplicationModel.EditorFormModelFactory.NewScenarioAnimationOptionsControlModel();
+      IAnimationOptionsControlModel animationOptionsControlModel = (IAnimationOptionsControlModel)stormSewerApplicationModel.EditorFormModelFactory.NewScenarioAnimationOptionsControlModel();
 
       return new GVFComputeAction( base.GetQueryApplicationState<IQueryApplicationState>(), scenarioID, this, isBatchRun,
         queryComputeApplicationState, animationOptionsControlModel );
@@ -429,7 +429,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions
     {
       switch (options.CSAAnalysisType)
       {
-        case CriticalStormAnalysisType.PerNode:
+        case CSAAnalysisType.RENDATIA:
           {
             return new CriticalStormAnalysisAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), scenarioIDs,
               conduitIDs, nodeIDs, options);
@@ -526,14 +526,14 @@ namespace Syrofen.StormSewerProduct.Support.Actions
       return new OpenAquifersAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), id);
     }
 
-    public OpenControlSetsAction GetOpenControlSetsAction()
+    public Syrofen.StormSewerProduct.Support.Actions.Components.SWMM.OpenControlSetsAction GetOpenControlSetsAction()
     {
       return GetOpenControlSetsAction(-1);
     }
 
-    public OpenControlSetsAction GetOpenControlSetsAction(int id)
+    public Syrofen.StormSewerProduct.Support.Actions.Components.SWMM.OpenControlSetsAction GetOpenControlSetsAction(int id)
     {
-      return new OpenControlSetsAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), id);
+      return new Syrofen.StormSewerProduct.Support.Actions.Components.SWMM.OpenControlSetsAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), id);
     }
 
     public OpenLandUseAction GetOpenLandUseAction()

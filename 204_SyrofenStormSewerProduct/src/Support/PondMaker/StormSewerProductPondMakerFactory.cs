@@ -13,7 +13,6 @@ using Syrofen.Framework.Windows.Forms;
 using Syrofen.ScenarioComparison.Domain;
 using Syrofen.StormSewer;
 using Syrofen.StormSewer.Application.Components.Hydraulics;
-using Syrofen.StormSewer.Calculations;
 using Syrofen.StormSewer.EditorModel.PondMaker;
 using Syrofen.StormSewer.Support.PondMaker;
 using Syrofen.Support.LandXML;
@@ -27,7 +26,6 @@ using Syrofen.StormSewerProduct.EditorModel.Collections.Components.Calculators;
 using Syrofen.StormSewerProduct.EditorModel.PondMaker;
 using Syrofen.StormSewerProduct.Application.Components.Calculators;
 using ssp = Syrofen.StormSewerProduct.Application.StormSewerProductParentFormModel;
-using GraphResources = Syrofen.StormSewer.Support.Components.Graph.Resources;
 
 
 namespace Syrofen.StormSewerProduct.Support.PondMaker
@@ -55,14 +53,14 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
 			int dataSetTopologyId = scenario.AlternativeID("HMIDataSetTopology");
 			int activeTopologyId = scenario.AlternativeID("HMIActiveTopology");
 
-			IField isActiveTopology = domainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)DomainElementType.ActiveTopologySettings, (int)DataType.Boolean, activeTopologyId);
+			IField isActiveTopology = domainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.BaseLinkElementManager, activeTopologyId);
 
 
 			// Only conduits and pond outlets are searched, so other link types at the node never
 			// reach the active check.
 			HmIDCollection restrictiveTypes = new HmIDCollection();
-			restrictiveTypes.Add((int)ElementType.Conduit);
-			restrictiveTypes.Add((int)ElementType.PondOutlet);
+			restrictiveTypes.Add((int)DomainElementType.ConduitElementManager);
+			restrictiveTypes.Add((int)DomainElementType.PondOutletStructureElementManager);
 
 			// Incoming links are added after outgoing ones, so a link counts whichever end of it
 			// touches the entrance.
@@ -137,19 +135,19 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
 					// row whose HydrographType_CurvilinearID equals 3.
 					switch ((PondMakerEstimatedStorageMethodEnum)typeField.GetValue(estimatedStoragIDs[0]))
 					{
-						case PondMakerEstimatedStorageMethodEnum.LowerBoundaryMethod:
+						case PondMakerEstimatedStorageMethodEnum.LowerBoundary:
 							estimatedStoragCollectionField = estimatedStorageCollectionFieldListManager.Field("LowerBoundaryCollection");
 							fCtx.Add(hydrographLowerBoundaryIdField, ComparisonOperator.EqualTo, (int)idField.GetValue(estimatedStoragIDs[0])); 
 							break;
-						case PondMakerEstimatedStorageMethodEnum.LinearOutflowMethod:
+						case PondMakerEstimatedStorageMethodEnum.LinearOutflow:
 							estimatedStoragCollectionField = estimatedStorageCollectionFieldListManager.Field("LinearOutflowCollection");
 							fCtx.Add(hydrographLinearOutflowIdField, ComparisonOperator.EqualTo, (int)idField.GetValue(estimatedStoragIDs[0]));
 							break;
-						case PondMakerEstimatedStorageMethodEnum.CurvilinearMethod:
+						case PondMakerEstimatedStorageMethodEnum.CurvilinearOutflowEstimate:
 							estimatedStoragCollectionField = estimatedStorageCollectionFieldListManager.Field("CurvilinearCollection");
 							fCtx.Add(hydrographCurvilinearIdField, ComparisonOperator.EqualTo, (int)idField.GetValue(estimatedStoragIDs[0])); 
 							break;
-						case PondMakerEstimatedStorageMethodEnum.UpperBoundaryMethod:
+						case PondMakerEstimatedStorageMethodEnum.UpperBoundary:
 							estimatedStoragCollectionField = estimatedStorageCollectionFieldListManager.Field("UpperBoundaryCollection");
 							fCtx.Add(hydrographUpperBoundaryIdField, ComparisonOperator.EqualTo, (int)idField.GetValue(estimatedStoragIDs[0]));
 							break;
@@ -196,7 +194,7 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
 
 		public override PondMakerPondDimensionsEditorModel NewPondDimensionsEditorModel(int elementId , UndoManager undoManager)
 		{
-            ISupportElementManager supportElementManager = CurrentProject.DomainDataSet.SupportElementManager((int)DomainElementType.PondMakerWorksheet);
+            ISupportElementManager supportElementManager = CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
 
             return new StormSewerProductPondMakerDimensionsEditorModel(elementId, this, supportElementManager, CurrentProject.NumericPresentationManager, ((IDomainApplicationModel)ApplicationModel).SupportElementEventChannel, undoManager,CurrentProject,ApplicationModel);
 		}
@@ -222,11 +220,11 @@ namespace Syrofen.StormSewerProduct.Support.PondMaker
 			// uses cumulative volume.
 			if (pondDimensionType == PondMakerPondDimensionType.InlineStructure || pondDimensionType == PondMakerPondDimensionType.ProxyPipe)
 			{
-				return (int)PondDimensions.VolumeTypeEnum.Incremental;
+				return (int)Syrofen.Calculations.HHSolver.Domain.Support.Worksheets.PondDimensions.VolumeTypeEnum.Incremental;
 			}
 			else
 			{
-				return (int)PondDimensions.VolumeTypeEnum.Cumulative;
+				return (int)Syrofen.Calculations.HHSolver.Domain.Support.Worksheets.PondDimensions.VolumeTypeEnum.Cumulative;
 			}
 		}
 	}

@@ -49,12 +49,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
             IDomainProject project = ((IProjectApplicationModel)dam).ProjectManager.CurrentProject as IDomainProject;
             // The pollutant list comes from the current project; with no domain project open,
             // project is null and this line throws.
-            IModelingElementManager ids = project.DomainDataSet.SupportElementManager((int)DomainElementTypeEnum.Pollutant);
+            IModelingElementManager ids = project.DomainDataSet.SupportElementManager((int)SupportElementType.PollutantElementManager);
             IEditField ief = (IEditField)CollectionFieldListManager.Field("TreatmentCollection_PollutantID");
             FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(ief.Name,this, ief, ids, project.Options.ElementIdentifierFormat)); 
             // Attaches the Edit button to the definition just added, which is the pollutant field,
             // because Add puts it last.
-            FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(TextManager.Current["buttonEdit"],
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["buttonEdit"],
                 new SimpleCommand(new CommandDelegate(this.HandleEditPollutant))));
 
             ief = (IEditField)CollectionFieldListManager.Field("TreatmentCollection_Treatment");                        

@@ -10,7 +10,7 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics;
-using UnitName = Syrofen.Support.Units.UnitConversionManager.UnitName;
+using UnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex;
 using Syrofen.StormSewerProduct.Adapting.Support.Statistics;
 
 #endregion
@@ -67,10 +67,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Climatology
         {
             // Reads the temperature series stored on the hydrology alternative of whichever
             // scenario is active when this runs.
-            IField temperatureTimeSeriesField = m_domainDataSet.FieldManager.SystemRecordField("TemperatureTimeSeries", (int)ClimateElementSubtype.Climate);
+            IField temperatureTimeSeriesField = m_domainDataSet.FieldManager.SystemRecordField("TemperatureTimeSeries", (int)AlternativeType.RainfallRunoffAlternative);
             int scenarioID = m_domainDataSet.ScenarioManager.ActiveScenarioID;
             IScenario scenario = (IScenario)m_domainDataSet.ScenarioManager.Element(scenarioID);
-            int alternativeID = scenario.AlternativeID(ScenarioAlternativeType.Hydrology);
+            int alternativeID = scenario.AlternativeID((int)AlternativeType.RainfallRunoffAlternative);
 
             ICollectionFieldListManager temperatureTimeSeries = (ICollectionFieldListManager)temperatureTimeSeriesField.GetValue(alternativeID);
             int count = temperatureTimeSeries.Count;
@@ -89,7 +89,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Climatology
                 // Sets the working unit to Celsius before any temperature is read, so every
                 // GetValue(i) below comes back in C, matching the C unit given to
                 // TemperatureField.
-                temperatureField.WorkingUnitIndex = UnitName.C.ToIndex();
+                temperatureField.WorkingUnitIndex = UnitIndex.Celsius;
 
                 // The first reading is the origin, so its x value is 0; if readings are out of
                 // order, earlier ones get negative hours. Example: a first reading at 06:00 and
@@ -120,11 +120,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Climatology
 
             // Both fields are sized from their arrays, which always have the same length, so point
             // i pairs hours i with temperature i.
-            this.TimeFromFirstDateTimeField = new StatisticsValueGraphField(timeFromFirstDateTimeValues.Length, UnitName.hr.ToIndex(), UnitName.hr.ToIndex());
-            this.TemperatureField = new StatisticsValueGraphField(temperatureValues.Length, UnitName.C.ToIndex(), UnitName.C.ToIndex());
+            this.TimeFromFirstDateTimeField = new StatisticsValueGraphField(timeFromFirstDateTimeValues.Length, UnitIndex.Hours, UnitIndex.Hours);
+            this.TemperatureField = new StatisticsValueGraphField(temperatureValues.Length, UnitIndex.Celsius, UnitIndex.Celsius);
 
-            this.TimeFromFirstDateTimeField.SetValues(SetValuesOperation.SplineSourcePointsAndInitialize, timeFromFirstDateTimeValues);
-            this.TemperatureField.SetValues(SetValuesOperation.SplineSourcePointsAndInitialize, temperatureValues);
+            this.TimeFromFirstDateTimeField.SetValues(SetValuesOperation.SetEntireArray, timeFromFirstDateTimeValues);
+            this.TemperatureField.SetValues(SetValuesOperation.SetEntireArray, temperatureValues);
 
             InitializeFieldDefinitions(validStartDateTime, startDateTime);
         }
@@ -143,7 +143,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Climatology
                     AxisType.LeftAxis,
                     this,
                     TemperatureField,
-                    this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GenericElevation)]
+                    this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)]
                     ), 
                 
                 // Y
@@ -151,7 +151,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Climatology
                     AxisType.BottomAxis,
                     this,
                     TimeFromFirstDateTimeField,
-                    this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GenericGraphElevation)]
+                    this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)]
                     )
             };
 

@@ -72,7 +72,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Network
 			((ProjectBase)this.CurrentProject).MakeDirty();
 			IList coll = new ArrayList(1);
 			coll.Add(aposition);
-			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ContentsChanged, coll, ListViewItemAttributeChangeType.Name));
+			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsReset, coll, ListViewItemAttributeChangeType.LabelChanged));
 
 
 			Commit();
@@ -94,7 +94,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Network
 			{
 				positions.Add(position);
 			}
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Selection, positions));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.PositionChanged, positions));
 		}
 
 		public override void Dispose()
@@ -130,7 +130,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Network
 				// returns null.
 				if(ElementManager != null && id > -1 && id < Count)
 				{
-					return (SubnetworkElement) ElementManager.Elements()[id];
+					return (SubnetworkElement) ((IObjectListManager)ElementManager).Elements()[id];
 				}
 				return null;
 			}
@@ -171,7 +171,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Network
 
 		#region  Project accessors
 		protected IProject CurrentProject
-		{ get{ return m_projectEventChannel.CurrentProject;}
+		{ get{ return ((IProjectManager)m_projectEventChannel).CurrentProject;}
 		}
 		#endregion
 
@@ -245,7 +245,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Network
 			// Selects the first row, or -1 when the project has no subnetworks, so the view never
 			// points past an empty list.
 			SetPosition(Count > 0 ? 0:-1, false, true);
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ContentsChanged, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 
 		}
 		private void ProjectEventChannel_ProjectChanged(object aobject, ProjectEventArgs apea)
@@ -278,7 +278,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Network
 				this.SetPosition(-1, false, true);
 
 			}
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ContentsChanged, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 
 		private void ProjectEventChannel_ProjectClosed(object aobject, ProjectEventArgs apea)
@@ -289,7 +289,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Network
 			InitializeFieldDefinitions();
 			InitializeColumnDefinitions();
 			SetPosition(-1, false, true);
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ContentsChanged, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 
 

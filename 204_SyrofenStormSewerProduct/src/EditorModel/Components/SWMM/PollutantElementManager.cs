@@ -62,7 +62,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
 
 			// Co-pollutant fraction
 			ief = AttributeNamed( "Pollutant_CoFraction" );
-			FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, ief, ief.Name, ief.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Decimals3Fmt )] ) );
+			FieldDefinitions.Add( new UnitizedDomainFieldDefinition( this, ief, ief.Name, ief.DefaultValue, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.ThreeDecimalPlaces )] ) );
 
 			// I and I concentration
 			ief = AttributeNamed( "Pollutant_IAndIConcentration" );
@@ -100,7 +100,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.SWMM
 		private IList HandleCoPollutantChoices(IFieldDefinition aifd, int aintIdOrPosition)
 		{
 			ModelingElementManagerWrapper mmw = new ModelingElementManagerWrapper(Manager, true,
-				new DictionaryEntryEx(TextManager.Current["noneselected"], 0, DictionaryEntryExStringType.NotSetByConstructor), ((IProject)Project).Options.ElementIdentifierFormat);
+				new DictionaryEntryEx(TextManager.Current["noneselected"], 0, DictionaryEntryExStringType.Key), ((IProject)Project).Options.ElementIdentifierFormat);
 			return mmw.AvailableChoices(aifd, aintIdOrPosition);
 		}
 	}

@@ -45,7 +45,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 			// The adjusted map is rebuilt before the rebind is raised, so that the grid's requests
 			// for rows index the new doubled ids.
 			InitializeAdjustedElementIDs(ids);
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ControlRebind, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 
 		/// <summary>
@@ -176,7 +176,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 					// forces a full rebind of the coordinate rows.
 					if (e.AttributeIds.Contains(attChanged.Id))
 					{
-						OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ControlRebind, new ArrayList()));
+						OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 					}
 				}
 			}
@@ -224,7 +224,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 			{
 				notesFd.ExtraEditCommands.Add(new CommandItem(TextManager.Current["EditNotes"], new SimpleCommand(EditNotes)));
 			}
-			IntializeSupportedResultFieldDefinitions(Manager.SupportedResultFields());
+			IntializeSupportedResultFieldDefinitions(((IDomainElementManager)Manager).SupportedResultFields());
 
 			InitializeUserDataExtensionFieldDefinitions();
 
@@ -238,7 +238,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 
 
 			//upstream downstream node labels
-			attribute = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.HmiManhole, 0);
+			attribute = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 0);
 			FieldDefinitions.Add(new ComboNodeLabelDomainFieldDefinition(this, attribute,
 				"NodeUpstreamDownstream",
 				TextManager.Current["NodeUpstreamDownstream"],
@@ -260,7 +260,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 			FieldDefinitions.Add(new ComboUnitizedResultTimeVariantFieldDefinition(this, RENDATIAIn, RENDATIAOut, "DepthUpstreamDownstream",
 				TextManager.Current["DepthUpstreamDownstream"],
 				Manager.DomainDataSet.ScenarioManager,
-				NumericPresentationManager[RENDATIAIn.FieldType.NumericFormatterName], top1, top2));
+				NumericPresentationManager[((IDomainField)RENDATIAIn).FieldType.NumericFormatterName], top1, top2));
 
 
 
@@ -271,7 +271,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 			FieldDefinitions.Add(new ComboUnitizedDomainFieldDefinition(this, invB, invB, "InvertUpstreamDownstream",
 				TextManager.Current["InvertUpstreamDownstream"],
 				0.00,
-				NumericPresentationManager[invB.FieldType.NumericFormatterName], top1, top2));
+				NumericPresentationManager[((IDomainField)invB).FieldType.NumericFormatterName], top1, top2));
 
 			// The ground elevation column uses the invert field's numeric formatter, so both
 			// elevation columns display with the same format.
@@ -280,7 +280,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 			FieldDefinitions.Add(new ComboUnitizedDomainFieldDefinition(this, gndB, gndB, "GroundElevationUpstreamDownstream",
 				TextManager.Current["GroundElevationUpstreamDownstream"],
 				0.00,
-				NumericPresentationManager[invB.FieldType.NumericFormatterName], top1, top2));
+				NumericPresentationManager[((IDomainField)invB).FieldType.NumericFormatterName], top1, top2));
 
 
 			//these are fields retrieved from the node class
@@ -292,7 +292,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 			FieldDefinitions.Add(new ComboUnitizedResultTimeVariantFieldDefinition(this, EGLOut, EGLIn, "EGLUpstreamDownstream",
 				TextManager.Current["EGLUpstreamDownstream"],
 				Manager.DomainDataSet.ScenarioManager,
-				NumericPresentationManager[EGLOut.FieldType.NumericFormatterName], top1, top2));
+				NumericPresentationManager[((IDomainField)EGLOut).FieldType.NumericFormatterName], top1, top2));
 
 
 			//these do not cause a need for updating the combo boxes, and they are cached
@@ -304,7 +304,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 			FieldDefinitions.Add(new ComboUnitizedResultTimeVariantFieldDefinition(this, HGLB, HGLA, "RENDATIAUpstreamDownstream",
 				TextManager.Current["RENDATIAUpstreamDownstream"],
 				Manager.DomainDataSet.ScenarioManager,
-				NumericPresentationManager[EGLOut.FieldType.NumericFormatterName], null, null));
+				NumericPresentationManager[((IDomainField)EGLOut).FieldType.NumericFormatterName], null, null));
 
 			IField XField = Manager.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry", "BaseNode");
 			FieldDefinitions.Add(new ComboUnitizedXGeometryFieldDefinition(this, XField, "XUpstreamDownstream",
@@ -349,7 +349,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 								Project.DomainDataSet.SupportElementManager(106),
 				Project.Options.ElementIdentifierFormat));
 			(FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoicesDelegate = new ChoicesDelegate(HandleSectionSizes);
-			FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;  //requested by users for this control to be readonly
+			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;  //requested by users for this control to be readonly
 			// Setting values is switched off on every domain field definition, which keeps it
 			// consistent with the AllowNew, AllowEdit and AllowRemove flags that are always false.
 			for (int i = 0; i < FieldDefinitions.Count; i++)
@@ -374,7 +374,6 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 				switch (resultField.FieldDataType)
 				{
 					case FieldDataType.Integer:
-					case FieldDataType.Short:
 					case FieldDataType.Real:
 					case FieldDataType.Boolean:
 						newFieldDefinition = new MultiRowResultNonTimeVariantFieldDefinition(this, resultField, Manager.DomainDataSet.ScenarioManager);
@@ -398,7 +397,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 
 						break;
 
-					case FieldDataType.Enum:
+					case FieldDataType.Enumerated:
 						newFieldDefinition = FieldDefinitionFactory.NewResultsFieldDefinition(resultField, this, DomainElementManager);
 						break;
 				}
@@ -426,7 +425,6 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 			switch (attribute.FieldDataType)
 			{
 				case FieldDataType.Integer:
-				case FieldDataType.Short:
 				case FieldDataType.Real:
 				case FieldDataType.Boolean:
 					newFieldDefinition = new MultiRowDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue);
@@ -439,7 +437,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
                                                                                                    attribute.DefaultValue,
 																		NumericPresentationManager[fieldType.NumericFormatterName]);
 					break;
-				case FieldDataType.HmIDEx:
+				case FieldDataType.Referenced:
 					//we pass the typeFd for caching purposes and to avoid multiple recalcs
 					if (attribute.Name == "HMITopologyStartNodeID" || attribute.Name == "HMITopologyStopNodeID")
 					{
@@ -454,7 +452,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 					}
 					
 					break;
-				case FieldDataType.Enum://enumerated
+				case FieldDataType.Enumerated://enumerated
 					newFieldDefinition = new MultiRowChoiceDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue);
 					(newFieldDefinition as ChoiceDomainFieldDefinition).ChoiceDisplayMember = "Key";
 					(newFieldDefinition as ChoiceDomainFieldDefinition).ChoiceValueMember = "Value";
@@ -508,7 +506,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 
 		private void EditNotes()
 		{
-			NotesFieldEditorFormModel notesFieldEditorFormModel = new NotesFieldEditorFormModel(ApplicationModel, this);
+			Syrofen.Framework.Dialogs.NotesFieldEditorFormModel notesFieldEditorFormModel = new Syrofen.Framework.Dialogs.NotesFieldEditorFormModel(ApplicationModel, this);
 			NotesFieldEditorForm notesFieldEditorForm = new NotesFieldEditorForm(notesFieldEditorFormModel);
 			FormLibrary.ShowDialog(notesFieldEditorForm, ApplicationModel.UserInterface.OwnerWindow, true);
 		}
@@ -581,36 +579,36 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 			int conduitShapeValue = (int)conduitShapeFd.GetValue(id);
 			int selectedShape;
 			IField sortField = null;
-			// The shape enum is mapped to the numeric shape code the catalog uses; note that code
+			// The conduit shape (ConduitShapeEnum) is mapped to the numeric shape code the catalog uses; note that code
 			// 5 is not used. Circular sections are sorted by diameter and every other listed shape
 			// by rise. An unlisted shape gives -1, with no shape filter and no sort.
-			switch ((Syrofen.Framework.Support.ConduitShapeType)conduitShapeValue)
+			switch ((ConduitShapeEnum)conduitShapeValue)
 			{
-				case Syrofen.Framework.Support.ConduitShapeType.Circular:
+				case ConduitShapeEnum.CircularConduitType:
 					selectedShape = 0;
 					sortField = mngr.SupportElementField("CatalogConduitDiameter");
 					break;
-				case Syrofen.Framework.Support.ConduitShapeType.Arch:
+				case ConduitShapeEnum.Arch:
 					selectedShape = 1;
 					sortField = mngr.SupportElementField("CatalogConduitRise");
 					break;
-				case Syrofen.Framework.Support.ConduitShapeType.Elliptical:
+				case ConduitShapeEnum.EllipseConduitType:
 					selectedShape = 2;
 					sortField = mngr.SupportElementField("CatalogConduitRise");
 					break;
-				case Syrofen.Framework.Support.ConduitShapeType.Box:
+				case ConduitShapeEnum.BoxConduitType:
 					selectedShape = 3;
 					sortField = mngr.SupportElementField("CatalogConduitRise");
 					break;
-				case Syrofen.Framework.Support.ConduitShapeType.Rectangular:
+				case ConduitShapeEnum.RectangularChannelType:
 					selectedShape = 4;
 					sortField = mngr.SupportElementField("CatalogConduitRise");
 					break;
-				case Syrofen.Framework.Support.ConduitShapeType.SemiCircular:
+				case ConduitShapeEnum.SemiCircularConduitType:
 					selectedShape = 6;
 					sortField = mngr.SupportElementField("CatalogConduitRise");
 					break;
-				case Syrofen.Framework.Support.ConduitShapeType.Horseshoe:
+				case ConduitShapeEnum.HorseshoeConduitType:
 					selectedShape = 7;
 					sortField = mngr.SupportElementField("CatalogConduitRise");
 					break;
@@ -628,14 +626,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 
 			if (selectedShape != -1)
 			{
-				filterContexts.Add(catalogConduitShape, ComparisonOperator.Equals, selectedShape);
+				filterContexts.Add(catalogConduitShape, ComparisonOperator.EqualTo, selectedShape);
 			}
 
 			// A material of "None" or an empty string adds no material filter, so every material
 			// of the shape is listed.
 			if (selectedMaterial != TextManager.Current["hfm.None"] && selectedMaterial != "")
 			{
-				filterContexts.Add(catalogConduitMaterial, ComparisonOperator.Equals, selectedMaterial);
+				filterContexts.Add(catalogConduitMaterial, ComparisonOperator.EqualTo, selectedMaterial);
 			}
 
 			var sortContexts = new SortContextCollection();

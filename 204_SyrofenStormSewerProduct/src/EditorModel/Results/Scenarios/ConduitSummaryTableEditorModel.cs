@@ -15,7 +15,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
   /// Read-only, sortable summary of links in the active topology, with fixed columns built once
   /// from the field definitions.
   /// </summary>
-  public class ConduitSummaryTableEditorModel : SelectableDomainElementTableEditorModelBase, IMelrevikResultSelectableTableEditorModel
+  public class ConduitSummaryTableEditorModel : SelectableDomainElementTableEditorModelBase, IMelrevikResultSelectableTableEditorModel, ITableEditorModel
   {
     private IList m_listColumnDefinitions;
 
@@ -45,7 +45,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       }
       else
       {
-        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.AddChange, new ArrayList()));
+        OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsAdded, new ArrayList()));
       }
     }
 
@@ -198,34 +198,34 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 
       resultField = ResultField("BasicFlowResults_Flow", "BasicFlowResults");
       FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(
-                             resultField, NumericPresentationManager[resultField.FieldType.NumericFormatterName], 0.0, this,
+                             resultField, NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this,
                              (IDomainElementManager)Manager));
 
       resultField = ResultField("BasicVelocityResults_Velocity", "BasicVelocityResults");
       FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(
-                             resultField, NumericPresentationManager[resultField.FieldType.NumericFormatterName], 0.0, this,
+                             resultField, NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this,
                              (IDomainElementManager)Manager));
 
       resultField = ResultField("BoundingHydraulicGradeResults_HydraulicGradeLineIn",
         "BoundingHydraulicGradeResults");
       FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(
-                             resultField, NumericPresentationManager[resultField.FieldType.NumericFormatterName], 0.0, this,
+                             resultField, NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this,
                              (IDomainElementManager)Manager));
 
       resultField = ResultField("BoundingHydraulicGradeResults_HydraulicGradeLineOut",
         "BoundingHydraulicGradeResults");
       FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(
-                             resultField, NumericPresentationManager[resultField.FieldType.NumericFormatterName], 0.0, this,
+                             resultField, NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this,
                              (IDomainElementManager)Manager));
 
       resultField = ResultField("BoundingDepthResults_DepthIn", "BoundingDepthResults");
       FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(
-                             resultField, NumericPresentationManager[resultField.FieldType.NumericFormatterName], 0.0, this,
+                             resultField, NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this,
                              (IDomainElementManager)Manager));
 
       resultField = ResultField("BoundingDepthResults_DepthOut", "BoundingDepthResults");
       FieldDefinitions.Add(FieldDefinitionFactory.NewResultsFieldDefinition(
-                             resultField, NumericPresentationManager[resultField.FieldType.NumericFormatterName], 0.0, this,
+                             resultField, NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this,
                              (IDomainElementManager)Manager));
     }
 
@@ -300,7 +300,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       switch ((DomainElementType)typeIndex)
       {
         case DomainElementType.Weir:
-        case DomainElementType.Orifice:
+        case DomainElementType.BaseOrifice:
           tmp.Add(new DictionaryEntryEx(TextManager.Current["notApplicable"], -1));
           break;
 

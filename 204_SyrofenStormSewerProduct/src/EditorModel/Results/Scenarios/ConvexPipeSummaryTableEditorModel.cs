@@ -91,7 +91,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             switch (e.ScenarioChangeType)
                 {
                 case ScenarioChangeType.SetCurrent:
-                case ScenarioChangeType.ResultsChanged:
+                case ScenarioChangeType.ResultsCreated:
                     // Rows and results are rebuilt by the view on a reset, so an empty change list
                     // is passed.
                     OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
@@ -228,7 +228,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                 labelField.Name, (labelField as IEditField).DefaultValue));
 
             // The label column comes from the element and is shown, not edited.
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             //Time to Max Flow, Max Flow
             rField = ResultField("FlowStatisticsResults_TimeToMaxFlow",
@@ -400,7 +400,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                             {
                             HmiZendadexSubNetwork subNetwork = subNetworks.GetSubNetwork(i);
 
-                            if (subNetwork.SubNetworkType == HmiZendadexSubNetworkTypes.Trunk)
+                            if (subNetwork.SubNetworkType == HmiZendadexSubNetworkTypes.GravitySubNetwork)
                                 {
                                 // Example: trunk edges [7, 4, 2] with ids {2, 7} present become
                                 // rows 2, 7.

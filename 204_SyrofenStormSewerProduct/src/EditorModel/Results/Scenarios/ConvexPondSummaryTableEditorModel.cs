@@ -83,7 +83,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             switch (e.ScenarioChangeType)
                 {
                 case ScenarioChangeType.SetCurrent:
-                case ScenarioChangeType.ResultsChanged:
+                case ScenarioChangeType.ResultsCreated:
                     OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
                     break;
 
@@ -214,7 +214,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             FieldDefinitions.Add(new DomainFieldDefinition(this, labelField,
                 labelField.Name, (labelField as IEditField).DefaultValue));
 
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             //Time to Max WS Elev, Max WS Elev
             rField = ResultField("StandardStatistics_TimeToMaximumRENDATIA",
@@ -368,7 +368,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                             {
                             HmiZendadexSubNetwork subNetwork = subNetworks.GetSubNetwork(i);
 
-                            if (subNetwork.SubNetworkType == HmiZendadexSubNetworkTypes.Trunk)
+                            if (subNetwork.SubNetworkType == HmiZendadexSubNetworkTypes.GravitySubNetwork)
                                 {
                                 // Example: trunk nodes [9, 5, 3] with ids {3, 9} present become
                                 // rows 3, 9.

@@ -16,7 +16,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
     /// <summary>
     /// StormSewerProduct.EditorModel.Results.Scenarios.SwmmElementSummaryTableEditorModelBase
     /// </summary>
-    public abstract class SwmmElementSummaryTableEditorModelBase : SelectableDomainElementTableEditorModelBase
+    public abstract class SwmmElementSummaryTableEditorModelBase : SelectableDomainElementTableEditorModelBase, ITableEditorModel
     {
         /// <summary>
         /// Created on first access, and subclasses may replace it through the protected setter.
@@ -92,14 +92,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         protected override void InitializeFieldDefinitions()
         {
             // Element ID
-            IField field = Project.DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.ModelingElement, 20);
+            IField field = Project.DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.DomainElement, 20);
             // A value of -1 is used as the default for ElementID.
             FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, -1));
             ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 
             // Label
-            field = Project.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.ModelingElement, 20);
-            _LabelFieldDefinition = new DomainFieldDefinition(this, field, field.Name, field.DefaultValue);
+            field = Project.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 20);
+            _LabelFieldDefinition = new DomainFieldDefinition(this, field, field.Name, ((IEditField)field).DefaultValue);
             FieldDefinitions.Add(_LabelFieldDefinition);
             ((FieldDefinitionBase)_LabelFieldDefinition).ReadOnly = true;
             _LabelFieldDefinition.SetSupportsSetValues(false);
@@ -119,8 +119,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             // The result field is looked up under the engine name "IxsalioProductEngine".
             IResultField resultField = ResultField(resultFieldName, resultRecordName);
             IFieldDefinition resultFieldDefinition = FieldDefinitionFactory.NewResultsFieldDefinition(resultField,
-                                                                                   NumericPresentationManager[resultField.FieldType.NumericFormatterName], 0.0, this,
-                                                                                   Manager);
+                                                                                   NumericPresentationManager[((IDomainField)resultField).FieldType.NumericFormatterName], 0.0, this,
+                                                                                   (IDomainElementManager)Manager);
             // Manually forcing the RunoffStatistics to read-only results properties.
             // The RunoffStatistics are represented as fields in the results, but modeled as a node in
             // the ResutlsSTudies FieldTree. The node is marked as results only but the value is not.
@@ -134,7 +134,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         {
             IResultField resultField = ResultField(resultFieldName, resultRecordName);
             // Unlike AddUnitizedResultFieldDefinition, no numeric formatter is passed here.
-            IFieldDefinition resultFieldDefinition = FieldDefinitionFactory.NewResultsFieldDefinition(resultField, this, Manager);
+            IFieldDefinition resultFieldDefinition = FieldDefinitionFactory.NewResultsFieldDefinition(resultField, this, (IDomainElementManager)Manager);
             // Manually forcing the RunoffStatistics to read-only results properties.
             // The RunoffStatistics are represented as fields in the results, but modeled as a node in
             // the ResutlsSTudies FieldTree. The node is marked as results only but the value is not.

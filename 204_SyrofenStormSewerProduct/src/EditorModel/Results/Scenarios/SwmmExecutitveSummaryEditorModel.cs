@@ -38,7 +38,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         /// <param name="manager"></param>
         public SwmmExecutitveSummaryEditorModel(int id, IModelingElementManager manager, NumericPresentationManager npm,
             DomainElementEventChannel channel, IDomainProject project) :
-            base("SWMMExecutiveCalculationSummaryEditorModel", (int)DomainElementType.ModelingElement, manager, npm, channel, new UndoManager(10), project)
+            base("SWMMExecutiveCalculationSummaryEditorModel", (int)DomainElementType.BaseNodeElementManager, manager, npm, channel, new UndoManager(10), project)
         {
             _SourceID = id;
 
@@ -186,7 +186,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 			{
 				case FieldDataType.Boolean:
 				case FieldDataType.Text:
-				case FieldDataType.Float:
+				case FieldDataType.Real:
 					fieldDefinition = CreateBasicDomainElementFieldDefinition(field);
 					break;
 				// Integer fields get a non-unitized result definition when they are results, so
@@ -195,13 +195,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                     fieldDefinition = CreateIntegerResultFieldDefinition(field);
 					break;
 				// Unit fields default to NaN, which keeps missing results apart from a real zero.
-				case FieldDataType.Unit:
+				case FieldDataType.UnitizedDouble:
 					fieldDefinition = CreateUnitizedDomainElementFieldDefinition(field);
 					break;
-				case FieldDataType.Reference:
+				case FieldDataType.Referenced:
 					fieldDefinition = CreateReferenceDomainElementFieldDefinition(field);
                     break;
-				case FieldDataType.Enumeration:
+				case FieldDataType.Enumerated:
 					fieldDefinition = CreateEnumeratedDomainElementFieldDefinition(field);
 					break;
 				default:
@@ -248,7 +248,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 		private IFieldDefinition CreateUnitizedDomainElementFieldDefinition(IField sourceField)
 		{
 			return new UnitizedDomainFieldDefinition(this, sourceField, sourceField.Name, double.NaN, 
-                NumericPresentationManager[sourceField.FieldType.NumericFormatterName]);
+                NumericPresentationManager[((IDomainField)sourceField).FieldType.NumericFormatterName]);
 		}
 
 		private IFieldDefinition CreateReferenceDomainElementFieldDefinition(IField sourceField)

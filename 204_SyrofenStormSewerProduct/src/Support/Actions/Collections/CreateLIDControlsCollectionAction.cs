@@ -42,7 +42,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
             string helpFileID;
             IDictionary<string, string> options;
             DomainField.FieldType.GetAssociatedAction(out actionScript, out helpFileID, out options);
-            if (domainField.FieldDataType != (FieldDataType)FieldDataTypeDev15.Collection)
+            if (domainField.FieldDataType != FieldDataType.Collection)
             {
                 string alternativeName = ((IDomainElementField)DomainField).AlternativeType.Name;
                 string elementTypeName = ((IDomainElementField)DomainField).DomainElementType.Name;
@@ -56,13 +56,13 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
                     // alternative, so the table edits that same alternative's data.
                     if (DomainField is IAlternativeField)
                     {
-                        domainField = domainProject.DomainDataSet.FieldManager.AlternativeField(
+                        domainField = (IDomainField)domainProject.DomainDataSet.FieldManager.AlternativeField(
                             collectionFieldName, alternativeName, elementTypeName,
                             ((IAlternativeField)DomainField).ActiveAlternativeID);
                     }
                     else
                     {
-                        domainField = domainProject.DomainDataSet.FieldManager.DomainElementField(
+                        domainField = (IDomainField)domainProject.DomainDataSet.FieldManager.DomainElementField(
                             collectionFieldName, alternativeName, elementTypeName);
                     }
                 }

@@ -17,6 +17,7 @@ using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.StormSewer.Application.Editors;
 using Syrofen.StormSewer.Forms.Editors;
 using Syrofen.StormSewerProduct.EditorModel.Collections;
+using IrregularChannelEditorUserControlModel = Syrofen.StormSewer.Application.Editors.IrregularChannelEditorUserControlModel;
 
 #endregion Using Directives
 
@@ -70,7 +71,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
 
           break;
 
-        case DomainElementType.CrossSection:
+        case DomainElementType.CrossSectionNodeElementManager:
         case DomainElementType.StorageNode:
           chaNelFieldDefin = new CrossSectionIrregularChannelStationElevationCollectionFieldDefinition(DomainField.Name + "Model",
                                                                                                        typeof (ChannelPhys_GenericChannelListCollectionTableEditorModel), DomainEditorModel, (IDomainApplicationModel) applicationModel, project.NumericPresentationManager, DomainField, DomainField.Name, new CollectionEventArgs(applicationModel),
@@ -103,7 +104,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
                                                                                      irregularSectionEditorModel = this.NewConduitIrregularSectionEditorFormModel(this.DomainEditorModel, applicationModel, project.DomainDataSet);
                                                                                    break;
 
-                                                                                  case DomainElementType.CrossSection:
+                                                                                  case DomainElementType.CrossSectionNodeElementManager:
                                                                                    case DomainElementType.StorageNode:
                                                                                    irregularSectionEditorModel = this.NewCrossSectionIrregularSectionEditorFormModel(this.DomainEditorModel, applicationModel, project.DomainDataSet);
                                                                                       break;

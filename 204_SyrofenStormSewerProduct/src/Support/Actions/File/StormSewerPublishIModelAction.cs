@@ -44,9 +44,9 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File
 
             // Each product maps to a fixed pair of linkage ids. Products not listed here get no
             // linkage credentials at all.
-            switch (applicationModel.Description.HmiProduct)
+            switch ((HmiProductBeta)applicationModel.Description.HmiProduct)
             {
-                case HmiProductBeta.IxsalioCivilStorm8i:
+                case HmiProductBeta.Washington:
                     appId = "22609";
                     annId = "22615";
                     break;

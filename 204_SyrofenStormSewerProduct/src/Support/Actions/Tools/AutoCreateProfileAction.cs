@@ -207,7 +207,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 				}
 				// The first node is the start of the profile, so no pond inlet is placed before
 				// it.
-				if (i > 0 && dataSet.DomainElementTypeID(nodeHMID) == (int)DomainElementType.StructurePond)
+				if (i > 0 && dataSet.DomainElementTypeID(nodeHMID) == (int)DomainElementType.PondElementManager)
 				{
 					int pondInletHMID = GetInletIDForPond(nodeHMID, dataSet);
 					if (pondInletHMID > 0)
@@ -218,7 +218,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 
 				ids.Add(nodeHMID);
 
-				if (dataSet.DomainElementTypeID(nodeHMID) == (int)DomainElementType.StructurePond)
+				if (dataSet.DomainElementTypeID(nodeHMID) == (int)DomainElementType.PondElementManager)
 				{
 					int pondOutletHMID = GetOutletIDForPond(nodeHMID, dataSet);
 					if (pondOutletHMID > 0)
@@ -245,8 +245,8 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 			}
 
 			// The ID list is built from the start node towards node numEdges. For any direction
-			// other than Upstream, the list and the label are reversed together.
-			if (direction == ProfileDirection.Upstream)
+			// other than UpToDown (from the upstream end), the list and the label are reversed together.
+			if (direction == ProfileDirection.UpToDown)
 			{
 				label = GetProfileLabel(dataSet, startNodeHMID, downstreamElementID);
 			}
@@ -265,7 +265,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 		private int GetOutletIDForPond(int pondElementID, IDomainDataSet domainDataSet)
 		{
 			int outletID = 0;
-			IDomainElementManager domainElementManagerStructure = domainDataSet.DomainElementManager((int)DomainElementType.PondOutletStructure);
+			IDomainElementManager domainElementManagerStructure = domainDataSet.DomainElementManager((int)DomainElementType.PondOutletStructureElementManager);
 			IDomainElementManager domainElementManagerCatchment = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 			IField fieldStructure = domainElementManagerStructure.DomainElementField("Physical_UpstreamPondID", "Physical");
 			IField fieldCatchment = domainElementManagerCatchment.DomainElementField("Physical_UpstreamPondID", "Physical");

@@ -48,7 +48,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 
 			// The type of the first ID decides the path for the whole batch. If it is a prototype,
 			// the whole collection goes to the prototype action and the code below is skipped.
-			if (EventArgs.ElementIds.Count > 0 && domainProject.DomainDataSet.ModelingElementType(EventArgs.ElementIds[0]).Equals(ModelingElementType.Prototype))
+			if (EventArgs.ElementIds.Count > 0 && domainProject.DomainDataSet.ModelingElementType(EventArgs.ElementIds[0]).Equals(ModelingElementType.PrototypeDomainElement))
 			{
 				UpdatePrototypeConduitDescriptionAction action = new UpdatePrototypeConduitDescriptionAction(queryApplicationState, EventArgs, ShowProgress, OverrideFilter, RefreshUI);
 				return action.Execute();
@@ -112,16 +112,16 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 
                     IField powerField = idem.DomainElementField("PowerChannelType_PowerExponenet", "Physical");
 
-                    ISupportElementManager catalogPipeMgr = idem.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogPipe);
+                    ISupportElementManager catalogPipeMgr = idem.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 
                     IField localConduitShapeLabelField = idem.DomainElementField("Physical_UseLocalConduitShapeLabel", "Physical");
 
-					Unit ftUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FeetTenths)].DisplayUnit;
-					Unit ulUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.UnitlessTwoDecimalNumberFormatter)].DisplayUnit;
-					Unit inUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.InchTenths)].DisplayUnit;
-					Unit ftPerFtUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FootPerFootSlope)].DisplayUnit;
-					Unit ftPerSecondUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FeetPerSecond)].DisplayUnit;
-					Unit secUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Seconds)].DisplayUnit;
+					Unit ftUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Feet)].DisplayUnit;
+					Unit ulUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TwoDecimalPlaces)].DisplayUnit;
+					Unit inUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Inches)].DisplayUnit;
+					Unit ftPerFtUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Slope)].DisplayUnit;
+					Unit ftPerSecondUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Velocity)].DisplayUnit;
+					Unit secUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeInSeconds)].DisplayUnit;
 
 					IHmIDToObjectDictionary shapes = (IHmIDToObjectDictionary)conduitShapeField.GetValues(IDs);
 
@@ -150,7 +150,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 						// message box whose answer can be stored under the prompt key. Answering
 						// No resumes the loop, and the flag stays set, so the prompt can come back
 						// on later passes.
-						if(ShowProgress && progressIndicator.IsAborted && StoredResponseMessageBox.Show(PromptKey.BatchSetDescriptionFromPipeShape, DialogResult.Yes,
+						if(ShowProgress && progressIndicator.IsAborted && StoredResponseMessageBox.Show(PromptKey.BatchUpdateConduitDescriptions, DialogResult.Yes,
 							domainApplicationModel.UserInterface.OwnerWindow as IWin32Window,
 							TextManager.Current["BatchUpdateConduitDescriptions_Prompt"],
 							TextManager.Current["BatchUpdateConduitDescriptions_Title"],
@@ -169,11 +169,11 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 
                         switch ((ConduitShapeEnum)shapes[id])
 						{
-							case ConduitShapeEnum.Circular:
+							case ConduitShapeEnum.CircularConduitType:
 								format = "HmCircularPipeLabelFormat";
 								break;
 
-							case ConduitShapeEnum.BoxType:
+							case ConduitShapeEnum.BoxConduitType:
 								format = "HmBoxPipeLabelFormat";
 								break;
 
@@ -187,73 +187,73 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
                                 break;
 
 
-							case ConduitShapeEnum.Trapezoidal:
+							case ConduitShapeEnum.TrapezoidalConduitType:
 								format = "HmTrapezoidalChannelLabelFormat";
 								break;
 
-							case ConduitShapeEnum.Triangular:
+							case ConduitShapeEnum.TriangularChannelType:
 								format = "HmTriangularChannelLabelFormat";
 								break;
 
-							case ConduitShapeEnum.Rectangular:
+							case ConduitShapeEnum.RectangularChannelType:
 								format = "HmRectangularChannelLabelFormat";
 								break;
 
 							// Both arch variants share one template.
 							case ConduitShapeEnum.Arch:
-							case ConduitShapeEnum.ArchTopWithSlope:
+							case ConduitShapeEnum.PipeArchConduitType:
 								format = "HmArchPipeLabelFormat";
 								break;
 
-							case ConduitShapeEnum.BasketHandle:
+							case ConduitShapeEnum.BasketHandleConduitType:
 								format = "HmBasketHandlePipeLabelFormat";
 								break;
 
-							case ConduitShapeEnum.Egg:
+							case ConduitShapeEnum.EggConduitType:
 								format = "HmEggPipeLabelFormat";
 								break;
 
-							case ConduitShapeEnum.Semi_Ellipse:
+							case ConduitShapeEnum.SemiEllipseConduitType:
 								format = "HmSemiEllipsePipeLabelFormat";
 								break;
 
-							case ConduitShapeEnum.Semi_Circular:
+							case ConduitShapeEnum.SemiCircularConduitType:
 								format = "HmSemiCircularPipeLabelFormat";
 								break;
 
-							case ConduitShapeEnum.Catenary:
+							case ConduitShapeEnum.CatenaryConduitType:
 								format = "HmCatenaryPipeLabelFormat";
 								break;
 
-							case ConduitShapeEnum.Gothic:
+							case ConduitShapeEnum.GothicConduitType:
 								format = "HmGothicPipeLabelFormat";
 								break;
 
-							case ConduitShapeEnum.ModBasketHandle:
+							case ConduitShapeEnum.ModBasketHandleConduitType:
 								format = "HmModBasketHandlePipeLabelFormat";
 								break;
 
-							case ConduitShapeEnum.RectRound:
+							case ConduitShapeEnum.RectRoundChannelType:
 								format = "HmRectRoundChannelLabelFormat";
 								break;
 
-							case ConduitShapeEnum.RectTriangle:
+							case ConduitShapeEnum.RectTriangleChannelType:
 								format = "HmRectTriangleChannelLabelFormat";
 								break;
 
-							case ConduitShapeEnum.Power:
+							case ConduitShapeEnum.PowerChannelType:
 								format = "HmPowerChannelLabelFormat";
 								break;
 
-                            case ConduitShapeEnum.Parabolic:
+                            case ConduitShapeEnum.ParabolicChannelType:
 								format = "HmParabolicChannelLabelFormat";
 								break;
 
-							case ConduitShapeEnum.IrregularClosedSection:
+							case ConduitShapeEnum.IrregularClosedSectionType:
 								format = "HmIrregularClosedSectionLabelFormat";
 								break;
 
-							case ConduitShapeEnum.Horseshoe:
+							case ConduitShapeEnum.HorseshoeConduitType:
 								format = "HmHorseshoePipeLabelFormat";
 								break;
 

@@ -91,18 +91,18 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 
                 IField powerField = ipdem.PrototypeDomainElementField("PowerChannelType_PowerExponenet", "Physical");
 
-                ISupportElementManager catalogPipeMgr = ipdem.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogPipe);
+                ISupportElementManager catalogPipeMgr = ipdem.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 
                 IField localConduitLabelField = ipdem.PrototypeDomainElementField("Physical_UseLocalConduitShapeLabel", "Physical");
 
 				// Display units are resolved once, before the loop, and passed to the formatter so
 				// that each label shows values in the project's chosen units.
-				Unit ftUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FeetTenths)].DisplayUnit;
-				Unit ulUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.UnitlessTwoDecimalNumberFormatter)].DisplayUnit;
-				Unit inUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.InchTenths)].DisplayUnit;
-				Unit ftPerFtUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FootPerFootSlope)].DisplayUnit;
-				Unit ftPerSecondUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.FeetPerSecond)].DisplayUnit;
-				Unit secUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Seconds)].DisplayUnit;
+				Unit ftUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Feet)].DisplayUnit;
+				Unit ulUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TwoDecimalPlaces)].DisplayUnit;
+				Unit inUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Inches)].DisplayUnit;
+				Unit ftPerFtUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Slope)].DisplayUnit;
+				Unit ftPerSecondUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Velocity)].DisplayUnit;
+				Unit secUnit = domainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeInSeconds)].DisplayUnit;
 
 				// Shapes are fetched in one bulk call; the loop then indexes this dictionary by
 				// ID.
@@ -122,10 +122,10 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
                     // template for this shape, not the template itself.
                     switch ((ConduitShapeEnum)shapes[id])
 					{
-						case ConduitShapeEnum.Circular:
+						case ConduitShapeEnum.CircularConduitType:
 							format = "HmCircularPipeLabelFormat";
 							break;
-                        case ConduitShapeEnum.BoxType:
+                        case ConduitShapeEnum.BoxConduitType:
                             format = "HmBoxPipeLabelFormat";
 							break;
 
@@ -138,74 +138,74 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
                             format = "HmIrregularChannelLabelFormat";
                             break;
 
-                        case ConduitShapeEnum.Trapezoidal:
+                        case ConduitShapeEnum.TrapezoidalConduitType:
 							format = "HmTrapezoidalChannelLabelFormat";
 							break;
 
-                        case ConduitShapeEnum.Triangular:
+                        case ConduitShapeEnum.TriangularChannelType:
 							format = "HmTriangularChannelLabelFormat";
 							break;
 
-                        case ConduitShapeEnum.Rectangular:
+                        case ConduitShapeEnum.RectangularChannelType:
 							format = "HmRectangularChannelLabelFormat";
 							break;
                         
                         // Both arch variants share one template.
                         case ConduitShapeEnum.Arch:
-						case ConduitShapeEnum.ArchTopWithSlope:
+						case ConduitShapeEnum.PipeArchConduitType:
                             format = "HmArchPipeLabelFormat";
 							break;
 
-						case ConduitShapeEnum.BasketHandle:			
+						case ConduitShapeEnum.BasketHandleConduitType:			
 							format = "HmBasketHandlePipeLabelFormat";
 							break;
 
                         
-                        case ConduitShapeEnum.Egg:
+                        case ConduitShapeEnum.EggConduitType:
 							format = "HmEggPipeLabelFormat";
 							break;
 
-						case ConduitShapeEnum.Semi_Ellipse:
+						case ConduitShapeEnum.SemiEllipseConduitType:
 							format = "HmSemiEllipsePipeLabelFormat";
 							break;
 
-						case ConduitShapeEnum.Semi_Circular:
+						case ConduitShapeEnum.SemiCircularConduitType:
 							format = "HmSemiCircularPipeLabelFormat";
 							break;
 
-						case ConduitShapeEnum.Catenary:
+						case ConduitShapeEnum.CatenaryConduitType:
 							format =  "HmCatenaryPipeLabelFormat";
 							break;
 
-						case ConduitShapeEnum.Gothic:
+						case ConduitShapeEnum.GothicConduitType:
 							format = "HmGothicPipeLabelFormat";
 							break;
 
-						case ConduitShapeEnum.ModBasketHandle:
+						case ConduitShapeEnum.ModBasketHandleConduitType:
 							format = "HmModBasketHandlePipeLabelFormat";
 							break;
 
-						case ConduitShapeEnum.RectRound:
+						case ConduitShapeEnum.RectRoundChannelType:
 							format = "HmRectRoundChannelLabelFormat";
 							break;
 
-						case ConduitShapeEnum.RectTriangle:
+						case ConduitShapeEnum.RectTriangleChannelType:
 							format = "HmRectTriangleChannelLabelFormat";
 							break;
 
-						case ConduitShapeEnum.Power:
+						case ConduitShapeEnum.PowerChannelType:
 							format = "HmPowerChannelLabelFormat";
 							break;
 
-                        case ConduitShapeEnum.Parabolic:
+                        case ConduitShapeEnum.ParabolicChannelType:
 							format = "HmParabolicChannelLabelFormat";
 							break;
 
-                        case ConduitShapeEnum.IrregularClosedSection:
+                        case ConduitShapeEnum.IrregularClosedSectionType:
 							format = "HmIrregularClosedSectionLabelFormat";
 							break;
 
-                        case ConduitShapeEnum.Horseshoe:
+                        case ConduitShapeEnum.HorseshoeConduitType:
 							format = "HmHorseshoePipeLabelFormat";
 							break;
 

@@ -1,3 +1,4 @@
+using Syrofen.Support.Units;
 using System;
 using System.Collections.Generic;
 using Syrofen.Hydraulics.VolumeElements;
@@ -170,25 +171,25 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydraulics
         private void InitializeFields()
         {
             AddField("StorageChamberType");
-            AddField("StorageChamber_EffectiveLength", UnitConversionManager.UnitIndex.StormLength);
-            AddField("StorageChamber_StorageMultiplier", UnitConversionManager.UnitIndex.Percentage);
-            AddField("PipeStorage_Thickness", UnitConversionManager.UnitIndex.StormLength);
+            AddField("StorageChamber_EffectiveLength", UnitConversionManager.UnitIndex.Feet);
+            AddField("StorageChamber_StorageMultiplier", UnitConversionManager.UnitIndex.PercentPercent);
+            AddField("PipeStorage_Thickness", UnitConversionManager.UnitIndex.Feet);
 
-            AddField("PipeStorage_Rise", UnitConversionManager.UnitIndex.StormLength);
+            AddField("PipeStorage_Rise", UnitConversionManager.UnitIndex.Feet);
 
-            AddField("PipeStorage_Span", UnitConversionManager.UnitIndex.StormLength);
+            AddField("PipeStorage_Span", UnitConversionManager.UnitIndex.Feet);
 
-            AddField("CircularPipeStorageType_Diameter", UnitConversionManager.UnitIndex.StormLength);
+            AddField("CircularPipeStorageType_Diameter", UnitConversionManager.UnitIndex.Feet);
 
-            AddField("ArchPipeStorageType_BottomDistance", UnitConversionManager.UnitIndex.StormLength);
+            AddField("ArchPipeStorageType_BottomDistance", UnitConversionManager.UnitIndex.Feet);
 
-            AddField("ArchPipeStorageType_BottomRadius", UnitConversionManager.UnitIndex.StormLength);
+            AddField("ArchPipeStorageType_BottomRadius", UnitConversionManager.UnitIndex.Feet);
 
-            AddField("ArchPipeStorageType_CornerRadius", UnitConversionManager.UnitIndex.StormLength);
+            AddField("ArchPipeStorageType_CornerRadius", UnitConversionManager.UnitIndex.Feet);
 
-            AddField("ArchPipeStorageType_FullArea", UnitConversionManager.UnitIndex.AcreArea);
+            AddField("ArchPipeStorageType_FullArea", UnitConversionManager.UnitIndex.Acres);
 
-            AddField("ArchPipeStorageType_TopRadius", UnitConversionManager.UnitIndex.StormLength);
+            AddField("ArchPipeStorageType_TopRadius", UnitConversionManager.UnitIndex.Feet);
 
             AddField("LevelWidthCurve");
 
@@ -316,19 +317,19 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydraulics
             StorageChamberTypeEnum type = (StorageChamberTypeEnum)GetValue("StorageChamberType");
             switch (type)
             {
-                case StorageChamberTypeEnum.CircularPipeStorage:
+                case StorageChamberTypeEnum.CircularPipeStorageType:
                     _Volume = BuildCircular();
                     break;
-                case StorageChamberTypeEnum.BasicPipeStorage:
+                case StorageChamberTypeEnum.BoxPipeStorageType:
                     _Volume = BuildBox();
                     break;
-                case StorageChamberTypeEnum.LevelWidth:
+                case StorageChamberTypeEnum.LevelWidthStorageType:
                     _Volume = BuildLevelWidth();
                     break;
-                case StorageChamberTypeEnum.ArchPipeStorage:
+                case StorageChamberTypeEnum.PipeArchStorageType:
                     _Volume = BuildArch();
                     break;
-                case StorageChamberTypeEnum.VolumePerUnitLength:
+                case StorageChamberTypeEnum.VolumePerLengthStorageType:
                     _Volume = BuildVolumePerUnitLength();
                     // A volume-per-length table has no shape to draw, so only the level-volume
                     // graph is possible.
@@ -374,9 +375,9 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydraulics
             IUnitizedField widthField = (IUnitizedField)levelWidths.Field("LevelWidthCurve_Width");
             IUnitizedField outerWidthField = (IUnitizedField)levelWidths.Field("LevelWidthCurve_OuterWidth");
 
-            levelField.WorkingUnitIndex = UnitConversionManager.UnitIndex.StormLength;
-            widthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.StormLength;
-            outerWidthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.StormLength;
+            levelField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            widthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            outerWidthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             int count = levelWidths.Count;
             // At least two rows are needed to form a curve. Building still continues with fewer,
@@ -413,12 +414,12 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydraulics
 
             ICollectionFieldListManager points = (ICollectionFieldListManager)GetValue("DepthVolumePerLengthCurve");
             IUnitizedField depthField = (IUnitizedField)points.Field("DepthVolumePerLengthCurve_Depth");
-            // Working units are set before reading, so depths come back in StormLength and volumes
-            // in StormVolumeLengthFraction.
-            depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.StormLength;
+            // Working units are set before reading, so depths come back in feet and volumes
+            // in cubic feet per foot (square feet).
+            depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             IUnitizedField volumeField = (IUnitizedField)points.Field("DepthVolumePerLengthCurve_VolumePerLength");
-            volumeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.StormVolumeLengthFraction;
+            volumeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;
 
             int count = points.Count;
             // At least two points are needed to form a curve. Fewer marks the data invalid, but
@@ -532,13 +533,13 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydraulics
         /// </summary>
         private void AddField(string fieldName)
         {
-            IField field = _DataSet.FieldManager.SupportElementField(fieldName, ElementTypes.StorageChamber);
+            IField field = _DataSet.FieldManager.SupportElementField(fieldName, (int)SupportElementType.StorageChamber);
             _FieldMap.Add(fieldName, field);
         }
 
         private void AddField(string fieldName, UnitConversionManager.UnitIndex unit)
         {
-            IUnitizedField field = (IUnitizedField)_DataSet.FieldManager.SupportElementField(fieldName, ElementTypes.StorageChamber);
+            IUnitizedField field = (IUnitizedField)_DataSet.FieldManager.SupportElementField(fieldName, (int)SupportElementType.StorageChamber);
             // The working unit is fixed here, so later reads return values in this unit, for
             // example StormLength for lengths in feet.
             field.WorkingUnitIndex = unit;

@@ -48,7 +48,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
       
       IDomainProject proj = (this.ApplicationModel as IProjectApplicationModel).ProjectManager.CurrentProject as IDomainProject;
       IDomainDataSet dataSet = proj.DomainDataSet;
-      ISupportElementManager storm = dataSet.SupportElementManager(DomainElementType.StormEventGroup);
+      ISupportElementManager storm = dataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
       IField field = storm.SupportElementField("StormEventGroupType");
       StormEventGroupTypeEnum engineeringLibrary = (StormEventGroupTypeEnum)field.GetValue(stormEventGroupID);
 
@@ -116,11 +116,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
       field = StormEventProfileElementManager.Field("ReturnPeriod");
       this.FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, field, field.Name)); 
       // Return period and duration identify the row and cannot be edited; only the profile can.
-      this.FieldDefinitions[this.FieldDefinitions.Count-1].ReadOnly = true;
+      ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count-1]).ReadOnly = true;
 
       field = StormEventProfileElementManager.Field("Duration");
       this.FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, field, field.Name));
-      this.FieldDefinitions[this.FieldDefinitions.Count-1].ReadOnly = true;
+      ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count-1]).ReadOnly = true;
     }
 
     protected override void InitializeColumnDefinitions(int stormEventGroupID)
@@ -167,7 +167,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
 
             bool addCurve = true;
 
-            if(stormEventGroupType == StormEventGroupTypeEnum.AUS && type == DimensionlessRainfallCurveType.ByStormProfile)
+            if(stormEventGroupType == StormEventGroupTypeEnum.Aussie && type == DimensionlessRainfallCurveType.ByStormProfile)
             {
               addCurve = false;
             }

@@ -19,7 +19,6 @@ using Syrofen.Support.NumericalMethods;
 using Syrofen.StormSewerProduct.Support.EditorModel;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM;
 using Syrofen.Calculations.HydrologyAndHydraulics.Domain;
-using Syrofen.Calculations.StormSewer.Domain.Library;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Drawing.Control.Support;
 
@@ -168,8 +167,8 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 if (!TestUnitPermission.IsTestUnitRunning())
                 {
                     MessageBoxLibrary.ShowWarning(TextManager.Current["validationcomplete_witherrors"], applicationModel.Description.Label);
-                    applicationModel.GetActionFactory<Drawing.Control.Support.Actions.GraphicalActionFactory>()
-                            .GetShowDockingManagerAction(FeatureTrackingGUIDs.AnalysisUserNotifications, DockingManagerType.DockHide).Execute();
+                    applicationModel.GetActionFactory<Syrofen.Drawing.Control.Support.Actions.GraphicalActionFactory>()
+                            .GetShowDockingManagerAction(FeatureTrackingGUIDs.AnalysisUserNotifications, DockingManagerType.UserNotifications).Execute();
                 }
                 else
                 {
@@ -285,8 +284,8 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             userNotifications.IgnoreDuplicates = false;
             userNotifications.Refresh();
 
-            applicationModel.GetActionFactory<Drawing.Control.Support.Actions.GraphicalActionFactory>()
-                .GetShowDockingManagerAction(FeatureTrackingGUIDs.AnalysisUserNotifications, DockingManagerType.DockHide).Execute();
+            applicationModel.GetActionFactory<Syrofen.Drawing.Control.Support.Actions.GraphicalActionFactory>()
+                .GetShowDockingManagerAction(FeatureTrackingGUIDs.AnalysisUserNotifications, DockingManagerType.UserNotifications).Execute();
         }
 
         #endregion

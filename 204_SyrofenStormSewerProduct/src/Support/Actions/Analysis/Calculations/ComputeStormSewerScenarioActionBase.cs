@@ -17,7 +17,6 @@ using Syrofen.Domain.StormSewer.Library;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using CivilStormDynamicEngine_PressureFrictionMethodEnum = Syrofen.Calculations.StormSewer.Domain.CivilStormDynamicEngine_PressureFrictionMethodEnum;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 {
@@ -118,11 +117,11 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             switch ((HmiProductBeta)project.ProjectManager.ApplicationModel.Description.HmiProduct)
             {
                 case HmiProductBeta.HmiSWMM4:
-                case HmiProductBeta.HmiSWMM5:
+                case HmiProductBeta.SWMM:
                     noLicenseMessage = "ExceededNumberOfInletsInLicense";
                     break;
-                case HmiProductBeta.HmiStormCAD:
-                case HmiProductBeta.HmiSewerCAD:
+                case HmiProductBeta.Garvivik:
+                case HmiProductBeta.Zendadex:
                 case HmiProductBeta.HmiSewerCADGP:
                     noLicenseMessage = "ExceededNumberOfLinksInLicense";
                     break;
@@ -133,7 +132,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 
             // The notification is tied to the active scenario as both its scenario and element id,
             // and carries no format arguments.
-            IUserNotification noLicenseNotification = new CalculationUserNotification(2, NotificationLevel.Error, noLicenseMessage, CalculationSource.PreCalculationSource.ToString(), ActiveScenarioID, string.Empty, ActiveScenarioID, new object[0], new Unit[0], new string[0], -1);
+            IUserNotification noLicenseNotification = new CalculationUserNotification(2, NotificationLevel.Error, noLicenseMessage, SourceKeys.PreCalculation.ToString(), ActiveScenarioID, string.Empty, ActiveScenarioID, new object[0], new Unit[0], new string[0], -1);
 
             IList list = new ArrayList(1);
             list.Add(noLicenseNotification);
@@ -160,20 +159,20 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
         {
             // The sanitary-load notice applies only to StormCAD projects. All other products
             // return with no notifications added.
-            if (project.ProjectManager.ApplicationModel.Description.HmiProduct != (int)HmiProductBeta.HmiStormCAD)
+            if (project.ProjectManager.ApplicationModel.Description.HmiProduct != (int)HmiProductBeta.Garvivik)
             {
                 return;
             }
 
             foreach (IModelingElement scenario in scenarios)
             {
-                List<int> activeExtModelID = StormSewerHelperLibrary.GetElementsWithSanitaryLoads(project.DomainDataSet, scenario.Id);
+                HmIDCollection activeExtModelID = StormSewerHelperLibrary.GetElementsWithSanitaryLoads(project.DomainDataSet, scenario.Id);
                 if (activeExtModelID.Count <= 0)
                 {
                     continue;
                 }
                 IUserNotification un = new CalculationUserNotification(2, NotificationLevel.Information, MessageKeys.SanitaryLoadsNotCalculated.ToString(), sourceKey, scenario.Id, "-1", scenario.Id);
-                ((UserNotificationManager)project.UserNotificationManager).Insert(0, un);
+                ((UserNotificationManager)project.UserNotificationManager).Insert(0, new object[] { un });
             }
         }
 
@@ -227,7 +226,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                     Completed = false;
                     Cancelled = true;
 
-                    domainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.OutputManagerShow);
+                    domainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ShowUserNotifications);
                     return new KeyValuePair<bool, bool>(Completed, Cancelled);
                 }
                 return new KeyValuePair<bool, bool>(true, true);
@@ -289,7 +288,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 {
                     Completed = false;
                     Cancelled = true;
-                    SetScenarioStatus(queryApplicationState, ActiveScenarioID, ScenarioComputeStatus.Abrupt, false);
+                    SetScenarioStatus(queryApplicationState, ActiveScenarioID, ScenarioComputeStatus.Error, false);
                 }
                 else
                 {
@@ -335,7 +334,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 // only warnings or information, the status set by the engine path stays in place.
                 if (!Completed)
                 {
-                    SetScenarioStatus(queryApplicationState, ActiveScenarioID, ScenarioComputeStatus.Abrupt, false);
+                    SetScenarioStatus(queryApplicationState, ActiveScenarioID, ScenarioComputeStatus.Error, false);
                 }
             }
             catch (EngineWarningsException x)
@@ -343,7 +342,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 AddUserNotifications(queryApplicationState, x.UserNotifications);
                 Completed = true;
                 Cancelled = false;
-                SetScenarioStatus(queryApplicationState, ActiveScenarioID, ScenarioComputeStatus.CompletedWithWarning, false);
+                SetScenarioStatus(queryApplicationState, ActiveScenarioID, ScenarioComputeStatus.Warning, false);
             }
             finally
             {
@@ -381,7 +380,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                             }
                         }
 
-                        domainApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.ModifiedScenarioCollection, ActiveScenarioID);
+                        domainApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.ScenariosDataChanged, ActiveScenarioID);
                         domainApplicationModel.ScenarioEventChannel.NotifyTimeStepChanged(this, ActiveScenarioID, 0);
                     }
                     finally
@@ -438,7 +437,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                     {
                         if (!IsBatchRun)
                         {
-                        domainApplicationModel.GetActionFactory<ActionFactory>().GetShowDockingManagerAction(Guid.Empty, DockingManagerType.OutputManager);
+                        domainApplicationModel.GetActionFactory<ActionFactory>().GetShowDockingManagerAction(Guid.Empty, DockingManagerType.UserNotifications);
                         }
                     }
                 }
@@ -498,7 +497,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 
             // Reading in the default unit index returns the value in default units rather than the
             // user's display units, which the method name says are hours.
-            field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Default;
+            field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
             double durationHours = field.GetDoubleValue(solverID);
             return durationHours;
         }
@@ -535,16 +534,16 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             Guid guid = Guid.Empty;
             switch (gravityMethod)
             {
-                case CivilStormDynamicEngine_PressureFrictionMethodEnum.Manning:
+                case CivilStormDynamicEngine_PressureFrictionMethodEnum.ManningsType:
                     guid = FeatureTrackingGUIDs.GravityFrictionMethod_Mannings;
                     break;
-                case CivilStormDynamicEngine_PressureFrictionMethodEnum.DarcyWeisbach:
+                case CivilStormDynamicEngine_PressureFrictionMethodEnum.DarcyWeisbachType:
                     guid = FeatureTrackingGUIDs.GravityFrictionMethod_DarcyWeisbach;
                     break;
-                case CivilStormDynamicEngine_PressureFrictionMethodEnum.HazenWilliams:
+                case CivilStormDynamicEngine_PressureFrictionMethodEnum.HazenWilliamsType:
                     guid = FeatureTrackingGUIDs.GravityFrictionMethod_HazenWilliams;
                     break;
-                case CivilStormDynamicEngine_PressureFrictionMethodEnum.Kutters:
+                case CivilStormDynamicEngine_PressureFrictionMethodEnum.KuttersType:
                     guid = FeatureTrackingGUIDs.GravityFrictionMethod_Kutters;
                     break;
             }
@@ -564,16 +563,16 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             Guid guid = Guid.Empty;
             switch (presMethod)
             {
-                case CivilStormDynamicEngine_PressureFrictionMethodEnum.Manning:
+                case CivilStormDynamicEngine_PressureFrictionMethodEnum.ManningsType:
                     guid = FeatureTrackingGUIDs.PressureFrictionMethod_Mannings;
                     break;
-                case CivilStormDynamicEngine_PressureFrictionMethodEnum.DarcyWeisbach:
+                case CivilStormDynamicEngine_PressureFrictionMethodEnum.DarcyWeisbachType:
                     guid = FeatureTrackingGUIDs.PressureFrictionMethod_DarcyWeisbach;
                     break;
-                case CivilStormDynamicEngine_PressureFrictionMethodEnum.HazenWilliams:
+                case CivilStormDynamicEngine_PressureFrictionMethodEnum.HazenWilliamsType:
                     guid = FeatureTrackingGUIDs.PressureFrictionMethod_HazenWilliams;
                     break;
-                case CivilStormDynamicEngine_PressureFrictionMethodEnum.Kutters:
+                case CivilStormDynamicEngine_PressureFrictionMethodEnum.KuttersType:
                     guid = FeatureTrackingGUIDs.PressureFrictionMethod_Kutters;
                     break;
             }
@@ -677,7 +676,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                             // the warning, bringing the manager to exactly 1000.
                             Array.Resize(ref userNotifications, numSlots + 1);
 
-                            IUserNotification userNotificationFull = new CalculationUserNotification(-1, NotificationLevel.Warning, MessageKeys.LimitOfUserMessages.ToString(), CalculationSource.HydraulicsValidationSource.ToString(), -1, string.Empty, -1, new object[] { MaxNotificationsInManager }, new Unit[] { Unit.None }, new string[] { string.Empty }, -1);
+                            IUserNotification userNotificationFull = new CalculationUserNotification(-1, NotificationLevel.Warning, MessageKeys.LimitOfUserMessages.ToString(), SourceKeys.HydraulicsValidation.ToString(), -1, string.Empty, -1, new object[] { MaxNotificationsInManager }, new Unit[] { Unit.None }, new string[] { string.Empty }, -1);
 
                             userNotifications[userNotifications.Length - 1] = userNotificationFull;
                         }
@@ -703,7 +702,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                     userNotificationManager.Refresh();
                     // For interactive runs, the output manager is shown even when the batch was
                     // null or dropped.
-                    applicationModel.ShowDockingManagerRequestedEventChannel.NotifyShowDockingManagerRequested(project, DockingManagerType.OutputManager, 0);
+                    applicationModel.ShowDockingManagerRequestedEventChannel.NotifyShowDockingManagerRequested(project, DockingManagerType.UserNotifications, 0);
                 }
             }
             finally

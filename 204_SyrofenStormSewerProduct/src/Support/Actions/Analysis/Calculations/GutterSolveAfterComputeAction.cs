@@ -30,10 +30,10 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
         protected bool HasCountOfNonPristmaticGutters(IQueryApplicationState queryApplicationState)
         {
             IDomainProject cp = queryApplicationState.QueryCurrentProject<IDomainProject>();
-            IDomainElementManager gutterElementManager = cp.DomainDataSet.DomainElementManager(DomainDataSetElements.Gutter);
+            IDomainElementManager gutterElementManager = cp.DomainDataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager);
 
             var gutterFactory = new GutterEngineDataFactory(cp.DomainDataSet, ActiveScenarioID);
-            var gutterIDs = ((IModelingElementManager) cp.DomainDataSet.DomainElementManager(DomainDataSetElements.Gutter)).ElementIDs();
+            var gutterIDs = ((IModelingElementManager) cp.DomainDataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager)).ElementIDs();
 
             var sectionGutterIDs = new System.Collections.Generic.Dictionary<int, GutterData>(gutterIDs.Count);
             foreach (var gutterID in gutterIDs)
@@ -125,7 +125,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
         protected bool QueryNonPristmaticGutters(IQueryApplicationState queryApplicationState)
         {
             IDomainProject cp = queryApplicationState.QueryCurrentProject<IDomainProject>();
-            IDomainElementManager gutterElementManager = cp.DomainDataSet.DomainElementManager(DomainDataSetElements.Gutter);
+            IDomainElementManager gutterElementManager = cp.DomainDataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager);
 
             int dataset = ((IScenario) cp.DomainDataSet.ScenarioManager.Element(ActiveScenarioID)).AlternativeID("HmiDataSetGeometry");
 
@@ -147,7 +147,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 
         protected override bool AllowCompute(IDomainProject project)
         {
-            IDomainElementManager nodeManager = project.DomainDataSet.DomainElementManager(DomainDataSetElements.Node);
+            IDomainElementManager nodeManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.BaseNodeElementManager);
             int nodeCount = nodeManager.Count;
 
             IScenario activeScenario = project.DomainDataSet.ScenarioManager.Element(ActiveScenarioID) as IScenario;
@@ -158,7 +158,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             // compute is then refused.
             licenseFeatureModel.ExceedLicenseKey = "ExceededNumberOfInletsInLicense";
 
-            UserNotification queryConsistencyFailNotification = null;
+            IUserNotification queryConsistencyFailNotification = null;
 
             HmiProductBeta productId = (HmiProductBeta)appModel.Description.HmiProduct;
             
@@ -166,8 +166,8 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             // compute.
             switch (productId)
             {
-                case HmiProductBeta.CivilStorm:
-                    queryConsistencyFailNotification = new CalculationUserNotification(Severity.Critical,NotificationLevel.Modal,
+                case HmiProductBeta.Washington:
+                    queryConsistencyFailNotification = new CalculationUserNotification(2, NotificationLevel.FatalError,
                         "NumericalSolverNotSupported", "PreCalculationSource", project.DomainDataSet.ScenarioManager.ActiveScenarioID,string.Empty,project.DomainDataSet.ScenarioManager.ActiveScenarioID,appModel.Description.LabelShort );
                     break;
                 case HmiProductBeta.FlowMasterReviewer:
@@ -177,7 +177,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                     // is blocked; any other active license is allowed through.
                     if ((int)flowMasterReviewerLicense.Product.ID == SudaProductId)
                     {
-                        queryConsistencyFailNotification = new CalculationUserNotification(Severity.Critical, NotificationLevel.Modal,
+                        queryConsistencyFailNotification = new CalculationUserNotification(2, NotificationLevel.FatalError,
                         "SUDANumericalSolverNotSupported", "PreCalculationSource", project.DomainDataSet.ScenarioManager.ActiveScenarioID, string.Empty, project.DomainDataSet.ScenarioManager.ActiveScenarioID);
                     }
                     break;
@@ -197,7 +197,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
         protected override void SetScenarioStatus(IQueryApplicationState queryApplicationState, int scenarioID)
         {
             // Always marks the scenario as successful, whatever the gutter engine did.
-            SetScenarioStatus(queryApplicationState, scenarioID, ScenarioComputeStatus.Successful,false);
+            SetScenarioStatus(queryApplicationState, scenarioID, ScenarioComputeStatus.Success,false);
         }
         
         protected override Guid SolverFeatureTrackingGUID

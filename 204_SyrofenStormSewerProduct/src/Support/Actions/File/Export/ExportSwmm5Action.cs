@@ -75,7 +75,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Export
             // The suggested name is the project file name with its extension swapped, e.g.
             // "Site.stsw" becomes "Site.inp".
             dlg.FileName = GetDefaultSaveFileName(project, dlg.DefaultExt);
-            return (dlg.ShowPrompt(applicationModel.UserInterface.OwnerWindow,
+            return (dlg.ShowPrompt((System.Windows.Forms.IWin32Window)applicationModel.UserInterface.OwnerWindow,
                     new SaveDelegate(ExportSwmm5Prompt), null) == System.Windows.Forms.DialogResult.OK);
         }
 
@@ -186,8 +186,8 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Export
             {
                 // Views are notified even after a failure, because the tap run and the builder may
                 // have changed project or scenario state.
-                ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ProjectPropertyChanged);
-                ((StormSewerProductApplicationModel)ApplicationModel).ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.Current, Project.ScenarioManager.ActiveScenarioID);
+                ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ProjectDataChanged);
+                ((StormSewerProductApplicationModel)ApplicationModel).ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.SetCurrent, Project.ScenarioManager.ActiveScenarioID);
 
                 #region Delete interface input files
 

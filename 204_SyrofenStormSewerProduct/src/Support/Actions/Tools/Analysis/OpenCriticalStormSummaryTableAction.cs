@@ -155,13 +155,13 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis
             // Spawn full-featured flextable forms with all the report data
             FlexTableManagerStorageElement flexTableStorageElement = new FlexTableManagerStorageElement(100012);
 
-            CriticalStormSummaryOptionsElement criticalStormSummaryOptions = new CriticalStormSummaryOptionsElement(project.UserOptions);
+            CriticalStormSummaryOptionsElement criticalStormSummaryOptions = new CriticalStormSummaryOptionsElement(applicationModel.UserOptions);
             IStorageFile optionsStorageFile = new XmlStorageFileBase("Critical Storm Summary", Path.Combine(applicationModel.Description.LocalUserSettingsDirectory, @"CriticalSummarySettings.xml"));
             IStorageManager criticalSummaryOptionsManager = new StorageManagerBase(optionsStorageFile);
             // The options must be registered before Read, or the saved values have nowhere to
             // load. On a first run there is no file, so the defaults from UserOptions stay.
             criticalSummaryOptionsManager.Register(criticalStormSummaryOptions);
-            if (File.Exists(Path.Combine(applicationModel.Description.LocalUserSettingsDirectory, @"CriticalSummarySettings.xml")))
+            if (System.IO.File.Exists(Path.Combine(applicationModel.Description.LocalUserSettingsDirectory, @"CriticalSummarySettings.xml")))
             {
                 criticalSummaryOptionsManager.Read();
             }
@@ -169,7 +169,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis
             string flexTableStorageFile = null;
             // Node and conduit tables keep separate layout files, since their columns differ.
             // Every type other than Node falls through to conduit.
-            if (criticalStormSummaryOptions.CSAAnalysisType == CriticalStormAnalysisType.Node)
+            if (criticalStormSummaryOptions.CSAAnalysisType == CSAAnalysisType.RENDATIA)
             {
                 flexTableStorageFile = Path.Combine(applicationModel.Description.LocalUserSettingsDirectory, @"NodeCriticalSummarySettings.xml");
             }
@@ -183,7 +183,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis
             flexTableStorageManager.Register(flexTableStorageElement);
             // The read is skipped when the file is missing, so a first run starts from an empty
             // cache and the manager below adds a default layout.
-            if (File.Exists(flexTableStorageFile))
+            if (System.IO.File.Exists(flexTableStorageFile))
             {
                 flexTableStorageManager.Read();
             }
@@ -258,7 +258,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis
             CriticalSummaryElementManager csaStormElementManager = applicationModel.GetActionFactory<StormSewerProductActionFactory>().GetCriticalStormAnalysisAction(scenarioIDs, conduitIDs, nodeIDs, options).Execute();
             LayoutControllerBase layoutController = queryApplicationState.QueryLayoutController<LayoutControllerBase>();
 
-            if (options.CSAAnalysisType == CriticalStormAnalysisType.Node)
+            if (options.CSAAnalysisType == CSAAnalysisType.RENDATIA)
             {
                 FlexTableManager flexTableManager = new CriticalSummaryNodeFlexTableManager(project.DomainDataSet, flexTableStorageElement.FlexTableManagerCache, csaStormElementManager);
                 // A new cache has no layouts, and ElementAt(0) needs at least one.

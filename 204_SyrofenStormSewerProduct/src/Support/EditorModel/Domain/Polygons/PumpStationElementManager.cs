@@ -66,6 +66,15 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons
          return (IElementListManagerElement)Elements()[position];
       }
 
+      // The element list interface asks for its typed collection: the same rows as Elements().
+      ElementListManagerElementCollection IElementListManager.Elements()
+      {
+         ElementListManagerElementCollection elements = new ElementListManagerElementCollection();
+         foreach ( IElementListManagerElement element in Elements() )
+            elements.Add( element );
+         return elements;
+      }
+
       /// <summary>
       /// While loading, rows come from the stored collection, so it is not grown again. Otherwise a
       /// slot is added there too, keeping both lists the same length.
@@ -140,9 +149,9 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons
             var OnElevField = DomainDataSet.FieldManager.DomainElementField( "Operational_OnElevation", "Operational", "StandardPump" ) as IUnitizedField;
             // The working unit is set before any value is written; Load and Commit set the same
             // unit, so reads and writes convert alike.
-            OnElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Angle_Radian;
+            OnElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleRadians;
             var OffElevField = DomainDataSet.FieldManager.DomainElementField( "Operational_OffElevation", "Operational", "StandardPump" ) as IUnitizedField;
-            OffElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Angle_Radian;
+            OffElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleRadians;
 
             refField.SetValue( pos, element.PumpID );
             if ( element.PumpID > 0 && DomainDataSet.Exists( element.PumpID ) )
@@ -164,9 +173,9 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons
          var status = DomainDataSet.FieldManager.DomainElementField( "PumpStatus", "InitialSettings", "StandardPump" );
          var PumpDefRef = new ReferenceField( DomainDataSet.FieldManager.DomainElementField( "Physical_PumpDefinitionID", "Physical", "StandardPump" ) as IEditField );
          var OnElevField = DomainDataSet.FieldManager.DomainElementField( "Operational_OnElevation", "Operational", "StandardPump" ) as IUnitizedField;
-         OnElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Angle_Radian;
+         OnElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleRadians;
          var OffElevField = DomainDataSet.FieldManager.DomainElementField( "Operational_OffElevation", "Operational", "StandardPump" ) as IUnitizedField;
-         OffElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Angle_Radian;
+         OffElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleRadians;
 
          for ( int i = 0; i < Count; i++ )
          {
@@ -250,7 +259,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons
       /// </summary>
       protected override object NewElement( object[] aarrayArgs )
       {
-         PumpStationElement element = new PumpStationElement( DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.Label, 68 ) );
+         PumpStationElement element = new PumpStationElement( DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.DomainElement, 68 ) );
          if ( aarrayArgs.Length == 1 && aarrayArgs[0] is int )
          {
             element.PumpID = (int)aarrayArgs[0];
@@ -341,7 +350,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons
 
             cAttrDef = new DisconnectedAttributeDefinition( "OnElevation",
                 typeof( double ),
-                NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Element ),
+                NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Elevation ),
                 Unit.Feet,
                 ChoiceValidaterFactory.Current.None(),
                 "Operational_OnElevation",
@@ -354,7 +363,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons
 
             cAttrDef = new DisconnectedAttributeDefinition( "OffElevation",
                 typeof( double ),
-                NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Element ),
+                NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Elevation ),
                 Unit.Feet,
                 ChoiceValidaterFactory.Current.None(),
                 "Operational_OffElevation",
@@ -383,14 +392,14 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons
                m_cflm = (ICollectionFieldListManager)suppField.GetValue( PumpStationID );
             }
 
-            IField labelField = DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.Label, 68 );
+            IField labelField = DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.DomainElement, 68 );
             var pumpId = new ReferenceField( CollectionFieldListManager.Field( "MemberPumps_PumpID" ) as IEditField );
             var status = DomainDataSet.FieldManager.DomainElementField( "PumpStatus", "InitialSettings", "StandardPump" );
             var PumpDefRef = new ReferenceField( DomainDataSet.FieldManager.DomainElementField( "Physical_PumpDefinitionID", "Physical", "StandardPump" ) as IEditField );
             var OnElevField = DomainDataSet.FieldManager.DomainElementField( "Operational_OnElevation", "Operational", "StandardPump" ) as IUnitizedField;
-            OnElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Angle_Radian;
+            OnElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleRadians;
             var OffElevField = DomainDataSet.FieldManager.DomainElementField( "Operational_OffElevation", "Operational", "StandardPump" ) as IUnitizedField;
-            OffElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Angle_Radian;
+            OffElevField.WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleRadians;
 
             for ( int i = 0; i < CollectionFieldListManager.Count; i++ )
             {

@@ -84,10 +84,10 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         {
             switch ((DomainElementType)base.DomainDataSet.DomainElementTypeID(nodeID))
             {
-                case DomainElementType.Node:
-                case DomainElementType.Inlet:
-                case DomainElementType.Outlet:
-                case DomainElementType.CrossSection:
+                case DomainElementType.ManholeElementManager:
+                case DomainElementType.CatchBasinElementManager:
+                case DomainElementType.OutfallElementManager:
+                case DomainElementType.CrossSectionNodeElementManager:
                 case DomainElementType.JunctionChamberElementManager:
                     return true;
             }
@@ -104,32 +104,32 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         }
 
         // Methods
-        private Syrofen.Domain.StormSewer.ConduitShapeEnum CatalogConduitToConduitShapeEnum(Syrofen.Domain.StormSewer.CatalogConduitShapeEnum catalogConduitShape)
+        private global::ConduitShapeEnum CatalogConduitToConduitShapeEnum(global::CatalogConduitShapeEnum catalogConduitShape)
         {
             switch (catalogConduitShape)
             {
-                case Syrofen.Domain.StormSewer.CatalogConduitShapeEnum.Circular:
-                    return Syrofen.Domain.StormSewer.ConduitShapeEnum.Circular;
+                case global::CatalogConduitShapeEnum.Circular:
+                    return global::ConduitShapeEnum.CircularConduitType;
 
-                case Syrofen.Domain.StormSewer.CatalogConduitShapeEnum.ArchCement:
-                    return Syrofen.Domain.StormSewer.ConduitShapeEnum.ArchShaped;
+                case global::CatalogConduitShapeEnum.Archbarrel:
+                    return global::ConduitShapeEnum.Arch;
 
-                case Syrofen.Domain.StormSewer.CatalogConduitShapeEnum.Elliptical:
-                    return Syrofen.Domain.StormSewer.ConduitShapeEnum.EggShaped;
+                case global::CatalogConduitShapeEnum.Elliptical:
+                    return global::ConduitShapeEnum.EggConduitType;
 
-                case Syrofen.Domain.StormSewer.CatalogConduitShapeEnum.PipeArch:
-                    return Syrofen.Domain.StormSewer.ConduitShapeEnum.Pipearch;
+                case global::CatalogConduitShapeEnum.PipeArch:
+                    return global::ConduitShapeEnum.PipeArchConduitType;
 
-                case Syrofen.Domain.StormSewer.CatalogConduitShapeEnum.Trapezoidal:
-                    return Syrofen.Domain.StormSewer.ConduitShapeEnum.Trapezoidal;
+                case global::CatalogConduitShapeEnum.Trapezoidal:
+                    return global::ConduitShapeEnum.TrapezoidalConduitType;
 
-                case Syrofen.Domain.StormSewer.CatalogConduitShapeEnum.Rectangular:
-                    return Syrofen.Domain.StormSewer.ConduitShapeEnum.BoxShaped;
+                case global::CatalogConduitShapeEnum.Rectangular:
+                    return global::ConduitShapeEnum.BoxConduitType;
 
-                case Syrofen.Domain.StormSewer.CatalogConduitShapeEnum.Triangular:
-                    return Syrofen.Domain.StormSewer.ConduitShapeEnum.Triangular;
+                case global::CatalogConduitShapeEnum.Triangular:
+                    return global::ConduitShapeEnum.TriangularChannelType;
             }
-            return Syrofen.Domain.StormSewer.ConduitShapeEnum.ArchShaped;
+            return global::ConduitShapeEnum.Arch;
         }
 
         /// <summary>
@@ -208,7 +208,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                 leftSlopeKeyFieldName = "ClassSizeCollection_LeftSideSlope";
                 // The catalog shape is read from the catalog element's ID, not from the conduit's
                 // ID.
-                conduitShape = this.CatalogConduitToConduitShapeEnum((Syrofen.Domain.StormSewer.CatalogConduitShapeEnum)this.ConduitLoader.GetValue("CatalogConduitShape", catalogPipeID.Value));
+                conduitShape = this.CatalogConduitToConduitShapeEnum((global::CatalogConduitShapeEnum)this.ConduitLoader.GetValue("CatalogConduitShape", catalogPipeID.Value));
                 // This must come before the switch, since MapAttribute reads through the catalog
                 // data it sets up.
                 this.InitializeCatalogConduitData(catalogPipeID.Value);
@@ -216,31 +216,31 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             // Shapes not listed here write no pipeShape and no dimensions.
             switch (conduitShape)
             {
-                case Syrofen.Domain.StormSewer.ConduitShapeEnum.Circular:
+                case global::ConduitShapeEnum.CircularConduitType:
                     this.LoadConduitCirularData(diameterKeyFieldName);
                     return;
 
-                case Syrofen.Domain.StormSewer.ConduitShapeEnum.ArchShaped:
+                case global::ConduitShapeEnum.Arch:
                     this.LoadRiseSpanData(riseKeyFieldName, spanKeyFieldName);
                     return;
 
-                case Syrofen.Domain.StormSewer.ConduitShapeEnum.EggShaped:
+                case global::ConduitShapeEnum.EggConduitType:
                     this.LoadEggPipeBoxData(riseKeyFieldName);
                     return;
 
-                case Syrofen.Domain.StormSewer.ConduitShapeEnum.Pipearch:
+                case global::ConduitShapeEnum.PipeArchConduitType:
                     this.LoadRiseSpanData(riseKeyFieldName, spanKeyFieldName);
                     return;
 
-                case Syrofen.Domain.StormSewer.ConduitShapeEnum.Trapezoidal:
+                case global::ConduitShapeEnum.TrapezoidalConduitType:
                     this.LoadTrapezoidalData(riseKeyFieldName, baseWidthKeyFieldName, rightSlopeKeyFieldName, leftSlopeKeyFieldName);
                     return;
 
-                case Syrofen.Domain.StormSewer.ConduitShapeEnum.BoxShaped:
+                case global::ConduitShapeEnum.BoxConduitType:
                     this.LoadRectangularData(riseKeyFieldName, spanKeyFieldName);
                     return;
 
-                case Syrofen.Domain.StormSewer.ConduitShapeEnum.Triangular:
+                case global::ConduitShapeEnum.TriangularChannelType:
                     this.LoadTriangularData(riseKeyFieldName, spanKeyFieldName);
                     return;
             }

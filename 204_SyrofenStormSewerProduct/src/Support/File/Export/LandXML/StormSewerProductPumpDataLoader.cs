@@ -25,21 +25,21 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
         protected override void InitializeFieldsAndReaders()
         {
-            int physcialAltId = this.GetAlternativeID(AlternativeType.Scenario);
+            int physcialAltId = this.GetAlternativeID(AlternativeType.PhysicalAlternative);
             var invertElevField = DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation",
-                (int)AlternativeType.Scenario, (int)DomainElementType.PumpElementManager, physcialAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PumpElementManager, physcialAltId);
             ((IUnitizedField)invertElevField).WorkingUnitIndex = this.Units.ElevationUnit;
             var invertElevArray = invertElevField.GetValues();
             AddDictionary("Physical_InvertElevation", invertElevArray);
 
             var groundField = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation",
-                (int)AlternativeType.Scenario, (int)DomainElementType.PumpElementManager, physcialAltId);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PumpElementManager, physcialAltId);
             ((IUnitizedField)groundField).WorkingUnitIndex = this.Units.ElevationUnit;
             AddDictionary("Physical_GroundElevation", groundField.GetValues());
 
-            var geometryAltId = this.GetAlternativeID(AlternativeType.Base);            
+            var geometryAltId = this.GetAlternativeID(AlternativeType.HmiDataSetGeometryAlternative);            
             _PointField = DomainDataSet.FieldManager.AlternativeField("HMIGeometry",
-                (int)AlternativeType.Base, (int)DomainElementType.PumpElementManager, geometryAltId);
+                (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.PumpElementManager, geometryAltId);
 
             NodePointUnit = UnitConversionManager.Current.UnitAt(this.Units.LinearUnit);
 

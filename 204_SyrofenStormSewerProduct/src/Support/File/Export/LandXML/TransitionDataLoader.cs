@@ -18,12 +18,12 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
         protected override void InitializeFieldsAndReaders()
         {
-            var physicalAlternativeID = this.GetAlternativeID(AlternativeType.Scenario);
+            var physicalAlternativeID = this.GetAlternativeID(AlternativeType.PhysicalAlternative);
 
             int type;
-            if (this.DomainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementType.Transition2D))
+            if (this.DomainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementType.Transition))
             {
-                type = (int)DomainElementType.Transition2D;
+                type = (int)DomainElementType.Transition;
             }
             else if (this.DomainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementType.Transition))
             {
@@ -31,20 +31,20 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             }
             else
             {
-                type = (int)DomainElementType.Junction;
+                type = (int)DomainElementType.ManholeElementManager;
             }
-            var field = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.Scenario, type, physicalAlternativeID);
+            var field = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.PhysicalAlternative, type, physicalAlternativeID);
             ((IUnitizedField)field).WorkingUnitIndex = Units.ElevationUnit;
             var values = field.GetValues();
             AddDictionary("Physical_GroundElevation", values);
 
             // Top elevation and the set-top-to-ground flag exist only for the two-dimensional
             // transition type.
-            if (this.DomainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementType.Transition2D))
+            if (this.DomainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementType.Transition))
             {
                 string[] sqlStrings = new[] { "Physical_TopElevation", "Physical_SetTopToGroundElevation" };
-                IAlternativeRecordDataReader elementDataReader = GetDomainElementDataReader(AlternativeType.Scenario, 
-                    DomainElementType.Transition2D, sqlStrings, physicalAlternativeID);
+                IAlternativeRecordDataReader elementDataReader = GetDomainElementDataReader(AlternativeType.PhysicalAlternative, 
+                    DomainElementType.Transition, sqlStrings, physicalAlternativeID);
                 AddDictionary("Physical_TopElevation", elementDataReader.GetValues("Physical_TopElevation"));
                 AddDictionary("Physical_SetTopToGroundElevation", elementDataReader.GetValues("Physical_SetTopToGroundElevation"));
             }
