@@ -40,7 +40,10 @@ namespace Syrofen.Calculations.GVFSolver
         InflowCapturedRating = 76000,
         DepthCapturedRating = 76001,
         Valid_Inlet = 76002,
-        SolveForCapacity = 76003
+        SolveForCapacity = 76003,
+        // Methods 100's manhole validation names (another version): a generic inlet calculation and the two FDOT
+        // inlet tables, which it warns about in sag; none plainly the same as a member above, numbered away.
+        Generic = 100001, FDOT_V260_V280 = 100002, FDOT_Intermediate = 100003
     }
 
     /// <summary>
@@ -65,7 +68,10 @@ namespace Syrofen.Calculations.GVFSolver
         KerbUK = 100,
         GratingUK = 101,
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
-        RoadCombo2 = 10701, UserDefinedInletCurve = 10702, LookupInlet = 10703, CurbNumeric = 10704, Pipe90 = 10705, OneNodeDynamicSagInlet = 10706, TwoNodeDynamicSagInlet = 10707, TwoNodeFlowSplitter = 10708, DynamicOneNodeDepthRatingCurve = 10709, DynamicOneNodeFlowCapture = 10710
+        RoadCombo2 = 10701, UserDefinedInletCurve = 10702, LookupInlet = 10703, CurbNumeric = 10704, Pipe90 = 10705, OneNodeDynamicSagInlet = 10706, TwoNodeDynamicSagInlet = 10707, TwoNodeFlowSplitter = 10708, DynamicOneNodeDepthRatingCurve = 10709, DynamicOneNodeFlowCapture = 10710,
+        // Kinds 100's manhole validation names (another version): a ditch grate inlet and an on-grade inlet, which it
+        // checks against the gutter and grate widths; none plainly the same as a member above, numbered away.
+        Ditch_GrateInlet = 100001, OnGrade = 100002
 	}
 	
 	/// <summary>
@@ -76,7 +82,9 @@ namespace Syrofen.Calculations.GVFSolver
 		OnGrade,
 		InSag,
 		// Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
-		OnGradeAtSag = 10701, Bype = 10702
+		OnGradeAtSag = 10701, Bype = 10702,
+		// An inlet off the pavement, whose kerb throat angle out of range 100's inlet validation makes fatal; numbered away.
+		OffPavement = 100001
 	}
 
 	/// <summary>

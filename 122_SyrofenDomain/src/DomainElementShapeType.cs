@@ -508,7 +508,9 @@ namespace Syrofen.Domain
         // wrapper does not read; numbered away.
         PondMaker = -20491, PondCompositeOutlet = -20492, PondMakerSimplified = -20493, StormScenario = -20494,
         // Inflow element kinds 204's scenario comparison lists that no data set here has; numbered away.
-        Interconnection = -20495, AuxiliaryInlet = -20496, WeirDroppedGrateInlet = -20497, CompositeExternalInflowNode = -20498
+        Interconnection = -20495, AuxiliaryInlet = -20496, WeirDroppedGrateInlet = -20497, CompositeExternalInflowNode = -20498,
+        // A junction boundary node, whose boundary element 100's gutter validation checks beside the outfall's; numbered away.
+        JunctionBoundary = -100001
     }
 
 

@@ -3885,6 +3885,19 @@ namespace Syrofen.Support.User
         LimitOfUserMessages = 204003,
         SS3LibrarySelectionWarning = 204004,
         MaximumNumberofUserNotificationsExceeded = 204005,
-        SewerBuildingController = 204006
+        SewerBuildingController = 204006,
+        // Named by 100's gutter, inlet and manhole validations (another version) with no plain counterpart above:
+        // several gutters leave one catch basin, a gutter ends at a boundary that is no hydraulic element or at a
+        // catch basin, an inlet design length not positive, a gutter narrower than the grate, a value over its
+        // maximum, the FDOT sag note, an invert above the rim, and an inlet id that no catalog inlet has; numbered away.
+        STMMultipleGutterComingOutOfCatchbasin = 100001,
+        STMGutterMustBe1DHydraulicElement = 100002,
+        STMGutterStartAndStopAtGreenAmptCatchBasin = 100003,
+        STMInletDesignLengthNotPositive = 100004,
+        StormCADGUTTERWIDTHLESSTHANGRATEWIDTH = 100005,
+        BothFieldValuesExceedMaximum = 100006,
+        FDOTRecommendsCode202InSag = 100007,
+        InvertElevationGreaterThanRimElevation = 100008,
+        CalculationEngine_InvalidInletID = 100009
     }
 }

@@ -6,6 +6,7 @@ using Syrofen.Domain;
 using Syrofen.Calculations.StormSewer.Validation;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Calculations.GVFSolver;
+using DomainElementTypeEnum = Syrofen.Domain.DomainElementType;
 
 
 namespace Syrofen.Calculations.Melrevik.Validation
@@ -27,7 +28,7 @@ namespace Syrofen.Calculations.Melrevik.Validation
 		
 		public void CreateGutterFromLowToHighGroundElevationUserNotification(int gutterId, bool isValidating)
 		{
-			CreateUserNotification(NotificationLevel.Warning, gutterId, MessageKeys.STMGutterFromLowToHighGroundElevation.ToString(), isValidating);
+			CreateUserNotification(NotificationLevel.Warning, gutterId, MessageKeys.STMGutterDirectionFromLowToHigh.ToString(), isValidating);
 		}
 		
 		/// <summary>
@@ -37,12 +38,12 @@ namespace Syrofen.Calculations.Melrevik.Validation
 		public void ValidateGutterStartStopNode(IDomainDataSet domainDataSet, int nodeId, int gutterId, bool isValidating)
 		{
 			int nodeTypeId = domainDataSet.DomainElementTypeID(nodeId);
-			if (nodeTypeId == (int)DomainElementTypeEnum.Boundary || nodeTypeId == (int)DomainElementTypeEnum.JunctionBoundary)
+			if (nodeTypeId == (int)DomainElementTypeEnum.OutfallElementManager || nodeTypeId == (int)DomainElementTypeEnum.JunctionBoundary)
 			{
-				IField boundaryTypeField = domainDataSet.FieldManager.DomainElementField("BoundaryConditionType", (int)DomainElementTypeEnum.Boundary, nodeTypeId);
-				if ((BoundaryConditionTypeEnum)boundaryTypeField.GetValue(nodeId) == BoundaryConditionTypeEnum.UserSpecifiedValueVsTime)
+				IField boundaryTypeField = domainDataSet.FieldManager.DomainElementField("BoundaryConditionType", (int)DomainElementTypeEnum.OutfallElementManager, nodeTypeId);
+				if ((BoundaryConditionTypeEnum)boundaryTypeField.GetValue(nodeId) == BoundaryConditionTypeEnum.BoundaryElementType)
 				{
-					IField boundaryObjectIdField = domainDataSet.FieldManager.DomainElementField("BoundaryElementType_ElementID", (int)DomainElementTypeEnum.Boundary, nodeTypeId);
+					IField boundaryObjectIdField = domainDataSet.FieldManager.DomainElementField("BoundaryElementType_ElementID", (int)DomainElementTypeEnum.OutfallElementManager, nodeTypeId);
 					object boundaryObjectIdObj = boundaryObjectIdField.GetValue(nodeId);
 					// A missing or nonexistent boundary element is fatal and is reported on the
 					// node, not the gutter.
@@ -53,7 +54,7 @@ namespace Syrofen.Calculations.Melrevik.Validation
 						int hmiBoundaryObjectId = (int)boundaryObjectIdObj;
 						// If the linked element exists but is a catch basin, the message is only a
 						// warning and goes on the gutter.
-						if (domainDataSet.DomainElementTypeID(hmiBoundaryObjectId) == (int)DomainElementTypeEnum.CatchBasin)
+						if (domainDataSet.DomainElementTypeID(hmiBoundaryObjectId) == (int)DomainElementTypeEnum.CatchBasinElementManager)
 							CreateUserNotification(NotificationLevel.Warning, gutterId, MessageKeys.STMGutterStartAndStopAtGreenAmptCatchBasin.ToString(), isValidating);
 					}
 				}

@@ -39,11 +39,11 @@ namespace Syrofen.Calculations.Melrevik.Validation
 			{
 				if (inletLocation == InletLoc.OffPavement)
 				{
-					CreateUserNotification(NotificationLevel.FatalError, inletId, MessageKeys.STMCurbInletAngleOutOfRange.ToString(), isValidating);
+					CreateUserNotification(NotificationLevel.FatalError, inletId, MessageKeys.ThroatAngleMustBeValid.ToString(), isValidating);
 				}
 				else
 				{
-					CreateUserNotification(NotificationLevel.Warning, inletId, MessageKeys.STMCurbInletAngleOutOfRange.ToString(), isValidating);
+					CreateUserNotification(NotificationLevel.Warning, inletId, MessageKeys.ThroatAngleMustBeValid.ToString(), isValidating);
 				}
 			}
 		}

@@ -37,7 +37,7 @@ namespace Syrofen.Calculations.Melrevik.Validation
 			get
 			{
 				if(m_invertElevField == null)
-					m_invertElevField = ElementManager.DomainElementField("Physical_InvertElevation", "Physical");
+					m_invertElevField = (IDomainField)ElementManager.DomainElementField("Physical_InvertElevation", "Physical");
 				return m_invertElevField;
 			}
 		}
@@ -97,7 +97,7 @@ namespace Syrofen.Calculations.Melrevik.Validation
 
             {
                 case InletMethod.Generic:
-                case InletMethod.FHWA:
+                case InletMethod.Calculation:
                     switch(inlet.InletType)
                     {
                         // Types 2 and 3 are accepted with a trapezoidal gutter.
@@ -162,9 +162,9 @@ namespace Syrofen.Calculations.Melrevik.Validation
         public void ValidateDitchGutterType(int catchbasinId, InletType inletType, GutterShapeTypeEnum gutterType, bool isValidating)
         {
 			// Only ditch inlets are checked; other inlet types may use any gutter shape.
-			if(inletType == InletType.DitchInlet)
+			if(inletType == InletType.Ditch)
             {
-                if (gutterType != GutterShapeTypeEnum.DitchGutter)
+                if (gutterType != GutterShapeTypeEnum.TrapezoidalGutter)
                 {
                     IUserNotification engineUserNotification = new CalculationUserNotification(0, NotificationLevel.Error, 
                         "DitchInletRequiresDitchShapedGutter", "HydraulicResults",
@@ -181,15 +181,15 @@ namespace Syrofen.Calculations.Melrevik.Validation
         {
 			// Applies only to ditch-type inlets on a ditch gutter; the grate must fit within the
 			// ditch bottom.
-			if((inletType == InletType.DitchInlet || inletType == InletType.Ditch_GrateInlet))
+			if((inletType == InletType.Ditch || inletType == InletType.Ditch_GrateInlet))
             {
-                if (gutterType == GutterShapeTypeEnum.DitchGutter)
+                if (gutterType == GutterShapeTypeEnum.TrapezoidalGutter)
                 {
                     // Equal widths pass; only a narrower bottom fails.
                     if(ditchGutterBottomWidth < grateWidth)
                     {
                         IUserNotification engineUserNotification = new CalculationUserNotification(0, NotificationLevel.Error, 
-                            StormCadUserMessages.StormCADSHAPEDITCHWIDTHLESSTHANGRATEWIDTH.ToString(), "HydraulicResults",
+                            StormCadUserMessages.TrapezoidalGutterBottomwidthLessGrateWidth.ToString(), "HydraulicResults",
                             catchbasinId, string.Empty, ScenarioId);
                         UserNotificationList.Add(engineUserNotification);
 
@@ -202,11 +202,11 @@ namespace Syrofen.Calculations.Melrevik.Validation
 
         public void ValidateGutterWidthAndGrateWidth(int catchbasinId, InletType inletType, GutterShapeTypeEnum gutterType, double grateWidth, bool hasGutterDepression, double gutterWidth, bool isValidating)
         {
-			if((inletType == InletType.DitchInlet || inletType == InletType.Ditch_GrateInlet 
+			if((inletType == InletType.Ditch || inletType == InletType.Ditch_GrateInlet 
                 || inletType == InletType.OnGrade))
             {
-                if(gutterType == GutterShapeTypeEnum.VGutter 
-                    || gutterType == GutterShapeTypeEnum.TriangularGutter)
+                if(gutterType == GutterShapeTypeEnum.VShapedGutter 
+                    || gutterType == GutterShapeTypeEnum.ConventionalGutter)
                 {                    
                     // Skipped when there is no depression or the gutter width is zero or negative.
                     if(hasGutterDepression && gutterWidth > 0.0)
@@ -241,20 +241,20 @@ namespace Syrofen.Calculations.Melrevik.Validation
 		{
 			// The maintenance factor must lie in 0..1 inclusive.
 			if (gratingMaintenanceFactor < 0 || gratingMaintenanceFactor > 1)
-				CreateUserNotification(NotificationLevel.Error, catchbasinId, StormCadUserMessages.KerbInletGratingMaintenanceFactorInvalid.ToString(), isValidating);
+				CreateUserNotification(NotificationLevel.Error, catchbasinId, StormCadUserMessages.SWGGratingMaintenanceFactorIsInvalid.ToString(), isValidating);
 			if (kerbOpeningLength <= 0)
-				CreateUserNotification(NotificationLevel.Error, catchbasinId,StormCadUserMessages.KerbInletLOutInvalid.ToString(), isValidating);
+				CreateUserNotification(NotificationLevel.Error, catchbasinId,StormCadUserMessages.SWGKerbOpeningLengthIsInvalid.ToString(), isValidating);
 			// Each angle must be in [0, 90); their sum may reach 90 but not exceed it.
 			if (angleAlphaDegrees < 0 || angleAlphaDegrees >= 90)
-				CreateUserNotification(NotificationLevel.Error, catchbasinId, StormCadUserMessages.KerbInletGratingAlphaAngleInvalid.ToString(), isValidating);
+				CreateUserNotification(NotificationLevel.Error, catchbasinId, StormCadUserMessages.SWGKerbAngleAlphaIsInvalid.ToString(), isValidating);
 			if (angleBetaDegrees < 0 || angleBetaDegrees >= 90)
-				CreateUserNotification(NotificationLevel.Error, catchbasinId, StormCadUserMessages.KerbInletGratingBetaAngleInvalid.ToString(), isValidating);
+				CreateUserNotification(NotificationLevel.Error, catchbasinId, StormCadUserMessages.SWGKerbAngleBetaIsInvalid.ToString(), isValidating);
 			if (angleAlphaDegrees + angleBetaDegrees < 0 || angleAlphaDegrees + angleBetaDegrees > 90)
-				CreateUserNotification(NotificationLevel.Error, catchbasinId, StormCadUserMessages.KerbInletGratingAlphaAndBetaAnglesInvalid.ToString(), isValidating);
+				CreateUserNotification(NotificationLevel.Error, catchbasinId, StormCadUserMessages.SWGKerbSumAngleAlphaAndBetaTooLarge.ToString(), isValidating);
 			// Angles must be both zero or both positive; e.g. alpha 0 with beta 10 is rejected.
 			if ((angleAlphaDegrees == 0 && angleBetaDegrees > 0) 
 				|| (angleBetaDegrees == 0 && angleAlphaDegrees > 0))
-				CreateUserNotification(NotificationLevel.Error, catchbasinId,StormCadUserMessages.KerbInletGratingAlphaAndBetaAnglesInvalid.ToString(), isValidating);
+				CreateUserNotification(NotificationLevel.Error, catchbasinId,StormCadUserMessages.SWGKerbSumAngleAlphaAndBetaTooLarge.ToString(), isValidating);
 		}
 
 		public void ValidateCloggingFactor(int catchbasinId, double grateCloggingFactor, bool isValidating)
@@ -278,22 +278,22 @@ namespace Syrofen.Calculations.Melrevik.Validation
 
         {
 			if (gratingMaintenanceFactor < 0 || gratingMaintenanceFactor > 1)
-                CreateUserNotification(NotificationLevel.Error, catchbasinId, StormCadUserMessages.KerbInletGratingMaintenanceFactorInvalid.ToString(), isValidating);
+                CreateUserNotification(NotificationLevel.Error, catchbasinId, StormCadUserMessages.SWGGratingMaintenanceFactorIsInvalid.ToString(), isValidating);
 
 			// Non-positive grating width or length is only a warning, unlike the maintenance
 			// factor.
 			if (gratingWidth <= 0)
-                CreateUserNotification(NotificationLevel.Warning, catchbasinId, StormCadUserMessages.GratingWidthCatchBasinValidRange.ToString(), isValidating);
+                CreateUserNotification(NotificationLevel.Warning, catchbasinId, StormCadUserMessages.SWGGratingWidthIsInvalid.ToString(), isValidating);
 
 			if (gratingLength <= 0)
-                CreateUserNotification(NotificationLevel.Warning, catchbasinId, StormCadUserMessages.GratingLengthCatchBasinValidRange.ToString(), isValidating);
+                CreateUserNotification(NotificationLevel.Warning, catchbasinId, StormCadUserMessages.SWGGratingLengthIsInvalid.ToString(), isValidating);
         }
 
 		public void ValidateInletInSagAndPercentageCapture(int catchbasinId, GVFInlet inlet, double percentCapacity, bool isValidating)
 		{
 			// Warns for SolveCapacity inlets capturing less than 100% (within tolerance), and
 			// always for the two FDOT methods.
-			if((inlet.aInletMethod == InletMethod.SolveCapacity && percentCapacity < (100.0 - SMALLVALUE))
+			if((inlet.aInletMethod == InletMethod.SolveForCapacity && percentCapacity < (100.0 - SMALLVALUE))
 			   || inlet.aInletMethod == InletMethod.FDOT_V260_V280	|| inlet.aInletMethod == InletMethod.FDOT_Intermediate)
 					CreateUserNotification(NotificationLevel.Warning, catchbasinId, StormCadUserMessages.FDOTRecommendsCode202InSag.ToString(), isValidating);
 		}
