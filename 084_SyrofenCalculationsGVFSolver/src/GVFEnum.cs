@@ -94,7 +94,10 @@ namespace Syrofen.Calculations.GVFSolver
 	{
 		RENDATIABased,
 		EGLBased,
-		MIN_ALL_LOSSES
+		MIN_ALL_LOSSES,
+		// The structure loss mode for which 101's bounding energy broker takes the entry grade plus the entry velocity
+		// head (another version's StormSewerModelConstants.StructureLossModeType.PreUrbonis); numbered away.
+		PreUrbonis = 101001
 	}
 
 	/// <summary>

@@ -68,10 +68,10 @@ namespace Syrofen.Calculations.Melrevik.Domain
       {
         // The inlet fields read by GetGutterSpread and GetDitchTopWidth must be registered here so
         // GetFieldValue can resolve them.
-        base.AddAlternativeField( "Physical_DitchBottomWidth", DomainElementType.Inlet, AlternativeType.Inlet );
-        base.AddAlternativeField( "Physical_DitchSideSlope", DomainElementType.Inlet, AlternativeType.Inlet );
-        base.AddAlternativeField( "InletType", DomainElementType.Inlet, AlternativeType.Inlet );
-        base.AddAlternativeField( "CatalogInletType_InletID", DomainElementType.Inlet, AlternativeType.Inlet );
+        base.AddAlternativeField( "Physical_DitchBottomWidth", DomainElementType.Inlet, AlternativeType.PhysicalAlternative );
+        base.AddAlternativeField( "Physical_DitchSideSlope", DomainElementType.Inlet, AlternativeType.PhysicalAlternative );
+        base.AddAlternativeField( "InletType", DomainElementType.Inlet, AlternativeType.PhysicalAlternative );
+        base.AddAlternativeField( "CatalogInletType_InletID", DomainElementType.Inlet, AlternativeType.PhysicalAlternative );
       }
 
       /// <summary>
@@ -80,7 +80,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
       /// </summary>
       private double GetGutterSpread(GravityOutputReaderBase outputReader, int elementID, int scenarioID, int timeStep)
       {
-        int alternativeID = GetAltID( AlternativeType.Inlet, scenarioID );
+        int alternativeID = GetAltID( AlternativeType.PhysicalAlternative, scenarioID );
         int gvfInletType = ( int ) GetFieldValue( "InletType", elementID, alternativeID );
 
         if (gvfInletType == CATALOG_INLET)
@@ -105,7 +105,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
       /// </summary>
       private double GetDitchTopWidth( GravityOutputReaderBase outputReader, int elementID, int scenarioID )
       {
-        int alternativeID = GetAltID( AlternativeType.Inlet, scenarioID );
+        int alternativeID = GetAltID( AlternativeType.PhysicalAlternative, scenarioID );
         int gvfInletType = ( int ) GetFieldValue( "InletType", elementID, alternativeID );
 
         if ( gvfInletType == CATALOG_INLET )

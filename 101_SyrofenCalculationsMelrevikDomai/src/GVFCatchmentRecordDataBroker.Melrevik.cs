@@ -33,8 +33,8 @@ namespace Syrofen.Calculations.Melrevik.Domain
     { 
       // The C coefficient and area definition fields are looked up once, when the broker is built,
       // and reused for every catchment.
-      m_RationalCCoeffField = ( IUnitizedField ) resultDataConnection.DomainDataSet.DomainElementManager( ( int ) DomainElementType.Catchment ).DomainElementField( "RationalMethodType_RationalCCoefficient", "Hydrologic" );
-      m_AreaDefTypeField = resultDataConnection.DomainDataSet.DomainElementManager( ( int ) DomainElementType.Catchment ).DomainElementField( "AreaDefinitionType", "Hydrologic" );
+      m_RationalCCoeffField = ( IUnitizedField ) resultDataConnection.DomainDataSet.DomainElementManager( ( int ) DomainElementType.CatchmentElementManager ).DomainElementField( "RationalMethodType_RationalCCoefficient", "Hydrologic" );
+      m_AreaDefTypeField = resultDataConnection.DomainDataSet.DomainElementManager( ( int ) DomainElementType.CatchmentElementManager ).DomainElementField( "AreaDefinitionType", "Hydrologic" );
     }
     #endregion
 
@@ -51,10 +51,10 @@ namespace Syrofen.Calculations.Melrevik.Domain
         switch (fieldTypeName)
         {
           case "GVFCatchmentResults_CatchmentCA":
-             IUnitizedField unifiedAreaField = ( IUnitizedField ) base.ResultDataConnection.DomainDataSet.DomainElementManager( ( int ) DomainElementType.Catchment ).ResultField( "GravityDerivedPolygonResults_UnifiedArea", "GravityDerivedPolygonResults" );
+             IUnitizedField unifiedAreaField = ( IUnitizedField ) base.ResultDataConnection.DomainDataSet.DomainElementManager( ( int ) DomainElementType.CatchmentElementManager ).ResultField( "GravityDerivedPolygonResults_UnifiedArea", "GravityDerivedPolygonResults" );
              // The area is read in acres so that it matches the acre-based subarea areas in
              // GetCompositeC.
-             unifiedAreaField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.LengthArea_AcreMile;
+             unifiedAreaField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Acres;
              double totalCatchmentArea = unifiedAreaField.GetDoubleValue(elementID);
 
 
@@ -82,7 +82,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
     private double GetRationalCByAreaType(int catchmentId, double totalAreaAcres)
     {
        AreaDefinitionTypeEnum areaDefinitionType = ( AreaDefinitionTypeEnum ) m_AreaDefTypeField.GetValue( catchmentId );
-       if ( areaDefinitionType == AreaDefinitionTypeEnum.Simple ) return ( double ) m_RationalCCoeffField.GetValue( catchmentId );
+       if ( areaDefinitionType == AreaDefinitionTypeEnum.Basic ) return ( double ) m_RationalCCoeffField.GetValue( catchmentId );
        else return ( GetCompositeC( catchmentId, totalAreaAcres ) );     
     }
 
@@ -97,7 +97,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
       ICollectionFieldListManager fieldListManager = ( ICollectionFieldListManager ) compositeCSubareaField.GetValue( catchmentId );
       IUnitizedField subAreaPct = fieldListManager.Field( "SubareaCollection_PercentOfTotalArea" ) as IUnitizedField;
       // Percent is read in PCNT units, so GetDoubleValue is multiplied straight by the total area.
-      subAreaPct.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.DimensionLess_PCNT;
+      subAreaPct.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.PercentPercent;
       IUnitizedField subareaRunoff = fieldListManager.Field( "SubareaCollection_RunoffCoefficient" ) as IUnitizedField;
       
       double compositeC = 0;

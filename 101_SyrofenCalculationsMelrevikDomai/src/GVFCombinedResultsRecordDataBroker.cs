@@ -34,7 +34,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
       IField _structureLossField = CurrentDataSet.ScenarioManager.CalculationOptionsManager( m_engineTypeName ).CalculationOptionsField( "StructureLossMode");
       // With no structure loss method, the loss is measured between hydraulic grades; otherwise it
       // is measured between energy grade lines.
-      bool hydraulicGradeLine = ( int ) _structureLossField.GetValue( _currentScenario.CalculationOptionsID( m_engineTypeName ) ) == ( int ) StructureLossMethodType.None;
+      bool hydraulicGradeLine = ( int ) _structureLossField.GetValue( _currentScenario.CalculationOptionsID( m_engineTypeName ) ) == ( int ) Syrofen.Calculations.GVFSolver.StructureLossMode.RENDATIABased;
       double tailwater = 0;
       double headwater = 0;
       if ( hydraulicGradeLine == true )

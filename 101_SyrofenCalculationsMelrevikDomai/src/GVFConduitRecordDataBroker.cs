@@ -24,7 +24,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 		: base(resultDataConnection)
 		{
 			m_engineTypeName = engineTypeName;
-			m_DomainElementManager = ResultDataConnection.DomainDataSet.DomainElementManager(ModelingElementTypeTable.Conduit);
+			m_DomainElementManager = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 		}
 
 		#region IResultRecordDataBroker Members
@@ -114,17 +114,17 @@ namespace Syrofen.Calculations.Melrevik.Domain
 		/// </summary>
 		protected override void InitializeFields()
 		{
-			base.AddAlternativeField("RationalMethodType_RationalCCoefficient", ModelingElementTypeTable.Catchment, AlternativeTypeTable.RunoffModel);
-			base.AddAlternativeField("Hydrologic_Area", ModelingElementTypeTable.Catchment, AlternativeTypeTable.RunoffModel); 
-			base.AddAlternativeField("HMIGeometryScaledArea", ModelingElementTypeTable.Catchment, AlternativeTypeTable.Geometry);
-			base.AddAlternativeField("Hydrologic_OutflowNode", ModelingElementTypeTable.Catchment, AlternativeTypeTable.RunoffModel);
-			base.AddAlternativeField("Hydrologic_UseScaledArea", ModelingElementTypeTable.Catchment, AlternativeTypeTable.RunoffModel);
+			base.AddAlternativeField("RationalMethodType_RationalCCoefficient", DomainElementType.CatchmentElementManager, AlternativeType.HydrologicAlternative);
+			base.AddAlternativeField("Hydrologic_Area", DomainElementType.CatchmentElementManager, AlternativeType.HydrologicAlternative); 
+			base.AddAlternativeField("HMIGeometryScaledArea", DomainElementType.CatchmentElementManager, AlternativeType.HmiDataSetGeometryAlternative);
+			base.AddAlternativeField("Hydrologic_OutflowNode", DomainElementType.CatchmentElementManager, AlternativeType.HydrologicAlternative);
+			base.AddAlternativeField("Hydrologic_UseScaledArea", DomainElementType.CatchmentElementManager, AlternativeType.HydrologicAlternative);
 		}
 
 		private string GetUpstreamNodeLabel(int upstreamNodeId)
 		{
 			// Create the upstream node label.
-			IModelingElementManager node = (IModelingElementManager)ResultDataConnection.DomainDataSet.DomainElementManager(ModelingElementTypeTable.AllGravityNode);
+			IModelingElementManager node = (IModelingElementManager)ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.GravityNodeElementManager);
 			string upstreamNodeLabel = (string)node.ModelingElementField("Label").GetValue(upstreamNodeId);
 			return upstreamNodeLabel;
 		}
@@ -135,7 +135,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 			int activeTopologyId = scenario.AlternativeID("HMIDataSetTopology");
 			// The stop node is read from the topology alternative that is active in the given
 			// scenario, so it can change from one scenario to another.
-			IField stopNodeIdField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStopNodeID", FieldTypeTable.Level4, ModelingElementTypeTable.Conduit, activeTopologyId);
+			IField stopNodeIdField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager, activeTopologyId);
 			return (int)stopNodeIdField.GetValue(conduitId);
 		}
 

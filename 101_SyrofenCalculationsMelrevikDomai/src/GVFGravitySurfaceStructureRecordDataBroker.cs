@@ -30,8 +30,8 @@ namespace Syrofen.Calculations.Melrevik.Domain
 		base( resultDataConnection )
 		{
 			m_engineTypeName = engineTypeName;
-			m_RimElevation_GravitySurfaceField = (IUnitizedField)resultDataConnection.DomainDataSet.DomainElementManager( ModelingElementTypeTable.GravityGradeNode ).DomainElementField( "Physical_RimElevation", "Physical" );
-			m_TopElevation_JunctionChamberField = (IUnitizedField)resultDataConnection.DomainDataSet.DomainElementManager( ModelingElementTypeTable.Structure ).DomainElementField( "Physical_TopElevation", "Physical" );
+			m_RimElevation_GravitySurfaceField = (IUnitizedField)resultDataConnection.DomainDataSet.DomainElementManager( (int)DomainElementType.GravitySurfaceStructureElementManager ).DomainElementField( "Physical_RimElevation", "Physical" );
+			m_TopElevation_JunctionChamberField = (IUnitizedField)resultDataConnection.DomainDataSet.DomainElementManager( (int)DomainElementType.JunctionChamberElementManager ).DomainElementField( "Physical_TopElevation", "Physical" );
 		}
 
 		public override object GetValue( int elementID, int scenarioID, string fieldTypeName, int timeStep )
@@ -68,7 +68,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 			// The hydraulic grade line is read from the node results broker at step 0 only.
 			double HydraulicGradeLineResult = (double)ResultDataConnection.ResultRecordDataBroker("GVFGravityNodeResults").GetValue(elementID, scenarioID, "GVFGravityNodeResults_HydraulicGradeLineIn", 0);
 			double topElevation;
-			if ( ResultDataConnection.DomainDataSet.DomainElementTypeID( elementID ) == ModelingElementTypeTable.Pond )
+			if ( ResultDataConnection.DomainDataSet.DomainElementTypeID( elementID ) == (int)DomainElementType.PondElementManager )
 			{
 				double bottomElevation;
 				// The return value is ignored. When the pond's volume curve has fewer than two
@@ -81,11 +81,11 @@ namespace Syrofen.Calculations.Melrevik.Domain
 			}
 			else
 			{
-				if ( ResultDataConnection.DomainDataSet.DomainElementTypeID( elementID ) == ModelingElementTypeTable.Structure )
+				if ( ResultDataConnection.DomainDataSet.DomainElementTypeID( elementID ) == (int)DomainElementType.JunctionChamberElementManager )
 				{
 					topElevation = m_TopElevation_JunctionChamberField.GetDoubleValue( elementID );
 				}
-				else if ( ResultDataConnection.DomainDataSet.DomainElementTypeID( elementID ) == ModelingElementTypeTable.SystemHeadValve )
+				else if ( ResultDataConnection.DomainDataSet.DomainElementTypeID( elementID ) == (int)DomainElementType.SystemHeadValve )
 				{
 					// System head valves never report flooding.
 					return false;
@@ -111,12 +111,12 @@ namespace Syrofen.Calculations.Melrevik.Domain
 												   out double topElevation,
 												   out double bottomElevation )
 		{
-			IField volumeTypeField = domainDataSet.FieldManager.DomainElementField( "VolumeType", AlternativeTypeTable.PondVolumeFunction, ModelingElementTypeTable.MainPond );
+			IField volumeTypeField = domainDataSet.FieldManager.DomainElementField( "VolumeType", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager );
 			switch ( ( VolumeTypeEnum )volumeTypeField.GetValue( pondNodeId ) )
 			{
-				case VolumeTypeEnum.ElevationVsArea:
+				case VolumeTypeEnum.ElevationAreaType:
 					{
-						IField elevationAreaListItemField = domainDataSet.FieldManager.DomainElementField( "ElevationAreaListItem", AlternativeTypeTable.PondVolumeFunction, ModelingElementTypeTable.MainPond );
+						IField elevationAreaListItemField = domainDataSet.FieldManager.DomainElementField( "ElevationAreaListItem", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager );
 						ICollectionFieldListManager elevationAreaListItemCollection = ( ICollectionFieldListManager )elevationAreaListItemField.GetValue( pondNodeId );
 						int recordCount = elevationAreaListItemCollection.Count;
 						// At least two points are needed. The last point is taken as the top and
@@ -124,7 +124,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 						if ( recordCount > 1 )
 						{
 							IField elevationField = elevationAreaListItemCollection.Field( "ElevationAreaListItem_PondElevation" );
-							( ( IUnitizedField )elevationField ).WorkingUnitIndex = FieldUnits.Length;
+							( ( IUnitizedField )elevationField ).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
 							topElevation = ( double )elevationField.GetValue( recordCount - 1 );
 							bottomElevation = ( double )elevationField.GetValue( 0 );
 							return true;
@@ -136,15 +136,15 @@ namespace Syrofen.Calculations.Melrevik.Domain
 							return false;
 						}
 					}
-				case VolumeTypeEnum.ElevationVsVolume:
+				case VolumeTypeEnum.ElevationVolumeType:
 					{
-						IField elevationVolumeListItemField = domainDataSet.FieldManager.DomainElementField( "ElevationVolumeListItem", AlternativeTypeTable.PondVolumeFunction, ModelingElementTypeTable.MainPond );
+						IField elevationVolumeListItemField = domainDataSet.FieldManager.DomainElementField( "ElevationVolumeListItem", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager );
 						ICollectionFieldListManager elevationVolumeListItemCollection = ( ICollectionFieldListManager )elevationVolumeListItemField.GetValue( pondNodeId );
 						int recordCount = elevationVolumeListItemCollection.Count;
 						if ( recordCount > 1 )
 						{
 							IField elevationField = elevationVolumeListItemCollection.Field( "ElevationVolumeListItem_PondElevation" );
-							( ( IUnitizedField )elevationField ).WorkingUnitIndex = FieldUnits.Length;
+							( ( IUnitizedField )elevationField ).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
 							topElevation = ( double )elevationField.GetValue( recordCount - 1 );
 							bottomElevation = ( double )elevationField.GetValue( 0 );
 							return true;
@@ -157,14 +157,14 @@ namespace Syrofen.Calculations.Melrevik.Domain
 						}
 					}
 				case VolumeTypeEnum.ConicalFunction:
-				case VolumeTypeEnum.Function:
+				case VolumeTypeEnum.VolumeFunctionType:
 					{
-						IField pondInvertElevationField = domainDataSet.FieldManager.DomainElementField( "VolumeFunctionType_PondInvertElevation", AlternativeTypeTable.PondVolumeFunction, ModelingElementTypeTable.MainPond );
-						( ( IUnitizedField )pondInvertElevationField ).WorkingUnitIndex = FieldUnits.Length;
+						IField pondInvertElevationField = domainDataSet.FieldManager.DomainElementField( "VolumeFunctionType_PondInvertElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager );
+						( ( IUnitizedField )pondInvertElevationField ).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
 						double pondInvertElevation = ( double )pondInvertElevationField.GetValue( pondNodeId );
 
-						IField pondMaxDepthField = domainDataSet.FieldManager.DomainElementField( "VolumeFunctionType_PondMaxDepth", AlternativeTypeTable.PondVolumeFunction, ModelingElementTypeTable.MainPond );
-						( ( IUnitizedField )pondMaxDepthField ).WorkingUnitIndex = FieldUnits.Length;
+						IField pondMaxDepthField = domainDataSet.FieldManager.DomainElementField( "VolumeFunctionType_PondMaxDepth", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager );
+						( ( IUnitizedField )pondMaxDepthField ).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
 						double pondMaxDepth = ( double )pondMaxDepthField.GetValue( pondNodeId );
 
 						bottomElevation = pondInvertElevation;
@@ -172,17 +172,17 @@ namespace Syrofen.Calculations.Melrevik.Domain
 						topElevation = bottomElevation + pondMaxDepth;
 						return true;
 					};
-				case VolumeTypeEnum.Pipe:
+				case VolumeTypeEnum.PipeVolumeType:
 					{
-						IField downstreamInvertField = domainDataSet.FieldManager.DomainElementField( "PipeVolumeType_DownstreamInvert", AlternativeTypeTable.PondVolumeFunction, ModelingElementTypeTable.MainPond );
-						( ( IUnitizedField )downstreamInvertField ).WorkingUnitIndex = FieldUnits.Length;
+						IField downstreamInvertField = domainDataSet.FieldManager.DomainElementField( "PipeVolumeType_DownstreamInvert", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager );
+						( ( IUnitizedField )downstreamInvertField ).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
 						bottomElevation = ( double )downstreamInvertField.GetValue( pondNodeId );
 						
-						IField upstreamInvertField = domainDataSet.FieldManager.DomainElementField( "PipeVolumeType_UpstreamInvert", AlternativeTypeTable.PondVolumeFunction, ModelingElementTypeTable.MainPond );
-						( ( IUnitizedField )upstreamInvertField ).WorkingUnitIndex = FieldUnits.Length;
+						IField upstreamInvertField = domainDataSet.FieldManager.DomainElementField( "PipeVolumeType_UpstreamInvert", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager );
+						( ( IUnitizedField )upstreamInvertField ).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
 
-						IField pipeDiameterField = domainDataSet.FieldManager.DomainElementField( "PipeVolumeType_PipeDiameter", AlternativeTypeTable.PondVolumeFunction, ModelingElementTypeTable.MainPond );
-						( ( IUnitizedField )pipeDiameterField ).WorkingUnitIndex = FieldUnits.Length;
+						IField pipeDiameterField = domainDataSet.FieldManager.DomainElementField( "PipeVolumeType_PipeDiameter", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager );
+						( ( IUnitizedField )pipeDiameterField ).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
 
 						// The top is the upstream invert plus the diameter, while the bottom is
 						// the downstream invert. For example, upstream invert 101.0 and diameter

@@ -36,7 +36,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 			int activeScenarioId = StormSewerResultDataConnection.DomainDataSet.ScenarioManager.ActiveScenarioID;
 			IScenario scenario = ( IScenario )StormSewerResultDataConnection.DomainDataSet.ScenarioManager.Element( activeScenarioId );
 			int activeTopologyId = scenario.AlternativeID( "HMIActiveTopology" );
-			IField isActiveNodeIdField = StormSewerResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", FieldTypeTable.Level7, ModelingElementTypeTable.Gutter, activeTopologyId );
+			IField isActiveNodeIdField = StormSewerResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.GutterLinkElementManager, activeTopologyId );
 			bool isActive = ( bool )isActiveNodeIdField.GetValue( elementID );
 
 			// Inactive gutters give NaN before any output is opened.
@@ -78,7 +78,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 			{
 				if ( m_gutterStartIdField == null )
 				{
-					IDomainElementManager gutterDomainManager = StormSewerResultDataConnection.DomainDataSet.DomainElementManager( ModelingElementTypeTable.Gutter );
+					IDomainElementManager gutterDomainManager = StormSewerResultDataConnection.DomainDataSet.DomainElementManager( (int)DomainElementType.GutterLinkElementManager );
 					this.m_gutterStartIdField = gutterDomainManager.DomainElementField( "HMITopologyStartNodeID", "HMIDataSetTopology" );
 				}
 				return m_gutterStartIdField;

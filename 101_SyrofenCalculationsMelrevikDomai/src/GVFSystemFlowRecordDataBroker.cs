@@ -66,11 +66,11 @@ namespace Syrofen.Calculations.Melrevik.Domain
       if (IsBoundaryElementOutfall(elementID))
         return GetSystemFlowResultsFromOutfallBoundaryElement(elementID, scenarioID, newReader, fieldTypeName);
 
-      if( elementType == (int)DomainElementType.HeadwallNetworkBoundaryElement )
+      if( elementType == (int)DomainElementType.Headwall )
       {
         // The headwall boundary type decides where the result lives: the node record, the boundary
         // condition record, or the upstream pond's node record.
-        IField headwallBoundaryTypeField = StormSewerResultDataConnection.DomainDataSet.DomainElementManager( DomainElementType.HeadwallNetworkBoundaryElement ).ResultField( "HeadwallBoundaryType", "HeadwallNodeDerivedResults" );
+        IField headwallBoundaryTypeField = StormSewerResultDataConnection.DomainDataSet.DomainElementManager( (int)DomainElementType.Headwall ).ResultField( "HeadwallBoundaryType", "HeadwallNodeDerivedResults" );
         HeadwallNetworkBoundaryType headwallBoundaryType = (HeadwallNetworkBoundaryType)headwallBoundaryTypeField.GetValue( elementID );
         switch( headwallBoundaryType )
         {
@@ -81,7 +81,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
           case HeadwallNetworkBoundaryType.Normal:
             return newReader.GetDoubleResult( 0, ElementResultType.Boundary, elementID, fieldTypeName );
           case HeadwallNetworkBoundaryType.Pond:
-            object pondIDObj = StormSewerResultDataConnection.DomainDataSet.DomainElementManager( DomainElementType.HeadwallNetworkBoundaryElement ).DomainElementField( "Physical_UpstreamPondID", "Physical" ).GetValue( elementID );
+            object pondIDObj = StormSewerResultDataConnection.DomainDataSet.DomainElementManager( (int)DomainElementType.Headwall ).DomainElementField( "Physical_UpstreamPondID", "Physical" ).GetValue( elementID );
             int pondID = 0;
             // Only an int pond ID is used; a null or other-typed value leaves it at 0, which gives
             // NaN.
@@ -163,8 +163,8 @@ namespace Syrofen.Calculations.Melrevik.Domain
     private bool IsBoundaryElementOutfall(int nodeID)
     {
       int elementTypeId = ResultDataConnection.DomainDataSet.DomainElementTypeID(nodeID);
-      bool IsOuputBoundary = (elementTypeId == (int)DomainElementType.NetworkBoundaryElement) ||
-                              (elementTypeId == (int)DomainElementType.HeadwallNetworkBoundaryElement);
+      bool IsOuputBoundary = (elementTypeId == (int)DomainElementType.OutfallElementManager) ||
+                              (elementTypeId == (int)DomainElementType.Headwall);
 
       // To be an outfall boundary, it must already be a boundary element
       if (IsOuputBoundary)
@@ -203,7 +203,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
         {
           conduitID = inletConduits[count];
           conduitType = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(conduitID);
-          if (conduitID != outputReaderDownstreamConduitId && conduitType != DomainElementType.Pump)
+          if (conduitID != outputReaderDownstreamConduitId && conduitType != DomainElementType.PumpElementManager)
           {
             resultIds.Add(conduitID);
             nConduits++;

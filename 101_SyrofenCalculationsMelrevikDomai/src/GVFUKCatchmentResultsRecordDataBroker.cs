@@ -49,7 +49,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 			// file must not be passed to GetDoubleResult.
 			if (gravityOutputReader.IsOpen() && gravityOutputReader.IsCatchmentValid(elementID))
 			{
-				return gravityOutputReader.GetDoubleResult(timeStep, ElementResultType.CatchmentResult, elementID, fieldTypeName);
+				return gravityOutputReader.GetDoubleResult(timeStep, ElementResultType.Catchment, elementID, fieldTypeName);
 			}
 			else
 			{

@@ -175,23 +175,23 @@ namespace Syrofen.Calculations.Melrevik.Domain
 
                 switch (elementType)
                 {
-                    case (int)DomainElementTypeConstants.Pump:
+                    case (int)DomainElementType.PumpElementManager:
                         // The flow is read before the active flag, so the result lookup runs even
                         // for an inactive pump.
                         double result = (double)((StormBasicFlowResultsRecordDataBroker)ResultRecordDataBroker(StormCalculationResultRecordRegistry.BasicFlowResultsTypeName)).GetValue(elementID, scenarioID, "BasicFlowResults_Flow", timeStep);
-                        isActive = (bool)(DomainDataSet.DomainElementManager((int)DomainElementTypeConstants.Pump).DomainElementField(DomainElementFieldConstants.HMIActiveTopologyIsActive, DomainElementTableNameConstants.HMIActiveTopology).GetValue(elementID));
+                        isActive = (bool)(DomainDataSet.DomainElementManager((int)DomainElementType.PumpElementManager).DomainElementField(DomainElementFieldConstants.HMIActiveTopologyIsActive, DomainElementTableNameConstants.HMIActiveTopology).GetValue(elementID));
                         // Pumps only ever report Positive or NoFlow. Any nonzero flow counts here,
                         // there is no FuzzyFlow band, and the sign is ignored.
                         if (Math.Abs(result) > 0 && isActive)
                             return LandaVioion.Positive;
                         return LandaVioion.NoFlow;
 
-                    case (int)DomainElementTypeConstants.Storm_GVFConduit:
+                    case (int)DomainElementType.ConduitElementManager:
                         // An inactive GVF conduit reports NoFlow without any result lookup.
-                        isActive = (bool)(DomainDataSet.DomainElementManager((int)DomainElementTypeConstants.DomainDataSetPipe).DomainElementField(DomainElementFieldConstants.HMIActiveTopologyIsActive, DomainElementTableNameConstants.HMIActiveTopology).GetValue(elementID));
+                        isActive = (bool)(DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).DomainElementField(DomainElementFieldConstants.HMIActiveTopologyIsActive, DomainElementTableNameConstants.HMIActiveTopology).GetValue(elementID));
                         if (isActive)
                         {
-                            int startNodeId = (int)(DomainDataSet.DomainElementManager((int)DomainElementTypeConstants.DomainDataSetStormConduit).DomainElementField(DomainElementFieldConstants.HMITopologyStartNodeID, DomainElementTableNameConstants.HMIDataSetTopology).GetValue(elementID));
+                            int startNodeId = (int)(DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).DomainElementField(DomainElementFieldConstants.HMITopologyStartNodeID, DomainElementTableNameConstants.HMIDataSetTopology).GetValue(elementID));
 
                             // The flow is directed relative to the start node read above, so a
                             // negative value maps to Negative and a positive one to Positive.

@@ -50,13 +50,13 @@ namespace Syrofen.Calculations.Melrevik.Domain
 					case "BasicDepthResults_Depth":
 						// Manholes report the inflow-side bounding depth from the node results
 						// rather than a basic depth field.
-						if (this.StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementTypes.Manhole)
+						if (this.StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.ManholeElementManager)
 						{
 							if (gravityOutputReader.IsGravityNodeValid(elementID) == false)
 								return double.NaN;
 							return gravityOutputReader.GetDoubleResult(0, ElementResultType.GravityNode, elementID, "BoundingDepthResults_DepthIn");
 						}
-						else if (this.StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementTypes.CatchBasin || this.StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementTypes.GVFCatchBasin)
+						else if (this.StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.CatchBasinElementManager || this.StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.CatchBasinElementManager)
 						{
 							// Catch basins need both a valid node in the file and a gravity pipe
 							// connection before a depth is shown.

@@ -78,7 +78,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 					case "GutterFlowResults_StopFlow":
 						// Only gutters have start and stop nodes in the topology fields read
 						// below.
-						if ((int)DomainElementTypes.Gutter != ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID))
+						if ((int)DomainElementType.GutterLinkElementManager != ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID))
 							return double.NaN;
 
 						IResultRecordDataBroker systemFlowResultsRecordDataBroker = ResultDataConnection.ResultRecordDataBroker("GVFSystemFlowResults");
@@ -113,12 +113,12 @@ namespace Syrofen.Calculations.Melrevik.Domain
 
 				// Gutters report the total gutter flow from the gutter results record instead of a
 				// conduit result.
-				if ((int)DomainElementTypes.Gutter == ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID))
+				if ((int)DomainElementType.GutterLinkElementManager == ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID))
 				{
 					IResultRecordDataBroker inletSystemFlowResultsRecordDataBroker = ResultDataConnection.ResultRecordDataBroker("GVFGutterResults");
 					return (double)inletSystemFlowResultsRecordDataBroker.GetValue(elementID, scenarioID, "GVFGutterResults_GutterTotalFlow", timeStep);
 				}
-				else if ((int)DomainElementTypes.StreetConnectionLink == ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID))
+				else if ((int)DomainElementType.StreetConnectionLink == ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID))
 				{
 					return gravityOutputReader.GetDoubleResult(0, ElementResultType.StreetConnectionLinkResult, elementID, fieldTypeName);
 				}
@@ -143,7 +143,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 			{
 				if (m_GutterStartIDField == null)
 				{
-					IDomainElementManager elementManager = this.StormSewerResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementTypes.Gutter);
+					IDomainElementManager elementManager = this.StormSewerResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager);
 					m_GutterStartIDField = elementManager.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
 				}
 				return m_GutterStartIDField;
@@ -156,7 +156,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 			{
 				if (m_GutterStopIDField == null)
 				{
-					IDomainElementManager elementManager = this.StormSewerResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementTypes.Gutter);
+					IDomainElementManager elementManager = this.StormSewerResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager);
 					m_GutterStopIDField = elementManager.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
 				}
 				return m_GutterStopIDField;

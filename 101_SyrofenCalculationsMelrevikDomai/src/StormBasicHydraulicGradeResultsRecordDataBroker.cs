@@ -60,7 +60,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 
 				// Manholes use the inflow-side bounding grade line even without a pipe connection
 				// check.
-				if (this.StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementTypes.Manhole)
+				if (this.StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.ManholeElementManager)
 				{
 
 					if (gravityOutputReader.IsGravityNodeValid(elementID))
@@ -68,7 +68,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 					return double.NaN;
 				}
 
-				else if (this.StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementTypes.CatchBasin &&
+				else if (this.StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.CatchBasinElementManager &&
 					gravityOutputReader.IsGravityNodeValid(elementID))
 				{
 					//catchbasin with no pipe connection should not show any gravity result.
@@ -77,7 +77,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 					return gravityOutputReader.GetDoubleResult(0, ElementResultType.GravityNode, elementID, "BoundingHydraulicGradeResults_HydraulicGradeLineIn"); //catchbasin basic and gvf is a Node output, not catchment output.
 
 				}
-				else if (this.StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementTypes.GVFCatchment)
+				else if (this.StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.CatchmentElementManager)
 				{
 					return double.NaN; //catchment basic and gvf is a Node output, not catchment output.
 				}

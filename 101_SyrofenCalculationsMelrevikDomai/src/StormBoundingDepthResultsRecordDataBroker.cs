@@ -39,7 +39,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
             {
               // A structure with no gravity pipe attached has no meaningful entry depth, so NaN is
               // returned instead of whatever the reader holds for it.
-              if (!ResultDataConnection.HasGravityPipeConnection(elementID))
+              if (!((GravityResultDataConnectionBase)ResultDataConnection).HasGravityPipeConnection(elementID))
                 return double.NaN;
               else
                 return reader.GetDoubleResult(0, ElementResultType.GravityNode, elementID, fieldTypeName);
@@ -51,15 +51,15 @@ namespace Syrofen.Calculations.Melrevik.Domain
             // A flow source that the reader also knows as a boundary takes the plain depth from
             // "BasicDepthResults" for both entry and exit, at the requested time step.
             if (reader.IsBoundaryValid(elementID)
-              && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)ModelingElementType.StormNodeFlowSource)
+              && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.Headwall)
             {
               IResultRecordDataBroker depthDataBroker = (IResultRecordDataBroker)ResultDataConnection.ResultRecordDataBroker("BasicDepthResults");
               return depthDataBroker.GetValue(elementID, scenarioID, "BasicDepthResults_Depth", timeStep);
             }
 
-            else if (StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)ModelingElementType.StormNodeFlowSource)
+            else if (StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.Headwall)
             {
-              HmIDCollection LinkID = ResultDataConnection.DomainDataSet.GetOutcomingLinkIDsFromNode(elementID);
+              HmIDCollection LinkID = ((IDomainDataSetSearch)ResultDataConnection.DomainDataSet).GetOutcomingLinkIDsFromNode(elementID);
               if (LinkID.Count > 0)
               {
                 int StartNodeID = 0;
@@ -82,7 +82,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
           case "BoundingDepthResults_DepthOut":
             if (reader.IsGravityNodeValid(elementID))
             {
-              if (!ResultDataConnection.HasGravityPipeConnection(elementID))
+              if (!((GravityResultDataConnectionBase)ResultDataConnection).HasGravityPipeConnection(elementID))
                 return double.NaN;
               else
                 return reader.GetDoubleResult(0, ElementResultType.GravityNode, elementID, fieldTypeName);
@@ -92,15 +92,15 @@ namespace Syrofen.Calculations.Melrevik.Domain
               return reader.GetDoubleResult(0, ElementResultType.Conduit, elementID, fieldTypeName);
 
             if (reader.IsBoundaryValid(elementID)
-              && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)ModelingElementType.StormNodeFlowSource)
+              && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.Headwall)
             {
               IResultRecordDataBroker depthDataBroker = (IResultRecordDataBroker)ResultDataConnection.ResultRecordDataBroker("BasicDepthResults");
               return depthDataBroker.GetValue(elementID, scenarioID, "BasicDepthResults_Depth", timeStep);
             }
 
-            else if (StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)ModelingElementType.StormNodeFlowSource)
+            else if (StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.Headwall)
             {
-              HmIDCollection LinkID = ResultDataConnection.DomainDataSet.GetOutcomingLinkIDsFromNode(elementID);
+              HmIDCollection LinkID = ((IDomainDataSetSearch)ResultDataConnection.DomainDataSet).GetOutcomingLinkIDsFromNode(elementID);
               if (LinkID.Count > 0)
               {
                 int StartNodeID = 0;
@@ -157,7 +157,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
       switch (fieldTypeName)
       {
         case "BoundingDepthResults_DepthOut":
-          int? catchBasinID = (int?)StormSewerResultDataConnection.DomainDataSet.DomainElementManager((int)ModelingElementType.CatchBasinGutter).DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology").GetValue(elementID);
+          int? catchBasinID = (int?)StormSewerResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager).DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology").GetValue(elementID);
           // A gutter with no stop node yields NaN instead of a lookup on a missing catch basin.
           if (catchBasinID != null)
           {

@@ -33,7 +33,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 
             if (reader.IsGravityNodeValid(elementID))
             {
-              if (!ResultDataConnection.HasGravityPipeConnection(elementID))
+              if (!((GravityResultDataConnectionBase)ResultDataConnection).HasGravityPipeConnection(elementID))
                 return double.NaN;
 
               // The calculation options of the "IxsalioProductEngine" decide which structure loss
@@ -41,7 +41,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
               IScenario currentScenario = (IScenario)CurrentDataSet.ScenarioManager.Element(scenarioID);
               IField structureLossModeField = CurrentDataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine").CalculationOptionsField("StructureLossMode");
 
-              bool usePreUrbonisLossMethod = ((int)structureLossModeField.GetValue(currentScenario.CalculationOptionsID("IxsalioProductEngine")) == (int)StormSewerModelConstants.StructureLossModeType.PreUrbonis);
+              bool usePreUrbonisLossMethod = ((int)structureLossModeField.GetValue(currentScenario.CalculationOptionsID("IxsalioProductEngine")) == (int)Syrofen.Calculations.GVFSolver.StructureLossMode.PreUrbonis);
               // In this mode the entry energy is the entry hydraulic grade plus entry velocity
               // head. For example, RENDATIA 100.0 with v = 8.02 gives 100.0 + 64.32/64.4 ≈ 101.0 when g
               // is 32.2.
@@ -63,11 +63,11 @@ namespace Syrofen.Calculations.Melrevik.Domain
               if (depthIn  <= 0.001)
                 network_EnergyOut = nodeOHG;
               int elementTypeID = ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
-              IField headlossMethodField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HeadlossMethod", (int)ModelingElementType.NetworkNode, elementTypeID);
+              IField headlossMethodField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HeadlossMethod", (int)AlternativeType.HeadlossAlternative, elementTypeID);
 
               // Flow sources and boundary conditions take no structure headloss, so they return
               // the exit energy unchanged.
-              if (elementTypeID == (int)ModelingElementType.StormNodeFlowSource || elementTypeID == (int)ModelingElementType.BoundaryCondition)
+              if (elementTypeID == (int)DomainElementType.Headwall || elementTypeID == (int)DomainElementType.OutfallElementManager)
                 return network_EnergyOut;
 
               HeadlossMethodType methodType = (HeadlossMethodType)headlossMethodField.GetValue(elementID);
@@ -93,7 +93,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
             }
 
             if (reader.IsBoundaryValid(elementID)
-              && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)ModelingElementType.StormNodeFlowSource)
+              && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.Headwall)
             {
               // A flow source that is also a boundary reports the single basic energy grade for
               // both entry and exit.
@@ -101,9 +101,9 @@ namespace Syrofen.Calculations.Melrevik.Domain
               return energyGradeLineDataBroker.GetValue(elementID, scenarioID, StormSewerOutputConstants.BasicEnergyGradeLineResults_EnergyGradeLine, timeStep);
             }
 
-            else if (StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)ModelingElementType.StormNodeFlowSource)
+            else if (StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.Headwall)
             {
-              HmIDCollection LinkID = ResultDataConnection.DomainDataSet.GetOutcomingLinkIDsFromNode(elementID);
+              HmIDCollection LinkID = ((IDomainDataSetSearch)ResultDataConnection.DomainDataSet).GetOutcomingLinkIDsFromNode(elementID);
               if (LinkID.Count > 0)
               {
                 int StartNodeID = 0;
@@ -125,13 +125,13 @@ namespace Syrofen.Calculations.Melrevik.Domain
 
             if (reader.IsGravityNodeValid(elementID))
             {
-              if (!ResultDataConnection.HasGravityPipeConnection(elementID))
+              if (!((GravityResultDataConnectionBase)ResultDataConnection).HasGravityPipeConnection(elementID))
                 return double.NaN;
 
               IScenario currentScenario = (IScenario)CurrentDataSet.ScenarioManager.Element(scenarioID);
               IField structureLossModeField = CurrentDataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine").CalculationOptionsField("StructureLossMode");
 
-              bool usePreUrbonisLossMethod = ((int)structureLossModeField.GetValue(currentScenario.CalculationOptionsID("IxsalioProductEngine")) == (int)StormSewerModelConstants.StructureLossModeType.PreUrbonis);
+              bool usePreUrbonisLossMethod = ((int)structureLossModeField.GetValue(currentScenario.CalculationOptionsID("IxsalioProductEngine")) == (int)Syrofen.Calculations.GVFSolver.StructureLossMode.PreUrbonis);
               // The exit value here matches the default branch below, apart from the low-depth
               // cutoff.
               if (usePreUrbonisLossMethod)
@@ -163,15 +163,15 @@ namespace Syrofen.Calculations.Melrevik.Domain
             }
 
             if (reader.IsBoundaryValid(elementID)
-              && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)ModelingElementType.StormNodeFlowSource)
+              && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.Headwall)
             {
               IResultRecordDataBroker energyGradeLineDataBroker = ResultDataConnection.ResultRecordDataBroker("BasicEnergyGradeLineResults");
               return energyGradeLineDataBroker.GetValue(elementID, scenarioID, StormSewerOutputConstants.BasicEnergyGradeLineResults_EnergyGradeLine, timeStep);
             }
 
-            else if (StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)ModelingElementType.StormNodeFlowSource)
+            else if (StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.Headwall)
             {
-              HmIDCollection LinkID = ResultDataConnection.DomainDataSet.GetOutcomingLinkIDsFromNode(elementID);
+              HmIDCollection LinkID = ((IDomainDataSetSearch)ResultDataConnection.DomainDataSet).GetOutcomingLinkIDsFromNode(elementID);
               if (LinkID.Count > 0)
               {
                 int StartNodeID = 0;

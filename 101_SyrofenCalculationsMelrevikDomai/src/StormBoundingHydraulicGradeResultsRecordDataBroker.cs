@@ -33,7 +33,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
             if (reader.IsGravityNodeValid(elementID))
             {
               // A structure without a gravity pipe connection gets NaN for both entry and exit.
-              if (!ResultDataConnection.HasGravityPipeConnection(elementID))
+              if (!((GravityResultDataConnectionBase)ResultDataConnection).HasGravityPipeConnection(elementID))
                 return double.NaN;
               else
                 return reader.GetDoubleResult(0, ElementResultType.GravityNode, elementID, fieldTypeName);
@@ -45,15 +45,15 @@ namespace Syrofen.Calculations.Melrevik.Domain
             // A flow source that is also a boundary reports the basic hydraulic grade for both
             // sides, at the requested time step.
             if (reader.IsBoundaryValid(elementID)
-              && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)ModelingElementType.StormNodeFlowSource)
+              && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.Headwall)
             {
               IResultRecordDataBroker hydraulicGradeDataBroker = ResultDataConnection.ResultRecordDataBroker("BasicHydraulicGradeResults");
               return hydraulicGradeDataBroker.GetValue(elementID, scenarioID, StormSewerOutputConstants.BasicHydraulicGradeResults_HydraulicGrade, timeStep);
             }
 
-            else if (StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)ModelingElementType.StormNodeFlowSource)
+            else if (StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.Headwall)
             {
-              HmIDCollection LinkID = ResultDataConnection.DomainDataSet.GetOutcomingLinkIDsFromNode(elementID);
+              HmIDCollection LinkID = ((IDomainDataSetSearch)ResultDataConnection.DomainDataSet).GetOutcomingLinkIDsFromNode(elementID);
               if (LinkID.Count > 0)
               {
                 int StartNodeID = 0;

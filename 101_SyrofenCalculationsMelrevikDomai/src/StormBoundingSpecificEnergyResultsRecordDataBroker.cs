@@ -31,7 +31,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
           case "BoundingSpecificEnergyResults_SpecificEnergyIn":
             if (reader.IsGravityNodeValid(elementID))
             {
-              if (!ResultDataConnection.HasGravityPipeConnection(elementID))
+              if (!((GravityResultDataConnectionBase)ResultDataConnection).HasGravityPipeConnection(elementID))
                 return double.NaN;
               else
               {
@@ -52,7 +52,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
             }
 
             if (reader.IsBoundaryValid(elementID)
-              && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)ModelingElementType.StormNodeFlowSource)
+              && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.Headwall)
             {
               // A boundary flow source computes its own specific energy from the boundary
               // condition's basic depth and velocity, the same value for entry and exit.
@@ -64,9 +64,9 @@ namespace Syrofen.Calculations.Melrevik.Domain
               return depth + (velocity * velocity) / (2.0 * GRAVITY_ACCELERATION_US);
             }
 
-            else if (StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)ModelingElementType.StormNodeFlowSource)
+            else if (StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.Headwall)
             {
-              HmIDCollection LinkID = ResultDataConnection.DomainDataSet.GetOutcomingLinkIDsFromNode(elementID);
+              HmIDCollection LinkID = ((IDomainDataSetSearch)ResultDataConnection.DomainDataSet).GetOutcomingLinkIDsFromNode(elementID);
               if (LinkID.Count > 0)
               {
                 int StartNodeID = 0;
@@ -86,7 +86,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
           case "BoundingSpecificEnergyResults_SpecificEnergyOut":
             if (reader.IsGravityNodeValid(elementID))
             {
-              if (!ResultDataConnection.HasGravityPipeConnection(elementID))
+              if (!((GravityResultDataConnectionBase)ResultDataConnection).HasGravityPipeConnection(elementID))
                 return double.NaN;
               else
               {
@@ -106,7 +106,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
             }
 
             if (reader.IsBoundaryValid(elementID)
-              && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)ModelingElementType.StormNodeFlowSource)
+              && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.Headwall)
             {
               double depth = reader.GetDoubleResult(timeStep, ElementResultType.Boundary, elementID, "BasicDepthResults_Depth");
               double velocity = reader.GetDoubleResult(timeStep, ElementResultType.Boundary, elementID, "BasicVelocityResults_Velocity");
@@ -116,9 +116,9 @@ namespace Syrofen.Calculations.Melrevik.Domain
               return depth + (velocity * velocity) / (2.0 * GRAVITY_ACCELERATION_US);
             }
 
-            else if (StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)ModelingElementType.StormNodeFlowSource)
+            else if (StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.Headwall)
             {
-              HmIDCollection LinkID = ResultDataConnection.DomainDataSet.GetOutcomingLinkIDsFromNode(elementID);
+              HmIDCollection LinkID = ((IDomainDataSetSearch)ResultDataConnection.DomainDataSet).GetOutcomingLinkIDsFromNode(elementID);
               if (LinkID.Count > 0)
               {
                 int StartNodeID = 0;

@@ -48,7 +48,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
         // The stop-end spread is the spread at the catch basin the gutter ends at. NaN is returned
         // when the gutter has no stop node.
         case "BoundingTopWidthResults_StopTopWidth":
-          int? catchBasinID = (int?)StormSewerResultDataConnection.DomainDataSet.DomainElementManager((int)ModelingElementType.CatchBasinGutter).DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology").GetValue(elementID);
+          int? catchBasinID = (int?)StormSewerResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager).DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology").GetValue(elementID);
           if (catchBasinID != null)
           {
             IResultRecordDataBroker catchBasinGutterDataBroker = StormSewerResultDataConnection.ResultRecordDataBroker(StormSewerOutputConstants.CatchBasinGutterResults);

@@ -34,11 +34,11 @@ namespace Syrofen.Calculations.Melrevik.Domain
                         case "CatchBasinGutterResults_Depth":
                             // Depth and spread are only given for inlet-type nodes; other valid
                             // gravity nodes fall through to NaN.
-                            if(ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)SystemDomainElementTypeIndex.Sewerimlet)
+                            if(ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.CatchBasinElementManager)
                                 return GetGutterDepth(outputReader, elementID, scenarioID, timeStep);
                             break;
                         case "CatchBasinGutterResults_Spread":
-                            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)SystemDomainElementTypeIndex.Sewerimlet)
+                            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.CatchBasinElementManager)
                                 return GetGutterSpread(outputReader, elementID, scenarioID, timeStep);
                             break;
                     }
@@ -50,7 +50,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
                         case "CatchBasinGutterResults_Spread":
                             // Unlike the node path, this reads the GutterFlow result type at the
                             // requested time step.
-                            return outputReader.GetDoubleResult(timeStep, ElementResultType.GutterFlow, elementID, "CatchBasinGutterResults_Spread");
+                            return outputReader.GetDoubleResult(timeStep, ElementResultType.GutterLink, elementID, "CatchBasinGutterResults_Spread");
                     }
                 }
             }

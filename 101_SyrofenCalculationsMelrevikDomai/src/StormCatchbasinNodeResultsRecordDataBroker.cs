@@ -67,10 +67,10 @@ namespace Syrofen.Calculations.Melrevik.Domain
         /// </summary>
         protected override void InitializeFields()
         {
-            base.AddAlternativeField("Physical_DitchBottomWidth", SystemDomainElementTypeIndex.Sewerimlet, AlternativeTypeIndex.ScenarioInputData);
-            base.AddAlternativeField("Physical_DitchSideSlope", SystemDomainElementTypeIndex.Sewerimlet, AlternativeTypeIndex.ScenarioInputData);
-            base.AddAlternativeField("InletType", SystemDomainElementTypeIndex.Sewerimlet, AlternativeTypeIndex.ScenarioInputData);
-            base.AddAlternativeField("CatalogInletType_InletID", SystemDomainElementTypeIndex.Sewerimlet, AlternativeTypeIndex.ScenarioInputData);
+            base.AddAlternativeField("Physical_DitchBottomWidth", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative);
+            base.AddAlternativeField("Physical_DitchSideSlope", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative);
+            base.AddAlternativeField("InletType", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative);
+            base.AddAlternativeField("CatalogInletType_InletID", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative);
         }
 
         /// <summary>

@@ -84,11 +84,11 @@ namespace Syrofen.Calculations.Melrevik.Domain
 		{
 			base.InitializeFields();
 
-            m_FieldManager.Add("Hydrologic_OutflowNode", base.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Hydrologic_OutflowNode", "Hydrologic", "Catchment", AlternativeTypeIndex.Existing));
-            m_FieldManager.Add("RationalMethodType_RationalCCoefficient", base.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("RationalMethodType_RationalCCoefficient", "Hydrologic", "Catchment", AlternativeTypeIndex.Existing));
-            m_FieldManager.Add("Hydrologic_UseScaledArea", base.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Hydrologic_UseScaledArea", "Hydrologic", "Catchment", AlternativeTypeIndex.Existing));
+            m_FieldManager.Add("Hydrologic_OutflowNode", base.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Hydrologic_OutflowNode", "Hydrologic", "Catchment"));
+            m_FieldManager.Add("RationalMethodType_RationalCCoefficient", base.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("RationalMethodType_RationalCCoefficient", "Hydrologic", "Catchment"));
+            m_FieldManager.Add("Hydrologic_UseScaledArea", base.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Hydrologic_UseScaledArea", "Hydrologic", "Catchment"));
             // The scaled area lives in the geometry data set rather than the hydrologic one.
-            m_FieldManager.Add("HMIGeometryScaledArea", base.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIGeometryScaledArea", "HmiDataSetGeometry", "Catchment", AlternativeTypeIndex.Existing));
+            m_FieldManager.Add("HMIGeometryScaledArea", base.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIGeometryScaledArea", "HmiDataSetGeometry", "Catchment"));
 		}
 
         /// <summary>
@@ -99,13 +99,13 @@ namespace Syrofen.Calculations.Melrevik.Domain
         {
             int upstreamNodeId = ((GravityOutputHeaderReader)outputReader.Header).GetConduitUpstreamNodeId(elementID);
 
-            int altID = GetAltID(AlternativeTypeIndex.ScenarioInputData, scenarioID);
-            int existingAltID = GetAltID(AlternativeTypeIndex.Existing, scenarioID);
+            int altID = GetAltID(AlternativeType.HydrologicAlternative, scenarioID);
+            int existingAltID = GetAltID(AlternativeType.HmiDataSetGeometryAlternative, scenarioID);
 
             IField outflowNodeField = GetField("Hydrologic_OutflowNode");
             ((IAlternativeField)outflowNodeField).ActiveAlternativeID = altID;
 
-            IDomainElementManager catchmentElementManager = base.ResultDataConnection.DomainDataSet.DomainElementManager((int)SystemDomainElementTypeIndex.Catchment);
+            IDomainElementManager catchmentElementManager = base.ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
             IHmIDDelayedCollection catchmentIDsForUpstreamNode = GetElementIDsForFieldValue(outflowNodeField, upstreamNodeId, catchmentElementManager);
 
             try
@@ -126,14 +126,14 @@ namespace Syrofen.Calculations.Melrevik.Domain
                         // depending on its flag; both are read in area units.
                         if (useScaledArea)
                         {
-                            IDomainField scaledAreaField = (IDomainField)catchmentElementManager.DomainElementField("HMIGeometryScaledArea", "HmiDataSetGeometry");
-                            scaledAreaField.WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.Unitcategory.Area;
+                            IUnitizedField scaledAreaField = (IUnitizedField)catchmentElementManager.DomainElementField("HMIGeometryScaledArea", "HmiDataSetGeometry");
+                            scaledAreaField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Acres;
                             area = scaledAreaField.GetDoubleValue(catchID);
                         }
                         else
                         {
-                            IDomainField alternativeArea = (IDomainField)catchmentElementManager.DomainElementField("Hydrologic_Area", "Hydrologic");
-                            alternativeArea.WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.Unitcategory.Area;
+                            IUnitizedField alternativeArea = (IUnitizedField)catchmentElementManager.DomainElementField("Hydrologic_Area", "Hydrologic");
+                            alternativeArea.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Acres;
                             area = alternativeArea.GetDoubleValue(catchID);
                         }
 
@@ -161,13 +161,13 @@ namespace Syrofen.Calculations.Melrevik.Domain
         {
             int upstreamNodeId = ((GravityOutputHeaderReader)((GVFHeader)((GravityOutputReaderBase)outputReader).Header)).GetConduitUpstreamNodeId(elementID);
 
-            int altID = GetAltID(AlternativeTypeIndex.ScenarioInputData, scenarioID);
-            int existingAltID = GetAltID(AlternativeTypeIndex.Existing, scenarioID);
+            int altID = GetAltID(AlternativeType.HydrologicAlternative, scenarioID);
+            int existingAltID = GetAltID(AlternativeType.HmiDataSetGeometryAlternative, scenarioID);
 
             IField outflowNodeField = GetField("Hydrologic_OutflowNode");
             ((IAlternativeField)outflowNodeField).ActiveAlternativeID = altID;
 
-            IDomainElementManager catchmentElementManager = base.ResultDataConnection.DomainDataSet.DomainElementManager((int)SystemDomainElementTypeIndex.Catchment);
+            IDomainElementManager catchmentElementManager = base.ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
             IHmIDDelayedCollection catchmentIDsForUpstreamNode = GetElementIDsForFieldValue(outflowNodeField, upstreamNodeId, catchmentElementManager);
 
             try

@@ -41,17 +41,17 @@ namespace Syrofen.Calculations.Melrevik.Domain
 							else
 								return boundaryOutflow;
                         }
-                        else if (base.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)SystemDomainElementTypeIndex.Catchment)
+                        else if (base.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.CatchmentElementManager)
                         {
                             GVFCatchmentRecordDataBroker gvfCatchmentDataBroker = (GVFCatchmentRecordDataBroker)this.ResultDataConnection.ResultRecordDataBroker("GVFCatchmentResults");
                             // Catchment outflow is the GVF rational flow plus the catchment's
                             // local fixed-load flows.
                             double gvfCalculatedRationalFlow = (double)gvfCatchmentDataBroker.GetValue(elementID, scenarioID, "GVFCatchmentResults_CatchmentRationalFlow");
 
-                            double localWWF = ComputeLocalTotalOfWWFForElement(elementID, (int)SystemDomainElementTypeIndex.Catchment);
+                            double localWWF = ComputeLocalTotalOfWWFForElement(elementID, (int)DomainElementType.CatchmentElementManager);
                             return gvfCalculatedRationalFlow + localWWF;    
                         }
-                        else if(ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)SystemDomainElementTypeIndex.ConduitWeir)
+                        else if(ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.Weir)
                         {
                             HmIDCollection outgoingLinkIDs = ((IDomainDataSetSearch)ResultDataConnection.DomainDataSet).GetOutcomingLinkIDsFromNode(elementID);
 
@@ -84,15 +84,15 @@ namespace Syrofen.Calculations.Melrevik.Domain
 		{
 			double totalUpstreamLateralFlow = 0;
 			IDomainDataSetSearch outfallSearch = (IDomainDataSetSearch)this.ResultDataConnection.DomainDataSet;
-			IDomainElementManager lateralManager = this.ResultDataConnection.DomainDataSet.DomainElementManager((int)SystemDomainElementTypeIndex.LateralInflow);
+			IDomainElementManager lateralManager = this.ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.LateralLinkElementManager);
 			IResultTimeVariantField lateralInflowResults = (IResultTimeVariantField)lateralManager.ResultField("LateralInflowResults_TotalLateralInflow", "LateralInflowResults");
-			lateralInflowResults.WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.Unitcategory.Flow;
+			((IUnitizedField)lateralInflowResults).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 			HmIDCollection upstreamLinks = outfallSearch.GetIncomingLinkIDsToNode(outfallID);
 			for (int i = 0; i < upstreamLinks.Count; i++)
 			{
 				int upstreamLink = upstreamLinks[i];
 				int elementType = this.ResultDataConnection.DomainDataSet.DomainElementTypeID(upstreamLink);
-				if(elementType == (int)SystemDomainElementTypeIndex.LateralLink || elementType == (int)SystemDomainElementTypeIndex.ConduitFlapgate || elementType == (int)SystemDomainElementTypeIndex.ConduitPump)
+				if(elementType == (int)DomainElementType.LateralLinkElementManager || elementType == (int)DomainElementType.ConduitFlapgate || elementType == (int)DomainElementType.PumpElementManager)
 				{
                     double lateralFlow = (double)lateralInflowResults.GetValue(upstreamLink, scenarioID, activeTimeStep);
 					if (!double.IsNaN(lateralFlow) && lateralFlow > 0)
@@ -129,11 +129,11 @@ namespace Syrofen.Calculations.Melrevik.Domain
                     InflowTypeEnum inflowType = (InflowTypeEnum)inflowTypeField.GetValue(i);
 
                     // currently only fixed loads produce WWF
-                    if (inflowType == InflowTypeEnum.Fixed)
+                    if (inflowType == InflowTypeEnum.FixedLoadType)
                     {
                         IField fixedLoadWWFfield = collection.Field("FixedLoadType_FixedLoad");
 
-                        ((IUnitizedField)fixedLoadWWFfield).WorkingUnitIndex = (UnitConversionManager.UnitIndex)(UnitConversionManager.Unitcategory.Flow);
+                        ((IUnitizedField)fixedLoadWWFfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
                         double val = (double)fixedLoadWWFfield.GetValue(i); 
                         // Zero or negative fixed loads are left out of the total.

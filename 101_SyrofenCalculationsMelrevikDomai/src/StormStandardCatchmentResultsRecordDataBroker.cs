@@ -48,13 +48,13 @@ namespace Syrofen.Calculations.Melrevik.Domain
             if (tcResultDataConnection.CalculationOptionsRetriever != null)
             {
                 minimumTc = tcResultDataConnection.CalculationOptionsRetriever.MinimumTc(
-                    SyrofenSupport.Units.UnitConversionManager.UnitIndex.em_min,scenarioID);
+                    SyrofenSupport.Units.UnitConversionManager.UnitIndex.Minutes,scenarioID);
             }
 
             double calculatedTc = TcDataListReader.Compute(elementID, 
                 base.ResultDataConnection.DomainDataSet, 
                 GetRainfallCurve(elementID,scenarioID), 
-                SyrofenSupport.Units.UnitConversionManager.UnitIndex.em_min);
+                SyrofenSupport.Units.UnitConversionManager.UnitIndex.Minutes);
             
             return Math.Max(minimumTc, calculatedTc);
         }

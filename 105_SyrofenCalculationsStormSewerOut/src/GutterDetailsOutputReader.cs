@@ -21,6 +21,8 @@ namespace Syrofen.Calculations.StormSewer.OutputReader
 		HydrographCollection,
 		// A kind the sewer reader (099) names; nothing in this file holds its results.
 		PumpStation,
+		// Street connection links, whose results 101's basic flow broker reads; numbered away.
+		StreetConnectionLinkResult = 101001,
 	}
 
 

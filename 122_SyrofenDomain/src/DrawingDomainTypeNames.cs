@@ -64,7 +64,10 @@ namespace Syrofen.Domain
 	public enum DomainElementTypeConstants
 	{
 		SteadyStateDemandJunction = -1440,
-		ModifiedDemandJunction = -1441
+		ModifiedDemandJunction = -1441,
+		// Link kinds 101's result connection gives a flow direction for beside conduits (another version's storm
+		// conduits, culverts and weirs); none plainly a member of DomainElementType, numbered away.
+		StormConduit = -101001, Culvert = -101002, Weir = -101003
 	}
 
 	public enum ExtendedElementType

@@ -47,5 +47,7 @@ public enum VolumeTypeEnum
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
         SIPondVolume = 10701,
         // Kinds 090's culvert headwater and tailwater range library names that give no range (but the default volumetric one); numbered away from the others.
-        DefaultVolumetric = 90001, PondSchematic = 90002, Hydrograph = 90003, ExpansionSchematicHydrograph = 90004, Custom = 90005
+        DefaultVolumetric = 90001, PondSchematic = 90002, Hydrograph = 90003, ExpansionSchematicHydrograph = 90004, Custom = 90005,
+        // A conical volume function and the PPK storage, whose top and bottom 101's surface-structure broker reads; numbered away.
+        ConicalFunction = 101001, PPK = 101002
 }

@@ -72,6 +72,8 @@ namespace Syrofen.Domain.StormSewer
 		Structure = 72,
         // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
         HECEnergyThirdEdition = 76005,
-        HEC22MomentumBased = 76006
+        HEC22MomentumBased = 76006,
+        // The headloss method for which 101's bounding energy broker takes the entry grade plus the exit velocity head; numbered away.
+        OhioErronstine = 101001
     }
 }
