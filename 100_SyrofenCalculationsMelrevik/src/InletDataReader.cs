@@ -11,6 +11,9 @@ using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
+using SupportInletTypeEnum = Syrofen.Domain.LibraryObjects.InletType;
+using GrateTypeEnum = Syrofen.Domain.LibraryObjects.GrateTypeType;
+using CurbInletThroatTypeEnum = Syrofen.Domain.LibraryObjects.CurbInletThroatType;
 
 namespace Syrofen.Calculations.Melrevik
 {

@@ -40,10 +40,10 @@ namespace Syrofen.Calculations.Melrevik.Validation
 			int nodeTypeId = domainDataSet.DomainElementTypeID(nodeId);
 			if (nodeTypeId == (int)DomainElementTypeEnum.OutfallElementManager || nodeTypeId == (int)DomainElementTypeEnum.JunctionBoundary)
 			{
-				IField boundaryTypeField = domainDataSet.FieldManager.DomainElementField("BoundaryConditionType", (int)DomainElementTypeEnum.OutfallElementManager, nodeTypeId);
+				IField boundaryTypeField = domainDataSet.FieldManager.DomainElementField("BoundaryConditionType", (int)AlternativeType.BoundaryConditionAlternative, nodeTypeId);
 				if ((BoundaryConditionTypeEnum)boundaryTypeField.GetValue(nodeId) == BoundaryConditionTypeEnum.BoundaryElementType)
 				{
-					IField boundaryObjectIdField = domainDataSet.FieldManager.DomainElementField("BoundaryElementType_ElementID", (int)DomainElementTypeEnum.OutfallElementManager, nodeTypeId);
+					IField boundaryObjectIdField = domainDataSet.FieldManager.DomainElementField("BoundaryElementType_ElementID", (int)AlternativeType.BoundaryConditionAlternative, nodeTypeId);
 					object boundaryObjectIdObj = boundaryObjectIdField.GetValue(nodeId);
 					// A missing or nonexistent boundary element is fatal and is reported on the
 					// node, not the gutter.
