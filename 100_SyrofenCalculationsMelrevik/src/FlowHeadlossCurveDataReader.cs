@@ -29,9 +29,9 @@ namespace Syrofen.Calculations.Melrevik
          // Working units are set before GetValues below so the values come back in domain flow and
          // pressure units. Setting them after the read would not affect the values already read.
          Syrofen.Support.Support.IField flowField = curveFields.Field("GenericFlowHeadlossCurve_Flow");
-         ((Syrofen.Domain.IUnitizedField)flowField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitIndexDomainFlow;
+         ((Syrofen.Domain.IUnitizedField)flowField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.CubicFeetPerSecond;
          Syrofen.Support.Support.IField headlossField = curveFields.Field("GenericFlowHeadlossCurve_Headloss");
-         ((Syrofen.Domain.IUnitizedField)headlossField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitIndexDomainPressure;
+         ((Syrofen.Domain.IUnitizedField)headlossField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
 
          IDictionary flows = flowField.GetValues();
          IDictionary headlosses = headlossField.GetValues();
@@ -77,7 +77,7 @@ namespace Syrofen.Calculations.Melrevik
       {
          get
          {
-            if (m_genericHeadlossElementManager == null) m_genericHeadlossElementManager = EngineInput.DomainDataSet.SupportElementManager((int)Syrofen.Domain.DomainElementType.GenericFlowHeadlossCurve);
+            if (m_genericHeadlossElementManager == null) m_genericHeadlossElementManager = EngineInput.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.GenericHeadlossElementManager);
             return m_genericHeadlossElementManager;
          }
       }

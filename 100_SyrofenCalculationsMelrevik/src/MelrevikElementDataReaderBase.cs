@@ -52,7 +52,7 @@ namespace Syrofen.Calculations.Melrevik
             get
             {
                 if (m_labelField == null)
-                    m_labelField = EngineInput.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Node, 0);
+                    m_labelField = EngineInput.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 0);
                 return m_labelField;
             }
         }

@@ -149,7 +149,7 @@ namespace Syrofen.Calculations.Melrevik
                 // The field is looked up on first use and cached, so later reads skip the domain
                 // lookup. The lookup reads the Sag element manager, not the manhole manager.
                 if (m_fieldIsUserDefinedGutterLength == null)
-                    m_fieldIsUserDefinedGutterLength = EngineInput.DomainDataSet.DomainElementManager(ElementType.Sag).DomainElementField("Physical_IsUserDefinedLength", "Physical");
+                    m_fieldIsUserDefinedGutterLength = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).DomainElementField("Physical_IsUserDefinedLength", "Physical");
                 return m_fieldIsUserDefinedGutterLength;
             }
         }
@@ -159,7 +159,7 @@ namespace Syrofen.Calculations.Melrevik
             get
             {
                 if (m_fieldUserDefinedGutterLength == null)
-                    m_fieldUserDefinedGutterLength = EngineInput.DomainDataSet.DomainElementManager(ElementType.Sag).DomainElementField("Physical_UserDefinedLength", "Physical");
+                    m_fieldUserDefinedGutterLength = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).DomainElementField("Physical_UserDefinedLength", "Physical");
                 return m_fieldUserDefinedGutterLength;
             }
         }
@@ -172,7 +172,7 @@ namespace Syrofen.Calculations.Melrevik
                 // manager under the "HmiDataSetGeometry" group. The backing member keeps the "Is"
                 // prefix even though the property holds a scaled length, not a flag.
                 if (m_fieldIsHMIGeometryScaledGutterLength == null)
-                    m_fieldIsHMIGeometryScaledGutterLength = EngineInput.DomainDataSet.DomainElementManager(ElementType.Channel).DomainElementField("HMIGeometryScaledLength", "HmiDataSetGeometry");
+                    m_fieldIsHMIGeometryScaledGutterLength = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.ChannelElementManager).DomainElementField("HMIGeometryScaledLength", "HmiDataSetGeometry");
 
                 return m_fieldIsHMIGeometryScaledGutterLength;
             }
