@@ -58,16 +58,16 @@ namespace Syrofen.Calculations.Melrevik
 			nodeIdInletMaximumRationalFlowMap = new Hashtable();
 			catchmentList = new ArrayList();
 
-			IField modelingElementOutflowNodeField = EngineInput.DomainDataSet.FieldManager.DomainElementField( "Hydrologic_OutflowNode", (int)AlternativeType.Steady_SystemFlowElements, (int)DomainElementType.Catchment );
+			IField modelingElementOutflowNodeField = EngineInput.DomainDataSet.FieldManager.DomainElementField( "Hydrologic_OutflowNode", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager );
 			IDictionary outflowNodeIdDic = modelingElementOutflowNodeField.GetValues();
 
-			IField modelingElementLabelField = EngineInput.DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.DomainElement, (int)DomainElementType.Catchment );
+			IField modelingElementLabelField = EngineInput.DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.DomainElement, (int)DomainElementType.CatchmentElementManager );
 			IDictionary labelDic = modelingElementLabelField.GetValues();
 
             IFieldCollectionDataReader melrevikDataReader = EngineInput.GetDomainElementDataReader( "Hydrologic", "Catchment", new string[] { "Hydrologic_OutflowNode", "Hydrologic_Area", "Hydrologic_UseScaledArea" } );
 
             IDictionary outflowNodeIdReaderDic = melrevikDataReader.GetValues( "Hydrologic_OutflowNode" );
-            IDictionary areaDic = melrevikDataReader.GetValues( "Hydrologic_Area", UnitConversionManager.UnitIndex.Area );
+            IDictionary areaDic = melrevikDataReader.GetValues( "Hydrologic_Area", UnitConversionManager.UnitIndex.Acres );
             IDictionary useScaledAreaDic = melrevikDataReader.GetValues( "Hydrologic_UseScaledArea" );
 
 
@@ -77,7 +77,7 @@ namespace Syrofen.Calculations.Melrevik
             IDictionary rationalUKCCoefficientDic = useScaledAreaMelrevikDataReader.GetValues( "Hydrologic_Cv" );
             IDictionary areaDefinitionDic = useScaledAreaMelrevikDataReader.GetValues( "AreaDefinitionType" );
 
-            ( (IUnitizedField)ScaledAreaField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
+            ( (IUnitizedField)ScaledAreaField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
             IDictionary scaledAreaDic = ScaledAreaField.GetValues();
 
             IDictionary isActiveDic = IsActiveField.GetValues();
@@ -89,7 +89,7 @@ namespace Syrofen.Calculations.Melrevik
             IDictionary runoffMethodTypeEnumDic = runoffMethodTypeEnumField.GetValues();
 
 
-            double minTc = GetMinTc( UnitConversionManager.UnitIndex.Time );
+            double minTc = GetMinTc( UnitConversionManager.UnitIndex.Minutes );
             double returnEvent = EngineDataReader.RainfallDataReader.ReturnEvent;
             bool restrictFrequencyFactor = false;
             bool didRestrictFrequencyFactor = false;
@@ -126,14 +126,14 @@ namespace Syrofen.Calculations.Melrevik
                                                     (List<IUserNotification>)tcValidater.Validate( catchmentId, alternativeId, "TcDataList" );
                         CatchmentValidation.CreateUserNotification( tcNotifications.ToArray(), isValidating );
 
-                        tcDataListDic.Add( catchmentId, TcDataListReader.Compute( catchmentId, EngineInput.DomainDataSet, (IIntensityRainfallCurve)EngineDataReader.IDFRainfall, UnitConversionManager.UnitIndex.Time ) );
+                        tcDataListDic.Add( catchmentId, TcDataListReader.Compute( catchmentId, EngineInput.DomainDataSet, (IIntensityRainfallCurve)EngineDataReader.IDFRainfall, UnitConversionManager.UnitIndex.Minutes ) );
                     }
 
                     GVFCatchment gvfCatchment = new GVFCatchment();
 
                     // Only Rational and the UK modified method are supported. Modified Rational
                     // gives a warning and, outside validation, is then handled as Rational.
-                    if ( (RunoffMethodTypeEnum)runoffMethodTypeEnumDic[ catchmentId ] != RunoffMethodTypeEnum.Rational && (int)(RunoffMethodTypeEnum)runoffMethodTypeEnumDic[ catchmentId ] != UKModifiedRationalRunoffMethodType )
+                    if ( (RunoffMethodTypeEnum)runoffMethodTypeEnumDic[ catchmentId ] != RunoffMethodTypeEnum.RationalMethodType && (int)(RunoffMethodTypeEnum)runoffMethodTypeEnumDic[ catchmentId ] != UKModifiedRationalRunoffMethodType )
                     {
                         IEnumeratedField enumeratedField = (IEnumeratedField)runoffMethodTypeEnumField;
                         string activeProductFilterKey = EngineInput.DomainDataSet.DomainDataSetType().ActiveProductFilter;
@@ -141,7 +141,7 @@ namespace Syrofen.Calculations.Melrevik
                         // looked up by value. The finally block puts the filter back even if the
                         // lookup throws.
                         EngineInput.DomainDataSet.DomainDataSetType().ActiveProductFilter = null;
-                        if ( (RunoffMethodTypeEnum)runoffMethodTypeEnumDic[ catchmentId ] == RunoffMethodTypeEnum.ModifiedRational )
+                        if ( (RunoffMethodTypeEnum)runoffMethodTypeEnumDic[ catchmentId ] == RunoffMethodTypeEnum.ModifiedRationalMethodType )
                         {
                             CatchmentValidation.CreateUserNotification( NotificationLevel.Warning, catchmentId, "STMCModifiedRationalTreatedAsRational", string.Empty, new object[0], isValidating, new Unit[0], new string[0] );
                             if ( isValidating )
@@ -211,7 +211,7 @@ namespace Syrofen.Calculations.Melrevik
                     if ( areaDefinitionDic.Contains( catchmentId ) )
                     {
                         AreaDefinitionTypeEnum areaDefinitionType = (AreaDefinitionTypeEnum)areaDefinitionDic[ catchmentId ];
-                        if ( areaDefinitionType == AreaDefinitionTypeEnum.Composite )
+                        if ( areaDefinitionType == AreaDefinitionTypeEnum.Advanced )
                         {
                             // A composite area definition replaces the directly entered C with the
                             // area-weighted C of the subareas.
@@ -225,7 +225,7 @@ namespace Syrofen.Calculations.Melrevik
                         if ( areaDefinitionDic.Contains( catchmentId ) )
                         {
                             AreaDefinitionTypeEnum areaDefinitionType = (AreaDefinitionTypeEnum)areaDefinitionDic[ catchmentId ];
-                            if ( areaDefinitionType == AreaDefinitionTypeEnum.Composite )
+                            if ( areaDefinitionType == AreaDefinitionTypeEnum.Advanced )
                             {
                                 userSpecifiedRunoffCoefficient = GetCompositeCv( catchmentId, catchmentArea, isValidating );
                             }
@@ -275,7 +275,7 @@ namespace Syrofen.Calculations.Melrevik
                     {
                         if ( tc > EngineDataReader.RainfallDataReader.MaximumDuration )
                         {
-                            CatchmentValidation.CreateUserNotification( NotificationLevel.Warning, catchmentId, MessageKeys.Error_44022.ToString(), isValidating );
+                            CatchmentValidation.CreateUserNotification( NotificationLevel.Warning, catchmentId, MessageKeys.STMCatchmentTcCanNotBeLargerThanMaxDuration.ToString(), isValidating );
                         }
                     }
 
@@ -300,7 +300,7 @@ namespace Syrofen.Calculations.Melrevik
                         // call.
                         if ( !didRestrictFrequencyFactor )
                         {
-                            CatchmentValidation.CreateUserNotification( NotificationLevel.Warning, catchmentId, MessageKeys.Error_44024.ToString(), isValidating );
+                            CatchmentValidation.CreateUserNotification( NotificationLevel.Warning, catchmentId, MessageKeys.STMCatchmentRationalCIsGreaterThanOne.ToString(), isValidating );
                             didRestrictFrequencyFactor = true;
                         }
                     }
@@ -308,7 +308,7 @@ namespace Syrofen.Calculations.Melrevik
                     {
                         if ( !didRestrictFrequencyFactor )
                         {
-                            CatchmentValidation.CreateUserNotification( NotificationLevel.Caution, catchmentId, MessageKeys.Error_44126.ToString(), isValidating );
+                            CatchmentValidation.CreateUserNotification( NotificationLevel.Caution, catchmentId, MessageKeys.STMCatchmentRationalCWasGreaterThanOne.ToString(), isValidating );
                             didRestrictFrequencyFactor = true;
                         }
                     }
@@ -327,7 +327,7 @@ namespace Syrofen.Calculations.Melrevik
                         if ( minTc > SMALLVALUE )
                         {
                             if ( tc < minTc )
-                                CatchmentValidation.CreateUserNotification( NotificationLevel.Warning, catchmentId, MessageKeys.Error_44045.ToString(), isValidating );
+                                CatchmentValidation.CreateUserNotification( NotificationLevel.Warning, catchmentId, MessageKeys.STMTcLessThanMinTc.ToString(), isValidating );
 
                         }
                     }
@@ -447,7 +447,7 @@ namespace Syrofen.Calculations.Melrevik
 				if ( !StandardValidationLibrary.ValidateColumnDataIncludesValue( NotificationLevel.Error, returnEvent, returnPeriodDic ) )
 				{
 					string formatterName = ( (IDomainField)returnPeriodField ).FieldType.NumericFormatterName;
-					CatchmentValidation.CreateUserNotification( NotificationLevel.Error, calculationOptionsId, MessageKeys.Error_44128.ToString(), string.Empty, new object[] { returnEvent }, isValidating, new Unit[] { Unit.Years }, new string[] { formatterName, formatterName } );
+					CatchmentValidation.CreateUserNotification( NotificationLevel.Error, calculationOptionsId, MessageKeys.FrequencyFactorsDoesNotIncludeReturnPeriod.ToString(), string.Empty, new object[] { returnEvent }, isValidating, new Unit[] { Unit.Years }, new string[] { formatterName, formatterName } );
 					return 1.0;
 				}
 
@@ -516,7 +516,7 @@ namespace Syrofen.Calculations.Melrevik
 			IField subareaField = EngineInput.DomainDataSet.FieldManager.DomainElementField( "SubareaCollection", "Hydrologic", "Catchment" );
 			ICollectionFieldListManager subareas = (ICollectionFieldListManager)subareaField.GetValue( catchmentId );
 			IUnitizedField percentOfTotalAreaField = subareas.Field( "SubareaCollection_PercentOfTotalArea" ) as IUnitizedField;
-			percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
+			percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 			IUnitizedField runoffCoefficientField = subareas.Field( "SubareaCollection_RunoffCoefficient" ) as IUnitizedField;
 
 			double compositeC = 0;
@@ -552,14 +552,14 @@ namespace Syrofen.Calculations.Melrevik
 			IField subareaField = EngineInput.DomainDataSet.FieldManager.DomainElementField( "SubareaCollection", "Hydrologic", "Catchment" );
 			ICollectionFieldListManager subareas = (ICollectionFieldListManager)subareaField.GetValue( catchmentId );
 			IUnitizedField percentOfTotalAreaField = subareas.Field( "SubareaCollection_PercentOfTotalArea" ) as IUnitizedField;
-			percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
+			percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 			IField runoffCoefficientDefTypeField = subareas.Field( "RunoffCoefficientDefType" );
 			IUnitizedField runoffCoefficientField = (IUnitizedField)subareas.Field( "SubareaCollection_RunoffCoefficient" );
 			IUnitizedField surfaceIntendedToDrainField = (IUnitizedField)subareas.Field( "SubareaCollection_SurfaceIntendedToDrain" );
 			IUnitizedField antecedentWetnessField = (IUnitizedField)subareas.Field( "SubareaCollection_AntecedentWetness" );
-			antecedentWetnessField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CatchmentWetnessIndex;
+			antecedentWetnessField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
 			IField soilIndexField = subareas.Field( "UKSoilIndex" );
-			surfaceIntendedToDrainField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentImpervious;
+			surfaceIntendedToDrainField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
 			int count = subareas.Count;
 			double[] subareaAreas = new double[ count ];
@@ -636,20 +636,20 @@ namespace Syrofen.Calculations.Melrevik
 					// Element type 12 is reported as an invalid outflow node, even though the
 					// membership test below accepts it.
 					if ( !( (bool)nodeIsActiveField.GetValue( nodeId ) && EngineInput.DomainDataSet.Exists( nodeId ) ) || nodeTypeId == 12 )
-						CatchmentValidation.CreateUserNotification( NotificationLevel.Error, catchmentId, MessageKeys.Error_44008.ToString(), isValidating );
+						CatchmentValidation.CreateUserNotification( NotificationLevel.Error, catchmentId, MessageKeys.STMCatchmentDrainToElementNotSelected.ToString(), isValidating );
 
 					// A node is accepted as a target if it has a gravity-node ground elevation or
 					// is one of the listed element types.
 					if ( !( (IGravityNodeDataReader)EngineDataReader.ManholeDataReader ).GravityNodeGroundElevationMap.Contains( nodeId ) &&
 						!nodeIdsOfType9.Contains( nodeId ) && !nodeIdsOfType7.Contains( nodeId ) && !nodeIdsOfType800.Contains( nodeId ) &&
 						!nodeIdsOfType12.Contains( nodeId ) && !nodeIdsOfType810.Contains( nodeId ) )
-						CatchmentValidation.CreateUserNotification( NotificationLevel.Error, catchmentId, MessageKeys.Error_44008.ToString(), isValidating );
+						CatchmentValidation.CreateUserNotification( NotificationLevel.Error, catchmentId, MessageKeys.STMCatchmentDrainToElementNotSelected.ToString(), isValidating );
 				}
 				else
 				{
 					nodeId = 0;
 					if ( outflowNode == null )
-						CatchmentValidation.CreateUserNotification( NotificationLevel.Error, catchmentId, MessageKeys.Error_44008.ToString(), isValidating );
+						CatchmentValidation.CreateUserNotification( NotificationLevel.Error, catchmentId, MessageKeys.STMCatchmentDrainToElementNotSelected.ToString(), isValidating );
 					else if ( (int)outflowNode == catchmentId )
 						CatchmentValidation.CreateUserNotification( NotificationLevel.Error, catchmentId, "OutflowNodeDirectedToCatchment", isValidating );
 				}
@@ -674,7 +674,7 @@ namespace Syrofen.Calculations.Melrevik
 
 		private double LoadCatchmentWWFixedFlow( bool isValidating, int catchmentID )
 		{
-			double fixedFlow = loadWWFForElement( catchmentID, (int)DomainElementType.Catchment, isValidating );
+			double fixedFlow = loadWWFForElement( catchmentID, (int)DomainElementType.CatchmentElementManager, isValidating );
 			return fixedFlow;
 		}
 
@@ -696,10 +696,10 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField inflowTypeField = inflowList.Field( "InflowType" );
 					InflowTypeEnum inflowType = (InflowTypeEnum)inflowTypeField.GetValue( index );
-					if ( inflowType == InflowTypeEnum.FixedLoad )
+					if ( inflowType == InflowTypeEnum.FixedLoadType )
 					{
 						IField fixedLoadField = inflowList.Field( "FixedLoadType_FixedLoad" );
-						( (IUnitizedField)fixedLoadField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
+						( (IUnitizedField)fixedLoadField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 						double fixedLoad = (double)fixedLoadField.GetValue( index );
 						totalFixedLoad += fixedLoad;
 					}
@@ -736,7 +736,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if ( m_catchmentManager == null )
-					m_catchmentManager = EngineInput.DomainDataSet.DomainElementManager( (int)DomainElementType.Catchment );
+					m_catchmentManager = EngineInput.DomainDataSet.DomainElementManager( (int)DomainElementType.CatchmentElementManager );
 				return m_catchmentManager;
 			}
 		}
@@ -756,7 +756,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if ( m_outflowNodeField == null )
-					m_outflowNodeField = GetAlternativeField( "Hydrologic_OutflowNode", AlternativeType.Steady_SystemFlowElements, DomainElementType.Catchment );
+					m_outflowNodeField = GetAlternativeField( "Hydrologic_OutflowNode", AlternativeType.HydrologicAlternative, DomainElementType.CatchmentElementManager );
 				return m_outflowNodeField;
 			}
 		}
@@ -766,7 +766,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if ( m_isActiveField == null )
-					m_isActiveField = GetAlternativeField( "HMIActiveTopologyIsActive", AlternativeType.ActiveTopology, DomainElementType.Catchment );
+					m_isActiveField = GetAlternativeField( "HMIActiveTopologyIsActive", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.CatchmentElementManager );
 				return m_isActiveField;
 			}
 		}
@@ -776,7 +776,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if ( m_areaField == null )
-					m_areaField = GetAlternativeField( "Hydrologic_Area", AlternativeType.Steady_SystemFlowElements, DomainElementType.Catchment );
+					m_areaField = GetAlternativeField( "Hydrologic_Area", AlternativeType.HydrologicAlternative, DomainElementType.CatchmentElementManager );
 				return m_areaField;
 			}
 		}
@@ -786,7 +786,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if ( m_scaledAreaField == null )
-					m_scaledAreaField = GetAlternativeField( "HMIGeometryScaledArea", AlternativeType.ProductReadOnlyGeometry, DomainElementType.Catchment );
+					m_scaledAreaField = GetAlternativeField( "HMIGeometryScaledArea", AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.CatchmentElementManager );
 				return m_scaledAreaField;
 			}
 		}
@@ -796,7 +796,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if ( m_compositeCField == null )
-					m_compositeCField = GetAlternativeField( "RationalMethodType_RationalCCoefficient", AlternativeType.Steady_SystemFlowElements, DomainElementType.Catchment );
+					m_compositeCField = GetAlternativeField( "RationalMethodType_RationalCCoefficient", AlternativeType.HydrologicAlternative, DomainElementType.CatchmentElementManager );
 				return m_compositeCField;
 			}
 		}
@@ -806,7 +806,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if ( m_useScaledAreaField == null )
-					m_useScaledAreaField = GetAlternativeField( "Hydrologic_UseScaledArea", AlternativeType.Steady_SystemFlowElements, DomainElementType.Catchment );
+					m_useScaledAreaField = GetAlternativeField( "Hydrologic_UseScaledArea", AlternativeType.HydrologicAlternative, DomainElementType.CatchmentElementManager );
 				return m_useScaledAreaField;
 			}
 		}

@@ -40,7 +40,7 @@ namespace Syrofen.Calculations.Melrevik
       public IGutterLink[] LoadNonPrismaticGutters()
       {
          List<IGutterLink> gutterList = new List<IGutterLink>();
-         HmIDCollection gutterElementIDs = EngineInput.GetElementIDs(ModelingElementType.Link, (int)Syrofen.Domain.DomainElementType.Gutter);
+         HmIDCollection gutterElementIDs = EngineInput.GetElementIDs(ModelingElementType.Link, (int)Syrofen.Domain.DomainElementType.GutterLinkElementManager);
          for (int i = 0; i < gutterElementIDs.Count; i++)
          {
             int gutterID = gutterElementIDs[i];
@@ -76,7 +76,7 @@ namespace Syrofen.Calculations.Melrevik
       /// </summary>
       public IDictionary GetGutterStartStopNodeDictionary(out IDictionary gutterStartNodeGutterIdDic, out IDictionary gutterStartStopNodeDic,bool isValidating)
       {
-         HmIDCollection gutterIDCollection = EngineInput.GetElementIDs(ModelingElementType.Link, (int)Syrofen.Domain.DomainElementType.Gutter);
+         HmIDCollection gutterIDCollection = EngineInput.GetElementIDs(ModelingElementType.Link, (int)Syrofen.Domain.DomainElementType.GutterLinkElementManager);
          gutterStartStopNodeDic = new Hashtable(gutterIDCollection.Count);
          gutterStartNodeGutterIdDic = new Hashtable(gutterIDCollection.Count);
          for (int i = 0; i < gutterIDCollection.Count; i++)
@@ -322,7 +322,7 @@ namespace Syrofen.Calculations.Melrevik
                // The ratio working unit must be set before GetValues for the values to be read as
                // ratios.
                Syrofen.Support.Support.IField @field = this.GutterManager.SupportElementField("VShapedGutterType_CurbCrossSlope");
-               ((IUnitizedField)@field).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitIndexDomainRatio;
+               ((IUnitizedField)@field).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.FootPerFoot;
                m_curbSideCrossSlopeDic = @field.GetValues();
             }
             return m_curbSideCrossSlopeDic;
@@ -407,7 +407,7 @@ namespace Syrofen.Calculations.Melrevik
             if (m_curbCrossSlopeDic == null)
             {
                IUnitizedField @field = (IUnitizedField)this.GutterManager.SupportElementField("VShapedGutterType_CurbCrossSlope");
-               @field.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitIndexDomainRatio;
+               @field.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.FootPerFoot;
                m_curbCrossSlopeDic = ((Syrofen.Support.Support.IField)@field).GetValues();
             }
             return m_curbCrossSlopeDic;
@@ -461,7 +461,7 @@ namespace Syrofen.Calculations.Melrevik
       {
          get
          {
-            if (m_gutterManager == null) m_gutterManager = EngineInput.DomainDataSet.SupportElementManager((int)Syrofen.Domain.DomainElementType.GutterType);
+            if (m_gutterManager == null) m_gutterManager = EngineInput.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.CatalogGutter);
             return m_gutterManager;
          }
       }
@@ -475,7 +475,7 @@ namespace Syrofen.Calculations.Melrevik
             {
                // Start and stop nodes come from the Active topology alternative, while IsActiveDic
                // comes from the Status alternative.
-               Syrofen.Support.Support.IField @field = GetAlternativeField("HMITopologyStartNodeID", Syrofen.Domain.AlternativeType.Active, Syrofen.Domain.DomainElementType.Gutter);
+               Syrofen.Support.Support.IField @field = GetAlternativeField("HMITopologyStartNodeID", Syrofen.Domain.AlternativeType.HMIDataSetTopologyAlternative, Syrofen.Domain.DomainElementType.GutterLinkElementManager);
                m_startNodeIdDic = @field.GetValues();
             }
             return m_startNodeIdDic;
@@ -489,7 +489,7 @@ namespace Syrofen.Calculations.Melrevik
          {
             if (m_stopNodeIdDic == null)
             {
-               Syrofen.Support.Support.IField @field = GetAlternativeField("HMITopologyStopNodeID", Syrofen.Domain.AlternativeType.Active, Syrofen.Domain.DomainElementType.Gutter);
+               Syrofen.Support.Support.IField @field = GetAlternativeField("HMITopologyStopNodeID", Syrofen.Domain.AlternativeType.HMIDataSetTopologyAlternative, Syrofen.Domain.DomainElementType.GutterLinkElementManager);
                m_stopNodeIdDic = @field.GetValues();
             }
             return m_stopNodeIdDic;
@@ -503,7 +503,7 @@ namespace Syrofen.Calculations.Melrevik
          {
             if (m_isActiveDic == null)
             {
-               Syrofen.Support.Support.IField @field = GetAlternativeField("HMIActiveTopologyIsActive", Syrofen.Domain.AlternativeType.Status, Syrofen.Domain.DomainElementType.Gutter);
+               Syrofen.Support.Support.IField @field = GetAlternativeField("HMIActiveTopologyIsActive", Syrofen.Domain.AlternativeType.HMIActiveTopologyAlternative, Syrofen.Domain.DomainElementType.GutterLinkElementManager);
                m_isActiveDic = @field.GetValues();
             }
             return m_isActiveDic;

@@ -288,8 +288,8 @@ namespace Syrofen.Calculations.Melrevik
 			ICollectionFieldListManager cfcManager = (ICollectionFieldListManager)inletInflowCaptureCurveField.GetValue(inletId);
 			IField flowFieldToInflow = cfcManager.Field("InletInflowCaptureCurve_FlowToInlet");
 			IField flowCapturedField = cfcManager.Field("InletInflowCaptureCurve_FlowCaptured");
-			((IUnitizedField)flowFieldToInflow).WorkingUnitIndex = UnitConversionManager.UnitIndex.NoCategory;
-			((IUnitizedField)flowCapturedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.NoCategory;
+			((IUnitizedField)flowFieldToInflow).WorkingUnitIndex = UnitConversionManager.UnitIndex.None;
+			((IUnitizedField)flowCapturedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.None;
 			IField  guttarCaptureCurveCountField  = InletManager.SupportElementField("InletInflowCaptureCurveCount");
 			int numInflowCurveRecords  = (int)(object)guttarCaptureCurveCountField.GetValue(inletId);
 			IDictionary  flowDictionaryAtInlet   = flowFieldToInflow.GetValues();
@@ -369,8 +369,8 @@ namespace Syrofen.Calculations.Melrevik
 			
 			IField fieldDepth = cfcManager.Field("DepthCapturedFlowCurve_Depth");
 			IField fieldFlow  = cfcManager.Field("DepthCapturedFlowCurve_CapturedFlow");
-			((IUnitizedField)fieldDepth).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
-			((IUnitizedField)fieldFlow).WorkingUnitIndex  = UnitConversionManager.UnitIndex.NoCategory;
+			((IUnitizedField)fieldDepth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
+			((IUnitizedField)fieldFlow).WorkingUnitIndex  = UnitConversionManager.UnitIndex.None;
 
 			IField  inletDepthCaptureCurveCountField  = InletManager.SupportElementField("DepthCapturedFlowCurveCount");
 			int numDepthCurveRecords  = (int)(object)inletDepthCaptureCurveCountField.GetValue(inletId);
@@ -453,7 +453,7 @@ namespace Syrofen.Calculations.Melrevik
 
 			ICollectionFieldListManager collectionFieldList = (ICollectionFieldListManager)designLengthCFCField.GetValue(inletId);
 			IField designLengthField = collectionFieldList.Field("DesignLengthCollection_DesignLength");
-			((IUnitizedField)designLengthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
+			((IUnitizedField)designLengthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
                                
 			IDictionary designLenghtDictionary = designLengthField.GetValues();
 			IDictionaryEnumerator dictionaryEnumerator = designLenghtDictionary.GetEnumerator();
@@ -556,7 +556,7 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if( m_inletManager == null )
 				{
-					m_inletManager = EngineInput.DomainDataSet.SupportElementManager( SupportElementTypeEnum.InletDefinition );
+					m_inletManager = EngineInput.DomainDataSet.SupportElementManager( (int)SupportElementType.InletElementManager );
 				}
 
 				return m_inletManager;
@@ -589,7 +589,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (m_structureLengthDic == null)
 				{
 					IField @field = InletManager.SupportElementField( "Inlet_StructureLength" );
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
 					m_structureLengthDic = @field.GetValues();
 				}
@@ -605,7 +605,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (m_structureWidthDic == null)
 				{
 					IField @field = InletManager.SupportElementField( "Inlet_StructureWidth" );
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
 					m_structureWidthDic = @field.GetValues();
 				}
@@ -636,7 +636,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (m_AlphaAngleDic == null)
 				{
 					IField @field = InletManager.SupportElementField( "KerbUK_AngleAlpha" );
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleDegree;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleDegrees;
 
 					m_AlphaAngleDic = @field.GetValues();
 				}
@@ -652,7 +652,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (m_BetaAngleDic == null)
 				{
 					IField @field = InletManager.SupportElementField( "KerbUK_AngleBeta" );
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleDegree;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleDegrees;
 
 					m_BetaAngleDic = @field.GetValues();
 				}
@@ -684,7 +684,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (m_GratingLengthDic == null)
 				{
 					IField @field = InletManager.SupportElementField( "GratingUKType_GratingLength" );
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
 					m_GratingLengthDic = @field.GetValues();
 				}
@@ -700,7 +700,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (m_GratingWidthDic == null)
 				{
 					IField @field = InletManager.SupportElementField( "GratingUKType_GratingWidth" );
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
 					m_GratingWidthDic = @field.GetValues();
 				}
@@ -716,7 +716,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (m_grateWidthDic == null)
 				{
 					IField @field = InletManager.SupportElementField( "InletType_GrateWidth" );
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
 					m_grateWidthDic = @field.GetValues();
 
@@ -733,7 +733,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (m_defaultGrateLengthDic == null)
 				{
 					IField @field = InletManager.SupportElementField( "InletType_DefaultGrateLength" );
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
 					m_defaultGrateLengthDic = @field.GetValues();
 
@@ -750,7 +750,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (m_curbOpeningHeightDic == null)
 				{
 					IField @field = InletManager.SupportElementField( "InletType_CurbOpeningHeight" );
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
 					m_curbOpeningHeightDic = @field.GetValues();
 				}
@@ -766,7 +766,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (m_defaultCurbOpeningLengthDic == null)
 				{
 					IField @field = InletManager.SupportElementField( "InletType_DefaultCurbOpeningLength" );
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
 					m_defaultCurbOpeningLengthDic = @field.GetValues();
 
@@ -783,7 +783,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (m_localDepressionDic == null)
 				{
 					IField @field = InletManager.SupportElementField( "InletType_LocalDepression" );
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
 					m_localDepressionDic = @field.GetValues();
 
@@ -800,7 +800,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (m_depressionWidthDic == null)
 				{
 					IField @field = InletManager.SupportElementField( "InletType_DepressionWidth" );
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
 					m_depressionWidthDic = @field.GetValues();
 
@@ -817,7 +817,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (m_throatAngleDic == null)
 				{
 					IField @field = InletManager.SupportElementField( "InletType_ThroatAngle" );
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleDegree;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleDegrees;
 
 					m_throatAngleDic = @field.GetValues();
 
@@ -834,7 +834,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (m_slotWidthDic == null)
 				{
 					IField @field = InletManager.SupportElementField( "SlotType_SlotWidth" );
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
 					m_slotWidthDic = @field.GetValues();
 
@@ -851,7 +851,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (m_defaultSlotLengthDic == null)
 				{
 					IField @field = InletManager.SupportElementField( "SlotType_DefaultSlotLength" );
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthInch;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
 					m_defaultSlotLengthDic = @field.GetValues();
 

@@ -68,15 +68,15 @@ namespace Syrofen.Calculations.Melrevik
                 return IDFRainfall;
 
             m_idfRainfall = new IDFRainfallTimeSeries(
-                    UnitConversionManager.UnitIndex.Time,
-                    UnitConversionManager.UnitIndex.IDFIntensityUnit
+                    UnitConversionManager.UnitIndex.Minutes,
+                    UnitConversionManager.UnitIndex.InchesPerHour
             );
             
             // When rainfall is not needed a fixed two-point table is returned so callers still get
             // a non-null curve; its return period is NaN, so do not use it for design values.
             if ( !EngineDataReader.NeedRainfall ) {
 
-                m_idfRainfall.StormEventGroupType = StormEventGroupTypeEnum.IDFTable;
+                m_idfRainfall.StormEventGroupType = StormEventGroupTypeEnum.IdfTable;
                 IDFRainfall.Add( 6, 10 );
                 IDFRainfall.Add( 12, 8 );
 
@@ -100,7 +100,7 @@ namespace Syrofen.Calculations.Melrevik
             int stormEventGroupID = 0;
             IField idfCurveField = GetIDFCurveField( out elementID, out stormEventGroupID, out coefficients );
 
-            StormEventGroupTypeEnum stormEventGroupType = StormEventGroupTypeEnum.None;
+            StormEventGroupTypeEnum stormEventGroupType = StormEventGroupTypeEnum.Unknown;
             // An element index of -1 means the identifier matched no storm event, or the group
             // type gave no curve field.
             if ( ( idfCurveField != null ) && ( elementID > -1 ) ) {
@@ -123,16 +123,16 @@ namespace Syrofen.Calculations.Melrevik
             UnitConversionManager.UnitIndex intensityUnitIndex = (UnitConversionManager.UnitIndex)intensityUnitField.GetValue( stormEventGroupID );
             
             if ( durationUnitIndex == (UnitConversionManager.UnitIndex)0 )
-                durationUnitIndex = UnitConversionManager.UnitIndex.IDFTimeUnit;
+                durationUnitIndex = UnitConversionManager.UnitIndex.Minutes;
             if ( intensityUnitIndex == (UnitConversionManager.UnitIndex)0 )
-                intensityUnitIndex = UnitConversionManager.UnitIndex.IDFIntensityUnit;
+                intensityUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
 
             // Replaces the series made above so the curve carries the storm group's own duration
             // and intensity units.
             m_idfRainfall = new IDFRainfallTimeSeries( durationUnitIndex, intensityUnitIndex );
 
             #region Get the return event from the Storm event field
-            ISupportElementManager stormEventManager = EngineInput.DomainDataSet.SupportElementManager( (int)StormEventManager.SupportElementTypeID );
+            ISupportElementManager stormEventManager = EngineInput.DomainDataSet.SupportElementManager( (int)SupportElementType.StormEventGroup );
             IField stormEventCollection = stormEventManager.SupportElementField("StormEventsCollection");
             ICollectionFieldListManager fieldList = (ICollectionFieldListManager)stormEventCollection.GetValue(stormEventGroupID);
             IField returnEventField = fieldList.Field( "StormEventsCollection_ReturnEvent" );
@@ -155,20 +155,20 @@ namespace Syrofen.Calculations.Melrevik
 
                     NeedToValidateTc = false;
                     break;
-                case StormEventGroupTypeEnum.IDFCurveEquation:
+                case StormEventGroupTypeEnum.IdfCurveEquationType:
                     IDFRainfall.Coefficients.a = coefficients[0];
                     IDFRainfall.Coefficients.b = coefficients[1];
                     IDFRainfall.Coefficients.n = coefficients[2];
                     NeedToValidateTc = false;
                     break;
-                case StormEventGroupTypeEnum.IDFPolynomialLogCurveEquation:
+                case StormEventGroupTypeEnum.IdfPolynomialLogType:
                     IDFRainfall.Coefficients.a = coefficients[0];
                     IDFRainfall.Coefficients.b = coefficients[1];
                     IDFRainfall.Coefficients.c = coefficients[2];
                     IDFRainfall.Coefficients.d = coefficients[3];
                     NeedToValidateTc = false;
                     break;
-                case StormEventGroupTypeEnum.FloodEstimationHandbookUKEquation:
+                case StormEventGroupTypeEnum.FloodEstimationHandbookUKType:
                     IDFRainfall.Coefficients.C = coefficients[0];
                     IDFRainfall.Coefficients.d1 = coefficients[1];
                     IDFRainfall.Coefficients.d2 = coefficients[2];
@@ -177,7 +177,7 @@ namespace Syrofen.Calculations.Melrevik
                     IDFRainfall.Coefficients.f = coefficients[5];
                     NeedToValidateTc = false;
                     break;
-                case StormEventGroupTypeEnum.UKDesignStormEquation:
+                case StormEventGroupTypeEnum.WallingfordMethod:
                     IDFRainfall.Coefficients.UKStandardLocation = (int) coefficients[0];
                     IDFRainfall.Coefficients.R = coefficients[1];
                     IDFRainfall.Coefficients.M560 = coefficients[2];
@@ -208,10 +208,10 @@ namespace Syrofen.Calculations.Melrevik
             ICollectionFieldListManager idfFields = (ICollectionFieldListManager)idfCurveField.GetValue( index );
             int idfCount = idfFields.Count;
             IField timeField = idfFields.Field( "IDFCurve_IDFTime" );
-            ((IUnitizedField)timeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.IDFTimeUnit;
+            ((IUnitizedField)timeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
 
             IField intensityField = idfFields.Field("IDFCurve_IDFIntensity");
-            ((IUnitizedField)intensityField).WorkingUnitIndex = UnitConversionManager.UnitIndex.IDFIntensityUnit;
+            ((IUnitizedField)intensityField).WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
 
             IDictionary timeDic = timeField.GetValues();
             IDictionary intensityDic = intensityField.GetValues();
@@ -267,8 +267,8 @@ namespace Syrofen.Calculations.Melrevik
         double GetReturnEvent() {
             IScenario activeScenario = (IScenario)EngineInput.DomainDataSet.ScenarioManager.Element( EngineInput.DomainDataSet.ScenarioManager.ActiveScenarioID );
 
-            IAlternative stormSewerAlternative = (IAlternative)( (IModelingElementManager)EngineInput.DomainDataSet.AlternativeManager( AlternativeModuleElementEnum.StormSewer ) ).Element( activeScenario.AlternativeID( AlternativeModuleElementEnum.StormSewer ) );
-            ISupportElementManager stormEventElementManager = EngineInput.DomainDataSet.SupportElementManager( (int)StormEventManager.SupportElementTypeID );
+            IAlternative stormSewerAlternative = (IAlternative)( (IModelingElementManager)EngineInput.DomainDataSet.AlternativeManager( (int)AlternativeType.RainfallRunoffAlternative ) ).Element( activeScenario.AlternativeID( (int)AlternativeType.RainfallRunoffAlternative ) );
+            ISupportElementManager stormEventElementManager = EngineInput.DomainDataSet.SupportElementManager( (int)SupportElementType.StormEventGroup );
             ICrossElementFieldListManager selectedStormEvents = stormEventElementManager.CrossElementFieldListManager("StormEventsCollection", new SortContextCollection(), new FilterContextCollection());
 
             ICollectionField collectionField = stormEventElementManager.SupportElementField("StormEventsCollection") as ICollectionField;
@@ -289,7 +289,7 @@ namespace Syrofen.Calculations.Melrevik
                 IField guidField = fieldList.Field( "StormEventsCollection_StormIdentifier" );
 
                 FilterContextCollection selectOptions = new FilterContextCollection();
-                selectOptions.Add( guidField, ComparisonOperator.Equal, SystemStormEventGuid.ToString() );
+                selectOptions.Add( guidField, ComparisonOperator.EqualTo, SystemStormEventGuid.ToString() );
 
                 HmIDCollection ids = (HmIDCollection)((ISelectableManager)fieldList).SelectElementIDs( new SortContextCollection(), selectOptions );
 
@@ -379,8 +379,8 @@ namespace Syrofen.Calculations.Melrevik
             IDictionary intensityDic ) {
 
             switch ( stormEventType ) {
-                case (int)StormEventGroupTypeEnum.None:
-                case (int)StormEventGroupTypeEnum.IDFTable:
+                case (int)StormEventGroupTypeEnum.Unknown:
+                case (int)StormEventGroupTypeEnum.IdfTable:
                     string elementLabel = GetElementLabel( stormEventGroupID );
                     string timeUnitLable = TextManager.Current["RainfallTime", new string[0]];
                     string tableName = TextManager.Current["StormData", new string[0]] + " " + elementLabel + " " + TextManager.Current["Duration-Intensity", new string[0]];
@@ -388,17 +388,17 @@ namespace Syrofen.Calculations.Melrevik
 
                     // Table checks are fatal: at least one row, times ascending and positive,
                     // intensities positive.
-                    RainfallRunoffValidation.ValidateNumberOfItemsInTable( NotificationLevel.Fatal, 0, tableName, 1, timeDic, isValidating );
-                    RainfallRunoffValidation.ValidateDataInAscendingOrder( NotificationLevel.Fatal, 0, timeUnitLable, tableName, timeDic, isValidating );
-                    RainfallRunoffValidation.ValidateNumberOfItemsInTable( NotificationLevel.Fatal, 0, tableName, 1, timeDic, isValidating );
-                    RainfallRunoffValidation.ValidateDataPositive(NotificationLevel.Fatal, 0, timeUnitLable, tableName, timeDic, isValidating);
+                    RainfallRunoffValidation.ValidateNumberOfItemsInTable( NotificationLevel.FatalError, 0, tableName, 1, timeDic, isValidating );
+                    RainfallRunoffValidation.ValidateDataInAscendingOrder( NotificationLevel.FatalError, 0, timeUnitLable, tableName, timeDic, isValidating );
+                    RainfallRunoffValidation.ValidateNumberOfItemsInTable( NotificationLevel.FatalError, 0, tableName, 1, timeDic, isValidating );
+                    RainfallRunoffValidation.ValidateDataPositive(NotificationLevel.FatalError, 0, timeUnitLable, tableName, timeDic, isValidating);
 
-                    RainfallRunoffValidation.ValidateDataPositive( NotificationLevel.Fatal, 0, intensityUnitLable, tableName, intensityDic, isValidating );
+                    RainfallRunoffValidation.ValidateDataPositive( NotificationLevel.FatalError, 0, intensityUnitLable, tableName, intensityDic, isValidating );
                     break;
-                case (int)StormEventGroupTypeEnum.UKDesignStormEquation:
+                case (int)StormEventGroupTypeEnum.WallingfordMethod:
                     double stepDuration = M560Field.GetDoubleValue( stormEventGroupID );
                     // The M5-60 value is converted to minutes before its range check.
-                    double stepDurationInMinutes = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Unitless).ConvertFrom(stepDuration, UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Minutes));
+                    double stepDurationInMinutes = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.UnitlessUnit).ConvertFrom(stepDuration, UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Minutes));
 
                     double temporalRatio = RField.GetDoubleValue( stormEventGroupID );
 
@@ -427,7 +427,7 @@ namespace Syrofen.Calculations.Melrevik
         protected ISupportElementManager StormEventGroupManager {
             get {
                 if ( m_stormEvenGrouptManager == null )
-                    m_stormEvenGrouptManager = EngineInput.DomainDataSet.SupportElementManager( (int)StormEventManager.SupportElementTypeID );
+                    m_stormEvenGrouptManager = EngineInput.DomainDataSet.SupportElementManager( (int)SupportElementType.StormEventGroup );
 
                 return m_stormEvenGrouptManager;
             }
@@ -435,13 +435,13 @@ namespace Syrofen.Calculations.Melrevik
 
         private IUnitizedField M560Field {
             get {
-                return EngineInput.DomainDataSet.SupportElementManager( (int)StormEventManager.SupportElementTypeID ).SupportElementField( "UKStandardType_M560" ) as IUnitizedField;
+                return EngineInput.DomainDataSet.SupportElementManager( (int)SupportElementType.StormEventGroup ).SupportElementField( "UKStandardType_M560" ) as IUnitizedField;
             }
         } 
 
         private IUnitizedField RField {
             get {
-                return EngineInput.DomainDataSet.SupportElementManager( (int)StormEventManager.SupportElementTypeID ).SupportElementField( "UKStandardType_R" ) as IUnitizedField;
+                return EngineInput.DomainDataSet.SupportElementManager( (int)SupportElementType.StormEventGroup ).SupportElementField( "UKStandardType_R" ) as IUnitizedField;
             }
         } 
 
@@ -513,7 +513,7 @@ namespace Syrofen.Calculations.Melrevik
 
         #region Private methods
         private void GetFields() {
-            IDomainElementManager rainfallManager = EngineInput.DomainDataSet.DomainElementManager( (int)RainfallRunoff.TypeID );
+            IDomainElementManager rainfallManager = EngineInput.DomainDataSet.DomainElementManager( (int)DomainElementType.CatchmentElementManager );
             m_localStormEventIdField = rainfallManager.DomainElementField( "RainfallRunoff_StormEventID", "RainfallRunoff" );
             m_useLocalRainfallField = rainfallManager.DomainElementField( "RainfallRunoff_UseLocalRainfall", "RainfallRunoff" );
         }
@@ -527,7 +527,7 @@ namespace Syrofen.Calculations.Melrevik
         private IField GetIDFCurveField( out int index, out int stormEventGroupID, out DoubleCollection coefficientList ) {
             coefficientList = null;
 
-            ISupportElementManager stormEventManager = EngineInput.DomainDataSet.SupportElementManager( (int)StormEventManager.SupportElementTypeID );
+            ISupportElementManager stormEventManager = EngineInput.DomainDataSet.SupportElementManager( (int)SupportElementType.StormEventGroup );
             HmIDCollection stormEventGroupIDs = ( (IModelingElementManager)StormEventGroupManager ).ElementIDs();
 
             IField stormEventCollection = stormEventManager.SupportElementField("StormEventsCollection");
@@ -540,7 +540,7 @@ namespace Syrofen.Calculations.Melrevik
                 IField guidField = fieldList.Field( "StormEventsCollection_StormIdentifier" );
 
                 FilterContextCollection selectOptions = new FilterContextCollection();
-                selectOptions.Add( guidField, ComparisonOperator.Equal, SystemStormEventGuid.ToString() );
+                selectOptions.Add( guidField, ComparisonOperator.EqualTo, SystemStormEventGuid.ToString() );
 
                 HmIDCollection ids = (HmIDCollection)((ISelectableManager)fieldList).SelectElementIDs( new SortContextCollection(), selectOptions );
 
@@ -572,7 +572,7 @@ namespace Syrofen.Calculations.Melrevik
                             coefficientList.Add( (double)returenEventField.GetValue( index ) );
 
                             break;
-                        case StormEventGroupTypeEnum.IDFCurveEquation:
+                        case StormEventGroupTypeEnum.IdfCurveEquationType:
                             IField aField = fieldList.Field( "IdfCurveEquationType_CoeffA" );
                             IField bField = fieldList.Field( "IdfCurveEquationType_CoeffB" );
                             IField nField = fieldList.Field( "IdfCurveEquationType_ExponN" );
@@ -582,7 +582,7 @@ namespace Syrofen.Calculations.Melrevik
                             coefficientList.Add( (double)nField.GetValue(index) );
 
                             break;
-                        case StormEventGroupTypeEnum.IDFPolynomialLogCurveEquation:
+                        case StormEventGroupTypeEnum.IdfPolynomialLogType:
                             IField aField2 = fieldList.Field( "IdfPolynomialLogType_CoeffA" );
                             IField bField2 = fieldList.Field( "IdfPolynomialLogType_CoeffB" );
                             IField cField2 = fieldList.Field( "IdfPolynomialLogType_CoeffC" );
@@ -594,11 +594,11 @@ namespace Syrofen.Calculations.Melrevik
                             coefficientList.Add( (double)dField2.GetValue(index) );
 
                             break;
-                        case StormEventGroupTypeEnum.None:
-                        case StormEventGroupTypeEnum.IDFTable:
+                        case StormEventGroupTypeEnum.Unknown:
+                        case StormEventGroupTypeEnum.IdfTable:
                         case StormEventGroupTypeEnum.UKTable:
                             break;
-                        case StormEventGroupTypeEnum.UKDesignStormEquation:
+                        case StormEventGroupTypeEnum.WallingfordMethod:
                         case StormEventGroupTypeEnum.UKDesignStormValue:
 
                             IField locationField = StormEventGroupManager.SupportElementField("UKStandardLocation");
@@ -611,7 +611,7 @@ namespace Syrofen.Calculations.Melrevik
                             coefficientList.Add( (double)temporalField.GetValue(stormEventGroupID));
                             coefficientList.Add( (double)stepDurationField.GetValue(stormEventGroupID));
                             break;
-                        case StormEventGroupTypeEnum.FloodEstimationHandbookUKEquation:
+                        case StormEventGroupTypeEnum.FloodEstimationHandbookUKType:
                             IUnitizedField cField = StormEventGroupManager.SupportElementField("FloodEstimationHandbookUKType_C") as IUnitizedField;
                             IUnitizedField d1Field = StormEventGroupManager.SupportElementField("FloodEstimationHandbookUKType_d1") as IUnitizedField;
                             IUnitizedField d2Field = StormEventGroupManager.SupportElementField("FloodEstimationHandbookUKType_d2") as IUnitizedField;
@@ -646,7 +646,7 @@ namespace Syrofen.Calculations.Melrevik
         /// match or more than one.
         /// </summary>
         private int GetStormEventGroupIDForGuid( Guid guid ) {
-            ISupportElementManager stormEventGroupManager = EngineInput.DomainDataSet.SupportElementManager( (int)StormEventManager.SupportElementTypeID );
+            ISupportElementManager stormEventGroupManager = EngineInput.DomainDataSet.SupportElementManager( (int)SupportElementType.StormEventGroup );
             IField stormEventCollection = stormEventGroupManager.SupportElementField("StormEventsCollection");
 
             ICollectionFieldListManager fieldList = ((ICollectionField)stormEventCollection).GetEmptyCollectionFieldListManager();
@@ -654,7 +654,7 @@ namespace Syrofen.Calculations.Melrevik
             IField guidField = fieldList.Field( "StormEventsCollection_StormIdentifier" );
 
             FilterContextCollection selectOptions = new FilterContextCollection();
-            selectOptions.Add( guidField, ComparisonOperator.Equal, guid.ToString() );
+            selectOptions.Add( guidField, ComparisonOperator.EqualTo, guid.ToString() );
 
             ICrossElementFieldListManager ids = stormEventGroupManager.CrossElementFieldListManager( "StormEventsCollection", new SortContextCollection(), selectOptions );
 

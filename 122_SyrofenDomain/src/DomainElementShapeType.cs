@@ -511,6 +511,8 @@ namespace Syrofen.Domain
         Interconnection = -20495, AuxiliaryInlet = -20496, WeirDroppedGrateInlet = -20497, CompositeExternalInflowNode = -20498,
         // A junction boundary node, whose boundary element 100's gutter validation checks beside the outfall's; numbered away.
         JunctionBoundary = -100001,
+        // A generic submodel connector, which 100's gutter reader does not let a gutter start at; numbered away.
+        GenericSubModelConnector = -100002,
         // Kinds 101's result brokers tell apart (another version's street connection links, flap-gate conduits and
         // system head valves); none plainly the same as a member above, numbered away.
         StreetConnectionLink = -101001, ConduitFlapgate = -101002, SystemHeadValve = -101003

@@ -3898,6 +3898,10 @@ namespace Syrofen.Support.User
         BothFieldValuesExceedMaximum = 100006,
         FDOTRecommendsCode202InSag = 100007,
         InvertElevationGreaterThanRimElevation = 100008,
-        CalculationEngine_InvalidInletID = 100009
+        CalculationEngine_InvalidInletID = 100009,
+        // Named by 100's inlet and gutter readers: a capture curve table out of order, and a gutter starting at a
+        // submodel connector; numbered away.
+        DATAVALIDATION_WARNING_001 = 100010,
+        GutterCannotStartedWithASubModelConnector = 100011
     }
 }

@@ -104,7 +104,7 @@ namespace Syrofen.Calculations.Melrevik.Design
 
             IField sortField = null;
             // Circular sizes are ordered by inside diameter, and every other shape by rise.
-            if (conduitShapeEnum == ConduitShapeEnum.Circular)
+            if (conduitShapeEnum == ConduitShapeEnum.CircularConduitType)
             {
                 sortField = classSizeCollections.Field("ClassSizeCollection_InsideDiameter");
             }
@@ -174,7 +174,7 @@ namespace Syrofen.Calculations.Melrevik.Design
                     Guid newClassSizeGUID = Guid.NewGuid();
                     ((IEditField)guidField).SetValue(currentRow, newClassSizeGUID.ToString());
                     classSize = newClassSizeGUID.ToString();
-                    TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "ReadCatalogPipesForOneMaterialAndShape", "The GUID for class size \"" + classSizeLabel + "\" was not found.  Resetting to a new GUID.");
+                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, "ReadCatalogPipesForOneMaterialAndShape", "The GUID for class size \"" + classSizeLabel + "\" was not found.  Resetting to a new GUID.");
                 }
 
                 // Read one catalog
@@ -204,51 +204,51 @@ namespace Syrofen.Calculations.Melrevik.Design
                 // A section of any other type makes the cast null, and the property read throws.
                 switch (ccc.ConduitShape)
                 {
-                    case ConduitShapeEnum.BasketHandle:
+                    case ConduitShapeEnum.BasketHandleConduitType:
                         double braise = (section as BasketHandleTableBasedSection).Rise;
                         conduitSectionData = new BasketHandleSectionData(braise);
                         break;
-                    case ConduitShapeEnum.Box:
+                    case ConduitShapeEnum.BoxConduitType:
                         double boxrise = (section as BoxSection).Rise;
                         double boxspan = (section as BoxSection).Span;
                         conduitSectionData = new BoxSectionData(boxrise, boxspan);
                         break;
-                    case ConduitShapeEnum.Catenary:
+                    case ConduitShapeEnum.CatenaryConduitType:
                         double catrise = (section as CatenaryArchTableBasedSection).Rise;
                         conduitSectionData = new CatenarySectionData(catrise);
                         break;
-                    case ConduitShapeEnum.Circular:
+                    case ConduitShapeEnum.CircularConduitType:
                         double circlerise = (section as CircularSection).Rise;
                         conduitSectionData = new CircularSectionData(circlerise);
                         break;
-                    case ConduitShapeEnum.Egg:
+                    case ConduitShapeEnum.EggConduitType:
                         double eggrise = (section as EggTableBasedSection).Rise;
                         conduitSectionData = new EggSectionData(eggrise);
                         break;
-                    case ConduitShapeEnum.Ellipse:
+                    case ConduitShapeEnum.EllipseConduitType:
                         double elliprise = (section as EllipseSection).Rise;
                         double ellipspan = (section as EllipseSection).Span;
                         conduitSectionData = new EllipticalSectionData(elliprise, ellipspan);
                         break;
-                    case ConduitShapeEnum.Gothic:
+                    case ConduitShapeEnum.GothicConduitType:
                         double gothrise = (section as GothicTableBasedSection).Rise;
                         conduitSectionData = new GothicArchSectionData(gothrise);
                         break;
-                    case ConduitShapeEnum.Horseshoe:
+                    case ConduitShapeEnum.HorseshoeConduitType:
                         double horrise = (section as HorseshoeTableBasedSection).Rise;
                         conduitSectionData = new HorseshoeArchSectionData(horrise);
                         break;
-                    case ConduitShapeEnum.Irregular:
+                    case ConduitShapeEnum.IrregularClosedSectionType:
                         double[] widths = (section as IrregularClosedSection).Widths;
                         double[] heights = (section as IrregularClosedSection).Elevations;
                         conduitSectionData = new IrregularClosedSectionData(widths, heights);
                         break;
-                    case ConduitShapeEnum.ModifiedBasketHandle:
+                    case ConduitShapeEnum.ModBasketHandleConduitType:
                         double modbrise = (section as ModifiedBasketHandleSection).Rise;
                         double modbspan = (section as ModifiedBasketHandleSection).Span;
                         conduitSectionData = new ModifiedBasketHandleSectionData(modbrise, modbspan);
                         break;
-                    case ConduitShapeEnum.PipeArch:
+                    case ConduitShapeEnum.PipeArchConduitType:
                         PipeArchSection pipearchsection = (section as PipeArchSection);
                         double pipearchrise = pipearchsection.Rise;
                         double pipearchspan = pipearchsection.Span;
@@ -261,11 +261,11 @@ namespace Syrofen.Calculations.Melrevik.Design
                        conduitSectionData = new PipeArchSectionData(pipearchrise, pipearchspan, 
                                 fullflowInSqFeet, theBottomRadiusInFeet, theCornerRadiusInFeet, theTopRadiusInFeet, BottomDistInFeet);
                     break;
-                    case ConduitShapeEnum.SemiCircular:
+                    case ConduitShapeEnum.SemiCircularConduitType:
                         double semicirrise = (section as SemiCircularTableBasedSection).Rise;
                         conduitSectionData = new SemiCircularSectionData(semicirrise);
                         break;
-                    case ConduitShapeEnum.SemiEllipse:
+                    case ConduitShapeEnum.SemiEllipseConduitType:
                         double semiellrise = (section as SemiEllipticalTableBasedSection).Rise;
                         conduitSectionData = new SemiEllipticalSectionData(semiellrise);
                         break;
