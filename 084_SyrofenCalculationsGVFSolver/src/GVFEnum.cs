@@ -43,7 +43,9 @@ namespace Syrofen.Calculations.GVFSolver
         SolveForCapacity = 76003,
         // Methods 100's manhole validation names (another version): a generic inlet calculation and the two FDOT
         // inlet tables, which it warns about in sag; none plainly the same as a member above, numbered away.
-        Generic = 100001, FDOT_V260_V280 = 100002, FDOT_Intermediate = 100003
+        Generic = 100001, FDOT_V260_V280 = 100002, FDOT_Intermediate = 100003,
+        // An inlet that only passes on the bypass of the node on its left, whose length 100's design writer does not set; numbered away.
+        BypassFromLeftNode = 100004
     }
 
     /// <summary>

@@ -40,7 +40,7 @@ namespace Syrofen.Calculations.Melrevik
       public IGutterLink[] LoadNonPrismaticGutters()
       {
          List<IGutterLink> gutterList = new List<IGutterLink>();
-         HmIDCollection gutterElementIDs = EngineInput.GetElementIDs(ModelingElementType.Link, (int)Syrofen.Domain.DomainElementType.GutterLinkElementManager);
+         HmIDCollection gutterElementIDs = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)Syrofen.Domain.DomainElementType.GutterLinkElementManager);
          for (int i = 0; i < gutterElementIDs.Count; i++)
          {
             int gutterID = gutterElementIDs[i];
@@ -76,7 +76,7 @@ namespace Syrofen.Calculations.Melrevik
       /// </summary>
       public IDictionary GetGutterStartStopNodeDictionary(out IDictionary gutterStartNodeGutterIdDic, out IDictionary gutterStartStopNodeDic,bool isValidating)
       {
-         HmIDCollection gutterIDCollection = EngineInput.GetElementIDs(ModelingElementType.Link, (int)Syrofen.Domain.DomainElementType.GutterLinkElementManager);
+         HmIDCollection gutterIDCollection = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)Syrofen.Domain.DomainElementType.GutterLinkElementManager);
          gutterStartStopNodeDic = new Hashtable(gutterIDCollection.Count);
          gutterStartNodeGutterIdDic = new Hashtable(gutterIDCollection.Count);
          for (int i = 0; i < gutterIDCollection.Count; i++)

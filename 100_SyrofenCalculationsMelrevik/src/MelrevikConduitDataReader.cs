@@ -117,7 +117,7 @@ namespace Syrofen.Calculations.Melrevik
 			IField conduitThicknessField = EngineInput.DomainDataSet.FieldManager.DomainElementField(ConduitFieldEnum.ConduitThickness, (int)AlternativeType.Physical, (int)DomainElementType.Conduit);
 			IDictionary conduitThicknessMap = conduitThicknessField.GetValues();
 
-			HmIDCollection conduitIdList = EngineInput.GetElementIDs(ModelingElementType.Link, (int)DomainElementType.Conduit);
+			HmIDCollection conduitIdList = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.Conduit);
 			for (int i=0; i<conduitIdList.Count; i++)
 			{
 				int conduitId = conduitIdList[i];
@@ -1001,7 +1001,7 @@ namespace Syrofen.Calculations.Melrevik
 		/// </summary>
 		public IDictionary GetLateralStartStopNodeDictionary(out IDictionary lateralStartNodeLateralIdDic, out IDictionary lateralStartStopNodeDic, bool isValidating)
 		{
-			HmIDCollection lateralIdList = EngineInput.GetElementIDs(ModelingElementType.Link, (int)DomainElementType.LateralLink);
+			HmIDCollection lateralIdList = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.LateralLink);
 			lateralStartStopNodeDic = new Hashtable(lateralIdList.Count);
 			lateralStartNodeLateralIdDic = new Hashtable(lateralIdList.Count);
 
@@ -1093,7 +1093,7 @@ namespace Syrofen.Calculations.Melrevik
 			((IUnitizedField)lengthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			IDictionary lengthMap = lengthField.GetValues();
 
-			HmIDCollection idList = EngineInput.GetElementIDs(ModelingElementType.Link, (int)DomainElementType.PressurePipe);
+			HmIDCollection idList = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.PressurePipe);
 			for (int i = 0; i < idList.Count; i++)
 			{
 				int pipeId = idList[i];

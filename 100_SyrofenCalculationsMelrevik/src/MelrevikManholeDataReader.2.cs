@@ -75,7 +75,7 @@ namespace Syrofen.Calculations.Melrevik
             IUnitizedField nodeInvertElevationField = (IUnitizedField)GetAlternativeField("Physical_InvertElevation",
             AlternativeType.Physical, DomainElementType.GravityStructure);
 
-            HmIDCollection gutterIDCollection = EngineInput.GetElementIDs(ModelingElementType.GutterLink,
+            HmIDCollection gutterIDCollection = EngineInput.GetElementIDs(ModelingElementType.DomainElement,
             (int)DomainElementType.GutterLink);
             ISupportElementManager supportElementManager = EngineInput.DomainDataSet.SupportElementManager(
             (int)SupportElementType.CatalogGutter);

@@ -26,7 +26,7 @@ namespace Syrofen.Calculations.Melrevik
         /// <param name="gutterIDToGutterMap">List of global (upstream and downstream) gutters.</param>
         protected virtual void ReadCatchbasinData(ArrayList nodeList, ArrayList inletList, HmIDToObjectHashtable gutterIDToGutterMap, bool isValidating)
         {
-            IField ManholeLabelField = EngineInput.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Node, (int)DomainElementType.CatchBasin);
+            IField ManholeLabelField = EngineInput.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, (int)DomainElementType.CatchBasin);
             IDictionary ManholeLabelMap = ManholeLabelField.GetValues();
 
             // Additional Flow (E3032)
@@ -86,7 +86,7 @@ namespace Syrofen.Calculations.Melrevik
             EngineDataReader.GutterReader.GetGutterStartStopNodeDictionary(out gutterStartDictionary, out gutterStopDictionary, isValidating);
 
             //$begin wi31580
-            HmIDCollection nodeIDs = EngineInput.GetElementIDs(ModelingElementType.Node, (int)DomainElementType.CatchBasin);
+            HmIDCollection nodeIDs = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.CatchBasin);
 
             for (int i = 0; i < nodeIDs.Count; ++i)
             {

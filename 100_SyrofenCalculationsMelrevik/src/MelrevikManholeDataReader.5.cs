@@ -497,7 +497,7 @@ namespace Syrofen.Calculations.Melrevik
         private void ReadWetWellData(ArrayList nodeList, ArrayList inletList, bool isValidating)
         {
             IDomainElementManager deManager = EngineInput.DomainDataSet.DomainElementManager(ModelingElementType.WetWell);
-            HmIDCollection wetwellIDCollection = EngineInput.GetElementIDs(ModelingElementType.Node, ModelingElementType.WetWell);
+            HmIDCollection wetwellIDCollection = EngineInput.GetElementIDs(ModelingElementType.DomainElement, ModelingElementType.WetWell);
             if (wetwellIDCollection.Count == 0)
             {
                 return;
@@ -616,7 +616,7 @@ namespace Syrofen.Calculations.Melrevik
         private void ReadPumpData(ArrayList nodeList, ArrayList inletList, bool isValidating)
         {
             IDomainElementManager deManager = EngineInput.DomainDataSet.DomainElementManager(ModelingElementType.Pump);
-            HmIDCollection pumpIDCollection = EngineInput.GetElementIDs(ModelingElementType.Node, ModelingElementType.Pump);
+            HmIDCollection pumpIDCollection = EngineInput.GetElementIDs(ModelingElementType.DomainElement, ModelingElementType.Pump);
             if (pumpIDCollection.Count == 0)
             {
                 return;
@@ -684,7 +684,7 @@ namespace Syrofen.Calculations.Melrevik
         private void ReadAirValveData(ArrayList nodeList, ArrayList inletList, bool isValidating)
         {
             IDomainElementManager deManager = EngineInput.DomainDataSet.DomainElementManager(ModelingElementType.AirValve);
-            HmIDCollection airValveIdCollection = EngineInput.GetElementIDs(ModelingElementType.Node, ModelingElementType.AirValve);
+            HmIDCollection airValveIdCollection = EngineInput.GetElementIDs(ModelingElementType.DomainElement, ModelingElementType.AirValve);
             if (airValveIdCollection.Count == 0)
             {
                 return;

@@ -29,7 +29,7 @@ namespace Syrofen.Calculations.Melrevik
             IField boltedCoverField = GetAlternativeField("Physical_IsBolted", AlternativeType.Physical, DomainElementType.ManholeElement);
             IDictionary boltedCoverDictionary = boltedCoverField.GetValues();
 
-            HmIDCollection physicalManholeIdCollection = EngineInput.GetElementIDs(ModelingElementType.Node, 1);
+            HmIDCollection physicalManholeIdCollection = EngineInput.GetElementIDs(ModelingElementType.DomainElement, 1);
 
             for (int i = 0; i < physicalManholeIdCollection.Count; i++)
             {
@@ -220,7 +220,7 @@ namespace Syrofen.Calculations.Melrevik
             IField labelField = PropConnectionManager.DomainElementField("Label");
             IDictionary labelDictionary = labelField.GetValues();
 
-            HmIDCollection propConnections = EngineInput.GetElementIDs(ModelingElementType.Node, 810);
+            HmIDCollection propConnections = EngineInput.GetElementIDs(ModelingElementType.DomainElement, 810);
 
             for (int i = 0; i < propConnections.Count; i++)
             {
@@ -301,7 +301,7 @@ namespace Syrofen.Calculations.Melrevik
 
         protected void ReadCrossSectionData(ArrayList nodeList, ArrayList inletList, bool isValidating)
         {
-            HmIDCollection crossSections = EngineInput.GetElementIDs(ModelingElementType.Node, 9);
+            HmIDCollection crossSections = EngineInput.GetElementIDs(ModelingElementType.DomainElement, 9);
             // This early return skips reading the label field when there are no cross sections.
             if (crossSections.Count == 0) return;
 
@@ -412,7 +412,7 @@ namespace Syrofen.Calculations.Melrevik
             IDictionary transitionLengthDictionary = transitionLengthField.GetValues();
 
 
-            HmIDCollection junctionChambers = EngineInput.GetElementIDs(ModelingElementType.Node, 15);
+            HmIDCollection junctionChambers = EngineInput.GetElementIDs(ModelingElementType.DomainElement, 15);
 
             for (int i = 0; i < junctionChambers.Count; i++)
             {

@@ -55,13 +55,13 @@ namespace Syrofen.Calculations.Melrevik
 		{
 			m_isValidating = isValidating;
 
-			IField labelField = EngineInput.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Manhole, DomainElementType.Outfall);
+			IField labelField = EngineInput.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, (int)DomainElementType.OutfallElementManager);
 			IDictionary outfallLabelMap = labelField.GetValues();
 
-			HmIDCollection outfallIDs = EngineInput.GetElementIDs(ModelingElementType.Manhole, DomainElementType.Outfall);
+			HmIDCollection outfallIDs = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.OutfallElementManager);
 			ArrayList outfallList = new ArrayList(outfallIDs.Count);
 
-			IField boundaryTypeField = GetAlternativeField("BoundaryConditionType", AlternativeType.Outfall, DomainElementType.Outfall);
+			IField boundaryTypeField = GetAlternativeField("BoundaryConditionType", AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallElementManager);
 			IDictionary outfallBoundaryTypeMap = boundaryTypeField.GetValues();
 		
 			string hmFieldName;
@@ -72,12 +72,12 @@ namespace Syrofen.Calculations.Melrevik
 			else
 				hmFieldName = "UserDefinedTailwaterType_UserDefinedTailwaterElevation";
 
-			IField tailwaterField = GetAlternativeField(hmFieldName, AlternativeType.Outfall, DomainElementType.Outfall);
-			((IUnitizedField)tailwaterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFoot;
+			IField tailwaterField = GetAlternativeField(hmFieldName, AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallElementManager);
+			((IUnitizedField)tailwaterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			IDictionary tailWaterMap = tailwaterField.GetValues();
 			
-			IField outfallGroundElevationField = GetAlternativeField("Physical_GroundElevation", AlternativeType.Physical, DomainElementType.GravityNode);
-			((IUnitizedField)outfallGroundElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFoot;
+			IField outfallGroundElevationField = GetAlternativeField("Physical_GroundElevation", AlternativeType.PhysicalAlternative, DomainElementType.GravityNodeElementManager);
+			((IUnitizedField)outfallGroundElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			IDictionary outfallGroundElevationMap = outfallGroundElevationField.GetValues();
 
 			for (int i = 0; i < outfallIDs.Count; i++)
@@ -87,9 +87,9 @@ namespace Syrofen.Calculations.Melrevik
 				// An outfall acting as an in-junction is not read as an outfall.
 				if((BoundaryConditionTypeEnum)outfallBoundaryTypeMap[outfallID] == BoundaryConditionTypeEnum.InJunction)
 				{
-					IField junctionInflowListCountField = GetAlternativeField("InflowListCount", AlternativeType.OutfallInflowSubmodel, DomainElementType.Outfall);
+					IField junctionInflowListCountField = GetAlternativeField("InflowListCount", AlternativeType.InfiltrationAndInflowAlternative, DomainElementType.OutfallElementManager);
 					if ((int)junctionInflowListCountField.GetValue(outfallID) > 0)
-						OutfallValidation.CreateUserNotification(NotificationLevel.Scenario, outfallID, MessageKeys.InflowListCountNotEmpty.ToString(), isValidating);
+						OutfallValidation.CreateUserNotification(NotificationLevel.Warning, outfallID, MessageKeys.InflowListCountNotEmpty.ToString(), isValidating);
 					continue;
 				}
 
@@ -117,18 +117,18 @@ namespace Syrofen.Calculations.Melrevik
 				// Wastewater load is added on top of any catchment fixed flow, whether or not
 				// there is a catchment. For example, 0.5 cfs from the catchment plus 0.2 cfs of
 				// element load gives 0.7 cfs.
-				outfall.CatchmentFixedFlow += ManholeDataReader.loadWWFForElement(outfallID, DomainElementType.Outfall, isValidating);
+				outfall.CatchmentFixedFlow += ManholeDataReader.loadWWFForElement(outfallID, (int)DomainElementType.OutfallElementManager, isValidating);
 
 				outfall.aBoundaryType = (BoundaryConditionTypeEnum)outfallBoundaryTypeMap[outfallID];
 
 				switch(outfall.aBoundaryType)
 				{
-					case BoundaryConditionTypeEnum.Free:
-						outfall.aBoundaryType = BoundaryConditionTypeEnum.Free;
+					case BoundaryConditionTypeEnum.FreeOutfallType:
+						outfall.aBoundaryType = BoundaryConditionTypeEnum.FreeOutfallType;
 						break;
 
-					case BoundaryConditionTypeEnum.User:
-						outfall.aBoundaryType = BoundaryConditionTypeEnum.User;
+					case BoundaryConditionTypeEnum.UserDefinedTwType:
+						outfall.aBoundaryType = BoundaryConditionTypeEnum.UserDefinedTwType;
 						double tailwaterElev = (double)tailWaterMap[outfallID];
 
 						OutfallValidation.ValidateTailWaterGroundElevation(outfallID, tailwaterElev, (double)outfallGroundElevationMap[outfallID], isValidating);
@@ -142,14 +142,14 @@ namespace Syrofen.Calculations.Melrevik
 						string strElevFieldName = bIsGems ? "ElevationFlowCurveList_OutletElevation" : "BoundaryElevationFlowCurve_Elevation";
 						string strFlowFieldName = bIsGems ? "ElevationFlowCurveList_OutletFlow" : "BoundaryElevationFlowCurve_Flow";
 						
-						IField elevFlowField = GetAlternativeField(strCollectionName, AlternativeType.Outfall, DomainElementType.Outfall);
+						IField elevFlowField = GetAlternativeField(strCollectionName, AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallElementManager);
 						ICollectionFieldListManager elevFlowCurveListManager = (ICollectionFieldListManager)elevFlowField.GetValue(outfallID);
 
 						IField elevField = elevFlowCurveListManager.Field(strElevFieldName);
-						((IUnitizedField)elevField).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFoot;
+						((IUnitizedField)elevField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 						IField flowField = elevFlowCurveListManager.Field(strFlowFieldName);
-						((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowCfs;
+						((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 						// Both column maps are keyed by row index 0..Count-1, so this count bounds
 						// the loop below. An empty table gives an empty rating curve.
@@ -163,11 +163,11 @@ namespace Syrofen.Calculations.Melrevik
 						// The elevation column must ascend, have at least two rows, and have
 						// non-negative flows. These checks report through OutfallValidation and do
 						// not stop the loop that builds the curve.
-						OutfallValidation.ValidateDataInAscendingOrder(NotificationLevel.Element, outfallID, elevationString, elevFlowString, outfallElevFlowMap, isValidating);
-						OutfallValidation.ValidateNumberOfItemsInTable(NotificationLevel.Element, outfallID, elevFlowString, 2, outfallElevFlowMap, isValidating); //Have to have at least 2 elements to interpolate
+						OutfallValidation.ValidateDataInAscendingOrder(NotificationLevel.Error, outfallID, elevationString, elevFlowString, outfallElevFlowMap, isValidating);
+						OutfallValidation.ValidateNumberOfItemsInTable(NotificationLevel.Error, outfallID, elevFlowString, 2, outfallElevFlowMap, isValidating); //Have to have at least 2 elements to interpolate
 						
 						string flowString = TextManager.Current["Flow"];
-						OutfallValidation.ValidateDataNonNegative(NotificationLevel.Element, outfallID, flowString, elevFlowString, outfallFlowMap, isValidating);
+						OutfallValidation.ValidateDataNonNegative(NotificationLevel.Error, outfallID, flowString, elevFlowString, outfallFlowMap, isValidating);
 
 						ArrayList ratingCurveList = new ArrayList(elevFlowRowCount);
 						for(int curveNumber = 0; curveNumber< elevFlowRowCount; curveNumber++)
@@ -183,8 +183,8 @@ namespace Syrofen.Calculations.Melrevik
 						outfall.RatingCurve = ratingCurveList;
 						break;
 					}
-					case BoundaryConditionTypeEnum.ElevationTime:
-						outfall.aBoundaryType = BoundaryConditionTypeEnum.ElevationTime;
+					case BoundaryConditionTypeEnum.TimeElevationType:
+						outfall.aBoundaryType = BoundaryConditionTypeEnum.TimeElevationType;
 						break;
 					case BoundaryConditionTypeEnum.Normal:
 						OutfallValidation.CreateInvalidBoundaryConditionType(outfallID, "boundaryconditiontype_boundarynormaltype", isValidating);
@@ -200,7 +200,7 @@ namespace Syrofen.Calculations.Melrevik
 						break;
 				}
 
-				ReferenceField catchmentIDField = new ReferenceField(GetAlternativeField("BoundaryCondition_RouteToCatchmentID", AlternativeType.Outfall, DomainElementType.Outfall));
+				ReferenceField catchmentIDField = new ReferenceField(GetAlternativeField("BoundaryCondition_RouteToCatchmentID", AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallElementManager));
 				
 				object value = catchmentIDField.GetValue(outfallID);
 
@@ -209,18 +209,18 @@ namespace Syrofen.Calculations.Melrevik
 				// list, and coordinates, inflow checks and design constraints are not read.
 				if( value != null && value is int && EngineInput.DomainDataSet.Exists((int)value) )
 				{
-					EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Model, outfallID, MessageKeys.ElementProcessedIncorrectlyRouteToCatchmentNoAdverseAffects.ToString(), isValidating);
+					EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Warning, outfallID, MessageKeys.ElementProcessedIncorrectlyRouteToCatchmentNoAdverseAffects.ToString(), isValidating);
 				}
 				else
 				{	
 					ReadOutfallCoordinates(outfall);
-					IField inflowListCountField = GetAlternativeField("InflowListCount", AlternativeType.OutfallInflowSubmodel, DomainElementType.Outfall);
+					IField inflowListCountField = GetAlternativeField("InflowListCount", AlternativeType.InfiltrationAndInflowAlternative, DomainElementType.OutfallElementManager);
 					if ((int)inflowListCountField.GetValue(outfallID) > 0)
-						OutfallValidation.CreateUserNotification(NotificationLevel.Scenario, outfallID, MessageKeys.InflowListCountNotEmpty.ToString(), isValidating);
+						OutfallValidation.CreateUserNotification(NotificationLevel.Warning, outfallID, MessageKeys.InflowListCountNotEmpty.ToString(), isValidating);
 
 					// Local constraints are read only for the design engine. Other calculation
 					// types leave NodeConstraint unset.
-					if (EngineDataReader.GvfCalculationType == GVFCalculationType.DesignEngine)
+					if (EngineDataReader.GvfCalculationType == GVFCalculationType.Design)
 						SetOutfallLocalConstraint(outfall);
 
 					outfallList.Add(outfall);
@@ -239,12 +239,12 @@ namespace Syrofen.Calculations.Melrevik
 		/// </summary>
 		protected void CreateHeadwallAsOutfallDataList(bool isValidating, ref ArrayList outfallList)
 		{
-			HmIDCollection outfallIDs = EngineInput.GetElementIDs(ModelingElementType.Manhole, DomainElementType.Headwall);
+			HmIDCollection outfallIDs = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.Headwall);
 
-			IField labelField = EngineInput.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Manhole, DomainElementType.Headwall);
+			IField labelField = EngineInput.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, (int)DomainElementType.Headwall);
 			IDictionary outfallLabelMap = labelField.GetValues();
 
-			IDomainElementManager domainManager = EngineInput.DomainDataSet.DomainElementManager(DomainElementType.Headwall);
+			IDomainElementManager domainManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall);
 			IField boundaryTypeField = domainManager.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
 
 			IField invertField = domainManager.DomainElementField("Physical_InvertElevation", "Physical");
@@ -253,11 +253,11 @@ namespace Syrofen.Calculations.Melrevik
 			IField groundElevationField = domainManager.DomainElementField("Physical_GroundElevation", "Physical");
 			HmIDToDoubleHashtable groundElevationMap = (HmIDToDoubleHashtable)groundElevationField.GetValues();
 			
-			IField boundaryConditionTypeField = GetAlternativeField("BoundaryConditionType", AlternativeType.Outfall, DomainElementType.Headwall);
+			IField boundaryConditionTypeField = GetAlternativeField("BoundaryConditionType", AlternativeType.BoundaryConditionAlternative, DomainElementType.Headwall);
 			IDictionary boundaryConditionTypeMap = boundaryConditionTypeField.GetValues();
 
-			IField userDefinedTailwaterTypeField = GetAlternativeField("UserDefinedTwType_UserDefinedTailwater", AlternativeType.Outfall, DomainElementType.Headwall);
-			((IUnitizedField)userDefinedTailwaterTypeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFoot;
+			IField userDefinedTailwaterTypeField = GetAlternativeField("UserDefinedTwType_UserDefinedTailwater", AlternativeType.BoundaryConditionAlternative, DomainElementType.Headwall);
+			((IUnitizedField)userDefinedTailwaterTypeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			IDictionary userDefinedTailwaterTypeMap = userDefinedTailwaterTypeField.GetValues();
 
 			for (int i = 0; i < outfallIDs.Count; i++)
@@ -267,7 +267,7 @@ namespace Syrofen.Calculations.Melrevik
 				// Only headwalls whose derived node type is OutletHeadwall are outfalls. Other
 				// headwalls are skipped before any field is read for them.
 				int nodeType = (int)boundaryTypeField.GetValue(outfallID);
-				if((int)GVFNodeTypes.OutletHeadwall != nodeType)
+				if((int)Syrofen.NetworkBuilder.HeadwallNetworkConnectionType.Outlet != nodeType)
 					continue;
 
 				// A headwall acting as an in-junction is not read as an outfall.
@@ -297,12 +297,12 @@ namespace Syrofen.Calculations.Melrevik
 
 				switch(outfall.aBoundaryType)
 				{
-					case BoundaryConditionTypeEnum.Free:
-						outfall.aBoundaryType = BoundaryConditionTypeEnum.Free;
+					case BoundaryConditionTypeEnum.FreeOutfallType:
+						outfall.aBoundaryType = BoundaryConditionTypeEnum.FreeOutfallType;
 						break;
 
-					case BoundaryConditionTypeEnum.User:
-						outfall.aBoundaryType = BoundaryConditionTypeEnum.User;
+					case BoundaryConditionTypeEnum.UserDefinedTwType:
+						outfall.aBoundaryType = BoundaryConditionTypeEnum.UserDefinedTwType;
 						double tailwaterElev = (double)userDefinedTailwaterTypeMap[outfallID];
 
 						OutfallValidation.ValidateTailWaterGroundElevation(outfallID, tailwaterElev, (double)groundElevationMap[outfallID], isValidating);
@@ -316,14 +316,14 @@ namespace Syrofen.Calculations.Melrevik
 						string strElevFieldName = bIsGems ? "ElevationFlowCurveList_OutletElevation" : "BoundaryElevationFlowCurve_Elevation";
 						string strFlowFieldName = bIsGems ? "ElevationFlowCurveList_OutletFlow" : "BoundaryElevationFlowCurve_Flow";
 
-						IField elevFlowField = GetAlternativeField(strCollectionName, AlternativeType.Outfall, DomainElementType.Headwall);
+						IField elevFlowField = GetAlternativeField(strCollectionName, AlternativeType.BoundaryConditionAlternative, DomainElementType.Headwall);
 						ICollectionFieldListManager elevFlowCurveListManager = (ICollectionFieldListManager)elevFlowField.GetValue(outfallID);
 
 						IField elevField = elevFlowCurveListManager.Field(strElevFieldName);
-						((IUnitizedField)elevField).WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFoot;
+						((IUnitizedField)elevField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 						IField flowField = elevFlowCurveListManager.Field(strFlowFieldName);
-						((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowCfs;
+						((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 						int elevFlowRowCount = elevFlowCurveListManager.Count;
 						IDictionary outfallElevFlowMap = elevField.GetValues();
@@ -332,11 +332,11 @@ namespace Syrofen.Calculations.Melrevik
 						string elevationString = TextManager.Current["Elevation"];
 						string elevFlowString = TextManager.Current["Elevation-Flow"];
 
-						OutfallValidation.ValidateDataInAscendingOrder(NotificationLevel.Element, outfallID, elevationString, elevFlowString, outfallElevFlowMap, isValidating);
-						OutfallValidation.ValidateNumberOfItemsInTable(NotificationLevel.Element, outfallID, elevFlowString, 2, outfallElevFlowMap, isValidating); //Have to have at least 2 elements to interpolate
+						OutfallValidation.ValidateDataInAscendingOrder(NotificationLevel.Error, outfallID, elevationString, elevFlowString, outfallElevFlowMap, isValidating);
+						OutfallValidation.ValidateNumberOfItemsInTable(NotificationLevel.Error, outfallID, elevFlowString, 2, outfallElevFlowMap, isValidating); //Have to have at least 2 elements to interpolate
 
 						string flowString = TextManager.Current["Flow"];
-						OutfallValidation.ValidateDataNonNegative(NotificationLevel.Element, outfallID, flowString, elevFlowString, outfallFlowMap, isValidating);
+						OutfallValidation.ValidateDataNonNegative(NotificationLevel.Error, outfallID, flowString, elevFlowString, outfallFlowMap, isValidating);
 
 						ArrayList ratingCurveList = new ArrayList(elevFlowRowCount);
 						for (int curveNumber = 0; curveNumber < elevFlowRowCount; curveNumber++)
@@ -350,8 +350,8 @@ namespace Syrofen.Calculations.Melrevik
 						outfall.RatingCurve = ratingCurveList;
 						break;
 					}
-					case BoundaryConditionTypeEnum.ElevationTime:
-						outfall.aBoundaryType = BoundaryConditionTypeEnum.ElevationTime;
+					case BoundaryConditionTypeEnum.TimeElevationType:
+						outfall.aBoundaryType = BoundaryConditionTypeEnum.TimeElevationType;
 						break;
 					case BoundaryConditionTypeEnum.Normal:
 						OutfallValidation.CreateInvalidBoundaryConditionType(outfallID, "boundaryconditiontype_boundarynormaltype", isValidating);
@@ -367,11 +367,11 @@ namespace Syrofen.Calculations.Melrevik
 						break;
 				}
 
-				ReferenceField catchmentIDField = new ReferenceField(GetAlternativeField("BoundaryCondition_RouteToCatchmentID", AlternativeType.Outfall, DomainElementType.Headwall));
+				ReferenceField catchmentIDField = new ReferenceField(GetAlternativeField("BoundaryCondition_RouteToCatchmentID", AlternativeType.BoundaryConditionAlternative, DomainElementType.Headwall));
 				object value = catchmentIDField.GetValue(outfallID);
 				if (value != null && value is int && EngineInput.DomainDataSet.Exists((int)value))
 				{
-					OutfallValidation.CreateUserNotification(NotificationLevel.Model, outfallID, MessageKeys.ElementProcessedIncorrectlyRouteToCatchmentNoAdverseAffects.ToString(), isValidating);
+					OutfallValidation.CreateUserNotification(NotificationLevel.Warning, outfallID, MessageKeys.ElementProcessedIncorrectlyRouteToCatchmentNoAdverseAffects.ToString(), isValidating);
 				}
 				else
 				{
@@ -450,7 +450,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if (m_outfallManager == null)
-					m_outfallManager = EngineInput.DomainDataSet.DomainElementManager(DomainElementType.Outfall);
+					m_outfallManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager);
 
 				return m_outfallManager;
 			}

@@ -66,5 +66,8 @@ public enum BoundaryConditionTypeEnum
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
         Hydrograph = 10701, MultipleWaterElementOutlets = 10702, StormControl = 10703, Outfall = 10704,
         // An outfall with no boundary set, which 090's headwater range library gives no range for; numbered away from the others.
-        NotSet = 90001
+        NotSet = 90001,
+        // An outfall or headwall that drains into a junction of another network, which 100's outfall reader reads
+        // no outfall for; numbered away.
+        InJunction = 100001
 }

@@ -7,7 +7,10 @@ namespace Syrofen.Domain.StormSewer
 	public enum GVFCalculationType
 	{
 		SteadyState,
-		Design
+		Design,
+		// The Hydraflow-style calculation for which 100's design constraint reader clamps and checks design limits
+		// (another version's); numbered away.
+		Hydraflow = 100001
 	}
 
 	public enum GVFStructureLossMode

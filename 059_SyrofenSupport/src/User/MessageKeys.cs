@@ -3902,6 +3902,10 @@ namespace Syrofen.Support.User
         // Named by 100's inlet and gutter readers: a capture curve table out of order, and a gutter starting at a
         // submodel connector; numbered away.
         DATAVALIDATION_WARNING_001 = 100010,
-        GutterCannotStartedWithASubModelConnector = 100011
+        GutterCannotStartedWithASubModelConnector = 100011,
+        // Named by 100's outfall reader: an outfall routed to a catchment (processed without adverse effect), and an
+        // outfall with inflows listed; numbered away.
+        ElementProcessedIncorrectlyRouteToCatchmentNoAdverseAffects = 100012,
+        InflowListCountNotEmpty = 100013
     }
 }

@@ -32,7 +32,7 @@ namespace Syrofen.Calculations.Melrevik.Design
             IScenario scenario = (IScenario)((IModelingElementManager)DomainDataSet.ScenarioManager).Element(scenarioId);
 
             // Retrieve the physical alternative id from the scenario for writing.
-            int physicalAlternativeID = scenario.AlternativeID(Syrofen.Domain.Alternatives.AlternativeTypeEnum.Physical);
+            int physicalAlternativeID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
 
             // Node results are written before conduit results. Inlet results are written inside
             // the node pass.
@@ -46,7 +46,7 @@ namespace Syrofen.Calculations.Melrevik.Design
 	    /// </summary>
 	    virtual protected void WriteInletResults()
 	    {
-            IDomainElementManager InletDomainElementManager = m_domainDataSet.DomainElementManager(DomainElementsModeler.inlet);
+            IDomainElementManager InletDomainElementManager = m_domainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager);
 
             //
             // Get alternative fields.
@@ -69,7 +69,7 @@ namespace Syrofen.Calculations.Melrevik.Design
                     GrateLengthField.SetValue(inlet.HmiID, inlet.InletLength);
                     // Only grate inlets take a designed grating type. Other inlet types keep their
                     // stored value.
-                    if (inlet.InletType == Construct.InletTypeEnum.Grate)
+                    if (inlet.InletType == (int)InletType.Grate)
                     {
                         GratingTypeField.SetValue(inlet.HmiID, inlet.GratingType);
                     }
@@ -89,19 +89,19 @@ namespace Syrofen.Calculations.Melrevik.Design
 
         private void WriteConduitResults(int physicalAlternativeID)
         {
-            IDomainElementManager conduitDomainElementManager = m_domainDataSet.DomainElementManager( DomainElementsModeler.conduit );
+            IDomainElementManager conduitDomainElementManager = m_domainDataSet.DomainElementManager( (int)DomainElementType.ConduitElementManager );
 
             // get alternative fields
-            IEditField SetInvertToUpstreamField = (IEditField) m_domainDataSet.FieldManager.AlternativeField("Physical_SetInvertToUpstream", Syrofen.Domain.Alternatives.AlternativeTypeEnum.Physical, (int)DomainElementsModeler.conduit, physicalAlternativeID);
-            IEditField UpstreamInvertField	= (IEditField) m_domainDataSet.FieldManager.AlternativeField("Physical_UpstreamInvert", Syrofen.Domain.Alternatives.AlternativeTypeEnum.Physical, (int)DomainElementsModeler.conduit, physicalAlternativeID);
-            IEditField SetInvertToDownstreamField	= (IEditField) m_domainDataSet.FieldManager.AlternativeField("Physical_SetInvertToDownstream", Syrofen.Domain.Alternatives.AlternativeTypeEnum.Physical, (int)DomainElementsModeler.conduit, physicalAlternativeID);
-            IEditField DownstreamInvertField	= (IEditField) m_domainDataSet.FieldManager.AlternativeField("Physical_DownstreamInvert", Syrofen.Domain.Alternatives.AlternativeTypeEnum.Physical, (int)DomainElementsModeler.conduit, physicalAlternativeID);
-            IEditField NumberOfBarrelsField		= (IEditField) m_domainDataSet.FieldManager.AlternativeField("Physical_NumberOfBarrels", Syrofen.Domain.Alternatives.AlternativeTypeEnum.Physical, (int)DomainElementsModeler.conduit, physicalAlternativeID);
-            IEditField ConduitTypeField			= (IEditField) m_domainDataSet.FieldManager.AlternativeField("ConduitType", Syrofen.Domain.Alternatives.AlternativeTypeEnum.Physical, (int)DomainElementsModeler.conduit, physicalAlternativeID);
-            IEditField CatalogPipeTypeCatalogPipeIDField		= (IEditField) m_domainDataSet.FieldManager.AlternativeField("CatalogPipeType_CatalogPipeID", Syrofen.Domain.Alternatives.AlternativeTypeEnum.Physical, (int)DomainElementsModeler.conduit, physicalAlternativeID);
-            IEditField CatalogPipeTypeCatalogPipeSizeField		= (IEditField) m_domainDataSet.FieldManager.AlternativeField("CatalogPipeType_CatalogPipeSize", Syrofen.Domain.Alternatives.AlternativeTypeEnum.Physical, (int)DomainElementsModeler.conduit, physicalAlternativeID);
+            IEditField SetInvertToUpstreamField = (IEditField) m_domainDataSet.FieldManager.AlternativeField("Physical_SetInvertToUpstream", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physicalAlternativeID);
+            IEditField UpstreamInvertField	= (IEditField) m_domainDataSet.FieldManager.AlternativeField("Physical_UpstreamInvert", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physicalAlternativeID);
+            IEditField SetInvertToDownstreamField	= (IEditField) m_domainDataSet.FieldManager.AlternativeField("Physical_SetInvertToDownstream", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physicalAlternativeID);
+            IEditField DownstreamInvertField	= (IEditField) m_domainDataSet.FieldManager.AlternativeField("Physical_DownstreamInvert", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physicalAlternativeID);
+            IEditField NumberOfBarrelsField		= (IEditField) m_domainDataSet.FieldManager.AlternativeField("Physical_NumberOfBarrels", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physicalAlternativeID);
+            IEditField ConduitTypeField			= (IEditField) m_domainDataSet.FieldManager.AlternativeField("ConduitType", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physicalAlternativeID);
+            IEditField CatalogPipeTypeCatalogPipeIDField		= (IEditField) m_domainDataSet.FieldManager.AlternativeField("CatalogPipeType_CatalogPipeID", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physicalAlternativeID);
+            IEditField CatalogPipeTypeCatalogPipeSizeField		= (IEditField) m_domainDataSet.FieldManager.AlternativeField("CatalogPipeType_CatalogPipeSize", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, physicalAlternativeID);
             IEditField CatalogConduitDataField =	(IEditField) conduitDomainElementManager.DomainDataSet.FieldManager.SupportElementField("ClassSizeCollection", "CatalogConduit");
-            IField CatalogShapeField = (IEditField) conduitDomainElementManager.DomainDataSet.FieldManager.SupportElementField("CatalogConduitShape", ModelingElementsModeler.catalogConduitShape);
+            IField CatalogShapeField = (IEditField) conduitDomainElementManager.DomainDataSet.FieldManager.SupportElementField("CatalogConduitShape", (int)SupportElementType.CatalogConduitElementManager);
 
             foreach (GVFConduit conduit  in m_network.PipeList)
             {
@@ -123,7 +123,7 @@ namespace Syrofen.Calculations.Melrevik.Design
                     // were, while inverts and barrel count are still written.
                     if (conduit.DesignedSectionData!=null&&conduit.DesignedSectionData.CatalogConduitId>0)
                     {
-                        ConduitTypeField.SetValue(conduit.HmiID, (int)ConduitTypeEnum.Catalog);
+                        ConduitTypeField.SetValue(conduit.HmiID, (int)ConduitTypeEnum.CatalogConduit);
                         CatalogPipeTypeCatalogPipeIDField.SetValue(conduit.HmiID, conduit.DesignedSectionData.CatalogConduitId);
                         CatalogPipeTypeCatalogPipeSizeField.SetValue(conduit.HmiID, conduit.DesignedSectionData.Size);
 
@@ -139,7 +139,7 @@ namespace Syrofen.Calculations.Melrevik.Design
                             IField GUIDField = ClassSizeCollections.Field("ClassSizeCollection_Guid");
                             FilterContextCollection SizeFilters = new FilterContextCollection();
                             SizeFilters.Add(GUIDField, ComparisonOperator.Contains, conduit.DesignedSectionData.Size);
-                            HmIDCollection IDs = (HmIDCollection)ClassSizeCollections.SelectElementIDs(new SortContextCollection(), SizeFilters);
+                            HmIDCollection IDs = (HmIDCollection)((ISelectableManager)ClassSizeCollections).SelectElementIDs(new SortContextCollection(), SizeFilters);
 
                             IEditField RiseField = ClassSizeCollections.Field("ClassSizeCollection_Rise") as IEditField;
                             RiseField.SetValue(IDs[0], conduit.DesignedSectionData.Rise);
@@ -165,12 +165,12 @@ namespace Syrofen.Calculations.Melrevik.Design
             //
             // Get node domain manager for the nodes
             //
-            IDomainElementManager nodeDomainElementManager = m_domainDataSet.DomainElementManager( DomainElementsModeler.node );
+            IDomainElementManager nodeDomainElementManager = m_domainDataSet.DomainElementManager( (int)DomainElementType.BaseNodeElementManager );
 
             //
             // Get alternative fields.
             //      
-            IEditField InvertField = (IEditField)m_domainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", Syrofen.Domain.Alternatives.AlternativeTypeEnum.Physical, (int)DomainElementsModeler.node, physicalAlternativeID);
+            IEditField InvertField = (IEditField)m_domainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.BaseNodeElementManager, physicalAlternativeID);
 
             foreach (GVFManhole node  in m_network.NodeList)
             {

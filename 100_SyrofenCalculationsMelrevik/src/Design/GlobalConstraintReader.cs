@@ -66,7 +66,7 @@ namespace Syrofen.Calculations.Melrevik.Design
 			globalCons.NodeGlobalConstraint.UseDropStructureToMinimizeCover = (bool)EngineInput.GetSystemRecordValue("Design", "Design_SystemUseDropStructureToMinimizeCover");
 			globalCons.NodeGlobalConstraint.MinimumDropDepth = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMinimumDropDepth");
 
-			double matchlineOffset = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMatchlineOffset", UnitConversionManager.UnitIndex.EnglishLength);
+			double matchlineOffset = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMatchlineOffset", UnitConversionManager.UnitIndex.Feet);
 
 			// A negative offset is the one case here that gets corrected instead of just reported.
 			// For Hydraflow it raises a warning and is clamped, so -0.5 becomes 0.0. Other
@@ -91,7 +91,7 @@ namespace Syrofen.Calculations.Melrevik.Design
 		/// </summary>
 		private void ReadInletGlobalConstraint(Syrofen.Calculations.GVFSolver.Design.GlobalConstraint globalCons, bool isValidating)
 		{
-			double maxSpreadInSag = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMaximumSpreadInSag", UnitConversionManager.UnitIndex.EnglishLength);
+			double maxSpreadInSag = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMaximumSpreadInSag", UnitConversionManager.UnitIndex.Feet);
 			// The value is stored before the check, so an invalid spread still reaches the solver
 			// alongside the error.
 			globalCons.InletGlobalConstraint.MaxSpreadInSag = maxSpreadInSag;
@@ -104,7 +104,7 @@ namespace Syrofen.Calculations.Melrevik.Design
 				GlobalConstraintValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, -1, name, isValidating);
 			}
 
-			double maxDepthInSag = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMaximumDepthInSag", UnitConversionManager.UnitIndex.EnglishLength);
+			double maxDepthInSag = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMaximumDepthInSag", UnitConversionManager.UnitIndex.Feet);
 			globalCons.InletGlobalConstraint.MaxDepthInSag = maxDepthInSag;
 			if (maxDepthInSag < SMALLVALUE
 				&& EngineDataReader.GvfCalculationType == GVFCalculationType.Hydraflow)
@@ -126,7 +126,7 @@ namespace Syrofen.Calculations.Melrevik.Design
 				&& EngineDataReader.GvfCalculationType == GVFCalculationType.Hydraflow)
 			{
 				string name = TextManager.Current["DefaultDesignConstraints"] + " " + TextManager.Current["MinumumEfficiencyOnGrade"];
-				GlobalConstraintValidation.CreateUserNotification(NotificationLevel.Error, -1, MessageKeys.DuplicateRangeInBinding.ToString(),
+				GlobalConstraintValidation.CreateUserNotification(NotificationLevel.Error, -1, MessageKeys.BothFieldValuesExceedMaximum.ToString(),
 					string.Empty, new object[] { name, 100 }, isValidating);
 			}
 
@@ -145,9 +145,9 @@ namespace Syrofen.Calculations.Melrevik.Design
 			globalCons.ConduitGlobalConstraint.VelocityConstraintsType = (Syrofen.Calculations.GVFSolver.Design.ConstraintType)EngineInput.GetSystemRecordValue(
 				"Design",
 				"SystemVelocityConstraintsType");
-			if (globalCons.ConduitGlobalConstraint.VelocityConstraintsType == Syrofen.Calculations.GVFSolver.Design.ConstraintType.Single)
+			if (globalCons.ConduitGlobalConstraint.VelocityConstraintsType == Syrofen.Calculations.GVFSolver.Design.ConstraintType.Simple)
 			{
-				double minVelocity = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMinVelocity", UnitConversionManager.UnitIndex.EnglishVelocity);
+				double minVelocity = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMinVelocity", UnitConversionManager.UnitIndex.VelocityFeetPerSecond);
 				globalCons.ConduitGlobalConstraint.MinVelocity = minVelocity;
 				// The -SMALLVALUE tolerance lets zero and tiny negative rounding residue pass.
 				// Only clearly negative velocities are reported. Cover and slope below compare
@@ -159,7 +159,7 @@ namespace Syrofen.Calculations.Melrevik.Design
 					GlobalConstraintValidation.CreateValueNegativeNotification(NotificationLevel.Error, -1, name, isValidating);
 				}
 
-				double maxVelocity = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMaxVelocity", UnitConversionManager.UnitIndex.EnglishVelocity);
+				double maxVelocity = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMaxVelocity", UnitConversionManager.UnitIndex.VelocityFeetPerSecond);
 				globalCons.ConduitGlobalConstraint.MaxVelocity = maxVelocity;
 				// Both values are already stored when this runs. An inverted pair is reported but
 				// not swapped.
@@ -169,7 +169,7 @@ namespace Syrofen.Calculations.Melrevik.Design
 					string name_Min = TextManager.Current["DefaultDesignConstraints"] + " " + TextManager.Current["MinumumVelocity"];
 					string name_Max = TextManager.Current["DefaultDesignConstraints"] + " " + TextManager.Current["MaximumVelocity"];
 
-					GlobalConstraintValidation.CreateUserNotification(NotificationLevel.Error, -1, MessageKeys.DuplicateRangeInBinding.ToString(),
+					GlobalConstraintValidation.CreateUserNotification(NotificationLevel.Error, -1, MessageKeys.BothFieldValuesExceedMaximum.ToString(),
 						string.Empty, new object[] { name_Min, name_Max }, isValidating);
 				}
 			}
@@ -191,9 +191,9 @@ namespace Syrofen.Calculations.Melrevik.Design
 			globalCons.ConduitGlobalConstraint.CoverConstraintsType = (Syrofen.Calculations.GVFSolver.Design.ConstraintType)EngineInput.GetSystemRecordValue(
 				"Design",
 				"SystemCoverConstraintsType");
-			if (globalCons.ConduitGlobalConstraint.CoverConstraintsType == Syrofen.Calculations.GVFSolver.Design.ConstraintType.Single)
+			if (globalCons.ConduitGlobalConstraint.CoverConstraintsType == Syrofen.Calculations.GVFSolver.Design.ConstraintType.Simple)
 			{
-				double minCover = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMinCover", UnitConversionManager.UnitIndex.EnglishLength);
+				double minCover = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMinCover", UnitConversionManager.UnitIndex.Feet);
 				globalCons.ConduitGlobalConstraint.MinCover = minCover;
 				if (minCover < 0.0
 					&& EngineDataReader.GvfCalculationType == GVFCalculationType.Hydraflow)
@@ -202,7 +202,7 @@ namespace Syrofen.Calculations.Melrevik.Design
 					GlobalConstraintValidation.CreateValueNegativeNotification(NotificationLevel.Error, -1, name, isValidating);
 				}
 
-				double maxCover = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMaxCover", UnitConversionManager.UnitIndex.EnglishLength);
+				double maxCover = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMaxCover", UnitConversionManager.UnitIndex.Feet);
 				globalCons.ConduitGlobalConstraint.MaxCover = maxCover;
 				if (minCover > maxCover
 					&& EngineDataReader.GvfCalculationType == GVFCalculationType.Hydraflow)
@@ -210,7 +210,7 @@ namespace Syrofen.Calculations.Melrevik.Design
 					string name_Min = TextManager.Current["DefaultDesignConstraints"] + " " + TextManager.Current["MinumumCover"];
 					string name_Max = TextManager.Current["DefaultDesignConstraints"] + " " + TextManager.Current["MaximumCover"];
 
-					GlobalConstraintValidation.CreateUserNotification(NotificationLevel.Error, -1, MessageKeys.DuplicateRangeInBinding.ToString(),
+					GlobalConstraintValidation.CreateUserNotification(NotificationLevel.Error, -1, MessageKeys.BothFieldValuesExceedMaximum.ToString(),
 						string.Empty, new object[] { name_Min, name_Max }, isValidating);
 				}
 			}
@@ -234,9 +234,9 @@ namespace Syrofen.Calculations.Melrevik.Design
 			globalCons.ConduitGlobalConstraint.SlopeConstraintsType = (Syrofen.Calculations.GVFSolver.Design.ConstraintType)EngineInput.GetSystemRecordValue(
 				"Design",
 				"SystemSlopeConstraintType");
-			if (globalCons.ConduitGlobalConstraint.SlopeConstraintsType == Syrofen.Calculations.GVFSolver.Design.ConstraintType.Single)
+			if (globalCons.ConduitGlobalConstraint.SlopeConstraintsType == Syrofen.Calculations.GVFSolver.Design.ConstraintType.Simple)
 			{
-				double minSlope = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMinSlope", UnitConversionManager.UnitIndex.EnglishSlope);
+				double minSlope = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMinSlope", UnitConversionManager.UnitIndex.FootPerFoot);
 				globalCons.ConduitGlobalConstraint.MinSlope = minSlope;
 				if (minSlope < 0.0
 					&& EngineDataReader.GvfCalculationType == GVFCalculationType.Hydraflow)
@@ -245,7 +245,7 @@ namespace Syrofen.Calculations.Melrevik.Design
 					GlobalConstraintValidation.CreateValueNegativeNotification(NotificationLevel.Error, -1, name, isValidating);
 				}
 
-				double maxSlope = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMaxSlope", UnitConversionManager.UnitIndex.EnglishSlope);
+				double maxSlope = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMaxSlope", UnitConversionManager.UnitIndex.FootPerFoot);
 				globalCons.ConduitGlobalConstraint.MaxSlope = maxSlope;
 				if (minSlope > maxSlope
 					&& EngineDataReader.GvfCalculationType == GVFCalculationType.Hydraflow)
@@ -253,7 +253,7 @@ namespace Syrofen.Calculations.Melrevik.Design
 					string name_Min = TextManager.Current["DefaultDesignConstraints"] + " " + TextManager.Current["MinumumSlope"];
 					string name_Max = TextManager.Current["DefaultDesignConstraints"] + " " + TextManager.Current["MaximumSlope"];
 
-					GlobalConstraintValidation.CreateUserNotification(NotificationLevel.Error, -1, MessageKeys.DuplicateRangeInBinding.ToString(),
+					GlobalConstraintValidation.CreateUserNotification(NotificationLevel.Error, -1, MessageKeys.BothFieldValuesExceedMaximum.ToString(),
 						string.Empty, new object[] { name_Min, name_Max }, isValidating);
 				}
 			}
@@ -285,7 +285,7 @@ namespace Syrofen.Calculations.Melrevik.Design
 				globalCons.ConduitGlobalConstraint.PercentFullConstraintType = (Syrofen.Calculations.GVFSolver.Design.ConstraintType)EngineInput.GetSystemRecordValue(
 					"Design",
 					"SystemPercentFullConstraintType");
-				if (globalCons.ConduitGlobalConstraint.PercentFullConstraintType == Syrofen.Calculations.GVFSolver.Design.ConstraintType.Single)
+				if (globalCons.ConduitGlobalConstraint.PercentFullConstraintType == Syrofen.Calculations.GVFSolver.Design.ConstraintType.Simple)
 				{
 					// Percentage full and Duplicate Ranges in Binding
 					double percentageFull = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemPercentageFull");
@@ -300,7 +300,7 @@ namespace Syrofen.Calculations.Melrevik.Design
 						&& EngineDataReader.GvfCalculationType == GVFCalculationType.Hydraflow)
 					{
 						string name = TextManager.Current["DefaultDesignConstraints"] + " " + TextManager.Current["PercentageFull"];
-						GlobalConstraintValidation.CreateUserNotification(NotificationLevel.Error, -1, MessageKeys.DuplicateRangeInBinding.ToString(),
+						GlobalConstraintValidation.CreateUserNotification(NotificationLevel.Error, -1, MessageKeys.BothFieldValuesExceedMaximum.ToString(),
 							string.Empty, new object[] { name, 100 }, isValidating);
 					}
 				}
@@ -323,7 +323,7 @@ namespace Syrofen.Calculations.Melrevik.Design
 
 				bool isLimitSectionRise = (bool)EngineInput.GetSystemRecordValue("Design", "Design_SystemLimitSectionSize");
 				globalCons.ConduitGlobalConstraint.LimitSectionRise = isLimitSectionRise;
-				double maxSectionRise = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMaxRise", UnitConversionManager.UnitIndex.EnglishLength);
+				double maxSectionRise = (double)EngineInput.GetSystemRecordValue("Design", "Design_SystemMaxRise", UnitConversionManager.UnitIndex.Feet);
 				globalCons.ConduitGlobalConstraint.MaxSectionRise = maxSectionRise;
 				// The maximum rise is stored in every case but is validated only when rise
 				// limiting is switched on.
@@ -367,21 +367,21 @@ namespace Syrofen.Calculations.Melrevik.Design
 			int rowCount = velVsRiseListMng.Count;
 
 			// set unit
-			((IUnitizedField)velVsRiseField_Rise).WorkingUnitIndex = UnitConversionManager.UnitIndex.EnglishLength;
+			((IUnitizedField)velVsRiseField_Rise).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			// A table name not listed here leaves the min/max field units unchanged.
 			switch (listTableManagerName)
 			{
 				case "SystemVelocityVersusRiseTable":
-					((IUnitizedField)velVsRiseField_Min).WorkingUnitIndex = UnitConversionManager.UnitIndex.EnglishVelocity;
-					((IUnitizedField)velVsRiseField_Max).WorkingUnitIndex = UnitConversionManager.UnitIndex.EnglishVelocity;
+					((IUnitizedField)velVsRiseField_Min).WorkingUnitIndex = UnitConversionManager.UnitIndex.VelocityFeetPerSecond;
+					((IUnitizedField)velVsRiseField_Max).WorkingUnitIndex = UnitConversionManager.UnitIndex.VelocityFeetPerSecond;
 					break;
 				case "SystemCoverVersusRiseTable":
-					((IUnitizedField)velVsRiseField_Min).WorkingUnitIndex = UnitConversionManager.UnitIndex.EnglishLength;
-					((IUnitizedField)velVsRiseField_Max).WorkingUnitIndex = UnitConversionManager.UnitIndex.EnglishLength;
+					((IUnitizedField)velVsRiseField_Min).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+					((IUnitizedField)velVsRiseField_Max).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					break;
 				case "SystemSlopeVersusRiseTable":
-					((IUnitizedField)velVsRiseField_Min).WorkingUnitIndex = UnitConversionManager.UnitIndex.EnglishSlope;
-					((IUnitizedField)velVsRiseField_Max).WorkingUnitIndex = UnitConversionManager.UnitIndex.EnglishSlope;
+					((IUnitizedField)velVsRiseField_Min).WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
+					((IUnitizedField)velVsRiseField_Max).WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 					break;
 			}
 
@@ -431,7 +431,7 @@ namespace Syrofen.Calculations.Melrevik.Design
 					// if user set range, give out a notification
 					if (minValue > maxValue && !hasGivenNotification)
 					{
-						GlobalConstraintValidation.CreateUserNotification(NotificationLevel.Error, -1, MessageKeys.DuplicateRangeInBinding.ToString(),
+						GlobalConstraintValidation.CreateUserNotification(NotificationLevel.Error, -1, MessageKeys.BothFieldValuesExceedMaximum.ToString(),
 							string.Empty, new object[] { minFieldNameInConstraint, maxFieldNameInConstraint }, isValidating);
 						hasGivenNotification = true;
 					}
@@ -510,7 +510,7 @@ namespace Syrofen.Calculations.Melrevik.Design
 			Syrofen.Support.Support.IField velVsRiseField_PercentFull = mng.Field("SystemPercentFullVersusRiseTable_PercentFull");
 			int rowCount = mng.Count;
 
-			((IUnitizedField)velVsRiseField_Rise).WorkingUnitIndex = UnitConversionManager.UnitIndex.EnglishLength;
+			((IUnitizedField)velVsRiseField_Rise).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			System.Collections.IDictionary riseValues = velVsRiseField_Rise.GetValues();
 			System.Collections.IDictionary percentageFullValues = velVsRiseField_PercentFull.GetValues();
@@ -535,7 +535,7 @@ namespace Syrofen.Calculations.Melrevik.Design
 				// unchanged.
 				if (percentageFull > 100.0 && !hasGivenNotification)
 				{
-					GlobalConstraintValidation.CreateUserNotification(NotificationLevel.Error, -1, MessageKeys.DuplicateRangeInBinding.ToString(),
+					GlobalConstraintValidation.CreateUserNotification(NotificationLevel.Error, -1, MessageKeys.BothFieldValuesExceedMaximum.ToString(),
 							string.Empty, new object[] { percentageFullFieldName, 100 }, isValidating);
 					hasGivenNotification = true;
 				}
