@@ -7,7 +7,10 @@ namespace Syrofen.Domain.StormSewer
 	public enum GVFCalculationType
 	{
 		SteadyState,
-		Design
+		Design,
+		// The Hydraflow-style calculation for which 100's design constraint reader clamps and checks design limits
+		// (another version's); numbered away.
+		Hydraflow = 100001
 	}
 
 	public enum GVFStructureLossMode
@@ -72,6 +75,8 @@ namespace Syrofen.Domain.StormSewer
 		Structure = 72,
         // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
         HECEnergyThirdEdition = 76005,
-        HEC22MomentumBased = 76006
+        HEC22MomentumBased = 76006,
+        // The headloss method for which 101's bounding energy broker takes the entry grade plus the exit velocity head; numbered away.
+        OhioErronstine = 101001
     }
 }
