@@ -508,7 +508,10 @@ namespace Syrofen.Domain
         // wrapper does not read; numbered away.
         PondMaker = -20491, PondCompositeOutlet = -20492, PondMakerSimplified = -20493, StormScenario = -20494,
         // Inflow element kinds 204's scenario comparison lists that no data set here has; numbered away.
-        Interconnection = -20495, AuxiliaryInlet = -20496, WeirDroppedGrateInlet = -20497, CompositeExternalInflowNode = -20498
+        Interconnection = -20495, AuxiliaryInlet = -20496, WeirDroppedGrateInlet = -20497, CompositeExternalInflowNode = -20498,
+        // Link kinds 104's licence size check counts (another version's generic conduits and orifice links) that no data set
+        // here has; numbered away (below 1, so the count leaves them out).
+        ConduitGeneric = -98001, Orifice = -98002
     }
 
 

@@ -28,6 +28,15 @@ namespace Syrofen.LicensingFacade
 		}
 
 		/// <summary>
+		/// Whether the license is for a SUDA release of the product (104's licence size check caps
+		/// such a license's size).
+		/// </summary>
+		public bool IsSUDAEnabled
+		{
+			get { return m_product.IsSUDA; }
+		}
+
+		/// <summary>
 		/// A temporary license cannot change its feature level.
 		/// </summary>
 		public bool IsTemporaryLicense

@@ -66,6 +66,13 @@ namespace Syrofen.LicensingFacade
 		WaterFacilitator = 20503,
 		WaterConductor = 20504,
 		WaterPressureOperator = 20505,
+		// Products 104's licence size check (LicenseLibrary) names that no value above stands for (another version's
+		// StormCAD V8i and the culvert CAD editions; its StormCAD, SewerCAD, CulvertMaster and FlowMaster ids are the
+		// ones above); numbered away from the licence ids.
+		ProductIdentifierStormCADV8i = 98001,
+		ProductIdentifierCUPMCADImp = 98002,
+		ProductIdentifierCUPMCADMetric = 98003,
+		ProductIdentifierCUPMCADEnglish = 98004,
 
 	}
 }

@@ -33,9 +33,9 @@ namespace Syrofen.Calculations.StormSewer.Domain.Library
                 //Check to see if the element count is less than the available license
                 foreach (int domTypeValue in elementTypes)
                 {
-                    // GetActiveElementCount returns -1 for a type ID below 1, which lowers the
-                    // sum.
-                    modelSize += GetActiveElementCount(domainDataSet, domTypeValue);
+                    // GetActiveElementCount returns -1 for a type ID below 1 (a type no data set
+                    // here holds); it adds nothing to the sum.
+                    modelSize += Math.Max(0, GetActiveElementCount(domainDataSet, domTypeValue));
                 }
 
                 // Model size is recorded for feature tracking only when the count check runs.
@@ -75,7 +75,7 @@ namespace Syrofen.Calculations.StormSewer.Domain.Library
                 //Check to see if the element count is less than the available license
                 foreach (int domTypeValue in elementTypes)
                 {
-                    modelSize += GetActiveElementCount(domainDataSet, domTypeValue);
+                    modelSize += Math.Max(0, GetActiveElementCount(domainDataSet, domTypeValue));
                 }
 
                 if (modelSize > -1)
@@ -106,7 +106,7 @@ namespace Syrofen.Calculations.StormSewer.Domain.Library
                 int licenseSize = license.SizeEnabled;
 
                 // if SUDA is enabled the model size limit is set to 100.
-                if (license.Product.ID == (int)ProductId.ProductIdentifierFlowMasterV8i ||
+                if (license.Product.ID == (int)ProductId.Bentley_FlowMaster ||
                     license.Product.ID == (int)ProductId.ProductIdentifierCUPMCADImp ||
                     license.Product.ID == (int)ProductId.ProductIdentifierCUPMCADMetric ||
                     license.Product.ID == (int)ProductId.ProductIdentifierCUPMCADEnglish)
@@ -136,7 +136,7 @@ namespace Syrofen.Calculations.StormSewer.Domain.Library
             {
                 IDomainElementManager manager = domainDataSet.DomainElementManager(elementTypeID);
 
-                IField field = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)SupportElementType.PredictedTopologies, elementTypeID);
+                IField field = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, elementTypeID);
                 FilterContextCollection filter = new FilterContextCollection();
                 // Counts only elements active in the predicted topology.
                 filter.Add(field, ComparisonOperator.EqualTo, true);
@@ -170,8 +170,8 @@ namespace Syrofen.Calculations.StormSewer.Domain.Library
 
             switch ((ProductId)license.Product.ID)
             {
-                case ProductId.ProductIdentifierForStormCAD:
-                case ProductId.ProductIdentifierForStormSewerCAD:
+                case ProductId.Bentley_StormCAD:
+                case ProductId.Bentley_SewerCAD:
                 case ProductId.ProductIdentifierStormCADV8i:
                     elementTypeIDList.Add((int)DomainElementType.ConduitElementManager);
                     elementTypeIDList.Add((int)DomainElementType.ConduitGeneric);
@@ -179,8 +179,8 @@ namespace Syrofen.Calculations.StormSewer.Domain.Library
                     elementTypeIDList.Add((int)DomainElementType.Weir);
                     break;
                     
-                case ProductId.ProductIdentifierForCulvertMasterV8i:
-                case ProductId.ProductIdentifierFlowMasterV8i:
+                case ProductId.Bentley_CulvertMaster:
+                case ProductId.Bentley_FlowMaster:
                 case ProductId.ProductIdentifierCUPMCADImp:
                 case ProductId.ProductIdentifierCUPMCADMetric:
                 case ProductId.ProductIdentifierCUPMCADEnglish:
@@ -204,16 +204,16 @@ namespace Syrofen.Calculations.StormSewer.Domain.Library
 
             switch ((ProductId)license.Product.ID)
             {
-                case ProductId.ProductIdentifierForStormCAD:
+                case ProductId.Bentley_StormCAD:
                 case ProductId.ProductIdentifierStormCADV8i:
                     licenseKey = "ExceededNumberOfLinksInLicense";
                     break;
-                case ProductId.ProductIdentifierForStormSewerCAD:
+                case ProductId.Bentley_SewerCAD:
                     licenseKey = "ExceededNumberOfPipesInLicense";
                     break;
                     
-                case ProductId.ProductIdentifierForCulvertMasterV8i:
-                case ProductId.ProductIdentifierFlowMasterV8i:
+                case ProductId.Bentley_CulvertMaster:
+                case ProductId.Bentley_FlowMaster:
                 case ProductId.ProductIdentifierCUPMCADImp:
                 case ProductId.ProductIdentifierCUPMCADMetric:
                 case ProductId.ProductIdentifierCUPMCADEnglish:
@@ -235,16 +235,16 @@ namespace Syrofen.Calculations.StormSewer.Domain.Library
 
             switch ((ProductId)license.Product.ID)
             {
-                case ProductId.ProductIdentifierForStormCAD:
+                case ProductId.Bentley_StormCAD:
                 case ProductId.ProductIdentifierStormCADV8i:
                     licensedElementType = "Link";
                     break;
-                case ProductId.ProductIdentifierForStormSewerCAD:
+                case ProductId.Bentley_SewerCAD:
                     licensedElementType = "Pipe";
                     break;
 
-                case ProductId.ProductIdentifierForCulvertMasterV8i:
-                case ProductId.ProductIdentifierFlowMasterV8i:
+                case ProductId.Bentley_CulvertMaster:
+                case ProductId.Bentley_FlowMaster:
                 case ProductId.ProductIdentifierCUPMCADImp:
                 case ProductId.ProductIdentifierCUPMCADMetric:
                 case ProductId.ProductIdentifierCUPMCADEnglish:
@@ -259,7 +259,7 @@ namespace Syrofen.Calculations.StormSewer.Domain.Library
         {            
             // Passes the model count and licensed count as unitless arguments for the message
             // text.
-            IUserNotification userNotif = new CalculationUserNotification((int)SupportElementType.PredictedScenarios, NotificationLevel.Error, messageKey, "PreCalculationSource", scenarioID, String.Empty, scenarioID, new object[] { modelCount, licenseCount }, new [] { Unit.None, Unit.None }, new string[2], -1);
+            IUserNotification userNotif = new CalculationUserNotification((int)ModelingElementType.Scenario, NotificationLevel.Error, messageKey, "PreCalculationSource", scenarioID, String.Empty, scenarioID, new object[] { modelCount, licenseCount }, new [] { Unit.None, Unit.None }, new string[2], -1);
             
             // Interactive runs stop here by throwing; batch runs return the notice so the run can
             // go on.
@@ -277,8 +277,8 @@ namespace Syrofen.Calculations.StormSewer.Domain.Library
         {
             switch ((ProductId)license.Product.ID)
             {
-                case ProductId.ProductIdentifierForStormCAD:
-                case ProductId.ProductIdentifierForStormSewerCAD:
+                case ProductId.Bentley_StormCAD:
+                case ProductId.Bentley_SewerCAD:
                 case ProductId.ProductIdentifierStormCADV8i:
                     // Picks the smallest bucket holding count, for example 30 links marks the
                     // 50-link bucket.
@@ -314,8 +314,8 @@ namespace Syrofen.Calculations.StormSewer.Domain.Library
                         license.FeatureTrackingMark(FeatureTrackingGUIDs.ModelSizeUnlimitedLinks);
                     break;
                     
-                case ProductId.ProductIdentifierForCulvertMasterV8i:
-                case ProductId.ProductIdentifierFlowMasterV8i:
+                case ProductId.Bentley_CulvertMaster:
+                case ProductId.Bentley_FlowMaster:
                 case ProductId.ProductIdentifierCUPMCADImp:
                 case ProductId.ProductIdentifierCUPMCADMetric:
                 case ProductId.ProductIdentifierCUPMCADEnglish:
