@@ -261,7 +261,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 			{
 				case "EngineSummaryStatus":
 					EngineSummaryStatus result = (EngineSummaryStatus)base.GetValue(elementID, scenarioID, fieldTypeName, timeStep);
-					if (result == EngineSummaryStatus.Failed)
+					if (result == EngineSummaryStatus.SummaryErrorsGenerated)
 					{
 						return result;
 					}
@@ -272,13 +272,13 @@ namespace Syrofen.Calculations.Zendadex.Domain
 						object subnetworkReaders = ((ZendadexResultDataConnection)ResultDataConnection).PressureOutputReaders[scenarioID];
 						if (subnetworkReaders == null)
 						{
-							return EngineSummaryStatus.Failed;
+							return EngineSummaryStatus.SummaryErrorsGenerated;
 						}
 
 						foreach (PressureResultsReader subnetworkReader in (PressureResultsReader[])subnetworkReaders)
 						{
 							CalculationFlags[] statuses = subnetworkReader.StatusesForAllTimeSteps;
-							EngineSummaryStatus timeStepStatus = EngineSummaryStatus.NoErrorsOrWarnings;
+							EngineSummaryStatus timeStepStatus = EngineSummaryStatus.SummaryNoProblem;
 							for (int timeStepStatusCounter = 0; timeStepStatusCounter < statuses.Length; timeStepStatusCounter++)
 							{
 								CalculationFlags status = statuses[timeStepStatusCounter];
@@ -289,29 +289,29 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
 								if (status == CalculationFlags.ConvergenceError) // Error
 								{
-									timeStepStatus = EngineSummaryStatus.Error;
+									timeStepStatus = EngineSummaryStatus.SummaryErrorsGenerated;
 								}
-								else if (status == CalculationFlags.NotBalanced) // Not balanced (Warning)
+								else if (status == CalculationFlags.Unbalanced) // Not balanced (Warning)
 								{
-									if (timeStepStatus == EngineSummaryStatus.NoErrorsOrWarnings)
+									if (timeStepStatus == EngineSummaryStatus.SummaryNoProblem)
 									{
-										timeStepStatus = EngineSummaryStatus.Warning;
+										timeStepStatus = EngineSummaryStatus.SummaryWarningsGenerated;
 									}
 								}
 							}
 							switch (timeStepStatus)
 							{
 									// Warning overrides No Errors or Warnings
-								case EngineSummaryStatus.Warning:
-									if (summaryStatus == EngineSummaryStatus.NoErrorsOrWarnings)
+								case EngineSummaryStatus.SummaryWarningsGenerated:
+									if (summaryStatus == EngineSummaryStatus.SummaryNoProblem)
 									{
 										summaryStatus = timeStepStatus;
 									}
 									break;
 
 									// Error overrides Warning and No Errors or Warnings
-								case EngineSummaryStatus.Error:
-									if (summaryStatus == EngineSummaryStatus.NoErrorsOrWarnings || summaryStatus == EngineSummaryStatus.Warning)
+								case EngineSummaryStatus.SummaryErrorsGenerated:
+									if (summaryStatus == EngineSummaryStatus.SummaryNoProblem || summaryStatus == EngineSummaryStatus.SummaryWarningsGenerated)
 									{
 										summaryStatus = timeStepStatus;
 									}
@@ -434,7 +434,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 						return 0;
 					if (status1 == CalculationFlags.ConvergenceError)
 						return 2;
-					if (status1 == CalculationFlags.NotBalanced)
+					if (status1 == CalculationFlags.Unbalanced)
 						return 1;
 
 					return 0;

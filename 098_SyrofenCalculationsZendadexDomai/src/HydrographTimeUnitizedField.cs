@@ -223,7 +223,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         /// <summary>
         /// Gets a FieldDataType.
         /// </summary>
-        public FieldDataType FieldDataType { get { return Syrofen.Support.Support.FieldDataType.Double; } }
+        public FieldDataType FieldDataType { get { return Syrofen.Support.Support.FieldDataType.Real; } }
 
         /// <summary>
         /// Gets the Label.

@@ -97,7 +97,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 case "GVFAashtoHeadlossResults_BendLossControllingPipe":
                 case "GVFAashtoHeadlossResults_ExpansionLossControllingPipe":
                     {
-                        int[] hydRes = outputReader.GetInt32sOverTime(ElementResultType.Element, elementID, fieldTypeName);
+                        int[] hydRes = outputReader.GetInt32sOverTime(ElementResultType.GravityNode, elementID, fieldTypeName);
                         int[] res = new int[uberTimeStepsCount];
                         if (hydRes == null)
                         {
@@ -120,7 +120,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     }
                 case "GVFAashtoHeadlossResults_IsNonPipedFlowSignifiant":
                     {
-                        int[] hydRes = outputReader.GetInt32sOverTime(ElementResultType.Element, elementID, fieldTypeName);
+                        int[] hydRes = outputReader.GetInt32sOverTime(ElementResultType.GravityNode, elementID, fieldTypeName);
                         bool[] res = new bool[uberTimeStepsCount];
                         if (hydRes == null)
                         {
@@ -162,7 +162,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 case "GVFAashtoHeadlossResults_BendLossConduitFlow":
                 default:
                     {
-                        double[] hydRes = outputReader.GetDoublesOverTime(ElementResultType.Element, elementID, fieldTypeName);
+                        double[] hydRes = outputReader.GetDoublesOverTime(ElementResultType.GravityNode, elementID, fieldTypeName);
                         double[] res = new double[uberTimeStepsCount];
                         if (hydRes == null)
                         {

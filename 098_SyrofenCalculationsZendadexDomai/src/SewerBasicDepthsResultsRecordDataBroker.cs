@@ -252,7 +252,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         /// </summary>
         private double GetTankMaxDepth(int elementID, int scenarioID) 
         {
-            bool absoluteElevation = (int)m_OperatingRangeTypeField.GetValue(elementID) == (int)DataRangeProperty.OperatingRangeType.ABSOLUTE;
+            bool absoluteElevation = (int)m_OperatingRangeTypeField.GetValue(elementID) == (int)Syrofen.Calculations.Pressure.OperatingRangeType.Elevations;
             double minElevation, maxElevation;
 
             if (absoluteElevation)
@@ -279,7 +279,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 			if(isBoundaryType)
 			{
 				IField boundaryCondTypeField = ResultDataConnection.DomainDataSet.DomainElementManager(domainElementType).DomainElementField("BoundaryConditionType","BoundaryCondition");
-				if((int)boundaryCondTypeField.GetValue(nodeID) == (int)DomainDataSet.BoundaryType.FREE_OUTFALL)
+				if((int)boundaryCondTypeField.GetValue(nodeID) == (int)BoundaryConditionTypeEnum.FreeOutfallType)
 				{
 					return true;
 				}

@@ -134,7 +134,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 			if(isBoundaryType)
 			{
 				IField boundaryCondTypeField = ResultDataConnection.DomainDataSet.DomainElementManager(domainElementType).DomainElementField("BoundaryConditionType","BoundaryCondition");
-				if((int)boundaryCondTypeField.GetValue(nodeID) == (int)DomainDataSet.BoundaryType.FREE_OUTFALL)
+				if((int)boundaryCondTypeField.GetValue(nodeID) == (int)BoundaryConditionTypeEnum.FreeOutfallType)
 				{
 					return true;
 				}

@@ -28,10 +28,10 @@ namespace Syrofen.Calculations.Zendadex.Domain
         public SewerBasicFlowResultsRecordDataBroker(GravityResultDataConnectionBase resultDataConnection)
             : base(resultDataConnection, "BasicFlowResults")
         {
-            m_StartNodeIDField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementManagers.LinkManager)
+            m_StartNodeIDField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.BaseLinkElementManager)
                                                      .DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
 
-            m_StopNodeIDField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementManagers.LinkManager)
+            m_StopNodeIDField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.BaseLinkElementManager)
                                                     .DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
         }
 
@@ -255,7 +255,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     int numberSteps = outputTimesInSeconds.Length;
 
                     //and build this to return
-                    double[] values = ((IHydrologicResultsDataBroker)this).NewValuesOverTimeArray(numberSteps);
+                    double[] values = NewValuesOverTimeArray(numberSteps);
 
                     int numberHydrologicSteps = ((SewerGravityEPSOutputHeaderReader)outputReader.Header).NumberOfHydrologicTimeSteps;
 
@@ -387,7 +387,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
             // If the start node is itself a leaf node, the stop node is taken. Otherwise the start
             // node is taken.
-            if ((int)DomainElementManagers.LeafNodeManager == base.ResultDataConnection.DomainDataSet.DomainElementTypeID(startNodeID))
+            if ((int)DomainElementType.LeafNodeManager == base.ResultDataConnection.DomainDataSet.DomainElementTypeID(startNodeID))
                 return stopNodeID;
 
             return startNodeID;

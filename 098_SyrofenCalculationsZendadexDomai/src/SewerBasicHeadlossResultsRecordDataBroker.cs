@@ -189,7 +189,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     int numberSteps = outputTimesInSeconds.Length;
 
                     //and build this to return
-                    double[] values = ((IHydrologicResultsDataBroker)this).NewValuesOverTimeArray(numberSteps);
+                    double[] values = NewValuesOverTimeArray(numberSteps);
 
                     int numberHydraulicSteps = ((SewerGravityEPSOutputHeaderReader)outputReader.Header).NumberOfHydraulicTimeSteps;
 

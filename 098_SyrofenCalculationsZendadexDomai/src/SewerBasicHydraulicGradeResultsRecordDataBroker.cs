@@ -43,8 +43,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
       int translatedTimeStep = ((ZendadexResultDataConnection)StormSewerResultDataConnection).GetTranslatedHydraulicTimeStepIndex(scenarioID, timeStep);
       int domainElementTypeID = ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
 
-      bool isElementSewerBoundaryElement = ((domainElementTypeID == (int)DomainElementType.SewerBoundaryNode) 
-        || (domainElementTypeID == (int)DomainElementType.HasGravityBoundaryConditions));
+      bool isElementSewerBoundaryElement = ((domainElementTypeID == (int)DomainElementType.OutfallElementManager) 
+        || (domainElementTypeID == (int)DomainElementType.BoundaryCondition));
 
       bool isElementOutfall = false;
 
@@ -70,10 +70,10 @@ namespace Syrofen.Calculations.Zendadex.Domain
           // step translation.
           return GetUpstreamRENDATIAForOutfallBoundaryElement(elementID, scenarioID, sewerGravityEPSOutputReader, timeStep);
         }
-        return sewerGravityEPSOutputReader.GetDoubleResult(translatedTimeStep, ElementResultType.GravityBoundaryElement, elementID, fieldTypeName);
+        return sewerGravityEPSOutputReader.GetDoubleResult(translatedTimeStep, ElementResultType.Boundary, elementID, fieldTypeName);
       }
       else if (sewerGravityEPSOutputReader.IsOpen() 
-        && ((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GravityInletNode)
+        && ((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.CatchBasinElementManager)
       { //Force hydraulic grade for inlets to be bounding, so no 0 pressure gradient lines.  
         if (translatedTimeStep == -1)
         {
@@ -132,8 +132,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
       GravityOutputReaderBase sewerGravityEPSOutputReader = gravityOutputReaderWrapper.GetOutputReaderFor(scenarioID);
 
       int domainElementTypeID = ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
-      bool isElementSewerBoundaryElement = ((domainElementTypeID == (int)DomainElementType.SewerBoundaryNode)
-      || (domainElementTypeID == (int)DomainElementType.HasGravityBoundaryConditions));
+      bool isElementSewerBoundaryElement = ((domainElementTypeID == (int)DomainElementType.OutfallElementManager)
+      || (domainElementTypeID == (int)DomainElementType.BoundaryCondition));
 
       bool isElementOutfall = false;
 
@@ -163,15 +163,15 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
           if (sewerGravityEPSOutputReader.IsGravityNodeValid(elementID) 
             || (sewerGravityEPSOutputReader.IsBoundaryValid(elementID) && isElementSewerBoundaryElement) 
-            || ((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GravityInletNode
+            || ((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.CatchBasinElementManager
             || isElementOutfall)
           {
             // Same precedence as GetValue: boundary, then inlet, then gravity node, then outfall.
             if (sewerGravityEPSOutputReader.IsBoundaryValid(elementID) && isElementSewerBoundaryElement)
             {
-              hydraulicGrades = sewerGravityEPSOutputReader.GetDoublesOverTime(ElementResultType.GravityBoundaryElement, elementID, fieldTypeName);
+              hydraulicGrades = sewerGravityEPSOutputReader.GetDoublesOverTime(ElementResultType.Boundary, elementID, fieldTypeName);
             }
-            else if (((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GravityInletNode)
+            else if (((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.CatchBasinElementManager)
             {
               hydraulicGrades = sewerGravityEPSOutputReader.GetDoublesOverTime(ElementResultType.GravityNode, elementID, "BoundingHydraulicGradeResults_HydraulicGradeLineIn");
             }
@@ -259,14 +259,14 @@ namespace Syrofen.Calculations.Zendadex.Domain
     /// </summary>
     private bool IsBoundaryElementOutfall(int nodeID, int domainElementType)
     {
-      bool isElementSewerBoundaryElement = ((domainElementType == (int)DomainElementType.SewerBoundaryNode) 
-        || (domainElementType == (int)DomainElementType.HasGravityBoundaryConditions));
+      bool isElementSewerBoundaryElement = ((domainElementType == (int)DomainElementType.OutfallElementManager) 
+        || (domainElementType == (int)DomainElementType.BoundaryCondition));
 
       if (isElementSewerBoundaryElement)
       {
         //Check if the boundary element is an outfall.
         IField sudsDomainField = ResultDataConnection.DomainDataSet.DomainElementManager(domainElementType).DomainElementField("BoundaryConditionType", "BoundaryCondition");
-        if ((SewerBoundaryConditionType)sudsDomainField.GetValue(nodeID) == SewerBoundaryConditionType.Outfall)
+        if ((BoundaryConditionTypeEnum)sudsDomainField.GetValue(nodeID) == BoundaryConditionTypeEnum.Outfall)
         {
           return true;
         }

@@ -36,7 +36,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
       if (sewerGravityEPSOutputReader.IsConduitValid(elementID))
       {
-        IUnitizedField conduitLengthDomainField = StandardFieldNameLibrary.GetUnifiedLengthField((int)DomainElementType.SewerConduit, ResultDataConnection.DomainDataSet);
+        IUnitizedField conduitLengthDomainField = StandardFieldNameLibrary.GetUnifiedLengthField((int)DomainElementType.ConduitElementManager, ResultDataConnection.DomainDataSet);
         // The length is read in feet so the quotient uses the velocity's length unit.
         conduitLengthDomainField.WorkingUnitIndex = (UnitConversionManager.UnitIndex)63; //feet
 
@@ -82,7 +82,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
         if (sewerGravityEPSOutputReader.IsConduitValid(elementID))
         {
-          IUnitizedField conduitLengthDomainField = StandardFieldNameLibrary.GetUnifiedLengthField((int)DomainElementType.SewerConduit, ResultDataConnection.DomainDataSet);
+          IUnitizedField conduitLengthDomainField = StandardFieldNameLibrary.GetUnifiedLengthField((int)DomainElementType.ConduitElementManager, ResultDataConnection.DomainDataSet);
           conduitLengthDomainField.WorkingUnitIndex = (UnitConversionManager.UnitIndex)63; //feet
 
           double conduitLength = conduitLengthDomainField.GetDoubleValue(elementID);

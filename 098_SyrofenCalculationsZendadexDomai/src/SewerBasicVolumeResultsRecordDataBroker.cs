@@ -27,18 +27,18 @@ namespace Syrofen.Calculations.Zendadex.Domain
     public SewerBasicVolumeResultsRecordDataBroker(IResultDataConnection resultDataConnection)
       : base(resultDataConnection, "BasicVolumeResults")
     {
-      m_BaseElevationField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementTypeEnum.Tank).DomainElementField("Physical_TankBaseElevation", "Physical") as IUnitizedField;
-      m_MinElevationField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementTypeEnum.Tank).DomainElementField("Physical_TankMinimumElevation", "Physical") as IUnitizedField;
-      m_MaxElevationField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementTypeEnum.Tank).DomainElementField("Physical_TankMaximumElevation", "Physical") as IUnitizedField;
-      m_MinLevelField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementTypeEnum.Tank).DomainElementField("Physical_TankMinimumLevel", "Physical") as IUnitizedField;
-      m_MaxLevelField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementTypeEnum.Tank).DomainElementField("Physical_TankMaximumLevel", "Physical") as IUnitizedField;
-      m_OperatingRangeTypeField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementTypeEnum.Tank).DomainElementField("OperatingRangeType", "Physical");
-      m_SectionTypeField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementTypeEnum.Tank).DomainElementField("TankSection", "Physical");
-      m_DiameterField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementTypeEnum.Tank).DomainElementField("CircularTankSectionType_TankDiameter", "Physical") as IUnitizedField;
-      m_NonCircularField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementTypeEnum.Tank).DomainElementField("NonCircularTankSectionType_TankAverageArea", "Physical") as IUnitizedField;
-      m_DepthVolumeField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementTypeEnum.Tank).DomainElementField("DepthRatioVolumeRatioCurve", "Physical");
-      m_TotalActiveVolumeField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementTypeEnum.Tank).DomainElementField("VariableAreaTankSectionType_TotalActiveVolume", "Physical") as IUnitizedField;
-      m_InactiveVolumeField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementTypeEnum.Tank).DomainElementField("Physical_InactiveVolume", "Physical") as IUnitizedField;
+      m_BaseElevationField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager).DomainElementField("Physical_TankBaseElevation", "Physical") as IUnitizedField;
+      m_MinElevationField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager).DomainElementField("Physical_TankMinimumElevation", "Physical") as IUnitizedField;
+      m_MaxElevationField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager).DomainElementField("Physical_TankMaximumElevation", "Physical") as IUnitizedField;
+      m_MinLevelField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager).DomainElementField("Physical_TankMinimumLevel", "Physical") as IUnitizedField;
+      m_MaxLevelField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager).DomainElementField("Physical_TankMaximumLevel", "Physical") as IUnitizedField;
+      m_OperatingRangeTypeField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager).DomainElementField("OperatingRangeType", "Physical");
+      m_SectionTypeField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager).DomainElementField("TankSection", "Physical");
+      m_DiameterField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager).DomainElementField("CircularTankSectionType_TankDiameter", "Physical") as IUnitizedField;
+      m_NonCircularField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager).DomainElementField("NonCircularTankSectionType_TankAverageArea", "Physical") as IUnitizedField;
+      m_DepthVolumeField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager).DomainElementField("DepthRatioVolumeRatioCurve", "Physical");
+      m_TotalActiveVolumeField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager).DomainElementField("VariableAreaTankSectionType_TotalActiveVolume", "Physical") as IUnitizedField;
+      m_InactiveVolumeField = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager).DomainElementField("Physical_InactiveVolume", "Physical") as IUnitizedField;
     }
 
     #endregion //Constructors
@@ -58,7 +58,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
     {
       // Every branch below needs an open reader. A closed reader yields NaN for any element or
       // field.
-      IGravityOutputReaderWrapper ogrw = StormSewerResultDataConnection.GetOutputReaderFor(scenarioID);
+      IGravityOutputReaderWrapper ogrw = (IGravityOutputReaderWrapper)StormSewerResultDataConnection.GetOutputReaderFor(scenarioID);
       GravityOutputReaderBase ogr = ogrw.GetOutputReaderFor(scenarioID);
       if(ogr.IsOpen())
       {
@@ -86,10 +86,10 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 if(hydraulicTimeStep < 0)
                   return double.NaN;
                 else
-                  return ((Calculations.Zendadex.OutputReader.SewerGravityEPSOutputReader)ogr).DynamicHydraulic.GravityNodeDoubleResultAt(hydraulicTimeStep, index, ogr.CalculateResultFieldIndex(ElementResultType.pipe, fieldTypeName), false);
+                  return ((Calculations.Zendadex.OutputReader.SewerGravityEPSOutputReader)ogr).DynamicHydraulic.GravityNodeDoubleResultAt(hydraulicTimeStep, index, ogr.CalculateResultFieldIndex(ElementResultType.GravityNode, fieldTypeName), false);
                 }
               else
-                return ogr.GetDoubleResult(0, ElementResultType.pipe, elementID, fieldTypeName);
+                return ogr.GetDoubleResult(0, ElementResultType.GravityNode, elementID, fieldTypeName);
               }
           }
           else
@@ -101,7 +101,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
           int index = (int)ogr.Header.BoundaryNodeIdToIndexMap[elementID];
           // Tanks are boundary nodes, but their volume is not read from the gravity output. It is
           // derived from the hydraulic grade held by the pressure results.
-          if(((int)DomainElementTypeEnum.Tank) == ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID))
+          if(((int)DomainElementType.WetWellElementManager) == ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID))
           {
             PressureResultsReader pressureResultsReader = ((IPressureResultDataConnection)ResultDataConnection).OutputReader(scenarioID, elementID);
             if(pressureResultsReader != null && pressureResultsReader.NodeIDExists(elementID.ToString()))
@@ -166,7 +166,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 	/// <returns>Computed value for all time steps.</returns>
     public override Array GetValuesOverTime(int elementID, int scenarioID, string fieldTypeName)
     {
-      IGravityOutputReaderWrapper ogrw = StormSewerResultDataConnection.GetOutputReaderFor(scenarioID);
+      IGravityOutputReaderWrapper ogrw = (IGravityOutputReaderWrapper)StormSewerResultDataConnection.GetOutputReaderFor(scenarioID);
       GravityOutputReaderBase ogr = ogrw.GetOutputReaderFor(scenarioID);
       if(ogr.IsOpen())
       {
@@ -184,7 +184,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
           if(fieldTypeName == "BasicVolumeResults_Volume")
           {
           //Special case for tanks
-            if(((int)DomainElementTypeEnum.Tank) == ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID))
+            if(((int)DomainElementType.WetWellElementManager) == ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID))
             {
               PressureResultsReader pressureResultsReader = ((IPressureResultDataConnection)ResultDataConnection).OutputReader(scenarioID, elementID);
               if(pressureResultsReader != null && pressureResultsReader.NodeIDExists(elementID.ToString()))
@@ -233,7 +233,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         else if(ogr.IsGravityNodeValid(elementID))
         {
           int numberOfHydraulicTimeSteps = ((Calculations.Zendadex.OutputReader.SewerGravityEPSOutputHeaderReader)ogr.Header).NumberOfHydraulicTimeSteps;
-          double[] volumes = ((Calculations.Zendadex.OutputReader.SewerGravityEPSOutputReader)ogr).GetDoublesOverTime(ElementResultType.pipe, elementID, fieldTypeName);
+          double[] volumes = ((Calculations.Zendadex.OutputReader.SewerGravityEPSOutputReader)ogr).GetDoublesOverTime(ElementResultType.GravityNode, elementID, fieldTypeName);
           if(volumes == null)
             return NaNDoubleArray(scenarioID);
           else
@@ -353,7 +353,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
     /// </summary>
     private double GetStorageVolume(int elementID, int scenarioID, double rendatia)
     {
-      bool isAbsolute = ((OperatingRangeType)(m_OperatingRangeTypeField.GetValue(elementID)) == OperatingRangeType.Absolute);
+      bool isAbsolute = ((Syrofen.Calculations.Pressure.OperatingRangeType)(m_OperatingRangeTypeField.GetValue(elementID)) == Syrofen.Calculations.Pressure.OperatingRangeType.Elevations);
       double minElevation;
       double maxElevation;
       if(isAbsolute)
@@ -379,20 +379,20 @@ namespace Syrofen.Calculations.Zendadex.Domain
       double heightAboveBottom = rendatia - minElevation;
       switch(sectionType)
       {
-        case ((int)TankSectionType.Circular):
+        case ((int)Syrofen.Domain.StormSewer.TankSectionType.CircularTankSectionType):
         {
           double diameter = m_DiameterField.GetDoubleValue(elementID);
           // Uses the area of a circle, π·d²/4. Example: d = 2 and height 3 give 3·π ≈ 9.42.
           operatingVolume = heightAboveBottom * diameter * diameter * 0.25 * Math.PI;
           break;
         }
-        case ((int)TankSectionType.NonCircular):
+        case ((int)Syrofen.Domain.StormSewer.TankSectionType.NonCircularTankSectionType):
         {
           double tankArea = m_NonCircularField.GetDoubleValue(elementID);
           operatingVolume = heightAboveBottom * tankArea;
           break;
         }
-        case ((int)TankSectionType.VariableArea):
+        case ((int)Syrofen.Domain.StormSewer.TankSectionType.VariableAreaTankSectionType):
         {
           ICollectionFieldListManager collectionListManager = (Syrofen.Domain.ICollectionFieldListManager)(m_DepthVolumeField.GetValue(elementID));
 

@@ -37,7 +37,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 	/// <returns> Result value.</returns>
     public override object GetValue(int elementID, int scenarioID, string fieldTypeName, int timeStep)
     {
-      IGravityOutputReaderWrapper ogrw = StormSewerResultDataConnection.GetOutputReaderFor(scenarioID);
+      IGravityOutputReaderWrapper ogrw = (IGravityOutputReaderWrapper)StormSewerResultDataConnection.GetOutputReaderFor(scenarioID);
       GravityOutputReaderBase ogr = ogrw.GetOutputReaderFor(scenarioID);
       if(ogr.IsOpen())
       {
@@ -56,18 +56,18 @@ namespace Syrofen.Calculations.Zendadex.Domain
           {
             if(!((Calculations.StormSewer.Domain.GravityResultDataConnectionBase)ResultDataConnection).HasGravityPipeConnection(elementID))
               return double.NaN;
-            return ogr.GetDoubleResult(timeStep, ElementResultType.pipe, elementID, fieldTypeName);
+            return ogr.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, fieldTypeName);
           }
           else if(ogr.IsConduitValid(elementID))
             return ogr.GetDoubleResult(timeStep, ElementResultType.Conduit, elementID, fieldTypeName);
-          else if(ogr.IsBoundaryValid(elementID) && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementTypeEnum.PressureSource)
+          else if(ogr.IsBoundaryValid(elementID) && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.PressureSource)
           {
             // Pressure sources keep no bounding depths of their own. Their single basic depth is
             // reported for both DepthIn and DepthOut.
             IResultRecordDataBroker rrDataBroker = ResultDataConnection.ResultRecordDataBroker("BasicDepthResults");
             return rrDataBroker.GetValue(elementID, scenarioID, "BasicDepthResults_Depth", timeStep);
           }
-          else  if(domainElementTypeID == (int)DomainElementTypeEnum.FreeOutfall || domainElementTypeID == (int)DomainElementTypeEnum.PressureSource)
+          else  if(domainElementTypeID == (int)DomainElementType.OutfallElementManager || domainElementTypeID == (int)DomainElementType.PressureSource)
           {
             // A free outfall takes the downstream depth of its first incoming gravity pipe. With
             // no incoming pipe the result is NaN.
@@ -101,7 +101,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 	/// <returns>Computed value for all time steps.</returns>
     public override Array GetValuesOverTime(int elementID, int scenarioID, string fieldTypeName)
     {
-      IGravityOutputReaderWrapper ogrw = StormSewerResultDataConnection.GetOutputReaderFor(scenarioID);
+      IGravityOutputReaderWrapper ogrw = (IGravityOutputReaderWrapper)StormSewerResultDataConnection.GetOutputReaderFor(scenarioID);
       GravityOutputReaderBase ogr = ogrw.GetOutputReaderFor(scenarioID);
       if(ogr.IsOpen())
       {
@@ -123,11 +123,11 @@ namespace Syrofen.Calculations.Zendadex.Domain
           {
             if(!((Calculations.StormSewer.Domain.GravityResultDataConnectionBase)ResultDataConnection).HasGravityPipeConnection(elementID))
               return NaNDoubleArray(scenarioID);
-            depths = ogr.GetDoublesOverTime(ElementResultType.pipe, elementID, fieldTypeName);
+            depths = ogr.GetDoublesOverTime(ElementResultType.GravityNode, elementID, fieldTypeName);
           }
           else if(ogr.IsConduitValid(elementID))
             depths = ogr.GetDoublesOverTime(ElementResultType.Conduit, elementID, fieldTypeName);
-          else if(ogr.IsBoundaryValid(elementID) && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementTypeEnum.PressureSource)
+          else if(ogr.IsBoundaryValid(elementID) && StormSewerResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.PressureSource)
           {
             IResultRecordDataBroker rrDataBroker = ResultDataConnection.ResultRecordDataBroker("BasicDepthResults");
             return rrDataBroker.GetValuesOverTime(elementID, scenarioID, "BasicDepthResults_Depth");
@@ -166,11 +166,11 @@ namespace Syrofen.Calculations.Zendadex.Domain
     /// </summary>
     private bool IsBoundaryElementOutfall(int nodeID, int domainElementType)
     {
-      bool isCorrectDomainType = (domainElementType == (int)DomainElementTypeEnum.FreeOutfall || domainElementType == (int)DomainElementTypeEnum.PressureSource);
+      bool isCorrectDomainType = (domainElementType == (int)DomainElementType.OutfallElementManager || domainElementType == (int)DomainElementType.PressureSource);
       if(isCorrectDomainType)
       {
         IField boundaryConditionTypeField = ResultDataConnection.DomainDataSet.DomainElementManager(domainElementType).DomainElementField("BoundaryConditionType", "BoundaryCondition");
-        if((int)boundaryConditionTypeField.GetValue(nodeID) == (int)BoundaryConditionType.FreeOutfall)
+        if((int)boundaryConditionTypeField.GetValue(nodeID) == (int)BoundaryConditionTypeEnum.FreeOutfallType)
           return true;
       }
       return false;

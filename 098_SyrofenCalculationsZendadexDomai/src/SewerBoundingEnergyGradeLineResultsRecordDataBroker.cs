@@ -98,11 +98,11 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     int outputReaderNodeIndex = (int)anOutputReader.Header.GravityNodeIdToIndexMap[elementID];
 
                     IScenario currentScenario = (IScenario)((IModelingElementManager)this.CurrentDataSet.ScenarioManager).Element(scenarioID);
-                    IField field = this.CurrentDataSet.ScenarioManager.CalculationOptionsManager(Syrofen.Domain.StormSewer.CalculationOptionIds.IxsalioProductEngine).CalculationOptionsField(Syrofen.Domain.StormSewer.CalculationOptionsFieldClassProperties.StructureLossMode);
+                    IField field = this.CurrentDataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine").CalculationOptionsField("StructureLossMode");
                     // The structure loss mode is a scenario calculation option. Only
                     // AbridgedZendadex selects the direct node-based EGL.
-                    var structureLossMode = (StructureLossMode)field.GetValue(currentScenario.CalculationOptionsID(CalculationOptionIds.IxsalioProductEngine));
-                    bool useAbridgedEGL = structureLossMode == StructureLossMode.AbridgedZendadex;
+                    var structureLossMode = (Syrofen.Calculations.GVFSolver.StructureLossMode)field.GetValue(currentScenario.CalculationOptionsID("IxsalioProductEngine"));
+                    bool useAbridgedEGL = structureLossMode == Syrofen.Calculations.GVFSolver.StructureLossMode.AbridgedZendadex;
 
                     switch (fieldTypeName)
                     {
@@ -167,9 +167,9 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     int typeId = ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
                     //Up until this version of the SDK, if a node was abridged, it had to be outputted.
                     //The NodeHeadlossTypeEnum was put in to handle the actual headloss through the structure we think when using abridged modeling techniques.
-                    IField headlossMethodField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField(StormSewerTableFieldNames.HeadlossMethod, 40, typeId);
+                    IField headlossMethodField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HeadlossMethod", 40, typeId);
                     //Outfalls and Outlets are considered structures with set exit losses and don't have a headloss value set so they should return the outgoing EGL.
-                    if (typeId == 9 || typeId == DomainElementTypes.GravityOutlet)
+                    if (typeId == 9 || typeId == (int)DomainElementType.GravityOutlet)
                     {
                         // Outfalls and outlets have set exit losses and no headloss value, so the
                         // outgoing EGL stands as the incoming EGL.
@@ -192,7 +192,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         return egl + totalHeadloss;
                     }
                 }
-                else if (anOutputReader.IsBoundaryValid(elementID) && ((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.DomainElementTypeID(elementID) == DomainElementTypes.GravityOutlet)
+                else if (anOutputReader.IsBoundaryValid(elementID) && ((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GravityOutlet)
                 {
                     // Outlet boundaries defer to the basic EGL result rather than computing
                     // bounding values.
@@ -269,7 +269,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                 break;
                         }
                     }
-                    else if (anOutputReader.IsBoundaryValid(elementID) && ((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.DomainElementTypeID(elementID) == DomainElementTypes.GravityOutlet)
+                    else if (anOutputReader.IsBoundaryValid(elementID) && ((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GravityOutlet)
                     {
                         IResultRecordDataBroker outletEglBroker = ResultDataConnection.ResultRecordDataBroker(ResultTableSchemaTypes.BasicEnergyGradeLineResults);
                         return outletEglBroker.GetValuesOverTime(elementID, scenarioID, BasicEnergyGradeLineResultsField.FieldTypeNames.EnergyGradeLine);
@@ -285,15 +285,15 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     }
 
                     IScenario currentScenario = (IScenario)((IModelingElementManager)this.CurrentDataSet.ScenarioManager).Element(scenarioID);
-                    IField field = this.CurrentDataSet.ScenarioManager.CalculationOptionsManager(Syrofen.Domain.StormSewer.CalculationOptionIds.IxsalioProductEngine)
-                        .CalculationOptionsField(Syrofen.Domain.StormSewer.CalculationOptionsFieldClassProperties.StructureLossMode);
+                    IField field = this.CurrentDataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine")
+                        .CalculationOptionsField("StructureLossMode");
                     // Conduits always use plain RENDATIA plus velocity head. Only nodes read the
                     // structure loss mode.
                     bool useAbridgedEGL = true;
                     if (anOutputReader.IsGravityNodeValid(elementID))
                     {
-                        useAbridgedEGL = (StructureLossMode)field.GetValue(currentScenario.CalculationOptionsID(CalculationOptionIds.IxsalioProductEngine)) == 
-                            StructureLossMode.AbridgedZendadex;
+                        useAbridgedEGL = (Syrofen.Calculations.GVFSolver.StructureLossMode)field.GetValue(currentScenario.CalculationOptionsID("IxsalioProductEngine")) == 
+                            Syrofen.Calculations.GVFSolver.StructureLossMode.AbridgedZendadex;
                     }
 
                     if (energyGradeLines != null)
@@ -321,11 +321,11 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                     if(anOutputReader.IsGravityNodeValid(elementID))
                                     {
                                         int typeId = ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
-                                        IField headlossMethodField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField(StormSewerTableFieldNames.HeadlossMethod, 40, typeId);
+                                        IField headlossMethodField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HeadlossMethod", 40, typeId);
                                         HeadlossMethodType headlossMethod = (HeadlossMethodType)headlossMethodField.GetValue(elementID);
                                         //Outlets always follow the same logic as old NodeHeadlosses that don't have HeadlossMethodType set
                                         double eglOut = (double)GetValue(elementID, scenarioID, BoundingEnergyGradeLineResultsField.FieldTypeNames.EnergyGradeLineOut, uberTimeStepIndex);
-                                        if (typeId == DomainElementTypes.GravityOutlet || typeId == 9)
+                                        if (typeId == (int)DomainElementType.GravityOutlet || typeId == 9)
                                         {
                                             energyGradeLines[uberTimeStepIndex] = eglOut;
                                         }
@@ -334,7 +334,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                             // Exit loss only adds the structure's additional
                                             // energy losses to the outgoing EGL. The single-step
                                             // path instead uses the incoming RENDATIA here.
-                                            double exitLosses = anOutputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, Hec22ThirdEditionNodeResultsAvailableFields.TotalAdditionalStructureEnergyLosses);
+                                            double exitLosses = anOutputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, "Hec22ThirdEditionNodeResults_TotalAdditionalStructureEnergyLosses");
                                             energyGradeLines[uberTimeStepIndex] = eglOut + exitLosses;
                                         }
                                         else
@@ -376,11 +376,11 @@ namespace Syrofen.Calculations.Zendadex.Domain
         {
             int typeID = ResultDataConnection.DomainDataSet.DomainElementTypeID(nodeID);
             //Outfall is a node however the logic for EGLs is not the same so we need to use the outfall type lined to stormsewer if it is indeed an outfall.
-            if (typeID == 5 || typeID == DomainElementTypes.GravityOutlet)
+            if (typeID == 5 || typeID == (int)DomainElementType.GravityOutlet)
             {
-                IField nodeType = ResultDataConnection.DomainDataSet.DomainElementManager(typeID).DomainElementField(FieldConstants.BoundaryConditionType, StormSewerTableNames.BoundaryCondition);
+                IField nodeType = ResultDataConnection.DomainDataSet.DomainElementManager(typeID).DomainElementField("BoundaryConditionType", "BoundaryCondition");
 
-                if ((int)nodeType.GetValue(nodeID) == (int)BoundaryConditionType.Outfall)
+                if ((int)nodeType.GetValue(nodeID) == (int)BoundaryConditionTypeEnum.Outfall)
                 {
                     return true;
                 }

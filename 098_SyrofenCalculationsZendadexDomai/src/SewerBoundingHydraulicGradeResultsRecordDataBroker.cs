@@ -54,7 +54,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                 {
                                     return double.NaN;
                                 }
-                                return anOutputReader.GetDoubleResult(theRequestedHydraulicTimeStepIndex, ElementResultType.Link, elementID, fieldTypeName);
+                                return anOutputReader.GetDoubleResult(theRequestedHydraulicTimeStepIndex, ElementResultType.Conduit, elementID, fieldTypeName);
                             }
                             else if (anOutputReader.IsGravityNodeValid(elementID))
                             {
@@ -70,7 +70,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                 }
                                 return double.NaN;
                             }
-                            else if (anOutputReader.IsBoundaryValid(elementID) && ((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.DomainElementTypeID(elementID) == DomainElementTypes.GravityOutlet)
+                            else if (anOutputReader.IsBoundaryValid(elementID) && ((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GravityOutlet)
                             {
                                 IResultRecordDataBroker basicHydraulicGradeBroker = ResultDataConnection.ResultRecordDataBroker(ResultTableSchemaTypes.BasicHydraulicGradeResults);
                                 return basicHydraulicGradeBroker.GetValue(elementID, scenarioID, BasicHydraulicGradeResultsField.FieldTypeNames.HydraulicGrade, timeStep);
@@ -106,7 +106,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                 {
                                     return double.NaN;
                                 }
-                                return anOutputReader.GetDoubleResult(theRequestedHydraulicTimeStepIndex, ElementResultType.Link, elementID, fieldTypeName);
+                                return anOutputReader.GetDoubleResult(theRequestedHydraulicTimeStepIndex, ElementResultType.Conduit, elementID, fieldTypeName);
                             }
                             else if (anOutputReader.IsGravityNodeValid(elementID))
                             {
@@ -120,7 +120,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                 }
                                 return double.NaN;
                             }
-                            else if (anOutputReader.IsBoundaryValid(elementID) && ((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.DomainElementTypeID(elementID) == DomainElementTypes.GravityOutlet)
+                            else if (anOutputReader.IsBoundaryValid(elementID) && ((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GravityOutlet)
                             {
                                 IResultRecordDataBroker basicHydraulicGradeBroker = ResultDataConnection.ResultRecordDataBroker(ResultTableSchemaTypes.BasicHydraulicGradeResults);
                                 return basicHydraulicGradeBroker.GetValue(elementID, scenarioID, BasicHydraulicGradeResultsField.FieldTypeNames.HydraulicGrade, timeStep);
@@ -199,7 +199,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         }
                         else if (anOutputReader.IsConduitValid(elementID))
                         {
-                            theHydraulicGrade = anOutputReader.GetDoublesOverTime(ElementResultType.Link, elementID, fieldTypeName);
+                            theHydraulicGrade = anOutputReader.GetDoublesOverTime(ElementResultType.Conduit, elementID, fieldTypeName);
                         }
 
                         if (theHydraulicGrade == null)
@@ -226,7 +226,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     }
                     else
                     {
-                        if (anOutputReader.IsBoundaryValid(elementID) && ((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.DomainElementTypeID(elementID) == DomainElementTypes.GravityOutlet)
+                        if (anOutputReader.IsBoundaryValid(elementID) && ((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GravityOutlet)
                         {
                             IResultRecordDataBroker basicHydraulicGradeBroker = ResultDataConnection.ResultRecordDataBroker(ResultTableSchemaTypes.BasicHydraulicGradeResults);
                             return basicHydraulicGradeBroker.GetValuesOverTime(elementID, scenarioID, BasicHydraulicGradeResultsField.FieldTypeNames.HydraulicGrade);
@@ -312,11 +312,11 @@ namespace Syrofen.Calculations.Zendadex.Domain
         {
             //Sanity check to make sure it is indeed a boundary condition.
             int typeID = ResultDataConnection.DomainDataSet.DomainElementTypeID(nodeID);
-            if (typeID == 5 || typeID == DomainElementTypes.GravityOutlet)
+            if (typeID == 5 || typeID == (int)DomainElementType.GravityOutlet)
             {
-                IField nodeType = ResultDataConnection.DomainDataSet.DomainElementManager(typeID).DomainElementField(FieldConstants.BoundaryConditionType, StormSewerTableNames.BoundaryCondition);
+                IField nodeType = ResultDataConnection.DomainDataSet.DomainElementManager(typeID).DomainElementField("BoundaryConditionType", "BoundaryCondition");
 
-                if ((int)nodeType.GetValue(nodeID) == (int)BoundaryConditionType.Outfall)
+                if ((int)nodeType.GetValue(nodeID) == (int)BoundaryConditionTypeEnum.Outfall)
                 {
                     return true;
                 }

@@ -211,11 +211,11 @@ namespace Syrofen.Calculations.Zendadex.Domain
 			int typeID = ResultDataConnection.DomainDataSet.DomainElementTypeID(nodeID);
 			// An outfall is a boundary or transition element whose boundary condition type is
 			// Outfall.
-			if ( (int)DomainElementType.SCS_BASE_1402_ZENDADEX_TRANSITION == typeID || (int)DomainElementType.SCS_ZENDADEX_BOUNDARY == typeID)
+			if ( (int)DomainElementType.BoundaryCondition == typeID || (int)DomainElementType.OutfallElementManager == typeID)
 			{
 				Syrofen.Support.Support.IField field = ResultDataConnection.DomainDataSet.DomainElementManager(typeID).DomainElementField("BoundaryConditionType", "BoundaryCondition");
 				int boundaryConditionType = (int)field.GetValue( nodeID );
-				if ((int)SewerBoundaryElement.WastewaterBoundaryConditionType.Outfall == boundaryConditionType)
+				if ((int)BoundaryConditionTypeEnum.Outfall == boundaryConditionType)
 				{
 					return true;
 				}
@@ -243,7 +243,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 					currentLinkType = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(currentLinkID);
 					// The downstream conduit and links of the excluded pipe type are skipped, and
 					// the flows of the rest are summed.
-					if (currentLinkID != outletConduitID && currentLinkType != DomainElementType.STORMCAD_PIPE)
+					if (currentLinkID != outletConduitID && currentLinkType != DomainElementType.ConduitElementManager)
 					{
 						resultantLinks.Add(currentLinkID); 
 						incomingLinkCount++;

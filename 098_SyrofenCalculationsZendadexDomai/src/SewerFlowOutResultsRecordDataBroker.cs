@@ -181,9 +181,9 @@ namespace Syrofen.Calculations.Zendadex.Domain
                return reader.GetDoubleResult(0, ElementResultType.Boundary, elementID, fieldTypeName);
             }
          }
-         else if ((DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == DomainElementType.SCEMCatchment)
+         else if ((DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == DomainElementType.CatchmentElementManager)
          {
-            IDomainElementField inflowNodeField = (IDomainElementField)ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.SCEMCatchment).DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
+            IDomainElementField inflowNodeField = (IDomainElementField)ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager).DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
             int outflowNodeID = 0;
             object fieldValue = inflowNodeField.GetValue(elementID);
             // A missing or non-integer outflow node value returns NaN before the cast, which would
@@ -291,7 +291,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                   reader.CalculateResultFieldIndex(ElementResultType.GravityNode, "GVFGravityNodeResults_TotalFlowOut"),
                   false);
             }
-            else if (ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.SCEMCatchment)
+            else if (ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.CatchmentElementManager)
             {
 
                ICatchmentOutputReader ppkReader = ((CSDResultDataConnectionBase)ResultDataConnection).DMWHydrographOutputReader(scenarioID);
@@ -408,7 +408,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
          IResultTimeVariantField resVelo =
             (IResultTimeVariantField)pressureMgr.ResultField("BasicFlowResults_Flow", "BasicFlowResults");
-         ((IUnitizedField)resVelo).WorkingUnitIndex = (UnitConversionManager.UnitIndex)(int)StormSewerUnitStrings.FLOW_CFS;
+         ((IUnitizedField)resVelo).WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
 
          HmIDCollection connectedDownstreamPipeIDs = domainSetSearch.GetIncomingLinkIDsToNode(outfallID);
          for (int i = 0; i < connectedDownstreamPipeIDs.Count; i++)
@@ -440,7 +440,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
 
          IResultTimeVariantField resFlow = (IResultTimeVariantField)pressureMgr.ResultField("BasicFlowResults_Flow", "BasicFlowResults");
-         ((IUnitizedField)resFlow).WorkingUnitIndex = (UnitConversionManager.UnitIndex)(int)StormSewerUnitStrings.FLOW_CFS;
+         ((IUnitizedField)resFlow).WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
 
          HmIDCollection connectedUpstreamPipeIDs = domainSetSearch.GetIncomingLinkIDsToNode(outfallID);
 
@@ -495,7 +495,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
 
          IResultTimeVariantField resFlow = (IResultTimeVariantField)pressureMgr.ResultField("BasicFlowResults_Flow", "BasicFlowResults");
-         ((IUnitizedField)resFlow).WorkingUnitIndex = (UnitConversionManager.UnitIndex)(int)StormSewerUnitStrings.FLOW_CFS;
+         ((IUnitizedField)resFlow).WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
 
          HmIDCollection connectsOutfalll = domainSetSearch.GetOutcomingLinkIDsFromNode(wetWellID);
          HmIDCollection connectsInfalll = domainSetSearch.GetIncomingLinkIDsToNode(wetWellID);
@@ -566,7 +566,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
          IResultTimeVariantField resVelo =
             (IResultTimeVariantField)pressureMgr.ResultField("BasicFlowResults_Flow", "BasicFlowResults");
-         ((IUnitizedField)resVelo).WorkingUnitIndex = (UnitConversionManager.UnitIndex)(int)StormSewerUnitStrings.FLOW_CFS;
+         ((IUnitizedField)resVelo).WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
 
          HmIDCollection connectedDownstreamPipeIDs = domainSetSearch.GetOutcomingLinkIDsFromNode(wetWellID);
          HmIDCollection incomingPipes = domainSetSearch.GetIncomingLinkIDsToNode(wetWellID);
@@ -649,7 +649,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          if (nodeType == (int)DomainElementType.OutfallElementManager || nodeType == (int)DomainElementType.OutfallHMWall)
          {
             IField bcTypeField = ResultDataConnection.DomainDataSet.DomainElementManager(nodeType).DomainElementField("BoundaryConditionType", "BoundaryCondition");
-            if ((int)bcTypeField.GetValue(nodeID) == (int)BoundaryConditionType.Outfall)
+            if ((int)bcTypeField.GetValue(nodeID) == (int)BoundaryConditionTypeEnum.Outfall)
             {
                return true;
             }
@@ -678,7 +678,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                tempPipeElementID = inletPipesIDs[pipeIndex];
                tempDomainElementType = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(tempPipeElementID);
                // Only add non flap gates to the country side. Flap gates do not have any BasicFlowResults. 
-               if (tempPipeElementID != pipeForNodeToCredit && tempDomainElementType != DomainElementType.OutletControlStructure)
+               if (tempPipeElementID != pipeForNodeToCredit && tempDomainElementType != DomainElementType.PondOutletStructureElementManager)
                {
                   connectedPipeIDs.Add(tempPipeElementID);
                   pipeCount++;
@@ -732,7 +732,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                tempPipeElementID = inletPipesIDs[pipeIndex];
                tempDomainElementType = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(tempPipeElementID);
                // Only add non flap gates to the country side. Flap gates do not have any BasicFlowResults.
-               if (tempPipeElementID != pipeForNodeToCredit && tempDomainElementType != DomainElementType.OutletControlStructure)
+               if (tempPipeElementID != pipeForNodeToCredit && tempDomainElementType != DomainElementType.PondOutletStructureElementManager)
                {
                   connectedPipeIDs.Add(tempPipeElementID);
                   pipeCount++;
@@ -809,11 +809,11 @@ namespace Syrofen.Calculations.Zendadex.Domain
       /// </summary>
       private HmIDCollection GetCatchmentIDsForElementID(int outflowNodeID)
       {
-         IDomainElementManager catchmentMgr = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.SCEMCatchment);
+         IDomainElementManager catchmentMgr = ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
          IField outflowNodeField = catchmentMgr.DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
 
          FilterContextCollection simpleFilter = new FilterContextCollection();
-         simpleFilter.Add(outflowNodeField, ComparisonOperator.Equal, outflowNodeID);
+         simpleFilter.Add(outflowNodeField, ComparisonOperator.EqualTo, outflowNodeID);
          HmIDCollection catchments = null;
          HmIDCollection catchmentsCol = null;
          catchmentsCol = (HmIDCollection)((ISelectableManager)catchmentMgr).SelectElementIDs(new SortContextCollection(), simpleFilter);

@@ -77,7 +77,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             // The profile description is stored as the integer position of a
                             // GraduallyVariedFlowProfileType value.
                             int profileDescriptionEnumPosition = outputReader.GetInt32Result(hydraulicTimeStep,
-                              ElementResultType.EpsLink,
+                              ElementResultType.Conduit,
                               elementID,
                               "GVFConduitResults_ProfileDescription");
                             // H1, H2 and Hydraulic_Jump profiles are all reported as having a
@@ -100,7 +100,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         case "GVFConduitResults_FroudeNumber":
                             if (hydraulicTimeStep == -1)
                                 return double.NaN;
-                            return outputReader.GetDoubleResult(hydraulicTimeStep, ElementResultType.EpsLink, elementID, fieldTypeName);
+                            return outputReader.GetDoubleResult(hydraulicTimeStep, ElementResultType.Conduit, elementID, fieldTypeName);
                         case "GVFConduitResults_NormalDepthOverRise":
                             if (hydraulicTimeStep == -1)
                                 return double.NaN;
@@ -125,7 +125,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             if (hydraulicTimeStep == -1)
                                 return double.NaN;
                             GraduallyVariedFlowProfileType profileDesc = (GraduallyVariedFlowProfileType)outputReader.GetInt32Result(hydraulicTimeStep,
-                              ElementResultType.EpsLink,
+                              ElementResultType.Conduit,
                               elementID,
                               fieldTypeName);
                             return DirectStepProfileCalculator.ProfileTypeToDescriptionString(profileDesc);
@@ -209,7 +209,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         case "GVFConduitResults_HasHydraulicJump":
                             // This is read per hydraulic step and then spread over the overall
                             // steps below. Unmatched steps report no jump.
-                            int[] profileDescriptionEnumArray = outputReader.GetInt32sOverTime(ElementResultType.EpsLink,
+                            int[] profileDescriptionEnumArray = outputReader.GetInt32sOverTime(ElementResultType.Conduit,
                             elementID,
                             "GVFConduitResults_ProfileDescription");
                             bool[] tempBoolArray = new bool[profileDescriptionEnumArray.Length];
@@ -310,7 +310,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         default:
                             // The reader returns values per hydraulic step, which are re-indexed
                             // onto the overall steps. Unmatched steps get NaN.
-                            double[] resultArray = outputReader.GetDoublesOverTime(ElementResultType.EpsLink, elementID, fieldTypeName);
+                            double[] resultArray = outputReader.GetDoublesOverTime(ElementResultType.Conduit, elementID, fieldTypeName);
                             for (int elementIndex = 0; elementIndex < numElements; elementIndex++)
                             {
                                 int hydraulicTimeStepIndex = ((ZendadexResultDataConnection)StormSewerResultDataConnection).GetHydraulicTimeStepIndexFromUberTimeStepIndex(scenarioID, elementIndex);
@@ -330,7 +330,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         // so it is still reached. Unmatched steps give 0 rather than NaN.
                         case "GVFConduitProfileCollectionCount":
                         case "GVFConduitProfileCollection_Length":
-                            int[] resultInt32Array = outputReader.GetInt32sOverTime(ElementResultType.EpsLink, elementID, fieldTypeName);
+                            int[] resultInt32Array = outputReader.GetInt32sOverTime(ElementResultType.Conduit, elementID, fieldTypeName);
 
                             int[] returnResultInt32Array = new int[numElements];
                             for (int elementIndex = 0; elementIndex < numElements; elementIndex++)
@@ -351,7 +351,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
                         // Unmatched steps show "N/A" text instead of a description.
                         case "GVFConduitResults_ProfileDescription":
-                            int[] profileDescriptionEnumArray2 = outputReader.GetInt32sOverTime(ElementResultType.EpsLink, elementID, fieldTypeName);
+                            int[] profileDescriptionEnumArray2 = outputReader.GetInt32sOverTime(ElementResultType.Conduit, elementID, fieldTypeName);
                             string[] tempStringArray = new string[profileDescriptionEnumArray2.Length];
                             for (int i = 0; i < profileDescriptionEnumArray2.Length; i++)
                             {
@@ -469,7 +469,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             // The cast assumes an EPS reader. This path does not check the reader
                             // type the way GetValuesOverTime does.
                             return ((OutputReader.SewerGravityEPSOutputReader)outputReader).DynamicHydrologic.ConduitDoubleResults(conduitIndex,
-                                                                          outputReader.CalculateResultFieldIndex(ElementResultType.EpsLink, fieldTypeName), false);
+                                                                          outputReader.CalculateResultFieldIndex(ElementResultType.Conduit, fieldTypeName), false);
 
                         }
                         break;
@@ -478,13 +478,13 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         {
                             int conduitIndex = (int)outputReader.Header.ConduitIdToIndexMap[elementID];
                             return ((OutputReader.SewerGravityEPSOutputReader)outputReader).DynamicHydrologic.ConduitDoubleResults(conduitIndex,
-                                                                          outputReader.CalculateResultFieldIndex(ElementResultType.EpsLink, fieldTypeName), false);
+                                                                          outputReader.CalculateResultFieldIndex(ElementResultType.Conduit, fieldTypeName), false);
                         }
                         else if (outputReader.IsDiversionLinkValid(elementID))
                         {
                             int index = (int)outputReader.Header.DiversionLinkIdToIndexMap[elementID];
                             return ((OutputReader.SewerGravityEPSOutputReader)outputReader).DynamicHydrologic.DiversionLinkDoubleResults(index,
-                                                                          outputReader.CalculateResultFieldIndex(ElementResultType.EpsDiversionLink, fieldTypeName));
+                                                                          outputReader.CalculateResultFieldIndex(ElementResultType.DiversionLink, fieldTypeName));
                         }
                         break;
                     default:
@@ -589,8 +589,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
             IDomainDataSet dataSet = ResultDataConnection.DomainDataSet;
             // Both topology fields are taken from the node element manager but are read with the
             // link ID.
-            IField startNodeField = dataSet.DomainElementManager((int)HmiType.HmiNode).DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
-            IField stopNodeField = dataSet.DomainElementManager((int)HmiType.HmiNode).DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
+            IField startNodeField = dataSet.DomainElementManager((int)DomainElementType.BaseNodeElementManager).DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
+            IField stopNodeField = dataSet.DomainElementManager((int)DomainElementType.BaseNodeElementManager).DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
             int startNodeId = (int)startNodeField.GetValue(elementId);
             int stopNodeId = (int)stopNodeField.GetValue(elementId);
 
@@ -638,7 +638,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
             // Basic junction nodes store a single grade. Other nodes store inlet and outlet
             // grades, and the start of the link uses the outlet side.
-            if (nodeTypeId == (int)HmiType.PotentialBasicGravityHmiJunctionNode)
+            if (nodeTypeId == (int)DomainElementType.PotentialBasicGravityHmiJunctionNode)
             {
                 IResultRecordDataBroker basicRendatiaBroker = ResultDataConnection.ResultRecordDataBroker("BasicHydraulicGradeResults");
                 return (double)basicRendatiaBroker.GetValue(nodeId, scenarioId, "BasicHydraulicGradeResults_HydraulicGrade", timeStep);
@@ -657,7 +657,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
             // At the stop node the inlet side of bounding nodes is used, since the flow enters
             // that node from this link.
-            if (nodeTypeId == (int)HmiType.PotentialBasicGravityHmiJunctionNode)
+            if (nodeTypeId == (int)DomainElementType.PotentialBasicGravityHmiJunctionNode)
             {
                 IResultRecordDataBroker basicRendatiaBroker = ResultDataConnection.ResultRecordDataBroker("BasicHydraulicGradeResults");
                 return (double)basicRendatiaBroker.GetValue(nodeId, scenarioId, "BasicHydraulicGradeResults_HydraulicGrade", timeStep);

@@ -264,16 +264,16 @@ namespace Syrofen.Calculations.Zendadex.Domain
         {
             int? returnValue = null;
             int domainID = ResultDataConnection.DomainDataSet.DomainElementTypeID(nodeID);
-            if (domainID == (int)DomainElementType.Boundary ||
-                domainID == (int)DomainElementType.BoundaryGvf)
+            if (domainID == (int)DomainElementType.OutfallElementManager ||
+                domainID == (int)DomainElementType.BoundaryCondition)
             {
                 var domainTypeField =
                     ResultDataConnection.DomainDataSet.DomainElementManager(domainID).DomainElementField(
                         "BoundaryConditionType", "BoundaryCondition");
 
-                var boundaryType = (PhysicalBoundaryConditionType)domainTypeField.GetValue(nodeID);
+                var boundaryType = (BoundaryConditionTypeEnum)domainTypeField.GetValue(nodeID);
 
-                if (boundaryType == PhysicalBoundaryConditionType.Outfall)
+                if (boundaryType == BoundaryConditionTypeEnum.Outfall)
                 {
                     var elementIDField =
                     ResultDataConnection.DomainDataSet.DomainElementManager(domainID).DomainElementField(
@@ -379,7 +379,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
             // Sets the working unit before reading, so the returned value is in seconds whatever
             // the display unit is.
-            time.WorkingUnitIndex = UnitConversionManager.UnitIndex.TSCUnitTime_seconds;
+            time.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
             double timeStepInSecs = (double)time.GetValue(calcOptionID);
 

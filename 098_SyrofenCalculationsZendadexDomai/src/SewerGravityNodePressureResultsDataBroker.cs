@@ -100,15 +100,15 @@ namespace Syrofen.Calculations.Zendadex.Domain
         bool IsBoundaryElementOutfall(int nodeID)
         {
             int domainID = ResultDataConnection.DomainDataSet.DomainElementTypeID(nodeID);
-            if (domainID == (int)DomainElementType.Boundary || domainID == (int)DomainElementType.BoundaryGvf)
+            if (domainID == (int)DomainElementType.OutfallElementManager || domainID == (int)DomainElementType.BoundaryCondition)
             {
                 var domainTypeField =
                     ResultDataConnection.DomainDataSet.DomainElementManager(domainID).DomainElementField(
                        "BoundaryConditionType", "BoundaryCondition");
 
-                var boundaryType = (PhysicalBoundaryConditionType)domainTypeField.GetValue(nodeID);
+                var boundaryType = (BoundaryConditionTypeEnum)domainTypeField.GetValue(nodeID);
 
-                if (boundaryType == PhysicalBoundaryConditionType.Outfall)
+                if (boundaryType == BoundaryConditionTypeEnum.Outfall)
                 {
                     return true;
                 }

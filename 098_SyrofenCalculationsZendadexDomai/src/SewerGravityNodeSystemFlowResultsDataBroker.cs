@@ -213,10 +213,10 @@ namespace Syrofen.Calculations.Zendadex.Domain
         private bool IsBoundaryElementOutfall(int nodeID)
         {
             int domainElementType = this.ResultDataConnection.DomainDataSet.DomainElementTypeID(nodeID);
-            if ((DomainElementType.BoundaryCondition == (DomainElementType)domainElementType) || (StormSewerDomainElementType.Headwall == (StormSewerDomainElementType)domainElementType))
+            if ((DomainElementType.BoundaryCondition == (DomainElementType)domainElementType) || (DomainElementType.Headwall == (DomainElementType)domainElementType))
             {
                 IField boundaryConditionType = this.ResultDataConnection.DomainDataSet.DomainElementManager(domainElementType).DomainElementField("BoundaryConditionType", "BoundaryCondition");
-                if ((int)boundaryConditionType.GetValue(nodeID) == (int)SewerGravityNetworkBoundaryType.Outfall)
+                if ((int)boundaryConditionType.GetValue(nodeID) == (int)BoundaryConditionTypeEnum.Outfall)
                 {
                     return true;
                 }

@@ -191,14 +191,14 @@ namespace Syrofen.Calculations.Zendadex.Domain
 		private bool IsBoundaryElementOutfall(int nodeID)
 		{
 			int DomainElementTypeID = this.ResultDataConnection.DomainDataSet.DomainElementTypeID(nodeID);
-			if ((DomainElementTypeID == (int)DomainElementType.ExternalBoundaryCondition) || (DomainElementTypeID == (int)DomainElementType.JunctionBoundaryCondition))
+			if ((DomainElementTypeID == (int)DomainElementType.OutfallElementManager) || (DomainElementTypeID == (int)DomainElementType.Junction))
 			{
 				Syrofen.Support.Support.IField boundaryField =
 					this.ResultDataConnection.DomainDataSet.DomainElementManager(DomainElementTypeID).DomainElementField(
 					"BoundaryConditionType",
 					"BoundaryCondition")
 					as Syrofen.Support.Support.IField;
-				if ((int)boundaryField.GetValue(nodeID) == (int)StormSewerBoundaryConditionType.Outfall)
+				if ((int)boundaryField.GetValue(nodeID) == (int)BoundaryConditionTypeEnum.Outfall)
 				{
 					return true;
 				}

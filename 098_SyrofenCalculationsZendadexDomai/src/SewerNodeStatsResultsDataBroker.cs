@@ -37,7 +37,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 							{
 								if(outputReader is SewerGravityEPSOutputReader)
 								{
-									return ((GravityOutputStatisticsReaderBase)outputReader.Statistics).StatisticsDoubleResultFor(ElementResultType.ManholeMDO, elementID, fieldTypeName);
+									return ((GravityOutputStatisticsReaderBase)outputReader.Statistics).StatisticsDoubleResultFor(ElementResultType.GravityNode, elementID, fieldTypeName);
 								}
 								// For non-EPS archives the time-to-max case breaks out of the
 								// switch and returns 0.0 rather than NaN.
@@ -47,7 +47,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 							{
 								if(outputReader is SewerGravityEPSOutputReader)
 								{
-									return ((GravityOutputStatisticsReaderBase)outputReader.Statistics).StatisticsDoubleResultFor(ElementResultType.ManholeMDO, elementID, fieldTypeName);
+									return ((GravityOutputStatisticsReaderBase)outputReader.Statistics).StatisticsDoubleResultFor(ElementResultType.GravityNode, elementID, fieldTypeName);
 								}
 								else
 								{
@@ -87,7 +87,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 								}
 								else if(outputReader is SewerGravityEPSOutputReader)
 								{
-									return ((GravityOutputStatisticsReaderBase)outputReader.Statistics).StatisticsDoubleResultFor(ElementResultType.OutfallOD1, elementID, fieldTypeName);
+									return ((GravityOutputStatisticsReaderBase)outputReader.Statistics).StatisticsDoubleResultFor(ElementResultType.Boundary, elementID, fieldTypeName);
 								}
 								break;
 							}
@@ -99,7 +99,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 								}
 								else if(outputReader is SewerGravityEPSOutputReader)
 								{
-									return ((GravityOutputStatisticsReaderBase)outputReader.Statistics).StatisticsDoubleResultFor(ElementResultType.OutfallOD1, elementID, fieldTypeName);
+									return ((GravityOutputStatisticsReaderBase)outputReader.Statistics).StatisticsDoubleResultFor(ElementResultType.Boundary, elementID, fieldTypeName);
 								}
 								else
 								{

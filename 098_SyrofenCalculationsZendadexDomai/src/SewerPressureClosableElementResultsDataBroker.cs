@@ -79,7 +79,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
 		protected override bool GetIsOpened(int elementID, DomainElementType domainElementType, double statusID)
 		{
-			if (domainElementType == DomainElementType.Valve)
+			if (domainElementType == DomainElementType.BaseValveElementManager)
 			{
 				// For valves only status 3 means open; every other status is closed, and other
 				// element types use the base rule.

@@ -168,12 +168,12 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 {
                     // The node pressure field names get an empty dictionary sized for the request,
                     // with no entries, rather than values.
-                    returnData = TypeLibrary.NewTypedDictionaryFor(FieldDataType.DoubleSingle, elementIDs.Count);
+                    returnData = TypeLibrary.NewTypedDictionaryFor(FieldDataType.Real, elementIDs.Count);
                     return returnData;
                 }
                 else if (fieldTypeName == "IdahoPressureNodeResults_NodePressureHead")
                 {
-                    returnData = TypeLibrary.NewTypedDictionaryFor(FieldDataType.DoubleSingle, elementIDs.Count);
+                    returnData = TypeLibrary.NewTypedDictionaryFor(FieldDataType.Real, elementIDs.Count);
                     return returnData;
                 }
 

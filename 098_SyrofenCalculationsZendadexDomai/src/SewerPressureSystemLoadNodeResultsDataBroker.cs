@@ -84,7 +84,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         {
             if (ResultDataConnection.HasResults(scenarioID))
             {
-                IFieldType fieldType = ((IDomainDataSetSearch)ResultDataConnection.DomainDataSet)
+                IFieldType fieldType = (ResultDataConnection.DomainDataSet)
                                     .DomainDataSetType()
                                     .ResultRecordType(ResultRecordTypeName)
                                     .FieldType(fieldTypeName);
@@ -227,7 +227,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         /// </summary>
         private IDictionary GetValuesForElementIDsImpl(HmIDCollection elementIDs, int scenarioID, String fieldTypeName, int timeStep)
         {
-            IFieldType fieldType = ((IDomainDataSetSearch)ResultDataConnection.DomainDataSet)
+            IFieldType fieldType = (ResultDataConnection.DomainDataSet)
                                 .DomainDataSetType()
                                 .ResultRecordType(ResultRecordTypeName)
                                 .FieldType(fieldTypeName);

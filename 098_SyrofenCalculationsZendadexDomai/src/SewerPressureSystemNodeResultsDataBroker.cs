@@ -47,7 +47,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         {
             if (ResultDataConnection.HasResults(scenarioID))
             {
-                IFieldType fieldType = ((IDomainDataSetSearch)ResultDataConnection.DomainDataSet)
+                IFieldType fieldType = (ResultDataConnection.DomainDataSet)
                                     .DomainDataSetType()
                                     .ResultRecordType(ResultRecordTypeName)
                                     .FieldType(fieldTypeName);
@@ -220,7 +220,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         private IDictionary GetValuesForElementIDsImpl(HmIDCollection elementIDs,
                                                        int scenarioID, String fieldTypeName, int timeStep)
         {
-            IFieldType fieldType = ((IDomainDataSetSearch)ResultDataConnection.DomainDataSet)
+            IFieldType fieldType = (ResultDataConnection.DomainDataSet)
                                     .DomainDataSetType()
                                     .ResultRecordType(ResultRecordTypeName)
                                     .FieldType(fieldTypeName);

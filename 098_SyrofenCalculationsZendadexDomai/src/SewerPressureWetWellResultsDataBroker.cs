@@ -45,33 +45,33 @@ namespace Syrofen.Calculations.Zendadex.Domain
         {
 
             //base element id refers to WET WELL
-            m_BaseElevationField = (IUnitizedField)((IDomainDataSetSearch)base.ResultDataConnection.DomainDataSet)
-                                 .DomainElementManager((Int32)DomainElementTypes.Tank)
+            m_BaseElevationField = (IUnitizedField)(base.ResultDataConnection.DomainDataSet)
+                                 .DomainElementManager((Int32)DomainElementType.WetWellElementManager)
                                  .DomainElementField("Physical_TankBaseElevation",
                                                      "Physical");
 
-            m_MinElevationField = (IUnitizedField)((IDomainDataSetSearch)base.ResultDataConnection.DomainDataSet)
-                                .DomainElementManager((Int32)DomainElementTypes.Tank)
+            m_MinElevationField = (IUnitizedField)(base.ResultDataConnection.DomainDataSet)
+                                .DomainElementManager((Int32)DomainElementType.WetWellElementManager)
                                 .DomainElementField("Physical_TankMinimumElevation",
                                                     "Physical");
 
-            m_MaxElevationField = (IUnitizedField)((IDomainDataSetSearch)base.ResultDataConnection.DomainDataSet)
-                                .DomainElementManager((Int32)DomainElementTypes.Tank)
+            m_MaxElevationField = (IUnitizedField)(base.ResultDataConnection.DomainDataSet)
+                                .DomainElementManager((Int32)DomainElementType.WetWellElementManager)
                                 .DomainElementField("Physical_TankMaximumElevation",
                                                     "Physical");
 
-            m_MinLevelField = (IUnitizedField)((IDomainDataSetSearch)base.ResultDataConnection.DomainDataSet)
-                                .DomainElementManager((Int32)DomainElementTypes.Tank)
+            m_MinLevelField = (IUnitizedField)(base.ResultDataConnection.DomainDataSet)
+                                .DomainElementManager((Int32)DomainElementType.WetWellElementManager)
                                 .DomainElementField("Physical_TankMinimumLevel",
                                                     "Physical");
 
-            m_MaxLevelField = (IUnitizedField)((IDomainDataSetSearch)base.ResultDataConnection.DomainDataSet)
-                            .DomainElementManager((Int32)DomainElementTypes.Tank)
+            m_MaxLevelField = (IUnitizedField)(base.ResultDataConnection.DomainDataSet)
+                            .DomainElementManager((Int32)DomainElementType.WetWellElementManager)
                             .DomainElementField("Physical_TankMaximumLevel",
                                                 "Physical");
 
-            m_OperatingRangeTypeField = ((IDomainDataSetSearch)base.ResultDataConnection.DomainDataSet)
-                          .DomainElementManager((Int32)DomainElementTypes.Tank)
+            m_OperatingRangeTypeField = (base.ResultDataConnection.DomainDataSet)
+                          .DomainElementManager((Int32)DomainElementType.WetWellElementManager)
                           .DomainElementField("OperatingRangeType",
                                               "Physical");
         }
@@ -89,8 +89,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
             // Translate to Calc Flag(16) – HIGH
             Int32 timeInSeconds = TimeStepInSecondsForIndex(scenarioID, elementID, timestep);
             CalculationFlags resultFlags = reader.GetCalculationFlagForNode(elementID.ToString(CultureInfo.InvariantCulture), timeInSeconds);
-            return ((resultFlags & CalculationFlags.Wffa10High) == CalculationFlags.Wffa10High) ||
-                            ((resultFlags & CalculationFlags.Wffa10Low) == CalculationFlags.Wffa10Low);
+            return ((resultFlags & CalculationFlags.TankHighLevelAlarm) == CalculationFlags.TankHighLevelAlarm) ||
+                            ((resultFlags & CalculationFlags.TankLowLevelAlarm) == CalculationFlags.TankLowLevelAlarm);
         }
         #endregion
 
@@ -197,12 +197,12 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
             IDomainDataSetSearch search = (IDomainDataSetSearch)ResultDataConnection.DomainDataSet;
 
-            IDomainElementManager linkManager = ResultDataConnection.DomainDataSet.DomainElementManager((Int32)DomainElementTypes.Link); ;
+            IDomainElementManager linkManager = ResultDataConnection.DomainDataSet.DomainElementManager((Int32)DomainElementType.BaseLinkElementManager); ;
             // The flow field's working unit is switched to cubic feet per second before any value
             // is read. That way every link contributes in the same unit.
             IResultTimeVariantField flowField = (IResultTimeVariantField)linkManager.ResultField("BasicFlowResults_Flow",
                                                                                                 "BasicFlowResults");
-            ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowCubicFeetPerSecond; // as with all imported results, base flow is in feet 
+            ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond; // as with all imported results, base flow is in feet 
 
             HmIDCollection outcomingLinkIDs = search.GetOutcomingLinkIDsFromNode(wetWellID);
 
@@ -213,7 +213,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
                 //link Types
                 if (ResultDataConnection.DomainDataSet.DomainElementTypeID(linkID) ==
-                    (Int32)Syrofen.Calculations.Pressure.Domain.DomainElementTypes.Link)
+                    (Int32)DomainElementType.BaseLinkElementManager)
 
                 {
                     Double linkFlow = (Double)flowField.GetValue(linkID, scenarioID, timeStep);
@@ -236,7 +236,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
                 //link Types
                 if (ResultDataConnection.DomainDataSet.DomainElementTypeID(linkID) ==
-                    (Int32)Syrofen.Calculations.Pressure.Domain.DomainElementTypes.Link)
+                    (Int32)DomainElementType.BaseLinkElementManager)
                 {
 
                     Double linkFlow = (Double)flowField.GetValue(linkID, scenarioID, timeStep);
@@ -484,7 +484,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             {
                 if (ResultDataConnection.HasResults(scenarioID))
                 {
-                    IFieldType fieldType = ((IDomainDataSetSearch)ResultDataConnection.DomainDataSet)
+                    IFieldType fieldType = (ResultDataConnection.DomainDataSet)
                                         .DomainDataSetType()
                                         .ResultRecordType(ResultRecordTypeName)
                                         .FieldType(fieldTypeName);
@@ -551,7 +551,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
             IUnitizedField element = (IUnitizedField)((IResultDataConnection)base.WaterDataConnection).DomainDataSet.FieldManager.AlternativeField("Physical_TankBaseElevation",
                                                                                                                                                   4,
-                                                                                                                                                  (Int32)DomainElementTypes.Tank,
+                                                                                                                                                  (Int32)DomainElementType.WetWellElementManager,
                                                                                                                                                   calcAltID);
             return element.GetDoubleValue(elementID);
         }
@@ -561,7 +561,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         /// </summary>
         protected override Int32 GetTankDomainElementType(Int32 elementID)
         {
-            return (Int32)DomainElementTypes.Tank;
+            return (Int32)DomainElementType.WetWellElementManager;
         }
         #endregion
 
@@ -576,7 +576,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         {
             if (ResultDataConnection.HasResults(scenarioID))
             {
-                IFieldType fieldType = ((IDomainDataSetSearch)ResultDataConnection.DomainDataSet)
+                IFieldType fieldType = (ResultDataConnection.DomainDataSet)
                                     .DomainDataSetType()
                                     .ResultRecordType(ResultRecordTypeName)
                                     .FieldType(fieldTypeName);
@@ -605,7 +605,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         private void GetTankSizeData(Int32 elementID, Int32 scenarioID, out Double minElevation,
                                      out Double maxElevation, out Double tankHeight)
         {
-            Boolean isAbsoluteLevelType = (Int32)m_OperatingRangeTypeField.GetValue(elementID) == (Int32)TankLevelTypes.AbsoluteLevel;
+            Boolean isAbsoluteLevelType = (Int32)m_OperatingRangeTypeField.GetValue(elementID) == (Int32)Syrofen.Calculations.Pressure.OperatingRangeType.Elevations;
 
             if (isAbsoluteLevelType)
             {

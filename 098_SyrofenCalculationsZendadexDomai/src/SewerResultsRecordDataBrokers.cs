@@ -35,7 +35,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         switch (fieldTypeName)
         {
           case "DepthRatioResults_MaxDepthRiseRatio":
-            double val = (double)gravityReader.Statistics.StatisticsDoubleResultFor(ElementResultType.Link, elementID, fieldTypeName);
+            double val = (double)((GravityOutputStatisticsReaderBase)gravityReader.Statistics).StatisticsDoubleResultFor(ElementResultType.Conduit, elementID, fieldTypeName);
             // The ratio is capped at 1, so a surcharged conduit reports a full pipe rather than a
             // larger value. A NaN read from the statistics still comes through as NaN.
             return Math.Min(val, 1);
@@ -64,7 +64,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         {
           return Double.NaN;
         }
-        return gravityReader.GetDoubleResult(timeStep, ElementResultType.Link, elementID, fieldTypeName);
+        return gravityReader.GetDoubleResult(timeStep, ElementResultType.Conduit, elementID, fieldTypeName);
       }
       return Double.NaN;
     }
@@ -94,7 +94,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
           switch (fieldTypeName)
           {
             case "GVFPressureNodeResults_TotalPumpedFlow":
-              return gravityReader.GetDoubleResult(timeStep, ElementResultType.Link, elementID, fieldTypeName);
+              return gravityReader.GetDoubleResult(timeStep, ElementResultType.Conduit, elementID, fieldTypeName);
           }
         }
       }
@@ -145,7 +145,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
       int typeID = this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
       if (typeID ==
-          (int)RegisteredPressureElementTypes.Pump)
+          (int)DomainElementType.PumpElementManager)
       {
         PressureResultsReader reader =
           (((IPressureResultDataConnection)this.ResultDataConnection)).OutputReader(scenarioID, elementID);
@@ -184,15 +184,15 @@ namespace Syrofen.Calculations.Zendadex.Domain
     public SewerFlowStatisticsResultsRecordDataBroker(IResultDataConnection resultDataConnection)
       : base(resultDataConnection, "FlowStatisticsResults")
     {
-      m_lateralStartNodeIDField = resultDataConnection.DomainDataSet.DomainElementManager((int)RegisteredCatalogModelingElements.Lateral).DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
-      m_lateralStopNodeIDField = resultDataConnection.DomainDataSet.DomainElementManager((int)RegisteredCatalogModelingElements.Lateral).DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
+      m_lateralStartNodeIDField = resultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.LateralLinkElementManager).DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
+      m_lateralStopNodeIDField = resultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.LateralLinkElementManager).DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
     }
 
     public override object GetValue(int elementID, int scenarioID, string fieldTypeName, int timeStep)
     {
       int typeID = this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
 
-      if (typeID == (int)RegisteredCatalogModelingElements.Catchment)
+      if (typeID == (int)DomainElementType.CatchmentElementManager)
       {
         // The reader is opened for each call and disposed of at the end of this block. Each
         // catchment lookup therefore reopens the hydrology output.
@@ -208,14 +208,14 @@ namespace Syrofen.Calculations.Zendadex.Domain
         }
         return Double.NaN;
       }
-      else if (typeID == (int)RegisteredCatalogModelingElements.Lateral)
+      else if (typeID == (int)DomainElementType.LateralLinkElementManager)
       {
         int stopNodeID = (int)this.m_lateralStopNodeIDField.GetValue(elementID);
         int stopNodeTypeID = this.ResultDataConnection.DomainDataSet.DomainElementTypeID(stopNodeID);
 
-        if (stopNodeTypeID == (int)RegisteredCatalogModelingElements.Outlet)
+        if (stopNodeTypeID == (int)DomainElementType.Outlet)
         {
-          IField refIDfield = this.ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", 2, (int)RegisteredCatalogModelingElements.Outlet);
+          IField refIDfield = this.ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", 2, (int)DomainElementType.Outlet);
           int refID = 0;
           object refIDvalue = refIDfield.GetValue(stopNodeID);
           if (refIDvalue is int) { refID = (int)refIDvalue; }
@@ -260,17 +260,17 @@ namespace Syrofen.Calculations.Zendadex.Domain
             int startNodeTypeID = this.ResultDataConnection.DomainDataSet.DomainElementTypeID(startNodeID);
 
             #region Supported Start Node Types
-            if ((startNodeTypeID == (int)RegisteredCatalogModelingElements.Manhole) ||
-                (startNodeTypeID == (int)RegisteredCatalogModelingElements.CatchBasin) ||
-                (startNodeTypeID == (int)RegisteredCatalogModelingElements.Pond) ||
-                (startNodeTypeID == (int)RegisteredCatalogModelingElements.Catchment) ||
-                (startNodeTypeID == (int)RegisteredCatalogModelingElements.WetWell) ||
-                (startNodeTypeID == (int)RegisteredCatalogModelingElements.PressureJunction) ||
-                (startNodeTypeID == (int)RegisteredCatalogModelingElements.Pump) ||
-                (startNodeTypeID == (int)RegisteredCatalogModelingElements.Junction) ||
-                (startNodeTypeID == (int)RegisteredCatalogModelingElements.Tank) ||
-                (startNodeTypeID == (int)RegisteredCatalogModelingElements.CustomNode) ||
-                (startNodeTypeID == (int)RegisteredCatalogModelingElements.PropertyConnection))
+            if ((startNodeTypeID == (int)DomainElementType.ManholeElementManager) ||
+                (startNodeTypeID == (int)DomainElementType.CatchBasinElementManager) ||
+                (startNodeTypeID == (int)DomainElementType.PondElementManager) ||
+                (startNodeTypeID == (int)DomainElementType.CatchmentElementManager) ||
+                (startNodeTypeID == (int)DomainElementType.WetWellElementManager) ||
+                (startNodeTypeID == (int)DomainElementType.PressureJunctionElementManager) ||
+                (startNodeTypeID == (int)DomainElementType.PumpElementManager) ||
+                (startNodeTypeID == (int)DomainElementType.JunctionChamberElementManager) ||
+                (startNodeTypeID == (int)DomainElementType.IdahoTankElementManager) ||
+                (startNodeTypeID == (int)DomainElementType.CustomNode) ||
+                (startNodeTypeID == (int)DomainElementType.PropertyConnectionElementManager))
             {
               // Peak flow for the lateral is the total flow out of its start node at the ordinate
               // of the referenced element's peak, not a maximum over time. Start node types
@@ -309,7 +309,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
           {
             case "FlowStatisticsResults_TimeToMaxFlow":
             case "FlowStatisticsResults_MaxFlow":
-              return gravityReader.Statistics.StatisticsDoubleResultFor(ElementResultType.Link, elementID, fieldTypeName);
+              return ((GravityOutputStatisticsReaderBase)gravityReader.Statistics).StatisticsDoubleResultFor(ElementResultType.Conduit, elementID, fieldTypeName);
           }
         }
         else 

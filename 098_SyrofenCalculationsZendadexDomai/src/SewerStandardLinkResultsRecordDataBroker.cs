@@ -199,7 +199,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
       // The scenario and save mode are looked up here but play no part in the rise that is
       // returned.
       Syrofen.Domain.IScenario scenario = ((Syrofen.Domain.IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioId));
-      int saveMode  = scenario.AlternativeID( ( int ) SewerScenarioData.SewerScenarioDataFields.LoadingGroupSaveType );
+      int saveMode  = scenario.AlternativeID( ( int ) AlternativeType.SanitaryLoadingAlternative );
       
       Syrofen.Domain.IResultNonTimeVariantField unifiedRiseField = 
         ResultDataConnection.DomainDataSet.FieldManager.ResultField( "DerivedPhysicalLinkResults_UnifiedRise", "GravityDerivedEngine", "DerivedPhysicalLinkResults" )

@@ -79,8 +79,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
             if (reader is SewerGravityEPSOutputReader )
             {
               return
-                reader.Statistics.StatisticsDoubleResultFor( 
-                (Syrofen.Calculations.StormSewer.OutputReader.ElementResultType)CalculationEngine.GravityConnection, 
+                ((GravityOutputStatisticsReaderBase)reader.Statistics).StatisticsDoubleResultFor( 
+                Syrofen.Calculations.StormSewer.OutputReader.ElementResultType.Conduit, 
                 elementID, fieldTypeName );
             }
             else
@@ -93,8 +93,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
             if (reader is SewerGravityEPSOutputReader)
             {
               return
-                reader.Statistics.StatisticsDoubleResultFor(
-                (Syrofen.Calculations.StormSewer.OutputReader.ElementResultType)CalculationEngine.GravityConnection,
+                ((GravityOutputStatisticsReaderBase)reader.Statistics).StatisticsDoubleResultFor(
+                Syrofen.Calculations.StormSewer.OutputReader.ElementResultType.Conduit,
                 elementID, fieldTypeName );
             }
             else
@@ -119,8 +119,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
               if (reader is SewerGravityEPSOutputReader)
               {
                 return
-                  reader.Statistics.StatisticsDoubleResultFor(
-                  (Syrofen.Calculations.StormSewer.OutputReader.ElementResultType)CalculationEngine.Boundary, 
+                  ((GravityOutputStatisticsReaderBase)reader.Statistics).StatisticsDoubleResultFor(
+                  Syrofen.Calculations.StormSewer.OutputReader.ElementResultType.Boundary, 
                   elementID, fieldTypeName); 
               }
               else
@@ -141,8 +141,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
               if (reader is SewerGravityEPSOutputReader)
               {
                 return
-                  reader.Statistics.StatisticsDoubleResultFor(
-                  (Syrofen.Calculations.StormSewer.OutputReader.ElementResultType)CalculationEngine.Boundary, 
+                  ((GravityOutputStatisticsReaderBase)reader.Statistics).StatisticsDoubleResultFor(
+                  Syrofen.Calculations.StormSewer.OutputReader.ElementResultType.Boundary, 
                   elementID, fieldTypeName);
               }
               else

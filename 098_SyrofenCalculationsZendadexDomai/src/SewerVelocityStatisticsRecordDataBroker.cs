@@ -42,7 +42,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             // Is a gravity output reader and is GPS
                             if (gravityOutputReader is SewerGravityEPSOutputReader)
                             {
-                                return gravityOutputReader.Statistics.StatisticsDoubleResultFor(
+                                return ((GravityOutputStatisticsReaderBase)gravityOutputReader.Statistics).StatisticsDoubleResultFor(
                                     ElementResultType.GravityNode, elementID, fieldTypeName);
                             }
 						// A non-EPS run has no time-to-max statistic, so this case falls out of
@@ -51,7 +51,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         case "VelocityStatistics_MaxVelocity":
                             if (gravityOutputReader is SewerGravityEPSOutputReader)
 						    {
-							    return gravityOutputReader.Statistics.StatisticsDoubleResultFor(
+							    return ((GravityOutputStatisticsReaderBase)gravityOutputReader.Statistics).StatisticsDoubleResultFor(
 								    ElementResultType.GravityNode, elementID, fieldTypeName);
 						    }
 						    else
@@ -65,7 +65,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 					}
 					return 0d;
 				}
-				else if( gravityOutputReader.IsBoundaryValid( elementID ) && elementTypeID != (int)ElementType.Structure )
+				else if( gravityOutputReader.IsBoundaryValid( elementID ) && elementTypeID != (int)DomainElementType.GravityStructureElementManager )
 				{
 					switch( fieldTypeName )
 					{
@@ -81,8 +81,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             // Is a gravity output reader and is GPS
                             if (gravityOutputReader is SewerGravityEPSOutputReader)
                             {
-                                return gravityOutputReader.Statistics.StatisticsDoubleResultFor(
-                                    ElementResultType.TailWater, elementID, fieldTypeName);
+                                return ((GravityOutputStatisticsReaderBase)gravityOutputReader.Statistics).StatisticsDoubleResultFor(
+                                    ElementResultType.Boundary, elementID, fieldTypeName);
                             }
                             break;
                         case "VelocityStatistics_MaxVelocity":
@@ -93,8 +93,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
                             if (gravityOutputReader is SewerGravityEPSOutputReader)
 						    {
-							    return gravityOutputReader.Statistics.StatisticsDoubleResultFor( 
-								    ElementResultType.TailWater, elementID, fieldTypeName );
+							    return ((GravityOutputStatisticsReaderBase)gravityOutputReader.Statistics).StatisticsDoubleResultFor( 
+								    ElementResultType.Boundary, elementID, fieldTypeName );
 						    }
 						    else
 						    {
@@ -111,7 +111,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 				{
                     if (fieldTypeName == "VelocityStatistics_TimeToMaxVelocity" || fieldTypeName == "VelocityStatistics_MaxVelocity")
 					{
-                        return gravityOutputReader.Statistics.StatisticsDoubleResultFor(
+                        return ((GravityOutputStatisticsReaderBase)gravityOutputReader.Statistics).StatisticsDoubleResultFor(
                             ElementResultType.Conduit, elementID, fieldTypeName);
 					}
                     else

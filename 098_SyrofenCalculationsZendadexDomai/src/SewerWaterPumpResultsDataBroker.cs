@@ -49,7 +49,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 		                                                    string fieldTypeName,
 		                                                    int timeStep )
 		{
-			FieldDataType fieldDataType = FieldDataType.Double;
+			FieldDataType fieldDataType = FieldDataType.Real;
 
 			if( ResultDataConnection.HasResults( scenarioID ) == true )
 			{
@@ -279,13 +279,13 @@ namespace Syrofen.Calculations.Zendadex.Domain
 				if( _FieldDataTypeDictionary == null )
 				{
 					_FieldDataTypeDictionary = new Dictionary<string, FieldDataType>();
-					_FieldDataTypeDictionary.Add( "IdahoPumpResults_DischargeGrade", FieldDataType.Double );
-					_FieldDataTypeDictionary.Add( "IdahoPumpResults_ResultDischarge", FieldDataType.Double );
-					_FieldDataTypeDictionary.Add( "IdahoPumpResults_IntakeGrade", FieldDataType.Double );
-					_FieldDataTypeDictionary.Add( "IdahoPumpResults_ResultPumpHead", FieldDataType.Double );
+					_FieldDataTypeDictionary.Add( "IdahoPumpResults_DischargeGrade", FieldDataType.Real );
+					_FieldDataTypeDictionary.Add( "IdahoPumpResults_ResultDischarge", FieldDataType.Real );
+					_FieldDataTypeDictionary.Add( "IdahoPumpResults_IntakeGrade", FieldDataType.Real );
+					_FieldDataTypeDictionary.Add( "IdahoPumpResults_ResultPumpHead", FieldDataType.Real );
 					// The pump-running count is an int, so its typed dictionary has to hold int
 					// values and not double.
-					_FieldDataTypeDictionary.Add( "PumpResults_PumpsRunning", FieldDataType.Int );
+					_FieldDataTypeDictionary.Add( "PumpResults_PumpsRunning", FieldDataType.Integer );
 				}
 
 				return _FieldDataTypeDictionary;

@@ -124,7 +124,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
       {
          get
          {
-            return FieldDataType.Unitized;
+            return FieldDataType.UnitizedDouble;
          }
       }
 

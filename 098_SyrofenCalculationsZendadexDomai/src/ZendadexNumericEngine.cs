@@ -97,6 +97,22 @@ namespace Syrofen.Calculations.Zendadex.Domain
          m_licenseProvider = licenseProvider;
          m_license = licenseProvider.GetActiveLicense();
       }
+      private string m_licenseKey;
+      /// <summary>
+      /// Keeps the key; the run's licence check (LicenseLibrary.ValidateLicense) reads the License,
+      /// so a key alone enables nothing.
+      /// </summary>
+      public void SetLicenseKey(string licenseKey)
+      {
+         m_licenseKey = licenseKey;
+      }
+      /// <summary>
+      /// This engine always checks its licence.
+      /// </summary>
+      public bool IgnoreLicensing
+      {
+         get { return false; }
+      }
 
       public ZendadexNumericEngine(IDomainDataSet domainDataSet, string numericEngineTypeName)
          : base(domainDataSet, numericEngineTypeName)
@@ -537,7 +553,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
          INumericalEngineInput engineInput = null;
          ArrayList allValidationUserNotifications = new ArrayList();
-         EngineSummaryStatus summaryStatus = EngineSummaryStatus.SimulationSucceeded;
+         EngineSummaryStatus summaryStatus = EngineSummaryStatus.SummaryNoProblem;
 
          int numberOfUserNotificationsBeforeSimulation = 0;
          SimulationDurationLibrary.Reset();
@@ -609,11 +625,11 @@ namespace Syrofen.Calculations.Zendadex.Domain
                      // messages, are counted.
                      if (validationUserNotifications.Count > 0)
                      {
-                        summaryStatus = EngineSummaryStatus.SimulationWithWarnings;
+                        summaryStatus = EngineSummaryStatus.SummaryWarningsGenerated;
                      }
                      else
                      {
-                        summaryStatus = EngineSummaryStatus.SimulationSucceeded;
+                        summaryStatus = EngineSummaryStatus.SummaryNoProblem;
                      }
                      ((GravityResultDataConnectionBase)ResultDataConnection).RunValidateDiversionLinksFlowIntoHEC22Node(currentScenario.Id, allValidationUserNotifications);
                   }
@@ -635,7 +651,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         allValidationUserNotifications.AddRange(UserNotifications.Elements());
                      }
 
-                     summaryStatus = EngineSummaryStatus.SimulationFailed;
+                     summaryStatus = EngineSummaryStatus.SummaryErrorsGenerated;
                   }
                   else if (genericException is InvalidLengthException)
                   {
@@ -666,9 +682,9 @@ namespace Syrofen.Calculations.Zendadex.Domain
                // Only notifications added since the last scenario that got warnings are counted. A
                // scenario with no new messages therefore keeps whatever status it was given
                // earlier in this loop.
-               if ((summaryStatus != EngineSummaryStatus.SimulationFailed) && (allValidationUserNotifications.Count - numberOfUserNotificationsBeforeSimulation) > 0)
+               if ((summaryStatus != EngineSummaryStatus.SummaryErrorsGenerated) && (allValidationUserNotifications.Count - numberOfUserNotificationsBeforeSimulation) > 0)
                {
-                  summaryStatus = EngineSummaryStatus.SimulationWithWarnings;
+                  summaryStatus = EngineSummaryStatus.SummaryWarningsGenerated;
                   numberOfUserNotificationsBeforeSimulation = allValidationUserNotifications.Count;
                }
 
@@ -1719,7 +1735,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             //For the pressure pips connected to two manholes, just find one that meets the criteria.
             IField linkActivatedInCurrentScenario = pipeManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             FilterContextCollection contexts = new FilterContextCollection();
-            contexts.Add(linkActivatedInCurrentScenario, ComparisonOperator.Equal, true);
+            contexts.Add(linkActivatedInCurrentScenario, ComparisonOperator.EqualTo, true);
             HmIDCollection tempPressurePipeIds1 = null;
             HmIDCollection tempPressurePipeIds = null;
             try
@@ -1901,7 +1917,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          IDomainElementManager pondManager = DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager);
          IField pondIsActiveField = pondManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
          FilterContextCollection contexts = new FilterContextCollection();
-         contexts.Add(pondIsActiveField, ComparisonOperator.Equal, true);
+         contexts.Add(pondIsActiveField, ComparisonOperator.EqualTo, true);
          HmIDCollection pondIds = null;
          try
          {

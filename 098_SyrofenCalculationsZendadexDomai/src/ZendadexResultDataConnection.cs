@@ -231,7 +231,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          }
 
          // Add the Pressure Engine output files.
-         var pipeIds = DomainDataSet.DomainElementManager((int)DomainObjectType.Pipe).ElementIDs();
+         var pipeIds = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs();
 
          for (int pipeIndex = 0; pipeIndex < pipeIds.Count; pipeIndex++)
          {
@@ -265,7 +265,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
          HmIDCollection scenarioIDs = DomainDataSet.ScenarioManager.ElementIDs();
          IDs = DomainDataSet.DomainElementManager(
-            (int)DomainObjectType.GlobalCalculationOption).
+            (int)DomainElementType.GlobalCalculationOption).
             ElementIDs();
 
          // LID files are named per scenario and per global calculation option, so every pairing is
@@ -414,7 +414,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                   {
                      GravityScenarioRecordDataBroker scenarioRecordDataBroker =
                             (GravityScenarioRecordDataBroker)ResultRecordDataBroker("HmiScenarioResultRecord");
-                     scenarioRecordDataBroker.SetScenarioSummaryResult(scenarioID, EngineSummaryStatus.Error);
+                     scenarioRecordDataBroker.SetScenarioSummaryResult(scenarioID, EngineSummaryStatus.SummaryErrorsGenerated);
                   }
                   userNotifications.AddRange(
                      (IUserNotification[])notifications.ToArray(typeof(IUserNotification)));
@@ -777,13 +777,13 @@ namespace Syrofen.Calculations.Zendadex.Domain
       {
          int domainObjectType = DomainDataSet.DomainElementTypeID(elementID);
          bool isActive = false;
-         switch ((DomainObjectType)domainObjectType)
+         switch ((DomainElementType)domainObjectType)
          {
-            case DomainObjectType.PressurePipe:
+            case DomainElementType.PressurePipeElementManager:
                // The active flag is read, but only the presence of a reader controls the result
                // for pressure pipes.
                isActive = (bool)DomainDataSet
-                                .DomainElementManager((int)DomainObjectType.PressurePipe)
+                                .DomainElementManager((int)DomainElementType.PressurePipeElementManager)
                                 .DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology")
                                 .GetValue(elementID);
 
@@ -809,11 +809,11 @@ namespace Syrofen.Calculations.Zendadex.Domain
                   return GetPressureLandaVioionImpl(elementFlow);
                }
                break;
-            case DomainObjectType.Weir:
-            case DomainObjectType.Orifice:
-            case DomainObjectType.Pipe:
+            case DomainElementType.Weir:
+            case DomainElementType.Orifice:
+            case DomainElementType.ConduitElementManager:
                isActive = (bool)DomainDataSet
-                                 .DomainElementManager((int)DomainObjectType.Conduit)
+                                 .DomainElementManager((int)DomainElementType.ConduitElementManager)
                                  .DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology")
                                  .GetValue(elementID);
 
@@ -823,7 +823,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                   // anything within ±0.0005 counts as NoFlow.
                   int connectedStartNodeID =
                      (int)DomainDataSet
-                             .DomainElementManager((int)DomainObjectType.Conduit)
+                             .DomainElementManager((int)DomainElementType.ConduitElementManager)
                              .DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology")
                              .GetValue(elementID);
 
@@ -834,11 +834,11 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
                   if (flow < -FuzzyFlow)
                   {
-                     return LandaVioion.BackwardFlow;
+                     return LandaVioion.Negative;
                   }
                   else if (flow > FuzzyFlow)
                   {
-                     return LandaVioion.ForwardFlow;
+                     return LandaVioion.Positive;
                   }
                   else
                   {
@@ -1005,14 +1005,14 @@ namespace Syrofen.Calculations.Zendadex.Domain
          int domainObjectTypeOfElement = DomainDataSet.DomainElementTypeID(elementID);
          // Conduits and gravity structures always use the gravity series, even when they are
          // listed in a pressure subnet.
-         if (domainObjectTypeOfElement == (int)DomainObjectType.Conduit ||
-            domainObjectTypeOfElement == (int)DomainObjectType.GravityStructure)
+         if (domainObjectTypeOfElement == (int)DomainElementType.ConduitElementManager ||
+            domainObjectTypeOfElement == (int)DomainElementType.GravityStructureElementManager)
          {
             subnetworkIndex = -1;
          }
 
          if (UseHydrographTimeSteps && 
-            domainObjectTypeOfElement == (int) DomainObjectType.Catchment)
+            domainObjectTypeOfElement == (int) DomainElementType.CatchmentElementManager)
          {
             subnetworkIndex = -1;
          }
@@ -1315,7 +1315,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          // map's enumerator returning keys.
          foreach (int nodeId in nodeIds)
          {
-            if (DomainDataSet.DomainElementTypeID(nodeId) != (int)DomainObjectType.Manhole)
+            if (DomainDataSet.DomainElementTypeID(nodeId) != (int)DomainElementType.ManholeElementManager)
             {
                continue;
             }
@@ -1338,8 +1338,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
                {
                   string messageKey = MessageKeys.MANHOLE_FLOODED_BE_CAREFUL_MESSAGE.ToString();
                   IField field = DomainDataSet.FieldManager.DomainElementField(
-                     "Physical_IsBolted", (int)DomainObjectType.Manhole,
-                     (int)FieldType.Physical);
+                     "Physical_IsBolted", (int)AlternativeType.PhysicalAlternative,
+                     (int)DomainElementType.ManholeElementManager);
                   // A bolted cover changes the warning from flooding to a buckled cover.
                   if ((bool)field.GetValue((int)nodeId))
                   {
@@ -1364,7 +1364,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          foreach (DictionaryEntry conduitEntry in conduitIds)
          {
             int conduitID = (int)conduitEntry.Key;
-            if (DomainDataSet.DomainElementTypeID(conduitID) != (int)DomainObjectType.Weir)
+            if (DomainDataSet.DomainElementTypeID(conduitID) != (int)DomainElementType.Weir)
             {
                continue;
             }
@@ -1493,7 +1493,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             ).GetConnectionProperty(ConnectionProperty.ConnectionType);
          // For an Access database the extension is stripped so that the result file names sit
          // beside the database without the database suffix.
-         if (connectionType == ConnectionType.AccessMdb)
+         if (connectionType == ConnectionType.Jet4pt0)
          {
             databasePathAndFileName = ConnectionPropertyHelper.GetFileNameWithNoDatabaseExtension(databasePathAndFileName, connectionType);
          }
@@ -1514,7 +1514,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          ConnectionType connectionType = (ConnectionType)
             ((IDataSourceConnection)domainDataSet.DomainDataSetManager.DataSource
             ).GetConnectionProperty(ConnectionProperty.ConnectionType);
-         if (connectionType == ConnectionType.AccessMdb)
+         if (connectionType == ConnectionType.Jet4pt0)
          {
             databasePathAndFileName = ConnectionPropertyHelper.GetFileNameWithNoDatabaseExtension(databasePathAndFileName, connectionType);
          }
@@ -1535,11 +1535,11 @@ namespace Syrofen.Calculations.Zendadex.Domain
          // 0.001 counts as NoFlow, not BackwardFlow.
          if (pressurePipeFlow + ZeroFlowTolerance < 0)
          {
-            return LandaVioion.BackwardFlow;
+            return LandaVioion.Negative;
          }
          else if (pressurePipeFlow - ZeroFlowTolerance > 0)
          {
-            return LandaVioion.ForwardFlow;
+            return LandaVioion.Positive;
          }
 
          return LandaVioion.NoFlow;
@@ -1561,7 +1561,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
       private static string GetDatabasePathAndFileName(IDomainDataSet domainDataSet)
       {
          return (string)((IDataSourceConnection)domainDataSet.DomainDataSetManager.DataSource
-           ).GetConnectionProperty(ConnectionProperty.OriginalFileAndConnectionInfo);
+           ).GetConnectionProperty(ConnectionProperty.FileName);
       }
 
       private int TransformActiveIndexToUberIndex(int scenarioId, int activeIndex)
@@ -1688,8 +1688,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
       /// <summary>
       /// Gets the result time steps of the specified element.
       /// 
-      /// Elements outside any pressure subnetwork, and elements of type <see cref="DomainObjectType.Conduit"/>
-      /// or <see cref="DomainObjectType.GravityStructure"/>, get hydrologic time steps if the
+      /// Elements outside any pressure subnetwork, and elements of type <see cref="DomainElementType.ConduitElementManager"/>
+      /// or <see cref="DomainElementType.GravityStructureElementManager"/>, get hydrologic time steps if the
       /// hydrograph flag is set and hydraulic time steps otherwise. Catchments get hydrologic
       /// time steps if the hydrograph flag is set. All other elements get their own time steps.
       /// </summary>
@@ -1714,8 +1714,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
          int elementType = DomainDataSet.DomainElementTypeID(elementId);
          switch (elementType)
          {
-            case (int)DomainObjectType.Conduit:
-            case (int)DomainObjectType.GravityStructure:
+            case (int)DomainElementType.ConduitElementManager:
+            case (int)DomainElementType.GravityStructureElementManager:
                if (UseHydrographTimeSteps)
                {
                   return GetHydrologicTimeSteps(scenarioId);
@@ -1726,7 +1726,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                }
             default:
                if (UseHydrographTimeSteps &&
-                  elementType == (int)DomainObjectType.Catchment)
+                  elementType == (int)DomainElementType.CatchmentElementManager)
                {
                   return GetHydrologicTimeSteps(scenarioId);
                }
@@ -1804,8 +1804,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
          int elementType = DomainDataSet.DomainElementTypeID(elementId);
          switch (elementType)
          {
-            case (int)DomainObjectType.Conduit:
-            case (int)DomainObjectType.GravityStructure:
+            case (int)DomainElementType.ConduitElementManager:
+            case (int)DomainElementType.GravityStructureElementManager:
                if (UseHydrographTimeSteps)
                {
                   return GetHydrologicTimeStepAt(scenarioId, elementLocalIndex);
@@ -1816,7 +1816,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                }
             default:
                if (UseHydrographTimeSteps &&
-                  elementType == (int)DomainObjectType.Catchment)
+                  elementType == (int)DomainElementType.CatchmentElementManager)
                {
                   return GetHydrologicTimeStepAt(scenarioId, elementLocalIndex);
                }

@@ -2393,7 +2393,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         /// </summary>
         private double GetWWMaxElev(int id)
         {
-            if ((int)WetWellOperatingRangeTypeMap[id] == (int)OperatingRangeType.Absolute)
+            if ((int)WetWellOperatingRangeTypeMap[id] == (int)Syrofen.Calculations.Pressure.OperatingRangeType.Elevations)
             {
                 return (double)WetWellIdMaxElevationMap[id];
             }

@@ -74,6 +74,9 @@ namespace Syrofen.Domain
         StormSewerInletId,
         StormSewerPondId,
         SummaryHydrographPartialResultsID,
-        UnitHydrograph
+        UnitHydrograph,
+        // The symbology alternative 098's gravity structure downstream broker adds its conduit rise field under;
+        // no data set here has it; numbered away from the others.
+        Symbology = -98001
     }
 }

@@ -511,7 +511,16 @@ namespace Syrofen.Domain
         Interconnection = -20495, AuxiliaryInlet = -20496, WeirDroppedGrateInlet = -20497, CompositeExternalInflowNode = -20498,
         // Link kinds 104's licence size check counts (another version's generic conduits and orifice links) that no data set
         // here has; numbered away (below 1, so the count leaves them out).
-        ConduitGeneric = -98001, Orifice = -98002
+        ConduitGeneric = -98001, Orifice = -98002,
+        // Open channel boundaries, which 098's node statistics broker leaves out of the outfall statistics; no data set here has them.
+        OpenChannel = -98003,
+        // Element kinds the sewer result connection and brokers (098) tell apart that no data set here has (another
+        // version's pressure sources, global calculation options, gravity outlets, custom nodes, potential
+        // gravity junction nodes, leaf nodes, headwall outfalls, the schematic, fixed head nodes and storages of the
+        // pressure engine); numbered away from the others.
+        PressureSource = -98004, GlobalCalculationOption = -98005, GravityOutlet = -98006, CustomNode = -98008,
+        PotentialBasicGravityHmiJunctionNode = -98009, LeafNodeManager = -98010, OutfallHMWall = -98011, Schematic = -98012,
+        FixedHeadNode = -98013, SCS_ZENDADEX_IDAHO_STORAGE = -98014
     }
 
 

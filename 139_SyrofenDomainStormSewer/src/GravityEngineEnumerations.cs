@@ -72,6 +72,9 @@ namespace Syrofen.Domain.StormSewer
 		Structure = 72,
         // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
         HECEnergyThirdEdition = 76005,
-        HEC22MomentumBased = 76006
+        HEC22MomentumBased = 76006,
+        // The exit-loss-only structure headloss that 098's energy grade broker tells apart (another version's); none
+        // plainly the same as a member above, numbered away from the others.
+        ExitLossOnly = 98001
     }
 }

@@ -3885,6 +3885,31 @@ namespace Syrofen.Support.User
         LimitOfUserMessages = 204003,
         SS3LibrarySelectionWarning = 204004,
         MaximumNumberofUserNotificationsExceeded = 204005,
-        SewerBuildingController = 204006
+        SewerBuildingController = 204006,
+        // Named by the sewer engine with pressure sub-networks, its validators and its result connection (098):
+        // its validation, design and run messages; numbered away from the others.
+        DesignIgnoresCatchBasins = 98001,
+        ElementGravityInflowGreaterThanOutflow = 98002,
+        ErrorElementNotSupported = 98003,
+        ErrorIxsalioElementNotAllowed = 98004,
+        GVFGravityNodeRENDATIAExceedsPressurePipeCrown = 98005,
+        GravityNetworkLooped = 98006,
+        InvalidElementIdReference = 98007,
+        LinkStartNodeAndStopNodeSame = 98008,
+        MANHOLE_FLOODED_BE_CAREFUL_MESSAGE = 98009,
+        MANHOLE_IS_BOLTED_COVER_IS_BUCKLED = 98010,
+        ManholeOverflow = 98011,
+        MultipleConduitConnectedToOutfall = 98012,
+        PondOutletLinkRefersToBadInvertElevation = 98013,
+        PondTopElevationLessThanWaterLevel = 98014,
+        PressurePipeConnectedToBoundaryElementTypeOutfall = 98015,
+        PumpIgnoreOnOffElevationValueChange = 98016,
+        PumpOrVSPAWithNonPipeLink = 98017,
+        TapNodeReferencePressurePipe = 98018,
+        VariantCoverInvalidTerrainModel = 98019,
+        VariantCoverNoTerrainModel = 98020,
+        VariantCoverTerrainModelUsed = 98021,
+        WEIR_CONTROL_SUBMERGED_BE_CAREFUL_MESSAGE = 98022,
+        WetWellIncrementLessThanZero = 98023
     }
 }

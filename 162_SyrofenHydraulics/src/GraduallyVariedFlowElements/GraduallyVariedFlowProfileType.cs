@@ -44,7 +44,11 @@ namespace Syrofen.Hydraulics.GraduallyVariedFlowElements
         COMPOSITE_PRESSURE_M1,
         Excess_Capacity,
         Full_Capacity,
-        EMPTY
+        EMPTY,
+        // Profiles 098's conduit result broker reports as hydraulic jumps (another version's H1 and hydraulic jump
+        // profiles); none plainly the same as a member above, numbered away from the others.
+        H1 = 98001,
+        Hydraulic_Jump = 98002
 	}
 
 }
