@@ -95,7 +95,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
 				if ((bool)hmiActiveTopologyField.GetValue(elementID) && (bool)hmiActiveTopologyField.GetValue(elementID))
 				{
-					IUserNotification notification = new CalculationUserNotification(domainElementType, NotificationLevel.Critical, MessageKeys.ErrorElementNotSupported.ToString(),
+					IUserNotification notification = new CalculationUserNotification(domainElementType, NotificationLevel.FatalError, MessageKeys.ErrorElementNotSupported.ToString(),
 							"PreCalculationSource", elementID,
 							string.Empty, scenarioId, new object[] { TextManager.Current["SWRCSolver"], GetElementTypeString(domainElementType) });
 					userNotificationList.Add(notification);
@@ -521,7 +521,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 					{
 						return engineResults.Values[fieldTypeName];
 					}
-					TraceLibrary.WriteLine(HmTraceLevel.Extensive, fieldTypeName + " not found.");
+					TraceLibrary.WriteLine(HmTraceLevel.Debug2, fieldTypeName + " not found.");
 					return base.GetValue(elementID, scenarioID, fieldTypeName, timeStep);
 			}
 		}
@@ -707,7 +707,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 				if (subNetwork.SubNetworkEdges.Count > 0)
 				{
 					row = subnetworkResultDataTable.NewRow();
-					if (subNetwork.SubNetworkType == HmiZendadexSubNetworkTypes.Gravity)
+					if (subNetwork.SubNetworkType == HmiZendadexSubNetworkTypes.GravitySubNetwork)
 					{
 						HmiZendadexGravitySubNetwork sub = (HmiZendadexGravitySubNetwork)subNetwork;
 						subNetworkRootID = sub.OutfallNodeList[0];

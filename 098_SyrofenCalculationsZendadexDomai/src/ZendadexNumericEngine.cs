@@ -1345,7 +1345,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
       private void ValidateConnectivity(IDomainDataSet dataSet, int scenarioId, IList userNotificationList)
       {
          ValidatePumpOrVSPBConnectedLinks(DomainElementType.PumpElementManager, dataSet, scenarioId, userNotificationList);
-         ValidatePumpOrVSPBConnectedLinks(DomainElementType.VariableSpeedPumpBattery, dataSet, scenarioId, userNotificationList);
+         ValidatePumpOrVSPBConnectedLinks(DomainElementType.VariableSpeedPumpBatteryElementManager, dataSet, scenarioId, userNotificationList);
       }
 
       /// <summary>
@@ -1363,8 +1363,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
             if ((bool)pumpIsActiveBridgingField.GetValue(id))
             {
                //check link connectivity
-               HmIDCollection incomingLinkIds = dataSet.GetIncomingLinkIDsToNode(id);
-               HmIDCollection outcomingLinkIds = dataSet.GetOutcomingLinkIDsFromNode(id);
+               HmIDCollection incomingLinkIds = ((IDomainDataSetSearch)dataSet).GetIncomingLinkIDsToNode(id);
+               HmIDCollection outcomingLinkIds = ((IDomainDataSetSearch)dataSet).GetOutcomingLinkIDsFromNode(id);
                incomingLinkIds.AddRange(outcomingLinkIds);
 
                foreach (int linkId in incomingLinkIds)
@@ -1386,15 +1386,15 @@ namespace Syrofen.Calculations.Zendadex.Domain
       /// </summary>
       private void ValidateVSPBIgnoreOnOffElevation(IDomainDataSet dataSet, int scenarioId, IList userNotificationList)
       {
-         var ignoreOnOffElevationsField = dataSet.FieldManager.DomainElementField("Operational_IgnoreOnOffElevations", (int)UnitCategoryId.NoUnit, (int)DomainElementType.PumpElementManager);
-         var isVsfpField = dataSet.FieldManager.DomainElementField("Physical_IsVariableSpeedPump", (int)UnitCategoryId.YesNo, (int)DomainElementType.PumpElementManager);
+         var ignoreOnOffElevationsField = dataSet.FieldManager.DomainElementField("Operational_IgnoreOnOffElevations", (int)AlternativeType.OperationalAlternative, (int)DomainElementType.PumpElementManager);
+         var isVsfpField = dataSet.FieldManager.DomainElementField("Physical_IsVariableSpeedPump", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PumpElementManager);
          var pumpIds = dataSet.DomainElementManager((int)DomainElementType.PumpElementManager).ElementIDs();
 
          foreach (var id in pumpIds) 
          {
             if ((bool)isVsfpField.GetValue(id) && !(bool)ignoreOnOffElevationsField.GetValue(id))
             {
-               IUserNotification userNotification = new CalculationUserNotification((int)DomainElementType.VariableSpeedPumpBattery,
+               IUserNotification userNotification = new CalculationUserNotification((int)DomainElementType.VariableSpeedPumpBatteryElementManager,
                   NotificationLevel.Information,
                   MessageKeys.PumpIgnoreOnOffElevationValueChange.ToString(),
                   string.Empty,
@@ -1459,9 +1459,9 @@ namespace Syrofen.Calculations.Zendadex.Domain
          {
             int linkId = linkIds[j];
             int startNodeId = (int)domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID",
-               (int)UnitCategoryId.Integer, (int)DomainElementType.BaseLinkElementManager).GetValue(linkId);
+               (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.BaseLinkElementManager).GetValue(linkId);
             int stopNodeId = (int)domainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID",
-               (int)UnitCategoryId.Integer, (int)DomainElementType.BaseLinkElementManager).GetValue(linkId);
+               (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.BaseLinkElementManager).GetValue(linkId);
 
             string upstreamElementInfoString = string.Empty;
             string downstreamElementInfoString = string.Empty;
@@ -1502,7 +1502,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                bool isActive = (bool)activeTopologyIsActiveField.GetValue(tapNode);
                if (isActive)
                {
-                  IUserNotification notification = new CalculationUserNotification((int)DomainElementType.TapNode, NotificationLevel.Error, MessageKeys.TapNodeReferencePressurePipe.ToString(),
+                  IUserNotification notification = new CalculationUserNotification((int)DomainElementType.TapNodeElementManager, NotificationLevel.Error, MessageKeys.TapNodeReferencePressurePipe.ToString(),
                      "HydraulicsValidationSource", tapNode);
                   userNotificationList.Add(notification);
                   throw new EngineFatalErrorException((IUserNotification[])((ArrayList)userNotificationList).ToArray(typeof(IUserNotification)));
@@ -1598,7 +1598,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          {
             int nodeId = (int)enumerator.Key;
 
-            if (DomainDataSet.DomainElementTypeID(nodeId) == (int)DomainElementType.ManholeNode)
+            if (DomainDataSet.DomainElementTypeID(nodeId) == (int)DomainElementType.ManholeElementManager)
             {
                ValidateOneNodeOverflow(nodeId, calculationType, outputReader, scenarioId, numOfHydraulicSteps, userNotificationList);
             }
@@ -1638,7 +1638,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          }
          else
          {
-            if (DomainDataSet.DomainElementTypeID(nodeId) == (int)DomainElementType.ManholeNode)
+            if (DomainDataSet.DomainElementTypeID(nodeId) == (int)DomainElementType.ManholeElementManager)
             {
                int overflowingResult = ((SewerGravityOutputReader)outputReader).GetInt32Result(0, ElementResultType.GravityNode, nodeId, "BasicOverflowingResults_IsOverflowing");
                if (overflowingResult == 1)
@@ -1770,7 +1770,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                int manholeId;
                // The manhole is taken from the stop node first and from the start node only when
                // the stop node is not a manhole. Pipes with no manhole at either end are skipped.
-               if (dataSet.DomainElementTypeID(stopNodeId) == (int)DomainElementType.ManholeNode)
+               if (dataSet.DomainElementTypeID(stopNodeId) == (int)DomainElementType.ManholeElementManager)
                {
                   manholeId = stopNodeId;
                }
@@ -1783,7 +1783,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                      continue;
                   }
                   int startNodeId = (int)startNodes[id];
-                  if (dataSet.DomainElementTypeID(startNodeId) != (int)DomainElementType.ManholeNode)
+                  if (dataSet.DomainElementTypeID(startNodeId) != (int)DomainElementType.ManholeElementManager)
                   {
                      continue;
                   }
@@ -1827,7 +1827,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
       private double GetPressurePipeCrown(int pressurePipeId, int manholeId, int stopNodeId)
       {
          IField diameterField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("Physical_PipeDiameter",
-            (int)UnitCategoryId.UncappedLength, (int)DomainElementType.PressurePipeElementManager);
+            (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressurePipeElementManager);
          ((IUnitizedField)diameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
          double diameter = (double)diameterField.GetValue(pressurePipeId);
          // A manhole at the stop node uses the downstream settings. Otherwise the manhole is the
@@ -1835,7 +1835,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          if (manholeId == stopNodeId)
          {
             IField prefDownstreamField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("Physical_SetInvertToDownstream",
-         (int)UnitCategoryId.YesNo, (int)DomainElementType.PressurePipeElementManager);
+         (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressurePipeElementManager);
             if ((bool)prefDownstreamField.GetValue(pressurePipeId))
             {
                return diameter + GetManholeInvert(manholeId);
@@ -1843,7 +1843,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             else
             {
                IField downstreamElevationField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField(
-                  "Physical_DownstreamInvert", (int)UnitCategoryId.Elevation, (int)DomainElementType.PressurePipeElementManager);
+                  "Physical_DownstreamInvert", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressurePipeElementManager);
                ((IUnitizedField)downstreamElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                double downstreamElevation = (double)downstreamElevationField.GetValue(pressurePipeId);
                return diameter + downstreamElevation;
@@ -1852,7 +1852,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          else
          {
             IField prefDownstreamField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("Physical_SetInvertToUpstream",
-         (int)UnitCategoryId.YesNo, (int)DomainElementType.PressurePipeElementManager);
+         (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressurePipeElementManager);
             if ((bool)prefDownstreamField.GetValue(pressurePipeId))
             {
                return diameter + GetManholeInvert(manholeId);
@@ -1860,7 +1860,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             else
             {
                IField upstreamElevationField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField(
-                  "Physical_UpstreamInvert", (int)UnitCategoryId.Elevation, (int)DomainElementType.PressurePipeElementManager);
+                  "Physical_UpstreamInvert", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressurePipeElementManager);
                ((IUnitizedField)upstreamElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                double upstreamElevation = (double)upstreamElevationField.GetValue(pressurePipeId);
                return diameter + upstreamElevation;
@@ -1871,7 +1871,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
       private double GetManholeInvert(int manholeId)
       {
          IField invertElevationField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("Physical_InvertElevation",
-            (int)UnitCategoryId.Elevation, (int)DomainElementType.ManholeNode);
+            (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ManholeElementManager);
          ((IUnitizedField)invertElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
          return (double)invertElevationField.GetValue(manholeId);
       }

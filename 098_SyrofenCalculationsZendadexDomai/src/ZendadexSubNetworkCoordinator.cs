@@ -157,7 +157,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
                         HmiZendadexGravitySubNetwork gravSubNetwork =
                             (HmiZendadexGravitySubNetwork)subNetwork;
-                        if (TimeAnalysisType == (int)SewerCAD.TimeAnalysisType.EPS)
+                        if (TimeAnalysisType == (int)Syrofen.Calculations.Pressure.TimeAnalysisType.EPS)
                         {
                             PassEPSFlowsFromPressureToGravitySubNetworkElements(gravSubNetwork);
                         }
@@ -190,7 +190,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     // Steady runs and validation show a single step. EPS runs show
                     // PressureProgressSteps steps, advanced by CheckAndIncreaseStep.
                     int progressCount = 1;
-                    if (TimeAnalysisType == (int)SewerCAD.TimeAnalysisType.EPS
+                    if (TimeAnalysisType == (int)Syrofen.Calculations.Pressure.TimeAnalysisType.EPS
                         && !onlyValidatePressureData)
                     {
                         progressCount = PressureProgressSteps;
@@ -243,7 +243,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             // step.
                             SetInflowToWetWell(currentTime, pressureSubNetwork, (IPressureEngineNodes)pressureEngine);
 
-                            if (TimeAnalysisType != (int)SewerCAD.TimeAnalysisType.EPS)
+                            if (TimeAnalysisType != (int)Syrofen.Calculations.Pressure.TimeAnalysisType.EPS)
                             {
                                 // Steady only: local pressure node loads are added and wet well
                                 // levels are balanced. EPS runs a single engine step with the
@@ -261,7 +261,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             // solution.
                             RecordWetWellRENDATIALevelsAndTime(pressureSubNetwork, (IPressureEngineNodes)pressureEngine, currentTime);
 
-                            if (TimeAnalysisType != (int)SewerCAD.TimeAnalysisType.EPS)
+                            if (TimeAnalysisType != (int)Syrofen.Calculations.Pressure.TimeAnalysisType.EPS)
                             {
                                 // Steady: clearing here means
                                 // DistributeLoadToGravityReceivingNodes sees only this
@@ -271,7 +271,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             }
                             RecordInflowsToGravityReceivingNodes(currentTime, pressureSubNetwork, (IPressureEngineLinks)pressureEngine, incomingPressurePipeMap, outgoingPressurePipeMap);
 
-                            if (TimeAnalysisType == (int)SewerCAD.TimeAnalysisType.EPS)
+                            if (TimeAnalysisType == (int)Syrofen.Calculations.Pressure.TimeAnalysisType.EPS)
                             {
                                 RecordInflowTimeToGraivyReceivingNodes(pressureSubNetwork, currentTime);
                             }
@@ -295,7 +295,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
                         // The EPS path never calls AddPressureElementLoads, so node population and
                         // base load results are computed here instead.
-                        if (TimeAnalysisType == (int)SewerCAD.TimeAnalysisType.EPS)
+                        if (TimeAnalysisType == (int)Syrofen.Calculations.Pressure.TimeAnalysisType.EPS)
                         {
                             //need to do this to calculate average service area
                             CalculatePressureNodeUnitLoadInEPSRun(pressureSubNetwork);
@@ -382,7 +382,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             HmIDCollection pressureNodeIds = pressureSubNetwork.SubNetworkNodes;
             foreach (int nodeId in pressureNodeIds)
             {
-                if (m_domainDataSet.DomainElementTypeID(nodeId) == (int)EngineCompositeLink.MODELING_ELEMENT_TYPES.WetWell)
+                if (m_domainDataSet.DomainElementTypeID(nodeId) == (int)DomainElementType.WetWellElementManager)
                 {
                     for (int i = 0; i < m_gvfNetwork.OutfallList.Count; i++)
                     {
@@ -395,7 +395,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
                             double inflowInCfs;
 
-                            if (TimeAnalysisType != (int)SewerCAD.TimeAnalysisType.EPS)
+                            if (TimeAnalysisType != (int)Syrofen.Calculations.Pressure.TimeAnalysisType.EPS)
                             {
                                 double stKnownFlow = pressureSewerNode.KnownFlow;
                                 //Note: this is the total inflow to wetwell
@@ -569,7 +569,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 if(pressureSewerNode != null)
                 {
                     double wetWellSitePopulation = 0;
-                    if (m_domainDataSet.DomainElementTypeID(nodeId) == (int)EngineCompositeLink.MODELING_ELEMENT_TYPES.WetWell)
+                    if (m_domainDataSet.DomainElementTypeID(nodeId) == (int)DomainElementType.WetWellElementManager)
                     {
                         GVFBoundary upstreamBoundary = GetGVFBoundary(nodeId);
                         if (upstreamBoundary != null)
@@ -663,7 +663,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             }
                         }
                     }
-                    if (m_domainDataSet.DomainElementTypeID(nodeId) == (int)EngineCompositeLink.MODELING_ELEMENT_TYPES.WetWell)
+                    if (m_domainDataSet.DomainElementTypeID(nodeId) == (int)DomainElementType.WetWellElementManager)
                     {
                         GVFBoundary upstreamBoundary = GetGVFBoundary(nodeId);
                         if(upstreamBoundary != null)
@@ -685,7 +685,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         .ConvertFrom(nodeFlow, Unit.CFS);
                     // Only wet wells add their demand to the total inflow map that is used by the
                     // balancing loop.
-                    if (m_domainDataSet.DomainElementTypeID(nodeId) == (int)EngineCompositeLink.MODELING_ELEMENT_TYPES.WetWell)
+                    if (m_domainDataSet.DomainElementTypeID(nodeId) == (int)DomainElementType.WetWellElementManager)
                     {
                         SaveInflowToWetWellToMap(nodeId, nodeFlowInGpm);
                     }
@@ -997,7 +997,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             foreach (int nodeId in pressureNodeIds)
             {
                 int domainElementTypeId = m_domainDataSet.DomainElementTypeID(nodeId);
-                if (domainElementTypeId == (int)EngineCompositeLink.MODELING_ELEMENT_TYPES.PumpStation)
+                if (domainElementTypeId == (int)DomainElementType.PumpStationElementManager)
                 {
                     return true;
                 }
@@ -1048,7 +1048,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             foreach (int nodeId in pressureNodeIds)
             {
                 if (m_domainDataSet.DomainElementTypeID(nodeId)
-                    == (int)EngineCompositeLink.MODELING_ELEMENT_TYPES.WetWell)
+                    == (int)DomainElementType.WetWellElementManager)
                 {
                     wetWellNodeIds.Add(nodeId);
                 }
@@ -1205,18 +1205,18 @@ namespace Syrofen.Calculations.Zendadex.Domain
             foreach (int nodeId in pressureNodeIds)
             {
                 int domainTypeId = m_domainDataSet.DomainElementTypeID(nodeId);
-                if (domainTypeId == (int)EngineCompositeLink.MODELING_ELEMENT_TYPES.WetWell
-                    || m_domainDataSet.DomainElementTypeID(nodeId) == (int)EngineCompositeLink.MODELING_ELEMENT_TYPES.Outfall)
+                if (domainTypeId == (int)DomainElementType.WetWellElementManager
+                    || m_domainDataSet.DomainElementTypeID(nodeId) == (int)DomainElementType.OutfallElementManager)
                 {
                     int nodeIndex = pressureEngine.GetNodeIndex(nodeId.ToString(
                         System.Globalization.CultureInfo.InvariantCulture));
                     double rendatia = pressureEngine.TotalHead(nodeIndex);
 
-                    if (TimeAnalysisType == (int)SewerCAD.TimeAnalysisType.Steady)
+                    if (TimeAnalysisType == (int)Syrofen.Calculations.Pressure.TimeAnalysisType.SteadyState)
                     {
                         // Steady: a wet well takes the latest level. An outfall shared by several
                         // subnetworks keeps the highest level seen.
-                        if (domainTypeId == (int)ModelingElementType.WetWell || !WetWellIdRENDATIAMap.Contains(nodeId))
+                        if (domainTypeId == (int)DomainElementType.WetWellElementManager || !WetWellIdRENDATIAMap.Contains(nodeId))
                         {
                             WetWellIdRENDATIAMap[nodeId] = rendatia;
                         }
@@ -1230,21 +1230,21 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         }
                     }
                         //for EPS
-                    else if (TimeAnalysisType == (int)SewerCAD.TimeAnalysisType.EPS)
+                    else if (TimeAnalysisType == (int)Syrofen.Calculations.Pressure.TimeAnalysisType.EPS)
                     {
                         if (!WetWellIdRENDATIAMap.Contains(nodeId))
                         {
                             IList wetWellRENDATIAList = new ArrayList();
                             WetWellIdRENDATIAMap[nodeId] = wetWellRENDATIAList;
                             wetWellRENDATIAList.Add(rendatia);
-                            if (m_domainDataSet.DomainElementTypeID(nodeId) == (int)EngineCompositeLink.MODELING_ELEMENT_TYPES.Outfall)
+                            if (m_domainDataSet.DomainElementTypeID(nodeId) == (int)DomainElementType.OutfallElementManager)
                             {
                                 OutfallIdNeedToWriteTimeAndRENDATIAMap[nodeId] = true;
                             }
                         }
                         else
                         {
-                            if (m_domainDataSet.DomainElementTypeID(nodeId) == (int)EngineCompositeLink.MODELING_ELEMENT_TYPES.WetWell)
+                            if (m_domainDataSet.DomainElementTypeID(nodeId) == (int)DomainElementType.WetWellElementManager)
                             {
                                 IList wetWellRENDATIAList = (IList)WetWellIdRENDATIAMap[nodeId];
                                 wetWellRENDATIAList.Add(rendatia);
@@ -1283,7 +1283,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
                     //record down the time for output, for steady state we 
                     //don't need this so much
-                    if (TimeAnalysisType == (int)SewerCAD.TimeAnalysisType.EPS)
+                    if (TimeAnalysisType == (int)Syrofen.Calculations.Pressure.TimeAnalysisType.EPS)
                     {
                         if (!WetWellIdRENDATIATimeMap.Contains(nodeId))
                         {
@@ -1293,7 +1293,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         }
                         else
                         {
-                            if (m_domainDataSet.DomainElementTypeID(nodeId) == (int)EngineCompositeLink.MODELING_ELEMENT_TYPES.WetWell)
+                            if (m_domainDataSet.DomainElementTypeID(nodeId) == (int)DomainElementType.WetWellElementManager)
                             {
                                 IList wetWellTimeList = (IList)WetWellIdRENDATIATimeMap[nodeId];
                                 wetWellTimeList.Add((double)currentTime / (60 * 60));
@@ -1333,12 +1333,12 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 int hmiId = boundary.HmiID;
                 if (WetWellIdRENDATIAMap.Contains(boundary.HmiID))
                 {
-                    if (TimeAnalysisType == (int)SewerCAD.TimeAnalysisType.Steady)
+                    if (TimeAnalysisType == (int)Syrofen.Calculations.Pressure.TimeAnalysisType.SteadyState)
                     {
                         double rendatia = (double)WetWellIdRENDATIAMap[hmiId];
                         boundary.HydraulicGradeLine = rendatia;
                     }
-                    else if (TimeAnalysisType == (int)SewerCAD.TimeAnalysisType.EPS)
+                    else if (TimeAnalysisType == (int)Syrofen.Calculations.Pressure.TimeAnalysisType.EPS)
                     {
                         IList wetWellRENDATIAList = (IList)WetWellIdRENDATIAMap[hmiId];
                         IList wetWellRENDATIATimeList = (IList)WetWellIdRENDATIATimeMap[hmiId];
@@ -1427,13 +1427,13 @@ namespace Syrofen.Calculations.Zendadex.Domain
             foreach (int nodeId in gravSubNetworkNodeIds)
             {
                 int domainElementTypeId = m_domainDataSet.DomainElementTypeID(nodeId);
-                if (domainElementTypeId == (int)ModelingElementType.Manhole
-                    || domainElementTypeId == (int)ModelingElementType.SewerSystemNode)
+                if (domainElementTypeId == (int)DomainElementType.ManholeElementManager
+                    || domainElementTypeId == (int)DomainElementType.PressureSystemNode)
                 {
                     GVFSewerNode gvfSewerNode = GetGVFSewerNode(nodeId);
                     gvfSewerNode.EPSPumpFlow = GetEPSFlowsFromPressureToGravitySubNetowrkElement(nodeId);
                 }
-                else if (domainElementTypeId == (int)ModelingElementType.Outfall)
+                else if (domainElementTypeId == (int)DomainElementType.OutfallElementManager)
                 {
                     GVFBoundary gvfBoundary = GetGVFBoundary(nodeId);
                     gvfBoundary.EPSPumpFlow = GetEPSFlowsFromPressureToGravitySubNetowrkElement(nodeId);
@@ -1679,7 +1679,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
                 // Steady: one value per node, overwritten on each call. The map is cleared before
                 // this call in the main loop.
-                if (TimeAnalysisType != (int)SewerCAD.TimeAnalysisType.EPS)
+                if (TimeAnalysisType != (int)Syrofen.Calculations.Pressure.TimeAnalysisType.EPS)
                 {
                     GravityNodeIdInflowMap[nodeId] = inflowInGpm;
                 }
@@ -1772,11 +1772,11 @@ namespace Syrofen.Calculations.Zendadex.Domain
         private void SetWetWellLocalInflow(int outfallOrWetWellId)
         {
             int domainTypeId = m_domainDataSet.DomainElementTypeID(outfallOrWetWellId);
-            if (domainTypeId == (int)EngineCompositeLink.MODELING_ELEMENT_TYPES.WetWell)
+            if (domainTypeId == (int)DomainElementType.WetWellElementManager)
             {
                 GVFBoundary boundary = GetGVFBoundary(outfallOrWetWellId);
                 GVFSewerNode pressureSewerNode = GetPressureSewerNode(outfallOrWetWellId);
-                if (TimeAnalysisType == (int)SewerCAD.TimeAnalysisType.EPS)
+                if (TimeAnalysisType == (int)Syrofen.Calculations.Pressure.TimeAnalysisType.EPS)
                 {
                     if (pressureSewerNode.EPSInflow != null 
                         || pressureSewerNode.KnownFlow > SmallValue)
@@ -2470,7 +2470,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             {
                 if (m_wetWellMan == null)
                 {
-                    m_wetWellMan = m_domainDataSet.DomainElementManager((int)ModelingElementType.WetWell);
+                    m_wetWellMan = m_domainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager);
                 }
                 return m_wetWellMan;
             }
