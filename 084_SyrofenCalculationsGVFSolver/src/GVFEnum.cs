@@ -86,10 +86,7 @@ namespace Syrofen.Calculations.GVFSolver
 	{
 		RENDATIABased,
 		EGLBased,
-		MIN_ALL_LOSSES,
-		// The abridged structure loss that 098's energy grade broker tells apart (another version's); none plainly
-		// the same as a member above, numbered away from the others.
-		AbridgedZendadex = 98001
+		MIN_ALL_LOSSES
 	}
 
 	/// <summary>

@@ -101,8 +101,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     IField field = this.CurrentDataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine").CalculationOptionsField("StructureLossMode");
                     // The structure loss mode is a scenario calculation option. Only
                     // AbridgedZendadex selects the direct node-based EGL.
-                    var structureLossMode = (Syrofen.Calculations.GVFSolver.StructureLossMode)field.GetValue(currentScenario.CalculationOptionsID("IxsalioProductEngine"));
-                    bool useAbridgedEGL = structureLossMode == Syrofen.Calculations.GVFSolver.StructureLossMode.AbridgedZendadex;
+                    var structureLossMode = (Syrofen.Domain.StormSewer.GVFStructureLossMode)field.GetValue(currentScenario.CalculationOptionsID("IxsalioProductEngine"));
+                    bool useAbridgedEGL = structureLossMode == Syrofen.Domain.StormSewer.GVFStructureLossMode.Simple;
 
                     switch (fieldTypeName)
                     {
@@ -292,8 +292,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     bool useAbridgedEGL = true;
                     if (anOutputReader.IsGravityNodeValid(elementID))
                     {
-                        useAbridgedEGL = (Syrofen.Calculations.GVFSolver.StructureLossMode)field.GetValue(currentScenario.CalculationOptionsID("IxsalioProductEngine")) == 
-                            Syrofen.Calculations.GVFSolver.StructureLossMode.AbridgedZendadex;
+                        useAbridgedEGL = (Syrofen.Domain.StormSewer.GVFStructureLossMode)field.GetValue(currentScenario.CalculationOptionsID("IxsalioProductEngine")) == 
+                            Syrofen.Domain.StormSewer.GVFStructureLossMode.Simple;
                     }
 
                     if (energyGradeLines != null)
