@@ -77,6 +77,9 @@ namespace Syrofen.Domain.StormSewer
         HECEnergyThirdEdition = 76005,
         HEC22MomentumBased = 76006,
         // The headloss method for which 101's bounding energy broker takes the entry grade plus the exit velocity head; numbered away.
-        OhioErronstine = 101001
+        OhioErronstine = 101001,
+        // The exit-loss-only structure headloss that 098's energy grade broker tells apart (another version's); none
+        // plainly the same as a member above, numbered away from the others.
+        ExitLossOnly = 98001
     }
 }
