@@ -86,7 +86,9 @@ namespace Syrofen.Calculations.GVFSolver
 	{
 		RENDATIABased,
 		EGLBased,
-		MIN_ALL_LOSSES
+		MIN_ALL_LOSSES,
+		// The structure loss modes 103's calculation options reader maps the stored choice to (another version's); numbered away.
+		Internal = 103001, External = 103002
 	}
 
 	/// <summary>
@@ -108,7 +110,10 @@ namespace Syrofen.Calculations.GVFSolver
 		FullDepth,
 		SimpleAverage,
 		WeightedAverage,
-		FullFlowCapacity
+		FullFlowCapacity,
+		// The average velocity methods 103's calculation options reader maps the stored choices to (another version's);
+		// this solver computes none of them (they leave the conduit's average velocity as it is), numbered away.
+		Coriolis = 103001, KinematicEnergyRatio = 103002, PeakVelocity = 103003, Piezometric = 103004, QMODMethod = 103005
 	}
 
 	/// <summary>
@@ -118,7 +123,9 @@ namespace Syrofen.Calculations.GVFSolver
 	{
 		UseCriticalDepth,
 		UseNormalSepth,
-		ConstrianedInletSpecified
+		ConstrianedInletSpecified,
+		// The consecutive supercritical methods 103's calculation options reader maps the stored choice to (another version's); numbered away.
+		Method_1 = 103001, Method_2 = 103002
 	}
 
 	/// <summary>
@@ -209,7 +216,9 @@ namespace Syrofen.Calculations.GVFSolver
 	/// </summary>
 	public enum DesignConduitDischargeCalculationMethod{
 		IncludeFlowTravelTime,
-		IngnoreFlowTravelTime 
+		IngnoreFlowTravelTime,
+		// The discharge method 103's calculation options reader always sets (another version's); numbered away.
+		HydraulicGradeLine = 103001
 	}
 
 	/// <summary>

@@ -184,11 +184,11 @@ namespace Syrofen.Calculations.StormSewer
             int flowProfileMethod = (int)FlowProfileMethod.GetValue(this.CalculationOptionsID);
             if (flowProfileMethod == 0)
             {
-                calcOptions.CalculatonType = CalculationType.Rigorous;
+                calcOptions.CalculatonType = CalculationType.BackwaterAnalysis;
             }
             else
             {
-                calcOptions.CalculatonType = CalculationType.SimpleStep;
+                calcOptions.CalculatonType = CalculationType.CapacityAnalysis;
             }
 
             int numberOfSteps = (int)NumberOfFlowProfileSteps.GetValue(this.CalculationOptionsID);
@@ -258,7 +258,7 @@ namespace Syrofen.Calculations.StormSewer
 
             // This unit setting is what later reads of the viscosity use, both on line 234 and in
             // the LiquidKinematicViscosity property.
-            LiquidKinematicViscosityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VelocitySquare_Foot;
+            LiquidKinematicViscosityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeetPerSecond;
 
             GVFCalculationType gvfCalcType = (GVFCalculationType)GVFCalculationTypeField.GetValue(this.CalculationOptionsID);
             // Only Design maps to design run mode. Every other calculation type runs as analysis.

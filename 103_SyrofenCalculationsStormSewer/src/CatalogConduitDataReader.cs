@@ -8,6 +8,7 @@ using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using FrictionMethods = Syrofen.Hydraulics.FrictionMethods;
 using UniformFlowSections = Syrofen.Hydraulics.UniformFlowSections;
+using WeightingRoughnessMethod = Syrofen.Domain.ModelingObjects.Enumerations.WeightingRoughnessMethod;
 
 namespace Syrofen.Calculations.StormSewer
 {
@@ -124,7 +125,7 @@ namespace Syrofen.Calculations.StormSewer
             filterContext.Add(fieldClassSizeCollectionGuid, ComparisonOperator.EqualTo, classSize);
             // Holds the rows of this conduit's class-size table whose size matches classSize. The
             // first match is used below.
-            HmIDCollection validIDs = (HmIDCollection)classSizeCollectionListManager.SelectElementIDs(new SortContextCollection(), filterContext);
+            HmIDCollection validIDs = (HmIDCollection)((ISelectableManager)classSizeCollectionListManager).SelectElementIDs(new SortContextCollection(), filterContext);
 
             // Apparently the row id of a matching row is not necessarily the same as the ClassSizeCollection_Guid field
             // that must be used when applying the filter context with the Field.GetValue() method. It's best to use
@@ -166,7 +167,7 @@ namespace Syrofen.Calculations.StormSewer
 
             switch (dataShape)
             {
-                case CatalogConduitShapeEnum.BasketHandle:
+                case CatalogConduitShapeEnum.BasketHandlePipe:
                     rise = riseField.GetDoubleValue(rowID);
                     newHydraulicsSection = new UniformFlowSections.BasketHandleTableBasedSection(rise);
                     hasRise = true;
@@ -191,11 +192,11 @@ namespace Syrofen.Calculations.StormSewer
                     hasRise = true;
                     conduit.ConduitShape = ConduitShapeEnum.BoxConduitType;
                     break;
-                case CatalogConduitShapeEnum.CatenaryArch:
+                case CatalogConduitShapeEnum.CatenaryPipe:
                     rise = riseField.GetDoubleValue(rowID);
                     newHydraulicsSection = new UniformFlowSections.CatenaryArchTableBasedSection(rise);
                     hasRise = true;
-                    conduit.ConduitShape = ConduitShapeEnum.CatenaryArch;
+                    conduit.ConduitShape = ConduitShapeEnum.CatenaryConduitType;
                     break;
                 case CatalogConduitShapeEnum.Circular:
                     var insideDiameter = classSizeCollectionListManager.Field("ClassSizeCollection_InsideDiameter") as IUnitizedField;
@@ -239,7 +240,7 @@ namespace Syrofen.Calculations.StormSewer
                     hasRise = true;
                     conduit.ConduitShape = ConduitShapeEnum.HorseshoeConduitType;
                     break;
-                case CatalogConduitShapeEnum.IrregularClosed:
+                case CatalogConduitShapeEnum.IrregularClosedSectionPipe:
                     // irregular closed conduits
                     var fieldIrregularChannelsCollection = classSizeCollectionListManager.Field("IrregClosedDepthWidthCurve");
                     // Each class-size row owns its own depth/width curve, so the curve is read
@@ -263,9 +264,9 @@ namespace Syrofen.Calculations.StormSewer
                     // Width and elevation arrays line up by index. Their length is whatever the
                     // curve holds, including zero.
                     newHydraulicsSection = new UniformFlowSections.IrregularClosedSection(irregClosedWidth, irregClosedElevation);
-                    conduit.ConduitShape = ConduitShapeEnum.IrregularClosed;
+                    conduit.ConduitShape = ConduitShapeEnum.IrregularClosedSectionType;
                     break;
-                case CatalogConduitShapeEnum.ModifiedBasketHandle:
+                case CatalogConduitShapeEnum.ModBasketHandle:
                     newHydraulicsSection = new UniformFlowSections.ModifiedBasketHandleSection();
                     rise = riseField.GetDoubleValue(rowID);
                     span = spanField.GetDoubleValue(rowID);
@@ -278,13 +279,13 @@ namespace Syrofen.Calculations.StormSewer
                     // validator, shared with user-defined conduits.
                     ConduitValidater.ValidateModifiedBasketHandle(catalogConduitId, rise, span, IsValidating);
                     break;
-                case CatalogConduitShapeEnum.Parabolic:
+                case CatalogConduitShapeEnum.ParabolicChannel:
                     rise = riseField.GetDoubleValue(rowID);
                     span = spanField.GetDoubleValue(rowID);
                     newHydraulicsSection = new UniformFlowSections.ParabolicSection(rise, span);
                     hasRise = true;
                     hasSpan = true;
-                    conduit.ConduitShape = ConduitShapeEnum.Parabolic;
+                    conduit.ConduitShape = ConduitShapeEnum.ParabolicChannelType;
                     break;
                 case CatalogConduitShapeEnum.PipeArch:
                     span = spanField.GetDoubleValue(rowID);
@@ -298,7 +299,7 @@ namespace Syrofen.Calculations.StormSewer
                     // Every pipe-arch geometry field is switched to inches (square inches for
                     // area) before reading. Only span and rise are converted from feet by hand,
                     // further down, when the section is built.
-                    fullAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Area_Inches;
+                    fullAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareInches;
                     var bottomDistance = classSizeCollectionListManager.Field("ClassSizeCollection_BottomDistance") as IUnitizedField;
                     bottomDistance.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
                     var bottomRadius = classSizeCollectionListManager.Field("ClassSizeCollection_BottomRadius") as IUnitizedField;
@@ -469,7 +470,7 @@ namespace Syrofen.Calculations.StormSewer
                         }
                     }
                     break;
-                case CatalogConduitShapeEnum.PowerFunction:
+                case CatalogConduitShapeEnum.PowerChannel:
                     rise = riseField.GetDoubleValue(rowID);
                     span = spanField.GetDoubleValue(rowID);
                     // The exponent is stored per catalog conduit, not per class size, so every
@@ -478,7 +479,7 @@ namespace Syrofen.Calculations.StormSewer
                     newHydraulicsSection = new UniformFlowSections.PowerFunctionSection(rise, span, powerExponentN);
                     hasRise = true;
                     hasSpan = true;
-                    conduit.ConduitShape = ConduitShapeEnum.PowerFunction;
+                    conduit.ConduitShape = ConduitShapeEnum.PowerChannelType;
                     break;
                 case CatalogConduitShapeEnum.RectangularRoundBottom:
                     rise = riseField.GetDoubleValue(rowID);
@@ -501,7 +502,7 @@ namespace Syrofen.Calculations.StormSewer
                     newHydraulicsSection = new UniformFlowSections.RectangularRoundBottomSection(rise, span, rectRoundBottomRadius);
                     hasRise = true;
                     hasSpan = true;
-                    conduit.ConduitShape = ConduitShapeEnum.RectangularRoundBottom;
+                    conduit.ConduitShape = ConduitShapeEnum.RectRoundChannelType;
                     break;
 
                 case CatalogConduitShapeEnum.RectangularTriangularBottom:
@@ -517,7 +518,7 @@ namespace Syrofen.Calculations.StormSewer
                     newHydraulicsSection = new UniformFlowSections.RectangularTriangularBottomSection(rise, span, rectTriangularTriangularHeight);
                     hasRise = true;
                     hasSpan = true;
-                    conduit.ConduitShape = ConduitShapeEnum.RectangularTriangularBottom;
+                    conduit.ConduitShape = ConduitShapeEnum.RectTriangleChannelType;
                     ConduitValidater.ValidateRectTriangular(catalogConduitId, rise, rectTriangularTriangularHeight, IsValidating);
                     break;
 
@@ -527,7 +528,7 @@ namespace Syrofen.Calculations.StormSewer
                     hasRise = true;
                     conduit.ConduitShape = ConduitShapeEnum.SemiCircularConduitType;
                     break;
-                case CatalogConduitShapeEnum.SemiElliptical:
+                case CatalogConduitShapeEnum.SemiEllipticalPipe:
                     rise = riseField.GetDoubleValue(rowID);
                     newHydraulicsSection = new UniformFlowSections.SemiEllipticalTableBasedSection(rise);
                     hasRise = true;
@@ -567,7 +568,7 @@ namespace Syrofen.Calculations.StormSewer
                     rise = riseField.GetDoubleValue(rowID);
 
                     newHydraulicsSection = new UniformFlowSections.TrapezoidalSection(width, left, right, rise);
-                    conduit.ConduitShape = ConduitShapeEnum.TrapezoidalOpenChannel;
+                    conduit.ConduitShape = ConduitShapeEnum.TrapezoidalConduitType;
                     break;
                 case CatalogConduitShapeEnum.V:
                     rise = riseField.GetDoubleValue(rowID);
@@ -782,12 +783,12 @@ namespace Syrofen.Calculations.StormSewer
                             fieldConstantRoughnessValueName = "ConstantRoughnessType_ManningsN";
                             break;
 
-                        case CatalogConduitRoughnessTypeEnum.SegmentalWithBank:
+                        case CatalogConduitRoughnessTypeEnum.BankChannel:
                             fieldLeftBankName = "BankChannelType_LeftManningsN";
                             fieldChannelName = "BankChannelType_ChannelManningsN";
                             fieldRightBankName = "BankChannelType_RightManningsN";
                             break;
-                        case CatalogConduitRoughnessTypeEnum.SpaceSegmental:
+                        case CatalogConduitRoughnessTypeEnum.Irregular:
                             fieldIrregularDataName = "IrregularChannelCollection_ManningsN";
                             break;
                     }
@@ -799,12 +800,12 @@ namespace Syrofen.Calculations.StormSewer
                             fieldConstantRoughnessValueName = "ConstantRoughnessType_HazenWilliamsC";
                             break;
 
-                        case CatalogConduitRoughnessTypeEnum.SegmentalWithBank:
+                        case CatalogConduitRoughnessTypeEnum.BankChannel:
                             fieldLeftBankName = "BankChannelType_LeftHazenWilliamsC";
                             fieldChannelName = "BankChannelType_ChannelHazenWilliamsC";
                             fieldRightBankName = "BankChannelType_RightHazenWilliamsC";
                             break;
-                        case CatalogConduitRoughnessTypeEnum.SpaceSegmental:
+                        case CatalogConduitRoughnessTypeEnum.Irregular:
                             fieldIrregularDataName = "IrregularChannelCollection_HazenWilliamsC";
                             break;
                     }
@@ -815,12 +816,12 @@ namespace Syrofen.Calculations.StormSewer
                         case CatalogConduitRoughnessTypeEnum.Constant:
                             fieldConstantRoughnessValueName = "ConstantRoughnessType_DarcyWeisbachE";
                             break;
-                        case CatalogConduitRoughnessTypeEnum.SegmentalWithBank:
+                        case CatalogConduitRoughnessTypeEnum.BankChannel:
                             fieldLeftBankName = "BankChannelType_LeftDarcyWeisbachE";
                             fieldChannelName = "BankChannelType_ChannelDarcyWeisbachE";
                             fieldRightBankName = "BankChannelType_RightDarcyWeisbachE";
                             break;
-                        case CatalogConduitRoughnessTypeEnum.SpaceSegmental:
+                        case CatalogConduitRoughnessTypeEnum.Irregular:
                             fieldIrregularDataName = "IrregularChannelCollection_DarcyWeisbachE";
                             break;
                     }
@@ -831,12 +832,12 @@ namespace Syrofen.Calculations.StormSewer
                         case CatalogConduitRoughnessTypeEnum.Constant:
                             fieldConstantRoughnessValueName = "ConstantRoughnessType_KuttersN";
                             break;
-                        case CatalogConduitRoughnessTypeEnum.SegmentalWithBank:
+                        case CatalogConduitRoughnessTypeEnum.BankChannel:
                             fieldLeftBankName = "BankChannelType_LeftKuttersN";
                             fieldChannelName = "BankChannelType_ChannelKuttersN";
                             fieldRightBankName = "BankChannelType_RightKuttersN";
                             break;
-                        case CatalogConduitRoughnessTypeEnum.SpaceSegmental:
+                        case CatalogConduitRoughnessTypeEnum.Irregular:
                             fieldIrregularDataName = "IrregularChannelCollection_KuttersN";
                             break;
                     }
@@ -854,7 +855,7 @@ namespace Syrofen.Calculations.StormSewer
                     roughnessCoefZoneEndIndicies = new double[] { 1 };
                     break;
                 #region SegmentalWithBank
-                case CatalogConduitRoughnessTypeEnum.SegmentalWithBank:
+                case CatalogConduitRoughnessTypeEnum.BankChannel:
                     IUnitizedField fieldLeftRoughness = (IUnitizedField)CatalogConduitManager.SupportElementField(fieldLeftBankName);
                     IUnitizedField fieldChannelRoughness = (IUnitizedField)CatalogConduitManager.SupportElementField(fieldChannelName);
                     IUnitizedField fieldRightRoughness = (IUnitizedField)CatalogConduitManager.SupportElementField(fieldRightBankName);
@@ -921,7 +922,7 @@ namespace Syrofen.Calculations.StormSewer
                 #endregion
                 
                 #region SpaceSegmental
-                case CatalogConduitRoughnessTypeEnum.SpaceSegmental:
+                case CatalogConduitRoughnessTypeEnum.Irregular:
                     var fieldRoughnessCoefficient = irregularChannelCollectionListManager.Field(fieldIrregularDataName);
                     // get roughness values for the "SpaceSegmental" option
                     ValidateHorizontalSegmentRoughness(catalogConduitId, fieldRoughnessCoefficient, hmFrictionMethod, out segmentalRoughnessCoef,isValidating);
@@ -952,27 +953,27 @@ namespace Syrofen.Calculations.StormSewer
             }
             // Stays null when the weighting method matches none of the cases below, and is passed
             // to the section as is.
-            Hydraulics.UniformFlowSections.WeightedRoughnessMethodBase weightingRoughnessMethod = null;
+            UniformFlowSections.WeightedRoughnessMethodBase weightingRoughnessMethod = null;
 
             switch (weightingRoughnessType)
             {
-                case WeightingRoughnessMethod.COLEBATCH:
-                    weightingRoughnessMethod = Hydraulics.UniformFlowSections.Colebatch.Instance;
+                case WeightingRoughnessMethod.ColebatchMethod:
+                    weightingRoughnessMethod = UniformFlowSections.Colebatch.Instance;
                     break;
-                case WeightingRoughnessMethod.COX:
-                    weightingRoughnessMethod = Hydraulics.UniformFlowSections.Cox.Instance;
+                case WeightingRoughnessMethod.CoxMethod:
+                    weightingRoughnessMethod = UniformFlowSections.Cox.Instance;
                     break;
-                case WeightingRoughnessMethod.HORTONS:
+                case WeightingRoughnessMethod.HortonMethod:
                     weightingRoughnessMethod = UniformFlowSections.Hortons.Instance;
                     break;
-                case WeightingRoughnessMethod.IMPROVED_LOTTERS:
-                    weightingRoughnessMethod = Hydraulics.UniformFlowSections.ImprovedLotters.Instance;
+                case WeightingRoughnessMethod.ImprovedLotterMethod:
+                    weightingRoughnessMethod = UniformFlowSections.ImprovedLotters.Instance;
                     break;
-                case WeightingRoughnessMethod.LOTTERS:
-                    weightingRoughnessMethod = Hydraulics.UniformFlowSections.Lotters.Instance;
+                case WeightingRoughnessMethod.LotterMethod:
+                    weightingRoughnessMethod = UniformFlowSections.Lotters.Instance;
                     break;
-                case WeightingRoughnessMethod.PAVLOVSKII:
-                    weightingRoughnessMethod = Hydraulics.UniformFlowSections.Pavlovskii.Instance;
+                case WeightingRoughnessMethod.PavlovskiiMethod:
+                    weightingRoughnessMethod = UniformFlowSections.Pavlovskii.Instance;
                     break;
 
             }
@@ -1104,7 +1105,7 @@ namespace Syrofen.Calculations.StormSewer
             {
                 if (m_PowerFunctionExponentN == null)
                 {
-                    m_PowerFunctionExponentN = GetDoubleValues("PowerChannelType_PowerExponenet", UnitConversionManager.UnitIndex.Dimensionless_General);
+                    m_PowerFunctionExponentN = GetDoubleValues("PowerChannelType_PowerExponenet", UnitConversionManager.UnitIndex.None);
                 }
                 return m_PowerFunctionExponentN;
             }
@@ -1140,7 +1141,7 @@ namespace Syrofen.Calculations.StormSewer
             {
                 if (m_dblRightSlope == null)
                 {
-                    m_dblRightSlope = GetDoubleValues("TrapezoidalChannelType_RightSideSlope", UnitConversionManager.UnitIndex.Slope_HorizontalPerVertical);
+                    m_dblRightSlope = GetDoubleValues("TrapezoidalChannelType_RightSideSlope", UnitConversionManager.UnitIndex.FootHorizontalPerFootVertical);
                 }
                 return m_dblRightSlope;
             }
@@ -1152,7 +1153,7 @@ namespace Syrofen.Calculations.StormSewer
             {
                 if (m_dblLeftSlope == null)
                 {
-                    m_dblLeftSlope = GetDoubleValues("TrapezoidalChannelType_LeftSideSlope", UnitConversionManager.UnitIndex.Slope_HorizontalPerVertical);
+                    m_dblLeftSlope = GetDoubleValues("TrapezoidalChannelType_LeftSideSlope", UnitConversionManager.UnitIndex.FootHorizontalPerFootVertical);
                 }
                 return m_dblLeftSlope;
             }
@@ -1164,7 +1165,7 @@ namespace Syrofen.Calculations.StormSewer
             {
                 if (m_dblArchFullArea == null)
                 {
-                    m_dblArchFullArea = GetDoubleValues("PipeArchType_FullArea", UnitConversionManager.UnitIndex.Area_Inches);
+                    m_dblArchFullArea = GetDoubleValues("PipeArchType_FullArea", UnitConversionManager.UnitIndex.SquareInches);
                 }
                 return m_dblArchFullArea;
             }
@@ -1224,7 +1225,7 @@ namespace Syrofen.Calculations.StormSewer
             {
                 if (m_dblManningsN == null)
                 {
-                    m_dblManningsN = GetDoubleValues("ConstantRoughnessType_ManningsN", UnitConversionManager.UnitIndex.Dimensionless_General);
+                    m_dblManningsN = GetDoubleValues("ConstantRoughnessType_ManningsN", UnitConversionManager.UnitIndex.None);
                 }
                 return m_dblManningsN;
             }
@@ -1236,7 +1237,7 @@ namespace Syrofen.Calculations.StormSewer
             {
                 if (m_dblKuttersN == null)
                 {
-                    m_dblKuttersN = GetDoubleValues("ConstantRoughnessType_KuttersN", UnitConversionManager.UnitIndex.Dimensionless_General);
+                    m_dblKuttersN = GetDoubleValues("ConstantRoughnessType_KuttersN", UnitConversionManager.UnitIndex.None);
                 }
                 return m_dblKuttersN;
             }
@@ -1248,7 +1249,7 @@ namespace Syrofen.Calculations.StormSewer
             {
                 if (m_dblHazenWilliamsC == null)
                 {
-                    m_dblHazenWilliamsC = GetDoubleValues("ConstantRoughnessType_HazenWilliamsC", UnitConversionManager.UnitIndex.Dimensionless_General);
+                    m_dblHazenWilliamsC = GetDoubleValues("ConstantRoughnessType_HazenWilliamsC", UnitConversionManager.UnitIndex.None);
                 }
                 return m_dblHazenWilliamsC;
             }
@@ -1426,7 +1427,7 @@ namespace Syrofen.Calculations.StormSewer
         {
             switch (catalogConduitShape)
             {
-                case CatalogConduitShapeEnum.BasketHandle:
+                case CatalogConduitShapeEnum.BasketHandlePipe:
                     return ConduitShapeEnum.BasketHandleConduitType;
 
                 case CatalogConduitShapeEnum.BasketHandleArch:
@@ -1435,8 +1436,8 @@ namespace Syrofen.Calculations.StormSewer
                 case CatalogConduitShapeEnum.Box:
                     return ConduitShapeEnum.BoxConduitType;
 
-                case CatalogConduitShapeEnum.CatenaryArch:
-                    return ConduitShapeEnum.CatenaryArch;
+                case CatalogConduitShapeEnum.CatenaryPipe:
+                    return ConduitShapeEnum.CatenaryConduitType;
 
                 case CatalogConduitShapeEnum.Circular:
                     return ConduitShapeEnum.CircularConduitType;
@@ -1456,41 +1457,41 @@ namespace Syrofen.Calculations.StormSewer
                 case CatalogConduitShapeEnum.Irregular:
                     return ConduitShapeEnum.Irregular;
 
-                case CatalogConduitShapeEnum.IrregularClosed:
-                    return ConduitShapeEnum.IrregularClosed;
+                case CatalogConduitShapeEnum.IrregularClosedSectionPipe:
+                    return ConduitShapeEnum.IrregularClosedSectionType;
 
-                case CatalogConduitShapeEnum.ModifiedBasketHandle:
+                case CatalogConduitShapeEnum.ModBasketHandle:
                     return ConduitShapeEnum.ModifiedBasketHandle;
 
-                case CatalogConduitShapeEnum.Parabolic:
-                    return ConduitShapeEnum.Parabolic;
+                case CatalogConduitShapeEnum.ParabolicChannel:
+                    return ConduitShapeEnum.ParabolicChannelType;
 
                 case CatalogConduitShapeEnum.PipeArch:
                     return ConduitShapeEnum.PipeArchConduitType;
 
-                case CatalogConduitShapeEnum.PowerFunction:
-                    return ConduitShapeEnum.PowerFunction;
+                case CatalogConduitShapeEnum.PowerChannel:
+                    return ConduitShapeEnum.PowerChannelType;
 
                 case CatalogConduitShapeEnum.RectangularRoundBottom:
-                    return ConduitShapeEnum.RectangularRoundBottom;
+                    return ConduitShapeEnum.RectRoundChannelType;
 
                 case CatalogConduitShapeEnum.RectangularTriangularBottom:
-                    return ConduitShapeEnum.RectangularTriangularBottom;
+                    return ConduitShapeEnum.RectTriangleChannelType;
 
                 case CatalogConduitShapeEnum.SemiCircular:
                     return ConduitShapeEnum.SemiCircularConduitType;
 
-                case CatalogConduitShapeEnum.SemiElliptical:
+                case CatalogConduitShapeEnum.SemiEllipticalPipe:
                     return ConduitShapeEnum.SemiEllipseConduitType;
 
                 case CatalogConduitShapeEnum.Trapezoidal:
-                    return ConduitShapeEnum.TrapezoidalOpenChannel;
+                    return ConduitShapeEnum.TrapezoidalConduitType;
 
                 case CatalogConduitShapeEnum.V:
                     return ConduitShapeEnum.VOpenChannel;
 
                 default:
-                    return ConduitShapeEnum.Unknown;
+                    return ConduitShapeEnum.Undefined;
             }
         }        
     }

@@ -18,6 +18,8 @@ using Syrofen.Calculations.GVFSolver;
 using Syrofen.Calculations.GVFSolver.Design;
 using Syrofen.Calculations.StormSewer.Library;
 using Syrofen.Calculations.Support;
+using WeightingRoughnessMethod = Syrofen.Domain.ModelingObjects.Enumerations.WeightingRoughnessMethod;
+using HeadwallNetworkBoundaryType = Syrofen.NetworkBuilder.HeadwallNetworkConnectionType;
 
 namespace Syrofen.Calculations.StormSewer
 {
@@ -150,7 +152,7 @@ namespace Syrofen.Calculations.StormSewer
                             pipe.StopNodeID = stopNodeId;
                             // The headwall path builds its own section, named pipe, which is
                             // independent of newConduit below.
-                            if ( headwallCrossSectionType == (int)HeadwallCrossSectionType.UserDefined )
+                            if ( headwallCrossSectionType == (int)ConduitTypeEnum.UserDefined )
 							{
 								ReadUserDefinedCrossSectionShape( ref pipe, isValidating );
 							}
@@ -239,7 +241,7 @@ namespace Syrofen.Calculations.StormSewer
 						}
 						break;
 
-						case ConduitTypeEnum.Catalog:
+						case ConduitTypeEnum.CatalogConduit:
 						{
                             ReadCatalogConduit(
 									conduitId,
@@ -420,7 +422,7 @@ namespace Syrofen.Calculations.StormSewer
 			// The result has two entries, keyed by the Conduit and DiversionLink type IDs, and
 			// each holds an IList.
 			resultDic[(int)DomainElementType.ConduitElementManager] = conduitList;
-			resultDic[(int)DomainElementType.DiversionLink] = diversionLinkList;
+			resultDic[(int)DomainElementType.LowFlowDiversion] = diversionLinkList;
 			return resultDic;
 		}
 
@@ -521,8 +523,8 @@ namespace Syrofen.Calculations.StormSewer
 				// first use and then cached.
 				if ( m_frictionMethod == HmFrictionMethodEnum.NoFriction )
 				{
-					IField field = EngineInput.DomainDataSet.FieldManager.DomainDataSetField( "HmFrictionMethod" );
-					m_frictionMethod = (HmFrictionMethodEnum)field.GetValue( EngineInput.DomainDataSet.Id );
+					IField @field = EngineInput.DomainDataSet.FieldManager.DomainDataSetField( "HmFrictionMethod" );
+					m_frictionMethod = (HmFrictionMethodEnum)@field.GetValue( EngineInput.DomainDataSet.Id );
 				}
 				return m_frictionMethod;
 			}
@@ -562,7 +564,7 @@ namespace Syrofen.Calculations.StormSewer
 				if ( m_readerCatalogConduit == null )
 				{
 					m_readerCatalogConduit = new CatalogConduitDataReader(
-                        EngineDataReader, EngineInput, (int)SupportElementType.CatalogConduit );
+                        EngineDataReader, EngineInput, (int)SupportElementType.CatalogConduitElementManager );
 				}
 				return m_readerCatalogConduit;
 			}
@@ -781,7 +783,7 @@ namespace Syrofen.Calculations.StormSewer
 				case (int)DomainElementType.ManholeElementManager:
 					return EngineDataReader.ManholeDataReader.PhysicalNodeInvertElevationMap[id];
 
-				case (int)DomainElementType.ChamberModel_Junction:
+				case (int)DomainElementType.JunctionChamberElementManager:
 					return EngineDataReader.JunctionChamberDataReader.PhysicalNodeInvertElevationMap[id];
 
 				case (int)DomainElementType.OutfallElementManager:
@@ -797,7 +799,7 @@ namespace Syrofen.Calculations.StormSewer
 			// section.
 			if ( EngineDataReader.GvfCalculationType == GVFCalculationType.Design && conduit.LocalConstraint.DesignConduit )
 			{
-				if ( conduit.ConduitShape == ConduitShapeEnum.VirtualConduit )
+				if ( conduit.ConduitShape == ConduitShapeEnum.Virtual )
 				{
 					conduit.LocalConstraint.DesignConduit = false;
 					ConduitValidater.CreateUserNotification(
@@ -925,50 +927,50 @@ namespace Syrofen.Calculations.StormSewer
 		{
 			switch ( catalogConduitShape )
 			{
-				case CatalogConduitShapeEnum.SemiEllipticalBasket:
+				case CatalogConduitShapeEnum.BasketHandlePipe:
 					return ConduitShapeEnum.BasketHandleConduitType;
 				case CatalogConduitShapeEnum.Rectangular:
-					return ConduitShapeEnum.Rectangular;
-				case CatalogConduitShapeEnum.NonCircularBox:
+					return ConduitShapeEnum.RectangularChannelType;
+				case CatalogConduitShapeEnum.Box:
 					return ConduitShapeEnum.BoxConduitType;
-				case CatalogConduitShapeEnum.CatenaryArch:
-					return ConduitShapeEnum.CatenaryArch;
+				case CatalogConduitShapeEnum.CatenaryPipe:
+					return ConduitShapeEnum.CatenaryConduitType;
 				case CatalogConduitShapeEnum.Circular:
 					return ConduitShapeEnum.CircularConduitType;
-				case CatalogConduitShapeEnum.CircularEggShape:
+				case CatalogConduitShapeEnum.Egg:
 					return ConduitShapeEnum.EggConduitType;
-				case CatalogConduitShapeEnum.SemiEllipse:
+				case CatalogConduitShapeEnum.SemiEllipticalPipe:
 					return ConduitShapeEnum.Ellipse;
 				case CatalogConduitShapeEnum.Arch:
 					return ConduitShapeEnum.DeepGothicArch;
 				case CatalogConduitShapeEnum.Horseshoe:
 					return ConduitShapeEnum.HorseshoeConduitType;
-				case CatalogConduitShapeEnum.IrregularOpen:
-					return ConduitShapeEnum.IrregularOpen;
+				case CatalogConduitShapeEnum.IrregularChannel:
+					return ConduitShapeEnum.IrregularChannel;
 				case CatalogConduitShapeEnum.IrregularToCircular:
 					return ConduitShapeEnum.IrregularToCircular;
-				case CatalogConduitShapeEnum.ModifiedBasket:
+				case CatalogConduitShapeEnum.ModBasketHandle:
 					return ConduitShapeEnum.ModifiedBasketHandle;
-				case CatalogConduitShapeEnum.Parabolic:
-					return ConduitShapeEnum.Parabolic;
+				case CatalogConduitShapeEnum.ParabolicChannel:
+					return ConduitShapeEnum.ParabolicChannelType;
 				case CatalogConduitShapeEnum.ShallowGothicArch:
 					return ConduitShapeEnum.ShallowGothicArch;
-				case CatalogConduitShapeEnum.PowerFunction:
-					return ConduitShapeEnum.PowerFunction;
+				case CatalogConduitShapeEnum.PowerChannel:
+					return ConduitShapeEnum.PowerChannelType;
 				case CatalogConduitShapeEnum.RectRound:
-					return ConduitShapeEnum.RectangularRoundBottom;
-				case CatalogConduitShapeEnum.RectTri:
-					return ConduitShapeEnum.RectangularTriangularBottom;
+					return ConduitShapeEnum.RectRoundChannelType;
+				case CatalogConduitShapeEnum.RectTriangle:
+					return ConduitShapeEnum.RectTriangleChannelType;
 				case CatalogConduitShapeEnum.SemiCircular:
-					return ConduitShapeEnum.SemiCircularSection;
+					return ConduitShapeEnum.SemiCircularConduitType;
 				case CatalogConduitShapeEnum.SemiEllipticalArch:
-					return ConduitShapeEnum.SemiEllipticalSection;
+					return ConduitShapeEnum.SemiEllipseConduitType;
 				case CatalogConduitShapeEnum.Trapezoidal:
-					return ConduitShapeEnum.Trapezoidal;
+					return ConduitShapeEnum.TrapezoidalConduitType;
 				case CatalogConduitShapeEnum.Triangular:
-					return ConduitShapeEnum.TriangularOpen;
+					return ConduitShapeEnum.TriangularChannelType;
 				default:
-					return ConduitShapeEnum.Rectangular;
+					return ConduitShapeEnum.RectangularChannelType;
 			}
 		}
 
@@ -1050,7 +1052,7 @@ namespace Syrofen.Calculations.StormSewer
                         conduit.ConduitSection = new BoxSection( span, rise );
 						break;
 
-					case ConduitShapeEnum.CatenaryArch:
+					case ConduitShapeEnum.CatenaryConduitType:
 						needsToValidateRise = CheckIfItNeedsToValidateRiseSpan( conduit );
 						needsToValidateSpan = false;
 						conduit.ConduitSection = new CatenaryArchTableBasedSection( rise );
@@ -1081,7 +1083,7 @@ namespace Syrofen.Calculations.StormSewer
 						break;
 
 					//User-defined Channel (user defines the conduit shape)
-					case ConduitShapeEnum.IrregularOpen:
+					case ConduitShapeEnum.IrregularChannel:
 						ReadConduitIrregularChannelData( conduit, roughnessType, roughnessMap, isValidating, ref needToValidateSingleRoughness, DomainElementType.ConduitElementManager );
 						needsToValidateRise = false;
 						needsToValidateSpan = false;
@@ -1106,13 +1108,13 @@ namespace Syrofen.Calculations.StormSewer
 								id, rise, span, isValidating );
 						break;
 
-                    case ConduitShapeEnum.Parabolic:
+                    case ConduitShapeEnum.ParabolicChannelType:
 						needsToValidateRise = CheckIfItNeedsToValidateRiseSpan( conduit );
 						needsToValidateSpan = true;
 						conduit.ConduitSection = new ParabolicSection( rise, span );
 						break;
 
-					case ConduitShapeEnum.PowerFunction:
+					case ConduitShapeEnum.PowerChannelType:
 
 						// The exponent is read first because PowerFunctionSection needs it at
 						// construction.
@@ -1123,7 +1125,7 @@ namespace Syrofen.Calculations.StormSewer
 
 						break;
 
-					case ConduitShapeEnum.Rectangular:
+					case ConduitShapeEnum.RectangularChannelType:
 						// A rectangle is a trapezoid with a near-vertical side slope of
 						// SMALLSLOPE, 0.001, on each side, because a side slope of exactly zero is
 						// not passed to TrapezoidalSection.
@@ -1133,7 +1135,7 @@ namespace Syrofen.Calculations.StormSewer
 						needsToValidateSpan = true;
 						break;
 
-					case ConduitShapeEnum.RectangularRoundBottom:
+					case ConduitShapeEnum.RectRoundChannelType:
 						double RectRoundBottomRadius = ReadConduitRectRoundData( conduit, isValidating );
 						needsToValidateRise = CheckIfItNeedsToValidateRiseSpan( conduit );
 						needsToValidateSpan = true;
@@ -1158,7 +1160,7 @@ namespace Syrofen.Calculations.StormSewer
 								new RectangularRoundBottomSection( rise, span, RectRoundBottomRadius );
 						break;
 
-					case ConduitShapeEnum.RectangularTriangularBottom:
+					case ConduitShapeEnum.RectTriangleChannelType:
 						double RectTriBottomHeight = ReadConduitRectTriData( conduit, isValidating );
 						needsToValidateRise = CheckIfItNeedsToValidateRiseSpan( conduit );
 						needsToValidateSpan = true;
@@ -1170,20 +1172,20 @@ namespace Syrofen.Calculations.StormSewer
 								id, rise, RectTriBottomHeight, isValidating );
 						break;
 
-					case ConduitShapeEnum.SemiCircularSection:
+					case ConduitShapeEnum.SemiCircularConduitType:
 						needsToValidateRise = CheckIfItNeedsToValidateRiseSpan( conduit );
 						needsToValidateSpan = false;
 
 						conduit.ConduitSection = new SemiCircularTableBasedSection( rise );
 						break;
 
-					case ConduitShapeEnum.SemiEllipticalSection:
+					case ConduitShapeEnum.SemiEllipseConduitType:
 						needsToValidateRise = CheckIfItNeedsToValidateRiseSpan( conduit );
 						needsToValidateSpan = false;
 						conduit.ConduitSection = new SemiEllipticalTableBasedSection( rise );
 						break;
 
-					case ConduitShapeEnum.Trapezoidal:
+					case ConduitShapeEnum.TrapezoidalConduitType:
 						double baseWidth = BaseWidthField.GetDoubleValue( id );
 						double rightSideSlope = RightSideSlopeField.GetDoubleValue( id );
 						double leftSideSlope = LeftSideSlopeField.GetDoubleValue( id );
@@ -1223,7 +1225,7 @@ namespace Syrofen.Calculations.StormSewer
 						needsToValidateSpan = false;
 						break;
 
-					case ConduitShapeEnum.TriangularOpen:
+					case ConduitShapeEnum.TriangularChannelType:
 						// The triangle is built as a trapezoid with zero bottom width and a side
 						// slope of half the span over the rise. For a span of 6 and a rise of 2
 						// each side slope is 1.5. A rise of 0 or less gives slope 0, which avoids
@@ -1240,7 +1242,7 @@ namespace Syrofen.Calculations.StormSewer
 					// A virtual conduit is only valid on a diversion link. Elsewhere the conduit
 					// is dropped from the load by returning false, and Load then skips it with
 					// continue.
-					case ConduitShapeEnum.VirtualConduit:
+					case ConduitShapeEnum.Virtual:
 						needsToValidateRise = false;
 						needsToValidateSpan = false;
 						conduit.IsVirtual = true;
@@ -1480,9 +1482,9 @@ namespace Syrofen.Calculations.StormSewer
 				ElementTypeId );
 			ICollectionFieldListManager manager = (ICollectionFieldListManager)divertedFlowField.GetValue( id );
 			IField systemFlowField = manager.Field( "DiversionRatingCurve_SystemFlow" );
-			( (IUnitizedField)systemFlowField ).WorkingUnitIndex = Unit.CFS.UnifiedUnitIndex;
+			( (IUnitizedField)systemFlowField ).WorkingUnitIndex = Unit.CFS.UnitIndex;
 			IField divertedFlowField1 = manager.Field( "DiversionRatingCurve_DivertedFlow" );
-			( (IUnitizedField)divertedFlowField1 ).WorkingUnitIndex = Unit.CFS.UnifiedUnitIndex;
+			( (IUnitizedField)divertedFlowField1 ).WorkingUnitIndex = Unit.CFS.UnitIndex;
 			IDictionary systemFlowArray = systemFlowField.GetValues();
 			IDictionary divertedFlowArray = divertedFlowField1.GetValues();
 
@@ -1552,7 +1554,7 @@ namespace Syrofen.Calculations.StormSewer
 
 			IUnitizedField fieldLength = StandardFieldNameLibrary.GetUnifiedLengthField(
 				(int)ModelingElementType.Link, EngineInput.DomainDataSet );
-			fieldLength.WorkingUnitIndex = Unit.Foot.UnifiedUnitIndex;
+			fieldLength.WorkingUnitIndex = Unit.Feet.UnitIndex;
 
 			HmIDCollection linenamesInScenario = new HmIDCollection();
 			linenamesInScenario.Add( (int)ModelingElementType.Link );
@@ -1683,7 +1685,7 @@ namespace Syrofen.Calculations.StormSewer
                     case HmFrictionMethodEnum.DarcyWeisbach:
                         // Darcy-Weisbach roughness is a length, so it is read in feet. The other
                         // methods are dimensionless.
-                        roughnessMap = (IHmIDToDoubleDictionary)dataReader.GetValues("Physical_DarcyWeisbachE", Unit.Foot.UnifiedUnitIndex);
+                        roughnessMap = (IHmIDToDoubleDictionary)dataReader.GetValues("Physical_DarcyWeisbachE", Unit.Feet.UnitIndex);
                         DarcyFrictionFactorMethodEnum type = GetDarcyFrictionFactorMethod();
                         if (type != DarcyFrictionFactorMethodEnum.ColeB)
                         {
@@ -1765,23 +1767,23 @@ namespace Syrofen.Calculations.StormSewer
 				// 1000, so the solver gets consistent units whatever the display units are.
 				m_localMaxRiseMap = (IHmIDToDoubleDictionary)dataReader.GetValues(
 						"Design_LocalMaxRise",
-						Unit.Foot.UnifiedUnitIndex );
+						Unit.Feet.UnitIndex );
 				m_localMinVelocityMap = (IHmIDToDoubleDictionary)dataReader.GetValues(
-						"Design_LocalMinVelocity", Unit.FeetPerSecond.UnifiedUnitIndex );
+						"Design_LocalMinVelocity", Unit.VelocityFeetPerSecond.UnitIndex );
 				m_localMaxVelocityMap = (IHmIDToDoubleDictionary)dataReader.GetValues(
-						"Design_LocalMaxVelocity", Unit.FeetPerSecond.UnifiedUnitIndex );
+						"Design_LocalMaxVelocity", Unit.VelocityFeetPerSecond.UnitIndex );
 				m_localMinCoverMap = (IHmIDToDoubleDictionary)dataReader.GetValues(
 						"Design_LocalMinCover",
-						Unit.Foot.UnifiedUnitIndex );
+						Unit.Feet.UnitIndex );
 				m_localMaxCoverMap = (IHmIDToDoubleDictionary)dataReader.GetValues(
 						"Design_LocalMaxCover",
-						Unit.Foot.UnifiedUnitIndex );
+						Unit.Feet.UnitIndex );
 				m_localMinSlopeMap = (IHmIDToDoubleDictionary)dataReader.GetValues(
 						"Design_LocalMinSlope",
-						Unit.Per1000.UnifiedUnitIndex );
+						Unit.FootPer1000Feet.UnitIndex );
 				m_localMaxSlopeMap = (IHmIDToDoubleDictionary)dataReader.GetValues(
 						"Design_LocalMaxSlope",
-						Unit.Per1000.UnifiedUnitIndex );
+						Unit.FootPer1000Feet.UnitIndex );
 				m_localUseVariableCoverMap = (IHmIDToObjectDictionary)dataReader.GetValues(
 						"Design_LocalUseVariableCover" );
 				m_localMeasureCoverTypeMap = (IHmIDToObjectDictionary)dataReader.GetValues(
@@ -2114,13 +2116,13 @@ namespace Syrofen.Calculations.StormSewer
 			IDictionary labelDic = labelField.GetValues();
 
 			IField upstreamInvertField = GetAlternativeField( "Physical_UpstreamInvert", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.ChannelElementManager );
-			( (IUnitizedField)upstreamInvertField ).WorkingUnitIndex = Unit.Foot.UnifiedUnitIndex;
+			( (IUnitizedField)upstreamInvertField ).WorkingUnitIndex = Unit.Feet.UnitIndex;
 			IHmIDToDoubleDictionary upstreamInvertMap = (IHmIDToDoubleDictionary)upstreamInvertField.GetValues();
 			IField setInvertToUpstreamField = GetAlternativeField( "Physical_SetInvertToUpstream", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.ChannelElementManager );
 			IDictionary setInvertToUpstreamMap = setInvertToUpstreamField.GetValues();
 
 			IField downstreamInvertField = GetAlternativeField( "Physical_DownstreamInvert", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.ChannelElementManager );
-			( (IUnitizedField)downstreamInvertField ).WorkingUnitIndex = Unit.Foot.UnifiedUnitIndex;
+			( (IUnitizedField)downstreamInvertField ).WorkingUnitIndex = Unit.Feet.UnitIndex;
 			IHmIDToDoubleDictionary downstreamInvertMap = (IHmIDToDoubleDictionary)downstreamInvertField.GetValues();
 			IField setInvertToDownstreamField = GetAlternativeField( "Physical_SetInvertToDownstream", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.ChannelElementManager );
 			IDictionary setInvertToDownstreamMap = setInvertToDownstreamField.GetValues();
@@ -2131,7 +2133,7 @@ namespace Syrofen.Calculations.StormSewer
 			IDictionary stopNodeMap = stopNodeField.GetValues();
 
 			IField lengthField = EngineInput.DomainDataSet.FieldManager.ResultField( "DerivedLinkResults_UnifiedLength", "GravityDerivedEngine", "DerivedLinkResults" );
-			( (IUnitizedField)lengthField ).WorkingUnitIndex = Unit.Foot.UnifiedUnitIndex;
+			( (IUnitizedField)lengthField ).WorkingUnitIndex = Unit.Feet.UnitIndex;
 			IDictionary lengthMap = lengthField.GetValues();
 
 			// Channel ends are merged into the conduit start and stop maps so that tap nodes
@@ -2217,7 +2219,7 @@ namespace Syrofen.Calculations.StormSewer
 
 						case (int)DomainElementType.IdahoJunctionElementManager:
 						case (int)DomainElementType.ManholeElementManager:
-						case (int)DomainElementType.ChamberModel_Junction:
+						case (int)DomainElementType.JunctionChamberElementManager:
 							stopInvert = (double)EngineDataReader.ManholeDataReader.PhysicalNodeInvertElevationMap[stopNodeId];
 							break;
 
@@ -2476,7 +2478,7 @@ namespace Syrofen.Calculations.StormSewer
 			IField stopNodeField = GetAlternativeField( "HMITopologyStopNodeID", AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.LateralLinkElementManager );
 			IDictionary stopNodeMap = stopNodeField.GetValues();
 			IUnitizedField diameterField = (IUnitizedField)GetAlternativeField( "Physical_LateralDiameter", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.LateralLinkElementManager );
-			diameterField.WorkingUnitIndex = Unit.Foot.UnifiedUnitIndex;
+			diameterField.WorkingUnitIndex = Unit.Feet.UnitIndex;
 			IDictionary diameterMap = ( (IField)diameterField ).GetValues();
 
 			for ( int index = 0; index < lateralIds.Count; index++ )
@@ -2725,7 +2727,7 @@ namespace Syrofen.Calculations.StormSewer
 
 				// A trapezoid takes a node roughness only for the single-roughness type. Other
 				// types leave the section roughness unset here.
-				if ( roughnessType == RoughnessTypeEnum.DefineRoughness )
+				if ( roughnessType == RoughnessTypeEnum.Single_RoughnessType )
 				{
 					switch ( GetFrictionMethod() )
 					{
@@ -2865,7 +2867,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				#region Mannings
 				case HmFrictionMethodEnum.Mannings:
-					if ( roughnessType == RoughnessTypeEnum.MultipleRoughness )
+					if ( roughnessType == RoughnessTypeEnum.HorizontalSegment_RoughnessType )
 					{
 						// Multiple roughness gives one value per segment between stations, so 5
 						// stations give 4 roughness values.
@@ -2877,7 +2879,7 @@ namespace Syrofen.Calculations.StormSewer
 							roughnesses[index] = (double)roughness_Dic[index];
 						}
 					}
-					else if ( roughnessType == RoughnessTypeEnum.BanksAndChannel )
+					else if ( roughnessType == RoughnessTypeEnum.BankChannel_RoughnessType )
 					{
 						double leftBankRoughness, channelRoughness, rightBankRoughness;
 						leftBankRoughness = LeftBankManningsNField( domainElementType ).GetDoubleValue( tableId );
@@ -2910,7 +2912,7 @@ namespace Syrofen.Calculations.StormSewer
 
 				#region HazenWilliams
 				case HmFrictionMethodEnum.HazenWilliams:
-					if ( roughnessType == RoughnessTypeEnum.MultipleRoughness )
+					if ( roughnessType == RoughnessTypeEnum.HorizontalSegment_RoughnessType )
 					{
 						roughnesses = new double[length - 1];
 						IField roughness_Field = collectionFieldListManager.Field( "IrregularChannelCollection_HazenWilliamsC" );
@@ -2920,7 +2922,7 @@ namespace Syrofen.Calculations.StormSewer
 							roughnesses[index] = (double)roughness_Dic[index];
 						}
 					}
-					else if ( roughnessType == RoughnessTypeEnum.BanksAndChannel )
+					else if ( roughnessType == RoughnessTypeEnum.BankChannel_RoughnessType )
 					{
 						double leftBankRoughness, channelRoughness, rightBankRoughness;
 						leftBankRoughness = LeftBankHazenWilliamsCField( domainElementType ).GetDoubleValue( tableId );
@@ -2952,7 +2954,7 @@ namespace Syrofen.Calculations.StormSewer
 
 				#region DarcyWeisbach
 				case HmFrictionMethodEnum.DarcyWeisbach:
-					if ( roughnessType == RoughnessTypeEnum.MultipleRoughness )
+					if ( roughnessType == RoughnessTypeEnum.HorizontalSegment_RoughnessType )
 					{
 						roughnesses = new double[length - 1];
 						IField roughness_Field = collectionFieldListManager.Field( "IrregularChannelCollection_DarcyWeisbachE" );
@@ -2962,7 +2964,7 @@ namespace Syrofen.Calculations.StormSewer
 							roughnesses[index] = (double)roughness_Dic[index];
 						}
 					}
-					else if ( roughnessType == RoughnessTypeEnum.BanksAndChannel )
+					else if ( roughnessType == RoughnessTypeEnum.BankChannel_RoughnessType )
 					{
 						double leftBankRoughness, channelRoughness, rightBankRoughness;
 						leftBankRoughness = LeftBankDarcyWeisbachEField( domainElementType ).GetDoubleValue( tableId );
@@ -2994,7 +2996,7 @@ namespace Syrofen.Calculations.StormSewer
 
 				#region Kutters
 				case HmFrictionMethodEnum.Kutters:
-					if ( roughnessType == RoughnessTypeEnum.MultipleRoughness )
+					if ( roughnessType == RoughnessTypeEnum.HorizontalSegment_RoughnessType )
 					{
 						roughnesses = new double[length - 1];
 						IField roughness_Field = collectionFieldListManager.Field( "IrregularChannelCollection_KuttersN" );
@@ -3004,7 +3006,7 @@ namespace Syrofen.Calculations.StormSewer
 							roughnesses[index] = (double)roughness_Dic[index];
 						}
 					}
-					else if ( roughnessType == RoughnessTypeEnum.BanksAndChannel )
+					else if ( roughnessType == RoughnessTypeEnum.BankChannel_RoughnessType )
 					{
 						double leftBankRoughness, channelRoughness, rightBankRoughness;
 						leftBankRoughness = LeftBankKuttersNField( domainElementType ).GetDoubleValue( tableId );
@@ -3041,7 +3043,7 @@ namespace Syrofen.Calculations.StormSewer
 			// roughness array built above.
 			switch ( roughnessType )
 			{
-				case RoughnessTypeEnum.DefineRoughness:
+				case RoughnessTypeEnum.Single_RoughnessType:
 					// A single roughness spans the whole section with one boundary pair from 0 to
 					// 1. The caller validates the single value afterwards.
 					roughnesses = new double[] { roughnessValueMap[tableId] };
@@ -3050,7 +3052,7 @@ namespace Syrofen.Calculations.StormSewer
 					needToValidateSingleRoughness = true;
 					break;
 
-				case RoughnessTypeEnum.BanksAndChannel:
+				case RoughnessTypeEnum.BankChannel_RoughnessType:
 					// The bank and channel roughness is always read from the Manning's fields
 					// here, whichever friction method was chosen above.
 					roughnesses = new double[] {
@@ -3088,7 +3090,7 @@ namespace Syrofen.Calculations.StormSewer
 
 				// Segment i runs from station i to i + 1, giving one section per roughness value
 				// from the table.
-				case RoughnessTypeEnum.MultipleRoughness:
+				case RoughnessTypeEnum.HorizontalSegment_RoughnessType:
 					roughnessSectionStations = new double[stationDic.Count - 1];
 					roughnessSectionStation2s = new double[stationDic.Count - 1];
 					for ( i = 0; i < roughnessSectionStations.Length; i++ )
@@ -3101,7 +3103,7 @@ namespace Syrofen.Calculations.StormSewer
 
 				// Depth- and flow-varying roughness is rejected, and the section is left unchanged
 				// because of the early return.
-				case RoughnessTypeEnum.Depth:
+				case RoughnessTypeEnum.RoughnessDepth_RoughnessType:
 					ConduitValidater.CreateUserNotification(
 							NotificationLevel.Error,
 							tableId, "RoughnessDepthNotSupported",
@@ -3110,7 +3112,7 @@ namespace Syrofen.Calculations.StormSewer
 							isValidating );
 					return;
 
-				case RoughnessTypeEnum.Flow:
+				case RoughnessTypeEnum.RoughnessFlow_RoughnessType:
 					ConduitValidater.CreateUserNotification(
 							NotificationLevel.Error,
 							tableId, "RoughnessFlowNotSupported",
@@ -3123,7 +3125,7 @@ namespace Syrofen.Calculations.StormSewer
 			bool roughNessViolation = false;
 			// The scan stops updating once a violation is found, so at most one notification is
 			// raised for the whole table.
-			if ( roughnessType == RoughnessTypeEnum.MultipleRoughness )
+			if ( roughnessType == RoughnessTypeEnum.HorizontalSegment_RoughnessType )
 			{
 				for ( int index = 0; index < roughnesses.Length; index++ )
 				{
@@ -3171,33 +3173,33 @@ namespace Syrofen.Calculations.StormSewer
 		    // Pavlovskii is the default weighting, and it stays in use for single roughness and
 		    // for any weighting value not listed below.
 		    WeightedRoughnessMethodBase weightedRoughnessMethod = Pavlovskii.Instance;
-			if ( roughnessType == RoughnessTypeEnum.BanksAndChannel || roughnessType == RoughnessTypeEnum.MultipleRoughness )
+			if ( roughnessType == RoughnessTypeEnum.BankChannel_RoughnessType || roughnessType == RoughnessTypeEnum.HorizontalSegment_RoughnessType )
 			{
 				IField weightingRoughnessTypeField = GetAlternativeField( "OpenChannelWeightingMethod", AlternativeType.HMIActiveTopologyAlternative, domainElementType );
 				var weightingRoughnessType = (WeightingRoughnessMethod)weightingRoughnessTypeField.GetValue( tableId );
 				switch ( weightingRoughnessType )
 				{
-					case WeightingRoughnessMethod.Colebatch:
+					case WeightingRoughnessMethod.ColebatchMethod:
 						weightedRoughnessMethod = Colebatch.Instance;
 						break;
 
-					case WeightingRoughnessMethod.Cox:
+					case WeightingRoughnessMethod.CoxMethod:
 						weightedRoughnessMethod = Cox.Instance;
 						break;
 
-					case WeightingRoughnessMethod.Horton:
+					case WeightingRoughnessMethod.HortonMethod:
 						weightedRoughnessMethod = Hortons.Instance;
 						break;
 
-					case WeightingRoughnessMethod.ImprovedLotters:
+					case WeightingRoughnessMethod.ImprovedLotterMethod:
 						weightedRoughnessMethod = ImprovedLotters.Instance;
 						break;
 
-					case WeightingRoughnessMethod.Lotters:
+					case WeightingRoughnessMethod.LotterMethod:
 						weightedRoughnessMethod = Lotters.Instance;
 						break;
 
-					case WeightingRoughnessMethod.Pavlovskii:
+					case WeightingRoughnessMethod.PavlovskiiMethod:
 						weightedRoughnessMethod = Pavlovskii.Instance;
 						break;
 				}
@@ -3232,16 +3234,16 @@ namespace Syrofen.Calculations.StormSewer
 			// An outfall, or a headwall acting as a network boundary, with a specified boundary
 			// condition is redirected to the boundary element it names. With any other condition
 			// type the node keeps its own ID.
-			if ( type == (int)DomainElementType.OutfallElementManager || ( type == (int)DomainElementType.Headwall && (int)nodeBoundaryTypeField.GetValue( nodeId ) == (int)HeadwallNetworkBoundaryType.NetworkBoundary ) )
+			if ( type == (int)DomainElementType.OutfallElementManager || ( type == (int)DomainElementType.Headwall && (int)nodeBoundaryTypeField.GetValue( nodeId ) == (int)HeadwallNetworkBoundaryType.Outlet ) )
 			{
 				IField field = GetAlternativeField(
 						"BoundaryConditionType",
-						AlternativeType.PhysicalAnalysisAlternative,
+						AlternativeType.PhysicalAlternative,
 						type );
 				if ( (BoundaryConditionTypeEnum)field.GetValue( nodeId ) ==
-				     BoundaryConditionTypeEnum.Specify )
+				     BoundaryConditionTypeEnum.BoundaryElementType )
 				{
-					IField idField = GetAlternativeField( "BoundaryElementType_ElementID", AlternativeType.PhysicalAnalysisAlternative, type );
+					IField idField = GetAlternativeField( "BoundaryElementType_ElementID", AlternativeType.PhysicalAlternative, type );
 					object idObj = idField.GetValue( nodeId );
 					if ( idObj == null || !EngineInput.DomainDataSet.Exists( (int)idObj ) )
 					{
@@ -3277,7 +3279,7 @@ namespace Syrofen.Calculations.StormSewer
 			// A pond outlet structure, or a headwall whose derived boundary type marks it as a
 			// pond outlet, is replaced by its upstream pond, so the solver connects the link to
 			// the pond rather than to the structure.
-			if ( type == (int)DomainElementType.PondOutletStructureElementManager || ( type == (int)DomainElementType.Headwall && (int)nodeBoundaryTypeField.GetValue( nodeId ) == (int)HeadwallNetworkBoundaryType.PondOutletStructure ) )
+			if ( type == (int)DomainElementType.PondOutletStructureElementManager || ( type == (int)DomainElementType.Headwall && (int)nodeBoundaryTypeField.GetValue( nodeId ) == (int)HeadwallNetworkBoundaryType.PondOutlet ) )
             {
 				IField upstreamPondIdFiled = GetAlternativeField(
                         "Physical_UpstreamPondID", AlternativeType.HMIActiveTopologyAlternative, type );
@@ -3307,7 +3309,7 @@ namespace Syrofen.Calculations.StormSewer
 					IField linkIsActive = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField(
 							"HMIActiveTopologyIsActive",
 							(int)ModelingElementType.Link,
-							(int)DomainElementType.DiversionLink );
+							(int)DomainElementType.LowFlowDiversion );
 					int efectiveLinkCount = 0;
 					for ( int index = 0; index < outgoingLinkIds.Count; index++ )
 					{
@@ -3623,7 +3625,7 @@ namespace Syrofen.Calculations.StormSewer
 								double dummy1 = 0;
 								// Linear interpolation with extrapolation enabled by the final
 								// argument. The slope output is not needed.
-								Interpolation.Interpolator.Linear(
+								Syrofen.Support.NumericalMethods.Interpolation.Interpolator.Linear(
 										(double[])systemFlowArrayList[pipeIndex],
 										(double[])divertedFlowArrayList[pipeIndex],
 										systemFlow,
@@ -3656,8 +3658,8 @@ namespace Syrofen.Calculations.StormSewer
 			int type = ModelingElementManager.DomainDataSet.DomainElementTypeID( outfallId );
 			if ( type == (int)DomainElementType.OutfallElementManager || type == (int)DomainElementType.Headwall )
 			{
-				IField field = GetAlternativeField( "BoundaryConditionType", AlternativeType.PhysicalAnalysisAlternative, type );
-				if ( (BoundaryConditionTypeEnum)field.GetValue( outfallId ) == BoundaryConditionTypeEnum.Specify )
+				IField field = GetAlternativeField( "BoundaryConditionType", AlternativeType.PhysicalAlternative, type );
+				if ( (BoundaryConditionTypeEnum)field.GetValue( outfallId ) == BoundaryConditionTypeEnum.BoundaryElementType )
 				{
 					ConduitValidater.CreateUserNotification(
 							NotificationLevel.Error,
@@ -3687,7 +3689,7 @@ namespace Syrofen.Calculations.StormSewer
             {
                 IField boundaryTypeField = ModelingElementManager.DomainDataSet.FieldManager.ResultField( "HeadwallBoundaryType", "GravityDerivedEngine", "HeadwallNodeDerivedResults" );
                 HeadwallNetworkBoundaryType type1 = (HeadwallNetworkBoundaryType)boundaryTypeField.GetValue( outfallId );
-                if ( type1 == HeadwallNetworkBoundaryType.PondOutletStructure )
+                if ( type1 == HeadwallNetworkBoundaryType.PondOutlet )
                 {
                     ConduitValidater.CreateUserNotification(
 					    NotificationLevel.Error,
@@ -3762,7 +3764,7 @@ namespace Syrofen.Calculations.StormSewer
                     m_baseWidthField = (IUnitizedField)GetAlternativeField("TrapezoidalChannelType_BaseWidth",
                                                                            AlternativeType.HMIActiveTopologyAlternative,
                                                                            DomainElementType.ConduitElementManager);
-                    m_baseWidthField.WorkingUnitIndex = Unit.Foot.UnifiedUnitIndex;
+                    m_baseWidthField.WorkingUnitIndex = Unit.Feet.UnitIndex;
                 }
 				return m_baseWidthField;
 			}
@@ -3777,7 +3779,7 @@ namespace Syrofen.Calculations.StormSewer
                     m_rightSideSlopeField = (IUnitizedField)GetAlternativeField("TrapezoidalChannelType_RightSideSlope",
                                                                            AlternativeType.HMIActiveTopologyAlternative,
                                                                            DomainElementType.ConduitElementManager);
-                    m_rightSideSlopeField.WorkingUnitIndex = Unit.Slope.UnifiedUnitIndex;
+                    m_rightSideSlopeField.WorkingUnitIndex = Unit.FootHorizontalPerFootVertical.UnitIndex;
                 }
 				return m_rightSideSlopeField;
 			}
@@ -3792,7 +3794,7 @@ namespace Syrofen.Calculations.StormSewer
                     m_leftSideSlopeField =(IUnitizedField)GetAlternativeField("TrapezoidalChannelType_LeftSideSlope",
                                                                            AlternativeType.HMIActiveTopologyAlternative,
                                                                            DomainElementType.ConduitElementManager);
-                    m_leftSideSlopeField.WorkingUnitIndex = Unit.Slope.UnifiedUnitIndex;
+                    m_leftSideSlopeField.WorkingUnitIndex = Unit.FootHorizontalPerFootVertical.UnitIndex;
                 }
 				return m_leftSideSlopeField;
 			}
@@ -4061,7 +4063,7 @@ namespace Syrofen.Calculations.StormSewer
 				{
 					IField hasStartControlField = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField(
 							"Physical_HasStartControlStructure",
-							(int)HydraulicsCategoryEnum.PhysicalAnalysisAlternative,
+							(int)AlternativeType.PhysicalAlternative,
 							(int)DomainElementType.ConduitElementManager );
 					m_hasStartControlMap = hasStartControlField.GetValues();
 				}
@@ -4077,7 +4079,7 @@ namespace Syrofen.Calculations.StormSewer
 				{
 					IField hasStopControlField = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField(
 							"Physical_HasStopControlStructure",
-							(int)HydraulicsCategoryEnum.PhysicalAnalysisAlternative,
+							(int)AlternativeType.PhysicalAlternative,
 							(int)DomainElementType.ConduitElementManager );
 					m_hasStopControlMap = hasStopControlField.GetValues();
 				}
@@ -4093,7 +4095,7 @@ namespace Syrofen.Calculations.StormSewer
 				{
 					IField isCulvertField = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField(
 							"isCulvert",
-							(int)HydraulicsCategoryEnum.PhysicalAnalysisAlternative,
+							(int)AlternativeType.PhysicalAlternative,
 							(int)DomainElementType.ConduitElementManager );
 					m_isCulvertMap = isCulvertField.GetValues();
 				}
@@ -4109,7 +4111,7 @@ namespace Syrofen.Calculations.StormSewer
 				{
 					IField culvertHeadwallDefField = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField(
 							"UpstreamHeadwallDefinitionType",
-							(int)HydraulicsCategoryEnum.PhysicalAnalysisAlternative,
+							(int)AlternativeType.PhysicalAlternative,
 							(int)DomainElementType.ConduitElementManager );
 					m_CulvertHeadwallDefTypeMap = (IHmIDToObjectDictionary)culvertHeadwallDefField.GetValues();
 				}
@@ -4125,7 +4127,7 @@ namespace Syrofen.Calculations.StormSewer
 				{
 					IField culvertKeField = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField(
 							"CulvertKe",
-							(int)HydraulicsCategoryEnum.PhysicalAnalysisAlternative,
+							(int)AlternativeType.PhysicalAlternative,
 							(int)DomainElementType.ConduitElementManager );
 					m_CulvertKeMap = culvertKeField.GetValues();
 				}
@@ -4141,7 +4143,7 @@ namespace Syrofen.Calculations.StormSewer
 				{
                     IField HeadwallToCatRefField = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField(
                             "Physical_InletDescription",
-							(int)HydraulicsCategoryEnum.PhysicalAnalysisAlternative,
+							(int)AlternativeType.PhysicalAlternative,
                             (int)DomainElementType.Headwall);
 					m_HeadwallToCatRefMap = (IHmIDToObjectDictionary)HeadwallToCatRefField.GetValues();
 				}
@@ -4155,7 +4157,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				if ( m_mapInfiltrationLoadType == null )
 				{
-					IField infiltrationLoadType = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField( "InfiltrationLoadType", (int)HydraulicsCategoryEnum.Infiltration, (int)DomainElementType.ConduitElementManager );
+					IField infiltrationLoadType = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField( "InfiltrationLoadType", (int)AlternativeType.InfiltrationAndInflowAlternative, (int)DomainElementType.ConduitElementManager );
 					m_mapInfiltrationLoadType = (IHmIDToObjectDictionary)infiltrationLoadType.GetValues();
 				}
 				return m_mapInfiltrationLoadType;

@@ -66,5 +66,7 @@ public enum BoundaryConditionTypeEnum
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
         Hydrograph = 10701, MultipleWaterElementOutlets = 10702, StormControl = 10703, Outfall = 10704,
         // An outfall with no boundary set, which 090's headwater range library gives no range for; numbered away from the others.
-        NotSet = 90001
+        NotSet = 90001,
+        // The boundary a diversion's downstream outfall is expected to have (103's conduit reader warns otherwise); no member above is plainly it, numbered away.
+        RendatiaEls = 103001
 }

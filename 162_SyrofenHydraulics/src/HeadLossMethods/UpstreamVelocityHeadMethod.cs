@@ -16,6 +16,8 @@ namespace Syrofen.Hydraulics.HeadLossMethods
 		///<summary>
 		///When selected, the Velocity Head is the user inputted Velocity Head.
 		///</summary>
-		MaximumVelocityHead = 2
+		MaximumVelocityHead = 2,
+		// The smallest and average upstream pipe choices of 103's calculation options reader (another version's); numbered away.
+		MinimumVelocityHead = 103001, AverageVelocityHead = 103002
     }
 }
