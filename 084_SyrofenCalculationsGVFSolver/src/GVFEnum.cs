@@ -65,7 +65,9 @@ namespace Syrofen.Calculations.GVFSolver
         KerbUK = 100,
         GratingUK = 101,
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
-        RoadCombo2 = 10701, UserDefinedInletCurve = 10702, LookupInlet = 10703, CurbNumeric = 10704, Pipe90 = 10705, OneNodeDynamicSagInlet = 10706, TwoNodeDynamicSagInlet = 10707, TwoNodeFlowSplitter = 10708, DynamicOneNodeDepthRatingCurve = 10709, DynamicOneNodeFlowCapture = 10710
+        RoadCombo2 = 10701, UserDefinedInletCurve = 10702, LookupInlet = 10703, CurbNumeric = 10704, Pipe90 = 10705, OneNodeDynamicSagInlet = 10706, TwoNodeDynamicSagInlet = 10707, TwoNodeFlowSplitter = 10708, DynamicOneNodeDepthRatingCurve = 10709, DynamicOneNodeFlowCapture = 10710,
+		// The closed-top catch basin 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+		ClosedTop = 97001
 	}
 	
 	/// <summary>
@@ -163,8 +165,9 @@ namespace Syrofen.Calculations.GVFSolver
 		AreaBased,
 		CountBased,
 		DischargeBased,
-		PopulationBased
-
+		PopulationBased,
+		// The user-defined unit load 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+		UserDefined = 97001
 	}
 
 	public enum SewerExtremFlowMethodType	
@@ -174,7 +177,9 @@ namespace Syrofen.Calculations.GVFSolver
 		EquationPopulationFactor,
 		EquationBaseloadFactor,
 		None,
-		Constant
+		Constant,
+		// The extreme flow methods 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+		UseExpression = 97001, UseExpressionAndTableCurve = 97002, UseTableCurve = 97003
 	}
 
     public enum SewerInfiltrationType

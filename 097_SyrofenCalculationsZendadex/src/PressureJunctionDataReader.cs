@@ -66,7 +66,7 @@ namespace Syrofen.Calculations.Zendadex
         protected void LoadPressureJunctionData(ref IList nodeList, ref IList sewerLoadingNodes, bool isValidating)
         {
             IHmIDToObjectDictionary LabelHT = (IHmIDToObjectDictionary)this.ModelingElementManager.ModelingElementField("Label").GetValues();
-            HmIDCollection pressureJunctionIDs = this.EngineInput.GetElementIDs(ModelingElementType.SupportObject, ElementTypeId);
+            HmIDCollection pressureJunctionIDs = this.EngineInput.GetElementIDs(ModelingElementType.DomainElement, ElementTypeId);
             IField inflowListCountField = this.EngineInput.DomainDataSet.FieldManager.DomainElementField("InflowListCount", "InfiltrationAndInflow", "PressureJunction");
             IField sanitaryLoadsCountField = this.EngineInput.DomainDataSet.FieldManager.DomainElementField("SanitaryLoadsCount", "SanitaryLoading", "PressureJunction");
             

@@ -69,9 +69,9 @@ namespace Syrofen.Calculations.Zendadex
 			int _pressureFrictionMethod = (int)_fieldPressureFrictionMethod.GetValue(CalculationOptionsID);
 			// Hazen-Williams pressure friction is rejected outright: a critical notification is
 			// raised and the load stops by throwing with every notification collected so far.
-			if (_pressureFrictionMethod == (int)SewerPressureFrictionMethodType.HazenWilliams)
+			if (_pressureFrictionMethod == (int)Syrofen.Domain.StormSewer.HmFrictionMethodEnum.HazenWilliams)
 			{
-				EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical,
+				EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.FatalError,
 				 CalculationOptionsID, MessageKeys.HazenWillamsPressureFrictionNotAvailable.ToString(), String.Empty, new object[0], isValidating);
 
 				// The notification list is cast to ArrayList, so this throw depends on
@@ -85,7 +85,7 @@ namespace Syrofen.Calculations.Zendadex
 			switch (_timeAnalysisTypeValue)
 			{
 				case 0:
-					CalculationOptions.SewerRunMode = SewerRunMode.NormalFlow;
+					CalculationOptions.SewerRunMode = SewerRunMode.Steady;
 
 					// In normal-flow mode only the extreme flow setup is needed; patterns and time
 					// steps are not read.
@@ -93,7 +93,7 @@ namespace Syrofen.Calculations.Zendadex
 
 					break;
 				case 1:
-					CalculationOptions.SewerRunMode = SewerRunMode.PressureOnly;
+					CalculationOptions.SewerRunMode = SewerRunMode.EPS;
 
 					// Passing true limits the unit loads gathered to those on the inflow and
 					// infiltration element type.
@@ -112,7 +112,7 @@ namespace Syrofen.Calculations.Zendadex
 					IUnitizedField _hydrologicTimeStep = (IUnitizedField)CalculationOptionsManager.CalculationOptionsField("EpsType_HydrologicTimeStep");
 					_hydrologicTimeStep.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 					IUnitizedField _peakFlowRatio = (IUnitizedField)CalculationOptionsManager.CalculationOptionsField("GVFPressureEngine_PeakFlowRatio");
-					_peakFlowRatio.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percentage;
+					_peakFlowRatio.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 					IUnitizedField _minConvexC = (IUnitizedField)CalculationOptionsManager.CalculationOptionsField("GVFPressureEngine_MinConvexC");
 					IField _useExplicitDepthSlopeEquations = CalculationOptionsManager.CalculationOptionsField("GVFEngine_UseExplicitDepthSlopeEquations");
 
@@ -120,17 +120,17 @@ namespace Syrofen.Calculations.Zendadex
 					// load, so the divisions below can still run with these values.
 					if (_hydrologicTimeStep.GetDoubleValue(CalculationOptionsID) <= 0)
 					{
-						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical, CalculationOptionsID,
+						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.FatalError, CalculationOptionsID,
 							"SWRHydrologicTimeStepNegative", isValidating);
 					}
 					if (_hydraulicTimeStep.GetDoubleValue(CalculationOptionsID) <= 0)
 					{
-						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical, CalculationOptionsID,
+						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.FatalError, CalculationOptionsID,
 							"SWRHydraulicTimeStepNegative", isValidating);
 					}
 					if (_durationField.GetDoubleValue(CalculationOptionsID) <= 0)
 					{
-						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical, CalculationOptionsID,
+						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.FatalError, CalculationOptionsID,
 							"SWRDurationNegative", isValidating);
 					}
 
@@ -143,7 +143,7 @@ namespace Syrofen.Calculations.Zendadex
 					// critical notification, but the value is kept.
 					if (CalculationOptions.minConvexC < 0 || CalculationOptions.minConvexC > 1)
 					{
-						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical,
+						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.FatalError,
 						CalculationOptionsID, MessageKeys.ExtendTimeSeriesMinConvexOutOfRange.ToString(), String.Empty, new object[0], isValidating);
 					}
 
@@ -168,7 +168,7 @@ namespace Syrofen.Calculations.Zendadex
 					if (_hydrologyTimeStepInHours > _hydraulicTimeStepInHours
 						|| !MathLibrary.EqualsWithinAbsoluteTolerance(_modRemainderHydrologyTimeStep_HydraulicTimeStep, 0, 0.1))
 					{
-						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical, CalculationOptionsID,
+						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.FatalError, CalculationOptionsID,
 							MessageKeys.TimeSeriesInvalidHydraulicHydrologicTimeSteps.ToString(), String.Empty, new object[0], isValidating);
 					}
 					else if (!MathLibrary.EqualsWithinAbsoluteTolerance(_modRemainderHydraulicTimeStep_Duration, 0, 0.1))
@@ -176,7 +176,7 @@ namespace Syrofen.Calculations.Zendadex
 						// The duration check runs only when the step check passed, so only one
 						// time-step message is raised at a time; for a duration of 24 and a
 						// hydraulic step of 5 the remainder is 4, which fails.
-						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical, CalculationOptionsID,
+						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.FatalError, CalculationOptionsID,
 							MessageKeys.ExtendedTimeSeriesInvalidHydraulicDurationDates.ToString(), String.Empty, new object[0], isValidating);
 					}
 
@@ -212,7 +212,7 @@ namespace Syrofen.Calculations.Zendadex
 			CalculationOptions.TractiveStress = _globalMinimumTractiveStress.GetDoubleValue(CalculationOptionsID);
 			if (CalculationOptions.TractiveStress < 0)
 			{
-				EngineDataReader.StandardValidation.CreateValueNegativeNotification(NotificationLevel.Critical, CalculationOptionsID,
+				EngineDataReader.StandardValidation.CreateValueNegativeNotification(NotificationLevel.FatalError, CalculationOptionsID,
 				((IField)_globalMinimumTractiveStress).Label, isValidating);
 			}
 
@@ -350,12 +350,12 @@ namespace Syrofen.Calculations.Zendadex
 		{
 			// This method appears to have no callers in this class; Load calls
 			// LoadExtremeFlowSetup.
-			if (options.SewerRunMode == SewerRunMode.NormalFlow || (options.SewerRunMode == SewerRunMode.PressureOnly && pressureOnly))
+			if (options.SewerRunMode == SewerRunMode.Steady || (options.SewerRunMode == SewerRunMode.EPS && pressureOnly))
 			{
 				IField _extremeFlowSetupField = CalculationOptionsManager.CalculationOptionsField("GVFPressureEngine_ExtremeFlowSetupID");
 				int? _extremeFlowSetupID = (int?)_extremeFlowSetupField.GetValue(CalculationOptionsID);
 
-				ISupportElementManager _unitLoadManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoad);
+				ISupportElementManager _unitLoadManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoadElementManager);
 				HmIDCollection _unitLoadIDs = _unitLoadManager.ElementIDs();
 				// With no unit loads or no setup selected, every unit load falls back to the
 				// expression method; a setup id that is set but does not exist also raises a
@@ -383,7 +383,7 @@ namespace Syrofen.Calculations.Zendadex
 				// the rows read below are the repaired ones.
 				FixExtremeFlowSetup2((int)_extremeFlowSetupID, isValidating);
 
-				ISupportElementManager _extremeFlowSetupCollectionManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.ExtremeFlowSetupCollection);
+				ISupportElementManager _extremeFlowSetupCollectionManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.ExtremeFlowSetupElementManager);
 				IField _extremeFlowSetupCollectionList = _extremeFlowSetupCollectionManager.SupportElementField("ExtremeFlowSetupCollection");
 				ICollectionFieldListManager _extremeFlowSetupCollection = (ICollectionFieldListManager)_extremeFlowSetupCollectionList.GetValue((int)_extremeFlowSetupID);
 				IField _effUse = _extremeFlowSetupCollection.Field("ExtremeFlowSetupCollection_EffUse");
@@ -393,7 +393,7 @@ namespace Syrofen.Calculations.Zendadex
 				IField _effAdjustmentMult = _extremeFlowSetupCollection.Field("ExtremeFlowSetupCollection_EffAdjustmentMultiplier");
 				int _count = _extremeFlowSetupCollection.Count;
 
-				ISupportElementManager _extremeFlowFactorManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.ExtremeFlowFactor);
+				ISupportElementManager _extremeFlowFactorManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.ExtremeFlowFactorElementManager);
 				for (int _i = 0; _i < _count; _i++)
 				{
 					GVFExtremFlowSetting _effSetting = new GVFExtremFlowSetting();
@@ -407,7 +407,7 @@ namespace Syrofen.Calculations.Zendadex
 						// setup.
 						if (_effMethodType == 0)
 						{
-							_effSetting.SewerExtremFlowMethodType = SewerExtremFlowMethodType.UseConstant;
+							_effSetting.SewerExtremFlowMethodType = SewerExtremFlowMethodType.Constant;
 							_effSetting.Constant = (double)_effConstant.GetValue(_i);
 						}
 						else if (_effMethodType != null && EngineInput.DomainDataSet.Exists((int)_effMethodType))
@@ -417,7 +417,7 @@ namespace Syrofen.Calculations.Zendadex
 						}
 						else if (_effMethodType != null)
 						{
-							EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical,
+							EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.FatalError,
 							 (int)_extremeFlowSetupID, "DeletedExtremeFlowFactor", isValidating);
 						}
 					}
@@ -440,7 +440,7 @@ namespace Syrofen.Calculations.Zendadex
 		{
 			// The condition is true whenever the run mode is NormalFlow or PressureOnly; any other
 			// mode only makes sure UnitLoad and Pattern are not null.
-			if (options.SewerRunMode == SewerRunMode.NormalFlow || (options.SewerRunMode == SewerRunMode.PressureOnly && pressureOnly))
+			if (options.SewerRunMode == SewerRunMode.Steady || (options.SewerRunMode == SewerRunMode.EPS && pressureOnly))
 			{
 				IField _extremeFlowSetupField = CalculationOptionsManager.CalculationOptionsField("GVFPressureEngine_ExtremeFlowSetupID");
 				int? _extremeFlowSetupID = (int?)_extremeFlowSetupField.GetValue(CalculationOptionsID);
@@ -448,7 +448,7 @@ namespace Syrofen.Calculations.Zendadex
 				// The unit loads come from the element loads in the model, not from all defined
 				// unit loads, so unit loads that no element uses get no setting.
 				HmIDCollection _unitLoadIDs = GetUniqueUnitLoadIDs(pressureOnly);
-				ISupportElementManager _unitLoadManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoad);
+				ISupportElementManager _unitLoadManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoadElementManager);
 				if (_unitLoadIDs.Count > 0)
 				{
 					options.UnitLoad = new ArrayList();
@@ -460,7 +460,7 @@ namespace Syrofen.Calculations.Zendadex
 						return;
 					}
 
-					ISupportElementManager _extremeFlowSetupCollectionManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.ExtremeFlowSetupCollection);
+					ISupportElementManager _extremeFlowSetupCollectionManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.ExtremeFlowSetupElementManager);
 					// A setup id that points to a missing setup gives a warning and the defaults,
 					// not a failure.
 					if (!_extremeFlowSetupCollectionManager.Exists((int)_extremeFlowSetupID))
@@ -493,7 +493,7 @@ namespace Syrofen.Calculations.Zendadex
 					if (_uniqueIndices != null)
 					{
 						IList _factors = new ArrayList(_uniqueIndices.Count);
-						ISupportElementManager _effManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.ExtremeFlowFactor);
+						ISupportElementManager _effManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.ExtremeFlowFactorElementManager);
 						for (int _i = 0; _i < _uniqueIndices.Count; _i++)
 						{
 							int _location = _uniqueIndices[_i];
@@ -510,7 +510,7 @@ namespace Syrofen.Calculations.Zendadex
 								// type never set.
 								if (_effMethodValue is int && (int)_effMethodValue > 0 && !EngineInput.DomainDataSet.Exists((int)_effMethodValue))
 								{
-									EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical, (int)_extremeFlowSetupID, "DeletedExtremeFlowFactor", isValidating);
+									EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.FatalError, (int)_extremeFlowSetupID, "DeletedExtremeFlowFactor", isValidating);
 								}
 								else if (_effMethodValue is int && (int)_effMethodValue > 0)
 								{
@@ -520,7 +520,7 @@ namespace Syrofen.Calculations.Zendadex
 								}
 								else if (_effMethodValue is int && (int)_effMethodValue == 0)
 								{
-									_effSetting.SewerExtremFlowMethodType = SewerExtremFlowMethodType.UseConstant;
+									_effSetting.SewerExtremFlowMethodType = SewerExtremFlowMethodType.Constant;
 									_effSetting.Constant = ((IUnitizedField)_effConstant).GetDoubleValue(_location);
 								}
 							}
@@ -581,7 +581,7 @@ namespace Syrofen.Calculations.Zendadex
 		/// </summary>
 		private void LoadPatternSetup(GVFCalOptions options, bool isValidating)
 		{
-			if (options.SewerRunMode == SewerRunMode.PressureOnly)
+			if (options.SewerRunMode == SewerRunMode.EPS)
 			{
 				IField _patternSetupIDField = CalculationOptionsManager.CalculationOptionsField("GVFPressureEngine_PatternSetupID");
 				// The id is read before validation; it is cast only after
@@ -607,7 +607,7 @@ namespace Syrofen.Calculations.Zendadex
 				{
 					int _patternSetupID = (int)_patternSetupIDObject;
 
-					ISupportElementManager _patternSetupCollectionManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.PatternSetupCollection);
+					ISupportElementManager _patternSetupCollectionManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.PatternSetupElementManager);
 					IField _patternSetupCollectionList = _patternSetupCollectionManager.SupportElementField("PatternSetupCollection");
 					ICollectionFieldListManager _patternSetupCollection = (ICollectionFieldListManager)_patternSetupCollectionList.GetValue(_patternSetupID);
 
@@ -625,8 +625,8 @@ namespace Syrofen.Calculations.Zendadex
 					}
 					if (_uniqueIndices != null)
 					{
-						ISupportElementManager _unitLoadManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoad);
-						ISupportElementManager _patternManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.Pattern);
+						ISupportElementManager _unitLoadManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoadElementManager);
+						ISupportElementManager _patternManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.PatternElementManager);
 						options.UnitLoad = new ArrayList(_uniqueIndices.Count);
 						for (int _i = 0; _i < _uniqueIndices.Count; _i++)
 						{
@@ -641,7 +641,7 @@ namespace Syrofen.Calculations.Zendadex
 							// notification, and that unit load gets no setting.
 							if (_patternValue is int && !EngineInput.DomainDataSet.Exists((int)_patternValue))
 							{
-								EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical,
+								EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.FatalError,
 								 (int)_patternSetupID, "SWCPatternDeleted", isValidating);
 							}
 							else
@@ -681,7 +681,7 @@ namespace Syrofen.Calculations.Zendadex
 		/// </summary>
 		private void RefreshPatternSetup(ICollectionFieldListManager cflm, IField unitLoadIDField)
 		{
-			ISupportElementManager _unitLoadManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoad);
+			ISupportElementManager _unitLoadManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoadElementManager);
 			HmIDCollection _unitLoadIDs = _unitLoadManager.ElementIDs();
 			Hashtable _newUnitLoads = (Hashtable)unitLoadIDField.GetValues();
 			for (int i = 0; i < _unitLoadIDs.Count; i++)
@@ -703,8 +703,8 @@ namespace Syrofen.Calculations.Zendadex
 
 			return (ModelHasUnitDryWeatherLoadsForElementType(DomainElementType.SewerMain) ||
 				ModelHasUnitDryWeatherLoadsForElementType(DomainElementType.SewerNode)
-				|| ModelHasUnitDryWeatherLoadsForElementType(DomainElementType.SewerManhole)
-				|| ModelHasUnitDryWeatherLoadsForElementType(DomainElementType.PropertyConnection)
+				|| ModelHasUnitDryWeatherLoadsForElementType(DomainElementType.ManholeElementManager)
+				|| ModelHasUnitDryWeatherLoadsForElementType(DomainElementType.PropertyConnectionElementManager)
 				|| ModelHasUnitDryWeatherLoadsForElementType(DomainElementType.SewerInflowAndInfiltration)
 					);
 		}
@@ -717,7 +717,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				return false;
 			}
-			if (domType == DomainElementType.PropertyConnection)
+			if (domType == DomainElementType.PropertyConnectionElementManager)
 			{
 				return ModelHasPcsWithSanUnitLoads(_domainManager);
 			}
@@ -751,7 +751,7 @@ namespace Syrofen.Calculations.Zendadex
 				new FilterContextCollection());
 			IField _field = _cflm.Field("LoadDefinition");
 			FilterContextCollection _filter = new FilterContextCollection();
-			_filter.Add(_field, ComparisonOperator.Equals, 1);
+			_filter.Add(_field, ComparisonOperator.EqualTo, 1);
 			_cflm.Reload(new SortContextCollection(), _filter);
 			IField _elementID = _cflm.Field("ElementID");
 			object _value = _elementID.GetValue(0);
@@ -766,7 +766,7 @@ namespace Syrofen.Calculations.Zendadex
 		{
 			IField _patternSetupIDField = CalculationOptionsManager.CalculationOptionsField("GVFPressureEngine_PatternSetupID");
 			int? _patternSetupID = (int?)_patternSetupIDField.GetValue(CalculationOptionsID);
-			ISupportElementManager _patternSetupCollectionManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.PatternSetupCollection);
+			ISupportElementManager _patternSetupCollectionManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.PatternSetupElementManager);
 
 			if (((_patternSetupID == null) || (_patternSetupID == 0)))
 			{
@@ -804,7 +804,7 @@ namespace Syrofen.Calculations.Zendadex
 			HmIDCollection _unitLoadElementTypes = new HmIDCollection();
 			_unitLoadElementTypes.Add((int)DomainElementType.SewerMain);
 			_unitLoadElementTypes.Add((int)DomainElementType.SewerNode);
-			_unitLoadElementTypes.Add((int)DomainElementType.PropertyConnection);
+			_unitLoadElementTypes.Add((int)DomainElementType.PropertyConnectionElementManager);
 			_unitLoadElementTypes.Add((int)DomainElementType.WastewaterTreatmentNode);
 
 			HmIDCollection _uniqueIDs = new HmIDCollection();
@@ -849,7 +849,7 @@ namespace Syrofen.Calculations.Zendadex
 			_unitLoadElementTypes.Add((int)DomainElementType.WastewaterTreatmentNode);
 			_unitLoadElementTypes.Add((int)DomainElementType.SewerPump);
 			_unitLoadElementTypes.Add((int)DomainElementType.SewerWeir);
-			_unitLoadElementTypes.Add((int)DomainElementType.PropertyConnection);
+			_unitLoadElementTypes.Add((int)DomainElementType.PropertyConnectionElementManager);
 
 			_uniqueIDs = new HmIDCollection();
 			for (int idx = 0; idx < _unitLoadElementTypes.Count; idx++)
@@ -943,7 +943,7 @@ namespace Syrofen.Calculations.Zendadex
 						}
 					}
 				}
-				_temp = GetUniqueUnitLoadIDs((int)DomainElementType.SewerManhole);
+				_temp = GetUniqueUnitLoadIDs((int)DomainElementType.ManholeElementManager);
 				if (_temp != null && _temp.Count > 0)
 				{
 					foreach (int _id in _temp)
@@ -965,7 +965,7 @@ namespace Syrofen.Calculations.Zendadex
 						}
 					}
 				}
-				_temp = GetUniqueUnitLoadIDs((int)DomainElementType.PropertyConnection);
+				_temp = GetUniqueUnitLoadIDs((int)DomainElementType.PropertyConnectionElementManager);
 				if (_temp != null && _temp.Count > 0)
 				{
 					foreach (int _id in _temp)
@@ -981,7 +981,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				// The manhole result is overwritten right away, and the same element type is then
 				// read twice; duplicate ids are dropped, so the result is unchanged.
-				HmIDCollection _temp = GetUniqueUnitLoadIDs((int)DomainElementType.SewerManhole);
+				HmIDCollection _temp = GetUniqueUnitLoadIDs((int)DomainElementType.ManholeElementManager);
 				_temp = GetUniqueUnitLoadIDs((int)DomainElementType.SewerInflowAndInfiltration);
 				if (_temp != null && _temp.Count > 0)
 				{
@@ -1016,14 +1016,14 @@ namespace Syrofen.Calculations.Zendadex
 		{
 			IHmIDToObjectDictionary _returnDictionary = new HmIDToObjectHashtable();
 			HmIDCollection _uniqueIDs = new HmIDCollection();
-			if (elementTypeID == (int)DomainElementType.PropertyConnection)
+			if (elementTypeID == (int)DomainElementType.PropertyConnectionElementManager)
 			{
-				IDomainElementManager _pcManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.PropertyConnection);
+				IDomainElementManager _pcManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.PropertyConnectionElementManager);
 				IField _pcUnitLoadId = _pcManager.DomainElementField("PropertyConnectionSanitaryUnitLoadType_UnitLoadId",
 					"SanitaryLoading");
 				FilterContextCollection _pcActiveFilter = new FilterContextCollection(1);
 				// this value is for Not Equals Null
-				_pcActiveFilter.Add(new FilterContext(_pcUnitLoadId, ComparisonOperator.NotEquals, null));
+				_pcActiveFilter.Add(new FilterContext(_pcUnitLoadId, ComparisonOperator.NotEqualTo, null));
 				HmIDCollection _pcElementIdsToUse = (HmIDCollection)_pcManager.SelectElementIDs(new SortContextCollection(), _pcActiveFilter);
 				int[] _pcElementIds = _pcElementIdsToUse.ToArray();
 				foreach (int _id in _pcElementIds)
@@ -1049,7 +1049,7 @@ namespace Syrofen.Calculations.Zendadex
 					new FilterContextCollection());
 				IField _field = _cflm.Field("LoadDefinition");
 				FilterContextCollection _filter = new FilterContextCollection();
-				_filter.Add(_field, ComparisonOperator.Equals, 1);
+				_filter.Add(_field, ComparisonOperator.EqualTo, 1);
 				_cflm.Reload(new SortContextCollection(), _filter);
 				IField _elementID = _cflm.Field("ElementID");
 				IField _unitLoadID = _cflm.Field("SanitaryUnitLoadType_UnitSanitaryLoadId");
@@ -1082,7 +1082,7 @@ namespace Syrofen.Calculations.Zendadex
 		private HmIDCollection GetUniquePatternIDs(bool isSanitary, bool isValidating, int elementTypeID)
 		{
 
-			if (elementTypeID == (int)DomainElementType.PropertyConnection)
+			if (elementTypeID == (int)DomainElementType.PropertyConnectionElementManager)
 			{
 				IDomainElementManager _pcManager = EngineInput.DomainDataSet.DomainElementManager(elementTypeID);
 				IField _pcIsActive = _pcManager.DomainElementField("HMIActiveTopologyIsActive",
@@ -1091,7 +1091,7 @@ namespace Syrofen.Calculations.Zendadex
 					"SanitaryLoading");
 				FilterContextCollection _pcActiveFilter = new FilterContextCollection(1);
 				// this value is for Not Equals Null
-				_pcActiveFilter.Add(new FilterContext(_pcPatternID, ComparisonOperator.NotEquals, null));
+				_pcActiveFilter.Add(new FilterContext(_pcPatternID, ComparisonOperator.NotEqualTo, null));
 				HmIDCollection _pcElementIdsToUse = (HmIDCollection)_pcManager.SelectElementIDs(new SortContextCollection(), _pcActiveFilter);
 				int[] _pcElementIds = _pcElementIdsToUse.ToArray();
 
@@ -1106,7 +1106,7 @@ namespace Syrofen.Calculations.Zendadex
 					if (_patternID != null && _patternID is int && _patternID != DBNull.Value)
 					{
 						int _intPatternId = (int)_patternID;
-						if (EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.Pattern).Exists(_intPatternId))
+						if (EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.PatternElementManager).Exists(_intPatternId))
 						{
 							if (!_returnDictionary.Contains((int)_patternID))
 							{
@@ -1160,7 +1160,7 @@ namespace Syrofen.Calculations.Zendadex
 					_patternField = "InflowPatternType_InflowPattern";
 				}
 				FilterContextCollection _filter = new FilterContextCollection();
-				_filter.Add(_loadDefinitionField, ComparisonOperator.Equals, loadDefinition);
+				_filter.Add(_loadDefinitionField, ComparisonOperator.EqualTo, loadDefinition);
 				_cflm.Reload(new SortContextCollection(), _filter);
 				IField _elementID = _cflm.Field("ElementID");
 				IField _loadPatternIDField = _cflm.Field(_patternField);
@@ -1175,7 +1175,7 @@ namespace Syrofen.Calculations.Zendadex
 					if (_patternID != null && _patternID is int && _patternID != DBNull.Value)
 					{
 						int _intPatternId = (int)_patternID;
-						if (EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.Pattern).Exists(_intPatternId))
+						if (EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.PatternElementManager).Exists(_intPatternId))
 						{
 							if (!_returnDictionary.Contains((int)_patternID))
 							{
@@ -1202,7 +1202,7 @@ namespace Syrofen.Calculations.Zendadex
 							// not added in either case.
 							if ((bool)_isActiveField.GetValue((int)_value))
 							{
-								EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical,
+								EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.FatalError,
 								 (int)_value, MessageKeys.InvalidPatternAssociation.ToString(), String.Empty, new object[] { elementTypeString }, isValidating);
 							}
 						}
@@ -1235,7 +1235,7 @@ namespace Syrofen.Calculations.Zendadex
 			IField _unitLoadTypeField = unitLoadManager.SupportElementField("UnitSanitaryLoadType");
 			IField _unitLoadLabelField = unitLoadManager.ModelingElementField("Label");
 			IField _unitLoadValueField = unitLoadManager.SupportElementField("UnitSanitaryLoad_UnitLoad");
-			(_unitLoadValueField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.LiterPerSecond;
+			(_unitLoadValueField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.LitersPerSecond;
 			effSetting.UnitLoad = (_unitLoadValueField as IUnitizedField).GetDoubleValue(id);
 			int _unitLoadType = (int)_unitLoadTypeField.GetValue(id);
 			switch (_unitLoadType)
@@ -1297,13 +1297,13 @@ namespace Syrofen.Calculations.Zendadex
 						else
 						{
 							GVFExtremFlowSetting _tempUnitLoadEffSettings = new GVFExtremFlowSetting();
-							LoadUnitLoadData(_tempUnitLoadEffSettings, EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoad), effSetting.UnitLoadID);
+							LoadUnitLoadData(_tempUnitLoadEffSettings, EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoadElementManager), effSetting.UnitLoadID);
 							// A population-based factor needs a positive population equivalent on
 							// its unit load, or a critical notification is raised against the
 							// factor.
 							if (_tempUnitLoadEffSettings.PopulationEquivalent <= 0)
 							{
-								EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical,
+								EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.FatalError,
 								 id, "ExtremeFlowFactorUnitLoadDiscrepency", String.Empty, new object[0], isValidating);
 							}
 						}
@@ -1349,22 +1349,22 @@ namespace Syrofen.Calculations.Zendadex
 				case 1: // equation
 					if (_sourceType == 0) // flow based
 					{
-						effSetting.SewerExtremFlowMethodType = SewerExtremFlowMethodType.UseFlowBasedEquation;
+						effSetting.SewerExtremFlowMethodType = SewerExtremFlowMethodType.EquationBaseloadFactor;
 					}
 					else // population based
 					{
 						if (effSetting.SewerUniteLoadType == SewerUniteLoadType.UserDefined)
 						{
-							effSetting.SewerExtremFlowMethodType = SewerExtremFlowMethodType.UsePopulationBasedEquation;
+							effSetting.SewerExtremFlowMethodType = SewerExtremFlowMethodType.EquationPopulationFactor;
 						}
 						else
 						{
-							effSetting.SewerExtremFlowMethodType = SewerExtremFlowMethodType.UsePopulationBasedEquation;
+							effSetting.SewerExtremFlowMethodType = SewerExtremFlowMethodType.EquationPopulationFactor;
 							GVFExtremFlowSetting _tempUnitLoadEffSettings = new GVFExtremFlowSetting();
-							LoadUnitLoadData(_tempUnitLoadEffSettings, EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoad), effSetting.UnitLoadID);
+							LoadUnitLoadData(_tempUnitLoadEffSettings, EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoadElementManager), effSetting.UnitLoadID);
 							if (_tempUnitLoadEffSettings.PopulationEquivalent <= 0)
 							{
-								EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical,
+								EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.FatalError,
 								 id, "ExtremeFlowFactorUnitLoadDiscrepency", String.Empty, new object[0], isValidating);
 							}
 						}
@@ -1407,7 +1407,7 @@ namespace Syrofen.Calculations.Zendadex
 						Unit _flowUnit = UnitConversionManager.Current.UnitAt((_flowUnitIndex));
 						if (_flowUnit.Dimension != Dimension.Flow)
 						{
-							EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical,
+							EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.FatalError,
 							 id, "SWRCExtremeFlowFactorFlowUnitInvalid", isValidating);
 						}
 					}
@@ -1417,11 +1417,11 @@ namespace Syrofen.Calculations.Zendadex
 						UnitConversionManager.UnitIndex _unitIndex = (UnitConversionManager.UnitIndex)_unitField.GetValue(id);
 						// The population unit becomes a multiplier: 100 for Hundred, 1000 for
 						// Thousand, and 1 for any other unit.
-						if (_unitIndex == UnitConversionManager.UnitIndex.Hundred)
+						if (_unitIndex == UnitConversionManager.UnitIndex.HundredCapita)
 						{
 							effSetting.PopulationUnitIndex = 100;
 						}
-						else if (_unitIndex == UnitConversionManager.UnitIndex.Thousand)
+						else if (_unitIndex == UnitConversionManager.UnitIndex.ThousandCapita)
 						{
 							effSetting.PopulationUnitIndex = 1000;
 						}
@@ -1454,7 +1454,7 @@ namespace Syrofen.Calculations.Zendadex
 					double _constantVariableTimeStep = (double)_reportingTimeStepsConstant.GetValue(CalculationOptionsID);
 					if (_constantVariableTimeStep <= 0)
 					{
-						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical, CalculationOptionsID,
+						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.FatalError, CalculationOptionsID,
 							"SWRConstantReportingTimeStepNegative", isValidating);
 					}
 
@@ -1465,7 +1465,7 @@ namespace Syrofen.Calculations.Zendadex
 					{
 						IUnitizedField _hydrologyTimeStep = (IUnitizedField)CalculationOptionsManager.CalculationOptionsField("EpsType_HydrologicTimeStep");
 						EngineDataReader.StandardValidation.CreateUserNotification(
-							NotificationLevel.Critical,
+							NotificationLevel.FatalError,
 							CalculationOptionsID,
 							MessageKeys.TimeSeriesInvalidReportingTimeHydrologyTime.ToString(),
 							String.Empty,
@@ -1526,7 +1526,7 @@ namespace Syrofen.Calculations.Zendadex
 							// value; every row's reporting step is checked either way.
 							if (i > 0 && firstTimeInHours % Unit.Seconds.ConvertFrom(options.HydrologyTimeStep, Unit.Hours) > 0.0)
 							{
-								EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical, CalculationOptionsID,
+								EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.FatalError, CalculationOptionsID,
 							   MessageKeys.ExtendedTimeSeriesInvalidDurationTime.ToString(), String.Empty,
 								  new object[] { _d1, options.HydrologyTimeStep }, isValidating,
 							   new Unit[] { Unit.Hours, Unit.Hours },
@@ -1534,7 +1534,7 @@ namespace Syrofen.Calculations.Zendadex
 							}
 							if (secondTimeInHours % Unit.Seconds.ConvertFrom(options.HydrologyTimeStep, Unit.Hours) > 0.0)
 							{
-								EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical, CalculationOptionsID,
+								EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.FatalError, CalculationOptionsID,
 								   MessageKeys.TimeSeriesInvalidReportingTimeHydrologyTime.ToString(), String.Empty,
 								   new object[] { _d2, options.HydrologyTimeStep }, isValidating,
 								   new Unit[] { Unit.Hours, Unit.Hours },
@@ -1575,7 +1575,7 @@ namespace Syrofen.Calculations.Zendadex
 			ICollectionFieldListManager _curve = (ICollectionFieldListManager)_bendLossCurveField.GetValue(CalculationOptionsID);
 			options.AASHTOBendData = new ArrayList(_curve.Count);
 			IUnitizedField _bendAngle = _curve.Field("BendAngleBendLossCurve_BendAngle") as IUnitizedField;
-			_bendAngle.WorkingUnitIndex = UnitConversionManager.UnitIndex.Degrees;
+			_bendAngle.WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleDegrees;
 			IUnitizedField _bendLoss = _curve.Field("BendAngleBendLossCurve_BendLossCoefficient") as IUnitizedField;
 
 			for (int i = 0; i < _curve.Count; i++)
@@ -1591,8 +1591,8 @@ namespace Syrofen.Calculations.Zendadex
 		/// </summary>
 		private void FixExtremeFlowSetup2(int extremeFlowSetupID, bool isValidating)
 		{
-			HmIDCollection _unitLoadIDs = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoad).ElementIDs();
-			ISupportElementManager _extremeFlowSetupCollectionManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.ExtremeFlowSetupCollection);
+			HmIDCollection _unitLoadIDs = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoadElementManager).ElementIDs();
+			ISupportElementManager _extremeFlowSetupCollectionManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.ExtremeFlowSetupElementManager);
 			IEditField _extremeFlowSetupCollectionList = _extremeFlowSetupCollectionManager.SupportElementField("ExtremeFlowSetupCollection") as IEditField;
 			ICollectionFieldListManager _extremeFlowSetupCollection = (ICollectionFieldListManager)((IField)_extremeFlowSetupCollectionList).GetValue(extremeFlowSetupID);
 
@@ -1617,7 +1617,7 @@ namespace Syrofen.Calculations.Zendadex
 		{
 			string unitLoadName = ((IDomainDataSetSearch)EngineInput.DomainDataSet).GetLabel(rowGroups[0].First().UnitLoadID.Value);
 
-			EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical,
+			EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.FatalError,
 			 setupID, "SWRCEffSetupContainsDuplicates",
 			  string.Empty, new object[] { unitLoadName }, isValidating);
 

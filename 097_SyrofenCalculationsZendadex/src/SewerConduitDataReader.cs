@@ -19,6 +19,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Syrofen.Calculations.Support;
 using System.Globalization;
+using HeadwallNetworkBoundaryType = Syrofen.NetworkBuilder.HeadwallNetworkConnectionType;
 
 namespace Syrofen.Calculations.Zendadex
 {
@@ -425,7 +426,7 @@ namespace Syrofen.Calculations.Zendadex
                 IFrictionMethod mannings;
                 IHmIDToDoubleDictionary mapConduitRoughness;
 
-                ReadRoughnessData(out mapConduitRoughness, out mannings, DomainElementType.Conduit);
+                ReadRoughnessData(out mapConduitRoughness, out mannings, DomainElementType.ConduitElementManager);
 
                 IDictionary mapControls = new Hashtable();
                 IHmIDToDoubleDictionary mapScaledLengths;
@@ -434,7 +435,7 @@ namespace Syrofen.Calculations.Zendadex
                 InitializeConduitInfiltrationDataReader();
 
                 IField fieldConduitThickness = EngineInput.DomainDataSet.FieldManager.DomainElementField("ConduitThickness",
-                    (int)AlternativeType.Physical, (int)DomainElementType.Conduit);
+                    (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager);
                 IDictionary mapConduitThickness = fieldConduitThickness.GetValues();
 
                 ((ISewerEngineDataLoader)(EngineDataReader)).Progress = MathLibrary.ComputePercentage(collectionIDs.Count, collectionIDs.Count);
@@ -518,7 +519,7 @@ namespace Syrofen.Calculations.Zendadex
                         // skips the link.
                         if (IsDivertedLinkMap.Contains(conduitID) && (bool)IsDivertedLinkMap[conduitID])
                         {
-                            if (DiversionTypeEnum(conduitID) != DiversionType.Manual && DiversionTypeEnum(conduitID) != DiversionType.ManualRatingCurve)
+                            if (DiversionTypeEnum(conduitID) != DiversionType.ManualRatingCurve && DiversionTypeEnum(conduitID) != DiversionType.ManualRatingCurve)
                             {
                                 // this conduit cannot be a diversion
                                 ConduitValidater.CreateUserNotification(NotificationLevel.Error, conduitID,
@@ -529,7 +530,7 @@ namespace Syrofen.Calculations.Zendadex
                             link.IsDiversion = true;
 
                             int startNodeModelingEleTypeId = EngineInput.DomainDataSet.DomainElementTypeID((int)StartNodeIDMap[conduitID]);
-                            if (startNodeModelingEleTypeId == (int)DomainElementType.WetWell)
+                            if (startNodeModelingEleTypeId == (int)DomainElementType.WetWellElementManager)
                             {
                                 EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error, conduitID,
                                     "DiversionFromWetWellNotValid", isValidating);
@@ -558,14 +559,14 @@ namespace Syrofen.Calculations.Zendadex
 
                             // Outfall, headwall and pond stop nodes get the downstream-outlet
                             // check. A pond start node gets the same check.
-                            if (EngineInput.DomainDataSet.DomainElementTypeID(modelStopNodeId) == (int)DomainElementType.Outfall ||
+                            if (EngineInput.DomainDataSet.DomainElementTypeID(modelStopNodeId) == (int)DomainElementType.OutfallElementManager ||
                                 EngineInput.DomainDataSet.DomainElementTypeID(modelStopNodeId) == (int)DomainElementType.Headwall || 
-                                EngineInput.DomainDataSet.DomainElementTypeID(modelStopNodeId) == (int)DomainElementType.Pond)
+                                EngineInput.DomainDataSet.DomainElementTypeID(modelStopNodeId) == (int)DomainElementType.PondElementManager)
                             {
                                 ValidateDiversionToDownstreamOutlet(conduitID, modelStopNodeId, isValidating);
                             }
 
-                            if (EngineInput.DomainDataSet.DomainElementTypeID(modelStartNodeId) == (int)DomainElementType.Pond)
+                            if (EngineInput.DomainDataSet.DomainElementTypeID(modelStartNodeId) == (int)DomainElementType.PondElementManager)
                             {
                                 ValidateDiversionToDownstreamOutlet(conduitID, modelStartNodeId, isValidating);
                             }
@@ -606,9 +607,9 @@ namespace Syrofen.Calculations.Zendadex
                                     break;
                                 }
 
-                            case ConduitTypeEnum.Catlog:
+                            case ConduitTypeEnum.CatalogConduit:
                                 {
-                                    ReadCatalogConduit(conduitID, ConduitShapeMap, ref link, DomainElementType.Conduit, mannings, isValidating);
+                                    ReadCatalogConduit(conduitID, ConduitShapeMap, ref link, DomainElementType.ConduitElementManager, mannings, isValidating);
                                     addLoss = false;
                                     if (link.ConduitSection != null)
                                     {
@@ -679,12 +680,12 @@ namespace Syrofen.Calculations.Zendadex
                                     // Cross-section nodes only raise an informational message
                                     // here. The invert is still taken through
                                     // GetConduitInvertAtNode below.
-                                    case DomainElementType.CrossSectionNode:
+                                    case DomainElementType.CrossSectionNodeElementManager:
                                         {
                                             bool hasXSBnodeExist = (bool)((ICrossSectionDataReader)EngineDataReader.ManholeDataReader).HasCrossSectionMap[modelStartNodeId];
                                             if (hasXSBnodeExist)
                                             {
-                                                ConduitValidater.CreateUserNotification(NotificationLevel.Message, conduitID,
+                                                ConduitValidater.CreateUserNotification(NotificationLevel.Information, conduitID,
                                                     MessageKeys.ConduitConnectedWithDropMaholeWithXsbndoeSupportedWarningMsg.ToString(), isValidating);
                                             }
                                         }
@@ -704,7 +705,7 @@ namespace Syrofen.Calculations.Zendadex
                                         bool hasXSHeadwallExist = (bool)((IHeadwallCrossSectionDataReader)EngineDataReader.ManholeDataReader).HeadwallHasCrossSectionMap[modelStartNodeId];
                                         if (hasXSHeadwallExist)
                                         {
-                                            ConduitValidater.CreateUserNotification(NotificationLevel.Message, conduitID,
+                                            ConduitValidater.CreateUserNotification(NotificationLevel.Information, conduitID,
                                                 MessageKeys.ConduitConnectedWithDropMaholeWithXsbndoeSupportedWarningMsg.ToString(), isValidating);
 
                                             int crossSectionTypeEnum = (int)((IHeadwallCrossSectionDataReader)EngineDataReader.ManholeDataReader).HeadwallCrossSectionTypeMap[modelStartNodeId];
@@ -714,7 +715,7 @@ namespace Syrofen.Calculations.Zendadex
                                             gvfConduitUpstreamHw.HmiID = conduitID;
                                             gvfConduitUpstreamHw.StartNodeID = modelStartNodeId;
                                             gvfConduitUpstreamHw.StopNodeID = modelStopNodeId;
-                                            if (crossSectionTypeEnum == (int)BoundaryNodeSectionType.UserDefinedSection)
+                                            if (crossSectionTypeEnum == (int)ConduitTypeEnum.UserDefined)
                                             {
                                                 ReadUserDefinedCrossSectionShape(ref gvfConduitUpstreamHw, isValidating);
                                             }
@@ -809,12 +810,12 @@ namespace Syrofen.Calculations.Zendadex
                                 // that other end is a pond or headwall whose upstream pond is
                                 // active, the link is reported as looped and skipped.
                                 if (link.StartNodeID > 0 &&
-                                   EngineInput.DomainDataSet.DomainElementTypeID(link.StartNodeID) == (int)DomainElementType.DroppJunction)
+                                   EngineInput.DomainDataSet.DomainElementTypeID(link.StartNodeID) == (int)DomainElementType.DropManhole)
                                 {
                                     dropMhId = link.StopNodeID;
                                 }
                                 else if (link.StopNodeID > 0 &&
-                                    EngineInput.DomainDataSet.DomainElementTypeID(link.StopNodeID) == (int)DomainElementType.DroppJunction)
+                                    EngineInput.DomainDataSet.DomainElementTypeID(link.StopNodeID) == (int)DomainElementType.DropManhole)
                                 {
                                     dropMhId = link.StartNodeID;
                                 }
@@ -829,7 +830,7 @@ namespace Syrofen.Calculations.Zendadex
                                         dropMHEleId = ModelingElementManager.DomainDataSet.DomainElementTypeID(dropMhId);
                                     }	
                                     
-                                    if((dropMHEleId == (int)DomainElementType.Pond) || (dropMHEleId == (int)DomainElementType.Headwall))
+                                    if((dropMHEleId == (int)DomainElementType.PondElementManager) || (dropMHEleId == (int)DomainElementType.Headwall))
                                     {
                                         IField fieldUpstreamLink = ModelingElementManager.DomainDataSet.DomainElementManager(dropMHEleId).DomainElementField("Physical_UpstreamPondID", "Physical");
                                         IField fieldActivePond = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology", "Pond");
@@ -898,10 +899,10 @@ namespace Syrofen.Calculations.Zendadex
                                 {
                                     switch (link.ConduitShape)
                                     {
-                                        case ConduitShapeEnum.Circular:
+                                        case ConduitShapeEnum.CircularConduitType:
                                         case ConduitShapeEnum.Elliptical:
-                                        case ConduitShapeEnum.Rectangular:
-                                        case ConduitShapeEnum.ArchedCulvert:
+                                        case ConduitShapeEnum.BoxConduitType:
+                                        case ConduitShapeEnum.PipeArchConduitType:
                                         case ConduitShapeEnum.UniformOblong:
                                             {
                                                 int profileMethod = profileMethodCalOption();
@@ -930,7 +931,7 @@ namespace Syrofen.Calculations.Zendadex
                                     // upstream headwall. A missing or non-integer reference is
                                     // reported the same way as a non-positive Ke. When the start
                                     // node is not a headwall, Ke is left unset.
-                                    if ((int)CulvertHeadwallDefTypeMap[conduitID] == (int)BoundaryNodeDefinitionType.FromCatalogOrChild)
+                                    if ((int)CulvertHeadwallDefTypeMap[conduitID] == (int)ConduitTypeEnum.CatalogConduit)
                                     {
                                         // is upstream node a headwall...
                                         if (EngineInput.DomainDataSet.DomainElementTypeID(link.StartNodeID) == (int)DomainElementType.Headwall)
@@ -999,7 +1000,7 @@ namespace Syrofen.Calculations.Zendadex
                                 if (hasStartControl)
                                 {
                                     IField fieldStartControl = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField("Physical_StartControlStructureID",
-                                        (int)AlternativeType.Physical, (int)DomainElementType.Conduit);
+                                        (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager);
                                     object value = fieldStartControl.GetValue(link.HmiID);
                                     if (value != null)
                                     {
@@ -1024,7 +1025,7 @@ namespace Syrofen.Calculations.Zendadex
                                 if (hasStopControl)
                                 {
                                     IField fieldStopControl = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField("Physical_StopControlStructure",
-                                        (int)AlternativeType.Physical, (int)DomainElementType.Conduit);
+                                        (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager);
                                     object value = fieldStopControl.GetValue(link.HmiID);
                                     if (value != null)
                                     {
@@ -1241,12 +1242,12 @@ namespace Syrofen.Calculations.Zendadex
             DomainElementType type = (DomainElementType)EngineInput.DomainDataSet.DomainElementTypeID(id);
             switch (type)
             {
-                case DomainElementType.CatchBasin:
+                case DomainElementType.CatchBasinElementManager:
                     {
                         return ((SewerManholeDataReader)EngineDataReader.ManholeDataReader).CatchBasinInvertMap[id];
                     }
 
-                case DomainElementType.WetWell:
+                case DomainElementType.WetWellElementManager:
                     {
                         SewerWetWellDataReader wwDataReader = (SewerWetWellDataReader)((SewerEngineDataLoader)EngineDataReader).WetWellDataReader;
 
@@ -1265,7 +1266,7 @@ namespace Syrofen.Calculations.Zendadex
                         return invert;
                     }
 
-                case DomainElementType.CrossSectionNode:
+                case DomainElementType.CrossSectionNodeElementManager:
                     {
                         return (double)((SewerManholeDataReader)EngineDataReader.ManholeDataReader).CrossSectionInvertMap[id];
                     }
@@ -1328,7 +1329,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_mapLocalDesignPercentFull == null)
                 {
                     m_mapLocalDesignPercentFull = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues("Design_LocalDesignPercentFull",
-                        UnitConversionManager.UnitIndex.SewerDesignPercent);
+                        UnitConversionManager.UnitIndex.PercentPercent);
                 }
                 return m_mapLocalDesignPercentFull;
             }
@@ -1434,7 +1435,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_mapLocalMaxRiseMap == null)
                 {
                     m_mapLocalMaxRiseMap = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues("Design_LocalMaxRise",
-                        UnitConversionManager.UnitIndex.Length);
+                        UnitConversionManager.UnitIndex.Feet);
                 }
                 return m_mapLocalMaxRiseMap;
             }
@@ -1450,7 +1451,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_mapLocalMinVelocityMap == null)
                 {
                     m_mapLocalMinVelocityMap = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues("Design_LocalMinVelocity",
-                        UnitConversionManager.UnitIndex.LinearVelocity);
+                        UnitConversionManager.UnitIndex.VelocityFeetPerSecond);
                 }
                 return m_mapLocalMinVelocityMap;
             }
@@ -1466,7 +1467,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_mapLocalMaxVelocityMap == null)
                 {
                     m_mapLocalMaxVelocityMap = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues("Design_LocalMaxVelocity",
-                        UnitConversionManager.UnitIndex.LinearVelocity);
+                        UnitConversionManager.UnitIndex.VelocityFeetPerSecond);
                 }
                 return m_mapLocalMaxVelocityMap;
             }
@@ -1482,7 +1483,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_mapLocalMinCoverMap == null)
                 {
                     m_mapLocalMinCoverMap = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues("Design_LocalMinCover",
-                        UnitConversionManager.UnitIndex.Length);
+                        UnitConversionManager.UnitIndex.Feet);
                 }
                 return m_mapLocalMinCoverMap;
             }
@@ -1498,7 +1499,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_mapLocalMaxCoverMap == null)
                 {
                     m_mapLocalMaxCoverMap = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues("Design_LocalMaxCover",
-                        UnitConversionManager.UnitIndex.Length);
+                        UnitConversionManager.UnitIndex.Feet);
                 }
                 return m_mapLocalMaxCoverMap;
             }
@@ -1514,7 +1515,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_mapLocalMinSlopeMap == null)
                 {
                     m_mapLocalMinSlopeMap = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues("Design_LocalMinSlope",
-                        UnitConversionManager.UnitIndex.LinearSlope);
+                        UnitConversionManager.UnitIndex.FootPerFoot);
                 }
                 return m_mapLocalMinSlopeMap;
             }
@@ -1530,7 +1531,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_mapLocalMaxSlopeMap == null)
                 {
                     m_mapLocalMaxSlopeMap = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues("Design_LocalMaxSlope",
-                        UnitConversionManager.UnitIndex.LinearSlope);
+                        UnitConversionManager.UnitIndex.FootPerFoot);
                 }
                 return m_mapLocalMaxSlopeMap;
             }
@@ -1631,22 +1632,22 @@ namespace Syrofen.Calculations.Zendadex
             // false.
             switch (controlStructure)
             {
-                case CsControlStructureEnum.Orifice:
+                case CsControlStructureEnum.CsOrificeStructureType:
                     return ReadConduitOrificeControl(field, controlID, conduit, isStartControl, isValidating);
 
-                case CsControlStructureEnum.Weir:
+                case CsControlStructureEnum.CsWeirStructureType:
                     return ReadConduitWeirControl(field, controlID, conduit, isStartControl, isValidating);
 
-                case CsControlStructureEnum.OutletRatingCurve:
+                case CsControlStructureEnum.CsOutletRatingCurveType:
                     return ReadConduitOutletRatingCurveControl(field, controlID, conduit, isStartControl, isValidating);
 
                 case CsControlStructureEnum.USEquationControlFunction:
                     // Equation controls keep their unit system so that the coefficient can be
                     // converted to US flow units later.
-                    return ReadConduitControlFunction(field, controlID, UnitConversionManager.UnitSystemIndex.US, conduit, isStartControl, isValidating);
+                    return ReadConduitControlFunction(field, controlID, UnitConversionManager.UnitSystemIndex.UsCustomary, conduit, isStartControl, isValidating);
 
                 case CsControlStructureEnum.SIEquationControlFunction:
-                    return ReadConduitControlFunction(field, controlID, UnitConversionManager.UnitSystemIndex.SI, conduit, isStartControl, isValidating);
+                    return ReadConduitControlFunction(field, controlID, UnitConversionManager.UnitSystemIndex.Si, conduit, isStartControl, isValidating);
 
                 default:
                     return null;
@@ -1693,14 +1694,14 @@ namespace Syrofen.Calculations.Zendadex
             IField fieldOrificeShape = field("CsOrificeShape");
             CsOrificeShapeEnum orificeShape = (CsOrificeShapeEnum)fieldOrificeShape.GetValue(structID);
             // Every shape other than circular is read as rectangular.
-            if (orificeShape == CsOrificeShapeEnum.Circular)
+            if (orificeShape == CsOrificeShapeEnum.CsCircleOrificeType)
             {
-                control.ControlType = ControlType.OrificeCircular;
+                control.ControlType = ControlType.OrificeCir;
 
                 // The working unit is set to Length before reading so that the value comes back in
                 // length units.
                 IField fieldCircularOriDiameter = field("CsCircleOrificeType_CsOrificeDiameter");
-                ((IUnitizedField)fieldCircularOriDiameter).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+                ((IUnitizedField)fieldCircularOriDiameter).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                 double diameter = (double)(fieldCircularOriDiameter.GetValue(structID));
                 if (diameter < SMALLVALUE2)
                 {
@@ -1717,10 +1718,10 @@ namespace Syrofen.Calculations.Zendadex
             }
             else
             {
-                control.ControlType = ControlType.OrificeRectangular;
+                control.ControlType = ControlType.OrificeRec;
 
                 IField fieldRecOriWidth = field("CsRectangleOrificeType_CsOrificeWidth");
-                ((IUnitizedField)fieldRecOriWidth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+                ((IUnitizedField)fieldRecOriWidth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                 double width = (double)fieldRecOriWidth.GetValue(structID);
                 if (width < SMALLVALUE2)
                 {
@@ -1734,7 +1735,7 @@ namespace Syrofen.Calculations.Zendadex
                 }
 
                 IField fieldRecOriHei = field("CsRectangleOrificeType_CsOrificeHeight");
-                ((IUnitizedField)fieldRecOriHei).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+                ((IUnitizedField)fieldRecOriHei).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                 double height = (double)fieldRecOriHei.GetValue(structID);
                 if (height < SMALLVALUE2)
                 {
@@ -1786,7 +1787,7 @@ namespace Syrofen.Calculations.Zendadex
         private double ReadCrestElevation(Func<string, IField> field, int structID)
         {
             IField pcIFieldCrestElevation = field("ControlStructureElement_CsCrestElevation");
-            ((IUnitizedField)pcIFieldCrestElevation).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+            ((IUnitizedField)pcIFieldCrestElevation).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             return (double)pcIFieldCrestElevation.GetValue(structID);
         }
 
@@ -1815,7 +1816,7 @@ namespace Syrofen.Calculations.Zendadex
 
             // read value common value: Top Elevation
             IField fieldTopEle = field("CsWeirStructureType_CsTopElevation");
-            ((IUnitizedField)fieldTopEle).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+            ((IUnitizedField)fieldTopEle).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             double topEle = (double)fieldTopEle.GetValue(structID);
             control.TopElevation = topEle;
             // The top must be at least 0.01 above the crest. Example: crest 10.00 with top 10.005
@@ -1836,9 +1837,9 @@ namespace Syrofen.Calculations.Zendadex
             CsStructureWeirTypeEnum weirType = (CsStructureWeirTypeEnum)fieldWeirType.GetValue(structID);
             switch (weirType)
             {
-                case CsStructureWeirTypeEnum.Rectangular:
+                case CsStructureWeirTypeEnum.CsTransverseWeirType:
                     {
-                        control.ControlType = ControlType.WeirNormal;
+                        control.ControlType = ControlType.WeirRec;
 
                         IField fieldRecCoe = field("CsNumberOfContractions");
                         int abutments = (int)fieldRecCoe.GetValue(structID);
@@ -1856,7 +1857,7 @@ namespace Syrofen.Calculations.Zendadex
                         control.NumContractions = abutments;
 
                         IField fieldRecWeirLength = field("CsWeirStructureType_CsWeirLength");
-                        ((IUnitizedField)fieldRecWeirLength).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+                        ((IUnitizedField)fieldRecWeirLength).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                         double weirLength = (double)fieldRecWeirLength.GetValue(structID);
                         if (weirLength < SMALLVALUE2)
                         {
@@ -1871,7 +1872,7 @@ namespace Syrofen.Calculations.Zendadex
                     }
                     break;
 
-                case CsStructureWeirTypeEnum.Side:
+                case CsStructureWeirTypeEnum.CsSideFlowWeirType:
                     {
                         control.ControlType = ControlType.WeirSide;
 
@@ -1896,12 +1897,12 @@ namespace Syrofen.Calculations.Zendadex
                     }
                     break;
 
-                case CsStructureWeirTypeEnum.VNotch:
+                case CsStructureWeirTypeEnum.CsVNotchWeirType:
                     {
-                        control.ControlType = ControlType.WeirVNotch;
+                        control.ControlType = ControlType.WeirVnotch;
 
                         IField fieldNotAngle = field("CsVNotchWeirType_WeirAngle");
-                        ((IUnitizedField)fieldNotAngle).WorkingUnitIndex = UnitConversionManager.UnitIndex.Angle;
+                        ((IUnitizedField)fieldNotAngle).WorkingUnitIndex = UnitConversionManager.UnitIndex.AngleDegrees;
                         double notchAngle = (double)fieldNotAngle.GetValue(structID);
 
                         commonWeirCoe = (IUnitizedField)field("CsVNotchWeirType_WeirCoefficient");
@@ -1920,9 +1921,9 @@ namespace Syrofen.Calculations.Zendadex
                     }
                     break;
 
-                case CsStructureWeirTypeEnum.Trapezoidal:
+                case CsStructureWeirTypeEnum.CsTrapezoidalWeirType:
                     {
-                        control.ControlType = ControlType.WeirTrapezoidal;
+                        control.ControlType = ControlType.WeirTrap;
 
                         IUnitizedField fieldTrapezoDischarge = (IUnitizedField)field("CsTrapezoidalWeirType_WeirEndCoefficient");
                         double trapezoDisCoe = fieldTrapezoDischarge.GetDoubleValue(structID);
@@ -1955,7 +1956,7 @@ namespace Syrofen.Calculations.Zendadex
                         control.NumContractions = abutments;
 
                         IField fieldWidth = field("CsWeirStructureType_CsWeirLength");
-                        ((IUnitizedField)fieldWidth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+                        ((IUnitizedField)fieldWidth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                         double weirLength = (double)fieldWidth.GetValue(structID);
                         if (weirLength < SMALLVALUE2)
                         {
@@ -1969,7 +1970,7 @@ namespace Syrofen.Calculations.Zendadex
                         control.WeirLength = weirLength;
 
                         IUnitizedField fieldTrapeSideSlope = (IUnitizedField)field("CsTrapezoidalWeirType_TrapSideSlope");
-                        fieldTrapeSideSlope.WorkingUnitIndex = UnitConversionManager.UnitIndex.HorizontalVerticalDelta;
+                        fieldTrapeSideSlope.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootHorizontalPerFootVertical;
                         double pdTrapSide = fieldTrapeSideSlope.GetDoubleValue(structID);
                         if (pdTrapSide < -SMALLVALUE2)
                         {
@@ -2038,9 +2039,9 @@ namespace Syrofen.Calculations.Zendadex
             if (((IListManager)collectionOutletRatingCurve).Count > 1)
             {
                 IUnitizedField fieldCurveDepth = (IUnitizedField)collectionOutletRatingCurve.Field("OutletRatingCurve_CsDepth");
-                fieldCurveDepth.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+                fieldCurveDepth.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                 IUnitizedField fieldCurveFlow = (IUnitizedField)collectionOutletRatingCurve.Field("OutletRatingCurve_CsDischarge");
-                fieldCurveFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.StormSewerFlow;
+                fieldCurveFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
 
                 List<Point> table = new List<Point>(((IListManager)collectionOutletRatingCurve).Count);
 
@@ -2100,7 +2101,7 @@ namespace Syrofen.Calculations.Zendadex
                 }
 
                 GVFControl control = new GVFControl();
-                control.ControlType = ControlType.DepthFlow;
+                control.ControlType = ControlType.DepthFlowTable;
                 control.DepthFlowTable = table;
                 control.CrestElevation = crestElev;
 
@@ -2133,7 +2134,7 @@ namespace Syrofen.Calculations.Zendadex
                 GVFConduit conduit, bool hasStartControl, bool isValidating)
         {
             GVFControl control = new GVFControl();
-            control.ControlType = ControlType.Exponent;
+            control.ControlType = ControlType.Function;
 
             // read crest elevation
             control.CrestElevation = ReadCrestElevation(field, structID);
@@ -2168,14 +2169,14 @@ namespace Syrofen.Calculations.Zendadex
             }
 
             UnitConversionManager.UnitIndex flowUnitIndex = (UnitConversionManager.UnitIndex)field(
-                    (functionUnitSystem == UnitConversionManager.UnitSystemIndex.SI) ?
+                    (functionUnitSystem == UnitConversionManager.UnitSystemIndex.Si) ?
                     "ControlFunctionSIFlowUnit" : 
                     "ControlFunctionUSFlowUnit").GetValue(structID);
 
             // The coefficient is converted from the function's own unit system and flow unit into
             // US storm sewer flow. The exponent is passed in because the conversion depends on it.
-            SwmmInputCalculator.ConvertOutletFunctionUnits(functionUnitSystem, flowUnitIndex, UnitConversionManager.UnitSystemIndex.US,
-                UnitConversionManager.UnitIndex.StormSewerFlow, ref coe, exp);
+            SwmmInputCalculator.ConvertOutletFunctionUnits(functionUnitSystem, flowUnitIndex, UnitConversionManager.UnitSystemIndex.UsCustomary,
+                UnitConversionManager.UnitIndex.CFS, ref coe, exp);
                 
             control.FuncCoe = coe;
             control.FuncExp = exp;
@@ -2229,7 +2230,7 @@ namespace Syrofen.Calculations.Zendadex
         {
             double dContractionLossCoe = 0.0;
             IField fieldContrCoe = GetAlternativeField("Headloss_ContractionLossCoefficient",
-                (int)AlternativeType.HeadLossData, (int)DomainElementType.Conduit);
+                (int)AlternativeType.HeadlossAlternative, (int)DomainElementType.ConduitElementManager);
             dContractionLossCoe = (double)fieldContrCoe.GetValue(conduitId);
             if (dContractionLossCoe > 0.0)
             {
@@ -2240,7 +2241,7 @@ namespace Syrofen.Calculations.Zendadex
 
             double dExpansionLossCoe = 0.0;
             IField fieldExpaCoe = GetAlternativeField("Headloss_ExpansionLossCoefficient",
-                (int)AlternativeType.HeadLossData, (int)DomainElementType.Conduit);
+                (int)AlternativeType.HeadlossAlternative, (int)DomainElementType.ConduitElementManager);
             dExpansionLossCoe = (double)fieldExpaCoe.GetValue(conduitId);
             if (dExpansionLossCoe > 0.0)
             {
@@ -2251,7 +2252,7 @@ namespace Syrofen.Calculations.Zendadex
 
             double dEntranceLossCoe = 0.0;
             IField fieldEnteCoe = GetAlternativeField("Headloss_EntranceLossCoefficient",
-                (int)AlternativeType.HeadLossData, (int)DomainElementType.Conduit);
+                (int)AlternativeType.HeadlossAlternative, (int)DomainElementType.ConduitElementManager);
             dEntranceLossCoe = (double)fieldEnteCoe.GetValue(conduitId);
             if (dEntranceLossCoe > 0.0)
             {
@@ -2262,7 +2263,7 @@ namespace Syrofen.Calculations.Zendadex
 
             double dExitLossCoe = 0.0;
             IField fieldExitCoe = GetAlternativeField("Headloss_ExitLossCoefficient",
-                (int)AlternativeType.HeadLossData, (int)DomainElementType.Conduit);
+                (int)AlternativeType.HeadlossAlternative, (int)DomainElementType.ConduitElementManager);
             dExitLossCoe = (double)fieldExitCoe.GetValue(conduitId);
             if (dExitLossCoe > 0.0)
             {
@@ -2291,16 +2292,16 @@ namespace Syrofen.Calculations.Zendadex
                     int conduitShape = (int)fieldConduitShape.GetValue(id);
                     switch (conduitShape)
                     {
-                        case (int)ConduitShapeEnum.OpenChannel:
-                        case (int)ConduitShapeEnum.OpenTriangle:
-                        case (int)ConduitShapeEnum.OpenParabolic:
-                        case (int)ConduitShapeEnum.OpenTrapezoidal:
+                        case (int)ConduitShapeEnum.IrregularChannel:
+                        case (int)ConduitShapeEnum.TriangularChannelType:
+                        case (int)ConduitShapeEnum.ParabolicChannelType:
+                        case (int)ConduitShapeEnum.TrapezoidalConduitType:
                             return true;
                     }
 
                     break;
 
-                case ConduitTypeEnum.Catlog:
+                case ConduitTypeEnum.CatalogConduit:
                     IField fieldCatalogConduitID = this.DomainElementManager.DomainElementField("CatalogPipeType_CatalogPipeID", "Physical");
                     object value = fieldCatalogConduitID.GetValue(id);
                     if (value != null && value is int)
@@ -2309,9 +2310,9 @@ namespace Syrofen.Calculations.Zendadex
                         ISupportElementManager supportElementManager = EngineInput.DomainDataSet.SupportElementManager(106);
                         IField fieldExcavationShape = supportElementManager.SupportElementField("CatalogConduitShape");
                         CatalogConduitShapeEnum excSha = (CatalogConduitShapeEnum)fieldExcavationShape.GetValue(catalogConduitId);
-                        if (excSha == CatalogConduitShapeEnum.OpenTriangle ||
-                            excSha == CatalogConduitShapeEnum.OpenParabolic || excSha == CatalogConduitShapeEnum.OpenTrapezoidal ||
-                            excSha == CatalogConduitShapeEnum.OpenIrregular)
+                        if (excSha == CatalogConduitShapeEnum.TriangularChannel ||
+                            excSha == CatalogConduitShapeEnum.ParabolicChannel || excSha == CatalogConduitShapeEnum.TrapezoidalChannel ||
+                            excSha == CatalogConduitShapeEnum.IrregularChannel)
                         {
                             return true;
                         }
@@ -2351,7 +2352,7 @@ namespace Syrofen.Calculations.Zendadex
                         link.SewerInfiltrationType = SewerInfiltrationType.None;
                     }
                     break;
-                case SewerInfiltrationType.Length:
+                case SewerInfiltrationType.LinkLength:
                     {
                         if (loadingUnitIndex == 0)
                         {
@@ -2370,20 +2371,20 @@ namespace Syrofen.Calculations.Zendadex
                                 break;
                             }
 
-                            link.SewerInfiltrationType = SewerInfiltrationType.Length;
+                            link.SewerInfiltrationType = SewerInfiltrationType.LinkLength;
 
                             // Converts one loading unit into the system length unit, then divides
                             // the rate by it to get a rate per system unit. Example: a rate of 0.5
                             // per 100 ft where the system unit is ft gives 0.5 / 100 = 0.005 per
                             // ft.
-                            double d1NormalLength = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Length).ConvertFrom(1.0, UnitConversionManager.Current.UnitAt((UnitConversionManager.UnitIndex)(loadingUnitIndex)));
+                            double d1NormalLength = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Feet).ConvertFrom(1.0, UnitConversionManager.Current.UnitAt((UnitConversionManager.UnitIndex)(loadingUnitIndex)));
 
                             link.InfiltrationRate = (InfiltrationRateMap[id]) / d1NormalLength;   // convert to system unit for engine
                             this.ConduitValidater.ValidateInfiltrationRate(id, link.InfiltrationRate, "flow", isValidating);
                             break;
                         }
                     }
-                case SewerInfiltrationType.Diameter:
+                case SewerInfiltrationType.RiseLength:
                     {
                         // Diameter and area loading are dropped silently for open shapes, with the
                         // type set to None.
@@ -2406,9 +2407,9 @@ namespace Syrofen.Calculations.Zendadex
                                     break;
                                 }
 
-                                link.SewerInfiltrationType = SewerInfiltrationType.Diameter;
+                                link.SewerInfiltrationType = SewerInfiltrationType.RiseLength;
 
-                                double diameter = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.SewerConduitDiameter).ConvertFrom(1.0, UnitConversionManager.Current.UnitAt((UnitConversionManager.UnitIndex)(loadingUnitIndex)));
+                                double diameter = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Feet).ConvertFrom(1.0, UnitConversionManager.Current.UnitAt((UnitConversionManager.UnitIndex)(loadingUnitIndex)));
                                 link.InfiltrationRate = (InfiltrationRateMap[id]) / diameter;   // convert to system unit for engine
                                 this.ConduitValidater.ValidateInfiltrationRate(id, link.InfiltrationRate, "flow", isValidating);
                             }
@@ -2419,7 +2420,7 @@ namespace Syrofen.Calculations.Zendadex
                         }
                     }
                     break;
-                case SewerInfiltrationType.Area:
+                case SewerInfiltrationType.SurfaceArea:
                     {
                         if (!IsInvalidInfiltrationType(id, conduitTypeMap))
                         {
@@ -2440,9 +2441,9 @@ namespace Syrofen.Calculations.Zendadex
                                     break;
                                 }
 
-                                link.SewerInfiltrationType = SewerInfiltrationType.Area;
+                                link.SewerInfiltrationType = SewerInfiltrationType.SurfaceArea;
 
-                                double d1NormalArea = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.SewerConduitArea).ConvertFrom(1.0, UnitConversionManager.Current.UnitAt((UnitConversionManager.UnitIndex)(loadingUnitIndex)));
+                                double d1NormalArea = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.SquareFeet).ConvertFrom(1.0, UnitConversionManager.Current.UnitAt((UnitConversionManager.UnitIndex)(loadingUnitIndex)));
 
                                 link.InfiltrationRate = (InfiltrationRateMap[id]) / d1NormalArea;   // convert to system unit for engine
                                 this.ConduitValidater.ValidateInfiltrationRate(id, link.InfiltrationRate, "flow", isValidating);
@@ -2456,9 +2457,9 @@ namespace Syrofen.Calculations.Zendadex
                     }
                     break;
 
-                case SewerInfiltrationType.Count:
+                case SewerInfiltrationType.CountBased:
                     {
-                        link.SewerInfiltrationType = SewerInfiltrationType.Count;
+                        link.SewerInfiltrationType = SewerInfiltrationType.CountBased;
 
                         link.InfiltrationRate = InfiltrationRateMap[id];
                         link.InfiltrationUnitCount = InfiltrationUnitNumberMap[id];
@@ -2504,7 +2505,7 @@ namespace Syrofen.Calculations.Zendadex
                         int timeAnalysisTypeIndex = (int)EngineInput.GetCalculationOptionsValue(CalcOptionsEngineName, "TimeAnalysisType");
                         // A flow-based analysis reduces the hydrograph to a single point at time 0
                         // that holds its peak.
-                        if (timeAnalysisTypeIndex == (int)SewerTimeAnalysisType.FlowBased)
+                        if (timeAnalysisTypeIndex == (int)TimeAnalysisTypeEnum.FlowBased)
                         {
                             // it's a flow based analysis, make sure to change the hydrograph to a peak value
                             double peak = InflowSanitaryLoadsLibrary.GetPeak(arrayTime, arrayValue, this.EngineInput);
@@ -2645,9 +2646,9 @@ namespace Syrofen.Calculations.Zendadex
             // of the conduit.
             int startNodeType = EngineInput.DomainDataSet.DomainElementTypeID(startNodeID);
 
-            if (startNodeType == (int)DomainElementType.Pond || startNodeType == (int)DomainElementType.Headwall)
+            if (startNodeType == (int)DomainElementType.PondElementManager || startNodeType == (int)DomainElementType.Headwall)
             {
-                IField upStreamLink = GetAlternativeField("Physical_UpstreamPondID", (int)AlternativeType.Physical, startNodeType);
+                IField upStreamLink = GetAlternativeField("Physical_UpstreamPondID", (int)AlternativeType.PhysicalAlternative, startNodeType);
 
                 object value = upStreamLink.GetValue(startNodeID);
 
@@ -2683,15 +2684,15 @@ namespace Syrofen.Calculations.Zendadex
                 }
             }
 
-            if (startNodeType == (int)DomainElementType.Outfall || startNodeType == (int)DomainElementType.Headwall)
+            if (startNodeType == (int)DomainElementType.OutfallElementManager || startNodeType == (int)DomainElementType.Headwall)
             {
                 IField fieldBounCondType = GetAlternativeField("BoundaryConditionType", 
-                    AlternativeType.WastewaterBoundaryElementData, DomainElementType.Outfall);
+                    AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallElementManager);
                 BoundaryConditionTypeEnum boundaryConditionType = (BoundaryConditionTypeEnum)fieldBounCondType.GetValue(startNodeID);
-                if(boundaryConditionType == BoundaryConditionTypeEnum.ConnectedElement)
+                if(boundaryConditionType == BoundaryConditionTypeEnum.BoundaryElementType)
                 {
                     IField fieldConnectedEle = GetAlternativeField("BoundaryElementType_ElementID", 
-                    AlternativeType.WastewaterBoundaryElementData, DomainElementType.Outfall);
+                    AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallElementManager);
                     object value = fieldConnectedEle.GetValue(startNodeID);
                     int linkedEle = -1;
                     if(value != null && value is int)
@@ -2718,9 +2719,9 @@ namespace Syrofen.Calculations.Zendadex
             }
 
             int stopNodeType = EngineInput.DomainDataSet.DomainElementTypeID(stopNodeID);
-            if (stopNodeType == (int)DomainElementType.Pond || stopNodeType == (int)DomainElementType.Headwall)
+            if (stopNodeType == (int)DomainElementType.PondElementManager || stopNodeType == (int)DomainElementType.Headwall)
             {
-                IField upStreamLink = GetAlternativeField("Physical_UpstreamPondID", (int)AlternativeType.Physical, (int)DomainElementType.Pond);
+                IField upStreamLink = GetAlternativeField("Physical_UpstreamPondID", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager);
 
                 object value = upStreamLink.GetValue(stopNodeID);
 
@@ -2737,15 +2738,15 @@ namespace Syrofen.Calculations.Zendadex
                 }
             }
 
-            if (stopNodeType == (int)DomainElementType.Outfall || stopNodeType == (int)DomainElementType.Headwall)
+            if (stopNodeType == (int)DomainElementType.OutfallElementManager || stopNodeType == (int)DomainElementType.Headwall)
             {
-                IField fieldBounCondType = GetAlternativeField("BoundaryConditionType", AlternativeType.WastewaterBoundaryElementData,
-                    DomainElementType.Outfall);
+                IField fieldBounCondType = GetAlternativeField("BoundaryConditionType", AlternativeType.BoundaryConditionAlternative,
+                    DomainElementType.OutfallElementManager);
                 BoundaryConditionTypeEnum boundaryConditionType = (BoundaryConditionTypeEnum)fieldBounCondType.GetValue(stopNodeID);
-                if (boundaryConditionType == BoundaryConditionTypeEnum.ConnectedElement)
+                if (boundaryConditionType == BoundaryConditionTypeEnum.BoundaryElementType)
                 {
                     IField fieldConnectedEle = GetAlternativeField("BoundaryElementType_ElementID",
-                        AlternativeType.WastewaterBoundaryElementData, DomainElementType.Outfall);
+                        AlternativeType.BoundaryConditionAlternative, DomainElementType.OutfallElementManager);
                     object value = fieldConnectedEle.GetValue(stopNodeID);
                     int linkedEle = -1;
                     if (value != null && value is int)
@@ -2784,7 +2785,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
                 if (m_fieldIsUserDefinedLength == null)
                 {
-                    m_fieldIsUserDefinedLength = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit).
+                    m_fieldIsUserDefinedLength = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).
 						DomainElementField("Physical_IsUserDefinedLength", "Physical");
                 }
 
@@ -2801,7 +2802,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
                 if (m_fieldUserDefinedLength == null)
                 {
-                    m_fieldUserDefinedLength = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit).
+                    m_fieldUserDefinedLength = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).
 						DomainElementField("Physical_UserDefinedLength", "Physical");
                 }
 
@@ -2818,7 +2819,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
                 if (m_fieldIsHMIGeometryScaledLength == null)
                 {
-                    m_fieldIsHMIGeometryScaledLength = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit).
+                    m_fieldIsHMIGeometryScaledLength = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).
 						DomainElementField("HMIGeometryScaledLength", "HmiDataSetGeometry");
                 }
 
@@ -2862,7 +2863,7 @@ namespace Syrofen.Calculations.Zendadex
                     // The rate is read in storm sewer flow units per loading unit.
                     // LoadInfiltrationData converts it to a rate per system unit.
                     m_mapInfiltrationRate = (IHmIDToDoubleDictionary)this.ConduitInfiltrationDataReader.GetValues(
-                        "InfiltrationRatePerLoadingUnit", UnitConversionManager.UnitIndex.StormSewerFlow);
+                        "InfiltrationRatePerLoadingUnit", UnitConversionManager.UnitIndex.CFS);
                 }
 
                 return m_mapInfiltrationRate;
@@ -2902,7 +2903,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_mapBaseFlow == null)
                 {
                     m_mapBaseFlow = (IHmIDToDoubleDictionary)this.ConduitInfiltrationDataReader.GetValues(
-                        "InfCountBasedType_InfiltrationUnitNumber", UnitConversionManager.UnitIndex.StormSewerFlow);
+                        "InfCountBasedType_InfiltrationUnitNumber", UnitConversionManager.UnitIndex.CFS);
                 }
 
                 return m_mapBaseFlow;
@@ -2962,7 +2963,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_mapInfiltrationFlow == null)
                 {
                     m_mapInfiltrationFlow = (IHmIDToDoubleDictionary)this.ConduitInfiltrationDataReader.GetValues(
-                        "InfiltrationAndInflow_InfiltrationFlow", UnitConversionManager.UnitIndex.StormSewerFlow);
+                        "InfiltrationAndInflow_InfiltrationFlow", UnitConversionManager.UnitIndex.CFS);
                 }
 
                 return m_mapInfiltrationFlow;
@@ -2981,7 +2982,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_mapManningsN == null)
                 {
                     m_mapManningsN = (IHmIDToDoubleDictionary)this.ConduitFieldDataReader.GetValues(
-                        "Physical_ManningsN", UnitConversionManager.UnitIndex.ManningConstant);
+                        "Physical_ManningsN", UnitConversionManager.UnitIndex.None);
                 }
 
                 return m_mapManningsN;
@@ -3001,7 +3002,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_mapDarcyWeisbachE == null)
                 {
                     m_mapDarcyWeisbachE = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues("Physical_DarcyWeisbachE",
-                        UnitConversionManager.UnitIndex.Length);
+                        UnitConversionManager.UnitIndex.Feet);
                 }
 
                 return m_mapDarcyWeisbachE;
@@ -3019,7 +3020,7 @@ namespace Syrofen.Calculations.Zendadex
                 {
                     m_mapHazenWilliamsC = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues(
                         "Physical_HazenWilliamsC",
-                        UnitConversionManager.UnitIndex.ManningConstant);
+                        UnitConversionManager.UnitIndex.None);
                 }
 
                 return m_mapHazenWilliamsC;
@@ -3037,7 +3038,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_mapKuttersN == null)
                 {
                     m_mapKuttersN = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues(
-                        "Physical_KuttersN", UnitConversionManager.UnitIndex.ManningConstant);
+                        "Physical_KuttersN", UnitConversionManager.UnitIndex.None);
                 }
 
                 return m_mapKuttersN;
@@ -3090,7 +3091,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_mapUserDefinedLength == null)
                 {
                     m_mapUserDefinedLength = (IHmIDToDoubleDictionary)
-                        ConduitFieldDataReader.GetValues("Physical_UserDefinedLength", UnitConversionManager.UnitIndex.Length);
+                        ConduitFieldDataReader.GetValues("Physical_UserDefinedLength", UnitConversionManager.UnitIndex.Feet);
                 }
 
                 return m_mapUserDefinedLength;
@@ -3128,7 +3129,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_mapUpstreamInvert == null)
                 {
                     m_mapUpstreamInvert = (IHmIDToDoubleDictionary)
-                        ConduitFieldDataReader.GetValues("Physical_UpstreamInvert", UnitConversionManager.UnitIndex.Length);
+                        ConduitFieldDataReader.GetValues("Physical_UpstreamInvert", UnitConversionManager.UnitIndex.Feet);
                 }
 
                 return m_mapUpstreamInvert;
@@ -3165,7 +3166,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_mapDownstreamInvert == null)
                 {
                     m_mapDownstreamInvert = (IHmIDToDoubleDictionary)
-                        ConduitFieldDataReader.GetValues("Physical_DownstreamInvert", UnitConversionManager.UnitIndex.Length);
+                        ConduitFieldDataReader.GetValues("Physical_DownstreamInvert", UnitConversionManager.UnitIndex.Feet);
                 }
 
                 return m_mapDownstreamInvert;
@@ -3217,7 +3218,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_mapUserDefinedBendAngle == null)
                 {
                     m_mapUserDefinedBendAngle = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues(
-                        "Physical_UserDefinedBendAngle", UnitConversionManager.UnitIndex.Angle);
+                        "Physical_UserDefinedBendAngle", UnitConversionManager.UnitIndex.AngleDegrees);
                 }
 
                 return m_mapUserDefinedBendAngle;
@@ -3249,7 +3250,7 @@ namespace Syrofen.Calculations.Zendadex
             {
                 if (m_mapConduitRise == null)
                 {
-                    m_mapConduitRise = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues("ConduitRise", UnitConversionManager.UnitIndex.Length);
+                    m_mapConduitRise = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues("ConduitRise", UnitConversionManager.UnitIndex.Feet);
                 }
 
                 return m_mapConduitRise;
@@ -3265,7 +3266,7 @@ namespace Syrofen.Calculations.Zendadex
             {
                 if (m_mapConduitSpan == null)
                 {
-                    m_mapConduitSpan = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues("ConduitSpan", UnitConversionManager.UnitIndex.Length);
+                    m_mapConduitSpan = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues("ConduitSpan", UnitConversionManager.UnitIndex.Feet);
                 }
 
                 return m_mapConduitSpan;
@@ -3281,7 +3282,7 @@ namespace Syrofen.Calculations.Zendadex
             {
                 if (m_mapConduitDiameter == null)
                 {
-                    m_mapConduitDiameter = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues("ConduitDiameter", UnitConversionManager.UnitIndex.Length);
+                    m_mapConduitDiameter = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues("ConduitDiameter", UnitConversionManager.UnitIndex.Feet);
                 }
 
                 return m_mapConduitDiameter;
@@ -3380,7 +3381,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_mapLocalMinimumTractiveStress == null)
                 {
                     m_mapLocalMinimumTractiveStress = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues(
-                        "Physical_LocalMinimumTractiveStress", UnitConversionManager.UnitIndex.TractiveForce);
+                        "Physical_LocalMinimumTractiveStress", UnitConversionManager.UnitIndex.PoundsPerSquareFoot);
                 }
 
                 return m_mapLocalMinimumTractiveStress;

@@ -13,6 +13,7 @@ namespace Syrofen.Calculations.Zendadex
     using Calculations.Support;
     using System;
     using System.Collections;
+    using Syrofen.Calculations.GVFSolver;
 
     /// <summary>
     /// Loads the sewer model for the engine. Each reader is created on first use and then reused,
@@ -88,7 +89,7 @@ namespace Syrofen.Calculations.Zendadex
             {
                 if (m_mapActiveNode == null)
                 {
-                    m_mapActiveNode = EngineInput.DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", 3, 20).GetValues();
+                    m_mapActiveNode = (IHmIDToObjectDictionary)EngineInput.DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", 3, 20).GetValues();
                 }
                 return m_mapActiveNode;
             }
@@ -151,7 +152,7 @@ namespace Syrofen.Calculations.Zendadex
             {
                 if (m_dataReaderOutfall == null)
                 {
-                    m_dataReaderOutfall = new SewerOutfallDataReader(this, EngineInput);
+                    m_dataReaderOutfall = new OutfallDataReader(this, EngineInput);
                 }
                 return m_dataReaderOutfall;
             }
@@ -215,6 +216,79 @@ namespace Syrofen.Calculations.Zendadex
             {
                 m_hhRunner = value;
             }
+        }
+
+        /// <summary>
+        /// Loads the whole sewer network for the solver (written for the build: the base declares it
+        /// and its callers, 098's engine, read the result): the calculation options under the
+        /// engine's name, the gravity nodes, the boundaries (outfalls and wet wells), the conduits,
+        /// the sewer loading nodes of manholes, junction chambers and wet wells, and those of the
+        /// pressure junctions, each under its GVFNetworkDataTypes key; a design run also gets the
+        /// global constraint ("Design") and the design catalog lists. The engine loading step is
+        /// checked between the parts, so a cancel stops the load.
+        /// </summary>
+        public override IDictionary Load(bool isValidating, IEngineLoadingProgress progressIndicator)
+        {
+            IDictionary result = new Hashtable();
+            IHmIDToObjectDictionary options = LoadCalculationOptions(isValidating);
+            IHmIDToObjectDictionaryEnumerator optionsEnumerator = options.GetEnumerator();
+            while (optionsEnumerator.MoveNext())
+            {
+                result[CalcOptionEngineName] = optionsEnumerator.Value;
+            }
+            CheckEngineLoadingStep();
+
+            IHmIDToObjectDictionary nodes = LoadNodes(isValidating);
+            CheckEngineLoadingStep();
+            IHmIDToObjectDictionary boundaries = LoadBoundaryNodes(isValidating);
+            CheckEngineLoadingStep();
+            IHmIDToObjectDictionary links = LoadConduits(isValidating);
+            CheckEngineLoadingStep();
+
+            result[(int)GVFNetworkDataTypes.GeneralNodes] = JoinLists(nodes, 1, 9, 2, 810, 15);
+            result[(int)GVFNetworkDataTypes.Conduits] = JoinLists(links, 3, 4);
+            result[(int)GVFNetworkDataTypes.Diversions] = JoinLists(links, 21);
+            result[(int)GVFNetworkDataTypes.InitialCondition] = JoinLists(boundaries, 5, 12);
+            ArrayList sewerNodes = JoinLists(nodes, 100);
+            sewerNodes.AddRange(JoinLists(boundaries, 100));
+            result[(int)GVFNetworkDataTypes.OutfallWaterSurfaceElevations] = sewerNodes;
+            result[(int)GVFNetworkDataTypes.PressurePipeNodes] = JoinLists(nodes, 13);
+            // No reader of this loader gives pressure nodes to solve as gravity nodes, nor inflow or
+            // output structures: those lists stay empty.
+            result[(int)GVFNetworkDataTypes.PressurePipeList] = new ArrayList();
+            result[(int)GVFNetworkDataTypes.InflowStructures] = new ArrayList();
+            result[(int)GVFNetworkDataTypes.OutputStructures] = new ArrayList();
+
+            if (GvfCalculationType == GVFCalculationType.Design)
+            {
+                result["Design"] = FirstValue(GlobalConstraintDataReader.Load(isValidating));
+                result[(int)GVFNetworkDataTypes.CrossSectionList] = FirstValue(DesignCatalogConduitDataReader.Load(isValidating));
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// One list of the entries of the given keys' lists, in key order; a key with no list adds
+        /// nothing.
+        /// </summary>
+        private static ArrayList JoinLists(IHmIDToObjectDictionary lists, params int[] keys)
+        {
+            ArrayList joined = new ArrayList();
+            foreach (int key in keys)
+            {
+                IList list = lists[key] as IList;
+                if (list != null)
+                {
+                    joined.AddRange(list);
+                }
+            }
+            return joined;
+        }
+
+        private static object FirstValue(IHmIDToObjectDictionary dictionary)
+        {
+            IHmIDToObjectDictionaryEnumerator enumerator = dictionary.GetEnumerator();
+            return enumerator.MoveNext() ? enumerator.Value : null;
         }
 
         protected override IHmIDToObjectDictionary LoadCalculationOptions(bool isValidating)

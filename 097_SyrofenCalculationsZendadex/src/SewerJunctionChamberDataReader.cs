@@ -31,21 +31,21 @@ namespace Syrofen.Calculations.Zendadex
             if (this.ModelingElementManager.Count > 0)
             {
                 //Get HmiIDs
-                HmIDCollection hmiIDCollection = EngineInput.GetElementIDs(ModelingElementType.Hub, ElementTypeId);
+                HmIDCollection hmiIDCollection = EngineInput.GetElementIDs(ModelingElementType.DomainElement, ElementTypeId);
                 IList nodeList = new ArrayList(hmiIDCollection.Count);
                 IList gvfSewerNodes = new ArrayList(hmiIDCollection.Count);
                 //Get Label alternatives and cast them to their proper type
                 IHmIDToObjectDictionary idToLabelDictionary =
                     (IHmIDToObjectDictionary)this.ModelingElementManager.ModelingElementField("Label")
                         .GetValues();
-                IField physicalTopElevationField = GetAlternativeField("Physical_TopElevation", AlternativeType.StormSewer, ElementTypeId);
-                ((IUnitizedField)physicalTopElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+                IField physicalTopElevationField = GetAlternativeField("Physical_TopElevation", AlternativeType.PhysicalAlternative, ElementTypeId);
+                ((IUnitizedField)physicalTopElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                 IHmIDToDoubleDictionary idToTopElevationDictionary =
                     (IHmIDToDoubleDictionary)physicalTopElevationField.GetValues();
-                IField physicalSetTopToGroundField = GetAlternativeField("Physical_SetTopToGroundElevation", AlternativeType.StormSewer, ElementTypeId);
+                IField physicalSetTopToGroundField = GetAlternativeField("Physical_SetTopToGroundElevation", AlternativeType.PhysicalAlternative, ElementTypeId);
                 IDictionary idToSetTopToGroundDictionary = physicalSetTopToGroundField.GetValues();
-                IField physicalTransitionLengthField = GetAlternativeField("Physical_TransitionLength", AlternativeType.StormSewer, ElementTypeId);
-                ((IUnitizedField)physicalTransitionLengthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+                IField physicalTransitionLengthField = GetAlternativeField("Physical_TransitionLength", AlternativeType.PhysicalAlternative, ElementTypeId);
+                ((IUnitizedField)physicalTransitionLengthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                 IHmIDToDoubleDictionary idToTransitionLengthDictionary = (IHmIDToDoubleDictionary)physicalTransitionLengthField.GetValues();
 
 
@@ -98,7 +98,7 @@ namespace Syrofen.Calculations.Zendadex
                     // below.
                     if (transitionLength < 0)
                     {
-                        EngineDataReader.StandardValidation.CreateValueNegativeNotification(NotificationLevel.error,
+                        EngineDataReader.StandardValidation.CreateValueNegativeNotification(NotificationLevel.Error,
                             elementID, TextManager.Current["Physical_TransitionLength"], isValidating);
                     }
                     // The transition length is carried in the manhole's Diameter.
@@ -129,7 +129,7 @@ namespace Syrofen.Calculations.Zendadex
                     double subCatchmentEndTime = 24;
                     double hydrographTimeInterval = 0.05;
                 
-                    if (timeAnalysisType == (int) TimeAnalysisType.SubCatchmentRunoff)
+                    if (timeAnalysisType == (int)TimeAnalysisTypeEnum.ExtendedPeriod)
                     {
                         InflowSanitaryLoadsLibrary.GetStartingTimeAndIncrement(EngineInput, ref subCatchmentStartTime, ref subCatchmentEndTime, ref hydrographTimeInterval);
                     }

@@ -15,6 +15,7 @@ using Syrofen.Calculations.HandH.Output.Hydraulics.Routing;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Calculations.StormSewer.Validation;
 using Syrofen.Calculations.Zendadex.Library;
+using HeadwallNetworkBoundaryType = Syrofen.NetworkBuilder.HeadwallNetworkConnectionType;
 using Syrofen.Support.Library;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
@@ -189,9 +190,9 @@ namespace Syrofen.Calculations.Zendadex
 			// share the list stored under this reader's ElementTypeId.
 			IHmIDToObjectDictionary returnedElements = new HmIDToObjectHashtable(4);
             returnedElements[ElementTypeId]                             = nodeList;
-			returnedElements[(int)DomainElementType.Node]				= crossSectionsAsManholes;
-			returnedElements[(int)DomainElementType.CatchBasin]			= catchmentsAsManholes;
-			returnedElements[(int)DomainElementType.PropertyConnection]	= propertyConnectionsAsManholes;
+			returnedElements[(int)DomainElementType.CrossSectionNodeElementManager]				= crossSectionsAsManholes;
+			returnedElements[(int)DomainElementType.CatchBasinElementManager]			= catchmentsAsManholes;
+			returnedElements[(int)DomainElementType.PropertyConnectionElementManager]	= propertyConnectionsAsManholes;
             returnedElements[(int)DomainElementType.SewerLoadingNode]   = sewerLoadingNodes;
 			return returnedElements;
 		}
@@ -231,7 +232,7 @@ namespace Syrofen.Calculations.Zendadex
 				{
 					// Headloss methods are read from the design gravity junction headloss
 					// alternative, which covers every structure kind that calls LoadHeadlossData.
-					IField @field = GetAlternativeField( "HeadlossMethod", Syrofen.Domain.AlternativeType.Headloss, (Syrofen.Domain.DomainElementType)DomainElementType.GravityJunctionWithDesign );
+					IField @field = GetAlternativeField( "HeadlossMethod", Syrofen.Domain.AlternativeType.HeadlossAlternative, (Syrofen.Domain.DomainElementType)DomainElementType.ManholeElementManager );
 					m_headlossMethodMap = (IHmIDToObjectDictionary) @field.GetValues();
 				}
 				return m_headlossMethodMap as IHmIDToObjectDictionary;
@@ -260,7 +261,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_desiredSumpDepthMap == null )
 				{
-					m_desiredSumpDepthMap = (IHmIDToDoubleDictionary)ManholeDataReader.GetValues("Design_DesiredSumpDepth", UnitConversionManager.UnitIndex.kCommonLength);
+					m_desiredSumpDepthMap = (IHmIDToDoubleDictionary)ManholeDataReader.GetValues("Design_DesiredSumpDepth", UnitConversionManager.UnitIndex.Feet);
 				}
 				return m_desiredSumpDepthMap;
 			}
@@ -284,7 +285,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_localMatchlineOffsetMap == null )
 				{
-					m_localMatchlineOffsetMap = (IHmIDToDoubleDictionary)ManholeDataReader.GetValues("Design_LocalMatchlineOffset", UnitConversionManager.UnitIndex.kCommonLength);
+					m_localMatchlineOffsetMap = (IHmIDToDoubleDictionary)ManholeDataReader.GetValues("Design_LocalMatchlineOffset", UnitConversionManager.UnitIndex.Feet);
 				}
 				return m_localMatchlineOffsetMap;
 			}
@@ -310,7 +311,7 @@ namespace Syrofen.Calculations.Zendadex
 				{
                     // This flag and the minimum drop depth are read from the pipe design field,
                     // not the junction reader.
-                    IField @field = EngineInput.DomainDataSet.FieldManager.DomainElementField("Design_LocalUseDropStructureToMinimizeCover", (int)AlternativeType.Design, (int)DomainElementType.PipeWithDesign);
+                    IField @field = EngineInput.DomainDataSet.FieldManager.DomainElementField("Design_LocalUseDropStructureToMinimizeCover", (int)AlternativeType.DesignAlternative, (int)DomainElementType.ConduitElementManager);
 					m_localUseDropStructureToMinimizeCoverMap = (IHmIDToObjectDictionary) @field.GetValues();
 				}
 				return m_localUseDropStructureToMinimizeCoverMap;
@@ -323,7 +324,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_localMinimumDropDepthMap == null )
 				{
-                    IField @field = EngineInput.DomainDataSet.FieldManager.DomainElementField("Design_LocalMinimumDropDepth", (int)AlternativeType.Design, (int)DomainElementType.PipeWithDesign);
+                    IField @field = EngineInput.DomainDataSet.FieldManager.DomainElementField("Design_LocalMinimumDropDepth", (int)AlternativeType.DesignAlternative, (int)DomainElementType.ConduitElementManager);
 					m_localMinimumDropDepthMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_localMinimumDropDepthMap;
@@ -365,8 +366,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionInvertMap == null )
 				{
-                    IField @field = GetAlternativeField("Physical_InvertElevation", AlternativeType.Physical, DomainElementType.Node);
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+                    IField @field = GetAlternativeField("Physical_InvertElevation", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_crossSectionInvertMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionInvertMap;
@@ -379,8 +380,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_propConnectionInvertMap == null )
 				{
-                    IField @field = GetAlternativeField("Physical_InvertElevation", AlternativeType.Physical, DomainElementType.PropertyConnection);
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+                    IField @field = GetAlternativeField("Physical_InvertElevation", AlternativeType.PhysicalAlternative, DomainElementType.PropertyConnectionElementManager);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_propConnectionInvertMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_propConnectionInvertMap;
@@ -393,8 +394,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallInvertMap == null )
 				{
-					IField @field = GetAlternativeField("Physical_InvertElevation", AlternativeType.Physical, DomainElementType.Headwall);
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+					IField @field = GetAlternativeField("Physical_InvertElevation", AlternativeType.PhysicalAlternative, DomainElementType.Headwall);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_headwallInvertMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallInvertMap;
@@ -407,8 +408,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallGroundElevationMap == null )
 				{
-					IField @field = GetAlternativeField("Physical_GroundElevation", AlternativeType.Physical, DomainElementType.Headwall);
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+					IField @field = GetAlternativeField("Physical_GroundElevation", AlternativeType.PhysicalAlternative, DomainElementType.Headwall);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_headwallGroundElevationMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallGroundElevationMap;
@@ -422,8 +423,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_catchBasinInvertMap == null )
 				{
-					IField @field = GetAlternativeField("Physical_InvertElevation", AlternativeType.Physical, DomainElementType.CatchBasin);
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+					IField @field = GetAlternativeField("Physical_InvertElevation", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_catchBasinInvertMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_catchBasinInvertMap;
@@ -436,8 +437,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionGroundElevationMap == null )
 				{
-                    IField @field = GetAlternativeField("Physical_GroundElevation", AlternativeType.Physical, DomainElementType.Node);
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+                    IField @field = GetAlternativeField("Physical_GroundElevation", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_crossSectionGroundElevationMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionGroundElevationMap;
@@ -450,8 +451,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_CatchBasinGroundElevationMap == null )
 				{
-					IField @field = GetAlternativeField("Physical_GroundElevation", AlternativeType.Physical, DomainElementType.CatchBasin);
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+					IField @field = GetAlternativeField("Physical_GroundElevation", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_CatchBasinGroundElevationMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_CatchBasinGroundElevationMap;
@@ -464,8 +465,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_propConnectionGroundElevationMap == null )
 				{
-                    IField @field = GetAlternativeField("Physical_GroundElevation", AlternativeType.Physical, DomainElementType.PropertyConnection);
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+                    IField @field = GetAlternativeField("Physical_GroundElevation", AlternativeType.PhysicalAlternative, DomainElementType.PropertyConnectionElementManager);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_propConnectionGroundElevationMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_propConnectionGroundElevationMap;
@@ -478,8 +479,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_propConnectionSanBaseLoadMap == null )
 				{
-					IField @field = GetAlternativeField("PropertyConnectionSanitaryPatternLoadType_BaseFlow", AlternativeType.LoadingUnit, DomainElementType.PropertyConnection);
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kSanitaryFlow;
+					IField @field = GetAlternativeField("PropertyConnectionSanitaryPatternLoadType_BaseFlow", AlternativeType.SanitaryLoadingAlternative, DomainElementType.PropertyConnectionElementManager);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
 					m_propConnectionSanBaseLoadMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_propConnectionSanBaseLoadMap;
@@ -492,8 +493,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_propConnectionSanUnitCountMap == null )
 				{
-					IField @field = GetAlternativeField("PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber", AlternativeType.LoadingUnit, DomainElementType.PropertyConnection);
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCount;
+					IField @field = GetAlternativeField("PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber", AlternativeType.SanitaryLoadingAlternative, DomainElementType.PropertyConnectionElementManager);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.None;
 					m_propConnectionSanUnitCountMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_propConnectionSanUnitCountMap;
@@ -506,7 +507,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_propertyConnectionSanitaryPatternLoadType_PatternIDMap == null )
 				{
-					IField @field = GetAlternativeField("PropertyConnectionSanitaryPatternLoadType_PatternID", AlternativeType.LoadingUnit, DomainElementType.PropertyConnection);
+					IField @field = GetAlternativeField("PropertyConnectionSanitaryPatternLoadType_PatternID", AlternativeType.SanitaryLoadingAlternative, DomainElementType.PropertyConnectionElementManager);
 					m_propertyConnectionSanitaryPatternLoadType_PatternIDMap = @field.GetValues();
 				}
 				return m_propertyConnectionSanitaryPatternLoadType_PatternIDMap;
@@ -519,7 +520,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_propertyConnectionSanitaryUnitLoadType_UnitLoadIdMap == null )
 				{
-					IField @field = GetAlternativeField("PropertyConnectionSanitaryUnitLoadType_UnitLoadId", AlternativeType.LoadingUnit, DomainElementType.PropertyConnection);
+					IField @field = GetAlternativeField("PropertyConnectionSanitaryUnitLoadType_UnitLoadId", AlternativeType.SanitaryLoadingAlternative, DomainElementType.PropertyConnectionElementManager);
 					m_propertyConnectionSanitaryUnitLoadType_UnitLoadIdMap = @field.GetValues();
 				}
 				return m_propertyConnectionSanitaryUnitLoadType_UnitLoadIdMap;
@@ -535,7 +536,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionCxDataTypeMap == null )
 				{
-					IField @field = GetAlternativeField("CxDataType", AlternativeType.Physical, DomainElementType.Node);
+					IField @field = GetAlternativeField("CxDataType", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
 					m_crossSectionCxDataTypeMap = (IDictionary) @field.GetValues();
 				}
 				return m_crossSectionCxDataTypeMap;
@@ -548,7 +549,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionTypeMap == null )
 				{
-					IField @field = GetAlternativeField("CrossSectionType", AlternativeType.Physical, DomainElementType.Node);
+					IField @field = GetAlternativeField("CrossSectionType", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
 					m_crossSectionTypeMap = (IDictionary) @field.GetValues();
 				}
 				return m_crossSectionTypeMap;
@@ -561,7 +562,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_CatalogCrossSectionType_CatalogConduitIDMap == null )
 				{
-					IField @field = GetAlternativeField("CatalogCrossSectionType_CatalogConduitID", AlternativeType.Physical, DomainElementType.Node);
+					IField @field = GetAlternativeField("CatalogCrossSectionType_CatalogConduitID", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
 					m_CatalogCrossSectionType_CatalogConduitIDMap = (IDictionary) @field.GetValues();
 				}
 				return m_CatalogCrossSectionType_CatalogConduitIDMap;
@@ -574,7 +575,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionTrapizoidalCxType_CxChannelDepthMap == null )
 				{
-					IField @field = GetAlternativeField("TrapizoidalCxType_CxChannelDepth", AlternativeType.Physical, DomainElementType.Node);
+					IField @field = GetAlternativeField("TrapizoidalCxType_CxChannelDepth", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
 					m_crossSectionTrapizoidalCxType_CxChannelDepthMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionTrapizoidalCxType_CxChannelDepthMap;
@@ -587,8 +588,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionTrapizoidalCxType_CxRightSideSlopeMap == null )
 				{
-					IField @field = GetAlternativeField("TrapizoidalCxType_CxRightSideSlope", AlternativeType.Physical, DomainElementType.Node);
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kFtFt;
+					IField @field = GetAlternativeField("TrapizoidalCxType_CxRightSideSlope", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 					m_crossSectionTrapizoidalCxType_CxRightSideSlopeMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionTrapizoidalCxType_CxRightSideSlopeMap;
@@ -601,8 +602,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionTrapizoidalCxType_CxLeftSideSlopeMap == null )
 				{
-                    IField @field = GetAlternativeField("TrapizoidalCxType_CxLeftSideSlope", AlternativeType.Physical, DomainElementType.Node);
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kFtFt;
+                    IField @field = GetAlternativeField("TrapizoidalCxType_CxLeftSideSlope", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 					m_crossSectionTrapizoidalCxType_CxLeftSideSlopeMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionTrapizoidalCxType_CxLeftSideSlopeMap;
@@ -615,7 +616,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionGenericCxType_CxLeftBankStationMap == null )
 				{
-                    IField @field = GetAlternativeField("IrregularChannelType_LeftBankStation", AlternativeType.Physical, DomainElementType.Node);
+                    IField @field = GetAlternativeField("IrregularChannelType_LeftBankStation", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
 					m_crossSectionGenericCxType_CxLeftBankStationMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionGenericCxType_CxLeftBankStationMap;
@@ -628,7 +629,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionGenericCxType_CxRightBankStationMap == null )
 				{
-					IField @field = GetAlternativeField("IrregularChannelType_RightBankStation", AlternativeType.Physical, DomainElementType.Node);
+					IField @field = GetAlternativeField("IrregularChannelType_RightBankStation", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
 					m_crossSectionGenericCxType_CxRightBankStationMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionGenericCxType_CxRightBankStationMap;
@@ -641,7 +642,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionGenericCxType_CxStationsModifierMap == null )
 				{
-					IField @field = GetAlternativeField("IrregularChannelType_StationsModifier", AlternativeType.Physical, DomainElementType.Node);
+					IField @field = GetAlternativeField("IrregularChannelType_StationsModifier", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
 					m_crossSectionGenericCxType_CxStationsModifierMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionGenericCxType_CxStationsModifierMap;
@@ -655,7 +656,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionGenericCxType_CxElevationsModifierMap == null )
 				{
-					IField @field = GetAlternativeField("IrregularChannelType_ElevationsModifier", AlternativeType.Physical, DomainElementType.Node);
+					IField @field = GetAlternativeField("IrregularChannelType_ElevationsModifier", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
 					m_crossSectionGenericCxType_CxElevationsModifierMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionGenericCxType_CxElevationsModifierMap;
@@ -668,7 +669,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionTrapizoidalCxType_CxBottomWidthMap == null )
 				{
-					IField @field = GetAlternativeField("TrapizoidalCxType_CxBottomWidth", AlternativeType.Physical, DomainElementType.Node);
+					IField @field = GetAlternativeField("TrapizoidalCxType_CxBottomWidth", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
 					m_crossSectionTrapizoidalCxType_CxBottomWidthMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionTrapizoidalCxType_CxBottomWidthMap;
@@ -681,7 +682,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionDefinitionTypeMap == null )
 				{
-					IField @field = GetAlternativeField("CrossSectionType", AlternativeType.Physical, DomainElementType.Node);
+					IField @field = GetAlternativeField("CrossSectionType", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
 					m_crossSectionDefinitionTypeMap = @field.GetValues();
 				}
 				return m_crossSectionDefinitionTypeMap;
@@ -694,7 +695,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionRoughnessTypeMap == null )
 				{
-					IField @field = GetAlternativeField("RoughnessType", AlternativeType.Physical, DomainElementType.Node);
+					IField @field = GetAlternativeField("RoughnessType", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
 					m_crossSectionRoughnessTypeMap = @field.GetValues();
 				}
 				return m_crossSectionRoughnessTypeMap;
@@ -707,7 +708,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionPhysical_ManningsNMap == null )
 				{
-                    IField @field = GetAlternativeField("Physical_ManningsN", AlternativeType.Physical, DomainElementType.Node);
+                    IField @field = GetAlternativeField("Physical_ManningsN", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
 					m_crossSectionPhysical_ManningsNMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionPhysical_ManningsNMap;
@@ -720,7 +721,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionPhysical_DarcyWeisbachEMap == null )
 				{
-                    IField @field = GetAlternativeField("Physical_DarcyWeisbachE", AlternativeType.Physical, DomainElementType.Node);
+                    IField @field = GetAlternativeField("Physical_DarcyWeisbachE", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
 					m_crossSectionPhysical_DarcyWeisbachEMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionPhysical_DarcyWeisbachEMap;
@@ -733,7 +734,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionPhysical_HazenWilliamsCMap == null )
 				{
-					IField @field = GetAlternativeField("Physical_HazenWilliamsC", AlternativeType.Physical, DomainElementType.Node);
+					IField @field = GetAlternativeField("Physical_HazenWilliamsC", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
 					m_crossSectionPhysical_HazenWilliamsCMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionPhysical_HazenWilliamsCMap;
@@ -746,7 +747,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionPhysical_KuttersNMap == null )
 				{
-                    IField @field = GetAlternativeField("Physical_KuttersN", AlternativeType.Physical, DomainElementType.Node);
+                    IField @field = GetAlternativeField("Physical_KuttersN", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
 					m_crossSectionPhysical_KuttersNMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_crossSectionPhysical_KuttersNMap;
@@ -759,7 +760,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionPhysical_MaterialMap == null )
 				{
-                    IField @field = GetAlternativeField("Physical_Material", AlternativeType.Physical, DomainElementType.Node);
+                    IField @field = GetAlternativeField("Physical_Material", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
 					m_crossSectionPhysical_MaterialMap = @field.GetValues();
 				}
 				return m_crossSectionPhysical_MaterialMap;
@@ -772,7 +773,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_HasCrossSectionMap == null )
 				{
-					IField @field = GetAlternativeField("Physical_CrossSectionHasCrossSection", AlternativeType.Physical, DomainElementType.Node);
+					IField @field = GetAlternativeField("Physical_CrossSectionHasCrossSection", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
 					m_HasCrossSectionMap = @field.GetValues();
 				}
 				return m_HasCrossSectionMap;
@@ -785,7 +786,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallHasCrossSectionMap == null )
 				{
-					IField @field = GetAlternativeField("Physical_HeadwallHasCrossSection", AlternativeType.Physical, DomainElementType.Headwall);
+					IField @field = GetAlternativeField("Physical_HeadwallHasCrossSection", AlternativeType.PhysicalAlternative, DomainElementType.Headwall);
 					m_headwallHasCrossSectionMap = @field.GetValues();
 				}
 				return m_headwallHasCrossSectionMap;
@@ -798,7 +799,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionCxDataTypeMap == null )
 				{
-					IField @field = GetAlternativeField("CxDataType", AlternativeType.Physical, DomainElementType.Headwall);
+					IField @field = GetAlternativeField("CxDataType", AlternativeType.PhysicalAlternative, DomainElementType.Headwall);
 					m_headwallCrossSectionCxDataTypeMap = @field.GetValues();
 				}
 				return m_headwallCrossSectionCxDataTypeMap;
@@ -811,7 +812,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCatalogCrossSectionType_CatalogConduitIDMap == null )
 				{
-					IField @field = GetAlternativeField("CatalogCrossSectionType_CatalogConduitID", AlternativeType.Physical, DomainElementType.Headwall);
+					IField @field = GetAlternativeField("CatalogCrossSectionType_CatalogConduitID", AlternativeType.PhysicalAlternative, DomainElementType.Headwall);
 					m_headwallCatalogCrossSectionType_CatalogConduitIDMap = @field.GetValues();
 				}
 				return m_headwallCatalogCrossSectionType_CatalogConduitIDMap;
@@ -824,7 +825,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionTypeMap == null )
 				{
-					IField @field = GetAlternativeField("CrossSectionType", AlternativeType.Physical, DomainElementType.Headwall);
+					IField @field = GetAlternativeField("CrossSectionType", AlternativeType.PhysicalAlternative, DomainElementType.Headwall);
 					m_headwallCrossSectionTypeMap = @field.GetValues();
 				}
 				return m_headwallCrossSectionTypeMap;
@@ -837,7 +838,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionTrapizoidalCxType_CxChannelDepthMap == null )
 				{
-					IField @field = GetAlternativeField("TrapizoidalCxType_CxChannelDepth", AlternativeType.Physical, DomainElementType.Headwall);
+					IField @field = GetAlternativeField("TrapizoidalCxType_CxChannelDepth", AlternativeType.PhysicalAlternative, DomainElementType.Headwall);
 					m_headwallCrossSectionTrapizoidalCxType_CxChannelDepthMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallCrossSectionTrapizoidalCxType_CxChannelDepthMap;
@@ -850,8 +851,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionTrapizoidalCxType_CxRightSideSlopeMap == null )
 				{
-					IField @field = GetAlternativeField("TrapizoidalCxType_CxRightSideSlope", AlternativeType.Physical, DomainElementType.Headwall);
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kFtFt;
+					IField @field = GetAlternativeField("TrapizoidalCxType_CxRightSideSlope", AlternativeType.PhysicalAlternative, DomainElementType.Headwall);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 					m_headwallCrossSectionTrapizoidalCxType_CxRightSideSlopeMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallCrossSectionTrapizoidalCxType_CxRightSideSlopeMap;
@@ -864,8 +865,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionTrapizoidalCxType_CxLeftSideSlopeMap == null )
 				{
-					IField @field = GetAlternativeField("TrapizoidalCxType_CxLeftSideSlope", AlternativeType.Physical, DomainElementType.Headwall);
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kFtFt;
+					IField @field = GetAlternativeField("TrapizoidalCxType_CxLeftSideSlope", AlternativeType.PhysicalAlternative, DomainElementType.Headwall);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 					m_headwallCrossSectionTrapizoidalCxType_CxLeftSideSlopeMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallCrossSectionTrapizoidalCxType_CxLeftSideSlopeMap;
@@ -878,7 +879,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionGenericCxType_CxLeftBankStationMap == null )
 				{
-					IField @field = GetAlternativeField("IrregularChannelType_LeftBankStation", AlternativeType.Physical, DomainElementType.Headwall);
+					IField @field = GetAlternativeField("IrregularChannelType_LeftBankStation", AlternativeType.PhysicalAlternative, DomainElementType.Headwall);
 					m_headwallCrossSectionGenericCxType_CxLeftBankStationMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallCrossSectionGenericCxType_CxLeftBankStationMap;
@@ -891,7 +892,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionGenericCxType_CxRightBankStationMap == null )
 				{
-					IField @field = GetAlternativeField("IrregularChannelType_RightBankStation", AlternativeType.Physical, DomainElementType.Headwall);
+					IField @field = GetAlternativeField("IrregularChannelType_RightBankStation", AlternativeType.PhysicalAlternative, DomainElementType.Headwall);
 					m_headwallCrossSectionGenericCxType_CxRightBankStationMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallCrossSectionGenericCxType_CxRightBankStationMap;
@@ -904,7 +905,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionGenericCxType_CxStationsModifierMap == null )
 				{
-					IField @field = GetAlternativeField("IrregularChannelType_StationsModifier", AlternativeType.Physical, DomainElementType.Headwall);
+					IField @field = GetAlternativeField("IrregularChannelType_StationsModifier", AlternativeType.PhysicalAlternative, DomainElementType.Headwall);
 					m_headwallCrossSectionGenericCxType_CxStationsModifierMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallCrossSectionGenericCxType_CxStationsModifierMap;
@@ -918,7 +919,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionGenericCxType_CxElevationsModifierMap == null )
 				{
-					IField @field = GetAlternativeField("IrregularChannelType_ElevationsModifier", AlternativeType.Physical, DomainElementType.Headwall);
+					IField @field = GetAlternativeField("IrregularChannelType_ElevationsModifier", AlternativeType.PhysicalAlternative, DomainElementType.Headwall);
 					m_headwallCrossSectionGenericCxType_CxElevationsModifierMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallCrossSectionGenericCxType_CxElevationsModifierMap;
@@ -931,7 +932,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionTrapizoidalCxType_CxBottomWidthMap == null )
 				{
-					IField @field = GetAlternativeField("TrapizoidalCxType_CxBottomWidth", AlternativeType.Physical, DomainElementType.Headwall);
+					IField @field = GetAlternativeField("TrapizoidalCxType_CxBottomWidth", AlternativeType.PhysicalAlternative, DomainElementType.Headwall);
 					m_headwallCrossSectionTrapizoidalCxType_CxBottomWidthMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallCrossSectionTrapizoidalCxType_CxBottomWidthMap;
@@ -944,7 +945,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionDefinitionTypeMap == null )
 				{
-					IField @field = GetAlternativeField("CrossSectionType", AlternativeType.Physical, DomainElementType.Headwall);
+					IField @field = GetAlternativeField("CrossSectionType", AlternativeType.PhysicalAlternative, DomainElementType.Headwall);
 					m_headwallCrossSectionDefinitionTypeMap = @field.GetValues();
 				}
 				return m_headwallCrossSectionDefinitionTypeMap;
@@ -957,7 +958,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionRoughnessTypeMap == null )
 				{
-					IField @field = GetAlternativeField("RoughnessType", AlternativeType.Physical, DomainElementType.Headwall);
+					IField @field = GetAlternativeField("RoughnessType", AlternativeType.PhysicalAlternative, DomainElementType.Headwall);
 					m_headwallCrossSectionRoughnessTypeMap = @field.GetValues();
 				}
 				return m_headwallCrossSectionRoughnessTypeMap;
@@ -970,7 +971,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionPhysical_ManningsNMap == null )
 				{
-					IField @field = GetAlternativeField("Physical_ManningsN", AlternativeType.Physical, DomainElementType.Headwall);
+					IField @field = GetAlternativeField("Physical_ManningsN", AlternativeType.PhysicalAlternative, DomainElementType.Headwall);
 					m_headwallCrossSectionPhysical_ManningsNMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallCrossSectionPhysical_ManningsNMap;
@@ -983,7 +984,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionPhysical_DarcyWeisbachEMap == null )
 				{
-					IField @field = GetAlternativeField("Physical_DarcyWeisbachE", AlternativeType.Physical, DomainElementType.Headwall);
+					IField @field = GetAlternativeField("Physical_DarcyWeisbachE", AlternativeType.PhysicalAlternative, DomainElementType.Headwall);
 					m_headwallCrossSectionPhysical_DarcyWeisbachEMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallCrossSectionPhysical_DarcyWeisbachEMap;
@@ -996,7 +997,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionPhysical_HazenWilliamsCMap == null )
 				{
-					IField @field = GetAlternativeField("Physical_HazenWilliamsC", AlternativeType.Physical, DomainElementType.Headwall);
+					IField @field = GetAlternativeField("Physical_HazenWilliamsC", AlternativeType.PhysicalAlternative, DomainElementType.Headwall);
 					m_headwallCrossSectionPhysical_HazenWilliamsCMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallCrossSectionPhysical_HazenWilliamsCMap;
@@ -1009,7 +1010,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionPhysical_KuttersNMap == null )
 				{
-					IField @field = GetAlternativeField("Physical_KuttersN", AlternativeType.Physical, DomainElementType.Headwall);
+					IField @field = GetAlternativeField("Physical_KuttersN", AlternativeType.PhysicalAlternative, DomainElementType.Headwall);
 					m_headwallCrossSectionPhysical_KuttersNMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_headwallCrossSectionPhysical_KuttersNMap;
@@ -1022,7 +1023,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_headwallCrossSectionPhysical_MaterialMap == null )
 				{
-					IField @field = GetAlternativeField("Physical_Material", AlternativeType.Physical, DomainElementType.Headwall);
+					IField @field = GetAlternativeField("Physical_Material", AlternativeType.PhysicalAlternative, DomainElementType.Headwall);
 					m_headwallCrossSectionPhysical_MaterialMap = @field.GetValues();
 				}
 				return m_headwallCrossSectionPhysical_MaterialMap;
@@ -1042,8 +1043,8 @@ namespace Syrofen.Calculations.Zendadex
 				// cross-section nodes and catch basins. Those are loaded by their own methods, so
 				// they are excluded here to avoid adding an ID twice.
 				if ( domainElementTypeID != (int)DomainElementType.Headwall
-					&& domainElementTypeID != (int)DomainElementType.Node
-					&& domainElementTypeID != (int)DomainElementType.CatchBasin
+					&& domainElementTypeID != (int)DomainElementType.CrossSectionNodeElementManager
+					&& domainElementTypeID != (int)DomainElementType.CatchBasinElementManager
 					)
 				{
 					ids.Add(iEnum.Int32Key);
@@ -1130,7 +1131,7 @@ namespace Syrofen.Calculations.Zendadex
 				// Manholes and catch basins take dry-weather flow. Ponds, headwalls and
 				// cross-section nodes pass false.
 				bool hasDWF = true;
-				LoadAllFlows((int)DomainElementType.Manhole, sewerLoadingNodesPerDomainElement, sewerNodeMap, timeStep, simulationDuration, simulationEndTime, isValidating, hasDWF);
+				LoadAllFlows((int)DomainElementType.ManholeElementManager, sewerLoadingNodesPerDomainElement, sewerNodeMap, timeStep, simulationDuration, simulationEndTime, isValidating, hasDWF);
 			}
 		}
 
@@ -1140,14 +1141,14 @@ namespace Syrofen.Calculations.Zendadex
 			IHmIDToDoubleDictionaryEnumerator iEnum = PropConnectionInvertMap.GetEnumerator() as IHmIDToDoubleDictionaryEnumerator;
 			while ( iEnum.MoveNext() )
 			{
-				if ( ((int)DomainElementType.PropertyConnection == base.EngineInput.DomainDataSet.DomainElementTypeID(iEnum.Int32Key)))
+				if ( ((int)DomainElementType.PropertyConnectionElementManager == base.EngineInput.DomainDataSet.DomainElementTypeID(iEnum.Int32Key)))
 				{
 					ids.Add(iEnum.Int32Key);
 				}
 			}
-			IHmIDToObjectDictionary labels = (IHmIDToObjectDictionary)((IModelingElementManager)base.EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.PropertyConnection)).ModelingElementField("Label").GetValues(ids);
+			IHmIDToObjectDictionary labels = (IHmIDToObjectDictionary)((IModelingElementManager)base.EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.PropertyConnectionElementManager)).ModelingElementField("Label").GetValues(ids);
 			
-			IField @field = GetAlternativeField("HMIActiveTopologyIsActive", AlternativeType.HmiActiveTopology, DomainElementType.PropertyConnection);
+			IField @field = GetAlternativeField("HMIActiveTopologyIsActive", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.PropertyConnectionElementManager);
 			IHmIDToObjectDictionary isActives = (IHmIDToObjectDictionary)@field.GetValues(ids);
 
 			EngineLoadStepStartedEventArgs loadingnodesStartedEventArgs = new EngineLoadStepStartedEventArgs();
@@ -1197,7 +1198,7 @@ namespace Syrofen.Calculations.Zendadex
 						double unitCount = (double)this.PropConnectionSanUnitCountMap[id];
 						if (unitCount < 0)
 						{
-							IField unitCountField = GetAlternativeField("PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber", AlternativeType.LoadingUnit, DomainElementType.PropertyConnection);
+							IField unitCountField = GetAlternativeField("PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber", AlternativeType.SanitaryLoadingAlternative, DomainElementType.PropertyConnectionElementManager);
 							base.EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error, id, MessageKeys.NegativeLoadingUnitCount.ToString(), string.Empty, new object[]
 							{
 								unitCount
@@ -1263,7 +1264,7 @@ namespace Syrofen.Calculations.Zendadex
 						}
 						if (basePatternSan < 0.0)
 						{
-							IField baseFlowField = GetAlternativeField("PropertyConnectionSanitaryPatternLoadType_BaseFlow", AlternativeType.LoadingUnit, DomainElementType.PropertyConnection);
+							IField baseFlowField = GetAlternativeField("PropertyConnectionSanitaryPatternLoadType_BaseFlow", AlternativeType.SanitaryLoadingAlternative, DomainElementType.PropertyConnectionElementManager);
 							base.EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error, id, MessageKeys.NegativePatternBaseFlow.ToString(), string.Empty, new object[]
 							{
 								basePatternSan
@@ -1299,14 +1300,14 @@ namespace Syrofen.Calculations.Zendadex
 								sn.PatternLoadPatternID.Add((int)pKey);
 							}
 						}
-						IField hydrographColKey = GetAlternativeField("PropertyConnectionSanitaryHydrographType_Hydrograph", AlternativeType.LoadingUnit, DomainElementType.PropertyConnection);
+						IField hydrographColKey = GetAlternativeField("PropertyConnectionSanitaryHydrographType_Hydrograph", AlternativeType.SanitaryLoadingAlternative, DomainElementType.PropertyConnectionElementManager);
 							
 						ICollectionFieldListManager listManager = (ICollectionFieldListManager)hydrographColKey.GetValue(id);
 						
 						IUnitizedField hydroTimeCol = (IUnitizedField)listManager.Field("PropertyConnectionSanitaryHydrographType_Hydrograph_Time");
-						hydroTimeCol.WorkingUnitIndex = UnitConversionManager.UnitIndex.kTime;
+						hydroTimeCol.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 						IUnitizedField hydroFlowCol = (IUnitizedField)listManager.Field("PropertyConnectionSanitaryHydrographType_Hydrograph_Flow");
-						hydroFlowCol.WorkingUnitIndex = UnitConversionManager.UnitIndex.kCFS;
+						hydroFlowCol.WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
 							
 						if ( listManager.Count > 0 )
 						{
@@ -1363,7 +1364,7 @@ namespace Syrofen.Calculations.Zendadex
 				}
 
 				bool hasDWF = false;
-				LoadAllFlows((int)DomainElementType.PropertyConnection, sewerLoadingNodesPerDomainElement, sewerNodeMap, timeStep, simulationDuration, simulationEndTime, isValidating, hasDWF);
+				LoadAllFlows((int)DomainElementType.PropertyConnectionElementManager, sewerLoadingNodesPerDomainElement, sewerNodeMap, timeStep, simulationDuration, simulationEndTime, isValidating, hasDWF);
 			}
 		}
 
@@ -1373,14 +1374,14 @@ namespace Syrofen.Calculations.Zendadex
 			IHmIDToDoubleDictionaryEnumerator iEnum = CatchBasinGroundElevationMap.GetEnumerator() as IHmIDToDoubleDictionaryEnumerator;
 			while ( iEnum.MoveNext() )
 			{
-				if ( (int)DomainElementType.CatchBasin == base.EngineInput.DomainDataSet.DomainElementTypeID(iEnum.Int32Key) )
+				if ( (int)DomainElementType.CatchBasinElementManager == base.EngineInput.DomainDataSet.DomainElementTypeID(iEnum.Int32Key) )
 				{
 					ids.Add(iEnum.Int32Key);
 				}
 			}
-            IHmIDToObjectDictionary labels = (IHmIDToObjectDictionary)((IModelingElementManager)base.EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasin)).ModelingElementField("Label").GetValues(ids);
+            IHmIDToObjectDictionary labels = (IHmIDToObjectDictionary)((IModelingElementManager)base.EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager)).ModelingElementField("Label").GetValues(ids);
 
-			IField @field = GetAlternativeField("HMIActiveTopologyIsActive", AlternativeType.HmiActiveTopology, DomainElementType.CatchBasin);
+			IField @field = GetAlternativeField("HMIActiveTopologyIsActive", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.CatchBasinElementManager);
 			IHmIDToObjectDictionary isActives = (IHmIDToObjectDictionary)@field.GetValues(ids);
 
 			EngineLoadStepStartedEventArgs loadingCatchBasinNodesStartedEventArgs = new EngineLoadStepStartedEventArgs();
@@ -1455,7 +1456,7 @@ namespace Syrofen.Calculations.Zendadex
 				}
 
 				bool hasDWF = true;
-				LoadAllFlows((int)DomainElementType.CatchBasin, sewerLoadingNodesPerDomainElement, sewerNodeMap, timeStep, simulationDuration, simulationEndTime, isValidating, hasDWF);
+				LoadAllFlows((int)DomainElementType.CatchBasinElementManager, sewerLoadingNodesPerDomainElement, sewerNodeMap, timeStep, simulationDuration, simulationEndTime, isValidating, hasDWF);
 			}
 		}
 
@@ -1472,7 +1473,7 @@ namespace Syrofen.Calculations.Zendadex
 			}
 			IHmIDToObjectDictionary labels = (IHmIDToObjectDictionary)((IModelingElementManager)base.EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall)).ModelingElementField("Label").GetValues(ids);
 			IField BCField = HeadwallNodeManager.ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
-			IField @field = GetAlternativeField("HMIActiveTopologyIsActive", AlternativeType.HmiActiveTopology, DomainElementType.Headwall);
+			IField @field = GetAlternativeField("HMIActiveTopologyIsActive", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.Headwall);
 			IHmIDToObjectDictionary isActives = (IHmIDToObjectDictionary)@field.GetValues(ids);
 
 			EngineLoadStepStartedEventArgs loadingCatchBasinNodesStartedEventArgs = new EngineLoadStepStartedEventArgs();
@@ -1515,7 +1516,7 @@ namespace Syrofen.Calculations.Zendadex
 							{
 								headwallNode.HeadLossCoe = culvertEntranceLoss;
 								headwallNode.HeadLossMethod = "CulvertEntranceLoss";
-								headwallNode.HeadLossType = (int)HeadlossMethodType.StandardLocal;
+								headwallNode.HeadLossType = (int)HeadlossMethodType.Standard;
 							}
 							// The exit-loss check runs after the entrance loss. A headwall that is
 							// not its culvert's start node gets the exit setting and, for that
@@ -1570,7 +1571,7 @@ namespace Syrofen.Calculations.Zendadex
 			IHmIDToDoubleDictionaryEnumerator iEnum = CrossSectionGroundElevationMap.GetEnumerator() as IHmIDToDoubleDictionaryEnumerator;
 			while ( iEnum.MoveNext() )
 			{
-				if ( (int)DomainElementType.Node == base.EngineInput.DomainDataSet.DomainElementTypeID(iEnum.Int32Key) )
+				if ( (int)DomainElementType.CrossSectionNodeElementManager == base.EngineInput.DomainDataSet.DomainElementTypeID(iEnum.Int32Key) )
 				{
 					ids.Add(iEnum.Int32Key);
 				}
@@ -1639,7 +1640,7 @@ namespace Syrofen.Calculations.Zendadex
 				}
 
 				bool hasDWF = false;
-				LoadAllFlows((int)Syrofen.Domain.DomainElementType.Node, sewerLoadingNodesPerDomainElement, sewerNodeMap,timeStep, simulationDuration, simulationEndTime, isValidating, hasDWF);
+				LoadAllFlows((int)Syrofen.Domain.DomainElementType.CrossSectionNodeElementManager, sewerLoadingNodesPerDomainElement, sewerNodeMap,timeStep, simulationDuration, simulationEndTime, isValidating, hasDWF);
 			}
 		}
 
@@ -1653,11 +1654,11 @@ namespace Syrofen.Calculations.Zendadex
 
             // Ponds come from the hydraulic element IDs, not from an elevation map as the other
             // node kinds do.
-            HmIDCollection ids = base.EngineInput.GetElementIDs(ModelingElementType.Hydraulic, (int)DomainElementType.Pond);
+            HmIDCollection ids = base.EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.PondElementManager);
 			if ( ids.Count > 0 )
 			{
 				IField outletTypeField = PondElementManager.DomainDataSet.FieldManager.DomainElementField("PondOutletDataType", "Physical", "PondOutletStructure");
-				IDomainElementManager outletDomainElementManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.PondOutletStructure);
+				IDomainElementManager outletDomainElementManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.PondOutletStructureElementManager);
 
 				IField upstreamPondField = outletDomainElementManager.DomainElementField("Physical_UpstreamPondID", "Physical");
 				IField outletActiveField = outletDomainElementManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
@@ -1704,18 +1705,18 @@ namespace Syrofen.Calculations.Zendadex
 						gvfPond.GroundElevation = igtopElevation;
 						igroundElevation = igbottomElevation;
 
-						IField startingWSTypeField = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("StartingWSType", (int)AlternativeType.Hydraulic, (int)DomainElementType.Pond);
+						IField startingWSTypeField = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("StartingWSType", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager);
 						StartingWSTypeEnum startingWSType = (StartingWSTypeEnum)startingWSTypeField.GetValue(id);
 						// The initial RENDATIA is the pond bottom, unless a user-defined starting water
 						// surface elevation is chosen.
-						if (startingWSType == StartingWSTypeEnum.UseBottom)
+						if (startingWSType == StartingWSTypeEnum.PondInvertType)
 						{
 							igroundElevation = igbottomElevation;
 						}
 						else
 						{
-							IField userDefinedWSInitialElevationField = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("UserDefinedWSElevationType_InitialElevation", (int)AlternativeType.Hydraulic, (int)DomainElementType.Pond);
-							((IUnitizedField)userDefinedWSInitialElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+							IField userDefinedWSInitialElevationField = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("UserDefinedWSElevationType_InitialElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager);
+							((IUnitizedField)userDefinedWSInitialElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 							igroundElevation = (double)userDefinedWSInitialElevationField.GetValue(id);
 						}
@@ -1797,7 +1798,7 @@ namespace Syrofen.Calculations.Zendadex
 									base.EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error, outletID, MessageKeys.PondOutletConnectedToCatchment.ToString(), isValidating);
 								}
 
-								if ( PondElementManager.DomainDataSet.DomainElementTypeID(outletID) == (int)DomainElementType.PondOutletStructure )
+								if ( PondElementManager.DomainDataSet.DomainElementTypeID(outletID) == (int)DomainElementType.PondOutletStructureElementManager )
 								{
 									// A pond outlet structure counts as an outlet only when its
 									// data type is 0.
@@ -1873,14 +1874,14 @@ namespace Syrofen.Calculations.Zendadex
 						if (pondDownstreamIds.Count == 1)
 						{
 							pipeId = pondDownstreamIds[0];
-							DomainReferenceField upstreamNodeField = new DomainReferenceField(base.EngineInput.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.HmiDataSetTopology, base.EngineInput.DomainDataSet.DomainElementTypeID(pipeId)) as IEditField);
-							DomainReferenceField downstreamNodeField = new DomainReferenceField(base.EngineInput.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)AlternativeType.HmiDataSetTopology, base.EngineInput.DomainDataSet.DomainElementTypeID(pipeId)) as IEditField);
+							DomainReferenceField upstreamNodeField = new DomainReferenceField(base.EngineInput.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, base.EngineInput.DomainDataSet.DomainElementTypeID(pipeId)) as IEditField);
+							DomainReferenceField downstreamNodeField = new DomainReferenceField(base.EngineInput.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, base.EngineInput.DomainDataSet.DomainElementTypeID(pipeId)) as IEditField);
 							upId = (int)upstreamNodeField.GetValue(pipeId);
 							downId = (int)downstreamNodeField.GetValue(pipeId);
 						}
 						// The topology records the outlet as the pond's controlling element,
 						// together with the single downstream conduit if there is one.
-						gvfPond.Topology = new OutletStructureTopologyData(true, false, outletID, 0, pipeId, Syrofen.Domain.DomainElementType.Conduit, gvfPond.HmiID, upId, downId);
+						gvfPond.Topology = new OutletStructureTopologyData(true, false, outletID, 0, pipeId, Syrofen.Domain.DomainElementType.ConduitElementManager, gvfPond.HmiID, upId, downId);
 
 						gvfPond.NodeConstraint = new NodeLocalConstraint();
 						gvfPond.NodeConstraint.DesignStructureElevation = false;
@@ -1889,7 +1890,7 @@ namespace Syrofen.Calculations.Zendadex
 						int ostructureId = pondCalc.GetPondOutletStructureID(gvfPond.HmiID);
 						if (ostructureId > 0)
 						{
-							IField outletDataTypeField = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("PondOutletDataType", (int)AlternativeType.Physical, (int)DomainElementType.PondOutletStructure);
+							IField outletDataTypeField = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("PondOutletDataType", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondOutletStructureElementManager);
 							// The data type is read through outletTypeField, which names the same
 							// field as outletDataTypeField.
 							int dataType = (int)outletTypeField.GetValue(ostructureId);
@@ -1897,7 +1898,7 @@ namespace Syrofen.Calculations.Zendadex
 							// Only Type A outlets give a control elevation. Every other case,
 							// including no outlet, stores NaN, which downstream code must treat as
 							// "unknown".
-							if (dataType == (int)PondOutletTypeEnum.TypeA)
+							if (dataType == (int)global::PondOutletDataTypeEnum.PondCompositeOutletType)
 							{
 								PondRouteResults results = new PondRouteResults();
 								pondCalc.GetLowestControlElevation(ostructureId, results);
@@ -1923,7 +1924,7 @@ namespace Syrofen.Calculations.Zendadex
 
 				bool hasDWF = false;
 
-				LoadAllFlows((int)Syrofen.Domain.DomainElementType.Pond, sewerLoadingNodesPerDomeinElement, sewerNodeMap, timeStep, simulationDuration, simulationEndTime, isValidating, hasDWF);
+				LoadAllFlows((int)Syrofen.Domain.DomainElementType.PondElementManager, sewerLoadingNodesPerDomeinElement, sewerNodeMap, timeStep, simulationDuration, simulationEndTime, isValidating, hasDWF);
 			}
 		}
 		// handles subdrainage, comm, roofs, inlet, subsoil
@@ -1935,21 +1936,21 @@ namespace Syrofen.Calculations.Zendadex
 
 			// Property connections get no wet-weather data. Their inflows come only from the unit,
 			// pattern and hydrograph loads read per connection.
-			if (domainElementTypeID != (int)DomainElementType.PropertyConnection)
+			if (domainElementTypeID != (int)DomainElementType.PropertyConnectionElementManager)
 			{
 				InflowSanitaryLoadsLibrary.LoadWetWeatherData(sewerLoadingNodes, sewerNodeMap, domainElementManager, 
 					timeStep, simulationDuration, simulationEndTime, 
 					isValidating, base.EngineInput, this.EngineDataReader);
 			}
 
-			IDomainElementManager catchmentManager = domainElementManager.DomainDataSet.DomainElementManager((int)DomainElementType.Catchment);
+			IDomainElementManager catchmentManager = domainElementManager.DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 			// Catchment runoff is loaded only when the model has catchments and the loader has an
 			// HhRunner. Otherwise the runoff step is skipped with no notification.
 			if ( (catchmentManager.Count > 0) && (this.EngineDataReader as SewerEngineDataLoader).HhRunner != null ) // Some sewer files do not have catchments and CatchmEngineDataLoader is a HHEngineDataLoader 
 			{
 				InflowSanitaryLoadsLibrary.LoadCatchmentRunoff(timeStep, simulationDuration, sewerLoadingNodes, base.EngineInput, (this.EngineDataReader as SewerEngineDataLoader).HhRunner);
 			}
-			if (hasDWF && domainElementTypeID != (int)DomainElementType.PropertyConnection)
+			if (hasDWF && domainElementTypeID != (int)DomainElementType.PropertyConnectionElementManager)
 			{
 				InflowSanitaryLoadsLibrary.LoadDryWeatherData(sewerLoadingNodes, sewerNodeMap, domainElementManager, 
 					timeStep, simulationDuration, simulationEndTime, 
@@ -1986,7 +1987,7 @@ namespace Syrofen.Calculations.Zendadex
 					}
 					
 					object catKey = null;
-					IField cultvertToCulvertCoefficientID = base.EngineInput.DomainDataSet.SupportElementManager((int)DomainElementType.CulvertCoefficient).SupportElementField("CulvertInletCoefficients_CulvertKe");
+					IField cultvertToCulvertCoefficientID = base.EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.CulvertInletCoefficients).SupportElementField("CulvertInletCoefficients_CulvertKe");
 					// A definition type of 0 takes the coefficient reference from the headwall's
 					// own inlet description. Any other value uses the culvert's headwall
 					// reference.
@@ -2049,7 +2050,7 @@ namespace Syrofen.Calculations.Zendadex
 			HeadlossMethodType method = (HeadlossMethodType)HeadlossMethodMap[id];
 			// HEC-22 losses conflict with a run that excludes energy losses. The error is raised
 			// and the node keeps its default headloss settings.
-			if ( method == HeadlossMethodType.HEC22 && EngineDataReader.CalculationOptionsDataReader.GetStructureLossMode() == GVFStructureLossMode.ExcludeEnergyLosses )
+			if ( method == HeadlossMethodType.Manhole_HEC22 && EngineDataReader.CalculationOptionsDataReader.GetStructureLossMode() == GVFStructureLossMode.ExcludeEnergyLosses )
 			{
 				base.EngineDataReader.StandardValidation.CreateUserNotification( NotificationLevel.Error, id, ((MessageKeys) MessageKeys.SWRLocalLossWarning ).ToString(), isValidating );
 				return;
@@ -2071,7 +2072,7 @@ namespace Syrofen.Calculations.Zendadex
 				// Culvert entrance loss shares the HEC-22 branch. It reads only the benching type
 				// and sets no coefficient.
 				case HeadlossMethodType.CulvertEntranceLoss:
-				case HeadlossMethodType.HEC22:
+				case HeadlossMethodType.Manhole_HEC22:
 					headlossNode.HeadLossType = (int)method;
 					if ( Hec22BenchingMethodMap.Contains( id ) )
 					{
@@ -2085,8 +2086,8 @@ namespace Syrofen.Calculations.Zendadex
 
                         switch (kKey.GetValueOrDefault())
                         {
-                            case (int) Hec22BenchingType.NoBenching:
-                                headlossNode.Hec22BenchingType = Hec22BenchingType.NoBenching;
+                            case (int) Hec22BenchingType.None:
+                                headlossNode.Hec22BenchingType = Hec22BenchingType.None;
                                 break;
                             case (int) Hec22BenchingType.Curved30PercentOfFlow:
                                 headlossNode.Hec22BenchingType = Hec22BenchingType.Curved30PercentOfFlow;
@@ -2104,16 +2105,16 @@ namespace Syrofen.Calculations.Zendadex
                                 headlossNode.Hec22BenchingType = Hec22BenchingType.Flat67PercentOfFlow;
                                 break;
                             default:
-                                headlossNode.Hec22BenchingType = Hec22BenchingType.NoBenching;
+                                headlossNode.Hec22BenchingType = Hec22BenchingType.None;
                                 break;
                         }
 					}
 					else
 					{
-						headlossNode.Hec22BenchingType = Hec22BenchingType.NoBenching;
+						headlossNode.Hec22BenchingType = Hec22BenchingType.None;
 					}
 					break;
-				case HeadlossMethodType.StandardLocal:
+				case HeadlossMethodType.Standard:
 					headlossNode.HeadLossType = (int)method;
 					// Standard and two-coefficient methods index their maps directly, so every
 					// such ID must have an entry in them.
@@ -2156,7 +2157,7 @@ namespace Syrofen.Calculations.Zendadex
 					{
 						// do this the same as ModeledPump from the DwHydraulics FlowHeadlossCurve
 						headlossNode.HeadLossType = (int)HeadlossMethodType.ExclusiveFlowHeadlossCurve; 
-                        IField genHeadlElementIDField = base.GetAlternativeField("HeadlossFlowCurveType_GenericHeadlossElementID", AlternativeType.Headloss, DomainElementType.GravityJunctionWithDesign);
+                        IField genHeadlElementIDField = base.GetAlternativeField("HeadlossFlowCurveType_GenericHeadlossElementID", AlternativeType.HeadlossAlternative, DomainElementType.ManholeElementManager);
                         object rsKey = genHeadlElementIDField.GetValue(id);
                         int skKey = 0;
 
@@ -2182,7 +2183,7 @@ namespace Syrofen.Calculations.Zendadex
                     }
 
 					break;
-				case HeadlossMethodType.HEC22MinorLossMethod:
+				case HeadlossMethodType.HEC22MinorLossNode:
 				{
 					headlossNode.HeadLossType = (int)method;
 					// The HEC-22 minor loss method needs exactly two active, non-diverted incoming
@@ -2207,7 +2208,7 @@ namespace Syrofen.Calculations.Zendadex
 			GravityStructureType structureType;
 			// Catch basins read their geometry from catch-basin fields. Every other ID reads from
 			// the manhole reader's maps.
-			if ( DomainElementManager.DomainDataSet.DomainElementTypeID(id) == (int)DomainElementType.CatchBasin )
+			if ( DomainElementManager.DomainDataSet.DomainElementTypeID(id) == (int)DomainElementType.CatchBasinElementManager )
 			{
 				structureType = (GravityStructureType)CatchBasinGravityStructureTypeMap[id];
 				switch ( structureType )
@@ -2337,14 +2338,14 @@ namespace Syrofen.Calculations.Zendadex
 			// node this reader loads is a GVFManhole, including catch basins and headwalls.
 			switch (this.ElementTypeId)
 			{
-				case ((int)DomainElementType.Manhole):
-				case ((int)DomainElementType.CatchBasin):
-				case ((int)DomainElementType.Node):
+				case ((int)DomainElementType.ManholeElementManager):
+				case ((int)DomainElementType.CatchBasinElementManager):
+				case ((int)DomainElementType.CrossSectionNodeElementManager):
 				case ((int)DomainElementType.Junction):
 				case ((int)DomainElementType.Headwall):
 					((GVFManhole)node).NodeConstraint = nodeConstraints;
 					break;
-				case ((int)DomainElementType.Outfall):
+				case ((int)DomainElementType.OutfallElementManager):
 					((GVFBoundary)node).NodeConstraint = nodeConstraints;
 					break;
 			}
@@ -2354,11 +2355,11 @@ namespace Syrofen.Calculations.Zendadex
 		private bool IsValidLinkCount_ForHEC22MinorLossNode(int nodeID)
 		{
 			// should only be used for pipes and valves that are not HMIDivertedLinks
-			IField HMIActiveTopologyIsActiveField = base.EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.ModelRootNode).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
+			IField HMIActiveTopologyIsActiveField = base.EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.BaseNodeElementManager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 			FilterContextCollection filterContext = new FilterContextCollection(1);
 			filterContext.Add(new FilterContext(HMIActiveTopologyIsActiveField, ComparisonOperator.EqualTo, true));
 			
-			IField physicalDivertedLinkField = base.EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit).DomainElementField("Physical_IsDivertedLink", "Physical");
+			IField physicalDivertedLinkField = base.EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).DomainElementField("Physical_IsDivertedLink", "Physical");
 
 			int validLinkCount = 0;
 
@@ -2368,7 +2369,7 @@ namespace Syrofen.Calculations.Zendadex
 				bool isDivertedLink = false;
 				// Only conduits have a diverted-link field. Other link types are treated as not
 				// diverted.
-				if (base.EngineInput.DomainDataSet.DomainElementTypeID(linkID) == (int)DomainElementType.Conduit)
+				if (base.EngineInput.DomainDataSet.DomainElementTypeID(linkID) == (int)DomainElementType.ConduitElementManager)
 				{
 					isDivertedLink = (bool)physicalDivertedLinkField.GetValue(linkID);
 				}
@@ -2408,7 +2409,7 @@ namespace Syrofen.Calculations.Zendadex
 			for (int i = 0; i < PipeIds.Count; i++)
 			{
 				DomainElementType elementType = (DomainElementType)base.EngineInput.DomainDataSet.DomainElementTypeID(PipeIds[i]);
-				if (elementType == DomainElementType.Pump)
+				if (elementType == DomainElementType.PumpElementManager)
 				{
 					sewerNode.HasPumpedFlow = true;	
 				}
@@ -2423,12 +2424,12 @@ namespace Syrofen.Calculations.Zendadex
 
 		private bool GetPondTopAndBottomElevation(int pondNodeId, out double topElevation, out double bottomElevation, bool isValidating)
 		{
-			IField volumeTypeField = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("VolumeType", (int)AlternativeType.Physical, (int)DomainElementType.Pond);
+			IField volumeTypeField = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("VolumeType", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager);
 			VolumeTypeEnum volumeType = (VolumeTypeEnum)volumeTypeField.GetValue(pondNodeId);
 			switch (volumeType)
 			{
-				case VolumeTypeEnum.ElevationArea:
-					IField elevationListField_elevationArea = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("ElevationAreaListItem", (int)AlternativeType.Physical, (int)DomainElementType.Pond);
+				case VolumeTypeEnum.ElevationAreaType:
+					IField elevationListField_elevationArea = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("ElevationAreaListItem", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager);
 					ICollectionFieldListManager elevationAreaTableManager = (ICollectionFieldListManager)elevationListField_elevationArea.GetValue(pondNodeId);
 					int elevationCount_elevationArea = elevationAreaTableManager.Count;
 					// At least two table rows are needed. The first row is taken as the bottom and
@@ -2436,7 +2437,7 @@ namespace Syrofen.Calculations.Zendadex
 					if (elevationCount_elevationArea > 1)
 					{
 						IField topElevationField_elevationArea = elevationAreaTableManager.Field("ElevationAreaListItem_PondElevation");
-						((IUnitizedField)topElevationField_elevationArea).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+						((IUnitizedField)topElevationField_elevationArea).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 						topElevation = (double)topElevationField_elevationArea.GetValue((elevationCount_elevationArea - 1));
 						bottomElevation = (double)topElevationField_elevationArea.GetValue(0);
 						return true;
@@ -2449,14 +2450,14 @@ namespace Syrofen.Calculations.Zendadex
 						bottomElevation = 0;
 						return false;
 					}
-				case VolumeTypeEnum.ElevationVolume:
-					IField elevationListField_elevationVolume = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("ElevationVolumeListItem", (int)AlternativeType.Physical, (int)DomainElementType.Pond);
+				case VolumeTypeEnum.ElevationVolumeType:
+					IField elevationListField_elevationVolume = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("ElevationVolumeListItem", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager);
 					ICollectionFieldListManager elevationVolumeTableManager = (ICollectionFieldListManager)elevationListField_elevationVolume.GetValue(pondNodeId);
 					int elevationCount_elevationVolume = elevationVolumeTableManager.Count;
 					if (elevationCount_elevationVolume > 1)
 					{
 						IField topElevationField_elevationVolume = elevationVolumeTableManager.Field("ElevationVolumeListItem_PondElevation");
-						((IUnitizedField)topElevationField_elevationVolume).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+						((IUnitizedField)topElevationField_elevationVolume).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 						topElevation = (double)topElevationField_elevationVolume.GetValue(elevationCount_elevationVolume - 1);
 						bottomElevation = (double)topElevationField_elevationVolume.GetValue(0);
 						return true;
@@ -2471,12 +2472,12 @@ namespace Syrofen.Calculations.Zendadex
 					}
 				case VolumeTypeEnum.Simple_Prismoid:
 				case VolumeTypeEnum.Simple_FrustumConic:
-					IField invertElevationField_FrustumPrismoid = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("VolumeFunctionType_PondInvertElevation", (int)AlternativeType.Physical, (int)DomainElementType.Pond);
-					((IUnitizedField)invertElevationField_FrustumPrismoid).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+					IField invertElevationField_FrustumPrismoid = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("VolumeFunctionType_PondInvertElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager);
+					((IUnitizedField)invertElevationField_FrustumPrismoid).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					double iElevation2 = (double) invertElevationField_FrustumPrismoid.GetValue(pondNodeId);
 
-					IField maxDepthField_FrustumPrismoid = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("VolumeFunctionType_PondMaxDepth", (int)AlternativeType.Physical, (int)DomainElementType.Pond);
-					((IUnitizedField)maxDepthField_FrustumPrismoid).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+					IField maxDepthField_FrustumPrismoid = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("VolumeFunctionType_PondMaxDepth", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager);
+					((IUnitizedField)maxDepthField_FrustumPrismoid).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					double maxDepthElevation = (double) maxDepthField_FrustumPrismoid.GetValue(pondNodeId);
 					// The top is the invert plus the maximum depth. Example: invert 100 and depth
 					// 6 give a top of 106, and a depth of 0 or less is an error.
@@ -2494,19 +2495,19 @@ namespace Syrofen.Calculations.Zendadex
 						topElevation = bottomElevation + maxDepthElevation;
 						return true;
 					}
-				case VolumeTypeEnum.Simple_Pipe:
-					IField downstreamInvertField_PipeVolume = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("PipeVolumeType_DownstreamInvert", (int)AlternativeType.Physical, (int)DomainElementType.Pond);
-					((IUnitizedField)downstreamInvertField_PipeVolume).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+				case VolumeTypeEnum.PipeVolumeType:
+					IField downstreamInvertField_PipeVolume = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("PipeVolumeType_DownstreamInvert", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager);
+					((IUnitizedField)downstreamInvertField_PipeVolume).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					// A pipe volume's bottom is the downstream invert, and its top is the upstream
 					// invert plus the diameter. Example: upstream 101 and diameter 3 give a top of
 					// 104.
 					bottomElevation = (double) downstreamInvertField_PipeVolume.GetValue(pondNodeId);
 
-					IField upstreamInvertField_PipeVolume = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("PipeVolumeType_UpstreamInvert", (int)AlternativeType.Physical, (int)DomainElementType.Pond);
-					((IUnitizedField)upstreamInvertField_PipeVolume).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+					IField upstreamInvertField_PipeVolume = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("PipeVolumeType_UpstreamInvert", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager);
+					((IUnitizedField)upstreamInvertField_PipeVolume).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 				
-					IField pipeDiameterField_PipeVolume = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("PipeVolumeType_PipeDiameter", (int)AlternativeType.Physical, (int)DomainElementType.Pond);
-					((IUnitizedField)pipeDiameterField_PipeVolume).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+					IField pipeDiameterField_PipeVolume = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("PipeVolumeType_PipeDiameter", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager);
+					((IUnitizedField)pipeDiameterField_PipeVolume).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					double pipeDiameter = (double)pipeDiameterField_PipeVolume.GetValue(pondNodeId);
 			
 					if (pipeDiameter <= 0)
@@ -2544,7 +2545,7 @@ namespace Syrofen.Calculations.Zendadex
             {
                 if ( m_UnitSanitaryLoadElementManager == null )
                 {
-                    m_UnitSanitaryLoadElementManager = DomainElementManager.DomainDataSet.SupportElementManager((int)DomainElementType.UnitLoadingType);
+                    m_UnitSanitaryLoadElementManager = DomainElementManager.DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoadElementManager);
                 }
                 return m_UnitSanitaryLoadElementManager;
             }
@@ -2574,7 +2575,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_groundElevationMap == null )
 				{
-                    m_groundElevationMap = (IHmIDToDoubleDictionary)ManholeDataReader.GetValues("Physical_GroundElevation", UnitConversionManager.UnitIndex.kCommonLength);
+                    m_groundElevationMap = (IHmIDToDoubleDictionary)ManholeDataReader.GetValues("Physical_GroundElevation", UnitConversionManager.UnitIndex.Feet);
 				}
 				return m_groundElevationMap;
 			}
@@ -2586,7 +2587,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_invertElevationMap == null )
 				{
-                    m_invertElevationMap =(IHmIDToDoubleDictionary)ManholeDataReader.GetValues("Physical_InvertElevation", UnitConversionManager.UnitIndex.kCommonLength);
+                    m_invertElevationMap =(IHmIDToDoubleDictionary)ManholeDataReader.GetValues("Physical_InvertElevation", UnitConversionManager.UnitIndex.Feet);
 				}
 				return m_invertElevationMap;
 			}
@@ -2610,7 +2611,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_rimElevationMap == null )
 				{
-                    m_rimElevationMap = (IHmIDToDoubleDictionary)ManholeDataReader.GetValues("Physical_RimElevation", UnitConversionManager.UnitIndex.kCommonLength);
+                    m_rimElevationMap = (IHmIDToDoubleDictionary)ManholeDataReader.GetValues("Physical_RimElevation", UnitConversionManager.UnitIndex.Feet);
 				}
 				return m_rimElevationMap;
 			}
@@ -2646,7 +2647,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if( m_headwallToRefCulvertIDMap == null)
 				{
-					IReferenceField @field = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("HMIDataSetTopology_ReferencedCulvert", (int)AlternativeType.HmiDataSetTopology, (int)DomainElementType.Headwall) as IReferenceField;
+					IReferenceField @field = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("HMIDataSetTopology_ReferencedCulvert", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.Headwall) as IReferenceField;
 					m_headwallToRefCulvertIDMap = ((IField)@field).GetValues();
 				}
 				return m_headwallToRefCulvertIDMap;
@@ -2659,7 +2660,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if( m_CulvertHeadwallDefTypeMap == null)
 				{
-					IField @field = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("UpstreamHeadwallDefinitionType", (int)AlternativeType.Physical, (int)DomainElementType.Conduit);
+					IField @field = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("UpstreamHeadwallDefinitionType", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager);
 					m_CulvertHeadwallDefTypeMap = (IHmIDToObjectDictionary) @field.GetValues();
 				}
 				return m_CulvertHeadwallDefTypeMap;
@@ -2671,7 +2672,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if( m_CulvertStartNodeIDMap == null)
 				{
-					IField @field = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.HmiDataSetTopology, (int)DomainElementType.Conduit);
+					IField @field = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager);
 					m_CulvertStartNodeIDMap = (IHmIDToObjectDictionary) @field.GetValues();
 				}
 				return m_CulvertStartNodeIDMap;
@@ -2684,7 +2685,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if( m_CulvertToCatRefMap == null)
 				{
-					IField @field = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("CulvertHeadwallID", (int)AlternativeType.Physical, (int)DomainElementType.Conduit);
+					IField @field = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("CulvertHeadwallID", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager);
 					m_CulvertToCatRefMap = (IHmIDToObjectDictionary) @field.GetValues();
 				}
 				return m_CulvertToCatRefMap;
@@ -2697,7 +2698,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if( m_HeadwallToCatRefMap == null)
 				{
-					IField @field = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("Physical_InletDescription", (int)AlternativeType.Physical, (int)DomainElementType.Headwall);
+					IField @field = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("Physical_InletDescription", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Headwall);
 					m_HeadwallToCatRefMap = (IHmIDToObjectDictionary) @field.GetValues();
 				}
 				return m_HeadwallToCatRefMap;
@@ -2712,7 +2713,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_catchBasinGravityStructureTypeMap == null )
 				{
-					IField @field = GetAlternativeField("GravityStructureType", AlternativeType.Physical, DomainElementType.CatchBasin);
+					IField @field = GetAlternativeField("GravityStructureType", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager);
 					m_catchBasinGravityStructureTypeMap = (IHmIDToObjectDictionary) @field.GetValues();
 				}
 				return m_catchBasinGravityStructureTypeMap;
@@ -2725,7 +2726,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_diameterMap == null )
 				{
-                    m_diameterMap = (IHmIDToDoubleDictionary)ManholeDataReader.GetValues("CircularStructureType_Diameter", UnitConversionManager.UnitIndex.kCommonLength);
+                    m_diameterMap = (IHmIDToDoubleDictionary)ManholeDataReader.GetValues("CircularStructureType_Diameter", UnitConversionManager.UnitIndex.Feet);
 				}
 				return m_diameterMap;
 			}
@@ -2737,8 +2738,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_catchBasinDiameterMap == null )
 				{
-					IField @field = GetAlternativeField("CircularStructureType_Diameter", AlternativeType.Physical, DomainElementType.CatchBasin);
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+					IField @field = GetAlternativeField("CircularStructureType_Diameter", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_catchBasinDiameterMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_catchBasinDiameterMap;
@@ -2751,7 +2752,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_lengthMap == null )
 				{
-                    m_lengthMap = (IHmIDToDoubleDictionary)ManholeDataReader.GetValues("BoxStructureType_Length", UnitConversionManager.UnitIndex.kCommonLength);
+                    m_lengthMap = (IHmIDToDoubleDictionary)ManholeDataReader.GetValues("BoxStructureType_Length", UnitConversionManager.UnitIndex.Feet);
 				}
 				return m_lengthMap;
 			}
@@ -2763,8 +2764,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_catchBasinLengthMap == null )
 				{
-					IField @field = GetAlternativeField("BoxStructureType_Length", AlternativeType.Physical, DomainElementType.CatchBasin);
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+					IField @field = GetAlternativeField("BoxStructureType_Length", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_catchBasinLengthMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_catchBasinLengthMap;
@@ -2777,7 +2778,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_widthMap == null )
 				{
-                    m_widthMap = (IHmIDToDoubleDictionary)ManholeDataReader.GetValues("BoxStructureType_Width", UnitConversionManager.UnitIndex.kCommonLength);
+                    m_widthMap = (IHmIDToDoubleDictionary)ManholeDataReader.GetValues("BoxStructureType_Width", UnitConversionManager.UnitIndex.Feet);
 				}
 				return m_widthMap;
 			}
@@ -2789,8 +2790,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_catchBasinWidthMap == null )
 				{
-					IField @field = GetAlternativeField("BoxStructureType_Width", AlternativeType.Physical, DomainElementType.CatchBasin);
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCommonLength;
+					IField @field = GetAlternativeField("BoxStructureType_Width", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_catchBasinWidthMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_catchBasinWidthMap;
@@ -2803,9 +2804,9 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_knownFlowMap == null )
 				{
-					m_knownFlowMap = (IHmIDToDoubleDictionary)ManholeDataReader.GetValues("SystemFlows_KnownFlow", UnitConversionManager.UnitIndex.kCFS);
-					IField boundaryField = GetAlternativeField("SystemFlows_KnownFlow", AlternativeType.BoundaryCondition, DomainElementType.Headwall);
-					((IUnitizedField)boundaryField).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCFS;
+					m_knownFlowMap = (IHmIDToDoubleDictionary)ManholeDataReader.GetValues("SystemFlows_KnownFlow", UnitConversionManager.UnitIndex.CFS);
+					IField boundaryField = GetAlternativeField("SystemFlows_KnownFlow", AlternativeType.BoundaryConditionAlternative, DomainElementType.Headwall);
+					((IUnitizedField)boundaryField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
 					IDictionary boundaryMap = boundaryField.GetValues();
 					// The headwall boundary known flows are merged into the same map, keyed by
 					// element ID. Add throws if an ID already has a known flow from the manhole
@@ -2827,7 +2828,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_catchBasinInletTypeMap == null )
 				{
-					IField @field = GetAlternativeField("InletType", AlternativeType.Physical, DomainElementType.CatchBasin);
+					IField @field = GetAlternativeField("InletType", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager);
 					m_catchBasinInletTypeMap = (IHmIDToObjectDictionary) @field.GetValues();
 				}
 				return m_catchBasinInletTypeMap;
@@ -2839,8 +2840,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_catchBasinKnownFlowMap == null )
 				{
-					IField @field = GetAlternativeField("SystemFlows_KnownFlow", AlternativeType.BoundaryCondition, DomainElementType.CatchBasin);
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCFS;
+					IField @field = GetAlternativeField("SystemFlows_KnownFlow", AlternativeType.BoundaryConditionAlternative, DomainElementType.CatchBasinElementManager);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
 					m_catchBasinKnownFlowMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_catchBasinKnownFlowMap;
@@ -2853,8 +2854,8 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_catchBasinAdditionalFlowMap == null )
 				{
-					IField @field = GetAlternativeField("SystemFlows_AdditionalFlow", AlternativeType.BoundaryCondition, DomainElementType.CatchBasin);
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.kCFS;
+					IField @field = GetAlternativeField("SystemFlows_AdditionalFlow", AlternativeType.BoundaryConditionAlternative, DomainElementType.CatchBasinElementManager);
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
 					m_catchBasinAdditionalFlowMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 				return m_catchBasinAdditionalFlowMap;
@@ -2863,7 +2864,7 @@ namespace Syrofen.Calculations.Zendadex
 
 		private HmIDCollection GetCatchmentIDsForElementID(int outflowNodeID)
 		{
-			IDomainElementManager domainElementManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.Catchment);
+			IDomainElementManager domainElementManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 			IField outflowField = domainElementManager.DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
 			FilterContextCollection filterContexts = new FilterContextCollection();
 			filterContexts.Add(outflowField, ComparisonOperator.EqualTo, outflowNodeID);
@@ -2969,7 +2970,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_pondElementManager == null )
 				{
-					m_pondElementManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.Pond);
+					m_pondElementManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager);
 				}
 				return m_pondElementManager;
 			}
@@ -2980,7 +2981,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_crossSectionManager == null )
 				{
-					m_crossSectionManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.Node);
+					m_crossSectionManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.CrossSectionNodeElementManager);
 				}
 				return m_crossSectionManager;
 			}

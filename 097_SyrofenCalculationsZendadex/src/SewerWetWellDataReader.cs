@@ -28,7 +28,7 @@ namespace Syrofen.Calculations.Zendadex
 
         public SewerWetWellDataReader(IEngineDataLoader engineDataReader, INumericalEngineInput engineInput,
             string calcOptionEngineName)
-            : base(engineDataReader, engineInput, (int) DomainElementType.SewerWetWell)
+            : base(engineDataReader, engineInput, (int) DomainElementType.WetWellElementManager)
         {
             _CalcOptionEngineName = calcOptionEngineName;
         }
@@ -36,13 +36,13 @@ namespace Syrofen.Calculations.Zendadex
         public override IHmIDToObjectDictionary Load(bool isValidating)
         {
             IDomainElementManager wetWellManager =
-                EngineInput.DomainDataSet.DomainElementManager((int) DomainElementType.SewerWetWell);
+                EngineInput.DomainDataSet.DomainElementManager((int) DomainElementType.WetWellElementManager);
 
             IField wetWellLabelField = wetWellManager.ModelingElementField("Label");
             IField wetWellHmiisactivetopologyisactiveField = wetWellManager.DomainElementField("HMIActiveTopologyIsActive",
                 "HMIActiveTopology");
             FilterContextCollection wetWellActiveTopologyFilter = new FilterContextCollection();
-            wetWellActiveTopologyFilter.Add(wetWellHmiisactivetopologyisactiveField, ComparisonOperator.Equals, true);
+            wetWellActiveTopologyFilter.Add(wetWellHmiisactivetopologyisactiveField, ComparisonOperator.EqualTo, true);
             // Only wet wells whose active-topology flag equals true are selected, so inactive
             // wells produce no boundary or sewer node at all.
             HmIDCollection wetWellHmiIDs = (HmIDCollection) wetWellManager.SelectElementIDs(
@@ -88,7 +88,7 @@ namespace Syrofen.Calculations.Zendadex
 
                 // The working unit has to be set before GetValues so the known flows come back in
                 // flow units.
-                unitizedKnownFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
+                unitizedKnownFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
                 IHmIDToDoubleDictionary knownFlowMap = (IHmIDToDoubleDictionary)unitizedKnownFlow.GetValues(wetWellHmiIDs);
 
                 // Progress is reported as a percentage of i over the well count, so it reads 0 for
@@ -114,7 +114,7 @@ namespace Syrofen.Calculations.Zendadex
                     // Each wet well becomes a free boundary whose invert is the tank base
                     // elevation, and whose ground and outfall elevations both take the ground
                     // elevation.
-                    boundaryNode.aBoundaryType = BoundaryConditionTypeEnum.Free;
+                    boundaryNode.aBoundaryType = BoundaryConditionTypeEnum.FreeOutfallType;
                     boundaryNode.Invert = tankBaseElevationMap[wetWellHmiIDs[i]];
                     // Ground elevation comes from the cached scenario-wide map rather than a
                     // per-collection read, so the first access loads values for every element of
@@ -165,8 +165,8 @@ namespace Syrofen.Calculations.Zendadex
             // The result holds two lists under separate keys: boundary nodes under SewerWetWell
             // and sewer nodes under SewerPhysicalNodeBase.
             IHmIDToObjectDictionary objectMap = new HmIDToObjectHashtable();
-            objectMap.Add((int) DomainElementType.SewerWetWell, sewerNodeList);
-            objectMap.Add((int)DomainElementType.SewerPhysicalNodeBase, sewerNodeListWetWells);
+            objectMap.Add((int) DomainElementType.WetWellElementManager, sewerNodeList);
+            objectMap.Add((int)DomainElementType.SewerLoadingNode, sewerNodeListWetWells);
             return objectMap;
         }
 
@@ -181,7 +181,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_physicalNodeInvertElevMap == null)
                 {
                     IField tankBaseElev = GetAlternativeField("Physical_TankBaseElevation", AlternativeType.Scenario, ElementTypeId);
-                    ((IUnitizedField)tankBaseElev).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+                    ((IUnitizedField)tankBaseElev).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                     m_physicalNodeInvertElevMap = (IHmIDToDoubleDictionary)tankBaseElev.GetValues();
                 }
                 return m_physicalNodeInvertElevMap;
@@ -197,7 +197,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_wetWellMinimumElevationMap == null)
                 {
                     IField tankMinElev = GetAlternativeField("Physical_TankMinimumElevation", AlternativeType.Scenario, ElementTypeId);
-                    ((IUnitizedField)tankMinElev).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+                    ((IUnitizedField)tankMinElev).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                     m_wetWellMinimumElevationMap = (IHmIDToDoubleDictionary)tankMinElev.GetValues();
                 }
                 return m_wetWellMinimumElevationMap;
@@ -211,7 +211,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_wetWellMinimumLevelMap == null)
                 {
                     IField oField = GetAlternativeField("Physical_TankMinimumLevel", AlternativeType.Scenario, ElementTypeId);
-                    ((IUnitizedField)oField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+                    ((IUnitizedField)oField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                     m_wetWellMinimumLevelMap = (IHmIDToDoubleDictionary)oField.GetValues();
                 }
                 return m_wetWellMinimumLevelMap;
@@ -240,7 +240,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_physicalNodeGroundElevMap == null)
                 {
                     IField groundElev = GetAlternativeField("Physical_GroundElevation", AlternativeType.Scenario, ElementTypeId);
-                    ((IUnitizedField)groundElev).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+                    ((IUnitizedField)groundElev).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                     m_physicalNodeGroundElevMap = (IHmIDToDoubleDictionary)groundElev.GetValues();
                 }
                 return m_physicalNodeGroundElevMap;

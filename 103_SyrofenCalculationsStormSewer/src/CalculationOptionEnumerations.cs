@@ -35,3 +35,27 @@ namespace Syrofen.Calculations.StormSewer
 		HydraulicsValidation = 1
 	}
 }
+
+namespace Syrofen.Calculations.StormSewer
+{
+	/// <summary>
+	/// The keys of the network that an engine data loader's Load gives the solver (written for the
+	/// build from its callers, 097's sewer loader and 098's engine): the gravity nodes, the conduits
+	/// and diversions, the boundaries, the sewer loading nodes, those of the pressure junctions, the
+	/// pressure nodes solved with the gravity nodes, the inflow and output structures, and the
+	/// design catalog lists of a design run.
+	/// </summary>
+	public enum GVFNetworkDataTypes
+	{
+		GeneralNodes = 1,
+		Conduits,
+		Diversions,
+		InitialCondition,
+		OutfallWaterSurfaceElevations,
+		PressurePipeNodes,
+		PressurePipeList,
+		InflowStructures,
+		OutputStructures,
+		CrossSectionList
+	}
+}

@@ -508,7 +508,9 @@ namespace Syrofen.Domain
         // wrapper does not read; numbered away.
         PondMaker = -20491, PondCompositeOutlet = -20492, PondMakerSimplified = -20493, StormScenario = -20494,
         // Inflow element kinds 204's scenario comparison lists that no data set here has; numbered away.
-        Interconnection = -20495, AuxiliaryInlet = -20496, WeirDroppedGrateInlet = -20497, CompositeExternalInflowNode = -20498
+        Interconnection = -20495, AuxiliaryInlet = -20496, WeirDroppedGrateInlet = -20497, CompositeExternalInflowNode = -20498,
+        // The sewer loading node list and the sewer element kinds 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+        SewerLoadingNode = -97001, SewerMain = -97002, SewerNode = -97003, SewerInflowAndInfiltration = -97004, WastewaterTreatmentNode = -97005, SewerOrifice = -97006, SewerOutlet = -97007, SewerWeir = -97008, SewerLinkPumpedFlow = -97009
     }
 
 

@@ -36,5 +36,7 @@ public enum CsControlStructureEnum
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
         Pump = 10701, Valve = 10702, Outlet = 10703, OutletFunction = 10704, OutletFunctionMetric = 10705,
         // Structures 204's conduit control structure editor tells apart that no member above is (another version's); numbered away from the others.
-        FreeFallControl = 20401, SimplifiedOrificeStructureUS = 20402, SimplifiedOrificeStructureSI = 20403
+        FreeFallControl = 20401, SimplifiedOrificeStructureUS = 20402, SimplifiedOrificeStructureSI = 20403,
+        // The SI and US equation control functions 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+        SIEquationControlFunction = 97001, USEquationControlFunction = 97002
 }

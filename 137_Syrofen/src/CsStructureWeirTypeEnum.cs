@@ -26,5 +26,7 @@ public enum CsStructureWeirTypeEnum
         // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
         TYPE_TRAVERSE = 76000,
         DropFlapWeir = 76001,
-        TraverseWeir = 76002
+        TraverseWeir = 76002,
+        // The custom weir 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+        Custom = 97001
 }

@@ -47,5 +47,7 @@ public enum VolumeTypeEnum
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
         SIPondVolume = 10701,
         // Kinds 090's culvert headwater and tailwater range library names that give no range (but the default volumetric one); numbered away from the others.
-        DefaultVolumetric = 90001, PondSchematic = 90002, Hydrograph = 90003, ExpansionSchematicHydrograph = 90004, Custom = 90005
+        DefaultVolumetric = 90001, PondSchematic = 90002, Hydrograph = 90003, ExpansionSchematicHydrograph = 90004, Custom = 90005,
+        // The pond volume kinds 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+        Simple_FrustumConic = 97001, Simple_Prismoid = 97002, Tabular_Prismoid = 97003
 }

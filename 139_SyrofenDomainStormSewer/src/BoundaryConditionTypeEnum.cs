@@ -68,5 +68,7 @@ public enum BoundaryConditionTypeEnum
         // An outfall with no boundary set, which 090's headwater range library gives no range for; numbered away from the others.
         NotSet = 90001,
         // The boundary a diversion's downstream outfall is expected to have (103's conduit reader warns otherwise); no member above is plainly it, numbered away.
-        RendatiaEls = 103001
+        RendatiaEls = 103001,
+        // The storage-based outfall 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+        StorageBasedOutfall = 97001
 }

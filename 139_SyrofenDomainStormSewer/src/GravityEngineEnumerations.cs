@@ -7,7 +7,9 @@ namespace Syrofen.Domain.StormSewer
 	public enum GVFCalculationType
 	{
 		SteadyState,
-		Design
+		Design,
+		// The detailed calculation 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+		Detailed = 97001
 	}
 
 	public enum GVFStructureLossMode
@@ -37,7 +39,9 @@ namespace Syrofen.Domain.StormSewer
 		HazenWilliams,
 		DarcyWeisbach,
 		Kutters,
-		NoFriction
+		NoFriction,
+		// The system friction method 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+		System = 97001
 	}
 
 	public enum DarcyFrictionFactorMethodEnum
@@ -72,6 +76,8 @@ namespace Syrofen.Domain.StormSewer
 		Structure = 72,
         // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
         HECEnergyThirdEdition = 76005,
-        HEC22MomentumBased = 76006
+        HEC22MomentumBased = 76006,
+		// The headloss methods 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+		CulvertEntranceLoss = 97001, ExclusiveFlowHeadlossCurve = 97002, TwoCoefficientControl = 97003
     }
 }

@@ -217,7 +217,9 @@ public enum ConduitTypeEnum
         // A pump conduit, whose section fields 202's conduit read-only handler locks; no member above is it.
         Pump = 20201,
         // The conduit kinds 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
-        Lateral = 20600, Cell = 20601
+        Lateral = 20600, Cell = 20601,
+        // The connector link 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+        Connector = 97001
 }
 
 /// <summary>

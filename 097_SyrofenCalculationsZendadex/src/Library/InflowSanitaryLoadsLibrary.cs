@@ -42,7 +42,7 @@ namespace Syrofen.Calculations.Zendadex.Library
         /// <param name="timeStep">The time step.</param>
         public static void GetStartingTimeAndIncrement(INumericalEngineInput engineInput, ref double simulationEndTime, ref double simulationDuration, ref double timeStep)
         {
-            simulationDuration = (double)engineInput.GetCalculationOptionsValue(_CalcOptionsEngineName, "EpsType_Duration", UnitConversionManager.UnitIndex.UI);
+            simulationDuration = (double)engineInput.GetCalculationOptionsValue(_CalcOptionsEngineName, "EpsType_Duration", UnitConversionManager.UnitIndex.Hours);
             DateTime analysisStartTime = (DateTime)engineInput.GetCalculationOptionsValue(_CalcOptionsEngineName, "AnalysisStartTime");
 
             int analysisStartHours = analysisStartTime.Hour;
@@ -57,7 +57,7 @@ namespace Syrofen.Calculations.Zendadex.Library
             double simStartTimeInDecimalHours = analysisStartHours + hrsFromMin + hrsFromSec;
             simulationEndTime = simulationDuration + simStartTimeInDecimalHours;
             
-            timeStep = (double)engineInput.GetCalculationOptionsValue(_CalcOptionsEngineName, "EpsType_HydrologicTimeStep", UnitConversionManager.UnitIndex.UI);
+            timeStep = (double)engineInput.GetCalculationOptionsValue(_CalcOptionsEngineName, "EpsType_HydrologicTimeStep", UnitConversionManager.UnitIndex.Hours);
 
         }
 
@@ -162,7 +162,7 @@ namespace Syrofen.Calculations.Zendadex.Library
                 IField loadingUnitNumberField = sanitaryLoadsList.Field("SanitaryUnitLoadType_LoadingUnitNumber");
                 IField patternIDField = sanitaryLoadsList.Field("SanitaryPatternLoadType_PatternID");
                 IUnitizedField baseFlowField = sanitaryLoadsList.Field("SanitaryPatternLoadType_SanitaryBaseFlow") as IUnitizedField;
-                baseFlowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.flow_basic;
+                baseFlowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
                 IField loadDefinitionField = sanitaryLoadsList.Field("LoadDefinition");
                 IField sanitaryInflowHydrographCurveField = sanitaryLoadsList.Field("SanitaryInflowHydrographCurve");
 
@@ -278,7 +278,7 @@ namespace Syrofen.Calculations.Zendadex.Library
 
                         switch (sanitaryLoadType)
                         {
-                            case LoadDefinitionEnum.UnitLoad:
+                            case LoadDefinitionEnum.SanitaryUnitLoadType:
                                 {
                                     object unitSanitaryLoadID = unitSanitaryLoadIDField.GetValue(loadElementIndex);
 
@@ -338,7 +338,7 @@ namespace Syrofen.Calculations.Zendadex.Library
                                     break;
                                 }
 
-                            case LoadDefinitionEnum.PatternLoad:
+                            case LoadDefinitionEnum.SanitaryPatternLoadType:
                                 {
                                     
                                     double baseFlow = baseFlowField.GetDoubleValue(loadElementIndex);
@@ -403,7 +403,7 @@ namespace Syrofen.Calculations.Zendadex.Library
                                     break;
                                 }
 
-                            case LoadDefinitionEnum.Hydrograph:
+                            case LoadDefinitionEnum.SanitaryHydrographType:
                                 {
                                     ICollectionFieldListManager subHydrographCFLM =
                                         (ICollectionFieldListManager)sanitaryInflowHydrographCurveField.GetValue(loadElementIndex);
@@ -516,8 +516,8 @@ namespace Syrofen.Calculations.Zendadex.Library
                 IField inflowPatternField = inflowList.Field("InflowPatternType_InflowPattern");
                 IField inflowHydrographListField = inflowList.Field("InflowHydrographList");
          
-                patternBaseFlowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.flow_basic;
-                fixedLoadField.WorkingUnitIndex = UnitConversionManager.UnitIndex.flow_basic;
+                patternBaseFlowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
+                fixedLoadField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
                 
                 //Check if valid engine name is passed for the engine
                 if (_CalcOptionsEngineName == string.Empty)
@@ -885,7 +885,7 @@ namespace Syrofen.Calculations.Zendadex.Library
                 timesField = cflm.Field("SanitaryInflowHydrographCurve_SanitaryHydTime") as IUnitizedField;
             }
 
-            timesField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UI;
+            timesField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 
 
             for (int i = 0; i < cflm.Count; i++)
@@ -915,7 +915,7 @@ namespace Syrofen.Calculations.Zendadex.Library
             {
                 flowsField = cflm.Field("SanitaryInflowHydrographCurve_SanitaryHydFlow") as IUnitizedField;
             }
-            flowsField.WorkingUnitIndex = UnitConversionManager.UnitIndex.flow_basic;
+            flowsField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
 
 
             for (int i = 0; i < cflm.Count; i++)

@@ -10,6 +10,8 @@ namespace Syrofen.Hydraulics.HeadLossMethods
         HalfBench = 2,
         FullBench = 3,
         Improved = 4,
-        None = 5
+        None = 5,
+        // The curved and flat benchings by share of the flow that 097's manhole reader names (another version's); none plainly the same as a member above, numbered away from the others.
+        Curved30PercentOfFlow = 97001, Curved67PercentOfFlow = 97002, Curved90PercentOfFlow = 97003, Flat30PercentOfFlow = 97004, Flat67PercentOfFlow = 97005
     }
 }
