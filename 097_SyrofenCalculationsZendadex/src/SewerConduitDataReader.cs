@@ -3391,7 +3391,7 @@ namespace Syrofen.Calculations.Zendadex
         /// <summary>
         /// Holds GVFSolver GVFConduits.  This hash table is populate when Load function is called.
         /// </summary>
-        private IDictionary<int, GVFConduit> ConduitMap
+        internal IDictionary<int, GVFConduit> ConduitMap
         {
             get
             {
