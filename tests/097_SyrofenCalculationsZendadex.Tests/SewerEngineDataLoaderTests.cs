@@ -71,7 +71,7 @@ namespace Syrofen.Calculations.Zendadex.Tests
             ((IEditField)m_dataSet.DomainElementManager((int)type).DomainElementField(field, alternative)).SetValue(id, value);
         }
 
-        [Fact(Skip = "139's storm-sewer schema does not hold the sewer engine's fields yet: the load stops at the first one, the GVF option GVFEngine_MaximumNetworkTraversals (then the sewer options' time analysis and extreme flow setup, the unit sanitary load support type, and the manhole, conduit, wet well and pressure junction readers' fields)")]
+        [Fact(Skip = "139's storm-sewer schema does not hold the sewer engine's fields yet: past the calculation options, the load stops where the options reader looks unit loads up in the SanitaryLoads collection of the SanitaryLoading alternative (LoadDefinition, ElementID, SanitaryUnitLoadType_UnitSanitaryLoadId), which the schema does not declare; the manhole, conduit, wet well and pressure junction readers' fields follow")]
         public void AMadeSewerNetworkIsLoadedIntoTheSolversInput()
         {
             int upper = AddNode(DomainElementType.ManholeElementManager, "MH-1", 100.0, 108.0);
