@@ -73,7 +73,9 @@ namespace Syrofen.Calculations.GVFSolver
         RoadCombo2 = 10701, UserDefinedInletCurve = 10702, LookupInlet = 10703, CurbNumeric = 10704, Pipe90 = 10705, OneNodeDynamicSagInlet = 10706, TwoNodeDynamicSagInlet = 10707, TwoNodeFlowSplitter = 10708, DynamicOneNodeDepthRatingCurve = 10709, DynamicOneNodeFlowCapture = 10710,
         // Kinds 100's manhole validation names (another version): a ditch grate inlet and an on-grade inlet, which it
         // checks against the gutter and grate widths; none plainly the same as a member above, numbered away.
-        Ditch_GrateInlet = 100001, OnGrade = 100002
+        Ditch_GrateInlet = 100001, OnGrade = 100002,
+		// The closed-top catch basin 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+		ClosedTop = 97001
 	}
 	
 	/// <summary>
@@ -99,7 +101,9 @@ namespace Syrofen.Calculations.GVFSolver
 		MIN_ALL_LOSSES,
 		// The structure loss mode for which 101's bounding energy broker takes the entry grade plus the entry velocity
 		// head (another version's StormSewerModelConstants.StructureLossModeType.PreUrbonis); numbered away.
-		PreUrbonis = 101001
+		PreUrbonis = 101001,
+		// The structure loss modes 103's calculation options reader maps the stored choice to (another version's); numbered away.
+		Internal = 103001, External = 103002
 	}
 
 	/// <summary>
@@ -121,7 +125,10 @@ namespace Syrofen.Calculations.GVFSolver
 		FullDepth,
 		SimpleAverage,
 		WeightedAverage,
-		FullFlowCapacity
+		FullFlowCapacity,
+		// The average velocity methods 103's calculation options reader maps the stored choices to (another version's);
+		// this solver computes none of them (they leave the conduit's average velocity as it is), numbered away.
+		Coriolis = 103001, KinematicEnergyRatio = 103002, PeakVelocity = 103003, Piezometric = 103004, QMODMethod = 103005
 	}
 
 	/// <summary>
@@ -131,7 +138,9 @@ namespace Syrofen.Calculations.GVFSolver
 	{
 		UseCriticalDepth,
 		UseNormalSepth,
-		ConstrianedInletSpecified
+		ConstrianedInletSpecified,
+		// The consecutive supercritical methods 103's calculation options reader maps the stored choice to (another version's); numbered away.
+		Method_1 = 103001, Method_2 = 103002
 	}
 
 	/// <summary>
@@ -169,8 +178,9 @@ namespace Syrofen.Calculations.GVFSolver
 		AreaBased,
 		CountBased,
 		DischargeBased,
-		PopulationBased
-
+		PopulationBased,
+		// The user-defined unit load 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+		UserDefined = 97001
 	}
 
 	public enum SewerExtremFlowMethodType	
@@ -180,7 +190,9 @@ namespace Syrofen.Calculations.GVFSolver
 		EquationPopulationFactor,
 		EquationBaseloadFactor,
 		None,
-		Constant
+		Constant,
+		// The extreme flow methods 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+		UseExpression = 97001, UseExpressionAndTableCurve = 97002, UseTableCurve = 97003
 	}
 
     public enum SewerInfiltrationType
@@ -222,7 +234,9 @@ namespace Syrofen.Calculations.GVFSolver
 	/// </summary>
 	public enum DesignConduitDischargeCalculationMethod{
 		IncludeFlowTravelTime,
-		IngnoreFlowTravelTime 
+		IngnoreFlowTravelTime,
+		// The discharge method 103's calculation options reader always sets (another version's); numbered away.
+		HydraulicGradeLine = 103001
 	}
 
 	/// <summary>

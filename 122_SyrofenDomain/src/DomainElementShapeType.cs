@@ -527,7 +527,9 @@ namespace Syrofen.Domain
         // pressure engine); numbered away from the others.
         PressureSource = -98004, GlobalCalculationOption = -98005, GravityOutlet = -98006, CustomNode = -98008,
         PotentialBasicGravityHmiJunctionNode = -98009, LeafNodeManager = -98010, OutfallHMWall = -98011, Schematic = -98012,
-        FixedHeadNode = -98013, SCS_ZENDADEX_IDAHO_STORAGE = -98014
+        FixedHeadNode = -98013, SCS_ZENDADEX_IDAHO_STORAGE = -98014,
+        // The sewer loading node list and the sewer element kinds 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+        SewerLoadingNode = -97001, SewerMain = -97002, SewerNode = -97003, SewerInflowAndInfiltration = -97004, WastewaterTreatmentNode = -97005, SewerOrifice = -97006, SewerOutlet = -97007, SewerWeir = -97008, SewerLinkPumpedFlow = -97009
     }
 
 

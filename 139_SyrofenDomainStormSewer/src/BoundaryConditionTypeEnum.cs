@@ -69,5 +69,9 @@ public enum BoundaryConditionTypeEnum
         NotSet = 90001,
         // An outfall or headwall that drains into a junction of another network, which 100's outfall reader reads
         // no outfall for; numbered away.
-        InJunction = 100001
+        InJunction = 100001,
+        // The boundary a diversion's downstream outfall is expected to have (103's conduit reader warns otherwise); no member above is plainly it, numbered away.
+        RendatiaEls = 103001,
+        // The storage-based outfall 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+        StorageBasedOutfall = 97001
 }

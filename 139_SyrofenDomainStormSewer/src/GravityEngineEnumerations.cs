@@ -10,7 +10,9 @@ namespace Syrofen.Domain.StormSewer
 		Design,
 		// The Hydraflow-style calculation for which 100's design constraint reader clamps and checks design limits
 		// (another version's); numbered away.
-		Hydraflow = 100001
+		Hydraflow = 100001,
+		// The detailed calculation 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+		Detailed = 97001
 	}
 
 	public enum GVFStructureLossMode
@@ -40,7 +42,9 @@ namespace Syrofen.Domain.StormSewer
 		HazenWilliams,
 		DarcyWeisbach,
 		Kutters,
-		NoFriction
+		NoFriction,
+		// The system friction method 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+		System = 97001
 	}
 
 	public enum DarcyFrictionFactorMethodEnum
@@ -80,6 +84,8 @@ namespace Syrofen.Domain.StormSewer
         OhioErronstine = 101001,
         // The exit-loss-only structure headloss that 098's energy grade broker tells apart (another version's); none
         // plainly the same as a member above, numbered away from the others.
-        ExitLossOnly = 98001
+        ExitLossOnly = 98001,
+		// The headloss methods 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+		CulvertEntranceLoss = 97001, ExclusiveFlowHeadlossCurve = 97002, TwoCoefficientControl = 97003
     }
 }
