@@ -508,7 +508,11 @@ namespace Syrofen.Domain
         // wrapper does not read; numbered away.
         PondMaker = -20491, PondCompositeOutlet = -20492, PondMakerSimplified = -20493, StormScenario = -20494,
         // Inflow element kinds 204's scenario comparison lists that no data set here has; numbered away.
-        Interconnection = -20495, AuxiliaryInlet = -20496, WeirDroppedGrateInlet = -20497, CompositeExternalInflowNode = -20498
+        Interconnection = -20495, AuxiliaryInlet = -20496, WeirDroppedGrateInlet = -20497, CompositeExternalInflowNode = -20498,
+        // Junction kinds 076's SewerGEMS cross-section and hydrograph input creators tell apart (circular, rectangular and
+        // open-channel junctions, transitions, and a junction taking a pattern inflow) that no data set here has; numbered away.
+        CircularJunction = 76101, RectangularJunction = 76102, OpenChannelFlowJunction = 76103, TransitionNode = 76104,
+        PatternInflowJunction = 76105
     }
 
 

@@ -3885,6 +3885,8 @@ namespace Syrofen.Support.User
         LimitOfUserMessages = 204003,
         SS3LibrarySelectionWarning = 204004,
         MaximumNumberofUserNotificationsExceeded = 204005,
-        SewerBuildingController = 204006
+        SewerBuildingController = 204006,
+        // Named by 076's SewerGEMS unit sanitary load validation: a unit load below zero; no member above is it.
+        UnitLoadHasNegativeValue = 76501
     }
 }

@@ -99,9 +99,9 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             {
                 if (pattern.DailyMultipliers[i] > (1 + DailyMonthlyConstant.Constant)  ||  pattern.DailyMultipliers[i] < (1 - DailyMonthlyConstant.Constant) )
                 {
-                    IUserNotification f = NewUserNotification((int)MessageKeys.IDADailyDemandSum,
+                    IUserNotification f = NewUserNotification((int)MessageKeys.SWGDWEngineNotSupportDailyMonthlyPattern,
                                                                NotificationLevel.Warning,
-                                                               MessageKeys.IDADailyDemandSum.ToString(),
+                                                               MessageKeys.SWGDWEngineNotSupportDailyMonthlyPattern.ToString(),
                                                                "HydraulicsValidationSource",
                                                                pattern.PatternId);
 
@@ -115,9 +115,9 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             {
                 if (pattern.MonthlyMultipliers[i] > (1 + DailyMonthlyConstant.Constant) || pattern.MonthlyMultipliers[i] < (1 - DailyMonthlyConstant.Constant))
                 {
-                    IUserNotification f = NewUserNotification((int)MessageKeys.IDADailyDemandSum,
+                    IUserNotification f = NewUserNotification((int)MessageKeys.SWGDWEngineNotSupportDailyMonthlyPattern,
                                                                NotificationLevel.Warning,
-                                                               MessageKeys.IDADailyDemandSum.ToString(),
+                                                               MessageKeys.SWGDWEngineNotSupportDailyMonthlyPattern.ToString(),
                                                                "HydraulicsValidationSource",
                                                                pattern.PatternId);
                     userNotificationList.Add(f);
@@ -193,8 +193,8 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
         private void AddPatternIDsFromElementType(DomainElementType elementType, HmIDCollection patternIDs)
         {
             HmIDCollection elementIds = NetworkInput.DomainDataSet.DomainElementManager((int)elementType).ElementIDs();
-            IField inflowField = NetworkInput.DomainDataSet.FieldManager.DomainElementField("InflowList", (int)ValueType.InflowListCollectionFieldManager, (int)elementType);
-            IField sanitaryFLowField = NetworkInput.DomainDataSet.FieldManager.DomainElementField("SanitaryLoads", (int)ValueType.SanitaryLoadsCollectionFieldManager, (int)elementType);
+            IField inflowField = NetworkInput.DomainDataSet.DomainElementManager((int)elementType).DomainElementField("InflowList", "InfiltrationAndInflow");
+            IField sanitaryFLowField = NetworkInput.DomainDataSet.DomainElementManager((int)elementType).DomainElementField("SanitaryLoads", "SanitaryLoading");
 
             for(int i=0; i< elementIds.Count; i++)
             {
@@ -245,7 +245,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
 
                 // Only modulation-curve inflows carry a pattern, and other inflow types are
                 // skipped.
-                if (inflowType == InflowTypeEnum.ModulationCurve)
+                if (inflowType == InflowTypeEnum.InflowPatternType)
                 {
                     IField patternIdField = inflowMan.Field("InflowPatternType_InflowPattern");
                     object temp = patternIdField.GetValue(i);
@@ -289,7 +289,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             {
                 LoadDefinitionEnum loadType = (LoadDefinitionEnum)loadTypeField.GetValue(i);
 
-                if (loadType == LoadDefinitionEnum.Pattern)
+                if (loadType == LoadDefinitionEnum.SanitaryPatternLoadType)
                 {
                     IField patternIdField = sanitaryFlowListMan.Field("SanitaryPatternLoadType_PatternID");
                     object temp = patternIdField.GetValue(i);
@@ -306,7 +306,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
                     if (id != 0 && !patternIDs.Contains(id)) //check to only add unique ids
                             patternIDs.Add(id);
                 }
-                else if (loadType == LoadDefinitionEnum.UnitLoad)
+                else if (loadType == LoadDefinitionEnum.SanitaryUnitLoadType)
                 {
                     IField unitIDField = sanitaryFlowListMan.Field("SanitaryUnitLoadType_UnitSanitaryLoadId");
                     int unitLoadId = 0;
@@ -358,7 +358,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             {
                 IUserNotification notifyUser = new CalculationUserNotification(0,
                                                                              NotificationLevel.Error,
-                                                                             MessageKeys.IdahoPatternStartTimeInvalid.ToString(),
+                                                                             MessageKeys.SWGPatternStartTimeLessThanZero.ToString(),
                                                                              "HydraulicsValidationSource",
                                                                              0,
                                                                              "",
@@ -388,7 +388,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             {
                 IUserNotification notifyUser = new CalculationUserNotification(0,
                                                                      NotificationLevel.Error,
-                                                                     MessageKeys.IdahoPatternStartMultiplierInvalid.ToString(),
+                                                                     MessageKeys.SWGPatternStartMultiplierLessThanZero.ToString(),
                                                                      "HydraulicsValidationSource",
                                                                      0,
                                                                      "",
@@ -415,7 +415,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             {
                 IUserNotification notifyUser = new CalculationUserNotification(0,
                                                                          NotificationLevel.Error,
-                                                                         MessageKeys.IdahoPatternNumPointsInvalid.ToString(),
+                                                                         MessageKeys.SWGPatternNoInputInPattrnTable.ToString(),
                                                                          "HydraulicsValidationSource",
                                                                          0,
                                                                          "",
@@ -451,7 +451,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             {
                 IUserNotification notifyUser = new CalculationUserNotification(0,
                                                                      NotificationLevel.Error,
-                                                                     MessageKeys.IdahoPatternTimeInvalid.ToString(),
+                                                                     MessageKeys.SWGPatternTimeFromStartZero.ToString(),
                                                                      "HydraulicsValidationSource",
                                                                      0,
                                                                      "",
@@ -477,7 +477,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
                 {
                     IUserNotification notifyUser = new CalculationUserNotification(0,
                                                                          NotificationLevel.Error,
-                                                                         MessageKeys.IdahoPatternTimeOrderInvalid.ToString(),
+                                                                         MessageKeys.SWGPatternTimeFromStartNotIncreasing.ToString(),
                                                                          "HydraulicsValidationSource",
                                                                          0,
                                                                          "",
@@ -503,7 +503,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             {
                 IUserNotification notifyUser = new CalculationUserNotification(0,
                                                                      NotificationLevel.Error,
-                                                                     MessageKeys.IdahoPatternMultiplierInvalid.ToString(),
+                                                                     MessageKeys.SWGPatternMultiplierNegative.ToString(),
                                                                      "HydraulicsValidationSource",
                                                                      0,
                                                                      "",
@@ -527,7 +527,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
             {
                 IUserNotification notifyUser = new CalculationUserNotification(0,
                                                                      NotificationLevel.Error,
-                                                                     MessageKeys.IdahoPatternMultiLastValueInvalid.ToString(),
+                                                                     MessageKeys.SWGPatternStartLastMultiplierDifferent.ToString(),
                                                                      "HydraulicsValidationSource",
                                                                      0,
                                                                      "",

@@ -33,7 +33,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
 		{
 			// Binds this validator's notifications to the unit sanitary loads category of the
 			// dynamic engine.
-			InitializeNotifications((int)DynamicEngineCategory.UnitSanitaryLoads);
+			InitializeNotifications(32);
 		}
 
 		#endregion Constructor
@@ -116,7 +116,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
 
 		/// <summary>
 		/// Validate SanitaryPatternLoadType_PatternID value for each populated field.
-		/// If LoadDefinition=2 ((int)LoadDefinitionEnum.PatternType), then PatternID cannot be -1.
+		/// If LoadDefinition=2 ((int)LoadDefinitionEnum.SanitaryPatternLoadType), then PatternID cannot be -1.
 		/// </summary>
 		private void ValidateElementsSanitaryLoadPattern()
 		{
@@ -124,18 +124,18 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
 
 			// Visits every element type that carries the sanitary load pattern collection, then
 			// every element of that type.
-			HmIDCollection.IHmIDCollectionEnumerator patternElementTypeIDEnumerator = myDataSet.DomainDataSetType().AlternativeType((int)ModelingElementTypesDynamic.Pattern).FieldType(PatternElementTypesCollectionSystem.SanitaryPatternLoadTypeCollection.SanitaryPatternLoadType_PatternID).SupportedDomainElementTypeIDs().GetEnumerator();
+			HmIDCollection.IHmIDCollectionEnumerator patternElementTypeIDEnumerator = myDataSet.DomainDataSetType().AlternativeType("SanitaryLoading").FieldType("SanitaryLoads").SupportedDomainElementTypeIDs().GetEnumerator();
 			while (patternElementTypeIDEnumerator.MoveNext())			
 			{
 				int supportElmTypeId = (int)patternElementTypeIDEnumerator.Current;
-				IField patternField = myDataSet.FieldManager.DomainElementField(ModelingElementFieldNames.SanitaryLoads, (int)ModelingElementTypesDynamic.Pattern, supportElmTypeId);
+				IField patternField = myDataSet.DomainElementManager(supportElmTypeId).DomainElementField("SanitaryLoads", "SanitaryLoading");
 
 				HmIDCollection.IHmIDCollectionEnumerator supportElmIDEnumerator = ((IModelingElementManager)myDataSet.DomainElementManager(supportElmTypeId)).ElementIDs().GetEnumerator();
 				while(supportElmIDEnumerator.MoveNext())
 				{
 					ICollectionFieldListManager fieldListManager = (ICollectionFieldListManager)patternField.GetValue(supportElmIDEnumerator.Current);
-					IField sanitaryLoadsPatternDefinitionField = fieldListManager.Field(PatternElementTypesCollectionSystem.SanitaryPatternLoadTypeCollection.SanitaryPatternLoadType_PatternID);
-					IField sanitaryLoadsLoadDefinitionField    = fieldListManager.Field(PatternElementTypesCollectionSystem.SanitaryPatternLoadTypeCollection.LoadDefinition);
+					IField sanitaryLoadsPatternDefinitionField = fieldListManager.Field("SanitaryPatternLoadType_PatternID");
+					IField sanitaryLoadsLoadDefinitionField    = fieldListManager.Field("LoadDefinition");
 
 					IDictionaryEnumerator sanitaryLoadsValueEnumerator   = sanitaryLoadsPatternDefinitionField.GetValues().GetEnumerator();
 					while (sanitaryLoadsValueEnumerator.MoveNext())
@@ -147,7 +147,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
 						LoadDefinitionEnum loadDefinition = (LoadDefinitionEnum)sanitaryLoadsLoadDefinitionField.GetValue(collectionId);
 						// If the load definition is pattern type,
 						// then check it against the pattern manager.
-						if (loadDefinition == LoadDefinitionEnum.PatternType)
+						if (loadDefinition == LoadDefinitionEnum.SanitaryPatternLoadType)
 						{
 							// Validate if the pattern ID exists.
 							if (patternId == -1 ||
@@ -156,7 +156,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
 								IUserNotification userNote = new CalculationUserNotification(
 									supportElmTypeId, 
 									NotificationLevel.Error, 
-									MessageKeys.PatternTypeNotSetOnElement.ToString(), 
+									MessageKeys.SWGSanitaryPatternNotSet.ToString(), 
 									"HydraulicsValidationSource", 
 									supportElmIDEnumerator.Current,
 									string.Empty, 
@@ -177,10 +177,10 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
 		/// </summary>
 		private bool ValidateCalculationOptionPatternSetup(bool inCalculation, out int patternSetupId)
 		{
-			int calcOptionId = ((IScenario)NetworkInput.DomainDataSet.ScenarioManager.Element(ScenarioId)).CalculationOptionsID(CalculationEngineTypes.IxsalioProductEngine);
-			ICalculationOptions calcOptional = ((ICalculationOptions)NetworkInput.DomainDataSet.ScenarioManager.CalculationOptionsManager(CalculationEngineTypes.IxsalioProductEngine).Element(calcOptionId));
+			int calcOptionId = ((IScenario)NetworkInput.DomainDataSet.ScenarioManager.Element(ScenarioId)).CalculationOptionsID("IxsalioProductEngine");
+			ICalculationOptions calcOptional = ((ICalculationOptions)NetworkInput.DomainDataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine").Element(calcOptionId));
 
-			object value = calcOptional.CalculationOptionsField(DynamicProductCalculationOptions.IxsalioProductEngine.CivilStormDynamicEngine_PatternSetupID).GetValue(calcOptionId);
+			object value = calcOptional.CalculationOptionsField("CivilStormDynamicEngine_PatternSetupID").GetValue(calcOptionId);
 			bool patternSetupProblem = false;
 			patternSetupId = 0;
 			if(value is int)
@@ -200,7 +200,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
 				IUserNotification userNote = new CalculationUserNotification(
 					0, 
 					NotificationLevel.Error, 
-					MessageKeys.CalculationOptionIsNotPopulatedWithMeaningfulValue.ToString(), 
+					MessageKeys.SWGCalcOptionPatternSetupNotSelected.ToString(), 
 					"HydraulicsValidationSource",
 					calcOptionId, 
 					string.Empty, 
@@ -253,16 +253,16 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
 
 				if(patternSetupProblem)
 				{
-					IField setupNameField = patternSetupElementMan.ModelingElementField(ModelingElementFieldNames.Label);
+					IField setupNameField = patternSetupElementMan.ModelingElementField("Label");
 					string setupName = (string)setupNameField.GetValue(patternSetupId);
 
-					IField unitSanLoadNameField = ixsalioDataSet.UnitSanitaryLoadElementManager.ModelingElementField(ModelingElementFieldNames.Label);
+					IField unitSanLoadNameField = ixsalioDataSet.UnitSanitaryLoadElementManager.ModelingElementField("Label");
 					string unitSanLoadName = (string)unitSanLoadNameField.GetValue(unitLoadTypeId);
 
 					IUserNotification userNote = new CalculationUserNotification(
 						0, 
 						NotificationLevel.Error, 
-						MessageKeys.PatternSetupIsNotPopulatedWithMeaningfulValue.ToString(), 
+						MessageKeys.SWGUnitLoadPatternNotSelected.ToString(), 
 						"HydraulicsValidationSource",
 						0, 
 						string.Empty, 
@@ -288,7 +288,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
 			// check and the reported value share that unit.
 			IField unitLoadField = unitLoadsElementManager.UnitSanitaryLoad_UnitLoad;
 			((IUnitizedField)unitLoadField).WorkingUnitIndex = (UnitConversionManager.UnitIndex)UnitConversionManager.UnitIndex.ModifiedDimensionlessDynamics;
-			IField nameField = unitLoadsElementManager.ModelingElementField(ModelingElementFieldNames.Label);
+			IField nameField = unitLoadsElementManager.ModelingElementField("Label");
 
 			HmIDCollection unitLoadIds = unitLoadsElementManager.ElementIDs();
 			foreach(int unitLoadId in unitLoadIds)
@@ -307,7 +307,7 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
 						scenarioId, 
 						new object[] { unitSanLoad, unitLoadName },
 						new Unit[] { Unit.Feet, Unit.None },
-						new string[] { DataValidation.FormatterNamed(UnitSanitaryLoadSurrogateKeys.UnitSanitaryLoad_UnitLoad, NumericFormatterMap), null }, -1);
+						new string[] { DataValidation.FormatterNamed("UnitSanitaryLoad_UnitLoad", NumericFormatterMap), null }, -1);
 					UserNotifications.Add(userNote);
 
 					// Only a calculation is stopped; validation mode just records the severe

@@ -226,12 +226,12 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 			InfiltrationLoadTypeEnum infiltrationType = ((SWGInputData)InputData).ConduitInfiltrationData.GetInfiltrationLoadType(conduitId);
 			switch(infiltrationType)
 			{
-				case InfiltrationLoadTypeEnum.None:
+				case InfiltrationLoadTypeEnum.InfNoneType:
 					break;
-				case InfiltrationLoadTypeEnum.Pattern:
+				case InfiltrationLoadTypeEnum.InfPatternLoadType:
 					hasPattern = true;
 					break;
-				// UnitLength, InfiltrationCount, UnitRiseLength, UnitSurfaceArea and Hydrograph
+				// The length, count, rise-length, surface-area and hydrograph types
 				// all reach this branch and count as the merged series.
 				default:
 					hasUnitLoad = true;
@@ -262,7 +262,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 					double infAdditionalFlow = ((SWGInputData)InputData).ConduitInfiltrationData.GetInfAdditionalFlow(edgeId);
 					InfiltrationLoadTypeEnum infiltrationType = ((SWGInputData)InputData).ConduitInfiltrationData.GetInfiltrationLoadType(edgeId);
 					// Conduits with neither additional flow nor a load type get no series at all.
-					if(infAdditionalFlow > SmallValue || infiltrationType != InfiltrationLoadTypeEnum.None)
+					if(infAdditionalFlow > SmallValue || infiltrationType != InfiltrationLoadTypeEnum.InfNoneType)
 						WriteConduitInfiltrationFlows(edgeId, branchNum, upSectNum, infAdditionalFlow, infiltrationType, ref firstNodeWithHydro);
 				}
 			}
@@ -281,21 +281,21 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 
 			switch(infiltrationType)
 			{
-				case InfiltrationLoadTypeEnum.None:
+				case InfiltrationLoadTypeEnum.InfNoneType:
 					break;
-				case InfiltrationLoadTypeEnum.UnitLength:
+				case InfiltrationLoadTypeEnum.LinkLengthType:
 					unitLoadBaseFlow = swgInputData.ConduitInfiltrationData.GetLinkLengthTypeInfiltrationLoad(conduitId);
 					break;
-				case InfiltrationLoadTypeEnum.InfiltrationCount:
+				case InfiltrationLoadTypeEnum.InfCountBasedType:
 					unitLoadBaseFlow = swgInputData.ConduitInfiltrationData.GetInfCountBasedTypeInfiltrationLoad(conduitId);
 					break;
-				case InfiltrationLoadTypeEnum.UnitRiseLength:
+				case InfiltrationLoadTypeEnum.ConduitRiseLengthType:
 					unitLoadBaseFlow = swgInputData.ConduitInfiltrationData.GetConduitRiseLengthTypeInfiltrationLoad(conduitId);
 					break;
-				case InfiltrationLoadTypeEnum.UnitSurfaceArea:
+				case InfiltrationLoadTypeEnum.ConduitSurfaceAreaType:
 					unitLoadBaseFlow = swgInputData.ConduitInfiltrationData.GetConduitSurfaceAreaTypeInfiltrationLoad(conduitId);
 					break;
-				case InfiltrationLoadTypeEnum.Hydrograph:
+				case InfiltrationLoadTypeEnum.InfHydrographType:
 					double[] time;
 					double[] hydFlow;
 					swgInputData.ConduitInfiltrationData.GetInfiltrationHydrographCurve(conduitId, out time, out hydFlow);
@@ -315,7 +315,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 
 					// Returns here so the constant series below is not written as well.
 					return;
-				case InfiltrationLoadTypeEnum.Pattern:
+				case InfiltrationLoadTypeEnum.InfPatternLoadType:
 					double patternLoadBaseFlow =
 						((SWGInputData)InputData).ConduitInfiltrationData.GetInfPatternLoadTypeBaseFlow(conduitId);
 					InfiltrationValidation.ValidateInfiltrationPatternBaseFlow(ScenarioId, conduitId, patternLoadBaseFlow, 
@@ -364,7 +364,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 
 					double infAdditionalFlow = ((SWGInputData)InputData).ConduitInfiltrationData.GetInfAdditionalFlow(edgeId);
 					InfiltrationLoadTypeEnum infiltrationType = ((SWGInputData)InputData).ConduitInfiltrationData.GetInfiltrationLoadType(edgeId);
-					if(infAdditionalFlow > SmallValue || infiltrationType != InfiltrationLoadTypeEnum.None)
+					if(infAdditionalFlow > SmallValue || infiltrationType != InfiltrationLoadTypeEnum.InfNoneType)
 						WriteConduitInfiltrationFlows(edgeId, branchnum, upSectNum, infAdditionalFlow, infiltrationType, ref firstNodeWithHydro);
 				}
 			}
@@ -493,7 +493,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 			for (int i = 0; i < inflowList.Count; i++)
 			{
 				InflowTypeEnum inflowType = (InflowTypeEnum)inflowTypeField.GetValue(i);
-				if (inflowType == InflowTypeEnum.Pattern)
+				if (inflowType == InflowTypeEnum.InflowPatternType)
 					numOfInflowPattern++;
 				else
 					hasUserInflow = true;
@@ -513,7 +513,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 			for (int i = 0; i < sanitaryFlowList.Count; i++)
 			{
 				LoadDefinitionEnum sanitaryFlowType = (LoadDefinitionEnum)sanitaryFlowTypeField.GetValue(i);
-				if (sanitaryFlowType == LoadDefinitionEnum.SanitaryHydrographGroup)
+				if (sanitaryFlowType == LoadDefinitionEnum.SanitaryHydrographType)
 					hasSanitaryHydrograph = true;
 				else
 					numOfSanitaryPattern++;
@@ -606,7 +606,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 				IField sanitaryFlowTypeField = sanitaryFlowListMan.Field("LoadDefinition");
 				LoadDefinitionEnum sanitaryFlowType = (LoadDefinitionEnum)sanitaryFlowTypeField.GetValue(i);
 				int hydrographIndex = (int)sanitaryFlowHydIdField.GetValue(i);
-				if(sanitaryFlowType == LoadDefinitionEnum.SanitaryHydrographGroup)
+				if(sanitaryFlowType == LoadDefinitionEnum.SanitaryHydrographType)
 				{
 					IField hydrographTable = sanitaryLoadsCollectionField.GetHydrographFieldFor(nodeId, hydrographIndex);
 					ICollectionFieldListManager hydrographTableMan = (ICollectionFieldListManager)hydrographTable.GetValue(nodeId);
@@ -641,7 +641,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 		private void WriteSanitaryUnitLoadOrPatternLoad(int nodeId, int branchNumber, int sectionNumUp,
 			ICollectionFieldListManager sanitaryFlowListMan, int index, LoadDefinitionEnum sanitaryFlowType, ref bool firstNodeWithHydro)
 		{
-			if(sanitaryFlowType == LoadDefinitionEnum.PatternLoad)
+			if(sanitaryFlowType == LoadDefinitionEnum.SanitaryPatternLoadType)
 			{
 				IField sPatIdField = sanitaryFlowListMan.Field("SanitaryPatternLoadType_PatternID");
 				object patObj = sPatIdField.GetValue(index);
@@ -804,10 +804,10 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 			DateTime analysisStartTime = (DateTime)calcStartTime.GetValue(FileCreator.CalcOptions.Id);
 
 			PatternAdjuster.AdjustPattern(ref times, ref mul, pattern.StartTime, analysisStartTime.TimeOfDay.TotalHours , 
-				pattern.PatternFormatType == PatternFormatEnum.StepWise);
+				pattern.PatternFormatType == Syrofen.Domain.LibraryObjects.PatternFormatEnum.Stepwise);
 
 			int numPoints = times.Length;
-			int patTypeInt = pattern.PatternFormatType == PatternFormatEnum.StepWise ? patternStepWiseInt : patternContinuousInt;
+			int patTypeInt = pattern.PatternFormatType == Syrofen.Domain.LibraryObjects.PatternFormatEnum.Stepwise ? patternStepWiseInt : patternContinuousInt;
 			// Output layout for each pattern: a line with the point count and format code, then a
 			// line of times, then a line of multipliers.
 			SW.WriteLine(" {0, 7:G} {1, 7:G}", numPoints, patTypeInt);

@@ -30,7 +30,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 		{
 			switch (InputData.GetDomainElementType(linkId))
 			{
-				case DomainElementType.GravityMain://Gravity Main is a type of Conduit
+				case DomainElementType.ConduitElementManager://Gravity Main is a type of Conduit
 					return WriteConduitManningTypeOrData(linkId, onlyWriteType);
 
 				case DomainElementType.ChannelElementManager:
@@ -68,26 +68,26 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 				// The type pass and the data pass must pick the same branch: a pipe typed with a
 				// loss coefficient must later be written with two values, one without it with one
 				// value.
-				switch ((PressureCalculationMethodEnum)FileCreator.CalculationSettingInputCreator.PressureFrictionMethod)
+				switch ((PressurePipeFrictionMethodEnum)FileCreator.CalculationSettingInputCreator.PressureFrictionMethod)
 				{
-					case PressureCalculationMethodEnum.Manning: // Manning
+					case PressurePipeFrictionMethodEnum.ManningsType: // Manning
 						// Losses at or below 1e-5 count as none; for example 0.00001 gives the
 						// plain type and only the roughness is written.
 						if (minorLossTotal > SmallValue)
 							return (int)CalculationType.ManningWithLossCoeff;
 						else
 							return (int)CalculationType.Manning;
-					case PressureCalculationMethodEnum.HazenWilliams: // Hazen-Williams
+					case PressurePipeFrictionMethodEnum.HazenWilliamsType: // Hazen-Williams
 						if (minorLossTotal > SmallValue)
 							return (int)CalculationType.HazenWilliamsWithLossCoeff;
 						else
 							return (int)CalculationType.HazenWilliams;
-					case PressureCalculationMethodEnum.ColebrookWhite: // Colebrook-white
+					case PressurePipeFrictionMethodEnum.DarcyWeisbachType: // Colebrook-white
 						if (minorLossTotal > SmallValue)
 							return (int)CalculationType.DarcyWeisbachVelocityWithLossCoeff;
 						else
 							return (int)CalculationType.DarcyWeisbachVelocity;
-					case PressureCalculationMethodEnum.Kutters: // Kutters
+					case PressurePipeFrictionMethodEnum.KuttersType: // Kutters
 						if (minorLossTotal > SmallValue)
 							return (int)CalculationType.KuttersFlowWithLossCoeff;
 						else
@@ -101,9 +101,9 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 
 			double roughnessValue;
 
-			switch ((PressureCalculationMethodEnum)FileCreator.CalculationSettingInputCreator.PressureFrictionMethod)
+			switch ((PressurePipeFrictionMethodEnum)FileCreator.CalculationSettingInputCreator.PressureFrictionMethod)
 			{
-				case PressureCalculationMethodEnum.Manning: // Manning
+				case PressurePipeFrictionMethodEnum.ManningsType: // Manning
 					roughnessValue = (double)((IxsalioDomainNetworkElementInput)NetworkInput).DomainDataSet.DomainElementManager((int)DomainElementType.PressurePipeElementManager).
 						DomainElementField("Physical_ManningsN", "Physical").GetValue(linkId);
 
@@ -111,7 +111,7 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 						LinkValidation.ValidateManningN(ScenarioId, linkId, roughnessValue, (FileCreator.UserNotificationList), true);
 
 					break;
-				case PressureCalculationMethodEnum.HazenWilliams: // Hazen-Williams
+				case PressurePipeFrictionMethodEnum.HazenWilliamsType: // Hazen-Williams
 					roughnessValue = (double)((IxsalioDomainNetworkElementInput)NetworkInput).DomainDataSet.DomainElementManager((int)DomainElementType.PressurePipeElementManager).
 						DomainElementField("Physical_HazenWilliamsC", "Physical").GetValue(linkId);
 
@@ -119,14 +119,14 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 						PressurePipeValidation.ValidateHazenWilliamsRoughnessCoefficient(ScenarioId, linkId, roughnessValue, (FileCreator.UserNotificationList), FileCreator.NumericFormatterMap, true);
 
 					break;
-				case PressureCalculationMethodEnum.ColebrookWhite: // Colebrook-white
+				case PressurePipeFrictionMethodEnum.DarcyWeisbachType: // Colebrook-white
 					roughnessValue = (double)DarcyWeisbachRoughnessHeightField.GetValue(linkId);
 					
 					if (FileCreator.ValidateDetailedData)
 						PressurePipeValidation.ValidateDarcyWeisbachRoughnessHeight(ScenarioId, linkId, roughnessValue, (FileCreator.UserNotificationList), FileCreator.NumericFormatterMap, true);
 					
 					break;
-				case PressureCalculationMethodEnum.Kutters: // Kutters
+				case PressurePipeFrictionMethodEnum.KuttersType: // Kutters
 					roughnessValue = (double)KuttersRoughnessField.GetValue(linkId);
 
 					if (FileCreator.ValidateDetailedData)
