@@ -1,0 +1,142 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using Syrofen.Calculations.Dynamic.InputCreator;
+using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects;
+using Syrofen.Domain.ModelingObjects.Dynamic;
+using Syrofen.DWNetworkParserBuilder;
+using Syrofen.Calculations.HydrologyHydraulics.Calculations;
+using Syrofen.Ixsalio.ModelingObjects.Dynamic;
+using Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator;
+using Syrofen.Support.Support;
+using Xunit;
+
+namespace Syrofen.Calculations.Dynamic.Tests
+{
+    /// <summary>
+    /// The SewerGEMS solver input for a small sewer model (two manholes and an outfall joined by two
+    /// conduits, made through the storm and sewer product's data source as the program makes one),
+    /// written by the SewerGEMS file creator as the SewerGEMS dynamic engine has it written.
+    /// </summary>
+    public class SewerGEMSInputFileTests
+    {
+        [Fact]
+        public void TheSewerFileCreatorWritesTheInputOfAMadeSewerNetwork()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "076-swginput-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            IxsalioDataSource source = new IxsalioDataSource();
+            // The engine name of the calculation options is kept for the whole process (a program runs
+            // one product); the storm product's tests in this process may have set it, so it is cleared
+            // before and after this sewer model.
+            ClearCalcOptionEngineName();
+            try
+            {
+                source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
+                source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(folder, "model.sqlite"));
+                source.Create();
+                source.Open();
+                source.BeginSchemaEdit();
+                source.AddDomainDataSetType(source.ExpectedDomainDataSetTypeName);
+                DomainDataSetTypeSchema.AddTypes(source.DomainDataSetType(source.ActiveDataSetTypeID), GetType().Assembly, "SewerGEMSInfiltrationSchema.txt", null);
+                DomainDataSetTypeSchema.AddTypes(source.DomainDataSetType(source.ActiveDataSetTypeID), GetType().Assembly, "SewerGEMSNetworkSchema.txt", null);
+                IDomainDataSetType type = source.DomainDataSetType(source.ActiveDataSetTypeID);
+                foreach (string[] field in new[] { new[] { "HydrographResults", "HydrographResults_Flow" },
+                    new[] { "StandardInflowNodeResults", "StandardInflowNodeResults_TotalInflowResult" }, new[] { "OutfallResults", "OutfallResults_Flow" } })
+                    ((IResultFieldType)type.ResultRecordType(field[0]).FieldType(field[1])).IsTimeVariant = true;
+                source.EndSchemaEdit();
+                DynamicDomainDataSet dataSet = source.DynamicDomainDataSet;
+
+                int up = AddNode(dataSet, DomainElementType.ManholeElementManager, 0, 101.0);
+                int down = AddNode(dataSet, DomainElementType.ManholeElementManager, 100, 100.0);
+                Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "CircularStructureType_Diameter", up, 4.0);
+                Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "CircularStructureType_Diameter", down, 4.0);
+                int outfall = AddNode(dataSet, DomainElementType.OutfallElementManager, 200, 99.0);
+                AddConduit(dataSet, up, down, 0, 100, 101.0, 100.0);
+                AddConduit(dataSet, down, outfall, 100, 200, 100.0, 99.0);
+
+                string inputFileName = Path.Combine(folder, "model.dat");
+                IxsalioDomainNetworkElementInput networkInput = new IxsalioDomainNetworkElementInput(dataSet);
+                IxsalioSupportNetworkElementInput supportInput = new IxsalioSupportNetworkElementInput(dataSet);
+                string engineName = DynamicDomainHelper.GetCalcOptionEngineName(dataSet);
+                IScenario scenario = (IScenario)dataSet.ScenarioManager.Element(dataSet.ScenarioManager.ActiveScenarioID);
+                ICalculationOptions options = (ICalculationOptions)dataSet.ScenarioManager.CalculationOptionsManager(engineName)
+                    .Element(scenario.CalculationOptionsID(engineName));
+                // The dynamic solver is the product's active sub-engine for this run (its duration is read).
+                ((IEditField)options.CalculationOptionsField("HmiActiveSubNumericalEngine")).SetValue(scenario.CalculationOptionsID(engineName),
+                    dataSet.DomainDataSetType().NumericalEngineType("CivilStormDynamicEngine").Id);
+
+                using (HydrologyHydraulicsRunner runner = new HydrologyHydraulicsRunner(dataSet, null, null))
+                using (SWGFileCreator creator = new SWGFileCreator(inputFileName, false, null, new ArrayList(), new Hashtable(), null, null))
+                {
+                    creator.CreateStatusForm(inputFileName);
+                    IHFLDNetworkParser parser;
+                    Assert.Equal(ParsingResultTypeEnum.CorrectParsing,
+                        creator.GetNetworkParser(networkInput, supportInput, runner, options, out parser));
+                    Assert.NotNull(creator.CreateInputFile());
+                    creator.CloseStatus();
+                }
+
+                string[] lines = File.ReadAllLines(inputFileName);
+                Assert.Equal(new[] { "PIPE", "AUTODX3", "TRACTIVE", "EOM", "NO DESC" }, new ArraySegment<string>(lines, 0, 5));
+                // Each manhole's structure line: its kind, invert, ground and diameter.
+                Assert.Contains("11 101 0 104 4 0 0", Array.ConvertAll(lines, Words));
+                Assert.Contains("11 100 0 103 4 0 0", Array.ConvertAll(lines, Words));
+                // The one branch's sections, each conduit's at its two ends: invert and rise.
+                int sections = Array.IndexOf(lines, "CROSS SECTIONS  b-1");
+                Assert.Equal(new[] { "101 1.5", "101 1.5", "100 1.5", "100 1.5", "99 1.5" },
+                    Array.ConvertAll(new ArraySegment<string>(lines, sections + 1, 5).ToArray(), Words));
+            }
+            finally
+            {
+                if (source.IsOpen())
+                    source.Close();
+                Directory.Delete(folder, true);
+                ClearCalcOptionEngineName();
+            }
+        }
+
+        private static void ClearCalcOptionEngineName()
+        {
+            typeof(DynamicDomainHelper).GetField("_CalcOptionEngineLabel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .SetValue(null, string.Empty);
+        }
+
+        private static string Words(string line)
+        {
+            return string.Join(" ", line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+        }
+
+        private static int AddNode(IDomainDataSet dataSet, DomainElementType type, double x, double invert)
+        {
+            int id = dataSet.DomainElementManager((int)type).Add();
+            Set(dataSet, type, "HmiDataSetGeometry", "HMIGeometry", id, new GeometryPoint(x, 0));
+            Set(dataSet, type, "HMIActiveTopology", "HMIActiveTopologyIsActive", id, true);
+            Set(dataSet, type, "Physical", "Physical_InvertElevation", id, invert);
+            Set(dataSet, type, "Physical", "Physical_GroundElevation", id, invert + 3.0);
+            Set(dataSet, type, "Physical", "SurfaceStorageType", id, (int)SurfaceStorageTypeEnum.NoStorageType);
+            return id;
+        }
+
+        private static int AddConduit(IDomainDataSet dataSet, int start, int stop, double startX, double stopX, double upInvert, double downInvert)
+        {
+            DomainElementType type = DomainElementType.ConduitElementManager;
+            int id = dataSet.DomainElementManager((int)type).Add();
+            Set(dataSet, type, "HmiDataSetGeometry", "HMIGeometry", id, new[] { new GeometryPoint(startX, 0), new GeometryPoint(stopX, 0) });
+            Set(dataSet, type, "HMIActiveTopology", "HMIActiveTopologyIsActive", id, true);
+            Set(dataSet, type, "HMIDataSetTopology", "HMITopologyStartNodeID", id, start);
+            Set(dataSet, type, "HMIDataSetTopology", "HMITopologyStopNodeID", id, stop);
+            Set(dataSet, type, "Physical", "ConduitDiameter", id, 1.5);
+            Set(dataSet, type, "Physical", "Physical_UpstreamInvert", id, upInvert);
+            Set(dataSet, type, "Physical", "Physical_DownstreamInvert", id, downInvert);
+            return id;
+        }
+
+        private static void Set(IDomainDataSet dataSet, DomainElementType type, string alternative, string field, int id, object value)
+        {
+            ((IEditField)dataSet.DomainElementManager((int)type).DomainElementField(field, alternative)).SetValue(id, value);
+        }
+    }
+}
