@@ -9,6 +9,8 @@ using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.DWNetworkParserBuilder;
 using Syrofen.Calculations.HydrologyHydraulics.Calculations;
 using Syrofen.Ixsalio.ModelingObjects.Dynamic;
+using Syrofen.Framework.Manager;
+using Syrofen.SewerGEMS.Calculations.Dynamic;
 using Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator;
 using Syrofen.Support.Support;
 using Xunit;
@@ -34,28 +36,7 @@ namespace Syrofen.Calculations.Dynamic.Tests
             ClearCalcOptionEngineName();
             try
             {
-                source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
-                source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(folder, "model.sqlite"));
-                source.Create();
-                source.Open();
-                source.BeginSchemaEdit();
-                source.AddDomainDataSetType(source.ExpectedDomainDataSetTypeName);
-                DomainDataSetTypeSchema.AddTypes(source.DomainDataSetType(source.ActiveDataSetTypeID), GetType().Assembly, "SewerGEMSInfiltrationSchema.txt", null);
-                DomainDataSetTypeSchema.AddTypes(source.DomainDataSetType(source.ActiveDataSetTypeID), GetType().Assembly, "SewerGEMSNetworkSchema.txt", null);
-                IDomainDataSetType type = source.DomainDataSetType(source.ActiveDataSetTypeID);
-                foreach (string[] field in new[] { new[] { "HydrographResults", "HydrographResults_Flow" },
-                    new[] { "StandardInflowNodeResults", "StandardInflowNodeResults_TotalInflowResult" }, new[] { "OutfallResults", "OutfallResults_Flow" } })
-                    ((IResultFieldType)type.ResultRecordType(field[0]).FieldType(field[1])).IsTimeVariant = true;
-                source.EndSchemaEdit();
-                DynamicDomainDataSet dataSet = source.DynamicDomainDataSet;
-
-                int up = AddNode(dataSet, DomainElementType.ManholeElementManager, 0, 101.0);
-                int down = AddNode(dataSet, DomainElementType.ManholeElementManager, 100, 100.0);
-                Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "CircularStructureType_Diameter", up, 4.0);
-                Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "CircularStructureType_Diameter", down, 4.0);
-                int outfall = AddNode(dataSet, DomainElementType.OutfallElementManager, 200, 99.0);
-                AddConduit(dataSet, up, down, 0, 100, 101.0, 100.0);
-                AddConduit(dataSet, down, outfall, 100, 200, 100.0, 99.0);
+                DynamicDomainDataSet dataSet = MakeSewerModel(source, folder);
 
                 string inputFileName = Path.Combine(folder, "model.dat");
                 IxsalioDomainNetworkElementInput networkInput = new IxsalioDomainNetworkElementInput(dataSet);
@@ -96,6 +77,85 @@ namespace Syrofen.Calculations.Dynamic.Tests
                 Directory.Delete(folder, true);
                 ClearCalcOptionEngineName();
             }
+        }
+
+        /// <summary>
+        /// The SewerGEMS dynamic engine's run of the same model: it writes the input, starts the
+        /// solver (DW.exe, a stand-in here that cannot compute and ends its result file with the
+        /// solver's did-not-converge mark), and reports the run as not valid, dropping the result file.
+        /// </summary>
+        [Fact]
+        public void TheSewerDynamicEngineRunReachesTheSolverAndReportsItCouldNotCompute()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "076-swgrun-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            IxsalioDataSource source = new IxsalioDataSource();
+            ClearCalcOptionEngineName();
+            string appFilesDir = Syrofen.Framework.Application.ProjectProperties.DefaultAppFilesDir;
+            TestUnitPermission.Assert();
+            try
+            {
+                DynamicDomainDataSet dataSet = MakeSewerModel(source, folder);
+                // The solver is looked for in the application's files folder, where the build puts DW.exe.
+                Syrofen.Framework.Application.ProjectProperties.DefaultAppFilesDir = AppDomain.CurrentDomain.BaseDirectory;
+
+                string inputFileName = Path.Combine(folder, "model.dat");
+                string resultFileName = Path.Combine(folder, "model.dwo");
+                string outputTxtFileName = Path.Combine(folder, "model.txt");
+                int exitCode = 0;
+                SWGDynamicEngine engine = new SWGDynamicEngine();
+                engine.RunAnalysis(null, new IxsalioDomainNetworkElementInput(dataSet), new IxsalioSupportNetworkElementInput(dataSet),
+                    new HydrologyHydraulicsRunner(dataSet, null, null), dataSet.ScenarioManager.ActiveScenarioID,
+                    inputFileName, resultFileName, outputTxtFileName, false, new NullUserNotificationManager(), new Hashtable(), null,
+                    delegate (System.Diagnostics.Process process) { process.WaitForExit(); exitCode = process.ExitCode; }, true, null);
+
+                Assert.Equal("PIPE", File.ReadAllLines(inputFileName)[0]);
+                Assert.Equal(1, exitCode);
+                Assert.StartsWith("DW.exe is a stand-in", File.ReadAllText(outputTxtFileName));
+                Assert.False(engine.IsValid);
+                Assert.False(engine.Cancelled);
+                Assert.False(File.Exists(resultFileName));
+            }
+            finally
+            {
+                TestUnitPermission.RevertAssert();
+                Syrofen.Framework.Application.ProjectProperties.DefaultAppFilesDir = appFilesDir;
+                if (source.IsOpen())
+                    source.Close();
+                Directory.Delete(folder, true);
+                ClearCalcOptionEngineName();
+            }
+        }
+
+        /// <summary>
+        /// Two manholes and an outfall joined by two conduits, in a storm and sewer product data set
+        /// (with the sewer types and options 137's tables lack, from the test's schema files).
+        /// </summary>
+        private DynamicDomainDataSet MakeSewerModel(IxsalioDataSource source, string folder)
+        {
+            source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
+            source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(folder, "model.sqlite"));
+            source.Create();
+            source.Open();
+            source.BeginSchemaEdit();
+            source.AddDomainDataSetType(source.ExpectedDomainDataSetTypeName);
+            DomainDataSetTypeSchema.AddTypes(source.DomainDataSetType(source.ActiveDataSetTypeID), GetType().Assembly, "SewerGEMSInfiltrationSchema.txt", null);
+            DomainDataSetTypeSchema.AddTypes(source.DomainDataSetType(source.ActiveDataSetTypeID), GetType().Assembly, "SewerGEMSNetworkSchema.txt", null);
+            IDomainDataSetType type = source.DomainDataSetType(source.ActiveDataSetTypeID);
+            foreach (string[] field in new[] { new[] { "HydrographResults", "HydrographResults_Flow" },
+                new[] { "StandardInflowNodeResults", "StandardInflowNodeResults_TotalInflowResult" }, new[] { "OutfallResults", "OutfallResults_Flow" } })
+                ((IResultFieldType)type.ResultRecordType(field[0]).FieldType(field[1])).IsTimeVariant = true;
+            source.EndSchemaEdit();
+            DynamicDomainDataSet dataSet = source.DynamicDomainDataSet;
+
+            int up = AddNode(dataSet, DomainElementType.ManholeElementManager, 0, 101.0);
+            int down = AddNode(dataSet, DomainElementType.ManholeElementManager, 100, 100.0);
+            Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "CircularStructureType_Diameter", up, 4.0);
+            Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "CircularStructureType_Diameter", down, 4.0);
+            int outfall = AddNode(dataSet, DomainElementType.OutfallElementManager, 200, 99.0);
+            AddConduit(dataSet, up, down, 0, 100, 101.0, 100.0);
+            AddConduit(dataSet, down, outfall, 100, 200, 100.0, 99.0);
+            return dataSet;
         }
 
         private static void ClearCalcOptionEngineName()
