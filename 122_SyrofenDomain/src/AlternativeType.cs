@@ -74,6 +74,9 @@ namespace Syrofen.Domain
         StormSewerInletId,
         StormSewerPondId,
         SummaryHydrographPartialResultsID,
-        UnitHydrograph
+        UnitHydrograph,
+        // The flow-based linear and hydrology library alternatives that 077's inflow node result brokers read (another
+        // version's); no member above is either, numbered away.
+        FlowBasedLinear = 77001, HydrologyLibrary = 77002
     }
 }

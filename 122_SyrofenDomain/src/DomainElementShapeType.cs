@@ -512,7 +512,22 @@ namespace Syrofen.Domain
         // Junction kinds 076's SewerGEMS cross-section and hydrograph input creators tell apart (circular, rectangular and
         // open-channel junctions, transitions, and a junction taking a pattern inflow) that no data set here has; numbered away.
         CircularJunction = 76101, RectangularJunction = 76102, OpenChannelFlowJunction = 76103, TransitionNode = 76104,
-        PatternInflowJunction = 76105
+        PatternInflowJunction = 76105,
+        // Element kinds 077's dynamic result brokers tell apart (another version's culverts, pipes, orifices, weirs, inflow
+        // and boundary nodes, pump stations and the hydrology library's elements) that no data set here has; numbered away.
+        SmallCulvert = 77001, GenericPipe = 77002, CircularCulvert = 77003, OutfallWithInflow = 77004,
+        ReservoirPipe = 77005, PumpStation = 77006, Orifice = 77007, NetworkPipe = 77008, UnitInlet = 77009,
+        InternalNode = 77010, InflowNodeWithInflow = 77011, InFlowOutfallOrifice = 77012, FreeOutfallWeir = 77013,
+        ChannelCulvert = 77014, CatchBasinInflowNode = 77015, StandardStructure = 77016, NETWORK = 77017,
+        StormSewerInlet = 77018, SIMULATIONNODE = 77019, PumpStationSinglePump = 77020, PCSPipe = 77021,
+        NonCoincidentExternalInflow = 77022, ManholeMWB = 77023, LateralInflowNodeOrWeir = 77024,
+        LateralInflowNode = 77025, InternalDropManhole = 77026, InflowNode = 77027, FreeOutfall = 77028,
+        EndOfChannel = 77029, DMWBasic = 77030, CofferdamMWB = 77031, TimeSeriesBoundary = 77032,
+        TidalOutfall = 77033, TankOrReservoir = 77034, StormCulvert = 77035, SMM3_Xsection = 77036,
+        Reservoir = 77037, RENDATIASpecifiedBoundary = 77038, Nodus = 77039, FlapValve = 77040,
+        FLOCalibrationNonCoincidentInflow = 77041, DMWSubModel = 77042, DMWReservoir = 77043, DMWJunction = 77044,
+        DMWInlet = 77045, DMWDualInlet = 77046, DMWDischargePoint = 77047, DMWDetentionBasin = 77048,
+        COMDERIVEDNODE = 77049
     }
 
 

@@ -277,7 +277,10 @@ namespace Syrofen.Domain.StormSewer
         // The runoff methods 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
         ModifiedRationalCriticalStorm = 20600, FEMA = 20601, DesignInput = 20602,
         // The deprecated modified rational method and an unknown method that 204's element editor base names (another version); numbered away from the others.
-        ModifiedRational_DEPRECATED = 20603, Unknown = 20604
+        ModifiedRational_DEPRECATED = 20603, Unknown = 20604,
+        // The SCS unit hydrograph (time of concentration and lag) and two hydrograph methods 077's result brokers give a
+        // time-step factor for (another version's); none plainly the same as a member above, numbered away.
+        ScsUnitHydrographTc = 77001, ScsUnitHydrographLag = 77002, Hmia = 77003, Rldb = 77004
 }
 
 	public enum UnitHydrographMethodTypeEnum

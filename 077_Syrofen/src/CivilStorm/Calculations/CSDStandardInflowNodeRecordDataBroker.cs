@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using DrainageMasterWrapperLib;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.ModelingObjects;
 
@@ -25,7 +24,7 @@ namespace Syrofen.CivilStorm.Calculations
 					{
 						CSDResultDataConnectionBase resdc = (CSDResultDataConnectionBase)ResultRecordDataBroker(scenarioID).ResultDataConnection;
 						DomainElementType elementType = (DomainElementType)this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
-						if (elementType == DomainElementType.DMWCatchment)
+						if (elementType == DomainElementType.CatchmentElementManager)
 						{
 							double result = (double)base.GetValue(elementID, scenarioID, fieldTypeName, timeStep);
 							// NaN means the stored results have no value, so the outflow is
@@ -83,7 +82,7 @@ namespace Syrofen.CivilStorm.Calculations
 				case "InflowNodeResults_TotalOutflowResult":
 					{
 						DomainElementType elementType = (DomainElementType)this.ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
-						if (elementType == DomainElementType.DMWCatchment)
+						if (elementType == DomainElementType.CatchmentElementManager)
 						{
 							CSDResultDataConnectionBase resdc = (CSDResultDataConnectionBase)ResultRecordDataBroker(scenarioID).ResultDataConnection;
 							object result = base.GetValuesOverTime(elementID, scenarioID, fieldTypeName);
@@ -140,7 +139,7 @@ namespace Syrofen.CivilStorm.Calculations
 		public override double[] GetStatisticValues(int scenarioID, HmIDCollection domainElementTypeIDs, string fieldTypeName, StatisticType[] statTypes, int timeStepIndex, FilterContextCollection filterContexts)
 		{
 			// Only the first type id decides the catchment path.
-			if (domainElementTypeIDs[0] == Convert.ToInt64(DomainElementType.DMWCatchment))
+			if (domainElementTypeIDs[0] == Convert.ToInt64(DomainElementType.CatchmentElementManager))
 			{
 				switch (fieldTypeName)
 				{
@@ -170,7 +169,7 @@ namespace Syrofen.CivilStorm.Calculations
 
 			switch (type)
 			{
-				case DomainElementType.DMWCatchment:
+				case DomainElementType.CatchmentElementManager:
 				case DomainElementType.DMWInlet:
 				case DomainElementType.DMWDualInlet:
 				case DomainElementType.DMWJunction:
@@ -196,8 +195,8 @@ namespace Syrofen.CivilStorm.Calculations
 		{
 			IScenario scenario = (IScenario)this.ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
 			IField method = this.ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("RunoffMethodType",
-				(int)AlternativeType.StormSewer, (int)DomainElementType.DMWCatchment,
-				scenario.AlternativeID((int)AlternativeType.StormSewer));
+				(int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager,
+				scenario.AlternativeID((int)AlternativeType.HydrologicAlternative));
 			
 			object result = method.GetValue(elementID);
 
@@ -248,7 +247,7 @@ namespace Syrofen.CivilStorm.Calculations
 			if (ids.Count > 0)
 			{
 				DomainElementType elementType = (DomainElementType)this.ResultDataConnection.DomainDataSet.DomainElementTypeID(ids[0]);
-				if (elementType == DomainElementType.DMWCatchment)
+				if (elementType == DomainElementType.CatchmentElementManager)
 				{
 					return true;
 				}

@@ -552,7 +552,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			if (IsBoltedManhole(elementID, scenarioID))
 			{
 				double topZ, bottomZ;
-				GarvivikLibrary.GetTopAndBottomOfNode(elementID, ResultDataConnection.DomainDataSet, UnitConversionManager.UnitIndex.Elevation, scenarioID, out bottomZ, out topZ);
+				GarvivikLibrary.GetTopAndBottomOfNode(elementID, ResultDataConnection.DomainDataSet, UnitConversionManager.UnitIndex.Feet, scenarioID, out bottomZ, out topZ);
 				for (int i = 0; i < depths.Length; i++)
 				{
 					depths[i] = GetBoltedManholeDepth(topZ, bottomZ, hgls[i]);
@@ -574,7 +574,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			if (IsBoltedManhole(elementID, scenarioID))
 			{
 				double topZ, bottomZ;
-				GarvivikLibrary.GetTopAndBottomOfNode(elementID, ResultDataConnection.DomainDataSet, UnitConversionManager.UnitIndex.Elevation, scenarioID, out bottomZ, out topZ);
+				GarvivikLibrary.GetTopAndBottomOfNode(elementID, ResultDataConnection.DomainDataSet, UnitConversionManager.UnitIndex.Feet, scenarioID, out bottomZ, out topZ);
 				return GetBoltedManholeDepth(topZ, bottomZ, rendatia);
 			}
 			return rendatia - GetInvertElevation(elementID, scenarioID);
@@ -632,11 +632,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
 		private double GetInvertElevation(int elementID, int scenarioID)
 		{
-			return GarvivikLibrary.GetBottomOfNode(elementID, ResultDataConnection.DomainDataSet, UnitConversionManager.UnitIndex.Elevation, scenarioID);
+			return GarvivikLibrary.GetBottomOfNode(elementID, ResultDataConnection.DomainDataSet, UnitConversionManager.UnitIndex.Feet, scenarioID);
 		}
 		private double GetNodeTopElevation(int elementID, int scenarioID)
 		{
-			return GarvivikLibrary.GetTopOfNode(elementID, ResultDataConnection.DomainDataSet, UnitConversionManager.UnitIndex.Elevation, scenarioID);
+			return GarvivikLibrary.GetTopOfNode(elementID, ResultDataConnection.DomainDataSet, UnitConversionManager.UnitIndex.Feet, scenarioID);
 		}
 		private bool IsOutfallCollection(HmIDCollection ids)
 		{
@@ -855,9 +855,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
 					ICollectionFieldListManager curveManager = (ICollectionFieldListManager)timeElevationCurveField.GetValue( elementID );
 					int pointCount = ((IListManager)curveManager).Count;
 					IField tideTimeField = curveManager.Field("TimeElevationCurve_TideTime");
-					((IUnitizedField)tideTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time;
+					((IUnitizedField)tideTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 					IField tideElevationField = curveManager.Field("TimeElevationCurve_TideElevation");
-					((IUnitizedField)tideElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Elevation;
+					((IUnitizedField)tideElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					double[] tideElevations = new double[pointCount];
 					double[] tideTimes = new double[pointCount];
 					double[] curveHydraulicGrades = new double[ ResultDataConnection.TimeStepsInSeconds(scenarioID).Length ];

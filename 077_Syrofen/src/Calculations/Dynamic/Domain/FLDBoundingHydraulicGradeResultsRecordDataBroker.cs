@@ -573,7 +573,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			if ( IsBoltedManhole( elementID, scenarioID ) )
 			{
 				double bottom, top;
-				GarvivikLibrary.GetTopAndBottomOfNode( elementID, ResultDataConnection.DomainDataSet, UnitIndex.Elevation, scenarioID, out bottom, out top );
+				GarvivikLibrary.GetTopAndBottomOfNode( elementID, ResultDataConnection.DomainDataSet, UnitIndex.Feet, scenarioID, out bottom, out top );
 
 				for ( int i = 0; i < depths.Length; i++ )
 				{
@@ -601,7 +601,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 			if ( IsBoltedManhole( elementID, scenarioID ) )
 			{
 				double bottom, top;
-				GarvivikLibrary.GetTopAndBottomOfNode( elementID, ResultDataConnection.DomainDataSet, UnitIndex.Elevation, scenarioID, out bottom, out top );
+				GarvivikLibrary.GetTopAndBottomOfNode( elementID, ResultDataConnection.DomainDataSet, UnitIndex.Feet, scenarioID, out bottom, out top );
 				return GetBoltedManholeDepth( top, bottom, rendatia );
 			}
 			else
@@ -680,12 +680,12 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
 		private double GetInvertElevation( int elementID, int scenarioID )
 		{
-			return GarvivikLibrary.GetBottomOfNode( elementID, ResultDataConnection.DomainDataSet, UnitIndex.Elevation, scenarioID );
+			return GarvivikLibrary.GetBottomOfNode( elementID, ResultDataConnection.DomainDataSet, UnitIndex.Feet, scenarioID );
 		}
 
 		private double GetNodeTopElevation( int elementID, int scenarioID )
 		{
-			return GarvivikLibrary.GetTopOfNode( elementID, ( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet, UnitIndex.Elevation, scenarioID );
+			return GarvivikLibrary.GetTopOfNode( elementID, ( ( ResultDataConnectionBase )FLDResultDataConnection ).DomainDataSet, UnitIndex.Feet, scenarioID );
 		}
 
 		private bool IsOutfallCollection( HmIDCollection ids )
@@ -985,9 +985,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
 				int count = ( ( IListManager )cfListManager ).Count;
 				IField timeField = cfListManager.Field( "TimeElevationCurve_TideTime" );
-				( ( IUnitizedField )timeField ).WorkingUnitIndex = UnitIndex.Elapsed;
+				( ( IUnitizedField )timeField ).WorkingUnitIndex = UnitIndex.Seconds;
 				IField tideField = cfListManager.Field( "TimeElevationCurve_TideElevation" );
-				( ( IUnitizedField )tideField ).WorkingUnitIndex = UnitIndex.Elevation;
+				( ( IUnitizedField )tideField ).WorkingUnitIndex = UnitIndex.Feet;
 
 				double[] tecTimes = new double[ count ];
 				double[] tecTides = new double[ count ];

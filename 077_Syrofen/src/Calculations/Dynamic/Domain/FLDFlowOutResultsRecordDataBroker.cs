@@ -140,7 +140,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             if (domainElementTypeIDs.Count == 1 && domainElementTypeIDs[0] == (int)DomainElementType.CatchmentElementManager && fieldTypeName == "FlowOutResults_TotalFlowOut")
             {
                 var dmwResultField = ResultDataConnection.DomainDataSet.FieldManager.ResultField("HydrographResults_Flow", "PondPackNumericalEngine", "HydrographResults") as IResultFieldStatistics;
-                ((IUnitizedField)dmwResultField).WorkingUnitIndex = UnitConversionManager.UnitIndex.VolumetricFlow2;
+                ((IUnitizedField)dmwResultField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
                 double[] stats =
                             dmwResultField.GetStatistics(scenarioID,
                                                          domainElementTypeIDs,

@@ -687,14 +687,14 @@ namespace Syrofen.Calculations.Dynamic.Domain
               if (dmt == DomainElementType.SmallCulvert)
               {
                 IField annTopologyField = FLDResultDataConnection.DomainDataSet.FieldManager.
-                  DomainElementField("HMIActiveTopologyIsActive", (int)DomainFieldType.BooleanType, (int)DomainElementType.SmallCulvert);
+                  DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.SmallCulvert);
                 //9.5.8. DT_M011_028 fix
                 if (!(bool)annTopologyField.GetValue(outgoingLinkId))
                   continue;
 
                 //get stop node
                 IField stopNodeField = FLDResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID",
-                  (int)DomainFieldType.IntegerType, (int)DomainElementType.SmallCulvert);
+                  (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.SmallCulvert);
                 int stopNodeId = (int)stopNodeField.GetValue(outgoingLinkId);
 
                 if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(stopNodeId) == (int)DomainElementType.PumpElementManager)
@@ -707,7 +707,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
               {
                 // The stop node field is looked up under the small culvert type even for pipes.
                 IField stopNodeField = FLDResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID",
-                  (int)DomainFieldType.IntegerType, (int)DomainElementType.SmallCulvert);
+                  (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.SmallCulvert);
                 int stopNodeId = (int)stopNodeField.GetValue(outgoingLinkId);
 
                 if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(stopNodeId) == (int)DomainElementType.PumpElementManager)

@@ -432,7 +432,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 GarvivikLibrary.GetTopAndBottomOfNode(
                     elementID,
                     ResultDataConnection.DomainDataSet,
-                    UnitConversionManager.UnitIndex.DistanceFeetTenths,
+                    UnitConversionManager.UnitIndex.Feet,
                     scenarioID,
                     out bottom,
                     out top);
@@ -466,7 +466,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 GarvivikLibrary.GetTopAndBottomOfNode(
                     elementID,
                     ResultDataConnection.DomainDataSet,
-                    UnitConversionManager.UnitIndex.DistanceFeetTenths,
+                    UnitConversionManager.UnitIndex.Feet,
                     scenarioID,
                     out bottom,
                     out top);
@@ -542,13 +542,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
             return GarvivikLibrary.GetBottomOfNode(
                 elementID,
                 base.ResultDataConnection.DomainDataSet,
-                UnitConversionManager.UnitIndex.DistanceFeetTenths,
+                UnitConversionManager.UnitIndex.Feet,
                 scenarioID);
         }
 
         private double GetNodeTopElevation(int elementID, int scenarioID)
         {
-            return GarvivikLibrary.GetTopOfNode(elementID, ResultDataConnection.DomainDataSet, UnitConversionManager.UnitIndex.DistanceFeetTenths, scenarioID);
+            return GarvivikLibrary.GetTopOfNode(elementID, ResultDataConnection.DomainDataSet, UnitConversionManager.UnitIndex.Feet, scenarioID);
         }
 
         private bool IsOutfallCollection(HmIDCollection ids)
@@ -897,10 +897,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     int count = mgr.Count;
                     IField timeField = mgr.Field("TimeElevationCurve_TideTime");
                     ((IUnitizedField)timeField).WorkingUnitIndex = 
-                        Syrofen.Support.Units.UnitConversionManager.UnitIndex.DayElapsedSeconds;
+                        Syrofen.Support.Units.UnitConversionManager.UnitIndex.Seconds;
                     IField elevField = mgr.Field("TimeElevationCurve_TideElevation");
                     ((IUnitizedField)elevField).WorkingUnitIndex = 
-                        UnitConversionManager.UnitIndex.DistanceFeetTenths;
+                        UnitConversionManager.UnitIndex.Feet;
                     double[] tideElevations = new double[count];
                     double[] tideTimes = new double[count];
                     double[] hydraulicGrade = new double[ResultDataConnection.TimeStepsInSeconds(scenarioID).Length];

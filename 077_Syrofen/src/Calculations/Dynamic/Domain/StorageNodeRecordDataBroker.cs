@@ -146,7 +146,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
    double topOfBasinElevation = 0;
    topOfBasinElevation = GarvivikLibrary.GetTopOfNode(elementID,
-    this.FLDResultDataConnection.DomainDataSet, UnitConversionManager.UnitIndex.PreferredUnitIndex, scenarioID);
+    this.FLDResultDataConnection.DomainDataSet, UnitConversionManager.UnitIndex.Feet, scenarioID);
 
    return maximumWaterSurfaceElevation - topOfBasinElevation;
   }
@@ -173,7 +173,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
    double topOfBasinElevation = 0;
 
    topOfBasinElevation = GarvivikLibrary.GetTopOfNode(elementID,
-      this.FLDResultDataConnection.DomainDataSet, UnitConversionManager.UnitIndex.PreferredUnitIndex, scenarioID);
+      this.FLDResultDataConnection.DomainDataSet, UnitConversionManager.UnitIndex.Feet, scenarioID);
 
    // Loops over the scenario's time steps and assumes the RENDATIA series has at least that many
    // entries.
@@ -198,7 +198,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
    double topOfBasinElevation = 0;
    topOfBasinElevation = GarvivikLibrary.GetTopOfNode(elementID,
-    this.FLDResultDataConnection.DomainDataSet, UnitConversionManager.UnitIndex.PreferredUnitIndex, scenarioID);
+    this.FLDResultDataConnection.DomainDataSet, UnitConversionManager.UnitIndex.Feet, scenarioID);
 
    for (int i = 0; i < timeSteps.Length; i++)
    {
