@@ -38,29 +38,7 @@ namespace Syrofen.Calculations.Dynamic.Tests
             {
                 DynamicDomainDataSet dataSet = MakeSewerModel(source, folder);
 
-                string inputFileName = Path.Combine(folder, "model.dat");
-                IxsalioDomainNetworkElementInput networkInput = new IxsalioDomainNetworkElementInput(dataSet);
-                IxsalioSupportNetworkElementInput supportInput = new IxsalioSupportNetworkElementInput(dataSet);
-                string engineName = DynamicDomainHelper.GetCalcOptionEngineName(dataSet);
-                IScenario scenario = (IScenario)dataSet.ScenarioManager.Element(dataSet.ScenarioManager.ActiveScenarioID);
-                ICalculationOptions options = (ICalculationOptions)dataSet.ScenarioManager.CalculationOptionsManager(engineName)
-                    .Element(scenario.CalculationOptionsID(engineName));
-                // The dynamic solver is the product's active sub-engine for this run (its duration is read).
-                ((IEditField)options.CalculationOptionsField("HmiActiveSubNumericalEngine")).SetValue(scenario.CalculationOptionsID(engineName),
-                    dataSet.DomainDataSetType().NumericalEngineType("CivilStormDynamicEngine").Id);
-
-                using (HydrologyHydraulicsRunner runner = new HydrologyHydraulicsRunner(dataSet, null, null))
-                using (SWGFileCreator creator = new SWGFileCreator(inputFileName, false, null, new ArrayList(), new Hashtable(), null, null))
-                {
-                    creator.CreateStatusForm(inputFileName);
-                    IHFLDNetworkParser parser;
-                    Assert.Equal(ParsingResultTypeEnum.CorrectParsing,
-                        creator.GetNetworkParser(networkInput, supportInput, runner, options, out parser));
-                    Assert.NotNull(creator.CreateInputFile());
-                    creator.CloseStatus();
-                }
-
-                string[] lines = File.ReadAllLines(inputFileName);
+                string[] lines = WriteSewerInput(dataSet, folder);
                 Assert.Equal(new[] { "PIPE", "AUTODX3", "TRACTIVE", "EOM", "NO DESC" }, new ArraySegment<string>(lines, 0, 5));
                 // Each manhole's structure line: its kind, invert, ground and diameter.
                 Assert.Contains("11 101 0 104 4 0 0", Array.ConvertAll(lines, Words));
@@ -128,6 +106,47 @@ namespace Syrofen.Calculations.Dynamic.Tests
         }
 
         /// <summary>
+        /// A fixed inflow on the upstream manhole (the inflow list's first kind, stored as 0) reaches
+        /// the solver input as the node's lateral inflow.
+        /// </summary>
+        [Fact]
+        public void AFixedInflowOnAManholeIsWrittenAsItsLateralInflow()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "076-swginflow-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            IxsalioDataSource source = new IxsalioDataSource();
+            ClearCalcOptionEngineName();
+            try
+            {
+                DynamicDomainDataSet dataSet = MakeSewerModel(source, folder);
+                string[] without = WriteSewerInput(dataSet, folder);
+                int up = dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).ElementIDs()[0];
+                IEditField inflowField = (IEditField)dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager)
+                    .DomainElementField("InflowList", "InfiltrationAndInflow");
+                ICollectionFieldListManager inflows = (ICollectionFieldListManager)inflowField.GetValue(up);
+                inflows.Add();
+                ((IEditField)inflows.Field("InflowType")).SetValue(0, (int)InflowTypeEnum.FixedLoadType);
+                ((IEditField)inflows.Field("FixedLoadType_FixedLoad")).SetValue(0, 2.5);
+                inflowField.SetValue(up, inflows);
+
+                string[] lines = WriteSewerInput(dataSet, folder);
+                Assert.DoesNotContain("Time Series Data (T.S. J/I/NP/TYPE)", without);
+                // One series at the first section of branch 1, of two points: the load over the run's six hours.
+                int series = Array.IndexOf(lines, "Time Series Data (T.S. J/I/NP/TYPE)");
+                Assert.True(series > 0);
+                Assert.Equal(new[] { "T.S. 1 1 2 1", "2.5 2.5", "0 6" },
+                    Array.ConvertAll(new ArraySegment<string>(lines, series + 1, 3).ToArray(), Words));
+            }
+            finally
+            {
+                if (source.IsOpen())
+                    source.Close();
+                Directory.Delete(folder, true);
+                ClearCalcOptionEngineName();
+            }
+        }
+
+        /// <summary>
         /// Two manholes and an outfall joined by two conduits, in a storm and sewer product data set
         /// (with the sewer types and options 137's tables lack, from the test's schema files).
         /// </summary>
@@ -156,6 +175,37 @@ namespace Syrofen.Calculations.Dynamic.Tests
             AddConduit(dataSet, up, down, 0, 100, 101.0, 100.0);
             AddConduit(dataSet, down, outfall, 100, 200, 100.0, 99.0);
             return dataSet;
+        }
+
+        /// <summary>
+        /// The model's solver input, written by the SewerGEMS file creator as the SewerGEMS dynamic
+        /// engine has it written (with the hydrology runner it hands the creator), read back by lines.
+        /// </summary>
+        private static string[] WriteSewerInput(DynamicDomainDataSet dataSet, string folder)
+        {
+            string inputFileName = Path.Combine(folder, "model.dat");
+            IxsalioDomainNetworkElementInput networkInput = new IxsalioDomainNetworkElementInput(dataSet);
+            IxsalioSupportNetworkElementInput supportInput = new IxsalioSupportNetworkElementInput(dataSet);
+            string engineName = DynamicDomainHelper.GetCalcOptionEngineName(dataSet);
+            IScenario scenario = (IScenario)dataSet.ScenarioManager.Element(dataSet.ScenarioManager.ActiveScenarioID);
+            ICalculationOptions options = (ICalculationOptions)dataSet.ScenarioManager.CalculationOptionsManager(engineName)
+                .Element(scenario.CalculationOptionsID(engineName));
+            // The dynamic solver is the product's active sub-engine for this run (its duration is read).
+            ((IEditField)options.CalculationOptionsField("HmiActiveSubNumericalEngine")).SetValue(scenario.CalculationOptionsID(engineName),
+                dataSet.DomainDataSetType().NumericalEngineType("CivilStormDynamicEngine").Id);
+
+            using (HydrologyHydraulicsRunner runner = new HydrologyHydraulicsRunner(dataSet, null, null))
+            using (SWGFileCreator creator = new SWGFileCreator(inputFileName, false, null, new ArrayList(), new Hashtable(), null, null))
+            {
+                creator.CreateStatusForm(inputFileName);
+                IHFLDNetworkParser parser;
+                Assert.Equal(ParsingResultTypeEnum.CorrectParsing,
+                    creator.GetNetworkParser(networkInput, supportInput, runner, options, out parser));
+                Assert.NotNull(creator.CreateInputFile());
+                creator.CloseStatus();
+            }
+
+            return File.ReadAllLines(inputFileName);
         }
 
         private static void ClearCalcOptionEngineName()

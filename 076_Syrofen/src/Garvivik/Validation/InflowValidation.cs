@@ -54,7 +54,7 @@ namespace Syrofen.Garvivik.Validation
 
                     ValidateFixedLoad(scenarioId, nodeType, nodeId, inputData, fixedLoad, userNotificationList, numericFormatterMap, inCalculation);
                 }
-                else if (inflowType == InflowTypeEnum.Hydrograph)
+                else if (inflowType == InflowTypeEnum.HydrographLoadType)
                 {
                     // Each node and hydrograph index has its own list field, so the index from
                     // this row selects which hydrograph is checked.

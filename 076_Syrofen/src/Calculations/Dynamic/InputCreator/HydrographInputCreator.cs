@@ -512,7 +512,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             int hydNum = (int)userHydFieldID.GetValue(i);
             switch (inflowType)
             {
-               case InflowTypeEnum.FIXED: // fixed load
+               case InflowTypeEnum.FixedLoadType: // fixed load
 
                   if (inflowTimes == null)
                   {
@@ -533,7 +533,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
                   break;
 
-               case InflowTypeEnum.HYDROGRAPH:
+               case InflowTypeEnum.HydrographLoadType:
                   IField idField = inflowListField.GetHydrographFieldFor(nodeId, hydNum);
                   ICollectionFieldListManager hydMan = (ICollectionFieldListManager)idField.GetValue(nodeId);
                   IField timeField = hydMan.Field("InflowHydrographList_HydrographTime");
