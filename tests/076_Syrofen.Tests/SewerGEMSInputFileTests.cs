@@ -147,6 +147,39 @@ namespace Syrofen.Calculations.Dynamic.Tests
         }
 
         /// <summary>
+        /// A manhole with a constant ponded surface area: its structure line gives the solver the
+        /// elevation-area curve kind, and the curve (the area over the depths 0 to 100) follows.
+        /// </summary>
+        [Fact]
+        public void AManholeWithAConstantSurfaceAreaGetsItsStorageCurve()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "076-swgstorage-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            IxsalioDataSource source = new IxsalioDataSource();
+            ClearCalcOptionEngineName();
+            try
+            {
+                DynamicDomainDataSet dataSet = MakeSewerModel(source, folder);
+                int up = dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).ElementIDs()[0];
+                Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "SurfaceStorageType", up, (int)SurfaceStorageTypeEnum.SurfaceConstantAreaType);
+                Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "SurfaceConstantAreaType_SurfaceConstantArea", up, 50.0);
+
+                string[] lines = WriteSewerInput(dataSet, folder);
+                int manhole = Array.FindIndex(lines, l => l.EndsWith("(J = 1 /MH = 1)"));
+                Assert.Equal("2 101 0 104 4 0 0", Words(lines[manhole + 1]));
+                Assert.Equal("0 2 0 0 0", Words(lines[manhole + 3]));
+                Assert.Equal(new[] { "0 100", "50 50" }, new ArraySegment<string>(lines, manhole + 4, 4).Select(Words).Where(l => l.Length > 0).ToArray());
+            }
+            finally
+            {
+                if (source.IsOpen())
+                    source.Close();
+                Directory.Delete(folder, true);
+                ClearCalcOptionEngineName();
+            }
+        }
+
+        /// <summary>
         /// Two manholes and an outfall joined by two conduits, in a storm and sewer product data set
         /// (with the sewer types and options 137's tables lack, from the test's schema files).
         /// </summary>

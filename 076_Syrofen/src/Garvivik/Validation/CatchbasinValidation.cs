@@ -206,7 +206,7 @@ namespace Syrofen.Garvivik.Validation
 			// Only depth-area surface storage has a table to check. Other storage types are not
 			// validated here.
 			if (networkinput.GravityStructureInput().SurfaceStorageType(id) == 
-				SurfaceStorageTypeEnum.DepthArea)
+				SurfaceStorageTypeEnum.SurfaceDepthAreaType)
 			{
 				// The depth-area table comes from the cached catch basin element.
 				ICollectionFieldListManager depthAreaListManager = CatchbasinElement.SurfaceDepthAreaList;

@@ -148,7 +148,7 @@ namespace Syrofen.Garvivik.Validation
         private void ValidateSurfaceStorage()
         {
             //data not valid unless the manhole has depth-area surface storage.
-            if ( networkinput.GravityStructureInput().SurfaceStorageType( id ) == SurfaceStorageTypeEnum.DepthArea)
+            if ( networkinput.GravityStructureInput().SurfaceStorageType( id ) == SurfaceStorageTypeEnum.SurfaceDepthAreaType)
             {
                 ICollectionFieldListManager surfStorageList =ManholeElement.SurfaceDepthAreaList;
                 SurfaceStorageValidation.Validate(scenarioId, surfStorageList,

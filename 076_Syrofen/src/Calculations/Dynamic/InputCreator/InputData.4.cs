@@ -31,7 +31,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             elevations = null;
             areas = null;
             switch(NetworkInput.GravityStructureInput().SurfaceStorageType(catchbasinId)) {
-                case (SurfaceStorageTypeEnum.Constant):
+                case (SurfaceStorageTypeEnum.SurfaceConstantAreaType):
                     elevations = new double[2];
                     areas = new double[2];
                     double area = NetworkInput.GravityStructureInput().SurfaceConstantAreaType_SurfaceConstantArea(catchbasinId);
@@ -40,7 +40,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     areas[0] = area;
                     areas[1] = area;
                     break;
-                case (SurfaceStorageTypeEnum.Volume):
+                case (SurfaceStorageTypeEnum.SurfaceDepthAreaType):
                     CatchBasinElement catchBasinElement = (CatchBasinElement)NetworkInput.DomainDataSet.CatchBasinElementManager.Element( catchbasinId );
                     ICollectionFieldListManager elevationAreaList = catchBasinElement.SurfaceDepthAreaList;
                     int count = elevationAreaList.Count;

@@ -243,7 +243,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          switch (NetworkInput.GravityStructureInput().SurfaceStorageType(nodeId))
          {
             case SurfaceStorageTypeEnum.Infinite:
-               // The LAD code picks the storage form. Both polyline and graph storage use the
+               // The LAD code picks the storage form. Constant-area and depth-area storage use the
                // elevation-area curve whose points are written later. Any other storage type
                // writes no LAD code, and the rest of the row shifts left.
                this.SW.Write(" {0, 9:G}", LADInfiniteStorage);
@@ -253,8 +253,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                this.SW.Write(" {0, 9:G}", LADNoStorage);
                break;
 
-            case SurfaceStorageTypeEnum.Polyline:
-            case SurfaceStorageTypeEnum.Graph:
+            case SurfaceStorageTypeEnum.SurfaceConstantAreaType:
+            case SurfaceStorageTypeEnum.SurfaceDepthAreaType:
                this.SW.Write(" {0, 9:G}", LADSurfaceElevAreaCurve);
                break;
          }
@@ -331,8 +331,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                this.SW.Write(" {0, 9:G}", LADNoStorage);
                break;
 
-            case SurfaceStorageTypeEnum.Polyline:
-            case SurfaceStorageTypeEnum.Graph:
+            case SurfaceStorageTypeEnum.SurfaceConstantAreaType:
+            case SurfaceStorageTypeEnum.SurfaceDepthAreaType:
                this.SW.Write(" {0, 9:G}", LADSurfaceElevAreaCurve);
                break;
          }
