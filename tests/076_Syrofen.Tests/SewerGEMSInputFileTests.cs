@@ -180,10 +180,44 @@ namespace Syrofen.Calculations.Dynamic.Tests
         }
 
         /// <summary>
+        /// A catch basin with a maximum-capacity inlet (the inlet kind stored as 0) between the
+        /// conduits: its inlet data give the solver the one maximum flow it captures.
+        /// </summary>
+        [Fact]
+        public void ACatchBasinWithAMaximumCapacityInletGetsItsMaximumFlow()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "076-swginlet-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            IxsalioDataSource source = new IxsalioDataSource();
+            ClearCalcOptionEngineName();
+            try
+            {
+                DynamicDomainDataSet dataSet = MakeSewerModel(source, folder, DomainElementType.CatchBasinElementManager);
+                int basin = dataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).ElementIDs()[0];
+                Set(dataSet, DomainElementType.CatchBasinElementManager, "Physical", "InletType", basin, (int)InletTypeEnum.MaximumCapacityType);
+                Set(dataSet, DomainElementType.CatchBasinElementManager, "Physical", "MaximumCapacityType_MaximumInflow", basin, 3.0);
+
+                string[] lines = WriteSewerInput(dataSet, folder);
+                int node = Array.FindIndex(lines, l => l.EndsWith("(J = 1 /MH = 2)"));
+                // One inlet point (MHSO), then the inlet's maximum flow.
+                Assert.Equal("1 0 0 0 0", Words(lines[node + 3]));
+                Assert.Equal(new[] { "Max Flow", "3" }, new[] { Words(lines[node + 4]), Words(lines[node + 5]) });
+            }
+            finally
+            {
+                if (source.IsOpen())
+                    source.Close();
+                Directory.Delete(folder, true);
+                ClearCalcOptionEngineName();
+            }
+        }
+
+        /// <summary>
         /// Two manholes and an outfall joined by two conduits, in a storm and sewer product data set
         /// (with the sewer types and options 137's tables lack, from the test's schema files).
         /// </summary>
-        private DynamicDomainDataSet MakeSewerModel(IxsalioDataSource source, string folder)
+        private DynamicDomainDataSet MakeSewerModel(IxsalioDataSource source, string folder,
+            DomainElementType middle = DomainElementType.ManholeElementManager)
         {
             source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
             source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(folder, "model.sqlite"));
@@ -201,9 +235,9 @@ namespace Syrofen.Calculations.Dynamic.Tests
             DynamicDomainDataSet dataSet = source.DynamicDomainDataSet;
 
             int up = AddNode(dataSet, DomainElementType.ManholeElementManager, 0, 101.0);
-            int down = AddNode(dataSet, DomainElementType.ManholeElementManager, 100, 100.0);
+            int down = AddNode(dataSet, middle, 100, 100.0);
             Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "CircularStructureType_Diameter", up, 4.0);
-            Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "CircularStructureType_Diameter", down, 4.0);
+            Set(dataSet, middle, "Physical", "CircularStructureType_Diameter", down, 4.0);
             int outfall = AddNode(dataSet, DomainElementType.OutfallElementManager, 200, 99.0);
             AddConduit(dataSet, up, down, 0, 100, 101.0, 100.0);
             AddConduit(dataSet, down, outfall, 100, 200, 100.0, 99.0);

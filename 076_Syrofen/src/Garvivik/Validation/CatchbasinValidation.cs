@@ -915,7 +915,7 @@ namespace Syrofen.Garvivik.Validation
 				double maximumInflow = NetworkInput.CatchBasinElementInput().MaximumCapacityType_MaximumInflow(id);
 				ValidateCatchbasinInletCapacity( scenarioId, id, maximumInflow, inputData, UserNotifications, NumericFormatterMap, false );
 			}
-			else if (inletType == InletTypeEnum.InflowCaptureCurve)
+			else if (inletType == InletTypeEnum.HydrologicRatingCurveType)
 			{
 				int totalPoints = NetworkInput.CatchBasinElementInput().HydologicRatingCurveListItemCount(id);
 				// A capture curve needs at least two points. With fewer, only the "curve not set"
@@ -943,7 +943,7 @@ namespace Syrofen.Garvivik.Validation
 						inputData, UserNotifications, NumericFormatterMap, false);
 				}
 			}
-			else if( inletType == InletTypeEnum.Catalog)
+			else if( inletType == InletTypeEnum.HEC22CatalogInletType)
 			{
 				double[] catalogCapturedInflow = null;
 				double[] catalogIntercepted = null;
@@ -1049,7 +1049,7 @@ namespace Syrofen.Garvivik.Validation
 		{
 			// The catalog inlet is rebuilt only to collect its validation notifications. The
 			// returned inlet is not kept.
-			if (NetworkInput.CatchBasinElementInput().InletType(id) == InletTypeEnum.Catalog
+			if (NetworkInput.CatchBasinElementInput().InletType(id) == InletTypeEnum.HEC22CatalogInletType
 				)
 				InputData.GetGVFInletFromReferencedCatalogInlet( id, false, UserNotifications );
 		}

@@ -863,7 +863,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             // as 1 because it writes one maximum flow. Curve inlets use the length of their
             // captured-flow array. A percent capture inlet writes the length of its stored curve,
             // while the inlet writer always prints two points.
-            if (NetworkInput.CatchBasinElementInput().InletType(nodeId) == InletTypeEnum.NoInlet)
+            if (NetworkInput.CatchBasinElementInput().InletType(nodeId) == InletTypeEnum.MaximumCapacityType)
             {
                this.SW.Write(" {0, 9:G}", 1);
             }
@@ -872,7 +872,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                this.InputData.GetcatchBasinInletPercentCaptureCurve(nodeId, out capturedFlows, out totalFlows);
                this.SW.Write(" {0, 9:G}", capturedFlows.Length);
             }
-            else if (NetworkInput.CatchBasinElementInput().InletType(nodeId) == InletTypeEnum.RatingCurve)
+            else if (NetworkInput.CatchBasinElementInput().InletType(nodeId) == InletTypeEnum.HydrologicRatingCurveType)
             {
                this.InputData.GetCatchBasinInletRatingCurve(nodeId, out capturedFlows, out totalFlows);
                this.SW.Write(" {0, 9:G}", capturedFlows.Length);
@@ -1290,7 +1290,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          // carryover comes from the data.
          Garvivik.Validation.CatchbasinValidation.ValidateSTMCCatchbasinFlows(additionalCarryover, additionalSweepFlow, additionalInteriorBypassFlow, ScenarioId, nodeId, FileCreator.UserNotificationList, true);
 
-         if (inletType == InletTypeEnum.NoInlet)
+         if (inletType == InletTypeEnum.MaximumCapacityType)
          {
             this.SW.WriteLine("      Max Flow");
 
@@ -1331,7 +1331,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             this.SW.WriteLine();
          }
 
-         else if (inletType == InletTypeEnum.RatingCurve)
+         else if (inletType == InletTypeEnum.HydrologicRatingCurveType)
          {
             this.SW.WriteLine("      Inlet rating curve: Capture/Total");
 
