@@ -43,6 +43,13 @@ namespace Syrofen.Calculations.Dynamic.Tests
                 // Each manhole's structure line: its kind, invert, ground and diameter.
                 Assert.Contains("11 101 0 104 4 0 0", Array.ConvertAll(lines, Words));
                 Assert.Contains("11 100 0 103 4 0 0", Array.ConvertAll(lines, Words));
+                // Each section row asks for the conduit's results (KOUT 1: the conduits' output option, results by default).
+                int rows = Array.FindIndex(lines, l => l.StartsWith("J =    1"));
+                Assert.All(new ArraySegment<string>(lines, rows + 1, 5), row =>
+                {
+                    string[] words = Words(row).Split(' ');
+                    Assert.Equal("1", words[words.Length - 2]);
+                });
                 // The one branch's sections, each conduit's at its two ends: invert and rise.
                 int sections = Array.IndexOf(lines, "CROSS SECTIONS  b-1");
                 Assert.Equal(new[] { "101 1.5", "101 1.5", "100 1.5", "100 1.5", "99 1.5" },

@@ -167,7 +167,7 @@ namespace Syrofen.Garvivik.Validation
 				InletGutterTypeEnum catchBasinInletType = catchBasinElement.InletGutterType;
 				gutterShapeType = catchBasinElement.GutterShapeType;
 
-				if (catchBasinInletType == InletGutterTypeEnum.CatalogInletGutterType)
+				if (catchBasinInletType == InletGutterTypeEnum.CatalogGutter)
 				{
 					bUseCatchBasinShapeData = false;
 					bIsCatalogGutterType = true;

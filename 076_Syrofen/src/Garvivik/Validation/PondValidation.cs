@@ -405,10 +405,10 @@ namespace Syrofen.Garvivik.Validation
 		{
 			switch (networkinput.PondElementInput().StartingWSType(this.id))
 			{
-				case StartingWSTypeEnum.none:
+				case StartingWSTypeEnum.PondInvertType:
 					break;
 
-				case StartingWSTypeEnum.userDefined:
+				case StartingWSTypeEnum.UserDefinedWSElevationType:
 					IUnitizedField field = this.networkinput.DomainDataSet.PondElementManager.DomainElementField("UserDefinedWSElevationType_InitialElevation", "InitialSettings") as IUnitizedField;
 					field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 

@@ -383,7 +383,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				}
                 PondOutletDataTypeEnum pondOutletDataType   = NetworkInput.PondOutletStructureElementInput().PondOutletDataType(ids[index]);
                 
-                if(pondOutletDataType == PondOutletDataTypeEnum.PondOutletStructure)
+                if(pondOutletDataType == PondOutletDataTypeEnum.PondCompositeOutletType)
                 {
                     // Outlet structures with no active links get no table.
                     if (!FileCreator.OutletStrIdsWithNoActiveLinks.Contains(ids[index]))
@@ -415,7 +415,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					// because the Pond Outlet Structure table is going to have the
 					// required EQT table for the entire composite outlet structure
 					if( InputData.GetDomainElementType( (int)startNodeID ) == DomainElementType.PondElementManager &&
-						 NetworkInput.PondOutletStructureElementInput().PondOutletDataType( (int)startNodeID ) == PondOutletDataTypeEnum.PondOutletStructure )
+						 NetworkInput.PondOutletStructureElementInput().PondOutletDataType( (int)startNodeID ) == PondOutletDataTypeEnum.PondCompositeOutletType )
 					{
 						continue;
 					}

@@ -529,7 +529,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		public int GetResultTypeOfLink(int linkId)
 		{
 			DomainElementType domainElementType = this.GetDomainElementType(linkId);
-			OutputOptionsTypeEnum outputOptionsTypeEnum = OutputOptionsTypeEnum.Outputs;
+			OutputOptionsTypeEnum outputOptionsTypeEnum = OutputOptionsTypeEnum.ResultsType;
 			if (domainElementType == DomainElementType.ConduitElementManager)
 			{
 				outputOptionsTypeEnum = this.networkinput.ConduitElementInput().OutputOptionsType(linkId);
@@ -539,7 +539,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				outputOptionsTypeEnum = this.networkinput.ChannelElementInput().OutputOptionsType(linkId);
 			}
 			int result;
-			if (outputOptionsTypeEnum == OutputOptionsTypeEnum.Outputs)
+			if (outputOptionsTypeEnum == OutputOptionsTypeEnum.ResultsType)
 			{
 				result = 1;
 			}

@@ -463,7 +463,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             // Only a gradual transition carries a user length. Any other transition type keeps 0
             // here, so the top-width length decides alone.
             double lengthFromInput = 0;
-            if (transitionType == TransitionTypeEnum.GradualTransition)
+            if (transitionType == TransitionTypeEnum.GradualType)
                 lengthFromInput = (double)(elementMan.DomainElementField("GradualType_TransitionLength", "Physical").GetValue(crossNodeId));
 
             double lengthByTopWidth = 0;

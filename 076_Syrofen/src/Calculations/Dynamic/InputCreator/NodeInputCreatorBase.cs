@@ -722,11 +722,11 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          // line end. The row would then run into the next record.
          switch (NetworkInput.PondElementInput().StartingWSType(nodeId))
          {
-            case StartingWSTypeEnum.BaseElevation:
+            case StartingWSTypeEnum.PondInvertType:
                this.WriteDoubleLine(" {0, 9:G}", bottomElevation);
                break;
 
-            case StartingWSTypeEnum.UserDefined:
+            case StartingWSTypeEnum.UserDefinedWSElevationType:
                IField startDepthField = NetworkInput.DomainDataSet.PondElementManager.DomainElementField("UserDefinedWSElevationType_InitialElevation", "InitialSettings");
                ((IUnitizedField)startDepthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                double startDepth = (double)startDepthField.GetValue(nodeId);
