@@ -741,12 +741,12 @@ namespace Syrofen.Garvivik.Validation
                         linkInvert, position, userNotificationList, numericFormatterMap, inCalculation);
 					break;
 
-				case CsControlStructureEnum.WeirStructure:
+				case CsControlStructureEnum.CsWeirStructureType:
 					ValidateWeirStructure(scenarioId, inputdata, controlStructureId, linkId, 
                         linkInvert, position, userNotificationList, numericFormatterMap, inCalculation);
 					break;
 
-				case CsControlStructureEnum.OrificeStructure:
+				case CsControlStructureEnum.CsOrificeStructureType:
 					ValidateOrificeStructure(scenarioId, inputdata, controlStructureId, linkId, 
                         linkInvert, position, userNotificationList, numericFormatterMap, inCalculation);
 					break;
@@ -826,7 +826,7 @@ namespace Syrofen.Garvivik.Validation
 				// Which dimension checks run depends on the weir type. Traverse and trapezoidal
 				// weirs check contractions and length, side-flow weirs check length only, and
 				// V-notch weirs check the angle instead of the length.
-				case CsStructureWeirTypeEnum.TraverseWeir:
+				case CsStructureWeirTypeEnum.CsTransverseWeirType:
 					inputdata.LinkControlStructureData.GetTraverseWeirData(structID, out weirLength, out numberOfContractions);
 					ValidateNumberOfContractions(scenarioId, linkId, numberOfContractions, position, userNotificationList, inCalculation);
 					ValidateWeirLength(scenarioId, linkId, strucWeirType, weirLength, position, userNotificationList, numericFormatterMap,
@@ -882,7 +882,7 @@ namespace Syrofen.Garvivik.Validation
                 userNotificationList, numericFormatterMap, inCalculation);
 
 			//validate orifice shape dimensions
-			if (strucOrificeShape == CsOrificeShapeEnum.CircularOrifice)
+			if (strucOrificeShape == CsOrificeShapeEnum.CsCircleOrificeType)
 			{
                 double diameter;
                 inputdata.LinkControlStructureData.GetCircularOrificeData(structID, out diameter);

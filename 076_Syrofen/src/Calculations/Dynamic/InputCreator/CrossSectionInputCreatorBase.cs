@@ -1055,7 +1055,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				// arch adds a notification.
 				case ConduitShapeEnum.Arch:
 					ArchDataTypeEnum archDataType = (ArchDataTypeEnum)ArchDataTypeField.GetValue(conduitId);
-					if (archDataType == ArchDataTypeEnum.RiseSpan)
+					if (archDataType == ArchDataTypeEnum.ArchRiseAndSpan)
 						Syrofen.Garvivik.Validation.ConduitValidation.CreateExplictEngineOnlySupportRiseSpanArch(conduitId,FileCreator.UserNotificationList, true);
 					return 0; // short circuit to nothing.
 				case ConduitShapeEnum.PipeArchConduitType:

@@ -659,7 +659,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             {
                 // Traverse, V-notch and trapezoidal weirs all write type 1; only side-flow writes
                 // 2, and an unknown type writes 0 with all values zeroed.
-                case CsStructureWeirTypeEnum.TYPE_TRAVERSE:
+                case CsStructureWeirTypeEnum.CsTransverseWeirType:
                     weirType = 1;
                     this.InputData.LinkControlStructureData.GetTraverseWeirData(structID,
                       out baseWidth, out numberOfContractions);
@@ -759,7 +759,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             double orificeDimension1, orificeDimension2 = 0.0;
             // Which dimensions are read depends on the shape enum, while the type enum picks the
             // first written value.
-            if (strucOrificeShape == CsOrificeShapeEnum.TYPE_CIRCULAR)
+            if (strucOrificeShape == CsOrificeShapeEnum.CsCircleOrificeType)
             {
                 this.InputData.LinkControlStructureData.GetCircularOrificeData(structID, out orificeDimension1);
                 LinkValidation.ValidateCircularOrificeDiameter(this.ScenarioId, linkId,

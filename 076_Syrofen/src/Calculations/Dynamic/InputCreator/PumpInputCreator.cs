@@ -204,7 +204,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
         /// </summary>
         private int GetInitialSetting(PumpInitialSettingEnum initialSetting)
         {
-            if (initialSetting == PumpInitialSettingEnum.On)
+            if (initialSetting == PumpInitialSettingEnum.PumpInitialOnType)
                 return 0;
             else
                 return 1;
