@@ -77,6 +77,9 @@ namespace Syrofen.Domain
         UnitHydrograph,
         // The symbology alternative 098's gravity structure downstream broker adds its conduit rise field under;
         // no data set here has it; numbered away from the others.
-        Symbology = -98001
+        Symbology = -98001,
+        // The flow-based linear and hydrology library alternatives that 077's inflow node result brokers read (another
+        // version's); no member above is either, numbered away.
+        FlowBasedLinear = 77001, HydrologyLibrary = 77002
     }
 }

@@ -3994,6 +3994,8 @@ namespace Syrofen.Support.User
         ZendadexWeirTopEleLessThanCrestEleMsg = 97059,
         ZeroLoadingUnitCount = 97060,
         ZeroOrNegativeMaxDepth = 97061,
-        ZeroPatternBaseFlow = 97062
+        ZeroPatternBaseFlow = 97062,
+        // Named by 076's SewerGEMS unit sanitary load validation: a unit load below zero; no member above is it.
+        UnitLoadHasNegativeValue = 76501
     }
 }
