@@ -44,7 +44,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 //
                 // Read the losses:
                 //
-                var values = FloatArrayToDoubleArray( reader.DynamicResults.GetNodeValuesOverTime( index, SW2NodeResults.Losses ) );
+                var values = FloatArrayToDoubleArray( reader.DynamicResults.GetNodeValuesOverTime( index, SW2NodeResults.SeepageLoss ) );
                 //
                 // Fill the new Array with the value at each time step:
                 //
@@ -103,7 +103,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         /// </summary>
         double SeepageLoss( int timeStep, int elementIndex, ISW2ResultReader sw2reader )
         {
-            double result = sw2reader.DynamicResults.GetNodeValueAtTime( timeStep, elementIndex, SW2NodeResults.Losses ); ;
+            double result = sw2reader.DynamicResults.GetNodeValueAtTime( timeStep, elementIndex, SW2NodeResults.SeepageLoss ); ;
             return result;
         }
 

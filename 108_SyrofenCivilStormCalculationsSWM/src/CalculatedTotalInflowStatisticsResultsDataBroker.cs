@@ -25,10 +25,10 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 				switch (fieldTypeName)
 				{
 					case ResultFieldTypes.StandardNodeStatistics_MaxCalcedInflow:
-						return (double) sw2Reader.NodeStatistics.GetResult(NodeStatistics.TotalFlow, nodeIndex);
+						return (double) sw2Reader.NodeStatistics.GetResult(NodeStatistics.MaxTotalInflow, nodeIndex);
 
 					case ResultFieldTypes.StandardNodeStatistics_TimeToMaxInflow:
-						return (double) sw2Reader.NodeStatistics.GetResult(NodeStatistics.TotalFlowTimeMax, nodeIndex);
+						return (double) sw2Reader.NodeStatistics.GetResult(NodeStatistics.MaxTotalInflowTime, nodeIndex);
 
 					case ResultFieldTypes.StandardNodeStatistics_MaximumOutflow:
 						return GetMaximumOutflowForNode(sw2Reader, elementID, nodeIndex);

@@ -1,4 +1,5 @@
 using System.Linq;
+using SupportInletTypeEnum = Syrofen.Calculations.Dynamic.InputCreator.SupportInletTypeEnum;
 using Syrofen.Calculations.SWMMResultReader;
 using Syrofen.Calculations.SWMMResultReader.SW2Results;
 using Syrofen.Domain;
@@ -43,10 +44,10 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 			// Depression height and width are read in feet, which the depth and spread math below
 			// relies on.
 			_CatalogInlet_LocalDepressionHeightField.WorkingUnitIndex =
-				UnitConversionManager.UnitIndex.LengthFeetFractionalInches;
+				UnitConversionManager.UnitIndex.Feet;
 			_CatalogInlet_LocalDepressionWidthField =
 				(IUnitizedField)resultDataConnection.DomainDataSet.SupportElementManager(103).SupportElementField("InletType_DepressionWidth");
-			_CatalogInlet_LocalDepressionWidthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFeetFractionalInches;
+			_CatalogInlet_LocalDepressionWidthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 		}
 
@@ -273,13 +274,13 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 					switch (fieldTypeName)
 					{
 						case ResultFieldTypes.CatchBasinGutterResults_Depth:
-							depth =  sw2reader.DynamicResults.GetNodeValueAtTime(timeStep, elementIndex, SW2NodeResults.HydraulicDepth);
+							depth =  sw2reader.DynamicResults.GetNodeValueAtTime(timeStep, elementIndex, SW2NodeResults.GutterDepth);
 							if(depth == 0) {return 0;}
 							break;
 						case ResultFieldTypes.CatchBasinGutterResults_Spread:
 							// In this layout, spread is taken directly from the node's
 							// TotalLostFlow result.
-							return sw2reader.DynamicResults.GetNodeValueAtTime(timeStep, elementIndex, SW2NodeResults.TotalLostFlow); 
+							return sw2reader.DynamicResults.GetNodeValueAtTime(timeStep, elementIndex, SW2NodeResults.GutterSpread); 
 						default:
 							return double.NaN;
 					}
@@ -459,7 +460,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 					switch (fieldTypeName)
 					{
 						case ResultFieldTypes.CatchBasinGutterResults_Depth:
-							double[] depths = FloatArrayToDoubleArray(sw2reader.DynamicResults.GetNodeValuesOverTime(elementIndex, SW2NodeResults.HydraulicDepth));
+							double[] depths = FloatArrayToDoubleArray(sw2reader.DynamicResults.GetNodeValuesOverTime(elementIndex, SW2NodeResults.GutterDepth));
 							double depressionHeight = GetInletLocalDepressionHeight(elementID);
 							for (int i = 0; i < depths.Length; i++)
 							{
@@ -468,7 +469,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 							}
 							return depths;
 						case ResultFieldTypes.CatchBasinGutterResults_Spread:
-							return FloatArrayToDoubleArray(sw2reader.DynamicResults.GetNodeValuesOverTime(elementIndex, SW2NodeResults.TotalLostFlow));
+							return FloatArrayToDoubleArray(sw2reader.DynamicResults.GetNodeValuesOverTime(elementIndex, SW2NodeResults.GutterSpread));
 							
 						default:
 							return NaNDoubleArray(scenarioID);

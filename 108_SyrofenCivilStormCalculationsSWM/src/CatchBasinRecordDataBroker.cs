@@ -125,9 +125,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                         if(CanComputeEfficiency(scenarioID, elementID))
                         {
                             double flow = sw2Reader.DynamicResults.GetNodeValueAtTime(timeStep, elementIndex,
-                                SW2NodeResults.InflowTotal);
+                                SW2NodeResults.CapturedFlow);
                             double capturedFlow = sw2Reader.DynamicResults.GetNodeValueAtTime(timeStep, elementIndex,
-                                SW2NodeResults.Outflow);
+                                SW2NodeResults.CaptureEfficiency);
 
                             // These are exact float comparisons, with no tolerance as in IsZero.
                             if(flow == 0 && capturedFlow == 0)
@@ -180,8 +180,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             }
             else
             {
-                double flow = sw2reader.DynamicResults.GetNodeValueAtTime(timeStep, cbIndex, SW2NodeResults.Outflow);
-                double capturedFlow = sw2reader.DynamicResults.GetNodeValueAtTime(timeStep, cbIndex, SW2NodeResults.InflowTotal);
+                double flow = sw2reader.DynamicResults.GetNodeValueAtTime(timeStep, cbIndex, SW2NodeResults.CaptureEfficiency);
+                double capturedFlow = sw2reader.DynamicResults.GetNodeValueAtTime(timeStep, cbIndex, SW2NodeResults.CapturedFlow);
                 // Outflow is passed as effFraction and inflow as capturedFlow. For example,
                 // outflow 0.5 and inflow 2 give (1/0.5 - 1) * 2 = 2.
                 return ComputeOneNodeBypass(flow, capturedFlow);
@@ -206,7 +206,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 else
                 {
                     return (double)sw2reader.DynamicResults.GetNodeValueAtTime(timeStep, cbIndex, 
-                                                                               SW2NodeResults.InflowTotal);
+                                                                               SW2NodeResults.CapturedFlow);
                 }
             }
             return GetCatchBasinSurfaceFlow(cbID, scenarioID, timeStep);
@@ -416,7 +416,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 else
                 {
                     // The float results are widened to double so every branch returns double[].
-                    return FloatArrayToDoubleArray(sw2reader.DynamicResults.GetNodeValuesOverTime(cbIndex, SW2NodeResults.InflowTotal));
+                    return FloatArrayToDoubleArray(sw2reader.DynamicResults.GetNodeValuesOverTime(cbIndex, SW2NodeResults.CapturedFlow));
                 }
             }
             else
@@ -472,9 +472,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             // The local names are swapped relative to their content: "flows" holds Outflow and
             // "capturedFlows" holds InflowTotal.
             float[] flows = sw2reader.DynamicResults.GetNodeValuesOverTime(elementIndex,
-                SW2NodeResults.Outflow);
+                SW2NodeResults.CaptureEfficiency);
             float[] capturedFlows = sw2reader.DynamicResults.GetNodeValuesOverTime(elementIndex,
-                SW2NodeResults.InflowTotal);
+                SW2NodeResults.CapturedFlow);
 
             double[] totalInflows = GetOneNodeCapturedFlowsOverTime(elementID, elementIndex, scenarioID,
                                                                     reader, sw2reader);
@@ -530,8 +530,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
         private double[] GetOneNodeBypassFlowsOverTimeWithNoBypassGutter(ISW2ResultReader sw2reader, int elementIndex)
         {
-            float[] outflows = sw2reader.DynamicResults.GetNodeValuesOverTime(elementIndex, SW2NodeResults.Outflow);
-            float[] inflows = sw2reader.DynamicResults.GetNodeValuesOverTime(elementIndex, SW2NodeResults.InflowTotal);
+            float[] outflows = sw2reader.DynamicResults.GetNodeValuesOverTime(elementIndex, SW2NodeResults.CaptureEfficiency);
+            float[] inflows = sw2reader.DynamicResults.GetNodeValuesOverTime(elementIndex, SW2NodeResults.CapturedFlow);
             double[] bypassFlows = new double[outflows.Length];
             for(int i = 0; i < bypassFlows.Length; i++)
             {

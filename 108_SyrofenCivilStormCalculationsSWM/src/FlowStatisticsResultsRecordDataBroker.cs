@@ -22,7 +22,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
       : base(                           resultDataConnection, "FlowStatisticsResults" )
     {
       // Looked up once here, so the lateral topology field must exist when the broker is built.
-      m_lateralStartNodeIDField         = ResultDataConnection.DomainDataSet.DomainElementManager( ( int )DomainElementTypes.Lateral ).DomainElementField( "HMITopologyStartNodeID", "HMIDataSetTopology" );
+      m_lateralStartNodeIDField         = ResultDataConnection.DomainDataSet.DomainElementManager( ( int )DomainElementType.LateralLinkElementManager ).DomainElementField( "HMITopologyStartNodeID", "HMIDataSetTopology" );
     }
 
     #region IResultRecordDataBroker Members
@@ -37,7 +37,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
       if ( reader.IsOpen() )
       {
-        if ( typeID == ( int )DomainElementTypes.Lateral )
+        if ( typeID == ( int )DomainElementType.LateralLinkElementManager )
         {
           int           startNodeID = ( int )m_lateralStartNodeIDField.GetValue( elementID );
           IResultRecordDataBroker     nodeFlowStatRecordBroker  = ResultDataConnection.ResultRecordDataBroker( "StandardNodeStatistics" );
@@ -71,7 +71,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         {
           return    GetEpaSwmmCatchmentFlowStatistics( elementID, scenarioID, fieldTypeName, reader );
         }
-        else if ( ( int )DomainElementTypes.Catchment == ResultDataConnection.DomainDataSet.DomainElementTypeID( elementID ) )
+        else if ( ( int )DomainElementType.CatchmentElementManager == ResultDataConnection.DomainDataSet.DomainElementTypeID( elementID ) )
         {
           return GetBentleyHydrologyCatchmentFlowStatistics( elementID, scenarioID, fieldTypeName );
         }

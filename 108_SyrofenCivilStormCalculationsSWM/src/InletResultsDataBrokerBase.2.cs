@@ -1,4 +1,6 @@
 using System;
+using SupportInletTypeEnum = Syrofen.Calculations.Dynamic.InputCreator.SupportInletTypeEnum;
+using InletLocationEnum = Syrofen.Domain.StormSewer.InletLocation;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Library;
@@ -88,7 +90,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.CatchBasinElementManager, 0 );
 
             _CatalogInletTypeField = resultDataConnection.DomainDataSet
-                .SupportElementManager( (int)ModelingElementType.CustomGutter )
+                .SupportElementManager( (int)SupportElementType.InletElementManager )
                 .SupportElementField( "InletType" );
         }
 

@@ -249,44 +249,44 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
         private TimeVariantFieldType GetLIDFieldType( string resultFieldName )
         {
-            TimeVariantFieldType fieldType = TimeVariantFieldType.SurfaceDepth;
+            TimeVariantFieldType fieldType = TimeVariantFieldType.LID_SURF_LEVEL;
             switch ( resultFieldName )
             {
                 case "LIDResults_Inflow":
-                    fieldType = TimeVariantFieldType.PrecipAndRunoffRateIn;
+                    fieldType = TimeVariantFieldType.LID_TOTAL_INFLOW;
                     break;
                 case "LIDResults_Evaporation":
-                    fieldType = TimeVariantFieldType.Evaporation;
+                    fieldType = TimeVariantFieldType.LID_TOTAL_EVAP;
                     break;
                 case "LIDResults_SurfaceInfiltration":
-                    fieldType = TimeVariantFieldType.SurfaceInfiltration;
+                    fieldType = TimeVariantFieldType.LID_SURF_INFIL;
                     break;
                 case "LIDResults_PavementPerc":
-                    fieldType = TimeVariantFieldType.PavementPerc;
+                    fieldType = TimeVariantFieldType.LID_PAVE_PERC;
                     break;
                 case "LIDResults_SoilPerc":
-                    fieldType = TimeVariantFieldType.SoilPerc;
+                    fieldType = TimeVariantFieldType.LID_SOIL_PERC;
                     break;
                 case "LIDResults_BottomInfiltration":
-                    fieldType = TimeVariantFieldType.BottomInfiltration;
+                    fieldType = TimeVariantFieldType.LID_STOR_EXFIL;
                     break;
                 case "LIDResults_SurfaceRunoff":
-                    fieldType = TimeVariantFieldType.SurfaceRunoff;
+                    fieldType = TimeVariantFieldType.LID_SURF_RUNOFF;
                     break;
                 case "LIDResults_DrainOutflow":
-                    fieldType = TimeVariantFieldType.DrainOutflow;
+                    fieldType = TimeVariantFieldType.LID_DRAIN_OUTFLOW;
                     break;
                 case "LIDResults_SurfaceDepth":
-                    fieldType = TimeVariantFieldType.SurfaceDepth;
+                    fieldType = TimeVariantFieldType.LID_SURF_LEVEL;
                     break;
                 case "LIDResults_PavementLevel":
-                    fieldType = TimeVariantFieldType.PavementLevel;
+                    fieldType = TimeVariantFieldType.LID_PAVE_LEVEL;
                     break;
                 case "LIDResults_SoilPavementMoisture":
-                    fieldType = TimeVariantFieldType.SoilPavementMoisture;
+                    fieldType = TimeVariantFieldType.LID_SOIL_MOIST;
                     break;
                 case "LIDResults_StorageDepth":
-                    fieldType = TimeVariantFieldType.StorageDepth;
+                    fieldType = TimeVariantFieldType.LID_STOR_LEVEL;
                     break;
             }
 

@@ -130,7 +130,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                     int linkIndex = SWMMResultDataConnection.LinkIndex( elementID, scenarioID );
 
                     float[] lateralInflows = ( (ResultFacadeBase)reader.DynamicResults.NodeResult ).GetValueOverTime(
-                        nodeIndex, (int)SWMMResultFieldType.LateralInflow );
+                        nodeIndex, (int)NodeResultsType.LateralInflow );
 
                     float[] capturedInflows = reader.DynamicResults.LinkResult.GetFlowOverTime( linkIndex );
 

@@ -31,13 +31,13 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                     case "LocalInflowResults_MaximumLocalInflow":
                         // Statistics are read as floats from the node statistics table and widened
                         // to double.
-                        return ( (double)reader.NodeStatistics.GetResult( NodeStatistics.MaxOfTypeOfInflow, nodeIndex ) );
+                        return ( (double)reader.NodeStatistics.GetResult( NodeStatistics.MaxLatInflow, nodeIndex ) );
 
                     case "LocalInflowResults_TimeToMaximumLocalInflow":
-                        return ( (double)reader.NodeStatistics.GetResult( NodeStatistics.TimeOfTypeOfInflow, nodeIndex ) );
+                        return ( (double)reader.NodeStatistics.GetResult( NodeStatistics.MaxLatInflowTime, nodeIndex ) );
 
                     case "LocalInflowResults_TotalLocalInflowVolume":
-                        return ( (double)reader.NodeStatistics.GetResult( NodeStatistics.VolumeInjected, nodeIndex ) );
+                        return ( (double)reader.NodeStatistics.GetResult( NodeStatistics.TotalLateralFlowVolume, nodeIndex ) );
 
                     default:
                         return double.NaN;

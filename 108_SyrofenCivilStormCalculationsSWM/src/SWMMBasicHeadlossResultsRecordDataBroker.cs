@@ -27,7 +27,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             if (SWMMResultDataConnection.IsMappedNode(elementID, scenarioID))
             {
                 int nodeIndex = SWMMResultDataConnection.NodeIndex(elementID, scenarioID);
-                return (double)sw2Reader.DynamicResults.GetNodeValueAtTime(timeStep, nodeIndex, SW2NodeResults.Losses);
+                return (double)sw2Reader.DynamicResults.GetNodeValueAtTime(timeStep, nodeIndex, SW2NodeResults.HeadLoss);
             }
             int linkIndex = SWMMResultDataConnection.LinkIndex(elementID, scenarioID);
             SWMMResultReader swmmReader = SWMMResultDataConnection.OutputReader(scenarioID);
@@ -133,7 +133,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
         private double[] GetNodeHeadlossOverTimes(int nodeIndex, ISW2ResultReader sw2reader)
         {
-            return FloatArrayToDoubleArray(sw2reader.DynamicResults.GetNodeValuesOverTime(nodeIndex, SW2NodeResults.Losses));
+            return FloatArrayToDoubleArray(sw2reader.DynamicResults.GetNodeValuesOverTime(nodeIndex, SW2NodeResults.HeadLoss));
         }
         #endregion
     }

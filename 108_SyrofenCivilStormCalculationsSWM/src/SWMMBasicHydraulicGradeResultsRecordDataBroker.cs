@@ -120,14 +120,14 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
         private double GetInvertElevation(int elementID, int scenarioID)
         {
-            return GarvivikLibrary.GetBottomOfNode(elementID, ResultDataConnection.DomainDataSet, UnitConversionManager.UnitIndex.ulengthSmall, scenarioID);
+            return GarvivikLibrary.GetBottomOfNode(elementID, ResultDataConnection.DomainDataSet, UnitConversionManager.UnitIndex.Meters, scenarioID);
         }
 
         private double GetPondInvertElevation(int elementID, int scenarioID)
         {
             double bottomOfNode, topOfNode;
 
-            GarvivikLibrary.GetTopAndBottomOfNode(elementID, SWMMResultDataConnection.DomainDataSet, UnitConversionManager.UnitIndex.ulengthSmall, scenarioID, out topOfNode, out bottomOfNode);
+            GarvivikLibrary.GetTopAndBottomOfNode(elementID, SWMMResultDataConnection.DomainDataSet, UnitConversionManager.UnitIndex.Meters, scenarioID, out topOfNode, out bottomOfNode);
 
             return topOfNode;
         }

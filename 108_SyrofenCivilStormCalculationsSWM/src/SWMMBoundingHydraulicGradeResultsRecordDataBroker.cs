@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using HeadwallNetworkBoundaryType = Syrofen.Garvivik.Tools.SwmmInputBuilder.HeadwallNetworkBoundaryType;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Calculations.SWMMResultReader;
@@ -43,7 +44,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 // The first test adds nothing once the second holds, so only Downstream headwalls
                 // take this branch.
                 if((headwallBoundaryType!=HeadwallNetworkBoundaryType.DownstreamExtern)&&
-                    (headwallBoundaryType==HeadwallNetworkBoundaryType.Downstream))
+                    (headwallBoundaryType==HeadwallNetworkBoundaryType.DownstreamTailWater))
                 {
                     // Get Upstream Pond ID from the head wall domain
                     Syrofen.Support.Support.IField upstreamPondIDField = manager.DomainElementField("Physical_UpstreamPondID", "Physical");
@@ -125,7 +126,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 // plain link ID.
                 int id = IsConduitSegmented(linkID, scenarioID) ? -linkID : linkID;
                 linkindex = SWMMResultDataConnection.LinkIndex(id, scenarioID);
-                return sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, linkindex, SW2LinkResults.ConduitUpstreamHydraulicGradeElev);                
+                return sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, linkindex, SW2LinkResults.RENDATIAIn);                
             }
             else
             {
@@ -156,7 +157,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             if (domainType != DomainElementType.PumpElementManager)
             {
                 int linkindex = SWMMResultDataConnection.LinkIndex(linkID, scenarioID);
-                return sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, linkindex, SW2LinkResults.ConduitDownstreamHydraulicGradeElev);                
+                return sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, linkindex, SW2LinkResults.RENDATIAOut);                
             }
             else
             {
@@ -271,7 +272,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 int id = IsConduitSegmented(linkID, scenarioID) ? -linkID : linkID;
                 linkindex = SWMMResultDataConnection.LinkIndex(id, scenarioID);
 
-                return FloatArrayToDoubleArray(sw2reader.DynamicResults.GetLinkValuesOverTime(linkindex, SW2LinkResults.ConduitUpstreamHydraulicGradeElev));
+                return FloatArrayToDoubleArray(sw2reader.DynamicResults.GetLinkValuesOverTime(linkindex, SW2LinkResults.RENDATIAIn));
             }
             else
             {
@@ -300,7 +301,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             {
                 int linkindex;
                 linkindex = SWMMResultDataConnection.LinkIndex(linkID, scenarioID);
-                return FloatArrayToDoubleArray(sw2reader.DynamicResults.GetLinkValuesOverTime(linkindex, SW2LinkResults.ConduitDownstreamHydraulicGradeElev));
+                return FloatArrayToDoubleArray(sw2reader.DynamicResults.GetLinkValuesOverTime(linkindex, SW2LinkResults.RENDATIAOut));
             }
             else
             {

@@ -49,8 +49,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         private static double GetRiseForChannel(int linkID, int scenarioID, SWMMResultDataConnection swmmResultDataConnection)
         {
             IScenario scenario = (IScenario)swmmResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int topologyAltID = scenario.AlternativeID(Scenario.AlternativeType.InputTopology);
-            int boundaryAltID = scenario.AlternativeID(Scenario.AlternativeType.UserDesignAlternative);
+            int topologyAltID = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
+            int boundaryAltID = scenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternative);
             // The start node is resolved through the outfall stage lookup, so for an
             // elevation-type outfall this may be the stage element's ID, not the outfall itself.
             int startNodeID = GetBoundingNodeID(linkID, topologyAltID, boundaryAltID, "HMITopologyStartNodeID", swmmResultDataConnection);
@@ -80,8 +80,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         private static int GetNodeID(int linkID, int scenarioID, string topologyField, SWMMResultDataConnection swmmResultDataConnection)
         {
             IScenario scenario = (IScenario)swmmResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int topologyAltID = scenario.AlternativeID(Scenario.AlternativeType.InputTopology);
-            int boundaryAltID = scenario.AlternativeID(Scenario.AlternativeType.UserDesignAlternative);
+            int topologyAltID = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
+            int boundaryAltID = scenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternative);
             int nodeID = GetBoundingNodeID(linkID, topologyAltID, boundaryAltID, topologyField, swmmResultDataConnection);
             return nodeID;
         }
@@ -96,8 +96,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         private static double[] GetHglsOverTime(int linkID, int scenarioID, string topologyField, SWMMResultDataConnection swmmResultDataConnection)
         {
             IScenario scenario = (IScenario)swmmResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int topologyAltID = scenario.AlternativeID(Scenario.AlternativeType.InputTopology);
-            int boundaryAltID = scenario.AlternativeID(Scenario.AlternativeType.UserDesignAlternative);
+            int topologyAltID = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
+            int boundaryAltID = scenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternative);
             int nodeID = GetBoundingNodeID(linkID, topologyAltID, boundaryAltID, topologyField, swmmResultDataConnection);
 
             return (double[])swmmResultDataConnection.ResultRecordDataBroker("BasicHydraulicGradeResults").GetValuesOverTime(nodeID,
@@ -111,9 +111,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         private static double GetDepth(int linkID, int scenarioID, int timeStep, string topologyField, string invertField, double rise, SWMMResultDataConnection swmmResultDataConnection)
         {
             IScenario scenario = (IScenario)swmmResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int topologyAltID = scenario.AlternativeID(Scenario.AlternativeType.InputTopology);
-            int boundaryAltID = scenario.AlternativeID(Scenario.AlternativeType.UserDesignAlternative);
-            int hydraulicAltID = scenario.AlternativeID(Scenario.AlternativeType.Hydraulics);
+            int topologyAltID = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
+            int boundaryAltID = scenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternative);
+            int hydraulicAltID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
             // The invert field is looked up by the link's own element type, while the grade comes
             // from the bounding node.
             int domainID = swmmResultDataConnection.DomainDataSet.DomainElementTypeID(linkID);
@@ -121,7 +121,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
             double rendatia = (double)swmmResultDataConnection.ResultRecordDataBroker("BasicHydraulicGradeResults").GetValue(nodeID,
               scenarioID, "BasicHydraulicGradeResults_HydraulicGrade", timeStep);
-            double invert = (double)swmmResultDataConnection.DomainDataSet.FieldManager.AlternativeField(invertField, (int)DomainFieldType.NumericReal,
+            double invert = (double)swmmResultDataConnection.DomainDataSet.FieldManager.AlternativeField(invertField, (int)AlternativeType.PhysicalAlternative,
                 domainID, hydraulicAltID).GetValue(linkID);
 
             // Not floored at zero: a grade below the invert gives a negative depth.
@@ -138,9 +138,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         private static double[] GetDepthsOverTime(int linkID, int scenarioID, string topologyField, string invertField, double rise, SWMMResultDataConnection swmmResultDataConnection)
         {
             IScenario scenario = (IScenario)swmmResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            int topologyAltID = scenario.AlternativeID(Scenario.AlternativeType.InputTopology);
-            int boundaryAltID = scenario.AlternativeID(Scenario.AlternativeType.UserDesignAlternative);
-            int hydraulicAltID = scenario.AlternativeID(Scenario.AlternativeType.Hydraulics);
+            int topologyAltID = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
+            int boundaryAltID = scenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternative);
+            int hydraulicAltID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
             int domainID = swmmResultDataConnection.DomainDataSet.DomainElementTypeID(linkID);
             int nodeID = GetBoundingNodeID(linkID, topologyAltID, boundaryAltID, topologyField, swmmResultDataConnection);
 
@@ -148,7 +148,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 nodeID, scenarioID, "BasicHydraulicGradeResults_HydraulicGrade");
 
             double[] depths = new double[rendatiaOverTime.Length];
-            double invert = (double)swmmResultDataConnection.DomainDataSet.FieldManager.AlternativeField(invertField, (int)DomainFieldType.NumericReal,
+            double invert = (double)swmmResultDataConnection.DomainDataSet.FieldManager.AlternativeField(invertField, (int)AlternativeType.PhysicalAlternative,
                             domainID, hydraulicAltID).GetValue(linkID);
 
             for (int i = 0; i < rendatiaOverTime.Length; i++)
@@ -165,7 +165,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         /// </summary>
         private static int GetBoundingNodeID(int linkID, int topoID, int boundaryAltID, string fieldName, SWMMResultDataConnection swmmResultDataConnection)
         {
-            Syrofen.Support.Support.IField field = swmmResultDataConnection.DomainDataSet.FieldManager.AlternativeField(fieldName, (int)DomainFieldType.Link, (int)DomainElementType.SwmmSectionID, topoID);
+            Syrofen.Support.Support.IField field = swmmResultDataConnection.DomainDataSet.FieldManager.AlternativeField(fieldName, (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.BaseLinkElementManager, topoID);
             int boundingID = (int)field.GetValue(linkID);
 
             return GetBoundingNodeID(boundingID, boundaryAltID, swmmResultDataConnection);
@@ -183,13 +183,13 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             if (boundingIDType == DomainElementType.OutfallElementManager || (int)boundingIDType == 800)
             {
                 Syrofen.Support.Support.IField field = swmmResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType",
-                    (int)DomainFieldType.Text, (int)boundingIDType, boundaryConditionAltID);
+                    (int)AlternativeType.BoundaryConditionAlternative, (int)boundingIDType, boundaryConditionAltID);
 
-                OutfallBoundaryType type = (OutfallBoundaryType)(int)field.GetValue(boundingID);
-                if (type == OutfallBoundaryType.Elevation)
+                BoundaryConditionTypeEnum type = (BoundaryConditionTypeEnum)(int)field.GetValue(boundingID);
+                if (type == BoundaryConditionTypeEnum.BoundaryElementType)
                 {
                     Syrofen.Support.Support.IField elementField = swmmResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryElementType_ElementID",
-                        (int)DomainFieldType.Text, (int)boundingIDType, boundaryConditionAltID);
+                        (int)AlternativeType.BoundaryConditionAlternative, (int)boundingIDType, boundaryConditionAltID);
                     object stageID = elementField.GetValue(boundingID);
                     // An empty boundary element keeps the outfall's own ID.
                     if (stageID != null)

@@ -69,8 +69,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
     {
       // Both fields are taken from the vertical manager so the filter can select active verticals
       // whose reference link is this conduit.
-      IField verticalHMIField = SWMMResultDataConnection.DomainDataSet.DomainElementManager(StormSewer.Domain.DomainElements.Vertical).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
-      IField incomingLinkIDField = SWMMResultDataConnection.DomainDataSet.DomainElementManager(StormSewer.Domain.DomainElements.Vertical).DomainElementField("HMITopologyReferenceNodeLinkID", "HMIDataSetTopology");
+      IField verticalHMIField = SWMMResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
+      IField incomingLinkIDField = SWMMResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager).DomainElementField("HMITopologyReferenceNodeLinkID", "HMIDataSetTopology");
 
       FilterContext activeContext = new FilterContext(verticalHMIField, ComparisonOperator.EqualTo, true);
       FilterContext siteDrainageConduitContext = new FilterContext(incomingLinkIDField, ComparisonOperator.EqualTo, conduitID);
@@ -80,7 +80,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
       HmIDCollection incomingLinks = new HmIDCollection();
 
-      using (IHmIDDelayedCollection SearchResults = SWMMResultDataConnection.DomainDataSet.DomainElementManager(StormSewer.Domain.DomainElements.Vertical).SelectElementIDs(new SortContextCollection(), contexts))
+      using (IHmIDDelayedCollection SearchResults = SWMMResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager).SelectElementIDs(new SortContextCollection(), contexts))
       {
         // The delayed results are copied to an array before the using block disposes them.
         int[] searchResultsArray = new int[SearchResults.Count];

@@ -115,11 +115,11 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                     GarvivikSwmmInputBuilder swmmBuilder = new IxsalioSwmmInputBuilder(NumericalEnginePath, (DynamicDomainDataSet)DomainDataSet, hydFileName, swmmOutputFolderName, culvertAdapterFileName, true, UserNotifications, NumericFormatterMap, OwnerWindow, hhRunner, UnitSystemIndex, SWMMReportingFlowUnit);
                     // The option is read with the English unit index. It is stored as an enum
                     // value, so no unit conversion applies to it.
-                    SwmmCompatibilityEnum solverCompatibilityMode = (SwmmCompatibilityEnum)StormSewerHelperLibrary.GetCalcOptionsValue(DomainDataSet, StormSewerHelperLibrary.GetCalcOptionIDForScenario(DomainDataSet, scenarioId), "SwmmCalcOptionsType_SolverCompatibility", UnitConversionManager.UnitIndex.English);
+                    SwmmCompatibilityEnum solverCompatibilityMode = (SwmmCompatibilityEnum)StormSewerHelperLibrary.GetCalcOptionsValue(DomainDataSet, StormSewerHelperLibrary.GetCalcOptionIDForScenario(DomainDataSet, scenarioId), "SwmmCalcOptionsType_SolverCompatibility", UnitConversionManager.UnitIndex.None);
 
                     // Only the 0560 compatibility mode writes a PcSwmm style file. Every other
                     // mode writes a stand-alone file.
-                    swmmBuilder.SwmmInputFile.SwmmFileType = solverCompatibilityMode == SwmmCompatibilityEnum.Compatible0560 ? SwmmFileTypeEnum.PcSwmm : SwmmFileTypeEnum.StandAlone;
+                    swmmBuilder.SwmmInputFile.SwmmFileType = solverCompatibilityMode == SwmmCompatibilityEnum.Compatible0560 ? Syrofen.SwmmInputBuilder.SwmmInputFile.SwmmFileTypeEnum.ValidateFile_EPA : Syrofen.SwmmInputBuilder.SwmmInputFile.SwmmFileTypeEnum.ValidateFile_Bentley;
 
                     // The second argument asks the builder to run in its validation form. Only the
                     // notifications it returns are kept here; the .inp file is deleted in the
@@ -263,7 +263,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
                         // The cap value 1000 is passed as the message argument so that the warning
                         // text can state the limit.
-                        IUserNotification userNotification = new CalculationUserNotification(-1, NotificationLevel.Warning, MessageKeys.HMDomain034.ToString(), "IdahoCalcWarnings", -1, string.Empty, -1, new object[] { 1000 }, new Unit[] { Unit.None }, new string[] { string.Empty }, -1);
+                        IUserNotification userNotification = new CalculationUserNotification(-1, NotificationLevel.Warning, MessageKeys.MaximumNumberofUserNotificationsExceeded.ToString(), "IdahoCalcWarnings", -1, string.Empty, -1, new object[] { 1000 }, new Unit[] { Unit.None }, new string[] { string.Empty }, -1);
                         userNotifications.Add(userNotification);
                     }
                 }
@@ -315,7 +315,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
             FilterContextCollection filters = new FilterContextCollection();
             IField isActiveField = domManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
-            filters.Add(isActiveField, ComparisonOperator.Equals, true);
+            filters.Add(isActiveField, ComparisonOperator.EqualTo, true);
             
             filters.AddRange(extraFilters);
 
@@ -396,8 +396,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
             GarvivikSwmmInputBuilder swmmBuilder = m_BuilderBuilder.BuildSwmmInputBuilder(NumericalEnginePath, (DynamicDomainDataSet)dataSet, hhRunner, true, amanagerUserNotifications, anumericFormatterMap, aobjectOwnerWindow, UnitSystemIndex, SWMMReportingFlowUnit);
             // The input file is written in SI, whatever the display unit system is.
-            swmmBuilder.SetCalculationUnitSystem(UnitConversionManager.UnitSystemIndex.SI);
-            swmmBuilder.SwmmInputFile.SwmmFileType = compatMode == SwmmCompatibilityEnum.Idaho ? SwmmFileTypeEnum.IDaho : SwmmFileTypeEnum.EpaSwmm;
+            swmmBuilder.SetCalculationUnitSystem(UnitConversionManager.UnitSystemIndex.Si);
+            swmmBuilder.SwmmInputFile.SwmmFileType = compatMode == SwmmCompatibilityEnum.CurrentSwmmVersion ? Syrofen.SwmmInputBuilder.SwmmInputFile.SwmmFileTypeEnum.ComputeFile_Bentley : Syrofen.SwmmInputBuilder.SwmmInputFile.SwmmFileTypeEnum.ComputeFile_EPA;
 
             try
             {
@@ -526,7 +526,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             // Runs longer than two days also report end steps. Shorter runs report mark steps
             // only.
             SWMMFacade.SWMMEngineResult result = swmmFacade.ComputeSwmmFile(inpFileName, rptFileName,
-                outFileName, durationInDays > 2 ? SWMMFacade.UpdateTypeEnum.MarkAndEndSteps : SWMMFacade.UpdateTypeEnum.MarkSteps, durationInDays);
+                outFileName, durationInDays > 2 ? SWMMFacade.UpdateTypeEnum.EveryDay : SWMMFacade.UpdateTypeEnum.EveryHour, durationInDays);
             // All open forms are closed, not just this progress form.
             if (showStatus)
             {
@@ -681,7 +681,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             ICalculationOptions calcOpts = GetCurrentCalculationOptions(scenario);
 
             DurationTypeEnum durationMode = (DurationTypeEnum) calcOpts.CalculationOptionsField("DurationType").GetValue(calcOpts.Id);
-            if (durationMode == DurationTypeEnum.Duration)
+            if (durationMode == DurationTypeEnum.UserDefinedDuration)
             {
                 IUnitizedField field = (IUnitizedField)calcOpts.CalculationOptionsField("EpsType_Duration");
                 // The working unit is set to days so the stored value is converted before it is

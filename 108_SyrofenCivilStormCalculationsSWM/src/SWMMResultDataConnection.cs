@@ -299,7 +299,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain {
 			// searched for each of these.
 			HmIDCollection resultConnectionIDs = base.ResultConnectionIDs() ;
          resultConnectionIDs.AddRange( DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager).ElementIDs() );
-         resultConnectionIDs.AddRange( DomainDataSet.SupportElementManager(SupportElementType.CalcOpsBase).ElementIDs() );
+         resultConnectionIDs.AddRange( DomainDataSet.SupportElementManager((int)SupportElementType.CalcOpsBase).ElementIDs() );
 
 			return resultConnectionIDs ;
 		}//end ResultConnectionsIDs
@@ -463,7 +463,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain {
 
          // Only an Access connection has its database extension taken off the path before the
          // suffix is appended; other connection types use the path as given.
-         string pathendPrefix = connType == ConnectionType.MsAccessConnectivity ? 
+         string pathendPrefix = connType == ConnectionType.Jet4pt0 ? 
                                     ConnectionPropertyHelper.GetFileNameWithNoDatabaseExtension(databasePathAndFileName, connType):
                                     databasePathAndFileName;
          string[] stringArgs = new string[]{ 
@@ -964,8 +964,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain {
          get {
             if (_SW2OutputReaders == null) {
                _SW2OutputReaders = new StormSewerOutputFileManager<SW2ResultReader>(
-                  action: reader => reader.Close(),
-                  getFileName: scenID => ResultFileName2(this.DomainDataSet, scenID),
+                  fileCloser: reader => reader.Close(),
+                  scenarioToLabelFunction: scenID => ResultFileName2(this.DomainDataSet, scenID),
                   openAction: (reader, fileName) => { 
                      if (SW2ResultReader.IsValid(fileName)) {
                         reader.Open(fileName);
@@ -999,8 +999,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain {
          get {
             if (_GutterResultsReaderManager == null) {
                _GutterResultsReaderManager = new StormSewerOutputFileManager<GutterDetailsOutputReader>(
-                  action: reader => reader.Close(),
-                  getFileName: scenID => GutterOutputFileName(this.DomainDataSet, scenID),
+                  fileCloser: reader => reader.Close(),
+                  scenarioToLabelFunction: scenID => GutterOutputFileName(this.DomainDataSet, scenID),
                   openAction: (reader, fileName) => reader.Open(fileName)
                   );
             }

@@ -301,12 +301,12 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             switch (GetSw2HeaderSection(scenarioID).FLOW_ROUTE_METHOD)
             {
                 case 2:
-                    return (int)FlowRouteMethod.DynamicWave;
+                    return (int)CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveType;
                 case 1:
-                    return (int)FlowRouteMethod.Normal;
+                    return (int)CivilStormDynamicEngine_SwmmRoutingMethodEnum.KinematicWaveType;
                 case 4:
                 default:
-                    return (int)FlowRouteMethod.Steady;
+                    return (int)CivilStormDynamicEngine_SwmmRoutingMethodEnum.UniformFlowType;
             }
         }
         /// <summary>
@@ -319,14 +319,14 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             switch (GetSw2HeaderSection(scenarioID).INFILTRATION_METHOD)
             {
                 case 2:
-                    return (int)InfiltrationMethod.GreenAmpt;
+                    return (int)CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.SwmmGreenAndAmptType;
                 case 8:
-                    return (int)InfiltrationMethod.Constant;
+                    return (int)CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.ConstantRate;
                 case 4:
-                    return (int)InfiltrationMethod.Horton;
+                    return (int)CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.SwmmHortonType;
                 case 1:
                 default:
-                    return (int)InfiltrationMethod.CurveNumber;
+                    return (int)CivilStormDynamicEngine_SwmmDefaultInfiltrationEnum.SwmmScsCnType;
             }
         }
 

@@ -134,7 +134,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             // Both alternatives are needed: topology to find the end node, and capacity
             // constraints to redirect a boundary condition.
             int linkAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
-            int capacityAltID = scenario.AlternativeID((int)AlternativeType.CapacityConstraintSet);
+            int capacityAltID = scenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternative);
 
             int boundingNodeID = GetBoundingNodeID(linkID, linkAltID, capacityAltID, topologyField);
 
@@ -197,14 +197,14 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         {
             IScenario scenario = (IScenario)SWMMResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             int topoAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
-            int capacityAltID = scenario.AlternativeID((int)AlternativeType.CapacityConstraintSet);
-            int altID = scenario.AlternativeID((int)AlternativeType.BaseDesignFlow);
+            int capacityAltID = scenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternative);
+            int altID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
             int typeID = SWMMResultDataConnection.DomainDataSet.DomainElementTypeID(linkID);
 
             int boundingNodeID = GetBoundingNodeID(linkID, topoAltID, capacityAltID, topologyField);
 
             double rendatia = (double)SWMMResultDataConnection.ResultRecordDataBroker("BoundingHydraulicGradeResults").GetValue(boundingNodeID, scenarioID, "BoundingHydraulicGradeResults_HydraulicGradeLineIn", timeStep);
-            double invert = (double)SWMMResultDataConnection.DomainDataSet.FieldManager.AlternativeField(invertField, (int)AlternativeType.BaseDesignFlow, typeID, altID).GetValue(linkID);
+            double invert = (double)SWMMResultDataConnection.DomainDataSet.FieldManager.AlternativeField(invertField, (int)AlternativeType.PhysicalAlternative, typeID, altID).GetValue(linkID);
 
             double depth = rendatia - invert;
 
@@ -229,7 +229,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         {
             IScenario scenario = (IScenario)SWMMResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             int topoAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
-            int capacityAltID = scenario.AlternativeID((int)AlternativeType.CapacityConstraintSet);
+            int capacityAltID = scenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternative);
 
             int boundingNodeID = GetBoundingNodeID(linkID, topoAltID, capacityAltID, "HMITopologyStartNodeID");
 
@@ -343,7 +343,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         {
             IScenario scenario = (IScenario)SWMMResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             int topoAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
-            int capacityAltID = scenario.AlternativeID((int)AlternativeType.CapacityConstraintSet);
+            int capacityAltID = scenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternative);
 
             int boundingNodeID = GetBoundingNodeID(linkID, topoAltID, capacityAltID, topologyField);
 
@@ -388,8 +388,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         {
             IScenario scenario = (IScenario)SWMMResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             int topoAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
-            int capacityAltID = scenario.AlternativeID((int)AlternativeType.CapacityConstraintSet);
-            int altID = scenario.AlternativeID((int)AlternativeType.BaseDesignFlow);
+            int capacityAltID = scenario.AlternativeID((int)AlternativeType.BoundaryConditionAlternative);
+            int altID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
             int typeID = SWMMResultDataConnection.DomainDataSet.DomainElementTypeID(linkID);
 
             int boundingNodeID = GetBoundingNodeID(linkID, topoAltID, capacityAltID, topologyField);
@@ -399,7 +399,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
             // The invert is read once, since it does not vary over time. Each time step applies
             // the same cap at the rise as GetDepth.
-            double invert = (double)SWMMResultDataConnection.DomainDataSet.FieldManager.AlternativeField(invertField, (int)AlternativeType.BaseDesignFlow, typeID, altID).GetValue(linkID);
+            double invert = (double)SWMMResultDataConnection.DomainDataSet.FieldManager.AlternativeField(invertField, (int)AlternativeType.PhysicalAlternative, typeID, altID).GetValue(linkID);
             for (int i = 0; i < rendatia.Length; i++)
             {
                 double depth = rendatia[i] - invert;
@@ -417,7 +417,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             // is.
             if (type == DomainElementType.BoundaryCondition || type == DomainElementType.BoundaryConditionOutlet)
             {
-                IField boundConditionIndicator = SWMMResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.CapacityConstraintSet, (int)type, boundaryConditionAltID);
+                IField boundConditionIndicator = SWMMResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryConditionType", (int)AlternativeType.BoundaryConditionAlternative, (int)type, boundaryConditionAltID);
                 int indicator = (int)boundConditionIndicator.GetValue(boundingID);
 
                 switch (indicator)
@@ -426,7 +426,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                     // element. If no element is set, the boundary condition's own ID is kept.
                     case 4: // element
                         {
-                            IField elementField = SWMMResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryElementType_ElementID", (int)AlternativeType.CapacityConstraintSet, (int)type, boundaryConditionAltID);
+                            IField elementField = SWMMResultDataConnection.DomainDataSet.FieldManager.AlternativeField("BoundaryElementType_ElementID", (int)AlternativeType.BoundaryConditionAlternative, (int)type, boundaryConditionAltID);
                             object field = elementField.GetValue(boundingID);
 
                             if (field != null)
@@ -636,7 +636,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             FilterContextCollection filter = new FilterContextCollection(2);
             filter.Add(linkContext);
             filter.Add(activeContext);
-            return SWMMResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager).SelectElementIDs(new SortContextCollection(), filter);
+            return (HmIDCollection)SWMMResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager).SelectElementIDs(new SortContextCollection(), filter);
         }
 
         private ICollectionFieldListManager GetEmpyCollection()
@@ -694,9 +694,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
         private double GetLengthFromDataSet(int elementID, int scenarioID)
         {
-            int topoAltID = GetAlternativeIDFromScenarioID(scenarioID, AlternativeType.BaseDesignFlow);
+            int topoAltID = GetAlternativeIDFromScenarioID(scenarioID, AlternativeType.PhysicalAlternative);
 
-            IAlternativeField lengthType = GetAlternativeField("Physical_IsUserDefinedLength", AlternativeType.BaseDesignFlow, DomainElementType.BaseLinkElementManager, topoAltID);
+            IAlternativeField lengthType = GetAlternativeField("Physical_IsUserDefinedLength", AlternativeType.PhysicalAlternative, DomainElementType.BaseLinkElementManager, topoAltID);
             // A user-defined length takes priority over the scaled geometry length. The geometry
             // length is read from the scenario's geometry alternative, not its design-flow
             // alternative.
@@ -705,7 +705,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             IAlternativeField lengthField;
             if (isUserDefinedLength)
             {
-                lengthField = GetAlternativeField("Physical_UserDefinedLength", AlternativeType.BaseDesignFlow, DomainElementType.BaseLinkElementManager, topoAltID);
+                lengthField = GetAlternativeField("Physical_UserDefinedLength", AlternativeType.PhysicalAlternative, DomainElementType.BaseLinkElementManager, topoAltID);
                 return (double)lengthField.GetValue(elementID);
             }
             else

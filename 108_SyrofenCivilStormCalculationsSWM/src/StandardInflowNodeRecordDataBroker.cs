@@ -41,7 +41,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
             // Reservoirs are answered even when the output file is closed or the element is
             // unmapped, because local inflow is computed from the domain data set.
-            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementEnum.Reservoir)
+            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.Reservoir)
             {
                 switch (fieldTypeName)
                 {
@@ -83,7 +83,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             }
 
             //Reservoir
-            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementEnum.Reservoir)
+            if (ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.Reservoir)
             {
                 if (fieldTypeName == "InflowNodeResults_TotalLocalInflowResult")
                 {
@@ -160,8 +160,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             int domainElementTypeID = ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
             // The count is read from the alternative that the scenario uses for the CivilStorm
             // base calculation, so it follows the scenario's own inputs.
-            int alternativeID = ((IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID)).AlternativeID((int)CivilStorm.Support.CalculationAlternativesEnum.CivilStormBase);
-            return ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("InflowListCount", (int)CivilStorm.Support.CalculationAlternativesEnum.CivilStormBase, domainElementTypeID, alternativeID);
+            int alternativeID = ((IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID)).AlternativeID((int)AlternativeType.InfiltrationAndInflowAlternative);
+            return ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("InflowListCount", (int)AlternativeType.InfiltrationAndInflowAlternative, domainElementTypeID, alternativeID);
         }
 
         private bool GetHasLocalInflow(int elementID, int scenarioID)

@@ -50,9 +50,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             if (_StartNodeField == null || _StopNodeField == null)
             {
                 IScenario scenario = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-                int defaultAlternativeID = scenario.AlternativeID((int)CalculationAlternativesEnum.Base);
-                _StartNodeField = (IAlternativeField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStartNodeID", (int)CalculationAlternativesEnum.Base, (int)DomainElementEnum.Link, defaultAlternativeID);
-                _StopNodeField = (IAlternativeField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStopNodeID", (int)CalculationAlternativesEnum.Base, (int)DomainElementEnum.Link, defaultAlternativeID);
+                int defaultAlternativeID = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
+                _StartNodeField = (IAlternativeField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.BaseLinkElementManager, defaultAlternativeID);
+                _StopNodeField = (IAlternativeField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.BaseLinkElementManager, defaultAlternativeID);
             }
         }
 

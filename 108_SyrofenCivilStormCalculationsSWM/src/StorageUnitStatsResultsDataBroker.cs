@@ -34,9 +34,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                     case StorageUnitStatRecordName.StorageUnitStats_MaximumPercentFull:
                         return ComputePercentRatio(nodeIndex, SW2StorageStatistics.MaxStoredVolume, SW2StorageStatistics.FullVolume);
                     case StorageUnitStatRecordName.StorageUnitStats_EvaporationLossFraction:
-                        return ComputePercentRatio(nodeIndex, SW2StorageStatistics.StorageEvaporationLossRatio, SW2StorageStatistics.StorageInflowRatio);
+                        return ComputePercentRatio(nodeIndex, SW2StorageStatistics.EvapLossVolume, SW2StorageStatistics.TotalCumulativeStoredVolume);
                     case StorageUnitStatRecordName.StorageUnitStats_ExfiltrationLossFraction:
-                        return ComputePercentRatio(nodeIndex, SW2StorageStatistics.StorageExfiltratipnLossRatio, SW2StorageStatistics.StorageInflowRatio);
+                        return ComputePercentRatio(nodeIndex, SW2StorageStatistics.ExfiltrationLossVolume, SW2StorageStatistics.TotalCumulativeStoredVolume);
                 }
             }
             return double.NaN;

@@ -39,7 +39,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         {
             // Only the first base alternative ID returned for the scenario is used; an empty array
             // throws.
-            int[] topAltIDs = StormSewerHelperLibrary.GetAlternativeIDsForScenario(ResultDataConnection.DomainDataSet, scenarioID, new AlternativeType[] { AlternativeType.Base });
+            int[] topAltIDs = StormSewerHelperLibrary.GetAlternativeIDsForScenario(ResultDataConnection.DomainDataSet, scenarioID, new AlternativeType[] { AlternativeType.HMIDataSetTopologyAlternative });
             return topAltIDs[0];
         }
 
@@ -52,8 +52,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 if (_StartNodeField == null)
                 {
                     _StartNodeField = (IAlternativeField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStartNodeID",
-                                                                                                                           AlternativeType.Base,
-                                                                                                                           ModelingObjectTypeID.Link);
+                                                                                                                           (int)AlternativeType.HMIDataSetTopologyAlternative,
+                                                                                                                           (int)DomainElementType.BaseLinkElementManager);
                 }
                 return _StartNodeField;
             }
@@ -66,8 +66,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 if (_StopNodeField == null)
                 {
                     _StopNodeField = (IAlternativeField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStopNodeID",
-                                                                                                                         AlternativeType.Base,
-                                                                                                                         ModelingObjectTypeID.Link);
+                                                                                                                         (int)AlternativeType.HMIDataSetTopologyAlternative,
+                                                                                                                         (int)DomainElementType.BaseLinkElementManager);
                 }
                 return _StopNodeField;
             }
@@ -82,8 +82,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                     // Gutter type comes from the catch alternative on gutter links, unlike the
                     // node fields, which come from the base alternative on links.
                     _GutterTypeField = (IAlternativeField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("GutterLinkGutterType",
-                                                                                                                           AlternativeType.Catch,
-                                                                                                                           ModelingObjectTypeID.GutterLink);
+                                                                                                                           (int)AlternativeType.PhysicalAlternative,
+                                                                                                                           (int)DomainElementType.GutterLinkElementManager);
                 }
                 return _GutterTypeField;
             }
@@ -110,7 +110,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         {
             // Only the first catch alternative ID for the scenario is used; an empty result
             // throws.
-            int[] catchAltIDs = StormSewerHelperLibrary.GetAlternativeIDsForScenario(ResultDataConnection.DomainDataSet, scenarioID, new AlternativeType[] { AlternativeType.Catch });
+            int[] catchAltIDs = StormSewerHelperLibrary.GetAlternativeIDsForScenario(ResultDataConnection.DomainDataSet, scenarioID, new AlternativeType[] { AlternativeType.PhysicalAlternative });
             // The cached field is shared, so its active alternative is reset on every call;
             // another scenario's catch alternative may have been left set since the last read.
             GutterTypeField.ActiveAlternativeID = catchAltIDs[0];

@@ -73,7 +73,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
     /// </summary>
     internal List<CatchmentData> GetCatchmentsForNode(int nodeID, int scenarioID, SWMMResultDataConnection resultDataConnection)
     {
-      IDomainElementManager siteDrainageManager = resultDataConnection.DomainDataSet.DomainElementManager(DomainElements.SiteDrainage);
+      IDomainElementManager siteDrainageManager = resultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 
       FilterContextCollection catchmentContext = new FilterContextCollection();
       IField isActive = siteDrainageManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");

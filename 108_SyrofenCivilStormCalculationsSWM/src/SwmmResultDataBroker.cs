@@ -67,7 +67,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         {
             // Capacity_State is stored as a float. It is truncated to int, and only exactly 1
             // counts as surcharged.
-            return (int)outputReader.DynamicResults.GetLinkValueAtTime(timeStepIndex, linkIndex, SWMM_EOW.Capacity_State) == 1;
+            return (int)outputReader.DynamicResults.GetLinkValueAtTime(timeStepIndex, linkIndex, SWMM_EOW.IsSurcharged) == 1;
         }
 
         /// <summary>
@@ -278,12 +278,12 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         /// </summary>
         private bool IsTSExceeded(int timeStep, int elementIndex, ISW2ResultReader sw2reader)
         {
-            return (int)sw2reader.DynamicResults.GetLinkValueAtTime(timeStep, elementIndex, SW2LinkResults.Tractive_Target_Met) == 1;
+            return (int)sw2reader.DynamicResults.GetLinkValueAtTime(timeStep, elementIndex, SW2LinkResults.IsTSExceeded) == 1;
         }
 
         private bool IsTSEverExceeded(int timeStep, int elementIndex, ISW2ResultReader sw2reader)
         { 
-            return (int)sw2reader.DynamicResults.GetLinkValueAtTime(timeStep, elementIndex, SW2LinkResults.Tractive_Target_Ever_Met) == 1;
+            return (int)sw2reader.DynamicResults.GetLinkValueAtTime(timeStep, elementIndex, SW2LinkResults.IsTSEverExceeded) == 1;
         }
     }
 

@@ -15,6 +15,7 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 
+using RainfallCurveLibrary = Syrofen.Calculations.HydrologyAndHydraulics.Library.RainfallCurveLibrary;
 using Masm = Syrofen.Calculations.SWMMResultReader;
 using SwmmSW2Res = Syrofen.Calculations.SWMMResultReader.SW2Results;
 
@@ -54,7 +55,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 case "StandardCatchmentResults_CompositeTc":
                     return GetCompositeTc(elementID, scenarioID);
                 case "StandardCatchmentResults_CompositeCn":
-                    CnAreaListReader cnAreaReader = new CnAreaListReader(ResultDataConnection.DomainDataSet, Support.Support.HmiProductBeta.Stormwater);
+                    CnAreaListReader cnAreaReader = new CnAreaListReader(ResultDataConnection.DomainDataSet, Support.Support.HmiProductBeta.Garvivik);
                     try
                     {
                         return cnAreaReader.ComputeCompositeCurveNumber(scenarioID, elementID);
@@ -446,7 +447,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 tempField = supportManager.SupportElementField("StormEventGroupType");
                 StormEventGroupTypeEnum type = (StormEventGroupTypeEnum)tempField.GetValue((int)elementID);
                 return type != StormEventGroupTypeEnum.FromCatalog
-                    && type != StormEventGroupTypeEnum.UserDefined;
+                    && type != StormEventGroupTypeEnum.User;
             }
             return false;
         }

@@ -508,7 +508,10 @@ namespace Syrofen.Domain
         // wrapper does not read; numbered away.
         PondMaker = -20491, PondCompositeOutlet = -20492, PondMakerSimplified = -20493, StormScenario = -20494,
         // Inflow element kinds 204's scenario comparison lists that no data set here has; numbered away.
-        Interconnection = -20495, AuxiliaryInlet = -20496, WeirDroppedGrateInlet = -20497, CompositeExternalInflowNode = -20498
+        Interconnection = -20495, AuxiliaryInlet = -20496, WeirDroppedGrateInlet = -20497, CompositeExternalInflowNode = -20498,
+        // Element types 108's SWMM result brokers test for (another version) that no data set here has: external
+        // infiltration, hybrid structures, outlet boundary conditions and reservoirs; numbered away from the others.
+        ExternalInfiltration = -108001, HybridStructure = -108002, BoundaryConditionOutlet = -108003, Reservoir = -108004
     }
 
 

@@ -186,7 +186,9 @@ namespace Syrofen.Domain
         // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
         PressureControl = 76000,
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
-        GlobalInletLibrary = 10701
+        GlobalInletLibrary = 10701,
+        // The calculation options' base type whose ids 108's SWMM result connection adds to its result connection ids (another version); no data set here has it as a support element type.
+        CalcOpsBase = 108001
     }
 
     /// <summary>

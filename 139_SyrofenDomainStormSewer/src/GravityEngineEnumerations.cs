@@ -72,6 +72,8 @@ namespace Syrofen.Domain.StormSewer
 		Structure = 72,
         // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
         HECEnergyThirdEdition = 76005,
-        HEC22MomentumBased = 76006
+        HEC22MomentumBased = 76006,
+        // A structure with no headloss method, which 108's energy grade results test for (another version); numbered away from the others.
+        None = 108001
     }
 }

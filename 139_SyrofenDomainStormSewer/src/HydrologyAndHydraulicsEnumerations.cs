@@ -388,7 +388,9 @@ namespace Syrofen.Domain.StormSewer
 		AEP = 20401, Synthetic = 20402, Historical = 20403, Frequency = 20404, DimensionlessSCS = 20405, DimensionlessNOAA14 = 20406, DesignStormFixedTimeSpacing = 20407,
 		SyntheticProportional = 20408, SyntheticSCSType2 = 20409, SyntheticProportionalType1 = 20410, Class100Year = 20411, Class50Year_Annual = 20412, Class25Year_Annual_Partial = 20413, Aussie = 20414, GeneralStorm = 20415,
         // The storm event group kinds 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
-        Design = 20600, FEMA = 20601, DesignInput = 20602
+        Design = 20600, FEMA = 20601, DesignInput = 20602,
+	    // A storm event group taken from the catalog, which 108's catchment results do not treat as intensity (another version); numbered away from the others.
+	    FromCatalog = 108001
 	}
 
 	public enum StormEventDepthTypeEnum

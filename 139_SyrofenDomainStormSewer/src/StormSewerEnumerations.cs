@@ -238,5 +238,7 @@ public enum GutterLinkGutterType
         // The gutter kinds 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
         Type2 = 20600, OneTimeSetting = 20601,
         // The gutter type 204's Manning's n picker names; numbered away from the others.
-        VeryShallowPavement = 20401
+        VeryShallowPavement = 20401,
+        // The sectional and sectional-depression gutters that 108's bounding depth and spread results read from the gutter output (another version); none plainly the same as a member above, numbered away from the others.
+        Sectional = 108001, SectionalDepression = 108002
 }

@@ -3885,6 +3885,9 @@ namespace Syrofen.Support.User
         LimitOfUserMessages = 204003,
         SS3LibrarySelectionWarning = 204004,
         MaximumNumberofUserNotificationsExceeded = 204005,
-        SewerBuildingController = 204006
+        SewerBuildingController = 204006,
+        // Named by 108's SWMM result broker: a time step at which a conduit is surcharged or a node floods, per element and as a summary.
+        SWMMTimeStepLinkSurchargeSummaryWarning = 108001, SWMMTimeStepNodeFloodSummaryWarning = 108002,
+        SWMMTimeStepLinkSurchargeWarning = 108003, SWMMTimeStepNodeFloodWarning = 108004
     }
 }

@@ -14,6 +14,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		PondOutlet,
 		OutfallNode,
 		Tailwater,
-		TailwaterConstant
+		TailwaterConstant,
+	    // An external downstream headwall, which 108's bounding grade results tell apart from a downstream one (another version); numbered away from the others.
+	    DownstreamExtern = 108001
 	}
 }
