@@ -16,7 +16,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
     // joins the engine's own private steps in the order their comments give: hydrology first
     // (RunHydrology), then the input file and its map (CreateInpFile, with the solver compatibility
     // option as Validate reads it), then the engine (RunNetworkInp, which reports an engine error or a
-    // cancel itself), and the gutters on a successful run (ComputeGutters).
+    // cancel itself), and the gutters on a successful run (ComputeGutters), after which the runner's results of the scenario are
+    // closed as Validate closes them.
     public partial class SWMMNumericalEngine
     {
         private void RunSWMM(IDomainDataSet dataSet, ModelingElementCollection scenarios, IHydrologyHydraulicsRunner hhRunner, IList userNotifications)
@@ -71,10 +72,12 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                             return;
 
                         ComputeGutters(scenarioId);
+                        // As Validate does once its file is built: the runner's results of this
+                        // scenario are closed.
+                        hhRunner.Close(scenarioId);
                     }
                     finally
                     {
-                        hhRunner.Close(scenarioId);
                         OnScenarioCalculationFinished(EventArgs.Empty);
                     }
                 }
