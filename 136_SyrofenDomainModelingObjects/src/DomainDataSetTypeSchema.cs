@@ -23,6 +23,7 @@ namespace Syrofen.Domain.ModelingObjects
 	///                                  added with it), the first of them active; an engine named again is reopened
 	///   alternative Name Id            an alternative type
 	///   result Name Engine             a result record type, whose fields the engine (named above) calculates
+	///                                  (a result field may be marked timevariant: one value per time step)
 	///   dataset Name DataType [options] a field of the data set itself
 	/// Each level of indent is four spaces. The lines indented under an alternative type are its fields:
 	///   Name DataType [default=v] [unit=UnitIndex] [format=Formatter] [length=TextLength] [members=Name:value,...] [ref=ElementType] : ElementType ...
@@ -228,7 +229,12 @@ namespace Syrofen.Domain.ModelingObjects
 			for (; i < parts.Length && parts[i] != ":"; i++)
 			{
 				string option = parts[i];
-				if (option.StartsWith("default="))
+				if (option == "timevariant")
+				{
+					// A result field with one value per time step (its engine's result field type).
+					((IResultFieldType)fieldType).IsTimeVariant = true;
+				}
+				else if (option.StartsWith("default="))
 				{
 					defaultValue = option.Substring("default=".Length);
 				}

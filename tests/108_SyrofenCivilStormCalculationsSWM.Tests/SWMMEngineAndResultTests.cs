@@ -61,7 +61,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain.Tests
             return scenarios;
         }
 
-        [Fact(Skip = "The compute stops at its hydrology step before the input file is written: RunHydrology checks the scenario's hydrology through 090's catchment calculator, whose output reader asks the data set for the PondPackNumericalEngine (and its HydrographResults, StandardInflowNodeResults and OutfallResults time-variant records), which no dynamic data set type (137's schemas) holds and 136's schema table cannot yet declare (it has no time-variant result fields).")]
+        [Fact]
         public void TheComputeWritesTheInputAndReachesTheEngineWhoseErrorIsReported()
         {
             using (DynamicModel model = DynamicModel.Ixsalio())
@@ -73,6 +73,10 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain.Tests
                 Conduit(dataSet, "C-1", j1, j2, 0, 300);
                 Conduit(dataSet, "C-2", j2, o1, 300, 600);
                 int scenarioID = dataSet.ScenarioManager.ActiveScenarioID;
+                // The run made compatible with EPA SWMM 5.1 (an EPA input file).
+                int calcOptionsID = ((IScenario)dataSet.ScenarioManager.Element(scenarioID)).CalculationOptionsID("IxsalioProductEngine");
+                ((IEditField)dataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine").CalculationOptionsField("SwmmCalcOptionsType_SolverCompatibility"))
+                    .SetValue(calcOptionsID, (int)SwmmCompatibilityEnum.SWMM_5_1);
 
                 SWMMNumericalEngine engine = new SWMMNumericalEngine(dataSet, "SwmmEngine");
                 engine.UserNotifications = new UserNotificationManager(null, null) { EventsEnabled = false };
@@ -183,7 +187,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain.Tests
             }
         }
 
-        [Fact(Skip = "The connection's Open first opens its H&H hydrograph reader (090's CatchmentOutputReader), which asks the data set for the PondPackNumericalEngine and its HydrographResults, StandardInflowNodeResults and OutfallResults records; no dynamic data set type (137's schemas) holds them, so Open fails, closes the scenario and deletes the output.")]
+        [Fact]
         public void AConduitsFlowIsReadFromTheOutputThroughTheResultConnection()
         {
             using (DynamicModel model = DynamicModel.Ixsalio())
