@@ -545,10 +545,13 @@ namespace Syrofen.Domain
         LateralInflowNode = 77025, InternalDropManhole = 77026, InflowNode = 77027, FreeOutfall = 77028,
         EndOfChannel = 77029, DMWBasic = 77030, CofferdamMWB = 77031, TimeSeriesBoundary = 77032,
         TidalOutfall = 77033, TankOrReservoir = 77034, StormCulvert = 77035, SMM3_Xsection = 77036,
-        Reservoir = 77037, RENDATIASpecifiedBoundary = 77038, Nodus = 77039, FlapValve = 77040,
+        RENDATIASpecifiedBoundary = 77038, Nodus = 77039, FlapValve = 77040,
         FLOCalibrationNonCoincidentInflow = 77041, DMWSubModel = 77042, DMWReservoir = 77043, DMWJunction = 77044,
         DMWInlet = 77045, DMWDualInlet = 77046, DMWDischargePoint = 77047, DMWDetentionBasin = 77048,
-        COMDERIVEDNODE = 77049
+        COMDERIVEDNODE = 77049,
+        // Element types 108's SWMM result brokers test for (another version) that no data set here has: external
+        // infiltration, hybrid structures, outlet boundary conditions and reservoirs; numbered away from the others.
+        ExternalInfiltration = -108001, HybridStructure = -108002, BoundaryConditionOutlet = -108003, Reservoir = -108004
     }
 
 

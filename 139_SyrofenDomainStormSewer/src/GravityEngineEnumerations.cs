@@ -86,6 +86,8 @@ namespace Syrofen.Domain.StormSewer
         // plainly the same as a member above, numbered away from the others.
         ExitLossOnly = 98001,
 		// The headloss methods 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
-		CulvertEntranceLoss = 97001, ExclusiveFlowHeadlossCurve = 97002, TwoCoefficientControl = 97003
+		CulvertEntranceLoss = 97001, ExclusiveFlowHeadlossCurve = 97002, TwoCoefficientControl = 97003,
+        // A structure with no headloss method, which 108's energy grade results test for (another version); numbered away from the others.
+        None = 108001
     }
 }

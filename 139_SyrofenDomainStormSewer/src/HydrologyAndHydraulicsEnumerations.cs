@@ -394,7 +394,9 @@ namespace Syrofen.Domain.StormSewer
         Design = 20600, FEMA = 20601, DesignInput = 20602,
         // The UK storm table and UK design storm value groups that 100's rainfall reader reads beside the Wallingford
         // equation; none plainly the same as a member above, numbered away.
-        UKTable = 100001, UKDesignStormValue = 100002
+        UKTable = 100001, UKDesignStormValue = 100002,
+	    // A storm event group taken from the catalog, which 108's catchment results do not treat as intensity (another version); numbered away from the others.
+	    FromCatalog = 108001
 	}
 
 	public enum StormEventDepthTypeEnum

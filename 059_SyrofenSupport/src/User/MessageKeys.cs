@@ -3996,6 +3996,9 @@ namespace Syrofen.Support.User
         ZeroOrNegativeMaxDepth = 97061,
         ZeroPatternBaseFlow = 97062,
         // Named by 076's SewerGEMS unit sanitary load validation: a unit load below zero; no member above is it.
-        UnitLoadHasNegativeValue = 76501
+        UnitLoadHasNegativeValue = 76501,
+        // Named by 108's SWMM result broker: a time step at which a conduit is surcharged or a node floods, per element and as a summary.
+        SWMMTimeStepLinkSurchargeSummaryWarning = 108001, SWMMTimeStepNodeFloodSummaryWarning = 108002,
+        SWMMTimeStepLinkSurchargeWarning = 108003, SWMMTimeStepNodeFloodWarning = 108004
     }
 }
