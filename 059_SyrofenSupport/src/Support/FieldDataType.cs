@@ -82,7 +82,9 @@ namespace Syrofen.Support.Support
       // The type the storm-sewer extreme flow setup collection field (202's EffSetupCollectionField), which wraps a stored collection field, reports; numbered away from the end.
       AnyType = 20201,
       // Support element references, which 202's field definition factory tells apart from plain references (another version's).
-      SupportReference
+      SupportReference,
+      // A composite field (a field made of other fields) and a localized text field, which 204's element editors (another version's) tell apart; numbered away in 204's range.
+      Composite = 204001, LocalizedString = 204002
       };
 
    }

@@ -40,11 +40,11 @@ namespace Syrofen.StormSewerProduct.Application.Components.Calculators {
         }
         
         public override void Compute(int position, object ownerWindow, params object[] args) {
-            ComputeImpl(SupportElementType.PeakFlowEstimatedStorage, DataType.Form, position, ownerWindow, args);
+            ComputeImpl(SupportElementType.PeakFlowEstimatedStorage, DataType.FRMESTPNDSTOR, position, ownerWindow, args);
         }
         
         public override bool Validate(int position, object ownerWindow, bool isComputing, params object[] args) {
-            return ValidateImpl(SupportElementType.PeakFlowEstimatedStorage, DataType.Form, position, ownerWindow, isComputing, args);
+            return ValidateImpl(SupportElementType.PeakFlowEstimatedStorage, DataType.FRMESTPNDSTOR, position, ownerWindow, isComputing, args);
         }
         
         public PeakFlowEstimatedStorageListViewEditorModel PeakFlowEstimatedStorageListViewEditorModel {
@@ -145,7 +145,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Calculators {
         
         protected IUserNotification VerifyPondEngineLicense(int id) {
             if (!this.DomainApplicationModel.LicensedFeatureSet.IsAnalysisEnabled(null, 0, null, 0)) {
-                IUserNotification userNotification = new CalculationUserNotification(2, NotificationLevel.HighlyRecommended, "AnalysisNotEnabled", "PreCalculationSource".ToString(CultureInfo.InvariantCulture), id, string.Empty, this.CurrentDomainProject.DomainDataSet.ScenarioManager.ActiveScenarioID, new object[0], new Unit[0], new string[0], -1);
+                IUserNotification userNotification = new CalculationUserNotification(2, NotificationLevel.Warning, "AnalysisNotEnabled", "PreCalculationSource".ToString(CultureInfo.InvariantCulture), id, string.Empty, this.CurrentDomainProject.DomainDataSet.ScenarioManager.ActiveScenarioID, new object[0], new Unit[0], new string[0], -1);
                 return userNotification;
             }
             return null;

@@ -292,7 +292,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
             IFieldDefinition fieldDef = base.NewFieldDefinition(afieldEdit, aobjectParams);
             // Columns created by the base class get the node-only getter. DomainElementArray
             // fields are left out and keep the base class behavior.
-            if ((fieldDef is DomainFieldDefinition) && (fieldDef.FieldDataType != FieldDataType.DomainElementArray))
+            if ((fieldDef is DomainFieldDefinition) && (fieldDef.FieldDataType != FieldDataType.ObjectIDReferenceCollection))
             {
                 ((DomainFieldDefinition)fieldDef).GetValueDelegate = GetNodeValue;
             }
@@ -302,7 +302,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
         protected override IFieldDefinition NewFieldDefinition(IField @field)
         {
             IFieldDefinition fieldDef = base.NewFieldDefinition(@field);
-            if ((fieldDef is DomainFieldDefinition) && (fieldDef.FieldDataType != FieldDataType.DomainElementArray))
+            if ((fieldDef is DomainFieldDefinition) && (fieldDef.FieldDataType != FieldDataType.ObjectIDReferenceCollection))
             {
                 ((DomainFieldDefinition)fieldDef).GetValueDelegate = GetNodeValue;
             }

@@ -379,7 +379,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 						newFieldDefinition = new MultiRowResultNonTimeVariantFieldDefinition(this, resultField, Manager.DomainDataSet.ScenarioManager);
 						break;
 
-					case FieldDataType.Single:
+					case FieldDataType.UnitizedDouble:
 						// Single-precision results are split by whether they vary over time. Only
 						// the time-variant ones use the time-variant definition.
 						if (resultField is IResultTimeVariantField)
@@ -429,7 +429,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 				case FieldDataType.Boolean:
 					newFieldDefinition = new MultiRowDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue);
 					break;
-				case FieldDataType.Single:
+				case FieldDataType.UnitizedDouble:
 					IFieldType fieldType = (attribute as IDomainField).FieldType;
 					newFieldDefinition = new MultiRowUnitizedDomainFieldDefinition(this, 
                                                                                                    attribute, 

@@ -414,7 +414,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                         // or collection editors.
                         case FieldDataType.Enumerated:
                             break;
-                        case FieldDataType.DoubleCollection:
+                        case FieldDataType.DoubleArray:
                             break;
                         case FieldDataType.Real:
                             FieldDefinitions.Add(new UnitizedResultNonTimeVariantFieldDefinition(this,
@@ -448,7 +448,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                             }
                             break;
 
-                        case FieldDataType.ID:
+                        case FieldDataType.ElementID:
                             ISupportElementManager supportManager = null;
                             if (tempResultField.Name == "GVFPressureEngine_ExtremeFlowSetupID")
                             {

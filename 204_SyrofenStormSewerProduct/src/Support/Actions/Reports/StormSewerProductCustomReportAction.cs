@@ -1,4 +1,5 @@
 using Syrofen.Drawing;
+using Syrofen.Drawing.Control.Reports;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Reporting;

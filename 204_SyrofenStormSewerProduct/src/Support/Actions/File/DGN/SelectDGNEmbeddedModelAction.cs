@@ -8,6 +8,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.StormSewerProduct.Application.Import.DGN;
+using Syrofen.StormSewerProduct.Forms.Import.DGN;
 using Syrofen.StormSewerProduct.Support.File.DGN;
 using Syrofen.StormSewerProduct.Library;
 using StructuredStorageLibrary = Syrofen.StormSewerProduct.Library.StructuredStorageLibrary;

@@ -100,16 +100,16 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM
             // Fields and geometry are read for the active scenario at construction time; a later
             // change of scenario is not reflected.
             IScenario activeScenario = (IScenario)m_dataSet.ScenarioManager.Element(m_dataSet.ScenarioManager.ActiveScenarioID);
-            int alternativeID = activeScenario.AlternativeID((int)AlternativeTypeEnum.EngineeringAlternative);
+            int alternativeID = activeScenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
             // The same field name is resolved separately for pipes and for channels, and both
             // fields are passed to the terrain model.
-            IField groundElevationFieldForUserDefinedTopologyNodes = m_dataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)ModelingElementTypeEnum.ModelingLink, (int)ModelingObjectCategoryEnum.ModelingPipe, alternativeID);
-            IField groundElevationFieldforGisNodes = m_dataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)ModelingElementTypeEnum.ModelingLink, (int)ModelingObjectCategoryEnum.ModelingChannel, alternativeID);
-            IField gisStartNodeField = m_dataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)DagElementTypeEnum.Link, (int)DagLinkTypeEnum.Link);
-            IField gisStopNodeField = m_dataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)DagElementTypeEnum.Link, (int)DagLinkTypeEnum.Link);
+            IField groundElevationFieldForUserDefinedTopologyNodes = m_dataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.BaseNodeElementManager, alternativeID);
+            IField groundElevationFieldforGisNodes = m_dataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.BaseDirectedNodeElementManager, alternativeID);
+            IField gisStartNodeField = m_dataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.BaseLinkElementManager);
+            IField gisStopNodeField = m_dataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.BaseLinkElementManager);
             IAlternative geometryAlternative = (IAlternative)m_dataSet.AlternativeManager("HmiDataSetGeometry").Element(activeScenario.AlternativeID("HmiDataSetGeometry"));
 
-            using (IDisposableEnumerable<IEnumeratorDataAccessor> enumerator = ((IAlternativeRecordEx)geometryAlternative.AlternativeRecord((int)ModelingAlternativeRecordTypeEnum.Geometry)).GetDataReader(new string[] { "HMIGeometry" }, new FilterContextCollection(), new SortContextCollection()))
+            using (IDisposableEnumerable<IEnumeratorDataAccessor> enumerator = ((IAlternativeRecordEx)geometryAlternative.AlternativeRecord((int)DomainElementType.BaseLinkElementManager)).GetDataReader(new string[] { "HMIGeometry" }, new FilterContextCollection(), new SortContextCollection()))
             {
                 // The count is used only to presize the collections; pumps are skipped below, so
                 // the collections can end up smaller.
@@ -120,7 +120,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM
                 {
                     int id = enumeratorDataAccessor.GetElementID();
                     // Pumps are left out, so they appear neither in the map nor in LinkIDs.
-                    if (this.m_dataSet.DomainElementTypeID(id) != (int)DagLinkTypeEnum.Pump)
+                    if (this.m_dataSet.DomainElementTypeID(id) != (int)DomainElementType.PumpElementManager)
                     {
                         GeometryPoint[] points = GeometryLibraryEx.ReadPoints(enumeratorDataAccessor.GetBlob(0));
 

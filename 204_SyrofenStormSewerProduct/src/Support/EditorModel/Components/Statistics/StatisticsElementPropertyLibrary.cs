@@ -1013,7 +1013,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 			IField engineTypeField = domainDataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine").CalculationOptionsField("EngineType");
 			CivilStormDynamicEngine_EngineTypeEnum engineType = (CivilStormDynamicEngine_EngineTypeEnum)engineTypeField.GetValue(calcOptID);
 
-			if (engineType == CivilStormDynamicEngine_EngineTypeEnum.DynamicWave)
+			if (engineType == CivilStormDynamicEngine_EngineTypeEnum.SwmmCalcOptionsType)
 			{
 				ISupportElementManager supportMgr = domainDataSet.SupportElementManager((int)SupportElementType.PollutantElementManager);
 			
@@ -1072,14 +1072,14 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 							if (statsSelect.VariableType > 5)
 							{
 								statsSelect.IsQualParam = true;
-								statsSelect.FlowVaribleIndex = (int)CatchmentResult.SurfaceRunoff;
+								statsSelect.FlowVaribleIndex = (int)CatchmentVariableEnum.Runoff;
 							}
 							break;
 					}
 					// Precipitation and losses are flagged as rainfall results for both catchment
 					// and system objects.
-					if (statsSelect.VariableType == (int)CatchmentResult.Precipitation || 
-						statsSelect.VariableType == (int)CatchmentResult.Losses)
+					if (statsSelect.VariableType == (int)CatchmentVariableEnum.Precipitation || 
+						statsSelect.VariableType == (int)CatchmentVariableEnum.Losses)
 					{
 						statsSelect.IsRainParam = true;
 					}
@@ -1096,10 +1096,10 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 						case 3: // "Lateral Inflow"
 							break;
 						case 4: // "Total Inflow"
-							statsSelect.FlowVaribleIndex = (int)NodeResult.TotalInflow;
+							statsSelect.FlowVaribleIndex = (int)NodeVariableEnum.TotalInflow;
 							break;
 						case 5: // "Flooding"
-							statsSelect.FlowVaribleIndex = (int)NodeResult.Flooding;
+							statsSelect.FlowVaribleIndex = (int)NodeVariableEnum.Flooding;
 							break;
 						default:
 							// Node pollutants set IsQualParam but leave the flow index at -1.
@@ -1114,7 +1114,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 				case ObjectCategoryEnum.Link:
 					// Every link selection, pollutant or not, uses the link flow as its flow
 					// series.
-					statsSelect.FlowVaribleIndex = (int)LinkResult.Flow;
+					statsSelect.FlowVaribleIndex = (int)LinkVariableEnum.Flow;
 
 					if (statsSelect.VariableType > 4)
 					{
@@ -1122,15 +1122,15 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 					}
 					break;
 				case ObjectCategoryEnum.Pump:
-					statsSelect.FlowVaribleIndex = (int)PumpResult.Discharge;
+					statsSelect.FlowVaribleIndex = (int)PumpVariableEnum.Discharge;
 					break;
 				case ObjectCategoryEnum.System:
 					// Each system variable acts as its own flow series.
 					statsSelect.FlowVaribleIndex = statsSelect.VarIndex;
 					
 					// Rainfall dependent results.
-					if (statsSelect.VariableType == (int)SystemResult.Precipitation || 
-						statsSelect.VariableType == (int)SystemResult.Losses)
+					if (statsSelect.VariableType == (int)SystemVariableEnum.Precipitation || 
+						statsSelect.VariableType == (int)SystemVariableEnum.Losses)
 					{
 						statsSelect.IsRainParam = true;
 					}

@@ -91,7 +91,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines
 				fieldToAdd = fieldCollection[i];
 
 				// Fields typed as Object get no column.
-				if (fieldToAdd.FieldDataType != FieldDataType.Object)
+				if (fieldToAdd.FieldDataType != FieldDataType.ObjectReference)
 				{
 					flexColumnDefinitionCollection.Add(new FlexTableColumnDefinition(fieldToAdd, 15, fieldToAdd.Label));
 				}

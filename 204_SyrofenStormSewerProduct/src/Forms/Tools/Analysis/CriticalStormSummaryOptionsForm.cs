@@ -1,0 +1,147 @@
+using System;
+using System.Windows.Forms;
+using Syrofen.Framework.Application;
+using Syrofen.Framework.Windows.Forms.Components;
+using Syrofen.Framework.Windows.Forms.Forms;
+using Syrofen.StormSewerProduct.Application.Tools.Analysis;
+using Syrofen.Support.Support;
+
+namespace Syrofen.StormSewerProduct.Forms.Tools.Analysis
+{
+	/// <summary>
+	/// The critical storm summary options dialog: the five status colours and the conduit
+	/// freeboard, with buttons that save the colours as the user's defaults, apply the saved
+	/// defaults, or restore the factory colours. Written from its caller
+	/// (EditCriticalStormSummaryOptionsAction) and its form model.
+	/// </summary>
+	public class CriticalStormSummaryOptionsForm : SyrofenForm
+	{
+		private static readonly string[] FieldNames = new string[]
+		{
+			"CriticalStormStatusUnknownColor", "CriticalStormStatusOKColor", "CriticalStormStatusSurchargedColor",
+			"CriticalStormStatusOverflowRiskColor", "CriticalStormStatusOverflowColor", "CriticalStormConduitFreeboard"
+		};
+
+		private FieldDefinitionControl[] fieldDefinitionControls;
+		private Button buttonSaveAsDefault;
+		private Button buttonApplyDefaults;
+		private Button buttonRestoreFactoryDefaults;
+		private Button buttonOK;
+		private Button buttonCancel;
+		private Button buttonHelp;
+
+		public CriticalStormSummaryOptionsForm(SyrofenFormModel formModel)
+			: base(formModel)
+		{
+			InitializeComponent();
+		}
+
+		protected override void InitializeBindings()
+		{
+			for (int i = 0; i < FieldNames.Length; i++)
+			{
+				fieldDefinitionControls[i].FieldDefinition = OptionsFormModel.OptionsEditorModel.BindingFieldDefinitionNamed(FieldNames[i]);
+			}
+			InitializeHelpEx(buttonHelp, OptionsFormModel.HelpId);
+		}
+
+		protected override void InitializeText()
+		{
+			this.Text = TextManager.Current["CriticalStormSummaryOptionsForm"];
+			buttonSaveAsDefault.Text = TextManager.Current["CriticalStormSummaryOptions_SaveAsDefault"];
+			buttonApplyDefaults.Text = TextManager.Current["CriticalStormSummaryOptions_ApplyDefaults"];
+			buttonRestoreFactoryDefaults.Text = TextManager.Current["CriticalStormSummaryOptions_RestoreFactoryDefaults"];
+			buttonOK.Text = TextManager.Current["OK"];
+			buttonCancel.Text = TextManager.Current["Cancel"];
+			buttonHelp.Text = TextManager.Current["Help"];
+		}
+
+		protected override void RefreshBoundControls(object aoSender, EventArgs aea)
+		{
+			foreach (FieldDefinitionControl control in fieldDefinitionControls)
+			{
+				control.RefreshControls();
+			}
+		}
+
+		private CriticalStormSummaryOptionsFormModel OptionsFormModel
+		{
+			get { return FormModel as CriticalStormSummaryOptionsFormModel; }
+		}
+
+		private void buttonSaveAsDefault_Click(object sender, EventArgs e)
+		{
+			OptionsFormModel.SaveAsDefault();
+		}
+
+		private void buttonApplyDefaults_Click(object sender, EventArgs e)
+		{
+			OptionsFormModel.ApplyDefaults();
+			RefreshBoundControls(this, EventArgs.Empty);
+		}
+
+		private void buttonRestoreFactoryDefaults_Click(object sender, EventArgs e)
+		{
+			OptionsFormModel.RestoreFactoryDefaults();
+			RefreshBoundControls(this, EventArgs.Empty);
+		}
+
+		private void buttonOK_Click(object sender, EventArgs e)
+		{
+			FormModel.Ok();
+			this.DialogResult = DialogResult.OK;
+			this.Close();
+		}
+
+		private void buttonCancel_Click(object sender, EventArgs e)
+		{
+			FormModel.Cancel();
+			this.DialogResult = DialogResult.Cancel;
+			this.Close();
+		}
+
+		private Button NewButton(string name, int x, int y, int width, EventHandler click)
+		{
+			Button button = new Button();
+			button.Name = name;
+			button.Location = new System.Drawing.Point(x, y);
+			button.Size = new System.Drawing.Size(width, 23);
+			button.Click += click;
+			this.Controls.Add(button);
+			return button;
+		}
+
+		private void InitializeComponent()
+		{
+			this.SuspendLayout();
+			fieldDefinitionControls = new FieldDefinitionControl[FieldNames.Length];
+			for (int i = 0; i < FieldNames.Length; i++)
+			{
+				FieldDefinitionControl control = new FieldDefinitionControl();
+				control.Name = "fieldDefinitionControl" + FieldNames[i];
+				control.Location = new System.Drawing.Point(8, 8 + i * 28);
+				control.Size = new System.Drawing.Size(352, 24);
+				control.TabIndex = i;
+				fieldDefinitionControls[i] = control;
+				this.Controls.Add(control);
+			}
+			int y = 8 + FieldNames.Length * 28 + 8;
+			buttonSaveAsDefault = NewButton("buttonSaveAsDefault", 8, y, 112, new EventHandler(buttonSaveAsDefault_Click));
+			buttonApplyDefaults = NewButton("buttonApplyDefaults", 128, y, 112, new EventHandler(buttonApplyDefaults_Click));
+			buttonRestoreFactoryDefaults = NewButton("buttonRestoreFactoryDefaults", 248, y, 112, new EventHandler(buttonRestoreFactoryDefaults_Click));
+			y += 32;
+			buttonOK = NewButton("buttonOK", 128, y, 75, new EventHandler(buttonOK_Click));
+			buttonCancel = NewButton("buttonCancel", 206, y, 75, new EventHandler(buttonCancel_Click));
+			buttonHelp = NewButton("buttonHelp", 285, y, 75, null);
+			this.AcceptButton = buttonOK;
+			this.CancelButton = buttonCancel;
+			this.ClientSize = new System.Drawing.Size(368, y + 31);
+			this.FormBorderStyle = FormBorderStyle.FixedDialog;
+			this.MaximizeBox = false;
+			this.MinimizeBox = false;
+			this.Name = "CriticalStormSummaryOptionsForm";
+			this.StartPosition = FormStartPosition.CenterParent;
+			this.ResumeLayout(false);
+		}
+	}
+}
