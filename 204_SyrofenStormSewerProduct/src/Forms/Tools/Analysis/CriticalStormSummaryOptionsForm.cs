@@ -16,13 +16,7 @@ namespace Syrofen.StormSewerProduct.Forms.Tools.Analysis
 	/// </summary>
 	public class CriticalStormSummaryOptionsForm : SyrofenForm
 	{
-		private static readonly string[] FieldNames = new string[]
-		{
-			"CriticalStormStatusUnknownColor", "CriticalStormStatusOKColor", "CriticalStormStatusSurchargedColor",
-			"CriticalStormStatusOverflowRiskColor", "CriticalStormStatusOverflowColor", "CriticalStormConduitFreeboard"
-		};
-
-		private FieldDefinitionControl[] fieldDefinitionControls;
+		private PropertyGridControl propertyGridControlOptions;
 		private Button buttonSaveAsDefault;
 		private Button buttonApplyDefaults;
 		private Button buttonRestoreFactoryDefaults;
@@ -38,10 +32,8 @@ namespace Syrofen.StormSewerProduct.Forms.Tools.Analysis
 
 		protected override void InitializeBindings()
 		{
-			for (int i = 0; i < FieldNames.Length; i++)
-			{
-				fieldDefinitionControls[i].FieldDefinition = OptionsFormModel.OptionsEditorModel.BindingFieldDefinitionNamed(FieldNames[i]);
-			}
+			// The colours and the freeboard are shown in a property grid, which edits colour fields.
+			propertyGridControlOptions.ElementEditorModel = OptionsFormModel.OptionsEditorModel;
 			InitializeHelpEx(buttonHelp, OptionsFormModel.HelpId);
 		}
 
@@ -58,10 +50,7 @@ namespace Syrofen.StormSewerProduct.Forms.Tools.Analysis
 
 		protected override void RefreshBoundControls(object aoSender, EventArgs aea)
 		{
-			foreach (FieldDefinitionControl control in fieldDefinitionControls)
-			{
-				control.RefreshControls();
-			}
+			propertyGridControlOptions.RefreshControls();
 		}
 
 		private CriticalStormSummaryOptionsFormModel OptionsFormModel
@@ -114,18 +103,13 @@ namespace Syrofen.StormSewerProduct.Forms.Tools.Analysis
 		private void InitializeComponent()
 		{
 			this.SuspendLayout();
-			fieldDefinitionControls = new FieldDefinitionControl[FieldNames.Length];
-			for (int i = 0; i < FieldNames.Length; i++)
-			{
-				FieldDefinitionControl control = new FieldDefinitionControl();
-				control.Name = "fieldDefinitionControl" + FieldNames[i];
-				control.Location = new System.Drawing.Point(8, 8 + i * 28);
-				control.Size = new System.Drawing.Size(352, 24);
-				control.TabIndex = i;
-				fieldDefinitionControls[i] = control;
-				this.Controls.Add(control);
-			}
-			int y = 8 + FieldNames.Length * 28 + 8;
+			propertyGridControlOptions = new PropertyGridControl();
+			propertyGridControlOptions.Name = "propertyGridControlOptions";
+			propertyGridControlOptions.Location = new System.Drawing.Point(8, 8);
+			propertyGridControlOptions.Size = new System.Drawing.Size(352, 200);
+			propertyGridControlOptions.TabIndex = 0;
+			this.Controls.Add(propertyGridControlOptions);
+			int y = 216;
 			buttonSaveAsDefault = NewButton("buttonSaveAsDefault", 8, y, 112, new EventHandler(buttonSaveAsDefault_Click));
 			buttonApplyDefaults = NewButton("buttonApplyDefaults", 128, y, 112, new EventHandler(buttonApplyDefaults_Click));
 			buttonRestoreFactoryDefaults = NewButton("buttonRestoreFactoryDefaults", 248, y, 112, new EventHandler(buttonRestoreFactoryDefaults_Click));
