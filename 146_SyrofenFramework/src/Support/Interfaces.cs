@@ -944,6 +944,8 @@ namespace Syrofen.Framework.Support
         SpatialView = 14, // the spatial viewer the drawing window (141) tells apart
         // The platform the SCADA forms' OPC publishing picks (190) test for to have the drawing observed.
         Graphical = 16,
+        // The map product's platform, which 204's LandXML and MX drainage import tells apart; numbered away in 204's range.
+        BentleyMap = 204001,
     }
 
     public delegate void PropertyGridFieldsRequestedHandler(object sender, PropertyGridFieldsRequestedEventArgs e);
