@@ -204,7 +204,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain
 				Syrofen.Framework.Adapting.IPositioningFieldDefinition;
 			// Read-only for every method except the HEC-22 sheet/shallow concentrated one, the
 			// only method that uses the shallow flow type.
-			if (((int)idfd.GetValueAt(aintIdOrPosition)) != (int)Syrofen.Domain.TcMethodTypeEnum.SheetShallowConcentratedHEC22)
+			if (((int)idfd.GetValueAt(aintIdOrPosition)) != (int)Syrofen.Domain.StormSewer.TcMethodTypeEnum.Hec22ShallowConc)
 			{
 				return true;
 			}
