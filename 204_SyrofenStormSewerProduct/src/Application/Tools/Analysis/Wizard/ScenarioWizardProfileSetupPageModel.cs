@@ -37,7 +37,7 @@ namespace Syrofen.StormSewerProduct.Application.Tools.Analysis.Wizard
 		/// </summary>
 		protected override IWizardPageControlModel NewWizardPageControlModel(params object[] aparameters)
 		{
-			if (GetStormEventGroupType() == StormEventGroupTypeEnum.AustralianRainfall)
+			if (GetStormEventGroupType() == StormEventGroupTypeEnum.Aussie)
 			{
 				return new ScenarioWizardAussiProfileSetupPageControlModel(ApplicationModel, ScenarioWizardEditorModel);
 			}

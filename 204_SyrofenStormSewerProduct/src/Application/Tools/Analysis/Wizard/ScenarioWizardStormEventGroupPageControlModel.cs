@@ -151,7 +151,7 @@ namespace Syrofen.StormSewerProduct.Application.Tools.Analysis.Wizard
 				// formatter's display unit label. This matches how values appear in the table.
 				NumericFormatter percentFormat =
 					CurrentProject.NumericPresentationManager[
-					NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ConvertToPercent)];
+					NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percent)];
 				string percentZeroText = percentFormat.StringFromDoubleUnit(0, Unit.PercentPercent);
 
 				return Syrofen.Support.Support.TextManager.Current["ScenarioWizard_StormEventGroup_InvalidClimateChangeValue", percentZeroText, percentFormat.DisplayUnit.Label];
