@@ -416,7 +416,9 @@ namespace Syrofen.Calculations.HHSolver.Domain
         CustomFlowRatingTableCapacity = 20409, PowStructureCustomCapacity = 20410, TraditionalCulvertCapacity = 20411, StandpipeCulvertCapacity = 20412,
         GenericStructureCapacity = 20413,
         // The data type 204's pond maker engine wrapper gives the pond maker worksheet's own element (another version's); numbered away.
-        PRE_5_0_CALC_ACCESSORS_DONTUSE = 20420
+        PRE_5_0_CALC_ACCESSORS_DONTUSE = 20420,
+        // The element kind the ILSAX catchment loader (090) gives its critical-input messages (another version's); numbered away.
+        CriticalInput = 90009
     }
 
     public enum AddReportType

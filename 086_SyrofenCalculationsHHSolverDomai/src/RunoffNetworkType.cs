@@ -10,6 +10,8 @@ namespace Syrofen.Calculations.HHSolver.Domain
         Rational,
         Other,
         // The tag of a catchment's own storm event request (087).
-        Catchment
+        Catchment,
+        // The tags of the storm-sewer modified rational, EPA SWMM and RTK catchment loaders' (090) storm event requests; numbered away.
+        StormSewer = 90001, EpaSwmm5 = 90002, RTKCatchment = 90003
     }
 }

@@ -94,6 +94,8 @@ namespace Syrofen.Calculations.HHSolver.Domain {
         NetworkIcprForDiversionNodeWarningNotProperDownstreamLinks = 124, CalcTable_HWM_Low = 125,
         CalcTableLookup_LowRow = 126, HydBadData = 127, HydExceedsTableLimits = 128,
         // The network cycle warning that the storm-sewer message manager (090) words.
-        NetworkCycleExists = 129
+        NetworkCycleExists = 129,
+        // A catchment whose outflow is another catchment, whose inflow the EPA SWMM catchment loader (090) reports unused; numbered away.
+        UnusedInflowToJunction = 90001
     }
 }

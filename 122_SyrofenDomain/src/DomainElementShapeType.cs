@@ -508,7 +508,10 @@ namespace Syrofen.Domain
         // wrapper does not read; numbered away.
         PondMaker = -20491, PondCompositeOutlet = -20492, PondMakerSimplified = -20493, StormScenario = -20494,
         // Inflow element kinds 204's scenario comparison lists that no data set here has; numbered away.
-        Interconnection = -20495, AuxiliaryInlet = -20496, WeirDroppedGrateInlet = -20497, CompositeExternalInflowNode = -20498
+        Interconnection = -20495, AuxiliaryInlet = -20496, WeirDroppedGrateInlet = -20497, CompositeExternalInflowNode = -20498,
+        // Inlet kinds and the catchment junction that 090's storm-sewer add-link loader takes as storm nodes or follows to
+        // one (another version's), which no storm-sewer data set here has; numbered away from the others.
+        DropInlet = -90003, GravityStormlessInlet = -90004, Inlet_Basket = -90005, CatchmentJunction = -90006
     }
 
 

@@ -52,7 +52,7 @@ namespace Syrofen.Calculations.HandH.Loading
 					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMNODEOUT:
 						retVal = new Syrofen.Calculations.HandH.Loading.Network.Nodes.StormSewerOutfallNodeDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.SS_STORMEVENT:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.OUTERR:
 						// The storm event loader expects the header's Tag to hold a boxed
 						// RunoffNetworkType. Any other Tag value makes this direct cast throw an
 						// InvalidCastException.
@@ -88,10 +88,10 @@ namespace Syrofen.Calculations.HandH.Loading
 						// before these types are requested, or null is passed.
 						retVal = new Syrofen.Calculations.HandH.Loading.Hydrology.EPA.EpaSwmmExternalDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, DomainDataSet, EngineInput, DataReader, DataLoaderCache, EngineFeedback, false);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.P_EPALID_RUNOFFCATCHMENT:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.EpaSwmmLID:
 						retVal = new Syrofen.Calculations.HandH.Loading.Hydrology.EPA.EpaSwmmLIDDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, DomainDataSet, EngineInput, DataLoaderCache);
 						break;
-					case Syrofen.Calculations.HHSolver.Domain.DataType.P_EPALID_RUNOFFCATCHMENT_EXTERNAL:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.EPASWMM_EXT_LID:
 						retVal = new Syrofen.Calculations.HandH.Loading.Hydrology.EPA.EpaSwmmExternalDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, DomainDataSet, EngineInput, DataReader, DataLoaderCache, EngineFeedback, true);
 						break;
 					case Syrofen.Calculations.HHSolver.Domain.DataType.Hydrograph:

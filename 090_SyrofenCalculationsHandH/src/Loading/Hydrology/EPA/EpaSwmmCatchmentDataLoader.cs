@@ -21,6 +21,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 {
     // The storm-sewer enumerations (139), not 137's root-namespace copies of the same names.
     using LossMethodTypeEnum = Syrofen.Domain.StormSewer.LossMethodTypeEnum;
+    // The storm-sewer H&H element type ids (090's), not the drawing domain's enumeration of the same name (122).
+    using ElementTypes = Syrofen.Calculations.HandH.Domain.ElementTypes;
 	public class EpaSwmmCatchmentDataLoader : CatchmentDataLoaderBase
 	{
       public EpaSwmmCatchmentDataLoader(int ownerId, int id, IDataLoaderFactory dataReader, IDomainDataSet domainDataSet, Syrofen.Calculations.Support.INumericalEngineInput engineInput, HHSolver.Domain.IDataLoaderCache dataLoaderCache)
@@ -40,7 +42,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 
 		public override CalculationType GetCalculationType()
 		{
-			return CalculationType.SCSUnitHydrograph;
+			return CalculationType.Hydrograph;
 		}
 
 		public override IList<IDataHeader> ReadHeaders(params object[] args)
@@ -48,7 +50,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 			var headers = new List<IDataHeader>();
 			// One header is returned, describing this catchment itself. It carries OwnerID, ID and
 			// Label.
-			headers.Add(new DataHeader(DataType.Catchment, 3, ElementTypes.Catchment, OwnerID, ID, Label, string.Empty));
+			headers.Add(new DataHeader(DataType.FRMHYDEPA, 3, ElementTypes.Catchment, OwnerID, ID, Label, string.Empty));
 			return headers;
 		}
 
@@ -67,7 +69,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 			bool isLocalRainfall = (bool)GetDomainElementValue("Catchment", "RainfallRunoff", "RainfallRunoff_UseLocalRainfall", ID);
 
 			string stormEventID = string.Empty;
-			DataHeader stormEventHeader = new DataHeader(DataType.StormEvent, 0, 0, string.Empty, string.Empty);
+			DataHeader stormEventHeader = new DataHeader(DataType.OUTERR, 0, 0, string.Empty, string.Empty);
 			if (isLocalRainfall)
 			{
 				 // A blank local storm event ID does not abort the run. It is reported as an
@@ -134,7 +136,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 		{
 			// IsValidating is false on this path, so the base validation runs with isComputing
 			// true and the LID area checks are skipped.
-			base.ValidateImpl(!IsValidating);
+			ValidateImpl(!IsValidating);
 		}
 
 		protected override void ValidateImpl(bool isComputing)
@@ -147,8 +149,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 			}
 
 			//EPA SWMM runoff parameters
-			double charWidth = GetDomainElementDoubleValue("Catchment", "Hydrologic", "EpaSwmmRunoffMethodType_CharacteristicWidth", ID, UnitConversionManager.UnitIndex.US_Swmm5FlowWidth);
-			double slope = GetDomainElementDoubleValue("Catchment", "Hydrologic", "EpaSwmmRunoffMethodType_Slope", ID, UnitConversionManager.UnitIndex.US_Swmm5Slope);
+			double charWidth = GetDomainElementDoubleValue("Catchment", "Hydrologic", "EpaSwmmRunoffMethodType_CharacteristicWidth", ID, UnitConversionManager.UnitIndex.Feet);
+			double slope = GetDomainElementDoubleValue("Catchment", "Hydrologic", "EpaSwmmRunoffMethodType_Slope", ID, UnitConversionManager.UnitIndex.PercentSlope);
 			double manningsNPervious = GetDomainElementDoubleValue("Catchment", "Hydrologic", "EpaSwmmRunoffMethodType_ManningsNPervious", ID, UnitConversionManager.UnitIndex.UnitlessUnit);
 			double manningsNImpervious = GetDomainElementDoubleValue("Catchment", "Hydrologic", "EpaSwmmRunoffMethodType_ManningsNImpervious", ID, UnitConversionManager.UnitIndex.UnitlessUnit);
 
@@ -161,10 +163,10 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
             double area = GetDomainElementDoubleValue("Catchment", "Hydrologic", "Hydrologic_Area", ID, UnitConversionManager.UnitIndex.Acres);
 
 			//FA parameters
-			double ks = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GreenAndAmptType_Ks", ID, UnitConversionManager.UnitIndex.US_InfiltrationRate);
-			double fc = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GenericHortonType_fc", ID, UnitConversionManager.UnitIndex.US_InfiltrationRate);
-			double fo = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GenericHortonType_fo", ID, UnitConversionManager.UnitIndex.US_InfiltrationRate);
-			double hortonK = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GenericHortonType_K", ID, UnitConversionManager.UnitIndex.US_Swmm5DecayRate);
+			double ks = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GreenAndAmptType_Ks", ID, UnitConversionManager.UnitIndex.InfiltrationRateInchesPerHour);
+			double fc = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GenericHortonType_fc", ID, UnitConversionManager.UnitIndex.InfiltrationRateInchesPerHour);
+			double fo = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GenericHortonType_fo", ID, UnitConversionManager.UnitIndex.InfiltrationRateInchesPerHour);
+			double hortonK = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GenericHortonType_K", ID, UnitConversionManager.UnitIndex.PerHour);
 
 			IUserNotification notification = null;
 
@@ -172,25 +174,25 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 			// The user therefore sees all bad inputs at once, not just the first.
 			if (charWidth <= 0.0)
 			{
-				notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.RunAborted, MessageKeys.InvalidCharacteristicWidth.ToString(), "HydrologyValidationSource".ToString(), ID, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID);
+				notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidCharacteristicWidth.ToString(), "HydrologyValidationSource".ToString(), ID, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID);
 				FatalErrorMessages.Add(notification);
 			}
 
 			if (slope <= 0.0)
 			{
-				notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.RunAborted, MessageKeys.InvalidSlope.ToString(), "HydrologyValidationSource".ToString(), ID, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID);
+				notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidSlope.ToString(), "HydrologyValidationSource".ToString(), ID, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID);
 				FatalErrorMessages.Add(notification);
 			}
 
 			if (manningsNPervious <= 0.0)
 			{
-				notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.RunAborted, MessageKeys.InvalidManningsNPervious.ToString(), "HydrologyValidationSource".ToString(), ID, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID);
+				notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidManningsNPervious.ToString(), "HydrologyValidationSource".ToString(), ID, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID);
 				FatalErrorMessages.Add(notification);
 			}
 
 			if (manningsNImpervious <= 0.0)
 			{
-				notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.RunAborted, MessageKeys.InvalidManningsNImpervious.ToString(), "HydrologyValidationSource".ToString(), ID, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID);
+				notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidManningsNImpervious.ToString(), "HydrologyValidationSource".ToString(), ID, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID);
 				FatalErrorMessages.Add(notification);
 			}
 
@@ -203,7 +205,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 					// 100.5 fails.
 					if (CN <= 0 || CN > 100)
 					{
-					    notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.RunAborted, MessageKeys.InvalidCurveNumber.ToString(), "HydrologyValidationSource".ToString(), ID, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { CN }, new[] { Unit.UnitlessUnit }, new[] { "coefficient" });
+					    notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidCurveNumber.ToString(), "HydrologyValidationSource".ToString(), ID, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { CN }, new[] { Unit.UnitlessUnit }, new[] { "coefficient" });
 						FatalErrorMessages.Add(notification);
 					}
 
@@ -213,18 +215,18 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 					// The Horton decay rate must be strictly positive.
 					if (hortonK <= 0)
 					{
-					    notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.RunAborted, MessageKeys.InvalidHortonDecayRate.ToString(), "HydrologyValidationSource", ID, 36053.ToString(), DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { hortonK, 0.0 }, new[] { Unit.UnitlessUnit, Unit.UnitlessUnit }, new[] { "coefficient", "coefficient" });
+					    notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidHortonDecayRate.ToString(), "HydrologyValidationSource", ID, 36053.ToString(), DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { hortonK, 0.0 }, new[] { Unit.UnitlessUnit, Unit.UnitlessUnit }, new[] { "coefficient", "coefficient" });
 						FatalErrorMessages.Add(notification);
 					}
 					// fc must lie in [0.001, 23.0], in the units of US_InfiltrationRate.
 					if (fc < 0.001 || fc > 23.0)
 					{
-					    notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.RunAborted, MessageKeys.InvalidHortonFinalCapacity.ToString(), "HydrologyValidationSource", ID, 36054.ToString(), DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { fc, 0.001, 23.0 }, new[] { Unit.InfiltrationRateInchesPerHour, Unit.InfiltrationRateInchesPerHour, Unit.InfiltrationRateInchesPerHour }, new[] { "intensity", "intensity", "intensity" });
+					    notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidHortonFinalCapacity.ToString(), "HydrologyValidationSource", ID, 36054.ToString(), DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { fc, 0.001, 23.0 }, new[] { Unit.InfiltrationRateInchesPerHour, Unit.InfiltrationRateInchesPerHour, Unit.InfiltrationRateInchesPerHour }, new[] { "intensity", "intensity", "intensity" });
 						FatalErrorMessages.Add(notification);
 					}
 					if (fo < 0.01 || fo > 23.0)
 					{
-					    notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.RunAborted, MessageKeys.InvalidHortonFinalCapacity.ToString(), "HydrologyValidationSource", ID, 36055.ToString(), DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { fo, 0.001, 23.0 }, new[] { Unit.InfiltrationRateInchesPerHour, Unit.InfiltrationRateInchesPerHour, Unit.InfiltrationRateInchesPerHour }, new[] { "intensity", "intensity", "intensity" });
+					    notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidHortonFinalCapacity.ToString(), "HydrologyValidationSource", ID, 36055.ToString(), DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { fo, 0.001, 23.0 }, new[] { Unit.InfiltrationRateInchesPerHour, Unit.InfiltrationRateInchesPerHour, Unit.InfiltrationRateInchesPerHour }, new[] { "intensity", "intensity", "intensity" });
 						FatalErrorMessages.Add(notification);
 					}
 
@@ -233,7 +235,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 				case LossMethodTypeEnum.GreenAndAmpt:
                     if (ks < 0.01 || ks > 23.0)
 					{
-					    notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.RunAborted, MessageKeys.InvalidConductivity.ToString(), "HydrologyValidationSource", ID, 36052.ToString(), DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { ks, 0.001, 23.0 }, new[] { Unit.InfiltrationRateInchesPerHour, Unit.InfiltrationRateInchesPerHour, Unit.InfiltrationRateInchesPerHour }, new[] { "intensity", "intensity", "intensity" });
+					    notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.InvalidConductivity.ToString(), "HydrologyValidationSource", ID, 36052.ToString(), DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { ks, 0.001, 23.0 }, new[] { Unit.InfiltrationRateInchesPerHour, Unit.InfiltrationRateInchesPerHour, Unit.InfiltrationRateInchesPerHour }, new[] { "intensity", "intensity", "intensity" });
 						FatalErrorMessages.Add(notification);
 					}
 					break;
@@ -246,7 +248,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 			// allowed in that case.
 			if (!useScaledArea && area <= 0.0)
 			{
-                notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.RunAborted, MessageKeys.AreaLessThanOrEqualToZero.ToString(), "HydrologyValidationSource".ToString(), ID, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { area }, new[] { Unit.Acres }, new[] { "area_medium" });
+                notification = new CalculationUserNotification((int)ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.AreaLessThanOrEqualToZero.ToString(), "HydrologyValidationSource".ToString(), ID, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { area }, new[] { Unit.Acres }, new[] { "area_medium" });
 				FatalErrorMessages.Add(notification);
 			}
 
@@ -319,13 +321,13 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 
 						if (!subcatchmentAreaValidator.Validate(args))
 						{
-                                        AddUserNotification(ElementTypes.Catchment, NotificationLevel.RunAborted, MessageKeys.SubcatchmentLIDAreaExceedsCatchmentArea.ToString(), "HydrologyValidationSource", ID, EngineInput.ActiveScenario);
+                                        AddUserNotification(ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.SubcatchmentLIDAreaExceedsCatchmentArea.ToString(), "HydrologyValidationSource", ID, EngineInput.ActiveScenario);
 						}
 
                                 var percentImperviousValidator = new HHSwmmLIDImperviousExceed100Percent();
                                 if (!percentImperviousValidator.Validate(new ValidatorArgs("Hydrologic_PercentImpArea", ID, (int)ElementTypes.Catchment, percentImpArea)))
 						{
-                                        AddUserNotification(ElementTypes.Catchment, NotificationLevel.RunAborted, MessageKeys.SubcatchmentCannotBeOver100perImperv.ToString(), "HydrologyValidationSource", ID, EngineInput.ActiveScenario);
+                                        AddUserNotification(ElementTypes.Catchment, NotificationLevel.FatalError, MessageKeys.SubcatchmentCannotBeOver100perImperv.ToString(), "HydrologyValidationSource", ID, EngineInput.ActiveScenario);
 						}
 					}
 				}
@@ -347,7 +349,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 	       // Both filters must match, so inactive LIDs are left out even when they point at this
 	       // catchment.
 	       var isActiveField =
-	           manager.DomainElementField(FieldNameConstants.HMIActiveTopologyIsActive, "HMIActiveTopology");
+	           manager.DomainElementField(Syrofen.Domain.ModelingObjects.ModelingDateSetConstants.FieldName.HMIActiveTopologyIsActive, "HMIActiveTopology");
 	       var parentCompareField = manager.DomainElementField("LID_ParentCatchment");
 
 	       var filtersContext = new FilterContextCollection();
@@ -362,7 +364,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
                     int _lidId = lidElements[z];
 	               // The header owner is the catchment ID and the element ID is the LID's own ID.
 	               // The label comes from the loader cache.
-	               headers.Add(new DataHeader(DataType.LowImpactDevelopment, 3,
+	               headers.Add(new DataHeader(DataType.EpaSwmmLID, 3,
 	                                          Domain.ElementTypes.LowImpactDevelopment, catchmentID, _lidId,
 	                                          DataLoaderCache.GetLabel(_lidId), string.Empty));
 	           }
@@ -378,7 +380,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 	   private IHmIDDelayedCollection GetLIDElementAssociatedWithCatchment()
 	   {
 	       var correctParentContext = DomainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", (int)ElementTypes.LowImpactDevelopment);
-	       var correctIsActiveContext = DomainDataSet.FieldManager.DomainElementField(FieldNameConstants.HMIActiveTopologyIsActive, 3, (int)ElementTypes.LowImpactDevelopment);
+	       var correctIsActiveContext = DomainDataSet.FieldManager.DomainElementField(Syrofen.Domain.ModelingObjects.ModelingDateSetConstants.FieldName.HMIActiveTopologyIsActive, 3, (int)ElementTypes.LowImpactDevelopment);
 
 	       var filterOne = new FilterContext(correctParentContext, ComparisonOperator.EqualTo, ID);
            var filterTwo = new FilterContext(correctIsActiveContext, ComparisonOperator.EqualTo, true);

@@ -8,6 +8,7 @@ using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
+using Syrofen.Domain.LibraryObjects;
 using UnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex;
 
 #endregion
@@ -44,7 +45,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 
         public override CalculationType GetCalculationType()
         {
-            return CalculationType.EpaSwmmLIDDataLoader;
+            return CalculationType.LID;
         }
 
         #endregion
@@ -74,7 +75,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
             {
                 lIDData.NumberOfReplicateUnits = StormSewerDataLoaderCache.LIDControlNumber(this.ID);                
             }
-            lIDData.LIDControlArea = StormSewerDataLoaderCache.LIDControlArea(this.ID, UnitIndex.Area_Feet);
+            lIDData.LIDControlArea = StormSewerDataLoaderCache.LIDControlArea(this.ID, UnitIndex.SquareFeet);
             lIDData.PercentImperviousTreated = StormSewerDataLoaderCache.PercentImperviousTreated(this.ID, UnitIndex.PercentPercent);
             lIDData.PercentInitiallySaturated = StormSewerDataLoaderCache.PercentInitiallySaturated(this.ID, UnitIndex.PercentPercent);
             lIDData.SendOutflowToPerviousArea = StormSewerDataLoaderCache.SendOutflowToPerviousArea(this.ID);
@@ -128,7 +129,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
             {
                 // Resets the notice so one left over from an earlier check is not added again.
                 exceptionUserNotification = null;
-                if (lidControlType == LIDControlType.Biocell
+                if (lidControlType == LIDControlType.BioRetentionCell
                     || lidControlType == LIDControlType.PorousPavement
                     || lidControlType == LIDControlType.RainBarrel)
                 {

@@ -49,7 +49,7 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Links
             if (startNodeID > 0)
             {
                 DomainElementType nodeElementType = (DomainElementType)EngineInput.GetDomainElementTypeID(startNodeID);
-                int start = (int)Syrofen.Calculations.StormSewer.Library.DomainElementType.Subarea;
+                int start = ElementCategory.Node;
                 int stop = (int)nodeElementType;
                 DataType fType = DataType.FRMNONE;
 
@@ -64,10 +64,10 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Links
                     {
                         case RunoffMethodTypeEnum.UserDefinedHydrograph:
                         case RunoffMethodTypeEnum.NoRunoffMethod:
-                            fType = DataType.type_input_user_hydrograph;
+                            fType = DataType.FRMNODEHYD;
                             break;
                         default:
-                            fType = DataType.type_input_catchment_hydrograph;
+                            fType = DataType.FRMNODESUBAREA;
                             // The unit hydrograph method is read only for computed runoff; user
                             // defined and no runoff keep SCS as a placeholder, which tracking
                             // never uses for those methods.
@@ -81,7 +81,7 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Links
                 }
                 else if ((int)nodeElementType == 701)
                 {
-                    fType = DataType.type_storm_basin;
+                    fType = DataType.FRMNODEJCT;
                 }
 
                 if (fType != DataType.FRMNONE && startNodeID > 0)
@@ -108,28 +108,28 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Links
 
 				switch(nodeElementType)
 				{
-                    case DomainElementType.Inlet:
-                    case DomainElementType.JunctionNode:
+                    case DomainElementType.CatchBasinElementManager:
+                    case DomainElementType.ManholeElementManager:
                     case DomainElementType.PondElementManager:
                     case DomainElementType.DropInlet:
                     case DomainElementType.GravityStormlessInlet:
                     case DomainElementType.Inlet_Basket:
-                    case DomainElementType.OutfallNode:
-                        fType = DataType.type_storm_basin;
+                    case DomainElementType.OutfallElementManager:
+                        fType = DataType.FRMNODEJCT;
                         break;
                     case DomainElementType.Headwall:
-                        fType = DataType.type_storm_basin;
+                        fType = DataType.FRMNODEJCT;
                         // Headwalls and catchment junctions are resolved through their boundary
                         // reference to the node that actually receives the flow, which may change
                         // both the ID and the read type.
                         stopNodeID = GetStopNodeID(stopNodeID, ref fType);
 						break;
                     case DomainElementType.CatchmentJunction:
-                        fType = DataType.type_storm_junction;
+                        fType = DataType.FRMNODEJCT;
 						stopNodeID = GetStopNodeID(stopNodeID, ref fType);
                         break;
 					case DomainElementType.CatchmentElementManager:
-                        fType = DataType.type_storm_basin;
+                        fType = DataType.FRMNODEJCT;
                         sign = -1;
                         break;
 				}
@@ -139,7 +139,7 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Links
 				{
                     string label = DataLoaderCache.GetLabel(stopNodeID);
 					// The header is still typed by the original element, not by the resolved node.
-					nodeHeader = new DataHeader( fType, (int)Syrofen.Calculations.StormSewer.Library.DomainElementType.Subarea,(int)nodeElementType, stopNodeID, stopNodeID, label, string.Empty);
+					nodeHeader = new DataHeader( fType, ElementCategory.Node,(int)nodeElementType, stopNodeID, stopNodeID, label, string.Empty);
                     ((DataHeader)nodeHeader).SetOwnerId(Math.Abs(stopNodeID)*sign);
                     ((DataHeader)nodeHeader).SetId(Math.Abs(stopNodeID)*sign);
                 }
@@ -165,35 +165,35 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Links
             // pond.
             IResultNonTimeVariantField headwallBoundaryTypeResultField = DomainDataSet.FieldManager.ResultField("HeadwallBoundaryType", "GravityDerivedEngine", "HeadwallNodeDerivedResults") as IResultNonTimeVariantField;
 
-            if (boundaryConditionType == BoundaryConditionTypeEnum.NodeJunction)
+            if (boundaryConditionType == BoundaryConditionTypeEnum.BoundaryElementType)
             {
                 // Referenced Node conditions:
                 int refID = GetDomainElementReferencedID(stdType, "BoundaryCondition", "BoundaryElementType_ElementID", id);
 
                 // An ID that is missing or not a valid node is reported through
                 // ValidateBoundaryElement, and the original ID is returned.
-                if (refID > 0 && EngineInput.IsValidElementID(ModelingElementType.Node, refID))
+                if (refID > 0 && EngineInput.IsValidElementID(ModelingElementType.DomainElement, refID))
                 {
                     int refTypeID = EngineInput.GetDomainElementTypeID(refID);
                     DomainElementType refType = (DomainElementType)refTypeID;
                     switch (refType)
                     {
                         // Valid nodes.
-                        case DomainElementType.Inlet:
-                        case DomainElementType.JunctionNode:
+                        case DomainElementType.CatchBasinElementManager:
+                        case DomainElementType.ManholeElementManager:
                         case DomainElementType.PondElementManager:
                         case DomainElementType.DropInlet:
                         case DomainElementType.GravityStormlessInlet:
                         case DomainElementType.Inlet_Basket:
-                        case DomainElementType.OutfallNode:
-                            fType = DataType.type_storm_basin;
+                        case DomainElementType.OutfallElementManager:
+                            fType = DataType.FRMNODEJCT;
                             return refID;		// Fall through this node induced condition
                         case DomainElementType.Headwall:
-                            fType = DataType.type_storm_basin;
+                            fType = DataType.FRMNODEJCT;
                             // A headwall that is not connected to storm is itself the end of the
                             // chain.
                             int upstream = (int)headwallBoundaryTypeResultField.GetValue(refID, EngineInput.ActiveScenario);
-                            if (upstream == (int)HeadwallBoundaryTypeOptions.connectedToStorm)
+                            if (upstream == (int)Syrofen.NetworkBuilder.HeadwallNetworkConnectionType.Inlet)
                             {
                                 return GetStopNodeID(refID, ref fType); // Look for a node when it references a headwall connected to the storm network
                             }
@@ -217,13 +217,13 @@ namespace Syrofen.Calculations.HandH.Loading.Network.Links
                 int headwallBoundaryType = (int)headwallBoundaryTypeResultField.GetValue(id, EngineInput.ActiveScenario);
                 // A headwall with no node junction condition that feeds a pond links to the
                 // upstream pond.
-                if (headwallBoundaryType == (int)HeadwallBoundaryTypeOptions.connectedToPond)
+                if (headwallBoundaryType == (int)Syrofen.NetworkBuilder.HeadwallNetworkConnectionType.PondOutlet)
                 {
                     int toID = GetDomainElementReferencedID("Headwall", "Physical", "Physical_UpstreamPondID", id);
 
-                    if (toID > 0 && EngineInput.IsValidElementID(ModelingElementType.Node, toID))
+                    if (toID > 0 && EngineInput.IsValidElementID(ModelingElementType.DomainElement, toID))
                     {
-                        fType = DataType.type_storm_basin;
+                        fType = DataType.FRMNODEJCT;
                         return toID;
                     }
                     ValidateBoundaryElement(id, toID);

@@ -44,6 +44,9 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
     /// </remarks>
     public class StormSewerModifiedRationalCatchmentDataLoader : RationalCatchmentDataLoaderBase
     {
+        // The source key of the loader's validation messages, as the other catchment loaders give them.
+        private const string ValidationSourceLogic = "HydrologyValidationSource";
+
         #region Constructors and Destructor
 
         /// <summary>
@@ -73,7 +76,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
         /// <returns>Return a <see cref="DataType"/>.</returns>
         protected override DataType GetCatchmentDataType()
         {
-            return DataType.StormSewerModifiedRationalCatchment;
+            return DataType.FRMRATNETMOD;
         }
 
         /// <summary>
@@ -124,7 +127,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
             // values of zero or less, and values shorter than the composite Tc.
             catchment.UserDefinedCriticalTD = (double)EngineInput.GetSystemRecordValue(SystemRecordType.RainfallRunoff, SystemRecordFieldKeys.SystemIDFDuration, UnitIndex.Hours);
 
-            catchment.TcMultiplier = (double)EngineInput.GetCalculationOptionsValue("IxsalioProductEngine", "CivilStormDynamicEngine_ReceedingLimbMultiplier", UnitIndex.Dimensionless_Ratio);
+            catchment.TcMultiplier = (double)EngineInput.GetCalculationOptionsValue("IxsalioProductEngine", "CivilStormDynamicEngine_ReceedingLimbMultiplier", UnitIndex.None);
 
             ReadBaseFlow(catchment);
 
@@ -225,26 +228,26 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
             double totalArea = (double)resultField.GetValue(ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
 
             AreaDefinitionTypeEnum areaDefinitionType = (AreaDefinitionTypeEnum)GetDomainElementValue(
-                DomainDataSets.Catchment, DomainDataSets.Hydrologic, DomainDataSets.AreaDefinitionType);
+                DomainDataSets.Catchment, DomainDataSets.Hydrologic, DomainDataSets.AreaDefinitionType, ID);
 
-            if (areaDefinitionType == AreaDefinitionTypeEnum.Subarea)
+            if (areaDefinitionType == AreaDefinitionTypeEnum.Advanced)
             {
                 // Get the subareas.
                 ICollectionFieldListManager subareaCollection = GetDomainElementValue(
-                    DomainDataSets.Catchment, DomainDataSets.Hydrologic, DomainDataSets.SubareaCollection) as
+                    DomainDataSets.Catchment, DomainDataSets.Hydrologic, DomainDataSets.SubareaCollection, ID) as
                     ICollectionFieldListManager;
 
                 IUnitizedField fieldPercentOfTotalArea = subareaCollection.Field(
                     SubareaCollectionCols.Subarea_PercentOfTotalArea) as IUnitizedField;
-                fieldPercentOfTotalArea.WorkingUnitIndex = UnitIndex.Dimensionless_Ratio_100;
+                fieldPercentOfTotalArea.WorkingUnitIndex = UnitIndex.UnitlessPercent;
 
                 IUnitizedField fieldRunoffCoefficient = subareaCollection.Field(
                     SubareaCollectionCols.Subarea_RunoffCoefficient) as IUnitizedField;
 
                 for (int i = 0; i < subareaCollection.Count; i++)
                 {
-                    // The percent field is read as a 0–100 value. With 10 ac and 25%, this gives
-                    // 250, not 2.5 acres, so the product depends on the field's working unit.
+                    // The percent field is read as a fraction (UnitlessPercent): with 10 ac and 25%,
+                    // this gives 2.5 acres.
                     // Subareas are taken in collection order, without checking that they add up to
                     // 100%.
                     double subareaArea = totalArea * fieldPercentOfTotalArea.GetDoubleValue(i);
@@ -259,12 +262,12 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
             {
                 double rationalCCoefficient = GetDomainElementDoubleValue(DomainDataSets.Catchment,
                     DomainDataSets.Hydrologic, DomainDataSets.RationalCCoefficient, ID,
-                    UnitIndex.Dimensionless_Ratio);
+                    UnitIndex.None);
                 // A non-positive C is reported as fatal, but the entry is still added so that
                 // loading can finish.
                 if (rationalCCoefficient <= 0)
                 {
-                    AddUserNotification(CalculationEngineType.StormSewerModifiedRational, NotificationLevel.Error,
+                    AddUserNotification((int)DomainElementType.CatchmentElementManager, NotificationLevel.Error,
                         MessageKeys.CatchmentRCInvalid.ToString(), ValidationSourceLogic,
                         ID, EngineInput.ActiveScenario, TextManager.Current[DomainDataSets.RationalCCoefficient]);
                   }
@@ -286,7 +289,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
             string phyaliaGuidAsString = (string)EngineInput.GetSystemRecordValue(SystemRecordType.RainfallRunoff,
                 SystemRecordFieldKeys.SystemStormEventID);
 
-            IDataHeader header = new DataHeader(DataType.StormEventCollection, 0, 0, String.Empty, String.Empty);
+            IDataHeader header = new DataHeader(DataType.OUTERR, 0, 0, String.Empty, String.Empty);
             header.Tag = RunoffNetworkType.StormSewer;
             Guid phyaliaGuid = Guid.Empty;
             // A missing or malformed storm-event ID becomes Guid.Empty instead of failing the
@@ -345,13 +348,13 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
             // Trim is called on the system event ID, so a null ID would throw here.
             string eventGuid = ((string)EngineInput.GetSystemRecordValue(SystemRecordType.RainfallRunoff,
                 SystemRecordFieldKeys.SystemStormEventID)).Trim();
-            loader.LoadRainfall(eventGuid, false, true, CalculationEngineType.StormSewerModifiedRational, ID,
+            loader.LoadRainfall(eventGuid, false, true, (int)DomainElementType.CatchmentElementManager, ID,
                 EngineInput.ActiveScenario, DomainDataSets.NELNStormEvent);
             AddMessages(loader.UserNotifications);
 
-            AddMessages(catchment.CArea.Validate(TextManager.Current[DomainDataSets.SubareaCollection], CalculationEngineType.StormSewerModifiedRational,
+            AddMessages(catchment.CArea.Validate(TextManager.Current[DomainDataSets.SubareaCollection], (int)DomainElementType.CatchmentElementManager,
                 ID, EngineInput.ActiveScenario));
-            AddMessages(catchment.TimeOfConcentration.Validate(CalculationEngineType.StormSewerModifiedRational, ID,
+            AddMessages(catchment.TimeOfConcentration.Validate((int)DomainElementType.CatchmentElementManager, ID,
                 EngineInput.ActiveScenario));
 
 
@@ -362,7 +365,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
 
             if (catchment.UserDefinedCriticalTD <= 0.0)
             {
-                AddUserNotification(CalculationEngineType.StormSewerModifiedRational,
+                AddUserNotification((int)DomainElementType.CatchmentElementManager,
                     NotificationLevel.Error,
                     MessageKeys.ModifiedRationalUserDefinedNonPositiveTd.ToString(),
                     ValidationSourceLogic,
@@ -386,7 +389,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
             // counting as a failure. An equal Tc and Td passes.
             if (catchment.TimeOfConcentration.CompositeTc - catchment.UserDefinedCriticalTD > 0.00000001)
             {
-                IUserNotification rationalTdLtTcMessage = new CalculationUserNotification(CalculationEngineType.StormSewerModifiedRational, NotificationLevel.Error,
+                IUserNotification rationalTdLtTcMessage = new CalculationUserNotification((int)DomainElementType.CatchmentElementManager, NotificationLevel.Error,
                     "STSWModifiedRationalTdGreaterThanTc",
                     ValidationSourceLogic,
                     ID, String.Empty, EngineInput.ActiveScenario, new object[]
@@ -399,13 +402,13 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
             }
             
             RunoffMethodTypeEnum runoffMethodType = (RunoffMethodTypeEnum)GetDomainElementValue(
-                DomainDataSets.Catchment, DomainDataSets.Hydrologic, DomainDataSets.RunoffMethodType);
+                DomainDataSets.Catchment, DomainDataSets.Hydrologic, DomainDataSets.RunoffMethodType, ID);
             
             // The dynamic-wave modified rational choice raises only a warning; the data still
             // loads.
             if (runoffMethodType == RunoffMethodTypeEnum.DynamicWaveModifiedRational)
             {
-                IUserNotification rationalTdLtTcMessage = new CalculationUserNotification(CalculationEngineType.StormSewerModifiedRational, NotificationLevel.Warning,
+                IUserNotification rationalTdLtTcMessage = new CalculationUserNotification((int)DomainElementType.CatchmentElementManager, NotificationLevel.Warning,
                     "DmwRunoffMethodSetToRationalNotModifiedRational",
                     ValidationSourceLogic,
                     ID, String.Empty, EngineInput.ActiveScenario);
@@ -464,7 +467,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
                     if (count < 1)
                     {
                         CalculationUserNotification numOfRowsLtOneMessage = new CalculationUserNotification(
-                            CalculationEngineType.StormSewerModifiedRational, NotificationLevel.Error,
+                            (int)DomainElementType.CatchmentElementManager, NotificationLevel.Error,
                             MessageKeys.FrequencyFactorCollectionCountLt1.ToString(),
                             "HydrologyValidationSource",
                             engineInputRecordID, String.Empty, this.DomainDataSet.ScenarioManager.ActiveScenarioID);
@@ -478,12 +481,12 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
                     else if (!ValidationLibrary.ValidateColumnDataIncludesValue(NotificationLevel.Error, returnEvent, ts))
                     {
                         CalculationUserNotification valueNotInColumnMessage = new CalculationUserNotification(
-                            CalculationEngineType.StormSewerModifiedRational, NotificationLevel.Error,
+                            (int)DomainElementType.CatchmentElementManager, NotificationLevel.Error,
                             MessageKeys.FreqFactorColumnDoesNotContainGivenValue.ToString(),
                             "HydrologyValidationSource",
                             engineInputRecordID, String.Empty, this.DomainDataSet.ScenarioManager.ActiveScenarioID,
                             new object[] { returnEvent }, new Unit[] { Unit.Years },
-                            new string[] { t.FieldType.NumericFormatterName });
+                            new string[] { ((IDomainField)t).FieldType.NumericFormatterName });
 
                         if (!FatalErrorMessages.Contains(valueNotInColumnMessage))
                         {

@@ -84,7 +84,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
 
       IResultNonTimeVariantField unifiedArea = DomainDataSet.FieldManager.ResultField("GravityDerivedPolygonResults_UnifiedArea", "GravityDerivedEngine", "GravityDerivedPolygonResults") as IResultNonTimeVariantField;
 
-      ((IUnitizedField)unifiedArea).WorkingUnitIndex = UnitConversionManager.UnitIndex.AreaSmall;
+      ((IUnitizedField)unifiedArea).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;
 
       // Read after the working unit is set, so this value is in AreaSmall. The other reads of the
       // unified area in this class set no working unit.
@@ -165,7 +165,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
         tc.RemoveAt(idsToRemove[i]);
       }
 
-      FatalErrorMessages.AddRange(tc.Validate((int)DataType.CriticalInput, ID, EngineInput.ActiveScenario));
+      ((List<IUserNotification>)FatalErrorMessages).AddRange(tc.Validate((int)DataType.CriticalInput, ID, EngineInput.ActiveScenario));
     }
 
     /// <summary>
@@ -210,7 +210,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
 
     protected override DataType GetCatchmentDataType()
     {
-      return DataType.ILSAXCatchmentData;
+      return DataType.FRMHYDILSAX;
     }
 
     /// <summary>
@@ -238,8 +238,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
         for (int i = 0; i < relevantLidIDs.Count; ++i)
         {
           int relevantLidID = relevantLidIDs[i];
-          dataHeaders.Add(new DataHeader(DataType.ILSAXLIDCollectionData,
-                                         DataHeader.LIDLevel,
+          dataHeaders.Add(new DataHeader(DataType.EpaSwmmLID,
+                                         (int)ModelingElementType.DomainElement,
                                          (int)DomainElementType.LIDElementManager,
                                          catchmentID,
                                          relevantLidID));
@@ -293,7 +293,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
     {
       IResultNonTimeVariantField unifiedArea = DomainDataSet.FieldManager.ResultField("GravityDerivedPolygonResults_UnifiedArea", "GravityDerivedEngine", "GravityDerivedPolygonResults") as IResultNonTimeVariantField;
 
-      ((IUnitizedField)unifiedArea).WorkingUnitIndex = UnitConversionManager.UnitIndex.AreaSmall;
+      ((IUnitizedField)unifiedArea).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;
 
       double catchmentTotalArea = (double)unifiedArea.GetValue(ID, EngineInput.ActiveScenario);
 
@@ -301,7 +301,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
       IEditField areaField = cflm.Field("SubareaCollection_Area") as IEditField;
-      ((IUnitizedField)areaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.AreaSmall;
+      ((IUnitizedField)areaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;
 
       for (int i = 0; i < cflm.Count; ++i)
       {
@@ -318,15 +318,15 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
     {
       ILSAXUserDefinedSoilType userDefinedType = new ILSAXUserDefinedSoilType();
 
-      // User-defined cover depths are read in RainDepthSmall, rates in RateSmall and K in
-      // InverseTime. The property names assume these units are millimetres, mm/h and per hour.
-      userDefinedType.AMC1RainfallDepthMillimeters = GetDomainElementDoubleValue("Catchment", "Hydrologic", "UserDefinedType_AMC1RainfallDepth", ID, UnitConversionManager.UnitIndex.RainDepthSmall);
-      userDefinedType.AMC2RainfallDepthMillimeters = GetDomainElementDoubleValue("Catchment", "Hydrologic", "UserDefinedType_AMC2RainfallDepth", ID, UnitConversionManager.UnitIndex.RainDepthSmall);
-      userDefinedType.AMC3RainfallDepthMillimeters = GetDomainElementDoubleValue("Catchment", "Hydrologic", "UserDefinedType_AMC3RainfallDepth", ID, UnitConversionManager.UnitIndex.RainDepthSmall);
-      userDefinedType.AMC4RainfallDepthMillimeters = GetDomainElementDoubleValue("Catchment", "Hydrologic", "UserDefinedType_AMC4RainfallDepth", ID, UnitConversionManager.UnitIndex.RainDepthSmall);
-      userDefinedType.foMillimeterPerHour = GetDomainElementDoubleValue("Catchment", "Hydrologic", "UserDefinedType_fo", ID, UnitConversionManager.UnitIndex.RateSmall);
-      userDefinedType.fcMillimeterPerHour = GetDomainElementDoubleValue("Catchment", "Hydrologic", "UserDefinedType_fc", ID, UnitConversionManager.UnitIndex.RateSmall);
-      userDefinedType.KPerHour = GetDomainElementDoubleValue("Catchment", "Hydrologic", "UserDefinedType_K", ID, UnitConversionManager.UnitIndex.InverseTime);
+      // User-defined cover depths are read in millimetres, rates in mm/h and K in
+      // per hour, the units the property names give.
+      userDefinedType.AMC1RainfallDepthMillimeters = GetDomainElementDoubleValue("Catchment", "Hydrologic", "UserDefinedType_AMC1RainfallDepth", ID, UnitConversionManager.UnitIndex.Millimeters);
+      userDefinedType.AMC2RainfallDepthMillimeters = GetDomainElementDoubleValue("Catchment", "Hydrologic", "UserDefinedType_AMC2RainfallDepth", ID, UnitConversionManager.UnitIndex.Millimeters);
+      userDefinedType.AMC3RainfallDepthMillimeters = GetDomainElementDoubleValue("Catchment", "Hydrologic", "UserDefinedType_AMC3RainfallDepth", ID, UnitConversionManager.UnitIndex.Millimeters);
+      userDefinedType.AMC4RainfallDepthMillimeters = GetDomainElementDoubleValue("Catchment", "Hydrologic", "UserDefinedType_AMC4RainfallDepth", ID, UnitConversionManager.UnitIndex.Millimeters);
+      userDefinedType.foMillimeterPerHour = GetDomainElementDoubleValue("Catchment", "Hydrologic", "UserDefinedType_fo", ID, UnitConversionManager.UnitIndex.InfiltrationRateMillimetersPerHour);
+      userDefinedType.fcMillimeterPerHour = GetDomainElementDoubleValue("Catchment", "Hydrologic", "UserDefinedType_fc", ID, UnitConversionManager.UnitIndex.InfiltrationRateMillimetersPerHour);
+      userDefinedType.KPerHour = GetDomainElementDoubleValue("Catchment", "Hydrologic", "UserDefinedType_K", ID, UnitConversionManager.UnitIndex.PerHour);
 
       return userDefinedType;
     }
@@ -371,7 +371,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       lagTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 
       IUnitizedField depressionStorageField = cflm.Field("SubareaCollection_DepressionStorage") as IUnitizedField;
-      depressionStorageField.WorkingUnitIndex = UnitConversionManager.UnitIndex.DepthSmall;
+      depressionStorageField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
       IField coverDescription = cflm.Field("SubareaCollection_CoverDescription");
       IField tcMethodType = cflm.Field("TcMethodType");
@@ -467,7 +467,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       lagTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 
       IUnitizedField depressionStorageField = cflm.Field("SubareaCollection_DepressionStorage") as IUnitizedField;
-      depressionStorageField.WorkingUnitIndex = UnitConversionManager.UnitIndex.DepthSmall;
+      depressionStorageField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
       IField coverDescription = cflm.Field("SubareaCollection_CoverDescription");
       IField tcMethodType = cflm.Field("TcMethodType");
@@ -566,7 +566,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
         return null;
       }
 
-      return new ILSAXPerviousAndSupplementalSubarea(DataType.ILSAXCatchmentData, ID, Label, perviousLagTimeHours, perviousAreaSquareFeet, perviousDepressionStorageInches, perviousTimeOfConc, areaSquareFeet, depressionStorageInches, tocUserDefined);
+      return new ILSAXPerviousAndSupplementalSubarea(DataType.FRMHYDILSAX, ID, Label, perviousLagTimeHours, perviousAreaSquareFeet, perviousDepressionStorageInches, perviousTimeOfConc, areaSquareFeet, depressionStorageInches, tocUserDefined);
     }
 
     private void ValidateCover(ILSAXCatchment catchment)

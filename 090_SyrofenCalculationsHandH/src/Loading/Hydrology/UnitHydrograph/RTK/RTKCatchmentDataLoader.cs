@@ -8,6 +8,7 @@ using Syrofen.Calculations.HHSolver.Domain.Hydrology;
 using Syrofen.Calculations.HHSolver.Domain.Hydrology.UnitHydrograph;
 using Syrofen.Calculations.HHSolver.Domain.Hydrology.UnitHydrograph.RTK;
 using Syrofen.Calculations.HHSolver.Domain.Library.Rainfall;
+using Syrofen.Calculations.HHSolver.Domain.Support.Hydrology.RTK;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydrograph;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall;
@@ -106,7 +107,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.RTK
 
             RainfallDataLoader rainfallDataLoader = new RainfallDataLoader(DomainDataSet, EngineInput);
             string stormEventGuid = string.Empty;
-            IDataHeader header = new DataHeader(DataType.CatchmentStormEvent, 0, 0, string.Empty, string.Empty);
+            IDataHeader header = new DataHeader(DataType.OUTERR, 0, 0, string.Empty, string.Empty);
             if (useLocalRainfall)
             {
                 stormEventGuid = (string)this.GetDomainElementValue("Catchment", ModelingElementSubType.RainfallRunoff,
@@ -234,7 +235,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.RTK
             // The area comes from a derived polygon result read in the working area unit, not from
             // a user-entered field.
             IResultNonTimeVariantField field = DomainDataSet.FieldManager.ResultField("GravityDerivedPolygonResults_UnifiedArea", "GravityDerivedEngine", "GravityDerivedPolygonResults") as IResultNonTimeVariantField;
-            ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
+            ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
 
             // The whole area is stored as pervious, and ValidateArea checks only this value.
             catchment.PerviousArea = (double)field.GetValue(ID, EngineInput.ActiveScenario);
@@ -248,7 +249,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.RTK
             RTKCatchment catchment = element as RTKCatchment;
 
             //Ensure a valid rtk exists
-            if (catchment.RTKSet != null && catchment.RTKSet.ID > 0 && !EngineInput.IsValidElementID(ModelingElementType.RTKSet, catchment.RTKSet.ID))
+            if (catchment.RTKSet != null && catchment.RTKSet.ID > 0 && !EngineInput.IsValidElementID(ModelingElementType.SupportElement, catchment.RTKSet.ID))
             {
                 FatalErrorMessages.Add(new CalculationUserNotification((int)RunoffNetworkType.RTKCatchment, NotificationLevel.Error, MessageKeys.UHMethodNonExistantElementLabel.ToString(), FeatureSourceIds.HydrologyValidationSource, ID, string.Empty, EngineInput.ActiveScenario, new object[] { }, new Unit[] { }, new string[] { }));
             }
@@ -262,7 +263,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.RTK
             //Ensure the rtk set has valid contents.
             else if (!catchment.RTKSet.Validate(EngineInput.ActiveScenario))
             {
-                FatalErrorMessages.AddRange(catchment.RTKSet.UserNotifications);
+                ((List<IUserNotification>)FatalErrorMessages).AddRange(catchment.RTKSet.UserNotifications);
             }
 
             // The area is validated whatever the set checks found.
@@ -404,12 +405,12 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.RTK
 
             // A zero or unknown set ID gives three zeros instead of failing. A set is still built
             // and cached, and ValidateCriticalData then reports it as missing or nonexistent.
-            if (rtkID > 0 && EngineInput.IsValidElementID(ModelingElementType.RTKSet, rtkID))
+            if (rtkID > 0 && EngineInput.IsValidElementID(ModelingElementType.SupportElement, rtkID))
             {
                 // R and K are read in infiltration-rate units, and T in time units.
-                prArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_RapidInflowR, rtkID, UnitConversionManager.UnitIndex.InfiltrationRate));
-                prArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_ModInfiltrationR, rtkID, UnitConversionManager.UnitIndex.InfiltrationRate));
-                prArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_SlowInfiltrationR, rtkID, UnitConversionManager.UnitIndex.InfiltrationRate));
+                prArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_RapidInflowR, rtkID, UnitConversionManager.UnitIndex.InfiltrationRateInchesPerHour));
+                prArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_ModInfiltrationR, rtkID, UnitConversionManager.UnitIndex.InfiltrationRateInchesPerHour));
+                prArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_SlowInfiltrationR, rtkID, UnitConversionManager.UnitIndex.InfiltrationRateInchesPerHour));
             }
             else
             {
@@ -425,7 +426,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.RTK
         {
             DoubleCollection ptArray = new DoubleCollection(3);
 
-            if (rtkID > 0 && EngineInput.IsValidElementID(ModelingElementType.RTKSet, rtkID))
+            if (rtkID > 0 && EngineInput.IsValidElementID(ModelingElementType.SupportElement, rtkID))
             {
                 ptArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_RapidInflowT, rtkID, UnitConversionManager.UnitIndex.Hours));
                 ptArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_ModInfiltrationT, rtkID, UnitConversionManager.UnitIndex.Hours));
@@ -445,11 +446,11 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.RTK
         {
             DoubleCollection pkArray = new DoubleCollection(3);
 
-            if (rtkID > 0 && EngineInput.IsValidElementID(ModelingElementType.RTKSet, rtkID))
+            if (rtkID > 0 && EngineInput.IsValidElementID(ModelingElementType.SupportElement, rtkID))
             {
-                pkArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_RapidInflowK, rtkID, UnitConversionManager.UnitIndex.InfiltrationRate));
-                pkArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_ModInfiltrationK, rtkID, UnitConversionManager.UnitIndex.InfiltrationRate));
-                pkArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_SlowInfiltrationK, rtkID, UnitConversionManager.UnitIndex.InfiltrationRate));
+                pkArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_RapidInflowK, rtkID, UnitConversionManager.UnitIndex.InfiltrationRateInchesPerHour));
+                pkArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_ModInfiltrationK, rtkID, UnitConversionManager.UnitIndex.InfiltrationRateInchesPerHour));
+                pkArray.Add(GetSupportElementDoubleValue("RTKSet", RTKSetFieldKeys.RTKSet_SlowInfiltrationK, rtkID, UnitConversionManager.UnitIndex.InfiltrationRateInchesPerHour));
             }
             else
             {

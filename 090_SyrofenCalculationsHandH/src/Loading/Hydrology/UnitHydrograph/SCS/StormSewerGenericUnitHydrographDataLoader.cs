@@ -65,7 +65,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                 // An out-of-order curve only raises a notification. The rows are still loaded in
                 // stored order below.
                 AddUserNotification(6,
-                                    NotificationLevel.Important,
+                                    NotificationLevel.Warning,
                                     "CatchmentGUHOrderInvalid",
                                     "PreCalculationSource",
                                     ID,

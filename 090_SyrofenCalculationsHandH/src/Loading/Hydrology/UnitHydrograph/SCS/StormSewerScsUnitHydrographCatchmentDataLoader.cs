@@ -156,7 +156,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                         if (!IsValidating)
                         {
                             AddUserNotification(6,
-                                                NotificationLevel.Important,
+                                                NotificationLevel.Warning,
                                                 "RunoffCoefficientLossMethodNotSupported",
                                                 "PreCalculationSource",
                                                 ID,
@@ -202,12 +202,12 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
 
                 // Subarea Tcs are combined into one composite Tc, which is stored as a single
                 // user-defined Tc.
-                if (tcInputType == TCInputTypeEnum.UseSubareaTCs)
+                if (tcInputType == TCInputTypeEnum.Advanced)
                 {
                     catchment.TcInputType = TCInputTypeEnum.UserDefined;
 
                     //Create TC object
-                    IUserDefinedTcMethod userDefinedTcMethod = catchment.TimeOfConcentration.AddTcMethod(TcMethodTypeEnum.UserDefined);
+                    IUserDefinedTcMethod userDefinedTcMethod = (IUserDefinedTcMethod)catchment.TimeOfConcentration.AddTcMethod(TcMethodTypeEnum.UserDefined);
 
                     //Load in subareas into a temporary holder and compute composite
                     ITimeOfConcentrationCollection tocCollection = new TimeOfConcentrationCollection();
@@ -240,7 +240,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
 
                     double timeOfConcentration = CatchmentDataLoaderCache.TimeOfConcentration(ID, UnitConversionManager.UnitIndex.Seconds);
 
-                    IUserDefinedTcMethod userDefinedTcMethod = catchment.TimeOfConcentration.AddTcMethod(TcMethodTypeEnum.UserDefined);
+                    IUserDefinedTcMethod userDefinedTcMethod = (IUserDefinedTcMethod)catchment.TimeOfConcentration.AddTcMethod(TcMethodTypeEnum.UserDefined);
                      
                     userDefinedTcMethod.Tc = timeOfConcentration;     
                 }
@@ -347,9 +347,9 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
 
                 IUnitizedField percentField =
                     scsPolygonCurveCFLM.Field("SubareaCollection_PercentOfTotalArea") as IUnitizedField;
-                // ClassificationFraction makes the percent a fraction. For example, with a
+                // UnitlessPercent (a percent in hundredths) makes the percent a fraction. For example, with a
                 // composite of 10 acres, 0.25 gives 2.5 acres.
-                percentField.WorkingUnitIndex = UnitConversionManager.UnitIndex.ClassificationFraction;
+                percentField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessPercent;
 
                 HmIDCollection subareaIdsToRemove = new HmIDCollection();
 
@@ -439,15 +439,15 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
             if (methodType != UnitHydrographMethodTypeEnum.Generic)
             {
                 TCInputTypeEnum tcInputType = CatchmentDataLoaderCache.TcComputeType(ID);
-                if (tcInputType == TCInputTypeEnum.UseSubareaTCs)
+                if (tcInputType == TCInputTypeEnum.Advanced)
                 {
                     TimeOfConcentrationValidater timeOfConcentrationValidater = new TimeOfConcentrationValidater(DomainDataSet);
                     IList<IUserNotification> errors = timeOfConcentrationValidater.Validate(ID, "TcDataList");
-                    FatalErrorMessages.AddRange(errors);
+                    ((List<IUserNotification>)FatalErrorMessages).AddRange(errors);
                 }
                 else
                 {
-                    FatalErrorMessages.AddRange(catchment.TimeOfConcentration.Validate(6,
+                    ((List<IUserNotification>)FatalErrorMessages).AddRange(catchment.TimeOfConcentration.Validate(6,
                                                                                         ID,
                                                                                         EngineInput.ActiveScenario));
                 }
@@ -480,7 +480,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                                                             "Hydrologic",
                                                             "ConstantLossFraction", 
                                                             ID,
-                                                            UnitConversionManager.UnitIndex.Fraction);
+                                                            UnitConversionManager.UnitIndex.UnitlessPercent);
 
             return method;
         }

@@ -27,6 +27,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
 {
     // The storm-sewer enumerations (139), not 137's root-namespace copies of the same names.
     using LossMethodTypeEnum = Syrofen.Domain.StormSewer.LossMethodTypeEnum;
+    // The storm-sewer H&H element type ids (090's), not the drawing domain's enumeration of the same name (122).
+    using ElementTypes = Syrofen.Calculations.HandH.Domain.ElementTypes;
     using UnitHydrographMethodTypeEnum = Syrofen.Domain.StormSewer.UnitHydrographMethodTypeEnum;
    public class TimeAreaCatchmentDataLoader : TimeAreaCatchmentDataLoaderBase
    {
@@ -63,7 +65,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
       {
          // With the time-area loss method and subareas, each subarea gets its own Tc in
          // GetPerviousImperviousRunoffCoefficientSubareas, so no catchment-level Tc is loaded.
-         if (LossMethod == LossMethodTypeEnum.TimeArea && AreaDefinitionType == AreaDefinitionTypeEnum.Subareas)
+         if (LossMethod == LossMethodTypeEnum.TimeArea && AreaDefinitionType == AreaDefinitionTypeEnum.Advanced)
             return;
 
          // Needed for output data
@@ -144,7 +146,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
 
          // The catchment-wide coefficient applies only when all three conditions hold. Subareas
          // carry their own coefficients, and the user-defined table carries per-row coefficients.
-         bool runoffCoefficientMethodIsValid = (AreaDefinitionType == AreaDefinitionTypeEnum.Total && lossMethod == LossMethodTypeEnum.TimeArea &&
+         bool runoffCoefficientMethodIsValid = (AreaDefinitionType == AreaDefinitionTypeEnum.Basic && lossMethod == LossMethodTypeEnum.TimeArea &&
                                                 timeAreaType != TimeAreaMethodEnum.UserDefined);
 
          return (runoffCoefficientMethodIsValid) ? Val<double>("RunoffCoefficientType_RunoffCoefficient") : 1;
@@ -191,23 +193,23 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
 
          // Total is the default. It switches to Subareas when there is no infiltration method, or
          // when the time-area loss method is used with subareas.
-         timeAreaCatchment.AreaDefinitionType = AreaDefinitionTypeEnum.Total;
+         timeAreaCatchment.AreaDefinitionType = AreaDefinitionTypeEnum.Basic;
 
          // With no infiltration method, time mode and area definition are still set as if subareas
          // were used, but the pervious and impervious subareas stay null.
          if (timeAreaCatchment.InfiltrationMethod == null)
          {
             timeMode = TimeModeType.NonHydrologicSoil;
-            timeAreaCatchment.AreaDefinitionType = AreaDefinitionTypeEnum.Subareas;
+            timeAreaCatchment.AreaDefinitionType = AreaDefinitionTypeEnum.Advanced;
          }
-         else if (timeAreaCatchment.InfiltrationMethod.LossMethod == LossMethodTypeEnum.TimeArea && areaDefinitionType == AreaDefinitionTypeEnum.Subareas)
+         else if (timeAreaCatchment.InfiltrationMethod.LossMethod == LossMethodTypeEnum.TimeArea && areaDefinitionType == AreaDefinitionTypeEnum.Advanced)
          {
             GetPerviousImperviousRunoffCoefficientSubareas(timeAreaCatchment, out subareaPervious, out subareaImpervious);
 
             ValidateSubareas(timeAreaCatchment.PerviousArea, subareaPervious, subareaImpervious);
 
             timeMode = TimeModeType.NonHydrologicSoil;
-            timeAreaCatchment.AreaDefinitionType = AreaDefinitionTypeEnum.Subareas;
+            timeAreaCatchment.AreaDefinitionType = AreaDefinitionTypeEnum.Advanced;
          }
 
          // check number of rows
@@ -264,8 +266,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
 
             ICollectionFieldListManager collection = Val<ICollectionFieldListManager>("TimeAreaMethodCollection");
             IUnitizedField timeField = StormSewerHelperLibrary.UnitizedField(collection, "TimeAreaMethodCollection_Time", UnitConversionManager.UnitIndex.Hours);
-            IUnitizedField areaField = StormSewerHelperLibrary.UnitizedField(collection, "TimeAreaMethodCollection_Area", UnitConversionManager.UnitIndex.Area);
-            IUnitizedField runoffCoefField = StormSewerHelperLibrary.UnitizedField(collection, "TimeAreaMethodCollection_RunoffCoefficient", UnitConversionManager.UnitIndex.Ratio);
+            IUnitizedField areaField = StormSewerHelperLibrary.UnitizedField(collection, "TimeAreaMethodCollection_Area", UnitConversionManager.UnitIndex.Acres);
+            IUnitizedField runoffCoefField = StormSewerHelperLibrary.UnitizedField(collection, "TimeAreaMethodCollection_RunoffCoefficient", UnitConversionManager.UnitIndex.None);
 
             LossMethodTypeEnum lossMethodType = CatchmentDataLoaderCache.LossMethodType(ID);
             bool isTimeAreaMethod = (lossMethodType == LossMethodTypeEnum.TimeArea);
@@ -356,7 +358,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
 
          IUnitizedField percentAreaField = StormSewerHelperLibrary.UnitizedField(subareas, "SubareaCollection_PercentOfTotalArea", UnitConversionManager.UnitIndex.PercentPercent);
          IField coverTypeField = subareas.Field("CoverType");
-         IUnitizedField runoffCoefficientField = StormSewerHelperLibrary.UnitizedField(subareas, "SubareaCollection_RunoffCoefficient", UnitConversionManager.UnitIndex.Ratio);
+         IUnitizedField runoffCoefficientField = StormSewerHelperLibrary.UnitizedField(subareas, "SubareaCollection_RunoffCoefficient", UnitConversionManager.UnitIndex.None);
 
          int count = subareas.Count;
          double area = GetUnifiedAreaInAcres();
@@ -495,12 +497,12 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
          // Any area definition other than Total or Subareas throws.
          switch (catchment.AreaDefinitionType)
          {
-            case AreaDefinitionTypeEnum.Total:
+            case AreaDefinitionTypeEnum.Basic:
                catchment.InfiltrationMethod = GetSimpleConstantLossRateMethod("InitialLoss", "ConstantLossRate", "ConstantLossFraction",
                                                                               (fieldLabel, unit) => DoubleVal(fieldLabel, unit));
                break;
 
-            case AreaDefinitionTypeEnum.Subareas:
+            case AreaDefinitionTypeEnum.Advanced:
                BuildConstLossAreaCatchments(catchment);
                break;
 
@@ -525,7 +527,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
                return NewInitialLossAndConstantRate(initLoss, lossRate);
 
             case LossMethodTypeEnum.InitialAndFraction:
-               double lossFraction = valGetter.Invoke(fractionFieldName, UnitConversionManager.UnitIndex.Ratio);
+               double lossFraction = valGetter.Invoke(fractionFieldName, UnitConversionManager.UnitIndex.None);
                return NewInitialLossAndConstantFraction(initLoss, lossFraction);
                
             default:
@@ -580,7 +582,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
          // The subarea catchment's ID is its row index, not an element ID.
          TimeAreaCatchment catchment = new TimeAreaCatchment(index);
 
-         catchment.AreaDefinitionType = AreaDefinitionTypeEnum.Total;
+         catchment.AreaDefinitionType = AreaDefinitionTypeEnum.Basic;
          // Each subarea's Tc is already computed from its own row, so it is marked as
          // user-defined.
          catchment.TcInputType = TCInputTypeEnum.UserDefined;
@@ -657,7 +659,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
             for (int i = 0; i < ids.Count; ++i)
             {
                int headerID = ids[i];
-               headers.Add(new DataHeader(DataType.LIDTopologyElement, (int)ElementTypes.LowImpactDevelopment, ElementTypes.LIDElementType, catchmentID, headerID, DataLoaderCache.GetLabel(headerID), string.Empty));
+               headers.Add(new DataHeader(DataType.EpaSwmmLID, (int)ElementTypes.LowImpactDevelopment, ElementTypes.LIDElementType, catchmentID, headerID, DataLoaderCache.GetLabel(headerID), string.Empty));
             }
          }
          return headers;
@@ -701,7 +703,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
                      for (int i = 0; i < ids2.Count; ++i)
                      {
                         int headerID = ids2[i];
-                        headers.Add(new DataHeader(DataType.LIDTopologyElement, (int)ElementTypes.LowImpactDevelopment, ElementTypes.LIDElementType, catchmentID, headerID, DataLoaderCache.GetLabel(headerID), string.Empty));
+                        headers.Add(new DataHeader(DataType.EpaSwmmLID, (int)ElementTypes.LowImpactDevelopment, ElementTypes.LIDElementType, catchmentID, headerID, DataLoaderCache.GetLabel(headerID), string.Empty));
                      }
                   }
                }
@@ -739,7 +741,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
                   for (int i = 0; i < ids2.Count; ++i)
                   {
                      int headerID = ids2[i];
-                     catchment.LIDHeaders.Add(new DataHeader(DataType.LIDTopologyElement, (int)ElementTypes.LowImpactDevelopment, ElementTypes.LIDElementType, catchment.ID, headerID, DataLoaderCache.GetLabel(headerID), string.Empty));
+                     catchment.LIDHeaders.Add(new DataHeader(DataType.EpaSwmmLID, (int)ElementTypes.LowImpactDevelopment, ElementTypes.LIDElementType, catchment.ID, headerID, DataLoaderCache.GetLabel(headerID), string.Empty));
                   }
                }
             }
@@ -763,7 +765,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
                   {
                      int localHeaderIndex = localLidHeaders.FindIndex(h => (h.OwnerID == catchment.ID && h.ID == ids3[i]));
                      if (localHeaderIndex == -1)
-                        catchment.LIDHeaders.Add(new DataHeader(DataType.LIDTopologyElement, (int)ElementTypes.LowImpactDevelopment, ElementTypes.LIDElementType, catchment.ID, ids3[i], DataLoaderCache.GetLabel(ids3[i]), string.Empty));
+                        catchment.LIDHeaders.Add(new DataHeader(DataType.EpaSwmmLID, (int)ElementTypes.LowImpactDevelopment, ElementTypes.LIDElementType, catchment.ID, ids3[i], DataLoaderCache.GetLabel(ids3[i]), string.Empty));
                   }
                }
             }
@@ -772,7 +774,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
             // it comes from.
             for (int i = 0; i < ids.Count; ++i)
             {
-               IDataHeader underdrainHeader = new DataHeader(DataType.LIDTopologyElement, (int)ElementTypes.LowImpactDevelopment, ElementTypes.LIDElementType, catchment.ID, ids[i], DataLoaderCache.GetLabel(ids[i]), string.Empty);
+               IDataHeader underdrainHeader = new DataHeader(DataType.EpaSwmmLID, (int)ElementTypes.LowImpactDevelopment, ElementTypes.LIDElementType, catchment.ID, ids[i], DataLoaderCache.GetLabel(ids[i]), string.Empty);
                ((ITaggable)underdrainHeader).Tag = (int)lidParentCatchmentIDField.GetValue(ids[i]);
                catchment.LIDUnderdrainHeaders.Add(underdrainHeader);
             }
@@ -789,7 +791,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
             for (int i = 0; i < ids.Count; ++i)
             {
                int headerID = ids[i];
-               IDataHeader header = new DataHeader(DataType.LIDTopologyElement, (int)ElementTypes.LowImpactDevelopment, ElementTypes.LIDElementType, catchment.ID, headerID, DataLoaderCache.GetLabel(headerID), string.Empty);
+               IDataHeader header = new DataHeader(DataType.EpaSwmmLID, (int)ElementTypes.LowImpactDevelopment, ElementTypes.LIDElementType, catchment.ID, headerID, DataLoaderCache.GetLabel(headerID), string.Empty);
                catchment.LIDHeaders.Add(header);
             }
          }
@@ -817,7 +819,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
          if(LossMethod == LossMethodTypeEnum.TimeArea
             || LossMethod == LossMethodTypeEnum.InitialAndFraction || LossMethod == LossMethodTypeEnum.InitialAndRate)
          {
-            if (AreaDefinitionType == AreaDefinitionTypeEnum.Subareas)
+            if (AreaDefinitionType == AreaDefinitionTypeEnum.Advanced)
                return;
          }
 

@@ -105,7 +105,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration
 						// of range.
 						IDictionary<IField, KeyValuePair<double, double>> validationFieldMap = new Dictionary<Syrofen.Support.Support.IField, KeyValuePair<double, double>>(5);
 						IList<string> messageKeys = new List<string>();
-						ComparisonOperator compareOperator = ComparisonOperator.InclusiveBetween;
+						ComparisonOperator compareOperator = ComparisonOperator.Between;
 						// Method is read per row, so each row of the list can use a different
 						// equation.
 						TcMethodTypeEnum theTcMethod = (TcMethodTypeEnum)tcMethodField.GetValue(index);
@@ -270,7 +270,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration
 									// User-defined Tc only needs to be non-negative: zero passes
 									// here, unlike the strictly positive checks of the other
 									// methods.
-									compareOperator = ComparisonOperator.NonNegative;
+									compareOperator = ComparisonOperator.GreaterThanOrEqualTo;
 									messageKeys.Add("HH_TcUserDefinedInvalid");
 									break;
 								}
@@ -402,7 +402,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration
 
 				IUserNotification notification = null;
 
-				if (compareOperator == ComparisonOperator.InclusiveBetween)
+				if (compareOperator == ComparisonOperator.Between)
 				{
 					if (!Double.IsNaN(maximumValue))
 					{
