@@ -103,11 +103,13 @@ namespace Syrofen.Calculations.HandH
 		/// The queue is left untouched when every link is an LID underdrain, when there are no
 		/// weirs, when there are no LID controls, or when the built network is empty.
 		/// </summary>
+		// The link loaders (add links, weirs) fall under no calculation type of their own: their headers are
+		// queued under Unassigned.
 		protected override void SortHeaders(IHHModelingElement element, IDataReader dataReader)
 		{
-			if (dataReader.DataQueue.ContainsKey(CalculationType.Links))
+			if (dataReader.DataQueue.ContainsKey(CalculationType.Unassigned))
 			{
-				var headers = dataReader.DataQueue[CalculationType.Links] as System.Collections.Generic.List<IDataHeader>;
+				var headers = dataReader.DataQueue[CalculationType.Unassigned] as System.Collections.Generic.List<IDataHeader>;
 				// Every non-weir header goes here, underdrains included. Weirs are then appended
 				// to this list in traversal order.
 				var conduits = headers.FindAll(h => h.FormType != HHSolverElementType.StormSewerWeir);
@@ -123,7 +125,7 @@ namespace Syrofen.Calculations.HandH
 					return;
 				}
 
-				var lidDomainElementManager = DomainDataSet.DomainElementManager(DomainElementType.LIDElementManager);
+				var lidDomainElementManager = DomainDataSet.DomainElementManager((int)DomainElementType.LIDElementManager);
 				if (lidDomainElementManager.Count == 0)
 				{
 					return;
@@ -153,8 +155,8 @@ namespace Syrofen.Calculations.HandH
 							// with a partial order.
 							if (hydraulicNetwork.HasLoopsInGravityNetwork)
 							{
-								var notification = new CalculationUserNotification(HmUserMessage.SourceInput, NotificationLevels.Warning,
-									"LIDUnderdrainConfigurationInvalid", CalculationNotificationSourceLibrary.SwmmValidationSource, element.Id,
+								var notification = new CalculationUserNotification((int)DomainElementType.LIDElementManager, NotificationLevel.Warning,
+									"LIDUnderdrainConfigurationInvalid", "SwmmValidationSource", element.Id,
 									string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID);
 								throw new EngineFatalErrorException(new[] { notification });   
 							}
@@ -191,8 +193,8 @@ namespace Syrofen.Calculations.HandH
 							{
 								// The queue list is cleared in place and refilled, so any other
 								// holder of the same list instance sees the new order.
-								dataReader.DataQueue[CalculationType.Links].Clear();
-								(dataReader.DataQueue[CalculationType.Links] as System.Collections.Generic.List<IDataHeader>).AddRange(conduits);
+								dataReader.DataQueue[CalculationType.Unassigned].Clear();
+								(dataReader.DataQueue[CalculationType.Unassigned] as System.Collections.Generic.List<IDataHeader>).AddRange(conduits);
 							}
 							else
 							{

@@ -67,7 +67,7 @@ namespace Syrofen.Calculations.HydrologyHydraulics.Loading.Support.Network
 
         public override void BuildVertexes()
         {
-            List<IDataHeader> catchmentDataQueue = (List<IDataHeader>)DataReader.DataQueue[CalculationType.Hydrologic];
+            List<IDataHeader> catchmentDataQueue = (List<IDataHeader>)DataReader.DataQueue[CalculationType.Hydrograph];
 
             EngineFeedback.OnEngineLoadStepStarted(TextManager.Current["stsw_CheckingNetwork"]);
             List<IDataHeader> activeLIDs;
