@@ -30,6 +30,7 @@ namespace Syrofen.Domain.ModelingObjects
 	/// the lines indented under a result record type its result fields ("Name DataType [options] :
 	/// ElementType ..."), those under a standard alternative type named again as "alternative Name"
 	/// fields it gets beside its standard ones,
+	/// the lines indented under a domain element type its own fields (in no alternative type, "Name DataType [options]"),
 	/// the lines indented under a support element type its fields, and those under an engine its
 	/// calculation options ("Name DataType [options]"). The lines indented one level deeper under a
 	/// Collection field are the fields of each of its rows; a support type's or an engine's
@@ -91,6 +92,7 @@ namespace Syrofen.Domain.ModelingObjects
 							((IElementTypeUpdatable)elementType).SetId(int.Parse(parts[2], CultureInfo.InvariantCulture));
 							// An element type's label (the name the load builder's layers go by) is its name too.
 							elementType.Label = parts[1];
+							owner = elementType;
 							break;
 						case "support":
 							ISupportElementType supportElementType = domainDataSetType.AddSupportElementType(parts[1]);
@@ -208,6 +210,11 @@ namespace Syrofen.Domain.ModelingObjects
 			else if (owner is ISupportElementType)
 			{
 				fieldType = ((ISupportElementType)owner).AddFieldType(parts[first], dataType);
+			}
+			else if (owner is IDomainElementType)
+			{
+				// A field of the element type itself, in no alternative (as an LID's parent catchment).
+				fieldType = ((IDomainElementType)owner).AddFieldType(parts[first], dataType);
 			}
 			else
 			{

@@ -52,7 +52,10 @@ namespace Syrofen.Calculations.HandH.Loading
 					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMNODEOUT:
 						retVal = new Syrofen.Calculations.HandH.Loading.Network.Nodes.StormSewerOutfallNodeDataLoader((header as Syrofen.Calculations.HHSolver.Domain.IHHElement).OwnerID, (header as Syrofen.Calculations.HHSolver.Domain.IHHElement).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
 						break;
+					// The storm event: the solver's network storm request (OUTERR) and the one the catchment loaders
+					// ask for (the unit hydrograph catchments' FRMRNFTBL3 request, 087's).
 					case Syrofen.Calculations.HHSolver.Domain.DataType.OUTERR:
+					case Syrofen.Calculations.HHSolver.Domain.DataType.FRMRNFTBL3:
 						// The storm event loader expects the header's Tag to hold a boxed
 						// RunoffNetworkType. Any other Tag value makes this direct cast throw an
 						// InvalidCastException.

@@ -69,7 +69,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 			bool isLocalRainfall = (bool)GetDomainElementValue("Catchment", "RainfallRunoff", "RainfallRunoff_UseLocalRainfall", ID);
 
 			string stormEventID = string.Empty;
-			DataHeader stormEventHeader = new DataHeader(DataType.OUTERR, 0, 0, string.Empty, string.Empty);
+			DataHeader stormEventHeader = new DataHeader(DataType.FRMRNFTBL3, 0, 0, string.Empty, string.Empty);
 			if (isLocalRainfall)
 			{
 				 // A blank local storm event ID does not abort the run. It is reported as an

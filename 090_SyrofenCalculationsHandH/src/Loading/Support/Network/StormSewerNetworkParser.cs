@@ -402,8 +402,8 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 
 			protected override void LoadIsActiveCaches()
 			{
-				// Add All Junctions to the Cache
-				IDomainElementManager junctionManager = DomainDataSet.DomainElementManager((int)DomainElementType.Junction);
+				// Add All Junctions to the Cache (the storm-sewer nodes: the base node type's elements)
+				IDomainElementManager junctionManager = DomainDataSet.DomainElementManager((int)DomainElementType.BaseNodeElementManager);
 				IField junctionIsActiveField = junctionManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 				// The cache starts as the junction dictionary itself. Conduits are then added
 				// without a duplicate check, so a conduit ID that matches a junction ID would

@@ -289,7 +289,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
             string phyaliaGuidAsString = (string)EngineInput.GetSystemRecordValue(SystemRecordType.RainfallRunoff,
                 SystemRecordFieldKeys.SystemStormEventID);
 
-            IDataHeader header = new DataHeader(DataType.OUTERR, 0, 0, String.Empty, String.Empty);
+            IDataHeader header = new DataHeader(DataType.FRMRNFTBL3, 0, 0, String.Empty, String.Empty);
             header.Tag = RunoffNetworkType.StormSewer;
             Guid phyaliaGuid = Guid.Empty;
             // A missing or malformed storm-event ID becomes Guid.Empty instead of failing the

@@ -107,7 +107,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.RTK
 
             RainfallDataLoader rainfallDataLoader = new RainfallDataLoader(DomainDataSet, EngineInput);
             string stormEventGuid = string.Empty;
-            IDataHeader header = new DataHeader(DataType.OUTERR, 0, 0, string.Empty, string.Empty);
+            IDataHeader header = new DataHeader(DataType.FRMRNFTBL3, 0, 0, string.Empty, string.Empty);
             if (useLocalRainfall)
             {
                 stormEventGuid = (string)this.GetDomainElementValue("Catchment", ModelingElementSubType.RainfallRunoff,
