@@ -67,6 +67,44 @@ namespace Syrofen.Calculations.HandH.Tests
             ((IEditField)DataSet.FieldManager.SystemRecordField(field, (int)AlternativeType.RainfallRunoffAlternative)).SetValue(rainfallRunoff, value);
         }
 
+        /// <summary>
+        /// Makes the scenario's storm a 24-hour rainfall of the given depth (inches): cumulative depths every
+        /// half hour, the intensity rising linearly to 12 h and falling back to zero at 24 h.
+        /// </summary>
+        public void UseDepthStorm(double depth)
+        {
+            ISupportElementManager groups = DataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
+            int group = groups.Add();
+            ((IEditField)groups.ModelingElementField("Label")).SetValue(group, "24-hour storms");
+            ((IEditField)groups.SupportElementField("StormEventGroupType")).SetValue(group, (int)StormEventGroupTypeEnum.Rainfall);
+            IEditField stormsField = (IEditField)groups.SupportElementField("StormEventsCollection");
+            ICollectionFieldListManager storms = (ICollectionFieldListManager)stormsField.GetValue(group);
+            storms.Add();
+            Guid guid = Guid.NewGuid();
+            ((IEditField)storms.Field("StormEventsCollection_StormIdentifier")).SetValue(0, guid.ToString());
+            ((IEditField)storms.Field("StormEventsCollection_Label")).SetValue(0, "24-hour storm");
+            ((IEditField)storms.Field("StormEventsCollection_ReturnEvent")).SetValue(0, 10.0);
+            ((IEditField)storms.Field("StormEventDepthType")).SetValue(0, (int)Syrofen.Domain.StormSewer.StormEventDepthTypeEnum.Cumulative);
+            ((IEditField)storms.Field("StormEvent_StartTime")).SetValue(0, 0.0);
+            ((IEditField)storms.Field("StormEvent_Increment")).SetValue(0, 30.0);
+            ((IEditField)storms.Field("StormEvent_EndTime")).SetValue(0, 24.0 * 60);
+            ((IEditField)storms.Field("StormEvent_StormEventDepth")).SetValue(0, depth);
+            ICollectionFieldListManager depths = (ICollectionFieldListManager)storms.Field("StormEventDepths").GetValue(0);
+            for (int i = 0; i <= 48; i++)
+            {
+                double t = i / 2.0;
+                depths.Add();
+                ((IEditField)depths.Field("StormEventDepths_StormEventDepth")).SetValue(i, depth * (t <= 12 ? t * t / 288 : 1 - (24 - t) * (24 - t) / 288));
+            }
+            ((IEditField)storms.Field("StormEventDepths")).SetValue(0, depths);
+            stormsField.SetValue(group, storms);
+            SetRainfallSystemValue("SystemStormEventID", guid.ToString());
+            DepthStormGuid = guid;
+        }
+
+        /// <summary>The storm UseDepthStorm made.</summary>
+        public Guid DepthStormGuid { get; private set; }
+
         public int AddElement(DomainElementType type, string label)
         {
             IDomainElementManager manager = DataSet.DomainElementManager((int)type);

@@ -358,8 +358,9 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified
                 EngineInput.ActiveScenario));
 
 
+            // In hours, as the catchment's Tc methods and the critical duration are.
             double minTc = (double)EngineInput.GetCalculationOptionsValue(IxsalioProductEngineKeys.Catchment,
-                IxsalioProductEngineKeys.MinimumTc);
+                IxsalioProductEngineKeys.MinimumTc, UnitIndex.Hours);
             // Tc must be computed before CompositeTc is compared with the critical duration below.
             catchment.TimeOfConcentration.Compute(minTc);
 

@@ -1,0 +1,121 @@
+using System;
+using Syrofen.Calculations.HandH.Loading;
+using Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS;
+using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Calculations.HHSolver.Domain.Hydrology.Infiltration;
+using Syrofen.Calculations.HHSolver.Domain.Hydrology.UnitHydrograph.SCS;
+using Syrofen.Calculations.HydrologyHydraulics.Loading.Support;
+using Syrofen.Calculations.Support;
+using Syrofen.Domain;
+using Syrofen.Domain.StormSewer;
+using Xunit;
+
+namespace Syrofen.Calculations.HandH.Tests
+{
+    // The storm-sewer enumerations (139), not 137's root-namespace copies of the same names.
+    using RunoffMethodTypeEnum = Syrofen.Domain.StormSewer.RunoffMethodTypeEnum;
+    using UnitHydrographMethodTypeEnum = Syrofen.Domain.StormSewer.UnitHydrographMethodTypeEnum;
+    using LossMethodTypeEnum = Syrofen.Domain.StormSewer.LossMethodTypeEnum;
+    using TCInputTypeEnum = Syrofen.Domain.StormSewer.TCInputTypeEnum;
+
+    /// <summary>
+    /// The storm-sewer H&amp;H run's catchments as StormSewerHHDataLoaderFactory loads them for the solver: a made
+    /// catchment of a storm-sewer model under its own 24-hour storm, draining to an outfall.
+    /// </summary>
+    public class StormSewerHHRunTests : IDisposable
+    {
+        private readonly StormSewerModel m_model = new StormSewerModel();
+
+        public void Dispose()
+        {
+            m_model.Dispose();
+        }
+
+        /// <summary>
+        /// A 100 acre catchment (CN 80, Tc 30 min) with an SCS unit hydrograph: the factory gives it the storm-sewer SCS
+        /// loader, which reads its area, its curve number loss, its Tc (in seconds, as the solver takes it) and the
+        /// 4 inch storm it uses.
+        /// </summary>
+        [Fact]
+        public void AnScsUnitHydrographCatchmentLoadsThroughTheFactory()
+        {
+            m_model.UseDepthStorm(4.0);
+            int outfall = m_model.AddElement(DomainElementType.OutfallElementManager, "Outfall");
+            int catchment = m_model.AddElement(DomainElementType.CatchmentElementManager, "CM-1");
+            Set(catchment, "RunoffMethodType", (int)RunoffMethodTypeEnum.Unit_Hydrograph);
+            Set(catchment, "UnitHydrographMethodType", (int)UnitHydrographMethodTypeEnum.Scs);
+            Set(catchment, "LossMethodType", (int)LossMethodTypeEnum.ScsCurveNumber);
+            Set(catchment, "ScsCnType_CN", 80.0);
+            Set(catchment, "Hydrologic_Area", 100.0);
+            Set(catchment, "TcComputeType", (int)TCInputTypeEnum.UserDefined);
+            Set(catchment, "Hydrologic_TimeOfConcentration", 30.0);
+            Set(catchment, "Hydrologic_OutflowNode", outfall);
+            m_model.Set(DomainElementType.CatchmentElementManager, "RainfallRunoff", "RainfallRunoff_UseLocalRainfall", catchment, true);
+            m_model.Set(DomainElementType.CatchmentElementManager, "RainfallRunoff", "RainfallRunoff_StormEventID", catchment, m_model.DepthStormGuid.ToString());
+
+            IHHDataLoader loader = NewFactory().GetDataLoader(new DataHeader(DataType.FRMHYDSCS0, catchment, catchment, "CM-1", string.Empty));
+            var scs = (ScsUnitHydrographCatchment)loader.ReadData();
+
+            Assert.IsType<StormSewerScsUnitHydrographCatchmentDataLoader>(loader);
+            Assert.Empty(loader.FatalErrorMessages);
+            Assert.Equal(100.0, scs.TotalArea, 6);
+            Assert.Equal(80.0, ((IScsCnInfiltrationMethod)scs.InfiltrationMethod).CNp, 6);
+            scs.TimeOfConcentration.Compute(0.0);
+            Assert.Equal(1800.0, scs.TimeOfConcentration.CompositeTc, 6);
+            Assert.True(scs.IsLocalRainfall);
+            Assert.Equal(10.0, scs.LocalStormEvent.Frequency, 6);
+            double[] times, depths;
+            ((IFixedStepRainfallCurve)scs.LocalStormEvent.Rainfall).ToArray(out times, out depths);
+            Assert.Equal(4.0, depths[depths.Length - 1], 6);
+        }
+
+        /// <summary>
+        /// A 10 acre modified rational catchment (C 0.6, Tc 15 min) under the scenario's 10-year IDF storm: the factory
+        /// gives it the storm-sewer modified rational loader, which takes C over the catchment's whole area and the
+        /// scenario's 60 minute critical duration (in hours), and its Tc is kept to the engine's 5 minute minimum in hours
+        /// (below the duration); a C of zero is refused with its message.
+        /// </summary>
+        [Fact]
+        public void AModifiedRationalCatchmentLoadsItsRunoffCoefficientOverItsArea()
+        {
+            int outfall = m_model.AddElement(DomainElementType.OutfallElementManager, "Outfall");
+            int catchment = m_model.AddElement(DomainElementType.CatchmentElementManager, "CM-2");
+            Set(catchment, "RunoffMethodType", (int)RunoffMethodTypeEnum.ModifiedRational);
+            Set(catchment, "RationalMethodType_RationalCCoefficient", 0.6);
+            Set(catchment, "Hydrologic_Area", 10.0);
+            Set(catchment, "TcComputeType", (int)TCInputTypeEnum.UserDefined);
+            Set(catchment, "Hydrologic_TimeOfConcentration", 15.0);
+            Set(catchment, "Hydrologic_OutflowNode", outfall);
+
+            IHHDataLoader loader = NewFactory().GetDataLoader(new DataHeader(DataType.FRMRATNETMOD, catchment, catchment, "CM-2", string.Empty));
+            var rational = (Syrofen.Calculations.HHSolver.Domain.Hydrology.Rational.Modified.StormSewerModifiedRationalCatchment)loader.ReadData();
+
+            Assert.IsType<Syrofen.Calculations.HandH.Loading.Hydrology.Rational.Modified.StormSewerModifiedRationalCatchmentDataLoader>(loader);
+            Assert.Equal(1, rational.CArea.Count);
+            rational.CArea.Compute();
+            Assert.Equal(0.6, rational.CArea.CompositeC, 6);
+            Assert.Equal(10.0, rational.CArea.TotalArea, 6);
+            Assert.Equal(1.0, rational.UserDefinedCriticalTD, 6);
+            Assert.Equal(1.0, rational.CAdjustment, 6);
+
+            Set(catchment, "RationalMethodType_RationalCCoefficient", 0.0);
+            IHHDataLoader refused = NewFactory().GetDataLoader(new DataHeader(DataType.FRMRATNETMOD, catchment, catchment, "CM-2", string.Empty));
+            EngineFatalErrorException error = Assert.Throws<EngineFatalErrorException>(() => refused.ReadData());
+            Assert.Contains(error.UserNotifications, n => n.MessageKey == "CatchmentRCInvalid" && n.ElementId == catchment);
+        }
+
+        private StormSewerHHDataLoaderFactory NewFactory()
+        {
+            INumericalEngineInput input = new GenericNumericalEngineInput(m_model.DataSet, false);
+            input.SetActiveScenario(m_model.ScenarioID, null);
+            var factory = new StormSewerHHDataLoaderFactory(m_model.DataSet, input, null, null);
+            factory.DataLoaderCache = new StormSewerDataLoaderCache(input);
+            return factory;
+        }
+
+        private void Set(int catchment, string field, object value)
+        {
+            m_model.Set(DomainElementType.CatchmentElementManager, "Hydrologic", field, catchment, value);
+        }
+    }
+}
