@@ -551,7 +551,10 @@ namespace Syrofen.Domain
         COMDERIVEDNODE = 77049,
         // Element types 108's SWMM result brokers test for (another version) that no data set here has: external
         // infiltration, hybrid structures, outlet boundary conditions and reservoirs; numbered away from the others.
-        ExternalInfiltration = -108001, HybridStructure = -108002, BoundaryConditionOutlet = -108003, Reservoir = -108004
+        ExternalInfiltration = -108001, HybridStructure = -108002, BoundaryConditionOutlet = -108003, Reservoir = -108004,
+        // Inlet kinds and the catchment junction that 090's storm-sewer add-link loader takes as storm nodes or follows to
+        // one (another version's), which no storm-sewer data set here has; numbered away from the others.
+        DropInlet = -90003, GravityStormlessInlet = -90004, Inlet_Basket = -90005, CatchmentJunction = -90006
     }
 
 
