@@ -11,11 +11,12 @@ namespace Syrofen.Domain.ModelingObjects.Water
     }
 
     /// <summary>
-    /// Ids of the alternative types that hold a pump's definition and a link's topology.
+    /// Ids of the alternative types that hold a pump's definition and the elements' active topology (the user's
+    /// topology alternative, whose HMIActiveTopologyIsActive the batch morph tool of 217 reads).
     /// </summary>
     public enum DomainAlternativeType
     {
-        Topology = (int)AlternativeType.HMIDataSetTopologyAlternative,
+        Topology = (int)AlternativeType.HMIActiveTopologyAlternative,
         PumpDefinitionAlternative = (int)AlternativeType.PhysicalAlternative
     }
 

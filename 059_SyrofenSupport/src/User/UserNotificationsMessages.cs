@@ -115,6 +115,8 @@ namespace Syrofen.Support.User
 		InflowControlCenterPromptSanitary = 20221,
 		RelaunchSanitaryInflowControlCenter = 20222,
 		RelaunchSanitaryLoadsControlCenter = 20223,
+		// Another version's name for the batch morph tool's (217) "clear the undo history?" question; points at it.
+		Question_BatchMorphResetUndoLimit = ClearUndoForBatchMorph,
 	}
 	
 	

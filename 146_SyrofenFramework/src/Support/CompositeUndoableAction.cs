@@ -12,7 +12,7 @@ namespace Syrofen.Framework.Support {
 		ArrayList m_undoableActions = new ArrayList();
 		CompositeDomainElementEventChannel m_batchEventChannel;
 
-		IAction<bool> m_postUndoRedoAction;
+		Syrofen.Framework.Support.Actions.IAction<bool> m_postUndoRedoAction;
 
 		#region IUndoableActionManager Members
 
@@ -28,7 +28,7 @@ namespace Syrofen.Framework.Support {
 
 		protected CompositeUndoableAction() {}
 
-		public IAction<bool> PostUndoRedoAction
+		public Syrofen.Framework.Support.Actions.IAction<bool> PostUndoRedoAction
 		{
 			get { return m_postUndoRedoAction; }
 			set { m_postUndoRedoAction = value; }

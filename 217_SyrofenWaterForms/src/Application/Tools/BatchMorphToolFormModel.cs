@@ -16,6 +16,10 @@ using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Water.Forms.EditorModel.Tools;
 using Syrofen.Drawing.Domain;
+// The selection state the feature manager reports (another version's name), and the domain type library
+// that orders element type ids (136 has another of that name).
+using SelectedShapeType = Syrofen.Mapping.Support.SelectionState;
+using DomainElementTypeLibrary = Syrofen.Domain.DomainElementTypeLibrary;
 
 namespace Syrofen.Water.Forms.Application.Tools
 {
@@ -175,10 +179,11 @@ namespace Syrofen.Water.Forms.Application.Tools
                     int elementType = DomainDataSet.DomainElementTypeID(id);
                     if (elementType != m_element.TargetElementType)
                     {
+                        // Read in the geometry alternative type (another version's DomainFieldType.Basic).
                         IGeometryPointField geometryField =
                             (IGeometryPointField)DomainDataSet.FieldManager.DomainElementField(
                                                 WellKnownModelingFieldName.HMIGeometry.ToString(),
-                                                (int)DomainFieldType.Basic, elementType);
+                                                (int)StandardAlternativeType.Geometry, elementType);
                         GeometryPoint geometryPoint = geometryField.GetPoint(id);
                         // The stored point is physical; with a drawing open it is converted to
                         // world coordinates before the morph.
@@ -243,7 +248,7 @@ namespace Syrofen.Water.Forms.Application.Tools
             DialogResult result = MessageBoxLibrary.ShowStoredResponseMessageBox(
                   PromptKey.Question_BatchMorphResetUndoLimit,
                                                     DialogResult.Yes,
-                                                    this.ApplicationModel.UserInterface.OwnerWindow,
+                                                    (IWin32Window)this.ApplicationModel.UserInterface.OwnerWindow,
                                                     TextManager.Current["ClearUndoForBatchMorphPrompt"],
                                                     TextManager.Current["ClearUndoHistoryCaption"]);
 

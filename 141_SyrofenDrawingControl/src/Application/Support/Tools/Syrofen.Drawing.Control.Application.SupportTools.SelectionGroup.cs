@@ -12,6 +12,9 @@ namespace Syrofen.Drawing.Control.Application.Support.Tools
 		/// </summary>
 		CurrentSelection,
 		SelectionSet,			// Select a named selection set
+		// Another version's names for all selectable objects, which 217's batch morph tool uses; point at All.
+		AllFeatures = All,
+		WholeModel = All,
 	}
 	#endregion
 }
