@@ -17,7 +17,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Framework.Support;
 using DomainElementEventChannel = Syrofen.Framework.Support.DomainElementEventChannel;
-using EditorModelHelper = Syrofen.Framework.Adapting.EditorModelHelper;
 
 #endregion
 

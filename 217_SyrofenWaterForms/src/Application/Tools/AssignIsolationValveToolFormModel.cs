@@ -8,6 +8,8 @@ using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Drawing.Control.Application.Support.Tools;
+// The sort of choice entries by key text, which 146 holds.
+using StringKeyDictionaryEntryExComparer = Syrofen.Framework.Adapting.StringKeyDictionaryEntryExComparer;
 
 namespace Syrofen.Water.Forms.Application.Tools
 {

@@ -82,7 +82,7 @@ namespace Syrofen.Water.Forms.Support.Domain
 			{
 				if (m_pumpStationField == null)
 				{
-					m_pumpStationField = (IEditField)Project.DomainDataSet.FieldManager.DomainElementField("Physical_PumpStation", FieldDataType.Referenced, Syrofen.Support.Units.UnitConversionManager.UnitIndex.None);
+					m_pumpStationField = (IEditField)Project.DomainDataSet.FieldManager.DomainElementField("Physical_PumpStation", "Physical", "BasePump");
 				}
 
 				return m_pumpStationField;
