@@ -11,7 +11,10 @@ namespace Syrofen.Domain
 		PressurePipe = (int)DomainElementType.IdahoPipeElementManager,
 		CollectionJunctionNode = -1437,
 		MinorLoss = -1438,
-		GutterElement = -1439
+		GutterElement = -1439,
+		// The SCADA element and the tap node, whose element symbology editors (217) name them here.
+		Scada = (int)DomainElementType.ScadaElementManager,
+		Tap = (int)DomainElementType.TapNodeElementManager
 	}
 
 	/// <summary>
