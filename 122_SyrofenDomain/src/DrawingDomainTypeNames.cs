@@ -67,7 +67,9 @@ namespace Syrofen.Domain
 	public enum DomainElementTypeConstants
 	{
 		SteadyStateDemandJunction = -1440,
-		ModifiedDemandJunction = -1441
+		ModifiedDemandJunction = -1441,
+		// The isolation valve, as 217's isolation valve reference action names it.
+		ISOLATIONVALVE = (int)DomainElementType.PressureIsolationValveElementManager
 	}
 
 	public enum ExtendedElementType

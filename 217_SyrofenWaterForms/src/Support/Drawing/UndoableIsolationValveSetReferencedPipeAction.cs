@@ -4,6 +4,8 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
+// The element type ids under their other names (122).
+using DomainElementTypeConstants = Syrofen.Domain.DomainElementTypeConstants;
 
 namespace Syrofen.Water.Forms.Support.Drawing
 {
