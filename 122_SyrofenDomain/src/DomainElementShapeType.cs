@@ -554,7 +554,10 @@ namespace Syrofen.Domain
         ExternalInfiltration = -108001, HybridStructure = -108002, BoundaryConditionOutlet = -108003, Reservoir = -108004,
         // Inlet kinds and the catchment junction that 090's storm-sewer add-link loader takes as storm nodes or follows to
         // one (another version's), which no storm-sewer data set here has; numbered away from the others.
-        DropInlet = -90003, GravityStormlessInlet = -90004, Inlet_Basket = -90005, CatchmentJunction = -90006
+        DropInlet = -90003, GravityStormlessInlet = -90004, Inlet_Basket = -90005, CatchmentJunction = -90006,
+        // The structured air valve that 217's batch morph tool keeps out of its targets and scope beside the air valve
+        // element manager; no water data set here has it; numbered away.
+        AirValveStructured = -21781
     }
 
 

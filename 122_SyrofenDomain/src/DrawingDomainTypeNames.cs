@@ -11,7 +11,10 @@ namespace Syrofen.Domain
 		PressurePipe = (int)DomainElementType.IdahoPipeElementManager,
 		CollectionJunctionNode = -1437,
 		MinorLoss = -1438,
-		GutterElement = -1439
+		GutterElement = -1439,
+		// The SCADA element and the tap node, whose element symbology editors (217) name them here.
+		Scada = (int)DomainElementType.ScadaElementManager,
+		Tap = (int)DomainElementType.TapNodeElementManager
 	}
 
 	/// <summary>
@@ -67,7 +70,9 @@ namespace Syrofen.Domain
 		ModifiedDemandJunction = -1441,
 		// Link kinds 101's result connection gives a flow direction for beside conduits (another version's storm
 		// conduits, culverts and weirs); none plainly a member of DomainElementType, numbered away.
-		StormConduit = -101001, Culvert = -101002, Weir = -101003
+		StormConduit = -101001, Culvert = -101002, Weir = -101003,
+		// The isolation valve, as 217's isolation valve reference action names it.
+		ISOLATIONVALVE = (int)DomainElementType.PressureIsolationValveElementManager
 	}
 
 	public enum ExtendedElementType
