@@ -22,3 +22,12 @@ namespace ESRI.ArcGIS.Carto
 		public string Name { get; set; }
 	}
 }
+
+namespace ESRI.ArcGIS.Carto
+{
+	// The map whose spatial reference 219's tools check a click against.
+	public interface IMap
+	{
+		ESRI.ArcGIS.Geometry.ISpatialReference SpatialReference { get; }
+	}
+}

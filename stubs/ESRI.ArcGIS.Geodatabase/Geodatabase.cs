@@ -247,3 +247,14 @@ namespace ESRI.ArcGIS.Geodatabase
 		public IDatasetName FeatureDatasetName { get; set; }
 	}
 }
+
+namespace ESRI.ArcGIS.Geodatabase
+{
+	// The workspace's spatial cache that 219's node tools fill around a click and empty after the search.
+	public interface ISpatialCacheManager
+	{
+		void FillCache(ESRI.ArcGIS.Geometry.IEnvelope extent);
+		void EmptyCache();
+		bool CacheIsFull { get; }
+	}
+}

@@ -89,3 +89,31 @@ namespace ESRI.ArcGIS.Geometry
 
 	public partial class PolygonClass : PointCollectionBase { }
 }
+
+namespace ESRI.ArcGIS.Geometry
+{
+	// 219's tools fill the workspace's spatial cache over an envelope around the clicked point.
+	public interface IEnvelope : IGeometry
+	{
+		double XMin { get; set; }
+		double YMin { get; set; }
+		double XMax { get; set; }
+		double YMax { get; set; }
+		void PutCoords(double XMin, double YMin, double XMax, double YMax);
+	}
+
+	public class EnvelopeClass : IEnvelope
+	{
+		public double XMin { get; set; }
+		public double YMin { get; set; }
+		public double XMax { get; set; }
+		public double YMax { get; set; }
+		public ISpatialReference SpatialReference { get; set; }
+		public esriGeometryDimension Dimension { get { return esriGeometryDimension.esriGeometry2Dimension; } }
+
+		public void PutCoords(double xMin, double yMin, double xMax, double yMax)
+		{
+			XMin = xMin; YMin = yMin; XMax = xMax; YMax = yMax;
+		}
+	}
+}

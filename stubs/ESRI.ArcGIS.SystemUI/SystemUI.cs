@@ -42,3 +42,21 @@ namespace ESRI.ArcGIS.SystemUI
 		void GetItemInfo(int pos, IItemDef itemDef);
 	}
 }
+
+namespace ESRI.ArcGIS.SystemUI
+{
+	/// <summary>A command the host makes current; the host then hands it the map's mouse and key events.</summary>
+	public interface ITool
+	{
+		int Cursor { get; }
+		bool Deactivate();
+		bool OnContextMenu(int x, int y);
+		void OnDblClick();
+		void OnKeyDown(int keyCode, int shift);
+		void OnKeyUp(int keyCode, int shift);
+		void OnMouseDown(int button, int shift, int x, int y);
+		void OnMouseMove(int button, int shift, int x, int y);
+		void OnMouseUp(int button, int shift, int x, int y);
+		void Refresh(int hdc);
+	}
+}

@@ -1,7 +1,11 @@
 // Written for the build: the plug-in's application manager (namespace Syrofen.ArcGIS, which no part
 // declares), with only the members the commands use. The GIS core's manager derives from it; the one
 // made last is the one the commands reach through GetInstance().
+using ESRI.ArcGIS.Framework;
+using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geometry;
 using Syrofen.Framework.Application;
+using Syrofen.Mapping.Support;
 
 namespace Syrofen.ArcGIS
 {
@@ -11,7 +15,42 @@ namespace Syrofen.ArcGIS
 		IParentFormUIModel ParentFormUIModel { get; }
 	}
 
-	public abstract class ApplicationManagerBase
+	/// <summary>A feature of the project's geodatabase: the model element it draws.</summary>
+	public interface IArcGISFeature
+	{
+		int ElementTypeId { get; }
+		int ElementId { get; }
+	}
+
+	/// <summary>The project's geodatabase: one feature class for each element type (its domain id).</summary>
+	public interface IArcGISProjectGeodatabase
+	{
+		/// <summary>The element types whose feature classes hold shapes of the given geometry.</summary>
+		int[] GetDomainIdsByGeometry(esriGeometryType geometryType);
+
+		/// <summary>The feature class of an element type; null where the geodatabase has none.</summary>
+		IFeatureClass GetFeatureClass(int domainId);
+	}
+
+	/// <summary>The water model's project open in the GIS host, over its geodatabase.</summary>
+	public interface IArcGISProject
+	{
+		IArcGISProjectGeodatabase ArcGISProjectGeodatabase { get; }
+		IWorkspace Workspace { get; }
+	}
+
+	/// <summary>The plug-in's application manager as the commands and tools reach it.</summary>
+	public interface IApplicationManager
+	{
+		IArcGISProject CurrentProject { get; }
+		IApplication Application { get; }
+		IParentFormSurrogate ParentFormSurrogate { get; }
+		IProjectApplicationModel ApplicationModel { get; }
+		/// <summary>The core's domain manager, which lays out elements in the model.</summary>
+		IDomainManager DomainManager { get; }
+	}
+
+	public abstract class ApplicationManagerBase : IApplicationManager
 	{
 		private static ApplicationManagerBase s_instance;
 
@@ -26,6 +65,14 @@ namespace Syrofen.ArcGIS
 		}
 
 		public abstract IParentFormSurrogate ParentFormSurrogate { get; }
+
+		/// <summary>The project open in the host; null while none is.</summary>
+		public virtual IArcGISProject CurrentProject { get { return null; } }
+
+		/// <summary>The host application the plug-in was loaded into.</summary>
+		public virtual IApplication Application { get { return null; } }
+
+		public virtual IDomainManager DomainManager { get { return null; } }
 
 		public IProjectApplicationModel ApplicationModel
 		{
