@@ -1,0 +1,165 @@
+using System;
+using System.IO;
+using ESRI.ArcGIS.ArcMapUI;
+using ESRI.ArcGIS.Display;
+using ESRI.ArcGIS.Framework;
+using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geometry;
+using Moq;
+using Syrofen.ArcGIS;
+using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects.Water;
+using Syrofen.Drawing;
+using Syrofen.Drawing.Domain;
+using Syrofen.Framework.Application;
+using Syrofen.Framework.Support;
+using Syrofen.Mapping.Support;
+using Syrofen.Support.Support;
+using Xunit;
+
+namespace Syrofen.Idaho.ArcGIS.UI.Tests
+{
+	/// <summary>
+	/// The host example: plays ArcMap (its application, map display and the water model's project in it)
+	/// against the stand-in, creates the layout tools as ArcMap does (by their class, then OnCreate with the
+	/// application as hook) and hands them the map clicks ArcMap would, on a new water model file.
+	/// </summary>
+	[Collection("GIS host core")] // the tools reach the core through one static manager
+	public class LayoutToolsTests
+	{
+		private const int Junction = (int)DomainElementType.IdahoJunctionElementManager;
+		private const int Pipe = (int)DomainElementType.IdahoPipeElementManager;
+
+		// ArcMap's application: its map shows (0, 1000) at the window's top left, one map unit a pixel.
+		private sealed class ArcMap : IMxApplication, IAppDisplay
+		{
+			private readonly DisplayTransformationClass m_transformation = new DisplayTransformationClass { VisibleLeft = 0, VisibleTop = 1000, Resolution = 1 };
+			public IAppDisplay Display { get { return this; } }
+			public IDisplayTransformation DisplayTransformation { get { return m_transformation; } }
+			public IDocument Document { get { return null; } }
+		}
+
+		private sealed class UIModel : IParentFormUIModel
+		{
+			public IProjectApplicationModel Model;
+			public void InitializeOnStartUp() { }
+			public object ExecuteCommand(CommandType commandType) { return null; }
+			public object ExecuteCommand(CommandType commandType, object data) { return null; }
+			public IProjectApplicationModel ApplicationModel { get { return Model; } }
+			public SyrofenParentFormModel SyrofenParentFormModel { get { return null; } }
+		}
+
+		// The water model's core in ArcMap: the project's application model and the domain manager.
+		private sealed class CoreManager : ApplicationManagerBase, IParentFormSurrogate
+		{
+			public readonly UIModel UI = new UIModel();
+			public IDomainManager Domain;
+			public override IParentFormSurrogate ParentFormSurrogate { get { return this; } }
+			public IParentFormUIModel ParentFormUIModel { get { return UI; } }
+			public override IDomainManager DomainManager { get { return Domain; } }
+		}
+
+		private sealed class WaterDomainManager : DomainManagerBase
+		{
+			public WaterDomainManager(IDomainApplicationModel application) : base(application) { }
+			protected override bool IsLinkElementType(int elementTypeID) { return elementTypeID == Pipe; }
+			protected override bool IsPolygonElementType(int elementTypeID) { return false; }
+		}
+
+		/// <summary>A new water model file open as the core's current project.</summary>
+		private sealed class WaterProject : IDisposable
+		{
+			private readonly string m_fileName = Path.Combine(Path.GetTempPath(), "water219-" + Guid.NewGuid().ToString("N") + ".sqlite");
+			public readonly IdahoDataSource Source = new IdahoDataSource();
+			public readonly IdahoDomainDataSet DataSet;
+			public readonly CoreManager Core = new CoreManager();
+
+			public WaterProject()
+			{
+				Source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
+				Source.SetConnectionProperty(ConnectionProperty.FileName, m_fileName);
+				Source.Create();
+				Source.Open();
+				Source.BeginSchemaEdit();
+				Source.AddDomainDataSetType(Source.ExpectedDomainDataSetTypeName);
+				Source.EndSchemaEdit();
+				DataSet = Source.IdahoDomainDataSet;
+
+				ElementLabelGeneratorManager labels = new ElementLabelGeneratorManager();
+				labels.ResetDefaults(new[] { new ElementLabelGenerator(Junction, "Junction", "J-"), new ElementLabelGenerator(Pipe, "Pipe", "P-") });
+				Mock<ILabeledElementDomainProject> project = new Mock<ILabeledElementDomainProject>();
+				project.As<IGraphicalProject>().Setup(p => p.Drawing).Returns(new Syrofen.Drawing.Drawing());
+				Mock<IDomainApplicationModel> application = new Mock<IDomainApplicationModel>();
+				Mock<IProjectManager> projects = new Mock<IProjectManager>();
+				projects.Setup(p => p.CurrentProject).Returns(project.Object);
+				projects.Setup(p => p.ApplicationModel).Returns(application.Object);
+				application.Setup(a => a.ProjectManager).Returns(projects.Object);
+				application.Setup(a => a.DomainElementEventChannel).Returns(new DomainElementEventChannel());
+				application.Setup(a => a.ApplicationEventChannel).Returns(new ApplicationEventChannel());
+				project.Setup(p => p.DomainDataSet).Returns(DataSet);
+				project.Setup(p => p.ScenarioManager).Returns(DataSet.ScenarioManager);
+				project.Setup(p => p.UndoManager).Returns(new GraphicalUndoManager(50));
+				project.Setup(p => p.ElementLabelGeneratorManager).Returns(labels);
+				project.Setup(p => p.ProjectManager).Returns(projects.Object);
+
+				Core.UI.Model = application.Object;
+				Core.Domain = new WaterDomainManager(application.Object);
+			}
+
+			public GeometryPoint Location(int junction)
+			{
+				IGeometryPointField field = (IGeometryPointField)DataSet.DomainElementManager(Junction).DomainElementField("HMIGeometry", "HmiDataSetGeometry");
+				field.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
+				return field.GetPoint(junction);
+			}
+
+			public int Topology(int pipe, string field)
+			{
+				return (int)DataSet.DomainElementManager(Pipe).DomainElementField(field, "HMIDataSetTopology").GetValue(pipe);
+			}
+
+			public void Dispose()
+			{
+				Source.Close();
+				if (File.Exists(m_fileName))
+					File.Delete(m_fileName);
+			}
+		}
+
+		[Fact]
+		public void JunctionCommand_LeftClickOnTheMap_LaysOutAJunctionAtTheClickedMapPoint()
+		{
+			using (WaterProject model = new WaterProject())
+			{
+				JunctionCommand tool = new JunctionCommand();
+				tool.OnCreate(new ArcMap());
+
+				tool.OnMouseDown(1, 0, 100, 900);
+
+				int junction = (int)Assert.Single(model.DataSet.DomainElementManager(Junction).ElementIDs());
+				Assert.Equal(new GeometryPoint(100, 100), model.Location(junction));
+			}
+		}
+
+		[Fact]
+		public void PipeCommand_TwoClicksThenEscape_LaysOutAPipeBetweenTwoNewJunctions()
+		{
+			using (WaterProject model = new WaterProject())
+			{
+				PipeCommand tool = new PipeCommand();
+				tool.OnCreate(new ArcMap());
+
+				tool.OnMouseDown(1, 0, 0, 1000);
+				tool.OnMouseDown(1, 0, 300, 1000);
+				tool.OnKeyDown((int)System.Windows.Forms.Keys.Escape, 0);
+				// After Escape the next click starts a new sketch: a lone junction, no second pipe.
+				tool.OnMouseDown(1, 0, 0, 500);
+
+				int pipe = (int)Assert.Single(model.DataSet.DomainElementManager(Pipe).ElementIDs());
+				Assert.Equal(3, model.DataSet.DomainElementManager(Junction).Count);
+				Assert.Equal(new GeometryPoint(0, 0), model.Location(model.Topology(pipe, "HMITopologyStartNodeID")));
+				Assert.Equal(new GeometryPoint(300, 0), model.Location(model.Topology(pipe, "HMITopologyStopNodeID")));
+			}
+		}
+	}
+}
