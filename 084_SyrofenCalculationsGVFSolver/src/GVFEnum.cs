@@ -180,7 +180,10 @@ namespace Syrofen.Calculations.GVFSolver
 		DischargeBased,
 		PopulationBased,
 		// The user-defined unit load 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
-		UserDefined = 97001
+		UserDefined = 97001,
+		// The land-use kinds of unit load the sewer sub-network coordinator (098) sums into a pressure node's population
+		// (another version's); they sort loads by use, not by basis as the members above, so none is plainly the same; numbered away.
+		INSTITUTIONAL = 98101, RESIDENTIAL = 98102, COMMERCIAL = 98103
 	}
 
 	public enum SewerExtremFlowMethodType	

@@ -49,6 +49,12 @@ namespace Syrofen.Calculations.Pressure.ResultsReader
 		/// <summary>
 		/// Zero means no bit set; HasFlag(None) is always true, so test against None with ==.
 		/// </summary>
-		None										= 0x00000000
+		None										= 0x00000000,
+
+		/// <summary>
+		/// The time step status the sewer engine's GVF pressure options broker (098) reads as an error (another
+		/// version's); no flag above is plainly it. Numbered away; it is compared with ==, not as a bit.
+		/// </summary>
+		ConvergenceError							= 98101
 	}
 }

@@ -51,7 +51,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
 		{
 			GVFPressureCalculationType gvfPressureCalcType = GetCalculationType();
 
-			if (gvfPressureCalcType != GVFPressureCalculationType.GVFPressureCalculationEngine)
+			// Catchments are computed only by the run with hydrology (GVFAndHH); any other run reports them.
+			if (gvfPressureCalcType != GVFPressureCalculationType.GVFAndHH)
 			{
 				ValidateElementType(dataSet, scenarioId, CatchmentElementType, userNotificationList);
 			}

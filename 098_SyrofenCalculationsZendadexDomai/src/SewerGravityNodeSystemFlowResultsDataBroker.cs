@@ -37,11 +37,11 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 {
                     return SumUpstreamInfiltrationResultsFromOutfallBoundaryElement(elementID, scenarioID, outputReader, fieldTypeName);
                 }
-                if (domainElementTypeID == (int)StormSewerDomainElementType.Headwall)
+                if (domainElementTypeID == (int)DomainElementType.Headwall)
                 {
                     // HeadwallBoundaryType is read from the derived result field and decides which
                     // kind of output element holds the headwall's result.
-                    IField headWallBoundaryTypeField = this.StormSewerResultDataConnection.DomainDataSet.DomainElementManager((int)StormSewerDomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
+                    IField headWallBoundaryTypeField = this.StormSewerResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");
                     HeadwallNetworkBoundaryType boundaryType = (HeadwallNetworkBoundaryType)headWallBoundaryTypeField.GetValue(elementID);
                     switch (boundaryType)
                     {
@@ -52,7 +52,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             return outputReader.GetDoubleResult(0, ElementResultType.Boundary, elementID, fieldTypeName);
                         case HeadwallNetworkBoundaryType.Pond:
                             {
-                                object pondIDObject = this.StormSewerResultDataConnection.DomainDataSet.DomainElementManager((int)StormSewerDomainElementType.Headwall).DomainElementField("Physical_UpstreamPondID", "Physical").GetValue(elementID);
+                                object pondIDObject = this.StormSewerResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.Headwall).DomainElementField("Physical_UpstreamPondID", "Physical").GetValue(elementID);
                                 int pondID = 0;
                                 // The pond ID counts only if the field holds a boxed int; null or
                                 // any other type leaves it at 0, and then the result is NaN.

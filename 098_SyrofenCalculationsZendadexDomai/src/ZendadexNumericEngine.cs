@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Syrofen.Calculations.Zendadex.OutputReader;
+using Syrofen.Calculations.Zendadex.Validation;
 using Syrofen.Calculations.GVFSolver;
 using Syrofen.Calculations.Pressure.Domain;
 using Syrofen.Calculations.Pressure.NumericalEngine;
@@ -339,7 +340,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                   GVFNetwork gvfnetwork = new GVFNetwork();
                   gvfnetwork.PressureSewerNodeList = pressureSewerNodes;
                   gvfnetwork.IsSewerCAD = true;
-                  gvfnetwork.SetNetwork(inOneFormOrAnotherFlows, Conduits, null, null, GeneralNodes_nodes, Boundaries, outfloww, null, gvfOptions, string.Empty);
+                  gvfnetwork.SetNetwork(Conduits, GeneralNodes_nodes, null, null, Boundaries, inOneFormOrAnotherFlows, outfloww, null, gvfOptions, string.Empty);
                   ZendadexSubNetworkCoordinator subNetworkCoordinator = new ZendadexSubNetworkCoordinator(activeScenario, DomainDataSet, gvfnetwork, subNetworks, this, m_licenseProvider);
                   subNetworkCoordinator.AddPressureElementLoads(pumpedSubNetwork, (IPressureEngineNodes)pressureEngine);
                   engineInput.DisposeCaches();
@@ -916,7 +917,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                gvfnetwork.IsSewerCAD = true;
                gvfnetwork.CulvertCalculator = new Calculations.HandH.Calculations.Hydraulics.OutletStructures.GVFCulvertCalculator(DomainDataSet, License);
                gvfnetwork.PressureSewerNodeList = pressureSewerNodes;
-               gvfnetwork.SetNetwork(inOneFormOrAnotherFlows, Conduits, null, null, GeneralNodes_nodes, Boundaries, outfloww, null, gvfOptions, string.Empty);
+               gvfnetwork.SetNetwork(Conduits, GeneralNodes_nodes, null, null, Boundaries, inOneFormOrAnotherFlows, outfloww, null, gvfOptions, string.Empty);
 
                GVFNetworkParser networkParser = gvfnetwork.GVFNetworkParser;
                DWParser network = networkParser.DWNetworkParser;
@@ -1182,11 +1183,12 @@ namespace Syrofen.Calculations.Zendadex.Domain
                }
 
                // This must run before SetNetwork, so that the pumped flow flags are on the nodes
-               // when the network is built.
+               // when the network is built. SetNetwork takes the pipes, nodes, inlets, catchments,
+               // outfalls and diversions in that order (the structures go in the diversions' place).
                SetSewerNodeHasPumpedFlowProperty(m_subNetworks, sewerNodes);
                gvfOutputFileName = GravityResultDataConnectionBase.ResultFileName(DomainDataSet, engineInput.ActiveScenario);
                gvfNetwork.PressureSewerNodeList = pressureSewerNodes;
-               gvfNetwork.SetNetwork(inOneFormOrAnotherFlows, conduits, null, null, generalNodes, boundaries, sewerNodes, null, gvfOptions, gvfOutputFileName);
+               gvfNetwork.SetNetwork(conduits, generalNodes, null, null, boundaries, inOneFormOrAnotherFlows, sewerNodes, null, gvfOptions, gvfOutputFileName);
 
                // The network ground points are reversed for conduits whose start and stop are
                // reversed. The flag lets the finally block undo this.
@@ -1272,7 +1274,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                   gvfNetwork.ClearNodeElementUpstreamPipeAndNodeList();
                }
 
-               if (gvfNetwork.CalcOption.SewerRunMode == SewerRunMode.Analysis)
+               if (gvfNetwork.CalcOption.RunMode == RunMode.Analysis)
                {
                   gvfNetwork.Designer.ValidateAnalysisResults();
                }
@@ -2111,7 +2113,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          {
             if (m_labelField == null)
             {
-               m_labelField = DomainDataSet.FieldManager.ModelingElementField("Label", (int)ModelingElementType.AppItem, 0);
+               m_labelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 0);
             }
             return m_labelField;
          }

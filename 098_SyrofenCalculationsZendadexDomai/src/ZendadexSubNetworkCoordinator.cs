@@ -416,7 +416,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                 // DistributeLoadToGravityReceivingNodes can pass it on by share.
                                 pressureSubNetwork.KnownFlow += inflowInCfs;
 
-                                double stFlowInGpm = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.EnumFlowTypedSewer)
+                                double stFlowInGpm = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.GPM)
                                     .ConvertFrom(inflowInCfs, Unit.CFS);
                                 SaveInflowToWetWellToMap(nodeId, stFlowInGpm);
                                 AddPumpedFlowToWetWellAndPassUnitLoadDryWetWeatherKnownFlowToSubNetwork(boundary, pressureSubNetwork, pressureEngine);
@@ -431,7 +431,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                 double systemInfiltrationInCfs = boundary.System[(int)GVFFlowIndices.ST_SYS_INFIL];
                                 double additionalInfiltrationInCfs = boundary.System[(int)GVFFlowIndices.ST_ADDINFIL];
                                 double hgslFlowInCfs = dwFlowInCfs + wwFlowInCfs + systemInfiltrationInCfs + additionalInfiltrationInCfs;
-                                double hgslFlowInGpm = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.EnumFlowTypedSewer)
+                                double hgslFlowInGpm = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.GPM)
                                     .ConvertFrom(hgslFlowInCfs, Unit.CFS);
 
                                 SaveInflowToWetWellToMap(nodeId, hgslFlowInGpm);
@@ -450,7 +450,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                 double inflowToWetWell = CalculateInflowToWetWellAtTimeStep(currentTime, boundary); 
                                 inflowToWetWell += boundary.EPSFixedFlow;
                                 inflowToWetWell += pressureSewerNode.KnownFlow;
-                                double inflowInGpm = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.EnumFlowTypedSewer)
+                                double inflowInGpm = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.GPM)
                                     .ConvertFrom(inflowToWetWell, Unit.CFS);
                                 double prevBaseDemand = pressureEngine.BaseDemand(pressureNodeIndex);
                                 pressureEngine.InsertFixedDemand(pressureNodeIndex, -inflowInGpm, true);
@@ -517,7 +517,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 int pressureNodeIndex = pressureEngine.GetNodeIndex(nodeId.ToString(
                     System.Globalization.CultureInfo.InvariantCulture));
 
-                double inflowImGpm = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.EnumFlowTypedSewer)
+                double inflowImGpm = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.GPM)
                     .ConvertFrom(boundary.System[(int)GVFFlowIndices.ST_PUMPED], Unit.CFS);
                 SaveInflowToWetWellToMap(nodeId, inflowImGpm);
                 pressureEngine.InsertFixedDemand(pressureNodeIndex, -inflowImGpm, false);
@@ -681,7 +681,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
                     int pressureNodeIndex = pressureEngine.GetNodeIndex(nodeId.ToString(
                         System.Globalization.CultureInfo.InvariantCulture));
-                    double nodeFlowInGpm = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.EnumFlowTypedSewer)
+                    double nodeFlowInGpm = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.GPM)
                         .ConvertFrom(nodeFlow, Unit.CFS);
                     // Only wet wells add their demand to the total inflow map that is used by the
                     // balancing loop.
@@ -1651,7 +1651,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     int pipeId = (int)incomingPressurePipeIds[i];
                     int linkIndex = pressureEngine.GetLinkIndex(pipeId.ToString(
                         System.Globalization.CultureInfo.InvariantCulture));
-                    double pipeInflow = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.EnumFlowTyped).
+                    double pipeInflow = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.GPM).
                         ConvertFrom(pressureEngine.Flow(linkIndex), Unit.GPM);
                     // Only flow toward the node counts. A negative value in an incoming pipe is
                     // flow away from the node and is skipped.
@@ -1666,7 +1666,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     int pipeId = (int)outgoingPressurePipeIds[i];
                     int linkIndex = pressureEngine.GetLinkIndex(pipeId.ToString(
                         System.Globalization.CultureInfo.InvariantCulture));
-                    double pipeFlow = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.EnumFlowTyped).ConvertFrom(
+                    double pipeFlow = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.GPM).ConvertFrom(
                         pressureEngine.Flow(linkIndex), Unit.GPM);
 
                     //for backward flow value will be nagative
@@ -1906,7 +1906,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
 			        int nVspType = (int) vspTypeMap[nPumpID];		
         			
-			        if (nVspType == (int)VariableSpeedPumpType.Duty)
+			        // A duty pump is one of fixed head type: its control node and suction side are the FixedHeadType fields read above.
+			        if (nVspType == (int)Syrofen.Calculations.Pressure.VSPType.FixedHead)
 			        {
 				        // this is duty pump, check if it is suction side pump
 				        bool bIsSuctionSideVspDuty = (bool) isSuctionSideVspMap[nPumpID];
@@ -1921,7 +1922,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 					        {
 						        int nControlNodeID = (int) nControlNodeIdRawValue;
 						        if( m_domainDataSet.DomainElementTypeID(nControlNodeID) == 
-							        (int) EngineCompositeLink.MODELING_ELEMENT_TYPES.WetWell )
+							        (int) DomainElementType.WetWellElementManager )
 						        {
                                     // Several pumps may share one control wet well. Each wet well
                                     // is added once.
@@ -1951,7 +1952,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 			        {
 				        int nControlNodeID = (int) nControlNodeIdRawValue;
 				        if( m_domainDataSet.DomainElementTypeID(nControlNodeID) == 
-					        (int) EngineCompositeLink.MODELING_ELEMENT_TYPES.WetWell && 
+					        (int) DomainElementType.WetWellElementManager && 
 					        !m_vspSuctionSideWetWellMap.Contains(nControlNodeID))
 				        {
 					        // save to WetWell duty pump map
@@ -2409,7 +2410,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 if (m_wetWellIdMaxElevationMap == null)
                 {
                     m_wetWellIdMaxElevationMap = GetWWValues("Physical_TankMaximumElevation",
-                                                             UnitConversionManager.UnitIndex.EnumSewerPipeElevationTyped);
+                                                             UnitConversionManager.UnitIndex.Feet);
                 }
                 return m_wetWellIdMaxElevationMap;
             }
@@ -2421,7 +2422,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             {
                 if (m_wwMaxLevelMap == null)
                 {
-                    m_wwMaxLevelMap = GetWWValues("Physical_TankMaximumLevel", UnitConversionManager.UnitIndex.EnumSewerPipeElevationTyped);
+                    m_wwMaxLevelMap = GetWWValues("Physical_TankMaximumLevel", UnitConversionManager.UnitIndex.Feet);
                 }
                 return m_wwMaxLevelMap;
             }
@@ -2433,7 +2434,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             {
                 if (m_wwBaseElevationMap == null)
                 {
-                    m_wwBaseElevationMap = GetWWValues("Physical_TankBaseElevation", UnitConversionManager.UnitIndex.EnumSewerPipeElevationTyped);
+                    m_wwBaseElevationMap = GetWWValues("Physical_TankBaseElevation", UnitConversionManager.UnitIndex.Feet);
                 }
                 return m_wwBaseElevationMap;
             }

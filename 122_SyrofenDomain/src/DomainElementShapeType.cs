@@ -551,7 +551,10 @@ namespace Syrofen.Domain
         COMDERIVEDNODE = 77049,
         // Element types 108's SWMM result brokers test for (another version) that no data set here has: external
         // infiltration, hybrid structures, outlet boundary conditions and reservoirs; numbered away from the others.
-        ExternalInfiltration = -108001, HybridStructure = -108002, BoundaryConditionOutlet = -108003, Reservoir = -108004
+        ExternalInfiltration = -108001, HybridStructure = -108002, BoundaryConditionOutlet = -108003, Reservoir = -108004,
+        // The element type the sewer engine (098) gives its notices about the network input as a whole (another
+        // version's); no member above is plainly it, numbered away.
+        NetworkInputData = -98101
     }
 
 

@@ -73,5 +73,7 @@ public enum BoundaryConditionTypeEnum
         // The boundary a diversion's downstream outfall is expected to have (103's conduit reader warns otherwise); no member above is plainly it, numbered away.
         RendatiaEls = 103001,
         // The storage-based outfall 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
-        StorageBasedOutfall = 97001
+        StorageBasedOutfall = 97001,
+        // The fixed boundary whose outfalls the sewer engine (098) checks for more than one conduit (another version's); none plainly the same as a member above, numbered away.
+        Fixed = 98101
 }

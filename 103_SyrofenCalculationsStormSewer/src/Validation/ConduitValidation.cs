@@ -213,6 +213,26 @@ namespace Syrofen.Calculations.StormSewer.Validation
 		}
 
 		/// <summary>
+		/// The flap gates of the active conduits, which the sewer engine's solvers do not model (written for the build
+		/// from its callers, 098's GVF pressure options broker and 101's engine, among their checks of unsupported
+		/// elements): each active conduit with a flap gate gets the warning that its flap gate is not supported.
+		/// </summary>
+		public static void ValidateFlapgate(IDomainDataSet domainDataSet, int scenarioId, IList userNotifications)
+		{
+			IDomainElementManager conduitManager = domainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
+			Syrofen.Support.Support.IField activeField = conduitManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
+			Syrofen.Support.Support.IField hasFlapGateField = conduitManager.DomainElementField("Physical_HasFlapGate", "Physical");
+			foreach (int conduitId in conduitManager.ElementIDs())
+			{
+				if (true.Equals(activeField.GetValue(conduitId)) && true.Equals(hasFlapGateField.GetValue(conduitId)))
+				{
+					userNotifications.Add(new CalculationUserNotification((int)DomainElementType.ConduitElementManager, NotificationLevel.Warning,
+						MessageKeys.STMFlapgateNotSupported.ToString(), "PreCalculationSource", conduitId, string.Empty, scenarioId));
+				}
+			}
+		}
+
+		/// <summary>
 		/// Shapes the designer can size from a design catalog.
 		/// </summary>
 		protected virtual bool IsDesignablePipeShape(ConduitShapeEnum shape)

@@ -1,0 +1,11 @@
+namespace Syrofen.Calculations.Zendadex.Domain
+{
+   /// <summary>
+   /// The kind the sub-network coordinator gives its notices about the pressure engine's results (written for the
+   /// build from its only caller, which names no value); numbered away from the element types the other notices carry.
+   /// </summary>
+   public enum NotificationType
+   {
+      DistributionEngine = 98101
+   }
+}
