@@ -314,7 +314,9 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		{
 			get
 			{
-				int result = Implementation().Version;
+				// The engine's version is the native library's, whichever back end asks: before any Open
+				// (the sewer engine reads it when it is made, to warm the engine) a back end is made to ask it.
+				int result = (Implementation() ?? new InputFileEngineAdapterImpl()).Version;
 				return result;
 			}
 		}

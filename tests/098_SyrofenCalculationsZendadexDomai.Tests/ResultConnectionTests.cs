@@ -1,0 +1,92 @@
+using System;
+using System.IO;
+using Syrofen.Calculations.StormSewer.Domain;
+using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects;
+using Syrofen.Domain.StormSewer;
+using Syrofen.Domain.StormSewer.Library;
+using Syrofen.Domain.StormSewer.Library.DataLoaders;
+using Xunit;
+
+namespace Syrofen.Calculations.Zendadex.Domain.Tests
+{
+    /// <summary>
+    /// The sewer engine's result connection (ZendadexResultDataConnection) over a made sewer result:
+    /// opened for a scenario of a storm-sewer model whose steady-state sewer result file holds one
+    /// conduit, one manhole and one outfall, it hands out its own brokers by record type name and
+    /// reads the outfall's grade through them. (A compute through ZendadexNumericEngine stops in
+    /// 097's loader: 139's schema holds none of the sewer engine's fields.)
+    /// </summary>
+    public class ResultConnectionTests : IDisposable
+    {
+        private const int Magic = 0x5346;
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "098c-" + Guid.NewGuid().ToString("N"));
+        private StormSewerDataSource source;
+
+        public void Dispose()
+        {
+            if (source != null && source.IsOpen())
+                source.Close();
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
+        }
+
+        private static void Block(BinaryWriter writer, int count, int slot, float value)
+        {
+            for (int i = 0; i < count; i++)
+                writer.Write(i == slot ? value : 0f);
+        }
+
+        [Fact]
+        public void TheConnectionReadsAnOutfallsGradeThroughItsOwnBroker()
+        {
+            Directory.CreateDirectory(folder);
+            source = new StormSewerDataSource();
+            source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(folder, "model098c.sqlite"));
+            source.Create();
+            source.Open();
+            source.BeginSchemaEdit();
+            source.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName);
+            source.EndSchemaEdit();
+            IDomainDataSet dataSet = source.StormSewerDomainDataSet;
+            // 139's storm-sewer schema has no sewer engine type: it is added, and made the scenario's active sub-engine.
+            source.BeginSchemaEdit();
+            DomainDataSetTypeSchema.AddTypes(dataSet.DomainDataSetType(), typeof(ResultConnectionTests).Assembly, "ConnectionSchema.txt", null);
+            source.EndSchemaEdit();
+            int conduit = dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).Add();
+            int manhole = dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).Add();
+            int outfall = dataSet.DomainElementManager((int)DomainElementType.OutfallElementManager).Add();
+            int scenario = dataSet.ScenarioManager.ActiveScenarioID;
+
+            string path = GravityResultDataConnectionBase.ResultFileName(dataSet, scenario);
+            using (BinaryWriter w = new BinaryWriter(File.Create(path)))
+            {
+                foreach (int value in new[] { Magic, 1004, 0, 1, 1, 1, 0, 0, conduit, manhole, outfall })
+                    w.Write(value);
+                long dynamic = w.BaseStream.Position;
+                w.Write(0f);
+                Block(w, 64, -1, 0f);      // node
+                Block(w, 30, 1, 98.5f);    // outfall: hydraulic grade
+                Block(w, 73, -1, 0f);      // conduit
+                long statisticsOffset = w.BaseStream.Position;
+                w.Write(5);
+                w.Write(0);
+                w.Write(dynamic);
+                w.Write(statisticsOffset);
+                w.Write(0L);
+                w.Write(Magic);
+            }
+
+            dataSet.SetActiveEngineForScenario(scenario, "GVFPressureEngine");
+
+            IResultDataConnection connection = dataSet.NumericalEngine("GVFPressureEngine").ResultDataConnection;
+            Assert.IsType<ZendadexResultDataConnection>(connection);
+            connection.Open(scenario);
+
+            IResultRecordDataBroker broker = connection.ResultRecordDataBroker("NodeStatisticsResults");
+            Assert.IsType<SewerNodeStatsResultsDataBroker>(broker);
+            Assert.Equal(98.5, (double)broker.GetValue(outfall, scenario, "NodeStatisticsResults_MaximumRendatia", 0), 6);
+            connection.Close(scenario);
+        }
+    }
+}
