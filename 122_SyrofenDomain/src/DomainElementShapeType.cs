@@ -557,7 +557,10 @@ namespace Syrofen.Domain
         DropInlet = -90003, GravityStormlessInlet = -90004, Inlet_Basket = -90005, CatchmentJunction = -90006,
         // The structured air valve that 217's batch morph tool keeps out of its targets and scope beside the air valve
         // element manager; no water data set here has it; numbered away.
-        AirValveStructured = -21781
+        AirValveStructured = -21781,
+        // The element type the sewer engine (098) gives its notices about the network input as a whole (another
+        // version's); no member above is plainly it, numbered away.
+        NetworkInputData = -98101
     }
 
 
