@@ -187,9 +187,10 @@ namespace DAO
 		}
 
 		/// <summary>
-		/// Marks the auto-numbered fields, which mdb-schema doesn't tell: the flag 0x04 of each field
-		/// in the table's definition, read from the file (the definition's pages in a row, each
-		/// next one after its 8-byte head), found through the catalog's Id of the table.
+		/// Marks the auto-numbered fields and names the primary keys, which mdb-schema doesn't tell:
+		/// the flag 0x04 of each field and the primary key's own name in the table's definition, read
+		/// from the file (the definition's pages in a row, each next one after its 8-byte head), found
+		/// through the catalog's Id of the table.
 		/// </summary>
 		internal static void MarkCounters(string file, Dictionary<string, TableSchema> tables)
 		{
@@ -222,6 +223,20 @@ namespace DAO
 					int number = BitConverter.ToInt16(definition, start + 25 * c + 5);
 					if ((tdef[start + 25 * c + 15] & 0x04) != 0 && number < table.Columns.Count)
 						table.Columns[number].Counter = true;
+				}
+				// past the fields' names and the real indexes, the logical indexes (type 1: the
+				// primary key) and their names: mdb-schema calls every primary key <table>_pkey
+				int logical = BitConverter.ToInt32(definition, 47), pos = start + 25 * count, primary = -1;
+				for (int c = 0; c < count && pos + 2 <= definition.Length; c++) pos += 2 + BitConverter.ToUInt16(definition, pos);
+				pos += 52 * realIndexes;
+				for (int x = 0; x < logical && pos + 28 * x + 28 <= definition.Length; x++) if (definition[pos + 28 * x + 23] == 1) primary = x;
+				pos += 28 * logical;
+				for (int x = 0; x < logical && pos + 2 <= definition.Length; x++)
+				{
+					int length = BitConverter.ToUInt16(definition, pos);
+					if (x == primary && pos + 2 + length <= definition.Length)
+						foreach (IndexSchema index in table.Indexes) if (index.Primary) index.Name = Encoding.Unicode.GetString(definition, pos + 2, length);
+					pos += 2 + length;
 				}
 			}
 		}

@@ -60,6 +60,15 @@ namespace Syrofen.Domain.DataObjects.Dao
                      tableName = "HMISelectionSet";
                      tableAttributeName = attributeName;
                      break;
+                  // the tables that AddEnumeratedMemberFieldTypeImpl adds these types' columns to
+                  case Syrofen.Domain.ModelingElementType.Scenario:
+                     tableName = "HMIScenario";
+                     tableAttributeName = attributeName;
+                     break;
+                  case Syrofen.Domain.ModelingElementType.EmbeddedStickyObject:
+                     tableName = "HMIEmbeddedStickyObject";
+                     tableAttributeName = attributeName;
+                     break;
                   default:
                      // Other modeling element types have no table mapping here and throw.
                      throw new System.IndexOutOfRangeException();
@@ -227,7 +236,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
          //Selection Set Element IDs is stored differently from the pure Selection Set Element IDs collection for graphical selection sets
          //So the collection is not shown by default, so always show it.
-         if (type == Syrofen.Domain.ModelingElementType.SelectionSet ||
+         if (type == Syrofen.Domain.ModelingElementType.Scenario ||
             (type == Syrofen.Domain.ModelingElementType.SelectionSet && elementTypeID != 0))
             {
             ids.Add(this.MetaDataCache.ModelingElementFieldType.FindByModelingElementTypeElementTypeIDName(Syrofen.Domain.ModelingElementType.SelectionSet.ToString(), 0, "SelectionSetElementIDs").FieldTypeID);

@@ -197,12 +197,13 @@ namespace Syrofen.Domain.DaoInterop
 		}
 
 		/// <summary>
-		/// Finds the record whose current index key equals the keys; NoMatch tells whether one was found.
+		/// Finds the record whose current index key equals the keys (the table's primary key unless
+		/// an index was set, whatever its name); NoMatch tells whether one was found.
 		/// </summary>
 		public unsafe void Seek(params object[] keys)
 		{
-			if (string.IsNullOrEmpty(Index))
-				Index = "PrimaryKey";
+			for (short i = 0; string.IsNullOrEmpty(Index) && i < IndexCount; i++)
+				if (get_Indexes(i).Primary) Index = get_Indexes(i).Name;
 			Module1.OnDaoRecordset(pRecordset, r => { ((DAO.Recordset*)r)->Seek("=", keys); return 0; });
 		}
 

@@ -135,6 +135,11 @@ namespace Syrofen.Domain.DaoInterop
 			get { unsafe { return Module1.Index(pIndex)->Name; } }
 		}
 
+		public bool Primary
+		{
+			get { unsafe { return Module1.Index(pIndex)->Primary != 0; } }
+		}
+
 		public string[] GetFieldNames()
 		{
 			unsafe
