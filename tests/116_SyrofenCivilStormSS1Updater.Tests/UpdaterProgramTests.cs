@@ -1,6 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects.Dynamic;
+using Syrofen.Support.Support;
 using Xunit;
 
 namespace Syrofen.CivilStormSS1Updater.Tests
@@ -36,6 +39,49 @@ namespace Syrofen.CivilStormSS1Updater.Tests
                 Assert.True(process.WaitForExit(60000));
                 // The exit code is the low byte of the code that Main returns.
                 return (sbyte)process.ExitCode;
+            }
+        }
+
+        private static GarvivikDataSource NewSource(string file)
+        {
+            GarvivikDataSource source = new GarvivikDataSource();
+            source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Jet4pt0);
+            source.SetConnectionProperty(ConnectionProperty.FileName, file);
+            return source;
+        }
+
+        [Fact]
+        public void ModelMadeOnJetIsOpenedAndUpdatedAndKeepsItsConduit()
+        {
+            // A storm model in a Jet file, made by the product's data source, with a conduit.
+            string model = Path.Combine(folder, "Storm.mdb");
+            GarvivikDataSource source = NewSource(model);
+            source.Create();
+            source.Open();
+            source.BeginSchemaEdit();
+            source.AddDomainDataSetType(source.ExpectedDomainDataSetTypeName);
+            source.EndSchemaEdit();
+            IDomainElementManager conduits = source.DynamicDomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
+            int conduit = conduits.Add();
+            ((IEditField)conduits.DomainElementField("ConduitRise", "Physical")).SetValue(conduit, 0.9);
+            source.Close();
+
+            // The update shows its progress window: the test runs under Xvfb (DISPLAY).
+            Assert.Equal(0, Run(Path.GetDirectoryName(program), model));
+
+            // Reopened against the schema that the program updates to.
+            GarvivikDataSource updated = NewSource(model);
+            updated.ExpectedSchemaVersionFileName = Path.Combine(Path.GetDirectoryName(program), "Syrofen.Domain.SchemaVersion_SS1.bin");
+            updated.Open();
+            try
+            {
+                conduits = updated.DynamicDomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
+                Assert.Equal(conduit, Assert.Single(conduits.ElementIDs()));
+                Assert.Equal(0.9, (double)conduits.DomainElementField("ConduitRise", "Physical").GetValue(conduit), 6);
+            }
+            finally
+            {
+                updated.Close();
             }
         }
 
