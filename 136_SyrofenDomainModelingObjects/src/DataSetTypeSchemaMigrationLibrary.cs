@@ -2190,7 +2190,9 @@ namespace Syrofen.Domain.ModelingObjects
                     UpdateCollectionFieldType(domainDataSetType, fieldType, fieldTypeRow, fieldTypeRowTableName, isSubSchema);
                 }
 
-                if (fieldType.FieldDataType() == FieldDataType.Referenced)
+                // The element pointers (topology start and stop, a sticky object's element) are
+                // stored as Referenced fields that name no referenced element type.
+                if (fieldType.FieldDataType() == FieldDataType.Referenced && fieldTypeRow.ReferencedElementType != string.Empty)
                 {
                     IElementType elementType = null;
                     ReferencedElementType builtInType = (ReferencedElementType)Enum.Parse(typeof(ReferencedElementType), fieldTypeRow.ReferencedElementType);

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using Syrofen.Domain;
+using Syrofen.Domain.DaoInterop;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Support.Support;
 using Xunit;
@@ -50,26 +51,61 @@ namespace Syrofen.CivilStormSS1Updater.Tests
             return source;
         }
 
-        [Fact]
-        public void ModelMadeOnJetIsOpenedAndUpdatedAndKeepsItsConduit()
+        /// <summary>
+        /// The version stored at the head of the data set type's schema (four Int32s).
+        /// </summary>
+        private static Version StoredVersion(string file, int? revision)
         {
-            // A storm model in a Jet file, made by the product's data source, with a conduit.
+            using (DaoDatabase database = new DaoDatabase())
+            {
+                database.OpenDatabase(file, false, false);
+                using (DaoRecordset schema = database.OpenTable("HMIDomainDataSetTypeSchema"))
+                {
+                    schema.MoveFirst();
+                    byte[] bytes = (byte[])schema.GetFieldValue("SchemaInfo");
+                    if (revision.HasValue)
+                    {
+                        BitConverter.GetBytes(revision.Value).CopyTo(bytes, 12);
+                        schema.Edit();
+                        schema.SetFieldValue("SchemaInfo", bytes);
+                        schema.Update();
+                    }
+                    return new Version(BitConverter.ToInt32(bytes, 0), BitConverter.ToInt32(bytes, 4), BitConverter.ToInt32(bytes, 8), BitConverter.ToInt32(bytes, 12));
+                }
+            }
+        }
+
+        [Fact]
+        public void OlderModelOnJetIsUpdatedToTheProgramsSchemaAndKeepsItsConduit()
+        {
+            // A storm model in a Jet file, made by the product's data source with its types
+            // standard ones (as a schema file is loaded), with a conduit; then marked as written by
+            // an older release of the schema (2.4.0.80).
             string model = Path.Combine(folder, "Storm.mdb");
             GarvivikDataSource source = NewSource(model);
             source.Create();
             source.Open();
             source.BeginSchemaEdit();
-            source.AddDomainDataSetType(source.ExpectedDomainDataSetTypeName);
+            StandardElementTypePermission.Assert();
+            try
+            {
+                source.AddDomainDataSetType(source.ExpectedDomainDataSetTypeName);
+            }
+            finally
+            {
+                StandardElementTypePermission.RevertAssert();
+            }
             source.EndSchemaEdit();
             IDomainElementManager conduits = source.DynamicDomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
             int conduit = conduits.Add();
             ((IEditField)conduits.DomainElementField("ConduitRise", "Physical")).SetValue(conduit, 0.9);
             source.Close();
+            Assert.Equal(new Version(2, 4, 0, 80), StoredVersion(model, 80));
 
             // The update shows its progress window: the test runs under Xvfb (DISPLAY).
             Assert.Equal(0, Run(Path.GetDirectoryName(program), model));
 
-            // Reopened against the schema that the program updates to.
+            Assert.Equal(new Version(2, 4, 0, 90), StoredVersion(model, null));
             GarvivikDataSource updated = NewSource(model);
             updated.ExpectedSchemaVersionFileName = Path.Combine(Path.GetDirectoryName(program), "Syrofen.Domain.SchemaVersion_SS1.bin");
             updated.Open();

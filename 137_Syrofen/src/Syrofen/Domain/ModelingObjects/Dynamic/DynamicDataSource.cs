@@ -862,12 +862,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 
     /// <summary>
     /// Pump stations are data, not schema. Schema editing is closed while they are created and
-    /// reopened afterwards, because the caller expects it to still be open.
+    /// reopened afterwards, because the caller expects it to still be open. Only a product whose
+    /// update path converts pumps (the storm and sewer product's) has a pump update.
     /// </summary>
     protected override void AfterUpdateDataSetTypeSchema(SchemaVersion expectedSchema)
     {
       base.AfterUpdateDataSetTypeSchema(expectedSchema);
-      if (PumpUpdate.HasBeenRun)
+      if (PumpUpdate != null && PumpUpdate.HasBeenRun)
       {
         EndSchemaEdit();
         PumpUpdate.CreatePumpStations(DynamicDomainDataSet);
