@@ -97,6 +97,22 @@ namespace Syrofen.Calculations.Zendadex.Domain
          m_licenseProvider = licenseProvider;
          m_license = licenseProvider.GetActiveLicense();
       }
+      private string m_licenseKey;
+      /// <summary>
+      /// Keeps the key; the run's licence check (LicenseLibrary.ValidateLicense) reads the License,
+      /// so a key alone enables nothing.
+      /// </summary>
+      public void SetLicenseKey(string licenseKey)
+      {
+         m_licenseKey = licenseKey;
+      }
+      /// <summary>
+      /// This engine always checks its licence.
+      /// </summary>
+      public bool IgnoreLicensing
+      {
+         get { return false; }
+      }
 
       public ZendadexNumericEngine(IDomainDataSet domainDataSet, string numericEngineTypeName)
          : base(domainDataSet, numericEngineTypeName)
@@ -537,7 +553,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
          INumericalEngineInput engineInput = null;
          ArrayList allValidationUserNotifications = new ArrayList();
-         EngineSummaryStatus summaryStatus = EngineSummaryStatus.SimulationSucceeded;
+         EngineSummaryStatus summaryStatus = EngineSummaryStatus.SummaryNoProblem;
 
          int numberOfUserNotificationsBeforeSimulation = 0;
          SimulationDurationLibrary.Reset();
@@ -609,11 +625,11 @@ namespace Syrofen.Calculations.Zendadex.Domain
                      // messages, are counted.
                      if (validationUserNotifications.Count > 0)
                      {
-                        summaryStatus = EngineSummaryStatus.SimulationWithWarnings;
+                        summaryStatus = EngineSummaryStatus.SummaryWarningsGenerated;
                      }
                      else
                      {
-                        summaryStatus = EngineSummaryStatus.SimulationSucceeded;
+                        summaryStatus = EngineSummaryStatus.SummaryNoProblem;
                      }
                      ((GravityResultDataConnectionBase)ResultDataConnection).RunValidateDiversionLinksFlowIntoHEC22Node(currentScenario.Id, allValidationUserNotifications);
                   }
@@ -635,7 +651,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         allValidationUserNotifications.AddRange(UserNotifications.Elements());
                      }
 
-                     summaryStatus = EngineSummaryStatus.SimulationFailed;
+                     summaryStatus = EngineSummaryStatus.SummaryErrorsGenerated;
                   }
                   else if (genericException is InvalidLengthException)
                   {
@@ -666,9 +682,9 @@ namespace Syrofen.Calculations.Zendadex.Domain
                // Only notifications added since the last scenario that got warnings are counted. A
                // scenario with no new messages therefore keeps whatever status it was given
                // earlier in this loop.
-               if ((summaryStatus != EngineSummaryStatus.SimulationFailed) && (allValidationUserNotifications.Count - numberOfUserNotificationsBeforeSimulation) > 0)
+               if ((summaryStatus != EngineSummaryStatus.SummaryErrorsGenerated) && (allValidationUserNotifications.Count - numberOfUserNotificationsBeforeSimulation) > 0)
                {
-                  summaryStatus = EngineSummaryStatus.SimulationWithWarnings;
+                  summaryStatus = EngineSummaryStatus.SummaryWarningsGenerated;
                   numberOfUserNotificationsBeforeSimulation = allValidationUserNotifications.Count;
                }
 
@@ -1329,7 +1345,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
       private void ValidateConnectivity(IDomainDataSet dataSet, int scenarioId, IList userNotificationList)
       {
          ValidatePumpOrVSPBConnectedLinks(DomainElementType.PumpElementManager, dataSet, scenarioId, userNotificationList);
-         ValidatePumpOrVSPBConnectedLinks(DomainElementType.VariableSpeedPumpBattery, dataSet, scenarioId, userNotificationList);
+         ValidatePumpOrVSPBConnectedLinks(DomainElementType.VariableSpeedPumpBatteryElementManager, dataSet, scenarioId, userNotificationList);
       }
 
       /// <summary>
@@ -1347,8 +1363,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
             if ((bool)pumpIsActiveBridgingField.GetValue(id))
             {
                //check link connectivity
-               HmIDCollection incomingLinkIds = dataSet.GetIncomingLinkIDsToNode(id);
-               HmIDCollection outcomingLinkIds = dataSet.GetOutcomingLinkIDsFromNode(id);
+               HmIDCollection incomingLinkIds = ((IDomainDataSetSearch)dataSet).GetIncomingLinkIDsToNode(id);
+               HmIDCollection outcomingLinkIds = ((IDomainDataSetSearch)dataSet).GetOutcomingLinkIDsFromNode(id);
                incomingLinkIds.AddRange(outcomingLinkIds);
 
                foreach (int linkId in incomingLinkIds)
@@ -1370,15 +1386,15 @@ namespace Syrofen.Calculations.Zendadex.Domain
       /// </summary>
       private void ValidateVSPBIgnoreOnOffElevation(IDomainDataSet dataSet, int scenarioId, IList userNotificationList)
       {
-         var ignoreOnOffElevationsField = dataSet.FieldManager.DomainElementField("Operational_IgnoreOnOffElevations", (int)UnitCategoryId.NoUnit, (int)DomainElementType.PumpElementManager);
-         var isVsfpField = dataSet.FieldManager.DomainElementField("Physical_IsVariableSpeedPump", (int)UnitCategoryId.YesNo, (int)DomainElementType.PumpElementManager);
+         var ignoreOnOffElevationsField = dataSet.FieldManager.DomainElementField("Operational_IgnoreOnOffElevations", (int)AlternativeType.OperationalAlternative, (int)DomainElementType.PumpElementManager);
+         var isVsfpField = dataSet.FieldManager.DomainElementField("Physical_IsVariableSpeedPump", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PumpElementManager);
          var pumpIds = dataSet.DomainElementManager((int)DomainElementType.PumpElementManager).ElementIDs();
 
          foreach (var id in pumpIds) 
          {
             if ((bool)isVsfpField.GetValue(id) && !(bool)ignoreOnOffElevationsField.GetValue(id))
             {
-               IUserNotification userNotification = new CalculationUserNotification((int)DomainElementType.VariableSpeedPumpBattery,
+               IUserNotification userNotification = new CalculationUserNotification((int)DomainElementType.VariableSpeedPumpBatteryElementManager,
                   NotificationLevel.Information,
                   MessageKeys.PumpIgnoreOnOffElevationValueChange.ToString(),
                   string.Empty,
@@ -1443,9 +1459,9 @@ namespace Syrofen.Calculations.Zendadex.Domain
          {
             int linkId = linkIds[j];
             int startNodeId = (int)domainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID",
-               (int)UnitCategoryId.Integer, (int)DomainElementType.BaseLinkElementManager).GetValue(linkId);
+               (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.BaseLinkElementManager).GetValue(linkId);
             int stopNodeId = (int)domainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID",
-               (int)UnitCategoryId.Integer, (int)DomainElementType.BaseLinkElementManager).GetValue(linkId);
+               (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.BaseLinkElementManager).GetValue(linkId);
 
             string upstreamElementInfoString = string.Empty;
             string downstreamElementInfoString = string.Empty;
@@ -1486,7 +1502,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                bool isActive = (bool)activeTopologyIsActiveField.GetValue(tapNode);
                if (isActive)
                {
-                  IUserNotification notification = new CalculationUserNotification((int)DomainElementType.TapNode, NotificationLevel.Error, MessageKeys.TapNodeReferencePressurePipe.ToString(),
+                  IUserNotification notification = new CalculationUserNotification((int)DomainElementType.TapNodeElementManager, NotificationLevel.Error, MessageKeys.TapNodeReferencePressurePipe.ToString(),
                      "HydraulicsValidationSource", tapNode);
                   userNotificationList.Add(notification);
                   throw new EngineFatalErrorException((IUserNotification[])((ArrayList)userNotificationList).ToArray(typeof(IUserNotification)));
@@ -1582,7 +1598,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          {
             int nodeId = (int)enumerator.Key;
 
-            if (DomainDataSet.DomainElementTypeID(nodeId) == (int)DomainElementType.ManholeNode)
+            if (DomainDataSet.DomainElementTypeID(nodeId) == (int)DomainElementType.ManholeElementManager)
             {
                ValidateOneNodeOverflow(nodeId, calculationType, outputReader, scenarioId, numOfHydraulicSteps, userNotificationList);
             }
@@ -1622,7 +1638,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          }
          else
          {
-            if (DomainDataSet.DomainElementTypeID(nodeId) == (int)DomainElementType.ManholeNode)
+            if (DomainDataSet.DomainElementTypeID(nodeId) == (int)DomainElementType.ManholeElementManager)
             {
                int overflowingResult = ((SewerGravityOutputReader)outputReader).GetInt32Result(0, ElementResultType.GravityNode, nodeId, "BasicOverflowingResults_IsOverflowing");
                if (overflowingResult == 1)
@@ -1719,7 +1735,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             //For the pressure pips connected to two manholes, just find one that meets the criteria.
             IField linkActivatedInCurrentScenario = pipeManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             FilterContextCollection contexts = new FilterContextCollection();
-            contexts.Add(linkActivatedInCurrentScenario, ComparisonOperator.Equal, true);
+            contexts.Add(linkActivatedInCurrentScenario, ComparisonOperator.EqualTo, true);
             HmIDCollection tempPressurePipeIds1 = null;
             HmIDCollection tempPressurePipeIds = null;
             try
@@ -1754,7 +1770,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                int manholeId;
                // The manhole is taken from the stop node first and from the start node only when
                // the stop node is not a manhole. Pipes with no manhole at either end are skipped.
-               if (dataSet.DomainElementTypeID(stopNodeId) == (int)DomainElementType.ManholeNode)
+               if (dataSet.DomainElementTypeID(stopNodeId) == (int)DomainElementType.ManholeElementManager)
                {
                   manholeId = stopNodeId;
                }
@@ -1767,7 +1783,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                      continue;
                   }
                   int startNodeId = (int)startNodes[id];
-                  if (dataSet.DomainElementTypeID(startNodeId) != (int)DomainElementType.ManholeNode)
+                  if (dataSet.DomainElementTypeID(startNodeId) != (int)DomainElementType.ManholeElementManager)
                   {
                      continue;
                   }
@@ -1811,7 +1827,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
       private double GetPressurePipeCrown(int pressurePipeId, int manholeId, int stopNodeId)
       {
          IField diameterField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("Physical_PipeDiameter",
-            (int)UnitCategoryId.UncappedLength, (int)DomainElementType.PressurePipeElementManager);
+            (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressurePipeElementManager);
          ((IUnitizedField)diameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
          double diameter = (double)diameterField.GetValue(pressurePipeId);
          // A manhole at the stop node uses the downstream settings. Otherwise the manhole is the
@@ -1819,7 +1835,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          if (manholeId == stopNodeId)
          {
             IField prefDownstreamField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("Physical_SetInvertToDownstream",
-         (int)UnitCategoryId.YesNo, (int)DomainElementType.PressurePipeElementManager);
+         (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressurePipeElementManager);
             if ((bool)prefDownstreamField.GetValue(pressurePipeId))
             {
                return diameter + GetManholeInvert(manholeId);
@@ -1827,7 +1843,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             else
             {
                IField downstreamElevationField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField(
-                  "Physical_DownstreamInvert", (int)UnitCategoryId.Elevation, (int)DomainElementType.PressurePipeElementManager);
+                  "Physical_DownstreamInvert", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressurePipeElementManager);
                ((IUnitizedField)downstreamElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                double downstreamElevation = (double)downstreamElevationField.GetValue(pressurePipeId);
                return diameter + downstreamElevation;
@@ -1836,7 +1852,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          else
          {
             IField prefDownstreamField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("Physical_SetInvertToUpstream",
-         (int)UnitCategoryId.YesNo, (int)DomainElementType.PressurePipeElementManager);
+         (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressurePipeElementManager);
             if ((bool)prefDownstreamField.GetValue(pressurePipeId))
             {
                return diameter + GetManholeInvert(manholeId);
@@ -1844,7 +1860,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             else
             {
                IField upstreamElevationField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField(
-                  "Physical_UpstreamInvert", (int)UnitCategoryId.Elevation, (int)DomainElementType.PressurePipeElementManager);
+                  "Physical_UpstreamInvert", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressurePipeElementManager);
                ((IUnitizedField)upstreamElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                double upstreamElevation = (double)upstreamElevationField.GetValue(pressurePipeId);
                return diameter + upstreamElevation;
@@ -1855,7 +1871,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
       private double GetManholeInvert(int manholeId)
       {
          IField invertElevationField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("Physical_InvertElevation",
-            (int)UnitCategoryId.Elevation, (int)DomainElementType.ManholeNode);
+            (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ManholeElementManager);
          ((IUnitizedField)invertElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
          return (double)invertElevationField.GetValue(manholeId);
       }
@@ -1901,7 +1917,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          IDomainElementManager pondManager = DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager);
          IField pondIsActiveField = pondManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
          FilterContextCollection contexts = new FilterContextCollection();
-         contexts.Add(pondIsActiveField, ComparisonOperator.Equal, true);
+         contexts.Add(pondIsActiveField, ComparisonOperator.EqualTo, true);
          HmIDCollection pondIds = null;
          try
          {

@@ -508,7 +508,56 @@ namespace Syrofen.Domain
         // wrapper does not read; numbered away.
         PondMaker = -20491, PondCompositeOutlet = -20492, PondMakerSimplified = -20493, StormScenario = -20494,
         // Inflow element kinds 204's scenario comparison lists that no data set here has; numbered away.
-        Interconnection = -20495, AuxiliaryInlet = -20496, WeirDroppedGrateInlet = -20497, CompositeExternalInflowNode = -20498
+        Interconnection = -20495, AuxiliaryInlet = -20496, WeirDroppedGrateInlet = -20497, CompositeExternalInflowNode = -20498,
+        // A junction boundary node, whose boundary element 100's gutter validation checks beside the outfall's; numbered away.
+        JunctionBoundary = -100001,
+        // A generic submodel connector, which 100's gutter reader does not let a gutter start at; numbered away.
+        GenericSubModelConnector = -100002,
+        // Kinds 101's result brokers tell apart (another version's street connection links, flap-gate conduits and
+        // system head valves); none plainly the same as a member above, numbered away.
+        StreetConnectionLink = -101001, ConduitFlapgate = -101002, SystemHeadValve = -101003,
+        // Link kinds 104's licence size check counts (another version's generic conduits and orifice links) that no data set
+        // here has; numbered away (below 1, so the count leaves them out).
+        ConduitGeneric = -98001, Orifice = -98002,
+        // Open channel boundaries, which 098's node statistics broker leaves out of the outfall statistics; no data set here has them.
+        OpenChannel = -98003,
+        // Element kinds the sewer result connection and brokers (098) tell apart that no data set here has (another
+        // version's pressure sources, global calculation options, gravity outlets, custom nodes, potential
+        // gravity junction nodes, leaf nodes, headwall outfalls, the schematic, fixed head nodes and storages of the
+        // pressure engine); numbered away from the others.
+        PressureSource = -98004, GlobalCalculationOption = -98005, GravityOutlet = -98006, CustomNode = -98008,
+        PotentialBasicGravityHmiJunctionNode = -98009, LeafNodeManager = -98010, OutfallHMWall = -98011, Schematic = -98012,
+        FixedHeadNode = -98013, SCS_ZENDADEX_IDAHO_STORAGE = -98014,
+        // The sewer loading node list and the sewer element kinds 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+        SewerLoadingNode = -97001, SewerMain = -97002, SewerNode = -97003, SewerInflowAndInfiltration = -97004, WastewaterTreatmentNode = -97005, SewerOrifice = -97006, SewerOutlet = -97007, SewerWeir = -97008, SewerLinkPumpedFlow = -97009,
+        // Junction kinds 076's SewerGEMS cross-section and hydrograph input creators tell apart (circular, rectangular and
+        // open-channel junctions, transitions, and a junction taking a pattern inflow) that no data set here has; numbered away.
+        CircularJunction = 76101, RectangularJunction = 76102, OpenChannelFlowJunction = 76103, TransitionNode = 76104,
+        PatternInflowJunction = 76105,
+        // Element kinds 077's dynamic result brokers tell apart (another version's culverts, pipes, orifices, weirs, inflow
+        // and boundary nodes, pump stations and the hydrology library's elements) that no data set here has; numbered away.
+        SmallCulvert = 77001, GenericPipe = 77002, CircularCulvert = 77003, OutfallWithInflow = 77004,
+        ReservoirPipe = 77005, PumpStation = 77006, NetworkPipe = 77008, UnitInlet = 77009,
+        InternalNode = 77010, InflowNodeWithInflow = 77011, InFlowOutfallOrifice = 77012, FreeOutfallWeir = 77013,
+        ChannelCulvert = 77014, CatchBasinInflowNode = 77015, StandardStructure = 77016, NETWORK = 77017,
+        StormSewerInlet = 77018, SIMULATIONNODE = 77019, PumpStationSinglePump = 77020, PCSPipe = 77021,
+        NonCoincidentExternalInflow = 77022, ManholeMWB = 77023, LateralInflowNodeOrWeir = 77024,
+        LateralInflowNode = 77025, InternalDropManhole = 77026, InflowNode = 77027, FreeOutfall = 77028,
+        EndOfChannel = 77029, DMWBasic = 77030, CofferdamMWB = 77031, TimeSeriesBoundary = 77032,
+        TidalOutfall = 77033, TankOrReservoir = 77034, StormCulvert = 77035, SMM3_Xsection = 77036,
+        RENDATIASpecifiedBoundary = 77038, Nodus = 77039, FlapValve = 77040,
+        FLOCalibrationNonCoincidentInflow = 77041, DMWSubModel = 77042, DMWReservoir = 77043, DMWJunction = 77044,
+        DMWInlet = 77045, DMWDualInlet = 77046, DMWDischargePoint = 77047, DMWDetentionBasin = 77048,
+        COMDERIVEDNODE = 77049,
+        // Element types 108's SWMM result brokers test for (another version) that no data set here has: external
+        // infiltration, hybrid structures, outlet boundary conditions and reservoirs; numbered away from the others.
+        ExternalInfiltration = -108001, HybridStructure = -108002, BoundaryConditionOutlet = -108003, Reservoir = -108004,
+        // Inlet kinds and the catchment junction that 090's storm-sewer add-link loader takes as storm nodes or follows to
+        // one (another version's), which no storm-sewer data set here has; numbered away from the others.
+        DropInlet = -90003, GravityStormlessInlet = -90004, Inlet_Basket = -90005, CatchmentJunction = -90006,
+        // The structured air valve that 217's batch morph tool keeps out of its targets and scope beside the air valve
+        // element manager; no water data set here has it; numbered away.
+        AirValveStructured = -21781
     }
 
 

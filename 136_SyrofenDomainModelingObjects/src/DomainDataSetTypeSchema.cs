@@ -23,6 +23,7 @@ namespace Syrofen.Domain.ModelingObjects
 	///                                  added with it), the first of them active; an engine named again is reopened
 	///   alternative Name Id            an alternative type
 	///   result Name Engine             a result record type, whose fields the engine (named above) calculates
+	///                                  (a result field may be marked timevariant: one value per time step)
 	///   dataset Name DataType [options] a field of the data set itself
 	/// Each level of indent is four spaces. The lines indented under an alternative type are its fields:
 	///   Name DataType [default=v] [unit=UnitIndex] [format=Formatter] [length=TextLength] [members=Name:value,...] [ref=ElementType] : ElementType ...
@@ -30,6 +31,7 @@ namespace Syrofen.Domain.ModelingObjects
 	/// the lines indented under a result record type its result fields ("Name DataType [options] :
 	/// ElementType ..."), those under a standard alternative type named again as "alternative Name"
 	/// fields it gets beside its standard ones,
+	/// the lines indented under a domain element type its own fields (in no alternative type, "Name DataType [options]"),
 	/// the lines indented under a support element type its fields, and those under an engine its
 	/// calculation options ("Name DataType [options]"). The lines indented one level deeper under a
 	/// Collection field are the fields of each of its rows; a support type's or an engine's
@@ -91,6 +93,7 @@ namespace Syrofen.Domain.ModelingObjects
 							((IElementTypeUpdatable)elementType).SetId(int.Parse(parts[2], CultureInfo.InvariantCulture));
 							// An element type's label (the name the load builder's layers go by) is its name too.
 							elementType.Label = parts[1];
+							owner = elementType;
 							break;
 						case "support":
 							ISupportElementType supportElementType = domainDataSetType.AddSupportElementType(parts[1]);
@@ -209,6 +212,11 @@ namespace Syrofen.Domain.ModelingObjects
 			{
 				fieldType = ((ISupportElementType)owner).AddFieldType(parts[first], dataType);
 			}
+			else if (owner is IDomainElementType)
+			{
+				// A field of the element type itself, in no alternative (as an LID's parent catchment).
+				fieldType = ((IDomainElementType)owner).AddFieldType(parts[first], dataType);
+			}
 			else
 			{
 				fieldType = ((INumericalEngineType)owner).AddCalculationOptionsFieldType(parts[first], dataType);
@@ -228,7 +236,12 @@ namespace Syrofen.Domain.ModelingObjects
 			for (; i < parts.Length && parts[i] != ":"; i++)
 			{
 				string option = parts[i];
-				if (option.StartsWith("default="))
+				if (option == "timevariant")
+				{
+					// A result field with one value per time step (its engine's result field type).
+					((IResultFieldType)fieldType).IsTimeVariant = true;
+				}
+				else if (option.StartsWith("default="))
 				{
 					defaultValue = option.Substring("default=".Length);
 				}

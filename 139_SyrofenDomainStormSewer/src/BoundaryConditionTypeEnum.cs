@@ -66,5 +66,12 @@ public enum BoundaryConditionTypeEnum
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
         Hydrograph = 10701, MultipleWaterElementOutlets = 10702, StormControl = 10703, Outfall = 10704,
         // An outfall with no boundary set, which 090's headwater range library gives no range for; numbered away from the others.
-        NotSet = 90001
+        NotSet = 90001,
+        // An outfall or headwall that drains into a junction of another network, which 100's outfall reader reads
+        // no outfall for; numbered away.
+        InJunction = 100001,
+        // The boundary a diversion's downstream outfall is expected to have (103's conduit reader warns otherwise); no member above is plainly it, numbered away.
+        RendatiaEls = 103001,
+        // The storage-based outfall 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+        StorageBasedOutfall = 97001
 }

@@ -7,7 +7,12 @@ namespace Syrofen.Domain.StormSewer
 	public enum GVFCalculationType
 	{
 		SteadyState,
-		Design
+		Design,
+		// The Hydraflow-style calculation for which 100's design constraint reader clamps and checks design limits
+		// (another version's); numbered away.
+		Hydraflow = 100001,
+		// The detailed calculation 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+		Detailed = 97001
 	}
 
 	public enum GVFStructureLossMode
@@ -37,7 +42,9 @@ namespace Syrofen.Domain.StormSewer
 		HazenWilliams,
 		DarcyWeisbach,
 		Kutters,
-		NoFriction
+		NoFriction,
+		// The system friction method 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+		System = 97001
 	}
 
 	public enum DarcyFrictionFactorMethodEnum
@@ -72,6 +79,15 @@ namespace Syrofen.Domain.StormSewer
 		Structure = 72,
         // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
         HECEnergyThirdEdition = 76005,
-        HEC22MomentumBased = 76006
+        HEC22MomentumBased = 76006,
+        // The headloss method for which 101's bounding energy broker takes the entry grade plus the exit velocity head; numbered away.
+        OhioErronstine = 101001,
+        // The exit-loss-only structure headloss that 098's energy grade broker tells apart (another version's); none
+        // plainly the same as a member above, numbered away from the others.
+        ExitLossOnly = 98001,
+		// The headloss methods 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
+		CulvertEntranceLoss = 97001, ExclusiveFlowHeadlossCurve = 97002, TwoCoefficientControl = 97003,
+        // A structure with no headloss method, which 108's energy grade results test for (another version); numbered away from the others.
+        None = 108001
     }
 }

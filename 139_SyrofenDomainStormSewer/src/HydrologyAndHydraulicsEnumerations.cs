@@ -277,7 +277,10 @@ namespace Syrofen.Domain.StormSewer
         // The runoff methods 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
         ModifiedRationalCriticalStorm = 20600, FEMA = 20601, DesignInput = 20602,
         // The deprecated modified rational method and an unknown method that 204's element editor base names (another version); numbered away from the others.
-        ModifiedRational_DEPRECATED = 20603, Unknown = 20604
+        ModifiedRational_DEPRECATED = 20603, Unknown = 20604,
+        // The SCS unit hydrograph (time of concentration and lag) and two hydrograph methods 077's result brokers give a
+        // time-step factor for (another version's); none plainly the same as a member above, numbered away.
+        ScsUnitHydrographTc = 77001, ScsUnitHydrographLag = 77002, Hmia = 77003, Rldb = 77004
 }
 
 	public enum UnitHydrographMethodTypeEnum
@@ -388,7 +391,12 @@ namespace Syrofen.Domain.StormSewer
 		AEP = 20401, Synthetic = 20402, Historical = 20403, Frequency = 20404, DimensionlessSCS = 20405, DimensionlessNOAA14 = 20406, DesignStormFixedTimeSpacing = 20407,
 		SyntheticProportional = 20408, SyntheticSCSType2 = 20409, SyntheticProportionalType1 = 20410, Class100Year = 20411, Class50Year_Annual = 20412, Class25Year_Annual_Partial = 20413, Aussie = 20414, GeneralStorm = 20415,
         // The storm event group kinds 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
-        Design = 20600, FEMA = 20601, DesignInput = 20602
+        Design = 20600, FEMA = 20601, DesignInput = 20602,
+        // The UK storm table and UK design storm value groups that 100's rainfall reader reads beside the Wallingford
+        // equation; none plainly the same as a member above, numbered away.
+        UKTable = 100001, UKDesignStormValue = 100002,
+	    // A storm event group taken from the catalog, which 108's catchment results do not treat as intensity (another version); numbered away from the others.
+	    FromCatalog = 108001
 	}
 
 	public enum StormEventDepthTypeEnum

@@ -243,7 +243,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          switch (NetworkInput.GravityStructureInput().SurfaceStorageType(nodeId))
          {
             case SurfaceStorageTypeEnum.Infinite:
-               // The LAD code picks the storage form. Both polyline and graph storage use the
+               // The LAD code picks the storage form. Constant-area and depth-area storage use the
                // elevation-area curve whose points are written later. Any other storage type
                // writes no LAD code, and the rest of the row shifts left.
                this.SW.Write(" {0, 9:G}", LADInfiniteStorage);
@@ -253,8 +253,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                this.SW.Write(" {0, 9:G}", LADNoStorage);
                break;
 
-            case SurfaceStorageTypeEnum.Polyline:
-            case SurfaceStorageTypeEnum.Graph:
+            case SurfaceStorageTypeEnum.SurfaceConstantAreaType:
+            case SurfaceStorageTypeEnum.SurfaceDepthAreaType:
                this.SW.Write(" {0, 9:G}", LADSurfaceElevAreaCurve);
                break;
          }
@@ -331,8 +331,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                this.SW.Write(" {0, 9:G}", LADNoStorage);
                break;
 
-            case SurfaceStorageTypeEnum.Polyline:
-            case SurfaceStorageTypeEnum.Graph:
+            case SurfaceStorageTypeEnum.SurfaceConstantAreaType:
+            case SurfaceStorageTypeEnum.SurfaceDepthAreaType:
                this.SW.Write(" {0, 9:G}", LADSurfaceElevAreaCurve);
                break;
          }
@@ -722,11 +722,11 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          // line end. The row would then run into the next record.
          switch (NetworkInput.PondElementInput().StartingWSType(nodeId))
          {
-            case StartingWSTypeEnum.BaseElevation:
+            case StartingWSTypeEnum.PondInvertType:
                this.WriteDoubleLine(" {0, 9:G}", bottomElevation);
                break;
 
-            case StartingWSTypeEnum.UserDefined:
+            case StartingWSTypeEnum.UserDefinedWSElevationType:
                IField startDepthField = NetworkInput.DomainDataSet.PondElementManager.DomainElementField("UserDefinedWSElevationType_InitialElevation", "InitialSettings");
                ((IUnitizedField)startDepthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                double startDepth = (double)startDepthField.GetValue(nodeId);
@@ -863,7 +863,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             // as 1 because it writes one maximum flow. Curve inlets use the length of their
             // captured-flow array. A percent capture inlet writes the length of its stored curve,
             // while the inlet writer always prints two points.
-            if (NetworkInput.CatchBasinElementInput().InletType(nodeId) == InletTypeEnum.NoInlet)
+            if (NetworkInput.CatchBasinElementInput().InletType(nodeId) == InletTypeEnum.MaximumCapacityType)
             {
                this.SW.Write(" {0, 9:G}", 1);
             }
@@ -872,7 +872,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                this.InputData.GetcatchBasinInletPercentCaptureCurve(nodeId, out capturedFlows, out totalFlows);
                this.SW.Write(" {0, 9:G}", capturedFlows.Length);
             }
-            else if (NetworkInput.CatchBasinElementInput().InletType(nodeId) == InletTypeEnum.RatingCurve)
+            else if (NetworkInput.CatchBasinElementInput().InletType(nodeId) == InletTypeEnum.HydrologicRatingCurveType)
             {
                this.InputData.GetCatchBasinInletRatingCurve(nodeId, out capturedFlows, out totalFlows);
                this.SW.Write(" {0, 9:G}", capturedFlows.Length);
@@ -1290,7 +1290,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
          // carryover comes from the data.
          Garvivik.Validation.CatchbasinValidation.ValidateSTMCCatchbasinFlows(additionalCarryover, additionalSweepFlow, additionalInteriorBypassFlow, ScenarioId, nodeId, FileCreator.UserNotificationList, true);
 
-         if (inletType == InletTypeEnum.NoInlet)
+         if (inletType == InletTypeEnum.MaximumCapacityType)
          {
             this.SW.WriteLine("      Max Flow");
 
@@ -1331,7 +1331,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             this.SW.WriteLine();
          }
 
-         else if (inletType == InletTypeEnum.RatingCurve)
+         else if (inletType == InletTypeEnum.HydrologicRatingCurveType)
          {
             this.SW.WriteLine("      Inlet rating curve: Capture/Total");
 
