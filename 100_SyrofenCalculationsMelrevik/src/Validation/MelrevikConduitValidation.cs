@@ -19,7 +19,7 @@ namespace Syrofen.Calculations.Melrevik.Validation
 
 		public void CreateNoStationElevationCurveNotification(int linkId, bool isValidating)
 		{
-			string messageKey = MessageKeys.STMStationElevationCurveEmpty.ToString();
+			string messageKey = MessageKeys.IrregularStationElevationCurveNoPair.ToString();
 			CreateUserNotification(NotificationLevel.FatalError, linkId, messageKey, isValidating);
 		}
 
@@ -28,7 +28,7 @@ namespace Syrofen.Calculations.Melrevik.Validation
 			// A catalog id of 0 means nothing was selected, so the reader is not queried for it.
 			if (catalogConduitId == 0 || !catalogConduitDataReader.ContainsCatalogConduit(catalogConduitId))
 			{
-				CreateUserNotification(NotificationLevel.FatalError, conduitId, MessageKeys.STMNoCatalogPipeSelected.ToString(), isValidating);
+				CreateUserNotification(NotificationLevel.FatalError, conduitId, MessageKeys.STMConduitCatalogPipeNotSelected.ToString(), isValidating);
 				return false;
 			}
 			return true;
@@ -53,7 +53,7 @@ namespace Syrofen.Calculations.Melrevik.Validation
 				if (intMaterialID < 0)
 				{
 					conduit.LocalConstraint.DesignConduit = false;
-					CreateUserNotification(NotificationLevel.Warning, conduit.HmiID, MessageKeys.STMMaterialTypeNotSpecified.ToString(), isValidating);
+					CreateUserNotification(NotificationLevel.Warning, conduit.HmiID, MessageKeys.STMConduitMaterialNotSelected.ToString(), isValidating);
 				}
 				else
 				{
@@ -65,7 +65,7 @@ namespace Syrofen.Calculations.Melrevik.Validation
 						// designable shapes it is a warning and the conduit keeps its own size.
 						if (!IsDesignablePipeShape(conduit.ConduitShape))
 							level = NotificationLevel.FatalError;
-						CreateUserNotification(level, conduit.HmiID, MessageKeys.STMCatalogConduitDesignListZero.ToString(), isValidating);
+						CreateUserNotification(level, conduit.HmiID, MessageKeys.STMNoAvailableDesignPipeInPipeCatalog.ToString(), isValidating);
 						conduit.LocalConstraint.DesignConduit = false;
 						// Design is already off, so outside validation the conduit is analysed at
 						// its entered size. Its dimensions are checked here, while a validation
@@ -73,17 +73,17 @@ namespace Syrofen.Calculations.Melrevik.Validation
 						if (isValidating) continue;
 						switch (conduit.ConduitShape)
 						{
-							case ConduitShapeEnum.Circular:
+							case ConduitShapeEnum.CircularConduitType:
 								ValidateDiameter(conduit.HmiID,
 									((CircularSection)conduit.ConduitSection).Diameter, isValidating);
 								break;
-							case ConduitShapeEnum.Box:
+							case ConduitShapeEnum.BoxConduitType:
 								ValidateRise(conduit.HmiID,
 									((BoxSection)conduit.ConduitSection).Rise, isValidating);
 								ValidateSpan(conduit.HmiID,
 									((BoxSection)conduit.ConduitSection).Span, isValidating);
 								break;
-							case ConduitShapeEnum.Ellipsis:
+							case ConduitShapeEnum.EllipseConduitType:
 								ValidateRise(conduit.HmiID,
 									((EllipseSection)conduit.ConduitSection).Rise, isValidating);
 								ValidateSpan(conduit.HmiID,
