@@ -21,6 +21,9 @@ namespace Syrofen.Calculations.Melrevik
 {
     public class MelrevikEngineDataReader : IDisposable, IEngineDataLoader
     {
+        // No element and no material: the id -1 that the validations take for "none".
+        private const int NoValue = -1;
+
 
         #region Fields
         private const string ValidationSourceKey = "HydraulicsValidationSource";
@@ -114,10 +117,10 @@ namespace Syrofen.Calculations.Melrevik
                 IList[,] designCatalogConduitList = null;
                 // The global constraint is always read, even for a non-design calculation; the
                 // design catalog lists below stay null unless the calculation type is
-                // DesignGVFCalculation.
+                // Design.
                 globalConstraint = GlobalConstraintReader.ReadGlobalConstraint(isValidating);
 
-                if (GvfCalculationType == GVFCalculationType.DesignGVFCalculation)
+                if (GvfCalculationType == GVFCalculationType.Design)
                 {
                     designCatalogConduitList =
                         DesignCatalogPipeReader.CreateDesignConduitCatalogPipeLists();
@@ -227,19 +230,19 @@ namespace Syrofen.Calculations.Melrevik
 
         public void CreatePressurePipesTreatedAsConduitsUserNotification()
         {
-            IUserNotification un = new CalculationUserNotification(ElementKey.Empty,
+            IUserNotification un = new CalculationUserNotification(0,
                 NotificationLevel.Information,
-                MessageKeys.STMCAD_ElementConnectedToPressurePipeTreatedAsConduit.ToString(),
+                MessageKeys.STMPressurePipesTreatedAsConduits.ToString(),
                 ValidationSourceKey,
-                Constants.NoValue, String.Empty, EngineInput.ActiveScenario);
+                NoValue, String.Empty, EngineInput.ActiveScenario);
             ValidationUserNotifications.Add(un);
         }
 
         public void CreateDisconnectedNetworkUserNotification(int numberOfDisconnectedNodes, int firstElementIdInList, string nodeLabelIds)
         {
-            IUserNotification un = new CalculationUserNotification(ElementKey.Empty,
+            IUserNotification un = new CalculationUserNotification(0,
                 NotificationLevel.Warning,
-                MessageKeys.HmiResults_DisconnectedNetworkUserNotification.ToString(),
+                MessageKeys.STMThereAreDisconnectedElements.ToString(),
                 ValidationSourceKey,
                 firstElementIdInList, 36215.ToString(CultureInfo.InvariantCulture), EngineInput.ActiveScenario,
                 new object[] { numberOfDisconnectedNodes, nodeLabelIds });
@@ -248,7 +251,7 @@ namespace Syrofen.Calculations.Melrevik
 
         public void CreateDisconnectedLinkNoResultsUserNotification(string linkLabelIds)
         {
-            IUserNotification un = new CalculationUserNotification(ElementKey.Empty,
+            IUserNotification un = new CalculationUserNotification(0,
                 NotificationLevel.Warning,
                 MessageKeys.STMCAD_NoResults_DisconnectedLink.ToString(),
                 ValidationSourceKey,
@@ -259,9 +262,9 @@ namespace Syrofen.Calculations.Melrevik
 
         public void CreateOutfallNotConnectedToConduitUserNotification(int outfallId)
         {
-            IUserNotification un = new CalculationUserNotification(ElementKey.Empty,
+            IUserNotification un = new CalculationUserNotification(0,
                 NotificationLevel.Error,
-                MessageKeys.STMCAD_NoResults_ConnectedElementMissing.ToString(),
+                MessageKeys.STMOutfallNotConnectedToConduit.ToString(),
                 ValidationSourceKey,
                 outfallId, String.Empty, EngineInput.ActiveScenario);
             ValidationUserNotifications.Add(un);
@@ -269,9 +272,9 @@ namespace Syrofen.Calculations.Melrevik
 
         public void CreateLoopInNetworkUserNotification(string conduitInLoops)
         {
-            IUserNotification un = new CalculationUserNotification(ElementKey.Empty,
+            IUserNotification un = new CalculationUserNotification(0,
                 NotificationLevel.Error,
-                MessageKeys.GVFEngine_LoopInNetwork_UserNotification.ToString(),
+                MessageKeys.STMThereIsLoopInNetwork.ToString(),
                 ValidationSourceKey,
                 0, 36215.ToString(CultureInfo.InvariantCulture), EngineInput.ActiveScenario,
                 new object[] {conduitInLoops});
@@ -280,7 +283,7 @@ namespace Syrofen.Calculations.Melrevik
 
         public void CreateParrallelPumpOrLoopedPressureElementNotSupportedUserNotification(int pumpOrPressurePipeId)
         {
-            IUserNotification un = new CalculationUserNotification(ElementKey.Empty,
+            IUserNotification un = new CalculationUserNotification(0,
                 NotificationLevel.Error,
                 MessageKeys.STMCAD_PumpParallelOrLoopedPressureNetworkNotSupported.ToString(),
                 ValidationSourceKey,
@@ -290,7 +293,7 @@ namespace Syrofen.Calculations.Melrevik
 
         public void CreateNoOutfallUserNotification()
         {
-            IUserNotification un = new CalculationUserNotification(ElementKey.Empty,
+            IUserNotification un = new CalculationUserNotification(0,
                 NotificationLevel.Warning,
                 MessageKeys.STMCAD_NoOutfall.ToString(),
                 ValidationSourceKey,
@@ -300,7 +303,7 @@ namespace Syrofen.Calculations.Melrevik
 
         public void CreateNoConduitUserNotification()
         {
-            IUserNotification un = new CalculationUserNotification(ElementKey.Empty,
+            IUserNotification un = new CalculationUserNotification(0,
                 NotificationLevel.Warning,
                 MessageKeys.STMCAD_NoChannel.ToString(),
                 ValidationSourceKey,
@@ -310,9 +313,9 @@ namespace Syrofen.Calculations.Melrevik
 
         public void CreateInvalidConduitShapeDefinitionNotification(int channelId)
         {
-            IUserNotification un = new CalculationUserNotification(ElementKey.Empty,
+            IUserNotification un = new CalculationUserNotification(0,
                 NotificationLevel.Error,
-                MessageKeys.STMCAD_InvalidConduitShapeDefnition.ToString(),
+                MessageKeys.STMInvalidConduitShapeDefinition.ToString(),
                 ValidationSourceKey,
                 channelId, String.Empty, EngineInput.ActiveScenario);
             ValidationUserNotifications.Add(un);
@@ -322,7 +325,7 @@ namespace Syrofen.Calculations.Melrevik
         {
             IUserNotification dryPipeWarning;
 
-            dryPipeWarning = new CalculationUserNotification(ElementKey.Empty,
+            dryPipeWarning = new CalculationUserNotification(0,
                                 NotificationLevel.Information,
                                 "STMDryPipeNoTravelTimeNotification",
                                 ValidationSourceKey,
@@ -333,94 +336,94 @@ namespace Syrofen.Calculations.Melrevik
 
         public void CreateChannelOvertoppedUserNotification(int channelId)
         {
-            IUserNotification un = new CalculationUserNotification(ElementKey.Empty,
+            IUserNotification un = new CalculationUserNotification(0,
                 NotificationLevel.Warning,
-                MessageKeys.STMCAD_Result_ChannelOverTopped.ToString(),
+                MessageKeys.STMOpenChannelOvertopped.ToString(),
                 ValidationSourceKey, channelId, String.Empty, EngineInput.ActiveScenario);
             ValidationUserNotifications.Add(un);
         }
 
         public void CreateNodeFloodedNotification(int nodeId)
         {
-            IUserNotification un = new CalculationUserNotification(ElementKey.Empty,
+            IUserNotification un = new CalculationUserNotification(0,
                 NotificationLevel.Warning,
-                MessageKeys.STMCAD_Result_NodeFlooded.ToString(),
+                MessageKeys.STMNodeFlooded.ToString(),
                 ValidationSourceKey,
-                nodeId, ((int)MessageKeys.STMCAD_Result_NodeFlooded).ToString(), EngineInput.ActiveScenario);
+                nodeId, ((int)MessageKeys.STMNodeFlooded).ToString(), EngineInput.ActiveScenario);
             ValidationUserNotifications.Add(un);
         }
 
         public void CreatePondIsFloodingNotification(int pondId)
         {
-            IUserNotification un = new CalculationUserNotification(ElementKey.Empty,
+            IUserNotification un = new CalculationUserNotification(0,
                 NotificationLevel.Warning,
-                MessageKeys.STMCAD_Result_PondIsFlooding.ToString(),
+                MessageKeys.STMPondIsFlooding.ToString(),
                 ValidationSourceKey,
                 pondId, 
-                ((int)MessageKeys.STMCAD_Result_NodeFlooded).ToString(), 
+                ((int)MessageKeys.STMNodeFlooded).ToString(), 
                 EngineInput.ActiveScenario);
             ValidationUserNotifications.Add(un);
         }
 
         public void CreateWetWellMaxNotification(int nodeId)
         {
-            IUserNotification un = new CalculationUserNotification(ElementKey.Empty,
+            IUserNotification un = new CalculationUserNotification(0,
                 NotificationLevel.Warning,
                 MessageKeys.STMCAD_Result_PS_MAX.ToString(),
                 ValidationSourceKey,
-                nodeId, ((int)MessageKeys.STMCAD_Result_NodeFlooded).ToString(), EngineInput.ActiveScenario);
+                nodeId, ((int)MessageKeys.STMNodeFlooded).ToString(), EngineInput.ActiveScenario);
             ValidationUserNotifications.Add(un);
         }
 
 
         public void CreatePondResultNotification(int nodeId)
         {
-            IUserNotification un = new CalculationUserNotification(ElementKey.Empty,
+            IUserNotification un = new CalculationUserNotification(0,
                 NotificationLevel.Warning,
                 MessageKeys.STMCAD_Result_Pond_Ini.ToString(),
                 ValidationSourceKey,
-                nodeId, ((int)MessageKeys.STMCAD_Result_NodeFlooded).ToString(), EngineInput.ActiveScenario);
+                nodeId, ((int)MessageKeys.STMNodeFlooded).ToString(), EngineInput.ActiveScenario);
             ValidationUserNotifications.Add(un);
         }
 
         public void CreatePondOutflowPipeIsHigherThaanControlResultNotification(int pondID, double controlElev, double pipeInvert)
         {
-            IDomainField pipeInvField = (IDomainField)EngineInput.DomainDataSet.DomainElementManager(DomainElementTypes.Conduit).DomainElementField("Physical_InvertElevation", "Physical");
-            // The element key here is built from the literal 7 instead of ElementKey.Empty; the
+            IDomainField pipeInvField = (IDomainField)EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).DomainElementField("Physical_InvertElevation", "Physical");
+            // The element key here is built from the literal 7 instead of 0; the
             // two elevations are shown in feet using the conduit invert field's number formatter.
             IUserNotification un = new CalculationUserNotification(7,
                 NotificationLevel.Warning,
-                MessageKeys.HmiEngine_CStor_PondOutflowPipeIsHigherThanControl.ToString(),
+                MessageKeys.STMCPondOutflowPipeIsHigherThanControl.ToString(),
                 ValidationSourceKey,
-                pondID, ((int)MessageKeys.STMCAD_Result_NodeFlooded).ToString(), EngineInput.ActiveScenario, new object[] { controlElev, pipeInvert }, new Unit[] { Unit.Feet, Unit.Feet }, new string[] { pipeInvField.FieldType.NumericFormatterName, pipeInvField.FieldType.NumericFormatterName }, 0);
+                pondID, ((int)MessageKeys.STMNodeFlooded).ToString(), EngineInput.ActiveScenario, new object[] { controlElev, pipeInvert }, new Unit[] { Unit.Feet, Unit.Feet }, new string[] { pipeInvField.FieldType.NumericFormatterName, pipeInvField.FieldType.NumericFormatterName }, 0);
             ValidationUserNotifications.Add(un);
         }
 
         public void CreateWetWellMinNotification(int nodeId)
         {
-            IUserNotification un = new CalculationUserNotification(ElementKey.Empty,
+            IUserNotification un = new CalculationUserNotification(0,
                 NotificationLevel.Warning,
                 MessageKeys.STMCAD_Result_PS_MIN.ToString(),
                 ValidationSourceKey,
-                nodeId, ((int)MessageKeys.STMCAD_Result_NodeFlooded).ToString(), EngineInput.ActiveScenario);
+                nodeId, ((int)MessageKeys.STMNodeFlooded).ToString(), EngineInput.ActiveScenario);
             ValidationUserNotifications.Add(un);
         }
 
         public void CreateWetWellIniNotification(int nodeId)
         {
-            IUserNotification un = new CalculationUserNotification(ElementKey.Empty,
+            IUserNotification un = new CalculationUserNotification(0,
                 NotificationLevel.Warning,
                 MessageKeys.STMCAD_Result_PS_INI.ToString(),
                 ValidationSourceKey,
-                nodeId, ((int)MessageKeys.STMCAD_Result_NodeFlooded).ToString(), EngineInput.ActiveScenario);
+                nodeId, ((int)MessageKeys.STMNodeFlooded).ToString(), EngineInput.ActiveScenario);
             ValidationUserNotifications.Add(un);
         }
 
         public void CreateRationalIntensityInvalidNotification(int outfallId)
         {
-            IUserNotification un = new CalculationUserNotification(ElementKey.Empty,
+            IUserNotification un = new CalculationUserNotification(0,
                 NotificationLevel.Warning,
-                MessageKeys.HmiEngine_Rational_StormDurationWas0.ToString(),
+                MessageKeys.STMRationalIntensityInvalid.ToString(),
                 HydrologyValidationSource,
                 outfallId, String.Empty, EngineInput.ActiveScenario);
             ValidationUserNotifications.Add(un);
@@ -435,11 +438,11 @@ namespace Syrofen.Calculations.Melrevik
                 int elementId = designWarning.ElementId;
                 // Warnings on inlets and manholes are skipped; the check below repeats the inlet
                 // test and adds manholes.
-                if (EngineInput.DomainDataSet.DomainElementTypeID(elementId) == DomainElementTypes.StormCAD_Inlet)
+                if (EngineInput.DomainDataSet.DomainElementTypeID(elementId) == (int)DomainElementType.CatchBasinElementManager)
                     continue;
 
                 int elementType = EngineInput.DomainDataSet.DomainElementTypeID(elementId);
-                if (elementType == DomainElementTypes.StormCAD_Inlet || elementType == DomainElementTypes.Manhole)
+                if (elementType == (int)DomainElementType.CatchBasinElementManager || elementType == (int)DomainElementType.ManholeElementManager)
                     continue;
 
                 string validationMessageKey = string.Empty;
@@ -456,7 +459,7 @@ namespace Syrofen.Calculations.Melrevik
                         // The value 95.0 is passed as the message's percent argument and formatted
                         // with the capture efficiency field's formatter from element manager 2.
                         IDomainField pctCaptacityField = (IDomainField)EngineInput.DomainDataSet.DomainElementManager(2).DomainElementField("PercentCaptureType_PercentCaptureEfficiency", "Physical");
-                        userNotification = new CalculationUserNotification(ElementKey.Empty,
+                        userNotification = new CalculationUserNotification(0,
                             NotificationLevel.Warning,
                             validationMessageKey,
                             ValidationSourceKey,
@@ -465,13 +468,13 @@ namespace Syrofen.Calculations.Melrevik
                     case Design_GVFWarningTypes.GVFW_USE_CATFLOW:
                         // A catalog flow warning becomes an informational note under the
                         // "HydraulicResults" source, not a validation warning.
-                        userNotification = new CalculationUserNotification(ElementKey.Empty,
+                        userNotification = new CalculationUserNotification(0,
                             NotificationLevel.Information, MessageKeys.STMCAD_ConduitOversizing_NotComputed.ToString(),
                             "HydraulicResults",
                             elementId, String.Empty, EngineInput.ActiveScenario);
                         break;
                     default:
-                        userNotification = new CalculationUserNotification(ElementKey.Empty,
+                        userNotification = new CalculationUserNotification(0,
                             notificationLevel,
                             validationMessageKey,
                             ValidationSourceKey,
@@ -499,9 +502,9 @@ namespace Syrofen.Calculations.Melrevik
 
         public void CreateElementDataNotInitializedUserNotification(int elementId, bool isValidating)
         {
-            IUserNotification un = new CalculationUserNotification(ElementKey.Empty,
+            IUserNotification un = new CalculationUserNotification(0,
                 NotificationLevel.Error,
-                MessageKeys.STMCAD_ConduitCatalog_DataInitialized.ToString(),
+                MessageKeys.STMElementValueNotInitialized.ToString(),
                 ValidationSourceKey,
                 elementId, String.Empty, EngineInput.ActiveScenario);
             ValidationUserNotifications.Add(un);
@@ -514,9 +517,9 @@ namespace Syrofen.Calculations.Melrevik
 
         public void CreateStructureAndPipeInvertNotAgreeBenchingTypeUserNotification(int elementId)
         {
-            IUserNotification un = new CalculationUserNotification(ElementKey.Empty,
+            IUserNotification un = new CalculationUserNotification(0,
                 NotificationLevel.Warning,
-                MessageKeys.StructureAndPipeInvertNotAgreeBenchingType.ToString(),
+                MessageKeys.STMStructurePipeInvertNotAgreeBenchingType.ToString(),
                 "HydraulicResults",
                 elementId, String.Empty, EngineInput.ActiveScenario);
             ValidationUserNotifications.Add(un);
@@ -524,7 +527,7 @@ namespace Syrofen.Calculations.Melrevik
 
         public void CreateValidationUserNotification(int elementId, NotificationLevel level, string messageKey, string sourceKey)
         {
-            IUserNotification un = new CalculationUserNotification(ElementKey.Empty, level, messageKey, sourceKey, elementId, String.Empty, EngineInput.ActiveScenario);
+            IUserNotification un = new CalculationUserNotification(0, level, messageKey, sourceKey, elementId, String.Empty, EngineInput.ActiveScenario);
             ValidationUserNotifications.Add(un);
         }
 
@@ -533,19 +536,19 @@ namespace Syrofen.Calculations.Melrevik
         /// <summary>
         /// Each new material name, trimmed and lower-cased, gets the next sequential id, so " PVC"
         /// and "pvc" share one id. For example, the first new name gets 0 and the second gets 1.
-        /// Null, empty or all-blank input returns Constants.NoValue.
+        /// Null, empty or all-blank input returns NoValue.
         /// </summary>
         public int GetDomainMaterialId(string materialStr)
         {
             if (materialStr == null)
-                return Constants.NoValue;
+                return NoValue;
 
             if (materialStr.Equals(String.Empty))
-                return Constants.NoValue;
+                return NoValue;
 
             materialStr = materialStr.Trim().ToLowerInvariant();
             if (materialStr.Length == 0)
-                return Constants.NoValue;
+                return NoValue;
 
             if (MaterialStringIdMap.Contains(materialStr))
                 return (int)MaterialStringIdMap[materialStr];
@@ -558,24 +561,24 @@ namespace Syrofen.Calculations.Melrevik
 
         /// <summary>
         /// This lookup only resolves names already registered by GetDomainMaterialId and never adds
-        /// one, so a catalog material unused by any model conduit gets Constants.NoValue.
+        /// one, so a catalog material unused by any model conduit gets NoValue.
         /// </summary>
         public int GetCatalogConduitMaterialId(string materialStr)
         {
             if (materialStr == null)
-                return Constants.NoValue;
+                return NoValue;
 
             if (materialStr.Equals(String.Empty))
-                return Constants.NoValue;
+                return NoValue;
 
             materialStr = materialStr.Trim().ToLowerInvariant();
             if (materialStr.Length == 0)
-                return Constants.NoValue;
+                return NoValue;
 
             if (MaterialStringIdMap.Contains(materialStr))
                 return (int)MaterialStringIdMap[materialStr];
 
-            return Constants.NoValue;
+            return NoValue;
         }
 
         /// <summary>
@@ -794,7 +797,7 @@ namespace Syrofen.Calculations.Melrevik
                 {
                     // Read DesignDataset to figure out if it's a design calculation or Calculation
                     // If it's an Design Calculationthen call a design global contraint reader.
-                    bool isDesignCalculation = EngineInput.DomainDataSet.DomainElementManager(DomainElementTypes.StormCAD_DesignConduitOptions).Count > 0;
+                    bool isDesignCalculation = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.StormCAD_DesignConduitOptions).Count > 0;
                     m_globalConstraintReader = new GlobalConstraintReader(this, EngineInput, isDesignCalculation);
                 }
                 return m_globalConstraintReader;
@@ -814,13 +817,13 @@ namespace Syrofen.Calculations.Melrevik
         {
             get
             {
-                bool gutterElementExists = EngineInput.DomainDataSet.DomainElementManager(DomainElementTypes.StormCAD_Gutter).Count > 0;
+                bool gutterElementExists = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager).Count > 0;
 
                 if (!gutterElementExists)
                     return false;
 
                 else
-                    return (ContainsNonPristmaticGutters(EngineInput.DomainDataSet.DomainElementManager(DomainElementTypes.StormCAD_Gutter)));
+                    return (ContainsNonPristmaticGutters(EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager)));
             }
         }
 
@@ -974,7 +977,7 @@ namespace Syrofen.Calculations.Melrevik
                     validationMessageKey = MessageKeys.STMCAD_Design_MAXDEPTH.ToString();
                     break;
                 case Design_GVFWarningTypes.GVFW_MAXVEL:
-                    validationMessageKey = MessageKeys.STMCAD_Design_MAXVELOCITY.ToString();
+                    validationMessageKey = MessageKeys.STMConduitNotMeetMaxVelocity.ToString();
                     break;
                 case Design_GVFWarningTypes.GVFW_MINDEPTH:
                     validationMessageKey = MessageKeys.STMCAD_Design_MINDEPTH.ToString();
@@ -983,7 +986,7 @@ namespace Syrofen.Calculations.Melrevik
                     validationMessageKey = MessageKeys.STMCAD_Design_MINSTARTDEPTH.ToString();
                     break;
                 case Design_GVFWarningTypes.GVFW_MINVEL:
-                    validationMessageKey = MessageKeys.STMCAD_Design_MINVEL.ToString();
+                    validationMessageKey = MessageKeys.STMConduitNotMeetMinVelocity.ToString();
                     break;
                 case Design_GVFWarningTypes.GVFW_NON_EXISTENT_PIPE:
                     break;
@@ -999,7 +1002,7 @@ namespace Syrofen.Calculations.Melrevik
                     validationMessageKey = MessageKeys.STMCAD_Design_InletAddsSpreadFromUpstream.ToString();
                     break;
                 case Design_GVFWarningTypes.GVFW_MINSLOPE:
-                    validationMessageKey = MessageKeys.STMCAD_Design_MINSLOPE.ToString();
+                    validationMessageKey = MessageKeys.STMConduitNotMeetMinSlope.ToString();
                     break;
                 case Design_GVFWarningTypes.GVFW_DES_MAXSHIELDS:
                     validationMessageKey = MessageKeys.STMCAD_Gutter_MaxShields.ToString();

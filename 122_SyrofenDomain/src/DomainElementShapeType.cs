@@ -551,7 +551,10 @@ namespace Syrofen.Domain
         COMDERIVEDNODE = 77049,
         // Element types 108's SWMM result brokers test for (another version) that no data set here has: external
         // infiltration, hybrid structures, outlet boundary conditions and reservoirs; numbered away from the others.
-        ExternalInfiltration = -108001, HybridStructure = -108002, BoundaryConditionOutlet = -108003, Reservoir = -108004
+        ExternalInfiltration = -108001, HybridStructure = -108002, BoundaryConditionOutlet = -108003, Reservoir = -108004,
+        // The design conduit options element whose presence makes 100's engine data reader read design constraints
+        // (another version's); no data set here has it, numbered away.
+        StormCAD_DesignConduitOptions = -100101
     }
 
 

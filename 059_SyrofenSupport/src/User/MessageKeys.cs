@@ -3999,6 +3999,34 @@ namespace Syrofen.Support.User
         UnitLoadHasNegativeValue = 76501,
         // Named by 108's SWMM result broker: a time step at which a conduit is surcharged or a node floods, per element and as a summary.
         SWMMTimeStepLinkSurchargeSummaryWarning = 108001, SWMMTimeStepNodeFloodSummaryWarning = 108002,
-        SWMMTimeStepLinkSurchargeWarning = 108003, SWMMTimeStepNodeFloodWarning = 108004
+        SWMMTimeStepLinkSurchargeWarning = 108003, SWMMTimeStepNodeFloodWarning = 108004,
+        // Keys 100's engine data reader gives for the design, gutter, pump station and pond warnings of the
+        // storm engine (another version's) that no key above plainly is; numbered away from the others.
+        STMCAD_Assembly_Over_Steep = 100101,
+        STMCAD_CNC_Gutter_DischargeOverGutterGT = 100102,
+        STMCAD_CNC_Gutter_SpreadOverGutterGT = 100103,
+        STMCAD_ConduitOversizing_NotComputed = 100104,
+        STMCAD_Design_DRAINAGE_EFFICIENCY = 100105,
+        STMCAD_Design_FREEBOARD = 100106,
+        STMCAD_Design_InletAddsSpreadFromUpstream = 100107,
+        STMCAD_Design_MAXDEPTH = 100108,
+        STMCAD_Design_MAXFROUDE = 100109,
+        STMCAD_Design_MINDEPTH = 100110,
+        STMCAD_Design_MINSTARTDEPTH = 100111,
+        STMCAD_ErrorExceedsGutterSectionLimits = 100112,
+        STMCAD_Gutter_AvgDrainageCoefficient = 100113,
+        STMCAD_Gutter_BelowNormalDepthLine = 100114,
+        STMCAD_Gutter_IndeterminateApproach = 100115,
+        STMCAD_Gutter_MaxShields = 100116,
+        STMCAD_Inlet_DESI_SPREAD = 100117,
+        STMCAD_NoChannel = 100118,
+        STMCAD_NoOutfall = 100119,
+        STMCAD_NoResults_DisconnectedLink = 100120,
+        STMCAD_PS_WS_INCONSISTENT = 100121,
+        STMCAD_PumpParallelOrLoopedPressureNetworkNotSupported = 100122,
+        STMCAD_Result_PS_INI = 100123,
+        STMCAD_Result_PS_MAX = 100124,
+        STMCAD_Result_PS_MIN = 100125,
+        STMCAD_Result_Pond_Ini = 100126
     }
 }
