@@ -128,7 +128,10 @@ namespace Syrofen.Calculations.GVFSolver
 		FullFlowCapacity,
 		// The average velocity methods 103's calculation options reader maps the stored choices to (another version's);
 		// this solver computes none of them (they leave the conduit's average velocity as it is), numbered away.
-		Coriolis = 103001, KinematicEnergyRatio = 103002, PeakVelocity = 103003, Piezometric = 103004, QMODMethod = 103005
+		Coriolis = 103001, KinematicEnergyRatio = 103002, PeakVelocity = 103003, Piezometric = 103004, QMODMethod = 103005,
+		// The velocity at a pipe's start and at its end, which 100's calculation option reader maps stored choices to
+		// (another version's); this solver computes neither, numbered away.
+		Start = 100101, End = 100102
 	}
 
 	/// <summary>
@@ -236,7 +239,9 @@ namespace Syrofen.Calculations.GVFSolver
 		IncludeFlowTravelTime,
 		IngnoreFlowTravelTime,
 		// The discharge method 103's calculation options reader always sets (another version's); numbered away.
-		HydraulicGradeLine = 103001
+		HydraulicGradeLine = 103001,
+		// The discharge method 100's calculation option reader always sets (another version's); numbered away.
+		IntegrateOverRunoffHydrograph = 100101
 	}
 
 	/// <summary>

@@ -280,12 +280,12 @@ namespace Syrofen.Calculations.Melrevik
             int flowProfileMethod = (int)m_flowProfileMethodField.GetValue(CalcOptionsId);
             // Only 0 selects Standard. Every other stored value falls through to Local.
             if (flowProfileMethod == 0) 
-                calcOptions.CalculatonType = CalculationType.Standard;
+                calcOptions.CalculatonType = CalculationType.BackwaterAnalysis;
             else
-                calcOptions.CalculatonType = CalculationType.Local;
+                calcOptions.CalculatonType = CalculationType.CapacityAnalysis;
 
             int numOfProfileSteps = (int)m_numberOfFlowProfileStepsField.GetValue(CalcOptionsId);
-            ((IUnitizedField)m_hydraulicGradeConvergenceTestField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+            ((IUnitizedField)m_hydraulicGradeConvergenceTestField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             if (numOfProfileSteps < 1)
             {
                 string value = TextManager.Current["NumOfFlowProfileSteps"];
@@ -307,7 +307,7 @@ namespace Syrofen.Calculations.Melrevik
 
             AverageVelocityMethodEnum averageVelocityMethod = (AverageVelocityMethodEnum)m_averageVelocityMethodField.GetValue(CalcOptionsId);
 
-            ((IUnitizedField)m_minimumStructureHeadlossField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+            ((IUnitizedField)m_minimumStructureHeadlossField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             double minimumHeadLoss = (double)m_minimumStructureHeadlossField.GetValue(CalcOptionsId);
             if (minimumHeadLoss < -SMALLVALUE)
             {
@@ -316,7 +316,7 @@ namespace Syrofen.Calculations.Melrevik
                                                                             isValidating);
             }
 
-            ((IUnitizedField)m_minimumTimeOfConcentrationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time;
+            ((IUnitizedField)m_minimumTimeOfConcentrationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
 
             double minimumTc = (double)m_minimumTimeOfConcentrationField.GetValue(CalcOptionsId);
             // A non-positive minimum Tc is only a warning, unlike the other checks, which are
@@ -330,9 +330,9 @@ namespace Syrofen.Calculations.Melrevik
 
             int carryoverMethod = (int)m_carryoverMethodField.GetValue(CalcOptionsId);
             // PipeFlowPlusRunoff is the default. Only a stored 1 switches to RunoffOnly.
-            calcOptions.CarryoverMathod = CarryoverMethod.PipeFlowPlusRunoff;
+            calcOptions.CarryoverMathod = CarryoverMethod.UseFlow;
             if (carryoverMethod == 1)
-                calcOptions.CarryoverMathod = CarryoverMethod.RunoffOnly;
+                calcOptions.CarryoverMathod = CarryoverMethod.UseCA;
 
             calcOptions.ProfileSteps = numOfProfileSteps;
             calcOptions.HConvergence = hydraulicGradeConvergence;
@@ -351,7 +351,7 @@ namespace Syrofen.Calculations.Melrevik
             switch (averageVelocityMethod)
             {
                 case AverageVelocityMethodEnum.Pipe_Normal:
-                    calcOptions.AverageVelocityMethod = AverageVelocityMethod.Normal;
+                    calcOptions.AverageVelocityMethod = AverageVelocityMethod.UniformFlow;
                     break;
                 case AverageVelocityMethodEnum.Pipe_End:
                     calcOptions.AverageVelocityMethod = AverageVelocityMethod.End;
@@ -360,14 +360,14 @@ namespace Syrofen.Calculations.Melrevik
                     calcOptions.AverageVelocityMethod = AverageVelocityMethod.Start;
                     break;
                 case AverageVelocityMethodEnum.V1_plus_V2_over_2:
-                    calcOptions.AverageVelocityMethod = AverageVelocityMethod.V1plusV2over2;
+                    calcOptions.AverageVelocityMethod = AverageVelocityMethod.SimpleAverage;
                     break;
                 case AverageVelocityMethodEnum.V1_times_A1_plus_V2_times_A2_over_A1_plus_A2:
-                    calcOptions.AverageVelocityMethod = AverageVelocityMethod.V1XA1plusV2XA2overA1plusA2;
+                    calcOptions.AverageVelocityMethod = AverageVelocityMethod.WeightedAverage;
                     break;
             }
 
-            ((IUnitizedField)m_liquidKinematicViscosityField).WorkingUnitIndex = UnitConversionManager.UnitIndex.KinematicViscosity;
+            ((IUnitizedField)m_liquidKinematicViscosityField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeetPerSecond;
             m_liquidKinematicViscosity = (double)m_liquidKinematicViscosityField.GetValue(CalcOptionsId);
             // Viscosity is always read and stored, but it is checked only when the friction method
             // value is 2. Under other methods a zero or negative viscosity passes silently.
@@ -382,10 +382,10 @@ namespace Syrofen.Calculations.Melrevik
             }
 
             GVFCalculationType gvfCalculationType = (GVFCalculationType) m_gvfCalculationTypeField.GetValue(CalcOptionsId);
-            if (gvfCalculationType == GVFCalculationType.Steady) 
-                calcOptions.RunMode = RunMode.Steady;
+            if (gvfCalculationType == GVFCalculationType.SteadyState) 
+                calcOptions.RunMode = RunMode.Analysis;
             else
-                calcOptions.RunMode = RunMode.Unsteady;
+                calcOptions.RunMode = RunMode.Design;
             // This is published to the engine reader for other readers to use, so it must stay
             // inside this method, which CreateGVFCalOptions calls before the AASHTO and
             // structure-loss reads.
@@ -398,16 +398,16 @@ namespace Syrofen.Calculations.Melrevik
             int structureLossMode = (int) m_structureLossModeField.GetValue(CalcOptionsId);
             // Only 0 means User. Any other stored value selects System.
             if (structureLossMode == 0)
-                calcOptions.StructureLossMode = StructureLossMode.User;
+                calcOptions.StructureLossMode = StructureLossMode.Internal;
             else
-                calcOptions.StructureLossMode = StructureLossMode.System;
+                calcOptions.StructureLossMode = StructureLossMode.External;
 
             // Values other than 0 and 1 leave ConsecutiveSuperMethod at its default.
             switch ((int)m_ConsecutiveSuperMethodField.GetValue(CalcOptionsId))
             {
-                case 0: calcOptions.ConsecutiveSuperMethod = ConsecutiveSuperMethod.USGS;
+                case 0: calcOptions.ConsecutiveSuperMethod = ConsecutiveSuperMethod.Method_1;
                     break;
-                case 1: calcOptions.ConsecutiveSuperMethod = ConsecutiveSuperMethod.Carvousis;
+                case 1: calcOptions.ConsecutiveSuperMethod = ConsecutiveSuperMethod.Method_2;
                     break;
             }
         }
@@ -416,12 +416,12 @@ namespace Syrofen.Calculations.Melrevik
         private void ReadInletOptions(GVFCalOptions calcOptions, bool isValidating)
         {
             bool neglectSideFlow = (bool)m_neglectSideFlowField.GetValue(CalcOptionsId);
-            // A set "neglect side flow" flag maps to NegotiateSideFlow. A cleared flag makes the
-            // inlet calculation iterate with side flow.
+            // A set "neglect side flow" flag excludes the side flow. A cleared flag makes the
+            // inlet calculation take side flow in.
             if (neglectSideFlow)
-                calcOptions.GrateFlowOption = Hydraulics.InletElements.GrateFlowOption.NegotiateSideFlow;
+                calcOptions.GrateFlowOption = Hydraulics.InletElements.GrateFlowOption.ExcludeSide;
             else
-                calcOptions.GrateFlowOption = Hydraulics.InletElements.GrateFlowOption.IterateWithSideFlow;
+                calcOptions.GrateFlowOption = Hydraulics.InletElements.GrateFlowOption.ExcludeNone;
 
             calcOptions.NeglectGutterCrossSlopeForSideFlow =
                (bool)m_neglectGutterCrossSlopeForSideFlowField.GetValue(CalcOptionsId) ;
@@ -437,10 +437,10 @@ namespace Syrofen.Calculations.Melrevik
                     calcOptions.CombInletSagOption = Hydraulics.InletElements.CombinationCalculationOption.Bypass;
                     break;
                 case ActiveCombinationInletSagEnum.Grate:
-                    calcOptions.CombInletSagOption = Hydraulics.InletElements.CombinationCalculationOption.Grate;
+                    calcOptions.CombInletSagOption = Hydraulics.InletElements.CombinationCalculationOption.UseGrateOnly;
                     break;
                 case ActiveCombinationInletSagEnum.Combination:
-                    calcOptions.CombInletSagOption = Hydraulics.InletElements.CombinationCalculationOption.Inlet;
+                    calcOptions.CombInletSagOption = Hydraulics.InletElements.CombinationCalculationOption.UseBoth;
                     break;
             }
 
@@ -450,10 +450,10 @@ namespace Syrofen.Calculations.Melrevik
                     calcOptions.CombInletGradeOption = Hydraulics.InletElements.CombinationCalculationOption.Bypass;
                     break;
                 case ActiveCombinationInletGradeEnum.Grate:
-                    calcOptions.CombInletGradeOption = Hydraulics.InletElements.CombinationCalculationOption.Grate;
+                    calcOptions.CombInletGradeOption = Hydraulics.InletElements.CombinationCalculationOption.UseGrateOnly;
                     break;
                 case ActiveCombinationInletGradeEnum.Combination:
-                    calcOptions.CombInletGradeOption = Hydraulics.InletElements.CombinationCalculationOption.Inlet;
+                    calcOptions.CombInletGradeOption = Hydraulics.InletElements.CombinationCalculationOption.UseBoth;
                     break;
             }
             ReadGratingInletParameters(calcOptions, isValidating);
@@ -516,7 +516,7 @@ namespace Syrofen.Calculations.Melrevik
 
         private void ReadHEC22Options(GVFCalOptions calcOptions, bool isValidating)
         {
-            ((IUnitizedField)m_elevationEqualWithinField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+            ((IUnitizedField)m_elevationEqualWithinField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             double elevationEqualWithin =  (double)m_elevationEqualWithinField.GetValue(CalcOptionsId);
             // The tolerance must be strictly positive, because zero would make no two elevations
             // count as equal.

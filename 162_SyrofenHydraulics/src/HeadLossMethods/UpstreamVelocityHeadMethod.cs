@@ -18,6 +18,9 @@ namespace Syrofen.Hydraulics.HeadLossMethods
 		///</summary>
 		MaximumVelocityHead = 2,
 		// The smallest and average upstream pipe choices of 103's calculation options reader (another version's); numbered away.
-		MinimumVelocityHead = 103001, AverageVelocityHead = 103002
+		MinimumVelocityHead = 103001, AverageVelocityHead = 103002,
+		// The upstream pipe choices of 100's calculation option reader (another version's); none plainly the same as a
+		// member above, numbered away.
+		MostSignificantVelocity = 100101, RoutingMethod = 100102, RoutingMethodIgnoreOppositePipeFlow = 100103
     }
 }

@@ -23,6 +23,9 @@ namespace Syrofen.Hydraulics.InletElements
         GrateIntercept = 76003,
         CurbIntercept = 76004,
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
-        Larger = 10701, Smaller = 10702, Weighted = 10703
+        Larger = 10701, Smaller = 10702, Weighted = 10703,
+        // The bypass choice for a combination inlet that 100's calculation option reader names (another version's);
+        // none plainly the same as a member above, numbered away.
+        Bypass = 100101
     }
 }
