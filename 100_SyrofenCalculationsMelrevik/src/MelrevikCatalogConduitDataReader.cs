@@ -11,6 +11,7 @@ using Syrofen.Support.User;
 using Syrofen.Calculations.Melrevik.Validation;
 using Syrofen.Calculations.GVFSolver;
 using Syrofen.Calculations.StormSewer;
+using WeightingRoughnessMethod = Syrofen.Domain.ModelingObjects.Enumerations.WeightingRoughnessMethod;
 
 namespace Syrofen.Calculations.Melrevik
 {
@@ -71,7 +72,7 @@ namespace Syrofen.Calculations.Melrevik
 			ConduitShapeEnum actualConduitShape				= GetConduitShapeIypeFromCatalogConduitShape(conduitShapeInCatalog);
 
 			IField roughnessTypeField						= CatalogConduitManager.SupportElementField("CatalogConduitRoughnessType");
-			RoughnessTypeEnum roughnessTypeEnum				= (RoughnessTypeEnum)roughnessTypeField.GetValue(catalogConduitId);
+			CatalogConduitRoughnessTypeEnum roughnessTypeEnum	= (CatalogConduitRoughnessTypeEnum)roughnessTypeField.GetValue(catalogConduitId);
 			ConduitValidater.ValidateAgainstInvalidRoughnessTypeByShapeType(conduit.HmiID, roughnessTypeEnum,
 																			actualConduitShape, m_isValidating);
 	
@@ -100,8 +101,8 @@ namespace Syrofen.Calculations.Melrevik
 			// string value.
 			if (classSize == null)
 				classSize								= string.Empty;
-			filterCollection.Add(classSizeFieldInCol, ComparisonOperator.Equals, (object)classSize);	//classSize could be null, so you must keep <object>type.
-			HmIDCollection classIdCol					= (HmIDCollection)classColFieldListManager.SelectElementIDs(new SortContextCollection(), filterCollection);
+			filterCollection.Add(classSizeFieldInCol, ComparisonOperator.EqualTo, (object)classSize);	//classSize could be null, so you must keep <object>type.
+			HmIDCollection classIdCol					= (HmIDCollection)((ISelectableManager)classColFieldListManager).SelectElementIDs(new SortContextCollection(), filterCollection);
 
 			int classColKey								= -1;
 			
@@ -116,18 +117,18 @@ namespace Syrofen.Calculations.Melrevik
 			IUnitizedField thicknessField				= (IUnitizedField)classColFieldListManager.Field("ClassSizeCollection_WallWidth");
 			// The working unit must be set before GetValue so that the thickness is returned as a
 			// length in the working units.
-			thicknessField.WorkingUnitIndex				= UnitConversionManager.UnitIndex.Length;
+			thicknessField.WorkingUnitIndex				= UnitConversionManager.UnitIndex.Feet;
 			conduitThickness							= (double)thicknessField.GetValue(classColKey);
 
 			switch (conduitShapeInCatalog)
 			{
-				case CatalogConduitShapeEnum.BasketHandle:
+				case CatalogConduitShapeEnum.BasketHandlePipe:
 					rise								= riseField.GetDoubleValue(classColKey);
 					conduitSection						= new BasketHandleTableBasedSection(rise);
 					requireRise							= true;
-					conduit.ConduitShape				= ConduitShapeEnum.Basket;
+					conduit.ConduitShape				= ConduitShapeEnum.BasketHandleConduitType;
 					break;
-				case CatalogConduitShapeEnum.CatenaryArch:
+				case CatalogConduitShapeEnum.CatenaryPipe:
 					rise								= riseField.GetDoubleValue(classColKey);
 					span								= spanField.GetDoubleValue(classColKey);
 					// A catenary arch from this entry is represented as a trapezoid with the span
@@ -135,7 +136,7 @@ namespace Syrofen.Calculations.Melrevik
 					conduitSection						= new TrapezoidalSection(span, 0.001, 0.001, rise);
 					requireBottomWidth					= true;
 					requireRise							= true;
-					conduit.ConduitShape				= ConduitShapeEnum.NonStandardTrapezoid;					
+					conduit.ConduitShape				= ConduitShapeEnum.TrapezoidalConduitType;					
 					break;
 				case CatalogConduitShapeEnum.Box:
 					span								= spanField.GetDoubleValue(classColKey);
@@ -143,13 +144,13 @@ namespace Syrofen.Calculations.Melrevik
 					conduitSection						= new BoxSection(span, rise);
 					requireBottomWidth					= true;
 					requireRise							= true;
-					conduit.ConduitShape				= ConduitShapeEnum.Rectangular;
+					conduit.ConduitShape				= ConduitShapeEnum.BoxConduitType;
 					break;
 				case CatalogConduitShapeEnum.CatenaryArchTableBased:
 					rise								= riseField.GetDoubleValue(classColKey);
 					conduitSection						= new CatenaryArchTableBasedSection(rise);
 					requireRise							= true;
-					conduit.ConduitShape				= ConduitShapeEnum.CatenaryArch;
+					conduit.ConduitShape				= ConduitShapeEnum.CatenaryConduitType;
 					break;
 				case CatalogConduitShapeEnum.Circular:
 					IUnitizedField diameterField		= (IUnitizedField)classColFieldListManager.Field("ClassSizeCollection_InsideDiameter");
@@ -163,16 +164,16 @@ namespace Syrofen.Calculations.Melrevik
 							              				  CatalogConduitLabelField.GetValue(catalogConduitId) + " " +
 								          				  TextManager.Current["diameter"];
 
-						CatalogConduitValidater.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, conduitLabel, m_isValidating);
+						CatalogConduitValidater.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, conduitLabel, m_isValidating);
 					}
 					conduitSection						= new CircularSection(diameter);
-					conduit.ConduitShape				= ConduitShapeEnum.Circular;
+					conduit.ConduitShape				= ConduitShapeEnum.CircularConduitType;
 					break;
 				case CatalogConduitShapeEnum.Egg:
 					rise								= riseField.GetDoubleValue(classColKey);
 					conduitSection						= new EggTableBasedSection(rise);
 					requireRise							= true;
-					conduit.ConduitShape				= ConduitShapeEnum.Egg;
+					conduit.ConduitShape				= ConduitShapeEnum.EggConduitType;
 					break;
 				case CatalogConduitShapeEnum.Elliptical:
 					span								= spanField.GetDoubleValue(classColKey);
@@ -180,19 +181,19 @@ namespace Syrofen.Calculations.Melrevik
 					conduitSection						= new EllipseSection(span, rise);					
 					requireBottomWidth					= true;
 					requireRise							= true;
-					conduit.ConduitShape				= ConduitShapeEnum.Elliptical;
+					conduit.ConduitShape				= ConduitShapeEnum.EllipseConduitType;
 					break; 
 				case CatalogConduitShapeEnum.Gothic:
 					rise								= riseField.GetDoubleValue(classColKey);
 					conduitSection						= new GothicTableBasedSection(rise);
 					requireRise							= true;
-					conduit.ConduitShape				= ConduitShapeEnum.Gothic;
+					conduit.ConduitShape				= ConduitShapeEnum.GothicConduitType;
 					break;
-				case CatalogConduitShapeEnum.HorseShoe:
+				case CatalogConduitShapeEnum.Horseshoe:
 					rise								= riseField.GetDoubleValue(classColKey);
 					conduitSection						= new HorseshoeTableBasedSection(rise);
 					requireRise							= true;
-					conduit.ConduitShape				= ConduitShapeEnum.Horseshoe;
+					conduit.ConduitShape				= ConduitShapeEnum.HorseshoeConduitType;
 					break;
 				case CatalogConduitShapeEnum.Irregular:
 					IField irregClosedColumnField		= classColFieldListManager.Field("IrregClosedDepthWidthCurve");
@@ -210,9 +211,9 @@ namespace Syrofen.Calculations.Melrevik
 					requireBottomWidth					= false;
 					requireRise							= false;
 					conduitSection						= new IrregularClosedSection(widths, elevations);
-					conduit.ConduitShape				= ConduitShapeEnum.IrregularClosed;
+					conduit.ConduitShape				= ConduitShapeEnum.IrregularClosedSectionType;
 					break;
-				case CatalogConduitShapeEnum.ModifiedBasketHandle:
+				case CatalogConduitShapeEnum.ModBasketHandle:
 					rise								= riseField.GetDoubleValue(classColKey);
 					span								= spanField.GetDoubleValue(classColKey);
 					conduitSection						= new ModifiedBasketHandleSection();
@@ -220,30 +221,30 @@ namespace Syrofen.Calculations.Melrevik
 					((ModifiedBasketHandleSection)conduitSection).Span = span;
 					requireBottomWidth					= true;
 					requireRise							= true;
-					conduit.ConduitShape				= ConduitShapeEnum.ModifiedBasketHandle;
+					conduit.ConduitShape				= ConduitShapeEnum.ModBasketHandleConduitType;
 					ConduitValidater.ValidateModifiedBasketHandle(catalogConduitId, rise, span, m_isValidating);
 					break;
-				case CatalogConduitShapeEnum.Parabolic:
+				case CatalogConduitShapeEnum.ParabolicChannel:
 					rise								= riseField.GetDoubleValue(classColKey);
 					span								= spanField.GetDoubleValue(classColKey);
 					conduitSection						= new ParabolicSection(rise, span);
 					requireBottomWidth					= true;
 					requireRise							= true;
-					conduit.ConduitShape				= ConduitShapeEnum.Parabolic;
+					conduit.ConduitShape				= ConduitShapeEnum.ParabolicChannelType;
 					break;
 				case CatalogConduitShapeEnum.PipeArch:
 					span								= spanField.GetDoubleValue(classColKey);
 					rise								= riseField.GetDoubleValue(classColKey);
 					IUnitizedField fullAreaField		= (IUnitizedField)classColFieldListManager.Field("ClassSizeCollection_FullArea");
-					fullAreaField.WorkingUnitIndex      = UnitConversionManager.UnitIndex.Area;
+					fullAreaField.WorkingUnitIndex      = UnitConversionManager.UnitIndex.SquareFeet;
 					IUnitizedField bottomDistanceField	= (IUnitizedField)classColFieldListManager.Field("ClassSizeCollection_BottomDistance");
-					bottomDistanceField.WorkingUnitIndex= UnitConversionManager.UnitIndex.Length;
+					bottomDistanceField.WorkingUnitIndex= UnitConversionManager.UnitIndex.Feet;
 					IUnitizedField bottomRadiusField    = (IUnitizedField)classColFieldListManager.Field("ClassSizeCollection_BottomRadius");
-					bottomRadiusField.WorkingUnitIndex  = UnitConversionManager.UnitIndex.Length;
+					bottomRadiusField.WorkingUnitIndex  = UnitConversionManager.UnitIndex.Feet;
 					IUnitizedField cornerRadiusField    = (IUnitizedField)classColFieldListManager.Field("ClassSizeCollection_CornerRadius");
-					cornerRadiusField.WorkingUnitIndex  = UnitConversionManager.UnitIndex.Length;
+					cornerRadiusField.WorkingUnitIndex  = UnitConversionManager.UnitIndex.Feet;
 					IUnitizedField topRadiusField		= (IUnitizedField)classColFieldListManager.Field("ClassSizeCollection_TopRadius");
-					topRadiusField.WorkingUnitIndex     = UnitConversionManager.UnitIndex.Length;
+					topRadiusField.WorkingUnitIndex     = UnitConversionManager.UnitIndex.Feet;
 					double fullArea						= fullAreaField.GetDoubleValue(classColKey);
 					double bottomDistance				= bottomDistanceField.GetDoubleValue(classColKey);
 					double bottomRadius					= bottomRadiusField.GetDoubleValue(classColKey);
@@ -265,27 +266,27 @@ namespace Syrofen.Calculations.Melrevik
 					if (fullArea < SMALLVALUE)
 					{
 						string fullAreaNotificationLabel= conduitLabelString + " " + fullAreaLabel;
-						CatalogConduitValidater.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, fullAreaNotificationLabel, m_isValidating);
+						CatalogConduitValidater.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, fullAreaNotificationLabel, m_isValidating);
 					}
 					if (bottomDistance < SMALLVALUE)
 					{
 						string bottomDistanceNotificationLabel	= conduitLabelString + " " + bottomDistanceLabel;
-						CatalogConduitValidater.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, bottomDistanceNotificationLabel, m_isValidating);
+						CatalogConduitValidater.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, bottomDistanceNotificationLabel, m_isValidating);
 					}
 					if (bottomRadius < SMALLVALUE)
 					{
 						string bottomRadiusNotificationLabel	= conduitLabelString + " " + bottomRadiusLabel;
-						CatalogConduitValidater.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, bottomRadiusNotificationLabel, m_isValidating);
+						CatalogConduitValidater.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, bottomRadiusNotificationLabel, m_isValidating);
 					}
 					if (cornerRadius < SMALLVALUE)
 					{
 						string cornerNotificationLabel	= conduitLabelString + " " + cornerRadiusLabel;
-						CatalogConduitValidater.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, cornerNotificationLabel, m_isValidating);
+						CatalogConduitValidater.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, cornerNotificationLabel, m_isValidating);
 					}
 					if (topRadius < SMALLVALUE)
 					{
 						string topRadiusNotificationLabel		= conduitLabelString + " " + topRadiusLabel;
-						CatalogConduitValidater.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, topRadiusNotificationLabel, m_isValidating);
+						CatalogConduitValidater.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, topRadiusNotificationLabel, m_isValidating);
 					}
 
 					// The five checks below expect these strict orderings: bottom distance >
@@ -293,21 +294,21 @@ namespace Syrofen.Calculations.Melrevik
 					// rise > top radius, and top radius > half the span. A breach is only
 					// informational and does not stop the section from being built.
 					if (bottomDistance <= cornerRadius)
-						CatalogConduitValidater.CreatePipeArchSizeMismatchUserNotification(HmUserNotification.InformationLevel, catalogConduitId, 
+						CatalogConduitValidater.CreatePipeArchSizeMismatchUserNotification(NotificationLevel.Information, catalogConduitId, 
 																						   conduitLabelString, bottomDistanceLabel, cornerRadiusLabel, m_isValidating);
 					if (bottomRadius <= bottomDistance)
-						CatalogConduitValidater.CreatePipeArchSizeMismatchUserNotification(HmUserNotification.InformationLevel, catalogConduitId, 
+						CatalogConduitValidater.CreatePipeArchSizeMismatchUserNotification(NotificationLevel.Information, catalogConduitId, 
 																						   conduitLabelString, bottomRadiusLabel, bottomDistanceLabel, m_isValidating);
 					if (topRadius <= cornerRadius)
-					    CatalogConduitValidater.CreatePipeArchSizeMismatchUserNotification(HmUserNotification.InformationLevel, catalogConduitId, 
+					    CatalogConduitValidater.CreatePipeArchSizeMismatchUserNotification(NotificationLevel.Information, catalogConduitId, 
 																						   conduitLabelString, topRadiusLabel, cornerRadiusLabel, m_isValidating);
 					if (rise <= topRadius)
-					    CatalogConduitValidater.CreatePipeArchSizeMismatchUserNotification(HmUserNotification.InformationLevel, catalogConduitId, 
+					    CatalogConduitValidater.CreatePipeArchSizeMismatchUserNotification(NotificationLevel.Information, catalogConduitId, 
 																						   conduitLabelString, riseLabel, topRadiusLabel, m_isValidating);
 					if (topRadius <= span /2)
 					{
 						string halfSpanLabel						= TextManager.Current["halfconduitspan"];
-						CatalogConduitValidater.CreatePipeArchSizeMismatchUserNotification(HmUserNotification.InformationLevel, catalogConduitId,
+						CatalogConduitValidater.CreatePipeArchSizeMismatchUserNotification(NotificationLevel.Information, catalogConduitId,
 																						   conduitLabelString, topRadiusLabel, halfSpanLabel, m_isValidating);
 					}
 					// These are the bounds the catalog full area must fall inside. The lower bound
@@ -320,13 +321,13 @@ namespace Syrofen.Calculations.Melrevik
 					{
 						IField fullAreaFieldFromManager			= CatalogConduitManager.SupportElementField("PipeArchType_FullArea");
 						string valueTypeString					= ((IDomainField)fullAreaFieldFromManager).FieldType.NumericFormatterName;
-						CatalogConduitValidater.CreatePipeArchAreaMustBeInRangeUserNotification(HmUserNotification.InformationLevel, catalogConduitId, conduitLabelString, minArea, maxArea, valueTypeString, m_isValidating);
+						CatalogConduitValidater.CreatePipeArchAreaMustBeInRangeUserNotification(NotificationLevel.Information, catalogConduitId, conduitLabelString, minArea, maxArea, valueTypeString, m_isValidating);
 					}
 
 					// Rise greater than span is the only pipe-arch proportion reported at major
 					// level.
 					if (rise > span)
- 					    CatalogConduitValidater.CreatePipeArchSizeMismatchUserNotification(HmUserNotification.MajorLevel, catalogConduitId,
+ 					    CatalogConduitValidater.CreatePipeArchSizeMismatchUserNotification(NotificationLevel.Error, catalogConduitId,
 																						   conduitLabelString, spanLabel, riseLabel, m_isValidating);
 
 					// Only span and rise are converted from feet to inches for this section. Full
@@ -337,16 +338,16 @@ namespace Syrofen.Calculations.Melrevik
 																		  fullArea, bottomDistance, bottomRadius, cornerRadius, topRadius);
 					requireBottomWidth				= true;
 					requireRise						= true;
-					conduit.ConduitShape			= ConduitShapeEnum.PipeArch;
+					conduit.ConduitShape			= ConduitShapeEnum.PipeArchConduitType;
 					break;
-				case CatalogConduitShapeEnum.PowerFunction:
+				case CatalogConduitShapeEnum.PowerChannel:
 					rise							= riseField.GetDoubleValue(classColKey);
 					span							= spanField.GetDoubleValue(classColKey);
 					double powerExponentN			= PowerFunctionExponentN[catalogConduitId];
 					conduitSection					= new PowerFunctionSection(rise, span, powerExponentN);
 					requireBottomWidth				= true;
 					requireRise						= true;
-					conduit.ConduitShape			= ConduitShapeEnum.PowerCurve;
+					conduit.ConduitShape			= ConduitShapeEnum.PowerChannelType;
 					break;
 				case CatalogConduitShapeEnum.RectangularRoundBottom:
 					rise							= riseField.GetDoubleValue(classColKey);
@@ -355,7 +356,7 @@ namespace Syrofen.Calculations.Melrevik
 					conduitSection					= new RectangularRoundBottomSection(rise, span, bottomRadius2);
 					requireBottomWidth				= true;
 					requireRise						= true;
-					conduit.ConduitShape			= ConduitShapeEnum.RectRoundBottom;
+					conduit.ConduitShape			= ConduitShapeEnum.RectRoundChannelType;
 					break;
 				case CatalogConduitShapeEnum.RectangularTriangularBottom:
 					rise							= riseField.GetDoubleValue(classColKey);
@@ -364,20 +365,20 @@ namespace Syrofen.Calculations.Melrevik
 					conduitSection					= new RectangularTriangularBottomSection(rise, span, bottomHeight);
 					requireBottomWidth				= true;
 					requireRise						= true;
-					conduit.ConduitShape			= ConduitShapeEnum.RectTriangularBottom;
+					conduit.ConduitShape			= ConduitShapeEnum.RectTriangleChannelType;
 					ConduitValidater.ValidateRectTriangular(catalogConduitId, rise, bottomHeight, m_isValidating);
 					break;
 				case CatalogConduitShapeEnum.SemiCircular:
 					rise							= riseField.GetDoubleValue(classColKey);
 					conduitSection					= new SemiCircularTableBasedSection(rise);
 					requireRise						= true;
-					conduit.ConduitShape			= ConduitShapeEnum.SemiCircular;
+					conduit.ConduitShape			= ConduitShapeEnum.SemiCircularConduitType;
 					break;
-				case CatalogConduitShapeEnum.SemiElliptical:
+				case CatalogConduitShapeEnum.SemiEllipticalPipe:
 					rise							= riseField.GetDoubleValue(classColKey);
 					conduitSection					= new SemiEllipticalTableBasedSection(rise);
 					requireRise						= true;
-					conduit.ConduitShape			= ConduitShapeEnum.OnePointFiveArch;
+					conduit.ConduitShape			= ConduitShapeEnum.SemiEllipseConduitType;
 					break;
 				case CatalogConduitShapeEnum.Trapezoidal:					
 					IUnitizedField bottomWidthField	= (IUnitizedField)classColFieldListManager.Field("ClassSizeCollection_BottomWidth");
@@ -392,7 +393,7 @@ namespace Syrofen.Calculations.Melrevik
 														  CatalogConduitLabelField.GetValue(catalogConduitId) + " " +
 														  TextManager.Current["bottomwidth"];
 
-						CatalogConduitValidater.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, conduitLabel, m_isValidating);
+						CatalogConduitValidater.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, conduitLabel, m_isValidating);
 					}
 					double leftSideSlope			= leftSlopeField.GetDoubleValue(classColKey);
 					// Side slopes of zero are accepted. Only values below -SMALLVALUE are
@@ -404,7 +405,7 @@ namespace Syrofen.Calculations.Melrevik
 														  CatalogConduitLabelField.GetValue(catalogConduitId) + " " +
 														  TextManager.Current["leftslope"];
 
-						CatalogConduitValidater.CreateValueNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, conduitLabel, m_isValidating);
+						CatalogConduitValidater.CreateValueNegativeNotification(NotificationLevel.Error, catalogConduitId, conduitLabel, m_isValidating);
 					}
 				
 					double rightSideSlope			= rightSlopeField.GetDoubleValue(classColKey);
@@ -415,7 +416,7 @@ namespace Syrofen.Calculations.Melrevik
 														  CatalogConduitLabelField.GetValue(catalogConduitId) + " " +
 														  TextManager.Current["rightslope"];
 
-						CatalogConduitValidater.CreateValueNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, conduitLabel, m_isValidating);
+						CatalogConduitValidater.CreateValueNegativeNotification(NotificationLevel.Error, catalogConduitId, conduitLabel, m_isValidating);
 					}
 
 					// For trapezoids the rise is taken per catalog conduit from
@@ -423,9 +424,9 @@ namespace Syrofen.Calculations.Melrevik
 					// one entry therefore shares the same depth.
 					rise							= CatalogConduitRise[catalogConduitId];
 					conduitSection					= new TrapezoidalSection(bottomWidth, leftSideSlope, rightSideSlope, rise);
-					conduit.ConduitShape			= ConduitShapeEnum.NonStandardTrapezoid;
+					conduit.ConduitShape			= ConduitShapeEnum.TrapezoidalConduitType;
 					break;
-				case CatalogConduitShapeEnum.TriangularBottom:
+				case CatalogConduitShapeEnum.V:
 					rise							= riseField.GetDoubleValue(classColKey);
 					span							= spanField.GetDoubleValue(classColKey);
 					double calculatedBottomWidth	= 0;
@@ -442,19 +443,19 @@ namespace Syrofen.Calculations.Melrevik
 					conduitSection					= new TrapezoidalSection(0, calculatedBottomWidth, calculatedBottomWidth, rise);
 					requireBottomWidth				= true;
 					requireRise						= true;
-					conduit.ConduitShape			= ConduitShapeEnum.NonStandardTriangleWide;
+					conduit.ConduitShape			= ConduitShapeEnum.TriangularChannelType;
 					break;
-				case CatalogConduitShapeEnum.Irregular2:
+				case CatalogConduitShapeEnum.IrregularChannel:
 					conduitSection					= ReadConduitIrregularChannelData(catalogConduitId, hmFrictionMethod, m_isValidating);
 				
 					requireBottomWidth				= false;
 					requireRise						= false;
-					conduit.ConduitShape			= ConduitShapeEnum.IrregularOpen;
+					conduit.ConduitShape			= ConduitShapeEnum.IrregularChannel;
 					break;
 				default:
 					// An unknown catalog shape produces a major notification, returns null, and
 					// leaves the conduit shape unchanged.
-					CatalogConduitValidater.CreateUserNotification(HmUserNotification.MajorLevel, conduit.HmiID, "CatalogConduitShape_Unknown", m_isValidating);					
+					CatalogConduitValidater.CreateUserNotification(NotificationLevel.Error, conduit.HmiID, "CatalogConduitShape_Unknown", m_isValidating);					
 					return null;
 			}
 
@@ -476,7 +477,7 @@ namespace Syrofen.Calculations.Melrevik
 						CatalogConduitLabelField.GetValue(catalogConduitId) + " " +
 						TextManager.Current["conduitspan"];
 
-					CatalogConduitValidation.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, conduitLabel, m_isValidating);
+					CatalogConduitValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, conduitLabel, m_isValidating);
 				}
 			}
 
@@ -489,7 +490,7 @@ namespace Syrofen.Calculations.Melrevik
 						CatalogConduitLabelField.GetValue(catalogConduitId) + " " +
 						TextManager.Current["conduitrise"];
 
-					CatalogConduitValidation.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, conduitLabel, m_isValidating);
+					CatalogConduitValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, conduitLabel, m_isValidating);
 				}
 			}
 
@@ -509,10 +510,10 @@ namespace Syrofen.Calculations.Melrevik
 	
 			switch (hmFrictionMethod)
 			{
-				case HmFrictionMethodEnum.Manning:
+				case HmFrictionMethodEnum.Mannings:
 					// Irregular2 entries have no class-size roughness. Their single value comes
 					// from the entry's constant-roughness field instead.
-					if(conduitShapeInCatalog == CatalogConduitShapeEnum.Irregular2)
+					if(conduitShapeInCatalog == CatalogConduitShapeEnum.IrregularChannel)
 						frictionFactor						= (double)ManningsNDic[catalogConduitId];
 					else
 						frictionFactor						= manningsNField.GetDoubleValue(classColKey);
@@ -524,11 +525,11 @@ namespace Syrofen.Calculations.Melrevik
 							                                  CatalogConduitLabelField.GetValue(catalogConduitId) + " " +
 															  TextManager.Current["Mannings"];
 
-						CatalogConduitValidation.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, conduitLabel, m_isValidating);
+						CatalogConduitValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, conduitLabel, m_isValidating);
 					}
 					break;
 				case HmFrictionMethodEnum.DarcyWeisbach:
-					if(conduitShapeInCatalog == CatalogConduitShapeEnum.Irregular2)
+					if(conduitShapeInCatalog == CatalogConduitShapeEnum.IrregularChannel)
 						frictionFactor						= (double)DarcyWeisbachEDic[catalogConduitId];
 					else
 						frictionFactor						= darcyWeisbachEField.GetDoubleValue(classColKey);
@@ -543,11 +544,11 @@ namespace Syrofen.Calculations.Melrevik
 							CatalogConduitLabelField.GetValue(catalogConduitId) + " " +
 							TextManager.Current["DarcyWeisbach"];
 
-						CatalogConduitValidation.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, conduitLabel, m_isValidating);
+						CatalogConduitValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, conduitLabel, m_isValidating);
 					}		
 					break;
 				case HmFrictionMethodEnum.HazenWilliams:
-					if(conduitShapeInCatalog == CatalogConduitShapeEnum.Irregular2)
+					if(conduitShapeInCatalog == CatalogConduitShapeEnum.IrregularChannel)
 						frictionFactor						= (double)HazenWilliamsCDic[catalogConduitId];
 					else
 						frictionFactor						= hazenWilliamsCField.GetDoubleValue(classColKey);
@@ -559,11 +560,11 @@ namespace Syrofen.Calculations.Melrevik
 							CatalogConduitLabelField.GetValue(catalogConduitId) + " " +
 							TextManager.Current["HazenWilliams"];
 
-						CatalogConduitValidation.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, conduitLabel, m_isValidating);
+						CatalogConduitValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, conduitLabel, m_isValidating);
 					}
 					break;
-				case HmFrictionMethodEnum.KuttersMethod:
-					if(conduitShapeInCatalog == CatalogConduitShapeEnum.Irregular2)
+				case HmFrictionMethodEnum.Kutters:
+					if(conduitShapeInCatalog == CatalogConduitShapeEnum.IrregularChannel)
 						frictionFactor						= (double)KuttersNDic[catalogConduitId];
 					else
 						frictionFactor						= kuttersNField.GetDoubleValue(classColKey);
@@ -575,7 +576,7 @@ namespace Syrofen.Calculations.Melrevik
 							CatalogConduitLabelField.GetValue(catalogConduitId) + " " +
 							TextManager.Current["Kutters"];
 
-						CatalogConduitValidation.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, conduitLabel, m_isValidating);
+						CatalogConduitValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, conduitLabel, m_isValidating);
 					}
 					break;					
 				// For any other friction method the factor stays 0, and that 0 is stored on the
@@ -626,8 +627,8 @@ namespace Syrofen.Calculations.Melrevik
             string irregularChannelColumnName				= TextManager.Current["IrregularChannelCollection"];			
 			// At least 3 rows are required and stations must ascend. Breaches are only reported,
 			// and the loop below still builds the arrays from whatever data is present.
-			ConduitValidater.ValidateNumberOfItemsInTable(HmUserNotification.MajorLevel, catalogConduitId, irregularChannelColumnName, 3, irregularChannelStationDic, isValidating);
-			ConduitValidater.ValidateDataInAscendingOrder(HmUserNotification.MajorLevel, catalogConduitId, irregularChannelStationFieldName, irregularChannelColumnName, irregularChannelStationDic, isValidating);
+			ConduitValidater.ValidateNumberOfItemsInTable(NotificationLevel.Error, catalogConduitId, irregularChannelColumnName, 3, irregularChannelStationDic, isValidating);
+			ConduitValidater.ValidateDataInAscendingOrder(NotificationLevel.Error, catalogConduitId, irregularChannelStationFieldName, irregularChannelColumnName, irregularChannelStationDic, isValidating);
 
 			IDictionary irregularChannelElevationDic		= irregularChannelElevationField.GetValues();
 			// A very low starting value means the first station is always kept as read.
@@ -658,36 +659,36 @@ namespace Syrofen.Calculations.Melrevik
 			IUnitizedField channelManningsNField			= (IUnitizedField)CatalogConduitManager.SupportElementField("BankChannelType_ChannelManningsN");
 			IUnitizedField rightBankManningsNField			= (IUnitizedField)CatalogConduitManager.SupportElementField("BankChannelType_RightManningsN");
 			IField roughnessTypeField						= CatalogConduitManager.SupportElementField("CatalogConduitRoughnessType");
-			RoughnessTypeEnum roughnessTypeEnum				= (RoughnessTypeEnum)roughnessTypeField.GetValue(catalogConduitId);
+			CatalogConduitRoughnessTypeEnum roughnessTypeEnum	= (CatalogConduitRoughnessTypeEnum)roughnessTypeField.GetValue(catalogConduitId);
 
 			switch(hmFrictionMethod)
 			{
-				case HmFrictionMethodEnum.Manning:
+				case HmFrictionMethodEnum.Mannings:
 					switch(roughnessTypeEnum)
 					{
-						case RoughnessTypeEnum.VariableStationRoughness:
+						case CatalogConduitRoughnessTypeEnum.BankChannel:
 							double leftRoughness			= leftBankManningsNField.GetDoubleValue(catalogConduitId);
 							if(leftRoughness < SMALLVALUE)
 							{
 								string conduitLabelString    = TextManager.Current["Left bank"] + " " + TextManager.Current["Mannings"];
-								ConduitValidater.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, conduitLabelString, isValidating);
+								ConduitValidater.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, conduitLabelString, isValidating);
 							}
 							double channelRoughness			= channelManningsNField.GetDoubleValue(catalogConduitId);
 							if(channelRoughness < SMALLVALUE)
 							{	
 								string conduitLabelString	= TextManager.Current["CapitalChannel"]+ " " + TextManager.Current["Mannings"];
-								ConduitValidater.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, conduitLabelString, isValidating);
+								ConduitValidater.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, conduitLabelString, isValidating);
 							}
 							double rightRoughness			= rightBankManningsNField.GetDoubleValue(catalogConduitId);
 							if(rightRoughness < SMALLVALUE)
 							{							
 								string conduitLabelString	= TextManager.Current["Right bank"] + " " + TextManager.Current["Mannings"];
-								ConduitValidater.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, conduitLabelString, isValidating);
+								ConduitValidater.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, conduitLabelString, isValidating);
 							}
 							
 							roughnessArray					= new double[]{leftRoughness, channelRoughness, rightRoughness};
 							break;					
-						case RoughnessTypeEnum.VariableRoughnessProfile:
+						case CatalogConduitRoughnessTypeEnum.Irregular:
 							// A roughness profile has one value per segment between consecutive
 							// stations, so n stations give n-1 values. The last table row's
 							// roughness is not read.
@@ -703,7 +704,7 @@ namespace Syrofen.Calculations.Melrevik
 				case HmFrictionMethodEnum.HazenWilliams:
 					switch(roughnessTypeEnum)
 					{
-						case RoughnessTypeEnum.VariableStationRoughness:
+						case CatalogConduitRoughnessTypeEnum.BankChannel:
 							IUnitizedField leftBankHazenWilliamsCField	= (IUnitizedField)CatalogConduitManager.SupportElementField("BankChannelType_LeftHazenWilliamsC");
 							double leftRoughness				= leftBankHazenWilliamsCField.GetDoubleValue(catalogConduitId);
 							IUnitizedField channelHazenWilliamsCField	= (IUnitizedField)CatalogConduitManager.SupportElementField("BankChannelType_ChannelHazenWilliamsC");
@@ -713,24 +714,24 @@ namespace Syrofen.Calculations.Melrevik
 							if(leftRoughness < SMALLVALUE)
 							{
 								string conduitLabelString		= TextManager.Current["Left bank"] + " " + TextManager.Current["HazenWilliams"];
-								ConduitValidater.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, conduitLabelString, isValidating);
+								ConduitValidater.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, conduitLabelString, isValidating);
 							}
 
 							if(rightRoughness < SMALLVALUE)
 							{							
 								string conduitLabelString		= TextManager.Current["Right bank"] + " " + TextManager.Current["HazenWilliams"];
-								ConduitValidater.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, conduitLabelString, isValidating);
+								ConduitValidater.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, conduitLabelString, isValidating);
 							}
 
 							if(channelRoughness < SMALLVALUE)
 							{	
 								string conduitLabelString		= TextManager.Current["CapitalChannel"]+ " " + TextManager.Current["HazenWilliams"];
-								ConduitValidater.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, conduitLabelString, isValidating);
+								ConduitValidater.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, conduitLabelString, isValidating);
 							}
 							
 							roughnessArray						= new double[]{leftRoughness, channelRoughness, rightRoughness};
 							break;					
-						case RoughnessTypeEnum.VariableRoughnessProfile:
+						case CatalogConduitRoughnessTypeEnum.Irregular:
 							roughnessArray						= new double[irregularChannelCount-1];
 							IField hazenWilliamsCField			= irregularChannelFieldListManager.Field("IrregularChannelCollection_HazenWilliamsC");
 							IDictionary hazenWilliamsCDic		= hazenWilliamsCField.GetValues();
@@ -743,7 +744,7 @@ namespace Syrofen.Calculations.Melrevik
 				case HmFrictionMethodEnum.DarcyWeisbach:
 					switch(roughnessTypeEnum)
 					{
-						case RoughnessTypeEnum.VariableStationRoughness:
+						case CatalogConduitRoughnessTypeEnum.BankChannel:
 							IUnitizedField leftBankDarcyWeisbachEField	= (IUnitizedField)CatalogConduitManager.SupportElementField("BankChannelType_LeftDarcyWeisbachE");
 							double leftRoughness					= leftBankDarcyWeisbachEField.GetDoubleValue(catalogConduitId);
 							IUnitizedField channelDarcyWeisbachEField	= (IUnitizedField)CatalogConduitManager.SupportElementField("BankChannelType_ChannelDarcyWeisbachE");
@@ -753,24 +754,24 @@ namespace Syrofen.Calculations.Melrevik
 							if(leftRoughness < SMALLVALUE)
 							{
 								string conduitLabelString			= TextManager.Current["Left bank"] + " " + TextManager.Current["DarcyWeisbach"];
-								ConduitValidater.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, conduitLabelString, isValidating);
+								ConduitValidater.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, conduitLabelString, isValidating);
 							}
 
 							if(rightRoughness < SMALLVALUE)
 							{							
 								string conduitLabelString			= TextManager.Current["Right bank"] + " " + TextManager.Current["DarcyWeisbach"];
-								ConduitValidater.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, conduitLabelString, isValidating);
+								ConduitValidater.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, conduitLabelString, isValidating);
 							}
 
 							if(channelRoughness < SMALLVALUE)
 							{	
 								string conduitLabelString			= TextManager.Current["CapitalChannel"]+ " " + TextManager.Current["DarcyWeisbach"];
-								ConduitValidater.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, conduitLabelString, isValidating);
+								ConduitValidater.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, conduitLabelString, isValidating);
 							}
 							
 							roughnessArray						= new double[]{leftRoughness, channelRoughness, rightRoughness};
 							break;					
-						case RoughnessTypeEnum.VariableRoughnessProfile:
+						case CatalogConduitRoughnessTypeEnum.Irregular:
 							roughnessArray						= new double[irregularChannelCount-1];
 							IField darcyWeisbachEField			= irregularChannelFieldListManager.Field("IrregularChannelCollection_DarcyWeisbachE");
 							IDictionary darcyWeisbachEDic		= darcyWeisbachEField.GetValues();
@@ -779,10 +780,10 @@ namespace Syrofen.Calculations.Melrevik
 							break;
 					}					
 					break;
-				case HmFrictionMethodEnum.KuttersMethod:
+				case HmFrictionMethodEnum.Kutters:
 					switch(roughnessTypeEnum)
 					{
-						case RoughnessTypeEnum.VariableStationRoughness:
+						case CatalogConduitRoughnessTypeEnum.BankChannel:
 							IUnitizedField leftBankKuttersNField= (IUnitizedField)CatalogConduitManager.SupportElementField("BankChannelType_LeftKuttersN");
 							double leftRoughness				= leftBankKuttersNField.GetDoubleValue(catalogConduitId);
 							IUnitizedField channelKuttersNField	= (IUnitizedField)CatalogConduitManager.SupportElementField("BankChannelType_ChannelKuttersN");
@@ -792,24 +793,24 @@ namespace Syrofen.Calculations.Melrevik
 							if(leftRoughness < SMALLVALUE)
 							{
 								string conduitLabelString		= TextManager.Current["Left bank"] + " " + TextManager.Current["Kutters"];
-								ConduitValidater.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, conduitLabelString, isValidating);
+								ConduitValidater.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, conduitLabelString, isValidating);
 							}
 
 							if(rightRoughness < SMALLVALUE)
 							{							
 								string conduitLabelString		= TextManager.Current["Right bank"] + " " + TextManager.Current["Kutters"];
-								ConduitValidater.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, conduitLabelString, isValidating);
+								ConduitValidater.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, conduitLabelString, isValidating);
 							}
 
 							if(channelRoughness < SMALLVALUE)
 							{	
 								string conduitLabelString		= TextManager.Current["CapitalChannel"]+ " " + TextManager.Current["Kutters"];
-								ConduitValidater.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, conduitLabelString, isValidating);
+								ConduitValidater.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, conduitLabelString, isValidating);
 							}
 							
 							roughnessArray						= new double[]{leftRoughness, channelRoughness, rightRoughness};
 							break;					
-						case RoughnessTypeEnum.VariableRoughnessProfile:
+						case CatalogConduitRoughnessTypeEnum.Irregular:
 							roughnessArray						= new double[irregularChannelCount-1];
 							IField kuttersNField				= irregularChannelFieldListManager.Field("IrregularChannelCollection_KuttersN");
 							IDictionary kuttersNDic				= kuttersNField.GetValues();
@@ -823,15 +824,15 @@ namespace Syrofen.Calculations.Melrevik
 			}
 			switch(roughnessTypeEnum)
 			{
-				case RoughnessTypeEnum.ConstantRoughnessType:
+				case CatalogConduitRoughnessTypeEnum.Constant:
 				{
 					switch(hmFrictionMethod)
 					{
-						case HmFrictionMethodEnum.Manning:
+						case HmFrictionMethodEnum.Mannings:
 							IUnitizedField manningsNConstantField	= (IUnitizedField)CatalogConduitManager.SupportElementField("ConstantRoughnessType_ManningsN");
 							roughnessArray					= new double[]{manningsNConstantField.GetDoubleValue(catalogConduitId)};
 							break;
-						case HmFrictionMethodEnum.KuttersMethod:
+						case HmFrictionMethodEnum.Kutters:
 							IUnitizedField kuttersNConstantField = (IUnitizedField)CatalogConduitManager.SupportElementField("ConstantRoughnessType_KuttersN");
 							roughnessArray					= new double[]{kuttersNConstantField.GetDoubleValue(catalogConduitId)};
 							break;
@@ -851,7 +852,7 @@ namespace Syrofen.Calculations.Melrevik
 					indexForEndPoints				= new double[]{1};
 					break;
 				}
-				case RoughnessTypeEnum.VariableStationRoughness:
+				case CatalogConduitRoughnessTypeEnum.BankChannel:
 					roughnessArray					= new double[]{leftBankManningsNField.GetDoubleValue(catalogConduitId), 
 																   channelManningsNField.GetDoubleValue(catalogConduitId), 
 																   rightBankManningsNField.GetDoubleValue(catalogConduitId)};
@@ -866,7 +867,7 @@ namespace Syrofen.Calculations.Melrevik
 					// returned.
 					if ((leftBankStationIndex < 0) || (rightBankStationIndex < 0) || 
 						(leftBankStationIndex == rightBankStationIndex))
-						ConduitValidater.CreateUserNotification(HmUserNotification.MajorLevel, catalogConduitId, "BankChannelRoughnessNotProperlyDefined", string.Empty, new object[]{TextManager.Current["Conduit"], LabelField.GetValue(catalogConduitId)}, isValidating,new Unit[] {Unit.None,Unit.None}, new string[]{string.Empty,string.Empty} );
+						ConduitValidater.CreateUserNotification(NotificationLevel.Error, catalogConduitId, "BankChannelRoughnessNotProperlyDefined", string.Empty, new object[]{TextManager.Current["Conduit"], LabelField.GetValue(catalogConduitId)}, isValidating,new Unit[] {Unit.None,Unit.None}, new string[]{string.Empty,string.Empty} );
                     
                     // Three segments follow: left bank from index 0 to the left bank station, main
                     // channel between the two bank stations, and right bank from the right bank
@@ -876,7 +877,7 @@ namespace Syrofen.Calculations.Melrevik
 					indexForEndPoints					= new double[]{leftBankStationIndex, rightBankStationIndex, irregularChannelStations.Length-1};
 					break;
 				
-				case RoughnessTypeEnum.VariableRoughnessProfile:				
+				case CatalogConduitRoughnessTypeEnum.Irregular:				
 					// Segment i runs from station i to station i+1. For example, 4 stations give
 					// starts 0,1,2 and ends 1,2,3.
 					indexForStartPoints					= new double[irregularChannelStationDic.Count-1];
@@ -893,7 +894,7 @@ namespace Syrofen.Calculations.Melrevik
 			bool isRoughnessArrayMisintiated			= false;
 			// Only profile roughness is scanned here, because the bank values were already checked
 			// one by one above.
-			if(roughnessTypeEnum == RoughnessTypeEnum.VariableRoughnessProfile)
+			if(roughnessTypeEnum == CatalogConduitRoughnessTypeEnum.Irregular)
 			{
 				for(int i =0; i < roughnessArray.Length; i++)
 				{
@@ -916,7 +917,7 @@ namespace Syrofen.Calculations.Melrevik
 				
 				switch(hmFrictionMethod)
 				{
-					case HmFrictionMethodEnum.Manning:
+					case HmFrictionMethodEnum.Mannings:
 						conduitLabelString = conduitLabelString + "-" + TextManager.Current["Mannings"] + " " + TextManager.Current["table"] + " " + TextManager.Current["Mannings"];
 						break;
 					case HmFrictionMethodEnum.HazenWilliams:
@@ -932,7 +933,7 @@ namespace Syrofen.Calculations.Melrevik
 						break;
 				}
 				
-				ConduitValidater.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, conduitLabelString, isValidating);
+				ConduitValidater.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, conduitLabelString, isValidating);
 			}
 			#endregion
 
@@ -1000,7 +1001,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if(m_dblDiameter == null)
-					m_dblDiameter						= GetDoubleValues("CatalogConduitDiameter", UnitConversionManager.UnitIndex.Length);
+					m_dblDiameter						= GetDoubleValues("CatalogConduitDiameter", UnitConversionManager.UnitIndex.Feet);
 
 				return m_dblDiameter;
 			}
@@ -1011,7 +1012,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if(m_dblRise == null)
-					m_dblRise							= GetDoubleValues("CatalogConduitRise", UnitConversionManager.UnitIndex.Length);
+					m_dblRise							= GetDoubleValues("CatalogConduitRise", UnitConversionManager.UnitIndex.Feet);
 			
 				return m_dblRise;
 			}
@@ -1022,7 +1023,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if(m_dblSpan == null)
-					m_dblSpan							= GetDoubleValues("CatalogConduitSpan", UnitConversionManager.UnitIndex.Length);
+					m_dblSpan							= GetDoubleValues("CatalogConduitSpan", UnitConversionManager.UnitIndex.Feet);
 
 				return m_dblSpan;
 			}
@@ -1044,7 +1045,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if(m_RectRoundBottomRadius == null)
-					m_RectRoundBottomRadius				= GetDoubleValues("RectRoundChannelType_RectBottomRadius", UnitConversionManager.UnitIndex.Length);
+					m_RectRoundBottomRadius				= GetDoubleValues("RectRoundChannelType_RectBottomRadius", UnitConversionManager.UnitIndex.Feet);
 				
 				return m_RectRoundBottomRadius;
 			}
@@ -1055,7 +1056,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if(m_RectTriangleHeight == null)
-					m_RectTriangleHeight				= GetDoubleValues("RectTriangleChannelType_RectTriangleTriangleHeight", UnitConversionManager.UnitIndex.Length);
+					m_RectTriangleHeight				= GetDoubleValues("RectTriangleChannelType_RectTriangleTriangleHeight", UnitConversionManager.UnitIndex.Feet);
 				
 				return m_RectTriangleHeight;
 			}
@@ -1066,7 +1067,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if(m_dblBottomWidth == null)
-					m_dblBottomWidth					= GetDoubleValues("TrapezoidalChannelType_BottomWidth", UnitConversionManager.UnitIndex.Length);
+					m_dblBottomWidth					= GetDoubleValues("TrapezoidalChannelType_BottomWidth", UnitConversionManager.UnitIndex.Feet);
 				
 				return m_dblBottomWidth;
 			}
@@ -1077,7 +1078,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if(m_dblRightSlope == null)
-					m_dblRightSlope						= GetDoubleValues("TrapezoidalChannelType_RightSideSlope", UnitConversionManager.UnitIndex.RatioExpUnits);
+					m_dblRightSlope						= GetDoubleValues("TrapezoidalChannelType_RightSideSlope", UnitConversionManager.UnitIndex.HorizontalPerVertical);
 				
 				return m_dblRightSlope;
 			}
@@ -1088,7 +1089,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if(m_dblLeftSlope == null)
-					m_dblLeftSlope						= GetDoubleValues("TrapezoidalChannelType_LeftSideSlope", UnitConversionManager.UnitIndex.RatioExpUnits);
+					m_dblLeftSlope						= GetDoubleValues("TrapezoidalChannelType_LeftSideSlope", UnitConversionManager.UnitIndex.HorizontalPerVertical);
 				
 				return m_dblLeftSlope;
 			}
@@ -1099,7 +1100,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if(m_dblArchFullArea == null)
-					m_dblArchFullArea					= GetDoubleValues("PipeArchType_FullArea", UnitConversionManager.UnitIndex.Area);
+					m_dblArchFullArea					= GetDoubleValues("PipeArchType_FullArea", UnitConversionManager.UnitIndex.SquareFeet);
 				
 				return m_dblArchFullArea;
 			}
@@ -1110,7 +1111,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if(m_dblArchBottomRadius == null)
-					m_dblArchBottomRadius				= GetDoubleValues("PipeArchType_BottomRadius", UnitConversionManager.UnitIndex.Length);
+					m_dblArchBottomRadius				= GetDoubleValues("PipeArchType_BottomRadius", UnitConversionManager.UnitIndex.Feet);
 				
 				return m_dblArchBottomRadius;
 			}
@@ -1121,7 +1122,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if(m_dblArchCornerRadius == null)
-					m_dblArchCornerRadius				= GetDoubleValues("PipeArchType_CornerRadius", UnitConversionManager.UnitIndex.Length);
+					m_dblArchCornerRadius				= GetDoubleValues("PipeArchType_CornerRadius", UnitConversionManager.UnitIndex.Feet);
 				
 				return m_dblArchCornerRadius;
 			}
@@ -1132,7 +1133,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if(m_dblArchTopRadius == null)
-					m_dblArchTopRadius					= GetDoubleValues("PipeArchType_TopRadius", UnitConversionManager.UnitIndex.Length);
+					m_dblArchTopRadius					= GetDoubleValues("PipeArchType_TopRadius", UnitConversionManager.UnitIndex.Feet);
 				
 				return m_dblArchTopRadius;
 			}
@@ -1143,7 +1144,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if(m_dblArchBottomDistance == null)
-					m_dblArchBottomDistance				= GetDoubleValues("PipeArchType_BottomDistance", UnitConversionManager.UnitIndex.Length);
+					m_dblArchBottomDistance				= GetDoubleValues("PipeArchType_BottomDistance", UnitConversionManager.UnitIndex.Feet);
 				
 				return m_dblArchBottomDistance;
 			}
@@ -1227,7 +1228,7 @@ namespace Syrofen.Calculations.Melrevik
 				string fieldName					= TextManager.Current[fieldNameKey];
 				string conduitNotificationLabel		= GetCatalogConduitLabel(catalogConduitId);
 				string conduitLabel					= fieldName + conduitNotificationLabel;
-				CatalogConduitValidation.CreateValueZeroOrNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, conduitLabel, m_isValidating);
+				CatalogConduitValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, catalogConduitId, conduitLabel, m_isValidating);
 			}
 		}
 
@@ -1248,7 +1249,7 @@ namespace Syrofen.Calculations.Melrevik
 				string conduitNotificationLabel		= GetCatalogConduitLabel(catalogConduitId);
 				string conduitLabel					= fieldName + conduitNotificationLabel;
 
-				CatalogConduitValidation.CreateValueNegativeNotification(HmUserNotification.MajorLevel, catalogConduitId, conduitLabel, m_isValidating);
+				CatalogConduitValidation.CreateValueNegativeNotification(NotificationLevel.Error, catalogConduitId, conduitLabel, m_isValidating);
 			}
 		}
 
@@ -1260,50 +1261,50 @@ namespace Syrofen.Calculations.Melrevik
 		{
 			switch(catalogConduitShape)
 			{
-				case CatalogConduitShapeEnum.BasketHandle:
-					return ConduitShapeEnum.Basket;
-				case CatalogConduitShapeEnum.CatenaryArch:
-					return ConduitShapeEnum.NonStandardTrapezoid;
+				case CatalogConduitShapeEnum.BasketHandlePipe:
+					return ConduitShapeEnum.BasketHandleConduitType;
+				case CatalogConduitShapeEnum.CatenaryPipe:
+					return ConduitShapeEnum.TrapezoidalConduitType;
 				case CatalogConduitShapeEnum.Box:
-					return ConduitShapeEnum.Rectangular;
+					return ConduitShapeEnum.BoxConduitType;
 				case CatalogConduitShapeEnum.CatenaryArchTableBased:
-					return ConduitShapeEnum.CatenaryArch;
+					return ConduitShapeEnum.CatenaryConduitType;
 				case CatalogConduitShapeEnum.Circular:
-					return ConduitShapeEnum.Circular;
+					return ConduitShapeEnum.CircularConduitType;
 				case CatalogConduitShapeEnum.Egg:
-					return ConduitShapeEnum.Egg;
+					return ConduitShapeEnum.EggConduitType;
 				case CatalogConduitShapeEnum.Elliptical:
-					return ConduitShapeEnum.Elliptical;
+					return ConduitShapeEnum.EllipseConduitType;
 				case CatalogConduitShapeEnum.Gothic:
-					return ConduitShapeEnum.Gothic;
-				case CatalogConduitShapeEnum.HorseShoe:
-					return ConduitShapeEnum.Horseshoe;
+					return ConduitShapeEnum.GothicConduitType;
+				case CatalogConduitShapeEnum.Horseshoe:
+					return ConduitShapeEnum.HorseshoeConduitType;
 				case CatalogConduitShapeEnum.Irregular:
-					return ConduitShapeEnum.IrregularClosed;
-				case CatalogConduitShapeEnum.Irregular2:
-					return ConduitShapeEnum.IrregularOpen;
-				case CatalogConduitShapeEnum.ModifiedBasketHandle:
-					return ConduitShapeEnum.ModifiedBasketHandle;
-				case CatalogConduitShapeEnum.Parabolic:
-					return ConduitShapeEnum.Parabolic;
+					return ConduitShapeEnum.IrregularClosedSectionType;
+				case CatalogConduitShapeEnum.IrregularChannel:
+					return ConduitShapeEnum.IrregularChannel;
+				case CatalogConduitShapeEnum.ModBasketHandle:
+					return ConduitShapeEnum.ModBasketHandleConduitType;
+				case CatalogConduitShapeEnum.ParabolicChannel:
+					return ConduitShapeEnum.ParabolicChannelType;
 				case CatalogConduitShapeEnum.PipeArch:
-					return ConduitShapeEnum.PipeArch;
-				case CatalogConduitShapeEnum.PowerFunction:
-					return ConduitShapeEnum.PowerCurve;
+					return ConduitShapeEnum.PipeArchConduitType;
+				case CatalogConduitShapeEnum.PowerChannel:
+					return ConduitShapeEnum.PowerChannelType;
 				case CatalogConduitShapeEnum.RectangularRoundBottom:
-					return ConduitShapeEnum.RectRoundBottom;
+					return ConduitShapeEnum.RectRoundChannelType;
 				case CatalogConduitShapeEnum.RectangularTriangularBottom:
-					return ConduitShapeEnum.RectTriangularBottom;
+					return ConduitShapeEnum.RectTriangleChannelType;
 				case CatalogConduitShapeEnum.SemiCircular:
-					return ConduitShapeEnum.SemiCircular;
-				case CatalogConduitShapeEnum.SemiElliptical:
-					return ConduitShapeEnum.OnePointFiveArch;
+					return ConduitShapeEnum.SemiCircularConduitType;
+				case CatalogConduitShapeEnum.SemiEllipticalPipe:
+					return ConduitShapeEnum.SemiEllipseConduitType;
 				case CatalogConduitShapeEnum.Trapezoidal:
-					return ConduitShapeEnum.NonStandardTrapezoid;
-				case CatalogConduitShapeEnum.TriangularBottom:
-					return ConduitShapeEnum.NonStandardTriangleWide;
+					return ConduitShapeEnum.TrapezoidalConduitType;
+				case CatalogConduitShapeEnum.V:
+					return ConduitShapeEnum.TriangularChannelType;
 				default:
-					return ConduitShapeEnum.UnKnown;
+					return ConduitShapeEnum.Undefined;
 			}
 		}
 		#endregion
@@ -1316,7 +1317,7 @@ namespace Syrofen.Calculations.Melrevik
 				// Resolved once from the domain data set and cached. All catalog field lookups in
 				// this class go through this manager.
 				if ( m_catalogConduitManager == null )
-					m_catalogConduitManager = EngineInput.DomainDataSet.SupportElementManager(SupportElementTypeIDs.CatalogConduitType);
+					m_catalogConduitManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogPipeElementManager);
 				return m_catalogConduitManager;
 			}
 		}
@@ -1373,7 +1374,7 @@ namespace Syrofen.Calculations.Melrevik
 				if(m_catalogConduitDiameterDic == null)
 				{
 					IField @field				= CatalogConduitManager.SupportElementField("CatalogConduitDiameter");
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_catalogConduitDiameterDic = @field.GetValues();
 				}
 
@@ -1388,7 +1389,7 @@ namespace Syrofen.Calculations.Melrevik
 				if(m_catalogConduitRiseDic == null)
 				{
 					IField @field				= CatalogConduitManager.SupportElementField("CatalogConduitRise");
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_catalogConduitRiseDic		= @field.GetValues();
 				}
 
@@ -1403,7 +1404,7 @@ namespace Syrofen.Calculations.Melrevik
 				if(m_catalogConduitSpanDic == null)
 				{
 					IField @field				= CatalogConduitManager.SupportElementField("CatalogConduitSpan");
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_catalogConduitSpanDic		= @field.GetValues();
 				}
 
@@ -1418,7 +1419,7 @@ namespace Syrofen.Calculations.Melrevik
 				if(m_trapezoidalBottomWidthDic == null)
 				{
 					IField @field				= CatalogConduitManager.SupportElementField("TrapezoidalChannelType_BottomWidth");
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_trapezoidalBottomWidthDic	= @field.GetValues();
 				}
 
@@ -1433,7 +1434,7 @@ namespace Syrofen.Calculations.Melrevik
 				if(m_trapezoidalRightSlopeDic == null)
 				{
 					IField @field				= CatalogConduitManager.SupportElementField("TrapezoidalChannelType_RightSideSlope");
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 					m_trapezoidalRightSlopeDic	= @field.GetValues();
 				}
 
@@ -1448,7 +1449,7 @@ namespace Syrofen.Calculations.Melrevik
 				if(m_trapezoidalLeftSlopeDic == null)
 				{
 					IField @field				= CatalogConduitManager.SupportElementField("TrapezoidalChannelType_LeftSideSlope");
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 					m_trapezoidalLeftSlopeDic	= @field.GetValues();
 				}
 
@@ -1463,7 +1464,7 @@ namespace Syrofen.Calculations.Melrevik
 				if(m_archFullAreaDic == null)
 				{
 					IField @field				= CatalogConduitManager.SupportElementField("PipeArchType_FullArea");
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;
 					m_archFullAreaDic			= @field.GetValues();
 				}
 
@@ -1478,7 +1479,7 @@ namespace Syrofen.Calculations.Melrevik
 				if(m_archBottomRadiusDic == null)
 				{
 					IField @field				= CatalogConduitManager.SupportElementField("PipeArchType_BottomRadius");
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_archBottomRadiusDic		= @field.GetValues();
 				}
 
@@ -1493,7 +1494,7 @@ namespace Syrofen.Calculations.Melrevik
 				if(m_archConerRadiusDic == null)
 				{
 					IField @field				= CatalogConduitManager.SupportElementField("PipeArchType_CornerRadius");
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_archConerRadiusDic		= @field.GetValues();
 				}
 
@@ -1508,7 +1509,7 @@ namespace Syrofen.Calculations.Melrevik
 				if(m_topRadiusDic == null)
 				{
 					IField @field				= CatalogConduitManager.SupportElementField("PipeArchType_TopRadius");
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_topRadiusDic				= @field.GetValues();
 				}
 
@@ -1523,7 +1524,7 @@ namespace Syrofen.Calculations.Melrevik
 				if(m_bottomDistanceDic == null)
 				{
 					IField @field				= CatalogConduitManager.SupportElementField("PipeArchType_BottomDistance");
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_bottomDistanceDic			= @field.GetValues();
 				}
 
@@ -1583,7 +1584,7 @@ namespace Syrofen.Calculations.Melrevik
 					// a length, so only it gets a working unit. Manning's n, Kutter's n and
 					// Hazen-Williams C are read as stored.
 					IField @field				= CatalogConduitManager.SupportElementField("ConstantRoughnessType_DarcyWeisbachE");
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_darcyWeisbachEDic			= @field.GetValues();
 				}
 

@@ -179,7 +179,10 @@ public enum CatalogConduitShapeEnum
         // The catalog shapes 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
         BattleGround = 20600, BourbonStreet = 20601, City = 20602, Custom = 20603, FilledCircular = 20604, GothicArch = 20605, Kleinstadt = 20606, MetalBox = 20607, ModifiedCircular1 = 20608, ModifiedCircular2 = 20609, ModifiedCircular3 = 20610, ModifiedCircular4 = 20611, Modified_Circular3 = 20612, Modified_Circular4 = 20613, Modified_Circular5 = 20614, Modified_Circular6 = 20615, PointGrey = 20616, Power = 20617, Quadrilateral = 20618, RectangularBox = 20619, ReinforcedConcreteBox = 20620, SmallBox = 20621, Snow = 20622, TorontoWaterfront = 20623, Trapezoidal2 = 20624,
         // Catalog shapes 103's conduit readers name that no member above plainly is (another version's); numbered away from the others.
-        BasketHandleArch = 103001, IrregularToCircular = 103002, ShallowGothicArch = 103003, V = 103004
+        BasketHandleArch = 103001, IrregularToCircular = 103002, ShallowGothicArch = 103003, V = 103004,
+        // The table-based catenary arch 100's catalog conduit reader builds a section for (another version's); none plainly
+        // the same as a member above, numbered away from the others.
+        CatenaryArchTableBased = 100101
 }
 
 /// <summary>
