@@ -83,12 +83,12 @@ namespace Syrofen.Calculations.Melrevik
 			ArrayList conduitList = new ArrayList();
 			ArrayList diversionLinkList = new ArrayList();
 
-			IField label = EngineInput.DomainDataSet.FieldManager.ModelingElementField(ModelingElementFieldEnum.Label, (ModelingElementType)ModelingElementType.Link, (int)DomainElementType.Conduit);
+			IField label = EngineInput.DomainDataSet.FieldManager.ModelingElementField(ModelingElementFieldEnum.Label, (ModelingElementType)ModelingElementType.Link, (int)DomainElementType.ConduitElementManager);
 			IDictionary labelMap = label.GetValues();
 
 			IHmIDToDoubleDictionary pipeRoughnessMap;
 			IFrictionMethod frictionMethod;
-			ReadRoughnessData(out pipeRoughnessMap, out frictionMethod, DomainElementType.Conduit);
+			ReadRoughnessData(out pipeRoughnessMap, out frictionMethod, DomainElementType.ConduitElementManager);
 
 			// These maps are keyed by conduit id and come from ReadConduitPhysicalData. That call
 			// also stores the invert and node maps in fields, which ValidateConduitAdverseSlopes
@@ -102,22 +102,22 @@ namespace Syrofen.Calculations.Melrevik
 				out conduitRiseMap, out conduitSpanMap, out conduitDiameterMap, out numberOfBarrelsMap,
 				out conduitShapeMap, out roughnessTypeMap, out scaledLengthMap, out startNodeIdMap, out stopNodeIdMap);
 
-			IField isDivertedLinkField = GetAlternativeField(StormCADPhysicalFieldEnum.Physical_IsDivertedLink, AlternativeType.Physical, DomainElementType.Conduit);
+			IField isDivertedLinkField = GetAlternativeField(StormCADPhysicalFieldEnum.Physical_IsDivertedLink, AlternativeType.Physical, DomainElementType.ConduitElementManager);
 			IDictionary isDivertedLinkMap = isDivertedLinkField.GetValues();
 
-			IField hasUserDefinedBendAngleField = GetAlternativeField(StormCADPhysicalFieldEnum.Physical_HasUserDefinedBendAngle, AlternativeType.Physical, DomainElementType.Conduit);
+			IField hasUserDefinedBendAngleField = GetAlternativeField(StormCADPhysicalFieldEnum.Physical_HasUserDefinedBendAngle, AlternativeType.Physical, DomainElementType.ConduitElementManager);
 			IDictionary hasUserDefinedBendAngleMap = hasUserDefinedBendAngleField.GetValues();
 
-			IField userDefinedBendAngleField = GetAlternativeField(StormCADPhysicalFieldEnum.Physical_UserDefinedBendAngle, AlternativeType.Physical, DomainElementType.Conduit);
+			IField userDefinedBendAngleField = GetAlternativeField(StormCADPhysicalFieldEnum.Physical_UserDefinedBendAngle, AlternativeType.Physical, DomainElementType.ConduitElementManager);
 			IDictionary userDefinedBendAngleMap = userDefinedBendAngleField.GetValues();
 
-			IField conduitTypeField = GetAlternativeField(ConduitFieldEnum.ConduitType, AlternativeType.Physical, DomainElementType.Conduit);
+			IField conduitTypeField = GetAlternativeField(ConduitFieldEnum.ConduitType, AlternativeType.Physical, DomainElementType.ConduitElementManager);
 			IDictionary conduitTypeMap = conduitTypeField.GetValues();
 
-			IField conduitThicknessField = EngineInput.DomainDataSet.FieldManager.DomainElementField(ConduitFieldEnum.ConduitThickness, (int)AlternativeType.Physical, (int)DomainElementType.Conduit);
+			IField conduitThicknessField = EngineInput.DomainDataSet.FieldManager.DomainElementField(ConduitFieldEnum.ConduitThickness, (int)AlternativeType.Physical, (int)DomainElementType.ConduitElementManager);
 			IDictionary conduitThicknessMap = conduitThicknessField.GetValues();
 
-			HmIDCollection conduitIdList = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.Conduit);
+			HmIDCollection conduitIdList = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.ConduitElementManager);
 			for (int i=0; i<conduitIdList.Count; i++)
 			{
 				int conduitId = conduitIdList[i];
@@ -181,7 +181,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					// This applies when the upstream node is a cross section: an information
 					// notice is raised if that node carries its own cross section.
-					case DomainElementType.CrossSection:
+					case DomainElementType.CrossSectionNodeElementManager:
 						bool hasCrossSection = (bool)((ICrossSectionDataReader)EngineDataReader.ManholeDataReader).HasCrossSectionMap[startId];
 						if (hasCrossSection)
 							ConduitValidater.CreateUserNotification(NotificationLevel.Information,
@@ -288,12 +288,12 @@ namespace Syrofen.Calculations.Melrevik
 					// diversion.
 					if (EngineInput.DomainDataSet.DomainElementTypeID(stopNodeId) == (int)DomainElementType.Outlet
 						|| EngineInput.DomainDataSet.DomainElementTypeID(stopNodeId) == (int)DomainElementType.Headwall
-						|| EngineInput.DomainDataSet.DomainElementTypeID(stopNodeId) == (int)DomainElementType.Pond)
+						|| EngineInput.DomainDataSet.DomainElementTypeID(stopNodeId) == (int)DomainElementType.PondElementManager)
 					{
 						ValidateDiversionToDownstreamOutlet(conduitId, stopNodeId, isValidating);
 					}
 					
-					if (EngineInput.DomainDataSet.DomainElementTypeID(startNodeId) == (int)DomainElementType.Pond) ValidateDiversionToDownstreamOutlet(conduitId, startNodeId, isValidating);
+					if (EngineInput.DomainDataSet.DomainElementTypeID(startNodeId) == (int)DomainElementType.PondElementManager) ValidateDiversionToDownstreamOutlet(conduitId, startNodeId, isValidating);
 					
 					// Validate if a parallel link is defined
 					if (!ValidationLibrary.ValidateDiversionLinkHasParallelLink(Scenario.Id, conduitId, (int)startNodeIdMap[conduitId], this.EngineInput.DomainDataSet))
@@ -414,7 +414,7 @@ namespace Syrofen.Calculations.Melrevik
 								// For irregular shapes, ConduitSection stays null unless the
 								// called method sets it. A null section stops the loop further
 								// down.
-								ReadConduitIrregularChannelData(gvfLink, roughnessType, pipeRoughnessMap, isValidating, ref needToValidateSingleRoughness, DomainElementType.Conduit);
+								ReadConduitIrregularChannelData(gvfLink, roughnessType, pipeRoughnessMap, isValidating, ref needToValidateSingleRoughness, DomainElementType.ConduitElementManager);
 								needToValidateRise = false;
 								needToValidateSpan = false;
 								break;
@@ -537,8 +537,8 @@ namespace Syrofen.Calculations.Melrevik
 								// A virtual link has no section. If it is not a diversion, it
 								// never reaches the solver list (see below).
 								gvfLink.IsVirtual = true;
-								if (EngineInput.DomainDataSet.DomainElementTypeID(startId) == (int)DomainElementType.Pond
-									|| EngineInput.DomainDataSet.DomainElementTypeID(stopId) == (int)DomainElementType.Pond)
+								if (EngineInput.DomainDataSet.DomainElementTypeID(startId) == (int)DomainElementType.PondElementManager
+									|| EngineInput.DomainDataSet.DomainElementTypeID(stopId) == (int)DomainElementType.PondElementManager)
 								{
 									ConduitValidater.CreateUserNotification(NotificationLevel.Warning,
 										conduitId, ((int)MessageKeys.StormSewer_Validation_VCIIBLPV).ToString(), isValidating);
@@ -672,7 +672,7 @@ namespace Syrofen.Calculations.Melrevik
 				// When the link's invert is not tied to the upstream node, or the start node is a
 				// pond, the link's own upstream invert is used. A pond start never takes the node
 				// invert.
-				if (!((bool)setInvertToUpstreamMap[conduitId]) || EngineInput.DomainDataSet.DomainElementTypeID(startId) == (int)DomainElementType.Pond)
+				if (!((bool)setInvertToUpstreamMap[conduitId]) || EngineInput.DomainDataSet.DomainElementTypeID(startId) == (int)DomainElementType.PondElementManager)
 				{
 					startInvertElevation = (double)upstreamInvertMap[conduitId];
 				}
@@ -683,7 +683,7 @@ namespace Syrofen.Calculations.Melrevik
 					startInvertElevation = GetNodeInvert((int)startNodeIdMap[conduitId]);
 				}
 				gvfLink.StartInvertElevation = startInvertElevation;
-				if (!((bool)setInvertToDownstreamMap[conduitId]) || EngineInput.DomainDataSet.DomainElementTypeID(stopId) == (int)DomainElementType.Pond)
+				if (!((bool)setInvertToDownstreamMap[conduitId]) || EngineInput.DomainDataSet.DomainElementTypeID(stopId) == (int)DomainElementType.PondElementManager)
 				{
 					stopInvertElevation = (double)downstreamInvertMap[conduitId];
 				}
@@ -866,7 +866,7 @@ namespace Syrofen.Calculations.Melrevik
 						// the data set gives -1 and matches no case.
 						switch (domainElementTypeId)
 						{
-							case (int)DomainElementType.Pond:
+							case (int)DomainElementType.PondElementManager:
 							case (int)DomainElementType.Headwall:
 								IField upstreamBasinIdField = this.ModelingElementManager.DomainDataSet.DomainElementManager(domainElementTypeId).DomainElementField(ModelingElementFieldEnum.Physical_UpstreamPondID, "Physical");
 								IField isActiveTopologyField = this.ModelingElementManager.DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology", "Pond");
@@ -949,7 +949,7 @@ namespace Syrofen.Calculations.Melrevik
 
 					// Lateral links are skipped because their inverts are not held in the conduit
 					// invert maps.
-					if (EngineInput.DomainDataSet.DomainElementTypeID(conduitId) == (int)DomainElementType.LateralLink)
+					if (EngineInput.DomainDataSet.DomainElementTypeID(conduitId) == (int)DomainElementType.LateralLinkElementManager)
 					{
 						j++;
 						continue;
@@ -1001,7 +1001,7 @@ namespace Syrofen.Calculations.Melrevik
 		/// </summary>
 		public IDictionary GetLateralStartStopNodeDictionary(out IDictionary lateralStartNodeLateralIdDic, out IDictionary lateralStartStopNodeDic, bool isValidating)
 		{
-			HmIDCollection lateralIdList = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.LateralLink);
+			HmIDCollection lateralIdList = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.LateralLinkElementManager);
 			lateralStartStopNodeDic = new Hashtable(lateralIdList.Count);
 			lateralStartNodeLateralIdDic = new Hashtable(lateralIdList.Count);
 
@@ -1028,7 +1028,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					int elementId = (int)activeCode.Key;
 					int domainElementTypeId = this.EngineInput.DomainDataSet.DomainElementTypeID(elementId);
-					if (domainElementTypeId == (int)DomainElementType.Conduit || domainElementTypeId == (int)DomainElementType.Channel)
+					if (domainElementTypeId == (int)DomainElementType.ConduitElementManager || domainElementTypeId == (int)DomainElementType.ChannelElementManager)
 					{
 						lateralStartNodeIdMapActiveTopology.Add(elementId, lateralStartNodeIdMap[elementId]);
 						lateralStopNodeIdMapActiveTopology.Add(elementId, lateralStopNodeIdMap[elementId]);
@@ -1072,28 +1072,28 @@ namespace Syrofen.Calculations.Melrevik
 
 			IField labelField = 
 				EngineInput.DomainDataSet.FieldManager.ModelingElementField(ModelingElementFieldEnum.Label,
-				ModelingElementType.Link, (int)DomainElementType.PressurePipe);
+				ModelingElementType.Link, (int)DomainElementType.PressurePipeElementManager);
 			IDictionary labelMap = labelField.GetValues();
 
-			IField upstreamInvertField = this.GetAlternativeField(StormCADPhysicalFieldEnum.Physical_UpstreamInvert, AlternativeType.Physical, DomainElementType.PressurePipe);
+			IField upstreamInvertField = this.GetAlternativeField(StormCADPhysicalFieldEnum.Physical_UpstreamInvert, AlternativeType.Physical, DomainElementType.PressurePipeElementManager);
 			((IUnitizedField)upstreamInvertField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			IDictionary upstreamInvertMap = upstreamInvertField.GetValues();
 			
-			IField downstreamInvertField = this.GetAlternativeField(StormCADPhysicalFieldEnum.Physical_DownstreamInvert, AlternativeType.Physical, DomainElementType.PressurePipe);
+			IField downstreamInvertField = this.GetAlternativeField(StormCADPhysicalFieldEnum.Physical_DownstreamInvert, AlternativeType.Physical, DomainElementType.PressurePipeElementManager);
 			((IUnitizedField)downstreamInvertField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			IDictionary downstreamInvertMap = downstreamInvertField.GetValues();
 
-			IField startNodeIdField = this.GetAlternativeField(StormCADTopologyFieldEnum.HMITopologyStartNodeID, AlternativeType.LateralLink, DomainElementType.PressurePipe);
+			IField startNodeIdField = this.GetAlternativeField(StormCADTopologyFieldEnum.HMITopologyStartNodeID, AlternativeType.LateralLink, DomainElementType.PressurePipeElementManager);
 			IDictionary startNodeIdMap = startNodeIdField.GetValues();
 
-			IField stopNodeIdField = this.GetAlternativeField(StormCADTopologyFieldEnum.HMITopologyStopNodeID, AlternativeType.LateralLink, DomainElementType.PressurePipe);
+			IField stopNodeIdField = this.GetAlternativeField(StormCADTopologyFieldEnum.HMITopologyStopNodeID, AlternativeType.LateralLink, DomainElementType.PressurePipeElementManager);
 			IDictionary stopNodeIdMap = stopNodeIdField.GetValues();
 			
 			IField lengthField = EngineInput.DomainDataSet.FieldManager.ResultField(StormCADDerivedLinkFieldEnum.DerivedLinkResults_UnifiedLength, "GravityDerivedEngine", "DerivedLinkResults");
 			((IUnitizedField)lengthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			IDictionary lengthMap = lengthField.GetValues();
 
-			HmIDCollection idList = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.PressurePipe);
+			HmIDCollection idList = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.PressurePipeElementManager);
 			for (int i = 0; i < idList.Count; i++)
 			{
 				int pipeId = idList[i];
@@ -1124,13 +1124,13 @@ namespace Syrofen.Calculations.Melrevik
 
 				double startInvertElevation, stopInvertElevation;
 				// If the start is a pressure junction, copy the invert of the node
-				if (base.EngineInput.DomainDataSet.DomainElementTypeID(startId) == (int)DomainElementType.PressureJunction)
+				if (base.EngineInput.DomainDataSet.DomainElementTypeID(startId) == (int)DomainElementType.PressureJunctionElementManager)
 					startInvertElevation = (double)((MelrevikManholeDataReader)base.EngineDataReader.ManholeDataReader).PressureJunctionInvertMap[startId];
 				else
 					startInvertElevation = (double)upstreamInvertMap[pipeId];
 
 				// If the stop is a pressure junction, copy the invert of the node
-				if (base.EngineInput.DomainDataSet.DomainElementTypeID(stopId) == (int)DomainElementType.PressureJunction)
+				if (base.EngineInput.DomainDataSet.DomainElementTypeID(stopId) == (int)DomainElementType.PressureJunctionElementManager)
 					stopInvertElevation = (double)((MelrevikManholeDataReader)base.EngineDataReader.ManholeDataReader).PressureJunctionInvertMap[stopId];
 				else
 					stopInvertElevation = (double)downstreamInvertMap[pipeId];
@@ -1193,23 +1193,23 @@ namespace Syrofen.Calculations.Melrevik
 				case HmFrictionMethodEnum.ManningsN:
 					roughnessField =
 						base.EngineInput.DomainDataSet.FieldManager.DomainElementField(StormCADPhysicalFieldEnum.Physical_ManningsN,
-						(int)AlternativeType.Physical, (int)DomainElementType.PressurePipe);
+						(int)AlternativeType.Physical, (int)DomainElementType.PressurePipeElementManager);
 					break;
 				case HmFrictionMethodEnum.HazenWilliamsC:
 					roughnessField =
 						base.EngineInput.DomainDataSet.FieldManager.DomainElementField(StormCADPhysicalFieldEnum.Physical_HazenWilliamsC,
-						(int)AlternativeType.Physical, (int)DomainElementType.PressurePipe);
+						(int)AlternativeType.Physical, (int)DomainElementType.PressurePipeElementManager);
 					break;
 				case HmFrictionMethodEnum.DarcyWeisbachE:
 					roughnessField =
 						base.EngineInput.DomainDataSet.FieldManager.DomainElementField(StormCADPhysicalFieldEnum.Physical_DarcyWeisbachE,
-						(int)AlternativeType.Physical, (int)DomainElementType.PressurePipe);
+						(int)AlternativeType.Physical, (int)DomainElementType.PressurePipeElementManager);
 					((IUnitizedField)roughnessField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
 					break;
 				case HmFrictionMethodEnum.KuttersN:
 					roughnessField =
 						base.EngineInput.DomainDataSet.FieldManager.DomainElementField(StormCADPhysicalFieldEnum.Physical_KuttersN,
-						(int)AlternativeType.Physical, (int)DomainElementType.PressurePipe);
+						(int)AlternativeType.Physical, (int)DomainElementType.PressurePipeElementManager);
 					break;
 				default:
 					return null;
@@ -1411,11 +1411,11 @@ namespace Syrofen.Calculations.Melrevik
 			// The field fetched here is not used. The barrel and shape values come from
 			// conduitDataReader.
 			IField numBarresField = GetAlternativeField(StormCADPhysicalFieldEnum.Physical_NumberOfBarrels,
-				AlternativeType.Physical, DomainElementType.Conduit);
+				AlternativeType.Physical, DomainElementType.ConduitElementManager);
 			numberOfBarrelsMap = conduitDataReader.GetValues(StormCADPhysicalFieldEnum.Physical_NumberOfBarrels);
 
 			IField conduitShapeField = GetAlternativeField(ConduitFieldEnum.ConduitShape,
-				AlternativeType.Physical, DomainElementType.Conduit);
+				AlternativeType.Physical, DomainElementType.ConduitElementManager);
 			conduitShapeMap = conduitDataReader.GetValues(ConduitFieldEnum.ConduitShape);
 			roughnessTypeMap = conduitDataReader.GetValues(ConduitFieldEnum.RoughnessType);
 
@@ -1503,7 +1503,7 @@ namespace Syrofen.Calculations.Melrevik
 			double invert = Double.NaN;
 			switch (EngineInput.DomainDataSet.DomainElementTypeID(endNodeId))
 			{
-				case (int)DomainElementType.CrossSection:
+				case (int)DomainElementType.CrossSectionNodeElementManager:
 					if (((MelrevikManholeDataReader)EngineDataReader.ManholeDataReader).CrosssectionNodeGroundElevationMap.Contains(endNodeId)
 						&& ((double)((MelrevikManholeDataReader)EngineDataReader.ManholeDataReader).CrosssectionNodeGroundElevationMap[endNodeId])!= 0d)
 					{
@@ -1533,7 +1533,7 @@ namespace Syrofen.Calculations.Melrevik
 						invert = 0.0;
 					}
 					break;
-				case (int)DomainElementType.PropertyConnection:
+				case (int)DomainElementType.PropertyConnectionElementManager:
 					if (((MelrevikManholeDataReader)EngineDataReader.ManholeDataReader).PropConnectionGroundMap.Contains(endNodeId)
 						&& ((double)((MelrevikManholeDataReader)EngineDataReader.ManholeDataReader).PropConnectionGroundMap[endNodeId])!=0d)
 					{
@@ -1548,7 +1548,7 @@ namespace Syrofen.Calculations.Melrevik
 						invert = 0.0;
 					}
 					break;
-				case (int)DomainElementType.AirValve:
+				case (int)DomainElementType.AirValveElementManager:
 					if (((MelrevikManholeDataReader)EngineDataReader.ManholeDataReader).AirValveGroundElevationMap.Contains(endNodeId)
 						&& ((double)((MelrevikManholeDataReader)EngineDataReader.ManholeDataReader).AirValveGroundElevationMap[endNodeId])!=0d)
 					{
@@ -1563,7 +1563,7 @@ namespace Syrofen.Calculations.Melrevik
 						invert = 0.0;
 					}
 					break;
-				case (int)DomainElementType.Manhole:
+				case (int)DomainElementType.ManholeElementManager:
 				default:
 					if (((IGravityNodeDataReader)EngineDataReader.ManholeDataReader).GravityNodeGroundElevationMap.Contains(endNodeId)
 						&& (double)((IGravityNodeDataReader)EngineDataReader.ManholeDataReader).GravityNodeGroundElevationMap[endNodeId] != 0d)
@@ -1593,11 +1593,11 @@ namespace Syrofen.Calculations.Melrevik
 		{
 			switch ((DomainElementType)EngineInput.DomainDataSet.DomainElementTypeID(nodeId))
 			{
-				case DomainElementType.WetWell:
+				case DomainElementType.WetWellElementManager:
 					return (double)((MelrevikManholeDataReader)EngineDataReader.ManholeDataReader).GetDerivedWetWellSumpElevation(nodeId);
-				case DomainElementType.Pump:
+				case DomainElementType.PumpElementManager:
 					return (double)((MelrevikManholeDataReader)EngineDataReader.ManholeDataReader).PumpInvertMap[nodeId];
-				case DomainElementType.CrossSection:
+				case DomainElementType.CrossSectionNodeElementManager:
 					return (double)((MelrevikManholeDataReader)EngineDataReader.ManholeDataReader).CrossSectionInvertMap[nodeId];
 				case DomainElementType.Headwall:
 					return (double)((MelrevikManholeDataReader)EngineDataReader.ManholeDataReader).HeadwallCrossSectionInvertMap[nodeId];
@@ -1633,7 +1633,7 @@ namespace Syrofen.Calculations.Melrevik
 				int startType = EngineInput.DomainDataSet.DomainElementTypeID(startNodeId);
 				// Check if the end node of the conduit is a basin node.
 				// If it is, then we need to take the resulting invert to be the appropriate invert.
-				if (startType == (int)DomainElementType.Pond || startType == (int)DomainElementType.Headwall)
+				if (startType == (int)DomainElementType.PondElementManager || startType == (int)DomainElementType.Headwall)
 				{
 					IField upstreamBasinIdField = this.GetAlternativeField(ModelingElementFieldEnum.Physical_UpstreamPondID, (int)AlternativeType.Physical, startType);
 					object nodeValue = upstreamBasinIdField.GetValue(startNodeId);
@@ -1678,7 +1678,7 @@ namespace Syrofen.Calculations.Melrevik
 				int stopType = EngineInput.DomainDataSet.DomainElementTypeID(stopNodeId);
 				// Check if the end node of the conduit is a basin node.
 				// If it is, then we need to take the resulting invert to be the appropriate invert.
-				if (stopType == (int)DomainElementType.Pond || stopType == (int)DomainElementType.Headwall)
+				if (stopType == (int)DomainElementType.PondElementManager || stopType == (int)DomainElementType.Headwall)
 				{
 					IField upstreamBasinIdField = this.GetAlternativeField(ModelingElementFieldEnum.Physical_UpstreamPondID, (int)AlternativeType.Physical, stopType);
 					object nodeValue = upstreamBasinIdField.GetValue(stopNodeId);
@@ -1729,7 +1729,7 @@ namespace Syrofen.Calculations.Melrevik
 			int conduitID = 0;
 			IField irregularChannelField = GetAlternativeField(ConduitFieldEnum.IrregularChannelCollection, AlternativeType.Physical, domainElementType);
 
-			if (domainElementType == DomainElementType.CrossSection)
+			if (domainElementType == DomainElementType.CrossSectionNodeElementManager)
 				conduitID = conduit.StartNodeID;
 			else
 				conduitID = conduit.HmiID;
@@ -1792,8 +1792,8 @@ namespace Syrofen.Calculations.Melrevik
 						switch (roughnessType)
 						{
 							case RoughnessTypeEnum.BankChannel:
-								ValidateBankChannelRoughness(conduitID, LeftBankManningsNField(DomainElementType.Conduit),
-									ChannelManningsNField(DomainElementType.Conduit), RightBankManningsNField(DomainElementType.Conduit),
+								ValidateBankChannelRoughness(conduitID, LeftBankManningsNField(DomainElementType.ConduitElementManager),
+									ChannelManningsNField(DomainElementType.ConduitElementManager), RightBankManningsNField(DomainElementType.ConduitElementManager),
 									FrictionMethod, out roughnessCoeffs, isValidating);
 								break;
 							case RoughnessTypeEnum.HorizontalSegment:
@@ -1807,8 +1807,8 @@ namespace Syrofen.Calculations.Melrevik
 						switch (roughnessType)
 						{
 							case RoughnessTypeEnum.BankChannel:
-								ValidateBankChannelRoughness(conduitID, LeftBankHazenWilliamsCField(DomainElementType.Conduit),
-									ChannelHazenWilliamsCField(DomainElementType.Conduit), RightBankHazenWilliamsCField(DomainElementType.Conduit),
+								ValidateBankChannelRoughness(conduitID, LeftBankHazenWilliamsCField(DomainElementType.ConduitElementManager),
+									ChannelHazenWilliamsCField(DomainElementType.ConduitElementManager), RightBankHazenWilliamsCField(DomainElementType.ConduitElementManager),
 									FrictionMethod, out roughnessCoeffs, isValidating);
 								break;
 							case RoughnessTypeEnum.HorizontalSegment:
@@ -1821,8 +1821,8 @@ namespace Syrofen.Calculations.Melrevik
 						switch (roughnessType)
 						{
 							case RoughnessTypeEnum.BankChannel:
-								ValidateBankChannelRoughness(conduitID, LeftBankDarcyWeisbachEField(DomainElementType.Conduit),
-									ChannelDarcyWeisbachEField(DomainElementType.Conduit), RightBankDarcyWeisbachEField(DomainElementType.Conduit),
+								ValidateBankChannelRoughness(conduitID, LeftBankDarcyWeisbachEField(DomainElementType.ConduitElementManager),
+									ChannelDarcyWeisbachEField(DomainElementType.ConduitElementManager), RightBankDarcyWeisbachEField(DomainElementType.ConduitElementManager),
 									FrictionMethod, out roughnessCoeffs, isValidating);
 								break;
 							case RoughnessTypeEnum.HorizontalSegment:
@@ -1835,8 +1835,8 @@ namespace Syrofen.Calculations.Melrevik
 						switch (roughnessType)
 						{
 							case RoughnessTypeEnum.BankChannel:
-								ValidateBankChannelRoughness(conduitID, LeftBankKuttersNField(DomainElementType.Conduit),
-									ChannelKuttersNField(DomainElementType.Conduit), RightBankKuttersNField(DomainElementType.Conduit),
+								ValidateBankChannelRoughness(conduitID, LeftBankKuttersNField(DomainElementType.ConduitElementManager),
+									ChannelKuttersNField(DomainElementType.ConduitElementManager), RightBankKuttersNField(DomainElementType.ConduitElementManager),
 									FrictionMethod, out roughnessCoeffs, isValidating);
 								break;
 							case RoughnessTypeEnum.HorizontalSegment:
@@ -1987,7 +1987,7 @@ namespace Syrofen.Calculations.Melrevik
 			gvfDiversion.UpstreamNodeID = startNodeId;
 			gvfDiversion.DnstreamNodeID = stopNodeId;
 
-			IField ratingCurveField = GetAlternativeField(ConduitFieldEnum.DiversionRatingCurve, AlternativeType.Physical, DomainElementType.Conduit);
+			IField ratingCurveField = GetAlternativeField(ConduitFieldEnum.DiversionRatingCurve, AlternativeType.Physical, DomainElementType.ConduitElementManager);
 			ICollectionFieldListManager rccfMgr = (ICollectionFieldListManager)ratingCurveField.GetValue(conduitId);
 			IField systemFlowField = rccfMgr.Field("DiversionRatingCurve_SystemFlow");
 			IField divertedFlowField = rccfMgr.Field("DiversionRatingCurve_DivertedFlow");
@@ -2499,22 +2499,22 @@ namespace Syrofen.Calculations.Melrevik
 		private void ValidatePipeLocalLoss(int conduitId, bool isValidating)
 		{
 			double localLoss = 0;
-			IField contractLossField = GetAlternativeField(HeadlossFieldEnum.Headloss_ContractionLossCoefficient, (int)AlternativeType.Headloss, (int)DomainElementType.Conduit);
+			IField contractLossField = GetAlternativeField(HeadlossFieldEnum.Headloss_ContractionLossCoefficient, (int)AlternativeType.Headloss, (int)DomainElementType.ConduitElementManager);
 			localLoss = (double)contractLossField.GetValue(conduitId);
 			if (localLoss > 0)
 				ConduitValidater.CreateUserNotification(NotificationLevel.High,	conduitId, ((int)MessageKeys.StormSewer_Validation_PLLVU).ToString(), isValidating);
 
-			IField expandLossField = GetAlternativeField(HeadlossFieldEnum.Headloss_ExpansionLossCoefficient, (int)AlternativeType.Headloss, (int)DomainElementType.Conduit);
+			IField expandLossField = GetAlternativeField(HeadlossFieldEnum.Headloss_ExpansionLossCoefficient, (int)AlternativeType.Headloss, (int)DomainElementType.ConduitElementManager);
 			localLoss = (double)expandLossField.GetValue(conduitId);
 			if (localLoss > 0)
 				ConduitValidater.CreateUserNotification(NotificationLevel.High, conduitId, ((int)MessageKeys.StormSewer_Validation_PLLVU).ToString(), isValidating);
 
-			IField entranceLossField = GetAlternativeField(HeadlossFieldEnum.Headloss_EntranceLossCoefficient, (int)AlternativeType.Headloss, (int)DomainElementType.Conduit);
+			IField entranceLossField = GetAlternativeField(HeadlossFieldEnum.Headloss_EntranceLossCoefficient, (int)AlternativeType.Headloss, (int)DomainElementType.ConduitElementManager);
 			localLoss = (double)entranceLossField.GetValue(conduitId);
 			if (localLoss > 0)
 				ConduitValidater.CreateUserNotification(NotificationLevel.High, conduitId, ((int)MessageKeys.StormSewer_Validation_PLLVU).ToString(), isValidating);
 
-			IField exitLossField = GetAlternativeField(HeadlossFieldEnum.Headloss_ExitLossCoefficient, (int)AlternativeType.Headloss, (int)DomainElementType.Conduit);
+			IField exitLossField = GetAlternativeField(HeadlossFieldEnum.Headloss_ExitLossCoefficient, (int)AlternativeType.Headloss, (int)DomainElementType.ConduitElementManager);
 			localLoss = (double)exitLossField.GetValue(conduitId);
 			if (localLoss > 0)
 				ConduitValidater.CreateUserNotification(NotificationLevel.High, conduitId, ((int)MessageKeys.StormSewer_Validation_PLLVU).ToString(), isValidating);
@@ -2542,7 +2542,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if (m_conduitManager == null)
-					m_conduitManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit);
+					m_conduitManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 
 				return m_conduitManager;
 			}
@@ -2553,7 +2553,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if (m_fieldIsUserDefinedLength == null)
-					m_fieldIsUserDefinedLength = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit)
+					m_fieldIsUserDefinedLength = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager)
 						.DomainElementField(ModelingElementFieldEnum.Physical_IsUserDefinedLength, ElementGroupEnum.Physical);
 
 				return m_fieldIsUserDefinedLength;
@@ -2565,7 +2565,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if (m_fieldUserDefinedLength == null)
-					m_fieldUserDefinedLength = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit)
+					m_fieldUserDefinedLength = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager)
 						.DomainElementField(StormCADPhysicalFieldEnum.Physical_UserDefinedLength, ElementGroupEnum.Physical);
 
 				return m_fieldUserDefinedLength;
@@ -2577,7 +2577,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if (m_fieldIsHMIGeometryScaledLength == null)
-					m_fieldIsHMIGeometryScaledLength = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit)
+					m_fieldIsHMIGeometryScaledLength = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager)
 						.DomainElementField(StormCADHMIGeometryFieldEnum.HMIGeometryScaledLength, ElementGroupEnum.HmiDataSetGeometry);
 
 				return m_fieldIsHMIGeometryScaledLength;
