@@ -102,19 +102,19 @@ namespace Syrofen.Calculations.Melrevik
 				out conduitRiseMap, out conduitSpanMap, out conduitDiameterMap, out numberOfBarrelsMap,
 				out conduitShapeMap, out roughnessTypeMap, out scaledLengthMap, out startNodeIdMap, out stopNodeIdMap);
 
-			IField isDivertedLinkField = GetAlternativeField(StormCADPhysicalFieldEnum.Physical_IsDivertedLink, AlternativeType.Physical, DomainElementType.ConduitElementManager);
+			IField isDivertedLinkField = GetAlternativeField(StormCADPhysicalFieldEnum.Physical_IsDivertedLink, AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
 			IDictionary isDivertedLinkMap = isDivertedLinkField.GetValues();
 
-			IField hasUserDefinedBendAngleField = GetAlternativeField(StormCADPhysicalFieldEnum.Physical_HasUserDefinedBendAngle, AlternativeType.Physical, DomainElementType.ConduitElementManager);
+			IField hasUserDefinedBendAngleField = GetAlternativeField(StormCADPhysicalFieldEnum.Physical_HasUserDefinedBendAngle, AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
 			IDictionary hasUserDefinedBendAngleMap = hasUserDefinedBendAngleField.GetValues();
 
-			IField userDefinedBendAngleField = GetAlternativeField(StormCADPhysicalFieldEnum.Physical_UserDefinedBendAngle, AlternativeType.Physical, DomainElementType.ConduitElementManager);
+			IField userDefinedBendAngleField = GetAlternativeField(StormCADPhysicalFieldEnum.Physical_UserDefinedBendAngle, AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
 			IDictionary userDefinedBendAngleMap = userDefinedBendAngleField.GetValues();
 
-			IField conduitTypeField = GetAlternativeField(ConduitFieldEnum.ConduitType, AlternativeType.Physical, DomainElementType.ConduitElementManager);
+			IField conduitTypeField = GetAlternativeField(ConduitFieldEnum.ConduitType, AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
 			IDictionary conduitTypeMap = conduitTypeField.GetValues();
 
-			IField conduitThicknessField = EngineInput.DomainDataSet.FieldManager.DomainElementField(ConduitFieldEnum.ConduitThickness, (int)AlternativeType.Physical, (int)DomainElementType.ConduitElementManager);
+			IField conduitThicknessField = EngineInput.DomainDataSet.FieldManager.DomainElementField(ConduitFieldEnum.ConduitThickness, (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager);
 			IDictionary conduitThicknessMap = conduitThicknessField.GetValues();
 
 			HmIDCollection conduitIdList = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.ConduitElementManager);
@@ -255,7 +255,7 @@ namespace Syrofen.Calculations.Melrevik
 				bool hasStopControl = (bool)HasStopControlMap[gvfLink.HmiID];
 				if(hasStartControl || hasStopControl)
 				{
-					ConduitValidater.CreateUserNotification(NotificationLevel.High,
+					ConduitValidater.CreateUserNotification(NotificationLevel.Error,
 						conduitId, ((int)MessageKeys.MelrevikCalculationEngine_ControlSupport).ToString(), isValidating);
 				}
 
@@ -306,7 +306,7 @@ namespace Syrofen.Calculations.Melrevik
 				// infiltration is not read.
 				if ((InfiltrationMethodEnum)InfiltrationLoadTypeMap[conduitId] != InfiltrationMethodEnum.InfiltrationNone)
 				{
-					ConduitValidater.CreateUserNotification(NotificationLevel.High,
+					ConduitValidater.CreateUserNotification(NotificationLevel.Error,
 						conduitId, ((int)MessageKeys.StormSewer_Validation_DDLL).ToString(), string.Empty, 
 						new object[] { TextManager.Current[StringTable.ConduitInfiltration], TextManager.Current[StringTable.StormCAD] }, isValidating);
 				}
@@ -506,7 +506,7 @@ namespace Syrofen.Calculations.Melrevik
 								else if (bw < 1e-13)
 								{
 									string baseWidth = TextManager.Current[StringTable.TrapezoidalBottomWidth];
-									ConduitValidater.CreateValueZeroOrNegativeNotification(NotificationLevel.High, conduitId, baseWidth, isValidating);
+									ConduitValidater.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, conduitId, baseWidth, isValidating);
 								}
 
 								gvfLink.ConduitSection = new TrapezoidalSection(bw, GutterSlopeLeft, GutterSlopeRight, rise);
@@ -628,7 +628,7 @@ namespace Syrofen.Calculations.Melrevik
 						// notification.
 						if (!ShapeIsConsistent ||!materialUserCondition.Trim().ToLowerInvariant().Equals(catalogConduitMaterial.Trim().ToLowerInvariant()))
 						{
-							ConduitValidater.CreateUserNotification(NotificationLevel.High,
+							ConduitValidater.CreateUserNotification(NotificationLevel.Error,
 								conduitId, ((int)MessageKeys.StormSewer_Validation_CFSCALCFNTDSCL).ToString(), isValidating);
 						}
 					}
@@ -774,7 +774,7 @@ namespace Syrofen.Calculations.Melrevik
 							int profileMethodCalOption= this.profileMethodCalOption();
 							if(profileMethodCalOption== (int)PipeProfileSolverMethod.NormalGVFExactSolution)
 							{
-								ConduitValidater.CreateUserNotification(NotificationLevel.High,
+								ConduitValidater.CreateUserNotification(NotificationLevel.Error,
 								conduitId, ((int)MessageKeys.MelrevikCalculationEngine_Validation_LSCMGEIS).ToString(), isValidating);
 							}
 							break;
@@ -961,7 +961,7 @@ namespace Syrofen.Calculations.Melrevik
 					// For example, a start invert of 99.0 and a stop invert of 99.2 give -0.2,
 					// which is reported. Equal inverts are not reported.
 					if (startInvert - stopInvert < -1e-13)
-						ConduitValidater.CreateUserNotification(NotificationLevel.High,
+						ConduitValidater.CreateUserNotification(NotificationLevel.Error,
 								conduitId, ((int)MessageKeys.StormSewer_Validation_BNIIGTSNI).ToString(), isValidating);
 					j++;
 				}
@@ -1013,7 +1013,7 @@ namespace Syrofen.Calculations.Melrevik
 				GetAlternativeField(StormCADTopologyFieldEnum.HMITopologyStopNodeID, AlternativeType.LateralLink, DomainElementType.Lateral);
 			IDictionary lateralStopNodeIdMap = lateralStopNodeId.GetValues();
 			IField lateralIsActiveField =
-				GetAlternativeField(ModelingElementFieldEnum.HMIActiveTopologyIsActive, AlternativeType.HMIActiveTopology, DomainElementType.Lateral);
+				GetAlternativeField(ModelingElementFieldEnum.HMIActiveTopologyIsActive, AlternativeType.HMIActiveTopologyAlternative, DomainElementType.Lateral);
 			IDictionary lateralIsActiveMap = lateralIsActiveField.GetValues();
 
 			// Create a list of the conduit and channel elements which are actively in topology.
@@ -1075,11 +1075,11 @@ namespace Syrofen.Calculations.Melrevik
 				ModelingElementType.Link, (int)DomainElementType.PressurePipeElementManager);
 			IDictionary labelMap = labelField.GetValues();
 
-			IField upstreamInvertField = this.GetAlternativeField(StormCADPhysicalFieldEnum.Physical_UpstreamInvert, AlternativeType.Physical, DomainElementType.PressurePipeElementManager);
+			IField upstreamInvertField = this.GetAlternativeField(StormCADPhysicalFieldEnum.Physical_UpstreamInvert, AlternativeType.PhysicalAlternative, DomainElementType.PressurePipeElementManager);
 			((IUnitizedField)upstreamInvertField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			IDictionary upstreamInvertMap = upstreamInvertField.GetValues();
 			
-			IField downstreamInvertField = this.GetAlternativeField(StormCADPhysicalFieldEnum.Physical_DownstreamInvert, AlternativeType.Physical, DomainElementType.PressurePipeElementManager);
+			IField downstreamInvertField = this.GetAlternativeField(StormCADPhysicalFieldEnum.Physical_DownstreamInvert, AlternativeType.PhysicalAlternative, DomainElementType.PressurePipeElementManager);
 			((IUnitizedField)downstreamInvertField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			IDictionary downstreamInvertMap = downstreamInvertField.GetValues();
 
@@ -1190,26 +1190,26 @@ namespace Syrofen.Calculations.Melrevik
 			IField roughnessField;
 			switch (pressureFrictionMethodType)
 			{
-				case HmFrictionMethodEnum.ManningsN:
+				case HmFrictionMethodEnum.Mannings:
 					roughnessField =
 						base.EngineInput.DomainDataSet.FieldManager.DomainElementField(StormCADPhysicalFieldEnum.Physical_ManningsN,
-						(int)AlternativeType.Physical, (int)DomainElementType.PressurePipeElementManager);
+						(int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressurePipeElementManager);
 					break;
-				case HmFrictionMethodEnum.HazenWilliamsC:
+				case HmFrictionMethodEnum.HazenWilliams:
 					roughnessField =
 						base.EngineInput.DomainDataSet.FieldManager.DomainElementField(StormCADPhysicalFieldEnum.Physical_HazenWilliamsC,
-						(int)AlternativeType.Physical, (int)DomainElementType.PressurePipeElementManager);
+						(int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressurePipeElementManager);
 					break;
-				case HmFrictionMethodEnum.DarcyWeisbachE:
+				case HmFrictionMethodEnum.DarcyWeisbach:
 					roughnessField =
 						base.EngineInput.DomainDataSet.FieldManager.DomainElementField(StormCADPhysicalFieldEnum.Physical_DarcyWeisbachE,
-						(int)AlternativeType.Physical, (int)DomainElementType.PressurePipeElementManager);
+						(int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressurePipeElementManager);
 					((IUnitizedField)roughnessField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
 					break;
-				case HmFrictionMethodEnum.KuttersN:
+				case HmFrictionMethodEnum.Kutters:
 					roughnessField =
 						base.EngineInput.DomainDataSet.FieldManager.DomainElementField(StormCADPhysicalFieldEnum.Physical_KuttersN,
-						(int)AlternativeType.Physical, (int)DomainElementType.PressurePipeElementManager);
+						(int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressurePipeElementManager);
 					break;
 				default:
 					return null;
@@ -1230,66 +1230,66 @@ namespace Syrofen.Calculations.Melrevik
 			HmFrictionMethodEnum validationFriction;
 			switch (pressureFrictionMethodType)
 			{
-				case HmFrictionMethodEnum.DarcyWeisbachE:
-					validationFriction = HmFrictionMethodEnum.DarcyWeisbachE;
+				case HmFrictionMethodEnum.DarcyWeisbach:
+					validationFriction = HmFrictionMethodEnum.DarcyWeisbach;
 					break;
-				case HmFrictionMethodEnum.HazenWilliamsC:
-					validationFriction = HmFrictionMethodEnum.HazenWilliamsC;
+				case HmFrictionMethodEnum.HazenWilliams:
+					validationFriction = HmFrictionMethodEnum.HazenWilliams;
 					break;
-				case HmFrictionMethodEnum.ManningsN:
-					validationFriction = HmFrictionMethodEnum.ManningsN;
+				case HmFrictionMethodEnum.Mannings:
+					validationFriction = HmFrictionMethodEnum.Mannings;
 					break;
-				case HmFrictionMethodEnum.KuttersN:
-					validationFriction = HmFrictionMethodEnum.KuttersN;
+				case HmFrictionMethodEnum.Kutters:
+					validationFriction = HmFrictionMethodEnum.Kutters;
 					break;
 				default:
 					// An unknown pressure method is checked with the Manning's n limits.
-					validationFriction = HmFrictionMethodEnum.ManningsN;
+					validationFriction = HmFrictionMethodEnum.Mannings;
 					break;
 			}
 			this.ConduitValidater.ValidateRoughness(pipeId, pressureRoughness, validationFriction, isValidating);
 			switch (this.GetFrictionMethod())
 			{
-				case HmFrictionMethodEnum.ManningsN:
+				case HmFrictionMethodEnum.Mannings:
 					switch (pressureFrictionMethodType)
 					{
-						case HmFrictionMethodEnum.DarcyWeisbachE:
+						case HmFrictionMethodEnum.DarcyWeisbach:
 							return RoughnessConversionLibrary.GetManningsNFromDarcyWeisbachE(pressureRoughness);
-						case HmFrictionMethodEnum.HazenWilliamsC:
+						case HmFrictionMethodEnum.HazenWilliams:
 							return RoughnessConversionLibrary.GetManningsNFromHazenWilliamsC(pressureRoughness);
-						case HmFrictionMethodEnum.ManningsN:
+						case HmFrictionMethodEnum.Mannings:
 							gravityPressureSameFrictionMethod = true;
 							return pressureRoughness;
-						case HmFrictionMethodEnum.KuttersN:
+						case HmFrictionMethodEnum.Kutters:
 							return RoughnessConversionLibrary.GetManningsNFromKuttersN(pressureRoughness);
 						default:
 							return pressureRoughness;
 					}
-				case HmFrictionMethodEnum.HazenWilliamsC:
+				case HmFrictionMethodEnum.HazenWilliams:
 					switch (pressureFrictionMethodType)
 					{
-						case HmFrictionMethodEnum.DarcyWeisbachE:
+						case HmFrictionMethodEnum.DarcyWeisbach:
 							double manningRoughness1 = RoughnessConversionLibrary.GetManningsNFromDarcyWeisbachE(pressureRoughness);
 							return RoughnessConversionLibrary.GetHazenWilliamsCFromManningsN(manningRoughness1);
-						case HmFrictionMethodEnum.HazenWilliamsC:
+						case HmFrictionMethodEnum.HazenWilliams:
 							gravityPressureSameFrictionMethod = true;
 							return pressureRoughness;
-						case HmFrictionMethodEnum.ManningsN:
+						case HmFrictionMethodEnum.Mannings:
 							return RoughnessConversionLibrary.GetHazenWilliamsCFromManningsN(pressureRoughness);
-						case HmFrictionMethodEnum.KuttersN:
+						case HmFrictionMethodEnum.Kutters:
 							double manningRoughness2 = RoughnessConversionLibrary.GetManningsNFromKuttersN(pressureRoughness);
 							return RoughnessConversionLibrary.GetHazenWilliamsCFromManningsN(manningRoughness2);
 						default:
 							return pressureRoughness;
 					}
-				case HmFrictionMethodEnum.DarcyWeisbachE:
+				case HmFrictionMethodEnum.DarcyWeisbach:
 					double darcyWeisbachRoughness;
 					switch (pressureFrictionMethodType)
 					{
-						case HmFrictionMethodEnum.DarcyWeisbachE:
+						case HmFrictionMethodEnum.DarcyWeisbach:
 							gravityPressureSameFrictionMethod = true;
 							return pressureRoughness;
-						case HmFrictionMethodEnum.HazenWilliamsC:
+						case HmFrictionMethodEnum.HazenWilliams:
 							double manningRoughness = RoughnessConversionLibrary.GetManningsNFromHazenWilliamsC(pressureRoughness);
 							darcyWeisbachRoughness = RoughnessConversionLibrary.GetDarcyWeisbachEFromManningsN(manningRoughness);
 							// A converted Darcy-Weisbach e at or below 1e-13 is reported, but it
@@ -1297,29 +1297,29 @@ namespace Syrofen.Calculations.Melrevik
 							if (darcyWeisbachRoughness <= 1e-13)
 								this.ConduitValidater.CreateUserNotification(NotificationLevel.Warning, pipeId, ((int)MessageKeys.StormSewer_Validation_VILDWRC).ToString(), isValidating);
 							return darcyWeisbachRoughness;
-						case HmFrictionMethodEnum.ManningsN:
+						case HmFrictionMethodEnum.Mannings:
 							darcyWeisbachRoughness = RoughnessConversionLibrary.GetDarcyWeisbachEFromManningsN(pressureRoughness);
 							if (darcyWeisbachRoughness <= 1e-13)
 								this.ConduitValidater.CreateUserNotification(NotificationLevel.Warning, pipeId, ((int)MessageKeys.StormSewer_Validation_VILDWRC).ToString(), isValidating);
 							return darcyWeisbachRoughness;
-						case HmFrictionMethodEnum.KuttersN:
+						case HmFrictionMethodEnum.Kutters:
 							double manningRoughness2 = RoughnessConversionLibrary.GetManningsNFromKuttersN(pressureRoughness);
 							return RoughnessConversionLibrary.GetDarcyWeisbachEFromManningsN(manningRoughness2);
 						default:
 							return pressureRoughness;
 					}
-				case HmFrictionMethodEnum.KuttersN:
+				case HmFrictionMethodEnum.Kutters:
 					switch (pressureFrictionMethodType)
 					{
-						case HmFrictionMethodEnum.DarcyWeisbachE:
+						case HmFrictionMethodEnum.DarcyWeisbach:
 							// For a Kutter's n gravity method, a Darcy-Weisbach or Hazen-Williams
 							// pressure value is converted only as far as Manning's n.
 							return RoughnessConversionLibrary.GetManningsNFromDarcyWeisbachE(pressureRoughness);
-						case HmFrictionMethodEnum.HazenWilliamsC:
+						case HmFrictionMethodEnum.HazenWilliams:
 							return RoughnessConversionLibrary.GetManningsNFromHazenWilliamsC(pressureRoughness);
-						case HmFrictionMethodEnum.ManningsN:
+						case HmFrictionMethodEnum.Mannings:
 							return RoughnessConversionLibrary.GetKuttersNFromManningsN(pressureRoughness);
-						case HmFrictionMethodEnum.KuttersN:
+						case HmFrictionMethodEnum.Kutters:
 							gravityPressureSameFrictionMethod = true;
 							return pressureRoughness;
 						default:
@@ -1411,11 +1411,11 @@ namespace Syrofen.Calculations.Melrevik
 			// The field fetched here is not used. The barrel and shape values come from
 			// conduitDataReader.
 			IField numBarresField = GetAlternativeField(StormCADPhysicalFieldEnum.Physical_NumberOfBarrels,
-				AlternativeType.Physical, DomainElementType.ConduitElementManager);
+				AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
 			numberOfBarrelsMap = conduitDataReader.GetValues(StormCADPhysicalFieldEnum.Physical_NumberOfBarrels);
 
 			IField conduitShapeField = GetAlternativeField(ConduitFieldEnum.ConduitShape,
-				AlternativeType.Physical, DomainElementType.ConduitElementManager);
+				AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
 			conduitShapeMap = conduitDataReader.GetValues(ConduitFieldEnum.ConduitShape);
 			roughnessTypeMap = conduitDataReader.GetValues(ConduitFieldEnum.RoughnessType);
 
@@ -1635,7 +1635,7 @@ namespace Syrofen.Calculations.Melrevik
 				// If it is, then we need to take the resulting invert to be the appropriate invert.
 				if (startType == (int)DomainElementType.PondElementManager || startType == (int)DomainElementType.Headwall)
 				{
-					IField upstreamBasinIdField = this.GetAlternativeField(ModelingElementFieldEnum.Physical_UpstreamPondID, (int)AlternativeType.Physical, startType);
+					IField upstreamBasinIdField = this.GetAlternativeField(ModelingElementFieldEnum.Physical_UpstreamPondID, (int)AlternativeType.PhysicalAlternative, startType);
 					object nodeValue = upstreamBasinIdField.GetValue(startNodeId);
 					int nodeValueNum = -1;
 					if (nodeValue != null && nodeValue is int)
@@ -1680,7 +1680,7 @@ namespace Syrofen.Calculations.Melrevik
 				// If it is, then we need to take the resulting invert to be the appropriate invert.
 				if (stopType == (int)DomainElementType.PondElementManager || stopType == (int)DomainElementType.Headwall)
 				{
-					IField upstreamBasinIdField = this.GetAlternativeField(ModelingElementFieldEnum.Physical_UpstreamPondID, (int)AlternativeType.Physical, stopType);
+					IField upstreamBasinIdField = this.GetAlternativeField(ModelingElementFieldEnum.Physical_UpstreamPondID, (int)AlternativeType.PhysicalAlternative, stopType);
 					object nodeValue = upstreamBasinIdField.GetValue(stopNodeId);
 					int nodeValueNum = -1;
 					if (nodeValue != null && nodeValue is int)
@@ -1727,7 +1727,7 @@ namespace Syrofen.Calculations.Melrevik
 			IDictionary roughnessValueMap, bool isValidating, ref bool needToValidateSingleRoughness, DomainElementType domainElementType)
 		{
 			int conduitID = 0;
-			IField irregularChannelField = GetAlternativeField(ConduitFieldEnum.IrregularChannelCollection, AlternativeType.Physical, domainElementType);
+			IField irregularChannelField = GetAlternativeField(ConduitFieldEnum.IrregularChannelCollection, AlternativeType.PhysicalAlternative, domainElementType);
 
 			if (domainElementType == DomainElementType.CrossSectionNodeElementManager)
 				conduitID = conduit.StartNodeID;
@@ -1788,7 +1788,7 @@ namespace Syrofen.Calculations.Melrevik
 				// read roughness & validation
 				switch (FrictionMethod)
 				{
-					case HmFrictionMethodEnum.ManningsN:
+					case HmFrictionMethodEnum.Mannings:
 						switch (roughnessType)
 						{
 							case RoughnessTypeEnum.BankChannel:
@@ -1803,7 +1803,7 @@ namespace Syrofen.Calculations.Melrevik
 						}
 						break;
 
-					case HmFrictionMethodEnum.HazenWilliamsC:
+					case HmFrictionMethodEnum.HazenWilliams:
 						switch (roughnessType)
 						{
 							case RoughnessTypeEnum.BankChannel:
@@ -1817,7 +1817,7 @@ namespace Syrofen.Calculations.Melrevik
 								break;
 						}
 						break;
-					case HmFrictionMethodEnum.DarcyWeisbachE:
+					case HmFrictionMethodEnum.DarcyWeisbach:
 						switch (roughnessType)
 						{
 							case RoughnessTypeEnum.BankChannel:
@@ -1831,7 +1831,7 @@ namespace Syrofen.Calculations.Melrevik
 								break;
 						}
 						break;
-					case HmFrictionMethodEnum.KuttersN:
+					case HmFrictionMethodEnum.Kutters:
 						switch (roughnessType)
 						{
 							case RoughnessTypeEnum.BankChannel:
@@ -1987,7 +1987,7 @@ namespace Syrofen.Calculations.Melrevik
 			gvfDiversion.UpstreamNodeID = startNodeId;
 			gvfDiversion.DnstreamNodeID = stopNodeId;
 
-			IField ratingCurveField = GetAlternativeField(ConduitFieldEnum.DiversionRatingCurve, AlternativeType.Physical, DomainElementType.ConduitElementManager);
+			IField ratingCurveField = GetAlternativeField(ConduitFieldEnum.DiversionRatingCurve, AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
 			ICollectionFieldListManager rccfMgr = (ICollectionFieldListManager)ratingCurveField.GetValue(conduitId);
 			IField systemFlowField = rccfMgr.Field("DiversionRatingCurve_SystemFlow");
 			IField divertedFlowField = rccfMgr.Field("DiversionRatingCurve_DivertedFlow");
@@ -2001,7 +2001,7 @@ namespace Syrofen.Calculations.Melrevik
 			string sUpstreamFlow = TextManager.Current[StringTable.UpstreamFlow];
 
 			ConduitValidater.ValidateNumberOfItemsInTable(NotificationLevel.Warning, conduitId, sRatingCurve, MinimumNumberOfItemsInRatingCurve, systemFlowMap, isValidating);
-			ConduitValidater.ValidateDataInAscendingOrder(NotificationLevel.High, conduitId, sUpstreamFlow, sRatingCurve, systemFlowMap, isValidating);
+			ConduitValidater.ValidateDataInAscendingOrder(NotificationLevel.Error, conduitId, sUpstreamFlow, sRatingCurve, systemFlowMap, isValidating);
 			ConduitValidater.ValidateDataNonNegative(NotificationLevel.Warning, conduitId, sUpstreamFlow, sRatingCurve, systemFlowMap, isValidating);
 			string sDivertedFlow = TextManager.Current[StringTable.DivertedFlow];
 			ConduitValidater.ValidateDataNonNegative(NotificationLevel.Warning, conduitId, sDivertedFlow, sRatingCurve, divertedFlowMap, isValidating);
@@ -2050,7 +2050,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (conduit.ConduitShape == ConduitShapeEnum.Virtual)
 				{
 					conduit.LocalConstraint.DesignConduit = false;
-					ConduitValidater.CreateUserNotification(NotificationLevel.High,
+					ConduitValidater.CreateUserNotification(NotificationLevel.Error,
 						conduit.HmiID, ((int)MessageKeys.StormSewer_Validation_DCCCUFMNDSVN).ToString(), isValidating);
 				}
 
@@ -2448,7 +2448,7 @@ namespace Syrofen.Calculations.Melrevik
 		{
 			switch (africtionMethodTypeEnum)
 			{
-				case HmFrictionMethodEnum.HazenWilliamsC:
+				case HmFrictionMethodEnum.HazenWilliams:
 					if (!(adRoughnessValue >= 0.0001) ||
 						!(adRoughnessValue <= 249.9999))
 					{
@@ -2499,25 +2499,25 @@ namespace Syrofen.Calculations.Melrevik
 		private void ValidatePipeLocalLoss(int conduitId, bool isValidating)
 		{
 			double localLoss = 0;
-			IField contractLossField = GetAlternativeField(HeadlossFieldEnum.Headloss_ContractionLossCoefficient, (int)AlternativeType.Headloss, (int)DomainElementType.ConduitElementManager);
+			IField contractLossField = GetAlternativeField(HeadlossFieldEnum.Headloss_ContractionLossCoefficient, (int)AlternativeType.HeadlossAlternative, (int)DomainElementType.ConduitElementManager);
 			localLoss = (double)contractLossField.GetValue(conduitId);
 			if (localLoss > 0)
-				ConduitValidater.CreateUserNotification(NotificationLevel.High,	conduitId, ((int)MessageKeys.StormSewer_Validation_PLLVU).ToString(), isValidating);
+				ConduitValidater.CreateUserNotification(NotificationLevel.Error,	conduitId, ((int)MessageKeys.StormSewer_Validation_PLLVU).ToString(), isValidating);
 
-			IField expandLossField = GetAlternativeField(HeadlossFieldEnum.Headloss_ExpansionLossCoefficient, (int)AlternativeType.Headloss, (int)DomainElementType.ConduitElementManager);
+			IField expandLossField = GetAlternativeField(HeadlossFieldEnum.Headloss_ExpansionLossCoefficient, (int)AlternativeType.HeadlossAlternative, (int)DomainElementType.ConduitElementManager);
 			localLoss = (double)expandLossField.GetValue(conduitId);
 			if (localLoss > 0)
-				ConduitValidater.CreateUserNotification(NotificationLevel.High, conduitId, ((int)MessageKeys.StormSewer_Validation_PLLVU).ToString(), isValidating);
+				ConduitValidater.CreateUserNotification(NotificationLevel.Error, conduitId, ((int)MessageKeys.StormSewer_Validation_PLLVU).ToString(), isValidating);
 
-			IField entranceLossField = GetAlternativeField(HeadlossFieldEnum.Headloss_EntranceLossCoefficient, (int)AlternativeType.Headloss, (int)DomainElementType.ConduitElementManager);
+			IField entranceLossField = GetAlternativeField(HeadlossFieldEnum.Headloss_EntranceLossCoefficient, (int)AlternativeType.HeadlossAlternative, (int)DomainElementType.ConduitElementManager);
 			localLoss = (double)entranceLossField.GetValue(conduitId);
 			if (localLoss > 0)
-				ConduitValidater.CreateUserNotification(NotificationLevel.High, conduitId, ((int)MessageKeys.StormSewer_Validation_PLLVU).ToString(), isValidating);
+				ConduitValidater.CreateUserNotification(NotificationLevel.Error, conduitId, ((int)MessageKeys.StormSewer_Validation_PLLVU).ToString(), isValidating);
 
-			IField exitLossField = GetAlternativeField(HeadlossFieldEnum.Headloss_ExitLossCoefficient, (int)AlternativeType.Headloss, (int)DomainElementType.ConduitElementManager);
+			IField exitLossField = GetAlternativeField(HeadlossFieldEnum.Headloss_ExitLossCoefficient, (int)AlternativeType.HeadlossAlternative, (int)DomainElementType.ConduitElementManager);
 			localLoss = (double)exitLossField.GetValue(conduitId);
 			if (localLoss > 0)
-				ConduitValidater.CreateUserNotification(NotificationLevel.High, conduitId, ((int)MessageKeys.StormSewer_Validation_PLLVU).ToString(), isValidating);
+				ConduitValidater.CreateUserNotification(NotificationLevel.Error, conduitId, ((int)MessageKeys.StormSewer_Validation_PLLVU).ToString(), isValidating);
 		}
 		#endregion
 
