@@ -21,6 +21,7 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 using Syrofen.Support.NumericalMethods;
+using WeightingRoughnessMethod = Syrofen.Domain.ModelingObjects.Enumerations.WeightingRoughnessMethod;
 
 namespace Syrofen.Calculations.Melrevik
 {
@@ -336,7 +337,7 @@ namespace Syrofen.Calculations.Melrevik
 					ConduitValidater.ValidateAgainstInvalidRoughnessTypeByShapeType(conduitId, (RoughnessTypeEnum)roughnessType,
 						(ConduitShapeEnum)conduitShape, isValidating);
 
-					if ((int)conduitShape == (int)ConduitShapeEnum.Circular)
+					if ((int)conduitShape == (int)ConduitShapeEnum.CircularConduitType)
 					{
 						double conduitDiameter = (double)conduitDiameterMap[conduitId];
 
@@ -362,31 +363,31 @@ namespace Syrofen.Calculations.Melrevik
 						gvfLink.ConduitShape = (ConduitShapeEnum)conduitShape;
 						switch (gvfLink.ConduitShape)
 						{
-							case ConduitShapeEnum.Box:
+							case ConduitShapeEnum.BoxConduitType:
 								needToValidateRise = false;
 								needToValidateSpan = false;
 								gvfLink.ConduitSection = new BoxSection(span, rise);
 								break;
 
-							case ConduitShapeEnum.BasketHandle:
+							case ConduitShapeEnum.BasketHandleConduitType:
 								needToValidateRise = true;
 								needToValidateSpan = false;
 								gvfLink.ConduitSection = new BasketHandleTableBasedSection(rise);
 								break;
 
-							case ConduitShapeEnum.CatenaryArch:
+							case ConduitShapeEnum.CatenaryConduitType:
 								needToValidateRise = true;
 								needToValidateSpan = false;
 								gvfLink.ConduitSection = new CatenaryArchTableBasedSection(rise);
 								break;
 
-							case ConduitShapeEnum.Circular:
+							case ConduitShapeEnum.CircularConduitType:
 								gvfLink.ConduitSection = new CircularSection(span);
 								needToValidateRise = false;
 								needToValidateSpan = false;
 								break;
 
-							case ConduitShapeEnum.Egg:
+							case ConduitShapeEnum.EggConduitType:
 								needToValidateRise = true;
 								needToValidateSpan = false;
 								gvfLink.ConduitSection = new EggTableBasedSection(rise);
@@ -398,13 +399,13 @@ namespace Syrofen.Calculations.Melrevik
 								gvfLink.ConduitSection = new EllipseSection(span, rise);
 								break;
 
-							case ConduitShapeEnum.Gothic:
+							case ConduitShapeEnum.GothicConduitType:
 								needToValidateRise = true;
 								needToValidateSpan = false;
 								gvfLink.ConduitSection = new GothicTableBasedSection(rise);
 								break;
 
-							case ConduitShapeEnum.Horseshoe:
+							case ConduitShapeEnum.HorseshoeConduitType:
 								needToValidateRise = true;
 								needToValidateSpan = false;
 								gvfLink.ConduitSection = new HorseshoeTableBasedSection(rise);
@@ -419,7 +420,7 @@ namespace Syrofen.Calculations.Melrevik
 								needToValidateSpan = false;
 								break;
 
-							case ConduitShapeEnum.IrregularClosed:
+							case ConduitShapeEnum.IrregularClosedSectionType:
 								ReadConduitIrregularClosedData(gvfLink, isValidating);
 								needToValidateRise = false;
 								needToValidateSpan = false;
@@ -436,19 +437,19 @@ namespace Syrofen.Calculations.Melrevik
 								ConduitValidater.ValidateModifiedBasketHandle(conduitId, rise, span, isValidating);
 								break;
 
-							case ConduitShapeEnum.Parabolic:
+							case ConduitShapeEnum.ParabolicChannelType:
 								needToValidateRise = true;
 								needToValidateSpan = true;
 								gvfLink.ConduitSection = new ParabolicSection(rise, span);
 								break;
 
-							case ConduitShapeEnum.PowerFunction:
+							case ConduitShapeEnum.PowerChannelType:
 								double powerFactor = ReadConduitPowerChannelData(gvfLink, isValidating);
 								needToValidateRise = true;
 								needToValidateSpan = true;
 								gvfLink.ConduitSection = new PowerFunctionSection(rise, span, powerFactor);
 								break;
-							case ConduitShapeEnum.Rectangular:
+							case ConduitShapeEnum.RectangularChannelType:
 								// A rectangle is built as a trapezoid with side slopes of 0.001,
 								// which gives near-vertical walls. A zero slope is avoided here,
 								// just as it is for the trapezoid below.
@@ -459,14 +460,14 @@ namespace Syrofen.Calculations.Melrevik
 								needToValidateSpan = true;
 								break;
 
-							case ConduitShapeEnum.RectangularRoundBottom:
+							case ConduitShapeEnum.RectRoundChannelType:
 								double cornerRadius = ReadConduitRectRoundData(gvfLink, isValidating);
 								needToValidateRise = CheckIfItNeedsToValidateRiseSpan(gvfLink);
 								needToValidateSpan = true;
 								gvfLink.ConduitSection = new RectangularRoundBottomSection(rise, span, cornerRadius);
 								break;
 
-							case ConduitShapeEnum.RectangularTriangularBottom:
+							case ConduitShapeEnum.RectTriangleChannelType:
 								double dTriHeight = ReadConduitRectTriData(gvfLink, isValidating);
 								needToValidateRise = CheckIfItNeedsToValidateRiseSpan(gvfLink);
 								needToValidateSpan = true;
@@ -474,19 +475,19 @@ namespace Syrofen.Calculations.Melrevik
 								ConduitValidater.ValidateRectTriangular(conduitId, rise, dTriHeight, isValidating);
 								break;
 
-							case ConduitShapeEnum.SemiCircular:
+							case ConduitShapeEnum.SemiCircularConduitType:
 								needToValidateRise = CheckIfItNeedsToValidateRiseSpan(gvfLink);
 								needToValidateSpan = false;
 								gvfLink.ConduitSection = new SemiCircularTableBasedSection(rise);
 								break;
 
-							case ConduitShapeEnum.SemiElliptical:
+							case ConduitShapeEnum.SemiEllipseConduitType:
 								needToValidateRise = CheckIfItNeedsToValidateRiseSpan(gvfLink);
 								needToValidateSpan = false;
 								gvfLink.ConduitSection = new SemiEllipticalTableBasedSection(rise);
 								break;
 
-							case ConduitShapeEnum.Trapezoidal:
+							case ConduitShapeEnum.TrapezoidalConduitType:
 								double bw = (double)((IField)base.BaseWidthField).GetValue(conduitId);
 								double GutterSlopeRight = (double)((IField)base.RightSideSlopeField).GetValue(conduitId);
 								double GutterSlopeLeft = (double)((IField)base.LeftSideSlopeField).GetValue(conduitId);
@@ -515,7 +516,7 @@ namespace Syrofen.Calculations.Melrevik
 								needToValidateSpan = false;
 								break;
 
-							case ConduitShapeEnum.Triangular:
+							case ConduitShapeEnum.TriangularChannelType:
 								double SlopeTriShape;
 								// The side slope is the horizontal run per unit rise. For example,
 								// span 4 and rise 2 give 4 / 2 / 2 = 1. A rise of 0 or less gives
@@ -766,8 +767,8 @@ namespace Syrofen.Calculations.Melrevik
 					// notice only under the exact GVF profile method.
 					switch (gvfLink.ConduitShape)
 					{
-						case ConduitShapeEnum.Circular:
-						case ConduitShapeEnum.Box:
+						case ConduitShapeEnum.CircularConduitType:
+						case ConduitShapeEnum.BoxConduitType:
 						case ConduitShapeEnum.Ellipse:
 						case ConduitShapeEnum.Arch:
 						case ConduitShapeEnum.GenericArch:
@@ -1791,12 +1792,12 @@ namespace Syrofen.Calculations.Melrevik
 					case HmFrictionMethodEnum.Mannings:
 						switch (roughnessType)
 						{
-							case RoughnessTypeEnum.BankChannel:
+							case RoughnessTypeEnum.BankChannel_RoughnessType:
 								ValidateBankChannelRoughness(conduitID, LeftBankManningsNField(DomainElementType.ConduitElementManager),
 									ChannelManningsNField(DomainElementType.ConduitElementManager), RightBankManningsNField(DomainElementType.ConduitElementManager),
 									FrictionMethod, out roughnessCoeffs, isValidating);
 								break;
-							case RoughnessTypeEnum.HorizontalSegment:
+							case RoughnessTypeEnum.HorizontalSegment_RoughnessType:
 								ValidateHorizontalSegmentRoughness(conduitID,
 									channelICFListMgr.Field("IrregularChannelCollection_ManningsN"), FrictionMethod, out roughnessCoeffs, isValidating);
 								break;
@@ -1806,12 +1807,12 @@ namespace Syrofen.Calculations.Melrevik
 					case HmFrictionMethodEnum.HazenWilliams:
 						switch (roughnessType)
 						{
-							case RoughnessTypeEnum.BankChannel:
+							case RoughnessTypeEnum.BankChannel_RoughnessType:
 								ValidateBankChannelRoughness(conduitID, LeftBankHazenWilliamsCField(DomainElementType.ConduitElementManager),
 									ChannelHazenWilliamsCField(DomainElementType.ConduitElementManager), RightBankHazenWilliamsCField(DomainElementType.ConduitElementManager),
 									FrictionMethod, out roughnessCoeffs, isValidating);
 								break;
-							case RoughnessTypeEnum.HorizontalSegment:
+							case RoughnessTypeEnum.HorizontalSegment_RoughnessType:
 								ValidateHorizontalSegmentRoughness(conduitID,
 									channelICFListMgr.Field("IrregularChannelCollection_HazenWilliamsC"), FrictionMethod, out roughnessCoeffs, isValidating);
 								break;
@@ -1820,12 +1821,12 @@ namespace Syrofen.Calculations.Melrevik
 					case HmFrictionMethodEnum.DarcyWeisbach:
 						switch (roughnessType)
 						{
-							case RoughnessTypeEnum.BankChannel:
+							case RoughnessTypeEnum.BankChannel_RoughnessType:
 								ValidateBankChannelRoughness(conduitID, LeftBankDarcyWeisbachEField(DomainElementType.ConduitElementManager),
 									ChannelDarcyWeisbachEField(DomainElementType.ConduitElementManager), RightBankDarcyWeisbachEField(DomainElementType.ConduitElementManager),
 									FrictionMethod, out roughnessCoeffs, isValidating);
 								break;
-							case RoughnessTypeEnum.HorizontalSegment:
+							case RoughnessTypeEnum.HorizontalSegment_RoughnessType:
 								ValidateHorizontalSegmentRoughness(conduitID,
 									channelICFListMgr.Field("IrregularChannelCollection_DarcyWeisbachE"), FrictionMethod, out roughnessCoeffs, isValidating);
 								break;
@@ -1834,12 +1835,12 @@ namespace Syrofen.Calculations.Melrevik
 					case HmFrictionMethodEnum.Kutters:
 						switch (roughnessType)
 						{
-							case RoughnessTypeEnum.BankChannel:
+							case RoughnessTypeEnum.BankChannel_RoughnessType:
 								ValidateBankChannelRoughness(conduitID, LeftBankKuttersNField(DomainElementType.ConduitElementManager),
 									ChannelKuttersNField(DomainElementType.ConduitElementManager), RightBankKuttersNField(DomainElementType.ConduitElementManager),
 									FrictionMethod, out roughnessCoeffs, isValidating);
 								break;
-							case RoughnessTypeEnum.HorizontalSegment:
+							case RoughnessTypeEnum.HorizontalSegment_RoughnessType:
 								ValidateHorizontalSegmentRoughness(conduitID,
 									channelICFListMgr.Field("IrregularChannelCollection_KuttersN"), FrictionMethod, out roughnessCoeffs, isValidating);
 								break;
@@ -1849,14 +1850,14 @@ namespace Syrofen.Calculations.Melrevik
 
 				switch (roughnessType)
 				{
-					case RoughnessTypeEnum.SingleRoughness:
+					case RoughnessTypeEnum.Single_RoughnessType:
 						// Single roughness is one segment that runs from station index 0 to index
 						// 1.
 						roughnessCoeffs = new double[] { (double)roughnessValueMap[conduitID] };
 						startStationIndexes = new double[1];
 						endStationIndexes = new double[] { 1.0 };
 						break;
-					case RoughnessTypeEnum.BankChannel:
+					case RoughnessTypeEnum.BankChannel_RoughnessType:
 						double leftBankStation = LeftBankStationField(domainElementType).GetDoubleValue(conduitID);
 						double rightBankStation = RightBankStationField(domainElementType).GetDoubleValue(conduitID);
 
@@ -1906,7 +1907,7 @@ namespace Syrofen.Calculations.Melrevik
 						endStationIndexes[2] = stations.Length - 1;
 
 						break;
-					case RoughnessTypeEnum.HorizontalSegment:
+					case RoughnessTypeEnum.HorizontalSegment_RoughnessType:
 						// One segment per pair of neighbouring stations. For example, 5 stations
 						// give segments [0,1] through [3,4].
 						startStationIndexes = new double[stationMap.Count - 1];
@@ -2250,72 +2251,72 @@ namespace Syrofen.Calculations.Melrevik
             switch (catalogConduitShape)
 			{
 				case CatalogConduitShapeEnum.BasketHandle:
-					return ConduitShapeEnum.BasketHandle;
+					return ConduitShapeEnum.BasketHandleConduitType;
 				
 				case CatalogConduitShapeEnum.Box:
-					return ConduitShapeEnum.Box;
+					return ConduitShapeEnum.BoxConduitType;
 				
 				case CatalogConduitShapeEnum.CatenaryArch:
-					return ConduitShapeEnum.CatenaryArch;
+					return ConduitShapeEnum.CatenaryConduitType;
 				
 				case CatalogConduitShapeEnum.Circular:
-					return ConduitShapeEnum.Circular;
+					return ConduitShapeEnum.CircularConduitType;
 				
 				case CatalogConduitShapeEnum.Egg:
-					return ConduitShapeEnum.Egg;
+					return ConduitShapeEnum.EggConduitType;
 				
 				case CatalogConduitShapeEnum.Ellipse:
 					return ConduitShapeEnum.Ellipse;
 				
 				case CatalogConduitShapeEnum.Gothic:
-					return ConduitShapeEnum.Gothic;
+					return ConduitShapeEnum.GothicConduitType;
 				
 				case CatalogConduitShapeEnum.Horseshoe:
-					return ConduitShapeEnum.Horseshoe;
+					return ConduitShapeEnum.HorseshoeConduitType;
 				
 				case CatalogConduitShapeEnum.Irregular:
 					return ConduitShapeEnum.Irregular;
 
                 case CatalogConduitShapeEnum.IrregularClosed:
-                    return ConduitShapeEnum.IrregularClosed;
+                    return ConduitShapeEnum.IrregularClosedSectionType;
 				
 				case CatalogConduitShapeEnum.Modified_Basket_Handle:
 					return ConduitShapeEnum.ModifiedBasketHandle;
 				
 				case CatalogConduitShapeEnum.Parabolic:
-					return ConduitShapeEnum.Parabolic;
+					return ConduitShapeEnum.ParabolicChannelType;
 
 				case CatalogConduitShapeEnum.Arch:
 					return ConduitShapeEnum.Arch;
 				
 				case CatalogConduitShapeEnum.Power:
-					return ConduitShapeEnum.PowerFunction;
+					return ConduitShapeEnum.PowerChannelType;
 				
 				case CatalogConduitShapeEnum.Rectangular_closed_conduit:
-					return ConduitShapeEnum.Rectangular;
+					return ConduitShapeEnum.RectangularChannelType;
 				
 				case CatalogConduitShapeEnum.Rectangle_Round_Bottom:
-					return ConduitShapeEnum.RectangularRoundBottom;
+					return ConduitShapeEnum.RectRoundChannelType;
 				
 				case CatalogConduitShapeEnum.Rectangular_open_channel:
-					return ConduitShapeEnum.Rectangular;
+					return ConduitShapeEnum.RectangularChannelType;
 
 				case CatalogConduitShapeEnum.Rectangular_Triangular:
-					return ConduitShapeEnum.RectangularTriangularBottom;
+					return ConduitShapeEnum.RectTriangleChannelType;
 				
 				case CatalogConduitShapeEnum.SemiCircular:
-					return ConduitShapeEnum.SemiCircular;
+					return ConduitShapeEnum.SemiCircularConduitType;
 				
 				case CatalogConduitShapeEnum.Semi_Elliptical:
-					return ConduitShapeEnum.SemiElliptical;
+					return ConduitShapeEnum.SemiEllipseConduitType;
 				
 				case CatalogConduitShapeEnum.Trapezoidal:
-					return ConduitShapeEnum.Trapezoidal;
+					return ConduitShapeEnum.TrapezoidalConduitType;
 				
 				case CatalogConduitShapeEnum.Triangular:
-					return ConduitShapeEnum.Triangular;
+					return ConduitShapeEnum.TriangularChannelType;
 				default:
-					return ConduitShapeEnum.Rectangular;
+					return ConduitShapeEnum.RectangularChannelType;
 			}
         }
 		#endregion
