@@ -1923,22 +1923,22 @@ namespace Syrofen.Calculations.Melrevik
 				// A weighting method outside these six leaves weightedRoughnessMethod null.
 				switch (weightRoughnessType)
 				{
-					case WeightingRoughnessMethod.Colebatch:
+					case WeightingRoughnessMethod.ColebatchMethod:
 						weightedRoughnessMethod = Colebatch.Instance;
 						break;
-					case WeightingRoughnessMethod.Cox:
+					case WeightingRoughnessMethod.CoxMethod:
 						weightedRoughnessMethod = Cox.Instance;
 						break;
-					case WeightingRoughnessMethod.Horton:
+					case WeightingRoughnessMethod.HortonMethod:
 						weightedRoughnessMethod = Hortons.Instance;
 						break;
-					case WeightingRoughnessMethod.ImprovedLotter:
+					case WeightingRoughnessMethod.ImprovedLotterMethod:
 						weightedRoughnessMethod = ImprovedLotters.Instance;
 						break;
-					case WeightingRoughnessMethod.Lotter:
+					case WeightingRoughnessMethod.LotterMethod:
 						weightedRoughnessMethod = Lotters.Instance;
 						break;
-					case WeightingRoughnessMethod.Pavlovskii:
+					case WeightingRoughnessMethod.PavlovskiiMethod:
 						weightedRoughnessMethod = Pavlovskii.Instance;
 						break;
 				}
@@ -2250,13 +2250,13 @@ namespace Syrofen.Calculations.Melrevik
         {
             switch (catalogConduitShape)
 			{
-				case CatalogConduitShapeEnum.BasketHandle:
+				case CatalogConduitShapeEnum.BasketHandlePipe:
 					return ConduitShapeEnum.BasketHandleConduitType;
 				
 				case CatalogConduitShapeEnum.Box:
 					return ConduitShapeEnum.BoxConduitType;
 				
-				case CatalogConduitShapeEnum.CatenaryArch:
+				case CatalogConduitShapeEnum.CatenaryPipe:
 					return ConduitShapeEnum.CatenaryConduitType;
 				
 				case CatalogConduitShapeEnum.Circular:
@@ -2277,13 +2277,13 @@ namespace Syrofen.Calculations.Melrevik
 				case CatalogConduitShapeEnum.Irregular:
 					return ConduitShapeEnum.Irregular;
 
-                case CatalogConduitShapeEnum.IrregularClosed:
+                case CatalogConduitShapeEnum.IrregularClosedSectionPipe:
                     return ConduitShapeEnum.IrregularClosedSectionType;
 				
 				case CatalogConduitShapeEnum.Modified_Basket_Handle:
 					return ConduitShapeEnum.ModifiedBasketHandle;
 				
-				case CatalogConduitShapeEnum.Parabolic:
+				case CatalogConduitShapeEnum.ParabolicChannel:
 					return ConduitShapeEnum.ParabolicChannelType;
 
 				case CatalogConduitShapeEnum.Arch:
@@ -2292,22 +2292,22 @@ namespace Syrofen.Calculations.Melrevik
 				case CatalogConduitShapeEnum.Power:
 					return ConduitShapeEnum.PowerChannelType;
 				
-				case CatalogConduitShapeEnum.Rectangular_closed_conduit:
+				case CatalogConduitShapeEnum.Rectangular:
 					return ConduitShapeEnum.RectangularChannelType;
 				
-				case CatalogConduitShapeEnum.Rectangle_Round_Bottom:
+				case CatalogConduitShapeEnum.RectangularRoundBottom:
 					return ConduitShapeEnum.RectRoundChannelType;
 				
 				case CatalogConduitShapeEnum.Rectangular_open_channel:
 					return ConduitShapeEnum.RectangularChannelType;
 
-				case CatalogConduitShapeEnum.Rectangular_Triangular:
+				case CatalogConduitShapeEnum.RectangularTriangularBottom:
 					return ConduitShapeEnum.RectTriangleChannelType;
 				
 				case CatalogConduitShapeEnum.SemiCircular:
 					return ConduitShapeEnum.SemiCircularConduitType;
 				
-				case CatalogConduitShapeEnum.Semi_Elliptical:
+				case CatalogConduitShapeEnum.SemiEllipticalPipe:
 					return ConduitShapeEnum.SemiEllipseConduitType;
 				
 				case CatalogConduitShapeEnum.Trapezoidal:
