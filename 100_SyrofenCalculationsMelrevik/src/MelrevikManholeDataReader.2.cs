@@ -30,7 +30,7 @@ namespace Syrofen.Calculations.Melrevik
             ModelingElementType.GutterLink, 2);
             IDictionary attributes = gutterUserLabelField.GetValues();
 
-            IField gutterDefinitionTypeField = GetAlternativeField("GutterLinkGutterType", AlternativeType.Physical,
+            IField gutterDefinitionTypeField = GetAlternativeField("GutterLinkGutterType", AlternativeType.PhysicalAlternative,
             DomainElementType.GutterLink);
             IDictionary gutterDefinitionTypeMap = gutterDefinitionTypeField.GetValues();
             IFieldCollectionDataReader gutterDR = EngineInput.GetDomainElementDataReader("Physical", "GutterLink",
@@ -71,9 +71,9 @@ namespace Syrofen.Calculations.Melrevik
             IDictionary gutterStopNodeIDMap = gutterStopNodeIDField.GetValues();
 
             IUnitizedField nodeRimElevationField = (IUnitizedField)GetAlternativeField("Physical_RimElevation",
-            AlternativeType.Physical, DomainElementType.GravityNode);
+            AlternativeType.PhysicalAlternative, DomainElementType.GravityNode);
             IUnitizedField nodeInvertElevationField = (IUnitizedField)GetAlternativeField("Physical_InvertElevation",
-            AlternativeType.Physical, DomainElementType.GravityStructure);
+            AlternativeType.PhysicalAlternative, DomainElementType.GravityStructure);
 
             HmIDCollection gutterIDCollection = EngineInput.GetElementIDs(ModelingElementType.DomainElement,
             (int)DomainElementType.GutterLink);

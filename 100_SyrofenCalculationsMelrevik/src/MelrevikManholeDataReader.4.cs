@@ -399,7 +399,7 @@ namespace Syrofen.Calculations.Melrevik
 			IDictionary labelMap = labelField.GetValues();
 			Syrofen.Support.Support.IField rimElevationField = this.GetAlternativeField(
 				Syrofen.Domain.DomainFields.Physical_GroundElevation,
-				Syrofen.Domain.AlternativeType.Physical,
+				Syrofen.Domain.AlternativeType.PhysicalAlternative,
 				Syrofen.Domain.DomainElementType.PressureJunction);
 			((Syrofen.Domain.IUnitizedField)rimElevationField).WorkingUnitIndex =
 				Syrofen.Support.Units.UnitConversionManager.UnitIndex.Elevation;

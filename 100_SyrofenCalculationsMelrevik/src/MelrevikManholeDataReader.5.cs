@@ -732,7 +732,7 @@ namespace Syrofen.Calculations.Melrevik
             IField field_structure_Flow = GetAlternativeField(
                 DomainFieldNames.SystemFlows_KnownFlow,
                 AlternativeType.PumpAlternative,
-                DomainElementType.WetWell);
+                DomainElementType.WetWellElementManager);
             
             ((Syrofen.Domain.IUnitizedField)field_structure_Flow).WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowUnits;
             // The known flow is read in flow units from the pump alternative, so it matches the

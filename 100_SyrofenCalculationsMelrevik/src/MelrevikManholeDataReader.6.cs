@@ -146,7 +146,7 @@ namespace Syrofen.Calculations.Melrevik
 											, ModelingObjectDatasetDLL.AlternativeTypes.AlternativeTypeNames.Physical
 											, ModelingObjectDatasetDLL.DomainElementTypeNames.GravityNode);
 
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet_Meters;
 					// This is cached in meters for the lifetime of the reader, so a later change
 					// to the field's working unit has no effect on it.
 					m_physicalNodeInvertElevMap = @field.GetValues();
@@ -182,10 +182,10 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.Physical_GroundElevation
-											, AlternativeType.Physical
-											, DomainElementType.Manhole);
+											, AlternativeType.PhysicalAlternative
+											, DomainElementType.ManholeElementManager);
 			
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet_Meters;
 					m_gravityNodeGroundElevMap = @field.GetValues();
 				}
 				return m_gravityNodeGroundElevMap;
@@ -204,7 +204,7 @@ namespace Syrofen.Calculations.Melrevik
 						(DomainDataSetDLL.FieldNames.Physical_GroundElevation
 						 , ModelingObjectDatasetDLL.AlternativeTypes.AlternativeTypeNames.Physical);
 			
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet_Meters;
 					m_crosssectionNodeGroundElevationMap = @field.GetValues();
 				}
 				return m_crosssectionNodeGroundElevationMap;
@@ -236,7 +236,7 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field =
 						GetAlternativeField
 							(DomainDataSetDLL.FieldNames.GravityStructureType
-							, AlternativeType.Physical
+							, AlternativeType.PhysicalAlternative
 							, DomainElementType.GravityNode);
 					m_structureTypeMap = @field.GetValues();
 				}
@@ -253,10 +253,10 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field =
 						GetAlternativeField
 							(DomainDataSetDLL.FieldNames.CircularStructureType_Diameter
-							, AlternativeType.Physical
+							, AlternativeType.PhysicalAlternative
 							, DomainElementType.GravityNode);
 
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet_Meters;
 					m_structureDiameterMap = @field.GetValues();
 				}
 				return m_structureDiameterMap;		
@@ -272,10 +272,10 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field =
 						GetAlternativeField
 							(DomainDataSetDLL.FieldNames.BoxStructureType_Length
-							, AlternativeType.Physical
+							, AlternativeType.PhysicalAlternative
 							, DomainElementType.GravityNode);
 					
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet_Meters;
 					m_structureLengthMap = @field.GetValues();
 				}
 				return m_structureLengthMap;		
@@ -291,10 +291,10 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field =
 						GetAlternativeField
 							(DomainDataSetDLL.FieldNames.BoxStructureType_Width
-							, AlternativeType.Physical
+							, AlternativeType.PhysicalAlternative
 							, DomainElementType.GravityNode);
 					
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet_Meters;
 					m_structureWidthMap = @field.GetValues();
 				}
 				return m_structureWidthMap;		
@@ -434,10 +434,10 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.Physical_InvertElevation
-											, AlternativeType.Physical
-											, DomainElementType.CrossSection);
+											, AlternativeType.PhysicalAlternative
+											, DomainElementType.CrossSectionNodeElementManager);
 			
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet_Meters;
 					// The cast throws InvalidCastException if the field does not return a double
 					// dictionary. Only numeric fields are cast this way.
 					m_crossSectionInvertMap = (IHmIDToDoubleDictionary)@field.GetValues();
@@ -454,10 +454,10 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.Physical_InvertElevation
-											, AlternativeType.Physical
+											, AlternativeType.PhysicalAlternative
 											, DomainElementType.Headwall);
 			
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet_Meters;
 					m_headwallInvertMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_headwallInvertMap;
@@ -472,10 +472,10 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.Physical_GroundElevation
-						                    , AlternativeType.Physical
-						                    , DomainElementType.CrossSection);
+						                    , AlternativeType.PhysicalAlternative
+						                    , DomainElementType.CrossSectionNodeElementManager);
 			
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet_Meters;
 					m_headwallGroundElevationMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_headwallGroundElevationMap;
@@ -490,10 +490,10 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.Physical_GroundElevation
-						                    , AlternativeType.Physical
-						                    , DomainElementType.CrossSection);
+						                    , AlternativeType.PhysicalAlternative
+						                    , DomainElementType.CrossSectionNodeElementManager);
 			
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Meters;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet_Meters;
 					m_crossSectionGroundElevationMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_crossSectionGroundElevationMap;
@@ -510,8 +510,8 @@ namespace Syrofen.Calculations.Melrevik
 					// it is an enumerated value and not a measurement.
 					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.CxDataType
-						                    , AlternativeType.Physical
-						                    , DomainElementType.CrossSection);
+						                    , AlternativeType.PhysicalAlternative
+						                    , DomainElementType.CrossSectionNodeElementManager);
 			
 					m_crossSectionCxDataTypeMap = @field.GetValues();
 				}
@@ -527,7 +527,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.Physical_HeadwallHasCrossSection
-						                    , AlternativeType.Physical
+						                    , AlternativeType.PhysicalAlternative
 						                    , DomainElementType.Headwall);
 			
 					m_headwallHasCrossSectionMap = @field.GetValues();
@@ -544,7 +544,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.CxDataType
-						                    , AlternativeType.Physical
+						                    , AlternativeType.PhysicalAlternative
 						                    , DomainElementType.Headwall);
 			
 					m_headwallCrossSectionCxDataTypeMap = @field.GetValues();
@@ -562,8 +562,8 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.CatalogCrossSectionType_CatalogConduitID
-							, AlternativeType.Physical
-							, DomainElementType.CrossSection);
+							, AlternativeType.PhysicalAlternative
+							, DomainElementType.CrossSectionNodeElementManager);
 			
 					m_CatalogCrossSectionType_CatalogConduitIDMap = @field.GetValues();
 				}
@@ -580,7 +580,7 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.CatalogCrossSectionType_CatalogConduitID
-							, AlternativeType.Physical
+							, AlternativeType.PhysicalAlternative
 							, DomainElementType.Headwall);
 			
 					m_headwallCatalogCrossSectionType_CatalogConduitIDMap = @field.GetValues();
@@ -597,8 +597,8 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.Physical_CrossSectionHasCrossSection
-						                    , AlternativeType.Physical
-						                    , DomainElementType.CrossSection);
+						                    , AlternativeType.PhysicalAlternative
+						                    , DomainElementType.CrossSectionNodeElementManager);
 			
 					m_crossSectionHasCrossSectionMap = @field.GetValues();
 				}
@@ -614,8 +614,8 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.CrossSectionType
-						                    , AlternativeType.Physical
-						                    , DomainElementType.CrossSection);
+						                    , AlternativeType.PhysicalAlternative
+						                    , DomainElementType.CrossSectionNodeElementManager);
 			
 					m_crossSectionTypeMap = @field.GetValues();
 				}
@@ -631,7 +631,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.CrossSectionType
-						                    , AlternativeType.Physical
+						                    , AlternativeType.PhysicalAlternative
 						                    , DomainElementType.Headwall);
 			
 					m_headwallCrossSectionTypeMap = @field.GetValues();
@@ -649,8 +649,8 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.TrapizoidalCxType_CxChannelDepth
-							, AlternativeType.Physical
-							, DomainElementType.CrossSection);
+							, AlternativeType.PhysicalAlternative
+							, DomainElementType.CrossSectionNodeElementManager);
 			
 					m_crossSectionTrapizoidalCxType_CxChannelDepthMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
@@ -667,7 +667,7 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.TrapizoidalCxType_CxChannelDepth
-							, AlternativeType.Physical
+							, AlternativeType.PhysicalAlternative
 							, DomainElementType.Headwall);
 			
 					m_headwallCrossSectionTrapizoidalCxType_CxChannelDepthMap = (IHmIDToDoubleDictionary)@field.GetValues();
@@ -685,8 +685,8 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.TrapizoidalCxType_CxRightSideSlope
-							, AlternativeType.Physical
-							, DomainElementType.CrossSection);
+							, AlternativeType.PhysicalAlternative
+							, DomainElementType.CrossSectionNodeElementManager);
 				
 					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
 					m_crossSectionTrapizoidalCxType_CxRightSideSlopeMap = (IHmIDToDoubleDictionary)@field.GetValues();
@@ -704,7 +704,7 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.TrapizoidalCxType_CxRightSideSlope
-							, AlternativeType.Physical
+							, AlternativeType.PhysicalAlternative
 							, DomainElementType.Headwall);
 				
 					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
@@ -723,8 +723,8 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.TrapizoidalCxType_CxLeftSideSlope
-							, AlternativeType.Physical
-							, DomainElementType.CrossSection);
+							, AlternativeType.PhysicalAlternative
+							, DomainElementType.CrossSectionNodeElementManager);
 				
 					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
 					m_crossSectionTrapizoidalCxType_CxLeftSideSlopeMap = (IHmIDToDoubleDictionary)@field.GetValues();
@@ -742,7 +742,7 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.TrapizoidalCxType_CxLeftSideSlope
-							, AlternativeType.Physical
+							, AlternativeType.PhysicalAlternative
 							, DomainElementType.Headwall);
 				
 					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
@@ -761,8 +761,8 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.IrregularChannelType_LeftBankStation
-							, AlternativeType.Physical
-							, DomainElementType.CrossSection);
+							, AlternativeType.PhysicalAlternative
+							, DomainElementType.CrossSectionNodeElementManager);
 			
 					m_crossSectionGenericCxType_CxLeftBankStationMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
@@ -779,7 +779,7 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.IrregularChannelType_LeftBankStation
-							, AlternativeType.Physical
+							, AlternativeType.PhysicalAlternative
 							, DomainElementType.Headwall);
 			
 					m_headwallCrossSectionGenericCxType_CxLeftBankStationMap = (IHmIDToDoubleDictionary)@field.GetValues();
@@ -797,8 +797,8 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.IrregularChannelType_RightBankStation
-							, AlternativeType.Physical
-							, DomainElementType.CrossSection);
+							, AlternativeType.PhysicalAlternative
+							, DomainElementType.CrossSectionNodeElementManager);
 			
 					m_crossSectionGenericCxType_CxRightBankStationMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
@@ -815,7 +815,7 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.IrregularChannelType_RightBankStation
-							, AlternativeType.Physical
+							, AlternativeType.PhysicalAlternative
 							, DomainElementType.Headwall);
 			
 					m_headwallCrossSectionGenericCxType_CxRightBankStationMap = (IHmIDToDoubleDictionary)@field.GetValues();
@@ -837,8 +837,8 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.IrregularChannelType_StationsModifier
-							, AlternativeType.Physical
-							, DomainElementType.CrossSection);
+							, AlternativeType.PhysicalAlternative
+							, DomainElementType.CrossSectionNodeElementManager);
 			
 					m_crossSectionGenericCxType_CxStationsModifierMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
@@ -855,7 +855,7 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.IrregularChannelType_StationsModifier
-							, AlternativeType.Physical
+							, AlternativeType.PhysicalAlternative
 							, DomainElementType.Headwall);
 			
 					m_headwallCrossSectionGenericCxType_CxStationsModifierMap = (IHmIDToDoubleDictionary)@field.GetValues();
@@ -877,8 +877,8 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.IrregularChannelType_ElevationsModifier
-							, AlternativeType.Physical
-							, DomainElementType.CrossSection);
+							, AlternativeType.PhysicalAlternative
+							, DomainElementType.CrossSectionNodeElementManager);
 			
 					m_crossSectionGenericCxType_CxElevationsModifierMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
@@ -895,7 +895,7 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.IrregularChannelType_ElevationsModifier
-							, AlternativeType.Physical
+							, AlternativeType.PhysicalAlternative
 							, DomainElementType.Headwall);
 			
 					m_headwallCrossSectionGenericCxType_CxElevationsModifierMap = (IHmIDToDoubleDictionary)@field.GetValues();
@@ -913,8 +913,8 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.TrapizoidalCxType_CxBottomWidth
-							, AlternativeType.Physical
-							, DomainElementType.CrossSection);
+							, AlternativeType.PhysicalAlternative
+							, DomainElementType.CrossSectionNodeElementManager);
 			
 					m_crossSectionTrapizoidalCxType_CxBottomWidthMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
@@ -931,7 +931,7 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.TrapizoidalCxType_CxBottomWidth
-							, AlternativeType.Physical
+							, AlternativeType.PhysicalAlternative
 							, DomainElementType.Headwall);
 			
 					m_headwallCrossSectionTrapizoidalCxType_CxBottomWidthMap = (IHmIDToDoubleDictionary)@field.GetValues();
@@ -952,8 +952,8 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.CrossSectionType
-						                    , AlternativeType.Physical
-						                    , DomainElementType.CrossSection);
+						                    , AlternativeType.PhysicalAlternative
+						                    , DomainElementType.CrossSectionNodeElementManager);
 			
 					m_crossSectionDefinitionTypeMap = @field.GetValues();
 				}
@@ -973,7 +973,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.CrossSectionType
-						                    , AlternativeType.Physical
+						                    , AlternativeType.PhysicalAlternative
 						                    , DomainElementType.Headwall);
 			
 					m_headwallCrossSectionDefinitionTypeMap = @field.GetValues();
@@ -993,8 +993,8 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.RoughnessType
-						                    , AlternativeType.Physical
-						                    , DomainElementType.CrossSection);
+						                    , AlternativeType.PhysicalAlternative
+						                    , DomainElementType.CrossSectionNodeElementManager);
 			
 					m_crossSectionRoughnessTypeMap = @field.GetValues();
 				}
@@ -1010,7 +1010,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(DomainDataSetDLL.FieldNames.RoughnessType
-						                    , AlternativeType.Physical
+						                    , AlternativeType.PhysicalAlternative
 						                    , DomainElementType.Headwall);
 			
 					m_headwallCrossSectionRoughnessTypeMap = @field.GetValues();
@@ -1031,8 +1031,8 @@ namespace Syrofen.Calculations.Melrevik
 				IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.Physical_ManningsN
-							, AlternativeType.Physical
-							, DomainElementType.CrossSection);
+							, AlternativeType.PhysicalAlternative
+							, DomainElementType.CrossSectionNodeElementManager);
 				
 					m_crossSectionPhysical_ManningsNMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
@@ -1049,7 +1049,7 @@ namespace Syrofen.Calculations.Melrevik
 				IField @field =
 						GetAlternativeField(
 							DomainDataSetDLL.FieldNames.Physical_ManningsN
-							, AlternativeType.Physical
+							, AlternativeType.PhysicalAlternative
 							, DomainElementType.Headwall);
 				
 					m_headwallCrossSectionPhysical_ManningsNMap = (IHmIDToDoubleDictionary)@field.GetValues();

@@ -26,7 +26,7 @@ namespace Syrofen.Calculations.Melrevik
             IField labelField = ManholeElementManager.DomainElementField("Label");
             IDictionary labelDictionary = labelField.GetValues();
 
-            IField boltedCoverField = GetAlternativeField("Physical_IsBolted", AlternativeType.Physical, DomainElementType.ManholeElement);
+            IField boltedCoverField = GetAlternativeField("Physical_IsBolted", AlternativeType.PhysicalAlternative, DomainElementType.ManholeElement);
             IDictionary boltedCoverDictionary = boltedCoverField.GetValues();
 
             HmIDCollection physicalManholeIdCollection = EngineInput.GetElementIDs(ModelingElementType.DomainElement, 1);
@@ -401,14 +401,14 @@ namespace Syrofen.Calculations.Melrevik
 
             // The unit index is set before GetValues so the top elevations come back in length
             // units.
-            IField topElevationField = GetAlternativeField("Physical_TopElevation", AlternativeType.Physical, DomainElementType.JunctionChamberElement);
-            ((IUnitizedField)topElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+            IField topElevationField = GetAlternativeField("Physical_TopElevation", AlternativeType.PhysicalAlternative, DomainElementType.JunctionChamberElement);
+            ((IUnitizedField)topElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             IDictionary topElevationDictionary = topElevationField.GetValues();
 
-            IField setTopToGroundField = GetAlternativeField("Physical_SetTopToGroundElevation", AlternativeType.Physical, DomainElementType.JunctionChamberElement);
+            IField setTopToGroundField = GetAlternativeField("Physical_SetTopToGroundElevation", AlternativeType.PhysicalAlternative, DomainElementType.JunctionChamberElement);
             IDictionary setTopToGroundDictionary = setTopToGroundField.GetValues();
 
-            IField transitionLengthField = GetAlternativeField("Physical_TransitionLength", AlternativeType.Physical, DomainElementType.JunctionChamberElement);
+            IField transitionLengthField = GetAlternativeField("Physical_TransitionLength", AlternativeType.PhysicalAlternative, DomainElementType.JunctionChamberElement);
             IDictionary transitionLengthDictionary = transitionLengthField.GetValues();
 
 
@@ -617,7 +617,7 @@ namespace Syrofen.Calculations.Melrevik
                         rightSideSlope = rightField.GetDoubleValue(gutterIdInt);
 
                         IUnitizedField bottomField = (IUnitizedField)gutterElementManager.SupportElementField("TrapezoidalGutterType_BottomWidth");
-                        bottomField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+                        bottomField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                         trapBottomWidth = bottomField.GetDoubleValue(gutterIdInt);
 
                         //Currently we only allow "Ditch" type of gutter for dynamic calculations
@@ -635,7 +635,7 @@ namespace Syrofen.Calculations.Melrevik
                     }
                     else //from alternative
                     {
-                        IField gutterShapeField = GetAlternativeField("GutterShape", AlternativeType.Physical, DomainElementType.Inlet);
+                        IField gutterShapeField = GetAlternativeField("GutterShape", AlternativeType.PhysicalAlternative, DomainElementType.Inlet);
                         GutterShapeTypeEnum gutterShape = (GutterShapeTypeEnum)gutterShapeField.GetValue(catchbasinId);
 
                         inlet.InterceptGutter.GutterShapeType = gutterShape;

@@ -32,7 +32,7 @@ namespace Syrofen.Calculations.Melrevik
 					// Cross sections and upstream headwall definitions store the same field name
 					// under different element types. Each one therefore keeps its own cache and
 					// must not share a map.
-					IField @field = GetAlternativeField("Physical_DarcyWeisbachE", AlternativeType.Base, DomainElementType.CrossSection);
+					IField @field = GetAlternativeField("Physical_DarcyWeisbachE", AlternativeType.Base, DomainElementType.CrossSectionNodeElementManager);
 					// The explicit cast throws InvalidCastException if the field returns a
 					// different dictionary type. Material maps below are therefore kept as plain
 					// IDictionary.
@@ -67,7 +67,7 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_crossSectionPhysical_HazenWilliamsCMap == null)
 				{
-					IField @field = GetAlternativeField("Physical_HazenWilliamsC", AlternativeType.Base, DomainElementType.CrossSection);
+					IField @field = GetAlternativeField("Physical_HazenWilliamsC", AlternativeType.Base, DomainElementType.CrossSectionNodeElementManager);
 					m_crossSectionPhysical_HazenWilliamsCMap = 
 						(IHmIDToDoubleDictionary)@field.GetValues();
 				}
@@ -95,7 +95,7 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_crossSectionPhysical_KuttersNMap == null)
 				{
-					IField @field = GetAlternativeField("Physical_KuttersN", AlternativeType.Base, DomainElementType.CrossSection);
+					IField @field = GetAlternativeField("Physical_KuttersN", AlternativeType.Base, DomainElementType.CrossSectionNodeElementManager);
 					m_crossSectionPhysical_KuttersNMap = 
 						(IHmIDToDoubleDictionary)@field.GetValues();
 				}
@@ -125,7 +125,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					// Material values are not numeric, so no working unit is set and no double map
 					// is used.
-					IField @field = GetAlternativeField("Physical_Material", AlternativeType.Base, DomainElementType.CrossSection);
+					IField @field = GetAlternativeField("Physical_Material", AlternativeType.Base, DomainElementType.CrossSectionNodeElementManager);
 					m_crossSectionPhysical_MaterialMap = @field.GetValues();
 				}
 				return m_crossSectionPhysical_MaterialMap;
@@ -165,7 +165,7 @@ namespace Syrofen.Calculations.Melrevik
 						"Physical_InvertElevation",
 						AlternativeType.Base,
 						DomainElementType.PropertyConnection);
-					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_propConnectionInvertMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_propConnectionInvertMap;
@@ -236,7 +236,7 @@ namespace Syrofen.Calculations.Melrevik
 						"Physical_GroundElevation",
 						AlternativeType.Base,
 						DomainElementType.PropertyConnection);
-					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_propConnectionGroundMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_propConnectionGroundMap;
@@ -254,8 +254,8 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field = GetAlternativeField(
 						"Physical_PressureJunctionElevation",
 						AlternativeType.Base,
-						DomainElementType.PressureJunction);
-					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+						DomainElementType.PressureJunctionElementManager);
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_pressureJunctionInvertMap = @field.GetValues();
 				}
 				return m_pressureJunctionInvertMap;
@@ -271,8 +271,8 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field = GetAlternativeField(
 						"Physical_PipeDiameter",
 						AlternativeType.Base,
-						DomainElementType.PressurePipe);
-					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+						DomainElementType.PressurePipeElementManager);
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_pressurePipeDiameterMap = @field.GetValues();
 				}
 				return m_pressurePipeDiameterMap;
@@ -288,8 +288,8 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field = GetAlternativeField(
 						"Physical_TankMaximumElevation",
 						AlternativeType.Base,
-						DomainElementType.WetWell);
-					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+						DomainElementType.WetWellElementManager);
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_wetWellMaxElevationMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_wetWellMaxElevationMap;
@@ -304,8 +304,8 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field = GetAlternativeField(
 						"Physical_TankMaximumLevel",
 						AlternativeType.Base,
-						DomainElementType.WetWell);
-					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+						DomainElementType.WetWellElementManager);
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_wetWellMaxLevelMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_wetWellMaxLevelMap;
@@ -404,7 +404,7 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field = GetAlternativeField(
 						"OperatingRangeType",
 						AlternativeType.Base,
-						DomainElementType.WetWell);
+						DomainElementType.WetWellElementManager);
 					m_wetWellOperatingRangeTypeMap = (IHmIDToObjectDictionary)@field.GetValues();
 				}
 				return m_wetWellOperatingRangeTypeMap;
@@ -419,8 +419,8 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field = GetAlternativeField(
 						"Physical_TankMinimumLevel",
 						AlternativeType.Base,
-						DomainElementType.WetWell);
-					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+						DomainElementType.WetWellElementManager);
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_wetWellMinLevelMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_wetWellMinLevelMap;
@@ -436,8 +436,8 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field = GetAlternativeField(
 						"InitialSettings_TankInitialLevel",
 						AlternativeType.Initial,
-						DomainElementType.WetWell);
-					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+						DomainElementType.WetWellElementManager);
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_wetWellInitialLevelMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_wetWellInitialLevelMap;
@@ -453,8 +453,8 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field = GetAlternativeField(
 						"Physical_TankMinimumElevation",
 						AlternativeType.Base,
-						DomainElementType.WetWell);
-					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+						DomainElementType.WetWellElementManager);
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_wetWellMinElevationMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_wetWellMinElevationMap;
@@ -469,8 +469,8 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field = GetAlternativeField(
 						"Physical_TankBaseElevation",
 						AlternativeType.Base,
-						DomainElementType.WetWell);
-					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+						DomainElementType.WetWellElementManager);
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_wetWellBaseElevationMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_wetWellBaseElevationMap;
@@ -486,8 +486,8 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field = GetAlternativeField(
 						"InitialSettings_TankInitialElevation",
 						AlternativeType.Initial,
-						DomainElementType.WetWell);
-					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+						DomainElementType.WetWellElementManager);
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_wetWellInitialElevationMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_wetWellInitialElevationMap;
@@ -503,8 +503,8 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field = GetAlternativeField(
 						"Physical_InvertElevation",
 						AlternativeType.Base,
-						DomainElementType.Pump);
-					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+						DomainElementType.PumpElementManager);
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_pumpInvertMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_pumpInvertMap;
@@ -521,7 +521,7 @@ namespace Syrofen.Calculations.Melrevik
 						"Physical_GroundElevation",
 						AlternativeType.Base,
 						DomainElementType.AirValveType);
-					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_airValveGroundElevationMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 
@@ -539,7 +539,7 @@ namespace Syrofen.Calculations.Melrevik
 						"Physical_AirValveElevation",
 						AlternativeType.Base,
 						DomainElementType.AirValveType);
-					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_airValveInvertElevationMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
 
@@ -747,7 +747,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if (m_pressureJunctionManager == null)
-					m_pressureJunctionManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.PressureJunction);
+					m_pressureJunctionManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.PressureJunctionElementManager);
 				return m_pressureJunctionManager;
 			}
 		}
@@ -756,7 +756,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if (m_pondElementManager == null)
-					m_pondElementManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.Pond);
+					m_pondElementManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager);
 				return m_pondElementManager;
 			}
 		}
@@ -766,7 +766,7 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_crossSectionManager == null)
 					m_crossSectionManager = EngineInput.DomainDataSet.DomainElementManager(
-						(int)DomainElementType.CrossSection);
+						(int)DomainElementType.CrossSectionNodeElementManager);
 				return m_crossSectionManager;
 			}
 		}
@@ -846,20 +846,20 @@ namespace Syrofen.Calculations.Melrevik
 			// Widths, depths and parabolic dimensions are converted to length units. Curb cross
 			// slope is converted as a slope. The other slopes and flags are read in stored form,
 			// so callers must not assume a common slope unit.
-			_CatchBasinGutterData.DitchBottomWidthDic = gutterData.GetValues("Physical_DitchBottomWidth", UnitConversionManager.UnitIndex.Length);
+			_CatchBasinGutterData.DitchBottomWidthDic = gutterData.GetValues("Physical_DitchBottomWidth", UnitConversionManager.UnitIndex.Feet);
 			_CatchBasinGutterData.RoadCrossSlopeDic = gutterData.GetValues("Physical_RoadCrossSlope");
 			_CatchBasinGutterData.DepressdGutterDic = gutterData.GetValues("Physical_DepressedGutter");
 			_CatchBasinGutterData.GutterCrossSlopeDic = gutterData.GetValues("Physical_GutterCrossSlope");
-			_CatchBasinGutterData.GutterWidthDic = gutterData.GetValues("Physical_GutterWidth", UnitConversionManager.UnitIndex.Length);
-			_CatchBasinGutterData.MaxGutterDepthDic = gutterData.GetValues("Physical_MaximumGutterDepth", UnitConversionManager.UnitIndex.Length);
+			_CatchBasinGutterData.GutterWidthDic = gutterData.GetValues("Physical_GutterWidth", UnitConversionManager.UnitIndex.Feet);
+			_CatchBasinGutterData.MaxGutterDepthDic = gutterData.GetValues("Physical_MaximumGutterDepth", UnitConversionManager.UnitIndex.Feet);
 			_CatchBasinGutterData.GutterCatalogIDDic = gutterData.GetValues("CatalogGutterType_CatalogGutterID");
 			_CatchBasinGutterData.GutterDefinitionTypeDic = gutterData.GetValues("InletGutterType");
 			_CatchBasinGutterData.GutterShapeTypeDic = gutterData.GetValues("GutterShape");
 			_CatchBasinGutterData.RightSideSlopeDic = gutterData.GetValues("GutterShapeType_RightSideSlope");
 			_CatchBasinGutterData.CurbCrossSlopeDic = gutterData.GetValues("VShapedGutterType_CurbCrossSlope", UnitConversionManager.UnitIndex.Slope);
 			_CatchBasinGutterData.LeftSideSlopeDic = gutterData.GetValues("GutterShapeType_LeftSideSlope");
-			_CatchBasinGutterData.ParabolicHeightDic = gutterData.GetValues("ParabolicGutterType_Height", UnitConversionManager.UnitIndex.Length);
-			_CatchBasinGutterData.ParabolicWidthDic = gutterData.GetValues("ParabolicGutterType_Width", UnitConversionManager.UnitIndex.Length);
+			_CatchBasinGutterData.ParabolicHeightDic = gutterData.GetValues("ParabolicGutterType_Height", UnitConversionManager.UnitIndex.Feet);
+			_CatchBasinGutterData.ParabolicWidthDic = gutterData.GetValues("ParabolicGutterType_Width", UnitConversionManager.UnitIndex.Feet);
 		}
 
 		IDictionary NodeIdRunoffMethodTypeMap
