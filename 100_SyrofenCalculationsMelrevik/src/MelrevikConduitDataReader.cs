@@ -21,6 +21,7 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 using Syrofen.Support.NumericalMethods;
+using WeightingRoughnessMethod = Syrofen.Domain.ModelingObjects.Enumerations.WeightingRoughnessMethod;
 
 namespace Syrofen.Calculations.Melrevik
 {
@@ -83,12 +84,12 @@ namespace Syrofen.Calculations.Melrevik
 			ArrayList conduitList = new ArrayList();
 			ArrayList diversionLinkList = new ArrayList();
 
-			IField label = EngineInput.DomainDataSet.FieldManager.ModelingElementField(ModelingElementFieldEnum.Label, (ModelingElementType)ModelingElementType.Link, (int)DomainElementType.Conduit);
+			IField label = EngineInput.DomainDataSet.FieldManager.ModelingElementField(ModelingElementFieldEnum.Label, (ModelingElementType)ModelingElementType.Link, (int)DomainElementType.ConduitElementManager);
 			IDictionary labelMap = label.GetValues();
 
 			IHmIDToDoubleDictionary pipeRoughnessMap;
 			IFrictionMethod frictionMethod;
-			ReadRoughnessData(out pipeRoughnessMap, out frictionMethod, DomainElementType.Conduit);
+			ReadRoughnessData(out pipeRoughnessMap, out frictionMethod, DomainElementType.ConduitElementManager);
 
 			// These maps are keyed by conduit id and come from ReadConduitPhysicalData. That call
 			// also stores the invert and node maps in fields, which ValidateConduitAdverseSlopes
@@ -102,22 +103,22 @@ namespace Syrofen.Calculations.Melrevik
 				out conduitRiseMap, out conduitSpanMap, out conduitDiameterMap, out numberOfBarrelsMap,
 				out conduitShapeMap, out roughnessTypeMap, out scaledLengthMap, out startNodeIdMap, out stopNodeIdMap);
 
-			IField isDivertedLinkField = GetAlternativeField(StormCADPhysicalFieldEnum.Physical_IsDivertedLink, AlternativeType.Physical, DomainElementType.Conduit);
+			IField isDivertedLinkField = GetAlternativeField(StormCADPhysicalFieldEnum.Physical_IsDivertedLink, AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
 			IDictionary isDivertedLinkMap = isDivertedLinkField.GetValues();
 
-			IField hasUserDefinedBendAngleField = GetAlternativeField(StormCADPhysicalFieldEnum.Physical_HasUserDefinedBendAngle, AlternativeType.Physical, DomainElementType.Conduit);
+			IField hasUserDefinedBendAngleField = GetAlternativeField(StormCADPhysicalFieldEnum.Physical_HasUserDefinedBendAngle, AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
 			IDictionary hasUserDefinedBendAngleMap = hasUserDefinedBendAngleField.GetValues();
 
-			IField userDefinedBendAngleField = GetAlternativeField(StormCADPhysicalFieldEnum.Physical_UserDefinedBendAngle, AlternativeType.Physical, DomainElementType.Conduit);
+			IField userDefinedBendAngleField = GetAlternativeField(StormCADPhysicalFieldEnum.Physical_UserDefinedBendAngle, AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
 			IDictionary userDefinedBendAngleMap = userDefinedBendAngleField.GetValues();
 
-			IField conduitTypeField = GetAlternativeField(ConduitFieldEnum.ConduitType, AlternativeType.Physical, DomainElementType.Conduit);
+			IField conduitTypeField = GetAlternativeField(ConduitFieldEnum.ConduitType, AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
 			IDictionary conduitTypeMap = conduitTypeField.GetValues();
 
-			IField conduitThicknessField = EngineInput.DomainDataSet.FieldManager.DomainElementField(ConduitFieldEnum.ConduitThickness, (int)AlternativeType.Physical, (int)DomainElementType.Conduit);
+			IField conduitThicknessField = EngineInput.DomainDataSet.FieldManager.DomainElementField(ConduitFieldEnum.ConduitThickness, (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager);
 			IDictionary conduitThicknessMap = conduitThicknessField.GetValues();
 
-			HmIDCollection conduitIdList = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.Conduit);
+			HmIDCollection conduitIdList = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.ConduitElementManager);
 			for (int i=0; i<conduitIdList.Count; i++)
 			{
 				int conduitId = conduitIdList[i];
@@ -181,7 +182,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					// This applies when the upstream node is a cross section: an information
 					// notice is raised if that node carries its own cross section.
-					case DomainElementType.CrossSection:
+					case DomainElementType.CrossSectionNodeElementManager:
 						bool hasCrossSection = (bool)((ICrossSectionDataReader)EngineDataReader.ManholeDataReader).HasCrossSectionMap[startId];
 						if (hasCrossSection)
 							ConduitValidater.CreateUserNotification(NotificationLevel.Information,
@@ -255,7 +256,7 @@ namespace Syrofen.Calculations.Melrevik
 				bool hasStopControl = (bool)HasStopControlMap[gvfLink.HmiID];
 				if(hasStartControl || hasStopControl)
 				{
-					ConduitValidater.CreateUserNotification(NotificationLevel.High,
+					ConduitValidater.CreateUserNotification(NotificationLevel.Error,
 						conduitId, ((int)MessageKeys.MelrevikCalculationEngine_ControlSupport).ToString(), isValidating);
 				}
 
@@ -288,12 +289,12 @@ namespace Syrofen.Calculations.Melrevik
 					// diversion.
 					if (EngineInput.DomainDataSet.DomainElementTypeID(stopNodeId) == (int)DomainElementType.Outlet
 						|| EngineInput.DomainDataSet.DomainElementTypeID(stopNodeId) == (int)DomainElementType.Headwall
-						|| EngineInput.DomainDataSet.DomainElementTypeID(stopNodeId) == (int)DomainElementType.Pond)
+						|| EngineInput.DomainDataSet.DomainElementTypeID(stopNodeId) == (int)DomainElementType.PondElementManager)
 					{
 						ValidateDiversionToDownstreamOutlet(conduitId, stopNodeId, isValidating);
 					}
 					
-					if (EngineInput.DomainDataSet.DomainElementTypeID(startNodeId) == (int)DomainElementType.Pond) ValidateDiversionToDownstreamOutlet(conduitId, startNodeId, isValidating);
+					if (EngineInput.DomainDataSet.DomainElementTypeID(startNodeId) == (int)DomainElementType.PondElementManager) ValidateDiversionToDownstreamOutlet(conduitId, startNodeId, isValidating);
 					
 					// Validate if a parallel link is defined
 					if (!ValidationLibrary.ValidateDiversionLinkHasParallelLink(Scenario.Id, conduitId, (int)startNodeIdMap[conduitId], this.EngineInput.DomainDataSet))
@@ -306,7 +307,7 @@ namespace Syrofen.Calculations.Melrevik
 				// infiltration is not read.
 				if ((InfiltrationMethodEnum)InfiltrationLoadTypeMap[conduitId] != InfiltrationMethodEnum.InfiltrationNone)
 				{
-					ConduitValidater.CreateUserNotification(NotificationLevel.High,
+					ConduitValidater.CreateUserNotification(NotificationLevel.Error,
 						conduitId, ((int)MessageKeys.StormSewer_Validation_DDLL).ToString(), string.Empty, 
 						new object[] { TextManager.Current[StringTable.ConduitInfiltration], TextManager.Current[StringTable.StormCAD] }, isValidating);
 				}
@@ -336,7 +337,7 @@ namespace Syrofen.Calculations.Melrevik
 					ConduitValidater.ValidateAgainstInvalidRoughnessTypeByShapeType(conduitId, (RoughnessTypeEnum)roughnessType,
 						(ConduitShapeEnum)conduitShape, isValidating);
 
-					if ((int)conduitShape == (int)ConduitShapeEnum.Circular)
+					if ((int)conduitShape == (int)ConduitShapeEnum.CircularConduitType)
 					{
 						double conduitDiameter = (double)conduitDiameterMap[conduitId];
 
@@ -362,31 +363,31 @@ namespace Syrofen.Calculations.Melrevik
 						gvfLink.ConduitShape = (ConduitShapeEnum)conduitShape;
 						switch (gvfLink.ConduitShape)
 						{
-							case ConduitShapeEnum.Box:
+							case ConduitShapeEnum.BoxConduitType:
 								needToValidateRise = false;
 								needToValidateSpan = false;
 								gvfLink.ConduitSection = new BoxSection(span, rise);
 								break;
 
-							case ConduitShapeEnum.BasketHandle:
+							case ConduitShapeEnum.BasketHandleConduitType:
 								needToValidateRise = true;
 								needToValidateSpan = false;
 								gvfLink.ConduitSection = new BasketHandleTableBasedSection(rise);
 								break;
 
-							case ConduitShapeEnum.CatenaryArch:
+							case ConduitShapeEnum.CatenaryConduitType:
 								needToValidateRise = true;
 								needToValidateSpan = false;
 								gvfLink.ConduitSection = new CatenaryArchTableBasedSection(rise);
 								break;
 
-							case ConduitShapeEnum.Circular:
+							case ConduitShapeEnum.CircularConduitType:
 								gvfLink.ConduitSection = new CircularSection(span);
 								needToValidateRise = false;
 								needToValidateSpan = false;
 								break;
 
-							case ConduitShapeEnum.Egg:
+							case ConduitShapeEnum.EggConduitType:
 								needToValidateRise = true;
 								needToValidateSpan = false;
 								gvfLink.ConduitSection = new EggTableBasedSection(rise);
@@ -398,13 +399,13 @@ namespace Syrofen.Calculations.Melrevik
 								gvfLink.ConduitSection = new EllipseSection(span, rise);
 								break;
 
-							case ConduitShapeEnum.Gothic:
+							case ConduitShapeEnum.GothicConduitType:
 								needToValidateRise = true;
 								needToValidateSpan = false;
 								gvfLink.ConduitSection = new GothicTableBasedSection(rise);
 								break;
 
-							case ConduitShapeEnum.Horseshoe:
+							case ConduitShapeEnum.HorseshoeConduitType:
 								needToValidateRise = true;
 								needToValidateSpan = false;
 								gvfLink.ConduitSection = new HorseshoeTableBasedSection(rise);
@@ -414,12 +415,12 @@ namespace Syrofen.Calculations.Melrevik
 								// For irregular shapes, ConduitSection stays null unless the
 								// called method sets it. A null section stops the loop further
 								// down.
-								ReadConduitIrregularChannelData(gvfLink, roughnessType, pipeRoughnessMap, isValidating, ref needToValidateSingleRoughness, DomainElementType.Conduit);
+								ReadConduitIrregularChannelData(gvfLink, roughnessType, pipeRoughnessMap, isValidating, ref needToValidateSingleRoughness, DomainElementType.ConduitElementManager);
 								needToValidateRise = false;
 								needToValidateSpan = false;
 								break;
 
-							case ConduitShapeEnum.IrregularClosed:
+							case ConduitShapeEnum.IrregularClosedSectionType:
 								ReadConduitIrregularClosedData(gvfLink, isValidating);
 								needToValidateRise = false;
 								needToValidateSpan = false;
@@ -436,19 +437,19 @@ namespace Syrofen.Calculations.Melrevik
 								ConduitValidater.ValidateModifiedBasketHandle(conduitId, rise, span, isValidating);
 								break;
 
-							case ConduitShapeEnum.Parabolic:
+							case ConduitShapeEnum.ParabolicChannelType:
 								needToValidateRise = true;
 								needToValidateSpan = true;
 								gvfLink.ConduitSection = new ParabolicSection(rise, span);
 								break;
 
-							case ConduitShapeEnum.PowerFunction:
+							case ConduitShapeEnum.PowerChannelType:
 								double powerFactor = ReadConduitPowerChannelData(gvfLink, isValidating);
 								needToValidateRise = true;
 								needToValidateSpan = true;
 								gvfLink.ConduitSection = new PowerFunctionSection(rise, span, powerFactor);
 								break;
-							case ConduitShapeEnum.Rectangular:
+							case ConduitShapeEnum.RectangularChannelType:
 								// A rectangle is built as a trapezoid with side slopes of 0.001,
 								// which gives near-vertical walls. A zero slope is avoided here,
 								// just as it is for the trapezoid below.
@@ -459,14 +460,14 @@ namespace Syrofen.Calculations.Melrevik
 								needToValidateSpan = true;
 								break;
 
-							case ConduitShapeEnum.RectangularRoundBottom:
+							case ConduitShapeEnum.RectRoundChannelType:
 								double cornerRadius = ReadConduitRectRoundData(gvfLink, isValidating);
 								needToValidateRise = CheckIfItNeedsToValidateRiseSpan(gvfLink);
 								needToValidateSpan = true;
 								gvfLink.ConduitSection = new RectangularRoundBottomSection(rise, span, cornerRadius);
 								break;
 
-							case ConduitShapeEnum.RectangularTriangularBottom:
+							case ConduitShapeEnum.RectTriangleChannelType:
 								double dTriHeight = ReadConduitRectTriData(gvfLink, isValidating);
 								needToValidateRise = CheckIfItNeedsToValidateRiseSpan(gvfLink);
 								needToValidateSpan = true;
@@ -474,19 +475,19 @@ namespace Syrofen.Calculations.Melrevik
 								ConduitValidater.ValidateRectTriangular(conduitId, rise, dTriHeight, isValidating);
 								break;
 
-							case ConduitShapeEnum.SemiCircular:
+							case ConduitShapeEnum.SemiCircularConduitType:
 								needToValidateRise = CheckIfItNeedsToValidateRiseSpan(gvfLink);
 								needToValidateSpan = false;
 								gvfLink.ConduitSection = new SemiCircularTableBasedSection(rise);
 								break;
 
-							case ConduitShapeEnum.SemiElliptical:
+							case ConduitShapeEnum.SemiEllipseConduitType:
 								needToValidateRise = CheckIfItNeedsToValidateRiseSpan(gvfLink);
 								needToValidateSpan = false;
 								gvfLink.ConduitSection = new SemiEllipticalTableBasedSection(rise);
 								break;
 
-							case ConduitShapeEnum.Trapezoidal:
+							case ConduitShapeEnum.TrapezoidalConduitType:
 								double bw = (double)((IField)base.BaseWidthField).GetValue(conduitId);
 								double GutterSlopeRight = (double)((IField)base.RightSideSlopeField).GetValue(conduitId);
 								double GutterSlopeLeft = (double)((IField)base.LeftSideSlopeField).GetValue(conduitId);
@@ -506,7 +507,7 @@ namespace Syrofen.Calculations.Melrevik
 								else if (bw < 1e-13)
 								{
 									string baseWidth = TextManager.Current[StringTable.TrapezoidalBottomWidth];
-									ConduitValidater.CreateValueZeroOrNegativeNotification(NotificationLevel.High, conduitId, baseWidth, isValidating);
+									ConduitValidater.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, conduitId, baseWidth, isValidating);
 								}
 
 								gvfLink.ConduitSection = new TrapezoidalSection(bw, GutterSlopeLeft, GutterSlopeRight, rise);
@@ -515,7 +516,7 @@ namespace Syrofen.Calculations.Melrevik
 								needToValidateSpan = false;
 								break;
 
-							case ConduitShapeEnum.Triangular:
+							case ConduitShapeEnum.TriangularChannelType:
 								double SlopeTriShape;
 								// The side slope is the horizontal run per unit rise. For example,
 								// span 4 and rise 2 give 4 / 2 / 2 = 1. A rise of 0 or less gives
@@ -537,8 +538,8 @@ namespace Syrofen.Calculations.Melrevik
 								// A virtual link has no section. If it is not a diversion, it
 								// never reaches the solver list (see below).
 								gvfLink.IsVirtual = true;
-								if (EngineInput.DomainDataSet.DomainElementTypeID(startId) == (int)DomainElementType.Pond
-									|| EngineInput.DomainDataSet.DomainElementTypeID(stopId) == (int)DomainElementType.Pond)
+								if (EngineInput.DomainDataSet.DomainElementTypeID(startId) == (int)DomainElementType.PondElementManager
+									|| EngineInput.DomainDataSet.DomainElementTypeID(stopId) == (int)DomainElementType.PondElementManager)
 								{
 									ConduitValidater.CreateUserNotification(NotificationLevel.Warning,
 										conduitId, ((int)MessageKeys.StormSewer_Validation_VCIIBLPV).ToString(), isValidating);
@@ -628,7 +629,7 @@ namespace Syrofen.Calculations.Melrevik
 						// notification.
 						if (!ShapeIsConsistent ||!materialUserCondition.Trim().ToLowerInvariant().Equals(catalogConduitMaterial.Trim().ToLowerInvariant()))
 						{
-							ConduitValidater.CreateUserNotification(NotificationLevel.High,
+							ConduitValidater.CreateUserNotification(NotificationLevel.Error,
 								conduitId, ((int)MessageKeys.StormSewer_Validation_CFSCALCFNTDSCL).ToString(), isValidating);
 						}
 					}
@@ -672,7 +673,7 @@ namespace Syrofen.Calculations.Melrevik
 				// When the link's invert is not tied to the upstream node, or the start node is a
 				// pond, the link's own upstream invert is used. A pond start never takes the node
 				// invert.
-				if (!((bool)setInvertToUpstreamMap[conduitId]) || EngineInput.DomainDataSet.DomainElementTypeID(startId) == (int)DomainElementType.Pond)
+				if (!((bool)setInvertToUpstreamMap[conduitId]) || EngineInput.DomainDataSet.DomainElementTypeID(startId) == (int)DomainElementType.PondElementManager)
 				{
 					startInvertElevation = (double)upstreamInvertMap[conduitId];
 				}
@@ -683,7 +684,7 @@ namespace Syrofen.Calculations.Melrevik
 					startInvertElevation = GetNodeInvert((int)startNodeIdMap[conduitId]);
 				}
 				gvfLink.StartInvertElevation = startInvertElevation;
-				if (!((bool)setInvertToDownstreamMap[conduitId]) || EngineInput.DomainDataSet.DomainElementTypeID(stopId) == (int)DomainElementType.Pond)
+				if (!((bool)setInvertToDownstreamMap[conduitId]) || EngineInput.DomainDataSet.DomainElementTypeID(stopId) == (int)DomainElementType.PondElementManager)
 				{
 					stopInvertElevation = (double)downstreamInvertMap[conduitId];
 				}
@@ -766,15 +767,15 @@ namespace Syrofen.Calculations.Melrevik
 					// notice only under the exact GVF profile method.
 					switch (gvfLink.ConduitShape)
 					{
-						case ConduitShapeEnum.Circular:
-						case ConduitShapeEnum.Box:
+						case ConduitShapeEnum.CircularConduitType:
+						case ConduitShapeEnum.BoxConduitType:
 						case ConduitShapeEnum.Ellipse:
 						case ConduitShapeEnum.Arch:
 						case ConduitShapeEnum.GenericArch:
 							int profileMethodCalOption= this.profileMethodCalOption();
 							if(profileMethodCalOption== (int)PipeProfileSolverMethod.NormalGVFExactSolution)
 							{
-								ConduitValidater.CreateUserNotification(NotificationLevel.High,
+								ConduitValidater.CreateUserNotification(NotificationLevel.Error,
 								conduitId, ((int)MessageKeys.MelrevikCalculationEngine_Validation_LSCMGEIS).ToString(), isValidating);
 							}
 							break;
@@ -866,7 +867,7 @@ namespace Syrofen.Calculations.Melrevik
 						// the data set gives -1 and matches no case.
 						switch (domainElementTypeId)
 						{
-							case (int)DomainElementType.Pond:
+							case (int)DomainElementType.PondElementManager:
 							case (int)DomainElementType.Headwall:
 								IField upstreamBasinIdField = this.ModelingElementManager.DomainDataSet.DomainElementManager(domainElementTypeId).DomainElementField(ModelingElementFieldEnum.Physical_UpstreamPondID, "Physical");
 								IField isActiveTopologyField = this.ModelingElementManager.DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology", "Pond");
@@ -949,7 +950,7 @@ namespace Syrofen.Calculations.Melrevik
 
 					// Lateral links are skipped because their inverts are not held in the conduit
 					// invert maps.
-					if (EngineInput.DomainDataSet.DomainElementTypeID(conduitId) == (int)DomainElementType.LateralLink)
+					if (EngineInput.DomainDataSet.DomainElementTypeID(conduitId) == (int)DomainElementType.LateralLinkElementManager)
 					{
 						j++;
 						continue;
@@ -961,7 +962,7 @@ namespace Syrofen.Calculations.Melrevik
 					// For example, a start invert of 99.0 and a stop invert of 99.2 give -0.2,
 					// which is reported. Equal inverts are not reported.
 					if (startInvert - stopInvert < -1e-13)
-						ConduitValidater.CreateUserNotification(NotificationLevel.High,
+						ConduitValidater.CreateUserNotification(NotificationLevel.Error,
 								conduitId, ((int)MessageKeys.StormSewer_Validation_BNIIGTSNI).ToString(), isValidating);
 					j++;
 				}
@@ -1001,7 +1002,7 @@ namespace Syrofen.Calculations.Melrevik
 		/// </summary>
 		public IDictionary GetLateralStartStopNodeDictionary(out IDictionary lateralStartNodeLateralIdDic, out IDictionary lateralStartStopNodeDic, bool isValidating)
 		{
-			HmIDCollection lateralIdList = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.LateralLink);
+			HmIDCollection lateralIdList = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.LateralLinkElementManager);
 			lateralStartStopNodeDic = new Hashtable(lateralIdList.Count);
 			lateralStartNodeLateralIdDic = new Hashtable(lateralIdList.Count);
 
@@ -1013,7 +1014,7 @@ namespace Syrofen.Calculations.Melrevik
 				GetAlternativeField(StormCADTopologyFieldEnum.HMITopologyStopNodeID, AlternativeType.LateralLink, DomainElementType.Lateral);
 			IDictionary lateralStopNodeIdMap = lateralStopNodeId.GetValues();
 			IField lateralIsActiveField =
-				GetAlternativeField(ModelingElementFieldEnum.HMIActiveTopologyIsActive, AlternativeType.HMIActiveTopology, DomainElementType.Lateral);
+				GetAlternativeField(ModelingElementFieldEnum.HMIActiveTopologyIsActive, AlternativeType.HMIActiveTopologyAlternative, DomainElementType.Lateral);
 			IDictionary lateralIsActiveMap = lateralIsActiveField.GetValues();
 
 			// Create a list of the conduit and channel elements which are actively in topology.
@@ -1028,7 +1029,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					int elementId = (int)activeCode.Key;
 					int domainElementTypeId = this.EngineInput.DomainDataSet.DomainElementTypeID(elementId);
-					if (domainElementTypeId == (int)DomainElementType.Conduit || domainElementTypeId == (int)DomainElementType.Channel)
+					if (domainElementTypeId == (int)DomainElementType.ConduitElementManager || domainElementTypeId == (int)DomainElementType.ChannelElementManager)
 					{
 						lateralStartNodeIdMapActiveTopology.Add(elementId, lateralStartNodeIdMap[elementId]);
 						lateralStopNodeIdMapActiveTopology.Add(elementId, lateralStopNodeIdMap[elementId]);
@@ -1072,28 +1073,28 @@ namespace Syrofen.Calculations.Melrevik
 
 			IField labelField = 
 				EngineInput.DomainDataSet.FieldManager.ModelingElementField(ModelingElementFieldEnum.Label,
-				ModelingElementType.Link, (int)DomainElementType.PressurePipe);
+				ModelingElementType.Link, (int)DomainElementType.PressurePipeElementManager);
 			IDictionary labelMap = labelField.GetValues();
 
-			IField upstreamInvertField = this.GetAlternativeField(StormCADPhysicalFieldEnum.Physical_UpstreamInvert, AlternativeType.Physical, DomainElementType.PressurePipe);
+			IField upstreamInvertField = this.GetAlternativeField(StormCADPhysicalFieldEnum.Physical_UpstreamInvert, AlternativeType.PhysicalAlternative, DomainElementType.PressurePipeElementManager);
 			((IUnitizedField)upstreamInvertField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			IDictionary upstreamInvertMap = upstreamInvertField.GetValues();
 			
-			IField downstreamInvertField = this.GetAlternativeField(StormCADPhysicalFieldEnum.Physical_DownstreamInvert, AlternativeType.Physical, DomainElementType.PressurePipe);
+			IField downstreamInvertField = this.GetAlternativeField(StormCADPhysicalFieldEnum.Physical_DownstreamInvert, AlternativeType.PhysicalAlternative, DomainElementType.PressurePipeElementManager);
 			((IUnitizedField)downstreamInvertField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			IDictionary downstreamInvertMap = downstreamInvertField.GetValues();
 
-			IField startNodeIdField = this.GetAlternativeField(StormCADTopologyFieldEnum.HMITopologyStartNodeID, AlternativeType.LateralLink, DomainElementType.PressurePipe);
+			IField startNodeIdField = this.GetAlternativeField(StormCADTopologyFieldEnum.HMITopologyStartNodeID, AlternativeType.LateralLink, DomainElementType.PressurePipeElementManager);
 			IDictionary startNodeIdMap = startNodeIdField.GetValues();
 
-			IField stopNodeIdField = this.GetAlternativeField(StormCADTopologyFieldEnum.HMITopologyStopNodeID, AlternativeType.LateralLink, DomainElementType.PressurePipe);
+			IField stopNodeIdField = this.GetAlternativeField(StormCADTopologyFieldEnum.HMITopologyStopNodeID, AlternativeType.LateralLink, DomainElementType.PressurePipeElementManager);
 			IDictionary stopNodeIdMap = stopNodeIdField.GetValues();
 			
 			IField lengthField = EngineInput.DomainDataSet.FieldManager.ResultField(StormCADDerivedLinkFieldEnum.DerivedLinkResults_UnifiedLength, "GravityDerivedEngine", "DerivedLinkResults");
 			((IUnitizedField)lengthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			IDictionary lengthMap = lengthField.GetValues();
 
-			HmIDCollection idList = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.PressurePipe);
+			HmIDCollection idList = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.PressurePipeElementManager);
 			for (int i = 0; i < idList.Count; i++)
 			{
 				int pipeId = idList[i];
@@ -1124,13 +1125,13 @@ namespace Syrofen.Calculations.Melrevik
 
 				double startInvertElevation, stopInvertElevation;
 				// If the start is a pressure junction, copy the invert of the node
-				if (base.EngineInput.DomainDataSet.DomainElementTypeID(startId) == (int)DomainElementType.PressureJunction)
+				if (base.EngineInput.DomainDataSet.DomainElementTypeID(startId) == (int)DomainElementType.PressureJunctionElementManager)
 					startInvertElevation = (double)((MelrevikManholeDataReader)base.EngineDataReader.ManholeDataReader).PressureJunctionInvertMap[startId];
 				else
 					startInvertElevation = (double)upstreamInvertMap[pipeId];
 
 				// If the stop is a pressure junction, copy the invert of the node
-				if (base.EngineInput.DomainDataSet.DomainElementTypeID(stopId) == (int)DomainElementType.PressureJunction)
+				if (base.EngineInput.DomainDataSet.DomainElementTypeID(stopId) == (int)DomainElementType.PressureJunctionElementManager)
 					stopInvertElevation = (double)((MelrevikManholeDataReader)base.EngineDataReader.ManholeDataReader).PressureJunctionInvertMap[stopId];
 				else
 					stopInvertElevation = (double)downstreamInvertMap[pipeId];
@@ -1190,26 +1191,26 @@ namespace Syrofen.Calculations.Melrevik
 			IField roughnessField;
 			switch (pressureFrictionMethodType)
 			{
-				case HmFrictionMethodEnum.ManningsN:
+				case HmFrictionMethodEnum.Mannings:
 					roughnessField =
 						base.EngineInput.DomainDataSet.FieldManager.DomainElementField(StormCADPhysicalFieldEnum.Physical_ManningsN,
-						(int)AlternativeType.Physical, (int)DomainElementType.PressurePipe);
+						(int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressurePipeElementManager);
 					break;
-				case HmFrictionMethodEnum.HazenWilliamsC:
+				case HmFrictionMethodEnum.HazenWilliams:
 					roughnessField =
 						base.EngineInput.DomainDataSet.FieldManager.DomainElementField(StormCADPhysicalFieldEnum.Physical_HazenWilliamsC,
-						(int)AlternativeType.Physical, (int)DomainElementType.PressurePipe);
+						(int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressurePipeElementManager);
 					break;
-				case HmFrictionMethodEnum.DarcyWeisbachE:
+				case HmFrictionMethodEnum.DarcyWeisbach:
 					roughnessField =
 						base.EngineInput.DomainDataSet.FieldManager.DomainElementField(StormCADPhysicalFieldEnum.Physical_DarcyWeisbachE,
-						(int)AlternativeType.Physical, (int)DomainElementType.PressurePipe);
+						(int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressurePipeElementManager);
 					((IUnitizedField)roughnessField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
 					break;
-				case HmFrictionMethodEnum.KuttersN:
+				case HmFrictionMethodEnum.Kutters:
 					roughnessField =
 						base.EngineInput.DomainDataSet.FieldManager.DomainElementField(StormCADPhysicalFieldEnum.Physical_KuttersN,
-						(int)AlternativeType.Physical, (int)DomainElementType.PressurePipe);
+						(int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressurePipeElementManager);
 					break;
 				default:
 					return null;
@@ -1230,66 +1231,66 @@ namespace Syrofen.Calculations.Melrevik
 			HmFrictionMethodEnum validationFriction;
 			switch (pressureFrictionMethodType)
 			{
-				case HmFrictionMethodEnum.DarcyWeisbachE:
-					validationFriction = HmFrictionMethodEnum.DarcyWeisbachE;
+				case HmFrictionMethodEnum.DarcyWeisbach:
+					validationFriction = HmFrictionMethodEnum.DarcyWeisbach;
 					break;
-				case HmFrictionMethodEnum.HazenWilliamsC:
-					validationFriction = HmFrictionMethodEnum.HazenWilliamsC;
+				case HmFrictionMethodEnum.HazenWilliams:
+					validationFriction = HmFrictionMethodEnum.HazenWilliams;
 					break;
-				case HmFrictionMethodEnum.ManningsN:
-					validationFriction = HmFrictionMethodEnum.ManningsN;
+				case HmFrictionMethodEnum.Mannings:
+					validationFriction = HmFrictionMethodEnum.Mannings;
 					break;
-				case HmFrictionMethodEnum.KuttersN:
-					validationFriction = HmFrictionMethodEnum.KuttersN;
+				case HmFrictionMethodEnum.Kutters:
+					validationFriction = HmFrictionMethodEnum.Kutters;
 					break;
 				default:
 					// An unknown pressure method is checked with the Manning's n limits.
-					validationFriction = HmFrictionMethodEnum.ManningsN;
+					validationFriction = HmFrictionMethodEnum.Mannings;
 					break;
 			}
 			this.ConduitValidater.ValidateRoughness(pipeId, pressureRoughness, validationFriction, isValidating);
 			switch (this.GetFrictionMethod())
 			{
-				case HmFrictionMethodEnum.ManningsN:
+				case HmFrictionMethodEnum.Mannings:
 					switch (pressureFrictionMethodType)
 					{
-						case HmFrictionMethodEnum.DarcyWeisbachE:
+						case HmFrictionMethodEnum.DarcyWeisbach:
 							return RoughnessConversionLibrary.GetManningsNFromDarcyWeisbachE(pressureRoughness);
-						case HmFrictionMethodEnum.HazenWilliamsC:
+						case HmFrictionMethodEnum.HazenWilliams:
 							return RoughnessConversionLibrary.GetManningsNFromHazenWilliamsC(pressureRoughness);
-						case HmFrictionMethodEnum.ManningsN:
+						case HmFrictionMethodEnum.Mannings:
 							gravityPressureSameFrictionMethod = true;
 							return pressureRoughness;
-						case HmFrictionMethodEnum.KuttersN:
+						case HmFrictionMethodEnum.Kutters:
 							return RoughnessConversionLibrary.GetManningsNFromKuttersN(pressureRoughness);
 						default:
 							return pressureRoughness;
 					}
-				case HmFrictionMethodEnum.HazenWilliamsC:
+				case HmFrictionMethodEnum.HazenWilliams:
 					switch (pressureFrictionMethodType)
 					{
-						case HmFrictionMethodEnum.DarcyWeisbachE:
+						case HmFrictionMethodEnum.DarcyWeisbach:
 							double manningRoughness1 = RoughnessConversionLibrary.GetManningsNFromDarcyWeisbachE(pressureRoughness);
 							return RoughnessConversionLibrary.GetHazenWilliamsCFromManningsN(manningRoughness1);
-						case HmFrictionMethodEnum.HazenWilliamsC:
+						case HmFrictionMethodEnum.HazenWilliams:
 							gravityPressureSameFrictionMethod = true;
 							return pressureRoughness;
-						case HmFrictionMethodEnum.ManningsN:
+						case HmFrictionMethodEnum.Mannings:
 							return RoughnessConversionLibrary.GetHazenWilliamsCFromManningsN(pressureRoughness);
-						case HmFrictionMethodEnum.KuttersN:
+						case HmFrictionMethodEnum.Kutters:
 							double manningRoughness2 = RoughnessConversionLibrary.GetManningsNFromKuttersN(pressureRoughness);
 							return RoughnessConversionLibrary.GetHazenWilliamsCFromManningsN(manningRoughness2);
 						default:
 							return pressureRoughness;
 					}
-				case HmFrictionMethodEnum.DarcyWeisbachE:
+				case HmFrictionMethodEnum.DarcyWeisbach:
 					double darcyWeisbachRoughness;
 					switch (pressureFrictionMethodType)
 					{
-						case HmFrictionMethodEnum.DarcyWeisbachE:
+						case HmFrictionMethodEnum.DarcyWeisbach:
 							gravityPressureSameFrictionMethod = true;
 							return pressureRoughness;
-						case HmFrictionMethodEnum.HazenWilliamsC:
+						case HmFrictionMethodEnum.HazenWilliams:
 							double manningRoughness = RoughnessConversionLibrary.GetManningsNFromHazenWilliamsC(pressureRoughness);
 							darcyWeisbachRoughness = RoughnessConversionLibrary.GetDarcyWeisbachEFromManningsN(manningRoughness);
 							// A converted Darcy-Weisbach e at or below 1e-13 is reported, but it
@@ -1297,29 +1298,29 @@ namespace Syrofen.Calculations.Melrevik
 							if (darcyWeisbachRoughness <= 1e-13)
 								this.ConduitValidater.CreateUserNotification(NotificationLevel.Warning, pipeId, ((int)MessageKeys.StormSewer_Validation_VILDWRC).ToString(), isValidating);
 							return darcyWeisbachRoughness;
-						case HmFrictionMethodEnum.ManningsN:
+						case HmFrictionMethodEnum.Mannings:
 							darcyWeisbachRoughness = RoughnessConversionLibrary.GetDarcyWeisbachEFromManningsN(pressureRoughness);
 							if (darcyWeisbachRoughness <= 1e-13)
 								this.ConduitValidater.CreateUserNotification(NotificationLevel.Warning, pipeId, ((int)MessageKeys.StormSewer_Validation_VILDWRC).ToString(), isValidating);
 							return darcyWeisbachRoughness;
-						case HmFrictionMethodEnum.KuttersN:
+						case HmFrictionMethodEnum.Kutters:
 							double manningRoughness2 = RoughnessConversionLibrary.GetManningsNFromKuttersN(pressureRoughness);
 							return RoughnessConversionLibrary.GetDarcyWeisbachEFromManningsN(manningRoughness2);
 						default:
 							return pressureRoughness;
 					}
-				case HmFrictionMethodEnum.KuttersN:
+				case HmFrictionMethodEnum.Kutters:
 					switch (pressureFrictionMethodType)
 					{
-						case HmFrictionMethodEnum.DarcyWeisbachE:
+						case HmFrictionMethodEnum.DarcyWeisbach:
 							// For a Kutter's n gravity method, a Darcy-Weisbach or Hazen-Williams
 							// pressure value is converted only as far as Manning's n.
 							return RoughnessConversionLibrary.GetManningsNFromDarcyWeisbachE(pressureRoughness);
-						case HmFrictionMethodEnum.HazenWilliamsC:
+						case HmFrictionMethodEnum.HazenWilliams:
 							return RoughnessConversionLibrary.GetManningsNFromHazenWilliamsC(pressureRoughness);
-						case HmFrictionMethodEnum.ManningsN:
+						case HmFrictionMethodEnum.Mannings:
 							return RoughnessConversionLibrary.GetKuttersNFromManningsN(pressureRoughness);
-						case HmFrictionMethodEnum.KuttersN:
+						case HmFrictionMethodEnum.Kutters:
 							gravityPressureSameFrictionMethod = true;
 							return pressureRoughness;
 						default:
@@ -1411,11 +1412,11 @@ namespace Syrofen.Calculations.Melrevik
 			// The field fetched here is not used. The barrel and shape values come from
 			// conduitDataReader.
 			IField numBarresField = GetAlternativeField(StormCADPhysicalFieldEnum.Physical_NumberOfBarrels,
-				AlternativeType.Physical, DomainElementType.Conduit);
+				AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
 			numberOfBarrelsMap = conduitDataReader.GetValues(StormCADPhysicalFieldEnum.Physical_NumberOfBarrels);
 
 			IField conduitShapeField = GetAlternativeField(ConduitFieldEnum.ConduitShape,
-				AlternativeType.Physical, DomainElementType.Conduit);
+				AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
 			conduitShapeMap = conduitDataReader.GetValues(ConduitFieldEnum.ConduitShape);
 			roughnessTypeMap = conduitDataReader.GetValues(ConduitFieldEnum.RoughnessType);
 
@@ -1503,7 +1504,7 @@ namespace Syrofen.Calculations.Melrevik
 			double invert = Double.NaN;
 			switch (EngineInput.DomainDataSet.DomainElementTypeID(endNodeId))
 			{
-				case (int)DomainElementType.CrossSection:
+				case (int)DomainElementType.CrossSectionNodeElementManager:
 					if (((MelrevikManholeDataReader)EngineDataReader.ManholeDataReader).CrosssectionNodeGroundElevationMap.Contains(endNodeId)
 						&& ((double)((MelrevikManholeDataReader)EngineDataReader.ManholeDataReader).CrosssectionNodeGroundElevationMap[endNodeId])!= 0d)
 					{
@@ -1533,7 +1534,7 @@ namespace Syrofen.Calculations.Melrevik
 						invert = 0.0;
 					}
 					break;
-				case (int)DomainElementType.PropertyConnection:
+				case (int)DomainElementType.PropertyConnectionElementManager:
 					if (((MelrevikManholeDataReader)EngineDataReader.ManholeDataReader).PropConnectionGroundMap.Contains(endNodeId)
 						&& ((double)((MelrevikManholeDataReader)EngineDataReader.ManholeDataReader).PropConnectionGroundMap[endNodeId])!=0d)
 					{
@@ -1548,7 +1549,7 @@ namespace Syrofen.Calculations.Melrevik
 						invert = 0.0;
 					}
 					break;
-				case (int)DomainElementType.AirValve:
+				case (int)DomainElementType.AirValveElementManager:
 					if (((MelrevikManholeDataReader)EngineDataReader.ManholeDataReader).AirValveGroundElevationMap.Contains(endNodeId)
 						&& ((double)((MelrevikManholeDataReader)EngineDataReader.ManholeDataReader).AirValveGroundElevationMap[endNodeId])!=0d)
 					{
@@ -1563,7 +1564,7 @@ namespace Syrofen.Calculations.Melrevik
 						invert = 0.0;
 					}
 					break;
-				case (int)DomainElementType.Manhole:
+				case (int)DomainElementType.ManholeElementManager:
 				default:
 					if (((IGravityNodeDataReader)EngineDataReader.ManholeDataReader).GravityNodeGroundElevationMap.Contains(endNodeId)
 						&& (double)((IGravityNodeDataReader)EngineDataReader.ManholeDataReader).GravityNodeGroundElevationMap[endNodeId] != 0d)
@@ -1593,11 +1594,11 @@ namespace Syrofen.Calculations.Melrevik
 		{
 			switch ((DomainElementType)EngineInput.DomainDataSet.DomainElementTypeID(nodeId))
 			{
-				case DomainElementType.WetWell:
+				case DomainElementType.WetWellElementManager:
 					return (double)((MelrevikManholeDataReader)EngineDataReader.ManholeDataReader).GetDerivedWetWellSumpElevation(nodeId);
-				case DomainElementType.Pump:
+				case DomainElementType.PumpElementManager:
 					return (double)((MelrevikManholeDataReader)EngineDataReader.ManholeDataReader).PumpInvertMap[nodeId];
-				case DomainElementType.CrossSection:
+				case DomainElementType.CrossSectionNodeElementManager:
 					return (double)((MelrevikManholeDataReader)EngineDataReader.ManholeDataReader).CrossSectionInvertMap[nodeId];
 				case DomainElementType.Headwall:
 					return (double)((MelrevikManholeDataReader)EngineDataReader.ManholeDataReader).HeadwallCrossSectionInvertMap[nodeId];
@@ -1633,9 +1634,9 @@ namespace Syrofen.Calculations.Melrevik
 				int startType = EngineInput.DomainDataSet.DomainElementTypeID(startNodeId);
 				// Check if the end node of the conduit is a basin node.
 				// If it is, then we need to take the resulting invert to be the appropriate invert.
-				if (startType == (int)DomainElementType.Pond || startType == (int)DomainElementType.Headwall)
+				if (startType == (int)DomainElementType.PondElementManager || startType == (int)DomainElementType.Headwall)
 				{
-					IField upstreamBasinIdField = this.GetAlternativeField(ModelingElementFieldEnum.Physical_UpstreamPondID, (int)AlternativeType.Physical, startType);
+					IField upstreamBasinIdField = this.GetAlternativeField(ModelingElementFieldEnum.Physical_UpstreamPondID, (int)AlternativeType.PhysicalAlternative, startType);
 					object nodeValue = upstreamBasinIdField.GetValue(startNodeId);
 					int nodeValueNum = -1;
 					if (nodeValue != null && nodeValue is int)
@@ -1678,9 +1679,9 @@ namespace Syrofen.Calculations.Melrevik
 				int stopType = EngineInput.DomainDataSet.DomainElementTypeID(stopNodeId);
 				// Check if the end node of the conduit is a basin node.
 				// If it is, then we need to take the resulting invert to be the appropriate invert.
-				if (stopType == (int)DomainElementType.Pond || stopType == (int)DomainElementType.Headwall)
+				if (stopType == (int)DomainElementType.PondElementManager || stopType == (int)DomainElementType.Headwall)
 				{
-					IField upstreamBasinIdField = this.GetAlternativeField(ModelingElementFieldEnum.Physical_UpstreamPondID, (int)AlternativeType.Physical, stopType);
+					IField upstreamBasinIdField = this.GetAlternativeField(ModelingElementFieldEnum.Physical_UpstreamPondID, (int)AlternativeType.PhysicalAlternative, stopType);
 					object nodeValue = upstreamBasinIdField.GetValue(stopNodeId);
 					int nodeValueNum = -1;
 					if (nodeValue != null && nodeValue is int)
@@ -1727,9 +1728,9 @@ namespace Syrofen.Calculations.Melrevik
 			IDictionary roughnessValueMap, bool isValidating, ref bool needToValidateSingleRoughness, DomainElementType domainElementType)
 		{
 			int conduitID = 0;
-			IField irregularChannelField = GetAlternativeField(ConduitFieldEnum.IrregularChannelCollection, AlternativeType.Physical, domainElementType);
+			IField irregularChannelField = GetAlternativeField(ConduitFieldEnum.IrregularChannelCollection, AlternativeType.PhysicalAlternative, domainElementType);
 
-			if (domainElementType == DomainElementType.CrossSection)
+			if (domainElementType == DomainElementType.CrossSectionNodeElementManager)
 				conduitID = conduit.StartNodeID;
 			else
 				conduitID = conduit.HmiID;
@@ -1788,58 +1789,58 @@ namespace Syrofen.Calculations.Melrevik
 				// read roughness & validation
 				switch (FrictionMethod)
 				{
-					case HmFrictionMethodEnum.ManningsN:
+					case HmFrictionMethodEnum.Mannings:
 						switch (roughnessType)
 						{
-							case RoughnessTypeEnum.BankChannel:
-								ValidateBankChannelRoughness(conduitID, LeftBankManningsNField(DomainElementType.Conduit),
-									ChannelManningsNField(DomainElementType.Conduit), RightBankManningsNField(DomainElementType.Conduit),
+							case RoughnessTypeEnum.BankChannel_RoughnessType:
+								ValidateBankChannelRoughness(conduitID, LeftBankManningsNField(DomainElementType.ConduitElementManager),
+									ChannelManningsNField(DomainElementType.ConduitElementManager), RightBankManningsNField(DomainElementType.ConduitElementManager),
 									FrictionMethod, out roughnessCoeffs, isValidating);
 								break;
-							case RoughnessTypeEnum.HorizontalSegment:
+							case RoughnessTypeEnum.HorizontalSegment_RoughnessType:
 								ValidateHorizontalSegmentRoughness(conduitID,
 									channelICFListMgr.Field("IrregularChannelCollection_ManningsN"), FrictionMethod, out roughnessCoeffs, isValidating);
 								break;
 						}
 						break;
 
-					case HmFrictionMethodEnum.HazenWilliamsC:
+					case HmFrictionMethodEnum.HazenWilliams:
 						switch (roughnessType)
 						{
-							case RoughnessTypeEnum.BankChannel:
-								ValidateBankChannelRoughness(conduitID, LeftBankHazenWilliamsCField(DomainElementType.Conduit),
-									ChannelHazenWilliamsCField(DomainElementType.Conduit), RightBankHazenWilliamsCField(DomainElementType.Conduit),
+							case RoughnessTypeEnum.BankChannel_RoughnessType:
+								ValidateBankChannelRoughness(conduitID, LeftBankHazenWilliamsCField(DomainElementType.ConduitElementManager),
+									ChannelHazenWilliamsCField(DomainElementType.ConduitElementManager), RightBankHazenWilliamsCField(DomainElementType.ConduitElementManager),
 									FrictionMethod, out roughnessCoeffs, isValidating);
 								break;
-							case RoughnessTypeEnum.HorizontalSegment:
+							case RoughnessTypeEnum.HorizontalSegment_RoughnessType:
 								ValidateHorizontalSegmentRoughness(conduitID,
 									channelICFListMgr.Field("IrregularChannelCollection_HazenWilliamsC"), FrictionMethod, out roughnessCoeffs, isValidating);
 								break;
 						}
 						break;
-					case HmFrictionMethodEnum.DarcyWeisbachE:
+					case HmFrictionMethodEnum.DarcyWeisbach:
 						switch (roughnessType)
 						{
-							case RoughnessTypeEnum.BankChannel:
-								ValidateBankChannelRoughness(conduitID, LeftBankDarcyWeisbachEField(DomainElementType.Conduit),
-									ChannelDarcyWeisbachEField(DomainElementType.Conduit), RightBankDarcyWeisbachEField(DomainElementType.Conduit),
+							case RoughnessTypeEnum.BankChannel_RoughnessType:
+								ValidateBankChannelRoughness(conduitID, LeftBankDarcyWeisbachEField(DomainElementType.ConduitElementManager),
+									ChannelDarcyWeisbachEField(DomainElementType.ConduitElementManager), RightBankDarcyWeisbachEField(DomainElementType.ConduitElementManager),
 									FrictionMethod, out roughnessCoeffs, isValidating);
 								break;
-							case RoughnessTypeEnum.HorizontalSegment:
+							case RoughnessTypeEnum.HorizontalSegment_RoughnessType:
 								ValidateHorizontalSegmentRoughness(conduitID,
 									channelICFListMgr.Field("IrregularChannelCollection_DarcyWeisbachE"), FrictionMethod, out roughnessCoeffs, isValidating);
 								break;
 						}
 						break;
-					case HmFrictionMethodEnum.KuttersN:
+					case HmFrictionMethodEnum.Kutters:
 						switch (roughnessType)
 						{
-							case RoughnessTypeEnum.BankChannel:
-								ValidateBankChannelRoughness(conduitID, LeftBankKuttersNField(DomainElementType.Conduit),
-									ChannelKuttersNField(DomainElementType.Conduit), RightBankKuttersNField(DomainElementType.Conduit),
+							case RoughnessTypeEnum.BankChannel_RoughnessType:
+								ValidateBankChannelRoughness(conduitID, LeftBankKuttersNField(DomainElementType.ConduitElementManager),
+									ChannelKuttersNField(DomainElementType.ConduitElementManager), RightBankKuttersNField(DomainElementType.ConduitElementManager),
 									FrictionMethod, out roughnessCoeffs, isValidating);
 								break;
-							case RoughnessTypeEnum.HorizontalSegment:
+							case RoughnessTypeEnum.HorizontalSegment_RoughnessType:
 								ValidateHorizontalSegmentRoughness(conduitID,
 									channelICFListMgr.Field("IrregularChannelCollection_KuttersN"), FrictionMethod, out roughnessCoeffs, isValidating);
 								break;
@@ -1849,14 +1850,14 @@ namespace Syrofen.Calculations.Melrevik
 
 				switch (roughnessType)
 				{
-					case RoughnessTypeEnum.SingleRoughness:
+					case RoughnessTypeEnum.Single_RoughnessType:
 						// Single roughness is one segment that runs from station index 0 to index
 						// 1.
 						roughnessCoeffs = new double[] { (double)roughnessValueMap[conduitID] };
 						startStationIndexes = new double[1];
 						endStationIndexes = new double[] { 1.0 };
 						break;
-					case RoughnessTypeEnum.BankChannel:
+					case RoughnessTypeEnum.BankChannel_RoughnessType:
 						double leftBankStation = LeftBankStationField(domainElementType).GetDoubleValue(conduitID);
 						double rightBankStation = RightBankStationField(domainElementType).GetDoubleValue(conduitID);
 
@@ -1906,7 +1907,7 @@ namespace Syrofen.Calculations.Melrevik
 						endStationIndexes[2] = stations.Length - 1;
 
 						break;
-					case RoughnessTypeEnum.HorizontalSegment:
+					case RoughnessTypeEnum.HorizontalSegment_RoughnessType:
 						// One segment per pair of neighbouring stations. For example, 5 stations
 						// give segments [0,1] through [3,4].
 						startStationIndexes = new double[stationMap.Count - 1];
@@ -1922,22 +1923,22 @@ namespace Syrofen.Calculations.Melrevik
 				// A weighting method outside these six leaves weightedRoughnessMethod null.
 				switch (weightRoughnessType)
 				{
-					case WeightingRoughnessMethod.Colebatch:
+					case WeightingRoughnessMethod.ColebatchMethod:
 						weightedRoughnessMethod = Colebatch.Instance;
 						break;
-					case WeightingRoughnessMethod.Cox:
+					case WeightingRoughnessMethod.CoxMethod:
 						weightedRoughnessMethod = Cox.Instance;
 						break;
-					case WeightingRoughnessMethod.Horton:
+					case WeightingRoughnessMethod.HortonMethod:
 						weightedRoughnessMethod = Hortons.Instance;
 						break;
-					case WeightingRoughnessMethod.ImprovedLotter:
+					case WeightingRoughnessMethod.ImprovedLotterMethod:
 						weightedRoughnessMethod = ImprovedLotters.Instance;
 						break;
-					case WeightingRoughnessMethod.Lotter:
+					case WeightingRoughnessMethod.LotterMethod:
 						weightedRoughnessMethod = Lotters.Instance;
 						break;
-					case WeightingRoughnessMethod.Pavlovskii:
+					case WeightingRoughnessMethod.PavlovskiiMethod:
 						weightedRoughnessMethod = Pavlovskii.Instance;
 						break;
 				}
@@ -1987,7 +1988,7 @@ namespace Syrofen.Calculations.Melrevik
 			gvfDiversion.UpstreamNodeID = startNodeId;
 			gvfDiversion.DnstreamNodeID = stopNodeId;
 
-			IField ratingCurveField = GetAlternativeField(ConduitFieldEnum.DiversionRatingCurve, AlternativeType.Physical, DomainElementType.Conduit);
+			IField ratingCurveField = GetAlternativeField(ConduitFieldEnum.DiversionRatingCurve, AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
 			ICollectionFieldListManager rccfMgr = (ICollectionFieldListManager)ratingCurveField.GetValue(conduitId);
 			IField systemFlowField = rccfMgr.Field("DiversionRatingCurve_SystemFlow");
 			IField divertedFlowField = rccfMgr.Field("DiversionRatingCurve_DivertedFlow");
@@ -2001,7 +2002,7 @@ namespace Syrofen.Calculations.Melrevik
 			string sUpstreamFlow = TextManager.Current[StringTable.UpstreamFlow];
 
 			ConduitValidater.ValidateNumberOfItemsInTable(NotificationLevel.Warning, conduitId, sRatingCurve, MinimumNumberOfItemsInRatingCurve, systemFlowMap, isValidating);
-			ConduitValidater.ValidateDataInAscendingOrder(NotificationLevel.High, conduitId, sUpstreamFlow, sRatingCurve, systemFlowMap, isValidating);
+			ConduitValidater.ValidateDataInAscendingOrder(NotificationLevel.Error, conduitId, sUpstreamFlow, sRatingCurve, systemFlowMap, isValidating);
 			ConduitValidater.ValidateDataNonNegative(NotificationLevel.Warning, conduitId, sUpstreamFlow, sRatingCurve, systemFlowMap, isValidating);
 			string sDivertedFlow = TextManager.Current[StringTable.DivertedFlow];
 			ConduitValidater.ValidateDataNonNegative(NotificationLevel.Warning, conduitId, sDivertedFlow, sRatingCurve, divertedFlowMap, isValidating);
@@ -2050,7 +2051,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (conduit.ConduitShape == ConduitShapeEnum.Virtual)
 				{
 					conduit.LocalConstraint.DesignConduit = false;
-					ConduitValidater.CreateUserNotification(NotificationLevel.High,
+					ConduitValidater.CreateUserNotification(NotificationLevel.Error,
 						conduit.HmiID, ((int)MessageKeys.StormSewer_Validation_DCCCUFMNDSVN).ToString(), isValidating);
 				}
 
@@ -2249,73 +2250,73 @@ namespace Syrofen.Calculations.Melrevik
         {
             switch (catalogConduitShape)
 			{
-				case CatalogConduitShapeEnum.BasketHandle:
-					return ConduitShapeEnum.BasketHandle;
+				case CatalogConduitShapeEnum.BasketHandlePipe:
+					return ConduitShapeEnum.BasketHandleConduitType;
 				
 				case CatalogConduitShapeEnum.Box:
-					return ConduitShapeEnum.Box;
+					return ConduitShapeEnum.BoxConduitType;
 				
-				case CatalogConduitShapeEnum.CatenaryArch:
-					return ConduitShapeEnum.CatenaryArch;
+				case CatalogConduitShapeEnum.CatenaryPipe:
+					return ConduitShapeEnum.CatenaryConduitType;
 				
 				case CatalogConduitShapeEnum.Circular:
-					return ConduitShapeEnum.Circular;
+					return ConduitShapeEnum.CircularConduitType;
 				
 				case CatalogConduitShapeEnum.Egg:
-					return ConduitShapeEnum.Egg;
+					return ConduitShapeEnum.EggConduitType;
 				
 				case CatalogConduitShapeEnum.Ellipse:
 					return ConduitShapeEnum.Ellipse;
 				
 				case CatalogConduitShapeEnum.Gothic:
-					return ConduitShapeEnum.Gothic;
+					return ConduitShapeEnum.GothicConduitType;
 				
 				case CatalogConduitShapeEnum.Horseshoe:
-					return ConduitShapeEnum.Horseshoe;
+					return ConduitShapeEnum.HorseshoeConduitType;
 				
 				case CatalogConduitShapeEnum.Irregular:
 					return ConduitShapeEnum.Irregular;
 
-                case CatalogConduitShapeEnum.IrregularClosed:
-                    return ConduitShapeEnum.IrregularClosed;
+                case CatalogConduitShapeEnum.IrregularClosedSectionPipe:
+                    return ConduitShapeEnum.IrregularClosedSectionType;
 				
 				case CatalogConduitShapeEnum.Modified_Basket_Handle:
 					return ConduitShapeEnum.ModifiedBasketHandle;
 				
-				case CatalogConduitShapeEnum.Parabolic:
-					return ConduitShapeEnum.Parabolic;
+				case CatalogConduitShapeEnum.ParabolicChannel:
+					return ConduitShapeEnum.ParabolicChannelType;
 
 				case CatalogConduitShapeEnum.Arch:
 					return ConduitShapeEnum.Arch;
 				
 				case CatalogConduitShapeEnum.Power:
-					return ConduitShapeEnum.PowerFunction;
+					return ConduitShapeEnum.PowerChannelType;
 				
-				case CatalogConduitShapeEnum.Rectangular_closed_conduit:
-					return ConduitShapeEnum.Rectangular;
+				case CatalogConduitShapeEnum.Rectangular:
+					return ConduitShapeEnum.RectangularChannelType;
 				
-				case CatalogConduitShapeEnum.Rectangle_Round_Bottom:
-					return ConduitShapeEnum.RectangularRoundBottom;
+				case CatalogConduitShapeEnum.RectangularRoundBottom:
+					return ConduitShapeEnum.RectRoundChannelType;
 				
 				case CatalogConduitShapeEnum.Rectangular_open_channel:
-					return ConduitShapeEnum.Rectangular;
+					return ConduitShapeEnum.RectangularChannelType;
 
-				case CatalogConduitShapeEnum.Rectangular_Triangular:
-					return ConduitShapeEnum.RectangularTriangularBottom;
+				case CatalogConduitShapeEnum.RectangularTriangularBottom:
+					return ConduitShapeEnum.RectTriangleChannelType;
 				
 				case CatalogConduitShapeEnum.SemiCircular:
-					return ConduitShapeEnum.SemiCircular;
+					return ConduitShapeEnum.SemiCircularConduitType;
 				
-				case CatalogConduitShapeEnum.Semi_Elliptical:
-					return ConduitShapeEnum.SemiElliptical;
+				case CatalogConduitShapeEnum.SemiEllipticalPipe:
+					return ConduitShapeEnum.SemiEllipseConduitType;
 				
 				case CatalogConduitShapeEnum.Trapezoidal:
-					return ConduitShapeEnum.Trapezoidal;
+					return ConduitShapeEnum.TrapezoidalConduitType;
 				
 				case CatalogConduitShapeEnum.Triangular:
-					return ConduitShapeEnum.Triangular;
+					return ConduitShapeEnum.TriangularChannelType;
 				default:
-					return ConduitShapeEnum.Rectangular;
+					return ConduitShapeEnum.RectangularChannelType;
 			}
         }
 		#endregion
@@ -2448,7 +2449,7 @@ namespace Syrofen.Calculations.Melrevik
 		{
 			switch (africtionMethodTypeEnum)
 			{
-				case HmFrictionMethodEnum.HazenWilliamsC:
+				case HmFrictionMethodEnum.HazenWilliams:
 					if (!(adRoughnessValue >= 0.0001) ||
 						!(adRoughnessValue <= 249.9999))
 					{
@@ -2499,25 +2500,25 @@ namespace Syrofen.Calculations.Melrevik
 		private void ValidatePipeLocalLoss(int conduitId, bool isValidating)
 		{
 			double localLoss = 0;
-			IField contractLossField = GetAlternativeField(HeadlossFieldEnum.Headloss_ContractionLossCoefficient, (int)AlternativeType.Headloss, (int)DomainElementType.Conduit);
+			IField contractLossField = GetAlternativeField(HeadlossFieldEnum.Headloss_ContractionLossCoefficient, (int)AlternativeType.HeadlossAlternative, (int)DomainElementType.ConduitElementManager);
 			localLoss = (double)contractLossField.GetValue(conduitId);
 			if (localLoss > 0)
-				ConduitValidater.CreateUserNotification(NotificationLevel.High,	conduitId, ((int)MessageKeys.StormSewer_Validation_PLLVU).ToString(), isValidating);
+				ConduitValidater.CreateUserNotification(NotificationLevel.Error,	conduitId, ((int)MessageKeys.StormSewer_Validation_PLLVU).ToString(), isValidating);
 
-			IField expandLossField = GetAlternativeField(HeadlossFieldEnum.Headloss_ExpansionLossCoefficient, (int)AlternativeType.Headloss, (int)DomainElementType.Conduit);
+			IField expandLossField = GetAlternativeField(HeadlossFieldEnum.Headloss_ExpansionLossCoefficient, (int)AlternativeType.HeadlossAlternative, (int)DomainElementType.ConduitElementManager);
 			localLoss = (double)expandLossField.GetValue(conduitId);
 			if (localLoss > 0)
-				ConduitValidater.CreateUserNotification(NotificationLevel.High, conduitId, ((int)MessageKeys.StormSewer_Validation_PLLVU).ToString(), isValidating);
+				ConduitValidater.CreateUserNotification(NotificationLevel.Error, conduitId, ((int)MessageKeys.StormSewer_Validation_PLLVU).ToString(), isValidating);
 
-			IField entranceLossField = GetAlternativeField(HeadlossFieldEnum.Headloss_EntranceLossCoefficient, (int)AlternativeType.Headloss, (int)DomainElementType.Conduit);
+			IField entranceLossField = GetAlternativeField(HeadlossFieldEnum.Headloss_EntranceLossCoefficient, (int)AlternativeType.HeadlossAlternative, (int)DomainElementType.ConduitElementManager);
 			localLoss = (double)entranceLossField.GetValue(conduitId);
 			if (localLoss > 0)
-				ConduitValidater.CreateUserNotification(NotificationLevel.High, conduitId, ((int)MessageKeys.StormSewer_Validation_PLLVU).ToString(), isValidating);
+				ConduitValidater.CreateUserNotification(NotificationLevel.Error, conduitId, ((int)MessageKeys.StormSewer_Validation_PLLVU).ToString(), isValidating);
 
-			IField exitLossField = GetAlternativeField(HeadlossFieldEnum.Headloss_ExitLossCoefficient, (int)AlternativeType.Headloss, (int)DomainElementType.Conduit);
+			IField exitLossField = GetAlternativeField(HeadlossFieldEnum.Headloss_ExitLossCoefficient, (int)AlternativeType.HeadlossAlternative, (int)DomainElementType.ConduitElementManager);
 			localLoss = (double)exitLossField.GetValue(conduitId);
 			if (localLoss > 0)
-				ConduitValidater.CreateUserNotification(NotificationLevel.High, conduitId, ((int)MessageKeys.StormSewer_Validation_PLLVU).ToString(), isValidating);
+				ConduitValidater.CreateUserNotification(NotificationLevel.Error, conduitId, ((int)MessageKeys.StormSewer_Validation_PLLVU).ToString(), isValidating);
 		}
 		#endregion
 
@@ -2542,7 +2543,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if (m_conduitManager == null)
-					m_conduitManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit);
+					m_conduitManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 
 				return m_conduitManager;
 			}
@@ -2553,7 +2554,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if (m_fieldIsUserDefinedLength == null)
-					m_fieldIsUserDefinedLength = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit)
+					m_fieldIsUserDefinedLength = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager)
 						.DomainElementField(ModelingElementFieldEnum.Physical_IsUserDefinedLength, ElementGroupEnum.Physical);
 
 				return m_fieldIsUserDefinedLength;
@@ -2565,7 +2566,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if (m_fieldUserDefinedLength == null)
-					m_fieldUserDefinedLength = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit)
+					m_fieldUserDefinedLength = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager)
 						.DomainElementField(StormCADPhysicalFieldEnum.Physical_UserDefinedLength, ElementGroupEnum.Physical);
 
 				return m_fieldUserDefinedLength;
@@ -2577,7 +2578,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if (m_fieldIsHMIGeometryScaledLength == null)
-					m_fieldIsHMIGeometryScaledLength = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit)
+					m_fieldIsHMIGeometryScaledLength = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager)
 						.DomainElementField(StormCADHMIGeometryFieldEnum.HMIGeometryScaledLength, ElementGroupEnum.HmiDataSetGeometry);
 
 				return m_fieldIsHMIGeometryScaledLength;

@@ -560,7 +560,10 @@ namespace Syrofen.Domain
         AirValveStructured = -21781,
         // The element type the sewer engine (098) gives its notices about the network input as a whole (another
         // version's); no member above is plainly it, numbered away.
-        NetworkInputData = -98101
+        NetworkInputData = -98101,
+        // The design conduit options element whose presence makes 100's engine data reader read design constraints
+        // (another version's); no data set here has it, numbered away.
+        StormCAD_DesignConduitOptions = -100101
     }
 
 
