@@ -79,6 +79,8 @@ namespace Syrofen.Domain
 		RequireMetaDataPreCheck = 20,
 		AccessType = 23, // set by the UDX extender (213) to open a model for schema editing
 		LongFileNames = 193, ParseOutShortFileNames = 194, // set by the i-model plug-in (130) before it opens the model
+        // The project file 077's CSD result connection names its result files after (another version's name).
+        ConnectionString = FileName,
 	}
 
 	/// <summary>
@@ -102,6 +104,8 @@ namespace Syrofen.Domain
         // database extension only; numbered away from the end.
         Odbc = 20401,
         // A connection straight to the model file, which 202's parent form model opens to compact it (another version's).
-        DirectConnection
+        DirectConnection,
+        // An Access database (another version's name that 077's CSD result connection strips the extension of): the Jet 4.0 store.
+        Access = Jet4pt0
 	}
 }

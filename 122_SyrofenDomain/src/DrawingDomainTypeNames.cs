@@ -67,7 +67,9 @@ namespace Syrofen.Domain
 		ModifiedDemandJunction = -1441,
 		// Link kinds 101's result connection gives a flow direction for beside conduits (another version's storm
 		// conduits, culverts and weirs); none plainly a member of DomainElementType, numbered away.
-		StormConduit = -101001, Culvert = -101002, Weir = -101003
+		StormConduit = -101001, Culvert = -101002, Weir = -101003,
+		// The inlet and outlet kinds 077's result broker base keeps out of the result file check: the domain element types of those names.
+		Inlet = (int)DomainElementType.Inlet, Outlet = (int)DomainElementType.Outlet
 	}
 
 	public enum ExtendedElementType

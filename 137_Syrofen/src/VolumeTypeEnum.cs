@@ -51,5 +51,7 @@ public enum VolumeTypeEnum
         // A conical volume function and the PPK storage, whose top and bottom 101's surface-structure broker reads; numbered away.
         ConicalFunction = 101001, PPK = 101002,
         // The pond volume kinds 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
-        Simple_FrustumConic = 97001, Simple_Prismoid = 97002, Tabular_Prismoid = 97003
+        Simple_FrustumConic = 97001, Simple_Prismoid = 97002, Tabular_Prismoid = 97003,
+        // The rectangular 3D and station-based pond kinds 077's statistics broker fills to; none plainly the same as a member above, numbered away.
+        Rectangular3D = 77001, AmericanStation = 77002
 }

@@ -73,5 +73,8 @@ public enum BoundaryConditionTypeEnum
         // The boundary a diversion's downstream outfall is expected to have (103's conduit reader warns otherwise); no member above is plainly it, numbered away.
         RendatiaEls = 103001,
         // The storage-based outfall 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
-        StorageBasedOutfall = 97001
+        StorageBasedOutfall = 97001,
+        // The water surface elevation time series that 077's hydraulic grade broker tests for is the time-elevation curve;
+        // the water surface elevation boundary 077's node broker tests for is no member above plainly, numbered away.
+        WSEtimeSeries = TimeElevationType, WaterSurfaceElev = 77001
 }

@@ -244,5 +244,7 @@ public enum GutterLinkGutterType
         // The gutter type 204's Manning's n picker names; numbered away from the others.
         VeryShallowPavement = 20401,
         // The sectional and sectional-depression gutters that 108's bounding depth and spread results read from the gutter output (another version); none plainly the same as a member above, numbered away from the others.
-        Sectional = 108001, SectionalDepression = 108002
+        Sectional = 108001, SectionalDepression = 108002,
+        // The sectional gutter and sectional-geometry gutter that 077's bounding depth and top width brokers read are 108's sectional gutter.
+        SectionalGutter = Sectional, SectionalGeometry = Sectional
 }

@@ -166,7 +166,7 @@ namespace Syrofen.CivilStorm.Calculations
 
         public override LandaVioion GetLandaVioion(int elementID, int scenarioID, int timeStep)
         {
-            return ResultDataConnection(scenarioID).GetLandaVioion(elementID, scenarioID, timeStep);
+            return ((ResultDataConnectionBase)ResultDataConnection(scenarioID)).GetLandaVioion(elementID, scenarioID, timeStep);
         }
 
         public override double[] TimeStepsInSeconds(int scenarioID)

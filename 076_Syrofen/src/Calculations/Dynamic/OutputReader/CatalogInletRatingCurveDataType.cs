@@ -12,6 +12,8 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
         GutterDepths,   //1 value
         GutterSpreads,  //1 value
         DitchTopWidths, //1 value
-        DitchDepths     //1 value
+        DitchDepths,    //1 value
+        // The total depth 077's catch basin gutter broker reads in the place 077's catch basin broker reads the gutter depths.
+        TotalDepth = GutterDepths
     }
 }

@@ -16,6 +16,12 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
         /// </summary>
         Flow,
         Velocity,
-        DynamicStatus
+        DynamicStatus,
+        // Gutter results 077's brokers read: the start flow depth is the depth at the gutter's upstream end and the
+        // discharge out is its flow; the others this layout does not hold (another version's), numbered far past every
+        // version's last field, so the reader's field check answers NaN without reading the file.
+        StartFlowDepth = Depth, Discharge_Out = Flow,
+        VelocityBelowGutterInvert = 77001, GutterResults_Capacity = 77002, FlowWidth = 77003,
+        DepthBelowGutterInvert = 77004, STANDARD_RENDATIA = 77005
     }
 }

@@ -8,6 +8,9 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
         /// </summary>
         StartSection,
         MiddleSection,
-        EndSection
+        EndSection,
+        // Positions 077's brokers name (another version's) that are none of the three above, numbered away: the
+        // reader takes the start section for a position it does not know.
+        Total = 77001, BaseHeadLoss = 77002
     }
 }

@@ -19,6 +19,10 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
         TractiveStress,
         HydraulicRadius,
         IsTractiveStressExceeded,
-        IsTractiveStressEverExceeded
+        IsTractiveStressEverExceeded,
+        // Section results 077's brokers read that this layout does not hold (another version's): numbered far past
+        // every version's last field, so the reader's field check answers NaN (0 for an int) without reading the file.
+        FlowVolume = 77001, Depth = 77002, OvertoppingWeirFlow = 77003, OverToppingFlow = 77004, Head = 77005,
+        TotalHeadResult = 77006, PermanentStatusBits = 77007, OverTopFlow = 77008, Discharge_Out = 77009
     }
 }

@@ -628,11 +628,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
         private double GetFuzzyTimeStepUnificationFactor(int elementID, int scenarioID)
         {
-            // Alternative slot 7 of the scenario supplies the inlet runoff method; this overload
-            // is not called in the shown code.
+            // Alternative slot 7 (the hydrologic alternative) of the scenario supplies the runoff
+            // method, a catchment field there; this overload is not called in the shown code.
             var addsce = (IScenario)((IModelingElementManager)ResultDataConnection.DomainDataSet.ScenarioManager).Element(scenarioID);
             var field = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("RunoffMethodType",
-                DomainElementStormSewerVSpecific.ElementTypeID_Inlet, (int)DomainHardType.HardTypeDomainDataSetVSpecific_DomainDataSetStormSewerSolverVersion, addsce.AlternativeID(7));
+                (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager, addsce.AlternativeID(7));
             var fuzzvalue = field.GetValue(elementID);
             if (fuzzvalue is int)
             {

@@ -69,7 +69,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
             // The head series is indexed by time step in step with the array from
             // EmptyDoubleArray.
-            double[] heads = reader.NodeResults.GetDoubleNodeResultOverTime(elementID, (int)SectionResultFields.Head);
+            double[] heads = reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.Head);
             Syrofen.Domain.IScenario scen = (Syrofen.Domain.IScenario)FLDResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             InitializeFields(scen);
             double elev = GetElevation( elementID );
@@ -89,7 +89,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
             double[] values = EmptyDoubleArray(scenarioID);
             double[] elevs = null;
-            elevs = reader.NodeResults.GetDoubleNodeResultOverTime(elementID, (int)SectionResultFields.Head);
+            elevs = reader.NodeResults.GetDoubleNodeResultOverTime(elementID, SectionResultFields.Head);
 
             Syrofen.Domain.IScenario scen = (Syrofen.Domain.IScenario)FLDResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             InitializeFields(scen);
@@ -111,7 +111,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             double elev = GetElevation(elementID);
 
             double result = (double)reader.NodeResults.GetDoubleNodeResult(timeIndex, elementID,
-                (int)SectionResultFields.Head);
+                SectionResultFields.Head);
             return result - elev;
         }
 

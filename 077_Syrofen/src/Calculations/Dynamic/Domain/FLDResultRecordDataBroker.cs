@@ -311,9 +311,10 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 // Links entering and leaving the node are both included. Each one contributes the
                 // section at the end adjoining this node.
                 HmIDCollection connectedLinks = GetConnectedLinksToNode(elementID);
-                // The stop node field is read through the pipe link type. It tells which end of
+                // The stop node field is read through the base link type in the topology alternative (the
+                // field manager takes the alternative, then the element type). It tells which end of
                 // each link touches this node.
-                IField topologyStopNodeField = FLDResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)DWSpecialDomainElementsIDs.DWPipeLinkType, (int)DWContextIDs.DWCompute);
+                IField topologyStopNodeField = FLDResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.BaseLinkElementManager);
 
                 for (int i = 0; i < connectedLinks.Count; ++i)
                 {
@@ -516,7 +517,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 }
 
                 HmIDCollection connectedLinks = GetConnectedLinksToNode(elementID);
-                IField topologyStopNodeField = FLDResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)DWSpecialDomainElementsIDs.DWPipeLinkType, (int)DWContextIDs.DWCompute);
+                IField topologyStopNodeField = FLDResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.BaseLinkElementManager);
                 
                 // Holds one int[] status series per qualifying link, in the order of
                 // connectedLinks.

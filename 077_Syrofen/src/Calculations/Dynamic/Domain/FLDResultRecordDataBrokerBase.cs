@@ -236,7 +236,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
         /// </summary>
         bool TypeInResultFile(int domainType)
         {
-            if(domainType == DomainElementTypeConstants.Inlet || domainType ==   DomainElementTypeConstants.Outlet)
+            if(domainType == (int)DomainElementTypeConstants.Inlet || domainType ==   (int)DomainElementTypeConstants.Outlet)
                 return false;
             return true;
         }
