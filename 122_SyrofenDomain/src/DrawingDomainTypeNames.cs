@@ -72,7 +72,9 @@ namespace Syrofen.Domain
 		// conduits, culverts and weirs); none plainly a member of DomainElementType, numbered away.
 		StormConduit = -101001, Culvert = -101002, Weir = -101003,
 		// The isolation valve, as 217's isolation valve reference action names it.
-		ISOLATIONVALVE = (int)DomainElementType.PressureIsolationValveElementManager
+		ISOLATIONVALVE = (int)DomainElementType.PressureIsolationValveElementManager,
+		// The inlet and outlet kinds 077's result broker base keeps out of the result file check: the domain element types of those names.
+		Inlet = (int)DomainElementType.Inlet, Outlet = (int)DomainElementType.Outlet
 	}
 
 	public enum ExtendedElementType

@@ -75,5 +75,8 @@ public enum BoundaryConditionTypeEnum
         // The storage-based outfall 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
         StorageBasedOutfall = 97001,
         // The fixed boundary whose outfalls the sewer engine (098) checks for more than one conduit (another version's); none plainly the same as a member above, numbered away.
-        Fixed = 98101
+        Fixed = 98101,
+        // The water surface elevation time series that 077's hydraulic grade broker tests for is the time-elevation curve;
+        // the water surface elevation boundary 077's node broker tests for is no member above plainly, numbered away.
+        WSEtimeSeries = TimeElevationType, WaterSurfaceElev = 77001
 }
