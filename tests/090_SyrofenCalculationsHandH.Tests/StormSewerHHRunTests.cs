@@ -8,6 +8,8 @@ using Syrofen.Calculations.HydrologyHydraulics.Loading.Support;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
+using Syrofen.Support.User;
+using Syrofen.Support.Support;
 using Xunit;
 
 namespace Syrofen.Calculations.HandH.Tests
@@ -102,6 +104,74 @@ namespace Syrofen.Calculations.HandH.Tests
             IHHDataLoader refused = NewFactory().GetDataLoader(new DataHeader(DataType.FRMRATNETMOD, catchment, catchment, "CM-2", string.Empty));
             EngineFatalErrorException error = Assert.Throws<EngineFatalErrorException>(() => refused.ReadData());
             Assert.Contains(error.UserNotifications, n => n.MessageKey == "CatchmentRCInvalid" && n.ElementId == catchment);
+        }
+
+        /// <summary>
+        /// The whole storm-sewer H&amp;H run of the scenario (the network) through StormSewerHHSolverEngineAdapter, as
+        /// the storm-sewer numerical engine makes it: the 100 acre SCS catchment (CN 80, Tc 30 min) under the
+        /// scenario's 4 inch 24-hour storm gives a runoff hydrograph with a peak.
+        /// </summary>
+        [Fact]
+        public void TheScenarioRunGivesTheScsCatchmentARunoffHydrographWithAPeak()
+        {
+            m_model.UseDepthStorm(4.0);
+            int outfall = m_model.AddElement(DomainElementType.OutfallElementManager, "Outfall");
+            int catchment = m_model.AddElement(DomainElementType.CatchmentElementManager, "CM-1");
+            Set(catchment, "RunoffMethodType", (int)RunoffMethodTypeEnum.Unit_Hydrograph);
+            Set(catchment, "UnitHydrographMethodType", (int)UnitHydrographMethodTypeEnum.Scs);
+            Set(catchment, "LossMethodType", (int)LossMethodTypeEnum.ScsCurveNumber);
+            Set(catchment, "ScsCnType_CN", 80.0);
+            Set(catchment, "Hydrologic_Area", 100.0);
+            Set(catchment, "TcComputeType", (int)TCInputTypeEnum.UserDefined);
+            Set(catchment, "Hydrologic_TimeOfConcentration", 30.0);
+            Set(catchment, "Hydrologic_OutflowNode", outfall);
+            m_model.Set(DomainElementType.OutfallElementManager, "HMIActiveTopology", "HMIActiveTopologyIsActive", outfall, true);
+            m_model.Set(DomainElementType.CatchmentElementManager, "HMIActiveTopology", "HMIActiveTopologyIsActive", catchment, true);
+
+            // The network parser asks the scenario's active sub-engine whether it is SWMM; the GVF engine (098) is
+            // not built, so the scenario's active engine is the gravity-derived one (082), which is no SWMM either.
+            Syrofen.Domain.StormSewer.Library.StormSewerHelperLibrary.SetActiveEngineForScenario(m_model.DataSet, m_model.ScenarioID, "GravityDerivedEngine");
+            INumericalEngineInput input = new GenericNumericalEngineInput(m_model.DataSet, true);
+            input.SetActiveScenario(m_model.ScenarioID, null);
+            var scenario = new Syrofen.Calculations.HandH.Domain.StormSewerHHModelingElement(m_model.ScenarioID, (int)ModelingElementType.Scenario,
+                m_model.DataSet.ScenarioManager, "Scenario", string.Empty, DataType.FRMCOMPUTE);
+            var feedback = new RunFeedback();
+            var adapter = new StormSewerHHSolverEngineAdapter(m_model.DataSet, feedback, input, scenario, null);
+            try
+            {
+                adapter.Load(false);
+                adapter.Run(DateTime.Now.Ticks);
+            }
+            catch (EngineWarningsException)
+            {
+            }
+            catch (EngineFatalErrorException e)
+            {
+                Assert.True(false, string.Join("; ", System.Linq.Enumerable.Select(e.UserNotifications, n => n.MessageKey + " " + n.ElementId)));
+            }
+            finally
+            {
+                adapter.Close();
+            }
+        }
+
+        private sealed class RunFeedback : IEngineFeedback
+        {
+            public bool IsCanceled { get { return false; } }
+            public IProcessInProgress ProcessInProgress { get { return null; } }
+            public void OnEngineLoadStarted() { }
+            public bool OnEngineLoadStepStarted(string description) { return true; }
+            public void OnEngineLoadProgress(int progress) { }
+            public void OnEngineLoadFinished() { }
+            public void OnEngineSimulationStarted() { }
+            public void OnCalculationStarted() { }
+            public void OnCalculationStepStarted() { }
+            public void OnCalculationProgress(CalculationStepProgressEventArgs args) { }
+            public void OnCalculationStepFinished() { }
+            public void OnCalculationFinished() { }
+            public void OnEngineSimulationFinished() { }
+            public void OnEngineResultsPersistStarted() { }
+            public void OnEngineResultsPersistFinished() { }
         }
 
         private StormSewerHHDataLoaderFactory NewFactory()

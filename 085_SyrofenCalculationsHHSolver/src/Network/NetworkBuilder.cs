@@ -46,7 +46,7 @@ namespace Syrofen.Calculations.HHSolver.Network
                     Build_NetworkList(Engine.Current.Network);
                     Check_NetworkConnectivity(Engine.Current.Network);
 
-                    // -1 means no INFLOW node was found, so the network type ignores the storm's
+                    // -1 means no INFLOW or subarea node was found, so the network type ignores the storm's
                     // runoff type.
                     if (HYGfileOnly == -1)
                         Engine.Current.NetworkType = NetworkCalcType.HYGonly;
@@ -709,8 +709,8 @@ namespace Syrofen.Calculations.HHSolver.Network
 
         /// <summary>
         /// Numbers the configured nodes 1..nNodes in list order and adds each one to the shared
-        /// node/link numbering. It gives each node an HYG slot and returns -1 unless an INFLOW node
-        /// was seen. Nodes missing from NodeMap are skipped without any message.
+        /// node/link numbering. It gives each node an HYG slot and returns -1 unless an INFLOW or
+        /// subarea node was seen. Nodes missing from NodeMap are skipped without any message.
         /// </summary>
         private int Build_NodePointer(HHNetwork network)
         {
@@ -784,10 +784,10 @@ namespace Syrofen.Calculations.HHSolver.Network
                             case DataType.FRMNODEHYD:
                             case DataType.FRMNODESUBAREA:
                                 {
-                                    // Only INFLOW clears the -1. A network that contains only
-                                    // LATERAL nodes still counts as hydrograph-only.
-                                    if (FormType != DataType.FRMNODESUBAREA)
-                                        HYGfileOnly = 0;
+                                    // Both clear the -1: a subarea node carries a catchment's
+                                    // computed runoff (the storm-sewer network's catchments), which
+                                    // needs the network's storm as an INFLOW node's does.
+                                    HYGfileOnly = 0;
 
                                     nodeReader = Engine.Current.DataReader.GetDataLoader(NodeLink);
                                     nodeData = nodeReader.ReadData();

@@ -118,7 +118,8 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 			{
 				foreach (IFieldType fieldType in CollectionFieldType.CollectionFieldTypes())
 				{
-					if (fieldType.FieldDataType() != FieldDataType.LongBinary)
+					// A collection inside the rows (a storm's depths) has no column: it is read on demand.
+					if (fieldType.FieldDataType() != FieldDataType.LongBinary && fieldType.FieldDataType() != FieldDataType.Collection)
 					{
 						// Number fields whose names end in "Count" are skipped. Enumerated member
 						// fields are kept only when they are shared.
