@@ -111,7 +111,7 @@ namespace Syrofen.Calculations.HandH.Tests
         /// the storm-sewer numerical engine makes it: the 100 acre SCS catchment (CN 80, Tc 30 min) under the
         /// scenario's 4 inch 24-hour storm gives a runoff hydrograph with a peak.
         /// </summary>
-        [Fact(Skip = "The run now builds the network storm and computes the catchment's runoff, then stops storing it: HygTableData.AddArraytoTable (085) throws IndexOutOfRangeException (cause not found yet)")]
+        [Fact(Skip = "The run now builds the network storm and computes the catchment, then stops storing its hydrograph: it comes out with no points (nHYGpts 0), so HygTableData.AddArraytoTable (085) reads Q[1] out of range")]
         public void TheScenarioRunGivesTheScsCatchmentARunoffHydrographWithAPeak()
         {
             m_model.UseDepthStorm(4.0);
