@@ -96,6 +96,13 @@ namespace Syrofen.Domain.ModelingObjects
 							owner = elementType;
 							break;
 						case "support":
+							if (domainDataSetType.SupportElementTypeExists(parts[1]))
+							{
+								// A support element type named again (further down the table) is reopened, as an
+								// engine is: the fields under it are added to it.
+								owner = domainDataSetType.SupportElementType(parts[1]);
+								break;
+							}
 							ISupportElementType supportElementType = domainDataSetType.AddSupportElementType(parts[1]);
 							((IElementTypeUpdatable)supportElementType).SetId(int.Parse(parts[2], CultureInfo.InvariantCulture));
 							owner = domainDataSetType.SupportElementType(parts[1]);

@@ -89,15 +89,26 @@ namespace Syrofen.StormSewer.Tests
             get { return ((IDomainProject)m_model.ProjectManager.CurrentProject).DomainDataSet; }
         }
 
-        [Fact(Skip = "Open: 139's CatalogConduit support element lacks CatalogConduitRoughnessType and the other roughness, irregular-channel and shape fields CatalogConduitElementEditorModel names, so the editor model throws while the form loads its list")]
+        [Fact(Skip = "Open: the form shows and its list and shape fields bind (139's schema now holds the catalog conduit fields the editor reads), but loading its irregular channel table asks the active GVF sub-engine for its friction method and 139's schema names GVFEngine with no assembly or class to instantiate (ex_CouldntLoadNumericalEngineClass); the editor's own list is tested below")]
         public void TheConduitCatalogEditorFromTheFactoryAddsACatalogPipeToTheModelsCatalog()
         {
             int catalogPipes = -1;
+            object shape = null, rise = null, span = null, material = null;
             WhenShown<CatalogConduitEditorForm>("j202catalog_1", form =>
             {
                 CatalogConduitListViewControlModel list = ((CatalogConduitEditorFormModel)form.FormModel).CatalogConduitControlModel;
-                list.ListViewEditorModel.AddNew();
+                int position = list.ListViewEditorModel.AddNew();
+                IDomainElementEditorModel pipe = (IDomainElementEditorModel)list.ListViewEditorModel;
+                ((IPositioningFieldDefinition)pipe.FieldDefinitionNamed("CatalogConduitShape")).SetValueAt(position, (int)CatalogConduitShapeEnum.PipeArch);
+                ((IPositioningFieldDefinition)pipe.FieldDefinitionNamed("CatalogConduitRise")).SetValueAt(position, 2.0);
+                ((IPositioningFieldDefinition)pipe.FieldDefinitionNamed("CatalogConduitSpan")).SetValueAt(position, 3.0);
+                ((IPositioningFieldDefinition)pipe.FieldDefinitionNamed("CatalogConduit_Material")).SetValueAt(position, "Concrete");
+                list.ListViewEditorModel.Commit();
                 catalogPipes = list.ListViewEditorModel.Count;
+                shape = ((IPositioningFieldDefinition)pipe.FieldDefinitionNamed("CatalogConduitShape")).GetValueAt(position);
+                rise = ((IPositioningFieldDefinition)pipe.FieldDefinitionNamed("CatalogConduitRise")).GetValueAt(position);
+                span = ((IPositioningFieldDefinition)pipe.FieldDefinitionNamed("CatalogConduitSpan")).GetValueAt(position);
+                material = ((IPositioningFieldDefinition)pipe.FieldDefinitionNamed("CatalogConduit_Material")).GetValueAt(position);
                 form.DialogResult = DialogResult.OK;
             });
 
@@ -105,8 +116,48 @@ namespace Syrofen.StormSewer.Tests
 
             Assert.Equal(-2, id);
             Assert.Equal(1, catalogPipes);
+            Assert.Equal((int)CatalogConduitShapeEnum.PipeArch, Convert.ToInt32(shape));
+            Assert.Equal(24.0, Convert.ToDouble(rise, System.Globalization.CultureInfo.InvariantCulture), 6);
+            Assert.Equal(36.0, Convert.ToDouble(span, System.Globalization.CultureInfo.InvariantCulture), 6);
+            Assert.Equal("Concrete", material);
+            // Stored in the model's catalog: the sizes in feet (shown in inches).
             ISupportElementManager catalog = DataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
             Assert.Equal(1, catalog.Count);
+            int pipeId = catalog.ElementIDs().Cast<int>().Single();
+            Assert.Equal((int)CatalogConduitShapeEnum.PipeArch, Convert.ToInt32(catalog.SupportElementField("CatalogConduitShape").GetValue(pipeId)));
+            Assert.Equal(2.0, (double)catalog.SupportElementField("CatalogConduitRise").GetValue(pipeId), 6);
+            Assert.Equal(3.0, (double)catalog.SupportElementField("CatalogConduitSpan").GetValue(pipeId), 6);
+            Assert.Equal("Concrete", catalog.SupportElementField("CatalogConduit_Material").GetValue(pipeId));
+        }
+
+        /// <summary>
+        /// The conduit catalog editor's list (the editor model its form binds, from the storm-sewer
+        /// editor model factory): a catalog pipe added with its shape, size and material is kept in
+        /// the model's catalog, its size set and stored in feet and shown in inches.
+        /// </summary>
+        [Fact]
+        public void TheConduitCatalogEditorsListAddsAPipeArchWithItsSizeAndMaterial()
+        {
+            StormSewerEditorModelFactory factory = (StormSewerEditorModelFactory)m_model.EditorModelFactory;
+            using (Syrofen.StormSewer.EditorModel.CatalogConduitElementListViewEditorModel pipes = factory.NewCatalogConduitElementListViewEditorModel(-1))
+            {
+                int position = pipes.AddNew();
+                ((IPositioningFieldDefinition)pipes.FieldDefinitionNamed("CatalogConduitShape")).SetValueAt(position, (int)CatalogConduitShapeEnum.PipeArch);
+                ((IPositioningFieldDefinition)pipes.FieldDefinitionNamed("CatalogConduitRise")).SetValueAt(position, 2.0);
+                ((IPositioningFieldDefinition)pipes.FieldDefinitionNamed("CatalogConduitSpan")).SetValueAt(position, 3.0);
+                ((IPositioningFieldDefinition)pipes.FieldDefinitionNamed("CatalogConduit_Material")).SetValueAt(position, "Concrete");
+                pipes.Commit();
+
+                Assert.Equal(1, pipes.Count);
+                Assert.Equal(24.0, Convert.ToDouble(((IPositioningFieldDefinition)pipes.FieldDefinitionNamed("CatalogConduitRise")).GetValueAt(position), System.Globalization.CultureInfo.InvariantCulture), 6);
+            }
+
+            ISupportElementManager catalog = DataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
+            int pipeId = catalog.ElementIDs().Cast<int>().Single();
+            Assert.Equal((int)CatalogConduitShapeEnum.PipeArch, Convert.ToInt32(catalog.SupportElementField("CatalogConduitShape").GetValue(pipeId)));
+            Assert.Equal(2.0, (double)catalog.SupportElementField("CatalogConduitRise").GetValue(pipeId), 6);
+            Assert.Equal(3.0, (double)catalog.SupportElementField("CatalogConduitSpan").GetValue(pipeId), 6);
+            Assert.Equal("Concrete", catalog.SupportElementField("CatalogConduit_Material").GetValue(pipeId));
         }
 
         [Fact(Skip = "Open: the inlet form loads (its fields now find their formatters) but Mono disposes the dialog before its modal loop runs (ObjectDisposedException in Application.RunLoop); not yet traced")]
@@ -321,14 +372,15 @@ namespace Syrofen.StormSewer.Tests
         public override IDomainDataSet DomainDataSet { get { return DatabaseProjectFile.DomainDataSet; } }
         protected override string SettingsFileExtension { get { return ".stsw"; } }
         /// <summary>
-        /// The storm-sewer formatters and the standard ones the inlet fields are shown with.
+        /// The storm-sewer formatters and the standard ones the inlet and catalog conduit fields are shown with.
         /// </summary>
         protected override IList DefaultFormatters
         {
             get
             {
                 ArrayList formatters = new ArrayList(StandardFormatters.StormSewerFormatters());
-                formatters.AddRange(new[] { StandardFormatters.Length(), StandardFormatters.Length_Short(), StandardFormatters.Flow() });
+                formatters.AddRange(new[] { StandardFormatters.Length(), StandardFormatters.Length_Short(), StandardFormatters.Flow(),
+                    StandardFormatters.Diameter(), StandardFormatters.Slope(), StandardFormatters.Area(), StandardFormatters.Volume() });
                 return formatters;
             }
         }

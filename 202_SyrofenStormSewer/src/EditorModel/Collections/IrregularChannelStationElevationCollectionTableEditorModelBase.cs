@@ -178,9 +178,12 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 		{
 			ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed(StationFieldName),12));
 			ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed(ElevationFieldName),12));
-			// Called here and again from the constructor, so an override that adds columns should
-			// cope with being run twice.
-			InitializeRoughnessColumnDefinitions();
+			// Run from the base constructor too, before this class's constructor has kept the
+			// application model the roughness column is chosen by: then the constructor adds it.
+			if (m_DomainApplicationModel != null)
+			{
+				InitializeRoughnessColumnDefinitions();
+			}
 		}
 
 		protected IGraphFieldDefinition[] GraphFieldDefinitions()
