@@ -324,6 +324,23 @@ namespace Syrofen.Framework.Adapting
 		{
 			return ApplySortFilter(((IDomainElementEditorModel)EditorModel).ElementIdAt(position));
 		}
+
+		// The edit steps of the collection, callable without a cast to IEditableObject (204's gutter
+		// section viewer starts, cancels and ends its edits through them).
+		public void BeginEdit()
+		{
+			((System.ComponentModel.IEditableObject)this).BeginEdit();
+		}
+
+		public void CancelEdit()
+		{
+			((System.ComponentModel.IEditableObject)this).CancelEdit();
+		}
+
+		public void EndEdit()
+		{
+			((System.ComponentModel.IEditableObject)this).EndEdit();
+		}
 		#endregion
 
 		#region Default Value

@@ -129,7 +129,7 @@ namespace Syrofen.StormSewerProduct.Application.Domain {
 		/// <summary>Gets the label of the specified gutter.</summary>
 		/// <param name="gutterID">ID of the gutter.</param>
 		public string GetGutterLabel(int gutterID) {
-			return DomainDataSet.GetLabel(gutterID);
+			return ((Syrofen.Support.Support.IEditLabeled)DomainDataSet.DomainElementManager(DomainDataSet.DomainElementTypeID(gutterID)).Element(gutterID)).Label;
 		}
 
 		/// <summary>Returns the collection field definition of the irregular section data.</summary>

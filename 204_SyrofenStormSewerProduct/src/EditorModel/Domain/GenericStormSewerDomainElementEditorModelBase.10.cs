@@ -89,7 +89,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // caches.
                 m_boolIsCommitting = false;
 
-                ApplicationModel.GetActionFactory<Syrofen.StormSewerProduct.Support.Actions.StormSewerProductActionFactory>().
+                ApplicationModel.GetActionFactory<Syrofen.StormSewer.Support.Actions.StormSewerActionFactory>().
                     GetUpdateGutterDescriptionsAction(ElementTypeID).Execute();
 
                 // Only the row at Position is reported as changed, so the grid refreshes that

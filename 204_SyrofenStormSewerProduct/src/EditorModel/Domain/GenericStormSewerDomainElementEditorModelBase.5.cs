@@ -80,18 +80,18 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // the storm data action on it.
                 string stormEventId = (string) field.GetValue(ElementId);
                 ISupportElementManager stormEventManager = Manager.DomainDataSet.SupportElementManager(105);
-                ICollectionField stormEventCollectionField = stormEventManager.SupportElementField(StandardSupportElementTypeName.StormEventsCollection) as ICollectionField;
+                ICollectionField stormEventCollectionField = stormEventManager.SupportElementField(Syrofen.StormSewer.Support.StormEvents.PropertyName.StormEventsCollection) as ICollectionField;
                 // When the support element manager has no storm event collection field, the
                 // command does nothing.
                 if (stormEventCollectionField != null)
                 {
                     ICollectionFieldListManager colMgr = stormEventCollectionField.GetEmptyCollectionFieldListManager();
-                    IField stormIdentifierField = colMgr.Field(StandardSupportElementTypeName.StormEventsCollection_StormIdentifier);
+                    IField stormIdentifierField = colMgr.Field(Syrofen.StormSewer.Support.StormEvents.PropertyName.StormEventsCollection_StormIdentifier);
 
                     FilterContextCollection fcc = new FilterContextCollection();
                     fcc.Add(stormIdentifierField, ComparisonOperator.EqualTo, stormEventId);
 
-                    ICrossElementFieldListManager stormCrossManager = stormEventManager.CrossElementFieldListManager(StandardSupportElementTypeName.StormEventsCollection, 
+                    ICrossElementFieldListManager stormCrossManager = stormEventManager.CrossElementFieldListManager(Syrofen.StormSewer.Support.StormEvents.PropertyName.StormEventsCollection, 
                         new SortContextCollection(), fcc);
 
                     IField parentIdField = stormCrossManager.Field("ElementID");
@@ -105,7 +105,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     }
 
                     //Justification - this is a necessary dependency to a specific product module
-                    ApplicationModel.GetActionFactory<StormSewerProductActionFactory>()
+                    ApplicationModel.GetActionFactory<Syrofen.StormSewer.Support.Actions.StormSewerActionFactory>()
                         .GetOpenStormDataAction(supportId)
                         .Execute();
                 }

@@ -1,4 +1,5 @@
 using Syrofen.Domain;
+using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
@@ -31,21 +32,21 @@ namespace Syrofen.StormSewerProduct.Application.Tools.Analysis.Wizard
     /// </summary>
     protected IIDFCollectionFieldListManager GetIDFCollection(int stormEventGroupID)
     {
-      ISupportElementManager supportElementManager = DomainDataSet.SupportElementManager((int)Tersus.DomainServerObjectEnum.IDFCollectionFieldManager);
-      IField idfFieldGroupType = supportElementManager.SupportElementField(StormEventGroup.GroupTypeFieldName);
+      ISupportElementManager supportElementManager = DomainDataSet.SupportElementManager(ElementID.StormEventGroup);
+      IField idfFieldGroupType = supportElementManager.SupportElementField(PropertyName.StormEventGroupType);
       StormEventGroupTypeEnum stormEventGroupType = (StormEventGroupTypeEnum)idfFieldGroupType.GetValue(stormEventGroupID);
-      IField durationUnitField = supportElementManager.SupportElementField(StormEventGroup.Table_Equation_DurationUnitFieldName);
-      IField intensityUnitField = supportElementManager.SupportElementField(StormEventGroup.Table_Equation_IntensityUnitFieldName);
+      IField durationUnitField = supportElementManager.SupportElementField(StandardEngineeringLibraryFieldName.TableEquationType_DurationUnit);
+      IField intensityUnitField = supportElementManager.SupportElementField(StandardEngineeringLibraryFieldName.TableEquationType_IntensityUnit);
 
       IIDFCollectionFieldListManager idfCollection = null;
       // The Australian type gets its own manager; every other type uses the general manager.
-      if (stormEventGroupType == StormEventGroupTypeEnum.Australian)
+      if (stormEventGroupType == StormEventGroupTypeEnum.Aussie)
       {
-        idfCollection = new AustralianIDFCollectionFieldListManager(stormEventGroupType, "Australian", DomainDataSet, CurrentProject.NumericPresentationManager, stormEventGroupID);
+        idfCollection = new AustralianIDFCollectionFieldListManager(IDFStormEventTreeNodeType.AustralianRainfall, "Australian", DomainDataSet, CurrentProject.NumericPresentationManager, stormEventGroupID, null, null);
       }
       else
       {
-        idfCollection = new IDFCollectionFieldListManager(stormEventGroupType, "IDFCollectionFieldListManager", DomainDataSet, CurrentProject.NumericPresentationManager, stormEventGroupID);
+        idfCollection = new IDFCollectionFieldListManager(stormEventGroupType == StormEventGroupTypeEnum.TableEquation ? IDFStormEventTreeNodeType.TableEquation : IDFStormEventTreeNodeType.IdfTable, "IDFCollectionFieldListManager", DomainDataSet, CurrentProject.NumericPresentationManager, stormEventGroupID, null, null);
       }
 
       // For the table-equation and fourth-order log-polynomial types, the collection created above
@@ -56,14 +57,14 @@ namespace Syrofen.StormSewerProduct.Application.Tools.Analysis.Wizard
         // the units saved with the group.
         UnitConversionManager.UnitIndex durationUnits = (UnitConversionManager.UnitIndex)((int)durationUnitField.GetValue(stormEventGroupID));
         UnitConversionManager.UnitIndex intensityUnits = (UnitConversionManager.UnitIndex)((int)intensityUnitField.GetValue(stormEventGroupID));
-        IIDFCurveCollectionFieldListManager idfEquations = new IDFCurveCollectionFieldListManager("IDFCurveEquation", DomainDataSet, CurrentProject.NumericPresentationManager, stormEventGroupID);
+        IIDFCurveCollectionFieldListManager idfEquations = new IDFCurveCollectionFieldListManager("IDFCurveEquation", DomainDataSet, CurrentProject.NumericPresentationManager, stormEventGroupID, null, null);
         idfEquations.Load();
         idfEquations.Compute(durationUnits, intensityUnits);
         idfCollection = idfEquations.Results;
       }
-      else if (stormEventGroupType == StormEventGroupTypeEnum.FourthOrderLogPolynomial)
+      else if (stormEventGroupType == StormEventGroupTypeEnum.IdfPolynomialLogType)
       {
-        IIDFLogPolynomialEquationManager equations = new IDFLogPolynomialEquationManager("IDFLogPolynomial", DomainDataSet, CurrentProject.NumericPresentationManager, stormEventGroupID);
+        IIDFLogPolynomialEquationManager equations = new IDFLogPolynomialEquationManager("IDFLogPolynomial", DomainDataSet, CurrentProject.NumericPresentationManager, stormEventGroupID, null, null);
         UnitConversionManager.UnitIndex durationUnits = (UnitConversionManager.UnitIndex)((int)durationUnitField.GetValue(stormEventGroupID));
         UnitConversionManager.UnitIndex intensityUnits = (UnitConversionManager.UnitIndex)((int)intensityUnitField.GetValue(stormEventGroupID));
         equations.Load();
