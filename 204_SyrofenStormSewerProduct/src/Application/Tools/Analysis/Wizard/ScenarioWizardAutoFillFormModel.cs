@@ -68,7 +68,7 @@ namespace Syrofen.StormSewerProduct.Application.Tools.Analysis.Wizard
       // The working unit is set to storm intensity before the value is read, so the value is
       // handed to the formatter as inches per hour.
       unitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
-      NumericFormatter currentFormatter = CurrentNumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.rainfall)];
+      NumericFormatter currentFormatter = CurrentNumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RainfallIntensity)];
       string valueString = currentFormatter.StringFromDoubleUnit(unitizedField.GetDoubleValue(rowIndex), Unit.InchesPerHour);
       // The returned value is display text holding the formatted number and the unit label, not a
       // number.
