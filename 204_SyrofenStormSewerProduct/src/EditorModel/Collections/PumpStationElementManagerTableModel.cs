@@ -555,14 +555,15 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
         {
             IPositioningFieldDefinition pfd = null;
             pfd = (IPositioningFieldDefinition)FieldDefinitionNamed("PumpDefinitionID");
-            // -1 is sent when the row has no pump definition yet.
+            // -1 is sent when the row has no pump definition yet. The command is the one the
+            // product's pump definitions button runs (PumpCurves).
             int ipumpDefid = -1;
             object objPumpdefid = pfd.GetValueAt(Position);
             if (objPumpdefid != null)
             {
                 ipumpDefid = (int)objPumpdefid;
             }
-            ParentFormUIModel.ExecuteCommand(PolygonCommandTypes.EditPumpDefinitionCommandId, ipumpDefid);
+            ParentFormUIModel.ExecuteCommand(CommandType.PumpCurves, ipumpDefid);
         }
 
         /// <summary>

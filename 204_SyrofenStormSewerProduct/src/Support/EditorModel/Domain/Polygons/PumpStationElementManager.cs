@@ -50,7 +50,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons
       {
          if ( PumpStationID > -1 && DomainDataSet.Exists( PumpStationID ) )
          {
-            IField suppField = DomainDataSet.FieldManager.SupportElementField( "MemberPumps", SupportElementType.CollectionEditor );
+            IField suppField = DomainDataSet.FieldManager.SupportElementField( "MemberPumps", (int)SupportElementType.PumpStation );
             ICollectionFieldListManager cflm = (ICollectionFieldListManager)suppField.GetValue( PumpStationID );
             if ( Count != cflm.Count )
             {
@@ -200,7 +200,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons
          // stay in the collection manager alone.
          if ( PumpStationID > -1 && DomainDataSet.Exists( PumpStationID ) )
          {
-            IEditField editField = DomainDataSet.FieldManager.SupportElementField( "MemberPumps", SupportElementType.CollectionEditor ) as IEditField;
+            IEditField editField = DomainDataSet.FieldManager.SupportElementField( "MemberPumps", (int)SupportElementType.PumpStation ) as IEditField;
             editField.SetValue( PumpStationID, CollectionFieldListManager );
          }
          return 0;
@@ -388,7 +388,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons
          {
             if ( PumpStationID > -1 && DomainDataSet.Exists( PumpStationID ) )
             {
-               IField suppField = DomainDataSet.FieldManager.SupportElementField( "MemberPumps", SupportElementType.CollectionEditor );
+               IField suppField = DomainDataSet.FieldManager.SupportElementField( "MemberPumps", (int)SupportElementType.PumpStation );
                m_cflm = (ICollectionFieldListManager)suppField.GetValue( PumpStationID );
             }
 
