@@ -131,13 +131,13 @@ namespace Syrofen.Calculations.Melrevik
         /// </summary>
         public GVFCalculationType GetGVFCalculationType()
         {
-            m_gvfCalculationTypeField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GvfCalculationType);
+            m_gvfCalculationTypeField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GvfCalculationType);
             return (GVFCalculationType) m_gvfCalculationTypeField.GetValue(CalcOptionsId);
         }
 
         public GVFStructureLossMode GetStructureLossMode()
         {
-            m_structureLossModeField  = CalculationOptions.CalculationOptionsField(CalculationOptionIds.StructureLossMode);
+            m_structureLossModeField  = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.StructureLossMode);
             return (GVFStructureLossMode)m_structureLossModeField.GetValue(CalcOptionsId);
         }
 
@@ -168,78 +168,78 @@ namespace Syrofen.Calculations.Melrevik
 
         protected virtual void GetAllFields()
         {
-            m_maximumNetworkTraversalsField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_MaximumNetworkTraversals);
-            m_flowConvergenceTestField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_FlowConvergenceTest);
+            m_maximumNetworkTraversalsField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_MaximumNetworkTraversals);
+            m_flowConvergenceTestField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_FlowConvergenceTest);
             m_numberOfFlowProfileStepsField =
-            CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_NumberOfFlowProfileSteps);
-            m_hydraulicGradeConvergenceTestField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_HydraulicGradeConvergenceTest);
-            m_minimumStructureHeadlossField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_MinimumStructureHeadloss);
-            m_minimumTimeOfConcentrationField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_MinimumTimeOfConcentration);
-            m_includeConduitFlowTravelTimeInDesignField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_IncludeConduitFlowTravelTimeInDesign);
-            m_liquidKinematicViscosityField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.DarcyWeisbachType_KinematicViscosity);
-            m_carryoverMethodField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.CarryoverMethod);
+            CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_NumberOfFlowProfileSteps);
+            m_hydraulicGradeConvergenceTestField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_HydraulicGradeConvergenceTest);
+            m_minimumStructureHeadlossField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_MinimumStructureHeadloss);
+            m_minimumTimeOfConcentrationField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_MinimumTimeOfConcentration);
+            m_includeConduitFlowTravelTimeInDesignField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_IncludeConduitFlowTravelTimeInDesign);
+            m_liquidKinematicViscosityField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.DarcyWeisbachType_KinematicViscosity);
+            m_carryoverMethodField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.CarryoverMethod);
 
-            m_flatSubmergedField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_FlatSubmerged);
-            m_flatUnsubmergedField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_FlatUnsubmerged);
-            m_depressedSubmergedField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_DepressedSubmerged);
-            m_depressedUnsubmergedField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_DepressedUnsubmerged);
-            m_halfBenchSubmergedField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_HalfBenchSubmerged);
-            m_halfBenchUnsubmergedField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_HalfBenchUnsubmerged);
-            m_fullBenchSubmergedField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_FullBenchSubmerged);
-            m_fullBenchUnsubmergedField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_FullBenchUnsubmerged);
-            m_improvedBenchSubmergedField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_ImprovedBenchSubmerged);
-            m_improvedBenchUnsubmergedField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_ImprovedBenchUnsubmerged);
+            m_flatSubmergedField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_FlatSubmerged);
+            m_flatUnsubmergedField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_FlatUnsubmerged);
+            m_depressedSubmergedField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_DepressedSubmerged);
+            m_depressedUnsubmergedField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_DepressedUnsubmerged);
+            m_halfBenchSubmergedField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_HalfBenchSubmerged);
+            m_halfBenchUnsubmergedField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_HalfBenchUnsubmerged);
+            m_fullBenchSubmergedField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_FullBenchSubmerged);
+            m_fullBenchUnsubmergedField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_FullBenchUnsubmerged);
+            m_improvedBenchSubmergedField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_ImprovedBenchSubmerged);
+            m_improvedBenchUnsubmergedField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_ImprovedBenchUnsubmerged);
 
-            m_flatSubmergedCoefficientField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_FlatSubmergedCoefficient);
-            m_flatUnsubmergedCoefficientField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_FlatUnsubmergedCoefficient);
-            m_depressedSubmergedCoefficientField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_DepressedSubmergedCoefficient);
-            m_depressedUnsubmergedCoefficientField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_DepressedUnsubmergedCoefficient);
-            m_halfBenchSubmergedCoefficientField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_HalfBenchSubmergedCoefficient);
-            m_halfBenchUnsubmergedCoefficientField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_HalfBenchUnsubmergedCoefficient);
-            m_fullBenchSubmergedCoefficientField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_FullBenchSubmergedCoefficient);
-            m_fullBenchUnsubmergedCoefficientField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_FullBenchUnsubmergedCoefficient);
-            m_improvedBenchSubmergedCoefficientField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_ImprovedSubmergedCoefficient);
-            m_improvedBenchUnsubmergedCoefficientField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_ImprovedUnsubmergedCoefficient);
+            m_flatSubmergedCoefficientField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_FlatSubmergedCoefficient);
+            m_flatUnsubmergedCoefficientField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_FlatUnsubmergedCoefficient);
+            m_depressedSubmergedCoefficientField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_DepressedSubmergedCoefficient);
+            m_depressedUnsubmergedCoefficientField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_DepressedUnsubmergedCoefficient);
+            m_halfBenchSubmergedCoefficientField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_HalfBenchSubmergedCoefficient);
+            m_halfBenchUnsubmergedCoefficientField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_HalfBenchUnsubmergedCoefficient);
+            m_fullBenchSubmergedCoefficientField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_FullBenchSubmergedCoefficient);
+            m_fullBenchUnsubmergedCoefficientField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_FullBenchUnsubmergedCoefficient);
+            m_improvedBenchSubmergedCoefficientField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_ImprovedSubmergedCoefficient);
+            m_improvedBenchUnsubmergedCoefficientField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_ImprovedUnsubmergedCoefficient);
 
-            m_nonPipePlungingFlowField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_NonPipePlungingFlow);
-            m_elevationEqualWithinField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_ElevationEqualWithin);
-            m_neglectSideFlowField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_NeglectSideFlow);
-            m_neglectGutterCrossSlopeForSideFlowField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.NeglectGutterCrossSlopeForSideFlow);
+            m_nonPipePlungingFlowField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_NonPipePlungingFlow);
+            m_elevationEqualWithinField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_ElevationEqualWithin);
+            m_neglectSideFlowField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_NeglectSideFlow);
+            m_neglectGutterCrossSlopeForSideFlowField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.NeglectGutterCrossSlopeForSideFlow);
 
-            m_gratingParametersCollectionField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GratingParametersUK);
-            m_gratingParametersCollectionCountField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GratingParametersUKCount);
+            m_gratingParametersCollectionField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GratingParametersUK);
+            m_gratingParametersCollectionCountField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GratingParametersUKCount);
 
-            m_expansionFactorField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_ExpansionFactor);
-            m_contractionFactorField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_ContractionFactor);
-            m_shapingAdjustmentField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_ShapingAdjustment);
-            m_nonPipedFlowAdjustmentField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_NonPipedFlowAdjustment);
-            m_flowProfileMethodField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.FlowProfileMethod);
-            m_averageVelocityMethodField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.AverageVelocityMethod);
-            m_activeCombinationInletGradeField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.ActiveCombinationInletGrade);
-            m_activeCombinationInletSagField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.ActiveCombinationInletSag);
+            m_expansionFactorField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_ExpansionFactor);
+            m_contractionFactorField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_ContractionFactor);
+            m_shapingAdjustmentField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_ShapingAdjustment);
+            m_nonPipedFlowAdjustmentField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_NonPipedFlowAdjustment);
+            m_flowProfileMethodField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.FlowProfileMethod);
+            m_averageVelocityMethodField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.AverageVelocityMethod);
+            m_activeCombinationInletGradeField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.ActiveCombinationInletGrade);
+            m_activeCombinationInletSagField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.ActiveCombinationInletSag);
 
-            m_bendAngleBendLossCurveField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.BendAngleBendLossCurve);
-            m_bendAngleBendLossCurveCountField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.BendAngleBendLossCurveCount);
-            m_freqFactorCurveField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.FrequencyFactorsCollection);
-            m_freqFactorCurveCountField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.FrequencyFactorsCollectionCount);
-            m_upstreamPipeSelectionMethodField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.UpstreamPipeSelectionMethod);
+            m_bendAngleBendLossCurveField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.BendAngleBendLossCurve);
+            m_bendAngleBendLossCurveCountField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.BendAngleBendLossCurveCount);
+            m_freqFactorCurveField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.FrequencyFactorsCollection);
+            m_freqFactorCurveCountField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.FrequencyFactorsCollectionCount);
+            m_upstreamPipeSelectionMethodField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.UpstreamPipeSelectionMethod);
 
-            m_gvfCalculationTypeField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GvfCalculationType);
-            m_structureLossModeField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.StructureLossMode);
-            m_FrictionMethodField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.HmFrictionMethod);
-            m_cacheTravelTimeInCarrierPipesField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_CacheTravelTimeInCarrierPipes);
-            m_useFenleLixPipeFlowTimeMethodField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_UseFenleLixPipeFlowTimeMethod);
-            m_isSystemTimeAtLeastTcField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_IsSystemTimeAtLeastTc);
-            m_ensureNoRationalFlowReductionField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_EnsureNoRationalFlowReduction);
-            m_liquidLabelField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_LiquidLabel);
-            m_ApplyArealReductionFactorField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_ApplyArealReductionFactor);
-            m_ConsecutiveSuperMethodField = CalculationOptions.CalculationOptionsField(CalculationOptionIds.GVFEngine_ConsecutiveSuperTransitionMethod);
+            m_gvfCalculationTypeField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GvfCalculationType);
+            m_structureLossModeField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.StructureLossMode);
+            m_FrictionMethodField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.HmFrictionMethod);
+            m_cacheTravelTimeInCarrierPipesField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_CacheTravelTimeInCarrierPipes);
+            m_useFenleLixPipeFlowTimeMethodField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_UseFenleLixPipeFlowTimeMethod);
+            m_isSystemTimeAtLeastTcField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_IsSystemTimeAtLeastTc);
+            m_ensureNoRationalFlowReductionField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_EnsureNoRationalFlowReduction);
+            m_liquidLabelField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_LiquidLabel);
+            m_ApplyArealReductionFactorField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_ApplyArealReductionFactor);
+            m_ConsecutiveSuperMethodField = CalculationOptions.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_ConsecutiveSuperTransitionMethod);
 
         }
 
         protected void ReadCr(bool isValidating)
         {
-            IUnitizedField crField = (IUnitizedField)CalcOptionManager.CalculationOptionsField(CalculationOptionIds.GVFEngine_RunoffRoutingCoefficient);
+            IUnitizedField crField = (IUnitizedField)CalcOptionManager.CalculationOptionsField(StandardCalculationOptionFieldName.GVFEngine_RunoffRoutingCoefficient);
             m_Cr = crField.GetDoubleValue(CalcOptionsId);
             // When not validating, a zero or negative coefficient is returned without any
             // notification.
@@ -375,7 +375,7 @@ namespace Syrofen.Calculations.Melrevik
             {                
                 if (m_liquidKinematicViscosity <= 0)
                 {
-                    string value = TextManager.Current[CalculationOptionIds.DarcyWeisbachType_KinematicViscosity];
+                    string value = TextManager.Current[StandardCalculationOptionFieldName.DarcyWeisbachType_KinematicViscosity];
                     CalcOptionValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, CalcOptionsId,
                                                                                   value, isValidating);
                 }

@@ -724,5 +724,9 @@ namespace Syrofen.Domain
         /// NullEngine is an engine-name key like the others in this struct.
         /// </summary>
         public const string NullEngine = "NullEngine";
+        /// <summary>
+        /// The pressure friction method, which 100's storm calculation option reader looks up.
+        /// </summary>
+        public const string HmFrictionMethod = "HmFrictionMethod";
     }
 }
