@@ -222,26 +222,27 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM
 		}
 
 		/// <summary>
-		/// Each setting falls back to its default when absent; each stored terrain model is read
+		/// Each setting falls back to its default (ResetToDefault) when absent; each stored terrain model is read
 		/// into a new row.
 		/// </summary>
 		public void Read(IStorageReadStream astream, int aiVersion)
 		{
 			IStorageXmlReadStream stream = (IStorageXmlReadStream)astream;
+			ResetToDefault();
 			RunCatchmentDelineation = stream.ReadBooleanAttribute("RunCatchmentDelineation", false);
-			SearchStep = stream.ReadDoubleAttribute("SearchStep", 1.5);
-			AngleStep = stream.ReadDoubleAttribute("AngleStep", 0.15);
-			DistanceDifferenceToStopSearch = stream.ReadDoubleAttribute("DistanceDifferenceToStopSearch", 0.05);
-			CatchmentDelineationMinimumLowPointDepth = stream.ReadDoubleAttribute("CatchmentDelineationMinimumLowPointDepth", 0.05);
-			BendAngleToReduceStep = stream.ReadDoubleAttribute("BendAngleToReduceStep", 0.2);
-			MaxPerpendicularDistanceInSimplifyBoundary = stream.ReadDoubleAttribute("MaxPerpendicularDistanceInSimplifyBoundary", 0.1);
-			RunBoundarySimplify = stream.ReadBooleanAttribute("RunBoundarySimplify", true);
-			GapTolerance = stream.ReadDoubleAttribute("GapTolerance", 0.05);
-			MinimumLowPointDepth = stream.ReadDoubleAttribute("MinimumLowPointDepth", 0.0);
-			MinimumGutterSectionSpace = stream.ReadDoubleAttribute("MinimumGutterSectionSpace", 15);
-			GutterDepth = stream.ReadDoubleAttribute("GutterDepth", 3);
-			BankSearchDistance = stream.ReadDoubleAttribute("BankSearchDistance", 40);
-			InletInPathTolerance = stream.ReadDoubleAttribute("InletInPathTolerance", 2);
+			SearchStep = stream.ReadDoubleAttribute("SearchStep", SearchStep);
+			AngleStep = stream.ReadDoubleAttribute("AngleStep", AngleStep);
+			DistanceDifferenceToStopSearch = stream.ReadDoubleAttribute("DistanceDifferenceToStopSearch", DistanceDifferenceToStopSearch);
+			CatchmentDelineationMinimumLowPointDepth = stream.ReadDoubleAttribute("CatchmentDelineationMinimumLowPointDepth", CatchmentDelineationMinimumLowPointDepth);
+			BendAngleToReduceStep = stream.ReadDoubleAttribute("BendAngleToReduceStep", BendAngleToReduceStep);
+			MaxPerpendicularDistanceInSimplifyBoundary = stream.ReadDoubleAttribute("MaxPerpendicularDistanceInSimplifyBoundary", MaxPerpendicularDistanceInSimplifyBoundary);
+			RunBoundarySimplify = stream.ReadBooleanAttribute("RunBoundarySimplify", RunBoundarySimplify);
+			GapTolerance = stream.ReadDoubleAttribute("GapTolerance", GapTolerance);
+			MinimumLowPointDepth = stream.ReadDoubleAttribute("MinimumLowPointDepth", MinimumLowPointDepth);
+			MinimumGutterSectionSpace = stream.ReadDoubleAttribute("MinimumGutterSectionSpace", MinimumGutterSectionSpace);
+			GutterDepth = stream.ReadDoubleAttribute("GutterDepth", GutterDepth);
+			BankSearchDistance = stream.ReadDoubleAttribute("BankSearchDistance", BankSearchDistance);
+			InletInPathTolerance = stream.ReadDoubleAttribute("InletInPathTolerance", InletInPathTolerance);
 
 			int count = stream.ReadIntAttribute("Count", 0);
 			for (int index = 0; index < count; ++index)
