@@ -28,17 +28,14 @@ namespace Syrofen.StormSewer.Support.Profiling
         }
 
         /// <summary>
-        /// As above, with the ids of the element types the editor is restricted to (204's factory).
+        /// As above, with the ids of the element types that 204's factory hands on (the editor reads none of them).
         /// </summary>
         public ProfileElementEditorFormModel(IDomainApplicationModel domainApplicationModel,
             StormSewerParentFormUIModelBase parentFormUIModel, IProfileShortestPathHelper profileShortestPathHelper,
             HmIDCollection elementTypeIds)
             : this(domainApplicationModel, parentFormUIModel, profileShortestPathHelper)
         {
-            m_elementTypeIds = elementTypeIds;
         }
-
-        private readonly HmIDCollection m_elementTypeIds;
 
         /// <summary>
         /// The editor model of the profile being edited; the profiles window sets it before it
