@@ -13,7 +13,6 @@ namespace Syrofen.ArcGIS.UI
 	public abstract class LinkToolBase : NodeToolBase
 	{
 		private readonly int m_iLinkTypeId;
-		private readonly int m_iNodeTypeId;
 		protected bool m_bInSketch;
 		private ElementIdentifier m_lastNode;
 		private IPoint m_lastPoint;
@@ -22,7 +21,6 @@ namespace Syrofen.ArcGIS.UI
 			: base(nodeTypeId)
 		{
 			m_iLinkTypeId = linkTypeId;
-			m_iNodeTypeId = nodeTypeId;
 			CurrentNodeType = nodeTypeId;
 		}
 
@@ -84,7 +82,7 @@ namespace Syrofen.ArcGIS.UI
 			m_bInSketch = false;
 			m_lastNode = null;
 			m_lastPoint = null;
-			CurrentNodeType = m_iNodeTypeId;
+			CurrentNodeType = m_iElementTypeId;
 		}
 	}
 }
