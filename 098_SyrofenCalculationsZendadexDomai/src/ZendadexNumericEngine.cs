@@ -98,14 +98,12 @@ namespace Syrofen.Calculations.Zendadex.Domain
          m_licenseProvider = licenseProvider;
          m_license = licenseProvider.GetActiveLicense();
       }
-      private string m_licenseKey;
       /// <summary>
-      /// Keeps the key; the run's licence check (LicenseLibrary.ValidateLicense) reads the License,
+      /// Keeps nothing: the run's licence check (LicenseLibrary.ValidateLicense) reads the License,
       /// so a key alone enables nothing.
       /// </summary>
       public void SetLicenseKey(string licenseKey)
       {
-         m_licenseKey = licenseKey;
       }
       /// <summary>
       /// This engine always checks its licence.
