@@ -19,7 +19,7 @@ namespace Syrofen.CivilStorm.Calculations.Tests
     /// The storm and sewer product's dynamic compute of a made model (two manholes and an outfall joined by two
     /// conduits) through its numerical engine as the data set makes it (SWGNumericalEngine, a
     /// CSDNumericalEngine, which hands the run to the FLD engine and 076's dynamic engine): the solver input is written and the solver (its stand-in,
-    /// DW.exe) is started, which cannot compute.
+    /// DW.exe) is started, which cannot compute; the engine reads its result and keeps none.
     /// </summary>
     public class CSDEngineRunTests
     {
@@ -55,9 +55,7 @@ namespace Syrofen.CivilStorm.Calculations.Tests
             Set(dataSet, type, "Physical", "Physical_SetInvertToDownstream", id, true);
         }
 
-        [Fact(Skip = "Open: the run writes the solver input (model.sqlite_1_1.fld) but ends before the solver is started, "
-            + "with only the warning that the plotting time step (CivilStormDynamicEngine_OutputIncrement, read in hours) is less "
-            + "than the calculation time step (read in seconds), raised as EngineWarningsException; see the report of helper p077b")]
+        [Fact]
         public void TheStormDynamicRunReachesTheSolverAndReportsItCouldNotCompute()
         {
             string folder = Path.Combine(Path.GetTempPath(), "077-csdrun-" + Guid.NewGuid().ToString("N"));
@@ -86,6 +84,10 @@ namespace Syrofen.CivilStorm.Calculations.Tests
                 int o1 = Node(dataSet, DomainElementType.OutfallElementManager, "O-1", 200, 106.0);
                 Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "CircularStructureType_Diameter", j1, 4.0);
                 Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "CircularStructureType_Diameter", j2, 4.0);
+                // No ponding above the rims (076's input writes a curve for a constant or depth-area storage
+                // and no curve for no or infinite storage; 137's default, the storage equation, is none of those).
+                Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "SurfaceStorageType", j1, (int)SurfaceStorageTypeEnum.NoStorageType);
+                Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "SurfaceStorageType", j2, (int)SurfaceStorageTypeEnum.NoStorageType);
                 Conduit(dataSet, "CO-1", j1, j2, 0, 100);
                 Conduit(dataSet, "CO-2", j2, o1, 100, 200);
                 int scenarioID = dataSet.ScenarioManager.ActiveScenarioID;
@@ -110,9 +112,18 @@ namespace Syrofen.CivilStorm.Calculations.Tests
                 scenarios.Add(dataSet.ScenarioManager.Element(scenarioID));
                 Exception failure = Record.Exception(() => engine.Run(scenarios));
 
-                // The solver could not compute: the run ends with the failure the dynamic engine reports.
-                Assert.IsType<Syrofen.Calculations.Support.EngineFatalErrorException>(failure);
-                Assert.Equal("PIPE", File.ReadAllLines(FLDResultDataConnection.InputFileName(dataSet, scenarioID))[0]);
+                // The solver could not compute: its result file says so (the footer's did-not-converge mark), and the
+                // dynamic engine drops that file and ends with no results. Under unit tests it shows no message box
+                // (that tells the user outside them) and adds no notification, so the run ends without an exception.
+                Assert.Null(failure);
+                string[] input = File.ReadAllLines(FLDResultDataConnection.InputFileName(dataSet, scenarioID));
+                Assert.Equal("PIPE", input[0]);
+                // The calculation settings are written in seconds: the run's end, the calculation step (10 s) and the
+                // plotting step (137's output increment, 0.05 h).
+                string[] times = input[Array.FindIndex(input, line => line.Trim().StartsWith("TEH")) + 1]
+                    .Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                Assert.Equal(10.0, double.Parse(times[1], System.Globalization.CultureInfo.InvariantCulture));
+                Assert.Equal(180.0, double.Parse(times[2], System.Globalization.CultureInfo.InvariantCulture), 6);
                 Assert.StartsWith("DW.exe is a stand-in", File.ReadAllText(FLDResultDataConnection.OutputTextFileName(dataSet, scenarioID)));
                 Assert.False(File.Exists(FLDResultDataConnection.ResultFileName(dataSet, scenarioID)));
                 Assert.False(engine.ResultDataConnection.HasResults(scenarioID));

@@ -169,6 +169,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             }
 
             IField plottingTimeStepField = this.FileCreator.CalcOptions.CalculationOptionsField("CivilStormDynamicEngine_OutputIncrement");
+            ((IUnitizedField)plottingTimeStepField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             plottingTimeStep = (double)plottingTimeStepField.GetValue(calcOptionsId);
             calcOptionsValidation.ValidatePlottingTimeStep(calculationTimeStep, plottingTimeStep, this.FileCreator.UserNotificationList);
             // The plotting step is raised to at least the calculation step, after validation has
