@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using Syrofen.Calculations.Dynamic.Domain;
+using Syrofen.Calculations.Dynamic.OutputReader;
 using Syrofen.CivilStorm.Calculations;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
@@ -40,7 +41,7 @@ namespace Syrofen.CivilStorm.Calculations.Tests
             return id;
         }
 
-        private static void Conduit(IDomainDataSet dataSet, string label, int start, int stop, double startX, double stopX)
+        private static int Conduit(IDomainDataSet dataSet, string label, int start, int stop, double startX, double stopX)
         {
             DomainElementType type = DomainElementType.ConduitElementManager;
             IDomainElementManager manager = dataSet.DomainElementManager((int)type);
@@ -53,6 +54,44 @@ namespace Syrofen.CivilStorm.Calculations.Tests
             Set(dataSet, type, "Physical", "ConduitDiameter", id, 1.5);
             Set(dataSet, type, "Physical", "Physical_SetInvertToUpstream", id, true);
             Set(dataSet, type, "Physical", "Physical_SetInvertToDownstream", id, true);
+            return id;
+        }
+
+        /// <summary>
+        /// The made model on SQLite in the folder: two manholes and an outfall joined by two conduits, with the
+        /// dynamic solver as the product's active sub-engine.
+        /// </summary>
+        private DynamicDomainDataSet MakeModel(IxsalioDataSource source, string folder, out int j1, out int j2, out int o1, out int co1, out int co2)
+        {
+            source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
+            source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(folder, "model.sqlite"));
+            source.Create();
+            source.Open();
+            source.BeginSchemaEdit();
+            source.AddDomainDataSetType(source.ExpectedDomainDataSetTypeName);
+            IDomainDataSetType type = source.DomainDataSetType(source.ActiveDataSetTypeID);
+            DomainDataSetTypeSchema.AddTypes(type, GetType().Assembly, "SewerGEMSInfiltrationSchema.txt", null);
+            DomainDataSetTypeSchema.AddTypes(type, GetType().Assembly, "SewerGEMSNetworkSchema.txt", null);
+            source.EndSchemaEdit();
+            DynamicDomainDataSet dataSet = source.DynamicDomainDataSet;
+            j1 = Node(dataSet, DomainElementType.ManholeElementManager, "MH-1", 0, 110.0);
+            j2 = Node(dataSet, DomainElementType.ManholeElementManager, "MH-2", 100, 108.0);
+            o1 = Node(dataSet, DomainElementType.OutfallElementManager, "O-1", 200, 106.0);
+            Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "CircularStructureType_Diameter", j1, 4.0);
+            Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "CircularStructureType_Diameter", j2, 4.0);
+            // No ponding above the rims (076's input writes a curve for a constant or depth-area storage
+            // and no curve for no or infinite storage; 137's default, the storage equation, is none of those).
+            Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "SurfaceStorageType", j1, (int)SurfaceStorageTypeEnum.NoStorageType);
+            Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "SurfaceStorageType", j2, (int)SurfaceStorageTypeEnum.NoStorageType);
+            co1 = Conduit(dataSet, "CO-1", j1, j2, 0, 100);
+            co2 = Conduit(dataSet, "CO-2", j2, o1, 100, 200);
+            int scenarioID = dataSet.ScenarioManager.ActiveScenarioID;
+            // The dynamic solver is the product's active sub-engine for this run.
+            string engineName = DynamicDomainHelper.GetCalcOptionEngineName(dataSet);
+            int calcOptionsID = ((IScenario)dataSet.ScenarioManager.Element(scenarioID)).CalculationOptionsID(engineName);
+            ((IEditField)dataSet.ScenarioManager.CalculationOptionsManager(engineName).CalculationOptionsField("HmiActiveSubNumericalEngine"))
+                .SetValue(calcOptionsID, dataSet.DomainDataSetType().NumericalEngineType("CivilStormDynamicEngine").Id);
+            return dataSet;
         }
 
         [Fact]
@@ -68,34 +107,8 @@ namespace Syrofen.CivilStorm.Calculations.Tests
             {
                 // The engine's progress file is made in the working folder.
                 Directory.SetCurrentDirectory(folder);
-                source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
-                source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(folder, "model.sqlite"));
-                source.Create();
-                source.Open();
-                source.BeginSchemaEdit();
-                source.AddDomainDataSetType(source.ExpectedDomainDataSetTypeName);
-                IDomainDataSetType type = source.DomainDataSetType(source.ActiveDataSetTypeID);
-                DomainDataSetTypeSchema.AddTypes(type, GetType().Assembly, "SewerGEMSInfiltrationSchema.txt", null);
-                DomainDataSetTypeSchema.AddTypes(type, GetType().Assembly, "SewerGEMSNetworkSchema.txt", null);
-                source.EndSchemaEdit();
-                DynamicDomainDataSet dataSet = source.DynamicDomainDataSet;
-                int j1 = Node(dataSet, DomainElementType.ManholeElementManager, "MH-1", 0, 110.0);
-                int j2 = Node(dataSet, DomainElementType.ManholeElementManager, "MH-2", 100, 108.0);
-                int o1 = Node(dataSet, DomainElementType.OutfallElementManager, "O-1", 200, 106.0);
-                Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "CircularStructureType_Diameter", j1, 4.0);
-                Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "CircularStructureType_Diameter", j2, 4.0);
-                // No ponding above the rims (076's input writes a curve for a constant or depth-area storage
-                // and no curve for no or infinite storage; 137's default, the storage equation, is none of those).
-                Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "SurfaceStorageType", j1, (int)SurfaceStorageTypeEnum.NoStorageType);
-                Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "SurfaceStorageType", j2, (int)SurfaceStorageTypeEnum.NoStorageType);
-                Conduit(dataSet, "CO-1", j1, j2, 0, 100);
-                Conduit(dataSet, "CO-2", j2, o1, 100, 200);
+                DynamicDomainDataSet dataSet = MakeModel(source, folder, out _, out _, out _, out _, out _);
                 int scenarioID = dataSet.ScenarioManager.ActiveScenarioID;
-                // The dynamic solver is the product's active sub-engine for this run.
-                string engineName = DynamicDomainHelper.GetCalcOptionEngineName(dataSet);
-                int calcOptionsID = ((IScenario)dataSet.ScenarioManager.Element(scenarioID)).CalculationOptionsID(engineName);
-                ((IEditField)dataSet.ScenarioManager.CalculationOptionsManager(engineName).CalculationOptionsField("HmiActiveSubNumericalEngine"))
-                    .SetValue(calcOptionsID, dataSet.DomainDataSetType().NumericalEngineType("CivilStormDynamicEngine").Id);
                 // The solver is looked for in the application's files folder, where the build puts DW.exe.
                 Syrofen.Framework.Application.ProjectProperties.DefaultAppFilesDir = AppDomain.CurrentDomain.BaseDirectory;
 
@@ -133,6 +146,86 @@ namespace Syrofen.CivilStorm.Calculations.Tests
                 TestUnitPermission.RevertAssert();
                 Directory.SetCurrentDirectory(currentDirectory);
                 Syrofen.Framework.Application.ProjectProperties.DefaultAppFilesDir = appFilesDir;
+                if (source.IsOpen())
+                    source.Close();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>
+        /// The solver's result file of the made model, written in the layout that 076's reader reads (version 106:
+        /// one branch of five sections, MH-1 at the first, MH-2 at the third, O-1 at the last; the two manholes'
+        /// node results; two time steps) with the element maps the engine appends after a run, and read back through
+        /// the storm engine's result connection: a conduit's flow as the basic flow results give it (the flow at its
+        /// downstream end).
+        /// </summary>
+        [Fact]
+        public void TheBasicFlowResultsReadAConduitsFlowFromTheSolversResultFile()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "077-csdresults-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            IxsalioDataSource source = new IxsalioDataSource();
+            try
+            {
+                DynamicDomainDataSet dataSet = MakeModel(source, folder, out int j1, out int j2, out int o1, out int co1, out int co2);
+                int scenarioID = dataSet.ScenarioManager.ActiveScenarioID;
+                string resultFileName = FLDResultDataConnection.ResultFileName(dataSet, scenarioID);
+                using (BinaryWriter w = new BinaryWriter(File.Create(resultFileName)))
+                {
+                    // Header: magic number, version, branches, sections, nodes, gutters, pumps; the branch's section
+                    // count, positions and bottom elevations.
+                    w.Write(4321); w.Write(106); w.Write(1); w.Write(5); w.Write(2); w.Write(0); w.Write(0);
+                    w.Write(5);
+                    for (int section = 0; section < 5; section++) w.Write(50f * section);
+                    for (int section = 0; section < 5; section++) w.Write(110f - section);
+                    long dynamicOffset = w.BaseStream.Position;
+                    for (int step = 0; step < 2; step++)
+                    {
+                        // The sections' seven fields (elevation, flow, velocity, status, ...) field by field, then
+                        // the nodes' five; the statuses and the time in seconds.
+                        for (int field = 0; field < 7; field++)
+                            for (int section = 0; section < 5; section++)
+                                w.Write(100f * step + 10f * field + section);
+                        for (int field = 0; field < 5; field++)
+                            for (int node = 0; node < 2; node++)
+                                w.Write(1000f + 100f * step + 10f * field + node);
+                        w.Write(0); w.Write(0); w.Write(60 * step);
+                    }
+                    // Footer: time steps, the dynamic, statistics and summary offsets (8 bytes from version 105),
+                    // the error code and the magic number.
+                    w.Write(2); w.Write(dynamicOffset); w.Write(0L); w.Write(0L); w.Write(0); w.Write(4321);
+                }
+                ElementIDIndexMap map = new ElementIDIndexMap();
+                int[] nodes = { j1, j2, o1 };
+                for (int i = 0; i < nodes.Length; i++)
+                {
+                    map.NodeIdSectionIndexMap.Add(nodes[i], 2 * i);
+                    map.NodeIdBranchNumberMap.Add(nodes[i], 1);
+                }
+                map.NodeIdNodeIndexMap.Add(j1, 0);
+                map.NodeIdNodeIndexMap.Add(j2, 1);
+                int[] links = { co1, co2 };
+                for (int i = 0; i < links.Length; i++)
+                {
+                    map.LinkIdFirstSectionIndexMap.Add(links[i], 2 * i);
+                    map.LinkIdLastSectionIndexMap.Add(links[i], 2 * i + 2);
+                    map.LinkIdBranchNumberMap.Add(links[i], 1);
+                    map.LinkIdSameDirectionAsUIMap.Add(links[i], true);
+                }
+                // Appended as the engine appends them to a valid result (no catch basin inlet results here).
+                map.AppendMapsToOutputFile(resultFileName, new Syrofen.Calculations.Dynamic.DWExtendedStateNetworkParser());
+
+                CSDNumericalEngine engine = (CSDNumericalEngine)dataSet.NumericalEngine("CivilStormDynamicEngine");
+                IResultDataConnection connection = ((CSDResultDataConnection)engine.ResultDataConnection).ActiveResultDataConnection(scenarioID);
+                connection.Open(scenarioID);
+                IResultRecordDataBroker basicFlow = connection.ResultRecordDataBroker("BasicFlowResults");
+                // CO-1 ends at the third section, CO-2 at the fifth: their flows at the second time step.
+                Assert.Equal(112.0, (double)basicFlow.GetValue(co1, scenarioID, "BasicFlowResults_Flow", 1));
+                Assert.Equal(new[] { 14.0, 114.0 }, (double[])basicFlow.GetValuesOverTime(co2, scenarioID, "BasicFlowResults_Flow"));
+                connection.Close(scenarioID);
+            }
+            finally
+            {
                 if (source.IsOpen())
                     source.Close();
                 Directory.Delete(folder, true);

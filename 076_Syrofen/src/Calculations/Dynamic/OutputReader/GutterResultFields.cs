@@ -17,11 +17,12 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
         Flow,
         Velocity,
         DynamicStatus,
-        // Gutter results 077's brokers read: the start flow depth is the depth at the gutter's upstream end and the
-        // discharge out is its flow; the others this layout does not hold (another version's), numbered far past every
-        // version's last field, so the reader's field check answers NaN without reading the file.
-        StartFlowDepth = Depth, Discharge_Out = Flow,
-        VelocityBelowGutterInvert = 77001, GutterResults_Capacity = 77002, FlowWidth = 77003,
-        DepthBelowGutterInvert = 77004, STANDARD_RENDATIA = 77005
+        // Gutter results 077's brokers read: the start flow depth is the depth at the gutter's upstream end, the
+        // discharge out and the value summed with the conduits' flows into a node's outflow (GutterResults_Capacity)
+        // are its flow, and the velocity read beside the conduits' velocity is its velocity; the others this layout
+        // does not hold (another version's), numbered far past every version's last field, so the reader's field
+        // check answers NaN without reading the file.
+        StartFlowDepth = Depth, Discharge_Out = Flow, GutterResults_Capacity = Flow, VelocityBelowGutterInvert = Velocity,
+        FlowWidth = 77003, DepthBelowGutterInvert = 77004, STANDARD_RENDATIA = 77005
     }
 }

@@ -20,9 +20,12 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
         HydraulicRadius,
         IsTractiveStressExceeded,
         IsTractiveStressEverExceeded,
-        // Section results 077's brokers read that this layout does not hold (another version's): numbered far past
-        // every version's last field, so the reader's field check answers NaN (0 for an int) without reading the file.
-        FlowVolume = 77001, Depth = 77002, OvertoppingWeirFlow = 77003, OverToppingFlow = 77004, Head = 77005,
-        TotalHeadResult = 77006, PermanentStatusBits = 77007, OverTopFlow = 77008, Discharge_Out = 77009
+        // Section results 077's brokers read under another version's names: a link's basic flow (to which a weir's
+        // flow is added) and the flow read at the time of a section's peak flow are its flow; a node's head (less the
+        // node's elevation, its pressure head) and the total head the storage results take as the water level are
+        // its water elevation. The others this layout does not hold: numbered far past every version's last field,
+        // so the reader's field check answers NaN (0 for an int) without reading the file.
+        FlowVolume = Flow, Discharge_Out = Flow, Head = Elevation, TotalHeadResult = Elevation,
+        Depth = 77002, OvertoppingWeirFlow = 77003, OverToppingFlow = 77004, PermanentStatusBits = 77007, OverTopFlow = 77008
     }
 }
