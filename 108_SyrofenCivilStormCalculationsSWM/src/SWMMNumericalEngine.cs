@@ -536,7 +536,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             // Errors and cancels are shown as warnings. The result is still returned so the caller
             // can act on it.
             if (result == SWMMFacade.SWMMEngineResult.Error)
-                MessageBoxLibrary.ShowWarning((IWin32Window)OwnerWindow, String.Empty, TextManager.Current["hmts.SWMMExportFailed"]);
+                MessageBoxLibrary.ShowWarning((IWin32Window)OwnerWindow, TextManager.Current["hmts.SWMMExportFailed"], String.Empty);
             else if (result == SWMMFacade.SWMMEngineResult.Cancelled)
                 MessageBoxLibrary.ShowWarning((IWin32Window)OwnerWindow, TextManager.Current["SwmmCalcCanceled"], TextManager.Current["SwmmCalcCanceledTitle"]);
             return result;
