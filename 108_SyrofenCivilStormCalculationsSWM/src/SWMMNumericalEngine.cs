@@ -533,9 +533,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 progressForm.Close();
                 FormManager.Current.CloseAll();
             }
-            // Errors and cancels are shown as warnings. The result is still returned so the caller
-            // can act on it.
-            if (result == SWMMFacade.SWMMEngineResult.Error)
+            // Errors and cancels are shown as warnings (an error not under unit tests, as 107's export
+            // shows its failure). The result is still returned so the caller can act on it.
+            if (result == SWMMFacade.SWMMEngineResult.Error && !TestUnitPermission.IsTestUnitRunning())
                 MessageBoxLibrary.ShowWarning((IWin32Window)OwnerWindow, TextManager.Current["hmts.SWMMExportFailed"], String.Empty);
             else if (result == SWMMFacade.SWMMEngineResult.Cancelled)
                 MessageBoxLibrary.ShowWarning((IWin32Window)OwnerWindow, TextManager.Current["SwmmCalcCanceled"], TextManager.Current["SwmmCalcCanceledTitle"]);
