@@ -2,8 +2,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Support.Environment;
-using Syrofen.Support.Utilities;
 using Syrofen.ArcGIS;
 using Syrofen.Idaho.Application;
 

@@ -269,37 +269,37 @@ namespace Syrofen.Idaho.ArcGIS.UI
         {
             switch (e.DockingManagerType)
             {
-                case Syrofen.Framework.Application.DockingManagerType.Alternatives:
+                case Syrofen.Framework.Application.DockingManagerType.Alternative:
                     ShowAlternatives();
                     break;
-                case Syrofen.Framework.Application.DockingManagerType.Animation:
+                case Syrofen.Framework.Application.DockingManagerType.AnimationControl:
                     ShowAnimation();
                     break;
                 case Syrofen.Framework.Application.DockingManagerType.CalculationOptions:
                     ShowCalculationOptions();
                     break;
-                case Syrofen.Framework.Application.DockingManagerType.CombinationPumpCurves:
+                case Syrofen.Framework.Application.DockingManagerType.CombinationPumpCurve:
                     ShowCombinationPumpCurves();
                     break;
-                case Syrofen.Framework.Application.DockingManagerType.Contours:
+                case Syrofen.Framework.Application.DockingManagerType.Contour:
                     ShowContours();
                     break;
                 case Syrofen.Framework.Application.DockingManagerType.DrawingNavigator:
                     ShowDrawingNavigator();
                     break;
-                case Syrofen.Framework.Application.DockingManagerType.FireFlowNav:
+                case Syrofen.Framework.Application.DockingManagerType.FireFlowNavigator:
                     ShowFireFlowNav();
                     break;
                 case Syrofen.Framework.Application.DockingManagerType.FlexTables:
                     ShowFlexTables();
                     break;
-                case Syrofen.Framework.Application.DockingManagerType.FlushingResultsNav:
+                case Syrofen.Framework.Application.DockingManagerType.FlushingNavigator:
                     ShowFlushingResultsNav();
                     break;
                 case Syrofen.Framework.Application.DockingManagerType.Graphs:
                     ShowGraphs();
                     break;
-                case Syrofen.Framework.Application.DockingManagerType.HydrantFlowCurves:
+                case Syrofen.Framework.Application.DockingManagerType.HydrantFlowCurve:
                     ShowHydrantFlowCurves();
                     break;
                 case Syrofen.Framework.Application.DockingManagerType.NamedViews:
@@ -314,7 +314,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
                 case Syrofen.Framework.Application.DockingManagerType.Prototypes:
                     ShowPrototypes();
                     break;
-                case Syrofen.Framework.Application.DockingManagerType.Projects:
+                case Syrofen.Framework.Application.DockingManagerType.ProjectManager:
                     ShowProjects();
                     break;
                 case Syrofen.Framework.Application.DockingManagerType.Queries:
@@ -323,22 +323,22 @@ namespace Syrofen.Idaho.ArcGIS.UI
                 case Syrofen.Framework.Application.DockingManagerType.QuickGraph:
                     ShowQuickGraph();
                     break;
-                case Syrofen.Framework.Application.DockingManagerType.Scenarios:
+                case Syrofen.Framework.Application.DockingManagerType.Scenario:
                     ShowScenarios();
                     break;
-                case Syrofen.Framework.Application.DockingManagerType.Selection:
+                case Syrofen.Framework.Application.DockingManagerType.SelectionSets:
                     ShowSelectionSets();
                     break;
-                case Syrofen.Framework.Application.DockingManagerType.SystemHeadCurves:
+                case Syrofen.Framework.Application.DockingManagerType.SystemHeadCurve:
                     ShowSystemHeadCurves();
                     break;
-                case Syrofen.Framework.Application.DockingManagerType.TotalizingFlowMeters:
+                case Syrofen.Framework.Application.DockingManagerType.TotalizingFlowMeter:
                     ShowTotalizingFlowMeters();
                     break;
-                case Syrofen.Framework.Application.DockingManagerType.UserNotification:
+                case Syrofen.Framework.Application.DockingManagerType.UserNotifications:
                     ShowUserNotifications();
                     break;
-                case Syrofen.Framework.Application.DockingManagerType.Customizations:
+                case Syrofen.Framework.Application.DockingManagerType.WorkspaceManager:
                     ShowCustomizations();
                     break;
 

@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Syrofen.ArcGIS.UI;
 using Syrofen.Domain;
-using Syrofen.Drawing.Application;
 using Syrofen.Drawing.Control;
 using Syrofen.Framework.Application;
 using Syrofen.Drawing.Control.Application;

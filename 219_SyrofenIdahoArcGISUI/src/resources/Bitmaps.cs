@@ -5,6 +5,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.resources
 {
 	public static class Bitmaps
 	{
+		public const string COMPUTE = "compute";
 		public const string CRITICALITY = "criticality";
 		public const string DARWINCALIBRATOR = "darwincalibrator";
 		public const string DARWINDESIGNER = "darwindesigner";
@@ -16,6 +17,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.resources
 		public const string PIPEASSET = "pipeasset";
 		public const string POSTCALCULATIONPROCESSOR = "postcalculationprocessor";
 		public const string PRESSUREZONEBUILDER = "pressurezonebuilder";
+		public const string VALIDATE = "validate";
 		public const string WATERQUALITYBATCHRUN = "waterqualitybatchrun";
 	}
 }

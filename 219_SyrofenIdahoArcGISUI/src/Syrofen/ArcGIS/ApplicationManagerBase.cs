@@ -45,7 +45,8 @@ namespace Syrofen.ArcGIS
 		IArcGISProject CurrentProject { get; }
 		IApplication Application { get; }
 		IParentFormSurrogate ParentFormSurrogate { get; }
-		IProjectApplicationModel ApplicationModel { get; }
+		/// <summary>The core's application model: the dockable windows follow its docking requests.</summary>
+		IDomainApplicationModel ApplicationModel { get; }
 		/// <summary>The core's domain manager, which lays out elements in the model.</summary>
 		IDomainManager DomainManager { get; }
 	}
@@ -74,12 +75,12 @@ namespace Syrofen.ArcGIS
 
 		public virtual IDomainManager DomainManager { get { return null; } }
 
-		public IProjectApplicationModel ApplicationModel
+		public IDomainApplicationModel ApplicationModel
 		{
 			get
 			{
 				IParentFormSurrogate surrogate = ParentFormSurrogate;
-				return surrogate == null || surrogate.ParentFormUIModel == null ? null : surrogate.ParentFormUIModel.ApplicationModel;
+				return surrogate == null || surrogate.ParentFormUIModel == null ? null : surrogate.ParentFormUIModel.ApplicationModel as IDomainApplicationModel;
 			}
 		}
 	}

@@ -9,6 +9,7 @@ namespace Syrofen.ArcGIS.UI
 	public enum ElementMenuItemGUIDs
 	{
 		ANALYSIS_CALCULATIONSUMMARY = CommandType.CalculationSummary,
+		ANALYSIS_COMPUTE = CommandType.ComputeCurrentScenario,
 		ANALYSIS_CRITICALITY = CommandType.Criticality,
 		ANALYSIS_DARWINCALIBRATOR = CommandType.DarwinCalibrator,
 		ANALYSIS_DARWINDESIGNER = CommandType.DarwinDesigner,
@@ -20,6 +21,7 @@ namespace Syrofen.ArcGIS.UI
 		ANALYSIS_PIPEASSETPLANNER = CommandType.PipeAssetPlanner,
 		ANALYSIS_POSTCALCULATIONPROCESSOR = CommandType.PostCalculationProcessor,
 		ANALYSIS_PRESSUREZONEMANAGER = CommandType.PressureZoneManager,
+		ANALYSIS_VALIDATE = CommandType.Validate,
 		ANALYSIS_WATERQUALITYBATCHRUN = CommandType.WaterQualityBatchRun,
 	}
 }
