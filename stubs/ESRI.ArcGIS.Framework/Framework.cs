@@ -1,12 +1,33 @@
 // Stand-in for ESRI ArcObjects' Framework (outside GIS host library, not rebuilt): the host application
-// and its open document, and its dockable windows, with only the members 219 calls.
+// and its open document with its command bars, and its dockable windows, with only the members 219 calls.
 using ESRI.ArcGIS.esriSystem;
+using ESRI.ArcGIS.SystemUI;
 
 namespace ESRI.ArcGIS.Framework
 {
 	public interface IDocument
 	{
 		string Title { get; }
+
+		/// <summary>The document's command bars, where the tools make their shortcut menus.</summary>
+		ICommandBars CommandBars { get; }
+	}
+
+	/// <summary>The host's command bars.</summary>
+	public interface ICommandBars
+	{
+		/// <summary>Makes a new command bar of the kind; the caller adds its commands and shows it.</summary>
+		ICommandBar Create(string name, esriCmdBarType barType);
+	}
+
+	/// <summary>A command bar: commands named by their class id, shown where the host puts it.</summary>
+	public interface ICommandBar
+	{
+		/// <summary>Adds the command the class id names, at the index (Type.Missing: at the end).</summary>
+		void Add(UID uid, ref object index);
+
+		/// <summary>Shows the bar as a shortcut menu at the screen point; the host runs the command chosen.</summary>
+		void Popup(int x, int y);
 	}
 
 	public interface IApplication

@@ -59,4 +59,12 @@ namespace ESRI.ArcGIS.SystemUI
 		void OnMouseUp(int button, int shift, int x, int y);
 		void Refresh(int hdc);
 	}
+
+	/// <summary>The kinds of command bar the host makes.</summary>
+	public enum esriCmdBarType
+	{
+		esriCmdBarTypeToolbar = 0,
+		esriCmdBarTypeMenu = 1,
+		esriCmdBarTypeShortcutMenu = 2,
+	}
 }

@@ -27,6 +27,16 @@ namespace Syrofen.ArcGIS.UI
 			return manager.DomainManager.CreateLink(elementTypeId, geometry, start, stop, CurrentProject(manager));
 		}
 
+		/// <summary>Lays out a polygon element of the type with the points as its one ring; answers its id.</summary>
+		public static int LayoutPolygon(int elementTypeId, IPoint[] points)
+		{
+			IApplicationManager manager = ApplicationManagerBase.GetInstance();
+			GeometryPoint[] ring = new GeometryPoint[points.Length];
+			for (int i = 0; i < points.Length; i++)
+				ring[i] = ToGeometryPoint(points[i]);
+			return manager.DomainManager.CreatePolygonElement(elementTypeId, new GeometryPoint[][] { ring }, CurrentProject(manager));
+		}
+
 		internal static GeometryPoint ToGeometryPoint(IPoint point)
 		{
 			return new GeometryPoint(point.X, point.Y);

@@ -11,8 +11,12 @@ namespace Syrofen.ArcGIS.UI
 	public abstract class ParentCommandBase : ICommand
 	{
 		private string m_captionKey;
+		private string m_caption;
 		private string m_bitmapName;
 		private Guid m_featureTrackingGuid;
+
+		/// <summary>Cleared, the command is disabled whatever else holds.</summary>
+		protected bool m_bEnabled = true;
 
 		protected ParentCommandBase()
 		{
@@ -24,6 +28,12 @@ namespace Syrofen.ArcGIS.UI
 		protected void SetCaptionKey(string key)
 		{
 			m_captionKey = key;
+		}
+
+		/// <summary>Sets the caption itself, already read from the string table.</summary>
+		protected void SetCaption(string caption)
+		{
+			m_caption = caption;
 		}
 
 		protected void SetBitmap(string name)
@@ -76,7 +86,12 @@ namespace Syrofen.ArcGIS.UI
 
 		public virtual string Caption
 		{
-			get { return m_captionKey == null ? string.Empty : TextManager.Current[m_captionKey]; }
+			get
+			{
+				if (m_caption != null)
+					return m_caption;
+				return m_captionKey == null ? string.Empty : TextManager.Current[m_captionKey];
+			}
 		}
 
 		public virtual string Category { get { return "Syrofen"; } }
@@ -87,6 +102,8 @@ namespace Syrofen.ArcGIS.UI
 		{
 			get
 			{
+				if (!m_bEnabled)
+					return false;
 				if (!RequiresProject)
 					return true;
 				ApplicationManagerBase manager = ApplicationManagerBase.GetInstance();
