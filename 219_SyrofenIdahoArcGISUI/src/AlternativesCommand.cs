@@ -39,7 +39,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 			{
 				// The feature-tracking GUID names the window and the manager type picks which
 				// docking manager hosts it.
-				manager.ShowDockingWindow( FeatureTrackingGUIDs.AnalysisAlternatives, DockingManagerType.WaterCalculationsDockingManager );
+				manager.ShowDockingWindow( FeatureTrackingGUIDs.AnalysisAlternatives, DockingManagerType.Alternative );
 			}
 		}
 

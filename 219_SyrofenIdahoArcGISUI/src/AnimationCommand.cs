@@ -37,7 +37,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 			{
 				// This window is hosted by the time-stepping docking manager, not the calculations
 				// one.
-				manager.ShowDockingWindow( FeatureTrackingGUIDs.AnalysisTimeBrowser, DockingManagerType.TimeSteppingDockingWindowManager);
+				manager.ShowDockingWindow( FeatureTrackingGUIDs.AnalysisTimeBrowser, DockingManagerType.AnimationControl);
 
 			}
 		}

@@ -35,7 +35,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 
 			if (manager != null)
 			{
-				manager.ShowDockingWindow( FeatureTrackingGUIDs.AnalysisCalculationOptions, DockingManagerType.CalculationOptionsDockingWindowManager);
+				manager.ShowDockingWindow( FeatureTrackingGUIDs.AnalysisCalculationOptions, DockingManagerType.CalculationOptions);
 			}
 		}
 

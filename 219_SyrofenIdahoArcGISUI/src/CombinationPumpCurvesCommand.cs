@@ -34,7 +34,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 
 			if (manager != null)
 			{
-				manager.ShowDockingWindow( FeatureTrackingGUIDs.AnalysisCombPumpCurves, DockingManagerType.CombiningPumpCurvesDockingWindowManager);
+				manager.ShowDockingWindow( FeatureTrackingGUIDs.AnalysisCombPumpCurves, DockingManagerType.CombinationPumpCurve);
 			}
 		}
 

@@ -37,7 +37,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 			{
 				// Hosted by the fire flow results browser docking manager; nothing happens if the
 				// manager instance is null.
-				manager.ShowDockingWindow( FeatureTrackingGUIDs.AnalysisFFResultsBrowser, DockingManagerType.FireFlowResultsBrowserDockingWindowManager);
+				manager.ShowDockingWindow( FeatureTrackingGUIDs.AnalysisFFResultsBrowser, DockingManagerType.FireFlowNavigator);
 			}
 		}
 

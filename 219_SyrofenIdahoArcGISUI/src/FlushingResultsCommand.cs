@@ -36,7 +36,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 			{
 				// Hosted by the flushing results browser manager; skipped when no manager instance
 				// exists.
-				manager.ShowDockingWindow( FeatureTrackingGUIDs.AnalysisFlushingResultsBrowser, DockingManagerType.FlushingResultsBrowserDockingWindowManager);
+				manager.ShowDockingWindow( FeatureTrackingGUIDs.AnalysisFlushingResultsBrowser, DockingManagerType.FlushingNavigator);
 			}
 		}
 

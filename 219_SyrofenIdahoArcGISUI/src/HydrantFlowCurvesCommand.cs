@@ -36,7 +36,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 			{
 				// Each curve window type has its own docking manager; this one is the hydrant flow
 				// curves manager.
-				manager.ShowDockingWindow( FeatureTrackingGUIDs.AnalysisHydrantFlowCurves, DockingManagerType.HydrantFlowCurvesDockingWindowManager);
+				manager.ShowDockingWindow( FeatureTrackingGUIDs.AnalysisHydrantFlowCurves, DockingManagerType.HydrantFlowCurve);
 			}
 		}
 

@@ -26,7 +26,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
       if (manager != null)
       {
         // The GUID constant and the manager type are passed as a pair for profiles.
-        manager.ShowDockingWindow(FeatureTrackingGUIDs.ViewProfiles, DockingManagerType.Profile);
+        manager.ShowDockingWindow(FeatureTrackingGUIDs.ViewProfiles, DockingManagerType.Profiles);
       }
     }
   }

@@ -26,7 +26,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
       if (manager != null)
       {
         // The GUID constant and the manager type are passed as a pair for projects.
-        manager.ShowDockingWindow(FeatureTrackingGUIDs.ViewProjectManager, DockingManagerType.Projects);
+        manager.ShowDockingWindow(FeatureTrackingGUIDs.ViewProjectManager, DockingManagerType.ProjectManager);
       }
     }
   }

@@ -40,7 +40,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 			{
                 // The scenario docking manager hosts this window; skipped if no manager instance
                 // exists.
-                manager.ShowDockingWindow(FeatureTrackingGUIDs.AnalysisScenarios, DockingManagerType.ScenarioDockingWindowManager);
+                manager.ShowDockingWindow(FeatureTrackingGUIDs.AnalysisScenarios, DockingManagerType.Scenario);
 			}
 		}
 

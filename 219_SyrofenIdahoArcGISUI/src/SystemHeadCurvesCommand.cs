@@ -37,7 +37,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 			{
 				// Uses the system head curves docking manager; silently skipped when no manager
 				// instance exists.
-				manager.ShowDockingWindow( FeatureTrackingGUIDs.AnalysisSystemHeadCurves, DockingManagerType.SystemHeadCurvesDockingWindowManager);
+				manager.ShowDockingWindow( FeatureTrackingGUIDs.AnalysisSystemHeadCurves, DockingManagerType.SystemHeadCurve);
 			}
 		}
 

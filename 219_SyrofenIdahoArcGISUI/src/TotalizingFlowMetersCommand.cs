@@ -36,7 +36,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 			if (manager != null)
 			{
 				// Hosted by the pump calculations docking manager rather than a dedicated one.
-				manager.ShowDockingWindow( FeatureTrackingGUIDs.AnalysisTotalizingFlowMeters, DockingManagerType.PumpCalculationsDockingManager);
+				manager.ShowDockingWindow( FeatureTrackingGUIDs.AnalysisTotalizingFlowMeters, DockingManagerType.TotalizingFlowMeter);
 			}
 		}
 

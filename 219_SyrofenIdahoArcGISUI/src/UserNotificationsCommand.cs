@@ -37,7 +37,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 			{
 				// Opened through ShowDockingWindow here, while Validate and Compute call
 				// ShowUserNotifications instead.
-				manager.ShowDockingWindow( FeatureTrackingGUIDs.AnalysisUserNotifications, DockingManagerType.UserNotificationsDockingWindowManager);
+				manager.ShowDockingWindow( FeatureTrackingGUIDs.AnalysisUserNotifications, DockingManagerType.UserNotifications);
 			}
 		}
 

@@ -5,6 +5,10 @@ namespace Syrofen.Idaho.ArcGIS.UI.resources
 {
 	public static class Bitmaps
 	{
+		public const string ALTERNATIVES = "alternatives";
+		public const string ANIMATIONCONTROL = "animationcontrol";
+		public const string CALCULATIONOPTIONS = "calculationoptions";
+		public const string COMBINATIONPUMPCURVES = "combinationpumpcurves";
 		public const string COMPUTE = "compute";
 		public const string CRITICALITY = "criticality";
 		public const string DARWINCALIBRATOR = "darwincalibrator";
@@ -13,10 +17,17 @@ namespace Syrofen.Idaho.ArcGIS.UI.resources
 		public const string DMA = "dma";
 		public const string ENERGYAGGREGATION = "energyaggregation";
 		public const string ENERGYCOSTS = "energycosts";
+		public const string FIREFLOW = "fireflow";
 		public const string FLEXTABLE = "flextable";
+		public const string FLUSHINGRESULTSBROWSER = "flushingresultsbrowser";
+		public const string HYDRANTFLOWCURVE = "hydrantflowcurve";
 		public const string PIPEASSET = "pipeasset";
 		public const string POSTCALCULATIONPROCESSOR = "postcalculationprocessor";
 		public const string PRESSUREZONEBUILDER = "pressurezonebuilder";
+		public const string SCENARIOS16 = "scenarios16";
+		public const string SYSTEMHEADCURVE = "systemheadcurve";
+		public const string TOTALIZINGFLOWMETER = "totalizingflowmeter";
+		public const string USERNOTIFICATIONS = "usernotifications";
 		public const string VALIDATE = "validate";
 		public const string WATERQUALITYBATCHRUN = "waterqualitybatchrun";
 	}
