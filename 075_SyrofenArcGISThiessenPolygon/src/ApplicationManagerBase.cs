@@ -1,41 +1,91 @@
+// Written for the build: the GIS host integration's application manager (namespace Syrofen.ArcGIS, which
+// no part declares), with only the members its callers use: the Thiessen polygon tool here and the water
+// model's ArcMap commands and tools (219). The GIS core's manager derives from it; the one made last is
+// the one they reach through GetInstance(). One copy for both parts (219 builds on this one).
+using ESRI.ArcGIS.Framework;
+using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geometry;
+using Syrofen.Framework.Application;
+using Syrofen.Mapping.Support;
+
 namespace Syrofen.ArcGIS
 {
-	/// <summary>
-	/// The project open in the GIS host: Project is the domain project behind it. (Declared nowhere in
-	/// the tree; written from the callers of ApplicationManagerBase.GetInstance().CurrentProject.)
-	/// </summary>
-	public interface IArcGISProject
+	/// <summary>The parent form the core shows its windows from inside the GIS host.</summary>
+	public interface IParentFormSurrogate
 	{
-		object Project { get; }
+		IParentFormUIModel ParentFormUIModel { get; }
 	}
 
-	/// <summary>
-	/// The GIS host integration's application manager. (Declared nowhere in the tree; written from
-	/// its callers.)
-	/// </summary>
+	/// <summary>A feature of the project's geodatabase: the model element it draws.</summary>
+	public interface IArcGISFeature
+	{
+		int ElementTypeId { get; }
+		int ElementId { get; }
+	}
+
+	/// <summary>The project's geodatabase: one feature class for each element type (its domain id).</summary>
+	public interface IArcGISProjectGeodatabase
+	{
+		/// <summary>The element types whose feature classes hold shapes of the given geometry.</summary>
+		int[] GetDomainIdsByGeometry(esriGeometryType geometryType);
+
+		/// <summary>The feature class of an element type; null where the geodatabase has none.</summary>
+		IFeatureClass GetFeatureClass(int domainId);
+	}
+
+	/// <summary>The water model's project open in the GIS host, over its geodatabase.</summary>
+	public interface IArcGISProject
+	{
+		/// <summary>The domain project behind it.</summary>
+		object Project { get; }
+		IArcGISProjectGeodatabase ArcGISProjectGeodatabase { get; }
+		IWorkspace Workspace { get; }
+	}
+
+	/// <summary>The plug-in's application manager as the commands and tools reach it.</summary>
 	public interface IApplicationManager
 	{
 		IArcGISProject CurrentProject { get; }
+		IApplication Application { get; }
+		IParentFormSurrogate ParentFormSurrogate { get; }
+		/// <summary>The core's application model: the dockable windows follow its docking requests.</summary>
+		IDomainApplicationModel ApplicationModel { get; }
+		/// <summary>The core's domain manager, which lays out elements in the model.</summary>
+		IDomainManager DomainManager { get; }
 	}
 
-	/// <summary>
-	/// The one application manager of the GIS host integration: the manager created last is the one
-	/// GetInstance answers.
-	/// </summary>
 	public abstract class ApplicationManagerBase : IApplicationManager
 	{
-		private static IApplicationManager m_Instance;
+		private static ApplicationManagerBase s_instance;
 
 		protected ApplicationManagerBase()
 		{
-			m_Instance = this;
+			s_instance = this;
 		}
 
-		public static IApplicationManager GetInstance()
+		public static ApplicationManagerBase GetInstance()
 		{
-			return m_Instance;
+			return s_instance;
 		}
 
-		public abstract IArcGISProject CurrentProject { get; }
+		/// <summary>The core's parent form; null while the core has none.</summary>
+		public virtual IParentFormSurrogate ParentFormSurrogate { get { return null; } }
+
+		/// <summary>The project open in the host; null while none is.</summary>
+		public virtual IArcGISProject CurrentProject { get { return null; } }
+
+		/// <summary>The host application the plug-in was loaded into.</summary>
+		public virtual IApplication Application { get { return null; } }
+
+		public virtual IDomainManager DomainManager { get { return null; } }
+
+		public IDomainApplicationModel ApplicationModel
+		{
+			get
+			{
+				IParentFormSurrogate surrogate = ParentFormSurrogate;
+				return surrogate == null || surrogate.ParentFormUIModel == null ? null : surrogate.ParentFormUIModel.ApplicationModel as IDomainApplicationModel;
+			}
+		}
 	}
 }

@@ -44,6 +44,8 @@ namespace Syrofen.ArcGIS.ThiessenPolygon.Tests
 			public HostManager(IDomainProject project) { m_Project = project; }
 			public override IArcGISProject CurrentProject { get { return this; } }
 			public object Project { get { return m_Project; } }
+			public IArcGISProjectGeodatabase ArcGISProjectGeodatabase { get { return null; } }
+			public ESRI.ArcGIS.Geodatabase.IWorkspace Workspace { get { return null; } }
 		}
 
 		/// <summary>
