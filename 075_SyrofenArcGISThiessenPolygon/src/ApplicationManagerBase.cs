@@ -10,8 +10,11 @@ using Syrofen.Mapping.Support;
 
 namespace Syrofen.ArcGIS
 {
-	/// <summary>The parent form the core shows its windows from inside the GIS host.</summary>
-	public interface IParentFormSurrogate
+	/// <summary>
+	/// The parent form the core shows its windows from inside the GIS host: the window that owns the
+	/// core's dialogs there.
+	/// </summary>
+	public interface IParentFormSurrogate : System.Windows.Forms.IWin32Window
 	{
 		IParentFormUIModel ParentFormUIModel { get; }
 	}

@@ -27,6 +27,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 		{
 			public readonly RecordingUIModel UIModel = new RecordingUIModel();
 			public override IParentFormSurrogate ParentFormSurrogate { get { return this; } }
+			public IntPtr Handle { get { return IntPtr.Zero; } }
 			public IParentFormUIModel ParentFormUIModel { get { return UIModel; } }
 		}
 

@@ -39,6 +39,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			public EngineFatalErrorException EngineError;
 
 			public override IParentFormSurrogate ParentFormSurrogate { get { return this; } }
+			public IntPtr Handle { get { return IntPtr.Zero; } }
 			public IParentFormUIModel ParentFormUIModel { get { return this; } }
 			public void InitializeOnStartUp() { }
 			public IProjectApplicationModel ApplicationModel { get { return Model; } }

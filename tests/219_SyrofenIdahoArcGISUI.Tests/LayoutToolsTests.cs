@@ -55,6 +55,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			public readonly UIModel UI = new UIModel();
 			public IDomainManager Domain;
 			public override IParentFormSurrogate ParentFormSurrogate { get { return this; } }
+			public IntPtr Handle { get { return IntPtr.Zero; } }
 			public IParentFormUIModel ParentFormUIModel { get { return UI; } }
 			public override IDomainManager DomainManager { get { return Domain; } }
 		}

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Syrofen.ArcGIS;
 using Syrofen.Framework.Application;
@@ -25,6 +26,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 		{
 			public readonly RecordingUIModel UIModel = new RecordingUIModel();
 			public override IParentFormSurrogate ParentFormSurrogate { get { return this; } }
+			public IntPtr Handle { get { return IntPtr.Zero; } }
 			public IParentFormUIModel ParentFormUIModel { get { return UIModel; } }
 		}
 

@@ -72,6 +72,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			}
 
 			public override IParentFormSurrogate ParentFormSurrogate { get { return this; } }
+			public IntPtr Handle { get { return IntPtr.Zero; } }
 			public override IDomainManager DomainManager { get { return Domain.Object; } }
 			public IParentFormUIModel ParentFormUIModel { get { return this; } }
 			public void InitializeOnStartUp() { }

@@ -14,6 +14,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.resources
 		public const string DARWINCALIBRATOR = "darwincalibrator";
 		public const string DARWINDESIGNER = "darwindesigner";
 		public const string DARWINSCHEDULER = "darwinscheduler";
+		public const string DETAILEDSUMMARY = "detailedsummary";
 		public const string DMA = "dma";
 		public const string ENERGYAGGREGATION = "energyaggregation";
 		public const string ENERGYCOSTS = "energycosts";
