@@ -2,6 +2,7 @@
 // no part declares), with only the members its callers use: the Thiessen polygon tool here and the water
 // model's ArcMap commands and tools (219). The GIS core's manager derives from it; the one made last is
 // the one they reach through GetInstance(). One copy for both parts (219 builds on this one).
+using System;
 using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
@@ -55,6 +56,13 @@ namespace Syrofen.ArcGIS
 		IDomainApplicationModel ApplicationModel { get; }
 		/// <summary>The core's domain manager, which lays out elements in the model.</summary>
 		IDomainManager DomainManager { get; }
+
+		/// <summary>
+		/// Runs one of the GIS core's own commands (new and open project, selection in the map, ...), named
+		/// by its number (the value of the plug-in's ArcGISCommandType), with its data (an element type id
+		/// or none).
+		/// </summary>
+		void ExecuteArcGISCommand(int commandType, IntPtr data);
 	}
 
 	public abstract class ApplicationManagerBase : IApplicationManager
@@ -81,6 +89,12 @@ namespace Syrofen.ArcGIS
 		public virtual IApplication Application { get { return null; } }
 
 		public virtual IDomainManager DomainManager { get { return null; } }
+
+		/// <summary>The GIS core runs its own commands; a manager without one runs none.</summary>
+		public virtual void ExecuteArcGISCommand(int commandType, IntPtr data)
+		{
+			throw new NotSupportedException("The GIS host's core runs no command " + commandType + ".");
+		}
 
 		public IDomainApplicationModel ApplicationModel
 		{

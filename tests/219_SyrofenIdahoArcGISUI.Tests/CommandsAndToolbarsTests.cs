@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ESRI.ArcGIS.SystemUI;
 using Syrofen.ArcGIS;
+using Syrofen.ArcGIS.UI;
 using Syrofen.Framework.Application;
 using Syrofen.Idaho.ArcGIS.UI;
 using Xunit;
@@ -29,6 +30,10 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			public override IParentFormSurrogate ParentFormSurrogate { get { return this; } }
 			public IntPtr Handle { get { return IntPtr.Zero; } }
 			public IParentFormUIModel ParentFormUIModel { get { return UIModel; } }
+
+			// The GIS core's own commands, as it is asked to run them.
+			public readonly List<KeyValuePair<ArcGISCommandType, IntPtr>> CoreCommands = new List<KeyValuePair<ArcGISCommandType, IntPtr>>();
+			public override void ExecuteArcGISCommand(int commandType, IntPtr data) { CoreCommands.Add(new KeyValuePair<ArcGISCommandType, IntPtr>((ArcGISCommandType)commandType, data)); }
 		}
 
 		private sealed class ItemDef : IItemDef
@@ -58,6 +63,23 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			new ExportToExcelCommand().OnClick();
 
 			Assert.Equal(CommandType.ExportToExcel, Assert.Single(core.UIModel.Executed));
+		}
+
+		[Fact]
+		public void ProjectToolbarsNewProjectCommand_Click_AsksTheGISCoreForANewProject()
+		{
+			var core = new CoreManager();
+			var toolbar = new IdahoProjectToolbar();
+			var first = Items(toolbar.ItemCount, toolbar.GetItemInfo)[0];
+			// ArcMap creates the command its toolbar names by the ProgId.
+			var command = (ICommand)Activator.CreateInstance(typeof(IdahoProjectToolbar).Assembly.GetType(first.ID, true));
+
+			command.OnClick();
+
+			var run = Assert.Single(core.CoreCommands);
+			Assert.Equal(ArcGISCommandType.NewProject, run.Key);
+			Assert.Equal(IntPtr.Zero, run.Value);
+			Assert.Empty(core.UIModel.Executed);
 		}
 
 		[Fact]

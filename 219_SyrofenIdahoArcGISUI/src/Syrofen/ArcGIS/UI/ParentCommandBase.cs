@@ -67,6 +67,20 @@ namespace Syrofen.ArcGIS.UI
 			return ExecuteCommand((CommandType)commandId, data);
 		}
 
+		/// <summary>Hands one of the GIS core's own commands to the application manager.</summary>
+		protected void ExecuteArcGISCommand(ArcGISCommandType commandType)
+		{
+			ExecuteArcGISCommand(commandType, IntPtr.Zero);
+		}
+
+		protected void ExecuteArcGISCommand(ArcGISCommandType commandType, IntPtr data)
+		{
+			ApplicationManagerBase manager = ApplicationManagerBase.GetInstance();
+			if (manager == null)
+				throw new InvalidOperationException("The water model is not loaded in the GIS host.");
+			manager.ExecuteArcGISCommand((int)commandType, data);
+		}
+
 		private static IParentFormUIModel ParentFormUIModel
 		{
 			get
