@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 
-using Syrofen.ArcGIS.Support;
 using Syrofen.ArcGIS.UI;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms;

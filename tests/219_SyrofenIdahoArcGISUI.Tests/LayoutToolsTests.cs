@@ -29,6 +29,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 	{
 		private const int Junction = (int)DomainElementType.IdahoJunctionElementManager;
 		private const int Pipe = (int)DomainElementType.IdahoPipeElementManager;
+		private const int Tank = (int)DomainElementType.IdahoTankElementManager;
 
 		// ArcMap's application: its map shows (0, 1000) at the window's top left, one map unit a pixel.
 		private sealed class ArcMap : IMxApplication, IAppDisplay
@@ -87,7 +88,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 				DataSet = Source.IdahoDomainDataSet;
 
 				ElementLabelGeneratorManager labels = new ElementLabelGeneratorManager();
-				labels.ResetDefaults(new[] { new ElementLabelGenerator(Junction, "Junction", "J-"), new ElementLabelGenerator(Pipe, "Pipe", "P-") });
+				labels.ResetDefaults(new[] { new ElementLabelGenerator(Junction, "Junction", "J-"), new ElementLabelGenerator(Pipe, "Pipe", "P-"), new ElementLabelGenerator(Tank, "Tank", "T-") });
 				Mock<ILabeledElementDomainProject> project = new Mock<ILabeledElementDomainProject>();
 				project.As<IGraphicalProject>().Setup(p => p.Drawing).Returns(new Syrofen.Drawing.Drawing());
 				Mock<IDomainApplicationModel> application = new Mock<IDomainApplicationModel>();
@@ -160,6 +161,33 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 				Assert.Equal(3, model.DataSet.DomainElementManager(Junction).Count);
 				Assert.Equal(new GeometryPoint(0, 0), model.Location(model.Topology(pipe, "HMITopologyStartNodeID")));
 				Assert.Equal(new GeometryPoint(300, 0), model.Location(model.Topology(pipe, "HMITopologyStopNodeID")));
+			}
+		}
+	
+		// The link sketch's node type commands, as ArcMap runs them from the sketch's menu: the node after the
+		// Tank command is a tank, and Done ends the sketch and gives the tool its own node type back.
+		[Fact]
+		public void PipeCommand_TankCommandThenAClickThenDone_LaysOutAPipeFromAJunctionToATank()
+		{
+			using (WaterProject model = new WaterProject())
+			{
+				PipeCommand tool = new PipeCommand();
+				tool.OnCreate(new ArcMap());
+				tool.OnClick();
+
+				tool.OnMouseDown(1, 0, 0, 1000);
+				new ChangeTankCommand().OnClick();
+				tool.OnMouseDown(1, 0, 300, 1000);
+				DoneLinkCommand done = new DoneLinkCommand();
+				Assert.True(done.Enabled);
+				done.OnClick();
+				tool.OnMouseDown(1, 0, 0, 500);
+
+				int pipe = (int)Assert.Single(model.DataSet.DomainElementManager(Pipe).ElementIDs());
+				int tank = (int)Assert.Single(model.DataSet.DomainElementManager(Tank).ElementIDs());
+				Assert.Equal(2, model.DataSet.DomainElementManager(Junction).Count);
+				Assert.Equal(new GeometryPoint(0, 0), model.Location(model.Topology(pipe, "HMITopologyStartNodeID")));
+				Assert.Equal(tank, model.Topology(pipe, "HMITopologyStopNodeID"));
 			}
 		}
 	}
