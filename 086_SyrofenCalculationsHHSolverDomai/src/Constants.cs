@@ -396,8 +396,9 @@ namespace Syrofen.Calculations.HHSolver.Domain
         HMI_INPUT_PAGE = 620, HMI_OUTPUT_PAGE = 621,
         // Kinds the storm-sewer H&H part (090) names: a pond's volume table run, and two unit hydrograph catchments.
         PondVolumeTable = 622, CurveNumber_UnitHG = 623, Rl_Rs_TC_UnitHG = 624,
-        // The storm-sewer volume calculators' (090) pond runs and the catchment calculator's scenario run.
-        PpkStormSewer = 625, K_DOUBLE = 626,
+        // The storm-sewer volume calculators' (090) pond runs (the catchment calculator's scenario run is a
+        // network run, FRMCOMPUTE).
+        PpkStormSewer = 625,
         // The storm-sewer IDF queue, the pond route's second elevation-volume table and the RENDATIA file (090).
         StormSewerIDF = 627, ElevationVol2Table = 628, RENDATIAFile = 629,
         // The pond route adapter's (090) runoff computation and pond water balance runs; numbered away from the others.

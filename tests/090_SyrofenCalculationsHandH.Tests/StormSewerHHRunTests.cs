@@ -35,7 +35,7 @@ namespace Syrofen.Calculations.HandH.Tests
 
         /// <summary>
         /// A 100 acre catchment (CN 80, Tc 30 min) with an SCS unit hydrograph: the factory gives it the storm-sewer SCS
-        /// loader, which reads its area, its curve number loss, its Tc (in seconds, as the solver takes it) and the
+        /// loader, which reads its area, its curve number loss, its Tc (in hours, as the solver's Tc methods take it) and the
         /// 4 inch storm it uses.
         /// </summary>
         [Fact]
@@ -63,7 +63,7 @@ namespace Syrofen.Calculations.HandH.Tests
             Assert.Equal(100.0, scs.TotalArea, 6);
             Assert.Equal(80.0, ((IScsCnInfiltrationMethod)scs.InfiltrationMethod).CNp, 6);
             scs.TimeOfConcentration.Compute(0.0);
-            Assert.Equal(1800.0, scs.TimeOfConcentration.CompositeTc, 6);
+            Assert.Equal(0.5, scs.TimeOfConcentration.CompositeTc, 6);
             Assert.True(scs.IsLocalRainfall);
             Assert.Equal(10.0, scs.LocalStormEvent.Frequency, 6);
             double[] times, depths;
@@ -109,9 +109,9 @@ namespace Syrofen.Calculations.HandH.Tests
         /// <summary>
         /// The whole storm-sewer H&amp;H run of the scenario (the network) through StormSewerHHSolverEngineAdapter, as
         /// the storm-sewer numerical engine makes it: the 100 acre SCS catchment (CN 80, Tc 30 min) under the
-        /// scenario's 4 inch 24-hour storm gives a runoff hydrograph with a peak.
+        /// scenario's 4 inch 24-hour storm gives a runoff hydrograph with a peak, which the results file keeps.
         /// </summary>
-        [Fact(Skip = "The run now builds the network storm and computes the catchment, then stops storing its hydrograph: it comes out with no points (nHYGpts 0), so HygTableData.AddArraytoTable (085) reads Q[1] out of range")]
+        [Fact]
         public void TheScenarioRunGivesTheScsCatchmentARunoffHydrographWithAPeak()
         {
             m_model.UseDepthStorm(4.0);
@@ -128,9 +128,11 @@ namespace Syrofen.Calculations.HandH.Tests
             m_model.Set(DomainElementType.OutfallElementManager, "HMIActiveTopology", "HMIActiveTopologyIsActive", outfall, true);
             m_model.Set(DomainElementType.CatchmentElementManager, "HMIActiveTopology", "HMIActiveTopologyIsActive", catchment, true);
 
-            // The network parser asks the scenario's active sub-engine whether it is SWMM; the GVF engine (098) is
-            // not built, so the scenario's active engine is the gravity-derived one (082), which is no SWMM either.
-            Syrofen.Domain.StormSewer.Library.StormSewerHelperLibrary.SetActiveEngineForScenario(m_model.DataSet, m_model.ScenarioID, "GravityDerivedEngine");
+            // The storm-sewer H&H run is the dynamic engine's: the scenario's active sub-engine is the dynamic engine
+            // (077's CSDNumericalEngine, whose class 139's schema does not name), whose output increment (5 min) and
+            // duration (24 h) the run takes through 103's SimulationDurationLibrary.
+            m_model.AddSchema(typeof(StormSewerHHRunTests).Assembly, "DynamicEngineSchema.txt");
+            Syrofen.Domain.StormSewer.Library.StormSewerHelperLibrary.SetActiveEngineForScenario(m_model.DataSet, m_model.ScenarioID, "CivilStormDynamicEngine");
             INumericalEngineInput input = new GenericNumericalEngineInput(m_model.DataSet, true);
             input.SetActiveScenario(m_model.ScenarioID, null);
             var scenario = new Syrofen.Calculations.HandH.Domain.StormSewerHHModelingElement(m_model.ScenarioID, (int)ModelingElementType.Scenario,
@@ -153,6 +155,19 @@ namespace Syrofen.Calculations.HandH.Tests
             {
                 adapter.Close();
             }
+
+            // The run's results file (the scenario's hydrograph file), read back with 089's reader: the SCS curve
+            // number runoff depth, and the peak just after the storm's burst at 12 h.
+            var reader = new Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.HHResultsFileReader(
+                Syrofen.Calculations.StormSewer.Library.OutputFileLibrary.HydrographFileName(m_model.DataSet, m_model.ScenarioID), m_model.DataSet);
+            Assert.True(reader.Open());
+            var catchments = (Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.IUnitHydrographCatchmentFileSectionReader)reader.GetSectionOfType(OutputSectionType.Catchments);
+            double depth = catchments.GetVp(catchment), peak = catchments.GetComputedPeakRunoff(catchment), peakTime = catchments.GetComputedPeakTime(catchment);
+            reader.Close();
+            double S = 1000.0 / 80 - 10;
+            Assert.Equal(Math.Pow(4.0 - 0.2 * S, 2) / (4.0 + 0.8 * S), depth, 4);
+            Assert.InRange(peak, 15.0, 25.0);
+            Assert.InRange(peakTime, 12.0, 14.0);
         }
 
         private sealed class RunFeedback : IEngineFeedback

@@ -105,6 +105,14 @@ namespace Syrofen.Calculations.HandH.Tests
         /// <summary>The storm UseDepthStorm made.</summary>
         public Guid DepthStormGuid { get; private set; }
 
+        /// <summary>Adds the types of a schema table (an embedded resource of the given assembly) to the model's data set type.</summary>
+        public void AddSchema(System.Reflection.Assembly assembly, string resourceName)
+        {
+            m_source.BeginSchemaEdit();
+            Syrofen.Domain.ModelingObjects.DomainDataSetTypeSchema.AddTypes(DataSet.DomainDataSetType(), assembly, resourceName, null);
+            m_source.EndSchemaEdit();
+        }
+
         public int AddElement(DomainElementType type, string label)
         {
             IDomainElementManager manager = DataSet.DomainElementManager((int)type);

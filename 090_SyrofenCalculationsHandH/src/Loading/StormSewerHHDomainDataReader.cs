@@ -84,7 +84,7 @@ namespace Syrofen.Calculations.HandH.Loading
 				case DataType.FRMPONDMAKER:
 					outputFilename = OutputFileLibrary.PondMakerFilename(DomainDataSet, ActiveElement.Id);
 					break;
-				case DataType.K_DOUBLE:
+				case DataType.FRMCOMPUTE:
 					outputFilename = OutputFileLibrary.HydrographFileName(DomainDataSet, ActiveElement.Id);
 					break;
 			}

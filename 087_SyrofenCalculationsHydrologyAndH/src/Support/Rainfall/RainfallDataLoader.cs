@@ -236,19 +236,19 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             ICollectionFieldListManager stormEventIntensity
                 = (ICollectionFieldListManager)stormEventGroupList.Field("StormEventIntensities").GetValue(stormEventID);
 
-            ((IUnitizedField)stormEventGroupList.Field("StormEvent_StartTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
-            ((IUnitizedField)stormEventGroupList.Field("StormEvent_Increment")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
-            ((IUnitizedField)stormEventGroupList.Field("StormEvent_EndTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             ((IUnitizedField)stormEventGroupList.Field("StormEventsCollection_ReturnEvent")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 
-            // The time fields were switched to seconds above, so the values read here are in
-            // seconds until they are converted to hours.
+            // The time fields are read in seconds (each field object the list hands out keeps its
+            // own working unit) until they are converted to hours.
             string eventName = (string)stormEventGroupList.Field("StormEventsCollection_Label").GetValue(stormEventID);
             IUnitizedField startTimeField = (IUnitizedField)stormEventGroupList.Field("StormEvent_StartTime");
+            startTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             double startTime = startTimeField.GetDoubleValue(stormEventID);
             IUnitizedField dtField = (IUnitizedField)stormEventGroupList.Field("StormEvent_Increment");
+            dtField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             double dt = dtField.GetDoubleValue(stormEventID);
             IUnitizedField endTimeField = (IUnitizedField)stormEventGroupList.Field("StormEvent_EndTime");
+            endTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             double endTime = endTimeField.GetDoubleValue(stormEventID);
             IUnitizedField returnPeriodField = (IUnitizedField)stormEventGroupList.Field("StormEventsCollection_ReturnEvent");
             double returnPeriod = returnPeriodField.GetDoubleValue(stormEventID);
@@ -296,19 +296,19 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             ICollectionFieldListManager stormEventDepth
                 = (ICollectionFieldListManager)stormEventGroupList.Field("StormEventDepths").GetValue(stormEventID);
                     
-            ((IUnitizedField)stormEventGroupList.Field("StormEvent_StartTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
-            ((IUnitizedField)stormEventGroupList.Field("StormEvent_Increment")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
-            ((IUnitizedField)stormEventGroupList.Field("StormEvent_EndTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             ((IUnitizedField)stormEventGroupList.Field("StormEventsCollection_ReturnEvent")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 
             string eventName = (string)stormEventGroupList.Field("StormEventsCollection_Label").GetValue(stormEventID);
             StormEventDepthTypeEnum stormEventDepthType = (StormEventDepthTypeEnum)stormEventGroupList.Field("StormEventDepthType").GetValue(stormEventID);
 
             IUnitizedField startTimeField = (IUnitizedField)stormEventGroupList.Field("StormEvent_StartTime");
+            startTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             double startTime = startTimeField.GetDoubleValue(stormEventID);
             IUnitizedField dtField = (IUnitizedField)stormEventGroupList.Field("StormEvent_Increment");
+            dtField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             double dt = dtField.GetDoubleValue(stormEventID);
             IUnitizedField endTimeField = (IUnitizedField)stormEventGroupList.Field("StormEvent_EndTime");
+            endTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             double endTime = endTimeField.GetDoubleValue(stormEventID);
             IUnitizedField returnPeriodField = (IUnitizedField)stormEventGroupList.Field("StormEventsCollection_ReturnEvent");
             double returnPeriod = returnPeriodField.GetDoubleValue(stormEventID);

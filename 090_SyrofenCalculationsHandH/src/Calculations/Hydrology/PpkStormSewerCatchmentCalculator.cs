@@ -151,7 +151,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology
             // scenario.
             IScenario activeScenario = DomainDataSet.ScenarioManager.Element(scenarioId) as IScenario;
             IStormSewerHHModelingElement activeScenarioMe = new StormSewerHHModelingElement(scenarioId, (int)ModelingElementType.Scenario,
-                DomainDataSet.ScenarioManager, activeScenario.Label, activeScenario.Notes, DataType.K_DOUBLE);
+                DomainDataSet.ScenarioManager, activeScenario.Label, activeScenario.Notes, DataType.FRMCOMPUTE);
             ModelingElementCollection scenarioMeCollection = new ModelingElementCollection();
             scenarioMeCollection.Add(activeScenarioMe);
             // Notifications from an earlier run are dropped so the engine run reports only its own
@@ -181,7 +181,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology
             }
             IScenario activeScenario = DomainDataSet.ScenarioManager.Element(DomainDataSet.ScenarioManager.ActiveScenarioID) as IScenario;
             IStormSewerHHModelingElement activeScenarioMe = new StormSewerHHModelingElement(activeScenario.Id, (int)ModelingElementType.Scenario,
-                DomainDataSet.ScenarioManager, activeScenario.Label, activeScenario.Notes, DataType.K_DOUBLE);
+                DomainDataSet.ScenarioManager, activeScenario.Label, activeScenario.Notes, DataType.FRMCOMPUTE);
             ModelingElementCollection scenarioMeCollection = new ModelingElementCollection();
             scenarioMeCollection.Add(activeScenarioMe);
             UserNotifications.Clear();

@@ -219,8 +219,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
 
                     String engineName = DomainDataSet.DomainDataSetType().GetMainNumericalEngineTypeName();
                     // The minimum Tc is taken from the main engine's calculation options, in
-                    // seconds.
-                    double minimumTc = (double)EngineInput.GetCalculationOptionsValue(engineName, "PondPackNumericalEngine_MiniumumTc", UnitConversionManager.UnitIndex.Seconds);
+                    // hours, the unit of the Tc methods' times.
+                    double minimumTc = (double)EngineInput.GetCalculationOptionsValue(engineName, "PondPackNumericalEngine_MiniumumTc", UnitConversionManager.UnitIndex.Hours);
 
                     tocCollection.Compute(minimumTc);
 
@@ -238,7 +238,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                 {
                     catchment.TcInputType = TCInputTypeEnum.UserDefined;
 
-                    double timeOfConcentration = CatchmentDataLoaderCache.TimeOfConcentration(ID, UnitConversionManager.UnitIndex.Seconds);
+                    double timeOfConcentration = CatchmentDataLoaderCache.TimeOfConcentration(ID, UnitConversionManager.UnitIndex.Hours);
 
                     IUserDefinedTcMethod userDefinedTcMethod = (IUserDefinedTcMethod)catchment.TimeOfConcentration.AddTcMethod(TcMethodTypeEnum.UserDefined);
                      
