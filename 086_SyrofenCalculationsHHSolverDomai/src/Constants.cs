@@ -419,7 +419,10 @@ namespace Syrofen.Calculations.HHSolver.Domain
         // The data type 204's pond maker engine wrapper gives the pond maker worksheet's own element (another version's); numbered away.
         PRE_5_0_CALC_ACCESSORS_DONTUSE = 20420,
         // The element kind the ILSAX catchment loader (090) gives its critical-input messages (another version's); numbered away.
-        CriticalInput = 90009
+        CriticalInput = 90009,
+        // The conic and storage grid pond volumes the pond route's pond node loader (090) asks for (another version's);
+        // no solver form above is plainly either, numbered away.
+        ConicVolume = 90010, StorageGridVolume = 90011
     }
 
     public enum AddReportType

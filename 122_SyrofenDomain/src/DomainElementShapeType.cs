@@ -563,7 +563,10 @@ namespace Syrofen.Domain
         NetworkInputData = -98101,
         // The design conduit options element whose presence makes 100's engine data reader read design constraints
         // (another version's); no data set here has it, numbered away.
-        StormCAD_DesignConduitOptions = -100101
+        StormCAD_DesignConduitOptions = -100101,
+        // The SWMM network node kinds that 090's pond route outlet link loader lists beside the junctions as
+        // downstream nodes (another version's); no storm-sewer data set here has them, numbered away.
+        SWMMNetworkJunction = -90007, SWMMNetworkGenericNode = -90008, SWMMNetworkInletNode = -90009, SWMMNetworkStorageNode = -90010
     }
 
 

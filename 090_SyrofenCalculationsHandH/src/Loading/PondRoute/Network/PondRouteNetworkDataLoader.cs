@@ -97,12 +97,12 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network
             {
                 // A compute run is tagged as a pond node; a validation run is tagged as a compute
                 // network and carries the scenario label.
-                header = new DataHeader(DataType.FRMCOMPUTE, DataDimension.threed, EngineObjectType.NodePond, OwnerID, ID);
+                header = new DataHeader(DataType.FRMCOMPUTE, ElementCategory.Node, NodeDataCategory.Storage, OwnerID, ID);
             }
             else
             {
                 IScenario scenario = DomainDataSet.ScenarioManager.Element(ID) as IScenario;
-                header = new DataHeader(DataType.FRMCOMPUTE, DataDimension.twod, EngineObjectType.ComputeNetwork, OwnerID, ID, scenario.Label, String.Empty);
+                header = new DataHeader(DataType.FRMCOMPUTE, 2, 2, OwnerID, ID, scenario.Label, String.Empty);
             }
             header.Tag = Topology;
 
@@ -234,7 +234,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network
 
             // The label read here is the one that LoadHydrograph copied from the pond.
             string label = (string)LabelField.GetValue(hydrographID);
-            IDataHeader header = new DataHeader(DataType.FRMLINKCOMBINE, DataDimension.threed, 3, hydrographID, PondID, label, String.Empty);
+            IDataHeader header = new DataHeader(DataType.FRMLINKCOMBINE, ElementCategory.Node, 3, hydrographID, PondID, label, String.Empty);
             IHHDataLoader loader = DataReader.GetDataLoader(header);
             linkHeaders = loader.ReadHeaders(IsValidating);
             ((List<IDataHeader>)headers["NODES"]).AddRange(linkHeaders);
@@ -294,7 +294,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network
 
         private void LoadPondRoute(int hydrographID, int pondOutletID, IDictionary<string, IList<IDataHeader>> headers)
         {
-            HmIDCollection pondOutletCollection = DomainDataSet.GetOutcomingLinkIDsFromNode(pondOutletID);
+            HmIDCollection pondOutletCollection = ((IDomainDataSetSearch)DomainDataSet).GetOutcomingLinkIDsFromNode(pondOutletID);
             // Only the first outgoing link of the outlet is followed. An outlet with no links
             // fails at this index.
             int startLinkId = pondOutletCollection[0];
@@ -303,7 +303,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network
             // The stop node here depicts the downstream node of the pond outlet
             int stopNodeID = GetDownstreamNodeID(pondOutletOutflowStructureID);
 
-            IDataHeader header = new DataHeader(DataType.FRMROUTEPND, DataDimension.threed, EngineObjectType.PondRoute, pondOutletID, stopNodeID, (string)LabelField.GetValue(PondID), String.Empty);
+            IDataHeader header = new DataHeader(DataType.FRMROUTEPND, ElementCategory.Node, (int)DomainElementType.PondRouteElementManager, pondOutletID, stopNodeID, (string)LabelField.GetValue(PondID), String.Empty);
             header.Tag = Topology;
             IHHDataLoader loader = DataReader.GetDataLoader(header);
             IList<IDataHeader> headerObjects = loader.ReadHeaders(IsValidating);
@@ -342,7 +342,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network
                 case PondOutletDataTypeEnum.Composite:
                     int compositeOutletId = GetDomainElementReferencedID("PondOutletStructure", "Physical", "PondCompositeOutletType_CompositeOutletStrucuteID", pondOutletID);
 
-                    if(compositeOutletId > 0 && EngineInput.IsValidElementID(ModelingElementType.PondOutletCompositeOutletType, compositeOutletId))
+                    if(compositeOutletId > 0 && EngineInput.IsValidElementID(ModelingElementType.SupportElement, compositeOutletId))
                     {
                         // Headers after the first two belong to the composite outlet. They are
                         // kept only when the composite reference is a valid element.
@@ -370,12 +370,12 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network
 
             switch ((DomainElementType)stopNodeDomainElement)
             {
-                case DomainElementType.StormSewerBoundaryConditionNode:
-                case DomainElementType.StormSewerBoundaryConditionSubcomponent:
+                case DomainElementType.OutfallElementManager:
+                case DomainElementType.Headwall:
                     String domainElementTypeName = StandardDomainElementTypeName.GetStandardDomainElementTypeName(stopNodeDomainElement);
                     BoundaryConditionTypeEnum conditionType = (BoundaryConditionTypeEnum)GetDomainElementValue(domainElementTypeName, "BoundaryCondition", "BoundaryConditionType", stopNodeID);
 
-                    if (conditionType == BoundaryConditionTypeEnum.Outflow)
+                    if (conditionType == BoundaryConditionTypeEnum.BoundaryElementType)
                     {
                         downstreamNodeID = GetDomainElementReferencedID(domainElementTypeName, "BoundaryCondition", "BoundaryElementType_ElementID", stopNodeID);
                     }

@@ -113,7 +113,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Hydraulics.Volumes
                     break;
 
                 case (int)PondInfiltrationMethod.AverageLinearFunction:
-                    method = InfiltrationMethodEnum.AvgLinearFunction;
+                    method = InfiltrationMethodEnum.Average;
                     break;
 
                 case (int)PondInfiltrationMethod.No:
@@ -123,7 +123,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Hydraulics.Volumes
             }
 
             infiltration.InfiltrationMethod = method;
-            infiltration.ConstantInfiltration = GetDomainElementDoubleValue("Pond", "Physical", "ConstantFlowType_Flow", this.ID, UnitConversionManager.UnitIndex.UnitsPosition);
+            infiltration.ConstantInfiltration = GetDomainElementDoubleValue("Pond", "Physical", "ConstantFlowType_Flow", this.ID, UnitConversionManager.UnitIndex.CubicFeetPerSecond);
             infiltration.AverageInfiltration = GetDomainElementDoubleValue("Pond", "Physical", "AverageInfiltrationType_AverageInfiltration", this.ID, UnitConversionManager.UnitIndex.UnitlessUnit);
         }
 
@@ -133,7 +133,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Hydraulics.Volumes
             IUnitizedField elevationField = collection.Field("ElevationAreaListItem_PondElevation") as IUnitizedField;
             elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             IUnitizedField areaField = collection.Field("ElevationAreaListItem_PondArea") as IUnitizedField;
-            areaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
+            areaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;
             IUnitizedField voidSpaceField = collection.Field("ElevationAreaListItem_VoidSpace") as IUnitizedField;
             voidSpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
@@ -141,10 +141,10 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Hydraulics.Volumes
             // other messages are still raised.
             if (collection.Count == 0)
             {
-                AddUserNotification((int)DomainElementType.SWMMPond, NotificationLevel.Error, "TableNoItems", PreCalculationSource.NAME,
+                AddUserNotification((int)DomainElementType.PondElementManager, NotificationLevel.Error, "TableNoItems", PreCalculationSource,
                                     this.ID, base.EngineInput.ActiveScenario,
                                        new object[] { MINROWS, TextManager.Current["ElevationAreaListItem"].ToLowerInvariant() },
-                                       new Unit[] { UnitConversionManager.Unit.None, UnitConversionManager.Unit.None },
+                                       new Unit[] { Unit.None, Unit.None },
                                        new string[2]);
             }
 
@@ -152,10 +152,10 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Hydraulics.Volumes
             // loaded in its given row order.
             if (!CollectionValidationLibrary.ValidateSortedFieldCounterFieldCollectionOrder(collection, elevationField, null))
             {
-                AddUserNotification((int)DomainElementType.SWMMPond, NotificationLevel.Error, "TableNotSorted", PreCalculationSource.NAME,
+                AddUserNotification((int)DomainElementType.PondElementManager, NotificationLevel.Error, "TableNotSorted", PreCalculationSource,
                                     this.ID, base.EngineInput.ActiveScenario,
                                        new object[] { elevationField.Label.ToLowerInvariant() },
-                                       new Unit[] { UnitConversionManager.Unit.None },
+                                       new Unit[] { Unit.None },
                                        new string[1]);
             }
 
@@ -199,10 +199,10 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Hydraulics.Volumes
             // exponent and the invert are not checked.
             if (maximumDepth <= 0.0)
             {
-                AddUserNotification((int)DomainElementType.SWMMPond, NotificationLevel.Error, "VolumeFunctionInvertInvalid",
+                AddUserNotification((int)DomainElementType.PondElementManager, NotificationLevel.Error, "VolumeFunctionInvertInvalid",
                                        "HydraulicsValidationSource", this.ID, DomainDataSet.ScenarioManager.ActiveScenarioID,
                                        new object[] { maximumDepth, 0.0 },
-                                       new Unit[] { UnitConversionManager.Unit.Feet, UnitConversionManager.Unit.Feet },
+                                       new Unit[] { Unit.Feet, Unit.Feet },
                                        new string[] { "depth_large", "depth_large" }
                                        );
 
@@ -211,10 +211,10 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Hydraulics.Volumes
 
             if (coeffA <= 0.0)
             {
-                AddUserNotification((int)DomainElementType.SWMMPond, NotificationLevel.Error, "VolumeFunctionCoeffAInvalid",
+                AddUserNotification((int)DomainElementType.PondElementManager, NotificationLevel.Error, "VolumeFunctionCoeffAInvalid",
                                        "HydraulicsValidationSource", this.ID, DomainDataSet.ScenarioManager.ActiveScenarioID,
                                        new object[] { coeffA, 0.0 },
-                                       new Unit[] { UnitConversionManager.Unit.UnitlessUnit, UnitConversionManager.Unit.UnitlessUnit },
+                                       new Unit[] { Unit.UnitlessUnit, Unit.UnitlessUnit },
                                        new string[] { "coefficient", "coefficient" }
                                        );
 
@@ -223,10 +223,10 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Hydraulics.Volumes
 
             if (constant <= 0.0)
             {
-                AddUserNotification((int)DomainElementType.SWMMPond, NotificationLevel.Error, "VolumeFunctionCoeffCInvalid",
+                AddUserNotification((int)DomainElementType.PondElementManager, NotificationLevel.Error, "VolumeFunctionCoeffCInvalid",
                                        "HydraulicsValidationSource", this.ID, DomainDataSet.ScenarioManager.ActiveScenarioID,
                                        new object[] { constant, 0.0 },
-                                       new Unit[] { UnitConversionManager.Unit.UnitlessUnit, UnitConversionManager.Unit.UnitlessUnit },
+                                       new Unit[] { Unit.UnitlessUnit, Unit.UnitlessUnit },
                                        new string[] { "coefficient", "coefficient" }
                                        );
 
@@ -245,8 +245,8 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Hydraulics.Volumes
             //  Need to convert coefficient A and C based on volume type because the storage function depth calculation is handled separately for SWMM.
             if (volumeType == DynamicVolumeType.VolumeFunctionMethod2)
             {
-                SwmmInputCalculator.ConvertStorageFunctionUnits(UnitConversionManager.UnitSystemIndex.English,
-                                                                UnitConversionManager.UnitSystemIndex.Metric,
+                SwmmInputCalculator.ConvertStorageFunctionUnits(UnitConversionManager.UnitSystemIndex.UsCustomary,
+                                                                UnitConversionManager.UnitSystemIndex.Si,
                                                                 ref coeffA,
                                                                 ref constant,
                                                                 exponent);

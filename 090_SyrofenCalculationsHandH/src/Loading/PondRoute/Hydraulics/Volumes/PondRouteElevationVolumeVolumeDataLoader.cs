@@ -83,7 +83,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Hydraulics.Volumes
                     break;
 
                 case (int)PondInfiltrationMethod.AverageLinearFunction:
-                    method = InfiltrationMethodEnum.AvgLinearFunction;
+                    method = InfiltrationMethodEnum.Average;
                     break;
 
                 case (int)PondInfiltrationMethod.No:
@@ -93,7 +93,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Hydraulics.Volumes
             }
 
             infiltration.InfiltrationMethod = method;
-            infiltration.ConstantInfiltration = GetDomainElementDoubleValue("Pond", "Physical", "ConstantFlowType_Flow", this.ID, UnitConversionManager.UnitIndex.UnitsPosition);
+            infiltration.ConstantInfiltration = GetDomainElementDoubleValue("Pond", "Physical", "ConstantFlowType_Flow", this.ID, UnitConversionManager.UnitIndex.CubicFeetPerSecond);
             infiltration.AverageInfiltration = GetDomainElementDoubleValue("Pond", "Physical", "AverageInfiltrationType_AverageInfiltration", this.ID, UnitConversionManager.UnitIndex.UnitlessUnit);
         }
 
@@ -111,10 +111,10 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Hydraulics.Volumes
             // supplies text for the message.
             if (collection.Count == 0)
             {
-                AddUserNotification((int)DomainElementType.SWMMPond, NotificationLevel.Error, "TableNoItems", PreCalculationSource.NAME,
+                AddUserNotification((int)DomainElementType.PondElementManager, NotificationLevel.Error, "TableNoItems", PreCalculationSource,
                                     this.ID, base.EngineInput.ActiveScenario,
                                        new object[] { MINROWS, TextManager.Current["ElevationVolumeListItem"].ToLowerInvariant() },
-                                       new Unit[] { UnitConversionManager.Unit.None, UnitConversionManager.Unit.None },
+                                       new Unit[] { Unit.None, Unit.None },
                                        new string[2]);
             }
 
@@ -122,10 +122,10 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Hydraulics.Volumes
             // are still added in their given order.
             if (!CollectionValidationLibrary.ValidateSortedFieldCounterFieldCollectionOrder(collection, elevationField, null))
             {
-                AddUserNotification((int)DomainElementType.SWMMPond, NotificationLevel.Error, "TableNotSorted", PreCalculationSource.NAME,
+                AddUserNotification((int)DomainElementType.PondElementManager, NotificationLevel.Error, "TableNotSorted", PreCalculationSource,
                                     this.ID, base.EngineInput.ActiveScenario,
                                        new object[] { elevationField.Label.ToLowerInvariant() },
-                                       new Unit[] { UnitConversionManager.Unit.None },
+                                       new Unit[] { Unit.None },
                                        new string[1]);
             }
 

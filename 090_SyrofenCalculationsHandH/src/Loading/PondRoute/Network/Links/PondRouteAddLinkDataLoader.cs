@@ -27,12 +27,12 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network.Links
         {
             // Owner and element ID are both the node ID. The ID is passed by reference, but it is
             // never changed here.
-            return new DataHeader(DataType.AddLinkNode, DataDimension.threed, EngineObjectType.NodeAddLinkNode, startNodeID, startNodeID, (String)LabelField.GetValue(startNodeID), String.Empty);
+            return new DataHeader(DataType.FRMNODEHYD, ElementCategory.Node, NodeDataCategory.Hydrology, startNodeID, startNodeID, (String)LabelField.GetValue(startNodeID), String.Empty);
         }
 
         protected override IDataHeader GetStopNodeHeader(ref int stopNodeID)
         {
-            return new DataHeader(DataType.FRMNODEPOND, DataDimension.threed, EngineObjectType.NodePond, stopNodeID, stopNodeID, (String)LabelField.GetValue(stopNodeID), String.Empty);
+            return new DataHeader(DataType.FRMNODEPOND, ElementCategory.Node, NodeDataCategory.Storage, stopNodeID, stopNodeID, (String)LabelField.GetValue(stopNodeID), String.Empty);
         }
         #endregion
     }

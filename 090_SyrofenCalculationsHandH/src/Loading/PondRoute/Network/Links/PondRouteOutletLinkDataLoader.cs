@@ -78,9 +78,9 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network.Links
             int upstreamNode = this.GetDomainElementReferencedID(strDomElemType, "Physical","Physical_UpstreamPondID", id);
 
             
-            IDataHeader headerUpStreamNode = new DataHeader(DataType.AnalysisSWMMPond,
-                                                            (int)ModelingElementType.Node,
-                                                            (int)DomainElementType.SWMMPond,
+            IDataHeader headerUpStreamNode = new DataHeader(DataType.FRMNODEPOND,
+                                                            (int)ModelingElementType.DomainElement,
+                                                            (int)DomainElementType.PondElementManager,
                                                             upstreamNode,
                                                             upstreamNode,
                                                             (string)LabelField.GetValue(upstreamNode),
@@ -101,16 +101,16 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network.Links
             stopNodeID = GetStopNodeID(stopNodeID);
             // A zero or negative stop node skips this check and still produces a downstream
             // header; only a positive ID that the engine does not know is reported.
-            if ((stopNodeID > 0) && !this.EngineInput.IsValidElementID(ModelingElementType.Node, stopNodeID))
+            if ((stopNodeID > 0) && !this.EngineInput.IsValidElementID(ModelingElementType.DomainElement, stopNodeID))
             {
                 this.AddUserNotification(this.DomainDataSet.DomainElementTypeID(this.ID),
-                     NotificationLevel.Error, "NetworkTopologyDownstreamNodeNoExist".ToString(), PreCalculationSource.NAME, this.ID, this.EngineInput.ActiveScenario);
+                     NotificationLevel.Error, "NetworkTopologyDownstreamNodeNoExist".ToString(), PreCalculationSource, this.ID, this.EngineInput.ActiveScenario);
 
                 // An unknown downstream node returns an empty list, discarding the pond header
                 // already added, so no partial topology reaches the solver.
                 return new List<IDataHeader>();
             }
-            DataType dataType = DataType.NetworkJunction;
+            DataType dataType = DataType.FRMNODEJCT;
 
             nDomElemTypeID = this.EngineInput.GetDomainElementTypeID(stopNodeID);
             // Every node type other than an outfall is loaded as a network junction; the listed
@@ -124,20 +124,20 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network.Links
                     }
                 case DomainElementType.Junction:
                 case DomainElementType.Inlet:
-                case DomainElementType.Storage:
+                case DomainElementType.StorageNode:
                 case DomainElementType.SWMMNetworkJunction:
                 case DomainElementType.SWMMNetworkGenericNode:
                 case DomainElementType.SWMMNetworkInletNode:
                 case DomainElementType.SWMMNetworkStorageNode:
                 default:
                     {
-                        dataType = DataType.NetworkJunction;
+                        dataType = DataType.FRMNODEJCT;
                         break;
                     }
             }
 
             IDataHeader headerDwStreamNode = new DataHeader(dataType,
-                                                            (int)ModelingElementType.Node,
+                                                            (int)ModelingElementType.DomainElement,
                                                             nDomElemTypeID,
                                                             stopNodeID,
                                                             stopNodeID,
@@ -150,14 +150,14 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network.Links
             nDomElemTypeID = this.EngineInput.GetDomainElementTypeID(id);
             // Outlet structure headers are added only when the owner itself is a pond route outlet
             // link; other owners return just the pond and downstream headers.
-            if (nDomElemTypeID == (int)DomainElementType.PondRouteOutletLink)
+            if (nDomElemTypeID == (int)DomainElementType.PondOutletStructureElementManager)
             {
                 PondOutletDataTypeEnum pondOutletDataType = (PondOutletDataTypeEnum)GetDomainElementValue("PondOutletStructure", "Physical", "PondOutletDataType", id);
 
                 switch (pondOutletDataType)
                 {
                     // composite outlet
-                    case PondOutletDataTypeEnum.Outlet:
+                    case PondOutletDataTypeEnum.Composite:
                         {
                             int outletStructureId = this.GetDomainElementReferencedID("PondOutletStructure", "Physical", "PondCompositeOutletType_CompositeOutletStrucuteID", id);                            
 
@@ -168,9 +168,9 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network.Links
                             outcomingLinks[0], (DomainElementType)this.EngineInput.GetDomainElementTypeID(outcomingLinks[0]), upstreamNode, OwnerID, stopNodeID);
 
                             // load outlet structure
-                            if (outletStructureId > 0 && this.EngineInput.IsValidElementID(ModelingElementType.OutletStructure, outletStructureId))
+                            if (outletStructureId > 0 && this.EngineInput.IsValidElementID(ModelingElementType.SupportElement, outletStructureId))
                             {
-                                IDataHeader header = new DataHeader(DataType.AnalysisOutletStructures, (int)ModelingElementType.OutletStructure, (int)DomainElementType.OutletStructures, outletStructureId, outletStructureId,
+                                IDataHeader header = new DataHeader(DataType.FRMOUTLETS, (int)ModelingElementType.SupportElement, (int)SupportElementType.CompositeOutletStructureElementManager, outletStructureId, outletStructureId,
                                                                             (string)LabelField.GetValue(outletStructureId), string.Empty);
                                 header.Tag = topology;
                                 headers.Add(header);
@@ -212,8 +212,8 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network.Links
             int upstreamPondId = this.GetDomainElementReferencedID(strDomElemType, "Physical", "Physical_UpstreamPondID", upstreamNode);
 
             // outgoing link from the outlet structure node
-            outletLink.UpstreamNode = new DataHeader(DataType.AnalysisSWMMPond,
-                 (int)ModelingElementType.Node, (int)DomainElementType.SWMMPond, upstreamPondId, upstreamPondId,
+            outletLink.UpstreamNode = new DataHeader(DataType.FRMNODEPOND,
+                 (int)ModelingElementType.DomainElement, (int)DomainElementType.PondElementManager, upstreamPondId, upstreamPondId,
                  (string)LabelField.GetValue(upstreamPondId), string.Empty);
 
             IDataHeader downStreamNode = this.GetDownstreamNodeHeader();
@@ -223,7 +223,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network.Links
             {
                 this.AddUserNotification(PondOutletNotificationElementTypeID,
                         NotificationLevel.Error, "SWGPondOutletStructureHasMoreThanOneLink",
-                        PreCalculationSource.NAME, this.ID, this.DomainDataSet.ScenarioManager.ActiveScenarioID);
+                        PreCalculationSource, this.ID, this.DomainDataSet.ScenarioManager.ActiveScenarioID);
 
                 return outletLink;
             }
@@ -238,7 +238,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network.Links
             {
                 this.AddUserNotification(PondOutletNotificationElementTypeID,
                      NotificationLevel.Error, "NetworkTopologyPondOutletUpstreamDownstreamSame",
-                     PreCalculationSource.NAME, this.ID, this.DomainDataSet.ScenarioManager.ActiveScenarioID);
+                     PreCalculationSource, this.ID, this.DomainDataSet.ScenarioManager.ActiveScenarioID);
             }
 
             // if downstream node is tailwater, tailwater data needs to be processed
@@ -262,13 +262,13 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network.Links
             switch (pondOutletDataType)
             {
                 // composite outlet
-                case PondOutletDataTypeEnum.Outlet:
+                case PondOutletDataTypeEnum.Composite:
                     {
                         int outletStructureID = this.GetOutletStructureID();
-                        if (this.EngineInput.IsValidElementID(ModelingElementType.OutletStructure, outletStructureID))
+                        if (this.EngineInput.IsValidElementID(ModelingElementType.SupportElement, outletStructureID))
                         {
-                            link.OutletStructure = new DataHeader(DataType.AnalysisOutletStructures, (int)ModelingElementType.OutletStructure,
-                                                                 (int)DomainElementType.OutletStructures, outletStructureID,
+                            link.OutletStructure = new DataHeader(DataType.FRMOUTLETS, (int)ModelingElementType.SupportElement,
+                                                                 (int)SupportElementType.CompositeOutletStructureElementManager, outletStructureID,
                                                                  outletStructureID, (string)LabelField.GetValue(outletStructureID), string.Empty);
 
                             // ICPR 0 marks a composite outlet structure and ICPR 2 a tailwater
@@ -280,7 +280,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network.Links
                             // This notification is raised against OwnerID, while the other
                             // notifications in this class use ID.
                             AddUserNotification(PondOutletNotificationElementTypeID, NotificationLevel.Error, "POSOutletStructureInvalid",
-                            PreCalculationSource.NAME, this.OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID);
+                            PreCalculationSource, this.OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID);
                         }
                     }
                     break;
@@ -351,7 +351,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network.Links
             string strDomElemType = StandardDomainElementTypeName.GetStandardDomainElementTypeName(linkTypeId);
             int intLinkDetailID = GetDomainElementReferencedID(strDomElemType, "HMIDataSetTopology", "HMITopologyStopNodeID", this.Topology.LinkId);
             intLinkDetailID = GetStopNodeID(intLinkDetailID);
-            DataType dataType = DataType.NetworkJunction;
+            DataType dataType = DataType.FRMNODEJCT;
 
             // Unlike ReadHeaders, this accepts a SWMM pond as the downstream node, so ponds can
             // drain into ponds in series.
@@ -362,21 +362,21 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network.Links
                         dataType = DataType.FRMNODEOUT;
                         break;
                     }
-                case DomainElementType.SWMMPond:
+                case DomainElementType.PondElementManager:
                     {
-                        dataType = DataType.AnalysisSWMMPond;
+                        dataType = DataType.FRMNODEPOND;
                         break;
                     }
-                case DomainElementType.Storage:
+                case DomainElementType.StorageNode:
                 default:
                     {
-                        dataType = DataType.NetworkJunction;
+                        dataType = DataType.FRMNODEJCT;
                         break;
                     }
             }
 
             IDataHeader downstreamHeader = new DataHeader(dataType,
-                                                          (int)ModelingElementType.Node,
+                                                          (int)ModelingElementType.DomainElement,
                                                           this.DomainDataSet.DomainElementTypeID(intLinkDetailID),
                                                           intLinkDetailID,
                                                           intLinkDetailID,

@@ -70,7 +70,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network.Nodes
             // pond.
             node.StartingWSElevationType = StartingWSElevationType.UserDefined;
             node.StartingWSElevation = InitialElevation;
-            node.DetentionTimeType = DetentionTimeEnum.Computed;
+            node.DetentionTimeType = DetentionTimeEnum.AllMethods;
             node.UseOutflowAveraging = false;
 
             DynamicVolumeType volumeType = (DynamicVolumeType)GetDomainElementValue("Pond", "Physical", "VolumeType", ID);
@@ -113,10 +113,10 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network.Nodes
                 case DynamicVolumeType.Function:
                 case DynamicVolumeType.RatingCurve:
                 case DynamicVolumeType.StageStorageTable:
-                    dataType = DataType.StageStorage;
+                    dataType = DataType.FRMVOLTBL;
                     break;
                 case DynamicVolumeType.Prismoidal:
-                    dataType = DataType.PrismoidalVolume;
+                    dataType = DataType.FRMVOLTRAPZ;
                     break;
                 case DynamicVolumeType.Conic:
                     dataType = DataType.ConicVolume;
@@ -126,7 +126,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network.Nodes
                     break;
             }
 
-            return new DataHeader(dataType, DataDimension.threed, EngineObjectType.NodePond, OwnerID, ID, (string)LabelField.GetValue(ID), String.Empty);
+            return new DataHeader(dataType, ElementCategory.Node, NodeDataCategory.Storage, OwnerID, ID, (string)LabelField.GetValue(ID), String.Empty);
 
         }
 
@@ -163,7 +163,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network.Nodes
             // Both rates are always loaded in cfs and cfs per day per square foot. The method
             // decides which one is used.
             infiltration.ConstantInfiltration = GetDomainElementDoubleValue("Pond", "Physical", "ConstantFlowType_Flow", ID, UnitConversionManager.UnitIndex.CubicFeetPerSecond);
-            infiltration.AverageInfiltration = GetDomainElementDoubleValue("Pond", "Physical", "AverageInfiltrationType_AverageInfiltration", ID, UnitConversionManager.UnitIndex.CubicFeetPerDaySquareFoot);
+            infiltration.AverageInfiltration = GetDomainElementDoubleValue("Pond", "Physical", "AverageInfiltrationType_AverageInfiltration", ID, UnitConversionManager.UnitIndex.FeetPerDay);
         }
         #endregion
     }
