@@ -401,8 +401,9 @@ namespace Syrofen.Calculations.HHSolver.Domain
         PpkStormSewer = 625,
         // The storm-sewer IDF queue, the pond route's second elevation-volume table and the RENDATIA file (090).
         StormSewerIDF = 627, ElevationVol2Table = 628, RENDATIAFile = 629,
-        // The pond route adapter's (090) runoff computation and pond water balance runs; numbered away from the others.
-        H_RUNOFF_COMPUTATION = 90001, POND_WATER_BAL = 90002,
+        // The pond route adapter's (090) pond water balance run (its runoff computation is the network run,
+        // FRMCOMPUTE); numbered away from the others.
+        POND_WATER_BAL = 90002,
         // The culvert calculator and inlet kinds that the storm-sewer domain reader (090) takes as outside calculators.
         CulvertCalculator = 90003, Inlet = 90004,
         // The poly catchment whose hydrograph the EPA SWMM external loader (090) keys by its owner catchment.

@@ -91,7 +91,7 @@ namespace Syrofen.Calculations.HandH
 
 			headers.Add( header );
 			IPondRouteHHModelingElement pondRoute = Element as IPondRouteHHModelingElement;
-			if ( element.fType == DataType.H_RUNOFF_COMPUTATION )
+			if ( element.fType == DataType.FRMCOMPUTE )
 			{
 				// For runoff computation the passed header is dropped. Only the headers read with
 				// the pond's time and inflow settings are returned.
@@ -129,7 +129,7 @@ namespace Syrofen.Calculations.HandH
 			List<IDataHeader> headers = new List<IDataHeader>();
 			IDataHeader header = element.NewDataHeader();
 			// We don't want to add the reporting header to the list of headers checked on validation.
-			if ( header.FormType != DataType.H_RUNOFF_COMPUTATION )
+			if ( header.FormType != DataType.FRMCOMPUTE )
 			{
 				headers.Add( header );
 			}

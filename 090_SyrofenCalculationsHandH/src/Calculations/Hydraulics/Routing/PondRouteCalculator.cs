@@ -136,7 +136,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
           int    rowCount        = MathLibrary.GetRowCount( 0, 0.05, 24, 6 ); 
           IScenario aScenario    = DomainDataSet.ScenarioManager.Element( ActiveScenarioID ) as IScenario;
          
-          PondRouteHHModelingElement hydMEPond = new PondRouteHHModelingElement( ActiveScenarioID, (int) DomainElementType.PondOutletStructureElementManager, DomainDataSet.ScenarioManager, aScenario.Label, string.Empty, DataType.FRMROUTEPND );
+          PondRouteHHModelingElement hydMEPond = new PondRouteHHModelingElement( ActiveScenarioID, (int) DomainElementType.PondOutletStructureElementManager, DomainDataSet.ScenarioManager, aScenario.Label, string.Empty, DataType.FRMCOMPUTE );
           hydMEPond.PondID                      = pondID;
           hydMEPond.OutletStructureTopologyData = outLetStructureTopologyData;
           hydMEPond.InflowHydrograph            = new double[rowCount];
@@ -224,7 +224,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
           upstreamNode, (DomainElementType) DomainDataSet.DomainElementTypeID( outFallLink[0] ), pondID, domainElementID, downstreamNode );
 
 
-      routeModelingEntity = new PondRouteHHModelingElement( pondID, (int) DomainElementType.PondElementManager, DomainDataSet.DomainElementManager( (int) DomainElementType.PondElementManager ), String.Empty, String.Empty, DataType.FRMROUTEPND);
+      routeModelingEntity = new PondRouteHHModelingElement( pondID, (int) DomainElementType.PondElementManager, DomainDataSet.DomainElementManager( (int) DomainElementType.PondElementManager ), String.Empty, String.Empty, DataType.FRMCOMPUTE);
       routeModelingEntity.PondID                        = pondID;
       routeModelingEntity.InflowHydrograph              = inflow;
       routeModelingEntity.TimeStep                      = timeStep;

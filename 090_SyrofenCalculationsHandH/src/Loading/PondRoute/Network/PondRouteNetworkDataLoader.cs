@@ -303,7 +303,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Network
             // The stop node here depicts the downstream node of the pond outlet
             int stopNodeID = GetDownstreamNodeID(pondOutletOutflowStructureID);
 
-            IDataHeader header = new DataHeader(DataType.FRMROUTEPND, ElementCategory.Node, (int)DomainElementType.PondRouteElementManager, pondOutletID, stopNodeID, (string)LabelField.GetValue(PondID), String.Empty);
+            IDataHeader header = new DataHeader(DataType.FRMLINKOTL, ElementCategory.Node, (int)DomainElementType.PondRouteElementManager, pondOutletID, stopNodeID, (string)LabelField.GetValue(PondID), String.Empty);
             header.Tag = Topology;
             IHHDataLoader loader = DataReader.GetDataLoader(header);
             IList<IDataHeader> headerObjects = loader.ReadHeaders(IsValidating);
