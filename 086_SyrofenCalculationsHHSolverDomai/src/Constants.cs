@@ -399,8 +399,8 @@ namespace Syrofen.Calculations.HHSolver.Domain
         // The storm-sewer volume calculators' (090) pond runs (the catchment calculator's scenario run is a
         // network run, FRMCOMPUTE).
         PpkStormSewer = 625,
-        // The storm-sewer IDF queue, the pond route's second elevation-volume table and the RENDATIA file (090).
-        StormSewerIDF = 627, ElevationVol2Table = 628, RENDATIAFile = 629,
+        // The pond route's second elevation-volume table and the RENDATIA file (090).
+        ElevationVol2Table = 628, RENDATIAFile = 629,
         // The pond route adapter's (090) pond water balance run (its runoff computation is the network run,
         // FRMCOMPUTE); numbered away from the others.
         POND_WATER_BAL = 90002,

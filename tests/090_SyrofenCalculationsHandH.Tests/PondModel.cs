@@ -70,6 +70,33 @@ namespace Syrofen.Calculations.HandH.Tests
             ((IEditField)options.CalculationOptionsField(name)).SetValue(optionsID, value);
         }
 
+        /// <summary>Adds the types of a schema table (an embedded resource of the given assembly) to the model's data set type.</summary>
+        public void AddSchema(System.Reflection.Assembly assembly, string resourceName)
+        {
+            m_source.BeginSchemaEdit();
+            DomainDataSetTypeSchema.AddTypes(DataSet.DomainDataSetType(), assembly, resourceName, null);
+            m_source.EndSchemaEdit();
+        }
+
+        /// <summary>Gives an element type a field that an alternative already has for other element types.</summary>
+        public void ShareField(string alternative, string field, string elementType)
+        {
+            m_source.BeginSchemaEdit();
+            IDomainDataSetType type = DataSet.DomainDataSetType();
+            type.DomainElementType(elementType).AddFieldType(type.AlternativeType(alternative).FieldType(field).Id);
+            m_source.EndSchemaEdit();
+        }
+
+        /// <summary>Adds a real field (stored in the given unit, with a default) to a collection field of an alternative.</summary>
+        public void AddCollectionField(string alternative, string collection, string field, Syrofen.Support.Units.UnitConversionManager.UnitIndex unit, double defaultValue)
+        {
+            m_source.BeginSchemaEdit();
+            IFieldType fieldType = DataSet.DomainDataSetType().AlternativeType(alternative).FieldType(collection).AddCollectionFieldType(field, FieldDataType.Real);
+            fieldType.StorageUnit(unit);
+            fieldType.DefaultValue(defaultValue);
+            m_source.EndSchemaEdit();
+        }
+
         public int AddElement(DomainElementType type, string label)
         {
             IDomainElementManager manager = DataSet.DomainElementManager((int)type);

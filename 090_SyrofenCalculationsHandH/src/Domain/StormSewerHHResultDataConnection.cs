@@ -28,7 +28,7 @@ namespace Syrofen.Calculations.HandH.Domain
          {
             switch (DomainDataSet.ModelingElementType(Math.Abs(elementId)))
             {
-               case ModelingElementType.Link:
+               case ModelingElementType.DomainElement:
                   // Link types other than culvert and pond leave the name empty.
                   switch ((DomainElementType)DomainDataSet.DomainElementTypeID(Math.Abs(elementId)))
                   {
@@ -76,7 +76,7 @@ namespace Syrofen.Calculations.HandH.Domain
             eqtFilename = OutputFileLibrary.CulvertEQTFilename(DomainDataSet, elementId);
             ModelingElementType elementType = DomainDataSet.ModelingElementType(Math.Abs(elementId));
 
-            if (elementType == ModelingElementType.Link)
+            if (elementType == ModelingElementType.DomainElement)
             {
                DomainElementType aDomainElementType = (DomainElementType)DomainDataSet.DomainElementTypeID(Math.Abs(elementId));
 

@@ -14,12 +14,13 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology
       }
 
       /// <summary>
-      /// The header is the same whether or not isLoading is set. It tags the queue as storm sewer
-      /// IDF data and uses this loader's ID and label.
+      /// The header is the same whether or not isLoading is set. It is the node's own hydrograph
+      /// (the kind the storm-sewer factory gives a catchment's hydrograph loader and the pond route
+      /// factory the hydrograph loader), with this loader's ID and label.
       /// </summary>
       protected override IDataHeader GetHydrographHeader(bool isLoading)
       {
-         return new DataHeader(DataType.StormSewerIDF, 3, 6, ID, ID, Label, string.Empty);
+         return new DataHeader(DataType.Hydrograph, 3, 6, ID, ID, Label, string.Empty);
       }
    }
 }

@@ -272,7 +272,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
             double[] elevation = null;
             double[] flows     = null;
 
-            ITimeVariantFileSectionReader tvfsr = reader.GetSectionOfType( OutputSectionType.Ponds ) as ITimeVariantFileSectionReader;
+            ITimeVariantFileSectionReader tvfsr = reader.GetSectionOfType( OutputSectionType.TimeVariantResults ) as ITimeVariantFileSectionReader;
             volumes   = tvfsr.GetValuesOverTime( pondID, (int) DomainElementType.PondElementManager, TimeVariantFieldType.Volume );
             elevation = tvfsr.GetValuesOverTime( pondID, (int) DomainElementType.PondElementManager, TimeVariantFieldType.Elevation );
 
