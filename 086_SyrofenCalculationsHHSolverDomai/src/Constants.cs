@@ -396,12 +396,14 @@ namespace Syrofen.Calculations.HHSolver.Domain
         HMI_INPUT_PAGE = 620, HMI_OUTPUT_PAGE = 621,
         // Kinds the storm-sewer H&H part (090) names: a pond's volume table run, and two unit hydrograph catchments.
         PondVolumeTable = 622, CurveNumber_UnitHG = 623, Rl_Rs_TC_UnitHG = 624,
-        // The storm-sewer volume calculators' (090) pond runs and the catchment calculator's scenario run.
-        PpkStormSewer = 625, K_DOUBLE = 626,
-        // The storm-sewer IDF queue, the pond route's second elevation-volume table and the RENDATIA file (090).
-        StormSewerIDF = 627, ElevationVol2Table = 628, RENDATIAFile = 629,
-        // The pond route adapter's (090) runoff computation and pond water balance runs; numbered away from the others.
-        H_RUNOFF_COMPUTATION = 90001, POND_WATER_BAL = 90002,
+        // The storm-sewer volume calculators' (090) pond runs (the catchment calculator's scenario run is a
+        // network run, FRMCOMPUTE).
+        PpkStormSewer = 625,
+        // The pond route's second elevation-volume table and the RENDATIA file (090).
+        ElevationVol2Table = 628, RENDATIAFile = 629,
+        // The pond route adapter's (090) pond water balance run (its runoff computation is the network run,
+        // FRMCOMPUTE); numbered away from the others.
+        POND_WATER_BAL = 90002,
         // The culvert calculator and inlet kinds that the storm-sewer domain reader (090) takes as outside calculators.
         CulvertCalculator = 90003, Inlet = 90004,
         // The poly catchment whose hydrograph the EPA SWMM external loader (090) keys by its owner catchment.
@@ -418,7 +420,10 @@ namespace Syrofen.Calculations.HHSolver.Domain
         // The data type 204's pond maker engine wrapper gives the pond maker worksheet's own element (another version's); numbered away.
         PRE_5_0_CALC_ACCESSORS_DONTUSE = 20420,
         // The element kind the ILSAX catchment loader (090) gives its critical-input messages (another version's); numbered away.
-        CriticalInput = 90009
+        CriticalInput = 90009,
+        // The conic and storage grid pond volumes the pond route's pond node loader (090) asks for (another version's);
+        // no solver form above is plainly either, numbered away.
+        ConicVolume = 90010, StorageGridVolume = 90011
     }
 
     public enum AddReportType
