@@ -48,10 +48,11 @@ namespace Syrofen.Calculations.StormSewer.Domain.Library
                 }
             }
 
-            // A licence with no listed element types never passes, so it always yields a notice.
+            // A licence with no listed element types never passes, so it always yields a notice; with no
+            // licence at all the notice gives a licensed size of 0.
             if (!eulaAndSizeLimit)
             {
-                return NewAnalysisUserNotification(scenarioID, licenseKey, isBatch, modelSize, license.SizeEnabled);
+                return NewAnalysisUserNotification(scenarioID, licenseKey, isBatch, modelSize, license == null ? 0 : license.SizeEnabled);
             }
 
             return null;
@@ -88,7 +89,7 @@ namespace Syrofen.Calculations.StormSewer.Domain.Library
             {
                 // Arguments follow the prompt's order, model size then licensed size, for example
                 // "120" and "100".
-                return TextManager.Current[licenseKey + "Prompt", modelSize.ToString(), license.SizeEnabled.ToString()];
+                return TextManager.Current[licenseKey + "Prompt", modelSize.ToString(), (license == null ? 0 : license.SizeEnabled).ToString()];
             }
 
             return null;
