@@ -2805,7 +2805,7 @@ namespace Syrofen.Calculations.Zendadex
 				if ( m_knownFlowMap == null )
 				{
 					m_knownFlowMap = (IHmIDToDoubleDictionary)ManholeDataReader.GetValues("SystemFlows_KnownFlow", UnitConversionManager.UnitIndex.CFS);
-					IField boundaryField = GetAlternativeField("SystemFlows_KnownFlow", AlternativeType.BoundaryConditionAlternative, DomainElementType.Headwall);
+					IField boundaryField = GetAlternativeField("SystemFlows_KnownFlow", AlternativeType.SystemFlowsAlternative, DomainElementType.Headwall);
 					((IUnitizedField)boundaryField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
 					IDictionary boundaryMap = boundaryField.GetValues();
 					// The headwall boundary known flows are merged into the same map, keyed by
@@ -2840,7 +2840,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_catchBasinKnownFlowMap == null )
 				{
-					IField @field = GetAlternativeField("SystemFlows_KnownFlow", AlternativeType.BoundaryConditionAlternative, DomainElementType.CatchBasinElementManager);
+					IField @field = GetAlternativeField("SystemFlows_KnownFlow", AlternativeType.SystemFlowsAlternative, DomainElementType.CatchBasinElementManager);
 					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
 					m_catchBasinKnownFlowMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
@@ -2854,7 +2854,7 @@ namespace Syrofen.Calculations.Zendadex
 			{
 				if ( m_catchBasinAdditionalFlowMap == null )
 				{
-					IField @field = GetAlternativeField("SystemFlows_AdditionalFlow", AlternativeType.BoundaryConditionAlternative, DomainElementType.CatchBasinElementManager);
+					IField @field = GetAlternativeField("SystemFlows_AdditionalFlow", AlternativeType.SystemFlowsAlternative, DomainElementType.CatchBasinElementManager);
 					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
 					m_catchBasinAdditionalFlowMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}

@@ -180,7 +180,7 @@ namespace Syrofen.Calculations.Zendadex
             {
                 if (m_physicalNodeInvertElevMap == null)
                 {
-                    IField tankBaseElev = GetAlternativeField("Physical_TankBaseElevation", AlternativeType.Scenario, ElementTypeId);
+                    IField tankBaseElev = GetAlternativeField("Physical_TankBaseElevation", AlternativeType.PhysicalAlternative, ElementTypeId);
                     ((IUnitizedField)tankBaseElev).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                     m_physicalNodeInvertElevMap = (IHmIDToDoubleDictionary)tankBaseElev.GetValues();
                 }
@@ -196,7 +196,7 @@ namespace Syrofen.Calculations.Zendadex
                 // change to the scenario is not seen.
                 if (m_wetWellMinimumElevationMap == null)
                 {
-                    IField tankMinElev = GetAlternativeField("Physical_TankMinimumElevation", AlternativeType.Scenario, ElementTypeId);
+                    IField tankMinElev = GetAlternativeField("Physical_TankMinimumElevation", AlternativeType.PhysicalAlternative, ElementTypeId);
                     ((IUnitizedField)tankMinElev).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                     m_wetWellMinimumElevationMap = (IHmIDToDoubleDictionary)tankMinElev.GetValues();
                 }
@@ -210,7 +210,7 @@ namespace Syrofen.Calculations.Zendadex
             {
                 if (m_wetWellMinimumLevelMap == null)
                 {
-                    IField oField = GetAlternativeField("Physical_TankMinimumLevel", AlternativeType.Scenario, ElementTypeId);
+                    IField oField = GetAlternativeField("Physical_TankMinimumLevel", AlternativeType.PhysicalAlternative, ElementTypeId);
                     ((IUnitizedField)oField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                     m_wetWellMinimumLevelMap = (IHmIDToDoubleDictionary)oField.GetValues();
                 }
@@ -226,7 +226,7 @@ namespace Syrofen.Calculations.Zendadex
                 // a length.
                 if (m_wetWellOperatingRangeTypeMap == null)
                 {
-                    IField oField = GetAlternativeField("OperatingRangeType", AlternativeType.Scenario, ElementTypeId);
+                    IField oField = GetAlternativeField("OperatingRangeType", AlternativeType.PhysicalAlternative, ElementTypeId);
                     m_wetWellOperatingRangeTypeMap = (IHmIDToObjectDictionary)oField.GetValues();
                 }
                 return m_wetWellOperatingRangeTypeMap;
@@ -239,7 +239,7 @@ namespace Syrofen.Calculations.Zendadex
             {
                 if (m_physicalNodeGroundElevMap == null)
                 {
-                    IField groundElev = GetAlternativeField("Physical_GroundElevation", AlternativeType.Scenario, ElementTypeId);
+                    IField groundElev = GetAlternativeField("Physical_GroundElevation", AlternativeType.PhysicalAlternative, ElementTypeId);
                     ((IUnitizedField)groundElev).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                     m_physicalNodeGroundElevMap = (IHmIDToDoubleDictionary)groundElev.GetValues();
                 }

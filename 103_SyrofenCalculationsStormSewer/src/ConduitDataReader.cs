@@ -1573,7 +1573,8 @@ namespace Syrofen.Calculations.StormSewer
 			string subDomainName;
 			if ( EngineDataReader.IsRunningSewerGEMS )
 			{
-				subDomainName = "GravityLinkBase";
+				// The gravity link type (another version named it GravityLinkBase).
+				subDomainName = "GravityLink";
 			}
 			else
 			{
@@ -2105,7 +2106,7 @@ namespace Syrofen.Calculations.StormSewer
 		/// </summary>
 		protected void ReadChannelLinkData( ArrayList conduitList, bool isValidating )
 		{
-			HmIDCollection channelIds = EngineInput.GetElementIDs( ModelingElementType.Link, (int)DomainElementType.ChannelElementManager );
+			HmIDCollection channelIds = EngineInput.GetElementIDs( ModelingElementType.DomainElement, (int)DomainElementType.ChannelElementManager );
 			if ( channelIds.Count == 0 )
 				return;
 
@@ -2467,7 +2468,7 @@ namespace Syrofen.Calculations.StormSewer
 		protected void ReadLateralLinkData( IList conduitList, IDictionary<int, GVFConduit> conduitMap, bool isValidating,
 			IDictionary conduitStartNodeIdMap, IDictionary conduitStopNodeIdMap, IDictionary isConduitDiversionLinkMap, IDictionary isCulvertMap )
 		{
-			HmIDCollection lateralIds = EngineInput.GetElementIDs( ModelingElementType.Link, (int)DomainElementType.LateralLinkElementManager );
+			HmIDCollection lateralIds = EngineInput.GetElementIDs( ModelingElementType.DomainElement, (int)DomainElementType.LateralLinkElementManager );
 			if ( lateralIds.Count == 0 )
 				return;
 
@@ -3238,12 +3239,12 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				IField field = GetAlternativeField(
 						"BoundaryConditionType",
-						AlternativeType.PhysicalAlternative,
+						AlternativeType.BoundaryConditionAlternative,
 						type );
 				if ( (BoundaryConditionTypeEnum)field.GetValue( nodeId ) ==
 				     BoundaryConditionTypeEnum.BoundaryElementType )
 				{
-					IField idField = GetAlternativeField( "BoundaryElementType_ElementID", AlternativeType.PhysicalAlternative, type );
+					IField idField = GetAlternativeField( "BoundaryElementType_ElementID", AlternativeType.BoundaryConditionAlternative, type );
 					object idObj = idField.GetValue( nodeId );
 					if ( idObj == null || !EngineInput.DomainDataSet.Exists( (int)idObj ) )
 					{

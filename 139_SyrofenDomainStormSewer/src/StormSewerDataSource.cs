@@ -56,6 +56,7 @@ namespace Syrofen.Domain.StormSewer
 			base.AddStandardTypesImpl(domainDataSetType);
 			DomainDataSetTypeSchema.AddTypes(domainDataSetType, typeof(StormSewerDataSource).Assembly, "Syrofen.Domain.StormSewer.StormSewerSchema.txt",
 				DataConnection.SupportElementFieldTypeDataBroker);
+			EngineDataLoadQueries.Add(domainDataSetType, DataConnection);
 		}
 
 		private sealed class DataSetManager : StormSewerDomainDataSetManager
