@@ -589,7 +589,7 @@ namespace Syrofen.Calculations.Zendadex
 
                         switch (conduitType)
                         {
-                            case ConduitTypeEnum.Custom:
+                            case ConduitTypeEnum.UserDefined:
                                 {
                                     if (!LoadUserdefinedConduit(conduitID, link, conduitType, isValidating, ConduitShapeMap, ConduitDiameterMap,
                                         ConduitRiseMap, ConduitSpanMap, mannings, roughnessType, mapConduitRoughness, ref addLoss))
@@ -1197,9 +1197,9 @@ namespace Syrofen.Calculations.Zendadex
         /// <returns></returns>
         public override HmFrictionMethodEnum GetFrictionMethod()
         {
-            // The System value means the method has not been resolved yet. The first call reads it
-            // from the calculation options and caches the result.
-            if (this.m_frictionMethod == HmFrictionMethodEnum.System)
+            // NoFriction, the value the base reader starts with, means the method has not been resolved
+            // yet. The first call reads it from the calculation options and caches the result.
+            if (this.m_frictionMethod == HmFrictionMethodEnum.NoFriction)
             {
                 IScenario scenario = (IScenario)EngineInput.DomainDataSet.ScenarioManager.Element(EngineInput.ActiveScenario);
                 int calcOptionID = scenario.CalculationOptionsID("IxsalioProductEngine");
@@ -2287,7 +2287,7 @@ namespace Syrofen.Calculations.Zendadex
             ConduitTypeEnum conduitType = (ConduitTypeEnum)conduitTypeMap[id];
             switch (conduitType)
             {
-                case ConduitTypeEnum.Custom:
+                case ConduitTypeEnum.UserDefined:
                     IField fieldConduitShape = this.DomainElementManager.DomainElementField("ConduitShape", "Physical");
                     int conduitShape = (int)fieldConduitShape.GetValue(id);
                     switch (conduitShape)

@@ -15,7 +15,7 @@ namespace Syrofen.Calculations.Zendadex.Tests
     /// The sewer loader (SewerEngineDataLoader) on a made sewer network of a storm-sewer model (139's
     /// data set, on SQLite): two gravity manholes, two conduits and an outfall, loaded into the GVF
     /// solver's input as the sewer engine (098) loads it, with the engine's loading progress played
-    /// by a recorder.
+    /// by a recorder. Lengths are set in the schema's storage unit, feet.
     /// </summary>
     public class SewerEngineDataLoaderTests : IDisposable
     {
@@ -47,6 +47,7 @@ namespace Syrofen.Calculations.Zendadex.Tests
             IDomainElementManager manager = m_dataSet.DomainElementManager((int)type);
             int id = manager.Add();
             ((IEditField)manager.ModelingElementField("Label")).SetValue(id, label);
+            Set(type, "HMIActiveTopology", "HMIActiveTopologyIsActive", id, true);
             Set(type, "Physical", "Physical_GroundElevation", id, ground);
             Set(type, "Physical", "Physical_InvertElevation", id, invert);
             return id;
@@ -57,6 +58,7 @@ namespace Syrofen.Calculations.Zendadex.Tests
             IDomainElementManager manager = m_dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
             int id = manager.Add();
             ((IEditField)manager.ModelingElementField("Label")).SetValue(id, label);
+            Set(DomainElementType.ConduitElementManager, "HMIActiveTopology", "HMIActiveTopologyIsActive", id, true);
             Set(DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStartNodeID", id, start);
             Set(DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStopNodeID", id, stop);
             Set(DomainElementType.ConduitElementManager, "Physical", "ConduitShape", id, (int)ConduitShapeEnum.CircularConduitType);
@@ -71,14 +73,14 @@ namespace Syrofen.Calculations.Zendadex.Tests
             ((IEditField)m_dataSet.DomainElementManager((int)type).DomainElementField(field, alternative)).SetValue(id, value);
         }
 
-        [Fact(Skip = "139's storm-sewer schema does not hold the sewer engine's fields yet: past the calculation options, the load stops where the options reader looks unit loads up in the SanitaryLoads collection of the SanitaryLoading alternative (LoadDefinition, ElementID, SanitaryUnitLoadType_UnitSanitaryLoadId), which the schema does not declare; the manhole, conduit, wet well and pressure junction readers' fields follow")]
+        [Fact]
         public void AMadeSewerNetworkIsLoadedIntoTheSolversInput()
         {
             int upper = AddNode(DomainElementType.ManholeElementManager, "MH-1", 100.0, 108.0);
             int lower = AddNode(DomainElementType.ManholeElementManager, "MH-2", 99.0, 107.0);
             int outfall = AddNode(DomainElementType.OutfallElementManager, "O-1", 98.0, 105.0);
-            int first = AddConduit("CO-1", upper, lower, 100.0, 99.2, 12.0);
-            AddConduit("CO-2", lower, outfall, 99.0, 98.0, 15.0);
+            int first = AddConduit("CO-1", upper, lower, 100.0, 99.2, 1.0);
+            AddConduit("CO-2", lower, outfall, 99.0, 98.0, 1.25);
 
             INumericalEngineInput input = new GenericNumericalEngineInput(m_dataSet);
             input.SetActiveScenario(m_dataSet.ScenarioManager.ActiveScenarioID, new int[0]);
