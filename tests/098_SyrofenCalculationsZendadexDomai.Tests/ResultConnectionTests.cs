@@ -14,8 +14,8 @@ namespace Syrofen.Calculations.Zendadex.Domain.Tests
     /// The sewer engine's result connection (ZendadexResultDataConnection) over a made sewer result:
     /// opened for a scenario of a storm-sewer model whose steady-state sewer result file holds one
     /// conduit, one manhole and one outfall, it hands out its own brokers by record type name and
-    /// reads the outfall's grade through them. (A compute through ZendadexNumericEngine stops in
-    /// 097's loader: 139's schema holds none of the sewer engine's fields.)
+    /// reads the outfall's grade through them. (A compute through ZendadexNumericEngine with no
+    /// licence is refused: ComputeLicenceTests.)
     /// </summary>
     public class ResultConnectionTests : IDisposable
     {
