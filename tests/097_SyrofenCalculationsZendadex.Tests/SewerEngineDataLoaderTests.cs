@@ -107,6 +107,42 @@ namespace Syrofen.Calculations.Zendadex.Tests
         }
 
         /// <summary>
+        /// A scenario whose physical alternative is a child of the base one: the manhole edited in
+        /// the child is loaded with the child's ground elevation, the other with the base's, which
+        /// the child inherits (the gravity junctions' data load query takes each value from the
+        /// nearest alternative of the chain that holds the element's record).
+        /// </summary>
+        [Fact]
+        public void AChildAlternativesValueIsLoadedAndTheRestInheritedFromItsParent()
+        {
+            int upper = AddNode(DomainElementType.ManholeElementManager, "MH-1", 100.0, 108.0);
+            int lower = AddNode(DomainElementType.ManholeElementManager, "MH-2", 99.0, 107.0);
+            int outfall = AddNode(DomainElementType.OutfallElementManager, "O-1", 98.0, 105.0);
+            AddConduit("CO-1", upper, lower, 100.0, 99.2, 1.0);
+            AddConduit("CO-2", lower, outfall, 99.0, 98.0, 1.25);
+            IScenario scenario = (IScenario)m_dataSet.ScenarioManager.Element(m_dataSet.ScenarioManager.ActiveScenarioID);
+            int child = m_dataSet.AlternativeManager("Physical").Add(scenario.AlternativeID("Physical"));
+            scenario.AlternativeID("Physical", child);
+            Set(DomainElementType.ManholeElementManager, "Physical", "Physical_GroundElevation", upper, 110.0);
+
+            INumericalEngineInput input = new GenericNumericalEngineInput(m_dataSet);
+            input.SetActiveScenario(scenario.Id, new int[0]);
+            ProgressRecorder progress = new ProgressRecorder();
+            IDictionary network = new SewerEngineDataLoader(input, progress, null).Load(true, progress);
+
+            double upperGround = double.NaN, lowerGround = double.NaN;
+            foreach (GVFManhole manhole in (ArrayList)network[(int)GVFNetworkDataTypes.GeneralNodes])
+            {
+                if (manhole.HmiID == upper)
+                    upperGround = manhole.GroundElevation;
+                if (manhole.HmiID == lower)
+                    lowerGround = manhole.GroundElevation;
+            }
+            Assert.Equal(110.0, upperGround, 6);
+            Assert.Equal(107.0, lowerGround, 6);
+        }
+
+        /// <summary>
         /// Plays the sewer engine's part as the loader's progress: counts the steps, never cancels.
         /// </summary>
         private sealed class ProgressRecorder : IGVFPressureEngineLoadingProgress
