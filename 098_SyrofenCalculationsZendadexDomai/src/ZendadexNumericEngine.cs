@@ -820,7 +820,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
          // The storage version and the 11 passed in must match whatever reader loads this file.
          storageManager.Write(new StorageWriteContext(11, new Version(1, 0, 0, 0), string.Empty));
       }
-      public virtual string CalcOptionsEngineName { get { return "GVFPressureEngine"; } }
+      // The options of the product engine, which the sewer loader (097) and the sub-network coordinator read too.
+      public virtual string CalcOptionsEngineName { get { return "IxsalioProductEngine"; } }
 
       /// <summary>
       /// Validates one scenario without running it. Every path ends in an exception or a return.
