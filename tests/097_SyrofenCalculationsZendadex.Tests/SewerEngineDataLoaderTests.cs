@@ -15,7 +15,7 @@ namespace Syrofen.Calculations.Zendadex.Tests
     /// The sewer loader (SewerEngineDataLoader) on a made sewer network of a storm-sewer model (139's
     /// data set, on SQLite): two gravity manholes, two conduits and an outfall, loaded into the GVF
     /// solver's input as the sewer engine (098) loads it, with the engine's loading progress played
-    /// by a recorder.
+    /// by a recorder. Lengths are set in the schema's storage unit, feet.
     /// </summary>
     public class SewerEngineDataLoaderTests : IDisposable
     {
@@ -47,6 +47,7 @@ namespace Syrofen.Calculations.Zendadex.Tests
             IDomainElementManager manager = m_dataSet.DomainElementManager((int)type);
             int id = manager.Add();
             ((IEditField)manager.ModelingElementField("Label")).SetValue(id, label);
+            Set(type, "HMIActiveTopology", "HMIActiveTopologyIsActive", id, true);
             Set(type, "Physical", "Physical_GroundElevation", id, ground);
             Set(type, "Physical", "Physical_InvertElevation", id, invert);
             return id;
@@ -57,6 +58,7 @@ namespace Syrofen.Calculations.Zendadex.Tests
             IDomainElementManager manager = m_dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
             int id = manager.Add();
             ((IEditField)manager.ModelingElementField("Label")).SetValue(id, label);
+            Set(DomainElementType.ConduitElementManager, "HMIActiveTopology", "HMIActiveTopologyIsActive", id, true);
             Set(DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStartNodeID", id, start);
             Set(DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStopNodeID", id, stop);
             Set(DomainElementType.ConduitElementManager, "Physical", "ConduitShape", id, (int)ConduitShapeEnum.CircularConduitType);
@@ -71,14 +73,14 @@ namespace Syrofen.Calculations.Zendadex.Tests
             ((IEditField)m_dataSet.DomainElementManager((int)type).DomainElementField(field, alternative)).SetValue(id, value);
         }
 
-        [Fact(Skip = "139's storm-sewer schema does not hold the sewer engine's fields yet: past the calculation options, the load stops where the options reader looks unit loads up in the SanitaryLoads collection of the SanitaryLoading alternative (LoadDefinition, ElementID, SanitaryUnitLoadType_UnitSanitaryLoadId), which the schema does not declare; the manhole, conduit, wet well and pressure junction readers' fields follow")]
+        [Fact]
         public void AMadeSewerNetworkIsLoadedIntoTheSolversInput()
         {
             int upper = AddNode(DomainElementType.ManholeElementManager, "MH-1", 100.0, 108.0);
             int lower = AddNode(DomainElementType.ManholeElementManager, "MH-2", 99.0, 107.0);
             int outfall = AddNode(DomainElementType.OutfallElementManager, "O-1", 98.0, 105.0);
-            int first = AddConduit("CO-1", upper, lower, 100.0, 99.2, 12.0);
-            AddConduit("CO-2", lower, outfall, 99.0, 98.0, 15.0);
+            int first = AddConduit("CO-1", upper, lower, 100.0, 99.2, 1.0);
+            AddConduit("CO-2", lower, outfall, 99.0, 98.0, 1.25);
 
             INumericalEngineInput input = new GenericNumericalEngineInput(m_dataSet);
             input.SetActiveScenario(m_dataSet.ScenarioManager.ActiveScenarioID, new int[0]);
@@ -102,6 +104,42 @@ namespace Syrofen.Calculations.Zendadex.Tests
             Assert.Equal(1.0, conduit.ConduitSection.Rise, 6);
             Assert.IsType<GVFCalOptions>(network["IxsalioProductEngine"]);
             Assert.True(progress.Steps > 0);
+        }
+
+        /// <summary>
+        /// A scenario whose physical alternative is a child of the base one: the manhole edited in
+        /// the child is loaded with the child's ground elevation, the other with the base's, which
+        /// the child inherits (the gravity junctions' data load query takes each value from the
+        /// nearest alternative of the chain that holds the element's record).
+        /// </summary>
+        [Fact]
+        public void AChildAlternativesValueIsLoadedAndTheRestInheritedFromItsParent()
+        {
+            int upper = AddNode(DomainElementType.ManholeElementManager, "MH-1", 100.0, 108.0);
+            int lower = AddNode(DomainElementType.ManholeElementManager, "MH-2", 99.0, 107.0);
+            int outfall = AddNode(DomainElementType.OutfallElementManager, "O-1", 98.0, 105.0);
+            AddConduit("CO-1", upper, lower, 100.0, 99.2, 1.0);
+            AddConduit("CO-2", lower, outfall, 99.0, 98.0, 1.25);
+            IScenario scenario = (IScenario)m_dataSet.ScenarioManager.Element(m_dataSet.ScenarioManager.ActiveScenarioID);
+            int child = m_dataSet.AlternativeManager("Physical").Add(scenario.AlternativeID("Physical"));
+            scenario.AlternativeID("Physical", child);
+            Set(DomainElementType.ManholeElementManager, "Physical", "Physical_GroundElevation", upper, 110.0);
+
+            INumericalEngineInput input = new GenericNumericalEngineInput(m_dataSet);
+            input.SetActiveScenario(scenario.Id, new int[0]);
+            ProgressRecorder progress = new ProgressRecorder();
+            IDictionary network = new SewerEngineDataLoader(input, progress, null).Load(true, progress);
+
+            double upperGround = double.NaN, lowerGround = double.NaN;
+            foreach (GVFManhole manhole in (ArrayList)network[(int)GVFNetworkDataTypes.GeneralNodes])
+            {
+                if (manhole.HmiID == upper)
+                    upperGround = manhole.GroundElevation;
+                if (manhole.HmiID == lower)
+                    lowerGround = manhole.GroundElevation;
+            }
+            Assert.Equal(110.0, upperGround, 6);
+            Assert.Equal(107.0, lowerGround, 6);
         }
 
         /// <summary>
