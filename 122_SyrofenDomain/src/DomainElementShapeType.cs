@@ -563,7 +563,10 @@ namespace Syrofen.Domain
         NetworkInputData = -98101,
         // The design conduit options element whose presence makes 100's engine data reader read design constraints
         // (another version's); no data set here has it, numbered away.
-        StormCAD_DesignConduitOptions = -100101
+        StormCAD_DesignConduitOptions = -100101,
+        // The node segmentation flex table that 204's node connected pipe table adds an element type label column for
+        // (another version's); no data set here has it, numbered away.
+        SegmentationFlexTable = -204001
     }
 
 

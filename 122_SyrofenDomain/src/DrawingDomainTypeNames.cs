@@ -74,7 +74,9 @@ namespace Syrofen.Domain
 		// The isolation valve, as 217's isolation valve reference action names it.
 		ISOLATIONVALVE = (int)DomainElementType.PressureIsolationValveElementManager,
 		// The inlet and outlet kinds 077's result broker base keeps out of the result file check: the domain element types of those names.
-		Inlet = (int)DomainElementType.Inlet, Outlet = (int)DomainElementType.Outlet
+		Inlet = (int)DomainElementType.Inlet, Outlet = (int)DomainElementType.Outlet,
+		// The network element kind whose attribute changes 204's element editor base watches for the active solver (another version's); none plainly a member of DomainElementType, numbered away.
+		NetworkElement = -204001
 	}
 
 	public enum ExtendedElementType

@@ -78,5 +78,7 @@ public enum BoundaryConditionTypeEnum
         Fixed = 98101,
         // The water surface elevation time series that 077's hydraulic grade broker tests for is the time-elevation curve;
         // the water surface elevation boundary 077's node broker tests for is no member above plainly, numbered away.
-        WSEtimeSeries = TimeElevationType, WaterSurfaceElev = 77001
+        WSEtimeSeries = TimeElevationType, WaterSurfaceElev = 77001,
+        // A headwall's boundary through pond outlets, which 204's element editor base names (another version's); no member above is plainly it, numbered away.
+        PondOutlets = 204001
 }

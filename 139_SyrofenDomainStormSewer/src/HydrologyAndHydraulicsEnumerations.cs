@@ -325,7 +325,9 @@ namespace Syrofen.Domain.StormSewer
 	{
 		Basic,
 		Advanced,
-		Polygon
+		Polygon,
+		// The effective-area definition that 204's element editor base names (another version's); no member above is plainly it, numbered away.
+		Effective = 204001
 	}
 
 	public enum ILSAXPerviousCoverDefinitionTypeEnum

@@ -580,7 +580,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             {
                 // The owner type picks the cache. Conduit cross sections use the catalog-based
                 // list, and all other types use the full material library list.
-                if ((int)cxOwnerTypeFD.GetValue(id) == (int)CxOwnerTypeEnum.Conduit)
+                if ((int)cxOwnerTypeFD.GetValue(id) == (int)Syrofen.StormSewer.CrossSectionTypeEnum.PipeType)
                 {
                     if (m_listCxMaterials == null)
                     {
@@ -604,7 +604,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             cxDataEnum = (CxDataTypeEnum)cxDataEnumFD.GetValue(id);
 
             //Build the list from the catalog if we're editing a conduit type cxn
-            if ((int)cxOwnerTypeFD.GetValue(id) == (int)CxOwnerTypeEnum.Conduit)
+            if ((int)cxOwnerTypeFD.GetValue(id) == (int)Syrofen.StormSewer.CrossSectionTypeEnum.PipeType)
             {
                 int iCatCondShp;
                 // Only Circular and MetaCulvert map to a catalog shape. Any other data type gives

@@ -735,7 +735,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                     // The inlet values are written only when the element is a storm culvert.
                     int elementType = DomainElementManager.DomainDataSet.DomainElementTypeID(ElementId);
-                    if (elementType == (int)DomainElementTypeEnum.StormCulvert)
+                    if (elementType == (int)DomainElementType.StormCulvert)
                     {
                         ((IDomainFieldDefinition)FieldDefinitionNamed("Physical_CulvertK")).
                             SetValue(ElementId, k);

@@ -59,7 +59,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 {
                     int culvertId = (int)test;
 
-                    ISupportElementManager culvSup = this.Manager.DomainDataSet.SupportElementManager(DomainSupportElementTypes.CulvertInletCoefficients);
+                    ISupportElementManager culvSup = this.Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CulvertInletCoefficients);
                     IUnitizedField kr = (IUnitizedField)culvSup.SupportElementField("CulvertInletCoefficients_CulvertKr");
 
                     // Only the Kr coefficient of the chosen inlet is copied onto the conduit; the
@@ -92,7 +92,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 {
                     int culvertId = (int)test;
 
-                    ISupportElementManager culvSup = this.Manager.DomainDataSet.SupportElementManager(DomainSupportElementTypes.CulvertInletCoefficients);
+                    ISupportElementManager culvSup = this.Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CulvertInletCoefficients);
                     IUnitizedField ke = (IUnitizedField)culvSup.SupportElementField("CulvertInletCoefficients_CulvertKe");
 
                     // The upstream inlet supplies the entrance loss coefficient Ke, matching the
@@ -487,7 +487,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             if (e.Project != this.Project) { return; } //This event happened in another project.
 
             // We only care about network element changes.
-            if (e.ElementTypeID != DomainElementTypeConstants.NetworkElement)
+            if (e.ElementTypeID != (int)DomainElementTypeConstants.NetworkElement)
             {
                 return;
             }
@@ -597,9 +597,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             // from the undefined element type in data-entry context.
             if (Manager is IPrototypeDomainElementManager)
             {
-                return WaterScadaElementLibrary.GetAttributeChoicesForElementType((int)Constants.DomainElementType.Undefined,
+                return WaterScadaElementLibrary.GetAttributeChoicesForElementType(-1,
                     this.Manager.DomainDataSet, (IEnumeratedField)((DomainFieldDefinition)fd).GetAttribute(),
-                    (int)Syrofen.Framework.Support.FieldViewContextFactory.ViewContextTypeConstants.DataEntryFields);
+                    0);
             }
             else
             {
@@ -672,8 +672,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
         {
             if (e.Project == this.Project)
             {
-                if (e.ElementTypeID == DomainElementTypeConstants.HistoricalSignal
-                    || e.ElementTypeID == DomainElementTypeConstants.RealTimeSignal)
+                if (e.ElementTypeID == (int)SupportElementType.ScadaSignal
+                    || e.ElementTypeID == (int)SupportElementType.ScadaDataSource)
                 {
                     switch (e.ElementChangeType)
                     {

@@ -127,7 +127,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 else if (jc.ElementTypeID == (int)DomainElementType.ChannelElementManager)
                 {
                     dependentFieldName = "CrossSectionType";
-                    dependentFieldValue = (Int32)(CrossSectionTypeEnum.Irregular);
+                    dependentFieldValue = (Int32)(Syrofen.StormSewer.CrossSectionTypeEnum.Irregular);
                 }
 
                 // Both guards must hold. An element kind that set neither name nor value skips the
@@ -179,7 +179,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 else if (jc.ElementTypeID == (int)DomainElementType.ChannelElementManager)
                 {
                     dependentFieldName = "CrossSectionType";
-                    dependentFieldValue = (Int32)(CrossSectionTypeEnum.Irregular);
+                    dependentFieldValue = (Int32)(Syrofen.StormSewer.CrossSectionTypeEnum.Irregular);
                 }
 
                 if (dependentFieldName != null && dependentFieldValue != -1)
@@ -789,7 +789,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             {
                 bool result = false;
 
-                IDomainFieldDefinition fd = (fieldDefinition as DomainFieldDefinition);
+                DomainFieldDefinition fd = (fieldDefinition as DomainFieldDefinition);
                 IField fieldDef = fd.GetAttribute();
 
                 bool include = !jc.ExcludedFields.ContainsKey(fieldDefinition.Name);

@@ -839,12 +839,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             {
                 return;
             }
-            // The update recalculates if needed and ignores exceptions, so a failed description
-            // refresh never interrupts the edit that triggered it.
+            // The update overrides the description filter and refreshes the view, as the
+            // factory's other callers ask for.
             ApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetUpdateConduitDescriptionAction(
                 new DomainElementsChangedEventArgs(ElementTypeID, ElementChangeType.ElementsModified, ElementIds,
                     null, Project),
-                        showProgress, shouldRecalculateIfRequired: true, ignoreExceptions: true).Execute();
+                        showProgress, overrideFilter: true, refresh: true).Execute();
         }
 
         /// <summary>

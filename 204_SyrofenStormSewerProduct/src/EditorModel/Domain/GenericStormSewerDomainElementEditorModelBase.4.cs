@@ -448,7 +448,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
         {
             IDomainElementManager propertyConnectionManager = base.Manager.DomainDataSet.DomainElementManager((int)DomainElementType.PropertyConnectionElementManager);
 
-            IReferenceField editField = new DomainReferenceField(field as IEditField);
+            IField editField = new DomainReferenceField(field as IEditField);
 
             ChoiceDomainFieldDefinition fd = new ChoiceDomainFieldDefinition(
                 this,
@@ -472,7 +472,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     delegate(IFieldDefinition fieldDefinition, int id)
                     {
                         ISupportElementManager manager =
-                            base.Manager.DomainDataSet.SupportElementManager((int)StormSewer.StormSewerSupportElementType.SanitaryFlowUnitLoad);
+                            base.Manager.DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoadElementManager);
                         HmIDCollection modelingElementIDs =
                             (HmIDCollection)manager.SelectElementIDs(new SortContextCollection(), new FilterContextCollection());
                         ModelingElementManagerWrapper wrapper
@@ -497,7 +497,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
         {
             IDomainElementManager propertyConnectionManager = base.Manager.DomainDataSet.DomainElementManager((int)DomainElementType.PropertyConnectionElementManager);
 
-            IReferenceField editField = new DomainReferenceField(field as IEditField);
+            IField editField = new DomainReferenceField(field as IEditField);
 
             ChoiceDomainFieldDefinition fd = new ChoiceDomainFieldDefinition(
                 this,
@@ -518,13 +518,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     delegate(IFieldDefinition fieldDefinition, int id)
                     {
                         ISupportElementManager manager =
-                            base.Manager.DomainDataSet.SupportElementManager((int)StormSewer.StormSewerSupportElementType.SanitaryLoadPattern);
+                            base.Manager.DomainDataSet.SupportElementManager((int)SupportElementType.PatternElementManager);
                         
                         IField categoryField = manager.SupportElementField("PatternCategory");
 
                         FilterContextCollection filters = new FilterContextCollection();
                         // Patterns of any other category are left out of the list.
-                        FilterContext categoryFilter = new FilterContext(categoryField, ComparisonOperator.EqualTo, (int)StormSewer.StormSewerSanitaryPatternCategory.Fixed);
+                        FilterContext categoryFilter = new FilterContext(categoryField, ComparisonOperator.EqualTo, (int)Syrofen.Domain.LibraryObjects.PatternCategoryEnum.Fixed);
                         filters.Add(categoryFilter);
 
                         HmIDCollection modelingElementIDs =
@@ -563,7 +563,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
             if(lidControlDomainElementID > 0)
             {
-                IField typeField = DomainElementManager.DomainDataSet.SupportElementManager((int)StormSewerSupportElementType.LIDControl).SupportElementField(
+                IField typeField = DomainElementManager.DomainDataSet.SupportElementManager((int)SupportElementType.LIDControl).SupportElementField(
                     "LIDControlType");
 
                 int lidControlType = (int)typeField.GetValue(lidControlDomainElementID);

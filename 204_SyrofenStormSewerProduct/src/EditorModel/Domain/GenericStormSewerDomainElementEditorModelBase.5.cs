@@ -134,7 +134,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         // The material becomes read-only whenever the cross-section type is
                         // Catalog, since the catalogue entry then governs the section.
                         IDomainFieldDefinition xsecType = FieldDefinitionNamed(HydraulicStructureElementField.HydraulicStructureDefinitionType_PhysicalCx.CrossSectionType) as IDomainFieldDefinition;
-                        return ((CrossSectionTypeEnum)xsecType.GetValue(id) == CrossSectionTypeEnum.Catalog);
+                        return ((Syrofen.StormSewer.CrossSectionTypeEnum)xsecType.GetValue(id) == Syrofen.StormSewer.CrossSectionTypeEnum.Catalog);
                     };
                 break;
                 case HydraulicStructureElementField.EditingCxType_CatalogCx_HydraulicStructureModeling.CatalogCrossSectionType_CatalogConduitID:

@@ -213,7 +213,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
 						// A headwall whose boundary condition is a pond outlet never shows its own
 						// upstream pond selector.
-						if (boundaryConditionTypeVal == (int)Syrofen.Domain.StormSewer.StormSewerBoundaryConditionTypes.PondOutlets)
+						if (boundaryConditionTypeVal == (int)BoundaryConditionTypeEnum.PondOutlets)
 						{
 							return false;
 						}

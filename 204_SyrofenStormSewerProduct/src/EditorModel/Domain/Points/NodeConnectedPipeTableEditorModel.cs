@@ -267,9 +267,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
             FieldDefinitions.Add(pipeSizeFieldDefinition);
 
             //Flex Table Node Segmentation
-            if (ElementTypeID == DomainElementType.SegmentationFlexTable)
+            if (ElementTypeID == (int)DomainElementType.SegmentationFlexTable)
             {
-                field = Manager.DomainDataSet.FieldManager.FlexTableField("DomainElementTypeLabel");
+                field = ((IFieldManagerEx)Manager.DomainDataSet.FieldManager).FlexTableField("DomainElementTypeLabel");
                 FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, String.Empty));
                 ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).GetValueDelegate = GetElementTypeLabelValue;
             }

@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using Moq;
+using Syrofen.Domain;
+using Syrofen.Domain.StormSewer;
+using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
+using Syrofen.Framework.Manager;
+using Syrofen.Framework.Support;
+using Syrofen.StormSewerProduct.Support.Application;
+using Syrofen.Support.Support;
+using Syrofen.Support.Units;
+using Xunit;
+
+namespace Syrofen.StormSewerProduct.Tests
+{
+    // The product's editor model factory on a storm-sewer model made through its data source: the
+    // property grid it gives for a conduit is the element editor base's, and an edit made through
+    // one of its field definitions is stored in the model.
+    public class ConduitPropertyGridTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "204-" + Guid.NewGuid().ToString("N"));
+        private StormSewerDataSource source;
+
+        public void Dispose()
+        {
+            if (source != null && source.IsOpen())
+                source.Close();
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
+        }
+
+        private IDomainDataSet NewModel()
+        {
+            Directory.CreateDirectory(folder);
+            source = new StormSewerDataSource();
+            source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(folder, "model204.sqlite"));
+            source.Create();
+            source.Open();
+            source.BeginSchemaEdit();
+            source.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName);
+            source.EndSchemaEdit();
+            return source.StormSewerDomainDataSet;
+        }
+
+        [Fact]
+        public void TheConduitPropertyGridStoresAnEditOfManningsN()
+        {
+            IDomainDataSet dataSet = NewModel();
+            int conduit = dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).Add();
+
+            Mock<IDomainProject> project = new Mock<IDomainProject>();
+            project.Setup(p => p.DomainDataSet).Returns(dataSet);
+            project.Setup(p => p.NumericPresentationManager).Returns(NumericPresentationManager.Initialized(StandardFormatters.StormSewerFormatters()));
+            project.Setup(p => p.UndoManager).Returns(new UndoManager(10));
+            Mock<IDomainApplicationModel> application = new Mock<IDomainApplicationModel>();
+            application.Setup(a => a.DomainElementEventChannel).Returns(new DomainElementEventChannel());
+            application.Setup(a => a.ScenarioEventChannel).Returns(new ScenarioEventChannel());
+
+            StormSewerProductEditorModelFactory factory = new StormSewerProductEditorModelFactory(application.Object);
+            IElementEditorModel grid = (IElementEditorModel)factory.PropertyGridEditorModelFor(DomainElementType.ConduitElementManager, conduit, project.Object);
+
+            IDomainFieldDefinition manningsN = (IDomainFieldDefinition)grid.FieldDefinitionNamed("Physical_ManningsN");
+            manningsN.SetValue(conduit, 0.015);
+
+            IField stored = dataSet.FieldManager.DomainElementField("Physical_ManningsN", "Physical", "Conduit");
+            Assert.Equal(0.015, (double)stored.GetValue(conduit), 6);
+        }
+    }
+}
