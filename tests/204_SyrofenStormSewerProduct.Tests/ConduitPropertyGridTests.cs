@@ -7,6 +7,8 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
+using Syrofen.LicensingFacade;
+using Syrofen.StormSewerProduct.Library;
 using Syrofen.StormSewerProduct.Support.Application;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -48,14 +50,26 @@ namespace Syrofen.StormSewerProduct.Tests
         {
             IDomainDataSet dataSet = NewModel();
             int conduit = dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).Add();
+            // The active scenario computes with the gravity (GVF rational) solver.
+            IScenario scenario = (IScenario)((IModelingElementManager)dataSet.ScenarioManager).Element(dataSet.ScenarioManager.ActiveScenarioID);
+            ((IEditField)dataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine").CalculationOptionsField("HmiActiveSubNumericalEngine"))
+                .SetValue(scenario.CalculationOptionsID("IxsalioProductEngine"), StandardProductFilters.GVFRationalSolverEngine);
 
+            // The storm product's application, as the program's start describes it.
+            Mock<IDomainApplicationModel> application = new Mock<IDomainApplicationModel>();
+            application.Setup(a => a.Description).Returns(ProductizationLibrary.NewStormCADApplicationDescription(
+                new Version(10, 0), LicensePlatformType.Standalone, ""));
+            application.Setup(a => a.DomainElementEventChannel).Returns(new DomainElementEventChannel());
+            application.Setup(a => a.SupportElementEventChannel).Returns(new SupportElementEventChannel());
+            application.Setup(a => a.ScenarioEventChannel).Returns(new ScenarioEventChannel());
+            Mock<IProjectManager> projects = new Mock<IProjectManager>();
+            projects.Setup(m => m.ApplicationModel).Returns(application.Object);
             Mock<IDomainProject> project = new Mock<IDomainProject>();
             project.Setup(p => p.DomainDataSet).Returns(dataSet);
+            project.Setup(p => p.ProjectManager).Returns(projects.Object);
             project.Setup(p => p.NumericPresentationManager).Returns(NumericPresentationManager.Initialized(StandardFormatters.StormSewerFormatters()));
             project.Setup(p => p.UndoManager).Returns(new UndoManager(10));
-            Mock<IDomainApplicationModel> application = new Mock<IDomainApplicationModel>();
-            application.Setup(a => a.DomainElementEventChannel).Returns(new DomainElementEventChannel());
-            application.Setup(a => a.ScenarioEventChannel).Returns(new ScenarioEventChannel());
+            project.Setup(p => p.Options).Returns(new Mock<IProjectOptions>().Object);
 
             StormSewerProductEditorModelFactory factory = new StormSewerProductEditorModelFactory(application.Object);
             IElementEditorModel grid = (IElementEditorModel)factory.PropertyGridEditorModelFor(DomainElementType.ConduitElementManager, conduit, project.Object);
