@@ -566,7 +566,10 @@ namespace Syrofen.Domain
         StormCAD_DesignConduitOptions = -100101,
         // The SWMM network node kinds that 090's pond route outlet link loader lists beside the junctions as
         // downstream nodes (another version's); no storm-sewer data set here has them, numbered away.
-        SWMMNetworkJunction = -90007, SWMMNetworkGenericNode = -90008, SWMMNetworkInletNode = -90009, SWMMNetworkStorageNode = -90010
+        SWMMNetworkJunction = -90007, SWMMNetworkGenericNode = -90008, SWMMNetworkInletNode = -90009, SWMMNetworkStorageNode = -90010,
+        // The node segmentation flex table that 204's node connected pipe table adds an element type label column for
+        // (another version's); no data set here has it, numbered away.
+        SegmentationFlexTable = -204001
     }
 
 
