@@ -52,6 +52,8 @@ namespace Syrofen.Framework.Windows.Forms.Support
 			HelpManager = 271,
 			// The window the irregular channel editor control (202) asks for; numbered away from the end.
 			ElementEditorUserControl = 272,
+			// The single help window of the flex tables that the demand alternative editor (217) asks for; numbered away.
+			FlexGridSingleWindow = 217001,
 		}
 
 		#endregion //Enumerated Types

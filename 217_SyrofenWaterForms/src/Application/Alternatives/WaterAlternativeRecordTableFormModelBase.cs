@@ -58,7 +58,7 @@ namespace Syrofen.Water.Forms.Application.Alternatives
                 {
                     // The in-progress start and end notices are sent as a pair. The outer finally
                     // sends the end notice even when report generation throws.
-                    ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ProcessInProgressStarted);
+                    ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ReportRunning);
 
                     // The report covers only the alternative this form is showing.
                     IReportGenerator reportGenerator = ((SystemAlternativeRecordEditorModelBase)aeditormodel).NewReportGenerator(Alternative.Id);
@@ -70,7 +70,7 @@ namespace Syrofen.Water.Forms.Application.Alternatives
 
                     using (XtraGenericReportModel xtraModel = new XtraGenericReportModel(ProjectApplicationModel.ProjectManager.CurrentProject, reportGeneratorCollection))
                     {
-                        xtraModel.MeasureStringDelegate = MeasureStringDelegate;
+                        xtraModel.MeasureStringDelegate = (MeasureStringDelegate)MeasureStringDelegate;
                         // Make a blank report since only 1 item is being reported.
                         xtraModel.UsePageBreak = false;
                         // The progress form is not used directly after this line; the finally
@@ -94,19 +94,19 @@ namespace Syrofen.Water.Forms.Application.Alternatives
                 }
                 finally
                 {
-                    ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ProcessInProgressEnded);
+                    ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ReportCompleted);
                 }
             }
             else if (aeditormodel is ITableEditorModel)
             {
                 try
                 {
-                    ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ProcessInProgressStarted);
+                    ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ReportRunning);
 
 
                     ITableEditorModel editor = (ITableEditorModel)aeditormodel;
 
-                    IReportGenerator reportGenerator = editor.NewReportGenerator(Alternative.Id);
+                    IReportGenerator reportGenerator = ((IReportEditorModelEx)editor).NewReportGenerator(Alternative.Id);
                     ReportGeneratorCollection reportGeneratorCollection = new ReportGeneratorCollection();
 
                     ((ITableReportSection)reportGenerator.ReportSections[0]).DisplayGroupHeader = false;
@@ -116,7 +116,7 @@ namespace Syrofen.Water.Forms.Application.Alternatives
 
                     using (XtraGenericReportModel xtraReportModel = new XtraGenericReportModel(ProjectApplicationModel.ProjectManager.CurrentProject, reportGeneratorCollection))
                     {
-                        xtraReportModel.MeasureStringDelegate = MeasureStringDelegate;
+                        xtraReportModel.MeasureStringDelegate = (MeasureStringDelegate)MeasureStringDelegate;
                         // Make a blank report since only 1 item is being reported.
                         xtraReportModel.UsePageBreak = false;
                         var dialog = new EyeCandyProgressForm(xtraReportModel, ApplicationModel.UserInterface.OwnerWindow);
@@ -135,7 +135,7 @@ namespace Syrofen.Water.Forms.Application.Alternatives
                 }
                 finally
                 {
-                    ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ProcessInProgressEnded);
+                    ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ReportCompleted);
                 }
             }
             else
@@ -146,9 +146,9 @@ namespace Syrofen.Water.Forms.Application.Alternatives
 
         public ITableEditorModel NewCustomerDemandAlternativeEditorModel()
         {
-            // Both customer demand tables use the CUSTOMER_DEMAND element type and manager; the
+            // Both customer demand tables use the customer node element type and manager; the
             // factory method decides whether the table shows demands or unit demands.
-            int domainElementTypeID = (int)DomainElementType.CUSTOMER_DEMAND;
+            int domainElementTypeID = (int)DomainElementType.CustomerNodeElementManager;
             IAlternativeTableEditorModel tableModel = WaterEditorModelFactory.NewCustomerDemandAlternativeTableEditorModel();
             return NewWrapperedAlternativeTableEditorModel(tableModel, DomainDataSet.DomainElementManager(domainElementTypeID),
                 Alternative, DomainDataSet.DomainDataSetType().DomainElementType(domainElementTypeID));
@@ -156,7 +156,7 @@ namespace Syrofen.Water.Forms.Application.Alternatives
 
         public ITableEditorModel NewCustomerUnitDemandAlternativeEditorModel()
         {
-            int domainElementTypeID = (int)DomainElementType.CUSTOMER_DEMAND;
+            int domainElementTypeID = (int)DomainElementType.CustomerNodeElementManager;
             IAlternativeTableEditorModel tableModel = WaterEditorModelFactory.NewCustomerUnitDemandAlternativeTableEditorModel();
             return NewWrapperedAlternativeTableEditorModel(tableModel, DomainDataSet.DomainElementManager(domainElementTypeID),
                 Alternative, DomainDataSet.DomainDataSetType().DomainElementType(domainElementTypeID));
@@ -219,12 +219,14 @@ namespace Syrofen.Water.Forms.Application.Alternatives
 
         protected override HmIDCollection SortedDomainElementTypeIds
         {
-            get { return ((IWaterApplicationModel)ApplicationModel).DomainElementTypeIds; }
+            // The water application model holds no element type order of its own here
+            // (IWaterApplicationModel has no DomainElementTypeIds), so the data set's order is used.
+            get { return base.SortedDomainElementTypeIds; }
         }
 
         protected WaterEditorModelFactory WaterEditorModelFactory
         {
-            get { return (WaterEditorModelFactory) ApplicationModel.EditorModelFactory; }
+            get { return (WaterEditorModelFactory) ((DomainApplicationModel)DomainApplicationModel).EditorModelFactory; }
         }
 
         #endregion

@@ -445,7 +445,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
         /// </summary>
         private void RefreshToolBarVisually(int aidomainElementTypeId)
         {          
-            if (aidomainElementTypeId == (int)DomainElementType.DemandNonSpatial)
+            if (aidomainElementTypeId == (int)DomainElementType.CustomerNodeElementManager)
             {
                 //Do nothing.
                 return;
@@ -459,23 +459,23 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
             // switch.
             switch ((DomainElementType)aidomainElementTypeId)
             {
-                case DomainElementType.WaterJunction:
-                case DomainElementType.WaterSurveyPoint:
+                case DomainElementType.IdahoJunctionElementManager:
+                // (another version's survey point, which no water data set here has, shared this branch)
                     count = flexGridControlJunction.TableModel.Count;
                     ceduc = collectionEditorToolbarUserControlJunctionDemands;
                     unitDemandCeduc = collectionEditorToolbarUserControlJunctionUnitDemands;                    
                     break;
-                case DomainElementType.WaterHydrant:
+                case DomainElementType.IdahoHydrantElementManager:
                     count = flexGridControlHydrant.TableModel.Count;
                     ceduc = collectionEditorToolbarUserControlHydrantDemands;
                     unitDemandCeduc = collectionEditorToolbarUserControlHydrantUnitDemands;                    
                     break;
-                case DomainElementType.WaterTank:
+                case DomainElementType.IdahoTankElementManager:
                     count = flexGridControlTank.TableModel.Count;
                     ceduc = collectionEditorToolbarUserControlTankDemands;
                     unitDemandCeduc = collectionEditorToolbarUserControlTankUnitDemands;                    
                     break;
-                case DomainElementType.WaterSurgeAnticipator:
+                case DomainElementType.SurgeTank:
                     count = flexGridControlSurgeTank.TableModel.Count;
                     ceduc = collectionEditorToolbarUserControlSurgeTankDemands;
                     unitDemandCeduc = collectionEditorToolbarUserControlSurgeTankUnitDemands;                    
@@ -642,7 +642,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
         {
             // The icon changes only between the two states. Index 0 can move to 1 and index 1 can
             // move to 0, and other combinations leave it unchanged.
-            if (tab.ImageIndex == 0 && e.ItemChangeType == ItemChangeType.AddedItems)
+            if (tab.ImageIndex == 0 && e.ItemChangeType == ItemChangeType.ItemsAdded)
             {
                 ITableEditorModel tableEditorModel = (ITableEditorModel) ((object[]) tab.Tag)[2];
                 if (tableEditorModel.Count == 0)
@@ -653,7 +653,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
                     tab.ImageIndex = 1; //"No Demands" Icon
                 }
             }
-            else if (tab.ImageIndex == 1 && e.ItemChangeType == ItemChangeType.RemovedItems)
+            else if (tab.ImageIndex == 1 && e.ItemChangeType == ItemChangeType.ItemsRemoved)
             {
                 tab.ImageIndex = 0;
             }
@@ -683,20 +683,20 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
 
                     switch ((DomainElementType)domainElementTypeId)
                 {
-                    case DomainElementType.WaterJunction:
-                    case DomainElementType.WaterSurveyPoint:
+                    case DomainElementType.IdahoJunctionElementManager:
+                    // (another version's survey point, which no water data set here has, shared this branch)
                         BindJunction(demandsTableEditorModel);
                         break;
-                    case DomainElementType.WaterHydrant:
+                    case DomainElementType.IdahoHydrantElementManager:
                         BindHydrant(demandsTableEditorModel);
                         break;
-                    case DomainElementType.WaterTank:
+                    case DomainElementType.IdahoTankElementManager:
                         BindTank(demandsTableEditorModel);
                         break;
-                    case DomainElementType.WaterSurgeAnticipator:
+                    case DomainElementType.SurgeTank:
                         BindSurgeTank(demandsTableEditorModel);
                         break;
-                    case DomainElementType.DemandNonSpatial:
+                    case DomainElementType.CustomerNodeElementManager:
                         BindCustomer(demandsTableEditorModel);
                         break;
                 }

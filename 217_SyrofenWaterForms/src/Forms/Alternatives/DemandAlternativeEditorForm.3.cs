@@ -128,7 +128,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
 
             // Only the BecameDirty change resets the demand sub-tables. Other item changes leave
             // them as they are and only update the toolbar state at the end.
-            if (e.ItemChangeType == ItemChangeType.BecameDirty)
+            if (e.ItemChangeType == ItemChangeType.ItemsModified)
             {
                 if (collectionFieldDefinitionControlJunctionDemands.CollectionDomainFieldDefinition != null)
                 {
@@ -164,7 +164,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
         {
             #region Get demand description
 
-            if (e.ItemChangeType == ItemChangeType.BecameDirty)
+            if (e.ItemChangeType == ItemChangeType.ItemsModified)
             {
                 if (collectionFieldDefinitionControlHydrantDemands.CollectionDomainFieldDefinition != null)
                 {
@@ -194,7 +194,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
         {
             #region Get demand description
 
-            if (e.ItemChangeType == ItemChangeType.BecameDirty)
+            if (e.ItemChangeType == ItemChangeType.ItemsModified)
             {
                 if (collectionFieldDefinitionControlTankDemands.CollectionDomainFieldDefinition != null)
                 {
@@ -223,7 +223,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
         {
             #region Get demand description
 
-            if (e.ItemChangeType == ItemChangeType.BecameDirty)
+            if (e.ItemChangeType == ItemChangeType.ItemsModified)
             {
                 if (collectionFieldDefinitionControlSurgeTankDemands.CollectionDomainFieldDefinition != null)
                 {
@@ -275,7 +275,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
             if (!this.AllowSave)
             { return; }
 
-            if (AlternativeRecordFormModel.SupportsElementType(DomainElementType.HydrantElement))
+            if (AlternativeRecordFormModel.SupportsElementType(DomainElementType.IdahoHydrantElementManager))
             {
                 if (collectionFieldDefinitionControlHydrantDemands.CollectionDomainFieldDefinition != null)           
                 {
@@ -297,7 +297,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
 
             // Junction tables are committed when either junctions or reservoirs are supported, so
             // an alternative with only reservoirs still commits the junction grids.
-            if (AlternativeRecordFormModel.SupportsElementType(DomainElementType.JunctionElement) || AlternativeRecordFormModel.SupportsElementType(DomainElementType.ReservoirElement))
+            if (AlternativeRecordFormModel.SupportsElementType(DomainElementType.IdahoJunctionElementManager) || AlternativeRecordFormModel.SupportsElementType(DomainElementType.IdahoReservoirElementManager))
             {
                 if (collectionFieldDefinitionControlJunctionDemands.CollectionDomainFieldDefinition != null)
                 {
@@ -328,7 +328,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
                 }
             }
 
-            if (AlternativeRecordFormModel.SupportsElementType(DomainElementType.TankElement))
+            if (AlternativeRecordFormModel.SupportsElementType(DomainElementType.IdahoTankElementManager))
             {
                 if (collectionFieldDefinitionControlTankDemands.CollectionDomainFieldDefinition != null)
                 {
@@ -355,7 +355,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
                     }
                 }
             }
-            if (AlternativeRecordFormModel.SupportsElementType(DomainElementType.SurgeTankElement))
+            if (AlternativeRecordFormModel.SupportsElementType(DomainElementType.SurgeTank))
             {
                 if (collectionFieldDefinitionControlSurgeTankDemands.CollectionDomainFieldDefinition != null)
                 {

@@ -49,7 +49,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
 			// A grid with no table model assigned yet is skipped rather than dereferenced.
 			if (domainEditorModel != null)
 			{
-				AlternativeRecordFormModel.ZoomToElement(domainEditorModel.ElementIdAt(e.RowIndex));
+				AlternativeRecordFormModel.ZoomToElement(domainEditorModel.ElementIdAt(e.Row));
 			}
 		}
 
@@ -348,27 +348,27 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
 			// In cell-select mode only the IDs under the active grid selection are used. In any
 			// other mode every element row in the current model is used, so no highlighted rows
 			// still means all rows.
-			AlternativeRecordFormModel.CreateSelection(DomainEditorModel, (GetActiveFlexGrid().GridSelectionMode == FlexGridControl.SelectionMode.CellSelect) ? GetActiveFlexGrid().GetIDsForSelection(GetActiveFlexGrid().GetActiveSelection()) : GetCurrentElementIDs(DomainEditorModel));
+			AlternativeRecordFormModel.CreateSelection(DomainEditorModel, (GetActiveFlexGrid().GridSelectionMode == FlexGridControl.SelectionMode.Cell) ? GetActiveFlexGrid().GetIDsForSelection(GetActiveFlexGrid().GetActiveSelection()) : GetCurrentElementIDs(DomainEditorModel));
 		}
 
 		private void HandleCreateSelection(object sender, EventArgs e)
 		{
-			AlternativeRecordFormModel.CreateSelection(DomainEditorModel, (GetActiveFlexGrid().GridSelectionMode == FlexGridControl.SelectionMode.CellSelect) ? GetActiveFlexGrid().GetIDsForSelection(GetActiveFlexGrid().GetActiveSelection()) : GetCurrentElementIDs(DomainEditorModel));
+			AlternativeRecordFormModel.CreateSelection(DomainEditorModel, (GetActiveFlexGrid().GridSelectionMode == FlexGridControl.SelectionMode.Cell) ? GetActiveFlexGrid().GetIDsForSelection(GetActiveFlexGrid().GetActiveSelection()) : GetCurrentElementIDs(DomainEditorModel));
 		}
 
 		private void HandleAddToSelection(object sender, EventArgs e)
 		{
-      AlternativeRecordFormModel.AddToSelection(DomainEditorModel, (GetActiveFlexGrid().GridSelectionMode == FlexGridControl.SelectionMode.CellSelect) ? GetActiveFlexGrid().GetIDsForSelection(GetActiveFlexGrid().GetActiveSelection()) : GetCurrentElementIDs(DomainEditorModel));
+      AlternativeRecordFormModel.AddToSelection(DomainEditorModel, (GetActiveFlexGrid().GridSelectionMode == FlexGridControl.SelectionMode.Cell) ? GetActiveFlexGrid().GetIDsForSelection(GetActiveFlexGrid().GetActiveSelection()) : GetCurrentElementIDs(DomainEditorModel));
 		}
 
 		private void HandleRemoveFromSelection(object sender, EventArgs e)
 		{
-			AlternativeRecordFormModel.RemoveFromSelection(DomainEditorModel, (GetActiveFlexGrid().GridSelectionMode == FlexGridControl.SelectionMode.CellSelect) ? GetActiveFlexGrid().GetIDsForSelection(GetActiveFlexGrid().GetActiveSelection()) : GetCurrentElementIDs(DomainEditorModel));
+			AlternativeRecordFormModel.RemoveFromSelection(DomainEditorModel, (GetActiveFlexGrid().GridSelectionMode == FlexGridControl.SelectionMode.Cell) ? GetActiveFlexGrid().GetIDsForSelection(GetActiveFlexGrid().GetActiveSelection()) : GetCurrentElementIDs(DomainEditorModel));
 		}
 
 		private void HandleSelectInCurrentSelection(object sender, EventArgs e)
 		{
-			AlternativeRecordFormModel.SelectInCurrentSelection(DomainEditorModel, (GetActiveFlexGrid().GridSelectionMode == FlexGridControl.SelectionMode.CellSelect) ? GetActiveFlexGrid().GetIDsForSelection(GetActiveFlexGrid().GetActiveSelection()) : GetCurrentElementIDs(DomainEditorModel));
+			AlternativeRecordFormModel.SelectInCurrentSelection(DomainEditorModel, (GetActiveFlexGrid().GridSelectionMode == FlexGridControl.SelectionMode.Cell) ? GetActiveFlexGrid().GetIDsForSelection(GetActiveFlexGrid().GetActiveSelection()) : GetCurrentElementIDs(DomainEditorModel));
 		}
 
 		private void tabControlJunction_SelectedIndexChanged(object sender, EventArgs e)

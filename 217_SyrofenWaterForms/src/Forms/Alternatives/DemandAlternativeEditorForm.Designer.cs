@@ -260,7 +260,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
 			this.flexGridControlJunctionCustomerDemands.IsDockingWindow = false;
 			this.flexGridControlJunctionCustomerDemands.ListViewMode = false;
 			this.flexGridControlJunctionCustomerDemands.Name = "flexGridControlJunctionCustomerDemands";
-			this.flexGridControlJunctionCustomerDemands.QueryModelingElementType = Syrofen.Domain.ModelingElementType.UserRequestedNode;
+			this.flexGridControlJunctionCustomerDemands.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlJunctionCustomerDemands.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlJunctionCustomerDemands, ((bool)(resources.GetObject("flexGridControlJunctionCustomerDemands.ShowHelp"))));
 			this.flexGridControlJunctionCustomerDemands.SupportsColumnTooltips = false;
@@ -284,7 +284,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
 			this.flexGridControlJunctionCustomerUnitDemands.IsDockingWindow = false;
 			this.flexGridControlJunctionCustomerUnitDemands.ListViewMode = false;
 			this.flexGridControlJunctionCustomerUnitDemands.Name = "flexGridControlJunctionCustomerUnitDemands";
-			this.flexGridControlJunctionCustomerUnitDemands.QueryModelingElementType = Syrofen.Domain.ModelingElementType.UserRequestedNode;
+			this.flexGridControlJunctionCustomerUnitDemands.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlJunctionCustomerUnitDemands.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlJunctionCustomerUnitDemands, ((bool)(resources.GetObject("flexGridControlJunctionCustomerUnitDemands.ShowHelp"))));
 			this.flexGridControlJunctionCustomerUnitDemands.SupportsColumnTooltips = false;
@@ -315,7 +315,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
 			this.flexGridControlJunction.IsDockingWindow = false;
 			this.flexGridControlJunction.ListViewMode = false;
 			this.flexGridControlJunction.Name = "flexGridControlJunction";
-			this.flexGridControlJunction.QueryModelingElementType = Syrofen.Domain.ModelingElementType.UserRequestedNode;
+			this.flexGridControlJunction.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlJunction.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlJunction, ((bool)(resources.GetObject("flexGridControlJunction.ShowHelp"))));
 			this.flexGridControlJunction.SupportsColumnTooltips = false;
@@ -434,7 +434,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
 			this.flexGridControlHydrantCustomerDemands.IsDockingWindow = false;
 			this.flexGridControlHydrantCustomerDemands.ListViewMode = false;
 			this.flexGridControlHydrantCustomerDemands.Name = "flexGridControlHydrantCustomerDemands";
-			this.flexGridControlHydrantCustomerDemands.QueryModelingElementType = Syrofen.Domain.ModelingElementType.UserRequestedNode;
+			this.flexGridControlHydrantCustomerDemands.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlHydrantCustomerDemands.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlHydrantCustomerDemands, ((bool)(resources.GetObject("flexGridControlHydrantCustomerDemands.ShowHelp"))));
 			this.flexGridControlHydrantCustomerDemands.SupportsColumnTooltips = false;
@@ -458,7 +458,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
 			this.flexGridControlHydrantCustomerUnitDemands.IsDockingWindow = false;
 			this.flexGridControlHydrantCustomerUnitDemands.ListViewMode = false;
 			this.flexGridControlHydrantCustomerUnitDemands.Name = "flexGridControlHydrantCustomerUnitDemands";
-			this.flexGridControlHydrantCustomerUnitDemands.QueryModelingElementType = Syrofen.Domain.ModelingElementType.UserRequestedNode;
+			this.flexGridControlHydrantCustomerUnitDemands.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlHydrantCustomerUnitDemands.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlHydrantCustomerUnitDemands, ((bool)(resources.GetObject("flexGridControlHydrantCustomerUnitDemands.ShowHelp"))));
 			this.flexGridControlHydrantCustomerUnitDemands.SupportsColumnTooltips = false;
@@ -489,7 +489,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
 			this.flexGridControlHydrant.IsDockingWindow = false;
 			this.flexGridControlHydrant.ListViewMode = false;
 			this.flexGridControlHydrant.Name = "flexGridControlHydrant";
-			this.flexGridControlHydrant.QueryModelingElementType = Syrofen.Domain.ModelingElementType.UserRequestedNode;
+			this.flexGridControlHydrant.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlHydrant.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlHydrant, ((bool)(resources.GetObject("flexGridControlHydrant.ShowHelp"))));
 			this.flexGridControlHydrant.SupportsColumnTooltips = false;
@@ -608,7 +608,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
 			this.flexGridControlTankCustomerDemands.IsDockingWindow = false;
 			this.flexGridControlTankCustomerDemands.ListViewMode = false;
 			this.flexGridControlTankCustomerDemands.Name = "flexGridControlTankCustomerDemands";
-			this.flexGridControlTankCustomerDemands.QueryModelingElementType = Syrofen.Domain.ModelingElementType.UserRequestedNode;
+			this.flexGridControlTankCustomerDemands.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlTankCustomerDemands.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlTankCustomerDemands, ((bool)(resources.GetObject("flexGridControlTankCustomerDemands.ShowHelp"))));
 			this.flexGridControlTankCustomerDemands.SupportsColumnTooltips = false;
@@ -632,7 +632,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
 			this.flexGridControlTankCustomerUnitDemands.IsDockingWindow = false;
 			this.flexGridControlTankCustomerUnitDemands.ListViewMode = false;
 			this.flexGridControlTankCustomerUnitDemands.Name = "flexGridControlTankCustomerUnitDemands";
-			this.flexGridControlTankCustomerUnitDemands.QueryModelingElementType = Syrofen.Domain.ModelingElementType.UserRequestedNode;
+			this.flexGridControlTankCustomerUnitDemands.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlTankCustomerUnitDemands.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlTankCustomerUnitDemands, ((bool)(resources.GetObject("flexGridControlTankCustomerUnitDemands.ShowHelp"))));
 			this.flexGridControlTankCustomerUnitDemands.SupportsColumnTooltips = false;
@@ -663,7 +663,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
 			this.flexGridControlTank.IsDockingWindow = false;
 			this.flexGridControlTank.ListViewMode = false;
 			this.flexGridControlTank.Name = "flexGridControlTank";
-			this.flexGridControlTank.QueryModelingElementType = Syrofen.Domain.ModelingElementType.UserRequestedNode;
+			this.flexGridControlTank.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlTank.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlTank, ((bool)(resources.GetObject("flexGridControlTank.ShowHelp"))));
 			this.flexGridControlTank.SupportsColumnTooltips = false;
@@ -782,7 +782,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
 			this.flexGridControlSurgeTankCustomerDemands.IsDockingWindow = false;
 			this.flexGridControlSurgeTankCustomerDemands.ListViewMode = false;
 			this.flexGridControlSurgeTankCustomerDemands.Name = "flexGridControlSurgeTankCustomerDemands";
-			this.flexGridControlSurgeTankCustomerDemands.QueryModelingElementType = Syrofen.Domain.ModelingElementType.UserRequestedNode;
+			this.flexGridControlSurgeTankCustomerDemands.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlSurgeTankCustomerDemands.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlSurgeTankCustomerDemands, ((bool)(resources.GetObject("flexGridControlSurgeTankCustomerDemands.ShowHelp"))));
 			this.flexGridControlSurgeTankCustomerDemands.SupportsColumnTooltips = false;
@@ -806,7 +806,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
 			this.flexGridControlSurgeTankCustomerUnitDemands.IsDockingWindow = false;
 			this.flexGridControlSurgeTankCustomerUnitDemands.ListViewMode = false;
 			this.flexGridControlSurgeTankCustomerUnitDemands.Name = "flexGridControlSurgeTankCustomerUnitDemands";
-			this.flexGridControlSurgeTankCustomerUnitDemands.QueryModelingElementType = Syrofen.Domain.ModelingElementType.UserRequestedNode;
+			this.flexGridControlSurgeTankCustomerUnitDemands.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlSurgeTankCustomerUnitDemands.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlSurgeTankCustomerUnitDemands, ((bool)(resources.GetObject("flexGridControlSurgeTankCustomerUnitDemands.ShowHelp"))));
 			this.flexGridControlSurgeTankCustomerUnitDemands.SupportsColumnTooltips = false;
@@ -837,7 +837,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
 			this.flexGridControlSurgeTank.IsDockingWindow = false;
 			this.flexGridControlSurgeTank.ListViewMode = false;
 			this.flexGridControlSurgeTank.Name = "flexGridControlSurgeTank";
-			this.flexGridControlSurgeTank.QueryModelingElementType = Syrofen.Domain.ModelingElementType.UserRequestedNode;
+			this.flexGridControlSurgeTank.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlSurgeTank.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlSurgeTank, ((bool)(resources.GetObject("flexGridControlSurgeTank.ShowHelp"))));
 			this.flexGridControlSurgeTank.SupportsColumnTooltips = false;
@@ -868,7 +868,7 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
 			this.flexGridControlCustomer.IsDockingWindow = false;
 			this.flexGridControlCustomer.ListViewMode = false;
 			this.flexGridControlCustomer.Name = "flexGridControlCustomer";
-			this.flexGridControlCustomer.QueryModelingElementType = Syrofen.Domain.ModelingElementType.UserRequestedNode;
+			this.flexGridControlCustomer.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlCustomer.RefreshAfterGlobalEdit = true;
 			this.flexGridControlCustomer.SupportsColumnTooltips = false;
 			this.flexGridControlCustomer.TableModel = null;

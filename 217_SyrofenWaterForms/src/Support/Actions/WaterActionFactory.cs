@@ -6,6 +6,7 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
+using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Mapping.Support;
 using Syrofen.ProjectWiseFacade;
@@ -17,6 +18,7 @@ using Syrofen.Water.Forms.Application;
 using Syrofen.Water.Forms.Application.Tools;
 using Syrofen.Water.Forms.Forms.SCADA;
 using Syrofen.Water.Forms.Forms.Tools;
+using Syrofen.Water.Forms.Support.Actions.Alternatives;
 using Syrofen.Water.Forms.Support.Actions.Analysis;
 using Syrofen.Water.Forms.Support.Actions.Components;
 using Syrofen.Water.Forms.Support.Actions.EditorModel.Scenarios.CalculationOptions;
@@ -40,6 +42,13 @@ namespace Syrofen.Water.Forms.Support.Actions {
 	public class WaterActionFactory : GraphicalActionFactory {
 		public WaterActionFactory(IQueryGraphicalApplicationState queryApplicationState) : base(queryApplicationState)
 		{}
+
+		// Alternatives
+
+		public OpenDemandAlternativeAction GetOpenDemandAlternativeAction(AlternativeEditedEventArgs e)
+		{
+			return new OpenDemandAlternativeAction(GetQueryApplicationState<IQueryGraphicalApplicationState>(), e);
+		}
 
 		// Control Elements
 

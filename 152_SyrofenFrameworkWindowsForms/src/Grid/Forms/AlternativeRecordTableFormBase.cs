@@ -1,0 +1,62 @@
+using System;
+using System.Collections;
+
+using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
+using Syrofen.Framework.Windows.Forms.Forms;
+
+namespace Syrofen.Framework.Windows.Forms.Grid.Forms
+{
+	/// <summary>
+	/// Base of the forms that edit the records of one alternative in tables, one table per element
+	/// type (the form of an AlternativeRecordTableFormModelBase). The record tables the form makes
+	/// are handed to InitializeTable and disposed when the form has closed.
+	/// </summary>
+	public class AlternativeRecordTableFormBase : SyrofenForm
+	{
+		private readonly IList m_tables = new ArrayList();
+
+		/// <summary>
+		/// A form without a model, for the designer.
+		/// </summary>
+		public AlternativeRecordTableFormBase()
+		{
+		}
+
+		public AlternativeRecordTableFormBase(AlternativeRecordTableFormModelBase aformmodel) : base(aformmodel)
+		{
+		}
+
+		/// <summary>
+		/// Takes a record table the form has made before it is shown; the form disposes it when it
+		/// has closed.
+		/// </summary>
+		protected virtual void InitializeTable(ITableEditorModel atableModel)
+		{
+			if (atableModel != null && !m_tables.Contains(atableModel))
+			{
+				m_tables.Add(atableModel);
+			}
+		}
+
+		protected override void SyrofenForm_Closed(object sender, EventArgs e)
+		{
+			base.SyrofenForm_Closed(sender, e);
+
+			foreach (object table in m_tables)
+			{
+				IDisposable disposable = table as IDisposable;
+				if (disposable != null)
+				{
+					disposable.Dispose();
+				}
+			}
+			m_tables.Clear();
+
+			if (!DesignMode && FormModel != null)
+			{
+				FormModel.ModelessFormClosing(Owner);
+			}
+		}
+	}
+}
