@@ -225,6 +225,15 @@ namespace Syrofen.Water.Forms.Tests
                 DomainApplicationModel.DomainElementEventChannel, project.UndoManager, (IDomainProject)project, DomainApplicationModel, m_parentFormUIModel);
         }
 
+        // The demand alternative editor's tables of the demand node types (DemandAlternativeEditorTests).
+        public override ITableEditorModel GetAlternativeTableEditorModel(int aintElementTypeID)
+        {
+            IProject project = DomainApplicationModel.ProjectManager.CurrentProject;
+            IDomainDataSet dataSet = ((IDomainProject)project).DomainDataSet;
+            return new DemandNodeAlternativeTableEditorModel(aintElementTypeID, dataSet.DomainElementManager(aintElementTypeID), project.NumericPresentationManager,
+                DomainApplicationModel.DomainElementEventChannel, project.UndoManager, (IDomainProject)project, DomainApplicationModel, m_parentFormUIModel);
+        }
+
         public override IPropertyGridEditorModel NewCalculationOptionsPropertyGridEditorModel(int id) { throw new NotSupportedException(); }
         public override IPropertyGridEditorModel NewComputeCenterCalculationOptionsPropertyGridEditorModel() { throw new NotSupportedException(); }
         public override IPropertyGridEditorModel NewComputeCenterScenarioPropertyGridEditorModel(int id) { throw new NotSupportedException(); }

@@ -10,7 +10,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Forms
 	/// <summary>
 	/// Base of the forms that edit the records of one alternative in tables, one table per element
 	/// type (the form of an AlternativeRecordTableFormModelBase). The record tables the form makes
-	/// are handed to InitializeTable and disposed when the form has closed.
+	/// are handed to InitializeTable and disposed with the form.
 	/// </summary>
 	public class AlternativeRecordTableFormBase : SyrofenForm
 	{
@@ -28,8 +28,36 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Forms
 		}
 
 		/// <summary>
-		/// Takes a record table the form has made before it is shown; the form disposes it when it
-		/// has closed.
+		/// Loads as SyrofenForm does, but builds the toolbars and menus (InitializeVisually,
+		/// InitializeText) before the events are wired (InitializeEvents): wiring selects the first
+		/// table, whose selection fills those menus.
+		/// </summary>
+		protected override void SyrofenForm_Load(object sender, EventArgs e)
+		{
+			if (DesignMode)
+			{
+				return;
+			}
+
+			InitializeBindings();
+			InitializeVisually();
+			InitializeText();
+			InitializeEvents();
+			RefreshBoundControls(this, EventArgs.Empty);
+
+			if (CallAsyncOpened)
+			{
+				BeginInvoke(new System.Windows.Forms.MethodInvoker(SyrofenForm_Opened));
+			}
+			else
+			{
+				SyrofenForm_Opened();
+			}
+		}
+
+		/// <summary>
+		/// Takes a record table the form has made before it is shown; the form disposes it with
+		/// itself.
 		/// </summary>
 		protected virtual void InitializeTable(ITableEditorModel atableModel)
 		{
@@ -43,19 +71,30 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Forms
 		{
 			base.SyrofenForm_Closed(sender, e);
 
-			foreach (object table in m_tables)
-			{
-				IDisposable disposable = table as IDisposable;
-				if (disposable != null)
-				{
-					disposable.Dispose();
-				}
-			}
-			m_tables.Clear();
-
 			if (!DesignMode && FormModel != null)
 			{
 				FormModel.ModelessFormClosing(Owner);
+			}
+		}
+
+		/// <summary>
+		/// The record tables go after the grids that show them.
+		/// </summary>
+		protected override void Dispose(bool disposing)
+		{
+			base.Dispose(disposing);
+
+			if (disposing)
+			{
+				foreach (object table in m_tables)
+				{
+					IDisposable disposable = table as IDisposable;
+					if (disposable != null)
+					{
+						disposable.Dispose();
+					}
+				}
+				m_tables.Clear();
 			}
 		}
 	}

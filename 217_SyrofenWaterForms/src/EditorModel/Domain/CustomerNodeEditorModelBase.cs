@@ -35,7 +35,7 @@ namespace Syrofen.Water.Forms.EditorModel.Domain
 	public abstract class CustomerNodeEditorModelBase : WaterElementEditorModelBase
 	{
 		public CustomerNodeEditorModelBase(IModelingElementManager amanager, NumericPresentationManager anpm, DomainElementEventChannel aeventChannelDomain, UndoManager aundoManager,
-			IDomainProject aprojectDomain, IApplicationModel aapplicationmodel, IGraphicalParentFormUIModel parentFormUIModel) : base("PaletteCustomerNode", (int)ModelingElementType.DomainElement, amanager, anpm, aeventChannelDomain, aundoManager,
+			IDomainProject aprojectDomain, IApplicationModel aapplicationmodel, IGraphicalParentFormUIModel parentFormUIModel) : base("PaletteCustomerNode", (int)DomainElementType.CustomerNodeElementManager, amanager, anpm, aeventChannelDomain, aundoManager,
 			aprojectDomain, aapplicationmodel, parentFormUIModel) {}
 
 		/// <summary>

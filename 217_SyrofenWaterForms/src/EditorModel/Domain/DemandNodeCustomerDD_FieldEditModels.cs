@@ -100,7 +100,7 @@ namespace Syrofen.Water.Forms.EditorModel.Domain
 				// The type name must be known to the data set type; the cached field keeps this
 				// type ID and only its active alternative changes later.
 				int alternativeTypeID = dataSet.DomainDataSetType().AlternativeType(alternativeTypeName).Id;
-				m_fieldsDictionary[fieldNamePair] = Manager.DomainDataSet.FieldManager.AlternativeField(fieldName, alternativeTypeID, (int)ModelingElementType.DomainElement, GetActiveAlternativeID(alternativeTypeName));
+				m_fieldsDictionary[fieldNamePair] = Manager.DomainDataSet.FieldManager.AlternativeField(fieldName, alternativeTypeID, DomainElementManager.DomainElementType().Id, GetActiveAlternativeID(alternativeTypeName));
 			}
 			return (IField)m_fieldsDictionary[fieldNamePair];
 		}
