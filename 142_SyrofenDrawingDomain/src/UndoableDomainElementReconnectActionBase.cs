@@ -267,7 +267,7 @@ namespace Syrofen.Drawing.Domain
          {
             DomainElementShapeType nodeType = nodeManager.DomainElementType().DomainElementShapeType();
 
-            if ( nodeType == DomainElementShapeType.Point )
+            if ( nodeType == DomainElementShapeType.DirectedNode )
             {
                IEditField downstreamIdField = GetDownstreamLinkIDField ( nodeManager );
 

@@ -28,9 +28,8 @@ namespace Syrofen.Water.Forms.Tests
     /// them. With the selection set as the scope and hydrant as the target, OK morphs that
     /// junction into a hydrant at its place; the other junction stays, and the morph is one undo
     /// step. The domain manager plays the product's (pipes are its links, no polygons); the
-    /// feature manager is the drawing's base with no map. (A junction on a pipe is not morphed
-    /// here: 142's reconnect reads HMITopologyDownstreamLinkID, which the water schema gives no
-    /// point node.)
+    /// feature manager is the drawing's base with no map. A junction at the end of a pipe morphs
+    /// too: the pipe ends at the hydrant.
     /// </summary>
     public class BatchMorphToolTests : IDisposable
     {
@@ -135,6 +134,28 @@ namespace Syrofen.Water.Forms.Tests
             Assert.True(Project.UndoManager.Undo());
             Assert.Empty(Hydrants());
             Assert.Equal(Junction, Project.DomainDataSet.DomainElementTypeID(picked));
+        }
+
+        [Fact]
+        public void AJunctionAtTheEndOfAPipeMorphsIntoAHydrantThePipeThenEndsAt()
+        {
+            WaterDomainManager domain = new WaterDomainManager(m_model);
+            int start = domain.CreateNode(Junction, new GeometryPoint(0, 0), Project);
+            int stop = domain.CreateNode(Junction, new GeometryPoint(100, 0), Project);
+            // The pipe between them, as the drawing lays it out.
+            IDomainElementManager pipes = Project.DomainDataSet.DomainElementManager(Pipe);
+            int pipe = pipes.Add();
+            IEditField pipeStop = (IEditField)pipes.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
+            ((IEditField)pipes.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology")).SetValue(pipe, start);
+            pipeStop.SetValue(pipe, stop);
+            ((IGeometryPolylineField)pipes.DomainElementField("HMIGeometry", "HmiDataSetGeometry")).SetPoints(pipe, new[] { Location(Junction, start), Location(Junction, stop) });
+            ((IEditField)Project.DomainDataSet.DomainElementManager(Junction).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology")).SetValue(stop, true);
+
+            int hydrant = domain.MorphNode(Hydrant, new ElementIdentifier(Junction, stop), Location(Junction, stop), null, Project, Project.UndoManager, true);
+
+            Assert.Equal(hydrant, Assert.Single(Hydrants()));
+            Assert.Equal(hydrant, pipeStop.GetValue(pipe));
+            Assert.False(Project.DomainDataSet.Exists(stop));
         }
 
         /// <summary>
