@@ -117,6 +117,8 @@ namespace Syrofen.Support.User
 		RelaunchSanitaryLoadsControlCenter = 20223,
 		// Another version's name for the batch morph tool's (217) "clear the undo history?" question; points at it.
 		Question_BatchMorphResetUndoLimit = ClearUndoForBatchMorph,
+		// The water domain manager's (217) "attach the link to the pipe?" question when taps are laid out; numbered away.
+		AttachLink = 217001,
 	}
 	
 	

@@ -62,9 +62,9 @@ namespace Syrofen.Water.Forms.Drawing
 			// This counts the links already touching the stop node, both incoming and outgoing,
 			// before the new link exists. A stop node with no links gives 0, because null results
 			// count as zero.
-			HmIDCollection fromLinkId = project.DomainDataSet.GetIncomingLinkIDsToNode(stopIdentifier.ID);
+			HmIDCollection fromLinkId = ((IDomainDataSetSearch)project.DomainDataSet).GetIncomingLinkIDsToNode(stopIdentifier.ID);
 			int fromLinkIdCount = (fromLinkId != null) ? fromLinkId.Count : 0;
-			fromLinkId = project.DomainDataSet.GetOutcomingLinkIDsFromNode(stopIdentifier.ID);
+			fromLinkId = ((IDomainDataSetSearch)project.DomainDataSet).GetOutcomingLinkIDsFromNode(stopIdentifier.ID);
 			fromLinkIdCount += (fromLinkId != null) ? fromLinkId.Count : 0;
 
 			// The add-link action goes into its own composite. That composite is then nested in a

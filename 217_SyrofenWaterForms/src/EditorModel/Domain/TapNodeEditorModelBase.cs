@@ -44,7 +44,7 @@ namespace Syrofen.Water.Forms.EditorModel.Domain
 				(this, associationFieldHMI, associationFieldHMI.Name, DBNull.Value));
 			// Count - 1 addresses the choice definition added just above, so these setup steps
 			// must run before any other definition is added.
-			FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem(
+			((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(
 				TextManager.Current["SelectAssociatedElement"], new SimpleCommand(SelectAssociatedElement)));
 
 			((ChoiceDomainFieldDefinition) FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value";
@@ -79,7 +79,7 @@ namespace Syrofen.Water.Forms.EditorModel.Domain
 			if ((associationField.GetValue(id) == DBNull.Value) || (associationField.GetValue(id) == null))
 			{
 				candidateList.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], DBNull.Value,
-														DictionaryEntryExStringType.Normal));
+														DictionaryEntryExStringType.Key));
 				return candidateList;
 			}
 			// The element type is read from the tap node's own id, and the label field and manager
@@ -88,7 +88,7 @@ namespace Syrofen.Water.Forms.EditorModel.Domain
 
 			IField fromElementLabelField = Manager.DomainDataSet.FieldManager.ModelingElementField("Label",
 																								   ModelingElementType.
-																									   DomainModelingElement,
+																									   DomainElement,
 																								   fromNodeTypeID);
 
 			ModelingElementManagerWrapper emw = new ModelingElementManagerWrapper(
@@ -102,7 +102,7 @@ namespace Syrofen.Water.Forms.EditorModel.Domain
 					emw.DisplayLabel((int) associationField.GetValue(id),
 									 (string) fromElementLabelField.GetValue((int) associationField.GetValue(id))),
 					(int) associationField.GetValue(id),
-					DictionaryEntryExStringType.Normal));
+					DictionaryEntryExStringType.Key));
 			return candidateList;
 		}
 

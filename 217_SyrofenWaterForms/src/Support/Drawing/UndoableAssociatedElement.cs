@@ -135,7 +135,7 @@ namespace Syrofen.Water.Forms.Support.Drawing
 
             // Notified as Demand elements, because the customer meters live in the Demand element
             // manager.
-            DomainElementEventChannel.NotifyElementsModified(ElementTypeEnum.Demand, customerMeterIds, fieldIds, Project);
+            DomainElementEventChannel.NotifyElementsModified((int)DomainElementType.CustomerNodeElementManager, customerMeterIds, fieldIds, Project);
         }
 
     }
@@ -242,7 +242,7 @@ namespace Syrofen.Water.Forms.Support.Drawing
                     // Tap element manager.
                     m_referencedPipeField =
                         (IEditField)Project.DomainDataSet.FieldManager.DomainElementField(
-                            "HMITopologyReferenceNodeLinkID", DomainDataSetEnum.Feature, ElementTypeEnum.Tap);
+                            "HMITopologyReferenceNodeLinkID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.TapNodeElementManager);
                 }
 
                 return m_referencedPipeField;
@@ -291,7 +291,7 @@ namespace Syrofen.Water.Forms.Support.Drawing
             
 
             // A single notification covers every tap that was changed.
-            DomainElementEventChannel.NotifyElementsModified(ElementTypeEnum.Tap, TapIDs, fieldIds, Project);
+            DomainElementEventChannel.NotifyElementsModified((int)DomainElementType.TapNodeElementManager, TapIDs, fieldIds, Project);
         }
     }
 }

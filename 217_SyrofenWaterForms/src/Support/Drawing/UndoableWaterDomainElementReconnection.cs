@@ -32,7 +32,7 @@ namespace Syrofen.Water.Forms.Support.Drawing
             // be null, even when empty.
             if (this.m_AttachedIsolationValves.Count > 0)
             {
-                IDomainElementManager assetInfoManager = nodeManager.DomainDataSet.DomainElementManager(ElementTypeEnum.IsolationValve);
+                IDomainElementManager assetInfoManager = nodeManager.DomainDataSet.DomainElementManager((int)DomainElementType.PressureIsolationValveElementManager);
                 IGeometryReferenceNodeField referenceNodeField = (IGeometryReferenceNodeField)assetInfoManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
 
                 for(int i =0; i < m_AttachedIsolationValves.Count; i++)
@@ -47,14 +47,14 @@ namespace Syrofen.Water.Forms.Support.Drawing
                 // through the geometry field.
                 modifiedFields.Add(assetInfoManager.DomainElementField("HMIGeometryReferenceNodeDistanceFromEndPoint", "HmiDataSetGeometry").Id);
 
-                base.DomainElementEventChannel.NotifyElementsModified(ElementTypeEnum.IsolationValve, m_AttachedIsolationValves, modifiedFields, base.Project);
+                base.DomainElementEventChannel.NotifyElementsModified((int)DomainElementType.PressureIsolationValveElementManager, m_AttachedIsolationValves, modifiedFields, base.Project);
             }
 
             // Taps are handled the same way as isolation valves, each through its own element
             // manager and fields.
             if (this.m_AttachedTaps.Count > 0)
             {
-                IDomainElementManager tapManager = nodeManager.DomainDataSet.DomainElementManager(ElementTypeEnum.Tap);
+                IDomainElementManager tapManager = nodeManager.DomainDataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager);
                 IGeometryReferenceNodeField referenceNodeField = (IGeometryReferenceNodeField)tapManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
 
                 for(int i =0; i < m_AttachedTaps.Count; i++)
@@ -65,7 +65,7 @@ namespace Syrofen.Water.Forms.Support.Drawing
                 HmIDCollection modifiedFields = new HmIDCollection();
                 modifiedFields.Add(tapManager.DomainElementField("HMIGeometryReferenceNodeDistanceFromEndPoint", "HmiDataSetGeometry").Id);
 
-                base.DomainElementEventChannel.NotifyElementsModified(ElementTypeEnum.Tap, m_AttachedTaps, modifiedFields, base.Project);
+                base.DomainElementEventChannel.NotifyElementsModified((int)DomainElementType.TapNodeElementManager, m_AttachedTaps, modifiedFields, base.Project);
             }
 
         }
@@ -94,7 +94,7 @@ namespace Syrofen.Water.Forms.Support.Drawing
             // The base reconnection runs first, so the refresh sees the new end node position.
             if (this.m_AttachedIsolationValves.Count > 0)
             {
-                IDomainElementManager assetInfoManager = nodeManager.DomainDataSet.DomainElementManager(ElementTypeEnum.IsolationValve);
+                IDomainElementManager assetInfoManager = nodeManager.DomainDataSet.DomainElementManager((int)DomainElementType.PressureIsolationValveElementManager);
                 IGeometryReferenceNodeField referenceNodeField = (IGeometryReferenceNodeField)assetInfoManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
 
                 for(int i =0; i < m_AttachedIsolationValves.Count; i++)
@@ -105,12 +105,12 @@ namespace Syrofen.Water.Forms.Support.Drawing
                 HmIDCollection modifiedFields = new HmIDCollection();
                 modifiedFields.Add(assetInfoManager.DomainElementField("HMIGeometryReferenceNodeDistanceFromEndPoint", "HmiDataSetGeometry").Id);
 
-                base.DomainElementEventChannel.NotifyElementsModified(ElementTypeEnum.IsolationValve, m_AttachedIsolationValves, modifiedFields, base.Project);
+                base.DomainElementEventChannel.NotifyElementsModified((int)DomainElementType.PressureIsolationValveElementManager, m_AttachedIsolationValves, modifiedFields, base.Project);
             }
 
             if (this.m_AttachedTaps.Count > 0)
             {
-                IDomainElementManager tapManager = nodeManager.DomainDataSet.DomainElementManager(ElementTypeEnum.Tap);
+                IDomainElementManager tapManager = nodeManager.DomainDataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager);
                 IGeometryReferenceNodeField referenceNodeField = (IGeometryReferenceNodeField)tapManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
 
                 for(int i =0; i < m_AttachedTaps.Count; i++)
@@ -121,7 +121,7 @@ namespace Syrofen.Water.Forms.Support.Drawing
                 HmIDCollection modifiedFields = new HmIDCollection();
                 modifiedFields.Add(tapManager.DomainElementField("HMIGeometryReferenceNodeDistanceFromEndPoint", "HmiDataSetGeometry").Id);
 
-                base.DomainElementEventChannel.NotifyElementsModified(ElementTypeEnum.Tap, m_AttachedTaps, modifiedFields, base.Project);
+                base.DomainElementEventChannel.NotifyElementsModified((int)DomainElementType.TapNodeElementManager, m_AttachedTaps, modifiedFields, base.Project);
             }
 
         }
@@ -208,7 +208,7 @@ namespace Syrofen.Water.Forms.Support.Drawing
 
             // The customer meter is notified as a Demand element, since its associated element
             // field belongs to the Demand manager.
-            int demandClassId = ElementTypeEnum.Demand;
+            int demandClassId = (int)DomainElementType.CustomerNodeElementManager;
             IDomainElementManager demandManager = this.LinkElementManager.DomainDataSet.DomainElementManager(demandClassId);
 
             HmIDCollection fields = new HmIDCollection(1);
@@ -261,7 +261,7 @@ namespace Syrofen.Water.Forms.Support.Drawing
             {
                 if (m_associatedElementField == null)
                 {
-                    IDomainElementManager demandManager = this.LinkElementManager.DomainDataSet.DomainElementManager(ElementTypeEnum.Demand);
+                    IDomainElementManager demandManager = this.LinkElementManager.DomainDataSet.DomainElementManager((int)DomainElementType.CustomerNodeElementManager);
                     m_associatedElementField = (IEditField)demandManager.DomainElementField("Demand_AssociatedElement", "Demand");
                 }
                 return m_associatedElementField;
@@ -347,7 +347,7 @@ namespace Syrofen.Water.Forms.Support.Drawing
                 return;
             }
 
-            int demandClassId = ElementTypeEnum.Demand;
+            int demandClassId = (int)DomainElementType.CustomerNodeElementManager;
             IDomainElementManager demandManager = this.LinkElementManager.DomainDataSet.DomainElementManager(demandClassId);
 
             HmIDCollection fields = new HmIDCollection(1);
@@ -397,7 +397,7 @@ namespace Syrofen.Water.Forms.Support.Drawing
             {
                 if (m_associatedElementField == null)
                 {
-                    IDomainElementManager demandManager = this.LinkElementManager.DomainDataSet.DomainElementManager(ElementTypeEnum.Demand);
+                    IDomainElementManager demandManager = this.LinkElementManager.DomainDataSet.DomainElementManager((int)DomainElementType.CustomerNodeElementManager);
                     m_associatedElementField = (IEditField)demandManager.DomainElementField("Demand_AssociatedElement", "Demand");
                 }
                 return m_associatedElementField;
@@ -430,7 +430,7 @@ namespace Syrofen.Water.Forms.Support.Drawing
             // so every attached element is refreshed.
             if (this.m_AttachedIsolationValves.Count > 0)
             {
-                IDomainElementManager assetInfoManager = aStartNodeManager.DomainDataSet.DomainElementManager(ElementTypeEnum.IsolationValve);
+                IDomainElementManager assetInfoManager = aStartNodeManager.DomainDataSet.DomainElementManager((int)DomainElementType.PressureIsolationValveElementManager);
                 IGeometryReferenceNodeField referenceNodeField = (IGeometryReferenceNodeField)assetInfoManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
                 
                 for(int i =0; i < m_AttachedIsolationValves.Count; i++)
@@ -441,12 +441,12 @@ namespace Syrofen.Water.Forms.Support.Drawing
                 HmIDCollection modifiedFields = new HmIDCollection();
                 modifiedFields.Add(assetInfoManager.DomainElementField("HMIGeometryReferenceNodeDistanceFromEndPoint", "HmiDataSetGeometry").Id);
 
-                base.DomainElementEventChannel.NotifyElementsModified(ElementTypeEnum.IsolationValve, m_AttachedIsolationValves, modifiedFields, base.Project);
+                base.DomainElementEventChannel.NotifyElementsModified((int)DomainElementType.PressureIsolationValveElementManager, m_AttachedIsolationValves, modifiedFields, base.Project);
             }
 
             if (this.m_AttachedTaps.Count > 0)
             {
-                IDomainElementManager tapManager = aStartNodeManager.DomainDataSet.DomainElementManager(ElementTypeEnum.Tap);
+                IDomainElementManager tapManager = aStartNodeManager.DomainDataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager);
                 IGeometryReferenceNodeField referenceNodeField = (IGeometryReferenceNodeField)tapManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
 
                 for(int i =0; i < m_AttachedTaps.Count; i++)
@@ -457,7 +457,7 @@ namespace Syrofen.Water.Forms.Support.Drawing
                 HmIDCollection modifiedFields = new HmIDCollection();
                 modifiedFields.Add(tapManager.DomainElementField("HMIGeometryReferenceNodeDistanceFromEndPoint", "HmiDataSetGeometry").Id);
 
-                base.DomainElementEventChannel.NotifyElementsModified(ElementTypeEnum.Tap, m_AttachedTaps, modifiedFields, base.Project);
+                base.DomainElementEventChannel.NotifyElementsModified((int)DomainElementType.TapNodeElementManager, m_AttachedTaps, modifiedFields, base.Project);
             }
 
         }
