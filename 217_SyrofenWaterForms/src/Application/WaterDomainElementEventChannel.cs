@@ -66,10 +66,10 @@ namespace Syrofen.Water.Forms.Application
             // userDefinedLengthField -> linkLenghtField
 
             IField userDefinedLengthField = project.DomainDataSet.FieldManager.DomainElementField("Physical_IsUserDefinedLength"
-                , PhysicalStandardFieldName.Physical, StandardDomainElementTypeName.IdahoPipe);
+                , StandardAlternativeName.Physical, StandardDomainElementTypeName.IdahoPipe);
 
             IField lengthField = project.DomainDataSet.FieldManager.DomainElementField("Physical_UserDefinedLength"
-                , PhysicalStandardFieldName.Physical, StandardDomainElementTypeName.IdahoPipe);
+                , StandardAlternativeName.Physical, StandardDomainElementTypeName.IdahoPipe);
 
             // The single dependent field for both length inputs.
             IField tempField = StandardFieldNameLibrary.GetUnifiedLengthField(StandardDomainElementTypeID.IdahoPipe, project.DomainDataSet);
@@ -131,21 +131,21 @@ namespace Syrofen.Water.Forms.Application
         {
             IDictionary<int, HmIDCollection> returnMap = new Dictionary<int, HmIDCollection>();
 
-            IField fieldType = project.DomainDataSet.FieldManager.DomainElementField(IdahoPhysicalStandardFieldName.OperatingRangeType, PhysicalStandardFieldName.Physical,
+            IField fieldType = project.DomainDataSet.FieldManager.DomainElementField(IdahoPhysicalStandardFieldName.OperatingRangeType, StandardAlternativeName.Physical,
                 StandardDomainElementTypeName.IdahoTank);
-            IField elevationBase = project.DomainDataSet.FieldManager.DomainElementField("Physical_TankBaseElevation", PhysicalStandardFieldName.Physical,
+            IField elevationBase = project.DomainDataSet.FieldManager.DomainElementField("Physical_TankBaseElevation", StandardAlternativeName.Physical,
                 StandardDomainElementTypeName.IdahoTank);
-            IField elevationMin = project.DomainDataSet.FieldManager.DomainElementField("Physical_TankMinimumElevation", PhysicalStandardFieldName.Physical,
+            IField elevationMin = project.DomainDataSet.FieldManager.DomainElementField("Physical_TankMinimumElevation", StandardAlternativeName.Physical,
                 StandardDomainElementTypeName.IdahoTank);
-            IField elevationInitial = project.DomainDataSet.FieldManager.DomainElementField("InitialSettings_TankInitialElevation", IdahoInitialSettingsFieldNames.InitialSettings,
+            IField elevationInitial = project.DomainDataSet.FieldManager.DomainElementField("InitialSettings_TankInitialElevation", StandardAlternativeName.InitialSettings,
              StandardDomainElementTypeName.IdahoTank);
-            IField elevationMax = project.DomainDataSet.FieldManager.DomainElementField("Physical_TankMaximumElevation", PhysicalStandardFieldName.Physical,
+            IField elevationMax = project.DomainDataSet.FieldManager.DomainElementField("Physical_TankMaximumElevation", StandardAlternativeName.Physical,
                StandardDomainElementTypeName.IdahoTank);
-            IField levelMin = project.DomainDataSet.FieldManager.DomainElementField("Physical_TankMinimumLevel", PhysicalStandardFieldName.Physical,
+            IField levelMin = project.DomainDataSet.FieldManager.DomainElementField("Physical_TankMinimumLevel", StandardAlternativeName.Physical,
                StandardDomainElementTypeName.IdahoTank);
-            IField levelInitial = project.DomainDataSet.FieldManager.DomainElementField("InitialSettings_TankInitialLevel", IdahoInitialSettingsFieldNames.InitialSettings,
+            IField levelInitial = project.DomainDataSet.FieldManager.DomainElementField("InitialSettings_TankInitialLevel", StandardAlternativeName.InitialSettings,
               StandardDomainElementTypeName.IdahoTank);
-            IField levelMax = project.DomainDataSet.FieldManager.DomainElementField("Physical_TankMaximumLevel", PhysicalStandardFieldName.Physical,
+            IField levelMax = project.DomainDataSet.FieldManager.DomainElementField("Physical_TankMaximumLevel", StandardAlternativeName.Physical,
                StandardDomainElementTypeName.IdahoTank);
 
 
@@ -193,7 +193,7 @@ namespace Syrofen.Water.Forms.Application
             IDictionary<int, HmIDCollection> returnMap = new Dictionary<int, HmIDCollection>();
             IField pumpDefinitionField
                 = project.DomainDataSet.FieldManager.DomainElementField("Physical_PumpDefinitionID",
-                PhysicalStandardFieldName.Physical,
+                StandardAlternativeName.Physical,
                 StandardDomainElementTypeName.StandardPump);
 
             // Use the IdahoPumpDefinitionData map for the based on a stadard pump definition id field.
@@ -228,7 +228,7 @@ namespace Syrofen.Water.Forms.Application
         private IDictionary<int, HmIDCollection> GetVSPBMap(IDomainProject project)
         {
             IDictionary<int, HmIDCollection> returnMap = new Dictionary<int, HmIDCollection>();
-            IField pumpDefinitionField = project.DomainDataSet.FieldManager.DomainElementField("Physical_VspbDefinition", PhysicalStandardFieldName.Physical,
+            IField pumpDefinitionField = project.DomainDataSet.FieldManager.DomainElementField("Physical_VspbDefinition", StandardAlternativeName.Physical,
                  StandardDomainElementTypeName.VariableSpeedPumpBattery);
             // Use the IdahoPumpDefinitionData map for the based on a stadard pump definition id field.
             IField designFlowField = project.DomainDataSet.FieldManager.ResultField
@@ -265,11 +265,11 @@ namespace Syrofen.Water.Forms.Application
             IDictionary<int, HmIDCollection> returnMap = new Dictionary<int, HmIDCollection>();
             IField associatedElementField
                = project.DomainDataSet.FieldManager.DomainElementField("Demand_AssociatedElement",
-               DemandStandardFieldName.Demand, StandardDomainElementTypeName.CustomerNode);
+               StandardAlternativeName.Demand, StandardDomainElementTypeName.CustomerNode);
 
             IField zoneField
                = project.DomainDataSet.FieldManager.ResultField("IdahoCustomerNodeData_Zone",
-               EpaNetNumericalEngineType.EpaNetEngine, "IdahoCustomerNodeData");
+               StandardCalculationOptionFieldName.EpaNetEngine, "IdahoCustomerNodeData");
 
             HmIDCollection groupFieldIDMapping = new HmIDCollection();
             groupFieldIDMapping.Add(zoneField.Id);
