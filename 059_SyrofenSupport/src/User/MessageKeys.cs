@@ -4066,6 +4066,10 @@ namespace Syrofen.Support.User
         STMCAD_Result_PS_INI = 100123,
         STMCAD_Result_PS_MAX = 100124,
         STMCAD_Result_PS_MIN = 100125,
-        STMCAD_Result_Pond_Ini = 100126
+        STMCAD_Result_Pond_Ini = 100126,
+        // 204's catchment update for inlets reports inlets it cannot place or match; numbered away from the others.
+        CannotFindInletLocation = 204500,
+        CatchmentCannotBeFoundForSomeInlet = 204501,
+        MultiH_and_HWithTheSameInlet = 204502
     }
 }

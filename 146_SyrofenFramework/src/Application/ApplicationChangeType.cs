@@ -152,6 +152,8 @@ namespace Syrofen.Framework.Application
         // The storm-sewer ribbon window (205) tells that an import ran and opened no project; numbered away from the others.
         Imported = 20590,
         // 204's mesh subarea roughness editor tells that it locks and unlocks the drawing while open; numbered away from the others.
-        MeshRoughnessSubAreaFormLocked = 20460, MeshRoughnessSubAreaFormUnlocked = 20461
+        MeshRoughnessSubAreaFormLocked = 20460, MeshRoughnessSubAreaFormUnlocked = 20461,
+        // 204's gutter section viewer rebuilds its sections on this change; numbered away from the others.
+        RebuildGutterSection = 204500
     }
 }

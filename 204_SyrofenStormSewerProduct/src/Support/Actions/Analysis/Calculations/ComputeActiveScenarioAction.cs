@@ -19,6 +19,7 @@ using Syrofen.Support.NumericalMethods;
 using Syrofen.StormSewerProduct.Support.EditorModel;
 using Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM;
 using Syrofen.Calculations.HydrologyAndHydraulics.Domain;
+using Syrofen.Calculations.StormSewer.Domain.Library;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Drawing.Control.Support;
 

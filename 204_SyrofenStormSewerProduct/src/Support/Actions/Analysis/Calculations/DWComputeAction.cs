@@ -372,7 +372,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             ModelingElementCollection scenarios = new ModelingElementCollection();
             scenarios.Add(project.DomainDataSet.ScenarioManager.Element(ActiveScenarioID));
 
-            CSDNumericalEngineBase dwNumericalEngine = (CSDNumericalEngineBase)project.DomainDataSet.NumericalEngine("CivilStormDynamicEngine");
+            CSDNumericalEngine dwNumericalEngine = (CSDNumericalEngine)project.DomainDataSet.NumericalEngine("CivilStormDynamicEngine");
             dwNumericalEngine.ComputeGutters(scenarios);
         }
         //==================================================================================================

@@ -44,7 +44,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
                 {
                     // After a successful import the drawing is redrawn and the undo history
                     // cleared, since earlier undo steps no longer match the model.
-                    applicationModel.GetActionFactory<Syrofen.Drawing.Control.Support.Actions.GraphicalActionFactory>().GetSynchronizeDrawingAction(new ProgressIndicatorForm()).Execute();
+                    applicationModel.GetActionFactory<Syrofen.Drawing.Control.Support.Actions.GraphicalActionFactory>().GetSynchronizeDrawingAction(new ProgressIndicatorForm(true, applicationModel.UserInterface.OwnerWindow)).Execute();
 
                     project.UndoManager.Reset();
                 }

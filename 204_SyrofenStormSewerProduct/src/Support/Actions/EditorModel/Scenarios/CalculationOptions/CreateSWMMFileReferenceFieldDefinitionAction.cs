@@ -49,7 +49,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Scenarios.Calcul
 
 		/// <summary>
 		/// Reads the enumerated field that owns this field's shared members and compares it with
-		/// ImportTaps. Throws if the field has no members, which GetCommandDelegate catches.
+		/// Use (137's SWMMInterfaceFileUsageMode: the file is used, i.e. opened). Throws if the field has no members, which GetCommandDelegate catches.
 		/// </summary>
 		private bool ShouldOpen()
 		{
@@ -57,7 +57,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.EditorModel.Scenarios.Calcul
 
 			IDomainFieldDefinition tapFieldDefinition = (IDomainFieldDefinition)this.DomainEditorModel.FieldDefinitionNamed(members[0].ParentFieldType.Name);
 
-			return (((int)tapFieldDefinition.GetValue(this.DomainEditorModel.ElementId)) == (int)SewerTapsImportActionTypeEnum.ImportTaps);
+			return (((int)tapFieldDefinition.GetValue(this.DomainEditorModel.ElementId)) == (int)SWMMInterfaceFileUsageMode.Use);
 		}
 
 		private void DoNothing()
