@@ -4070,6 +4070,8 @@ namespace Syrofen.Support.User
         // 204's catchment update for inlets reports inlets it cannot place or match; numbered away from the others.
         CannotFindInletLocation = 204500,
         CatchmentCannotBeFoundForSomeInlet = 204501,
-        MultiH_and_HWithTheSameInlet = 204502
+        MultiH_and_HWithTheSameInlet = 204502,
+        // 204's gravity compute warns that the designer does not design sewers for tractive stress; numbered away from the others.
+        DesignerEngineTractiveInSewerUserNotificationWarning = 204503
     }
 }

@@ -9,7 +9,7 @@ using Syrofen.Support.Support;
 
 namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 {
-	public abstract class HeadlossReportTableEditorModelBase : SelectableDomainElementTableEditorModelBase
+	public abstract class HeadlossReportTableEditorModelBase : SelectableDomainElementTableEditorModelBase, ITableEditorModel
 	{
 		private IList m_listColumnDefinitions = null;
 		private int  m_intFilterIndex = -1;

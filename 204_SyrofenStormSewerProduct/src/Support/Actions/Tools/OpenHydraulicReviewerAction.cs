@@ -8,6 +8,8 @@ using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
+using Syrofen.StormSewerProduct.Application.Tools;
+using Syrofen.StormSewerProduct.Forms.Tools;
 
 namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 {

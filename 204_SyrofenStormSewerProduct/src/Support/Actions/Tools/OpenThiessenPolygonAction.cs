@@ -55,7 +55,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
             layoutController.FeatureManager.GetSelectedElementIdentifiers(project, out selectedElements);
 
             // The domain element managers are passed in the order given here, 13, 12, 2, 1 and 9.
-            InputContext input = new InputContext(applicationModel.UserInterface.OwnerWindow.Handle,
+            InputContext input = new InputContext(((IWin32Window)applicationModel.UserInterface.OwnerWindow).Handle,
             DataTools, new IDomainElementManager[] { project.DomainDataSet.DomainElementManager(13),
                          project.DomainDataSet.DomainElementManager(12),
                          project.DomainDataSet.DomainElementManager(2),

@@ -8,6 +8,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Components.Calculators
 	using Syrofen.Framework.Support.Actions;
 	using Syrofen.Framework.Windows.Forms.Library;
 	using Syrofen.StormSewerProduct.Application.Components.Calculators;
+	using Syrofen.StormSewerProduct.Forms.Components.Calculators;
 
 	#endregion
 

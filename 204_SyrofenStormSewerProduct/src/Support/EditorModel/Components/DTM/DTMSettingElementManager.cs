@@ -162,7 +162,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM
 		/// <summary>
 		/// The scalable mesh the 2D mesh generator reads its terrain from.
 		/// </summary>
-		public ScalableMeshWrapper ScalableMeshDataSource { get; set; }
+		public ScalableMeshDataSource ScalableMeshDataSource { get; set; } = new ScalableMeshDataSource();
 
 		public override Type ElementType
 		{
