@@ -1,4 +1,5 @@
 using System;
+using Syrofen.Calculations.GVFSolver;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HydrologyAndHydraulics.OutputReader;
 using Syrofen.Calculations.StormSewer.Library;
@@ -98,7 +99,7 @@ namespace Syrofen.Calculations.HandH.Tests
 
             INumericalEngineInput input = new GenericNumericalEngineInput(m_model.DataSet, false);
             input.SetActiveScenario(m_model.ScenarioID, null);
-            new PondRouteCalculator(m_model.DataSet, input).Calculate(pond, inflow, 0.1, 6.0, 100.0);
+            IPondRouteResults series = new PondRouteCalculator(m_model.DataSet, input).Calculate(pond, inflow, 0.1, 6.0, 100.0);
 
             // The route's results file (the pond's .prt beside the model), read back with 089's reader.
             var reader = new HHResultsFileReader(OutputFileLibrary.PondRouteFilename(m_model.DataSet, m_model.ScenarioID, pond), m_model.DataSet);
@@ -112,6 +113,21 @@ namespace Syrofen.Calculations.HandH.Tests
             Assert.Equal(216000.0, volumeIn, 0);
             Assert.InRange(peakStage, 104.0, 110.0);
             Assert.InRange(peakOut, 1.0, 19.0);
+
+            // The series the calculator returns are the routed ones: its outflow peaks where the results file's does
+            // (below the inflow's), and the stage and volume rise above the riser crest (104 ft, 44,000 cubic feet).
+            Assert.Equal(inflow.Length, series.Outflow.Length);
+            Assert.Equal(peakOut, Max(series.Outflow), 2);
+            Assert.InRange(Max(series.Elevation), 104.0, 110.0);
+            Assert.InRange(Max(series.Volume), 44000.0, 170000.0);
+        }
+
+        private static double Max(double[] values)
+        {
+            double max = double.MinValue;
+            foreach (double value in values)
+                max = Math.Max(max, value);
+            return max;
         }
 
         /// <summary>Sets a row's fields (name, value pairs).</summary>

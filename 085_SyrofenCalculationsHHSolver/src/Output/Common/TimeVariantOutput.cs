@@ -150,19 +150,19 @@ namespace Syrofen.Calculations.HHSolver.Output.Common {
 			// twice for one element appends a duplicate, unlike AddGraphData, which replaces in
 			// place.
 			switch(HYG.Suffix) {
-				case SuffixType.IN:
+				case SuffixType.INF:
 					timeSeries.Add(NewHydrograph(ownerId, id, startTime, increment, flows, TimeSeriesType.InflowHydrograph));
 					break;
-				case SuffixType.TOT:
+				case SuffixType.Combined:
 					timeSeries.Add(NewHydrograph(ownerId, id, startTime, increment, flows, TimeSeriesType.Total));
 					break;
-				case SuffixType.TOTAL_OUTFLOW_NEG2_ST:
+				case SuffixType.NEG:
 					timeSeries.Add(NewHydrograph(ownerId, id, startTime, increment, flows, TimeSeriesType.St2Neg));
 					break;
-				case SuffixType.OUT:
+				case SuffixType.PlusNetSumOut:
 					timeSeries.Add(NewHydrograph(ownerId, id, startTime, increment, flows, TimeSeriesType.OutflowHydrograph));
 					break;
-				case SuffixType.TOTAL_OUTFLOW_POS_ST2:
+				case SuffixType.POS:
 					timeSeries.Add(NewHydrograph(ownerId, id, startTime, increment, flows, TimeSeriesType.St2Pos));
 					break;
 				default:
@@ -207,7 +207,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Common {
 					// tables through their own type, which relies on the LID DataType values
 					// forming one contiguous range from cistern to rain garden. Anything else in
 					// this list is dropped.
-					if(CALCpointer.OwnerType == DataType.OCALC_VOLUME_ELEVATION || CALCpointer.OwnerType == DataType.OCALC_ELEVATION_VOLUME) {
+					if(CALCpointer.OwnerType == DataType.FRMTBLTIME || CALCpointer.OwnerType == DataType.FRMVOLTIME) {
 						AddGraphData(CALCpointer, GroupTable);
 					} else if(CALCpointer.Type >= DataType.LID_NET_CISTERN_VS_TIME && CALCpointer.Type <= DataType.LID_NET_RAIN_GARDEN_VS_TIME) {
 						AddGraphData(CALCpointer, GroupTable);
@@ -222,10 +222,10 @@ namespace Syrofen.Calculations.HHSolver.Output.Common {
 			OutputHydrograph hydrograph = null;
 			DataType fType = CALCpointer.OwnerType;
 			switch(fType) {
-				case DataType.OCALC_VOLUME_ELEVATION:
+				case DataType.FRMTBLTIME:
 					hydrograph = ReadElevationTimeData(CALCpointer, GroupTable);
 					break;
-				case DataType.OCALC_ELEVATION_VOLUME:
+				case DataType.FRMVOLTIME:
 					hydrograph = ReadVolumeTimeData(CALCpointer, GroupTable);
 					break;
 				default:
@@ -409,7 +409,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Common {
 				default:
 					break;
 			}
-			if(fType == DataType.OCALC_VOLUME_ELEVATION || fType == DataType.OCALC_ELEVATION_VOLUME) {
+			if(fType == DataType.FRMTBLTIME || fType == DataType.FRMVOLTIME) {
 				return false;
 			}
 			return true;

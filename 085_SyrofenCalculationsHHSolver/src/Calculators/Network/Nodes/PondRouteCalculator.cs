@@ -220,9 +220,9 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Nodes {
         /// <returns>Type of the route element or data element.</returns>
         protected override DataType RetrieveRouteData(IDataHeader NodeLink, CalcDataType HYGdata) {
             // This fills HYGdata with the pond node's data, and the result is always reported as a
-            // POND route.
+            // pond route (ROUTEPOND, the kind the route base marks the routed outflow and reports it by).
             NetworkLibrary.RetrievePondNodeData(NodeLink, HYGdata);
-            return DataType.POND;
+            return DataType.ROUTEPOND;
         }
 
         /// <summary>

@@ -292,7 +292,8 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
               GetLowestControlElevation( hydraulicStructureNodeID, prr );
             }
 
-            flows     = tvfsr.GetValuesOverTime( pondID, (int) DomainElementType.PondElementManager, TimeVariantFieldType.Flow );
+            // The pond's routed outflow (its Flow field is the pond's inflow).
+            flows     = tvfsr.GetValuesOverTime( pondID, (int) DomainElementType.PondElementManager, TimeVariantFieldType.Outflow );
 
             prr.Outflow   = flows;
             prr.Elevation = elevation;
