@@ -30,8 +30,9 @@ namespace Syrofen.Calculations.HandH.Loading
 					var headwaterHeaderData = args[ 0 ] as IDataHeader;
 
 					// The header ID is signed: its absolute value is the element ID, and the sign
-					// chooses the culvert or overtopping-weir message for a pipe.
-					if ( EngineInput.DomainDataSet.ModelingElementType( Math.Abs( headwaterHeaderData.ID ) ) == ModelingElementType.Pipe )
+					// chooses the culvert or overtopping-weir message for a pipe (a conduit domain element).
+					if ( EngineInput.DomainDataSet.ModelingElementType( Math.Abs( headwaterHeaderData.ID ) ) == ModelingElementType.DomainElement
+					  && EngineInput.DomainDataSet.DomainElementTypeID( Math.Abs( headwaterHeaderData.ID ) ) == (int) DomainElementType.ConduitElementManager )
 					{
                         // A positive ID reports the culvert message; zero or a negative ID reports
                         // the overtopping-weir message.

@@ -251,7 +251,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.OutletStructures
                         continue;
                  
                     ModelingElementType LinkElementType = acompositeStructureManager.DomainDataSet.ModelingElementType(data.LinkId);
-                    if (LinkElementType != ModelingElementType.Link)
+                    if (LinkElementType != ModelingElementType.DomainElement)
                         continue;
 
                     DomainElementType LinkDomainElementType = (DomainElementType)acompositeStructureManager.DomainDataSet.DomainElementTypeID(data.LinkId);

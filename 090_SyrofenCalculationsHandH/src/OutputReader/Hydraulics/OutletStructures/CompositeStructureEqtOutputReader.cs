@@ -49,7 +49,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydraulics.OutletStructures
 		public override void Close(int scenarioID)
 		{
 			int iD = scenarioID;
-			if (iD > 0 && this.DomainDataSet.ModelingElementType(iD) == ModelingElementType.Conduit && this.DomainDataSet.DomainElementTypeID(iD) == 8)
+			if (iD > 0 && this.DomainDataSet.ModelingElementType(iD) == ModelingElementType.DomainElement && this.DomainDataSet.DomainElementTypeID(iD) == 8)
 			{
 				ReferenceField referenceField = new ReferenceField(this.DomainDataSet.FieldManager.DomainElementField("PondCompositeOutletType_CompositeOutletStrucuteID", "Physical", "PondOutletStructure") as IEditField);
 				iD = (int)referenceField.GetValue(scenarioID);
@@ -67,7 +67,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydraulics.OutletStructures
 			{
 				throw new InvalidOperationException("Invalid ID provided.  Must provide a valid and existing composite outlet structure id.");
 			}
-			if (this.DomainDataSet.ModelingElementType(aintId) != ModelingElementType.OutletStructure)
+			if (this.DomainDataSet.ModelingElementType(aintId) != ModelingElementType.SupportElement)
 			{
 				throw new InvalidOperationException("The wrong Id was provided.  Please pass in the outlet structure id.");
 			}

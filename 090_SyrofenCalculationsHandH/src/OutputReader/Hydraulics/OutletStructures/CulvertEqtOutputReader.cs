@@ -45,7 +45,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydraulics.OutletStructures
 			{
 				throw new InvalidOperationException("Invalid ID provided.  Must provide a valid and existing conduit id.");
 			}
-			if (this.DomainDataSet.ModelingElementType(Math.Abs(aintId)) != ModelingElementType.Conduit)
+			if (this.DomainDataSet.ModelingElementType(Math.Abs(aintId)) != ModelingElementType.DomainElement)
 			{
 				throw new InvalidOperationException("The wrong Id was provided.  Please pass in the conduit id.");
 			}
