@@ -45,7 +45,9 @@ namespace Syrofen.Calculations.GVFSolver
         // inlet tables, which it warns about in sag; none plainly the same as a member above, numbered away.
         Generic = 100001, FDOT_V260_V280 = 100002, FDOT_Intermediate = 100003,
         // An inlet that only passes on the bypass of the node on its left, whose length 100's design writer does not set; numbered away.
-        BypassFromLeftNode = 100004
+        BypassFromLeftNode = 100004,
+        // the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+        Baffle = 100201, Curb = 100202, Grate = 100203, HydrologicRatingCurve = 100204, ManualInput = 100205, Nozzle = 100206, Rational = 100207, SagCurb = 100208, Specified = 100209, Unspecified = 100210, WWAndPumpStationLoads = 100211
     }
 
     /// <summary>
@@ -75,7 +77,9 @@ namespace Syrofen.Calculations.GVFSolver
         // checks against the gutter and grate widths; none plainly the same as a member above, numbered away.
         Ditch_GrateInlet = 100001, OnGrade = 100002,
 		// The closed-top catch basin 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
-		ClosedTop = 97001
+		ClosedTop = 97001,
+		// the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+		Median = 100201, Sloping = 100202
 	}
 	
 	/// <summary>
@@ -88,7 +92,9 @@ namespace Syrofen.Calculations.GVFSolver
 		// Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
 		OnGradeAtSag = 10701, Bype = 10702,
 		// An inlet off the pavement, whose kerb throat angle out of range 100's inlet validation makes fatal; numbered away.
-		OffPavement = 100001
+		OffPavement = 100001,
+		// the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+		Sump = 100201
 	}
 
 	/// <summary>

@@ -305,7 +305,7 @@ namespace Syrofen.Calculations.Melrevik
 
 				// Any infiltration method other than none is reported as not supported, and
 				// infiltration is not read.
-				if ((InfiltrationMethodEnum)InfiltrationLoadTypeMap[conduitId] != InfiltrationMethodEnum.InfiltrationNone)
+				if ((InfiltrationMethodEnum)InfiltrationLoadTypeMap[conduitId] != InfiltrationMethodEnum.None)
 				{
 					ConduitValidater.CreateUserNotification(NotificationLevel.Error,
 						conduitId, ((int)MessageKeys.StormSewer_Validation_DDLL).ToString(), string.Empty, 
@@ -324,7 +324,7 @@ namespace Syrofen.Calculations.Melrevik
 
 				ConduitTypeEnum conduitType  = (ConduitTypeEnum)conduitTypeMap[conduitId]; 
 				
-				if(conduitType == ConduitTypeEnum.PhysicalPipe)
+				if(conduitType == ConduitTypeEnum.UserDefined)
 				{
 					int conduitShape = (int)conduitShapeMap[conduitId];
 					gvfLink.ConduitShape = (ConduitShapeEnum)conduitShape;
@@ -786,7 +786,7 @@ namespace Syrofen.Calculations.Melrevik
 					}
 
 					// Get the headwall cross section type submodel
-					IField catRefField = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.HeadwallCrossSection).SupportElementField("CulvertInletCoefficients_CulvertKe");
+					IField catRefField = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.CulvertInletCoefficients).SupportElementField("CulvertInletCoefficients_CulvertKe");
 
 					// A definition type of 0 takes Ke from the catalog entry of the upstream
 					// headwall. Any other value takes Ke from the conduit itself.
@@ -849,11 +849,11 @@ namespace Syrofen.Calculations.Melrevik
 				else
 				{
 					// When one end is a lateral manhole, lateralId is the node at the other end.
-					if (gvfLink.StartNodeID > 0 && EngineInput.DomainDataSet.DomainElementTypeID(gvfLink.StartNodeID) == (int)DomainElementType.LateralManhole)
+					if (gvfLink.StartNodeID > 0 && EngineInput.DomainDataSet.DomainElementTypeID(gvfLink.StartNodeID) == (int)DomainElementType.TapNodeElementManager)
 					{
 						lateralId = gvfLink.StopNodeID;
 					}
-					else if (gvfLink.StopNodeID > 0 && EngineInput.DomainDataSet.DomainElementTypeID(gvfLink.StopNodeID) == (int)DomainElementType.LateralManhole)
+					else if (gvfLink.StopNodeID > 0 && EngineInput.DomainDataSet.DomainElementTypeID(gvfLink.StopNodeID) == (int)DomainElementType.TapNodeElementManager)
 					{
 						lateralId = gvfLink.StartNodeID;
 					}
@@ -1008,10 +1008,10 @@ namespace Syrofen.Calculations.Melrevik
 
 			// Retrieve the Alternative set fields for lateral link information
 			IField lateralStartNodeId =
-				GetAlternativeField(StormCADTopologyFieldEnum.HMITopologyStartNodeID, AlternativeType.LateralLink, DomainElementType.Lateral);
+				GetAlternativeField(StormCADTopologyFieldEnum.HMITopologyStartNodeID, AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.Lateral);
 			IDictionary lateralStartNodeIdMap = lateralStartNodeId.GetValues();
 			IField lateralStopNodeId =
-				GetAlternativeField(StormCADTopologyFieldEnum.HMITopologyStopNodeID, AlternativeType.LateralLink, DomainElementType.Lateral);
+				GetAlternativeField(StormCADTopologyFieldEnum.HMITopologyStopNodeID, AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.Lateral);
 			IDictionary lateralStopNodeIdMap = lateralStopNodeId.GetValues();
 			IField lateralIsActiveField =
 				GetAlternativeField(ModelingElementFieldEnum.HMIActiveTopologyIsActive, AlternativeType.HMIActiveTopologyAlternative, DomainElementType.Lateral);
@@ -1084,10 +1084,10 @@ namespace Syrofen.Calculations.Melrevik
 			((IUnitizedField)downstreamInvertField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			IDictionary downstreamInvertMap = downstreamInvertField.GetValues();
 
-			IField startNodeIdField = this.GetAlternativeField(StormCADTopologyFieldEnum.HMITopologyStartNodeID, AlternativeType.LateralLink, DomainElementType.PressurePipeElementManager);
+			IField startNodeIdField = this.GetAlternativeField(StormCADTopologyFieldEnum.HMITopologyStartNodeID, AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.PressurePipeElementManager);
 			IDictionary startNodeIdMap = startNodeIdField.GetValues();
 
-			IField stopNodeIdField = this.GetAlternativeField(StormCADTopologyFieldEnum.HMITopologyStopNodeID, AlternativeType.LateralLink, DomainElementType.PressurePipeElementManager);
+			IField stopNodeIdField = this.GetAlternativeField(StormCADTopologyFieldEnum.HMITopologyStopNodeID, AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.PressurePipeElementManager);
 			IDictionary stopNodeIdMap = stopNodeIdField.GetValues();
 			
 			IField lengthField = EngineInput.DomainDataSet.FieldManager.ResultField(StormCADDerivedLinkFieldEnum.DerivedLinkResults_UnifiedLength, "GravityDerivedEngine", "DerivedLinkResults");
@@ -1366,28 +1366,22 @@ namespace Syrofen.Calculations.Melrevik
 			IFieldCollectionDataReader physicalLinkBaseDataReader;
 			if (this.EngineDataReader.IsRunningSewerGEMS)
 			{
-				physicalDataReader = EngineInput.GetDomainElementDataReader(
-					ElementGroupEnum.Physical,
-					DomainElementTypeEnum.PhysicalLink,
+				physicalDataReader = EngineInput.GetDomainElementDataReader(ElementGroupEnum.Physical, DomainElementTypeNames.PhysicalLink, new string[] {
 					StormCADPhysicalFieldEnum.Physical_SetInvertToUpstream,
 					StormCADPhysicalFieldEnum.Physical_UpstreamInvert,
 					StormCADPhysicalFieldEnum.Physical_SetInvertToDownstream,
-					StormCADPhysicalFieldEnum.Physical_DownstreamInvert);
+					StormCADPhysicalFieldEnum.Physical_DownstreamInvert});
 
-				physicalLinkBaseDataReader = EngineInput.GetDomainElementDataReader(
-						ElementGroupEnum.Physical,
-						DomainElementTypeEnum.BaseLink,
+				physicalLinkBaseDataReader = EngineInput.GetDomainElementDataReader(ElementGroupEnum.Physical, DomainElementTypeNames.BaseLink, new string[] {
 						StormCADPhysicalFieldEnum.Physical_IsUserDefinedLength,
-						StormCADPhysicalFieldEnum.Physical_UserDefinedLength);
+						StormCADPhysicalFieldEnum.Physical_UserDefinedLength});
 			}
 			else
 			{
-				physicalDataReader = EngineInput.GetDomainElementDataReader(
-					ElementGroupEnum.Physical,
-					DomainElementTypeEnum.GravityLinkBase,
+				physicalDataReader = EngineInput.GetDomainElementDataReader(ElementGroupEnum.Physical, DomainElementTypeNames.GravityLinkBase, new string[] {
 					StormCADPhysicalFieldEnum.Physical_SetInvertToUpstream, StormCADPhysicalFieldEnum.Physical_UpstreamInvert,
 					StormCADPhysicalFieldEnum.Physical_SetInvertToDownstream, StormCADPhysicalFieldEnum.Physical_DownstreamInvert,
-					StormCADPhysicalFieldEnum.Physical_IsUserDefinedLength, StormCADPhysicalFieldEnum.Physical_UserDefinedLength);
+					StormCADPhysicalFieldEnum.Physical_IsUserDefinedLength, StormCADPhysicalFieldEnum.Physical_UserDefinedLength});
 				// When the Melrevik engine runs alone, one reader supplies both the invert fields
 				// and the length fields.
 				physicalLinkBaseDataReader = physicalDataReader;
@@ -1400,12 +1394,10 @@ namespace Syrofen.Calculations.Melrevik
 			isUserDefinedLengthMap = physicalLinkBaseDataReader.GetValues(StormCADPhysicalFieldEnum.Physical_IsUserDefinedLength);
 			userDefinedLengthMap = physicalLinkBaseDataReader.GetValues(StormCADPhysicalFieldEnum.Physical_UserDefinedLength, UnitConversionManager.UnitIndex.Feet);
 
-			IFieldCollectionDataReader conduitDataReader = EngineInput.GetDomainElementDataReader(
-				ElementGroupEnum.Physical,
-				DomainElementTypeEnum.Conduit,
+			IFieldCollectionDataReader conduitDataReader = EngineInput.GetDomainElementDataReader(ElementGroupEnum.Physical, DomainElementTypeNames.Conduit, new string[] {
 				ConduitFieldEnum.ConduitRise, ConduitFieldEnum.ConduitSpan, ConduitFieldEnum.ConduitDiameter,
 				StormCADPhysicalFieldEnum.Physical_NumberOfBarrels, ConduitFieldEnum.ConduitShape,
-				ConduitFieldEnum.RoughnessType);
+				ConduitFieldEnum.RoughnessType});
 			conduitRiseMap = conduitDataReader.GetValues(ConduitFieldEnum.ConduitRise, UnitConversionManager.UnitIndex.Feet);
 			conduitSpanMap = conduitDataReader.GetValues(ConduitFieldEnum.ConduitSpan, UnitConversionManager.UnitIndex.Feet);
 			conduitDiameterMap = conduitDataReader.GetValues(ConduitFieldEnum.ConduitDiameter, UnitConversionManager.UnitIndex.Feet);
@@ -1428,11 +1420,9 @@ namespace Syrofen.Calculations.Melrevik
 			// GravityDerivedEngine, expressed in feet.
 			scaledLengthMap = lengthField.GetValues();
 
-			IFieldCollectionDataReader startStopNodeDataReader = EngineInput.GetDomainElementDataReader(
-				ElementGroupEnum.HMIDataSetTopology,
-				DomainElementTypeEnum.Conduit,
+			IFieldCollectionDataReader startStopNodeDataReader = EngineInput.GetDomainElementDataReader(ElementGroupEnum.HMIDataSetTopology, DomainElementTypeNames.Conduit, new string[] {
 				StormCADTopologyFieldEnum.HMITopologyStartNodeID,
-				StormCADTopologyFieldEnum.HMITopologyStopNodeID);
+				StormCADTopologyFieldEnum.HMITopologyStopNodeID});
 			startNodeIdMap = startStopNodeDataReader.GetValues(StormCADTopologyFieldEnum.HMITopologyStartNodeID);
 			stopNodeIdMap = startStopNodeDataReader.GetValues(StormCADTopologyFieldEnum.HMITopologyStopNodeID);
 
@@ -1457,11 +1447,9 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_startNodeIdMap == null)
 				{
-					IFieldCollectionDataReader startStopNodeDataReader = EngineInput.GetDomainElementDataReader(
-						ElementGroupEnum.HMIDataSetTopology,
-						DomainElementTypeEnum.Conduit,
+					IFieldCollectionDataReader startStopNodeDataReader = EngineInput.GetDomainElementDataReader(ElementGroupEnum.HMIDataSetTopology, DomainElementTypeNames.Conduit, new string[] {
 						StormCADTopologyFieldEnum.HMITopologyStartNodeID,
-						StormCADTopologyFieldEnum.HMITopologyStopNodeID);
+						StormCADTopologyFieldEnum.HMITopologyStopNodeID});
 					m_startNodeIdMap = (IHmIDToObjectDictionary)startStopNodeDataReader.GetValues(StormCADTopologyFieldEnum.HMITopologyStartNodeID);
 					m_stopNodeIdMap = (IHmIDToObjectDictionary)startStopNodeDataReader.GetValues(StormCADTopologyFieldEnum.HMITopologyStopNodeID);
 				}
@@ -1480,11 +1468,9 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_stopNodeIdMap == null)
 				{
-					IFieldCollectionDataReader startStopNodeDataReader = EngineInput.GetDomainElementDataReader(
-						ElementGroupEnum.HMIDataSetTopology,
-						DomainElementTypeEnum.Conduit,
+					IFieldCollectionDataReader startStopNodeDataReader = EngineInput.GetDomainElementDataReader(ElementGroupEnum.HMIDataSetTopology, DomainElementTypeNames.Conduit, new string[] {
 						StormCADTopologyFieldEnum.HMITopologyStartNodeID,
-						StormCADTopologyFieldEnum.HMITopologyStopNodeID);
+						StormCADTopologyFieldEnum.HMITopologyStopNodeID});
 					m_startNodeIdMap = (IHmIDToObjectDictionary)startStopNodeDataReader.GetValues(StormCADTopologyFieldEnum.HMITopologyStartNodeID);
 					m_stopNodeIdMap = (IHmIDToObjectDictionary)startStopNodeDataReader.GetValues(StormCADTopologyFieldEnum.HMITopologyStopNodeID);
 					
@@ -1659,10 +1645,10 @@ namespace Syrofen.Calculations.Melrevik
 
 				if (startType == (int)DomainElementType.Outlet || startType == (int)DomainElementType.Headwall)
 				{
-					IField boundaryTypeField = this.GetAlternativeField(OutletFieldEnum.BoundaryConditionType, (int)AlternativeType.Outlet, startType);
-					if ((BoundaryConditionTypeEnum)boundaryTypeField.GetValue(startNodeId) == BoundaryConditionTypeEnum.RENDATIAWithNode)
+					IField boundaryTypeField = this.GetAlternativeField(OutletFieldEnum.BoundaryConditionType, (int)AlternativeType.BoundaryConditionAlternative, startType);
+					if ((BoundaryConditionTypeEnum)boundaryTypeField.GetValue(startNodeId) == BoundaryConditionTypeEnum.BoundaryElementType)
 					{
-						IField linkIdField = this.GetAlternativeField("BoundaryElementType_ElementID",(int)AlternativeType.Outlet, startType);
+						IField linkIdField = this.GetAlternativeField("BoundaryElementType_ElementID",(int)AlternativeType.BoundaryConditionAlternative, startType);
 						object nodeValue = linkIdField.GetValue(startNodeId);
 						int nodeValueNum = -1;
 						if (nodeValue != null && nodeValue is int)
@@ -1696,10 +1682,10 @@ namespace Syrofen.Calculations.Melrevik
 				// If end node is outfall and the bc type is RENDATIA with elevation is chosen then it should use CI as the invert.
 				if (stopType == (int)DomainElementType.Outlet || stopType == (int)DomainElementType.Headwall)
 				{
-					IField boundaryTypeField = this.GetAlternativeField(OutletFieldEnum.BoundaryConditionType, (int)AlternativeType.Outlet, stopType);
-					if ((BoundaryConditionTypeEnum)boundaryTypeField.GetValue(stopNodeId) == BoundaryConditionTypeEnum.RENDATIAWithNode)
+					IField boundaryTypeField = this.GetAlternativeField(OutletFieldEnum.BoundaryConditionType, (int)AlternativeType.BoundaryConditionAlternative, stopType);
+					if ((BoundaryConditionTypeEnum)boundaryTypeField.GetValue(stopNodeId) == BoundaryConditionTypeEnum.BoundaryElementType)
 					{
-						IField linkIdField = this.GetAlternativeField("BoundaryElementType_ElementID", (int)AlternativeType.Outlet, stopType);
+						IField linkIdField = this.GetAlternativeField("BoundaryElementType_ElementID", (int)AlternativeType.BoundaryConditionAlternative, stopType);
 						object nodeValue = linkIdField.GetValue(stopNodeId);
 						int nodeValueNum = -1;
 						if (nodeValue != null && nodeValue is int)

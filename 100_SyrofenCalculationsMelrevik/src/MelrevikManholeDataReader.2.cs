@@ -25,20 +25,20 @@ namespace Syrofen.Calculations.Melrevik
         protected void ReadGutterLinkData(HmIDToObjectHashtable gutterIDToGutterMap, bool isValidating)
         {
             IDomainElementManager gutterLinkManager = EngineInput.DomainDataSet.DomainElementManager(
-            (int)DomainElementType.GutterLink);
+            (int)DomainElementType.GutterLinkElementManager);
             IField gutterUserLabelField = EngineInput.DomainDataSet.FieldManager.ModelingElementField("Label",
-            ModelingElementType.GutterLink, 2);
+            ModelingElementType.DomainElement, 2);
             IDictionary attributes = gutterUserLabelField.GetValues();
 
             IField gutterDefinitionTypeField = GetAlternativeField("GutterLinkGutterType", AlternativeType.PhysicalAlternative,
-            DomainElementType.GutterLink);
+            DomainElementType.GutterLinkElementManager);
             IDictionary gutterDefinitionTypeMap = gutterDefinitionTypeField.GetValues();
-            IFieldCollectionDataReader gutterDR = EngineInput.GetDomainElementDataReader("Physical", "GutterLink",
+            IFieldCollectionDataReader gutterDR = EngineInput.GetDomainElementDataReader("Physical", "GutterLink", new string[] {
             "Physical_DitchBottomWidth", "Physical_RoadCrossSlope", "Physical_DepressedGutter",
             "Physical_GutterCrossSlope", "Physical_GutterWidth", "Physical_MaximumGutterDepth",
             "CatalogGutterType_CatalogGutterID", "GutterLinkGutterType", "GutterShape",
             "GutterShapeType_RightSideSlope", "VShapedGutterType_CurbCrossSlope", "GutterShapeType_LeftSideSlope",
-            "ParabolicGutterType_Height", "ParabolicGutterType_Width", "Physical_GutterManningsN");
+            "ParabolicGutterType_Height", "ParabolicGutterType_Width", "Physical_GutterManningsN"});
             GutterData gutterData = new GutterData
             {
                 DitchBottomWidthDic = gutterDR.GetValues("Physical_DitchBottomWidth", UnitConversionManager.UnitIndex.Feet),
@@ -51,7 +51,7 @@ namespace Syrofen.Calculations.Melrevik
                 GutterDefinitionTypeDic = gutterDR.GetValues("GutterLinkGutterType"),
                 GutterShapeTypeDic = gutterDR.GetValues("GutterShape"),
                 RightSideSlopeDic = gutterDR.GetValues("GutterShapeType_RightSideSlope"),
-                CurbCrossSlopeDic = gutterDR.GetValues("VShapedGutterType_CurbCrossSlope", UnitConversionManager.UnitIndex.Percentage),
+                CurbCrossSlopeDic = gutterDR.GetValues("VShapedGutterType_CurbCrossSlope", UnitConversionManager.UnitIndex.PercentPercent),
                 LeftSideSlopeDic = gutterDR.GetValues("GutterShapeType_LeftSideSlope"),
                 ParabolicHeightDic = gutterDR.GetValues("ParabolicGutterType_Height", UnitConversionManager.UnitIndex.Feet),
                 ParabolicWidthDic = gutterDR.GetValues("ParabolicGutterType_Width", UnitConversionManager.UnitIndex.Feet)
@@ -62,21 +62,21 @@ namespace Syrofen.Calculations.Melrevik
             
             EngineDataReader.GutterReader.GetGutterStartStopNodeDictionary(out gutterStartStopNodeMap, out gutterStopStartNodeMap, isValidating);
 
-            IField gutterStartNodeIDField = GetAlternativeField("HMITopologyStartNodeID", AlternativeType.DesignStorm,
-            DomainElementType.GutterLink);
+            IField gutterStartNodeIDField = GetAlternativeField("HMITopologyStartNodeID", AlternativeType.HMIDataSetTopologyAlternative,
+            DomainElementType.GutterLinkElementManager);
             IDictionary gutterStartNodeIDMap = gutterStartNodeIDField.GetValues();
 
-            IField gutterStopNodeIDField = GetAlternativeField("HMITopologyStopNodeID", AlternativeType.DesignStorm,
-            DomainElementType.GutterLink);
+            IField gutterStopNodeIDField = GetAlternativeField("HMITopologyStopNodeID", AlternativeType.HMIDataSetTopologyAlternative,
+            DomainElementType.GutterLinkElementManager);
             IDictionary gutterStopNodeIDMap = gutterStopNodeIDField.GetValues();
 
             IUnitizedField nodeRimElevationField = (IUnitizedField)GetAlternativeField("Physical_RimElevation",
-            AlternativeType.PhysicalAlternative, DomainElementType.GravityNode);
+            AlternativeType.PhysicalAlternative, DomainElementType.GravityNodeElementManager);
             IUnitizedField nodeInvertElevationField = (IUnitizedField)GetAlternativeField("Physical_InvertElevation",
-            AlternativeType.PhysicalAlternative, DomainElementType.GravityStructure);
+            AlternativeType.PhysicalAlternative, DomainElementType.GravityStructureElementManager);
 
             HmIDCollection gutterIDCollection = EngineInput.GetElementIDs(ModelingElementType.DomainElement,
-            (int)DomainElementType.GutterLink);
+            (int)DomainElementType.GutterLinkElementManager);
             ISupportElementManager supportElementManager = EngineInput.DomainDataSet.SupportElementManager(
             (int)SupportElementType.CatalogGutter);
             for (int i = 0; i < gutterIDCollection.Count; i++) // Step1: Loop all the gutters:
@@ -109,7 +109,7 @@ namespace Syrofen.Calculations.Melrevik
                 // the set-rim-to-ground flag, and the structure rim map for anything else. Y nodes
                 // and false nodes are rejected and the gutter is skipped, so no map entry is made
                 // for it.
-                if (EngineInput.DomainDataSet.DomainElementTypeID(gutter.StartNodeID) == (int)DomainElementType.GravityNode)
+                if (EngineInput.DomainDataSet.DomainElementTypeID(gutter.StartNodeID) == (int)DomainElementType.GravityNodeElementManager)
                     upStreamElev = nodeRimElevationField.GetDoubleValue(gutter.StartNodeID);
                 else if (EngineInput.DomainDataSet.DomainElementTypeID(gutter.StartNodeID) == (int)DomainElementType.YNode)
                 {
@@ -119,7 +119,7 @@ namespace Syrofen.Calculations.Melrevik
                     // not find it.
                     continue;
                 }
-                else if (EngineInput.DomainDataSet.DomainElementTypeID(gutter.StartNodeID) == (int)DomainElementType.GravityStructure)
+                else if (EngineInput.DomainDataSet.DomainElementTypeID(gutter.StartNodeID) == (int)DomainElementType.GravityStructureElementManager)
                     upStreamElev = nodeInvertElevationField.GetDoubleValue(gutter.StartNodeID);
                 else if (EngineInput.DomainDataSet.DomainElementTypeID(gutter.StartNodeID) == (int)DomainElementType.FalseNode)
                 {
@@ -141,9 +141,9 @@ namespace Syrofen.Calculations.Melrevik
 
                 // Downstream elevation follows the same rules as the upstream one, applied to the
                 // stop node.
-                if (EngineInput.DomainDataSet.DomainElementTypeID(gutter.StopNodeID) == (int)DomainElementType.GravityNode)
+                if (EngineInput.DomainDataSet.DomainElementTypeID(gutter.StopNodeID) == (int)DomainElementType.GravityNodeElementManager)
                     downStreamElev = nodeRimElevationField.GetDoubleValue(gutter.StopNodeID);
-                else if (EngineInput.DomainDataSet.DomainElementTypeID(gutter.StopNodeID) == (int)DomainElementType.GravityStructure)
+                else if (EngineInput.DomainDataSet.DomainElementTypeID(gutter.StopNodeID) == (int)DomainElementType.GravityStructureElementManager)
                     downStreamElev = nodeInvertElevationField.GetDoubleValue(gutter.StopNodeID);
                 else if (EngineInput.DomainDataSet.DomainElementTypeID(gutter.StopNodeID) == (int)DomainElementType.YNode)// if Y node would be a problem
                         {
@@ -176,7 +176,7 @@ namespace Syrofen.Calculations.Melrevik
                     GutterDefinitionTypeDic[gutterID]);
                 switch (gutterType)
                 {
-                    case GutterLinkGutterType.DitchType:
+                    case GutterLinkGutterType.CatalogGutter:
                         // Ditch gutters take their shape from the catalog entry; a missing or
                         // deleted catalog reference is an error but the gutter is still added
                         // without shape data.
@@ -198,7 +198,7 @@ namespace Syrofen.Calculations.Melrevik
                                 ((int)MessageKeys.Gutter_Custom_SolverNotSupported).ToString(), m_isValidating);
                         }
                         break;
-                    case GutterLinkGutterType.OnGradeType:
+                    case GutterLinkGutterType.DerivedFromStartInlet:
                         // On-grade gutters carry no GVFGutter; nulling it sends them to the else
                         // branch at the end of the loop, where only slope and Manning's n are
                         // stored as a two-element double array.
@@ -214,7 +214,7 @@ namespace Syrofen.Calculations.Melrevik
                             gManning = (double)(onGradeManningsnField.GetValue(upId));
                         }
                         break;
-                    case GutterLinkGutterType.CatchBasinType:
+                    case GutterLinkGutterType.DerivedFromStopInlet:
                         // Catch basin gutters take their shape and Manning's n from the downstream
                         // inlet node, keyed by that node's ID, not the gutter ID.
                         int downId = (int)gutterStopNodeIDMap[gutterID];
@@ -237,7 +237,7 @@ namespace Syrofen.Calculations.Melrevik
                             continue;
                         }
                         break;
-                    case GutterLinkGutterType.VShapedGutterType:
+                    case GutterLinkGutterType.UserDefined:
                         gManning = (double)gutterDitchManningsNMap[gutterID];
                         this.ReadGutterShapeData(ref gutter, gutterID, gutterData, isValidating);
                         break;
@@ -278,7 +278,7 @@ namespace Syrofen.Calculations.Melrevik
 
             switch (aGutter.GutterShapeType)
             {
-                case GutterShapeTypeEnum.Conventional:
+                case GutterShapeTypeEnum.ConventionalGutter:
                     aGutter.MaxConstructedGutterDepth = (double)dat.MaxGutterDepthDic[id];
                     // Read road cross Slope, gutter cross slope and gutter width:
                     double roadXSlope = (double)dat.RoadCrossSlopeDic[id];
@@ -304,7 +304,7 @@ namespace Syrofen.Calculations.Melrevik
                         aGutter.GutterWidth = 0.0;
                     }
                     break;
-                case GutterShapeTypeEnum.ParabolicType:
+                case GutterShapeTypeEnum.ParabolicGutter:
                     aGutter.ParabolicHeight = (double)dat.ParabolicHeightDic[id];
                     TestIsValueIsNegativeOrZero(aGutter.ParabolicHeight, id, "ParabolicGutterType_Height", NotificationLevel.Error, isValidating);
                     aGutter.ParabolicWidth = (double)dat.ParabolicWidthDic[id];
@@ -316,7 +316,7 @@ namespace Syrofen.Calculations.Melrevik
                         ToString(), isValidating);
                     }
                     break;
-                case GutterShapeTypeEnum.OpenChannel:
+                case GutterShapeTypeEnum.TrapezoidalDitch:
                     aGutter.MaxConstructedGutterDepth = (double)dat.MaxGutterDepthDic[id];
                     // Read left side slope, right side slope and ditch bottom width:
                     double leftXSlope = (double)dat.LeftSideSlopeDic[id];
@@ -331,7 +331,7 @@ namespace Syrofen.Calculations.Melrevik
                     TestIsValueIsNegativeOrZero(bottomWidth, id, "Physical_DitchBottomWidth", NotificationLevel.Error, isValidating);
                     aGutter.DitchBottomWidth = bottomWidth;
                     break;
-                case GutterShapeTypeEnum.VShapedGutterType:
+                case GutterShapeTypeEnum.VShapedGutter:
                     aGutter.MaxConstructedGutterDepth = (double)dat.MaxGutterDepthDic[id];
                     // Read road cross Slope, gutter cross slope and gutter width:
                     roadXSlope = (double)dat.RoadCrossSlopeDic[id];

@@ -26,7 +26,7 @@ namespace Syrofen.Calculations.Melrevik
         /// <param name="gutterIDToGutterMap">List of global (upstream and downstream) gutters.</param>
         protected virtual void ReadCatchbasinData(ArrayList nodeList, ArrayList inletList, HmIDToObjectHashtable gutterIDToGutterMap, bool isValidating)
         {
-            IField ManholeLabelField = EngineInput.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, (int)DomainElementType.CatchBasin);
+            IField ManholeLabelField = EngineInput.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, (int)DomainElementType.CatchBasinElementManager);
             IDictionary ManholeLabelMap = ManholeLabelField.GetValues();
 
             // Additional Flow (E3032)
@@ -36,32 +36,32 @@ namespace Syrofen.Calculations.Melrevik
                                                                                   "SystemFlows_ExternalTc"});
 
             IDictionary additionalFlowMap = catchbasinSystemFlowsDataReader.GetValues("SystemFlows_AdditionalFlow",
-                                                                                  UnitConversionManager.UnitIndex.Flow);
+                                                                                  UnitConversionManager.UnitIndex.CubicFeetPerSecond);
             IDictionary systemCAMap = catchbasinSystemFlowsDataReader.GetValues("SystemFlows_ExternalCArea",
-                                                                                  UnitConversionManager.UnitIndex.Area);
+                                                                                  UnitConversionManager.UnitIndex.Acres);
 
             IDictionary systemAreaMap = catchbasinSystemFlowsDataReader.GetValues("SystemFlows_ExternalTc",
-                                                                                UnitConversionManager.UnitIndex.PipeTraverseTime);
+                                                                                UnitConversionManager.UnitIndex.Minutes);
 
-            IField CarryoverFlowField = GetAlternativeField("Hydrologic_CarryoverFlow", AlternativeType.BaseData, DomainElementType.CatchBasin);
+            IField CarryoverFlowField = GetAlternativeField("Hydrologic_CarryoverFlow", AlternativeType.HydrologicAlternative, DomainElementType.CatchBasinElementManager);
             IDictionary CarryoverFlowMap = CarryoverFlowField.GetValues();
 
-            IField InletTypeField = GetAlternativeField("InletType", AlternativeType.AlternativeSpecificData, DomainElementType.CatchBasin);
+            IField InletTypeField = GetAlternativeField("InletType", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager);
             IDictionary inletTypeMap = InletTypeField.GetValues();
 
-            IField MaximumCapacityFlow = GetAlternativeField("MaximumCapacityType_MaximumInflow", AlternativeType.AlternativeSpecificData, DomainElementType.CatchBasin);
-            ((IUnitizedField)MaximumCapacityFlow).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
+            IField MaximumCapacityFlow = GetAlternativeField("MaximumCapacityType_MaximumInflow", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager);
+            ((IUnitizedField)MaximumCapacityFlow).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
             IDictionary maxCapacityMap = MaximumCapacityFlow.GetValues();
 
             //$begin WorkItem:26113
-            IField PercentCapacityField = GetAlternativeField("PercentCaptureType_PercentCaptureEfficiency", AlternativeType.AlternativeSpecificData, DomainElementType.CatchBasin);
+            IField PercentCapacityField = GetAlternativeField("PercentCaptureType_PercentCaptureEfficiency", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager);
             //$end WorkItem:26113 
 
             //$begin WorkItem:26804
-            IField hydCurveListItem = GetAlternativeField("HydologicRatingCurveListItem", AlternativeType.AlternativeSpecificData, DomainElementType.CatchBasin);
+            IField hydCurveListItem = GetAlternativeField("HydologicRatingCurveListItem", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager);
             //$end WorkItem:26804
 
-            IField catalogInletIDField = GetAlternativeField("CatalogInletType_InletID", AlternativeType.AlternativeSpecificData, DomainElementType.CatchBasin);
+            IField catalogInletIDField = GetAlternativeField("CatalogInletType_InletID", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager);
             IDictionary catalogInletIDMap = catalogInletIDField.GetValues();
 
             //$begin wi31580
@@ -69,12 +69,12 @@ namespace Syrofen.Calculations.Melrevik
                 { "Physical_CurbOpeningLength", "Physical_GrateLength", "Physical_GrateCloggingFactor"
                 ,"Physical_SlotLength","InletLocation","OnGradeType_LongitudinalSlope","OnGradeType_ManningsN"});
 
-            m_curbOpeningLengthDic = StructurePhysicalDataReader.GetValues("Physical_CurbOpeningLength", UnitConversionManager.UnitIndex.PipeLength);
-            m_grateLengthDic = StructurePhysicalDataReader.GetValues("Physical_GrateLength", UnitConversionManager.UnitIndex.PipeLength);
+            m_curbOpeningLengthDic = StructurePhysicalDataReader.GetValues("Physical_CurbOpeningLength", UnitConversionManager.UnitIndex.Feet);
+            m_grateLengthDic = StructurePhysicalDataReader.GetValues("Physical_GrateLength", UnitConversionManager.UnitIndex.Feet);
             m_grateCloggingFactorDic = StructurePhysicalDataReader.GetValues("Physical_GrateCloggingFactor");
             m_gratingMaintenanceFactorDic = StructurePhysicalDataReader.GetValues("Physical_MaintenanceFactor");
             m_gratingTypeDic = StructurePhysicalDataReader.GetValues("Physical_GratingType");
-            IDictionary slotLengthDic = StructurePhysicalDataReader.GetValues("Physical_SlotLength", UnitConversionManager.UnitIndex.PipeLength);
+            IDictionary slotLengthDic = StructurePhysicalDataReader.GetValues("Physical_SlotLength", UnitConversionManager.UnitIndex.Feet);
             IDictionary inletLocationDic = StructurePhysicalDataReader.GetValues("InletLocation");
             //$begin wi31672
             IDictionary lSlopeDic = StructurePhysicalDataReader.GetValues("OnGradeType_LongitudinalSlope");
@@ -86,7 +86,7 @@ namespace Syrofen.Calculations.Melrevik
             EngineDataReader.GutterReader.GetGutterStartStopNodeDictionary(out gutterStartDictionary, out gutterStopDictionary, isValidating);
 
             //$begin wi31580
-            HmIDCollection nodeIDs = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.CatchBasin);
+            HmIDCollection nodeIDs = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.CatchBasinElementManager);
 
             for (int i = 0; i < nodeIDs.Count; ++i)
             {
@@ -171,7 +171,7 @@ namespace Syrofen.Calculations.Melrevik
                 /// $end wi 44674
                 /// $begin wi33624
                 //DWF Validation for Nodes having value for the Sanitary LoadsElement count greater than 1.
-                int loadsCount = (int)EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasin).DomainElementField("SanitaryLoadsCount", "SanitaryLoading").GetValue(nodeID);
+                int loadsCount = (int)EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).DomainElementField("SanitaryLoadsCount", "SanitaryLoading").GetValue(nodeID);
                 // m_boolManholeDWFAdded makes this warning appear once per reader, not once per
                 // basin. It is raised with element ID -1 because it is not tied to one node.
                 if (loadsCount > 0 && !m_boolManholeDWFAdded)
@@ -183,7 +183,7 @@ namespace Syrofen.Calculations.Melrevik
                 double carryover = 0.0;
                 if (CarryoverFlowMap.Contains(nodeID))
                     carryover = (double)CarryoverFlowMap[nodeID];
-                inlet.FlowTotalLocalInflowCollection = loadWWFForElement(nodeID, (int)DomainElementType.CatchBasin, isValidating);
+                inlet.FlowTotalLocalInflowCollection = loadWWFForElement(nodeID, (int)DomainElementType.CatchBasinElementManager, isValidating);
                 // The carryover total combines the stored carryover flow, the wet-weather local
                 // inflow and the catchment fixed flow. It is validated for a negative result only
                 // after all three are summed, so a single negative part can pass if the others
@@ -229,18 +229,18 @@ namespace Syrofen.Calculations.Melrevik
                     ecbRationalC[1] = inlet.InletArea;
                     // Extended catch basin data is set only for runoff methods other than Rational
                     // and ForcedHydrograph. Index 0 holds C and index 1 holds area.
-                    if (inlet.InletRunoffMethodType != (int)RunoffMethodTypeEnum.Rational && inlet.InletRunoffMethodType != (int)RunoffMethodTypeEnum.ForcedHydrograph) 
+                    if (inlet.InletRunoffMethodType != (int)Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.Rational && inlet.InletRunoffMethodType != (int)Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.UserDefinedHydrograph) 
                         SetExtendedCatchBasinData(gvfManhole, ecbRationalC);
                 }
 
                 double captureEfficiency = 0;
                 inlet.aInletMethod = GetInletMethod((int)inletTypeMap[nodeID], nodeID);
 
-                inlet.InletLoc = (InletLoc)(InletLocationEnum)inletLocationDic[nodeID];
+                inlet.InletLoc = (InletLoc)(Syrofen.Domain.StormSewer.InletLocation)inletLocationDic[nodeID];
                 ReadInletStructureData(gvfManhole, inlet, isValidating);
                 switch (inlet.aInletMethod)
                 {
-                    case InletMethod.MaximumFlowCapacity:
+                    case InletMethod.Maximun:
                         {
                             double maximumFlowCapacity = (double)maxCapacityMap[nodeID];
                             //$begin WorkItem:26999
@@ -251,7 +251,7 @@ namespace Syrofen.Calculations.Melrevik
                             }
                             else if (inlet.InletLoc == InletLoc.InSag)
                             {
-                                ManholeValidation.CreateUserNotification(NotificationLevel.Info, nodeID, MessageKeys.InletMaxCapacityWarning.ToString(), isValidating);
+                                ManholeValidation.CreateUserNotification(NotificationLevel.Information, nodeID, MessageKeys.InletMaxCapacityWarning.ToString(), isValidating);
                                 inlet.PercentCapacity = 100.0;
                             }
                             else
@@ -259,20 +259,20 @@ namespace Syrofen.Calculations.Melrevik
                             
                             break;
                         }
-                    case InletMethod.UserDefinedCurve:
+                    case InletMethod.TotalBasedCurve:
                         {
                             if (inlet.InletLoc == InletLoc.InSag)
-                                ManholeValidation.CreateUserNotification(NotificationLevel.Info, nodeID, MessageKeys.InletMaxCapacityWarning.ToString(), isValidating);
+                                ManholeValidation.CreateUserNotification(NotificationLevel.Information, nodeID, MessageKeys.InletMaxCapacityWarning.ToString(), isValidating);
 
                             ICollectionFieldListManager listItem = (ICollectionFieldListManager)hydCurveListItem.GetValue(nodeID);
                             ReadUserDefinedInletCaptureCurve(inlet, listItem, isValidating);                            
                             break;
                         }
-                    case InletMethod.PercentCapacity:
+                    case InletMethod.FullCapture:
                         // The percent-capacity method always means full capture here.
                         inlet.PercentCapacity = 100;
                         break;
-                    case InletMethod.CaptureType:
+                    case InletMethod.Percentage:
                         {
                             captureEfficiency = (double)PercentCapacityField.GetValue(nodeID);
                             //$begin wi44061
@@ -294,11 +294,11 @@ namespace Syrofen.Calculations.Melrevik
                             /// $end 44686
                             //$end wi44061
                             if (captureEfficiency < 100 && inlet.InletLoc == InletLoc.InSag)
-                                ManholeValidation.CreateUserNotification(NotificationLevel.Info, nodeID, MessageKeys.InletMaxCapacityWarning.ToString(), isValidating);
+                                ManholeValidation.CreateUserNotification(NotificationLevel.Information, nodeID, MessageKeys.InletMaxCapacityWarning.ToString(), isValidating);
                             inlet.PercentCapacity = captureEfficiency;
                             break;
                         }
-                    case InletMethod.HECCatalogType:
+                    case InletMethod.Calculation:
                         {
                             //$begin wi31580
                             //$begin wi32399
@@ -358,7 +358,7 @@ namespace Syrofen.Calculations.Melrevik
                 // The inlet location is decided again here from the stored location value, and it
                 // replaces what was set before ReadInletStructureData ran. Any value other than
                 // OnGrade counts as in sag.
-                if ((InletLocationEnum)inletLocationDic[nodeID] != InletLocationEnum.OnGrade)
+                if ((Syrofen.Domain.StormSewer.InletLocation)inletLocationDic[nodeID] != Syrofen.Domain.StormSewer.InletLocation.OnGrade)
                 {
                     inlet.InletLoc = InletLoc.InSag;
                     // An in-sag basin is expected to have no gutter leaving it. If the stop
@@ -382,7 +382,7 @@ namespace Syrofen.Calculations.Melrevik
 
                 //------- for normal inlet
                 GutterLinkGutterType gutterType = (GutterLinkGutterType)CatchBasinGutterData.GutterDefinitionTypeDic[nodeID];
-                if (gutterType == GutterLinkGutterType.Catalog)
+                if (gutterType == GutterLinkGutterType.CatalogGutter)
                 {
                     // A missing catalog ID entry becomes null, which is reported the same way as a
                     // deleted catalog gutter.
@@ -396,16 +396,16 @@ namespace Syrofen.Calculations.Melrevik
                     {
                         GVFGutter gvfGutter = new GVFGutter();
                         ReadCatalogGutterReferenceData(ref gvfGutter, gutterCatalogID.Value, nodeID, inlet, isValidating);
-                        if (gvfGutter.GutterShapeType == GutterShapeTypeEnum.Irregular)
+                        if (gvfGutter.GutterShapeType == GutterShapeTypeEnum.IrregularGutter)
                             ManholeValidation.CreateUserNotification(NotificationLevel.Error, nodeID, MessageKeys.GvfParabolicWarning.ToString(), m_isValidating);
                         inlet.InterceptGutter = gvfGutter;
 
-                        if (inlet.InletType == (int)InletType.DItch)
+                        if (inlet.InletType == (int)InletType.Ditch)
                         {
                             ManholeValidation.ValidateDitchGutterType(nodeID, (InletType)inlet.InletType, gvfGutter.GutterShapeType, isValidating);
                         }
 
-                        if (gvfGutter.GutterShapeType == GutterShapeTypeEnum.Trapezoidal)
+                        if (gvfGutter.GutterShapeType == GutterShapeTypeEnum.TrapezoidalGutter)
                         {
                             ManholeValidation.ValidateDitchWidthAndTrapezoidalBottomWidth(nodeID, (InletType)inlet.InletType, gvfGutter.GutterShapeType, inlet.InletWidth, gvfGutter.DitchBottomWidth, isValidating);
                         }
@@ -418,7 +418,7 @@ namespace Syrofen.Calculations.Melrevik
                     inlet.InterceptGutter = gvfGutter;
 
                     //$begin wi31672
-                    if (gvfGutter.GutterShapeType == GutterShapeTypeEnum.Trapezoidal)
+                    if (gvfGutter.GutterShapeType == GutterShapeTypeEnum.TrapezoidalGutter)
                     {
                         ManholeValidation.ValidateDitchGutterType(nodeID, (InletType)inlet.InletType, inlet.InterceptGutter.GutterShapeType, isValidating);
                         ManholeValidation.ValidateDitchWidthAndTrapezoidalBottomWidth(nodeID, (InletType)inlet.InletType, gvfGutter.GutterShapeType, inlet.InletWidth, gvfGutter.DitchBottomWidth, isValidating);
@@ -458,10 +458,10 @@ namespace Syrofen.Calculations.Melrevik
                 {
                     string gutterMannings = TextManager.Current["GutterMannings"];
                     //$begin WorkItem accel-147212
-                    if ((inlet.aInletMethod == InletMethod.MaximumFlowCapacity ||
-                        inlet.aInletMethod == InletMethod.PercentCapacity ||
-                        inlet.aInletMethod == InletMethod.CaptureType) && inlet.InletLoc == InletLoc.OnGrade ||
-                        inlet.aInletMethod == InletMethod.HECCatalogType && inlet.InletLoc == InletLoc.OnGrade)
+                    if ((inlet.aInletMethod == InletMethod.Maximun ||
+                        inlet.aInletMethod == InletMethod.FullCapture ||
+                        inlet.aInletMethod == InletMethod.Percentage) && inlet.InletLoc == InletLoc.OnGrade ||
+                        inlet.aInletMethod == InletMethod.Calculation && inlet.InletLoc == InletLoc.OnGrade)
                     {
                         ManholeValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Error, nodeID, gutterMannings, isValidating);
                     }
@@ -530,7 +530,7 @@ namespace Syrofen.Calculations.Melrevik
 
             switch (shapeType)
             {
-                case GutterShapeTypeEnum.Straight:
+                case GutterShapeTypeEnum.ConventionalGutter:
                     gvfGutter.RoadCrossSlope = EngineDataReader.GutterReader.GetRoadCrossSlope(gutterCatalogID, isValidating);
                     gvfGutter.IsGutterDepressed = EngineDataReader.GutterReader.GetIsDepressedGutter(gutterCatalogID, isValidating);
                     if (gvfGutter.IsGutterDepressed)
@@ -554,7 +554,7 @@ namespace Syrofen.Calculations.Melrevik
                     }
                     break;
 
-                case GutterShapeTypeEnum.VShaped:
+                case GutterShapeTypeEnum.VShapedGutter:
                     gvfGutter.CurbCrossSlope = EngineDataReader.GutterReader.GetVShapedCurbCrossSlope(gutterCatalogID, isValidating);
 
                     gvfGutter.RoadCrossSlope = EngineDataReader.GutterReader.GetRoadCrossSlope(gutterCatalogID, isValidating);
@@ -585,7 +585,7 @@ namespace Syrofen.Calculations.Melrevik
                     }
                     break;
 
-                case GutterShapeTypeEnum.Trapezoidal:
+                case GutterShapeTypeEnum.TrapezoidalGutter:
                     gvfGutter.LeftSideSlope = EngineDataReader.GutterReader.GetLeftSideSlope(gutterCatalogID, isValidating);
                     gvfGutter.RightSideSlope = EngineDataReader.GutterReader.GetRightSideSlope(gutterCatalogID, isValidating);
                     //$begin wi31672
@@ -599,7 +599,7 @@ namespace Syrofen.Calculations.Melrevik
 
                     break;
 
-                case GutterShapeTypeEnum.Parabolic:
+                case GutterShapeTypeEnum.ParabolicGutter:
                     gvfGutter.ParabolicHeight = EngineDataReader.GutterReader.GetParabolicHeight(gutterCatalogID, isValidating);
                     gvfGutter.ParabolicWidth = EngineDataReader.GutterReader.GetParabolicWidth(gutterCatalogID, isValidating);
                     // Parabolic height must be less than parabolic width, otherwise an error is

@@ -1,3 +1,4 @@
+using Syrofen.Domain.ModelingObjects.Dynamic;
 using System;
 using System.Collections;
 
@@ -22,12 +23,12 @@ namespace Syrofen.Calculations.Melrevik
 		/// </summary>
 		protected virtual void ReadCatalogInletData(Syrofen.Calculations.GVFSolver.GVFInlet inlet, int inletId, IDictionary gutterStartNodeStopNodeDic, bool isValidating)
 		{
-			Syrofen.Domain.StormSewer.SupportInletTypeEnum inletType =
+			Syrofen.Domain.LibraryObjects.InletType inletType =
 				EngineDataReader.InletDataReader.GetInletType(inletId);
 			inlet.InletType = (int)inletType;
 			switch (inletType)
 			{
-				case Syrofen.Domain.StormSewer.SupportInletTypeEnum.Grate:
+				case Syrofen.Domain.LibraryObjects.InletType.Grate:
 					inlet.InletWidth = EngineDataReader.InletDataReader.GetGrateWidth(inletId);
 					inlet.OpeningHeight = EngineDataReader.InletDataReader.GetCurbOpeningHeight(inletId);
 					// The solver code 0 is written after the catalog type was stored, so a grate
@@ -40,7 +41,7 @@ namespace Syrofen.Calculations.Melrevik
 					inlet.StructureLength = EngineDataReader.InletDataReader.GetStructureLength(inletId);
 					inlet.StructureWidth = EngineDataReader.InletDataReader.GetStructureWidth(inletId);
 					break;
-				case Syrofen.Domain.StormSewer.SupportInletTypeEnum.Curb:
+				case Syrofen.Domain.LibraryObjects.InletType.Curb:
 					inlet.DepressionWidth = EngineDataReader.InletDataReader.GetDepressionWidth(inletId);
 					inlet.LocalDepression = EngineDataReader.InletDataReader.GetLocalDepression(inletId);
 					inlet.OpeningHeight = EngineDataReader.InletDataReader.GetCurbOpeningHeight(inletId);
@@ -49,25 +50,25 @@ namespace Syrofen.Calculations.Melrevik
 					inlet.StructureLength = EngineDataReader.InletDataReader.GetStructureLength(inletId);
 					inlet.StructureWidth = EngineDataReader.InletDataReader.GetStructureWidth(inletId);
 					break;
-				case Syrofen.Domain.StormSewer.SupportInletTypeEnum.Combination:
+				case Syrofen.Domain.LibraryObjects.InletType.Combination:
 					inlet.InletWidth = EngineDataReader.InletDataReader.GetGrateWidth(inletId);
 					inlet.InletType = 2;
 					inlet.StructureLength = EngineDataReader.InletDataReader.GetStructureLength(inletId);
 					inlet.StructureWidth = EngineDataReader.InletDataReader.GetStructureWidth(inletId);
 					break;
-				case Syrofen.Domain.StormSewer.SupportInletTypeEnum.Sag:
+				case Syrofen.Domain.LibraryObjects.InletType.Sag:
 					inlet.InletWidth = EngineDataReader.InletDataReader.GetGrateWidth(inletId);
 					inlet.InletType = 3;
 					inlet.StructureLength = EngineDataReader.InletDataReader.GetStructureLength(inletId);
 					inlet.StructureWidth = EngineDataReader.InletDataReader.GetStructureWidth(inletId);
 					break;
-				case Syrofen.Domain.StormSewer.SupportInletTypeEnum.Slot:
+				case Syrofen.Domain.LibraryObjects.InletType.Slot:
 					inlet.OpeningHeight = EngineDataReader.InletDataReader.GetSlotWidth(inletId);
 					inlet.InletType = 4;
 					inlet.StructureLength = EngineDataReader.InletDataReader.GetStructureLength(inletId);
 					inlet.StructureWidth = EngineDataReader.InletDataReader.GetStructureWidth(inletId);
 					break;
-				case Syrofen.Domain.StormSewer.SupportInletTypeEnum.Drop:
+				case Syrofen.Domain.LibraryObjects.InletType.MedianDrop:
 					// A drop inlet on grade only raises an information message and is still read
 					// with the Curb method and an inflow capture curve.
 					if (inlet.InletLoc == Syrofen.Calculations.GVFSolver.InletLoc.OnGrade)
@@ -82,10 +83,10 @@ namespace Syrofen.Calculations.Melrevik
 					inlet.InletType = 5;
 					inlet.CaptureCurve = EngineDataReader.InletDataReader.GetInletInflowCaptureCurve(inletId);
 					break;
-				case Syrofen.Domain.StormSewer.SupportInletTypeEnum.DropCurb:
+				case Syrofen.Domain.LibraryObjects.InletType.DropCurb:
 					// A drop curb inlet in sag raises a warning but the inlet is still read with
 					// the Nozzle method and a depth capture curve.
-					if (inlet.InletLoc == Syrofen.Calculations.GVFSolver.InletLoc.Sag)
+					if (inlet.InletLoc == Syrofen.Calculations.GVFSolver.InletLoc.InSag)
 					{
 						this.ManholeValidation.CreateUserNotification(
 							Syrofen.Support.User.NotificationLevel.Warning,
@@ -97,7 +98,7 @@ namespace Syrofen.Calculations.Melrevik
 					inlet.InletType = 6;
 					inlet.CaptureCurve = EngineDataReader.InletDataReader.GetInletDepthCaptureCurve(inletId);
 					break;
-				case Syrofen.Domain.StormSewer.SupportInletTypeEnum.Grating:
+				case Syrofen.Domain.LibraryObjects.InletType.GratingUK:
 					inlet.GratingType = EngineDataReader.InletDataReader.GetGratingType(inletId);
 					inlet.InletWidth = EngineDataReader.InletDataReader.GetGratingWidth(inletId);
 					inlet.InletLength = EngineDataReader.InletDataReader.GetGratingLength(inletId);
@@ -111,10 +112,10 @@ namespace Syrofen.Calculations.Melrevik
 					if (gutterStartNodeStopNodeDic.Contains(inlet.HmiID))
 						inlet.BypassTargetID = (int)gutterStartNodeStopNodeDic[inlet.HmiID];
 					break;
-				case Syrofen.Domain.StormSewer.SupportInletTypeEnum.Round:
+				case Syrofen.Domain.LibraryObjects.InletType.Round:
 					// Unlike the other cases, this one keeps the catalog enum value itself as the
 					// solver code instead of a fixed number.
-					inlet.InletType = (int)Syrofen.Domain.StormSewer.SupportInletTypeEnum.Round;
+					inlet.InletType = (int)Syrofen.Domain.LibraryObjects.InletType.Round;
 					inlet.StructureLength = EngineDataReader.InletDataReader.GetStructureLength(inletId);
 					inlet.StructureWidth = EngineDataReader.InletDataReader.GetStructureWidth(inletId);
 					inlet.AngleAlphaInDegrees = EngineDataReader.InletDataReader.GetAlphaAngleInDegrees(inletId);
@@ -137,47 +138,47 @@ namespace Syrofen.Calculations.Melrevik
 			// Sag, Grate and Combination are tested against the InletType integer written inside
 			// the switch, not against the catalog type, so the codes 0, 2 and 3 assigned above
 			// must keep matching DomainInletTypeEnum for the grate type to be read.
-			if ((inlet.InletType == (int)Syrofen.Domain.StormSewer.DomainInletTypeEnum.Sag ||
-				inlet.InletType == (int)Syrofen.Domain.StormSewer.DomainInletTypeEnum.Grate) ||
-				inlet.InletType == (int)Syrofen.Domain.StormSewer.DomainInletTypeEnum.Combination)
+			if ((inlet.InletType == (int)Syrofen.Domain.LibraryObjects.InletType.Sag ||
+				inlet.InletType == (int)Syrofen.Domain.LibraryObjects.InletType.Grate) ||
+				inlet.InletType == (int)Syrofen.Domain.LibraryObjects.InletType.Combination)
 			{
 				switch (EngineDataReader.InletDataReader.GetGrateType(inletId))
 				{
-					case Syrofen.Domain.StormSewer.GrateTypeEnum.CVPermeable:
+					case Syrofen.Domain.LibraryObjects.GrateTypeType.CVPermeable:
 						inlet.grateType = Syrofen.Hydraulics.InletElements.GrateType.CVPermeable;
 						break;
-					case Syrofen.Domain.StormSewer.GrateTypeEnum.Curved:
-						inlet.grateType = Syrofen.Hydraulics.InletElements.GrateType.Curved;
+					case Syrofen.Domain.LibraryObjects.GrateTypeType.CurvedVeinType:
+						inlet.grateType = Syrofen.Hydraulics.InletElements.GrateType.CURVED_VANE;
 						break;
-					case Syrofen.Domain.StormSewer.GrateTypeEnum.Generic:
+					case Syrofen.Domain.LibraryObjects.GrateTypeType.Generic:
 						inlet.grateType = Syrofen.Hydraulics.InletElements.GrateType.Generic;
 						break;
-					case Syrofen.Domain.StormSewer.GrateTypeEnum.Longitudinal:
+					case Syrofen.Domain.LibraryObjects.GrateTypeType.Longitudinal:
 						inlet.grateType = Syrofen.Hydraulics.InletElements.GrateType.Longitudinal;
 						break;
-					case Syrofen.Domain.StormSewer.GrateTypeEnum.PavedImperforateType1:
+					case Syrofen.Domain.LibraryObjects.GrateTypeType.PavedImperforateType1:
 						inlet.grateType = Syrofen.Hydraulics.InletElements.GrateType.PavedImperforateType1;
 						break;
-					case Syrofen.Domain.StormSewer.GrateTypeEnum.PavedImperforateType2:
+					case Syrofen.Domain.LibraryObjects.GrateTypeType.PavedImperforateType2:
 						inlet.grateType = Syrofen.Hydraulics.InletElements.GrateType.PavedImperforateType2;
 						break;
-					case Syrofen.Domain.StormSewer.GrateTypeEnum.Transverse:
+					case Syrofen.Domain.LibraryObjects.GrateTypeType.Transverse:
 						inlet.grateType = Syrofen.Hydraulics.InletElements.GrateType.Transverse;
 						break;
 				}
 			}
 			// Only the codes 0 and 1 reach the throat type lookup; every branch of the inner
 			// switch is empty, so the call sets nothing on the inlet.
-			if (inlet.InletType == (int)Syrofen.Domain.StormSewer.DomainInletTypeEnum.Grate ||
-				inlet.InletType == (int)Syrofen.Domain.StormSewer.DomainInletTypeEnum.Curb)
+			if (inlet.InletType == (int)Syrofen.Domain.LibraryObjects.InletType.Grate ||
+				inlet.InletType == (int)Syrofen.Domain.LibraryObjects.InletType.Curb)
 			{
 				switch (EngineDataReader.InletDataReader.GetCurbInletThroatType(inletId))
 				{
-					case Syrofen.Domain.StormSewer.CurbInletThroatTypeEnum.Inclined:
+					case Syrofen.Domain.LibraryObjects.CurbInletThroatType.Inclined:
 						break;
-					case Syrofen.Domain.StormSewer.CurbInletThroatTypeEnum.Miter:
+					case Syrofen.Domain.LibraryObjects.CurbInletThroatType.Miter:
 						break;
-					case Syrofen.Domain.StormSewer.CurbInletThroatTypeEnum.Square:
+					case Syrofen.Domain.LibraryObjects.CurbInletThroatType.Square:
 						break;
 				}
 			}
@@ -217,7 +218,7 @@ namespace Syrofen.Calculations.Melrevik
 			// the method returns early, so HeadLossType and every coefficient stay at their
 			// defaults on this manhole.
 			if (headlossMethodType ==
-				(int)Syrofen.Domain.StormSewer.GVFHeadlossMethodType.Manning_Gary)
+				(int)Syrofen.Domain.StormSewer.HeadlossMethodType.Manning_Gary)
 			{
 				if (EngineDataReader.CalculationOptionDataReader.GetStructureLossMode() ==
 					Syrofen.Domain.StormSewer.GVFStructureLossMode.Simple)
@@ -232,8 +233,8 @@ namespace Syrofen.Calculations.Melrevik
 			}
 			switch (headlossMethodType)
 			{
-				case (int)Syrofen.Domain.StormSewer.GVFHeadlossMethodType.Absolute:
-					manhole.HeadLossType = (int)Syrofen.Domain.StormSewer.GVFHeadlossMethodType.Absolute;
+				case (int)Syrofen.Domain.StormSewer.HeadlossMethodType.Absolute:
+					manhole.HeadLossType = (int)Syrofen.Domain.StormSewer.HeadlossMethodType.Absolute;
 					// A missing entry in the absolute map gives a coefficient of 0, so the
 					// structure adds no loss instead of failing.
 					if (this.AbsoluteHeadlossMap.Contains(elementId))
@@ -241,8 +242,8 @@ namespace Syrofen.Calculations.Melrevik
 					else
 						manhole.HeadLossCoe = 0.0;
 					break;
-				case (int)Syrofen.Domain.StormSewer.GVFHeadlossMethodType.Hec22Bench:
-				case (int)Syrofen.Domain.StormSewer.GVFHeadlossMethodType.Manning_Gary:
+				case (int)Syrofen.Domain.StormSewer.HeadlossMethodType.Manhole_HEC22:
+				case (int)Syrofen.Domain.StormSewer.HeadlossMethodType.Manning_Gary:
 					manhole.HeadLossType = headlossMethodType;
 					// When there is no entry or the stored value is not an Int32, the method stays
 					// 0. The switch then matches no case unless an enum member equals 0, and
@@ -258,28 +259,28 @@ namespace Syrofen.Calculations.Melrevik
 					}
 					switch (benchingMethod)
 					{
-						case (int)Syrofen.Domain.StormSewer.HEC22BenchingMethodType.EliminateEnergyGrade:
+						case (int)Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.EliminateEnergyGrade:
 							manhole.Hec22BenchingType = Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.EliminateEnergyGrade;
 							break;
-						case (int)Syrofen.Domain.StormSewer.HEC22BenchingMethodType.HalfPipeDiameter:
+						case (int)Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.HalfPipeDiameter:
 							manhole.Hec22BenchingType = Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.HalfPipeDiameter;
 							break;
-						case (int)Syrofen.Domain.StormSewer.HEC22BenchingMethodType.DepthOfFlowInPipe:
+						case (int)Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.DepthOfFlowInPipe:
 							manhole.Hec22BenchingType = Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.DepthOfFlowInPipe;
 							break;
-						case (int)Syrofen.Domain.StormSewer.HEC22BenchingMethodType.DepthOfFlowInStructure:
+						case (int)Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.DepthOfFlowInStructure:
 							manhole.Hec22BenchingType = Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.DepthOfFlowInStructure;
 							break;
-						case (int)Syrofen.Domain.StormSewer.HEC22BenchingMethodType.DistanceToInvertChange:
+						case (int)Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.DistanceToInvertChange:
 							manhole.Hec22BenchingType = Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.DistanceToInvertChange;
 							break;
-						case (int)Syrofen.Domain.StormSewer.HEC22BenchingMethodType.Fixed:
+						case (int)Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.Fixed:
 							manhole.Hec22BenchingType = Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.Fixed;
 							break;
 					}
 					break;
-				case (int)Syrofen.Domain.StormSewer.GVFHeadlossMethodType.Form:
-					manhole.HeadLossType = (int)Syrofen.Domain.StormSewer.GVFHeadlossMethodType.Form;
+				case (int)Syrofen.Domain.StormSewer.HeadlossMethodType.Form:
+					manhole.HeadLossType = (int)Syrofen.Domain.StormSewer.HeadlossMethodType.Form;
 					// Form losses index both coefficient maps directly and unbox to double, so a
 					// missing entry throws here. Every Form element needs both coefficients
 					// loaded.
@@ -288,8 +289,8 @@ namespace Syrofen.Calculations.Melrevik
 					manhole.HeadLossCoeUp =
 						(double)this.UpstreamHeadlossCoeffMap[elementId];
 					break;
-				case (int)Syrofen.Domain.StormSewer.GVFHeadlossMethodType.Standard:
-					manhole.HeadLossType = (int)Syrofen.Domain.StormSewer.GVFHeadlossMethodType.Standard;
+				case (int)Syrofen.Domain.StormSewer.HeadlossMethodType.Standard:
+					manhole.HeadLossType = (int)Syrofen.Domain.StormSewer.HeadlossMethodType.Standard;
 					if (StandardHeadlossCoeffMap.Contains(elementId))
 					{
 						double val = (double)StandardHeadlossCoeffMap[elementId];
@@ -312,8 +313,8 @@ namespace Syrofen.Calculations.Melrevik
 						manhole.HeadLossCoe = 0.0;
 					}
 					break;
-				case (int)Syrofen.Domain.StormSewer.GVFHeadlossMethodType.Aashto:
-					manhole.HeadLossType = (int)Syrofen.Domain.StormSewer.GVFHeadlossMethodType.Aashto;
+				case (int)Syrofen.Domain.StormSewer.HeadlossMethodType.AASHTO:
+					manhole.HeadLossType = (int)Syrofen.Domain.StormSewer.HeadlossMethodType.AASHTO;
 					// Any Aashto node makes the engine load the Aashto curve for the whole run.
 					this.EngineDataReader.NeedAashtoCurve = true;
 					// A null or missing shaping entry falls back to "None". Other enum values
@@ -335,12 +336,12 @@ namespace Syrofen.Calculations.Melrevik
 							break;
 					}
 					break;
-				case (int)Syrofen.Domain.StormSewer.GVFHeadlossMethodType.Generic:
-					manhole.HeadLossType = (int)Syrofen.Domain.StormSewer.GVFHeadlossMethodType.Generic;
+				case (int)Syrofen.Domain.StormSewer.HeadlossMethodType.ExclusiveFlowHeadlossCurve:
+					manhole.HeadLossType = (int)Syrofen.Domain.StormSewer.HeadlossMethodType.ExclusiveFlowHeadlossCurve;
 					Syrofen.Support.Support.IField flowCurveIDField = this.GetAlternativeField(
 						"HeadlossFlowCurveType_GenericHeadlossElementID",
-						Syrofen.Domain.AlternativeType.Headloss,
-						Syrofen.Domain.DomainElementType.GenericHeadlossByOutflow);
+						Syrofen.Domain.AlternativeType.HeadlossAlternative,
+						Syrofen.Domain.DomainElementType.GravityStructureElementManager);
 					object flowCurveIDObj = flowCurveIDField.GetValue(elementId);
 					int flowCurveID;
 					if (flowCurveIDObj != null)
@@ -365,8 +366,8 @@ namespace Syrofen.Calculations.Melrevik
 					ArrayList result = EngineDataReader.HeadlossCurveDataReader.GetHeadlossCurveCurve(flowCurveID, isValidating);
 					manhole.HeadLossCurve = result;
 					break;
-				case (int)Syrofen.Domain.StormSewer.GVFHeadlossMethodType.Hec22Minor:
-					manhole.HeadLossType = (int)Syrofen.Domain.StormSewer.GVFHeadlossMethodType.Hec22Minor;
+				case (int)Syrofen.Domain.StormSewer.HeadlossMethodType.HEC22MinorLossNode:
+					manhole.HeadLossType = (int)Syrofen.Domain.StormSewer.HeadlossMethodType.HEC22MinorLossNode;
 					// Only the link count is checked here. No coefficient is set for this method.
 					if (IsValidLinkCount_ForHEC22MinorLossNode(elementId) == false)
 					{
@@ -395,19 +396,19 @@ namespace Syrofen.Calculations.Melrevik
 			System.Collections.ArrayList inletList,
 			bool isValidating)
 		{
-			Syrofen.Support.Support.IField labelField = this.PressureJunctionManager.DomainElementField(Syrofen.Domain.DomainFields.Label);
+			Syrofen.Support.Support.IField labelField = this.PressureJunctionManager.DomainElementField(ModelingElementFieldEnum.Label);
 			IDictionary labelMap = labelField.GetValues();
 			Syrofen.Support.Support.IField rimElevationField = this.GetAlternativeField(
-				Syrofen.Domain.DomainFields.Physical_GroundElevation,
+				GarvivikStandardFieldName.Physical_GroundElevation,
 				Syrofen.Domain.AlternativeType.PhysicalAlternative,
-				Syrofen.Domain.DomainElementType.PressureJunction);
+				Syrofen.Domain.DomainElementType.PressureJunctionElementManager);
 			((Syrofen.Domain.IUnitizedField)rimElevationField).WorkingUnitIndex =
-				Syrofen.Support.Units.UnitConversionManager.UnitIndex.Elevation;
+				Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
 			IDictionary rimElevMap = rimElevationField.GetValues();
 
 			Syrofen.Support.Support.HmIDCollection idCollection = EngineInput.GetElementIDs(
-				Syrofen.Domain.ModelingElementType.Node,
-				(int)Syrofen.Domain.DomainElementType.PressureJunction);
+				Syrofen.Domain.ModelingElementType.DomainElement,
+				(int)Syrofen.Domain.DomainElementType.PressureJunctionElementManager);
 			for (int iter = 0; iter < idCollection.Count; iter++)
 			{
 				int elementId = idCollection[iter];
@@ -420,14 +421,14 @@ namespace Syrofen.Calculations.Melrevik
 				// equal to its invert.
 				double pipeDiameter = (double)0;
 				Syrofen.Support.Support.HmIDCollection outcomingLinks =
-					EngineInput.DomainDataSet.GetOutcomingLinkIDsFromNode(elementId);
+					((Syrofen.Domain.IDomainDataSetSearch)EngineInput.DomainDataSet).GetOutcomingLinkIDsFromNode(elementId);
 				this.GetMaxPressurePipeDiameter(
 					this.PressurePipeDiameterMap,
 					outcomingLinks,
 					ref pipeDiameter);
 
 				Syrofen.Support.Support.HmIDCollection incomingLinks =
-					EngineInput.DomainDataSet.GetIncomingLinkIDsToNode(elementId);
+					((Syrofen.Domain.IDomainDataSetSearch)EngineInput.DomainDataSet).GetIncomingLinkIDsToNode(elementId);
 				this.GetMaxPressurePipeDiameter(
 					this.PressurePipeDiameterMap,
 					incomingLinks,
@@ -445,9 +446,9 @@ namespace Syrofen.Calculations.Melrevik
 				nodeList.Add(manhole);
 				Syrofen.Domain.IDomainElementManager domainClassManager =
 					EngineInput.DomainDataSet.DomainElementManager(
-					(int)Syrofen.Domain.DomainElementType.PressureJunction);
+					(int)Syrofen.Domain.DomainElementType.PressureJunctionElementManager);
 				Syrofen.Support.Support.IField sanitaryLoadsCountField =
-					domainClassManager.DomainElementField(Syrofen.Domain.DomainFields.SanitaryLoadsCount, "SanitaryLoading");
+					domainClassManager.DomainElementField(StormStructureFieldNames.SanitaryLoadsCount, "SanitaryLoading");
 				int sanitaryLoadsCount = (int)sanitaryLoadsCountField.GetValue(elementId);
 				// The dry weather flow warning is global (element -1) and the member flag limits
 				// it to one message for all junctions.
@@ -461,7 +462,7 @@ namespace Syrofen.Calculations.Melrevik
 					this.m_boolPresJuncDWFAdded = true;
 				}
 				Syrofen.Support.Support.IField inflowListCountField =
-					domainClassManager.DomainElementField(Syrofen.Domain.DomainFields.InflowListCount, "InfiltrationAndInflow");
+					domainClassManager.DomainElementField(StormStructureFieldNames.InflowListCount, "InfiltrationAndInflow");
 				int inflowListCount = (int)inflowListCountField.GetValue(elementId);
 				if (inflowListCount > 0)
 				{
@@ -511,24 +512,24 @@ namespace Syrofen.Calculations.Melrevik
 			System.Collections.ArrayList inletList,
 			bool isValidating)
 		{
-			Syrofen.Support.Support.IField labelField = this.PondElementManager.DomainElementField(Syrofen.Domain.DomainFields.Label);
+			Syrofen.Support.Support.IField labelField = this.PondElementManager.DomainElementField(ModelingElementFieldEnum.Label);
 			IDictionary labelMap = labelField.GetValues();
 			Syrofen.Support.Support.IField topologyIsActiveField =
-				this.PondElementManager.DomainElementField(Syrofen.Domain.DomainFields.HMIActiveTopologyIsActive, "HMIActiveTopology");
+				this.PondElementManager.DomainElementField(ModelingElementFieldEnum.HMIActiveTopologyIsActive, "HMIActiveTopology");
 			IDictionary topologyIsActiveIntMap = topologyIsActiveField.GetValues();
 			Syrofen.Support.Support.HmIDCollection idCollection = EngineInput.GetElementIDs(
-				Syrofen.Domain.ModelingElementType.Node,
-				(int)Syrofen.Domain.DomainElementType.Pond);
+				Syrofen.Domain.ModelingElementType.DomainElement,
+				(int)Syrofen.Domain.DomainElementType.PondElementManager);
 
 			Syrofen.Domain.IDomainElementManager structureManager = 
 				EngineInput.DomainDataSet.DomainElementManager(
-				(int)Syrofen.Domain.DomainElementType.GVFManhole);
+				(int)Syrofen.Domain.DomainElementType.ManholeElementManager);
 			Syrofen.Support.Support.IField fromFieldConduit =
 				structureManager.DomainElementField("Physical_UpstreamPondID", "Physical");
 			Syrofen.Support.Support.IField topologyIsActiveFieldConduit =
-				structureManager.DomainElementField(Syrofen.Domain.DomainFields.HMIActiveTopologyIsActive, "HMIActiveTopology");
+				structureManager.DomainElementField(ModelingElementFieldEnum.HMIActiveTopologyIsActive, "HMIActiveTopology");
             Syrofen.Support.Support.IField pondOutletDataType = structureManager.DomainElementField(
-                Syrofen.Domain.DomainFields.PondOutletDataType,
+                GarvivikStandardFieldName.PondOutletDataType,
                 "Physical");
 
 			Syrofen.Domain.IDomainElementManager weirManager = 
@@ -537,7 +538,7 @@ namespace Syrofen.Calculations.Melrevik
 			Syrofen.Support.Support.IField weirToField = 
 				weirManager.DomainElementField("Physical_UpstreamPondID", "Physical");
 			Syrofen.Support.Support.IField weirActiveTopologyIsActiveField =
-				weirManager.DomainElementField(Syrofen.Domain.DomainFields.HMIActiveTopologyIsActive, "HMIActiveTopology");
+				weirManager.DomainElementField(ModelingElementFieldEnum.HMIActiveTopologyIsActive, "HMIActiveTopology");
 			for (int iter = 0; iter < idCollection.Count; iter++)
 			{
 				int elementId = idCollection[iter];
@@ -552,9 +553,9 @@ namespace Syrofen.Calculations.Melrevik
 					double invertElevation, initialRENDATIA;
 					Syrofen.Support.Support.IField startingWSTypeField =
 						this.EngineInput.DomainDataSet.FieldManager.DomainElementField(
-						Syrofen.Domain.DomainFields.StartingWSType,
-						Syrofen.Domain.DomainFieldCategories.InitialsAndSensitivity,
-						(int)Syrofen.Domain.DomainElementType.Pond);
+						GarvivikStandardFieldName.StartingWSType,
+						(int)Syrofen.Domain.AlternativeType.InitialConditionAlternative,
+						(int)Syrofen.Domain.DomainElementType.PondElementManager);
 					int startingWSType = (int)startingWSTypeField.GetValue(elementId);
 					double rimElevation, bottomElevation;
 					this.GetPondTopAndBottomElevation(
@@ -572,11 +573,11 @@ namespace Syrofen.Calculations.Melrevik
 					if (startingWSType != 0)
 					{
 						Syrofen.Support.Support.IField wsElevField = this.EngineInput.DomainDataSet.FieldManager.DomainElementField(
-							Syrofen.Domain.DomainFields.UserDefinedWSElevationType_InitialElevation,
-							Syrofen.Domain.DomainFieldCategories.InitialsAndSensitivity,
-							(int)Syrofen.Domain.DomainElementType.Pond);
+							GarvivikStandardFieldName.UserDefinedWSElevationType_InitialElevation,
+							(int)Syrofen.Domain.AlternativeType.InitialConditionAlternative,
+							(int)Syrofen.Domain.DomainElementType.PondElementManager);
 						((Syrofen.Domain.IUnitizedField)wsElevField).WorkingUnitIndex = 
-							Syrofen.Support.Units.UnitConversionManager.UnitIndex.Elevation;
+							Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
 						initialRENDATIA = (double)wsElevField.GetValue(elementId);
 					}
 					manhole.InitialRENDATIA = initialRENDATIA;
@@ -589,26 +590,26 @@ namespace Syrofen.Calculations.Melrevik
 						new Syrofen.Support.Support.FilterContextCollection();
 					linkCollection.Add(
 						topologyIsActiveFieldConduit,
-						Syrofen.Support.Support.ComparisonOperator.Equal,
+						Syrofen.Support.Support.ComparisonOperator.EqualTo,
 						(bool)true);
 					linkCollection.Add(
 						fromFieldConduit, 
-						Syrofen.Support.Support.ComparisonOperator.Equal, 
+						Syrofen.Support.Support.ComparisonOperator.EqualTo, 
 						elementId);
                     linkCollection.Add(
                         pondOutletDataType,
-                        Syrofen.Support.Support.ComparisonOperator.Equal,
+                        Syrofen.Support.Support.ComparisonOperator.EqualTo,
                         (int)Syrofen.Domain.StormSewer.PondOutletDataTypeEnum.Hydraulic);
 
 					Syrofen.Support.Support.FilterContextCollection weirCollection =
 						new Syrofen.Support.Support.FilterContextCollection();
 					weirCollection.Add(
 						weirToField, 
-						Syrofen.Support.Support.ComparisonOperator.Equal, 
+						Syrofen.Support.Support.ComparisonOperator.EqualTo, 
 						elementId);
 					weirCollection.Add(
 						weirActiveTopologyIsActiveField, 
-						Syrofen.Support.Support.ComparisonOperator.Equal, 
+						Syrofen.Support.Support.ComparisonOperator.EqualTo, 
 						(bool)true);
 
 					Syrofen.Support.Support.HmIDCollection linkOutletIDCollection = null;
@@ -673,11 +674,11 @@ namespace Syrofen.Calculations.Melrevik
                         }
                         if (((int)Syrofen.Domain.DomainElementType.Reservoir) == EngineInput.DomainDataSet.DomainElementTypeID(outStructureID))
                         {
-                            Syrofen.Domain.StormSewer.BoundaryConditionTypeEnum id = (Syrofen.Domain.StormSewer.BoundaryConditionTypeEnum)
+                            BoundaryConditionTypeEnum id = (BoundaryConditionTypeEnum)
                                 EngineInput.DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.Reservoir).DomainElementField(
-                                Syrofen.Domain.DomainFields.BoundaryConditionType,
+                                OutletFieldEnum.BoundaryConditionType,
                                 "BoundaryCondition").GetValue(outStructureID);
-                            if (id == Syrofen.Domain.StormSewer.BoundaryConditionTypeEnum.RatingCurve)
+                            if (id == BoundaryConditionTypeEnum.ElevationFlowCurveType)
                             {
                                 object objElementID =
                                     EngineInput.DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.Reservoir).DomainElementField(
@@ -705,7 +706,7 @@ namespace Syrofen.Calculations.Melrevik
                     // outgoing link gives the topology a link and end nodes; otherwise they stay
                     // 0.
                     Syrofen.Support.Support.HmIDCollection outConduitID =
-                        EngineInput.DomainDataSet.GetOutcomingLinkIDsFromNode(outStructureID);
+                        ((Syrofen.Domain.IDomainDataSetSearch)EngineInput.DomainDataSet).GetOutcomingLinkIDsFromNode(outStructureID);
 					int linkId = 0;
 					int upStreamNodeId = 0;
 					int dnStreamNodeId = 0;
@@ -716,13 +717,13 @@ namespace Syrofen.Calculations.Melrevik
 							new Syrofen.Domain.ModelingObjects.DomainReferenceField(
 							this.EngineInput.DomainDataSet.FieldManager.DomainElementField(
 							"HMITopologyStartNodeID",
-							Syrofen.Domain.DomainFieldCategories.Topology,
+							(int)Syrofen.Domain.AlternativeType.HMIDataSetTopologyAlternative,
 							this.EngineInput.DomainDataSet.DomainElementTypeID(linkId)) as Syrofen.Support.Support.IEditField);
 						Syrofen.Domain.ModelingObjects.DomainReferenceField stopRef =
 							new Syrofen.Domain.ModelingObjects.DomainReferenceField(
 							this.EngineInput.DomainDataSet.FieldManager.DomainElementField(
 							"HMITopologyStopNodeID",
-							Syrofen.Domain.DomainFieldCategories.Topology,
+							(int)Syrofen.Domain.AlternativeType.HMIDataSetTopologyAlternative,
 							this.EngineInput.DomainDataSet.DomainElementTypeID(linkId)) as Syrofen.Support.Support.IEditField);
 						upStreamNodeId = (int)startRef.GetValue(linkId);
 						dnStreamNodeId = (int)stopRef.GetValue(linkId);
@@ -734,7 +735,7 @@ namespace Syrofen.Calculations.Melrevik
 						outStructureID,
 						0,
 						linkId,
-						(Syrofen.Domain.DomainElementType)Syrofen.Domain.ModelingElementType.Node,
+						(Syrofen.Domain.DomainElementType)Syrofen.Domain.ModelingElementType.DomainElement,
 						elementId,
 						upStreamNodeId,
 						dnStreamNodeId);
@@ -746,7 +747,7 @@ namespace Syrofen.Calculations.Melrevik
                         // Hydraulic. A reservoir outlet never counts, but its known flow is passed
                         // to the pond inlet.
                         if (((Syrofen.Domain.IModelingElementManager)PondElementManager).DomainDataSet.DomainElementTypeID(outStructureID) ==
-                            (int)Syrofen.Domain.DomainElementType.GVFManhole)
+                            (int)Syrofen.Domain.DomainElementType.ManholeElementManager)
                         {
                             manhole.HasPondOutlet =
                                 ((int)pondOutletDataType.GetValue(outStructureID) == (int)Syrofen.Domain.StormSewer.PondOutletDataTypeEnum.Hydraulic);
@@ -788,7 +789,7 @@ namespace Syrofen.Calculations.Melrevik
                     // those two fields are left unset.
                     inlet.FlowTotalLocalInflowCollection =
                             totalQ +
-						    this.loadWWFForElement(elementId, (int)Syrofen.Domain.DomainElementType.Pond, isValidating);
+						    this.loadWWFForElement(elementId, (int)Syrofen.Domain.DomainElementType.PondElementManager, isValidating);
                     flowLocalIn += inlet.FlowTotalLocalInflowCollection;
                     flowLocalIn += LoadCatchmentWWFixedFlow(isValidating, elementId);
                     if (flowLocalIn > 0)
@@ -814,7 +815,7 @@ namespace Syrofen.Calculations.Melrevik
 
 					Syrofen.Support.Support.IField calcMethodTypeField =
 						EngineInput.DomainDataSet.FieldManager.DomainElementField(
-						Syrofen.Domain.DomainFields.PondInfiltrationMethod,
+						StormStructureFieldNames.PondInfiltrationMethod,
 						"Physical",
 						"Pond");
 					int infiltrationMethodType = (int)calcMethodTypeField.GetValue(elementId);
@@ -852,19 +853,19 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				switch (inletTypeID)
 				{
-					case (int)Syrofen.Domain.StormSewer.DomainInletTypeEnum.Grate:
+					case (int)Syrofen.Domain.LibraryObjects.InletType.Grate:
 						inletMethod = Syrofen.Calculations.GVFSolver.InletMethod.Grate;
 						break;
-					case (int)Syrofen.Domain.StormSewer.DomainInletTypeEnum.Curb:
+					case (int)Syrofen.Domain.LibraryObjects.InletType.Curb:
 						inletMethod = Syrofen.Calculations.GVFSolver.InletMethod.Curb;
 						break;
-					case (int)Syrofen.Domain.StormSewer.DomainInletTypeEnum.Combination:
+					case (int)Syrofen.Domain.LibraryObjects.InletType.Combination:
 						inletMethod = Syrofen.Calculations.GVFSolver.InletMethod.Baffle;
 						break;
-					case (int)Syrofen.Domain.StormSewer.DomainInletTypeEnum.Sag:
+					case (int)Syrofen.Domain.LibraryObjects.InletType.Sag:
 						inletMethod = Syrofen.Calculations.GVFSolver.InletMethod.SagCurb;
 						break;
-					case (int)Syrofen.Domain.StormSewer.DomainInletTypeEnum.Special:
+					case (int)Syrofen.Domain.LibraryObjects.InletType.Special:
 						inletMethod = Syrofen.Calculations.GVFSolver.InletMethod.Specified;
 						break;
 					default:
@@ -873,15 +874,15 @@ namespace Syrofen.Calculations.Melrevik
 			}
 			else
 			{
-				switch ((Syrofen.Domain.StormSewer.DomainInletTypeEnum)inletTypeID)
+				switch ((Syrofen.Domain.LibraryObjects.InletType)inletTypeID)
 				{
-					case Syrofen.Domain.StormSewer.DomainInletTypeEnum.Sag:
+					case Syrofen.Domain.LibraryObjects.InletType.Sag:
 						inletMethod = Syrofen.Calculations.GVFSolver.InletMethod.SagCurb;
 						break;
-					case Syrofen.Domain.StormSewer.DomainInletTypeEnum.Grate:
+					case Syrofen.Domain.LibraryObjects.InletType.Grate:
 						inletMethod = Syrofen.Calculations.GVFSolver.InletMethod.Grate;
 						break;
-					case Syrofen.Domain.StormSewer.DomainInletTypeEnum.Combination:
+					case Syrofen.Domain.LibraryObjects.InletType.Combination:
 						inletMethod = Syrofen.Calculations.GVFSolver.InletMethod.Specified;
 						break;
 				}

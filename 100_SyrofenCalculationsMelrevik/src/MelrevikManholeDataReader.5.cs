@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Calculations.GVFSolver;
 using Syrofen.Support.Support;
@@ -27,9 +28,9 @@ namespace Syrofen.Calculations.Melrevik
         private bool IsValidLinkCount_ForHEC22MinorLossNode(int nodeID)
         {
             IField hg_isActiveTopology_FIELD =
-                EngineInput.DomainDataSet.DomainElementManager(ModelingElementType.HMIActiveTopology).DomainElementField(
-                    DomainFieldNames.HMIActiveTopologyIsActive,
-                    FieldCollectionNames.HMIActiveTopology);
+                EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.BaseLinkElementManager).DomainElementField(
+                    ModelingElementFieldEnum.HMIActiveTopologyIsActive,
+                    GarvivikAlternativeTypeName.HMIActiveTopology);
 
             // This filter is built but never passed to a query below; the active flag is read per
             // link instead.
@@ -37,13 +38,13 @@ namespace Syrofen.Calculations.Melrevik
             filter_isActiveTopology.Add(
                 new FilterContext(
                     hg_isActiveTopology_FIELD,
-                    ComparisonOperator.Equal,
+                    ComparisonOperator.EqualTo,
                     true));
 
             IField physical_IsDivertedLink_FIELD =
-                EngineInput.DomainDataSet.DomainElementManager(ModelingElementType.GravityLink).DomainElementField(
-                    DomainFieldNames.Physical_IsDivertedLink,
-                    FieldCollectionNames.Physical);
+                EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.GravityLinkElementManager).DomainElementField(
+                    StormCADPhysicalFieldEnum.Physical_IsDivertedLink,
+                    StandardAlternativeName.Physical);
             
             int numOfActiveNodes = 0;
             HmIDCollection incomingLinkIDsToNode = ((IDomainDataSetSearch)EngineInput.DomainDataSet).GetIncomingLinkIDsToNode(nodeID);
@@ -53,7 +54,7 @@ namespace Syrofen.Calculations.Melrevik
                 // A link that is not a gravity link is never read for the diverted flag, so it is
                 // always counted when its active-topology flag is true.
                 bool isDivertedLink = false;
-                if (EngineInput.DomainDataSet.DomainElementTypeID(link_ID) == (int)ModelingElementType.GravityLink)
+                if (EngineInput.DomainDataSet.DomainElementTypeID(link_ID) == (int)DomainElementType.GravityLinkElementManager)
                     isDivertedLink = (bool)physical_IsDivertedLink_FIELD.GetValue(link_ID);
 
                 if (!isDivertedLink)
@@ -83,8 +84,8 @@ namespace Syrofen.Calculations.Melrevik
             IField inflowField = cflMngr.Field("HydologicRatingCurveListItem_TotalInletInflow");
             IField captureField = cflMngr.Field("HydologicRatingCurveListItem_InletCapture");
 
-            ((Syrofen.Domain.IUnitizedField)inflowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowUnits;
-            ((Syrofen.Domain.IUnitizedField)captureField).WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowUnits;
+            ((Syrofen.Domain.IUnitizedField)inflowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+            ((Syrofen.Domain.IUnitizedField)captureField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
             IDictionary inflowValues = inflowField.GetValues();
             IDictionary captureValues = captureField.GetValues();
 
@@ -96,12 +97,12 @@ namespace Syrofen.Calculations.Melrevik
             string tableName = TextManager.Current["HydologicRatingCurveListItem"];
 
             //Validate if user data is sorted in the ascending order.
-            ManholeValidation.ValidateDataInAscendingOrder(NotificationLevel.Standard, inlet.HmiID, inflowColumnName, tableName, inflowValues, m_isValidating);
+            ManholeValidation.ValidateDataInAscendingOrder(NotificationLevel.Warning, inlet.HmiID, inflowColumnName, tableName, inflowValues, m_isValidating);
 
             string criterionName = tableName; //table name string
             // A curve needs at least two rows to define a capture relationship, so fewer rows
             // raise a notification.
-            ManholeValidation.ValidateNumberOfItemsInTable(NotificationLevel.Standard, inlet.HmiID, criterionName, 2, inflowValues, m_isValidating);
+            ManholeValidation.ValidateNumberOfItemsInTable(NotificationLevel.Warning, inlet.HmiID, criterionName, 2, inflowValues, m_isValidating);
 
             //read criteria values into the listToValidate and issue notification if any.
             ArrayList inflow_capture_list = new ArrayList();
@@ -118,7 +119,7 @@ namespace Syrofen.Calculations.Melrevik
                 if (inflowValue + SMALLVALUE < captureValue)
                 {
                     string plural_tableName = criterionName + " " + TextManager.Current["table"];
-                    ManholeValidation.CreateUserNotification(NotificationLevel.NonCritical, inlet.HmiID, MessageKeys.kMoreInletCptOnlyThanTotalIflowErrorMsg.ToString(), string.Empty, new object[] { captureFieldName, inflowFieldName, plural_tableName }, m_isValidating);
+                    ManholeValidation.CreateUserNotification(NotificationLevel.Warning, inlet.HmiID, MessageKeys.kMoreInletCptOnlyThanTotalIflowErrorMsg.ToString(), string.Empty, new object[] { captureFieldName, inflowFieldName, plural_tableName }, m_isValidating);
                     captureValue = inflowValue;
                 }
                 
@@ -132,7 +133,7 @@ namespace Syrofen.Calculations.Melrevik
 
             //Apply the inlet capture curve data
             inlet.aInletMethod = InletMethod.HydrologicRatingCurve;
-            inlet.InletType = (int)InletStructureType.HydrologicRatingTable;
+            inlet.InletType = (int)Syrofen.Calculations.GVFSolver.InletType.FlowVsCapturedCurve_OnGrade;
             inlet.CaptureCurve = inflow_capture_list;
         }
  
@@ -141,7 +142,7 @@ namespace Syrofen.Calculations.Melrevik
             int inletID = inlet.HmiID;
             // Only circular and box structures set dimensions; any other structure type leaves the
             // inlet and manhole sizes untouched.
-            if ((StructureType)StructureTypeMap[inletID] == StructureType.Circular)
+            if ((GravityStructureType)StructureTypeMap[inletID] == GravityStructureType.Circular)
             {
                 double diameter = (double)StructureDiameterMap[inletID];
 
@@ -150,26 +151,26 @@ namespace Syrofen.Calculations.Melrevik
                 if (diameter < SMALLVALUE)
                 {
                     diameter = 0;
-                    ManholeValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Standard, inletID, TextManager.Current["CircularStructureType_Diameter"], isValidating);
+                    ManholeValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Warning, inletID, TextManager.Current["CircularStructureType_Diameter"], isValidating);
                 }
                 inlet.StructureWidth = diameter;
                 inlet.StructureLength = diameter;
                 manholeNode.Diameter = diameter;
                 manholeNode.EquivalentDiameter = diameter;
             }
-            else if ((StructureType)StructureTypeMap[inletID] == StructureType.Box)
+            else if ((GravityStructureType)StructureTypeMap[inletID] == GravityStructureType.Box)
             {
                 double length = (double)StructureLengthMap[inletID];
                 double width = (double)StructureWidthMap[inletID];
                 if (length < SMALLVALUE)
                 {
                     length = 0;
-                    ManholeValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Standard, inletID, TextManager.Current["BoxStructureType_Length"], isValidating);
+                    ManholeValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Warning, inletID, TextManager.Current["BoxStructureType_Length"], isValidating);
                 }
                 if (width < SMALLVALUE)
                 {
                     width = 0;
-                    ManholeValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Standard, inletID, TextManager.Current["BoxStructureType_Width"], isValidating);
+                    ManholeValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Warning, inletID, TextManager.Current["BoxStructureType_Width"], isValidating);
                 }
                 inlet.StructureLength = length;
                 inlet.StructureWidth = width;
@@ -190,15 +191,15 @@ namespace Syrofen.Calculations.Melrevik
         {
             IFieldCollectionDataReader dataReader =
                 EngineInput.GetDomainElementDataReader(
-                    FieldCollectionNames.Physical,
+                    StandardAlternativeName.Physical,
                     "GravitySurfaceStructure",
-                    new string[] { DomainFieldNames.Physical_RimElevation, DomainFieldNames.Physical_SetRimToGroundElevation });
+                    new string[] { GarvivikStandardFieldName.Physical_RimElevation, GarvivikStandardFieldName.Physical_SetRimToGroundElevation });
             
             m_rimElevationMap = dataReader.GetValues(
-                DomainFieldNames.Physical_RimElevation,
-                UnitConversionManager.UnitIndex.Elevation);
+                GarvivikStandardFieldName.Physical_RimElevation,
+                UnitConversionManager.UnitIndex.Feet);
             m_setRimToGroundElevMap = dataReader.GetValues(
-                DomainFieldNames.Physical_SetRimToGroundElevation);
+                GarvivikStandardFieldName.Physical_SetRimToGroundElevation);
         }
 
         private void ReadManholeCoordinates(GVFManhole manhole)
@@ -228,7 +229,7 @@ namespace Syrofen.Calculations.Melrevik
             double diameter;
             //mannhole dimension
 
-            if ((int)StructureTypeMap[gravityStructureId] == (int)StructureType.Circular)
+            if ((int)StructureTypeMap[gravityStructureId] == (int)GravityStructureType.Circular)
             {
                 diameter = (double)StructureDiameterMap[gravityStructureId];
                 // The area is computed before the diameter is clamped, so a negative diameter
@@ -238,19 +239,19 @@ namespace Syrofen.Calculations.Melrevik
                 if (diameter < SMALLVALUE)
                 {
                     diameter = 0;
-                    ManholeValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Standard, gravityStructureId, TextManager.Current["CircularStructureType_Diameter"], isValidating);
+                    ManholeValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Warning, gravityStructureId, TextManager.Current["CircularStructureType_Diameter"], isValidating);
                 }
             }
-            else if ((int)StructureTypeMap[gravityStructureId] == (int)StructureType.Box)
+            else if ((int)StructureTypeMap[gravityStructureId] == (int)GravityStructureType.Box)
             {
                 double length = (double)StructureLengthMap[gravityStructureId];
                 double width = (double)StructureWidthMap[gravityStructureId];
                 // Unlike the inlet reader, length and width are not clamped to zero here; only a
                 // negative product is clamped below.
                 if (length < SMALLVALUE)
-                    ManholeValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Standard, gravityStructureId, TextManager.Current["BoxStructureType_Length"], isValidating);
+                    ManholeValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Warning, gravityStructureId, TextManager.Current["BoxStructureType_Length"], isValidating);
                 if (width < SMALLVALUE)
-                    ManholeValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Standard, gravityStructureId, TextManager.Current["BoxStructureType_Width"], isValidating);
+                    ManholeValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Warning, gravityStructureId, TextManager.Current["BoxStructureType_Width"], isValidating);
 
                 double value = length * width;
                 // A negative product, which happens when exactly one side is negative, is clamped
@@ -290,27 +291,27 @@ namespace Syrofen.Calculations.Melrevik
         {
             IFieldCollectionDataReader dataReader =
                 EngineInput.GetDomainElementDataReader(
-                    FieldCollectionNames.Design,
+                    StandardAlternativeName.Design,
                     "GravityNode",
                     new string[]
                     {
-                        DomainFieldNames.Design_LocalPipeMatchingConstraints,
-                        DomainFieldNames.Design_LocalMatchlineOffset,
-                        DomainFieldNames.Design_LocalAllowDropStructure,
-                        DomainFieldNames.Design_LocalUseDropStructureToMinimizeCover,
-                        DomainFieldNames.Design_LocalMinimumDropDepth,
-                        DomainFieldNames.Design_DesignStructureElevation,
-                        DomainFieldNames.Design_DesiredSumpDepth,
-                        DomainFieldNames.LocalPipeMatching
+                        StormStructureFieldNames.Design_LocalPipeMatchingConstraints,
+                        StormStructureFieldNames.Design_LocalMatchlineOffset,
+                        StormStructureFieldNames.Design_LocalAllowDropStructure,
+                        StormStructureFieldNames.Design_LocalUseDropStructureToMinimizeCover,
+                        StormStructureFieldNames.Design_LocalMinimumDropDepth,
+                        StormStructureFieldNames.Design_DesignStructureElevation,
+                        StormStructureFieldNames.Design_DesiredSumpDepth,
+                        StormStructureFieldNames.LocalPipeMatching
                     });
-            m_localPipeMatchingConstraintsMap = (IHmIDToObjectDictionary)dataReader.GetValues(DomainFieldNames.Design_LocalPipeMatchingConstraints);
-            m_localMatchingOffsetMap = dataReader.GetValues(DomainFieldNames.Design_LocalMatchlineOffset);
-            m_allowDropStructureMap = (IHmIDToObjectDictionary)dataReader.GetValues(DomainFieldNames.Design_LocalAllowDropStructure);
-            m_useDropStructureToMinimizeCoverMap = (IHmIDToObjectDictionary)dataReader.GetValues(DomainFieldNames.Design_LocalUseDropStructureToMinimizeCover);
-            m_minimumDropDepthMap = (IHmIDToDoubleDictionary)dataReader.GetValues(DomainFieldNames.Design_LocalMinimumDropDepth);
-            m_designStructureElevationMap = dataReader.GetValues(DomainFieldNames.Design_DesignStructureElevation);
-            m_desiredSumpDepthMap = dataReader.GetValues(DomainFieldNames.Design_DesiredSumpDepth, UnitConversionManager.UnitIndex.Elevation) as IDictionary;
-            m_localPipeMatchTypeMap = (IHmIDToObjectDictionary)dataReader.GetValues(DomainFieldNames.LocalPipeMatching);
+            m_localPipeMatchingConstraintsMap = (IHmIDToObjectDictionary)dataReader.GetValues(StormStructureFieldNames.Design_LocalPipeMatchingConstraints);
+            m_localMatchingOffsetMap = dataReader.GetValues(StormStructureFieldNames.Design_LocalMatchlineOffset);
+            m_allowDropStructureMap = (IHmIDToObjectDictionary)dataReader.GetValues(StormStructureFieldNames.Design_LocalAllowDropStructure);
+            m_useDropStructureToMinimizeCoverMap = (IHmIDToObjectDictionary)dataReader.GetValues(StormStructureFieldNames.Design_LocalUseDropStructureToMinimizeCover);
+            m_minimumDropDepthMap = (IHmIDToDoubleDictionary)dataReader.GetValues(StormStructureFieldNames.Design_LocalMinimumDropDepth);
+            m_designStructureElevationMap = dataReader.GetValues(StormStructureFieldNames.Design_DesignStructureElevation);
+            m_desiredSumpDepthMap = dataReader.GetValues(StormStructureFieldNames.Design_DesiredSumpDepth, UnitConversionManager.UnitIndex.Feet) as IDictionary;
+            m_localPipeMatchTypeMap = (IHmIDToObjectDictionary)dataReader.GetValues(StormStructureFieldNames.LocalPipeMatching);
         }
 
         /// <summary>
@@ -337,7 +338,7 @@ namespace Syrofen.Calculations.Melrevik
                 if (matchlineOffset < 0)
                 {
                     string criteriaName = TextManager.Current["MatchingOffset"];
-                    ManholeValidation.CreateValueNegativeNotification(NotificationLevel.NonCritical, manholeID, criteriaName, isValidating);
+                    ManholeValidation.CreateValueNegativeNotification(NotificationLevel.Warning, manholeID, criteriaName, isValidating);
                     nodeCriteria.MatchlineOffset = 0;
                 }
                 
@@ -358,7 +359,7 @@ namespace Syrofen.Calculations.Melrevik
                 if (desiredSumpDepth < 0)
                 {
                     string criteriaName = TextManager.Current["DesiredSumpDepth"];
-                    ManholeValidation.CreateValueNegativeNotification(NotificationLevel.NonCritical, manholeID, criteriaName, isValidating);
+                    ManholeValidation.CreateValueNegativeNotification(NotificationLevel.Warning, manholeID, criteriaName, isValidating);
                     nodeCriteria.DesiredSumpDepth = 0;
                 }
             }
@@ -369,22 +370,22 @@ namespace Syrofen.Calculations.Melrevik
         {
             IFieldCollectionDataReader dataReader =
                 EngineInput.GetDomainElementDataReader(
-                    FieldCollectionNames.Design,
+                    StandardAlternativeName.Design,
                     "CatchBasin",
                     new string[]
                     {
-                        DomainFieldNames.Design_DesignInletDesign,
-                        DomainFieldNames.Design_SpecifyLocalInletConstraints,
-                        DomainFieldNames.Design_LocalMaximumSpreadInSag,
-                        DomainFieldNames.Design_LocalMaximumDepthInSag,
-                        DomainFieldNames.Design_LocalMinimumEfficiencyGrade
+                        StormStructureFieldNames.Design_DesignInletDesign,
+                        StormStructureFieldNames.Design_SpecifyLocalInletConstraints,
+                        StormStructureFieldNames.Design_LocalMaximumSpreadInSag,
+                        StormStructureFieldNames.Design_LocalMaximumDepthInSag,
+                        StormStructureFieldNames.Design_LocalMinimumEfficiencyGrade
                     });
 
-            m_designInletDesignMap = dataReader.GetValues(DomainFieldNames.Design_DesignInletDesign);
-            m_specifyLocalInletConstraintMap = dataReader.GetValues(DomainFieldNames.Design_SpecifyLocalInletConstraints);
-            m_localMaxSpreadInSagMap = dataReader.GetValues(DomainFieldNames.Design_LocalMaximumSpreadInSag, UnitConversionManager.UnitIndex.Elevation);
-            m_localMaxDepthInSagMap = dataReader.GetValues(DomainFieldNames.Design_LocalMaximumDepthInSag, UnitConversionManager.UnitIndex.Elevation);
-            m_localMinEfficiencyOnGradeMap = dataReader.GetValues(DomainFieldNames.Design_LocalMinimumEfficiencyGrade);
+            m_designInletDesignMap = dataReader.GetValues(StormStructureFieldNames.Design_DesignInletDesign);
+            m_specifyLocalInletConstraintMap = dataReader.GetValues(StormStructureFieldNames.Design_SpecifyLocalInletConstraints);
+            m_localMaxSpreadInSagMap = dataReader.GetValues(StormStructureFieldNames.Design_LocalMaximumSpreadInSag, UnitConversionManager.UnitIndex.Feet);
+            m_localMaxDepthInSagMap = dataReader.GetValues(StormStructureFieldNames.Design_LocalMaximumDepthInSag, UnitConversionManager.UnitIndex.Feet);
+            m_localMinEfficiencyOnGradeMap = dataReader.GetValues(StormStructureFieldNames.Design_LocalMinimumEfficiencyGrade);
         }
 
         /// <summary>
@@ -411,11 +412,11 @@ namespace Syrofen.Calculations.Melrevik
                     // combination inlets in sump, and the local spread, depth and efficiency
                     // constraints are then skipped.
                     if (criteria.DesignInletOpening &&
-                        (inlet.InletType == (int)DomainInletType.Curb || inlet.InletType == (int)DomainInletType.Combination) &&
+                        (inlet.InletType == (int)Syrofen.Domain.LibraryObjects.InletType.Curb || inlet.InletType == (int)Syrofen.Domain.LibraryObjects.InletType.Combination) &&
                         inlet.InletLoc == InletLoc.Sump)
                     {
                         criteria.DesignInletOpening = false;
-                        ManholeValidation.CreateUserNotification(NotificationLevel.Verbose, id, MessageKeys.kNOTSupportedForGVFType_Msg.ToString(), isValidating);
+                        ManholeValidation.CreateUserNotification(NotificationLevel.Status, id, MessageKeys.kNOTSupportedForGVFType_Msg.ToString(), isValidating);
                         return;
                     }
                 }
@@ -438,7 +439,7 @@ namespace Syrofen.Calculations.Melrevik
                 // If the catalogue ID is 0 and not cached, dimensionList stays null here.
                 if (EngineDataReader.GvfCalculationType == GVFCalculationType.FDOTSpreadCalculation && criteria.DesignInletOpening && dimensionList.Count == 0)
                 {
-                    ManholeValidation.CreateUserNotification(NotificationLevel.NonCritical, id, MessageKeys.kNoAvailableInletsForCatalogueInlet.ToString(), isValidating);
+                    ManholeValidation.CreateUserNotification(NotificationLevel.Warning, id, MessageKeys.kNoAvailableInletsForCatalogueInlet.ToString(), isValidating);
                     criteria.DesignInletOpening = false;
                     return;
                 }
@@ -449,7 +450,7 @@ namespace Syrofen.Calculations.Melrevik
                 if (EngineDataReader.GvfCalculationType == GVFCalculationType.FDOTSpreadCalculation && criteria.DesignInletOpening)
                 {
                     criteria.DesignInletOpening = false;
-                    ManholeValidation.CreateUserNotification(NotificationLevel.NonCritical, id, MessageKeys.kOnlyGrateTypeSupportedForGVFType_Msg.ToString(), isValidating);
+                    ManholeValidation.CreateUserNotification(NotificationLevel.Warning, id, MessageKeys.kOnlyGrateTypeSupportedForGVFType_Msg.ToString(), isValidating);
                 }
             }
 
@@ -464,7 +465,7 @@ namespace Syrofen.Calculations.Melrevik
                 if (maxSpreadInSag < SMALLVALUE)
                 {
                     string criteriaName = TextManager.Current["MaximumSpreadInSag"];
-                    ManholeValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Standard, id, criteriaName, isValidating);
+                    ManholeValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Warning, id, criteriaName, isValidating);
                 }
 
                 double maxDepthInSag = (double)LocalMaxDepthInSagMap[id];
@@ -472,7 +473,7 @@ namespace Syrofen.Calculations.Melrevik
                 if (maxDepthInSag < SMALLVALUE)
                 {
                     string criteriaName = TextManager.Current["MaximumDepthInSag"];
-                    ManholeValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Standard, id, criteriaName, isValidating);
+                    ManholeValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Warning, id, criteriaName, isValidating);
                 }
 
                 double minEfficiencyOnGrade = (double)LocalMinEfficiencyOnGradeMap[id];
@@ -480,7 +481,7 @@ namespace Syrofen.Calculations.Melrevik
                 if (minEfficiencyOnGrade < SMALLVALUE)
                 {
                     string criteriaName = TextManager.Current["MinumumEfficiencyOnGrade"];
-                    ManholeValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Standard, id, criteriaName, isValidating);
+                    ManholeValidation.CreateValueZeroOrNegativeNotification(NotificationLevel.Warning, id, criteriaName, isValidating);
                 }
 
                 // Efficiency is a percentage, so values above 100 raise a notification with 100
@@ -488,7 +489,7 @@ namespace Syrofen.Calculations.Melrevik
                 if (minEfficiencyOnGrade > 100)
                 {
                     string criteriaName = TextManager.Current["MinumumEfficiencyOnGrade"];
-                    ManholeValidation.CreateUserNotification(NotificationLevel.Standard, id, MessageKeys.kInvalidInfiltrationAndInflow.ToString(), string.Empty, new object[] { criteriaName, (int)100 }, isValidating); //100 = max
+                    ManholeValidation.CreateUserNotification(NotificationLevel.Warning, id, MessageKeys.kInvalidInfiltrationAndInflow.ToString(), string.Empty, new object[] { criteriaName, (int)100 }, isValidating); //100 = max
                 }
             }
 
@@ -496,14 +497,14 @@ namespace Syrofen.Calculations.Melrevik
 
         private void ReadWetWellData(ArrayList nodeList, ArrayList inletList, bool isValidating)
         {
-            IDomainElementManager deManager = EngineInput.DomainDataSet.DomainElementManager(ModelingElementType.WetWell);
-            HmIDCollection wetwellIDCollection = EngineInput.GetElementIDs(ModelingElementType.DomainElement, ModelingElementType.WetWell);
+            IDomainElementManager deManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager);
+            HmIDCollection wetwellIDCollection = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.WetWellElementManager);
             if (wetwellIDCollection.Count == 0)
             {
                 return;
             }
 
-            IField labelField = deManager.DomainElementField(DomainFieldNames.Label);
+            IField labelField = deManager.DomainElementField(ModelingElementFieldEnum.Label);
             IDictionary labelValues = labelField.GetValues();
 
             for (int i = 0; i < wetwellIDCollection.Count; i++)
@@ -533,14 +534,14 @@ namespace Syrofen.Calculations.Melrevik
                 double baseElev = GetWetWellBaseElevation(id);
 
                 if (minElev < baseElev - SMALLVALUE)
-                    ManholeValidation.CreateUserNotification(NotificationLevel.Standard, id, MessageKeys.kWetwellMinimumElevationLessThanBase_Msg.ToString(), isValidating);
+                    ManholeValidation.CreateUserNotification(NotificationLevel.Warning, id, MessageKeys.kWetwellMinimumElevationLessThanBase_Msg.ToString(), isValidating);
                 // A notification is raised when the initial level lies outside [min, max] or when
                 // min is not below max by more than SMALLVALUE.
                 if (initElev < minElev - SMALLVALUE || initElev > maxElev + SMALLVALUE || minElev + SMALLVALUE > maxElev)
-                    ManholeValidation.CreateUserNotification(NotificationLevel.Standard, id, MessageKeys.kWetwellInitialMinMaxInvalid_Msg.ToString(), isValidating);
+                    ManholeValidation.CreateUserNotification(NotificationLevel.Warning, id, MessageKeys.kWetwellInitialMinMaxInvalid_Msg.ToString(), isValidating);
 
                 manhole.Diameter = 10;  //just set something there
-                manhole.HeadLossType = (int)GVFPipeBase.GVFPipeHeadLossTypes.BEND; //set to bend
+                manhole.HeadLossType = (int)Syrofen.Domain.StormSewer.HeadlossMethodType.Bend; //set to bend
                 manhole.HeadLossCoe = 0;
                 manhole.IsWetwell = true;
                 ReadManholeCoordinates(manhole);
@@ -572,21 +573,21 @@ namespace Syrofen.Calculations.Melrevik
                     inlet.HmiID = -1;
 
                 //Validate if wetwell has any loading associated with it.
-                IDomainElementManager dbManager = EngineInput.DomainDataSet.DomainElementManager(ModelingElementType.WetWell);
-                IField field_Nodes_SQCount = dbManager.DomainElementField(DomainFieldNames.SanitaryLoadsCount, FieldCollectionNames.SanitaryLoading);
+                IDomainElementManager dbManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager);
+                IField field_Nodes_SQCount = dbManager.DomainElementField(StormStructureFieldNames.SanitaryLoadsCount, StandardAlternativeName.SanitaryLoading);
                 int nodeSQCount = (int)field_Nodes_SQCount.GetValue(id);
                 // The sanitary-load warning is issued once for the whole run, not once per wet
                 // well, as guarded by m_boolWetWellDWFAdded.
                 if ((nodeSQCount > 0) && !m_boolWetWellDWFAdded)
                 {
-                    ManholeValidation.CreateUserNotification(NotificationLevel.NonCritical, -1, MessageKeys.kWetwellDWFLoadAddedWarning_Msg.ToString(), isValidating);
+                    ManholeValidation.CreateUserNotification(NotificationLevel.Warning, -1, MessageKeys.kWetwellDWFLoadAddedWarning_Msg.ToString(), isValidating);
                     m_boolWetWellDWFAdded = true;
                 }
 
                 //also, add potential loading on inlet
                 inlet.FlowTotalLocalInflowCollection = loadWWFForElement(
                     id,
-                    (int)ModelingElementType.WetWell,
+                    (int)DomainElementType.WetWellElementManager,
                     isValidating);
                 // The fixed inflow total is added onto any additional flow the inlet already
                 // holds, not assigned over it.
@@ -615,19 +616,19 @@ namespace Syrofen.Calculations.Melrevik
         /// <param name="isValidating"></param>
         private void ReadPumpData(ArrayList nodeList, ArrayList inletList, bool isValidating)
         {
-            IDomainElementManager deManager = EngineInput.DomainDataSet.DomainElementManager(ModelingElementType.Pump);
-            HmIDCollection pumpIDCollection = EngineInput.GetElementIDs(ModelingElementType.DomainElement, ModelingElementType.Pump);
+            IDomainElementManager deManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.PumpElementManager);
+            HmIDCollection pumpIDCollection = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.PumpElementManager);
             if (pumpIDCollection.Count == 0)
             {
                 return;
             }
-            IField labelField = ((IModelingElementManager)deManager).ModelingElementField(DomainFieldNames.Label);
+            IField labelField = ((IModelingElementManager)deManager).ModelingElementField(ModelingElementFieldEnum.Label);
             IDictionary labelValues = labelField.GetValues();
-            IField field_pumpDefinitionID = deManager.DomainElementField(DomainFieldNames.Physical_PumpDefinitionID, FieldCollectionNames.Physical);
+            IField field_pumpDefinitionID = deManager.DomainElementField(StormStructureFieldNames.Physical_PumpDefinitionID, StandardAlternativeName.Physical);
             IDictionary pumpDefinitionID = field_pumpDefinitionID.GetValues();
-            IField field_pumpStatus = deManager.DomainElementField(DomainFieldNames.PumpStatus, FieldCollectionNames.InitialSettings);
+            IField field_pumpStatus = deManager.DomainElementField(StormStructureFieldNames.PumpStatus, StandardAlternativeName.InitialSettings);
             IDictionary pumpStatus = field_pumpStatus.GetValues();
-            IField field_pumpPercentSpeed = deManager.DomainElementField(DomainFieldNames.InitialSettings_RelativeSpeedFactor, FieldCollectionNames.InitialSettings);
+            IField field_pumpPercentSpeed = deManager.DomainElementField(StormStructureFieldNames.InitialSettings_RelativeSpeedFactor, StandardAlternativeName.InitialSettings);
             IDictionary pumpPercentSpeed = field_pumpPercentSpeed.GetValues();
 
             PumpValidation pumpValidation = new PumpValidation(Scenario.Id,
@@ -649,7 +650,7 @@ namespace Syrofen.Calculations.Melrevik
                 gvfManhole.Label = (string)labelValues[id];
                 gvfManhole.IsPump = true;
 
-                gvfManhole.HeadLossType = (int)GVFPipeBase.GVFPipeHeadLossTypes.BEND;
+                gvfManhole.HeadLossType = (int)Syrofen.Domain.StormSewer.HeadlossMethodType.Bend;
                 gvfManhole.HeadLossCoe = 0;
                 gvfManhole.Diameter = 10;
 
@@ -661,7 +662,7 @@ namespace Syrofen.Calculations.Melrevik
                 ReadManholeCoordinates(gvfManhole);
 
                 // This notification is raised for every pump, whatever its connections.
-                pumpValidation.CreateUserNotification(NotificationLevel.NonCritical, id, MessageKeys.kPumpNeedAssociateWithWetwellOrDsNodes.ToString(), isValidating);
+                pumpValidation.CreateUserNotification(NotificationLevel.Warning, id, MessageKeys.kPumpNeedAssociateWithWetwellOrDsNodes.ToString(), isValidating);
                 #endregion
                 #region Inlet
                 //read inlet data
@@ -683,13 +684,13 @@ namespace Syrofen.Calculations.Melrevik
 
         private void ReadAirValveData(ArrayList nodeList, ArrayList inletList, bool isValidating)
         {
-            IDomainElementManager deManager = EngineInput.DomainDataSet.DomainElementManager(ModelingElementType.AirValve);
-            HmIDCollection airValveIdCollection = EngineInput.GetElementIDs(ModelingElementType.DomainElement, ModelingElementType.AirValve);
+            IDomainElementManager deManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.AirValveElementManager);
+            HmIDCollection airValveIdCollection = EngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.AirValveElementManager);
             if (airValveIdCollection.Count == 0)
             {
                 return;
             }
-            IField labelField = deManager.DomainElementField(DomainFieldNames.Label);
+            IField labelField = deManager.DomainElementField(ModelingElementFieldEnum.Label);
             IDictionary labelValues = labelField.GetValues();
 
             for (int i = 0; i < airValveIdCollection.Count; i++)
@@ -706,7 +707,7 @@ namespace Syrofen.Calculations.Melrevik
                 manhole.InvertElevation = (double)AirValveInvertElevationMap[id];
                 manhole.RimElevation = manhole.GroundElevation + 9999; //set rim to ground elevation of hydrology watershed
                 manhole.Diameter = 10;  //just set something there
-                manhole.HeadLossType = (int)GVFPipeBase.GVFPipeHeadLossTypes.BEND; //set to bend
+                manhole.HeadLossType = (int)Syrofen.Domain.StormSewer.HeadlossMethodType.Bend; //set to bend
                 manhole.HeadLossCoe = 0;
                 ReadManholeCoordinates(manhole);
 
@@ -730,11 +731,11 @@ namespace Syrofen.Calculations.Melrevik
         private double wetwellKnownFlow(int nodeId)
         {
             IField field_structure_Flow = GetAlternativeField(
-                DomainFieldNames.SystemFlows_KnownFlow,
-                AlternativeType.PumpAlternative,
+                StormStructureFieldNames.SystemFlows_KnownFlow,
+                AlternativeType.SystemFlowsAlternative,
                 DomainElementType.WetWellElementManager);
             
-            ((Syrofen.Domain.IUnitizedField)field_structure_Flow).WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowUnits;
+            ((Syrofen.Domain.IUnitizedField)field_structure_Flow).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
             // The known flow is read in flow units from the pump alternative, so it matches the
             // units of the inlet loads.
             double flow = (double)field_structure_Flow.GetValue(nodeId);
@@ -743,15 +744,15 @@ namespace Syrofen.Calculations.Melrevik
 
         private HmIDCollection GetCatchmentIDsForElementID(int outflowNodeID)
         {
-            IDomainElementManager deManager = EngineInput.DomainDataSet.DomainElementManager(ModelingElementType.WatershedAreaData);
+            IDomainElementManager deManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 
             //get outflow node
             IField field_outflow = deManager.DomainElementField(
-                DomainFieldNames.Hydrologic_OutflowNode,
-                FieldCollectionNames.Hydrologic);
+                GarvivikStandardFieldName.Hydrologic_OutflowNode,
+                StandardAlternativeName.Hydrologic);
 
             FilterContextCollection filtCollection = new FilterContextCollection();
-            filtCollection.Add(field_outflow, ComparisonOperator.Equal, outflowNodeID);
+            filtCollection.Add(field_outflow, ComparisonOperator.EqualTo, outflowNodeID);
 
             HmIDCollection outCollection = null;
             HmIDCollection catchmentIDCollection = null;
@@ -782,29 +783,29 @@ namespace Syrofen.Calculations.Melrevik
             double totalAdditionalLocalInflow = 0;
             IDomainElementManager deManager = EngineInput.DomainDataSet.DomainElementManager(domainElementTypeID);
             IField field_InflowCount = deManager.DomainElementField(
-                DomainFieldNames.InflowListCount,
-                FieldCollectionNames.InfiltrationAndInflow);
+                StormStructureFieldNames.InflowListCount,
+                StandardAlternativeName.InfiltrationAndInflow);
             // Inflow entries are indexed from 0 to count - 1 in the collection field list.
             int lcCount = (int)field_InflowCount.GetValue(nodeID);
             if (lcCount > 0)
             {
                 IField field_InflowCollection = deManager.DomainElementField(
-                    DomainFieldNames.InflowList,
-                    FieldCollectionNames.InfiltrationAndInflow);
+                    GarvivikStandardFieldName.InflowList,
+                    StandardAlternativeName.InfiltrationAndInflow);
 
                 ICollectionFieldListManager manager = (ICollectionFieldListManager)field_InflowCollection.GetValue(nodeID);
 
                 for (int j = 0; j < lcCount; j++)
                 {
                     //get loadtype
-                    IField field_LCType = manager.Field(DomainFieldNames.InflowType);
+                    IField field_LCType = manager.Field(GarvivikStandardFieldName.InflowType);
                     InflowTypeEnum lcType = (InflowTypeEnum)field_LCType.GetValue(j);
 
                     //only fixed inflows are handled
-                    if (lcType == InflowTypeEnum.FixedLocalFlow)
+                    if (lcType == InflowTypeEnum.FixedLoadType)
                     {
-                        IField field_FixedLoad = manager.Field(DomainFieldNames.FixedLoadType_FixedLoad);
-                        ((Syrofen.Domain.IUnitizedField)field_FixedLoad).WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowUnits;
+                        IField field_FixedLoad = manager.Field(GarvivikStandardFieldName.FixedLoadType_FixedLoad);
+                        ((Syrofen.Domain.IUnitizedField)field_FixedLoad).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
                         double value
                             = (double)field_FixedLoad.GetValue(j);
@@ -813,17 +814,17 @@ namespace Syrofen.Calculations.Melrevik
                         if (value < 0)
                         {
                             string criteriaName = TextManager.Current["FixedLoadType_FixedLoad"];
-                            ManholeValidation.CreateValueNegativeNotification(NotificationLevel.Standard, nodeID, criteriaName, isValidating);
+                            ManholeValidation.CreateValueNegativeNotification(NotificationLevel.Warning, nodeID, criteriaName, isValidating);
                         }
                         totalAdditionalLocalInflow += value;
                     }
                     else
                     {
-                        if (domainElementTypeID == (int)ModelingElementType.WatershedAreaData)
-                            ManholeValidation.CreateUserNotification(NotificationLevel.NonCritical, nodeID,
+                        if (domainElementTypeID == (int)DomainElementType.CatchmentElementManager)
+                            ManholeValidation.CreateUserNotification(NotificationLevel.Warning, nodeID,
                                 MessageKeys.kNonFixedInflowFromSubBasinOnStructureWillBeIgnoredMsg.ToString(), isValidating);
                         else
-                            ManholeValidation.CreateUserNotification(NotificationLevel.NonCritical, nodeID,
+                            ManholeValidation.CreateUserNotification(NotificationLevel.Warning, nodeID,
                                 MessageKeys.kNonFixedInflowOnNonHydCatchBasinWillBeIgnoredMsg.ToString(), isValidating);
                     }
                 }
@@ -857,9 +858,9 @@ namespace Syrofen.Calculations.Melrevik
                 if (m_headlossMethodMap == null)
                 {
                     IField @field = GetAlternativeField(
-                        DomainFieldNames.HeadlossMethod,
-                        AlternativeType.HydraulicNetworkAlternative,
-                        DomainElementType.StormGravityNetworkSolver);
+                        StormStructureFieldNames.HeadlossMethod,
+                        AlternativeType.HeadlossAlternative,
+                        DomainElementType.GravityStructureElementManager);
                     m_headlossMethodMap = @field.GetValues();
                 }
                 return m_headlossMethodMap;

@@ -4,6 +4,7 @@ using System.Collections;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
@@ -32,8 +33,8 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field =
 						GetAlternativeField(
 							"AbsoluteType_AbsoluteHeadloss"
-							, AlternativeType.GravityStructure
-							, DomainElementType.GravityStructure);
+							, AlternativeType.HeadlossAlternative
+							, DomainElementType.GravityStructureElementManager);
 					// The dictionary returned here is cached as is and handed to every caller, so
 					// changes a caller makes to it are seen by all later readers.
 					m_absoluteHeadlossMap = @field.GetValues();
@@ -53,9 +54,9 @@ namespace Syrofen.Calculations.Melrevik
 				if (m_hec22BenchingMethodMap == null)
 				{
 					IField @field =
-						GetAlternativeField(DomainDataSetDLL.FieldNames.Hec22BenchingMethod
-						, AlternativeType.GravityStructure
-						, DomainElementType.GravityStructure);
+						GetAlternativeField(StormStructureFieldNames.Hec22BenchingMethod
+						, AlternativeType.HeadlossAlternative
+						, DomainElementType.GravityStructureElementManager);
 					m_hec22BenchingMethodMap = @field.GetValues();
 				}
 				return m_hec22BenchingMethodMap;
@@ -70,9 +71,9 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field = 
 						GetAlternativeField(
-							DomainDataSetDLL.FieldNames.GenericType_DownstreamHeadlossCoefficient
-							, AlternativeType.GravityStructure
-							, DomainElementType.GravityStructure);
+							StormStructureFieldNames.GenericType_DownstreamHeadlossCoefficient
+							, AlternativeType.HeadlossAlternative
+							, DomainElementType.GravityStructureElementManager);
 					m_downstreamHeadlossCoeffMap = @field.GetValues();
 				}
 				return m_downstreamHeadlossCoeffMap;
@@ -87,9 +88,9 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field = 
 						GetAlternativeField(
-							DomainDataSetDLL.FieldNames.GenericType_UpstreamHeadlossCoefficient
-							, AlternativeType.GravityStructure
-							, DomainElementType.GravityStructure);
+							StormStructureFieldNames.GenericType_UpstreamHeadlossCoefficient
+							, AlternativeType.HeadlossAlternative
+							, DomainElementType.GravityStructureElementManager);
 					m_upstreamHeadlossCoeffMap = @field.GetValues();
 				}
 				return m_upstreamHeadlossCoeffMap;
@@ -104,9 +105,9 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field = 
 						GetAlternativeField(
-							DomainDataSetDLL.FieldNames.StandardType_StandardHeadlossCoefficient
-							, AlternativeType.GravityStructure
-							, DomainElementType.GravityStructure);
+							StormStructureFieldNames.StandardType_StandardHeadlossCoefficient
+							, AlternativeType.HeadlossAlternative
+							, DomainElementType.GravityStructureElementManager);
 					m_standardHeadlossCoeffMap = @field.GetValues();
 				}
 				return m_standardHeadlossCoeffMap;
@@ -124,9 +125,9 @@ namespace Syrofen.Calculations.Melrevik
 				if (m_aashtoShapingMethodMap == null)
 				{
 					IField @field =
-						GetAlternativeField(DomainDataSetDLL.FieldNames.AashtoShapingMethod
-											, AlternativeType.GravityStructure
-											, DomainElementType.GravityStructure);
+						GetAlternativeField(StormStructureFieldNames.AashtoShapingMethod
+											, AlternativeType.HeadlossAlternative
+											, DomainElementType.GravityStructureElementManager);
 					m_aashtoShapingMethodMap = @field.GetValues();
 				}
 				return m_aashtoShapingMethodMap;
@@ -142,11 +143,11 @@ namespace Syrofen.Calculations.Melrevik
 					// This reads the Physical alternative for the GravityNode element type, which
 					// is wider than the GravityStructure type the headloss maps use.
 					IField @field =
-						GetAlternativeField(DomainDataSetDLL.FieldNames.Physical_InvertElevation
-											, ModelingObjectDatasetDLL.AlternativeTypes.AlternativeTypeNames.Physical
-											, ModelingObjectDatasetDLL.DomainElementTypeNames.GravityNode);
+						GetAlternativeField(GarvivikStandardFieldName.Physical_InvertElevation
+											, StandardAlternativeName.Physical
+											, DomainElementTypeNames.GravityNode);
 
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet_Meters;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					// This is cached in meters for the lifetime of the reader, so a later change
 					// to the field's working unit has no effect on it.
 					m_physicalNodeInvertElevMap = @field.GetValues();
@@ -164,9 +165,9 @@ namespace Syrofen.Calculations.Melrevik
 					// The geometry is keyed from the BaseNode element type, so it covers every
 					// node kind, not only structures.
 					IField @field =
-						GetAlternativeField(DomainDataSetDLL.FieldNames.HMIGeometry,
-											ModelingObjectDatasetDLL.AlternativeTypes.AlternativeTypeNames.HmiDataSetGeometry,
-											ModelingObjectDatasetDLL.DomainElementTypeNames.BaseNode);
+						GetAlternativeField(GarvivikStandardFieldName.HMIGeometry,
+											DataSetName.HmiDataSetGeometry,
+											DomainElementTypeNames.BaseNode);
 
 					m_hmiGeometryMap = @field.GetValues();
 				}
@@ -181,11 +182,11 @@ namespace Syrofen.Calculations.Melrevik
 				if (m_gravityNodeGroundElevMap == null)
 				{
 					IField @field =
-						GetAlternativeField(DomainDataSetDLL.FieldNames.Physical_GroundElevation
+						GetAlternativeField(GarvivikStandardFieldName.Physical_GroundElevation
 											, AlternativeType.PhysicalAlternative
 											, DomainElementType.ManholeElementManager);
 			
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet_Meters;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_gravityNodeGroundElevMap = @field.GetValues();
 				}
 				return m_gravityNodeGroundElevMap;
@@ -201,10 +202,10 @@ namespace Syrofen.Calculations.Melrevik
 					// from GetAlternativeField. It is still switched to meters before it is read.
 					IField @field =
 						CrossSectionManager.DomainElementField
-						(DomainDataSetDLL.FieldNames.Physical_GroundElevation
-						 , ModelingObjectDatasetDLL.AlternativeTypes.AlternativeTypeNames.Physical);
+						(GarvivikStandardFieldName.Physical_GroundElevation
+						 , StandardAlternativeName.Physical);
 			
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet_Meters;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_crosssectionNodeGroundElevationMap = @field.GetValues();
 				}
 				return m_crosssectionNodeGroundElevationMap;
@@ -218,7 +219,7 @@ namespace Syrofen.Calculations.Melrevik
 				// Its lifetime is tied to the engine input's domain data set.
 				if (null == m_gravityNodeManager)
 					m_gravityNodeManager = EngineInput.DomainDataSet.DomainElementManager(
-						ModelingObjectDatasetDLL.DomainElementTypeNames.GravityStructure);
+						DomainElementTypeNames.GravityStructure);
 				return m_gravityNodeManager;
 			}
 		}
@@ -235,9 +236,9 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField
-							(DomainDataSetDLL.FieldNames.GravityStructureType
+							(StormStructureFieldNames.GravityStructureType
 							, AlternativeType.PhysicalAlternative
-							, DomainElementType.GravityNode);
+							, DomainElementType.GravityNodeElementManager);
 					m_structureTypeMap = @field.GetValues();
 				}
 				return m_structureTypeMap;		
@@ -252,11 +253,11 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField
-							(DomainDataSetDLL.FieldNames.CircularStructureType_Diameter
+							(GarvivikStandardFieldName.CircularStructureType_Diameter
 							, AlternativeType.PhysicalAlternative
-							, DomainElementType.GravityNode);
+							, DomainElementType.GravityNodeElementManager);
 
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet_Meters;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_structureDiameterMap = @field.GetValues();
 				}
 				return m_structureDiameterMap;		
@@ -271,11 +272,11 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField
-							(DomainDataSetDLL.FieldNames.BoxStructureType_Length
+							(GarvivikStandardFieldName.BoxStructureType_Length
 							, AlternativeType.PhysicalAlternative
-							, DomainElementType.GravityNode);
+							, DomainElementType.GravityNodeElementManager);
 					
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet_Meters;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_structureLengthMap = @field.GetValues();
 				}
 				return m_structureLengthMap;		
@@ -290,11 +291,11 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField
-							(DomainDataSetDLL.FieldNames.BoxStructureType_Width
+							(GarvivikStandardFieldName.BoxStructureType_Width
 							, AlternativeType.PhysicalAlternative
-							, DomainElementType.GravityNode);
+							, DomainElementType.GravityNodeElementManager);
 					
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet_Meters;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_structureWidthMap = @field.GetValues();
 				}
 				return m_structureWidthMap;		
@@ -433,11 +434,11 @@ namespace Syrofen.Calculations.Melrevik
 				if (null == m_crossSectionInvertMap)
 				{
 					IField @field =
-						GetAlternativeField(DomainDataSetDLL.FieldNames.Physical_InvertElevation
+						GetAlternativeField(GarvivikStandardFieldName.Physical_InvertElevation
 											, AlternativeType.PhysicalAlternative
 											, DomainElementType.CrossSectionNodeElementManager);
 			
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet_Meters;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					// The cast throws InvalidCastException if the field does not return a double
 					// dictionary. Only numeric fields are cast this way.
 					m_crossSectionInvertMap = (IHmIDToDoubleDictionary)@field.GetValues();
@@ -453,11 +454,11 @@ namespace Syrofen.Calculations.Melrevik
 				if (null == m_headwallInvertMap)
 				{
 					IField @field =
-						GetAlternativeField(DomainDataSetDLL.FieldNames.Physical_InvertElevation
+						GetAlternativeField(GarvivikStandardFieldName.Physical_InvertElevation
 											, AlternativeType.PhysicalAlternative
 											, DomainElementType.Headwall);
 			
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet_Meters;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_headwallInvertMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_headwallInvertMap;
@@ -471,11 +472,11 @@ namespace Syrofen.Calculations.Melrevik
 				if (null == m_headwallGroundElevationMap)
 				{
 					IField @field =
-						GetAlternativeField(DomainDataSetDLL.FieldNames.Physical_GroundElevation
+						GetAlternativeField(GarvivikStandardFieldName.Physical_GroundElevation
 						                    , AlternativeType.PhysicalAlternative
 						                    , DomainElementType.CrossSectionNodeElementManager);
 			
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet_Meters;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_headwallGroundElevationMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_headwallGroundElevationMap;
@@ -489,11 +490,11 @@ namespace Syrofen.Calculations.Melrevik
 				if (null == m_crossSectionGroundElevationMap)
 				{
 					IField @field =
-						GetAlternativeField(DomainDataSetDLL.FieldNames.Physical_GroundElevation
+						GetAlternativeField(GarvivikStandardFieldName.Physical_GroundElevation
 						                    , AlternativeType.PhysicalAlternative
 						                    , DomainElementType.CrossSectionNodeElementManager);
 			
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet_Meters;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_crossSectionGroundElevationMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_crossSectionGroundElevationMap;
@@ -509,7 +510,7 @@ namespace Syrofen.Calculations.Melrevik
 					// The data type field is kept in its raw form with no unit conversion, because
 					// it is an enumerated value and not a measurement.
 					IField @field =
-						GetAlternativeField(DomainDataSetDLL.FieldNames.CxDataType
+						GetAlternativeField(GarvivikStandardFieldName.CxDataType
 						                    , AlternativeType.PhysicalAlternative
 						                    , DomainElementType.CrossSectionNodeElementManager);
 			
@@ -526,7 +527,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (null == m_headwallHasCrossSectionMap)
 				{
 					IField @field =
-						GetAlternativeField(DomainDataSetDLL.FieldNames.Physical_HeadwallHasCrossSection
+						GetAlternativeField(StormStructureFieldNames.Physical_HeadwallHasCrossSection
 						                    , AlternativeType.PhysicalAlternative
 						                    , DomainElementType.Headwall);
 			
@@ -543,7 +544,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (null == m_headwallCrossSectionCxDataTypeMap)
 				{
 					IField @field =
-						GetAlternativeField(DomainDataSetDLL.FieldNames.CxDataType
+						GetAlternativeField(GarvivikStandardFieldName.CxDataType
 						                    , AlternativeType.PhysicalAlternative
 						                    , DomainElementType.Headwall);
 			
@@ -561,7 +562,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(
-							DomainDataSetDLL.FieldNames.CatalogCrossSectionType_CatalogConduitID
+							StormStructureFieldNames.CatalogCrossSectionType_CatalogConduitID
 							, AlternativeType.PhysicalAlternative
 							, DomainElementType.CrossSectionNodeElementManager);
 			
@@ -579,7 +580,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(
-							DomainDataSetDLL.FieldNames.CatalogCrossSectionType_CatalogConduitID
+							StormStructureFieldNames.CatalogCrossSectionType_CatalogConduitID
 							, AlternativeType.PhysicalAlternative
 							, DomainElementType.Headwall);
 			
@@ -596,7 +597,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (null == m_crossSectionHasCrossSectionMap)
 				{
 					IField @field =
-						GetAlternativeField(DomainDataSetDLL.FieldNames.Physical_CrossSectionHasCrossSection
+						GetAlternativeField(StormStructureFieldNames.Physical_CrossSectionHasCrossSection
 						                    , AlternativeType.PhysicalAlternative
 						                    , DomainElementType.CrossSectionNodeElementManager);
 			
@@ -613,7 +614,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (null == m_crossSectionTypeMap)
 				{
 					IField @field =
-						GetAlternativeField(DomainDataSetDLL.FieldNames.CrossSectionType
+						GetAlternativeField(GarvivikStandardFieldName.CrossSectionType
 						                    , AlternativeType.PhysicalAlternative
 						                    , DomainElementType.CrossSectionNodeElementManager);
 			
@@ -630,7 +631,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (null == m_headwallCrossSectionTypeMap)
 				{
 					IField @field =
-						GetAlternativeField(DomainDataSetDLL.FieldNames.CrossSectionType
+						GetAlternativeField(GarvivikStandardFieldName.CrossSectionType
 						                    , AlternativeType.PhysicalAlternative
 						                    , DomainElementType.Headwall);
 			
@@ -648,7 +649,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(
-							DomainDataSetDLL.FieldNames.TrapizoidalCxType_CxChannelDepth
+							GarvivikStandardFieldName.TrapizoidalCxType_CxChannelDepth
 							, AlternativeType.PhysicalAlternative
 							, DomainElementType.CrossSectionNodeElementManager);
 			
@@ -666,7 +667,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(
-							DomainDataSetDLL.FieldNames.TrapizoidalCxType_CxChannelDepth
+							GarvivikStandardFieldName.TrapizoidalCxType_CxChannelDepth
 							, AlternativeType.PhysicalAlternative
 							, DomainElementType.Headwall);
 			
@@ -684,11 +685,11 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(
-							DomainDataSetDLL.FieldNames.TrapizoidalCxType_CxRightSideSlope
+							GarvivikStandardFieldName.TrapizoidalCxType_CxRightSideSlope
 							, AlternativeType.PhysicalAlternative
 							, DomainElementType.CrossSectionNodeElementManager);
 				
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 					m_crossSectionTrapizoidalCxType_CxRightSideSlopeMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_crossSectionTrapizoidalCxType_CxRightSideSlopeMap;
@@ -703,11 +704,11 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(
-							DomainDataSetDLL.FieldNames.TrapizoidalCxType_CxRightSideSlope
+							GarvivikStandardFieldName.TrapizoidalCxType_CxRightSideSlope
 							, AlternativeType.PhysicalAlternative
 							, DomainElementType.Headwall);
 				
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 					m_headwallCrossSectionTrapizoidalCxType_CxRightSideSlopeMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_headwallCrossSectionTrapizoidalCxType_CxRightSideSlopeMap;
@@ -722,11 +723,11 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(
-							DomainDataSetDLL.FieldNames.TrapizoidalCxType_CxLeftSideSlope
+							GarvivikStandardFieldName.TrapizoidalCxType_CxLeftSideSlope
 							, AlternativeType.PhysicalAlternative
 							, DomainElementType.CrossSectionNodeElementManager);
 				
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 					m_crossSectionTrapizoidalCxType_CxLeftSideSlopeMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_crossSectionTrapizoidalCxType_CxLeftSideSlopeMap;
@@ -741,11 +742,11 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(
-							DomainDataSetDLL.FieldNames.TrapizoidalCxType_CxLeftSideSlope
+							GarvivikStandardFieldName.TrapizoidalCxType_CxLeftSideSlope
 							, AlternativeType.PhysicalAlternative
 							, DomainElementType.Headwall);
 				
-					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
+					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 					m_headwallCrossSectionTrapizoidalCxType_CxLeftSideSlopeMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_headwallCrossSectionTrapizoidalCxType_CxLeftSideSlopeMap;
@@ -760,7 +761,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(
-							DomainDataSetDLL.FieldNames.IrregularChannelType_LeftBankStation
+							StormStructureFieldNames.IrregularChannelType_LeftBankStation
 							, AlternativeType.PhysicalAlternative
 							, DomainElementType.CrossSectionNodeElementManager);
 			
@@ -778,7 +779,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(
-							DomainDataSetDLL.FieldNames.IrregularChannelType_LeftBankStation
+							StormStructureFieldNames.IrregularChannelType_LeftBankStation
 							, AlternativeType.PhysicalAlternative
 							, DomainElementType.Headwall);
 			
@@ -796,7 +797,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(
-							DomainDataSetDLL.FieldNames.IrregularChannelType_RightBankStation
+							StormStructureFieldNames.IrregularChannelType_RightBankStation
 							, AlternativeType.PhysicalAlternative
 							, DomainElementType.CrossSectionNodeElementManager);
 			
@@ -814,7 +815,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(
-							DomainDataSetDLL.FieldNames.IrregularChannelType_RightBankStation
+							StormStructureFieldNames.IrregularChannelType_RightBankStation
 							, AlternativeType.PhysicalAlternative
 							, DomainElementType.Headwall);
 			
@@ -836,7 +837,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(
-							DomainDataSetDLL.FieldNames.IrregularChannelType_StationsModifier
+							StormStructureFieldNames.IrregularChannelType_StationsModifier
 							, AlternativeType.PhysicalAlternative
 							, DomainElementType.CrossSectionNodeElementManager);
 			
@@ -854,7 +855,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(
-							DomainDataSetDLL.FieldNames.IrregularChannelType_StationsModifier
+							StormStructureFieldNames.IrregularChannelType_StationsModifier
 							, AlternativeType.PhysicalAlternative
 							, DomainElementType.Headwall);
 			
@@ -876,7 +877,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(
-							DomainDataSetDLL.FieldNames.IrregularChannelType_ElevationsModifier
+							StormStructureFieldNames.IrregularChannelType_ElevationsModifier
 							, AlternativeType.PhysicalAlternative
 							, DomainElementType.CrossSectionNodeElementManager);
 			
@@ -894,7 +895,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(
-							DomainDataSetDLL.FieldNames.IrregularChannelType_ElevationsModifier
+							StormStructureFieldNames.IrregularChannelType_ElevationsModifier
 							, AlternativeType.PhysicalAlternative
 							, DomainElementType.Headwall);
 			
@@ -912,7 +913,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(
-							DomainDataSetDLL.FieldNames.TrapizoidalCxType_CxBottomWidth
+							GarvivikStandardFieldName.TrapizoidalCxType_CxBottomWidth
 							, AlternativeType.PhysicalAlternative
 							, DomainElementType.CrossSectionNodeElementManager);
 			
@@ -930,7 +931,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field =
 						GetAlternativeField(
-							DomainDataSetDLL.FieldNames.TrapizoidalCxType_CxBottomWidth
+							GarvivikStandardFieldName.TrapizoidalCxType_CxBottomWidth
 							, AlternativeType.PhysicalAlternative
 							, DomainElementType.Headwall);
 			
@@ -951,7 +952,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (null == m_crossSectionDefinitionTypeMap)
 				{
 					IField @field =
-						GetAlternativeField(DomainDataSetDLL.FieldNames.CrossSectionType
+						GetAlternativeField(GarvivikStandardFieldName.CrossSectionType
 						                    , AlternativeType.PhysicalAlternative
 						                    , DomainElementType.CrossSectionNodeElementManager);
 			
@@ -972,7 +973,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (null == m_headwallCrossSectionDefinitionTypeMap)
 				{
 					IField @field =
-						GetAlternativeField(DomainDataSetDLL.FieldNames.CrossSectionType
+						GetAlternativeField(GarvivikStandardFieldName.CrossSectionType
 						                    , AlternativeType.PhysicalAlternative
 						                    , DomainElementType.Headwall);
 			
@@ -992,7 +993,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (null == m_crossSectionRoughnessTypeMap)
 				{
 					IField @field =
-						GetAlternativeField(DomainDataSetDLL.FieldNames.RoughnessType
+						GetAlternativeField(ConduitFieldEnum.RoughnessType
 						                    , AlternativeType.PhysicalAlternative
 						                    , DomainElementType.CrossSectionNodeElementManager);
 			
@@ -1009,7 +1010,7 @@ namespace Syrofen.Calculations.Melrevik
 				if (null == m_headwallCrossSectionRoughnessTypeMap)
 				{
 					IField @field =
-						GetAlternativeField(DomainDataSetDLL.FieldNames.RoughnessType
+						GetAlternativeField(ConduitFieldEnum.RoughnessType
 						                    , AlternativeType.PhysicalAlternative
 						                    , DomainElementType.Headwall);
 			
@@ -1030,7 +1031,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 				IField @field =
 						GetAlternativeField(
-							DomainDataSetDLL.FieldNames.Physical_ManningsN
+							StormCADPhysicalFieldEnum.Physical_ManningsN
 							, AlternativeType.PhysicalAlternative
 							, DomainElementType.CrossSectionNodeElementManager);
 				
@@ -1048,7 +1049,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 				IField @field =
 						GetAlternativeField(
-							DomainDataSetDLL.FieldNames.Physical_ManningsN
+							StormCADPhysicalFieldEnum.Physical_ManningsN
 							, AlternativeType.PhysicalAlternative
 							, DomainElementType.Headwall);
 				

@@ -26,7 +26,7 @@ namespace Syrofen.Calculations.Melrevik
             IField labelField = ManholeElementManager.DomainElementField("Label");
             IDictionary labelDictionary = labelField.GetValues();
 
-            IField boltedCoverField = GetAlternativeField("Physical_IsBolted", AlternativeType.PhysicalAlternative, DomainElementType.ManholeElement);
+            IField boltedCoverField = GetAlternativeField("Physical_IsBolted", AlternativeType.PhysicalAlternative, DomainElementType.ManholeElementManager);
             IDictionary boltedCoverDictionary = boltedCoverField.GetValues();
 
             HmIDCollection physicalManholeIdCollection = EngineInput.GetElementIDs(ModelingElementType.DomainElement, 1);
@@ -401,14 +401,14 @@ namespace Syrofen.Calculations.Melrevik
 
             // The unit index is set before GetValues so the top elevations come back in length
             // units.
-            IField topElevationField = GetAlternativeField("Physical_TopElevation", AlternativeType.PhysicalAlternative, DomainElementType.JunctionChamberElement);
+            IField topElevationField = GetAlternativeField("Physical_TopElevation", AlternativeType.PhysicalAlternative, DomainElementType.JunctionChamberElementManager);
             ((IUnitizedField)topElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             IDictionary topElevationDictionary = topElevationField.GetValues();
 
-            IField setTopToGroundField = GetAlternativeField("Physical_SetTopToGroundElevation", AlternativeType.PhysicalAlternative, DomainElementType.JunctionChamberElement);
+            IField setTopToGroundField = GetAlternativeField("Physical_SetTopToGroundElevation", AlternativeType.PhysicalAlternative, DomainElementType.JunctionChamberElementManager);
             IDictionary setTopToGroundDictionary = setTopToGroundField.GetValues();
 
-            IField transitionLengthField = GetAlternativeField("Physical_TransitionLength", AlternativeType.PhysicalAlternative, DomainElementType.JunctionChamberElement);
+            IField transitionLengthField = GetAlternativeField("Physical_TransitionLength", AlternativeType.PhysicalAlternative, DomainElementType.JunctionChamberElementManager);
             IDictionary transitionLengthDictionary = transitionLengthField.GetValues();
 
 
@@ -557,7 +557,7 @@ namespace Syrofen.Calculations.Melrevik
                     break;
 
                 // The angles passed to validation are already on the inlet and are not read here.
-                case InletType.Kerb:
+                case InletType.KerbUK:
                     inlet.GratingMaintenanceFactor = (double)m_gratingMaintenanceFactorDic[catchbasinId];
                     bottomWidth = (double)m_curbOpeningLengthDic[catchbasinId];
 
@@ -568,7 +568,7 @@ namespace Syrofen.Calculations.Melrevik
 
                     break;
 
-                case InletType.CurbAndGrate:
+                case InletType.Comb:
                     // grate length is in inches and for now the unit code used displays number of decimal places
                     length = (double)m_grateLengthDic[catchbasinId];
 
@@ -609,11 +609,11 @@ namespace Syrofen.Calculations.Melrevik
                         IUnitizedField leftField = (IUnitizedField)gutterElementManager.SupportElementField("GutterShapeType_LeftSideSlope");
                         // Slopes are read as dimensionless ratios and bottom width in length
                         // units, so the working unit must be set before each read.
-                        leftField.WorkingUnitIndex = UnitConversionManager.UnitIndex.DimensionlessRatio;
+                        leftField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootHorizontalPerFootVertical;
                         leftSideSlope = leftField.GetDoubleValue(gutterIdInt);
 
                         IUnitizedField rightField = (IUnitizedField)gutterElementManager.SupportElementField("GutterShapeType_RightSideSlope");
-                        rightField.WorkingUnitIndex = UnitConversionManager.UnitIndex.DimensionlessRatio;
+                        rightField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootHorizontalPerFootVertical;
                         rightSideSlope = rightField.GetDoubleValue(gutterIdInt);
 
                         IUnitizedField bottomField = (IUnitizedField)gutterElementManager.SupportElementField("TrapezoidalGutterType_BottomWidth");
@@ -621,9 +621,9 @@ namespace Syrofen.Calculations.Melrevik
                         trapBottomWidth = bottomField.GetDoubleValue(gutterIdInt);
 
                         //Currently we only allow "Ditch" type of gutter for dynamic calculations
-                        if (gutterShape != GutterShapeTypeEnum.Ditch)
+                        if (gutterShape != GutterShapeTypeEnum.TrapezoidalDitch)
                         {
-                            ManholeValidation.ValidateDitchGutterType(catchbasinId, InletType.CurbAndGrate, gutterShape, isValidating);
+                            ManholeValidation.ValidateDitchGutterType(catchbasinId, InletType.Comb, gutterShape, isValidating);
                             break;
                         }
                         else
@@ -641,9 +641,9 @@ namespace Syrofen.Calculations.Melrevik
                         inlet.InterceptGutter.GutterShapeType = gutterShape;
 
                         //Currently we only allow "Ditch" type of gutter for bifurcated calculations
-                        if (inlet.InterceptGutter.GutterShapeType != GutterShapeTypeEnum.Ditch)
+                        if (inlet.InterceptGutter.GutterShapeType != GutterShapeTypeEnum.TrapezoidalDitch)
                         {
-                            ManholeValidation.ValidateDitchGutterType(catchbasinId, InletType.CurbAndGrate, inlet.InterceptGutter.GutterShapeType, isValidating);
+                            ManholeValidation.ValidateDitchGutterType(catchbasinId, InletType.Comb, inlet.InterceptGutter.GutterShapeType, isValidating);
                             break;
                         }
                         else
@@ -687,7 +687,7 @@ namespace Syrofen.Calculations.Melrevik
 
                     break;
 
-                case InletType.Slotted:
+                case InletType.Slot:
 
                     bottomWidth = (double)slotLengthDic[catchbasinId];
                     // The summary of trouble report defines inlet flow by various  built-in inlet types. Therefore, slot length must be validated when slotted inlet type is used.

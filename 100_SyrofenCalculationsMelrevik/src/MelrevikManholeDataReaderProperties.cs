@@ -32,7 +32,7 @@ namespace Syrofen.Calculations.Melrevik
 					// Cross sections and upstream headwall definitions store the same field name
 					// under different element types. Each one therefore keeps its own cache and
 					// must not share a map.
-					IField @field = GetAlternativeField("Physical_DarcyWeisbachE", AlternativeType.Base, DomainElementType.CrossSectionNodeElementManager);
+					IField @field = GetAlternativeField("Physical_DarcyWeisbachE", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
 					// The explicit cast throws InvalidCastException if the field returns a
 					// different dictionary type. Material maps below are therefore kept as plain
 					// IDictionary.
@@ -53,7 +53,7 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_headwallCrossSectionPhysical_DarcyWeisbachEMap == null)
 				{
-					IField @field = GetAlternativeField("Physical_DarcyWeisbachE", AlternativeType.Base, DomainElementType.UpstreamHeadwallDefinitionType);
+					IField @field = GetAlternativeField("Physical_DarcyWeisbachE", AlternativeType.PhysicalAlternative, DomainElementType.Headwall);
 					m_headwallCrossSectionPhysical_DarcyWeisbachEMap = 
 						(IHmIDToDoubleDictionary)@field.GetValues();
 				}
@@ -67,7 +67,7 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_crossSectionPhysical_HazenWilliamsCMap == null)
 				{
-					IField @field = GetAlternativeField("Physical_HazenWilliamsC", AlternativeType.Base, DomainElementType.CrossSectionNodeElementManager);
+					IField @field = GetAlternativeField("Physical_HazenWilliamsC", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
 					m_crossSectionPhysical_HazenWilliamsCMap = 
 						(IHmIDToDoubleDictionary)@field.GetValues();
 				}
@@ -81,7 +81,7 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_headwallCrossSectionPhysical_HazenWilliamsCMap == null)
 				{
-					IField @field = GetAlternativeField("Physical_HazenWilliamsC", AlternativeType.Base, DomainElementType.UpstreamHeadwallDefinitionType);
+					IField @field = GetAlternativeField("Physical_HazenWilliamsC", AlternativeType.PhysicalAlternative, DomainElementType.Headwall);
 					m_headwallCrossSectionPhysical_HazenWilliamsCMap = 
 						(IHmIDToDoubleDictionary)@field.GetValues();
 				}
@@ -95,7 +95,7 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_crossSectionPhysical_KuttersNMap == null)
 				{
-					IField @field = GetAlternativeField("Physical_KuttersN", AlternativeType.Base, DomainElementType.CrossSectionNodeElementManager);
+					IField @field = GetAlternativeField("Physical_KuttersN", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
 					m_crossSectionPhysical_KuttersNMap = 
 						(IHmIDToDoubleDictionary)@field.GetValues();
 				}
@@ -109,7 +109,7 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_headwallCrossSectionPhysical_KuttersNMap == null)
 				{
-					IField @field = GetAlternativeField("Physical_KuttersN", AlternativeType.Base, DomainElementType.UpstreamHeadwallDefinitionType);
+					IField @field = GetAlternativeField("Physical_KuttersN", AlternativeType.PhysicalAlternative, DomainElementType.Headwall);
 					m_headwallCrossSectionPhysical_KuttersNMap = 
 						(IHmIDToDoubleDictionary)@field.GetValues();
 				}
@@ -125,7 +125,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					// Material values are not numeric, so no working unit is set and no double map
 					// is used.
-					IField @field = GetAlternativeField("Physical_Material", AlternativeType.Base, DomainElementType.CrossSectionNodeElementManager);
+					IField @field = GetAlternativeField("Physical_Material", AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager);
 					m_crossSectionPhysical_MaterialMap = @field.GetValues();
 				}
 				return m_crossSectionPhysical_MaterialMap;
@@ -138,7 +138,7 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_headwallCrossSectionPhysical_MaterialMap == null)
 				{
-					IField @field = GetAlternativeField("Physical_Material", AlternativeType.Base, DomainElementType.UpstreamHeadwallDefinitionType);
+					IField @field = GetAlternativeField("Physical_Material", AlternativeType.PhysicalAlternative, DomainElementType.Headwall);
 					m_headwallCrossSectionPhysical_MaterialMap = @field.GetValues();
 				}
 				return m_headwallCrossSectionPhysical_MaterialMap;
@@ -163,8 +163,8 @@ namespace Syrofen.Calculations.Melrevik
 					// the assignment throws NullReferenceException.
 					IField @field = GetAlternativeField(
 						"Physical_InvertElevation",
-						AlternativeType.Base,
-						DomainElementType.PropertyConnection);
+						AlternativeType.PhysicalAlternative,
+						DomainElementType.PropertyConnectionElementManager);
 					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_propConnectionInvertMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
@@ -183,9 +183,9 @@ namespace Syrofen.Calculations.Melrevik
 					// flow, e.g. 0.5 per fixture × 4 fixtures = 2.0.
 					IField @field = GetAlternativeField(
 						"PropertyConnectionSanitaryPatternLoadType_BaseFlow",
-						AlternativeType.SanitaryLoading, 
-						DomainElementType.PropertyConnection);
-					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowPerFixture;
+						AlternativeType.SanitaryLoadingAlternative, 
+						DomainElementType.PropertyConnectionElementManager);
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 					m_propConnectionSanBaseLoadMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_propConnectionSanBaseLoadMap;
@@ -200,9 +200,9 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field = GetAlternativeField(
 						"PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber",
-						AlternativeType.SanitaryLoading, 
-						DomainElementType.PropertyConnection);
-					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Fixtures;
+						AlternativeType.SanitaryLoadingAlternative, 
+						DomainElementType.PropertyConnectionElementManager);
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
 					m_propConnectionSanUnitCountMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
 				return m_propConnectionSanUnitCountMap;
@@ -218,8 +218,8 @@ namespace Syrofen.Calculations.Melrevik
 					// Hydrograph counts are read without a working unit and kept untyped.
 					IField @field = GetAlternativeField(
 						"PropertyConnectionSanitaryHydrographType_HydrographCount",
-						AlternativeType.SanitaryLoading, 
-						DomainElementType.PropertyConnection);
+						AlternativeType.SanitaryLoadingAlternative, 
+						DomainElementType.PropertyConnectionElementManager);
 					m_propConnectionSanHydrographCountMap = @field.GetValues();
 				}
 				return m_propConnectionSanHydrographCountMap;
@@ -234,8 +234,8 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field = GetAlternativeField(
 						"Physical_GroundElevation",
-						AlternativeType.Base,
-						DomainElementType.PropertyConnection);
+						AlternativeType.PhysicalAlternative,
+						DomainElementType.PropertyConnectionElementManager);
 					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_propConnectionGroundMap = (IHmIDToDoubleDictionary)@field.GetValues();
 				}
@@ -253,7 +253,7 @@ namespace Syrofen.Calculations.Melrevik
 					// though a length unit is applied.
 					IField @field = GetAlternativeField(
 						"Physical_PressureJunctionElevation",
-						AlternativeType.Base,
+						AlternativeType.PhysicalAlternative,
 						DomainElementType.PressureJunctionElementManager);
 					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_pressureJunctionInvertMap = @field.GetValues();
@@ -270,7 +270,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field = GetAlternativeField(
 						"Physical_PipeDiameter",
-						AlternativeType.Base,
+						AlternativeType.PhysicalAlternative,
 						DomainElementType.PressurePipeElementManager);
 					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_pressurePipeDiameterMap = @field.GetValues();
@@ -287,7 +287,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field = GetAlternativeField(
 						"Physical_TankMaximumElevation",
-						AlternativeType.Base,
+						AlternativeType.PhysicalAlternative,
 						DomainElementType.WetWellElementManager);
 					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_wetWellMaxElevationMap = (IHmIDToDoubleDictionary)@field.GetValues();
@@ -303,7 +303,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field = GetAlternativeField(
 						"Physical_TankMaximumLevel",
-						AlternativeType.Base,
+						AlternativeType.PhysicalAlternative,
 						DomainElementType.WetWellElementManager);
 					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_wetWellMaxLevelMap = (IHmIDToDoubleDictionary)@field.GetValues();
@@ -403,7 +403,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field = GetAlternativeField(
 						"OperatingRangeType",
-						AlternativeType.Base,
+						AlternativeType.PhysicalAlternative,
 						DomainElementType.WetWellElementManager);
 					m_wetWellOperatingRangeTypeMap = (IHmIDToObjectDictionary)@field.GetValues();
 				}
@@ -418,7 +418,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field = GetAlternativeField(
 						"Physical_TankMinimumLevel",
-						AlternativeType.Base,
+						AlternativeType.PhysicalAlternative,
 						DomainElementType.WetWellElementManager);
 					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_wetWellMinLevelMap = (IHmIDToDoubleDictionary)@field.GetValues();
@@ -435,7 +435,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field = GetAlternativeField(
 						"InitialSettings_TankInitialLevel",
-						AlternativeType.Initial,
+						AlternativeType.InitialSettingsAlternative,
 						DomainElementType.WetWellElementManager);
 					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_wetWellInitialLevelMap = (IHmIDToDoubleDictionary)@field.GetValues();
@@ -452,7 +452,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field = GetAlternativeField(
 						"Physical_TankMinimumElevation",
-						AlternativeType.Base,
+						AlternativeType.PhysicalAlternative,
 						DomainElementType.WetWellElementManager);
 					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_wetWellMinElevationMap = (IHmIDToDoubleDictionary)@field.GetValues();
@@ -468,7 +468,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field = GetAlternativeField(
 						"Physical_TankBaseElevation",
-						AlternativeType.Base,
+						AlternativeType.PhysicalAlternative,
 						DomainElementType.WetWellElementManager);
 					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_wetWellBaseElevationMap = (IHmIDToDoubleDictionary)@field.GetValues();
@@ -485,7 +485,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field = GetAlternativeField(
 						"InitialSettings_TankInitialElevation",
-						AlternativeType.Initial,
+						AlternativeType.InitialSettingsAlternative,
 						DomainElementType.WetWellElementManager);
 					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_wetWellInitialElevationMap = (IHmIDToDoubleDictionary)@field.GetValues();
@@ -502,7 +502,7 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field = GetAlternativeField(
 						"Physical_InvertElevation",
-						AlternativeType.Base,
+						AlternativeType.PhysicalAlternative,
 						DomainElementType.PumpElementManager);
 					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_pumpInvertMap = (IHmIDToDoubleDictionary)@field.GetValues();
@@ -519,8 +519,8 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field = GetAlternativeField(
 						"Physical_GroundElevation",
-						AlternativeType.Base,
-						DomainElementType.AirValveType);
+						AlternativeType.PhysicalAlternative,
+						DomainElementType.AirValveElementManager);
 					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_airValveGroundElevationMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
@@ -537,8 +537,8 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field = GetAlternativeField(
 						"Physical_AirValveElevation",
-						AlternativeType.Base,
-						DomainElementType.AirValveType);
+						AlternativeType.PhysicalAlternative,
+						DomainElementType.AirValveElementManager);
 					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_airValveInvertElevationMap = (IHmIDToDoubleDictionary) @field.GetValues();
 				}
@@ -571,8 +571,8 @@ namespace Syrofen.Calculations.Melrevik
 					// topology alternative rather than Base.
 					IReferenceField @field = (IReferenceField)EngineInput.DomainDataSet.FieldManager.DomainElementField(
 						"HMIDataSetTopology_ReferencedCulvert",
-						(int)AlternativeType.ActiveTopology,
-						(int)DomainElementType.UpstreamHeadwallDefinitionType);
+						(int)AlternativeType.HMIDataSetTopologyAlternative,
+						(int)DomainElementType.Headwall);
 					m_headwallToRefCulvertIDMap = ((IField)@field).GetValues();
 				}
 				return m_headwallToRefCulvertIDMap;
@@ -589,8 +589,8 @@ namespace Syrofen.Calculations.Melrevik
 					// GetAlternativeField. They are keyed by gravity pipe ID.
 					IField @field = EngineInput.DomainDataSet.FieldManager.DomainElementField(
 						"UpstreamHeadwallDefinitionType",
-						(int)AlternativeType.Base,
-						(int)DomainElementType.GravityPipe);
+						(int)AlternativeType.PhysicalAlternative,
+						(int)DomainElementType.ConduitElementManager);
 
 					m_CulvertHeadwallDefTypeMap = (IHmIDToObjectDictionary)@field.GetValues();
 				}
@@ -608,8 +608,8 @@ namespace Syrofen.Calculations.Melrevik
 					// located through these two maps.
 					IField @field = EngineInput.DomainDataSet.FieldManager.DomainElementField(
 						"HMITopologyStartNodeID",
-						(int)AlternativeType.ActiveTopology,
-						(int)DomainElementType.GravityPipe);
+						(int)AlternativeType.HMIDataSetTopologyAlternative,
+						(int)DomainElementType.ConduitElementManager);
 
 					m_CulvertStartNodeIDMap = (IHmIDToObjectDictionary)@field.GetValues();
 				}
@@ -625,8 +625,8 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field = EngineInput.DomainDataSet.FieldManager.DomainElementField(
 						"HMITopologyStopNodeID",
-						(int)AlternativeType.ActiveTopology,
-						(int)DomainElementType.GravityPipe);
+						(int)AlternativeType.HMIDataSetTopologyAlternative,
+						(int)DomainElementType.ConduitElementManager);
 
 					m_CulvertStopNodeIDMap = (IHmIDToObjectDictionary)@field.GetValues();
 				}
@@ -644,8 +644,8 @@ namespace Syrofen.Calculations.Melrevik
 					// to their inlet description.
 					IField @field = EngineInput.DomainDataSet.FieldManager.DomainElementField(
 						"CulvertHeadwallID",
-						(int)AlternativeType.Base,
-						(int)DomainElementType.GravityPipe);
+						(int)AlternativeType.PhysicalAlternative,
+						(int)DomainElementType.ConduitElementManager);
 					m_CulvertToCatRefMap = (IHmIDToObjectDictionary)@field.GetValues();
 				}
 
@@ -662,8 +662,8 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field = EngineInput.DomainDataSet.FieldManager.DomainElementField(
 						"Physical_InletDescription",
-						(int)AlternativeType.Base,
-						(int)DomainElementType.UpstreamHeadwallDefinitionType);
+						(int)AlternativeType.PhysicalAlternative,
+						(int)DomainElementType.Headwall);
 					m_HeadwallToCatRefMap = (IHmIDToObjectDictionary)@field.GetValues();
 				}
 				
@@ -729,7 +729,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if (m_propConnectionManager == null)
-					m_propConnectionManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.PropertyConnection);
+					m_propConnectionManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.PropertyConnectionElementManager);
 				return m_propConnectionManager;
 			}
 		}
@@ -738,7 +738,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if (m_junctionChamberManager == null)
-					m_junctionChamberManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.JunctionChamber);
+					m_junctionChamberManager = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.JunctionChamberElementManager);
 				return m_junctionChamberManager;
 			}
 		}
@@ -777,7 +777,7 @@ namespace Syrofen.Calculations.Melrevik
 				if(m_headwallNodeManager==null)
 				{
 					m_headwallNodeManager = EngineInput.DomainDataSet.DomainElementManager(
-						(int)DomainElementType.UpstreamHeadwallDefinitionType);
+						(int)DomainElementType.Headwall);
 				}
 				return m_headwallNodeManager;
 			}
@@ -856,7 +856,7 @@ namespace Syrofen.Calculations.Melrevik
 			_CatchBasinGutterData.GutterDefinitionTypeDic = gutterData.GetValues("InletGutterType");
 			_CatchBasinGutterData.GutterShapeTypeDic = gutterData.GetValues("GutterShape");
 			_CatchBasinGutterData.RightSideSlopeDic = gutterData.GetValues("GutterShapeType_RightSideSlope");
-			_CatchBasinGutterData.CurbCrossSlopeDic = gutterData.GetValues("VShapedGutterType_CurbCrossSlope", UnitConversionManager.UnitIndex.Slope);
+			_CatchBasinGutterData.CurbCrossSlopeDic = gutterData.GetValues("VShapedGutterType_CurbCrossSlope", UnitConversionManager.UnitIndex.FootPerFoot);
 			_CatchBasinGutterData.LeftSideSlopeDic = gutterData.GetValues("GutterShapeType_LeftSideSlope");
 			_CatchBasinGutterData.ParabolicHeightDic = gutterData.GetValues("ParabolicGutterType_Height", UnitConversionManager.UnitIndex.Feet);
 			_CatchBasinGutterData.ParabolicWidthDic = gutterData.GetValues("ParabolicGutterType_Width", UnitConversionManager.UnitIndex.Feet);
@@ -923,9 +923,9 @@ namespace Syrofen.Calculations.Melrevik
 				{
 					IField @field = GetAlternativeField(
 						"SystemFlows_KnownFlow",
-						AlternativeType.SystemFlows,
-						DomainElementType.Node);
-					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
+						AlternativeType.SystemFlowsAlternative,
+						DomainElementType.BaseNodeElementManager);
+					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 					
 					// The dictionary returned here is the one mutated below, so catch-basin
 					// entries are added into it directly.
@@ -934,9 +934,9 @@ namespace Syrofen.Calculations.Melrevik
 					//And now Grab all of the catch basins as well.
 					IField fieldCatchBasin = GetAlternativeField(
 						"SystemFlows_KnownFlow",
-						AlternativeType.SystemFlows,
-						DomainElementType.UpstreamHeadwallDefinitionType);
-					(fieldCatchBasin as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
+						AlternativeType.SystemFlowsAlternative,
+						DomainElementType.Headwall);
+					(fieldCatchBasin as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 					IDictionary catchBasinKnownFlowMap = fieldCatchBasin.GetValues();
 

@@ -184,7 +184,7 @@ namespace Syrofen.Calculations.Melrevik
             // Sized to one slot per StormDrainElementTypes value up to CatchBasin, so any element
             // type can index it; only the GravityStructure and StormCatchment slots are filled,
             // and the others stay null.
-            object[] returnObject = new object[(int)(StormDrainElementTypes.CatchBasin + 1)];
+            object[] returnObject = new object[(int)(DomainElementType.CatchBasinElementManager + 1)];
             ArrayList boundaryArrayList = new ArrayList( );
             ArrayList inletArrayList = new ArrayList( );
             HmIDToObjectHashtable gutterLinkDataMap = new HmIDToObjectHashtable( );
@@ -234,8 +234,8 @@ namespace Syrofen.Calculations.Melrevik
 
             // Both nodes and inlets go out in the same array. Callers locate them by enum index,
             // not by position.
-            returnObject[(int)StormDrainElementTypes.GravityStructure] = boundaryArrayList;
-            returnObject[(int)StormDrainElementTypes.StormCatchment] = inletArrayList;
+            returnObject[(int)DomainElementType.GravityStructureElementManager] = boundaryArrayList;
+            returnObject[(int)DomainElementType.CatchmentElementManager] = inletArrayList;
             
             return returnObject;
         }
@@ -274,10 +274,10 @@ namespace Syrofen.Calculations.Melrevik
             // this pond, the node is active in the topology, and its boundary type is
             // InletStructure.
             IDomainElementManager SelectableNodeManager =
-                domainDataSet.DomainElementManager((int)ModelingElementManagers.SelectablePhysicalNodes );
+                domainDataSet.DomainElementManager((int)DomainElementType.BaseNodeElementManager );
 
             IDomainElementManager PondBoundaryConditionNodeManager =
-                domainDataSet.DomainElementManager((int)ModelingElementManagers.PondBoundaryConditionNode );
+                domainDataSet.DomainElementManager((int)DomainElementType.PondElementManager );
 
 
             IField PondBCboundaryIdSelectableNodeManagerField = SelectableNodeManager.DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
@@ -306,9 +306,9 @@ namespace Syrofen.Calculations.Melrevik
 
             pondBCfilterContext.Add(PondBCactiveStatusField, ComparisonOperator.EqualTo, true);
 
-            selectableNodeFilteringContext.Add(selectableNodeBCtypeField, ComparisonOperator.EqualTo, (int)BoundaryConditionType.BoundaryConditionInletStructure);
+            selectableNodeFilteringContext.Add(selectableNodeBCtypeField, ComparisonOperator.EqualTo, (int)BoundaryConditionTypeEnum.BoundaryPond);
 
-            pondBCfilterContext.Add(pondBCtypeField, ComparisonOperator.EqualTo, (int)BoundaryConditionType.BoundaryConditionInletStructure);
+            pondBCfilterContext.Add(pondBCtypeField, ComparisonOperator.EqualTo, (int)BoundaryConditionTypeEnum.BoundaryPond);
 
             SortContextCollection sortContextCollection = new SortContextCollection( );
 
@@ -379,7 +379,7 @@ namespace Syrofen.Calculations.Melrevik
             // NaN means no entrance loss. The caller tests for NaN and leaves the manhole's head
             // loss fields alone in that case.
             if (EngineInput.DomainDataSet.DomainElementTypeID(headwallElementID) !=
-                (int)HydraulicElementModelingElementManagers.Headwall ||
+                (int)DomainElementType.Headwall ||
                 !HeadwallToRefCulvertIDMap.Contains(headwallElementID))
                 return double.NaN;
             
@@ -406,7 +406,7 @@ namespace Syrofen.Calculations.Melrevik
                 
                 object refCulvDefID = null;
                 IField culvertInletCoeff = EngineInput.DomainDataSet.SupportElementManager(
-                    (int)HydraulicElementSupportElements.CulvertInletCoefficient).SupportElementField("CulvertInletCoefficients_CulvertKe");
+                    (int)SupportElementType.CulvertInletCoefficients).SupportElementField("CulvertInletCoefficients_CulvertKe");
 
                 // Get the id of the culvert catalog being referenced.
                 if ((int)CulvertHeadwallDefTypeMap[culvertID] ==
@@ -443,7 +443,7 @@ namespace Syrofen.Calculations.Melrevik
             // This mirrors the entrance loss check: only a headwall that refers to an existing
             // culvert can receive an exit loss.
             if (EngineInput.DomainDataSet.DomainElementTypeID(endwallElementID) !=
-                (int)HydraulicElementModelingElementManagers.Headwall ||
+                (int)DomainElementType.Headwall ||
                 !HeadwallToRefCulvertIDMap.Contains(endwallElementID))
                 return double.NaN;
 
@@ -490,16 +490,16 @@ namespace Syrofen.Calculations.Melrevik
             // Volume type decides which fields define the pond's vertical range. Every branch must
             // assign both out parameters before it returns.
             IField volumeTypeField = domainDataSet.FieldManager.DomainElementField("VolumeType",
-                (int)StormDrainElementTypes.OutletStructureToPond, (int)OutletStructureToPondManager.StormPond);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager);
             
-            VolumeTypeEnum volumeTypeValue = (VolumeTypeEnum)volumeTypeField.GetValue( pondNodeId );
+            Syrofen.Domain.StormSewer.DynamicVolumeType volumeTypeValue = (Syrofen.Domain.StormSewer.DynamicVolumeType)volumeTypeField.GetValue( pondNodeId );
             switch (volumeTypeValue)
             {
-                case VolumeTypeEnum.ConicFrustrum:
+                case Syrofen.Domain.StormSewer.DynamicVolumeType.ElevationArea:
                     {
                         IField elevationAreaField = domainDataSet.FieldManager.DomainElementField(
                             "ElevationAreaListItem",
-                            (int)StormDrainElementTypes.OutletStructureToPond, (int)OutletStructureToPondManager.StormPond);
+                            (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager);
 
                         ICollectionFieldListManager elevationAreaList = 
                             (ICollectionFieldListManager)elevationAreaField.GetValue( pondNodeId );
@@ -515,7 +515,7 @@ namespace Syrofen.Calculations.Melrevik
                             // elevations from every branch come back in the same unit.
                             IField elevationField = elevationAreaList.Field( "ElevationAreaListItem_PondElevation" );
                             (( IUnitizedField )( elevationField )).WorkingUnitIndex =
-                                UnitConversionManager.UnitIndex.HECommonLocalLength;
+                                UnitConversionManager.UnitIndex.Feet;
 
                             // The table is taken to be ordered from lowest to highest: the first
                             // row gives the bottom and the last row gives the top. For example,
@@ -527,18 +527,18 @@ namespace Syrofen.Calculations.Melrevik
                         else
                         {
                             ManholeValidation.CreateUserNotification(
-                                NotificationLevel.Low,
+                                NotificationLevel.Information,
                                 pondNodeId, MessageKeys.BottomWidth_NotValid.ToString(), isValidating);
                             topElevation = 0.0;
                             bottomElevation = 0.0;
                             return false;
                         }
                     }
-                case VolumeTypeEnum.ElevationVolume:
+                case Syrofen.Domain.StormSewer.DynamicVolumeType.ElevationVolume:
                     {
                         IField elevationVolumeField = domainDataSet.FieldManager.DomainElementField(
                             "ElevationVolumeListItem",
-                            (int)StormDrainElementTypes.OutletStructureToPond, (int)OutletStructureToPondManager.StormPond);
+                            (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager);
 
                         ICollectionFieldListManager elevationVolumeList =
                             (ICollectionFieldListManager)elevationVolumeField.GetValue(pondNodeId);
@@ -551,7 +551,7 @@ namespace Syrofen.Calculations.Melrevik
                         {
                             IField elevationField = elevationVolumeList.Field("ElevationVolumeListItem_PondElevation");
                             (( IUnitizedField )( elevationField )).WorkingUnitIndex =
-                                UnitConversionManager.UnitIndex.HECommonLocalLength;
+                                UnitConversionManager.UnitIndex.Feet;
 
                             topElevation = (double)elevationField.GetValue(count - 1);
                             bottomElevation = (double)elevationField.GetValue(0);
@@ -560,31 +560,31 @@ namespace Syrofen.Calculations.Melrevik
                         else
                         {
                             ManholeValidation.CreateUserNotification(
-                                NotificationLevel.Low,
+                                NotificationLevel.Information,
                                 pondNodeId, MessageKeys.Count_NotValid.ToString(), isValidating);
                             topElevation = 0.0;
                             bottomElevation = 0.0;
                             return false;
                         }
                     }
-                case VolumeTypeEnum.StageVolume:
-                case VolumeTypeEnum.Cheng2012Energy:
+                case Syrofen.Domain.StormSewer.DynamicVolumeType.Function:
+                case Syrofen.Domain.StormSewer.DynamicVolumeType.VolumeFunctionMethod:
                     {
                         IField pondInvertField = domainDataSet.FieldManager.DomainElementField(
                             "VolumeFunctionType_PondInvertElevation",
-                            (int)StormDrainElementTypes.OutletStructureToPond, (int)OutletStructureToPondManager.StormPond);
+                            (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager);
 
                         (( IUnitizedField )( pondInvertField )).WorkingUnitIndex =
-                                UnitConversionManager.UnitIndex.HECommonLocalLength;
+                                UnitConversionManager.UnitIndex.Feet;
 
                         double invertElevationValue = (double)pondInvertField.GetValue(pondNodeId);
 
                         IField pondMaxDepthField = domainDataSet.FieldManager.DomainElementField(
                             "VolumeFunctionType_PondMaxDepth",
-                             (int)StormDrainElementTypes.OutletStructureToPond, (int)OutletStructureToPondManager.StormPond);
+                             (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager);
 
                         (( IUnitizedField )( pondMaxDepthField )).WorkingUnitIndex =
-                                UnitConversionManager.UnitIndex.HECommonLocalLength;
+                                UnitConversionManager.UnitIndex.Feet;
 
                         double maxDepthValue = (double)pondMaxDepthField.GetValue(pondNodeId);
 
@@ -593,7 +593,7 @@ namespace Syrofen.Calculations.Melrevik
                         if (maxDepthValue <= 0.0)
                         {
                             ManholeValidation.CreateUserNotification(
-                                NotificationLevel.Low,
+                                NotificationLevel.Information,
                                 pondNodeId, MessageKeys.MaximumDepth_NotValid.ToString(), isValidating);
                             topElevation = 0.0;
                             bottomElevation = 0.0;
@@ -611,14 +611,14 @@ namespace Syrofen.Calculations.Melrevik
                             return true;
                         }
                     }
-                case VolumeTypeEnum.PipeSection:
+                case Syrofen.Domain.StormSewer.DynamicVolumeType.PipeVolume:
                     {
                         IField downstreamInvertField = domainDataSet.FieldManager.DomainElementField(
                             "PipeVolumeType_DownstreamInvert",
-                            (int)StormDrainElementTypes.OutletStructureToPond, (int)OutletStructureToPondManager.StormPond);
+                            (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager);
 
                         (( IUnitizedField )( downstreamInvertField )).WorkingUnitIndex =
-                                UnitConversionManager.UnitIndex.HECommonLocalLength;
+                                UnitConversionManager.UnitIndex.Feet;
 
                         double invertElevationValue = (double)downstreamInvertField.GetValue(pondNodeId);
                         
@@ -629,17 +629,17 @@ namespace Syrofen.Calculations.Melrevik
 
                         IField upstreamInvertField = domainDataSet.FieldManager.DomainElementField(
                             "PipeVolumeType_UpstreamInvert",
-                             (int)StormDrainElementTypes.OutletStructureToPond, (int)OutletStructureToPondManager.StormPond);
+                             (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager);
 
                         (( IUnitizedField )( upstreamInvertField )).WorkingUnitIndex =
-                                UnitConversionManager.UnitIndex.HECommonLocalLength;
+                                UnitConversionManager.UnitIndex.Feet;
 
                         IField pipeDiameterField = domainDataSet.FieldManager.DomainElementField(
                             "PipeVolumeType_PipeDiameter",
-                             (int)StormDrainElementTypes.OutletStructureToPond, (int)OutletStructureToPondManager.StormPond);
+                             (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager);
 
                         (( IUnitizedField )( pipeDiameterField )).WorkingUnitIndex =
-                                UnitConversionManager.UnitIndex.HECommonLocalLength;
+                                UnitConversionManager.UnitIndex.Feet;
 
                         double diameter = (double)pipeDiameterField.GetValue(pondNodeId);  
 
@@ -649,7 +649,7 @@ namespace Syrofen.Calculations.Melrevik
                         if(diameter <= 0.0)
                         {
                             ManholeValidation.CreateUserNotification(
-                                NotificationLevel.Low,
+                                NotificationLevel.Information,
                                 pondNodeId, MessageKeys.MaximumDepth_NotValid.ToString(), isValidating);
                             topElevation = 0.0;
                             return false;
@@ -661,7 +661,7 @@ namespace Syrofen.Calculations.Melrevik
                         return true;
                     }
 
-                case VolumeTypeEnum.HDHWRange:
+                case Syrofen.Domain.StormSewer.DynamicVolumeType.HDHWRange:
                     {
                         // For this volume type the range comes from the library's headwater range.
                         // The out arguments are passed bottom first, then top.
@@ -673,8 +673,8 @@ namespace Syrofen.Calculations.Melrevik
                     }
                 // These types have no elevation range that can be determined here, so they return
                 // false with both elevations at 0.
-                case VolumeTypeEnum.TailwaterHD_Rated_Weir:
-                case VolumeTypeEnum.None:
+                case Syrofen.Domain.StormSewer.DynamicVolumeType.TailwaterHD_Rated_Weir:
+                case Syrofen.Domain.StormSewer.DynamicVolumeType.None:
                 default:
                     topElevation = 0.0;
                     bottomElevation = 0.0;
@@ -694,7 +694,7 @@ namespace Syrofen.Calculations.Melrevik
             IList catchList = (IList)NodeIdCatchmentIdListMap[nodeID];
             
             for(int j=0; j < catchList.Count; j++)
-                cumFlow += loadWWFForElement((int)catchList[j], (int)SupportElementType.MelrevikCatchmentWWFixedFlow, isValidating);
+                cumFlow += loadWWFForElement((int)catchList[j], (int)DomainElementType.CatchmentElementManager, isValidating);
             return cumFlow;            
         }
 
@@ -723,8 +723,8 @@ namespace Syrofen.Calculations.Melrevik
             // type, invert and ground maps are never fetched.
             HmIDCollection manholeIDs =
                 EngineInput.GetElementIDs(
-                    ModelingElementType.Node,
-                    (int)ModelingElementManagers.HeadwallAsNode);
+                    ModelingElementType.DomainElement,
+                    (int)DomainElementType.Headwall);
 
             if (manholeIDs.Count == 0) return;
 
@@ -750,8 +750,8 @@ namespace Syrofen.Calculations.Melrevik
 
                 // Only headwalls whose derived boundary type is NodeIsNodeBCFalse or FlowBCfalse
                 // become manholes. All other types are skipped and add no node and no inlet.
-                if (typeValue == (int)headwallTypeFields.NodeIsNodeBCFalse ||
-                typeValue == (int)headwallTypeFields.FlowBCfalse)
+                if (typeValue == (int)HeadwallNetworkBoundaryType.OutletStructure ||
+                typeValue == (int)HeadwallNetworkBoundaryType.HeadElevation)
                 {
                     GVFManhole manhole = NewManhole();
 
@@ -778,7 +778,7 @@ namespace Syrofen.Calculations.Melrevik
                     {
                         manhole.HeadLossCoe = cextrance;
                         manhole.HeadLossMethod = "CulvertEntranceLoss";
-                        manhole.HeadLossType = ( int )( BoundaryHeadLossType.Entrance );
+                        manhole.HeadLossType = (int)Syrofen.Domain.StormSewer.HeadlossMethodType.CulvertEntranceLoss;
                     }
                     
                     // The exit check runs after the entrance check. If a headwall somehow
@@ -790,7 +790,7 @@ namespace Syrofen.Calculations.Melrevik
                         manhole.HeadLossCoe = cexit;
                         manhole.HeadLossCoeUp = cexit;
                         manhole.HeadLossMethod = "CulvertExitLoss";
-                        manhole.HeadLossType = ( int )( BoundaryHeadLossType.Exit );
+                        manhole.HeadLossType = (int)Syrofen.Domain.StormSewer.HeadlossMethodType.ExitLossOnly;
                     }
 
                     
@@ -803,7 +803,7 @@ namespace Syrofen.Calculations.Melrevik
                      
                     // The node's own wastewater flow plus its fixed flow starts the local inflow
                     // total that goes into InletAdditionalFlow.
-                    double wwfFlowAddtoNode = loadWWFForElement(manholeID, (int)SupportElementType.MelrevikWWFAndNodeFixedFlow, isValidating);
+                    double wwfFlowAddtoNode = loadWWFForElement(manholeID, EngineInput.DomainDataSet.DomainElementTypeID(manholeID), isValidating);
                     
                     //This is the flow that will selectively added to the node flow
                     inlet.FlowTotalLocalInflowCollection = wwfFlowAddtoNode;
@@ -829,8 +829,8 @@ namespace Syrofen.Calculations.Melrevik
 
                         // Extended manhole data is set only for runoff methods other than plain
                         // rational and rational maximum flow.
-                        if ((inlet.InletRunoffMethodType != RunoffMethodType.Rational) &&
-                            (inlet.InletRunoffMethodType != RunoffMethodType.RationalMaximumFlow))
+                        if ((inlet.InletRunoffMethodType != (int)Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.Rational) &&
+                            (inlet.InletRunoffMethodType != (int)Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.RationalMaximumFlow))
                             SetExtendedManholeData(manhole, inletProperties);
 
                         // CA is area times C. For example, an area of 2.0 and C of 0.6 give a CA

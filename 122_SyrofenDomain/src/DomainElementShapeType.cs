@@ -563,7 +563,9 @@ namespace Syrofen.Domain
         NetworkInputData = -98101,
         // The design conduit options element whose presence makes 100's engine data reader read design constraints
         // (another version's); no data set here has it, numbered away.
-        StormCAD_DesignConduitOptions = -100101
+        StormCAD_DesignConduitOptions = -100101,
+        // the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+        FalseNode = -100201, HMIInternalHydrologyNode = -100202, YNode = -100203
     }
 
 

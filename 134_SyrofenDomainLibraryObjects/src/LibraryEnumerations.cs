@@ -183,7 +183,9 @@ namespace Syrofen.Domain.LibraryObjects
     {
         Horizontal = 0,
         Inclined = 1,
-        Vertical = 2
+        Vertical = 2,
+        // the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+        Miter = 100201, Square = 100202
     }
 
     public enum DesignGratingType
@@ -228,7 +230,9 @@ namespace Syrofen.Domain.LibraryObjects
         P50mmBy100mmType = 5,
         ReticulineType = 6,
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
-        Grated_Area = 10701
+        Grated_Area = 10701,
+        // the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+        CVPermeable = 100201, Generic = 100202, Longitudinal = 100203, PavedImperforateType1 = 100204, PavedImperforateType2 = 100205, Transverse = 100206
     }
 
     public enum GutterShapeType
@@ -278,8 +282,10 @@ namespace Syrofen.Domain.LibraryObjects
         BarGrate = 20401, CurveGrate = 20402, Custom = 20403, GenericRating = 20404, MultipleSlottedCurb = 20405,
         SingleSlottedCurb = 20406, SquareBarGrate = 20407,
         // The catalog inlet kinds 204's element editor base names (another version); none plainly the same as a member above, numbered away from the others.
-        InletStandard = 20600, InletLowHead = 20601, InletContinuousDepressedGrate = 20602, InletCombinationShortWidth = 20603
-}
+        InletStandard = 20600, InletLowHead = 20601, InletContinuousDepressedGrate = 20602, InletCombinationShortWidth = 20603,
+        // the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+        Sag = 100201, Special = 100202, DropCurb = 100203, Round = 100204
+    }
 
     public enum LCRType
     {

@@ -36,5 +36,7 @@ namespace Syrofen.Domain.StormSewer
 		IrrFromRational,
 		// Irregular pond volumes taken from a surface (204's pond maker); numbered away from the others.
 		IrrFromSurface = 20401, IrrFromArea = 20402,
+		// the storm manhole reader (100) names these of another version: a headwater range from the library, a rated weir tailwater; nothing matches them (100201..)
+		HDHWRange = 100201, TailwaterHD_Rated_Weir = 100202
 	}
 }

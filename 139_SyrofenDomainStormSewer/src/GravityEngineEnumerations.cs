@@ -12,7 +12,9 @@ namespace Syrofen.Domain.StormSewer
 		// (another version's); numbered away.
 		Hydraflow = 100001,
 		// The detailed calculation 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
-		Detailed = 97001
+		Detailed = 97001,
+		// the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+		Conveyance = 100201, Dynamic = 100202, FDOTSpreadCalculation = 100203, Local = 100204, PressureGradeline = 100205
 	}
 
 	public enum GVFStructureLossMode
@@ -44,7 +46,9 @@ namespace Syrofen.Domain.StormSewer
 		Kutters,
 		NoFriction,
 		// The system friction method 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
-		System = 97001
+		System = 97001,
+		// the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+		MelrevikEngine = 100201
 	}
 
 	public enum DarcyFrictionFactorMethodEnum
@@ -88,6 +92,8 @@ namespace Syrofen.Domain.StormSewer
 		// The headloss methods 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
 		CulvertEntranceLoss = 97001, ExclusiveFlowHeadlossCurve = 97002, TwoCoefficientControl = 97003,
         // A structure with no headloss method, which 108's energy grade results test for (another version); numbered away from the others.
-        None = 108001
+        None = 108001,
+        // the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+        Form = 100201, Manning_Gary = 100202, Bend = 100203
     }
 }

@@ -21,6 +21,8 @@ namespace Syrofen.Domain.StormSewer
 		// No valid connection (InvalidConnection); the system-flow brokers take a boundary condition type of 4
 		// as an outfall, which 101's local-flow broker reads as SystemFlow.
 		None = 4, SystemFlow = 4,
-		Inflow = 100101, StreamRating = 100102
+		Inflow = 100101, StreamRating = 100102,
+		// the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+		HeadwallOnly = 100201, CulvertHeadwall = 100202, HeadwallCrossSection = 100203, CrossSectionOnly = 100204
 	}
 }

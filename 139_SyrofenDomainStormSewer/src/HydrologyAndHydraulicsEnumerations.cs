@@ -93,6 +93,8 @@ namespace Syrofen.Domain.StormSewer
 		Composite,
 		Tailwater,
 		Type5,
+		// the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+		Hydraulic = 100201
 	}
 
 	public enum VolumeType
@@ -280,8 +282,10 @@ namespace Syrofen.Domain.StormSewer
         ModifiedRational_DEPRECATED = 20603, Unknown = 20604,
         // The SCS unit hydrograph (time of concentration and lag) and two hydrograph methods 077's result brokers give a
         // time-step factor for (another version's); none plainly the same as a member above, numbered away.
-        ScsUnitHydrographTc = 77001, ScsUnitHydrographLag = 77002, Hmia = 77003, Rldb = 77004
-}
+        ScsUnitHydrographTc = 77001, ScsUnitHydrographLag = 77002, Hmia = 77003, Rldb = 77004,
+        // the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+        RationalMaximumFlow = 100201
+    }
 
 	public enum UnitHydrographMethodTypeEnum
 	{

@@ -17,8 +17,10 @@ public enum GutterShapeTypeEnum
         // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
         TrapezoidalDitch = 76000,
         VShapedConventional = 76001,
-        IrregularIntercept = 76002
-}
+        IrregularIntercept = 76002,
+        // the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+        Custom = 100201
+    }
 
 /// <summary>
 /// Where a tap connects to its pipe (TapConnectsAt): at the invert, the centre or the crown.
@@ -182,8 +184,10 @@ public enum CatalogConduitShapeEnum
         BasketHandleArch = 103001, IrregularToCircular = 103002, ShallowGothicArch = 103003, V = 103004,
         // The table-based catenary arch 100's catalog conduit reader builds a section for (another version's); none plainly
         // the same as a member above, numbered away from the others.
-        CatenaryArchTableBased = 100101
-}
+        CatenaryArchTableBased = 100101,
+        // the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+        Rectangular_open_channel = 100201
+    }
 
 /// <summary>
 /// The barrel shape of a culvert inlet coefficient set.

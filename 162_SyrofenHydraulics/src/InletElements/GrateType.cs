@@ -34,6 +34,8 @@ namespace Syrofen.Hydraulics.InletElements
 		///</summary>
         RETICULINE,
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
-        Grated_area = 10701
+        Grated_area = 10701,
+        // the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+        CVPermeable = 100201, Generic = 100202, Longitudinal = 100203, PavedImperforateType1 = 100204, PavedImperforateType2 = 100205, Transverse = 100206
     }
 }

@@ -1,0 +1,33 @@
+namespace Syrofen.Calculations.Melrevik
+{
+    // Enumerations the storm manhole and conduit readers name and no part declares; written from those readers,
+    // their only callers, with only the members they use.
+
+    /// <summary>
+    /// How a wet well's operating range is entered: Dynamic gives levels above the base elevation (the stored value
+    /// of 091's OperatingRangeType.Levels, 1), any other value elevations.
+    /// </summary>
+    public enum EOperatingRangeType
+    {
+        Dynamic = 1
+    }
+
+    /// <summary>
+    /// Whether a culvert takes its entrance loss from the headwall's catalog reference (the engine's own values)
+    /// or from its own; no stored value of it is known here, so it is numbered away and the culvert's own
+    /// reference is read.
+    /// </summary>
+    public enum CulvertHeadwallDefinitionType
+    {
+        UseEngineComputedValues = 100201
+    }
+
+    /// <summary>
+    /// The pipe profile method option that the conduit reader refuses for closed sections; no stored value of it
+    /// is known here, so it is numbered away.
+    /// </summary>
+    public enum PipeProfileSolverMethod
+    {
+        NormalGVFExactSolution = 100201
+    }
+}
