@@ -4,27 +4,14 @@ using Syrofen.Network;
 using Syrofen.Hydraulics;
 using Syrofen.Support.Support;
 using Syrofen.Support.NumericalMethods;
-using Syrofen.Support.ProgressReporting;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.HydraulicAndHydrologic;
-using Syrofen.Domain.HydraulicAndHydrologic.MethodData;
-using Syrofen.Domain.GradualFlowAlgorithm;
-using Syrofen.Domain.StormCAD;
-using Syrofen.Domain.StormCAD.MethodData;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.StormSewer.MethodData;
 
 using Syrofen.Support.User;
 
 using Syrofen.Calculations.HydrologyAndHydraulics;
-using Syrofen.Calculations.OutputReader;
-using Syrofen.Calculations.OutputReader.HydrologyAndHydraulics;
-using Syrofen.Calculations.StormCAD;
-using Syrofen.Calculations.StormCAD.Engines;
-using Syrofen.Calculations.StormCAD.Validation;
-using Syrofen.Calculations.GVFOutputReader;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Calculations.StormSewer.Validation;
 

@@ -31,7 +31,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 
 using IGravityOutputReader = Syrofen.Calculations.StormSewer.OutputReader.IGravityOutputReader;
-using ConduitShapeEnum = Syrofen.Domain.StormSewer.ConduitShapeEnum;
 using GraduallyVariedFlowProfileType = Syrofen.Hydraulics.GraduallyVariedFlowElements.GraduallyVariedFlowProfileType;
 using Syrofen.LicensingFacade;
 
@@ -238,7 +237,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 			// run all validation before actually performing any calculation
 			INumericalEngineInput engineInput = null;
 			ArrayList consolidatedMessageList = new ArrayList();
-			EngineSummaryStatus engineRunSummary = EngineSummaryStatus.Success;
+			EngineSummaryStatus engineRunSummary = EngineSummaryStatus.SummaryNoProblem;
 			// reset the simulation duration stop watch 
 			SimulationDurationLibrary.Reset();
 
@@ -284,9 +283,9 @@ namespace Syrofen.Calculations.Melrevik.Domain
 						// RunScenario returns the reader's validation list, so any info or warning
 						// entry downgrades the scenario to Warning.
 						if (engineMessages.Count > 0)
-							engineRunSummary = EngineSummaryStatus.Warning;
+							engineRunSummary = EngineSummaryStatus.SummaryWarningsGenerated;
 						else
-							engineRunSummary = EngineSummaryStatus.Success;
+							engineRunSummary = EngineSummaryStatus.SummaryNoProblem;
 
                         // this must run after RunScenario to get the information for scenario
                         // but this must run before close the scenario result record.
@@ -304,7 +303,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 						consolidatedMessageList.AddRange(userMessageList);
 						// A fatal error skips the output file check below and is recorded directly
 						// as Failure.
-						engineRunSummary = EngineSummaryStatus.Failure;
+						engineRunSummary = EngineSummaryStatus.SummaryErrorsGenerated;
 					}
 					finally
 					{
@@ -314,7 +313,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 						int scenarioId = scenarios[i].Id;
 						// A scenario that has not failed yet still fails if its result file cannot
 						// be opened or holds no valid result.
-						if (engineRunSummary != EngineSummaryStatus.Failure)
+						if (engineRunSummary != EngineSummaryStatus.SummaryErrorsGenerated)
 						{
 							GVFOutputReader outputReader = NewGravityOutputReader();
 							try
@@ -329,17 +328,17 @@ namespace Syrofen.Calculations.Melrevik.Domain
 								if (outputReader.IsOpen())
 								{
 									if (!outputReader.IsResultValid)
-										engineRunSummary = EngineSummaryStatus.Failure;
+										engineRunSummary = EngineSummaryStatus.SummaryErrorsGenerated;
 								}
 								else
-									engineRunSummary = EngineSummaryStatus.Failure;
+									engineRunSummary = EngineSummaryStatus.SummaryErrorsGenerated;
 
 								outputReader.Close();
 
 								// Close the result database connection again.
 								ResultDataConnection.Close(scenarioId);
 
-								if (engineRunSummary == EngineSummaryStatus.Failure)
+								if (engineRunSummary == EngineSummaryStatus.SummaryErrorsGenerated)
 								{
 									IUserNotification userNotification = new CalculationUserNotification(
 										(int)MessageKeys.ScenarioComputeFailed,
@@ -358,7 +357,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 						// Workaround for TT#71080 to remove the addtional warning message.
 						// For as-designed calcuation, initMsgCount is 1, but after
 						// another as-desin calcuation, the initMsgCount is 3.
-						if (engineRunSummary != EngineSummaryStatus.Failure)
+						if (engineRunSummary != EngineSummaryStatus.SummaryErrorsGenerated)
 						{
 							// Only messages added since the last warning count toward this
 							// scenario. Example: 1 message after scenario A gives Warning and sets
@@ -366,7 +365,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 							// status.
 							if (consolidatedMessageList.Count - initMsgCount > 0)
 							{
-								engineRunSummary = EngineSummaryStatus.Warning;
+								engineRunSummary = EngineSummaryStatus.SummaryWarningsGenerated;
 								initMsgCount = consolidatedMessageList.Count;
 							}
 						}
@@ -561,10 +560,10 @@ namespace Syrofen.Calculations.Melrevik.Domain
 		/// </summary>
 		private void ValidatePonds(IPondRouteCalculator pondRouteCalculator,  IList userNotificationList)
 		{
-			IDomainElementManager manholeManager = DomainDataSet.DomainElementManager((int)DomainElementType.Manhole );
+			IDomainElementManager manholeManager = DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager );
 			IField topologyIsActiveField = manholeManager.DomainElementField( "HMIActiveTopologyIsActive", "HMIActiveTopology" );
 			FilterContextCollection filterContexts = new FilterContextCollection();
-			filterContexts.Add( topologyIsActiveField, ComparisonOperator.Equals, true );
+			filterContexts.Add( topologyIsActiveField, ComparisonOperator.EqualTo, true );
 			HmIDCollection elementIds = null;
 			try
 			{ 
@@ -646,7 +645,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
                     {
                         string terrainModelLabel = gvfNetwork.DTMSurfaceReader.TerrainModelLabel;
                         IUserNotification userNotification = new CalculationUserNotification(
-                          0, NotificationLevel.Info,
+                          0, NotificationLevel.Information,
                           ((int)MessageKeys.MelrevikCalculationUsingLinkDTMUserNotificationForNetworkValidationMessage).ToString(),
                           "HydraulicsValidationSource",
                           0,
@@ -657,7 +656,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
                     }
                 }
 
-                if ( engineReader.GvfCalculationType == GVFCalculationType.AllDesign )
+                if ( engineReader.GvfCalculationType == GVFCalculationType.Design )
 				{
 					// The test-only path picks a link terrain model when the liquid label starts
 					// with "UseLinkDTM".
@@ -726,7 +725,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 					{
 						engineReader.CreateValidationUserNotification(
 							0,
-							NotificationLevel.Info, ((int)MessageKeys.FewNetworkModelWarningElementsOnlyHasRunoffNoNewtorkMessageForUserNotification).ToString(),
+							NotificationLevel.Information, ((int)MessageKeys.FewNetworkModelWarningElementsOnlyHasRunoffNoNewtorkMessageForUserNotification).ToString(),
 							"HydrologyValidationSource");
 					}
 				}
@@ -753,14 +752,14 @@ namespace Syrofen.Calculations.Melrevik.Domain
 
 				ValidateNodePipeInvertWithBenchingTypeInCalculation(engineReader, gvfNetwork);
 
-				if (engineReader.GvfCalculationType == GVFCalculationType.AllDesign)
+				if (engineReader.GvfCalculationType == GVFCalculationType.Design)
 				{
 					DesignResultWriter designWriter = NewDesignWriter(base.DomainDataSet, gvfNetwork);
 					designWriter.WriteDesignResults(engineInput.ActiveScenario);
 
 					// After the design is written, the network is rerun in calculation mode to
 					// produce hydraulic results for the designed sizes.
-					gvfNetwork.CalcOption.RunMode = RunMode.Calculation;
+					gvfNetwork.CalcOption.RunMode = RunMode.Analysis;
 					OnEngineSimulationStarted(EventArgs.Empty);
 					try
 					{
@@ -824,7 +823,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 					if (inlet.SystemCA > SmallValue)
 						engineReader.CreateValidationUserNotification(
 							inlet.HmiID,
-							NotificationLevel.Info, ((int)MessageKeys.FewNetworkModelWarningElementHasRunoffNoNetworkMessageForUserNotification).ToString(),
+							NotificationLevel.Information, ((int)MessageKeys.FewNetworkModelWarningElementHasRunoffNoNetworkMessageForUserNotification).ToString(),
 							"HydrologyValidationSource");
 				}
 			}
@@ -836,7 +835,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 			foreach (GVFManhole gvfNode in gvfNodelist)
 			{
 				// Benching rules apply only to manholes and junctions.
-				if (gvfNode.HeadLossType == (int)GVFNode.NodeType.Manhole || gvfNode.HeadLossType == (int)GVFNode.NodeType.Junction)
+				if (gvfNode.HeadLossType == (int)HeadlossMethodType.Manhole_HEC22 || gvfNode.HeadLossType == (int)HeadlossMethodType.Manhole_HEC22Energy)
 				{
 					int outConduitIndex = gvfNode.OutConduitIndex;
 					// A negative index means the node has no outgoing conduit, and benching
@@ -864,15 +863,15 @@ namespace Syrofen.Calculations.Melrevik.Domain
 			bool createMessage = false;
 			switch (node.Hec22BenchingType)
 			{
-				case Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.Level:
-				case Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.Domed:
+				case Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.FlatFloor:
+				case Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.DepressedFloor:
 					// pipe invert must be above manhole invert
 					if (downConduitUpInvert <= nodeInvert)
 						createMessage = true;
 					break;
-				case Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.Medium:
-				case Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.Deep:
-				case Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.PipeSoffit:
+				case Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.HalfBench:
+				case Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.FullBench:
+				case Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.Improved:
 					// pipe invert must be within a vertical range to manhole invert
 					if (downConduitUpInvert > nodeInvert + 0.5 || (downConduitUpInvert + 0.5) < nodeInvert)
 						createMessage = true;
@@ -904,7 +903,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 					int nodeId = branch.GetNodeID(j);
 					// GetManholeNode returns null when no node matches the id.
 					GVFManhole gvfNode = GetManholeNode(nodeId, gvfNetwork);
-					if (gvfNode.HeadLossType == (int)GVFNode.NodeType.Manhole || gvfNode.HeadLossType == (int)GVFNode.NodeType.Junction)
+					if (gvfNode.HeadLossType == (int)HeadlossMethodType.Manhole_HEC22 || gvfNode.HeadLossType == (int)HeadlossMethodType.Manhole_HEC22Energy)
 					{
 						int conduitId = branch.GetEdgeID(j);
 						GVFConduit conduit = GetConduit(conduitId, gvfNetwork);
@@ -1091,7 +1090,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 
 		private void CreatePressurePipesTreatedAsConduitsUserNotification(MelrevikEngineDataReader engineReader)
 		{
-			if (DomainDataSet.DomainElementManager((int)DomainElementType.PressurePipe).Count > 0)
+			if (DomainDataSet.DomainElementManager((int)DomainElementType.PressurePipeElementManager).Count > 0)
 				engineReader.CreatePressurePipesTreatedAsConduitsUserNotification();
 		}
 		private void CreateDisconnectedElementUserNotification(MelrevikEngineDataReader engineReader, DWNetworkParser dwParser, ArrayList removedPipeList)
@@ -1181,7 +1180,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 				int nodeId = loopBranch.GetNodeID(i);
 				int nodeTypeId = DomainDataSet.DomainElementTypeID(nodeId);
 
-				if (nodeTypeId == (int)DomainElementType.Pump || nodeTypeId == (int)DomainElementType.VariablePump)
+				if (nodeTypeId == (int)DomainElementType.PumpElementManager || nodeTypeId == (int)DomainElementType.VariableSpeedPumpBatteryElementManager)
 				{
 					pumpOrPressurePipeId = nodeId;
 					return true;
@@ -1192,7 +1191,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 			for (int i = 0; i < loopBranch.NumberOfEdges; i++)
 			{
 				int conduitId = loopBranch.GetEdgeID(i);
-				if (DomainDataSet.DomainElementTypeID(conduitId) == (int)DomainElementType.PressurePipe)
+				if (DomainDataSet.DomainElementTypeID(conduitId) == (int)DomainElementType.PressurePipeElementManager)
 				{
 					isPressureLoopBranch = true;
 					pumpOrPressurePipeId = conduitId;
@@ -1286,7 +1285,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 			{
 				// Looked up once and cached for the engine's lifetime.
 				if (m_labelField == null)
-					m_labelField = base.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.ANY, 0);
+					m_labelField = base.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.All, 0);
 
 				return m_labelField;
 			}

@@ -4138,6 +4138,14 @@ namespace Syrofen.Support.User
         kPumpNeedAssociateWithWetwellOrDsNodes = 100268,
         kWetwellDWFLoadAddedWarning_Msg = 100269,
         kWetwellInitialMinMaxInvalid_Msg = 100270,
-        kWetwellMinimumElevationLessThanBase_Msg = 100271
+        kWetwellMinimumElevationLessThanBase_Msg = 100271,
+        // 101's storm numeric engine names these keys of another version; none plainly the same message as a key above (100272..)
+        ElementTypeNotSupported = 100272,
+        ScenarioComputeFailed = 100273,
+        MelrevikAsDesignedCoverNoTerrainModelUserNotificationForNetworkValidationMessage = 100274,
+        MelrevikAsDesignedCoverNoTerrainModelDataNotificationForNetworkValidationMessage = 100275,
+        MelrevikCalculationUsingLinkDTMUserNotificationForNetworkValidationMessage = 100276,
+        FewNetworkModelWarningElementsOnlyHasRunoffNoNewtorkMessageForUserNotification = 100277,
+        FewNetworkModelWarningElementHasRunoffNoNetworkMessageForUserNotification = 100278
     }
 }
