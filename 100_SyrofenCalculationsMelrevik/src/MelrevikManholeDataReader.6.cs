@@ -238,7 +238,7 @@ namespace Syrofen.Calculations.Melrevik
 						GetAlternativeField
 							(StormStructureFieldNames.GravityStructureType
 							, AlternativeType.PhysicalAlternative
-							, DomainElementType.GravityNodeElementManager);
+							, DomainElementType.GravityStructureElementManager);
 					m_structureTypeMap = @field.GetValues();
 				}
 				return m_structureTypeMap;		
@@ -255,7 +255,7 @@ namespace Syrofen.Calculations.Melrevik
 						GetAlternativeField
 							(GarvivikStandardFieldName.CircularStructureType_Diameter
 							, AlternativeType.PhysicalAlternative
-							, DomainElementType.GravityNodeElementManager);
+							, DomainElementType.GravityStructureElementManager);
 
 					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_structureDiameterMap = @field.GetValues();
@@ -274,7 +274,7 @@ namespace Syrofen.Calculations.Melrevik
 						GetAlternativeField
 							(GarvivikStandardFieldName.BoxStructureType_Length
 							, AlternativeType.PhysicalAlternative
-							, DomainElementType.GravityNodeElementManager);
+							, DomainElementType.GravityStructureElementManager);
 					
 					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_structureLengthMap = @field.GetValues();
@@ -293,7 +293,7 @@ namespace Syrofen.Calculations.Melrevik
 						GetAlternativeField
 							(GarvivikStandardFieldName.BoxStructureType_Width
 							, AlternativeType.PhysicalAlternative
-							, DomainElementType.GravityNodeElementManager);
+							, DomainElementType.GravityStructureElementManager);
 					
 					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_structureWidthMap = @field.GetValues();

@@ -184,7 +184,7 @@ namespace Syrofen.Calculations.Melrevik
             // Sized to one slot per StormDrainElementTypes value up to CatchBasin, so any element
             // type can index it; only the GravityStructure and StormCatchment slots are filled,
             // and the others stay null.
-            object[] returnObject = new object[(int)(DomainElementType.CatchBasinElementManager + 1)];
+            object[] returnObject = new object[(int)(StormDrainElementTypes.CatchBasin + 1)];
             ArrayList boundaryArrayList = new ArrayList( );
             ArrayList inletArrayList = new ArrayList( );
             HmIDToObjectHashtable gutterLinkDataMap = new HmIDToObjectHashtable( );
@@ -234,8 +234,8 @@ namespace Syrofen.Calculations.Melrevik
 
             // Both nodes and inlets go out in the same array. Callers locate them by enum index,
             // not by position.
-            returnObject[(int)DomainElementType.GravityStructureElementManager] = boundaryArrayList;
-            returnObject[(int)DomainElementType.CatchmentElementManager] = inletArrayList;
+            returnObject[(int)StormDrainElementTypes.GravityStructure] = boundaryArrayList;
+            returnObject[(int)StormDrainElementTypes.StormCatchment] = inletArrayList;
             
             return returnObject;
         }

@@ -30,4 +30,15 @@ namespace Syrofen.Calculations.Melrevik
     {
         NormalGVFExactSolution = 100201
     }
+
+    /// <summary>
+    /// The slots of the manhole reader's result (CreateManholeDataList), which the engine data reader hands on as
+    /// its slots 0 (the nodes) and 1 (the inlets); CatchBasin is the last slot and sizes the array.
+    /// </summary>
+    public enum StormDrainElementTypes
+    {
+        GravityStructure = 0,
+        StormCatchment = 1,
+        CatchBasin = 2
+    }
 }
