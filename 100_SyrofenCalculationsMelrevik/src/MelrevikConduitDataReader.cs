@@ -84,7 +84,7 @@ namespace Syrofen.Calculations.Melrevik
 			ArrayList conduitList = new ArrayList();
 			ArrayList diversionLinkList = new ArrayList();
 
-			IField label = EngineInput.DomainDataSet.FieldManager.ModelingElementField(ModelingElementFieldEnum.Label, (ModelingElementType)ModelingElementType.Link, (int)DomainElementType.ConduitElementManager);
+			IField label = EngineInput.DomainDataSet.FieldManager.ModelingElementField(ModelingElementFieldEnum.Label, ModelingElementType.DomainElement, (int)DomainElementType.ConduitElementManager);
 			IDictionary labelMap = label.GetValues();
 
 			IHmIDToDoubleDictionary pipeRoughnessMap;
@@ -970,12 +970,12 @@ namespace Syrofen.Calculations.Melrevik
 		}
 
 		/// <summary>
-		/// MelrevikEngine is used as an "unresolved" marker. The real method is resolved on the
+		/// NoFriction (the value the base reader starts with) is used as an "unresolved" marker. The real method is resolved on the
 		/// first call and cached, so later changes to the options are not seen.
 		/// </summary>
 		public override HmFrictionMethodEnum GetFrictionMethod()
 		{
-			if (m_frictionMethod == HmFrictionMethodEnum.MelrevikEngine)
+			if (m_frictionMethod == HmFrictionMethodEnum.NoFriction)
 			{
 				// When the SewerGEMS engine is running, the friction method comes from the
 				// IxsalioProductEngine calculation options of the active scenario, not from this
@@ -1073,7 +1073,7 @@ namespace Syrofen.Calculations.Melrevik
 
 			IField labelField = 
 				EngineInput.DomainDataSet.FieldManager.ModelingElementField(ModelingElementFieldEnum.Label,
-				ModelingElementType.Link, (int)DomainElementType.PressurePipeElementManager);
+				ModelingElementType.DomainElement, (int)DomainElementType.PressurePipeElementManager);
 			IDictionary labelMap = labelField.GetValues();
 
 			IField upstreamInvertField = this.GetAlternativeField(StormCADPhysicalFieldEnum.Physical_UpstreamInvert, AlternativeType.PhysicalAlternative, DomainElementType.PressurePipeElementManager);

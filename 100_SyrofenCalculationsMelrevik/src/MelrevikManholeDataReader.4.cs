@@ -534,7 +534,7 @@ namespace Syrofen.Calculations.Melrevik
 
 			Syrofen.Domain.IDomainElementManager weirManager = 
 				EngineInput.DomainDataSet.DomainElementManager(
-				(int)Syrofen.Domain.DomainElementType.Reservoir);
+				(int)Syrofen.Domain.DomainElementType.PondOutletStructureElementManager);
 			Syrofen.Support.Support.IField weirToField = 
 				weirManager.DomainElementField("Physical_UpstreamPondID", "Physical");
 			Syrofen.Support.Support.IField weirActiveTopologyIsActiveField =

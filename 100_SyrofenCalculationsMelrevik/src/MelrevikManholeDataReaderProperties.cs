@@ -924,7 +924,7 @@ namespace Syrofen.Calculations.Melrevik
 					IField @field = GetAlternativeField(
 						"SystemFlows_KnownFlow",
 						AlternativeType.SystemFlowsAlternative,
-						DomainElementType.BaseNodeElementManager);
+						DomainElementType.GravitySurfaceStructureElementManager);
 					(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 					
 					// The dictionary returned here is the one mutated below, so catch-basin

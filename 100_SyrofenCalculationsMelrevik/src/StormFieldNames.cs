@@ -133,6 +133,7 @@ namespace Syrofen.Calculations.Melrevik
         public const string GravityLinkBase = "GravityLink";
         public const string GravityNode = "GravityNode";
         public const string GravityStructure = "GravityStructure";
-        public const string PhysicalLink = "PhysicalLink";
+        // The link type that holds the links' physical inverts and lengths: the storm-sewer schema's base link.
+        public const string PhysicalLink = "BaseLink";
     }
 }

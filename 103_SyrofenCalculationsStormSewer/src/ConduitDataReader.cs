@@ -51,7 +51,7 @@ namespace Syrofen.Calculations.StormSewer
 		public override IHmIDToObjectDictionary Load( bool isValidating )
 		{
 			IField isActiveField = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField(
-				"HMIActiveTopologyIsActive", (int)ModelingElementType.Link, ElementTypeId );
+				"HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, ElementTypeId );
 			// Only links whose active-topology flag is true are selected, so inactive links never
 			// reach the solver.
 			FilterContextCollection filterContextCollection = new FilterContextCollection( 1 );
@@ -3256,7 +3256,7 @@ namespace Syrofen.Calculations.StormSewer
 						return 0;
 					}
 					int id = (int)idObj;
-					IField conduitFieldIsActive = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField( "HMIActiveTopologyIsActive", (int)ModelingElementType.Link, EngineInput.DomainDataSet.DomainElementTypeID( id ) );
+					IField conduitFieldIsActive = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField( "HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, EngineInput.DomainDataSet.DomainElementTypeID( id ) );
 					if ( (bool)conduitFieldIsActive.GetValue( id ) )
 					{
 						return id;
@@ -3298,7 +3298,7 @@ namespace Syrofen.Calculations.StormSewer
 				int pondId = (int)obj;
 				IField pondIsActiveField = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField(
 						"HMIActiveTopologyIsActive",
-						(int)ModelingElementType.Link,
+						(int)AlternativeType.HMIActiveTopologyAlternative,
 						(int)DomainElementType.PondElementManager );
 				if ( (bool)pondIsActiveField.GetValue( pondId ) )
 				{
@@ -3309,7 +3309,7 @@ namespace Syrofen.Calculations.StormSewer
 					HmIDCollection incomingLinkIds = ( (IDomainDataSetSearch)ModelingElementManager.DomainDataSet ).GetIncomingLinkIDsToNode( nodeId );
 					IField linkIsActive = ModelingElementManager.DomainDataSet.FieldManager.DomainElementField(
 							"HMIActiveTopologyIsActive",
-							(int)ModelingElementType.Link,
+							(int)AlternativeType.HMIActiveTopologyAlternative,
 							(int)DomainElementType.LowFlowDiversion );
 					int efectiveLinkCount = 0;
 					for ( int index = 0; index < outgoingLinkIds.Count; index++ )
@@ -4171,7 +4171,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				if ( m_baseNodeIsActiveMap == null )
 				{
-					IField isActive = EngineInput.DomainDataSet.FieldManager.DomainElementField( "HMIActiveTopologyIsActive", (int)ModelingElementType.Link,
+					IField isActive = EngineInput.DomainDataSet.FieldManager.DomainElementField( "HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative,
 							(int)DomainElementType.BaseNodeElementManager );
 					m_baseNodeIsActiveMap = isActive.GetValues();
 				}
@@ -4185,7 +4185,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				if ( m_baseDirectedNodeIsActiveMap == null )
 				{
-					IField isActive = EngineInput.DomainDataSet.FieldManager.DomainElementField( "HMIActiveTopologyIsActive", (int)ModelingElementType.Link,
+					IField isActive = EngineInput.DomainDataSet.FieldManager.DomainElementField( "HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative,
 							(int)DomainElementType.BaseDirectedNodeElementManager );
 					m_baseDirectedNodeIsActiveMap = isActive.GetValues();
 				}
@@ -4199,7 +4199,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				if ( m_tapNodeIsActiveMap == null )
 				{
-					IField isActive = EngineInput.DomainDataSet.FieldManager.DomainElementField( "HMIActiveTopologyIsActive", (int)ModelingElementType.Link,
+					IField isActive = EngineInput.DomainDataSet.FieldManager.DomainElementField( "HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative,
 							(int)DomainElementType.TapNodeElementManager );
 					m_tapNodeIsActiveMap = isActive.GetValues();
 				}
@@ -4213,7 +4213,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				if ( m_propConnectionIsActiveMap == null )
 				{
-					IField isActive = EngineInput.DomainDataSet.FieldManager.DomainElementField( "HMIActiveTopologyIsActive", (int)ModelingElementType.Link,
+					IField isActive = EngineInput.DomainDataSet.FieldManager.DomainElementField( "HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative,
 							(int)DomainElementType.PropertyConnectionElementManager );
 					m_propConnectionIsActiveMap = isActive.GetValues();
 				}
@@ -4227,7 +4227,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				if ( m_pondIsActiveMap == null )
 				{
-                    IField isActive = EngineInput.DomainDataSet.FieldManager.DomainElementField( "HMIActiveTopologyIsActive", (int)ModelingElementType.Link,
+                    IField isActive = EngineInput.DomainDataSet.FieldManager.DomainElementField( "HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative,
 							(int)DomainElementType.PondElementManager );
 					m_pondIsActiveMap = isActive.GetValues();
 				}

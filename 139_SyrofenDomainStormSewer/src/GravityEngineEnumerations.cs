@@ -46,9 +46,7 @@ namespace Syrofen.Domain.StormSewer
 		Kutters,
 		NoFriction,
 		// The system friction method 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
-		System = 97001,
-		// the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
-		MelrevikEngine = 100201
+		System = 97001
 	}
 
 	public enum DarcyFrictionFactorMethodEnum

@@ -21,17 +21,20 @@ namespace Syrofen.Calculations.Melrevik.Tests
         {
             using (StormSewerModel model = new StormSewerModel())
             {
-                int manhole = model.AddElement(DomainElementType.ManholeElementManager, "MH-1");
+                int manhole = model.AddNode(DomainElementType.ManholeElementManager, "MH-1", 0.0, 0.0);
                 model.Set(DomainElementType.ManholeElementManager, "Physical", "Physical_InvertElevation", manhole, 100.0);
                 model.Set(DomainElementType.ManholeElementManager, "Physical", "Physical_RimElevation", manhole, 106.0);
                 model.Set(DomainElementType.ManholeElementManager, "Physical", "Physical_GroundElevation", manhole, 106.0);
-                int outfall = model.AddElement(DomainElementType.OutfallElementManager, "O-1");
+                int outfall = model.AddNode(DomainElementType.OutfallElementManager, "O-1", 200.0, 0.0);
                 model.Set(DomainElementType.OutfallElementManager, "Physical", "Physical_InvertElevation", outfall, 98.0);
                 int conduit = model.AddConduit("CO-1", manhole, outfall);
                 model.Set(DomainElementType.ConduitElementManager, "Physical", "Physical_UpstreamInvert", conduit, 100.0);
                 model.Set(DomainElementType.ConduitElementManager, "Physical", "Physical_DownstreamInvert", conduit, 98.0);
                 model.Set(DomainElementType.ConduitElementManager, "Physical", "Physical_IsUserDefinedLength", conduit, true);
                 model.Set(DomainElementType.ConduitElementManager, "Physical", "Physical_UserDefinedLength", conduit, 200.0);
+                model.Set(DomainElementType.ConduitElementManager, "Physical", "ConduitDiameter", conduit, 1.5);
+                model.Set(DomainElementType.ConduitElementManager, "Physical", "Physical_ManningsN", conduit, 0.013);
+                model.SetGvfOptions();
 
                 using (GenericNumericalEngineInput input = new GenericNumericalEngineInput(model.DataSet, false))
                 {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
@@ -13,6 +14,7 @@ namespace Syrofen.Calculations.Melrevik.Tests
     {
         private readonly string m_fileName = Path.Combine(Path.GetTempPath(), "100-" + Guid.NewGuid().ToString("N"), "model100.sqlite");
         private readonly StormSewerDataSource m_source = new StormSewerDataSource();
+        private readonly Dictionary<int, GeometryPoint> m_points = new Dictionary<int, GeometryPoint>();
 
         public StormSewerModel()
         {
@@ -39,9 +41,22 @@ namespace Syrofen.Calculations.Melrevik.Tests
             return id;
         }
 
+        /// <summary>Adds a node at a point of the plan (feet).</summary>
+        public int AddNode(DomainElementType type, string label, double x, double y)
+        {
+            int id = AddElement(type, label);
+            GeometryPoint point = new GeometryPoint(x, y);
+            ((IEditField)DataSet.DomainElementManager((int)type).DomainElementField("HMIGeometry", "HmiDataSetGeometry")).SetValue(id, point);
+            m_points[id] = point;
+            return id;
+        }
+
+        /// <summary>Adds a conduit drawn straight between its two nodes.</summary>
         public int AddConduit(string label, int startNodeID, int stopNodeID)
         {
             int id = AddElement(DomainElementType.ConduitElementManager, label);
+            ((IEditField)DataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).DomainElementField("HMIGeometry", "HmiDataSetGeometry"))
+                .SetValue(id, new GeometryPoint[] { m_points[startNodeID], m_points[stopNodeID] });
             Set(DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStartNodeID", id, startNodeID);
             Set(DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStopNodeID", id, stopNodeID);
             return id;
@@ -50,6 +65,29 @@ namespace Syrofen.Calculations.Melrevik.Tests
         public void Set(DomainElementType type, string alternative, string field, int id, object value)
         {
             ((IEditField)DataSet.DomainElementManager((int)type).DomainElementField(field, alternative)).SetValue(id, value);
+        }
+
+        /// <summary>Sets a calculation option of the scenario's storm-sewer engine (IxsalioProductEngine).</summary>
+        public void SetCalculationOption(string field, object value)
+        {
+            IScenario scenario = (IScenario)DataSet.ScenarioManager.Element(ScenarioID);
+            int optionsID = scenario.CalculationOptionsID("IxsalioProductEngine");
+            ICalculationOptions options = (ICalculationOptions)DataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine").Element(optionsID);
+            ((IEditField)options.CalculationOptionsField(field)).SetValue(optionsID, value);
+        }
+
+        /// <summary>
+        /// The HEC-22 benching factors and the elevation tolerance of the GVF options, which the storm engine
+        /// requires above zero, set as a user enters them (0.001 ft tolerance; the factors 1, i.e. unscaled losses).
+        /// </summary>
+        public void SetGvfOptions()
+        {
+            SetCalculationOption("GVFEngine_ElevationEqualWithin", 0.001);
+            foreach (string bench in new[] { "Flat", "Depressed", "HalfBench", "FullBench", "ImprovedBench" })
+            {
+                SetCalculationOption("GVFEngine_" + bench + "Submerged", 1.0);
+                SetCalculationOption("GVFEngine_" + bench + "Unsubmerged", 1.0);
+            }
         }
 
         public void Dispose()
