@@ -569,7 +569,9 @@ namespace Syrofen.Domain
         SWMMNetworkJunction = -90007, SWMMNetworkGenericNode = -90008, SWMMNetworkInletNode = -90009, SWMMNetworkStorageNode = -90010,
         // The node segmentation flex table that 204's node connected pipe table adds an element type label column for
         // (another version's); no data set here has it, numbered away.
-        SegmentationFlexTable = -204001
+        SegmentationFlexTable = -204001,
+        // the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
+        FalseNode = -100201, HMIInternalHydrologyNode = -100202, YNode = -100203
     }
 
 
