@@ -95,7 +95,7 @@ namespace Syrofen.StormSewer.EditorModel
                     generalSection.FieldDefinitions.Add(FieldDefinitionNamed("CatalogConduitRise"));
                     break;
 
-                case CatalogConduitShapeEnum.Circular:
+                case CatalogConduitShapeEnum.CircularPipe:
                     generalSection.FieldDefinitions.Add(FieldDefinitionNamed("CatalogConduitDiameter"));
                     break;
 

@@ -791,7 +791,7 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
          }
          else
          {
-            DisplayControl(CatalogConduitShapeEnum.Circular);
+            DisplayControl(CatalogConduitShapeEnum.CircularPipe);
          }
 
          // Delete buttons are reevaluated after DisplayControl, because the refreshes it triggers
@@ -1003,7 +1003,7 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
                fieldDefinitionControlFrictionMethod.Visible = false;
                irregularChannelEditorUserControl.Visible = false;
                break;
-            case CatalogConduitShapeEnum.Circular:
+            case CatalogConduitShapeEnum.CircularPipe:
                UpdateRoughnessDisplay(Syrofen.Domain.LibraryObjects.CatalogConduit_ConduitRoughnessType.ConstantRoughness);
 
                BindConduitShapeAttributeField(fieldDefinitionControlConduitShape2, "CatalogConduitDiameter");
@@ -1021,7 +1021,7 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
                fieldDefinitionControlFrictionMethod.Visible = false;
                irregularChannelEditorUserControl.Visible = false;
                break;
-            case CatalogConduitShapeEnum.Trapezoidal:
+            case CatalogConduitShapeEnum.TrapezoidalChannel:
                UpdateRoughnessDisplay(Syrofen.Domain.LibraryObjects.CatalogConduit_ConduitRoughnessType.ConstantRoughness);
 
                BindConduitShapeAttributeField(fieldDefinitionControlConduitShape2, "TrapezoidalChannelType_BottomWidth");
@@ -1101,7 +1101,7 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
                fieldDefinitionControlFrictionMethod.Visible = false;
 
                break;
-            case CatalogConduitShapeEnum.RectangularRoundBottom:
+            case CatalogConduitShapeEnum.RectRoundChannel:
                UpdateRoughnessDisplay(Syrofen.Domain.LibraryObjects.CatalogConduit_ConduitRoughnessType.ConstantRoughness);
 
                BindConduitShapeAttributeField(fieldDefinitionControlConduitShape2, "CatalogConduitRise");
@@ -1121,7 +1121,7 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
                irregularChannelEditorUserControl.Visible = false;
                fieldDefinitionControlFrictionMethod.Visible = false;
                break;
-            case CatalogConduitShapeEnum.RectangularTriangularBottom:
+            case CatalogConduitShapeEnum.RectTriangleChannel:
                UpdateRoughnessDisplay(Syrofen.Domain.LibraryObjects.CatalogConduit_ConduitRoughnessType.ConstantRoughness);
 
                BindConduitShapeAttributeField(fieldDefinitionControlConduitShape2, "CatalogConduitRise");
@@ -1163,7 +1163,7 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
                break;
             // Custom conduits use the elevation-width grid in place of fixed dimension fields, so
             // every numbered shape field is hidden.
-            case CatalogConduitShapeEnum.CustomShape:
+            case CatalogConduitShapeEnum.IrregularClosedSectionPipe:
                UpdateRoughnessDisplay(Syrofen.Domain.LibraryObjects.CatalogConduit_ConduitRoughnessType.ConstantRoughness);
 
                fieldDefinitionControlConduitShape2.Visible = false;
