@@ -89,7 +89,7 @@ namespace Syrofen.StormSewer.Tests
             get { return ((IDomainProject)m_model.ProjectManager.CurrentProject).DomainDataSet; }
         }
 
-        [Fact(Skip = "Open: the form shows and its list and shape fields bind (139's schema now holds the catalog conduit fields the editor reads), but loading its irregular channel table asks the active GVF sub-engine for its friction method and 139's schema names GVFEngine with no assembly or class to instantiate (ex_CouldntLoadNumericalEngineClass); the editor's own list is tested below")]
+        [Fact(Skip = "Open: the form shows and its list and shape fields bind, but loading its irregular channel table asks the active GVF sub-engine for its friction method, and 139's schema names GVFEngine with no assembly or class to instantiate (ex_CouldntLoadNumericalEngineClass; p100 points it at 101's engine, not yet committed); the editor's own list is tested below")]
         public void TheConduitCatalogEditorFromTheFactoryAddsACatalogPipeToTheModelsCatalog()
         {
             int catalogPipes = -1;
@@ -160,7 +160,7 @@ namespace Syrofen.StormSewer.Tests
             Assert.Equal("Concrete", catalog.SupportElementField("CatalogConduit_Material").GetValue(pipeId));
         }
 
-        [Fact(Skip = "Open: the inlet form loads (its fields now find their formatters) but Mono disposes the dialog before its modal loop runs (ObjectDisposedException in Application.RunLoop); not yet traced")]
+        [Fact]
         public void TheInletEditorFromTheFactoryStoresAnAddedAndEditedInletAndReturnsIt()
         {
             object width = null;
@@ -181,7 +181,7 @@ namespace Syrofen.StormSewer.Tests
 
             ISupportElementManager inlets = DataSet.SupportElementManager((int)SupportElementType.InletElementManager);
             Assert.Equal(new[] { id }, inlets.ElementIDs().Cast<int>());
-            Assert.Equal(4.0, (double)width);
+            Assert.Equal(4.0, Convert.ToDouble(width, System.Globalization.CultureInfo.InvariantCulture), 6);
             Assert.Equal(4.0, (double)inlets.SupportElementField("Inlet_StructureWidth").GetValue(id));
         }
 
