@@ -17,6 +17,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
+using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Mapping.Support;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.StormSewer.Application;
@@ -35,7 +36,7 @@ namespace Syrofen.StormSewer.Tests
     /// The pond maker, the sanitary-load control center and the bulk hydrograph import run from
     /// StormSewerActionFactory as the program runs them, on a storm-sewer project (139's model on
     /// SQLite) of a storm-sewer application model that plays the product's part (204's is not built).
-    /// Under X (Xvfb).
+    /// Under X (Xvfb); when SYROFEN_SCREENSHOTS names a folder, each window is captured there.
     /// </summary>
     public class PondJobsTests : IDisposable
     {
@@ -59,6 +60,9 @@ namespace Syrofen.StormSewer.Tests
             prototype.Close();
             m_model = new PondJobsApplicationModel(m_directory, m_window);
             m_window.Show();
+            // As the parent form does (SyrofenParentFormUIModelBase): the registry of the modeless
+            // windows the pond maker and the control center open in closes them with the project.
+            ModelessFormRegistry.Current.Initialize(m_model.ProjectManager);
             m_model.ProjectManager.CreateProject(Path.Combine(m_directory, "Pond jobs.stsw"));
             m_layout = new PondJobsLayoutController(m_model);
             Mock<IFeatureManager> features = new Mock<IFeatureManager>();
@@ -72,6 +76,7 @@ namespace Syrofen.StormSewer.Tests
             foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f != m_window).ToArray())
                 form.Close();
             ((ProjectManagerBase)m_model.ProjectManager).HandleApplicationStopped(ProjectProperties.Default);
+            ModelessFormRegistry.Current.Dispose();
             m_window.Close();
             try { Directory.Delete(m_directory, true); } catch (IOException) { }
             TestUnitPermission.RevertAssert();
@@ -124,7 +129,10 @@ namespace Syrofen.StormSewer.Tests
                     }
                     else if (form.GetType().Name == dialogType)
                     {
-                        Button button = Descendants(form).OfType<Button>().FirstOrDefault(b => b.Visible && b.Text.Replace("&", "") == buttonText);
+                        // The stored-response prompt's buttons show their text keys ("buttonYes"):
+                        // the support string table holds no text for them.
+                        Button button = Descendants(form).OfType<Button>().FirstOrDefault(b => b.Visible &&
+                            (b.Text.Replace("&", "") == buttonText || b.Text == "button" + buttonText));
                         if (button != null)
                             button.PerformClick();
                     }
@@ -147,7 +155,10 @@ namespace Syrofen.StormSewer.Tests
         private static void Screenshot(string name)
         {
             System.Windows.Forms.Application.DoEvents();
-            using (Process import = Process.Start(new ProcessStartInfo("import", "-window root -display :96 /tmp/j202pond_" + name + ".png") { UseShellExecute = false }))
+            string folder = Environment.GetEnvironmentVariable("SYROFEN_SCREENSHOTS");
+            if (string.IsNullOrEmpty(folder))
+                return;
+            using (Process import = Process.Start(new ProcessStartInfo("import", "-window root \"" + Path.Combine(folder, "j202pond_" + name + ".png") + "\"") { UseShellExecute = false }))
                 import.WaitForExit(10000);
         }
 
@@ -165,7 +176,7 @@ namespace Syrofen.StormSewer.Tests
             return System.Windows.Forms.Application.OpenForms.OfType<SanitaryLoadControlCenterForm>().Single();
         }
 
-        [Fact(Skip = "Open: the run from the factory did not end within 5 minutes (the stored-response prompt or the form's load hung); the storm-sewer schema (139) has no SanitaryLoads collection to make loads in")]
+        [Fact(Skip = "Open: the control center's table (SanitaryLoadControlCenterTableEditorModel) reads SanitaryInflowHydrographCurve of the SanitaryLoads cross-element list as a collection column, but 139's schema keeps it as the node's own collection beside SanitaryLoads (as 202's hydrograph converter and load comparer read it) and 136's cross-element field list makes no collection fields (InvalidCastException in CollectionDomainFieldDefinitionBase)")]
         public void TheSanitaryLoadControlCenterOpenedFromTheFactoryListsTheMadeLoads()
         {
             AddElement(DomainElementType.ManholeElementManager, "MH-1");
@@ -179,7 +190,7 @@ namespace Syrofen.StormSewer.Tests
             Assert.NotNull(model.ControlCenterTableModelFor((int)DomainElementType.ManholeElementManager));
         }
 
-        [Fact(Skip = "Open: opens the sanitary-load control center from the factory first, which did not end within 5 minutes")]
+        [Fact(Skip = "Open: opens the sanitary-load control center from the factory first, whose table stops at SanitaryInflowHydrographCurve (see above)")]
         public void AFileWithABadLineImportedThroughTheControlCenterGivesTheMessage()
         {
             AddElement(DomainElementType.ManholeElementManager, "MH-1");
@@ -204,7 +215,7 @@ namespace Syrofen.StormSewer.Tests
             Assert.Contains("No hydrographs were imported.", message);
         }
 
-        [Fact(Skip = "Open: PondMakerWorksheetForm's user controls apply designer resources (PondMakerScenarioSetupUserControl.resources) that 202 does not embed (no .resx)")]
+        [Fact]
         public void ThePondMakerOpensFromTheFactoryOnTheWorksheetOfThePond()
         {
             int pond = AddElement(DomainElementType.PondElementManager, "North Pond");
@@ -276,7 +287,21 @@ namespace Syrofen.StormSewer.Tests
 
         public override IDomainDataSet DomainDataSet { get { return DatabaseProjectFile.DomainDataSet; } }
         protected override string SettingsFileExtension { get { return ".stsw"; } }
-        protected override IList DefaultFormatters { get { return StandardFormatters.StormSewerFormatters(); } }
+        /// <summary>
+        /// The storm-sewer formatters and the standard ones the pond maker's and the control center's fields are shown with.
+        /// </summary>
+        protected override IList DefaultFormatters
+        {
+            get
+            {
+                ArrayList formatters = new ArrayList(StandardFormatters.StormSewerFormatters());
+                formatters.AddRange(new[] { StandardFormatters.Length(), StandardFormatters.Elevation(), StandardFormatters.Flow(), StandardFormatters.Flow_Small(),
+                    StandardFormatters.Area(), StandardFormatters.Coefficient(), StandardFormatters.Time_Extended(), StandardFormatters.Diameter(), StandardFormatters.Slope(),
+                    // The storm-sewer product's "volume" (cubic feet; 146's standard Volume is "volumeunit", in gallons).
+                    new NumericFormatter(202001, "volume", Unit.CubicFeet, "n", 0, Unit.CubicMeters, Unit.CubicFeet) });
+                return formatters;
+            }
+        }
 
         protected override IDomainDatabaseProjectFile NewDatabaseProjectFile(ProjectFileProperties apfp)
         {
