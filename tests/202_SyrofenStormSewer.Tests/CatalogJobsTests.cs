@@ -89,7 +89,7 @@ namespace Syrofen.StormSewer.Tests
             get { return ((IDomainProject)m_model.ProjectManager.CurrentProject).DomainDataSet; }
         }
 
-        [Fact(Skip = "Open: the form shows and its list and shape fields bind, but loading its irregular channel table asks the active GVF sub-engine for its friction method, and 139's schema names GVFEngine with no assembly or class to instantiate (ex_CouldntLoadNumericalEngineClass; p100 points it at 101's engine, not yet committed); the editor's own list is tested below")]
+        [Fact]
         public void TheConduitCatalogEditorFromTheFactoryAddsACatalogPipeToTheModelsCatalog()
         {
             int catalogPipes = -1;
