@@ -75,7 +75,7 @@ namespace Syrofen.StormSewer.Tests
             m_source.Open();
             m_source.BeginSchemaEdit();
             IAlternativeType designType = m_source.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName).AlternativeType("Design");
-            designType.AddSystemRecordFieldType("SystemCoverConstraintsType", FieldDataType.Integer).DefaultValue(0);
+            // 139's schema holds the cover constraint type (SystemCoverConstraintsType); the cover table by rise is added here.
             IFieldType table = designType.AddSystemRecordFieldType("SystemCoverVersusRiseTable", FieldDataType.Collection);
             table.AddCollectionFieldType("SystemCoverVersusRiseTable_Rise", FieldDataType.Real).DefaultValue(0.0);
             table.AddCollectionFieldType("SystemCoverVersusRiseTable_Cover", FieldDataType.Real).DefaultValue(0.0);
