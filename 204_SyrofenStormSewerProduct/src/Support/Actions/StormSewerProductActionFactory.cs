@@ -34,7 +34,9 @@ using Syrofen.StormSewerProduct.Support.Actions.Collections;
 using Syrofen.StormSewerProduct.Support.Actions.Components;
 using Syrofen.StormSewerProduct.Support.Actions.Components.Calculators;
 using Syrofen.StormSewerProduct.Support.Actions.Components.Hydraulics;
+#if HYDROGRAPH_EDITOR // out of the build with its one action: HydrographEditorFormModel waits on HydrographImporterDataSource (declared nowhere; 204's HydrographImporter is of another version)
 using Syrofen.StormSewerProduct.Support.Actions.Components.Hydrology;
+#endif
 using Syrofen.StormSewerProduct.Support.Actions.Components.SWMM;
 using Syrofen.StormSewerProduct.Support.Actions.Drawing;
 using Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain;
@@ -268,11 +270,13 @@ namespace Syrofen.StormSewerProduct.Support.Actions
         isBatchRun, queryComputeApplicationState, animationOptionsControlModel);
     }
 
+#if CONVEX_SUMMARY_FORMS // out of the build: the GVF calculation summary forms (the ConvexCalculation*Summary chain) wait on names of another version (first: DomainDataSetType.ModelingElementTypesEnum)
     public OpenGVFPressureCalculationSummaryAction GetGVFPressureCalculationSummaryAction(int scenarioID)
     {
       return new OpenGVFPressureCalculationSummaryAction(
         base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), scenarioID);
     }
+#endif
 
     public DWComputeAction GetDWComputeAction(int activeScenarioID, IMessageHandler messageHandler, bool computeHydrologyOnly, bool isBatchRun)
     {
@@ -447,10 +451,12 @@ namespace Syrofen.StormSewerProduct.Support.Actions
       return new CriticalStormAnalysisSelectElementsAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>());
     }
 
+#if CRITICAL_SUMMARY_TABLE // out of the build: CriticalSummaryNodeFlexTableManagerElement waits on StormSewerProductTools (the critical summary table types, declared nowhere) and DomainFieldType.NotSet; 205's ribbon command calls this
     public OpenCriticalStormSummaryTableAction GetOpenCriticalStormSummaryTableAction()
     {
       return new OpenCriticalStormSummaryTableAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>());
     }
+#endif
 
     public CriticalSummarySelectScenariosAction GetCriticalSummarySelectScenariosAction()
     {
@@ -629,10 +635,12 @@ namespace Syrofen.StormSewerProduct.Support.Actions
       return new OpenPeakFlowEstimatedStorageAction(base.GetQueryApplicationState<IQueryApplicationState>());
     }
 
+#if HYDROGRAPH_EDITOR // out of the build: HydrographEditorFormModel waits on HydrographImporterDataSource (declared nowhere)
     public OpenHydrologyEditorAction GetOpenHydrographEditorAction()
     {
       return new OpenHydrologyEditorAction(base.GetQueryApplicationState<IQueryApplicationState>());
     }
+#endif
 
     public OpenStorageChambersAction GetOpenStorageChambersAction()
     {
@@ -668,10 +676,12 @@ namespace Syrofen.StormSewerProduct.Support.Actions
       return new OpenConduitControlStructureAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), elementID);
     }
 
+#if EPS_RESULTS_FORM // out of the build with its action: EPSResultsForm (217's) is declared nowhere; nothing calls this
     public OpenStormSewerEPSResultTable GetOpenStormSewerEPSResultTable(object args)
     {
       return new OpenStormSewerEPSResultTable(base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), args);
     }
+#endif
 
     public override OpenScadaSignalAction GetOpenScadaSignalAction(int elementID)
     {
@@ -817,10 +827,12 @@ namespace Syrofen.StormSewerProduct.Support.Actions
       return new BatchUpdateDTMGroundEleationAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>());
     }
 
+#if SUBNETWORKS_VIEWER // out of the build with its action and form: SubnetworksViewerFormModel waits on LinkField and DomainElementType.HmiDataBoundary (names of another version); nothing in the build calls this
     public SubnetworkViewerAction GetSubnetworkViewerAction()
     {
       return new SubnetworkViewerAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>());
     }
+#endif
 
     public OpenLoadBuilderAction GetOpenLoadBuilderAction(IDataSet dataSet)
     {
@@ -950,11 +962,13 @@ namespace Syrofen.StormSewerProduct.Support.Actions
         base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), identifiers);
     }
 
+#if CONVEX_SUMMARY_FORMS // out of the build: the GVF calculation summary forms (the ConvexCalculation*Summary chain) wait on names of another version (first: DomainDataSetType.ModelingElementTypesEnum)
     public OpenGVFCalculationSummaryAction GetOpenGVFCalculationSummaryAction(int scenarioID)
     {
       return new OpenGVFCalculationSummaryAction(
         base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), scenarioID);
     }
+#endif
 
     public OpenOpenHeadlossAASHTOReportAction GetOpenHeadlossAASHTOReportAction(int headlossType)
     {

@@ -83,7 +83,7 @@ namespace Syrofen.StormSewerProduct.Support.Application
             foreach (DomainElementType elementType in elementTypes)
             {
                 int type = (int)elementType;
-                IField sanitaryLoadsField = project.DomainDataSet.FieldManager.DomainElementField("SanitaryLoadsCount", (int)WaterSewerTables.Loading, type);
+                IField sanitaryLoadsField = project.DomainDataSet.FieldManager.DomainElementField("SanitaryLoadsCount", (int)AlternativeType.SanitaryLoadingAlternative, type);
                 IDomainElementManager elementManager = project.DomainDataSet.DomainElementManager(type);
                 FilterContextCollection filters = new FilterContextCollection();
                 // The filter is ">= 0" on a count, so it selects every element of the type that

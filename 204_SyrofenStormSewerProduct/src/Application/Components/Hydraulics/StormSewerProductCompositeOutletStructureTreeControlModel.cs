@@ -101,15 +101,15 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydraulics
       else
       {
         // Without a topology, a placeholder is built that carries only the structure id, with
-        // zeros and a conduit-end element type for everything else. The calculator then always
+        // zeros and the conduit element type for everything else. The calculator then always
         // receives exactly one topology per modeling element.
-        th = new OutletStructureTopologyData(false, false, 0, outletStructureId, 0, DomainElementType.ConduitEnd, 0, 0, 0);
+        th = new OutletStructureTopologyData(false, false, 0, outletStructureId, 0, DomainElementType.ConduitElementManager, 0, 0, 0);
       }
       supportComponentTopologies.Add(th);
 
       ISupportElementManager manager = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager(2);
       string label = (string)manager.ModelingElementField("Label").GetValue(outletStructureId);
-      IHHModelingElement modelingElement = NewModelingElement(outletStructureId, 2, label, string.Empty, manager, DataType.CompositeStructure);
+      IHHModelingElement modelingElement = NewModelingElement(outletStructureId, 2, label, string.Empty, manager, DataType.FRMOUTLETS);
       HydrologyHydraulicsRunner calculatorRunner =
         new HydrologyHydraulicsRunner(manager.DomainDataSet, ownerWindow, ApplicationModel.LicensedFeatureSet.GetActiveLicense());
 
@@ -167,7 +167,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydraulics
                               ((IStructureTreeNodeModel)((ICompositeOutletStructureTreeNodeModel)treeNodeModel)).Label,
                               string.Empty,
                               ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager(2),
-                              DataType.CompositeStructure);
+                              DataType.FRMOUTLETS);
 
         IOutletStructureTopologyData th = null;
         if (Topology.HasTopology)
@@ -177,7 +177,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydraulics
         }
         else
         {
-          th = new OutletStructureTopologyData(false, false, 0, cosId, 0, DomainElementType.ConduitEnd, 0, 0, 0);
+          th = new OutletStructureTopologyData(false, false, 0, cosId, 0, DomainElementType.ConduitElementManager, 0, 0, 0);
         }
         supportComponentTopologies.Add(th);
 
@@ -246,7 +246,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydraulics
       }
       else
       {
-        th = new OutletStructureTopologyData(false, false, 0, cosId, 0, DomainElementType.ConduitEnd, 0, 0, 0);
+        th = new OutletStructureTopologyData(false, false, 0, cosId, 0, DomainElementType.ConduitElementManager, 0, 0, 0);
         supportComponentTopologies.Add(th);
       }
 
@@ -256,7 +256,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydraulics
                             label,
                             string.Empty,
                             ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager(2),
-                            DataType.CompositeStructure);
+                            DataType.FRMOUTLETS);
       ModelingElementCollection modelingElementCollection = new ModelingElementCollection();
       modelingElementCollection.Add(modelingElement);
 

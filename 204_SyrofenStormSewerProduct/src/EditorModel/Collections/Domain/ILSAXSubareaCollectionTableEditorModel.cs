@@ -1,6 +1,7 @@
 using System.Xml.Serialization;
 
 using Syrofen.Domain.StormSewer;
+using Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
@@ -47,7 +48,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain
                     IField field1 = CollectionFieldListManager.Field("CoverType");
                     // The cover type is read for each row id when the check runs, so changing the
                     // cover type switches this at once.
-                    if ((SubareaCoverTypeEnum)field1.GetValue(id) != SubareaCoverTypeEnum.PervAreasWithCN)
+                    if ((SubareaCoverTypeEnum)field1.GetValue(id) != SubareaCoverTypeEnum.Pervious)
                         return true;
                     return false;
                 };
