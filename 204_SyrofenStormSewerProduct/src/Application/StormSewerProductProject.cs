@@ -856,6 +856,25 @@ namespace Syrofen.StormSewerProduct.Application
 
         #region Project Files
 
+        /// <summary>
+        /// The lead file is the product's settings file (the project's own reads cast it so): it keeps
+        /// the product's managers (statistics, terrain models, branch labeling, mesh and breaklines)
+        /// beside the storm-sewer settings.
+        /// </summary>
+        protected override IProjectFile NewSettingsProjectFile(ProjectFileProperties apfp)
+        {
+            apfp.Extension = SettingsFileExtension;
+            apfp.StorageWriteContext = ProjectManager.ApplicationModel.StorageWriteContext;
+            return new StormSewerProductSettingsFile(apfp, DefaultFormatters, DefaultElementLabelGenerators, FlexTableStorageElement,
+                ElementSymbologyManagerCollection, DefaultElementSymbologyRootElements, GraphElementManager,
+                StatisticsElementManager, DTMSettingElementManager, ProjectReportOptions, GetDomainDataSet,
+                new Syrofen.Mapping.Support.ContourDefinitionManager(GetCurrentDomainDataSet),
+                (DrawingStyleEnum)ProjectManager.ApplicationModel.UserOptions.DrawingStyle,
+                UserNotificationManager, ProjectManager.ApplicationModel as Syrofen.Mapping.Support.IMappingApplicationModel, this,
+                TotalizingFlowMeterElementManager, SystemHeadCurveElementManager, this, ReportDefinitionManager,
+                BranchLabelingSetting, MeshGenerationOptions, BreaklinesManager, MeshRoughnessSubAreaManager);
+        }
+
         protected override IDomainDatabaseProjectFile NewDatabaseProjectFile(ProjectFileProperties apfp)
         {
 
