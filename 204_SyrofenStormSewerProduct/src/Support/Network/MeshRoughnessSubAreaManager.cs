@@ -13,7 +13,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
     // Manning's n) and the sub-area and vertex tables (which edit them through these lists).
 
     /// <summary>
-    /// The project's roughness sub-areas of the 2D mesh, stored in the settings file under id 73:
+    /// The project's roughness sub-areas of the 2D mesh, stored in the settings file under id 100014:
     /// each sub-area as an element holding its attributes and then its vertices.
     /// </summary>
     public class MeshRoughnessSubAreaManager : ObjectListManagerBase, IStorageElement
@@ -126,7 +126,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
 
         public int Id
         {
-            get { return 73; }
+            get { return 100014; } // 73 is taken by another storage element of the settings file; the product's own elements take 1000xx ids
         }
 
         public bool LazyRead

@@ -20,7 +20,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines
 	/// </summary>
 	public class BreaklinesManager : ObjectListManagerBase, IStorageElement
 	{
-		private int m_intID = 100011;
+		private int m_intID = 100013; // the settings file gives 100011 to the HEC-22 third edition flex table; storage ids must be distinct
 		private IProjectApplicationModel m_applicationModel;
 		private FieldCollection m_fields;
 
