@@ -586,6 +586,8 @@ namespace Syrofen.Domain
         ResultField = 4,
         AlternativeField = 5,
         SystemRecordField = 6,
+        // Part 204: a field that is no domain attribute (the critical summary table's columns), saved with no type.
+        NotSet = -204401,
 
     }
 }

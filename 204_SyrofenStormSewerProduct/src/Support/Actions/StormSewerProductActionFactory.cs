@@ -451,12 +451,10 @@ namespace Syrofen.StormSewerProduct.Support.Actions
       return new CriticalStormAnalysisSelectElementsAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>());
     }
 
-#if CRITICAL_SUMMARY_TABLE // out of the build: CriticalSummaryNodeFlexTableManagerElement waits on StormSewerProductTools (the critical summary table types, declared nowhere) and DomainFieldType.NotSet; 205's ribbon command calls this
     public OpenCriticalStormSummaryTableAction GetOpenCriticalStormSummaryTableAction()
     {
       return new OpenCriticalStormSummaryTableAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>());
     }
-#endif
 
     public CriticalSummarySelectScenariosAction GetCriticalSummarySelectScenariosAction()
     {

@@ -3,6 +3,7 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
 	using System.Collections.Generic;
 	using System.Data;
 	using System.Globalization;
+	using Syrofen.Domain;
 	using Syrofen.Framework.Application;
 	using Syrofen.Framework.Manager;
 	using Syrofen.Support.Support;
@@ -41,14 +42,14 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
 			// Load mode is suspended around the add, then AcceptChanges marks the row unchanged so
 			// it is not treated as a pending edit.
 			TableTypesTable.BeginLoadData();
-			this.TableTypesTable.Rows.Add(new object[] { TextManager.Current["CriticalSummary"], (int)FlexTableType.FlexCriticalSummaryConduitTable });
+			this.TableTypesTable.Rows.Add(new object[] { TextManager.Current["CriticalSummary"], (int)DomainElementType.ConduitElementManager });
 			TableTypesTable.EndLoadData();
 			this.TableTypesTable.AcceptChanges();
 
 			// set up sort on the table (by label instead of id)
 			this.TableTypesTable.DefaultView.Sort = DisplayFieldName;
 
-			return (int)FlexTableType.FlexCriticalSummaryConduitTable;
+			return (int)DomainElementType.ConduitElementManager;
 		}
 
 		#region Properties
@@ -56,7 +57,7 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
 		/// <summary>
 		/// Fixed to the conduit table whatever the user picks.
 		/// </summary>
-		protected override int CurrentSelectedTableType { get { return ((int)FlexTableType.FlexCriticalSummaryConduitTable); } }
+		protected override int CurrentSelectedTableType { get { return ((int)DomainElementType.ConduitElementManager); } }
 
 		#endregion
 		#endregion

@@ -4,6 +4,7 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
     using System.Globalization;
     using Syrofen.Framework.Application;
     using Syrofen.Framework.Manager;
+    using Syrofen.StormSewerProduct.Support.Tools.Analysis;
     using Syrofen.Support.Support;
 
     /// <summary>
@@ -70,7 +71,7 @@ namespace Syrofen.StormSewerProduct.Application.EditorModel.Tools.Analysis
         //***********************************************************************
         protected virtual int CurrentSelectedTableType
         {
-            get { return (int)FlexTableType.CriticalStormSummary; }
+            get { return (int)StormSewerProductTools.CriticalSummaryNodeTable; }
         }
     }
 }
