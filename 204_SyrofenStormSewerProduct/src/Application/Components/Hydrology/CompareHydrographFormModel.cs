@@ -85,7 +85,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydrology
                 if (m_editorModel == null)
                 {
                     IDomainProject project = DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject;
-                    ISupportElementManager compareHydroListManager = project.DomainDataSet.SupportElementManager((int)SupportElementTypeConstants.ConstructHydrograph);
+                    ISupportElementManager compareHydroListManager = project.DomainDataSet.SupportElementManager((int)SupportElementType.HydrographManager);
                     // A private event channel and a one-level undo manager are used, so edits made
                     // in this list are kept out of the project's undo history.
                     m_editorModel = new CompareHydrographListViewEditorModel(compareHydroListManager, CurrentNumericPresentationManager, new SupportElementEventChannel(), new UndoManager(1), DomainApplicationModel);

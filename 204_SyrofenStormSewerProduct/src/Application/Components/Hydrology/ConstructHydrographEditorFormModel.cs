@@ -43,7 +43,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydrology
             m_intID = id;
 
             //Create the collection fieldlistmanager
-            ISupportElementManager supportMgr = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementTypeConstants.ConstructHydrograph);
+            ISupportElementManager supportMgr = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementType.HydrographManager);
             IEditField collectionField = supportMgr.SupportElementField("ConstructHydrographCollection") as IEditField;
             ICollectionFieldListManager collMgr = ((ICollectionField)collectionField).GetEmptyCollectionFieldListManager();
 
@@ -75,7 +75,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydrology
         {
             Ok();
 
-            ISupportElementManager supportMgr = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementTypeConstants.ConstructHydrograph);
+            ISupportElementManager supportMgr = ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet.SupportElementManager((int)SupportElementType.HydrographManager);
             
             IField collectionField = supportMgr.SupportElementField("ConstructHydrographCollection");
             ICollectionFieldListManager coll = (ICollectionFieldListManager)collectionField.GetValue(ID);
@@ -96,7 +96,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydrology
 
             if (unitizedField.GetDoubleValue(ID) <= 0.0)
             {
-                NumericFormatter fraction = CurrentNumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Fraction8)];
+                NumericFormatter fraction = CurrentNumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Fraction)];
 
                 System.Windows.Forms.MessageBox.Show(DomainApplicationModel.UserInterface.OwnerWindow as IWin32Window, TextManager.Current["ConstructHYG_InvalidIncrement", fraction.DisplayUnit.Label], DomainApplicationModel.Description.Label);
                 return false;
@@ -112,12 +112,12 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydrology
         {
             IDomainProject project = DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject;
             IDomainDataSet dataset = project.DomainDataSet;
-            ISupportElementManager supportMgr = dataset.SupportElementManager((int)SupportElementTypeConstants.ConstructHydrograph);
+            ISupportElementManager supportMgr = dataset.SupportElementManager((int)SupportElementType.HydrographManager);
             HydraulicsModel.Domain.IHHNumericalEngine engine = (HydraulicsModel.Domain.IHHNumericalEngine)dataset.NumericalEngine("PondPackNumericalEngine");
             IField labelField = supportMgr.ModelingElementField("Label");
             IField notesField = supportMgr.ModelingElementField("Notes");
-            HydraulicsModel.IHHModelingElement element = new HydraulicsModel.Domain.HHModelingElement(ID, (int)SupportElementTypeConstants.ConstructHydrograph, 
-                supportMgr, (string)labelField.GetValue(ID), (string)notesField.GetValue(ID), Syrofen.Calculations.HHSolver.Domain.DataType.ConstructHydrograph);
+            HydraulicsModel.IHHModelingElement element = new HydraulicsModel.Domain.HHModelingElement(ID, (int)SupportElementType.HydrographManager, 
+                supportMgr, (string)labelField.GetValue(ID), (string)notesField.GetValue(ID), Syrofen.Calculations.HHSolver.Domain.DataType.Hydrograph);
 
             ModelingElementCollection elements = new ModelingElementCollection();
             elements.Add(element);
@@ -184,8 +184,8 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydrology
                 if (m_editorModel == null)
                 {
                     IDomainProject project = DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject;
-                    ISupportElementManager supportMgr = project.DomainDataSet.SupportElementManager((int)SupportElementTypeConstants.ConstructHydrograph);
-                    m_editorModel = new ConstructHydrographEditorModel(ID, (int)SupportElementTypeConstants.ConstructHydrograph, supportMgr,
+                    ISupportElementManager supportMgr = project.DomainDataSet.SupportElementManager((int)SupportElementType.HydrographManager);
+                    m_editorModel = new ConstructHydrographEditorModel(ID, (int)SupportElementType.HydrographManager, supportMgr,
                                                     CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, project.UndoManager,
                                                     DomainApplicationModel, project);                
                 }
