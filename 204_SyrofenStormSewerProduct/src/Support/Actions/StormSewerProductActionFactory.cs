@@ -676,12 +676,10 @@ namespace Syrofen.StormSewerProduct.Support.Actions
       return new OpenConduitControlStructureAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), elementID);
     }
 
-#if EPS_RESULTS_FORM // out of the build with its action: EPSResultsForm (217's) is declared nowhere; nothing calls this
     public OpenStormSewerEPSResultTable GetOpenStormSewerEPSResultTable(object args)
     {
       return new OpenStormSewerEPSResultTable(base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), args);
     }
-#endif
 
     public override OpenScadaSignalAction GetOpenScadaSignalAction(int elementID)
     {
