@@ -571,7 +571,11 @@ namespace Syrofen.Domain
         // (another version's); no data set here has it, numbered away.
         SegmentationFlexTable = -204001,
         // the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
-        FalseNode = -100201, HMIInternalHydrologyNode = -100202, YNode = -100203
+        FalseNode = -100201, HMIInternalHydrologyNode = -100202, YNode = -100203,
+        // 204's subnetwork viewer (another version's names): its data boundaries are the polygon elements whose HMIGeometry
+        // rings it reads in the data set geometry alternative, the base polygon manager; the Publish kind it offers to the
+        // trace pick no data set here has, numbered away.
+        HmiDataBoundary = BasePolygonElementManager, Publish = -204201
     }
 
 

@@ -825,12 +825,10 @@ namespace Syrofen.StormSewerProduct.Support.Actions
       return new BatchUpdateDTMGroundEleationAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>());
     }
 
-#if SUBNETWORKS_VIEWER // out of the build with its action and form: SubnetworksViewerFormModel waits on LinkField and DomainElementType.HmiDataBoundary (names of another version); nothing in the build calls this
     public SubnetworkViewerAction GetSubnetworkViewerAction()
     {
       return new SubnetworkViewerAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>());
     }
-#endif
 
     public OpenLoadBuilderAction GetOpenLoadBuilderAction(IDataSet dataSet)
     {

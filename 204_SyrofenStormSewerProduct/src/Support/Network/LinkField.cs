@@ -1,0 +1,19 @@
+using Syrofen.Domain;
+
+namespace Syrofen.StormSewerProduct.Support.Network
+{
+	/// <summary>
+	/// Written from its caller (SubnetworksViewerFormModel.RunTrace), a name of another version: the
+	/// element types whose "HMIActiveTopologyIsActive" flags the trace reads (in the active topology
+	/// alternative) and hands to DFSWithoutGraph as its node, directed-node and link activity maps.
+	/// </summary>
+	public enum LinkField
+	{
+		/// <summary>Links: DFSWithoutGraph's isLinkActiveMap.</summary>
+		Inservice = DomainElementType.BaseLinkElementManager,
+		/// <summary>Nodes: DFSWithoutGraph's isNodeActiveMap.</summary>
+		InitialStatus = DomainElementType.BaseNodeElementManager,
+		/// <summary>Directed nodes: DFSWithoutGraph's isDirectedNodeActiveMap.</summary>
+		Inclusion = DomainElementType.BaseDirectedNodeElementManager
+	}
+}
