@@ -674,12 +674,10 @@ namespace Syrofen.StormSewerProduct.Support.Actions
       return new OpenConduitControlStructureAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), elementID);
     }
 
-#if EPS_RESULTS_FORM // out of the build with its action: EPSResultsForm (217's) is declared nowhere; nothing calls this
     public OpenStormSewerEPSResultTable GetOpenStormSewerEPSResultTable(object args)
     {
       return new OpenStormSewerEPSResultTable(base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), args);
     }
-#endif
 
     public override OpenScadaSignalAction GetOpenScadaSignalAction(int elementID)
     {
@@ -825,12 +823,10 @@ namespace Syrofen.StormSewerProduct.Support.Actions
       return new BatchUpdateDTMGroundEleationAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>());
     }
 
-#if SUBNETWORKS_VIEWER // out of the build with its action and form: SubnetworksViewerFormModel waits on LinkField and DomainElementType.HmiDataBoundary (names of another version); nothing in the build calls this
     public SubnetworkViewerAction GetSubnetworkViewerAction()
     {
       return new SubnetworkViewerAction(base.GetQueryApplicationState<IQueryGraphicalApplicationState>());
     }
-#endif
 
     public OpenLoadBuilderAction GetOpenLoadBuilderAction(IDataSet dataSet)
     {
