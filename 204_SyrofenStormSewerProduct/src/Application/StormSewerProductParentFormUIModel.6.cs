@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 
 using Syrofen.Ixsalio.ModelingObjects.Dynamic;
 using Syrofen.Domain;
@@ -346,11 +346,17 @@ namespace Syrofen.StormSewerProduct.Application {
 			}
 		}
 
+		/// <summary>The totalizing flow meter panel, which the ribbon window docks beside the base panels.</summary>
+		public Syrofen.Water.Forms.UserControls.Components.TotalizingFlowMeterProxy TotalizingFlowMeterProxy { get; private set; }
+
 		/// <summary>
 		/// Initializes all registered user controls.
 		/// </summary>
 		protected override void InitializeUserControls() {
 			base.InitializeUserControls();
+
+			TotalizingFlowMeterProxy = new Syrofen.Water.Forms.UserControls.Components.TotalizingFlowMeterProxy("TotalizingFlowMeterProxy");
+			TotalizingFlowMeterProxy.ProxyActivated += new Syrofen.Framework.Windows.Forms.Components.ProxyActivatedHandler(UserControlProxy_ProxyActivated);
 		}
 
 		private ILibraryTranslater NewCatalogPipeLibaryTranslator() {

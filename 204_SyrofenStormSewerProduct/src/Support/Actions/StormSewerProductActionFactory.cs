@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Windows.Forms;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
@@ -963,6 +963,20 @@ namespace Syrofen.StormSewerProduct.Support.Actions
         base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), scenarioID);
     }
 #endif
+
+    /// <summary>The HEC-22 headloss report layouts the report actions take (0 detailed, 1 summary).</summary>
+    public static class HecReportIndex
+    {
+      public const int Detailed = 0;
+      public const int Summary = 1;
+    }
+
+    /// <summary>The AASHTO headloss report layouts the report action takes (0 detailed, 1 summary).</summary>
+    public static class AASHTOReportIndex
+    {
+      public const int Detailed = 0;
+      public const int Summary = 1;
+    }
 
     public OpenOpenHeadlossAASHTOReportAction GetOpenHeadlossAASHTOReportAction(int headlossType)
     {
