@@ -27,7 +27,6 @@ namespace Syrofen.Calculations.HHSolver.Domain
         Storage = 11, S_SUMMARY = 12, OptionalMajor = 13, PlusNetSumOut = 14,
         MulOut = 15, GridExpression = 16, DiversionIn = 17,
         DiversionOut = 18, OriginalCalcIn = 19,
-        Both = 20, Virtual = 21, TOTAL_OUTFLOW_NEG2_ST = 22,
-        TOTAL_OUTFLOW_POS_ST2 = 23
+        Both = 20, Virtual = 21
     }
 }
