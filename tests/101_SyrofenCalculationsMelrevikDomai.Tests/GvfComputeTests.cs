@@ -1,9 +1,10 @@
-using System.IO;
+﻿using System.IO;
 using Syrofen.Calculations.StormSewer.Domain;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Xunit;
+using Syrofen.Calculations.Melrevik.Tests;
 
 namespace Syrofen.Calculations.Melrevik.Domain.Tests
 {
