@@ -10,12 +10,13 @@ public enum SurfaceStorageTypeEnum
 	SurfaceConstantAreaType,
 	// Kinds of their own that the SWMM input builder (107) names.
 	Inlet = 4, NotInlet = 5,
-        // Members that 076's input creators and validation name (another version); none plainly the same as a member above.
+        // Members that 076's input creators and validation name (another version). Infinite is the default
+        // storage equation: the kind with no curve or fields of its own that the solver writes as infinite storage.
         ConstantArea = 76000,
         SurfaceDepthAreaCurve = 76001,
         Constant = 76002,
         Volume = 76003,
-        Infinite = 76004,
+        Infinite = DefaultStorageEquationType,
         Polyline = 76005,
         Graph = 76006,
         DepthArea = 76007

@@ -17,8 +17,8 @@ using Xunit;
 namespace Syrofen.CivilStorm.Calculations.Tests
 {
     /// <summary>
-    /// The storm and sewer product's dynamic compute of a made model (two manholes and an outfall joined by two
-    /// conduits) through its numerical engine as the data set makes it (SWGNumericalEngine, a
+    /// The storm and sewer product's dynamic compute of a made model (two manholes at the default surface storage
+    /// and an outfall joined by two conduits) through its numerical engine as the data set makes it (SWGNumericalEngine, a
     /// CSDNumericalEngine, which hands the run to the FLD engine and 076's dynamic engine): the solver input is written and the solver (its stand-in,
     /// DW.exe) is started, which cannot compute; the engine reads its result and keeps none.
     /// </summary>
@@ -58,6 +58,24 @@ namespace Syrofen.CivilStorm.Calculations.Tests
         }
 
         /// <summary>
+        /// The storage (LAD) code of each manhole row of a solver input and the count of its storage curve's
+        /// points (the MHSW column of the row after the next header).
+        /// </summary>
+        private static string[] StorageCodes(string[] input)
+        {
+            var codes = new System.Collections.Generic.List<string>();
+            for (int i = 0; i + 3 < input.Length; i++)
+                if (input[i].TrimStart().StartsWith("LAD "))
+                    codes.Add(Column(input[i + 1], 0) + " " + Column(input[i + 3], 1));
+            return codes.ToArray();
+        }
+
+        private static string Column(string line, int index)
+        {
+            return line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[index];
+        }
+
+        /// <summary>
         /// The made model on SQLite in the folder: two manholes and an outfall joined by two conduits, with the
         /// dynamic solver as the product's active sub-engine.
         /// </summary>
@@ -79,10 +97,7 @@ namespace Syrofen.CivilStorm.Calculations.Tests
             o1 = Node(dataSet, DomainElementType.OutfallElementManager, "O-1", 200, 106.0);
             Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "CircularStructureType_Diameter", j1, 4.0);
             Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "CircularStructureType_Diameter", j2, 4.0);
-            // No ponding above the rims (076's input writes a curve for a constant or depth-area storage
-            // and no curve for no or infinite storage; 137's default, the storage equation, is none of those).
-            Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "SurfaceStorageType", j1, (int)SurfaceStorageTypeEnum.NoStorageType);
-            Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "SurfaceStorageType", j2, (int)SurfaceStorageTypeEnum.NoStorageType);
+            // The manholes keep 137's default surface storage, the default storage equation.
             co1 = Conduit(dataSet, "CO-1", j1, j2, 0, 100);
             co2 = Conduit(dataSet, "CO-2", j2, o1, 100, 200);
             int scenarioID = dataSet.ScenarioManager.ActiveScenarioID;
@@ -137,6 +152,9 @@ namespace Syrofen.CivilStorm.Calculations.Tests
                     .Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 Assert.Equal(10.0, double.Parse(times[1], System.Globalization.CultureInfo.InvariantCulture));
                 Assert.Equal(180.0, double.Parse(times[2], System.Globalization.CultureInfo.InvariantCulture), 6);
+                // The manholes' default storage equation is written as the solver's infinite storage (storage code 1)
+                // with no storage curve (a count of 0 in the MHSW column).
+                Assert.Equal(new[] { "1 0", "1 0" }, StorageCodes(input));
                 Assert.StartsWith("DW.exe is a stand-in", File.ReadAllText(FLDResultDataConnection.OutputTextFileName(dataSet, scenarioID)));
                 Assert.False(File.Exists(FLDResultDataConnection.ResultFileName(dataSet, scenarioID)));
                 Assert.False(engine.ResultDataConnection.HasResults(scenarioID));
