@@ -181,7 +181,7 @@ namespace Syrofen.Domain.ModelingObjects
 
 
 	#region DomainReferenceField
-	public class DomainReferenceField : ReferenceField, IDomainField, IAlternativeField
+	public class DomainReferenceField : ReferenceField, IDomainField, IAlternativeField, IReferenceField
 	{
 		public DomainReferenceField(IEditField field)
 			: base(field)
@@ -305,7 +305,7 @@ namespace Syrofen.Domain.ModelingObjects
 
 
 	#region SupportReferenceField
-	public class SupportReferenceField : ReferenceField, IDomainField, ISupportElementField
+	public class SupportReferenceField : ReferenceField, IDomainField, ISupportElementField, IReferenceField
 	{
 		public SupportReferenceField(IEditField field)
 			: base(field)
@@ -358,7 +358,7 @@ namespace Syrofen.Domain.ModelingObjects
 
 	#region CollectionReferenceField
 
-	public class CollectionReferenceField : ReferenceField, IDomainField
+	public class CollectionReferenceField : ReferenceField, IDomainField, IReferenceField
 	{
 		#region IDomainField Members
 		/// <summary>

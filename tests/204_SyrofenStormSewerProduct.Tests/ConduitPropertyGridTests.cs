@@ -76,6 +76,8 @@ namespace Syrofen.StormSewerProduct.Tests
 
             IDomainFieldDefinition manningsN = (IDomainFieldDefinition)grid.FieldDefinitionNamed("Physical_ManningsN");
             manningsN.SetValue(conduit, 0.015);
+            // Leaving the grid's row ends the edit: the model saves it as one undoable action.
+            ((DomainElementEditorModelBase)grid).EndEdit();
 
             IField stored = dataSet.FieldManager.DomainElementField("Physical_ManningsN", "Physical", "Conduit");
             Assert.Equal(0.015, (double)stored.GetValue(conduit), 6);
