@@ -68,15 +68,18 @@ namespace Syrofen.Calculations.Melrevik
                 return IDFRainfall;
 
             m_idfRainfall = new IDFRainfallTimeSeries(
-                    UnitConversionManager.UnitIndex.Minutes,
+                    UnitConversionManager.UnitIndex.Hours,
                     UnitConversionManager.UnitIndex.InchesPerHour
             );
             
             // When rainfall is not needed a fixed two-point table is returned so callers still get
             // a non-null curve; its return period is NaN, so do not use it for design values.
+            // Its durations are hours: the solver asks a curve without a return period for the
+            // intensity at 720 minutes, the table's 12 hour point. Its kind is the duration-intensity
+            // table that 086's IDFRainfallTimeSeries interpolates (TableEquation).
             if ( !EngineDataReader.NeedRainfall ) {
 
-                m_idfRainfall.StormEventGroupType = StormEventGroupTypeEnum.IdfTable;
+                m_idfRainfall.StormEventGroupType = StormEventGroupTypeEnum.TableEquation;
                 IDFRainfall.Add( 6, 10 );
                 IDFRainfall.Add( 12, 8 );
 

@@ -57,26 +57,64 @@ namespace Syrofen.Calculations.Melrevik.Domain.Tests
         }
 
         /// <summary>
-        /// Behind the licence check (the product's test-unit permission, as 065's tests run), the engine reads the
-        /// model, parses the network and runs 084's storm run, and writes the scenario's GVF result file.
+        /// Runs the data set's GVF engine on the model's scenario behind the licence check, under the product's
+        /// test-unit permission (as 065's tests run).
         /// </summary>
-        [Fact(Skip = "Open: the run gets through loading, parsing and the storm run, then reports ScenarioComputeFailed: no result file is written at GravityResultDataConnectionBase.ResultFileName (<model>_1_1-stmc-gvf.out) for 105's GVFOutputReader; not yet traced")]
+        private static INumericalEngine Compute(StormSewerModel model, ModelingElementCollection scenarios)
+        {
+            INumericalEngine engine = model.DataSet.NumericalEngine("GVFEngine");
+            TestUnitPermission.Assert();
+            try
+            {
+                engine.Run(scenarios);
+            }
+            finally
+            {
+                TestUnitPermission.RevertAssert();
+            }
+            return engine;
+        }
+
+        /// <summary>
+        /// Behind the licence check, the engine reads the model, parses the network and runs 084's storm run, and
+        /// writes the scenario's GVF result file.
+        /// </summary>
+        [Fact]
         public void AManholeDrainingToAnOutfallIsComputed()
         {
             using (StormSewerModel model = new StormSewerModel())
             {
+                Compute(model, MakeModel(model));
+                Assert.True(File.Exists(GravityResultDataConnectionBase.ResultFileName(model.DataSet, model.ScenarioID)));
+            }
+        }
+
+        /// <summary>
+        /// The computed conduit's flow and upstream hydraulic grade, read back from the result file through the
+        /// engine's result connection and its GVF conduit broker (104's GravityConduitRecordDataBroker): the
+        /// manhole's 5 cfs, and at the upstream end the grade of the pipe's normal depth (Manning: 5 cfs in the 18 inch
+        /// pipe at 1% and n 0.013, about half its 10.5 cfs full capacity, runs 0.73 ft deep above the 100 ft invert).
+        /// </summary>
+        [Fact]
+        public void TheComputedConduitFlowAndGradeAreReadThroughTheResultBroker()
+        {
+            using (StormSewerModel model = new StormSewerModel())
+            {
                 ModelingElementCollection scenarios = MakeModel(model);
-                INumericalEngine engine = model.DataSet.NumericalEngine("GVFEngine");
-                TestUnitPermission.Assert();
+                int conduit = model.DataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs()[0];
+                IResultDataConnection results = Compute(model, scenarios).ResultDataConnection;
+                results.Open(model.ScenarioID);
                 try
                 {
-                    engine.Run(scenarios);
+                    IResultRecordDataBroker broker = results.ResultRecordDataBroker("GVFConduitResults");
+                    Assert.Equal(5.0, (double)broker.GetValue(conduit, model.ScenarioID, StandardResultFieldName.GVFConduitResults_Flow, 0), 3);
+                    double grade = (double)broker.GetValue(conduit, model.ScenarioID, StandardResultFieldName.GVFConduitResults_HydraulicGradeIn, 0);
+                    Assert.Equal(100.73, grade, 2);
                 }
                 finally
                 {
-                    TestUnitPermission.RevertAssert();
+                    results.Close(model.ScenarioID);
                 }
-                Assert.True(File.Exists(GravityResultDataConnectionBase.ResultFileName(model.DataSet, model.ScenarioID)));
             }
         }
     }
