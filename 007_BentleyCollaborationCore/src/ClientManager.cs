@@ -1,3 +1,5 @@
+using Bentley.Collaboration.Core.Models;
+using Matrix.Xml;
 using Matrix.Xmpp.Client;
 
 namespace Bentley.Collaboration.Core
@@ -20,5 +22,32 @@ namespace Bentley.Collaboration.Core
         }
 
         public XmppClient Client { get; private set; }
+
+        /// <summary>Announces the user's presence with the given show.</summary>
+        public void SendPresence(ShowType show)
+        {
+            var presence = new Presence();
+            presence.Show = (Matrix.Xmpp.Show)show;
+            Client.Send(presence);
+        }
+
+        /// <summary>Sends a chat message.</summary>
+        public void SendMessage(MessageItem message)
+        {
+            Client.Send(message.ToMatrix());
+        }
+
+        /// <summary>Sends a transcript entry to the server as a message to its subject that
+        /// carries a transcript element with the entry's type and text.</summary>
+        public void SendTranscript(TranscriptItem transcriptItem)
+        {
+            var message = new Message();
+            message.To = transcriptItem.Subject.ToMatrix();
+            var transcript = new XmppXElement("jabber:iq:transcript", "transcript");
+            transcript.SetAttribute("type", transcriptItem.Type.ToString());
+            transcript.Value = transcriptItem.AppendedText ?? string.Empty;
+            message.Add(transcript);
+            Client.Send(message);
+        }
     }
 }

@@ -137,5 +137,16 @@ namespace Bentley.SelectServer.Client
         {
             return NoSession;
         }
+        /// <summary>The name of this machine, as the licence client reports it.</summary>
+        public static string GetComputerName()
+        {
+            return Environment.MachineName;
+        }
+
+        /// <summary>The proxy that the licence client is configured with: none is configured
+        /// here, so every value is left as the caller passed it in.</summary>
+        public static void GetProxyInformation(ref string proxyServer, ref bool authentication, ref string userName, ref string password, string handshake)
+        {
+        }
     }
 }

@@ -14,6 +14,16 @@ namespace Bentley.Collaboration.Logging
             Write("INFO", message, null);
         }
 
+        public static void Debug(string message)
+        {
+            Write("DEBUG", message, null);
+        }
+
+        public static void Error(string message)
+        {
+            Write("ERROR", message, null);
+        }
+
         /// <summary>An operation that failed, with the exception that ended it.</summary>
         public static void OperationError(string operation, Exception ex)
         {

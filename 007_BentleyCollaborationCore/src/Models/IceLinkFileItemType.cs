@@ -22,6 +22,10 @@ namespace Bentley.Collaboration.Core.Models
         [Matrix.Attributes.Name("candidate")]
         Candidate = 5,
         [Matrix.Attributes.Name("terminate")]
-        Terminate = 6
+        Terminate = 6,
+        // The panel's names: a file offer carries "name:size:sid[:directory]", a request asks to
+        // start the transfer.
+        File = Offer,
+        Request = InitiatorRequest
     }
 }

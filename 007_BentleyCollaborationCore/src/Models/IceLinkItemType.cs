@@ -26,6 +26,14 @@ namespace Bentley.Collaboration.Core.Models
         [Matrix.Attributes.Name("candidate")]
         Candidate = 7,
         [Matrix.Attributes.Name("terminate")]
-        Terminate = 8
+        Terminate = 8,
+        // The panel's names for the same signals.
+        Request = InitiatorRequest,
+        Accept = ResponderAccept,
+        Reject = ResponderDecline,
+        End = Terminate,
+        /// <summary>The caller withdraws a request before it is answered.</summary>
+        [Matrix.Attributes.Name("cancel")]
+        Cancel = 9
     }
 }

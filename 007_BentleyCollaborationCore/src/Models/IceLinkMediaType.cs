@@ -8,6 +8,10 @@ namespace Bentley.Collaboration.Core.Models
         [Matrix.Attributes.Name("audio")]
         Audio = 0,
         [Matrix.Attributes.Name("screen")]
-        Screen = 1
+        Screen = 1,
+        // The panel's names: the audio call's media is produced by both sides, the shared screen
+        // is displayed.
+        Produce = Audio,
+        Display = Screen
     }
 }

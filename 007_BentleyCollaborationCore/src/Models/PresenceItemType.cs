@@ -14,6 +14,10 @@ namespace Bentley.Collaboration.Core.Models
         Invisible = 5,
         Visible = 6,
         Error = 7,
-        Probe = 8
+        Probe = 8,
+        /// <summary>The panel's name for an available presence that carries a show.</summary>
+        Show = Available,
+        /// <summary>The panel's name for an available presence.</summary>
+        Online = Available
     }
 }

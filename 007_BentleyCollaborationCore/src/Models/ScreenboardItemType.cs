@@ -22,6 +22,9 @@ namespace Bentley.Collaboration.Core.Models
         [Matrix.Attributes.Name("responderbusy")]
         ResponderBusy = 5,
         [Matrix.Attributes.Name("terminate")]
-        Terminate = 6
+        Terminate = 6,
+        // The panel's names for the same signals.
+        Request = InitiatorRequest,
+        Invite = ResponderAccept
     }   
 }

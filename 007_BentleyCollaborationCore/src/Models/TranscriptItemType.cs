@@ -7,6 +7,11 @@ namespace Bentley.Collaboration.Core.Models
     {
         SentFile = 0,
         ReceivedFile = 1,
-        VoiceCall = 2
+        VoiceCall = 2,
+        // The panel's names: a file the user sent, a file another composed and sent to the user,
+        // and a call's session line.
+        UserSent = SentFile,
+        UserComposed = ReceivedFile,
+        SessionControl = VoiceCall
     }
 }

@@ -62,6 +62,24 @@ namespace Bentley.Collaboration.Core.Models
         [Matrix.Attributes.Name("drawpointerannotation")]
         DrawPointerAnnotation = 18,
         [Matrix.Attributes.Name("deletepointerannotation")]
-        DeletePointerAnnotation = 19
+        DeletePointerAnnotation = 19,
+        // The panel's names for the same signals (the "2" sizes are the sizes of the later
+        // protocol; the first ones are its set-pen and set-highlight signals).
+        Request = InitiatorRequest,
+        Answer = ResponderAccept,
+        CreateStrokeWhiteboardItem = CreateStroke,
+        EraseStrokeWhiteboardItem = EraseStroke,
+        SetPenSizeWhiteboardItem = SetPen,
+        SetHighlightSizeWhiteboardItem = SetHighlight,
+        SetPenSizeWhiteboardItem2 = SetPenSize,
+        SetHighlightSizeWhiteboardItem2 = SetHighlightSize,
+        SetColorWhiteboardItem = SetColor,
+        DrawTextAnnotationWhiteboardItem = DrawTextAnnotation,
+        SetTextAnnotationWhiteboardItem = SetTextAnnotation,
+        DeleteTextAnnotationWhiteboardItem = DeleteTextAnnotation,
+        SetFontWhiteboardItem = SetFont,
+        SetFontSizeWhiteboardItem = SetFontSize,
+        DrawPointerAnnotationWhiteboardItem = DrawPointerAnnotation,
+        DeletePointerAnnotationWhiteboardItem = DeletePointerAnnotation
     }
 }

@@ -4,6 +4,7 @@ using System.Windows.Data;
 
 
 using Bentley.Collaboration.Core.Models;
+using PresenceType = Bentley.Collaboration.Core.Models.PresenceItemType;
 using Bentley.Collaboration.UI.Controls;
 
 

@@ -41,7 +41,7 @@ namespace Bentley.Collaboration.UI.Handlers
             }
             catch(Exception ex)
             {
-                Logging.Logging.OperationError("execute method SetStatusChat () in UserHandler", ex);
+                Logging.OperationError("execute method SetStatusChat () in UserHandler", ex);
             }
         }
 
@@ -72,7 +72,7 @@ namespace Bentley.Collaboration.UI.Handlers
             }
             catch(Exception ex)
             {
-                Logging.Logging.OperationError("execute method SetStatusAvailable () in UserHandler", ex);
+                Logging.OperationError("execute method SetStatusAvailable () in UserHandler", ex);
             }
         }
         /// <summary>
@@ -104,7 +104,7 @@ namespace Bentley.Collaboration.UI.Handlers
             }
             catch(Exception ex)
             {
-                Logging.Logging.OperationError("execute method GetOrganizationIDFromToken () in UserHandler", ex);
+                Logging.OperationError("execute method GetOrganizationIDFromToken () in UserHandler", ex);
             }
             return organizationid;
         }
@@ -143,7 +143,7 @@ namespace Bentley.Collaboration.UI.Handlers
             }
             catch(Exception ex)
             {
-                Logging.Logging.OperationError("execute method GetDisplayNameFromToken () in UserHandler", ex);
+                Logging.OperationError("execute method GetDisplayNameFromToken () in UserHandler", ex);
             }
             return name;
         }

@@ -56,7 +56,7 @@ namespace Bentley.Collaboration.UI.Managers
             }
             catch (System.Exception ex)
             {
-                Logging.Logging.OperationError("execute event SetSupportedFeatures () in DiscoManager", ex);
+                Logging.OperationError("execute event SetSupportedFeatures () in DiscoManager", ex);
             }
         }
 
@@ -83,7 +83,7 @@ namespace Bentley.Collaboration.UI.Managers
             }
             catch (Exception ex)
             {
-                Logging.Logging.OperationError("execute method GetServerDiscoItems () in DiscoManager", ex);
+                Logging.OperationError("execute method GetServerDiscoItems () in DiscoManager", ex);
             }
             return null;
         }
@@ -106,7 +106,7 @@ namespace Bentley.Collaboration.UI.Managers
             }
             catch (Exception ex)
             {
-                Logging.Logging.OperationError("execute method DiscoverItems () in DiscoManager", ex);
+                Logging.OperationError("execute method DiscoverItems () in DiscoManager", ex);
             }
             return null;
         }
@@ -126,7 +126,7 @@ namespace Bentley.Collaboration.UI.Managers
             }
             catch (Exception ex)
             {
-                Logging.Logging.OperationError("execute method DiscoverInformation () in DiscoManager", ex);
+                Logging.OperationError("execute method DiscoverInformation () in DiscoManager", ex);
             }
             return null;
         }

@@ -96,7 +96,7 @@ namespace Bentley.Collaboration.UI.Managers
             }
             catch (Exception ex)
             {
-                Logging.Logging.OperationError("execute event Send () in IcelinkFileManager", ex);
+                Logging.OperationError("execute event Send () in IcelinkFileManager", ex);
             }
         }
 
@@ -164,7 +164,7 @@ namespace Bentley.Collaboration.UI.Managers
             }
             catch (Exception ex)
             {
-                Logging.Logging.OperationError("execute event IceLinkProvider_OnIceLinkFileItemReceivedEvent () in IcelinkFileManager", ex);
+                Logging.OperationError("execute event IceLinkProvider_OnIceLinkFileItemReceivedEvent () in IcelinkFileManager", ex);
             }
         }
 

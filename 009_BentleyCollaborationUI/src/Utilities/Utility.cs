@@ -1,5 +1,3 @@
-using Bentley.Collaboration.API;
-using Bentley.License.Library._10.NET;
 using Bentley.SelectServer.Client;
 using System;
 using System.IO;

@@ -2,7 +2,6 @@ using System.Linq.Expressions;
 using System.Collections.Concurrent;
 using Bentley.Collaboration.UI.Common;
 using Bentley.Collaboration.UI.Models;
-using Bentley.Collaboration.Core.REST.Deserializers;
 using Bentley.Collaboration.UI.Globals;
 using System.Windows;
 

@@ -6,7 +6,6 @@ using Bentley.Collaboration.UI.EventModels;
 using Bentley.Collaboration.UI.Globals;
 using Bentley.Collaboration.UI.Managers;
 using Bentley.Collaboration.UI.Models;
-using Bentley.Collaboration.UI.Models.ImageMarkup;
 using Bentley.Collaboration.UI.Properties;
 using Bentley.Collaboration.UI.Utilities;
 using Bentley.Collaboration.UI.Windows;

@@ -1,4 +1,3 @@
-using Bentley.Collaboration.UI.Structures;
 using Bentley.Collaboration.Logging;
 using System.Windows;
 

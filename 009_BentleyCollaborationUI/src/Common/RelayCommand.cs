@@ -1,0 +1,35 @@
+using System;
+using System.Windows.Input;
+
+namespace Bentley.Collaboration.UI.Common
+{
+    /// <summary>
+    /// A command that runs the action its view model hands in (written here because no part
+    /// declares it; its callers give the members).
+    /// </summary>
+    public class RelayCommand<T> : ICommand
+    {
+        private readonly Action<T> m_execute;
+
+        public RelayCommand(Action<T> execute)
+        {
+            m_execute = execute;
+        }
+
+        public event EventHandler CanExecuteChanged
+        {
+            add { CommandManager.RequerySuggested += value; }
+            remove { CommandManager.RequerySuggested -= value; }
+        }
+
+        public bool CanExecute(object parameter)
+        {
+            return true;
+        }
+
+        public void Execute(object parameter)
+        {
+            m_execute((T)parameter);
+        }
+    }
+}

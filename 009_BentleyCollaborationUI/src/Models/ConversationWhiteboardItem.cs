@@ -1,0 +1,13 @@
+using Bentley.Collaboration.Core.EventModels;
+
+namespace Bentley.Collaboration.UI.Models
+{
+    /// <summary>
+    /// A whiteboard entry of a conversation with the whiteboard signal it carries (written here
+    /// because no part declares it; its callers give the members).
+    /// </summary>
+    public class ConversationWhiteboardItem : ConversationBaseItem
+    {
+        public WhiteboardItemEventArgs WhiteboardArguments { get; set; }
+    }
+}

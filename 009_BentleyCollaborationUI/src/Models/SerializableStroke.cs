@@ -1,0 +1,43 @@
+using System.Windows;
+using System.Windows.Media;
+
+namespace Bentley.Collaboration.UI.Models
+{
+    /// <summary>
+    /// A whiteboard stroke as it is sent to the peer in XAML: its id and points (written here
+    /// because no part declares it; WhiteboardVM gives the members).
+    /// </summary>
+    public class SerializableStroke
+    {
+        public string ID { get; set; }
+
+        public Point[] Stroke { get; set; }
+    }
+
+    /// <summary>
+    /// A whiteboard colour as it is sent to the peer in XAML (written here because no part
+    /// declares it; WhiteboardVM gives the members).
+    /// </summary>
+    public class SerializableColor
+    {
+        public SerializableColor()
+        {
+        }
+
+        public SerializableColor(Color color)
+        {
+            A = color.A;
+            R = color.R;
+            G = color.G;
+            B = color.B;
+        }
+
+        public byte A { get; set; }
+
+        public byte R { get; set; }
+
+        public byte G { get; set; }
+
+        public byte B { get; set; }
+    }
+}
