@@ -166,7 +166,7 @@ namespace Bentley.Collaboration.UI.UIControls
 
         private void TransformToPixels(Visual visual, out double pixelXScale, out double pixelYScale)
         {
-            Matrix m;
+            System.Windows.Media.Matrix m;
             PresentationSource pres = PresentationSource.FromVisual(visual);
             if (pres != null)
                 m = pres.CompositionTarget.TransformToDevice;

@@ -21,8 +21,8 @@ namespace Bentley.Collaboration.UI.Windows
         private string m_Message;
         private string m_IconString;
         private bool m_ShowCancelButton;
-        private string m_OkButtonText = Resources.Ok;
-        private string m_CancelButtonText = Resources.Cancel;
+        private string m_OkButtonText = Properties.Resources.Ok;
+        private string m_CancelButtonText = Properties.Resources.Cancel;
 
         /// <summary>
         /// DataContext is the window itself, so the XAML bindings read these properties.

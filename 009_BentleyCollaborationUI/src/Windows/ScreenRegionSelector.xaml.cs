@@ -44,7 +44,7 @@ namespace Bentley.Collaboration.UI.Windows
                 this.Top = m_screenInfo.ResolutionTop;
                 this.Width = m_screenInfo.ResolutionWidth;
                 this.Height = m_screenInfo.ResolutionHeight;
-                image.Source = m_fullScreenshot.GetBitmapImageFromBitmap();
+                image.Source = Utility.GetBitmapImageFromBitmap(m_fullScreenshot);
                 // A 20% white layer over the whole window dims the snapshot. The selection
                 // rectangle is drawn on top of it.
                 Rectangle grayOutlineGeometry = new Rectangle
