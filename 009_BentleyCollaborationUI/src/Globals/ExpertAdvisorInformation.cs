@@ -46,8 +46,18 @@ namespace Bentley.Collaboration.UI.Globals
         /// <summary>The user's saved conversations, as the saved-conversations list shows them.</summary>
         public static ObservableCollection<SavedConversationItem> SavedConversations { get; set; } = new ObservableCollection<SavedConversationItem>();
 
-        /// <summary>The host window that the panel's windows are owned by.</summary>
-        public static Window OwnerWindow { get; set; }
+        /// <summary>The host window that the panel's windows are owned by. Its value is kept in a
+        /// holder of its own, so that the rest of this state loads where WPF does not (Mono).</summary>
+        public static Window OwnerWindow
+        {
+            get { return OwnerWindowHolder.Value; }
+            set { OwnerWindowHolder.Value = value; }
+        }
+
+        private static class OwnerWindowHolder
+        {
+            public static Window Value;
+        }
 
         /// <summary>"NONE" shows contacts of every organisation.</summary>
         public static string RestrictionLevel { get; set; }
