@@ -29,14 +29,14 @@ namespace Bentley.Collaboration.UI
             property.SetValue(target, value, null);
         }
 
-        public static void Bind(DependencyObject target, string propertyName, string path)
+        public static void Bind(DependencyObject target, string propertyName, Binding binding)
         {
             FieldInfo field = null;
             for (Type type = target.GetType(); type != null && field == null; type = type.BaseType)
             {
                 field = type.GetField(propertyName + "Property", BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly);
             }
-            BindingOperations.SetBinding(target, (DependencyProperty)field.GetValue(null), new Binding(path));
+            BindingOperations.SetBinding(target, (DependencyProperty)field.GetValue(null), binding);
         }
 
         public static void AddChild(object parent, object child)

@@ -5,14 +5,23 @@ namespace Bentley.Collaboration.UI.Controls
     /// <summary>
     /// The element tree that ConversationWindowCallPopup.xaml describes, built by hand (the .xaml is not compiled here):
     /// its elements, their plain values, bindings and handlers; styles, templates and animations
-    /// of the markup are not built.
+    /// of the markup are not built, but for the fade storyboards written out below.
     /// </summary>
     public partial class ConversationWindowCallPopup : global::System.Windows.Controls.UserControl
     {
 
         private void InitializeComponent()
         {
-            // <UserControl.Resources> is not built here.
+            // The two storyboards of the markup's resources fade the popup in and out.
+            foreach (var fade in new[] { new { Key = "Storyboard_PopupOpen", To = 1.0 }, new { Key = "Storyboard_PopupClose", To = 0.0 } })
+            {
+                var animation = new global::System.Windows.Media.Animation.DoubleAnimation { To = fade.To, Duration = new Duration(global::System.TimeSpan.FromSeconds(0.3)) };
+                global::System.Windows.Media.Animation.Storyboard.SetTarget(animation, this);
+                global::System.Windows.Media.Animation.Storyboard.SetTargetProperty(animation, new PropertyPath(OpacityProperty));
+                var storyboard = new global::System.Windows.Media.Animation.Storyboard();
+                storyboard.Children.Add(animation);
+                Resources[fade.Key] = storyboard;
+            }
             var element1 = new global::System.Windows.Controls.Border();
             MarkupValues.Set(element1, "BorderThickness", "1");
             MarkupValues.Set(element1, "BorderBrush", "Gray");

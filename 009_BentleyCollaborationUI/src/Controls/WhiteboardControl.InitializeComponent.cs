@@ -39,8 +39,8 @@ namespace Bentley.Collaboration.UI.Controls
             MarkupValues.Set(penSize_Button, "Content", "Pen");
             MarkupValues.AddChild(element3, penSize_Button);
             penSize_Popup = new global::System.Windows.Controls.Primitives.Popup();
-            MarkupValues.Bind(penSize_Popup, "PlacementTarget", "ElementName");
-            MarkupValues.Bind(penSize_Popup, "IsOpen", "IsChecked");
+            MarkupValues.Bind(penSize_Popup, "PlacementTarget", new global::System.Windows.Data.Binding() { Source = penSize_Button });
+            MarkupValues.Bind(penSize_Popup, "IsOpen", new global::System.Windows.Data.Binding("IsChecked") { Source = penSize_Button });
             MarkupValues.Set(penSize_Popup, "StaysOpen", "False");
             var element4 = new global::System.Windows.Controls.ListView();
             element4.SelectionChanged += PenSizes_SelectionChanged;
@@ -50,8 +50,8 @@ namespace Bentley.Collaboration.UI.Controls
             MarkupValues.Set(highlightSize_Button, "Content", "Highlight");
             MarkupValues.AddChild(element3, highlightSize_Button);
             highlightSize_Popup = new global::System.Windows.Controls.Primitives.Popup();
-            MarkupValues.Bind(highlightSize_Popup, "PlacementTarget", "ElementName");
-            MarkupValues.Bind(highlightSize_Popup, "IsOpen", "IsChecked");
+            MarkupValues.Bind(highlightSize_Popup, "PlacementTarget", new global::System.Windows.Data.Binding() { Source = highlightSize_Button });
+            MarkupValues.Bind(highlightSize_Popup, "IsOpen", new global::System.Windows.Data.Binding("IsChecked") { Source = highlightSize_Button });
             MarkupValues.Set(highlightSize_Popup, "StaysOpen", "False");
             var element5 = new global::System.Windows.Controls.ListView();
             element5.SelectionChanged += HighlightSizes_SelectionChanged;
@@ -61,8 +61,8 @@ namespace Bentley.Collaboration.UI.Controls
             MarkupValues.Set(textOptions_Button, "Content", "Text");
             MarkupValues.AddChild(element3, textOptions_Button);
             textSize_Popup = new global::System.Windows.Controls.Primitives.Popup();
-            MarkupValues.Bind(textSize_Popup, "PlacementTarget", "ElementName");
-            MarkupValues.Bind(textSize_Popup, "IsOpen", "IsChecked");
+            MarkupValues.Bind(textSize_Popup, "PlacementTarget", new global::System.Windows.Data.Binding() { Source = textOptions_Button });
+            MarkupValues.Bind(textSize_Popup, "IsOpen", new global::System.Windows.Data.Binding("IsChecked") { Source = textOptions_Button });
             MarkupValues.Set(textSize_Popup, "StaysOpen", "False");
             var element6 = new global::System.Windows.Controls.StackPanel();
             selectFont_ComboBox = new global::System.Windows.Controls.ComboBox();
@@ -80,8 +80,8 @@ namespace Bentley.Collaboration.UI.Controls
             selectColor_Button = new global::System.Windows.Controls.Primitives.ToggleButton();
             MarkupValues.AddChild(element3, selectColor_Button);
             selectColor_Popup = new global::System.Windows.Controls.Primitives.Popup();
-            MarkupValues.Bind(selectColor_Popup, "PlacementTarget", "ElementName");
-            MarkupValues.Bind(selectColor_Popup, "IsOpen", "IsChecked");
+            MarkupValues.Bind(selectColor_Popup, "PlacementTarget", new global::System.Windows.Data.Binding() { Source = selectColor_Button });
+            MarkupValues.Bind(selectColor_Popup, "IsOpen", new global::System.Windows.Data.Binding("IsChecked") { Source = selectColor_Button });
             MarkupValues.Set(selectColor_Popup, "StaysOpen", "False");
             var element8 = new global::System.Windows.Controls.ListView();
             element8.SelectionChanged += SelectColor_SelectionChanged;

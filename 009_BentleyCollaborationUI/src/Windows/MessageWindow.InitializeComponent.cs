@@ -12,13 +12,13 @@ namespace Bentley.Collaboration.UI.Windows
 
         private void InitializeComponent()
         {
-            MarkupValues.Bind(this, "Title", "Caption");
+            MarkupValues.Bind(this, "Title", new global::System.Windows.Data.Binding("Caption"));
             MarkupValues.Set(this, "WindowStyle", "None");
             MarkupValues.Set(this, "ResizeMode", "NoResize");
             MarkupValues.Set(this, "SizeToContent", "WidthAndHeight");
             MarkupValues.Set(this, "WindowStartupLocation", "CenterOwner");
             this.MouseDown += Window_MouseDown;
-            // <Window.Resources> is not built here.
+            // <Window.Resources> holds only the BooleanToVisibilityConverter, which is set on its binding below.
             var element1 = new global::System.Windows.Controls.Grid();
             MarkupValues.Set(element1, "Margin", "10");
             var element2 = new global::System.Windows.Controls.RowDefinition();
@@ -43,7 +43,7 @@ namespace Bentley.Collaboration.UI.Windows
             global::System.Windows.Controls.Grid.SetRow(element8, 0);
             global::System.Windows.Controls.Grid.SetColumn(element8, 0);
             global::System.Windows.Controls.Grid.SetColumnSpan(element8, 2);
-            MarkupValues.Bind(element8, "Text", "Caption");
+            MarkupValues.Bind(element8, "Text", new global::System.Windows.Data.Binding("Caption"));
             MarkupValues.Set(element8, "FontWeight", "Bold");
             MarkupValues.Set(element8, "VerticalAlignment", "Center");
             MarkupValues.AddChild(element1, element8);
@@ -57,8 +57,8 @@ namespace Bentley.Collaboration.UI.Windows
             var element10 = new global::System.Windows.Controls.TextBlock();
             global::System.Windows.Controls.Grid.SetRow(element10, 1);
             global::System.Windows.Controls.Grid.SetColumn(element10, 0);
-            MarkupValues.Bind(element10, "Text", "IconString");
-            MarkupValues.Bind(element10, "Foreground", "IconColor");
+            MarkupValues.Bind(element10, "Text", new global::System.Windows.Data.Binding("IconString"));
+            MarkupValues.Bind(element10, "Foreground", new global::System.Windows.Data.Binding("IconColor"));
             MarkupValues.Set(element10, "FontFamily", "FontAwesome");
             MarkupValues.Set(element10, "FontSize", "24");
             MarkupValues.Set(element10, "Margin", "0,10,10,10");
@@ -68,7 +68,7 @@ namespace Bentley.Collaboration.UI.Windows
             global::System.Windows.Controls.Grid.SetRow(element11, 1);
             global::System.Windows.Controls.Grid.SetColumn(element11, 1);
             global::System.Windows.Controls.Grid.SetColumnSpan(element11, 2);
-            MarkupValues.Bind(element11, "Text", "Message");
+            MarkupValues.Bind(element11, "Text", new global::System.Windows.Data.Binding("Message"));
             MarkupValues.Set(element11, "TextWrapping", "Wrap");
             MarkupValues.Set(element11, "MaxWidth", "400");
             MarkupValues.Set(element11, "Margin", "0,10");
@@ -81,18 +81,18 @@ namespace Bentley.Collaboration.UI.Windows
             MarkupValues.Set(element12, "Orientation", "Horizontal");
             MarkupValues.Set(element12, "HorizontalAlignment", "Right");
             var element13 = new global::System.Windows.Controls.Button();
-            MarkupValues.Bind(element13, "Content", "OkButtonText");
+            MarkupValues.Bind(element13, "Content", new global::System.Windows.Data.Binding("OkButtonText"));
             MarkupValues.Set(element13, "MinWidth", "75");
             MarkupValues.Set(element13, "Margin", "5,0");
             MarkupValues.Set(element13, "IsDefault", "True");
             element13.Click += OK_Click;
             MarkupValues.AddChild(element12, element13);
             var element14 = new global::System.Windows.Controls.Button();
-            MarkupValues.Bind(element14, "Content", "CancelButtonText");
+            MarkupValues.Bind(element14, "Content", new global::System.Windows.Data.Binding("CancelButtonText"));
             MarkupValues.Set(element14, "MinWidth", "75");
             MarkupValues.Set(element14, "Margin", "5,0");
             MarkupValues.Set(element14, "IsCancel", "True");
-            MarkupValues.Bind(element14, "Visibility", "ShowCancelButton");
+            MarkupValues.Bind(element14, "Visibility", new global::System.Windows.Data.Binding("ShowCancelButton") { Converter = new global::System.Windows.Controls.BooleanToVisibilityConverter() });
             element14.Click += Cancel_Click;
             MarkupValues.AddChild(element12, element14);
             MarkupValues.AddChild(element1, element12);
