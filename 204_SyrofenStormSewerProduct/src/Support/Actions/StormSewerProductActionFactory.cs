@@ -270,13 +270,11 @@ namespace Syrofen.StormSewerProduct.Support.Actions
         isBatchRun, queryComputeApplicationState, animationOptionsControlModel);
     }
 
-#if CONVEX_SUMMARY_FORMS // out of the build: the GVF calculation summary forms (the ConvexCalculation*Summary chain) wait on names of another version (first: DomainDataSetType.ModelingElementTypesEnum)
     public OpenGVFPressureCalculationSummaryAction GetGVFPressureCalculationSummaryAction(int scenarioID)
     {
       return new OpenGVFPressureCalculationSummaryAction(
         base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), scenarioID);
     }
-#endif
 
     public DWComputeAction GetDWComputeAction(int activeScenarioID, IMessageHandler messageHandler, bool computeHydrologyOnly, bool isBatchRun)
     {
@@ -956,13 +954,11 @@ namespace Syrofen.StormSewerProduct.Support.Actions
         base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), identifiers);
     }
 
-#if CONVEX_SUMMARY_FORMS // out of the build: the GVF calculation summary forms (the ConvexCalculation*Summary chain) wait on names of another version (first: DomainDataSetType.ModelingElementTypesEnum)
     public OpenGVFCalculationSummaryAction GetOpenGVFCalculationSummaryAction(int scenarioID)
     {
       return new OpenGVFCalculationSummaryAction(
         base.GetQueryApplicationState<IQueryGraphicalApplicationState>(), scenarioID);
     }
-#endif
 
     /// <summary>The HEC-22 headloss report layouts the report actions take (0 detailed, 1 summary).</summary>
     public static class HecReportIndex

@@ -39,7 +39,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
       const string Unused = "IxsalioProductEngine";
       // The editor is always built for the GVF calculation options type, whatever the
       // calcOptionsId belongs to.
-      return new ConvexCalculationOptionsPropertyGridEditorModel((int)CalculationOptionsType.GVFCalculationOptions, calcOptionsId,
+      return new ConvexCalculationOptionsPropertyGridEditorModel((int)ModelingElementType.CalculationOptions, calcOptionsId,
                                                                  ((IDomainProject)AssociatedProject).DomainDataSet.ScenarioManager.CalculationOptionsManager(Unused),
                                                                   AssociatedProject.NumericPresentationManager,
                                                                  DomainApplicationModel.SupportElementEventChannel,
@@ -47,15 +47,15 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
                                                                  DomainApplicationModel);
     }
 
-    public ConvexCalculationOptionsEditorModel CalculationsOptionsEditorModel
+    public ConvexCalculationOptionsPropertyGridEditorModel CalculationsOptionsEditorModel
     {
       get
       {
         if (m_editorModelCalcOptions == null)
         {
           // The cast assumes the factory (which may be overridden) returns a
-          // ConvexCalculationOptionsEditorModel; any other type throws here.
-          m_editorModelCalcOptions = (ConvexCalculationOptionsEditorModel)NewMelrevikCalculationOptionsPropertyGridEditorModel(CalculationOptionsID);
+          // ConvexCalculationOptionsPropertyGridEditorModel; any other type throws here.
+          m_editorModelCalcOptions = (ConvexCalculationOptionsPropertyGridEditorModel)NewMelrevikCalculationOptionsPropertyGridEditorModel(CalculationOptionsID);
           IList fields = m_editorModelCalcOptions.FieldDefinitions;
           // Every field is made read-only so the summary shows the options without letting them be
           // edited.
@@ -100,6 +100,6 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
 
     private int m_intCalculationOptionsID;
     private ICalculationOptionsManager m_managerCalcOptions;
-    private ConvexCalculationOptionsEditorModel m_editorModelCalcOptions;
+    private ConvexCalculationOptionsPropertyGridEditorModel m_editorModelCalcOptions;
   }
 }

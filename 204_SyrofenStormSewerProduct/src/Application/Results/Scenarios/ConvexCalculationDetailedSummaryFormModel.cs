@@ -194,7 +194,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
       {
         if (m_editorModelCatchmentSummary == null)
         {
-          m_editorModelCatchmentSummary = new CatchmentSummaryTableEditorModel(DomainDataSet.DomainElementManager((int)DomainDataSetType.ModelingElementTypesEnum.Drainage_Field),
+          m_editorModelCatchmentSummary = new CatchmentSummaryTableEditorModel(DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager),
                                                                                DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
                                                                                DomainApplicationModel.DomainElementEventChannel,
                                                                                DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
@@ -210,7 +210,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
       {
         if (m_editorModelConduitSummary == null)
         {
-          m_editorModelConduitSummary = new ConduitSummaryTableEditorModel(DomainDataSet.DomainElementManager((int)DomainDataSetType.LinkedDomainElementTypesEnum.Conveyance),
+          m_editorModelConduitSummary = new ConduitSummaryTableEditorModel(DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager),
                                                                            DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
                                                                            DomainApplicationModel.DomainElementEventChannel,
                                                                            DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
@@ -226,7 +226,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
       {
         if (m_editorModelNodeSummary == null)
         {
-          m_editorModelNodeSummary = new NodeSummaryTableEditorModel(DomainDataSet.DomainElementManager((int)DomainDataSetType.LinkedDomainElementTypesEnum.Hydraulic_Node),
+          m_editorModelNodeSummary = new NodeSummaryTableEditorModel(DomainDataSet.DomainElementManager((int)DomainElementType.BaseNodeElementManager),
                                                                            DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
                                                                            DomainApplicationModel.DomainElementEventChannel,
                                                                            DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
@@ -244,7 +244,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
         {
           // Unlike the other tables, the pond table takes its numeric presentation manager from
           // CurrentNumericPresentationManager.
-          m_editorModelPondSummary = new PondSummaryTableEditorModel(DomainDataSet.DomainElementManager((int)DomainDataSetType.ModelingElementTypesEnum.Detention_Basin),
+          m_editorModelPondSummary = new PondSummaryTableEditorModel(DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager),
             CurrentNumericPresentationManager,
                                                                            DomainApplicationModel.DomainElementEventChannel,
                                                                            DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,
@@ -260,7 +260,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
       {
         if (m_editorModelInletSummary == null)
         {
-          m_editorModelInletSummary = new InletSummaryTableEditorModel(DomainDataSet.DomainElementManager((int)DomainDataSetType.ModelingElementTypesEnum.Inlet),
+          m_editorModelInletSummary = new InletSummaryTableEditorModel(DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager),
                                                                        DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager,
                                                                        DomainApplicationModel.DomainElementEventChannel,
                                                                        DomainApplicationModel.ProjectManager.CurrentProject.UndoManager,

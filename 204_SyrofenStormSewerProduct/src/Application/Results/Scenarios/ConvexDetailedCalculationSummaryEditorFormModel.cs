@@ -413,7 +413,7 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
             {
                 // Options results depend on the scenario's calculated data. The cached model is
                 // dropped so the getter rebuilds it from current results on next access.
-                case ScenarioChangeType.ScenarioResultsDataDeleted:
+                case ScenarioChangeType.ClearResults:
 
                     if (m_editorModelCalculationOptions != null)
                     {
@@ -423,8 +423,8 @@ namespace Syrofen.StormSewerProduct.Application.Results.Scenarios
                     m_editorModelCalculationOptions = null;
 
                     break;
-                case ScenarioChangeType.ActiveScenarioChanged:
-                case ScenarioChangeType.ActiveScenarioChangedSetLabel:
+                case ScenarioChangeType.SetCurrent:
+                case ScenarioChangeType.CurrentReset:
 
                     if (m_editorModelCalculationOptions != null)
                     {

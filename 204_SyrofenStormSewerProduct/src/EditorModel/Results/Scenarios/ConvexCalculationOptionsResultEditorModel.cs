@@ -32,7 +32,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                                                         NumericPresentationManager npm,
                                                         DomainElementEventChannel channel,
                                                         Framework.Application.IDomainProject project)
-            : base("ZendadexCalculationOptionsResultEditorModel", HmWindowsType.ElementEditor, manager, npm, channel, new UndoManager(10), project)
+            : base("ZendadexCalculationOptionsResultEditorModel", (int)ModelingElementType.Scenario, manager, npm, channel, new UndoManager(10), project)
         {
             // Subscribed once per instance; since Dispose may be skipped, the handler stays
             // attached for the panel's lifetime.
@@ -57,7 +57,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 
         public void Refresh()
         {
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.LIST_CHANGE, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         public void HandleProjectOpened(
@@ -65,7 +65,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         {
             UpdateEditorModel(apea.Project);
 
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.LIST_CHANGE, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         public void HandleProjectChanged(
@@ -90,7 +90,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             }
             Position = NO_POSITION;
 
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.LIST_CHANGE, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         public void HandleScenarioChanged(ScenarioChangedEventArgs e)
@@ -100,8 +100,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                 // Both a switch of active scenario and a change to its data rebuild the ids,
                 // position and field definitions, because the engine and analysis type may differ
                 // per scenario.
-                case ScenarioChangeType.ActiveChanged:
-                case ScenarioChangeType.ActiveData:
+                case ScenarioChangeType.SetCurrent:
+                case ScenarioChangeType.ActiveScenarioDataChanged:
                     ElementIds.Clear();
                     ElementIds.Add(e.ScenarioId);
                     InitializePosition();
@@ -109,7 +109,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                     // only adds and would otherwise duplicate every field.
                     FieldDefinitions.Clear();
                     InitializeFieldDefinitions();
-                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.LIST_CHANGE, new ArrayList()));
+                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
                     break;
             }
         }
@@ -440,7 +440,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                             {
                                 ((DomainDateTimeFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).GetValueDelegate
                                     = GetBaseDateValue;
-                                ((DomainDateTimeFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Format = DateTimeFormat.LongDate;
+                                ((DomainDateTimeFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Format = DateTimeFormat.Date;
                             }
                             if (tempResultField.Name == "AnalysisStartTime")
                             {
@@ -589,7 +589,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             InitializeFieldDefinitions();
 
             // An empty change list tells listeners to reload the whole list.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.LIST_CHANGE, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         /// <summary>

@@ -371,18 +371,18 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
               }
             }
 
-            // Only Architecture subnetworks contribute; a node that appears in no such subnetwork
+            // Only gravity subnetworks contribute; a node that appears in no such subnetwork
             // is dropped from the table entirely.
             for (int i = 0; i < subNetworks.NumberOfSubNetworks; i++)
             {
               HmiZendadexSubNetwork subnetwork = subNetworks.GetSubNetwork(i);
-              if (subnetwork.SubNetworkType == HmiZendadexSubNetworkTypes.Architecture)
+              if (subnetwork.SubNetworkType == HmiZendadexSubNetworkTypes.GravitySubNetwork)
               {
                 // Nodes are walked from last to first so rows read upstream to downstream; for
                 // nodes stored as [7, 4, 9] the rows come out 9, 4, 7.
                 for (int intNodeIndex = subnetwork.SubNetworkNodes.Count - 1; intNodeIndex > -1; intNodeIndex--)
                 {
-                  // A node present in several Architecture subnetworks is added once for each, so
+                  // A node present in several gravity subnetworks is added once for each, so
                   // it can appear as more than one row.
                   int id = subnetwork.SubNetworkNodes[intNodeIndex];
                   if (idDictionary.Contains(id))

@@ -13,6 +13,7 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Support.Support;
+using EngineSummaryStatus = Syrofen.Calculations.StormSewer.Domain.EngineSummaryStatus;
 
 namespace Syrofen.StormSewerProduct.Forms.Results.Scenarios
 {
@@ -550,17 +551,17 @@ namespace Syrofen.StormSewerProduct.Forms.Results.Scenarios
             statusProvider.SetIconAlignment(labelDummy, ErrorIconAlignment.MiddleRight);
             statusProvider.BlinkStyle = ErrorBlinkStyle.NeverBlink;
 
-            switch((StormSewerSyrofenSummaryStatus) statusFieldDefinition.Value)
+            switch((EngineSummaryStatus) statusFieldDefinition.Value)
             {
-                case StormSewerSyrofenSummaryStatus.NoProblems:
+                case EngineSummaryStatus.SummaryNoProblem:
                     statusProvider.Icon = ((Icon) GraphicResourceManager.Current["success"]);
                     statusProvider.SetError(labelDummy, TextManager.Current["enginesummarystatus_summarynoproblemstype"]);
                     break;
-                case StormSewerSyrofenSummaryStatus.WarningsGenerated:
+                case EngineSummaryStatus.SummaryWarningsGenerated:
                     statusProvider.Icon = ((Icon) GraphicResourceManager.Current["warning"]);
                     statusProvider.SetError(labelDummy, TextManager.Current["enginesummarystatus_summarywarningsgeneratedtype"]);
                     break;
-                case StormSewerSyrofenSummaryStatus.ErrorsGenerated:
+                case EngineSummaryStatus.SummaryErrorsGenerated:
                     statusProvider.Icon = ((Icon) GraphicResourceManager.Current["error"]);
                     statusProvider.SetError(labelDummy, TextManager.Current["enginesummarystatus_summaryerrorsgeneratedtype"]);
                     break;
@@ -716,6 +717,39 @@ namespace Syrofen.StormSewerProduct.Forms.Results.Scenarios
 			flexGridControlPondReport.TableModel = null;
 		}
 
+		/// <summary>
+		/// Binds each field definition control of the form that is named after one of the given
+		/// field definitions to that definition.
+		/// </summary>
+		private void AutoBind(System.Collections.IList fieldDefinitions)
+		{
+			foreach (object item in fieldDefinitions)
+			{
+				IBindingFieldDefinition fieldDefinition = item as IBindingFieldDefinition;
+				if (fieldDefinition == null)
+				{
+					continue;
+				}
+				foreach (Control control in Controls.Find(fieldDefinition.Name, true))
+				{
+					Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fieldDefinitionControl = control as Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl;
+					if (fieldDefinitionControl != null)
+					{
+						fieldDefinitionControl.FieldDefinition = fieldDefinition;
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Refreshes the bound controls whenever the editor model's items change (DisposeEvents
+		/// takes the handler off again).
+		/// </summary>
+		private void AutoEvent(IEditorModel editorModel)
+		{
+			editorModel.ItemsChanged += HandleItemsChanged;
+		}
+
 		#endregion
 
 		#region Properties
@@ -860,7 +894,7 @@ namespace Syrofen.StormSewerProduct.Forms.Results.Scenarios
 			switch (e.ScenarioChangeType)
 			{
 				// New scenario after a computation has been done.
-                case ScenarioChangeType.ModelUpdated:
+                case ScenarioChangeType.Computed:
 
 					// Bind Calc options grid
                     if (!this.ComputedHandled)
@@ -874,12 +908,12 @@ namespace Syrofen.StormSewerProduct.Forms.Results.Scenarios
                     }
 					break;
 				// New active scenario
-                case ScenarioChangeType.NewActiveScenario:
+                case ScenarioChangeType.SetCurrent:
 					propertyGridControlCalcOptions.ElementEditorModel = null;
 					DetailedCalculationSummaryFormModel.HandleScenarioChanged(e);
 					break;
-				case ScenarioChangeType.ScenarioOpened:
-				case ScenarioChangeType.ScenarioDescriptionChanged:
+				case ScenarioChangeType.CurrentReset:
+				case ScenarioChangeType.AlternativeUpdated:
 					DetailedCalculationSummaryFormModel.HandleScenarioChanged(e);
 					InitializeText();
 					propertyGridControlCalcOptions.ElementEditorModel = null;
@@ -893,8 +927,8 @@ namespace Syrofen.StormSewerProduct.Forms.Results.Scenarios
                     this.ComputedHandled = true;
 
                     break;
-				case ScenarioChangeType.ScenarioClosed:
-				case ScenarioChangeType.ScenarioLabelChanged:
+				case ScenarioChangeType.Deleted:
+				case ScenarioChangeType.Renamed:
 					break;
 			}
 		}
@@ -974,7 +1008,7 @@ namespace Syrofen.StormSewerProduct.Forms.Results.Scenarios
 					}
 					break;
 				case "Help":
-					HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Popup, "9005");
+					HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.PopupWindow, "9005");
 					break;
 			}
 		}

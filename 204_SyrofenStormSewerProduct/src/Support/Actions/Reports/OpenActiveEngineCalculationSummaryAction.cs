@@ -34,12 +34,10 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Reports
                     return applicationModel.GetActionFactory<StormSewerProductActionFactory>().GetOpenDWCalculationSummaryAction(ActiveScenarioID).Execute();
                 case "SwmmEngine":
                     return applicationModel.GetActionFactory<StormSewerProductActionFactory>().GetOpenSWMMCalculationSummaryAction(ActiveScenarioID).Execute();
-#if CONVEX_SUMMARY_FORMS // out of the build: the GVF calculation summary forms (the ConvexCalculation*Summary chain) wait on names of another version (first: DomainDataSetType.ModelingElementTypesEnum)
                 case "GVFPressureEngine":
                     return applicationModel.GetActionFactory<StormSewerProductActionFactory>().GetGVFPressureCalculationSummaryAction(ActiveScenarioID).Execute();
                 case "GVFEngine":
                     return applicationModel.GetActionFactory<StormSewerProductActionFactory>().GetOpenGVFCalculationSummaryAction(ActiveScenarioID).Execute();
-#endif
                 default:
                     throw new InvalidOperationException(activeNumericalEngine.NumericalEngineTypeName + " not understood.");
             }

@@ -271,9 +271,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             // user option asks for it.
             if (!IsBatchRun && !Syrofen.Support.Support.TestUnitPermission.IsTestUnitRunning() && appModel.UserOptions.CalculationSummary)
             {
-#if CONVEX_SUMMARY_FORMS // out of the build: the GVF calculation summary forms (the ConvexCalculation*Summary chain) wait on names of another version (first: DomainDataSetType.ModelingElementTypesEnum)
                 appModel.GetActionFactory<StormSewerProductActionFactory>().GetOpenGVFCalculationSummaryAction(ActiveScenarioID).Execute();                
-#endif
             }
         }
 

@@ -264,9 +264,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 !Syrofen.Support.Support.TestUnitPermission.IsTestUnitRunning() &&
                 applicationModel.UserOptions.CalculationSummary)
             {
-#if CONVEX_SUMMARY_FORMS // out of the build: the GVF calculation summary forms (the ConvexCalculation*Summary chain) wait on names of another version (first: DomainDataSetType.ModelingElementTypesEnum)
                 applicationModel.GetActionFactory<StormSewerProductActionFactory>().GetGVFPressureCalculationSummaryAction(ActiveScenarioID).Execute();
-#endif
             }
         }
 
