@@ -25,12 +25,14 @@ namespace Syrofen.StormSewerProduct.Tests
 {
     // The GVF calculation summary as the gravity compute opens it when it has run (GVFComputeAction:
     // the product's action factory's GetOpenGVFCalculationSummaryAction(scenario).Execute()): the
-    // executive summary dialog of the active scenario. The gravity run writes no result file here yet
-    // (101's open compute test), so the summary is opened over a storm-sewer model (139) made by its
-    // data source, whose base scenario has no results. The parent-form UI model (which hands the
-    // summary its zoom-to-element handler) is the storm product's, made as the start makes it (227's
-    // Starter); creating the project's files through the application is still open (the start tests),
-    // so the application state hands out a project over the made model.
+    // executive summary dialog of the active scenario, whose button opens the detailed summary (the
+    // scenario's gravity calculation options and the element tables). The gravity run writes no
+    // result file here yet (101's open compute test), so the summary is opened over a storm-sewer
+    // model (139) made by its data source, with the scenario result fields the run gives and no
+    // results. The parent-form UI model (which hands the summary its zoom-to-element handler) is the
+    // storm product's, made as the start makes it (227's Starter); creating the project's files
+    // through the application is still open (the start tests), so the application state hands out a
+    // project over the made model.
     [Collection("Application descriptions")]
     public class GVFCalculationSummaryTests : IDisposable
     {
@@ -50,7 +52,7 @@ namespace Syrofen.StormSewerProduct.Tests
         }
 
         [Fact]
-        public void TheGVFSummaryActionShowsTheActiveScenarioInTheExecutiveSummary()
+        public void TheGVFSummaryActionShowsTheActiveScenarioAndItsDetailedSummaryShowsTheGravityOptions()
         {
             Version version = typeof(StormSewerProductApplicationModel).Assembly.GetName().Version;
             IApplicationDescription productDescription = ProductizationLibrary.NewStormCADApplicationDescription(
@@ -84,17 +86,31 @@ namespace Syrofen.StormSewerProduct.Tests
 
             List<string> shown = new List<string>();
             int? summarizedScenario = null;
+            object traversals = null;
             EventHandler idle = (sender, e) =>
             {
-                foreach (ConvexCalculationExecutiveSummaryForm form in System.Windows.Forms.Application.OpenForms.OfType<ConvexCalculationExecutiveSummaryForm>().Where(f => f.Visible).ToArray())
+                // The detailed summary (opened from the executive summary's button): its options page.
+                foreach (ConvexCalculationDetailedSummaryForm form in System.Windows.Forms.Application.OpenForms.OfType<ConvexCalculationDetailedSummaryForm>().Where(f => f.Visible).ToArray())
                 {
                     shown.Add(form.Name);
-                    PropertyGridControl grid = Controls(form).OfType<PropertyGridControl>().Single(c => c.Name == "propertyGridControlExecutiveSummary");
-                    summarizedScenario = ((IDomainElementEditorModel)grid.ElementEditorModel).ElementId;
+                    traversals = Controls(form).OfType<FieldDefinitionControl>().Single(c => c.Name == "GVFEngine_MaximumNetworkTraversals").FieldDefinition.Value;
+                    form.DialogResult = DialogResult.Cancel;
+                    return;
+                }
+                foreach (ConvexCalculationExecutiveSummaryForm form in System.Windows.Forms.Application.OpenForms.OfType<ConvexCalculationExecutiveSummaryForm>().Where(f => f.Visible).ToArray())
+                {
+                    if (!shown.Contains(form.Name))
+                    {
+                        shown.Add(form.Name);
+                        PropertyGridControl grid = Controls(form).OfType<PropertyGridControl>().Single(c => c.Name == "propertyGridControlExecutiveSummary");
+                        summarizedScenario = ((IDomainElementEditorModel)grid.ElementEditorModel).ElementId;
+                        Controls(form).OfType<Button>().Single(b => b.Name == "buttonDetailedSummary").PerformClick();
+                        return;
+                    }
                     Controls(form).OfType<Button>().Single(b => b.Name == "buttonClose").PerformClick();
                 }
             };
-            // What the form's handlers throw while it is shown comes here (it would otherwise close the dialog unseen).
+            // What the forms' handlers throw while they are shown comes here (it would otherwise close a dialog unseen).
             List<Exception> thrown = new List<Exception>();
             System.Threading.ThreadExceptionEventHandler onThrown = (sender, e) => thrown.Add(e.Exception);
             System.Windows.Forms.Application.ThreadException += onThrown;
@@ -111,9 +127,10 @@ namespace Syrofen.StormSewerProduct.Tests
             }
 
             Assert.Empty(thrown);
-
-            Assert.Equal(new[] { "ConvexCalculationExecutiveSummaryForm" }, shown);
+            Assert.Equal(new[] { "ConvexCalculationExecutiveSummaryForm", "ConvexCalculationDetailedSummaryForm" }, shown);
             Assert.Equal(scenarioID, summarizedScenario);
+            // The detailed summary's options page shows the scenario's gravity options (the schema's default).
+            Assert.Equal(5, traversals);
             Assert.True(closedWithOK);
         }
 

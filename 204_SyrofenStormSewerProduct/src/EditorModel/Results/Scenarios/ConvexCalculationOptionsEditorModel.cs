@@ -180,6 +180,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 				case FieldDataType.Boolean:
 				case FieldDataType.Integer:
 				case FieldDataType.Text:
+				// The options' Notes are a long text field in this data layer (131).
+				case FieldDataType.LongText:
 				case FieldDataType.Real:
 					newFieldDefinition = new Syrofen.Framework.Adapting.DomainFieldDefinition( this,
 					                                                                          afieldEdit,

@@ -14,6 +14,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
   /// <summary>
   /// Editor model for the "Melrevik Global Storm Event Summary" table.
   /// </summary>
+  // Shown in the executive summary's property grids, which show an editor model through this converter.
+  [System.ComponentModel.TypeConverter(typeof(Syrofen.Framework.Windows.Forms.Components.ElementEditorModelTypeConverter))]
   public class ConvexGlobalStormEventsCalcExecSummaryEditorModel : DomainElementEditorModelBase, IReportEditorModelEx
   {
     #region constructor

@@ -14,6 +14,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Melrevik.ScenarioPlan
   /// <summary>
   /// Displays Executive Summary of Melrevik Results.
   /// </summary>
+  // Shown in the executive summary's property grids, which show an editor model through this converter.
+  [System.ComponentModel.TypeConverter(typeof(Syrofen.Framework.Windows.Forms.Components.ElementEditorModelTypeConverter))]
   public class ConvexCalculationExecutiveSummaryEditorModel : DomainElementEditorModelBase, IReportEditorModelEx
   {
     #region Fields
