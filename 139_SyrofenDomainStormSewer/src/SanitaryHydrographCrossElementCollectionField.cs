@@ -11,7 +11,7 @@ namespace Syrofen.Domain.StormSewer
     /// fields select an element and a loading item. Loads fields are cached per element type and
     /// hydrograph fields per (element, index) pair. Bulk get and set throw NotSupportedException.
     /// </summary>
-    public class SanitaryHydrographCrossElementCollectionField : ICollectionField
+    public class SanitaryHydrographCrossElementCollectionField : ICollectionField, IEditField
     {
         private IDomainDataSet m_domainDataSet;
         private IField m_fieldID;

@@ -22,6 +22,7 @@ using Syrofen.Mapping.Support;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.StormSewer.Application;
 using Syrofen.StormSewer.Application.SanitaryLoadsControlCenter;
+using Syrofen.StormSewer.EditorModel.InflowControlCenter;
 using Syrofen.StormSewer.Forms.PondMaker;
 using Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter;
 using Syrofen.StormSewer.Support.Actions;
@@ -176,21 +177,34 @@ namespace Syrofen.StormSewer.Tests
             return System.Windows.Forms.Application.OpenForms.OfType<SanitaryLoadControlCenterForm>().Single();
         }
 
-        [Fact(Skip = "Open: the control center's table (SanitaryLoadControlCenterTableEditorModel) reads SanitaryInflowHydrographCurve of the SanitaryLoads cross-element list as a collection column, but 139's schema keeps it as the node's own collection beside SanitaryLoads (as 202's hydrograph converter and load comparer read it) and 136's cross-element field list makes no collection fields (InvalidCastException in CollectionDomainFieldDefinitionBase)")]
-        public void TheSanitaryLoadControlCenterOpenedFromTheFactoryListsTheMadeLoads()
+        [Fact]
+        public void ALoadAddedToAManholeInTheControlCenterOpenedFromTheFactoryIsListedAndStored()
         {
-            AddElement(DomainElementType.ManholeElementManager, "MH-1");
+            int manhole = AddElement(DomainElementType.ManholeElementManager, "MH-1");
             AddElement(DomainElementType.ManholeElementManager, "MH-2");
 
             SanitaryLoadControlCenterForm form = OpenControlCenter(new ArrayList());
-            Screenshot("loadcenter");
-
             Assert.True(form.Visible);
             SanitaryLoadControlCenterFormModel model = (SanitaryLoadControlCenterFormModel)form.FormModel;
-            Assert.NotNull(model.ControlCenterTableModelFor((int)DomainElementType.ManholeElementManager));
+            // A fixed-pattern load of 0.5 cfs on MH-1, as the form's add-load command hands it on.
+            model.AddInflows(new NullProgressIndicator(), (int)DomainElementType.ManholeElementManager, new HmIDCollection(new[] { manhole }),
+                (int)LoadDefinitionEnum.SanitaryPatternLoadType, 0, 0.5, -1, 0.0);
+            Screenshot("loadcenter");
+
+            ControlCenterTableEditorModelBase table = model.ControlCenterTableModelFor((int)DomainElementType.ManholeElementManager);
+            Assert.Equal(1, table.Count);
+            HmIDCollection listed = table.GetUniqueIds();
+            Assert.Equal(1, listed.Count);
+            Assert.Equal(manhole, listed[0]);
+            // Read back from the manhole's own loads (the sanitary loading alternative).
+            IDomainElementManager manager = Project.DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager);
+            ICollectionFieldListManager loads = (ICollectionFieldListManager)manager.DomainElementField("SanitaryLoads", "SanitaryLoading").GetValue(manhole);
+            Assert.Equal(1, loads.Count);
+            Assert.Equal(LoadDefinitionEnum.SanitaryPatternLoadType, (LoadDefinitionEnum)loads.Field("LoadDefinition").GetValue(0));
+            Assert.Equal(0.5, (double)loads.Field("SanitaryPatternLoadType_SanitaryBaseFlow").GetValue(0), 6);
         }
 
-        [Fact(Skip = "Open: opens the sanitary-load control center from the factory first, whose table stops at SanitaryInflowHydrographCurve (see above)")]
+        [Fact]
         public void AFileWithABadLineImportedThroughTheControlCenterGivesTheMessage()
         {
             AddElement(DomainElementType.ManholeElementManager, "MH-1");
