@@ -9,7 +9,7 @@ namespace Syrofen.Domain.StormSewer
 	/// <summary>
 	/// Summary description for InflowHydrographCrossElementCollectionField.
 	/// </summary>
-	public class InflowHydrographCrossElementCollectionField : ICollectionField
+	public class InflowHydrographCrossElementCollectionField : ICollectionField, IEditField
 	{
 		#region Private Data Members
 

@@ -21,8 +21,10 @@ using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Mapping.Support;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.StormSewer.Application;
+using Syrofen.StormSewer.Application.InflowControlCenter;
 using Syrofen.StormSewer.Application.SanitaryLoadsControlCenter;
 using Syrofen.StormSewer.EditorModel.InflowControlCenter;
+using Syrofen.StormSewer.Forms.InflowControlCenter;
 using Syrofen.StormSewer.Forms.PondMaker;
 using Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter;
 using Syrofen.StormSewer.Support.Actions;
@@ -202,6 +204,32 @@ namespace Syrofen.StormSewer.Tests
             Assert.Equal(1, loads.Count);
             Assert.Equal(LoadDefinitionEnum.SanitaryPatternLoadType, (LoadDefinitionEnum)loads.Field("LoadDefinition").GetValue(0));
             Assert.Equal(0.5, (double)loads.Field("SanitaryPatternLoadType_SanitaryBaseFlow").GetValue(0), 6);
+        }
+
+        [Fact]
+        public void TheInflowControlCenterOpenedFromTheFactoryInitializesAFixedInflowOnAManhole()
+        {
+            int manhole = AddElement(DomainElementType.ManholeElementManager, "MH-1");
+
+            Timer timer = Answer("StoredResponseMessageBox", "Yes", new ArrayList());
+            try
+            {
+                Assert.True(Factory().GetOpenInflowControlCenterAction().Execute());
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+            // Its tables show the chosen inflow's hydrograph (the inflow list's InflowHydrographList).
+            InflowControlCenterForm form = System.Windows.Forms.Application.OpenForms.OfType<InflowControlCenterForm>().Single();
+            ControlCenterFormModelBase model = (ControlCenterFormModelBase)form.FormModel;
+            // As the form's "initialize fixed loads for selection" does.
+            model.AddInflows(new NullProgressIndicator(), (int)DomainElementType.ManholeElementManager, new HmIDCollection(new[] { manhole }), (int)InflowTypeEnum.FixedLoadType);
+
+            IDomainElementManager manager = Project.DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager);
+            ICollectionFieldListManager inflows = (ICollectionFieldListManager)manager.DomainElementField("InflowList", "InfiltrationAndInflow").GetValue(manhole);
+            Assert.Equal(1, inflows.Count);
+            Assert.Equal(InflowTypeEnum.FixedLoadType, (InflowTypeEnum)inflows.Field("InflowType").GetValue(0));
         }
 
         [Fact]
