@@ -1,3 +1,5 @@
+using System;
+using Bentley.Collaboration.Core.EventModels;
 using Bentley.Collaboration.Core.Models;
 using Matrix.Xml;
 using Matrix.Xmpp.Client;
@@ -17,11 +19,66 @@ namespace Bentley.Collaboration.Core
             Client.Password = password;
             Client.XmppDomain = server;
             Client.Resource = resource;
-            // autoConnect: the client is signed in only by a caller's Connect, which no caller
-            // in this part makes.
+            // autoConnect: the client is signed in only by a caller's Connect (the panel's, in 009).
+            Client.OnError += (sender, e) =>
+            {
+                if (OnErrorEvent != null)
+                    OnErrorEvent(this, new ExceptionItemEventArgs(e));
+            };
         }
 
         public XmppClient Client { get; private set; }
+
+        // The session events the panel (009's ExpertAdvisorControl) listens to. The XMPP stand-in
+        // never binds a session, so only OnErrorEvent has a source here.
+        public event EventHandler<JidItemEventArgs> OnBindEvent;
+        public event EventHandler<IqItemEventArgs> OnBindErrorEvent;
+        public event EventHandler<string> OnSendXmlEvent;
+        public event EventHandler<string> OnReceiveXmlEvent;
+        public event EventHandler<ExceptionItemEventArgs> OnErrorEvent;
+        public event EventHandler<StreamErrorItemEventArgs> OnStreamErrorEvent;
+        public event EventHandler OnRosterStartEvent;
+        public event EventHandler<ContactItemEventArgs> OnRosterItemEvent;
+        public event EventHandler OnRosterEndEvent;
+        public event EventHandler<PresenceItemEventArgs> OnPresenceEvent;
+        public event EventHandler<MessageItemEventArgs> OnMessageEvent;
+
+        /// <summary>Opens the stream and signs the user in; the result comes back as the bind
+        /// event or an error event.</summary>
+        public void Connect()
+        {
+            Client.Open();
+        }
+
+        /// <summary>Closes the stream.</summary>
+        public void Disconnect()
+        {
+            Client.Close();
+        }
+
+        /// <summary>Sets the seconds between keep-alive pings.</summary>
+        public void SetKeepAliveInterval(int seconds)
+        {
+            Client.KeepAliveInterval = seconds;
+        }
+
+        /// <summary>Asks the server for the user's roster (jabber:iq:roster).</summary>
+        public void RequestRoster()
+        {
+            var iq = new Iq();
+            iq.GenerateId();
+            iq.Type = Matrix.Xmpp.IqType.Get;
+            iq.Query = new XmppXElement("jabber:iq:roster", "query");
+            Client.Send(iq);
+        }
+
+        /// <summary>Announces that the user is unavailable.</summary>
+        public void SendPresenceUnavailable()
+        {
+            var presence = new Presence();
+            presence.Type = Matrix.Xmpp.PresenceType.Unavailable;
+            Client.Send(presence);
+        }
 
         /// <summary>Announces the user's presence with the given show.</summary>
         public void SendPresence(ShowType show)

@@ -261,6 +261,27 @@ namespace Matrix.Xmpp.Client
 
         public event EventHandler<IqEventArgs> OnIq;
 
+        /// <summary>Raised when the stream can't be opened or fails.</summary>
+        public event EventHandler<ExceptionEventArgs> OnError;
+
+        /// <summary>Seconds between keep-alive pings on an open stream.</summary>
+        public int KeepAliveInterval { get; set; }
+
+        /// <summary>Opens the stream to XmppDomain and signs in. No collaboration server answers
+        /// here and nobody is signed in: the client reports the error and never binds.</summary>
+        public void Open()
+        {
+            var handler = OnError;
+            if (handler != null)
+                handler(this, new ExceptionEventArgs(new InvalidOperationException(
+                    "Not signed in: no collaboration server answers at '" + XmppDomain + "' for '" + Username + "'.")));
+        }
+
+        /// <summary>Closes the stream; none is ever open here.</summary>
+        public void Close()
+        {
+        }
+
         /// <summary>Nothing goes out without a stream; a stanza sent here is refused.</summary>
         public void Send(XmppXElement element)
         {

@@ -10,7 +10,6 @@ using Bentley.Collaboration.UI.Models;
 using Bentley.Collaboration.UI.Managers;
 using Bentley.Collaboration.UI.Properties;
 using Bentley.Collaboration.UI.Globals;
-using Bentley.Collaboration.UI.Controls.Login;
 using Bentley.Collaboration.UI.Windows;
 using Bentley.Collaboration.UI.Utilities;
 using Bentley.Collaboration.RealTime;

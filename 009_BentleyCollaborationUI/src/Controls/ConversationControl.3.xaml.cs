@@ -26,10 +26,9 @@ using Bentley.Collaboration.UI.Properties;
 using Bentley.Collaboration.UI.Services;
 using Bentley.Collaboration.UI.Utilities;
 using Bentley.Collaboration.UI.Windows;
-using Bentley.RecommendationService.EventModels;
 using Constants = Bentley.Collaboration.UI.Properties.Constants;
-using Logging = Bentley.Collaboration.Logging.Log;
-using RelayCommand = Bentley.Collaboration.UI.Utilities.RelayCommand;
+using Logging = Bentley.Collaboration.Logging.Logging;
+using RelayCommand = Bentley.Collaboration.UI.Common.RelayCommand<object>;
 using Newtonsoft.Json;
 using UserControl = System.Windows.Controls.UserControl;
 using WinForms = System.Windows.Forms;
@@ -380,7 +379,7 @@ namespace Bentley.Collaboration.UI.Controls
 
         public async Task TerminateFileShare(string fileId)
         {
-            RecommendationService.Managers.FileSharingManager.CancelFileShare(m_subjectContact.Jid, fileId);
+            await m_RealTimeManager.TerminateFileShare(fileId);
         }
 
         /// <summary>

@@ -23,6 +23,7 @@ using Bentley.Collaboration.UI.Properties;
 using Bentley.Collaboration.UI.Utilities;
 using Bentley.Collaboration.UI.Windows;
 using WinForm = System.Windows.Forms;
+using RelayCommand = Bentley.Collaboration.UI.Common.RelayCommand<object>;
 
 namespace Bentley.Collaboration.UI.Controls
 {
@@ -50,7 +51,8 @@ namespace Bentley.Collaboration.UI.Controls
 
         public ObservableCollection<ConversationBaseItem> ConversationMessages;
 
-        public event PropertyChangedEventHandler PropertyChanged;
+        // PropertyChanged is built once, in ConversationControl.4.xaml.cs (with RaisePropertyChanged).
+        // public event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>
         /// The managers are created before InitializeComponent, and the XAML elements they need
