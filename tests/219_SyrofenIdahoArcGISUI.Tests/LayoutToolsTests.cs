@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Display;
 using ESRI.ArcGIS.Framework;
@@ -50,11 +52,55 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			public SyrofenParentFormModel SyrofenParentFormModel { get { return null; } }
 		}
 
-		// The water model's core in ArcMap: the project's application model and the domain manager.
+		// The project's geodatabase in ArcMap: a point feature class for each node type, whose features are
+		// the water model's nodes (object id the element id, shape the node's point); ArcMap's spatial search
+		// answers the features inside the filter's envelope.
+		private sealed class Geodatabase : IArcGISProject, IArcGISProjectGeodatabase
+		{
+			public WaterProject Model;
+			public object Project { get { return null; } }
+			public IArcGISProjectGeodatabase ArcGISProjectGeodatabase { get { return this; } }
+			public IWorkspace Workspace { get { return null; } }
+
+			public int[] GetDomainIdsByGeometry(esriGeometryType geometryType)
+			{
+				return geometryType == esriGeometryType.esriGeometryPoint ? new[] { Junction, Tank } : new[] { Pipe };
+			}
+
+			public IFeatureClass GetFeatureClass(int domainId)
+			{
+				Mock<IFeatureClass> featureClass = new Mock<IFeatureClass>();
+				featureClass.Setup(c => c.Search(It.IsAny<IQueryFilter>(), It.IsAny<bool>()))
+					.Returns<IQueryFilter, bool>((filter, recycling) => Search(domainId, (IEnvelope)((ISpatialFilter)filter).Geometry));
+				return featureClass.Object;
+			}
+
+			private IFeatureCursor Search(int domainId, IEnvelope extent)
+			{
+				Queue<IFeature> found = new Queue<IFeature>();
+				foreach (int id in Model.DataSet.DomainElementManager(domainId).ElementIDs())
+				{
+					GeometryPoint point = Model.Location(domainId, id);
+					if (point.X < extent.XMin || point.X > extent.XMax || point.Y < extent.YMin || point.Y > extent.YMax)
+						continue;
+					Mock<IFeature> feature = new Mock<IFeature>();
+					feature.Setup(f => f.OID).Returns(id);
+					feature.Setup(f => f.Shape).Returns(new PointClass { X = point.X, Y = point.Y });
+					found.Enqueue(feature.Object);
+				}
+				Mock<IFeatureCursor> cursor = new Mock<IFeatureCursor>();
+				cursor.Setup(c => c.NextFeature()).Returns(() => found.Count == 0 ? null : found.Dequeue());
+				return cursor.Object;
+			}
+		}
+
+		// The water model's core in ArcMap: the project's application model, the domain manager and the project's geodatabase.
 		private sealed class CoreManager : ApplicationManagerBase, IParentFormSurrogate
 		{
 			public readonly UIModel UI = new UIModel();
+			public readonly Geodatabase Project = new Geodatabase();
 			public IDomainManager Domain;
+			public override IArcGISProject CurrentProject { get { return Project; } }
 			public override IParentFormSurrogate ParentFormSurrogate { get { return this; } }
 			public IntPtr Handle { get { return IntPtr.Zero; } }
 			public IParentFormUIModel ParentFormUIModel { get { return UI; } }
@@ -105,14 +151,20 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 				project.Setup(p => p.ProjectManager).Returns(projects.Object);
 
 				Core.UI.Model = application.Object;
+				Core.Project.Model = this;
 				Core.Domain = new WaterDomainManager(application.Object);
 			}
 
 			public GeometryPoint Location(int junction)
 			{
-				IGeometryPointField field = (IGeometryPointField)DataSet.DomainElementManager(Junction).DomainElementField("HMIGeometry", "HmiDataSetGeometry");
+				return Location(Junction, junction);
+			}
+
+			public GeometryPoint Location(int elementTypeId, int node)
+			{
+				IGeometryPointField field = (IGeometryPointField)DataSet.DomainElementManager(elementTypeId).DomainElementField("HMIGeometry", "HmiDataSetGeometry");
 				field.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
-				return field.GetPoint(junction);
+				return field.GetPoint(node);
 			}
 
 			public int Topology(int pipe, string field)
@@ -164,6 +216,36 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			}
 		}
 	
+		// Two junctions laid out with the junction tool, then a pipe sketched on them: each click within the
+		// selection tolerance (3 pixels) of a junction picks it, and the second press of the closing double
+		// click, on the last junction again, adds no link from it to itself.
+		[Fact]
+		public void PipeCommand_ClicksOnTwoLaidOutJunctions_LaysOutAPipeBetweenThem()
+		{
+			using (WaterProject model = new WaterProject())
+			{
+				ArcMap arcMap = new ArcMap();
+				JunctionCommand junctionTool = new JunctionCommand();
+				junctionTool.OnCreate(arcMap);
+				junctionTool.OnMouseDown(1, 0, 100, 900);
+				junctionTool.OnMouseDown(1, 0, 400, 900);
+				int[] junctions = model.DataSet.DomainElementManager(Junction).ElementIDs().Cast<int>().OrderBy(id => model.Location(id).X).ToArray();
+
+				PipeCommand tool = new PipeCommand();
+				tool.OnCreate(arcMap);
+				tool.OnClick();
+				tool.OnMouseDown(1, 0, 102, 901);
+				tool.OnMouseDown(1, 0, 399, 898);
+				tool.OnMouseDown(1, 0, 399, 898);
+				tool.OnDblClick();
+
+				int pipe = (int)Assert.Single(model.DataSet.DomainElementManager(Pipe).ElementIDs());
+				Assert.Equal(2, model.DataSet.DomainElementManager(Junction).Count);
+				Assert.Equal(junctions[0], model.Topology(pipe, "HMITopologyStartNodeID"));
+				Assert.Equal(junctions[1], model.Topology(pipe, "HMITopologyStopNodeID"));
+			}
+		}
+
 		// The link sketch's node type commands, as ArcMap runs them from the sketch's menu: the node after the
 		// Tank command is a tank, and Done ends the sketch and gives the tool its own node type back.
 		[Fact]

@@ -65,6 +65,43 @@ namespace Syrofen.ArcGIS
 			return found.ToArray();
 		}
 
+		/// <summary>
+		/// The point feature of the given element types nearest the point within the tolerance (map units),
+		/// with its location; null where none lies that near.
+		/// </summary>
+		public static IArcGISFeature FindNearestPointFeature(IArcGISProject project, int[] elementTypeIds, IPoint point, double tolerance, out IPoint location)
+		{
+			IArcGISFeature nearest = null;
+			double nearestDistance = double.MaxValue;
+			location = null;
+			IEnvelope extent = new EnvelopeClass();
+			extent.PutCoords(point.X - tolerance, point.Y - tolerance, point.X + tolerance, point.Y + tolerance);
+			foreach (int elementTypeId in elementTypeIds)
+			{
+				IFeatureClass featureClass = project.ArcGISProjectGeodatabase.GetFeatureClass(elementTypeId);
+				if (featureClass == null)
+					continue;
+				ISpatialFilter filter = new SpatialFilterClass();
+				filter.Geometry = extent;
+				filter.SpatialRel = esriSpatialRelEnum.esriSpatialRelIntersects;
+				IFeatureCursor cursor = featureClass.Search(filter, false);
+				for (IFeature feature = cursor.NextFeature(); feature != null; feature = cursor.NextFeature())
+				{
+					IPoint shape = feature.Shape as IPoint;
+					if (shape == null)
+						continue;
+					double distance = System.Math.Sqrt((shape.X - point.X) * (shape.X - point.X) + (shape.Y - point.Y) * (shape.Y - point.Y));
+					if (distance <= tolerance && distance < nearestDistance)
+					{
+						nearest = new ArcGISFeature(elementTypeId, feature.OID);
+						nearestDistance = distance;
+						location = new PointClass { X = shape.X, Y = shape.Y };
+					}
+				}
+			}
+			return nearest;
+		}
+
 		private sealed class ArcGISFeature : IArcGISFeature
 		{
 			public ArcGISFeature(int elementTypeId, int elementId)

@@ -2,6 +2,7 @@
 // Syrofen.ArcGIS.UI, which no part declares), with only the members the tools call. Elements are laid
 // out in the model through the core's domain manager, on the project the core has open.
 using System;
+using System.Collections.Generic;
 using ESRI.ArcGIS.Geometry;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
@@ -35,6 +36,24 @@ namespace Syrofen.ArcGIS.UI
 			for (int i = 0; i < points.Length; i++)
 				ring[i] = ToGeometryPoint(points[i]);
 			return manager.DomainManager.CreatePolygonElement(elementTypeId, new GeometryPoint[][] { ring }, CurrentProject(manager));
+		}
+
+		/// <summary>
+		/// Picks the node nearest the map point within the tolerance (map units): a point feature of the
+		/// project's geodatabase, but for the element types left out. Null where none lies that near or no
+		/// project is open in the host; else location is the node's own point.
+		/// </summary>
+		public static ElementIdentifier PickNode(IPoint point, double tolerance, int[] excludedElementTypeIds, out IPoint location)
+		{
+			location = null;
+			IApplicationManager manager = ApplicationManagerBase.GetInstance();
+			IArcGISProject project = manager == null ? null : manager.CurrentProject;
+			if (project == null || project.ArcGISProjectGeodatabase == null)
+				return null;
+			List<int> nodeTypeIds = new List<int>(project.ArcGISProjectGeodatabase.GetDomainIdsByGeometry(esriGeometryType.esriGeometryPoint));
+			nodeTypeIds.RemoveAll(id => Array.IndexOf(excludedElementTypeIds, id) >= 0);
+			IArcGISFeature feature = ArcGISUtil.FindNearestPointFeature(project, nodeTypeIds.ToArray(), point, tolerance, out location);
+			return feature == null ? null : new ElementIdentifier(feature.ElementTypeId, feature.ElementId);
 		}
 
 		internal static GeometryPoint ToGeometryPoint(IPoint point)

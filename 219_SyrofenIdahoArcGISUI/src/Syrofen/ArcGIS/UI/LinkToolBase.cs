@@ -1,7 +1,8 @@
 // Written for the build: the base of the plug-in's link placement tools (namespace Syrofen.ArcGIS.UI,
 // which no part declares), with only the members the tools and the link sketch's commands use. Each left
-// click lays out a node of the current node type; from the second click on, a link of the current link
-// type joins it to the node before. While bending, a click adds a bend to the link being sketched instead.
+// click picks the node the click falls on (within the host's selection tolerance, but for the node types
+// the tool's links may not connect to) or else lays out a node of the current node type; from the second
+// click on, a link of the current link type joins it to the node before. While bending, a click adds a bend to the link being sketched instead.
 // The sketch goes on from the last node until a double click, Escape or the Done command ends it. One
 // sketch is open at a time: the node and link type commands (ChangeNodeCommand, ChangeLinkCommand,
 // ChangeBendCommand) and DoneLinkCommand reach it through the class.
@@ -47,13 +48,10 @@ namespace Syrofen.ArcGIS.UI
 				s_sketchTool.EndSketch();
 		}
 
-		/// <summary>
-		/// The node types a link of this tool may not connect to. Each click lays out a new node (no
-		/// snapping to an existing node yet), so nothing reads the list so far.
-		/// </summary>
+		/// <summary>The node types a link of this tool may not connect to: a click on one lays out a new node.</summary>
 		protected virtual int[] DisallowConnectivityNodeIds { get { return new int[0]; } }
 
-		/// <summary>Called after each node the tool lays out.</summary>
+		/// <summary>Called after each node of the sketch, laid out or picked.</summary>
 		protected virtual void PostNodeLayout()
 		{
 		}
@@ -78,8 +76,20 @@ namespace Syrofen.ArcGIS.UI
 					m_bends.Add(point);
 					return;
 				}
-				int nodeTypeId = CurrentNodeType;
-				ElementIdentifier node = new ElementIdentifier(nodeTypeId, FeatureUtil.LayoutNode(nodeTypeId, point));
+				IPoint nodePoint;
+				ElementIdentifier node = FeatureUtil.PickNode(point, SearchTolerance(x, y), DisallowConnectivityNodeIds, out nodePoint);
+				if (node == null)
+				{
+					int nodeTypeId = CurrentNodeType;
+					node = new ElementIdentifier(nodeTypeId, FeatureUtil.LayoutNode(nodeTypeId, point));
+				}
+				else
+				{
+					// The click fell on the sketch's last node (as a double click's second press does): no link to itself.
+					if (m_bInSketch && node.ElementTypeID == m_lastNode.ElementTypeID && node.ID == m_lastNode.ID)
+						return;
+					point = nodePoint;
+				}
 				if (m_bInSketch)
 				{
 					List<IPoint> points = new List<IPoint>();

@@ -4,6 +4,7 @@
 using System;
 using System.Windows.Forms;
 using ESRI.ArcGIS.ArcMapUI;
+using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.SystemUI;
 using Syrofen.Drawing.Resources;
 using Syrofen.Framework.Windows.Forms.Library;
@@ -32,6 +33,17 @@ namespace Syrofen.ArcGIS.UI
 
 		/// <summary>Whether the node refers to other elements rather than sitting in the network.</summary>
 		protected virtual bool IsReferenceNode { get { return false; } }
+
+		/// <summary>The host's selection tolerance in pixels: a click picks what lies that near.</summary>
+		protected const int SearchTolerancePixels = 3;
+
+		/// <summary>The map distance that the selection tolerance spans at the window point.</summary>
+		protected double SearchTolerance(int x, int y)
+		{
+			IPoint point = m_pMxApplication.Display.DisplayTransformation.ToMapPoint(x, y);
+			IPoint other = m_pMxApplication.Display.DisplayTransformation.ToMapPoint(x + SearchTolerancePixels, y);
+			return Math.Sqrt((other.X - point.X) * (other.X - point.X) + (other.Y - point.Y) * (other.Y - point.Y));
+		}
 
 		public override void OnCreate(object hook)
 		{
