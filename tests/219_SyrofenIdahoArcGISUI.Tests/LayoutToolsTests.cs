@@ -32,6 +32,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 		private const int Junction = (int)DomainElementType.IdahoJunctionElementManager;
 		private const int Pipe = (int)DomainElementType.IdahoPipeElementManager;
 		private const int Tank = (int)DomainElementType.IdahoTankElementManager;
+		private const int Scada = (int)DomainElementType.ScadaElementManager;
 
 		// ArcMap's application: its map shows (0, 1000) at the window's top left, one map unit a pixel.
 		private sealed class ArcMap : IMxApplication, IAppDisplay
@@ -64,7 +65,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 
 			public int[] GetDomainIdsByGeometry(esriGeometryType geometryType)
 			{
-				return geometryType == esriGeometryType.esriGeometryPoint ? new[] { Junction, Tank } : new[] { Pipe };
+				return geometryType == esriGeometryType.esriGeometryPoint ? new[] { Junction, Tank, Scada } : new[] { Pipe };
 			}
 
 			public IFeatureClass GetFeatureClass(int domainId)
@@ -134,7 +135,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 				DataSet = Source.IdahoDomainDataSet;
 
 				ElementLabelGeneratorManager labels = new ElementLabelGeneratorManager();
-				labels.ResetDefaults(new[] { new ElementLabelGenerator(Junction, "Junction", "J-"), new ElementLabelGenerator(Pipe, "Pipe", "P-"), new ElementLabelGenerator(Tank, "Tank", "T-") });
+				labels.ResetDefaults(new[] { new ElementLabelGenerator(Junction, "Junction", "J-"), new ElementLabelGenerator(Pipe, "Pipe", "P-"), new ElementLabelGenerator(Tank, "Tank", "T-"), new ElementLabelGenerator(Scada, "SCADA Element", "SE-") });
 				Mock<ILabeledElementDomainProject> project = new Mock<ILabeledElementDomainProject>();
 				project.As<IGraphicalProject>().Setup(p => p.Drawing).Returns(new Syrofen.Drawing.Drawing());
 				Mock<IDomainApplicationModel> application = new Mock<IDomainApplicationModel>();
@@ -243,6 +244,30 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 				Assert.Equal(2, model.DataSet.DomainElementManager(Junction).Count);
 				Assert.Equal(junctions[0], model.Topology(pipe, "HMITopologyStartNodeID"));
 				Assert.Equal(junctions[1], model.Topology(pipe, "HMITopologyStopNodeID"));
+			}
+		}
+
+		// A pipe may not connect to a SCADA element: a click on one lays out a new junction there.
+		[Fact]
+		public void PipeCommand_ClickOnASCADAElement_LaysOutANewJunctionThereInsteadOfConnectingToIt()
+		{
+			using (WaterProject model = new WaterProject())
+			{
+				ArcMap arcMap = new ArcMap();
+				SCADAElementCommand scadaTool = new SCADAElementCommand();
+				scadaTool.OnCreate(arcMap);
+				scadaTool.OnMouseDown(1, 0, 100, 900);
+
+				PipeCommand tool = new PipeCommand();
+				tool.OnCreate(arcMap);
+				tool.OnClick();
+				tool.OnMouseDown(1, 0, 100, 900);
+				tool.OnMouseDown(1, 0, 400, 900);
+
+				int pipe = (int)Assert.Single(model.DataSet.DomainElementManager(Pipe).ElementIDs());
+				Assert.Single(model.DataSet.DomainElementManager(Scada).ElementIDs());
+				Assert.Equal(2, model.DataSet.DomainElementManager(Junction).Count);
+				Assert.Equal(new GeometryPoint(100, 100), model.Location(model.Topology(pipe, "HMITopologyStartNodeID")));
 			}
 		}
 
