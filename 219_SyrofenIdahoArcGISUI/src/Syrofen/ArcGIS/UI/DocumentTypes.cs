@@ -1,0 +1,36 @@
+// Written for the build: the element tables that the ElementTables* commands ask the core to open with
+// its command 10 (namespace Syrofen.ArcGIS.UI, declared nowhere). Each table's number is the water
+// model's element type it lists, as 122's DomainElementType numbers it (the fire flow node's table command
+// hands the core 53, the fire flow node's type). The flushing report's table has no element type of its
+// own, so it has no member here and its command stays out.
+using Syrofen.Domain;
+
+namespace Syrofen.ArcGIS.UI
+{
+	public enum DocumentTypes
+	{
+		AirValve = DomainElementType.AirValveElementManager,
+		CheckValve = DomainElementType.CheckValve,
+		CustomerNode = DomainElementType.CustomerNodeElementManager,
+		DischargeToAtmosphere = DomainElementType.DischargeToAtmosphere,
+		FireHydrant = DomainElementType.IdahoHydrantElementManager,
+		FlowControlValve = DomainElementType.FCVElementManager,
+		GeneralPurposeValve = DomainElementType.GPVElementManager,
+		HydropTank = DomainElementType.HydropneumaticTankElementManager,
+		IsolationValve = DomainElementType.PressureIsolationValveElementManager,
+		IxtavanPumpStation = DomainElementType.IdahoPumpStation,
+		Junction = DomainElementType.IdahoJunctionElementManager,
+		Lateral = DomainElementType.LateralLinkElementManager,
+		OrificeBetweenPipes = DomainElementType.OrificeBetweenTwoPipes,
+		PeriodicHeadFlowTable = DomainElementType.PeriodicHeadFlow,
+		Pipe = DomainElementType.IdahoPipeElementManager,
+		PressureBreakerValve = DomainElementType.PBVElementManager,
+		PressureReducingValve = DomainElementType.PRVElementManager,
+		PressureSustainingValve = DomainElementType.PSVElementManager,
+		Pump = DomainElementType.StandardPumpElementManager,
+		Reservoir = DomainElementType.IdahoReservoirElementManager,
+		RuptureDisk = DomainElementType.RuptureDisk,
+		ScadaElement = DomainElementType.ScadaElementManager,
+		VariableSpeedPumpBattery = DomainElementType.VariableSpeedPumpBatteryElementManager,
+	}
+}
