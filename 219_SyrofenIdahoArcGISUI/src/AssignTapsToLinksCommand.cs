@@ -3,7 +3,6 @@ using System;
 using Syrofen.ArcGIS;
 using System.Runtime.InteropServices;
 using Syrofen.ArcGIS.UI;
-using Syrofen.WaterGEMS.Forms;
 using Syrofen.ArcGIS.ArcGISCommands;
 
 namespace Syrofen.Idaho.ArcGIS.UI

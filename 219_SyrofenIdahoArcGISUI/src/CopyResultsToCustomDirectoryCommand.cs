@@ -1,12 +1,10 @@
 using System.Runtime.InteropServices;
-using ESRI.ArcGIS.ADF.BaseClasses;
 using ESRI.ArcGIS.SystemUI;
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.ArcGIS.UI;
 using Syrofen.Support.Support;
 using Syrofen.WaterGEMS.ArcGIS.UI;
-using Syrofen.WaterGEMS.Domain;
 
 namespace Syrofen.Idaho.ArcGIS.UI
 {

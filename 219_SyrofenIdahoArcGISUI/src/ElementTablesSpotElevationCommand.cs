@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using Syrofen.Support.Support;
 using System.Runtime.InteropServices;
 using Syrofen.ArcGIS.UI;
-using Syrofen.Support.Resources;
-using Syrofen.WaterGEMS.Forms;
 using Syrofen.ArcGIS.ArcGISCommands;
 using ESRI.ArcGIS.ADF.CATIDs;
 

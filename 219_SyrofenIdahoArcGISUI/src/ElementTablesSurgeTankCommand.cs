@@ -7,10 +7,7 @@ using Syrofen.ArcGIS.ArcGISCommands;
 using Syrofen.ArcGIS.UI;
 using Syrofen.Domain;
 using Syrofen.Mapping.Support;
-using Syrofen.Support.Resources;
-using Syrofen.WaterGEMS.Engine;
 using Syrofen.WaterProduct;
-using Syrofen.WaterGEMS.Forms;
 using System.Windows.Forms;
 
 namespace  Syrofen.Idaho.ArcGIS.UI

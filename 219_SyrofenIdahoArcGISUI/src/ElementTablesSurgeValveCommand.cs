@@ -3,8 +3,6 @@ using System;
 using Syrofen.ArcGIS;
 using System.Runtime.InteropServices;
 using Syrofen.ArcGIS.UI;
-using Syrofen.Support.Resources;
-using Syrofen.WaterGEMS.Forms;
 using Syrofen.ArcGIS.ArcGISCommands;
 
 namespace Syrofen.Idaho.ArcGIS.UI

@@ -6,8 +6,6 @@ using Syrofen.Idaho.ArcGIS.UI;
 using Syrofen.ArcGIS.UI;
 using System.Windows.Forms;
 
-using Syrofen.Support.Resources;
-using Syrofen.WaterGEMS.Forms;
 using Syrofen.ArcGIS.ArcGISCommands;
 using ESRI.ArcGIS.ADF.CATIDs;
 

@@ -5,8 +5,6 @@ using System.Runtime.InteropServices;
 using Syrofen.Idaho.ArcGIS.UI;
 using Syrofen.ArcGIS.UI;
 using System.Windows.Forms;
-using Syrofen.Support.Resources;
-using Syrofen.WaterGEMS.Forms;
 using Syrofen.ArcGIS.ArcGISCommands;
 using ESRI.ArcGIS.ADF.CATIDs;
 

@@ -1,11 +1,9 @@
 using System.Runtime.InteropServices;
-using ESRI.ArcGIS.ADF.BaseClasses;
 using ESRI.ArcGIS.SystemUI;
 using Syrofen.ArcGIS;
 using Syrofen.ArcGIS.UI;
 using Syrofen.Drawing.Control.Support.Actions;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Support.IoC;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Idaho.ArcGIS.UI

@@ -7,7 +7,6 @@ using Syrofen.Framework.Support.Actions;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 
-using Syrofen.ArcGIS.UI.Actions;
 
 namespace Syrofen.Idaho.ArcGIS.UI
 {

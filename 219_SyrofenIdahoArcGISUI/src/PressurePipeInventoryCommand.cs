@@ -1,13 +1,11 @@
 using System;
 
-using Syrofen.Support.Resources;
 using Syrofen.Support.Support;
 
 using Syrofen.Idaho.ArcGIS.UI;
 using Syrofen.ArcGIS.UI;
 using Syrofen.ArcGIS;
 using System.Runtime.InteropServices;
-using Syrofen.WaterGEMS.Engine.Reporting;
 using Syrofen.ArcGIS.ArcGISCommands;
 using ESRI.ArcGIS.ADF.CATIDs;
 

@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.SystemUI;
-using Syrofen.Support.Resources;
 using Syrofen.Support.Support;
 using Syrofen.Idaho.ArcGIS.UI;
 using Syrofen.ArcGIS.UI;

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 
-using Syrofen.Support.Resources;
 using Syrofen.Support.Support;
 
 using Syrofen.Idaho.ArcGIS.UI;

@@ -20,12 +20,10 @@ using Syrofen.Drawing.Control.Support.Actions;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.ArcGIS;
-using Syrofen.Framework.Windows.Forms.ChangeLog;
 using ESRI.ArcGIS.Geodatabase;
 using Syrofen.Domain;
 using Syrofen.Drawing.Control;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Drawing.Domain.Annotations;
 using Syrofen.Framework.Application;
 
 namespace Syrofen.Idaho.ArcGIS.UI

@@ -1,0 +1,24 @@
+// Written for the build: the water model's own core commands that its GIS host commands hand the
+// application manager by number (namespace Syrofen.WaterGEMS.ArcGIS.UI, declared nowhere), with only the
+// names they use. The names are another version's; each is pointed at the core's command (146's
+// CommandType) that does the same (the copy commands by their captions: copying calculation files to and
+// from the project directory).
+using Syrofen.Framework.Application;
+
+namespace Syrofen.WaterGEMS.ArcGIS.UI
+{
+	public static class GisIdaho
+	{
+		public enum Command
+		{
+			BatchAssignIsolationValves = CommandType.IsolationValvesAssignNearestPipeTool,
+			BatchMorph = CommandType.BatchMorphNodes,
+			BatchSplitPipeTool = CommandType.BatchSplitPipeTool,
+			CompactDatabase = CommandType.CompactDatabase,
+			CopyResultsToCustomDirectory = CommandType.CopyCalculationFilesFromProjectDirectory,
+			CopyResultsToProjectDirectory = CommandType.CopyCalculationFilesToProjectDirectory,
+			DemandControlCenter = CommandType.DemandControlCenter,
+			ExternalTools = CommandType.ExternalTools,
+		}
+	}
+}
