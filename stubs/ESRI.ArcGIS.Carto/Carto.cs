@@ -25,9 +25,12 @@ namespace ESRI.ArcGIS.Carto
 
 namespace ESRI.ArcGIS.Carto
 {
-	// The map whose spatial reference 219's tools check a click against.
+	// The map whose spatial reference 219's tools check a click against, and whose selection count its commands read.
 	public interface IMap
 	{
 		ESRI.ArcGIS.Geometry.ISpatialReference SpatialReference { get; }
+
+		/// <summary>The number of features selected in the map.</summary>
+		int SelectionCount { get; }
 	}
 }

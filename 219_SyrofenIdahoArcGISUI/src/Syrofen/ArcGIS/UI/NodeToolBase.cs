@@ -15,7 +15,6 @@ namespace Syrofen.ArcGIS.UI
 	public abstract class NodeToolBase : ParentCommandBase, ITool
 	{
 		protected int m_iElementTypeId;
-		protected IMxApplication m_pMxApplication;
 		protected Cursor m_pCursor;
 		protected CursorFactory m_pCursorFactory = new CursorFactory();
 

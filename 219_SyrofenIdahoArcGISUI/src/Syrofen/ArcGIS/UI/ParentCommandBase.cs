@@ -18,6 +18,9 @@ namespace Syrofen.ArcGIS.UI
 		/// <summary>Cleared, the command is disabled whatever else holds.</summary>
 		protected bool m_bEnabled = true;
 
+		/// <summary>The host application that created the command (its hook); null outside ArcMap.</summary>
+		protected ESRI.ArcGIS.ArcMapUI.IMxApplication m_pMxApplication;
+
 		protected ParentCommandBase()
 		{
 		}
@@ -145,6 +148,7 @@ namespace Syrofen.ArcGIS.UI
 
 		public virtual void OnCreate(object hook)
 		{
+			m_pMxApplication = hook as ESRI.ArcGIS.ArcMapUI.IMxApplication;
 		}
 
 		#endregion ICommand
