@@ -13,22 +13,14 @@ using ESRI.ArcGIS.Display;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Mapping;
-using Syrofen.Water.Forms.Support.Icons;
 using Syrofen.WaterGEMS.ArcGIS;
 using Syrofen.ArcGIS;
 using Syrofen.ArcGIS.UI;
 using Syrofen.Framework.Support.Actions;
-using Syrofen.Drawing.Control.Persistence;
 using Syrofen.WaterGEMS;
-using Syrofen.Framework.Persistence;
 using Syrofen.Domain;
-using Syrofen.ArcGIS.Framework;
-using Syrofen.WaterGEMS.Persistence;
-using Syrofen.WaterGEMS.Persistence.SpatialFramework.IO;
-using Syrofen.Framework.Support.Misc;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Water.Forms.Support.Actions;
-using Syrofen.WaterGEMS.Persistence.SpatialFramework;
 
 namespace Syrofen.Idaho.ArcGIS.UI
 {
