@@ -11,6 +11,7 @@ namespace Syrofen.ArcGIS.UI
 	public abstract class ParentCommandBase : ICommand
 	{
 		private string m_captionKey;
+		private System.Reflection.Assembly m_captionAssembly;
 		private string m_caption;
 		private string m_bitmapName;
 		private Guid m_featureTrackingGuid;
@@ -31,6 +32,13 @@ namespace Syrofen.ArcGIS.UI
 		protected void SetCaptionKey(string key)
 		{
 			m_captionKey = key;
+		}
+
+		/// <summary>Sets the key of the caption in the string table of the given assembly.</summary>
+		protected void SetCaptionKey(string key, System.Reflection.Assembly assembly)
+		{
+			m_captionKey = key;
+			m_captionAssembly = assembly;
 		}
 
 		/// <summary>Sets the caption itself, already read from the string table.</summary>
@@ -107,7 +115,9 @@ namespace Syrofen.ArcGIS.UI
 			{
 				if (m_caption != null)
 					return m_caption;
-				return m_captionKey == null ? string.Empty : TextManager.Current[m_captionKey];
+				if (m_captionKey == null)
+					return string.Empty;
+				return m_captionAssembly == null ? TextManager.Current[m_captionKey] : TextManager.Current[m_captionKey, m_captionAssembly];
 			}
 		}
 
