@@ -4,7 +4,7 @@ using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Framework;
 using System.Runtime.InteropServices;
-using Syrofen.Framework.Persistence;
+using Syrofen.ArcGIS.UI;
 using Syrofen.Support;
 using Syrofen.Support.Support;
 
