@@ -640,7 +640,10 @@ namespace Syrofen.Framework.Application
         UnitSanitaryLoadEditor,
         VortexValve,
         WeirDepthCoefficient,
-        WeirSubmergence
+        WeirSubmergence,
+
+        // The export to a HAMMER V7 model that 219's file menu command asks of the core; numbered away from the end.
+        ExportHammer7 = 219001
 
     };
 
