@@ -37,6 +37,19 @@ namespace Syrofen.ArcGIS
 		IFeatureClass GetFeatureClass(int domainId);
 	}
 
+	/// <summary>The features selected in the host's map, as the model elements they draw.</summary>
+	public interface IArcGISSelection
+	{
+		int SelectedElementCount();
+		int SelectedElementCountByType(int elementTypeId);
+		/// <summary>The one feature selected (the commands that ask show only while one is).</summary>
+		IArcGISFeature GetSingleSelectedFeature();
+		/// <summary>Adds the ids of the selected elements to the collection.</summary>
+		void GetSelectedHmIDCollection(Syrofen.Support.Support.HmIDCollection ids);
+		/// <summary>Adds each selected element's id, with its element type as the value, to the dictionary.</summary>
+		void GetSelectedHmIDandTypeIDHashtable(System.Collections.IDictionary elements);
+	}
+
 	/// <summary>The water model's project open in the GIS host, over its geodatabase.</summary>
 	public interface IArcGISProject
 	{
@@ -44,6 +57,8 @@ namespace Syrofen.ArcGIS
 		object Project { get; }
 		IArcGISProjectGeodatabase ArcGISProjectGeodatabase { get; }
 		IWorkspace Workspace { get; }
+		/// <summary>The features selected in the host's map.</summary>
+		IArcGISSelection Selection { get; }
 	}
 
 	/// <summary>The plug-in's application manager as the commands and tools reach it.</summary>

@@ -45,7 +45,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 			// Launch the pump curve form
 			CurvePlotRequestedEventArgs e = new CurvePlotRequestedEventArgs(pumpID);
 			// The curve form is opened through the shared command dispatch rather than directly.
-			ExecuteCommand((int)CommandType.CombinationPumpCurve, e);
+			ExecuteCommand((int)CommandType.CombinationPumpCurvePlot, e);
 		}
     }
 }

@@ -23,11 +23,9 @@ using Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.WaterGEMS;
 using Syrofen.Framework.Application;
-using Syrofen.WaterGEMS.Persistence;
 using Syrofen.Domain;
 using Syrofen.Water.Forms.Support.Components;
 using Syrofen.ArcGIS;
-using Syrofen.WaterGEMS.Persistence.SpatialFramework;
 
 namespace Syrofen.Idaho.ArcGIS.UI
 {

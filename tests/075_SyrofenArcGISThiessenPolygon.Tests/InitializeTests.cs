@@ -46,6 +46,7 @@ namespace Syrofen.ArcGIS.ThiessenPolygon.Tests
 			public object Project { get { return m_Project; } }
 			public IArcGISProjectGeodatabase ArcGISProjectGeodatabase { get { return null; } }
 			public ESRI.ArcGIS.Geodatabase.IWorkspace Workspace { get { return null; } }
+			public IArcGISSelection Selection { get { return null; } }
 		}
 
 		/// <summary>

@@ -62,6 +62,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			public object Project { get { return null; } }
 			public IArcGISProjectGeodatabase ArcGISProjectGeodatabase { get { return this; } }
 			public IWorkspace Workspace { get { return null; } }
+			public IArcGISSelection Selection { get { return null; } }
 
 			public int[] GetDomainIdsByGeometry(esriGeometryType geometryType)
 			{
