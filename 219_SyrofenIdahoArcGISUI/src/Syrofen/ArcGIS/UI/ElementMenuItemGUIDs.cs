@@ -23,5 +23,10 @@ namespace Syrofen.ArcGIS.UI
 		ANALYSIS_PRESSUREZONEMANAGER = CommandType.PressureZoneManager,
 		ANALYSIS_VALIDATE = CommandType.Validate,
 		ANALYSIS_WATERQUALITYBATCHRUN = CommandType.WaterQualityBatchRun,
+		/// <summary>
+		/// The analysis menu's own id, which it hands ParentMenuBase.InitializeFields as its item count:
+		/// its 29 items (the components menu's id, 17, is its item count too).
+		/// </summary>
+		ANALYSIS_MENU = 29,
 	}
 }

@@ -1,0 +1,9 @@
+// Written for the build: the caption keys of the plug-in's top-level menus that AnalysisMenu names
+// (declared nowhere). Each key's text ships in Resources/SyrofenStrings.resx, read through the text manager.
+namespace Syrofen.Idaho.ArcGIS.UI
+{
+	public static class GlobalMenuResources
+	{
+		public const string ANALYSIS = "AnalysisMenu";
+	}
+}
