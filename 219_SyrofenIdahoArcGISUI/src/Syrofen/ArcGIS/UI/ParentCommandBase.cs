@@ -11,12 +11,16 @@ namespace Syrofen.ArcGIS.UI
 	public abstract class ParentCommandBase : ICommand
 	{
 		private string m_captionKey;
+		private System.Reflection.Assembly m_captionAssembly;
 		private string m_caption;
 		private string m_bitmapName;
 		private Guid m_featureTrackingGuid;
 
 		/// <summary>Cleared, the command is disabled whatever else holds.</summary>
 		protected bool m_bEnabled = true;
+
+		/// <summary>The host application that created the command (its hook); null outside ArcMap.</summary>
+		protected ESRI.ArcGIS.ArcMapUI.IMxApplication m_pMxApplication;
 
 		protected ParentCommandBase()
 		{
@@ -28,6 +32,13 @@ namespace Syrofen.ArcGIS.UI
 		protected void SetCaptionKey(string key)
 		{
 			m_captionKey = key;
+		}
+
+		/// <summary>Sets the key of the caption in the string table of the given assembly.</summary>
+		protected void SetCaptionKey(string key, System.Reflection.Assembly assembly)
+		{
+			m_captionKey = key;
+			m_captionAssembly = assembly;
 		}
 
 		/// <summary>Sets the caption itself, already read from the string table.</summary>
@@ -104,7 +115,9 @@ namespace Syrofen.ArcGIS.UI
 			{
 				if (m_caption != null)
 					return m_caption;
-				return m_captionKey == null ? string.Empty : TextManager.Current[m_captionKey];
+				if (m_captionKey == null)
+					return string.Empty;
+				return m_captionAssembly == null ? TextManager.Current[m_captionKey] : TextManager.Current[m_captionKey, m_captionAssembly];
 			}
 		}
 
@@ -145,6 +158,7 @@ namespace Syrofen.ArcGIS.UI
 
 		public virtual void OnCreate(object hook)
 		{
+			m_pMxApplication = hook as ESRI.ArcGIS.ArcMapUI.IMxApplication;
 		}
 
 		#endregion ICommand
