@@ -34,9 +34,7 @@ using Syrofen.StormSewerProduct.Support.Actions.Collections;
 using Syrofen.StormSewerProduct.Support.Actions.Components;
 using Syrofen.StormSewerProduct.Support.Actions.Components.Calculators;
 using Syrofen.StormSewerProduct.Support.Actions.Components.Hydraulics;
-#if HYDROGRAPH_EDITOR // out of the build with its one action: HydrographEditorFormModel waits on HydrographImporterDataSource (declared nowhere; 204's HydrographImporter is of another version)
 using Syrofen.StormSewerProduct.Support.Actions.Components.Hydrology;
-#endif
 using Syrofen.StormSewerProduct.Support.Actions.Components.SWMM;
 using Syrofen.StormSewerProduct.Support.Actions.Drawing;
 using Syrofen.StormSewerProduct.Support.Actions.EditorModel.Domain;
@@ -633,12 +631,10 @@ namespace Syrofen.StormSewerProduct.Support.Actions
       return new OpenPeakFlowEstimatedStorageAction(base.GetQueryApplicationState<IQueryApplicationState>());
     }
 
-#if HYDROGRAPH_EDITOR // out of the build: HydrographEditorFormModel waits on HydrographImporterDataSource (declared nowhere)
     public OpenHydrologyEditorAction GetOpenHydrographEditorAction()
     {
       return new OpenHydrologyEditorAction(base.GetQueryApplicationState<IQueryApplicationState>());
     }
-#endif
 
     public OpenStorageChambersAction GetOpenStorageChambersAction()
     {

@@ -45,10 +45,10 @@ namespace Syrofen.StormSewerProduct.Application.Components.Breaklines {
             GeometryPoint[] pts = BreaklineListViewModel.CurrentElement.Geometry2DPoints();
 
             int lineThickness = 5;
-            AfterDrawHelper.AfterDrawPolylineInDrawing(this.CurrentProject, FeatureManager, pts, (int)FeatureDrawOrder.Breakline, drawingColor, lineThickness);
+            AfterDrawHelper.AfterDrawPolylineInDrawing(this.CurrentProject, FeatureManager, pts, (int)AfterDrawIDs.Breaklines, drawingColor, lineThickness);
         }
         public void ClearBreaklineHighlight() {
-            FeatureManager.RemoveAfterDraw(this.CurrentProject, (int)FeatureDrawOrder.Breakline);
+            FeatureManager.RemoveAfterDraw(this.CurrentProject, (int)AfterDrawIDs.Breaklines);
         }
 
         public int ExportToShpFile(string shpFileName, ref string errorString) {
@@ -214,7 +214,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Breaklines {
             List<DBFFieldInfo> fields = new List<DBFFieldInfo>();
 
             fields.Add(new DBFFieldInfo(Column_ID, DBFFieldType.Numeric));
-            DBFFieldInfo dbf2 = new DBFFieldInfo(Column_Label, DBFFieldType.DBString);
+            DBFFieldInfo dbf2 = new DBFFieldInfo(Column_Label, DBFFieldType.Text);
             dbf2.FieldLength = 40;
             fields.Add(dbf2);
             return fields.ToArray();

@@ -91,7 +91,8 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydrology
             HydrographImporterDataSource dataSource = new HydrographImporterDataSource();
             string tempFilename = GetTempHydrographFilename(filename);
 
-            HydrographImporter importer = new HydrographImporter(dataSource, project.DomainDataSet, CurrentNumericPresentationManager);
+            // 125's importer, which reads the data source's map driver (the hydrographs of the file).
+            Importer importer = new Importer(dataSource, project.DomainDataSet, CurrentNumericPresentationManager);
             try
             {
                 dataSource.Open(tempFilename);

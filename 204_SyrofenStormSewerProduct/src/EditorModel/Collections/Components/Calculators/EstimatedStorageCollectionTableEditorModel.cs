@@ -136,9 +136,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Calculato
 		/// </summary>
 		private void EditHydrograph()
 		{
-#if HYDROGRAPH_EDITOR // out of the build: the hydrograph editor (HydrographEditorFormModel) waits on HydrographImporterDataSource, declared nowhere
 			Project.ProjectManager.ApplicationModel.GetActionFactory<StormSewerProductActionFactory>().GetOpenHydrographEditorAction().Execute();
-#endif
 		}
 
 		private class EstimatedStorageModelingElementManagerWrapper : ModelingElementManagerWrapper
