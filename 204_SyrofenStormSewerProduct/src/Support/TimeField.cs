@@ -45,7 +45,8 @@ namespace Syrofen.StormSewerProduct.Support
 
 		public override object DefaultValue => 0.0;
 
-		public override FieldDataType FieldDataType => FieldDataType.TypeDouble;
+		// A double, as 202's time field gives it: Real (the grid makes a text column for it).
+		public override FieldDataType FieldDataType => FieldDataType.Real;
 
 		public override int Id => 0;
 

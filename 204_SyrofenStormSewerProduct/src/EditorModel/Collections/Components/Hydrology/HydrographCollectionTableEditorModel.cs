@@ -113,8 +113,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydrology
                                                                  TimeField,
                                                                  TimeField.Name,
                                                                  TimeField.DefaultValue,
-                                 this.NumericPresentationManager[StandardNumericFormatters.Time.ToString().ToLower(CultureInfo.InvariantCulture)]));
-         // Time is derived from start and step, so it is never editable.
+                                 this.NumericPresentationManager[StandardNumericFormatters.Time_Extended.ToString().ToLower(CultureInfo.InvariantCulture)]));
+         // Time is derived from start and step, so it is never editable. It is formatted as the
+         // hydrograph's start and increment are (time_extended, the product's map): the product's
+         // projects register no formatter under the plain "time" name.
          ((FieldDefinitionBase)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnly = true;
 
       }
