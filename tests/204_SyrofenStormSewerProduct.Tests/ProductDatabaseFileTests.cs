@@ -1,6 +1,7 @@
 using System.IO;
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
+using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.StormSewerProduct.Application;
 using Xunit;
@@ -53,6 +54,34 @@ namespace Syrofen.StormSewerProduct.Tests
             finally
             {
                 Directory.Delete(appFiles, true);
+            }
+        }
+
+        // A new model's store in database mode (the storm project's mode, where the store is the model's own file): the
+        // database file copies the storm-sewer prototype that the build puts beside the program to the model's path and
+        // opens the storm product's data set there.
+        [Fact]
+        public void ANewModelsStoreIsThePrototypeBesideTheProgramOpenedAtTheModelsPath()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "p204db_" + Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            DomainApplicationModel.SetDataSourceConnectionType(ConnectionType.Sqlite);
+            StormSewerProductDatabaseFile file = new StormSewerProductDatabaseFile(
+                new ProjectFileProperties(ProjectMode.Database, null, new TempFileMover(), ".sqlite"),
+                Path.GetDirectoryName(typeof(StormSewerProductDatabaseFile).Assembly.Location), "StormCAD",
+                () => new NumericPresentationManager());
+            string model = Path.Combine(folder, "model.sqlite");
+            try
+            {
+                file.Create(ProjectProperties.DefaultNominalProjectPath(model));
+
+                Assert.True(File.Exists(model));
+                Assert.Equal("IxsalioDataSet", file.DomainDataSet.DomainDataSetType().Name);
+            }
+            finally
+            {
+                file.Close();
+                Directory.Delete(folder, true);
             }
         }
     }

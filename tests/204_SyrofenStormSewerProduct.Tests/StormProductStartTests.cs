@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using Syrofen.Domain;
-using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.LicensingFacade;
@@ -14,9 +13,9 @@ namespace Syrofen.StormSewerProduct.Tests
     // The storm product's start in the main program's order (227's Starter.Main): the application model
     // from the storm product's application description, the product's parent-form model and its
     // parent-form UI model; a storm project saved and closed is then opened again through the
-    // application's project manager. The empty storm-sewer store that a new project copies (the
-    // prototype the installer puts in the program's files directory) is made here by the code's own
-    // schema builder, as the data set tests make their models.
+    // application's project manager. A new project's store is a copy of the storm-sewer prototype
+    // that the build puts beside the program (204's StormSewerPrototype.Sqlite.db), on SQLite as the
+    // program keeps its projects (227's settings).
     [Collection("Application descriptions")]
     public class StormProductStartTests : IDisposable
     {
@@ -32,22 +31,15 @@ namespace Syrofen.StormSewerProduct.Tests
             try { Directory.Delete(m_folder, true); } catch (IOException) { }
         }
 
-        private static void NewStormPrototype(string path)
-        {
-            StormSewerDataSource source = new StormSewerDataSource();
-            source.SetConnectionProperty(ConnectionProperty.FileName, path);
-            source.Create();
-            source.Open();
-            source.BeginSchemaEdit();
-            source.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName);
-            source.EndSchemaEdit();
-            source.Close();
-        }
-
-        // Open: the start, the product's project and its settings file (lead file) now run; creating the
-        // project's database file from the prototype then fails under Mono with "Unable to find the
-        // specified file" (a ProjectException from ProjectFileBase.Create, which drops the inner IOException).
-        [Fact(Skip = "open: creating the storm project's database file from the prototype fails (ProjectFileBase.Create: Unable to find the specified file)")]
+        // Open: the start, the product's project, its settings file and its database file (made from the
+        // prototype beside the program) now run, and the project's PostOpen; the parent form model's
+        // project-opened handler then stops in the layout controller's first drawing synchronisation: 204's
+        // layout controller synchronises element types that the IxsalioDataSet (137's schema tables) does not
+        // hold (ScadaElement, TapNode, PropertyConnection, Pump, PressureJunction, JunctionChamber, AirValve,
+        // VariableSpeedPumpBattery, LateralLink, BmpCatchment; 142's DrawingSynchronizerBase.ExecuteImpl:
+        // NullReferenceException on their null element type), and with those its decoration support reads
+        // storm fields that 137's tables lack or hold under another kind (LID_ParentCatchment as a link field).
+        [Fact(Skip = "open: the first drawing synchronisation on open reads element types and fields that 137's IxsalioDataSet schema does not hold (see above)")]
         public void TheStormProductOpensASavedStormProject()
         {
             Version version = typeof(StormSewerProductApplicationModel).Assembly.GetName().Version;
@@ -60,11 +52,7 @@ namespace Syrofen.StormSewerProduct.Tests
             uiModel.SetIsManagingRecentFiles(false);
             uiModel.SetIsManagingRecentDocuments(true);
 
-            string appFiles = Path.Combine(m_folder, "program");
-            Directory.CreateDirectory(appFiles);
             DomainApplicationModel.SetDataSourceConnectionType(ConnectionType.Sqlite);
-            NewStormPrototype(Path.Combine(appFiles, "StormSewerPrototype.Sqlite.db"));
-            ProjectProperties.DefaultAppFilesDir = appFiles;
 
             IProjectManager manager = ((IProjectApplicationModel)applicationModel).ProjectManager;
             string path = Path.Combine(m_folder, "storm." + description.LeadFileExtension);

@@ -78,8 +78,9 @@ namespace Syrofen.Melrevik.Starter.Tests
             return path;
         }
 
-        [Fact(Skip = "Open: the classes are made in Main's order, but creating the storm project stops in 146's DomainDatabaseFile: "
-            + "the storm product's prototype database (hfa.error.ProjectExceptionMissingPrototypeFile) is not made beside the program yet")]
+        [Fact(Skip = "Open: the classes are made in Main's order and the storm project's store is made from the prototype beside the "
+            + "program, but the parent form model's first drawing synchronisation on open stops on element types and fields that 137's "
+            + "IxsalioDataSet schema does not hold (as 204's StormProductStartTests)")]
         public void TheProjectNamedOnTheCommandLineIsOpenedInTheWindow()
         {
             string path = NewSavedProject();

@@ -184,9 +184,17 @@ namespace Syrofen.Framework.Application
 		protected virtual void CreateAndOpenDataSource(string astringPathNominal, string astringPathTransaction, IMessageQuestionHandler aimsgHandler, IProgressIndicator aiprogressIndicator)
 		{
 			CheckMissingPrototype();
-			// Copies the prototype to the nominal location before the transaction copy is opened;
-			// CheckMissingPrototype must pass first.
-			string ls = FileMover.New(astringPathNominal);
+			// Copies the prototype to where the store is opened before it is opened; CheckMissingPrototype
+			// must pass first. In file mode that is the temporary copy (and the nominal file when the mover
+			// saves new files); in database mode the store is the nominal file itself, which New never writes.
+			if (IsFileMode)
+			{
+				FileMover.New(astringPathNominal);
+			}
+			else
+			{
+				FileMover.CopyPrototype(astringPathNominal);
+			}
 			OpenDataSource(astringPathTransaction, aimsgHandler, aiprogressIndicator);
 		}
 
