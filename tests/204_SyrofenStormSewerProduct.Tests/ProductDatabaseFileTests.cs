@@ -3,7 +3,9 @@ using Syrofen.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
+using Syrofen.LicensingFacade;
 using Syrofen.StormSewerProduct.Application;
+using Syrofen.StormSewerProduct.Library;
 using Xunit;
 
 namespace Syrofen.StormSewerProduct.Tests
@@ -59,10 +61,12 @@ namespace Syrofen.StormSewerProduct.Tests
 
         // A new model's store in database mode (the storm project's mode, where the store is the model's own file): the
         // database file copies the storm-sewer prototype that the build puts beside the program to the model's path and
-        // opens the storm product's data set there.
+        // opens the storm product's data set there. The storm product's description is made first, as the program's start
+        // makes it (the descriptions set shared state that the others of this collection change).
         [Fact]
         public void ANewModelsStoreIsThePrototypeBesideTheProgramOpenedAtTheModelsPath()
         {
+            ProductizationLibrary.NewStormCADApplicationDescription(new System.Version(10, 0), LicensePlatformType.Standalone, "");
             string folder = Path.Combine(Path.GetTempPath(), "p204db_" + Path.GetRandomFileName());
             Directory.CreateDirectory(folder);
             DomainApplicationModel.SetDataSourceConnectionType(ConnectionType.Sqlite);
@@ -80,7 +84,11 @@ namespace Syrofen.StormSewerProduct.Tests
             }
             finally
             {
-                file.Close();
+                // The store is released through its data source: the file's own Close also closes the engines'
+                // result files, which stops (once the engines load, as they do after a product description is
+                // made) in 077's dynamic engine's result connection, reading an element type that the storm schema
+                // does not hold (CSDResultDataConnection.ResultConnectionIDs: DrainageStructure, 77073).
+                ((IDataSourceConnection)file.DomainDataSet.DomainDataSetManager.DataSource).Close();
                 Directory.Delete(folder, true);
             }
         }

@@ -37,8 +37,14 @@ namespace Syrofen.StormSewerProduct.Tests
         // layout controller synchronises element types that the IxsalioDataSet (137's schema tables) does not
         // hold (ScadaElement, TapNode, PropertyConnection, Pump, PressureJunction, JunctionChamber, AirValve,
         // VariableSpeedPumpBattery, LateralLink, BmpCatchment; 142's DrawingSynchronizerBase.ExecuteImpl:
-        // NullReferenceException on their null element type), and with those its decoration support reads
-        // storm fields that 137's tables lack or hold under another kind (LID_ParentCatchment as a link field).
+        // NullReferenceException on their null element type). With those added (tried), its decoration support
+        // then reads fields that 137's tables lack (the pressure pipe's Physical_HasCheckValve, the variable
+        // speed pump battery's Physical_VspbControlNode and Physical_PumpStation, the SCADA element's
+        // Scada_TargetElement, the headwall's HMIDataSetTopology_ReferencedCulvert, the product engine's
+        // EngineType) or give another element type (the pond outlet structure's Physical_UpstreamPondID, which
+        // 137 gives the headwall only and 139 the gravity structure and the pond outlet structure). Closing the
+        // project then closes the engines' result files, where 077's dynamic engine's result connection reads an
+        // element type the storm schema lacks (CSDResultDataConnection.ResultConnectionIDs: DrainageStructure, 77073).
         [Fact(Skip = "open: the first drawing synchronisation on open reads element types and fields that 137's IxsalioDataSet schema does not hold (see above)")]
         public void TheStormProductOpensASavedStormProject()
         {

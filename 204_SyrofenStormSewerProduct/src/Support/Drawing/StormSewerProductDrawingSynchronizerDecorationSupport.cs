@@ -320,7 +320,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                 {
                     // LID elements connect first to their parent catchment. The underdrain outflow
                     // element is added only for ids that have no parent catchment entry.
-                    IField stormwaterPondIdField1 = ((IModelingElementManager)amanager).DomainDataSet.FieldManager.ModelingElementField("LID_ParentCatchment", ModelingElementType.Link, domainElementTypeId);
+                    IField stormwaterPondIdField1 = ((IModelingElementManager)amanager).DomainDataSet.FieldManager.ModelingElementField("LID_ParentCatchment", ModelingElementType.DomainElement, domainElementTypeId);
                     referenceNodeIds = (IHmIDToObjectDictionary)stormwaterPondIdField1.GetValues();
 
                     int hydrologicAltId = scenario.AlternativeID(HydrologicAlternativeTypeId);
