@@ -575,7 +575,10 @@ namespace Syrofen.Domain
         // 204's subnetwork viewer (another version's names): its data boundaries are the polygon elements whose HMIGeometry
         // rings it reads in the data set geometry alternative, the base polygon manager; the Publish kind it offers to the
         // trace pick no data set here has, numbered away.
-        HmiDataBoundary = BasePolygonElementManager, Publish = -204201
+        HmiDataBoundary = BasePolygonElementManager, Publish = -204201,
+        // The key under which the CAD host (199's ExecuteCommandByElements2, its CommandElementTypeId) files the one ID
+        // collection of its selection and move-to-back commands, which 200's facade reads: the host's number, so not numbered away.
+        DomainObjects = 50
     }
 
 

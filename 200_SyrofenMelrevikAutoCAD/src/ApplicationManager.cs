@@ -509,10 +509,10 @@ namespace Syrofen.Melrevik.AutoCAD
                     break;
                 case (long)Syrofen.Melrevik.AutoCAD.Application.CommandType.IsCulvert:
                     // These two cases are queries; their results replace the default return value.
-                    retValue = ElementStateLibrary.IsCulvert(ProductParentFormModel.CurrentProject, elementId);
+                    retValue = ElementStateLibrary.IsCulvert((IDomainProject)ProductParentFormModel.CurrentProject, elementId);
                     break;
                 case (long)Syrofen.Melrevik.AutoCAD.Application.CommandType.HasOvertoppingWeir:
-                    retValue = ElementStateLibrary.HasOvertoppingWeir(ProductParentFormModel.CurrentProject, elementId);
+                    retValue = ElementStateLibrary.HasOvertoppingWeir((IDomainProject)ProductParentFormModel.CurrentProject, elementId);
                     break;
             }
             return retValue;
