@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
 using Syrofen.Drawing.Control.Components;
-using Syrofen.ComInterfaces;
 using Microsoft.Win32;
 
 namespace Syrofen.ComInterop

@@ -3,7 +3,6 @@ using System;
 using System.Windows.Forms;
 
 using Syrofen.Drawing.Control.Components;
-using Syrofen.ComInterfaces;
 using Microsoft.Win32;
 
 namespace Syrofen.ComInterop

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
 
-using Syrofen.ComInterfaces;
 using Syrofen.Drawing.Control.Components;
 
 namespace Syrofen.ComInterop
