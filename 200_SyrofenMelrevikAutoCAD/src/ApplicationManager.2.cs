@@ -14,6 +14,7 @@ using Syrofen.Framework.Windows.Forms.Library;
 
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Control.Components;
+using Syrofen.Drawing.Domain;
 
 using Syrofen.LicensingFacade;
 
@@ -141,6 +142,28 @@ namespace Syrofen.Melrevik.AutoCAD
             }
         }
 
+        /// <summary>
+        /// The global option the host reads and sets from its own options: whether annotations are
+        /// refreshed as the model changes.
+        /// </summary>
+        public bool AutoRefresh
+        {
+            get { return ((IGraphicalGlobalUserOptions)m_ProductParentFormModel.LazyGlobalUserOptions).AutoRefresh; }
+            set { ((IGraphicalGlobalUserOptions)m_ProductParentFormModel.LazyGlobalUserOptions).AutoRefresh = value; }
+        }
+
+        /// <summary>Whether the host draws the inactive elements (a global option).</summary>
+        public bool DisplayInactiveTopology
+        {
+            get { return ((IGraphicalGlobalUserOptions)m_ProductParentFormModel.LazyGlobalUserOptions).DisplayInactiveTopology; }
+        }
+
+        /// <summary>The current project's drawing options (scale, symbol and text sizes), which the host draws with.</summary>
+        public DrawingOptions DrawingOptions
+        {
+            get { return ((IGraphicalProject)m_ProductParentFormModel.CurrentProject).DrawingOptions; }
+        }
+
         #endregion
 
         #region Private Methods
@@ -176,9 +199,9 @@ namespace Syrofen.Melrevik.AutoCAD
         }
 
         /// <summary>
-        /// Counterpart of the event wiring of the facade's other half, which is not in the first
-        /// commit: nothing in this build subscribes the facade to a product event (the host's project
-        /// and undo events are wired by 199's SyrofenFrameworkUIEvents), so there is nothing to undo.
+        /// Undoes the facade's own event subscriptions. In this build the facade subscribes to no
+        /// product event (the host's project and undo events are wired by 199's
+        /// SyrofenFrameworkUIEvents), so there is nothing to undo.
         /// </summary>
         private void DisposeEvents()
         {
