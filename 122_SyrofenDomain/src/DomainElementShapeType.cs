@@ -576,9 +576,9 @@ namespace Syrofen.Domain
         // rings it reads in the data set geometry alternative, the base polygon manager; the Publish kind it offers to the
         // trace pick no data set here has, numbered away.
         HmiDataBoundary = BasePolygonElementManager, Publish = -204201,
-        // The key under which the CAD host (199's ExecuteCommandByElements2, its CommandElementTypeId) files the one ID
-        // collection of its selection and move-to-back commands, which 200's facade reads: the host's number, so not numbered away.
-        DomainObjects = 50
+        // The key under which the CAD host facade (200) reads the one ID collection of its selection and move-to-back
+        // commands (199's component files it under its CommandElementTypeId); numbered away.
+        DomainObjects = -200001
     }
 
 

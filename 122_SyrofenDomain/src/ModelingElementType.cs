@@ -61,9 +61,6 @@ namespace Syrofen.Domain
         // The kind the OPC publishing result form (190) gives the grid of the results published to the simulator's OPC server.
         OpcPublishResult = 19001,
         // Kinds the SWMM input builder (107) names that no member above is; numbered away from the others.
-        GenericInletOutlet = 10701,
-        // The CAD host facade (200) reads the old-ID field HMIGemsID of this kind, another version's name of the network
-        // elements' kind (204's import reads the same field of DomainElement).
-        Flexunit = DomainElement
+        GenericInletOutlet = 10701
     }
 }

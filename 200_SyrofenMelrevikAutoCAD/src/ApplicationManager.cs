@@ -87,9 +87,9 @@ namespace Syrofen.Melrevik.AutoCAD
             IDomainDataSetType type = dataset.DomainDataSetType();
             // Only the field's existence is checked here; its values may still be empty, which is
             // handled below.
-            if (type.ModelingElementType(ModelingElementType.Flexunit).ModelingElementFieldTypeExists("HMIGemsID", 0))
+            if (type.ModelingElementType(ModelingElementType.DomainElement).ModelingElementFieldTypeExists("HMIGemsID", 0))
             {
-                IField field = dataset.FieldManager.ModelingElementField("HMIGemsID", ModelingElementType.Flexunit, 0);
+                IField field = dataset.FieldManager.ModelingElementField("HMIGemsID", ModelingElementType.DomainElement, 0);
                 IDictionary fieldMap = field.GetValues();
                 // An empty field leaves gemsMap as it was, so a map from an earlier import may
                 // still be in place when this returns false.
@@ -335,11 +335,11 @@ namespace Syrofen.Melrevik.AutoCAD
                                                     new GraphRequestedEventArgs(hash));
                     break;
                 case (long)Syrofen.Melrevik.AutoCAD.Application.CommandType.Graph:
-                    m_ProductParentFormUIModel.ExecuteCommand(CommandType.GraphSelected,
+                    m_ProductParentFormUIModel.ExecuteCommand(CommandType.Graph,
                                                     new GraphRequestedEventArgs(hash));
                     break;
                 case (long)Syrofen.Melrevik.AutoCAD.Application.CommandType.Table:
-                    m_ProductParentFormUIModel.ExecuteCommand(CommandType.TableSelected,
+                    m_ProductParentFormUIModel.ExecuteCommand(CommandType.DataTable,
                                                     new GraphRequestedEventArgs(hash));
                     break;
                 case (long)Syrofen.Melrevik.AutoCAD.Application.CommandType.OpenSolver:
@@ -424,7 +424,7 @@ namespace Syrofen.Melrevik.AutoCAD
                 idList.Add(new ElementIdentifier((int)enumerator.Value, (int)enumerator.Key));
             }
 
-            return Convert.ToBoolean(m_ProductParentFormUIModel.ExecuteCommand(CommandType.AddTableReport, idList.ToArray()));
+            return Convert.ToBoolean(m_ProductParentFormUIModel.ExecuteCommand(CommandType.Report, idList.ToArray()));
         }
 
         /// <summary>
@@ -439,11 +439,11 @@ namespace Syrofen.Melrevik.AutoCAD
             {
                 case (long)Syrofen.Melrevik.AutoCAD.Application.CommandType.CreatePipeFlowdownReport:
                     ElementIdentifier element = new ElementIdentifier(elementTypeId, elementId);
-                    m_ProductParentFormUIModel.ExecuteCommand(CommandType.AddTableReport, new ElementIdentifier[] { element });
+                    m_ProductParentFormUIModel.ExecuteCommand(CommandType.Report, new ElementIdentifier[] { element });
                     break;
                 case (long)Syrofen.Melrevik.AutoCAD.Application.CommandType.CreatePrototype:
                     CreatePrototypeEventArgs createPrototypeEventArgs = new CreatePrototypeEventArgs(elementTypeId, elementId);
-                    m_ProductParentFormUIModel.ExecuteCommand(CommandType.CreatePrototypeElement, createPrototypeEventArgs);
+                    m_ProductParentFormUIModel.ExecuteCommand(CommandType.CreatePrototypeFromElement, createPrototypeEventArgs);
                     break;
                 case (long)Syrofen.Melrevik.AutoCAD.Application.CommandType.PrototypeUpdate:
                     ElementIdentifier element1 = new ElementIdentifier(elementTypeId, elementId);

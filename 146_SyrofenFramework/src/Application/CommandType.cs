@@ -642,12 +642,8 @@ namespace Syrofen.Framework.Application
         WeirDepthCoefficient,
         WeirSubmergence,
 
-        // The CAD host facade's commands (200's ApplicationManager), another version's names. Where the product has a
-        // command of the same meaning and data the name points at it: the selected elements' graph and table
-        // (GraphRequestedEventArgs), a prototype from an element (CreatePrototypeEventArgs), the report of the given
-        // elements (ElementIdentifier[]).
-        GraphSelected = Graph, TableSelected = DataTable, CreatePrototypeElement = CreatePrototypeFromElement, AddTableReport = Report,
-        // The others no command of the product handles (numbered away, 200001..).
+        // The CAD host facade's commands (200's ApplicationManager) of another version that no command of the product
+        // handles (numbered away, 200001..).
         CreateDrawingEditXYManipulator = -200001, ShowCurrentCustomPropertyQueryPage = -200002, UpdateElementScreenSequence = -200003,
         CreateDrawingEditProfileGadgetManipulator = -200004, CreateCalculationProfile = -200005, UpdateElementFromPrototype = -200006,
         EditElementXY = -200007, CreateProfileDrawingReport = -200008, CreateProfileReport = -200009, CreateDrawingReport = -200010,
