@@ -575,7 +575,10 @@ namespace Syrofen.Domain
         // 204's subnetwork viewer (another version's names): its data boundaries are the polygon elements whose HMIGeometry
         // rings it reads in the data set geometry alternative, the base polygon manager; the Publish kind it offers to the
         // trace pick no data set here has, numbered away.
-        HmiDataBoundary = BasePolygonElementManager, Publish = -204201
+        HmiDataBoundary = BasePolygonElementManager, Publish = -204201,
+        // The key under which the CAD host facade (200) reads the one ID collection of its selection and move-to-back
+        // commands (199's component files it under its CommandElementTypeId); numbered away.
+        DomainObjects = -200001
     }
 
 

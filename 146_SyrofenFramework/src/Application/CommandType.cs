@@ -643,7 +643,13 @@ namespace Syrofen.Framework.Application
         WeirSubmergence,
 
         // The export to a HAMMER V7 model that 219's file menu command asks of the core; numbered away from the end.
-        ExportHammer7 = 219001
+        ExportHammer7 = 219001,
+        // The CAD host facade's commands (200's ApplicationManager) of another version that no command of the product
+        // handles (numbered away, 200001..).
+        CreateDrawingEditXYManipulator = -200001, ShowCurrentCustomPropertyQueryPage = -200002, UpdateElementScreenSequence = -200003,
+        CreateDrawingEditProfileGadgetManipulator = -200004, CreateCalculationProfile = -200005, UpdateElementFromPrototype = -200006,
+        EditElementXY = -200007, CreateProfileDrawingReport = -200008, CreateProfileReport = -200009, CreateDrawingReport = -200010,
+        GraphElementType = -200011, SelectAlternative = -200012
 
     };
 
