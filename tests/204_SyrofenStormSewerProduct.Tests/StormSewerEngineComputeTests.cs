@@ -5,9 +5,12 @@ using Syrofen.Calculations.Dynamic.Domain;
 using Syrofen.CivilStorm.Calculations;
 using Syrofen.CivilStorm.Calculations.SWMM5.Domain;
 using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects;
+using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.StormSewer.Library;
 using Syrofen.Framework.Manager;
+using Syrofen.Ixsalio.ModelingObjects.Dynamic;
 using Syrofen.Support.Support;
 using Xunit;
 
@@ -15,16 +18,18 @@ namespace Syrofen.StormSewerProduct.Tests
 {
     /// <summary>
     /// The storm-sewer product's compute of a made model (two manholes and an outfall joined by two conduits, on
-    /// SQLite through the storm-sewer data source) as its compute actions start it: the scenario's active
-    /// sub-engine of IxsalioProductEngine (ComputeActiveScenarioAction), which the data set builds from the class
-    /// that 139's schema names, run as the dynamic and SWMM compute actions run it. The dynamic run reaches the
+    /// SQLite) as its compute actions start it: the scenario's active sub-engine of IxsalioProductEngine
+    /// (ComputeActiveScenarioAction), which the data set builds from the class its schema names. On a storm-sewer
+    /// data set (139's schema) it is the engine each compute action casts to; on the product's model database
+    /// (StormSewerProductDatabaseFile's IxsalioDataSource, whose dynamic data set the dynamic and SWMM engines'
+    /// input reads) the engine runs as the dynamic and SWMM compute actions run it: the dynamic run reaches the
     /// dynamic-wave solver's stand-in, the SWMM run the SWMM 5 engine's stand-in; neither computes.
     /// </summary>
     public class StormSewerEngineComputeTests : IDisposable
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), "204-compute-" + Guid.NewGuid().ToString("N"));
         private readonly string currentDirectory = Directory.GetCurrentDirectory();
-        private StormSewerDataSource source;
+        private GenericDataSource source;
 
         public void Dispose()
         {
@@ -50,7 +55,6 @@ namespace Syrofen.StormSewerProduct.Tests
             Set(type, "HmiDataSetGeometry", "HMIGeometry", id, new GeometryPoint(x, 0));
             Set(type, "Physical", "Physical_InvertElevation", id, invert);
             Set(type, "Physical", "Physical_GroundElevation", id, invert + 6.0);
-            Set(type, "Physical", "Physical_RimElevation", id, invert + 6.0);
             return id;
         }
 
@@ -72,17 +76,21 @@ namespace Syrofen.StormSewerProduct.Tests
         /// The made model with the given engine as the active scenario's sub-engine, and that scenario's engine as
         /// the compute action takes it of the product's composite engine.
         /// </summary>
-        private INumericalEngine MakeModel(string activeEngine)
+        private INumericalEngine MakeModel(GenericDataSource newSource, string activeEngine, params string[] testSchemas)
         {
             Directory.CreateDirectory(folder);
-            source = new StormSewerDataSource();
+            source = newSource;
+            source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
             source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(folder, "model204.sqlite"));
             source.Create();
             source.Open();
             source.BeginSchemaEdit();
-            source.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName);
+            source.AddDomainDataSetType(source.ExpectedDomainDataSetTypeName);
+            foreach (string schema in testSchemas)
+                DomainDataSetTypeSchema.AddTypes(source.DomainDataSetType(source.ActiveDataSetTypeID), GetType().Assembly, schema, null);
             source.EndSchemaEdit();
-            dataSet = source.StormSewerDomainDataSet;
+            dataSet = source is StormSewerDataSource ? (IDomainDataSet)((StormSewerDataSource)source).StormSewerDomainDataSet
+                : ((DynamicDataSource)source).DynamicDomainDataSet;
             int j1 = Node(DomainElementType.ManholeElementManager, "MH-1", 0, 110.0);
             int j2 = Node(DomainElementType.ManholeElementManager, "MH-2", 300, 108.0);
             int o1 = Node(DomainElementType.OutfallElementManager, "O-1", 600, 106.0);
@@ -104,6 +112,22 @@ namespace Syrofen.StormSewerProduct.Tests
             return scenarios;
         }
 
+        /// <summary>
+        /// On a storm-sewer data set the active sub-engine is the program that 139's schema names for it, of the
+        /// class the compute action for it casts to: the dynamic one (DWComputeAction), SWMM (SWMMComputeAction) and
+        /// the GVF pressure one (GVFPressureComputeAction).
+        /// </summary>
+        [Theory]
+        [InlineData("CivilStormDynamicEngine", typeof(CSDNumericalEngine))]
+        [InlineData("SwmmEngine", typeof(SWMMNumericalEngine))]
+        [InlineData("GVFPressureEngine", typeof(Syrofen.Calculations.Zendadex.Domain.ZendadexNumericEngine))]
+        public void TheStormSewerActiveEngineIsTheClassItsComputeActionRuns(string engineName, Type engineClass)
+        {
+            INumericalEngine engine = MakeModel(new StormSewerDataSource(), engineName);
+            Assert.IsType(engineClass, engine);
+            Assert.Same(engine, dataSet.NumericalEngine(engineName));
+        }
+
         [Fact]
         public void TheDynamicComputeOfTheActiveScenarioReachesTheSolverWhichCouldNotCompute()
         {
@@ -111,10 +135,12 @@ namespace Syrofen.StormSewerProduct.Tests
             TestUnitPermission.Assert();
             try
             {
-                INumericalEngine engine = MakeModel("CivilStormDynamicEngine");
+                // With the element types, fields and options that 137's product schema lacks and the dynamic
+                // engine's checks and input read (077's test tables).
+                INumericalEngine engine = MakeModel(new IxsalioDataSource(), "CivilStormDynamicEngine", "SewerGEMSInfiltrationSchema.txt", "SewerGEMSNetworkSchema.txt");
                 // The engine the dynamic compute action (DWComputeAction) runs and casts to the storm dynamic engine.
                 Assert.Same(engine, dataSet.NumericalEngine("CivilStormDynamicEngine"));
-                CSDNumericalEngine dynamic = Assert.IsType<CSDNumericalEngine>(engine);
+                CSDNumericalEngine dynamic = Assert.IsAssignableFrom<CSDNumericalEngine>(engine);
                 // The engine's progress file is made in the working folder; the solver is looked for in the
                 // application's files folder, where the build puts DW.exe.
                 Directory.SetCurrentDirectory(folder);
@@ -149,7 +175,11 @@ namespace Syrofen.StormSewerProduct.Tests
             TestUnitPermission.Assert();
             try
             {
-                INumericalEngine engine = MakeModel("SwmmEngine");
+                INumericalEngine engine = MakeModel(new IxsalioDataSource(), "SwmmEngine");
+                // The run made compatible with EPA SWMM 5.1 (an EPA input file), as 108's run test makes it.
+                int calcOptionsID = ((IScenario)dataSet.ScenarioManager.Element(dataSet.ScenarioManager.ActiveScenarioID)).CalculationOptionsID("IxsalioProductEngine");
+                ((IEditField)dataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine").CalculationOptionsField("SwmmCalcOptionsType_SolverCompatibility"))
+                    .SetValue(calcOptionsID, (int)SwmmCompatibilityEnum.SWMM_5_1);
                 // The engine the SWMM compute action (SWMMComputeAction) runs.
                 Assert.Same(engine, dataSet.NumericalEngine("SwmmEngine"));
                 SWMMNumericalEngine swmm = Assert.IsType<SWMMNumericalEngine>(engine);
