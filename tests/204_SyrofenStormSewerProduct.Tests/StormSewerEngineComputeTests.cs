@@ -31,8 +31,21 @@ namespace Syrofen.StormSewerProduct.Tests
         private readonly string currentDirectory = Directory.GetCurrentDirectory();
         private GenericDataSource source;
 
+        // 137's DynamicDomainHelper keeps the calculation options' engine name of the first dynamic data set it is
+        // asked of for the process (one product a program); another product's model made before in this test
+        // process (a GarvivikDataSet's) is set aside while these run, and given back after.
+        private static readonly System.Reflection.FieldInfo calcOptionEngineLabel = typeof(DynamicDomainHelper)
+            .GetField("_CalcOptionEngineLabel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+        private readonly object keptCalcOptionEngineLabel = calcOptionEngineLabel.GetValue(null);
+
+        public StormSewerEngineComputeTests()
+        {
+            calcOptionEngineLabel.SetValue(null, string.Empty);
+        }
+
         public void Dispose()
         {
+            calcOptionEngineLabel.SetValue(null, keptCalcOptionEngineLabel);
             Directory.SetCurrentDirectory(currentDirectory);
             if (source != null && source.IsOpen())
                 source.Close();
