@@ -213,13 +213,14 @@ namespace Syrofen.Domain.ModelingObjects.Water
       switch (fieldType.Name)
       {
         case "IdahoPipeLengthResults_PipeUnifiedLength":
-          // The arguments after the data broker are passed as given: 21, the names of the
+          // The arguments after the data broker are passed as given: the pipe type (whose
+          // length fields it reads; the water data set has no base link type, 21), the names of the
           // use-3D-length flag, the round-to-nearest setting, the 3D length result field and its
           // result record type, and the engine name. These names must match the field names
           // defined in the data set.
           return new UnifiedLengthResultField(
             DomainDataSet, fieldType, DomainDataSet.ScenarioManager, numericalEngineType, resultRecordType, resultDataBroker,
-            21,
+            (int)DomainElementType.IdahoPipeElementManager,
             "IdahoDataSet_HmUse3DLength", 
             "IdahoDataSet_HmRoundToNearest", 
             "IdahoPipeResults_Pipe3DLength", 
