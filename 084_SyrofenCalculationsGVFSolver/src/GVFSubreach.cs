@@ -669,6 +669,9 @@ namespace Syrofen.Calculations.GVFSolver
 
                 m_SubReach.FrontwaterCalcType = FrontwaterCalculationType.FullCalculation;
                 m_ProfilePoints = calculator.CalculateOnePipePointsGivenDownstream(m_SubReach, m_nSteps, out message);
+                // An S2 profile is stepped from the upstream end (X = length) down, so its points come last-station first;
+                // they are put in the order of the stations (outlet first), which the results below and the network take.
+                if (m_ProfilePoints.Count > 1 && ((Point)m_ProfilePoints[0]).X > ((Point)m_ProfilePoints[m_ProfilePoints.Count - 1]).X) m_ProfilePoints.Reverse();
                 // A free-overfall result is refined by the last sub-profile type, so full or
                 // critical-start overfalls are reported as their own types.
                 if (m_SubReach.Profile.ProfileType == GraduallyVariedFlowProfileType.S2)

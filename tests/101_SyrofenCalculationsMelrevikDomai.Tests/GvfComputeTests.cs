@@ -92,8 +92,10 @@ namespace Syrofen.Calculations.Melrevik.Domain.Tests
         /// <summary>
         /// The computed conduit's flow and upstream hydraulic grade, read back from the result file through the
         /// engine's result connection and its GVF conduit broker (104's GravityConduitRecordDataBroker): the
-        /// manhole's 5 cfs, and at the upstream end the grade of the pipe's normal depth (Manning: 5 cfs in the 18 inch
-        /// pipe at 1% and n 0.013, about half its 10.5 cfs full capacity, runs 0.73 ft deep above the 100 ft invert).
+        /// manhole's 5 cfs; the 18 inch pipe at 1% and n 0.013 is steep for it (normal depth 0.73 ft below critical
+        /// 0.86 ft), so the grade starts at critical depth above the 100 ft invert and draws down (S2) to normal depth
+        /// above the 98 ft invert at the outfall end (the S2 profile's points were read end for end, giving the normal
+        /// depth upstream and a mid-point depth of -5.5 ft).
         /// </summary>
         [Fact]
         public void TheComputedConduitFlowAndGradeAreReadThroughTheResultBroker()
@@ -109,12 +111,55 @@ namespace Syrofen.Calculations.Melrevik.Domain.Tests
                     IResultRecordDataBroker broker = results.ResultRecordDataBroker("GVFConduitResults");
                     Assert.Equal(5.0, (double)broker.GetValue(conduit, model.ScenarioID, StandardResultFieldName.GVFConduitResults_Flow, 0), 3);
                     double grade = (double)broker.GetValue(conduit, model.ScenarioID, StandardResultFieldName.GVFConduitResults_HydraulicGradeIn, 0);
-                    Assert.Equal(100.73, grade, 2);
+                    Assert.Equal(100.86, grade, 2);
+                    Assert.Equal(98.73, (double)broker.GetValue(conduit, model.ScenarioID, StandardResultFieldName.GVFConduitResults_HydraulicGradeOut, 0), 2);
                 }
                 finally
                 {
                     results.Close(model.ScenarioID);
                 }
+            }
+        }
+
+        /// <summary>
+        /// A manhole draining through a conduit into another manhole, with no outfall anywhere: the engine reads the
+        /// model, finds no outfall and gives its no-outfall message (STMCAD_NoOutfall) among the run's messages.
+        /// </summary>
+        [Fact]
+        public void ANetworkWithNoOutfallGivesTheNoOutfallMessage()
+        {
+            using (StormSewerModel model = new StormSewerModel())
+            {
+                int upstream = model.AddNode(DomainElementType.ManholeElementManager, "MH-1", 0.0, 0.0);
+                model.Set(DomainElementType.ManholeElementManager, "Physical", "Physical_InvertElevation", upstream, 100.0);
+                model.Set(DomainElementType.ManholeElementManager, "Physical", "Physical_RimElevation", upstream, 106.0);
+                model.Set(DomainElementType.ManholeElementManager, "Physical", "Physical_GroundElevation", upstream, 106.0);
+                model.Set(DomainElementType.ManholeElementManager, "SystemFlows", "SystemFlows_KnownFlow", upstream, 5.0);
+                int downstream = model.AddNode(DomainElementType.ManholeElementManager, "MH-2", 200.0, 0.0);
+                model.Set(DomainElementType.ManholeElementManager, "Physical", "Physical_InvertElevation", downstream, 98.0);
+                model.Set(DomainElementType.ManholeElementManager, "Physical", "Physical_RimElevation", downstream, 104.0);
+                model.Set(DomainElementType.ManholeElementManager, "Physical", "Physical_GroundElevation", downstream, 104.0);
+                int conduit = model.AddConduit("CO-1", upstream, downstream);
+                model.Set(DomainElementType.ConduitElementManager, "Physical", "Physical_UpstreamInvert", conduit, 100.0);
+                model.Set(DomainElementType.ConduitElementManager, "Physical", "Physical_DownstreamInvert", conduit, 98.0);
+                model.Set(DomainElementType.ConduitElementManager, "Physical", "ConduitDiameter", conduit, 1.5);
+                model.Set(DomainElementType.ConduitElementManager, "Physical", "Physical_IsUserDefinedLength", conduit, true);
+                model.Set(DomainElementType.ConduitElementManager, "Physical", "Physical_UserDefinedLength", conduit, 200.0);
+                model.Set(DomainElementType.ConduitElementManager, "Physical", "Physical_ManningsN", conduit, 0.013);
+                model.SetGvfOptions();
+                ModelingElementCollection scenarios = new ModelingElementCollection();
+                scenarios.Add(model.DataSet.ScenarioManager.Element(model.ScenarioID));
+
+                System.Collections.IList messages;
+                try
+                {
+                    messages = ((MelrevikNumericEngine)Compute(model, scenarios)).WarningUserNotifications;
+                }
+                catch (EngineFatalErrorException e)
+                {
+                    messages = e.UserNotifications;
+                }
+                Assert.Contains(System.Linq.Enumerable.Cast<Syrofen.Support.User.IUserNotification>(messages), m => m.MessageKey == Syrofen.Support.User.MessageKeys.STMCAD_NoOutfall.ToString());
             }
         }
     }

@@ -44,6 +44,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Rainfall.IDF
 
             switch (StormEventGroupType)
             {
+                case StormEventGroupTypeEnum.IdfTable: // the stored duration-intensity table group (100's reader fills its points)
                 case StormEventGroupTypeEnum.TableEquation:
                 case StormEventGroupTypeEnum.ShowTableEquation:
                 case StormEventGroupTypeEnum.ExtendedTableEquation:
