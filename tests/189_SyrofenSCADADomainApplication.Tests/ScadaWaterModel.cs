@@ -112,6 +112,8 @@ namespace Syrofen.SCADA.Domain.Application.Tests
         {
             ISupportElementManager signals = DataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
             int id = signals.Add();
+            // Both labels, as the SCADA forms' signal add sets them (the signals grid shows the element's).
+            ((IEditLabeled)signals.Element(id)).Label = label;
             Set(signals, "ScadaSignal_ScadaDatasourceID", DataSourceID, id);
             Set(signals, "ScadaSignal_SignalLabel", label, id);
             return id;
