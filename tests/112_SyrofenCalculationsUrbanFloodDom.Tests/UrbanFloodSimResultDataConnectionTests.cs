@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Text;
 using Syrofen.Calculations.SWMMResultReader.SW2Results;
 using Syrofen.Calculations.SWMM5.Flood.Support;
@@ -132,6 +133,55 @@ namespace Syrofen.Calculations.UrbanFlood.Domain.Tests
             Assert.Equal(conduit, connection.LinkIDForIndex(0, scenario));
             Assert.Equal(new[] { 14f, 114f }, connection.OutputReader(scenario).DynamicResults.NodeResult.GetInflowOverTime(1));
             connection.Close(scenario);
+        }
+            /// <summary>
+        /// The engine's run for the active scenario starts the simulator program from OpenMI_Dlls
+        /// beside the engine, which this build does not have: the start fails and the run ends
+        /// with the engine's failure notification.
+        /// </summary>
+        [Fact]
+        public void TheRunStartsTheSimulatorAndReportsItsFailure()
+        {
+            Directory.CreateDirectory(folder);
+            // A dynamic model of the storm and sewer product (the engine reads its run's duration
+            // from the product engine's calculation options), made as 107's and 108's tests make it.
+            var dynamicSource = new Syrofen.Ixsalio.ModelingObjects.Dynamic.IxsalioDataSource();
+            dynamicSource.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
+            dynamicSource.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(folder, "run112.sqlite"));
+            dynamicSource.Create();
+            dynamicSource.Open();
+            dynamicSource.BeginSchemaEdit();
+            dynamicSource.AddDomainDataSetType(dynamicSource.ExpectedDomainDataSetTypeName);
+            dynamicSource.EndSchemaEdit();
+            IDomainDataSet dataSet = dynamicSource.DynamicDomainDataSet;
+            string dat = Path.Combine(folder, "w", "dat", "storm.dat");
+            Directory.CreateDirectory(Path.GetDirectoryName(dat));
+            File.WriteAllLines(dat, new[] { "STORMWATER_HDF : out.hdf5" });
+            string nomfich = Path.Combine(folder, "NOMFICH.inp");
+            File.WriteAllLines(nomfich, new[] { "ROOT: basin", "STORMWATER_DAT: " + dat });
+
+            var engine = new UrbanFloodNumericalEngine(dataSet, "UrbanFloodNumericalEngine");
+            engine.NomfichFileData = new ActionSoftFile(nomfich);
+            engine.UserNotificationManager = new Syrofen.Framework.Manager.UserNotificationManager(null, null) { EventsEnabled = false };
+            string directory = Environment.CurrentDirectory;
+            TextWriter console = Console.Out;
+            StringWriter output = new StringWriter();
+            Console.SetOut(output);
+            Syrofen.Support.Support.TestUnitPermission.Assert();
+            try
+            {
+                var error = Assert.Throws<Syrofen.Calculations.Support.EngineFatalErrorException>(() => engine.Run(dataSet.ScenarioManager.Elements()));
+                Assert.Contains(error.UserNotifications.Cast<Syrofen.Support.User.IUserNotification>(), n => n.MessageKey == "UrbanFloodNumericalEngineCancelled");
+            }
+            finally
+            {
+                Syrofen.Support.Support.TestUnitPermission.RevertAssert();
+                Console.SetOut(console);
+                Environment.CurrentDirectory = directory;
+                dynamicSource.Close();
+            }
+            // The simulator's start was tried (the engine tells a failed start under tests only).
+            Assert.Contains("Failed with", output.ToString());
         }
     }
 }
