@@ -16,14 +16,13 @@ using Syrofen.Support.Support;
 using Syrofen.Domain;
 
 using Syrofen.Framework;
-using Syrofen.Drawing.Domain.ModelingObjects;
 using System.Collections;
 using System.Reflection;
 using Syrofen.ComInterfaces;
 
 
 
-public class SyrofenComBatchFeatureManager : GenericBatchFeatureManagerForCOM
+public partial class SyrofenComBatchFeatureManager : GenericBatchFeatureManagerForCOM
 {
     public unsafe AcadInterop.ISyrofenBatchFeatureManager* ptBatchFeatureManager;
     public int m_tickCount;
@@ -54,7 +53,7 @@ public class SyrofenComBatchFeatureManager : GenericBatchFeatureManagerForCOM
         GeometryPoint initialOffset,
         double scaleFactor)
     {
-        CSyrofenComComponentData autoCADComponentData = CSyrofenComComponentData.Value;
+        ApplicationManager autoCADComponentData = CSyrofenComComponentData.Value;
 
         try
         {
@@ -91,7 +90,7 @@ public class SyrofenComBatchFeatureManager : GenericBatchFeatureManagerForCOM
         HmIDCollection ids,
         int[] colors)
     {
-        CSyrofenComComponentData autoCADComponentData = CSyrofenComComponentData.Value;
+        ApplicationManager autoCADComponentData = CSyrofenComComponentData.Value;
 
         try
         {
@@ -118,7 +117,7 @@ public class SyrofenComBatchFeatureManager : GenericBatchFeatureManagerForCOM
     public virtual unsafe void UpdateFeaturesMultipliers(IDomainProject __unnamed000, int scenarioId, int symbologyDefinitionId,
         int elementTypeID, HmIDCollection ids, double[] multipliers)
     {
-        CSyrofenComComponentData autoCADComponentData = CSyrofenComComponentData.Value;
+        ApplicationManager autoCADComponentData = CSyrofenComComponentData.Value;
 
         try
         {

@@ -18,11 +18,10 @@ using Syrofen.Support.Support;
 using Syrofen.Domain;
 
 using Syrofen.Framework;
-using Syrofen.Drawing.Domain.ModelingObjects;
 using Syrofen.ComInterfaces;
 
 
-public class SyrofenComFeatureManager : AutoCADFeatureManagerBase
+public partial class SyrofenComFeatureManager : AutoCADFeatureManagerBase
 {
     public ISinglePick singlePick;
     public IMultiplePick multiplePick;
@@ -165,7 +164,7 @@ public class SyrofenComFeatureManager : AutoCADFeatureManagerBase
     private unsafe void HandleSinglePick_SelectionEnded(object sender, SelectionEndedEventArgs e)
     {
         ((GraphicalParentFormModelBase)Module1.GetApplicationManager(Module1.pgComComponent).ProductParentFormModel).ApplicationEventChannel.NotifyApplicationChanged(
-                this, ApplicationChangeType.ModelingSelectionChanged);
+                this, ApplicationChangeType.SelectionChanged);
 
         {
             singlePick.SelectionEnded -= new SelectionEndedEventHandler(HandleSinglePick_SelectionEnded);
@@ -178,7 +177,7 @@ public class SyrofenComFeatureManager : AutoCADFeatureManagerBase
     private unsafe void HandleMultiplePick_SelectionEnded(object sender, MultiPickSelectionEndedEventArgs e)
     {
         ((GraphicalParentFormModelBase)Module1.GetApplicationManager(Module1.pgComComponent).ProductParentFormModel).ApplicationEventChannel.NotifyApplicationChanged(
-                this, ApplicationChangeType.ModelingSelectionChanged);
+                this, ApplicationChangeType.SelectionChanged);
 
         {
             multiplePick.SelectionEnded -= new MultiPickSelectionEndedEventHandler(HandleMultiplePick_SelectionEnded);
@@ -191,7 +190,7 @@ public class SyrofenComFeatureManager : AutoCADFeatureManagerBase
     private unsafe void HandleMultipleSelect_SelectionEnded(object sender, MultiPickSelectionEndedEventArgs e)
     {
         ((GraphicalParentFormModelBase)Module1.GetApplicationManager(Module1.pgComComponent).ProductParentFormModel).ApplicationEventChannel.NotifyApplicationChanged(
-                this, ApplicationChangeType.ModelingSelectionChanged);
+                this, ApplicationChangeType.SelectionChanged);
 
         {
             multipleSelect.SelectionEnded -= new MultiPickSelectionEndedEventHandler(HandleMultipleSelect_SelectionEnded);
@@ -204,7 +203,7 @@ public class SyrofenComFeatureManager : AutoCADFeatureManagerBase
     private unsafe void HandleMultipleSelectEx_SelectionEnded(object sender, MultiSelectExSelectionEndedEventArgs e)
     {
         ((GraphicalParentFormModelBase)Module1.GetApplicationManager(Module1.pgComComponent).ProductParentFormModel).ApplicationEventChannel.NotifyApplicationChanged(
-                this, ApplicationChangeType.ModelingSelectionChanged);
+                this, ApplicationChangeType.SelectionChanged);
 
         {
             multipleSelectEx.SelectionEnded -= new MultiSelectExSelectionEndedEventHandler(HandleMultipleSelectEx_SelectionEnded);

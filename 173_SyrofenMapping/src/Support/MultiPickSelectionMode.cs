@@ -3,5 +3,7 @@ namespace Syrofen.Mapping.Support
 	/// <summary>
 	/// None lets picks go by without adding or removing.
 	/// </summary>
-	public enum MultiPickSelectionMode{Add, Remove, None }
+	public enum MultiPickSelectionMode{Add, Remove, None,
+		// 199's pick and select objects of the CAD host; numbered away from the others.
+		AreaSelection = 199001, AnyElementType = 199002, SameElementType = 199003 }
 }

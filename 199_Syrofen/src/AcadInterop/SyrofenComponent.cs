@@ -4,12 +4,7 @@ using Syrofen.Melrevik.AutoCAD;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Framework.Application;
 using Syrofen.Mapping;
-using Syrofen.Diagnostics;
-using Syrofen.Drawing.Control.UserInterface;
-using Syrofen.Drawing.Application;
-using Syrofen.Drawing.Control.ModelingObjects;
 using Syrofen.Framework.Support;
-using Syrofen.Utilities.ExceptionManagement;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
 using Syrofen.ComInterfaces;
@@ -74,7 +69,7 @@ namespace AcadInterop
         /// <summary>
         /// Passes undo history resets to the UI as notification code 12.
         /// </summary>
-        public void HandleUndoHistoryReset(object pObject, EventArgs pArgs)
+        public override void HandleUndoHistoryReset(object pObject, EventArgs pArgs)
         {
             this.OnNotifyUI(12);
         }

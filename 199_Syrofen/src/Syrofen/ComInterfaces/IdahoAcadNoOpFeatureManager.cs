@@ -243,10 +243,12 @@ public class IdahoAcadNoOpFeatureManager : AutoCADFeatureManagerBase
     {
     }
 
-    public override int GetSelectedElementIdentifiers(IDomainProject iProj, ref int[] __unnamed001, ref int[] __unnamed002)
+    public override int GetSelectedElementIdentifiers(IDomainProject iProj, out int[] __unnamed001, out int[] __unnamed002)
     {
-        // A zero count with the ref arrays left untouched means nothing is selected; callers
+        // A zero count with empty arrays means nothing is selected; callers
         // should rely on the count and not on the arrays.
+        __unnamed001 = new int[0];
+        __unnamed002 = new int[0];
         return 0;
     }
 
@@ -298,10 +300,12 @@ public class IdahoAcadNoOpFeatureManager : AutoCADFeatureManagerBase
     }
 
     /// <summary>
-    /// Both ref points are left as passed in, so the caller's own values come back unchanged.
+    /// Both points come back as default points, since no drawing is attached.
     /// </summary>
-    public override void GetCurrentViewWindow(ref GeometryPoint pLowerLeft, ref GeometryPoint pUpperRight)
+    public override void GetCurrentViewWindow(out GeometryPoint pLowerLeft, out GeometryPoint pUpperRight)
     {
+        pLowerLeft = default(GeometryPoint);
+        pUpperRight = default(GeometryPoint);
     }
 
     public override void SetCurrentViewWindow(GeometryPoint lowerLeft, GeometryPoint upperRight)

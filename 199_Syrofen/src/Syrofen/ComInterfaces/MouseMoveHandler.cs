@@ -7,8 +7,6 @@ using Syrofen.Support.Support;
 using Syrofen.ComInterfaces;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Mapping;
-using Syrofen.Diagnostics;
-using Syrofen.Utilities.ExceptionManagement;
 using System.Windows.Forms;
 
 namespace Syrofen.ComInterfaces

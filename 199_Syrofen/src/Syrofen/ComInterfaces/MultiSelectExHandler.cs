@@ -7,13 +7,8 @@ using Syrofen.Support.Support;
 using Syrofen.ComInterfaces;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Mapping;
-using Syrofen.Diagnostics;
-using Syrofen.Utilities.ExceptionManagement;
 using System.Windows.Forms;
 using Syrofen.Melrevik.AutoCAD;
-using Syrofen.Drawing.Control.UserInterface;
-using Syrofen.Drawing.Application;
-using Syrofen.Drawing.Control.ModelingObjects;
 
 namespace Syrofen.ComInterfaces
 {

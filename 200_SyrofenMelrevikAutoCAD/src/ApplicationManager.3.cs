@@ -1,0 +1,67 @@
+// The bases of the COM component's event objects (199's SyrofenFrameworkUIEvents and
+// SyrofenUndoableActionEvents derive from them; 199's Module1 names this part's
+// FrameworkUIEventsBase). The first commit has no file for them; they are written from their
+// subclasses, with the members those call and override only.
+using System;
+
+using Syrofen.Framework.Application;
+
+namespace Syrofen.Melrevik.AutoCAD
+{
+    /// <summary>
+    /// The product's project and UI events as the host sees them: a subclass wires the project event
+    /// channel (StartProjectEventChannel/EndProjectEventChannel) and raises UI notifications by code,
+    /// which the component passes on to the host.
+    /// </summary>
+    public abstract class FrameworkUIEventsBase : IDisposable
+    {
+        /// <summary>Raised with the notification code for each UI notification.</summary>
+        public event Action<int> NotifyUI;
+
+        protected void OnNotifyUI(int code)
+        {
+            Action<int> handler = NotifyUI;
+            if (handler != null)
+                handler(code);
+        }
+
+        public abstract void StartProjectEventChannel();
+
+        public abstract void EndProjectEventChannel();
+
+        public abstract void Dispose();
+
+        public virtual void HandleProjectOpening(object pManager, ProjectEventArgs pArgs)
+        {
+        }
+
+        /// <summary>
+        /// Follows the opened project's undo history (the subclass stops following it when the
+        /// project closes). A null project is ignored.
+        /// </summary>
+        public virtual void HandleProjectOpened(object pManager, ProjectEventArgs pArgs)
+        {
+            IProject project = pArgs.Project;
+            if (project != null)
+            {
+                project.UndoManager.UndoHistoryReset += new EventHandler(this.HandleUndoHistoryReset);
+            }
+        }
+
+        public virtual void HandleProjectRenamed(object pManager, ProjectEventArgs pArgs)
+        {
+        }
+
+        public virtual void HandleUndoHistoryReset(object pObject, EventArgs pArgs)
+        {
+        }
+    }
+
+    /// <summary>The product's undoable-action events as the host sees them.</summary>
+    public abstract class UndoableActionEventsBase : IDisposable
+    {
+        public abstract void OnActionCompleted();
+
+        public abstract void Dispose();
+    }
+}
