@@ -1,4 +1,5 @@
-// The bases of the COM component's event objects (199's SyrofenFrameworkUIEvents and
+// The facade's command-line entry for the host (SendCommandString) and the bases of the COM
+// component's event objects (199's SyrofenFrameworkUIEvents and
 // SyrofenUndoableActionEvents derive from them; 199's Module1 names this part's
 // FrameworkUIEventsBase). The first commit has no file for them; they are written from their
 // subclasses, with the members those call and override only.
@@ -8,6 +9,26 @@ using Syrofen.Framework.Application;
 
 namespace Syrofen.Melrevik.AutoCAD
 {
+    public partial class ApplicationManager
+    {
+        /// <summary>
+        /// Raised with each entry sent to the host's command line; the host's component listens and
+        /// posts it to the command line.
+        /// </summary>
+        public event Action<string> CommandStringSent;
+
+        /// <summary>
+        /// Sends one command-line entry to the host (199's CSyrofenComComponentData.SendCommandString
+        /// calls it for 198's testing palette).
+        /// </summary>
+        public void SendCommandString(string command)
+        {
+            Action<string> handler = CommandStringSent;
+            if (handler != null)
+                handler(command);
+        }
+    }
+
     /// <summary>
     /// The product's project and UI events as the host sees them: a subclass wires the project event
     /// channel (StartProjectEventChannel/EndProjectEventChannel) and raises UI notifications by code,

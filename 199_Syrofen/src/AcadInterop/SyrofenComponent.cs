@@ -128,6 +128,16 @@ namespace Syrofen.ComInterfaces
             pixdaNixComponent = value;
         }
 
+        /// <summary>
+        /// Sends one entry to the host's command line (a command name or a point, each ending in a
+        /// space); it goes through the shared application manager, which passes it to the host.
+        /// Written from its caller (198's AutoCADTestingControl).
+        /// </summary>
+        public static void SendCommandString(string command)
+        {
+            Value.SendCommandString(command);
+        }
+
         public CSyrofenComComponentData()
         {
         }
