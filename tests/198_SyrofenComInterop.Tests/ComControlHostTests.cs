@@ -6,7 +6,10 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Microsoft.Win32;
+using AcadInterop;
+using Syrofen.ComInterfaces;
 using Syrofen.ComInterop;
+using Syrofen.Melrevik.AutoCAD;
 using Xunit;
 
 namespace Syrofen.ComInterop.Tests
@@ -21,9 +24,13 @@ namespace Syrofen.ComInterop.Tests
     {
         private static readonly Type[] s_controls = { typeof(FlushingControlCcw), typeof(HydrantFlowCurveControlCcw), typeof(SystemHeadCurveControlCcw) };
 
+        private static readonly Type[] s_panels = { typeof(LayerControlCcw), typeof(PropertyGridControlCcw), typeof(ScenarioManagerTreeViewControlCcw) };
+
         public void Dispose()
         {
             foreach (Type type in s_controls)
+                Unregister(type);
+            foreach (Type type in s_panels)
                 Unregister(type);
         }
 
@@ -121,6 +128,73 @@ namespace Syrofen.ComInterop.Tests
                     Assert.Same(hostWindow, created[i].FindForm());
                 }
                 hostWindow.Close();
+            }
+        }
+
+        /// <summary>
+        /// The panel wrappers take their panels from the application manager the host's component
+        /// holds (199's CSyrofenComComponentData.Value): the host makes the facade over the product with
+        /// its window as the owner, puts it in its component, then creates three wrappers by ProgId.
+        /// </summary>
+        [Fact(Skip = "Open: the facade's start (new ApplicationManager) stops in the product's lazy panel start: 173's DrawingNavigatorUserControl.resx has no imageList.ImageStream, so its InitializeComponent's ImageCollection.SetKeyName(0) throws IndexOutOfRangeException (p200b is mending 173's image list). Tried: the three wrappers' registration (ProgId, class key, their own [ComRegisterFunction] up to Mono's missing Marshal.GetTypeLibGuidForAssembly) passes up to that point")]
+        public unsafe void TheHostCreatesThreePanelWrappersOverItsApplicationManagerAndShowsThem()
+        {
+            foreach (Type type in s_panels)
+            {
+                // Mono has no Marshal.GetTypeLibGuidForAssembly, so the wrapper's own registration
+                // function stops at its TypeLib key: the keys it writes before that are checked here.
+                TargetInvocationException stopped = Assert.Throws<TargetInvocationException>(() => Register(type));
+                Assert.IsType<NotImplementedException>(stopped.InnerException);
+                using (RegistryKey classKey = Registry.ClassesRoot.OpenSubKey(ClassKey(type)))
+                {
+                    Assert.NotNull(classKey.OpenSubKey("Control"));
+                    Assert.Equal("131457", classKey.OpenSubKey("MiscStatus").GetValue(string.Empty));
+                }
+            }
+
+            using (Form hostWindow = new Form())
+            {
+                hostWindow.Text = "CAD host panels";
+                hostWindow.Size = new System.Drawing.Size(700, 320);
+                CSyrofenComponent* component = (CSyrofenComponent*)Marshal.AllocHGlobal(sizeof(CSyrofenComponent));
+                *component = default(CSyrofenComponent);
+                ApplicationManager manager = new ApplicationManager(hostWindow.Handle);
+                try
+                {
+                    component->ApplicationManager = manager;
+                    CSyrofenComComponentData.SetValueByComponent(component);
+
+                    FlowLayoutPanel palettes = new FlowLayoutPanel { Dock = DockStyle.Fill };
+                    hostWindow.Controls.Add(palettes);
+                    List<Control> created = new List<Control>();
+                    foreach (Type type in s_panels)
+                    {
+                        Control control = CreateByProgId(ProgId(type));
+                        control.Size = new System.Drawing.Size(220, 280);
+                        palettes.Controls.Add(control);
+                        created.Add(control);
+                    }
+
+                    hostWindow.Show();
+                    System.Windows.Forms.Application.DoEvents();
+                    Capture("198-host-panels");
+
+                    Assert.Same(manager.LayerControl, ((LayerControlCcw)created[0]).GetUserControl());
+                    for (int i = 0; i < s_panels.Length; i++)
+                    {
+                        Assert.IsType(s_panels[i], created[i]);
+                        Assert.True(created[i].IsHandleCreated);
+                        Assert.Same(hostWindow, created[i].FindForm());
+                    }
+                    hostWindow.Close();
+                }
+                finally
+                {
+                    CSyrofenComComponentData.SetValueByComponent(null);
+                    component->ApplicationManager = null;
+                    Marshal.FreeHGlobal((IntPtr)component);
+                    manager.Dispose();
+                }
             }
         }
 
