@@ -1061,9 +1061,11 @@ namespace Syrofen.Domain.ModelingObjects
 
 		private void AddStandardTypes(IDomainDataSetType domainDataSetType)
 		{
-			AddStandardTypesImpl(domainDataSetType);
+			// The standard result records come first: a product's types (AddStandardTypesImpl) give the
+			// scenario results' fields of their engines.
 			AddStandardResultRecordType(domainDataSetType);
 			AddHMIScenarioResultRecordType(domainDataSetType);
+			AddStandardTypesImpl(domainDataSetType);
 		}
 
 		private void AddStandardResultRecordType(IDomainDataSetType domainDataSetType)

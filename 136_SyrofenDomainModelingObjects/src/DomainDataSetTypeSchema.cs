@@ -23,6 +23,7 @@ namespace Syrofen.Domain.ModelingObjects
 	///                                  added with it), the first of them active; an engine named again is reopened
 	///   alternative Name Id            an alternative type
 	///   result Name Engine             a result record type, whose fields the engine (named above) calculates
+	///                                  (one there already, as the scenario results HmiScenarioResultRecord, is reopened)
 	///                                  (a result field may be marked timevariant: one value per time step)
 	///   dataset Name DataType [options] a field of the data set itself
 	/// Each level of indent is four spaces. The lines indented under an alternative type are its fields:
@@ -164,7 +165,10 @@ namespace Syrofen.Domain.ModelingObjects
 							((IAlternativeType)owner).Label = parts[1];
 							break;
 						case "result":
-							IResultRecordType resultRecordType = domainDataSetType.AddResultRecordType(parts[1]);
+							// A result record type there already (the data set's scenario results, HmiScenarioResultRecord)
+							// is reopened, as an engine is: the fields under it are added to it.
+							IResultRecordType resultRecordType = domainDataSetType.ResultRecordTypeExists(parts[1])
+								? domainDataSetType.ResultRecordType(parts[1]) : domainDataSetType.AddResultRecordType(parts[1]);
 							resultRecordType.Label = parts[1];
 							resultEngine = domainDataSetType.NumericalEngineType(parts[2]);
 							owner = resultRecordType;

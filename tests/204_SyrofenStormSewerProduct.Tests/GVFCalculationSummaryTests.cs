@@ -151,20 +151,8 @@ namespace Syrofen.StormSewerProduct.Tests
             m_source.Create();
             m_source.Open();
             m_source.BeginSchemaEdit();
-            IDomainDataSetType type = m_source.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName);
-            // The scenario results the gravity run gives, which the summary reads (139's storm schema has
-            // no GVF scenario results yet): the run's status and the per-subnetwork convergence list.
-            IResultRecordType scenarioResults = type.ResultRecordType("HmiScenarioResultRecord");
-            INumericalEngineType gvf = type.NumericalEngineType("GVFEngine");
-            IFieldType status = scenarioResults.AddFieldType("EngineSummaryStatus", FieldDataType.Enumerated);
-            status.SetEnumeratedTypeMembers(new[] { "SummaryNoProblem", "SummaryWarningsGenerated", "SummaryErrorsGenerated", "NoResults" }, new[] { 0, 1, 2, 3 });
-            gvf.AddResultFieldType(status.Id);
-            IFieldType subnetworks = scenarioResults.AddFieldType("SubnetworkResults", FieldDataType.Collection);
-            subnetworks.AddCollectionFieldType("SubnetworkResults_SubnetworkRootID", FieldDataType.Integer);
-            subnetworks.AddCollectionFieldType("SubnetworkResults_SubsurfaceIterations", FieldDataType.Integer);
-            subnetworks.AddCollectionFieldType("SubnetworkResults_Converged", FieldDataType.Boolean);
-            subnetworks.AddCollectionFieldType("SubnetworkResults_WorstConvergencePipeID", FieldDataType.Integer);
-            gvf.AddResultFieldType(subnetworks.Id);
+            // The schema's scenario results of the gravity run (139), which the summary reads.
+            m_source.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName);
             m_source.EndSchemaEdit();
             return m_source.StormSewerDomainDataSet;
         }
