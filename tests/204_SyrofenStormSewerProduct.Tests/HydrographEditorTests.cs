@@ -47,12 +47,7 @@ namespace Syrofen.StormSewerProduct.Tests
             try { Directory.Delete(m_directory, true); } catch (IOException) { }
         }
 
-        // Open: the editor now builds and its action opens it (list, bindings and flow table load), but
-        // its load stops at the hydrograph chart (UnitizedGraphFieldDefinitionBase.NumericFormatterEditorModel:
-        // a graph field with no numeric formatter) and closing it stops at the commit of
-        // Hydrographs_SourceScenarioID (the editor binds it as a scenario reference; 139's schema
-        // holds it as an Integer, and the label written back fails to parse).
-        [Fact(Skip = "open: the hydrograph editor's chart axis has no numeric formatter and Hydrographs_SourceScenarioID is no scenario reference in 139's schema")]
+        [Fact]
         public void TheEditorOpensOnAMadeHydrographAndStoresAnEditedFlow()
         {
             IDomainDataSet dataSet = NewModel();
@@ -104,10 +99,22 @@ namespace Syrofen.StormSewerProduct.Tests
                 form.Close();
             };
             timer.Start();
-            factory.GetOpenHydrographEditorAction().Execute();
+            // What the form's handlers throw while it is shown (its load, its commit on closing) comes here.
+            List<Exception> thrown = new List<Exception>();
+            System.Threading.ThreadExceptionEventHandler onThrown = (sender, e) => thrown.Add(e.Exception);
+            System.Windows.Forms.Application.ThreadException += onThrown;
+            try
+            {
+                factory.GetOpenHydrographEditorAction().Execute();
+            }
+            finally
+            {
+                System.Windows.Forms.Application.ThreadException -= onThrown;
+            }
             timer.Dispose();
 
             Assert.Null(failure);
+            Assert.Empty(thrown);
             Assert.Contains(listed, text => text.Contains("Made hydrograph"));
             Assert.Equal(3, shownRows);
             ICollectionFieldListManager stored = (ICollectionFieldListManager)collection.GetValue(hydrograph);

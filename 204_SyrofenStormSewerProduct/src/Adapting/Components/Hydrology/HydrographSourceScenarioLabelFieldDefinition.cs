@@ -57,6 +57,18 @@ namespace Syrofen.StormSewerProduct.Adapting.Components.Hydrology
 			return source.DisplayLabel(idSource, (string)(m_fieldScenarioLabel.GetValue(idSource)));
 		}
 
+		/// <summary>
+		/// The source scenario is shown, not edited (the editor makes this definition read-only): the label
+		/// its bound text box hands back when it is validated (Mono's binding writes back an unchanged text)
+		/// is no scenario id, and is not kept.
+		/// </summary>
+		public override void SetValue(int aid, object value)
+		{
+			if (value is string)
+				return;
+			base.SetValue(aid, value);
+		}
+
 		private IField ScenarioLabelField
 		{
 			get { return m_fieldScenarioLabel; }

@@ -148,7 +148,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydrology
       {
          IGraphFieldDefinition[] gfds = new IGraphFieldDefinition[2];
 
-         gfds[0] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, this.NewGenericCollectionGraphModel(), TimeField, NumericPresentationManager[StandardNumericFormatters.Time.ToString().ToLowerInvariant()]);
+         // The time axis is formatted as the table's time column (time_extended: the product registers no "time" formatter).
+         gfds[0] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, this.NewGenericCollectionGraphModel(), TimeField, NumericPresentationManager[StandardNumericFormatters.Time_Extended.ToString().ToLowerInvariant()]);
 
          IUnitizedField fieldY = CollectionFieldListManager.Field("HydrographCollection_Flow") as IUnitizedField;
          gfds[1] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), fieldY, NumericPresentationManager[(fieldY as IDomainField).FieldType.NumericFormatterName]);
