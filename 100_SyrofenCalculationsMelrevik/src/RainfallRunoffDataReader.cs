@@ -155,6 +155,7 @@ namespace Syrofen.Calculations.Melrevik
                     IDFRainfall.Coefficients.n = coefficients[2];
                     IDFRainfall.Coefficients.m = coefficients[3];
                     IDFRainfall.ReturnPeriod = coefficients[4]; // always the last
+                    m_idfRainfall.StormEventGroupType = StormEventGroupTypeEnum.IDFHydrologicTableEquation; // the a, b, m, n equation 086 computes (its TableEquation is a table)
 
                     NeedToValidateTc = false;
                     break;
