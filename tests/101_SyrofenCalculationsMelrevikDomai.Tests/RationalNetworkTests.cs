@@ -1,0 +1,141 @@
+using System.Collections.Generic;
+using Syrofen.Calculations.StormSewer.Domain;
+using Syrofen.Calculations.Support;
+using Syrofen.Domain;
+using Syrofen.Domain.StormSewer;
+using Syrofen.Support.Support;
+using Xunit;
+using Syrofen.Calculations.Melrevik.Tests;
+
+namespace Syrofen.Calculations.Melrevik.Domain.Tests
+{
+    /// <summary>
+    /// Issue 31's first job: two catchments with rational runoff draining to two catch basins on a gutter and
+    /// conduit network with an outfall, under a stored duration-intensity (IdfTable) storm, computed by the data
+    /// set's GVF engine behind the licence check (the tests' permission, as GvfComputeTests runs it).
+    /// </summary>
+    public class RationalNetworkTests
+    {
+        private static void Structure(StormSewerModel model, DomainElementType type, int id, double invert, double rim)
+        {
+            model.Set(type, "Physical", "Physical_InvertElevation", id, invert);
+            model.Set(type, "Physical", "Physical_RimElevation", id, rim);
+            model.Set(type, "Physical", "Physical_GroundElevation", id, rim);
+        }
+
+        private static int Conduit(StormSewerModel model, string label, int from, int to, double up, double down)
+        {
+            int conduit = model.AddConduit(label, from, to);
+            model.Set(DomainElementType.ConduitElementManager, "Physical", "Physical_UpstreamInvert", conduit, up);
+            model.Set(DomainElementType.ConduitElementManager, "Physical", "Physical_DownstreamInvert", conduit, down);
+            model.Set(DomainElementType.ConduitElementManager, "Physical", "Physical_IsUserDefinedLength", conduit, true);
+            model.Set(DomainElementType.ConduitElementManager, "Physical", "Physical_UserDefinedLength", conduit, 200.0);
+            model.Set(DomainElementType.ConduitElementManager, "Physical", "ConduitDiameter", conduit, 1.5);
+            model.Set(DomainElementType.ConduitElementManager, "Physical", "Physical_ManningsN", conduit, 0.013);
+            return conduit;
+        }
+
+        private static void Catchment(StormSewerModel model, string label, int catchBasin, double acres)
+        {
+            int catchment = model.AddElement(DomainElementType.CatchmentElementManager, label);
+            model.Set(DomainElementType.CatchmentElementManager, "Hydrologic", "Hydrologic_OutflowNode", catchment, catchBasin);
+            model.Set(DomainElementType.CatchmentElementManager, "Hydrologic", "Hydrologic_Area", catchment, acres);
+            model.Set(DomainElementType.CatchmentElementManager, "Hydrologic", "RunoffMethodType", catchment, (int)global::RunoffMethodTypeEnum.RationalMethodType);
+            model.Set(DomainElementType.CatchmentElementManager, "Hydrologic", "RationalMethodType_RationalCCoefficient", catchment, 0.5);
+            model.Set(DomainElementType.CatchmentElementManager, "Hydrologic", "Hydrologic_TimeOfConcentration", catchment, 15.0);
+        }
+
+        /// <summary>The scenario's storm: a 10-year IdfTable group, 6 in/h at 5 min, 4 at 15 min, 2 at 60 min.</summary>
+        private static void Storm(StormSewerModel model)
+        {
+            ISupportElementManager groups = model.DataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
+            int group = groups.Add();
+            ((IEditField)groups.ModelingElementField("Label")).SetValue(group, "Storms");
+            ((IEditField)groups.SupportElementField("StormEventGroupType")).SetValue(group, (int)StormEventGroupTypeEnum.IdfTable);
+            IEditField stormsField = (IEditField)groups.SupportElementField("StormEventsCollection");
+            ICollectionFieldListManager storms = (ICollectionFieldListManager)stormsField.GetValue(group);
+            storms.Add();
+            string guid = System.Guid.NewGuid().ToString();
+            ((IEditField)storms.Field("StormEventsCollection_StormIdentifier")).SetValue(0, guid);
+            ((IEditField)storms.Field("StormEventsCollection_Label")).SetValue(0, "10-year");
+            ((IEditField)storms.Field("StormEventsCollection_ReturnEvent")).SetValue(0, 10.0);
+            ICollectionFieldListManager idf = (ICollectionFieldListManager)storms.Field("IDFCurve").GetValue(0);
+            double[,] rows = { { 5.0, 6.0 }, { 15.0, 4.0 }, { 60.0, 2.0 } };
+            for (int row = 0; row < rows.GetLength(0); row++)
+            {
+                idf.Add();
+                ((IEditField)idf.Field("IDFCurve_IDFTime")).SetValue(row, rows[row, 0]);
+                ((IEditField)idf.Field("IDFCurve_IDFIntensity")).SetValue(row, rows[row, 1]);
+            }
+            ((IEditField)storms.Field("IDFCurve")).SetValue(0, idf);
+            stormsField.SetValue(group, storms);
+            IScenario scenario = (IScenario)model.DataSet.ScenarioManager.Element(model.ScenarioID);
+            int rainfallRunoff = scenario.AlternativeID((int)AlternativeType.RainfallRunoffAlternative);
+            ((IEditField)model.DataSet.FieldManager.SystemRecordField("SystemStormEventID", (int)AlternativeType.RainfallRunoffAlternative)).SetValue(rainfallRunoff, guid);
+        }
+
+        /// <summary>
+        /// Two full-capture catch basins (CB-1 upstream, a 200 ft gutter to CB-2), conduits CB-1 to CB-2 to the
+        /// outfall; 1 and 2 acres at C 0.5 and Tc 15 min. The last conduit carries both catchments' rational flow
+        /// and CB-1's gutter spread is computed (both read back through the engine's result brokers).
+        /// </summary>
+        [Fact(Skip = "Open: the GVF run of any network with catch basins writes no result file (ScenarioComputeFailed), even two catch basins with a known flow, no catchment, gutter or storm; a manhole network computes (GvfComputeTests)")]
+        public void TwoCatchmentsOnCatchBasinsGiveTheConduitFlowAndTheGutterSpread()
+        {
+            using (StormSewerModel model = new StormSewerModel())
+            {
+                int cb1 = model.AddNode(DomainElementType.CatchBasinElementManager, "CB-1", 0.0, 0.0);
+                Structure(model, DomainElementType.CatchBasinElementManager, cb1, 100.0, 106.0);
+                int cb2 = model.AddNode(DomainElementType.CatchBasinElementManager, "CB-2", 200.0, 0.0);
+                Structure(model, DomainElementType.CatchBasinElementManager, cb2, 98.0, 104.0);
+                foreach (int cb in new[] { cb1, cb2 })
+                {
+                    model.Set(DomainElementType.CatchBasinElementManager, "Physical", "InletType", cb, (int)InletTypeEnum.FullCaptureType);
+                    model.Set(DomainElementType.CatchBasinElementManager, "Physical", "InletLocation", cb, 0);
+                    model.Set(DomainElementType.CatchBasinElementManager, "Physical", "Physical_GutterCrossSlope", cb, 0.02);
+                    model.Set(DomainElementType.CatchBasinElementManager, "Physical", "Physical_RoadCrossSlope", cb, 0.02);
+                    model.Set(DomainElementType.CatchBasinElementManager, "Physical", "Physical_GutterWidth", cb, 2.0);
+                    model.Set(DomainElementType.CatchBasinElementManager, "Physical", "OnGradeType_ManningsN", cb, 0.016);
+                }
+                int outfall = model.AddNode(DomainElementType.OutfallElementManager, "O-1", 400.0, 0.0);
+                model.Set(DomainElementType.OutfallElementManager, "Physical", "Physical_InvertElevation", outfall, 96.0);
+                Conduit(model, "CO-1", cb1, cb2, 100.0, 98.0);
+                int last = Conduit(model, "CO-2", cb2, outfall, 98.0, 96.0);
+                int gutter = model.AddElement(DomainElementType.GutterLinkElementManager, "G-1");
+                model.Set(DomainElementType.GutterLinkElementManager, "HMIDataSetTopology", "HMITopologyStartNodeID", gutter, cb1);
+                model.Set(DomainElementType.GutterLinkElementManager, "HMIDataSetTopology", "HMITopologyStopNodeID", gutter, cb2);
+                Catchment(model, "CM-1", cb1, 1.0);
+                Catchment(model, "CM-2", cb2, 2.0);
+                Storm(model);
+                model.SetGvfOptions();
+                ModelingElementCollection scenarios = new ModelingElementCollection();
+                scenarios.Add(model.DataSet.ScenarioManager.Element(model.ScenarioID));
+
+                INumericalEngine engine = model.DataSet.NumericalEngine("GVFEngine");
+                TestUnitPermission.Assert();
+                try
+                {
+                    engine.Run(scenarios);
+                }
+                finally
+                {
+                    TestUnitPermission.RevertAssert();
+                }
+                IResultDataConnection results = engine.ResultDataConnection;
+                results.Open(model.ScenarioID);
+                try
+                {
+                    // Q = C i A = 0.5 x 4 in/h x 3 ac = 6 cfs at the 15 min Tc (the pipe time lengthens the last Tc a little).
+                    double flow = (double)results.ResultRecordDataBroker("GVFConduitResults").GetValue(last, model.ScenarioID, StandardResultFieldName.GVFConduitResults_Flow, 0);
+                    Assert.InRange(flow, 5.0, 6.1);
+                    double spread = (double)results.ResultRecordDataBroker("GVFCatchBasinResults").GetValue(cb1, model.ScenarioID, "GVFCatchBasinResults_GutterSpread", 0);
+                    Assert.True(spread > 0.0);
+                }
+                finally
+                {
+                    results.Close(model.ScenarioID);
+                }
+            }
+        }
+    }
+}
