@@ -380,11 +380,13 @@ namespace Syrofen.ModelBuilder
 
 		public virtual void SetGeometry(string keyValue, IExternalTableLink tableLink, IModelBuilderCoordinates point)
 		{
-			if (!HmExternalDatabaseLibrary.IsNoneField(tableLink.ElementTypeDefinition.XField))
+			// An automatic X or Y (the source's own shape geometry, as for shapefiles) is no column of
+			// the row; the spatial types write the geometry itself.
+			if (!HmExternalDatabaseLibrary.IsNoneField(tableLink.ElementTypeDefinition.XField) && !HmExternalDatabaseLibrary.IsAutoField(tableLink.ElementTypeDefinition.XField))
 			{
 				m_CurrentRow[tableLink.ElementTypeDefinition.XField] = point.X;
 			}
-			if (!HmExternalDatabaseLibrary.IsNoneField(tableLink.ElementTypeDefinition.YField))
+			if (!HmExternalDatabaseLibrary.IsNoneField(tableLink.ElementTypeDefinition.YField) && !HmExternalDatabaseLibrary.IsAutoField(tableLink.ElementTypeDefinition.YField))
 			{
 				m_CurrentRow[tableLink.ElementTypeDefinition.YField] = point.Y;
 			}

@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using Syrofen.Domain;
@@ -7,6 +9,7 @@ using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.ModelBuilder.Domain;
+using Syrofen.ModelBuilder.Support;
 using Syrofen.Shapefile;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -44,11 +47,11 @@ namespace Syrofen.ModelBuilder.Tests
 
         private IDomainDataSet Model { get { return m_model.StormSewerDomainDataSet; } }
 
-        private void WriteShapefiles()
+        private void WriteShapefiles(double mh2Invert = 9.25)
         {
             ShapefileDataSourceWriter writer = new ShapefileDataSourceWriter();
             writer.CreateDataFile(Path.Combine(m_directory, "manholes.shp"), new[] { Text("LABEL"), new DBFFieldInfo("INVERT", DBFFieldType.Float) }, true, ShapeType.Point);
-            foreach (var row in new[] { new { Label = "MH-1", X = 0.0, Invert = 10.5 }, new { Label = "MH-2", X = 100.0, Invert = 9.25 } })
+            foreach (var row in new[] { new { Label = "MH-1", X = 0.0, Invert = 10.5 }, new { Label = "MH-2", X = 100.0, Invert = mh2Invert } })
             {
                 writer.AddRecordBegin();
                 writer.WriteFieldData(row.Label, "LABEL");
@@ -58,6 +61,10 @@ namespace Syrofen.ModelBuilder.Tests
             }
             writer.Close();
 
+            if (File.Exists(Path.Combine(m_directory, "conduits.shp")))
+            {
+                return;
+            }
             writer = new ShapefileDataSourceWriter();
             writer.CreateDataFile(Path.Combine(m_directory, "conduits.shp"), new[] { Text("LABEL"), new DBFFieldInfo("DIAM", DBFFieldType.Float) }, true, ShapeType.Polyline);
             writer.AddRecordBegin();
@@ -104,10 +111,8 @@ namespace Syrofen.ModelBuilder.Tests
                 status, null, null, null, out controlsModified);
         }
 
-        [Fact]
-        public void ShapefilesAreSyncedIntoTheModelAsConnectedNodesAndLinksWithTheirFields()
+        private HmExternalDatabaseLink ShapefileLink()
         {
-            WriteShapefiles();
             HmExternalDatabaseLink link = new HmExternalDatabaseLink(Model, m_directory, true, null);
             link.ExternalDatabaseType = HmExternalDatabaseType.AvailableExternalDatabaseTypes(null).Cast<IExternalDatabaseType>()
                 .Single(t => t.ID == HmEnumExternalDatabaseTypes.ArcGISGeodatabaseShapefiles);
@@ -117,6 +122,14 @@ namespace Syrofen.ModelBuilder.Tests
             link.SpatialOptions.SpatialConnectivityTolerance = 1;
             Map(link, "manholes", DomainElementType.ManholeElementManager, "INVERT", "Physical_InvertElevation");
             Map(link, "conduits", DomainElementType.ConduitElementManager, "DIAM", "ConduitDiameter");
+            return link;
+        }
+
+        [Fact]
+        public void ShapefilesAreSyncedIntoTheModelAsConnectedNodesAndLinksWithTheirFields()
+        {
+            WriteShapefiles();
+            HmExternalDatabaseLink link = ShapefileLink();
 
             StatusManager status;
             Assert.True(Sync(link, out status), string.Join("; ", status.MessageManager.Messages.Cast<StatusMessageItem>().Select(m => m.Message)));
@@ -131,6 +144,134 @@ namespace Syrofen.ModelBuilder.Tests
             Assert.Equal(0.6, Unit.Meters.ConvertFrom((double)Physical(conduits, "ConduitDiameter").GetValue(co1), Unit.Feet), 6);
             Assert.Equal(mh1, conduits.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology").GetValue(co1));
             Assert.Equal(mh2, conduits.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology").GetValue(co1));
+        }
+
+        /// <summary>
+        /// With snapshots used to detect changes, the first sync brings the shapefiles in and keeps a
+        /// snapshot; a value changed in the shapefile comes in on the next sync, through the diff of
+        /// the new snapshot against the last one, and the snapshot preview lists the changed row.
+        /// </summary>
+        [Fact]
+        public void AChangedValueComesInOnTheNextSyncAndTheSnapshotPreviewListsIt()
+        {
+            WriteShapefiles();
+            HmExternalDatabaseLink link = ShapefileLink();
+            link.SyncOptions.SnapshotsEnabled = true;
+            link.SyncOptions.UseSnapshotToDetectChanges = true;
+            link.SyncOptions.UseLatestSnapshot = true;
+            link.SyncOptions.UseCustomSnapshotBasePath = true;
+            link.SyncOptions.UserDefinedSnapshotBasePath = Path.Combine(m_directory, "snapshots");
+            StatusManager status;
+            Assert.True(Sync(link, out status), string.Join("; ", status.MessageManager.Messages.Cast<StatusMessageItem>().Select(m => m.Message)));
+            string before = link.SyncOptions.SnapshotForDetectingChanges(link.Label);
+            Assert.NotNull(before);
+
+            WriteShapefiles(8.0);
+            Assert.True(Sync(link, out status), string.Join("; ", status.MessageManager.Messages.Cast<StatusMessageItem>().Select(m => m.Message)));
+            IDomainElementManager manholes = Model.DomainElementManager((int)DomainElementType.ManholeElementManager);
+            Assert.Equal(2, manholes.Count);
+            Assert.Equal(8.0, Unit.Meters.ConvertFrom((double)Physical(manholes, "Physical_InvertElevation").GetValue(Find(manholes, "MH-2")), Unit.Feet), 6);
+
+            string after = link.SyncOptions.SnapshotForDetectingChanges(link.Label);
+            Assert.NotEqual(before, after);
+            IList<SnapshotDiffPreviewElement> diffs;
+            string diffFolder = HmSnapshotCompareManager.CreateSnapshotDiff(HmSnapshotCompareManager.GetTableLinkKeyFields(link), before, after, out diffs);
+            Assert.NotNull(diffFolder);
+            // As the preview form model loads each table's diff.
+            Assert.Equal(SnapshotLibrary.SnapshotDiffState.Modified, diffs.Single(d => d.TableName == "manholes").DiffState);
+            Assert.Equal(SnapshotLibrary.SnapshotDiffState.Unmodified, diffs.Single(d => d.TableName == "conduits").DiffState);
+            DataTable manholeDiff = HmSnapshotCompareManager.SnapshotDiffDataFromFile(diffs.Single(d => d.TableName == "manholes").Filename);
+            Directory.Delete(diffFolder, true);
+            DataRow changed = manholeDiff.Rows.Cast<DataRow>().Single(r => r["<STATE>"].ToString() != "UNMODIFIED");
+            Assert.Equal("MH-2", changed["LABEL"].ToString().Trim());
+            Assert.Equal("MODIFIED", changed["<STATE>"].ToString());
+            Assert.Equal(8.0, Convert.ToDouble(changed["INVERT"]), 6);
+        }
+
+        /// <summary>
+        /// Sync out: a value changed in the model is written back to the shapefile's record of the
+        /// element, in the field's unit (metres).
+        /// </summary>
+        [Fact]
+        public void SyncOutWritesTheModelsValueToTheShapefile()
+        {
+            WriteShapefiles();
+            HmExternalDatabaseLink link = ShapefileLink();
+            StatusManager status;
+            Assert.True(Sync(link, out status), string.Join("; ", status.MessageManager.Messages.Cast<StatusMessageItem>().Select(m => m.Message)));
+            IDomainElementManager manholes = Model.DomainElementManager((int)DomainElementType.ManholeElementManager);
+            ((IEditField)Physical(manholes, "Physical_InvertElevation")).SetValue(Find(manholes, "MH-2"), Unit.Feet.ConvertFrom(7.5, Unit.Meters));
+
+            status = new StatusManager("Model builder", "Sync out", new ProgressIndicatorForm(true));
+            bool controlsModified;
+            HmDataSynchronizerOut synchronizer = (HmDataSynchronizerOut)link.GetSynchronizer(SyncDirection.SyncOut);
+            synchronizer.SynchronizeModel(Model, m_directory, m_model.GetConnectionProperty(ConnectionProperty.FileName).ToString(), null,
+                status, null, null, null, out controlsModified);
+
+            ShapefileDataSourceReader reader = new ShapefileDataSourceReader();
+            try
+            {
+                Assert.True(reader.OpenDataFile(Path.Combine(m_directory, "manholes.shp")));
+                DataTable table = reader.GetDataTable("manholes");
+                DataRow mh2 = table.Rows.Cast<DataRow>().Single(r => r["LABEL"].ToString().Trim() == "MH-2");
+                Assert.Equal(7.5, Convert.ToDouble(mh2["INVERT"]), 6);
+            }
+            finally
+            {
+                reader.Close();
+            }
+        }
+
+        /// <summary>
+        /// A DXF drawing (read by 185's AutoCADFile) offers its block references by block name as point
+        /// tables and its layers of lines as polyline tables; a DWG drawing offers none, as the stand-in
+        /// for the outside DWG library opens no DWG file.
+        /// </summary>
+        [Fact]
+        public void ADxfSourceOffersItsBlocksAndLayersAsTablesAndADwgNone()
+        {
+            string dxf = Path.Combine(m_directory, "network.dxf");
+            File.WriteAllText(dxf,
+                "0\nSECTION\n2\nENTITIES\n" +
+                "0\nINSERT\n5\n1A\n8\nMH\n2\nManhole\n10\n0.0\n20\n0.0\n30\n0.0\n" +
+                "0\nINSERT\n5\n1B\n8\nMH\n2\nManhole\n10\n100.0\n20\n0.0\n30\n0.0\n" +
+                "0\nLINE\n5\n2A\n8\nPIPES\n10\n0.0\n20\n0.0\n30\n0.0\n11\n100.0\n21\n0.0\n31\n0.0\n" +
+                "0\nENDSEC\n0\nEOF\n");
+            HmExternalDatabaseLink link = new HmExternalDatabaseLink(Model, m_directory, true, null);
+            link.ExternalDatabaseType = HmExternalDatabaseType.AvailableExternalDatabaseTypes(null).Cast<IExternalDatabaseType>()
+                .Single(t => t.ID == HmEnumExternalDatabaseTypes.AutoCAD);
+            link.ExternalDataSource = dxf;
+            Assert.Equal(new[] { "Manhole (Point):Point", "PIPES (Polyline):Polyline" },
+                link.ExternalTableLinks.Cast<IExternalTableLink>().Select(t => t.Label + ":" + t.TableLinkType).OrderBy(t => t).ToArray());
+
+            string dwg = Path.Combine(m_directory, "network.dwg");
+            File.WriteAllBytes(dwg, new byte[] { (byte)'A', (byte)'C', (byte)'1', (byte)'0', (byte)'1', (byte)'5', 0, 0, 0, 1, 2, 3 });
+            link = new HmExternalDatabaseLink(Model, m_directory, true, null);
+            link.ExternalDatabaseType = HmExternalDatabaseType.AvailableExternalDatabaseTypes(null).Cast<IExternalDatabaseType>()
+                .Single(t => t.ID == HmEnumExternalDatabaseTypes.AutoCAD);
+            link.ExternalDataSource = dwg;
+            Assert.Empty(link.ExternalTableLinks);
+        }
+
+        /// <summary>
+        /// A connection to a shapefile that is no longer there, opened again: the sync reports the table
+        /// removed from the connection, and the pipes of the other table find no nodes.
+        /// </summary>
+        [Fact]
+        public void ASyncFromAMissingShapefileStopsWithItsMessage()
+        {
+            WriteShapefiles();
+            HmExternalDatabaseLink link = ShapefileLink();
+            File.Delete(Path.Combine(m_directory, "manholes.shp"));
+            File.Delete(Path.Combine(m_directory, "manholes.dbf"));
+            File.Delete(Path.Combine(m_directory, "manholes.shx"));
+            // The connection as it is opened again (its saved copy), not the one that has read the files.
+            link = (HmExternalDatabaseLink)HmExternalDBConnectionManager.CloneOf(Model, m_directory, m_model.GetConnectionProperty(ConnectionProperty.FileName).ToString(), link, null, new SnapshotDiffPreviewOptionsElement());
+
+            StatusManager status;
+            bool synced = Sync(link, out status);
+            Assert.False(synced);
+            Assert.Contains(status.MessageManager.Messages.Cast<StatusMessageItem>(), m => m.Message.EndsWith("These tables are no longer in the data source and were removed from the connection: manholes"));
         }
 
         /// <summary>
