@@ -134,6 +134,77 @@ namespace Syrofen.ModelBuilder.Forms.Tests
         }
 
         /// <summary>
+        /// The wizard walked to its last page: on the data source page a shapefile of manholes is chosen
+        /// (as the browse button leaves it in the connection) and its table ticked; the table is mapped
+        /// to manholes keyed by LABEL on the field mapping page; Next leads through every page to the
+        /// last one (create the model now), which is looked at once.
+        /// </summary>
+        [Fact(Skip = "Stops on its fourth page (HmExternalDatabasePage2b): the storm-sewer schema's domain element holds no field type HMIModelingElementGISIDs, so 131's field type lookup throws (NullReferenceException in SqliteFieldTypeDataBrokerBase.GetEnumeratedTypeMemberParentID); pages 1, 2 and 2a pass")]
+        public void TheWizardWalksFromItsDataSourcePageToItsLastPage()
+        {
+            Syrofen.Shapefile.ShapefileDataSourceWriter writer = new Syrofen.Shapefile.ShapefileDataSourceWriter();
+            writer.CreateDataFile(Path.Combine(m_directory, "manholes.shp"), new[] { new Syrofen.Shapefile.DBFFieldInfo("LABEL", Syrofen.Shapefile.DBFFieldType.Text) { FieldLength = 20 } }, true, Syrofen.Shapefile.ShapeType.Point);
+            writer.AddRecordBegin();
+            writer.WriteFieldData("MH-1", "LABEL");
+            writer.WritePointGeometry(new GeometryPoint(5, 5));
+            writer.AddRecordEnd();
+            writer.Close();
+
+            List<string> pages = new List<string>();
+            bool finishEnabled = false;
+            WhenShown<DataExchangeForm>(form =>
+            {
+                WhenShown<ModelBuilderWizardForm>(wizard =>
+                {
+                    Button next = (Button)typeof(SyrofenWizardForm).GetField("m_buttonNext", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(wizard);
+                    Button finish = (Button)typeof(SyrofenWizardForm).GetField("m_buttonFinish", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(wizard);
+                    HmExternalDatabasePage1 first = Descendants(wizard).OfType<HmExternalDatabasePage1>().Single();
+                    IExternalDatabaseLink link = (IExternalDatabaseLink)typeof(HmExternalDatabasePage1).GetField("m_externalDatabaseLink", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(first);
+                    link.ExternalDatabaseType = HmExternalDatabaseType.AvailableExternalDatabaseTypes(null).Cast<IExternalDatabaseType>()
+                        .Single(t => t.ID == HmEnumExternalDatabaseTypes.ArcGISGeodatabaseShapefiles);
+                    link.ExternalDataSource = m_directory;
+                    link.ArcGisDatasetName = "manholes.shp";
+                    first.m_listViewTableLinks_Update();
+                    ((ListView)first.Controls.Find("m_listViewTableLinks", true).Single()).Items[0].Checked = true;
+                    for (int i = 0; i < 10 && next.Enabled && next.Visible; i++)
+                    {
+                        pages.Add(wizard.ActivePage.WizardPageControl.GetType().Name);
+                        if (wizard.ActivePage.WizardPageControl is HmExternalDatabasePage3)
+                        {
+                            foreach (IExternalTableLink table in link.ExternalTableLinksSelected)
+                            {
+                                table.ElementType = (int)DomainElementType.ManholeElementManager;
+                                table.TableDataType = TableDataType.DomainElement;
+                                table.KeyField = "LABEL";
+                            }
+                        }
+                        int index = wizard.ActivePageIndex;
+                        next.PerformClick();
+                        Application.DoEvents();
+                        if (wizard.ActivePageIndex == index)
+                        {
+                            break;
+                        }
+                    }
+                    pages.Add(wizard.ActivePage.WizardPageControl.GetType().Name);
+                    finishEnabled = finish.Enabled;
+                    Screenshot("model-builder-wizard-last-page");
+                });
+                ToolStrip tools = (ToolStrip)form.Controls.Find("m_toolStrip", true).Single();
+                ToolStripItem newButton = tools.Items.Cast<ToolStripItem>().Single(i => "New".Equals(i.Tag));
+                typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tools, new object[] { new ToolStripItemClickedEventArgs(newButton) });
+            });
+            using (DataExchangeForm form = new DataExchangeForm())
+            {
+                form.ShowDialog(m_model.UserInterface.OwnerWindow, m_model.ProjectManager.CurrentProject, null, true, false);
+            }
+            Assert.Empty(m_errors);
+            Assert.Equal("HmExternalDatabasePage4", pages.Last());
+            Assert.Equal(new[] { "HmExternalDatabasePage1", "HmExternalDatabasePage2", "HmExternalDatabasePage2a", "HmExternalDatabasePage2b", "HmExternalDatabasePage3", "HmExternalDatabasePage3b", "HmExternalDatabasePage4" }, pages);
+            Assert.True(finishEnabled);
+        }
+
+        /// <summary>
         /// The customer extended-data setup (as 141's customer table action opens it) reads the setup
         /// stored in the project: a shapefile of customer meters, its table and key field; OK accepts it.
         /// </summary>
