@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Syrofen.ModelBuilder.Support.Tests
 {
-  // The model builder (177, not built) names its connections and field links through these helpers;
+  // The model builder (177) names its connections and field links through these helpers;
   // the tests play it.
   public class ModelBuilderSupportTests
   {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Syrofen.RealDWG.Tests
 {
-  // The model builder's CAD source (177, not built) opens a drawing and walks its records by entity
+  // The model builder's CAD source (177) opens a drawing and walks its records by entity
   // type, reading layers, texts and points; the tests play it on a DXF file they make.
   public class AutoCADFileTests : IDisposable
   {
