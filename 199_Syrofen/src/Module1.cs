@@ -29,7 +29,7 @@ internal unsafe partial class Module1
 
     private const int PumpElementTypeId = 68;
     private const int VariableSpeedPumpBatteryElementTypeId = 72;
-    private const int CommandElementTypeId = 50;
+    private const int CommandElementTypeId = (int)DomainElementType.DomainObjects;
     private const int ScaleFormatter = 7;
 
     private static short ToVariantBool(bool value)
@@ -1768,7 +1768,7 @@ internal unsafe partial class Module1
         fa* managerHandle = (fa*)((byte*)e + 24);
         try
         {
-            // These four command ids take a single collection of ids filed under element type 50;
+            // These four command ids take a single collection of ids filed under DomainElementType.DomainObjects;
             // the types array is ignored for them.
             switch (commandID)
             {

@@ -54,6 +54,7 @@ namespace Syrofen.Drawing.Control.Application
                 case DockingManagerType.ComputeCenter:
                     return GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewComputeCenterControlModel();
 
+                case DockingManagerType.DrawingNavigator:
                 case DockingManagerType.PlanningModelNavigatorTreeUserControl:
                     return GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewDrawingNavigatorUserControlModel();
 
