@@ -25,6 +25,7 @@ using Syrofen.StormSewerProduct.Application.Import;
 using Syrofen.StormSewerProduct.Application.Scenarios;
 using Syrofen.StormSewerProduct.EditorModel.Collections.Components.Calculators;
 using Syrofen.StormSewerProduct.Forms;
+using Syrofen.StormSewerProduct.UserControls;
 using Syrofen.StormSewerProduct.Support.Actions;
 using Syrofen.StormSewerProduct.Support.Contours;
 using Syrofen.StormSewerProduct.Support.Drawing;
@@ -332,6 +333,23 @@ namespace Syrofen.StormSewerProduct.Application
             )
         {
             return new UserAndDesignStandardNotificationsProxy(name);
+        }
+
+        /// <summary>
+        /// The notifications panel the proxy above wraps is the product's user and design standard
+        /// notifications control, not the base's list: it is loaded and wired the base's way, on its
+        /// own type. The first commit has no override; it is written from the base's and the control's members.
+        /// </summary>
+        protected override void DoUserNotificationsLazyInitialization()
+        {
+            UserNotificationProxy.DoLazyInitialization();
+            StormSewerProductUserAndDesignStandardNotificationUserControl control =
+                (StormSewerProductUserAndDesignStandardNotificationUserControl)UserNotificationProxy.WrappedControl;
+            control.LoadUserControl(
+                (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.UserNotifications));
+            control.UserNotificationDoubleClicked += new ZoomToElementHandler(SyrofenParentFormUIModel_UserNotificationDoubleClicked);
+            control.SetZoomToElementHandler(new ZoomToElementHandler(SyrofenParentFormUIModel_UserNotificationDoubleClicked));
+            UserNotificationProxy.PostInitialization();
         }
 
         protected override void NotifyUserAboutSqlite()
