@@ -1031,6 +1031,20 @@ namespace Syrofen.StormSewer.Application
 			return retVal;
 		}
 
+		/// <summary>
+		/// The storm products' profiles panel is their profile manager list (the base makes its attribute
+		/// profile panel only where attribute profiling is supported, which the storm products are not):
+		/// its proxy is made here, beside the others, for DoProfilesLazyInitialization to load. The first
+		/// commit makes it nowhere; written from that method and the proxy.
+		/// </summary>
+		protected override void InitializeUserControls()
+		{
+			base.InitializeUserControls();
+
+			ProfilesProxy = new ProfileManagerListViewControlProxy("ProfileManagerListViewControlProxy");
+			ProfilesProxy.ProxyActivated += new Syrofen.Framework.Windows.Forms.Components.ProxyActivatedHandler(UserControlProxy_ProxyActivated);
+		}
+
 		protected virtual void DoProfilesLazyInitialization()
 		{
 			ProfilesProxy.DoLazyInitialization();
