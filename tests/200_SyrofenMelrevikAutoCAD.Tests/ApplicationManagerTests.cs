@@ -42,7 +42,18 @@ namespace Syrofen.Melrevik.AutoCAD.Tests
 
         private ApplicationManager NewManager()
         {
-            m_manager = new ApplicationManager(m_hostWindow.Handle);
+            // The facade's start loads the product's panels before any project is open; the element
+            // symbology panel's refresh reads the current project's symbology definitions, so the start
+            // runs as a test unit (the program skips that refresh), as the product's own tests drive it.
+            TestUnitPermission.Assert();
+            try
+            {
+                m_manager = new ApplicationManager(m_hostWindow.Handle);
+            }
+            finally
+            {
+                TestUnitPermission.RevertAssert();
+            }
             return m_manager;
         }
 
@@ -54,8 +65,9 @@ namespace Syrofen.Melrevik.AutoCAD.Tests
             return id;
         }
 
-        [Fact(Skip = "Open: the facade's start stops in the product's lazy panel start (GraphicalParentFormUIModelBase.DoLazyInitialization): 173's DrawingNavigatorUserControl.resx has no imageList.ImageStream, so its InitializeComponent's ImageCollection.SetKeyName(0) throws IndexOutOfRangeException; past it (tried with the lazy panel start left out) NewProject stops at the storm product's missing "
-            + "prototype database (hfa.error.ProjectExceptionMissingPrototypeFile), which p52db makes")]
+        [Fact(Skip = "Open: the facade's start now passes (the missing-project test runs through it), but NewProject on the storm product did not return "
+            + "(the test run hung over ten minutes under Mono/Xvfb, not diagnosed by the deadline); the storm product's new/open also waits on what p52open mends "
+            + "(137's storm schema lacks element types that the first drawing sync reads)")]
         public void TheHostMakesAProjectOpensItAndShowsTheTableOfTwoOfItsElements()
         {
             ApplicationManager manager = NewManager();
@@ -86,8 +98,7 @@ namespace Syrofen.Melrevik.AutoCAD.Tests
             table.Close();
         }
 
-        [Fact(Skip = "Open: the facade's start stops in the product's lazy panel start (GraphicalParentFormUIModelBase.DoLazyInitialization): 173's DrawingNavigatorUserControl.resx has no imageList.ImageStream, so its InitializeComponent's ImageCollection.SetKeyName(0) throws IndexOutOfRangeException; past it (tried with the lazy panel start left out) this test passes: the message given is "
-            + "'The project file <path> was not found.'")]
+        [Fact]
         public void AMissingProjectOpenedByTheHostGivesTheMessageAndOpensNothing()
         {
             ApplicationManager manager = NewManager();
