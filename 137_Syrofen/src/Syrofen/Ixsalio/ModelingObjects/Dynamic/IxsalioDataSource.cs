@@ -1129,6 +1129,23 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		}
 
 		/// <summary>
+		/// After the product's engine and the dynamic types, the product's types and its fields on the dynamic
+		/// types (IxsalioTypesSchema.txt); and fields of the dynamic types that the product's drawing reads on
+		/// more types than the dynamic types give them to: the headwall's upstream pond on the pond outlet
+		/// structure, the outfall's boundary condition type on the headwall, the headwall's boundary element
+		/// on the outfall.
+		/// </summary>
+		protected override void AddStandardTypesImpl(IDomainDataSetType domainDataSetType)
+		{
+			base.AddStandardTypesImpl(domainDataSetType);
+			DomainDataSetTypeSchema.AddTypes(domainDataSetType, typeof(IxsalioDataSource).Assembly, "Syrofen.Domain.ModelingObjects.Dynamic.IxsalioTypesSchema.txt",
+				DataConnection.SupportElementFieldTypeDataBroker);
+			domainDataSetType.DomainElementType("PondOutletStructure").AddFieldType(domainDataSetType.AlternativeType("Physical").FieldType("Physical_UpstreamPondID").Id);
+			domainDataSetType.DomainElementType("Headwall").AddFieldType(domainDataSetType.AlternativeType("BoundaryCondition").FieldType("BoundaryConditionType").Id);
+			domainDataSetType.DomainElementType("Outfall").AddFieldType(domainDataSetType.AlternativeType("BoundaryCondition").FieldType("BoundaryElementType_ElementID").Id);
+		}
+
+		/// <summary>
 		/// The newest version that this product's updates know (that of its ghost update).
 		/// </summary>
 		protected override System.Version NewModelSchemaVersion
