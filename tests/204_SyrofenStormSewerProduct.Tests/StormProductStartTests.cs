@@ -32,20 +32,14 @@ namespace Syrofen.StormSewerProduct.Tests
         }
 
         // Open: the start, the product's project, its settings file and its database file (made from the
-        // prototype beside the program) now run, and the project's PostOpen; the parent form model's
-        // project-opened handler then stops in the layout controller's first drawing synchronisation: 204's
-        // layout controller synchronises element types that the IxsalioDataSet (137's schema tables) does not
-        // hold (ScadaElement, TapNode, PropertyConnection, Pump, PressureJunction, JunctionChamber, AirValve,
-        // VariableSpeedPumpBattery, LateralLink, BmpCatchment; 142's DrawingSynchronizerBase.ExecuteImpl:
-        // NullReferenceException on their null element type). With those added (tried), its decoration support
-        // then reads fields that 137's tables lack (the pressure pipe's Physical_HasCheckValve, the variable
-        // speed pump battery's Physical_VspbControlNode and Physical_PumpStation, the SCADA element's
-        // Scada_TargetElement, the headwall's HMIDataSetTopology_ReferencedCulvert, the product engine's
-        // EngineType) or give another element type (the pond outlet structure's Physical_UpstreamPondID, which
-        // 137 gives the headwall only and 139 the gravity structure and the pond outlet structure). Closing the
-        // project then closes the engines' result files, where 077's dynamic engine's result connection reads an
-        // element type the storm schema lacks (CSDResultDataConnection.ResultConnectionIDs: DrainageStructure, 77073).
-        [Fact(Skip = "open: the first drawing synchronisation on open reads element types and fields that 137's IxsalioDataSet schema does not hold (see above)")]
+        // prototype beside the program) run, and the project's PostOpen and the layout controller's first drawing
+        // synchronisation (the storm product's element types and fields are in 137's IxsalioTypesSchema.txt): a new
+        // storm project is created. Saving it then closes the engines' result files (146's
+        // DomainDatabaseFileWithResults.CloseResultsFiles), where 077's dynamic engine's result connection
+        // (CSDResultDataConnection.ResultConnectionIDs, the storm data set's CivilStormDynamicEngine) reads kinds of
+        // another version that the storm schema lacks (the drainage structure, 77073, and the network element's
+        // VolumeType, 77074): NullReferenceException in DomainElementTypeDataBrokerBase.GetParentID.
+        [Fact(Skip = "open: saving a new storm project closes the engines' result files, where 077's CSDResultDataConnection.ResultConnectionIDs reads element kinds the storm schema lacks (see above)")]
         public void TheStormProductOpensASavedStormProject()
         {
             Version version = typeof(StormSewerProductApplicationModel).Assembly.GetName().Version;

@@ -78,9 +78,9 @@ namespace Syrofen.Melrevik.Starter.Tests
             return path;
         }
 
-        [Fact(Skip = "Open: the classes are made in Main's order and the storm project's store is made from the prototype beside the "
-            + "program, but the parent form model's first drawing synchronisation on open stops on element types and fields that 137's "
-            + "IxsalioDataSet schema does not hold (as 204's StormProductStartTests)")]
+        [Fact(Skip = "Open: the classes are made in Main's order and a new storm project is created from the prototype beside the "
+            + "program, but saving it stops where 077's CSDResultDataConnection.ResultConnectionIDs reads element kinds that the storm "
+            + "schema lacks (as 204's StormProductStartTests)")]
         public void TheProjectNamedOnTheCommandLineIsOpenedInTheWindow()
         {
             string path = NewSavedProject();
