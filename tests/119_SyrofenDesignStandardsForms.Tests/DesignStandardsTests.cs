@@ -12,9 +12,11 @@ using Syrofen.DesignStandards.Forms.Forms;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
+using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
+using Syrofen.StormSewer.Support.Actions.Tools;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Xunit;
@@ -27,10 +29,11 @@ namespace Syrofen.DesignStandards.Forms.Tests
 
     /// <summary>
     /// Design standards on a storm-sewer model (139) with three conduits, under X (Xvfb). Conduit
-    /// velocity is a result, and no gravity engine is built to give one (the standards read only
-    /// input fields and the derived-engine results), so the standard limits the conduits'
+    /// velocity is a result of the GVF engine, which the standards do not offer (the editor lists an
+    /// element type's input fields, and 118's DesignStandardLibrary resolves only the gravity-derived
+    /// engine's length, rise and slope), so the standard limits the conduits'
     /// diameter (ConduitDiameter, an input field of the Physical alternative) to a range. The
-    /// editor is opened as 202's OpenDesignStandardDefinitionsAction opens it, and the messages
+    /// editor is opened by 202's OpenDesignStandardDefinitionsAction (the Open Design Standards command), and the messages
     /// view sits on a tab page as in 204's notification window. When SYROFEN_SCREENSHOTS names a
     /// folder, each window is captured there (ImageMagick's import).
     /// </summary>
@@ -111,7 +114,7 @@ namespace Syrofen.DesignStandards.Forms.Tests
                 Assert.Equal("", ((DesignStandardsDefinitionForm)form).StatusBarPanelMessages.Text);
                 Find<Button>(form, "buttonOkay").PerformClick();
             });
-            FormLibrary.ShowDialog(new DesignStandardsDefinitionForm(new DesignStandardsDefinitionFormModel(m_model)), m_model.UserInterface.OwnerWindow, true);
+            Assert.True(new OpenDesignStandardDefinitionsAction(new QueryApplicationState(m_model)).Execute());
             Assert.Empty(m_errors);
 
             // The messages view, as 204's notification window holds it.
@@ -163,7 +166,7 @@ namespace Syrofen.DesignStandards.Forms.Tests
                 Find<ToolStrip>(form, "toolStripDesignStandards").Items["toolStripButtonCompute"].PerformClick();
                 Find<Button>(form, "buttonOkay").PerformClick();
             });
-            FormLibrary.ShowDialog(new DesignStandardsDefinitionForm(new DesignStandardsDefinitionFormModel(m_model)), m_model.UserInterface.OwnerWindow, true);
+            Assert.True(new OpenDesignStandardDefinitionsAction(new QueryApplicationState(m_model)).Execute());
             Assert.Empty(m_errors);
 
             IDesignStandardMessage message = Assert.Single(Messages.DesignStandardMessages);
@@ -172,8 +175,8 @@ namespace Syrofen.DesignStandards.Forms.Tests
         }
 
         /// <summary>
-        /// The project-wide run of the project's query-based standards, as 202's
-        /// ValidateDesignStandardsAction runs it, and the messages' report (155).
+        /// The project-wide run of the project's query-based standards by 202's
+        /// ValidateDesignStandardsAction (as 204's ValidateAction runs it), and the messages' report (155).
         /// </summary>
         [Fact]
         public void TheProjectRunReportsItsMessagesAndTheirReportListsThem()
@@ -184,11 +187,13 @@ namespace Syrofen.DesignStandards.Forms.Tests
             definitions.Add(new DesignStandardQueryBasedDefinition(true, "Most size", NotificationLevel.Error, (int)DomainElementType.ConduitElementManager, null, diameter,
                 (int)ComparisonOperator.LessThanOrEqualTo, Feet(1.0).ToString(), 0, 0, 0, Syrofen.Support.Units.Unit.Feet, Guid.NewGuid()));
 
-            DesignStandardProjectRunner runner = new DesignStandardProjectRunner(definitions, Project);
-            bool computable = false;
-            Assert.Empty(runner.ValidateStandards(ref computable));
-            Assert.True(computable);
-            runner.Run();
+            // The run warns that definitions were violated; its message box is answered.
+            string warning = null;
+            WhenShown<Form>(box => warning = box.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box)).FirstOrDefault(t => t == TextManager.Current["DefinitionsViolatedReferToValidationMessages"]),
+                box => box.GetType().Name.Contains("MessageBox"));
+            Assert.True(new ValidateDesignStandardsAction(new QueryApplicationState(m_model)).Execute());
+            Assert.Equal(TextManager.Current["DefinitionsViolatedReferToValidationMessages"], warning);
             IDesignStandardMessage message = Assert.Single(Messages.DesignStandardMessages);
             Assert.Equal(m_conduits["CO-3"], message.ElementId);
 
@@ -304,13 +309,13 @@ namespace Syrofen.DesignStandards.Forms.Tests
         /// message loop running, so the timer fires while it is up. The form is closed afterwards
         /// if act left it open.
         /// </summary>
-        private void WhenShown<T>(Action<T> act) where T : Form
+        private void WhenShown<T>(Action<T> act, Func<T, bool> match = null) where T : Form
         {
             Timer timer = new Timer { Interval = 200 };
             int ticks = 0;
             timer.Tick += (s, a) =>
             {
-                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && f != m_window);
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && f != m_window && (match == null || match(f)));
                 if (form == null)
                 {
                     if (++ticks > 150)
