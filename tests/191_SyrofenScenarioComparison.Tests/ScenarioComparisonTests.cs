@@ -23,6 +23,7 @@ using Xunit;
 namespace Syrofen.ScenarioComparison.Tests
 {
     using Application = System.Windows.Forms.Application;
+    using Timer = System.Windows.Forms.Timer;
 
     /// <summary>
     /// Two scenarios of a storm-sewer project (139's model, in the project that 148's tests play
@@ -158,6 +159,89 @@ namespace Syrofen.ScenarioComparison.Tests
             Assert.Equal(1, table.Count);
             Assert.StartsWith(m_conduit + ":", table.GetRowLabelAt(0));
             Screenshot("scenario-comparison");
+        }
+
+        /// <summary>
+        /// The comparison as the user makes it in the window: New asks for the two scenarios,
+        /// Compare on the new comparison finds their differences, and the physical alternative's
+        /// results show the conduit's diameter in each scenario.
+        /// </summary>
+        [Fact]
+        public void TheWindowComparesTheScenariosPickedAndShowsTheConduitsTwoDiameters()
+        {
+            StringCollection engines = new StringCollection();
+            foreach (INumericalEngineType engine in Model.DomainDataSetType().NumericalEngineTypes())
+            {
+                engines.Add(engine.Name);
+            }
+            ScenarioComparisonParentForm form = new ScenarioComparisonParentForm(new ScenarioComparisonParentFormModel(m_model, engines, null, null, null));
+            form.Show(m_window);
+            ToolBar bar = Pump(() => form.Controls.Find("toolBarComparisons", true).OfType<ToolBar>().FirstOrDefault());
+
+            List<int> scenarios = Model.ScenarioManager.ElementIDs().Cast<int>().ToList();
+            WhenShown<ScenariosToCompareForm>(picker =>
+            {
+                ComboBox[] lists = picker.Controls.OfType<ComboBox>().ToArray();
+                lists[0].SelectedIndex = scenarios.IndexOf(m_scenario1);
+                lists[1].SelectedIndex = scenarios.IndexOf(m_scenario2);
+                picker.AcceptButton.PerformClick();
+            });
+            Click(bar, "New");
+            TreeView tree = Pump(() => form.Controls.Find("treeViewControl", true).SelectMany(c => c.Controls.OfType<TreeView>()).FirstOrDefault(t => t.Nodes.Count > 0));
+            tree.SelectedNode = tree.Nodes[0];
+            Click(bar, "Compare");
+
+            tree.ExpandAll();
+            tree.SelectedNode = Pump(() => Nodes(tree.Nodes).FirstOrDefault(n => n.Tag is AlternativeTypeResultTreeNodeModel && ((AlternativeTypeResultTreeNodeModel)n.Tag).AlternativeType.Id == (int)AlternativeType.PhysicalAlternative));
+            AlternativeRecordUserControl record = (AlternativeRecordUserControl)form.Controls.Find("alternativeRecordUserControl", true).Single();
+            AlternativeRecordTableEditorModel table = Pump(() => record.Visible ? record.CurrentTableEditorModel as AlternativeRecordTableEditorModel : null);
+            Assert.Equal(1, table.Count);
+            Assert.StartsWith(m_conduit + ":", table.GetRowLabelAt(0));
+            Assert.Empty(m_errors);
+            // The base scenario's and the child's diameter, in inches (the diameter formatter's unit; stored as 0.45 and 0.6 ft).
+            Assert.Equal(new[] { 5.4, 7.2 }, new[] { 1, 2 }.Select(i => Math.Round(Convert.ToDouble(((Syrofen.Framework.Adapting.FieldDefinitionBase)table.FieldDefinitions[i]).GetValueAt(0)), 6)));
+        }
+
+        /// <summary>A click on the window's tool bar button with the tag given.</summary>
+        private static void Click(ToolBar bar, string tag)
+        {
+            typeof(ToolBar).GetMethod("OnButtonClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(bar, new object[] { new ToolBarButtonClickEventArgs(bar.Buttons.Cast<ToolBarButton>().Single(b => (string)b.Tag == tag)) });
+        }
+
+        /// <summary>
+        /// Runs act on the first visible form of type T once it appears: a modal dialog keeps the
+        /// message loop running, so the timer fires while it is up. The form is closed afterwards
+        /// if act left it open.
+        /// </summary>
+        private void WhenShown<T>(Action<T> act) where T : Form
+        {
+            Timer timer = new Timer { Interval = 200 };
+            int ticks = 0;
+            timer.Tick += (s, a) =>
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && f != m_window);
+                if (form == null)
+                {
+                    if (++ticks > 150)
+                        timer.Stop();
+                    return;
+                }
+                timer.Stop();
+                timer.Dispose();
+                Application.DoEvents();
+                try
+                {
+                    act(form);
+                }
+                catch (Exception e)
+                {
+                    m_errors.Add(e);
+                }
+                if (form.Visible)
+                    form.Close();
+            };
+            timer.Start();
         }
 
         private static IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes)
