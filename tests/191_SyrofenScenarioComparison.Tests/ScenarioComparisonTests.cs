@@ -184,6 +184,7 @@ namespace Syrofen.ScenarioComparison.Tests
                 ComboBox[] lists = picker.Controls.OfType<ComboBox>().ToArray();
                 lists[0].SelectedIndex = scenarios.IndexOf(m_scenario1);
                 lists[1].SelectedIndex = scenarios.IndexOf(m_scenario2);
+                Screenshot("scenario-comparison-new");
                 picker.AcceptButton.PerformClick();
             });
             Click(bar, "New");
