@@ -18,7 +18,8 @@ using Syrofen.Support.Units;
 namespace Syrofen.DesignStandards.Forms.Tests
 {
     /// <summary>
-    /// The storm-sewer product's part (204, not yet built): an application model whose projects
+    /// The storm-sewer product's part (204's own project cannot be closed yet: its engines' result
+    /// files stop in 077's CSDResultDataConnection, as 204's start test says): an application model whose projects
     /// keep their model in a storm-sewer database (139's StormSewerDataSource on SQLite) beside
     /// 202's StormSewerSettingsFile, which keeps the project's design standard definitions and messages.
     /// </summary>
