@@ -851,22 +851,24 @@ namespace Syrofen.Calculations.Melrevik
 				Syrofen.Calculations.GVFSolver.InletMethod.Grate;
 			if (EngineDataReader.IsRunningSewerGEMS)
 			{
+				// The catch basin's stored InletType (InletTypeEnum) gives the solver methods that
+				// ReadCatchbasinData's switch reads (the catalog kinds named here before matched none).
 				switch (inletTypeID)
 				{
-					case (int)Syrofen.Domain.LibraryObjects.InletType.Grate:
-						inletMethod = Syrofen.Calculations.GVFSolver.InletMethod.Grate;
+					case (int)InletTypeEnum.MaximumCapacityType:
+						inletMethod = Syrofen.Calculations.GVFSolver.InletMethod.Maximun;
 						break;
-					case (int)Syrofen.Domain.LibraryObjects.InletType.Curb:
-						inletMethod = Syrofen.Calculations.GVFSolver.InletMethod.Curb;
+					case (int)InletTypeEnum.HydrologicRatingCurveType:
+						inletMethod = Syrofen.Calculations.GVFSolver.InletMethod.TotalBasedCurve;
 						break;
-					case (int)Syrofen.Domain.LibraryObjects.InletType.Combination:
-						inletMethod = Syrofen.Calculations.GVFSolver.InletMethod.Baffle;
+					case (int)InletTypeEnum.FullCaptureType:
+						inletMethod = Syrofen.Calculations.GVFSolver.InletMethod.FullCapture;
 						break;
-					case (int)Syrofen.Domain.LibraryObjects.InletType.Sag:
-						inletMethod = Syrofen.Calculations.GVFSolver.InletMethod.SagCurb;
+					case (int)InletTypeEnum.HEC22CatalogInletType:
+						inletMethod = Syrofen.Calculations.GVFSolver.InletMethod.Calculation;
 						break;
-					case (int)Syrofen.Domain.LibraryObjects.InletType.Special:
-						inletMethod = Syrofen.Calculations.GVFSolver.InletMethod.Specified;
+					case (int)InletTypeEnum.PercentCapture:
+						inletMethod = Syrofen.Calculations.GVFSolver.InletMethod.Percentage;
 						break;
 					default:
 						throw new System.ArgumentOutOfRangeException("Need a user notification or to support this inlet type");

@@ -181,10 +181,11 @@ namespace Syrofen.Calculations.Melrevik
 			{
 				if (m_gravityNodeGroundElevMap == null)
 				{
+					// Read for all gravity nodes (catch basins and outfalls too), as the invert map.
 					IField @field =
 						GetAlternativeField(GarvivikStandardFieldName.Physical_GroundElevation
 											, AlternativeType.PhysicalAlternative
-											, DomainElementType.ManholeElementManager);
+											, DomainElementType.GravityNodeElementManager);
 			
 					((IUnitizedField)@field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					m_gravityNodeGroundElevMap = @field.GetValues();

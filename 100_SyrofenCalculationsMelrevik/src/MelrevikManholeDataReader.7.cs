@@ -147,9 +147,10 @@ namespace Syrofen.Calculations.Melrevik
             get
             {
                 // The field is looked up on first use and cached, so later reads skip the domain
-                // lookup. The lookup reads the Sag element manager, not the manhole manager.
+                // lookup. The lookup reads the gutter link element manager (the ids read are
+                // gutter links'), not the manhole manager.
                 if (m_fieldIsUserDefinedGutterLength == null)
-                    m_fieldIsUserDefinedGutterLength = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).DomainElementField("Physical_IsUserDefinedLength", "Physical");
+                    m_fieldIsUserDefinedGutterLength = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager).DomainElementField("Physical_IsUserDefinedLength", "Physical");
                 return m_fieldIsUserDefinedGutterLength;
             }
         }
@@ -159,7 +160,7 @@ namespace Syrofen.Calculations.Melrevik
             get
             {
                 if (m_fieldUserDefinedGutterLength == null)
-                    m_fieldUserDefinedGutterLength = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).DomainElementField("Physical_UserDefinedLength", "Physical");
+                    m_fieldUserDefinedGutterLength = EngineInput.DomainDataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager).DomainElementField("Physical_UserDefinedLength", "Physical");
                 return m_fieldUserDefinedGutterLength;
             }
         }
