@@ -635,7 +635,7 @@ namespace Syrofen.Calculations.Melrevik
                     }
                     else //from alternative
                     {
-                        IField gutterShapeField = GetAlternativeField("GutterShape", AlternativeType.PhysicalAlternative, DomainElementType.Inlet);
+                        IField gutterShapeField = GetAlternativeField("GutterShape", AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager);
                         GutterShapeTypeEnum gutterShape = (GutterShapeTypeEnum)gutterShapeField.GetValue(catchbasinId);
 
                         inlet.InterceptGutter.GutterShapeType = gutterShape;

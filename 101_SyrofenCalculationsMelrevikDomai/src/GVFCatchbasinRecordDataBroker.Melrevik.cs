@@ -68,10 +68,10 @@ namespace Syrofen.Calculations.Melrevik.Domain
       {
         // The inlet fields read by GetGutterSpread and GetDitchTopWidth must be registered here so
         // GetFieldValue can resolve them.
-        base.AddAlternativeField( "Physical_DitchBottomWidth", DomainElementType.Inlet, AlternativeType.PhysicalAlternative );
-        base.AddAlternativeField( "Physical_DitchSideSlope", DomainElementType.Inlet, AlternativeType.PhysicalAlternative );
-        base.AddAlternativeField( "InletType", DomainElementType.Inlet, AlternativeType.PhysicalAlternative );
-        base.AddAlternativeField( "CatalogInletType_InletID", DomainElementType.Inlet, AlternativeType.PhysicalAlternative );
+        base.AddAlternativeField( "Physical_DitchBottomWidth", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative );
+        base.AddAlternativeField( "Physical_DitchSideSlope", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative );
+        base.AddAlternativeField( "InletType", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative );
+        base.AddAlternativeField( "CatalogInletType_InletID", DomainElementType.CatchBasinElementManager, AlternativeType.PhysicalAlternative );
       }
 
       /// <summary>
@@ -97,7 +97,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
             
           }
         }
-        return outputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, "GVFCatchBasinResults_GutterSpread");
+        return outputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, "CatchBasinGutterResults_Spread");
       }
 
       /// <summary>

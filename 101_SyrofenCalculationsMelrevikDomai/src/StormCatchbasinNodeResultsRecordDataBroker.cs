@@ -96,7 +96,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
                     return double.NaN;
             }
 
-            return outputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, "GVFCatchBasinResults_GutterSpread");
+            return outputReader.GetDoubleResult(timeStep, ElementResultType.GravityNode, elementID, "CatchBasinGutterResults_Spread");
         }
 
         /// <summary>
