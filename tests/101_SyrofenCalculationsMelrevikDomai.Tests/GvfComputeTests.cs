@@ -162,5 +162,60 @@ namespace Syrofen.Calculations.Melrevik.Domain.Tests
                 Assert.Contains(System.Linq.Enumerable.Cast<Syrofen.Support.User.IUserNotification>(messages), m => m.MessageKey == Syrofen.Support.User.MessageKeys.STMCAD_NoOutfall.ToString());
             }
         }
+    
+
+        /// <summary>
+        /// Two full-capture catch basins on grade with known flows (2 cfs at CB-1, 4 cfs at CB-2), no catchment, gutter
+        /// or storm, draining CB-1 to CB-2 to an outfall (the run that left no result file). The result file is written;
+        /// the last conduit carries CB-2's known flow, which takes the place of the known flow from upstream (GVFLoading's
+        /// rule); the catch basin's gutter spread is read through the catch basin broker (none: no gutter flow).
+        /// </summary>
+        [Fact]
+        public void TwoCatchBasinsWithKnownFlowsAreComputed()
+        {
+            using (StormSewerModel model = new StormSewerModel())
+            {
+                DomainElementType type = DomainElementType.CatchBasinElementManager;
+                int[] nodes = { model.AddNode(type, "CB-1", 0.0, 0.0), model.AddNode(type, "CB-2", 200.0, 0.0), model.AddNode(DomainElementType.OutfallElementManager, "O-1", 400.0, 0.0) };
+                model.Set(DomainElementType.OutfallElementManager, "Physical", "Physical_InvertElevation", nodes[2], 96.0);
+                int[] conduits = new int[2];
+                for (int i = 0; i < 2; i++)
+                {
+                    model.Set(type, "Physical", "Physical_InvertElevation", nodes[i], 100.0 - 2 * i);
+                    model.Set(type, "Physical", "Physical_RimElevation", nodes[i], 106.0 - 2 * i);
+                    model.Set(type, "Physical", "Physical_GroundElevation", nodes[i], 106.0 - 2 * i);
+                    model.Set(type, "SystemFlows", "SystemFlows_KnownFlow", nodes[i], 2.0 * (i + 1));
+                    model.Set(type, "Physical", "InletType", nodes[i], (int)global::InletTypeEnum.FullCaptureType);
+                    model.Set(type, "Physical", "Physical_RoadCrossSlope", nodes[i], 0.02);
+                    model.Set(type, "Physical", "OnGradeType_ManningsN", nodes[i], 0.016);
+                    model.Set(type, "Physical", "OnGradeType_LongitudinalSlope", nodes[i], 0.01);
+                    conduits[i] = model.AddConduit("CO-" + (i + 1), nodes[i], nodes[i + 1]);
+                    model.Set(DomainElementType.ConduitElementManager, "Physical", "Physical_UpstreamInvert", conduits[i], 100.0 - 2 * i);
+                    model.Set(DomainElementType.ConduitElementManager, "Physical", "Physical_DownstreamInvert", conduits[i], 98.0 - 2 * i);
+                    model.Set(DomainElementType.ConduitElementManager, "Physical", "Physical_IsUserDefinedLength", conduits[i], true);
+                    model.Set(DomainElementType.ConduitElementManager, "Physical", "Physical_UserDefinedLength", conduits[i], 200.0);
+                    model.Set(DomainElementType.ConduitElementManager, "Physical", "ConduitDiameter", conduits[i], 1.5);
+                    model.Set(DomainElementType.ConduitElementManager, "Physical", "Physical_ManningsN", conduits[i], 0.013);
+                }
+                model.SetGvfOptions();
+                ModelingElementCollection scenarios = new ModelingElementCollection();
+                scenarios.Add(model.DataSet.ScenarioManager.Element(model.ScenarioID));
+
+                IResultDataConnection results = Compute(model, scenarios).ResultDataConnection;
+                Assert.True(File.Exists(GravityResultDataConnectionBase.ResultFileName(model.DataSet, model.ScenarioID)));
+                results.Open(model.ScenarioID);
+                try
+                {
+                    IResultRecordDataBroker broker = results.ResultRecordDataBroker("GVFConduitResults");
+                    Assert.Equal(2.0, (double)broker.GetValue(conduits[0], model.ScenarioID, StandardResultFieldName.GVFConduitResults_Flow, 0), 3);
+                    Assert.Equal(4.0, (double)broker.GetValue(conduits[1], model.ScenarioID, StandardResultFieldName.GVFConduitResults_Flow, 0), 3);
+                    Assert.Equal(0.0, (double)results.ResultRecordDataBroker("GVFCatchBasinResults").GetValue(nodes[0], model.ScenarioID, "GVFCatchBasinResults_GutterSpread", 0));
+                }
+                finally
+                {
+                    results.Close(model.ScenarioID);
+                }
+            }
+        }
     }
 }

@@ -42,7 +42,15 @@ namespace Syrofen.Calculations.Melrevik.Domain.Tests
             model.Set(DomainElementType.CatchmentElementManager, "Hydrologic", "Hydrologic_Area", catchment, acres);
             model.Set(DomainElementType.CatchmentElementManager, "Hydrologic", "RunoffMethodType", catchment, (int)global::RunoffMethodTypeEnum.RationalMethodType);
             model.Set(DomainElementType.CatchmentElementManager, "Hydrologic", "RationalMethodType_RationalCCoefficient", catchment, 0.5);
-            model.Set(DomainElementType.CatchmentElementManager, "Hydrologic", "Hydrologic_TimeOfConcentration", catchment, 15.0);
+            // The time of concentration as the catchment reader takes it (102's Tc list reader): the Tc list's
+            // user-defined Tc under the Advanced Tc input.
+            model.Set(DomainElementType.CatchmentElementManager, "Hydrologic", "TcComputeType", catchment, (int)TCInputTypeEnum.Advanced);
+            IEditField tcField = (IEditField)model.DataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager).DomainElementField("TcDataList", "Hydrologic");
+            ICollectionFieldListManager tcList = (ICollectionFieldListManager)tcField.GetValue(catchment);
+            tcList.Add();
+            ((IEditField)tcList.Field("TcMethodType")).SetValue(0, (int)global::TcMethodTypeEnum.UserDefinedTcType);
+            ((IEditField)tcList.Field("UserDefinedTcType_TcValue")).SetValue(0, 15.0);
+            tcField.SetValue(catchment, tcList);
         }
 
         /// <summary>The scenario's storm: a 10-year IdfTable group, 6 in/h at 5 min, 4 at 15 min, 2 at 60 min.</summary>
@@ -79,7 +87,7 @@ namespace Syrofen.Calculations.Melrevik.Domain.Tests
         /// outfall; 1 and 2 acres at C 0.5 and Tc 15 min. The last conduit carries both catchments' rational flow
         /// and CB-1's gutter spread is computed (both read back through the engine's result brokers).
         /// </summary>
-        [Fact(Skip = "Open: the GVF run of any network with catch basins writes no result file (ScenarioComputeFailed), even two catch basins with a known flow, no catchment, gutter or storm; a manhole network computes (GvfComputeTests)")]
+        [Fact(Skip = "Open: a catchment's time of concentration does not reach the run (outside 100/101): 090's Tc validator checks the Tc list under the single user-defined Tc input (TCInputTypeEnum.UserDefined; 087, 102 and 204 take the list under Advanced), so a catchment with one Tc fails with HH_TcNoTcData; under Advanced 102's Tc list reader asks for Tc method fields 139's TcDataList lacks (NullReferenceException); and 102 returns a single stored Tc in minutes where its caller converts from hours. The catch basin network itself computes (GvfComputeTests.TwoCatchBasinsWithKnownFlowsAreComputed)")]
         public void TwoCatchmentsOnCatchBasinsGiveTheConduitFlowAndTheGutterSpread()
         {
             using (StormSewerModel model = new StormSewerModel())
@@ -96,6 +104,7 @@ namespace Syrofen.Calculations.Melrevik.Domain.Tests
                     model.Set(DomainElementType.CatchBasinElementManager, "Physical", "Physical_RoadCrossSlope", cb, 0.02);
                     model.Set(DomainElementType.CatchBasinElementManager, "Physical", "Physical_GutterWidth", cb, 2.0);
                     model.Set(DomainElementType.CatchBasinElementManager, "Physical", "OnGradeType_ManningsN", cb, 0.016);
+                    model.Set(DomainElementType.CatchBasinElementManager, "Physical", "OnGradeType_LongitudinalSlope", cb, 0.01);
                 }
                 int outfall = model.AddNode(DomainElementType.OutfallElementManager, "O-1", 400.0, 0.0);
                 model.Set(DomainElementType.OutfallElementManager, "Physical", "Physical_InvertElevation", outfall, 96.0);
@@ -104,6 +113,10 @@ namespace Syrofen.Calculations.Melrevik.Domain.Tests
                 int gutter = model.AddElement(DomainElementType.GutterLinkElementManager, "G-1");
                 model.Set(DomainElementType.GutterLinkElementManager, "HMIDataSetTopology", "HMITopologyStartNodeID", gutter, cb1);
                 model.Set(DomainElementType.GutterLinkElementManager, "HMIDataSetTopology", "HMITopologyStopNodeID", gutter, cb2);
+                model.Set(DomainElementType.GutterLinkElementManager, "Physical", "Physical_RoadCrossSlope", gutter, 0.02);
+                model.Set(DomainElementType.GutterLinkElementManager, "Physical", "Physical_GutterManningsN", gutter, 0.016);
+                model.Set(DomainElementType.GutterLinkElementManager, "Physical", "Physical_IsUserDefinedLength", gutter, true);
+                model.Set(DomainElementType.GutterLinkElementManager, "Physical", "Physical_UserDefinedLength", gutter, 200.0);
                 Catchment(model, "CM-1", cb1, 1.0);
                 Catchment(model, "CM-2", cb2, 2.0);
                 Storm(model);
