@@ -4010,7 +4010,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				if ( m_catalogConduitIdDic == null )
 				{
-					IField catalogConduitIdField = GetAlternativeField( "CatalogPipeType_CatalogPipeID", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.ConduitElementManager );
+					IField catalogConduitIdField = GetAlternativeField( "CatalogPipeType_CatalogPipeID", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager );
 					m_catalogConduitIdDic = (IHmIDToObjectDictionary)catalogConduitIdField.GetValues();
 				}
 				return m_catalogConduitIdDic;
@@ -4023,7 +4023,7 @@ namespace Syrofen.Calculations.StormSewer
 			{
 				if ( m_catalogConduitConduitSizeDic == null )
 				{
-					IField catalogConduitSizeField = GetAlternativeField( "CatalogPipeType_CatalogPipeSize", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.ConduitElementManager );
+					IField catalogConduitSizeField = GetAlternativeField( "CatalogPipeType_CatalogPipeSize", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager );
 					m_catalogConduitConduitSizeDic = (IHmIDToObjectDictionary)catalogConduitSizeField.GetValues();
 				}
 				return m_catalogConduitConduitSizeDic;
