@@ -1153,6 +1153,14 @@ namespace Syrofen.StormSewer.Application
 						break;
 					case CommandType.ScenarioCreator:
 						return ((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenScenarioCreatorAction((bool)data).Execute();
+					case CommandType.ScenarioComparison:
+						System.Collections.Specialized.StringCollection comparisonEngineTypes = new System.Collections.Specialized.StringCollection();
+						foreach (INumericalEngineType comparisonEngineType in CurrentGraphicalProject.DomainDataSet.DomainDataSetType().NumericalEngineTypes())
+						{
+							comparisonEngineTypes.Add(comparisonEngineType.Name);
+						}
+						RunScenarioComparison(comparisonEngineTypes);
+						return true;
 					case CommandType.ProfileNode:
 						int elementTypeIDNode;
 						int elementIDNode;

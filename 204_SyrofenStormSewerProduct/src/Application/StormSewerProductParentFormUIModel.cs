@@ -208,5 +208,12 @@ namespace Syrofen.StormSewerProduct.Application
         {
             StormSewerProductApplicationModel.SetCOMUserInterface(aiui);
         }
+
+        protected override Syrofen.ScenarioComparison.Application.ScenarioComparisonParentFormModel NewScenarioComparisonParentFormModel(System.Collections.Specialized.StringCollection engineTypes)
+        {
+            return new ScenarioComparison.StormSewerProductScenarioComparisonParentFormModel(ApplicationModel, engineTypes,
+                new Syrofen.Framework.Adapting.ZoomToElementHandler(SyrofenParentFormUIModel_UserNotificationDoubleClicked),
+                LayoutController.FeatureManager, LayoutController.DomainManager as ISelectionSetInteraction);
+        }
     }
 }
