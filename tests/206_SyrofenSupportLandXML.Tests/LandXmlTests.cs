@@ -14,7 +14,7 @@ namespace Syrofen.Support.LandXML.Tests
 {
 	public class LandXmlTests : IDisposable
 	{
-		private const string Network = @"<?xml version=""1.0""?>
+		internal const string Network = @"<?xml version=""1.0""?>
 <LandXML xmlns=""http://www.landxml.org/schema/LandXML-1.2"" version=""1.2"">
   <Units><Imperial linearUnit=""foot"" areaUnit=""acre"" diameterUnit=""inch"" elevationUnit=""foot""/></Units>
   <Project name=""Made"" desc=""Made by the test""/>

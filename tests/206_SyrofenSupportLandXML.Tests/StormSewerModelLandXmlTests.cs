@@ -1,0 +1,142 @@
+using System;
+using System.IO;
+using System.Linq;
+using Moq;
+using Syrofen.Domain;
+using Syrofen.Domain.StormSewer;
+using Syrofen.Framework.Application;
+using Syrofen.StormSewer.Application;
+using Syrofen.StormSewerProduct.Support.File.Export.LandXML;
+using Syrofen.StormSewerProduct.Support.File.Import.LandXML;
+using Syrofen.Support.LandXML.Data;
+using Syrofen.Support.LandXML.Import;
+using Syrofen.Support.Support;
+using Syrofen.Support.Units;
+using Syrofen.Support.User;
+using Xunit;
+
+namespace Syrofen.Support.LandXML.Tests
+{
+	/// <summary>
+	/// The LandXML job into and out of a storm-sewer model (139's data source on SQLite), through the
+	/// product's importer and exporter (204's StormSewerProductLandXMLImport, as the import action's
+	/// adapter runs it, and StormSewerProductLandXMLExporter, as the parent form's export runs it).
+	/// The project the two read their title and notes from is a made one.
+	/// </summary>
+	public class StormSewerModelLandXmlTests : IDisposable
+	{
+		private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "lx206m_" + Guid.NewGuid().ToString("N"));
+		private StormSewerDataSource m_Source;
+
+		public StormSewerModelLandXmlTests()
+		{
+			Directory.CreateDirectory(m_Folder);
+		}
+
+		public void Dispose()
+		{
+			if (m_Source != null && m_Source.IsOpen())
+				m_Source.Close();
+			Directory.Delete(m_Folder, true);
+		}
+
+		private IDomainDataSet NewModel()
+		{
+			m_Source = new StormSewerDataSource();
+			m_Source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(m_Folder, "model.sqlite"));
+			m_Source.Create();
+			m_Source.Open();
+			m_Source.BeginSchemaEdit();
+			m_Source.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName);
+			m_Source.EndSchemaEdit();
+			return m_Source.StormSewerDomainDataSet;
+		}
+
+		private static IStormSewerProject Project()
+		{
+			Mock<IProjectOptions> options = new Mock<IProjectOptions>();
+			options.SetupProperty(o => o.Title, "");
+			options.SetupProperty(o => o.Notes, "");
+			Mock<IStormSewerProject> project = new Mock<IStormSewerProject>();
+			project.Setup(p => p.Options).Returns(options.Object);
+			return project.Object;
+		}
+
+		private static string[] Labels(IDomainDataSet dataSet, DomainElementType type)
+		{
+			IDomainElementManager manager = dataSet.DomainElementManager((int)type);
+			IField label = manager.DomainElementField("Label");
+			return manager.ElementIDs().Cast<int>().Select(id => Convert.ToString(label.GetValue(id))).OrderBy(l => l).ToArray();
+		}
+
+		// Stops before any element is made: the importer's tap step takes the tap node's TapElevationOffset
+		// and TapConnectsAt (which 139's TapNodeDataLoader reads too), which 139's schema does not hold; and
+		// given those, 139's ground elevation field, which the node importer takes on the base node, reads
+		// Physical_SetRimToGroundElevation and Physical_RimElevation on the base node, where 139's schema
+		// does not hold them (it holds them on the gravity node; 137's DynamicSchema on the base node).
+		[Fact(Skip = "139's schema: no TapElevationOffset/TapConnectsAt, and Physical_SetRimToGroundElevation is not a base node's field")]
+		public void APipeNetworkImportedIntoAModelIsExportedBackWithItsStructuresPipesAndWatershed()
+		{
+			string file = Path.Combine(m_Folder, "network.xml");
+			File.WriteAllText(file, LandXmlTests.Network);
+			IDomainDataSet dataSet = NewModel();
+			IStormSewerProject project = Project();
+
+			StormSewerProductLandXMLImport import = new StormSewerProductLandXMLImport();
+			import.Import(dataSet, project, file);
+
+			Assert.Empty(import.Notifications);
+			Assert.Equal("Made", project.Options.Title);
+			Assert.Equal(new[] { "MH-1", "MH-2" }, Labels(dataSet, DomainElementType.ManholeElementManager));
+			Assert.Equal(new[] { "O-1" }, Labels(dataSet, DomainElementType.OutfallElementManager));
+			Assert.Equal(new[] { "P-1", "P-2" }, Labels(dataSet, DomainElementType.ConduitElementManager));
+			Assert.Equal(new[] { "CA-1" }, Labels(dataSet, DomainElementType.CatchmentElementManager));
+
+			string exported = Path.Combine(m_Folder, "exported.xml");
+			StormSewerProductLandXMLExporter exporter = new StormSewerProductLandXMLExporter();
+			exporter.Export(dataSet, exported, UnitConversionManager.UnitSystemIndex.UsCustomary, project, "IxsalioProductEngine");
+
+			LandXmlDataSet again = new LandXmlImporter().Import(exported);
+			Assert.Equal("Made", again.GetElement("Project").GetValue("name"));
+			Assert.Equal(1, again.PipeNetworkCount);
+			PipeNetworkElement network = again.GetPipeNetwork(0);
+			string[] structs = Rows(network.StructLandXmlElement, "name", "X", "Y", "elevRim", "StructType");
+			Assert.Equal(new[] { "MH-1|2000|1000|105.5|0", "MH-2|2050|1000|104|1", "O-1|2100|1000|102|3" }, structs);
+			string[] pipes = Rows(network.PipeLandXmlElement, "name", "refStart", "refEnd", "startInvert", "stopInvert", "pipeShape", "diameter");
+			Assert.Equal(new[] { "P-1|MH-1|MH-2|100.25|99.75|0|18", "P-2|MH-2|O-1|99.5|99|3|0" }, pipes);
+			Assert.Equal(new[] { "CA-1|MH-1" }, Rows((WatershedLandXmlElement)again.GetElement("Watershed"), "name", "outflownode"));
+		}
+
+		[Fact]
+		public void AFileWithoutAPipeNetworkIsReportedAndLeavesTheModelAndProjectAsTheyWere()
+		{
+			string file = Path.Combine(m_Folder, "project.xml");
+			File.WriteAllText(file, @"<LandXML version=""1.2""><Units><Metric linearUnit=""meter""/></Units><Project name=""Empty"" desc=""No network""/></LandXML>");
+			IDomainDataSet dataSet = NewModel();
+			IStormSewerProject project = Project();
+
+			StormSewerProductLandXMLImport import = new StormSewerProductLandXMLImport();
+			import.Import(dataSet, project, file);
+
+			// The reader's error is handed on; nothing is read into the model or the project.
+			IUserNotification note = Assert.Single(import.Notifications);
+			Assert.Equal(NotificationLevel.Error, note.Level);
+			Assert.Equal(Syrofen.Support.User.MessageKeys.LANDXMLNoPipeNetwork.ToString(), note.MessageKey);
+			Assert.Equal("", project.Options.Title);
+			Assert.Empty(dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).ElementIDs());
+			Assert.Empty(dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs());
+			Assert.False(dataSet.DomainDataSetType().AlternativeType((int)AlternativeType.HMIUserDefinedExtensionsAlternative).FieldTypeExists("LandXML_PipeNetwork"));
+		}
+
+		private static string[] Rows(LandXmlDataTableElement element, params string[] fields)
+		{
+			string[] rows = new string[element.ElementCount];
+			for (int i = 0; i < rows.Length; i++)
+			{
+				element.SetCurrentRow(i);
+				rows[i] = string.Join("|", Array.ConvertAll(fields, f => Convert.ToString(element.GetValue(f), System.Globalization.CultureInfo.InvariantCulture)));
+			}
+			return rows.OrderBy(r => r).ToArray();
+		}
+	}
+}
