@@ -69,12 +69,11 @@ namespace Syrofen.Support.LandXML.Tests
 			return manager.ElementIDs().Cast<int>().Select(id => Convert.ToString(label.GetValue(id))).OrderBy(l => l).ToArray();
 		}
 
-		// Stops before any element is made: the importer's tap step takes the tap node's TapElevationOffset
-		// and TapConnectsAt (which 139's TapNodeDataLoader reads too), which 139's schema does not hold; and
-		// given those, 139's ground elevation field, which the node importer takes on the base node, reads
-		// Physical_SetRimToGroundElevation and Physical_RimElevation on the base node, where 139's schema
-		// does not hold them (it holds them on the gravity node; 137's DynamicSchema on the base node).
-		[Fact(Skip = "139's schema: no TapElevationOffset/TapConnectsAt, and Physical_SetRimToGroundElevation is not a base node's field")]
+		// Stops at the first structure: the node importer takes Physical_InvertElevation on the base node
+		// (as it takes the ground elevation), where 139's schema does not hold it (it holds it on the gravity
+		// node, the cross section node and the property connection; 137's DynamicSchema on the gravity node,
+		// the cross section node and the headwall), so the field finds no table to write to.
+		[Fact(Skip = "139's schema holds Physical_InvertElevation on the gravity node, not on the base node 204's LandXML node importer takes it on")]
 		public void APipeNetworkImportedIntoAModelIsExportedBackWithItsStructuresPipesAndWatershed()
 		{
 			string file = Path.Combine(m_Folder, "network.xml");
