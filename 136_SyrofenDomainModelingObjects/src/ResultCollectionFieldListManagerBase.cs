@@ -39,12 +39,13 @@ namespace Syrofen.Domain.ModelingObjects
 		#endregion
 
 		/// <summary>
-		/// Names are looked up in the result record type, so a name not defined there is not
-		/// resolved through any other source.
+		/// A column of the collection is resolved through the result record type by the field type id
+		/// that the column carries (cached under the column's name when the manager was built): the
+		/// record's lookup by name holds only its own fields, not those of its collections.
 		/// </summary>
 		protected override IFieldType FieldType(string name)
 		{
-			return ResultRecordType.FieldType(name);
+			return ResultRecordType.FieldType((int)FieldTypes[name]);
 		}
 	}
 }

@@ -97,12 +97,11 @@ namespace Syrofen.StormSewerProduct.Tests
         /// <summary>
         /// After a GVF compute of 101's test model (a manhole taking 5 cfs, draining through one conduit to an
         /// outfall), run behind the licence check under the product's test-unit permission as 101's tests run
-        /// it, the executive summary shows the run's status. (Its subnetwork text stays empty: the engine's
-        /// list holds the outfall's subnetwork, but 136's ResultCollectionFieldListManagerBase looks its columns
-        /// up as fields of the scenario result record, where they are not found.)
+        /// it, the executive summary shows the run's status and its subnetwork text (the engine's list holds the
+        /// outfall's subnetwork).
         /// </summary>
         [Fact]
-        public void AfterAGVFComputeTheSummaryShowsTheRunsStatus()
+        public void AfterAGVFComputeTheSummaryShowsTheRunsStatusAndSubnetworks()
         {
             using (StormSewerModel model = new StormSewerModel())
             {
@@ -118,12 +117,14 @@ namespace Syrofen.StormSewerProduct.Tests
                 }
 
                 object status = null;
+                object subnetworks = null;
                 EventHandler idle = (sender, e) =>
                 {
                     foreach (ConvexCalculationExecutiveSummaryForm form in System.Windows.Forms.Application.OpenForms.OfType<ConvexCalculationExecutiveSummaryForm>().Where(f => f.Visible).ToArray())
                     {
                         IElementEditorModel summary = Controls(form).OfType<PropertyGridControl>().Single(c => c.Name == "propertyGridControlExecutiveSummary").ElementEditorModel;
                         status = ((IDomainFieldDefinition)summary.FieldDefinitionNamed("EngineSummaryStatus")).GetValue(model.ScenarioID);
+                        subnetworks = ((IDomainFieldDefinition)summary.FieldDefinitionNamed("SubnetworkResults")).GetValue(model.ScenarioID);
                         Controls(form).OfType<Button>().Single(b => b.Name == "buttonClose").PerformClick();
                     }
                 };
@@ -133,6 +134,12 @@ namespace Syrofen.StormSewerProduct.Tests
                 Assert.Empty(thrown);
                 // The run's own status (not NoResults): it gave messages on the made model, so warnings.
                 Assert.Equal((int)Syrofen.Calculations.StormSewer.Domain.EngineSummaryStatus.SummaryWarningsGenerated, Convert.ToInt32(status));
+                // The subnetwork text: the one subnetwork of the run, that of the outfall, converged (the list's columns
+                // are read through 136's result collection list manager).
+                string text = (string)subnetworks;
+                Assert.StartsWith(TextManager.Current["Summary_NetworkRoot", "O-1"], text);
+                Assert.EndsWith(TextManager.Current["Summary_Converged"], text);
+                Assert.DoesNotContain("\n", text);
             }
         }
 
