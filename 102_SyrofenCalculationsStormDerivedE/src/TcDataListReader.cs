@@ -88,8 +88,8 @@ namespace Syrofen.Calculations.StormDerivedEngine
         static public ITcMethod GetTcMethodFor(int id, ICollectionFieldListManager cflm, int i, IIntensityRainfallCurve rainfallCurve, IDomainDataSet domainDataSet, int alternativeId)
         {                       
             // Each field's working unit fixes the unit in which GetDoubleValue returns its value,
-            // so every length below is in feet, every slope in feet per foot and every time in minutes
-            // unless a case changes it.
+            // so every length below is in feet, every slope in feet per foot, a user-defined Tc in hours
+            // (the unit of 086's Tc methods) and the additional time in minutes unless a case changes it.
             IUnitizedField hydraulicLengthField = cflm.Field("TcMethodType_HydraulicLength") as IUnitizedField;
             hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
@@ -99,7 +99,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             IUnitizedField manningsNField = cflm.Field("TcMethodType_ManningsN") as IUnitizedField;
 
             IUnitizedField userDefinedTcField = cflm.Field("SubareaCollection_TcValue") as IUnitizedField;
-            userDefinedTcField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
+            userDefinedTcField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 
             IUnitizedField hydraulicRadiusField = cflm.Field("TcMethodType_HydraulicRadius") as IUnitizedField;
 
@@ -398,11 +398,11 @@ namespace Syrofen.Calculations.StormDerivedEngine
                 GetTcFields(cflm, out hydraulicLengthField, out slopeField, out manningsNField, out userDefinedTcField, out hydraulicRadiusField, out overlandQLengthField, out rationalMethodCField, out tcMultiplier, out velocityField, out CNField, out precipField, out isPavedField, out flowAreaField, out wettedPerimeterField, out channelFactor, out impervious, out tcMethodField, out hortonsRoughness, out additionalTimeField, out Hec22InterceptCoeffField, out flowTypeField, out kCoeffField);
 
                 // These defaults are set again after GetTcFields, and every case that changes a
-                // unit restores these same values, so each row starts from one decimal foot and
-                // feet per foot.
+                // unit restores these same values, so each row starts from feet, feet per
+                // foot and a user-defined Tc in hours.
                 hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                 slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
-                userDefinedTcField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
+                userDefinedTcField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 
                
 
@@ -613,13 +613,13 @@ namespace Syrofen.Calculations.StormDerivedEngine
             if (alternativeId == 0)
             {
                 IField field = domainDataSet.FieldManager.DomainElementField("TcComputeType", "Hydrologic", "Catchment");
-                // Compute type zero means a single stored time is used, read in minutes at two
-                // decimals. Any other type with no list rows gives zero.
+                // Compute type zero means a single stored time is used, read in hours as the list
+                // path returns it (the overloads convert from hours). Any other type with no list
+                // rows gives zero.
                 if ((int)field.GetValue(id) == 0)
                 {
                     IUnitizedField unitField = domainDataSet.FieldManager.DomainElementField("Hydrologic_TimeOfConcentration", "Hydrologic", "Catchment") as IUnitizedField;
-                    unitField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
-                    // This value is read in minutes, while the list path above returns hours.
+                    unitField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                     result = unitField.GetDoubleValue(id);
                 }
                 else
@@ -633,7 +633,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                 if ((int)field.GetValue(id) == 0)
                 {
                     IUnitizedField unitField = domainDataSet.FieldManager.AlternativeField("Hydrologic_TimeOfConcentration", "Hydrologic", "Catchment", alternativeId) as IUnitizedField;
-                    unitField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
+                    unitField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                     result = unitField.GetDoubleValue(id);
                 }
                 else
@@ -661,7 +661,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             manningsNField = cflm.Field("TcMethodType_ManningsN") as IUnitizedField;
 
             userDefinedTcField = cflm.Field("UserDefinedTcType_TcValue") as IUnitizedField;
-            userDefinedTcField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
+            userDefinedTcField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 
             hydraulicRadiusField = cflm.Field("TcMethodType_HydraulicRadius") as IUnitizedField;
 

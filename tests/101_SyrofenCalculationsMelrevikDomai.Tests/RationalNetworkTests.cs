@@ -87,7 +87,7 @@ namespace Syrofen.Calculations.Melrevik.Domain.Tests
         /// outfall; 1 and 2 acres at C 0.5 and Tc 15 min. The last conduit carries both catchments' rational flow
         /// and CB-1's gutter spread is computed (both read back through the engine's result brokers).
         /// </summary>
-        [Fact(Skip = "Open: a catchment's time of concentration does not reach the run (outside 100/101): 090's Tc validator checks the Tc list under the single user-defined Tc input (TCInputTypeEnum.UserDefined; 087, 102 and 204 take the list under Advanced), so a catchment with one Tc fails with HH_TcNoTcData; under Advanced 102's Tc list reader asks for Tc method fields 139's TcDataList lacks (NullReferenceException); and 102 returns a single stored Tc in minutes where its caller converts from hours. The catch basin network itself computes (GvfComputeTests.TwoCatchBasinsWithKnownFlowsAreComputed)")]
+        [Fact]
         public void TwoCatchmentsOnCatchBasinsGiveTheConduitFlowAndTheGutterSpread()
         {
             using (StormSewerModel model = new StormSewerModel())

@@ -289,7 +289,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common.Tim
             manningsNField = cflm.Field("TcMethodType_ManningsN") as IUnitizedField;
 
             userDefinedTcField = cflm.Field("UserDefinedTcType_TcValue") as IUnitizedField;
-            userDefinedTcField.WorkingUnitIndex = Unit.Minutes.UnitIndex;
+            userDefinedTcField.WorkingUnitIndex = Unit.Hours.UnitIndex;
 
             hydraulicRadiusField = cflm.Field("TcMethodType_HydraulicRadius") as IUnitizedField;
             overlandQLengthField = cflm.Field("FaaType_OverlandQLength") as IUnitizedField;

@@ -40,7 +40,8 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration
             manningsNField = cflm.Field("TcMethodType_ManningsN") as IUnitizedField;
 
             userDefinedTcField = cflm.Field("SubareaCollection_TcValue") as IUnitizedField;
-            userDefinedTcField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
+            // In hours, the unit of 086's user-defined Tc method (the composite Tc is in hours).
+            userDefinedTcField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 
             hydraulicRadiusField = cflm.Field("TcMethodType_HydraulicRadius") as IUnitizedField;
             overlandQLengthField = cflm.Field("FaaType_OverlandQLength") as IUnitizedField;

@@ -84,9 +84,9 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Common.TimeOfConcentration
 				runoff = true;
 			}
 
-			// Rows are checked only when the catchment's Tc is user defined; otherwise an empty
-			// list is returned.
-			if ((TCInputTypeEnum)computedTCField.GetValue(catchmentID) == TCInputTypeEnum.UserDefined)
+			// Rows are checked only when the catchment's Tc comes from its Tc list (Advanced, where
+			// 087, 102 and 204 keep the list); otherwise an empty list is returned.
+			if ((TCInputTypeEnum)computedTCField.GetValue(catchmentID) == TCInputTypeEnum.Advanced)
 			{
 				IField collField = DomainDataSet.FieldManager.AlternativeField(tcDataListFieldName, "Hydrologic", "Catchment", hydrologicAlternativeID);
 				ICollectionFieldListManager tcList = (ICollectionFieldListManager)collField.GetValue(catchmentID);
