@@ -8,6 +8,7 @@ using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.StormSewer.Library.DataLoaders;
 using Syrofen.Domain.StormSewer.Library.TapNode;
 using Syrofen.Support.NumericalMethods;
+using Syrofen.Support.Support;
 using Xunit;
 
 namespace Syrofen.Calculations.GravityDerived.Tests
@@ -76,6 +77,37 @@ namespace Syrofen.Calculations.GravityDerived.Tests
             ConduitCoverResultFileReader covers = engine.GravityDerivedResultDataConnection.ConduitCoverResultReader(scenario);
             Assert.Equal(1.8, covers.GetResult(conduit, CoverResultTypeEnum.MinimumCover), 6);
             Assert.Equal(25.0, covers.GetResult(conduit, CoverResultTypeEnum.MinimumCoverDistanceFromStart), 6);
+            Assert.Equal(2.05, covers.GetResult(conduit, CoverResultTypeEnum.AverageCover), 6);
+        }
+
+        private static void SetConduit(IDomainDataSet dataSet, string alternative, string field, int conduit, object value)
+        {
+            ((IEditField)dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).DomainElementField(field, alternative)).SetValue(conduit, value);
+        }
+
+        /// <summary>
+        /// The engine's cover pass as the program runs it after a terrain model is set on the engine:
+        /// 139's conduit loader reads the conduit's inverts, diameter, wall and cover type from the
+        /// model and the cover against the ground is written to the scenario's cover file.
+        /// </summary>
+        [Fact]
+        public void CoverPassOfTheEngineReadsTheConduitFromTheModel()
+        {
+            IDomainDataSet dataSet = NewModel();
+            int conduit = dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).Add();
+            SetConduit(dataSet, "Physical", "Physical_UpstreamInvert", conduit, 100.0);
+            SetConduit(dataSet, "Physical", "Physical_DownstreamInvert", conduit, 99.0);
+            SetConduit(dataSet, "Physical", "ConduitDiameter", conduit, 0.6);
+            SetConduit(dataSet, "Physical", "ConduitThickness", conduit, 0.05);
+            GravityDerivedNumericalEngine engine = Assert.IsType<GravityDerivedNumericalEngine>(dataSet.NumericalEngine("GravityDerivedEngine"));
+            ((INumericalEngineDTM)engine).DTMSurfaceReader = new MadeGround { Conduit = conduit };
+            int scenario = dataSet.ScenarioManager.ActiveScenarioID;
+
+            engine.RunConduitCoverCalculation(new List<int> { scenario });
+
+            // Cover to the crown (the model's cover type): 2.4 at the start, 1.8 at 25 m, 2.2 at the end.
+            ConduitCoverResultFileReader covers = engine.GravityDerivedResultDataConnection.ConduitCoverResultReader(scenario);
+            Assert.Equal(1.8, covers.GetResult(conduit, CoverResultTypeEnum.MinimumCover), 6);
             Assert.Equal(2.05, covers.GetResult(conduit, CoverResultTypeEnum.AverageCover), 6);
         }
     }

@@ -231,9 +231,10 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
         /// </summary>
         private StormLib.TapNode.ConduitCoverData GetConduitCoverData(int conduitID)
         {
-            double upInvert = (double)GetFieldValue(conduitID, DomainElementType.PhysicalLinkElementManager, "Physical_UpstreamInvert");
+            // The inverts as LinkDataLoader loads them (the base link's).
+            double upInvert = (double)GetFieldValue(conduitID, DomainElementType.BaseLinkElementManager, "Physical_UpstreamInvert");
 
-            double dsInvert = (double)GetFieldValue(conduitID, DomainElementType.PhysicalLinkElementManager, "Physical_DownstreamInvert");
+            double dsInvert = (double)GetFieldValue(conduitID, DomainElementType.BaseLinkElementManager, "Physical_DownstreamInvert");
 
             double conduitRise;
             double conduitSpan;

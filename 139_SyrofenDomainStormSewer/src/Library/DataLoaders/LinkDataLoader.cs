@@ -19,10 +19,10 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders {
             AddFieldsToDataMap(
                 AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.BaseLinkElementManager,
                 "HMIGeometryScaledLength", "HMIGeometry");
-            // Inverts are read per node as a subset, so only the nodes referenced by the links
-            // being loaded are fetched.
+            // Inverts are read as a subset, so only the links being loaded are fetched; they are
+            // the base link's fields (under the node type no field of them is found).
             AddFieldsToDataMap(
-                AlternativeType.PhysicalAlternative, DomainElementType.BaseNodeElementManager,
+                AlternativeType.PhysicalAlternative, DomainElementType.BaseLinkElementManager,
                 LoaderReadMethod.Subset,
                 "Physical_UpstreamInvert", "Physical_DownstreamInvert");
         }
@@ -36,10 +36,10 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders {
                 ID = CurrentID,
                 StartInvert =
                     (double)GetFieldValue(
-                            CurrentID, DomainElementType.BaseNodeElementManager, "Physical_UpstreamInvert"),
+                            CurrentID, DomainElementType.BaseLinkElementManager, "Physical_UpstreamInvert"),
                 StopInvert =
                     (double)GetFieldValue(
-                            CurrentID, DomainElementType.BaseNodeElementManager, "Physical_DownstreamInvert"),
+                            CurrentID, DomainElementType.BaseLinkElementManager, "Physical_DownstreamInvert"),
                 ScaledLength =
                     (double)GetFieldValue(
                             CurrentID, DomainElementType.BaseLinkElementManager, "HMIGeometryScaledLength"),
