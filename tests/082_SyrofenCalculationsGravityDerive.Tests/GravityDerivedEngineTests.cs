@@ -110,5 +110,40 @@ namespace Syrofen.Calculations.GravityDerived.Tests
             Assert.Equal(1.8, covers.GetResult(conduit, CoverResultTypeEnum.MinimumCover), 6);
             Assert.Equal(2.05, covers.GetResult(conduit, CoverResultTypeEnum.AverageCover), 6);
         }
+
+        private static void Set(IDomainDataSet dataSet, DomainElementType type, string alternative, string field, int id, object value)
+        {
+            ((IEditField)dataSet.DomainElementManager((int)type).DomainElementField(field, alternative)).SetValue(id, value);
+        }
+
+        /// <summary>
+        /// The engine's run computes a tap's connection elevation from the model: a tap 20 m along a 50 m conduit
+        /// (inverts 100 to 99, 0.6 m diameter) connects at the crown 0.05 m up, at 99.6 + 0.6 + 0.05.
+        /// </summary>
+        [Fact]
+        public void RunGivesTheTapElevationOnItsConduit()
+        {
+            IDomainDataSet dataSet = NewModel();
+            GeometryPoint start = new GeometryPoint(0.0, 0.0);
+            GeometryPoint stop = new GeometryPoint(50.0, 0.0);
+            int conduit = dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).Add();
+            Set(dataSet, DomainElementType.ConduitElementManager, "HmiDataSetGeometry", "HMIGeometry", conduit, new GeometryPoint[] { start, stop });
+            Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_UpstreamInvert", conduit, 100.0);
+            Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_DownstreamInvert", conduit, 99.0);
+            Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "ConduitDiameter", conduit, 0.6);
+            int tap = dataSet.DomainElementManager((int)DomainElementType.TapNodeElementManager).Add();
+            Set(dataSet, DomainElementType.TapNodeElementManager, "HMIDataSetTopology", "HMITopologyReferenceNodeLinkID", tap, conduit);
+            Set(dataSet, DomainElementType.TapNodeElementManager, "HmiDataSetGeometry", "HMIGeometry", tap, new GeometryPoint(20.0, 0.0));
+            Set(dataSet, DomainElementType.TapNodeElementManager, "Physical", "TapConnectsAt", tap, (int)TapConnectionTypeEnum.Crown);
+            Set(dataSet, DomainElementType.TapNodeElementManager, "Physical", "TapElevationOffset", tap, 0.05);
+            GravityDerivedNumericalEngine engine = Assert.IsType<GravityDerivedNumericalEngine>(dataSet.NumericalEngine("GravityDerivedEngine"));
+            int scenario = dataSet.ScenarioManager.ActiveScenarioID;
+            ModelingElementCollection scenarios = new ModelingElementCollection();
+            scenarios.Add(dataSet.ScenarioManager.Element(scenario));
+
+            engine.Run(scenarios);
+
+            Assert.Equal(100.25, (double)engine.ResultDataConnection.ResultRecordDataBroker("TapNodeDerivedResults").GetValue(tap, scenario, "TapNodeDerivedResults_Elevation", 0), 6);
+        }
     }
 }
