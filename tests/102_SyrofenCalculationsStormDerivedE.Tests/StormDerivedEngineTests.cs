@@ -142,6 +142,31 @@ namespace Syrofen.Calculations.StormDerivedEngine.Tests
             Assert.Equal("A must be greater than zero.", calculator.Validate(input, minutes));
         }
 
+        /// <summary>
+        /// A catchment's Tc given as one stored value and as a user-defined row of its Tc list: both are read in
+        /// hours, as 086's Tc methods and the callers' conversion take them (15 min stayed 15 min, not 900).
+        /// </summary>
+        [Fact]
+        public void StoredAndUserDefinedTcComeBackInTheCallersUnit()
+        {
+            MontanaDomainDataSet dataSet = NewModel();
+            IDomainElementManager manager = dataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
+            int single = manager.Add();
+            ((IEditField)manager.DomainElementField("TcComputeType", "Hydrologic")).SetValue(single, 0);
+            ((IEditField)manager.DomainElementField("Hydrologic_TimeOfConcentration", "Hydrologic")).SetValue(single, 900.0);
+            Assert.Equal(15.0, TcDataListReader.Compute(single, dataSet, null, UnitConversionManager.UnitIndex.Minutes), 6);
+
+            int listed = manager.Add();
+            ((IEditField)manager.DomainElementField("TcComputeType", "Hydrologic")).SetValue(listed, 1);
+            IEditField listField = (IEditField)manager.DomainElementField("TcDataList", "Hydrologic");
+            ICollectionFieldListManager list = (ICollectionFieldListManager)listField.GetValue(listed);
+            list.Add();
+            ((IEditField)list.Field("TcMethodType")).SetValue(0, (int)Syrofen.Domain.StormSewer.TcMethodTypeEnum.UserDefined);
+            ((IEditField)list.Field("UserDefinedTcType_TcValue")).SetValue(0, 900.0);
+            listField.SetValue(listed, list);
+            Assert.Equal(15.0, TcDataListReader.Compute(listed, dataSet, null, UnitConversionManager.UnitIndex.Minutes), 6);
+        }
+
         private static double Max(double[] values)
         {
             double max = double.MinValue;
