@@ -136,7 +136,7 @@ namespace Syrofen.ComInterop.Tests
         /// holds (199's CSyrofenComComponentData.Value): the host makes the facade over the product with
         /// its window as the owner, puts it in its component, then creates three wrappers by ProgId.
         /// </summary>
-        [Fact(Skip = "Open: with the facade started as 200's host tests start it (behind the test permission, as the element symbology panel's refresh before any project reads a null manager collection), the first wrapper stops in 141's LayerControl, which has no .resx (MissingManifestResourceException)")]
+        [Fact]
         public unsafe void TheHostCreatesThreePanelWrappersOverItsApplicationManagerAndShowsThem()
         {
             foreach (Type type in s_panels)

@@ -979,28 +979,29 @@ namespace Syrofen.Drawing.Control.Components
 
         /// <summary>
         /// The order of Add calls fixes the image indices 0 to 5 that InitializeToolbar assigns.
-        /// Inserting an image here shifts every later button icon.
+        /// Inserting an image here shifts every later button icon. The graphic resources are icons
+        /// (as the other panels read them): each is added as its bitmap.
         /// </summary>
         private void InitializeToolbarImageList() 
         {
             Image image;
 
-            image = GraphicResourceManager.Current["new"] as Image;
+            image = ((Icon)GraphicResourceManager.Current["new"]).ToBitmap();
             imageListToolbarButtons.Images.Add(image);
 
-            image = GraphicResourceManager.Current["edit"] as Image;
+            image = ((Icon)GraphicResourceManager.Current["edit"]).ToBitmap();
             imageListToolbarButtons.Images.Add(image);
 
-            image = GraphicResourceManager.Current["rename"] as Image;
+            image = ((Icon)GraphicResourceManager.Current["rename"]).ToBitmap();
             imageListToolbarButtons.Images.Add(image);
 
-            image = GraphicResourceManager.Current["delete"] as Image;
+            image = ((Icon)GraphicResourceManager.Current["delete"]).ToBitmap();
             imageListToolbarButtons.Images.Add(image);
 
-            image = GraphicResourceManager.Current["shiftup"] as Image;
+            image = ((Icon)GraphicResourceManager.Current["shiftup"]).ToBitmap();
             imageListToolbarButtons.Images.Add(image);
 
-            image = GraphicResourceManager.Current["shiftdown"] as Image;
+            image = ((Icon)GraphicResourceManager.Current["shiftdown"]).ToBitmap();
             imageListToolbarButtons.Images.Add(image);
         }
 
@@ -1012,31 +1013,31 @@ namespace Syrofen.Drawing.Control.Components
         {
             Image image = null;
 
-            image = GraphicResourceManager.Current["pointSymbol"] as Image;
+            image = ((Icon)GraphicResourceManager.Current["pointSymbol"]).ToBitmap();
             imageListLayerSymbols.Images.Add(image);
 
-            image = GraphicResourceManager.Current["polylineSymbol"] as Image;
+            image = ((Icon)GraphicResourceManager.Current["polylineSymbol"]).ToBitmap();
             imageListLayerSymbols.Images.Add(image);
 
-            image = GraphicResourceManager.Current["polygonSymbol"] as Image;
+            image = ((Icon)GraphicResourceManager.Current["polygonSymbol"]).ToBitmap();
             imageListLayerSymbols.Images.Add(image);
 
-            image = GraphicResourceManager.Current["annotate"] as Image;
+            image = ((Icon)GraphicResourceManager.Current["annotate"]).ToBitmap();
             imageListLayerSymbols.Images.Add(image);
 
-            image = GraphicResourceManager.Current["squareSymbol"] as Image;
+            image = ((Icon)GraphicResourceManager.Current["squareSymbol"]).ToBitmap();
             imageListLayerSymbols.Images.Add(image);
 
-            image = GraphicResourceManager.Current["triangleSymbol"] as Image;
+            image = ((Icon)GraphicResourceManager.Current["triangleSymbol"]).ToBitmap();
             imageListLayerSymbols.Images.Add(image);
 
-            image = GraphicResourceManager.Current["twoConcentricCirclesSymbol"] as Image;
+            image = ((Icon)GraphicResourceManager.Current["twoConcentricCirclesSymbol"]).ToBitmap();
             imageListLayerSymbols.Images.Add(image);
 
-            image = GraphicResourceManager.Current["circleInSquareSymbol"] as Image;
+            image = ((Icon)GraphicResourceManager.Current["circleInSquareSymbol"]).ToBitmap();
             imageListLayerSymbols.Images.Add(image);
 
-            image = GraphicResourceManager.Current["crossWithSmallCircleSymbol"] as Image;
+            image = ((Icon)GraphicResourceManager.Current["crossWithSmallCircleSymbol"]).ToBitmap();
             imageListLayerSymbols.Images.Add(image);
         }
 

@@ -1015,7 +1015,9 @@ namespace Syrofen.Mapping.Forms.Components
 
                // The active definition is selected after the handler is attached again; the
                // equality check in the handler makes this a no-op when the ID already matches.
-               this.comboBoxSymbologyDefinitions.SelectedValue = ElementSymbologyUserControlModel.ElementSymbologyManagerCollection.SymbologyDefinitionsManager.ActiveSymbologyDefinitionID;
+               // With no project open there is no manager collection: the combo keeps its one blank choice.
+               if (ElementSymbologyUserControlModel.ElementSymbologyManagerCollection != null)
+                  this.comboBoxSymbologyDefinitions.SelectedValue = ElementSymbologyUserControlModel.ElementSymbologyManagerCollection.SymbologyDefinitionsManager.ActiveSymbologyDefinitionID;
 
                if (comboItems != null)
                {
