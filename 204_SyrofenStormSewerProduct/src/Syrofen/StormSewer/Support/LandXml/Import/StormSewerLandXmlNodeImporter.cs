@@ -322,7 +322,7 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
             int udxDataID = GetAlternativeID(AlternativeType.HMIUserDefinedExtensionsAlternative);
 
             AddField("HMIGeometry", DomainElementType.BaseNodeElementManager, AlternativeType.HmiDataSetGeometryAlternative, baseAlt);
-            AddField("Physical_InvertElevation", DomainElementType.BaseNodeElementManager, AlternativeType.PhysicalAlternative, physID);
+            AddField("Physical_InvertElevation", DomainElementType.GravityNodeElementManager, AlternativeType.PhysicalAlternative, physID);
             AddField("Physical_GroundElevation", DomainElementType.BaseNodeElementManager, AlternativeType.PhysicalAlternative, physID);
             AddField("Physical_RimElevation", DomainElementType.GravityStructureElementManager, AlternativeType.PhysicalAlternative, physID);
             AddField("Physical_SetRimToGroundElevation", DomainElementType.GravityStructureElementManager, AlternativeType.PhysicalAlternative, physID);
