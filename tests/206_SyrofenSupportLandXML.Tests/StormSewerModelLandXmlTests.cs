@@ -69,11 +69,11 @@ namespace Syrofen.Support.LandXML.Tests
 			return manager.ElementIDs().Cast<int>().Select(id => Convert.ToString(label.GetValue(id))).OrderBy(l => l).ToArray();
 		}
 
-		// Stops at the first structure: the node importer takes Physical_InvertElevation on the base node
-		// (as it takes the ground elevation), where 139's schema does not hold it (it holds it on the gravity
-		// node, the cross section node and the property connection; 137's DynamicSchema on the gravity node,
-		// the cross section node and the headwall), so the field finds no table to write to.
-		[Fact(Skip = "139's schema holds Physical_InvertElevation on the gravity node, not on the base node 204's LandXML node importer takes it on")]
+		// The import runs through (structures, pipes, the watershed). The export stops in its PipeNetworkManager:
+		// with the LandXML_PipeNetwork field present it reads each pump's HMITopologyDownstreamLinkID, which no
+		// element type of 139's model holds (its pump is a Point node; its BaseDirectedNode, a child of the base
+		// node, is not given the standard field), so the field finds no table to read.
+		[Fact(Skip = "the LandXML export's PipeNetworkManager reads the pumps' HMITopologyDownstreamLinkID, which no element type of 139's schema holds")]
 		public void APipeNetworkImportedIntoAModelIsExportedBackWithItsStructuresPipesAndWatershed()
 		{
 			string file = Path.Combine(m_Folder, "network.xml");
@@ -104,6 +104,29 @@ namespace Syrofen.Support.LandXML.Tests
 			string[] pipes = Rows(network.PipeLandXmlElement, "name", "refStart", "refEnd", "startInvert", "stopInvert", "pipeShape", "diameter");
 			Assert.Equal(new[] { "P-1|MH-1|MH-2|100.25|99.75|0|18", "P-2|MH-2|O-1|99.5|99|3|0" }, pipes);
 			Assert.Equal(new[] { "CA-1|MH-1" }, Rows((WatershedLandXmlElement)again.GetElement("Watershed"), "name", "outflownode"));
+		}
+
+		// The import half of the job: each structure's sump elevation is stored as its invert (on the gravity
+		// node, where 139's schema holds it) and each pipe's network name on the base link, where the export
+		// reads every link's network from.
+		[Fact]
+		public void APipeNetworkImportedIntoAModelKeepsItsStructureInvertsAndThePipesNetwork()
+		{
+			string file = Path.Combine(m_Folder, "network.xml");
+			File.WriteAllText(file, LandXmlTests.Network);
+			IDomainDataSet dataSet = NewModel();
+
+			StormSewerProductLandXMLImport import = new StormSewerProductLandXMLImport();
+			import.Import(dataSet, Project(), file);
+
+			Assert.Empty(import.Notifications);
+			IField invert = dataSet.FieldManager.DomainElementField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.GravityNodeElementManager);
+			IField nodeLabel = dataSet.DomainElementManager((int)DomainElementType.GravityNodeElementManager).DomainElementField("Label");
+			string[] inverts = dataSet.DomainElementManager((int)DomainElementType.GravityNodeElementManager).ElementIDs().Cast<int>()
+				.Select(id => nodeLabel.GetValue(id) + "|" + Convert.ToDouble(invert.GetValue(id)).ToString(System.Globalization.CultureInfo.InvariantCulture)).OrderBy(r => r).ToArray();
+			Assert.Equal(new[] { "MH-1|100.25", "MH-2|99.5", "O-1|99" }, inverts);
+			IField network = dataSet.FieldManager.DomainElementField("LandXML_PipeNetwork", (int)AlternativeType.HMIUserDefinedExtensionsAlternative, (int)DomainElementType.BaseLinkElementManager);
+			Assert.All(dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs().Cast<int>(), id => Assert.Equal("Storm", network.GetValue(id)));
 		}
 
 		[Fact]

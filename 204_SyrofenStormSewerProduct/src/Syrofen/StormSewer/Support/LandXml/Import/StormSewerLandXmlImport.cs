@@ -136,11 +136,12 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
                 fieldType.Notes = TextManager.Current["LandXml_PipeNetwork_def"];
                 int propId = fieldType.Id;
 
-                // Nodes, conduits and flap gates are the element types that get tagged with their
-                // source network. Laterals are imported as flap gates.
+                // Nodes, links (the base link, through which the exporter reads every link's network)
+                // and flap gates are the element types that get tagged with their source network.
+                // Laterals are imported as flap gates.
                 IDomainElementType eType = _domainDataSet.DomainDataSetType().DomainElementType((int)DomainElementType.BaseNodeElementManager);
                 eType.AddFieldType(propId);
-                eType = _domainDataSet.DomainDataSetType().DomainElementType((int)DomainElementType.ConduitElementManager);
+                eType = _domainDataSet.DomainDataSetType().DomainElementType((int)DomainElementType.BaseLinkElementManager);
                 eType.AddFieldType(propId);
                 eType = _domainDataSet.DomainDataSetType().DomainElementType((int)DomainElementType.LateralLinkElementManager);
                 eType.AddFieldType(propId);
