@@ -84,11 +84,8 @@ namespace Syrofen.StormSewerProduct.Tests
             }
             finally
             {
-                // The store is released through its data source: the file's own Close also closes the engines'
-                // result files, which stops (once the engines load, as they do after a product description is
-                // made) in 077's dynamic engine's result connection, reading an element type that the storm schema
-                // does not hold (CSDResultDataConnection.ResultConnectionIDs: DrainageStructure, 77073).
-                ((IDataSourceConnection)file.DomainDataSet.DomainDataSetManager.DataSource).Close();
+                // The file's own Close also closes the engines' result files (077's dynamic engine's among them).
+                file.Close();
                 Directory.Delete(folder, true);
             }
         }

@@ -192,11 +192,18 @@ namespace Syrofen.Framework.Support {
 		/// backup 1 rather than being lost.
 		/// </summary>
 		public void SaveAs( string astringPathSourceNominal, string astringPathDestination, string astringPathSourceActual, bool aboolBackupFiles ) {
+			string stringPathSource = ActualPath( astringPathSourceNominal, astringPathSourceActual );
+			// A file saved onto itself (115's profile store writes its file in place in the temporary folder, then
+			// moves it) is neither backed up nor copied: the backup would move away the only copy.
+			if ( stringPathSource == astringPathDestination )
+			{
+				return;
+			}
 			if ( aboolBackupFiles )
 			{
 				BackupFiles( astringPathDestination );
 			}
-			Copy( ActualPath( astringPathSourceNominal, astringPathSourceActual ), astringPathDestination );
+			Copy( stringPathSource, astringPathDestination );
 		}
 
         /// <summary>

@@ -4,9 +4,10 @@ using Syrofen.Support.Support;
 namespace Syrofen.CivilStorm.Calculations
 {
 	// Names of another version that the CSD result connection calls when it gathers the ids its result
-	// files are named by (declared nowhere; written from that caller). This product's data sets have no
-	// flood plain, piping system, drainage structure, network element or simulation options kinds, so
-	// each is numbered away (77071..) from every stored type.
+	// files are named by (declared nowhere; written from that caller). A drainage structure flagged
+	// isCulvert (Physical) is this product's culvert, a conduit flagged so (the field 076's dynamic engine
+	// reads on conduits). This product's data sets have no flood plain, piping system, network element or
+	// simulation options kinds, so each of those is numbered away (77071..) from every stored type.
 
 	/// <summary>
 	/// Support element kinds whose ids name result files.
@@ -22,7 +23,7 @@ namespace Syrofen.CivilStorm.Calculations
 	/// </summary>
 	public static class DomainElementTypes
 	{
-		public const int DrainageStructure = 77073;
+		public const int DrainageStructure = (int)DomainElementType.ConduitElementManager;
 		public const int NetworkElement = 77074;
 		public const int SimulationOptions = 77075;
 	}

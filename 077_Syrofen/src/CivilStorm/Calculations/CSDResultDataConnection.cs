@@ -117,44 +117,49 @@ namespace Syrofen.CivilStorm.Calculations
                 DisposeLibrary.SafeDispose(ref structureIDs);
             }
 
-            IDomainElementManager networkElementManager =
-                DomainDataSet.DomainElementManager(DomainElementTypes.NetworkElement);
-            filterContext = new FilterContextCollection();
-            IField elementTypeField = networkElementManager.DomainElementField("VolumeType", "Physical");
+            // The storm product's data sets hold no network element volumes (another version's kind, numbered away
+            // in CSDOtherVersionKinds): absent from the data set type, none is listed.
+            if (DomainDataSet.DomainDataSetType().DomainElementTypeExists(DomainElementTypes.NetworkElement))
+            {
+                IDomainElementManager networkElementManager =
+                    DomainDataSet.DomainElementManager(DomainElementTypes.NetworkElement);
+                filterContext = new FilterContextCollection();
+                IField elementTypeField = networkElementManager.DomainElementField("VolumeType", "Physical");
 
-            filterContext.Add(elementTypeField, ComparisonOperator.EqualTo, Networks.VolumeTypeConstants.Tailwater);
-            try
-            {
-                structureIDs =
-                    networkElementManager.SelectElementIDs(new SortContextCollection(), filterContext)
-                        .AsHmIDCollection();
-                for (int i = 0; i < structureIDs.Count; i++)
+                filterContext.Add(elementTypeField, ComparisonOperator.EqualTo, Networks.VolumeTypeConstants.Tailwater);
+                try
                 {
-                    results.Add(structureIDs[i]);
+                    structureIDs =
+                        networkElementManager.SelectElementIDs(new SortContextCollection(), filterContext)
+                            .AsHmIDCollection();
+                    for (int i = 0; i < structureIDs.Count; i++)
+                    {
+                        results.Add(structureIDs[i]);
+                    }
                 }
-            }
-            finally
-            {
-                DisposeLibrary.SafeDispose(ref structureIDs);
-            }
+                finally
+                {
+                    DisposeLibrary.SafeDispose(ref structureIDs);
+                }
 
-            // The same filter collection is reused for the normal-volume query; it is cleared so
-            // the tailwater condition does not stay combined with it.
-            filterContext.Clear();
-            filterContext.Add(elementTypeField, ComparisonOperator.EqualTo, Networks.VolumeTypeConstants.Normal);
-            try
-            {
-                structureIDs =
-                    networkElementManager.SelectElementIDs(new SortContextCollection(), filterContext).
-                        AsHmIDCollection();
-                for (int i = 0; i < structureIDs.Count; i++)
+                // The same filter collection is reused for the normal-volume query; it is cleared so
+                // the tailwater condition does not stay combined with it.
+                filterContext.Clear();
+                filterContext.Add(elementTypeField, ComparisonOperator.EqualTo, Networks.VolumeTypeConstants.Normal);
+                try
                 {
-                    results.Add(structureIDs[i]);
+                    structureIDs =
+                        networkElementManager.SelectElementIDs(new SortContextCollection(), filterContext).
+                            AsHmIDCollection();
+                    for (int i = 0; i < structureIDs.Count; i++)
+                    {
+                        results.Add(structureIDs[i]);
+                    }
                 }
-            }
-            finally
-            {
-                DisposeLibrary.SafeDispose(ref structureIDs);
+                finally
+                {
+                    DisposeLibrary.SafeDispose(ref structureIDs);
+                }
             }
 
             ISupportElementManager pipingSystemElementManager =
