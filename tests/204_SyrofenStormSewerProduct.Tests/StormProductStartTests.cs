@@ -31,15 +31,12 @@ namespace Syrofen.StormSewerProduct.Tests
             try { Directory.Delete(m_folder, true); } catch (IOException) { }
         }
 
-        // Open: the start, the product's project, its settings file and its database file (made from the
-        // prototype beside the program) run, and the project's PostOpen and the layout controller's first drawing
-        // synchronisation (the storm product's element types and fields are in 137's IxsalioTypesSchema.txt): a new
-        // storm project is created. Saving it then closes the engines' result files (146's
-        // DomainDatabaseFileWithResults.CloseResultsFiles), where 077's dynamic engine's result connection
-        // (CSDResultDataConnection.ResultConnectionIDs, the storm data set's CivilStormDynamicEngine) reads kinds of
-        // another version that the storm schema lacks (the drainage structure, 77073, and the network element's
-        // VolumeType, 77074): NullReferenceException in DomainElementTypeDataBrokerBase.GetParentID.
-        [Fact(Skip = "open: saving a new storm project closes the engines' result files, where 077's CSDResultDataConnection.ResultConnectionIDs reads element kinds the storm schema lacks (see above)")]
+        // The start, the product's project, its settings file and its database file (made from the prototype beside
+        // the program) run, and the project's PostOpen and the layout controller's first drawing synchronisation: a new
+        // storm project is created. Saving and closing it closes the engines' result files (146's
+        // DomainDatabaseFileWithResults.CloseResultsFiles) through each engine's result connection ids, among them
+        // 077's dynamic engine's (CSDResultDataConnection.ResultConnectionIDs: the scenarios and the culvert conduits).
+        [Fact]
         public void TheStormProductOpensASavedStormProject()
         {
             Version version = typeof(StormSewerProductApplicationModel).Assembly.GetName().Version;

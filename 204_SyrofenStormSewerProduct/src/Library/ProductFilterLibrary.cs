@@ -43,25 +43,28 @@ namespace Syrofen.StormSewerProduct.Library
 			string validProductFilter = null;
 			string originalEngineName = null;
 			int customEngineValue = (int)customEngineField.GetValue(customNumericalEngineCalcAlternativeId);
-			switch (customEngineValue)
+			// The store numbers an engine type by its name (131's engine type broker), not by the fixed ids of
+			// another version (137's StandardProductFilters: -719657520, 984385593, 98226972, 903456527, 796754351):
+			// the active engine is matched by the name of its type.
+			switch (domainDataSet.DomainDataSetType().NumericalEngineType(customEngineValue).Name)
 			{
-				case -719657520:
+				case "CivilStormDynamicEngine":
 					validProductFilter = "CivilStormDynamicEngine";
 					originalEngineName = "CivilStormDynamicEngine";
 					break;
-				case 984385593:
+				case "GVFPressureEngine":
 					validProductFilter = "GVFPressureEngine";
 					originalEngineName = "GVFPressureEngine";
 					break;
-				case 98226972:
+				case "GVFEngine":
 					validProductFilter = "GVFEngine";
 					originalEngineName = "GVFEngine";
 					break;
-				case 903456527:
+				case "SwmmEngine":
 					validProductFilter = "SwmmEngine";
 					originalEngineName = "SwmmEngine";
 					break;
-				case 796754351:
+				case "UrbanFloodEngine":
 					validProductFilter = "UrbanFloodEngine";
 					originalEngineName = "UrbanFloodEngine";
 					break;
