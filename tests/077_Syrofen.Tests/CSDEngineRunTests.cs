@@ -171,6 +171,45 @@ namespace Syrofen.CivilStorm.Calculations.Tests
         }
 
         /// <summary>
+        /// The ids under which the storm engine's result files are looked for and closed (a project's save and close
+        /// close them through these): the scenarios and the conduits flagged as culverts (the other version's culvert
+        /// drainage structures), not the other conduits; the kinds the storm data set lacks (flood plains, network
+        /// volumes, piping systems) give none.
+        /// </summary>
+        [Fact]
+        public void TheResultConnectionIDsAreTheScenariosAndTheCulverts()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "077-csdids-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            IxsalioDataSource source = new IxsalioDataSource();
+            try
+            {
+                DynamicDomainDataSet dataSet = MakeModel(source, folder, out _, out _, out _, out int co1, out int co2);
+                Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "isCulvert", co2, true);
+
+                CSDNumericalEngine engine = (CSDNumericalEngine)dataSet.NumericalEngine("CivilStormDynamicEngine");
+                HmIDCollection ids = engine.ResultDataConnection.ResultConnectionIDs();
+
+                HmIDCollection scenarios = dataSet.ScenarioManager.ElementIDs();
+                var expected = new System.Collections.Generic.List<int>();
+                for (int i = 0; i < scenarios.Count; i++) expected.Add(scenarios[i]);
+                expected.Add(co2);
+                var actual = new System.Collections.Generic.List<int>();
+                for (int i = 0; i < ids.Count; i++) actual.Add(ids[i]);
+                expected.Sort();
+                actual.Sort();
+                Assert.Equal(expected, actual);
+                Assert.DoesNotContain(co1, actual);
+            }
+            finally
+            {
+                if (source.IsOpen())
+                    source.Close();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>
         /// The solver's result file of the made model, written in the layout that 076's reader reads (version 106:
         /// one branch of five sections, MH-1 at the first, MH-2 at the third, O-1 at the last; the two manholes'
         /// node results; two time steps) with the element maps the engine appends after a run, and read back through
