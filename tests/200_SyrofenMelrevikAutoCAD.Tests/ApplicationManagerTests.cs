@@ -65,12 +65,20 @@ namespace Syrofen.Melrevik.AutoCAD.Tests
             return id;
         }
 
-        [Fact(Skip = "Open: the facade's start now passes (the missing-project test runs through it), but NewProject on the storm product did not return "
-            + "(the test run hung over ten minutes under Mono/Xvfb, not diagnosed by the deadline); the storm product's new/open also waits on what p52open mends "
-            + "(137's storm schema lacks element types that the first drawing sync reads)")]
+        // NewProject did not return under Mono: a thread dump (kill -QUIT) showed it waiting in a modal warning of
+        // 150's NewFile, "The prototype file StormSewerPrototype.db was not found." (the host's settings named no
+        // store kind; the test now keeps projects on SQLite as 227's App.config does). On SQLite the new project
+        // stops in its first drawing synchronisation: the facade starts in the host-observing context, where the
+        // project's Drawing is null (the host draws), but the layout controller keeps 204's stand-alone feature
+        // manager, and 142's StandAloneFeatureManagerBase.InitializeOnProject reads Drawing.LayerDefinitionCount.
+        [Fact(Skip = "Open: on the storm product NewProject stops in 142's StandAloneFeatureManagerBase.InitializeOnProject (the host-observing "
+            + "project has no Drawing, and nothing hands the layout controller the host's feature manager, 199's SyrofenComFeatureManager); see above")]
         public void TheHostMakesAProjectOpensItAndShowsTheTableOfTwoOfItsElements()
         {
             ApplicationManager manager = NewManager();
+            // The host's settings keep the projects on SQLite, as the program's (227's App.config): a new project's
+            // store is the SQLite prototype beside the product.
+            DomainApplicationModel.SetDataSourceConnectionType(ConnectionType.Sqlite);
             string path = Path.Combine(m_folder, "model." + manager.ProductParentFormModel.ApplicationDescription.LeadFileExtension);
 
             Assert.True(manager.NewProject(path));

@@ -598,7 +598,7 @@ namespace Syrofen.Drawing.Control.Adapting
 			IsOpening = isOpening;
 			try
 			{
-				OnTreeNodeChanged(new ITreeNodeModel[] {}, TreeNodeChangedType.All);
+				OnTreeNodeChanged(new ITreeNodeModel[] {}, TreeNodeChangedType.Reset);
 			}
 			finally
 			{
@@ -662,7 +662,7 @@ namespace Syrofen.Drawing.Control.Adapting
 				BackgroundLayerFolderDefinitionManager.ElementAt(i).Expanded = true;
 			}
 
-			OnTreeNodeChanged(new ITreeNodeModel[] {}, TreeNodeChangedType.All);
+			OnTreeNodeChanged(new ITreeNodeModel[] {}, TreeNodeChangedType.Reset);
 		}
     
 		/// <summary>
@@ -676,7 +676,7 @@ namespace Syrofen.Drawing.Control.Adapting
 				BackgroundLayerFolderDefinitionManager.ElementAt(i).Expanded = false;
 			}
 
-			OnTreeNodeChanged(new ITreeNodeModel[] {}, TreeNodeChangedType.All);
+			OnTreeNodeChanged(new ITreeNodeModel[] {}, TreeNodeChangedType.Reset);
 		}
 
 		/// <summary>
@@ -703,7 +703,7 @@ namespace Syrofen.Drawing.Control.Adapting
                     if (SwapTheIndexofSibling(aShiftType))
                     {
                         //here we just need to update the tree nodes.
-                        OnTreeNodeChanged(base.GetNodeModelPath(((BackgroundLayerTreeNodeModel)SelectedNodeModel).Parent), TreeNodeChangedType.All);
+                        OnTreeNodeChanged(base.GetNodeModelPath(((BackgroundLayerTreeNodeModel)SelectedNodeModel).Parent), TreeNodeChangedType.Reset);
                         OnTreeNodeSelectionChanged(selectedNodeModel);
                     }
                     break;
@@ -947,8 +947,8 @@ namespace Syrofen.Drawing.Control.Adapting
 
 			// Parent is reassigned only after ReorderTheIndexOfSiblings has used the old parent.
 			sourceNodeModel.Parent = targetNodeModel;
-			OnTreeNodeChanged(base.GetNodeModelPath(oldParentNodeModel), TreeNodeChangedType.All);
-			OnTreeNodeChanged(base.GetNodeModelPath(atargetNodeModel), TreeNodeChangedType.All);
+			OnTreeNodeChanged(base.GetNodeModelPath(oldParentNodeModel), TreeNodeChangedType.Reset);
+			OnTreeNodeChanged(base.GetNodeModelPath(atargetNodeModel), TreeNodeChangedType.Reset);
 			OnTreeNodeSelectionChanged(asourceNodeModel);
 			m_treeUserControlModel.MakeCurrentProjectDirty();
 		}
@@ -1226,7 +1226,7 @@ namespace Syrofen.Drawing.Control.Adapting
 		public void RefreshSelectedTreeNodeModel()
 		{
 			OnTreeNodeChanged(base.GetNodeModelPath(SelectedNodeModel),
-				TreeNodeChangedType.All);
+				TreeNodeChangedType.Reset);
 		}
 
         #endregion
@@ -1426,7 +1426,7 @@ namespace Syrofen.Drawing.Control.Adapting
 			m_treeUserControlModel.BingMapCancelled += (object sender, EventArgs args) =>
 			{
 				BingMapsTreeNodeModel = null;
-				OnTreeNodeChanged(new ITreeNodeModel[] {}, TreeNodeChangedType.All);
+				OnTreeNodeChanged(new ITreeNodeModel[] {}, TreeNodeChangedType.Reset);
 			};
 
 			m_treeUserControlModel.OpenBingMapProperties(IsOpening, isAdding, false);
