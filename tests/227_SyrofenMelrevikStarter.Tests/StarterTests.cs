@@ -9,6 +9,7 @@ using Syrofen.Melrevik.Application;
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.StormSewerProduct.Library;
 using Syrofen.StormSewerProduct.UI.Integration.Application;
+using Syrofen.Support.Support;
 using Xunit;
 
 namespace Syrofen.Melrevik.Starter.Tests
@@ -78,18 +79,38 @@ namespace Syrofen.Melrevik.Starter.Tests
             return path;
         }
 
-        [Fact(Skip = "Open: the classes are made in Main's order and a new storm project is created from the prototype beside the "
-            + "program, but saving it stops where 077's CSDResultDataConnection.ResultConnectionIDs reads element kinds that the storm "
-            + "schema lacks (as 204's StormProductStartTests)")]
+        // A new storm project is made, saved and closed in Main's order (204's start test runs the same on the
+        // product's classes), and the command line gives the window its start-up file. The window's open then loads
+        // the product's panels and opens the project; the panels' handlers of the opened project stop it (the open
+        // drops the project and reports nothing): 146's PrototypeTreeEditorModel.GetRootTreeNodeModels
+        // (NullReferenceException), WorkspaceManagerRootTreeNodeModel.Label (InvalidCastException) and "The modeling
+        // element manager data broker is not valid." (NotSupportedException).
+        [Fact(Skip = "Open: the window's open of the saved storm project stops in the panels' handlers of the opened project (146's "
+            + "prototype and workspace trees; see above)")]
         public void TheProjectNamedOnTheCommandLineIsOpenedInTheWindow()
         {
             string path = NewSavedProject();
-            Start start = NewStart(new[] { path });
+            // The command line names the project in the working folder: under Linux an absolute path begins with the
+            // switch character of 146's CommandLineParser ('/') and is read as a switch.
+            string currentDirectory = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(m_folder);
+            Start start = NewStart(new[] { Path.GetFileName(path) });
             try
             {
-                Assert.Equal(path, start.Window.StartUpFileName);
+                Assert.Equal(Path.GetFileName(path), start.Window.StartUpFileName);
 
-                start.Window.FileOpen(start.Window.StartUpFileName);
+                // The window's first open loads the product's panels, where the element symbology panel's refresh
+                // (173) reads a symbology manager collection that is null before any project is open; the open runs
+                // as a test unit, which skips that refresh (as 200's facade tests start the panels).
+                TestUnitPermission.Assert();
+                try
+                {
+                    start.Window.FileOpen(start.Window.StartUpFileName);
+                }
+                finally
+                {
+                    TestUnitPermission.RevertAssert();
+                }
 
                 IProject project = ((IProjectApplicationModel)start.ApplicationModel).ProjectManager.CurrentProject;
                 Assert.NotNull(project);
@@ -99,17 +120,22 @@ namespace Syrofen.Melrevik.Starter.Tests
             finally
             {
                 start.Window.Dispose();
+                Directory.SetCurrentDirectory(currentDirectory);
             }
         }
 
         [Fact]
         public void AMissingProjectOnTheCommandLineOpensNothing()
         {
-            string missing = Path.Combine(m_folder, "no such project" + ProductizationLibrary.NewStormCADApplicationDescription(
-                new Version(10, 0), LicensePlatformType.Standalone, "").LeadFileExtension);
+            string missing = "no such project." + ProductizationLibrary.NewStormCADApplicationDescription(
+                new Version(10, 0), LicensePlatformType.Standalone, "").LeadFileExtension;
+            string currentDirectory = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(m_folder);
             Start start = NewStart(new[] { missing });
             try
             {
+                Assert.Equal(missing, start.Window.StartUpFileName);
+
                 start.Window.FileOpen(start.Window.StartUpFileName);
 
                 Assert.Null(((IProjectApplicationModel)start.ApplicationModel).ProjectManager.CurrentProject);
@@ -117,6 +143,7 @@ namespace Syrofen.Melrevik.Starter.Tests
             finally
             {
                 start.Window.Dispose();
+                Directory.SetCurrentDirectory(currentDirectory);
             }
         }
     }
