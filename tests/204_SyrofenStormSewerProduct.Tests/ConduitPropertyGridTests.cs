@@ -50,10 +50,11 @@ namespace Syrofen.StormSewerProduct.Tests
         {
             IDomainDataSet dataSet = NewModel();
             int conduit = dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).Add();
-            // The active scenario computes with the gravity (GVF rational) solver.
+            // The active scenario computes with the gravity (GVF rational) solver: its engine type's id, as the store
+            // numbers it (139's SetActiveEngineForScenario writes the same).
             IScenario scenario = (IScenario)((IModelingElementManager)dataSet.ScenarioManager).Element(dataSet.ScenarioManager.ActiveScenarioID);
             ((IEditField)dataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine").CalculationOptionsField("HmiActiveSubNumericalEngine"))
-                .SetValue(scenario.CalculationOptionsID("IxsalioProductEngine"), StandardProductFilters.GVFRationalSolverEngine);
+                .SetValue(scenario.CalculationOptionsID("IxsalioProductEngine"), dataSet.DomainDataSetType().NumericalEngineType(StandardProductFilters.GVFRationalSolver).Id);
 
             // The storm product's application, as the program's start describes it.
             Mock<IDomainApplicationModel> application = new Mock<IDomainApplicationModel>();
