@@ -108,5 +108,47 @@ namespace Syrofen.LoadBuilder.Tests
                 wizard.Close();
             }
         }
+
+        [Fact]
+        public void AMeterLayerWithNoLoadFieldChosenKeepsTheWizardOnTheInputPageWithItsMessage()
+        {
+            using (LoadBuilderModel lb = new LoadBuilderModel())
+            {
+                LoadBuilderLibrary.SetDataToolsType(typeof(Syrofen.LoadBuilder.Calculations.Data.StandardDataTools));
+                string meters = lb.Meters(10, 5, 2, 290, 0, 1);
+                Mock<IProjectApplicationModel> app = new Mock<IProjectApplicationModel> { DefaultValue = DefaultValue.Mock };
+                InputDataContext context = new InputDataContext(lb.DataSet, lb.Layers, true, app.Object, null);
+                context.SetDemandDomainElementTypeIDs(new HmIDCollection(new[] { (int)DomainElementType.IdahoJunctionElementManager }),
+                    new HmIDCollection(new[] { (int)DomainElementType.IdahoPipeElementManager }));
+                NumericPresentationManager npm = new NumericPresentationManager();
+                npm.AddFormatter(new Syrofen.Support.Units.NumericFormatter(1, "flow", Syrofen.Support.Units.Unit.LitersPerSecond, "f", 2));
+                npm.AddFormatter(new Syrofen.Support.Units.NumericFormatter(3, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Number), Syrofen.Support.Units.Unit.UnitlessUnit, "f", 2));
+                LoadBuilderManager manager = new LoadBuilderManager(32, 0);
+                LoadBuilderManagerListViewModel list = new LoadBuilderManagerListViewModel(manager, npm);
+                list.ActiveLoadBuilderMethodForNewRuns = LoadBuilderMethods.NearestNode;
+                LoadBuilderMethodInputDataWizardPageModel inputPage = new LoadBuilderMethodInputDataWizardPageModel(this, list, context, manager, npm);
+                Wizard wizard = new Wizard(new SyrofenWizardFormModel("LoadBuilderWizardFormModel", app.Object));
+                wizard.AddPages(new WizardPage[] {
+                    new LoadBuilderMethodsWizardPage(new LoadBuilderMethodsPageModel(this, list, context, manager, npm)),
+                    new LoadBuilderMethodInputDataWizardPage(inputPage),
+                    new CalculationSummaryWizardPage(new CalculationSummaryPageModel(this, list, context, manager, npm)),
+                });
+                wizard.Show();
+                System.Windows.Forms.Application.DoEvents();
+                Controls(wizard).OfType<ListView>().First(v => v.Visible).Items[1].Selected = true;
+                wizard.Next();
+                NearestNodeModel input = ((NearestNodeWizardPageControlModel)inputPage.WizardPageControlModel).NearestNodeModel;
+                input.NodesLayer = lb.AllElements(DomainElementType.IdahoJunctionElementManager);
+                input.NodeIDField = "ElementID";
+                // A new meter layer clears the load field, as the page's layer browser does.
+                input.BillingMeterLayer = meters;
+                input.BillingMeterLayerProxy = new LocalFileProxy(meters, false);
+                input.UsageField = string.Empty;
+                wizard.Next();
+                Assert.Equal(1, wizard.ActivePageIndex);
+                Assert.Contains(Controls(wizard).OfType<Label>(), l => l.Text == "Select a load field of the billing meter layer.");
+                wizard.Close();
+            }
+        }
     }
 }
