@@ -14,7 +14,9 @@ namespace Bentley.Civil.DTM
 
     public enum DTMDynamicFeatureType { Triangle, CartesianOrGeographicContourLine }
 
-    public enum DTMDrapedPointCode { InTriangle, NoTrianglesExist, AreaCannotBeTriangulated, OutsideTin, OutsideDtm, Outside, Null_Code, NotCoveredByDTM, NotAvailable }
+    // OutsideTin and OutsideDtm (the names the extractor's LandXML draping reads) stand for the
+    // same codes as AreaCannotBeTriangulated (outside the TIN) and NoTrianglesExist.
+    public enum DTMDrapedPointCode { InTriangle, NoTrianglesExist, AreaCannotBeTriangulated, Outside, Null_Code, NotCoveredByDTM, NotAvailable, OutsideTin = AreaCannotBeTriangulated, OutsideDtm = NoTrianglesExist }
 
     public enum DTMDrapedLinearElementPointCode { Ok, End, OutOfBoundary, NotEnoughTriangulationHoles }
 

@@ -2,7 +2,8 @@
    run under Mono on Linux, with the calls that 004's Application makes. Browsing reads a LandXML
    file for real: its linear unit (Units/Metric or Units/Imperial) and each Surface's name, in file
    order; a surface that the caller accepts is handed back as a terrain handle (its ordinal in the
-   file), since the terrain engine behind the library is not rebuilt and no points are loaded.
+   file), since the terrain engine behind the library is not rebuilt; while the caller's callback
+   runs, the terrain stand-in takes the surface's points (Definition/Pnts) for that handle.
    Export writes a LandXML file with the project, application, unit and one named surface, which
    holds no points for the same reason. Calls answer an HRESULT: 0, or E_FAIL with the error id
    that the managed side maps (2: file not loaded, 3: file not created). */
@@ -109,6 +110,59 @@ static int is_element(const char *p, const char *name)
             p[len + 1] == '\r' || p[len + 1] == '\n');
 }
 
+/* The points of the surface being handed to the caller (its Definition's Pnts, each P written
+   "northing easting elevation"), held while the caller's surface callback runs, so that the terrain
+   stand-in can take them for the handle it is given (StandIn_surfacePoints). */
+static double *s_points;
+static int s_pointCount;
+static intptr_t s_pointsHandle;
+
+static void read_points(const char *surface)
+{
+    const char *end = strstr(surface, "</Surface>");
+    const char *p = surface;
+    int capacity = 0;
+    s_pointCount = 0;
+    while ((p = strstr(p, "<P")) != NULL && (!end || p < end))
+    {
+        double n, e, z;
+        const char *text;
+        if (p[2] != ' ' && p[2] != '>' && p[2] != '\t')
+        {
+            p += 2;
+            continue;
+        }
+        text = strchr(p, '>');
+        if (!text)
+            break;
+        if (sscanf(text + 1, "%lf %lf %lf", &n, &e, &z) == 3)
+        {
+            if (s_pointCount == capacity)
+            {
+                capacity = capacity ? capacity * 2 : 64;
+                s_points = (double *)realloc(s_points, sizeof(double) * 3 * (size_t)capacity);
+            }
+            s_points[3 * s_pointCount] = e;
+            s_points[3 * s_pointCount + 1] = n;
+            s_points[3 * s_pointCount + 2] = z;
+            s_pointCount++;
+        }
+        p = text;
+    }
+}
+
+/* Copies up to max points (x, y, z) of the surface handed out under handle into xyz while its
+   callback runs; answers how many points the surface has (0 for any other handle). */
+int StandIn_surfacePoints(intptr_t handle, double *xyz, int max)
+{
+    int i;
+    if (handle == 0 || handle != s_pointsHandle)
+        return 0;
+    for (i = 0; i < s_pointCount && i < max; i++)
+        memcpy(xyz + 3 * i, s_points + 3 * i, sizeof(double) * 3);
+    return s_pointCount;
+}
+
 static int browse(const char *fileName, SurfaceBrowsing hdlP, SurfaceBrowsingImport hdlImportP, int *errorId,
                   int *isMetric, char *units, int unitsLen)
 {
@@ -139,7 +193,12 @@ static int browse(const char *fileName, SurfaceBrowsing hdlP, SurfaceBrowsingImp
                 name[0] = '\0';
             ordinal++;
             if (hdlImportP == NULL || hdlImportP(name))
+            {
+                read_points(p);
+                s_pointsHandle = ordinal;
                 hdlP((void *)ordinal, name);
+                s_pointsHandle = 0;
+            }
         }
     }
     free(text);

@@ -148,6 +148,23 @@ namespace Syrofen.TerrainExtractor.Tests
 			AssertOnThePlane(Extract(Layer("DXF points", DemTypes.DXFPoint, WriteDxfPoints(0))));
 		}
 
+		/// <summary>
+		/// A LandXML surface (points written northing, easting, elevation), read through 004's
+		/// LandXML library and draped once for every node.
+		/// </summary>
+		[Fact]
+		public void GivesTheManholesTheirGroundElevationsFromALandXmlSurface()
+		{
+			StringBuilder xml = new StringBuilder("<?xml version=\"1.0\"?>\n<LandXML version=\"1.2\">\n  <Units><Imperial linearUnit=\"foot\" /></Units>\n  <Surfaces>\n    <Surface name=\"Ground\">\n      <Definition surfType=\"TIN\">\n        <Pnts>\n");
+			for (int i = 0; i < s_GroundXY.Length; i++)
+				xml.AppendFormat(CultureInfo.InvariantCulture, "          <P id=\"{0}\">{1} {2} {3}</P>\n", i + 1, s_GroundXY[i][1], s_GroundXY[i][0], OnPlane(s_GroundXY[i][0], s_GroundXY[i][1]));
+			xml.Append("        </Pnts>\n      </Definition>\n    </Surface>\n  </Surfaces>\n</LandXML>\n");
+			string fileName = Path.Combine(m_Folder, "ground.xml");
+			File.WriteAllText(fileName, xml.ToString());
+
+			AssertOnThePlane(Extract(Layer("LandXML", DemTypes.LandXml, fileName)));
+		}
+
 		[Fact]
 		public void GivesTheManholesTheirGroundElevationsFromAShapefileOfSpotElevations()
 		{
