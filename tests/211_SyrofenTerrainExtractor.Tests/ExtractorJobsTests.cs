@@ -116,7 +116,16 @@ namespace Syrofen.TerrainExtractor.Tests
 			TRexResultsEditorModel model = new TRexResultsEditorModel(data, m_Project, "Physical_GroundElevation", (int)AlternativeType.PhysicalAlternative);
 			model.SetElevationResults(new ArrayList(results));
 			model.UpdateModelElevations(new NullProgressIndicator());
+			return GroundElevations();
+		}
 
+		internal IDomainProject Project
+		{
+			get { return m_Project; }
+		}
+
+		private double[] GroundElevations()
+		{
 			IUnitizedField groundElevation = (IUnitizedField)m_DataSet.DomainElementManager(ManholeType).DomainElementField("Physical_GroundElevation", "Physical");
 			groundElevation.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			double[] elevations = new double[m_Manholes.Length];
@@ -125,13 +134,18 @@ namespace Syrofen.TerrainExtractor.Tests
 			return elevations;
 		}
 
+		internal void AssertManholesOnThePlane()
+		{
+			AssertOnThePlane(GroundElevations());
+		}
+
 		private void AssertOnThePlane(double[] elevations)
 		{
 			for (int i = 0; i < m_Manholes.Length; i++)
 				Assert.Equal(OnPlane(s_ManholeXY[i][0], s_ManholeXY[i][1]), elevations[i], 2);
 		}
 
-		private string WriteDxfPoints(double offset)
+		internal string WriteDxfPoints(double offset)
 		{
 			StringBuilder dxf = new StringBuilder("0\nSECTION\n2\nENTITIES\n");
 			foreach (double[] xy in s_GroundXY)

@@ -7,10 +7,10 @@ namespace Syrofen.TerrainExtractor.Adapting
 	{
 		/// <summary>
 		/// Edits the layer selection of the given project, whose data sources the client lists and
-		/// browses.
+		/// browses. Its unitized fields (the clip buffer's percent) show in the project's formatters.
 		/// </summary>
 		public LayerSelectionEditorModel(LayerSelectionData layerSelectionData, IDomainProject project, ITRexSpatialClient tRexClient)
-			: base("LayerSelectionEditorModel", layerSelectionData)
+			: base("LayerSelectionEditorModel", project.NumericPresentationManager, layerSelectionData)
 		{
 			m_Project = project;
 			m_TRexClient = tRexClient;

@@ -6,6 +6,17 @@ namespace Syrofen.TerrainExtractor.Components
     public partial class TRexResultsPage
     {
         /// <summary>
+        /// The grid shows the elevations found (the table the export writes); the alternative
+        /// controls edit the existing and parent physical alternatives.
+        /// </summary>
+        protected override void InitializeBindings()
+        {
+            m_fgcElevationResults.TableModel = TRexElevationResultsTableEditorModel;
+            m_fieldDefinitionControlAlternatives.FieldDefinition = (Syrofen.Framework.Adapting.IBindingFieldDefinition)TRexResultsControlModel.TRexResultsEditorModel.FieldDefinitionNamed("PhysicalAlternative");
+            m_fieldDefinitionControlParentAlternative.FieldDefinition = (Syrofen.Framework.Adapting.IBindingFieldDefinition)TRexResultsControlModel.TRexResultsEditorModel.FieldDefinitionNamed("PhysicalParentAlternative");
+        }
+
+        /// <summary>
         /// The two alternative choices: a new physical alternative (its name and parent) or an
         /// existing one; only the controls of the choice made are enabled.
         /// </summary>

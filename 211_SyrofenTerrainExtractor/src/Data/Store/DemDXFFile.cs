@@ -147,7 +147,9 @@ namespace Syrofen.TerrainExtractor.Data.Store
     public string ElevationFieldName
     {
       get { return (m_ElevationFieldname); }
-      set { m_ElevationFieldname = value; }
+      // The field list's first entry (the geometry Z, see GetFieldList) is kept as no field: the
+      // point and contour loaders read the drawing's Z for a null field name.
+      set { m_ElevationFieldname = value == TextManager.Current["ht.ShapefileZField"] ? null : value; }
     }
 
     #endregion
