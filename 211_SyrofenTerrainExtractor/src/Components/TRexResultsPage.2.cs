@@ -14,6 +14,8 @@ namespace Syrofen.TerrainExtractor.Components
             m_fgcElevationResults.TableModel = TRexElevationResultsTableEditorModel;
             m_fieldDefinitionControlAlternatives.FieldDefinition = (Syrofen.Framework.Adapting.IBindingFieldDefinition)TRexResultsControlModel.TRexResultsEditorModel.FieldDefinitionNamed("PhysicalAlternative");
             m_fieldDefinitionControlParentAlternative.FieldDefinition = (Syrofen.Framework.Adapting.IBindingFieldDefinition)TRexResultsControlModel.TRexResultsEditorModel.FieldDefinitionNamed("PhysicalParentAlternative");
+            // The choice the layout shows checked (an existing alternative) is the one written.
+            radioButtonAlternative_Click(this, EventArgs.Empty);
         }
 
         /// <summary>
