@@ -598,7 +598,9 @@ namespace Syrofen.Drawing.Control.Adapting
 			IsOpening = isOpening;
 			try
 			{
-				OnTreeNodeChanged(new ITreeNodeModel[] {}, TreeNodeChangedType.All);
+				// The whole tree is rebuilt: the tree view takes an empty path as the whole tree
+				// only with Reset (an empty path with All names no node).
+				OnTreeNodeChanged(new ITreeNodeModel[] {}, TreeNodeChangedType.Reset);
 			}
 			finally
 			{
@@ -662,7 +664,7 @@ namespace Syrofen.Drawing.Control.Adapting
 				BackgroundLayerFolderDefinitionManager.ElementAt(i).Expanded = true;
 			}
 
-			OnTreeNodeChanged(new ITreeNodeModel[] {}, TreeNodeChangedType.All);
+			OnTreeNodeChanged(new ITreeNodeModel[] {}, TreeNodeChangedType.Reset);
 		}
     
 		/// <summary>
@@ -676,7 +678,7 @@ namespace Syrofen.Drawing.Control.Adapting
 				BackgroundLayerFolderDefinitionManager.ElementAt(i).Expanded = false;
 			}
 
-			OnTreeNodeChanged(new ITreeNodeModel[] {}, TreeNodeChangedType.All);
+			OnTreeNodeChanged(new ITreeNodeModel[] {}, TreeNodeChangedType.Reset);
 		}
 
 		/// <summary>
@@ -1426,7 +1428,7 @@ namespace Syrofen.Drawing.Control.Adapting
 			m_treeUserControlModel.BingMapCancelled += (object sender, EventArgs args) =>
 			{
 				BingMapsTreeNodeModel = null;
-				OnTreeNodeChanged(new ITreeNodeModel[] {}, TreeNodeChangedType.All);
+				OnTreeNodeChanged(new ITreeNodeModel[] {}, TreeNodeChangedType.Reset);
 			};
 
 			m_treeUserControlModel.OpenBingMapProperties(IsOpening, isAdding, false);

@@ -121,8 +121,9 @@ namespace Syrofen.Drawing.Control.Forms
 			connectClientDropDownButton = new CONNECTClientDropDownButton(ParentFormModel.CONNECTClientControlModel);
 			connectClientDropDown = new CONNECTClientDropDown(ParentFormModel.CONNECTClientControlModel);
 			// The button is given no drop-down here, so a click only raises the Click handler
-			// attached below.
-			connectClientDropDownButton.DropDown = null;
+			// attached below. A new button has none yet (Mono's setter does not take null).
+			if (connectClientDropDownButton.HasDropDownItems)
+				connectClientDropDownButton.DropDown = null;
 			var connectIcon=(Icon) GraphicResourceManager.Current["connectsignedin"];
 			connectClientDropDownButton.Image = connectIcon.ToBitmap();
 

@@ -473,7 +473,9 @@ namespace Syrofen.Drawing.Control.Forms
             else
             {
               
-                ((ToolStripDropDownButton)sender).DropDown = null;
+                // Mono's setter does not take null: a button with no items has no drop-down to detach.
+                if (dropbutton.HasDropDownItems)
+                    ((ToolStripDropDownButton)sender).DropDown = null;
                 ParentFormModel.CONNECTClientControlModel.ShowLoginWindow(this, this.Handle);
             
             }
