@@ -598,6 +598,8 @@ namespace Syrofen.Drawing.Control.Adapting
 			IsOpening = isOpening;
 			try
 			{
+				// The whole tree is rebuilt: the tree view takes an empty path as the whole tree
+				// only with Reset (an empty path with All names no node).
 				OnTreeNodeChanged(new ITreeNodeModel[] {}, TreeNodeChangedType.Reset);
 			}
 			finally
