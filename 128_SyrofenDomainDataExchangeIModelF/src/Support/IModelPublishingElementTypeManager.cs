@@ -16,7 +16,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
     /// publishing, and saves them to and restores them from an XML file in the local user settings
     /// folder.
     /// </summary>
-    public class IModelPublishingElementTypeManager : ElementListManagerBase, IDisconnectedElementManager, Syrofen.Support.Storage.IStorageElement
+    public class IModelPublishingElementTypeManager : ElementListManagerBase, IDisconnectedElementManager, Syrofen.Domain.ISelectableManager, Syrofen.Support.Storage.IStorageElement
     {
         #region Constructor
         public IModelPublishingElementTypeManager()
