@@ -7,7 +7,7 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
 
     // The create half of IModelPlugInBase, declared nowhere in the tree: the plug-in context is
     // read from the file its credential names, the model is opened, its active scenario set to the
-    // one to publish, the exporter writes each element (business data and graphics) into the
+    // one to publish, the exporter (reporting progress to the application) writes each element (business data and graphics) into the
     // design file through the target, and the first view is fitted to them.
     public abstract partial class IModelPlugInBase
     {
@@ -38,6 +38,13 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
                 IExporterDataTarget target = this.NewExporterDataTarget(createContext, dataSet, is3DDgn);
                 IImporterDataSource source = this.NewImporterDataSource(dataSet);
                 Exporter exporter = new Exporter(source, target, dataSet, this.currentContext.NumericPresentationManager);
+                // Progress goes back to the application over the remoting channel its publish
+                // driver opened (the port and name it put in the credentials).
+                string progressPort = (string)extendedData.GetCredential(StandardCredentials.ProgressChannelPort);
+                if (progressPort != null)
+                {
+                    exporter.Initialize(new CrossProcessProgressIndicatorWrapper(progressPort, (string)extendedData.GetCredential(StandardCredentials.ProgressChannelName)));
+                }
                 exporter.Execute();
                 target.Close();
                 // The first view is turned on and fitted to the elements written, in every model.

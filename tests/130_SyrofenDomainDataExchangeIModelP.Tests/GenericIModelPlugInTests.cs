@@ -91,6 +91,66 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn.Tests
             Assert.False(File.Exists(Path.Combine(model.Folder, "model.i.dgn")));
         }
 
+        /// <summary>The application's progress window: the tasks it is given.</summary>
+        private sealed class RecordedProgress : Syrofen.Support.User.NullProgressIndicator, Syrofen.Support.User.IProgressIndicator
+        {
+            public readonly List<string> Tasks = new List<string>();
+
+            Syrofen.Support.User.ProgressIndicatorTask Syrofen.Support.User.IProgressIndicator.AddTask(string alabel)
+            {
+                Tasks.Add(alabel);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The plug-in context is written to its file and read back by the plug-in, which reports
+        /// its progress over the remoting channel that 127's publish driver opens (its port and name
+        /// in the credentials): the application's progress window gets the exporter's tasks.
+        /// </summary>
+        [Fact]
+        public void CreateReadsTheContextBackAndReportsProgressOverTheRemotingChannel()
+        {
+            IDomainElementManager manholes = model.Manager(DomainElementType.ManholeElementManager);
+            string manhole = manholes.DomainElementType().Name;
+            int id = manholes.Add();
+            var context = new IModelPlugInContext
+            {
+                DataSourceFileName = Path.Combine(model.Folder, "model.sqlite"),
+                DataSourceConnectionType = ConnectionType.Sqlite,
+                DataSetTypeName = StormSewerDataSource.DataSetTypeName,
+                AssemblyResolutionPath = AppDomain.CurrentDomain.BaseDirectory,
+            };
+            context.AddCredential(StandardCredentials.DomainDataSourceAssemblyName, "Syrofen.Domain.StormSewer.dll");
+            context.AddCredential(StandardCredentials.DomainDataSourceClassName, typeof(StormSewerDataSource).FullName);
+            context.AddModelingElementType(ModelingElementType.Updatable, manhole,
+                new List<FieldDescriptor> { new FieldDescriptor(DomainFieldType.DomainElementField, "Physical_GroundElevation", "Physical", manhole) },
+                new HmIDCollection(new[] { id }));
+            model.Source.Close();
+            var data = new CreateExtendedData();
+            data.DgnFileName = Path.Combine(model.Folder, "model.dgn");
+            data.AddCredential(StandardCredentials.PlugInContextFilePath, WriteContext(context));
+            data.AddCredential(StandardCredentials.ProgressChannelName, "Progress130" + Guid.NewGuid().ToString("N"));
+
+            var progress = new RecordedProgress();
+            var driver = new PublishDriver();
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            object channel = typeof(PublishDriver).GetMethod("InitializeProgressIndicator", flags).Invoke(driver, new object[] { data, progress });
+            try
+            {
+                Assert.ThrowsAny<Exception>(() => IModelDgnServices.CreateIDgn(Path.Combine(model.Folder, "model.dgn"),
+                    null, 1, 0, m_product, "1.0", StandardPlugInIdentifiers.GenericPlugIn, data));
+                CrossProcessProgressIndicator.UpdateProgressIndicator();
+            }
+            finally
+            {
+                typeof(PublishDriver).GetMethod("UnitializeProgressIndicator", flags).Invoke(driver, new[] { channel });
+            }
+
+            Assert.NotEmpty(progress.Tasks);
+            Assert.All(progress.Tasks, task => Assert.Contains(manhole, task));
+        }
+
         [Fact]
         public void ExchangingToTheWorkingDesignFileFailsWithTheHostsStatus()
         {
