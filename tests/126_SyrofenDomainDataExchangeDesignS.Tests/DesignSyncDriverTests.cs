@@ -95,5 +95,23 @@ namespace Syrofen.Domain.DataExchange.DesignSync.Tests
             Assert.Equal(new[] { "CO-1", "CO-2" }, XDocument.Load(repository).Root.Elements("Instance")
                 .Select(i => i.Elements("Property").Single(p => (string)p.Attribute("Name") == "Label").Value));
         }
+
+        /// <summary>
+        /// With no synchronizer in a PWXDCS folder beside the program's files the export stops at
+        /// starting it: the error names the file that could not be started, and nothing is written.
+        /// </summary>
+        [Fact]
+        public void ExportWithTheSynchronizerMissingFailsToStartIt()
+        {
+            string repository = Path.Combine(m_folder, "consensus.dgn");
+            var description = Answers.Of<IApplicationDescription>(new Dictionary<string, object> { { "get_AppFilesDirectory", m_folder } });
+            var applicationModel = Answers.Of<IDomainApplicationModel>(new Dictionary<string, object> { { "get_Description", description } });
+
+            var error = Assert.Throws<System.ComponentModel.Win32Exception>(() => new DesignSyncDriver().CreateOrUpdateConsensusRepository(
+                applicationModel, null, Path.Combine(m_folder, "model.imodel"), repository, false, false, Path.Combine(m_folder, "hashes.bin")));
+
+            Assert.Contains("Syrofen.DesignSynchronizer.exe", error.Message);
+            Assert.False(File.Exists(repository));
+        }
     }
 }
