@@ -118,7 +118,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Tests
             form.BeginInvoke((MethodInvoker)button.PerformClick);
         }
 
-        [Fact(Skip = "The dialog's element-type list stops on load: its fields (IModelPublishingElementTypeField and the six in Domain.DataExchange.IModel.Forms.cs) are no IAttributeDefinition, which 146's FieldDefinition.NewFieldDefinition casts every field to")]
+        [Fact(Skip = "The dialog opens and the types are chosen, but PublishIModel stops before the engine: the storm-sewer model's unitized fields have no numeric formatter name here (the product's schema set-up, 204, names them), and NumericPresentationManager is asked for a null name (Key cannot be null)")]
         public void PublishingTheChosenElementTypesReachesTheEngineWhichAnswersThatNothingWasPublished()
         {
             IDomainProject project = (IDomainProject)m_model.ProjectManager.CurrentProject;
@@ -171,12 +171,14 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Tests
                     }
                     if (!published && dialog.Visible)
                     {
-                        // The element types: only the manholes and conduits are checked.
-                        ListView types = ((ListViewControlEx)Field(dialog, typeof(IModelPublishingForm), "listViewControlDomainElementTypes")).ListView;
-                        foreach (ListViewItem item in types.Items)
+                        // The element types: only the manholes and conduits are checked, as the
+                        // list's check boxes set them on its model (150's ListViewControlEx does not
+                        // hand its items' checks on yet).
+                        var types = formModel.DomainElementTypesListViewEditorModel;
+                        for (int position = 0; position < types.Count; position++)
                         {
-                            item.Checked = item.Text == dataSet.DomainElementManager(manhole).DomainElementType().Label
-                                        || item.Text == dataSet.DomainElementManager(conduit).DomainElementType().Label;
+                            int type = ((IModelPublishingElementTypeManagerElement)formModel.IModelPublishingElementTypeManager.ElementAt(position)).DomainElementTypeID;
+                            types.SetCheckedAt(position, type == manhole || type == conduit);
                         }
                         chosen.AddRange(formModel.IModelPublishingElementTypeManager.Elements().Cast<IModelPublishingElementTypeManagerElement>()
                             .Where(t => t.IsSelected).Select(t => t.DomainElementTypeID.ToString()));

@@ -8,7 +8,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
 {
     #region Class IModelPublishingFlexTableManagerElementField
 
-    internal class IModelPublishingFlexTableManagerElementField : Framework.Manager.ElementListManagerFieldBase, Syrofen.Support.Support.ISelectableField
+    internal class IModelPublishingFlexTableManagerElementField : Framework.Manager.ElementListManagerFieldBase, Framework.Manager.IAttributeDefinition, Syrofen.Support.Support.ISelectableField
     {
         #region Constructors
 
@@ -104,7 +104,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
 {
     #region Class IModelPublishingIsFilteredField
 
-    internal class IModelPublishingIsFilteredField : Framework.Manager.ElementListManagerFieldBase, Syrofen.Support.Support.ISelectableField
+    internal class IModelPublishingIsFilteredField : Framework.Manager.ElementListManagerFieldBase, Framework.Manager.IAttributeDefinition, Syrofen.Support.Support.ISelectableField
     {
         #region Constructors
 
@@ -320,7 +320,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
 {
     #region Class IModelPublishingSelectedTableFilterField
 
-    internal class IModelPublishingSelectedTableFilterField : Framework.Manager.ElementListManagerFieldBase, Syrofen.Support.Support.ISelectableField
+    internal class IModelPublishingSelectedTableFilterField : Framework.Manager.ElementListManagerFieldBase, Framework.Manager.IAttributeDefinition, Syrofen.Support.Support.ISelectableField
     {
         #region Constructors
 
@@ -416,7 +416,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
 {
     #region Class IModelPublishingSelectedTableLabelField
 
-    internal class IModelPublishingSelectedTableLabelField : Framework.Manager.ElementListManagerFieldBase, Syrofen.Support.Support.IEditField
+    internal class IModelPublishingSelectedTableLabelField : Framework.Manager.ElementListManagerFieldBase, Framework.Manager.IAttributeDefinition, Syrofen.Support.Support.IEditField
     {
         #region Constructors
 
@@ -508,7 +508,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
 {
     #region Class IModelPublishingSelectedTablePathField
 
-    internal class IModelPublishingSelectedTablePathField : Framework.Manager.ElementListManagerFieldBase, Syrofen.Support.Support.ISelectableField
+    internal class IModelPublishingSelectedTablePathField : Framework.Manager.ElementListManagerFieldBase, Framework.Manager.IAttributeDefinition, Syrofen.Support.Support.ISelectableField
     {
         #region Constructors
 
@@ -647,7 +647,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
 {
     #region IModelPublishingTablePathField
 
-    internal class IModelPublishingTablePathField : Framework.Manager.ElementListManagerFieldBase, Syrofen.Support.Support.ISelectableField
+    internal class IModelPublishingTablePathField : Framework.Manager.ElementListManagerFieldBase, Framework.Manager.IAttributeDefinition, Syrofen.Support.Support.ISelectableField
     {
         #region Constructors
 

@@ -12,7 +12,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
     /// Grid field that shows the domain element type of each row in the publishing element type
     /// list. It is read only in practice, since the bulk set methods do nothing.
     /// </summary>
-    class IModelPublishingElementTypeField : ElementListManagerFieldBase, ISelectableField
+    class IModelPublishingElementTypeField : ElementListManagerFieldBase, IAttributeDefinition, ISelectableField
     {
         #region Constructors
         public IModelPublishingElementTypeField(IElementListManager manager)
