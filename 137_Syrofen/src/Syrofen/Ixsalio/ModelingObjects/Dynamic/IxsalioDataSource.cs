@@ -1133,7 +1133,8 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		/// types (IxsalioTypesSchema.txt); and fields of the dynamic types that the product's drawing reads on
 		/// more types than the dynamic types give them to: the headwall's upstream pond on the pond outlet
 		/// structure, the outfall's boundary condition type on the headwall, the headwall's boundary element
-		/// on the outfall.
+		/// on the outfall; and the gravity node's invert on the property connection, which the storm product's
+		/// 3-D pipe length (IxsalioPipe3DLengthResultField) reads in a GVF run.
 		/// </summary>
 		protected override void AddStandardTypesImpl(IDomainDataSetType domainDataSetType)
 		{
@@ -1143,6 +1144,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			domainDataSetType.DomainElementType("PondOutletStructure").AddFieldType(domainDataSetType.AlternativeType("Physical").FieldType("Physical_UpstreamPondID").Id);
 			domainDataSetType.DomainElementType("Headwall").AddFieldType(domainDataSetType.AlternativeType("BoundaryCondition").FieldType("BoundaryConditionType").Id);
 			domainDataSetType.DomainElementType("Outfall").AddFieldType(domainDataSetType.AlternativeType("BoundaryCondition").FieldType("BoundaryElementType_ElementID").Id);
+			domainDataSetType.DomainElementType("PropertyConnection").AddFieldType(domainDataSetType.AlternativeType("Physical").FieldType("Physical_InvertElevation").Id);
 		}
 
 		/// <summary>
