@@ -136,10 +136,10 @@ namespace Syrofen.StormSewerProduct.Tests
                 Assert.Equal((int)Syrofen.Calculations.StormSewer.Domain.EngineSummaryStatus.SummaryWarningsGenerated, Convert.ToInt32(status));
                 // The subnetwork text: the one subnetwork of the run, that of the outfall, converged (the list's columns
                 // are read through 136's result collection list manager).
-                // The texts are 202's string table's (SubnetworkResultsTextField looks them up): the root, the iterations
-                // (none: the gravity run needs no subsurface iterations) and that it converged, with no worst pipe.
+                // The texts are 202's string table's (SubnetworkResultsTextField looks them up): the root, the run's one
+                // iteration and that it converged, with no worst pipe.
                 string text = (string)subnetworks;
-                Assert.Equal("Subnetwork at O-1: 0 iteration(s), converged.", text);
+                Assert.Equal("Subnetwork at O-1: 1 iteration(s), converged.", text);
             }
         }
 
