@@ -80,9 +80,9 @@ namespace Syrofen.Reporting.StormSewer.Tests
 
             Assert.Equal(3, sections.Count);
             Assert.IsType<StormSewerScenarioSummarySection>(sections[0]);
-            string baseAlternative = m_dataSet.AlternativeManager("Physical").Element(((IScenario)m_dataSet.ScenarioManager.Element(m_dataSet.ScenarioManager.ActiveScenarioID)).AlternativeID("Physical")).Label;
-            Assert.Equal(baseAlternative, Item(sections[0], "Physical"));
-            Assert.Equal(baseAlternative, Item(sections[0], "SCADA"));
+            IScenario activeScenario = (IScenario)m_dataSet.ScenarioManager.Element(m_dataSet.ScenarioManager.ActiveScenarioID);
+            Assert.Equal(m_dataSet.AlternativeManager("Physical").Element(activeScenario.AlternativeID("Physical")).Label, Item(sections[0], "Physical"));
+            Assert.Equal(m_dataSet.AlternativeManager("Scada").Element(activeScenario.AlternativeID("Scada")).Label, Item(sections[0], "SCADA"));
 
             // Inactive conduits are not counted; the shapes are counted under the conduits.
             Assert.Equal(SectionType.StormSewerNetworkProperties, sections[1].SectionType);
