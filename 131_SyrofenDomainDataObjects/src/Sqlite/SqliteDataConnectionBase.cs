@@ -1536,7 +1536,8 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                 case ModelingElementType.CalculationOptions:
                     return new SqliteCalculationOptionsManagerDataBroker(this, elementTypeID);
                 case ModelingElementType.SelectionSet:
-                    return NewSelectionSetManagerDataBroker(type == ModelingElementType.SelectionSet ? SelectionSetType.Standard : SelectionSetType.Standard);
+                case ModelingElementType.Profile:
+                    return NewSelectionSetManagerDataBroker(type == ModelingElementType.Profile ? SelectionSetType.Profile : SelectionSetType.Standard);
                 case ModelingElementType.EmbeddedStickyObject:
                     return new SqliteEmbeddedStickyObjectManagerDataBroker(this);
                 case ModelingElementType.All:

@@ -12,7 +12,7 @@ namespace Syrofen.Framework.Manager
     /// <summary>
     /// Implements IWorkspaceManager interface.
     /// </summary>
-    public class WorkspaceManager : IWorkspaceManager
+    public class WorkspaceManager : IWorkspaceManager, ILabeled
     {
 
         #region Class attributes
