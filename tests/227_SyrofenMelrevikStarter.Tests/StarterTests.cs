@@ -85,19 +85,21 @@ namespace Syrofen.Melrevik.Starter.Tests
         // drops the project and reports nothing): 146's PrototypeTreeEditorModel.GetRootTreeNodeModels
         // (NullReferenceException), WorkspaceManagerRootTreeNodeModel.Label (InvalidCastException) and "The modeling
         // element manager data broker is not valid." (NotSupportedException).
-        [Fact(Skip = "Open: the window's open of the saved storm project stops in the panels' handlers of the opened project (146's "
-            + "prototype and workspace trees; see above)")]
+        [Fact]
         public void TheProjectNamedOnTheCommandLineIsOpenedInTheWindow()
         {
             string path = NewSavedProject();
-            // The command line names the project in the working folder: under Linux an absolute path begins with the
-            // switch character of 146's CommandLineParser ('/') and is read as a switch.
+            // The command line names the project relative to the working folder: under Linux an absolute path begins
+            // with the switch character of 146's CommandLineParser ('/') and is read as a switch, and the window's open
+            // (059's FileLibrary.IsValidPathAndFileName) takes a rooted path or one that begins with "..", not a bare
+            // file name, so the project is named from the folder above.
             string currentDirectory = Directory.GetCurrentDirectory();
             Directory.SetCurrentDirectory(m_folder);
-            Start start = NewStart(new[] { Path.GetFileName(path) });
+            string named = Path.Combine("..", Path.GetFileName(m_folder), Path.GetFileName(path));
+            Start start = NewStart(new[] { named });
             try
             {
-                Assert.Equal(Path.GetFileName(path), start.Window.StartUpFileName);
+                Assert.Equal(named, start.Window.StartUpFileName);
 
                 // The window's first open loads the product's panels, where the element symbology panel's refresh
                 // (173) reads a symbology manager collection that is null before any project is open; the open runs
