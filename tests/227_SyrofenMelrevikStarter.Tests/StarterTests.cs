@@ -81,10 +81,11 @@ namespace Syrofen.Melrevik.Starter.Tests
 
         // A new storm project is made, saved and closed in Main's order (204's start test runs the same on the
         // product's classes), and the command line gives the window its start-up file. The window's open then loads
-        // the product's panels and opens the project; the panels' handlers of the opened project stop it (the open
-        // drops the project and reports nothing): 146's PrototypeTreeEditorModel.GetRootTreeNodeModels
-        // (NullReferenceException), WorkspaceManagerRootTreeNodeModel.Label (InvalidCastException) and "The modeling
-        // element manager data broker is not valid." (NotSupportedException).
+        // the product's panels and opens the project: the profiles panel gets its broker from 131's SQLite
+        // connection, and the workspace tree's root reads its manager's label (both mended). Still caught and logged
+        // while the project opens: the prototype tree's folder for the pump station (700, which the product lists and
+        // 137's storm data set does not hold) and the alternatives tree (an alternative type that is no
+        // IAlternativeTypeUI).
         [Fact]
         public void TheProjectNamedOnTheCommandLineIsOpenedInTheWindow()
         {
