@@ -18,6 +18,20 @@ namespace Syrofen.Domain.DataObjects.Tests
                 File.Delete(fileName);
         }
 
+        // The profiles (202's profiles panel) are selection sets of the profile kind: the connection's broker for the
+        // profile modeling element keeps them apart from the standard selection sets.
+        [Fact]
+        public void ProfilesGetTheProfileSelectionSetBroker()
+        {
+            SqliteGenericDataConnection connection = new SqliteGenericDataConnection();
+            connection.NewDataSource(fileName);
+            SqliteSelectionSetManagerDataBroker profiles = (SqliteSelectionSetManagerDataBroker)connection.ModelingElementManagerDataBroker(ModelingElementType.Profile, 0);
+            SqliteSelectionSetManagerDataBroker selectionSets = (SqliteSelectionSetManagerDataBroker)connection.ModelingElementManagerDataBroker(ModelingElementType.SelectionSet, 0);
+            Assert.Equal(SelectionSetType.Profile, profiles.SelectionSetType);
+            Assert.Equal(SelectionSetType.Standard, selectionSets.SelectionSetType);
+            connection.Close();
+        }
+
         [Fact]
         public void NewDatabaseKeepsElementsAndScenarioAcrossReopen()
         {
