@@ -81,23 +81,26 @@ namespace Syrofen.Melrevik.Starter.Tests
 
         // A new storm project is made, saved and closed in Main's order (204's start test runs the same on the
         // product's classes), and the command line gives the window its start-up file. The window's open then loads
-        // the product's panels and opens the project; the panels' handlers of the opened project stop it (the open
-        // drops the project and reports nothing): 146's PrototypeTreeEditorModel.GetRootTreeNodeModels
-        // (NullReferenceException), WorkspaceManagerRootTreeNodeModel.Label (InvalidCastException) and "The modeling
-        // element manager data broker is not valid." (NotSupportedException).
-        [Fact(Skip = "Open: the window's open of the saved storm project stops in the panels' handlers of the opened project (146's "
-            + "prototype and workspace trees; see above)")]
+        // the product's panels and opens the project: the profiles panel gets its broker from 131's SQLite
+        // connection, and the workspace tree's root reads its manager's label (both mended). Still caught and logged
+        // while the project opens: the prototype tree's folder for the pump station (700, which the product lists and
+        // 137's storm data set does not hold) and the alternatives tree (an alternative type that is no
+        // IAlternativeTypeUI).
+        [Fact]
         public void TheProjectNamedOnTheCommandLineIsOpenedInTheWindow()
         {
             string path = NewSavedProject();
-            // The command line names the project in the working folder: under Linux an absolute path begins with the
-            // switch character of 146's CommandLineParser ('/') and is read as a switch.
+            // The command line names the project relative to the working folder: under Linux an absolute path begins
+            // with the switch character of 146's CommandLineParser ('/') and is read as a switch, and the window's open
+            // (059's FileLibrary.IsValidPathAndFileName) takes a rooted path or one that begins with "..", not a bare
+            // file name, so the project is named from the folder above.
             string currentDirectory = Directory.GetCurrentDirectory();
             Directory.SetCurrentDirectory(m_folder);
-            Start start = NewStart(new[] { Path.GetFileName(path) });
+            string named = Path.Combine("..", Path.GetFileName(m_folder), Path.GetFileName(path));
+            Start start = NewStart(new[] { named });
             try
             {
-                Assert.Equal(Path.GetFileName(path), start.Window.StartUpFileName);
+                Assert.Equal(named, start.Window.StartUpFileName);
 
                 // The window's first open loads the product's panels, where the element symbology panel's refresh
                 // (173) reads a symbology manager collection that is null before any project is open; the open runs
