@@ -22,6 +22,15 @@ namespace Syrofen.Domain.DataObjects.Tests
         }
 
         [Fact]
+        public void JetProfilesGetTheProfileSelectionSetBroker()
+        {
+            DaoGenericDataConnection connection = new DaoGenericDataConnection();
+            connection.NewDataSource(fileName);
+            Assert.Equal(SelectionSetType.Profile, ((ISelectionSetManagerDataBroker)connection.ModelingElementManagerDataBroker(ModelingElementType.Profile, 0)).SelectionSetType);
+            connection.Close();
+        }
+
+        [Fact]
         public void JetDatabaseKeepsElementsAndScenarioAcrossReopen()
         {
             DaoGenericDataConnection connection = new DaoGenericDataConnection();

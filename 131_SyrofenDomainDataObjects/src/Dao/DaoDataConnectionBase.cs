@@ -709,6 +709,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				case ModelingElementType.CalculationOptions:
 					return new DaoGenericCalculationOptionsManagerDataBroker( this, elementTypeID );
 				case ModelingElementType.SelectionSet:
+				case ModelingElementType.Profile:
 					return new DaoSelectionSetManagerDataBroker( this,
 						type == ModelingElementType.SelectionSet ?
 						SelectionSetType.Standard : SelectionSetType.Profile );
