@@ -2,21 +2,18 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using Syrofen.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.LicensingFacade;
 using Syrofen.ScenarioComparison.Forms;
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.StormSewerProduct.Application.ScenarioComparison;
-using Syrofen.StormSewerProduct.Library;
 using Xunit;
 
 namespace Syrofen.StormSewerProduct.Tests
 {
     // The ribbon's Scenario Comparison button sends CommandType.ScenarioComparison to the product's parent-form UI
     // model (143's command factory); on a new storm project it opens 191's comparison window on the product's
-    // comparison form model, started in Main's order as StormProductStartTests does.
+    // comparison form model, started in Main's order by StormProductStartTests.StartInMainsOrder.
     [Collection("Application descriptions")]
     public class ScenarioComparisonCommandTests : IDisposable
     {
@@ -35,16 +32,9 @@ namespace Syrofen.StormSewerProduct.Tests
         [Fact]
         public void TheScenarioComparisonCommandOpensTheProductsComparisonWindow()
         {
-            Version version = typeof(StormSewerProductApplicationModel).Assembly.GetName().Version;
-            IApplicationDescription description = ProductizationLibrary.NewStormCADApplicationDescription(
-                version, LicensePlatformType.StandaloneWithBentleyAccountSupport, version.ToString());
-            IApplicationModel applicationModel = new StormSewerProductApplicationModel(new string[0], description);
-            StormSewerProductParentFormModel parentFormModel = new StormSewerProductParentFormModel(applicationModel);
-            StormSewerProductParentFormUIModel uiModel = new StormSewerProductParentFormUIModel(parentFormModel, false);
-            uiModel.InitializeOnStartUp();
-            uiModel.SetIsManagingRecentFiles(false);
-            uiModel.SetIsManagingRecentDocuments(true);
-            DomainApplicationModel.SetDataSourceConnectionType(ConnectionType.Sqlite);
+            IApplicationModel applicationModel;
+            IApplicationDescription description;
+            StormSewerProductParentFormUIModel uiModel = StormProductStartTests.StartInMainsOrder(out applicationModel, out description);
 
             IProjectManager manager = ((IProjectApplicationModel)applicationModel).ProjectManager;
             manager.CreateProject(Path.Combine(m_folder, "storm." + description.LeadFileExtension));

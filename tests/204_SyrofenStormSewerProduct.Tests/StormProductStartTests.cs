@@ -36,13 +36,13 @@ namespace Syrofen.StormSewerProduct.Tests
         // storm project is created. Saving and closing it closes the engines' result files (146's
         // DomainDatabaseFileWithResults.CloseResultsFiles) through each engine's result connection ids, among them
         // 077's dynamic engine's (CSDResultDataConnection.ResultConnectionIDs: the scenarios and the culvert conduits).
-        [Fact]
-        public void TheStormProductOpensASavedStormProject()
+        // The application model, the parent-form model and its UI model as Main makes them, on SQLite.
+        internal static StormSewerProductParentFormUIModel StartInMainsOrder(out IApplicationModel applicationModel, out IApplicationDescription description)
         {
             Version version = typeof(StormSewerProductApplicationModel).Assembly.GetName().Version;
-            IApplicationDescription description = ProductizationLibrary.NewStormCADApplicationDescription(
+            description = ProductizationLibrary.NewStormCADApplicationDescription(
                 version, LicensePlatformType.StandaloneWithBentleyAccountSupport, version.ToString());
-            IApplicationModel applicationModel = new StormSewerProductApplicationModel(new string[0], description);
+            applicationModel = new StormSewerProductApplicationModel(new string[0], description);
             StormSewerProductParentFormModel parentFormModel = new StormSewerProductParentFormModel(applicationModel);
             StormSewerProductParentFormUIModel uiModel = new StormSewerProductParentFormUIModel(parentFormModel, false);
             uiModel.InitializeOnStartUp();
@@ -50,6 +50,15 @@ namespace Syrofen.StormSewerProduct.Tests
             uiModel.SetIsManagingRecentDocuments(true);
 
             DomainApplicationModel.SetDataSourceConnectionType(ConnectionType.Sqlite);
+            return uiModel;
+        }
+
+        [Fact]
+        public void TheStormProductOpensASavedStormProject()
+        {
+            IApplicationModel applicationModel;
+            IApplicationDescription description;
+            StartInMainsOrder(out applicationModel, out description);
 
             IProjectManager manager = ((IProjectApplicationModel)applicationModel).ProjectManager;
             string path = Path.Combine(m_folder, "storm." + description.LeadFileExtension);
