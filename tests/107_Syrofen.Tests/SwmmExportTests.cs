@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using System.IO;
 using System.Text.RegularExpressions;
 using Syrofen.Calculations.HydrologyHydraulics.Calculations;
@@ -211,6 +212,34 @@ namespace Syrofen.SwmmInputBuilder.Tests
                 // The rain gage: the storm's hourly depths as a volume series.
                 Assert.Matches(@"(?m)^" + Regex.Escape(gage) + @" VOLUME 01:00:00 1\.0 TIMESERIES " + Regex.Escape(gage) + "_TS ", Section(text, "RAINGAGES"));
                 Assert.Matches(@"(?m)^" + Regex.Escape(gage) + @"_TS\s+01:00:00 0\.5 ", Section(text, "TIMESERIES"));
+            }
+        }
+
+        [Fact]
+        public void AConduitWithNoDownstreamNodeIsToldAndLeftOutOfTheFile()
+        {
+            using (DynamicModel model = new DynamicModel())
+            {
+                DynamicDomainDataSet dataSet = model.Create();
+                int j1 = Node(dataSet, DomainElementType.ManholeElementManager, "J-1", 0, 110.0);
+                int o1 = Node(dataSet, DomainElementType.OutfallElementManager, "O-1", 300, 104.0);
+                Conduit(dataSet, "C-1", j1, o1, 0, 300, 1.5);
+                // C-2 leaves J-1 and has no stop node (the export ended in a NullReferenceException).
+                DomainElementType type = DomainElementType.ConduitElementManager;
+                int c2 = Add(dataSet, type, "C-2");
+                Set(dataSet, type, "HmiDataSetGeometry", "HMIGeometry", c2, new[] { new GeometryPoint(0, 0), new GeometryPoint(0, 300) });
+                Set(dataSet, type, "HMIDataSetTopology", "HMITopologyStartNodeID", c2, j1);
+                Set(dataSet, type, "Physical", "ConduitDiameter", c2, 1.0);
+
+                string fileName = Path.Combine(model.Folder, "model.inp");
+                IList notifications = NewBuilder(dataSet, model.Folder).BuildFile(fileName);
+                IUserNotification notice = Assert.Single(notifications.Cast<IUserNotification>(), n => n.ElementId == c2);
+                Assert.Equal(MessageKeys.FieldNotBlank.ToString(), notice.MessageKey);
+                Assert.Equal(NotificationLevel.Error, notice.Level);
+                Assert.Equal("HMITopologyStopNodeID", Assert.Single(notice.Parameters));
+                string conduits = Section(File.ReadAllText(fileName), "CONDUITS");
+                Assert.Matches(@"(?m)^C-1 J-1 O-1 ", conduits);
+                Assert.DoesNotContain("C-2", conduits);
             }
         }
 

@@ -1905,12 +1905,18 @@ using Syrofen.SwmmInputBuilder;
         protected bool IsActiveLink(IDomainElement el)
         {
             // A link is inactive if either end node was already found inactive; this only works
-            // for nodes checked earlier, so nodes must be built before links.
-            int startNode = (int) m_StartIDField.GetValue(el.Id);
-            if (m_InactiveElements.Contains(startNode))
+            // for nodes checked earlier, so nodes must be built before links. A link with a blank
+            // end node is told with the blank reference check (as the catchments' land uses) and
+            // is not exported.
+            object startNode = m_StartIDField.GetValue(el.Id);
+            if (startNode == null)
+                return SwmmValidatorLibrary.Instance[MessageKeys.FieldNotBlank].Validate(el.Id, el.DomainElementTypeID, startNode, "HMITopologyStartNodeID");
+            if (m_InactiveElements.Contains((int)startNode))
                 return false;
-            int stopNode = (int)m_StopIDField.GetValue(el.Id);
-            if (m_InactiveElements.Contains(stopNode))
+            object stopNode = m_StopIDField.GetValue(el.Id);
+            if (stopNode == null)
+                return SwmmValidatorLibrary.Instance[MessageKeys.FieldNotBlank].Validate(el.Id, el.DomainElementTypeID, stopNode, "HMITopologyStopNodeID");
+            if (m_InactiveElements.Contains((int)stopNode))
                 return false;
             return IsActive(el);
         }
