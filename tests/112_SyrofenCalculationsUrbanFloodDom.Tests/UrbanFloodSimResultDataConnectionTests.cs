@@ -134,10 +134,10 @@ namespace Syrofen.Calculations.UrbanFlood.Domain.Tests
             Assert.Equal(new[] { 14f, 114f }, connection.OutputReader(scenario).DynamicResults.NodeResult.GetInflowOverTime(1));
             connection.Close(scenario);
         }
-            /// <summary>
+        /// <summary>
         /// The engine's run for the active scenario starts the simulator program from OpenMI_Dlls
-        /// beside the engine, which this build does not have: the start fails and the run ends
-        /// with the engine's failure notification.
+        /// beside the engine (its stand-in here, which makes no run and exits with 1): the run
+        /// ends with the engine's failure notification.
         /// </summary>
         [Fact]
         public void TheRunStartsTheSimulatorAndReportsItsFailure()
@@ -180,8 +180,8 @@ namespace Syrofen.Calculations.UrbanFlood.Domain.Tests
                 Environment.CurrentDirectory = directory;
                 dynamicSource.Close();
             }
-            // The simulator's start was tried (the engine tells a failed start under tests only).
-            Assert.Contains("Failed with", output.ToString());
+            // The simulator was started (the engine tells a start that failed under tests only).
+            Assert.DoesNotContain("Failed with", output.ToString());
         }
     }
 }
