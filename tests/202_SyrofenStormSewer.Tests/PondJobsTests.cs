@@ -9,6 +9,7 @@ using Moq;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.ModelingObjects;
+using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Drawing.Domain;
@@ -230,6 +231,57 @@ namespace Syrofen.StormSewer.Tests
             ICollectionFieldListManager inflows = (ICollectionFieldListManager)manager.DomainElementField("InflowList", "InfiltrationAndInflow").GetValue(manhole);
             Assert.Equal(1, inflows.Count);
             Assert.Equal(InflowTypeEnum.FixedLoadType, (InflowTypeEnum)inflows.Field("InflowType").GetValue(0));
+        }
+
+        [Fact]
+        public void TheControlCentersPatternColumnOffersTheModelsFixedPatternAndKeepsTheLoadsPattern()
+        {
+            int manhole = AddElement(DomainElementType.ManholeElementManager, "MH-1");
+            ISupportElementManager patterns = Project.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
+            int hourly = patterns.Add();
+            ((IEditField)patterns.ModelingElementField("Label")).SetValue(hourly, "Hourly");
+            ((IEditField)patterns.SupportElementField("PatternCategory")).SetValue(hourly, (int)global::Syrofen.Domain.LibraryObjects.PatternCategoryEnum.FIXED);
+
+            SanitaryLoadControlCenterForm form = OpenControlCenter(new ArrayList());
+            SanitaryLoadControlCenterFormModel model = (SanitaryLoadControlCenterFormModel)form.FormModel;
+            model.AddInflows(new NullProgressIndicator(), (int)DomainElementType.ManholeElementManager, new HmIDCollection(new[] { manhole }),
+                (int)LoadDefinitionEnum.SanitaryPatternLoadType, hourly, 0.5, -1, 0.0);
+
+            ControlCenterTableEditorModelBase table = model.ControlCenterTableModelFor((int)DomainElementType.ManholeElementManager);
+            IChoiceFieldDefinition pattern = (IChoiceFieldDefinition)table.FieldDefinitionNamed("SanitaryPatternLoadType_PatternID");
+            // The fixed-load entry (0) and the model's fixed pattern.
+            Assert.Equal(new object[] { 0, hourly }, pattern.GetChoicesAt(0).Cast<DictionaryEntryEx>().Select(c => c.Value).ToArray());
+            Assert.Equal(hourly, ((FieldDefinitionBase)pattern).GetValueAt(0));
+        }
+
+        [Fact]
+        public void AFixedInflowEnteredInTheInflowControlCentersAddDialogIsStoredOnThePickedManhole()
+        {
+            int manhole = AddElement(DomainElementType.ManholeElementManager, "MH-1");
+            Timer timer = Answer("StoredResponseMessageBox", "Yes", new ArrayList());
+            try
+            {
+                Assert.True(Factory().GetOpenInflowControlCenterAction().Execute());
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+            InflowControlCenterForm form = System.Windows.Forms.Application.OpenForms.OfType<InflowControlCenterForm>().Single();
+            ControlCenterFormModelBase model = (ControlCenterFormModelBase)form.FormModel;
+
+            // As the form does after the elements are picked: the add dialog's model, filled in and
+            // confirmed, is handed to AddInflows with the picked ids.
+            InflowElementEditorFormModel dialog = model.InflowElementEditorFormModel((int)DomainElementType.ManholeElementManager);
+            dialog.InflowElementEditorModel.InflowType = (int)InflowTypeEnum.FixedLoadType;
+            dialog.InflowElementEditorModel.FixedLoad = 2.0;
+            model.AddInflows(new NullProgressIndicator(), (int)DomainElementType.ManholeElementManager, new HmIDCollection(new[] { manhole }), dialog);
+
+            IDomainElementManager manager = Project.DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager);
+            ICollectionFieldListManager inflows = (ICollectionFieldListManager)manager.DomainElementField("InflowList", "InfiltrationAndInflow").GetValue(manhole);
+            Assert.Equal(1, inflows.Count);
+            Assert.Equal(InflowTypeEnum.FixedLoadType, (InflowTypeEnum)inflows.Field("InflowType").GetValue(0));
+            Assert.Equal(2.0, (double)inflows.Field("FixedLoadType_FixedLoad").GetValue(0), 6);
         }
 
         [Fact]

@@ -51,7 +51,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
          if (PatternLoadManager == null)
          {
-            PatternLoadManager = Project.DomainDataSet.SupportElementManager((int)SupportElementType.PatternElementManager);
+            PatternLoadManager = Project.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
          }
 
          // Field definitions must exist before the column definitions, because the columns look

@@ -31,15 +31,14 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
         #region Public methods
         /// <summary>
         /// Expects parameters[2] to be a boxed int pattern ID and parameters[3] a boxed double base
-        /// inflow. All four entries are cast even when the inflow type does not use them.
+        /// inflow for the pattern type; the other types are given the inflow type and fixed load only
+        /// (the control center's add dialog passes two values).
         /// </summary>
         public override void BatchAddNew(int elementID, params object[] parameters)
         {
             InflowTypeEnum inflowType = (InflowTypeEnum)parameters[0];
             NewInflowType = (int)inflowType;
             double fixedLoad = (double)parameters[1];
-            int pattern = ((int)parameters[2]);
-            double baseInflow = ((double)parameters[3]);
             Position = CrossElementFieldListManager.Count - 1;
             int pos = BatchAddNew(elementID);
             // Inflow types other than fixed load and pattern get only the row, with no extra
@@ -54,6 +53,8 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
                     break;
                 case InflowTypeEnum.InflowPatternType:
                     #region Inflow pattern type
+                    int pattern = ((int)parameters[2]);
+                    double baseInflow = ((double)parameters[3]);
                     IEditField inflowPatternfield = (IEditField)CrossElementFieldListManager.Field("InflowPatternType_InflowPattern");
                     IEditField baseInflowfield = (IEditField)CrossElementFieldListManager.Field("InflowPatternType_BaseInflow");
 
@@ -181,15 +182,15 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
         /// </summary>
         private IList PatternList(IFieldDefinition fd, int id)
         {
-            IField field = DomainDataSet.FieldManager.SupportElementField("PatternCategory", (int)SupportElementType.PatternElementManager);
-            ISupportElementManager sem = DomainDataSet.SupportElementManager((int)SupportElementType.PatternElementManager);
+            IField field = DomainDataSet.FieldManager.SupportElementField("PatternCategory", (int)SupportElementType.IdahoPatternElementManager);
+            ISupportElementManager sem = DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
 
             FilterContextCollection fcc = new FilterContextCollection();
             fcc.Add(field, ComparisonOperator.EqualTo, (int)PatternCategoryEnum.SANITARY);
 
             // Patterns.
             HmIDCollection sepatterns = (HmIDCollection)sem.SelectElementIDs(new SortContextCollection(), fcc);
-            ModelingElementManagerWrapper enw = new ModelingElementManagerWrapper(sepatterns, DomainDataSet.SupportElementManager((int)SupportElementType.PatternElementManager),
+            ModelingElementManagerWrapper enw = new ModelingElementManagerWrapper(sepatterns, DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager),
                 true, new DictionaryEntryEx(TextManager.Current["FixedLoadPattern"], 0),
                 DomainApplicationModel.ProjectManager.CurrentProject.Options.ElementIdentifierFormat);
             return enw.AvailableChoices(fd, id);

@@ -164,14 +164,14 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
         {
             // First build the filter
             IField hmField = DomainDataSet.FieldManager.SupportElementField("PatternCategory"
-                                         , (int)SupportElementType.PatternElementManager);
+                                         , (int)SupportElementType.IdahoPatternElementManager);
             FilterContextCollection cfc = new FilterContextCollection();
 
             // Only hydrographs in the fixed-load pattern category are offered. Other
             // inflow/outflow hydrographs are left out of the list.
             cfc.Add(hmField, ComparisonOperator.EqualTo, (int)Syrofen.Domain.LibraryObjects.PatternCategoryEnum.FixedLoad);
             HmIDCollection ids =
-                (HmIDCollection)DomainDataSet.SupportElementManager((int)SupportElementType.PatternElementManager).SelectElementIDs(
+                (HmIDCollection)DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager).SelectElementIDs(
                                                                                 new SortContextCollection(), cfc);
 
             // The wrapper adds an extra entry with value 0 ahead of the filtered patterns. That
@@ -179,7 +179,7 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
             // picked.
             ModelingElementManagerWrapper wrapper = new ModelingElementManagerWrapper(
                 ids,
-                DomainDataSet.SupportElementManager((int)SupportElementType.PatternElementManager),
+                DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager),
                 true,
                 new DictionaryEntryEx(TextManager.Current["FixedLoadPattern"],
                                    0)

@@ -89,12 +89,13 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             } // get
         } // Properties
 
+        // Patterns are support type 50, where 137's PatternMap moves the patterns of the old type 11.
         private ISupportElementManager PatternElementManager
         {
             get
             {
                 return this.DomainProject.DomainDataSet.SupportElementManager(
-                    (int)Syrofen.Domain.SupportElementType.PatternElementManager);
+                    (int)Syrofen.Domain.SupportElementType.IdahoPatternElementManager);
             }
         }
         private ISupportElementManager UnitSanitaryLoadManager
@@ -475,9 +476,9 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
             // only show fixed patterns
             IField categoryField = DomainDataSet.FieldManager.SupportElementField(
                 "PatternCategory",
-                 (int)Syrofen.Domain.SupportElementType.PatternElementManager);
+                 (int)Syrofen.Domain.SupportElementType.IdahoPatternElementManager);
             ISupportElementManager sem = DomainDataSet.SupportElementManager(
-                (int)Syrofen.Domain.SupportElementType.PatternElementManager);
+                (int)Syrofen.Domain.SupportElementType.IdahoPatternElementManager);
 
             FilterContextCollection contexts = new FilterContextCollection();
             // Compares the category field against the FIXED enum value as an int. Patterns of any
