@@ -246,6 +246,7 @@ namespace Syrofen.StormSewer.Tests
             SanitaryLoadControlCenterFormModel model = (SanitaryLoadControlCenterFormModel)form.FormModel;
             model.AddInflows(new NullProgressIndicator(), (int)DomainElementType.ManholeElementManager, new HmIDCollection(new[] { manhole }),
                 (int)LoadDefinitionEnum.SanitaryPatternLoadType, hourly, 0.5, -1, 0.0);
+            Screenshot("patterncolumn");
 
             ControlCenterTableEditorModelBase table = model.ControlCenterTableModelFor((int)DomainElementType.ManholeElementManager);
             IChoiceFieldDefinition pattern = (IChoiceFieldDefinition)table.FieldDefinitionNamed("SanitaryPatternLoadType_PatternID");
@@ -270,11 +271,24 @@ namespace Syrofen.StormSewer.Tests
             InflowControlCenterForm form = System.Windows.Forms.Application.OpenForms.OfType<InflowControlCenterForm>().Single();
             ControlCenterFormModelBase model = (ControlCenterFormModelBase)form.FormModel;
 
-            // As the form does after the elements are picked: the add dialog's model, filled in and
-            // confirmed, is handed to AddInflows with the picked ids.
+            // As the form does after the elements are picked: the add dialog, made through its
+            // SyrofenFormModel constructor on the filled-in model and confirmed with OK; its model is
+            // handed to AddInflows with the picked ids.
             InflowElementEditorFormModel dialog = model.InflowElementEditorFormModel((int)DomainElementType.ManholeElementManager);
             dialog.InflowElementEditorModel.InflowType = (int)InflowTypeEnum.FixedLoadType;
             dialog.InflowElementEditorModel.FixedLoad = 2.0;
+            Form dialogForm = (Form)dialog.InflowElementFormType.GetConstructor(new[] { typeof(SyrofenFormModel) }).Invoke(new object[] { dialog });
+            dialogForm.Shown += delegate { Screenshot("inflowdialog"); };
+            Timer ok = Answer("InflowElementEditorForm", "OK", new ArrayList());
+            try
+            {
+                Assert.Equal(DialogResult.OK, dialogForm.ShowDialog(form));
+            }
+            finally
+            {
+                ok.Dispose();
+                dialogForm.Dispose();
+            }
             model.AddInflows(new NullProgressIndicator(), (int)DomainElementType.ManholeElementManager, new HmIDCollection(new[] { manhole }), dialog);
 
             IDomainElementManager manager = Project.DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager);
