@@ -23,6 +23,7 @@ using Syrofen.Mapping.Support;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.StormSewer.Application;
 using Syrofen.StormSewer.Application.InflowControlCenter;
+using Syrofen.StormSewer.Application.PondMaker;
 using Syrofen.StormSewer.Application.SanitaryLoadsControlCenter;
 using Syrofen.StormSewer.EditorModel.InflowControlCenter;
 using Syrofen.StormSewer.Forms.InflowControlCenter;
@@ -334,6 +335,54 @@ namespace Syrofen.StormSewer.Tests
 
             Assert.True(form.Visible);
         }
+
+        /// <summary>
+        /// The pond maker's dimension generator, opened from the worksheet's dimensions step (its
+        /// Generate button) with the storm-sewer product's pond maker factory and engine wrapper, on a
+        /// worksheet whose design scenario (the base scenario) has no H&amp;H results yet: it opens on
+        /// the worksheet's dimension fields and the engine's estimated dimensions, and its compute
+        /// stops with the message that the design scenario has no results.
+        /// </summary>
+        [Fact]
+        public void ThePondDimensionGeneratorOpensFromThePondMakerAndItsComputeAsksForTheDesignScenariosResults()
+        {
+            int pond = AddElement(DomainElementType.PondElementManager, "North Pond");
+            IPondMakerFactory ponds = new Syrofen.StormSewerProduct.Support.PondMaker.StormSewerProductPondMakerFactory(m_model, null);
+            Assert.True(Factory().GetOpenPondMakerAction(pond, ponds, new Mock<IParentFormUIModel>().Object).Execute());
+            PondMakerWorksheetForm worksheet = System.Windows.Forms.Application.OpenForms.OfType<PondMakerWorksheetForm>().Single();
+            PondMakerWorksheetFormModel worksheetModel = (PondMakerWorksheetFormModel)worksheet.FormModel;
+
+            ISupportElementManager pondMakers = Project.DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
+            int pondMaker = pondMakers.ElementIDs()[0];
+            IEditField rowsField = (IEditField)pondMakers.SupportElementField("PondMakerWorksheetCollection");
+            ICollectionFieldListManager rows = (ICollectionFieldListManager)rowsField.GetValue(pondMaker);
+            rows.Add();
+            ((IEditField)rows.Field("PondMakerWorksheetCollection_DesignScenarioID")).SetValue(0, Project.DomainDataSet.ScenarioManager.ActiveScenarioID);
+            rowsField.SetValue(pondMaker, rows);
+            ((IEditField)pondMakers.SupportElementField("PondMaker_PondDimension")).SetValue(pondMaker, (int)PondMakerPondDimensionType.SlopeAndTopSurfaceArea);
+            ((IEditField)pondMakers.SupportElementField("PondDepthType_TopSurfaceArea")).SetValue(pondMaker, 20000.0);
+
+            PondMakerGeneratePondDimensionFormModel generator = worksheetModel.PondMakerPondDimensionsUserControlModel.NewPondMakerGeneratePondDimensionFormModel();
+            using (PondMakerGeneratePondDimensionForm form = new PondMakerGeneratePondDimensionForm(generator))
+            {
+                form.Show(worksheet);
+                Screenshot("ponddimensions");
+                Assert.Equal(PondMakerPondDimensionType.SlopeAndTopSurfaceArea, generator.GetDimensionType());
+
+                ArrayList messages = new ArrayList();
+                Timer timer = Answer("none", "", messages);
+                try
+                {
+                    Assert.False(generator.ComputePondDimensions());
+                }
+                finally
+                {
+                    timer.Dispose();
+                }
+                string message = (string)Assert.Single(messages);
+                Assert.Contains(((IScenario)Project.DomainDataSet.ScenarioManager.Element(Project.DomainDataSet.ScenarioManager.ActiveScenarioID)).Label, message);
+            }
+        }
     }
 
     internal sealed class PondJobsApplicationModel : StormSewerApplicationModel
@@ -404,7 +453,7 @@ namespace Syrofen.StormSewer.Tests
             {
                 ArrayList formatters = new ArrayList(StandardFormatters.StormSewerFormatters());
                 formatters.AddRange(new[] { StandardFormatters.Length(), StandardFormatters.Elevation(), StandardFormatters.Flow(), StandardFormatters.Flow_Small(),
-                    StandardFormatters.Area(), StandardFormatters.Coefficient(), StandardFormatters.Time_Extended(), StandardFormatters.Diameter(), StandardFormatters.Slope(),
+                    StandardFormatters.Area(), StandardFormatters.Coefficient(), StandardFormatters.Time_Extended(), StandardFormatters.Diameter(), StandardFormatters.Slope(), StandardFormatters.SideSlope(),
                     // The storm-sewer product's "volume" (cubic feet; 146's standard Volume is "volumeunit", in gallons).
                     new NumericFormatter(202001, "volume", Unit.CubicFeet, "n", 0, Unit.CubicMeters, Unit.CubicFeet) });
                 return formatters;
