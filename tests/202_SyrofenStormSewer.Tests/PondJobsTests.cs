@@ -300,6 +300,36 @@ namespace Syrofen.StormSewer.Tests
         }
 
         [Fact]
+        public void AMadeHydrographFileImportedThroughTheControlCenterGivesTheManholeAHydrographLoad()
+        {
+            int manhole = AddElement(DomainElementType.ManholeElementManager, "MH-1");
+            string path = Path.Combine(m_directory, "loads.csv");
+            File.WriteAllText(path, "MH-1,0,0\nMH-1,1,2.5\nMH-1,2,1\n");
+            ArrayList messages = new ArrayList();
+            SanitaryLoadControlCenterForm form = OpenControlCenter(messages);
+            SanitaryLoadControlCenterFormModel model = (SanitaryLoadControlCenterFormModel)form.FormModel;
+
+            Timer timer = Answer("none", "", messages);
+            try
+            {
+                model.ImportHydrographs(new NullProgressIndicator(), path);
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+
+            Assert.Empty(messages);
+            IDomainElementManager manager = Project.DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager);
+            ICollectionFieldListManager loads = (ICollectionFieldListManager)manager.DomainElementField("SanitaryLoads", "SanitaryLoading").GetValue(manhole);
+            Assert.Equal(1, loads.Count);
+            Assert.Equal(LoadDefinitionEnum.SanitaryHydrographType, (LoadDefinitionEnum)loads.Field("LoadDefinition").GetValue(0));
+            ICollectionFieldListManager curve = (ICollectionFieldListManager)manager.DomainElementField("SanitaryInflowHydrographCurve", "SanitaryLoading").GetValue(manhole);
+            Assert.Equal(3, curve.Count);
+            Assert.Equal(2.5, (double)curve.Field("SanitaryInflowHydrographCurve_SanitaryHydFlow").GetValue(1), 6);
+        }
+
+        [Fact]
         public void AFileWithABadLineImportedThroughTheControlCenterGivesTheMessage()
         {
             AddElement(DomainElementType.ManholeElementManager, "MH-1");
