@@ -9,6 +9,7 @@ using Moq;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.ModelingObjects;
+using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Drawing.Domain;
@@ -22,6 +23,7 @@ using Syrofen.Mapping.Support;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.StormSewer.Application;
 using Syrofen.StormSewer.Application.InflowControlCenter;
+using Syrofen.StormSewer.Application.PondMaker;
 using Syrofen.StormSewer.Application.SanitaryLoadsControlCenter;
 using Syrofen.StormSewer.EditorModel.InflowControlCenter;
 using Syrofen.StormSewer.Forms.InflowControlCenter;
@@ -233,6 +235,101 @@ namespace Syrofen.StormSewer.Tests
         }
 
         [Fact]
+        public void TheControlCentersPatternColumnOffersTheModelsFixedPatternAndKeepsTheLoadsPattern()
+        {
+            int manhole = AddElement(DomainElementType.ManholeElementManager, "MH-1");
+            ISupportElementManager patterns = Project.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
+            int hourly = patterns.Add();
+            ((IEditField)patterns.ModelingElementField("Label")).SetValue(hourly, "Hourly");
+            ((IEditField)patterns.SupportElementField("PatternCategory")).SetValue(hourly, (int)global::Syrofen.Domain.LibraryObjects.PatternCategoryEnum.FIXED);
+
+            SanitaryLoadControlCenterForm form = OpenControlCenter(new ArrayList());
+            SanitaryLoadControlCenterFormModel model = (SanitaryLoadControlCenterFormModel)form.FormModel;
+            model.AddInflows(new NullProgressIndicator(), (int)DomainElementType.ManholeElementManager, new HmIDCollection(new[] { manhole }),
+                (int)LoadDefinitionEnum.SanitaryPatternLoadType, hourly, 0.5, -1, 0.0);
+            Screenshot("patterncolumn");
+
+            ControlCenterTableEditorModelBase table = model.ControlCenterTableModelFor((int)DomainElementType.ManholeElementManager);
+            IChoiceFieldDefinition pattern = (IChoiceFieldDefinition)table.FieldDefinitionNamed("SanitaryPatternLoadType_PatternID");
+            // The fixed-load entry (0) and the model's fixed pattern.
+            Assert.Equal(new object[] { 0, hourly }, pattern.GetChoicesAt(0).Cast<DictionaryEntryEx>().Select(c => c.Value).ToArray());
+            Assert.Equal(hourly, ((FieldDefinitionBase)pattern).GetValueAt(0));
+        }
+
+        [Fact]
+        public void AFixedInflowEnteredInTheInflowControlCentersAddDialogIsStoredOnThePickedManhole()
+        {
+            int manhole = AddElement(DomainElementType.ManholeElementManager, "MH-1");
+            Timer timer = Answer("StoredResponseMessageBox", "Yes", new ArrayList());
+            try
+            {
+                Assert.True(Factory().GetOpenInflowControlCenterAction().Execute());
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+            InflowControlCenterForm form = System.Windows.Forms.Application.OpenForms.OfType<InflowControlCenterForm>().Single();
+            ControlCenterFormModelBase model = (ControlCenterFormModelBase)form.FormModel;
+
+            // As the form does after the elements are picked: the add dialog, made through its
+            // SyrofenFormModel constructor on the filled-in model and confirmed with OK; its model is
+            // handed to AddInflows with the picked ids.
+            InflowElementEditorFormModel dialog = model.InflowElementEditorFormModel((int)DomainElementType.ManholeElementManager);
+            dialog.InflowElementEditorModel.InflowType = (int)InflowTypeEnum.FixedLoadType;
+            dialog.InflowElementEditorModel.FixedLoad = 2.0;
+            Form dialogForm = (Form)dialog.InflowElementFormType.GetConstructor(new[] { typeof(SyrofenFormModel) }).Invoke(new object[] { dialog });
+            dialogForm.Shown += delegate { Screenshot("inflowdialog"); };
+            Timer ok = Answer("InflowElementEditorForm", "OK", new ArrayList());
+            try
+            {
+                Assert.Equal(DialogResult.OK, dialogForm.ShowDialog(form));
+            }
+            finally
+            {
+                ok.Dispose();
+                dialogForm.Dispose();
+            }
+            model.AddInflows(new NullProgressIndicator(), (int)DomainElementType.ManholeElementManager, new HmIDCollection(new[] { manhole }), dialog);
+
+            IDomainElementManager manager = Project.DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager);
+            ICollectionFieldListManager inflows = (ICollectionFieldListManager)manager.DomainElementField("InflowList", "InfiltrationAndInflow").GetValue(manhole);
+            Assert.Equal(1, inflows.Count);
+            Assert.Equal(InflowTypeEnum.FixedLoadType, (InflowTypeEnum)inflows.Field("InflowType").GetValue(0));
+            Assert.Equal(2.0, (double)inflows.Field("FixedLoadType_FixedLoad").GetValue(0), 6);
+        }
+
+        [Fact]
+        public void AMadeHydrographFileImportedThroughTheControlCenterGivesTheManholeAHydrographLoad()
+        {
+            int manhole = AddElement(DomainElementType.ManholeElementManager, "MH-1");
+            string path = Path.Combine(m_directory, "loads.csv");
+            File.WriteAllText(path, "MH-1,0,0\nMH-1,1,2.5\nMH-1,2,1\n");
+            ArrayList messages = new ArrayList();
+            SanitaryLoadControlCenterForm form = OpenControlCenter(messages);
+            SanitaryLoadControlCenterFormModel model = (SanitaryLoadControlCenterFormModel)form.FormModel;
+
+            Timer timer = Answer("none", "", messages);
+            try
+            {
+                model.ImportHydrographs(new NullProgressIndicator(), path);
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+
+            Assert.Empty(messages);
+            IDomainElementManager manager = Project.DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager);
+            ICollectionFieldListManager loads = (ICollectionFieldListManager)manager.DomainElementField("SanitaryLoads", "SanitaryLoading").GetValue(manhole);
+            Assert.Equal(1, loads.Count);
+            Assert.Equal(LoadDefinitionEnum.SanitaryHydrographType, (LoadDefinitionEnum)loads.Field("LoadDefinition").GetValue(0));
+            ICollectionFieldListManager curve = (ICollectionFieldListManager)manager.DomainElementField("SanitaryInflowHydrographCurve", "SanitaryLoading").GetValue(manhole);
+            Assert.Equal(3, curve.Count);
+            Assert.Equal(2.5, (double)curve.Field("SanitaryInflowHydrographCurve_SanitaryHydFlow").GetValue(1), 6);
+        }
+
+        [Fact]
         public void AFileWithABadLineImportedThroughTheControlCenterGivesTheMessage()
         {
             AddElement(DomainElementType.ManholeElementManager, "MH-1");
@@ -267,6 +364,54 @@ namespace Syrofen.StormSewer.Tests
             Screenshot("pondmaker");
 
             Assert.True(form.Visible);
+        }
+
+        /// <summary>
+        /// The pond maker's dimension generator, opened from the worksheet's dimensions step (its
+        /// Generate button) with the storm-sewer product's pond maker factory and engine wrapper, on a
+        /// worksheet whose design scenario (the base scenario) has no H&amp;H results yet: it opens on
+        /// the worksheet's dimension fields and the engine's estimated dimensions, and its compute
+        /// stops with the message that the design scenario has no results.
+        /// </summary>
+        [Fact]
+        public void ThePondDimensionGeneratorOpensFromThePondMakerAndItsComputeAsksForTheDesignScenariosResults()
+        {
+            int pond = AddElement(DomainElementType.PondElementManager, "North Pond");
+            IPondMakerFactory ponds = new Syrofen.StormSewerProduct.Support.PondMaker.StormSewerProductPondMakerFactory(m_model, null);
+            Assert.True(Factory().GetOpenPondMakerAction(pond, ponds, new Mock<IParentFormUIModel>().Object).Execute());
+            PondMakerWorksheetForm worksheet = System.Windows.Forms.Application.OpenForms.OfType<PondMakerWorksheetForm>().Single();
+            PondMakerWorksheetFormModel worksheetModel = (PondMakerWorksheetFormModel)worksheet.FormModel;
+
+            ISupportElementManager pondMakers = Project.DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
+            int pondMaker = pondMakers.ElementIDs()[0];
+            IEditField rowsField = (IEditField)pondMakers.SupportElementField("PondMakerWorksheetCollection");
+            ICollectionFieldListManager rows = (ICollectionFieldListManager)rowsField.GetValue(pondMaker);
+            rows.Add();
+            ((IEditField)rows.Field("PondMakerWorksheetCollection_DesignScenarioID")).SetValue(0, Project.DomainDataSet.ScenarioManager.ActiveScenarioID);
+            rowsField.SetValue(pondMaker, rows);
+            ((IEditField)pondMakers.SupportElementField("PondMaker_PondDimension")).SetValue(pondMaker, (int)PondMakerPondDimensionType.SlopeAndTopSurfaceArea);
+            ((IEditField)pondMakers.SupportElementField("PondDepthType_TopSurfaceArea")).SetValue(pondMaker, 20000.0);
+
+            PondMakerGeneratePondDimensionFormModel generator = worksheetModel.PondMakerPondDimensionsUserControlModel.NewPondMakerGeneratePondDimensionFormModel();
+            using (PondMakerGeneratePondDimensionForm form = new PondMakerGeneratePondDimensionForm(generator))
+            {
+                form.Show(worksheet);
+                Screenshot("ponddimensions");
+                Assert.Equal(PondMakerPondDimensionType.SlopeAndTopSurfaceArea, generator.GetDimensionType());
+
+                ArrayList messages = new ArrayList();
+                Timer timer = Answer("none", "", messages);
+                try
+                {
+                    Assert.False(generator.ComputePondDimensions());
+                }
+                finally
+                {
+                    timer.Dispose();
+                }
+                string message = (string)Assert.Single(messages);
+                Assert.Contains(((IScenario)Project.DomainDataSet.ScenarioManager.Element(Project.DomainDataSet.ScenarioManager.ActiveScenarioID)).Label, message);
+            }
         }
     }
 
@@ -338,7 +483,7 @@ namespace Syrofen.StormSewer.Tests
             {
                 ArrayList formatters = new ArrayList(StandardFormatters.StormSewerFormatters());
                 formatters.AddRange(new[] { StandardFormatters.Length(), StandardFormatters.Elevation(), StandardFormatters.Flow(), StandardFormatters.Flow_Small(),
-                    StandardFormatters.Area(), StandardFormatters.Coefficient(), StandardFormatters.Time_Extended(), StandardFormatters.Diameter(), StandardFormatters.Slope(),
+                    StandardFormatters.Area(), StandardFormatters.Coefficient(), StandardFormatters.Time_Extended(), StandardFormatters.Diameter(), StandardFormatters.Slope(), StandardFormatters.SideSlope(),
                     // The storm-sewer product's "volume" (cubic feet; 146's standard Volume is "volumeunit", in gallons).
                     new NumericFormatter(202001, "volume", Unit.CubicFeet, "n", 0, Unit.CubicMeters, Unit.CubicFeet) });
                 return formatters;
