@@ -17,6 +17,7 @@ using Syrofen.Drawing.Control.Components;
 using Syrofen.Drawing.Domain;
 
 using Syrofen.LicensingFacade;
+using Syrofen.Mapping.Support;
 
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.StormSewerProduct.Drawing;
@@ -81,6 +82,18 @@ namespace Syrofen.Melrevik.AutoCAD
         /// </summary>
         /// <param name="hostWindow">The host's main window, owner of every dialog.</param>
         public ApplicationManager(IntPtr hostWindow)
+            : this(hostWindow, null, null)
+        {
+        }
+
+        /// <summary>
+        /// As above, with the feature managers of the host's component (199's SyrofenComFeatureManager
+        /// and its batch manager, which draw in the host): they are handed to the product's layout
+        /// controller before the UI model is made, so its editor factories and panels take the host's
+        /// (the product's own parent form model makes the stand-alone ones, which draw in a window of
+        /// their own). Without them the stand-alone ones stay.
+        /// </summary>
+        public ApplicationManager(IntPtr hostWindow, IFeatureManager hostFeatureManager, IBatchFeatureManager hostBatchFeatureManager)
         {
             m_hostWindow = hostWindow;
             m_messageHandler = new WinFormMessageHandler(this);
@@ -89,7 +102,14 @@ namespace Syrofen.Melrevik.AutoCAD
             m_ProductApplicationModel = new StormSewerProductApplicationModel(new string[0], ProductizationLibrary.NewStormCADApplicationDescription(
                 version, LicensePlatformType.AutoCAD, version.ToString()));
             m_ProductParentFormModel = new StormSewerProductParentFormModel(m_ProductApplicationModel);
+            if (hostFeatureManager != null)
+            {
+                m_ProductParentFormModel.LayoutController.FeatureManager = hostFeatureManager;
+                m_ProductParentFormModel.LayoutController.BatchFeatureManager = hostBatchFeatureManager;
+            }
             m_ProductParentFormUIModel = new StormSewerProductParentFormUIModel(m_ProductParentFormModel, true);
+            // A layout controller made before the UI model was made without it.
+            m_ProductParentFormModel.LayoutController.SetParentFormUIModel(m_ProductParentFormUIModel);
             m_ProductParentFormUIModel.InitializeOnStartUp();
             m_messageHandler.ApplicationLabel = m_ProductParentFormModel.ApplicationDescription.Label;
 
