@@ -71,6 +71,8 @@ namespace Syrofen.ArcGIS
 		IDomainApplicationModel ApplicationModel { get; }
 		/// <summary>The core's domain manager, which lays out elements in the model.</summary>
 		IDomainManager DomainManager { get; }
+		/// <summary>The core's layout controller: its feature manager runs the product's picks in the host's map.</summary>
+		Syrofen.Drawing.Domain.ILayoutController LayoutController { get; }
 
 		/// <summary>
 		/// Runs one of the GIS core's own commands (new and open project, selection in the map, ...), named
@@ -104,6 +106,9 @@ namespace Syrofen.ArcGIS
 		public virtual IApplication Application { get { return null; } }
 
 		public virtual IDomainManager DomainManager { get { return null; } }
+
+		/// <summary>The core's layout controller; null while the core has none.</summary>
+		public virtual Syrofen.Drawing.Domain.ILayoutController LayoutController { get { return null; } }
 
 		/// <summary>The GIS core runs its own commands; a manager without one runs none.</summary>
 		public virtual void ExecuteArcGISCommand(int commandType, IntPtr data)

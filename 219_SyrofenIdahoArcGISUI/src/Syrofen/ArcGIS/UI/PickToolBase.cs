@@ -1,18 +1,80 @@
 // Written for the build: the base of the plug-in's select tools (namespace Syrofen.ArcGIS.UI, which no
-// part declares), with only the members its building callers use. While the GIS core runs a pick, the
-// select tool's shortcut menu offers Cancel (a single pick) or Done (a multiple pick); the menu's commands
-// (CancelSelectionCommand, DoneSelectionCommand) set the flag, which the tool reads once the menu closes.
-// The select tools themselves (SelectToolCommand, RetangularBoundSelectionToolCommand) stay out: they
-// reach the pick through the GIS core's feature manager (ArcGISFeatureManager, its CurrentPicker), which
-// is declared nowhere.
+// part declares), with only the members its building callers use. While the GIS core runs a pick for the
+// product, its select tool is current; the tool's shortcut menu offers Cancel (a single pick) or Done (a
+// multiple pick); the menu's commands (CancelSelectionCommand, DoneSelectionCommand) set the flag, which
+// the tool reads once the menu closes, and the tool then ends the core's current pick
+// (ArcGISFeatureManager.CurrentPicker, in 075). RetangularBoundSelectionToolCommand stays out (see the
+// project file).
+using ESRI.ArcGIS.SystemUI;
+
 namespace Syrofen.ArcGIS.UI
 {
-	public abstract class PickToolBase : ParentCommandBase
+	public abstract class PickToolBase : ParentCommandBase, ITool
 	{
 		/// <summary>Set by the pick menu's Cancel command: the running pick is to be cancelled.</summary>
 		public static bool Cancel { get; set; }
 
 		/// <summary>Set by the pick menu's Done command: the running multiple pick is complete.</summary>
 		public static bool Done { get; set; }
+
+		/// <summary>Whether the tool is current in the host (from the host's click on it to its deactivation).</summary>
+		protected bool m_InUse;
+
+		/// <summary>The ProgId of the add command the multiple pick's shortcut menu lists.</summary>
+		protected abstract string AddNodeProgId { get; }
+
+		/// <summary>The GIS core's feature manager, which runs the pick.</summary>
+		protected ArcGISFeatureManager FeatureManager
+		{
+			get { return (ArcGISFeatureManager)ApplicationManagerBase.GetInstance().LayoutController.FeatureManager; }
+		}
+
+		/// <summary>Ends the core's current pick without a selection; the menu's flag is spent.</summary>
+		protected void CancelSelection()
+		{
+			Cancel = false;
+			FeatureManager.CurrentPicker.CancelSelection();
+		}
+
+		/// <summary>Ends the core's current multiple pick with what it holds; the menu's flag is spent.</summary>
+		protected void DoneSelection()
+		{
+			Done = false;
+			((IArcGISMultiplePick)FeatureManager.CurrentPicker).DoneSelection();
+		}
+
+		/// <summary>The host makes the tool current.</summary>
+		public override void OnClick()
+		{
+			m_InUse = true;
+		}
+
+		#region ITool
+
+		public virtual int Cursor { get { return 0; } }
+
+		public virtual bool Deactivate()
+		{
+			m_InUse = false;
+			return true;
+		}
+
+		public virtual bool OnContextMenu(int x, int y) { return false; }
+
+		public virtual void OnDblClick() { }
+
+		public virtual void OnKeyDown(int keyCode, int shift) { }
+
+		public virtual void OnKeyUp(int keyCode, int shift) { }
+
+		public virtual void OnMouseDown(int button, int shift, int x, int y) { }
+
+		public virtual void OnMouseMove(int button, int shift, int x, int y) { }
+
+		public virtual void OnMouseUp(int button, int shift, int x, int y) { }
+
+		public virtual void Refresh(int hdc) { }
+
+		#endregion ITool
 	}
 }

@@ -1,0 +1,35 @@
+// Written for the build: the GIS core's feature manager as the plug-in's select tools reach it
+// (namespace Syrofen.ArcGIS, which no part declares), with only the members its callers use (219's
+// SelectToolCommand, AddNodeCommand, RemoveNodeCommand). While the product runs a pick in the GIS host
+// (IFeatureManager.DoSinglePick, DoMultiplePick), the core keeps it as its current picker and makes the
+// select tool current; the tool's shortcut menu cancels a single pick or ends a multiple one.
+using Syrofen.Drawing.Domain;
+using Syrofen.Mapping.Support;
+
+namespace Syrofen.ArcGIS
+{
+	/// <summary>A pick the GIS core runs for the product.</summary>
+	public interface IArcGISPicker
+	{
+		/// <summary>Whether several elements are picked (a multiple pick) or one (a single pick).</summary>
+		bool IsMultiPick { get; }
+
+		/// <summary>Ends the pick without a selection.</summary>
+		void CancelSelection();
+	}
+
+	/// <summary>A multiple pick the GIS core runs: picks on the map add or remove elements until it is done.</summary>
+	public interface IArcGISMultiplePick : IArcGISPicker
+	{
+		MultiPickSelectionMode SelectionMode { get; set; }
+
+		/// <summary>Ends the pick with the elements picked so far.</summary>
+		void DoneSelection();
+	}
+
+	public abstract class ArcGISFeatureManager : ArcGISFeatureManagerBase
+	{
+		/// <summary>The pick running in the host; null while none is.</summary>
+		public abstract IArcGISPicker CurrentPicker { get; }
+	}
+}
