@@ -7,7 +7,6 @@ using ESRI.ArcGIS.Framework;
 using Syrofen.ArcGIS;
 using Syrofen.ArcGIS.UI;
 using Syrofen.Mapping.Support;
-using Syrofen.WaterGEMS.Forms;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Idaho.ArcGIS.UI

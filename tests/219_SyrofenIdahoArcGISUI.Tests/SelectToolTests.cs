@@ -86,5 +86,33 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			Assert.False(tool.OnContextMenu(10, 10));
 			Assert.Single(core.Host.Menus);
 		}
+
+		[Fact]
+		public void AMultiplePickOffersDoneAddAndRemove_RemoveSwitchesItsModeAndDoneEndsIt()
+		{
+			CoreManager core = new CoreManager();
+			Mock<IArcGISMultiplePick> pick = new Mock<IArcGISMultiplePick>();
+			pick.SetupProperty(p => p.SelectionMode, Syrofen.Mapping.Support.MultiPickSelectionMode.AddSelection);
+			pick.Setup(p => p.IsMultiPick).Returns(true);
+			Mock<ArcGISFeatureManager> features = new Mock<ArcGISFeatureManager>();
+			features.Setup(f => f.CurrentPicker).Returns(pick.Object);
+			core.Layout.Setup(l => l.FeatureManager).Returns(features.Object);
+			SelectToolCommand tool = new SelectToolCommand();
+			tool.OnCreate(core.Host);
+			tool.OnClick();
+
+			core.Host.Choice = "Syrofen.Idaho.ArcGIS.UI.RemoveNodeCommand";
+			Assert.True(tool.OnContextMenu(10, 10));
+			Assert.Equal(new[] { "Syrofen.Idaho.ArcGIS.UI.DoneSelectionCommand", "Syrofen.Idaho.ArcGIS.UI.AddNodeCommand",
+				"Syrofen.Idaho.ArcGIS.UI.RemoveNodeCommand" }, core.Host.Menus[0].Items);
+			Assert.Equal(Syrofen.Mapping.Support.MultiPickSelectionMode.RemoveSelection, pick.Object.SelectionMode);
+			pick.Verify(p => p.DoneSelection(), Times.Never());
+
+			core.Host.Choice = "Syrofen.Idaho.ArcGIS.UI.DoneSelectionCommand";
+			Assert.True(tool.OnContextMenu(10, 10));
+			pick.Verify(p => p.DoneSelection(), Times.Once());
+			pick.Verify(p => p.CancelSelection(), Times.Never());
+			Assert.False(Syrofen.ArcGIS.UI.PickToolBase.Done);
+		}
 	}
 }

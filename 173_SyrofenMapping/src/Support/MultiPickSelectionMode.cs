@@ -5,5 +5,7 @@ namespace Syrofen.Mapping.Support
 	/// </summary>
 	public enum MultiPickSelectionMode{Add, Remove, None,
 		// 199's pick and select objects of the CAD host; numbered away from the others.
-		AreaSelection = 199001, AnyElementType = 199002, SameElementType = 199003 }
+		AreaSelection = 199001, AnyElementType = 199002, SameElementType = 199003,
+		// The GIS host's add and remove menu commands (219) name Add and Remove so.
+		AddSelection = Add, RemoveSelection = Remove }
 }
