@@ -124,42 +124,47 @@ namespace Syrofen.Drawing.Control.Tests
         }
 
         /// <summary>
-        /// Excel is not installed here (its interop reports the class as not registered): the
-        /// Excel export of a flex table tells the user so and writes nothing.
+        /// The window's action factory exports the chosen rows of a flex table to an Excel
+        /// workbook (the interop's stand-in keeps Excel's sheet rules and writes the .xlsx): the
+        /// table's sheet comes first, named after its element type, with a heading row, and is
+        /// the active one; Excel's own first sheet stays behind it, empty.
         /// </summary>
         [Fact]
-        public void ExcelExportWithoutExcelTellsTheUserAndWritesNothing()
+        public void ExcelExportOfAFlexTableWritesAWorkbookThatReadsBack()
         {
             using (StormSewerDrawing model = new StormSewerDrawing())
             {
-                ConduitTable table = NewConduitTable(model, AddConduits(model, "CO-1"));
-                model.Project.Setup(p => p.Label).Returns("Storm Model");
-                FlexTableFormModel formModel = new FlexTableFormModel(model.Application.Object, table, null, null, "help", null, false, null);
-                var tables = new Dictionary<ITableEditorModel, FlexTableExportInformationHolder> { { table, new FlexTableExportInformationHolder(formModel, null, null, true, false) } };
+                int[] conduits = AddConduits(model, "CO-1", "CO-2", "CO-3");
+                ConduitTable table = NewConduitTable(model, conduits);
+                // The export reads the special tag of the flex table's stored view (its row in the
+                // flex table manager's cache), as a table opened from the flex table manager has.
+                Syrofen.Framework.Manager.FlexTableManagerCache cache = new Syrofen.Framework.Manager.FlexTableManagerCache();
+                var row = cache.FlexTableElement.AddFlexTableElementRow("Conduit Table", 2, 0, true);
+                cache.FlexTableDefinition.AddFlexTableDefinitionRow(row, 400, 300, StormSewerDrawing.Conduit, -1, 0, 0, string.Empty);
+                var view = new Syrofen.Framework.Manager.FlexTableManagerElement(model.DataSet, null, row, null, true);
+                FlexTableFormModel formModel = new FlexTableFormModel(model.Application.Object, table, null, null, "help", null, null, false, view);
+                HmIDCollection chosen = new HmIDCollection();
+                chosen.Add(conduits[0]);
+                chosen.Add(conduits[2]);
+                var tables = new Dictionary<ITableEditorModel, FlexTableExportInformationHolder> { { table, new FlexTableExportInformationHolder(formModel, chosen, null, false, false) } };
                 GraphicalActionFactory factory = new GraphicalActionFactory(new Mock<IQueryGraphicalApplicationState>().Object);
+                string path = Path.Combine(m_folder, "tables.xlsx");
 
-                var shown = new List<string>();
-                EventHandler idle = (sender, e) =>
-                {
-                    foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Visible && !(f is ProgressIndicatorForm)).ToArray())
-                    {
-                        shown.Add(form.Text);
-                        form.Close();
-                    }
-                };
-                System.Windows.Forms.Application.Idle += idle;
-                try
-                {
-                    using (ProgressIndicatorForm progress = new ProgressIndicatorForm(false, null))
-                        factory.GetExcelExportAction(new object[] { tables, Path.Combine(m_folder, "tables.xlsx"), progress }).Execute();
-                }
-                finally
-                {
-                    System.Windows.Forms.Application.Idle -= idle;
-                }
+                bool exported;
+                using (ProgressIndicatorForm progress = new ProgressIndicatorForm(false, null))
+                    exported = factory.GetExcelExportAction(new object[] { tables, path, progress }).Execute();
 
-                Assert.Equal(new[] { "Storm Model" }, shown);
-                Assert.Empty(Directory.GetFiles(m_folder));
+                Assert.True(exported);
+                string label = model.DataSet.DomainElementManager(StormSewerDrawing.Conduit).DomainElementType().Label;
+                using (FileStream file = File.OpenRead(path))
+                {
+                    NPOI.SS.UserModel.IWorkbook workbook = new NPOI.XSSF.UserModel.XSSFWorkbook(file);
+                    Assert.Equal(new[] { label, "Sheet1" }, Enumerable.Range(0, workbook.NumberOfSheets).Select(workbook.GetSheetName).ToArray());
+                    Assert.Equal(0, workbook.ActiveSheetIndex);
+                    NPOI.SS.UserModel.ISheet sheet = workbook.GetSheetAt(0);
+                    Assert.Equal(new[] { "Label", "CO-1", "CO-3" }, Enumerable.Range(0, sheet.LastRowNum + 1).Select(r => sheet.GetRow(r).GetCell(0).StringCellValue).ToArray());
+                    Assert.Equal(0, workbook.GetSheetAt(1).PhysicalNumberOfRows);
+                }
             }
         }
 
