@@ -19,11 +19,15 @@ namespace Syrofen.Drawing.Control.Tests
         /// corner over the whole drawn network selects both manholes and the conduit, and Delete
         /// removes them from the model in one undoable step.
         /// </summary>
-        // Open: the rectangle is dragged through the control to the selection tool's group
-        // selection, whose GLDrawingControl.SelectOnLayer picks through the GL device's selection
-        // buffer (GLDevice.PrimitiveDrawing); under Mono the device is not initialized and the
-        // control draws through GDI, so nothing is picked (the selection stays empty).
-        [Fact(Skip = "open: GLDrawingControl.SelectOnLayer picks through the GL device's selection buffer, which is not initialized under Mono (the control draws through GDI): the rectangle selects nothing")]
+        // Open, and not a fault of the project's joining: the rectangle reaches the selection
+        // tool's group selection, which picks each layer through GLDrawingControl.SelectOnLayer
+        // and so through the drawing device's primitive drawing (SelectElements/SelectPolylines).
+        // The OpenGL device picks in its native renderer (160's src/Native stand-in: no OpenGL
+        // context here, InitializeDevice answers false), so the control binds the GDI device
+        // (158) instead, and the first commit's GDIPrimitiveDrawing answers every Select* call
+        // with no indices ("No support"). Nothing is started late or read under another name;
+        // picking under GDI would be a new feature of 158.
+        [Fact(Skip = "open: picking goes through the drawing device; the OpenGL renderer (native, absent here) picks, and the GDI device the control draws with under Mono has no picking in the first commit (158's GDIPrimitiveDrawing.Select* answer 'No support'): the rectangle selects nothing")]
         public void RectangleSelectionIsDeletedInOneUndoableStep()
         {
             using (StormSewerDrawing model = new StormSewerDrawing())
