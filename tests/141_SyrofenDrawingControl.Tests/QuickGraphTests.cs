@@ -39,7 +39,9 @@ namespace Syrofen.Drawing.Control.Tests
         // TargetAttribute (the water schema, 138's IdahoSchema.txt, has it), so the field type is
         // null and the form's constructor throws a NullReferenceException, which the window's
         // OpenQuickGraph swallows: no viewer opens. 137 is another helper's part, and a new
-        // storm field means remaking the storm prototype stores.
+        // storm field means remaking the storm prototype stores. (Tried locally, not kept: a
+        // "TargetAttribute Enumerated members=NullAttribute:0 : ScadaElement" line in the schema's
+        // Scada block alone left the new project's data set type without the field.)
         [Fact(Skip = "open: the quick graph viewer's graph model (204) reads the SCADA alternative's TargetAttribute enumeration, which the storm schema (137's IxsalioTypesSchema.txt) lacks: the form's constructor throws and the window's OpenQuickGraph swallows it, so no viewer opens")]
         public void QuickGraphCommandOpensTheQuickGraphViewerOnAManhole()
         {
