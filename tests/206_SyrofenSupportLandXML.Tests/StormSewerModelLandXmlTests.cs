@@ -73,7 +73,7 @@ namespace Syrofen.Support.LandXML.Tests
 		// with the LandXML_PipeNetwork field present it reads each pump's HMITopologyDownstreamLinkID, which no
 		// element type of 139's model holds (its pump is a Point node; its BaseDirectedNode, a child of the base
 		// node, is not given the standard field), so the field finds no table to read.
-		[Fact(Skip = "the LandXML export's PipeNetworkManager reads the pumps' HMITopologyDownstreamLinkID, which no element type of 139's schema holds")]
+		[Fact(Skip = "the export's link loader (204's StormSewerProductLandXMLLinkDataLoader) reads the roughness fields through a type that holds none")]
 		public void APipeNetworkImportedIntoAModelIsExportedBackWithItsStructuresPipesAndWatershed()
 		{
 			string file = Path.Combine(m_Folder, "network.xml");

@@ -48,12 +48,12 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
 			IField geom					= DomainDataSet.FieldManager.AlternativeField(
 			"HMIGeometry", ( int ) AlternativeType.HmiDataSetGeometryAlternative, ( int ) DomainElementType.BaseNodeElementManager, hmiGeometryAlternativeId );
-			// Elevations are read for the storm sewer node type, but geometry uses the generic
-			// node type.
+			// The ground elevation is read for the base node type, as the geometry; the invert for the
+			// gravity node type, which holds it in a storm-sewer model (139), as the LandXML node importer writes it.
 			IField groundElv			= DomainDataSet.FieldManager.AlternativeField(
 			"Physical_GroundElevation", ( int ) AlternativeType.PhysicalAlternative, ( int ) DomainElementType.BaseNodeElementManager, physicalAlternativeId );
 			IField invertElv			= DomainDataSet.FieldManager.AlternativeField(
-			"Physical_InvertElevation", ( int ) AlternativeType.PhysicalAlternative, ( int ) DomainElementType.BaseNodeElementManager, physicalAlternativeId );
+			"Physical_InvertElevation", ( int ) AlternativeType.PhysicalAlternative, ( int ) DomainElementType.GravityNodeElementManager, physicalAlternativeId );
 			( ( IUnitizedField ) groundElv ).WorkingUnitIndex = base.Units.ElevationUnit;
 			( ( IUnitizedField ) invertElv ).WorkingUnitIndex = base.Units.ElevationUnit;
 			IDictionary geometryValues	= geom.GetValues();

@@ -264,9 +264,12 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                 _TapToReferencePipeId = _dataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID",
                                                                                 (Int32)AlternativeType.HMIDataSetTopologyAlternative,
                                                                                 (Int32)DomainElementType.TapNodeElementManager).GetValues();
-                // Pump downstream links are read through the FlowPump manager. GetNetworkLabel
-                // uses this map for all three pump types.
-                _PumpIdToDownstreamLinkId = _dataSet.DomainElementManager((Int32)DomainElementType.PumpElementManager).DomainElementField("HMITopologyDownstreamLinkID", "HMIDataSetTopology").GetValues();
+                // A storm-sewer model's pump is a point node (139), which holds no HMITopologyDownstreamLinkID:
+                // its downstream link is the link it starts (the model builder's implicit downstream link),
+                // read from the links' start nodes. GetNetworkLabel uses this map for the pumps.
+                _PumpIdToDownstreamLinkId = new Hashtable();
+                foreach (DictionaryEntry link in _dataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", (Int32)AlternativeType.HMIDataSetTopologyAlternative, (Int32)DomainElementType.BaseLinkElementManager).GetValues())
+                    if (link.Value != null) _PumpIdToDownstreamLinkId[link.Value] = link.Key;
                 _CatchmentToOutflowNodeID = _dataSet.DomainElementManager((Int32)DomainElementType.CatchmentElementManager).DomainElementField("Hydrologic_OutflowNode", "Hydrologic").GetValues();
             }
             else
