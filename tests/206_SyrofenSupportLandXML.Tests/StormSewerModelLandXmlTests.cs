@@ -69,11 +69,9 @@ namespace Syrofen.Support.LandXML.Tests
 			return manager.ElementIDs().Cast<int>().Select(id => Convert.ToString(label.GetValue(id))).OrderBy(l => l).ToArray();
 		}
 
-		// The import runs through (structures, pipes, the watershed). The export stops in its PipeNetworkManager:
-		// with the LandXML_PipeNetwork field present it reads each pump's HMITopologyDownstreamLinkID, which no
-		// element type of 139's model holds (its pump is a Point node; its BaseDirectedNode, a child of the base
-		// node, is not given the standard field), so the field finds no table to read.
-		[Fact(Skip = "the export's link loader (204's StormSewerProductLandXMLLinkDataLoader) reads the roughness fields through a type that holds none")]
+		// The import runs through (structures, pipes, the watershed) and the export writes them back under
+		// the network name the import kept (the LandXML_PipeNetwork field).
+		[Fact]
 		public void APipeNetworkImportedIntoAModelIsExportedBackWithItsStructuresPipesAndWatershed()
 		{
 			string file = Path.Combine(m_Folder, "network.xml");
@@ -102,7 +100,10 @@ namespace Syrofen.Support.LandXML.Tests
 			string[] structs = Rows(network.StructLandXmlElement, "name", "X", "Y", "elevRim", "StructType");
 			Assert.Equal(new[] { "MH-1|2000|1000|105.5|0", "MH-2|2050|1000|104|1", "O-1|2100|1000|102|3" }, structs);
 			string[] pipes = Rows(network.PipeLandXmlElement, "name", "refStart", "refEnd", "startInvert", "stopInvert", "pipeShape", "diameter");
-			Assert.Equal(new[] { "P-1|MH-1|MH-2|100.25|99.75|0|18", "P-2|MH-2|O-1|99.5|99|3|0" }, pipes);
+			// The export writes diameters in feet (its units' diameterUnit), and the egg pipe comes back as the
+			// importer stored it, an arch, which the export writes as a rise and span pipe (pipeShape 1).
+			Assert.Equal(new[] { "P-1|MH-1|MH-2|100.25|99.75|0|1.5", "P-2|MH-2|O-1|99.5|99|1|0" }, pipes);
+			Assert.Equal(UnitConversionManager.UnitIndex.Feet, ((UnitsLandXmlElement)again.GetElement("Units")).DiameterUnit);
 			Assert.Equal(new[] { "CA-1|MH-1" }, Rows((WatershedLandXmlElement)again.GetElement("Watershed"), "name", "outflownode"));
 		}
 

@@ -40,10 +40,10 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
         private void AddConduitFields()
         {
-            int tableKey = GetAlternativeID(AlternativeType.DesignAlternative);
-            // All the conduit design fields below come from the design-variable alternative of the
+            int tableKey = GetAlternativeID(AlternativeType.PhysicalAlternative);
+            // All the conduit design fields below come from the physical alternative (another version's design variables) of the
             // conduit element type.
-            const int conduitAltType = (int) AlternativeType.DesignAlternative;
+            const int conduitAltType = (int) AlternativeType.PhysicalAlternative;
             const int conduitType = (int) DomainElementType.ConduitElementManager;
             // Fields given UnitIndex.None keep their stored values; the others are converted to
             // the export working units.

@@ -31,9 +31,9 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         {
             base.InitializeFieldsAndReaders();
 
-            const int XCAlternatvieType = (int)AlternativeType.DesignAlternative;
+            const int XCAlternatvieType = (int)AlternativeType.PhysicalAlternative;
             const int XCType = (int)DomainElementType.CrossSectionNodeElementManager;
-            int tableKey = GetAlternativeID(AlternativeType.DesignAlternative);
+            int tableKey = GetAlternativeID(AlternativeType.PhysicalAlternative);
 
             //Override the Physical_GroundElevation added by the NodeDataLoader with a dictionary that does not Ground at zero when empty
 
@@ -70,7 +70,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                                                             "TrapizoidalCxType_CxLeftSideSlope",
                                                             "TrapizoidalCxType_CxBottomWidth"};
 
-            IAlternativeRecordDataReader reader = GetDomainElementDataReader(AlternativeType.DesignAlternative, DomainElementType.CrossSectionNodeElementManager, dataTypes, tableKey);
+            IAlternativeRecordDataReader reader = GetDomainElementDataReader(AlternativeType.PhysicalAlternative, DomainElementType.CrossSectionNodeElementManager, dataTypes, tableKey);
             AddDictionary("CxDataType", reader);
             // Depth and width take the export length units; the side slopes are kept as run over
             // rise.

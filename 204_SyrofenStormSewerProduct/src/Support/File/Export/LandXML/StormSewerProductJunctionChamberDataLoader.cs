@@ -20,23 +20,23 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         {
             base.InitializeFieldsAndReaders();
 
-            int tableKey = GetAlternativeID(AlternativeType.DesignAlternative);
+            int tableKey = GetAlternativeID(AlternativeType.PhysicalAlternative);
 
             //Replace the default Ground Elevation values with the junction chamber's own values
             RemoveFromDictionary("Physical_GroundElevation");
 
-            IField groundField = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.DesignAlternative, (int)DomainElementType.JunctionChamberElementManager, tableKey);
+            IField groundField = DomainDataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.JunctionChamberElementManager, tableKey);
             ((IUnitizedField) groundField).WorkingUnitIndex = Units.ElevationUnit;
             IDictionary groundValues = groundField.GetValues();
             AddDictionary("Physical_GroundElevation", groundValues);
 
-            IField rimField = DomainDataSet.FieldManager.AlternativeField("Physical_TopElevation", (int)AlternativeType.DesignAlternative, (int)DomainElementType.JunctionChamberElementManager, tableKey);
+            IField rimField = DomainDataSet.FieldManager.AlternativeField("Physical_TopElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.JunctionChamberElementManager, tableKey);
             ((IUnitizedField)rimField).WorkingUnitIndex = Units.ElevationUnit;
             IDictionary rimValues = rimField.GetValues();
             AddDictionary("Physical_TopElevation", rimValues);
 
             // This flag has no unit, so it is read without setting a working unit.
-            IField setToGroundField = DomainDataSet.FieldManager.AlternativeField("Physical_SetTopToGroundElevation", (int)AlternativeType.DesignAlternative, (int)DomainElementType.JunctionChamberElementManager, tableKey);
+            IField setToGroundField = DomainDataSet.FieldManager.AlternativeField("Physical_SetTopToGroundElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.JunctionChamberElementManager, tableKey);
             IDictionary setToGroundValues = setToGroundField.GetValues();
             AddDictionary("Physical_SetTopToGroundElevation", setToGroundValues);
         }

@@ -128,10 +128,11 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                 "Physical_DarcyWeisbachE",
             };
 
-            // Roughness is read on the base link type so that all link kinds share one set of
-            // values.
+            // Roughness is read on the gravity link type, which holds the roughness values in a
+            // storm-sewer model (139) and reaches the material through the base link, so that all
+            // gravity link kinds share one set of values.
             IAlternativeRecordDataReader sewerReader = this.GetDomainElementDataReader(
-                AlternativeType.PhysicalAlternative, DomainElementType.BaseLinkElementManager, sewerFieldNames, sewerVarainceAlternativeID);
+                AlternativeType.PhysicalAlternative, DomainElementType.GravityLinkElementManager, sewerFieldNames, sewerVarainceAlternativeID);
             
             this.AddDictionary("Physical_Material", sewerReader);
             this.AddDictionary("Physical_ManningsN", sewerReader);
