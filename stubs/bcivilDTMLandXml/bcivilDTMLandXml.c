@@ -4,9 +4,10 @@
    order; a surface that the caller accepts is handed back as a terrain handle (its ordinal in the
    file), since the terrain engine behind the library is not rebuilt; while the caller's callback
    runs, the terrain stand-in takes the surface's points (Definition/Pnts) for that handle.
-   Export writes a LandXML file with the project, application, unit and one named surface, which
-   holds no points for the same reason. Calls answer an HRESULT: 0, or E_FAIL with the error id
-   that the managed side maps (2: file not loaded, 3: file not created). */
+   Export writes a LandXML file with the project, application, unit and one named surface, with the
+   points (Definition/Pnts) that the terrain stand-in handed over for the terrain's handle
+   (StandIn_holdPoints); no faces, since the TIN is not the library's here. Calls answer an HRESULT:
+   0, or E_FAIL with the error id that the managed side maps (2: file not loaded, 3: file not created). */
 
 #include <stdio.h>
 #include <stdlib.h>
@@ -219,6 +220,27 @@ int _LANDXML_browseSurfaceWithUnits(const char *fileName, SurfaceBrowsing hdlP, 
     return browse(fileName, hdlP, hdlImportP, errorId, isMetric, units, unitsLen);
 }
 
+/* The points (x, y, z) of the terrain to be exported, which the terrain stand-in hands over under the
+   terrain's handle when it is asked for it (a terrain made in managed code, with no handle, is given
+   one here); the export of that handle writes them. */
+static double *s_heldPoints;
+static int s_heldCount;
+static intptr_t s_heldHandle;
+static intptr_t s_nextHandle = 0x10000;
+
+intptr_t StandIn_holdPoints(intptr_t handle, const double *xyz, int count)
+{
+    s_heldHandle = handle ? handle : ++s_nextHandle;
+    s_heldCount = 0;
+    s_heldPoints = (double *)realloc(s_heldPoints, sizeof(double) * 3 * (size_t)(count > 0 ? count : 1));
+    if (s_heldPoints && count > 0)
+    {
+        memcpy(s_heldPoints, xyz, sizeof(double) * 3 * (size_t)count);
+        s_heldCount = count;
+    }
+    return s_heldHandle;
+}
+
 static void write_escaped(FILE *f, const char *s)
 {
     for (; s && *s; s++)
@@ -241,7 +263,6 @@ int _DTM_exportLandXmlFileWithUnitsAndExportOptions(void *self, const char *dtmN
                                                      int includeTriangles)
 {
     FILE *f = fileName ? fopen(fileName, "w") : NULL;
-    (void)self;
     *errorId = 0;
     if (!f)
     {
@@ -269,7 +290,22 @@ int _DTM_exportLandXmlFileWithUnitsAndExportOptions(void *self, const char *dtmN
     write_escaped(f, dtmName && *dtmName ? dtmName : "Surface");
     fputs("\">\n", f);
     if (includeTriangles)
-        fputs("      <Definition surfType=\"TIN\">\n        <Pnts />\n        <Faces />\n      </Definition>\n", f);
+    {
+        fputs("      <Definition surfType=\"TIN\">\n", f);
+        if (self && (intptr_t)self == s_heldHandle && s_heldCount > 0)
+        {
+            /* Each point as LandXML writes it: northing easting elevation. */
+            int i;
+            fputs("        <Pnts>\n", f);
+            for (i = 0; i < s_heldCount; i++)
+                fprintf(f, "          <P id=\"%d\">%.15g %.15g %.15g</P>\n", i + 1, s_heldPoints[3 * i + 1],
+                        s_heldPoints[3 * i], s_heldPoints[3 * i + 2]);
+            fputs("        </Pnts>\n", f);
+        }
+        else
+            fputs("        <Pnts />\n", f);
+        fputs("        <Faces />\n      </Definition>\n", f);
+    }
     if (includeFeatures)
         fputs("      <SourceData />\n", f);
     fputs("    </Surface>\n  </Surfaces>\n</LandXML>\n", f);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Bentley.Civil.DTM.ImportExport;
+using Bentley.Geometry;
 using Bentley.ECObjects.Instance;
 using Xunit;
 
@@ -83,6 +84,23 @@ namespace Bentley.Civil.DTM.ImportExport.Tests
             Assert.Contains("<Project name=\"Storm run\"", text);
             Assert.DoesNotContain("<Definition", text);
             Assert.Equal(new[] { "Design" }, provider.GetDTMNames(exported).Select(s => s.Name).ToArray());
+        }
+
+        // The export path of a terrain: the provider hands it to the LandXML library (004), which writes
+        // the points the terrain holds (northing easting elevation); the surface reads back with them.
+        [Fact]
+        public void LandXMLProviderExportsTheTerrainsPoints()
+        {
+            DTMImportExportProvider provider = DTMImportExportManager.Instance.GetProvider("LandXML");
+            DTM dtm = new DTM();
+            dtm.AddPoints(new[] { new DPoint3d(100, 200, 10), new DPoint3d(110, 200, 11), new DPoint3d(100, 215, 12.5) });
+            string exported = Path.Combine(Folder(), "points.xml");
+            provider.GetExportProperties(exported);
+            provider.ExportDTM(dtm, exported, "Ground", false, FileUnits.Feet);
+
+            Assert.Contains("<P id=\"3\">215 100 12.5</P>", File.ReadAllText(exported));
+            DTM again = provider.ImportDTM(provider.GetDTMNames(exported).Single());
+            Assert.Equal(3, again.VerticesCount);
         }
     }
 }
