@@ -130,6 +130,32 @@ namespace Syrofen.Support.LandXML.Tests
 			Assert.All(dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs().Cast<int>(), id => Assert.Equal("Storm", network.GetValue(id)));
 		}
 
+		// A pipe marked to be treated as a lateral is imported as a lateral link with its network name (the
+		// network field's base link, which the lateral type is a child of) and written back as a lateral pipe
+		// of the same network.
+		[Fact]
+		public void ALateralKeepsItsNetworkThroughTheRoundTrip()
+		{
+			string file = Path.Combine(m_Folder, "lateral.xml");
+			File.WriteAllText(file, LandXmlTests.Network.Replace("</Pipes>",
+				@"<Pipe name=""L-1"" refStart=""MH-2"" refEnd=""O-1"" length=""20"" slope=""0.02""><CircPipe diameter=""6"" mannings=""0.011""/>
+				  <Feature code=""Bentley Drainage""><Property label=""treatlinkaslateral"" value=""true""/></Feature></Pipe></Pipes>"));
+			IDomainDataSet dataSet = NewModel();
+			IStormSewerProject project = Project();
+			new StormSewerProductLandXMLImport().Import(dataSet, project, file);
+
+			Assert.Equal(new[] { "L-1" }, Labels(dataSet, DomainElementType.LateralLinkElementManager));
+			Assert.Equal(new[] { "P-1", "P-2" }, Labels(dataSet, DomainElementType.ConduitElementManager));
+
+			string exported = Path.Combine(m_Folder, "exported.xml");
+			new StormSewerProductLandXMLExporter().Export(dataSet, exported, UnitConversionManager.UnitSystemIndex.UsCustomary, project, "IxsalioProductEngine");
+
+			LandXmlDataSet again = new LandXmlImporter().Import(exported);
+			Assert.Equal(1, again.PipeNetworkCount);
+			Assert.Equal("Storm", again.GetPipeNetwork(0).GetValue("name"));
+			Assert.Contains("L-1|True", Rows(again.GetPipeNetwork(0).PipeLandXmlElement, "name", "treatlinkaslateral"));
+		}
+
 		[Fact]
 		public void AFileWithoutAPipeNetworkIsReportedAndLeavesTheModelAndProjectAsTheyWere()
 		{
