@@ -156,6 +156,45 @@ namespace Syrofen.Support.LandXML.Tests
 			Assert.Contains("L-1|True", Rows(again.GetPipeNetwork(0).PipeLandXmlElement, "name", "treatlinkaslateral"));
 		}
 
+		// A pump (a point node of 139's model, which holds no downstream link field) is written into the
+		// network of the link it starts.
+		[Fact]
+		public void APumpIsExportedIntoTheNetworkOfTheLinkItStarts()
+		{
+			string file = Path.Combine(m_Folder, "network.xml");
+			File.WriteAllText(file, LandXmlTests.Network);
+			IDomainDataSet dataSet = NewModel();
+			IStormSewerProject project = Project();
+			new StormSewerProductLandXMLImport().Import(dataSet, project, file);
+
+			int pump = dataSet.DomainElementManager((int)DomainElementType.PumpElementManager).Add();
+			Edit(dataSet, DomainElementType.PumpElementManager, "Label", null).SetValue(pump, "PMP-1");
+			Edit(dataSet, DomainElementType.PumpElementManager, "HMIGeometry", "HmiDataSetGeometry").SetValue(pump, new GeometryPoint(1950, 1000));
+			Edit(dataSet, DomainElementType.PumpElementManager, "HMIActiveTopologyIsActive", "HMIActiveTopology").SetValue(pump, true);
+			int manhole = dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).ElementIDs().Cast<int>()
+				.Single(id => "MH-1".Equals(Edit(dataSet, DomainElementType.ManholeElementManager, "Label", null).GetValue(id)));
+			int pipe = dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).Add();
+			Edit(dataSet, DomainElementType.ConduitElementManager, "Label", null).SetValue(pipe, "P-0");
+			Edit(dataSet, DomainElementType.ConduitElementManager, "HMIGeometry", "HmiDataSetGeometry").SetValue(pipe, new[] { new GeometryPoint(1950, 1000), new GeometryPoint(2000, 1000) });
+			Edit(dataSet, DomainElementType.ConduitElementManager, "HMIActiveTopologyIsActive", "HMIActiveTopology").SetValue(pipe, true);
+			Edit(dataSet, DomainElementType.ConduitElementManager, "HMITopologyStartNodeID", "HMIDataSetTopology").SetValue(pipe, pump);
+			Edit(dataSet, DomainElementType.ConduitElementManager, "HMITopologyStopNodeID", "HMIDataSetTopology").SetValue(pipe, manhole);
+			Edit(dataSet, DomainElementType.ConduitElementManager, "LandXML_PipeNetwork", "HMIUserDefinedExtensions").SetValue(pipe, "Storm");
+
+			string exported = Path.Combine(m_Folder, "exported.xml");
+			new StormSewerProductLandXMLExporter().Export(dataSet, exported, UnitConversionManager.UnitSystemIndex.UsCustomary, project, "IxsalioProductEngine");
+
+			LandXmlDataSet again = new LandXmlImporter().Import(exported);
+			Assert.Equal(1, again.PipeNetworkCount);
+			Assert.Contains("PMP-1", Rows(again.GetPipeNetwork(0).StructLandXmlElement, "name"));
+		}
+
+		private static IEditField Edit(IDomainDataSet dataSet, DomainElementType type, string name, string alternativeTypeName)
+		{
+			IDomainElementManager manager = dataSet.DomainElementManager((int)type);
+			return (IEditField)(alternativeTypeName == null ? manager.DomainElementField(name) : manager.DomainElementField(name, alternativeTypeName));
+		}
+
 		[Fact]
 		public void AFileWithoutAPipeNetworkIsReportedAndLeavesTheModelAndProjectAsTheyWere()
 		{

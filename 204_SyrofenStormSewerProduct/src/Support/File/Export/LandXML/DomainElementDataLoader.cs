@@ -262,7 +262,10 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			for (int ii = 0; ii < ids.Count; ii++)
 			{
 				int nID = ids[ii];
-				idictRezOfField.Add(nID, vals[nID]);
+				// An element held already keeps its value: a storm-sewer model's pump (139) is a base
+				// node, whose values the node loader read with the other nodes'.
+				if (!idictRezOfField.Contains(nID))
+					idictRezOfField.Add(nID, vals[nID]);
 			}
 		}
 		#endregion Methods

@@ -43,8 +43,9 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 
             NodePointUnit = UnitConversionManager.Current.UnitAt(this.Units.LinearUnit);
 
-            // The active flag is registered under the pressure junction type, not the pump type.
-            AddIsActiveFieldForType(DomainElementType.PressureJunctionElementManager);
+            // The pumps' active flags are read through the pump type (read through the pressure junction
+            // type, a sibling of the pump in a storm-sewer model (139), they held none of the pumps').
+            AddIsActiveFieldForType(DomainElementType.PumpElementManager);
 
             if (HasResults)
             {
