@@ -69,11 +69,9 @@ namespace Syrofen.Support.LandXML.Tests
 			return manager.ElementIDs().Cast<int>().Select(id => Convert.ToString(label.GetValue(id))).OrderBy(l => l).ToArray();
 		}
 
-		// The import runs through (structures, pipes, the watershed). The export stops in its PipeNetworkManager:
-		// with the LandXML_PipeNetwork field present it reads each pump's HMITopologyDownstreamLinkID, which no
-		// element type of 139's model holds (its pump is a Point node; its BaseDirectedNode, a child of the base
-		// node, is not given the standard field), so the field finds no table to read.
-		[Fact(Skip = "the LandXML export's PipeNetworkManager reads the pumps' HMITopologyDownstreamLinkID, which no element type of 139's schema holds")]
+		// The import runs through (structures, pipes, the watershed) and the export writes them back under
+		// the network name the import kept (the LandXML_PipeNetwork field).
+		[Fact]
 		public void APipeNetworkImportedIntoAModelIsExportedBackWithItsStructuresPipesAndWatershed()
 		{
 			string file = Path.Combine(m_Folder, "network.xml");
@@ -102,7 +100,10 @@ namespace Syrofen.Support.LandXML.Tests
 			string[] structs = Rows(network.StructLandXmlElement, "name", "X", "Y", "elevRim", "StructType");
 			Assert.Equal(new[] { "MH-1|2000|1000|105.5|0", "MH-2|2050|1000|104|1", "O-1|2100|1000|102|3" }, structs);
 			string[] pipes = Rows(network.PipeLandXmlElement, "name", "refStart", "refEnd", "startInvert", "stopInvert", "pipeShape", "diameter");
-			Assert.Equal(new[] { "P-1|MH-1|MH-2|100.25|99.75|0|18", "P-2|MH-2|O-1|99.5|99|3|0" }, pipes);
+			// The export writes diameters in feet (its units' diameterUnit), and the egg pipe comes back as the
+			// importer stored it, an arch, which the export writes as a rise and span pipe (pipeShape 1).
+			Assert.Equal(new[] { "P-1|MH-1|MH-2|100.25|99.75|0|1.5", "P-2|MH-2|O-1|99.5|99|1|0" }, pipes);
+			Assert.Equal(UnitConversionManager.UnitIndex.Feet, ((UnitsLandXmlElement)again.GetElement("Units")).DiameterUnit);
 			Assert.Equal(new[] { "CA-1|MH-1" }, Rows((WatershedLandXmlElement)again.GetElement("Watershed"), "name", "outflownode"));
 		}
 
@@ -127,6 +128,71 @@ namespace Syrofen.Support.LandXML.Tests
 			Assert.Equal(new[] { "MH-1|100.25", "MH-2|99.5", "O-1|99" }, inverts);
 			IField network = dataSet.FieldManager.DomainElementField("LandXML_PipeNetwork", (int)AlternativeType.HMIUserDefinedExtensionsAlternative, (int)DomainElementType.BaseLinkElementManager);
 			Assert.All(dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs().Cast<int>(), id => Assert.Equal("Storm", network.GetValue(id)));
+		}
+
+		// A pipe marked to be treated as a lateral is imported as a lateral link with its network name (the
+		// network field's base link, which the lateral type is a child of) and written back as a lateral pipe
+		// of the same network.
+		[Fact]
+		public void ALateralKeepsItsNetworkThroughTheRoundTrip()
+		{
+			string file = Path.Combine(m_Folder, "lateral.xml");
+			File.WriteAllText(file, LandXmlTests.Network.Replace("</Pipes>",
+				@"<Pipe name=""L-1"" refStart=""MH-2"" refEnd=""O-1"" length=""20"" slope=""0.02""><CircPipe diameter=""6"" mannings=""0.011""/>
+				  <Feature code=""Bentley Drainage""><Property label=""treatlinkaslateral"" value=""true""/></Feature></Pipe></Pipes>"));
+			IDomainDataSet dataSet = NewModel();
+			IStormSewerProject project = Project();
+			new StormSewerProductLandXMLImport().Import(dataSet, project, file);
+
+			Assert.Equal(new[] { "L-1" }, Labels(dataSet, DomainElementType.LateralLinkElementManager));
+			Assert.Equal(new[] { "P-1", "P-2" }, Labels(dataSet, DomainElementType.ConduitElementManager));
+
+			string exported = Path.Combine(m_Folder, "exported.xml");
+			new StormSewerProductLandXMLExporter().Export(dataSet, exported, UnitConversionManager.UnitSystemIndex.UsCustomary, project, "IxsalioProductEngine");
+
+			LandXmlDataSet again = new LandXmlImporter().Import(exported);
+			Assert.Equal(1, again.PipeNetworkCount);
+			Assert.Equal("Storm", again.GetPipeNetwork(0).GetValue("name"));
+			Assert.Contains("L-1|True", Rows(again.GetPipeNetwork(0).PipeLandXmlElement, "name", "treatlinkaslateral"));
+		}
+
+		// A pump (a point node of 139's model, which holds no downstream link field) is written into the
+		// network of the link it starts.
+		[Fact]
+		public void APumpIsExportedIntoTheNetworkOfTheLinkItStarts()
+		{
+			string file = Path.Combine(m_Folder, "network.xml");
+			File.WriteAllText(file, LandXmlTests.Network);
+			IDomainDataSet dataSet = NewModel();
+			IStormSewerProject project = Project();
+			new StormSewerProductLandXMLImport().Import(dataSet, project, file);
+
+			int pump = dataSet.DomainElementManager((int)DomainElementType.PumpElementManager).Add();
+			Edit(dataSet, DomainElementType.PumpElementManager, "Label", null).SetValue(pump, "PMP-1");
+			Edit(dataSet, DomainElementType.PumpElementManager, "HMIGeometry", "HmiDataSetGeometry").SetValue(pump, new GeometryPoint(1950, 1000));
+			Edit(dataSet, DomainElementType.PumpElementManager, "HMIActiveTopologyIsActive", "HMIActiveTopology").SetValue(pump, true);
+			int manhole = dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).ElementIDs().Cast<int>()
+				.Single(id => "MH-1".Equals(Edit(dataSet, DomainElementType.ManholeElementManager, "Label", null).GetValue(id)));
+			int pipe = dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).Add();
+			Edit(dataSet, DomainElementType.ConduitElementManager, "Label", null).SetValue(pipe, "P-0");
+			Edit(dataSet, DomainElementType.ConduitElementManager, "HMIGeometry", "HmiDataSetGeometry").SetValue(pipe, new[] { new GeometryPoint(1950, 1000), new GeometryPoint(2000, 1000) });
+			Edit(dataSet, DomainElementType.ConduitElementManager, "HMIActiveTopologyIsActive", "HMIActiveTopology").SetValue(pipe, true);
+			Edit(dataSet, DomainElementType.ConduitElementManager, "HMITopologyStartNodeID", "HMIDataSetTopology").SetValue(pipe, pump);
+			Edit(dataSet, DomainElementType.ConduitElementManager, "HMITopologyStopNodeID", "HMIDataSetTopology").SetValue(pipe, manhole);
+			Edit(dataSet, DomainElementType.ConduitElementManager, "LandXML_PipeNetwork", "HMIUserDefinedExtensions").SetValue(pipe, "Storm");
+
+			string exported = Path.Combine(m_Folder, "exported.xml");
+			new StormSewerProductLandXMLExporter().Export(dataSet, exported, UnitConversionManager.UnitSystemIndex.UsCustomary, project, "IxsalioProductEngine");
+
+			LandXmlDataSet again = new LandXmlImporter().Import(exported);
+			Assert.Equal(1, again.PipeNetworkCount);
+			Assert.Contains("PMP-1", Rows(again.GetPipeNetwork(0).StructLandXmlElement, "name"));
+		}
+
+		private static IEditField Edit(IDomainDataSet dataSet, DomainElementType type, string name, string alternativeTypeName)
+		{
+			IDomainElementManager manager = dataSet.DomainElementManager((int)type);
+			return (IEditField)(alternativeTypeName == null ? manager.DomainElementField(name) : manager.DomainElementField(name, alternativeTypeName));
 		}
 
 		[Fact]
