@@ -147,11 +147,14 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 																		boolPerformSchemaUpdate,
 																		"InvalidSWRCDataSet");
 						}
-						else if(GetDataSetByName("MelrevikDataSet") != null)
+						else if(GetDataSetByName("MelrevikDataSet") != null || GetDataSetByName(StormSewerDataSource.DataSetTypeName) != null)
 						{
+							// A storm-sewer model made through 139's data source names its data set type
+							// StormSewerDataSet: it is updated as the storm product's data set.
+							IDomainDataSet stormDataSet = GetDataSetByName("MelrevikDataSet") ?? GetDataSetByName(StormSewerDataSource.DataSetTypeName);
 							_UpdaterPath = new MelrevikToIxsalioSchemaUpdatePath(new SchemaVersion(openedVersion), PreNanjingDataSet);
 
-							this.InitializeAlternateProductSchemaUpdate(GetDataSetByName("MelrevikDataSet"),
+							this.InitializeAlternateProductSchemaUpdate(stormDataSet,
 																		new Version(8, 9, 23, 4),
 																		openedVersion,
 																		boolPerformSchemaUpdate,
@@ -211,7 +214,8 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			this.IsTrueSewerGEMSModel = false;
 			if(aboolExecuteSchemaUpdate && ShouldExecuteSchemaUpdate)
 			{
-				((IElementTypeUpdatable)CurrentDataSet.DomainDataSetType()).SetName(ExpectedDomainDataSetTypeName);
+				// The data set type is no IElementTypeUpdatable (136): its broker renames it.
+				this.DataConnection.DomainDataSetTypeDataBroker.SetName(CurrentDataSet.DomainDataSetType().Id, ExpectedDomainDataSetTypeName);
 
 				if (currentVersion < validVersion)
 				{
