@@ -8,19 +8,22 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Tests
 {
     /// <summary>
     /// A dynamic model (of either product) in a SQLite file in the temp folder, made and reopened
-    /// through the product's data source as the program does; lengths in metres.
+    /// through the product's data source as the program does (or in a Jet file, a legacy model's store,
+    /// through the DAO connection); lengths in metres.
     /// </summary>
     internal sealed class DynamicModel : IDisposable
     {
         private readonly Func<DynamicDataSource> newSource;
+        private readonly ConnectionType connectionType;
         private readonly string folder = Path.Combine(Path.GetTempPath(), "137_Syrofen.Tests-" + Guid.NewGuid().ToString("N"));
         public readonly string FileName;
 
-        public DynamicModel(Func<DynamicDataSource> newSource)
+        public DynamicModel(Func<DynamicDataSource> newSource, ConnectionType connectionType = ConnectionType.Sqlite)
         {
             this.newSource = newSource;
+            this.connectionType = connectionType;
             Directory.CreateDirectory(folder);
-            FileName = Path.Combine(folder, "model.sqlite");
+            FileName = Path.Combine(folder, connectionType == ConnectionType.Sqlite ? "model.sqlite" : "model.mdb");
         }
 
         public DynamicDataSource Source { get; private set; }
@@ -30,9 +33,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Tests
             return new DynamicModel(() => new GarvivikDataSource());
         }
 
-        public static DynamicModel Ixsalio()
+        public static DynamicModel Ixsalio(ConnectionType connectionType = ConnectionType.Sqlite)
         {
-            return new DynamicModel(() => new IxsalioDataSource());
+            return new DynamicModel(() => new IxsalioDataSource(), connectionType);
         }
 
         public DynamicDomainDataSet Create()
@@ -57,7 +60,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Tests
         private DynamicDataSource NewSource()
         {
             DynamicDataSource source = newSource();
-            source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
+            source.SetConnectionProperty(ConnectionProperty.ConnectionType, connectionType);
             source.SetConnectionProperty(ConnectionProperty.FileName, FileName);
             return source;
         }

@@ -97,6 +97,20 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Tests
         }
 
         [Fact]
+        public void LegacyJetModelOpensThroughTheDaoConnectionWithItsElements()
+        {
+            // A legacy model's store: a Jet file, read through 131's DAO connection over 123's DAO stand-in.
+            using (DynamicModel model = DynamicModel.Ixsalio(ConnectionType.Jet4pt0))
+            {
+                DynamicDomainDataSet dataSet = model.Create();
+                Ids ids = Build(dataSet);
+                dataSet = model.Reopen();
+                Assert.IsType<Syrofen.Ixsalio.DataObjects.Dynamic.Dao.DaoIxsalioDataConnection>(model.Source.GetDataConnection());
+                AssertKept(dataSet, ids);
+            }
+        }
+
+        [Fact]
         public void EngineInputOfConduitAndCatchmentHandsOnTheModelsValues()
         {
             using (DynamicModel model = DynamicModel.Ixsalio())
