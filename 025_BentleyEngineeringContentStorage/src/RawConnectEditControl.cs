@@ -433,16 +433,16 @@ namespace Bentley.EngineeringContent.StorageConfiguration.Oracle
 		public void Synchronize()
 		{
 			// Each assignment that changes a box raises TextChanged, which writes the value back
-			// to the set. A null value shows as empty text, so after a change the set holds an
-			// empty string instead of null.
+			// to the set. A null value shows as empty text and stays null in the set (given as
+			// empty text: Mono's box raises TextChanged for null, which wrote empty parameters).
 			ConfigSetNameTextBox.Text = m_configSet.Name;
 			ConfigSetDescrTextBox.Text = m_configSet.Description;
 
-			HostTextBox.Text = m_configSet.Host;
-			PortTextBox.Text = m_configSet.Port;
-			RemoteServiceNameTextBox.Text = m_configSet.RemoteServiceName;
+			HostTextBox.Text = m_configSet.Host ?? string.Empty;
+			PortTextBox.Text = m_configSet.Port ?? string.Empty;
+			RemoteServiceNameTextBox.Text = m_configSet.RemoteServiceName ?? string.Empty;
 
-			UserTextBox.Text = m_configSet.UserName;
+			UserTextBox.Text = m_configSet.UserName ?? string.Empty;
 		}
 
 		#region Designer generated methods

@@ -388,11 +388,12 @@ public class ServiceNameEditControl :
         public void Synchronize()
         {
             // Each assignment that changes a box raises ConfigSet_TextChanged, which writes the
-            // box's text back into the set. A null property shows as an empty box.
+            // box's text back into the set. A null property shows as an empty box (given as
+            // empty text: Mono's box raises TextChanged for null, which wrote empty parameters).
             ConfigSetNameTextBox.Text = m_configSet.Name;
             ConfigSetDescrTextBox.Text = m_configSet.Description;
-            ServiceNameTextBox.Text = m_configSet.ServiceName;
-            UserTextBox.Text = m_configSet.UserName;
+            ServiceNameTextBox.Text = m_configSet.ServiceName ?? string.Empty;
+            UserTextBox.Text = m_configSet.UserName ?? string.Empty;
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Xml;
+using Bentley.EngineeringContent.StorageConfiguration.Oracle;
 using Microsoft.Win32;
 using Xunit;
 
@@ -45,6 +46,53 @@ namespace Bentley.EngineeringContent.StorageConfiguration.Serialization.Xml.Test
 					Assert.Equal(set.Key, copy.Key);
 					Assert.Equal("localhost", copy.ConnectionParameters["Host"]);
 					Assert.Equal("Main", copy.WorkspaceNames[0]);
+				}
+				finally
+				{
+					Registry.CurrentUser.DeleteSubKeyTree(keyPath);
+				}
+			}
+		}
+
+		/// <summary>
+		/// A collection of configuration sets is written as XML and read back (the sets formatter's
+		/// Clone): each set comes back in order, and the collection keeps its intended purpose.
+		/// </summary>
+		[Fact]
+		public void SavesConfigurationSetsAndReadsThemBack()
+		{
+			string keyPath = @"Software\026Tests" + Guid.NewGuid().ToString("N");
+			using (RegistryKey setsKey = Registry.CurrentUser.CreateSubKey(keyPath))
+			{
+				try
+				{
+					using (RegistryKey typeKey = setsKey.CreateSubKey("OracleServiceName"))
+					{
+						typeKey.SetValue("AssemblyName", typeof(ServiceNameConfigurationSet).Assembly.GetName().Name);
+						typeKey.SetValue("ClassName", typeof(ServiceNameConfigurationSet).FullName);
+					}
+
+					// The collection's selector shows each set's editor, so the sets are of a kind
+					// that has one (025's Oracle service-name set; the plain base set has none).
+					ConfigurationSets sets = new ConfigurationSets(2);
+					foreach (string name in new[] { "Sewers", "Storm" })
+					{
+						ServiceNameConfigurationSet set = new ServiceNameConfigurationSet();
+						set.Name = name;
+						set.MasterECSchemaPath = name + ".ecschema.xml";
+						set.MasterGGSchemaPath = string.Empty;
+						set.UserName = "SCOTT";
+						set.ServiceName = "ORCL_" + name;
+						sets.Add(set);
+					}
+					sets.IntendedPurposeForConnections = ConfigSetPurposeEnum.DataHandling;
+
+					IConfigurationSets copy = new ConfigurationSetsFormatter(setsKey).Clone(sets);
+					Assert.NotNull(copy);
+					Assert.Equal(2, copy.Count);
+					Assert.Equal("Storm", ((IConfigurationSet)copy[1]).Name);
+					Assert.Equal("ORCL_Storm", ((ServiceNameConfigurationSet)copy[1]).ServiceName);
+					Assert.Equal(ConfigSetPurposeEnum.DataHandling, copy.IntendedPurposeForConnections);
 				}
 				finally
 				{
