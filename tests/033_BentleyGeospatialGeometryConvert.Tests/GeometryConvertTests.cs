@@ -155,6 +155,40 @@ namespace Bentley.Geospatial.GeometryConvert.Tests
 			Assert.Equal(600000.0, moved.EndPoint.X, 3);
 		}
 
+		/// <summary>
+		/// A transverse Mercator on a made datum (a = 6378000 m, 1/f = 297.5; central meridian 9 degrees east,
+		/// scale 0.9996, false easting 500000 m) read from WKT through 034's converter, and points and a line
+		/// in its geographic system reprojected to it. Worked out apart (Krueger's series on that ellipsoid):
+		/// (9, 0) gives (500000, 0); (10, 0) gives (611278.261, 0); (9, 45) gives (500000, 4982781.215).
+		/// </summary>
+		[Fact]
+		public void ReprojectsPointsAndALineToATransverseMercatorReadFromWKT()
+		{
+			string wkt = "PROJCS[\"Made_TM\",GEOGCS[\"Made_Geographic\",DATUM[\"Made_Datum_" + Guid.NewGuid().ToString("N") + "\",SPHEROID[\"Made_Spheroid\",6378000,297.5]],"
+				+ "PRIMEM[\"Greenwich\",0],UNIT[\"degree\",0.0174532925199433]],PROJECTION[\"Transverse_Mercator\"],PARAMETER[\"latitude_of_origin\",0],"
+				+ "PARAMETER[\"central_meridian\",9],PARAMETER[\"scale_factor\",0.9996],PARAMETER[\"false_easting\",500000],PARAMETER[\"false_northing\",0],UNIT[\"metre\",1]]";
+			SRSWKTDictionaryBasedConverter converter = new SRSWKTDictionaryBasedConverter();
+			converter.SetDictionary(new SRSCachedDictionary());
+			converter.SetAuthorityIndependentObjectNameConverter(new SRSDefaultWKTNameConverter());
+			IOgcProjectedCoordinateReferenceSystem tm = (IOgcProjectedCoordinateReferenceSystem)converter.CreateCoordinateReferenceSystemFromWKT(wkt);
+			IOgcGeographicCoordinateReferenceSystem geographic = tm.GetGeographicCoordinateReferenceSystem();
+
+			IOgcPoint onMeridian = (IOgcPoint)GeometryConverter.GetOgcGeometryInSpatialReference(Point(9.0, 45.0, geographic), tm, 1.0);
+			Assert.Equal(FalseEasting, onMeridian.X, 3);
+			Assert.Equal(4982781.215, onMeridian.Y, 2);
+
+			ECLineStringValue line = new ECLineStringValue(null, null, -1);
+			line.SpatialReference = geographic;
+			line.Points.Add(Point(9.0, 0.0, geographic));
+			line.Points.Add(Point(10.0, 0.0, geographic));
+			IOgcLineString result = (IOgcLineString)GeometryConverter.GetOgcGeometryInSpatialReference(line, tm, 1.0);
+			IOgcPoint origin = (IOgcPoint)result.Points[0], onEquator = (IOgcPoint)result.Points[1];
+			Assert.Equal(FalseEasting, origin.X, 3);
+			Assert.Equal(0.0, origin.Y, 3);
+			Assert.Equal(611278.261, onEquator.X, 2);
+			Assert.Equal(0.0, onEquator.Y, 3);
+		}
+
 		/// <summary>A dictionary that knows one projected system by its key (it plays a dictionary of systems).</summary>
 		private class OneSystemDictionary : SRSCachedDictionary
 		{
