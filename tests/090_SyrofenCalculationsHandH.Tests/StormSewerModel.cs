@@ -126,6 +126,35 @@ namespace Syrofen.Calculations.HandH.Tests
             ((IEditField)DataSet.DomainElementManager((int)type).DomainElementField(field, alternative)).SetValue(id, value);
         }
 
+        public int AddSupport(SupportElementType type, string label)
+        {
+            ISupportElementManager manager = DataSet.SupportElementManager((int)type);
+            int id = manager.Add();
+            ((IEditField)manager.ModelingElementField("Label")).SetValue(id, label);
+            return id;
+        }
+
+        public void Set(SupportElementType type, string field, int id, object value)
+        {
+            ((IEditField)DataSet.FieldManager.SupportElementField(field, (int)type)).SetValue(id, value);
+        }
+
+        /// <summary>Gives an element type a field that an alternative already has for other element types.</summary>
+        public void ShareField(string alternative, string field, string elementType)
+        {
+            m_source.BeginSchemaEdit();
+            IDomainDataSetType type = DataSet.DomainDataSetType();
+            type.DomainElementType(elementType).AddFieldType(type.AlternativeType(alternative).FieldType(field).Id);
+            m_source.EndSchemaEdit();
+        }
+
+        /// <summary>Sets a link's start and stop nodes.</summary>
+        public void Connect(DomainElementType type, int link, int start, int stop)
+        {
+            Set(type, "HMIDataSetTopology", "HMITopologyStartNodeID", link, start);
+            Set(type, "HMIDataSetTopology", "HMITopologyStopNodeID", link, stop);
+        }
+
         public void Dispose()
         {
             if (m_source.IsOpen())
