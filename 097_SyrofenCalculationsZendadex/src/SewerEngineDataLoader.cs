@@ -222,9 +222,9 @@ namespace Syrofen.Calculations.Zendadex
         /// Loads the whole sewer network for the solver (written for the build: the base declares it
         /// and its callers, 098's engine, read the result): the calculation options under the
         /// engine's name, the gravity nodes, the boundaries (outfalls and wet wells), the conduits,
-        /// the sewer loading nodes of manholes, junction chambers and wet wells, and those of the
-        /// pressure junctions, each under its GVFNetworkDataTypes key; a design run also gets the
-        /// global constraint ("Design") and the design catalog lists. The engine loading step is
+        /// the sewer loading nodes of manholes and junction chambers, and those of the pressure
+        /// junctions and wet wells, each under its GVFNetworkDataTypes key, and the global constraint
+        /// ("Design"); a design run also gets the design catalog lists. The engine loading step is
         /// checked between the parts, so a cancel stops the load.
         /// </summary>
         public override IDictionary Load(bool isValidating, IEngineLoadingProgress progressIndicator)
@@ -249,19 +249,22 @@ namespace Syrofen.Calculations.Zendadex
             result[(int)GVFNetworkDataTypes.Conduits] = JoinLists(links, 3, 4);
             result[(int)GVFNetworkDataTypes.Diversions] = JoinLists(links, 21);
             result[(int)GVFNetworkDataTypes.InitialCondition] = JoinLists(boundaries, 5, 12);
-            ArrayList sewerNodes = JoinLists(nodes, 100);
-            sewerNodes.AddRange(JoinLists(boundaries, 100));
-            result[(int)GVFNetworkDataTypes.OutfallWaterSurfaceElevations] = sewerNodes;
-            result[(int)GVFNetworkDataTypes.PressurePipeNodes] = JoinLists(nodes, 13);
+            // The gravity sewer nodes stand index for index with the general nodes; the wet wells'
+            // go with the pressure junctions', where the sub-network coordinator looks them up.
+            result[(int)GVFNetworkDataTypes.OutfallWaterSurfaceElevations] = JoinLists(nodes, 100);
+            ArrayList pressureSewerNodes = JoinLists(nodes, 13);
+            pressureSewerNodes.AddRange(JoinLists(boundaries, 100));
+            result[(int)GVFNetworkDataTypes.PressurePipeNodes] = pressureSewerNodes;
             // No reader of this loader gives pressure nodes to solve as gravity nodes, nor inflow or
             // output structures: those lists stay empty.
             result[(int)GVFNetworkDataTypes.PressurePipeList] = new ArrayList();
             result[(int)GVFNetworkDataTypes.InflowStructures] = new ArrayList();
             result[(int)GVFNetworkDataTypes.OutputStructures] = new ArrayList();
 
+            // The engine reads the global constraint's variant cover on every run.
+            result["Design"] = FirstValue(GlobalConstraintDataReader.Load(isValidating));
             if (GvfCalculationType == GVFCalculationType.Design)
             {
-                result["Design"] = FirstValue(GlobalConstraintDataReader.Load(isValidating));
                 result[(int)GVFNetworkDataTypes.CrossSectionList] = FirstValue(DesignCatalogConduitDataReader.Load(isValidating));
             }
             return result;

@@ -193,7 +193,9 @@ namespace Syrofen.Calculations.Zendadex
 			returnedElements[(int)DomainElementType.CrossSectionNodeElementManager]				= crossSectionsAsManholes;
 			returnedElements[(int)DomainElementType.CatchBasinElementManager]			= catchmentsAsManholes;
 			returnedElements[(int)DomainElementType.PropertyConnectionElementManager]	= propertyConnectionsAsManholes;
-            returnedElements[(int)DomainElementType.SewerLoadingNode]   = sewerLoadingNodes;
+            // The sewer loading nodes go under key 100, where the loader and the junction chamber and
+            // pressure junction readers keep theirs.
+            returnedElements[100]   = sewerLoadingNodes;
 			return returnedElements;
 		}
 

@@ -166,7 +166,8 @@ namespace Syrofen.Calculations.Zendadex
             // and sewer nodes under SewerPhysicalNodeBase.
             IHmIDToObjectDictionary objectMap = new HmIDToObjectHashtable();
             objectMap.Add((int) DomainElementType.WetWellElementManager, sewerNodeList);
-            objectMap.Add((int)DomainElementType.SewerLoadingNode, sewerNodeListWetWells);
+            // Key 100 holds the sewer loading nodes, as the loader reads them.
+            objectMap.Add(100, sewerNodeListWetWells);
             return objectMap;
         }
 

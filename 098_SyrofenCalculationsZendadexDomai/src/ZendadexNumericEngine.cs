@@ -1102,7 +1102,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
                ArrayList conduits = (ArrayList)networkData[(int)GVFNetworkDataTypes.Conduits];
                ArrayList generalNodes = (ArrayList)networkData[(int)GVFNetworkDataTypes.GeneralNodes];
-               ValidateMultipleConduitConnectedToOutfall(scenario.Id, generalNodes, zendadexNetwork, engineInput.DomainDataSet, engineLoader);
+               // The check reads the boundaries (outfalls and wet wells), which the loader gives apart from the general nodes.
+               ValidateMultipleConduitConnectedToOutfall(scenario.Id, (IList)networkData[(int)GVFNetworkDataTypes.InitialCondition], zendadexNetwork, engineInput.DomainDataSet, engineLoader);
                generalNodes.AddRange((IList)networkData[(int)GVFNetworkDataTypes.PressurePipeList]);
                ArrayList sewerNodes = (ArrayList)networkData[(int)GVFNetworkDataTypes.OutfallWaterSurfaceElevations];
                ArrayList pressureSewerNodes = (ArrayList)networkData[(int)GVFNetworkDataTypes.PressurePipeNodes];

@@ -107,6 +107,47 @@ namespace Syrofen.Calculations.Zendadex.Tests
         }
 
         /// <summary>
+        /// A run's load (not a validation) of MH-1 draining to a wet well and MH-2 draining to the
+        /// outfall: the solver reads the gravity sewer nodes index for index with the general nodes,
+        /// so they hold the manholes' only (the readers keep them under key 100, which the loader
+        /// read while the manhole and wet well readers wrote under another key: mended), the wet
+        /// well's goes with the pressure sewer nodes, where the sub-network coordinator looks it up,
+        /// and the global constraint is given for an analysis too (the engine reads its variant cover
+        /// on every run).
+        /// </summary>
+        [Fact]
+        public void AWetWellsSewerNodeGoesWithThePressureNodesAndTheManholesStandByTheirNodes()
+        {
+            int upper = AddNode(DomainElementType.ManholeElementManager, "MH-1", 100.0, 108.0);
+            int wetWell = m_dataSet.DomainElementManager((int)DomainElementType.WetWellElementManager).Add();
+            Set(DomainElementType.WetWellElementManager, "HMIActiveTopology", "HMIActiveTopologyIsActive", wetWell, true);
+            Set(DomainElementType.WetWellElementManager, "Physical", "Physical_TankBaseElevation", wetWell, 90.0);
+            Set(DomainElementType.WetWellElementManager, "Physical", "Physical_TankMinimumElevation", wetWell, 91.0);
+            Set(DomainElementType.WetWellElementManager, "Physical", "Physical_TankMaximumElevation", wetWell, 99.0);
+            Set(DomainElementType.WetWellElementManager, "Physical", "CircularTankSectionType_TankDiameter", wetWell, 6.0);
+            int lower = AddNode(DomainElementType.ManholeElementManager, "MH-2", 99.0, 107.0);
+            int outfall = AddNode(DomainElementType.OutfallElementManager, "O-1", 98.0, 105.0);
+            foreach (int manhole in new[] { upper, lower })
+                Set(DomainElementType.ManholeElementManager, "Physical", "CircularStructureType_Diameter", manhole, 4.0);
+            foreach (int conduitID in new[] { AddConduit("CO-1", upper, wetWell, 100.0, 98.0, 1.0), AddConduit("CO-2", lower, outfall, 99.0, 98.0, 1.25) })
+                Set(DomainElementType.ConduitElementManager, "Physical", "Physical_ManningsN", conduitID, 0.013);
+
+            INumericalEngineInput input = new GenericNumericalEngineInput(m_dataSet);
+            input.SetActiveScenario(m_dataSet.ScenarioManager.ActiveScenarioID, new int[0]);
+            ProgressRecorder progress = new ProgressRecorder();
+            IDictionary network = new SewerEngineDataLoader(input, progress, null).Load(false, progress);
+
+            ArrayList nodes = (ArrayList)network[(int)GVFNetworkDataTypes.GeneralNodes];
+            ArrayList sewerNodes = (ArrayList)network[(int)GVFNetworkDataTypes.OutfallWaterSurfaceElevations];
+            Assert.Equal(nodes.Count, sewerNodes.Count);
+            for (int i = 0; i < nodes.Count; i++)
+                Assert.Equal(((GVFManhole)nodes[i]).HmiID, ((GVFSewerNode)sewerNodes[i]).HmiID);
+            GVFSewerNode wetWellNode = Assert.IsType<GVFSewerNode>(Assert.Single((ArrayList)network[(int)GVFNetworkDataTypes.PressurePipeNodes]));
+            Assert.Equal(wetWell, wetWellNode.HmiID);
+            Assert.NotNull(network["Design"]);
+        }
+
+        /// <summary>
         /// A scenario whose physical alternative is a child of the base one: the manhole edited in
         /// the child is loaded with the child's ground elevation, the other with the base's, which
         /// the child inherits (the gravity junctions' data load query takes each value from the

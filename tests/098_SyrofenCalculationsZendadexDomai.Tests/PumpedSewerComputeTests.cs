@@ -1,0 +1,154 @@
+using System;
+using System.IO;
+using Syrofen.Calculations.StormSewer.Domain;
+using Syrofen.Calculations.Support;
+using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects;
+using Syrofen.Domain.StormSewer;
+using Syrofen.Domain.StormSewer.Library;
+using Syrofen.Support.Support;
+using Syrofen.Support.User;
+using Xunit;
+
+namespace Syrofen.Calculations.Zendadex.Domain.Tests
+{
+    /// <summary>
+    /// Issue 41's first job: a compute of a made sewer network (139's storm-sewer model) of gravity
+    /// manholes and conduits draining to a wet well, whose pump feeds a pressure main into a
+    /// gravity manhole that drains to an outfall, through the sewer engine the data set makes
+    /// (ZendadexNumericEngine).
+    /// </summary>
+    public class PumpedSewerComputeTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "098p-" + Guid.NewGuid().ToString("N"));
+        private StormSewerDataSource source;
+
+        public void Dispose()
+        {
+            if (source != null && source.IsOpen())
+                source.Close();
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
+        }
+
+        private static void Set(IDomainDataSet dataSet, DomainElementType type, string alternative, string field, int id, object value)
+        {
+            ((IEditField)dataSet.DomainElementManager((int)type).DomainElementField(field, alternative)).SetValue(id, value);
+        }
+
+        private static int Add(IDomainDataSet dataSet, DomainElementType type, string label)
+        {
+            IDomainElementManager manager = dataSet.DomainElementManager((int)type);
+            int id = manager.Add();
+            ((IEditField)manager.ModelingElementField("Label")).SetValue(id, label);
+            Set(dataSet, type, "HMIActiveTopology", "HMIActiveTopologyIsActive", id, true);
+            return id;
+        }
+
+        private static int AddLink(IDomainDataSet dataSet, DomainElementType type, string label, int start, int stop, double upstreamInvert, double downstreamInvert)
+        {
+            int id = Add(dataSet, type, label);
+            Set(dataSet, type, "HMIDataSetTopology", "HMITopologyStartNodeID", id, start);
+            Set(dataSet, type, "HMIDataSetTopology", "HMITopologyStopNodeID", id, stop);
+            Set(dataSet, type, "Physical", "Physical_UpstreamInvert", id, upstreamInvert);
+            Set(dataSet, type, "Physical", "Physical_DownstreamInvert", id, downstreamInvert);
+            return id;
+        }
+
+        private static int AddManhole(IDomainDataSet dataSet, string label, double invert, double ground, double knownFlow)
+        {
+            int id = Add(dataSet, DomainElementType.ManholeElementManager, label);
+            Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_GroundElevation", id, ground);
+            Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_InvertElevation", id, invert);
+            Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "CircularStructureType_Diameter", id, 4.0);
+            Set(dataSet, DomainElementType.ManholeElementManager, "SystemFlows", "SystemFlows_KnownFlow", id, knownFlow);
+            return id;
+        }
+
+        private static int AddConduit(IDomainDataSet dataSet, string label, int start, int stop, double upstreamInvert, double downstreamInvert)
+        {
+            int id = AddLink(dataSet, DomainElementType.ConduitElementManager, label, start, stop, upstreamInvert, downstreamInvert);
+            Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "ConduitDiameter", id, 1.0);
+            Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_ManningsN", id, 0.013);
+            return id;
+        }
+
+        /// <summary>
+        /// MH-1 (invert 100, 0.5 cfs known flow) drains through CO-1 into the wet well WW-1 (base 90,
+        /// maximum 99, 6 ft across); the pump PMP-1 lifts it through the pressure main PP-1 and PP-2 (8 in)
+        /// into MH-2 (invert 104), which drains through CO-2 to the outfall O-1 (invert 102).
+        /// </summary>
+        private IDomainDataSet MakeModel(out int scenario, out int upperManhole, out int firstConduit)
+        {
+            Directory.CreateDirectory(folder);
+            source = new StormSewerDataSource();
+            source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(folder, "model098p.sqlite"));
+            source.Create();
+            source.Open();
+            source.BeginSchemaEdit();
+            source.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName);
+            source.EndSchemaEdit();
+            IDomainDataSet dataSet = source.StormSewerDomainDataSet;
+            source.BeginSchemaEdit();
+            DomainDataSetTypeSchema.AddTypes(dataSet.DomainDataSetType(), typeof(PumpedSewerComputeTests).Assembly, "ConnectionSchema.txt", null);
+            source.EndSchemaEdit();
+
+            upperManhole = AddManhole(dataSet, "MH-1", 100.0, 108.0, 0.5);
+            int wetWell = Add(dataSet, DomainElementType.WetWellElementManager, "WW-1");
+            Set(dataSet, DomainElementType.WetWellElementManager, "Physical", "Physical_TankBaseElevation", wetWell, 90.0);
+            Set(dataSet, DomainElementType.WetWellElementManager, "Physical", "Physical_TankMinimumElevation", wetWell, 91.0);
+            Set(dataSet, DomainElementType.WetWellElementManager, "Physical", "Physical_TankMaximumElevation", wetWell, 99.0);
+            Set(dataSet, DomainElementType.WetWellElementManager, "Physical", "CircularTankSectionType_TankDiameter", wetWell, 6.0);
+            int pump = Add(dataSet, DomainElementType.PumpElementManager, "PMP-1");
+            Set(dataSet, DomainElementType.PumpElementManager, "Physical", "Physical_InvertElevation", pump, 90.0);
+            int lowerManhole = AddManhole(dataSet, "MH-2", 104.0, 112.0, 0.0);
+            int outfall = Add(dataSet, DomainElementType.OutfallElementManager, "O-1");
+            Set(dataSet, DomainElementType.OutfallElementManager, "Physical", "Physical_GroundElevation", outfall, 110.0);
+            Set(dataSet, DomainElementType.OutfallElementManager, "Physical", "Physical_InvertElevation", outfall, 102.0);
+
+            firstConduit = AddConduit(dataSet, "CO-1", upperManhole, wetWell, 100.0, 98.0);
+            int suction = AddLink(dataSet, DomainElementType.PressurePipeElementManager, "PP-1", wetWell, pump, 90.0, 90.0);
+            int main = AddLink(dataSet, DomainElementType.PressurePipeElementManager, "PP-2", pump, lowerManhole, 90.0, 104.0);
+            foreach (int pipe in new[] { suction, main })
+                Set(dataSet, DomainElementType.PressurePipeElementManager, "Physical", "Physical_PipeDiameter", pipe, 8.0);
+            AddConduit(dataSet, "CO-2", lowerManhole, outfall, 104.0, 102.0);
+
+            scenario = dataSet.ScenarioManager.ActiveScenarioID;
+            dataSet.SetActiveEngineForScenario(scenario, "GVFPressureEngine");
+            return dataSet;
+        }
+
+        /// <summary>
+        /// The run goes under the program's test permission, which the sewer engine's own licence
+        /// check lets by (no licence is granted here); the pressure engine's licence check stays in
+        /// force, so the pressure sub-network's load ends the run with an error: the scenario is
+        /// recorded as run with errors. Gaps on the way, mended: 098 handed the general nodes to the
+        /// outfall check that reads boundaries (an InvalidCastException), and 097's loader read the
+        /// sewer loading nodes under another key than its manhole and wet well readers wrote them,
+        /// mixed the wet wells' in with the gravity ones and gave the global constraint only to a
+        /// design run. Still open (skip reason).
+        /// </summary>
+        [Fact(Skip = "104's GvfPressureCalculationOptionsResultsStorageElement.Write throws on the calculation options' LongText Notes and Referenced fields (no case for them; the run swallows it before the sub-networks), and 182's ZendadexSubNetworkFinder puts the wet well among a pressure sub-network's connected gravity nodes, which 098's ZendadexPressureSubNetworkNumericalEngineInput.CreateGravityNodesLists refuses (Unexpected element type)")]
+        public void TheGravityPartIsSolvedAndThePressurePartEndsTheRun()
+        {
+            int scenario, upperManhole, firstConduit;
+            IDomainDataSet dataSet = MakeModel(out scenario, out upperManhole, out firstConduit);
+            ZendadexNumericEngine engine = Assert.IsType<ZendadexNumericEngine>(dataSet.NumericalEngine("GVFPressureEngine"));
+            ModelingElementCollection scenarios = new ModelingElementCollection();
+            scenarios.Add(dataSet.ScenarioManager.Element(scenario));
+
+            TestUnitPermission.Assert();
+            try
+            {
+                engine.Run(scenarios);
+            }
+            finally
+            {
+                TestUnitPermission.RevertAssert();
+            }
+
+            IResultRecordDataBroker record = engine.ResultDataConnection.ResultRecordDataBroker("HmiScenarioResultRecord");
+            Assert.Equal(EngineSummaryStatus.SummaryErrorsGenerated, record.GetValue(scenario, scenario, "EngineSummaryStatus", 0));
+        }
+    }
+}
