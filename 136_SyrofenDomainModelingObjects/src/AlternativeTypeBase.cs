@@ -15,7 +15,7 @@ namespace Syrofen.Domain.ModelingObjects
     /// <see cref="IDomainDataSetType"/> (e.g. <see cref="ISewerNetworkModelAlternativeType">Wastewater Model 
     /// Alternative Type</see>).
     /// </summary>
-    public abstract class AlternativeTypeBase : ModelingElementTypeBase, IAlternativeType
+    public abstract class AlternativeTypeBase : ModelingElementTypeBase, IAlternativeType, IAlternativeTypeUI
     {
         /// <summary>
         /// Factory for the field type objects this class caches; FieldTypeImpl calls it once per id

@@ -1082,6 +1082,8 @@ namespace Syrofen.Domain.ModelingObjects
 			// its value.
 			fieldType.SetEnumeratedTypeMembers(new String[]{LandaVioion.Positive.ToString(), LandaVioion.NoFlow.ToString(), LandaVioion.Negative.ToString()}, new int[]{(int)LandaVioion.Positive, (int)LandaVioion.NoFlow, (int)LandaVioion.Negative});		
 			fieldType.Label = "domainLandaVioionResultFieldLabel";
+			// One value per time step: the drawing's flow arrows read it at the scenario's time step.
+			((IResultFieldType)fieldType).IsTimeVariant = true;
 		}
 
 		private void AddHMIScenarioResultRecordType(IDomainDataSetType domainDataSetType)
