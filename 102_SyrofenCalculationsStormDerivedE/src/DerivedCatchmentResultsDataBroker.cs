@@ -131,7 +131,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                 if (!TcResultMap.ContainsKey(key) || StormDerivedResultDataConnection.IsPredevelopment)
                 {
                     ICollectionFieldListManager collectionFieldListManager = (ICollectionFieldListManager)fieldTcCollection.GetValue(elementID);
-                    double computedTc = TcDataListReader.Compute(elementID, 0, collectionFieldListManager, ResultDataConnection.DomainDataSet);
+                    double computedTc = TcDataListReader.Compute(elementID, 0, collectionFieldListManager, ResultDataConnection.DomainDataSet, null, UnitConversionManager.UnitIndex.Seconds);
                     //Do not add TC to cache if it is a predevelopment catchment
                     if (!StormDerivedResultDataConnection.IsPredevelopment)
                     {

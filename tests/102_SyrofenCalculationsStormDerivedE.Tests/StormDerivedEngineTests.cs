@@ -115,6 +115,28 @@ namespace Syrofen.Calculations.StormDerivedEngine.Tests
             Assert.Equal(68.0, (double)broker.GetValue(mile, scenario.Id, "DerivedCatchmentResults_CompositeCn", 0), 6);
         }
 
+        /// <summary>
+        /// With the connection's cache on, a computed Tc is compared with the minimum Tc and cached in seconds,
+        /// as the uncached path gives it (the list's Tc came back in hours and was always raised to the minimum).
+        /// </summary>
+        [Fact]
+        public void CachedComputedTcIsInSecondsLikeTheMinimumTc()
+        {
+            MontanaDomainDataSet dataSet = NewModel();
+            INumericalEngine engine = dataSet.NumericalEngine("StormDerivedEngine");
+            IScenario scenario = (IScenario)dataSet.ScenarioManager.Element(dataSet.ScenarioManager.ActiveScenarioID);
+            ICalculationOptionsManager options = dataSet.ScenarioManager.CalculationOptionsManager("PondPackNumericalEngine");
+            ((IEditField)options.CalculationOptionsField("PondPackNumericalEngine_MiniumumTc")).SetValue(scenario.CalculationOptionsID("PondPackNumericalEngine"), 300.0);
+            int mile = Catchment(dataSet, 5280.0, 0.01);
+
+            StormDerivedResultDataConnection connection = (StormDerivedResultDataConnection)engine.ResultDataConnection;
+            connection.StartCache();
+            IResultRecordDataBroker broker = connection.ResultRecordDataBroker("DerivedCatchmentResults");
+            double expected = 1.7 * Math.Pow(52.8, -0.3) * 3600.0;
+            Assert.Equal(expected, (double)broker.GetValue(mile, scenario.Id, "DerivedCatchmentResults_CompositeTc", 0), 3);
+            connection.EndCache();
+        }
+
         [Fact]
         public void ChicagoStormFromIdfEquationPeaksAtItsPeakingFactor()
         {
