@@ -152,6 +152,7 @@ namespace Syrofen.Calculations.Melrevik
 					requireRise							= true;
 					conduit.ConduitShape				= ConduitShapeEnum.CatenaryConduitType;
 					break;
+				case CatalogConduitShapeEnum.CircularPipe:	// the value 139's schema stores for a circular class
 				case CatalogConduitShapeEnum.Circular:
 					IUnitizedField diameterField		= (IUnitizedField)classColFieldListManager.Field("ClassSizeCollection_InsideDiameter");
 					double diameter						= diameterField.GetDoubleValue(classColKey);
@@ -1269,6 +1270,7 @@ namespace Syrofen.Calculations.Melrevik
 					return ConduitShapeEnum.BoxConduitType;
 				case CatalogConduitShapeEnum.CatenaryArchTableBased:
 					return ConduitShapeEnum.CatenaryConduitType;
+				case CatalogConduitShapeEnum.CircularPipe:	// the value 139's schema stores for a circular class
 				case CatalogConduitShapeEnum.Circular:
 					return ConduitShapeEnum.CircularConduitType;
 				case CatalogConduitShapeEnum.Egg:
@@ -1315,9 +1317,10 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				// Resolved once from the domain data set and cached. All catalog field lookups in
-				// this class go through this manager.
+				// this class go through this manager (the catalog conduit type, which holds the older
+				// catalog pipe's elements in this version).
 				if ( m_catalogConduitManager == null )
-					m_catalogConduitManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogPipeElementManager);
+					m_catalogConduitManager = EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 				return m_catalogConduitManager;
 			}
 		}

@@ -2245,6 +2245,7 @@ namespace Syrofen.Calculations.Melrevik
 				case CatalogConduitShapeEnum.CatenaryPipe:
 					return ConduitShapeEnum.CatenaryConduitType;
 				
+				case CatalogConduitShapeEnum.CircularPipe:	// the value 139's schema stores for a circular class
 				case CatalogConduitShapeEnum.Circular:
 					return ConduitShapeEnum.CircularConduitType;
 				

@@ -198,6 +198,7 @@ namespace Syrofen.Calculations.StormSewer
                     hasRise = true;
                     conduit.ConduitShape = ConduitShapeEnum.CatenaryConduitType;
                     break;
+                case CatalogConduitShapeEnum.CircularPipe: // the value 139's schema stores for a circular class
                 case CatalogConduitShapeEnum.Circular:
                     var insideDiameter = classSizeCollectionListManager.Field("ClassSizeCollection_InsideDiameter") as IUnitizedField;
                     var diameter = insideDiameter.GetDoubleValue(rowID);
@@ -1439,6 +1440,7 @@ namespace Syrofen.Calculations.StormSewer
                 case CatalogConduitShapeEnum.CatenaryPipe:
                     return ConduitShapeEnum.CatenaryConduitType;
 
+                case CatalogConduitShapeEnum.CircularPipe: // the value 139's schema stores for a circular class
                 case CatalogConduitShapeEnum.Circular:
                     return ConduitShapeEnum.CircularConduitType;
 

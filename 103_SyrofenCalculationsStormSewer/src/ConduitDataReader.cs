@@ -935,6 +935,7 @@ namespace Syrofen.Calculations.StormSewer
 					return ConduitShapeEnum.BoxConduitType;
 				case CatalogConduitShapeEnum.CatenaryPipe:
 					return ConduitShapeEnum.CatenaryConduitType;
+				case CatalogConduitShapeEnum.CircularPipe: // the value 139's schema stores for a circular class
 				case CatalogConduitShapeEnum.Circular:
 					return ConduitShapeEnum.CircularConduitType;
 				case CatalogConduitShapeEnum.Egg:

@@ -14,7 +14,10 @@ namespace Syrofen.Domain.StormSewer
 		// The detailed calculation 097's sewer readers name (another version's); none plainly the same as a member above, numbered away from the others.
 		Detailed = 97001,
 		// the storm manhole and conduit readers (100) name these of another version; nothing matches them (100201..)
-		Conveyance = 100201, Dynamic = 100202, FDOTSpreadCalculation = 100203, Local = 100204, PressureGradeline = 100205
+		Conveyance = 100201, Dynamic = 100202, FDOTSpreadCalculation = 100203, Local = 100204,
+		// 100's conduit reader checks design constraints and registers a design conduit's material and shape for the
+		// design catalog under this name: it is this version's design run
+		PressureGradeline = Design
 	}
 
 	public enum GVFStructureLossMode

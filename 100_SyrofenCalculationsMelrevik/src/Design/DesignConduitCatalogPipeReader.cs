@@ -115,9 +115,9 @@ namespace Syrofen.Calculations.Melrevik.Design
 
             SortContextCollection sortOrder = new SortContextCollection();
             sortOrder.Add(sortField, SortOrder.Ascending);
-            // Reloads only the class sizes of catalog conduits available for design, ascending by
-            // the sort field chosen above.
-            classSizeCollections.Reload(sortOrder, availableForDesignQualifier);
+            // Reloads only the class sizes of catalog conduits available for design (by their ids: the
+            // class size rows hold no catalog conduit field to filter on), ascending by the sort field chosen above.
+            classSizeCollections.Reload(sortOrder, specificCatalogElementsQualifier);
 
             // Fetch all the catalog pipe sizes that have the specific material type
             int currentRow = 0;
