@@ -63,6 +63,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
                case FieldDataType.Integer:
                case FieldDataType.NullableInteger:
                case FieldDataType.Enumerated:
+               case FieldDataType.Referenced:   // a support element's id (139's extreme flow and pattern setups)
                   // A null integer is stored as 0, so on reload 0 and null cannot be told apart.
                   // Read turns 0 back into DBNull only for NullableInteger.
                   object obj = field.GetValue(CalculationOptionsId);
@@ -76,6 +77,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
                   }
                   break;
                case FieldDataType.Text:
+               case FieldDataType.LongText:   // the options' Notes
                case FieldDataType.StringCollection:
                   writer.Write((string)(field.GetValue(CalculationOptionsId)));
                   break;
@@ -126,6 +128,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
                   Values[fieldName] = reader.ReadInt();
                   break;
                case FieldDataType.NullableInteger:
+               case FieldDataType.Referenced:
                   int intValue = reader.ReadInt();
 
                   if (intValue == 0)
@@ -138,6 +141,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
                   }
                   break;
                case FieldDataType.Text:
+               case FieldDataType.LongText:
                case FieldDataType.StringCollection:
                   Values[fieldName] = reader.ReadString();
                   break;

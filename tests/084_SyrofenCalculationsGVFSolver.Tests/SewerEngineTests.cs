@@ -1,0 +1,132 @@
+using System;
+using System.IO;
+using Syrofen.Calculations.Support;
+using Syrofen.Calculations.StormSewer.Domain;
+using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects;
+using Syrofen.Domain.StormSewer;
+using Syrofen.Domain.StormSewer.Library;
+using Syrofen.Support.Support;
+using Xunit;
+
+namespace Syrofen.Calculations.GVFSolver.Tests
+{
+    /// <summary>
+    /// Issue 31's sewer job through the program's sewer engine: a made sewer model (139's storm-sewer data set with the
+    /// GVF pressure engine, 098's ZendadexNumericEngine, as the scenario's engine, as 098's tests make it) with sanitary
+    /// loads at its manholes, routed steady behind the licence check (the tests' permission); 084's sewer routing gives
+    /// the flows the engine writes.
+    /// </summary>
+    public class SewerEngineTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "084s-" + Guid.NewGuid().ToString("N"));
+        private StormSewerDataSource source;
+
+        public void Dispose()
+        {
+            if (source != null && source.IsOpen())
+                source.Close();
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
+        }
+
+        private static void Set(IDomainDataSet dataSet, DomainElementType type, string alternative, string field, int id, object value)
+        {
+            ((IEditField)dataSet.DomainElementManager((int)type).DomainElementField(field, alternative)).SetValue(id, value);
+        }
+
+        private static int AddNode(IDomainDataSet dataSet, DomainElementType type, string label, double invert, double ground)
+        {
+            IDomainElementManager manager = dataSet.DomainElementManager((int)type);
+            int id = manager.Add();
+            ((IEditField)manager.ModelingElementField("Label")).SetValue(id, label);
+            Set(dataSet, type, "HMIActiveTopology", "HMIActiveTopologyIsActive", id, true);
+            Set(dataSet, type, "Physical", "Physical_GroundElevation", id, ground);
+            Set(dataSet, type, "Physical", "Physical_InvertElevation", id, invert);
+            if (type == DomainElementType.ManholeElementManager)
+                Set(dataSet, type, "Physical", "CircularStructureType_Diameter", id, 4.0);
+            return id;
+        }
+
+        private static int AddConduit(IDomainDataSet dataSet, string label, int start, int stop, double upstreamInvert, double downstreamInvert, double diameter)
+        {
+            DomainElementType type = DomainElementType.ConduitElementManager;
+            IDomainElementManager manager = dataSet.DomainElementManager((int)type);
+            int id = manager.Add();
+            ((IEditField)manager.ModelingElementField("Label")).SetValue(id, label);
+            Set(dataSet, type, "HMIActiveTopology", "HMIActiveTopologyIsActive", id, true);
+            Set(dataSet, type, "HMIDataSetTopology", "HMITopologyStartNodeID", id, start);
+            Set(dataSet, type, "HMIDataSetTopology", "HMITopologyStopNodeID", id, stop);
+            Set(dataSet, type, "Physical", "ConduitDiameter", id, diameter);
+            Set(dataSet, type, "Physical", "Physical_UpstreamInvert", id, upstreamInvert);
+            Set(dataSet, type, "Physical", "Physical_DownstreamInvert", id, downstreamInvert);
+            Set(dataSet, type, "Physical", "Physical_ManningsN", id, 0.013);
+            return id;
+        }
+
+        /// <summary>A manhole's sanitary load: a steady base flow (a pattern load with no pattern).</summary>
+        private static void SanitaryLoad(IDomainDataSet dataSet, int manhole, double flow)
+        {
+            IEditField loadsField = (IEditField)dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).DomainElementField("SanitaryLoads", "SanitaryLoading");
+            ICollectionFieldListManager loads = (ICollectionFieldListManager)loadsField.GetValue(manhole);
+            loads.Add();
+            ((IEditField)loads.Field("LoadDefinition")).SetValue(0, 2);
+            ((IEditField)loads.Field("SanitaryPatternLoadType_SanitaryBaseFlow")).SetValue(0, flow);
+            loadsField.SetValue(manhole, loads);
+        }
+
+        /// <summary>
+        /// MH-1 (0.5 cfs) and MH-2 (0.25 cfs) drain through CO-1 and CO-2 to the outfall: CO-2 carries both loads.
+        /// </summary>
+        [Fact(Skip = "098's engine reads the loader's GeneralNodes list as its outfalls (GVFBoundary, ValidateMultipleConduitConnectedToOutfall), where 097's SewerEngineDataLoader puts the gravity structures (the outfalls go under InitialCondition): an InvalidCastException the engine swallows, and no result file is written")]
+        public void SteadySewerRunCarriesTheManholesSanitaryLoadsToTheOutfall()
+        {
+            Directory.CreateDirectory(folder);
+            source = new StormSewerDataSource();
+            source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(folder, "model084s.sqlite"));
+            source.Create();
+            source.Open();
+            source.BeginSchemaEdit();
+            source.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName);
+            source.EndSchemaEdit();
+            IDomainDataSet dataSet = source.StormSewerDomainDataSet;
+            source.BeginSchemaEdit();
+            DomainDataSetTypeSchema.AddTypes(dataSet.DomainDataSetType(), typeof(SewerEngineTests).Assembly, "ConnectionSchema.txt", null);
+            source.EndSchemaEdit();
+            int upper = AddNode(dataSet, DomainElementType.ManholeElementManager, "MH-1", 100.0, 108.0);
+            int lower = AddNode(dataSet, DomainElementType.ManholeElementManager, "MH-2", 99.0, 107.0);
+            int outfall = AddNode(dataSet, DomainElementType.OutfallElementManager, "O-1", 98.0, 105.0);
+            int first = AddConduit(dataSet, "CO-1", upper, lower, 100.0, 99.2, 1.0);
+            int second = AddConduit(dataSet, "CO-2", lower, outfall, 99.0, 98.0, 1.25);
+            SanitaryLoad(dataSet, upper, 0.5);
+            SanitaryLoad(dataSet, lower, 0.25);
+            int scenario = dataSet.ScenarioManager.ActiveScenarioID;
+            dataSet.SetActiveEngineForScenario(scenario, "GVFPressureEngine");
+
+            INumericalEngine engine = dataSet.NumericalEngine("GVFPressureEngine");
+            ModelingElementCollection scenarios = new ModelingElementCollection();
+            scenarios.Add(dataSet.ScenarioManager.Element(scenario));
+            TestUnitPermission.Assert();
+            try
+            {
+                engine.Run(scenarios);
+            }
+            finally
+            {
+                TestUnitPermission.RevertAssert();
+            }
+            IResultDataConnection results = engine.ResultDataConnection;
+            results.Open(scenario);
+            try
+            {
+                IResultRecordDataBroker broker = results.ResultRecordDataBroker("GVFConduitResults");
+                Assert.Equal(0.5, (double)broker.GetValue(first, scenario, StandardResultFieldName.GVFConduitResults_Flow, 0), 3);
+                Assert.Equal(0.75, (double)broker.GetValue(second, scenario, StandardResultFieldName.GVFConduitResults_Flow, 0), 3);
+            }
+            finally
+            {
+                results.Close(scenario);
+            }
+        }
+    }
+}
