@@ -205,9 +205,9 @@ namespace Syrofen.ModelBuilder.Forms
 			// Populate
 			IList comboSource = new ArrayList();
 			IFieldType labelFieldType = m_iproject.DomainDataSet.DomainDataSetType().ModelingElementType(
-				ModelingElementType.DomainElement).FieldType("Label");
+				ModelingElementType.DomainElement).ModelingElementFieldType("Label");
 			IFieldType gisidFieldType = m_iproject.DomainDataSet.DomainDataSetType().ModelingElementType(
-				ModelingElementType.DomainElement).FieldType("HMIModelingElementGISIDs");
+				ModelingElementType.DomainElement).ModelingElementFieldType("HMIModelingElementGISIDs");
 			IFieldType gisidCollectionFieldType = gisidFieldType.CollectionFieldType("GISID");
 			comboSource.Add(new Pair(labelFieldType.Label, "Label"));
 			// The shown label comes from the inner "GISID" field, but the stored value is the

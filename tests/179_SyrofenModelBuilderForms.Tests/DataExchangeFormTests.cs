@@ -139,7 +139,7 @@ namespace Syrofen.ModelBuilder.Forms.Tests
         /// to manholes keyed by LABEL on the field mapping page; Next leads through every page to the
         /// last one (create the model now), which is looked at once.
         /// </summary>
-        [Fact(Skip = "Stops on its fourth page (HmExternalDatabasePage2b): the storm-sewer schema's domain element holds no field type HMIModelingElementGISIDs, so 131's field type lookup throws (NullReferenceException in SqliteFieldTypeDataBrokerBase.GetEnumeratedTypeMemberParentID); pages 1, 2 and 2a pass")]
+        [Fact]
         public void TheWizardWalksFromItsDataSourcePageToItsLastPage()
         {
             Syrofen.Shapefile.ShapefileDataSourceWriter writer = new Syrofen.Shapefile.ShapefileDataSourceWriter();
