@@ -698,14 +698,17 @@ namespace Syrofen.Calculations.Zendadex
 		/// True when any main, node, manhole, property connection or inflow-and-infiltration
 		/// element in the active sanitary loading has a unit-based load.
 		/// </summary>
+		// The sewer main, sewer node and inflow-and-infiltration kinds of another version are read here (and in
+		// LoadPatterns and GetUniqueUnitLoadIDs) as this version's base node (whose sanitary loads a node holds; no link
+		// holds any) and gravity node.
 		private bool ModelHasUnitDryWeatherLoads()
 		{
 
-			return (ModelHasUnitDryWeatherLoadsForElementType(DomainElementType.SewerMain) ||
-				ModelHasUnitDryWeatherLoadsForElementType(DomainElementType.SewerNode)
+			return (ModelHasUnitDryWeatherLoadsForElementType(DomainElementType.BaseNodeElementManager) ||
+				ModelHasUnitDryWeatherLoadsForElementType(DomainElementType.GravityNodeElementManager)
 				|| ModelHasUnitDryWeatherLoadsForElementType(DomainElementType.ManholeElementManager)
 				|| ModelHasUnitDryWeatherLoadsForElementType(DomainElementType.PropertyConnectionElementManager)
-				|| ModelHasUnitDryWeatherLoadsForElementType(DomainElementType.SewerInflowAndInfiltration)
+				|| ModelHasUnitDryWeatherLoadsForElementType(DomainElementType.BaseNodeElementManager)
 					);
 		}
 
@@ -802,8 +805,8 @@ namespace Syrofen.Calculations.Zendadex
 		private void LoadPatterns(GVFCalOptions options, bool isValidating)
 		{
 			HmIDCollection _unitLoadElementTypes = new HmIDCollection();
-			_unitLoadElementTypes.Add((int)DomainElementType.SewerMain);
-			_unitLoadElementTypes.Add((int)DomainElementType.SewerNode);
+			_unitLoadElementTypes.Add((int)DomainElementType.BaseNodeElementManager);
+			_unitLoadElementTypes.Add((int)DomainElementType.GravityNodeElementManager);
 			_unitLoadElementTypes.Add((int)DomainElementType.PropertyConnectionElementManager);
 			_unitLoadElementTypes.Add((int)DomainElementType.WastewaterTreatmentNode);
 
@@ -921,7 +924,7 @@ namespace Syrofen.Calculations.Zendadex
 			HmIDCollection _returnValue = new HmIDCollection();
 			if (!pressureOnly)
 			{
-				HmIDCollection _temp = GetUniqueUnitLoadIDs((int)DomainElementType.SewerMain);
+				HmIDCollection _temp = GetUniqueUnitLoadIDs((int)DomainElementType.BaseNodeElementManager);
 				if (_temp != null && _temp.Count > 0)
 				{
 					foreach (int _id in _temp)
@@ -932,7 +935,7 @@ namespace Syrofen.Calculations.Zendadex
 						}
 					}
 				}
-				_temp = GetUniqueUnitLoadIDs((int)DomainElementType.SewerNode);
+				_temp = GetUniqueUnitLoadIDs((int)DomainElementType.GravityNodeElementManager);
 				if (_temp != null && _temp.Count > 0)
 				{
 					foreach (int _id in _temp)
@@ -954,7 +957,7 @@ namespace Syrofen.Calculations.Zendadex
 						}
 					}
 				}
-				_temp = GetUniqueUnitLoadIDs((int)DomainElementType.SewerInflowAndInfiltration);
+				_temp = GetUniqueUnitLoadIDs((int)DomainElementType.BaseNodeElementManager);
 				if (_temp != null && _temp.Count > 0)
 				{
 					foreach (int _id in _temp)
@@ -982,7 +985,7 @@ namespace Syrofen.Calculations.Zendadex
 				// The manhole result is overwritten right away, and the same element type is then
 				// read twice; duplicate ids are dropped, so the result is unchanged.
 				HmIDCollection _temp = GetUniqueUnitLoadIDs((int)DomainElementType.ManholeElementManager);
-				_temp = GetUniqueUnitLoadIDs((int)DomainElementType.SewerInflowAndInfiltration);
+				_temp = GetUniqueUnitLoadIDs((int)DomainElementType.BaseNodeElementManager);
 				if (_temp != null && _temp.Count > 0)
 				{
 					foreach (int _id in _temp)
@@ -993,7 +996,7 @@ namespace Syrofen.Calculations.Zendadex
 						}
 					}
 				}
-				_temp = GetUniqueUnitLoadIDs((int)DomainElementType.SewerInflowAndInfiltration);
+				_temp = GetUniqueUnitLoadIDs((int)DomainElementType.BaseNodeElementManager);
 				if (_temp != null && _temp.Count > 0)
 				{
 					foreach (int _id in _temp)

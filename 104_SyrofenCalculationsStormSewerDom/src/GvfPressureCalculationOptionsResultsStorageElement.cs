@@ -76,6 +76,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
                   }
                   break;
                case FieldDataType.Text:
+               case FieldDataType.LongText:
                case FieldDataType.StringCollection:
                   writer.Write((string)(field.GetValue(CalculationOptionsId)));
                   break;
@@ -138,6 +139,7 @@ namespace Syrofen.Calculations.StormSewer.Domain
                   }
                   break;
                case FieldDataType.Text:
+               case FieldDataType.LongText:
                case FieldDataType.StringCollection:
                   Values[fieldName] = reader.ReadString();
                   break;

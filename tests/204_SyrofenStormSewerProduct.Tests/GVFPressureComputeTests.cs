@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Syrofen.CivilStorm.Calculations;
 using Syrofen.Calculations.StormSewer.Domain;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer.Library;
@@ -9,6 +10,7 @@ using Syrofen.Framework.Support;
 using Syrofen.LicensingFacade;
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.StormSewerProduct.Library;
+using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
 using Xunit;
 
@@ -25,12 +27,11 @@ namespace Syrofen.StormSewerProduct.Tests
         /// GVF-pressure sub-engine behind the licence check under the product's test-unit permission: the run writes the
         /// scenario's result file and the conduit's flow reads back through the engine's basic flow broker.
         /// </summary>
-        [Fact(Skip = "The run stops before it writes results (the engine swallows the exception and ends the scenario): 104's "
-            + "GvfPressureCalculationOptionsResultsStorageElement.Write has no case for the options' Notes (LongText in 131's data layer) "
-            + "and throws InvalidOperationException; past it (a LongText case beside Text, tried), 097's SewerCalculationOptionsDataReader."
-            + "GetUniqueUnitLoadIDs asks for the SanitaryLoads of DomainElementType.SewerMain, SewerNode and SewerInflowAndInfiltration "
-            + "(another version's names numbered away at -97002.., no store holds them) and ends in a NullReferenceException in 136's "
-            + "CrossElementFieldListManager. Neither part is 204's.")]
+        [Fact(Skip = "The run stops before it writes results (the engine swallows the exception and ends the scenario): 097's "
+            + "SewerCalculationOptionsDataReader (its unit load list, GetUniqueUnitLoadIDs) filters a node's SanitaryLoads on their member "
+            + "LoadDefinition, a name that 137's store also gives the dynamic types' SanitaryLoadsCollection; 131's lookup by name takes "
+            + "that one, and 131's cross-collection query then throws NotSupportedException. Past it (tried), the run stops at the property "
+            + "connection's sanitary fields and then the manhole reader's data load queries, which 139's stores have and 137's does not.")]
         public void AGVFPressureComputeOnTheProductsStoreWritesItsResultsAndTheConduitFlowReadsBack()
         {
             ProductizationLibrary.NewStormCADApplicationDescription(new Version(10, 0), LicensePlatformType.Standalone, "");
@@ -95,6 +96,54 @@ namespace Syrofen.StormSewerProduct.Tests
                 finally
                 {
                     results.Close(scenarioID);
+                }
+            }
+            finally
+            {
+                ((IDataSourceConnection)file.DomainDataSet.DomainDataSetManager.DataSource).Close();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>
+        /// The run's options file ("cop"), which the GVF-pressure engine writes before it runs (StoreCalculationOptions) and
+        /// its options output reader reads back, on the product's store: the options' Notes, a long text field in 131's data
+        /// layer, is kept as a text field is.
+        /// </summary>
+        [Fact]
+        public void TheGVFPressureRunsOptionsFileKeepsTheOptionsNotes()
+        {
+            ProductizationLibrary.NewStormCADApplicationDescription(new Version(10, 0), LicensePlatformType.Standalone, "");
+            string folder = Path.Combine(Path.GetTempPath(), "p204gvfpcop_" + Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            DomainApplicationModel.SetDataSourceConnectionType(ConnectionType.Sqlite);
+            StormSewerProductDatabaseFile file = new StormSewerProductDatabaseFile(
+                new ProjectFileProperties(ProjectMode.Database, null, new TempFileMover(), ".sqlite"),
+                Path.GetDirectoryName(typeof(StormSewerProductDatabaseFile).Assembly.Location), "StormCAD",
+                () => new NumericPresentationManager());
+            try
+            {
+                file.Create(ProjectProperties.DefaultNominalProjectPath(Path.Combine(folder, "model.sqlite")));
+                IDomainDataSet dataSet = file.DomainDataSet;
+                IScenario scenario = (IScenario)dataSet.ScenarioManager.Element(dataSet.ScenarioManager.ActiveScenarioID);
+                ICalculationOptionsManager options = dataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine");
+                int optionsID = scenario.CalculationOptionsID("IxsalioProductEngine");
+                ((IEditField)options.CalculationOptionsField("Notes")).SetValue(optionsID, "design run");
+
+                string fileName = CSDResultDataConnectionBase.GetFileName(dataSet, scenario.Id, "cop");
+                IStorageManager storageManager = new StorageManagerBase(new BinaryStorageFileBase("Gravity Pressure Calculation Options", fileName), 1);
+                storageManager.Register(new GvfPressureCalculationOptionsResultsStorageElement(scenario.Id, options, optionsID));
+                storageManager.Write(new StorageWriteContext(11, new Version(1, 0, 0, 0), string.Empty));
+
+                GVFPressureCalculationOptionsOutputReader reader = new GVFPressureCalculationOptionsOutputReader(fileName, scenario.Id, options, optionsID);
+                reader.Open();
+                try
+                {
+                    Assert.Equal("design run", reader.Results.Values["Notes"]);
+                }
+                finally
+                {
+                    reader.Close();
                 }
             }
             finally
