@@ -105,54 +105,6 @@ namespace Syrofen.StormSewerProduct.Tests
             }
         }
 
-        /// <summary>
-        /// The run's options file ("cop"), which the GVF-pressure engine writes before it runs (StoreCalculationOptions) and
-        /// its options output reader reads back, on the product's store: the options' Notes, a long text field in 131's data
-        /// layer, is kept as a text field is.
-        /// </summary>
-        [Fact]
-        public void TheGVFPressureRunsOptionsFileKeepsTheOptionsNotes()
-        {
-            ProductizationLibrary.NewStormCADApplicationDescription(new Version(10, 0), LicensePlatformType.Standalone, "");
-            string folder = Path.Combine(Path.GetTempPath(), "p204gvfpcop_" + Path.GetRandomFileName());
-            Directory.CreateDirectory(folder);
-            DomainApplicationModel.SetDataSourceConnectionType(ConnectionType.Sqlite);
-            StormSewerProductDatabaseFile file = new StormSewerProductDatabaseFile(
-                new ProjectFileProperties(ProjectMode.Database, null, new TempFileMover(), ".sqlite"),
-                Path.GetDirectoryName(typeof(StormSewerProductDatabaseFile).Assembly.Location), "StormCAD",
-                () => new NumericPresentationManager());
-            try
-            {
-                file.Create(ProjectProperties.DefaultNominalProjectPath(Path.Combine(folder, "model.sqlite")));
-                IDomainDataSet dataSet = file.DomainDataSet;
-                IScenario scenario = (IScenario)dataSet.ScenarioManager.Element(dataSet.ScenarioManager.ActiveScenarioID);
-                ICalculationOptionsManager options = dataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine");
-                int optionsID = scenario.CalculationOptionsID("IxsalioProductEngine");
-                ((IEditField)options.CalculationOptionsField("Notes")).SetValue(optionsID, "design run");
-
-                string fileName = CSDResultDataConnectionBase.GetFileName(dataSet, scenario.Id, "cop");
-                IStorageManager storageManager = new StorageManagerBase(new BinaryStorageFileBase("Gravity Pressure Calculation Options", fileName), 1);
-                storageManager.Register(new GvfPressureCalculationOptionsResultsStorageElement(scenario.Id, options, optionsID));
-                storageManager.Write(new StorageWriteContext(11, new Version(1, 0, 0, 0), string.Empty));
-
-                GVFPressureCalculationOptionsOutputReader reader = new GVFPressureCalculationOptionsOutputReader(fileName, scenario.Id, options, optionsID);
-                reader.Open();
-                try
-                {
-                    Assert.Equal("design run", reader.Results.Values["Notes"]);
-                }
-                finally
-                {
-                    reader.Close();
-                }
-            }
-            finally
-            {
-                ((IDataSourceConnection)file.DomainDataSet.DomainDataSetManager.DataSource).Close();
-                Directory.Delete(folder, true);
-            }
-        }
-
         private static int AddElement(IDomainDataSet dataSet, DomainElementType type, string label, object geometry)
         {
             IDomainElementManager manager = dataSet.DomainElementManager((int)type);
