@@ -139,15 +139,6 @@ namespace Syrofen.Calculations.HandH.Tests
             ((IEditField)DataSet.FieldManager.SupportElementField(field, (int)type)).SetValue(id, value);
         }
 
-        /// <summary>Gives an element type a field that an alternative already has for other element types.</summary>
-        public void ShareField(string alternative, string field, string elementType)
-        {
-            m_source.BeginSchemaEdit();
-            IDomainDataSetType type = DataSet.DomainDataSetType();
-            type.DomainElementType(elementType).AddFieldType(type.AlternativeType(alternative).FieldType(field).Id);
-            m_source.EndSchemaEdit();
-        }
-
         /// <summary>Sets a link's start and stop nodes.</summary>
         public void Connect(DomainElementType type, int link, int start, int stop)
         {

@@ -20,7 +20,8 @@ namespace Syrofen.Calculations.HandH.Tests
     /// <summary>
     /// A storm-sewer model's (139's) pond computed through 090's pond route adapter, as the storm-sewer engines
     /// (084's GVF network) ask PondRouteCalculator for it: the pond drains through its pond outlet structure and a
-    /// conduit to an outfall.
+    /// conduit to an outfall. The composite outlet structure, the pond's elevation-volume table and infiltration and
+    /// the pond outlet structure's outlet kind are the fields of 139's schema.
     /// </summary>
     public class StormSewerPondRouteTests : IDisposable
     {
@@ -40,8 +41,6 @@ namespace Syrofen.Calculations.HandH.Tests
         [Fact]
         public void AStormSewerPondWithARiserAndCulvertAttenuatesTheInflow()
         {
-            m_model.AddSchema(typeof(StormSewerPondRouteTests).Assembly, "StormSewerPondSchema.txt");
-            m_model.ShareField("Physical", "PondOutletDataType", "PondOutletStructure");
             int pond = Add(DomainElementType.PondElementManager, "Pond");
             m_model.Set(DomainElementType.PondElementManager, "Physical", "VolumeType", pond, (int)DynamicVolumeType.StageStorageTable);
             m_model.Set(DomainElementType.PondElementManager, "Physical", "PondInfiltrationMethod", pond, 2);
