@@ -31,18 +31,18 @@ namespace Syrofen.Drawing.Control.Tests
         /// in the model opens the quick graph viewer window (the product's quick graph form and
         /// control models) with the manhole as its graphed element.
         /// </summary>
-        // Open: the viewer's control loads the product's graph model
-        // (204's StormSewerProductGraphModel), whose InitializeAttributeFieldMap reads the SCADA
-        // alternative's TargetAttribute enumerated field through 138's
-        // ScadaElementLibrary.GetTargetAttributeFieldData. The storm data set's types (137's
-        // IxsalioTypesSchema.txt) declare the Scada alternative with Scada_TargetElement only, not
-        // TargetAttribute (the water schema, 138's IdahoSchema.txt, has it), so the field type is
-        // null and the form's constructor throws a NullReferenceException, which the window's
-        // OpenQuickGraph swallows: no viewer opens. 137 is another helper's part, and a new
-        // storm field means remaking the storm prototype stores. (Tried locally, not kept: a
-        // "TargetAttribute Enumerated members=NullAttribute:0 : ScadaElement" line in the schema's
-        // Scada block alone left the new project's data set type without the field.)
-        [Fact(Skip = "open: the quick graph viewer's graph model (204) reads the SCADA alternative's TargetAttribute enumeration, which the storm schema (137's IxsalioTypesSchema.txt) lacks: the form's constructor throws and the window's OpenQuickGraph swallows it, so no viewer opens")]
+        // The viewer's control loads the product's graph model (204's StormSewerProductGraphModel),
+        // whose InitializeAttributeFieldMap reads the SCADA alternative's TargetAttribute
+        // enumeration through 138's ScadaElementLibrary.GetTargetAttributeFieldData: the storm
+        // data set type (137's IxsalioTypesSchema.txt, in the prototype store a new model copies)
+        // declares it (the store is made from the schema by the recipe in 204's project, so the
+        // field came only once the stores were made again).
+        // Open: the viewer then stops in StormSewerProductGraphModel.GetDefaultElementTypeIdFieldCollectionMap:
+        // the graph defaults (204's StormSewerProductGraphDefaultsManager) name result fields of the
+        // BasicFlowResults record, and the scenario's active engine lookup (131's
+        // SqliteResultRecordTypeDataBroker.GetId) finds no such result record type in the storm
+        // schema: "The name BasicFlowResults was not found." (the viewer's message box); no viewer opens.
+        [Fact(Skip = "open: the quick graph viewer's default fields name the BasicFlowResults result record, which the storm schema (137) does not declare: \"The name BasicFlowResults was not found.\" (StormSewerProductGraphModel.GetDefaultElementTypeIdFieldCollectionMap)")]
         public void QuickGraphCommandOpensTheQuickGraphViewerOnAManhole()
         {
             IApplicationModel applicationModel;
@@ -66,7 +66,7 @@ namespace Syrofen.Drawing.Control.Tests
                         foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>()
                             .Where(f => f.Visible && f.Modal && !(f is QuickGraphViewerForm)).ToArray())
                         {
-                            shown.Add(form.Text + ": " + string.Join(" ", Descendants(form).Select(c => c.Text)));
+                            shown.Add(form.Text + ": " + string.Join(" ", Descendants(form).Select(c => c.Text)) + " " + form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(form));
                             form.Close();
                         }
                     };
@@ -100,6 +100,26 @@ namespace Syrofen.Drawing.Control.Tests
             finally
             {
                 System.Windows.Forms.Application.ThreadException -= onThrown;
+            }
+        }
+
+        /// <summary>
+        /// On a new storm model in the window, the SCADA target attribute map that the product's
+        /// graph model builds first (138's ScadaElementLibrary, from the Scada alternative's
+        /// TargetAttribute enumeration of the store a new model copies) is read: the members are
+        /// the water schema's, and none carries the field data that would map it.
+        /// </summary>
+        [Fact]
+        public void TheGraphModelsScadaTargetAttributeMapIsReadOnANewStormModel()
+        {
+            IApplicationModel applicationModel;
+            StormSewerProductParentFormUIModel uiModel;
+            using (GraphicalDrawingParentForm window = StormWindowTests.OpenNewStormModel(out applicationModel, out uiModel))
+            {
+                IDomainDataSet dataSet = ((IDomainProject)((IProjectApplicationModel)applicationModel).ProjectManager.CurrentProject).DomainDataSet;
+                Assert.Empty(Syrofen.Domain.ModelingObjects.Water.ScadaElementLibrary.GetTargetAttributeFieldData(dataSet));
+                IEnumeratedTypeMember[] members = dataSet.DomainDataSetType().AlternativeType("Scada").FieldType("TargetAttribute").GetEnumeratedTypeMembers();
+                Assert.Equal(-44, members.Single(m => m.Name == "Discharge").EnumerationValue);
             }
         }
 

@@ -94,11 +94,13 @@ namespace Syrofen.Melrevik.AutoCAD.Tests
             HostMakesAndOpensAProject(false);
         }
 
-        // Open: the table (and the graph) of elements stops in 138's ScadaElementLibrary.GetTargetAttributeFieldData:
-        // 204's StormSewerProductGraphModel maps the SCADA target attributes, and the storm dataset type declares no
-        // "Scada" alternative type (ElementTypeXRefNames.Scada), so AlternativeType gives null.
-        [Fact(Skip = "Open: the table of two elements stops in 138's ScadaElementLibrary.GetTargetAttributeFieldData "
-            + "(the storm dataset type has no Scada alternative type); see above")]
+        // The table of elements is 204's graph viewer: its StormSewerProductGraphModel maps the SCADA target attributes
+        // through 138's ScadaElementLibrary.GetTargetAttributeFieldData, which reads the TargetAttribute enumeration of
+        // the storm data set type's Scada alternative (137's IxsalioTypesSchema.txt, in the prototype store).
+        // Open: past it, the viewer's form stops in 141's GraphViewerControl.LazyInitializeChartControl (a
+        // NullReferenceException while the graph model is set, from GraphViewerForm's constructor).
+        [Fact(Skip = "Open: the table of two elements stops in 141's GraphViewerControl.LazyInitializeChartControl "
+            + "(NullReferenceException from GraphViewerForm's constructor); see above")]
         public void TheHostShowsTheTableOfTwoElementsOfAnOpenedProject()
         {
             HostMakesAndOpensAProject(true);
