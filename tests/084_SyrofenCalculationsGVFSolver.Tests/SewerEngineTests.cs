@@ -78,7 +78,7 @@ namespace Syrofen.Calculations.GVFSolver.Tests
         /// <summary>
         /// MH-1 (0.5 cfs) and MH-2 (0.25 cfs) drain through CO-1 and CO-2 to the outfall: CO-2 carries both loads.
         /// </summary>
-        [Fact(Skip = "098's engine reads the loader's GeneralNodes list as its outfalls (GVFBoundary, ValidateMultipleConduitConnectedToOutfall), where 097's SewerEngineDataLoader puts the gravity structures (the outfalls go under InitialCondition): an InvalidCastException the engine swallows, and no result file is written")]
+        [Fact(Skip = "084's steady sewer profile (GVFSewerProfile.SteadyBackwater, GVFBranchCal.Calculation, GVFSubreach.ProfileSolver) leaves a conduit's profile empty, so SetSomePipeResultsAfterCalculation throws ArgumentOutOfRangeException; 098's engine turns it into InvalidElementIdReference (-1), a fatal error, and the result file holds no time step (the conduit flow read ends in EndOfStreamException)")]
         public void SteadySewerRunCarriesTheManholesSanitaryLoadsToTheOutfall()
         {
             Directory.CreateDirectory(folder);
