@@ -80,7 +80,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
 		/// <summary>
 		/// Chooses the back end from the name of the data set type. "IdahoDataSet" gets the Idaho
-		/// back end, and both "ZendadexDataSet" and "IxsalioDataSet" share the Zendadex back end.
+		/// back end, and both "ZendadexDataSet" and "IxsalioDataSet" share the Zendadex back end, and so does 139's "StormSewerDataSet".
 		/// Any other name throws before m_implementation is touched, so an earlier back end stays
 		/// in place.
 		/// </summary>
@@ -96,7 +96,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			{
 				m_implementation = new IdahoDomainEngineAdapterImpl();
 			}
-			else if (dataSetType.Name.Equals("ZendadexDataSet") || dataSetType.Name.Equals("IxsalioDataSet"))
+			else if (dataSetType.Name.Equals("ZendadexDataSet") || dataSetType.Name.Equals("IxsalioDataSet") || dataSetType.Name.Equals("StormSewerDataSet"))
 			{
 				m_implementation = new ZendadexDomainEngineAdapterImpl();
 			}

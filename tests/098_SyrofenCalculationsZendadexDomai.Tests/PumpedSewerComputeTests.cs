@@ -128,7 +128,7 @@ namespace Syrofen.Calculations.Zendadex.Domain.Tests
         /// mixed the wet wells' in with the gravity ones and gave the global constraint only to a
         /// design run. Still open (skip reason).
         /// </summary>
-        [Fact(Skip = "104's GvfPressureCalculationOptionsResultsStorageElement.Write throws on the calculation options' LongText Notes and Referenced fields (no case for them; the run swallows it before the sub-networks), and 182's ZendadexSubNetworkFinder puts the wet well among a pressure sub-network's connected gravity nodes, which 098's ZendadexPressureSubNetworkNumericalEngineInput.CreateGravityNodesLists refuses (Unexpected element type); past both, 091's EngineAdapter.Open knows the sewer models by the data set type names ZendadexDataSet and IxsalioDataSet (137), not 139's StormSewerDataSet, so the pressure load ends with 'Uknown domain data set type.'")]
+        [Fact(Skip = "Past 182's sub-network finder and 091's data set name check, 091's ZendadexDomainEngineAdapterImpl.LoadNodeIDs throws a NullReferenceException in NumericalEngineInputBase.GetDomainElementDataReader (an alternative or element type it names that 139's schema lacks); the run swallows it and the summary stays SummaryNoProblem")]
         public void TheGravityPartIsSolvedAndThePressurePartEndsTheRun()
         {
             int scenario, upperManhole, firstConduit;

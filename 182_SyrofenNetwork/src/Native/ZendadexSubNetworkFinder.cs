@@ -355,6 +355,9 @@ namespace Syrofen.Network.Native
 				ZendadexSubNetwork subNetwork = new ZendadexSubNetwork();
 				subNetwork.NetworkType = 2;
 				List<int> edges = new List<int>();
+				// The wet wells feeding the part are linked to it (FromGravityToPressure) but are not
+				// among its connected gravity nodes, which 098 loads as the part's receiving nodes.
+				List<int> ends = new List<int>();
 				foreach (int nodeId in Component(graph, vertex.Id, true, edges))
 				{
 					if (IsPressureVertex(graph.Vertex(nodeId).Type))
@@ -363,12 +366,16 @@ namespace Syrofen.Network.Native
 						subNetwork.Nodes.Add(nodeId);
 					}
 					else
-						subNetwork.Outlets.Add(nodeId);
+					{
+						ends.Add(nodeId);
+						if (graph.Vertex(nodeId).Type != WetWell)
+							subNetwork.Outlets.Add(nodeId);
+					}
 				}
 				subNetwork.Edges.AddRange(edges);
 
 				bool hasReceiver = false;
-				foreach (int nodeId in subNetwork.Outlets)
+				foreach (int nodeId in ends)
 				{
 					int gravityPart;
 					if (!gravityPartOf.TryGetValue(nodeId, out gravityPart))
