@@ -101,7 +101,8 @@ namespace Syrofen.Network.Tests
 			HmiZendadexPressureSubNetwork pressure = (HmiZendadexPressureSubNetwork)subNetworks.GetSubNetwork(2);
 			Assert.Equal(HmiZendadexSubNetworkTypes.PressureSubNetwork, pressure.SubNetworkType);
 			Assert.Equal(new[] { 4 }, Sorted(pressure.SubNetworkNodes));
-			Assert.Equal(new[] { 3, 5 }, Sorted(pressure.ConnectedGravityNodes));
+			// The wet well feeding the part (3) is linked to it, not among its receiving gravity nodes (098 reads these).
+			Assert.Equal(new[] { 5 }, Sorted(pressure.ConnectedGravityNodes));
 		}
 
 		[Fact]
