@@ -284,7 +284,8 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                     double value = GetNumericValueOf(type.GetAuthorityIndependentID());
                     // Angles are kept in radians (the master base of the angle parameter types' limits), or in the unit
                     // a parameter carries (read from WKT: the geographic system's degrees); ProjNET takes degrees.
-                    IOgcUnit unit = GetParameterOrDefault(type.GetAuthorityIndependentID()) == null ? null : GetParameterOrDefault(type.GetAuthorityIndependentID()).GetUnit();
+                    IOgcCartographicProjectionParameter parameter = GetParameterOrDefault(type.GetAuthorityIndependentID());
+                    IOgcUnit unit = parameter == null ? null : parameter.GetUnit();
                     if (type.GetUnitType() == IOgcUnit.OgcUnitType.Angular)
                         value = value * (unit == null || unit.GetRatioToMasterBase() == 0.0 ? 1.0 : unit.GetRatioToMasterBase()) * 180.0 / Math.PI;
                     parameters.Add(new ProjectionParameter(name, value));
