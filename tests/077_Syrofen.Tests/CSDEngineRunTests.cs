@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using Syrofen.Calculations.Dynamic.Domain;
+using Syrofen.Calculations.Support;
 using Syrofen.Calculations.Dynamic.OutputReader;
 using Syrofen.CivilStorm.Calculations;
 using Syrofen.Domain;
@@ -79,7 +80,7 @@ namespace Syrofen.CivilStorm.Calculations.Tests
         /// The made model on SQLite in the folder: two manholes and an outfall joined by two conduits, with the
         /// dynamic solver as the product's active sub-engine.
         /// </summary>
-        private DynamicDomainDataSet MakeModel(IxsalioDataSource source, string folder, out int j1, out int j2, out int o1, out int co1, out int co2)
+        private DynamicDomainDataSet MakeModel(IxsalioDataSource source, string folder, out int j1, out int j2, out int o1, out int co1, out int co2, params string[] schemas)
         {
             source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
             source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(folder, "model.sqlite"));
@@ -90,6 +91,8 @@ namespace Syrofen.CivilStorm.Calculations.Tests
             IDomainDataSetType type = source.DomainDataSetType(source.ActiveDataSetTypeID);
             DomainDataSetTypeSchema.AddTypes(type, GetType().Assembly, "SewerGEMSInfiltrationSchema.txt", null);
             DomainDataSetTypeSchema.AddTypes(type, GetType().Assembly, "SewerGEMSNetworkSchema.txt", null);
+            foreach (string schema in schemas)
+                DomainDataSetTypeSchema.AddTypes(type, GetType().Assembly, schema, null);
             source.EndSchemaEdit();
             DynamicDomainDataSet dataSet = source.DynamicDomainDataSet;
             j1 = Node(dataSet, DomainElementType.ManholeElementManager, "MH-1", 0, 110.0);
@@ -168,6 +171,105 @@ namespace Syrofen.CivilStorm.Calculations.Tests
                     source.Close();
                 Directory.Delete(folder, true);
             }
+        }
+
+        /// <summary>
+        /// The same model with a catchment draining to MH-1 (10 acres, SCS unit hydrograph, curve number 80, Tc 0.5 h)
+        /// under the scenario's two-hour rainfall: the storm dynamic run computes the catchment's runoff (the H&amp;H run)
+        /// before it writes the solver input, and the input holds that runoff as the one time series at MH-1's section
+        /// (branch 1, section 1).
+        /// </summary>
+        [Fact(Skip = "Next stop: 137's dynamic schema stores the catchment's loss method in its own numbering " +
+            "(LossMethodTypeEnum.ScsCnType = 2) and 087's unit hydrograph loader reads it as 139's LossMethodTypeEnum " +
+            "(2 = GreenAndAmpt), asking for Green-Ampt fields 137's schema lacks. Before it, 137's schema names 088's " +
+            "HHNumericalEngine for PondPackNumericalEngine (139's names 090's PpkDynamicNumericalEngine, whose loaders " +
+            "read these catchments) and lacks ScsCnType_CN, ScsUnitHydrographMethodType, TcComputeType and " +
+            "GravityDerivedPolygonResults: HydrologySchema.txt adds them for this test.")]
+        public void TheSolverInputOfAModelWithACatchmentHoldsItsRunoffAtItsManhole()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "077-csdcatchment-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            IxsalioDataSource source = new IxsalioDataSource();
+            string appFilesDir = Syrofen.Framework.Application.ProjectProperties.DefaultAppFilesDir;
+            string currentDirectory = Directory.GetCurrentDirectory();
+            TestUnitPermission.Assert();
+            try
+            {
+                Directory.SetCurrentDirectory(folder);
+                DynamicDomainDataSet dataSet = MakeModel(source, folder, out int j1, out _, out _, out _, out _, "HydrologySchema.txt");
+                DomainElementType type = DomainElementType.CatchmentElementManager;
+                IDomainElementManager manager = dataSet.DomainElementManager((int)type);
+                int catchment = manager.Add();
+                ((IEditLabeled)manager.Element(catchment)).Label = "CM-1";
+                Set(dataSet, type, "HMIActiveTopology", "HMIActiveTopologyIsActive", catchment, true);
+                Set(dataSet, type, "Hydrologic", "Hydrologic_Area", catchment, 10.0);
+                Set(dataSet, type, "Hydrologic", "Hydrologic_OutflowNode", catchment, j1);
+                Set(dataSet, type, "Hydrologic", "RunoffMethodType", catchment, (int)RunoffMethodTypeEnum.UnitHydrographTypeType);
+                Set(dataSet, type, "Hydrologic", "UnitHydrographMethodType", catchment, (int)UnitHydrographMethodTypeEnum.ScsUnitHydrographType);
+                Set(dataSet, type, "Hydrologic", "LossMethodType", catchment, (int)LossMethodTypeEnum.ScsCnType);
+                Set(dataSet, type, "Hydrologic", "ScsCnType_CN", catchment, 80.0);
+                Set(dataSet, type, "Hydrologic", "Hydrologic_TimeOfConcentration", catchment, 0.5);
+                // The scenario's storm, which the H&H run loads for its catchments: a two-hour rainfall of one inch.
+                ISupportElementManager groups = dataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
+                int group = groups.Add();
+                ((IEditField)groups.SupportElementField("StormEventGroupType")).SetValue(group, (int)Syrofen.Domain.StormSewer.StormEventGroupTypeEnum.Rainfall);
+                IEditField stormsField = (IEditField)groups.SupportElementField("StormEventsCollection");
+                ICollectionFieldListManager storms = (ICollectionFieldListManager)stormsField.GetValue(group);
+                storms.Add();
+                string storm = Guid.NewGuid().ToString();
+                ((IEditField)storms.Field("StormEventsCollection_StormIdentifier")).SetValue(0, storm);
+                ((IEditField)storms.Field("StormEventsCollection_Label")).SetValue(0, "Storm");
+                ((IEditField)storms.Field("StormEventDepthType")).SetValue(0, 1);
+                ((IEditField)storms.Field("StormEvent_StartTime")).SetValue(0, 0.0);
+                ((IEditField)storms.Field("StormEvent_Increment")).SetValue(0, 60.0);
+                ((IEditField)storms.Field("StormEvent_EndTime")).SetValue(0, 2.0);
+                ICollectionFieldListManager depths = (ICollectionFieldListManager)storms.Field("StormEventDepths").GetValue(0);
+                double[] cumulative = { 0.0, 0.6, 1.0 };
+                for (int i = 0; i < cumulative.Length; i++)
+                {
+                    depths.Add();
+                    ((IEditField)depths.Field("StormEventDepths_StormEventDepth")).SetValue(i, cumulative[i]);
+                }
+                ((IEditField)storms.Field("StormEventDepths")).SetValue(0, depths);
+                stormsField.SetValue(group, storms);
+                int rainfallRunoff = ((IScenario)dataSet.ScenarioManager.Element(dataSet.ScenarioManager.ActiveScenarioID)).AlternativeID((int)AlternativeType.RainfallRunoffAlternative);
+                ((IEditField)dataSet.FieldManager.SystemRecordField("SystemStormEventID", (int)AlternativeType.RainfallRunoffAlternative)).SetValue(rainfallRunoff, storm);
+                int scenarioID = dataSet.ScenarioManager.ActiveScenarioID;
+                Syrofen.Framework.Application.ProjectProperties.DefaultAppFilesDir = AppDomain.CurrentDomain.BaseDirectory;
+
+                CSDNumericalEngine engine = (CSDNumericalEngine)dataSet.NumericalEngine("CivilStormDynamicEngine");
+                UserNotificationManager notifications = new UserNotificationManager(null, null) { EventsEnabled = false };
+                engine.UserNotifications = notifications;
+                engine.NumericFormatterMap = new Hashtable();
+                engine.IsBatchMode = true;
+                engine.ValidateData = false;
+                ModelingElementCollection scenarios = new ModelingElementCollection();
+                scenarios.Add(dataSet.ScenarioManager.Element(scenarioID));
+                Exception failure = Record.Exception(() => engine.Run(scenarios));
+                string messages = "";
+                foreach (IUserNotification n in notifications.Elements()) messages += n.MessageKey + "/" + n.ElementId + " ";
+                if (failure is EngineFatalErrorException fatal) foreach (IUserNotification n in fatal.UserNotifications) messages += n.MessageKey + "/" + n.ElementId + " ";
+                Assert.True(failure == null, messages + failure);
+
+                string[] input = File.ReadAllLines(FLDResultDataConnection.InputFileName(dataSet, scenarioID));
+                int series = Array.FindIndex(input, line => line.Trim() == "Time Series Data (T.S. J/I/NP/TYPE)");
+                Assert.True(series > 0, string.Join(Environment.NewLine, input));
+                Assert.StartsWith("T.S. 1 1 ", Words(input[series + 1]));
+            }
+            finally
+            {
+                TestUnitPermission.RevertAssert();
+                Directory.SetCurrentDirectory(currentDirectory);
+                Syrofen.Framework.Application.ProjectProperties.DefaultAppFilesDir = appFilesDir;
+                if (source.IsOpen())
+                    source.Close();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        private static string Words(string line)
+        {
+            return string.Join(" ", line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
         }
 
         /// <summary>
