@@ -267,6 +267,53 @@ namespace Syrofen.CivilStorm.Calculations.Tests
             }
         }
 
+        /// <summary>
+        /// The check before the storm dynamic run (the engine's Validate, as the compute asks for it) of the made model whose
+        /// first conduit is given a length of zero: the conduit is reported as too short, an error that stops the run.
+        /// </summary>
+        [Fact]
+        public void AConduitOfZeroLengthIsReportedAsTooShortByTheChecksBeforeTheRun()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "077-csdzerolength-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            IxsalioDataSource source = new IxsalioDataSource();
+            TestUnitPermission.Assert();
+            try
+            {
+                DynamicDomainDataSet dataSet = MakeModel(source, folder, out _, out _, out _, out int co1, out _);
+                Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_IsUserDefinedLength", co1, true);
+                Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_UserDefinedLength", co1, 0.0);
+                int scenarioID = dataSet.ScenarioManager.ActiveScenarioID;
+
+                CSDNumericalEngine engine = (CSDNumericalEngine)dataSet.NumericalEngine("CivilStormDynamicEngine");
+                UserNotificationManager notifications = new UserNotificationManager(null, null) { EventsEnabled = false };
+                engine.UserNotifications = notifications;
+                engine.NumericFormatterMap = new Hashtable();
+                engine.IsBatchMode = true;
+                ModelingElementCollection scenarios = new ModelingElementCollection();
+                scenarios.Add(dataSet.ScenarioManager.Element(scenarioID));
+                Exception failure = Record.Exception(() => engine.Validate(scenarios));
+
+                string messages = "";
+                foreach (IUserNotification n in notifications.Elements()) messages += n.MessageKey + "/" + n.ElementId + "/" + n.Level + " ";
+                Assert.True(failure is EngineFatalErrorException, messages + failure);
+                IUserNotification tooShort = null;
+                foreach (IUserNotification n in notifications.Elements())
+                    if (n.ElementId == co1 && n.MessageKey == MessageKeys.LinkLengthTooShort.ToString()) tooShort = n;
+                Assert.True(tooShort != null, messages);
+                Assert.Equal(NotificationLevel.Error, tooShort.Level);
+                Assert.Equal(new object[] { 0.0, 0.01 }, tooShort.Parameters);
+                Assert.StartsWith("The link's length (", notifications.GetMessageFor(tooShort));
+            }
+            finally
+            {
+                TestUnitPermission.RevertAssert();
+                if (source.IsOpen())
+                    source.Close();
+                Directory.Delete(folder, true);
+            }
+        }
+
         private static string Words(string line)
         {
             return string.Join(" ", line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
