@@ -268,7 +268,7 @@ namespace Syrofen.CivilStorm.Calculations.Tests
         }
 
         /// <summary>
-        /// The check before the storm dynamic run (the engine's Validate, as the compute asks for it) of the made model whose
+        /// The check before the storm dynamic run (the engine's Validate, as 204's DWValidateAction asks for it) of the made model whose
         /// first conduit is given a length of zero: the conduit is reported as too short, an error that stops the run.
         /// </summary>
         [Fact]
