@@ -139,6 +139,48 @@ namespace Syrofen.DesignStandards.Forms.Tests
             Screenshot("design-standards-message-details");
         }
 
+        /// <summary>
+        /// A standard on the conduits' velocity: the standards check input fields (design standards run
+        /// before a calculation, in 204's ValidateAction), so the limited velocity is the conduits' maximum
+        /// velocity (Design_LocalMaxVelocity of the Design alternative), each conduit's own (local constraints).
+        /// </summary>
+        [Fact]
+        public void AConduitVelocityRangeRunFromTheEditorReportsTheConduitsOutsideIt()
+        {
+            IDomainElementManager conduits = Project.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
+            foreach (KeyValuePair<string, double> conduit in new Dictionary<string, double> { { "CO-1", 1.5 }, { "CO-2", 3.0 }, { "CO-3", 6.0 } })
+            {
+                ((IEditField)conduits.DomainElementField("Design_SpecifyLocalConduitConstraint", "Design")).SetValue(m_conduits[conduit.Key], true);
+                ((IEditField)conduits.DomainElementField("Design_LocalMaxVelocity", "Design")).SetValue(m_conduits[conduit.Key],
+                    Syrofen.Support.Units.Unit.VelocityFeetPerSecond.ConvertFrom(conduit.Value, Syrofen.Support.Units.Unit.VelocityMetersPerSecond));
+            }
+            WhenShown<DesignStandardsDefinitionForm>(form =>
+            {
+                DesignStandardsEditorModel editor = (DesignStandardsEditorModel)Find<Syrofen.Framework.Windows.Forms.Grid.Components.FlexGridControl>(form, "flexGridControlDesignStandards").TableModel;
+                Find<ToolStrip>(form, "toolStripDesignStandards").Items["toolStripButtonNew"].PerformClick();
+                int row = editor.Count - 1;
+                editor.Position = row;
+                Set(editor, row, DesignStandardsFieldName.StandardLabel, "Conduit velocity");
+                Set(editor, row, DesignStandardsFieldName.ElementTypeID, (int)DomainElementType.ConduitElementManager);
+                Set(editor, row, DesignStandardsFieldName.CriterionField, new KeyValuePair<string, string>("Design_LocalMaxVelocity", "Design"));
+                Set(editor, row, DesignStandardsFieldName.ComparisonOperator, editor.RangeComparisonOperatorInt);
+                Set(editor, row, DesignStandardsFieldName.MinimumValue, "2.0");
+                Set(editor, row, DesignStandardsFieldName.MaximumValue, "5.0");
+                Screenshot("design-standards-velocity-editor");
+                Find<ToolStrip>(form, "toolStripDesignStandards").Items["toolStripButtonCompute"].PerformClick();
+                Assert.Equal("", ((DesignStandardsDefinitionForm)form).StatusBarPanelMessages.Text);
+                Find<Button>(form, "buttonOkay").PerformClick();
+            });
+            Assert.True(new OpenDesignStandardDefinitionsAction(new QueryApplicationState(m_model)).Execute());
+            Assert.Empty(m_errors);
+
+            DesignStandardMessageCollection group = Assert.IsType<DesignStandardMessageCollection>(Assert.Single(Messages.DesignStandardMessages));
+            Assert.Equal(new[] { m_conduits["CO-1"], m_conduits["CO-3"] }, group.Messages.Select(m => m.ElementId).OrderBy(id => id));
+            Assert.Equal("Design_LocalMaxVelocity is 6.00 m/s, outside the range 2.00 m/s to 5.00 m/s", Messages.GetMessageFor(group.Messages.Single(m => m.ElementId == m_conduits["CO-3"])));
+            ShowMessagesView();
+            Screenshot("design-standards-velocity-messages");
+        }
+
         [Fact]
         public void TheValuePickerOffersTheConduitsDiametersAndThePickedOneIsTheLimit()
         {

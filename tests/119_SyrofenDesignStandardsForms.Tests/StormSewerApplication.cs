@@ -79,11 +79,11 @@ namespace Syrofen.DesignStandards.Forms.Tests
         public override IDomainDataSet DomainDataSet { get { return DatabaseProjectFile.DomainDataSet; } }
         protected override string SettingsFileExtension { get { return ".stsw"; } }
         /// <summary>
-        /// The product's formatter of conduit sizes (in metres, as stored).
+        /// The product's formatters of conduit sizes (in metres, as stored) and velocities (in metres per second).
         /// </summary>
         protected override IList DefaultFormatters
         {
-            get { return new ArrayList { new NumericFormatter(1, "diameter", Unit.Meters, "f", 2) }; }
+            get { return new ArrayList { new NumericFormatter(1, "diameter", Unit.Meters, "f", 2), new NumericFormatter(2, "velocity", Unit.VelocityMetersPerSecond, "f", 2) }; }
         }
 
         // The drawing's label generators and symbology roots: this project draws nothing.
@@ -137,7 +137,7 @@ namespace Syrofen.DesignStandards.Forms.Tests
 
         /// <summary>
         /// An empty storm-sewer model with its base scenario, as 139 makes one; its conduit diameter
-        /// is shown through the product's "diameter" formatter.
+        /// and maximum velocity are shown through the product's "diameter" and "velocity" formatters.
         /// </summary>
         public static void WritePrototype(string fileName)
         {
@@ -155,6 +155,8 @@ namespace Syrofen.DesignStandards.Forms.Tests
             source.BeginSchemaEdit();
             dataSetType.AddNumericFormatter("diameter");
             dataSetType.AlternativeType("Physical").FieldType("ConduitDiameter").NumericFormatterName = "diameter";
+            dataSetType.AddNumericFormatter("velocity");
+            dataSetType.AlternativeType("Design").FieldType("Design_LocalMaxVelocity").NumericFormatterName = "velocity";
             source.EndSchemaEdit();
             source.Close();
         }
