@@ -141,24 +141,34 @@ namespace Syrofen.DesignStandards.Forms.Tests
         /// </summary>
         public static void WritePrototype(string fileName)
         {
-            StormSewerDataSource source = new StormSewerDataSource();
-            source.SetConnectionProperty(ConnectionProperty.FileName, fileName);
-            source.Create();
-            source.Open();
-            source.BeginSchemaEdit();
-            IDomainDataSetType dataSetType = source.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName);
-            dataSetType.AddFieldType("HmiHasCONNECTProject", FieldDataType.Boolean);
-            dataSetType.AddFieldType("HmiCONNECTProjectGUID", FieldDataType.Text);
-            dataSetType.AddFieldType("HmiCONNECTProjectName", FieldDataType.Text);
-            source.EndSchemaEdit();
-            _ = source.StormSewerDomainDataSet;
-            source.BeginSchemaEdit();
-            dataSetType.AddNumericFormatter("diameter");
-            dataSetType.AlternativeType("Physical").FieldType("ConduitDiameter").NumericFormatterName = "diameter";
-            dataSetType.AddNumericFormatter("velocity");
-            dataSetType.AlternativeType("Design").FieldType("Design_LocalMaxVelocity").NumericFormatterName = "velocity";
-            source.EndSchemaEdit();
-            source.Close();
+            // The product's own types are made as standard types, as in the product's prototype model
+            // (their labels are then looked up in the string tables).
+            StandardElementTypePermission.Assert();
+            try
+            {
+                StormSewerDataSource source = new StormSewerDataSource();
+                source.SetConnectionProperty(ConnectionProperty.FileName, fileName);
+                source.Create();
+                source.Open();
+                source.BeginSchemaEdit();
+                IDomainDataSetType dataSetType = source.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName);
+                dataSetType.AddFieldType("HmiHasCONNECTProject", FieldDataType.Boolean);
+                dataSetType.AddFieldType("HmiCONNECTProjectGUID", FieldDataType.Text);
+                dataSetType.AddFieldType("HmiCONNECTProjectName", FieldDataType.Text);
+                source.EndSchemaEdit();
+                _ = source.StormSewerDomainDataSet;
+                source.BeginSchemaEdit();
+                dataSetType.AddNumericFormatter("diameter");
+                dataSetType.AlternativeType("Physical").FieldType("ConduitDiameter").NumericFormatterName = "diameter";
+                dataSetType.AddNumericFormatter("velocity");
+                dataSetType.AlternativeType("Design").FieldType("Design_LocalMaxVelocity").NumericFormatterName = "velocity";
+                source.EndSchemaEdit();
+                source.Close();
+            }
+            finally
+            {
+                StandardElementTypePermission.RevertAssert();
+            }
         }
     }
 }

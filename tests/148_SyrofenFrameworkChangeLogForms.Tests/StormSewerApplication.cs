@@ -107,20 +107,30 @@ namespace Syrofen.Framework.ChangeLog.Forms.Tests
         /// </summary>
         public static void WritePrototype(string fileName)
         {
-            StormSewerDataSource source = new StormSewerDataSource();
-            source.SetConnectionProperty(ConnectionProperty.FileName, fileName);
-            source.Create();
-            source.Open();
-            source.BeginSchemaEdit();
-            IDomainDataSetType dataSetType = source.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName);
-            // The link to a CONNECT project, which every product schema keeps on the data set.
-            dataSetType.AddFieldType("HmiHasCONNECTProject", FieldDataType.Boolean);
-            dataSetType.AddFieldType("HmiCONNECTProjectGUID", FieldDataType.Text);
-            dataSetType.AddFieldType("HmiCONNECTProjectName", FieldDataType.Text);
-            source.EndSchemaEdit();
-            // Reading the model makes its data set and base scenario.
-            _ = source.StormSewerDomainDataSet;
-            source.Close();
+            // The product's own types are made as standard types, as in the product's prototype model
+            // (their labels are then looked up in the string tables).
+            StandardElementTypePermission.Assert();
+            try
+            {
+                StormSewerDataSource source = new StormSewerDataSource();
+                source.SetConnectionProperty(ConnectionProperty.FileName, fileName);
+                source.Create();
+                source.Open();
+                source.BeginSchemaEdit();
+                IDomainDataSetType dataSetType = source.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName);
+                // The link to a CONNECT project, which every product schema keeps on the data set.
+                dataSetType.AddFieldType("HmiHasCONNECTProject", FieldDataType.Boolean);
+                dataSetType.AddFieldType("HmiCONNECTProjectGUID", FieldDataType.Text);
+                dataSetType.AddFieldType("HmiCONNECTProjectName", FieldDataType.Text);
+                source.EndSchemaEdit();
+                // Reading the model makes its data set and base scenario.
+                _ = source.StormSewerDomainDataSet;
+                source.Close();
+            }
+            finally
+            {
+                StandardElementTypePermission.RevertAssert();
+            }
         }
     }
 }
