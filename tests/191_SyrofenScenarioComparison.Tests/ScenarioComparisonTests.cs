@@ -158,6 +158,9 @@ namespace Syrofen.ScenarioComparison.Tests
             AlternativeRecordTableEditorModel table = Pump(() => record.Visible ? record.CurrentTableEditorModel as AlternativeRecordTableEditorModel : null);
             Assert.Equal(1, table.Count);
             Assert.StartsWith(m_conduit + ":", table.GetRowLabelAt(0));
+            // The product's standard types read their labels from the string tables (131's, for 136's types and fields).
+            Assert.Contains("Active Topology", Nodes(tree.Nodes).Select(n => n.Text));
+            Assert.Equal("Label", ((Syrofen.Framework.Adapting.FieldDefinitionBase)table.FieldDefinitions[0]).Label);
             Screenshot("scenario-comparison");
         }
 
