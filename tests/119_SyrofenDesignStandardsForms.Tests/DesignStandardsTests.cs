@@ -31,8 +31,9 @@ namespace Syrofen.DesignStandards.Forms.Tests
     /// Design standards on a storm-sewer model (139) with three conduits, under X (Xvfb). Conduit
     /// velocity is a result of the GVF engine, which the standards do not offer (the editor lists an
     /// element type's input fields, and 118's DesignStandardLibrary resolves only the gravity-derived
-    /// engine's length, rise and slope), so the standard limits the conduits'
-    /// diameter (ConduitDiameter, an input field of the Physical alternative) to a range. The
+    /// engine's length, rise and slope), so the standards limit the conduits'
+    /// diameter (ConduitDiameter, an input field of the Physical alternative) and their maximum
+    /// velocity (Design_LocalMaxVelocity, an input field of the Design alternative). The
     /// editor is opened by 202's OpenDesignStandardDefinitionsAction (the Open Design Standards command), and the messages
     /// view sits on a tab page as in 204's notification window. When SYROFEN_SCREENSHOTS names a
     /// folder, each window is captured there (ImageMagick's import).
