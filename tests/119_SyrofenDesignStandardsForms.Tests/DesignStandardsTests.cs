@@ -31,8 +31,9 @@ namespace Syrofen.DesignStandards.Forms.Tests
     /// Design standards on a storm-sewer model (139) with three conduits, under X (Xvfb). Conduit
     /// velocity is a result of the GVF engine, which the standards do not offer (the editor lists an
     /// element type's input fields, and 118's DesignStandardLibrary resolves only the gravity-derived
-    /// engine's length, rise and slope), so the standard limits the conduits'
-    /// diameter (ConduitDiameter, an input field of the Physical alternative) to a range. The
+    /// engine's length, rise and slope), so the standards limit the conduits'
+    /// diameter (ConduitDiameter, an input field of the Physical alternative) and their maximum
+    /// velocity (Design_LocalMaxVelocity, an input field of the Design alternative). The
     /// editor is opened by 202's OpenDesignStandardDefinitionsAction (the Open Design Standards command), and the messages
     /// view sits on a tab page as in 204's notification window. When SYROFEN_SCREENSHOTS names a
     /// folder, each window is captured there (ImageMagick's import).
@@ -137,6 +138,48 @@ namespace Syrofen.DesignStandards.Forms.Tests
             Assert.Equal(new[] { "CO-1", "CO-3" }, Enumerable.Range(0, rows.ListView.Items.Count).Select(i => rows.ListView.Items[i].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text).Single(t => t.StartsWith("CO-"))).OrderBy(l => l));
             Assert.Contains(rows.ListView.Items.Cast<ListViewItem>().SelectMany(i => i.SubItems.Cast<ListViewItem.ListViewSubItem>()), c => c.Text == "ConduitDiameter is 1.50 m, outside the range 0.50 m to 1.00 m");
             Screenshot("design-standards-message-details");
+        }
+
+        /// <summary>
+        /// A standard on the conduits' velocity: the standards check input fields (design standards run
+        /// before a calculation, in 204's ValidateAction), so the limited velocity is the conduits' maximum
+        /// velocity (Design_LocalMaxVelocity of the Design alternative), each conduit's own (local constraints).
+        /// </summary>
+        [Fact]
+        public void AConduitVelocityRangeRunFromTheEditorReportsTheConduitsOutsideIt()
+        {
+            IDomainElementManager conduits = Project.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
+            foreach (KeyValuePair<string, double> conduit in new Dictionary<string, double> { { "CO-1", 1.5 }, { "CO-2", 3.0 }, { "CO-3", 6.0 } })
+            {
+                ((IEditField)conduits.DomainElementField("Design_SpecifyLocalConduitConstraint", "Design")).SetValue(m_conduits[conduit.Key], true);
+                ((IEditField)conduits.DomainElementField("Design_LocalMaxVelocity", "Design")).SetValue(m_conduits[conduit.Key],
+                    Syrofen.Support.Units.Unit.VelocityFeetPerSecond.ConvertFrom(conduit.Value, Syrofen.Support.Units.Unit.VelocityMetersPerSecond));
+            }
+            WhenShown<DesignStandardsDefinitionForm>(form =>
+            {
+                DesignStandardsEditorModel editor = (DesignStandardsEditorModel)Find<Syrofen.Framework.Windows.Forms.Grid.Components.FlexGridControl>(form, "flexGridControlDesignStandards").TableModel;
+                Find<ToolStrip>(form, "toolStripDesignStandards").Items["toolStripButtonNew"].PerformClick();
+                int row = editor.Count - 1;
+                editor.Position = row;
+                Set(editor, row, DesignStandardsFieldName.StandardLabel, "Conduit velocity");
+                Set(editor, row, DesignStandardsFieldName.ElementTypeID, (int)DomainElementType.ConduitElementManager);
+                Set(editor, row, DesignStandardsFieldName.CriterionField, new KeyValuePair<string, string>("Design_LocalMaxVelocity", "Design"));
+                Set(editor, row, DesignStandardsFieldName.ComparisonOperator, editor.RangeComparisonOperatorInt);
+                Set(editor, row, DesignStandardsFieldName.MinimumValue, "2.0");
+                Set(editor, row, DesignStandardsFieldName.MaximumValue, "5.0");
+                Screenshot("design-standards-velocity-editor");
+                Find<ToolStrip>(form, "toolStripDesignStandards").Items["toolStripButtonCompute"].PerformClick();
+                Assert.Equal("", ((DesignStandardsDefinitionForm)form).StatusBarPanelMessages.Text);
+                Find<Button>(form, "buttonOkay").PerformClick();
+            });
+            Assert.True(new OpenDesignStandardDefinitionsAction(new QueryApplicationState(m_model)).Execute());
+            Assert.Empty(m_errors);
+
+            DesignStandardMessageCollection group = Assert.IsType<DesignStandardMessageCollection>(Assert.Single(Messages.DesignStandardMessages));
+            Assert.Equal(new[] { m_conduits["CO-1"], m_conduits["CO-3"] }, group.Messages.Select(m => m.ElementId).OrderBy(id => id));
+            Assert.Equal("Design_LocalMaxVelocity is 6.00 m/s, outside the range 2.00 m/s to 5.00 m/s", Messages.GetMessageFor(group.Messages.Single(m => m.ElementId == m_conduits["CO-3"])));
+            ShowMessagesView();
+            Screenshot("design-standards-velocity-messages");
         }
 
         [Fact]
