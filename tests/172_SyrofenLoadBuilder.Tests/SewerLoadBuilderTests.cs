@@ -147,6 +147,13 @@ namespace Syrofen.LoadBuilder.StormSewer.Tests
             wizard.Next();
             Assert.Equal(1, wizard.ActivePageIndex);
             FlowMonitoringDistributionPageControlModel page = Assert.IsType<FlowMonitoringDistributionPageControlModel>(inputPage.WizardPageControlModel);
+            // The page shows its manhole layer above its monitor layer, each with its label.
+            Assert.Contains(Controls(wizard).OfType<Label>(), l => l.Visible && l.Text == "Manhole Layer:");
+            Assert.Contains(Controls(wizard).OfType<Label>(), l => l.Visible && l.Text == "Flow Monitor Layer:");
+            GroupBox manholes = Controls(wizard).OfType<GroupBox>().Single(g => g.Name == "groupBoxManholeArea");
+            GroupBox monitors = Controls(wizard).OfType<GroupBox>().Single(g => g.Name == "groupBoxBillingMeterData");
+            Assert.Equal(new[] { "Manholes", "Flow Monitors" }, new[] { manholes.Text, monitors.Text });
+            Assert.True(manholes.Bottom <= monitors.Top);
             page.FlowMonitoringModel.NodesLayer = ManholeLayer;
             page.FlowMonitoringModel.NodeIDField = "ElementID";
             page.FlowMonitoringModel.FlowMonitoringLayer = m_monitors;
