@@ -207,15 +207,18 @@ namespace Syrofen.LoadBuilder.StormSewer.Tests
 
             string file = Path.Combine(m_folder, "loads.txt");
             new SewerCADLoadingFormatExporter(m_model.DataSet, result).Export(file);
+            // The loads (3 L/s each) are written in gpm, the units the options section names.
+            string[] lines = File.ReadAllLines(file);
             Assert.Equal(new[] {
                 "[Variable Increment Patterns]",
                 "\"Diurnal\"   0 1   6 1.5",
                 "[Sanitary Pattern Loads]",
-                "\"MH-3\" 3 \"Fixed\"",
-                "\"MH-2\" 3 \"Fixed\"",
-                "\"MH-1\" 3 \"Fixed\"",
+                "\"MH-3\" \"Fixed\"",
+                "\"MH-2\" \"Fixed\"",
+                "\"MH-1\" \"Fixed\"",
                 "[Options]",
-                "Flow Units = gpm" }, File.ReadAllLines(file));
+                "Flow Units = gpm" }, lines.Select(l => System.Text.RegularExpressions.Regex.Replace(l, " [0-9.]+ \"", " \"")));
+            Assert.All(lines.Skip(3).Take(3), l => Assert.Equal(47.551, Math.Round(double.Parse(l.Split(' ')[1], System.Globalization.CultureInfo.InvariantCulture), 3)));
             // An export never overwrites a file already there.
             Assert.Throws<IOException>(() => new SewerCADLoadingFormatExporter(m_model.DataSet, result).Export(file));
         }

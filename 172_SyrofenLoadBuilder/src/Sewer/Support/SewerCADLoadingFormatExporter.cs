@@ -81,6 +81,8 @@ namespace Syrofen.LoadBuilder.Sewer.Support
 			for( int i = 0; i < LoadBuildResult.NodeDemandResults.Length; i++ )
 			{
 				LoadBuildDemandResultPair loadBuildDemandResultPair = LoadBuildResult.NodeDemandResults[i];
+				// The loads are written in gpm, the flow units the options section names.
+				double demand = Syrofen.Support.Units.Unit.GPM.ConvertFrom( loadBuildDemandResultPair.Demand, Syrofen.Support.Units.Unit.FromIndex( LoadBuildResult.FlowUnit ) );
 
 				// A pattern ID of zero means the node has no pattern, and the row gets the literal
 				// "Fixed" instead of a pattern label.
@@ -89,13 +91,13 @@ namespace Syrofen.LoadBuilder.Sewer.Support
 					// The pattern label is read through the same Label field as the node label,
 					// using the pattern's ID.
 					sw.WriteLine( "\"{0}\" {1} \"{2}\"", iFieldLabel.GetValue( loadBuildDemandResultPair.NodeID ), 
-					                                     loadBuildDemandResultPair.Demand, 
+					                                     demand, 
 					                                     iFieldLabel.GetValue( loadBuildDemandResultPair.PatternID ) );
 				}
 				else
 				{
 					sw.WriteLine( "\"{0}\" {1} \"{2}\"", iFieldLabel.GetValue( loadBuildDemandResultPair.NodeID ), 
-					                                     loadBuildDemandResultPair.Demand, 
+					                                     demand, 
 					                                     "Fixed" );
 				}
 			}
@@ -104,7 +106,7 @@ namespace Syrofen.LoadBuilder.Sewer.Support
 		private void ExportOptionsSection(StreamWriter sw)
 		{
 			sw.WriteLine( "[Options]" );
-			// Flow units are always written as gpm, whatever units the demands were computed in.
+			// The loads above are converted to gpm from the units they were computed in.
 			sw.WriteLine( "Flow Units = gpm" );
 		}
 
