@@ -1149,7 +1149,18 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			domainDataSetType.DomainElementType("Headwall").AddFieldType(domainDataSetType.AlternativeType("BoundaryCondition").FieldType("BoundaryConditionType").Id);
 			domainDataSetType.DomainElementType("Outfall").AddFieldType(domainDataSetType.AlternativeType("BoundaryCondition").FieldType("BoundaryElementType_ElementID").Id);
 			domainDataSetType.DomainElementType("PropertyConnection").AddFieldType(domainDataSetType.AlternativeType("Physical").FieldType("Physical_InvertElevation").Id);
+			// The elements that the then (else) actions of the controls of a control set act on, of the element types given
+			// (up to six; none given: of all types), which 142's controlled-element decoration and SewerControlledField run.
+			domainDataSetType.AddStoredQuery("HMIIdahoControl_ThenActionElementIDsQueryDef", StoredQueryType.View, string.Format(ControlledElementIDsQuery, "IdahoControl_ControlAction"));
+			domainDataSetType.AddStoredQuery("HMIIdahoControl_ElseActionElementIDsQueryDef", StoredQueryType.View, string.Format(ControlledElementIDsQuery, "LogicalType_ElseAction"));
 		}
+
+		private const string ControlledElementIDsQuery = "SELECT DISTINCT e.DomainElementID AS ElementID"
+			+ " FROM IdahoLogicalControlSet_LogicalControlCollection s, IdahoControl c, IdahoControlAction a, HMIDomainElement e"
+			+ " WHERE s.SupportElementID = [ControlSetID] AND c.SupportElementID = s.LogicalControlCollection_IdahoLogicalControlID"
+			+ " AND a.SupportElementID = c.{0} AND e.DomainElementID = a.SimpleActionType_Element AND e.IsDeleted = 0"
+			+ " AND ([DomainElementTypeID1] IS NULL OR e.DomainElementTypeID IN ([DomainElementTypeID1], [DomainElementTypeID2],"
+			+ " [DomainElementTypeID3], [DomainElementTypeID4], [DomainElementTypeID5], [DomainElementTypeID6]))";
 
 		/// <summary>
 		/// The newest version that this product's updates know (that of its ghost update).
