@@ -145,7 +145,7 @@ namespace Syrofen.StormSewerProduct.Tests
             }
         }
 
-        private static int AddElement(IDomainDataSet dataSet, DomainElementType type, string label, object geometry)
+        internal static int AddElement(IDomainDataSet dataSet, DomainElementType type, string label, object geometry)
         {
             IDomainElementManager manager = dataSet.DomainElementManager((int)type);
             int id = manager.Add();
@@ -155,7 +155,7 @@ namespace Syrofen.StormSewerProduct.Tests
             return id;
         }
 
-        private static void Set(IDomainDataSet dataSet, DomainElementType type, string alternative, string field, int id, object value)
+        internal static void Set(IDomainDataSet dataSet, DomainElementType type, string alternative, string field, int id, object value)
         {
             ((IEditField)dataSet.DomainElementManager((int)type).DomainElementField(field, alternative)).SetValue(id, value);
         }

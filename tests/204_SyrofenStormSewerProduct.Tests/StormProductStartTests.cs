@@ -6,6 +6,8 @@ using Syrofen.Framework.Support;
 using Syrofen.LicensingFacade;
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.StormSewerProduct.Library;
+using Syrofen.Domain.StormSewer.Library;
+using Syrofen.Support.Support;
 using Xunit;
 
 namespace Syrofen.StormSewerProduct.Tests
@@ -73,6 +75,57 @@ namespace Syrofen.StormSewerProduct.Tests
             Assert.IsType<StormSewerProductProject>(project);
             Assert.True(project.IsOpen);
             Assert.Equal(Path.GetFullPath(path), Path.GetFullPath(project.FullPath));
+            manager.CloseCurrentProject(ProjectProperties.Default);
+        }
+
+        // Saving a project, as the program saves it (no test-unit permission), keeps the time each scenario's run
+        // completed (146's MultiFileDomainProjectBase.PreSave reads it of the product engine, 137's schema gives it): a
+        // scenario computed by the GVF sub-engine is saved as computed.
+        [Fact]
+        public void SavingAStormProjectKeepsItsComputedScenarioAsComputed()
+        {
+            IApplicationModel applicationModel;
+            IApplicationDescription description;
+            StartInMainsOrder(out applicationModel, out description);
+            IProjectManager manager = ((IProjectApplicationModel)applicationModel).ProjectManager;
+            manager.CreateProject(Path.Combine(m_folder, "computed." + description.LeadFileExtension));
+            MultiFileDomainProjectBase project = (MultiFileDomainProjectBase)manager.CurrentProject;
+            IDomainDataSet dataSet = project.DomainDataSet;
+            int scenarioID = dataSet.ScenarioManager.ActiveScenarioID;
+            GeometryPoint upstream = new GeometryPoint(0.0, 0.0), downstream = new GeometryPoint(200.0, 0.0);
+            int manhole = GVFProductEngineTests.AddElement(dataSet, DomainElementType.ManholeElementManager, "MH-1", upstream);
+            GVFProductEngineTests.Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_InvertElevation", manhole, 100.0);
+            GVFProductEngineTests.Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_RimElevation", manhole, 106.0);
+            GVFProductEngineTests.Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_GroundElevation", manhole, 106.0);
+            GVFProductEngineTests.Set(dataSet, DomainElementType.ManholeElementManager, "SystemFlows", "SystemFlows_KnownFlow", manhole, 5.0);
+            int outfall = GVFProductEngineTests.AddElement(dataSet, DomainElementType.OutfallElementManager, "O-1", downstream);
+            GVFProductEngineTests.Set(dataSet, DomainElementType.OutfallElementManager, "Physical", "Physical_InvertElevation", outfall, 98.0);
+            int conduit = GVFProductEngineTests.AddElement(dataSet, DomainElementType.ConduitElementManager, "CO-1", new GeometryPoint[] { upstream, downstream });
+            GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStartNodeID", conduit, manhole);
+            GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStopNodeID", conduit, outfall);
+            GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_UpstreamInvert", conduit, 100.0);
+            GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_DownstreamInvert", conduit, 98.0);
+            GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_IsUserDefinedLength", conduit, true);
+            GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_UserDefinedLength", conduit, 200.0);
+            GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "ConduitDiameter", conduit, 1.5);
+            GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_ManningsN", conduit, 0.013);
+            dataSet.SetActiveEngineForScenario(scenarioID, "GVFEngine");
+            ModelingElementCollection scenarios = new ModelingElementCollection();
+            scenarios.Add(dataSet.ScenarioManager.Element(scenarioID));
+            // The run passes the engine's licence check under the test-unit permission only.
+            TestUnitPermission.Assert();
+            try
+            {
+                dataSet.NumericalEngine("GVFEngine").Run(scenarios);
+            }
+            finally
+            {
+                TestUnitPermission.RevertAssert();
+            }
+
+            project.Save(ProjectProperties.Default);
+
+            Assert.Equal(ScenarioComputeStatus.Success, project.ComputeStatusIndicator.GetScenarioComputeStatus(scenarioID));
             manager.CloseCurrentProject(ProjectProperties.Default);
         }
     }
