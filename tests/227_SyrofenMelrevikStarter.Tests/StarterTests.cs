@@ -84,8 +84,7 @@ namespace Syrofen.Melrevik.Starter.Tests
         // the product's panels and opens the project: the profiles panel gets its broker from 131's SQLite
         // connection, and the workspace tree's root reads its manager's label (both mended). Still caught and logged
         // while the project opens: the prototype tree's folder for the pump station (700, which the product lists and
-        // 137's storm data set does not hold) and the alternatives tree (an alternative type that is no
-        // IAlternativeTypeUI).
+        // 137's storm data set does not hold).
         [Fact]
         public void TheProjectNamedOnTheCommandLineIsOpenedInTheWindow()
         {
@@ -122,8 +121,39 @@ namespace Syrofen.Melrevik.Starter.Tests
             }
             finally
             {
+                // Closed before the test's folder goes (a project left open is flushed into its deleted store later).
+                ((IProjectApplicationModel)start.ApplicationModel).ProjectManager.CloseCurrentProject(ProjectProperties.Default);
                 start.Window.Dispose();
                 Directory.SetCurrentDirectory(currentDirectory);
+            }
+        }
+
+        // The UI model keeps the recent documents (Main has it so): the project it opens goes first in their list, which
+        // the window takes over after the open and the ribbon's backstage shows (the UI model's list had no menu editor
+        // until a ribbon window handed it its own: the open's NullReferenceException, caught, left the list unmade).
+        [Fact]
+        public void TheOpenedProjectIsFirstAmongTheRecentDocuments()
+        {
+            string path = NewSavedProject();
+            Start start = NewStart(new string[0]);
+            try
+            {
+                TestUnitPermission.Assert();
+                try
+                {
+                    start.Window.FileOpen(path);
+                }
+                finally
+                {
+                    TestUnitPermission.RevertAssert();
+                }
+
+                Assert.Equal(Path.GetFullPath(path), Path.GetFullPath(start.UIModel.RecentDocuments.Documents[0].TagLabel()));
+            }
+            finally
+            {
+                ((IProjectApplicationModel)start.ApplicationModel).ProjectManager.CloseCurrentProject(ProjectProperties.Default);
+                start.Window.Dispose();
             }
         }
 

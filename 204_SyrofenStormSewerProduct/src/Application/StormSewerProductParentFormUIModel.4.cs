@@ -528,6 +528,15 @@ namespace Syrofen.StormSewerProduct.Application
          }
       }
 
+      /// <summary>
+      /// The UI model has no menu of its own: the recent documents it keeps (as the main program has it) are listed
+      /// in the framework's recent documents (what the ribbon's backstage shows) until the window hands it its list.
+      /// </summary>
+      protected override Syrofen.Framework.Application.IMenuItemEditor NewMenuItemEditor()
+      {
+         return m_boolIsManagingRecentDocuments ? new RecentDocumentsCollection(ParentFormModel.LazyGlobalUserOptions) : base.NewMenuItemEditor();
+      }
+
       protected StormSewerProductApplicationModel StormSewerProductApplicationModel =>
          this.ApplicationModel as StormSewerProductApplicationModel;
 
