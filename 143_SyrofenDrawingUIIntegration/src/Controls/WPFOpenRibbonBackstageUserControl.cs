@@ -40,7 +40,7 @@ namespace Syrofen.Drawing.UI.Integration.Controls
             if (item != null)
             {
                 RibbonServices.IsBackstageOpen = false;
-                SyrofenParentForm.FileOpen(item.Tag as string);
+                SyrofenParentForm.FileOpen(((SyrofenDocumentSpecification)item.Tag).TagLabel());
             }
         }
 
