@@ -75,6 +75,14 @@ namespace Syrofen.StormSewerProduct.Tests
             Assert.IsType<StormSewerProductProject>(project);
             Assert.True(project.IsOpen);
             Assert.Equal(Path.GetFullPath(path), Path.GetFullPath(project.FullPath));
+
+            // The element types the product lists (the prototype tree orders them so, 146) are the storm data set's,
+            // the pump station among them.
+            HmIDCollection typeIds = ((StormSewerProductApplicationModel)applicationModel).DomainElementTypeIds;
+            HmIDCollection ordered = DomainElementTypeLibrary.GetOrderedDomainElementTypeIDs(
+                ((IDomainProject)project).DomainDataSet.DomainDataSetType(), typeIds);
+            Assert.Equal(typeIds.Count, ordered.Count);
+            Assert.Contains((int)DomainElementType.PumpStationElementManager, ordered.ToArray());
             manager.CloseCurrentProject(ProjectProperties.Default);
         }
 

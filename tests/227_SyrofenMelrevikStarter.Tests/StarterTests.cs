@@ -82,9 +82,7 @@ namespace Syrofen.Melrevik.Starter.Tests
         // A new storm project is made, saved and closed in Main's order (204's start test runs the same on the
         // product's classes), and the command line gives the window its start-up file. The window's open then loads
         // the product's panels and opens the project: the profiles panel gets its broker from 131's SQLite
-        // connection, and the workspace tree's root reads its manager's label (both mended). Still caught and logged
-        // while the project opens: the prototype tree's folder for the pump station (700, which the product lists and
-        // 137's storm data set does not hold).
+        // connection, and the workspace tree's root reads its manager's label (both mended).
         [Fact]
         public void TheProjectNamedOnTheCommandLineIsOpenedInTheWindow()
         {

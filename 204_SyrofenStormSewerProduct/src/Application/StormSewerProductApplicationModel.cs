@@ -300,7 +300,7 @@ namespace Syrofen.StormSewerProduct.Application
 				domainElementTypeIDs.Add(12);
 				domainElementTypeIDs.Add(13);
 				domainElementTypeIDs.Add(23);
-				domainElementTypeIDs.Add(700);
+				domainElementTypeIDs.Add(67);
 				domainElementTypeIDs.Add(72);
 				domainElementTypeIDs.Add(301);
 				return domainElementTypeIDs;

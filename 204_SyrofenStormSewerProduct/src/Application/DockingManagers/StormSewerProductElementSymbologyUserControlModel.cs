@@ -121,7 +121,7 @@ namespace Syrofen.StormSewerProduct.Application.DockingManagers
      return WETWELL_IMAGE;
     case 13:
      return PRESSUREJUNCTION_IMAGE;
-    case 700:
+    case 67:
      return PUMPSTATION_IMAGE;
     case 72:
      return VSPB_IMAGE;

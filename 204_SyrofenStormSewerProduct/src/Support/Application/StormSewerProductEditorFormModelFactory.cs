@@ -197,7 +197,7 @@ namespace Syrofen.StormSewerProduct.Support.Application
 			allowedElementTypes.Add(72);
 			allowedElementTypes.Add(6);
 			allowedElementTypes.Add(7);
-			allowedElementTypes.Add(700);
+			allowedElementTypes.Add(67);
 			allowedElementTypes.Add(701);
 
             IFeatureAnnotationManager featureAnnotationManager = (IFeatureAnnotationManager)this.FeatureManager;
