@@ -38,12 +38,12 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
 		protected override int Trials
 		{
-			get { return Convert.ToInt32(m_engineInput.GetCalculationOptionsValue(CalcOptionEngineName, "PressureTrials"), CultureInfo.InvariantCulture); }
+			get { return Convert.ToInt32(m_engineInput.GetCalculationOptionsValue(CalcOptionEngineName, "PressureEngine_Trials"), CultureInfo.InvariantCulture); }
 		}
 
 		protected override double CalculationAccuracy
 		{
-			get { return Convert.ToDouble(m_engineInput.GetCalculationOptionsValue(CalcOptionEngineName, "PressureAccuracy"), CultureInfo.InvariantCulture); }
+			get { return Convert.ToDouble(m_engineInput.GetCalculationOptionsValue(CalcOptionEngineName, "PressureEngine_Accuracy"), CultureInfo.InvariantCulture); }
 		}
 
 		/// <summary>The loads' hydrographs, each loaded as a pattern of its own.</summary>

@@ -399,10 +399,13 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			if (LoadJunctionIDs(airValveIDs, ref junctionIndex) != 0) return LoadJunctionIDs(airValveIDs, ref junctionIndex);
 			if (LoadJunctionIDs(fakeJunctionIDs, ref junctionIndex) != 0) return LoadJunctionIDs(fakeJunctionIDs, ref junctionIndex);
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.LoadingDirectedNodeIds"]);
-			dataReader = m_engineInput.GetDomainElementDataReader("HMIDataSetTopology", DomainElementTypes.BaseDirectedNode,
-				new string[] {DomainFieldNames.HMITopologyDownstreamLinkID});
-			descendantLinkIDValues = (IHmIDToObjectDictionary)
-                dataReader.GetValues(DomainFieldNames.HMITopologyDownstreamLinkID);
+			// A storm-sewer model's pump is a point node (139), which holds no HMITopologyDownstreamLinkID:
+			// its downstream link is the pressure pipe it starts, read from the pipes' start nodes.
+			dataReader = m_engineInput.GetDomainElementDataReader("HMIDataSetTopology", DomainElementTypes.PressurePipe,
+				new string[] {DomainFieldNames.HMITopologyStartNodeID});
+			descendantLinkIDValues = new HmIDToObjectHashtable();
+			foreach (DictionaryEntry pipeStart in dataReader.GetValues(DomainFieldNames.HMITopologyStartNodeID))
+				if (pipeStart.Value != null) descendantLinkIDValues[(int)pipeStart.Value] = pipeStart.Key;
 			// Pump and battery-pump nodes are placed using each element's downstream link ID from
 			// the topology data set, so the reader must still be open at this point.
 			if (LoadDirectedNodeSpecialNodeIDs(descendantLinkIDValues, pumpIDs, ref junctionIndex) != 0)

@@ -9,7 +9,8 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 	public static class DomainElementTypes
 	{
 		public const string AirValve = "AirValve";
-		public const string BaseDirectedNode = "BaseDirectedNode";
+		// 139's pump (the sewer's directed node) is a gravity node, which holds its Physical_InvertElevation.
+		public const string BaseDirectedNode = "GravityNode";
 		public const string CatchBasin = "CatchBasin";
 		public const string GravityNode = "GravityNode";
 		public const string InfiltrationAndInflow = "InfiltrationAndInflow";
