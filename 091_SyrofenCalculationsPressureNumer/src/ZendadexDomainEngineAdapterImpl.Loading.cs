@@ -193,18 +193,27 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		/// <summary>A pressure pipe's diameter, length and roughness.</summary>
 		private int LoadPipePhysical()
 		{
-			string[] fields = new string[] { "Physical_PressurePipeDiameter", "Physical_PressurePipeLength", "Physical_PressurePipeRoughness" };
+			// 139's pressure pipe: its diameter, its user-defined length where it has one, else its drawn
+			// length (as the water adapter reads a pipe's), and its Manning's n, the roughness it holds.
+			string[] fields = new string[] { "Physical_PipeDiameter", "Physical_UserDefinedLength", "Physical_ManningsN", "Physical_IsUserDefinedLength" };
 			IAlternativeRecordDataReader reader = m_engineInput.GetDomainElementDataReader("Physical", DomainElementTypes.PressurePipe, fields);
 			IHmIDToDoubleDictionary diameters = (IHmIDToDoubleDictionary)reader.GetValues(fields[0], UnitConversionManager.UnitIndex.Meters);
 			IHmIDToDoubleDictionary lengths = (IHmIDToDoubleDictionary)reader.GetValues(fields[1], UnitConversionManager.UnitIndex.Meters);
 			IHmIDToDoubleDictionary roughnesses = (IHmIDToDoubleDictionary)reader.GetValues(fields[2]);
+			IHmIDToObjectDictionary userDefined = (IHmIDToObjectDictionary)reader.GetValues(fields[3]);
+			IAlternativeRecordDataReader geometryReader = m_engineInput.GetDomainElementDataReader("HmiDataSetGeometry", DomainElementTypes.PressurePipe, new string[] { "HMIGeometryScaledLength" });
+			IHmIDToDoubleDictionary drawnLengths = (IHmIDToDoubleDictionary)geometryReader.GetValues("HMIGeometryScaledLength", UnitConversionManager.UnitIndex.Meters);
 			HmIDCollection pipeIDs = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.PressurePipeElementManager);
 			for (int i = 0; i < pipeIDs.Count; i++)
 			{
 				int id = pipeIDs[i];
-				SetPipePhysical(id, diameters[id], lengths[id], roughnesses[id], 0.0);
+				double length = Convert.ToBoolean(userDefined[id], CultureInfo.InvariantCulture)
+					? lengths[id]
+					: drawnLengths[id];
+				SetPipePhysical(id, diameters[id], length, roughnesses[id], 0.0);
 			}
 			reader.Dispose();
+			geometryReader.Dispose();
 			return 0;
 		}
 

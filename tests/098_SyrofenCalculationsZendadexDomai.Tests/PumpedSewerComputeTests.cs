@@ -126,9 +126,13 @@ namespace Syrofen.Calculations.Zendadex.Domain.Tests
         /// outfall check that reads boundaries (an InvalidCastException), and 097's loader read the
         /// sewer loading nodes under another key than its manhole and wet well readers wrote them,
         /// mixed the wet wells' in with the gravity ones and gave the global constraint only to a
-        /// design run. Still open (skip reason).
+        /// design run; 091's sewer pressure adapter read a pump's downstream link from the directed node
+        /// type, which holds no topology record in 139's schema (a NullReferenceException; the pump is a
+        /// point node there: the pressure pipe it starts is its downstream link), and its trials,
+        /// accuracy and pressure pipe fields under names this schema does not hold. The run ends with
+        /// the pressure engine's licence refusal (PressureEngineNotValidLicenseInPlace).
         /// </summary>
-        [Fact(Skip = "Past 182's sub-network finder and 091's data set name check, 091's ZendadexDomainEngineAdapterImpl.LoadNodeIDs throws a NullReferenceException in NumericalEngineInputBase.GetDomainElementDataReader (an alternative or element type it names that 139's schema lacks); the run swallows it and the summary stays SummaryNoProblem")]
+        [Fact]
         public void TheGravityPartIsSolvedAndThePressurePartEndsTheRun()
         {
             int scenario, upperManhole, firstConduit;
