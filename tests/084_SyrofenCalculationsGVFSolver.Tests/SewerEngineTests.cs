@@ -61,6 +61,8 @@ namespace Syrofen.Calculations.GVFSolver.Tests
             Set(dataSet, type, "Physical", "Physical_UpstreamInvert", id, upstreamInvert);
             Set(dataSet, type, "Physical", "Physical_DownstreamInvert", id, downstreamInvert);
             Set(dataSet, type, "Physical", "Physical_ManningsN", id, 0.013);
+            Set(dataSet, type, "Physical", "Physical_IsUserDefinedLength", id, true);
+            Set(dataSet, type, "Physical", "Physical_UserDefinedLength", id, 100.0);
             return id;
         }
 
@@ -76,9 +78,12 @@ namespace Syrofen.Calculations.GVFSolver.Tests
         }
 
         /// <summary>
-        /// MH-1 (0.5 cfs) and MH-2 (0.25 cfs) drain through CO-1 and CO-2 to the outfall: CO-2 carries both loads.
+        /// MH-1 (0.5 cfs) and MH-2 (0.25 cfs) drain through CO-1 and CO-2 (100 ft each, user-defined lengths) to the
+        /// outfall: CO-2 carries both loads. (A made conduit with no drawn geometry and no user-defined length has a NaN
+        /// scaled length, which the scaled length check lets by: its slope and normal depth are NaN and 084's direct-step
+        /// profile comes back empty, so SetSomePipeResultsAfterCalculation threw; drawn conduits have a length.)
         /// </summary>
-        [Fact(Skip = "084's steady sewer profile (GVFSewerProfile.SteadyBackwater, GVFBranchCal.Calculation, GVFSubreach.ProfileSolver) leaves a conduit's profile empty, so SetSomePipeResultsAfterCalculation throws ArgumentOutOfRangeException; 098's engine turns it into InvalidElementIdReference (-1), a fatal error, and the result file holds no time step (the conduit flow read ends in EndOfStreamException)")]
+        [Fact]
         public void SteadySewerRunCarriesTheManholesSanitaryLoadsToTheOutfall()
         {
             Directory.CreateDirectory(folder);

@@ -52,6 +52,8 @@ namespace Syrofen.Calculations.Zendadex.Domain.Tests
             Set(dataSet, type, "HMIDataSetTopology", "HMITopologyStopNodeID", id, stop);
             Set(dataSet, type, "Physical", "Physical_UpstreamInvert", id, upstreamInvert);
             Set(dataSet, type, "Physical", "Physical_DownstreamInvert", id, downstreamInvert);
+            Set(dataSet, type, "Physical", "Physical_IsUserDefinedLength", id, true);
+            Set(dataSet, type, "Physical", "Physical_UserDefinedLength", id, 100.0);
             return id;
         }
 
