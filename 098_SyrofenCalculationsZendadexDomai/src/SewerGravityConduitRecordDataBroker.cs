@@ -98,6 +98,10 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         case "GVFConduitResults_NormalDepth":
                         case "GVFConduitResults_CriticalDepth":
                         case "GVFConduitResults_FroudeNumber":
+                        // The sewer results file holds a conduit's end velocities (the reader maps these names to
+                        // them); it holds no end energy grades, from which the gravity base broker computes them.
+                        case "GVFConduitResults_VelocityIn":
+                        case "GVFConduitResults_VelocityOut":
                             if (hydraulicTimeStep == -1)
                                 return double.NaN;
                             return outputReader.GetDoubleResult(hydraulicTimeStep, ElementResultType.Conduit, elementID, fieldTypeName);

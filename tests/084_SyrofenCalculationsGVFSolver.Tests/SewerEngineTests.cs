@@ -127,6 +127,11 @@ namespace Syrofen.Calculations.GVFSolver.Tests
                 IResultRecordDataBroker broker = results.ResultRecordDataBroker("GVFConduitResults");
                 Assert.Equal(0.5, (double)broker.GetValue(first, scenario, StandardResultFieldName.GVFConduitResults_Flow, 0), 3);
                 Assert.Equal(0.75, (double)broker.GetValue(second, scenario, StandardResultFieldName.GVFConduitResults_Flow, 0), 3);
+                // CO-2 is steep (normal depth below critical): its inlet runs at critical depth, its outlet at normal
+                // depth, and the inlet velocity is the flow over the flow area at critical depth.
+                Assert.Equal(99.339, (double)broker.GetValue(second, scenario, StandardResultFieldName.GVFConduitResults_HydraulicGradeIn, 0), 3);
+                Assert.Equal(98.288, (double)broker.GetValue(second, scenario, StandardResultFieldName.GVFConduitResults_HydraulicGradeOut, 0), 3);
+                Assert.Equal(2.789, (double)broker.GetValue(second, scenario, StandardResultFieldName.GVFConduitResults_VelocityIn, 0), 3);
             }
             finally
             {
