@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using Syrofen.DesignStandards.Forms.Tests;
 using Syrofen.Domain;
+using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.DataExchange.IModel.Forms.Application;
 using Syrofen.Domain.DataExchange.IModel.Forms.Forms;
 using Syrofen.Domain.DataExchange.IModel.Forms.Support;
@@ -66,6 +67,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Tests
                 ?.Invoke(null, new object[] { "FileDialog" });
             DomainApplicationModel.SetDataSourceConnectionType(ConnectionType.Sqlite);
             StormSewerDatabaseFile.WritePrototype(Path.Combine(m_directory, StormSewerDatabaseFile.PrototypeName));
+            NameFormatters(Path.Combine(m_directory, StormSewerDatabaseFile.PrototypeName));
             m_model = new StormSewerApplicationModel(m_directory, m_window);
             TestUnitPermission.Assert();
             try
@@ -104,6 +106,30 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Tests
             }
         }
 
+        /// <summary>
+        /// The product's model names a formatter for each of its unitized fields (the publish looks
+        /// each up by name); 139's schema leaves these manhole and conduit fields without one: the
+        /// geometry's coordinates, a node's rotation and a structure's headloss coefficients, named
+        /// as their neighbours in the schema are.
+        /// </summary>
+        private static void NameFormatters(string fileName)
+        {
+            StormSewerDataSource source = new StormSewerDataSource();
+            source.SetConnectionProperty(ConnectionProperty.FileName, fileName);
+            source.Open();
+            IDomainDataSetType dataSetType = source.StormSewerDomainDataSet.DomainDataSetType();
+            source.BeginSchemaEdit();
+            foreach (string name in new[] { "coordinate", "angle", "coefficient" })
+                if (!dataSetType.NumericFormatters().Contains(name))
+                    dataSetType.AddNumericFormatter(name);
+            dataSetType.AlternativeType("HmiDataSetGeometry").FieldType("HMIGeometry").NumericFormatterName = "coordinate";
+            dataSetType.AlternativeType("HmiDataSetGeometry").FieldType("HmiDataSetGeometry_NodeRotation").NumericFormatterName = "angle";
+            foreach (string name in new[] { "StandardType_StandardHeadlossCoefficient", "GenericType_UpstreamHeadlossCoefficient", "GenericType_DownstreamHeadlossCoefficient" })
+                dataSetType.AlternativeType("Headloss").FieldType(name).NumericFormatterName = "coefficient";
+            source.EndSchemaEdit();
+            source.Close();
+        }
+
         private static object Field(object owner, Type type, string name)
         {
             return type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
@@ -118,7 +144,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Tests
             form.BeginInvoke((MethodInvoker)button.PerformClick);
         }
 
-        [Fact(Skip = "The dialog opens and the types are chosen, but PublishIModel stops before the engine: the storm-sewer model's unitized fields have no numeric formatter name here (the product's schema set-up, 204, names them), and NumericPresentationManager is asked for a null name (Key cannot be null)")]
+        [Fact(Skip = "The dialog opens, the types are chosen and the publish starts the engine stand-in, but under Mono the engine's ready event (a named event) is not seen across processes: after 60 s the publish reports 'MicroStation does not start running within 60 seconds.' (039's IModelIpcApplicationSide.StartMicrostationProcess)")]
         public void PublishingTheChosenElementTypesReachesTheEngineWhichAnswersThatNothingWasPublished()
         {
             IDomainProject project = (IDomainProject)m_model.ProjectManager.CurrentProject;
