@@ -1,5 +1,7 @@
 using System;
 using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
 using System.ServiceModel;
 using Bentley.IModelToolkit.IpcServiceContract;
 using System.Threading;
@@ -285,11 +287,26 @@ namespace Bentley.IModelToolkit.ApiDgnImp
                 return;
                 }
             
+            // Under Mono the named-pipe binding has no client channel and a named event is not seen
+            // by another process: the engine is reached on a TCP binding on the loopback address, at
+            // a free port given to it as IMODEL_IPC_TCP_PORT, and is ready once it answers there.
+            bool onMono = null != Type.GetType("Mono.Runtime");
+            int tcpPort = 0;
+            if (onMono)
+                {
+                TcpListener freePort = new TcpListener(IPAddress.Loopback, 0);
+                freePort.Start();
+                tcpPort = ((IPEndPoint)freePort.LocalEndpoint).Port;
+                freePort.Stop();
+                }
+            Environment.SetEnvironmentVariable("IMODEL_IPC_TCP_PORT", onMono ? tcpPort.ToString() : null);
+
             FindAndStartMicrostation();  // Lots of error checking maybe
 
             // Let's be a good citizen; time could be customizable
-            bool timeout
-                = !microstationEventReady.WaitOne(s_microstationStartupTimeInMilliseconds, false);
+            bool timeout = onMono
+                ? !WaitForEngineAnswer(tcpPort, serverPipeName)
+                : !microstationEventReady.WaitOne(s_microstationStartupTimeInMilliseconds, false);
             // Closed on both paths; the engine keeps its own handle to the named event.
             microstationEventReady.Close();
 
@@ -300,6 +317,8 @@ namespace Bentley.IModelToolkit.ApiDgnImp
                 // cleans it up.
                 IModelExceptionHelper.Throw(LocalizedStrings.CouldNotStartIn60S);
                 }
+            if (onMono)
+                return;
 
             // If we get to here, we are talking to a (hopefully) responsive server
 
@@ -340,6 +359,44 @@ namespace Bentley.IModelToolkit.ApiDgnImp
 
             // The proxy is created without being opened; WCF opens it on the first call.
             s_serviceProxy = channelFactory.CreateChannel();
+            }
+
+        /// <summary>
+        /// Waits up to the startup time for the engine to answer on its TCP endpoint (under Mono),
+        /// keeping the proxy that answered.
+        /// </summary>
+        private static bool WaitForEngineAnswer(int tcpPort, string serverPipeName)
+            {
+            NetTcpBinding netTcpBinding = new NetTcpBinding(SecurityMode.None);
+            // Mono's TCP transport takes no timeout past Int32.MaxValue milliseconds (about 24 days).
+            netTcpBinding.ReceiveTimeout = TimeSpan.FromMilliseconds(int.MaxValue);
+            netTcpBinding.SendTimeout = TimeSpan.FromMilliseconds(int.MaxValue);
+            if (_bufferSize > netTcpBinding.MaxReceivedMessageSize)
+                netTcpBinding.MaxReceivedMessageSize += _bufferSize;
+            if (_bufferSize > netTcpBinding.ReaderQuotas.MaxArrayLength)
+                netTcpBinding.ReaderQuotas.MaxArrayLength = _bufferSize;
+            if (_bufferSize > netTcpBinding.ReaderQuotas.MaxStringContentLength)
+                netTcpBinding.ReaderQuotas.MaxStringContentLength = _bufferSize;
+            ChannelFactory<IIModelIpcServiceContract> channelFactory = new ChannelFactory<IIModelIpcServiceContract>(netTcpBinding,
+                new EndpointAddress("net.tcp://127.0.0.1:" + tcpPort + "/" + serverPipeName + "/IIModelIpcServiceContract"));
+            Stopwatch waited = Stopwatch.StartNew();
+            while (waited.ElapsedMilliseconds < s_microstationStartupTimeInMilliseconds && !s_microstationProcess.HasExited)
+                {
+                try
+                    {
+                    // Mono's TCP channel connects as it is made.
+                    IIModelIpcServiceContract proxy = channelFactory.CreateChannel();
+                    proxy.StillAliveAndKicking();
+                    s_serviceProxy = proxy;
+                    return true;
+                    }
+                catch (Exception)
+                    {
+                    // Not listening yet: the connection is refused.
+                    Thread.Sleep(250);
+                    }
+                }
+            return false;
             }
 
         /// <summary>

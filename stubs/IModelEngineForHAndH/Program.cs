@@ -1,8 +1,9 @@
 // Plain stand-in for the CAD-based i-model publishing engine process (outside code: the CAD host,
 // its MDL functions, .NET and COM interop and the maker's native publishing). Started by 039's
 // IModelIpcApplicationSide with the environment it sets, it serves IIModelIpcServiceContract on
-// net.pipe://localhost/<IMODEL_IPC_PIPE_NAME>/IIModelIpcServiceContract, signals the ready event
-// IMODEL_IPC_SERVER_EVENT_NAME, answers the calls, creates no published file and says so, and ends
+// net.pipe://localhost/<IMODEL_IPC_PIPE_NAME>/IIModelIpcServiceContract (under Mono on
+// net.tcp://127.0.0.1:<IMODEL_IPC_TCP_PORT>/<IMODEL_IPC_PIPE_NAME>/IIModelIpcServiceContract), signals the ready event
+// IMODEL_IPC_SERVER_EVENT_NAME where it can be opened (not under Mono), answers the calls, creates no published file and says so, and ends
 // on Exit or when the application process is gone.
 using System;
 using System.Diagnostics;
@@ -75,22 +76,26 @@ namespace IModelEngineForHAndH
                 return 1;
             }
 
-            var binding = new NetNamedPipeBinding(NetNamedPipeSecurityMode.None);
+            // Under Mono the application side names a loopback TCP port instead (the named-pipe
+            // binding has no client channel there).
+            string tcpPort = Environment.GetEnvironmentVariable("IMODEL_IPC_TCP_PORT");
+            System.ServiceModel.Channels.Binding binding = string.IsNullOrEmpty(tcpPort)
+                ? (System.ServiceModel.Channels.Binding)new NetNamedPipeBinding(NetNamedPipeSecurityMode.None)
+                : new NetTcpBinding(SecurityMode.None);
             binding.ReceiveTimeout = TimeSpan.MaxValue;
             binding.SendTimeout = TimeSpan.MaxValue;
-            var host = new ServiceHost(new EngineService(), new Uri("net.pipe://localhost/" + pipeName));
+            var host = new ServiceHost(new EngineService(), new Uri(string.IsNullOrEmpty(tcpPort)
+                ? "net.pipe://localhost/" + pipeName : "net.tcp://127.0.0.1:" + tcpPort + "/" + pipeName));
             host.AddServiceEndpoint(typeof(IIModelIpcServiceContract), binding, "IIModelIpcServiceContract");
             host.Open();
 
             EventWaitHandle ready;
-            if (!EventWaitHandle.TryOpenExisting(eventName, out ready))
-            {
-                // Under Mono a named event is seen only inside the process that made it.
-                Console.Error.WriteLine("The application's ready event '" + eventName + "' cannot be opened from this process.");
-                host.Close();
-                return 2;
-            }
-            ready.Set();
+            if (EventWaitHandle.TryOpenExisting(eventName, out ready))
+                ready.Set();
+            else
+                // Under Mono a named event is seen only inside the process that made it: the
+                // application then knows the engine is ready when this endpoint answers.
+                Console.Error.WriteLine("The application's ready event '" + eventName + "' cannot be opened from this process; the engine answers on its pipe.");
 
             Process application = null;
             int applicationId;

@@ -17,9 +17,8 @@ namespace Syrofen.Domain.DataExchange.IModel.Tests
     /// <summary>
     /// Publishing a storm-sewer model through the publish driver: the installed engine is the
     /// stand-in, found in the registry as the program finds it, and started by the toolkit. Under
-    /// Mono a named event is seen only inside the process that made it, so the engine cannot signal
-    /// that it is ready: after the toolkit's 60 seconds the publish reports that the engine did not
-    /// start, and nothing is published.
+    /// Mono the toolkit reaches it on a loopback TCP binding and knows it is ready when it answers
+    /// there; it answers that it published nothing, and the publish reports that.
     /// </summary>
     public class PublishDriverTests : IDisposable
     {
@@ -101,7 +100,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Tests
                 target, productContext, IModelEngineContext.NewSyrofenEngineContext(), plugInContext, dataSet, false,
                 new NullProgressIndicator(), ref extra));
 
-            Assert.StartsWith("MicroStation does not start running within 60 seconds.", error.Message);
+            Assert.Equal("The i-model publishing engine is a stand-in (no CAD host): no i-model was published.", error.Message);
             Assert.False(File.Exists(target));
             Assert.Empty(extra);
         }

@@ -144,7 +144,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Tests
             form.BeginInvoke((MethodInvoker)button.PerformClick);
         }
 
-        [Fact(Skip = "The dialog opens, the types are chosen and the publish starts the engine stand-in, but under Mono the engine's ready event (a named event) is not seen across processes: after 60 s the publish reports 'MicroStation does not start running within 60 seconds.' (039's IModelIpcApplicationSide.StartMicrostationProcess)")]
+        [Fact]
         public void PublishingTheChosenElementTypesReachesTheEngineWhichAnswersThatNothingWasPublished()
         {
             IDomainProject project = (IDomainProject)m_model.ProjectManager.CurrentProject;
