@@ -160,7 +160,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Tests
             var messages = new List<string>();
             var chosen = new List<string>();
             var errors = new List<Exception>();
-            bool published = false;
+            bool checkedTypes = false, published = false;
             var timer = new Timer { Interval = 200 };
             int ticks = 0;
             timer.Tick += (s, e) =>
@@ -195,17 +195,20 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Tests
                             return;
                         }
                     }
-                    if (!published && dialog.Visible)
+                    if (!checkedTypes && dialog.Visible)
                     {
-                        // The element types: only the manholes and conduits are checked, as the
-                        // list's check boxes set them on its model (150's ListViewControlEx does not
-                        // hand its items' checks on yet).
-                        var types = formModel.DomainElementTypesListViewEditorModel;
-                        for (int position = 0; position < types.Count; position++)
+                        // The element types: only the manholes and conduits are checked in the
+                        // dialog's list, which hands each check on to its model.
+                        ListView list = (ListView)Field(Field(dialog, typeof(IModelPublishingForm), "listViewControlDomainElementTypes"), typeof(ListViewControl), "m_listView");
+                        for (int position = 0; position < list.Items.Count; position++)
                         {
-                            int type = ((IModelPublishingElementTypeManagerElement)formModel.IModelPublishingElementTypeManager.ElementAt(position)).DomainElementTypeID;
-                            types.SetCheckedAt(position, type == manhole || type == conduit);
+                            int type = ((IModelPublishingElementTypeManagerElement)formModel.DomainElementTypesListViewEditorModel.Elements[position]).DomainElementTypeID;
+                            list.Items[position].Checked = type == manhole || type == conduit;
                         }
+                        checkedTypes = true;
+                    }
+                    else if (!published && dialog.Visible)
+                    {
                         chosen.AddRange(formModel.IModelPublishingElementTypeManager.Elements().Cast<IModelPublishingElementTypeManagerElement>()
                             .Where(t => t.IsSelected).Select(t => t.DomainElementTypeID.ToString()));
                         published = true;
