@@ -420,10 +420,12 @@ namespace Syrofen.Domain.DataExchange.IModel
 			var channel = new TcpChannel(properties, null, null);
 			ChannelServices.RegisterChannel(channel, false);
 
-			// Part 2/3: publish the remote object
-			RemotingConfiguration.RegisterWellKnownServiceType(typeof(CrossProcessProgressIndicator),
-			                                                   "CrossProcessProgressIndicator",
-			                                                   WellKnownObjectMode.Singleton);
+			// Part 2/3: publish the remote object (once a process: the framework replaces an entry
+			// registered again, Mono refuses it with "Uri already in use")
+			if (Array.Find(RemotingConfiguration.GetRegisteredWellKnownServiceTypes(), entry => entry.ObjectUri == "CrossProcessProgressIndicator") == null)
+				RemotingConfiguration.RegisterWellKnownServiceType(typeof(CrossProcessProgressIndicator),
+				                                                   "CrossProcessProgressIndicator",
+				                                                   WellKnownObjectMode.Singleton);
 			CrossProcessProgressIndicator.SetLocalProgressIndicator(progressIndicator);
 
 			// Part 3/3: pass the endpoint URI to the engine
