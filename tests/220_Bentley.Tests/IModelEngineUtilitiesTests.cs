@@ -24,6 +24,7 @@ namespace IModelEngineAddIn.Tests
         }
     }
 
+    [Collection("The test create plug-in")]
     public class IModelEngineUtilitiesTests : IDisposable
     {
         private readonly string m_product = "E" + Path.GetRandomFileName().Replace(".", "");

@@ -132,7 +132,10 @@ namespace Bentley.IModelToolkit.Engine
                 throw new Exception(LocalizedStrings.IPCPipeNotDefined);
             }
             
-            String pipeAddress = "net.pipe://localhost/" + fullAddress;
+            // Under Mono the application names a loopback TCP port instead (the named-pipe binding
+            // has no client channel there).
+            String tcpPort = Environment.GetEnvironmentVariable("IMODEL_IPC_TCP_PORT");
+            String pipeAddress = String.IsNullOrEmpty(tcpPort) ? "net.pipe://localhost/" + fullAddress : "net.tcp://127.0.0.1:" + tcpPort + "/" + fullAddress;
             return pipeAddress;
         }
 
@@ -174,7 +177,18 @@ namespace Bentley.IModelToolkit.Engine
                 binding.ReaderQuotas.MaxStringContentLength = bufferSize;
             }
 
-            host.AddServiceEndpoint(serviceContract, binding, pipeNameSuffix);
+            System.ServiceModel.Channels.Binding endpointBinding = binding;
+            if (addresses[0].Scheme == Uri.UriSchemeNetTcp)
+            {
+                NetTcpBinding tcpBinding = new NetTcpBinding(SecurityMode.None);
+                tcpBinding.CloseTimeout = binding.CloseTimeout;
+                tcpBinding.OpenTimeout = binding.OpenTimeout;
+                tcpBinding.ReceiveTimeout = binding.ReceiveTimeout;
+                tcpBinding.SendTimeout = binding.SendTimeout;
+                tcpBinding.ReaderQuotas = binding.ReaderQuotas;
+                endpointBinding = tcpBinding;
+            }
+            host.AddServiceEndpoint(serviceContract, endpointBinding, pipeNameSuffix);
 
             return host;
         }
@@ -190,6 +204,13 @@ namespace Bentley.IModelToolkit.Engine
             if (null == serverReadyEventName)
             {
                 throw new Exception(LocalizedStrings.IPCServerNotDefined);
+            }
+
+            // On the TCP address (under Mono, where a named event is not seen by another process)
+            // the application knows the endpoint is listening once it answers.
+            if (!String.IsNullOrEmpty(Environment.GetEnvironmentVariable("IMODEL_IPC_TCP_PORT")))
+            {
+                return;
             }
 
             EventWaitHandle serverReadyEvent;
