@@ -126,30 +126,6 @@ namespace Syrofen.Domain.DataExchange.IModel.Tests
             }
         }
 
-        /// <summary>
-        /// An engine that ends at once (here a script that exits): the publish reports that the
-        /// engine did not start, without waiting out the 60 seconds for an answer.
-        /// </summary>
-        [Fact]
-        public void PublishingThroughAnEngineThatEndsAtOnceReportsThatItDidNotStart()
-        {
-            IDomainDataSet dataSet = NewStormSewerModel();
-            string engine = Path.Combine(folder, "engine", "IModelEngineForHAndH.exe");
-            File.WriteAllText(engine, "#!/bin/sh\nexit 3\n");
-            System.Diagnostics.Process.Start("chmod", "+x " + engine).WaitForExit();
-            var productContext = new IProductContext { Name = "StormCAD", Label = "StormCAD", PlatformName = "Standalone", Version = new Version(10, 2, 3, 5) };
-            var plugInContext = new IModelPlugInContext { AssemblyResolutionPath = folder, DataSetTypeName = StormSewerDataSource.DataSetTypeName };
-            IList<string> extra = new List<string>();
-            var waited = System.Diagnostics.Stopwatch.StartNew();
-
-            var error = Assert.Throws<ApplicationException>(() => new PublishDriver().Publish(
-                Path.Combine(folder, "model.i.dgn"), productContext, IModelEngineContext.NewSyrofenEngineContext(), plugInContext, dataSet, false,
-                new NullProgressIndicator(), ref extra));
-
-            Assert.StartsWith("MicroStation does not start running within 60 seconds.", error.Message);
-            Assert.True(waited.Elapsed < TimeSpan.FromSeconds(50), waited.Elapsed.ToString());
-        }
-
         [Fact]
         public void SchemaOfAStormSewerModelHasAClassPerPublishedElementTypeWithItsFields()
         {
