@@ -65,6 +65,40 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.Tests
 			Assert.Contains(errors.ToArray(), e => e.ToString().Contains("False_easting"));
 		}
 
+		/// <summary>
+		/// A system read from WKT keeps its central meridian in degrees, one made in code in radians: the two compare
+		/// in their units, so the WKT's 9 degrees equals UTM zone 32 and a made transverse Mercator at 9 degrees, and
+		/// differs from one at 10 degrees.
+		/// </summary>
+		[Fact]
+		public void SystemsReadFromWKTAndMadeInCodeCompareInTheirUnits()
+		{
+			SRSWKTDictionaryBasedConverter converter = Converter();
+			IOgcProjectedCoordinateReferenceSystem read = converter.CreateProjectedFromWKT(Projected("Transverse_Mercator", 500000));
+			IOgcProjectedCoordinateReferenceSystem made = converter.CreateProjectedFromWKT(Projected("Transverse_Mercator", 500000));
+			SRSCartographicProjection utm32 = MadeProjection(new SRSUTMZonedSystemMethod(true), ParamTypeID.ZoneNumber, 32.0);
+			SRSCartographicProjection tm10 = MadeProjection(new SRSTransverseMercatorMethod(true), ParamTypeID.Longitude_of_natural_origin, 10.0 * System.Math.PI / 180.0,
+				ParamTypeID.Scale_factor_at_natural_origin, 0.9996, ParamTypeID.False_easting, 500000.0);
+			ArrayList errors = new ArrayList();
+
+			made.SetProjection(MadeProjection(new SRSTransverseMercatorMethod(true), ParamTypeID.Longitude_of_natural_origin, 9.0 * System.Math.PI / 180.0,
+				ParamTypeID.Scale_factor_at_natural_origin, 0.9996, ParamTypeID.False_easting, 500000.0));
+
+			Assert.True(read.IsEqualTo(made));
+			Assert.True(read.GetProjection().IsEquivalentTo(utm32));
+			Assert.False(read.GetProjection().IsEquivalentTo(tm10, errors));
+			Assert.Contains("Longitude_of_natural_origin", (string)Assert.Single(errors));
+		}
+
+		private static SRSCartographicProjection MadeProjection(IOgcCartographicProjectionMethod method, params object[] values)
+		{
+			SRSCartographicProjection projection = new SRSCartographicProjection();
+			projection.SetProjectionMethod(method);
+			for (int i = 0; i < values.Length; i += 2)
+				projection.AddParameter(SRSCartographicProjectionParameter.CreateParameter(null, method.GetParameterType((ParamTypeID)values[i]), (double)values[i + 1]));
+			return projection;
+		}
+
 		[Fact]
 		public void AnUnknownProjectionMethodIsReadButReportedInvalid()
 		{

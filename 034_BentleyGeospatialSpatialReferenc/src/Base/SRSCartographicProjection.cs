@@ -91,6 +91,9 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
         public virtual double GetNumericValueOf(ParamTypeID typeID) { return GetNumericValueOf(typeID, null); }
 
+        /// <summary>The master base unit (radian, metre): comparisons read values in it, whatever unit a parameter carries.</summary>
+        internal static readonly IOgcUnit MasterBase = new CUnit();
+
         public virtual string GetStringValueOf(ParamTypeID typeID)
         {
             IOgcCartographicProjectionParameter parameter = GetParameterOrDefault(typeID);
@@ -145,8 +148,8 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             foreach (IOgcCartographicProjectionParameterType type in m_method.GetParameterTypes())
             {
                 ParamTypeID id = type.GetAuthorityIndependentID();
-                double mine = GetNumericValueOf(id);
-                double theirs = other.GetNumericValueOf(id);
+                double mine = GetNumericValueOf(id, MasterBase);
+                double theirs = other.GetNumericValueOf(id, MasterBase);
                 if (!NumericUtilities.AreEqualWithinTolerance(mine, theirs, 1e-12))
                 {
                     compatible = false;

@@ -19,7 +19,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
         {
             bool same = true;
             foreach (ParamTypeID id in s_parameters)
-                same &= CompareValue(id, transverseMercator.GetNumericValueOf(id), other.GetNumericValueOf(id), errors);
+                same &= CompareValue(id, transverseMercator.GetNumericValueOf(id, SRSCartographicProjection.MasterBase), other.GetNumericValueOf(id, SRSCartographicProjection.MasterBase), errors);
             return same;
         }
 
@@ -65,7 +65,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                 ParamTypeID.False_easting, ParamTypeID.False_northing };
             bool same = true;
             for (int i = 0; i < ids.Length; i++)
-                same &= SRSTransverseMercatorMethod.CompareValue(ids[i], expected[i], transverseMercator.GetNumericValueOf(ids[i]), errors);
+                same &= SRSTransverseMercatorMethod.CompareValue(ids[i], expected[i], transverseMercator.GetNumericValueOf(ids[i], SRSCartographicProjection.MasterBase), errors);
             return same;
         }
     }
