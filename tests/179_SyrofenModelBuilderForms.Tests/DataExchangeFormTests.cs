@@ -151,6 +151,7 @@ namespace Syrofen.ModelBuilder.Forms.Tests
             writer.Close();
 
             List<string> pages = new List<string>();
+            List<string> blank = new List<string>();
             bool finishEnabled = false;
             WhenShown<DataExchangeForm>(form =>
             {
@@ -169,6 +170,7 @@ namespace Syrofen.ModelBuilder.Forms.Tests
                     for (int i = 0; i < 10 && next.Enabled && next.Visible; i++)
                     {
                         pages.Add(wizard.ActivePage.WizardPageControl.GetType().Name);
+                        LookAtPage(wizard, pages, blank);
                         if (wizard.ActivePage.WizardPageControl is HmExternalDatabasePage3)
                         {
                             foreach (IExternalTableLink table in link.ExternalTableLinksSelected)
@@ -187,8 +189,8 @@ namespace Syrofen.ModelBuilder.Forms.Tests
                         }
                     }
                     pages.Add(wizard.ActivePage.WizardPageControl.GetType().Name);
+                    LookAtPage(wizard, pages, blank);
                     finishEnabled = finish.Enabled;
-                    Screenshot("model-builder-wizard-last-page");
                 });
                 ToolStrip tools = (ToolStrip)form.Controls.Find("m_toolStrip", true).Single();
                 ToolStripItem newButton = tools.Items.Cast<ToolStripItem>().Single(i => "New".Equals(i.Tag));
@@ -202,6 +204,70 @@ namespace Syrofen.ModelBuilder.Forms.Tests
             Assert.Equal("HmExternalDatabasePage4", pages.Last());
             Assert.Equal(new[] { "HmExternalDatabasePage1", "HmExternalDatabasePage2", "HmExternalDatabasePage2a", "HmExternalDatabasePage2b", "HmExternalDatabasePage3", "HmExternalDatabasePage3b", "HmExternalDatabasePage4" }, pages);
             Assert.True(finishEnabled);
+            // Each page's labels, check boxes and option buttons show their texts (their .resx's layout).
+            Assert.Empty(blank);
+        }
+
+        /// <summary>
+        /// Looks at the wizard's page once (a capture when SYROFEN_SCREENSHOTS is set) and notes each
+        /// visible label (other than a picture panel), check box or option button that shows no text.
+        /// </summary>
+        private static void LookAtPage(ModelBuilderWizardForm wizard, List<string> pages, List<string> blank)
+        {
+            Control page = (Control)wizard.ActivePage.WizardPageControl;
+            Application.DoEvents();
+            Screenshot("model-builder-wizard-" + pages.Count + "-" + page.GetType().Name);
+            blank.AddRange(Descendants(page).Where(c => (c is Label && ((Label)c).Image == null && ((Label)c).BorderStyle == BorderStyle.None || c is CheckBox || c is RadioButton) && c.Visible && string.IsNullOrEmpty(c.Text))
+                .Select(c => page.GetType().Name + "." + c.Name));
+        }
+
+        /// <summary>
+        /// On the data source page the table list's Duplicate tool button (told apart by the image
+        /// index its .resx gives it) puts a copy of the selected table after it.
+        /// </summary>
+        [Fact]
+        public void TheDataSourcePagesDuplicateButtonCopiesTheSelectedTable()
+        {
+            Syrofen.Shapefile.ShapefileDataSourceWriter writer = new Syrofen.Shapefile.ShapefileDataSourceWriter();
+            writer.CreateDataFile(Path.Combine(m_directory, "manholes.shp"), new[] { new Syrofen.Shapefile.DBFFieldInfo("LABEL", Syrofen.Shapefile.DBFFieldType.Text) { FieldLength = 20 } }, true, Syrofen.Shapefile.ShapeType.Point);
+            writer.AddRecordBegin();
+            writer.WriteFieldData("MH-1", "LABEL");
+            writer.WritePointGeometry(new GeometryPoint(5, 5));
+            writer.AddRecordEnd();
+            writer.Close();
+
+            int before = -1, after = -1;
+            WhenShown<DataExchangeForm>(form =>
+            {
+                WhenShown<ModelBuilderWizardForm>(wizard =>
+                {
+                    HmExternalDatabasePage1 first = Descendants(wizard).OfType<HmExternalDatabasePage1>().Single();
+                    IExternalDatabaseLink link = (IExternalDatabaseLink)typeof(HmExternalDatabasePage1).GetField("m_externalDatabaseLink", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(first);
+                    link.ExternalDatabaseType = HmExternalDatabaseType.AvailableExternalDatabaseTypes(null).Cast<IExternalDatabaseType>()
+                        .Single(t => t.ID == HmEnumExternalDatabaseTypes.ArcGISGeodatabaseShapefiles);
+                    link.ExternalDataSource = m_directory;
+                    link.ArcGisDatasetName = "manholes.shp";
+                    first.m_listViewTableLinks_Update();
+                    ListView tables = (ListView)first.Controls.Find("m_listViewTableLinks", true).Single();
+                    tables.Items[0].Selected = true;
+                    Application.DoEvents();
+                    before = tables.Items.Count;
+                    ToolBar tools = (ToolBar)first.Controls.Find("m_toolBar", true).Single();
+                    ToolBarButton duplicate = (ToolBarButton)typeof(HmExternalDatabasePage1).GetField("m_toolBarButtonDuplicate", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(first);
+                    typeof(ToolBar).GetMethod("OnButtonClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tools, new object[] { new ToolBarButtonClickEventArgs(duplicate) });
+                    after = tables.Items.Count;
+                });
+                ToolStrip toolStrip = (ToolStrip)form.Controls.Find("m_toolStrip", true).Single();
+                ToolStripItem newButton = toolStrip.Items.Cast<ToolStripItem>().Single(i => "New".Equals(i.Tag));
+                typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(toolStrip, new object[] { new ToolStripItemClickedEventArgs(newButton) });
+            });
+            using (DataExchangeForm form = new DataExchangeForm())
+            {
+                form.ShowDialog(m_model.UserInterface.OwnerWindow, m_model.ProjectManager.CurrentProject, null, true, false);
+            }
+            Assert.Empty(m_errors);
+            Assert.Equal(1, before);
+            Assert.Equal(2, after);
         }
 
         /// <summary>
