@@ -129,6 +129,8 @@ namespace Syrofen.ModelBuilder.BatchImport.Tests
             Assert.Contains(TextManager.Current["mbbiImportingFrom", mbc], log);
             Assert.Contains(TextManager.Current["mbbiDivider"], log);
             Assert.Contains(TextManager.Current["mbbiMessages"], log);
+            // The summary's messages section prints its text, not the text's key (178's string table).
+            Assert.DoesNotContain("hfwff.MessageManagerNoMessages", log);
             StormSewerDataSource model = OpenModel(m_modelPath, false);
             try
             {
