@@ -129,8 +129,9 @@ namespace Syrofen.ModelBuilder.BatchImport.Tests
             Assert.Contains(TextManager.Current["mbbiImportingFrom", mbc], log);
             Assert.Contains(TextManager.Current["mbbiDivider"], log);
             Assert.Contains(TextManager.Current["mbbiMessages"], log);
-            // The summary's messages section prints its text, not the text's key (178's string table).
+            // The summary's messages and statistics print their texts, not the texts' keys (178's and 150's string tables).
             Assert.DoesNotContain("hfwff.MessageManagerNoMessages", log);
+            Assert.DoesNotContain("hfwff.StatusManagerFormRichTextBox", log);
             StormSewerDataSource model = OpenModel(m_modelPath, false);
             try
             {
