@@ -20,8 +20,9 @@
 typedef int (*SurfaceBrowsing)(void *dtm, const char *surfaceName);
 typedef int (*SurfaceBrowsingImport)(const char *surfaceName);
 
-/* What the reader would load of an accepted surface (source data, definition); no terrain is
-   built here, so the flags only hold the caller's last choice. */
+/* What the reader loads of an accepted surface (source data, definition), as the caller last
+   chose: a surface's points (its definition) are handed over only with definitions; source data
+   (breaklines, boundaries) is not read, since no terrain is built here. */
 static int s_importSourceData = 1;
 static int s_importDefinitions = 1;
 
@@ -195,7 +196,12 @@ static int browse(const char *fileName, SurfaceBrowsing hdlP, SurfaceBrowsingImp
             ordinal++;
             if (hdlImportP == NULL || hdlImportP(name))
             {
-                read_points(p);
+                /* The points are the surface's definition: none when the caller chose not to
+                   import definitions. */
+                if (s_importDefinitions)
+                    read_points(p);
+                else
+                    s_pointCount = 0;
                 s_pointsHandle = ordinal;
                 hdlP((void *)ordinal, name);
                 s_pointsHandle = 0;

@@ -41,6 +41,34 @@ namespace Bentley.Civil.LandXml.Tests
             Assert.StartsWith("Unable to load the file", missing.Message);
         }
 
+        /// <summary>
+        /// A surface's points are its definition: chosen without definitions, the surface comes
+        /// without them (the choice is sent to the library for each surface chosen).
+        /// </summary>
+        [Fact]
+        public void ImportNamedSurfacesWithoutDefinitionsGivesTheSurfaceWithoutItsPoints()
+        {
+            string file = Path.Combine(Folder(), "points.xml");
+            File.WriteAllText(file,
+                "<?xml version=\"1.0\"?>\n<LandXML version=\"1.2\">\n  <Surfaces>\n    <Surface name=\"Ground\"><Definition surfType=\"TIN\"><Pnts>\n" +
+                "      <P id=\"1\">0 0 10</P>\n      <P id=\"2\">0 5 11</P>\n      <P id=\"3\">5 0 12</P>\n" +
+                "    </Pnts></Definition></Surface>\n  </Surfaces>\n</LandXML>\n");
+            LandXml landXml = LandXml.GetInstance();
+            bool isMetric;
+            string unit;
+            try
+            {
+                LandXml.ImportDefinitions = false;
+                Assert.Equal(0, landXml.ImportNamedSurfaces(file, new[] { "Ground" }, out isMetric, out unit)[0].VerticesCount);
+                LandXml.ImportDefinitions = true;
+                Assert.Equal(3, landXml.ImportNamedSurfaces(file, new[] { "Ground" }, out isMetric, out unit)[0].VerticesCount);
+            }
+            finally
+            {
+                LandXml.ImportDefinitions = true;
+            }
+        }
+
         [Fact]
         public void ExportDTMWritesASurfaceThatImportFindsAgain()
         {
