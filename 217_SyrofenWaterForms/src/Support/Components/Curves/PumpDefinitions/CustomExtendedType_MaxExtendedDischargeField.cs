@@ -15,7 +15,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
     /// that field, except GetDoubleValue, which works the flow out from design points for custom
     /// extended pumps.
     /// </summary>
-    public class CustomExtendedType_MaxExtendedDischargeField : IUnitizedField
+    public class CustomExtendedType_MaxExtendedDischargeField : IUnitizedField, IEditField
     {
         private IUnitizedField m_fieldCustomMaxExtendedFlowField;
         private IField m_fieldPumpDefintiionTypeField;

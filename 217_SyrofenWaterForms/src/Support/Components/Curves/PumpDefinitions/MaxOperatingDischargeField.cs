@@ -8,7 +8,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
     /// Wraps the stored max operating flow field. For ConstantPower pumps the single-value read
     /// returns a derived flow in place of the stored one.
     /// </summary>
-    public class MaxOperatingDischargeField : IUnitizedField
+    public class MaxOperatingDischargeField : IUnitizedField, IEditField
     {
         private IUnitizedField m_fieldMaxOperatingFlowField;
         private IField m_fieldPumpDefinitionTypeField;

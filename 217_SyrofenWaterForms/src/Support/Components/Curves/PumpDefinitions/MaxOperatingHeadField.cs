@@ -8,7 +8,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
     /// Wraps the stored max operating head field. ConstantPower pumps read 0 from GetDoubleValue,
     /// whatever value is stored.
     /// </summary>
-    public class MaxOperatingHeadField : IUnitizedField
+    public class MaxOperatingHeadField : IUnitizedField, IEditField
     {
         IUnitizedField m_fieldMaxOperatingHeadField;
         IField m_fieldPumpDefinitionTypeField;
