@@ -103,14 +103,20 @@ namespace Syrofen.Water.Forms.Tests
             return (T)form.Controls.Find(name, true)[0];
         }
 
-        [Fact]
-        public void AThreePointCurveEnteredInTheEditorIsDrawnInItsChart()
+        /// <summary>
+        /// Opens the editor on a new pump definition through WaterActionFactory, makes the
+        /// definition three-point in its type box, as its combo commits it, types the given
+        /// shutoff, design and maximum operating points (feet and cfs; a null flow is a cell left
+        /// empty) into the head table and leaves the last row (a click back on the first, which
+        /// ends its edit); then hands the chart and the chart's message label to look at, and
+        /// closes the editor.
+        /// </summary>
+        private void EnterThreePoints(double?[] flows, double[] heads, Action<LineChartControl, Label> look)
         {
             ISupportElementManager definitions = m_project.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager);
             int id = definitions.Add();
             ((IEditLabeled)definitions.Element(id)).Label = "PMP-DEF-1";
             Exception failure = null;
-            double[][] drawn = null;
             EventHandler idle = null;
             idle = (sender, e) =>
             {
@@ -120,48 +126,46 @@ namespace Syrofen.Water.Forms.Tests
                 System.Windows.Forms.Application.Idle -= idle;
                 form.BeginInvoke(new MethodInvoker(() =>
                 {
-                try
-                {
-                    // The type box set to the three-point (standard) curve, as its combo commits it.
-                    FieldDefinitionControl type = Find<FieldDefinitionControl>(form, "fieldDefinitionControlPumpDefinitionType");
-                    ((IBindingFieldDefinition)type.FieldDefinition).Value = PumpDefinitionTypeEnum.StandardType;
-                    typeof(PumpDefinitionEditorForm).GetMethod("fieldDefinitionControlPumpDefinitionType_ComboSelectionCommitted", BindingFlags.Instance | BindingFlags.NonPublic)
-                        .Invoke(form, new object[] { type, null });
-
-                    // Shutoff, design and maximum operating points typed into the head table, in feet and cfs.
-                    FlexGridControl table = Find<FlexGridControl>(form, "flexGridControlStandard");
-                    Assert.True(table.Visible);
-                    ITableEditorModel rows = table.TableModel;
-                    double[] flows = { 0.0, 2.0, 4.0 };
-                    double[] heads = { 100.0, 80.0, 40.0 };
-                    for (int row = 0; row < 3; row++)
+                    try
                     {
-                        rows.Position = row;
-                        ((ColumnDefinition)rows.ColumnDefinitions[0]).SetValueAt(row, flows[row]);
-                        ((ColumnDefinition)rows.ColumnDefinitions[1]).SetValueAt(row, heads[row]);
-                    }
-                    // The last row is left (a click back on the first), which ends its edit.
-                    rows.Position = 0;
+                        FieldDefinitionControl type = Find<FieldDefinitionControl>(form, "fieldDefinitionControlPumpDefinitionType");
+                        ((IBindingFieldDefinition)type.FieldDefinition).Value = PumpDefinitionTypeEnum.StandardType;
+                        typeof(PumpDefinitionEditorForm).GetMethod("fieldDefinitionControlPumpDefinitionType_ComboSelectionCommitted", BindingFlags.Instance | BindingFlags.NonPublic)
+                            .Invoke(form, new object[] { type, null });
 
-                    LineChartControl chart = Find<LineChartControl>(form, "lineChartControlPumpCurve");
-                    Steema.TeeChart.Styles.Series curve = chart.Chart.Series[0];
-                    drawn = new[] { curve.XValues.ToArray(), curve.YValues.ToArray() };
-                }
-                catch (Exception ex)
-                {
-                    failure = ex;
-                }
-                finally
-                {
-                    form.Close();
-                }
+                        FlexGridControl table = Find<FlexGridControl>(form, "flexGridControlStandard");
+                        Assert.True(table.Visible);
+                        ITableEditorModel rows = table.TableModel;
+                        for (int row = 0; row < 3; row++)
+                        {
+                            rows.Position = row;
+                            if (flows[row].HasValue)
+                                ((ColumnDefinition)rows.ColumnDefinitions[0]).SetValueAt(row, flows[row].Value);
+                            ((ColumnDefinition)rows.ColumnDefinitions[1]).SetValueAt(row, heads[row]);
+                        }
+                        rows.Position = 0;
+
+                        look(Find<LineChartControl>(form, "lineChartControlPumpCurve"), Find<Label>(form, "labelNoResults"));
+                    }
+                    catch (Exception ex)
+                    {
+                        failure = ex;
+                    }
+                    finally
+                    {
+                        form.Close();
+                    }
                 }));
             };
             System.Windows.Forms.Application.Idle += idle;
             // An error in the window's handlers ends the dialog and the test with it.
-            System.Threading.ThreadExceptionEventHandler error = (s2, e2) => { failure = failure ?? e2.Exception; foreach (Form f in System.Windows.Forms.Application.OpenForms.OfType<PumpDefinitionEditorForm>().ToArray()) f.BeginInvoke(new MethodInvoker(f.Close)); };
+            System.Threading.ThreadExceptionEventHandler error = (s2, e2) =>
+            {
+                failure = failure ?? e2.Exception;
+                foreach (Form f in System.Windows.Forms.Application.OpenForms.OfType<PumpDefinitionEditorForm>().ToArray())
+                    f.BeginInvoke(new MethodInvoker(f.Close));
+            };
             System.Windows.Forms.Application.ThreadException += error;
-
             try
             {
                 new WaterActionFactory(NewApplicationState()).GetOpenPumpDefinitionEditorAction(id).Execute();
@@ -171,9 +175,20 @@ namespace Syrofen.Water.Forms.Tests
                 System.Windows.Forms.Application.ThreadException -= error;
                 System.Windows.Forms.Application.Idle -= idle;
             }
-
             if (failure != null)
                 throw new Exception("The editor failed", failure);
+        }
+
+        [Fact]
+        public void AThreePointCurveEnteredInTheEditorIsDrawnInItsChart()
+        {
+            double[][] drawn = null;
+            EnterThreePoints(new double?[] { 0.0, 2.0, 4.0 }, new[] { 100.0, 80.0, 40.0 }, (chart, message) =>
+            {
+                Steema.TeeChart.Styles.Series curve = chart.Chart.Series[0];
+                drawn = new[] { curve.XValues.ToArray(), curve.YValues.ToArray() };
+            });
+
             Assert.NotNull(drawn);
             // The fitted curve H = 100 - (20/3) Q^log2(3), drawn from the shutoff head down to no head.
             Assert.True(drawn[0].Length > 3);
@@ -182,6 +197,21 @@ namespace Syrofen.Water.Forms.Tests
             Assert.Equal(0.0, drawn[0].Min(), 6);
             Assert.Equal(100.0, drawn[1].Max(), 3);
             Assert.Equal(0.0, drawn[1].Min(), 2);
+        }
+
+        [Fact]
+        public void ADesignFlowLeftEmptyDrawsNoCurveAndSaysWhy()
+        {
+            int series = -1;
+            string said = null;
+            EnterThreePoints(new double?[] { 0.0, null, 4.0 }, new[] { 100.0, 80.0, 40.0 }, (chart, message) =>
+            {
+                series = chart.Chart.Series.Count;
+                said = message.Text;
+            });
+
+            Assert.Equal(0, series);
+            Assert.Equal("No pump curve can be computed from this pump definition's points.", said);
         }
     }
 }
