@@ -231,7 +231,7 @@ namespace Syrofen.Water.Forms.Application
 			DomainElementEditorModelBase base2 = (DomainElementEditorModelBase)aeditorModel;
             item.FieldDefinitions.Add(base2.FieldDefinitionNamed("ControlActionType"));
             item.FieldDefinitions.Add(base2.FieldDefinitionNamed("Label"));
-            item.FieldDefinitions.Add(base2.FieldDefinitionNamed("IxtavanControlAction_ExpandedDescription"));
+            item.FieldDefinitions.Add(base2.FieldDefinitionNamed("IdahoControlAction_ExpandedDescription"));
 			generator.ReportSections.Add(item);
 			// The two prefix keys select the wording used for simple versus composite entries; the
 			// editor model's Count and Position set how many rows and where the report starts.
@@ -244,7 +244,7 @@ namespace Syrofen.Water.Forms.Application
 			DomainElementEditorModelBase base2 = (DomainElementEditorModelBase)aeditorModel;
             item.FieldDefinitions.Add(base2.FieldDefinitionNamed("ConditionType"));
             item.FieldDefinitions.Add(base2.FieldDefinitionNamed("Label"));
-            item.FieldDefinitions.Add(base2.FieldDefinitionNamed("IxtavanControlCondition_ExpandedDescription"));
+            item.FieldDefinitions.Add(base2.FieldDefinitionNamed("IdahoControlCondition_ExpandedDescription"));
 			generator.ReportSections.Add(item);
 			return new LogicalControlXtraReportModel(domainProject, generator, base2.Count, "SimpleConditionReportPrefix", "CompositeConditionReportPrefix", ((IEditorModel)aeditorModel).Position);
 		}
@@ -255,7 +255,7 @@ namespace Syrofen.Water.Forms.Application
 			DomainElementEditorModelBase base2 = (DomainElementEditorModelBase)aeditorModel;
             item.FieldDefinitions.Add(base2.FieldDefinitionNamed("ControlType"));
             item.FieldDefinitions.Add(base2.FieldDefinitionNamed("Label"));
-            item.FieldDefinitions.Add(base2.FieldDefinitionNamed("IxtavanControl_ExpandedDescription"));
+            item.FieldDefinitions.Add(base2.FieldDefinitionNamed("IdahoControl_ExpandedDescription"));
 			generator.ReportSections.Add(item);
 			// Unlike the action and condition reports, this one takes its project from the project
 			// manager, not from the domainProject argument, and passes the prefixes in

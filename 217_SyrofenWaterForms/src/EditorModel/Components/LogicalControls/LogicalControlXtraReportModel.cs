@@ -29,7 +29,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 			this.m_reportGenerator = reportGenerator;
 			this.m_stringSimplePrefix = simplePrefix;
 			this.m_stringCompositePrefix = compositePrefix;
-			base.ReportName = ((IEditLabeled)this.ReportGenerator).Label;
+			base.ReportName = this.ReportGenerator.Label;
 			this.LogicalControlsXtraReport.Detail.BeforePrint += new PrintEventHandler(this.Detail_BeforePrint);
 		}
 		public override void Dispose()

@@ -30,7 +30,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 		private const string SIMPLECONTROLREPORTPREFIX = "SimpleControlReportPrefix";
 		public LogicalControlsSetXtraReportModel(IProject project, IReportGenerator generator) : base(project)
 		{
-			base.ReportName = ((IEditLabeled)generator).Label;
+			base.ReportName = generator.Label;
 			this.m_reportGenerator = generator;
 		}
 		public override bool RegenerateReport()
