@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Moq;
 using Moq.Protected;
 using Syrofen.Domain;
@@ -13,6 +14,10 @@ using Syrofen.SCADA.Forms.Tests;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Water.Forms.Application.DemandControlCenter;
+using Syrofen.Water.Forms.Forms.DemandControlCenter;
+using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Windows.Forms.Grid.Components;
+using Syrofen.Support.Units;
 using Xunit;
 
 namespace Syrofen.Water.Forms.Tests
@@ -80,6 +85,50 @@ namespace Syrofen.Water.Forms.Tests
             Assert.Equal(1, rows.Count);
             Assert.Equal(m_pattern, rows.Field("DemandCollection_DemandPattern").GetValue(0));
             Assert.Equal(1, formModel.JunctionDemandControlCenterTableEditorModel.Count);
+        }
+
+        /// <summary>
+        /// The control center's window (DemandControlCenterForm over its form model, as the product
+        /// opens it) lists the demands made on the model's junctions: one row per demand, with its
+        /// junction, flow and pattern.
+        /// </summary>
+        [Fact]
+        public void TheWindowListsTheJunctionsDemands()
+        {
+            // Two demands on J-1: 0.02 cfs following the pattern and 0.01 cfs with none.
+            IEditField demands = (IEditField)DataSet.DomainElementManager((int)DomainElementType.IdahoJunctionElementManager).DomainElementField("DemandCollection", "Demand");
+            ICollectionFieldListManager rows = (ICollectionFieldListManager)demands.GetValue(m_junction);
+            foreach (double flow in new[] { 0.02, 0.01 })
+            {
+                int row = rows.Add();
+                IUnitizedField baseFlow = (IUnitizedField)rows.Field("DemandCollection_BaseFlow");
+                baseFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+                ((IEditField)baseFlow).SetValue(row, flow);
+                if (flow > 0.015)
+                    ((IEditField)rows.Field("DemandCollection_DemandPattern")).SetValue(row, m_pattern);
+            }
+            demands.SetValue(m_junction, rows);
+
+            Mock<LayoutControllerBase> layout = new Mock<LayoutControllerBase>(m_model, DemandWaterApplicationModel.SessionParentFormUIModel);
+            layout.Protected().Setup<System.Collections.ArrayList>("NewDrawingTools").Returns(new System.Collections.ArrayList());
+            layout.Object.FeatureManager = new Mock<Syrofen.Mapping.Support.IFeatureManager> { DefaultValue = DefaultValue.Mock }.Object;
+            DemandControlCenterFormModel formModel = new DemandControlCenterFormModel(m_model, layout.Object, DemandWaterApplicationModel.SessionParentFormUIModel);
+            using (DemandControlCenterForm form = new DemandControlCenterForm(formModel))
+            {
+                form.Show();
+                System.Windows.Forms.Application.DoEvents();
+
+                FlexGridControl junctions = (FlexGridControl)form.Controls.Find("flexGridControlJunction", true)[0];
+                ITableEditorModel listed = junctions.TableModel;
+                Assert.Equal(2, listed.Count);
+                // Each row names its junction.
+                IPositioningFieldDefinition junctionColumn = (IPositioningFieldDefinition)((ElementEditorModelBase)listed).FieldDefinitionNamed("Label");
+                Assert.Equal(new[] { "J-1", "J-1" }, new[] { 0, 1 }.Select(i => Convert.ToString(junctionColumn.GetValueAt(i))).ToArray());
+                IPositioningFieldDefinition flowColumn = (IPositioningFieldDefinition)((ElementEditorModelBase)listed).FieldDefinitionNamed("DemandCollection_BaseFlow");
+                double[] flows = new[] { 0, 1 }.Select(i => Convert.ToDouble(flowColumn.GetValueAt(i))).OrderBy(f => f).ToArray();
+                Assert.Equal(new[] { 0.01, 0.02 }, flows.Select(f => Math.Round(f, 4)).ToArray());
+                form.Close();
+            }
         }
     }
 }
