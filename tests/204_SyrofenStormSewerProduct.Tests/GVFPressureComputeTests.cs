@@ -29,9 +29,11 @@ namespace Syrofen.StormSewerProduct.Tests
         /// </summary>
         [Fact(Skip = "The run stops before it writes results (the engine swallows the exception and ends the scenario): 097's "
             + "SewerCalculationOptionsDataReader (its unit load list, GetUniqueUnitLoadIDs) filters a node's SanitaryLoads on their member "
-            + "LoadDefinition, a name that 137's store also gives the dynamic types' SanitaryLoadsCollection; 131's lookup by name takes "
-            + "that one, and 131's cross-collection query then throws NotSupportedException. Past it (tried), the run stops at the property "
-            + "connection's sanitary fields and then the manhole reader's data load queries, which 139's stores have and 137's does not.")]
+            + "LoadDefinition, a name that 137's DynamicSchema.txt also gives the dynamic types' SanitaryLoadsCollection (which 107's SWMM "
+            + "export reads); 131 and 136 find a collection member by its name only (the type id is passed as 0 and ignored), so the first "
+            + "one is taken, and 131's cross-collection query then throws NotSupportedException. Past it (tried without the dynamic "
+            + "collection), the property connection's sanitary fields are there now, and the run stops at the manhole reader's data "
+            + "load query (HMIGravityJunctionWithDesign_DataLoadQueryDef), which 139 stores in code (EngineDataLoadQueries) and 137 does not.")]
         public void AGVFPressureComputeOnTheProductsStoreWritesItsResultsAndTheConduitFlowReadsBack()
         {
             ProductizationLibrary.NewStormCADApplicationDescription(new Version(10, 0), LicensePlatformType.Standalone, "");
