@@ -43,11 +43,13 @@ namespace Syrofen.StormSewerProduct.Tests
             try { Directory.Delete(m_folder, true); } catch (IOException) { }
         }
 
-        [Fact(Skip = "The form opens with its .resx layout (looked at under Xvfb), and its Load stops in InitializeBindings: the "
-            + "executive summary model asks for the GVF-pressure engine's ElementResults_SubnetworkID (result record ElementResults), and "
-            + "the pipe, node and pond tables for its FlowStatisticsResults, VelocityStatistics, DepthRatioResults, StandardStatistics, "
-            + "GravityNodeStatisticResults, PressureNodeStatisticResults and NodeStatisticsResults records, which neither 137's nor "
-            + "139's schema holds (098's brokers serve them; no run reads them, so 137's schema does not gain them here).")]
+        [Fact(Skip = "The form opens with its .resx layout and its Load runs through (137's schema holds the GVF-pressure records 098's "
+            + "result connection serves: ElementResults, the statistics records and the scenario record's pressure summary fields); the tabs "
+            + "and the scenario label read as asserted (tried). Two stops remain: the pressure summary page's time column (146's "
+            + "TimeStepElementListManager) takes the DateTime formatter, which the storm formatters (146's StandardFormatters."
+            + "StormSewerFormatters) do not hold (NullReferenceException in UnitizedFieldDefinition.DisplayUnit); and closing the form, "
+            + "ConvexDetailedCalculationSummaryEditorFormModel.ClearHighlight casts the project manager's application model to "
+            + "GraphicalApplicationModel, which this test's mocked project manager does not give (InvalidCastException).")]
         public void TheGVFPressureSummaryOpensOnTheActiveScenarioWithItsPressureSummaryPage()
         {
             ProductizationLibrary.NewStormCADApplicationDescription(new Version(10, 0), LicensePlatformType.Standalone, "");
@@ -70,7 +72,7 @@ namespace Syrofen.StormSewerProduct.Tests
             Mock<IDomainProject> project = new Mock<IDomainProject> { DefaultValue = DefaultValue.Mock };
             project.Setup(p => p.DomainDataSet).Returns(dataSet);
             project.Setup(p => p.IsOpen).Returns(true);
-            project.Setup(p => p.NumericPresentationManager).Returns(new NumericPresentationManager());
+            project.Setup(p => p.NumericPresentationManager).Returns(NumericPresentationManager.Initialized(StandardFormatters.StormSewerFormatters()));
             project.Setup(p => p.UndoManager).Returns(new UndoManager(10));
             Mock<IProjectManager> projects = new Mock<IProjectManager>();
             projects.Setup(p => p.CurrentProject).Returns(project.Object);
