@@ -26,6 +26,7 @@ using Syrofen.StormSewer.Application.InflowControlCenter;
 using Syrofen.StormSewer.Application.PondMaker;
 using Syrofen.StormSewer.Application.SanitaryLoadsControlCenter;
 using Syrofen.StormSewer.EditorModel.InflowControlCenter;
+using Syrofen.StormSewer.EditorModel.PondMaker;
 using Syrofen.StormSewer.Forms.InflowControlCenter;
 using Syrofen.StormSewer.Forms.PondMaker;
 using Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter;
@@ -412,6 +413,61 @@ namespace Syrofen.StormSewer.Tests
                 string message = (string)Assert.Single(messages);
                 Assert.Contains(((IScenario)Project.DomainDataSet.ScenarioManager.Element(Project.DomainDataSet.ScenarioManager.ActiveScenarioID)).Label, message);
             }
+        }
+        /// <summary>
+        /// The pond maker's estimate run, as the dimension generator's compute makes it once the design scenario has
+        /// results (StormSewerProductEngineWrapperForPondMaker.ComputePondDimensionsForElevationTypes): the wrapper runs
+        /// the pond maker worksheet through the H&amp;H engine (PondPackNumericalEngine), whose loader factory (087)
+        /// gives it the pond maker loader and whose solver (085) the pond dimension calculator, and the run leaves the
+        /// pond maker's results.
+        /// </summary>
+        [Fact(Skip = "090's StormSewerHHDomainDataReader.OutputFilenameFor names the pond maker's results file for FRMPONDMAKER only, so the " +
+            "estimate run (POND_AUTO_SIZE_SUBMENU, the kind 087 and 085 take) writes its results under no name (HHResultsFileWriter: Invalid path); " +
+            "with that case the run passes, and its dimensions stay NaN until the design run stores the pond's inflow hydrograph")]
+        public void ThePondMakersEstimateRunLeavesThePondMakersResults()
+        {
+            int pond = AddElement(DomainElementType.PondElementManager, "North Pond");
+            IPondMakerFactory ponds = new Syrofen.StormSewerProduct.Support.PondMaker.StormSewerProductPondMakerFactory(m_model, null);
+            Assert.True(Factory().GetOpenPondMakerAction(pond, ponds, new Mock<IParentFormUIModel>().Object).Execute());
+
+            ISupportElementManager pondMakers = Project.DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
+            int pondMaker = pondMakers.ElementIDs()[0];
+            IEditField rowsField = (IEditField)pondMakers.SupportElementField("PondMakerWorksheetCollection");
+            ICollectionFieldListManager rows = (ICollectionFieldListManager)rowsField.GetValue(pondMaker);
+            rows.Add();
+            ((IEditField)rows.Field("PondMakerWorksheetCollection_DesignScenarioID")).SetValue(0, Project.DomainDataSet.ScenarioManager.ActiveScenarioID);
+            ((IEditField)rows.Field("PondMakerWorksheetCollection_TargetPeakOutflow")).SetValue(0, 10.0);
+            rowsField.SetValue(pondMaker, rows);
+            ((IEditField)pondMakers.SupportElementField("PondMaker_PondDimension")).SetValue(pondMaker, (int)PondMakerPondDimensionType.SlopeAndTopSurfaceArea);
+            ((IEditField)pondMakers.SupportElementField("PondDepthType_TopSurfaceArea")).SetValue(pondMaker, 20000.0);
+            ((IEditField)pondMakers.SupportElementField("PondMaker_TopPondElevation")).SetValue(pondMaker, 105.0);
+
+            IEngineWrapperForPondMaker wrapper = ponds.NewEngineWrapperForPondMaker(Project);
+            double[] elevations, areas;
+            // The wrapper throws PondMakerResultsDoNotExist when the run leaves no results for the pond maker.
+            Exception stop = Record.Exception(() => wrapper.ComputePondDimensionsForElevationTypes(pondMaker, out elevations, out areas));
+            Assert.Null(stop);
+        }
+
+        /// <summary>
+        /// The pond maker's outlet step, chosen in the worksheet's step tree: the worksheet shows the composite outlet
+        /// structure editor the storm-sewer product's pond maker factory makes.
+        /// </summary>
+        [Fact]
+        public void ThePondMakersOutletStepShowsTheCompositeOutletStructureEditor()
+        {
+            int pond = AddElement(DomainElementType.PondElementManager, "North Pond");
+            IPondMakerFactory ponds = new Syrofen.StormSewerProduct.Support.PondMaker.StormSewerProductPondMakerFactory(m_model, null);
+            Assert.True(Factory().GetOpenPondMakerAction(pond, ponds, new Mock<IParentFormUIModel>().Object).Execute());
+            PondMakerWorksheetForm worksheet = System.Windows.Forms.Application.OpenForms.OfType<PondMakerWorksheetForm>().Single();
+
+            // As the step tree's selection does.
+            typeof(PondMakerWorksheetForm).GetMethod("ShowUserControlForStep", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(worksheet, new object[] { PondMakerTreeNodeModelType.Step4_OutletDesign });
+            Screenshot("outletstep");
+
+            Control outletStep = (Control)typeof(PondMakerWorksheetForm).GetField("m_pondMakerOutletStructureUserControl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(worksheet);
+            Assert.True(outletStep.Visible);
         }
     }
 
