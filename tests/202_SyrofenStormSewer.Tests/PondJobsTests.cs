@@ -469,6 +469,57 @@ namespace Syrofen.StormSewer.Tests
             Control outletStep = (Control)typeof(PondMakerWorksheetForm).GetField("m_pondMakerOutletStructureUserControl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(worksheet);
             Assert.True(outletStep.Visible);
         }
+        /// <summary>
+        /// The worksheet's design run (its first step's compute), with the storm-sewer product's pond maker factory over
+        /// the product's parent form model as the product makes it: the design scenario is computed through the product's
+        /// batch run and has H&amp;H results after it. (On the way: the worksheet rows' target scenario and node columns
+        /// were not in 139's schema, and closing the worksheet's results read them.)
+        /// </summary>
+        [Fact(Skip = "The design run reaches the product's batch run (204's StormSewerProductBatchRunEditorFormModel.ExecuteBatchRun), which " +
+            "asks the application model for the product's action factory (StormSewerProductActionFactory); the tests' application model, " +
+            "playing 204's, has none (NullReferenceException)")]
+        public void TheWorksheetsDesignRunComputesTheDesignScenario()
+        {
+            int pond = AddElement(DomainElementType.PondElementManager, "North Pond");
+            // Drawn, the pond is active in the scenario's topology.
+            ((IEditField)Project.DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology")).SetValue(pond, true);
+            Version version = typeof(Syrofen.StormSewerProduct.Application.StormSewerProductApplicationModel).Assembly.GetName().Version;
+            IApplicationDescription productDescription = Syrofen.StormSewerProduct.Library.ProductizationLibrary.NewStormCADApplicationDescription(
+                version, Syrofen.LicensingFacade.LicensePlatformType.StandaloneWithBentleyAccountSupport, version.ToString());
+            var productModel = new Syrofen.StormSewerProduct.Application.StormSewerProductApplicationModel(new string[0], productDescription);
+            var parentFormModel = new Syrofen.StormSewerProduct.Application.StormSewerProductParentFormModel(productModel);
+            var uiModel = new Syrofen.StormSewerProduct.Application.StormSewerProductParentFormUIModel(parentFormModel, false);
+            PreInitializedSyrofenFormModel.SessionApplicationModel = m_model;
+            IPondMakerFactory ponds = new Syrofen.StormSewerProduct.Support.PondMaker.StormSewerProductPondMakerFactory(m_model, parentFormModel);
+            Assert.True(Factory().GetOpenPondMakerAction(pond, ponds, uiModel).Execute());
+            PondMakerWorksheetForm worksheet = System.Windows.Forms.Application.OpenForms.OfType<PondMakerWorksheetForm>().Single();
+            PondMakerWorksheetFormModel worksheetModel = (PondMakerWorksheetFormModel)worksheet.FormModel;
+
+            ISupportElementManager pondMakers = Project.DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
+            int pondMaker = pondMakers.ElementIDs()[0];
+            IEditField rowsField = (IEditField)pondMakers.SupportElementField("PondMakerWorksheetCollection");
+            ICollectionFieldListManager rows = (ICollectionFieldListManager)rowsField.GetValue(pondMaker);
+            rows.Add();
+            int scenario = Project.DomainDataSet.ScenarioManager.ActiveScenarioID;
+            ((IEditField)rows.Field("PondMakerWorksheetCollection_DesignScenarioID")).SetValue(0, scenario);
+            ((IEditField)rows.Field("PondMakerWorksheetCollection_TargetSource")).SetValue(0, (int)PondMakerTargetSourceEnum.UserDefinedFlowValue);
+            ((IEditField)rows.Field("PondMakerWorksheetCollection_TargetPeakOutflow")).SetValue(0, 10.0);
+            rowsField.SetValue(pondMaker, rows);
+
+            ArrayList messages = new ArrayList();
+            Timer timer = Answer("none", "", messages);
+            Exception stop;
+            try
+            {
+                stop = Record.Exception(() => worksheetModel.ComputeTargetFlowAndVolume());
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+            Assert.True(stop == null && messages.Count == 0, (stop == null ? "" : stop.ToString()) + " | " + string.Join(" | ", messages.Cast<string>()));
+            Assert.True(((IScenario)Project.DomainDataSet.ScenarioManager.Element(scenario)).ResultManager("PondPackNumericalEngine").HasResults);
+        }
     }
 
     internal sealed class PondJobsApplicationModel : StormSewerApplicationModel
