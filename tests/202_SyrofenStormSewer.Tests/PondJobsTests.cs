@@ -26,6 +26,7 @@ using Syrofen.StormSewer.Application.InflowControlCenter;
 using Syrofen.StormSewer.Application.PondMaker;
 using Syrofen.StormSewer.Application.SanitaryLoadsControlCenter;
 using Syrofen.StormSewer.EditorModel.InflowControlCenter;
+using Syrofen.StormSewer.EditorModel.PondMaker;
 using Syrofen.StormSewer.Forms.InflowControlCenter;
 using Syrofen.StormSewer.Forms.PondMaker;
 using Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter;
@@ -412,6 +413,112 @@ namespace Syrofen.StormSewer.Tests
                 string message = (string)Assert.Single(messages);
                 Assert.Contains(((IScenario)Project.DomainDataSet.ScenarioManager.Element(Project.DomainDataSet.ScenarioManager.ActiveScenarioID)).Label, message);
             }
+        }
+        /// <summary>
+        /// The pond maker's estimate run, as the dimension generator's compute makes it once the design scenario has
+        /// results (StormSewerProductEngineWrapperForPondMaker.ComputePondDimensionsForElevationTypes): the wrapper runs
+        /// the pond maker worksheet through the H&amp;H engine (PondPackNumericalEngine), whose loader factory (087)
+        /// gives it the pond maker loader and whose solver (085) the pond dimension calculator, and the run leaves the
+        /// pond maker's results.
+        /// </summary>
+        [Fact(Skip = "090's StormSewerHHDomainDataReader.OutputFilenameFor names the pond maker's results file for FRMPONDMAKER only, so the " +
+            "estimate run (POND_AUTO_SIZE_SUBMENU, the kind 087 and 085 take) writes its results under no name (HHResultsFileWriter: Invalid path); " +
+            "with that case the run passes, and its dimensions stay NaN until the design run stores the pond's inflow hydrograph")]
+        public void ThePondMakersEstimateRunLeavesThePondMakersResults()
+        {
+            int pond = AddElement(DomainElementType.PondElementManager, "North Pond");
+            IPondMakerFactory ponds = new Syrofen.StormSewerProduct.Support.PondMaker.StormSewerProductPondMakerFactory(m_model, null);
+            Assert.True(Factory().GetOpenPondMakerAction(pond, ponds, new Mock<IParentFormUIModel>().Object).Execute());
+
+            ISupportElementManager pondMakers = Project.DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
+            int pondMaker = pondMakers.ElementIDs()[0];
+            IEditField rowsField = (IEditField)pondMakers.SupportElementField("PondMakerWorksheetCollection");
+            ICollectionFieldListManager rows = (ICollectionFieldListManager)rowsField.GetValue(pondMaker);
+            rows.Add();
+            ((IEditField)rows.Field("PondMakerWorksheetCollection_DesignScenarioID")).SetValue(0, Project.DomainDataSet.ScenarioManager.ActiveScenarioID);
+            ((IEditField)rows.Field("PondMakerWorksheetCollection_TargetPeakOutflow")).SetValue(0, 10.0);
+            rowsField.SetValue(pondMaker, rows);
+            ((IEditField)pondMakers.SupportElementField("PondMaker_PondDimension")).SetValue(pondMaker, (int)PondMakerPondDimensionType.SlopeAndTopSurfaceArea);
+            ((IEditField)pondMakers.SupportElementField("PondDepthType_TopSurfaceArea")).SetValue(pondMaker, 20000.0);
+            ((IEditField)pondMakers.SupportElementField("PondMaker_TopPondElevation")).SetValue(pondMaker, 105.0);
+
+            IEngineWrapperForPondMaker wrapper = ponds.NewEngineWrapperForPondMaker(Project);
+            double[] elevations, areas;
+            // The wrapper throws PondMakerResultsDoNotExist when the run leaves no results for the pond maker.
+            Exception stop = Record.Exception(() => wrapper.ComputePondDimensionsForElevationTypes(pondMaker, out elevations, out areas));
+            Assert.Null(stop);
+        }
+
+        /// <summary>
+        /// The pond maker's outlet step, chosen in the worksheet's step tree: the worksheet shows the composite outlet
+        /// structure editor the storm-sewer product's pond maker factory makes.
+        /// </summary>
+        [Fact]
+        public void ThePondMakersOutletStepShowsTheCompositeOutletStructureEditor()
+        {
+            int pond = AddElement(DomainElementType.PondElementManager, "North Pond");
+            IPondMakerFactory ponds = new Syrofen.StormSewerProduct.Support.PondMaker.StormSewerProductPondMakerFactory(m_model, null);
+            Assert.True(Factory().GetOpenPondMakerAction(pond, ponds, new Mock<IParentFormUIModel>().Object).Execute());
+            PondMakerWorksheetForm worksheet = System.Windows.Forms.Application.OpenForms.OfType<PondMakerWorksheetForm>().Single();
+
+            // As the step tree's selection does.
+            typeof(PondMakerWorksheetForm).GetMethod("ShowUserControlForStep", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(worksheet, new object[] { PondMakerTreeNodeModelType.Step4_OutletDesign });
+            Screenshot("outletstep");
+
+            Control outletStep = (Control)typeof(PondMakerWorksheetForm).GetField("m_pondMakerOutletStructureUserControl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(worksheet);
+            Assert.True(outletStep.Visible);
+        }
+        /// <summary>
+        /// The worksheet's design run (its first step's compute), with the storm-sewer product's pond maker factory over
+        /// the product's parent form model as the product makes it: the design scenario is computed through the product's
+        /// batch run and has H&amp;H results after it. (On the way: the worksheet rows' target scenario and node columns
+        /// were not in 139's schema, and closing the worksheet's results read them.)
+        /// </summary>
+        [Fact(Skip = "The design run reaches the product's batch run (204's StormSewerProductBatchRunEditorFormModel.ExecuteBatchRun), which " +
+            "asks the application model for the product's action factory (StormSewerProductActionFactory); the tests' application model, " +
+            "playing 204's, has none (NullReferenceException)")]
+        public void TheWorksheetsDesignRunComputesTheDesignScenario()
+        {
+            int pond = AddElement(DomainElementType.PondElementManager, "North Pond");
+            // Drawn, the pond is active in the scenario's topology.
+            ((IEditField)Project.DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology")).SetValue(pond, true);
+            Version version = typeof(Syrofen.StormSewerProduct.Application.StormSewerProductApplicationModel).Assembly.GetName().Version;
+            IApplicationDescription productDescription = Syrofen.StormSewerProduct.Library.ProductizationLibrary.NewStormCADApplicationDescription(
+                version, Syrofen.LicensingFacade.LicensePlatformType.StandaloneWithBentleyAccountSupport, version.ToString());
+            var productModel = new Syrofen.StormSewerProduct.Application.StormSewerProductApplicationModel(new string[0], productDescription);
+            var parentFormModel = new Syrofen.StormSewerProduct.Application.StormSewerProductParentFormModel(productModel);
+            var uiModel = new Syrofen.StormSewerProduct.Application.StormSewerProductParentFormUIModel(parentFormModel, false);
+            PreInitializedSyrofenFormModel.SessionApplicationModel = m_model;
+            IPondMakerFactory ponds = new Syrofen.StormSewerProduct.Support.PondMaker.StormSewerProductPondMakerFactory(m_model, parentFormModel);
+            Assert.True(Factory().GetOpenPondMakerAction(pond, ponds, uiModel).Execute());
+            PondMakerWorksheetForm worksheet = System.Windows.Forms.Application.OpenForms.OfType<PondMakerWorksheetForm>().Single();
+            PondMakerWorksheetFormModel worksheetModel = (PondMakerWorksheetFormModel)worksheet.FormModel;
+
+            ISupportElementManager pondMakers = Project.DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
+            int pondMaker = pondMakers.ElementIDs()[0];
+            IEditField rowsField = (IEditField)pondMakers.SupportElementField("PondMakerWorksheetCollection");
+            ICollectionFieldListManager rows = (ICollectionFieldListManager)rowsField.GetValue(pondMaker);
+            rows.Add();
+            int scenario = Project.DomainDataSet.ScenarioManager.ActiveScenarioID;
+            ((IEditField)rows.Field("PondMakerWorksheetCollection_DesignScenarioID")).SetValue(0, scenario);
+            ((IEditField)rows.Field("PondMakerWorksheetCollection_TargetSource")).SetValue(0, (int)PondMakerTargetSourceEnum.UserDefinedFlowValue);
+            ((IEditField)rows.Field("PondMakerWorksheetCollection_TargetPeakOutflow")).SetValue(0, 10.0);
+            rowsField.SetValue(pondMaker, rows);
+
+            ArrayList messages = new ArrayList();
+            Timer timer = Answer("none", "", messages);
+            Exception stop;
+            try
+            {
+                stop = Record.Exception(() => worksheetModel.ComputeTargetFlowAndVolume());
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+            Assert.True(stop == null && messages.Count == 0, (stop == null ? "" : stop.ToString()) + " | " + string.Join(" | ", messages.Cast<string>()));
+            Assert.True(((IScenario)Project.DomainDataSet.ScenarioManager.Element(scenario)).ResultManager("PondPackNumericalEngine").HasResults);
         }
     }
 
