@@ -46,8 +46,9 @@ namespace Syrofen.Domain
         // The flushing operations of a water model (092 reads their results files).
         FlushingOperation = 322,
         // Kinds the storm-sewer H&H calculators and result connection (090) test elements for: links, conduits,
-        // outlet structures, activities and no kind.
-        Link = 323, Conduit = 324, OutletStructure = 325, Activity = 326, None = 327, Pipe = 328,
+        // outlet structures, activities and no kind. An activity is the other version's name of a scenario, whose
+        // hydrograph file the result connection names by the scenario alone.
+        Link = 323, Conduit = 324, OutletStructure = 325, Activity = Scenario, None = 327, Pipe = 328,
         // A drainage network of the CAD-side drainage library (156), which its notifications name.
         DrainageNetwork = 329,
         // The kind the i-model publisher (128) gives the element types it publishes.

@@ -211,10 +211,13 @@ namespace Syrofen.Domain.StormSewer
 	/// </summary>
 	public enum LossMethodTypeEnum
 	{
-		None,
-		ScsCurveNumber,
-		GreenAndAmpt,
-		Horton,
+		// The four loss methods a dynamic product's catchment stores keep the values its schema gives them
+		// (137's LossMethodTypeEnum: fLossType 0, GreenAndAmptType 1, ScsCnType 2, GenericHortonType 3), which its
+		// editors write and its store holds; None takes the value FLoss had.
+		None = 12,
+		ScsCurveNumber = 2,
+		GreenAndAmpt = 1,
+		Horton = 3,
 		InitialAndRate,
 		InitialAndFraction,
 		UserDefined,
@@ -223,8 +226,8 @@ namespace Syrofen.Domain.StormSewer
 		INFILTRATION_CONTIN20_CN_LM,
 		ContinuousInfiltration,
 		FactorReduction,
-		FLoss,
-		GenericHorton,
+		FLoss = 0,
+		GenericHorton = 13,
 		HorstonRecovery,
 		GreenAmptEPATenYearNoise,
 		HortonEPATenYearNoise,

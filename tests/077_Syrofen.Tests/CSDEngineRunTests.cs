@@ -179,12 +179,7 @@ namespace Syrofen.CivilStorm.Calculations.Tests
         /// before it writes the solver input, and the input holds that runoff as the one time series at MH-1's section
         /// (branch 1, section 1).
         /// </summary>
-        [Fact(Skip = "Next stop: 137's dynamic schema stores the catchment's loss method in its own numbering " +
-            "(LossMethodTypeEnum.ScsCnType = 2) and 087's unit hydrograph loader reads it as 139's LossMethodTypeEnum " +
-            "(2 = GreenAndAmpt), asking for Green-Ampt fields 137's schema lacks. Before it, 137's schema names 088's " +
-            "HHNumericalEngine for PondPackNumericalEngine (139's names 090's PpkDynamicNumericalEngine, whose loaders " +
-            "read these catchments) and lacks ScsCnType_CN, ScsUnitHydrographMethodType, TcComputeType and " +
-            "GravityDerivedPolygonResults: HydrologySchema.txt adds them for this test.")]
+        [Fact]
         public void TheSolverInputOfAModelWithACatchmentHoldsItsRunoffAtItsManhole()
         {
             string folder = Path.Combine(Path.GetTempPath(), "077-csdcatchment-" + Guid.NewGuid().ToString("N"));
@@ -196,7 +191,7 @@ namespace Syrofen.CivilStorm.Calculations.Tests
             try
             {
                 Directory.SetCurrentDirectory(folder);
-                DynamicDomainDataSet dataSet = MakeModel(source, folder, out int j1, out _, out _, out _, out _, "HydrologySchema.txt");
+                DynamicDomainDataSet dataSet = MakeModel(source, folder, out int j1, out _, out _, out _, out _);
                 DomainElementType type = DomainElementType.CatchmentElementManager;
                 IDomainElementManager manager = dataSet.DomainElementManager((int)type);
                 int catchment = manager.Add();

@@ -433,6 +433,10 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Common
                 case DomainElementType.StructureInlet:
                 case DomainElementType.Weir:
                 case DomainElementType.CurbInlet:
+                // A storm manhole is a junction of the storm network (the dynamic products' catchments drain to manholes),
+                // and the results file lists the junctions under 15 (089's reader files them so).
+                case DomainElementType.ManholeElementManager:
+                case DomainElementType.JunctionChamberElementManager:
                     return (int)DomainElementType.IdahoJunctionElementManager;
 
             }

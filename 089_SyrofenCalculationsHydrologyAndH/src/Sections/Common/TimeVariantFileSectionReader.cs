@@ -247,6 +247,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Comm
                 case DomainElementType.StructureInlet:
                 case DomainElementType.Weir:
                 case DomainElementType.CurbInlet:
+                // A storm manhole is stored among the junctions (086's TimeVariantHeader).
+                case DomainElementType.ManholeElementManager:
                     return 0;
                 case DomainElementType.OutfallElementManager:
                     return Header.JunctionIDs.Count * 4;
@@ -395,6 +397,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Comm
                 case DomainElementType.StructureInlet:
                 case DomainElementType.Weir:
                 case DomainElementType.CurbInlet:
+                case DomainElementType.ManholeElementManager:
                     offset = Header.JunctionIDs.IndexOf(elementId) * 4;
                     break;
                 case DomainElementType.OutfallElementManager:
