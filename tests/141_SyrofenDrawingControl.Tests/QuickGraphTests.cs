@@ -37,12 +37,15 @@ namespace Syrofen.Drawing.Control.Tests
         // data set type (137's IxsalioTypesSchema.txt, in the prototype store a new model copies)
         // declares it (the store is made from the schema by the recipe in 204's project, so the
         // field came only once the stores were made again).
-        // Open: the viewer then stops in StormSewerProductGraphModel.GetDefaultElementTypeIdFieldCollectionMap:
-        // the graph defaults (204's StormSewerProductGraphDefaultsManager) name result fields of the
-        // BasicFlowResults record, and the scenario's active engine lookup (131's
-        // SqliteResultRecordTypeDataBroker.GetId) finds no such result record type in the storm
-        // schema: "The name BasicFlowResults was not found." (the viewer's message box); no viewer opens.
-        [Fact(Skip = "open: the quick graph viewer's default fields name the BasicFlowResults result record, which the storm schema (137) does not declare: \"The name BasicFlowResults was not found.\" (StormSewerProductGraphModel.GetDefaultElementTypeIdFieldCollectionMap)")]
+        // The graph defaults (204's StormSewerProductGraphDefaultsManager) name result fields of the
+        // BasicFlowResults record and the other records the storm product's graphs open by default,
+        // which 137's IxsalioTypesSchema.txt declares under the product's engine (with the SCADA
+        // signal the historical SCADA value field looks up), so the default fields are found.
+        // Open: the viewer then stops in 146's DomainGraphModel.NewTimeField, which casts the
+        // standard result record's Time field (HMIStandardResultRecord, made by 136's
+        // DataSourceBase.AddStandardResultRecordType and not marked time-variant) to
+        // IResultTimeVariantField: "Specified cast is not valid." (the viewer's message box).
+        [Fact(Skip = "open: the quick graph viewer's graph model casts the standard result record's Time field (136's HMIStandardResultRecord, not time-variant) to IResultTimeVariantField: \"Specified cast is not valid.\" (146's DomainGraphModel.NewTimeField)")]
         public void QuickGraphCommandOpensTheQuickGraphViewerOnAManhole()
         {
             IApplicationModel applicationModel;
