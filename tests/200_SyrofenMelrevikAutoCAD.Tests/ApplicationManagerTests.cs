@@ -97,10 +97,12 @@ namespace Syrofen.Melrevik.AutoCAD.Tests
         // The table of elements is 204's graph viewer: its StormSewerProductGraphModel maps the SCADA target attributes
         // through 138's ScadaElementLibrary.GetTargetAttributeFieldData, which reads the TargetAttribute enumeration of
         // the storm data set type's Scada alternative (137's IxsalioTypesSchema.txt, in the prototype store).
-        // Open: past it, the viewer's form stops in 141's GraphViewerControl.LazyInitializeChartControl (a
-        // NullReferenceException while the graph model is set, from GraphViewerForm's constructor).
-        [Fact(Skip = "Open: the table of two elements stops in 141's GraphViewerControl.LazyInitializeChartControl "
-            + "(NullReferenceException from GraphViewerForm's constructor); see above")]
+        // Past it, the viewer's form makes its chart for the graph element's chart type (Line, or Bar for one time step;
+        // the viewer named them XYLine and Hyetograph) and fills its table without a message.
+        // Open: then 141's GraphicalParentFormUIModelBase.DisplayGraph registers the form with the graph list (GraphsProxy),
+        // which the facade's StormCAD product does not make (its SupportExtendedPeriodSimulation is false): a NullReferenceException.
+        [Fact(Skip = "Open: the table's form is built; DisplayGraph then registers it with GraphsProxy, which StormCAD "
+            + "(SupportExtendedPeriodSimulation false) does not make; see above")]
         public void TheHostShowsTheTableOfTwoElementsOfAnOpenedProject()
         {
             HostMakesAndOpensAProject(true);
@@ -139,6 +141,10 @@ namespace Syrofen.Melrevik.AutoCAD.Tests
             // no DomainElementType. The host's user has it off here.
             bool autoRefresh = manager.AutoRefresh;
             manager.AutoRefresh = false;
+            // The user has the graph options off on a new graph (the table then opens without its options dialog).
+            GraphicalDomainGlobalUserOptions graphOptions = (GraphicalDomainGlobalUserOptions)options;
+            bool graphOptionsOnCreate = graphOptions.ShowOptionsOnGraphCreate;
+            graphOptions.ShowOptionsOnGraphCreate = false;
             try
             {
                 MakeOpenAndShowTheTable(manager, hostFeatures, showTheTable);
@@ -146,6 +152,7 @@ namespace Syrofen.Melrevik.AutoCAD.Tests
             finally
             {
                 manager.AutoRefresh = autoRefresh;
+                graphOptions.ShowOptionsOnGraphCreate = graphOptionsOnCreate;
                 options.ShowChangeTrackingOptionsPrompt = prompt;
                 options.DefaultChangeTrackingNewProject = newTracking;
                 options.DefaultChangeTrackingOpenProject = openTracking;
@@ -176,7 +183,31 @@ namespace Syrofen.Melrevik.AutoCAD.Tests
             Hashtable picked = new Hashtable();
             picked.Add(first, (int)DomainElementType.ManholeElementManager);
             picked.Add(second, (int)DomainElementType.ManholeElementManager);
-            manager.ExecuteCommandByElements((long)HostCommand.Table, picked);
+            // A message box from the table (its errors are shown so) is read and answered as the user would.
+            string message = null;
+            EventHandler answer = (sender, e) =>
+            {
+                foreach (Form form in System.Windows.Forms.Application.OpenForms)
+                {
+                    if (form.GetType().Name == "MessageBoxForm" && form.Visible && message == null)
+                    {
+                        message = (string)form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                        form.BeginInvoke(new MethodInvoker(form.Close));
+                        return;
+                    }
+                }
+            };
+            System.Windows.Forms.Application.Idle += answer;
+            try
+            {
+                manager.ExecuteCommandByElements((long)HostCommand.Table, picked);
+            }
+            finally
+            {
+                System.Windows.Forms.Application.Idle -= answer;
+            }
+            m_output.WriteLine("The message given: " + message);
+            Assert.Null(message);
 
             GraphViewerForm table = null;
             foreach (Form form in System.Windows.Forms.Application.OpenForms)

@@ -1253,6 +1253,8 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 		private void LazyInitializeChartControl(ChartType chartType) {
 			ChartControlModel chartcontrolmodel = new ChartControlModel(GraphViewerControlModel.AppModel);
 			switch(chartType){
+				// The graph element's own line chart (its default) and the bar chart a single time step gives are these two.
+				case ChartType.Line:
 				case ChartType.XYLine:
 					chartControl = new Syrofen.Framework.Windows.Forms.Steema.Components.LineChartControl();
 
@@ -1262,6 +1264,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 					((Syrofen.Framework.Windows.Forms.Steema.Components.LineChartControl)(chartControl)).IsComponentGraph = false;
 					chartControl.Chart.Legend.Alignment = LegendAlignments.Bottom;
 					break;
+				case ChartType.Bar:
 				case ChartType.Hyetograph:
 					chartControl = new Syrofen.Framework.Windows.Forms.Steema.Components.BarChartControl(chartcontrolmodel);
 					// Bar and scatter charts show detailed labels instead of the title item at the
