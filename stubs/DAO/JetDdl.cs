@@ -226,7 +226,7 @@ namespace DAO
 	/// <summary>
 	/// Jet's query syntax in the form SQLite runs: True and False as 1 and 0, dates (#...#) as the
 	/// engine's day numbers, text in double quotes as text, "&amp;" joining text, and the Jet
-	/// functions that SQLite names otherwise.
+	/// functions that SQLite names otherwise; Jet's "DELETE * FROM" as "DELETE FROM".
 	/// </summary>
 	internal static class JetSql
 	{
@@ -280,7 +280,7 @@ namespace DAO
 					result.Append(Words(sql.Substring(start, i - start)));
 				}
 			}
-			return JoinedUpdate(IsNull(result.ToString()));
+			return JoinedUpdate(IsNull(Regex.Replace(result.ToString(), @"^\s*DELETE\s+\*\s+FROM\b", "DELETE FROM", RegexOptions.IgnoreCase)));
 		}
 
 		/// <summary>

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using Syrofen.Domain;
+using Syrofen.Domain.DaoInterop;
+using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
 using Syrofen.Ixsalio.ModelingObjects.Dynamic;
 using Syrofen.SQLiteConverter.Core.Tests;
@@ -71,6 +73,72 @@ namespace Syrofen.StormSewer.SQLiteConverter.Tests
                 IDomainElementManager conduits = converted.DynamicDomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
                 Assert.Equal(conduit, Assert.Single(conduits.ElementIDs()));
                 Assert.Equal(0.9, (double)conduits.DomainElementField("ConduitRise", "Physical").GetValue(conduit), 6);
+            }
+            finally
+            {
+                converted.Close();
+            }
+        }
+
+        [Fact(Skip = "The Jet update into the storm product stops in 136's DataSetTypeSchemaMigrationLibrary.CompareFieldType (NullReferenceException: a field of 139's schema has a NumericFormatterName, the schema file's row has no NumericFormatterRow)")]
+        public void SilentRunUpdatesAnOlderStormSewerJetModelIntoTheStormProduct()
+        {
+            // A storm-sewer model of the sister product (139's data source) in a Jet file, its types
+            // standard ones (as a schema file is loaded), marked as written by the release whose
+            // schema file the converter reads for Jet (8.11.3.235): it is updated into the storm
+            // product's data set before it is copied.
+            string source = Path.Combine(folder, "StormSewer.mdb");
+            StormSewerDataSource old = new StormSewerDataSource();
+            old.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Jet4pt0);
+            old.SetConnectionProperty(ConnectionProperty.FileName, source);
+            old.Create();
+            old.Open();
+            old.BeginSchemaEdit();
+            StandardElementTypePermission.Assert();
+            try
+            {
+                old.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName);
+            }
+            finally
+            {
+                StandardElementTypePermission.RevertAssert();
+            }
+            old.EndSchemaEdit();
+            IDomainElementManager oldConduits = old.StormSewerDomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
+            int conduit = oldConduits.Add();
+            ((IEditField)oldConduits.DomainElementField("ConduitDiameter", "Physical")).SetValue(conduit, 0.45);
+            old.Close();
+            using (DaoDatabase database = new DaoDatabase())
+            {
+                database.OpenDatabase(source, false, false);
+                using (DaoRecordset schema = database.OpenTable("HMIDomainDataSetTypeSchema"))
+                {
+                    schema.MoveFirst();
+                    byte[] bytes = (byte[])schema.GetFieldValue("SchemaInfo");
+                    int[] version = { 8, 11, 3, 235 };
+                    for (int i = 0; i < 4; i++)
+                        BitConverter.GetBytes(version[i]).CopyTo(bytes, 4 * i);
+                    schema.Edit();
+                    schema.SetFieldValue("SchemaInfo", bytes);
+                    schema.Update();
+                }
+            }
+            string target = Path.Combine(folder, "StormSewer.sqlite");
+            string log = Path.Combine(folder, "convert.log");
+
+            Assert.Equal(0, ConverterProgram.Run(ConverterProgram.Folder, null, "/p:Melrevik", "/s:true", "/t:" + target, "/l:" + log, source));
+            Assert.True(File.Exists(target), File.ReadAllText(log));
+
+            IxsalioDataSource converted = new IxsalioDataSource();
+            converted.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
+            converted.SetConnectionProperty(ConnectionProperty.FileName, target);
+            converted.Open();
+            try
+            {
+                Assert.Equal("IxsalioDataSet", converted.DynamicDomainDataSet.DomainDataSetType().Name);
+                IDomainElementManager conduits = converted.DynamicDomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
+                Assert.Equal(conduit, Assert.Single(conduits.ElementIDs()));
+                Assert.Equal(0.45, (double)conduits.DomainElementField("ConduitDiameter", "Physical").GetValue(conduit), 6);
             }
             finally
             {
