@@ -1076,6 +1076,8 @@ namespace Syrofen.Domain.ModelingObjects
 			IFieldType fieldType = resultRecordType.AddFieldType("Time", FieldDataType.Real);
 			fieldType.Label = "domainTimeResultFieldLabel";
 			fieldType.StorageUnit(UnitConversionManager.UnitIndex.Hours);
+			// The time of each step: the graphs read it as their time axis (146's DomainGraphModel.NewTimeField).
+			((IResultFieldType)fieldType).IsTimeVariant = true;
 
 			fieldType = resultRecordType.AddFieldType("LandaVioion", FieldDataType.Enumerated);
 			// The member names and values are listed in the same order, so each name lines up with

@@ -41,11 +41,11 @@ namespace Syrofen.Drawing.Control.Tests
         // BasicFlowResults record and the other records the storm product's graphs open by default,
         // which 137's IxsalioTypesSchema.txt declares under the product's engine (with the SCADA
         // signal the historical SCADA value field looks up), so the default fields are found.
-        // Open: the viewer then stops in 146's DomainGraphModel.NewTimeField, which casts the
-        // standard result record's Time field (HMIStandardResultRecord, made by 136's
-        // DataSourceBase.AddStandardResultRecordType and not marked time-variant) to
-        // IResultTimeVariantField: "Specified cast is not valid." (the viewer's message box).
-        [Fact(Skip = "open: the quick graph viewer's graph model casts the standard result record's Time field (136's HMIStandardResultRecord, not time-variant) to IResultTimeVariantField: \"Specified cast is not valid.\" (146's DomainGraphModel.NewTimeField)")]
+        // The viewer's time axis is the standard result record's Time field (136's
+        // DataSourceBase.AddStandardResultRecordType), time-variant as 146's DomainGraphModel reads it,
+        // and the default records' fields name their formatters (137's IxsalioTypesSchema.txt).
+        // Open: past them, no quick graph viewer is left open after the command (not traced).
+        [Fact(Skip = "open: past the graph defaults' fields, the Time field and their formatters, no QuickGraphViewerForm is left open after the command (not traced)")]
         public void QuickGraphCommandOpensTheQuickGraphViewerOnAManhole()
         {
             IApplicationModel applicationModel;
