@@ -421,9 +421,9 @@ namespace Syrofen.StormSewer.Tests
         /// gives it the pond maker loader and whose solver (085) the pond dimension calculator, and the run leaves the
         /// pond maker's results.
         /// </summary>
-        [Fact(Skip = "090's StormSewerHHDomainDataReader.OutputFilenameFor names the pond maker's results file for FRMPONDMAKER only, so the " +
-            "estimate run (POND_AUTO_SIZE_SUBMENU, the kind 087 and 085 take) writes its results under no name (HHResultsFileWriter: Invalid path); " +
-            "with that case the run passes, and its dimensions stay NaN until the design run stores the pond's inflow hydrograph")]
+        [Fact(Skip = "The run passes now (090's StormSewerHHDomainDataReader names the pond maker's results file for POND_AUTO_SIZE_SUBMENU too), " +
+            "but its bottom, freeboard and top elevations and areas all come out NaN: the design inflow comes from the design run's results, " +
+            "which this worksheet's design scenario has none of")]
         public void ThePondMakersEstimateRunLeavesThePondMakersResults()
         {
             int pond = AddElement(DomainElementType.PondElementManager, "North Pond");

@@ -82,6 +82,7 @@ namespace Syrofen.Calculations.HandH.Loading
 					outputFilename = OutputFileLibrary.PondVolumeFilename(DomainDataSet, EngineInput.ActiveScenario, ActiveElement.Id);
 					break;
 				case DataType.FRMPONDMAKER:
+				case DataType.POND_AUTO_SIZE_SUBMENU:
 					outputFilename = OutputFileLibrary.PondMakerFilename(DomainDataSet, ActiveElement.Id);
 					break;
 				case DataType.FRMCOMPUTE:
