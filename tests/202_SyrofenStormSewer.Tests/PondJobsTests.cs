@@ -96,6 +96,11 @@ namespace Syrofen.StormSewer.Tests
         /// <summary>The factory as the product makes it, over the application state the actions ask for.</summary>
         private StormSewerActionFactory Factory()
         {
+            return new StormSewerActionFactory(State());
+        }
+
+        private IQueryGraphicalApplicationState State()
+        {
             Mock<IQueryGraphicalApplicationState> state = new Mock<IQueryGraphicalApplicationState>();
             state.Setup(s => s.QueryApplicationModel<IApplicationModel>()).Returns(m_model);
             state.Setup(s => s.QueryApplicationModel<IDomainApplicationModel>()).Returns(m_model);
@@ -103,7 +108,7 @@ namespace Syrofen.StormSewer.Tests
             state.Setup(s => s.QueryCurrentProject<IDomainProject>()).Returns(Project);
             state.Setup(s => s.QueryLayoutController<LayoutControllerBase>()).Returns(m_layout);
             state.Setup(s => s.QueryFeatureManager<IFeatureManager>()).Returns(m_layout.FeatureManager);
-            return new StormSewerActionFactory(state.Object);
+            return state.Object;
         }
 
         private int AddElement(DomainElementType type, string label)
@@ -475,9 +480,9 @@ namespace Syrofen.StormSewer.Tests
         /// batch run and has H&amp;H results after it. (On the way: the worksheet rows' target scenario and node columns
         /// were not in 139's schema, and closing the worksheet's results read them.)
         /// </summary>
-        [Fact(Skip = "The design run reaches the product's batch run (204's StormSewerProductBatchRunEditorFormModel.ExecuteBatchRun), which " +
-            "asks the application model for the product's action factory (StormSewerProductActionFactory); the tests' application model, " +
-            "playing 204's, has none (NullReferenceException)")]
+        [Fact(Skip = "The product's batch run now has its action factory and starts (its compute start named another version's docking refresh, " +
+            "which does not stack: mended); ComputeBatchRunAction then asks the application model, as 204's StormSewerProductApplicationModel, " +
+            "for the active terrain model (over a StormSewerProductProject); the tests' application model, playing 204's, is not one (NullReferenceException)")]
         public void TheWorksheetsDesignRunComputesTheDesignScenario()
         {
             int pond = AddElement(DomainElementType.PondElementManager, "North Pond");
@@ -490,6 +495,8 @@ namespace Syrofen.StormSewer.Tests
             var parentFormModel = new Syrofen.StormSewerProduct.Application.StormSewerProductParentFormModel(productModel);
             var uiModel = new Syrofen.StormSewerProduct.Application.StormSewerProductParentFormUIModel(parentFormModel, false);
             PreInitializedSyrofenFormModel.SessionApplicationModel = m_model;
+            // As the product's parent form UI model does on start-up (InitializeOnStartUp): the application model gives the product's action factory.
+            m_model.SetActionFactory(new Syrofen.StormSewerProduct.Support.Actions.StormSewerProductActionFactory(State()));
             IPondMakerFactory ponds = new Syrofen.StormSewerProduct.Support.PondMaker.StormSewerProductPondMakerFactory(m_model, parentFormModel);
             Assert.True(Factory().GetOpenPondMakerAction(pond, ponds, uiModel).Execute());
             PondMakerWorksheetForm worksheet = System.Windows.Forms.Application.OpenForms.OfType<PondMakerWorksheetForm>().Single();

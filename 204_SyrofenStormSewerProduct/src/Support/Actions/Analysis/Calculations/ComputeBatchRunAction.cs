@@ -85,7 +85,8 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 		{
 			IDomainApplicationModel domainApplicationModel = queryApplicationState.QueryApplicationModel<IDomainApplicationModel>();
 			IDomainProject domainProject = queryApplicationState.QueryCurrentProject<IDomainProject>();
-			domainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.DockingManagerRefreshRequested, null, true);
+			// The batch's compute start, stacked with the EndCompute of the finally below (only compute start and end stack).
+			domainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.StartCompute, null, true);
 			int activeScenarioID = domainProject.DomainDataSet.ScenarioManager.ActiveScenarioID;
 			bool aboolIsDesignScenario = false;
 			try
