@@ -476,38 +476,45 @@ namespace Syrofen.StormSewer.Tests
         }
         /// <summary>
         /// The worksheet's design run (its first step's compute), with the storm-sewer product's pond maker factory over
-        /// the product's parent form model as the product makes it: the design scenario is computed through the product's
+        /// the product's application model, parent form model and UI model as the product makes them, on a new project of
+        /// the product's (the batch run asks the product's application model for its terrain model): the design scenario is computed through the product's
         /// batch run and has H&amp;H results after it. (On the way: the worksheet rows' target scenario and node columns
         /// were not in 139's schema, and closing the worksheet's results read them.)
         /// </summary>
-        [Fact(Skip = "The product's batch run now has its action factory and starts (its compute start named another version's docking refresh, " +
-            "which does not stack: mended); ComputeBatchRunAction then asks the application model, as 204's StormSewerProductApplicationModel, " +
-            "for the active terrain model (over a StormSewerProductProject); the tests' application model, playing 204's, is not one (NullReferenceException)")]
+        [Fact(Skip = "On the product's own application model and project (as its Main makes them) the batch run has its action factory and " +
+            "the terrain model it asks for; but opening the pond maker stops first: the product's shipped prototype store " +
+            "(204's src/StormSewerPrototype.Sqlite.db) was made before 139's schema held the pond maker support type (121), so a new " +
+            "storm project has none (ArgumentOutOfRangeException in PondMakerLibrary.DetermineInitialPondMakerId); the store is to be remade")]
         public void TheWorksheetsDesignRunComputesTheDesignScenario()
         {
-            int pond = AddElement(DomainElementType.PondElementManager, "North Pond");
-            // Drawn, the pond is active in the scenario's topology.
-            ((IEditField)Project.DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology")).SetValue(pond, true);
+            // The product's application model, parent form model and UI model as its Main makes them, with a new
+            // storm project of its own (its prototype store beside the program).
             Version version = typeof(Syrofen.StormSewerProduct.Application.StormSewerProductApplicationModel).Assembly.GetName().Version;
             IApplicationDescription productDescription = Syrofen.StormSewerProduct.Library.ProductizationLibrary.NewStormCADApplicationDescription(
                 version, Syrofen.LicensingFacade.LicensePlatformType.StandaloneWithBentleyAccountSupport, version.ToString());
             var productModel = new Syrofen.StormSewerProduct.Application.StormSewerProductApplicationModel(new string[0], productDescription);
             var parentFormModel = new Syrofen.StormSewerProduct.Application.StormSewerProductParentFormModel(productModel);
             var uiModel = new Syrofen.StormSewerProduct.Application.StormSewerProductParentFormUIModel(parentFormModel, false);
-            PreInitializedSyrofenFormModel.SessionApplicationModel = m_model;
-            // As the product's parent form UI model does on start-up (InitializeOnStartUp): the application model gives the product's action factory.
-            m_model.SetActionFactory(new Syrofen.StormSewerProduct.Support.Actions.StormSewerProductActionFactory(State()));
-            IPondMakerFactory ponds = new Syrofen.StormSewerProduct.Support.PondMaker.StormSewerProductPondMakerFactory(m_model, parentFormModel);
-            Assert.True(Factory().GetOpenPondMakerAction(pond, ponds, uiModel).Execute());
+            uiModel.InitializeOnStartUp();
+            DomainApplicationModel.SetDataSourceConnectionType(ConnectionType.Sqlite);
+            productModel.ProjectManager.CreateProject(Path.Combine(m_directory, "Design run." + productDescription.LeadFileExtension));
+            IDomainProject project = (IDomainProject)productModel.ProjectManager.CurrentProject;
+            IDomainElementManager ponds = project.DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager);
+            int pond = ponds.Add();
+            ((IEditField)ponds.ModelingElementField("Label")).SetValue(pond, "North Pond");
+            // Drawn, the pond is active in the scenario's topology.
+            ((IEditField)ponds.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology")).SetValue(pond, true);
+            IPondMakerFactory pondMakerFactory = new Syrofen.StormSewerProduct.Support.PondMaker.StormSewerProductPondMakerFactory(productModel, parentFormModel);
+            Assert.True(productModel.GetActionFactory<StormSewerActionFactory>().GetOpenPondMakerAction(pond, pondMakerFactory, uiModel).Execute());
             PondMakerWorksheetForm worksheet = System.Windows.Forms.Application.OpenForms.OfType<PondMakerWorksheetForm>().Single();
             PondMakerWorksheetFormModel worksheetModel = (PondMakerWorksheetFormModel)worksheet.FormModel;
 
-            ISupportElementManager pondMakers = Project.DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
+            ISupportElementManager pondMakers = project.DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
             int pondMaker = pondMakers.ElementIDs()[0];
             IEditField rowsField = (IEditField)pondMakers.SupportElementField("PondMakerWorksheetCollection");
             ICollectionFieldListManager rows = (ICollectionFieldListManager)rowsField.GetValue(pondMaker);
             rows.Add();
-            int scenario = Project.DomainDataSet.ScenarioManager.ActiveScenarioID;
+            int scenario = project.DomainDataSet.ScenarioManager.ActiveScenarioID;
             ((IEditField)rows.Field("PondMakerWorksheetCollection_DesignScenarioID")).SetValue(0, scenario);
             ((IEditField)rows.Field("PondMakerWorksheetCollection_TargetSource")).SetValue(0, (int)PondMakerTargetSourceEnum.UserDefinedFlowValue);
             ((IEditField)rows.Field("PondMakerWorksheetCollection_TargetPeakOutflow")).SetValue(0, 10.0);
@@ -525,7 +532,8 @@ namespace Syrofen.StormSewer.Tests
                 timer.Dispose();
             }
             Assert.True(stop == null && messages.Count == 0, (stop == null ? "" : stop.ToString()) + " | " + string.Join(" | ", messages.Cast<string>()));
-            Assert.True(((IScenario)Project.DomainDataSet.ScenarioManager.Element(scenario)).ResultManager("PondPackNumericalEngine").HasResults);
+            Assert.True(((IScenario)project.DomainDataSet.ScenarioManager.Element(scenario)).ResultManager("PondPackNumericalEngine").HasResults);
+            productModel.ProjectManager.CloseCurrentProject(ProjectProperties.Default);
         }
     }
 
