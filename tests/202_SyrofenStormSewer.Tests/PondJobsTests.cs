@@ -482,9 +482,9 @@ namespace Syrofen.StormSewer.Tests
         /// were not in 139's schema, and closing the worksheet's results read them.)
         /// </summary>
         [Fact(Skip = "On the product's own application model and project (as its Main makes them) the batch run has its action factory and " +
-            "the terrain model it asks for; but opening the pond maker stops first: the product's shipped prototype store " +
-            "(204's src/StormSewerPrototype.Sqlite.db) was made before 139's schema held the pond maker support type (121), so a new " +
-            "storm project has none (ArgumentOutOfRangeException in PondMakerLibrary.DetermineInitialPondMakerId); the store is to be remade")]
+            "the terrain model it asks for; but opening the pond maker stops first: the product's data set (137's IxsalioDataSet, of which " +
+            "204's shipped prototype store is made) holds no pond maker support type (121; 139's storm-sewer data set does), so a new " +
+            "storm project has none (ArgumentOutOfRangeException in PondMakerLibrary.DetermineInitialPondMakerId)")]
         public void TheWorksheetsDesignRunComputesTheDesignScenario()
         {
             // The product's application model, parent form model and UI model as its Main makes them, with a new
