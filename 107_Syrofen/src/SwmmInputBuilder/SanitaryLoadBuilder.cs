@@ -17,8 +17,8 @@ namespace Syrofen.SwmmInputBuilder
         // The node fields the sanitary load adapter reads its loads and inflow hydrographs from
         // (declared nowhere; named as the part's sanitary loads editor and inflow graph field name
         // them, with the Count fields the other collections carry).
-        public const string LOAD_ARRAY_LABEL = "SanitaryLoadsCollection";
-        public const string LOAD_COUNT_LABEL = "SanitaryLoadsCollectionCount";
+        public const string LOAD_ARRAY_LABEL = "SanitaryLoads";
+        public const string LOAD_COUNT_LABEL = "SanitaryLoadsCount";
         public const string HYDROGRAPH_ARRAY_LABEL = "SanitaryInflowCollection";
         public const string HYDROGRAPH_COUNT_LABEL = "SanitaryInflowCollectionCount";
 
