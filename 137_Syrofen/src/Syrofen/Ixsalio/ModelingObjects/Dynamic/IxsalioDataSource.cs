@@ -1161,6 +1161,22 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				"Design", "Design_DesignStructureElevation", "Design", "Design_DesiredSumpDepth", "Design", "Design_LocalPipeMatchingConstraints",
 				"Design", "Design_LocalMatchlineOffset", "Design", "Design_LocalAllowDropStructure", "Design", "LocalPipeMatching",
 				"Headloss", "HeadlossMethod", "SystemFlows", "SystemFlows_KnownFlow");
+			// The conduits' fields that 103's conduit reader (097's, in a GVF-pressure run) loads at once, as 139 gives them.
+			AddDataLoadQuery(domainDataSetType, "HMIConduitWithDesign_DataLoadQueryDef", "Conduit",
+				"HMIDataSetTopology", "HMITopologyStartNodeID", "HMIDataSetTopology", "HMITopologyStopNodeID",
+				"Physical", "Physical_ManningsN", "Physical", "Physical_DarcyWeisbachE", "Physical", "Physical_HazenWilliamsC",
+				"Physical", "Physical_KuttersN", "Physical", "Physical_Material", "Physical", "Physical_IsUserDefinedLength",
+				"Physical", "Physical_UserDefinedLength", "Physical", "Physical_SetInvertToUpstream", "Physical", "Physical_UpstreamInvert",
+				"Physical", "Physical_SetInvertToDownstream", "Physical", "Physical_DownstreamInvert", "Physical", "Physical_NumberOfBarrels",
+				"Physical", "Physical_HasUserDefinedBendAngle", "Physical", "Physical_UserDefinedBendAngle", "Physical", "ConduitShape",
+				"Physical", "ConduitRise", "Physical", "ConduitSpan", "Physical", "ConduitDiameter", "Physical", "RoughnessType",
+				"Physical", "ConduitType", "Physical", "Physical_IsDivertedLink", "Physical", "DiversionRatingCurveCount",
+				"Physical", "Physical_UseLocalMinimumTractiveStress", "Physical", "Physical_LocalMinimumTractiveStress",
+				"Design", "Design_DesignConduit", "Design", "Design_LocalPerformPartFullDesign", "Design", "Design_LocalDesignPercentFull",
+				"Design", "Design_DesignStartInvert", "Design", "Design_DesignStopInvert", "Design", "Design_SpecifyLocalConduitConstraint",
+				"Design", "Design_LocalAllowMultipleBarrels", "Design", "Design_LocalMaxBarrels", "Design", "Design_LocalLimitSectionSize",
+				"Design", "Design_LocalMaxRise", "Design", "Design_LocalMinVelocity", "Design", "Design_LocalMaxVelocity",
+				"Design", "Design_LocalMinCover", "Design", "Design_LocalMaxCover", "Design", "Design_LocalMinSlope", "Design", "Design_LocalMaxSlope");
 		}
 
 		/// <summary>
