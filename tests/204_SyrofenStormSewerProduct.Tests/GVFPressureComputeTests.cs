@@ -27,13 +27,7 @@ namespace Syrofen.StormSewerProduct.Tests
         /// GVF-pressure sub-engine behind the licence check under the product's test-unit permission: the run writes the
         /// scenario's result file and the conduit's flow reads back through the engine's basic flow broker.
         /// </summary>
-        [Fact(Skip = "The run stops before it writes results (the engine swallows the exception and ends the scenario): 097's "
-            + "SewerCalculationOptionsDataReader (its unit load list, GetUniqueUnitLoadIDs) filters a node's SanitaryLoads on their member "
-            + "LoadDefinition, a name that 137's DynamicSchema.txt also gives the dynamic types' SanitaryLoadsCollection (which 107's SWMM "
-            + "export reads); 131 and 136 find a collection member by its name only (the type id is passed as 0 and ignored), so the first "
-            + "one is taken, and 131's cross-collection query then throws NotSupportedException. Past it (tried without the dynamic "
-            + "collection), the property connection's sanitary fields are there now, and the run stops at the manhole reader's data "
-            + "load query (HMIGravityJunctionWithDesign_DataLoadQueryDef), which 139 stores in code (EngineDataLoadQueries) and 137 does not.")]
+        [Fact]
         public void AGVFPressureComputeOnTheProductsStoreWritesItsResultsAndTheConduitFlowReadsBack()
         {
             ProductizationLibrary.NewStormCADApplicationDescription(new Version(10, 0), LicensePlatformType.Standalone, "");
@@ -56,6 +50,8 @@ namespace Syrofen.StormSewerProduct.Tests
                 Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_RimElevation", manhole, 106.0);
                 Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_GroundElevation", manhole, 106.0);
                 Set(dataSet, DomainElementType.ManholeElementManager, "SystemFlows", "SystemFlows_KnownFlow", manhole, 5.0);
+                // The GVF-pressure engine's manhole reader refuses a circular structure with no diameter (a 4 ft manhole, as a user gives it).
+                Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "CircularStructureType_Diameter", manhole, 4.0);
                 int outfall = AddElement(dataSet, DomainElementType.OutfallElementManager, "O-1", downstream);
                 Set(dataSet, DomainElementType.OutfallElementManager, "Physical", "Physical_InvertElevation", outfall, 98.0);
                 int conduit = AddElement(dataSet, DomainElementType.ConduitElementManager, "CO-1", new GeometryPoint[] { upstream, downstream });
