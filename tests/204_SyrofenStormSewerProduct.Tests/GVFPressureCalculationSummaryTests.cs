@@ -43,13 +43,7 @@ namespace Syrofen.StormSewerProduct.Tests
             try { Directory.Delete(m_folder, true); } catch (IOException) { }
         }
 
-        [Fact(Skip = "The form opens with its .resx layout and its Load runs through (137's schema holds the GVF-pressure records 098's "
-            + "result connection serves: ElementResults, the statistics records and the scenario record's pressure summary fields); the tabs "
-            + "and the scenario label read as asserted (tried). Two stops remain: the pressure summary page's time column (146's "
-            + "TimeStepElementListManager) takes the DateTime formatter, which the storm formatters (146's StandardFormatters."
-            + "StormSewerFormatters) do not hold (NullReferenceException in UnitizedFieldDefinition.DisplayUnit); and closing the form, "
-            + "ConvexDetailedCalculationSummaryEditorFormModel.ClearHighlight casts the project manager's application model to "
-            + "GraphicalApplicationModel, which this test's mocked project manager does not give (InvalidCastException).")]
+        [Fact]
         public void TheGVFPressureSummaryOpensOnTheActiveScenarioWithItsPressureSummaryPage()
         {
             ProductizationLibrary.NewStormCADApplicationDescription(new Version(10, 0), LicensePlatformType.Standalone, "");
@@ -74,6 +68,12 @@ namespace Syrofen.StormSewerProduct.Tests
             project.Setup(p => p.IsOpen).Returns(true);
             project.Setup(p => p.NumericPresentationManager).Returns(NumericPresentationManager.Initialized(StandardFormatters.StormSewerFormatters()));
             project.Setup(p => p.UndoManager).Returns(new UndoManager(10));
+            // The project's manager hands the product's application model (the graphical one whose feature manager the form's
+            // ClearHighlight reads on closing), as the program's project manager does.
+            Mock<IProjectManager> projectManager = new Mock<IProjectManager> { DefaultValue = DefaultValue.Mock };
+            projectManager.Setup(p => p.ApplicationModel).Returns((IProjectApplicationModel)productModel);
+            project.Setup(p => p.ProjectManager).Returns(projectManager.Object);
+            project.As<Syrofen.Drawing.Domain.IGraphicalProject>().Setup(p => p.Drawing).Returns(new Syrofen.Drawing.Drawing());
             Mock<IProjectManager> projects = new Mock<IProjectManager>();
             projects.Setup(p => p.CurrentProject).Returns(project.Object);
             Mock<IDomainApplicationModel> application = new Mock<IDomainApplicationModel> { DefaultValue = DefaultValue.Mock };

@@ -1356,6 +1356,9 @@ namespace Syrofen.Framework.Support {
             StormSewer(StandardNumericFormatters.Ang0, Units.Unit.AngleDegrees, 0, Units.Unit.AngleDegrees),
             StormSewer(StandardNumericFormatters.ConvertingMinutes, Units.Unit.Minutes, 2, Units.Unit.Minutes),
             StormSewer(StandardNumericFormatters.CumulativeRainfall, Units.Unit.Inches, 2, Units.Unit.Millimeters),
+            // The time of a time step (the GVF-pressure summary's time column: 146's TimeStepElementListManager), in hours as
+            // the storm product's extended period formatter gives it.
+            new Units.DateTimeFormatter((int)StandardNumericFormatters.DateTime, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DateTime), "f", 2, Units.Unit.Hours, Units.Unit.Hours, null),
             StormSewer(StandardNumericFormatters.DIMENSIONLESS, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
             StormSewer(StandardNumericFormatters.Decimal6DigitsPrecision, Units.Unit.UnitlessUnit, 6, Units.Unit.UnitlessUnit),
             StormSewer(StandardNumericFormatters.DimensionlessTime, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),

@@ -582,7 +582,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
 				FieldDefinitions.Add(new AnalysisSummaryUnitizedResultTimeVariantFieldDefinition(
 						 this, timeVariantField, this.ScenarioManager, this.NumericPresentationManager[((IResultField)timeVariantField).ResultRecordType.FieldType(((IField)timeVariantField).Name).NumericFormatterName], summaryField));					
 
-				summaryField = (IResultNonTimeVariantField) this.ScenarioManager.ResultField("HmiScenarioResultRecord_SummaryFlowDemanded ", NumericalEngineTypeName);
+				summaryField = (IResultNonTimeVariantField) this.ScenarioManager.ResultField("HmiScenarioResultRecord_SummaryFlowDemanded", NumericalEngineTypeName);
 				timeVariantField = (IResultTimeVariantField) this.ScenarioManager.ResultField("HmiScenarioResultRecord_FlowDemanded", NumericalEngineTypeName); 
 			
 				FieldDefinitions.Add(new AnalysisSummaryUnitizedResultTimeVariantFieldDefinition(
