@@ -83,6 +83,22 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Tests
         }
 
         [Fact]
+        public void StormAndSewerProductModelHoldsOneSanitaryLoadCollectionOnNodesAndPonds()
+        {
+            // 137's element managers, 100's and 097's readers and 107's SWMM export read one collection, SanitaryLoads
+            // (with its count); a second one with the same members made 131's member lookup take the wrong one.
+            using (DynamicModel model = DynamicModel.Ixsalio())
+            {
+                DynamicDomainDataSet dataSet = model.Create();
+                IAlternativeType sanitaryLoading = dataSet.DomainDataSetType().AlternativeType("SanitaryLoading");
+                Assert.NotNull(sanitaryLoading.FieldType("SanitaryLoads"));
+                Assert.Null(sanitaryLoading.FieldType("SanitaryLoadsCollection"));
+                Assert.NotNull(dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).DomainElementField("SanitaryLoadsCount", "SanitaryLoading"));
+                Assert.NotNull(dataSet.DomainElementManager((int)DomainElementType.PondElementManager).DomainElementField("SanitaryLoadsCount", "SanitaryLoading"));
+            }
+        }
+
+        [Fact]
         public void StormAndSewerProductModelKeepsItsElementsWhenReopened()
         {
             using (DynamicModel model = DynamicModel.Ixsalio())
