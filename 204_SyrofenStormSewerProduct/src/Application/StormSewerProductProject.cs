@@ -1086,6 +1086,8 @@ namespace Syrofen.StormSewerProduct.Application
                 formatters.Add(new NumericFormatter((int)StandardNumericFormatters.FlowNominal, StandardNumericFormatters.FlowNominal.ToString().ToLowerInvariant(), Unit.GPDPerAcres, "n", 2, Unit.LitersPerHectaresPerDay, Unit.GPDPerAcres));
                 formatters.Add(new NumericFormatter((int)StandardNumericFormatters.UnitLoadPerCapitaNominal, StandardNumericFormatters.UnitLoadPerCapitaNominal.ToString().ToLowerInvariant(), Unit.GPDPerCapita, "n", 2, Unit.LitersPerCapitaPerDay, Unit.GPDPerCapita));
                 formatters.Add(new DateTimeFormatter((int)StandardNumericFormatters.ExtendedPeriod, StandardNumericFormatters.ExtendedPeriod.ToString().ToLowerInvariant(), "f", 2, Unit.Hours, Unit.Hours, GetSimulationBaseDateTime));
+                // The time of a time step, which the GVF-pressure summary's time column (146's TimeStepElementListManager) names.
+                formatters.Add(new DateTimeFormatter((int)StandardNumericFormatters.DateTime, StandardNumericFormatters.DateTime.ToString().ToLowerInvariant(), "f", 2, Unit.Hours, Unit.Hours, GetSimulationBaseDateTime));
                 formatters.Add(StandardFormatters.SnowMeltCoefficientFormatter());
                 formatters.Add(StandardFormatters.None());
                 formatters.Add(StandardFormatters.Time_Medium());
