@@ -278,7 +278,8 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
             // Anchoring to the right lets the description box widen with the panel.
             fieldDefinitionControlDescription.ActiveInputControl.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
 
-            ((TextBox)this.notesFieldDefinitionControlSummary.ActiveInputControl).Multiline = true;
+            // The notes control's input is 150's rich text box, so it is reached as a TextBoxBase.
+            ((TextBoxBase)this.notesFieldDefinitionControlSummary.ActiveInputControl).Multiline = true;
         }
 
         private void RefreshControl(FieldDefinitionControl afieldDefinitionControl)
