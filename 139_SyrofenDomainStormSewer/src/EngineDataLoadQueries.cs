@@ -16,7 +16,7 @@ namespace Syrofen.Domain.StormSewer
 	/// that the reader passes (@Name_AlternativeID) which holds the element's record, 0 where none
 	/// does. The query text names the tables of this data set type, so it is made with the type.
 	/// </summary>
-	internal static class EngineDataLoadQueries
+	public static class EngineDataLoadQueries
 	{
 		public static void Add(IDomainDataSetType domainDataSetType, IDataConnection dataConnection)
 		{

@@ -1153,67 +1153,9 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			// (up to six; none given: of all types), which 142's controlled-element decoration and SewerControlledField run.
 			domainDataSetType.AddStoredQuery("HMIIdahoControl_ThenActionElementIDsQueryDef", StoredQueryType.View, string.Format(ControlledElementIDsQuery, "IdahoControl_ControlAction"));
 			domainDataSetType.AddStoredQuery("HMIIdahoControl_ElseActionElementIDsQueryDef", StoredQueryType.View, string.Format(ControlledElementIDsQuery, "LogicalType_ElseAction"));
-			// The manholes' fields that 097's manhole reader loads at once in a GVF-pressure run, as 139's EngineDataLoadQueries gives them.
-			AddDataLoadQuery(domainDataSetType, "HMIGravityJunctionWithDesign_DataLoadQueryDef", "Manhole",
-				"Physical", "Physical_GroundElevation", "Physical", "Physical_InvertElevation", "Physical", "Physical_IsBolted",
-				"Physical", "Physical_RimElevation", "Physical", "Physical_SetRimToGroundElevation", "Physical", "GravityStructureType",
-				"Physical", "CircularStructureType_Diameter", "Physical", "BoxStructureType_Length", "Physical", "BoxStructureType_Width",
-				"Design", "Design_DesignStructureElevation", "Design", "Design_DesiredSumpDepth", "Design", "Design_LocalPipeMatchingConstraints",
-				"Design", "Design_LocalMatchlineOffset", "Design", "Design_LocalAllowDropStructure", "Design", "LocalPipeMatching",
-				"Headloss", "HeadlossMethod", "SystemFlows", "SystemFlows_KnownFlow");
-			// The conduits' fields that 103's conduit reader (097's, in a GVF-pressure run) loads at once, as 139 gives them.
-			AddDataLoadQuery(domainDataSetType, "HMIConduitWithDesign_DataLoadQueryDef", "Conduit",
-				"HMIDataSetTopology", "HMITopologyStartNodeID", "HMIDataSetTopology", "HMITopologyStopNodeID",
-				"Physical", "Physical_ManningsN", "Physical", "Physical_DarcyWeisbachE", "Physical", "Physical_HazenWilliamsC",
-				"Physical", "Physical_KuttersN", "Physical", "Physical_Material", "Physical", "Physical_IsUserDefinedLength",
-				"Physical", "Physical_UserDefinedLength", "Physical", "Physical_SetInvertToUpstream", "Physical", "Physical_UpstreamInvert",
-				"Physical", "Physical_SetInvertToDownstream", "Physical", "Physical_DownstreamInvert", "Physical", "Physical_NumberOfBarrels",
-				"Physical", "Physical_HasUserDefinedBendAngle", "Physical", "Physical_UserDefinedBendAngle", "Physical", "ConduitShape",
-				"Physical", "ConduitRise", "Physical", "ConduitSpan", "Physical", "ConduitDiameter", "Physical", "RoughnessType",
-				"Physical", "ConduitType", "Physical", "Physical_IsDivertedLink", "Physical", "DiversionRatingCurveCount",
-				"Physical", "Physical_UseLocalMinimumTractiveStress", "Physical", "Physical_LocalMinimumTractiveStress",
-				"Design", "Design_DesignConduit", "Design", "Design_LocalPerformPartFullDesign", "Design", "Design_LocalDesignPercentFull",
-				"Design", "Design_DesignStartInvert", "Design", "Design_DesignStopInvert", "Design", "Design_SpecifyLocalConduitConstraint",
-				"Design", "Design_LocalAllowMultipleBarrels", "Design", "Design_LocalMaxBarrels", "Design", "Design_LocalLimitSectionSize",
-				"Design", "Design_LocalMaxRise", "Design", "Design_LocalMinVelocity", "Design", "Design_LocalMaxVelocity",
-				"Design", "Design_LocalMinCover", "Design", "Design_LocalMaxCover", "Design", "Design_LocalMinSlope", "Design", "Design_LocalMaxSlope");
-		}
-
-		/// <summary>
-		/// Adds the data load query of the element type's elements with the given fields (pairs of alternative type name and
-		/// field name), each from the nearest alternative of the chain of the reader's alternative (@Name_AlternativeID) that
-		/// holds the element's record, 0 (a text: null) where none does; the query text of 139's EngineDataLoadQueries.
-		/// </summary>
-		private void AddDataLoadQuery(IDomainDataSetType domainDataSetType, string queryName, string domainElementTypeName, params string[] alternativesAndFields)
-		{
-			int domainElementTypeID = domainDataSetType.DomainElementType(domainElementTypeName).Id;
-			List<string> columns = new List<string>();
-			columns.Add("e.DomainElementID AS ElementID");
-			for (int i = 0; i < alternativesAndFields.Length; i += 2)
-			{
-				string alternativeTypeName = alternativesAndFields[i];
-				string fieldName = alternativesAndFields[i + 1];
-				IAlternativeType alternativeType = domainDataSetType.AlternativeType(alternativeTypeName);
-				IFieldType fieldType = alternativeType.FieldType(fieldName);
-				int holderID = DataConnection.DomainElementTypeDataBroker.GetBaseParentIDSupportingFieldTypeID(domainElementTypeID,
-					DataConnection.DomainElementFieldTypeDataBroker.GetId(fieldName, alternativeType.Id));
-				string tableName = Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate.SqliteDomainElementTypeSchemaUpdater.GetAlternativeDataTableName(alternativeTypeName,
-					domainDataSetType.DomainElementType(holderID).Name);
-				string value = string.Format(System.Globalization.CultureInfo.InvariantCulture,
-					"(SELECT d.`{0}` FROM `{1}` d, HMIAlternative a WHERE d.DomainElementID = e.DomainElementID AND a.AlternativeID = d.AlternativeID"
-					+ " AND d.AlternativeID IN (WITH RECURSIVE c(id) AS (SELECT @{2}_AlternativeID UNION SELECT h.ParentID FROM HMIAlternative h, c"
-					+ " WHERE h.AlternativeID = c.id AND h.ParentID IS NOT NULL) SELECT id FROM c) ORDER BY a.Level DESC LIMIT 1)",
-					fieldName, tableName, alternativeTypeName);
-				FieldDataType dataType = fieldType.FieldDataType();
-				if (dataType != FieldDataType.Text && dataType != FieldDataType.LongText)
-				{
-					value = "COALESCE(" + value + ", 0)";
-				}
-				columns.Add(value + " AS `" + fieldName + "`");
-			}
-			domainDataSetType.AddStoredQuery(queryName, StoredQueryType.View, string.Format(System.Globalization.CultureInfo.InvariantCulture,
-				"SELECT {0} FROM HMIDomainElement e WHERE e.DomainElementTypeID = {1} AND e.IsDeleted = 0 AND e.IsPrototype = 0 ORDER BY e.DomainElementID;",
-				string.Join(", ", columns.ToArray()), domainElementTypeID));
+			// The manholes' and conduits' fields that 097's manhole reader and 103's conduit reader load at once in a GVF-pressure
+			// run: 139's data load queries, made on this data set type.
+			EngineDataLoadQueries.Add(domainDataSetType, DataConnection);
 		}
 
 		private const string ControlledElementIDsQuery = "SELECT DISTINCT e.DomainElementID AS ElementID"
