@@ -57,7 +57,8 @@ namespace VALMEBEX.IceLink.AForge.Tests
         public void ScreenSourceRaisesFramesOfItsRegion()
         {
             var marker = Color.FromArgb(200, 40, 120);
-            using (var target = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(0, 0), Size = new Size(160, 120), BackColor = marker, FormBorderStyle = FormBorderStyle.None })
+            // Kept on top: other test projects open their windows on the same screen at the same time.
+            using (var target = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(0, 0), Size = new Size(160, 120), BackColor = marker, FormBorderStyle = FormBorderStyle.None, TopMost = true })
             {
                 target.Show();
                 WaitFor(() => false, 300);
