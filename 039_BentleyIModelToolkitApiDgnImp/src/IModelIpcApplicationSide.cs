@@ -301,27 +301,6 @@ namespace Bentley.IModelToolkit.ApiDgnImp
                 }
             Environment.SetEnvironmentVariable("IMODEL_IPC_TCP_PORT", onMono ? tcpPort.ToString() : null);
 
-            FindAndStartMicrostation();  // Lots of error checking maybe
-
-            // Let's be a good citizen; time could be customizable
-            bool timeout = onMono
-                ? !WaitForEngineAnswer(tcpPort, serverPipeName)
-                : !microstationEventReady.WaitOne(s_microstationStartupTimeInMilliseconds, false);
-            // Closed on both paths; the engine keeps its own handle to the named event.
-            microstationEventReady.Close();
-
-            if (timeout)
-                {
-                IModelLogger.error(LocalizedStrings.MSNotSignalledBack);
-                // The engine process is left running here; the next call's EndMicrostationProcess
-                // cleans it up.
-                IModelExceptionHelper.Throw(LocalizedStrings.CouldNotStartIn60S);
-                }
-            if (onMono)
-                return;
-
-            // If we get to here, we are talking to a (hopefully) responsive server
-
             NetNamedPipeBinding netNamedPipeBinding
                 = new NetNamedPipeBinding(NetNamedPipeSecurityMode.None);
             // Open and close each wait up to one minute; send and receive have no limit, so long
@@ -348,6 +327,27 @@ namespace Bentley.IModelToolkit.ApiDgnImp
                     netNamedPipeBinding.ReaderQuotas.MaxStringContentLength = _bufferSize;
                 }
 
+            FindAndStartMicrostation();  // Lots of error checking maybe
+
+            // Let's be a good citizen; time could be customizable
+            bool timeout = onMono
+                ? !WaitForEngineAnswer(tcpPort, serverPipeName, netNamedPipeBinding)
+                : !microstationEventReady.WaitOne(s_microstationStartupTimeInMilliseconds, false);
+            // Closed on both paths; the engine keeps its own handle to the named event.
+            microstationEventReady.Close();
+
+            if (timeout)
+                {
+                IModelLogger.error(LocalizedStrings.MSNotSignalledBack);
+                // The engine process is left running here; the next call's EndMicrostationProcess
+                // cleans it up.
+                IModelExceptionHelper.Throw(LocalizedStrings.CouldNotStartIn60S);
+                }
+            if (onMono)
+                return;
+
+            // If we get to here, we are talking to a (hopefully) responsive server
+
             // The address must match the pipe name given to the engine through
             // IMODEL_IPC_PIPE_NAME.
             string uri = @"net.pipe://localhost/" + serverPipeName + @"/IIModelIpcServiceContract";
@@ -365,18 +365,15 @@ namespace Bentley.IModelToolkit.ApiDgnImp
         /// Waits up to the startup time for the engine to answer on its TCP endpoint (under Mono),
         /// keeping the proxy that answered.
         /// </summary>
-        private static bool WaitForEngineAnswer(int tcpPort, string serverPipeName)
+        private static bool WaitForEngineAnswer(int tcpPort, string serverPipeName, NetNamedPipeBinding netNamedPipeBinding)
             {
             NetTcpBinding netTcpBinding = new NetTcpBinding(SecurityMode.None);
             // Mono's TCP transport takes no timeout past Int32.MaxValue milliseconds (about 24 days).
             netTcpBinding.ReceiveTimeout = TimeSpan.FromMilliseconds(int.MaxValue);
             netTcpBinding.SendTimeout = TimeSpan.FromMilliseconds(int.MaxValue);
-            if (_bufferSize > netTcpBinding.MaxReceivedMessageSize)
-                netTcpBinding.MaxReceivedMessageSize += _bufferSize;
-            if (_bufferSize > netTcpBinding.ReaderQuotas.MaxArrayLength)
-                netTcpBinding.ReaderQuotas.MaxArrayLength = _bufferSize;
-            if (_bufferSize > netTcpBinding.ReaderQuotas.MaxStringContentLength)
-                netTcpBinding.ReaderQuotas.MaxStringContentLength = _bufferSize;
+            // The named-pipe binding's message and reader limits (as the engine side's TCP binding takes them).
+            netTcpBinding.MaxReceivedMessageSize = netNamedPipeBinding.MaxReceivedMessageSize;
+            netTcpBinding.ReaderQuotas = netNamedPipeBinding.ReaderQuotas;
             ChannelFactory<IIModelIpcServiceContract> channelFactory = new ChannelFactory<IIModelIpcServiceContract>(netTcpBinding,
                 new EndpointAddress("net.tcp://127.0.0.1:" + tcpPort + "/" + serverPipeName + "/IIModelIpcServiceContract"));
             Stopwatch waited = Stopwatch.StartNew();
