@@ -134,6 +134,41 @@ namespace Syrofen.SCADA.Domain.Tests
         }
 
         [Fact]
+        public void FormulaDerivedSignalIsComputedFromTheSignalsReadAtEachTime()
+        {
+            using (DatabaseDataSource source = NewSource(DatabaseDataSourceFormat.OneValuePerRow, "Readings"))
+            {
+                IDictionary<string, IList<ISignalValue>> values = source.ReadSignalValues(new[] { "P1", "P2" }, Start, Start.AddHours(2));
+                FormulaData formula = new FormulaData("IIF(Inflow > 11, Inflow + 2 * [Out flow], 0)", "Inflow", "Readings_P1", "Out flow", "Readings_P2");
+                DerivedFormulaHandler handler = new DerivedFormulaHandler(formula);
+                handler.CompileFormula(formula);
+
+                IEnumerable<double> derived = values["P1"].Zip(values["P2"], (inflow, outflow) => handler.CalculateSignalValue(
+                    new IDerivedSignalFormulaParameterValue[] { new FormulaValue("Inflow", inflow.Value), new FormulaValue("Out flow", outflow.Value) }));
+                Assert.Equal(new[] { 0.0, 0.0, 8.0 }, derived);
+
+                // A parameter given no value leaves no result.
+                Assert.True(double.IsNaN(handler.CalculateSignalValue(new IDerivedSignalFormulaParameterValue[] { new FormulaValue("Inflow", 12.0) })));
+
+                string message;
+                Assert.True(handler.Validate(out message, signalName => source.GetAvailableSignals().Any(signal => signal.Label == signalName)));
+                Assert.Empty(message);
+            }
+        }
+
+        [Fact]
+        public void DerivedFormulaValidationNamesTheWrongParameters()
+        {
+            Assert.ThrowsAny<System.Data.DataException>(() => new DerivedFormulaHandler(null).CompileFormula(new FormulaData("Inflow +", "Inflow", "P1")));
+
+            // Unused, without a signal, and used without being a parameter.
+            FormulaData formula = new FormulaData("Inflow * Level", "Inflow", "P1", "Spare", "P2", "Outflow", "P9");
+            string message;
+            Assert.False(new DerivedFormulaHandler(formula).Validate(out message, signalName => signalName != "P9"));
+            Assert.EndsWith("{Inflow} Wrong parameters: Level;Spare;Outflow", message);
+        }
+
+        [Fact]
         public void TestConnectionReportsWhatIsWrongWithTheConnectionString()
         {
             string missing = Path.Combine(Path.GetTempPath(), "missing-" + Guid.NewGuid().ToString("N") + ".db");
@@ -153,6 +188,40 @@ namespace Syrofen.SCADA.Domain.Tests
                 Assert.Empty(source.GetAvailableSignals());
             }
         }
+    }
+
+    internal class FormulaData : IFormulaExpressionData
+    {
+        public FormulaData(string expression, params string[] parameterAndSignalNames)
+        {
+            Expression = expression;
+            Parameters = new List<IDerivedSignalFormulaParameter>();
+            for (int i = 0; i < parameterAndSignalNames.Length; i += 2)
+            {
+                Parameters.Add(new FormulaParameter { ParameterName = parameterAndSignalNames[i], SignalName = parameterAndSignalNames[i + 1] });
+            }
+        }
+
+        public IList<IDerivedSignalFormulaParameter> Parameters { get; private set; }
+        public string Expression { get; private set; }
+    }
+
+    internal class FormulaParameter : IDerivedSignalFormulaParameter
+    {
+        public string ParameterName { get; set; }
+        public string SignalName { get; set; }
+    }
+
+    internal class FormulaValue : IDerivedSignalFormulaParameterValue
+    {
+        public FormulaValue(string parameter, double value)
+        {
+            Parameter = parameter;
+            Value = value;
+        }
+
+        public string Parameter { get; private set; }
+        public double Value { get; private set; }
     }
 
     internal class MessageHandler : Syrofen.Support.User.IMessageHandler

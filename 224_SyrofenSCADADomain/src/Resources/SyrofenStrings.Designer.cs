@@ -332,6 +332,17 @@ namespace Syrofen.SCADA.Domain.Resources
     }
 
     /// <summary>
+    ///   Looks up a localized string similar to The derived signal formula is not valid. {0}Parameters used: {1} Wrong parameters: {2}.
+    /// </summary>
+    internal static string DerivedFormulaHandler_Invalid
+    {
+      get
+      {
+        return ResourceManager.GetString("DerivedFormulaHandler_Invalid", resourceCulture);
+      }
+    }
+
+    /// <summary>
     ///   Looks up a localized string similar to Unable to generate an a ADO OLEDB connection using the current property settings.  Please check the connection settings and try again..
     /// </summary>
     internal static string EmptyOLEDBConnectionStringMessage
