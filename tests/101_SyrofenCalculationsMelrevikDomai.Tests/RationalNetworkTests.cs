@@ -185,7 +185,8 @@ namespace Syrofen.Calculations.Melrevik.Domain.Tests
         /// Issue 31's second job: the same network under the design calculation type, its last conduit a 12 in catalog
         /// pipe (too small for 6 cfs at 1%: 3.6 cfs full) marked for design, the catalog's circular class offering
         /// 12, 15, 18 and 24 in. The engine writes the size it chose into the model: the conduit stays a catalog
-        /// pipe of that class and is no longer 12 in.
+        /// pipe of that class at 18 in (15 in would carry 6.5 cfs, but no conduit is made smaller than the 18 in
+        /// CO-2 above it).
         /// </summary>
         [Fact]
         public void DesignModeSizesAConduitTooSmallFromTheCatalog()
@@ -223,7 +224,7 @@ namespace Syrofen.Calculations.Melrevik.Domain.Tests
 
                 Assert.Equal(catalog, (int)model.DataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).DomainElementField("CatalogPipeType_CatalogPipeID", "Physical").GetValue(last));
                 string size = (string)model.DataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).DomainElementField("CatalogPipeType_CatalogPipeSize", "Physical").GetValue(last);
-                Assert.Contains(size, new[] { "15 in", "18 in", "24 in" });
+                Assert.Equal("18 in", size);
             }
         }
     }
