@@ -44,8 +44,9 @@ namespace Syrofen.Drawing.Control.Tests
         // The viewer's time axis is the standard result record's Time field (136's
         // DataSourceBase.AddStandardResultRecordType), time-variant as 146's DomainGraphModel reads it,
         // and the default records' fields name their formatters (137's IxsalioTypesSchema.txt).
-        // Open: past them, no quick graph viewer is left open after the command (not traced).
-        [Fact(Skip = "open: past the graph defaults' fields, the Time field and their formatters, no QuickGraphViewerForm is left open after the command (not traced)")]
+        // The viewer is shown owned by the application model's user interface, which the window
+        // becomes when it is started as Main starts it (StormWindowTests.OpenNewStormModel).
+        [Fact]
         public void QuickGraphCommandOpensTheQuickGraphViewerOnAManhole()
         {
             IApplicationModel applicationModel;
