@@ -59,7 +59,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Support
 				return false;
 			}
 
-			IField geometryField = project.DomainDataSet.DomainElementManager(elementModel.ElementTypeID).DomainElementField("HMIGeometry");
+			IField geometryField = project.DomainDataSet.DomainElementManager(elementModel.ElementTypeID).DomainElementField("HMIGeometry", "HmiDataSetGeometry");
 			if (!(geometryField is IGeometryPointField || geometryField is IGeometryPolylineField || geometryField is IGeometryPolygonField))
 			{
 				return false;
