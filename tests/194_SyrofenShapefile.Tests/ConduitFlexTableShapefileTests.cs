@@ -5,8 +5,8 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Moq;
+using Syrofen.Calculations.Melrevik.Tests;
 using Syrofen.Domain;
-using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
@@ -24,16 +24,16 @@ namespace Syrofen.Shapefile.Tests
 {
 	/// <summary>
 	/// The flex table's export to a shapefile, on the conduits of a storm-sewer model (139's data
-	/// source on SQLite): the storm product's editor model factory gives the conduit table as the
-	/// flex table manager opens it, the storm-sewer flex table window runs its Export command, the
-	/// user names a .shp file in the save dialog, and the file and its dBASE table are read back
-	/// through this part's reader.
+	/// set on SQLite, as 100's tests make it): the storm product's editor model factory gives the
+	/// conduit table as the flex table manager opens it, the storm-sewer flex table window runs its
+	/// Export command, the user names a .shp file in the save dialog, and the file and its dBASE
+	/// table are read back through this part's reader.
 	/// </summary>
 	public class ConduitFlexTableShapefileTests : IDisposable
 	{
 		private const int Conduit = (int)DomainElementType.ConduitElementManager;
 		private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "shp194f_" + Guid.NewGuid().ToString("N"));
-		private StormSewerDataSource m_Source;
+		private readonly StormSewerModel m_Model = new StormSewerModel();
 
 		public ConduitFlexTableShapefileTests()
 		{
@@ -42,8 +42,7 @@ namespace Syrofen.Shapefile.Tests
 
 		public void Dispose()
 		{
-			if (m_Source != null && m_Source.IsOpen())
-				m_Source.Close();
+			m_Model.Dispose();
 			Directory.Delete(m_Folder, true);
 		}
 
@@ -56,27 +55,6 @@ namespace Syrofen.Shapefile.Tests
 			{
 				menuItemExport.PerformClick();
 			}
-		}
-
-		private IDomainDataSet NewModel()
-		{
-			m_Source = new StormSewerDataSource();
-			m_Source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(m_Folder, "model.sqlite"));
-			m_Source.Create();
-			m_Source.Open();
-			m_Source.BeginSchemaEdit();
-			m_Source.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName);
-			m_Source.EndSchemaEdit();
-			return m_Source.StormSewerDomainDataSet;
-		}
-
-		private static void AddConduit(IDomainDataSet dataSet, string label, double manningsN, params GeometryPoint[] points)
-		{
-			IDomainElementManager conduits = dataSet.DomainElementManager(Conduit);
-			int id = conduits.Add();
-			((IEditField)conduits.ModelingElementField("Label")).SetValue(id, label);
-			((IEditField)dataSet.FieldManager.DomainElementField("Physical_ManningsN", "Physical", "Conduit")).SetValue(id, manningsN);
-			((IGeometryPolylineField)conduits.DomainElementField("HMIGeometry", "HmiDataSetGeometry")).SetPoints(id, points);
 		}
 
 		private static System.Collections.Generic.IEnumerable<Control> AllControls(Control parent)
@@ -92,9 +70,13 @@ namespace Syrofen.Shapefile.Tests
 		[Fact]
 		public void TheConduitFlexTableIsExportedToAShapefileThatReadsBackWithItsLinesAndValues()
 		{
-			IDomainDataSet dataSet = NewModel();
-			AddConduit(dataSet, "CO-1", 0.013, new GeometryPoint(0, 0), new GeometryPoint(30, 40));
-			AddConduit(dataSet, "CO-2", 0.015, new GeometryPoint(30, 40), new GeometryPoint(60, 40), new GeometryPoint(60, 100));
+			// Two conduits, drawn straight between a manhole, a second manhole and an outfall.
+			IDomainDataSet dataSet = m_Model.DataSet;
+			int upstream = m_Model.AddNode(DomainElementType.ManholeElementManager, "MH-1", 0, 0);
+			int middle = m_Model.AddNode(DomainElementType.ManholeElementManager, "MH-2", 30, 40);
+			int outfall = m_Model.AddNode(DomainElementType.OutfallElementManager, "O-1", 60, 100);
+			m_Model.Set(DomainElementType.ConduitElementManager, "Physical", "Physical_ManningsN", m_Model.AddConduit("CO-1", upstream, middle), 0.013);
+			m_Model.Set(DomainElementType.ConduitElementManager, "Physical", "Physical_ManningsN", m_Model.AddConduit("CO-2", middle, outfall), 0.015);
 
 			// The storm product's application with the model open as its current project.
 			Mock<IDomainApplicationModel> application = new Mock<IDomainApplicationModel>();
@@ -149,6 +131,7 @@ namespace Syrofen.Shapefile.Tests
 					}
 				}
 			};
+			// Behind the product's test permission a failed export shows no warning box.
 			TestUnitPermission.Assert();
 			System.Windows.Forms.Application.Idle += idle;
 			try
@@ -178,7 +161,7 @@ namespace Syrofen.Shapefile.Tests
 			Assert.Equal(new[] { "0.013", "0.015" }, values.Rows.Cast<DataRow>().Select(r => r["MANNINGSN"]).ToArray());
 			IDictionary lines = reader.GetGeometryMap("LABEL");
 			GeometryPoint[] second = ((GeometryPoint[][])lines["CO-2"])[0];
-			Assert.Equal(new[] { new GeometryPoint(30, 40), new GeometryPoint(60, 40), new GeometryPoint(60, 100) }, second);
+			Assert.Equal(new[] { new GeometryPoint(30, 40), new GeometryPoint(60, 100) }, second);
 			reader.Close();
 		}
 	}
