@@ -1,15 +1,24 @@
 ﻿using System;
+using System.Collections;
 using System.IO;
 using System.Reflection;
+using System.Threading;
+using Moq;
 using Syrofen.Drawing.Control.Forms;
+using Syrofen.Drawing.UI.Integration;
 using Syrofen.Framework.Application;
+using Syrofen.Framework.UI.Integration;
 using Syrofen.Framework.Support;
 using Syrofen.LicensingFacade;
 using Syrofen.Melrevik.Application;
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.StormSewerProduct.Library;
+using Syrofen.StormSewerProduct.Support.Actions.Reports;
+using Syrofen.StormSewerProduct.UI.Integration;
 using Syrofen.StormSewerProduct.UI.Integration.Application;
+using Syrofen.StormSewerProduct.UI.Integration.Support.Commands;
 using Syrofen.Support.Support;
+using Telerik.Windows.Controls;
 using Xunit;
 
 namespace Syrofen.Melrevik.Starter.Tests
@@ -175,6 +184,100 @@ namespace Syrofen.Melrevik.Starter.Tests
             {
                 start.Window.Dispose();
                 Directory.SetCurrentDirectory(currentDirectory);
+            }
+        }
+
+        // Where Mono stops the ribbon's commands (it has no PresentationFramework or PresentationCore).
+        private const string NoWPFForRibbonCommands = "Mono has no WPF: 149's RibbonUICommand, the wrapper of every command the factories make, "
+            + "does not load (its field m_linkedRegularButtons is an IList<System.Windows.FrameworkElement>, PresentationFramework), and 143's "
+            + "RibbonUICommandFactoryBase.CreateCommand, where 205's factory sends every name it does not claim, does not compile (its "
+            + "ToolsResetDocking case casts context[0] to System.Windows.RoutedEventHandler, PresentationCore)";
+
+        /// <summary>As 205's window makes its factory (NewRibbonUICommandFactory); the ribbon host's services are played.</summary>
+        private static StormSewerRibbonUICommandFactory NewRibbonCommandFactory(Start start)
+        {
+            return new StormSewerRibbonUICommandFactory(start.UIModel, () => null, start.Window, new Mock<IRibbonServices>().Object);
+        }
+
+        /// <summary>
+        /// The names of a name list that the product's factory makes a command for, each asked of a new factory (the
+        /// factory caches a command under the command's own name). The four names whose commands take their context from
+        /// the window (ToolsResetDocking, ElementTable, ToolsExternalTool, ToolsOptions) are left out.
+        /// </summary>
+        private static int CountResolved(Start start, Type names)
+        {
+            ArrayList resolved = new ArrayList();
+            foreach (FieldInfo field in names.GetFields(BindingFlags.Public | BindingFlags.Static))
+            {
+                string name = (string)field.GetValue(null);
+                if (resolved.Contains(name) || name == RibbonButtonNames.ToolsResetDocking || name == RibbonButtonNames.ElementTable
+                    || name == RibbonButtonNames.ToolsExternalTool || name == RibbonButtonNames.ToolsOptions)
+                    continue;
+                IRibbonUICommand command = NewRibbonCommandFactory(start).GetUICommand(name);
+                if (command == null)
+                    continue;
+                Assert.NotNull(((RibbonUICommand)command).GetUnderlyingCommand());
+                resolved.Add(name);
+            }
+            return resolved.Count;
+        }
+
+        // Every name of 205's and 143's button name lists that the switches of the two factories map gives a command
+        // over an inner command; the rest of the lists are button ids and short labels (the split buttons, the "Short"
+        // and quick-access texts), which the windows never ask the factory for. Read from the code: 91 of the 133 names
+        // of 205's list and 338 of 143's 414 (the four context names aside). A HEC-22 report's inner command runs the
+        // product action factory's report action.
+        [Fact(Skip = NoWPFForRibbonCommands)]
+        public void TheRibbonCommandFactoryMapsTheListedNamesToTheProductActions()
+        {
+            Start start = NewStart(new string[0]);
+            try
+            {
+                Assert.Equal(91, CountResolved(start, typeof(StormSewerRibbonButtonNames)));
+                Assert.Equal(338, CountResolved(start, typeof(RibbonButtonNames)));
+
+                IRibbonUICommand report = NewRibbonCommandFactory(start).GetUICommand(StormSewerRibbonButtonNames.Report_ReportHeadlossHec22Detailed);
+                System.Windows.Input.ICommand inner = ((RibbonUICommand)report).GetUnderlyingCommand();
+                Assert.IsType<OpenHeadlossHec22ReportAction>(inner.GetType().GetProperty("Action", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(inner));
+            }
+            finally
+            {
+                start.Window.Dispose();
+            }
+        }
+
+        // The ribbon's search (149's RibbonSearchManager, which the ribbon builder fills with each command it puts on a
+        // button) finds the product's HEC-22 report by a word of its label ("HEC-22 Headloss Detailed Report").
+        [Fact(Skip = NoWPFForRibbonCommands + "; 149's RibbonSearchManager does not load either (its field m_commandReferences is an "
+            + "IDictionary<IRibbonUICommand, IList<System.Windows.FrameworkElement>>; its constructor takes the Telerik stand-in's RadComboBox "
+            + "and RadRibbonView, WPF controls)")]
+        public void RibbonSearchFindsACommandByAWordOfItsLabel()
+        {
+            Start start = NewStart(new string[0]);
+            try
+            {
+                IRibbonUICommand report = NewRibbonCommandFactory(start).GetUICommand(StormSewerRibbonButtonNames.Report_ReportHeadlossHec22Detailed);
+                IList found = null;
+                // The search's controls are WPF's, made on an STA thread as the ribbon's are.
+                Thread ribbon = new Thread(() =>
+                {
+                    Type searchType = typeof(IRibbonUICommand).Assembly.GetType("Syrofen.Framework.UI.Integration.RibbonSearchManager");
+                    object search = Activator.CreateInstance(searchType, BindingFlags.Instance | BindingFlags.NonPublic, null,
+                        new object[] { new RadComboBox(), new RadRibbonView(), null, null }, null);
+                    searchType.GetMethod("AddReferenceToCommand", BindingFlags.Instance | BindingFlags.NonPublic, null,
+                        new[] { typeof(IRibbonUICommand), typeof(System.Windows.FrameworkElement) }, null).Invoke(search, new object[] { report, new RadRibbonButton() });
+                    found = (IList)searchType.GetMethod("GetMatchingSearchResults", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(search, new object[] { "Headloss" });
+                });
+                ribbon.SetApartmentState(ApartmentState.STA);
+                ribbon.Start();
+                ribbon.Join();
+
+                object result = Assert.Single(found);
+                Assert.Same(report, result.GetType().GetProperty("RibbonUICommand").GetValue(result));
+            }
+            finally
+            {
+                start.Window.Dispose();
             }
         }
     }
