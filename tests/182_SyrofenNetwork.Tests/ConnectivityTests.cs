@@ -98,11 +98,13 @@ namespace Syrofen.Network.Tests
 			HmiZendadexGravitySubNetwork upper = (HmiZendadexGravitySubNetwork)subNetworks.GetSubNetwork(0);
 			Assert.Equal(new[] { 1, 2, 3, 7 }, Sorted(upper.SubNetworkNodes));
 			Assert.Equal(new[] { 3 }, Sorted(upper.OutfallNodeList));
-			HmiZendadexPressureSubNetwork pressure = (HmiZendadexPressureSubNetwork)subNetworks.GetSubNetwork(2);
+			// In the order they drain (098 solves them so): the pressure part before the gravity part it discharges into.
+			HmiZendadexPressureSubNetwork pressure = (HmiZendadexPressureSubNetwork)subNetworks.GetSubNetwork(1);
 			Assert.Equal(HmiZendadexSubNetworkTypes.PressureSubNetwork, pressure.SubNetworkType);
 			Assert.Equal(new[] { 4 }, Sorted(pressure.SubNetworkNodes));
 			// The wet well feeding the part (3) is linked to it, not among its receiving gravity nodes (098 reads these).
 			Assert.Equal(new[] { 5 }, Sorted(pressure.ConnectedGravityNodes));
+			Assert.Equal(new[] { 5, 6 }, Sorted(((HmiZendadexGravitySubNetwork)subNetworks.GetSubNetwork(2)).SubNetworkNodes));
 		}
 
 		[Fact]

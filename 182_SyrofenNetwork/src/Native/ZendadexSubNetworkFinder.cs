@@ -429,6 +429,34 @@ namespace Syrofen.Network.Native
 
 			FindGravityLoops(gravityPartOf);
 			FindLoopedGraphLinks(graphLinks);
+			if (LoopedGraphLinks.Count == 0)
+				OrderByDrainage(graphLinks);
+		}
+
+		/// <summary>
+		/// Puts the subnetworks in the order they drain, as 098 solves them in list order: each
+		/// after the subnetworks that drain into it, otherwise in the order found.
+		/// </summary>
+		private void OrderByDrainage(List<ZendadexSubNetworkLink> graphLinks)
+		{
+			int[] feeders = new int[SubNetworks.Count];
+			foreach (ZendadexSubNetworkLink link in graphLinks)
+				feeders[link.To]++;
+			bool[] placed = new bool[SubNetworks.Count];
+			List<ZendadexSubNetwork> ordered = new List<ZendadexSubNetwork>();
+			while (ordered.Count < SubNetworks.Count)
+			{
+				int next = 0;
+				while (placed[next] || feeders[next] > 0)
+					next++;
+				placed[next] = true;
+				ordered.Add(SubNetworks[next]);
+				foreach (ZendadexSubNetworkLink link in graphLinks)
+					if (link.From == next)
+						feeders[link.To]--;
+			}
+			SubNetworks.Clear();
+			SubNetworks.AddRange(ordered);
 		}
 
 		private static ZendadexSubNetworkLink NewLink(int linkType, int from, int to, int receivingNodeId, int wetWellId)
