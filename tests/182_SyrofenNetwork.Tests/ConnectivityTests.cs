@@ -101,8 +101,8 @@ namespace Syrofen.Network.Tests
 			// In the order they drain (098 solves them so): the pressure part before the gravity part it discharges into.
 			HmiZendadexPressureSubNetwork pressure = (HmiZendadexPressureSubNetwork)subNetworks.GetSubNetwork(1);
 			Assert.Equal(HmiZendadexSubNetworkTypes.PressureSubNetwork, pressure.SubNetworkType);
-			Assert.Equal(new[] { 4 }, Sorted(pressure.SubNetworkNodes));
-			// The wet well feeding the part (3) is linked to it, not among its receiving gravity nodes (098 reads these).
+			// The wet well feeding the part (3) is among its nodes (098 loads it as a tank), not among its receiving gravity nodes.
+			Assert.Equal(new[] { 3, 4 }, Sorted(pressure.SubNetworkNodes));
 			Assert.Equal(new[] { 5 }, Sorted(pressure.ConnectedGravityNodes));
 			Assert.Equal(new[] { 5, 6 }, Sorted(((HmiZendadexGravitySubNetwork)subNetworks.GetSubNetwork(2)).SubNetworkNodes));
 		}

@@ -355,8 +355,9 @@ namespace Syrofen.Network.Native
 				ZendadexSubNetwork subNetwork = new ZendadexSubNetwork();
 				subNetwork.NetworkType = 2;
 				List<int> edges = new List<int>();
-				// The wet wells feeding the part are linked to it (FromGravityToPressure) but are not
-				// among its connected gravity nodes, which 098 loads as the part's receiving nodes.
+				// The wet wells feeding the part are linked to it (FromGravityToPressure) and are among its
+				// nodes (098 loads them as the pressure engine's tanks), not among its connected gravity
+				// nodes, which 098 loads as the part's receiving nodes.
 				List<int> ends = new List<int>();
 				foreach (int nodeId in Component(graph, vertex.Id, true, edges))
 				{
@@ -368,7 +369,9 @@ namespace Syrofen.Network.Native
 					else
 					{
 						ends.Add(nodeId);
-						if (graph.Vertex(nodeId).Type != WetWell)
+						if (graph.Vertex(nodeId).Type == WetWell)
+							subNetwork.Nodes.Add(nodeId);
+						else
 							subNetwork.Outlets.Add(nodeId);
 					}
 				}
