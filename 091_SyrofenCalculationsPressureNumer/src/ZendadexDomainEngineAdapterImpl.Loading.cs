@@ -176,7 +176,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			}
 		}
 
-		/// <summary>A wet well is a tank from its invert.</summary>
+		/// <summary>A wet well is a tank from its base (139's wet well holds no invert of its own).</summary>
 		private void LoadWetWellPhysical(ref int nodeToProcess, ref int sourceNodeIndex)
 		{
 			HmIDCollection ids = m_engineInput.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.WetWellElementManager);
@@ -184,7 +184,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			{
 				int index = GetNodeIndex(ids[i]);
 				Engine.Set("NodeType", index, PressureEngineNodeType.NodeTypeTank);
-				SetNodeElevation(ids[i], m_engineInput.GetDomainElementValue("Physical", DomainElementTypes.WetWell, DomainFieldNames.Physical_InvertElevation, ids[i], DomainUnitIndices.Elevation));
+				SetNodeElevation(ids[i], m_engineInput.GetDomainElementValue("Physical", DomainElementTypes.WetWell, "Physical_TankBaseElevation", ids[i], DomainUnitIndices.Elevation));
 				nodeToProcess++;
 				sourceNodeIndex++;
 			}
