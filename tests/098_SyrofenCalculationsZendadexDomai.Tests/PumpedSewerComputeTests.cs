@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.IO;
 using Syrofen.Calculations.StormSewer.Domain;
 using Syrofen.Calculations.Support;
@@ -29,6 +30,24 @@ namespace Syrofen.Calculations.Zendadex.Domain.Tests
                 source.Close();
             if (Directory.Exists(folder))
                 Directory.Delete(folder, true);
+        }
+
+        /// <summary>The labels of the tasks a run begins, in their order.</summary>
+        private sealed class TaskRecorder : IProgressIndicator
+        {
+            public ArrayList Tasks { get; set; } = new ArrayList();
+            public ProgressIndicatorTask Task { get { return null; } }
+            public ProgressIndicatorTask AddTask(string alabel) { Tasks.Add(alabel); return null; }
+            public void IncrementTask() { }
+            public void BeginTask(int anumsteps) { }
+            public void IncrementStep() { }
+            public void EndTask() { }
+            public void Done() { }
+            public bool IsAborted { get; set; }
+            public TimeSpan ElapsedTime { get { return TimeSpan.Zero; } }
+            public string CancelText { set { } }
+            public bool CanCancel { set { } }
+            public void Refresh() { }
         }
 
         private static void Set(IDomainDataSet dataSet, DomainElementType type, string alternative, string field, int id, object value)
@@ -80,7 +99,7 @@ namespace Syrofen.Calculations.Zendadex.Domain.Tests
         /// maximum 99, 6 ft across); the pump PMP-1 lifts it through the pressure main PP-1 and PP-2 (8 in)
         /// into MH-2 (invert 104), which drains through CO-2 to the outfall O-1 (invert 102).
         /// </summary>
-        private IDomainDataSet MakeModel(out int scenario, out int upperManhole, out int firstConduit)
+        private IDomainDataSet MakeModel(out int scenario, out int suction)
         {
             Directory.CreateDirectory(folder);
             source = new StormSewerDataSource();
@@ -95,7 +114,7 @@ namespace Syrofen.Calculations.Zendadex.Domain.Tests
             DomainDataSetTypeSchema.AddTypes(dataSet.DomainDataSetType(), typeof(PumpedSewerComputeTests).Assembly, "ConnectionSchema.txt", null);
             source.EndSchemaEdit();
 
-            upperManhole = AddManhole(dataSet, "MH-1", 100.0, 108.0, 0.5);
+            int upperManhole = AddManhole(dataSet, "MH-1", 100.0, 108.0, 0.5);
             int wetWell = Add(dataSet, DomainElementType.WetWellElementManager, "WW-1");
             Set(dataSet, DomainElementType.WetWellElementManager, "Physical", "Physical_TankBaseElevation", wetWell, 90.0);
             Set(dataSet, DomainElementType.WetWellElementManager, "Physical", "Physical_TankMinimumElevation", wetWell, 91.0);
@@ -108,8 +127,8 @@ namespace Syrofen.Calculations.Zendadex.Domain.Tests
             Set(dataSet, DomainElementType.OutfallElementManager, "Physical", "Physical_GroundElevation", outfall, 110.0);
             Set(dataSet, DomainElementType.OutfallElementManager, "Physical", "Physical_InvertElevation", outfall, 102.0);
 
-            firstConduit = AddConduit(dataSet, "CO-1", upperManhole, wetWell, 100.0, 98.0);
-            int suction = AddLink(dataSet, DomainElementType.PressurePipeElementManager, "PP-1", wetWell, pump, 90.0, 90.0);
+            AddConduit(dataSet, "CO-1", upperManhole, wetWell, 100.0, 98.0);
+            suction = AddLink(dataSet, DomainElementType.PressurePipeElementManager, "PP-1", wetWell, pump, 90.0, 90.0);
             int main = AddLink(dataSet, DomainElementType.PressurePipeElementManager, "PP-2", pump, lowerManhole, 90.0, 104.0);
             foreach (int pipe in new[] { suction, main })
                 Set(dataSet, DomainElementType.PressurePipeElementManager, "Physical", "Physical_PipeDiameter", pipe, 8.0);
@@ -131,17 +150,21 @@ namespace Syrofen.Calculations.Zendadex.Domain.Tests
         /// design run; 091's sewer pressure adapter read a pump's downstream link from the directed node
         /// type, which holds no topology record in 139's schema (a NullReferenceException; the pump is a
         /// point node there: the pressure pipe it starts is its downstream link), and its trials,
-        /// accuracy and pressure pipe fields under names this schema does not hold. The run ends with
-        /// the pressure engine's licence refusal (PressureEngineNotValidLicenseInPlace).
+        /// accuracy and pressure pipe fields under names this schema does not hold; 182's sub-network
+        /// finder listed every gravity part before the pressure parts, so the gravity part that the
+        /// pressure main feeds was routed before it. The run ends with the pressure engine's licence
+        /// refusal (PressureEngineNotValidLicenseInPlace).
         /// </summary>
         [Fact]
         public void TheGravityPartIsSolvedAndThePressurePartEndsTheRun()
         {
-            int scenario, upperManhole, firstConduit;
-            IDomainDataSet dataSet = MakeModel(out scenario, out upperManhole, out firstConduit);
+            int scenario, suction;
+            IDomainDataSet dataSet = MakeModel(out scenario, out suction);
             ZendadexNumericEngine engine = Assert.IsType<ZendadexNumericEngine>(dataSet.NumericalEngine("GVFPressureEngine"));
             ModelingElementCollection scenarios = new ModelingElementCollection();
             scenarios.Add(dataSet.ScenarioManager.Element(scenario));
+            TaskRecorder tasks = new TaskRecorder();
+            engine.MultiNetworkProgressIndicator = tasks;
 
             TestUnitPermission.Assert();
             try
@@ -155,6 +178,40 @@ namespace Syrofen.Calculations.Zendadex.Domain.Tests
 
             IResultRecordDataBroker record = engine.ResultDataConnection.ResultRecordDataBroker("HmiScenarioResultRecord");
             Assert.Equal(EngineSummaryStatus.SummaryErrorsGenerated, record.GetValue(scenario, scenario, "EngineSummaryStatus", 0));
+            // The sub-networks are solved in the order they drain: the gravity part draining to WW-1 is
+            // routed by 084's solver, then the pressure part discharging to MH-2 ends the run, before
+            // the gravity part below it. The gravity results (the sewer profile's result file) are
+            // written only once every sub-network is solved, so none are written.
+            Assert.Equal(new object[] { TextManager.Current["GravitySubnetworkDrainingTo", "WW-1"], TextManager.Current["PressureSubnetworkDischargingTo", "MH-2"] },
+                tasks.Tasks.ToArray());
+            Assert.False(File.Exists(GravityResultDataConnectionBase.ResultFileName(dataSet, scenario)));
+        }
+
+        /// <summary>
+        /// The sewer engine's validation of the pumped model whose suction pipe leaves the wet well
+        /// a foot below its base: the engine's pressure pipe invert check warns of the pipe, and the
+        /// validation ends with the notices it gathered. On the way the pressure sub-network is loaded
+        /// into the pressure engine (no licence is asked in a validation). Gaps on the way, mended:
+        /// 182's finder left the feeding wet well out of the pressure sub-network's nodes (the engine
+        /// refused the suction pipe's reference to an undefined node), 091's sewer adapter read the
+        /// wet well's invert, which 139's wet well does not hold (its base), and 139's schema held no
+        /// controls, which the adapter counts.
+        /// </summary>
+        [Fact]
+        public void AValidationWarnsOfAPressurePipeBelowItsWetWellsBase()
+        {
+            int scenario, suction;
+            IDomainDataSet dataSet = MakeModel(out scenario, out suction);
+            Set(dataSet, DomainElementType.PressurePipeElementManager, "Physical", "Physical_UpstreamInvert", suction, 89.0);
+            ZendadexNumericEngine engine = Assert.IsType<ZendadexNumericEngine>(dataSet.NumericalEngine("GVFPressureEngine"));
+            ModelingElementCollection scenarios = new ModelingElementCollection();
+            scenarios.Add(dataSet.ScenarioManager.Element(scenario));
+
+            EngineFatalErrorException notices = Assert.Throws<EngineFatalErrorException>(() => engine.Validate(scenarios));
+
+            IUserNotification warning = Assert.Single(notices.UserNotifications, n => n.MessageKey == MessageKeys.StandAlonePipeInvertIsBelowNodeInvert.ToString());
+            Assert.Equal(suction, warning.ElementId);
+            Assert.Equal(NotificationLevel.Warning, warning.Level);
         }
     }
 }

@@ -37,8 +37,11 @@ namespace Syrofen.Calculations.Zendadex.Domain.Tests
                 writer.Write(i == slot ? value : 0f);
         }
 
-        [Fact]
-        public void TheConnectionReadsAnOutfallsGradeThroughItsOwnBroker()
+        /// <summary>
+        /// A made model of one conduit, one manhole and one outfall, and its steady-state sewer result
+        /// file: the outfall's hydraulic grade 98.5, the conduit's grade 100.5 in and 99.25 out.
+        /// </summary>
+        private IDomainDataSet MakeResult(out int scenario, out int conduit, out int outfall)
         {
             Directory.CreateDirectory(folder);
             source = new StormSewerDataSource();
@@ -53,10 +56,10 @@ namespace Syrofen.Calculations.Zendadex.Domain.Tests
             source.BeginSchemaEdit();
             DomainDataSetTypeSchema.AddTypes(dataSet.DomainDataSetType(), typeof(ResultConnectionTests).Assembly, "ConnectionSchema.txt", null);
             source.EndSchemaEdit();
-            int conduit = dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).Add();
+            conduit = dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).Add();
             int manhole = dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).Add();
-            int outfall = dataSet.DomainElementManager((int)DomainElementType.OutfallElementManager).Add();
-            int scenario = dataSet.ScenarioManager.ActiveScenarioID;
+            outfall = dataSet.DomainElementManager((int)DomainElementType.OutfallElementManager).Add();
+            scenario = dataSet.ScenarioManager.ActiveScenarioID;
 
             string path = GravityResultDataConnectionBase.ResultFileName(dataSet, scenario);
             using (BinaryWriter w = new BinaryWriter(File.Create(path)))
@@ -67,7 +70,10 @@ namespace Syrofen.Calculations.Zendadex.Domain.Tests
                 w.Write(0f);
                 Block(w, 64, -1, 0f);      // node
                 Block(w, 30, 1, 98.5f);    // outfall: hydraulic grade
-                Block(w, 73, -1, 0f);      // conduit
+                Block(w, 3, -1, 0f);       // conduit: hydraulic grade in and out at 3 and 4
+                w.Write(100.5f);
+                w.Write(99.25f);
+                Block(w, 68, -1, 0f);
                 long statisticsOffset = w.BaseStream.Position;
                 w.Write(5);
                 w.Write(0);
@@ -78,7 +84,14 @@ namespace Syrofen.Calculations.Zendadex.Domain.Tests
             }
 
             dataSet.SetActiveEngineForScenario(scenario, "GVFPressureEngine");
+            return dataSet;
+        }
 
+        [Fact]
+        public void TheConnectionReadsAnOutfallsGradeThroughItsOwnBroker()
+        {
+            int scenario, conduit, outfall;
+            IDomainDataSet dataSet = MakeResult(out scenario, out conduit, out outfall);
             IResultDataConnection connection = dataSet.NumericalEngine("GVFPressureEngine").ResultDataConnection;
             Assert.IsType<ZendadexResultDataConnection>(connection);
             connection.Open(scenario);
@@ -86,6 +99,24 @@ namespace Syrofen.Calculations.Zendadex.Domain.Tests
             IResultRecordDataBroker broker = connection.ResultRecordDataBroker("NodeStatisticsResults");
             Assert.IsType<SewerNodeStatsResultsDataBroker>(broker);
             Assert.Equal(98.5, (double)broker.GetValue(outfall, scenario, "NodeStatisticsResults_MaximumRendatia", 0), 6);
+            connection.Close(scenario);
+        }
+
+        /// <summary>
+        /// The sewer conduit broker's headloss in the default structure loss mode (grade based) is
+        /// the fall of the hydraulic grade along the conduit.
+        /// </summary>
+        [Fact]
+        public void AConduitsHeadlossIsItsFallOfGrade()
+        {
+            int scenario, conduit, outfall;
+            IDomainDataSet dataSet = MakeResult(out scenario, out conduit, out outfall);
+            IResultDataConnection connection = dataSet.NumericalEngine("GVFPressureEngine").ResultDataConnection;
+            connection.Open(scenario);
+
+            IResultRecordDataBroker broker = connection.ResultRecordDataBroker("GVFConduitResults");
+            Assert.IsType<SewerGravityConduitRecordDataBroker>(broker);
+            Assert.Equal(1.25, (double)broker.GetValue(conduit, scenario, "GVFConduitResults_Headloss", 0), 6);
             connection.Close(scenario);
         }
     }
