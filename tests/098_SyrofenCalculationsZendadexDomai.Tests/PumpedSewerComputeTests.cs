@@ -182,8 +182,7 @@ namespace Syrofen.Calculations.Zendadex.Domain.Tests
             // routed by 084's solver, then the pressure part discharging to MH-2 ends the run, before
             // the gravity part below it. The gravity results (the sewer profile's result file) are
             // written only once every sub-network is solved, so none are written.
-            Assert.Equal(new object[] { TextManager.Current["GravitySubnetworkDrainingTo", "WW-1"], TextManager.Current["PressureSubnetworkDischargingTo", "MH-2"] },
-                tasks.Tasks.ToArray());
+            Assert.Equal(new object[] { "Gravity subnetwork draining to WW-1", "Pressure subnetwork discharging to MH-2" }, tasks.Tasks.ToArray());
             Assert.False(File.Exists(GravityResultDataConnectionBase.ResultFileName(dataSet, scenario)));
         }
 
