@@ -355,8 +355,9 @@ namespace Syrofen.Network.Native
 				ZendadexSubNetwork subNetwork = new ZendadexSubNetwork();
 				subNetwork.NetworkType = 2;
 				List<int> edges = new List<int>();
-				// The wet wells feeding the part are linked to it (FromGravityToPressure) but are not
-				// among its connected gravity nodes, which 098 loads as the part's receiving nodes.
+				// The wet wells feeding the part are linked to it (FromGravityToPressure) and are among its
+				// nodes (098 loads them as the pressure engine's tanks), not among its connected gravity
+				// nodes, which 098 loads as the part's receiving nodes.
 				List<int> ends = new List<int>();
 				foreach (int nodeId in Component(graph, vertex.Id, true, edges))
 				{
@@ -368,7 +369,9 @@ namespace Syrofen.Network.Native
 					else
 					{
 						ends.Add(nodeId);
-						if (graph.Vertex(nodeId).Type != WetWell)
+						if (graph.Vertex(nodeId).Type == WetWell)
+							subNetwork.Nodes.Add(nodeId);
+						else
 							subNetwork.Outlets.Add(nodeId);
 					}
 				}
@@ -429,6 +432,34 @@ namespace Syrofen.Network.Native
 
 			FindGravityLoops(gravityPartOf);
 			FindLoopedGraphLinks(graphLinks);
+			if (LoopedGraphLinks.Count == 0)
+				OrderByDrainage(graphLinks);
+		}
+
+		/// <summary>
+		/// Puts the subnetworks in the order they drain, as 098 solves them in list order: each
+		/// after the subnetworks that drain into it, otherwise in the order found.
+		/// </summary>
+		private void OrderByDrainage(List<ZendadexSubNetworkLink> graphLinks)
+		{
+			int[] feeders = new int[SubNetworks.Count];
+			foreach (ZendadexSubNetworkLink link in graphLinks)
+				feeders[link.To]++;
+			bool[] placed = new bool[SubNetworks.Count];
+			List<ZendadexSubNetwork> ordered = new List<ZendadexSubNetwork>();
+			while (ordered.Count < SubNetworks.Count)
+			{
+				int next = 0;
+				while (placed[next] || feeders[next] > 0)
+					next++;
+				placed[next] = true;
+				ordered.Add(SubNetworks[next]);
+				foreach (ZendadexSubNetworkLink link in graphLinks)
+					if (link.From == next)
+						feeders[link.To]--;
+			}
+			SubNetworks.Clear();
+			SubNetworks.AddRange(ordered);
 		}
 
 		private static ZendadexSubNetworkLink NewLink(int linkType, int from, int to, int receivingNodeId, int wetWellId)
