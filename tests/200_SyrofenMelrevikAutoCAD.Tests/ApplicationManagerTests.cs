@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using AcadInterop;
 using System.Windows.Forms;
 using Syrofen.Domain;
-using Syrofen.Drawing.Windows.Forms;
 using Syrofen.ComInterfaces;
 using Syrofen.Framework.Application;
 using Syrofen.Mapping.Support;
@@ -94,21 +93,18 @@ namespace Syrofen.Melrevik.AutoCAD.Tests
             HostMakesAndOpensAProject(false);
         }
 
-        // The table of elements is 204's graph viewer: its StormSewerProductGraphModel maps the SCADA target attributes
-        // through 138's ScadaElementLibrary.GetTargetAttributeFieldData, which reads the TargetAttribute enumeration of
-        // the storm data set type's Scada alternative (137's IxsalioTypesSchema.txt, in the prototype store).
-        // Past it, the viewer's form makes its chart for the graph element's chart type (Line, or Bar for one time step;
-        // the viewer named them XYLine and Hyetograph) and fills its table without a message.
-        // Open: then 141's GraphicalParentFormUIModelBase.DisplayGraph registers the form with the graph list (GraphsProxy),
-        // which the facade's StormCAD product does not make (its SupportExtendedPeriodSimulation is false): a NullReferenceException.
-        [Fact(Skip = "Open: the table's form is built; DisplayGraph then registers it with GraphsProxy, which StormCAD "
-            + "(SupportExtendedPeriodSimulation false) does not make; see above")]
-        public void TheHostShowsTheTableOfTwoElementsOfAnOpenedProject()
+        // The command on two picked elements is the host's report of them (the facade's report command, 141's report of
+        // several elements: one table of each element's fields). The host's graph and table commands open 141's graph
+        // viewer, which registers with the graph list; the storm product (StormCAD) has no extended period simulation,
+        // so it makes no graph list, and its own selection menu offers the graph and the table only where it has one
+        // (204's StormSewerProductDomainSelectionTool, supportsEPS). The report it offers for every selection.
+        [Fact]
+        public void TheHostShowsTheReportOfTwoElementsOfAnOpenedProject()
         {
             HostMakesAndOpensAProject(true);
         }
 
-        private unsafe void HostMakesAndOpensAProject(bool showTheTable)
+        private unsafe void HostMakesAndOpensAProject(bool showTheReport)
         {
             // The host's component makes its feature managers, which draw in the host, and the facade
             // over them; it keeps all three, as the handlers read them from it.
@@ -141,25 +137,20 @@ namespace Syrofen.Melrevik.AutoCAD.Tests
             // no DomainElementType. The host's user has it off here.
             bool autoRefresh = manager.AutoRefresh;
             manager.AutoRefresh = false;
-            // The user has the graph options off on a new graph (the table then opens without its options dialog).
-            GraphicalDomainGlobalUserOptions graphOptions = (GraphicalDomainGlobalUserOptions)options;
-            bool graphOptionsOnCreate = graphOptions.ShowOptionsOnGraphCreate;
-            graphOptions.ShowOptionsOnGraphCreate = false;
             try
             {
-                MakeOpenAndShowTheTable(manager, hostFeatures, showTheTable);
+                MakeOpenAndShowTheReport(manager, hostFeatures, showTheReport);
             }
             finally
             {
                 manager.AutoRefresh = autoRefresh;
-                graphOptions.ShowOptionsOnGraphCreate = graphOptionsOnCreate;
                 options.ShowChangeTrackingOptionsPrompt = prompt;
                 options.DefaultChangeTrackingNewProject = newTracking;
                 options.DefaultChangeTrackingOpenProject = openTracking;
             }
         }
 
-        private void MakeOpenAndShowTheTable(ApplicationManager manager, SyrofenComFeatureManager hostFeatures, bool showTheTable)
+        private void MakeOpenAndShowTheReport(ApplicationManager manager, SyrofenComFeatureManager hostFeatures, bool showTheReport)
         {
             string path = Path.Combine(m_folder, "model." + manager.ProductParentFormModel.ApplicationDescription.LeadFileExtension);
 
@@ -176,15 +167,17 @@ namespace Syrofen.Melrevik.AutoCAD.Tests
             // The host's feature manager follows the opened project.
             Assert.Same(manager.ProductParentFormModel.CurrentProject, hostFeatures.Project);
             Assert.Equal(2, ((IDomainProject)manager.ProductParentFormModel.CurrentProject).DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).ElementIDs().Count);
-            if (!showTheTable)
+            if (!showTheReport)
                 return;
 
             // The host files each picked element under its ID with its element type.
             Hashtable picked = new Hashtable();
             picked.Add(first, (int)DomainElementType.ManholeElementManager);
             picked.Add(second, (int)DomainElementType.ManholeElementManager);
-            // A message box from the table (its errors are shown so) is read and answered as the user would.
+            // A message box is read and answered as the user would; the report's preview (a dialog) is read (its pages)
+            // and closed.
             string message = null;
+            int previewPages = -1;
             EventHandler answer = (sender, e) =>
             {
                 foreach (Form form in System.Windows.Forms.Application.OpenForms)
@@ -195,12 +188,19 @@ namespace Syrofen.Melrevik.AutoCAD.Tests
                         form.BeginInvoke(new MethodInvoker(form.Close));
                         return;
                     }
+                    if (form.GetType().Name == "PrintPreviewFormEx" && form.Visible && previewPages < 0)
+                    {
+                        object printControl = form.GetType().GetProperty("PrintControl").GetValue(form, null);
+                        previewPages = (int)printControl.GetType().GetProperty("PageCount").GetValue(printControl, null);
+                        form.BeginInvoke(new MethodInvoker(form.Close));
+                        return;
+                    }
                 }
             };
             System.Windows.Forms.Application.Idle += answer;
             try
             {
-                manager.ExecuteCommandByElements((long)HostCommand.Table, picked);
+                manager.ExecuteCommandByElements((long)HostCommand.CreatePipeFlowdownReport, picked);
             }
             finally
             {
@@ -208,13 +208,7 @@ namespace Syrofen.Melrevik.AutoCAD.Tests
             }
             m_output.WriteLine("The message given: " + message);
             Assert.Null(message);
-
-            GraphViewerForm table = null;
-            foreach (Form form in System.Windows.Forms.Application.OpenForms)
-                table = table ?? form as GraphViewerForm;
-            Assert.NotNull(table);
-            Assert.True(table.Visible);
-            table.Close();
+            Assert.True(previewPages > 0);
         }
 
         [Fact]
