@@ -212,5 +212,42 @@ namespace Syrofen.Calculations.Zendadex.Domain.Tests
             Assert.Equal(suction, warning.ElementId);
             Assert.Equal(NotificationLevel.Warning, warning.Level);
         }
+
+        /// <summary>
+        /// The texts a validation of the pumped model shows: the steps of its load (the engine's
+        /// and 097's readers') and its notices (the engine's pressure pipe check and 103's benching
+        /// check) read their texts from the string tables (098's and 103's), not the bare keys; the
+        /// loads' steps name their elements by their types' plural names.
+        /// </summary>
+        [Fact]
+        public void AValidationsStepsAndNoticesCarryTheirTexts()
+        {
+            int scenario, suction;
+            IDomainDataSet dataSet = MakeModel(out scenario, out suction);
+            Set(dataSet, DomainElementType.PressurePipeElementManager, "Physical", "Physical_UpstreamInvert", suction, 89.0);
+            ZendadexNumericEngine engine = Assert.IsType<ZendadexNumericEngine>(dataSet.NumericalEngine("GVFPressureEngine"));
+            ModelingElementCollection scenarios = new ModelingElementCollection();
+            scenarios.Add(dataSet.ScenarioManager.Element(scenario));
+            ArrayList steps = new ArrayList();
+            engine.EngineLoadStepStarted += (sender, e) => steps.Add(e.Description);
+
+            EngineFatalErrorException notices = Assert.Throws<EngineFatalErrorException>(() => engine.Validate(scenarios));
+
+            Assert.Contains("Loading manholes...", steps.ToArray());
+            Assert.Contains("Loading Sanitary Loads of Wet Wells...", steps.ToArray());
+            ArrayList texts = new ArrayList(steps);
+            foreach (IUserNotification notice in notices.UserNotifications)
+            {
+                string text = TextManager.Current[notice.MessageKey, notice.Parameters];
+                Assert.NotEqual(notice.MessageKey, text);
+                texts.Add(text);
+            }
+            // A key is one word; a key left in a text (a type's "_Plural" name) has an underscore.
+            foreach (string text in texts)
+            {
+                Assert.Contains(" ", text);
+                Assert.DoesNotContain("_", text);
+            }
+        }
     }
 }
