@@ -28,7 +28,10 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 
 		public override bool GetReadOnly(int aid)
 		{
-			return ReadOnly;
+			// The filter's own setting, not the row's (ReadOnly asks this again for the current row).
+			if (m_objectReadOnly is ReadOnlyDelegate)
+				return ((ReadOnlyDelegate)m_objectReadOnly)(this, 0);
+			return (bool)m_objectReadOnly;
 		}
 	}
 }
