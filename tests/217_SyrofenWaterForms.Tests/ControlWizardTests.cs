@@ -165,7 +165,8 @@ namespace Syrofen.Water.Forms.Tests
     }
 
     /// <summary>
-    /// 190's test water project with the length formatter the wizard's grade columns show.
+    /// 190's test water project with the length formatter the wizard's grade columns show and the
+    /// coefficient formatter of the logical controls' speed factor and headloss coefficient fields.
     /// </summary>
     internal sealed class WizardWaterProject : MultiFileDomainProjectBase
     {
@@ -184,7 +185,7 @@ namespace Syrofen.Water.Forms.Tests
                 {
                     StandardFormatters.Number(), StandardFormatters.Percent(), StandardFormatters.Flow(),
                     StandardFormatters.Elevation(), StandardFormatters.Length(), StandardFormatters.Pressure(),
-                    StandardFormatters.Volume(), StandardFormatters.Time_Short()
+                    StandardFormatters.Volume(), StandardFormatters.Time_Short(), StandardFormatters.Coefficient()
                 };
             }
         }

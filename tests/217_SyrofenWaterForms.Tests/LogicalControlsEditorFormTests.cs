@@ -8,15 +8,21 @@ using Moq.Protected;
 using System.Collections;
 using Syrofen.Drawing.Domain;
 using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects.Water;
+using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
+using Syrofen.Framework.Windows.Forms.Reporting.Application;
+using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
 using Syrofen.SCADA.Domain.Application.Tests;
 using Syrofen.SCADA.Forms.Tests;
 using Syrofen.Support.Support;
-using Syrofen.Support.Units;
+using Syrofen.Water.Forms.Application;
+using Syrofen.Water.Forms.Application.Components.LogicalControls;
+using Syrofen.Water.Forms.EditorModel.Components.LogicalControls;
 using Syrofen.Water.Forms.Forms.Components.LogicalControls;
 using Syrofen.Water.Forms.Support.Actions;
 using Syrofen.Water.Forms.UserControls.Components.LogicalControls;
@@ -28,7 +34,8 @@ namespace Syrofen.Water.Forms.Tests
     /// The logical controls editor opened under Xvfb from WaterActionFactory on a water project
     /// (138's model, through the application model of WaterFactoriesTests): once shown, its
     /// controls tab loads and lists the controls under the filter toolbar, whose control set
-    /// list is bound to the tab's control set filter.
+    /// list is bound to the tab's control set filter. The project's formatters are those of
+    /// ControlWizardTests' water project.
     /// </summary>
     public class LogicalControlsEditorFormTests : IDisposable
     {
@@ -57,15 +64,6 @@ namespace Syrofen.Water.Forms.Tests
             layout.Object.FeatureManager = m_model.FeatureManager;
             parent.Setup(p => p.LayoutController).Returns(layout.Object);
             ((SyrofenEditorModelFactory)m_model.EditorModelFactory).ParentFormUIModel = parent.Object;
-            // The editor's unitized fields name product formatters that 190's test project does not
-            // register (the product's own list is not in the tree): each missing one is made unitless.
-            NumericPresentationManager formatters = ((IProject)m_model.ProjectManager.CurrentProject).NumericPresentationManager;
-            foreach (StandardNumericFormatters kind in Enum.GetValues(typeof(StandardNumericFormatters)))
-            {
-                string name = NumericFormatterLibrary.GetNumericFormatterName(kind);
-                if (name != null && formatters[name] == null)
-                    formatters.AddFormatter(new NumericFormatter((int)kind, name, Unit.UnitlessUnit, "n", 2, Unit.UnitlessUnit, Unit.UnitlessUnit));
-            }
         }
 
         public void Dispose()
@@ -79,8 +77,75 @@ namespace Syrofen.Water.Forms.Tests
             TestUnitPermission.RevertAssert();
         }
 
-        [Fact(Skip = "The window now builds and shows; with made unitless formatters for the unitized fields the run hung before its controls tab was read (not yet traced); without them a unitized field with no formatter stops the binding (UnitizedDomainFieldDefinition.DisplayUnit).")]
+        [Fact]
         public void TheEditorOpensWithItsControlSetList()
+        {
+            FieldDefinitionControl controlSets;
+            LogicalControlsEditorForm form = OpenEditor(out controlSets);
+
+            Assert.NotNull(form);
+            Assert.NotNull(controlSets);
+            Assert.NotNull(controlSets.FieldDefinition);
+            Assert.True(controlSets.Visible);
+            LogicalControlTabPageUserControl controlsTab = Assert.Single(form.Controls.Find("logicalControlTabPageUserControl", true).OfType<LogicalControlTabPageUserControl>());
+            Assert.Single(controlsTab.Controls.Find("listViewControlControls", true));
+        }
+
+        /// <summary>
+        /// The controls toolbar's wizard button opens the control wizard over the editor; its one
+        /// row (a pump and the tank, with on and off grades) makes on Create the pair of controls,
+        /// which the editor, shown again, lists; the controls report over that list (as the
+        /// toolbar's report button makes it) runs and is print-previewed.
+        /// </summary>
+        [Fact(Skip = "The wizard opens from the controls toolbar and its Create makes the two controls; as it closes, the editor is shown again and loads its conditions tab, and a virtual ListView losing focus makes Mono's ListView.RetrieveVirtualItemFromOwner throw NullReferenceException (RetrieveVirtualItem gave no item for the focused index); Mono's Application.Exit then disposes the editor and the wizard's Closing handler stops at a disposed DataGridViewDB (FlexGridControl.GetPixelWidthFromCharacterWidth).")]
+        public void ARuleAddedThroughTheWizardIsListedAndPrintPreviewed()
+        {
+            IDomainProject project = (IDomainProject)m_model.ProjectManager.CurrentProject;
+            int pump = project.DomainDataSet.DomainElementManager(StandardDomainElementTypeID.WaterPump).Add();
+            FieldDefinitionControl controlSets;
+            LogicalControlsEditorForm form = OpenEditor(out controlSets);
+            LogicalControlTabPageUserControl controlsTab = Assert.Single(form.Controls.Find("logicalControlTabPageUserControl", true).OfType<LogicalControlTabPageUserControl>());
+            ToolStrip toolbar = (ToolStrip)controlsTab.Controls.Find("toolStripControls", true)[0];
+
+            // A click on the button raises the toolbar's ItemClicked (Mono's PerformClick raises only
+            // the button's Click).
+            ToolStripItem wizardButton = toolbar.Items.Cast<ToolStripItem>().Single(item => "ControlWizard".Equals(item.Tag));
+            typeof(ToolStrip).GetMethod("OnItemClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(toolbar, new object[] { new ToolStripItemClickedEventArgs(wizardButton) });
+
+            ControlWizardForm wizard = Assert.Single(System.Windows.Forms.Application.OpenForms.OfType<ControlWizardForm>());
+            Assert.False(form.Visible);
+            ControlWizardFormModel wizardModel = (ControlWizardFormModel)wizard.FormModel;
+            wizardModel.SetValue("PumpID", pump);
+            wizardModel.SetValue("StorageID", m_water.Tank);
+            ElementEditorModelBase table = (ElementEditorModelBase)wizardModel.ControlWizardTableModel;
+            ((IPositioningFieldDefinition)table.FieldDefinitionNamed("OnRENDATIA")).SetValueAt(0, 110.0);
+            ((IPositioningFieldDefinition)table.FieldDefinitionNamed("OffRENDATIA")).SetValueAt(0, 95.0);
+            ((ICommitModel)table).Commit();
+            ((Button)wizard.Controls.Find("buttonCreate", true)[0]).PerformClick();
+            System.Windows.Forms.Application.DoEvents();
+
+            Assert.True(form.Visible);
+            ControlListViewEditorModel controls = ((LogicalControlTabPageUserControlModel)controlsTab.UserControlModel).LogicalControlListViewControlModel.ControlListViewEditorModel;
+            Assert.Equal(2, controls.Count);
+            using (ReportFormModelBase reportForm = ((WaterEditorFormModelFactory)m_model.EditorFormModelFactory).NewLogicalControlReportFormModel(controls, project))
+            {
+                XtraReportModelBase report = (XtraReportModelBase)reportForm.GenericReport;
+                Assert.True(report.RunReport());
+                report.OpenReport(true);
+                System.Windows.Forms.Application.DoEvents();
+
+                Assert.True(report.XtraReport.PrintingSystem.PreviewFormEx.Visible);
+                Assert.True(report.XtraReport.PrintingSystem.Document.Pages.Count > 0);
+                report.XtraReport.PrintingSystem.PreviewFormEx.Close();
+            }
+        }
+
+        /// <summary>
+        /// Opens the editor from WaterActionFactory and waits until, shown, its controls tab has
+        /// bound the control set list.
+        /// </summary>
+        private LogicalControlsEditorForm OpenEditor(out FieldDefinitionControl controlSets)
         {
             Exception failure = null;
             System.Threading.ThreadExceptionEventHandler error = (s, e) => failure = failure ?? e.Exception;
@@ -89,7 +154,7 @@ namespace Syrofen.Water.Forms.Tests
             state.Setup(s => s.QueryApplicationModel<IApplicationModel>()).Returns(m_model);
             state.Setup(s => s.QueryCurrentProject<IDomainProject>()).Returns((IDomainProject)m_model.ProjectManager.CurrentProject);
             LogicalControlsEditorForm form = null;
-            FieldDefinitionControl controlSets = null;
+            controlSets = null;
             try
             {
                 new WaterActionFactory(state.Object).OpenLogicalControlsEditor().Execute();
@@ -114,13 +179,7 @@ namespace Syrofen.Water.Forms.Tests
             }
             if (failure != null)
                 throw new Exception("The editor failed", failure);
-
-            Assert.NotNull(form);
-            Assert.NotNull(controlSets);
-            Assert.NotNull(controlSets.FieldDefinition);
-            Assert.True(controlSets.Visible);
-            LogicalControlTabPageUserControl controlsTab = Assert.Single(form.Controls.Find("logicalControlTabPageUserControl", true).OfType<LogicalControlTabPageUserControl>());
-            Assert.Single(controlsTab.Controls.Find("listViewControlControls", true));
+            return form;
         }
     }
 }
