@@ -1095,7 +1095,9 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             //// Get the unique ids from both BindingFieldTable and the DP_Control_BindingFields.
             //// Because we do not create the fields automatically it is possible that the binding between
             //// controls and elements could actually exist in either table.
-            HmIDCollection combinedUniqueID = UniqueValueLibrary.GetUniqueConditionActionElementIDs(EditableSupportElementField("IdahoControl_ControlCondition"), Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.IdahoControlConditionElementManager), Syrofen.Domain.SupportElementType.IdahoControlConditionElementManager);
+            //// The conditions' own list (whose manager holds no IdahoControl_ControlCondition) offers all of them.
+            HmIDCollection combinedUniqueID = ElementTypeID != (int)Syrofen.Domain.SupportElementType.IdahoControlElementManager ? null
+                : UniqueValueLibrary.GetUniqueConditionActionElementIDs(EditableSupportElementField("IdahoControl_ControlCondition"), Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.IdahoControlConditionElementManager), Syrofen.Domain.SupportElementType.IdahoControlConditionElementManager);
 
             //// Fill choices list, also storing the vaild items in the elementsFilterMap.
             ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager((int)Syrofen.Domain.SupportElementType.IdahoControlConditionElementManager);
