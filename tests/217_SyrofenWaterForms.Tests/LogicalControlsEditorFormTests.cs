@@ -97,7 +97,7 @@ namespace Syrofen.Water.Forms.Tests
         /// which the editor, shown again, lists; the controls report over that list (as the
         /// toolbar's report button makes it) runs and is print-previewed.
         /// </summary>
-        [Fact(Skip = "The wizard opens from the controls toolbar and its Create makes the two controls; as it closes, the editor is shown again and loads its conditions tab, and a virtual ListView losing focus makes Mono's ListView.RetrieveVirtualItemFromOwner throw NullReferenceException (RetrieveVirtualItem gave no item for the focused index); Mono's Application.Exit then disposes the editor and the wizard's Closing handler stops at a disposed DataGridViewDB (FlexGridControl.GetPixelWidthFromCharacterWidth).")]
+        [Fact]
         public void ARuleAddedThroughTheWizardIsListedAndPrintPreviewed()
         {
             IDomainProject project = (IDomainProject)m_model.ProjectManager.CurrentProject;
