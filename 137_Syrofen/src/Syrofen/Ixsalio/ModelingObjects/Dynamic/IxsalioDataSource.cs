@@ -1136,7 +1136,9 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		/// After the product's engine and the dynamic types, the product's types and its fields on the dynamic
 		/// types (IxsalioTypesSchema.txt); and fields of the dynamic types that the product's drawing reads on
 		/// more types than the dynamic types give them to: the headwall's upstream pond on the pond outlet
-		/// structure, the outfall's boundary condition type on the headwall, the headwall's boundary element
+		/// structure, the outfall's boundary condition type and catchment routed to on the headwall and the
+		/// conduit's flap gate on the channel (which the product's layout controller reads of headwalls and
+		/// channels after a run), the headwall's boundary element
 		/// on the outfall; and the gravity node's invert on the property connection, which the storm product's
 		/// 3-D pipe length (IxsalioPipe3DLengthResultField) reads in a GVF run.
 		/// </summary>
@@ -1147,6 +1149,8 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				DataConnection.SupportElementFieldTypeDataBroker);
 			domainDataSetType.DomainElementType("PondOutletStructure").AddFieldType(domainDataSetType.AlternativeType("Physical").FieldType("Physical_UpstreamPondID").Id);
 			domainDataSetType.DomainElementType("Headwall").AddFieldType(domainDataSetType.AlternativeType("BoundaryCondition").FieldType("BoundaryConditionType").Id);
+			domainDataSetType.DomainElementType("Headwall").AddFieldType(domainDataSetType.AlternativeType("BoundaryCondition").FieldType("BoundaryCondition_RouteToCatchmentID").Id);
+			domainDataSetType.DomainElementType("Channel").AddFieldType(domainDataSetType.AlternativeType("Physical").FieldType("Physical_HasFlapGate").Id);
 			domainDataSetType.DomainElementType("Outfall").AddFieldType(domainDataSetType.AlternativeType("BoundaryCondition").FieldType("BoundaryElementType_ElementID").Id);
 			domainDataSetType.DomainElementType("PropertyConnection").AddFieldType(domainDataSetType.AlternativeType("Physical").FieldType("Physical_InvertElevation").Id);
 			// The elements that the then (else) actions of the controls of a control set act on, of the element types given
