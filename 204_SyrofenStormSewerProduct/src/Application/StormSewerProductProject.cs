@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -1100,6 +1101,15 @@ namespace Syrofen.StormSewerProduct.Application
                 formatters.Add(StandardFormatters.EnergyPerUnitVolumeFormatter());
                 formatters.Add(StandardFormatters.CostPerUnitVolumeFormatter());
                 formatters.Add(StandardFormatters.MassRate_Large());
+                // The storm-sewer formatters that the application layer (202) names (the pond maker's pass/fail and
+                // tolerance columns, storm events and rainfall), those of a name the list above does not hold.
+                foreach (NumericFormatter formatter in StandardFormatters.StormSewerFormatters())
+                {
+                    if (!formatters.Cast<NumericFormatter>().Any(f => f.Name == formatter.Name))
+                    {
+                        formatters.Add(formatter);
+                    }
+                }
                 // Sorting with NumericFormatterComparer puts the list in a fixed order, whatever
                 // the order of the Add calls above.
                 formatters.Sort(new NumericFormatterComparer());
