@@ -402,13 +402,11 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 
 			protected override void LoadIsActiveCaches()
 			{
-				// Add All Junctions to the Cache (the storm-sewer nodes: the base node type's elements)
-				IDomainElementManager junctionManager = DomainDataSet.DomainElementManager((int)DomainElementType.BaseNodeElementManager);
-				IField junctionIsActiveField = junctionManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
-				// The cache starts as the junction dictionary itself. Conduits are then added
+				// Add All Junctions to the Cache (the storm-sewer nodes: the base node type's elements) and the ponds,
+				// which catchments drain to, as the base parser does. Conduits are then added
 				// without a duplicate check, so a conduit ID that matches a junction ID would
 				// throw.
-				m_cacheNodeIsActive = (IHmIDToObjectDictionary)junctionIsActiveField.GetValues();
+				base.LoadIsActiveCaches();
 
 				// Add All Conduits to the Cache
 				IDomainElementManager conduitManager = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
@@ -470,7 +468,7 @@ namespace Syrofen.Calculations.HandH.Loading.Support.Network
 						IField runoffField = manager.DomainElementField("RunoffMethodType", HydrologicAlternativeConstants.FieldFullName);
 						IField isActiveField = manager.DomainElementField("HMIActiveTopologyIsActive", HMIActiveTopologyConstants.FieldFullName);
 						filterContext.Add(isActiveField, ComparisonOperator.EqualTo, true);
-						filterContext.Add(runoffField, ComparisonOperator.NotEqualTo, RunoffMethodTypeEnum.SWMM_EPA);
+						filterContext.Add(runoffField, ComparisonOperator.NotEqualTo, (int)RunoffMethodTypeEnum.SWMM_EPA);
 						SortContextCollection sortContext = new SortContextCollection();
 						sortContext.UseSmartLabels = true;
 
