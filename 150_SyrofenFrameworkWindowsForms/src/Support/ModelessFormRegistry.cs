@@ -449,11 +449,12 @@ namespace Syrofen.Framework.Windows.Forms.Support
       {
         IDictionary<Type, IDictionary<int, SyrofenForm>> formTypeForRemainingIdsMap = ProjectFormMap[project];
 
+        // Over copies of the maps: a fake-modal form's close (FakeModalForm_Closed) removes it from them.
         foreach (KeyValuePair<Type, IDictionary<int, SyrofenForm>> pairOfTypeAndRemainingIdsFormMap
-          in formTypeForRemainingIdsMap)
+          in new List<KeyValuePair<Type, IDictionary<int, SyrofenForm>>>(formTypeForRemainingIdsMap))
         {
           IDictionary<int, SyrofenForm> remainingIdsFormMap = pairOfTypeAndRemainingIdsFormMap.Value;
-          foreach (KeyValuePair<int, SyrofenForm> pairOfRemainingIdAndForm in remainingIdsFormMap)
+          foreach (KeyValuePair<int, SyrofenForm> pairOfRemainingIdAndForm in new List<KeyValuePair<int, SyrofenForm>>(remainingIdsFormMap))
           {
             if (pairOfRemainingIdAndForm.Value != null && !pairOfRemainingIdAndForm.Value.IsDisposed)
             {
