@@ -428,7 +428,7 @@ namespace Syrofen.StormSewer.Tests
         /// </summary>
         [Fact(Skip = "The run passes now (090's StormSewerHHDomainDataReader names the pond maker's results file for POND_AUTO_SIZE_SUBMENU too), " +
             "but its bottom, freeboard and top elevations and areas all come out NaN: the design inflow comes from the design run's results, " +
-            "which this worksheet's design scenario has none of")]
+            "which this worksheet's design scenario has none of (a design run stops as TheWorksheetsDesignRunComputesTheDesignScenario's Skip says)")]
         public void ThePondMakersEstimateRunLeavesThePondMakersResults()
         {
             int pond = AddElement(DomainElementType.PondElementManager, "North Pond");
@@ -475,51 +475,95 @@ namespace Syrofen.StormSewer.Tests
             Assert.True(outletStep.Visible);
         }
         /// <summary>
-        /// The worksheet's design run (its first step's compute), with the storm-sewer product's pond maker factory over
-        /// the product's application model, parent form model and UI model as the product makes them, on a new project of
-        /// the product's (the batch run asks the product's application model for its terrain model): the design scenario is computed through the product's
-        /// batch run and has H&amp;H results after it. (On the way: the worksheet rows' target scenario and node columns
-        /// were not in 139's schema, and closing the worksheet's results read them.)
+        /// The storm-sewer product's pond maker factory over the product's application model, parent form model and UI model
+        /// as the product makes them, on a new project of the product's (the batch run asks the product's application model
+        /// for its terrain model): a drawn pond that a catchment under the scenario's storm drains to, the scenario computed
+        /// with GVF-Convex over the storm's hydrographs (the solver the product's licence runs: 204's SWMM compute refuses it),
+        /// and the pond's worksheet opened from the factory with one row, the scenario designed for a 10 cfs target.
         /// </summary>
-        [Fact(Skip = "On the product's own application model and project (as its Main makes them) the batch run has its action factory and " +
-            "the terrain model it asks for; but opening the pond maker stops first: the product's data set (137's IxsalioDataSet, of which " +
-            "204's shipped prototype store is made) holds no pond maker support type (121; 139's storm-sewer data set does), so a new " +
-            "storm project has none (ArgumentOutOfRangeException in PondMakerLibrary.DetermineInitialPondMakerId)")]
-        public void TheWorksheetsDesignRunComputesTheDesignScenario()
+        private void OpenProductDesignWorksheet(out Syrofen.StormSewerProduct.Application.StormSewerProductApplicationModel productModel, out IDomainProject project, out IPondMakerFactory pondMakerFactory,
+            out PondMakerWorksheetFormModel worksheetModel, out int pondMaker, out int scenario)
         {
             // The product's application model, parent form model and UI model as its Main makes them, with a new
             // storm project of its own (its prototype store beside the program).
             Version version = typeof(Syrofen.StormSewerProduct.Application.StormSewerProductApplicationModel).Assembly.GetName().Version;
             IApplicationDescription productDescription = Syrofen.StormSewerProduct.Library.ProductizationLibrary.NewStormCADApplicationDescription(
                 version, Syrofen.LicensingFacade.LicensePlatformType.StandaloneWithBentleyAccountSupport, version.ToString());
-            var productModel = new Syrofen.StormSewerProduct.Application.StormSewerProductApplicationModel(new string[0], productDescription);
+            productModel = new Syrofen.StormSewerProduct.Application.StormSewerProductApplicationModel(new string[0], productDescription);
             var parentFormModel = new Syrofen.StormSewerProduct.Application.StormSewerProductParentFormModel(productModel);
             var uiModel = new Syrofen.StormSewerProduct.Application.StormSewerProductParentFormUIModel(parentFormModel, false);
             uiModel.InitializeOnStartUp();
+            // The window the parent form's start gives the model (that start checks the licence, and is not run here).
+            uiModel.SetCOMUserInterface(m_window);
+            // As the parent form does: the registry of modeless windows closes them with the product's project.
+            ModelessFormRegistry.Current.Initialize(productModel.ProjectManager);
             DomainApplicationModel.SetDataSourceConnectionType(ConnectionType.Sqlite);
             productModel.ProjectManager.CreateProject(Path.Combine(m_directory, "Design run." + productDescription.LeadFileExtension));
-            IDomainProject project = (IDomainProject)productModel.ProjectManager.CurrentProject;
+            project = (IDomainProject)productModel.ProjectManager.CurrentProject;
             IDomainElementManager ponds = project.DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager);
             int pond = ponds.Add();
             ((IEditField)ponds.ModelingElementField("Label")).SetValue(pond, "North Pond");
             // Drawn, the pond is active in the scenario's topology.
             ((IEditField)ponds.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology")).SetValue(pond, true);
-            IPondMakerFactory pondMakerFactory = new Syrofen.StormSewerProduct.Support.PondMaker.StormSewerProductPondMakerFactory(productModel, parentFormModel);
+            PondJobsModel.AddCatchmentUnderAStorm(project.DomainDataSet, pond);
+            // The scenario's solver the product's licence runs, GVF-Convex (its calculation options' sub-engine), over the
+            // storm's hydrographs (an extended period run, which computes the hydrology).
+            ICalculationOptionsManager options = project.DomainDataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine");
+            int optionsId = ((IScenario)project.DomainDataSet.ScenarioManager.Element(project.DomainDataSet.ScenarioManager.ActiveScenarioID)).CalculationOptionsID("IxsalioProductEngine");
+            ((IEditField)options.CalculationOptionsField("HmiActiveSubNumericalEngine")).SetValue(optionsId, project.DomainDataSet.DomainDataSetType().NumericalEngineType("GVFPressureEngine").Id);
+            ((IEditField)options.CalculationOptionsField("TimeAnalysisType")).SetValue(optionsId, (int)GVFPressureCalculationType.GVFAndHH);
+            pondMakerFactory = new Syrofen.StormSewerProduct.Support.PondMaker.StormSewerProductPondMakerFactory(productModel, parentFormModel);
             Assert.True(productModel.GetActionFactory<StormSewerActionFactory>().GetOpenPondMakerAction(pond, pondMakerFactory, uiModel).Execute());
             PondMakerWorksheetForm worksheet = System.Windows.Forms.Application.OpenForms.OfType<PondMakerWorksheetForm>().Single();
-            PondMakerWorksheetFormModel worksheetModel = (PondMakerWorksheetFormModel)worksheet.FormModel;
+            worksheetModel = (PondMakerWorksheetFormModel)worksheet.FormModel;
 
             ISupportElementManager pondMakers = project.DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
-            int pondMaker = pondMakers.ElementIDs()[0];
+            pondMaker = pondMakers.ElementIDs()[0];
             IEditField rowsField = (IEditField)pondMakers.SupportElementField("PondMakerWorksheetCollection");
             ICollectionFieldListManager rows = (ICollectionFieldListManager)rowsField.GetValue(pondMaker);
             rows.Add();
-            int scenario = project.DomainDataSet.ScenarioManager.ActiveScenarioID;
+            scenario = project.DomainDataSet.ScenarioManager.ActiveScenarioID;
             ((IEditField)rows.Field("PondMakerWorksheetCollection_DesignScenarioID")).SetValue(0, scenario);
             ((IEditField)rows.Field("PondMakerWorksheetCollection_TargetSource")).SetValue(0, (int)PondMakerTargetSourceEnum.UserDefinedFlowValue);
             ((IEditField)rows.Field("PondMakerWorksheetCollection_TargetPeakOutflow")).SetValue(0, 10.0);
             rowsField.SetValue(pondMaker, rows);
+        }
 
+        /// <summary>
+        /// The worksheet's design run, its batch run of the design scenario (the pond maker calculator's, as its first step's
+        /// compute starts it): the product's batch run computes the scenario with its H&amp;H run, which leaves the
+        /// catchment's runoff into the pond. (On the way: the product's data set had no pond maker type, the layout
+        /// controller's redraw after a run read the active topology under the topology alternative and fields the
+        /// headwall and the channel had not, and the H&amp;H network parser had no ponds among its nodes.)
+        /// </summary>
+        [Fact]
+        public void TheWorksheetsBatchRunComputesTheDesignScenariosHydrology()
+        {
+            OpenProductDesignWorksheet(out Syrofen.StormSewerProduct.Application.StormSewerProductApplicationModel productModel, out IDomainProject project, out IPondMakerFactory pondMakerFactory,
+                out PondMakerWorksheetFormModel worksheetModel, out int pondMaker, out int scenario);
+            IPondMakerCalculator calculator = pondMakerFactory.NewPondMakerCalculator(project.DomainDataSet, pondMaker, pondMakerFactory.NewEngineWrapperForPondMaker(project));
+            Screenshot("designworksheet");
+
+            Assert.True(calculator.BatchCompute(true));
+            Assert.True(((IScenario)project.DomainDataSet.ScenarioManager.Element(scenario)).ResultManager("PondPackNumericalEngine").HasResults);
+            productModel.ProjectManager.CloseCurrentProject(ProjectProperties.Default);
+        }
+
+        /// <summary>
+        /// The worksheet's design run (its first step's compute) on the worksheet above: the design scenario is computed
+        /// through the product's batch run and the row takes the pond's peak inflow and inflow volume from its results.
+        /// (On the way: the worksheet rows' target scenario and node columns were not in 139's schema, and closing the
+        /// worksheet's results read them.)
+        /// </summary>
+        [Fact(Skip = "The batch run computes the design scenario's H&H run (TheWorksheetsBatchRunComputesTheDesignScenariosHydrology), but " +
+            "the GVF-Convex run itself (098's ZendadexNumericEngine, extended period) leaves no results of the scenario for a model of a pond " +
+            "and a catchment (no network downstream; its messages are not raised under the test permission), so the pond's inflow " +
+            "(FlowInResults_TotalFlowIn) has no time steps: PondMakerException ResultsDoNotExist in " +
+            "StormSewerProductEngineWrapperForPondMaker.GetResultsFromFlow, shown by ComputeTargetFlowAndVolume")]
+        public void TheWorksheetsDesignRunComputesTheDesignScenario()
+        {
+            OpenProductDesignWorksheet(out Syrofen.StormSewerProduct.Application.StormSewerProductApplicationModel productModel, out IDomainProject project, out IPondMakerFactory pondMakerFactory,
+                out PondMakerWorksheetFormModel worksheetModel, out int pondMaker, out int scenario);
             ArrayList messages = new ArrayList();
             Timer timer = Answer("none", "", messages);
             Exception stop;
@@ -534,6 +578,48 @@ namespace Syrofen.StormSewer.Tests
             Assert.True(stop == null && messages.Count == 0, (stop == null ? "" : stop.ToString()) + " | " + string.Join(" | ", messages.Cast<string>()));
             Assert.True(((IScenario)project.DomainDataSet.ScenarioManager.Element(scenario)).ResultManager("PondPackNumericalEngine").HasResults);
             productModel.ProjectManager.CloseCurrentProject(ProjectProperties.Default);
+        }
+    }
+
+    internal static class PondJobsModel
+    {
+        /// <summary>
+        /// A drawn catchment draining to the given element (10 acres, SCS unit hydrograph, curve number 80, Tc 0.5 h)
+        /// under the scenario's storm, a two-hour rainfall of one inch: the design run's H&amp;H run computes its runoff.
+        /// </summary>
+        public static void AddCatchmentUnderAStorm(IDomainDataSet dataSet, int outflowElement)
+        {
+            IDomainElementManager catchments = dataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
+            int catchment = catchments.Add();
+            ((IEditField)catchments.ModelingElementField("Label")).SetValue(catchment, "CM-1");
+            object[] values = { "HMIActiveTopology", "HMIActiveTopologyIsActive", true, "Hydrologic", "Hydrologic_Area", 10.0,
+                "Hydrologic", "Hydrologic_OutflowNode", outflowElement, "Hydrologic", "RunoffMethodType", (int)global::RunoffMethodTypeEnum.UnitHydrographTypeType,
+                "Hydrologic", "UnitHydrographMethodType", 1, "Hydrologic", "LossMethodType", 2, "Hydrologic", "ScsCnType_CN", 80.0,
+                "Hydrologic", "Hydrologic_TimeOfConcentration", 0.5 };
+            for (int i = 0; i < values.Length; i += 3)
+                ((IEditField)catchments.DomainElementField((string)values[i + 1], (string)values[i])).SetValue(catchment, values[i + 2]);
+            ISupportElementManager groups = dataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
+            int group = groups.Add();
+            ((IEditField)groups.SupportElementField("StormEventGroupType")).SetValue(group, (int)StormEventGroupTypeEnum.Rainfall);
+            IEditField stormsField = (IEditField)groups.SupportElementField("StormEventsCollection");
+            ICollectionFieldListManager storms = (ICollectionFieldListManager)stormsField.GetValue(group);
+            storms.Add();
+            string storm = Guid.NewGuid().ToString();
+            object[] stormValues = { "StormEventsCollection_StormIdentifier", storm, "StormEventsCollection_Label", "Storm", "StormEventDepthType", 1,
+                "StormEvent_StartTime", 0.0, "StormEvent_Increment", 60.0, "StormEvent_EndTime", 2.0 };
+            for (int i = 0; i < stormValues.Length; i += 2)
+                ((IEditField)storms.Field((string)stormValues[i])).SetValue(0, stormValues[i + 1]);
+            ICollectionFieldListManager depths = (ICollectionFieldListManager)storms.Field("StormEventDepths").GetValue(0);
+            double[] cumulative = { 0.0, 0.6, 1.0 };
+            for (int i = 0; i < cumulative.Length; i++)
+            {
+                depths.Add();
+                ((IEditField)depths.Field("StormEventDepths_StormEventDepth")).SetValue(i, cumulative[i]);
+            }
+            ((IEditField)storms.Field("StormEventDepths")).SetValue(0, depths);
+            stormsField.SetValue(group, storms);
+            int rainfallRunoff = ((IScenario)dataSet.ScenarioManager.Element(dataSet.ScenarioManager.ActiveScenarioID)).AlternativeID((int)AlternativeType.RainfallRunoffAlternative);
+            ((IEditField)dataSet.FieldManager.SystemRecordField("SystemStormEventID", (int)AlternativeType.RainfallRunoffAlternative)).SetValue(rainfallRunoff, storm);
         }
     }
 
