@@ -83,6 +83,20 @@ namespace Syrofen.Calculations.Pressure.Domain.Tests
             Assert.IsType<WaterPressureNodeRecordDataBroker>(pressures);
         }
 
+        // The refused run's notice reads its text from 091's string table, not the bare key.
+        [Fact]
+        public void TheRefusedRunsNoticeCarriesItsText()
+        {
+            WaterNumericalEngine engine = Assert.IsType<WaterNumericalEngine>(m_dataSet.NumericalEngine("EpaNetEngine"));
+            ModelingElementCollection scenarios = new ModelingElementCollection();
+            scenarios.Add(m_dataSet.ScenarioManager.Element(m_dataSet.ScenarioManager.ActiveScenarioID));
+
+            EngineFatalErrorException refused = Assert.Throws<EngineFatalErrorException>(() => engine.Run(scenarios));
+
+            IUserNotification notice = refused.UserNotifications[0];
+            Assert.Equal("No valid licence for the pressure engine is in place: the calculation cannot run.", TextManager.Current[notice.MessageKey, notice.Parameters]);
+        }
+
         public void Dispose()
         {
             m_source.Close();
