@@ -2413,9 +2413,9 @@ namespace Syrofen.Domain.ModelingObjects
                 if (isMatch && fieldTypeRowDataType == FieldDataType.Real)
                 {
                     // && binds tighter than ||: the field matches when both formatters are absent,
-                    // or when the names are equal.
+                    // or when the row has one and the names are equal.
                     isMatch &= fieldType.NumericFormatterName == null && fieldTypeRow.NumericFormatterRow == null ||
-                               fieldType.NumericFormatterName == fieldTypeRow.NumericFormatterRow.Name;
+                               fieldTypeRow.NumericFormatterRow != null && fieldType.NumericFormatterName == fieldTypeRow.NumericFormatterRow.Name;
 
                     isMatch &= (int)fieldType.StorageUnit() == fieldTypeRow.StorageUnit;
                 }

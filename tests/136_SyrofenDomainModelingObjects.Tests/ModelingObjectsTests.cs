@@ -94,6 +94,11 @@ namespace Syrofen.Domain.ModelingObjects.Tests
                     int scenarioID, alternativeID;
                     IDomainDataSet dataSet = model.NewDataSet(out scenarioID, out alternativeID);
                     int pipeID = dataSet.DomainElementManager("Pipe").Add();
+                    // A field that names a formatter, whose row in the newer schema names none.
+                    model.Source.BeginSchemaEdit();
+                    model.DataSetType.AddNumericFormatter("diameter");
+                    model.DataSetType.AlternativeType("Physical").FieldType("Diameter").NumericFormatterName = "diameter";
+                    model.Source.EndSchemaEdit();
                     model.Source.Close();
 
                     using (BinaryWriter writer = new BinaryWriter(File.Create(schemaFile)))
