@@ -278,7 +278,8 @@ namespace DAO
 		{
 			EngineFile file = Change();
 			if (!JetDdl.Execute(file, sql))
-				file.Store.Execute(JetSql.ToStore(sql));
+				foreach (string statement in JetSql.Statements(JetSql.ToStore(sql)))
+					file.Store.Execute(statement);
 		}
 
 		/// <summary>

@@ -280,26 +280,60 @@ namespace DAO
 					result.Append(Words(sql.Substring(start, i - start)));
 				}
 			}
-			return JoinedUpdate(IsNull(Regex.Replace(result.ToString(), @"^\s*DELETE\s+\*\s+FROM\b", "DELETE FROM", RegexOptions.IgnoreCase)));
+			return IsNull(Regex.Replace(result.ToString(), @"^\s*DELETE\s+\*\s+FROM\b", "DELETE FROM", RegexOptions.IgnoreCase));
 		}
 
 		/// <summary>
-		/// Jet's update of joined tables, "UPDATE (A INNER JOIN B ON ...) SET B.x = ... WHERE ...", as
-		/// SQLite's update of the table whose fields are set, for the rows that the join selects.
+		/// An action query in SQLite's statements: Jet's update of joined tables, "UPDATE (A INNER
+		/// JOIN B ON ...) SET B.x = ..., A.y = ... WHERE ...", as one SQLite update of each table whose
+		/// fields are set (a field named without its table goes with the first table named), for the
+		/// rows that the join selects; any other statement as it is.
 		/// </summary>
-		private static string JoinedUpdate(string sql)
+		public static List<string> Statements(string sql)
 		{
+			List<string> statements = new List<string>();
 			Match m = Regex.Match(sql, @"^\s*UPDATE\s+(.*?\bJOIN\b.*?)\s+SET\s+(.*?)(?:\s+WHERE\s+(.*?))?\s*;?\s*$",
 				RegexOptions.IgnoreCase | RegexOptions.Singleline);
-			if (!m.Success)
-				return sql;
-			Match target = Regex.Match(m.Groups[2].Value, @"^\s*(\[[^\]]+\]|\w+)\.");
-			if (!target.Success)
-				return sql;
-			string table = target.Groups[1].Value;
-			string assignments = Regex.Replace(m.Groups[2].Value, @"(^|,)\s*" + Regex.Escape(table) + @"\.", "$1 ");
-			return "UPDATE " + table + " SET" + assignments + " WHERE rowid IN (SELECT " + table + ".rowid FROM " + m.Groups[1].Value +
-				(m.Groups[3].Success ? " WHERE " + m.Groups[3].Value : "") + ")";
+			if (!m.Success || !Regex.IsMatch(m.Groups[2].Value, @"^\s*(\[[^\]]+\]|\w+)\."))
+			{
+				statements.Add(sql);
+				return statements;
+			}
+			List<string> tables = new List<string>();
+			Dictionary<string, StringBuilder> assignments = new Dictionary<string, StringBuilder>(StringComparer.OrdinalIgnoreCase);
+			foreach (string assignment in TopLevelParts(m.Groups[2].Value))
+			{
+				Match target = Regex.Match(assignment, @"^\s*(\[[^\]]+\]|\w+)\.(?=[^=]*=)");
+				string table = target.Success ? target.Groups[1].Value : tables[0];
+				if (!assignments.ContainsKey(table))
+				{
+					tables.Add(table);
+					assignments.Add(table, new StringBuilder());
+				}
+				assignments[table].Append(assignments[table].Length == 0 ? " " : ", ").Append(assignment.Substring(target.Length).Trim());
+			}
+			foreach (string table in tables)
+				statements.Add("UPDATE " + table + " SET" + assignments[table] + " WHERE rowid IN (SELECT " + table + ".rowid FROM " + m.Groups[1].Value +
+					(m.Groups[3].Success ? " WHERE " + m.Groups[3].Value : "") + ")");
+			return statements;
+		}
+
+		/// <summary>
+		/// The parts of a list separated by commas outside brackets and quoted text.
+		/// </summary>
+		private static List<string> TopLevelParts(string list)
+		{
+			List<string> parts = new List<string>();
+			int depth = 0, start = 0;
+			for (int i = 0; i < list.Length; i++)
+			{
+				if (list[i] == '\'') { i = list.IndexOf('\'', i + 1); if (i < 0) break; }
+				else if (list[i] == '(' || list[i] == '[') depth++;
+				else if (list[i] == ')' || list[i] == ']') depth--;
+				else if (list[i] == ',' && depth == 0) { parts.Add(list.Substring(start, i - start)); start = i + 1; }
+			}
+			parts.Add(list.Substring(start));
+			return parts;
 		}
 
 		/// <summary>
