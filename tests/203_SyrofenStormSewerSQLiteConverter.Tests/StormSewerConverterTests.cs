@@ -80,7 +80,7 @@ namespace Syrofen.StormSewer.SQLiteConverter.Tests
             }
         }
 
-        [Fact(Skip = "The Jet update into the storm product stops in 136's DataSetTypeSchemaMigrationLibrary.CompareFieldType (NullReferenceException: a field of 139's schema has a NumericFormatterName, the schema file's row has no NumericFormatterRow)")]
+        [Fact(Skip = "The Jet update into the storm product stops in 131's DaoDomainElementTypeDataBroker.RefactorFieldTypesUp, moving Physical_HasStartControlStructure from Conduit up to 137's PhysicalLink (DAOException: Item not found in this collection: it reads RecordID and IsLocal from Conduit_Physical_Data, where the Jet layout keeps them in the _Record table)")]
         public void SilentRunUpdatesAnOlderStormSewerJetModelIntoTheStormProduct()
         {
             // A storm-sewer model of the sister product (139's data source) in a Jet file, its types
