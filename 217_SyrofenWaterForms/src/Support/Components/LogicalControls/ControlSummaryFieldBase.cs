@@ -247,9 +247,10 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
         #region Protected Methods
         protected string GetNumericValue(IUnitizedField afieldUnit, IFieldType afieldType, int aintId)
         {
-            // An unboxing cast: the unitized field must return a double for this id.
+            // An unboxing cast: the unitized field must return a double for this id. GetValue gives
+            // it in the field's working unit (the control wizard sets feet on the shared field).
             double val = (double)afieldUnit.GetValue(aintId);
-            return NumericPresentationManager.StringFromDoubleUnit(val, afieldType.NumericFormatterName, UnitConversionManager.Current.UnitAt(afieldUnit.StorageUnitIndex));
+            return NumericPresentationManager.StringFromDoubleUnit(val, afieldType.NumericFormatterName, UnitConversionManager.Current.UnitAt(afieldUnit.WorkingUnitIndex));
         }
         protected string GetNumericValueUnit(IUnitizedField afieldUnit, IFieldType afieldType, int aintId)
         {
