@@ -4,6 +4,7 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Framework.Application;
+using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.ProjectWiseFacade;
@@ -100,17 +101,27 @@ namespace Syrofen.SCADA.Forms.Tests
     {
         public const string PrototypeName = "Prototype.sqlite";
 
-        private readonly IdahoDataSource m_dataSource = new IdahoDataSource();
+        private IdahoDataSource m_dataSource = new IdahoDataSource();
+        private readonly GetNPMDelegate m_numericPresentationManager;
 
-        public WaterDatabaseFile(ProjectFileProperties apfp, string directory)
+        public WaterDatabaseFile(ProjectFileProperties apfp, string directory, GetNPMDelegate numericPresentationManager = null)
             : base(apfp, directory)
         {
+            m_numericPresentationManager = numericPresentationManager;
         }
 
         public override IDomainDataSet DomainDataSet { get { return IsOpen ? m_dataSource.IdahoDomainDataSet : null; } }
         protected override DataSourceBase DataSource { get { return m_dataSource; } }
         protected override string PrototypeDatabaseFileName { get { return PrototypeName; } }
-        protected override void AboutToOpenDataSource() { }
+        /// <summary>
+        /// As the product's database file does, the data set shows its numbers (the controls'
+        /// summaries) through the project's formatters when the project hands them on.
+        /// </summary>
+        protected override void AboutToOpenDataSource()
+        {
+            if (m_numericPresentationManager != null)
+                m_dataSource = new IdahoDataSource(new PresentationUnitsManager(m_numericPresentationManager()));
+        }
         protected override void ClosedDataSource() { }
     }
 }

@@ -193,7 +193,7 @@ namespace Syrofen.Water.Forms.Tests
         protected override IDomainDatabaseProjectFile NewDatabaseProjectFile(ProjectFileProperties apfp)
         {
             apfp.Extension = "." + DomainApplicationModel.GetCurrentDatabaseFileExtension();
-            return new WaterDatabaseFile(apfp, ProjectManager.ApplicationModel.Description.AppFilesDirectory);
+            return new WaterDatabaseFile(apfp, ProjectManager.ApplicationModel.Description.AppFilesDirectory, GetNumericPresentationManager);
         }
     }
 }

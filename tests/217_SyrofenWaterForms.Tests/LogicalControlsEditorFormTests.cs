@@ -95,7 +95,8 @@ namespace Syrofen.Water.Forms.Tests
         /// The controls toolbar's wizard button opens the control wizard over the editor; its one
         /// row (a pump and the tank, with on and off grades) makes on Create the pair of controls,
         /// which the editor, shown again, lists; the controls report over that list (as the
-        /// toolbar's report button makes it) runs and is print-previewed.
+        /// toolbar's report button makes it) runs and is print-previewed, its rows reading the
+        /// controls' summaries in words with the grades entered.
         /// </summary>
         [Fact]
         public void ARuleAddedThroughTheWizardIsListedAndPrintPreviewed()
@@ -137,6 +138,8 @@ namespace Syrofen.Water.Forms.Tests
 
                 Assert.True(report.XtraReport.PrintingSystem.PreviewFormEx.Visible);
                 Assert.True(report.XtraReport.PrintingSystem.Document.Pages.Count > 0);
+                // The last row printed, the off control: its summary in words, with the tank's grade.
+                Assert.StartsWith("IF T-1 Hydraulic Grade <= 95.00 ft THEN ", ((LogicalControlsXtraReport)report.XtraReport).ControlDescriptionLabel.Text);
                 report.XtraReport.PrintingSystem.PreviewFormEx.Close();
             }
         }
