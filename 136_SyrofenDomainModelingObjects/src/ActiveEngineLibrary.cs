@@ -25,9 +25,10 @@ namespace Syrofen.Domain.ModelingObjects
         public static bool IsFieldSupported(string product, string solver, IDomainField field)
         {
             // The product filter is checked first so the engine filter only runs for fields this
-            // product exposes at all.
+            // product exposes at all; a field tagged with no products (no list) belongs to all of them, as
+            // FieldLibrary.GetIsFieldIncludedByProduct takes it.
             IList<string> productArray = field.FieldType.GetFilteringByProduct();
-            if (productArray.IndexOf(product) > -1)
+            if (productArray == null || productArray.IndexOf(product) > -1)
             {
                 // A one-item collection is built only because the engine filter works on
                 // collections; a count of one afterwards means the field survived.

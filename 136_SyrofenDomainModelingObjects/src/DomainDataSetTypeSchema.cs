@@ -212,7 +212,9 @@ namespace Syrofen.Domain.ModelingObjects
 			}
 			else if (owner is IResultRecordType)
 			{
-				fieldType = ((IResultRecordType)owner).AddFieldType(parts[first], dataType);
+				// A field the reopened record type holds already (given to another engine above) is given to this engine too.
+				fieldType = ((IResultRecordType)owner).FieldTypeExists(parts[first])
+					? ((IResultRecordType)owner).FieldType(parts[first]) : ((IResultRecordType)owner).AddFieldType(parts[first], dataType);
 				resultEngine.AddResultFieldType(fieldType.Id);
 			}
 			else if (owner is IDomainDataSetType)
