@@ -330,7 +330,7 @@ namespace Syrofen.Drawing.Domain
 
                     // Retrieve new IsActive values using Stored queries. This will return isActivevalue for all Elements for the current Scenario. 
                     IScenario scenario = (IScenario)CurrentProject.DomainDataSet.ScenarioManager.Element(scenarioId);
-                    int alternativeId = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
+                    int alternativeId = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
                     Hashtable conditions = new Hashtable(1);
                     conditions["@AlternativeID"] = alternativeId;
                     FieldTypeCollection fieldTypes = new FieldTypeCollection(1);
@@ -387,12 +387,12 @@ namespace Syrofen.Drawing.Domain
                 {
                     int scenarioId = scenarioIds[scenarioCnt];
                     IScenario scenario = (IScenario)project.DomainDataSet.ScenarioManager.Element(scenarioId);
-                    int alternativeId = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
+                    int alternativeId = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 
                     for (int domainElementTypeCnt = 0; domainElementTypeCnt < relevantDomainElementTypes.Count; domainElementTypeCnt++)
                     {
                         int domainElementType = relevantDomainElementTypes[domainElementTypeCnt];
-                        IField field = project.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIDataSetTopologyAlternative, domainElementType, alternativeId);
+                        IField field = project.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, domainElementType, alternativeId);
                         System.Collections.IDictionary tempvalues = field.GetValues();
 
                         IDictionaryEnumerator enumerator = tempvalues.GetEnumerator();
