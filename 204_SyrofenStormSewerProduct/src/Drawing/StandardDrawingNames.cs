@@ -31,7 +31,7 @@ namespace Syrofen.StormSewerProduct.Drawing
         public const string LandaVioion = "LandaVioion";
         public const string LinkPumpStation = "Physical_PumpStation";
         public const string OperationalSetSelectionInformationIDCSetID = "Operational_IdahoControlSetID";
-        public const string OutfallBoundaryConditionRouteToCatchmentID = "RouteToCatchmentID";
+        public const string OutfallBoundaryConditionRouteToCatchmentID = "BoundaryCondition_RouteToCatchmentID";
         public const string OutfallBoundaryConditionType = "BoundaryConditionType";
         public const string OutfallBoundaryElementTypeElementID = "BoundaryElementType_ElementID";
         public const string OutletConnectionPhysicalUpstreamPondID = "Physical_UpstreamPondID";

@@ -238,7 +238,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             {
                 // Batch runs keep the earlier output and notifications, so messages from several
                 // scenarios can build up. Interactive runs clear them first.
-                domainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.OutputManagerClear, null, true);
+                domainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.OutputManagerClear, null);
             }
 
             if (!IsBatchRun)
@@ -360,7 +360,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 
                 if (!IsBatchRun)
                 {
-                    domainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.OutputManagerQueryVisibileState, null, true);
+                    domainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.OutputManagerQueryVisibileState, null);
                 }
 
                 if (!IsBatchRun)
