@@ -1100,6 +1100,20 @@ namespace Syrofen.StormSewerProduct.Application
                 formatters.Add(StandardFormatters.EnergyPerUnitVolumeFormatter());
                 formatters.Add(StandardFormatters.CostPerUnitVolumeFormatter());
                 formatters.Add(StandardFormatters.MassRate_Large());
+                // The storm-sewer layer's (202's) storm event, IDF and rainfall formatters (an IDF storm's return period label
+                // names ReturnTime), but for those the list above holds already.
+                foreach (NumericFormatter stormSewerFormatter in StandardFormatters.StormSewerFormatters())
+                {
+                    bool held = false;
+                    foreach (NumericFormatter formatter in formatters)
+                    {
+                        held |= formatter.Name == stormSewerFormatter.Name;
+                    }
+                    if (!held)
+                    {
+                        formatters.Add(stormSewerFormatter);
+                    }
+                }
                 // Sorting with NumericFormatterComparer puts the list in a fixed order, whatever
                 // the order of the Add calls above.
                 formatters.Sort(new NumericFormatterComparer());
