@@ -218,7 +218,7 @@ namespace Syrofen.StormSewerProduct.Tests
             }
         }
 
-        private static IEnumerable<Control> Controls(Control parent)
+        internal static IEnumerable<Control> Controls(Control parent)
         {
             foreach (Control child in parent.Controls)
             {

@@ -55,6 +55,32 @@ namespace Syrofen.StormSewerProduct.Tests
             return uiModel;
         }
 
+        /// <summary>
+        /// A small storm network on a new project's store: a manhole taking 5 cfs drains through an 18 inch, 200 ft conduit
+        /// to an outfall 2 ft lower. Returns the conduit's id.
+        /// </summary>
+        internal static int LayOutSmallStormNetwork(IDomainDataSet dataSet)
+        {
+            GeometryPoint upstream = new GeometryPoint(0.0, 0.0), downstream = new GeometryPoint(200.0, 0.0);
+            int manhole = GVFProductEngineTests.AddElement(dataSet, DomainElementType.ManholeElementManager, "MH-1", upstream);
+            GVFProductEngineTests.Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_InvertElevation", manhole, 100.0);
+            GVFProductEngineTests.Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_RimElevation", manhole, 106.0);
+            GVFProductEngineTests.Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_GroundElevation", manhole, 106.0);
+            GVFProductEngineTests.Set(dataSet, DomainElementType.ManholeElementManager, "SystemFlows", "SystemFlows_KnownFlow", manhole, 5.0);
+            int outfall = GVFProductEngineTests.AddElement(dataSet, DomainElementType.OutfallElementManager, "O-1", downstream);
+            GVFProductEngineTests.Set(dataSet, DomainElementType.OutfallElementManager, "Physical", "Physical_InvertElevation", outfall, 98.0);
+            int conduit = GVFProductEngineTests.AddElement(dataSet, DomainElementType.ConduitElementManager, "CO-1", new GeometryPoint[] { upstream, downstream });
+            GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStartNodeID", conduit, manhole);
+            GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStopNodeID", conduit, outfall);
+            GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_UpstreamInvert", conduit, 100.0);
+            GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_DownstreamInvert", conduit, 98.0);
+            GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_IsUserDefinedLength", conduit, true);
+            GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_UserDefinedLength", conduit, 200.0);
+            GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "ConduitDiameter", conduit, 1.5);
+            GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_ManningsN", conduit, 0.013);
+            return conduit;
+        }
+
         [Fact]
         public void TheStormProductOpensASavedStormProject()
         {
@@ -100,23 +126,7 @@ namespace Syrofen.StormSewerProduct.Tests
             MultiFileDomainProjectBase project = (MultiFileDomainProjectBase)manager.CurrentProject;
             IDomainDataSet dataSet = project.DomainDataSet;
             int scenarioID = dataSet.ScenarioManager.ActiveScenarioID;
-            GeometryPoint upstream = new GeometryPoint(0.0, 0.0), downstream = new GeometryPoint(200.0, 0.0);
-            int manhole = GVFProductEngineTests.AddElement(dataSet, DomainElementType.ManholeElementManager, "MH-1", upstream);
-            GVFProductEngineTests.Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_InvertElevation", manhole, 100.0);
-            GVFProductEngineTests.Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_RimElevation", manhole, 106.0);
-            GVFProductEngineTests.Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_GroundElevation", manhole, 106.0);
-            GVFProductEngineTests.Set(dataSet, DomainElementType.ManholeElementManager, "SystemFlows", "SystemFlows_KnownFlow", manhole, 5.0);
-            int outfall = GVFProductEngineTests.AddElement(dataSet, DomainElementType.OutfallElementManager, "O-1", downstream);
-            GVFProductEngineTests.Set(dataSet, DomainElementType.OutfallElementManager, "Physical", "Physical_InvertElevation", outfall, 98.0);
-            int conduit = GVFProductEngineTests.AddElement(dataSet, DomainElementType.ConduitElementManager, "CO-1", new GeometryPoint[] { upstream, downstream });
-            GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStartNodeID", conduit, manhole);
-            GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStopNodeID", conduit, outfall);
-            GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_UpstreamInvert", conduit, 100.0);
-            GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_DownstreamInvert", conduit, 98.0);
-            GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_IsUserDefinedLength", conduit, true);
-            GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_UserDefinedLength", conduit, 200.0);
-            GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "ConduitDiameter", conduit, 1.5);
-            GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_ManningsN", conduit, 0.013);
+            LayOutSmallStormNetwork(dataSet);
             dataSet.SetActiveEngineForScenario(scenarioID, "GVFEngine");
             ModelingElementCollection scenarios = new ModelingElementCollection();
             scenarios.Add(dataSet.ScenarioManager.Element(scenarioID));

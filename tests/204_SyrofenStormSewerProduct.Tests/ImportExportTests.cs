@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Syrofen.Domain;
+using Syrofen.Drawing.Control.Application;
+using Syrofen.Drawing.Control.Forms;
+using Syrofen.Framework.Application;
+using Syrofen.Framework.Support;
+using Syrofen.StormSewerProduct.Application;
+using Syrofen.StormSewerProduct.Support.Actions;
+using Syrofen.StormSewerProduct.Support.File.Import.LandXML;
+using Syrofen.Support.Support;
+using Xunit;
+
+namespace Syrofen.StormSewerProduct.Tests
+{
+    // Issue 51's jobs: import a LandXML pipe network made by the test, and export to SWMM 5 and read the .inp. The storm
+    // product started in Main's order (StormProductStartTests.StartInMainsOrder) with 141's window creates a new storm
+    // project; the product's import and export commands (the factory's GetImportLandXMLAction and GetExportSwmm5Action,
+    // as the ribbon runs them) are answered in their file dialogs as a user answers them.
+    [Collection("Application descriptions")]
+    public class ImportExportTests : IDisposable
+    {
+        private readonly string m_folder = Path.Combine(Path.GetTempPath(), "204-exchange-" + Guid.NewGuid().ToString("N"));
+
+        public ImportExportTests()
+        {
+            Directory.CreateDirectory(m_folder);
+            FileDialogAnswers.ForgetLastDialog();
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(m_folder, true); } catch (IOException) { }
+        }
+
+        [Fact]
+        public void ALandXmlPipeNetworkImportedIntoANewProjectGivesItsStructuresAndPipes()
+        {
+            string file = Path.Combine(m_folder, "network.xml");
+            File.WriteAllText(file, @"<?xml version=""1.0""?>
+<LandXML xmlns=""http://www.landxml.org/schema/LandXML-1.2"" version=""1.2"">
+  <Units><Imperial linearUnit=""foot"" areaUnit=""acre"" diameterUnit=""inch"" elevationUnit=""foot""/></Units>
+  <Project name=""Made"" desc=""Made by the test""/>
+  <PipeNetworks>
+    <PipeNetwork name=""Storm"" pipeNetType=""storm"">
+      <Structs>
+        <Struct name=""MH-1"" elevRim=""105.5""><Center>1000 2000</Center><CircStruct diameter=""4""/>
+          <Invert refPipe=""P-1"" elev=""100.25"" flowDir=""out""/></Struct>
+        <Struct name=""O-1"" elevRim=""102""><Center>1000 2100</Center><OutletStruct/>
+          <Invert refPipe=""P-1"" elev=""99"" flowDir=""in""/></Struct>
+      </Structs>
+      <Pipes>
+        <Pipe name=""P-1"" refStart=""MH-1"" refEnd=""O-1"" length=""100"" slope=""0.0125""><CircPipe diameter=""18"" mannings=""0.013""/></Pipe>
+      </Pipes>
+    </PipeNetwork>
+  </PipeNetworks>
+</LandXML>");
+            Run(project => { }, factory => factory.GetImportLandXMLAction<StormSewerProductLandXMLImport>(false).Execute(), file,
+                (project, imported, messages) =>
+                {
+                    Assert.True(imported, string.Join(" | ", messages));
+                    IDomainDataSet dataSet = project.DomainDataSet;
+                    Assert.Equal(new[] { "MH-1" }, Labels(dataSet, DomainElementType.ManholeElementManager));
+                    Assert.Equal(new[] { "O-1" }, Labels(dataSet, DomainElementType.OutfallElementManager));
+                    Assert.Equal(new[] { "P-1" }, Labels(dataSet, DomainElementType.ConduitElementManager));
+                });
+        }
+
+        [Fact]
+        public void AnExportToSwmm5WritesTheNetworksJunctionOutfallAndConduit()
+        {
+            string file = Path.Combine(m_folder, "export.inp");
+            Run(project => StormProductStartTests.LayOutSmallStormNetwork(project.DomainDataSet),
+                factory => factory.GetExportSwmm5Action().Execute(), file,
+                (project, exported, messages) =>
+                {
+                    Assert.True(exported);
+                    string[] lines = File.ReadAllLines(file);
+                    Assert.Contains(lines, l => l.Trim() == "[JUNCTIONS]");
+                    Assert.Contains(lines, l => l.StartsWith("MH-1 ", StringComparison.Ordinal));
+                    Assert.Contains(lines, l => l.StartsWith("O-1 ", StringComparison.Ordinal));
+                    Assert.Contains(lines, l => l.StartsWith("CO-1 ", StringComparison.Ordinal) && l.Contains("MH-1") && l.Contains("O-1"));
+                });
+        }
+
+        /// <summary>
+        /// Starts the product, creates a new storm project, lays out what the job needs, runs the command with its file
+        /// dialog answered with the file and hands its result, the project and the message boxes shown on to check.
+        /// </summary>
+        private void Run(Action<IDomainProject> layOut, Func<StormSewerProductActionFactory, bool> command, string file,
+            Action<IDomainProject, bool, List<string>> check)
+        {
+            IApplicationModel applicationModel;
+            IApplicationDescription description;
+            StormSewerProductParentFormUIModel uiModel = StormProductStartTests.StartInMainsOrder(out applicationModel, out description);
+            GraphicalDrawingParentForm window = new GraphicalDrawingParentForm(uiModel);
+            ((GraphicalApplicationModel)applicationModel).SetCOMUserInterface(window);
+            IProjectManager manager = ((IProjectApplicationModel)applicationModel).ProjectManager;
+            manager.CreateProject(Path.Combine(m_folder, "storm." + description.LeadFileExtension));
+            try
+            {
+                layOut((IDomainProject)manager.CurrentProject);
+                List<string> messages = new List<string>();
+                EventHandler idle = FileDialogAnswers.Answering(file, messages);
+                System.Windows.Forms.Application.Idle += idle;
+                bool result;
+                try
+                {
+                    result = command(((IDomainApplicationModel)applicationModel).GetActionFactory<StormSewerProductActionFactory>());
+                }
+                finally
+                {
+                    System.Windows.Forms.Application.Idle -= idle;
+                }
+                check((IDomainProject)manager.CurrentProject, result, messages);
+            }
+            finally
+            {
+                manager.CloseCurrentProject(ProjectProperties.Default);
+                window.Dispose();
+            }
+        }
+
+        private static string[] Labels(IDomainDataSet dataSet, DomainElementType type)
+        {
+            IDomainElementManager manager = dataSet.DomainElementManager((int)type);
+            IField label = manager.DomainElementField("Label");
+            return manager.ElementIDs().Cast<int>().Select(id => Convert.ToString(label.GetValue(id))).OrderBy(l => l).ToArray();
+        }
+    }
+}
