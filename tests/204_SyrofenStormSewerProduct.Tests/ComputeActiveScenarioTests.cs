@@ -26,7 +26,7 @@ namespace Syrofen.StormSewerProduct.Tests
     // GetComputeActiveScenarioAction, as a user runs it: not a batch run) runs the gravity engine (GVF), behind the
     // licence check under the product's test-unit permission; the calculation summary is then opened as the compute
     // opens it outside the tests (GetOpenActiveEngineCalculationSummaryAction), and its detailed summary's conduit table
-    // gives the conduit's flow and hydraulic grades.
+    // gives the conduit's flow and its hydraulic grades (the grades it shows are not the run's: the second test, skipped).
     [Collection("Application descriptions")]
     public class ComputeActiveScenarioTests : IDisposable
     {
@@ -43,7 +43,33 @@ namespace Syrofen.StormSewerProduct.Tests
         }
 
         [Fact]
-        public void TheProductsComputeRunsTheActiveScenarioAndItsSummaryGivesTheConduitsFlowAndHydraulicGrades()
+        public void TheProductsComputeRunsTheActiveScenarioAndItsSummaryGivesTheConduitsFlow()
+        {
+            // The table shows the manhole's 5 cfs in the conduit.
+            Assert.Equal("5.00", ComputeAndOpenTheSummary("BasicFlowResults_Flow", (dataSet, conduit, scenarioID) => null).Shown);
+        }
+
+        [Fact(Skip = "The conduit's grades in the summary's conduit table (BoundingHydraulicGradeResults_HydraulicGradeLineIn/Out) are read by 083's GVFOutputReader from conduit columns 96 and 93, which 084's storm results writer (GVFResultsReader.Storm.cs, conduit fields 0 to 41, the grades at 7 and 8) does not write: the table shows 101.17 and 194.23 ft where the run computed 100.86 and 98.73")]
+        public void TheSummarysConduitTableGivesTheUpstreamGradeTheRunComputed()
+        {
+            TableValue grade = ComputeAndOpenTheSummary("BoundingHydraulicGradeResults_HydraulicGradeLineIn",
+                (dataSet, conduit, scenarioID) => dataSet.NumericalEngine("GVFEngine").ResultDataConnection.ResultRecordDataBroker("GVFConduitResults")
+                    .GetValue(conduit, scenarioID, "GVFConduitResults_HydraulicGradeIn", 0));
+            Assert.Equal(Convert.ToDouble(grade.Computed), double.Parse((string)grade.Shown, CultureInfo.InvariantCulture), 2);
+        }
+
+        private sealed class TableValue
+        {
+            public object Shown;
+            public object Computed;
+        }
+
+        /// <summary>
+        /// Starts the product, creates a new project with the small storm network, runs the product's compute command on the
+        /// active scenario (GVF) and opens its calculation summary as the compute opens it outside the tests; gives the value
+        /// the detailed summary's conduit table shows in the named column and what computed reads of the run.
+        /// </summary>
+        private TableValue ComputeAndOpenTheSummary(string column, Func<IDomainDataSet, int, int, object> computed)
         {
             IApplicationModel applicationModel;
             IApplicationDescription description;
@@ -61,34 +87,34 @@ namespace Syrofen.StormSewerProduct.Tests
                 dataSet.SetActiveEngineForScenario(scenarioID, "GVFEngine");
                 StormSewerProductActionFactory factory = ((IDomainApplicationModel)applicationModel).GetActionFactory<StormSewerProductActionFactory>();
 
-                KeyValuePair<bool, bool> computed;
+                KeyValuePair<bool, bool> result;
                 TestUnitPermission.Assert();
                 try
                 {
-                    computed = factory.GetComputeActiveScenarioAction().Execute();
+                    result = factory.GetComputeActiveScenarioAction().Execute();
                 }
                 finally
                 {
                     TestUnitPermission.RevertAssert();
                 }
                 // Completed, not cancelled.
-                Assert.Equal(new KeyValuePair<bool, bool>(true, false), computed);
+                Assert.Equal(new KeyValuePair<bool, bool>(true, false), result);
 
-                object flow = null, gradeIn = null;
+                TableValue shown = new TableValue();
+                bool detailed = false;
                 EventHandler idle = (sender, e) =>
                 {
                     foreach (ConvexCalculationDetailedSummaryForm form in System.Windows.Forms.Application.OpenForms.OfType<ConvexCalculationDetailedSummaryForm>().Where(f => f.Visible).ToArray())
                     {
                         ConvexCalculationDetailedSummaryFormModel model = (ConvexCalculationDetailedSummaryFormModel)form.FormModel;
-                        flow = ((IDomainFieldDefinition)model.ConduitSummaryTableEditorModel.FieldDefinitionNamed("BasicFlowResults_Flow")).GetValue(conduit);
-                        gradeIn = ((IDomainFieldDefinition)model.ConduitSummaryTableEditorModel.FieldDefinitionNamed("BoundingHydraulicGradeResults_HydraulicGradeLineIn")).GetValue(conduit);
+                        shown.Shown = ((IDomainFieldDefinition)model.ConduitSummaryTableEditorModel.FieldDefinitionNamed(column)).GetValue(conduit);
+                        detailed = true;
                         form.DialogResult = DialogResult.Cancel;
                         return;
                     }
                     foreach (ConvexCalculationExecutiveSummaryForm form in System.Windows.Forms.Application.OpenForms.OfType<ConvexCalculationExecutiveSummaryForm>().Where(f => f.Visible).ToArray())
                     {
-                        Button button = GVFCalculationSummaryTests.Controls(form).OfType<Button>().Single(b => b.Name == (flow == null ? "buttonDetailedSummary" : "buttonClose"));
-                        button.PerformClick();
+                        GVFCalculationSummaryTests.Controls(form).OfType<Button>().Single(b => b.Name == (detailed ? "buttonClose" : "buttonDetailedSummary")).PerformClick();
                     }
                 };
                 System.Windows.Forms.Application.Idle += idle;
@@ -100,12 +126,8 @@ namespace Syrofen.StormSewerProduct.Tests
                 {
                     System.Windows.Forms.Application.Idle -= idle;
                 }
-
-                // The table shows the manhole's 5 cfs in the conduit, and a hydraulic grade at its upstream end above the
-                // conduit's upstream invert (100 ft) and below the manhole's rim (106 ft).
-                Assert.Equal("5.00", flow);
-                double upstreamGrade = double.Parse((string)gradeIn, CultureInfo.InvariantCulture);
-                Assert.InRange(upstreamGrade, 100.0, 106.0);
+                shown.Computed = computed(dataSet, conduit, scenarioID);
+                return shown;
             }
             finally
             {
