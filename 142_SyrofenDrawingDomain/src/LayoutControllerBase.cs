@@ -330,7 +330,7 @@ namespace Syrofen.Drawing.Domain
 
                     // Retrieve new IsActive values using Stored queries. This will return isActivevalue for all Elements for the current Scenario. 
                     IScenario scenario = (IScenario)CurrentProject.DomainDataSet.ScenarioManager.Element(scenarioId);
-                    int alternativeId = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
+                    int alternativeId = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
                     Hashtable conditions = new Hashtable(1);
                     conditions["@AlternativeID"] = alternativeId;
                     FieldTypeCollection fieldTypes = new FieldTypeCollection(1);
