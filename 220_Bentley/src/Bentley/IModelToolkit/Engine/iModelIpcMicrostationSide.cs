@@ -26,6 +26,7 @@ namespace Bentley.IModelToolkit.Engine
 
         static ManualResetEvent s_finishedTaskEvent;
         static ManualResetEvent s_postedTaskEvent;
+        static ManualResetEvent s_replyWrittenEvent;
         static Process s_applicationProcess;
         static int s_tasksBeingProcessed = 0;
 
@@ -58,6 +59,7 @@ namespace Bentley.IModelToolkit.Engine
             IModelLogger.InitializeForEngineProcess();
             s_finishedTaskEvent = new ManualResetEvent(false);
             s_postedTaskEvent = new ManualResetEvent(false);
+            s_replyWrittenEvent = new ManualResetEvent(false);
 
             String applicationPid = Environment.GetEnvironmentVariable("IMODEL_APPLICATION_PID");
             
@@ -98,6 +100,12 @@ namespace Bentley.IModelToolkit.Engine
             {
                 s_postedTaskEvent.Close();
                 s_postedTaskEvent = null;
+            }
+
+            if (null != s_replyWrittenEvent)
+            {
+                s_replyWrittenEvent.Close();
+                s_replyWrittenEvent = null;
             }
         }
 
@@ -188,7 +196,7 @@ namespace Bentley.IModelToolkit.Engine
                 tcpBinding.ReaderQuotas = binding.ReaderQuotas;
                 endpointBinding = tcpBinding;
             }
-            host.AddServiceEndpoint(serviceContract, endpointBinding, pipeNameSuffix);
+            host.AddServiceEndpoint(serviceContract, endpointBinding, pipeNameSuffix).Behaviors.Add(new IModelIpcReplyWrittenBehavior(s_replyWrittenEvent));
 
             return host;
         }
@@ -266,10 +274,13 @@ namespace Bentley.IModelToolkit.Engine
                         ProcessTask(task);
                         TaskFinished(task);
 
-                        // Checked after TaskFinished, so the caller of the final task still gets
-                        // its reply before the host closes.
+                        // Checked after TaskFinished; the host is closed once the caller of the
+                        // final task has its reply written (Close does not wait for it under Mono).
                         if (CloseServerImmediately)
+                        {
+                            s_replyWrittenEvent.WaitOne(serviceHost.CloseTimeout);
                             break;
+                        }
 
                     // Run until the parent process closes or the PollRunLoopControl object calls
                     // Exit which sets CloseServerImmediately to true
@@ -329,6 +340,7 @@ namespace Bentley.IModelToolkit.Engine
                 {
                     s_nextTaskToDo = null;
                 }
+                s_replyWrittenEvent.Reset();
                 // Signal WCF that the correct /OK/ value is known.
                 s_finishedTaskEvent.Set();  
             }
