@@ -110,9 +110,9 @@ namespace Syrofen.Calculations.GVFResultReader
 					return 119;
 				case "BoundingDepthResults_DepthIn":
 				case "GVFGravityNodeResults_DepthIn":
-					// The Conduit rows hold the node-side values in higher columns. A node asking
-					// for DepthIn reads column 5, but a conduit reads column 97.
-					if (elementResultType == ElementResultType.Conduit)
+					// A gravity node holds its inlet and outlet values in the higher columns 92 to 97
+					// (NodeResultFields); a conduit's record has them at 5 to 8 (ConduitResultFields).
+					if (elementResultType == ElementResultType.GravityNode)
 					{
 						return 97;
 					}
@@ -120,7 +120,7 @@ namespace Syrofen.Calculations.GVFResultReader
 					return 5;
 				case "BoundingDepthResults_DepthOut":
 				case "GVFGravityNodeResults_DepthOut":
-					if (elementResultType == ElementResultType.Conduit)
+					if (elementResultType == ElementResultType.GravityNode)
 					{
 						return 94;
 					}
@@ -161,7 +161,7 @@ namespace Syrofen.Calculations.GVFResultReader
 					return 5;
 				case "BoundingHydraulicGradeResults_HydraulicGradeLineIn":
 				case "GVFGravityNodeResults_HydraulicGradeLineIn":
-					if (elementResultType == ElementResultType.Conduit)
+					if (elementResultType == ElementResultType.GravityNode)
 					{
 						return 96;
 					}
@@ -169,7 +169,7 @@ namespace Syrofen.Calculations.GVFResultReader
 					return 7;
 				case "BoundingHydraulicGradeResults_HydraulicGradeLineOut":
 				case "GVFGravityNodeResults_HydraulicGradeLineOut":
-					if (elementResultType == ElementResultType.Conduit)
+					if (elementResultType == ElementResultType.GravityNode)
 					{
 						return 93;
 					}
