@@ -164,6 +164,8 @@ namespace Syrofen.Calculations.GVFSolver.Tests
                         Assert.Equal(pipe.Discharge, reader.GetDoubleResult(0, StormSewer.OutputReader.ElementResultType.Conduit, pipe.HmiID, "GVFConduitResults_Flow"), 4);
                         Assert.Equal(pipe.StartInvertElevation + pipe.DepthIn, reader.GetDoubleResult(0, StormSewer.OutputReader.ElementResultType.Conduit, pipe.HmiID, "GVFConduitResults_HydraulicGradeIn"), 3);
                         Assert.Equal(pipe.StopInvertElevation + pipe.DepthOut, reader.GetDoubleResult(0, StormSewer.OutputReader.ElementResultType.Conduit, pipe.HmiID, "GVFConduitResults_HydraulicGradeOut"), 3);
+                        // The bounding grade names give a conduit its own record's grades, not a node's columns.
+                        Assert.Equal(pipe.StopInvertElevation + pipe.DepthOut, reader.GetDoubleResult(0, StormSewer.OutputReader.ElementResultType.Conduit, pipe.HmiID, "BoundingHydraulicGradeResults_HydraulicGradeLineOut"), 3);
                     }
                     Assert.True(((StormSewer.OutputReader.GravityOutputFooterReader)reader.Footer).IsConverged);
                 }
