@@ -49,7 +49,7 @@ namespace Syrofen.StormSewerProduct.Tests
             Assert.Equal("5.00", ComputeAndOpenTheSummary("BasicFlowResults_Flow", (dataSet, conduit, scenarioID) => null).Shown);
         }
 
-        [Fact(Skip = "The conduit's grades in the summary's conduit table (BoundingHydraulicGradeResults_HydraulicGradeLineIn/Out) are read by 083's GVFOutputReader from conduit columns 96 and 93, which 084's storm results writer (GVFResultsReader.Storm.cs, conduit fields 0 to 41, the grades at 7 and 8) does not write: the table shows 101.17 and 194.23 ft where the run computed 100.86 and 98.73")]
+        [Fact]
         public void TheSummarysConduitTableGivesTheUpstreamGradeTheRunComputed()
         {
             TableValue grade = ComputeAndOpenTheSummary("BoundingHydraulicGradeResults_HydraulicGradeLineIn",
