@@ -1707,7 +1707,7 @@ namespace Syrofen.Calculations.Zendadex
 						gvfPond.GroundElevation = igtopElevation;
 						igroundElevation = igbottomElevation;
 
-						IField startingWSTypeField = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("StartingWSType", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager);
+						IField startingWSTypeField = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("StartingWSType", (int)AlternativeType.InitialSettingsAlternative, (int)DomainElementType.PondElementManager);
 						StartingWSTypeEnum startingWSType = (StartingWSTypeEnum)startingWSTypeField.GetValue(id);
 						// The initial RENDATIA is the pond bottom, unless a user-defined starting water
 						// surface elevation is chosen.
@@ -1717,7 +1717,7 @@ namespace Syrofen.Calculations.Zendadex
 						}
 						else
 						{
-							IField userDefinedWSInitialElevationField = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("UserDefinedWSElevationType_InitialElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PondElementManager);
+							IField userDefinedWSInitialElevationField = base.EngineInput.DomainDataSet.FieldManager.DomainElementField("UserDefinedWSElevationType_InitialElevation", (int)AlternativeType.InitialSettingsAlternative, (int)DomainElementType.PondElementManager);
 							((IUnitizedField)userDefinedWSInitialElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 							igroundElevation = (double)userDefinedWSInitialElevationField.GetValue(id);
