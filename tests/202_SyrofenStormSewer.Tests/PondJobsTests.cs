@@ -505,6 +505,7 @@ namespace Syrofen.StormSewer.Tests
             ((IEditField)ponds.ModelingElementField("Label")).SetValue(pond, "North Pond");
             // Drawn, the pond is active in the scenario's topology.
             ((IEditField)ponds.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology")).SetValue(pond, true);
+            PondJobsModel.AddOutletNetwork(project.DomainDataSet, pond);
             PondJobsModel.AddCatchmentUnderAStorm(project.DomainDataSet, pond);
             // The scenario's solver the product's licence runs, GVF-Convex (its calculation options' sub-engine), over the
             // storm's hydrographs (an extended period run, which computes the hydrology).
@@ -555,11 +556,12 @@ namespace Syrofen.StormSewer.Tests
         /// (On the way: the worksheet rows' target scenario and node columns were not in 139's schema, and closing the
         /// worksheet's results read them.)
         /// </summary>
-        [Fact(Skip = "The batch run computes the design scenario's H&H run (TheWorksheetsBatchRunComputesTheDesignScenariosHydrology), but " +
-            "the GVF-Convex run itself (098's ZendadexNumericEngine, extended period) leaves no results of the scenario for a model of a pond " +
-            "and a catchment (no network downstream; its messages are not raised under the test permission), so the pond's inflow " +
-            "(FlowInResults_TotalFlowIn) has no time steps: PondMakerException ResultsDoNotExist in " +
-            "StormSewerProductEngineWrapperForPondMaker.GetResultsFromFlow, shown by ComputeTargetFlowAndVolume")]
+        [Fact(Skip = "The pond now drains through an outlet structure, a conduit and an outfall (137's schema gives the pond its volume, " +
+            "starting water surface and infiltration fields and the composite outlet its structures), and the GVF-Convex run reads it, " +
+            "but its only notification is PeakRateDifference and it still leaves no results of the pond: PondMakerException ResultsDoNotExist " +
+            "in StormSewerProductEngineWrapperForPondMaker.GetResultsFromFlow (FlowInResults_TotalFlowIn). The outlet structure's " +
+            "Physical_InvertElevation cannot be set on the product's store (NullReferenceException in DomainElementTypeDataBrokerBase.GetName " +
+            "from SqliteAlternativeRecordDataBrokerBase.DataTableNameForFieldTypeID), so the model gives it none")]
         public void TheWorksheetsDesignRunComputesTheDesignScenario()
         {
             OpenProductDesignWorksheet(out Syrofen.StormSewerProduct.Application.StormSewerProductApplicationModel productModel, out IDomainProject project, out IPondMakerFactory pondMakerFactory,
@@ -575,7 +577,9 @@ namespace Syrofen.StormSewer.Tests
             {
                 timer.Dispose();
             }
-            Assert.True(stop == null && messages.Count == 0, (stop == null ? "" : stop.ToString()) + " | " + string.Join(" | ", messages.Cast<string>()));
+            UserNotificationManager notes = (UserNotificationManager)project.UserNotificationManager;
+            string runMessages = string.Join(" | ", Enumerable.Range(0, notes.Count).Select(i => notes.GetMessageFor(i)));
+            Assert.True(stop == null && messages.Count == 0, (stop == null ? "" : stop.ToString()) + " | " + string.Join(" | ", messages.Cast<string>()) + " || " + runMessages);
             Assert.True(((IScenario)project.DomainDataSet.ScenarioManager.Element(scenario)).ResultManager("PondPackNumericalEngine").HasResults);
             productModel.ProjectManager.CloseCurrentProject(ProjectProperties.Default);
         }
@@ -583,6 +587,80 @@ namespace Syrofen.StormSewer.Tests
 
     internal static class PondJobsModel
     {
+        /// <summary>
+        /// What a drawn pond drains through, as a user lays it out: the pond over an elevation-volume table (100 ft to
+        /// 106 ft), its outlet structure with a composite outlet (a 2 ft riser at 103 ft spilling into an 18 inch
+        /// culvert), and an 18 inch, 200 ft conduit at 1% from the outlet structure to an outfall.
+        /// </summary>
+        public static void AddOutletNetwork(IDomainDataSet dataSet, int pond)
+        {
+            SetValues(dataSet, DomainElementType.PondElementManager, pond, "Physical", "VolumeType", (int)VolumeType.Elevation_Volume);
+            IEditField tableField = (IEditField)dataSet.DomainElementManager((int)DomainElementType.PondElementManager).DomainElementField("ElevationVolumeListItem", "Physical");
+            ICollectionFieldListManager table = (ICollectionFieldListManager)tableField.GetValue(pond);
+            double[] cumulative = { 0, 20000, 42000, 66000, 92000, 120000, 150000 };
+            for (int i = 0; i < cumulative.Length; i++)
+            {
+                table.Add();
+                SetRow(table, i, "ElevationVolumeListItem_PondElevation", 100.0 + i, "ElevationVolumeListItem_PondVolume", cumulative[i]);
+            }
+            tableField.SetValue(pond, table);
+
+            ISupportElementManager outlets = dataSet.SupportElementManager((int)SupportElementType.CompositeOutletStructureElementManager);
+            int outlet = outlets.Add();
+            ((IEditField)outlets.ModelingElementField("Label")).SetValue(outlet, "OS-1 outlet");
+            IEditField outletList = (IEditField)outlets.SupportElementField("OutletStructureList");
+            ICollectionFieldListManager rows = (ICollectionFieldListManager)outletList.GetValue(outlet);
+            rows.Add();
+            rows.Add();
+            SetRow(rows, 0, "OutletStructureType", (int)OutletStructureType.Riser, "RiserType", (int)RiserType.Circular,
+                "OutletStructureList_OutletID", "R1", "OutletStructureList_DownstreamOutletID", "C1", "OutletStructureList_Elevation", 103.0,
+                "StandPipeType_Diameter", 2.0, "RiserType_WeirCoefficient", 3.0, "RiserType_OrificeCoefficient", 0.6);
+            SetRow(rows, 1, "OutletStructureType", (int)OutletStructureType.Culvert, "CulvertType", (int)CulvertType.Circular,
+                "OutletStructureList_OutletID", "C1", "OutletStructureList_DownstreamOutletID", "TW", "CircularType_Diameter", 1.5,
+                "CulvertType_UpstreamInvert", 100.0, "CulvertType_DownstreamInvert", 99.5, "CulvertType_Length", 50.0,
+                "CulvertType_K", 0.0098, "CulvertType_M", 2.0, "CulvertType_C", 0.0398, "CulvertType_Y", 0.67,
+                "CulvertType_HWDEndUnsubmerged", 1.0, "CulvertType_HWDBeginSubmerged", 1.2);
+            outletList.SetValue(outlet, rows);
+            ((IEditField)outlets.SupportElementField("UserDefinedType_Minimum")).SetValue(outlet, 100.0);
+            ((IEditField)outlets.SupportElementField("UserDefinedType_Maximum")).SetValue(outlet, 106.0);
+
+            GeometryPoint upstream = new GeometryPoint(20.0, 0.0), downstream = new GeometryPoint(220.0, 0.0);
+            int structure = AddDrawn(dataSet, DomainElementType.PondOutletStructureElementManager, "OS-1", upstream);
+            SetValues(dataSet, DomainElementType.PondOutletStructureElementManager, structure, "Physical", "Physical_UpstreamPondID", pond,
+                "Physical", "PondOutletDataType", 0, "Physical", "PondCompositeOutletType_CompositeOutletStrucuteID", outlet);
+            int outfall = AddDrawn(dataSet, DomainElementType.OutfallElementManager, "O-1", downstream);
+            SetValues(dataSet, DomainElementType.OutfallElementManager, outfall, "Physical", "Physical_InvertElevation", 97.5);
+            int conduit = AddDrawn(dataSet, DomainElementType.ConduitElementManager, "CO-1", new GeometryPoint[] { upstream, downstream });
+            SetValues(dataSet, DomainElementType.ConduitElementManager, conduit, "HMIDataSetTopology", "HMITopologyStartNodeID", structure,
+                "HMIDataSetTopology", "HMITopologyStopNodeID", outfall, "Physical", "Physical_UpstreamInvert", 99.5, "Physical", "Physical_DownstreamInvert", 97.5,
+                "Physical", "Physical_IsUserDefinedLength", true, "Physical", "Physical_UserDefinedLength", 200.0,
+                "Physical", "ConduitDiameter", 1.5, "Physical", "Physical_ManningsN", 0.013);
+        }
+
+        private static int AddDrawn(IDomainDataSet dataSet, DomainElementType type, string label, object geometry)
+        {
+            IDomainElementManager manager = dataSet.DomainElementManager((int)type);
+            int id = manager.Add();
+            ((IEditField)manager.ModelingElementField("Label")).SetValue(id, label);
+            SetValues(dataSet, type, id, "HMIActiveTopology", "HMIActiveTopologyIsActive", true, "HmiDataSetGeometry", "HMIGeometry", geometry);
+            return id;
+        }
+
+        /// <summary>Sets an element's fields (alternative, field, value triples).</summary>
+        private static void SetValues(IDomainDataSet dataSet, DomainElementType type, int id, params object[] values)
+        {
+            IDomainElementManager manager = dataSet.DomainElementManager((int)type);
+            for (int i = 0; i < values.Length; i += 3)
+                ((IEditField)manager.DomainElementField((string)values[i + 1], (string)values[i])).SetValue(id, values[i + 2]);
+        }
+
+        /// <summary>Sets a collection row's fields (name, value pairs).</summary>
+        private static void SetRow(ICollectionFieldListManager list, int row, params object[] values)
+        {
+            for (int i = 0; i < values.Length; i += 2)
+                ((IEditField)list.Field((string)values[i])).SetValue(row, values[i + 1]);
+        }
+
         /// <summary>
         /// A drawn catchment draining to the given element (10 acres, SCS unit hydrograph, curve number 80, Tc 0.5 h)
         /// under the scenario's storm, a two-hour rainfall of one inch: the design run's H&amp;H run computes its runoff.
