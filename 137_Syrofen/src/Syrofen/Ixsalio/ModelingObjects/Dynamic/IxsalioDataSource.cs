@@ -1139,8 +1139,9 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		/// structure, the outfall's boundary condition type and catchment routed to on the headwall and the
 		/// conduit's flap gate on the channel (which the product's layout controller reads of headwalls and
 		/// channels after a run), the headwall's boundary element
-		/// on the outfall; and the gravity node's invert on the property connection, which the storm product's
-		/// 3-D pipe length (IxsalioPipe3DLengthResultField) reads in a GVF run.
+		/// on the outfall; the gravity node's invert on the property connection, which the storm product's
+		/// 3-D pipe length (IxsalioPipe3DLengthResultField) reads in a GVF run; and the inflow list on the sewer
+		/// subcatchment, orifice, outlet, weir and pump, whose inflow patterns 097's calculation options reader gathers.
 		/// </summary>
 		protected override void AddStandardTypesImpl(IDomainDataSetType domainDataSetType)
 		{
@@ -1153,6 +1154,8 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			domainDataSetType.DomainElementType("Channel").AddFieldType(domainDataSetType.AlternativeType("Physical").FieldType("Physical_HasFlapGate").Id);
 			domainDataSetType.DomainElementType("Outfall").AddFieldType(domainDataSetType.AlternativeType("BoundaryCondition").FieldType("BoundaryElementType_ElementID").Id);
 			domainDataSetType.DomainElementType("PropertyConnection").AddFieldType(domainDataSetType.AlternativeType("Physical").FieldType("Physical_InvertElevation").Id);
+			foreach (string sewerLoadingType in new[] { "Subcatchment", "SewerOrifice", "SewerOutlet", "SewerWeir", "SewerPump" })
+				domainDataSetType.DomainElementType(sewerLoadingType).AddFieldType(domainDataSetType.AlternativeType("InfiltrationAndInflow").FieldType("InflowList").Id);
 			// The elements that the then (else) actions of the controls of a control set act on, of the element types given
 			// (up to six; none given: of all types), which 142's controlled-element decoration and SewerControlledField run.
 			domainDataSetType.AddStoredQuery("HMIIdahoControl_ThenActionElementIDsQueryDef", StoredQueryType.View, string.Format(ControlledElementIDsQuery, "IdahoControl_ControlAction"));
