@@ -3284,7 +3284,7 @@ namespace Syrofen.Calculations.StormSewer
 			if ( type == (int)DomainElementType.PondOutletStructureElementManager || ( type == (int)DomainElementType.Headwall && (int)nodeBoundaryTypeField.GetValue( nodeId ) == (int)HeadwallNetworkBoundaryType.PondOutlet ) )
             {
 				IField upstreamPondIdFiled = GetAlternativeField(
-                        "Physical_UpstreamPondID", AlternativeType.HMIActiveTopologyAlternative, type );
+                        "Physical_UpstreamPondID", AlternativeType.PhysicalAlternative, type );
 
 				object obj = upstreamPondIdFiled.GetValue( nodeId );
 				if ( obj == null || !EngineInput.DomainDataSet.Exists( (int)obj ) )
