@@ -477,12 +477,12 @@ namespace Syrofen.StormSewer.Tests
         /// <summary>
         /// The storm-sewer product's pond maker factory over the product's application model, parent form model and UI model
         /// as the product makes them, on a new project of the product's (the batch run asks the product's application model
-        /// for its terrain model): a drawn pond that a catchment under the scenario's storm drains to, the scenario computed
+        /// for its terrain model): a drawn pond that a catchment under the scenario's storm drains to (with its outlet network if asked), the scenario computed
         /// with GVF-Convex over the storm's hydrographs (the solver the product's licence runs: 204's SWMM compute refuses it),
         /// and the pond's worksheet opened from the factory with one row, the scenario designed for a 10 cfs target.
         /// </summary>
         private void OpenProductDesignWorksheet(out Syrofen.StormSewerProduct.Application.StormSewerProductApplicationModel productModel, out IDomainProject project, out IPondMakerFactory pondMakerFactory,
-            out PondMakerWorksheetFormModel worksheetModel, out int pondMaker, out int scenario)
+            out PondMakerWorksheetFormModel worksheetModel, out int pondMaker, out int scenario, bool withOutletNetwork = false)
         {
             // The product's application model, parent form model and UI model as its Main makes them, with a new
             // storm project of its own (its prototype store beside the program).
@@ -505,7 +505,8 @@ namespace Syrofen.StormSewer.Tests
             ((IEditField)ponds.ModelingElementField("Label")).SetValue(pond, "North Pond");
             // Drawn, the pond is active in the scenario's topology.
             ((IEditField)ponds.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology")).SetValue(pond, true);
-            PondJobsModel.AddOutletNetwork(project.DomainDataSet, pond);
+            if (withOutletNetwork)
+                PondJobsModel.AddOutletNetwork(project.DomainDataSet, pond);
             PondJobsModel.AddCatchmentUnderAStorm(project.DomainDataSet, pond);
             // The scenario's solver the product's licence runs, GVF-Convex (its calculation options' sub-engine), over the
             // storm's hydrographs (an extended period run, which computes the hydrology).
@@ -513,6 +514,8 @@ namespace Syrofen.StormSewer.Tests
             int optionsId = ((IScenario)project.DomainDataSet.ScenarioManager.Element(project.DomainDataSet.ScenarioManager.ActiveScenarioID)).CalculationOptionsID("IxsalioProductEngine");
             ((IEditField)options.CalculationOptionsField("HmiActiveSubNumericalEngine")).SetValue(optionsId, project.DomainDataSet.DomainDataSetType().NumericalEngineType("GVFPressureEngine").Id);
             ((IEditField)options.CalculationOptionsField("TimeAnalysisType")).SetValue(optionsId, (int)GVFPressureCalculationType.GVFAndHH);
+            // The store's pressure friction method (Hazen-Williams) is one GVF-Convex refuses; Manning's is chosen, as a user would.
+            ((IEditField)options.CalculationOptionsField("PressureFrictionMethod")).SetValue(optionsId, 0);
             pondMakerFactory = new Syrofen.StormSewerProduct.Support.PondMaker.StormSewerProductPondMakerFactory(productModel, parentFormModel);
             Assert.True(productModel.GetActionFactory<StormSewerActionFactory>().GetOpenPondMakerAction(pond, pondMakerFactory, uiModel).Execute());
             PondMakerWorksheetForm worksheet = System.Windows.Forms.Application.OpenForms.OfType<PondMakerWorksheetForm>().Single();
@@ -556,16 +559,18 @@ namespace Syrofen.StormSewer.Tests
         /// (On the way: the worksheet rows' target scenario and node columns were not in 139's schema, and closing the
         /// worksheet's results read them.)
         /// </summary>
-        [Fact(Skip = "The pond now drains through an outlet structure, a conduit and an outfall (137's schema gives the pond its volume, " +
-            "starting water surface and infiltration fields and the composite outlet its structures), and the GVF-Convex run reads it, " +
-            "but its only notification is PeakRateDifference and it still leaves no results of the pond: PondMakerException ResultsDoNotExist " +
-            "in StormSewerProductEngineWrapperForPondMaker.GetResultsFromFlow (FlowInResults_TotalFlowIn). The outlet structure's " +
-            "Physical_InvertElevation cannot be set on the product's store (NullReferenceException in DomainElementTypeDataBrokerBase.GetName " +
-            "from SqliteAlternativeRecordDataBrokerBase.DataTableNameForFieldTypeID), so the model gives it none")]
+        [Fact(Skip = "The pond now drains through an outlet structure, a conduit and an outfall, and the GVF-Convex run reads the " +
+            "network up to the pond's volume, where it stops (the run swallows the exception and writes no results, so " +
+            "ComputeTargetFlowAndVolume says the design scenario has no results): the pond's Physical VolumeType is read in three " +
+            "numberings that no one stored value serves - 097's SewerManholeDataReader.GetPondTopAndBottomElevation takes it as 137's " +
+            "VolumeTypeEnum (ElevationVolumeType = 1), 090's StormSewerPondNodeDataLoader as DynamicVolumeType.StageStorage (2) and " +
+            "090's PondRoutePondNodeDataLoader.GetVolumeHeader only as DynamicVolumeType.Function/RatingCurve/StageStorageTable (12, 13; " +
+            "else FRMNONE: InvalidOperationException 'Could not find' in 085's NetworkLibrary.MergeFlowAndVolumeTables). With 2 (139's " +
+            "VolumeType.ElevationVolume) 097 asks for PipeVolumeType_DownstreamInvert (NullReferenceException in SupportsFieldType)")]
         public void TheWorksheetsDesignRunComputesTheDesignScenario()
         {
             OpenProductDesignWorksheet(out Syrofen.StormSewerProduct.Application.StormSewerProductApplicationModel productModel, out IDomainProject project, out IPondMakerFactory pondMakerFactory,
-                out PondMakerWorksheetFormModel worksheetModel, out int pondMaker, out int scenario);
+                out PondMakerWorksheetFormModel worksheetModel, out int pondMaker, out int scenario, true);
             ArrayList messages = new ArrayList();
             Timer timer = Answer("none", "", messages);
             Exception stop;
@@ -594,7 +599,7 @@ namespace Syrofen.StormSewer.Tests
         /// </summary>
         public static void AddOutletNetwork(IDomainDataSet dataSet, int pond)
         {
-            SetValues(dataSet, DomainElementType.PondElementManager, pond, "Physical", "VolumeType", (int)VolumeType.Elevation_Volume);
+            SetValues(dataSet, DomainElementType.PondElementManager, pond, "Physical", "VolumeType", (int)VolumeType.ElevationVolume);
             IEditField tableField = (IEditField)dataSet.DomainElementManager((int)DomainElementType.PondElementManager).DomainElementField("ElevationVolumeListItem", "Physical");
             ICollectionFieldListManager table = (ICollectionFieldListManager)tableField.GetValue(pond);
             double[] cumulative = { 0, 20000, 42000, 66000, 92000, 120000, 150000 };
