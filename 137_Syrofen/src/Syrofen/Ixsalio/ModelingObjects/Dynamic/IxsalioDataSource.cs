@@ -1137,8 +1137,9 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		/// types (IxsalioTypesSchema.txt); and fields of the dynamic types that the product's drawing reads on
 		/// more types than the dynamic types give them to: the headwall's upstream pond on the pond outlet
 		/// structure, the outfall's boundary condition type on the headwall, the headwall's boundary element
-		/// on the outfall; and the gravity node's invert on the property connection, which the storm product's
-		/// 3-D pipe length (IxsalioPipe3DLengthResultField) reads in a GVF run.
+		/// on the outfall; the gravity node's invert on the property connection, which the storm product's
+		/// 3-D pipe length (IxsalioPipe3DLengthResultField) reads in a GVF run; and the inflow list on the sewer
+		/// subcatchment, orifice, outlet, weir and pump, whose inflow patterns 097's calculation options reader gathers.
 		/// </summary>
 		protected override void AddStandardTypesImpl(IDomainDataSetType domainDataSetType)
 		{
@@ -1149,6 +1150,8 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			domainDataSetType.DomainElementType("Headwall").AddFieldType(domainDataSetType.AlternativeType("BoundaryCondition").FieldType("BoundaryConditionType").Id);
 			domainDataSetType.DomainElementType("Outfall").AddFieldType(domainDataSetType.AlternativeType("BoundaryCondition").FieldType("BoundaryElementType_ElementID").Id);
 			domainDataSetType.DomainElementType("PropertyConnection").AddFieldType(domainDataSetType.AlternativeType("Physical").FieldType("Physical_InvertElevation").Id);
+			foreach (string sewerLoadingType in new[] { "Subcatchment", "SewerOrifice", "SewerOutlet", "SewerWeir", "SewerPump" })
+				domainDataSetType.DomainElementType(sewerLoadingType).AddFieldType(domainDataSetType.AlternativeType("InfiltrationAndInflow").FieldType("InflowList").Id);
 			// The elements that the then (else) actions of the controls of a control set act on, of the element types given
 			// (up to six; none given: of all types), which 142's controlled-element decoration and SewerControlledField run.
 			domainDataSetType.AddStoredQuery("HMIIdahoControl_ThenActionElementIDsQueryDef", StoredQueryType.View, string.Format(ControlledElementIDsQuery, "IdahoControl_ControlAction"));
