@@ -29,7 +29,7 @@ namespace Syrofen.StormSewerProduct.Tests
         [Fact]
         public void UpstreamTraceFromTheLowerManholeFindsBothUpstreamManholesAndTheirConduits()
         {
-            RunOnModel(new GarvivikDataSource(), (dataSet, model) =>
+            RunOnModel(new Syrofen.Ixsalio.ModelingObjects.Dynamic.IxsalioDataSource(), (dataSet, model) =>
             {
                 StormUpstreamSearch search = new StormUpstreamSearch(dataSet, AppModel());
                 search.StartNode = model.Lower;
