@@ -383,7 +383,20 @@ namespace Syrofen.Domain.ModelingObjects
 		// Domain Data Types
 		public virtual IDomainDataSetType AddDomainDataSetType(string name)
 		{
-			int id = DataConnection.DomainDataSetTypeDataBroker.Add(name);
+			// The data set type's own fields (ID, Label, Notes, GIS-IDs) are standard types, whose labels are
+			// text keys (131's string table): they are added under the permission that marks them so.
+			bool granted = StandardElementTypePermission.IsGranted();
+			StandardElementTypePermission.Assert();
+			int id;
+			try
+			{
+				id = DataConnection.DomainDataSetTypeDataBroker.Add(name);
+			}
+			finally
+			{
+				if (!granted)
+					StandardElementTypePermission.RevertAssert();
+			}
 
 			IDomainDataSetType domainDataSetType = NewDomainDataSetType(id);
 			AddStandardTypes(domainDataSetType);
