@@ -7,7 +7,9 @@ using AcadInterop;
 using System.Windows.Forms;
 using Syrofen.Domain;
 using Syrofen.ComInterfaces;
+using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
+using Syrofen.Framework.Support;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
 using Xunit;
@@ -74,11 +76,12 @@ namespace Syrofen.Melrevik.AutoCAD.Tests
             return m_manager;
         }
 
-        private static int AddManhole(IDomainDataSet dataSet, double x, double y)
+        private static int AddElement(IDomainDataSet dataSet, DomainElementType type, double x, double y)
         {
-            DomainElementType type = DomainElementType.ManholeElementManager;
             int id = dataSet.DomainElementManager((int)type).Add();
-            ((IEditField)dataSet.DomainElementManager((int)type).DomainElementField("HMIGeometry", "HmiDataSetGeometry")).SetValue(id, new GeometryPoint(x, y));
+            // A node is placed; a conduit is reported with no geometry of its own.
+            if (type != DomainElementType.ConduitElementManager)
+                ((IEditField)dataSet.DomainElementManager((int)type).DomainElementField("HMIGeometry", "HmiDataSetGeometry")).SetValue(id, new GeometryPoint(x, y));
             return id;
         }
 
@@ -90,7 +93,7 @@ namespace Syrofen.Melrevik.AutoCAD.Tests
         [Fact]
         public void TheHostMakesAProjectDrawnByItsOwnFeatureManagerAndOpensIt()
         {
-            HostMakesAndOpensAProject(false);
+            HostMakesAndOpensAProject(false, DomainElementType.ManholeElementManager, DomainElementType.ManholeElementManager);
         }
 
         // The command on two picked elements is the host's report of them (the facade's report command, 141's report of
@@ -101,10 +104,24 @@ namespace Syrofen.Melrevik.AutoCAD.Tests
         [Fact]
         public void TheHostShowsTheReportOfTwoElementsOfAnOpenedProject()
         {
-            HostMakesAndOpensAProject(true);
+            HostMakesAndOpensAProject(true, DomainElementType.ManholeElementManager, DomainElementType.ManholeElementManager);
         }
 
-        private unsafe void HostMakesAndOpensAProject(bool showTheReport)
+        // Elements of other storm types: each of their real fields names a formatter the product registers (137's schema
+        // texts), and a standard field's row reads its label from the string tables (the notes field's key is 131's).
+        [Fact]
+        public void TheHostShowsTheReportOfACatchBasinAndAnOutfall()
+        {
+            HostMakesAndOpensAProject(true, DomainElementType.CatchBasinElementManager, DomainElementType.OutfallElementManager);
+        }
+
+        [Fact(Skip = "A conduit's report stops in 204's GenericStormSewerDomainElementEditorModelBase.NewConduitFieldDefinition: the choices of InfPatternLoadType_infPattern read SupportElementManager(50), the pattern support type (IdahoPattern) that 137's storm schema does not declare")]
+        public void TheHostShowsTheReportOfAConduit()
+        {
+            HostMakesAndOpensAProject(true, DomainElementType.ConduitElementManager, DomainElementType.OutfallElementManager);
+        }
+
+        private unsafe void HostMakesAndOpensAProject(bool showTheReport, params DomainElementType[] types)
         {
             // The host's component makes its feature managers, which draw in the host, and the facade
             // over them; it keeps all three, as the handlers read them from it.
@@ -139,7 +156,7 @@ namespace Syrofen.Melrevik.AutoCAD.Tests
             manager.AutoRefresh = false;
             try
             {
-                MakeOpenAndShowTheReport(manager, hostFeatures, showTheReport);
+                MakeOpenAndShowTheReport(manager, hostFeatures, showTheReport, types);
             }
             finally
             {
@@ -150,14 +167,20 @@ namespace Syrofen.Melrevik.AutoCAD.Tests
             }
         }
 
-        private void MakeOpenAndShowTheReport(ApplicationManager manager, SyrofenComFeatureManager hostFeatures, bool showTheReport)
+        private void MakeOpenAndShowTheReport(ApplicationManager manager, SyrofenComFeatureManager hostFeatures, bool showTheReport, DomainElementType[] types)
         {
             string path = Path.Combine(m_folder, "model." + manager.ProductParentFormModel.ApplicationDescription.LeadFileExtension);
 
             Assert.True(manager.NewProject(path));
             IDomainDataSet dataSet = ((IDomainProject)manager.ProductParentFormModel.CurrentProject).DomainDataSet;
-            int first = AddManhole(dataSet, 0, 0);
-            int second = AddManhole(dataSet, 100, 0);
+            // The host files each picked element under its ID with its element type.
+            Hashtable picked = new Hashtable();
+            int last = 0;
+            for (int i = 0; i < types.Length; i++)
+            {
+                last = AddElement(dataSet, types[i], 100 * i, 0);
+                picked.Add(last, (int)types[i]);
+            }
             manager.ProductParentFormModel.CurrentProject.Save(ProjectProperties.Default);
             manager.CloseCurrentProject();
             Assert.Equal(0, manager.ProjectCount());
@@ -166,14 +189,10 @@ namespace Syrofen.Melrevik.AutoCAD.Tests
             Assert.Equal(Path.GetFullPath(path), Path.GetFullPath(manager.ProductParentFormModel.CurrentProject.FullPath));
             // The host's feature manager follows the opened project.
             Assert.Same(manager.ProductParentFormModel.CurrentProject, hostFeatures.Project);
-            Assert.Equal(2, ((IDomainProject)manager.ProductParentFormModel.CurrentProject).DomainDataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).ElementIDs().Count);
+            Assert.Equal(Array.FindAll(types, type => type == types[0]).Length, ((IDomainProject)manager.ProductParentFormModel.CurrentProject).DomainDataSet.DomainElementManager((int)types[0]).ElementIDs().Count);
             if (!showTheReport)
                 return;
 
-            // The host files each picked element under its ID with its element type.
-            Hashtable picked = new Hashtable();
-            picked.Add(first, (int)DomainElementType.ManholeElementManager);
-            picked.Add(second, (int)DomainElementType.ManholeElementManager);
             // A message box is read and answered as the user would; the report's preview (a dialog) is read (its pages)
             // and closed.
             string message = null;
@@ -209,6 +228,15 @@ namespace Syrofen.Melrevik.AutoCAD.Tests
             m_output.WriteLine("The message given: " + message);
             Assert.Null(message);
             Assert.True(previewPages > 0);
+
+            // The rows of the last element's report, as the report's sections label them.
+            IReportGenerator generator = ((IReportEditorModelEx)((DomainApplicationModel)manager.ProductApplicationModel).EditorModelFactory.GetDomainReportEditorModelFor((int)picked[last], last)).NewReportGenerator(last);
+            System.Collections.Generic.List<string> labels = new System.Collections.Generic.List<string>();
+            foreach (IReportSection section in generator.ReportSections)
+                foreach (IFieldDefinition field in section.FieldDefinitions)
+                    labels.Add(field.Label);
+            m_output.WriteLine(string.Join(", ", labels));
+            Assert.Contains("Notes", labels);
         }
 
         [Fact]
