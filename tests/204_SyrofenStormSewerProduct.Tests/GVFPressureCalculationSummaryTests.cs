@@ -66,7 +66,10 @@ namespace Syrofen.StormSewerProduct.Tests
             Mock<IDomainProject> project = new Mock<IDomainProject> { DefaultValue = DefaultValue.Mock };
             project.Setup(p => p.DomainDataSet).Returns(dataSet);
             project.Setup(p => p.IsOpen).Returns(true);
-            project.Setup(p => p.NumericPresentationManager).Returns(NumericPresentationManager.Initialized(StandardFormatters.StormSewerFormatters()));
+            // The storm-sewer formatters and the relative flow change formatter the product registers, which 137 names for the summary's flow change.
+            System.Collections.ArrayList formatters = new System.Collections.ArrayList(StandardFormatters.StormSewerFormatters());
+            formatters.Add(StandardFormatters.RelativeFlowChangeFormatter());
+            project.Setup(p => p.NumericPresentationManager).Returns(NumericPresentationManager.Initialized(formatters));
             project.Setup(p => p.UndoManager).Returns(new UndoManager(10));
             // The project's manager hands the product's application model (the graphical one whose feature manager the form's
             // ClearHighlight reads on closing), as the program's project manager does.
