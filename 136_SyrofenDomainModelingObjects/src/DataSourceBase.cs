@@ -386,7 +386,8 @@ namespace Syrofen.Domain.ModelingObjects
 			// The data set type's own fields (ID, Label, Notes, GIS-IDs) are standard types, whose labels are
 			// text keys (131's string table): they are added under the permission that marks them so.
 			bool granted = StandardElementTypePermission.IsGranted();
-			StandardElementTypePermission.Assert();
+			if (!granted)
+				StandardElementTypePermission.Assert();
 			int id;
 			try
 			{
