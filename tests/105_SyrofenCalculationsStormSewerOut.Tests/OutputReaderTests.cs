@@ -145,7 +145,7 @@ namespace Syrofen.Calculations.StormSewer.OutputReader.Tests
                 foreach (int value in new[] { Magic, 103, 1, 1, 0, 11, 21 })
                     w.Write(value);
                 long dynamic = w.BaseStream.Position;
-                Block(w, 97, 7, 104.5f);   // node: hydraulic grade in
+                Block(w, 97, 96, 104.5f);  // node: hydraulic grade in (a node record's inlet grade, column 96)
                 w.Write(0);                // declared count of extended catchment results
                 Block(w, 58, 0, 4.25f);    // conduit: flow
                 long statistics = w.BaseStream.Position;
