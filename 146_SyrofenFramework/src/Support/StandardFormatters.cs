@@ -1363,6 +1363,11 @@ namespace Syrofen.Framework.Support {
             StormSewer(StandardNumericFormatters.Decimal6DigitsPrecision, Units.Unit.UnitlessUnit, 6, Units.Unit.UnitlessUnit),
             StormSewer(StandardNumericFormatters.DimensionlessTime, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
             StormSewer(StandardNumericFormatters.Duration, Units.Unit.Minutes, 1, Units.Unit.Minutes),
+            // The scenario wizard's calculation options (204's ScenarioWizardEditorModel): its time steps and minimum time
+            // interval, its simulation duration multiplier and its inlet transition depth.
+            StormSewer(StandardNumericFormatters.DurationFull, Units.Unit.Minutes, 2, Units.Unit.Minutes),
+            StormSewer(StandardNumericFormatters.DecimalDynamicPrecision1thousends, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.DecimalDynamicPrecision3, Units.Unit.Feet, 3, Units.Unit.Meters),
             StormSewer(StandardNumericFormatters.ELAPSED_TIME, Units.Unit.Hours, 3, Units.Unit.Hours),
             StormSewer(StandardNumericFormatters.Feet, Units.Unit.Feet, 2, Units.Unit.Meters),
             StormSewer(StandardNumericFormatters.Flow3DecimalPlaces, Units.Unit.CubicFeetPerSecond, 3, Units.Unit.CubicMetersPerSecond),
