@@ -89,7 +89,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                 // since the list model binds to that property by this name.
                 attributeDefinition = new DisconnectedAttributeDefinition("ReturnPeriod",
                                                                                   typeof(Double),
-                                                                                  NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GeneralNumberFormatter),
+                                                                                  NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ReturnPeriodNumericFormatter),
                                                                                   Unit.Years,
                                                                                   ChoiceValidaterFactory.Current.None(),
                                                                                   "ScenarioCreator_ReturnPeriod",
