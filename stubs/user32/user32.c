@@ -10,3 +10,15 @@ int SetWindowLong(void *hWnd, int nIndex, int dwNewLong)
     (void)dwNewLong;
     return 0;
 }
+
+/* A message sent to a window (a list view's extended style, a text box's tab stops) reaches no Windows
+   window procedure here: it is not handled, and answers 0, as user32 does for a message a window
+   does not handle. */
+long SendMessage(void *hWnd, unsigned int msg, void *wParam, void *lParam)
+{
+    (void)hWnd;
+    (void)msg;
+    (void)wParam;
+    (void)lParam;
+    return 0;
+}
