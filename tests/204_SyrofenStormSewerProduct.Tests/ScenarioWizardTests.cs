@@ -4,15 +4,19 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Syrofen.Domain;
+using Syrofen.Domain.LibraryObjects;
+using Syrofen.Domain.LibraryObjects.Install;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Control.Forms;
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.StormSewer.Support.StormEvents;
 using Syrofen.StormSewerProduct.Application;
+using Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard;
 using Syrofen.StormSewerProduct.Forms.Tools.Analysis.Wizard;
 using Syrofen.StormSewerProduct.Support.Actions;
 using Xunit;
@@ -38,7 +42,7 @@ namespace Syrofen.StormSewerProduct.Tests
             try { Directory.Delete(m_folder, true); } catch (IOException) { }
         }
 
-        [Fact(Skip = "Stops at the wizard's profile setup page (ScenarioWizard_ProfileSetup_NoProfiles): 146's EngineeringLibraryService.EngineeringLibraries(\"DimensionlessRainfallCurve\", product) gives the storm product no dimensionless rainfall curve library, so ScenarioWizardEditorModel.CreateLibraryAndReferenceLists lists no storm event profile to pick")]
+        [Fact]
         public void TheWizardWalkedToFinishMakesScenariosForTheStormGroupsEvents()
         {
             IApplicationModel applicationModel;
@@ -49,6 +53,17 @@ namespace Syrofen.StormSewerProduct.Tests
             IProjectManager manager = ((IProjectApplicationModel)applicationModel).ProjectManager;
             manager.CreateProject(Path.Combine(m_folder, "storm." + description.LeadFileExtension));
             IDomainProject project = (IDomainProject)manager.CurrentProject;
+            // At its start the program registers the libraries its installer file names (135's, beside it), the
+            // dimensionless rainfall curves among them; under the test permission the start skips it, so it is done here,
+            // in the registry of the data source's kind that the start opens (the kind is set here after the start).
+            ConnectionType registryType = EngineeringLibraryService.ConnectionType;
+            EngineeringLibraryService.Close();
+            EngineeringLibraryService.ConnectionType = DomainApplicationModel.GetDataSourceConnectionType();
+            EngineeringLibraryService.Open();
+            string programFolder = AppDomain.CurrentDomain.BaseDirectory;
+            string installerFile = Path.Combine(programFolder, "Syrofen.Domain.LibraryObjects.Install.StormCAD.xml");
+            EngineeringLibraryRegistrar registrar = new EngineeringLibraryRegistrar();
+            registrar.Install(installerFile, programFolder);
             try
             {
                 IDomainDataSet dataSet = project.DomainDataSet;
@@ -70,6 +85,7 @@ namespace Syrofen.StormSewerProduct.Tests
                 List<string> messages = new List<string>();
                 bool reported = false;
                 bool picked = false;
+                bool profiled = false;
                 EventHandler idle = (sender, e) =>
                 {
                     foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToArray())
@@ -94,6 +110,19 @@ namespace Syrofen.StormSewerProduct.Tests
                                 typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(groupChoice, new object[] { EventArgs.Empty });
                                 foreach (ToolStrip checkAll in GVFCalculationSummaryTests.Controls(form).OfType<ToolStrip>().Where(t => t.Name == "toolStripReturnPeriods" || t.Name == "toolStripDurations"))
                                     checkAll.Items[0].PerformClick();
+                                return;
+                            }
+                            if (!profiled && title.Text == "ScenarioWizard_ProfileSetupPageTitle")
+                            {
+                                // The profile setup page: a new row takes the shipped library and its first curve, as the
+                                // row's library and profile lists offer them.
+                                profiled = true;
+                                ((ToolStrip)GVFCalculationSummaryTests.Controls(form).Single(c => c.Name == "toolStripProfileSetup")).Items["toolStripButtonNewStormEventProfile"].PerformClick();
+                                FlexGridControl profiles = (FlexGridControl)GVFCalculationSummaryTests.Controls(form).Single(c => c.Name == "flexGridControlStormEventProfiles");
+                                StormEventProfileTableModel table = (StormEventProfileTableModel)profiles.TableModel;
+                                IEngineeringLibrary library = EngineeringLibraryService.EngineeringLibraries("DimensionlessRainfallCurve", (HmiProductBeta)description.HmiProduct)[0];
+                                ((IPositioningFieldDefinition)table.FieldDefinitionNamed("ProfileLibrary")).SetValueAt(0, library.Guid.ToString());
+                                ((IPositioningFieldDefinition)table.FieldDefinitionNamed("Profile")).SetValueAt(0, library.Elements().Cast<object>().OfType<IEngineeringReference>().First().Guid.ToString());
                                 return;
                             }
                             pages.Add(title.Text);
@@ -135,6 +164,10 @@ namespace Syrofen.StormSewerProduct.Tests
             {
                 manager.CloseCurrentProject(ProjectProperties.Default);
                 window.Dispose();
+                registrar.Uninstall(installerFile, programFolder);
+                EngineeringLibraryService.Close();
+                EngineeringLibraryService.ConnectionType = registryType;
+                EngineeringLibraryService.Open();
             }
         }
     }
