@@ -34,7 +34,7 @@ namespace Syrofen.StormSewerProduct.Tests
             try { Directory.Delete(m_folder, true); } catch (IOException) { }
         }
 
-        [Fact(Skip = "Both scenarios compute and the elements are picked; the analysis stops in CriticalStormAnalyzer.OpenOutputFiles at Design_RequiredFreeboard (the Design alternative's field on gravity structures), which 137's storm data set lacks; after it the analyzer reads the product engine's OverflowStatistics, LostFlowResults, StandardNodeStatistics and GravityDerivedCapacityResults records, which 137 does not declare")]
+        [Fact(Skip = "Both scenarios compute, the elements are picked and CriticalStormAnalyzer.OpenOutputFiles reads every record; the analysis stops in AssignNodeCriticalScenario at StatusColorMap: CriticalStormSummaryOptionsElement.CriticalStormStatusUnknownColor reads the application model's UserOptions (146's ProjectApplicationModelBase.GlobalUserOptions, set by InitializeGlobalUserOptions), which is null after the start the test makes")]
         public void TheAnalysisOfTwoComputedScenariosListsTheNetworksElements()
         {
             IApplicationModel applicationModel;
