@@ -2,21 +2,22 @@ namespace Syrofen.Domain.StormSewer
 {
 	/// <summary>
 	/// The volume kinds a storm-sewer pond's Physical VolumeType field holds, as the H&amp;H pond loaders
-	/// and the pond route calculator (090) and the pond maker (204) read it. The first values match
+	/// and the pond route calculator (090) and the pond maker (204) read it. The first values are the
+	/// product's own (137's VolumeTypeEnum, as 097's and 101's readers take them) and match
 	/// VolumeType's, which the pond loader casts the same stored value to; names that callers use
 	/// for the same kind share its value.
 	/// </summary>
 	public enum DynamicVolumeType
 	{
-		None = 0,
-		ElevationArea = 1,
+		None = -1,
+		ElevationArea = 0,
 		ElevationAreaPair = ElevationArea,
 		ElevationAreaMethod = ElevationArea,
-		ElevationVolume = 2,
+		ElevationVolume = 1,
 		StageStorage = ElevationVolume,
-		PipeVolume = 5,
+		PipeVolume = 2,
 		Function = 12,
-		StageStorageTable = 13,
+		StageStorageTable = ElevationVolume,
 		Prismoidal = 14,
 		Conic = 15,
 		Grid = 16,
@@ -28,7 +29,7 @@ namespace Syrofen.Domain.StormSewer
 		AnnularCylinder,
 		FullyFrusta,
 		StackedFrusta,
-		VolumeFunctionMethod,
+		VolumeFunctionMethod = 3,
 		VolumeFunctionMethod2,
 		IrrFromCurveNumber,
 		IrrFromExpression,

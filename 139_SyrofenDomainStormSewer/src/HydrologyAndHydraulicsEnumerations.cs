@@ -99,13 +99,13 @@ namespace Syrofen.Domain.StormSewer
 
 	public enum VolumeType
 	{
-		None,
+		None = -1,
 		ElevationArea,
 		ElevationVolume,
-		Planimeter,
+		Planimeter = 3,
 		Trapezoid,
-		Pipe,
-		StorageChamber,
+		Pipe = 2,
+		StorageChamber = 6,
 		Area_Volume_Stage,
 		Area_Height,
 		Volume_Stage,
