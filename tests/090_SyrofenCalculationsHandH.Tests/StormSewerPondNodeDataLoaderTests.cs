@@ -25,13 +25,13 @@ namespace Syrofen.Calculations.HandH.Tests
         }
 
         /// <summary>
-        /// A stage-storage pond asks for the elevation-volume table form, as the pond's own storage data.
+        /// A stage-storage pond (the product's elevation-volume kind, as 137 numbers it) asks for the elevation-volume table form, as the pond's own storage data.
         /// </summary>
         [Fact]
         public void AStageStoragePondAsksForItsElevationVolumeTable()
         {
             int pond = m_model.AddElement(DomainElementType.PondElementManager, "PO-1");
-            m_model.Set(DomainElementType.PondElementManager, "Physical", "VolumeType", pond, (int)DynamicVolumeType.StageStorage);
+            m_model.Set(DomainElementType.PondElementManager, "Physical", "VolumeType", pond, (int)global::VolumeTypeEnum.ElevationVolumeType);
             INumericalEngineInput input = new GenericNumericalEngineInput(m_model.DataSet, false);
             input.SetActiveScenario(m_model.ScenarioID, null);
             // Asking for the volume data names no other loader, so the node is read without the loader factory.

@@ -42,7 +42,7 @@ namespace Syrofen.Calculations.HandH.Tests
         public void AStormSewerPondWithARiserAndCulvertAttenuatesTheInflow()
         {
             int pond = Add(DomainElementType.PondElementManager, "Pond");
-            m_model.Set(DomainElementType.PondElementManager, "Physical", "VolumeType", pond, (int)DynamicVolumeType.StageStorageTable);
+            m_model.Set(DomainElementType.PondElementManager, "Physical", "VolumeType", pond, (int)global::VolumeTypeEnum.ElevationVolumeType);
             m_model.Set(DomainElementType.PondElementManager, "Physical", "PondInfiltrationMethod", pond, 2);
             IEditField tableField = (IEditField)m_model.DataSet.DomainElementManager((int)DomainElementType.PondElementManager).DomainElementField("ElevationVolumeListItem", "Physical");
             ICollectionFieldListManager table = (ICollectionFieldListManager)tableField.GetValue(pond);
