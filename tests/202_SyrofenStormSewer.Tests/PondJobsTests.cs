@@ -559,14 +559,11 @@ namespace Syrofen.StormSewer.Tests
         /// (On the way: the worksheet rows' target scenario and node columns were not in 139's schema, and closing the
         /// worksheet's results read them.)
         /// </summary>
-        [Fact(Skip = "The pond now drains through an outlet structure, a conduit and an outfall, and the GVF-Convex run reads the " +
-            "network up to the pond's volume, where it stops (the run swallows the exception and writes no results, so " +
-            "ComputeTargetFlowAndVolume says the design scenario has no results): the pond's Physical VolumeType is read in three " +
-            "numberings that no one stored value serves - 097's SewerManholeDataReader.GetPondTopAndBottomElevation takes it as 137's " +
-            "VolumeTypeEnum (ElevationVolumeType = 1), 090's StormSewerPondNodeDataLoader as DynamicVolumeType.StageStorage (2) and " +
-            "090's PondRoutePondNodeDataLoader.GetVolumeHeader only as DynamicVolumeType.Function/RatingCurve/StageStorageTable (12, 13; " +
-            "else FRMNONE: InvalidOperationException 'Could not find' in 085's NetworkLibrary.MergeFlowAndVolumeTables). With 2 (139's " +
-            "VolumeType.ElevationVolume) 097 asks for PipeVolumeType_DownstreamInvert (NullReferenceException in SupportsFieldType)")]
+        [Fact(Skip = "The pond's volume kind now means the same to every reader (137's VolumeTypeEnum numbering), and the GVF-Convex " +
+            "run reads the pond, routes the network and stops writing its results (the run swallows the exception and writes no results, so " +
+            "ComputeTargetFlowAndVolume says PM.ResultsDoNotExist): NullReferenceException in 084's " +
+            "HydrographSubnetworkResultsWriter.WriteBoundaryNodeResultsAtTime, the outfall's GVFBoundary.EPSRendatia (only 098's " +
+            "ZendadexSubNetworkCoordinator sets it, for wet wells) is null for a free outfall")]
         public void TheWorksheetsDesignRunComputesTheDesignScenario()
         {
             OpenProductDesignWorksheet(out Syrofen.StormSewerProduct.Application.StormSewerProductApplicationModel productModel, out IDomainProject project, out IPondMakerFactory pondMakerFactory,
@@ -599,7 +596,7 @@ namespace Syrofen.StormSewer.Tests
         /// </summary>
         public static void AddOutletNetwork(IDomainDataSet dataSet, int pond)
         {
-            SetValues(dataSet, DomainElementType.PondElementManager, pond, "Physical", "VolumeType", (int)VolumeType.ElevationVolume);
+            SetValues(dataSet, DomainElementType.PondElementManager, pond, "Physical", "VolumeType", (int)global::VolumeTypeEnum.ElevationVolumeType);
             IEditField tableField = (IEditField)dataSet.DomainElementManager((int)DomainElementType.PondElementManager).DomainElementField("ElevationVolumeListItem", "Physical");
             ICollectionFieldListManager table = (ICollectionFieldListManager)tableField.GetValue(pond);
             double[] cumulative = { 0, 20000, 42000, 66000, 92000, 120000, 150000 };
