@@ -27,7 +27,8 @@ namespace Syrofen.Domain.ModelingObjects
 	///                                  (a result field may be marked timevariant: one value per time step)
 	///   dataset Name DataType [options] a field of the data set itself
 	/// Each level of indent is four spaces. The lines indented under an alternative type are its fields:
-	///   Name DataType [default=v] [unit=UnitIndex] [format=Formatter] [length=TextLength] [members=Name:value,...] [ref=ElementType] : ElementType ...
+	///   Name DataType [default=v] [unit=UnitIndex] [format=Formatter] [length=TextLength] [members=Name:value,...] [ref=ElementType] [engines=Engine,...] : ElementType ...
+	///   (engines: the numerical engines whose runs show the field)
 	///   system Name DataType [options]   (a field of the alternative itself)
 	/// the lines indented under a result record type its result fields ("Name DataType [options] :
 	/// ElementType ..."), those under a standard alternative type named again as "alternative Name"
@@ -284,6 +285,10 @@ namespace Syrofen.Domain.ModelingObjects
 					fieldType.SetReferenceElementType(domainDataSetType.DomainElementTypeExists(name)
 						? (IElementType)domainDataSetType.DomainElementType(name)
 						: domainDataSetType.SupportElementType(name));
+				}
+				else if (option.StartsWith("engines="))
+				{
+					((IFieldTypeUI)fieldType).SetFilteringByNumericalEngineType(option.Substring("engines=".Length).Split(','));
 				}
 				else if (option.StartsWith("members="))
 				{
