@@ -29,6 +29,38 @@ namespace Syrofen.Calculations.GVFSolver
             {
                 SetCatchmentData(m_InletList, m_CatchmentList, m_OutfallList, m_Rain);
             }
+
+            if (m_CalOpt.SewerRunMode == SewerRunMode.EPS)
+            {
+                SetEPSTimes(m_CalOpt);
+                foreach (GVFBoundary outfall in m_OutfallList)
+                {
+                    outfall.EPSFlow = new double[m_CalOpt.NumHydrographPoints];
+                }
+            }
+        }
+
+        /// <summary>
+        /// The time series of an extended period run, in hours: a hydrograph point every hydrology
+        /// time step over the duration, both ends counted (as the flow routing and the hydrograph
+        /// output manager count them), and a hydraulic profile every hydraulic time step.
+        /// </summary>
+        private static void SetEPSTimes(GVFCalOptions options)
+        {
+            options.NumHydrographPoints = (int)(options.CalDurationTime / options.HydrologyTimeStep) + 1;
+            options.HydrologyReportingTimes = new ArrayList(options.NumHydrographPoints);
+            options.HydrographWriting = new int[options.NumHydrographPoints];
+            for (int i = 0; i < options.NumHydrographPoints; i++)
+            {
+                options.HydrologyReportingTimes.Add(i * options.HydrologyTimeStep);
+                options.HydrographWriting[i] = 1;
+            }
+            int hydraulicCount = (int)(options.CalDurationTime / options.HydraulicTimeStep) + 1;
+            options.HydraulicReportingTimes = new ArrayList(hydraulicCount);
+            for (int i = 0; i < hydraulicCount; i++)
+            {
+                options.HydraulicReportingTimes.Add(i * options.HydraulicTimeStep);
+            }
         }
 
         /// <summary>

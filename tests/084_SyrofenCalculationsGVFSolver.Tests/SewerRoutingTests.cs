@@ -80,5 +80,46 @@ namespace Syrofen.Calculations.GVFSolver.Tests
                 File.Delete(resultFile);
             }
         }
+
+        /// <summary>
+        /// The same network routed over a two-hour extended period (hourly hydrology and hydraulic steps), as a
+        /// sewer or storm EPS run routes each subnetwork: the free outfall's hydrograph record holds the known
+        /// flows reaching it at each step and its level (it has no grade series of a wet well).
+        /// </summary>
+        [Fact]
+        public void ExtendedPeriodRoutingWritesTheFreeOutfallsHydrograph()
+        {
+            string resultFile = Path.Combine(Path.GetTempPath(), "084eps-" + System.Guid.NewGuid().ToString("N") + ".out");
+            ArrayList pipes = new ArrayList { StormNetworkTests.Pipe(21, 1, 3, 1.0, 100.0, 98.6), StormNetworkTests.Pipe(22, 2, 3, 1.0, 100.0, 98.6), StormNetworkTests.Pipe(23, 3, 4, 1.0, 98.5, 97.6) };
+            ArrayList nodes = new ArrayList { StormNetworkTests.Manhole(1, 100.0, 108, 0, 0), StormNetworkTests.Manhole(2, 100.0, 108, 0, 200), StormNetworkTests.Manhole(3, 98.5, 107, 300, 100) };
+            ArrayList sewerNodes = new ArrayList { SewerNode(1, 0, 0.1), SewerNode(2, 0, 0.05), SewerNode(3, 0, 0) };
+            GVFBoundary outfall = StormNetworkTests.Outfall(BoundaryConditionTypeEnum.FreeOutfallType);
+            outfall.HydraulicGradeLine = 97.5;
+            GVFCalOptions options = new GVFCalOptions(1);
+            options.SewerRunMode = SewerRunMode.EPS;
+            options.CalDurationTime = 2.0;
+            options.HydrologyTimeStep = 1.0;
+            options.HydraulicTimeStep = 1.0;
+            options.UnitLoad = new ArrayList();
+
+            GVFNetwork network = new GVFNetwork();
+            network.IsSewerCAD = true;
+            network.SetNetwork(pipes, nodes, null, null, new ArrayList { outfall }, new ArrayList(), sewerNodes, null, options, resultFile);
+            network.SewerFlowRouting(outfall.HmiID);
+            try
+            {
+                for (int t = 0; t < 3; t++)
+                {
+                    Assert.Equal(0.15, network.HydrographResultsManager.GetFloatResult(t, OutputReader.HydrographElementResultType.Boundary, outfall.HmiID, "FlowOutResults_TotalFlowOut"), 5);
+                    Assert.Equal(97.5, network.HydrographResultsManager.GetFloatResult(t, OutputReader.HydrographElementResultType.Boundary, outfall.HmiID, "EPSRendatia"), 5);
+                }
+            }
+            finally
+            {
+                network.HydrographResultsManager.Close();
+                foreach (string file in Directory.GetFiles(Path.GetTempPath(), Path.GetFileNameWithoutExtension(resultFile) + "*"))
+                    File.Delete(file);
+            }
+        }
     }
 }

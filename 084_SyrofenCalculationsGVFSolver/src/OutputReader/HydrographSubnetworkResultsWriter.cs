@@ -399,7 +399,14 @@ namespace Syrofen.Calculations.GVFSolver.OutputReader
                 gvfBoundaryNode.LocalInflowVolume = gvfBoundaryNode.LocalInflowVolume + localInflow * deltaT;
 
                 m_BinaryWriter.Write((float)localInflow);
-                m_BinaryWriter.Write((float)gvfBoundaryNode.EPSRendatia[ind]);
+                // A boundary with no grade series (only a wet well's is set, by 098's coordinator)
+                // keeps its level.
+                double rendatia = gvfBoundaryNode.HydraulicGradeLine;
+                if (gvfBoundaryNode.EPSRendatia != null)
+                {
+                    rendatia = gvfBoundaryNode.EPSRendatia[ind];
+                }
+                m_BinaryWriter.Write((float)rendatia);
             }
 
         }
