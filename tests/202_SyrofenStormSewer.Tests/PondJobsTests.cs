@@ -559,11 +559,12 @@ namespace Syrofen.StormSewer.Tests
         /// (On the way: the worksheet rows' target scenario and node columns were not in 139's schema, and closing the
         /// worksheet's results read them.)
         /// </summary>
-        [Fact(Skip = "The pond's volume kind now means the same to every reader (137's VolumeTypeEnum numbering), and the GVF-Convex " +
-            "run reads the pond, routes the network and stops writing its results (the run swallows the exception and writes no results, so " +
-            "ComputeTargetFlowAndVolume says PM.ResultsDoNotExist): NullReferenceException in 084's " +
-            "HydrographSubnetworkResultsWriter.WriteBoundaryNodeResultsAtTime, the outfall's GVFBoundary.EPSRendatia (only 098's " +
-            "ZendadexSubNetworkCoordinator sets it, for wet wells) is null for a free outfall")]
+        [Fact(Skip = "The GVF-Convex run (extended period over the storm's hydrographs) now routes the network and writes the " +
+            "subnetwork hydrographs (084 sets the run's time series and the outfall's flow series; a free outfall's record takes its level), " +
+            "and stops solving the profile at the pond's volume, so it writes no results and ComputeTargetFlowAndVolume says " +
+            "PM.ResultsDoNotExist: 090's PondRouteCalculator.PondVoumeAt runs the H&H engine on a PondVolumeTable header, which no loader " +
+            "factory (090's PondRouteDataLoaderFactory, StormSewerHHDataLoaderFactory, 087's HHDataLoaderFactory) handles " +
+            "(InvalidOperationException 'The header type PondVolumeTable is not yet handled')")]
         public void TheWorksheetsDesignRunComputesTheDesignScenario()
         {
             OpenProductDesignWorksheet(out Syrofen.StormSewerProduct.Application.StormSewerProductApplicationModel productModel, out IDomainProject project, out IPondMakerFactory pondMakerFactory,
