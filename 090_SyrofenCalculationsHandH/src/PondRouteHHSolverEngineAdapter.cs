@@ -105,9 +105,9 @@ namespace Syrofen.Calculations.HandH
 				var runoffloading = dataForm as INetworkDataLoader;
 				ppk.RunoffType = runoffloading.RunoffType;
 			}
-			else if ( element.fType == DataType.POND_WATER_BAL )
+			else if ( element.fType == DataType.POND_WATER_BAL || element.fType == DataType.PondVolumeTable )
 			{
-				// Water balance headers depend only on the initial elevation.
+				// Water balance and volume table headers depend only on the initial elevation.
 				headers.AddRange( ( ( IDataInput ) dataForm ).ReadHeaders( IsValidating, pondRoute.InitialElevation ) );
 			}
 			else

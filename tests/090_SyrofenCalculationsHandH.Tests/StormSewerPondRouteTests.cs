@@ -108,6 +108,34 @@ namespace Syrofen.Calculations.HandH.Tests
             Assert.InRange(Max(series.Elevation), 104.0, 110.0);
         }
 
+        /// <summary>
+        /// A pond's volume at an elevation, as 084's GVF network asks PondRouteCalculator for it (PondVoumeAt runs the
+        /// H&amp;H engine's volume table run on the pond and opens the pond volume file it writes): a stage-storage pond
+        /// takes the volume between two rows of its elevation-volume table, in cubic feet.
+        /// </summary>
+        [Fact]
+        public void APondsVolumeAtAnElevationIsReadOffItsElevationVolumeTable()
+        {
+            int pond = Add(DomainElementType.PondElementManager, "Pond");
+            m_model.Set(DomainElementType.PondElementManager, "Physical", "VolumeType", pond, (int)global::VolumeTypeEnum.ElevationVolumeType);
+            m_model.Set(DomainElementType.PondElementManager, "Physical", "PondInfiltrationMethod", pond, 2);
+            IEditField tableField = (IEditField)m_model.DataSet.DomainElementManager((int)DomainElementType.PondElementManager).DomainElementField("ElevationVolumeListItem", "Physical");
+            ICollectionFieldListManager table = (ICollectionFieldListManager)tableField.GetValue(pond);
+            for (int i = 0; i < 3; i++)
+            {
+                table.Add();
+                SetRow(table, i, "ElevationVolumeListItem_PondElevation", 100.0 + i, "ElevationVolumeListItem_PondVolume", 10000.0 * i * (i + 1));
+            }
+            tableField.SetValue(pond, table);
+
+            INumericalEngineInput input = new GenericNumericalEngineInput(m_model.DataSet, false);
+            input.SetActiveScenario(m_model.ScenarioID, null);
+            var calculator = new PondRouteCalculator(m_model.DataSet, input);
+
+            Assert.Equal(40000.0, calculator.PondVoumeAt(pond, 101.5), 0);
+            Assert.Empty(calculator.Messages);
+        }
+
         private int Add(DomainElementType type, string label)
         {
             int id = m_model.AddElement(type, label);

@@ -421,37 +421,30 @@ namespace Syrofen.StormSewer.Tests
         }
         /// <summary>
         /// The pond maker's estimate run, as the dimension generator's compute makes it once the design scenario has
-        /// results (StormSewerProductEngineWrapperForPondMaker.ComputePondDimensionsForElevationTypes): the wrapper runs
-        /// the pond maker worksheet through the H&amp;H engine (PondPackNumericalEngine), whose loader factory (087)
-        /// gives it the pond maker loader and whose solver (085) the pond dimension calculator, and the run leaves the
-        /// pond maker's results.
+        /// results (StormSewerProductEngineWrapperForPondMaker.ComputePondDimensionsForElevationTypes), after the
+        /// worksheet's design run: the wrapper runs the pond maker worksheet through the H&amp;H engine
+        /// (PondPackNumericalEngine), whose loader factory (087) gives it the pond maker loader and whose solver (085)
+        /// the pond dimension calculator, and the run leaves the pond's bottom, freeboard and top elevations and areas.
         /// </summary>
-        [Fact(Skip = "The run passes now (090's StormSewerHHDomainDataReader names the pond maker's results file for POND_AUTO_SIZE_SUBMENU too), " +
-            "but its bottom, freeboard and top elevations and areas all come out NaN: the design inflow comes from the design run's results, " +
-            "which this worksheet's design scenario has none of (a design run stops as TheWorksheetsDesignRunComputesTheDesignScenario's Skip says)")]
+        [Fact(Skip = "After the design run (which passes) the estimate run leaves its bottom, freeboard and top elevations and " +
+            "areas NaN: 085's HHEngine skips the pond maker's POND_AUTO_SIZE_SUBMENU header (IsRelated lists it under no " +
+            "calculation type, and OtherCalculator routes only ESTIMATED_STORAGE_OUT to the estimated storage calculator), so no " +
+            "estimated storage or pond dimension calculator runs (the storage calculator's summary would then ask the worksheet factory " +
+            "for an EstimatedStoragesWorksheet calculator it does not make)")]
         public void ThePondMakersEstimateRunLeavesThePondMakersResults()
         {
-            int pond = AddElement(DomainElementType.PondElementManager, "North Pond");
-            IPondMakerFactory ponds = new Syrofen.StormSewerProduct.Support.PondMaker.StormSewerProductPondMakerFactory(m_model, null);
-            Assert.True(Factory().GetOpenPondMakerAction(pond, ponds, new Mock<IParentFormUIModel>().Object).Execute());
-
-            ISupportElementManager pondMakers = Project.DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
-            int pondMaker = pondMakers.ElementIDs()[0];
-            IEditField rowsField = (IEditField)pondMakers.SupportElementField("PondMakerWorksheetCollection");
-            ICollectionFieldListManager rows = (ICollectionFieldListManager)rowsField.GetValue(pondMaker);
-            rows.Add();
-            ((IEditField)rows.Field("PondMakerWorksheetCollection_DesignScenarioID")).SetValue(0, Project.DomainDataSet.ScenarioManager.ActiveScenarioID);
-            ((IEditField)rows.Field("PondMakerWorksheetCollection_TargetPeakOutflow")).SetValue(0, 10.0);
-            rowsField.SetValue(pondMaker, rows);
+            OpenProductDesignWorksheet(out Syrofen.StormSewerProduct.Application.StormSewerProductApplicationModel productModel, out IDomainProject project, out IPondMakerFactory pondMakerFactory,
+                out PondMakerWorksheetFormModel worksheetModel, out int pondMaker, out int scenario, true);
+            Assert.Empty(RunDesign(worksheetModel, project));
+            ISupportElementManager pondMakers = project.DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
             ((IEditField)pondMakers.SupportElementField("PondMaker_PondDimension")).SetValue(pondMaker, (int)PondMakerPondDimensionType.SlopeAndTopSurfaceArea);
             ((IEditField)pondMakers.SupportElementField("PondDepthType_TopSurfaceArea")).SetValue(pondMaker, 20000.0);
             ((IEditField)pondMakers.SupportElementField("PondMaker_TopPondElevation")).SetValue(pondMaker, 105.0);
 
-            IEngineWrapperForPondMaker wrapper = ponds.NewEngineWrapperForPondMaker(Project);
             double[] elevations, areas;
-            // The wrapper throws PondMakerResultsDoNotExist when the run leaves no results for the pond maker.
-            Exception stop = Record.Exception(() => wrapper.ComputePondDimensionsForElevationTypes(pondMaker, out elevations, out areas));
-            Assert.Null(stop);
+            Assert.True(pondMakerFactory.NewEngineWrapperForPondMaker(project).ComputePondDimensionsForElevationTypes(pondMaker, out elevations, out areas));
+            Assert.DoesNotContain(elevations.Concat(areas), double.IsNaN);
+            productModel.ProjectManager.CloseCurrentProject(ProjectProperties.Default);
         }
 
         /// <summary>
@@ -479,7 +472,7 @@ namespace Syrofen.StormSewer.Tests
         /// as the product makes them, on a new project of the product's (the batch run asks the product's application model
         /// for its terrain model): a drawn pond that a catchment under the scenario's storm drains to (with its outlet network if asked), the scenario computed
         /// with GVF-Convex over the storm's hydrographs (the solver the product's licence runs: 204's SWMM compute refuses it),
-        /// and the pond's worksheet opened from the factory with one row, the scenario designed for a 10 cfs target.
+        /// and the pond's worksheet opened from the factory with one row, the scenario designed for a 0.5 cfs target (below the pond's peak inflow).
         /// </summary>
         private void OpenProductDesignWorksheet(out Syrofen.StormSewerProduct.Application.StormSewerProductApplicationModel productModel, out IDomainProject project, out IPondMakerFactory pondMakerFactory,
             out PondMakerWorksheetFormModel worksheetModel, out int pondMaker, out int scenario, bool withOutletNetwork = false)
@@ -529,8 +522,31 @@ namespace Syrofen.StormSewer.Tests
             scenario = project.DomainDataSet.ScenarioManager.ActiveScenarioID;
             ((IEditField)rows.Field("PondMakerWorksheetCollection_DesignScenarioID")).SetValue(0, scenario);
             ((IEditField)rows.Field("PondMakerWorksheetCollection_TargetSource")).SetValue(0, (int)PondMakerTargetSourceEnum.UserDefinedFlowValue);
-            ((IEditField)rows.Field("PondMakerWorksheetCollection_TargetPeakOutflow")).SetValue(0, 10.0);
+            ((IEditField)rows.Field("PondMakerWorksheetCollection_TargetPeakOutflow")).SetValue(0, 0.5);
             rowsField.SetValue(pondMaker, rows);
+        }
+
+        /// <summary>
+        /// The worksheet's design run (its first step's compute) with the message boxes it shows noted; returns what
+        /// stopped it (the exception, the boxes' text and the project's run messages), empty when nothing did.
+        /// </summary>
+        private static string RunDesign(PondMakerWorksheetFormModel worksheetModel, IDomainProject project)
+        {
+            ArrayList messages = new ArrayList();
+            Timer timer = Answer("none", "", messages);
+            Exception stop;
+            try
+            {
+                stop = Record.Exception(() => worksheetModel.ComputeTargetFlowAndVolume());
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+            if (stop == null && messages.Count == 0)
+                return "";
+            UserNotificationManager notes = (UserNotificationManager)project.UserNotificationManager;
+            return stop + " | " + string.Join(" | ", messages.Cast<string>()) + " || " + string.Join(" | ", Enumerable.Range(0, notes.Count).Select(i => notes.GetMessageFor(i)));
         }
 
         /// <summary>
@@ -557,33 +573,25 @@ namespace Syrofen.StormSewer.Tests
         /// The worksheet's design run (its first step's compute) on the worksheet above: the design scenario is computed
         /// through the product's batch run and the row takes the pond's peak inflow and inflow volume from its results.
         /// (On the way: the worksheet rows' target scenario and node columns were not in 139's schema, and closing the
-        /// worksheet's results read them.)
+        /// worksheet's results read them; 090's pond volume table run, which the GVF profile asks for the pond's volume, had
+        /// no loader, read none of the pond's headers and wrote its results file under another name than it was read by.)
         /// </summary>
-        [Fact(Skip = "The GVF-Convex run (extended period over the storm's hydrographs) now routes the network and writes the " +
-            "subnetwork hydrographs (084 sets the run's time series and the outfall's flow series; a free outfall's record takes its level), " +
-            "and stops solving the profile at the pond's volume, so it writes no results and ComputeTargetFlowAndVolume says " +
-            "PM.ResultsDoNotExist: 090's PondRouteCalculator.PondVoumeAt runs the H&H engine on a PondVolumeTable header, which no loader " +
-            "factory (090's PondRouteDataLoaderFactory, StormSewerHHDataLoaderFactory, 087's HHDataLoaderFactory) handles " +
-            "(InvalidOperationException 'The header type PondVolumeTable is not yet handled')")]
+        [Fact]
         public void TheWorksheetsDesignRunComputesTheDesignScenario()
         {
             OpenProductDesignWorksheet(out Syrofen.StormSewerProduct.Application.StormSewerProductApplicationModel productModel, out IDomainProject project, out IPondMakerFactory pondMakerFactory,
                 out PondMakerWorksheetFormModel worksheetModel, out int pondMaker, out int scenario, true);
-            ArrayList messages = new ArrayList();
-            Timer timer = Answer("none", "", messages);
-            Exception stop;
-            try
-            {
-                stop = Record.Exception(() => worksheetModel.ComputeTargetFlowAndVolume());
-            }
-            finally
-            {
-                timer.Dispose();
-            }
-            UserNotificationManager notes = (UserNotificationManager)project.UserNotificationManager;
-            string runMessages = string.Join(" | ", Enumerable.Range(0, notes.Count).Select(i => notes.GetMessageFor(i)));
-            Assert.True(stop == null && messages.Count == 0, (stop == null ? "" : stop.ToString()) + " | " + string.Join(" | ", messages.Cast<string>()) + " || " + runMessages);
+            Assert.Empty(RunDesign(worksheetModel, project));
+            Screenshot("designrun");
             Assert.True(((IScenario)project.DomainDataSet.ScenarioManager.Element(scenario)).ResultManager("PondPackNumericalEngine").HasResults);
+            // The row's pond inflow: the catchment's runoff (CN 80 under one inch: 0.083 in over 10 acres, about 3,000 ft³).
+            ICollectionFieldListManager rows = (ICollectionFieldListManager)project.DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker)
+                .SupportElementField("PondMakerWorksheetCollection").GetValue(pondMaker);
+            IUnitizedField peak = (IUnitizedField)rows.Field("PondMakerWorksheetCollection_PeakPondInflow"), volume = (IUnitizedField)rows.Field("PondMakerWorksheetCollection_TotalInflowVolume");
+            peak.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+            volume.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
+            Assert.InRange(volume.GetDoubleValue(0), 2700.0, 3700.0);
+            Assert.InRange(peak.GetDoubleValue(0), 0.5, 2.0);
             productModel.ProjectManager.CloseCurrentProject(ProjectProperties.Default);
         }
     }

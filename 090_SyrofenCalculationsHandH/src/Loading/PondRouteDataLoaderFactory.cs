@@ -59,6 +59,8 @@ namespace Syrofen.Calculations.HandH.Loading
 
                     /* NETWORK */
                     case DataType.FRMNODEPOND:
+                    // A pond's volume table run (PondRouteCalculator's): the pond's node, which reads its volume form.
+                    case DataType.PondVolumeTable:
                         // The node loader receives this factory so it can request further loaders
                         // through the same cache.
                         dataLoader = new NodePondRoute.PondRoutePondNodeDataLoader(header.OwnerID, header.ID, DomainDataSet, EngineInput, this, this.DataLoaderCache);

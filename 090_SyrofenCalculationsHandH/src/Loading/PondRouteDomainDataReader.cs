@@ -48,7 +48,7 @@ namespace Syrofen.Calculations.HandH.Loading
                 return OutputFileLibrary.EQTFileName(DomainDataSet, Element.Id);
             }
 
-            else if (PondRouteHHModelingElement.fType == DataType.FRMNODEPOND)
+            else if (PondRouteHHModelingElement.fType == DataType.FRMNODEPOND || PondRouteHHModelingElement.fType == DataType.PondVolumeTable)
             {
                 return OutputFileLibrary.PondVolumeFilename(DomainDataSet, EngineInput.ActiveScenario, Element.Id);
             }

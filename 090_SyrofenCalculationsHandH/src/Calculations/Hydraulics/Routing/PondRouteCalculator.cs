@@ -613,10 +613,9 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
                     IUnitizedField volumeField     = volumeCollection.Field( "ElevationVolumeListItem_PondVolume" ) as IUnitizedField;
                     IUnitizedField voidSpaceField  = volumeCollection.Field( "ElevationVolumeListItem_VoidSpace" ) as IUnitizedField;
 
-                    // Volumes are read in acre-feet, while the component's result is asked for in
-                    // cubic feet.
+                    // Volumes are read in cubic feet, the unit the component takes and gives.
                     elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-                    volumeField.WorkingUnitIndex    = UnitConversionManager.UnitIndex.AcreFeet;
+                    volumeField.WorkingUnitIndex    = UnitConversionManager.UnitIndex.CubicFeet;
                     voidSpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
                     volumeTemp = new Syrofen.Hydraulics.VolumeElements.ElevationVolume();
