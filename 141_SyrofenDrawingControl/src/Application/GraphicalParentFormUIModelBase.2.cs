@@ -364,6 +364,7 @@ namespace Syrofen.Drawing.Control.Application
 					case CommandType.ProjectWiseSeedSave :
 						ProjectWiseSeedSave();
 						break;
+					case CommandType.StickyObjects :
 					case CommandType.ExternalReferences :
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ToolsHyperlinks);
 						// A single External References form is kept and reused. The Closed handler
@@ -443,6 +444,11 @@ namespace Syrofen.Drawing.Control.Application
 					case CommandType.SelectByAttribute :
 						// Select-by-attribute and report display record no mark here.
 						return SelectByAttribute( data );
+					case CommandType.PostCalculationProcessor :
+						OpenPostCalculationProcessor();
+						return true;
+					case CommandType.ScenarioSummary :
+						return ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetOpenScenarioSummaryReportAction(CurrentGraphicalProject.DomainDataSet.ScenarioManager.ActiveScenarioID).Execute();
 					case CommandType.ReportOptions :
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportReportOptions);
 						DisplayReportOptions();
@@ -531,9 +537,10 @@ namespace Syrofen.Drawing.Control.Application
 					}
                     case CommandType.SavePackageFile:
                         return ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetSavePackageFileAction(data).Execute();
+					case CommandType.Help:
 					case CommandType.DisplayHelpItem:
-						// data must be a boxed int. Null or any other type throws before the help
-						// item is shown.
+						// data must be a boxed int or GraphicalHelpType (the ribbon's help commands
+						// give one). Null or any other type throws before the help item is shown.
 						DisplayHelpItem((int)data);
 						return true;
 					default :

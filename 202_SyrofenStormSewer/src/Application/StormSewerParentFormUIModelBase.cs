@@ -40,6 +40,7 @@ using Syrofen.Calculations.GVFSolver;
 using Syrofen.Drawing.Domain;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Water.Forms.Application;
+using Syrofen.Water.Forms.Support.Actions;
 using Syrofen.StormSewer.Application.Components;
 using Syrofen.StormSewer.Application.Components.Hydraulics;
 using Syrofen.StormSewer.Library;
@@ -1067,6 +1068,7 @@ namespace Syrofen.StormSewer.Application
 					case CommandType.DimensionlessUnitHydrograph:
 						OpenDimensionlessUnitHydrograph();
 						break;
+					case CommandType.CompositeOutletStructures:
 					case CommandType.CompositeOutletStructureEditor:
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ComponentsCompositeOutletStructures);
 						return OpenCompositeOutletStructure(data);
@@ -1087,15 +1089,19 @@ namespace Syrofen.StormSewer.Application
 					case CommandType.InletEditor:
 						LaunchInletEditorForm(true);
 						return true;
+					case CommandType.VortexValves:
 					case CommandType.VortexValve:
 						OpenVortexValves();
 						break;
+					case CommandType.CumulativeRainfallCurves:
 					case CommandType.MenuImportIdfStormEvents:
 						LaunchIDFStormEvents();
 						return true;
+					case CommandType.PipeCatalog:
 					case CommandType.MenuImportComponents:
 						LaunchCatalogConduit();
 						return true;
+					case CommandType.GutterCatalog:
 					case CommandType.ComponentEditorGutter:
 						LaunchCatalogGutter();
 						return true;
@@ -1105,6 +1111,7 @@ namespace Syrofen.StormSewer.Application
 					case CommandType.MenuComponentsInletInventory:
 						System.Windows.Forms.MessageBox.Show("CommandType.InletInventory: Not yet implemented");
 						return true;
+					case CommandType.FlowHeadlossCurves:
 					case CommandType.FlowHeadlossCurveEditor:
 						LaunchFlowHeadlossCurves(data is int ? (int)data : 0);
 						return true;
@@ -1113,6 +1120,7 @@ namespace Syrofen.StormSewer.Application
 							FeatureTrackingGUIDs.ComponentsDefaultDesignConstraints);
 						OpenDefaultDesignConstraints();
 						return true;
+					case CommandType.EngineeringLibrary:
 					case CommandType.MenuComponentsEngineeringLibraries:
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ComponentsEngineeringLibraries);
 						EngineeringLibrariesForm engineeringLibrariesForm = new StormSewer.Forms.EngineeringLibraries.StormSewerEngineeringLibrariesForm(ApplicationModel, false);
@@ -1121,6 +1129,7 @@ namespace Syrofen.StormSewer.Application
 					case CommandType.InflowControlCenter:
 						OpenSanitaryInflowControlCenter(data);
 						break;
+					case CommandType.PondMaker:
 					case CommandType.PondMakerForm:
 						int elementTypeId = 0;
 						if (data != null && data is int)
@@ -1134,8 +1143,10 @@ namespace Syrofen.StormSewer.Application
 					case CommandType.ReportBySelection:
 						ReportBySelection();
 						break;
+					case CommandType.TRex:
 					case CommandType.OpenTRex:
 						return ((StormSewerActionFactory) ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenTRexAction(data as TR.Support.ITRexSpatialClient).Execute();
+					case CommandType.DesignStandards:
 					case CommandType.OpenDesignStandards:
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ComponentsDesignStandards);
 						return ((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenDesignStandardDefinitionsAction().Execute();
@@ -1219,6 +1230,20 @@ namespace Syrofen.StormSewer.Application
 							System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
 						}
 						return true;
+					case CommandType.LIDControls:
+						return ((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenLIDControlsEditorAction().Execute();
+					case CommandType.Pollutants:
+						return ((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenPollutantEditorAction().Execute();
+					case CommandType.Pollutograph:
+						return ((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetOpenPollutographEditorAction().Execute();
+					case CommandType.PumpCurves:
+						return ApplicationModel.GetActionFactory<WaterActionFactory>().GetOpenPumpDefinitionEditorAction(-1).Execute();
+					case CommandType.LogicalControls:
+						return ApplicationModel.GetActionFactory<WaterActionFactory>().OpenLogicalControlsEditor().Execute();
+					case CommandType.MinorLossCoefficients:
+						return ApplicationModel.GetActionFactory<WaterActionFactory>().OpenMinorLossCoefficientsEditor().Execute();
+					case CommandType.AssignTapsToLinksTool:
+						return ApplicationModel.GetActionFactory<WaterActionFactory>().GetAssignTapsToLinksAction().Execute();
 					case CommandType.MenuAnalyzeCrossSections:
 						return ((StormSewerActionFactory)ApplicationModel.GetActionFactory<StormSewerActionFactory>()).GetCrossSectionAction((int)data, this).Execute();
 					default:

@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Syrofen.Drawing.Control.Application;
+using Syrofen.Drawing.Control.Forms;
+using Syrofen.Framework.Application;
+using Syrofen.Framework.Support;
+using Syrofen.StormSewer.Forms.StormEvents;
+using Syrofen.StormSewerProduct.Application;
+using Xunit;
+
+namespace Syrofen.StormSewerProduct.Tests
+{
+    // Issue 52's job: the ribbon's command names reach the product's action. 205's "AnalysisCumulativeRainfallCurves"
+    // sends CommandType.CumulativeRainfallCurves to the product's parent-form UI model (started in Main's order, with
+    // 141's window); the product's ExecuteCommand leaves it to 202's, which opens the storm data editor (the handler it
+    // had under MenuImportIdfStormEvents) instead of saying the command is not handled.
+    [Collection("Application descriptions")]
+    public class RibbonCommandTests : IDisposable
+    {
+        private readonly string m_folder = Path.Combine(Path.GetTempPath(), "204-ribbon-" + Guid.NewGuid().ToString("N"));
+
+        public RibbonCommandTests()
+        {
+            Directory.CreateDirectory(m_folder);
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(m_folder, true); } catch (IOException) { }
+        }
+
+        [Fact]
+        public void TheCumulativeRainfallCurvesCommandOpensTheStormDataEditor()
+        {
+            IApplicationModel applicationModel;
+            IApplicationDescription description;
+            StormSewerProductParentFormUIModel uiModel = StormProductStartTests.StartInMainsOrder(out applicationModel, out description);
+            GraphicalDrawingParentForm window = new GraphicalDrawingParentForm(uiModel);
+            ((GraphicalApplicationModel)applicationModel).SetCOMUserInterface(window);
+            IProjectManager manager = ((IProjectApplicationModel)applicationModel).ProjectManager;
+            manager.CreateProject(Path.Combine(m_folder, "storm." + description.LeadFileExtension));
+            List<Form> shown = new List<Form>();
+            EventHandler idle = (sender, e) =>
+            {
+                foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToArray())
+                {
+                    shown.Add(form);
+                    form.Close();
+                }
+            };
+            System.Windows.Forms.Application.Idle += idle;
+            try
+            {
+                Assert.Equal(true, uiModel.ExecuteCommand(CommandType.CumulativeRainfallCurves, null));
+                Assert.IsType<IDFStormEventsEditorForm>(Assert.Single(shown));
+            }
+            finally
+            {
+                System.Windows.Forms.Application.Idle -= idle;
+                manager.CloseCurrentProject(ProjectProperties.Default);
+                window.Dispose();
+            }
+        }
+    }
+}
