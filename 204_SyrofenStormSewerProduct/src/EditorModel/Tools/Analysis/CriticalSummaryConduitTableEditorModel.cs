@@ -24,7 +24,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis {
     /// Read-only table of critical storm results, one row per conduit; rows come from a
     /// CriticalSummaryElementManager and are addressed by list position, not by domain ID.
     /// </summary>
-    public class CriticalSummaryConduitTableEditorModel : SelectableDisconnectedObjectEditorModelBase, ISelectableDomainTableEditorModel, INetworkSelectableTableEditorModel {
+    public class CriticalSummaryConduitTableEditorModel : SelectableDisconnectedObjectEditorModelBase, ISelectableDomainTableEditorModel, INetworkSelectableTableEditorModel, IDomainElementEditorModel {
         #region Construction
 
         public CriticalSummaryConduitTableEditorModel(string astringName, IDomainProject project, IObjectListManager amanager,

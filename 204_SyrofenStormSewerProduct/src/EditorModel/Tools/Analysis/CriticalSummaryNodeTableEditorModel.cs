@@ -23,7 +23,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis
 
    public class CriticalSummaryNodeTableEditorModel : SelectableDisconnectedObjectEditorModelBase,
                                                ISelectableDomainTableEditorModel,
-                                               INetworkSelectableTableEditorModel
+                                               INetworkSelectableTableEditorModel,
+                                               IDomainElementEditorModel
    {
       #region Data Members
 

@@ -71,7 +71,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis
 
 			int[] nodeIDs = nodeIDsToSelectFromElementManager.ToArray();
 
-			IDomainElementManager conduitMgr = project.DomainDataSet.DomainElementManager((int)ModelingElementType.Conduit);
+			IDomainElementManager conduitMgr = project.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 
 			// Every conduit in the model is returned, with no filter.
 			int[] conduitIDs = conduitMgr.ElementIDs().ToArray();
