@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer.Library;
 using Syrofen.Drawing.Control.Application;
@@ -8,6 +9,7 @@ using Syrofen.Drawing.Control.Forms;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.StormSewerProduct.Application;
+using Syrofen.StormSewerProduct.EditorModel.Tools.Analysis;
 using Syrofen.StormSewerProduct.Support.Actions;
 using Syrofen.StormSewerProduct.Support.Tools.Analysis;
 using Syrofen.Support.Support;
@@ -17,8 +19,9 @@ namespace Syrofen.StormSewerProduct.Tests
 {
     // Issue 51's job: run the critical storm analysis on two made storms. The storm product started in Main's order
     // (StormProductStartTests.StartInMainsOrder) with 141's window creates a new storm project with the small network and a
-    // second scenario; both are computed by the product's compute command (GVF) and the analysis runs on them through the
-    // factory's GetCriticalStormAnalysisAction with the elements its select-elements command picks.
+    // second scenario that carries a heavier flow; both are computed by the product's compute command (GVF) and the analysis
+    // runs on them through the factory's GetCriticalStormAnalysisAction with the elements its select-elements command picks
+    // and the options built as the product's summary command builds them (on the application model's user options).
     [Collection("Application descriptions")]
     public class CriticalStormAnalysisTests : IDisposable
     {
@@ -34,7 +37,7 @@ namespace Syrofen.StormSewerProduct.Tests
             try { Directory.Delete(m_folder, true); } catch (IOException) { }
         }
 
-        [Fact(Skip = "Both scenarios compute, the elements are picked and CriticalStormAnalyzer.OpenOutputFiles reads every record; the analysis stops in AssignNodeCriticalScenario at StatusColorMap: CriticalStormSummaryOptionsElement.CriticalStormStatusUnknownColor reads the application model's UserOptions (146's ProjectApplicationModelBase.GlobalUserOptions, set by InitializeGlobalUserOptions), which is null after the start the test makes")]
+        [Fact]
         public void TheAnalysisOfTwoComputedScenariosListsTheNetworksElements()
         {
             IApplicationModel applicationModel;
@@ -48,10 +51,18 @@ namespace Syrofen.StormSewerProduct.Tests
             try
             {
                 IDomainDataSet dataSet = project.DomainDataSet;
-                StormProductStartTests.LayOutSmallStormNetwork(dataSet);
-                // The second scenario a child of the base one, as the scenario wizard makes its later scenarios.
+                int conduit = StormProductStartTests.LayOutSmallStormNetwork(dataSet);
+                int manhole = dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).ElementIDs()[0];
+                // The second scenario a child of the base one, as the scenario wizard makes its later scenarios, with a
+                // system flows alternative of its own that sends the heavier storm's 9 cfs into the manhole (the 18 inch
+                // conduit carries about 10 cfs full).
                 int[] scenarios = { dataSet.ScenarioManager.ActiveScenarioID, dataSet.ScenarioManager.Add() };
-                ((ITreeElement)dataSet.ScenarioManager.Element(scenarios[1])).ParentID = scenarios[0];
+                IScenario heavier = (IScenario)dataSet.ScenarioManager.Element(scenarios[1]);
+                heavier.ParentID = scenarios[0];
+                int flows = dataSet.AlternativeManager("SystemFlows").Add();
+                ((ITreeElement)dataSet.AlternativeManager("SystemFlows").Element(flows)).ParentID = heavier.AlternativeID("SystemFlows");
+                heavier.AlternativeID("SystemFlows", flows);
+                ((IEditField)dataSet.FieldManager.AlternativeField("SystemFlows_KnownFlow", "SystemFlows", "Manhole", flows)).SetValue(manhole, 9.0);
                 StormSewerProductActionFactory factory = ((IDomainApplicationModel)applicationModel).GetActionFactory<StormSewerProductActionFactory>();
                 TestUnitPermission.Assert();
                 try
@@ -62,10 +73,21 @@ namespace Syrofen.StormSewerProduct.Tests
                         Assert.Equal(new KeyValuePair<bool, bool>(true, false), factory.GetComputeActiveScenarioAction(scenario).Execute());
                     }
                     GenericPair<int[], int[]> elements = factory.GetCriticalStormAnalysisSelectElementsAction().Execute();
-                    CriticalStormSummaryOptionsElement options = new CriticalStormSummaryOptionsElement(null);
+                    CriticalStormSummaryOptionsElement options = new CriticalStormSummaryOptionsElement(((IDomainApplicationModel)applicationModel).UserOptions);
                     options.CSAAnalysisType = CSAAnalysisType.RENDATIA;
                     CriticalSummaryElementManager summary = factory.GetCriticalStormAnalysisAction(scenarios, elements.Second, elements.First, options).Execute();
-                    Assert.NotNull(summary);
+                    // The select-elements command picks the manhole (a free outfall is left out) and the conduit; the
+                    // manhole's critical scenario is the one with the heavier flow, whose grade stays below the crown (OK).
+                    Assert.Equal(new[] { manhole }, elements.First);
+                    Assert.Equal(new[] { conduit }, elements.Second);
+                    CriticalSummaryElement row = Assert.Single(summary.Elements().Cast<CriticalSummaryElement>());
+                    Assert.Equal("MH-1", row.NodeLabel);
+                    Assert.Equal(scenarios[1], row.ScenarioID);
+                    Assert.Equal(CriticalSummaryStatus.OK, row.CriticalSummaryStatus);
+                    Assert.InRange(row.HydraulicGrade, 100.9, row.Soffit);
+                    // The summary table the command opens reads its rows through the field definitions (they take the
+                    // table as a domain element editor model).
+                    Assert.Equal(manhole + ":  MH-1", new CriticalSummaryNodeTableEditorModel("CriticalSummary", project, summary, project.NumericPresentationManager).GetRowLabelAt(0));
                 }
                 finally
                 {
