@@ -661,6 +661,7 @@ namespace Syrofen.Calculations.HHSolver
               case DataType.IconStormEvent:
               case DataType.IconStormDataFile:
               case DataType.IconDesignStorm:
+              case DataType.POND_AUTO_SIZE_SUBMENU:
                 {
                   result = true;
                   break;

@@ -420,17 +420,19 @@ namespace Syrofen.StormSewer.Tests
             }
         }
         /// <summary>
-        /// The pond maker's estimate run, as the dimension generator's compute makes it once the design scenario has
-        /// results (StormSewerProductEngineWrapperForPondMaker.ComputePondDimensionsForElevationTypes), after the
-        /// worksheet's design run: the wrapper runs the pond maker worksheet through the H&amp;H engine
-        /// (PondPackNumericalEngine), whose loader factory (087) gives it the pond maker loader and whose solver (085)
-        /// the pond dimension calculator, and the run leaves the pond's bottom, freeboard and top elevations and areas.
+        /// The pond maker's estimate run from its dimension step (the dimension generator's Compute button), after the
+        /// worksheet's design run: 204's engine wrapper (ComputePondDimensionsForElevationTypes) runs the pond maker through
+        /// the H&amp;H engine (PondPackNumericalEngine), whose loader factory (087) gives it the pond maker loader and the
+        /// design scenario's pond inflow, and whose solver (085) the estimated storage and pond dimension calculators; the
+        /// run leaves the pond's bottom and top elevations and areas. Checked by hand: for the slope and top surface area
+        /// kind (3H:1V, 2,000 ft² at 105 ft, no freeboard) the bottom radius is the top radius less 3 × depth, and the
+        /// frustum between the two areas holds the made volume (the curvilinear storage estimate for the 0.5 cfs target,
+        /// between the inflow above the target, about 660 ft³, and the whole inflow, about 3,400 ft³). (On the way: 085's
+        /// engine listed the pond maker's kind under no calculation type and its dispatch and calculator factory had no
+        /// estimate step for it; the pond maker's inflow rows and the pond's dimension checks were read under other kinds;
+        /// the inflow's time steps were the H&amp;H engine's where its flows are the product engine's.)
         /// </summary>
-        [Fact(Skip = "After the design run (which passes) the estimate run leaves its bottom, freeboard and top elevations and " +
-            "areas NaN: 085's HHEngine skips the pond maker's POND_AUTO_SIZE_SUBMENU header (IsRelated lists it under no " +
-            "calculation type, and OtherCalculator routes only ESTIMATED_STORAGE_OUT to the estimated storage calculator), so no " +
-            "estimated storage or pond dimension calculator runs (the storage calculator's summary would then ask the worksheet factory " +
-            "for an EstimatedStoragesWorksheet calculator it does not make)")]
+        [Fact]
         public void ThePondMakersEstimateRunLeavesThePondMakersResults()
         {
             OpenProductDesignWorksheet(out Syrofen.StormSewerProduct.Application.StormSewerProductApplicationModel productModel, out IDomainProject project, out IPondMakerFactory pondMakerFactory,
@@ -438,12 +440,42 @@ namespace Syrofen.StormSewer.Tests
             Assert.Empty(RunDesign(worksheetModel, project));
             ISupportElementManager pondMakers = project.DomainDataSet.SupportElementManager((int)SupportElementType.PondMaker);
             ((IEditField)pondMakers.SupportElementField("PondMaker_PondDimension")).SetValue(pondMaker, (int)PondMakerPondDimensionType.SlopeAndTopSurfaceArea);
-            ((IEditField)pondMakers.SupportElementField("PondDepthType_TopSurfaceArea")).SetValue(pondMaker, 20000.0);
+            ((IEditField)pondMakers.SupportElementField("PondDepthType_TopSurfaceArea")).SetValue(pondMaker, 2000.0);
             ((IEditField)pondMakers.SupportElementField("PondMaker_TopPondElevation")).SetValue(pondMaker, 105.0);
 
-            double[] elevations, areas;
-            Assert.True(pondMakerFactory.NewEngineWrapperForPondMaker(project).ComputePondDimensionsForElevationTypes(pondMaker, out elevations, out areas));
-            Assert.DoesNotContain(elevations.Concat(areas), double.IsNaN);
+            PondMakerGeneratePondDimensionFormModel generator = worksheetModel.PondMakerPondDimensionsUserControlModel.NewPondMakerGeneratePondDimensionFormModel();
+            ArrayList messages = new ArrayList();
+            using (PondMakerGeneratePondDimensionForm form = new PondMakerGeneratePondDimensionForm(generator))
+            {
+                form.Show(System.Windows.Forms.Application.OpenForms.OfType<PondMakerWorksheetForm>().Single());
+                Timer timer = Answer("none", "", messages);
+                try
+                {
+                    Descendants(form).OfType<Button>().Single(b => b.Name == "buttonCompute").PerformClick();
+                }
+                finally
+                {
+                    timer.Dispose();
+                }
+                Screenshot("ponddimensionsestimate");
+            }
+            Assert.Empty(messages);
+
+            Func<string, UnitConversionManager.UnitIndex, double> result = (name, unit) =>
+            {
+                IResultNonTimeVariantField field = (IResultNonTimeVariantField)project.DomainDataSet.FieldManager.ResultField("PeakFlowEstimatedStorageResults_" + name, "PondPackNumericalEngine", "PeakFlowEstimatedStorageResults");
+                ((IUnitizedField)field).WorkingUnitIndex = unit;
+                return (double)field.GetValue(pondMaker, pondMaker);
+            };
+            double made = result("MaximumComputedStorage", UnitConversionManager.UnitIndex.CubicFeet);
+            double bottom = result("BottomElevation", UnitConversionManager.UnitIndex.Feet), top = result("TopPondElevation", UnitConversionManager.UnitIndex.Feet);
+            double bottomArea = result("BottomSurfaceArea", UnitConversionManager.UnitIndex.SquareFeet), topArea = result("TopSurfaceArea", UnitConversionManager.UnitIndex.SquareFeet);
+            Assert.InRange(made, 660.0, 3400.0);
+            Assert.Equal(105.0, top, 6);
+            Assert.Equal(2000.0, topArea, 3);
+            double depth = top - bottom;
+            Assert.Equal(3.0, (Math.Sqrt(topArea / Math.PI) - Math.Sqrt(bottomArea / Math.PI)) / depth, 3);
+            Assert.Equal(made, depth / 3.0 * (topArea + bottomArea + Math.Sqrt(topArea * bottomArea)), 1);
             productModel.ProjectManager.CloseCurrentProject(ProjectProperties.Default);
         }
 

@@ -101,6 +101,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators
 					case DataType.HYD_OVERLAY_OUT:
 					case DataType.ESTIMATED_STORAGE_OUT:
 					case DataType.ESTIMATED_STORAGE_TB_OUT:
+					case DataType.POND_AUTO_SIZE_SUBMENU:
 						dataLoader = Engine.Current.DataReader.GetDataLoader(header);
 						element = dataLoader.ReadData();
 						

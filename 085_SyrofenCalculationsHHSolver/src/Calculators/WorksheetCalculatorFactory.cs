@@ -44,12 +44,14 @@ namespace Syrofen.Calculations.HHSolver.Calculators
 				case DataType.WORKSHEET_SUBMENU:
 					calculator = new MinimumDrainTimeCalculator();
 					break;
-				// Both estimated-storage outputs share one calculator.
+				// Both estimated-storage outputs and the pond maker's estimate share one calculator; its pond
+				// dimension summary comes back as EstimatedStoragesWorksheet.
 				case DataType.ESTIMATED_STORAGE_OUT:
 				case DataType.ESTIMATED_STORAGE_TB_OUT:
+				case DataType.POND_AUTO_SIZE_SUBMENU:
 					calculator = new PeakFlowEstimatedStorageCalculator();
 					break;
-				case DataType.POND_AUTO_SIZE_SUBMENU:
+				case DataType.EstimatedStoragesWorksheet:
 					calculator = new PondDimensionCalculator();
 					break;
 				case DataType.HYD_OVERLAY_OUT:

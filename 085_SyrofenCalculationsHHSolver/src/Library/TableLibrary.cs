@@ -82,6 +82,7 @@ namespace Syrofen.Calculations.HHSolver.Library
 					
 				case DataType._83_STORAGE_DATA_3_COLUMNS:
 				case DataType._84_STORAGE_DATA_2_COLUMNS:
+				case DataType.POND_AUTO_SIZE_SUBMENU:
 					SetReadDataNames(IDreadType, ref ReadData, oData);
 					// Read form table...
 					ReadCoeffTableData(ReadData, ref Txy, oData);
@@ -220,7 +221,8 @@ namespace Syrofen.Calculations.HHSolver.Library
 		}
 		
 		/// <summary>
-		/// Only XYY coefficient tables are read here; for any other type only the row count is
+		/// Only XYY coefficient tables and the pond maker's inlet hydrograph (FRMHYDTBL2, whose table is its
+		/// loaded hydrograph) are read here; for any other type only the row count is
 		/// written into the Txy it was given.
 		/// </summary>
 		public static void ReadCoeffTableData(ReadOnlyType   ReadData, ref double[,,]  Txy, CalcDataType oData)
@@ -234,19 +236,19 @@ namespace Syrofen.Calculations.HHSolver.Library
 				Txy[Engine.Current.Outfall.TblCount, 0, 1] = ReadData.nTblItems;
 				bool   skipClear = false;
 
-				if (ReadData.fType == DataType._37_COEFF_TABLE_XYY)
+				if (ReadData.fType == DataType._37_COEFF_TABLE_XYY || ReadData.fType == DataType.FRMHYDTBL2)
 					skipClear      = true;
 
 				if (skipClear)  // assume only xyy for now
 				{
 					ITxyTable   table    = null;
 					
-					if (ReadData.fType == DataType._37_COEFF_TABLE_XYY)
+					if (ReadData.fType == DataType._37_COEFF_TABLE_XYY || ReadData.fType == DataType.FRMHYDTBL2)
 					{
 						var     obj    = Engine.Current.DataReader.GetDataLoader(ReadData.ToHeader());
 						if (!obj.HasData)
 							obj.ReadData();
-						table               = obj as ITxyTable;
+						table               = obj as ITxyTable ?? obj.Element as ITxyTable;
 
 						// Column count and time range come from the loaded table and hydrograph,
 						// so the array is sized again below once the real row count is known.
@@ -262,7 +264,7 @@ namespace Syrofen.Calculations.HHSolver.Library
 					{
 						ReadData.nTblItems  = table.nRows;
 						// Sized again because nTblItems now comes from the loaded table.
-						if (ReadData.fType  == DataType._37_COEFF_TABLE_XYY)
+						if (ReadData.fType  == DataType._37_COEFF_TABLE_XYY || ReadData.fType == DataType.FRMHYDTBL2)
 							Txy  = new double[Engine.Current.Outfall.TblCount + 1, ReadData.nTblItems + 2 + 1, ReadData.nColData + 1 + 1];
 
 					

@@ -187,7 +187,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Design
 			switch (pondDimensions.PondDimension)
 			{
 					
-				case Calculations.HHSolver.Domain.PondDimensionType.PondArea:
+				case Calculations.HHSolver.Domain.PondDimensionType.PondDepth:
 					if (pondDimensions.TopSurfaceArea <= 0)
 					{
 						AddUserNotification(121, //PeakFlowEstimatedStorageWorksheet
@@ -216,7 +216,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Design
 					}
 					break;
 
-				case Calculations.HHSolver.Domain.PondDimensionType.PondDepth:
+				case Calculations.HHSolver.Domain.PondDimensionType.PondArea:
 					if (pondDimensions.PondDepth <= 0)
 					{
 						AddUserNotification(121, //PeakFlowEstimatedStorageWorksheet
@@ -257,7 +257,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Design
 					}
 					break;
 
-				case Calculations.HHSolver.Domain.PondDimensionType.PipeDiamter:
+				case Calculations.HHSolver.Domain.PondDimensionType.PipeLength:
 					if (pondDimensions.PipeDiameter <= 0)
 					{
 						AddUserNotification(121, //PeakFlowEstimatedStorageWorksheet
@@ -286,7 +286,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Design
 					}
 					break;
 
-				case Calculations.HHSolver.Domain.PondDimensionType.PipeLength:
+				case Calculations.HHSolver.Domain.PondDimensionType.PipeDiamter:
 					if (pondDimensions.PipeLength <= 0)
 					{
 						AddUserNotification(121, //PeakFlowEstimatedStorageWorksheet
@@ -379,7 +379,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Design
 																		"SystemStormEventID");
 
 			var rainfall = rainfallDataLoader.LoadRainfall(stormEventId);
-			var header = new DataHeader(DataType.ESTIMATED_STORAGE_OUT, 2, 2, s, id, this.Label, rainfall.ReturnPeriod.ToString());
+			var header = new DataHeader(DataType.FRMHYDTBL2, 2, 2, s, id, this.Label, rainfall.ReturnPeriod.ToString());
 
 			// New rows are always added with Use set to true, and the target peak outflow is read
 			// at the same row index.

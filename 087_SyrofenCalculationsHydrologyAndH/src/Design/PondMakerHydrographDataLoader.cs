@@ -62,7 +62,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Design
 
 		protected override IHHElement ReadDataImpl(params object[] args)
 		{
-			var intervalTimes = DomainDataSet.NumericalEngine("PondPackNumericalEngine").ResultDataConnection.TimeStepsInSeconds(this.OwnerID);
+			// The time steps of the engine whose results LoadFlows reads (a storm-sewer loader reads the product engine's flows).
+			var intervalTimes = DomainDataSet.NumericalEngine(GetInflowResultField().NumericalEngineType.Name).ResultDataConnection.TimeStepsInSeconds(this.OwnerID);
 			// The increment is taken from the first two time steps, so there must be at least two;
 			// fewer throws IndexOutOfRangeException. Both values are rounded to whole seconds, for
 			// example 299.6 s becomes 300.
