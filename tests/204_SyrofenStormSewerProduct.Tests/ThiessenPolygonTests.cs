@@ -26,7 +26,8 @@ namespace Syrofen.StormSewerProduct.Tests
         {
             string folder = Path.Combine(Path.GetTempPath(), "204-tp-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
-            DynamicDataSource source = new GarvivikDataSource();
+            // The storm product's own data source (137's DynamicDomainHelper keeps the first data set type's engine name for the process).
+            DynamicDataSource source = new Syrofen.Ixsalio.ModelingObjects.Dynamic.IxsalioDataSource();
             try
             {
                 source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
