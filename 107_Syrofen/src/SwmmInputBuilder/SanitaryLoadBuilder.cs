@@ -15,12 +15,12 @@ namespace Syrofen.SwmmInputBuilder
     public class SanitaryLoadBuilder : LoadBuilderBase
     {
         // The node fields the sanitary load adapter reads its loads and inflow hydrographs from
-        // (declared nowhere; named as the part's sanitary loads editor and inflow graph field name
+        // (declared nowhere; named as 137's schema and the sanitary loads editors (202, 139) name
         // them, with the Count fields the other collections carry).
         public const string LOAD_ARRAY_LABEL = "SanitaryLoads";
         public const string LOAD_COUNT_LABEL = "SanitaryLoadsCount";
-        public const string HYDROGRAPH_ARRAY_LABEL = "SanitaryInflowCollection";
-        public const string HYDROGRAPH_COUNT_LABEL = "SanitaryInflowCollectionCount";
+        public const string HYDROGRAPH_ARRAY_LABEL = "SanitaryInflowHydrographCurve";
+        public const string HYDROGRAPH_COUNT_LABEL = "SanitaryInflowHydrographCurveCount";
 
         private IField _UnitSanitaryLoadIDField;
         private IField _LoadingUnitNumberField;

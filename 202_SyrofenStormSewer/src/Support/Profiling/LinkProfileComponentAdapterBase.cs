@@ -239,6 +239,8 @@ namespace Syrofen.StormSewer.Support.Profiling
                 case DomainElementType.StormTwall:
                 case DomainElementType.StormOutfallStructure:
                 case DomainElementType.StormManhole:
+                // This version's outfall, which has no structure shape.
+                case DomainElementType.OutfallElementManager:
                     return UnitConversionManager.Current.UnitAt(StationUnitIndex).ConvertFrom(.01, Unit.Feet);
                 case DomainElementType.HeadwallNode:
                     IField lHeadwallFieldManager = DomainElementManager.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNode).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");

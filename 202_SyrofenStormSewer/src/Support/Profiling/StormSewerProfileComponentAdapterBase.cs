@@ -607,6 +607,12 @@ namespace Syrofen.StormSewer.Support.Profiling
                 case DomainElementType.DirectInflow:
                 case DomainElementType.HeadwallOutflow:
                 case DomainElementType.PondOutflowNode:
+                // This version's structures and outfalls, which hold the same invert.
+                case DomainElementType.ManholeElementManager:
+                case DomainElementType.CatchBasinElementManager:
+                case DomainElementType.JunctionChamberElementManager:
+                case DomainElementType.OutfallElementManager:
+                case DomainElementType.Headwall:
                     fieldName = "Physical_InvertElevation";
                     break;
                 case DomainElementType.AirValveNode:

@@ -98,7 +98,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
             IScenario activeScenario = (IScenario)dataSet.ScenarioManager.Element(dataSet.ScenarioManager.ActiveScenarioID);
             IAlternativeManager topolgyAltMgr = dataSet.AlternativeManager("HMIDataSetTopology");
             IAlternative topologyAlt = (IAlternative)topolgyAltMgr.Element(activeScenario.AlternativeID(topolgyAltMgr.AlternativeType().Id));
-            IAlternativeRecord topologyRecord = topologyAlt.AlternativeRecord((int)DomainElementType.HydraulicLink);
+            IAlternativeRecord topologyRecord = topologyAlt.AlternativeRecord((int)DomainElementType.BaseLinkElementManager);
             // Start and stop nodes are read from the topology alternative of the active scenario,
             // not from the element itself, so scenario-specific connectivity is used.
             IAlternativeRecordDataReader topologyReader = topologyRecord.GetDataReader(new string[] { "HMITopologyStartNodeID", "HMITopologyStopNodeID" });
@@ -261,7 +261,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
 
         protected override DomainElementType BaseDirectedNodeType
         {
-            get { return DomainElementType.DirectedNode; }
+            get { return DomainElementType.BaseDirectedNodeElementManager; }
         }
 
         protected override HmIDCollection NetworkTerminatingElementTypes
@@ -307,7 +307,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
                 {
                     if (edgeIdMap == null)
                     {
-                        IField junctionIdField = dataSet.DomainElementManager((int)DomainElementType.DirectedNode).DomainElementField("HMITopologyDownstreamLinkID", "HMIDataSetTopology");
+                        IField junctionIdField = dataSet.DomainElementManager((int)DomainElementType.BaseDirectedNodeElementManager).DomainElementField("HMITopologyDownstreamLinkID", "HMIDataSetTopology");
                         edgeIdMap = junctionIdField.GetValues();
                     }
 
@@ -411,7 +411,7 @@ namespace Syrofen.StormSewerProduct.Support.Network
 
         private void AddEdgesFromPondToOutletStructure()
         {
-            IDomainElementManager outletStructureManager = dataSet.DomainElementManager((int)DomainElementType.Outlet);
+            IDomainElementManager outletStructureManager = dataSet.DomainElementManager((int)DomainElementType.PondOutletStructureElementManager);
             IField physicalUpstreamPondIdField = outletStructureManager.DomainElementField("Physical_UpstreamPondID", "Physical");
             IHmIDToObjectDictionary outletStructureToUpstreamPondIdDictionary = (IHmIDToObjectDictionary)physicalUpstreamPondIdField.GetValues();
 

@@ -54,7 +54,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 				return action.Execute();
 			}
 
-            IDomainElementManager idem = domainProject.DomainDataSet.DomainElementManager((int)ModelingElementType.Conduit);
+            IDomainElementManager idem = domainProject.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
             IField hasLabelField = idem.DomainElementField("Physical_HasConduitShapeLabelChanged", "Physical");
             IField localConduitLabelField = idem.DomainElementField("Physical_UseLocalConduitShapeLabel", "Physical");
 
@@ -310,7 +310,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 				{
                     LayoutControllerBase layoutController = queryApplicationState.QueryLayoutController<LayoutControllerBase>();
 					layoutController.RefreshDrawing();
-					domainApplicationModel.DomainElementEventChannel.NotifyElementsRefresh((int)ModelingElementType.Conduit, domainProject);
+					domainApplicationModel.DomainElementEventChannel.NotifyElementsRefresh((int)DomainElementType.ConduitElementManager, domainProject);
 				}
 			}
 

@@ -1,0 +1,254 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Syrofen.Calculations.StormDerivedEngine.Support.StormEvents;
+using Syrofen.Domain;
+using Syrofen.Domain.StormSewer;
+using Syrofen.Drawing.Control.Application;
+using Syrofen.Drawing.Control.Forms;
+using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
+using Syrofen.Framework.Support;
+using Syrofen.StormSewer.Application;
+using Syrofen.StormSewer.Application.SanitaryLoadsControlCenter;
+using Syrofen.StormSewer.Application.StormEvents;
+using Syrofen.StormSewer.EditorModel.StormEvents;
+using Syrofen.StormSewer.Forms;
+using Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter;
+using Syrofen.StormSewer.Forms.StormEvents;
+using Syrofen.StormSewer.Forms.Support.Hydraulics;
+using Syrofen.StormSewer.Support.Actions;
+using Syrofen.StormSewer.Support.StormEvents;
+using Syrofen.StormSewerProduct.Application;
+using Syrofen.Support.Support;
+using Syrofen.Support.Units;
+using Syrofen.Support.User;
+using Xunit;
+
+namespace Syrofen.StormSewerProduct.Tests
+{
+    // Issue 43's storm-sewer jobs (202's StormSewerActionFactory) as the program runs them on a new project of the
+    // product's start (137's storm data set, copied from 204's prototype store): the ribbon's commands through the UI
+    // model's ExecuteCommand, and the drawing's node profile through the factory. They stopped there, not on 139's
+    // model: fields the editors read that 137's schema lacked (catalog conduit, inlet, Chicago storm, conduit shape
+    // label), the sanitary hydrograph collection's other name, the control center's product list, and the profile's
+    // manhole and outfall kinds. Each dialog is worked once it shows and closed.
+    [Collection("Application descriptions")]
+    public class StormSewerJobsFromStartTests : IDisposable
+    {
+        private readonly string m_folder = Path.Combine(Path.GetTempPath(), "204-jobs-" + Guid.NewGuid().ToString("N"));
+        private readonly StormSewerProductParentFormUIModel m_ui;
+        private readonly GraphicalDrawingParentForm m_window;
+        private readonly IProjectManager m_manager;
+        private readonly List<string> m_messages = new List<string>();
+
+        public StormSewerJobsFromStartTests()
+        {
+            Directory.CreateDirectory(m_folder);
+            IApplicationModel applicationModel;
+            IApplicationDescription description;
+            m_ui = StormProductStartTests.StartInMainsOrder(out applicationModel, out description);
+            m_window = new GraphicalDrawingParentForm(m_ui);
+            ((GraphicalApplicationModel)applicationModel).SetCOMUserInterface(m_window);
+            m_manager = ((IProjectApplicationModel)applicationModel).ProjectManager;
+            m_manager.CreateProject(Path.Combine(m_folder, "storm." + description.LeadFileExtension));
+        }
+
+        public void Dispose()
+        {
+            foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f != m_window).ToArray())
+                form.Close();
+            m_manager.CloseCurrentProject(ProjectProperties.Default);
+            m_window.Dispose();
+            try { Directory.Delete(m_folder, true); } catch (IOException) { }
+        }
+
+        private IDomainDataSet DataSet { get { return ((IDomainProject)m_manager.CurrentProject).DomainDataSet; } }
+
+        /// <summary>
+        /// Runs the job; a message is noted and closed, a stored-response prompt answered Yes, and a modal dialog of
+        /// type T worked and closed.
+        /// </summary>
+        private object Run<T>(Func<object> job, Action<T> work) where T : Form
+        {
+            Exception failure = null;
+            // A dialog is worked on the tick after it shows (once it has loaded).
+            HashSet<Form> shown = new HashSet<Form>();
+            Timer timer = new Timer { Interval = 400 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToArray())
+                {
+                    if (form.GetType().Name == "MessageBoxForm")
+                    {
+                        m_messages.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form));
+                        form.Close();
+                    }
+                    else if (form.GetType().Name == "StoredResponseMessageBox")
+                        form.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).Concat(form.Controls.Cast<Control>())
+                            .OfType<Button>().First(b => b.Text == "buttonYes" || b.Text.Replace("&", "") == "Yes").PerformClick();
+                    else if (form is T && work != null && !shown.Add(form))
+                    {
+                        timer.Stop();
+                        try { work((T)form); } catch (Exception exc) { failure = exc; }
+                        if (form.Visible)
+                            form.Close();
+                        timer.Start();
+                    }
+                }
+            };
+            timer.Start();
+            try
+            {
+                object result = job();
+                Assert.Null(failure);
+                return result;
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+        }
+
+        [Fact]
+        public void ThePipeCatalogCommandAddsACatalogPipe()
+        {
+            Run<CatalogConduitEditorForm>(() => m_ui.ExecuteCommand(CommandType.PipeCatalog, null), form =>
+            {
+                IListViewEditorModel list = ((CatalogConduitEditorFormModel)form.FormModel).CatalogConduitControlModel.ListViewEditorModel;
+                int position = list.AddNew();
+                ((IPositioningFieldDefinition)((IDomainElementEditorModel)list).FieldDefinitionNamed("CatalogConduitShape")).SetValueAt(position, (int)CatalogConduitShapeEnum.PipeArch);
+                ((IPositioningFieldDefinition)((IDomainElementEditorModel)list).FieldDefinitionNamed("CatalogConduitRise")).SetValueAt(position, 2.0);
+                ((IPositioningFieldDefinition)((IDomainElementEditorModel)list).FieldDefinitionNamed("CatalogConduitSpan")).SetValueAt(position, 3.0);
+                ((IPositioningFieldDefinition)((IDomainElementEditorModel)list).FieldDefinitionNamed("CatalogConduit_Material")).SetValueAt(position, "Concrete");
+                list.Commit();
+                form.DialogResult = DialogResult.OK;
+            });
+
+            ISupportElementManager catalog = DataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
+            Assert.Equal(3.0, (double)catalog.SupportElementField("CatalogConduitSpan").GetValue(catalog.ElementIDs()[0]), 6);
+        }
+
+        [Fact]
+        public void TheInletCommandStoresAnInlet()
+        {
+            Run<InletEditorForm>(() => m_ui.ExecuteCommand(CommandType.InletEditor, null), form =>
+            {
+                IListViewEditorModel list = ((InletEditorFormModel)form.FormModel).InletListViewControlModel.ListViewEditorModel;
+                int position = list.AddNew();
+                ((IPositioningFieldDefinition)((IDomainElementEditorModel)list).FieldDefinitionNamed("Inlet_StructureWidth")).SetValueAt(position, 4.0);
+                list.Commit();
+            });
+
+            ISupportElementManager inlets = DataSet.SupportElementManager((int)SupportElementType.InletElementManager);
+            Assert.Equal(4.0, (double)inlets.SupportElementField("Inlet_StructureWidth").GetValue(inlets.ElementIDs()[0]), 6);
+        }
+
+        [Fact]
+        public void TheStormDataCommandMakesAChicagoStormFromAnIdfTable()
+        {
+            double[] intensities = null;
+            Run<IDFStormEventsEditorForm>(() => m_ui.ExecuteCommand(CommandType.CumulativeRainfallCurves, null), editor =>
+            {
+                IDFStormEventsEditorFormModel formModel = (IDFStormEventsEditorFormModel)editor.FormModel;
+                IDFStormEventsTreeViewEditorModel tree = formModel.IDFStormEventsTreeViewControlModel.IDFStormEventsTreeViewEditorModel;
+                ITreeNodeModel table = Added(tree, IDFStormEventTreeNodeType.IdfTable);
+                IDFTableUserControlModel idf = formModel.IDFTableUserControlModel;
+                idf.Refresh((int)table.Identifier);
+                idf.AddReturnPeriod("10");
+                idf.IDFTableEditorModel.AddDuration(5.0);
+                idf.IDFTableEditorModel.AddDuration(10.0);
+                IUnitizedField column = (IUnitizedField)idf.IDFTableEditorModel.ActiveIDFCollection.Columns()[0];
+                column.WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
+                ((IEditField)column).SetValue(0, 4.5);
+                ((IEditField)column).SetValue(1, 3.0);
+                idf.Commit();
+
+                ITreeNodeModel group = Added(tree, IDFStormEventTreeNodeType.Intensity);
+                IntensityStormEventUserControlModel panel = formModel.IntensityStormEventUserControlModel;
+                panel.Refresh((int)group.Identifier);
+                GenerateChicagoStormEventFormModel generator = panel.NewGenerateChicagoStormEventFormModel(panel.IntensityStormEventsEditorModel.AddNew(), true);
+                generator.ChicagoStormGeneratorEditorModel.BindingFieldDefinitionNamed("ChicagoStormDataFormatType").Value = (int)ChicagoStormDataFormatType.IDFCurve_AltBlocks;
+                Run<IDFStormSelectorForm>(() => generator.ImportIDFTable(), selector =>
+                {
+                    ISupportElementManager groups = DataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
+                    ICollectionFieldListManager storms = (ICollectionFieldListManager)groups.SupportElementField("StormEventsCollection").GetValue((int)table.Identifier);
+                    ((IDFStormSelectorEditorModel)((IDFStormSelectorFormModel)selector.FormModel).ChicagoStormEditorModel).SelectedIDFStorm =
+                        new Guid((string)storms.Field("StormEventsCollection_StormIdentifier").GetValue(0));
+                    selector.DialogResult = DialogResult.OK;
+                });
+                generator.Ok();
+                intensities = generator.ChicagoStormEventCurve.ChicagoStormEvent.Intensities;
+            });
+
+            // Alternating blocks of the table's 5-minute step peak at its 5-minute intensity.
+            Assert.Equal(4.5, intensities.Max(), 6);
+        }
+
+        private static ITreeNodeModel Added(IDFStormEventsTreeViewEditorModel tree, IDFStormEventTreeNodeType type)
+        {
+            ITreeNodeModel root = tree.GetRootTreeNodeModel((int)type);
+            Assert.True(tree.AddElement(root, (int)type));
+            ITreeNodeModel added = tree.GetChildTreeNodeModels(root).Single();
+            tree.SelectedNodeModel = added;
+            return added;
+        }
+
+        [Fact]
+        public void TheLoadControlCenterListsALoadAndImportsHydrographs()
+        {
+            int manhole = GVFProductEngineTests.AddElement(DataSet, DomainElementType.ManholeElementManager, "MH-1", new GeometryPoint(0.0, 0.0));
+            Run<Form>(() => m_ui.ExecuteCommand(CommandType.LoadControlCenter, null), null);
+            SanitaryLoadControlCenterFormModel model = (SanitaryLoadControlCenterFormModel)System.Windows.Forms.Application.OpenForms
+                .OfType<SanitaryLoadControlCenterForm>().Single().FormModel;
+
+            // The bulk import of a made file and of a file with a bad line (before a load is listed: an import does not
+            // refresh the center's table, whose grid then reads a replaced load).
+            string good = Path.Combine(m_folder, "good.csv"), bad = Path.Combine(m_folder, "bad.csv");
+            File.WriteAllText(good, "MH-1,0,0\nMH-1,1,2.5\n");
+            File.WriteAllText(bad, "MH-1,0,0\nMH-1,one,2\n");
+            Run<Form>(() => { model.ImportHydrographs(new NullProgressIndicator(), good, bad); return null; }, null);
+            model.AddInflows(new NullProgressIndicator(), (int)DomainElementType.ManholeElementManager, new HmIDCollection(new[] { manhole }),
+                (int)LoadDefinitionEnum.SanitaryPatternLoadType, 0, 0.5, -1, 0.0);
+
+            // The center lists the manhole's two loads: the imported hydrograph and the added pattern load.
+            Assert.Equal(2, model.ControlCenterTableModelFor((int)DomainElementType.ManholeElementManager).Count);
+            IField curve = DataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).DomainElementField("SanitaryInflowHydrographCurve", "SanitaryLoading");
+            Assert.Equal(2, ((ICollectionFieldListManager)curve.GetValue(manhole)).Count);
+            Assert.Contains("Line 2: \"MH-1,one,2\"", Assert.Single(m_messages));
+        }
+
+        [Fact]
+        public void TheNodeProfileOfAManholeRunsToTheOutfall()
+        {
+            int[] nodes = new int[4];
+            for (int i = 0; i < 4; i++)
+            {
+                DomainElementType type = i < 3 ? DomainElementType.ManholeElementManager : DomainElementType.OutfallElementManager;
+                nodes[i] = GVFProductEngineTests.AddElement(DataSet, type, "N-" + i, new GeometryPoint(50.0 * i, 0.0));
+                GVFProductEngineTests.Set(DataSet, type, "Physical", "Physical_InvertElevation", nodes[i], 100.0 - i);
+            }
+            for (int i = 0; i < 3; i++)
+            {
+                int conduit = GVFProductEngineTests.AddElement(DataSet, DomainElementType.ConduitElementManager, "CO-" + i,
+                    new[] { new GeometryPoint(50.0 * i, 0.0), new GeometryPoint(50.0 * (i + 1), 0.0) });
+                GVFProductEngineTests.Set(DataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStartNodeID", conduit, nodes[i]);
+                GVFProductEngineTests.Set(DataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStopNodeID", conduit, nodes[i + 1]);
+                GVFProductEngineTests.Set(DataSet, DomainElementType.ConduitElementManager, "Physical", "ConduitDiameter", conduit, 1.5);
+            }
+
+            // As the drawing's profile menu runs it on the first manhole.
+            Assert.True(m_ui.ApplicationModel.GetActionFactory<StormSewerActionFactory>()
+                .GetCreateAndshowNodeProfileAction((int)DomainElementType.ManholeElementManager, nodes[0], true).Execute());
+
+            IModelingElementManager profiles = (IModelingElementManager)DataSet.ProfileManager;
+            HmIDCollection path = (HmIDCollection)DataSet.ProfileManager.SelectionSetField("SelectionSetElementIDs").GetValue(profiles.ElementIDs()[0]);
+            Assert.Equal(7, path.Count);
+            Assert.Equal(nodes[0], path[0]);
+            Assert.Equal(nodes[3], path[6]);
+        }
+    }
+}
