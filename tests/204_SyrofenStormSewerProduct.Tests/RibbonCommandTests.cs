@@ -64,5 +64,55 @@ namespace Syrofen.StormSewerProduct.Tests
                 window.Dispose();
             }
         }
+
+        // Issue 51: the windows these commands open (202's, 204's and 217's) had no layout (.resx) for their
+        // InitializeComponent's ComponentResourceManager, and the command stopped in MissingManifestResourceException.
+        // Each now opens with its controls laid out inside it.
+        [Fact]
+        public void TheRibbonCommandsOpenTheirWindowsWithALayout()
+        {
+            IApplicationModel applicationModel;
+            IApplicationDescription description;
+            StormSewerProductParentFormUIModel uiModel = StormProductStartTests.StartInMainsOrder(out applicationModel, out description);
+            GraphicalDrawingParentForm window = new GraphicalDrawingParentForm(uiModel);
+            ((GraphicalApplicationModel)applicationModel).SetCOMUserInterface(window);
+            IProjectManager manager = ((IProjectApplicationModel)applicationModel).ProjectManager;
+            manager.CreateProject(Path.Combine(m_folder, "storm." + description.LeadFileExtension));
+            Dictionary<CommandType, string> windows = new Dictionary<CommandType, string>
+            {
+                { CommandType.GlobalRainfall, "GlobalIDFStormEventsEditorForm" },
+                { CommandType.BranchLabeling, "BranchLabelingSettingEditorForm" },
+                { CommandType.Mesh2DRoughnessZones, "MeshSubareasManningsEditorForm" },
+                { CommandType.ControlSet, "ControlSetManagerEditorForm" },
+                { CommandType.PatternSetupEditor, "PatternSetupEditorForm" },
+                { CommandType.AssignTapsToLinksTool, "AssignTapsToLinksToolForm" },
+            };
+            List<Form> shown = new List<Form>();
+            EventHandler idle = (sender, e) =>
+            {
+                foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToArray())
+                {
+                    Assert.All(form.Controls.Cast<Control>().Where(c => c.Visible), c => Assert.True(c.Width > 0 && c.Height > 0 && c.Right <= form.ClientSize.Width, c.Name));
+                    shown.Add(form);
+                    form.Close();
+                }
+            };
+            System.Windows.Forms.Application.Idle += idle;
+            try
+            {
+                foreach (KeyValuePair<CommandType, string> command in windows)
+                {
+                    shown.Clear();
+                    uiModel.ExecuteCommand(command.Key, null);
+                    Assert.Equal(command.Value, Assert.Single(shown).GetType().Name);
+                }
+            }
+            finally
+            {
+                System.Windows.Forms.Application.Idle -= idle;
+                manager.CloseCurrentProject(ProjectProperties.Default);
+                window.Dispose();
+            }
+        }
     }
 }
