@@ -87,12 +87,13 @@ namespace Syrofen.StormSewerProduct.Tests
                 { CommandType.PatternSetupEditor, "PatternSetupEditorForm" },
                 { CommandType.AssignTapsToLinksTool, "AssignTapsToLinksToolForm" },
                 // 137's storm schema now holds the SWMM scenario results, the control structure, extreme flow and unit
-                // sanitary load support types these read (they stopped before their windows).
+                // sanitary load support types and the design tables by rise these read (they stopped before their windows).
                 { CommandType.CalculationSummary, "SwmmCalcExecutiveSummaryForm" },
                 { CommandType.ConduitControlStructures, "ConduitControlStructureEditorForm" },
                 { CommandType.ExtremeFlowFactorEditor, "ExtremeFlowFactorEditorForm" },
                 { CommandType.ExtremeFlowFactorSetupEditor, "ExtremeFlowFactorSetupEditorForm" },
                 { CommandType.UnitSanitaryLoadEditor, "UnitSanitaryLoadEditorForm" },
+                { CommandType.DefaultDesignConstraints, "DefaultDesignConstraintsEditorForm" },
             };
             List<Form> shown = new List<Form>();
             EventHandler idle = (sender, e) =>
