@@ -26,6 +26,7 @@ using Syrofen.StormSewerProduct.Application;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
+using Syrofen.StormSewer.Support.Profiling;
 using Xunit;
 
 namespace Syrofen.StormSewerProduct.Tests
@@ -240,15 +241,23 @@ namespace Syrofen.StormSewerProduct.Tests
                 GVFProductEngineTests.Set(DataSet, DomainElementType.ConduitElementManager, "Physical", "ConduitDiameter", conduit, 1.5);
             }
 
-            // As the drawing's profile menu runs it on the first manhole.
-            Assert.True(m_ui.ApplicationModel.GetActionFactory<StormSewerActionFactory>()
-                .GetCreateAndshowNodeProfileAction((int)DomainElementType.ManholeElementManager, nodes[0], true).Execute());
-
+            // The UI model's profile command (its trace gives the outfall first, then the nodes and the links from the far end up).
+            Run<Form>(() => m_ui.ExecuteCommand(CommandType.ProfileNode, new object[] { (int)DomainElementType.ManholeElementManager, nodes[0] }), null);
             IModelingElementManager profiles = (IModelingElementManager)DataSet.ProfileManager;
             HmIDCollection path = (HmIDCollection)DataSet.ProfileManager.SelectionSetField("SelectionSetElementIDs").GetValue(profiles.ElementIDs()[0]);
+            Assert.Equal(new[] { nodes[0], nodes[1], nodes[2], nodes[3] }, path.Cast<int>().Where((id, i) => i % 2 == 0).ToArray());
+
+            // As the drawing's profile menu runs it on the first manhole. The profiles panel's model (the window's panel
+            // opens the profile viewer on the action's request) finds the made profile valid: its stationing is read.
+            Assert.True(m_ui.ApplicationModel.GetActionFactory<StormSewerActionFactory>()
+                .GetCreateAndshowNodeProfileAction((int)DomainElementType.ManholeElementManager, nodes[0], true).Execute());
+            path = (HmIDCollection)DataSet.ProfileManager.SelectionSetField("SelectionSetElementIDs").GetValue(profiles.ElementIDs()[1]);
             Assert.Equal(7, path.Count);
-            Assert.Equal(nodes[0], path[0]);
             Assert.Equal(nodes[3], path[6]);
+            ProfileManagerListViewControlModel panel = (ProfileManagerListViewControlModel)((StormSewerProductParentFormModel)m_ui.SyrofenParentFormModel)
+                .GraphicalEditorFormModelFactory.NewProfileManagerListViewControlModel();
+            panel.ProfileElementListViewEditorModel.Position = 1;
+            Assert.Null(panel.IsValid());
         }
     }
 }

@@ -37,6 +37,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                baseTableKey = "ElementID";
                break;
             case Syrofen.Domain.ModelingElementType.SelectionSet:
+            case Syrofen.Domain.ModelingElementType.Profile:
                baseTableName = "HMISelectionSet";
                baseTableKey = "SelectionSetID";
                break;

@@ -723,8 +723,9 @@ namespace Syrofen.Domain.DataObjects.Sqlite
          {
             switch (ModelingElementTypeImpl)
             {
-               // SelectionSet and Query share the same foreign key column.
+               // SelectionSet and Profile (stored with the selection sets) share the same foreign key column.
                case Syrofen.Domain.ModelingElementType.SelectionSet:
+               case Syrofen.Domain.ModelingElementType.Profile:
                   return "SelectionSetID";
                case Syrofen.Domain.ModelingElementType.CalculationOptions:
                   return "CalculationOptionsID";

@@ -90,15 +90,15 @@ namespace Syrofen.StormSewerProduct.Application
          for (int i = 0; i < ids.Count; i++)
          {
             var id = stickyKids[j0];
-            // An outfall is always appended as it comes and forces the next pick to be from
-            // stickyKids again, so the alternation does not flip after it.
+            // An outfall is appended as it comes, and a conduit follows it (the trace gives the
+            // outfall first, its nodes then links from the far end up).
             bool isOutfall = (dataSet.DomainElementTypeID(id) == (int)DomainElementType.OutfallElementManager);
             if (isOutfall)
             {
                rval.Add(id);
                lastElemId = id;
                j0++;
-               toConduit = true;
+               toConduit = false;
                continue;
             }
             else

@@ -794,7 +794,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate {
 				return collectionFieldName;
 
 			// Both selection set types share the HMISelectionSet prefix.
-			if (modelingElementType == ModelingElementType.SelectionSet || modelingElementType == ModelingElementType.SelectionSet)
+			if (modelingElementType == ModelingElementType.SelectionSet || modelingElementType == ModelingElementType.Profile)
 				return string.Format(CultureInfo.InvariantCulture, "HMISelectionSet_{0}", collectionFieldName);
 			else
 				return string.Format(CultureInfo.InvariantCulture, "HMI{0}_{1}", modelingElementType.ToString(), collectionFieldName);

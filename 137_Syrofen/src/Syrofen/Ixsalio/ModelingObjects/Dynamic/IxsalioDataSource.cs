@@ -34,6 +34,7 @@ using Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.GarvivikToIxsalio;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters;
 using Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters;
 using Syrofen.Support.Support;
+using Syrofen.Support.Units;
 
 namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 {
@@ -1156,6 +1157,17 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			// (up to six; none given: of all types), which 142's controlled-element decoration and SewerControlledField run.
 			domainDataSetType.AddStoredQuery("HMIIdahoControl_ThenActionElementIDsQueryDef", StoredQueryType.View, string.Format(ControlledElementIDsQuery, "IdahoControl_ControlAction"));
 			domainDataSetType.AddStoredQuery("HMIIdahoControl_ElseActionElementIDsQueryDef", StoredQueryType.View, string.Format(ControlledElementIDsQuery, "LogicalType_ElseAction"));
+			// A profile's stationing (each profiled element's station, computed or user-defined), which the profile viewer's
+			// property grid and the profile builders read (202, 154).
+			IFieldType stationingData = domainDataSetType.ModelingElementType(ModelingElementType.Profile).AddModelingElementCollectionFieldType("StationingData", false);
+			stationingData.Label = "StationingData";
+			IModelingElementFieldTypeDataBroker profileFields = DataConnection.ModelingElementFieldTypeDataBroker(ModelingElementType.Profile);
+			stationingData.CollectionFieldType(profileFields.AddFieldTypeForCollection("StationingData_ElementID", ModelingElementType.Profile, 0, FieldDataType.Integer, stationingData.Id)).Label = "StationingData_ElementID";
+			stationingData.CollectionFieldType(profileFields.AddFieldTypeForCollection("StationingData_UserDefinedStation", ModelingElementType.Profile, 0, FieldDataType.Boolean, stationingData.Id)).Label = "StationingData_UserDefinedStation";
+			IFieldType station = stationingData.CollectionFieldType(profileFields.AddFieldTypeForCollection("StationingData_Station", ModelingElementType.Profile, 0, FieldDataType.Real, stationingData.Id));
+			station.Label = "StationingData_Station";
+			station.StorageUnit(UnitConversionManager.UnitIndex.Feet);
+			station.NumericFormatterName = "length";
 			// The manholes' and conduits' fields that 097's manhole reader and 103's conduit reader load at once in a GVF-pressure
 			// run: 139's data load queries, made on this data set type.
 			EngineDataLoadQueries.Add(domainDataSetType, DataConnection);
