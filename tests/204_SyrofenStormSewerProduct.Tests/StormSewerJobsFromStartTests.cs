@@ -225,6 +225,13 @@ namespace Syrofen.StormSewerProduct.Tests
         [Fact]
         public void TheNodeProfileOfAManholeRunsToTheOutfall()
         {
+            // The window's profiles panel and its list, made at the start before a project opens (they follow the project opened after).
+            string file = m_manager.CurrentProject.FullPath;
+            m_manager.CloseCurrentProject(ProjectProperties.Default);
+            ProfileManagerListViewControlModel panel = (ProfileManagerListViewControlModel)((StormSewerProductParentFormModel)m_ui.SyrofenParentFormModel)
+                .GraphicalEditorFormModelFactory.NewProfileManagerListViewControlModel();
+            Assert.NotNull(panel.ProfileElementListViewEditorModel);
+            m_manager.CreateProject(Path.ChangeExtension(file, ".profile" + Path.GetExtension(file)));
             int[] nodes = new int[4];
             for (int i = 0; i < 4; i++)
             {
@@ -254,10 +261,16 @@ namespace Syrofen.StormSewerProduct.Tests
             path = (HmIDCollection)DataSet.ProfileManager.SelectionSetField("SelectionSetElementIDs").GetValue(profiles.ElementIDs()[1]);
             Assert.Equal(7, path.Count);
             Assert.Equal(nodes[3], path[6]);
-            ProfileManagerListViewControlModel panel = (ProfileManagerListViewControlModel)((StormSewerProductParentFormModel)m_ui.SyrofenParentFormModel)
-                .GraphicalEditorFormModelFactory.NewProfileManagerListViewControlModel();
             panel.ProfileElementListViewEditorModel.Position = 1;
             Assert.Null(panel.IsValid());
+            // The profile viewer, as the panel opens it for the action's ShowProfileForm request.
+            using (ProfileElementViewerForm viewer = new ProfileElementViewerForm(panel.NewProfileElementViewerFormModel(), panel.ScenarioAnimationOptionsControlModel, true))
+            {
+                System.Windows.Forms.Application.ThreadException += (o, e) => System.IO.File.AppendAllText("/work/pv_ex.txt", e.Exception + "\n----\n");
+                viewer.Show();
+                System.Windows.Forms.Application.DoEvents();
+                Assert.True(viewer.Visible);
+            }
         }
     }
 }
