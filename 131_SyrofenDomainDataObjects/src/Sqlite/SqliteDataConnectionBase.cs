@@ -981,6 +981,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                                     case ModelingElementType.SelectionSet:
                                         // Everything's a collection
                                         continue;
+                                    case ModelingElementType.Profile:
                                         // Everything's a collection
                                         continue;
                                     case ModelingElementType.CalculationOptions:
