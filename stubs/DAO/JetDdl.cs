@@ -35,7 +35,7 @@ namespace DAO
 		/// <summary>
 		/// The items of a list, split at the commas outside parentheses and quotes.
 		/// </summary>
-		private static List<string> Split(string list)
+		internal static List<string> Split(string list)
 		{
 			List<string> items = new List<string>();
 			int depth = 0, start = 0;
@@ -301,7 +301,7 @@ namespace DAO
 			}
 			List<string> tables = new List<string>();
 			Dictionary<string, StringBuilder> assignments = new Dictionary<string, StringBuilder>(StringComparer.OrdinalIgnoreCase);
-			foreach (string assignment in TopLevelParts(m.Groups[2].Value))
+			foreach (string assignment in JetDdl.Split(m.Groups[2].Value))
 			{
 				Match target = Regex.Match(assignment, @"^\s*(\[[^\]]+\]|\w+)\.(?=[^=]*=)");
 				string table = target.Success ? target.Groups[1].Value : tables[0];
@@ -316,24 +316,6 @@ namespace DAO
 				statements.Add("UPDATE " + table + " SET" + assignments[table] + " WHERE rowid IN (SELECT " + table + ".rowid FROM " + m.Groups[1].Value +
 					(m.Groups[3].Success ? " WHERE " + m.Groups[3].Value : "") + ")");
 			return statements;
-		}
-
-		/// <summary>
-		/// The parts of a list separated by commas outside brackets and quoted text.
-		/// </summary>
-		private static List<string> TopLevelParts(string list)
-		{
-			List<string> parts = new List<string>();
-			int depth = 0, start = 0;
-			for (int i = 0; i < list.Length; i++)
-			{
-				if (list[i] == '\'') { i = list.IndexOf('\'', i + 1); if (i < 0) break; }
-				else if (list[i] == '(' || list[i] == '[') depth++;
-				else if (list[i] == ')' || list[i] == ']') depth--;
-				else if (list[i] == ',' && depth == 0) { parts.Add(list.Substring(start, i - start)); start = i + 1; }
-			}
-			parts.Add(list.Substring(start));
-			return parts;
 		}
 
 		/// <summary>
