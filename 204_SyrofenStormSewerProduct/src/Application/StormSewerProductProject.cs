@@ -1103,9 +1103,10 @@ namespace Syrofen.StormSewerProduct.Application
                 formatters.Add(StandardFormatters.MassRate_Large());
                 // The storm-sewer formatters that the application layer (202) names (the pond maker's pass/fail and
                 // tolerance columns, storm events and rainfall), those of a name the list above does not hold.
+                HashSet<string> names = new HashSet<string>(formatters.Cast<NumericFormatter>().Select(f => f.Name));
                 foreach (NumericFormatter formatter in StandardFormatters.StormSewerFormatters())
                 {
-                    if (!formatters.Cast<NumericFormatter>().Any(f => f.Name == formatter.Name))
+                    if (names.Add(formatter.Name))
                     {
                         formatters.Add(formatter);
                     }
