@@ -21,27 +21,33 @@ namespace Syrofen.StormSewerProduct.Tests
     public class RibbonCommandTests : IDisposable
     {
         private readonly string m_folder = Path.Combine(Path.GetTempPath(), "204-ribbon-" + Guid.NewGuid().ToString("N"));
+        private readonly StormSewerProductParentFormUIModel uiModel;
+        private readonly GraphicalDrawingParentForm window;
+        private readonly IProjectManager manager;
 
+        // The product started in Main's order, with 141's window and a new project.
         public RibbonCommandTests()
         {
             Directory.CreateDirectory(m_folder);
+            IApplicationModel applicationModel;
+            IApplicationDescription description;
+            uiModel = StormProductStartTests.StartInMainsOrder(out applicationModel, out description);
+            window = new GraphicalDrawingParentForm(uiModel);
+            ((GraphicalApplicationModel)applicationModel).SetCOMUserInterface(window);
+            manager = ((IProjectApplicationModel)applicationModel).ProjectManager;
+            manager.CreateProject(Path.Combine(m_folder, "storm." + description.LeadFileExtension));
         }
 
         public void Dispose()
         {
+            manager.CloseCurrentProject(ProjectProperties.Default);
+            window.Dispose();
             try { Directory.Delete(m_folder, true); } catch (IOException) { }
         }
 
         [Fact]
         public void TheCumulativeRainfallCurvesCommandOpensTheStormDataEditor()
         {
-            IApplicationModel applicationModel;
-            IApplicationDescription description;
-            StormSewerProductParentFormUIModel uiModel = StormProductStartTests.StartInMainsOrder(out applicationModel, out description);
-            GraphicalDrawingParentForm window = new GraphicalDrawingParentForm(uiModel);
-            ((GraphicalApplicationModel)applicationModel).SetCOMUserInterface(window);
-            IProjectManager manager = ((IProjectApplicationModel)applicationModel).ProjectManager;
-            manager.CreateProject(Path.Combine(m_folder, "storm." + description.LeadFileExtension));
             List<Form> shown = new List<Form>();
             EventHandler idle = (sender, e) =>
             {
@@ -60,8 +66,6 @@ namespace Syrofen.StormSewerProduct.Tests
             finally
             {
                 System.Windows.Forms.Application.Idle -= idle;
-                manager.CloseCurrentProject(ProjectProperties.Default);
-                window.Dispose();
             }
         }
 
@@ -71,13 +75,6 @@ namespace Syrofen.StormSewerProduct.Tests
         [Fact]
         public void TheRibbonCommandsOpenTheirWindowsWithALayout()
         {
-            IApplicationModel applicationModel;
-            IApplicationDescription description;
-            StormSewerProductParentFormUIModel uiModel = StormProductStartTests.StartInMainsOrder(out applicationModel, out description);
-            GraphicalDrawingParentForm window = new GraphicalDrawingParentForm(uiModel);
-            ((GraphicalApplicationModel)applicationModel).SetCOMUserInterface(window);
-            IProjectManager manager = ((IProjectApplicationModel)applicationModel).ProjectManager;
-            manager.CreateProject(Path.Combine(m_folder, "storm." + description.LeadFileExtension));
             Dictionary<CommandType, string> windows = new Dictionary<CommandType, string>
             {
                 { CommandType.GlobalRainfall, "GlobalIDFStormEventsEditorForm" },
@@ -118,8 +115,6 @@ namespace Syrofen.StormSewerProduct.Tests
             finally
             {
                 System.Windows.Forms.Application.Idle -= idle;
-                manager.CloseCurrentProject(ProjectProperties.Default);
-                window.Dispose();
             }
         }
     }
