@@ -266,7 +266,6 @@ namespace Syrofen.StormSewerProduct.Tests
             // The profile viewer, as the panel opens it for the action's ShowProfileForm request.
             using (ProfileElementViewerForm viewer = new ProfileElementViewerForm(panel.NewProfileElementViewerFormModel(), panel.ScenarioAnimationOptionsControlModel, true))
             {
-                System.Windows.Forms.Application.ThreadException += (o, e) => System.IO.File.AppendAllText("/work/pv_ex.txt", e.Exception + "\n----\n");
                 viewer.Show();
                 System.Windows.Forms.Application.DoEvents();
                 Assert.True(viewer.Visible);

@@ -76,7 +76,11 @@ namespace Syrofen.UserDataExtensions.Tests
         [Fact]
         public void FieldAddedToAnElementTypeIsExportedImportedBackAndSaved()
         {
-            string fileName = Path.Combine(Path.GetTempPath(), "udx214-" + Guid.NewGuid().ToString("N") + ".sqlite");
+            // A folder of the test's own, which the file dialog lists: the shared temporary folder holds what other
+            // runs write there (188's category bitmaps, which Mono's dialog fails to draw, stopping on an error box).
+            string folder = Path.Combine(Path.GetTempPath(), "udx214-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string fileName = Path.Combine(folder, "model.sqlite");
             string xmlFile = Path.ChangeExtension(fileName, ".udx.xml");
             // The editor's user options and window settings are this test's own, not those other
             // runs on the machine wrote under the local application data folder.
@@ -175,10 +179,7 @@ namespace Syrofen.UserDataExtensions.Tests
             finally
             {
                 source.Close();
-                File.Delete(fileName);
-                File.Delete(xmlFile);
-                if (Directory.Exists(userData))
-                    Directory.Delete(userData, true);
+                Directory.Delete(folder, true);
             }
         }
 
