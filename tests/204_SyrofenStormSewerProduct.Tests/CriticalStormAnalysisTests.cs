@@ -8,6 +8,7 @@ using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Control.Forms;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
+using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.StormSewerProduct.EditorModel.Tools.Analysis;
 using Syrofen.StormSewerProduct.Support.Actions;
@@ -72,27 +73,34 @@ namespace Syrofen.StormSewerProduct.Tests
                         dataSet.SetActiveEngineForScenario(scenario, "GVFEngine");
                         Assert.Equal(new KeyValuePair<bool, bool>(true, false), factory.GetComputeActiveScenarioAction(scenario).Execute());
                     }
-                    GenericPair<int[], int[]> elements = factory.GetCriticalStormAnalysisSelectElementsAction().Execute();
-                    CriticalStormSummaryOptionsElement options = new CriticalStormSummaryOptionsElement(((IDomainApplicationModel)applicationModel).UserOptions);
-                    options.CSAAnalysisType = CSAAnalysisType.RENDATIA;
-                    CriticalSummaryElementManager summary = factory.GetCriticalStormAnalysisAction(scenarios, elements.Second, elements.First, options).Execute();
-                    // The select-elements command picks the manhole (a free outfall is left out) and the conduit; the
-                    // manhole's critical scenario is the one with the heavier flow, whose grade stays below the crown (OK).
-                    Assert.Equal(new[] { manhole }, elements.First);
-                    Assert.Equal(new[] { conduit }, elements.Second);
-                    CriticalSummaryElement row = Assert.Single(summary.Elements().Cast<CriticalSummaryElement>());
-                    Assert.Equal("MH-1", row.NodeLabel);
-                    Assert.Equal(scenarios[1], row.ScenarioID);
-                    Assert.Equal(CriticalSummaryStatus.OK, row.CriticalSummaryStatus);
-                    Assert.InRange(row.HydraulicGrade, 100.9, row.Soffit);
-                    // The summary table the command opens reads its rows through the field definitions (they take the
-                    // table as a domain element editor model).
-                    Assert.Equal(manhole + ":  MH-1", new CriticalSummaryNodeTableEditorModel("CriticalSummary", project, summary, project.NumericPresentationManager).GetRowLabelAt(0));
                 }
                 finally
                 {
                     TestUnitPermission.RevertAssert();
                 }
+                // The analysis runs as the program runs it (no test unit asserted), so it shows its progress window.
+                GenericPair<int[], int[]> elements = factory.GetCriticalStormAnalysisSelectElementsAction().Execute();
+                CriticalStormSummaryOptionsElement options = new CriticalStormSummaryOptionsElement(((IDomainApplicationModel)applicationModel).UserOptions);
+                options.CSAAnalysisType = CSAAnalysisType.RENDATIA;
+                CriticalSummaryElementManager summary = factory.GetCriticalStormAnalysisAction(scenarios, elements.Second, elements.First, options).Execute();
+                // The select-elements command picks the manhole (a free outfall is left out) and the conduit; the
+                // manhole's critical scenario is the one with the heavier flow, whose grade stays below the crown (OK).
+                Assert.Equal(new[] { manhole }, elements.First);
+                Assert.Equal(new[] { conduit }, elements.Second);
+                CriticalSummaryElement row = Assert.Single(summary.Elements().Cast<CriticalSummaryElement>());
+                Assert.Equal("MH-1", row.NodeLabel);
+                Assert.Equal(scenarios[1], row.ScenarioID);
+                Assert.Equal(CriticalSummaryStatus.OK, row.CriticalSummaryStatus);
+                Assert.InRange(row.HydraulicGrade, 100.9, row.Soffit);
+                // The manhole's row reads its outgoing conduit; its flow (FlowStatisticsResults) stays NaN, as the GVF
+                // engine serves no flow statistics.
+                Assert.Equal(conduit, row.PipeID);
+                Assert.Equal("CO-1", row.PipeLabel);
+                // The summary table the command opens reads its rows through the field definitions (they take the
+                // table as a domain element editor model).
+                Assert.Equal(manhole + ":  MH-1", new CriticalSummaryNodeTableEditorModel("CriticalSummary", project, summary, project.NumericPresentationManager).GetRowLabelAt(0));
+                // The progress window the analysis opened is closed once it has run.
+                Assert.Empty(System.Windows.Forms.Application.OpenForms.OfType<ProgressIndicatorForm>());
             }
             finally
             {

@@ -69,6 +69,9 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis
 			CriticalStormAnalyzer analyzer = NewCriticalStormAnalyzer(project.DomainDataSet, ownerWindow, progressIndicator, project.NumericPresentationManager, (HmiProductBeta)appModel.Description.HmiProduct, Options);
 
 			CriticalSummaryElementManager element = analyzer.Analyze(ScenarioIDs, ConduitIDs, NodeIDs);
+			// The form is made without auto close, so the analyzer's Done leaves it open: the action that made it closes it.
+			if (progressIndicator is ProgressIndicatorForm)
+				((ProgressIndicatorForm)progressIndicator).Close();
 
 			return element;
 		}
