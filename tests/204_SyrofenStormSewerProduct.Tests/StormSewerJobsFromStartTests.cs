@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -12,6 +13,7 @@ using Syrofen.Drawing.Control.Forms;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
+using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.StormSewer.Application;
 using Syrofen.StormSewer.Application.SanitaryLoadsControlCenter;
 using Syrofen.StormSewer.Application.StormEvents;
@@ -205,18 +207,30 @@ namespace Syrofen.StormSewerProduct.Tests
             Run<Form>(() => m_ui.ExecuteCommand(CommandType.LoadControlCenter, null), null);
             SanitaryLoadControlCenterFormModel model = (SanitaryLoadControlCenterFormModel)System.Windows.Forms.Application.OpenForms
                 .OfType<SanitaryLoadControlCenterForm>().Single().FormModel;
+            model.AddInflows(new NullProgressIndicator(), (int)DomainElementType.ManholeElementManager, new HmIDCollection(new[] { manhole }),
+                (int)LoadDefinitionEnum.SanitaryPatternLoadType, 0, 0.5, -1, 0.0);
 
-            // The bulk import of a made file and of a file with a bad line (before a load is listed: an import does not
-            // refresh the center's table, whose grid then reads a replaced load).
+            // Opened again, the center's manhole grid lists the added pattern load.
+            System.Windows.Forms.Application.OpenForms.OfType<SanitaryLoadControlCenterForm>().Single().Close();
+            Run<Form>(() => m_ui.ExecuteCommand(CommandType.LoadControlCenter, null), null);
+            SanitaryLoadControlCenterForm form = System.Windows.Forms.Application.OpenForms.OfType<SanitaryLoadControlCenterForm>().Single();
+            model = (SanitaryLoadControlCenterFormModel)form.FormModel;
+            FlexGridControl grid = (FlexGridControl)typeof(SanitaryLoadControlCenterForm)
+                .GetField("flexGridControlManhole", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            Assert.Equal(1, grid.TableModel.Count);
+
+            // The bulk import of a made file and of a file with a bad line.
             string good = Path.Combine(m_folder, "good.csv"), bad = Path.Combine(m_folder, "bad.csv");
             File.WriteAllText(good, "MH-1,0,0\nMH-1,1,2.5\n");
             File.WriteAllText(bad, "MH-1,0,0\nMH-1,one,2\n");
             Run<Form>(() => { model.ImportHydrographs(new NullProgressIndicator(), good, bad); return null; }, null);
-            model.AddInflows(new NullProgressIndicator(), (int)DomainElementType.ManholeElementManager, new HmIDCollection(new[] { manhole }),
-                (int)LoadDefinitionEnum.SanitaryPatternLoadType, 0, 0.5, -1, 0.0);
 
-            // The center lists the manhole's two loads: the imported hydrograph and the added pattern load.
-            Assert.Equal(2, model.ControlCenterTableModelFor((int)DomainElementType.ManholeElementManager).Count);
+            // The center's table lists the manhole's two loads, the imported hydrograph beside the pattern load, and its
+            // grid paints them (the import replaced the pattern load's row, which the table read before).
+            Assert.Same(model.ControlCenterTableModelFor((int)DomainElementType.ManholeElementManager), grid.TableModel);
+            Assert.Equal(2, grid.TableModel.Count);
+            using (Bitmap bitmap = new Bitmap(grid.Width, grid.Height))
+                grid.Grid.DrawToBitmap(bitmap, new Rectangle(0, 0, grid.Width, grid.Height));
             IField curve = DataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).DomainElementField("SanitaryInflowHydrographCurve", "SanitaryLoading");
             Assert.Equal(2, ((ICollectionFieldListManager)curve.GetValue(manhole)).Count);
             Assert.Contains("Line 2: \"MH-1,one,2\"", Assert.Single(m_messages));

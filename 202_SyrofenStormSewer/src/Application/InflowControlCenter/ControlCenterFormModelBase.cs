@@ -651,8 +651,20 @@ namespace Syrofen.StormSewer.Application.InflowControlCenter
 			{
 				BulkHydrographFileImporter bulkHydrographimporter = new BulkHydrographFileImporter(filePath, timeUnitIndex, flowUnitIndex, GetNewConverter(DomainDataSet));
 
+				bool loaded = bulkHydrographimporter.Load(progress);
+
+				// The import replaces the elements' load rows, which the cached table models still index: they are
+				// reloaded before a message lets their grids paint.
+				IHmIDToObjectDictionaryEnumerator enumerator = this.TableModelMap.GetEnumerator();
+				while(enumerator.MoveNext())
+				{
+					ControlCenterTableEditorModelBase tableModel = (ControlCenterTableEditorModelBase)enumerator.Value;
+					((ICrossElementFieldListManager)tableModel.CollectionFieldListManager).Reload(new SortContextCollection(), new FilterContextCollection());
+					tableModel.ApplySortFilter();
+				}
+
 				// A failed file shows its message and the loop goes on to the next file.
-				if(!bulkHydrographimporter.Load(progress))
+				if(!loaded)
 				{
 					MessageBox.Show(bulkHydrographimporter.GetOutputMessage(), TextManager.Current["HydrographImportMessageHeader"]);
 				}
