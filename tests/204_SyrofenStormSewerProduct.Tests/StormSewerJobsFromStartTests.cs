@@ -125,8 +125,14 @@ namespace Syrofen.StormSewerProduct.Tests
                 ((IPositioningFieldDefinition)((IDomainElementEditorModel)list).FieldDefinitionNamed("CatalogConduitRise")).SetValueAt(position, 2.0);
                 ((IPositioningFieldDefinition)((IDomainElementEditorModel)list).FieldDefinitionNamed("CatalogConduitSpan")).SetValueAt(position, 3.0);
                 ((IPositioningFieldDefinition)((IDomainElementEditorModel)list).FieldDefinitionNamed("CatalogConduit_Material")).SetValueAt(position, "Concrete");
-                list.Commit();
-                form.DialogResult = DialogResult.OK;
+                // The entered fields show their values, as typed ones do (Mono's close writes every bound control back),
+                // and the window closes as its close box closes it, committing the pending edit.
+                string[] entered = { "CatalogConduitShape", "CatalogConduitRise", "CatalogConduitSpan", "CatalogConduit_Material" };
+                Func<Control, IEnumerable<Control>> controls = null;
+                controls = c => c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(controls(child)));
+                foreach (Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl control in controls(form).OfType<Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl>().Where(f => f.FieldDefinition != null && entered.Contains(f.FieldDefinition.Name)))
+                    control.RefreshControls();
+                form.Close();
             });
 
             ISupportElementManager catalog = DataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);

@@ -929,6 +929,7 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
          ((SynchronizationDetailListViewEditorModel)listViewControlLibrary.ListViewModel).Refresh();
 
          fieldDefinitionControlRoughnessType.RefreshControls();
+         fieldDefinitionControlFrictionMethod.RefreshControls();
 
          if (CatalogConduitFormModel.IsSupported())
          {
