@@ -134,11 +134,19 @@ namespace Syrofen.StormSewerProduct.Tests
                 controls = c => c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(controls(child)));
                 foreach (Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl control in controls(form).OfType<Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl>().Where(f => f.FieldDefinition != null && entered.Contains(f.FieldDefinition.Name)))
                     control.RefreshControls();
+                // A constant-roughness pipe shows its Manning's n box on the fields page (the roughness group lay below the
+                // page's bottom), and a value typed there is stored.
+                Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl manningsN = controls(form).OfType<Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl>()
+                    .Single(f => f.FieldDefinition != null && f.FieldDefinition.Name == "ConstantRoughnessType_ManningsN");
+                Control page = manningsN.Parent.Parent;
+                Assert.True(manningsN.Visible && page.ClientRectangle.Contains(page.RectangleToClient(manningsN.RectangleToScreen(manningsN.ClientRectangle))));
+                manningsN.ActiveInputControl.Text = "0.024";
                 form.Close();
             });
 
             ISupportElementManager catalog = DataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
             Assert.Equal(3.0, (double)catalog.SupportElementField("CatalogConduitSpan").GetValue(catalog.ElementIDs()[0]), 6);
+            Assert.Equal(0.024, (double)catalog.SupportElementField("ConstantRoughnessType_ManningsN").GetValue(catalog.ElementIDs()[0]), 6);
         }
 
         [Fact]
