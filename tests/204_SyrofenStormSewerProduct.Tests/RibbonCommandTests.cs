@@ -84,18 +84,23 @@ namespace Syrofen.StormSewerProduct.Tests
                 { CommandType.PatternSetupEditor, "PatternSetupEditorForm" },
                 { CommandType.AssignTapsToLinksTool, "AssignTapsToLinksToolForm" },
                 // 137's storm schema now holds the SWMM scenario results, the control structure, extreme flow and unit
-                // sanitary load support types and the design tables by rise these read (they stopped before their windows).
+                // sanitary load support types and the design tables by rise these read (they stopped before their windows),
+                // and the storage chamber type (124), the climatology window's rainfall-runoff fields and the snow pack
+                // window's number formats.
                 { CommandType.CalculationSummary, "SwmmCalcExecutiveSummaryForm" },
                 { CommandType.ConduitControlStructures, "ConduitControlStructureEditorForm" },
                 { CommandType.ExtremeFlowFactorEditor, "ExtremeFlowFactorEditorForm" },
                 { CommandType.ExtremeFlowFactorSetupEditor, "ExtremeFlowFactorSetupEditorForm" },
                 { CommandType.UnitSanitaryLoadEditor, "UnitSanitaryLoadEditorForm" },
                 { CommandType.DefaultDesignConstraints, "DefaultDesignConstraintsEditorForm" },
+                { CommandType.StorageChambers, "StorageChamberEditorForm" },
+                { CommandType.SnowPack, "SnowPackManagerEditorForm" },
+                { CommandType.Climatology, "ClimatologyRainfallRunoffSystemAlternativeEditorForm" },
             };
             List<Form> shown = new List<Form>();
             EventHandler idle = (sender, e) =>
             {
-                foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToArray())
+                foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Visible && f != window).ToArray())
                 {
                     Assert.All(form.Controls.Cast<Control>().Where(c => c.Visible), c => Assert.True(c.Width > 0 && c.Height > 0 && c.Right <= form.ClientSize.Width, c.Name));
                     shown.Add(form);
@@ -109,6 +114,9 @@ namespace Syrofen.StormSewerProduct.Tests
                 {
                     shown.Clear();
                     uiModel.ExecuteCommand(command.Key, null);
+                    // The snow packs window is modeless: it is still open when its command returns.
+                    System.Windows.Forms.Application.DoEvents();
+                    idle(null, EventArgs.Empty);
                     Assert.Equal(command.Value, Assert.Single(shown).GetType().Name);
                 }
             }

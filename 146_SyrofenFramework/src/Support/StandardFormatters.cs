@@ -1542,6 +1542,16 @@ namespace Syrofen.Framework.Support {
             StormSewer(StandardNumericFormatters.NetworkTimeStepNumericFormatter, Units.Unit.Seconds, 2, Units.Unit.Seconds),
             StormSewer(StandardNumericFormatters.PreciseDepthNumericFormatter, Units.Unit.Feet, 4, Units.Unit.Meters),
             StormSewer(StandardNumericFormatters.RateOfFlowNumericFormatter, Units.Unit.CubicFeetPerSecond, 4, Units.Unit.CubicMetersPerSecond),
+            // The snow pack window's rows and fractions (204's SnowPackElementTableEditorModel and SnowPackElementEditorModel:
+            // snow and free water depths, the free water fraction), the SWMM RTK unit hydrographs' depths, and the climatology window's evaporation rates, latitude and
+            // longitude correction, monthly adjustments and constant rainfall adjustment (204's climatology editor models).
+            StormSewer(StandardNumericFormatters.DimensionFormatter, Units.Unit.Inches, 2, Units.Unit.Millimeters),
+            StormSewer(StandardNumericFormatters.GeneralNumbers, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.Decimal, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.EvaporationInches, Units.Unit.InchesPerDay, 3, Units.Unit.MilliMetersPerDay),
+            StormSewer(StandardNumericFormatters.MultipleDigitsAfterDecimal, Units.Unit.UnitlessUnit, 4, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.Percentage, Units.Unit.UnitlessUnit, 2, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.ClimaticAdjustmentConstant, Units.Unit.PercentPercent, 2, Units.Unit.PercentPercent),
          };
       }
 

@@ -250,7 +250,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Alternatives {
 
         // Monthly Evaporation Pattern
         field = AttributeNamed("RainfallRunoff_MonthlyEvaporationPatternID");
-        ISupportElementManager m_monthlySupportElementManager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.PatternElementManager);
+        // Patterns are support type 50 (137's PatternMap moves those of the old type 11), where 107's SWMM export reads it too.
+        ISupportElementManager m_monthlySupportElementManager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
         // The choices are the patterns held by the data set's pattern support manager, labelled
         // with the project's element identifier format.
         IChoiceFieldDefinition fd = ChoiceFieldDefinitionFactory.New(field.Name,

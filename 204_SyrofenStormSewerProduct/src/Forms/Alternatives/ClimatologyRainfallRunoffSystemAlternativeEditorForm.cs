@@ -238,7 +238,7 @@ namespace Syrofen.StormSewerProduct.Forms.Alternatives
 
     /// <summary>
     /// The four menu items are created here and then reused by both Initialize buttons. Their Click
-    /// handlers are attached in InitializeEvents.
+    /// handlers are attached here too, as the form's Load runs InitializeVisually after InitializeEvents.
     /// </summary>
     protected override void InitializeVisually()
     {
@@ -250,6 +250,10 @@ namespace Syrofen.StormSewerProduct.Forms.Alternatives
       this.imperviousNaturalAreaItem = new MenuItem(TextManager.Current["NaturalArea"]);
       this.perviousNoDepletionItem = new MenuItem(TextManager.Current["NoDepletion"]);
       this.perviousNaturalAreaItem = new MenuItem(TextManager.Current["NaturalArea"]);
+      imperviousNoDepletionItem.Click += new System.EventHandler(this.HandleImperviousNoDepletion);
+      imperviousNaturalAreaItem.Click += new System.EventHandler(this.HandleImperviousNaturalArea);
+      perviousNoDepletionItem.Click += new System.EventHandler(this.HandlePerviousNoDepletion);
+      perviousNaturalAreaItem.Click += new System.EventHandler(this.HandlePerviousNaturalArea);
     }
 
     /// <summary>
@@ -311,11 +315,6 @@ namespace Syrofen.StormSewerProduct.Forms.Alternatives
       DisplayMonthlyAdjustmentControls();       
 
       this.fieldDefinitionControlWindSpeedType.FieldDefinition.ValueSet += new System.EventHandler(FieldDefinitionControlWindSpeedType_ValueSet);
-
-      imperviousNoDepletionItem.Click += new System.EventHandler(this.HandleImperviousNoDepletion);
-      imperviousNaturalAreaItem.Click += new System.EventHandler(this.HandleImperviousNaturalArea);
-      perviousNoDepletionItem.Click += new System.EventHandler(this.HandlePerviousNoDepletion);
-      perviousNaturalAreaItem.Click += new System.EventHandler(this.HandlePerviousNaturalArea);
     }
 
     protected override void InitializeText()
