@@ -85,8 +85,8 @@ namespace Syrofen.StormSewerProduct.Tests
                 { CommandType.AssignTapsToLinksTool, "AssignTapsToLinksToolForm" },
                 // 137's storm schema now holds the SWMM scenario results, the control structure, extreme flow and unit
                 // sanitary load support types and the design tables by rise these read (they stopped before their windows),
-                // and the storage chamber type (124), the climatology window's rainfall-runoff fields and the snow pack
-                // window's number formats.
+                // and the storage chamber type (124), the climatology window's rainfall-runoff fields, the snow pack
+                // window's number formats and the minor loss, flow-headloss curve, weir and vortex valve types.
                 { CommandType.CalculationSummary, "SwmmCalcExecutiveSummaryForm" },
                 { CommandType.ConduitControlStructures, "ConduitControlStructureEditorForm" },
                 { CommandType.ExtremeFlowFactorEditor, "ExtremeFlowFactorEditorForm" },
@@ -96,6 +96,11 @@ namespace Syrofen.StormSewerProduct.Tests
                 { CommandType.StorageChambers, "StorageChamberEditorForm" },
                 { CommandType.SnowPack, "SnowPackManagerEditorForm" },
                 { CommandType.Climatology, "ClimatologyRainfallRunoffSystemAlternativeEditorForm" },
+                { CommandType.MinorLossCoefficients, "MinorLossCoefficientEditorForm" },
+                { CommandType.FlowHeadlossCurves, "FlowHeadlossCurveEditorForm" },
+                { CommandType.WeirDepthCoefficient, "WeirDepthCoefficientEditorForm" },
+                { CommandType.WeirSubmergence, "WeirSubmergenceEditorForm" },
+                { CommandType.VortexValves, "VortexValveEditorForm" },
             };
             List<Form> shown = new List<Form>();
             EventHandler idle = (sender, e) =>
