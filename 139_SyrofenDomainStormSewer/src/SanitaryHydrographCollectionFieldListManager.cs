@@ -6,8 +6,8 @@ using Syrofen.Support.Support;
 namespace Syrofen.Domain.StormSewer
 {
     /// <summary>
-    /// List view limited to rows whose SanitaryHydIndex equals the item ID. The base is given the
-    /// item ID where it expects an identifier.
+    /// List view limited to rows whose SanitaryHydIndex equals the item ID (the base's own filter is
+    /// on the element column, so it is given none).
     /// </summary>
     public class SanitaryHydrographCollectionFieldListManager : DomainElementCollectionFieldListManager, ISanitaryHydrographsCollectionFieldListManager
     {
@@ -22,29 +22,26 @@ namespace Syrofen.Domain.StormSewer
             IAlternativeType alternativeType,
             int elementID,
             int itemID)
-            : base(domainDataSet, collectionFieldType, dataTable,attributeTypeDataBroker, alternativeType, itemID)
+            : base(domainDataSet, collectionFieldType, dataTable,attributeTypeDataBroker, alternativeType, NullFilterID)
         {
             m_intElementID = elementID;
             m_intItemID = itemID;
 
-            FilterContextCollection filterContexts = new FilterContextCollection();
-            filterContexts.Add(Field("SanitaryInflowHydrographCurve_SanitaryHydIndex"), ComparisonOperator.EqualTo, itemID);
-
             // The filter is applied once, at construction.
-            SelectElementIDs(new SortContextCollection(), filterContexts);
+            DataView.RowFilter = "SanitaryInflowHydrographCurve_SanitaryHydIndex=" + itemID.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /// <summary>
-        /// New rows are stamped with the item ID so that they match the filter and stay in this
-        /// view.
+        /// New rows are stamped with the item ID before they are committed, so that they match the
+        /// filter and stay in this view.
         /// </summary>
         public override int Add()
         {
-            int index = base.Add();
-            IField f_sanitaryHydIndex = base.Field("SanitaryInflowHydrographCurve_SanitaryHydIndex");
-            ((IEditField)f_sanitaryHydIndex).SetValue(index, ItemID);
+            DataRowView row = DataView.AddNew();
+            row["SanitaryInflowHydrographCurve_SanitaryHydIndex"] = ItemID;
+            row.EndEdit();
 
-            return index;
+            return Count - 1;
         }
 
         #region Private Properties

@@ -17,6 +17,7 @@ using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.StormSewer.Application;
 using Syrofen.StormSewer.Application.SanitaryLoadsControlCenter;
 using Syrofen.StormSewer.Application.StormEvents;
+using Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter;
 using Syrofen.StormSewer.EditorModel.StormEvents;
 using Syrofen.StormSewer.Forms;
 using Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter;
@@ -240,6 +241,21 @@ namespace Syrofen.StormSewerProduct.Tests
             IField curve = DataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).DomainElementField("SanitaryInflowHydrographCurve", "SanitaryLoading");
             Assert.Equal(2, ((ICollectionFieldListManager)curve.GetValue(manhole)).Count);
             Assert.Contains("Line 2: \"MH-1,one,2\"", Assert.Single(m_messages));
+
+            // With the hydrograph load selected (HasHydrographLoad is false on its row), the hydrograph panel on the right
+            // shows its two points, after the import and in the center opened again on the stored load.
+            Func<SanitaryLoadControlCenterForm, int> pointsShown = center =>
+            {
+                SanitaryLoadControlCenterTableEditorModel table = (SanitaryLoadControlCenterTableEditorModel)((FlexGridControl)typeof(SanitaryLoadControlCenterForm)
+                    .GetField("flexGridControlManhole", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(center)).TableModel;
+                table.Position = Enumerable.Range(0, table.Count).Single(i => !table.HasHydrographLoad(table.ElementIdAt(i)));
+                return ((CollectionFieldDefinitionControl)typeof(SanitaryLoadControlCenterForm)
+                    .GetField("flexGridControlHydrograph", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(center)).Count;
+            };
+            Assert.Equal(2, pointsShown(form));
+            form.Close();
+            Run<Form>(() => m_ui.ExecuteCommand(CommandType.LoadControlCenter, null), null);
+            Assert.Equal(2, pointsShown(System.Windows.Forms.Application.OpenForms.OfType<SanitaryLoadControlCenterForm>().Single()));
         }
 
         [Fact]
