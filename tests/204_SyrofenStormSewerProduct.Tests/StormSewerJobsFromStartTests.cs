@@ -17,6 +17,7 @@ using Syrofen.StormSewer.Application.SanitaryLoadsControlCenter;
 using Syrofen.StormSewer.Application.StormEvents;
 using Syrofen.StormSewer.EditorModel.StormEvents;
 using Syrofen.StormSewer.Forms;
+using Syrofen.StormSewer.Forms.Components;
 using Syrofen.StormSewer.Forms.SanitaryLoadsControlCenter;
 using Syrofen.StormSewer.Forms.StormEvents;
 using Syrofen.StormSewer.Forms.Support.Hydraulics;
@@ -248,28 +249,37 @@ namespace Syrofen.StormSewerProduct.Tests
                 GVFProductEngineTests.Set(DataSet, DomainElementType.ConduitElementManager, "Physical", "ConduitDiameter", conduit, 1.5);
             }
 
-            // The UI model's profile command (its trace gives the outfall first, then the nodes and the links from the far end up).
+            // The UI model's profile command (its trace gives the outfall first, then the nodes and the links from the far end up);
+            // the window's profiles panel opens the viewer on the command's request.
+            ProfileManagerListViewControl profilesPanel = new ProfileManagerListViewControl();
+            profilesPanel.LoadUserControl(panel);
             Run<Form>(() => m_ui.ExecuteCommand(CommandType.ProfileNode, new object[] { (int)DomainElementType.ManholeElementManager, nodes[0] }), null);
             IModelingElementManager profiles = (IModelingElementManager)DataSet.ProfileManager;
             HmIDCollection path = (HmIDCollection)DataSet.ProfileManager.SelectionSetField("SelectionSetElementIDs").GetValue(profiles.ElementIDs()[0]);
             Assert.Equal(new[] { nodes[0], nodes[1], nodes[2], nodes[3] }, path.Cast<int>().Where((id, i) => i % 2 == 0).ToArray());
+            Assert.True(System.Windows.Forms.Application.OpenForms.OfType<ProfileElementViewerForm>().Single().Visible);
+            // Its stations (as the product's engineering profile builder gives them to the viewer's stationing, in feet) lie the
+            // conduits' lengths apart.
+            IEngineeringProfileBuilder stations = ((StormSewerEditorFormModelFactory)((GraphicalApplicationModel)m_ui.ApplicationModel).EditorFormModelFactory)
+                .NewEngineeringProfileBuilder((IDomainProject)m_manager.CurrentProject, path, profiles.ElementIDs()[0], true);
+            IUnitizedField length = (IUnitizedField)DataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).DomainElementField("HMIGeometryScaledLength", "HmiDataSetGeometry");
+            length.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            for (int i = 1; i < path.Count; i += 2)
+                Assert.Equal(length.GetDoubleValue(path[i]), stations.GetValue(ProfileFieldType.CenterOfStructure, path[i + 1]) - stations.GetValue(ProfileFieldType.CenterOfStructure, path[i - 1]), 2);
 
-            // As the drawing's profile menu runs it on the first manhole. The profiles panel's model (the window's panel
-            // opens the profile viewer on the action's request) finds the made profile valid: its stationing is read.
+            // As the drawing's profile menu runs it on the first manhole: the panel opens a second viewer on the action's
+            // request, for the made profile, which its list now holds as the current one and finds valid (its stationing is read).
             Assert.True(m_ui.ApplicationModel.GetActionFactory<StormSewerActionFactory>()
                 .GetCreateAndshowNodeProfileAction((int)DomainElementType.ManholeElementManager, nodes[0], true).Execute());
             path = (HmIDCollection)DataSet.ProfileManager.SelectionSetField("SelectionSetElementIDs").GetValue(profiles.ElementIDs()[1]);
             Assert.Equal(7, path.Count);
             Assert.Equal(nodes[3], path[6]);
-            panel.ProfileElementListViewEditorModel.Position = 1;
+            Assert.Equal(profiles.ElementIDs()[1], panel.ProfileElementListViewEditorModel.ElementId);
             Assert.Null(panel.IsValid());
-            // The profile viewer, as the panel opens it for the action's ShowProfileForm request.
-            using (ProfileElementViewerForm viewer = new ProfileElementViewerForm(panel.NewProfileElementViewerFormModel(), panel.ScenarioAnimationOptionsControlModel, true))
-            {
-                viewer.Show();
-                System.Windows.Forms.Application.DoEvents();
-                Assert.True(viewer.Visible);
-            }
+            Assert.Equal(2, System.Windows.Forms.Application.OpenForms.OfType<ProfileElementViewerForm>().Count(f => f.Visible));
+            // The viewers are disposed (closing asks whether to keep a temporary profile); the panel stays, as in the window,
+            // while the project closes.
+            System.Windows.Forms.Application.OpenForms.OfType<ProfileElementViewerForm>().ToList().ForEach(f => f.Dispose());
         }
     }
 }

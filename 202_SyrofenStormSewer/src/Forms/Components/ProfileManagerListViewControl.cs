@@ -448,6 +448,8 @@ namespace Syrofen.StormSewer.Forms.Components
             switch ( e.ShowFormRequestType )
             {
                 case ShowFormRequestType.ShowProfileForm:
+                // The parent form model's profile commands ask for the profile they made this way.
+                case ShowFormRequestType.ViewSpecificProfile:
                     // The profile actions send the new profile's id as the context and the
                     // temporary flag as IsTemporary.
                     bool isTempProfile = e.IsTemporary;
