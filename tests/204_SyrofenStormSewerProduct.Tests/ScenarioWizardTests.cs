@@ -112,7 +112,7 @@ namespace Syrofen.StormSewerProduct.Tests
                                     checkAll.Items[0].PerformClick();
                                 return;
                             }
-                            if (!profiled && title.Text == "ScenarioWizard_ProfileSetupPageTitle")
+                            if (!profiled && title.Text == "Profile Setup")
                             {
                                 // The profile setup page: a new row takes the shipped library and its first curve, as the
                                 // row's library and profile lists offer them.
