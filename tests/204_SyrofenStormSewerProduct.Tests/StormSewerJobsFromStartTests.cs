@@ -25,6 +25,8 @@ using Syrofen.StormSewer.Forms.Support.Hydraulics;
 using Syrofen.StormSewer.Support.Actions;
 using Syrofen.StormSewer.Support.StormEvents;
 using Syrofen.StormSewerProduct.Application;
+using Syrofen.StormSewerProduct.Application.Components.Network;
+using Syrofen.StormSewerProduct.EditorModel.Components.Network;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
@@ -290,6 +292,37 @@ namespace Syrofen.StormSewerProduct.Tests
                 System.Windows.Forms.Application.DoEvents();
                 Assert.True(viewer.Visible);
             }
+        }
+
+        [Fact]
+        public void TheSubnetworksOfAStormModelRunThroughAPump()
+        {
+            // A manhole drains through a pump (a point node in 137's storm set, with no downstream link field) to a
+            // manhole and an outfall.
+            DomainElementType[] types = { DomainElementType.ManholeElementManager, DomainElementType.PumpElementManager,
+                DomainElementType.ManholeElementManager, DomainElementType.OutfallElementManager };
+            int[] nodes = new int[4], conduits = new int[3];
+            for (int i = 0; i < 4; i++)
+                nodes[i] = GVFProductEngineTests.AddElement(DataSet, types[i], "N-" + i, new GeometryPoint(50.0 * i, 0.0));
+            for (int i = 0; i < 3; i++)
+            {
+                conduits[i] = GVFProductEngineTests.AddElement(DataSet, DomainElementType.ConduitElementManager, "CO-" + i,
+                    new[] { new GeometryPoint(50.0 * i, 0.0), new GeometryPoint(50.0 * (i + 1), 0.0) });
+                GVFProductEngineTests.Set(DataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStartNodeID", conduits[i], nodes[i]);
+                GVFProductEngineTests.Set(DataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStopNodeID", conduits[i], nodes[i + 1]);
+            }
+
+            // The subnetwork viewer's Run (its form model, as the product's action makes it) builds the storm network: the
+            // pump's outgoing link is the link it starts.
+            new SubnetworksViewerFormModel(m_ui.ApplicationModel, null).GenerateSubnetwork();
+            SubnetworkElement subnetwork = (SubnetworkElement)((StormSewerProductProject)m_manager.CurrentProject).SubnetworkElementManager.Elements().Cast<object>().Single();
+            Assert.Equal(nodes.OrderBy(i => i), subnetwork.NodeIds.Cast<int>().OrderBy(i => i));
+            Assert.Equal(3, subnetwork.NumOfLinks);
+
+            // The pump's property grid names the link it starts as its downstream link.
+            IElementEditorModel grid = (IElementEditorModel)((DomainApplicationModel)m_ui.ApplicationModel).EditorModelFactory
+                .PropertyGridEditorModelFor(DomainElementType.PumpElementManager, nodes[1], m_manager.CurrentProject);
+            Assert.Equal(conduits[1], ((IDomainFieldDefinition)grid.FieldDefinitionNamed("HMITopologyDownstreamLinkID")).GetValue(nodes[1]));
         }
     }
 }

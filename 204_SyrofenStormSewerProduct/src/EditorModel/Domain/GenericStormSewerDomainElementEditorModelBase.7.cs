@@ -376,6 +376,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     // DBNull is the default, so a node without a downstream link shows as no value
                     // rather than an ID of 0.
                     FieldDefinitions.Add(new ChoiceDomainFieldDefinition(this, field, field.Name, System.DBNull.Value));
+                    // A storm model's pump is a point node (137, 139), which holds no HMITopologyDownstreamLinkID:
+                    // its downstream link is the link it starts.
+                    if (ElementTypeID == (int)DomainElementType.PumpElementManager)
+                        (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).GetValueDelegate = (fd, id) =>
+                            { HmIDCollection links = ((IDomainDataSetSearch)Project.DomainDataSet).GetOutcomingLinkIDsFromNode(id); return links.Count > 0 ? (object)links[0] : System.DBNull.Value; };
                     (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoiceDisplayMember = "Key";
                     (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoiceValueMember = "Value";
                     (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoicesDelegate = GetPipeElement;

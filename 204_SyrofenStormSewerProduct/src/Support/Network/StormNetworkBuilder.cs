@@ -307,8 +307,11 @@ namespace Syrofen.StormSewerProduct.Support.Network
                 {
                     if (edgeIdMap == null)
                     {
-                        IField junctionIdField = dataSet.DomainElementManager((int)DomainElementType.BaseDirectedNodeElementManager).DomainElementField("HMITopologyDownstreamLinkID", "HMIDataSetTopology");
-                        edgeIdMap = junctionIdField.GetValues();
+                        // A storm model's pump is a point node (137, 139), which holds no HMITopologyDownstreamLinkID:
+                        // its outgoing link is the link it starts, read from the links' start nodes.
+                        edgeIdMap = new Hashtable();
+                        foreach (DictionaryEntry link in GetAlternativeField("HMITopologyStartNodeID", AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.BaseLinkElementManager).GetValues())
+                            if (link.Value != null) edgeIdMap[link.Value] = link.Key;
                     }
 
                     object downstreamLinkId = edgeIdMap[elementId];
