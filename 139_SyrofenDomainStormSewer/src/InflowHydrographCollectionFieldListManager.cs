@@ -6,7 +6,8 @@ using Syrofen.Support.Support;
 namespace Syrofen.Domain.StormSewer
 {
     /// <summary>
-    /// Summary description for InflowHydrographCollectionFieldListManager.
+    /// List view limited to rows whose HydrographIndex equals the item ID (the base's own filter is on the
+    /// element column, so it is given none).
     /// </summary>
     public class InflowHydrographCollectionFieldListManager : DomainElementCollectionFieldListManager, IInflowHydrographListCollectionFieldListManager
     {
@@ -25,16 +26,14 @@ namespace Syrofen.Domain.StormSewer
                                                           int elementID,
                                                           int itemID)
 
-            : base(domainDataSet, collectionFieldType, dataTable, attributeTypeDataBroker, alternativeType, itemID)
+            : base(domainDataSet, collectionFieldType, dataTable, attributeTypeDataBroker, alternativeType, NullFilterID)
         {
             m_intElementID = elementID;
             m_intItemID = itemID;
 
             // The filter is applied during construction, so from the start the manager exposes
             // only the rows for this hydrograph.
-            FilterContextCollection inflowFilter = new FilterContextCollection();
-            inflowFilter.Add(Field("InflowHydrographList_HydrographIndex"), ComparisonOperator.EqualTo, itemID);
-            SelectElementIDs(new SortContextCollection(), inflowFilter);
+            DataView.RowFilter = "InflowHydrographList_HydrographIndex=" + itemID.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
 
         #endregion //Constructors
@@ -42,16 +41,15 @@ namespace Syrofen.Domain.StormSewer
         #region Overriden Methods
 
         /// <summary>
-        /// A new row is stamped with ItemID, so it matches the constructor's filter and belongs to
-        /// this hydrograph.
+        /// A new row is stamped with ItemID before it is committed, so it matches the constructor's filter,
+        /// stays in this view and belongs to this hydrograph.
         /// </summary>
         public override int Add()
         {
-            int elementID = base.Add();
-
-            IEditField itemIDField = (IEditField)Field("InflowHydrographList_HydrographIndex");
-            itemIDField.SetValue(elementID, ItemID);
-            return elementID;
+            DataRowView row = DataView.AddNew();
+            row["InflowHydrographList_HydrographIndex"] = ItemID;
+            row.EndEdit();
+            return Count - 1;
         } 
         #endregion //Overriden Methods
 

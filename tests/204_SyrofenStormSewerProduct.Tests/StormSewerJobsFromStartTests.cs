@@ -262,9 +262,34 @@ namespace Syrofen.StormSewerProduct.Tests
                     .GetField("flexGridControlHydrograph", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(center)).Count;
             };
             Assert.Equal(2, pointsShown(form));
+            // Its time column shows the point imported at 1 hour as 1 hour, in the product's working time unit.
+            FlexGridControl points = ((CollectionFieldDefinitionControl)typeof(SanitaryLoadControlCenterForm)
+                .GetField("flexGridControlHydrograph", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).FlexGridControl;
+            Assert.Equal("1.000", points.Grid[0, 1].Value);
             form.Close();
             Run<Form>(() => m_ui.ExecuteCommand(CommandType.LoadControlCenter, null), null);
             Assert.Equal(2, pointsShown(System.Windows.Forms.Application.OpenForms.OfType<SanitaryLoadControlCenterForm>().Single()));
+        }
+
+        [Fact]
+        public void TheInflowControlCenterListsAnImportedHydrographsPoints()
+        {
+            GVFProductEngineTests.AddElement(DataSet, DomainElementType.ManholeElementManager, "MH-1", new GeometryPoint(0.0, 0.0));
+            string file = Path.Combine(m_folder, "inflow.csv");
+            File.WriteAllText(file, "MH-1,0,0\nMH-1,1,2.5\nMH-1,2,0\n");
+            Run<Form>(() => m_ui.ExecuteCommand(CommandType.InflowControlCenter, null), null);
+            Syrofen.StormSewer.Forms.InflowControlCenter.InflowControlCenterForm form = System.Windows.Forms.Application.OpenForms.OfType<Syrofen.StormSewer.Forms.InflowControlCenter.InflowControlCenterForm>().Single();
+            ((Syrofen.StormSewer.Application.InflowControlCenter.ControlCenterFormModelBase)form.FormModel).ImportHydrographs(new NullProgressIndicator(), file);
+
+            // The manhole's hydrograph load selected, the hydrograph panel on the right lists its three points (the
+            // 1-hour point in hours, as the importer stored it in seconds).
+            Syrofen.StormSewer.EditorModel.InflowControlCenter.ControlCenterTableEditorModelBase table = (Syrofen.StormSewer.EditorModel.InflowControlCenter.ControlCenterTableEditorModelBase)((FlexGridControl)typeof(Syrofen.StormSewer.Forms.InflowControlCenter.InflowControlCenterForm)
+                .GetField("flexGridControlManhole", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).TableModel;
+            table.Position = Enumerable.Range(0, table.Count).Single(i => !table.HasHydrographLoad(table.ElementIdAt(i)));
+            CollectionFieldDefinitionControl points = (CollectionFieldDefinitionControl)typeof(Syrofen.StormSewer.Forms.InflowControlCenter.InflowControlCenterForm)
+                .GetField("flexGridControlHydrograph", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            Assert.Equal(3, points.Count);
+            Assert.Equal("1.000", points.FlexGridControl.Grid[0, 1].Value);
         }
 
         [Fact]

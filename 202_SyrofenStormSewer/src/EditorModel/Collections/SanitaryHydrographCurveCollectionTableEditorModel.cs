@@ -45,14 +45,13 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
             //Hydrograpph Curve time
             iefHydTime = (IEditField)CollectionFieldListManager.Field("SanitaryInflowHydrographCurve_SanitaryHydTime");
-            // Time uses the adaptive decimal formatter, not a time formatter, so its display
-            // follows that formatter's rules.
+            // Time takes the extended time formatter (stored in seconds, as the importers write it).
             FieldDefinitions.Add(
                 new UnitizedDomainFieldDefinition(this, 
                                                     iefHydTime,
                                                     iefHydTime.Name, 
                                                     iefHydTime.DefaultValue, 
-                                                    NumericPresentationManager[StandardNumericFormatters.WholeFlowAdaptiveDecimalPlaces.ToString().ToLowerInvariant()]));
+                                                    NumericPresentationManager[StandardNumericFormatters.Time_Extended.ToString().ToLowerInvariant()]));
 
 
             //Hydrograph curve flow
@@ -91,7 +90,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             grphFld = new UnitizedGraphFieldDefinition(AxisType.Linked,
                                                         NewGenericCollectionGraphModel(),
                                                         (CollectionFieldListManager.Field("SanitaryInflowHydrographCurve_SanitaryHydTime") as IUnitizedField),
-                                                        NumericPresentationManager[StandardNumericFormatters.WholeFlowAdaptiveDecimalPlaces.ToString().ToLowerInvariant()]);
+                                                        NumericPresentationManager[StandardNumericFormatters.Time_Extended.ToString().ToLowerInvariant()]);
             grphFldDefinitions[1] = grphFld;
 
             return grphFldDefinitions;
