@@ -7,7 +7,6 @@ namespace Syrofen.Domain.StormSewer
 	/// </summary>
 	public enum ProfileFieldType
 	{
-		CenterStation,
 		// The station of a stationing data row and the signed length along the profile, which 202's profile annotation fields show.
 		StationingDataStation, SignedLength,
 		// The values 202's engineering profile builder, ground profile helper and profile canvas compute along a profile.
@@ -16,7 +15,9 @@ namespace Syrofen.Domain.StormSewer
 		HydraulicGrade, HydraulicGradeMax, EnergyGrade, FromStationAlongProfileAnyNodeType,
 		ToStationAlongProfileAnyNodeType, NodeGroundElevationInterpolated, HydraulicGradeLine, EnergyGradeLine,
 		StartStation, InvertUpstreamStation, InvertDownstreamStation, CrownUpstreamElevation,
-		InvertUpstreamElevation, CrownDownstreamElevation, InvertDownstreamElevation, StationLeft, StationRight
+		InvertUpstreamElevation, CrownDownstreamElevation, InvertDownstreamElevation, StationLeft, StationRight,
+		// The stationing rows' name for a node's centre, which the builders give as CenterOfStructure.
+		CenterStation = CenterOfStructure
 	}
 
 	/// <summary>

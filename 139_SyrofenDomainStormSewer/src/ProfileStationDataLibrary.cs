@@ -14,7 +14,7 @@ namespace Syrofen.Domain.StormSewer
     {
         /// <summary>
         /// Rebuilds the profile's StationingData list from scratch, with one row per valid element
-        /// in builder order and none marked user-defined. Returns null when the selection-set type
+        /// in builder order and none marked user-defined. Returns null when the profile type
         /// has no StationingData field, so callers must handle null.
         /// </summary>
         public static ICollectionFieldListManager UpdateProfileStationData(
@@ -30,7 +30,7 @@ namespace Syrofen.Domain.StormSewer
             // Check for StationingData field.
             if (!((IModelingElementManager)pssm).DomainDataSet
                 .DomainDataSetType()
-                .ModelingElementType(Syrofen.Domain.ModelingElementType.SelectionSet)
+                .ModelingElementType(Syrofen.Domain.ModelingElementType.Profile)
                 .ModelingElementFieldTypeExists("StationingData", 0))
             {
                 return null;
@@ -173,6 +173,11 @@ namespace Syrofen.Domain.StormSewer
             using (HmIDCollection indices = (HmIDCollection)((ISelectableManager)cflm).SelectElementIDs(scc, new FilterContextCollection()))
             {
                 HmIDCollection badElementIndices = DetermineLinksToRemove(indices, f_elementID, domainDataSet);
+                // Rows with no station (the links') sort first and are left out too, so the direction and first station are a node's.
+                for (int i = 0; i < indices.Count; i++)
+                {
+                    if (Double.IsNaN(f_station.GetDoubleValue(indices[i])) && badElementIndices.IndexOf(i) == -1) { badElementIndices.Add(i); }
+                }
 
                 // A single row that is itself filtered out counts as valid.
                 if (indices.Count == 1 && badElementIndices.Count == 1) { return null; }

@@ -310,6 +310,13 @@ namespace Syrofen.StormSewerProduct.Tests
             length.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             for (int i = 1; i < path.Count; i += 2)
                 Assert.Equal(length.GetDoubleValue(path[i]), stations.GetValue(ProfileFieldType.CenterOfStructure, path[i + 1]) - stations.GetValue(ProfileFieldType.CenterOfStructure, path[i - 1]), 2);
+            // The made profile's stationing rows (139's ProfileStationDataLibrary, run as the profile is made): one for each
+            // element of the path, the nodes at the builder's stations, the links at none.
+            ICollectionFieldListManager rows = (ICollectionFieldListManager)DataSet.ProfileManager.SelectionSetField("StationingData").GetValue(profiles.ElementIDs()[0]);
+            IUnitizedField station = (IUnitizedField)rows.Field("StationingData_Station");
+            Assert.Equal(path.Cast<int>(), Enumerable.Range(0, rows.Count).Select(r => (int)rows.Field("StationingData_ElementID").GetValue(r)));
+            for (int i = 0; i < path.Count; i++)
+                Assert.Equal(i % 2 == 0 ? stations.GetValue(ProfileFieldType.CenterOfStructure, path[i]) : double.NaN, station.GetDoubleValue(i), 2);
 
             // As the drawing's profile menu runs it on the first manhole: the panel opens a second viewer on the action's
             // request, for the made profile, which its list now holds as the current one and finds valid (its stationing is read).
