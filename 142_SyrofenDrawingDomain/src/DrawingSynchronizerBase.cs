@@ -462,7 +462,7 @@ namespace Syrofen.Drawing.Domain
 				if (ahidc != null && ahidc.Count > 0)
 				{
 					IField geomPointField = amanager.DomainElementField("HMIGeometry", DataSetName.HmiDataSetGeometry);
-					((IUnitizedField) geomPointField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					((IUnitizedField) geomPointField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					idGeomPoint = (IHmIDToObjectDictionary) geomPointField.GetValues(ahidc);
 
 					IField idIsActiveField = amanager.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, amanager.DomainElementType().Id, scenarioIDAlternateID);
@@ -534,7 +534,7 @@ namespace Syrofen.Drawing.Domain
 				if (ahidc != null && ahidc.Count > 0)
 				{
 					IField geomPointField = amanager.DomainElementField("HMIGeometry", DataSetName.HmiDataSetGeometry);
-					((IUnitizedField) geomPointField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					((IUnitizedField) geomPointField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					idGeomPoint = (IHmIDToObjectDictionary) geomPointField.GetValues(ahidc);
 				}
 				else
@@ -596,7 +596,7 @@ namespace Syrofen.Drawing.Domain
 					int scenarioIDAlternateID=scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 
 					IField geomPointField = amanager.DomainElementField("HMIGeometry", DataSetName.HmiDataSetGeometry);
-					((IUnitizedField) geomPointField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					((IUnitizedField) geomPointField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					IHmIDToObjectDictionary idGeomPoint = (IHmIDToObjectDictionary) geomPointField.GetValues(ahidc);
 
 					IField idIsActiveField = amanager.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, amanager.DomainElementType().Id, scenarioIDAlternateID);

@@ -1786,13 +1786,13 @@ namespace Syrofen.StormSewerProduct.Drawing
                             case (int)DomainElementType.PressurePipeElementManager:
                             case (int)DomainElementType.LateralLinkElementManager:
                                 {
-                                    // Geometry is read in metres. The feature manager is given
+                                    // Geometry is read in feet, as the domain manager writes the drawn points. The feature manager is given
                                     // coordinates in that unit.
                                     elementXYs = (IGeometryPolylineField)domainElementManager.DomainElementField(
                                     StandardFieldName.InternalGeometry, StandardDomainRecordName.InternalGeometry);
                                     IEditField activeFeatureEdit = (IEditField)domainElementManager.DomainElementField(StandardFieldName.GeometryHasActiveGeometry,
                                     StandardDomainRecordName.GeometryHasActive);
-                                    ((IUnitizedField)elementXYs).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
+                                    ((IUnitizedField)elementXYs).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
                                     startNodeField = domainElementManager.DomainElementField(StandardFieldName.GeometryTopologyStartNodeID, StandardDomainRecordName.GeometryTopology);
                                     stopNodeField = domainElementManager.DomainElementField(StandardFieldName.GeometryTopologyStopNodeID, StandardDomainRecordName.GeometryTopology);
                                     if (e.ElementTypeID == (int)DomainElementType.ConduitElementManager || e.ElementTypeID == (int)DomainElementType.ChannelElementManager)
@@ -1960,7 +1960,7 @@ namespace Syrofen.StormSewerProduct.Drawing
 
                                     IEditField activeFeatureEdit = (IEditField)domainElementManager.DomainElementField(StandardFieldName.GeometryHasActiveGeometry,
                                         StandardDomainRecordName.GeometryHasActive);
-                                    ((IUnitizedField)elementPolys).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
+                                    ((IUnitizedField)elementPolys).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
 
                                     for (int i = 0; i < e.ElementIds.Count; i++)
                                     {
@@ -1991,7 +1991,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                         StandardFieldName.InternalGeometry, StandardDomainRecordName.InternalGeometry);
                                     IAlternativeField activeEditField = (IAlternativeField)domainElementManager.DomainDataSet.FieldManager.AlternativeField(
                                             StandardFieldName.GeometryHasActiveGeometry, (int)AlternativeType.HMIActiveTopologyAlternative, e.ElementTypeID, alternativeID);
-                                    ((IUnitizedField)elementPolys).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
+                                    ((IUnitizedField)elementPolys).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
                                     for (int i = 0; i < e.ElementIds.Count; i++)
                                     {
                                         int id = e.ElementIds[i];
@@ -2006,7 +2006,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                             default:
                                 elementXY = (IGeometryPointField)domainElementManager.DomainElementField(StandardFieldName.InternalGeometry, StandardDomainRecordName.InternalGeometry);
                                 IEditField activeEdit = (IEditField)domainElementManager.DomainElementField(StandardFieldName.GeometryHasActiveGeometry, StandardDomainRecordName.GeometryHasActive);
-                                ((IUnitizedField)elementXY).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
+                                ((IUnitizedField)elementXY).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
                                 for (int i = 0; i < e.ElementIds.Count; i++)
                                 {
                                     int id = e.ElementIds[i];
