@@ -358,5 +358,35 @@ namespace Syrofen.StormSewerProduct.Tests
                 .PropertyGridEditorModelFor(DomainElementType.PumpElementManager, nodes[1], m_manager.CurrentProject);
             Assert.Equal(conduits[1], ((IDomainFieldDefinition)grid.FieldDefinitionNamed("HMITopologyDownstreamLinkID")).GetValue(nodes[1]));
         }
+
+        [Fact]
+        public void TheSubnetworkViewerCommandListsTheGeneratedSubnetworks()
+        {
+            // Two conduits that share no node: two subnetworks of one link each.
+            for (int i = 0; i < 2; i++)
+            {
+                int up = GVFProductEngineTests.AddElement(DataSet, DomainElementType.ManholeElementManager, "MH-" + i, new GeometryPoint(0.0, 100.0 * i));
+                int down = GVFProductEngineTests.AddElement(DataSet, DomainElementType.OutfallElementManager, "O-" + i, new GeometryPoint(50.0, 100.0 * i));
+                int conduit = GVFProductEngineTests.AddElement(DataSet, DomainElementType.ConduitElementManager, "CO-" + i,
+                    new[] { new GeometryPoint(0.0, 100.0 * i), new GeometryPoint(50.0, 100.0 * i) });
+                GVFProductEngineTests.Set(DataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStartNodeID", conduit, up);
+                GVFProductEngineTests.Set(DataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStopNodeID", conduit, down);
+            }
+
+            // The ribbon's command opens the viewer (its list model took the subnetwork list as a selectable manager only
+            // once it was one); its Run button generates the subnetworks and its list shows them.
+            Run<Form>(() => m_ui.ExecuteCommand(CommandType.SubnetworkViewer, null), null);
+            Syrofen.StormSewerProduct.Forms.Components.Network.SubnetworksViewerForm viewer = System.Windows.Forms.Application.OpenForms
+                .OfType<Syrofen.StormSewerProduct.Forms.Components.Network.SubnetworksViewerForm>().Single();
+            Assert.True(viewer.Visible);
+            Func<string, object> field = name => viewer.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(viewer);
+            // (Mono's PerformClick raises no ItemClicked, which the toolbar's buttons answer: the click is raised as a click on
+            // the toolbar raises it.)
+            typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(field("toolStripSubnetworks"),
+                new object[] { new ToolStripItemClickedEventArgs((ToolStripButton)field("toolStripButtonRun")) });
+            ListView list = ((Syrofen.Framework.Windows.Forms.Components.ListViewControlEx)field("listViewControlSubnetworks")).ListView;
+            Assert.Equal(new[] { "subnetwork 1", "subnetwork 2" }, list.Items.Cast<ListViewItem>().Select(item => item.Text).ToArray());
+            Assert.All(list.Items.Cast<ListViewItem>(), item => Assert.Equal("1", item.SubItems[1].Text));
+        }
     }
 }

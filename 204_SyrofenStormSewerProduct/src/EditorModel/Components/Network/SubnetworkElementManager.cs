@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
 
+using Syrofen.Domain;
 using Syrofen.Framework.Manager;
+using Syrofen.Framework.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 
@@ -10,9 +12,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Network
 	/// <summary>
 	/// The project's list of disconnected subnetworks (filled by the subnetworks viewer's search)
 	/// and whether their colour coding and flow arrows are shown. Its first two supported fields
-	/// are Label and NumOfLinks, the list view's columns.
+	/// are Label and NumOfLinks, the list view's columns. The viewer's list model sorts it as an
+	/// ISelectableManager (its rows are list positions).
 	/// </summary>
-	public class SubnetworkElementManager : ElementListManagerBase, IObjectListManager, IDisconnectedElementManager, IListManager
+	public class SubnetworkElementManager : ElementListManagerBase, IObjectListManager, IDisconnectedElementManager, IListManager, ISelectableManager
 	{
 		public SubnetworkElementManager(object applicationModel) : base(1)
 		{
@@ -109,6 +112,34 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Network
 		int IListManager.Add()
 		{
 			return Add();
+		}
+
+		#endregion
+
+		#region ISelectableManager Members
+
+		public IHmIDDelayedCollection SelectElementIDs(SortContextCollection sortContextCollection, FilterContextCollection filterContextCollection)
+		{
+			// The list model's sort and filter, over the rows' positions (as 146's list managers select them).
+			filterContextCollection.IdsToFilter = filterContextCollection.IdsToFilter ?? AllPositions();
+			return new FilterSortLibrary().SelectElementIDsWithDataView(filterContextCollection, sortContextCollection);
+		}
+
+		public void Validate(FilterContextCollection filterContextCollection)
+		{
+		}
+
+		public IFieldCollectionDataReader GetDataReader(string queryName, FieldTypeCollection fields, IDictionary parametersMap)
+		{
+			throw new NotSupportedException();
+		}
+
+		private HmIDCollection AllPositions()
+		{
+			HmIDCollection positions = new HmIDCollection(Count);
+			for (int i = 0; i < Count; i++)
+				positions.Add(i);
+			return positions;
 		}
 
 		#endregion
