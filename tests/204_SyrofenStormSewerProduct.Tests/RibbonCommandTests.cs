@@ -101,8 +101,16 @@ namespace Syrofen.StormSewerProduct.Tests
                 { CommandType.WeirDepthCoefficient, "WeirDepthCoefficientEditorForm" },
                 { CommandType.WeirSubmergence, "WeirSubmergenceEditorForm" },
                 { CommandType.VortexValves, "VortexValveEditorForm" },
+                // 137's types 16, 17 and 251 and the formatters their tables name; the dimensionless unit hydrograph window
+                // no longer rebinds its curve table from the table's own reset (a stack overflow).
+                { CommandType.DimensionlessUnitHydrograph, "DimensionlessUnitHydrographEditorForm" },
+                { CommandType.RTKTables, "RealTimeKinematicManagerEditorForm" },
+                { CommandType.SWMMRTKUnitHydrograph, "RTKUnitHydrographEditorForm" },
             };
             List<Form> shown = new List<Form>();
+            // A window that throws while it loads is still shown (the exception goes to the thread exception handler).
+            List<Exception> thrown = new List<Exception>();
+            System.Threading.ThreadExceptionEventHandler onThrow = (sender, e) => thrown.Add(e.Exception);
             EventHandler idle = (sender, e) =>
             {
                 foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Visible && f != window).ToArray())
@@ -113,6 +121,7 @@ namespace Syrofen.StormSewerProduct.Tests
                 }
             };
             System.Windows.Forms.Application.Idle += idle;
+            System.Windows.Forms.Application.ThreadException += onThrow;
             try
             {
                 foreach (KeyValuePair<CommandType, string> command in windows)
@@ -123,11 +132,13 @@ namespace Syrofen.StormSewerProduct.Tests
                     System.Windows.Forms.Application.DoEvents();
                     idle(null, EventArgs.Empty);
                     Assert.Equal(command.Value, Assert.Single(shown).GetType().Name);
+                    Assert.Empty(thrown);
                 }
             }
             finally
             {
                 System.Windows.Forms.Application.Idle -= idle;
+                System.Windows.Forms.Application.ThreadException -= onThrow;
             }
         }
     }

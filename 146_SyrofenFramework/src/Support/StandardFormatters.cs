@@ -1552,6 +1552,15 @@ namespace Syrofen.Framework.Support {
             StormSewer(StandardNumericFormatters.MultipleDigitsAfterDecimal, Units.Unit.UnitlessUnit, 4, Units.Unit.UnitlessUnit),
             StormSewer(StandardNumericFormatters.Percentage, Units.Unit.UnitlessUnit, 2, Units.Unit.UnitlessUnit),
             StormSewer(StandardNumericFormatters.ClimaticAdjustmentConstant, Units.Unit.PercentPercent, 2, Units.Unit.PercentPercent),
+            // The RTK tables' R and K and their T in hours (204's RealTimeKinematicElementEditorModel), the SWMM RTK unit
+            // hydrographs' monthly override R, K and T and default T in hours and depths in feet (204's override and default
+            // table editor models).
+            StormSewer(StandardNumericFormatters.RainfallHyetographIntensityNodeEditor, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.DurationHours, Units.Unit.Hours, 2, Units.Unit.Hours),
+            StormSewer(StandardNumericFormatters.RainfallFormatter, Units.Unit.UnitlessUnit, 3, Units.Unit.UnitlessUnit),
+            StormSewer(StandardNumericFormatters.PositiveShortValueFormatter, Units.Unit.Hours, 2, Units.Unit.Hours),
+            StormSewer(StandardNumericFormatters.ExtraExtendedDecimal, Units.Unit.Hours, 4, Units.Unit.Hours),
+            StormSewer(StandardNumericFormatters.ExtendedDecimal, Units.Unit.Feet, 3, Units.Unit.Meters),
          };
       }
 

@@ -70,13 +70,15 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
 		}
 
 		/// <summary>
-		/// Reads the collection of the field definition again and shows it.
+		/// Reads the collection of the field definition again and shows it. The shown collection's
+		/// events are dropped first: reading the value resets the table model, whose ItemsChanged a
+		/// window's handler answers by refreshing the bindings again.
 		/// </summary>
 		public void ForceRefreshBindings()
 		{
+			DisposeCollectionEventHandlers();
 			ITableEditorModel tableModel = m_collectionDomainFieldDefinition == null ? null
 				: m_collectionDomainFieldDefinition.Value as ITableEditorModel;
-			DisposeCollectionEventHandlers();
 			m_boundTableModel = tableModel;
 			InitializeCollectionEventHandlers();
 			m_flexGridControl.TableModel = tableModel;
