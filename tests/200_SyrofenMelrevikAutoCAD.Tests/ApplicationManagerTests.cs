@@ -115,7 +115,7 @@ namespace Syrofen.Melrevik.AutoCAD.Tests
             HostMakesAndOpensAProject(true, DomainElementType.CatchBasinElementManager, DomainElementType.OutfallElementManager);
         }
 
-        [Fact(Skip = "A conduit's report stops in 204's GenericStormSewerDomainElementEditorModelBase.NewConduitFieldDefinition: the choices of InfPatternLoadType_infPattern read SupportElementManager(50), the pattern support type (IdahoPattern) that 137's storm schema does not declare")]
+        [Fact(Skip = "A conduit's report now gets past its pattern choices (137 declares the pattern support type 50) and stops in a row whose field is a WorkspaceField, whose GetValue the first commit leaves NotSupported (146); not traced")]
         public void TheHostShowsTheReportOfAConduit()
         {
             HostMakesAndOpensAProject(true, DomainElementType.ConduitElementManager, DomainElementType.OutfallElementManager);
