@@ -115,7 +115,7 @@ namespace Syrofen.Melrevik.AutoCAD.Tests
             HostMakesAndOpensAProject(true, DomainElementType.CatchBasinElementManager, DomainElementType.OutfallElementManager);
         }
 
-        [Fact(Skip = "A conduit's report now gets past its pattern choices (137 declares the pattern support type 50) and stops in a row whose field is a WorkspaceField, whose GetValue the first commit leaves NotSupported (146); not traced")]
+        [Fact]
         public void TheHostShowsTheReportOfAConduit()
         {
             HostMakesAndOpensAProject(true, DomainElementType.ConduitElementManager, DomainElementType.OutfallElementManager);
