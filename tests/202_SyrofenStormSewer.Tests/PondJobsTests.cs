@@ -372,6 +372,20 @@ namespace Syrofen.StormSewer.Tests
             Assert.True(form.Visible);
         }
 
+        // 202's string table (059's TextManager finds it): the pond maker opened from the factory shows its title
+        // and its worksheet summary group's text, not their keys.
+        [Fact]
+        public void ThePondMakerShowsItsTitleAndGroupTextsNotTheirKeys()
+        {
+            int pond = AddElement(DomainElementType.PondElementManager, "North Pond");
+
+            Assert.True(Factory().GetOpenPondMakerAction(pond, new Mock<IPondMakerFactory>().Object, new Mock<IParentFormUIModel>().Object).Execute());
+            PondMakerWorksheetForm form = System.Windows.Forms.Application.OpenForms.OfType<PondMakerWorksheetForm>().Single();
+
+            Assert.Equal("Pond Maker Worksheet", form.Text);
+            Assert.Equal("Worksheet summary", ((Control)typeof(PondMakerWorksheetForm).GetField("m_WorksheetSummaryGroupbox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Text);
+        }
+
         /// <summary>
         /// The pond maker's dimension generator, opened from the worksheet's dimensions step (its
         /// Generate button) with the storm-sewer product's pond maker factory and engine wrapper, on a
