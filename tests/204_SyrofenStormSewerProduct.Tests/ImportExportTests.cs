@@ -85,6 +85,49 @@ namespace Syrofen.StormSewerProduct.Tests
                 });
         }
 
+        [Fact]
+        public void AnExportToSwmm5WritesAStormPumpBetweenItsNodes()
+        {
+            // A manhole drains through a pump (a point node in 137's storm set, with no downstream link field) to a
+            // manhole and an outfall.
+            string file = Path.Combine(m_folder, "pump.inp");
+            Run(project =>
+                {
+                    IDomainDataSet dataSet = project.DomainDataSet;
+                    DomainElementType[] types = { DomainElementType.ManholeElementManager, DomainElementType.PumpElementManager,
+                        DomainElementType.ManholeElementManager, DomainElementType.OutfallElementManager };
+                    int[] nodes = new int[4];
+                    for (int i = 0; i < 4; i++)
+                    {
+                        nodes[i] = GVFProductEngineTests.AddElement(dataSet, types[i], "N-" + i, new GeometryPoint(50.0 * i, 0.0));
+                        GVFProductEngineTests.Set(dataSet, types[i], "Physical", "Physical_InvertElevation", nodes[i], 100.0 - i);
+                    }
+                    for (int i = 0; i < 3; i++)
+                    {
+                        int conduit = GVFProductEngineTests.AddElement(dataSet, DomainElementType.ConduitElementManager, "CO-" + i,
+                            new[] { new GeometryPoint(50.0 * i, 0.0), new GeometryPoint(50.0 * (i + 1), 0.0) });
+                        GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStartNodeID", conduit, nodes[i]);
+                        GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStopNodeID", conduit, nodes[i + 1]);
+                    }
+                },
+                factory => factory.GetExportSwmm5Action().Execute(), file,
+                (project, exported, messages) =>
+                {
+                    Assert.True(exported, string.Join(" | ", messages));
+                    // The pump is the link from the manhole before it to a junction at its place, which starts the conduit
+                    // the pump starts; the conduit into the pump is the pump's binding link, not exported.
+                    Dictionary<string, List<string[]>> sections = new Dictionary<string, List<string[]>>();
+                    List<string[]> rows = null;
+                    foreach (string line in File.ReadAllLines(file).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith(";", StringComparison.Ordinal)))
+                        if (line.StartsWith("[", StringComparison.Ordinal)) sections[line] = rows = new List<string[]>();
+                        else rows.Add(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+                    Assert.Equal(new[] { "N-1", "N-0", "N-1_Junction" }, sections["[PUMPS]"].Single().Take(3));
+                    HashSet<string> exportedNodes = new HashSet<string>(sections["[JUNCTIONS]"].Concat(sections["[OUTFALLS]"]).Select(r => r[0]));
+                    Assert.Equal(new[] { "CO-1 N-1_Junction N-2", "CO-2 N-2 N-3" }, sections["[CONDUITS]"].Select(r => string.Join(" ", r.Take(3))));
+                    Assert.All(sections["[CONDUITS]"], r => Assert.Subset(exportedNodes, new HashSet<string> { r[1], r[2] }));
+                });
+        }
+
         /// <summary>
         /// Starts the product, creates a new storm project, lays out what the job needs, runs the command with its file
         /// dialog answered with the file and hands its result, the project and the message boxes shown on to check.

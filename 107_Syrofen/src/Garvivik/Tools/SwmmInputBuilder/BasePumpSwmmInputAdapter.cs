@@ -75,7 +75,6 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       SwmmDataHelper.DataManager manager = new SwmmDataHelper.DataManager();
 
       // the items we need to export
-      manager.AddEntry("HMITopologyDownstreamLinkID", DomainElementType.PumpElementManager, AlternativeType.HMIDataSetTopologyAlternative, false, DataChunkletType.Bulk, MessageKeys.SwmmPumpDownstreamLinkIDInvalid);
       manager.AddEntry("HMIGeometry", DomainElementType.PumpElementManager, AlternativeType.HmiDataSetGeometryAlternative, false, DataChunkletType.Bulk);
       manager.AddEntry("Physical_InvertElevation", DomainElementType.PumpElementManager, AlternativeType.PhysicalAlternative, false, DataChunkletType.Bulk);
       manager.AddEntry("PumpStatus", DomainElementType.PumpElementManager, AlternativeType.InitialSettingsAlternative, true, DataChunkletType.Bulk);
@@ -194,7 +193,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     {
       // When the validator rejects the downstream link, neither node is set and both labels stay
       // empty.
-      int? downstreamLinkID = (int?)_BasePumpData.GetValue("HMITopologyDownstreamLinkID", this.IDomainElement.Id);
+      // A storm pump is a point node (137, 139) without HMITopologyDownstreamLinkID: its downstream link is the link it starts.
+      HmIDCollection startedLinks = ((IDomainDataSetSearch)DynamicDomainDataSet).GetOutcomingLinkIDsFromNode(this.IDomainElement.Id);
+      int? downstreamLinkID = startedLinks.Count > 0 ? (int?)startedLinks[0] : null;
       bool isValid = Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation.SwmmValidatorLibrary.Instance[
                       MessageKeys.SwmmPumpDownstreamLinkIDInvalid].Validate(this.IDomainElement.Id, this.IDomainElement.DomainElementTypeID, 
                                                                             downstreamLinkID, "domainTopologyDownstreamLinkIDLabel");
@@ -334,7 +335,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
       if (elementType == (int)DomainElementType.BaseNodeElementManager || elementType == (int)DomainElementType.ManholeElementManager)
       {
-        IField upstreamPondIDField = this.DynamicDomainDataSet.FieldManager.DomainElementField("Physical_UpstreamPondID", (int)elementType);
+        IField upstreamPondIDField = this.DynamicDomainDataSet.FieldManager.DomainElementField("Physical_UpstreamPondID", (int)AlternativeType.PhysicalAlternative, (int)elementType);
         object o = upstreamPondIDField.GetValue(this.m_intStartID);
         if (o != null)
         {

@@ -905,7 +905,8 @@ using Syrofen.SwmmInputBuilder;
                 // Pumps&VSPBs - [Pumps], [PUMPS], [Pump Index Tables]
                 ///////////////////
                 m_LabelsMap.Clear();
-                BuildStandardNodes("hmts.info.BuildStandardNodesPumps", DynamicDomainDataSet.StandardPumpElementManager);
+                // The pumps are the storm pumps (11), the type GetNewAdapater gives the pump adapter.
+                BuildStandardNodes("hmts.info.BuildStandardNodesPumps", DynamicDomainDataSet.DomainElementManager((int)DomainElementType.PumpElementManager));
 
                 int vspbCount = BuildStandardNodes("hmts.info.BuildStandardNodesVSBPs",
                                                    DynamicDomainDataSet.DomainElementManager((int)DomainElementType.VariableSpeedPumpBatteryElementManager));

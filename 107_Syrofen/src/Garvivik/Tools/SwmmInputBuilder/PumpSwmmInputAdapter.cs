@@ -32,7 +32,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         /// </summary>
         private void InitializeFieldsAndMaps()
         {
-            m_PumpIgnoreControlsField = DynamicDomainDataSet.FieldManager.DomainElementField("Operational_IgnoreOnOffElevations", (int)AlternativeType.OperationalAlternative, (int)DomainElementType.StandardPumpElementManager);
+            m_PumpIgnoreControlsField = DynamicDomainDataSet.FieldManager.DomainElementField("Operational_IgnoreOnOffElevations", (int)AlternativeType.OperationalAlternative, ElementType);
 
             m_PumpOnElevationField = Pump.DomainElementField("Operational_OnElevation", "Operational");
 
@@ -50,13 +50,14 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         /// <value>The type of the domain element.</value>
         protected override int ElementType
         {
-            get { return (int)DomainElementType.StandardPumpElementManager; }
+            get { return (int)PumpType; }
         }
 
 
         protected override DomainElementType PumpType
         {
-            get { return DomainElementType.StandardPumpElementManager; }
+            // The storm pump (11), the type the builder gives this adapter.
+            get { return DomainElementType.PumpElementManager; }
         }
 
         /// <summary>
@@ -126,9 +127,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             Controls.Add(temp);
         }
 
-        private StandardPumpElement Pump
+        private IDomainElement Pump
         {
-            get { return (StandardPumpElement)IDomainElement; }
+            get { return IDomainElement; }
         }
 
     }

@@ -1137,7 +1137,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		/// After the product's engine and the dynamic types, the product's types and its fields on the dynamic
 		/// types (IxsalioTypesSchema.txt); and fields of the dynamic types that the product's drawing reads on
 		/// more types than the dynamic types give them to: the headwall's upstream pond on the pond outlet
-		/// structure, the outfall's boundary condition type on the headwall, the headwall's boundary element
+		/// structure and on the gravity structure (as 139 gives it; 107's SWMM pump export reads it of the pump's upstream manhole), the outfall's boundary condition type on the headwall, the headwall's boundary element
 		/// on the outfall; the gravity node's invert on the property connection, which the storm product's
 		/// 3-D pipe length (IxsalioPipe3DLengthResultField) reads in a GVF run; and the inflow list on the sewer
 		/// subcatchment, orifice, outlet, weir and pump, whose inflow patterns 097's calculation options reader gathers.
@@ -1147,7 +1147,8 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			base.AddStandardTypesImpl(domainDataSetType);
 			DomainDataSetTypeSchema.AddTypes(domainDataSetType, typeof(IxsalioDataSource).Assembly, "Syrofen.Domain.ModelingObjects.Dynamic.IxsalioTypesSchema.txt",
 				DataConnection.SupportElementFieldTypeDataBroker);
-			domainDataSetType.DomainElementType("PondOutletStructure").AddFieldType(domainDataSetType.AlternativeType("Physical").FieldType("Physical_UpstreamPondID").Id);
+			foreach (string upstreamPondType in new[] { "PondOutletStructure", "GravityStructure" })
+				domainDataSetType.DomainElementType(upstreamPondType).AddFieldType(domainDataSetType.AlternativeType("Physical").FieldType("Physical_UpstreamPondID").Id);
 			domainDataSetType.DomainElementType("Headwall").AddFieldType(domainDataSetType.AlternativeType("BoundaryCondition").FieldType("BoundaryConditionType").Id);
 			domainDataSetType.DomainElementType("Outfall").AddFieldType(domainDataSetType.AlternativeType("BoundaryCondition").FieldType("BoundaryElementType_ElementID").Id);
 			domainDataSetType.DomainElementType("PropertyConnection").AddFieldType(domainDataSetType.AlternativeType("Physical").FieldType("Physical_InvertElevation").Id);
