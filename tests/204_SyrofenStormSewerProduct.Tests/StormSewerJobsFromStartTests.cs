@@ -392,6 +392,36 @@ namespace Syrofen.StormSewerProduct.Tests
         }
 
         [Fact]
+        public void TheNodeProfileOfAManholeRunsThroughAPumpToTheOutfall()
+        {
+            // A manhole drains through a storm pump (137's point node, starting the link it feeds) to a manhole and an outfall.
+            DomainElementType[] types = { DomainElementType.ManholeElementManager, DomainElementType.PumpElementManager,
+                DomainElementType.ManholeElementManager, DomainElementType.OutfallElementManager };
+            int[] nodes = new int[4];
+            for (int i = 0; i < 4; i++)
+            {
+                nodes[i] = GVFProductEngineTests.AddElement(DataSet, types[i], "N-" + i, new GeometryPoint(50.0 * i, 0.0));
+                GVFProductEngineTests.Set(DataSet, types[i], "Physical", "Physical_InvertElevation", nodes[i], 100.0 - i);
+            }
+            for (int i = 0; i < 3; i++)
+            {
+                int conduit = GVFProductEngineTests.AddElement(DataSet, DomainElementType.ConduitElementManager, "CO-" + i,
+                    new[] { new GeometryPoint(50.0 * i, 0.0), new GeometryPoint(50.0 * (i + 1), 0.0) });
+                GVFProductEngineTests.Set(DataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStartNodeID", conduit, nodes[i]);
+                GVFProductEngineTests.Set(DataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStopNodeID", conduit, nodes[i + 1]);
+                GVFProductEngineTests.Set(DataSet, DomainElementType.ConduitElementManager, "Physical", "ConduitDiameter", conduit, 1.5);
+            }
+
+            // The UI model's profile command traces the first manhole's network (076's DW network builder) through the pump,
+            // warns of nothing, and profiles the pump's invert and width as a point node's.
+            Run<Form>(() => m_ui.ExecuteCommand(CommandType.ProfileNode, new object[] { (int)DomainElementType.ManholeElementManager, nodes[0] }), null);
+            IModelingElementManager profiles = (IModelingElementManager)DataSet.ProfileManager;
+            Assert.Empty(m_messages);
+            HmIDCollection path = (HmIDCollection)DataSet.ProfileManager.SelectionSetField("SelectionSetElementIDs").GetValue(profiles.ElementIDs()[0]);
+            Assert.Equal(nodes, path.Cast<int>().Where((id, i) => i % 2 == 0).ToArray());
+        }
+
+        [Fact]
         public void TheSubnetworkViewerCommandListsTheGeneratedSubnetworks()
         {
             // Two conduits that share no node: two subnetworks of one link each.

@@ -239,8 +239,9 @@ namespace Syrofen.StormSewer.Support.Profiling
                 case DomainElementType.StormTwall:
                 case DomainElementType.StormOutfallStructure:
                 case DomainElementType.StormManhole:
-                // This version's outfall, which has no structure shape.
+                // This version's outfall and pump (a point node), which have no structure shape.
                 case DomainElementType.OutfallElementManager:
+                case DomainElementType.PumpElementManager:
                     return UnitConversionManager.Current.UnitAt(StationUnitIndex).ConvertFrom(.01, Unit.Feet);
                 case DomainElementType.HeadwallNode:
                     IField lHeadwallFieldManager = DomainElementManager.DomainDataSet.DomainElementManager((int)DomainElementType.HeadwallNode).ResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults");

@@ -607,12 +607,13 @@ namespace Syrofen.StormSewer.Support.Profiling
                 case DomainElementType.DirectInflow:
                 case DomainElementType.HeadwallOutflow:
                 case DomainElementType.PondOutflowNode:
-                // This version's structures and outfalls, which hold the same invert.
+                // This version's structures, outfalls and pump (a gravity node), which hold the same invert.
                 case DomainElementType.ManholeElementManager:
                 case DomainElementType.CatchBasinElementManager:
                 case DomainElementType.JunctionChamberElementManager:
                 case DomainElementType.OutfallElementManager:
                 case DomainElementType.Headwall:
+                case DomainElementType.PumpElementManager:
                     fieldName = "Physical_InvertElevation";
                     break;
                 case DomainElementType.AirValveNode:

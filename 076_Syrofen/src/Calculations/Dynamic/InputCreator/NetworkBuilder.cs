@@ -319,6 +319,13 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 							NetworkInput.StandardPumpElementInput().Y(pumpIds[i]), (short)NodeTypeEnum.Node_PumpSection);
 
 			}
+			// A storm model's pumps are pump nodes as well.
+			foreach (int pumpId in ActiveStormPumpIds())
+			{
+				GeometryPoint point = (GeometryPoint)NetworkInput.DomainDataSet.DomainElementManager((int)DomainElementType.PumpElementManager)
+					.DomainElementField("HMIGeometry", "HmiDataSetGeometry").GetValue(pumpId);
+				fldNet.AddNode(pumpId, point.X, point.Y, (short)NodeTypeEnum.Node_PumpSection);
+			}
 
 			//Build Complex Pump Station Nodes.
 			IDomainElementManager complexPumpStationManager =
@@ -617,7 +624,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			bool needToReverseDirection = false;
 			DomainElementType upStreamNodeType = inputData.GetDomainElementType(upStreamNodeId);
 			DomainElementType downNodeType = inputData.GetDomainElementType(downStreamNodeId);
-			if (upStreamNodeType == DomainElementType.StandardPumpElementManager)
+			if (upStreamNodeType == DomainElementType.StandardPumpElementManager || upStreamNodeType == DomainElementType.PumpElementManager)
 			{
 				int pumpSuctionLinkId = this.InputData.PumpData.GetPumpSuctionLinkId(upStreamNodeId);
 				if (pumpSuctionLinkId == linkId)
@@ -627,7 +634,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				else
 					return false;
 			}
-			else if (downNodeType == DomainElementType.StandardPumpElementManager)
+			else if (downNodeType == DomainElementType.StandardPumpElementManager || downNodeType == DomainElementType.PumpElementManager)
 			{
 				int pumpSuctionLinkId = this.InputData.PumpData.GetPumpSuctionLinkId(downStreamNodeId);
 				if (pumpSuctionLinkId != linkId)
@@ -1015,7 +1022,10 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 		private void AddPumpLinkAndSetPumpUpstreamNodeStorageType()
 		{
-			HmIDCollection pumpIds = networkinput.DomainDataSet.StandardPumpElementManager.ElementIDs();
+			HmIDCollection pumpIds = new HmIDCollection(networkinput.DomainDataSet.StandardPumpElementManager.ElementIDs());
+			// A storm model's active pumps follow (the standard pump reader holds none of them, so it counts them active).
+			foreach (int stormPumpId in ActiveStormPumpIds())
+				pumpIds.Add(stormPumpId);
 			for (int i = 0; i < pumpIds.Count; i++)
 			{
 				int pumpId = pumpIds[i];
@@ -1070,6 +1080,20 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					fldNet.SetNodeStorageType(pumpUpstreamNodeId);
 				}
 			}
+		}
+
+		/// <summary>
+		/// The active pumps of a storm model (137's and 139's Pump, a point node that the standard pump reader does not
+		/// read; a pump's downstream link is the link it starts, see PumpData); none where the data set has no such type.
+		/// </summary>
+		private HmIDCollection ActiveStormPumpIds()
+		{
+			HmIDCollection ids = new HmIDCollection();
+			if (networkinput.DomainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementType.PumpElementManager))
+				foreach (int pumpId in networkinput.DomainDataSet.DomainElementManager((int)DomainElementType.PumpElementManager).ElementIDs())
+					if (networkinput.BaseNodeInput().HMIActiveTopologyIsActive(pumpId))
+						ids.Add(pumpId);
+			return ids;
 		}
 
 		private void CheckPumpUpstreamNoneStorageNodeConvertedToOutfall(IHFLDNetworkParser fldNetParser)

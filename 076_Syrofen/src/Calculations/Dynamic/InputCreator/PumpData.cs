@@ -128,7 +128,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
         return (int)PumpIdSuctionNodeIdMap[pumpId];
       else
       {
-        int downstreamLinkId = NetworkInput.StandardPumpElementInput().HMITopologyDownstreamLinkID(pumpId);
+        int downstreamLinkId = GetPumpDownstreamLinkId(pumpId);
         int upstreamLinkId = GetPumpUpstreamLinkId(pumpId, downstreamLinkId);
         return GetPumpUpstreamDownstreamNode(pumpId, upstreamLinkId);
       }
@@ -145,9 +145,21 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
         return (int)PumpIdSuctionLinkIdMap[pumpId];
       else
       {
-        int downstreamLinkId = NetworkInput.StandardPumpElementInput().HMITopologyDownstreamLinkID(pumpId);
+        int downstreamLinkId = GetPumpDownstreamLinkId(pumpId);
         return GetPumpUpstreamLinkId(pumpId, downstreamLinkId);
       }
+    }
+
+    /// <summary>
+    /// A storm model's pump (137's and 139's Pump, a point node) holds no HMITopologyDownstreamLinkID: its downstream
+    /// link is the link it starts (0 for none).
+    /// </summary>
+    public int GetPumpDownstreamLinkId(int pumpId)
+    {
+      if (InputData.GetDomainElementType(pumpId) != DomainElementType.PumpElementManager)
+        return NetworkInput.StandardPumpElementInput().HMITopologyDownstreamLinkID(pumpId);
+      HmIDCollection startedLinkIds = NetworkInput.DomainDataSet.GetOutcomingLinkIDsFromNode(pumpId);
+      return startedLinkIds.Count > 0 ? startedLinkIds[0] : 0;
     }
 
     /// <summary>
