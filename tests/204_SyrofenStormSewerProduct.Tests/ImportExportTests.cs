@@ -11,6 +11,7 @@ using Syrofen.StormSewerProduct.Application;
 using Syrofen.StormSewerProduct.Support.Actions;
 using Syrofen.StormSewerProduct.Support.File.Import.LandXML;
 using Syrofen.Support.Support;
+using Syrofen.Support.User;
 using Xunit;
 
 namespace Syrofen.StormSewerProduct.Tests
@@ -72,11 +73,19 @@ namespace Syrofen.StormSewerProduct.Tests
         public void AnExportToSwmm5WritesTheNetworksJunctionOutfallAndConduit()
         {
             string file = Path.Combine(m_folder, "export.inp");
-            Run(project => StormProductStartTests.LayOutSmallStormNetwork(project.DomainDataSet),
+            Run(project =>
+                {
+                    // The outfall's rim is above the conduit's crown, as a user sets it, so the export validates clean.
+                    StormProductStartTests.LayOutSmallStormNetwork(project.DomainDataSet);
+                    int outfall = project.DomainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager).ElementIDs().Cast<int>().Single();
+                    foreach (string field in new[] { "Physical_RimElevation", "Physical_GroundElevation" })
+                        GVFProductEngineTests.Set(project.DomainDataSet, DomainElementType.OutfallElementManager, "Physical", field, outfall, 102.0);
+                },
                 factory => factory.GetExportSwmm5Action().Execute(), file,
                 (project, exported, messages) =>
                 {
                     Assert.True(exported);
+                    Assert.Empty(messages);
                     string[] lines = File.ReadAllLines(file);
                     Assert.Contains(lines, l => l.Trim() == "[JUNCTIONS]");
                     Assert.Contains(lines, l => l.StartsWith("MH-1 ", StringComparison.Ordinal));
@@ -85,11 +94,13 @@ namespace Syrofen.StormSewerProduct.Tests
                 });
         }
 
-        [Fact]
-        public void AnExportToSwmm5WritesAStormPumpBetweenItsNodes()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void AnExportToSwmm5WritesAStormPumpBetweenItsNodes(bool virtualDischarge)
         {
             // A manhole drains through a pump (a point node in 137's storm set, with no downstream link field) to a
-            // manhole and an outfall.
+            // manhole and an outfall; the pump discharges through a conduit or, as the export asks, a virtual link.
             string file = Path.Combine(m_folder, "pump.inp");
             Run(project =>
                 {
@@ -101,6 +112,8 @@ namespace Syrofen.StormSewerProduct.Tests
                     {
                         nodes[i] = GVFProductEngineTests.AddElement(dataSet, types[i], "N-" + i, new GeometryPoint(50.0 * i, 0.0));
                         GVFProductEngineTests.Set(dataSet, types[i], "Physical", "Physical_InvertElevation", nodes[i], 100.0 - i);
+                        foreach (string field in i == 1 ? new string[0] : new[] { "Physical_RimElevation", "Physical_GroundElevation" })
+                            GVFProductEngineTests.Set(dataSet, types[i], "Physical", field, nodes[i], 106.0 - i);
                     }
                     for (int i = 0; i < 3; i++)
                     {
@@ -108,22 +121,31 @@ namespace Syrofen.StormSewerProduct.Tests
                             new[] { new GeometryPoint(50.0 * i, 0.0), new GeometryPoint(50.0 * (i + 1), 0.0) });
                         GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStartNodeID", conduit, nodes[i]);
                         GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStopNodeID", conduit, nodes[i + 1]);
+                        GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_UpstreamInvert", conduit, 100.0 - i);
+                        GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_DownstreamInvert", conduit, 99.0 - i);
+                        GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "ConduitDiameter", conduit, 1.5);
+                        if (i == 1 && virtualDischarge)
+                            GVFProductEngineTests.Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "ConduitShape", conduit, global::ConduitShapeEnum.Virtual);
                     }
                 },
                 factory => factory.GetExportSwmm5Action().Execute(), file,
                 (project, exported, messages) =>
                 {
                     Assert.True(exported, string.Join(" | ", messages));
-                    // The pump is the link from the manhole before it to a junction at its place, which starts the conduit
-                    // the pump starts; the conduit into the pump is the pump's binding link, not exported.
+                    // The pump is the link from the manhole before it to the node its virtual link reaches, or to a junction
+                    // at its place, which starts the conduit the pump starts (at its invert, with no offset, the one warning
+                    // left); the conduit into the pump is the pump's binding link, not exported.
+                    Assert.Equal(virtualDischarge ? new string[0] : new[] { "SwmmPumpNonVirtualLink" }, project.UserNotificationManager.Elements()
+                        .Cast<IUserNotification>().Select(n => n.MessageKey).Where(k => k != "SWMMExportComplete"));
                     Dictionary<string, List<string[]>> sections = new Dictionary<string, List<string[]>>();
                     List<string[]> rows = null;
                     foreach (string line in File.ReadAllLines(file).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith(";", StringComparison.Ordinal)))
                         if (line.StartsWith("[", StringComparison.Ordinal)) sections[line] = rows = new List<string[]>();
                         else rows.Add(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
-                    Assert.Equal(new[] { "N-1", "N-0", "N-1_Junction" }, sections["[PUMPS]"].Single().Take(3));
+                    Assert.Equal(new[] { "N-1", "N-0", virtualDischarge ? "N-2" : "N-1_Junction" }, sections["[PUMPS]"].Single().Take(3));
                     HashSet<string> exportedNodes = new HashSet<string>(sections["[JUNCTIONS]"].Concat(sections["[OUTFALLS]"]).Select(r => r[0]));
-                    Assert.Equal(new[] { "CO-1 N-1_Junction N-2", "CO-2 N-2 N-3" }, sections["[CONDUITS]"].Select(r => string.Join(" ", r.Take(3))));
+                    Assert.Equal((virtualDischarge ? new string[0] : new[] { "CO-1 N-1_Junction N-2 50 0.013 0 0" }).Concat(new[] { "CO-2 N-2 N-3 50 0.013 0 0" }),
+                        sections["[CONDUITS]"].Select(r => string.Join(" ", r.Take(7))));
                     Assert.All(sections["[CONDUITS]"], r => Assert.Subset(exportedNodes, new HashSet<string> { r[1], r[2] }));
                 });
         }

@@ -386,7 +386,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       // The surrogate junction is keyed by the negated pump ID, which matches the ElementCodes key
       // used for downstream elements.
       CreateSurrogateJunction(label, -IDomainElement.Id);
-      SwmmDataHelper.Instance.NetworkMap.AddNode(new NetworkNode(CurrentID, label, (DomainElementType)ElementType));
+      // The node has the junction's invert and maximum depth, so the conduit the pump starts gets no offset from it.
+      NetworkNode node = new NetworkNode(CurrentID, label, (DomainElementType)ElementType);
+      node.BottomElevation = (double)_BasePumpData.GetValue("Physical_InvertElevation", this.IDomainElement.Id);
+      node.TopElevation = node.BottomElevation + 10;
+      SwmmDataHelper.Instance.NetworkMap.AddNode(node);
     }
 
     /// <summary>
