@@ -122,6 +122,15 @@ namespace Syrofen.Shapefile.Tests
 			{
 				foreach (Form open in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray())
 				{
+					// Mono's dialog lists its folder on a thread of its own; it is answered once that is done. A message
+					// box it shows meanwhile (a folder it cannot list) is closed, as the user would.
+					if (open.GetType().Name == "MessageBoxForm" && open.Visible)
+					{
+						open.Close();
+						return;
+					}
+					if (open.GetType().Name == "DialogForm" && ListingFolder(open))
+						return;
 					ComboBox name = AllControls(open).OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
 					Button save = AllControls(open).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Save");
 					if (open.Visible && name != null && save != null)
@@ -133,6 +142,11 @@ namespace Syrofen.Shapefile.Tests
 			};
 			// Behind the product's test permission a failed export shows no warning box.
 			TestUnitPermission.Assert();
+			// Mono's file dialog starts in the last folder kept in the user's shared dialog settings, which other runs leave
+			// behind (often a folder they have since deleted, where the dialog stops on a "does not exist" box): it starts without them.
+			typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig")
+			    ?.GetMethod("RemoveAllClassValues", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+			    ?.Invoke(null, new object[] { "FileDialog" });
 			System.Windows.Forms.Application.Idle += idle;
 			try
 			{
@@ -163,6 +177,15 @@ namespace Syrofen.Shapefile.Tests
 			GeometryPoint[] second = ((GeometryPoint[][])lines["CO-2"])[0];
 			Assert.Equal(new[] { new GeometryPoint(30, 40), new GeometryPoint(60, 100) }, second);
 			reader.Close();
+		}
+
+		private static bool ListingFolder(Form dialogForm)
+		{
+			const System.Reflection.BindingFlags Instance = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			object dialog = dialogForm.GetType().GetField("owner", Instance).GetValue(dialogForm);
+			object lister = typeof(FileDialog).GetField("vfs", Instance).GetValue(dialog);
+			System.Threading.Thread worker = (System.Threading.Thread)lister.GetType().GetField("worker", Instance).GetValue(lister);
+			return worker != null && worker.IsAlive;
 		}
 	}
 }
