@@ -276,11 +276,7 @@ namespace Syrofen.Drawing.Control.Tests
                         form.Close();
                     }
                 };
-                // Mono's file dialog starts in the last folder kept in the user's shared dialog settings, which other runs leave
-                // behind (often a folder they have since deleted, where the dialog stops on a "does not exist" box): it starts without them.
-                typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig")
-                    ?.GetMethod("RemoveAllClassValues", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
-                    ?.Invoke(null, new object[] { "FileDialog" });
+                Syrofen.StormSewerProduct.Tests.FileDialogAnswers.ForgetLastDialog();
                 System.Windows.Forms.Application.Idle += idle;
                 bool created;
                 try

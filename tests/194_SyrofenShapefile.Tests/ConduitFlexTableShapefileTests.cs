@@ -15,6 +15,7 @@ using Syrofen.LicensingFacade;
 using Syrofen.StormSewer.Forms;
 using Syrofen.StormSewerProduct.Library;
 using Syrofen.StormSewerProduct.Support.Application;
+using Syrofen.StormSewerProduct.Tests;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Xunit;
@@ -54,16 +55,6 @@ namespace Syrofen.Shapefile.Tests
 			public void ClickExport()
 			{
 				menuItemExport.PerformClick();
-			}
-		}
-
-		private static System.Collections.Generic.IEnumerable<Control> AllControls(Control parent)
-		{
-			foreach (Control child in parent.Controls)
-			{
-				yield return child;
-				foreach (Control inner in AllControls(child))
-					yield return inner;
 			}
 		}
 
@@ -117,36 +108,12 @@ namespace Syrofen.Shapefile.Tests
 			FlexTableFormModel formModel = new FlexTableFormModel(application.Object, table, new FlexTableDefinitionEventChannel(), null, "help", null, false, element);
 
 			string file = Path.Combine(m_Folder, "conduits.shp");
-			// The user names the file in the save dialog the Export command shows.
-			EventHandler idle = (sender, e) =>
-			{
-				foreach (Form open in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray())
-				{
-					// Mono's dialog lists its folder on a thread of its own; it is answered once that is done. A message
-					// box it shows meanwhile (a folder it cannot list) is closed, as the user would.
-					if (open.GetType().Name == "MessageBoxForm" && open.Visible)
-					{
-						open.Close();
-						return;
-					}
-					if (open.GetType().Name == "DialogForm" && ListingFolder(open))
-						return;
-					ComboBox name = AllControls(open).OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
-					Button save = AllControls(open).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Save");
-					if (open.Visible && name != null && save != null)
-					{
-						name.Text = file;
-						save.PerformClick();
-					}
-				}
-			};
+			// The user names the file in the save dialog the Export command shows (once it has listed its folder; a
+			// message box it shows meanwhile is closed, as the user would).
+			EventHandler idle = FileDialogAnswers.Answering(file, new System.Collections.Generic.List<string>());
 			// Behind the product's test permission a failed export shows no warning box.
 			TestUnitPermission.Assert();
-			// Mono's file dialog starts in the last folder kept in the user's shared dialog settings, which other runs leave
-			// behind (often a folder they have since deleted, where the dialog stops on a "does not exist" box): it starts without them.
-			typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig")
-			    ?.GetMethod("RemoveAllClassValues", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
-			    ?.Invoke(null, new object[] { "FileDialog" });
+			FileDialogAnswers.ForgetLastDialog();
 			System.Windows.Forms.Application.Idle += idle;
 			try
 			{
@@ -177,15 +144,6 @@ namespace Syrofen.Shapefile.Tests
 			GeometryPoint[] second = ((GeometryPoint[][])lines["CO-2"])[0];
 			Assert.Equal(new[] { new GeometryPoint(30, 40), new GeometryPoint(60, 100) }, second);
 			reader.Close();
-		}
-
-		private static bool ListingFolder(Form dialogForm)
-		{
-			const System.Reflection.BindingFlags Instance = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-			object dialog = dialogForm.GetType().GetField("owner", Instance).GetValue(dialogForm);
-			object lister = typeof(FileDialog).GetField("vfs", Instance).GetValue(dialog);
-			System.Threading.Thread worker = (System.Threading.Thread)lister.GetType().GetField("worker", Instance).GetValue(lister);
-			return worker != null && worker.IsAlive;
 		}
 	}
 }
