@@ -26,6 +26,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
   {
     #region Fields
 
+    /// <summary>The maximum depth (ft) of the junction made at a pump that discharges into a real pipe.</summary>
+    private const int SurrogateJunctionMaxDepth = 10;
     private string m_strStartNode = string.Empty;
     private string m_strStopNode = string.Empty;
     /// <summary>
@@ -385,11 +387,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     {
       // The surrogate junction is keyed by the negated pump ID, which matches the ElementCodes key
       // used for downstream elements.
-      CreateSurrogateJunction(label, -IDomainElement.Id);
+      double invert = CreateSurrogateJunction(label, -IDomainElement.Id);
       // The node has the junction's invert and maximum depth, so the conduit the pump starts gets no offset from it.
       NetworkNode node = new NetworkNode(CurrentID, label, (DomainElementType)ElementType);
-      node.BottomElevation = (double)_BasePumpData.GetValue("Physical_InvertElevation", this.IDomainElement.Id);
-      node.TopElevation = node.BottomElevation + 10;
+      node.BottomElevation = invert;
+      node.TopElevation = invert + SurrogateJunctionMaxDepth;
       SwmmDataHelper.Instance.NetworkMap.AddNode(node);
     }
 
@@ -398,7 +400,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     /// </summary>
     /// <param name="label"></param>
     /// <param name="id"></param>
-    private void CreateSurrogateJunction(string label, int id)
+    /// <returns>The junction's invert, the pump's.</returns>
+    private double CreateSurrogateJunction(string label, int id)
     {
       SwmmJunctionInputSection junctionSec = (SwmmJunctionInputSection)this.InputFile.GetSection("JUNCTIONS");
       SwmmInputRow junctionSecRow = junctionSec.NewInputRow();
@@ -411,7 +414,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       //Node initial depth
       junctionSecRow.SetValue("InitialDepth", "0");
       //Node maximum depth
-      junctionSecRow.SetValue("MaxDepth", "10");
+      junctionSecRow.SetValue("MaxDepth", SurrogateJunctionMaxDepth.ToString(System.Globalization.CultureInfo.InvariantCulture));
       //Node maximum surcharge depth
       junctionSecRow.SetValue("SurchargeDepth", "100000");
       //Node coordinates
@@ -421,6 +424,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       coordinatesSecRow.SetValue("Node", label);
       coordinatesSecRow.SetValue("X-Coord", referencePoint.X, Unit.Feet, this.InputFile.UnitSystem);
       coordinatesSecRow.SetValue("Y-Coord", referencePoint.Y, Unit.Feet, this.InputFile.UnitSystem);
+      return invert;
     }
 
     /// <summary>
