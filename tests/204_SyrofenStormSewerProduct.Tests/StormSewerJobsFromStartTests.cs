@@ -79,6 +79,34 @@ namespace Syrofen.StormSewerProduct.Tests
         /// Runs the job; a message is noted and closed, a stored-response prompt answered Yes, and a modal dialog of
         /// type T worked and closed.
         /// </summary>
+        /// <summary>A manhole draining through a storm pump to a manhole and an outfall.</summary>
+        private static readonly DomainElementType[] PumpChain = { DomainElementType.ManholeElementManager, DomainElementType.PumpElementManager,
+            DomainElementType.ManholeElementManager, DomainElementType.OutfallElementManager };
+
+        /// <summary>
+        /// Nodes of the given types 50 ft apart on a line, their inverts falling by 1 ft from 100 ft, joined in order by
+        /// conduits of 1.5 ft diameter, each starting at its upstream node.
+        /// </summary>
+        private int[] AddChain(DomainElementType[] types, out int[] conduits)
+        {
+            int[] nodes = new int[types.Length];
+            conduits = new int[types.Length - 1];
+            for (int i = 0; i < types.Length; i++)
+            {
+                nodes[i] = GVFProductEngineTests.AddElement(DataSet, types[i], "N-" + i, new GeometryPoint(50.0 * i, 0.0));
+                GVFProductEngineTests.Set(DataSet, types[i], "Physical", "Physical_InvertElevation", nodes[i], 100.0 - i);
+            }
+            for (int i = 0; i < conduits.Length; i++)
+            {
+                conduits[i] = GVFProductEngineTests.AddElement(DataSet, DomainElementType.ConduitElementManager, "CO-" + i,
+                    new[] { new GeometryPoint(50.0 * i, 0.0), new GeometryPoint(50.0 * (i + 1), 0.0) });
+                GVFProductEngineTests.Set(DataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStartNodeID", conduits[i], nodes[i]);
+                GVFProductEngineTests.Set(DataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStopNodeID", conduits[i], nodes[i + 1]);
+                GVFProductEngineTests.Set(DataSet, DomainElementType.ConduitElementManager, "Physical", "ConduitDiameter", conduits[i], 1.5);
+            }
+            return nodes;
+        }
+
         private object Run<T>(Func<object> job, Action<T> work) where T : Form
         {
             Exception failure = null;
@@ -304,21 +332,9 @@ namespace Syrofen.StormSewerProduct.Tests
                 .GraphicalEditorFormModelFactory.NewProfileManagerListViewControlModel();
             Assert.NotNull(panel.ProfileElementListViewEditorModel);
             m_manager.CreateProject(Path.ChangeExtension(file, ".profile" + Path.GetExtension(file)));
-            int[] nodes = new int[4];
-            for (int i = 0; i < 4; i++)
-            {
-                DomainElementType type = i < 3 ? DomainElementType.ManholeElementManager : DomainElementType.OutfallElementManager;
-                nodes[i] = GVFProductEngineTests.AddElement(DataSet, type, "N-" + i, new GeometryPoint(50.0 * i, 0.0));
-                GVFProductEngineTests.Set(DataSet, type, "Physical", "Physical_InvertElevation", nodes[i], 100.0 - i);
-            }
-            for (int i = 0; i < 3; i++)
-            {
-                int conduit = GVFProductEngineTests.AddElement(DataSet, DomainElementType.ConduitElementManager, "CO-" + i,
-                    new[] { new GeometryPoint(50.0 * i, 0.0), new GeometryPoint(50.0 * (i + 1), 0.0) });
-                GVFProductEngineTests.Set(DataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStartNodeID", conduit, nodes[i]);
-                GVFProductEngineTests.Set(DataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStopNodeID", conduit, nodes[i + 1]);
-                GVFProductEngineTests.Set(DataSet, DomainElementType.ConduitElementManager, "Physical", "ConduitDiameter", conduit, 1.5);
-            }
+            int[] conduits;
+            int[] nodes = AddChain(new[] { DomainElementType.ManholeElementManager, DomainElementType.ManholeElementManager,
+                DomainElementType.ManholeElementManager, DomainElementType.OutfallElementManager }, out conduits);
 
             // The UI model's profile command (its trace gives the outfall first, then the nodes and the links from the far end up);
             // the window's profiles panel opens the viewer on the command's request.
@@ -365,18 +381,8 @@ namespace Syrofen.StormSewerProduct.Tests
         {
             // A manhole drains through a pump (a point node in 137's storm set, with no downstream link field) to a
             // manhole and an outfall.
-            DomainElementType[] types = { DomainElementType.ManholeElementManager, DomainElementType.PumpElementManager,
-                DomainElementType.ManholeElementManager, DomainElementType.OutfallElementManager };
-            int[] nodes = new int[4], conduits = new int[3];
-            for (int i = 0; i < 4; i++)
-                nodes[i] = GVFProductEngineTests.AddElement(DataSet, types[i], "N-" + i, new GeometryPoint(50.0 * i, 0.0));
-            for (int i = 0; i < 3; i++)
-            {
-                conduits[i] = GVFProductEngineTests.AddElement(DataSet, DomainElementType.ConduitElementManager, "CO-" + i,
-                    new[] { new GeometryPoint(50.0 * i, 0.0), new GeometryPoint(50.0 * (i + 1), 0.0) });
-                GVFProductEngineTests.Set(DataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStartNodeID", conduits[i], nodes[i]);
-                GVFProductEngineTests.Set(DataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStopNodeID", conduits[i], nodes[i + 1]);
-            }
+            int[] conduits;
+            int[] nodes = AddChain(PumpChain, out conduits);
 
             // The subnetwork viewer's Run (its form model, as the product's action makes it) builds the storm network: the
             // pump's outgoing link is the link it starts.
@@ -395,22 +401,8 @@ namespace Syrofen.StormSewerProduct.Tests
         public void TheNodeProfileOfAManholeRunsThroughAPumpToTheOutfall()
         {
             // A manhole drains through a storm pump (137's point node, starting the link it feeds) to a manhole and an outfall.
-            DomainElementType[] types = { DomainElementType.ManholeElementManager, DomainElementType.PumpElementManager,
-                DomainElementType.ManholeElementManager, DomainElementType.OutfallElementManager };
-            int[] nodes = new int[4];
-            for (int i = 0; i < 4; i++)
-            {
-                nodes[i] = GVFProductEngineTests.AddElement(DataSet, types[i], "N-" + i, new GeometryPoint(50.0 * i, 0.0));
-                GVFProductEngineTests.Set(DataSet, types[i], "Physical", "Physical_InvertElevation", nodes[i], 100.0 - i);
-            }
-            for (int i = 0; i < 3; i++)
-            {
-                int conduit = GVFProductEngineTests.AddElement(DataSet, DomainElementType.ConduitElementManager, "CO-" + i,
-                    new[] { new GeometryPoint(50.0 * i, 0.0), new GeometryPoint(50.0 * (i + 1), 0.0) });
-                GVFProductEngineTests.Set(DataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStartNodeID", conduit, nodes[i]);
-                GVFProductEngineTests.Set(DataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStopNodeID", conduit, nodes[i + 1]);
-                GVFProductEngineTests.Set(DataSet, DomainElementType.ConduitElementManager, "Physical", "ConduitDiameter", conduit, 1.5);
-            }
+            int[] conduits;
+            int[] nodes = AddChain(PumpChain, out conduits);
 
             // The UI model's profile command traces the first manhole's network (076's DW network builder) through the pump,
             // warns of nothing, and profiles the pump's invert and width as a point node's.
