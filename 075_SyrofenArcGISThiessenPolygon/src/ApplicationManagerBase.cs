@@ -69,6 +69,8 @@ namespace Syrofen.ArcGIS
 		IParentFormSurrogate ParentFormSurrogate { get; }
 		/// <summary>The core's application model: the dockable windows follow its docking requests.</summary>
 		IDomainApplicationModel ApplicationModel { get; }
+		/// <summary>The core's parent form model: its sign-in client model.</summary>
+		SyrofenParentFormModel ParentFormModel { get; }
 		/// <summary>The core's domain manager, which lays out elements in the model.</summary>
 		IDomainManager DomainManager { get; }
 		/// <summary>The core's layout controller: its feature manager runs the product's picks in the host's map.</summary>
@@ -122,6 +124,15 @@ namespace Syrofen.ArcGIS
 			{
 				IParentFormSurrogate surrogate = ParentFormSurrogate;
 				return surrogate == null || surrogate.ParentFormUIModel == null ? null : surrogate.ParentFormUIModel.ApplicationModel as IDomainApplicationModel;
+			}
+		}
+
+		public SyrofenParentFormModel ParentFormModel
+		{
+			get
+			{
+				IParentFormSurrogate surrogate = ParentFormSurrogate;
+				return surrogate == null || surrogate.ParentFormUIModel == null ? null : surrogate.ParentFormUIModel.SyrofenParentFormModel;
 			}
 		}
 	}

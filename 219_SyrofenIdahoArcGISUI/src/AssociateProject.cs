@@ -41,7 +41,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
             IApplicationManager manager = ApplicationManagerBase.GetInstance();
             // The owner window handle parents the dialog; a null OwnerWindow would throw when
             // Handle is read below.
-            IWin32Window form = manager.ApplicationModel.UserInterface.OwnerWindow;
+            IWin32Window form = (IWin32Window)manager.ApplicationModel.UserInterface.OwnerWindow;
             // The message handler comes from the parent form's UI model, so messages from the
             // action go to the main window.
             IMessageHandler messageHandler = manager.ParentFormSurrogate.ParentFormUIModel;

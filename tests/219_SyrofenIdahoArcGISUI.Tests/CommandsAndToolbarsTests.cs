@@ -4,7 +4,9 @@ using System.Linq;
 using ESRI.ArcGIS.SystemUI;
 using Syrofen.ArcGIS;
 using Syrofen.ArcGIS.UI;
+using Moq;
 using Syrofen.Framework.Application;
+using Syrofen.Framework.Support.Actions;
 using Syrofen.Idaho.ArcGIS.UI;
 using Xunit;
 
@@ -17,10 +19,13 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 		private sealed class RecordingUIModel : IParentFormUIModel
 		{
 			public readonly List<CommandType> Executed = new List<CommandType>();
+			public readonly List<string> Warnings = new List<string>();
+			public IProjectApplicationModel Model;
 			public void InitializeOnStartUp() { }
+			public void ShowWarning(string message) { Warnings.Add(message); }
 			public object ExecuteCommand(CommandType commandType) { Executed.Add(commandType); return null; }
 			public object ExecuteCommand(CommandType commandType, object data) { Executed.Add(commandType); return null; }
-			public IProjectApplicationModel ApplicationModel { get { return null; } }
+			public IProjectApplicationModel ApplicationModel { get { return Model; } }
 			public SyrofenParentFormModel SyrofenParentFormModel { get { return null; } }
 		}
 
@@ -94,6 +99,29 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 				"Syrofen.Idaho.ArcGIS.UI.AddExistingProjectCommand",
 				"Syrofen.Idaho.ArcGIS.UI.ProjectsCommand" }, items.Select(i => i.ID));
 			Assert.All(items, i => Assert.False(i.Group));
+		}
+
+		// The cloud commands' sign-in check: the sign-in stand-in signs nobody in, so the product's licensed
+		// feature set has no cloud services. With a project open the portal command is disabled, and a click
+		// only shows the product's message through the core's message handler.
+		[Fact]
+		public void PersonalPortal_NobodySignedIn_IsDisabledAndAClickOnlySaysSo()
+		{
+			var core = new CoreManager();
+			var application = new Mock<IDomainApplicationModel>();
+			var projects = new Mock<IProjectManager>();
+			projects.Setup(p => p.CurrentProject).Returns(new Mock<IDomainProject4>().Object);
+			application.Setup(a => a.ProjectManager).Returns(projects.Object);
+			application.Setup(a => a.LicensedFeatureSet).Returns(new DefaultLicensedFeatureModel(0, null, false));
+			application.Setup(a => a.GetActionFactory<ActionFactory>()).Returns(new ActionFactory(new Syrofen.Framework.Support.QueryApplicationState(application.Object)));
+			core.UIModel.Model = application.Object;
+			var command = new PersonalPortal();
+
+			Assert.False(command.Enabled);
+			command.OnClick();
+
+			Assert.Equal("The cloud services are not available: sign in to open your personal portal.", Assert.Single(core.UIModel.Warnings));
+			Assert.Empty(core.UIModel.Executed);
 		}
 
 		[Fact]

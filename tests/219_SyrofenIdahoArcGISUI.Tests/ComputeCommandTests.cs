@@ -42,6 +42,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			public IntPtr Handle { get { return IntPtr.Zero; } }
 			public IParentFormUIModel ParentFormUIModel { get { return this; } }
 			public void InitializeOnStartUp() { }
+			public void ShowWarning(string message) { }
 			public IProjectApplicationModel ApplicationModel { get { return Model; } }
 			public SyrofenParentFormModel SyrofenParentFormModel { get { return null; } }
 			public object ExecuteCommand(CommandType commandType) { return ExecuteCommand(commandType, null); }

@@ -47,6 +47,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 		{
 			public IProjectApplicationModel Model;
 			public void InitializeOnStartUp() { }
+			public void ShowWarning(string message) { }
 			public object ExecuteCommand(CommandType commandType) { return null; }
 			public object ExecuteCommand(CommandType commandType, object data) { return null; }
 			public IProjectApplicationModel ApplicationModel { get { return Model; } }

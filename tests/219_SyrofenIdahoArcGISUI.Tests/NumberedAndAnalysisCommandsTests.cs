@@ -16,6 +16,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 		{
 			public readonly List<KeyValuePair<CommandType, object>> Executed = new List<KeyValuePair<CommandType, object>>();
 			public void InitializeOnStartUp() { }
+			public void ShowWarning(string message) { }
 			public object ExecuteCommand(CommandType commandType) { Executed.Add(new KeyValuePair<CommandType, object>(commandType, null)); return null; }
 			public object ExecuteCommand(CommandType commandType, object data) { Executed.Add(new KeyValuePair<CommandType, object>(commandType, data)); return null; }
 			public IProjectApplicationModel ApplicationModel { get { return null; } }

@@ -76,6 +76,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			public override IDomainManager DomainManager { get { return Domain.Object; } }
 			public IParentFormUIModel ParentFormUIModel { get { return this; } }
 			public void InitializeOnStartUp() { }
+			public void ShowWarning(string message) { }
 			public object ExecuteCommand(CommandType commandType) { return null; }
 			public object ExecuteCommand(CommandType commandType, object data) { return null; }
 			public IProjectApplicationModel ApplicationModel { get { return m_model.Object; } }

@@ -1,12 +1,14 @@
 using System;
 using System.Windows.Forms;
+using Syrofen.Support.User;
 
 namespace Syrofen.Framework.Application
 {
     /// <summary>
-    /// Specifies the contract for an assisting parent form user interface model.
+    /// Specifies the contract for an assisting parent form user interface model. It is the
+    /// product's message handler: its parent form shows the warnings.
     /// </summary>
-    public interface IParentFormUIModel
+    public interface IParentFormUIModel : IMessageHandler
     {
         #region Methods
 

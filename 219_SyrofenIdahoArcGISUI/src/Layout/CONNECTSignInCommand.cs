@@ -122,7 +122,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Layout
 
             // The owner window is passed to the button so the drop down opens as a child of the
             // main application window.
-            IWin32Window parentWindow = applicationManager.ApplicationModel.UserInterface.OwnerWindow;
+            IWin32Window parentWindow = (IWin32Window)applicationManager.ApplicationModel.UserInterface.OwnerWindow;
 
             CONNECTClientControl connectClientControl = new CONNECTClientControl();
             // The user control is loaded with the shared client model, so its state matches what

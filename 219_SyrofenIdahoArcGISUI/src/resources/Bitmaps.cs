@@ -10,6 +10,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.resources
 		public const string CALCULATIONOPTIONS = "calculationoptions";
 		public const string COMBINATIONPUMPCURVES = "combinationpumpcurves";
 		public const string COMPUTE = "compute";
+		public const string CONNECTASSOCIATEPROJECT = "connectassociateproject";
 		public const string CRITICALITY = "criticality";
 		public const string DARWINCALIBRATOR = "darwincalibrator";
 		public const string DARWINDESIGNER = "darwindesigner";

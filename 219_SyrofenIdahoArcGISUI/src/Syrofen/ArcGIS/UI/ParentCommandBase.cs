@@ -29,6 +29,13 @@ namespace Syrofen.ArcGIS.UI
 		/// <summary>When set, the command is enabled only while the core has a project open.</summary>
 		public bool RequiresProject { get; set; }
 
+		/// <summary>
+		/// When set, the command is enabled only while the core's cloud services are available (the
+		/// product's sign-in check, as its cloud commands make it: the licensed feature set's
+		/// IsBentleyCloudServicesAvailable).
+		/// </summary>
+		public bool RequiresBentleyCloudServices { get; set; }
+
 		protected void SetCaptionKey(string key)
 		{
 			m_captionKey = key;
@@ -131,12 +138,21 @@ namespace Syrofen.ArcGIS.UI
 			{
 				if (!m_bEnabled)
 					return false;
+				if (RequiresBentleyCloudServices && !IsBentleyCloudServicesAvailable())
+					return false;
 				if (!RequiresProject)
 					return true;
 				ApplicationManagerBase manager = ApplicationManagerBase.GetInstance();
 				IProjectApplicationModel model = manager == null ? null : manager.ApplicationModel;
 				return model != null && model.ProjectManager != null && model.ProjectManager.CurrentProject != null;
 			}
+		}
+
+		private static bool IsBentleyCloudServicesAvailable()
+		{
+			ApplicationManagerBase manager = ApplicationManagerBase.GetInstance();
+			IDomainApplicationModel model = manager == null ? null : manager.ApplicationModel;
+			return model != null && model.LicensedFeatureSet != null && model.LicensedFeatureSet.IsBentleyCloudServicesAvailable();
 		}
 
 		public virtual int HelpContextID { get { return 0; } }
