@@ -4,13 +4,21 @@ using ESRI.ArcGIS.Geodatabase;
 
 namespace ESRI.ArcGIS.Catalog
 {
-	public interface IGxObject { }
+	public interface IGxObject
+	{
+		string FullName { get; }
+		string Category { get; }
+	}
 
 	public interface IGxDataset : IGxObject
 	{
 		IDatasetName DatasetName { get; }
 		esriDatasetType Type { get; }
+		IDataset Dataset { get; }
 	}
+
+	/// <summary>The catalog's dataset entry (the class's default interface).</summary>
+	public interface GxDataset : IGxDataset { }
 
 	public interface IEnumGxObject
 	{
@@ -32,4 +40,32 @@ namespace ESRI.ArcGIS.Catalog
 	{
 		ESRI.ArcGIS.Geodatabase.IWorkspace Workspace { get; }
 	}
+}
+
+namespace ESRI.ArcGIS.Catalog
+{
+	// The catalog browse's file types and filters, as 211's ArcGIS terrain sources set them up: kept by the
+	// dialog that is given them.
+	public enum esriDoubleClickResult { esriDCRDefault = 0 }
+
+	public interface IGxFileFilter
+	{
+		void AddFileType(string extension, string description, string imagePath);
+	}
+
+	public interface IGxCatalog
+	{
+		IGxFileFilter FileFilter { get; }
+	}
+
+	public interface IGxObjectFilterCollection
+	{
+		void AddFilter(IGxObjectFilter filter, bool isDefault);
+	}
+
+	public class GxFilterTINDatasetsClass : IGxObjectFilter { }
+
+	public class GxFilterRasterDatasetsClass : IGxObjectFilter { }
+
+	public class GxFilterShapefilesClass : IGxObjectFilter { }
 }

@@ -13,7 +13,7 @@ namespace ESRI.ArcGIS.Geodatabase
 	public enum esriFieldType { esriFieldTypeSmallInteger = 0, esriFieldTypeInteger = 1, esriFieldTypeSingle = 2, esriFieldTypeDouble = 3, esriFieldTypeString = 4, esriFieldTypeDate = 5, esriFieldTypeOID = 6, esriFieldTypeGeometry = 7, esriFieldTypeBlob = 8 }
 	public enum esriElementType { esriETNone = 0, esriETJunction = 1, esriETEdge = 2 }
 	public enum esriWorkspaceType { esriFileSystemWorkspace = 0, esriLocalDatabaseWorkspace = 1, esriRemoteDatabaseWorkspace = 2 }
-	public enum esriDatasetType { esriDTFeatureDataset = 4, esriDTFeatureClass = 5, esriDTGeometricNetwork = 6, esriDTTable = 10, esriDTRelationshipClass = 11 }
+	public enum esriDatasetType { esriDTAny = 1, esriDTFeatureDataset = 4, esriDTFeatureClass = 5, esriDTGeometricNetwork = 6, esriDTTable = 10, esriDTRelationshipClass = 11 }
 
 	public partial interface IField
 	{
@@ -49,11 +49,13 @@ namespace ESRI.ArcGIS.Geodatabase
 	public interface IQueryFilter
 	{
 		string WhereClause { get; set; }
+		string SubFields { get; set; }
 	}
 
 	public class QueryFilterClass : IQueryFilter
 	{
 		public string WhereClause { get; set; }
+		public string SubFields { get; set; }
 	}
 
 	public interface ITable

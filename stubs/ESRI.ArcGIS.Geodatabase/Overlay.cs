@@ -21,6 +21,7 @@ namespace ESRI.ArcGIS.Geodatabase
 	public class SpatialFilterClass : ISpatialFilter
 	{
 		public string WhereClause { get; set; }
+		public string SubFields { get; set; }
 		public string GeometryField { get; set; }
 		public IGeometry Geometry { get; set; }
 		public esriSpatialRelEnum SpatialRel { get; set; }

@@ -256,8 +256,17 @@ namespace ESRI.ArcGIS.Geodatabase
 			if (m_Classes.ContainsKey(name))
 				throw new InvalidOperationException("A feature class named " + name + " already exists.");
 			MemoryFeatureClass featureClass = new MemoryFeatureClass(name, (IFields)((IClone)fields).Clone(), shapeFieldName, featureType);
+			featureClass.Workspace = this;
 			m_Classes.Add(name, featureClass);
 			return featureClass;
+		}
+
+		/// <summary>The workspace's feature datasets, then its feature classes.</summary>
+		public IEnumDataset get_Datasets(esriDatasetType datasetType)
+		{
+			if (datasetType != esriDatasetType.esriDTAny)
+				throw new NotSupportedException("The memory workspace lists all its datasets only.");
+			return new MemoryFeatureDataset.DatasetEnumerator(m_Datasets.Values.Cast<IDataset>().Concat(m_Classes.Values).ToList());
 		}
 
 		public IFeatureClass OpenFeatureClass(string name)
@@ -316,11 +325,12 @@ namespace ESRI.ArcGIS.Geodatabase
 		public IFeatureClass CreateFeatureClass(string name, IFields fields, UID clsid, UID extClsid, esriFeatureType featureType, string shapeFieldName, string configKeyword)
 		{
 			IFeatureClass featureClass = m_Workspace.CreateFeatureClass(name, fields, clsid, extClsid, featureType, shapeFieldName, configKeyword);
+			((MemoryFeatureClass)featureClass).FeatureDataset = this;
 			m_Classes.Add(featureClass);
 			return featureClass;
 		}
 
-		private class DatasetEnumerator : IEnumDataset
+		internal class DatasetEnumerator : IEnumDataset
 		{
 			private readonly List<IDataset> m_Datasets;
 			private int m_Index;
@@ -353,6 +363,8 @@ namespace ESRI.ArcGIS.Geodatabase
 		public string BrowseName { get { return AliasName; } }
 		public IName FullName { get { return new FeatureClassNameClass { Name = AliasName }; } }
 		public string ShapeFieldName { get { return m_ShapeFieldName; } }
+		public IWorkspace Workspace { get; internal set; }
+		public IFeatureDataset FeatureDataset { get; internal set; }
 		public int FeatureClassID { get { return -1; } }
 		public esriFeatureType FeatureType { get; private set; }
 
@@ -454,6 +466,11 @@ namespace ESRI.ArcGIS.Geodatabase
 			}
 
 			public void UpdateFeature(IFeature feature) { }
+
+			public int FindField(string name)
+			{
+				return m_Class.Fields.FindField(name);
+			}
 
 			public void DeleteFeature()
 			{

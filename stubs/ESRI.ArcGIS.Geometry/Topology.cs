@@ -16,7 +16,7 @@ namespace ESRI.ArcGIS.Geometry
 	public enum esriGeometryDimension { esriGeometry0Dimension = 1, esriGeometry1Dimension = 2, esriGeometry2Dimension = 4, esriGeometryNoDimension = 0 }
 	public enum esriSegmentExtension { esriNoExtension = 0, esriExtendTangentAtFrom = 1, esriExtendTangentAtTo = 4, esriExtendTangents = 5 }
 
-	public interface ISpatialReference
+	public partial interface ISpatialReference
 	{
 		// The XY domain: the extent inside which the reference can hold coordinates.
 		void GetDomain(out double XMin, out double XMax, out double YMin, out double YMax);

@@ -7,6 +7,7 @@ using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.TerrainExtractor.Application;
 using Syrofen.TerrainExtractor.Data.Store;
+using Syrofen.TerrainExtractor.Data.Store.ArcGIS;
 using Syrofen.TerrainExtractor.Support;
 using Xunit;
 
@@ -65,6 +66,32 @@ namespace Syrofen.TerrainExtractor.Tests
 
 			// A node outside the surface gets no elevation.
 			dem.GetValue(150, 50, out isValid);
+			Assert.False(isValid);
+		}
+
+		/// <summary>
+		/// A raster of the GIS host, read through its raster layer (the host's stand-in reads ASCII grids):
+		/// 3 by 2 cells of 10 ft from (1000, 2000), the northern row first, one cell without data.
+		/// </summary>
+		[Fact]
+		public void ReadsNodeElevationsFromTheCellsOfARasterInTheGISHost()
+		{
+			File.WriteAllText(Path.Combine(m_Folder, "ground.asc"),
+				"ncols 3\nnrows 2\nxllcorner 1000\nyllcorner 2000\ncellsize 10\nNODATA_value -9999\n101.5 102 103\n104 -9999 106.25\n");
+
+			DemRasterData dem = new DemRasterData();
+			Assert.True(dem.Load(null, m_Folder, "ground.asc", null, new NullProgressIndicator(), Unit.Feet, Unit.Feet, 0));
+
+			bool isValid;
+			Assert.Equal(101.5f, dem.GetValue(1005, 2015, out isValid));
+			Assert.True(isValid);
+			Assert.Equal(106.25f, dem.GetValue(1029, 2001, out isValid));
+			Assert.True(isValid);
+
+			// A cell without data and a point off the raster give no elevation.
+			dem.GetValue(1015, 2005, out isValid);
+			Assert.False(isValid);
+			dem.GetValue(995, 2005, out isValid);
 			Assert.False(isValid);
 		}
 

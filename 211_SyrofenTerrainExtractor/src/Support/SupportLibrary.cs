@@ -123,8 +123,9 @@ namespace Syrofen.TerrainExtractor.Support
         public static void ReleaseComObject(object pComObject)
         {
             // Loops until the runtime callable wrapper count reaches zero. The object is then
-            // unusable by any other holder of the same wrapper.
-            if (pComObject != null)
+            // unusable by any other holder of the same wrapper. Only COM objects have a wrapper to
+            // release (the GIS host's stand-in objects are in-process ones).
+            if (pComObject != null && Marshal.IsComObject(pComObject))
             {
                 while (Marshal.ReleaseComObject(pComObject) > 0);
             }

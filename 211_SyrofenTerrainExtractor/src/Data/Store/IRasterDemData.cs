@@ -1,4 +1,7 @@
 using System;
+using ESRI.ArcGIS.DataSourcesRaster;
+using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geometry;
 
 namespace Syrofen.TerrainExtractor.Data.Store
 {

@@ -1,3 +1,4 @@
+using ESRI.ArcGIS.Geodatabase;
 
 namespace Syrofen.TerrainExtractor.Data.Store
 {

@@ -135,9 +135,9 @@ namespace Syrofen.TerrainExtractor.Support.ArcGIS
             processStartInfo.UseShellExecute = false;
             processStartInfo.CreateNoWindow = true;
             processStartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
-            TraceLibrary.WriteLine(HmTraceLevel.Info, "SDTS Export: WorkingDir = <" + processStartInfo.WorkingDirectory + ">");
-            TraceLibrary.WriteLine(HmTraceLevel.Info, "SDTS Export: App = <" + processStartInfo.FileName + ">");
-            TraceLibrary.WriteLine(HmTraceLevel.Info, "SDTS Export: Command = <" + processStartInfo.Arguments + ">");
+            TraceLibrary.WriteLine(HmTraceLevel.Informational, "SDTS Export: WorkingDir = <" + processStartInfo.WorkingDirectory + ">");
+            TraceLibrary.WriteLine(HmTraceLevel.Informational, "SDTS Export: App = <" + processStartInfo.FileName + ">");
+            TraceLibrary.WriteLine(HmTraceLevel.Informational, "SDTS Export: Command = <" + processStartInfo.Arguments + ">");
 
             // Run the aisdtsr2g application
             System.Diagnostics.Process converter_process = System.Diagnostics.Process.Start(processStartInfo);
@@ -151,7 +151,7 @@ namespace Syrofen.TerrainExtractor.Support.ArcGIS
 
             int rc = converter_process.ExitCode;
 
-            TraceLibrary.WriteLine(HmTraceLevel.Info, "SDTS Export: Exit Code = <" +  converter_process.ExitCode.ToString(System.Globalization.CultureInfo.InvariantCulture) + ">");
+            TraceLibrary.WriteLine(HmTraceLevel.Informational, "SDTS Export: Exit Code = <" +  converter_process.ExitCode.ToString(System.Globalization.CultureInfo.InvariantCulture) + ">");
 
             // Exit code 0 counts as success; the caller's public overload discards this result.
             return (rc == 0);

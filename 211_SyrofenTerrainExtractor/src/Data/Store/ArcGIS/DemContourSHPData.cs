@@ -1,6 +1,6 @@
 namespace Syrofen.TerrainExtractor.Data.Store.ArcGIS
 {
-  public class DemContourSHPData : IContourSHPDemData
+  public class DemContourSHPData : IContourSHPDemData, IDemLoadable
   {
     #region IDemData -- Object Model Dependents
 

@@ -27,7 +27,7 @@ namespace Syrofen.TerrainExtractor.Data.Store.ArcGIS
    /// elevation queries go through the raster layer's identify rather than through the cached pixel
    /// block.
    /// </summary>
-   public class DemRasterData : IRasterDemData
+   public class DemRasterData : IRasterDemData, IDemLoadable
    {
       #region construction
       public DemRasterData()

@@ -23,7 +23,7 @@ namespace Syrofen.TerrainExtractor.Data.Store.ArcGIS
    /// Elevation source backed by an ArcGIS TIN. Queries go through the TIN's ISurface
    /// interpolation.
    /// </summary>
-   public class DemTinData : ITinDemData
+   public class DemTinData : ITinDemData, IDemLoadable
    {
       #region construction
       public DemTinData()
