@@ -97,6 +97,15 @@ namespace Syrofen.Water.Forms.Application
 
         public PatternEditorFormModel NewPatternEditorFormModel()
         {
+            return new PatternEditorFormModel(DomainApplicationModel, NewSupportedPatternTypes());
+        }
+
+        /// <summary>
+        /// The pattern categories the water products' pattern editor offers (the water parent form
+        /// UI model's patterns window opens the editor on them too).
+        /// </summary>
+        public static IDictionary NewSupportedPatternTypes()
+        {
             // Every key maps to null; only the key set matters, so the editor is limited to these
             // ten pattern categories. Adding the same category twice throws an ArgumentException
             // from Hashtable.Add, so each category must appear once.
@@ -111,7 +120,7 @@ namespace Syrofen.Water.Forms.Application
             patternTypesToSupport.Add(PatternCategoryEnum.WaterConservationOrPlantMaintenancePattern, null);
             patternTypesToSupport.Add(PatternCategoryEnum.PatternConversion, null);
             patternTypesToSupport.Add(PatternCategoryEnum.WaterDemandVariationPattern, null);
-            return new PatternEditorFormModel(DomainApplicationModel, patternTypesToSupport);
+            return patternTypesToSupport;
         }
 
         public UnitDemandEditorFormModel NewUnitDemandEditorFormModel()

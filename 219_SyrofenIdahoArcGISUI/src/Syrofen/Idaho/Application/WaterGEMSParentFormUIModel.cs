@@ -1,16 +1,22 @@
 // Written for the build: the water product's parent form UI model, as the plug-in's dockable windows
 // and commands reach it inside the GIS host (namespace Syrofen.Idaho.Application, which no part
-// declares), with only the members they use: its parent form model and the docking proxies of the
-// water panels that the graphical base does not hold. The water product that derives from it is not
-// in the first commit.
-using Syrofen.Drawing.Control.Application;
+// declares), with only the members they use: its parent form model, the docking proxies of the
+// water panels that the graphical base does not hold, and the water windows that the component
+// commands open (217's, through its water action factory). It is one of the water products' parent
+// form UI models (217's base), which 217's actions ask for. The water product that derives from it is
+// not in the first commit.
+using Syrofen.Drawing.Control.Support;
+using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Components;
+using Syrofen.Framework.Support.Actions;
+using Syrofen.Water.Forms.Application;
+using Syrofen.Water.Forms.Support.Actions;
 using Syrofen.Water.Forms.UserControls.Components;
 using Syrofen.WaterProduct.Application;
 
 namespace Syrofen.Idaho.Application
 {
-	public abstract class WaterGEMSParentFormUIModel : GraphicalParentFormUIModelBase
+	public abstract class WaterGEMSParentFormUIModel : WaterParentFormUIModelBase
 	{
 		protected WaterGEMSParentFormUIModel(WaterProductParentFormModel parentFormModel, bool isComClient)
 			: base(parentFormModel, isComClient)
@@ -36,6 +42,51 @@ namespace Syrofen.Idaho.Application
 		public SystemHeadCurveProxy SystemHeadCurveProxy { get; private set; }
 
 		public CombinationPumpCurveProxy CombinationPumpCurveProxy { get; private set; }
+
+		/// <summary>
+		/// The water windows (217's) that the component commands open, each named by its command
+		/// (PatternsCommand's patterns collection is EditPattern, and so on), through the water action
+		/// factory; an int given with EditPattern is the pattern to show first. Every other command
+		/// goes to the base class.
+		/// </summary>
+		public override object ExecuteCommand(CommandType type, object data)
+		{
+			try
+			{
+				ApplicationModel.LicensedFeatureSet.BeginFeatureTracking();
+
+				WaterActionFactory actionFactory = ApplicationModel.GetActionFactory<WaterActionFactory>();
+				switch (type)
+				{
+					case CommandType.EditPattern:
+						return actionFactory.GetOpenPatternEditorAction(WaterEditorFormModelFactory.NewSupportedPatternTypes(), data is int ? (int)data : -1).Execute();
+					case CommandType.Zones:
+						return actionFactory.GetOpenZonesEditorAction().Execute();
+					case CommandType.LogicalControls:
+						return actionFactory.OpenLogicalControlsEditor().Execute();
+					case CommandType.ScadaSignal:
+						return actionFactory.GetOpenScadaSignalAction(-1).Execute();
+					case CommandType.UserDefinedAlerts:
+						return actionFactory.GetOpenAlertMessageAction().Execute();
+					case CommandType.PumpCurves:
+						return actionFactory.GetOpenPumpDefinitionEditorAction(-1).Execute();
+					case CommandType.MinorLossCoefficients:
+						return actionFactory.OpenMinorLossCoefficientsEditor().Execute();
+					default:
+						return base.ExecuteCommand(type, data);
+				}
+			}
+			finally
+			{
+				ApplicationModel.LicensedFeatureSet.EndFeatureTracking();
+			}
+		}
+
+		/// <summary>The water products' actions come from the water action factory.</summary>
+		protected override ActionFactory NewActionFactory()
+		{
+			return new WaterActionFactory(GetQueryApplicationState<IQueryGraphicalApplicationState>());
+		}
 
 		/// <summary>Adds the water curve panels to the graphical base's panels, activated the same way.</summary>
 		protected override void InitializeUserControls()
