@@ -35,6 +35,9 @@ namespace Syrofen.ArcGIS
 
 		/// <summary>The feature class of an element type; null where the geodatabase has none.</summary>
 		IFeatureClass GetFeatureClass(int domainId);
+
+		/// <summary>The model element a feature of the map draws (a negative element id for none).</summary>
+		IArcGISFeature FindFeature(IFeature feature);
 	}
 
 	/// <summary>The features selected in the host's map, as the model elements they draw.</summary>

@@ -10,7 +10,6 @@ using Syrofen.ArcGIS;
 using Syrofen.ArcGIS.UI;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
-using Syrofen.Support.Forms;
 
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
@@ -19,7 +18,6 @@ using Syrofen.Drawing.Control.Support;
 using Syrofen.Framework.Windows.Forms.Application;
 
 using Syrofen.Idaho.Application;
-using Syrofen.Idaho.Forms;
 using System.Collections;
 
 namespace Syrofen.Idaho.ArcGIS.UI
@@ -134,8 +132,8 @@ namespace Syrofen.Idaho.ArcGIS.UI
                 // The message text goes with the request, to be shown when the table holds no
                 // elements.
                 MessageGraphRequestedEventArgs e = new MessageGraphRequestedEventArgs(
-                        pElements, Support.TextManager.Current["noElementSelectedInCurrentProject"]);
-                uiModel.ExecuteCommand(CommandType.SelectionSetGraph, e);
+                        pElements, TextManager.Current["noElementSelectedInCurrentProject"]);
+                uiModel.ExecuteCommand(CommandType.AddToGraph, e);
 
             }
         }

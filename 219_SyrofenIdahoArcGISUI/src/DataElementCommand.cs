@@ -66,7 +66,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 			WaterGEMSParentFormUIModel parentUIModel = 
 				m_appManger.ParentFormSurrogate.ParentFormUIModel as WaterGEMSParentFormUIModel;
 
-			parentUIModel.ExecuteCommand(Syrofen.Framework.Application.CommandType.DataTabular,e);
+			parentUIModel.ExecuteCommand(Syrofen.Framework.Application.CommandType.DataTable,e);
 			
 		}
 		#endregion

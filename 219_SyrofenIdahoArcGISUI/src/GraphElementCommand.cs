@@ -62,7 +62,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
       // call that follows would then fail.
       WaterGEMSParentFormUIModel parentFormUIModel = appMgr.ParentFormSurrogate.ParentFormUIModel as WaterGEMSParentFormUIModel;
 
-      parentFormUIModel.ExecuteCommand(Syrofen.Framework.Application.CommandType.SetSelectionInMessagesPaneWindowCommand, messageGraphRequestedEventArgs);
+      parentFormUIModel.ExecuteCommand(Syrofen.Framework.Application.CommandType.Graph, messageGraphRequestedEventArgs);
     }
 
     #endregion

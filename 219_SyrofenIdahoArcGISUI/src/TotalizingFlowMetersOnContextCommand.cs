@@ -69,7 +69,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 			// Every selected ID is filed under the water meter element type, whatever type the
 			// elements really are.
 			Hashtable elementTypesAndIDs = new Hashtable(1);
-            elementTypesAndIDs.Add( DomainElementType.HmWatMeter, collSelectedElementIDs );
+            elementTypesAndIDs.Add( DomainElementType.Meter, collSelectedElementIDs );
 
 			MessageGraphRequestedEventArgs e = 
 				new MessageGraphRequestedEventArgs( elementTypesAndIDs, 
@@ -80,7 +80,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 			WaterGEMSParentFormUIModel formUIModel = 
 				pManager.ParentFormSurrogate.ParentFormUIModel as WaterGEMSParentFormUIModel;
 
-			formUIModel.ExecuteCommand( CommandType.HmeTotalizingFlowMetersOnContext, 
+			formUIModel.ExecuteCommand( CommandType.TotalizingFlowMeter, 
 				e );
 		}
 

@@ -25,12 +25,20 @@ namespace ESRI.ArcGIS.Carto
 
 namespace ESRI.ArcGIS.Carto
 {
-	// The map whose spatial reference 219's tools check a click against, and whose selection count its commands read.
+	// The map whose spatial reference 219's tools check a click against, and whose selection count and selected
+	// features its commands read.
 	public interface IMap
 	{
 		ESRI.ArcGIS.Geometry.ISpatialReference SpatialReference { get; }
 
 		/// <summary>The number of features selected in the map.</summary>
 		int SelectionCount { get; }
+
+		/// <summary>The features selected in the map (an IEnumFeature over them).</summary>
+		ISelection FeatureSelection { get; }
+	}
+
+	public interface ISelection
+	{
 	}
 }

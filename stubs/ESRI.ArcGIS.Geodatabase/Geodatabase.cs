@@ -39,6 +39,12 @@ namespace ESRI.ArcGIS.Geodatabase
 		void Store();
 	}
 
+	/// <summary>The features of a selection, one at a time (null after the last), as 219's commands walk them.</summary>
+	public interface IEnumFeature
+	{
+		IFeature Next();
+	}
+
 	public partial interface IFeatureCursor
 	{
 		IFeature NextFeature();

@@ -77,6 +77,9 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 				return featureClass.Object;
 			}
 
+			// The layout tools look no map feature's element up.
+			public IArcGISFeature FindFeature(IFeature feature) { throw new NotSupportedException(); }
+
 			private IFeatureCursor Search(int domainId, IEnvelope extent)
 			{
 				Queue<IFeature> found = new Queue<IFeature>();

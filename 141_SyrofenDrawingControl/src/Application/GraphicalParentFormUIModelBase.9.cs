@@ -80,7 +80,9 @@ namespace Syrofen.Drawing.Control.Application
 			}
 			else
 			{
-				ShowWarning(TextManager.Current["NoElementsSelected"]);
+				// A request that carries its own message (the GIS host's commands) shows that one.
+				MessageGraphRequestedEventArgs request = data as MessageGraphRequestedEventArgs;
+				ShowWarning(request != null ? request.Message : TextManager.Current["NoElementsSelected"]);
 			}
 		}
 
