@@ -38,7 +38,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 			// and handed to the profile command.
 			m_pSelection.GetSelectedHmIDCollection(ids);
 
-			ExecuteCommand((int)CommandType.CreateProfile, ids);
+			ExecuteCommand((int)CommandType.ProfileLinksAndNodes, ids);
         }
     }
 }

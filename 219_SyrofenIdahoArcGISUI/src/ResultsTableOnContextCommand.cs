@@ -44,7 +44,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 			// The 'as' cast gives null for any other form model, and the next line would then
 			// throw.
 			parentformUIModel = appManager.ParentFormSurrogate.ParentFormUIModel as WaterGEMSParentFormUIModel;
-			parentformUIModel.ExecuteCommand(CommandType.executeOpenTimeTable, deparams);
+			parentformUIModel.ExecuteCommand(CommandType.EPSTable, deparams);
 		}
 
 		/// <summary>

@@ -14,5 +14,6 @@ namespace ESRI.ArcGIS.ArcMapUI
 	public interface IMxDocument : IDocument
 	{
 		IMap FocusMap { get; }
+		IActiveView ActiveView { get; }
 	}
 }

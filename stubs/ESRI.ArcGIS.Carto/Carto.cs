@@ -41,4 +41,10 @@ namespace ESRI.ArcGIS.Carto
 	public interface ISelection
 	{
 	}
+
+	// The view the document shows: it draws the map's region into a device context (the host's renderer).
+	public interface IActiveView
+	{
+		void Output(int hDC, int dpi, ref ESRI.ArcGIS.Display.tagRECT pixelBounds, ESRI.ArcGIS.Geometry.IEnvelope visibleBounds, ESRI.ArcGIS.esriSystem.ITrackCancel trackCancel);
+	}
 }

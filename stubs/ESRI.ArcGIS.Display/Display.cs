@@ -35,4 +35,13 @@ namespace ESRI.ArcGIS.Display
 	public interface IAppDisplay : IScreenDisplay
 	{
 	}
+
+	/// <summary>A rectangle of device pixels.</summary>
+	public struct tagRECT
+	{
+		public int left;
+		public int top;
+		public int right;
+		public int bottom;
+	}
 }

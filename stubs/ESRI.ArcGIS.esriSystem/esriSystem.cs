@@ -16,6 +16,11 @@ namespace ESRI.ArcGIS.esriSystem
 		object Open();
 	}
 
+	/// <summary>Lets a long drawing be cancelled (none is here).</summary>
+	public interface ITrackCancel
+	{
+	}
+
 	public class PropertySetClass : IPropertySet
 	{
 		private readonly Dictionary<string, object> m_Properties = new Dictionary<string, object>();

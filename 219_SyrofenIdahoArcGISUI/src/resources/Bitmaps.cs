@@ -19,10 +19,12 @@ namespace Syrofen.Idaho.ArcGIS.UI.resources
 		public const string ENERGYAGGREGATION = "energyaggregation";
 		public const string ENERGYCOSTS = "energycosts";
 		public const string FIREFLOW = "fireflow";
+		public const string FLUSHING = "flushing";
 		public const string FLEXTABLE = "flextable";
 		public const string FLUSHINGRESULTSBROWSER = "flushingresultsbrowser";
 		public const string HYDRANTFLOWCURVE = "hydrantflowcurve";
 		public const string PIPEASSET = "pipeasset";
+		public const string PIPEBREAK = "pipebreak";
 		public const string POSTCALCULATIONPROCESSOR = "postcalculationprocessor";
 		public const string PRESSUREZONEBUILDER = "pressurezonebuilder";
 		public const string SCENARIOS16 = "scenarios16";

@@ -1,8 +1,8 @@
 // Written for the build: the element tables that the ElementTables* commands ask the core to open with
 // its command 10 (namespace Syrofen.ArcGIS.UI, declared nowhere). Each table's number is the water
 // model's element type it lists, as 122's DomainElementType numbers it (the fire flow node's table command
-// hands the core 53, the fire flow node's type). The flushing report's table has no element type of its
-// own, so it has no member here and its command stays out.
+// hands the core 53, the fire flow node's type). The flushing report lists the flushing areas (the
+// core's element tables track its report under that type).
 using Syrofen.Domain;
 
 namespace Syrofen.ArcGIS.UI
@@ -14,6 +14,7 @@ namespace Syrofen.ArcGIS.UI
 		CustomerNode = DomainElementType.CustomerNodeElementManager,
 		DischargeToAtmosphere = DomainElementType.DischargeToAtmosphere,
 		FireHydrant = DomainElementType.IdahoHydrantElementManager,
+		FlushingReport = DomainElementType.FlushingArea,
 		FlowControlValve = DomainElementType.FCVElementManager,
 		GeneralPurposeValve = DomainElementType.GPVElementManager,
 		HydropTank = DomainElementType.HydropneumaticTankElementManager,

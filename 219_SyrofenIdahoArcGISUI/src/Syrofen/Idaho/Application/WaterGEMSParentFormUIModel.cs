@@ -1,10 +1,11 @@
 // Written for the build: the water product's parent form UI model, as the plug-in's dockable windows
 // and commands reach it inside the GIS host (namespace Syrofen.Idaho.Application, which no part
 // declares), with only the members they use: its parent form model, the docking proxies of the
-// water panels that the graphical base does not hold, and the water windows that the component
-// commands open (217's, through its water action factory). It is one of the water products' parent
-// form UI models (217's base), which 217's actions ask for. The water product that derives from it is
-// not in the first commit.
+// water panels that the graphical base does not hold, whether the active scenario has results, and
+// the water windows that the component commands open (217's, through its water action factory). It
+// is one of the water products' parent form UI models (217's base), which 217's actions ask for. The
+// water product that derives from it is not in the first commit.
+using Syrofen.Domain;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Components;
@@ -42,6 +43,14 @@ namespace Syrofen.Idaho.Application
 		public SystemHeadCurveProxy SystemHeadCurveProxy { get; private set; }
 
 		public CombinationPumpCurveProxy CombinationPumpCurveProxy { get; private set; }
+
+		/// <summary>Whether the active scenario has results of the data set's main engine.</summary>
+		public bool HasResults()
+		{
+			IDomainDataSet domainDataSet = CurrentGraphicalProject.DomainDataSet;
+			IScenario scenario = (IScenario)domainDataSet.ScenarioManager.Element(domainDataSet.ScenarioManager.ActiveScenarioID);
+			return scenario.ResultManager(domainDataSet.DomainDataSetType().GetMainNumericalEngineTypeName()).HasResults;
+		}
 
 		/// <summary>
 		/// The water windows (217's) that the component commands open, each named by its command
