@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 using ESRI.ArcGIS.ArcMapUI;
-using Syrofen.Support.Forms;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
 
@@ -11,7 +10,6 @@ using Syrofen.Framework.Application;
 
 using Syrofen.ArcGIS.UI;
 using Syrofen.ArcGIS;
-using Selection = Syrofen.Idaho.Domain.IdahoSelectionSet;
 
 namespace Syrofen.Idaho.ArcGIS.UI
 {

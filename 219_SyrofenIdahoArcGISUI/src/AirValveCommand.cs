@@ -7,10 +7,6 @@ using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Application;
-using Syrofen.Support.Forms.FlexTable;
-using Syrofen.Idaho.Domain;
-
-using Syrofen.Idaho.Model;
 
 using Syrofen.ArcGIS.UI;
 using Syrofen.ArcGIS;
@@ -27,10 +23,10 @@ namespace Syrofen.Idaho.ArcGIS.UI
         #region Constructors
 
         /// <summary>
-        /// Places air valve nodes; the base tool is given the AIRVALVE element type.
+        /// Places air valve nodes; the base tool is given the air valve element type.
         /// </summary>
         public AirValveCommand()
-            : base(ElementType.AIRVALVE)
+            : base((int)ElementTypes.Devices.AirValve)
         {
             // Set core parameters
             base.SetBitmap("airvalve");
