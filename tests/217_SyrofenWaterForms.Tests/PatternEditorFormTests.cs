@@ -50,21 +50,7 @@ namespace Syrofen.Water.Forms.Tests
             File.Copy(modelFile, Path.Combine(m_directory, WaterDatabaseFile.PrototypeName));
             m_model = new FactoryWaterApplicationModel(m_directory, m_window);
             m_model.ProjectManager.CreateProject(Path.Combine(m_directory, "Patterns.wtg"));
-            // The editor's boxes, grids and chart name product formatters that 190's test project
-            // does not register (the product's own list is not in the tree).
-            AddFormatter(StandardNumericFormatters.Time, Unit.Hours, Unit.Hours);
-            AddFormatter(StandardNumericFormatters.Percentage, Unit.PercentPercent, Unit.PercentPercent);
-            foreach (StandardNumericFormatters number in new[] { StandardNumericFormatters.FixedSix, StandardNumericFormatters.Multiplier,
-                StandardNumericFormatters.Coefficient, StandardNumericFormatters.Precision2DecimalPlaces })
-                AddFormatter(number, Unit.UnitlessUnit, Unit.UnitlessUnit);
-        }
-
-        private void AddFormatter(StandardNumericFormatters kind, Unit us, Unit si)
-        {
-            NumericPresentationManager formatters = ((IProject)m_model.ProjectManager.CurrentProject).NumericPresentationManager;
-            string name = NumericFormatterLibrary.GetNumericFormatterName(kind);
-            if (formatters[name] == null)
-                formatters.AddFormatter(new NumericFormatter((int)kind, name, us, "n", 2, si, us));
+            PatternEditorFormatters.Add((IProject)m_model.ProjectManager.CurrentProject);
         }
 
         public void Dispose()

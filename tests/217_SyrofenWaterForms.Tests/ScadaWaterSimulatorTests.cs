@@ -34,41 +34,23 @@ namespace Syrofen.Water.Forms.Tests
     /// </summary>
     public class ScadaWaterSimulatorTests : IDisposable
     {
-        private readonly string m_directory = Path.Combine(Path.GetTempPath(), "217fac-" + Guid.NewGuid().ToString("N"));
-        private readonly SyrofenForm m_window = new SyrofenForm { Text = "Water" };
-        private readonly ScadaWaterModel m_water;
-        private readonly SimulatorWaterApplicationModel m_model;
+        private readonly GraphicalWaterSession m_session = new GraphicalWaterSession();
 
         public ScadaWaterSimulatorTests()
         {
-            TestUnitPermission.Assert();
-            Directory.CreateDirectory(m_directory);
-            DomainApplicationModel.SetDataSourceConnectionType(ConnectionType.Sqlite);
-            m_water = new ScadaWaterModel();
-            string modelFile = (string)m_water.Source.GetConnectionProperty(ConnectionProperty.FileName);
-            m_water.Source.Close();
-            File.Copy(modelFile, Path.Combine(m_directory, WaterDatabaseFile.PrototypeName));
-            m_model = new SimulatorWaterApplicationModel(m_directory, m_window);
             // A water product other than the plain water one: the action opens the water simulator.
-            ((ApplicationDescriptionBase)m_model.Description).ProductId = ProductId.Bentley_WaterGEMS;
-            m_window.Show();
-            m_model.ProjectManager.CreateProject(Path.Combine(m_directory, "Simulator.wtg"));
+            ((ApplicationDescriptionBase)m_session.Model.Description).ProductId = ProductId.Bentley_WaterGEMS;
+            m_session.Open("Simulator.wtg");
         }
 
         public void Dispose()
         {
-            foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f != m_window).ToArray())
-                form.Close();
-            ((ProjectManagerBase)m_model.ProjectManager).HandleApplicationStopped(ProjectProperties.Default);
-            m_window.Close();
-            m_water.Dispose();
-            Directory.Delete(m_directory, true);
-            TestUnitPermission.RevertAssert();
+            m_session.Dispose();
         }
 
         private IDomainProject Project
         {
-            get { return (IDomainProject)m_model.ProjectManager.CurrentProject; }
+            get { return (IDomainProject)m_session.Model.ProjectManager.CurrentProject; }
         }
 
         private ICalculationOptionsManager Options
@@ -134,7 +116,7 @@ namespace Syrofen.Water.Forms.Tests
                 .SetValue(simulator, Project.ScenarioManager.ActiveScenarioID);
 
             Mock<IQueryGraphicalApplicationState> state = new Mock<IQueryGraphicalApplicationState>();
-            state.Setup(s => s.QueryApplicationModel<IApplicationModel>()).Returns(m_model);
+            state.Setup(s => s.QueryApplicationModel<IApplicationModel>()).Returns(m_session.Model);
             state.Setup(s => s.QueryCurrentProject<IProject>()).Returns(Project);
             Exception loadError = null;
             System.Threading.ThreadExceptionEventHandler onError = (sender, e) => loadError = e.Exception;
@@ -171,89 +153,6 @@ namespace Syrofen.Water.Forms.Tests
                 foreach (Control grandChild in AllControls(child))
                     yield return grandChild;
             }
-        }
-    }
-
-    /// <summary>
-    /// The water product's application model as the SCADA simulator needs it: a graphical one (its
-    /// options grid asks it for the map's feature manager) whose projects are water projects
-    /// (WaterProjectBase, which keeps the simulator tree's expanded state).
-    /// </summary>
-    internal sealed class SimulatorWaterApplicationModel : Syrofen.Drawing.Control.Application.GraphicalApplicationModel
-    {
-        private readonly WaterApplicationDescription m_description;
-
-        public SimulatorWaterApplicationModel(string directory, SyrofenForm window)
-            : base(new object[0])
-        {
-            m_description = new WaterApplicationDescription(directory);
-            SetUserInterface(window);
-            PreInitializedSyrofenFormModel.SessionApplicationModel = this;
-            FeatureManager = new Mock<Syrofen.Mapping.Support.IFeatureManager>().Object;
-        }
-
-        public override IApplicationDescription Description { get { return m_description; } }
-        public override bool SupportsDomainElementChangeLogging { get { return false; } }
-        public override bool SupportsMultipleViewIndependence { get { return false; } }
-        public override IProject InstantiateProject() { return new SimulatorWaterProject(ProjectManagerBase); }
-        public override Syrofen.ProjectWiseFacade.IProjectCloseQuestionHandler CreateProjectWiseClosePrompt() { return null; }
-        public override IReportFormModelFactory ReportFormModelFactory { get { return null; } }
-        protected override System.Collections.Hashtable NewNumericFormatterMap() { return new System.Collections.Hashtable(); }
-        protected override ReportSectionFactoryBase NewReportSectionFactory() { return null; }
-        protected override void GlobalUserOptions_AllowEditChanged(object sender, EventArgs e) { }
-        protected override void ProjectManager_ProjectAllowEditChanged(object aobject, ProjectEventArgs apea) { }
-        protected override IEditorModelFactory NewEditorModelFactory() { return new FactoryWaterEditorModelFactory(this); }
-        protected override SyrofenEditorFormModelFactory NewEditorFormModelFactory() { return new FactoryWaterEditorFormModelFactory(this); }
-
-        protected override GlobalUserOptionsSettingsFile NewGlobalUserOptionsSettingsFile(string astringDirectory)
-        {
-            return base.NewGlobalUserOptionsSettingsFile(m_description.AppFilesDirectory);
-        }
-
-        public override bool SupportsEPS { get { return true; } }
-        public override bool SupportsPolygonElementTypes { get { return false; } }
-        public override bool SupportsStatistics { get { return false; } }
-        public override bool SupportsScenarioComparison { get { return false; } }
-        public override IGraphModel NewGraphModel(GraphElement graphElement) { return null; }
-    }
-
-    internal sealed class SimulatorWaterProject : Syrofen.Water.Forms.Application.WaterProjectBase
-    {
-        public SimulatorWaterProject(ProjectManagerBase manager)
-            : base(ProjectMode.File, Syrofen.Support.Units.UnitSystem.UsCustomary, manager)
-        {
-        }
-
-        public override IDomainDataSet DomainDataSet { get { return DatabaseProjectFile.DomainDataSet; } }
-        protected override string SettingsFileExtension { get { return ".wtg"; } }
-        protected override System.Collections.IList DefaultElementLabelGenerators { get { return new System.Collections.ArrayList(); } }
-        protected override System.Collections.IList DefaultElementSymbologyRootElements { get { return new System.Collections.ArrayList(); } }
-        protected override System.Collections.IList DefaultFormatters
-        {
-            get
-            {
-                return new System.Collections.ArrayList
-                {
-                    StandardFormatters.Number(), StandardFormatters.Percent(), StandardFormatters.Flow(),
-                    StandardFormatters.Elevation(), StandardFormatters.Length(), StandardFormatters.Pressure(),
-                    StandardFormatters.Volume(), StandardFormatters.Time_Short()
-                };
-            }
-        }
-
-        protected override IProjectFile NewSettingsProjectFile(ProjectFileProperties apfp)
-        {
-            apfp.Extension = SettingsFileExtension;
-            apfp.StorageWriteContext = ProjectManager.ApplicationModel.StorageWriteContext;
-            IMappingApplicationModel mapping = (IMappingApplicationModel)ProjectManager.ApplicationModel;
-            return new Syrofen.Drawing.Domain.GraphicalDomainSettingsFile(apfp, DefaultFormatters, DefaultElementLabelGenerators, new ElementSymbologyManagerCollection(mapping, this), DefaultElementSymbologyRootElements,
-                GraphElementManager, FlexTableStorageElement, ProjectReportOptions, GetDomainDataSet, new ContourDefinitionManager(() => DomainDataSet), DrawingStyleEnum.GIS, UserNotificationManager, mapping, this);
-        }
-
-        protected override IDomainDatabaseProjectFile NewDatabaseProjectFile(ProjectFileProperties apfp)
-        {
-            apfp.Extension = "." + DomainApplicationModel.GetCurrentDatabaseFileExtension();
-            return new WaterDatabaseFile(apfp, ProjectManager.ApplicationModel.Description.AppFilesDirectory);
         }
     }
 }

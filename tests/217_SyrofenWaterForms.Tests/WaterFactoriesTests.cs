@@ -82,45 +82,6 @@ namespace Syrofen.Water.Forms.Tests
         }
     }
 
-    internal sealed class FactoryWaterEditorModelFactory : WaterEditorModelFactory
-    {
-        public FactoryWaterEditorModelFactory(IDomainApplicationModel applicationModel) : base(applicationModel) { }
-
-        public override IPropertyGridEditorModel NewCalculationOptionsPropertyGridEditorModel(int id) { throw new NotSupportedException(); }
-        public override IPropertyGridEditorModel NewComputeCenterCalculationOptionsPropertyGridEditorModel() { throw new NotSupportedException(); }
-        public override IPropertyGridEditorModel NewComputeCenterScenarioPropertyGridEditorModel(int id) { throw new NotSupportedException(); }
-        public override IPropertyGridEditorModel NewScenarioPropertyEditorModel(int id) { throw new NotSupportedException(); }
-        public override IReportEditorModel PropertyGridEditorModelFor(SupportElementType atypeSupport, int aintId) { throw new NotSupportedException(); }
-        public override IReportEditorModelEx GetDomainReportEditorModelFor(int domainElementTypeId, int elementId, IProject project) { throw new NotSupportedException(); }
-        public override IReportEditorModelEx GetSupportReportEditorModelFor(int supportElementTypeId, int elementId) { throw new NotSupportedException(); }
-        public override ITableEditorModel GetTableEditorModel(int aintElementTypeId) { throw new NotSupportedException(); }
-        public override void ShowWarning(string astringMessage) { throw new NotSupportedException(astringMessage); }
-    }
-
-    internal sealed class FactoryWaterEditorFormModelFactory : WaterEditorFormModelFactory
-    {
-        public FactoryWaterEditorFormModelFactory(GraphicalApplicationModel applicationModel) : base(applicationModel) { }
-
-        protected override EnergyPricingListViewControlModel NewEnergyPricingListViewControlModel() { throw new NotSupportedException(); }
-        public override BatchRunEditorFormModel NewBatchRunEditorFormModel(BatchRunType atypeBatchRun, int aintSelectedId) { throw new NotSupportedException(); }
-        public override IProfileShortestPathHelper NewProfileShortestPathHelper() { throw new NotSupportedException(); }
-        public override IReportFormModel NewProjectInventoryReportFormModel() { throw new NotSupportedException(); }
-        public override SyrofenDockingUserControlModel NewAerialViewUserControlModel() { throw new NotSupportedException(); }
-        public override SyrofenDockingUserControlModel NewAlternativesUserControlModel(ZoomToElementHandler zoomToHandler) { throw new NotSupportedException(); }
-        public override SyrofenDockingUserControlModel NewCalculationOptionsManagerUserControlModel() { throw new NotSupportedException(); }
-        public override SyrofenDockingUserControlModel NewContourControlModel() { throw new NotSupportedException(); }
-        public override SyrofenDockingUserControlModel NewElementSymbologyUserControlModel() { throw new NotSupportedException(); }
-        public override SyrofenDockingUserControlModel NewFlexTableManagerUserControlModel() { throw new NotSupportedException(); }
-        public override SyrofenDockingUserControlModel NewGraphListViewUserControlModel() { throw new NotSupportedException(); }
-        public override SyrofenDockingUserControlModel NewNamedViewUserControlModel() { throw new NotSupportedException(); }
-        public override SyrofenDockingUserControlModel NewProfileManagerListViewControlModel() { throw new NotSupportedException(); }
-        public override SyrofenDockingUserControlModel NewPrototypeUserControlModel(HmIDCollection aelementIds) { throw new NotSupportedException(); }
-        public override SyrofenDockingUserControlModel NewScenarioAnimationOptionsControlModel() { throw new NotSupportedException(); }
-        public override SyrofenDockingUserControlModel NewScenarioManagerUserControlModel() { throw new NotSupportedException(); }
-        public override Syrofen.Water.Forms.Application.Components.Curves.PumpCurvePlotViewerFormModelBase NewPumpCurvePlotViewerFormModel(int elementID, IApplicationModel applicationModel, Syrofen.Water.Forms.Support.Components.Curves.PumpCurve pumpCurve, Syrofen.Water.Forms.Support.Components.Curves.PlotTimeMode plotTimeMode, IDictionary selectedTimes, Syrofen.Support.User.IProgressIndicator aprogressIndicator) { throw new NotSupportedException(); }
-        public override void ShowWarning(string astringMessage) { throw new NotSupportedException(astringMessage); }
-    }
-
     /// <summary>
     /// 190's test water application model, as a graphical application model that hands out the
     /// water factories (the storm-sewer product's part).

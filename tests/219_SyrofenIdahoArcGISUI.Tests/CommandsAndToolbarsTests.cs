@@ -4,6 +4,7 @@ using System.Linq;
 using ESRI.ArcGIS.SystemUI;
 using Syrofen.ArcGIS;
 using Syrofen.ArcGIS.UI;
+using Syrofen.Drawing;
 using Syrofen.Framework.Application;
 using Syrofen.Idaho.ArcGIS.UI;
 using Xunit;
@@ -17,9 +18,10 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 		private sealed class RecordingUIModel : IParentFormUIModel
 		{
 			public readonly List<CommandType> Executed = new List<CommandType>();
+			public readonly List<object> Data = new List<object>();
 			public void InitializeOnStartUp() { }
-			public object ExecuteCommand(CommandType commandType) { Executed.Add(commandType); return null; }
-			public object ExecuteCommand(CommandType commandType, object data) { Executed.Add(commandType); return null; }
+			public object ExecuteCommand(CommandType commandType) { return ExecuteCommand(commandType, null); }
+			public object ExecuteCommand(CommandType commandType, object data) { Executed.Add(commandType); Data.Add(data); return null; }
 			public IProjectApplicationModel ApplicationModel { get { return null; } }
 			public SyrofenParentFormModel SyrofenParentFormModel { get { return null; } }
 		}
@@ -36,14 +38,15 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			public override void ExecuteArcGISCommand(int commandType, IntPtr data) { CoreCommands.Add(new KeyValuePair<ArcGISCommandType, IntPtr>((ArcGISCommandType)commandType, data)); }
 		}
 
-		private sealed class ItemDef : IItemDef
+		internal sealed class ItemDef : IItemDef
 		{
 			public string ID { get; set; }
 			public bool Group { get; set; }
 			public int SubType { get; set; }
 		}
 
-		private static List<ItemDef> Items(int count, Action<int, IItemDef> getItemInfo)
+		/// <summary>The items a toolbar or menu names, as ArcMap reads them.</summary>
+		internal static List<ItemDef> Items(int count, Action<int, IItemDef> getItemInfo)
 		{
 			var items = new List<ItemDef>();
 			for (int pos = 0; pos < count; pos++)
@@ -63,6 +66,23 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			new ExportToExcelCommand().OnClick();
 
 			Assert.Equal(CommandType.ExportToExcel, Assert.Single(core.UIModel.Executed));
+		}
+
+		// The analysis toolbar's flushing manager: the core opens it with the host's pictures of the map
+		// (the plug-in's metafile library) for the flushing areas' maps.
+		[Fact]
+		public void AnalysisToolbarsFlushingManagerCommand_Click_AsksTheCoreForTheFlushingManagerWithTheMapsPictures()
+		{
+			var core = new CoreManager();
+			var toolbar = new IdahoAnalysisToolbar();
+			var item = Items(toolbar.ItemCount, toolbar.GetItemInfo).Single(i => i.ID.EndsWith(".FlushingManagerCommand"));
+			var command = (ICommand)Activator.CreateInstance(typeof(IdahoAnalysisToolbar).Assembly.GetType(item.ID, true));
+
+			command.OnClick();
+
+			Assert.Equal(CommandType.FlushingManager, Assert.Single(core.UIModel.Executed));
+			var pictures = Assert.IsType<GetMetafileFromBoundsCallback>(Assert.Single(core.UIModel.Data));
+			Assert.Equal(typeof(MetafileLibrary), pictures.Method.DeclaringType);
 		}
 
 		[Fact]

@@ -104,28 +104,6 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			((IEditField)manager.DomainElementField(field, alternative)).SetValue(id, value);
 		}
 
-		/// <summary>Runs act on the first message box shown (a modal box keeps the message loop, so the timer fires), then closes it.</summary>
-		private static void WhenMessageBoxShown(Action<Form> act)
-		{
-			Timer timer = new Timer { Interval = 200 };
-			int ticks = 0;
-			timer.Tick += (s, a) =>
-			{
-				Form box = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name.Contains("MessageBox"));
-				if (box == null)
-				{
-					if (++ticks > 150)
-						timer.Stop();
-					return;
-				}
-				timer.Stop();
-				timer.Dispose();
-				act(box);
-				box.Close();
-			};
-			timer.Start();
-		}
-
 		// The water engine's run needs a licence that allows analysis, which none here grants: the engine
 		// refuses, and the command shows the engine's message as a warning under the engine error title.
 		[Fact]
@@ -135,11 +113,10 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			ComputeCommand command = new ComputeCommand();
 			string title = null;
 			string[] texts = null;
-			WhenMessageBoxShown(box =>
+			HostDialogs.WhenShown(HostDialogs.IsMessageBox, box =>
 			{
 				title = box.Text;
-				texts = box.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
-					.Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box)).ToArray();
+				texts = HostDialogs.Texts(box);
 			});
 
 			command.OnClick();

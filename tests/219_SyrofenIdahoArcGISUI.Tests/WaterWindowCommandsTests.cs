@@ -1,0 +1,117 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Windows.Forms;
+using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.SystemUI;
+using Moq;
+using Moq.Protected;
+using Syrofen.ArcGIS;
+using Syrofen.Drawing.Control.Application;
+using Syrofen.Drawing.Domain;
+using Syrofen.Framework.Application;
+using Syrofen.Idaho.Application;
+using Syrofen.Support.Support;
+using Syrofen.Water.Forms.Forms.Components.Patterns;
+using Syrofen.Water.Forms.Tests;
+using Syrofen.WaterProduct.Application;
+using Xunit;
+
+namespace Syrofen.Idaho.ArcGIS.UI.Tests
+{
+	/// <summary>
+	/// The host example on the water product's own parent form UI model: the core in ArcMap (played here)
+	/// hands the commands the plug-in's water UI model (WaterGEMSParentFormUIModel over its parent form
+	/// model, started as the core starts it; the water product that derives from them is not in the tree,
+	/// so Moq plays their abstract members) on a water project open in the graphical water application
+	/// model of 217's tests. Under X (Xvfb); the test answers the windows the commands open.
+	/// </summary>
+	[Collection("GIS host core")] // the commands reach the core through one static manager
+	public class WaterWindowCommandsTests : IDisposable
+	{
+		private readonly GraphicalWaterSession m_session = new GraphicalWaterSession();
+		private readonly WaterProductParentFormModel m_parentForm;
+
+		// The water product's core in ArcMap, with its project open in the host and nothing selected in the host's map.
+		private sealed class WaterCore : ApplicationManagerBase, IParentFormSurrogate, IArcGISProject
+		{
+			public WaterGEMSParentFormUIModel UIModel;
+			public override IParentFormSurrogate ParentFormSurrogate { get { return this; } }
+			public override IArcGISProject CurrentProject { get { return this; } }
+			public IntPtr Handle { get { return IntPtr.Zero; } }
+			public IParentFormUIModel ParentFormUIModel { get { return UIModel; } }
+			public object Project { get { return UIModel.ApplicationModel.ProjectManager.CurrentProject; } }
+			public IArcGISProjectGeodatabase ArcGISProjectGeodatabase { get { return null; } }
+			public IWorkspace Workspace { get { return null; } }
+			public IArcGISSelection Selection { get; } = new Mock<IArcGISSelection>().Object;
+		}
+
+		public WaterWindowCommandsTests()
+		{
+			PatternEditorFormatters.Add(m_session.Open("Host.wtg"));
+			SimulatorWaterApplicationModel model = m_session.Model;
+			Mock<WaterProductParentFormModel> parentForm = new Mock<WaterProductParentFormModel>("Water", model) { CallBase = true };
+			parentForm.Setup(p => p.GraphicalEditorFormModelFactory).Returns((GraphicalEditorFormModelFactory)model.EditorFormModelFactory);
+			parentForm.Setup(p => p.SyrofenEditorModelFactory).Returns((SyrofenEditorModelFactory)model.EditorModelFactory);
+			Mock<LayoutControllerBase> layout = new Mock<LayoutControllerBase>(model, null);
+			layout.Protected().Setup<ArrayList>("NewDrawingTools").Returns(new ArrayList());
+			m_parentForm = parentForm.Object;
+			Mock<WaterGEMSParentFormUIModel> uiModel = new Mock<WaterGEMSParentFormUIModel>(m_parentForm, false) { CallBase = true };
+			uiModel.Setup(u => u.ApplicationModel).Returns(model);
+			uiModel.Setup(u => u.LayoutController).Returns(layout.Object);
+			uiModel.Protected().SetupGet<HmIDCollection>("DomainElementTypeIds").Returns(new HmIDCollection());
+			WaterCore core = new WaterCore { UIModel = uiModel.Object };
+			// The core starts its UI model, which makes the water action factory.
+			core.UIModel.InitializeOnStartUp();
+		}
+
+		public void Dispose()
+		{
+			// The core's parent form goes before the project it follows closes.
+			m_parentForm.Dispose();
+			m_session.Dispose();
+		}
+
+		[Fact]
+		public void ComponentsToolbarsPatternsCommand_Click_OpensTheWaterPatternEditor()
+		{
+			IdahoComponentsToolbar toolbar = new IdahoComponentsToolbar();
+			string patterns = CommandsAndToolbarsTests.Items(toolbar.ItemCount, toolbar.GetItemInfo).Single(i => i.ID.EndsWith(".PatternsCommand")).ID;
+			// ArcMap creates the command its toolbar names by the ProgId.
+			ICommand command = (ICommand)Activator.CreateInstance(typeof(IdahoComponentsToolbar).Assembly.GetType(patterns, true));
+			// The editor, or the box the core answers a command it has no window for with.
+			Form shown = null;
+			HostDialogs.WhenShown(f => f is PatternEditorForm || HostDialogs.IsMessageBox(f), f => shown = f);
+
+			// A failure inside the editor's own loop is kept, not left to the default handler.
+			Exception failure = null;
+			System.Threading.ThreadExceptionEventHandler kept = (s, e) => failure = failure ?? e.Exception;
+			System.Windows.Forms.Application.ThreadException += kept;
+			try
+			{
+				command.OnClick();
+			}
+			finally
+			{
+				System.Windows.Forms.Application.ThreadException -= kept;
+			}
+
+			Assert.Null(failure);
+			Assert.IsType<PatternEditorForm>(shown);
+		}
+
+		// The data table of the elements selected in the host's map, with none selected: the core shows the
+		// command's own message rather than its general one.
+		[Fact]
+		public void DataElementCommand_ClickWithNothingSelectedInTheMap_ShowsTheCommandsMessage()
+		{
+			string[] texts = null;
+			HostDialogs.WhenShown(HostDialogs.IsMessageBox, box => texts = HostDialogs.Texts(box));
+
+			new DataElementCommand().OnClick();
+
+			Assert.Contains(TextManager.Current["noElementSelectedInCurrentProject"], texts);
+			Assert.DoesNotContain(TextManager.Current["NoElementsSelected"], texts);
+		}
+	}
+}
