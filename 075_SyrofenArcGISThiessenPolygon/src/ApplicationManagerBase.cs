@@ -71,6 +71,8 @@ namespace Syrofen.ArcGIS
 		IDomainApplicationModel ApplicationModel { get; }
 		/// <summary>The core's domain manager, which lays out elements in the model.</summary>
 		IDomainManager DomainManager { get; }
+		/// <summary>The core's project manager (the GIS core's is an ArcGISProjectManagerBase).</summary>
+		IProjectManager ProjectManager { get; }
 		/// <summary>The core's layout controller: its feature manager runs the product's picks in the host's map.</summary>
 		Syrofen.Drawing.Domain.ILayoutController LayoutController { get; }
 
@@ -106,6 +108,16 @@ namespace Syrofen.ArcGIS
 		public virtual IApplication Application { get { return null; } }
 
 		public virtual IDomainManager DomainManager { get { return null; } }
+
+		/// <summary>The project manager of the core's application model; null while the core has none.</summary>
+		public IProjectManager ProjectManager
+		{
+			get
+			{
+				IDomainApplicationModel model = ApplicationModel;
+				return model == null ? null : model.ProjectManager;
+			}
+		}
 
 		/// <summary>The core's layout controller; null while the core has none.</summary>
 		public virtual Syrofen.Drawing.Domain.ILayoutController LayoutController { get { return null; } }

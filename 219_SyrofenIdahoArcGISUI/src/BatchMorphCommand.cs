@@ -1,5 +1,4 @@
 using System.Runtime.InteropServices;
-using ESRI.ArcGIS.ADF.BaseClasses;
 using ESRI.ArcGIS.SystemUI;
 using Syrofen.ArcGIS;
 using Syrofen.ArcGIS.UI;

@@ -1,5 +1,4 @@
 using System.Runtime.InteropServices;
-using ESRI.ArcGIS.ADF.BaseClasses;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.SystemUI;
 using Syrofen.ArcGIS;

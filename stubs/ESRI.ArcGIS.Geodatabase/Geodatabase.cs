@@ -96,6 +96,14 @@ namespace ESRI.ArcGIS.Geodatabase
 		esriWorkspaceType Type { get; }
 	}
 
+	/// <summary>A workspace's edit session, which the host's editor starts: its edits are grouped in operations that the host undoes one at a time.</summary>
+	public interface IWorkspaceEdit
+	{
+		bool IsBeingEdited();
+		void StartEditOperation();
+		void StopEditOperation();
+	}
+
 	public partial interface IFeatureDataset { }
 
 	public partial interface IFeatureWorkspace

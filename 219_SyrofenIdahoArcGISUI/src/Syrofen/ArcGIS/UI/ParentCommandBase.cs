@@ -29,6 +29,12 @@ namespace Syrofen.ArcGIS.UI
 		/// <summary>When set, the command is enabled only while the core has a project open.</summary>
 		public bool RequiresProject { get; set; }
 
+		/// <summary>When set, the command is enabled only while the host edits the project's data.</summary>
+		public bool RequiresEdit { get; set; }
+
+		/// <summary>When set, the command is enabled only while the host does not edit the project's data.</summary>
+		public bool RequiresNoEdit { get; set; }
+
 		protected void SetCaptionKey(string key)
 		{
 			m_captionKey = key;
@@ -131,6 +137,12 @@ namespace Syrofen.ArcGIS.UI
 			{
 				if (!m_bEnabled)
 					return false;
+				if (RequiresEdit || RequiresNoEdit)
+				{
+					bool editing = new SyrofenArcGisHelper().IsEditting;
+					if (editing ? RequiresNoEdit : RequiresEdit)
+						return false;
+				}
 				if (!RequiresProject)
 					return true;
 				ApplicationManagerBase manager = ApplicationManagerBase.GetInstance();
