@@ -104,15 +104,18 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			((IEditField)manager.DomainElementField(field, alternative)).SetValue(id, value);
 		}
 
-		/// <summary>Runs act on the first message box shown (a modal box keeps the message loop, so the timer fires), then closes it.</summary>
-		private static void WhenMessageBoxShown(Action<Form> act)
+		/// <summary>
+		/// Runs act on the first shown window that is one (a modal window keeps the message loop, so the timer
+		/// fires); act answers or closes it.
+		/// </summary>
+		internal static void WhenShown(Func<Form, bool> isOne, Action<Form> act)
 		{
 			Timer timer = new Timer { Interval = 200 };
 			int ticks = 0;
 			timer.Tick += (s, a) =>
 			{
-				Form box = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name.Contains("MessageBox"));
-				if (box == null)
+				Form window = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && isOne(f));
+				if (window == null)
 				{
 					if (++ticks > 150)
 						timer.Stop();
@@ -120,8 +123,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 				}
 				timer.Stop();
 				timer.Dispose();
-				act(box);
-				box.Close();
+				act(window);
 			};
 			timer.Start();
 		}
@@ -135,11 +137,12 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			ComputeCommand command = new ComputeCommand();
 			string title = null;
 			string[] texts = null;
-			WhenMessageBoxShown(box =>
+			WhenShown(f => f.GetType().Name.Contains("MessageBox"), box =>
 			{
 				title = box.Text;
 				texts = box.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
 					.Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box)).ToArray();
+				box.Close();
 			});
 
 			command.OnClick();

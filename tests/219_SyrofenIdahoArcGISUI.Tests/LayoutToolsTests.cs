@@ -8,6 +8,7 @@ using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using Moq;
+using Moq.Protected;
 using Syrofen.ArcGIS;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Water;
@@ -17,6 +18,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
+using Syrofen.Support.Units;
 using Xunit;
 
 namespace Syrofen.Idaho.ArcGIS.UI.Tests
@@ -56,13 +58,25 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 		// The project's geodatabase in ArcMap: a point feature class for each node type, whose features are
 		// the water model's nodes (object id the element id, shape the node's point); ArcMap's spatial search
 		// answers the features inside the filter's envelope.
-		private sealed class Geodatabase : IArcGISProject, IArcGISProjectGeodatabase
+		private sealed class Geodatabase : IArcGISProject, IArcGISProjectGeodatabase, IArcGISSelection
 		{
 			public WaterProject Model;
+			/// <summary>The features selected in ArcMap's map, as the elements they draw.</summary>
+			public readonly List<ElementIdentifier> Selected = new List<ElementIdentifier>();
 			public object Project { get { return null; } }
 			public IArcGISProjectGeodatabase ArcGISProjectGeodatabase { get { return this; } }
 			public IWorkspace Workspace { get { return null; } }
-			public IArcGISSelection Selection { get { return null; } }
+			public IArcGISSelection Selection { get { return this; } }
+			public int SelectedElementCount() { return Selected.Count; }
+			public int SelectedElementCountByType(int elementTypeId) { return Selected.Count(e => e.ElementTypeID == elementTypeId); }
+			public void GetSelectedHmIDCollection(HmIDCollection ids) { Selected.ForEach(e => ids.Add(e.ID)); }
+			public void GetSelectedHmIDandTypeIDHashtable(System.Collections.IDictionary elements) { Selected.ForEach(e => elements[e.ID] = e.ElementTypeID); }
+
+			public IArcGISFeature GetSingleSelectedFeature()
+			{
+				ElementIdentifier element = Selected.Single();
+				return Mock.Of<IArcGISFeature>(f => f.ElementTypeId == element.ElementTypeID && f.ElementId == element.ID);
+			}
 
 			public int[] GetDomainIdsByGeometry(esriGeometryType geometryType)
 			{
@@ -137,17 +151,28 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 
 				ElementLabelGeneratorManager labels = new ElementLabelGeneratorManager();
 				labels.ResetDefaults(new[] { new ElementLabelGenerator(Junction, "Junction", "J-"), new ElementLabelGenerator(Pipe, "Pipe", "P-"), new ElementLabelGenerator(Tank, "Tank", "T-"), new ElementLabelGenerator(Scada, "SCADA Element", "SE-") });
-				Mock<ILabeledElementDomainProject> project = new Mock<ILabeledElementDomainProject>();
-				project.As<IGraphicalProject>().Setup(p => p.Drawing).Returns(new Syrofen.Drawing.Drawing());
 				Mock<IDomainApplicationModel> application = new Mock<IDomainApplicationModel>();
+				application.Setup(a => a.ApplicationEventChannel).Returns(new ApplicationEventChannel());
+				Mock<IGlobalUserOptions> options = new Mock<IGlobalUserOptions> { DefaultValue = DefaultValue.Mock };
+				options.As<IDomainGlobalUserOptions>();
+				application.Setup(a => a.UserOptions).Returns(options.Object);
+				application.Setup(a => a.Description).Returns(Mock.Of<IApplicationDescription>());
+				application.Setup(a => a.UserInterface).Returns(Mock.Of<IUserInterface>());
+				application.Setup(a => a.ModelingElementEventChannel).Returns(new ModelingElementEventChannel());
+				// The core's projects are file projects with their settings file (its query sets and the dirty mark
+				// that the selection set dialogs use).
+				Mock<MultiFileDomainProjectBase> fileProject = new Mock<MultiFileDomainProjectBase>(ProjectMode.File, UnitSystem.UsCustomary, new ProjectManagerBase(application.Object)) { CallBase = true, DefaultValue = DefaultValue.Mock };
+				fileProject.Protected().Setup("UpdateScenarioStatus", ItExpr.IsAny<bool>());
+				Mock<ILabeledElementDomainProject> project = fileProject.As<ILabeledElementDomainProject>();
+				project.As<IGraphicalProject>().Setup(p => p.Drawing).Returns(new Syrofen.Drawing.Drawing());
 				Mock<IProjectManager> projects = new Mock<IProjectManager>();
 				projects.Setup(p => p.CurrentProject).Returns(project.Object);
 				projects.Setup(p => p.ApplicationModel).Returns(application.Object);
 				application.Setup(a => a.ProjectManager).Returns(projects.Object);
 				application.Setup(a => a.DomainElementEventChannel).Returns(new DomainElementEventChannel());
-				application.Setup(a => a.ApplicationEventChannel).Returns(new ApplicationEventChannel());
 				project.Setup(p => p.DomainDataSet).Returns(DataSet);
 				project.Setup(p => p.ScenarioManager).Returns(DataSet.ScenarioManager);
+				project.Setup(p => p.SelectionSetManager).Returns(DataSet.SelectionSetManager);
 				project.Setup(p => p.UndoManager).Returns(new GraphicalUndoManager(50));
 				project.Setup(p => p.ElementLabelGeneratorManager).Returns(labels);
 				project.Setup(p => p.ProjectManager).Returns(projects.Object);
@@ -297,6 +322,65 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 				Assert.Equal(new GeometryPoint(0, 0), model.Location(model.Topology(pipe, "HMITopologyStartNodeID")));
 				Assert.Equal(tank, model.Topology(pipe, "HMITopologyStopNodeID"));
 			}
+		}
+
+		// ArcMap runs the edit tool's shortcut menu command on the pipe selected in its map: the core's domain
+		// manager swaps the pipe's start and stop nodes.
+		[Fact]
+		public void ReverseLinkCommand_OnThePipeSelectedInTheMap_SwapsItsStartAndStopNodes()
+		{
+			using (WaterProject model = new WaterProject())
+			{
+				PipeCommand tool = new PipeCommand();
+				tool.OnCreate(new ArcMap());
+				tool.OnMouseDown(1, 0, 0, 1000);
+				tool.OnMouseDown(1, 0, 300, 1000);
+				int pipe = (int)Assert.Single(model.DataSet.DomainElementManager(Pipe).ElementIDs());
+				int start = model.Topology(pipe, "HMITopologyStartNodeID");
+				int stop = model.Topology(pipe, "HMITopologyStopNodeID");
+				model.Core.Project.Selected.Add(new ElementIdentifier(Pipe, pipe));
+
+				new ReverseLinkCommand().OnClick();
+
+				Assert.Equal(stop, model.Topology(pipe, "HMITopologyStartNodeID"));
+				Assert.Equal(start, model.Topology(pipe, "HMITopologyStopNodeID"));
+				Assert.Equal(new GeometryPoint(300, 0), model.Location(model.Topology(pipe, "HMITopologyStartNodeID")));
+			}
+		}
+
+		// The edit tool's selection set commands on the two junctions selected in ArcMap's map: the first makes
+		// a selection set of them under the name the core's dialog offers, the second takes one of them out of
+		// the set chosen in the core's dialog.
+		[Fact]
+		public void SelectionSetCommands_OnTheJunctionsSelectedInTheMap_MakeASetOfThemThenTakeOneOut()
+		{
+			using (WaterProject model = new WaterProject())
+			{
+				JunctionCommand tool = new JunctionCommand();
+				tool.OnCreate(new ArcMap());
+				tool.OnMouseDown(1, 0, 100, 900);
+				tool.OnMouseDown(1, 0, 400, 900);
+				int[] junctions = model.DataSet.DomainElementManager(Junction).ElementIDs().Cast<int>().OrderBy(id => id).ToArray();
+				model.Core.Project.Selected.AddRange(junctions.Select(id => new ElementIdentifier(Junction, id)));
+				ComputeCommandTests.WhenShown(f => f is Syrofen.Framework.Windows.Forms.Forms.InputBoxForm, f => f.DialogResult = System.Windows.Forms.DialogResult.OK);
+
+				new CreateSelectionSetCommand().OnClick();
+
+				int set = (int)Assert.Single(model.DataSet.SelectionSetManager.ElementIDs());
+				Assert.Equal(junctions, SetElements(model, set));
+
+				model.Core.Project.Selected.RemoveAt(1);
+				ComputeCommandTests.WhenShown(f => f is Syrofen.Framework.Windows.Forms.Forms.AddToSelectionSetForm, f => f.DialogResult = System.Windows.Forms.DialogResult.OK);
+				new RemoveSelectionSetCommand().OnClick();
+
+				Assert.Equal(new[] { junctions[1] }, SetElements(model, set));
+			}
+		}
+
+		private static int[] SetElements(WaterProject model, int set)
+		{
+			HmIDCollection ids = (HmIDCollection)model.DataSet.SelectionSetManager.SelectionSetField("SelectionSetElementIDs").GetValue(set);
+			return ids.Cast<int>().ToArray();
 		}
 	}
 }

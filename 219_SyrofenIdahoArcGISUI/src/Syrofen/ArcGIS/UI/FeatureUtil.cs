@@ -56,6 +56,47 @@ namespace Syrofen.ArcGIS.UI
 			return feature == null ? null : new ElementIdentifier(feature.ElementTypeId, feature.ElementId);
 		}
 
+		/// <summary>The element of the one feature selected in the host's map; null unless exactly one is selected.</summary>
+		public static ElementIdentifier SelectedElement()
+		{
+			IArcGISSelection selection = Selection();
+			if (selection == null || selection.SelectedElementCount() != 1)
+				return null;
+			IArcGISFeature feature = selection.GetSingleSelectedFeature();
+			return new ElementIdentifier(feature.ElementTypeId, feature.ElementId);
+		}
+
+		/// <summary>The ids of the elements selected in the host's map (none while no project is open).</summary>
+		public static HmIDCollection SelectedElementIds()
+		{
+			HmIDCollection ids = new HmIDCollection();
+			IArcGISSelection selection = Selection();
+			if (selection != null)
+				selection.GetSelectedHmIDCollection(ids);
+			return ids;
+		}
+
+		/// <summary>The link's start and stop nodes (each null where the link has none).</summary>
+		public static ElementIdentifier[] LinkEnds(Syrofen.Domain.IDomainDataSet dataSet, ElementIdentifier link)
+		{
+			ElementIdentifier[] ends = new ElementIdentifier[2];
+			string[] fields = { "HMITopologyStartNodeID", "HMITopologyStopNodeID" };
+			for (int i = 0; i < ends.Length; i++)
+			{
+				object node = dataSet.DomainElementManager(link.ElementTypeID).DomainElementField(fields[i], "HMIDataSetTopology").GetValue(link.ID);
+				if (node is int && (int)node != 0)
+					ends[i] = new ElementIdentifier(dataSet.DomainElementTypeID((int)node), (int)node);
+			}
+			return ends;
+		}
+
+		private static IArcGISSelection Selection()
+		{
+			IApplicationManager manager = ApplicationManagerBase.GetInstance();
+			IArcGISProject project = manager == null ? null : manager.CurrentProject;
+			return project == null ? null : project.Selection;
+		}
+
 		internal static GeometryPoint ToGeometryPoint(IPoint point)
 		{
 			return new GeometryPoint(point.X, point.Y);
