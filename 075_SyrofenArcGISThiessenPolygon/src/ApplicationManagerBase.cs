@@ -3,6 +3,7 @@
 // model's ArcMap commands and tools (219). The GIS core's manager derives from it; the one made last is
 // the one they reach through GetInstance(). One copy for both parts (219 builds on this one).
 using System;
+using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
@@ -27,9 +28,34 @@ namespace Syrofen.ArcGIS
 		int ElementId { get; }
 	}
 
+	/// <summary>A layer of the host's map that draws one of the project's feature classes.</summary>
+	public interface IArcGISLayer
+	{
+		IFeatureLayer Layer { get; }
+
+		/// <summary>Has the layer drawn by the renderer, keeping the renderer it had.</summary>
+		void SetRenderer(IFeatureRenderer renderer);
+
+		/// <summary>Gives the layer back the renderer it had before SetRenderer.</summary>
+		void RestoreRenderer();
+	}
+
+	/// <summary>A feature class of the project's geodatabase with the layers of the host's map that draw it.</summary>
+	public interface IArcGISFeatureClass
+	{
+		/// <summary>The layer at the index; null where the map has none.</summary>
+		IArcGISLayer GetLayer(int index);
+	}
+
 	/// <summary>The project's geodatabase: one feature class for each element type (its domain id).</summary>
 	public interface IArcGISProjectGeodatabase
 	{
+		/// <summary>The element types that have a feature class.</summary>
+		int[] GetDomainIds();
+
+		/// <summary>The feature class of an element type with its layers.</summary>
+		IArcGISFeatureClass get_FeatureClass(int domainId);
+
 		/// <summary>The element types whose feature classes hold shapes of the given geometry.</summary>
 		int[] GetDomainIdsByGeometry(esriGeometryType geometryType);
 
@@ -75,6 +101,8 @@ namespace Syrofen.ArcGIS
 		IProjectManager ProjectManager { get; }
 		/// <summary>The core's layout controller: its feature manager runs the product's picks in the host's map.</summary>
 		Syrofen.Drawing.Domain.ILayoutController LayoutController { get; }
+		/// <summary>Whether the map is left undrawn when the project's renderer is installed or removed.</summary>
+		bool BlockActiveViewRefreshOnRendererStateChange { get; }
 
 		/// <summary>
 		/// Runs one of the GIS core's own commands (new and open project, selection in the map, ...), named
@@ -121,6 +149,8 @@ namespace Syrofen.ArcGIS
 
 		/// <summary>The core's layout controller; null while the core has none.</summary>
 		public virtual Syrofen.Drawing.Domain.ILayoutController LayoutController { get { return null; } }
+
+		public bool BlockActiveViewRefreshOnRendererStateChange { get; set; }
 
 		/// <summary>The GIS core runs its own commands; a manager without one runs none.</summary>
 		public virtual void ExecuteArcGISCommand(int commandType, IntPtr data)

@@ -9,10 +9,8 @@ using ESRI.ArcGIS.SystemUI;
 using System.Runtime.InteropServices;
 using Syrofen.Drawing.Domain;
 using Syrofen.ArcGIS.UI;
-using Syrofen.Drawing.Local.ArcMap;
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
-using Syrofen.Drawing.Support.Geometries;
 using Syrofen.Drawing.Control;
 
 namespace Syrofen.Idaho.ArcGIS.UI

@@ -213,7 +213,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 
             if ( dwm != null )
             {
-                dwm.ShowDockingWindow( FeatureTrackingGUIDs.ViewPropertyGridCustomizations, DockingManagerType.Customization );
+                dwm.ShowDockingWindow( FeatureTrackingGUIDs.ViewPropertyGridCustomizations, DockingManagerType.ToolTipCustomization );
             }
         }
     }

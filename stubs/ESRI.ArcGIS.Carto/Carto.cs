@@ -34,3 +34,23 @@ namespace ESRI.ArcGIS.Carto
 		int SelectionCount { get; }
 	}
 }
+
+namespace ESRI.ArcGIS.Carto
+{
+	/// <summary>The host draws a layer's features through its renderer (the host's own drawing calls are not stood in).</summary>
+	public interface IFeatureRenderer
+	{
+	}
+
+	/// <summary>A feature layer the host draws through a renderer that the plug-in may replace.</summary>
+	public interface IGeoFeatureLayer : IFeatureLayer
+	{
+		IFeatureRenderer Renderer { get; set; }
+	}
+
+	/// <summary>A map as the host shows it, which the host redraws.</summary>
+	public interface IActiveView
+	{
+		void Refresh();
+	}
+}

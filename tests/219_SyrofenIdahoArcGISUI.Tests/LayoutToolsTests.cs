@@ -67,6 +67,9 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			public IArcGISProjectGeodatabase ArcGISProjectGeodatabase { get { return this; } }
 			public IWorkspace Workspace { get { return null; } }
 			public IArcGISSelection Selection { get { return this; } }
+			public int[] GetDomainIds() { return new[] { Junction, Tank, Scada, Pipe }; }
+			// ArcMap's map here shows the feature classes in no layers.
+			public IArcGISFeatureClass get_FeatureClass(int domainId) { return null; }
 			public int SelectedElementCount() { return Selected.Count; }
 			public int SelectedElementCountByType(int elementTypeId) { return Selected.Count(e => e.ElementTypeID == elementTypeId); }
 			public void GetSelectedHmIDCollection(HmIDCollection ids) { Selected.ForEach(e => ids.Add(e.ID)); }

@@ -2,6 +2,7 @@
 // declares), with only the members the tools call.
 using System.Collections.Generic;
 using ESRI.ArcGIS.ArcMapUI;
+using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
@@ -12,6 +13,15 @@ namespace Syrofen.ArcGIS
 	{
 		/// <summary>Half the side of the square, in map units, that is cached around a clicked point.</summary>
 		private const double SpatialCacheHalfSize = 10.0;
+
+		/// <summary>Has the host redraw the focus map of the application's document.</summary>
+		public static void RefreshActiveView(IMxApplication application)
+		{
+			IMxDocument document = application == null ? null : application.Document as IMxDocument;
+			IActiveView view = document == null ? null : document.FocusMap as IActiveView;
+			if (view != null)
+				view.Refresh();
+		}
 
 		/// <summary>
 		/// Whether the point lies inside the XY domain of the focus map's spatial reference (a map
