@@ -80,7 +80,9 @@ namespace Syrofen.ArcGIS
 	public interface IArcGISProject
 	{
 		/// <summary>The domain project behind it.</summary>
-		object Project { get; }
+		IDomainProject Project { get; }
+		/// <summary>The domain project's data set (the model the features draw).</summary>
+		Syrofen.Domain.IDomainDataSet DomainDataSet { get; }
 		IArcGISProjectGeodatabase ArcGISProjectGeodatabase { get; }
 		IWorkspace Workspace { get; }
 		/// <summary>The features selected in the host's map.</summary>

@@ -10,6 +10,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Drawing.Domain;
 using Syrofen.Drawing.Control;
 using Syrofen.Domain;
+using DomainElementTypeConstants = Syrofen.ArcGIS.UI.DomainElementTypeConstants;
 
 using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.Framework;
@@ -548,9 +549,8 @@ namespace Syrofen.Idaho.ArcGIS.UI
         IDomainDataSetType domainDataSetType = appMgr.CurrentProject.DomainDataSet.DomainDataSetType();
         DomainElementShapeType shapeType = domainDataSetType.DomainElementType(elemType).DomainElementShapeType();
         
-        if (shapeType == DomainElementShapeType.Node ||
-            shapeType == DomainElementShapeType.Valve || 
-            shapeType == DomainElementShapeType.Pump)
+        if (shapeType == DomainElementShapeType.Point ||
+            shapeType == DomainElementShapeType.DirectedNode)
         {
           return true;
         }

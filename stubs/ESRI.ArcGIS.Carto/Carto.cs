@@ -32,6 +32,14 @@ namespace ESRI.ArcGIS.Carto
 
 		/// <summary>The number of features selected in the map.</summary>
 		int SelectionCount { get; }
+
+		/// <summary>Selects the features of the map's layers that the shape touches (only the nearest one if justOne); a null environment is the host's own.</summary>
+		void SelectByShape(ESRI.ArcGIS.Geometry.IGeometry shape, ISelectionEnvironment env, bool justOne);
+	}
+
+	/// <summary>How a selection combines with the one the map had (the host keeps its own).</summary>
+	public interface ISelectionEnvironment
+	{
 	}
 }
 

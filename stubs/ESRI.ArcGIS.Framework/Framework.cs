@@ -23,11 +23,18 @@ namespace ESRI.ArcGIS.Framework
 	/// <summary>A command bar: commands named by their class id, shown where the host puts it.</summary>
 	public interface ICommandBar
 	{
-		/// <summary>Adds the command the class id names, at the index (Type.Missing: at the end).</summary>
-		void Add(UID uid, ref object index);
+		/// <summary>Adds the command the class id names, at the index (Type.Missing: at the end); answers its item on the bar.</summary>
+		ICommandItem Add(UID uid, ref object index);
 
 		/// <summary>Shows the bar as a shortcut menu at the screen point; the host runs the command chosen.</summary>
 		void Popup(int x, int y);
+	}
+
+	/// <summary>A command's item on a command bar.</summary>
+	public interface ICommandItem
+	{
+		/// <summary>Whether a separator stands above the item (it begins a group).</summary>
+		bool Group { get; set; }
 	}
 
 	public interface IApplication

@@ -42,7 +42,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			private readonly DisplayTransformationClass m_transformation = new DisplayTransformationClass { VisibleLeft = 0, VisibleTop = 1000, Resolution = 1 };
 			public IAppDisplay Display { get { return this; } }
 			public IDisplayTransformation DisplayTransformation { get { return m_transformation; } }
-			public IDocument Document { get { return null; } }
+			public IDocument Document { get; set; }
 		}
 
 		private sealed class UIModel : IParentFormUIModel
@@ -63,7 +63,8 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			public WaterProject Model;
 			/// <summary>The features selected in ArcMap's map, as the elements they draw.</summary>
 			public readonly List<ElementIdentifier> Selected = new List<ElementIdentifier>();
-			public object Project { get { return null; } }
+			public IDomainProject Project { get { return null; } }
+			public IDomainDataSet DomainDataSet { get { return Model.DataSet; } }
 			public IArcGISProjectGeodatabase ArcGISProjectGeodatabase { get { return this; } }
 			public IWorkspace Workspace { get { return null; } }
 			public IArcGISSelection Selection { get { return this; } }
@@ -348,6 +349,41 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 				Assert.Equal(stop, model.Topology(pipe, "HMITopologyStartNodeID"));
 				Assert.Equal(start, model.Topology(pipe, "HMITopologyStopNodeID"));
 				Assert.Equal(new GeometryPoint(300, 0), model.Location(model.Topology(pipe, "HMITopologyStartNodeID")));
+			}
+		}
+
+		// The edit tool's shortcut menu on the pipe selected in ArcMap's map offers reverse and reconnect but no
+		// split; after reconnect, a click on a third junction becomes the pipe's end nearer where the menu was
+		// opened (its start).
+		[Fact]
+		public void EditTool_ReconnectFromItsShortcutMenuThenAClickOnAJunction_MovesThePipesNearerEndThere()
+		{
+			using (WaterProject model = new WaterProject())
+			{
+				ArcMap arcMap = new ArcMap();
+				JunctionCommand junctionTool = new JunctionCommand();
+				junctionTool.OnCreate(arcMap);
+				junctionTool.OnMouseDown(1, 0, 100, 600);
+				PipeCommand pipeTool = new PipeCommand();
+				pipeTool.OnCreate(arcMap);
+				pipeTool.OnMouseDown(1, 0, 100, 900);
+				pipeTool.OnMouseDown(1, 0, 400, 900);
+				int pipe = (int)Assert.Single(model.DataSet.DomainElementManager(Pipe).ElementIDs());
+				int stop = model.Topology(pipe, "HMITopologyStopNodeID");
+				model.Core.Project.Selected.Add(new ElementIdentifier(Pipe, pipe));
+				SelectToolTests.ShortcutMenu menu = new SelectToolTests.ShortcutMenu { Chosen = "Syrofen.Idaho.ArcGIS.UI.ReconnectCommand" };
+				arcMap.Document = Mock.Of<IMxDocument>(d => d.FocusMap == Mock.Of<ESRI.ArcGIS.Carto.IMap>(m => m.SelectionCount == 1)
+					&& d.CommandBars == Mock.Of<ICommandBars>(b => b.Create(It.IsAny<string>(), It.IsAny<ESRI.ArcGIS.SystemUI.esriCmdBarType>()) == menu));
+				EditToolCommand tool = new EditToolCommand();
+				tool.OnCreate(arcMap);
+
+				Assert.True(tool.OnContextMenu(150, 900));
+				tool.OnMouseDown(1, 0, 101, 601);
+
+				Assert.Contains("Syrofen.Idaho.ArcGIS.UI.ReverseLinkCommand", menu.Items);
+				Assert.DoesNotContain("Syrofen.Idaho.ArcGIS.UI.SplitCommand", menu.Items);
+				Assert.Equal(new GeometryPoint(100, 400), model.Location(model.Topology(pipe, "HMITopologyStartNodeID")));
+				Assert.Equal(stop, model.Topology(pipe, "HMITopologyStopNodeID"));
 			}
 		}
 

@@ -29,7 +29,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			public string Name;
 			public readonly List<string> Items = new List<string>();
 			public bool Shown;
-			public void Add(UID uid, ref object index) { Items.Add((string)uid.Value); }
+			public ICommandItem Add(UID uid, ref object index) { Items.Add((string)uid.Value); return Mock.Of<ICommandItem>(); }
 			public void Popup(int x, int y) { Shown = true; }
 		}
 

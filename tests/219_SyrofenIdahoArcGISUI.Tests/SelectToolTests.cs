@@ -19,11 +19,11 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 	[Collection("GIS host core")] // the tools reach the core through one static manager
 	public class SelectToolTests
 	{
-		private sealed class ShortcutMenu : ICommandBar
+		internal sealed class ShortcutMenu : ICommandBar
 		{
 			public readonly List<string> Items = new List<string>();
 			public string Chosen;
-			public void Add(UID uid, ref object index) { Items.Add((string)uid.Value); }
+			public ICommandItem Add(UID uid, ref object index) { Items.Add((string)uid.Value); return Mock.Of<ICommandItem>(); }
 
 			/// <summary>The user chooses an item; ArcMap creates its command by the ProgId and runs it.</summary>
 			public void Popup(int x, int y)

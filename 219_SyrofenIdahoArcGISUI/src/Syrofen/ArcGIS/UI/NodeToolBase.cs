@@ -33,17 +33,6 @@ namespace Syrofen.ArcGIS.UI
 		/// <summary>Whether the node refers to other elements rather than sitting in the network.</summary>
 		protected virtual bool IsReferenceNode { get { return false; } }
 
-		/// <summary>The host's selection tolerance in pixels: a click picks what lies that near.</summary>
-		protected const int SearchTolerancePixels = 3;
-
-		/// <summary>The map distance that the selection tolerance spans at the window point.</summary>
-		protected double SearchTolerance(int x, int y)
-		{
-			IPoint point = m_pMxApplication.Display.DisplayTransformation.ToMapPoint(x, y);
-			IPoint other = m_pMxApplication.Display.DisplayTransformation.ToMapPoint(x + SearchTolerancePixels, y);
-			return Math.Sqrt((other.X - point.X) * (other.X - point.X) + (other.Y - point.Y) * (other.Y - point.Y));
-		}
-
 		public override void OnCreate(object hook)
 		{
 			m_pMxApplication = hook as IMxApplication;

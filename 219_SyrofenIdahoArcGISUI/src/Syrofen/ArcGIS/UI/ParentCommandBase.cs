@@ -2,6 +2,7 @@
 // part declares), with only the members the commands use. A command is an ArcMap ICommand whose caption
 // comes from the string table and whose click forwards to the core through the parent form's UI model.
 using System;
+using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.SystemUI;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
@@ -61,6 +62,17 @@ namespace Syrofen.ArcGIS.UI
 		protected void SetFeatureTrackingGuid(Guid guid)
 		{
 			m_featureTrackingGuid = guid;
+		}
+
+		/// <summary>The host's selection tolerance in pixels: a click picks what lies that near.</summary>
+		protected const int SearchTolerancePixels = 3;
+
+		/// <summary>The map distance that the selection tolerance spans at the window point.</summary>
+		protected double SearchTolerance(int x, int y)
+		{
+			IPoint point = m_pMxApplication.Display.DisplayTransformation.ToMapPoint(x, y);
+			IPoint other = m_pMxApplication.Display.DisplayTransformation.ToMapPoint(x + SearchTolerancePixels, y);
+			return Math.Sqrt((other.X - point.X) * (other.X - point.X) + (other.Y - point.Y) * (other.Y - point.Y));
 		}
 
 		protected object ExecuteCommand(CommandType commandType)
