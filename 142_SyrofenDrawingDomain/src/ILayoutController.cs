@@ -15,5 +15,10 @@ namespace Syrofen.Drawing.Domain
         /// </summary>
         IFeatureManager FeatureManager { get; }
 
+        /// <summary>
+        /// The drawing file the host keeps the layout in (its version and how it was opened).
+        /// </summary>
+        AutoCADDrawingFile AutoCADDrawing { get; }
+
 	}
 }
