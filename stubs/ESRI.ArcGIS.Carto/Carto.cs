@@ -36,15 +36,38 @@ namespace ESRI.ArcGIS.Carto
 
 		/// <summary>The features selected in the map (an IEnumFeature over them).</summary>
 		ISelection FeatureSelection { get; }
+
+		/// <summary>Selects the features of the map's layers that the shape touches (only the nearest one if justOne); a null environment is the host's own.</summary>
+		void SelectByShape(ESRI.ArcGIS.Geometry.IGeometry shape, ISelectionEnvironment env, bool justOne);
 	}
 
 	public interface ISelection
 	{
 	}
 
-	// The view the document shows: it draws the map's region into a device context (the host's renderer).
+	/// <summary>How a selection combines with the one the map had (the host keeps its own).</summary>
+	public interface ISelectionEnvironment
+	{
+	}
+}
+
+namespace ESRI.ArcGIS.Carto
+{
+	/// <summary>The host draws a layer's features through its renderer (the host's own drawing calls are not stood in).</summary>
+	public interface IFeatureRenderer
+	{
+	}
+
+	/// <summary>A feature layer the host draws through a renderer that the plug-in may replace.</summary>
+	public interface IGeoFeatureLayer : IFeatureLayer
+	{
+		IFeatureRenderer Renderer { get; set; }
+	}
+
+	// The view the document shows, which the host redraws: it draws the map's region into a device context (the host's renderer).
 	public interface IActiveView
 	{
 		void Output(int hDC, int dpi, ref ESRI.ArcGIS.Display.tagRECT pixelBounds, ESRI.ArcGIS.Geometry.IEnvelope visibleBounds, ESRI.ArcGIS.esriSystem.ITrackCancel trackCancel);
+		void Refresh();
 	}
 }
