@@ -37,6 +37,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			public IntPtr Handle { get { return IntPtr.Zero; } }
 			public IParentFormUIModel ParentFormUIModel { get { return this; } }
 			public void InitializeOnStartUp() { }
+			public void ShowWarning(string message) { }
 			public object ExecuteCommand(CommandType commandType) { return Run(commandType); }
 			public object ExecuteCommand(CommandType commandType, object data) { return Run(commandType); }
 			IProjectApplicationModel IParentFormUIModel.ApplicationModel { get { return Model.Object; } }

@@ -7,6 +7,7 @@ using ESRI.ArcGIS.SystemUI;
 using Moq;
 using Moq.Protected;
 using Syrofen.ArcGIS;
+using Syrofen.Domain;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Application;
@@ -40,7 +41,8 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			public override IArcGISProject CurrentProject { get { return this; } }
 			public IntPtr Handle { get { return IntPtr.Zero; } }
 			public IParentFormUIModel ParentFormUIModel { get { return UIModel; } }
-			public object Project { get { return UIModel.ApplicationModel.ProjectManager.CurrentProject; } }
+			public IDomainProject Project { get { return (IDomainProject)UIModel.ApplicationModel.ProjectManager.CurrentProject; } }
+			public IDomainDataSet DomainDataSet { get { return Project.DomainDataSet; } }
 			public IArcGISProjectGeodatabase ArcGISProjectGeodatabase { get { return null; } }
 			public IWorkspace Workspace { get { return null; } }
 			public IArcGISSelection Selection { get; } = new Mock<IArcGISSelection>().Object;
