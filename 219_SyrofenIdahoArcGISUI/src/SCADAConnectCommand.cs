@@ -5,7 +5,7 @@ using Syrofen.ArcGIS.UI;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 
-using Syrofen.ArcGIS.UI.Actions;
+using Syrofen.Support;
 
 namespace Syrofen.Idaho.ArcGIS.UI
 {

@@ -82,6 +82,22 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			Assert.Empty(core.UIModel.Executed);
 		}
 
+		// The tools menu's application commands, as ArcMap creates them by the ProgIds the menu names and clicks them:
+		// each hands the core the command of its window (SCADAConnect, unit demand control center, hyperlinks, user
+		// data extensions, options).
+		[Fact]
+		public void ToolsMenusApplicationCommands_Click_HandTheCoreTheCommandsOfTheirWindows()
+		{
+			var core = new CoreManager();
+			var items = Items(new ToolsMenu().ItemCount, new ToolsMenu().GetItemInfo);
+
+			foreach (int position in new[] { 5, 10, 11, 12, 20 })
+				((ICommand)Activator.CreateInstance(typeof(ToolsMenu).Assembly.GetType(items[position].ID, true))).OnClick();
+
+			Assert.Equal(new[] { CommandType.SCADAConnect, CommandType.UnitDemandControlCenter, CommandType.ExternalReferences,
+				CommandType.UserDataExtensions, CommandType.Options }, core.UIModel.Executed.ToArray());
+		}
+
 		[Fact]
 		public void ProjectToolbar_ListsNewOpenAndProjectsCommands()
 		{

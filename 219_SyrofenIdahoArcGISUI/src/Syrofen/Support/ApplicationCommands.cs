@@ -1,0 +1,21 @@
+// Written for the build: the core's application commands that the plug-in's tools commands hand the
+// application manager by number (Syrofen.Support.ApplicationCommands, declared nowhere), with only the
+// names they use. The names are another version's; each is pointed at the core's command (146's
+// CommandType) that does the same, as ParentCommandBase.ExecuteCommand(int) reads the number. It sits
+// here, not in 059 (which holds Syrofen.Support), because its numbers are 146's.
+using Syrofen.Framework.Application;
+
+namespace Syrofen.Support
+{
+	public static class ApplicationCommands
+	{
+		/// <summary>The hyperlinks (external references) of the model's elements.</summary>
+		public const int ShowHyperlinkForm = (int)CommandType.ExternalReferences;
+		public const int ShowOptionsForm = (int)CommandType.Options;
+		public const int ShowScadaConnectForm = (int)CommandType.SCADAConnect;
+		/// <summary>The user data extensions (UDX) of the element types.</summary>
+		public const int ShowUDEAttributes = (int)CommandType.UserDataExtensions;
+		public const int ShowUnitDemandControlCenter = (int)CommandType.UnitDemandControlCenter;
+		public const int ShowUpdateCaches = (int)CommandType.UpdateDatabaseCaches;
+	}
+}
