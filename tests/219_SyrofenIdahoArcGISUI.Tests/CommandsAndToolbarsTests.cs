@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.InteropServices;
 using ESRI.ArcGIS.SystemUI;
 using Syrofen.ArcGIS;
 using Syrofen.ArcGIS.UI;
@@ -55,6 +56,14 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			return items;
 		}
 
+		// ArcMap creates the command a menu names by its ProgId (the COM class registered under it).
+		private static ICommand CommandByProgId(string progId)
+		{
+			Type type = typeof(IdahoToolbar).Assembly.GetTypes()
+				.Single(t => t.GetCustomAttributes(typeof(ProgIdAttribute), false).Cast<ProgIdAttribute>().Any(a => a.Value == progId));
+			return (ICommand)Activator.CreateInstance(type);
+		}
+
 		[Fact]
 		public void ExportToExcelCommand_Click_ForwardsExportToExcelToTheCore()
 		{
@@ -92,10 +101,23 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			var items = Items(new ToolsMenu().ItemCount, new ToolsMenu().GetItemInfo);
 
 			foreach (int position in new[] { 5, 10, 11, 12, 20 })
-				((ICommand)Activator.CreateInstance(typeof(ToolsMenu).Assembly.GetType(items[position].ID, true))).OnClick();
+				CommandByProgId(items[position].ID).OnClick();
 
 			Assert.Equal(new[] { CommandType.SCADAConnect, CommandType.UnitDemandControlCenter, CommandType.ExternalReferences,
 				CommandType.UserDataExtensions, CommandType.Options }, core.UIModel.Executed.ToArray());
+		}
+
+		// The export menu's publish commands hand the core its i-model publishing of the model and of the map.
+		[Fact]
+		public void ExportMenusPublishCommands_Click_HandTheCoreItsIModelPublishing()
+		{
+			var core = new CoreManager();
+			var items = Items(new ExportMenu().ItemCount, new ExportMenu().GetItemInfo);
+
+			CommandByProgId(items[3].ID).OnClick();
+			CommandByProgId(items[4].ID).OnClick();
+
+			Assert.Equal(new[] { CommandType.PublishIModel, CommandType.PublishMapMobileIModel }, core.UIModel.Executed.ToArray());
 		}
 
 		[Fact]

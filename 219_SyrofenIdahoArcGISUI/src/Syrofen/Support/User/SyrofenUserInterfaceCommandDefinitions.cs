@@ -1,0 +1,17 @@
+// Written for the build: the core's user interface commands that the plug-in's publish commands hand the
+// application manager by number (Syrofen.Support.User.SyrofenUserInterfaceCommandDefinitions, declared
+// nowhere), with only the names the building commands use. The names are another version's; each is
+// pointed at the core's command (146's CommandType) that does the same, as ParentCommandBase.ExecuteCommand(int)
+// reads the number. It sits here, not in 059 (which holds Syrofen.Support.User), because its numbers are 146's.
+using Syrofen.Framework.Application;
+
+namespace Syrofen.Support.User
+{
+	public enum SyrofenUserInterfaceCommandDefinitions
+	{
+		/// <summary>Publishes the model as an i-model.</summary>
+		PublishIdahoIModelForm = (int)CommandType.PublishIModel,
+		/// <summary>Publishes the map as an i-model (the mobile map's).</summary>
+		PublishMapIdahoIModelForm = (int)CommandType.PublishMapMobileIModel,
+	}
+}
