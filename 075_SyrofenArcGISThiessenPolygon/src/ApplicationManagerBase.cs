@@ -73,6 +73,12 @@ namespace Syrofen.ArcGIS
 		IDomainManager DomainManager { get; }
 		/// <summary>The core's layout controller: its feature manager runs the product's picks in the host's map.</summary>
 		Syrofen.Drawing.Domain.ILayoutController LayoutController { get; }
+		/// <summary>The core's project manager (the GIS core's is an ArcGISProjectManagerBase).</summary>
+		IProjectManager ProjectManager { get; }
+		/// <summary>The open and save dialogs' filter of the core's project files.</summary>
+		string ProjectFileFilter { get; }
+		/// <summary>The name of the product the core is.</summary>
+		string ProductName { get; }
 
 		/// <summary>
 		/// Runs one of the GIS core's own commands (new and open project, selection in the map, ...), named
@@ -114,6 +120,21 @@ namespace Syrofen.ArcGIS
 		public virtual void ExecuteArcGISCommand(int commandType, IntPtr data)
 		{
 			throw new NotSupportedException("The GIS host's core runs no command " + commandType + ".");
+		}
+
+		public IProjectManager ProjectManager
+		{
+			get { return ApplicationModel == null ? null : ApplicationModel.ProjectManager; }
+		}
+
+		public string ProjectFileFilter
+		{
+			get { return ApplicationModel.Description.ProjectFileFilter; }
+		}
+
+		public string ProductName
+		{
+			get { return ApplicationModel.Description.Label; }
 		}
 
 		public IDomainApplicationModel ApplicationModel

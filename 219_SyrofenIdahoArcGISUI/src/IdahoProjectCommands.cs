@@ -4,9 +4,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Application;
-using Syrofen.Framework.Services;
-using Syrofen.Framework.Services.ProjectUpgrade;
-using Project = Syrofen.Idaho.Domain.IdahoProject;
 using Syrofen.Support.Support;
 using Syrofen.Idaho.Application;
 using Syrofen.ArcGIS.UI;
@@ -107,7 +104,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
                 projectFileDialog.Filter = appMgr.ProjectFileFilter;
                 projectFileDialog.OverwritePrompt = true;
                 projectFileDialog.ShowHelp = false;
-                projectFileDialog.Title = string.Format(Support.TextManager.Current["agis.SaveProjectAs"],
+                projectFileDialog.Title = string.Format(TextManager.Current["agis.SaveProjectAs"],
                     appMgr.ProductName);
 
                 DialogResult result = projectFileDialog.ShowDialog();

@@ -33,7 +33,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
             IdahoProjectCommands projectCommands = new IdahoProjectCommands();
             // The three flags differ between the import commands. EPANET and submodels pass true,
             // true, true, while the ProjectWise versions pass false as the first flag.
-            projectCommands.ImportWithBeforeAndAfterEvents( CommandType.ImportEpanet, true, true, true );
+            projectCommands.ImportWithBeforeAndAfterEvents( CommandType.EpanetImport, true, true, true );
 		}
 
 		#endregion Event Handlers

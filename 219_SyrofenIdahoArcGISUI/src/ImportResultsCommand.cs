@@ -30,7 +30,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 		{
             IdahoProjectCommands projectCommands = new IdahoProjectCommands();
             // The flags passed here are true, false, false, unlike the import of model data.
-            projectCommands.ImportWithBeforeAndAfterEvents( CommandType.ImportResults, true, false, false );
+            projectCommands.ImportWithBeforeAndAfterEvents( CommandType.ResultsImport, true, false, false );
 		}
 
 		#endregion Event Handlers

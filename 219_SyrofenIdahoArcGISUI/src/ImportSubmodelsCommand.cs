@@ -28,7 +28,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 		public override void OnClick()
 		{
             IdahoProjectCommands projectCommands = new IdahoProjectCommands();
-            projectCommands.ImportWithBeforeAndAfterEvents( CommandType.ImportSubmodels, true, true, true );
+            projectCommands.ImportWithBeforeAndAfterEvents( CommandType.SubmodelsImport, true, true, true );
 		}
 
 		#endregion Event Handlers

@@ -31,7 +31,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
             object[] AdditionalCommandParameters = new object[] { null, false };
             // The flags are false, true, the same as in the ProjectWise version. Only the command
             // type differs.
-            projectCommands.ImportWithBeforeAndAfterEvents( CommandType.NewFromSeed, AdditionalCommandParameters, false, true );
+            projectCommands.ImportWithBeforeAndAfterEvents( CommandType.NewFromSeedFile, AdditionalCommandParameters, false, true );
 		}
 
 		#endregion Event Handlers

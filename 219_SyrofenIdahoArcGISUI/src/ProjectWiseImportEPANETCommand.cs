@@ -33,7 +33,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 
             // The first flag is false here, where the local EPANET import passes true. The other
             // two flags are the same.
-            projectCommands.ImportWithBeforeAndAfterEvents( CommandType.ImportEpanet, false, true, true );
+            projectCommands.ImportWithBeforeAndAfterEvents( CommandType.EpanetImport, false, true, true );
 		}
 
 		#endregion Event Handlers

@@ -35,7 +35,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
             object[] AdditionalCommandParameters = new object[] { null, false };
             // A null path is passed in the parameters, so the import command itself has to supply
             // the source.
-            projectCommands.ImportWithBeforeAndAfterEvents( CommandType.ImportSourceFile, AdditionalCommandParameters, false, false );
+            projectCommands.ImportWithBeforeAndAfterEvents( CommandType.ImportDatabase, AdditionalCommandParameters, false, false );
 		}
 
 		#endregion Event Handlers

@@ -28,7 +28,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 		{
             IdahoProjectCommands projectCommands = new IdahoProjectCommands();
             // The first flag is false here, where the local submodel import passes true.
-            projectCommands.ImportWithBeforeAndAfterEvents( CommandType.ImportSubmodels, false, true, true );
+            projectCommands.ImportWithBeforeAndAfterEvents( CommandType.SubmodelsImport, false, true, true );
 		}
 
 		#endregion Event Handlers

@@ -29,7 +29,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
             object[] AdditionalCommandParameters = new object[] { null, false };
             // This runs the ProjectWise new-from-seed command type with the same parameters and
             // flags as the local version.
-            projectCommands.ImportWithBeforeAndAfterEvents( CommandType.ProjectwiseNewFromSeed, AdditionalCommandParameters, false, true );
+            projectCommands.ImportWithBeforeAndAfterEvents( CommandType.ProjectWiseSeedOpen, AdditionalCommandParameters, false, true );
 		}
 
 		#endregion Event Handlers

@@ -1,5 +1,5 @@
 // Stand-in for ESRI ArcObjects' ArcMapUI (outside GIS host library, not rebuilt): ArcMap's application
-// (its map display) and document (its focus map), with only the members 219 calls.
+// (its map display) and document (its focus map and the view it shows), with only the members 219 calls.
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Display;
 using ESRI.ArcGIS.Framework;
@@ -14,5 +14,7 @@ namespace ESRI.ArcGIS.ArcMapUI
 	public interface IMxDocument : IDocument
 	{
 		IMap FocusMap { get; }
+		/// <summary>The view the document shows (the map, or the page layout).</summary>
+		IActiveView ActivatedView { get; }
 	}
 }

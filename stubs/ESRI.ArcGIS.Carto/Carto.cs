@@ -34,3 +34,12 @@ namespace ESRI.ArcGIS.Carto
 		int SelectionCount { get; }
 	}
 }
+
+namespace ESRI.ArcGIS.Carto
+{
+	// The view the host's document shows, which 219's import commands have redraw after an import.
+	public interface IActiveView
+	{
+		void Refresh();
+	}
+}

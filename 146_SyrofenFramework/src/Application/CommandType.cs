@@ -644,6 +644,9 @@ namespace Syrofen.Framework.Application
 
         // The export to a HAMMER V7 model that 219's file menu command asks of the core; numbered away from the end.
         ExportHammer7 = 219001,
+        // A new project, which 219's import commands tell apart from the imports (their new project's file is asked
+        // for before an import); no core command starts it. Numbered away from the end.
+        ProjectNew = 219101,
         // The CAD host facade's commands (200's ApplicationManager) of another version that no command of the product
         // handles (numbered away, 200001..).
         CreateDrawingEditXYManipulator = -200001, ShowCurrentCustomPropertyQueryPage = -200002, UpdateElementScreenSequence = -200003,
