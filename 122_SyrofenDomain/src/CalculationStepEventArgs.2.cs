@@ -106,6 +106,9 @@ namespace Syrofen.Domain
         // A connection straight to the model file, which 202's parent form model opens to compact it (another version's).
         DirectConnection,
         // An Access database (another version's name that 077's CSD result connection strips the extension of): the Jet 4.0 store.
-        Access = Jet4pt0
+        Access = Jet4pt0,
+        // A model kept in the GIS host's geodatabase (219's database import falls back to the Access file of a .wtg
+        // project whose geodatabase file is missing); numbered away from the end.
+        Geodatabase = 21901
 	}
 }

@@ -64,9 +64,12 @@ namespace Syrofen.Domain.ModelingObjects
                     return "mdb";
                 case ConnectionType.Sqlite:
                     return "sqlite";
+                case ConnectionType.Geodatabase:
+                    // The GIS host's file geodatabase.
+                    return "gdb";
             }
             
-            // Only Access and Sqlite have a default extension; any other type throws.
+            // Only Access, Sqlite and the geodatabase have a default extension; any other type throws.
             throw new ArgumentException();
         }
 

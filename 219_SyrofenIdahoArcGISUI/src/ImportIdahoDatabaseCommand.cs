@@ -64,7 +64,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 						&& DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.Geodatabase )
 					{
 						//Set the extension back to .mdb
-						extension = DomainApplicationModel.GetDatabaseFileExtension( ConnectionType.AccessFile );
+						extension = DomainApplicationModel.GetDatabaseFileExtension( ConnectionType.Jet4pt0 );
 
 						filePath = tempFilePath + "." + extension;
 					}
@@ -81,7 +81,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 				if(System.Array.IndexOf(DomainApplicationModel.GetDatabaseFileExtensions(),extension) > -1)
 				{
 					IdahoProjectCommands projectCommands = new IdahoProjectCommands();
-                    projectCommands.ImportWithBeforeAndAfterEvents( CommandType.ImportSourceFile, filePath, false, false );
+                    projectCommands.ImportWithBeforeAndAfterEvents( CommandType.ImportDatabase, filePath, false, false );
 				}
 			}
 		}

@@ -1,0 +1,18 @@
+// Written for the build: the water product's application description (namespace
+// Syrofen.WaterProduct.Application, which no part declares), as the plug-in's database import command reads
+// it from the core's application model: its lead file extension and application name, which the framework's
+// description gives. The water product that derives from it is not in the first commit.
+using System;
+using Syrofen.Framework.Application;
+using Syrofen.Support.Support;
+
+namespace Syrofen.WaterProduct.Application
+{
+	public abstract class WaterProductApplicationDescription : ApplicationDescriptionBase
+	{
+		protected WaterProductApplicationDescription(HmiProductBeta product, string name, Version version, string platformVersion, string copyrightYears)
+			: base(product, name, version, platformVersion, copyrightYears)
+		{
+		}
+	}
+}
