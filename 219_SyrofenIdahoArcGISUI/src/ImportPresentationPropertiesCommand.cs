@@ -1,6 +1,6 @@
 using System.Runtime.InteropServices;
 using Syrofen.Framework.Application;
-using Syrofen.WaterProduct.Support.Actions;
+using Syrofen.Water.Forms.Support.Actions;
 using Syrofen.Support.Support;
 using Syrofen.Drawing.Control.Support.Actions;
 using Syrofen.ArcGIS;
@@ -34,7 +34,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 			// GraphicalActionFactory.
 			ApplicationManagerBase applicationManager = ApplicationManagerBase.GetInstance();
 			IApplicationModel appModel = (IApplicationModel)applicationManager.ApplicationModel;
-			GraphicalActionFactory actionFactory = (GraphicalActionFactory)appModel.GetActionFactory<WaterProductActionFactory>();
+			GraphicalActionFactory actionFactory = (GraphicalActionFactory)appModel.GetActionFactory<WaterActionFactory>();
 
 			// The action is created and executed right away.
 			actionFactory.GetImportPresentationSettingsAction(

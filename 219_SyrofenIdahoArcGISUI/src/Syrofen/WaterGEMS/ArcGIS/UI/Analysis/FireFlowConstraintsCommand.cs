@@ -6,7 +6,7 @@ using Syrofen.Framework.Windows.Forms.Grid.Components;
 
 using Syrofen.ArcGIS;
 using Syrofen.ArcGIS.UI;
-using Syrofen.WaterProduct.Support.Actions;
+using Syrofen.Water.Forms.Support.Actions;
 
 namespace Syrofen.WaterGEMS.ArcGIS.UI.Analysis
 {
@@ -42,7 +42,7 @@ namespace Syrofen.WaterGEMS.ArcGIS.UI.Analysis
          // what the constraints editor edits.
          IAction action = 
             ApplicationManagerBase.GetInstance().ApplicationModel
-            .GetActionFactory<WaterProductActionFactory>().GetEditFireFlowConstraintsAction(null, true);
+            .GetActionFactory<WaterActionFactory>().GetEditFireFlowConstraintsAction(null, true);
 
          // Execute runs on every click; the RequiresProject flag set in the constructor is what
          // keeps it from running without an open project.
