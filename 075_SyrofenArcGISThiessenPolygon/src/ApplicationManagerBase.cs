@@ -55,6 +55,8 @@ namespace Syrofen.ArcGIS
 	{
 		/// <summary>The domain project behind it.</summary>
 		object Project { get; }
+		/// <summary>The domain project's data set: the model's elements.</summary>
+		Syrofen.Domain.IDomainDataSet DomainDataSet { get; }
 		IArcGISProjectGeodatabase ArcGISProjectGeodatabase { get; }
 		IWorkspace Workspace { get; }
 		/// <summary>The features selected in the host's map.</summary>

@@ -14,6 +14,10 @@ namespace Syrofen.Drawing.Domain
         /// Gets the feature manager of the ILayoutController.
         /// </summary>
         IFeatureManager FeatureManager { get; }
+        /// <summary>
+        /// Gets the domain manager that lays out the elements of the ILayoutController.
+        /// </summary>
+        IDomainManager DomainManager { get; }
 
 	}
 }

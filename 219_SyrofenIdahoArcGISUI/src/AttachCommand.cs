@@ -8,7 +8,7 @@ using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.ArcGIS;
 using Syrofen.ArcGIS.UI;
-using Syrofen.WaterProduct.Drawing;
+using Syrofen.Water.Forms.Drawing;
 using Syrofen.Idaho.Application;
 using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.Geodatabase;
@@ -109,9 +109,9 @@ namespace Syrofen.Idaho.ArcGIS.UI
             int m_sourceId = (int)m_selection.GetSingleSelectedFeature().ElementId;
 
             ElementIdentifier sourceInfo = new ElementIdentifier(sourceID, m_sourceId);
-            WaterProductDomainManager domainManager = null;
+            WaterDomainManagerBase domainManager = null;
 
-            domainManager = m_appManger.LayoutController.DomainManager as WaterProductDomainManager;
+            domainManager = m_appManger.LayoutController.DomainManager as WaterDomainManagerBase;
 
             // Pipes are tried in the order FindIntersectingFeatures returns them, and only the
             // first match is used.

@@ -32,6 +32,14 @@ namespace ESRI.ArcGIS.Carto
 
 		/// <summary>The number of features selected in the map.</summary>
 		int SelectionCount { get; }
+
+		/// <summary>The features selected in the map (an IEnumFeature over them).</summary>
+		ISelection FeatureSelection { get; }
+	}
+
+	/// <summary>A selection in the map; the map's feature selection enumerates its features (IEnumFeature).</summary>
+	public interface ISelection
+	{
 	}
 }
 

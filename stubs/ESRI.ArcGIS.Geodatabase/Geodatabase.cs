@@ -46,6 +46,19 @@ namespace ESRI.ArcGIS.Geodatabase
 		void DeleteFeature();
 	}
 
+	/// <summary>Features one by one, as the map's feature selection gives them (219's attach command).</summary>
+	public interface IEnumFeature
+	{
+		/// <summary>The next feature; null after the last.</summary>
+		IFeature Next();
+	}
+
+	public interface IEnumFeatureSetup
+	{
+		/// <summary>Whether Next gives the features with all their fields.</summary>
+		bool AllFields { get; set; }
+	}
+
 	public interface IQueryFilter
 	{
 		string WhereClause { get; set; }

@@ -44,6 +44,7 @@ namespace Syrofen.ArcGIS.ThiessenPolygon.Tests
 			public HostManager(IDomainProject project) { m_Project = project; }
 			public override IArcGISProject CurrentProject { get { return this; } }
 			public object Project { get { return m_Project; } }
+			public IDomainDataSet DomainDataSet { get { return m_Project.DomainDataSet; } }
 			public IArcGISProjectGeodatabase ArcGISProjectGeodatabase { get { return null; } }
 			public ESRI.ArcGIS.Geodatabase.IWorkspace Workspace { get { return null; } }
 			public IArcGISSelection Selection { get { return null; } }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ESRI.ArcGIS.ArcMapUI;
+using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Display;
 using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.Geodatabase;
@@ -17,6 +18,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
+using Syrofen.Water.Forms.Drawing;
 using Xunit;
 
 namespace Syrofen.Idaho.ArcGIS.UI.Tests
@@ -33,6 +35,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 		private const int Pipe = (int)DomainElementType.IdahoPipeElementManager;
 		private const int Tank = (int)DomainElementType.IdahoTankElementManager;
 		private const int Scada = (int)DomainElementType.ScadaElementManager;
+		private const int IsolationValve = (int)DomainElementType.PressureIsolationValveElementManager;
 
 		// ArcMap's application: its map shows (0, 1000) at the window's top left, one map unit a pixel.
 		private sealed class ArcMap : IMxApplication, IAppDisplay
@@ -40,7 +43,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			private readonly DisplayTransformationClass m_transformation = new DisplayTransformationClass { VisibleLeft = 0, VisibleTop = 1000, Resolution = 1 };
 			public IAppDisplay Display { get { return this; } }
 			public IDisplayTransformation DisplayTransformation { get { return m_transformation; } }
-			public IDocument Document { get { return null; } }
+			public IDocument Document { get; set; }
 		}
 
 		private sealed class UIModel : IParentFormUIModel
@@ -54,15 +57,16 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 		}
 
 		// The project's geodatabase in ArcMap: a point feature class for each node type, whose features are
-		// the water model's nodes (object id the element id, shape the node's point); ArcMap's spatial search
-		// answers the features inside the filter's envelope.
+		// the water model's nodes (object id the element id, shape the node's point), and the pipes' feature
+		// class; ArcMap's spatial search answers the nodes inside the filter's envelope, the pipes through its point.
 		private sealed class Geodatabase : IArcGISProject, IArcGISProjectGeodatabase
 		{
 			public WaterProject Model;
 			public object Project { get { return null; } }
+			public IDomainDataSet DomainDataSet { get { return Model.DataSet; } }
 			public IArcGISProjectGeodatabase ArcGISProjectGeodatabase { get { return this; } }
 			public IWorkspace Workspace { get { return null; } }
-			public IArcGISSelection Selection { get { return null; } }
+			public IArcGISSelection Selection { get; set; }
 
 			public int[] GetDomainIdsByGeometry(esriGeometryType geometryType)
 			{
@@ -73,22 +77,41 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			{
 				Mock<IFeatureClass> featureClass = new Mock<IFeatureClass>();
 				featureClass.Setup(c => c.Search(It.IsAny<IQueryFilter>(), It.IsAny<bool>()))
-					.Returns<IQueryFilter, bool>((filter, recycling) => Search(domainId, (IEnvelope)((ISpatialFilter)filter).Geometry));
+					.Returns<IQueryFilter, bool>((filter, recycling) => Search(domainId, ((ISpatialFilter)filter).Geometry));
 				return featureClass.Object;
 			}
 
-			private IFeatureCursor Search(int domainId, IEnvelope extent)
+			// Whether the pipe's line runs through the point.
+			private bool Passes(int pipe, IPoint point)
+			{
+				IGeometryPolylineField field = (IGeometryPolylineField)Model.DataSet.DomainElementManager(Pipe).DomainElementField("HMIGeometry", "HmiDataSetGeometry");
+				field.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
+				GeometryPoint[] line = field.GetPoints(pipe);
+				for (int i = 1; i < line.Length; i++)
+				{
+					double cross = (line[i].X - line[i - 1].X) * (point.Y - line[i - 1].Y) - (line[i].Y - line[i - 1].Y) * (point.X - line[i - 1].X);
+					if (Math.Abs(cross) < 1e-6 && point.X >= Math.Min(line[i - 1].X, line[i].X) && point.X <= Math.Max(line[i - 1].X, line[i].X))
+						return true;
+				}
+				return false;
+			}
+
+			private IFeatureCursor Search(int domainId, IGeometry shape)
 			{
 				Queue<IFeature> found = new Queue<IFeature>();
 				foreach (int id in Model.DataSet.DomainElementManager(domainId).ElementIDs())
 				{
+					if (domainId == Pipe)
+					{
+						if (Passes(id, (IPoint)shape))
+							found.Enqueue(Model.Feature(id, null));
+						continue;
+					}
 					GeometryPoint point = Model.Location(domainId, id);
+					IEnvelope extent = (IEnvelope)shape;
 					if (point.X < extent.XMin || point.X > extent.XMax || point.Y < extent.YMin || point.Y > extent.YMax)
 						continue;
-					Mock<IFeature> feature = new Mock<IFeature>();
-					feature.Setup(f => f.OID).Returns(id);
-					feature.Setup(f => f.Shape).Returns(new PointClass { X = point.X, Y = point.Y });
-					found.Enqueue(feature.Object);
+					found.Enqueue(Model.Feature(id, new PointClass { X = point.X, Y = point.Y }));
 				}
 				Mock<IFeatureCursor> cursor = new Mock<IFeatureCursor>();
 				cursor.Setup(c => c.NextFeature()).Returns(() => found.Count == 0 ? null : found.Dequeue());
@@ -107,13 +130,17 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			public IntPtr Handle { get { return IntPtr.Zero; } }
 			public IParentFormUIModel ParentFormUIModel { get { return UI; } }
 			public override IDomainManager DomainManager { get { return Domain; } }
+			public ILayoutController Layout;
+			public override ILayoutController LayoutController { get { return Layout; } }
 		}
 
-		private sealed class WaterDomainManager : DomainManagerBase
+		// The water product's domain manager.
+		private sealed class WaterDomainManager : WaterDomainManagerBase
 		{
 			public WaterDomainManager(IDomainApplicationModel application) : base(application) { }
 			protected override bool IsLinkElementType(int elementTypeID) { return elementTypeID == Pipe; }
 			protected override bool IsPolygonElementType(int elementTypeID) { return false; }
+			protected override IDomainElementManager GetPipeManager(ILabeledElementDomainProject project) { return project.DomainDataSet.DomainElementManager(Pipe); }
 		}
 
 		/// <summary>A new water model file open as the core's current project.</summary>
@@ -167,6 +194,15 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 				IGeometryPointField field = (IGeometryPointField)DataSet.DomainElementManager(elementTypeId).DomainElementField("HMIGeometry", "HmiDataSetGeometry");
 				field.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
 				return field.GetPoint(node);
+			}
+
+			/// <summary>The geodatabase's feature of an element: its object id the element's id.</summary>
+			public IFeature Feature(int id, IGeometry shape)
+			{
+				Mock<IFeature> feature = new Mock<IFeature>();
+				feature.Setup(f => f.OID).Returns(id);
+				feature.Setup(f => f.Shape).Returns(shape);
+				return feature.Object;
 			}
 
 			public int Topology(int pipe, string field)
@@ -296,6 +332,56 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 				Assert.Equal(2, model.DataSet.DomainElementManager(Junction).Count);
 				Assert.Equal(new GeometryPoint(0, 0), model.Location(model.Topology(pipe, "HMITopologyStartNodeID")));
 				Assert.Equal(tank, model.Topology(pipe, "HMITopologyStopNodeID"));
+			}
+		}
+	
+		// The attach command of the map's shortcut menu, on an isolation valve laid out where a pipe runs and
+		// selected in the map: the valve is attached to that pipe (a vertex of the pipe at the valve, the valve
+		// referencing the pipe), through the water product's domain manager.
+		[Fact]
+		public void AttachCommand_ClickOnASelectedIsolationValve_AttachesItToThePipeItLiesOn()
+		{
+			using (WaterProject model = new WaterProject())
+			{
+				ArcMap arcMap = new ArcMap();
+				PipeCommand tool = new PipeCommand();
+				tool.OnCreate(arcMap);
+				tool.OnMouseDown(1, 0, 0, 900);
+				tool.OnMouseDown(1, 0, 300, 900);
+				tool.OnKeyDown((int)System.Windows.Forms.Keys.Escape, 0);
+				int pipe = (int)Assert.Single(model.DataSet.DomainElementManager(Pipe).ElementIDs());
+				IDomainElementManager valves = model.DataSet.DomainElementManager(IsolationValve);
+				int valve = valves.Add();
+				IGeometryPointField valveLocation = (IGeometryPointField)valves.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
+				valveLocation.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
+				valveLocation.SetPoint(valve, new GeometryPoint(100, 100));
+
+				Mock<IArcGISFeature> selected = new Mock<IArcGISFeature>();
+				selected.Setup(f => f.ElementTypeId).Returns(IsolationValve);
+				selected.Setup(f => f.ElementId).Returns(valve);
+				Mock<IArcGISSelection> selection = new Mock<IArcGISSelection>();
+				selection.Setup(s => s.GetSingleSelectedFeature()).Returns(selected.Object);
+				model.Core.Project.Selection = selection.Object;
+				Mock<ISelection> mapSelection = new Mock<ISelection>();
+				mapSelection.As<IEnumFeatureSetup>().SetupProperty(e => e.AllFields);
+				mapSelection.As<IEnumFeature>().SetupSequence(e => e.Next()).Returns(model.Feature(valve, new PointClass { X = 100, Y = 100 })).Returns((IFeature)null);
+				Mock<IMap> map = new Mock<IMap>();
+				map.Setup(m => m.FeatureSelection).Returns(mapSelection.Object);
+				Mock<IMxDocument> document = new Mock<IMxDocument>();
+				document.Setup(d => d.FocusMap).Returns(map.Object);
+				arcMap.Document = document.Object;
+				Mock<ILayoutController> layout = new Mock<ILayoutController>();
+				layout.Setup(l => l.DomainManager).Returns(model.Core.Domain);
+				model.Core.Layout = layout.Object;
+
+				AttachCommand attach = new AttachCommand();
+				attach.OnCreate(arcMap);
+				attach.OnClick();
+
+				IGeometryPolylineField pipeLine = (IGeometryPolylineField)model.DataSet.DomainElementManager(Pipe).DomainElementField("HMIGeometry", "HmiDataSetGeometry");
+				pipeLine.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet;
+				Assert.Equal(new[] { new GeometryPoint(0, 100), new GeometryPoint(100, 100), new GeometryPoint(300, 100) }, pipeLine.GetPoints(pipe));
+				Assert.Equal(pipe, valves.DomainElementField("HMITopologyReferenceNodeLinkID", "HMIDataSetTopology").GetValue(valve));
 			}
 		}
 	}

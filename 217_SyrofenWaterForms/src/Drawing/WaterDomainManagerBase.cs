@@ -137,9 +137,11 @@ namespace Syrofen.Water.Forms.Drawing
 		{
 			//Get manager.
 			IDomainElementManager manager = GetManager(isolationValveIdentifier.ElementTypeID, project);
-			// An existing valve is attached at its stored point. Since its ID is nonzero, no
-			// prompt is shown and no new node is created.
+			// An existing valve is attached at its stored point, read in feet as the attach works on
+			// the link's geometry in feet. Since its ID is nonzero, no prompt is shown and no new node
+			// is created.
 			IGeometryPointField field = (IGeometryPointField) manager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
+			field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 			GeometryPoint point = field.GetPoint(isolationValveIdentifier.ID);
 

@@ -124,7 +124,7 @@ namespace Syrofen.Water.Forms.Support.Drawing
                     m_referencedPipeField = (IEditField)
                         Project.DomainDataSet.FieldManager.DomainElementField(
                             "HMITopologyReferenceNodeLinkID",
-                            (int) FieldDataType.Enumerated,
+                            (int) Syrofen.Domain.AlternativeType.HMIDataSetTopologyAlternative,
                             (int) DomainElementTypeConstants.ISOLATIONVALVE);
                 }
                 return m_referencedPipeField;
