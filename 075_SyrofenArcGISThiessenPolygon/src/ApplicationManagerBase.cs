@@ -110,6 +110,10 @@ namespace Syrofen.ArcGIS
 		Syrofen.Drawing.Domain.ILayoutController LayoutController { get; }
 		/// <summary>Whether the map is left undrawn when the project's renderer is installed or removed.</summary>
 		bool BlockActiveViewRefreshOnRendererStateChange { get; }
+		/// <summary>The open and save dialogs' filter of the core's project files.</summary>
+		string ProjectFileFilter { get; }
+		/// <summary>The name of the product the core is.</summary>
+		string ProductName { get; }
 
 		/// <summary>
 		/// Runs one of the GIS core's own commands (new and open project, selection in the map, ...), named
@@ -163,6 +167,16 @@ namespace Syrofen.ArcGIS
 		public virtual void ExecuteArcGISCommand(int commandType, IntPtr data)
 		{
 			throw new NotSupportedException("The GIS host's core runs no command " + commandType + ".");
+		}
+
+		public string ProjectFileFilter
+		{
+			get { return ApplicationModel.Description.ProjectFileFilter; }
+		}
+
+		public string ProductName
+		{
+			get { return ApplicationModel.Description.Label; }
 		}
 
 		public IDomainApplicationModel ApplicationModel

@@ -25,7 +25,7 @@ namespace Syrofen.ArcGIS.UI
 			IProcessInProgressEx processInProgress, params object[] args)
 		{
 			SizeF sizeInInches = (SizeF)args[0];
-			IActiveView view = ((IMxDocument)ApplicationManagerBase.GetInstance().Application.Document).ActiveView;
+			IActiveView view = ((IMxDocument)ApplicationManagerBase.GetInstance().Application.Document).ActivatedView;
 			IEnvelope region = new EnvelopeClass();
 			region.PutCoords(BottomLeftX, BottomLeftY, TopRightX, TopRightY);
 
