@@ -39,7 +39,7 @@ namespace ESRI.ArcGIS.Geodatabase
 		void Store();
 	}
 
-	/// <summary>The features of a selection, one at a time (null after the last), as 219's commands walk them.</summary>
+	/// <summary>The features of a selection, one at a time (null after the last), as 219's commands walk them (the attach command, the graph commands).</summary>
 	public interface IEnumFeature
 	{
 		IFeature Next();
@@ -50,13 +50,6 @@ namespace ESRI.ArcGIS.Geodatabase
 		IFeature NextFeature();
 		void UpdateFeature(IFeature feature);
 		void DeleteFeature();
-	}
-
-	/// <summary>Features one by one, as the map's feature selection gives them (219's attach command).</summary>
-	public interface IEnumFeature
-	{
-		/// <summary>The next feature; null after the last.</summary>
-		IFeature Next();
 	}
 
 	public interface IEnumFeatureSetup

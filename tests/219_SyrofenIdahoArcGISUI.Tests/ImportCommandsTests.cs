@@ -181,6 +181,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			public string Title { get { return "Untitled"; } }
 			public ICommandBars CommandBars { get { return null; } }
 			public void Refresh() { Redraws++; }
+			public void Output(int hDC, int dpi, ref tagRECT pixelBounds, ESRI.ArcGIS.Geometry.IEnvelope visibleBounds, ESRI.ArcGIS.esriSystem.ITrackCancel trackCancel) { }
 			public override void ExecuteArcGISCommand(int commandType, IntPtr data) { CoreCommands.Add((ArcGISCommandType)commandType); }
 		}
 
