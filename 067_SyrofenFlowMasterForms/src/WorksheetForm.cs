@@ -251,7 +251,7 @@ namespace Syrofen.FlowMaster.Forms {
 		protected bool IsRegistrationValid() {
 			// Licence checks are skipped while unit tests run.
 			if( TestUnitPermission.IsTestUnitRunning() ) return true;
-			if( !TestUnitPermission.IsTestUnitRunning() && ((FlowMasterApplicationModel)ElementEditorModel.ApplicationModel).LicensedFeatureSet.IsAnalysisEnabled( this, 0, null, 0 ) ) {
+			if( !TestUnitPermission.IsTestUnitRunning() && ((FlowMasterApplicationModel)ElementEditorModel.ApplicationModel).LicensedFeatureSet.IsAnalysisEnabled( this ) ) {
 				return true;
 			} else {
 				statusBarAdvPanelWorksheet.Image = ((System.Drawing.Icon)GraphicResourceManager.Current["error"]).ToBitmap();

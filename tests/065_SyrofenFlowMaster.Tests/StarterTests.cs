@@ -18,6 +18,22 @@ namespace Syrofen.FlowMaster.Tests
         [Fact]
         public void ProgramShowsTheMainWindowAndEndsWhenItCloses()
         {
+            RunProgram(new CrossAppDomainDelegate(CloseMainWindowWhenShown), (program, exitCode) =>
+            {
+                Assert.Equal("fmProduct", program.GetData("shownTitleKey"));
+                Assert.Equal(true, program.GetData("shownWithoutProject"));
+                Assert.Equal("CreateWorksheetForm", program.GetData("dialog"));
+                Assert.Equal("TriangularWorksheetForm", program.GetData("worksheetWindow"));
+                Assert.Equal(0, exitCode);
+            });
+        }
+
+        /// <summary>
+        /// Runs Syrofen.FlowMaster.exe in a domain of its own, the driver set up in it first, and
+        /// hands the domain (with what the driver noted) and the exit code to the check.
+        /// </summary>
+        internal static void RunProgram(CrossAppDomainDelegate driver, Action<AppDomain, int> check)
+        {
             string directory = System.IO.Path.GetDirectoryName(new Uri(typeof(StarterTests).Assembly.CodeBase).LocalPath);
             string exe = System.IO.Path.Combine(directory, "Syrofen.FlowMaster.exe");
             // The program's user options and window settings are this test's own, not those other
@@ -30,15 +46,8 @@ namespace Syrofen.FlowMaster.Tests
             AppDomain program = AppDomain.CreateDomain("Syrofen.FlowMaster", null, setup);
             try
             {
-                program.DoCallBack(new CrossAppDomainDelegate(CloseMainWindowWhenShown));
-
-                int exitCode = program.ExecuteAssembly(exe, new string[0]);
-
-                Assert.Equal("fmProduct", program.GetData("shownTitleKey"));
-                Assert.Equal(true, program.GetData("shownWithoutProject"));
-                Assert.Equal("CreateWorksheetForm", program.GetData("dialog"));
-                Assert.Equal("TriangularWorksheetForm", program.GetData("worksheetWindow"));
-                Assert.Equal(0, exitCode);
+                program.DoCallBack(driver);
+                check(program, program.ExecuteAssembly(exe, new string[0]));
             }
             finally
             {

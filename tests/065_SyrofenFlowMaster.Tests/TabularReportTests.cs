@@ -21,31 +21,13 @@ namespace Syrofen.FlowMaster.Tests
         [Fact]
         public void TabularReportListsTheWorksheetsOfItsTypeAndClosesWithTheProject()
         {
-            string directory = System.IO.Path.GetDirectoryName(new Uri(typeof(TabularReportTests).Assembly.CodeBase).LocalPath);
-            string exe = System.IO.Path.Combine(directory, "Syrofen.FlowMaster.exe");
-            // The program's user options are this test's own (as in StarterTests); the two tests run one at a time.
-            string userData = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "fm065-userdata-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", userData);
-            AppDomainSetup setup = new AppDomainSetup();
-            setup.ApplicationBase = directory;
-            setup.ConfigurationFile = exe + ".config";
-            AppDomain program = AppDomain.CreateDomain("Syrofen.FlowMaster", null, setup);
-            try
+            StarterTests.RunProgram(new CrossAppDomainDelegate(OpenReportWhenShown), (program, exitCode) =>
             {
-                program.DoCallBack(new CrossAppDomainDelegate(OpenReportWhenShown));
-
-                Assert.Equal(0, program.ExecuteAssembly(exe, new string[0]));
-
+                Assert.Equal(0, exitCode);
                 Assert.Equal("Tabular Report - Circular Pipes (Untitled1.fm8)", program.GetData("report"));
                 Assert.Equal("1 row: Worksheet - 1; columns Label, Diameter", program.GetData("rows"));
                 Assert.Equal(0, program.GetData("windowsAfterClose"));
-            }
-            finally
-            {
-                AppDomain.Unload(program);
-                if (System.IO.Directory.Exists(userData))
-                    System.IO.Directory.Delete(userData, true);
-            }
+            });
         }
 
         private static void OpenReportWhenShown()
@@ -98,7 +80,7 @@ namespace Syrofen.FlowMaster.Tests
             domain.SetData("windowsAfterClose", main.MdiChildren.Length);
         }
 
-        private static void Click(FlowMasterParentForm main, string name)
+        internal static void Click(FlowMasterParentForm main, string name)
         {
             foreach (ToolStrip strip in new ToolStrip[] { main.MainMenuStrip, (ToolStrip)main.Controls.Find("toolStripWorksheets", true)[0] })
             {

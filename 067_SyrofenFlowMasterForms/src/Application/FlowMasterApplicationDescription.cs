@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 
 using Syrofen.Framework.Application;
+using Syrofen.LicensingFacade;
 using Syrofen.Support.Support;
 
 namespace Syrofen.FlowMaster.Application
@@ -16,6 +17,7 @@ namespace Syrofen.FlowMaster.Application
 		public FlowMasterApplicationDescription()
 			: base(HmiProductBeta.Vegas, "FlowMaster", new Version(10, 2, 3, 3), "10.02", "2016")
 		{
+			ProductId = ProductId.Bentley_FlowMaster;
 		}
 
 		public override string Label

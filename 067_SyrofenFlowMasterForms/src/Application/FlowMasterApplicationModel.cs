@@ -102,6 +102,20 @@ namespace Syrofen.FlowMaster.Application
 			get { return LicensedFeatureSet.IsAnalysisEnabled(null, 0, null, 0); }
 		}
 
+		/// <summary>
+		/// The licensed feature set is the licence of the calculator's release (its product id and
+		/// display version), which the worksheets ask before they solve.
+		/// </summary>
+		public new ActiveLicenseFeatureModel LicensedFeatureSet
+		{
+			get { return (ActiveLicenseFeatureModel)base.LicensedFeatureSet; }
+		}
+
+		protected override DefaultLicensedFeatureModel NewLicensedFeatureModel(bool shouldCheckForLicense)
+		{
+			return new ActiveLicenseFeatureModel(WindowOwner, EmptyProject, shouldCheckForLicense, (int)m_description.ProductId, m_description.DisplayVersion, null);
+		}
+
 		public override bool SupportsVariousDrawingStyles
 		{
 			get { return false; }
