@@ -11,6 +11,8 @@ using Syrofen.Framework.Support;
 using Syrofen.GraphicsLibrary.Support;
 using Syrofen.Mapping.Adapting;
 using Syrofen.Mapping.Support;
+using Syrofen.ModelBuilder;
+using Syrofen.ModelBuilder.Support;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -965,8 +967,30 @@ namespace Syrofen.Drawing.Domain
             UpdatePersistedModelBuilderFieldInformation(this);
         }
 
-        // Written in GraphicalDomainProjectBase.ModelBuilder.cs, which waits for part 177.
-        partial void UpdatePersistedModelBuilderFieldInformation(IDomainProject project);
+        private void UpdatePersistedModelBuilderFieldInformation(IDomainProject project)
+        {
+            IDataSourceSchemaUpdateResults schemaResults = null;
+            IDomainDataSet domainDataSet = project.DomainDataSet;
+            if (domainDataSet != null && domainDataSet.DomainDataSetManager != null)
+            {
+                schemaResults = domainDataSet.DomainDataSetManager.DataSource as IDataSourceSchemaUpdateResults;
+            }
+
+            // Returns early unless the schema update changed fields. This avoids opening and
+            // rewriting the external connection file when nothing changed.
+            if (schemaResults == null || schemaResults.HasFieldChanges == false)
+            {
+                return;
+            }
+
+
+            // The connection settings are loaded from the project's file, updated for renamed
+            // fields, and written back.
+            HmExternalDBConnectionManager externalDBConnectionManager = HmExternalDBConnectionManager.OpenFromFile(project, false, null, new SnapshotDiffPreviewOptionsElement());
+
+            externalDBConnectionManager.UpdatePersistedFieldInformation(schemaResults);
+            externalDBConnectionManager.SaveToFile();
+        }
 
         private void UpdateTimeSeriesFieldData(IDataSourceSchemaUpdateResults schemaUpdateResults)
         {
