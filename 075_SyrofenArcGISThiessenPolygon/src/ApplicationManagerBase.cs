@@ -3,6 +3,7 @@
 // model's ArcMap commands and tools (219). The GIS core's manager derives from it; the one made last is
 // the one they reach through GetInstance(). One copy for both parts (219 builds on this one).
 using System;
+using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.Geodatabase;
@@ -90,6 +91,8 @@ namespace Syrofen.ArcGIS
 		IWorkspace Workspace { get; }
 		/// <summary>The features selected in the host's map.</summary>
 		IArcGISSelection Selection { get; }
+		/// <summary>Whether the project's units are SI: the host's map is then in meters, the model's coordinates in feet.</summary>
+		bool IsSI { get; }
 	}
 
 	/// <summary>The plug-in's application manager as the commands and tools reach it.</summary>
@@ -97,6 +100,8 @@ namespace Syrofen.ArcGIS
 	{
 		IArcGISProject CurrentProject { get; }
 		IApplication Application { get; }
+		/// <summary>The map the host's document shows; null while the host shows none.</summary>
+		IMap FocusMap { get; }
 		IParentFormSurrogate ParentFormSurrogate { get; }
 		/// <summary>The core's application model: the dockable windows follow its docking requests.</summary>
 		IDomainApplicationModel ApplicationModel { get; }
@@ -145,6 +150,15 @@ namespace Syrofen.ArcGIS
 
 		/// <summary>The host application the plug-in was loaded into.</summary>
 		public virtual IApplication Application { get { return null; } }
+
+		public IMap FocusMap
+		{
+			get
+			{
+				IMxDocument document = Application == null ? null : Application.Document as IMxDocument;
+				return document == null ? null : document.FocusMap;
+			}
+		}
 
 		public virtual IDomainManager DomainManager { get { return null; } }
 

@@ -1,8 +1,10 @@
 // Written for the build: the GIS core's feature manager as the plug-in's select tools reach it
 // (namespace Syrofen.ArcGIS, which no part declares), with only the members its callers use (219's
-// SelectToolCommand, AddNodeCommand, RemoveNodeCommand). While the product runs a pick in the GIS host
-// (IFeatureManager.DoSinglePick, DoMultiplePick), the core keeps it as its current picker and makes the
-// select tool current; the tool's shortcut menu cancels a single pick or ends a multiple one.
+// SelectToolCommand, AddNodeCommand, RemoveNodeCommand, the rectangle select and mouse move tools). While
+// the product runs a pick in the GIS host (IFeatureManager.DoSinglePick, DoMultiplePick, DoMultipleSelect),
+// the core keeps it as its current picker and makes the select tool current; the tool's shortcut menu
+// cancels a single pick or ends a multiple one. While the product follows the mouse (DoMouseMove), the core
+// keeps the product's mouse move and makes the mouse move tool current.
 using Syrofen.Drawing.Domain;
 using Syrofen.Mapping.Support;
 
@@ -31,5 +33,8 @@ namespace Syrofen.ArcGIS
 	{
 		/// <summary>The pick running in the host; null while none is.</summary>
 		public abstract IArcGISPicker CurrentPicker { get; }
+
+		/// <summary>The product's mouse move the host's mouse move tool feeds; null while none runs.</summary>
+		public abstract IMouseMove CurrentMouseMove { get; }
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
+using Syrofen.ArcGIS;
 using Syrofen.ArcGIS.UI;
 using Syrofen.Framework.Application;
 

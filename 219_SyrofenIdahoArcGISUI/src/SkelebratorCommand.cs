@@ -5,6 +5,7 @@ using Syrofen.ArcGIS.UI;
 using Syrofen.Drawing.Domain;
 using Syrofen.Idaho.Application;
 using Syrofen.Support.Support;
+using Syrofen.Support;
 using Syrofen.WaterProduct.Application;
 
 namespace Syrofen.Idaho.ArcGIS.UI

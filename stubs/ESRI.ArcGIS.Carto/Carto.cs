@@ -45,9 +45,21 @@ namespace ESRI.ArcGIS.Carto
 	{
 	}
 
+	/// <summary>How a new selection combines with the one the map had.</summary>
+	public enum esriSelectionResultEnum
+	{
+		esriSelectionResultNew = 0,
+	}
+
 	/// <summary>How a selection combines with the one the map had (the host keeps its own).</summary>
 	public interface ISelectionEnvironment
 	{
+		esriSelectionResultEnum CombinationMethod { get; set; }
+	}
+
+	public class SelectionEnvironmentClass : ISelectionEnvironment
+	{
+		public esriSelectionResultEnum CombinationMethod { get; set; }
 	}
 }
 
@@ -69,5 +81,13 @@ namespace ESRI.ArcGIS.Carto
 	{
 		void Output(int hDC, int dpi, ref ESRI.ArcGIS.Display.tagRECT pixelBounds, ESRI.ArcGIS.Geometry.IEnvelope visibleBounds, ESRI.ArcGIS.esriSystem.ITrackCancel trackCancel);
 		void Refresh();
+		/// <summary>Redraws one phase of the view (where the envelope is null, all of it).</summary>
+		void PartialRefresh(esriViewDrawPhase phase, object data, ESRI.ArcGIS.Geometry.IEnvelope envelope);
+	}
+
+	/// <summary>The phases the host draws a view in.</summary>
+	public enum esriViewDrawPhase
+	{
+		esriViewGeoSelection = 4,
 	}
 }

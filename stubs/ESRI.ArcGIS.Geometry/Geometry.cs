@@ -92,13 +92,16 @@ namespace ESRI.ArcGIS.Geometry
 
 namespace ESRI.ArcGIS.Geometry
 {
-	// 219's tools fill the workspace's spatial cache over an envelope around the clicked point.
+	// 219's tools fill the workspace's spatial cache over an envelope around the clicked point, and read the
+	// corners of the rectangle dragged on the map.
 	public interface IEnvelope : IGeometry
 	{
 		double XMin { get; set; }
 		double YMin { get; set; }
 		double XMax { get; set; }
 		double YMax { get; set; }
+		IPoint LowerLeft { get; }
+		IPoint UpperRight { get; }
 		void PutCoords(double XMin, double YMin, double XMax, double YMax);
 	}
 
@@ -110,6 +113,8 @@ namespace ESRI.ArcGIS.Geometry
 		public double YMax { get; set; }
 		public ISpatialReference SpatialReference { get; set; }
 		public esriGeometryDimension Dimension { get { return esriGeometryDimension.esriGeometry2Dimension; } }
+		public IPoint LowerLeft { get { return new PointClass { X = XMin, Y = YMin }; } }
+		public IPoint UpperRight { get { return new PointClass { X = XMax, Y = YMax }; } }
 
 		public void PutCoords(double xMin, double yMin, double xMax, double yMax)
 		{

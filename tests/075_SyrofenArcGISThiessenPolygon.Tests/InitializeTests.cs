@@ -48,6 +48,7 @@ namespace Syrofen.ArcGIS.ThiessenPolygon.Tests
 			public IArcGISProjectGeodatabase ArcGISProjectGeodatabase { get { return null; } }
 			public ESRI.ArcGIS.Geodatabase.IWorkspace Workspace { get { return null; } }
 			public IArcGISSelection Selection { get { return null; } }
+			public bool IsSI { get { return false; } }
 		}
 
 		/// <summary>

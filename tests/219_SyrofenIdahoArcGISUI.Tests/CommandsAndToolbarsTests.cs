@@ -35,6 +35,8 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 		private sealed class CoreManager : ApplicationManagerBase, IParentFormSurrogate
 		{
 			public readonly RecordingUIModel UIModel = new RecordingUIModel();
+			public IArcGISProject Project;
+			public override IArcGISProject CurrentProject { get { return Project; } }
 			public override IParentFormSurrogate ParentFormSurrogate { get { return this; } }
 			public IntPtr Handle { get { return IntPtr.Zero; } }
 			public IParentFormUIModel ParentFormUIModel { get { return UIModel; } }
@@ -64,12 +66,17 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			return items;
 		}
 
-		// ArcMap creates the command a menu names by its ProgId (the COM class registered under it).
-		private static ICommand CommandByProgId(string progId)
+		// ArcMap creates the command or submenu a menu names by its ProgId (the COM class registered under it).
+		private static object CreateByProgId(string progId)
 		{
 			Type type = typeof(IdahoToolbar).Assembly.GetTypes()
 				.Single(t => t.GetCustomAttributes(typeof(ProgIdAttribute), false).Cast<ProgIdAttribute>().Any(a => a.Value == progId));
-			return (ICommand)Activator.CreateInstance(type);
+			return Activator.CreateInstance(type);
+		}
+
+		private static ICommand CommandByProgId(string progId)
+		{
+			return (ICommand)CreateByProgId(progId);
 		}
 
 		[Fact]
@@ -118,18 +125,45 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 
 		// The tools menu's application commands, as ArcMap creates them by the ProgIds the menu names and clicks them:
 		// each hands the core the command of its window (SCADAConnect, unit demand control center, hyperlinks, user
-		// data extensions, options).
+		// data extensions, options); the update database cache command of the menu's database utilities submenu
+		// hands it the cache update.
 		[Fact]
 		public void ToolsMenusApplicationCommands_Click_HandTheCoreTheCommandsOfTheirWindows()
 		{
 			var core = new CoreManager();
 			var items = Items(new ToolsMenu().ItemCount, new ToolsMenu().GetItemInfo);
+			var utilities = (IMenuDef)CreateByProgId(items[17].ID);
 
 			foreach (int position in new[] { 5, 10, 11, 12, 20 })
 				CommandByProgId(items[position].ID).OnClick();
+			CommandByProgId(Items(utilities.ItemCount, utilities.GetItemInfo)[2].ID).OnClick();
 
 			Assert.Equal(new[] { CommandType.SCADAConnect, CommandType.UnitDemandControlCenter, CommandType.ExternalReferences,
-				CommandType.UserDataExtensions, CommandType.Options }, core.UIModel.Executed.ToArray());
+				CommandType.UserDataExtensions, CommandType.Options, CommandType.UpdateDatabaseCaches }, core.UIModel.Executed.ToArray());
+		}
+
+		// The analysis menu's pipe break command, clicked while ArcMap edits the project's workspace: the core is
+		// asked for its pipe break analysis with the host's edit session, in which the changes it makes are one of
+		// the host's edit operations (one step of ArcMap's undo).
+		[Fact]
+		public void AnalysisMenusPipeBreakCommand_Click_HandsTheCoreItsPipeBreakWithTheHostsEditSession()
+		{
+			var core = new CoreManager();
+			var workspace = new Mock<ESRI.ArcGIS.Geodatabase.IWorkspace>();
+			var edit = workspace.As<ESRI.ArcGIS.Geodatabase.IWorkspaceEdit>();
+			edit.Setup(w => w.IsBeingEdited()).Returns(true);
+			core.Project = Mock.Of<IArcGISProject>(p => p.Workspace == workspace.Object);
+			var items = Items(new AnalysisMenu().ItemCount, new AnalysisMenu().GetItemInfo);
+
+			CommandByProgId(items.Single(i => i.ID.EndsWith(".PipeBreakCommand")).ID).OnClick();
+
+			Assert.Equal(CommandType.PipeBreakAnalysis, Assert.Single(core.UIModel.Executed));
+			var session = Assert.IsAssignableFrom<Syrofen.Framework.Support.ISyrofenArcGisHelper>(Assert.Single(core.UIModel.Data));
+			Assert.True(session.IsEditting);
+			session.StartUndoableAction();
+			edit.Verify(w => w.StartEditOperation(), Times.Once());
+			session.StopUndoableAction("Pipe break");
+			edit.Verify(w => w.StopEditOperation(), Times.Once());
 		}
 
 		// The export menu's publish commands hand the core its i-model publishing of the model and of the map.

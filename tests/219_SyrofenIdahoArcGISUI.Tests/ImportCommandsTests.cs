@@ -176,11 +176,12 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			public IParentFormUIModel ParentFormUIModel { get { return Core; } }
 			public override IApplication Application { get { return this; } }
 			public IDocument Document { get { return this; } }
-			public IMap FocusMap { get { return null; } }
+			public new IMap FocusMap { get { return null; } }
 			public IActiveView ActivatedView { get { return this; } }
 			public string Title { get { return "Untitled"; } }
 			public ICommandBars CommandBars { get { return null; } }
 			public void Refresh() { Redraws++; }
+			public void PartialRefresh(esriViewDrawPhase phase, object data, ESRI.ArcGIS.Geometry.IEnvelope envelope) { }
 			public void Output(int hDC, int dpi, ref tagRECT pixelBounds, ESRI.ArcGIS.Geometry.IEnvelope visibleBounds, ESRI.ArcGIS.esriSystem.ITrackCancel trackCancel) { }
 			public override void ExecuteArcGISCommand(int commandType, IntPtr data) { CoreCommands.Add((ArcGISCommandType)commandType); }
 		}

@@ -72,6 +72,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			public IArcGISProjectGeodatabase ArcGISProjectGeodatabase { get { return this; } }
 			public IWorkspace Workspace { get { return null; } }
 			public IArcGISSelection Selection { get { return this; } }
+			public bool IsSI { get { return false; } }
 			public int[] GetDomainIds() { return new[] { Junction, Tank, Scada, Pipe }; }
 			// ArcMap's map here shows the feature classes in no layers.
 			public IArcGISFeatureClass get_FeatureClass(int domainId) { return null; }
@@ -153,6 +154,8 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			public override IDomainManager DomainManager { get { return Domain; } }
 			public ILayoutController Layout;
 			public override ILayoutController LayoutController { get { return Layout; } }
+			public IApplication Host;
+			public override IApplication Application { get { return Host; } }
 		}
 
 		// The water product's domain manager.
@@ -426,11 +429,11 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			}
 		}
 
-		// The edit tool's selection set commands on the two junctions selected in ArcMap's map: the first makes
-		// a selection set of them under the name the core's dialog offers, the second takes one of them out of
-		// the set chosen in the core's dialog.
+		// The edit tool's selection set commands on the junctions selected in ArcMap's map: the first makes a
+		// selection set of the first two under the name the core's dialog offers, the second adds the third to the
+		// set chosen in the core's dialog, the third takes the first out of the set chosen there.
 		[Fact]
-		public void SelectionSetCommands_OnTheJunctionsSelectedInTheMap_MakeASetOfThemThenTakeOneOut()
+		public void SelectionSetCommands_OnTheJunctionsSelectedInTheMap_MakeASetOfThemAddOneThenTakeOneOut()
 		{
 			using (WaterProject model = new WaterProject())
 			{
@@ -438,21 +441,92 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 				tool.OnCreate(new ArcMap());
 				tool.OnMouseDown(1, 0, 100, 900);
 				tool.OnMouseDown(1, 0, 400, 900);
+				tool.OnMouseDown(1, 0, 700, 900);
 				int[] junctions = model.DataSet.DomainElementManager(Junction).ElementIDs().Cast<int>().OrderBy(id => id).ToArray();
-				model.Core.Project.Selected.AddRange(junctions.Select(id => new ElementIdentifier(Junction, id)));
+				List<ElementIdentifier> selected = model.Core.Project.Selected;
+				selected.AddRange(junctions.Take(2).Select(id => new ElementIdentifier(Junction, id)));
 				HostDialogs.WhenShown(f => f is Syrofen.Framework.Windows.Forms.Forms.InputBoxForm, f => f.DialogResult = System.Windows.Forms.DialogResult.OK);
 
 				new CreateSelectionSetCommand().OnClick();
 
 				int set = (int)Assert.Single(model.DataSet.SelectionSetManager.ElementIDs());
+				Assert.Equal(junctions.Take(2), SetElements(model, set));
+
+				selected.Clear();
+				selected.Add(new ElementIdentifier(Junction, junctions[2]));
+				HostDialogs.WhenShown(f => f is Syrofen.Framework.Windows.Forms.Forms.AddToSelectionSetForm, f => f.DialogResult = System.Windows.Forms.DialogResult.OK);
+				new AddSelectionSetCommand().OnClick();
+
 				Assert.Equal(junctions, SetElements(model, set));
 
-				model.Core.Project.Selected.RemoveAt(1);
+				selected[0] = new ElementIdentifier(Junction, junctions[0]);
 				HostDialogs.WhenShown(f => f is Syrofen.Framework.Windows.Forms.Forms.AddToSelectionSetForm, f => f.DialogResult = System.Windows.Forms.DialogResult.OK);
 				new RemoveSelectionSetCommand().OnClick();
 
-				Assert.Equal(new[] { junctions[1] }, SetElements(model, set));
+				Assert.Equal(junctions.Skip(1), SetElements(model, set));
 			}
+		}
+
+		// The rectangle select tool, current while the core runs the product's multiple select in ArcMap (as report
+		// by selection runs it): a rectangle dragged on the map round two of three junctions ends the product's
+		// selection with those two.
+		[Fact]
+		public void RectangleSelectTool_DragRoundTwoOfThreeJunctions_EndsTheProductsSelectionWithThem()
+		{
+			using (WaterProject model = new WaterProject())
+			{
+				ArcMap arcMap = new ArcMap();
+				JunctionCommand junctionTool = new JunctionCommand();
+				junctionTool.OnCreate(arcMap);
+				foreach (int x in new[] { 100, 200, 600 })
+					junctionTool.OnMouseDown(1, 0, x, 900);
+				int[] junctions = model.DataSet.DomainElementManager(Junction).ElementIDs().Cast<int>().OrderBy(id => id).ToArray();
+				StandardMultiSelectEx select = new StandardMultiSelectEx(model.DataSet, new HmIDCollection(), new HmIDCollection(new[] { Junction, Pipe }));
+				MultiSelectExSelectionEndedEventArgs ended = null;
+				select.SelectionEnded += (sender, e) => ended = e;
+				Mock<ArcGISFeatureManager> features = new Mock<ArcGISFeatureManager>();
+				features.Setup(f => f.CurrentPicker).Returns(new ArcGISRectangularBoundSelect((IDomainProject)model.Core.UI.Model.ProjectManager.CurrentProject, select));
+				model.Core.Layout = Mock.Of<ILayoutController>(l => l.FeatureManager == features.Object);
+				Mock<IMap> map = new Mock<IMap>();
+				map.As<IActiveView>();
+				arcMap.Document = Mock.Of<IMxDocument>(d => d.FocusMap == map.Object);
+				model.Core.Host = arcMap;
+				RetangularBoundSelectionToolCommand tool = new RetangularBoundSelectionToolCommand();
+				tool.OnCreate(arcMap);
+				tool.OnClick();
+
+				tool.OnMouseDown(1, 0, 50, 850);
+				tool.OnMouseMove(1, 0, 150, 920);
+				tool.OnMouseMove(1, 0, 250, 950);
+				tool.OnMouseUp(1, 0, 250, 950);
+
+				Assert.False(ended.Cancelled);
+				SelectionSetItem item = Assert.Single(ended.Ids.Cast<SelectionSetItem>());
+				Assert.Equal(Junction, item.ElementTypeId);
+				Assert.Equal(junctions.Take(2), item.Ids.Cast<int>().OrderBy(id => id));
+				map.Verify(m => m.SelectByShape(It.IsAny<IGeometry>(), It.IsAny<ISelectionEnvironment>(), It.IsAny<bool>()), Times.Never());
+			}
+		}
+
+		// The mouse move tool, current while the core follows the mouse in ArcMap for the product (the contour tip
+		// window's mouse move): each move over the map hands the product the point under the pointer.
+		[Fact]
+		public void MouseMoveTool_MovesOverTheMap_HandTheProductsMouseMoveThePointsUnderThePointer()
+		{
+			CoreManager core = new CoreManager();
+			ContourMouseMove contour = new ContourMouseMove();
+			List<GeometryPoint> points = new List<GeometryPoint>();
+			contour.MouseMoved += (sender, e) => points.Add(new GeometryPoint(e.X, e.Y));
+			Mock<ArcGISFeatureManager> features = new Mock<ArcGISFeatureManager>();
+			features.Setup(f => f.CurrentMouseMove).Returns(contour);
+			core.Layout = Mock.Of<ILayoutController>(l => l.FeatureManager == features.Object);
+			ESRI.ArcGIS.SystemUI.ITool tool = new MouseMoveCommand();
+			((ESRI.ArcGIS.SystemUI.ICommand)tool).OnCreate(new ArcMap());
+
+			tool.OnMouseMove(0, 0, 10, 20);
+			tool.OnMouseMove(0, 0, 30, 40);
+
+			Assert.Equal(new[] { new GeometryPoint(10, 980), new GeometryPoint(30, 960) }, points);
 		}
 
 		private static int[] SetElements(WaterProject model, int set)

@@ -14,20 +14,43 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.TerrainExtractor.Application;
 using Syrofen.TerrainExtractor.Forms;
+using Syrofen.TerrainExtractor.Support;
 using Xunit;
 
 namespace Syrofen.Idaho.ArcGIS.UI.Tests
 {
 	/// <summary>
-	/// The terrain extractor as the TRex command has the core open it inside the GIS host: the command
-	/// hands the core a new TRexArcGISClient, and the core runs 211's wizard with it, as 202's terrain
-	/// extractor action does, on the water model (138 on SQLite). The window is closed by the test.
+	/// The terrain extractor as the TRex command has the core open it inside the GIS host: ArcMap creates the
+	/// tools toolbar's TRex command by its ProgId and clicks it; the command hands the core a new
+	/// TRexArcGISClient, and the core (played here) runs 211's wizard with it, as 202's terrain extractor
+	/// action does, on the water model (138 on SQLite). The window is closed by the test.
 	/// </summary>
 	[Collection("GIS host core")]
 	public class TerrainExtractorTests
 	{
+		private sealed class Core : ApplicationManagerBase, IParentFormSurrogate, IParentFormUIModel
+		{
+			public IProject Project;
+			public IFeatureManager Features;
+			public override IParentFormSurrogate ParentFormSurrogate { get { return this; } }
+			public IntPtr Handle { get { return IntPtr.Zero; } }
+			public IParentFormUIModel ParentFormUIModel { get { return this; } }
+			public void InitializeOnStartUp() { }
+			public void ShowWarning(string message) { }
+			public object ExecuteCommand(CommandType commandType) { return ExecuteCommand(commandType, null); }
+			public IProjectApplicationModel ApplicationModel { get { return null; } }
+			public SyrofenParentFormModel SyrofenParentFormModel { get { return null; } }
+
+			public object ExecuteCommand(CommandType commandType, object data)
+			{
+				Assert.Equal(CommandType.TRex, commandType);
+				TerrainExtractorMain.RunTerrainExtactor(Project, Features, (ITRexSpatialClient)data, null, "Physical_NodeElevation", AlternativeType.PhysicalAlternative);
+				return true;
+			}
+		}
+
 		[Fact]
-		public void TheTerrainExtractorOpensWithTheGISHostsTerrainSourcesAfterTheProductsOwn()
+		public void ToolsToolbarsTRexCommand_Click_OpensTheTerrainExtractorWithTheGISHostsTerrainSourcesAfterTheProductsOwn()
 		{
 			using (WaterModel model = new WaterModel())
 			{
@@ -80,8 +103,10 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 						form.Close();
 					};
 					timer.Start();
-					TerrainExtractorMain.RunTerrainExtactor(project.Object, featureManager.Object, new TRexArcGISClient(), null,
-						"Physical_NodeElevation", AlternativeType.PhysicalAlternative);
+					new Core { Project = project.Object, Features = featureManager.Object };
+					IdahoToolsToolbar toolbar = new IdahoToolsToolbar();
+					string trex = CommandsAndToolbarsTests.Items(toolbar.ItemCount, toolbar.GetItemInfo).Single(i => i.ID.EndsWith(".TRexCommand")).ID;
+					((ESRI.ArcGIS.SystemUI.ICommand)Activator.CreateInstance(typeof(IdahoToolsToolbar).Assembly.GetType(trex, true))).OnClick();
 				}
 				System.Windows.Forms.Application.ThreadException -= record;
 

@@ -32,6 +32,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 	{
 		private readonly GraphicalWaterSession m_session = new GraphicalWaterSession();
 		private readonly WaterProductParentFormModel m_parentForm;
+		private readonly WaterCore m_core;
 
 		// The water product's core in ArcMap, with its project open in the host and nothing selected in the host's map.
 		private sealed class WaterCore : ApplicationManagerBase, IParentFormSurrogate, IArcGISProject
@@ -39,6 +40,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			public WaterGEMSParentFormUIModel UIModel;
 			public override IParentFormSurrogate ParentFormSurrogate { get { return this; } }
 			public override IArcGISProject CurrentProject { get { return this; } }
+			public override ILayoutController LayoutController { get { return UIModel.LayoutController; } }
 			public IntPtr Handle { get { return IntPtr.Zero; } }
 			public IParentFormUIModel ParentFormUIModel { get { return UIModel; } }
 			public IDomainProject Project { get { return (IDomainProject)UIModel.ApplicationModel.ProjectManager.CurrentProject; } }
@@ -46,6 +48,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			public IArcGISProjectGeodatabase ArcGISProjectGeodatabase { get { return null; } }
 			public IWorkspace Workspace { get { return null; } }
 			public IArcGISSelection Selection { get; } = new Mock<IArcGISSelection>().Object;
+			public bool IsSI { get { return false; } }
 		}
 
 		public WaterWindowCommandsTests()
@@ -62,9 +65,9 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			uiModel.Setup(u => u.ApplicationModel).Returns(model);
 			uiModel.Setup(u => u.LayoutController).Returns(layout.Object);
 			uiModel.Protected().SetupGet<HmIDCollection>("DomainElementTypeIds").Returns(new HmIDCollection());
-			WaterCore core = new WaterCore { UIModel = uiModel.Object };
+			m_core = new WaterCore { UIModel = uiModel.Object };
 			// The core starts its UI model, which makes the water action factory.
-			core.UIModel.InitializeOnStartUp();
+			m_core.UIModel.InitializeOnStartUp();
 		}
 
 		public void Dispose()
@@ -100,6 +103,23 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 
 			Assert.Null(failure);
 			Assert.IsType<PatternEditorForm>(shown);
+		}
+
+		// The tools toolbar's skeletonizer command marks the drawing with the version after the project's opens and
+		// asks the core for its skeletonizer, a window of the water product, which is not here: the core answers
+		// with its box for a command it has no window for.
+		[Fact]
+		public void ToolsToolbarsSkelebratorCommand_Click_MarksTheDrawingsVersionAndAsksTheCoreForTheSkeletonizer()
+		{
+			IdahoToolsToolbar toolbar = new IdahoToolsToolbar();
+			string skelebrator = CommandsAndToolbarsTests.Items(toolbar.ItemCount, toolbar.GetItemInfo).Single(i => i.ID.EndsWith(".SkelebratorCommand")).ID;
+			string[] texts = null;
+			HostDialogs.WhenShown(HostDialogs.IsMessageBox, box => texts = HostDialogs.Texts(box));
+
+			((ICommand)Activator.CreateInstance(typeof(IdahoToolsToolbar).Assembly.GetType(skelebrator, true))).OnClick();
+
+			Assert.Equal((int)((IGraphicalProject)m_parentForm.CurrentProject).DatabaseTotalNumberOfOpens + 1, m_core.LayoutController.AutoCADDrawing.Version);
+			Assert.Contains(texts, text => text != null && text.Contains(CommandType.Skelebrator.ToString()));
 		}
 
 		// The data table of the elements selected in the host's map, with none selected: the core shows the

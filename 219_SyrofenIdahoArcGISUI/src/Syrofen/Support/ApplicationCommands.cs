@@ -13,6 +13,10 @@ namespace Syrofen.Support
 		public const int ShowHyperlinkForm = (int)CommandType.ExternalReferences;
 		public const int ShowOptionsForm = (int)CommandType.Options;
 		public const int ShowScadaConnectForm = (int)CommandType.SCADAConnect;
+		/// <summary>The terrain extractor (TRex), with the host's client for its terrain sources.</summary>
+		public const int ShowTRex = (int)CommandType.TRex;
+		/// <summary>The skeletonizer.</summary>
+		public const int Skelebrate = (int)CommandType.Skelebrator;
 		/// <summary>The user data extensions (UDX) of the element types.</summary>
 		public const int ShowUDEAttributes = (int)CommandType.UserDataExtensions;
 		public const int ShowUnitDemandControlCenter = (int)CommandType.UnitDemandControlCenter;
