@@ -11,8 +11,10 @@ using Syrofen.Domain;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Application;
+using Syrofen.Framework.Manager;
 using Syrofen.Idaho.Application;
 using Syrofen.Support.Support;
+using Syrofen.Water.Forms.Forms.Components;
 using Syrofen.Water.Forms.Forms.Components.Patterns;
 using Syrofen.Water.Forms.Tests;
 using Syrofen.WaterProduct.Application;
@@ -85,7 +87,13 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			Form shown = null;
 			HostDialogs.WhenShown(f => f is PatternEditorForm || HostDialogs.IsMessageBox(f), f => shown = f);
 
-			// A failure inside the editor's own loop is kept, not left to the default handler.
+			Assert.Null(Click(command));
+			Assert.IsType<PatternEditorForm>(shown);
+		}
+
+		/// <summary>Clicks the command; a failure inside its window's own loop is kept, not left to the default handler.</summary>
+		private static Exception Click(ICommand command)
+		{
 			Exception failure = null;
 			System.Threading.ThreadExceptionEventHandler kept = (s, e) => failure = failure ?? e.Exception;
 			System.Windows.Forms.Application.ThreadException += kept;
@@ -97,9 +105,31 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			{
 				System.Windows.Forms.Application.ThreadException -= kept;
 			}
+			return failure;
+		}
 
-			Assert.Null(failure);
-			Assert.IsType<PatternEditorForm>(shown);
+		// The windows the core's base answered with its "not yet handled" box, which the water UI model now
+		// opens from the water forms: the unit demand command's unit demand editor, and the map's totalizing
+		// flow meters command's panel.
+		[Fact]
+		public void UnitDemandAndTotalizingFlowMeterCommands_Click_OpenTheWaterWindows()
+		{
+			// The editor's load and population boxes name the product's formatters (its list is not in the tree).
+			NumericPresentationManager formatters = m_session.Model.ProjectManager.CurrentProject.NumericPresentationManager;
+			formatters.AddFormatter(Syrofen.Framework.Support.StandardFormatters.UnitLoad());
+			formatters.AddFormatter(Syrofen.Framework.Support.StandardFormatters.PopulationFormatter());
+			Form shown = null;
+			HostDialogs.WhenShown(f => f is UnitDemandEditorForm || HostDialogs.IsMessageBox(f), f => shown = f);
+			DockingManagerType? panel = null;
+			m_session.Model.ShowDockingManagerRequestedEventChannel.ShowDockingManagerRequested += (s, e) => panel = e.DockingManagerType;
+
+			// The panel is asked for and no window opens (a box would be answered by the one watch above).
+			new TotalizingFlowMetersOnContextCommand().OnClick();
+			Assert.Equal(DockingManagerType.TotalizingFlowMeter, panel);
+			Assert.Null(shown);
+
+			Assert.Null(Click(new UnitDemandCommand()));
+			Assert.IsType<UnitDemandEditorForm>(shown);
 		}
 
 		// The data table of the elements selected in the host's map, with none selected: the core shows the

@@ -2,15 +2,18 @@
 // and commands reach it inside the GIS host (namespace Syrofen.Idaho.Application, which no part
 // declares), with only the members they use: its parent form model, the docking proxies of the
 // water panels that the graphical base does not hold, whether the active scenario has results, and
-// the water windows that the component commands open (217's, through its water action factory). It
+// the water windows and panels that the component and map commands open (217's). It
 // is one of the water products' parent form UI models (217's base), which 217's actions ask for. The
 // water product that derives from it is not in the first commit.
 using Syrofen.Domain;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Components;
+using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Water.Forms.Application;
+using Syrofen.Water.Forms.Application.Components;
+using Syrofen.Water.Forms.Forms.Components;
 using Syrofen.Water.Forms.Support.Actions;
 using Syrofen.Water.Forms.UserControls.Components;
 using Syrofen.WaterProduct.Application;
@@ -55,8 +58,10 @@ namespace Syrofen.Idaho.Application
 		/// <summary>
 		/// The water windows (217's) that the component commands open, each named by its command
 		/// (PatternsCommand's patterns collection is EditPattern, and so on), through the water action
-		/// factory; an int given with EditPattern is the pattern to show first. Every other command
-		/// goes to the base class.
+		/// factory; an int given with EditPattern is the pattern to show first. The unit demand editor
+		/// and an element's results table are made from their form models, as the water editor models
+		/// make them, and the totalizing flow meters panel is asked for as the other panels are. Every
+		/// other command goes to the base class.
 		/// </summary>
 		public override object ExecuteCommand(CommandType type, object data)
 		{
@@ -81,6 +86,19 @@ namespace Syrofen.Idaho.Application
 						return actionFactory.GetOpenPumpDefinitionEditorAction(-1).Execute();
 					case CommandType.MinorLossCoefficients:
 						return actionFactory.OpenMinorLossCoefficientsEditor().Execute();
+					case CommandType.UnitDemandLoad:
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ComponentsUnitDemands);
+						FormLibrary.ShowDialog(new UnitDemandEditorForm(((WaterEditorFormModelFactory)GraphicalParentFormModel.GraphicalEditorFormModelFactory).NewUnitDemandEditorFormModel()), ApplicationModel.UserInterface.OwnerWindow, true);
+						return true;
+					case CommandType.EPSTable:
+						// data is the element's type id and id.
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.EPSResultsTable);
+						object[] element = (object[])data;
+						FormLibrary.ShowDialog(new EPSResultsForm(new EPSResultsFormModel(ApplicationModel, (int)element[1], (int)element[0])), ApplicationModel.UserInterface.OwnerWindow, true);
+						return true;
+					case CommandType.TotalizingFlowMeter:
+						// The meters panel; its New takes the elements selected in the map.
+						return actionFactory.GetShowDockingManagerAction(FeatureTrackingGUIDs.AnalysisTotalizingFlowMeters, DockingManagerType.TotalizingFlowMeter).Execute();
 					default:
 						return base.ExecuteCommand(type, data);
 				}
