@@ -1,6 +1,7 @@
 // Written for the build: the GIS host integration's application manager (namespace Syrofen.ArcGIS, which
 // no part declares), with only the members its callers use: the Thiessen polygon tool here and the water
-// model's ArcMap commands and tools (219). The GIS core's manager derives from it; the one made last is
+// model's ArcMap commands and tools (219; the load builder and Thiessen polygon commands also reach the
+// project's feature dataset and undo history). The GIS core's manager derives from it; the one made last is
 // the one they reach through GetInstance(). One copy for both parts (219 builds on this one).
 using System;
 using ESRI.ArcGIS.Carto;
@@ -64,6 +65,9 @@ namespace Syrofen.ArcGIS
 
 		/// <summary>The model element a feature of the map draws (a negative element id for none).</summary>
 		IArcGISFeature FindFeature(IFeature feature);
+
+		/// <summary>The feature dataset that holds the project's feature classes.</summary>
+		IFeatureDataset FeatureDataset { get; }
 	}
 
 	/// <summary>The features selected in the host's map, as the model elements they draw.</summary>
@@ -77,6 +81,16 @@ namespace Syrofen.ArcGIS
 		void GetSelectedHmIDCollection(Syrofen.Support.Support.HmIDCollection ids);
 		/// <summary>Adds each selected element's id, with its element type as the value, to the dictionary.</summary>
 		void GetSelectedHmIDandTypeIDHashtable(System.Collections.IDictionary elements);
+	}
+
+	/// <summary>
+	/// The undo history of the project open in the GIS host (the GIS core's project keeps it): a tool
+	/// that changes the project's data behind the host's edit operations resets it.
+	/// </summary>
+	public interface IArcGISUndoManager
+	{
+		/// <summary>Clears the history, so that no earlier step is undone against the changed data.</summary>
+		void Reset();
 	}
 
 	/// <summary>The water model's project open in the GIS host, over its geodatabase.</summary>

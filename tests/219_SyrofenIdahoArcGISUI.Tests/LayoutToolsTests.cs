@@ -99,8 +99,9 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 				return featureClass.Object;
 			}
 
-			// The layout tools look no map feature's element up.
+			// The layout tools look no map feature's element up, nor the feature dataset.
 			public IArcGISFeature FindFeature(IFeature feature) { throw new NotSupportedException(); }
+			public IFeatureDataset FeatureDataset { get { throw new NotSupportedException(); } }
 
 			// Whether the pipe's line runs through the point.
 			private bool Passes(int pipe, IPoint point)
