@@ -272,6 +272,12 @@ namespace Syrofen.Water.Forms.Support.Actions {
 		}
 		#endregion
 
+		/// <summary>The water load builder on the given input layers (null: the standard ones).</summary>
+		public OpenLoadBuilderAction GetOpenLoadBuilderAction(Syrofen.LoadBuilder.Calculations.IDataSet dataSet)
+		{
+			return new OpenLoadBuilderAction(GetQueryApplicationState<IQueryGraphicalApplicationState>(), dataSet);
+		}
+
 		public AssignTapsToLinksAction GetAssignTapsToLinksAction()
 		{
 			return new AssignTapsToLinksAction(GetQueryApplicationState<IQueryGraphicalApplicationState>());
