@@ -1,7 +1,6 @@
 using System;
 using Syrofen.ArcGIS;
 using Syrofen.ArcGIS.UI;
-using Syrofen.ArcGIS.UI.Support;
 using Syrofen.Support.Support;
 using Syrofen.LoadBuilder.Calculations;
 using Syrofen.LoadBuilder.Calculations.Data.Esri;

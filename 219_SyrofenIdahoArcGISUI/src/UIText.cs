@@ -1,6 +1,7 @@
-// Written for the build: the caption keys of the plug-in's analysis commands (declared nowhere).
+// Written for the build: the caption keys of the plug-in's analysis commands (declared nowhere; in the GIS
+// core's UI namespace, which every one of its callers imports, the fire flow constraints command too).
 // Each key's text ships in Resources/SyrofenStrings.resx, read through the text manager.
-namespace Syrofen.Idaho.ArcGIS.UI
+namespace Syrofen.ArcGIS.UI
 {
 	public static class UIText
 	{
@@ -14,6 +15,7 @@ namespace Syrofen.Idaho.ArcGIS.UI
 		public const string PRODUCT_WATERGEMS_ANALYSIS_DESIGNER = "PRODUCT_WATERGEMS_ANALYSIS_DESIGNER";
 		public const string PRODUCT_WATERGEMS_ANALYSIS_ENERGY_AGGREGATION = "PRODUCT_WATERGEMS_ANALYSIS_ENERGY_AGGREGATION";
 		public const string PRODUCT_WATERGEMS_ANALYSIS_ENERGY_COSTS = "PRODUCT_WATERGEMS_ANALYSIS_ENERGY_COSTS";
+		public const string PRODUCT_WATERGEMS_ANALYSIS_FIRE_FLOW_CONSTRAINTS = "PRODUCT_WATERGEMS_ANALYSIS_FIRE_FLOW_CONSTRAINTS";
 		public const string PRODUCT_WATERGEMS_ANALYSIS_FIRE_FLOW_NAVIGATOR = "PRODUCT_WATERGEMS_ANALYSIS_FIRE_FLOW_NAVIGATOR";
 		public const string PRODUCT_WATERGEMS_ANALYSIS_FIRE_FLOW_RESULTS_TABLE = "PRODUCT_WATERGEMS_ANALYSIS_FIRE_FLOW_RESULTS_TABLE";
 		public const string PRODUCT_WATERGEMS_ANALYSIS_FLUSHING_MANAGER = "PRODUCT_WATERGEMS_ANALYSIS_FLUSHING_MANAGER";

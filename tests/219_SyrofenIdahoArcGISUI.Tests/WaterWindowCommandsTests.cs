@@ -3,15 +3,22 @@ using System.Collections;
 using System.Linq;
 using System.Windows.Forms;
 using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.SystemUI;
 using Moq;
 using Moq.Protected;
 using Syrofen.ArcGIS;
+using Syrofen.ArcGIS.ThiessenPolygon.Application;
 using Syrofen.Domain;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Idaho.Application;
+using Syrofen.Idaho.ArcGIS.UI.Tools;
+using Syrofen.LoadBuilder.Application;
+using Syrofen.LoadBuilder.Calculations;
+using Syrofen.LoadBuilder.Calculations.Data.Esri;
+using Syrofen.LoadBuilder.Forms;
 using Syrofen.Support.Support;
 using Syrofen.Water.Forms.Forms.Components.Patterns;
 using Syrofen.Water.Forms.Tests;
@@ -32,20 +39,24 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 	{
 		private readonly GraphicalWaterSession m_session = new GraphicalWaterSession();
 		private readonly WaterProductParentFormModel m_parentForm;
+		private readonly WaterCore m_core;
 
-		// The water product's core in ArcMap, with its project open in the host and nothing selected in the host's map.
-		private sealed class WaterCore : ApplicationManagerBase, IParentFormSurrogate, IArcGISProject
+		// The water product's core in ArcMap, with its project open in the host (its geodatabase the test's)
+		// and nothing selected in the host's map; it counts the resets of the project's undo history.
+		private sealed class WaterCore : ApplicationManagerBase, IParentFormSurrogate, IArcGISProject, IArcGISUndoManager
 		{
 			public WaterGEMSParentFormUIModel UIModel;
+			public int Resets;
 			public override IParentFormSurrogate ParentFormSurrogate { get { return this; } }
 			public override IArcGISProject CurrentProject { get { return this; } }
 			public IntPtr Handle { get { return IntPtr.Zero; } }
 			public IParentFormUIModel ParentFormUIModel { get { return UIModel; } }
 			public IDomainProject Project { get { return (IDomainProject)UIModel.ApplicationModel.ProjectManager.CurrentProject; } }
 			public IDomainDataSet DomainDataSet { get { return Project.DomainDataSet; } }
-			public IArcGISProjectGeodatabase ArcGISProjectGeodatabase { get { return null; } }
+			public IArcGISProjectGeodatabase ArcGISProjectGeodatabase { get; set; }
 			public IWorkspace Workspace { get { return null; } }
-			public IArcGISSelection Selection { get; } = new Mock<IArcGISSelection>().Object;
+			public IArcGISSelection Selection { get; set; } = new Mock<IArcGISSelection>().Object;
+			public void Reset() { Resets++; }
 		}
 
 		public WaterWindowCommandsTests()
@@ -62,9 +73,9 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			uiModel.Setup(u => u.ApplicationModel).Returns(model);
 			uiModel.Setup(u => u.LayoutController).Returns(layout.Object);
 			uiModel.Protected().SetupGet<HmIDCollection>("DomainElementTypeIds").Returns(new HmIDCollection());
-			WaterCore core = new WaterCore { UIModel = uiModel.Object };
+			m_core = new WaterCore { UIModel = uiModel.Object };
 			// The core starts its UI model, which makes the water action factory.
-			core.UIModel.InitializeOnStartUp();
+			m_core.UIModel.InitializeOnStartUp();
 		}
 
 		public void Dispose()
@@ -114,6 +125,124 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 
 			Assert.Contains(TextManager.Current["noElementSelectedInCurrentProject"], texts);
 			Assert.DoesNotContain(TextManager.Current["NoElementsSelected"], texts);
+		}
+	
+		// A feature class of the host's project feature dataset: object id, shape and a demand value.
+		private static IFeatureClass NewFeatureClass(IFeatureDataset dataset, string name, esriGeometryType shapeType)
+		{
+			IFieldsEdit fields = new FieldsClass();
+			fields.AddField(new FieldClass { Name = "OBJECTID", Type = esriFieldType.esriFieldTypeOID });
+			fields.AddField(new FieldClass { Name = "Shape", Type = esriFieldType.esriFieldTypeGeometry, GeometryDef = new GeometryDefClass { GeometryType_2 = shapeType } });
+			fields.AddField(new FieldClass { Name = "DEMAND", Type = esriFieldType.esriFieldTypeDouble });
+			return dataset.CreateFeatureClass(name, fields, null, null, esriFeatureType.esriFTSimple, "Shape", "");
+		}
+
+		private static void AddFeature(IFeatureClass featureClass, IGeometry shape, double demand)
+		{
+			IFeature feature = featureClass.CreateFeature();
+			feature.set_Value(1, shape);
+			feature.set_Value(2, demand);
+			feature.Store();
+		}
+
+		private static IGeometry Point(double x, double y)
+		{
+			return new PointClass { X = x, Y = y };
+		}
+
+		// The load builder in ArcMap: its input layers are the feature classes of the project's feature dataset,
+		// read with their fields; the project's undo history is cleared after the load builder closes.
+		[Fact]
+		public void LoadBuilderCommand_Click_OpensTheLoadBuilderOnTheProjectsFeatureClasses()
+		{
+			MemoryWorkspace workspace = new MemoryWorkspace(System.IO.Path.Combine(m_session.Directory, "Host.gdb"));
+			try
+			{
+				IFeatureDataset network = workspace.CreateFeatureDataset("Network", null);
+				IFeatureClass meters = NewFeatureClass(network, "Meters", esriGeometryType.esriGeometryPoint);
+				AddFeature(meters, Point(10, 5), 2);
+				AddFeature(meters, Point(90, -5), 3);
+				IFeatureClass areas = NewFeatureClass(network, "ServiceAreas", esriGeometryType.esriGeometryPolygon);
+				IPointCollection square = new PolygonClass();
+				object missing = Type.Missing;
+				foreach (IGeometry corner in new[] { Point(0, 0), Point(100, 0), Point(100, 100), Point(0, 100) })
+					square.AddPoint((IPoint)corner, ref missing, ref missing);
+				AddFeature(areas, (IGeometry)square, 0);
+				m_core.ArcGISProjectGeodatabase = Mock.Of<IArcGISProjectGeodatabase>(g => g.FeatureDataset == network);
+
+				IDataSet layers = null;
+				string[] names = null;
+				double demand = 0;
+				DomainElementShapeType areaShape = DomainElementShapeType.Undefined;
+				HostDialogs.WhenShown(f => f is LoadBuilderParentForm, f =>
+				{
+					layers = ((LoadBuilderParentFormModel)((LoadBuilderParentForm)f).FormModel).LoadBuilderListViewControlModel.Context.ActiveEnumDataset;
+					names = layers.DataLayerNames();
+					using (IDataLayer layer = layers.DataLayer("Meters"))
+						while (layer.MoveNext())
+							demand += layer.GetDoubleValue("DEMAND");
+					using (IDataLayer layer = layers.DataLayer("ServiceAreas"))
+						areaShape = layer.ShapeType;
+				});
+
+				new LoadBuilderCommand().OnClick();
+
+				Assert.IsType<EsriDataSet>(layers);
+				Assert.Equal(new[] { "Meters", "ServiceAreas" }, names);
+				Assert.Equal(5.0, demand, 6);
+				Assert.Equal(DomainElementShapeType.Polygon, areaShape);
+				Assert.Equal(1, m_core.Resets);
+			}
+			finally
+			{
+				workspace.Close();
+			}
+		}
+
+		// The Thiessen polygons in ArcMap: the generator's dialog confirmed, the junctions selected in the map get
+		// their cells in a polygon feature class of the project's feature dataset; the undo history is cleared.
+		[Fact]
+		public void ThiessenPolygonCommand_Click_MakesTheSelectedJunctionsCellsInTheProjectsFeatureDataset()
+		{
+			IDomainElementManager junctions = m_core.DomainDataSet.DomainElementManager((int)DomainElementType.IdahoJunctionElementManager);
+			Hashtable selected = new Hashtable();
+			double[][] sites = { new[] { 0.0, 0.0 }, new[] { 200.0, 0.0 }, new[] { 0.0, 200.0 }, new[] { 200.0, 200.0 }, new[] { 90.0, 110.0 } };
+			foreach (double[] site in sites)
+			{
+				int id = junctions.Add();
+				((IEditField)junctions.DomainElementField("HMIGeometry", "HmiDataSetGeometry")).SetValue(id, new GeometryPoint(site[0], site[1]));
+				selected[id] = (int)DomainElementType.IdahoJunctionElementManager;
+			}
+			Mock<IArcGISSelection> selection = new Mock<IArcGISSelection>();
+			selection.Setup(m => m.GetSelectedHmIDandTypeIDHashtable(It.IsAny<System.Collections.IDictionary>()))
+				.Callback<System.Collections.IDictionary>(d => { foreach (DictionaryEntry e in selected) d[e.Key] = e.Value; });
+			m_core.Selection = selection.Object;
+			MemoryWorkspace workspace = new MemoryWorkspace(System.IO.Path.Combine(m_session.Directory, "Host.gdb"));
+			try
+			{
+				IFeatureDataset network = workspace.CreateFeatureDataset("Network", null);
+				m_core.ArcGISProjectGeodatabase = Mock.Of<IArcGISProjectGeodatabase>(g => g.FeatureDataset == network);
+				HostDialogs.WhenShown(f => f is TPForm, f => ((Button)f.AcceptButton).PerformClick());
+
+				new ThiessenPolygonCommand().OnClick();
+
+				IFeatureClass cells = workspace.OpenFeatureClass("ThiessenPolygons");
+				int idField = cells.Fields.FindField("NodeID");
+				IFeatureCursor cursor = cells.Search(null, false);
+				int count = 0;
+				for (IFeature cell = cursor.NextFeature(); cell != null; cell = cursor.NextFeature(), count++)
+				{
+					int node = Convert.ToInt32(cell.get_Value(idField));
+					double[] site = sites[Array.IndexOf(selected.Keys.Cast<int>().OrderBy(k => k).ToArray(), node)];
+					Assert.True(((IRelationalOperator)cell.Shape).Contains(Point(site[0], site[1])));
+				}
+				Assert.Equal(sites.Length, count);
+				Assert.Equal(1, m_core.Resets);
+			}
+			finally
+			{
+				workspace.Close();
+			}
 		}
 	}
 }

@@ -17,5 +17,7 @@ namespace Syrofen.Support
 		public const int ShowUDEAttributes = (int)CommandType.UserDataExtensions;
 		public const int ShowUnitDemandControlCenter = (int)CommandType.UnitDemandControlCenter;
 		public const int ShowUpdateCaches = (int)CommandType.UpdateDatabaseCaches;
+		/// <summary>The load builder, handed the input layers it opens on.</summary>
+		public const int LaunchLoadBuilder = (int)CommandType.LoadBuilder;
 	}
 }

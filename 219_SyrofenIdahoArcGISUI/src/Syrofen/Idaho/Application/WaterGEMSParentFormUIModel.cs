@@ -55,8 +55,9 @@ namespace Syrofen.Idaho.Application
 		/// <summary>
 		/// The water windows (217's) that the component commands open, each named by its command
 		/// (PatternsCommand's patterns collection is EditPattern, and so on), through the water action
-		/// factory; an int given with EditPattern is the pattern to show first. Every other command
-		/// goes to the base class.
+		/// factory; an int given with EditPattern is the pattern to show first. The load builder opens
+		/// on the input layers given with it, and the Thiessen polygons are the GIS host's generator's.
+		/// Every other command goes to the base class.
 		/// </summary>
 		public override object ExecuteCommand(CommandType type, object data)
 		{
@@ -81,6 +82,10 @@ namespace Syrofen.Idaho.Application
 						return actionFactory.GetOpenPumpDefinitionEditorAction(-1).Execute();
 					case CommandType.MinorLossCoefficients:
 						return actionFactory.OpenMinorLossCoefficientsEditor().Execute();
+					case CommandType.LoadBuilder:
+						return actionFactory.GetOpenLoadBuilderAction(data as Syrofen.LoadBuilder.Calculations.IDataSet).Execute();
+					case CommandType.ThiessenPolygon:
+						return new OpenThiessenPolygonAction(GetQueryApplicationState<IQueryGraphicalApplicationState>()).Execute();
 					default:
 						return base.ExecuteCommand(type, data);
 				}

@@ -1,8 +1,9 @@
-// Written for the build: the core's user interface commands that the plug-in's publish commands hand the
-// application manager by number (Syrofen.Support.User.SyrofenUserInterfaceCommandDefinitions, declared
-// nowhere), with only the names the building commands use. The names are another version's; each is
-// pointed at the core's command (146's CommandType) that does the same, as ParentCommandBase.ExecuteCommand(int)
-// reads the number. It sits here, not in 059 (which holds Syrofen.Support.User), because its numbers are 146's.
+// Written for the build: the core's user interface commands that the plug-in's publish, Thiessen polygon and
+// tank curve commands hand the application manager by number (Syrofen.Support.User.
+// SyrofenUserInterfaceCommandDefinitions, declared nowhere), with only the names they use. The names are
+// another version's; each is pointed at the core's command (146's CommandType) that does the same, as
+// ParentCommandBase.ExecuteCommand(int) reads the number. It sits here, not in 059 (which holds
+// Syrofen.Support.User), because its numbers are 146's.
 using Syrofen.Framework.Application;
 
 namespace Syrofen.Support.User
@@ -13,5 +14,9 @@ namespace Syrofen.Support.User
 		PublishIdahoIModelForm = (int)CommandType.PublishIModel,
 		/// <summary>Publishes the map as an i-model (the mobile map's).</summary>
 		PublishMapIdahoIModelForm = (int)CommandType.PublishMapMobileIModel,
+		/// <summary>The Thiessen polygons of the model's nodes, handed the load builder's data tools.</summary>
+		ShowThiessenPolyForm = (int)CommandType.ThiessenPolygon,
+		/// <summary>A hydropneumatic tank's pressure against its liquid volume, handed the tank's id.</summary>
+		ShowPressureVsLiquidVolumeCurveForm = (int)CommandType.PressureHeadVolumeCurve,
 	}
 }
