@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Moq;
 using Syrofen.ArcGIS;
 using Syrofen.Framework.Application;
 using Syrofen.Idaho.ArcGIS.UI;
-using Syrofen.Idaho.ArcGIS.UI.Layout;
 using Syrofen.Ixtavan.ArcGIS.UI;
 using Xunit;
 
@@ -31,8 +29,6 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			public override IParentFormSurrogate ParentFormSurrogate { get { return this; } }
 			public IntPtr Handle { get { return IntPtr.Zero; } }
 			public IParentFormUIModel ParentFormUIModel { get { return UIModel; } }
-			public IArcGISProject Project;
-			public override IArcGISProject CurrentProject { get { return Project; } }
 		}
 
 		[Fact]
@@ -55,20 +51,6 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			var executed = Assert.Single(core.UIModel.Executed);
 			Assert.Equal(CommandType.ElementTable, executed.Key);
 			Assert.Equal(53, executed.Value);
-		}
-
-		// The shortcut command of the one hydropneumatic tank selected in the map hands the core the tank's id
-		// with the core's pressure vs liquid volume curve.
-		[Fact]
-		public void PressureVsLiquidVolumeCurveOnContextCommand_Click_HandsTheCoreTheSelectedTank()
-		{
-			var core = new CoreManager { Project = Mock.Of<IArcGISProject>(p => p.Selection.GetSingleSelectedFeature().ElementId == 17) };
-
-			new PressureVsLiquidVolumeCurveOnContextCommand().OnClick();
-
-			var executed = Assert.Single(core.UIModel.Executed);
-			Assert.Equal(CommandType.PressureHeadVolumeCurve, executed.Key);
-			Assert.Equal(17, executed.Value);
 		}
 
 		[Fact]

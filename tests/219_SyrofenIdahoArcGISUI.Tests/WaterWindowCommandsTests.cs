@@ -14,12 +14,14 @@ using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Idaho.Application;
+using Syrofen.Idaho.ArcGIS.UI.Layout;
 using Syrofen.Idaho.ArcGIS.UI.Tools;
 using Syrofen.LoadBuilder.Application;
 using Syrofen.LoadBuilder.Calculations;
 using Syrofen.LoadBuilder.Calculations.Data.Esri;
 using Syrofen.LoadBuilder.Forms;
 using Syrofen.Support.Support;
+using Syrofen.Water.Forms.Forms.Components.Curves;
 using Syrofen.Water.Forms.Forms.Components.Patterns;
 using Syrofen.Water.Forms.Tests;
 using Syrofen.WaterProduct.Application;
@@ -242,6 +244,35 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			finally
 			{
 				workspace.Close();
+			}
+		}
+	
+		// A hydropneumatic tank's shortcut command in ArcMap: the curve window shows the water engine's gas-law curve
+		// of the tank's data, up to 90% full: (pressure head + atmospheric head) x gas volume stays the tank's constant.
+		[Fact]
+		public void PressureVsLiquidVolumeCurveOnContextCommand_Click_ShowsTheTanksGasLawCurve()
+		{
+			IDomainElementManager tanks = m_core.DomainDataSet.DomainElementManager((int)DomainElementType.HydropneumaticTankElementManager);
+			int tank = tanks.Add();
+			// Stored in metres and cubic metres: 10 m3, 4 m3 of it liquid at a hydraulic grade of 130 m over a base at 100 m.
+			foreach (object[] value in new[] { new object[] { "Physical_HydroTankVolume", 10.0 }, new object[] { "Physical_HydroTankInitialLiquidVolume", 4.0 },
+				new object[] { "Physical_NodeElevation", 100.0 }, new object[] { "Physical_HydroTankInitialHydraulicGrade", 130.0 },
+				new object[] { "GasLawModelType_AtmosphericPressureHead", 10.33 } })
+				((IEditField)tanks.DomainElementField((string)value[0], "Physical")).SetValue(tank, value[1]);
+			m_core.Selection = Mock.Of<IArcGISSelection>(m => m.GetSingleSelectedFeature().ElementId == tank);
+
+			new PressureVsLiquidVolumeCurveOnContextCommand().OnClick();
+
+			HydropneumaticTankCurveForm window = System.Windows.Forms.Application.OpenForms.OfType<HydropneumaticTankCurveForm>().Single();
+			Steema.TeeChart.Styles.Series curve = window.Chart.Series[0];
+			window.Close();
+			double feet = 3.280839895, cubicFeet = feet * feet * feet, psiPerFoot = 62.42796057 / 144.0;
+			double total = 10 * cubicFeet, atmosphere = 10.33 * feet, constant = (30 * feet + atmosphere) * (6 * cubicFeet);
+			Assert.True(curve.Count > 1);
+			for (int i = 0; i < curve.Count; i++)
+			{
+				Assert.True(curve.XValues[i] <= 0.9 * total);
+				Assert.Equal(1.0, (curve.YValues[i] / psiPerFoot + atmosphere) * (total - curve.XValues[i]) / constant, 3);
 			}
 		}
 	}

@@ -272,10 +272,16 @@ namespace Syrofen.Water.Forms.Support.Actions {
 		}
 		#endregion
 
-		/// <summary>The water load builder on the given input layers (null: the standard ones).</summary>
-		public OpenLoadBuilderAction GetOpenLoadBuilderAction(Syrofen.LoadBuilder.Calculations.IDataSet dataSet)
+		/// <summary>A hydropneumatic tank's pressure against its liquid volume.</summary>
+		public OpenHydropneumaticTankCurveAction GetOpenHydropneumaticTankCurveAction(int tankID)
 		{
-			return new OpenLoadBuilderAction(GetQueryApplicationState<IQueryGraphicalApplicationState>(), dataSet);
+			return new OpenHydropneumaticTankCurveAction(GetQueryApplicationState<IQueryApplicationState>(), tankID);
+		}
+
+		/// <summary>The water load builder on the given input layers (null: the standard ones).</summary>
+		public OpenWaterLoadBuilderAction GetOpenLoadBuilderAction(Syrofen.LoadBuilder.Calculations.IDataSet dataSet)
+		{
+			return new OpenWaterLoadBuilderAction(GetQueryApplicationState<IQueryGraphicalApplicationState>(), dataSet);
 		}
 
 		public AssignTapsToLinksAction GetAssignTapsToLinksAction()

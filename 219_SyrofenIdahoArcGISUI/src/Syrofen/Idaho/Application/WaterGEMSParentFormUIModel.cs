@@ -56,7 +56,8 @@ namespace Syrofen.Idaho.Application
 		/// The water windows (217's) that the component commands open, each named by its command
 		/// (PatternsCommand's patterns collection is EditPattern, and so on), through the water action
 		/// factory; an int given with EditPattern is the pattern to show first. The load builder opens
-		/// on the input layers given with it, and the Thiessen polygons are the GIS host's generator's.
+		/// on the input layers given with it, the Thiessen polygons are the GIS host's generator's, and
+		/// the pressure vs liquid volume curve is that of the hydropneumatic tank whose id is given.
 		/// Every other command goes to the base class.
 		/// </summary>
 		public override object ExecuteCommand(CommandType type, object data)
@@ -86,6 +87,8 @@ namespace Syrofen.Idaho.Application
 						return actionFactory.GetOpenLoadBuilderAction(data as Syrofen.LoadBuilder.Calculations.IDataSet).Execute();
 					case CommandType.ThiessenPolygon:
 						return new OpenThiessenPolygonAction(GetQueryApplicationState<IQueryGraphicalApplicationState>()).Execute();
+					case CommandType.PressureHeadVolumeCurve:
+						return actionFactory.GetOpenHydropneumaticTankCurveAction((int)data).Execute();
 					default:
 						return base.ExecuteCommand(type, data);
 				}

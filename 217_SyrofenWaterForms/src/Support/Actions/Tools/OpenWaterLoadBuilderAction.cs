@@ -21,10 +21,10 @@ namespace Syrofen.Water.Forms.Support.Actions.Tools
 	/// product's load builder action opens the sewer one. The water demand nodes are the junctions,
 	/// hydrants and tanks, on the pipes and laterals; customer meters are the customer nodes.
 	/// </summary>
-	public class OpenLoadBuilderAction : ActionBase<bool, IQueryGraphicalApplicationState>
+	public class OpenWaterLoadBuilderAction : ActionBase<bool, IQueryGraphicalApplicationState>
 	{
-		public OpenLoadBuilderAction(IQueryGraphicalApplicationState queryApplicationState, IDataSet dataSet)
-			: base("OpenLoadBuilderAction", queryApplicationState)
+		public OpenWaterLoadBuilderAction(IQueryGraphicalApplicationState queryApplicationState, IDataSet dataSet)
+			: base("OpenWaterLoadBuilderAction", queryApplicationState)
 		{
 			DataSet = dataSet;
 		}
