@@ -128,7 +128,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			Assert.Contains(TextManager.Current["noElementSelectedInCurrentProject"], texts);
 			Assert.DoesNotContain(TextManager.Current["NoElementsSelected"], texts);
 		}
-	
+
 		// A feature class of the host's project feature dataset: object id, shape and a demand value.
 		private static IFeatureClass NewFeatureClass(IFeatureDataset dataset, string name, esriGeometryType shapeType)
 		{
@@ -246,7 +246,7 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 				workspace.Close();
 			}
 		}
-	
+
 		// A hydropneumatic tank's shortcut command in ArcMap: the curve window shows the water engine's gas-law curve
 		// of the tank's data, up to 90% full: (pressure head + atmospheric head) x gas volume stays the tank's constant.
 		[Fact]
