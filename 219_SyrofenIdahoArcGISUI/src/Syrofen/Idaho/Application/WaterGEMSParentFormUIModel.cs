@@ -60,8 +60,10 @@ namespace Syrofen.Idaho.Application
 		/// (PatternsCommand's patterns collection is EditPattern, and so on), through the water action
 		/// factory; an int given with EditPattern is the pattern to show first. The unit demand editor
 		/// and an element's results table are made from their form models, as the water editor models
-		/// make them, and the totalizing flow meters panel is asked for as the other panels are. Every
-		/// other command goes to the base class.
+		/// make them, and the totalizing flow meters panel is asked for as the other panels are. The load
+		/// builder opens on the input layers given with it, the Thiessen polygons are the GIS host's
+		/// generator's, and the pressure vs liquid volume curve is that of the hydropneumatic tank whose
+		/// id is given. Every other command goes to the base class.
 		/// </summary>
 		public override object ExecuteCommand(CommandType type, object data)
 		{
@@ -99,6 +101,12 @@ namespace Syrofen.Idaho.Application
 					case CommandType.TotalizingFlowMeter:
 						// The meters panel; its New takes the elements selected in the map.
 						return actionFactory.GetShowDockingManagerAction(FeatureTrackingGUIDs.AnalysisTotalizingFlowMeters, DockingManagerType.TotalizingFlowMeter).Execute();
+					case CommandType.LoadBuilder:
+						return actionFactory.GetOpenLoadBuilderAction(data as Syrofen.LoadBuilder.Calculations.IDataSet).Execute();
+					case CommandType.ThiessenPolygon:
+						return new OpenThiessenPolygonAction(GetQueryApplicationState<IQueryGraphicalApplicationState>()).Execute();
+					case CommandType.PressureHeadVolumeCurve:
+						return actionFactory.GetOpenHydropneumaticTankCurveAction((int)data).Execute();
 					default:
 						return base.ExecuteCommand(type, data);
 				}
