@@ -80,7 +80,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			return GetShouldLoadPDD() ? Convert.ToInt32(m_engineInput.GetCalculationOptionsValue(CalcOptionEngineName, "EpaNetEngine_PressureDependentDemandSelectionSet"), CultureInfo.InvariantCulture) : 0;
 		}
 
-		private int GetFireFlowSelectionSetID() { return SystemRecordID("FireFlow", "FireFlow_FireFlowNodesSelectionSet"); }
+		private int GetFireFlowSelectionSetID() { return SystemRecordID("FireFlow", "SystemFireFlowNodesSelectionSet"); }
 
 		private int GetFireFlowPipeSetSelectionSetID() { return SystemRecordID("FireFlow", "FireFlow_PipeSetSelectionSet"); }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using ESRI.ArcGIS.Geodatabase;
@@ -14,6 +15,8 @@ using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
+using Syrofen.Framework.Windows.Forms.Components;
+using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.Idaho.Application;
 using Syrofen.Idaho.ArcGIS.UI.Layout;
 using Syrofen.Idaho.ArcGIS.UI.Tools;
@@ -22,10 +25,12 @@ using Syrofen.LoadBuilder.Calculations;
 using Syrofen.LoadBuilder.Calculations.Data.Esri;
 using Syrofen.LoadBuilder.Forms;
 using Syrofen.Support.Support;
+using Syrofen.Water.Forms.Forms.Alternatives;
 using Syrofen.Water.Forms.Forms.Components;
 using Syrofen.Water.Forms.Forms.Components.Curves;
 using Syrofen.Water.Forms.Forms.Components.Patterns;
 using Syrofen.Water.Forms.Tests;
+using Syrofen.WaterGEMS.ArcGIS.UI.Analysis;
 using Syrofen.WaterProduct.Application;
 using Xunit;
 
@@ -294,6 +299,32 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			{
 				workspace.Close();
 			}
+		}
+
+		// The analysis menu's fire flow constraints command opens the constraints editor on the active scenario's fire
+		// flow alternative: its table lists the fire flow nodes (a junction and a hydrant here), and a global constraint
+		// typed in its grid (a residual pressure of 20, in psi, the project's display unit) is stored in the alternative.
+		[Fact]
+		public void FireFlowConstraintsCommand_Click_OpensTheEditorThatStoresTheGlobalConstraints()
+		{
+			IDomainDataSet dataSet = m_core.DomainDataSet;
+			dataSet.DomainElementManager((int)DomainElementType.IdahoJunctionElementManager).Add();
+			dataSet.DomainElementManager((int)DomainElementType.IdahoHydrantElementManager).Add();
+			int nodes = -1;
+			HostDialogs.WhenShown(f => f is FireFlowConstraintsEditorForm || HostDialogs.IsMessageBox(f), f =>
+			{
+				nodes = ((FlexGridControl)f.Controls.Find("flexGridControlFireFlowNodes", true)[0]).TableModel.Count;
+				object constraints = ((PropertyGridControl)f.Controls.Find("propertyGridControlGlobalConstraints", true)[0]).PropertyGrid.SelectedObject;
+				TypeDescriptor.GetProperties(constraints).Cast<ElementEditorModelPropertyDescriptor>()
+					.Single(p => p.FieldDefinition.Name == "SystemResidualPressure").SetValue(constraints, "20");
+			});
+
+			Assert.Null(Click(new FireFlowConstraintsCommand()));
+
+			Assert.Equal(2, nodes);
+			IScenario scenario = (IScenario)dataSet.ScenarioManager.Element(dataSet.ScenarioManager.ActiveScenarioID);
+			Syrofen.Support.Support.IField residual = dataSet.AlternativeManager((int)AlternativeType.FireFlowAlternative).SystemRecordField("SystemResidualPressure");
+			Assert.Equal(20 * 6894.757, (double)residual.GetValue(scenario.AlternativeID((int)AlternativeType.FireFlowAlternative)), 1);
 		}
 
 		// A hydropneumatic tank's shortcut command in ArcMap: the curve window shows the water engine's gas-law curve

@@ -8,9 +8,17 @@ namespace Syrofen.Framework.Support.Actions
 	}
 
 	/// <summary>
+	/// An action run for its effect, whatever its Execute returns (as the GIS host's commands run it).
+	/// </summary>
+	public interface IAction
+	{
+		void Execute();
+	}
+
+	/// <summary>
 	/// Template for actions: Execute runs OnBeforeExecute, then ExecuteImpl, then OnAfterExecute.
 	/// </summary>
-	public abstract class ActionBase<TExecuteReturnType, TQueryApplicationStateType> : IAction<TExecuteReturnType>
+	public abstract class ActionBase<TExecuteReturnType, TQueryApplicationStateType> : IAction<TExecuteReturnType>, IAction
 		where TQueryApplicationStateType : class, IQueryApplicationState
 	{
 		public ActionBase(string name, TQueryApplicationStateType queryApplicationState)
@@ -47,6 +55,11 @@ namespace Syrofen.Framework.Support.Actions
 				OnAfterExecute(QueryApplicationState);
 			}
 			return returnValue;
+		}
+
+		void IAction.Execute()
+		{
+			Execute();
 		}
 
 		protected abstract TExecuteReturnType ExecuteImpl(TQueryApplicationStateType queryApplicationState);

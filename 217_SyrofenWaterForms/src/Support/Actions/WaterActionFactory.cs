@@ -50,6 +50,12 @@ namespace Syrofen.Water.Forms.Support.Actions {
 			return new OpenDemandAlternativeAction(GetQueryApplicationState<IQueryGraphicalApplicationState>(), e);
 		}
 
+		/// <summary>The fire flow constraints editor on the alternative (null: the active scenario's), as a dialog when modal.</summary>
+		public EditFireFlowConstraintsAction GetEditFireFlowConstraintsAction(IAlternative alternative, bool modal)
+		{
+			return new EditFireFlowConstraintsAction(GetQueryApplicationState<IQueryGraphicalApplicationState>(), alternative, modal);
+		}
+
 		// Control Elements
 
 		public OpenZonesEditorAction GetOpenZonesEditorAction()
