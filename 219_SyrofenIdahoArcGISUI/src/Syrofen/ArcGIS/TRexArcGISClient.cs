@@ -3,7 +3,7 @@
 // opens the terrain extractor (211's wizard). On 211's ArcGIS client base it offers the host's terrain
 // sources after the core ones; here it answers what the base asks of the host: the model's spatial
 // reference (the host map's) and the feature classes of the project's geodatabase.
-using ESRI.ArcGIS.ArcMapUI;
+using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geometry;
 using Syrofen.Framework.Application;
 using Syrofen.TerrainExtractor.Support.ArcGIS;
@@ -16,8 +16,8 @@ namespace Syrofen.ArcGIS
 		public override ISpatialReference GetModelSpatialReference(IDomainProject domainProject)
 		{
 			ApplicationManagerBase manager = ApplicationManagerBase.GetInstance();
-			IMxDocument document = manager == null || manager.Application == null ? null : manager.Application.Document as IMxDocument;
-			return document == null || document.FocusMap == null ? null : document.FocusMap.SpatialReference;
+			IMap map = manager == null ? null : manager.FocusMap;
+			return map == null ? null : map.SpatialReference;
 		}
 
 		/// <summary>The element id field of the geodatabase's feature classes (the product's ElementID).</summary>

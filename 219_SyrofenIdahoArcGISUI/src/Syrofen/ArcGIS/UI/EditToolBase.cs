@@ -122,11 +122,6 @@ namespace Syrofen.ArcGIS.UI
 			return Math.Sqrt((point.X - m_menuPoint.X) * (point.X - m_menuPoint.X) + (point.Y - m_menuPoint.Y) * (point.Y - m_menuPoint.Y));
 		}
 
-		private IPoint ToMapPoint(int x, int y)
-		{
-			return m_pMxApplication.Display.DisplayTransformation.ToMapPoint(x, y);
-		}
-
 		/// <summary>Moves the reconnected end of the link to the node the click falls on (none: the reconnect ends).</summary>
 		private void Reconnect(int x, int y)
 		{

@@ -70,7 +70,7 @@ namespace Syrofen.ArcGIS.UI
 				return;
 			try
 			{
-				IPoint point = m_pMxApplication.Display.DisplayTransformation.ToMapPoint(x, y);
+				IPoint point = ToMapPoint(x, y);
 				if (m_bInSketch && Bending)
 				{
 					m_bends.Add(point);

@@ -20,7 +20,7 @@ namespace Syrofen.ArcGIS.UI
 			IMouseMove mouseMove = ((ArcGISFeatureManager)manager.LayoutController.FeatureManager).CurrentMouseMove;
 			if (mouseMove == null)
 				return;
-			IPoint point = m_pMxApplication.Display.DisplayTransformation.ToMapPoint(x, y);
+			IPoint point = ToMapPoint(x, y);
 			bool si = manager.CurrentProject.IsSI;
 			mouseMove.SetLocation(si ? Unit.Feet.ConvertFrom(point.X, Unit.Meters) : point.X, si ? Unit.Feet.ConvertFrom(point.Y, Unit.Meters) : point.Y);
 		}

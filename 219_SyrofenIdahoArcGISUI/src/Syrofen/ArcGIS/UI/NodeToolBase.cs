@@ -58,7 +58,7 @@ namespace Syrofen.ArcGIS.UI
 				return;
 			try
 			{
-				FeatureUtil.LayoutNode(m_iElementTypeId, m_pMxApplication.Display.DisplayTransformation.ToMapPoint(x, y));
+				FeatureUtil.LayoutNode(m_iElementTypeId, ToMapPoint(x, y));
 			}
 			catch (Exception exc)
 			{

@@ -74,11 +74,17 @@ namespace Syrofen.ArcGIS.UI
 		/// <summary>The host's selection tolerance in pixels: a click picks what lies that near.</summary>
 		protected const int SearchTolerancePixels = 3;
 
+		/// <summary>The map point under the window point.</summary>
+		protected IPoint ToMapPoint(int x, int y)
+		{
+			return m_pMxApplication.Display.DisplayTransformation.ToMapPoint(x, y);
+		}
+
 		/// <summary>The map distance that the selection tolerance spans at the window point.</summary>
 		protected double SearchTolerance(int x, int y)
 		{
-			IPoint point = m_pMxApplication.Display.DisplayTransformation.ToMapPoint(x, y);
-			IPoint other = m_pMxApplication.Display.DisplayTransformation.ToMapPoint(x + SearchTolerancePixels, y);
+			IPoint point = ToMapPoint(x, y);
+			IPoint other = ToMapPoint(x + SearchTolerancePixels, y);
 			return Math.Sqrt((other.X - point.X) * (other.X - point.X) + (other.Y - point.Y) * (other.Y - point.Y));
 		}
 

@@ -67,7 +67,7 @@ namespace Syrofen.ArcGIS.UI
 			if (button != 1)
 				return;
 			m_bIsMouseDown = true;
-			m_pPoint = m_pMxApplication.Display.DisplayTransformation.ToMapPoint(x, y);
+			m_pPoint = ToMapPoint(x, y);
 		}
 
 		/// <summary>The host makes the tool current.</summary>
@@ -106,7 +106,7 @@ namespace Syrofen.ArcGIS.UI
 				m_pSelFeedback = new NewEnvelopeFeedbackClass { Display = m_pMxApplication.Display };
 				m_pSelFeedback.Start(m_pPoint);
 			}
-			m_pSelFeedback.MoveTo(m_pMxApplication.Display.DisplayTransformation.ToMapPoint(x, y));
+			m_pSelFeedback.MoveTo(ToMapPoint(x, y));
 		}
 
 		public virtual void OnMouseUp(int button, int shift, int x, int y) { }

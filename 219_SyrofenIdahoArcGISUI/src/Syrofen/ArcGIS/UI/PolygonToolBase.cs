@@ -65,7 +65,7 @@ namespace Syrofen.ArcGIS.UI
 				DeleteSketch();
 				s_sketchTool = this;
 			}
-			m_sketch.Add(m_pMxApplication.Display.DisplayTransformation.ToMapPoint(x, y));
+			m_sketch.Add(ToMapPoint(x, y));
 			m_bInSketch = true;
 		}
 
