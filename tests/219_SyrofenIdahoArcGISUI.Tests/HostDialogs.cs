@@ -27,11 +27,17 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 				}
 				timer.Stop();
 				timer.Dispose();
-				// Answered from the window's own loop, once it runs.
+				// Answered from the window's own loop, once it runs; closed even when act fails.
 				shown.BeginInvoke(new MethodInvoker(() =>
 				{
-					act(shown);
-					shown.Close();
+					try
+					{
+						act(shown);
+					}
+					finally
+					{
+						shown.Close();
+					}
 				}));
 			};
 			timer.Start();

@@ -82,32 +82,16 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 				Exception error = null;
 				System.Threading.ThreadExceptionEventHandler record = (sender, e) => { error = error ?? e.Exception; };
 				System.Windows.Forms.Application.ThreadException += record;
-				using (Timer timer = new Timer { Interval = 200 })
+				HostDialogs.WhenShown(f => f is TerrainExtractorWizardForm, form =>
 				{
-					timer.Tick += delegate
-					{
-						TerrainExtractorWizardForm form = System.Windows.Forms.Application.OpenForms.OfType<TerrainExtractorWizardForm>().FirstOrDefault(f => f.Visible);
-						if (form == null)
-							return;
-						timer.Stop();
-						try
-						{
-							Control sourceType = form.Controls.Find("m_fieldDefinitionControlDataSourceType", true).Single();
-							ComboBox sourceList = sourceType.Controls.OfType<ComboBox>().Single();
-							sources = sourceList.Items.Cast<object>().Select(sourceList.GetItemText).ToList();
-						}
-						catch (Exception e)
-						{
-							error = e;
-						}
-						form.Close();
-					};
-					timer.Start();
-					new Core { Project = project.Object, Features = featureManager.Object };
-					IdahoToolsToolbar toolbar = new IdahoToolsToolbar();
-					string trex = CommandsAndToolbarsTests.Items(toolbar.ItemCount, toolbar.GetItemInfo).Single(i => i.ID.EndsWith(".TRexCommand")).ID;
-					((ESRI.ArcGIS.SystemUI.ICommand)Activator.CreateInstance(typeof(IdahoToolsToolbar).Assembly.GetType(trex, true))).OnClick();
-				}
+					Control sourceType = form.Controls.Find("m_fieldDefinitionControlDataSourceType", true).Single();
+					ComboBox sourceList = sourceType.Controls.OfType<ComboBox>().Single();
+					sources = sourceList.Items.Cast<object>().Select(sourceList.GetItemText).ToList();
+				});
+				new Core { Project = project.Object, Features = featureManager.Object };
+				IdahoToolsToolbar toolbar = new IdahoToolsToolbar();
+				string trex = CommandsAndToolbarsTests.Items(toolbar.ItemCount, toolbar.GetItemInfo).Single(i => i.ID.EndsWith(".TRexCommand")).ID;
+				((ESRI.ArcGIS.SystemUI.ICommand)Activator.CreateInstance(typeof(IdahoToolsToolbar).Assembly.GetType(trex, true))).OnClick();
 				System.Windows.Forms.Application.ThreadException -= record;
 
 				Assert.True(error == null, error == null ? null : error.ToString());
