@@ -166,9 +166,9 @@ namespace Bentley.Bedrock.Redistributable.BUDDI
             int i = 0;
             // An empty list gives a zero-length array. Every region node must carry name and id
             // attributes, and id must be an integer, or this loop throws.
-            Region[] names = new Region[region.SelectNodes("region").Count];
+            Region[] names = new Region[region.SelectNodes("*[local-name()='region']").Count];
 
-            foreach (XmlNode node in region.SelectNodes("region"))
+            foreach (XmlNode node in region.SelectNodes("*[local-name()='region']"))
             {
                 names[i] = new Region();
                 names[i].DisplayName = node.Attributes["name"].Value;
@@ -212,8 +212,8 @@ namespace Bentley.Bedrock.Redistributable.BUDDI
                         srv.Proxy = webProxy;
 
                     region = srv.GetRegions();
-                    // The namespace declaration is stripped so the unprefixed "region" XPath in
-                    // GetRegions can match the child nodes.
+                    // The namespace declaration is stripped; GetRegions matches the child nodes
+                    // by local name, so their namespace does not matter.
                     region.Attributes.RemoveNamedItem("xmlns");
                 }
                 else
@@ -357,7 +357,14 @@ namespace Bentley.Bedrock.Redistributable.BUDDI
             try
             {
                 // First look in the internal cache, the one installed with the program
-                url = chooseUrl(LoadInternalXml(), UrlName, RegionId);
+                try
+                {
+                    url = chooseUrl(LoadInternalXml(), UrlName, RegionId);
+                }
+                catch (System.Exception)
+                {
+                    Log("URL not found in the internal cache.");
+                }
 
                 // Then override with any entries in the registry, the more recent values could be here
                 if (RegistryHelper.ReadKeys(RegistryHelper.REG_URL) != null && RegistryHelper.ReadKeys(RegistryHelper.REG_URL)[key] != null)
