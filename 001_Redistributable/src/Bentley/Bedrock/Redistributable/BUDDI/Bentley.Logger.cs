@@ -39,7 +39,7 @@ namespace Bentley.Bedrock.Redistributable.BUDDI
                     if (Assembly.GetEntryAssembly() != null)
                         assemblyName = Assembly.GetEntryAssembly().GetName().Name;
                     else
-                        assemblyName = Process.GetCurrentProcess().MainModule.ModuleName;
+                        assemblyName = Path.GetFileNameWithoutExtension(Process.GetCurrentProcess().MainModule.ModuleName);
 
                     configFile = string.Format("{0}.exe.config", assemblyName);
                 }
