@@ -226,11 +226,29 @@ namespace Bentley.Bedrock.Redistributable.SSO
 
         public AuthUser(XmlNode oXmlNodeUser)
         {
-            // This changes the caller's node in place. It does not affect the node's real
-            // namespace, which XPath uses for name matching.
+            // This changes the caller's node in place. Lookups run on a copy whose nodes carry
+            // no namespace, because XPath matches names by their real namespace.
             userXml = oXmlNodeUser;
             // Remove all reference to the namespace so that we can access data by node names alone.
             userXml.Attributes.RemoveNamedItem("xmlns");
+            XmlDocument doc = new XmlDocument();
+            userXml = doc.AppendChild(CopyWithoutNamespace(doc, (XmlElement)oXmlNodeUser));
+        }
+
+        private static XmlElement CopyWithoutNamespace(XmlDocument doc, XmlElement source)
+        {
+            XmlElement copy = doc.CreateElement(source.LocalName);
+            foreach (XmlAttribute attr in source.Attributes)
+                if (attr.Name != "xmlns" && attr.Prefix != "xmlns")
+                    copy.SetAttribute(attr.LocalName, attr.Value);
+            foreach (XmlNode child in source.ChildNodes)
+            {
+                if (child is XmlElement)
+                    copy.AppendChild(CopyWithoutNamespace(doc, (XmlElement)child));
+                else
+                    copy.AppendChild(doc.ImportNode(child, true));
+            }
+            return copy;
         }
 
         //
