@@ -335,8 +335,8 @@ namespace Bentley.Civil.DTM.ImportExport
 
         /// <summary>
         /// Scans the file once and caches its surfaces; calling again with the same name and
-        /// creation time returns the cached result without reading. A file rewritten in place keeps
-        /// its creation time, so edits can be missed.
+        /// last write time returns the cached result without reading. A file rewritten in place gets
+        /// a new last write time, so it is scanned again.
         /// </summary>
         private bool Initialize(string filename)
         {
@@ -348,7 +348,7 @@ namespace Bentley.Civil.DTM.ImportExport
                 }
                 else
                 {
-                    if (m_fileTime == System.IO.File.GetCreationTime(filename))
+                    if (m_fileTime == System.IO.File.GetLastWriteTime(filename))
                     {
                         // An empty cached list is reported as unsupported, matching the result of
                         // a full scan.
@@ -358,7 +358,7 @@ namespace Bentley.Civil.DTM.ImportExport
             }
             // The cache key is set before the existence check, so a missing file leaves an empty
             // list and later calls for it return false.
-            m_fileTime = System.IO.File.GetCreationTime(filename);
+            m_fileTime = System.IO.File.GetLastWriteTime(filename);
             m_filename = filename;
             m_descriptions = new List<DTMImportExportDescription>();
 
