@@ -68,6 +68,7 @@ namespace Bentley.Civil.MX.ModelFile
         /// Default Constructor
         /// </summary>
         public FileException()
+            : this(default(ErrorStatus))
         {
         }
 
@@ -77,11 +78,11 @@ namespace Bentley.Civil.MX.ModelFile
         /// <returns>A string representation of the exception status.</returns>
         public override unsafe string Message
         {
-            // The message always comes from the error status, so text passed to the message
-            // constructors is not returned here.
+            // The message is the one given at construction; the error-status constructor
+            // supplies the text for its status.
             get
             {
-                return new string(GetErrorMessage(_errorStatus));
+                return base.Message;
             }
         }
 
