@@ -460,15 +460,6 @@ namespace Bentley.Civil.MX.ModelFile
                 {
                     if (!firstPtIsDataPt) break;
 
-                    // The first point is also emitted on its own as a one-point segment before the
-                    // data run is walked.
-                    if (pos == 0)
-                    {
-                        segment.Add(dpoints[0]);
-                        segmentedArray.Add(segment.ToArray());
-                        segment.Clear();
-                    }
-
                     if (discoArray[pos] == DiscoType.End)
                     {
                         firstPtIsDataPt = false;
