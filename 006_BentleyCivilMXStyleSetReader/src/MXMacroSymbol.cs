@@ -51,7 +51,7 @@ namespace Bentley.Civil.MX.StyleSetReader
         [DllImport("VBFORT.dll", CharSet = CharSet.Ansi, EntryPoint="_DPFCIE@16", SetLastError = false, ExactSpelling = false)]
         static private extern void dpfchkemp(string dpfFileName, int dumn, ref int dpfEmpty, ref int ret);
 
-        [DllImport("VBFORT.dll", CharSet = CharSet.Ansi, EntryPoint="_DPFGSC@20", SetLastError = false, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("VBFORT.dll", CharSet = CharSet.Ansi, EntryPoint="_DPFGSC@20", SetLastError = false, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
         static private extern void dpfgetscl(string dpfFileName, ref int dumn, ref int currentPage, ref double scale, ref int ret);
 
         /// <summary>
