@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
+using System.Globalization;
 using System.Text;
 
 namespace Bentley.Civil.MX.StyleSetReader
@@ -350,7 +351,7 @@ namespace Bentley.Civil.MX.StyleSetReader
                                             }
                                             if (!string.IsNullOrEmpty(lineDraw[1]))
                                             {
-                                                dscale = Convert.ToDouble(lineDraw[1]);
+                                                dscale = Convert.ToDouble(lineDraw[1], CultureInfo.InvariantCulture);
                                             }
                                         }
                                     }
