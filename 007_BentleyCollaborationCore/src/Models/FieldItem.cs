@@ -30,11 +30,17 @@ namespace Bentley.Collaboration.Core.Models
 
         public string Value
         {
-            // XElement.Value joins the text of every descendant text node.
-            get { return ((XElement)m_field).Value; }
+            // Reads and writes the text of the field's value child element.
+            get
+            {
+                XElement fieldElement = (XElement)m_field;
+                XElement valueElement = fieldElement.Element(fieldElement.Name.Namespace + "value");
+                return valueElement == null ? string.Empty : valueElement.Value;
+            }
             set
             {
-                ((XElement)m_field).Value = value;
+                XElement fieldElement = (XElement)m_field;
+                fieldElement.SetElementValue(fieldElement.Name.Namespace + "value", value);
                 OnPropertyChanged("Value");
             }
         }
