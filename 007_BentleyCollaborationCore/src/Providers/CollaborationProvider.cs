@@ -106,9 +106,9 @@ namespace Bentley.Collaboration.Core.Providers
                 {
                     if (this.OnCollaborationErrorEvent != null)
                     {
-                        // If the query is not an Error element, the cast yields null and ErrorItem
-                        // is built from null.
-                        Error error = iq.Query as Error;
+                        // The error is read from its own child element of the reply; if none is
+                        // present, ErrorItem is built from null.
+                        Error error = iq.Error;
                         this.OnCollaborationErrorEvent(this, new ErrorItem(error));
                     }
                 }
