@@ -190,6 +190,7 @@ namespace Bentley.Collaboration.RealTime
             catch (Exception e)
 			{
 				Logging.OperationError("execute InitializeDirectSound () in MusicPlayer", e);
+				throw;
 			}
 		}
 
@@ -257,6 +258,7 @@ namespace Bentley.Collaboration.RealTime
 			catch (Exception e)
 			{
 				Logging.OperationError("execute InitializeWasapi () in MusicPlayer", e);
+				throw;
 			}
 		}
 
@@ -324,6 +326,7 @@ namespace Bentley.Collaboration.RealTime
 			catch (Exception e)
 			{
 				Logging.OperationError("execute InitializeWave () in MusicPlayer", e);
+				throw;
 			}
 		}
 
