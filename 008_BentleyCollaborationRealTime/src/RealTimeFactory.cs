@@ -122,6 +122,11 @@ namespace Bentley.Collaboration.RealTime
             return false;
           }
         }
+        else
+        {
+          Logging.Error("OpenH264 library not found at: " + libraryPath + ".");
+          return false;
+        }
       }
       catch (Exception ex)
       {
