@@ -114,6 +114,7 @@ namespace Bentley.Collaboration.RealTime
         /// </summary>
         public async Task InitiateAudioCall(string remoteUserId)
         {
+            bool localMediaStarted = false;
             try
             {
                 Logging.Info("audioActionsSemaphoreSlim wait: InitiateAudioCall ()");
@@ -125,13 +126,19 @@ namespace Bentley.Collaboration.RealTime
                 // Local audio is started before subscribing, so media exists when the remote
                 // user's connection callback runs.
                 await m_MediaProvider.StartAudioLocalMedia();
+                localMediaStarted = true;
                 await m_Signalling.SubscribeUser(remoteUserId, MediaType.Audio);
             }
             catch (Exception ex)
             {
-                // Failures are logged and not rethrown, so the returned task always completes
-                // successfully. Callers cannot tell from it whether the call started.
+                // Failures are logged. A failure after local audio started stops that media and is
+                // rethrown, so the returned task faults; other failures are not rethrown.
                 Logging.OperationError("Exception in InitiateAudioCall method of RealTimeProvider.", ex);
+                if (localMediaStarted)
+                {
+                    await m_MediaProvider.StopAudioLocalMedia();
+                    throw;
+                }
             }
             finally
             {
