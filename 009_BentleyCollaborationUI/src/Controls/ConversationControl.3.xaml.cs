@@ -101,8 +101,8 @@ namespace Bentley.Collaboration.UI.Controls
             var videoSource = DeviceManager.Instance.DesiredVideoSource;
             // The canvas size is the capture resolution multiplied by the screenboarding scale
             // factor, for example 1920 x 1080 at 0.5 gives a 960 x 540 canvas.
-            var width = videoSource.ResolutionWidth * ExpertAdvisorInformation.ScreenboardingScaling;
-            var height = videoSource.ResolutionHeight * ExpertAdvisorInformation.ScreenboardingScaling;
+            var width = videoSource != null ? videoSource.ResolutionWidth * ExpertAdvisorInformation.ScreenboardingScaling : WhiteboardControl.ScreenCanvas.Width;
+            var height = videoSource != null ? videoSource.ResolutionHeight * ExpertAdvisorInformation.ScreenboardingScaling : WhiteboardControl.ScreenCanvas.Height;
 
             if (videoSource != null)
             {
@@ -648,8 +648,8 @@ namespace Bentley.Collaboration.UI.Controls
 
                 var owner = Window.GetWindow(this);
                 // GetWindow returns null when the control is not hosted in a window; in that case
-                // Close throws inside the catch block.
-                owner.Close();
+                // there is no window to close.
+                owner?.Close();
             }
         }
 
