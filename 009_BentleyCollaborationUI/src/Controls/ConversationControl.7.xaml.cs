@@ -54,8 +54,8 @@ namespace Bentley.Collaboration.UI.Controls
 
         private async Task RealTimeManager_ScreenboardFinishRequestSent (ConnectionItem connectionItem)
         {
-            // An entry is added only when the connection state is Quit.
-            if ((connectionItem.State != ConnectionStateItem.Finish) && (connectionItem.State == ConnectionStateItem.Quit)) {
+            // An entry is added only when the connection state is neither Finish nor Quit.
+            if ((connectionItem.State != ConnectionStateItem.Finish) && (connectionItem.State != ConnectionStateItem.Quit)) {
                 var conversationScreenboardItem = new ConversationScreenboardItem ()
                 {
                     Time = DateTime.Now,
