@@ -185,12 +185,20 @@ namespace Bentley.Collaboration.UI.Controls
             // stop ice link
             await this.m_RealTimeManager.StopIceLinkBasicAsync();
 
-            // Only the file-provider and connection-state handlers are unhooked here; the handlers
-            // added to the static IceLink, whiteboard and screenboard events and to the client's
-            // presence event stay attached.
+            // The file-provider, connection-state, static IceLink, whiteboard and screenboard
+            // handlers and the client's presence handler are unhooked here.
             this.DeInitializeFileTransferEvents();
             this.m_RealTimeManager.OnConnectionStateChanged -= RealTimeManager_OnConnectionStateChanged;
             this.m_RealTimeManager.OnFileStatusChanged -= RealTimeManager_OnFileStatusChanged;
+            ExpertAdvisorInformation.CurrentClient.OnPresenceEvent -= CurrentClient_OnPresenceEvent;
+            IceLinkManager.OnIceLinkCallItemSentEvent -= IceLinkManager_OnIceLinkCallItemSentEvent;
+            IceLinkManager.OnIceLinkCallItemReceivedEvent -= IceLinkManager_OnIceLinkCallItemReceivedEvent;
+            IceLinkFileManager.OnIceLinkFileItemReceivedEvent -= IceLinkFileManager_OnIceLinkFileItemReceivedEvent;
+            IceLinkFileManager.OnIceLinkFileItemSentEvent -= IceLinkFileManager_OnIceLinkFileItemSentEvent;
+            WhiteboardManager.OnWhiteboardItemSentEvent -= WhiteboardManager_OnWhiteboardItemSentEvent;
+            WhiteboardManager.OnWhiteboardItemReceivedEvent -= WhiteboardManager_OnWhiteboardItemReceivedEvent;
+            ScreenboardManager.OnScreenboardItemSentEvent -= ScreenboardManager_OnScreenboardItemSentEvent;
+            ScreenboardManager.OnScreenboardItemReceivedEvent -= ScreenboardManager_OnScreenboardItemReceivedEvent;
         }
 
         public void ShowConversationItem(ConversationBaseItem conversationItem)
