@@ -127,8 +127,8 @@ namespace Bentley.Collaboration.UI.Controls
                     if (Keyboard.Modifiers == ModifierKeys.Shift)
                     {
                         TextBox textBox = sender as TextBox;
-                        textBox.AppendText(Environment.NewLine);
-                        textBox.SelectionStart++;
+                        textBox.SelectedText = Environment.NewLine;
+                        textBox.CaretIndex = textBox.SelectionStart + textBox.SelectionLength;
                     }
                     else
                     {
