@@ -35,11 +35,14 @@ namespace Bentley.Collaboration.UI.Converters
                         string str = values[0].ToString();
                         string[] splits = str.Split(new string[] { "<b>" }, StringSplitOptions.RemoveEmptyEntries);
 
+                        bool leadingPlain = !str.StartsWith("<b>", StringComparison.Ordinal);
                         foreach (string s in splits)
                         {
-                            int idx = 0;
+                            int idx = leadingPlain ? 1 : 0;
+                            leadingPlain = false;
                             // idx restarts for every piece between <b> markers, so the first part
-                            // of each piece is bold and parts alternate from there. Empty parts
+                            // of each piece that follows a <b> is bold, text before the first <b>
+                            // is regular, and parts alternate from there. Empty parts
                             // are dropped, e.g. "<b>x</b>y" gives bold x, then regular y.
                             string[] subSplits = s.Split(new string[] { "</b>" }, StringSplitOptions.RemoveEmptyEntries);
                             foreach (string ss in subSplits)
