@@ -37,6 +37,7 @@ namespace Bentley.Collaboration.UI
     {
         private readonly SemaphoreSlim m_disconnectSemaphoreSlim = new SemaphoreSlim(1);
         private readonly SemaphoreSlim m_contactsSemaphoreSlim = new SemaphoreSlim(1);
+        private readonly SemaphoreSlim m_initializeSemaphoreSlim = new SemaphoreSlim(1);
 
         /// <summary>
         /// Raised on every Initialize after the project is resolved and before the rights check,
@@ -138,6 +139,7 @@ namespace Bentley.Collaboration.UI
             // Callers cannot await this method, so every failure is caught and logged here.
             // ProcessReconnect re-enters it with the stored values, which is why all arguments are
             // saved before anything else.
+            await this.m_initializeSemaphoreSlim.WaitAsync();
             try
             {
                 Logging.Info("EA initialize called.");
@@ -226,6 +228,11 @@ namespace Bentley.Collaboration.UI
                     string uri = await Utility.GetProjectCollaborationUrlByRegionCode(ExpertAdvisorInformation.Regioncode);
                     // A new client is built on every Initialize, so handlers are attached to it
                     // after this assignment and never carried over from a previous client.
+                    if (ExpertAdvisorInformation.CurrentClient != null)
+                    {
+                        this.DeInitializeEvents();
+                        ExpertAdvisorInformation.CurrentClient.Disconnect();
+                    }
                     ExpertAdvisorInformation.CurrentClient = new ClientManager(userName, password, uri, resourceId, false);
                     if (ExpertAdvisorInformation.CurrentClient == null)
                     {
@@ -250,6 +257,10 @@ namespace Bentley.Collaboration.UI
             catch (Exception e)
             {
                 Logging.OperationError("execute Initialize() ExpertAdvisorControl.", e);
+            }
+            finally
+            {
+                this.m_initializeSemaphoreSlim.Release();
             }
         }
 
@@ -321,6 +332,7 @@ namespace Bentley.Collaboration.UI
                 {
                     await ExpertAdvisorInformation.CurrentConversationNotification.SendNotResponded();
                     ExpertAdvisorInformation.CurrentConversationNotification.Close();
+                    ExpertAdvisorInformation.CurrentConversationNotification = null;
                 }
 
                 UserInactivityHandler.Instance.StopAllTimers();
@@ -564,8 +576,6 @@ namespace Bentley.Collaboration.UI
                 // it while calls and sessions are still being torn down.
                 this.ToggleDisplayingGrid(this.connectionLost_grid);
 
-                await this.Disconnect();
-
                 ConversationWindow convWindow = ExpertAdvisorInformation.CurrentConversationWindow;
                 if (convWindow != null)
                 {
@@ -622,6 +632,8 @@ namespace Bentley.Collaboration.UI
                         }
                     }
                 }
+
+                await this.Disconnect();
             }
             catch (Exception error)
             {
