@@ -54,6 +54,11 @@ namespace Bentley.Collaboration.UI.Handlers
                             // Updating Contact item Name and Groups in the contact list.
                             s_Contacts[Jid].Name = contactItem.Name;
                             s_Contacts[Jid].Groups = contactItem.Groups;
+                            // Groups may have changed, so the contact is evaluated again.
+                            s_Contacts[Jid].IsSameProject = null;
+                            s_Contacts[Jid].IsSameOrganization = null;
+                            s_Contacts[Jid].IsEAExpert = null;
+                            s_Contacts[Jid].IsEAUser = null;
                         }
                     }
                 }
@@ -186,11 +191,15 @@ namespace Bentley.Collaboration.UI.Handlers
 
                         Logging.Info("User with same project, organization and desired roles: " + filteredUnUpdatedContact.Count);
 
-                        // Any contact already on screen but absent from this list is taken off the
-                        // screen. Categories left empty are dropped, and then the filtered
+                        List<ContactItem> displayableContacts =
+                            s_Contacts.Values.Where(contact => contact.IsSameProject == true && contact.IsSameOrganization == true
+                                                               && (contact.IsEAExpert == true || contact.IsEAUser == true)).ToList();
+
+                        // Any contact already on screen but absent from the displayable list is taken off the
+                        // screen. Categories left empty are dropped, and then the displayable
                         // contacts are added back.
-                        RemoveContactFromUI(filteredUnUpdatedContact);
-                        AddContactsToUI(filteredUnUpdatedContact);
+                        RemoveContactFromUI(displayableContacts);
+                        AddContactsToUI(displayableContacts);
                     }
                 }
             }
