@@ -45,9 +45,9 @@ namespace Bentley.Collaboration.UI.Managers
                 {
                     Initialize();
                 }
-                // With no subscriber to OnIceLinkFileItemSentEvent nothing is sent at all, not
-                // even over the network.
-                if(OnIceLinkFileItemSentEvent != null)
+                // Subscribers to OnIceLinkFileItemSentEvent are notified when present; the item is
+                // sent over the network either way.
+                if(s_currentIceLinkFileTransferProvider != null)
                 {
                     ContactItem contactItem = RosterHandler.GetContactItemFromJID(subjectContact);
                     IceLinkFileItemEventArgs iceLinkFileItemEventArgs = new IceLinkFileItemEventArgs()
@@ -86,7 +86,10 @@ namespace Bentley.Collaboration.UI.Managers
                     conversationFileItem.Time = DateTime.Now;
                     // The UI is notified before the send is tried, so an item shows up even when
                     // offline or when the send then fails.
-                    OnIceLinkFileItemSentEvent(s_currentIceLinkFileTransferProvider, new ConversationFileItemEventArgs(conversationFileItem));
+                    if(OnIceLinkFileItemSentEvent != null)
+                    {
+                        OnIceLinkFileItemSentEvent(s_currentIceLinkFileTransferProvider, new ConversationFileItemEventArgs(conversationFileItem));
+                    }
 
                     if(NetworkManager.IsConnectedToInternet(false))
                     {
