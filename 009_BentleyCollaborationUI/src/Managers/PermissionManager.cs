@@ -32,6 +32,7 @@ namespace Bentley.Collaboration.UI.Managers
             catch (Exception ex)
             {
                 Logging.OperationError("Exception in initialize method of PermissionManager.", ex);
+                CurrentPermissions = new Permission();
             }
         }
 
