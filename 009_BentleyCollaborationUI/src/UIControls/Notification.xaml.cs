@@ -91,9 +91,9 @@ namespace Bentley.Collaboration.UI.UIControls
             Storyboard.SetTargetProperty(this.animationFade, new PropertyPath(OpacityProperty));
             this.storyboardSlide = new Storyboard();
             this.storyboardSlide.Children.Add(this.animationSlide);
-            // With Stop, Top falls back to its local value when the slide ends. The Opened and
-            // Hidden branches therefore set Top explicitly through SetInitialLocations.
-            this.storyboardSlide.FillBehavior = FillBehavior.Stop;
+            // With HoldEnd, Top keeps the slide's end value until the storyboard is stopped. The Opened and
+            // Hidden branches stop it and therefore set Top explicitly through SetInitialLocations.
+            this.storyboardSlide.FillBehavior = FillBehavior.HoldEnd;
             this.storyboardFade = new Storyboard();
             this.storyboardFade.Children.Add(this.animationFade);
             this.arrivedHidden = new EventHandler(this.Storyboard_ArrivedHidden);
@@ -208,6 +208,7 @@ namespace Bentley.Collaboration.UI.UIControls
             storyboardFade.Stop(this);
             // Detach earlier arrival handlers so a storyboard stopped above cannot later switch
             // the state away from the one just chosen, and so handlers never pile up.
+            storyboardSlide.Completed -= arrivedHidden;
             storyboardFade.Completed -= arrivedHidden;
             storyboardFade.Completed -= arrivedOpened;
             // Every state except Hidden keeps the window topmost.
@@ -263,6 +264,8 @@ namespace Bentley.Collaboration.UI.UIControls
                 if (millseconds < 1) DisplayState = DisplayStates.Hidden;
                 else
                 {
+                    this.animationSlide.To = hiddenTop;
+                    this.animationSlide.Duration = new Duration(new TimeSpan(0, 0, 0, 0, millseconds));
                     this.animationFade.To = 0.0;
                     this.animationFade.AccelerationRatio = 0.4;
                     this.animationFade.DecelerationRatio = 0.6;
