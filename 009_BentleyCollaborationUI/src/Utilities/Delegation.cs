@@ -248,7 +248,7 @@ namespace Bentley.Collaboration.UI.Utilities
             }
 
             // Failures go through Retry.HandleFailure, which pauses between attempts.
-            await Retry.Run(() => this.DeserializeSecurityTokenFromUrl(this.m_relyingParty), Retry.MAX_RETRIES, Retry.HandleFailure).ConfigureAwait(false);
+            await Task.Run(() => Retry.Run(() => this.DeserializeSecurityTokenFromUrl(this.m_relyingParty).GetAwaiter().GetResult(), Retry.MAX_RETRIES, Retry.HandleFailure)).ConfigureAwait(false);
             return this.m_securityToken;
         }
 
