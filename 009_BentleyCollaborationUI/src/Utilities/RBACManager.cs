@@ -312,13 +312,13 @@ namespace Bentley.Collaboration.UI.Utilities
         {
             try
             {
-                // Always returns this same list instance. Callers only read it here, but a forced
-                // refresh clears and refills it in place.
+                // A published list is never changed afterwards. A refresh replaces it with a new
+                // list instance, so callers only read the list they were given.
                 if (forcedCheck || (0 == m_ProjectInformation.Count))
                 {
-                    // Cleared before the fetch, so if the request or parsing throws, callers get
+                    // Reset before the fetch, so if the request or parsing throws, callers get
                     // an empty list rather than stale roles, and the next call tries again.
-                    m_ProjectInformation.Clear();
+                    m_ProjectInformation = new List<RBACItem>();
 
                     HttpClient client = new HttpClient();
 
@@ -357,7 +357,7 @@ namespace Bentley.Collaboration.UI.Utilities
                         {
                             if (null != RBACUsers.instances)
                             {
-                                m_ProjectInformation.AddRange(RBACUsers.instances);
+                                m_ProjectInformation = new List<RBACItem>(RBACUsers.instances);
                             }
                         }
                     }
