@@ -130,7 +130,7 @@ namespace Bentley.Collaboration.UI.Utilities
                     if (showCursor)
                     {
                         //.Net Control - Type of Cursor currently assigned to the control.
-                        var position = new Point(Cursor.Position.X, Cursor.Position.Y);
+                        var position = new Point(Cursor.Position.X - upperLeftSourcePoint.X + upperLeftSelectionPoint.X, Cursor.Position.Y - upperLeftSourcePoint.Y + upperLeftSelectionPoint.Y);
                         var size = new Size { Height = Cursor.Current.Size.Height, Width = Cursor.Current.Size.Width };
 
                         var cursorBounds = new Rectangle(position, size);
