@@ -1020,7 +1020,7 @@ namespace Bentley.Collaboration.UI.ViewModels
                 var pngEncoder = new PngBitmapEncoder();
                 pngEncoder.Frames.Add(BitmapFrame.Create(rtb));
 
-                using (var fileStream = File.OpenWrite(fileInfo.FullName))
+                using (var fileStream = File.Create(fileInfo.FullName))
                 {
                     pngEncoder.Save(fileStream);
                 }
