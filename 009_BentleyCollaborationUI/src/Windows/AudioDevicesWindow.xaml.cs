@@ -88,7 +88,7 @@ namespace Bentley.Collaboration.UI.Windows
             this.AudioInputDevices_ComboBox.SelectedValue =
                 items.Where(item => string.Equals(item.Id, DeviceManager.Instance.DesiredAudioSource.Id))
                     .FirstOrDefault();
-            this.AudioInputDevices_ComboBox.ToolTip = (this.AudioInputDevices_ComboBox.SelectedValue as AudioSourceDeviceInfo).Name;
+            this.AudioInputDevices_ComboBox.ToolTip = (this.AudioInputDevices_ComboBox.SelectedValue as AudioSourceDeviceInfo)?.Name;
         }
 
         private async Task SetOutputDevice()
@@ -99,7 +99,7 @@ namespace Bentley.Collaboration.UI.Windows
             this.AudioOutputDevices_ComboBox.SelectedValue =
                 items.Where(item => string.Equals(item.Id, DeviceManager.Instance.DesiredAudioSink.Id))
                     .FirstOrDefault();
-            this.AudioOutputDevices_ComboBox.ToolTip = (this.AudioOutputDevices_ComboBox.SelectedValue as AudioSinkDeviceInfo).Name;
+            this.AudioOutputDevices_ComboBox.ToolTip = (this.AudioOutputDevices_ComboBox.SelectedValue as AudioSinkDeviceInfo)?.Name;
         }
 
         private async void Window_Loaded(object sender, RoutedEventArgs e)
