@@ -529,7 +529,14 @@ namespace Bentley.Connect.Advisor.ApiFactory
             if (!process.HasExited)
                 {
                 CALogger.Instance.Warn("Process has not exited in 5s, killing process..");
-                process.Kill();
+                try
+                    {
+                    process.Kill();
+                    }
+                catch (Exception ex)
+                    {
+                    CALogger.Instance.Error("Exception in EnsureProcessDies: ", ex);
+                    }
                 }
             }
         }
