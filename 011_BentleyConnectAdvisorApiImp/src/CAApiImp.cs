@@ -137,14 +137,13 @@ namespace Bentley.Connect.Advisor.ApiImp
                     }
                 }
 
-                // The initializer's own return code is only logged. Success here means the
-                // dispatcher finished the operation, not that InitializeAndShowCA reported
-                // success.
+                // The initializer's own return code is logged and checked. Success here means the
+                // dispatcher finished the operation and InitializeAndShowCA reported success.
                 int ret = m_initOperation.Result;
                 CALogger.Instance.InfoFormat("UIController.Initialize returned code: {0}", ret);
-                // Returns 0 even when ret is nonzero, so callers cannot tell apart an initializer
-                // failure code from success.
-                return 0;
+                // A nonzero initializer code is reported as -1 so callers can tell it apart from
+                // success.
+                return ret != 0 ? -1 : 0;
             }
             catch (Exception e)
             {
