@@ -58,6 +58,8 @@ namespace Bentley.Connect.Advisor
                         // Files removed after GetFiles collected them are skipped.
                         if (File.Exists(fullFile))
                         {
+                            try
+                            {
                             using (Bentley.Connect.Advisor.PDFWrapper.PDFLDoc doc = new Bentley.Connect.Advisor.PDFWrapper.PDFLDoc(fullFile))
                             {
                                 int pages = doc.GetPageCount();
@@ -120,6 +122,11 @@ namespace Bentley.Connect.Advisor
                                         }
                                     }
                                 }
+                            }
+                            }
+                            catch (System.Exception)
+                            {
+                                // A file that cannot be opened or read is skipped.
                             }
                         }
                     }
