@@ -51,14 +51,14 @@ namespace Bentley.EngineeringContent.Geometry
         {
             get
             {
-                // The box is centred on Center and uses half of PrimaryAxisLength along both X and
-                // Y. SecondaryAxisLength and Rotation are not used. For example, Center (10, 10)
-                // with PrimaryAxisLength 4 gives (8, 8).
+                // The box is centred on Center and uses half of the longer of PrimaryAxisLength and
+                // SecondaryAxisLength along both X and Y, so it encloses the arc at any Rotation.
+                // For example, Center (10, 10) with axis lengths 4 and 2 gives (8, 8).
                 IOgcPoint ret = new ECPointValue(null, this, -1);
 
                 ret.SpatialReference = this.SpatialReference;
-                ret.X = this.Center.X - (.5 * this.PrimaryAxisLength);
-                ret.Y = this.Center.Y - (.5 * this.PrimaryAxisLength);
+                ret.X = this.Center.X - (.5 * Math.Max(this.PrimaryAxisLength, this.SecondaryAxisLength));
+                ret.Y = this.Center.Y - (.5 * Math.Max(this.PrimaryAxisLength, this.SecondaryAxisLength));
 
                 return ret;
             }
@@ -75,9 +75,9 @@ namespace Bentley.EngineeringContent.Geometry
 
                 ret.SpatialReference = this.SpatialReference;
                 // This is the mirror of LowerLeft. For example, Center (10, 10) with
-                // PrimaryAxisLength 4 gives (12, 12).
-                ret.X = this.Center.X + (.5 * this.PrimaryAxisLength);
-                ret.Y = this.Center.Y + (.5 * this.PrimaryAxisLength);
+                // axis lengths 4 and 2 gives (12, 12).
+                ret.X = this.Center.X + (.5 * Math.Max(this.PrimaryAxisLength, this.SecondaryAxisLength));
+                ret.Y = this.Center.Y + (.5 * Math.Max(this.PrimaryAxisLength, this.SecondaryAxisLength));
 
                 return ret;
             }
