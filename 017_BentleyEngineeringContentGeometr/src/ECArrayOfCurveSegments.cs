@@ -247,8 +247,8 @@ namespace Bentley.EngineeringContent.Geometry
                 throw new ECObjectsException.ArgumentError("CantBeEmptyExceptionMessage", "accessString");
 
             // Only access strings of the form "[n]" or "[n].child" are handled. For example,
-            // "[2].Center" gives n = 2 and child "Center". The child part is parsed but not used,
-            // so the result is always the element itself.
+            // "[2].Center" gives n = 2 and child "Center". When a child part is present it is
+            // looked up in the element; otherwise the result is the element itself.
             if (accessString[0] != '[')
                 return null;
 
@@ -277,6 +277,9 @@ namespace Bentley.EngineeringContent.Geometry
                 int n = int.Parse(nString);
 
                 ret = new ECCurveSegmentUnionValue(this.Property, this, n, (ECCurveSegmentValue)m_externalList[n]);
+
+                if (null != child)
+                    return ret.FindPropertyValue(child, createPropertyIfNotFound, createStructIfNotFound, createArrayIfNotFound);
             }
             catch
             {
