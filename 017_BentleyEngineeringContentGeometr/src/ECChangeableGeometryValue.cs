@@ -60,6 +60,7 @@ namespace Bentley.EngineeringContent.Geometry
 			//Indentation not needed as we have one xml unit per string - wastes space
 
 			xmlWriter.SerializeContainer (xmlTextWriter, container);
+			xmlTextWriter.Flush ();
 
 			// Rewind so the reader starts at the first byte written.
 			stream.Seek (0, SeekOrigin.Begin);
