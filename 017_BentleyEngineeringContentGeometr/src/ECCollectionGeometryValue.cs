@@ -31,7 +31,7 @@ namespace Bentley.EngineeringContent.Geometry
 		/// <param name="arrayIndex"></param>
 		public ECCollectionGeometryValue(IECProperty property, IECValueContainer container, int arrayIndex) :
 			base(
-				(property != null && property.Type != null && property.Type.GetType() == typeof(ECMultiPolygon)) ? 
+				(property != null && property.Type != null && property.Type.GetType() == typeof(ECCollectionGeometry)) ? 
 					property :
 					new ECProperty(ECCollectionGeometry.DefaultTypeName, 
 						ECCollectionGeometry.DefaultInstance), 
