@@ -543,8 +543,8 @@ namespace Bentley.EngineeringContent.Geometry
 			string leadingIndex = null;
 			remaining = null;
 
-			// For "[12].X" this gives leadingIndex "12"; the text after the '.' is computed but
-			// never used for a further lookup.
+			// For "[12].X" this gives leadingIndex "12"; the text after the '.' is looked up
+			// in the indexed member.
 			leadingIndex = accessString.Substring(1, leadingIndexEndEnclosingBracket - 1);
 
 			// 	Skip the closing ']'.
@@ -571,6 +571,16 @@ namespace Bentley.EngineeringContent.Geometry
 			catch
 			{
 				return null;
+			}
+
+			if (null != remaining)
+			{
+				IECNamedValueContainer memberValues = member.ContainedValues as IECNamedValueContainer;
+				if (null == memberValues)
+				{
+					return null;
+				}
+				return memberValues.FindPropertyValue(remaining, createPropertyIfNotFound, createStructIfNotFound, createArrayIfNotFound);
 			}
 
 			return member;
