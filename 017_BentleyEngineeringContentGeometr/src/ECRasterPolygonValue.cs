@@ -25,7 +25,7 @@ namespace Bentley.EngineeringContent.Geometry
         /// Create an ECRasterPolygon
         /// </summary>
         public ECRasterPolygonValue(IECProperty property, IECValueContainer container, int arrayIndex)
-            : base ((property != null && property.Type != null && property.Type.GetType() == typeof (ECRasterPolygon)) ? property : new ECProperty(ECRasterPolygon.DefaultTypeName, ECRasterPolygon.DefaultInstance), container, arrayIndex)
+            : base ((property != null && property.Type is ECRasterPolygon) ? property : new ECProperty(ECRasterPolygon.DefaultTypeName, ECRasterPolygon.DefaultInstance), container, arrayIndex)
             {
 
             }
