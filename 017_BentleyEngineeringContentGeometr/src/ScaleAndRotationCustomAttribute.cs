@@ -503,7 +503,8 @@ namespace Bentley.EngineeringContent.Geometry
           // The current culture is tried first and the invariant culture second. For example,
           // "1.5" parses in either culture, and "1,000" is read with a thousands separator under
           // the invariant culture.
-          if (double.TryParse (rotationValueOrExpression, out val))
+          if (double.TryParse (rotationValueOrExpression, System.Globalization.NumberStyles.Float,
+              System.Globalization.CultureInfo.CurrentCulture, out val))
               RotationValue = val;
           else if (double.TryParse (rotationValueOrExpression,
               System.Globalization.NumberStyles.AllowLeadingWhite | System.Globalization.NumberStyles.AllowTrailingWhite |
