@@ -295,11 +295,12 @@ namespace Bentley.EngineeringContent.Settings
             }
 
             // Handle elements
-            foreach (XmlNode oElem_Any in oElem_UseCase.ParentNode.ChildNodes)
+            foreach (XmlNode oElem_Scope in new XmlNode[] { oElem_UseCase.ParentNode, oElem_UseCase })
+            foreach (XmlNode oElem_Any in oElem_Scope.ChildNodes)
             {
-                // DefaultValue, Validation and Range are taken from the Setting's own children, so
-                // every use case of the setting shares them. If an element appears more than once,
-                // the last one wins.
+                // DefaultValue, Validation and Range are taken from the Setting's own children and
+                // then from the use-case element, whose values override. If an element appears
+                // more than once, the last one wins.
                 if (oElem_Any is XmlElement)
                 {
                     switch (oElem_Any.LocalName)
@@ -348,7 +349,10 @@ namespace Bentley.EngineeringContent.Settings
                             }
                             break;
                         case "DisplayLabel":
-                            setting.DisplayLabel = oElem_Any.InnerText;
+                            if (oElem_Any.SelectSingleNode("gset:Resource", namespaceManager) != null)
+                                setting.DisplayLabel = ResourceManager.GetString(oElem_Any.SelectSingleNode("gset:Resource", namespaceManager).InnerText);
+                            else
+                                setting.DisplayLabel = oElem_Any.InnerText;
                             break;
                     }
                 }
