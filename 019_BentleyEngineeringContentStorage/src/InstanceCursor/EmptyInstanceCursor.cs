@@ -25,8 +25,8 @@ namespace Bentley.EngineeringContent.Storage.InstanceCursor
         /// </summary>
         public static EmptyInstanceCursor Singleton
         {
-            // Every caller gets this same object, so a handler attached to any of its events stays
-            // attached for all later users of the singleton.
+            // Every caller gets this same object; handlers attached to its events are removed
+            // when the cursor is closed or disposed.
             get { return EmptyInstanceCursor.m_singleton; }
         }
 
@@ -35,13 +35,25 @@ namespace Bentley.EngineeringContent.Storage.InstanceCursor
         /// </summary>
         public void Close ()
         {
-            // There is nothing to release, so Close only raises Closing and then Closed, and it
-            // can be called any number of times with the same effect.
+            // There is nothing to release, so Close raises Closing and then Closed, and then
+            // detaches all handlers so they do not reach later users of the singleton.
             if (Closing != null)
                 Closing ( this, new EventArgs () );
 
             if (Closed != null)
                 Closed ( this, new EventArgs () );
+
+            ClearHandlers ();
+        }
+
+        private void ClearHandlers ()
+        {
+            Closing = null;
+            Closed = null;
+            ReadObject = null;
+            ReadObjectReference = null;
+            ReadingObject = null;
+            ReadingObjectReference = null;
         }
 
         /// <summary>
@@ -116,6 +128,7 @@ namespace Bentley.EngineeringContent.Storage.InstanceCursor
         /// </summary>
         public void Dispose ()
             {
+            ClearHandlers ();
             }
 
         #endregion
