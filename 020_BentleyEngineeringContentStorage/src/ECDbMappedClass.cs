@@ -960,6 +960,11 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                     }
                 }
                 
+            if (dbMappingInfo.IsHidden)
+                    {
+                    mapping[DBCUSTATTRPROPNAME_IsHidden].StringValue = trueString;
+                    }
+
             if (dbMappingInfo.IsFeature)
                     {
                     mapping[DBCUSTATTRPROPNAME_IsFeature].StringValue = trueString;
@@ -1289,6 +1294,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                                 }
                             rotatedPointGeometry.Rotation = 0;
                             rotatedPointGeometry.Elevation = 0;
+                            propertyValue = rotatedPointGeometry;
                             }
                         }
                     }
