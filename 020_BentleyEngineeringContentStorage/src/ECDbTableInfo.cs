@@ -91,7 +91,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
 
                 strBldr.Append(m_classKeyColumnDefinition.ColumnName);
                 strBldr.Append(" = ");
-                strBldr.Append(classDefinition.Name);
+                strBldr.Append("'" + classDefinition.Name.Replace("'", "''") + "'");
             }
             return strBldr.ToString();
         }
