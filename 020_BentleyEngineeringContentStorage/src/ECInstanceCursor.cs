@@ -102,7 +102,10 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
 					if (m_isCancelled)
 						return null;
 					if (null != row)
+						{
 						lockInfo = m_currentCursor.LockInfo;
+						propertiesToInclude = m_currentPropertiesToInclude;
+						}
 					else if (crossCursors && !m_isCancelled)
 						{ // null from a cursor - we need to continue with the next one if there is one
 						m_currentCursor.Close();
@@ -238,7 +241,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                 {
                 IList rows = new ArrayList ();
                 IList lockInfos = new ArrayList ();
-                IList propertiesToInclude = null;   // No criteria for instance selection for deep.
+                IList propertiesToInclude = null;   // Criteria for limiting properties, if the query carries one.
                 currRow = ReadCurrentRow (out currLockInfo, out propertiesToInclude);
                 while (null != currRow && IsDuplicate (currRow))
                     currRow = ReadCurrentRow (out currLockInfo, out propertiesToInclude);
@@ -248,6 +251,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
 
                 rows.Add (currRow);
                 lockInfos.Add (currLockInfo);
+                IList batchPropertiesToInclude = propertiesToInclude;
 
                 for (int rowIndex = 1; rowIndex < m_fetchCount; rowIndex++)
                     {
@@ -262,7 +266,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
 
                 if (0 < rows.Count)
                     // Pass along limit criteria info to construct partial populations.
-                    m_resultCache = m_objectStorage.RetrieveObjects (rows, lockInfos, m_cursorModifiers & ECCursorModifiers.OnlyChildren, m_populateOnlySimpleProperties, propertiesToInclude);
+                    m_resultCache = m_objectStorage.RetrieveObjects (rows, lockInfos, m_cursorModifiers & ECCursorModifiers.OnlyChildren, m_populateOnlySimpleProperties, batchPropertiesToInclude);
                 }
 
             IECInstance result = m_resultCache[0] as IECInstance;
@@ -477,7 +481,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
 						{
 						lock (m_objectStorage.RelationalStorageSession)
 							{
-							m_currentCursor = m_objectStorage.RelationalStorageSession.ExecuteQuery (m_queries[0] as IECQueryDefinition, m_cursorModifiers);
+							m_currentCursor = m_objectStorage.RelationalStorageSession.ExecuteQuery (m_queries[0] as IECQueryDefinition, m_noLockQueries.Contains(m_queries[0]) ? m_noLockCursorModifiers : m_cursorModifiers);
 							if (null != m_currentCursor)
 								m_currentCursor.Close();
 							}
