@@ -50,8 +50,8 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
             }
             m_lastLockInfo = null;
             m_resultCount = -1;
-            // This runs while m_cursors is still empty, so no handlers are attached to the cursors
-            // that StartCursor adds later.
+            // This runs while m_cursors is still empty; StartCursor attaches the handlers to each
+            // cursor it adds.
             RegisterForAllEvents();
         }
 
@@ -68,6 +68,12 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
         /// </summary>
         internal void StartCursor(IECInstanceCursor cursor)
         {
+            cursor.Closed += HandleCursorClosed;
+            cursor.Closing += HandleCursorClosing;
+            cursor.ReadObject += HandleReadObject;
+            cursor.ReadingObject += HandleReadingObject;
+            cursor.ReadObjectReference += HandleReadObjectReference;
+            cursor.ReadingObjectReference += HandleReadingObjectReference;
             lock (m_cursors)
             {
                 m_cursors.Add(cursor);
@@ -143,14 +149,14 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                 lock (m_instances)
                 {
                     m_instances.Enqueue(instance);
-                }
-                if (null != m_lockInfos)
-                {
-                    lock (m_lockInfos)
+                    if (null != m_lockInfos)
                     {
-                        // The lock info is queued right after its instance, so both queues stay in
-                        // step. Read relies on this when it dequeues one of each.
-                        m_lockInfos.Enqueue(currentCursor.LockInfo);
+                        lock (m_lockInfos)
+                        {
+                            // The lock info is queued right after its instance, so both queues stay in
+                            // step. Read relies on this when it dequeues one of each.
+                            m_lockInfos.Enqueue(currentCursor.LockInfo);
+                        }
                     }
                 }
             }
@@ -163,12 +169,12 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                 lock (m_instanceReferences)
                 {
                     m_instanceReferences.Enqueue(instanceRef);
-                }
-                if (null != m_lockInfos)
-                {
-                    lock (m_lockInfos)
+                    if (null != m_lockInfos)
                     {
-                        m_lockInfos.Enqueue(currentCursor.LockInfo);
+                        lock (m_lockInfos)
+                        {
+                            m_lockInfos.Enqueue(currentCursor.LockInfo);
+                        }
                     }
                 }
             }
@@ -287,7 +293,10 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                 lock (m_cursors)
                 {
                     if (0 == m_cursors.Count)
+                    {
+                        rtn = GetNextInstance();
                         break;
+                    }
                 }
                 Thread.Sleep(20);
             }
@@ -322,7 +331,10 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                 lock (m_cursors)
                 {
                     if (0 == m_cursors.Count)
+                    {
+                        rtn = GetNextInstanceReference();
                         break;
+                    }
                 }
                 Thread.Sleep(20);
             }
