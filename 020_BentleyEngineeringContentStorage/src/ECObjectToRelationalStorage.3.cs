@@ -554,7 +554,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
 			{
 				// A FIFO queue gives a breadth-first walk; arrays found in nested structs are
 				// added to the end of the queue, so every depth is covered.
-				IECArrayValue array = valuesToConsider[0] as IECArrayValue;
+				IECStructArrayValue array = valuesToConsider[0] as IECStructArrayValue;
 				valuesToConsider.RemoveAt(0);
 				if (null != array)
 				{
