@@ -367,23 +367,23 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                     }
 
                     IEnumerator colEnumerator = row.RowDefinition.Columns.GetEnumerator();
-                    // colIndex counts only string columns, starting at -1 and incremented before
-                    // each read. It is therefore an index among string columns, not a column
-                    // position, and it stays -1 if none match.
-                    for (colIndex = -1; colEnumerator.MoveNext(); )
+                    // colIndex is the position of the current column among all columns, and it
+                    // is -1 if none match.
+                    for (colIndex = 0; colEnumerator.MoveNext(); colIndex++)
                     {
                         IECColumnDefinition iecCol = colEnumerator.Current as IECColumnDefinition;
                         if (null != iecCol && ECRelationalDataTypes.RELDATATYPE_String == iecCol.DataType)
                         {
                             // The topology check runs only on string columns, and the first match
                             // wins.
-                            string data = row.GetString(++colIndex);
+                            string data = row.GetString(colIndex);
                             if (IsTopologyDataString(data))
                             {
                                 return true;
                             }
                         }
                     }
+                    colIndex = -1;
                     return false;
                 }
 
