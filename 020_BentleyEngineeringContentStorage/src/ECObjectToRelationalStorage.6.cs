@@ -1034,6 +1034,8 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                 IECDataRowCursor rowCursor = session.ExecuteConflictQuery(tableName, classIdColumns);
                 if (null != rowCursor)
                 {
+                    try
+                    {
                     IECDataRow currRow = rowCursor.Read();
 
                     while (null != currRow)
@@ -1075,6 +1077,11 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                         }
                         session.Version = version.Name;
                         currRow = rowCursor.Read();
+                    }
+                    }
+                    finally
+                    {
+                        rowCursor.Close();
                     }
                 }
             }
