@@ -346,11 +346,15 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                     {
                     foreach (IECConstraintInfo constraintInfo in column.ConstraintInfo)
                         {
+                        if (constraintInfo is IECPrimaryKeyInfo)
+                            {
+                            foundPKs = true;
+                            }
                         IECForeignKeyInfo fKeyConstraintInfo = constraintInfo as IECForeignKeyInfo;
                         if (fKeyConstraintInfo != null)
                             {
-                            // Despite its name, foundPKs records that the table holds at least one
-                            // foreign key, not a primary key.
+                            // foundPKs is also set when the table holds at least one
+                            // foreign key.
                             foundPKs = true;
                             if (foundTable.IsView)
                                 {
@@ -2441,9 +2445,9 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                         // look for it without regards to the schema qualifier.
                         foreach (DictionaryEntry de in Tables)
                             {
-                            // EndsWith matching means "T" also matches "dbo.T", and "XT"; the
-                            // first entry in the Hashtable's order wins.
-                            if (de.Key.ToString().EndsWith(value))
+                            // Only a whole part after a dot matches, so "T" matches "dbo.T" but
+                            // not "XT"; the first entry in the Hashtable's order wins.
+                            if (de.Key.ToString().EndsWith("." + value))
                                 {
                                 tableInfo = de.Value as IECTableInfo;
                                 break;
