@@ -202,6 +202,7 @@ using Bentley.Geospatial.Support;
             // construction, so a later lookup of the attribute class uses the schema the data came
             // from.
             SchemaOfCustomAttribute = customAttributeInstance.ClassDefinition.Schema;
+            m_container = customAttributeHolder as IECCustomAttributeContainer;
             this.PopulateECDbMappingInfosFromCustomAttribute(customAttributeInstance);
         }
 
