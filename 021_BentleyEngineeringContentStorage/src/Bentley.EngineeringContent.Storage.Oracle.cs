@@ -513,14 +513,15 @@ namespace Bentley.EngineeringContent.Storage.Oracle
                 newCurve.Knots.Add(0.0);
             }
 
-            // The interior knots are spaced evenly in (0,1). With 4 interior knots they fall at
-            // 0.2, 0.4, 0.6 and 0.8.
-            int internalPoints = numKnots - order - order;
+            // The interior knots are doubled at the joins of the pieces, which are spaced evenly
+            // in (0,1). With 4 interior knots they fall at 1/3, 1/3, 2/3 and 2/3.
+            int internalPoints = (numKnots - order - order) / 2;
             double increment = 1.0 / (internalPoints + 1);
             double knot = 0.0;
             while (--internalPoints > -1)
             {
                 knot += increment;
+                newCurve.Knots.Add(knot);
                 newCurve.Knots.Add(knot);
             }
 
