@@ -96,7 +96,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
       // Matches a dotted chain of one or more qualifiers ending in a final identifier, each part
       // optionally wrapped in single quotes; only the last part (g3) is kept. For example,
       // SCOTT.PARCELS.AREA > 5 becomes AREA > 5.
-      string pattern = @"(?<g1>\'{0,1}\w+\'{0,1}\.)(?<g2>\'{0,1}\w+\'{0,1}\.)*(?<g3>\'{0,1}\w+\'{0,1})" ;
+      string pattern = @"(?<g1>\'{0,1}(?!\d)\w+\'{0,1}\.)(?<g2>\'{0,1}\w+\'{0,1}\.)*(?<g3>\'{0,1}\w+\'{0,1})" ;
       const string replacement = @"${g3}" ;
       // The clause is trimmed before replacing. Any dotted token is rewritten, including a quoted
       // literal such as 'a.b', which becomes 'b'.
@@ -1139,10 +1139,11 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
           m_SRSDictionary.Close();
           m_SRSDictionary = null;
         }
-        // The connection is terminated, but m_connection is not cleared here.
+        // The connection is terminated and m_connection is cleared.
         Connection* theConnection = m_connection;
         if (null != theConnection) {
           SQLWrapper.TerminateConnection(theConnection, 1u) ;
+          m_connection = null;
         }
         m_logicalGroupCount = 0;
       } catch (SQLException oops) {
@@ -1334,9 +1335,9 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
     }
 
     public virtual void QueryAtValidDate(DateTime validDate) {
-      DateTime theStorageDate = StorageDate;
-      // An unset storage date (MinValue) means "now". The period is collapsed to a single instant
-      // on the storage date; validDate is not used.
+      DateTime theStorageDate = validDate;
+      // An unset date (MinValue) means "now". The period is collapsed to a single instant
+      // on the requested valid date.
       if (DateTime.MinValue == theStorageDate) {
         theStorageDate = DateTime.Now;
       }
@@ -1474,19 +1475,18 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
     public virtual bool SupportsQueryType(Type queryCriteriaType) {
-      // IsSubclassOf is false for the type itself and for interface implementation. Only types
-      // that derive from one of these listed types match.
-      return((queryCriteriaType.IsSubclassOf(typeof(IECClassCriteria))               ||
-              queryCriteriaType.IsSubclassOf(typeof(IECSortedClassCriteria))         ||
-              queryCriteriaType.IsSubclassOf(typeof(IECPropertySelectClassCriteria)) ||
-              queryCriteriaType.IsSubclassOf(typeof(IECCompoundCriteria))            ||
-              queryCriteriaType.IsSubclassOf(typeof(IECInstanceReferenceCriteria))   ||
-              queryCriteriaType.IsSubclassOf(typeof(IECPrimitivePropertyValueCriteria)) ||
-              queryCriteriaType.IsSubclassOf(typeof(IECPrimitivePropertyValueInListCriteria)) ||
-              queryCriteriaType.IsSubclassOf(typeof(IECPropertyValueCriteria))       ||
-              queryCriteriaType.IsSubclassOf(typeof(IECSpatialPropertyValueCriteria))||
-              queryCriteriaType.IsSubclassOf(typeof(IECSpatialCriteria))             ||
-              queryCriteriaType.IsSubclassOf(typeof(IECSpatialRangeCriteria))));
+      // A type matches when it is, derives from or implements one of these listed types.
+      return((typeof(IECClassCriteria).IsAssignableFrom(queryCriteriaType)               ||
+              typeof(IECSortedClassCriteria).IsAssignableFrom(queryCriteriaType)         ||
+              typeof(IECPropertySelectClassCriteria).IsAssignableFrom(queryCriteriaType) ||
+              typeof(IECCompoundCriteria).IsAssignableFrom(queryCriteriaType)            ||
+              typeof(IECInstanceReferenceCriteria).IsAssignableFrom(queryCriteriaType)   ||
+              typeof(IECPrimitivePropertyValueCriteria).IsAssignableFrom(queryCriteriaType) ||
+              typeof(IECPrimitivePropertyValueInListCriteria).IsAssignableFrom(queryCriteriaType) ||
+              typeof(IECPropertyValueCriteria).IsAssignableFrom(queryCriteriaType)       ||
+              typeof(IECSpatialPropertyValueCriteria).IsAssignableFrom(queryCriteriaType)||
+              typeof(IECSpatialCriteria).IsAssignableFrom(queryCriteriaType)             ||
+              typeof(IECSpatialRangeCriteria).IsAssignableFrom(queryCriteriaType)));
     }
 
     /// <summary>
