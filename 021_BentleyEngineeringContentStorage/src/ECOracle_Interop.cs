@@ -26,16 +26,18 @@ namespace Bentley.EngineeringContent.Storage.Oracle {
         private unsafe double* m_ordValues;
         
         /// <summary>
-        /// Frees the two native arrays if they were allocated. The pointers are not reset to null
-        /// afterwards, so a second call to Dispose would pass the same pointers to the free routine
-        /// again.
+        /// Frees the two native arrays if they were allocated. The pointers are reset to null
+        /// afterwards, so a second call to Dispose does not pass the same pointers to the free
+        /// routine again.
         /// </summary>
         public unsafe virtual void Dispose() {
             if (m_elemInfoValues != null) {
                 global::Module1.bxp(m_elemInfoValues);
+                m_elemInfoValues = null;
             }
             if (m_ordValues != null) {
                 global::Module1.bxp(m_ordValues);
+                m_ordValues = null;
             }
         }
 
