@@ -189,7 +189,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle.Support
                 ECRelationalDataTypes type = pkCol.DataType;
                 if (type == ECRelationalDataTypes.RELDATATYPE_String)
                 {
-                    builder.Append(", ''||" + colName + "||''");
+                    builder.Append(", ''''||" + colName + "||''''");
                 }
                 else
                 {
