@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Xml;
+using System.Globalization;
 using System.Runtime.Serialization;
 
 
@@ -67,9 +68,9 @@ namespace Bentley.EngineeringContent.Storage.Oracle.Support
             // match becomes an entry, and a repeated elevation makes Add throw ArgumentException.
             foreach (XmlElement child in element.GetElementsByTagName ("colorAtElevation", element.NamespaceURI))
                 {
-                // double.Parse uses the current culture and throws if the attribute is absent or
+                // double.Parse uses the invariant culture and throws if the attribute is absent or
                 // not numeric.
-                double elevation       = double.Parse (child.GetAttribute ("elevation"));
+                double elevation       = double.Parse (child.GetAttribute ("elevation"), CultureInfo.InvariantCulture);
                 string colorDefinition = child.GetAttribute ("color");
                 Add (elevation, colorDefinition);
                 }
@@ -152,7 +153,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle.Support
             // intensity throws.
             foreach (XmlElement child in element.GetElementsByTagName ("colorAtIntensity", element.NamespaceURI))
                 {
-                double intensity       = double.Parse (child.GetAttribute ("intensity"));
+                double intensity       = double.Parse (child.GetAttribute ("intensity"), CultureInfo.InvariantCulture);
                 string colorDefinition = child.GetAttribute ("color");
                 Add (intensity, colorDefinition);
                 }
@@ -225,7 +226,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle.Support
             // category throws.
             foreach (XmlElement child in element.GetElementsByTagName ("colorAtCategory", element.NamespaceURI))
                 {
-                double category        = double.Parse (child.GetAttribute ("category"));
+                double category        = double.Parse (child.GetAttribute ("category"), CultureInfo.InvariantCulture);
                 string colorDefinition = child.GetAttribute ("color");
                 Add (category, colorDefinition);
                 }
