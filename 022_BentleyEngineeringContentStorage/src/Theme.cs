@@ -6,6 +6,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle.Support
 	using System.Resources;
 	using System.Reflection;
 	using System.Collections.Generic;
+	using System.Globalization;
 	using Bentley.Exceptions;
 	using Bentley.EngineeringContent.Storage.ObjectToRelationalStorage;
     using System.Runtime.Serialization.Formatters.Soap;
@@ -215,9 +216,8 @@ namespace Bentley.EngineeringContent.Storage.Oracle.Support
 			bool foundIt = (null != attribute);
 			if(foundIt)
 			{
-				// Double.TryParse uses the current culture, so a decimal point may not parse under
-				// some locales.
-				foundIt = Double.TryParse(attribute.Value, out outVal);
+				// XML numbers use a decimal point, so parsing uses the invariant culture.
+				foundIt = Double.TryParse(attribute.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out outVal);
 			}
 			return foundIt;
 		}
