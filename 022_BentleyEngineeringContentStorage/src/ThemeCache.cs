@@ -104,9 +104,9 @@ namespace Bentley.EngineeringContent.Storage.Oracle.Support
 			{
 				if (column.IsHidden)
 				{
-					// The lookup uses column.TableName exactly as given, so it finds a mapping
-					// only if that name matches the upper-cased key that Add stored.
-					mapping = GetThemeToColumnMapping(column.TableName, column.ColumnName);
+					// The lookup upper-cases column.TableName so that it matches the
+					// upper-cased key that Add stored.
+					mapping = GetThemeToColumnMapping(column.TableName.ToUpperInvariant(), column.ColumnName);
 					if (null != mapping)
 						results.Add(column, mapping);
 				}
