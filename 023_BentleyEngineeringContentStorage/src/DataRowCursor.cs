@@ -193,8 +193,10 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
                 }
             catch (SqlException e)
                 {
-                // Error 6522 gets a localized user-facing message, and other SQL errors are
-                // wrapped. The cancellation check applies only to non-SQL exceptions.
+                // A cancelled cursor reports end of data. Error 6522 gets a localized user-facing
+                // message, and other SQL errors are wrapped.
+                if (m_cancelled)
+                    return null;
                 if (6522 == e.Number)
                     {
                     throw ExceptionHelper.UserFriendlyException(ExceptionHelper.GetLocalizedString("SQLServerError6522"), e);
