@@ -101,12 +101,13 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
 
 
         /// <summary>
-        /// The cache is keyed by class alone, so the first parentClassName used for a class decides
-        /// the result for all later calls.
+        /// The cache is keyed by class alone, so only results that do not depend on parentClassName
+        /// are cached.
         /// </summary>
         internal IList<string> GetContainerIdProperties(IECClass ecClass,string parentClassName)
         {
             IList<string> foreignKeyPropertyNames = null;
+            bool cacheable = true;
             if (m_containerIdPropertyCache.TryGetValue(ecClass, out foreignKeyPropertyNames))
             {
                 return foreignKeyPropertyNames;
@@ -125,6 +126,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
                     }
                     else if (EncapsulatedECCustomAttribute<IECClass,ForeignKeySpecification>.ExistsOn(ecClass))
                     {
+                        cacheable = false;
                         ForeignKeySpecification fkSpec = EncapsulatedECCustomAttribute<IECClass,ForeignKeySpecification>.Get(ecClass, true,true);
                         foreach (ForeignKey fk in fkSpec.ForeignKeys)
                         {
@@ -143,7 +145,10 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
                 // enumerate the result.
                 foreignKeyPropertyNames = new List<string>();
             }
-            m_containerIdPropertyCache.Add(ecClass, foreignKeyPropertyNames);
+            if (cacheable)
+            {
+                m_containerIdPropertyCache.Add(ecClass, foreignKeyPropertyNames);
+            }
 
             return foreignKeyPropertyNames;
         }
