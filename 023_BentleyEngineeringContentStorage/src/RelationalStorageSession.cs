@@ -620,6 +620,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
       // upper-right corners. The outer MIN/MAX then gives each SRID group's overall box. Grouping
       // by SRID keeps boxes in different reference systems from being mixed in one MIN/MAX.
       sw.Write ("select MIN (ggg.ll.STX) xmin, MIN (ggg.ll.STY) ymin, MAX (ggg.ur.STX) xmax, MAX (ggg.ur.STY) ymax,  ggg.srid srid from(select gg.shape.STPointN(1) ll, gg.shape.STPointN(3) ur, gg.shape.STSrid srid from(SELECT g.geom.STEnvelope () shape from (SELECT " + column.ColumnName + " geom FROM " + column.TableName);
+      int startingParameterCount = (null != query && null != query.RowSelectionData) ? query.RowSelectionData.WhereClauseBindValues.Count : 0;
       if (null != query)
         {
         // The where clause may add @geomN bind values to the query's RowSelectionData, which are
@@ -633,6 +634,10 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
       if (null != query.RowSelectionData)
         {
         SetWhereClauseParameters (query.RowSelectionData, cmd);
+        while (query.RowSelectionData.WhereClauseBindValues.Count > startingParameterCount)
+          {
+          query.RowSelectionData.WhereClauseBindValues.RemoveAt (query.RowSelectionData.WhereClauseBindValues.Count - 1);
+          }
         }
 
       m_commandStack.Push(cmd);
@@ -777,30 +782,30 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
         {
         double minX = bounds.LowerLeft.X;
         ((IOgcPoint) points [0]).X = minX;
-        ((IOgcPoint) points [3]).X = minX;
+        ((IOgcPoint) points [1]).X = minX;
         ((IOgcPoint) points [4]).X = minX;
         }
 
       if (result.LowerLeft.Y >= bounds.LowerLeft.Y)
         {
         double minY = bounds.LowerLeft.Y;
-        ((IOgcPoint) points [2]).Y = minY;
+        ((IOgcPoint) points [0]).Y = minY;
         ((IOgcPoint) points [3]).Y = minY;
+        ((IOgcPoint) points [4]).Y = minY;
         }
 
       if (result.UpperRight.X <= bounds.UpperRight.X)
         {
         double maxX = bounds.UpperRight.X;
-        ((IOgcPoint) points [1]).X = maxX;
         ((IOgcPoint) points [2]).X = maxX;
+        ((IOgcPoint) points [3]).X = maxX;
         }
 
       if (result.UpperRight.Y <= bounds.UpperRight.Y)
         {
         double maxY = bounds.UpperRight.Y;
-        ((IOgcPoint) points [0]).Y = maxY;
         ((IOgcPoint) points [1]).Y = maxY;
-        ((IOgcPoint) points [4]).Y = maxY;
+        ((IOgcPoint) points [2]).Y = maxY;
         }
       }
 
@@ -1877,13 +1882,18 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
         {
         // Loaded entries are keyed by their own TableName. That key must match the relationship
         // string for the next pass to see the table as present.
+        int knownCount = index.Count;
         foreach (IECTableInfo xarray in GetTableInfo (ECPrivilege.RELPRIVILEGE_Select, additionalObjects.GetKeyList()))
           {
           index.Add (xarray.TableName, xarray);
           }
 
-        // repeat until no further related objects are found.
-        AddRelatedObjects (index, relationships);
+        // repeat until no further related objects are found; a related table whose metadata is
+        // not found adds nothing, and asking for it again would never end.
+        if (index.Count > knownCount)
+          {
+          AddRelatedObjects (index, relationships);
+          }
         }
       }
 
@@ -1964,7 +1974,10 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
           xarray = GetViewMetadata(info);
           }
 
-        result.Add (xarray);
+        if (null != xarray)
+          {
+          result.Add (xarray);
+          }
         }
 
       return result.ToArray ();
@@ -2139,11 +2152,11 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
       " WHERE (t.TABLE_NAME = @tableName and t.TABLE_SCHEMA = @schemaName and t.TABLE_CATALOG = @catalogName)" +
       " order by c.ORDINAL_POSITION, t.TABLE_SCHEMA, t.TABLE_NAME, c.COLUMN_NAME asc";
        
-      // The quoted forms are bound here. A name that needed quoting, such as one with a space, is
-      // compared with its quotes against INFORMATION_SCHEMA and does not match.
-      cmd.Parameters.AddWithValue("@tableName", nat_name);
-      cmd.Parameters.AddWithValue("@schemaName", schema);
-      cmd.Parameters.AddWithValue("@catalogName", catalog);
+      // The forms without quotes are bound here, since INFORMATION_SCHEMA stores names without
+      // quotes.
+      cmd.Parameters.AddWithValue("@tableName", nat_name.Trim('"'));
+      cmd.Parameters.AddWithValue("@schemaName", schema.Trim('"'));
+      cmd.Parameters.AddWithValue("@catalogName", catalog.Trim('"'));
      
       m_commandStack.Push(cmd);
 
@@ -2631,24 +2644,24 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
       {
       bool typeSupported = false;
 
-      if (criteriaType.IsSubclassOf(typeof(IECClassCriteria)) 
-        || criteriaType.IsSubclassOf(typeof(IECSortedClassCriteria)) 
-        || criteriaType.IsSubclassOf(typeof(IECPropertySelectClassCriteria)) 
-        || criteriaType.IsSubclassOf(typeof(IECCompoundCriteria))
-        || criteriaType.IsSubclassOf(typeof(IECInstanceReferenceCriteria)) 
-        || criteriaType.IsSubclassOf (typeof (IECPrimitivePropertyValueCriteria)) 
-        || criteriaType.IsSubclassOf (typeof (IECPrimitivePropertyValueInListCriteria)) 
-        || criteriaType.IsSubclassOf (typeof (IECPropertyValueCriteria)) 
-        || criteriaType.IsSubclassOf(typeof(IECSpatialPropertyValueCriteria)) 
-        || criteriaType.IsSubclassOf (typeof (IECSpatialCriteria)) 
-        || criteriaType.IsSubclassOf (typeof (IECSpatialRangeCriteria)))
+      if (typeof(IECClassCriteria).IsAssignableFrom(criteriaType) 
+        || typeof(IECSortedClassCriteria).IsAssignableFrom(criteriaType) 
+        || typeof(IECPropertySelectClassCriteria).IsAssignableFrom(criteriaType) 
+        || typeof(IECCompoundCriteria).IsAssignableFrom(criteriaType)
+        || typeof(IECInstanceReferenceCriteria).IsAssignableFrom(criteriaType) 
+        || typeof (IECPrimitivePropertyValueCriteria).IsAssignableFrom (criteriaType) 
+        || typeof (IECPrimitivePropertyValueInListCriteria).IsAssignableFrom (criteriaType) 
+        || typeof (IECPropertyValueCriteria).IsAssignableFrom (criteriaType) 
+        || typeof(IECSpatialPropertyValueCriteria).IsAssignableFrom(criteriaType) 
+        || typeof (IECSpatialCriteria).IsAssignableFrom (criteriaType) 
+        || typeof (IECSpatialRangeCriteria).IsAssignableFrom (criteriaType))
         {
         typeSupported = true;
         }
 
       // Applied after the list above, so IECSpatialCriteria subclasses are refused even though
       // they appear in it.
-      if (criteriaType.IsSubclassOf (typeof (IECSpatialCriteria)))
+      if (typeof (IECSpatialCriteria).IsAssignableFrom (criteriaType))
         {
         typeSupported = false;
         }
@@ -2921,9 +2934,9 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
         countWriter.Write(QuoteIfNecessary (colDef.ColumnName) + " p" + i);
         }
 
-      if (count == 1)
+      if (!addedOne)
         {
-        countWriter.Write("'NO COLUMNS SELECTED'");
+        countWriter.Write("'NO COLUMNS SELECTED' p0");
         }
       }
 
@@ -3964,6 +3977,11 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
     public IECDataRow ExecuteScalarQuery (IECQueryDefinition queryToExecute)
       {
       IECDataRowCursor cursor = ExecuteQuery (queryToExecute, ECCursorModifiers.None, true);
+      if (null == cursor)
+        {
+        return null;
+        }
+
       try
         {
         return cursor.Read (); // only returns one row, SQL has TOP 1.
@@ -4594,9 +4612,9 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
           {
           IDictionary<string, ECRelationalDataTypes> val = res2[table];
           IECTableName key = new ECTableName(catalog, schema, table);
-          // Add throws when the same catalog, schema and table appears twice, for example when
-          // this runs for a catalog already in the map.
-          map.Add(key, val);
+          // An entry already present, for example when this runs for a catalog already in the
+          // map, is replaced.
+          map[key] = val;
           }
         }
       }
@@ -4893,6 +4911,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
       bool quoted = false;
       int startQuotedSection = 0;
       int sectionSize = 0;
+      bool sectionClosed = false;
 
       for (int i = 0; i < len; i++)
         {
@@ -4914,6 +4933,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
               {
               result.Add (trimmed.Substring (startQuotedSection, sectionSize));
               bracketed = false;
+              sectionClosed = true;
               sectionSize = 0;
               startQuotedSection = i + 1;
               continue;
@@ -4937,6 +4957,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
               {
               result.Add (trimmed.Substring (startQuotedSection, sectionSize));
               quoted = false;
+              sectionClosed = true;
               sectionSize = 0;
               startQuotedSection = i + 1;
               continue;
@@ -4949,13 +4970,18 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
               continue;
               }
           case '.':
-            if (true == bracketed)
+            if (true == bracketed || true == quoted)
               {
               sectionSize++;
               continue;
               }
 
-            result.Add (trimmed.Substring (startQuotedSection, sectionSize));
+            if (!sectionClosed || 0 < sectionSize)
+              {
+              result.Add (trimmed.Substring (startQuotedSection, sectionSize));
+              }
+
+            sectionClosed = false;
             sectionSize = 0;
             startQuotedSection = i + 1;
             continue;
