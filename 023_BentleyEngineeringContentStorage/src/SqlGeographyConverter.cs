@@ -667,24 +667,14 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
                 builder.BeginGeography(OpenGisGeographyType.Polygon);
                 }
 
-            // The exterior is closed with EndGeography before the holes are written. Each hole
-            // becomes its own Polygon or CurvePolygon geography, not a figure inside the
-            // exterior's polygon.
+            // The exterior and each hole are written as figures of the same Polygon or
+            // CurvePolygon geography.
             BuildFigure(geom.Exterior, builder, false, supportsCurves);
-            builder.EndGeography();
             foreach (IOgcCurveRing interior in geom.Interiors)
                 {
-                if (supportsCurves)
-                    {
-                    builder.BeginGeography(OpenGisGeographyType.CurvePolygon);
-                    }
-                else
-                    {
-                    builder.BeginGeography(OpenGisGeographyType.Polygon);
-                    }
                 BuildFigure(interior, builder, true, supportsCurves);
-                builder.EndGeography();
                 }
+            builder.EndGeography();
             }
 
         /// <summary>
@@ -816,9 +806,15 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
             {
             ECPolygonValue polygon = new ECPolygonValue(null, null, -1);
             IOgcCurveRing ecRing = new ECCurveRingValue();
-            // Only the first ring, the exterior, is read back. Interior rings are not kept.
+            // The first ring is the exterior. The remaining rings are the interiors.
             ecRing.BaseCurve = ConvertCompoundCurve(geom.RingN(1));
             polygon.Exterior = ecRing;
+            for (int i = 2; i <= geom.NumRings().Value; i++)
+                {
+                IOgcCurveRing interior = new ECCurveRingValue();
+                interior.BaseCurve = ConvertCompoundCurve(geom.RingN(i));
+                polygon.Interiors.Add(interior);
+                }
 
             return polygon;
             }
@@ -1116,10 +1112,9 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
         /// <returns> Converted multi polygon form SqlGeography to ECGeometry.</returns>
         private static IOgcMultiPolygon ConvertMultiPolygon(SqlGeography geom)
             {
-            // The loop runs over NumRings across the whole multipolygon, and each ring becomes its
-            // own polygon exterior. A ring that is really a hole therefore comes back as a
-            // separate polygon.
-            SqlInt32 numRings = geom.NumRings();
+            // The loop runs over the polygons of the multipolygon, and each one is converted with
+            // its exterior and interior rings.
+            SqlInt32 numRings = geom.STNumGeometries();
             if (numRings.IsNull)
                 {
                 return null;
@@ -1134,9 +1129,8 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
 
             for (int i = 1; i <= numTotalRings; i++)
                 {
-                SqlGeography ring = geom.RingN(i);
-                IOgcPolygon polygon = new ECPolygonValue(null, null, -1);
-                polygon.Exterior = ConvertRing(ring);
+                SqlGeography ring = geom.STGeometryN(i);
+                IOgcPolygon polygon = ConvertPolygon(ring);
                 multiPolygon.Polygons.Add(polygon);
                 }
             return multiPolygon;
@@ -1215,6 +1209,10 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
             {
             ECPolygonValue polygon = new ECPolygonValue(null, null, -1);
             polygon.Exterior = ConvertRing(geom.RingN(1));
+            for (int i = 2; i <= geom.NumRings().Value; i++)
+                {
+                polygon.Interiors.Add(ConvertRing(geom.RingN(i)));
+                }
             return polygon;
             }
 
