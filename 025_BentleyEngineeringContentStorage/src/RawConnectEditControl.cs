@@ -199,9 +199,11 @@ namespace Bentley.EngineeringContent.StorageConfiguration.Oracle
 						this.PortTextBox.ReadOnly = true;
 						this.UserTextBox.ReadOnly = true;
 						break;
-					// UserTextBox is not touched here or in the default case, so it keeps its
-					// earlier read-only state.
 					case EditControlFieldAccessEnum.NameReadOnly:
+						this.UserTextBox.ReadOnly = false;
+						this.PasswordLabel.Visible = true;
+						this.TestOrConnectButton.Visible = true;
+						this.PasswordTextBox.Visible = true;
 						this.ConfigSetNameTextBox.ReadOnly = true;
 						this.ConfigSetDescrTextBox.ReadOnly = false;
 						this.HostTextBox.ReadOnly = false;
@@ -209,8 +211,7 @@ namespace Bentley.EngineeringContent.StorageConfiguration.Oracle
 						this.PortTextBox.ReadOnly = false;
 						break;
 					// This is the only case that hides the password box, its label and the button.
-					// No other case makes them visible again, so they stay hidden after a later
-					// change of access.
+					// NameReadOnly and the default case make them visible again.
 					case EditControlFieldAccessEnum.Disabled:
 						this.ConfigSetNameTextBox.ReadOnly = true;
 						this.ConfigSetDescrTextBox.ReadOnly = true;
@@ -223,6 +224,10 @@ namespace Bentley.EngineeringContent.StorageConfiguration.Oracle
 						this.PasswordTextBox.Visible = false;
 						break;
 					default:
+						this.UserTextBox.ReadOnly = false;
+						this.PasswordLabel.Visible = true;
+						this.TestOrConnectButton.Visible = true;
+						this.PasswordTextBox.Visible = true;
 						this.ConfigSetNameTextBox.ReadOnly = false;
 						this.ConfigSetDescrTextBox.ReadOnly = false;
 						this.HostTextBox.ReadOnly = false;
