@@ -65,6 +65,10 @@ namespace Bentley.EngineeringContent.Utility
             // Collapses the doubled separator made when subdir is empty or ends in a backslash,
             // e.g. "C:\out\" + "" + "\" + "a.txt" gives "C:\out\a.txt".
             filePath = filePath.Replace( "\\\\", "\\" );
+            if ( BaseDir.StartsWith( "\\\\" ) )
+            {
+                filePath = "\\" + filePath;
+            }
             return filePath;
         }
         #endregion Methods
