@@ -76,18 +76,25 @@ namespace Bentley.EngineeringContent.Utility
         // static methods
         protected static bool ParseDouble(string input, out double doubleValue)
         {
-            // Tries the current culture first, so "1,5" still parses on a comma-decimal system.
-            if ( Double.TryParse(input, out doubleValue) )
-            {
-                return true;
-            }
-
             NumberStyles styles = NumberStyles.AllowLeadingWhite 
                                   | NumberStyles.AllowTrailingWhite
                                   | NumberStyles.AllowLeadingSign
                                   | NumberStyles.AllowDecimalPoint
                                   | NumberStyles.AllowThousands
                                   | NumberStyles.AllowExponent;
+
+            // Tries invariant culture without group separators first, so "1.5" in stored data is
+            // read with a period decimal point on any system.
+            if ( Double.TryParse(input, styles & ~NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out doubleValue) )
+            {
+                return true;
+            }
+
+            // Then tries the current culture, so "1,5" still parses on a comma-decimal system.
+            if ( Double.TryParse(input, out doubleValue) )
+            {
+                return true;
+            }
 
             // Falls back to invariant culture, so "1.5" or "1,000.5" in stored data parse on any
             // system.
