@@ -208,7 +208,8 @@ namespace Bentley.EngineeringContent.Utility
             rpClass.Add (gpProperty);
             // The computed-property attribute class is registered once per schema;
             // RemoveGeometricProperties looks it up by this same name.
-            schema.AddClass (rpClass);
+            if (schema[DBCUSTATTRNAME_RepositoryComputedProperty] == null)
+                schema.AddClass (rpClass);
             foreach (IECClass spaObj in classes)
                 {
                 IEnumerator<IECProperty> Props = spaObj.GetEnumerator();
