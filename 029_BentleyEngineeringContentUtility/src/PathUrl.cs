@@ -197,7 +197,7 @@ namespace Bentley.EngineeringContent.Utility
 
             for (int i = 0; i < pathParts.Length; i++)
                 {
-                pathParts[i] = HttpUtility.UrlDecode(pathParts[i]);
+                pathParts[i] = HttpUtility.UrlDecode(pathParts[i].Replace("+", "%2b"));
                 }
 
             // The older "C|" drive spelling is turned back into "C:"; UrlDecode does not do this.
@@ -355,7 +355,7 @@ namespace Bentley.EngineeringContent.Utility
             foreach( string param in paramList )
                 {
                 // assumes a single parameter.
-                string pattern              = String.Format("{0}=[^\\&]*\\&?", param);
+                string pattern              = String.Format("(?<=^|[\\?\\&]){0}=[^\\&]*\\&?", param);
                 Regex reParam               = new Regex( pattern, RegexOptions.IgnoreCase );
                 url                         = reParam.Replace( url, "" );
                 }
