@@ -162,8 +162,17 @@ namespace Bentley.EngineeringContent.Utility
             if (elem == null)
             {
                 //Add new element
-                elem = m_Doc.CreateElement(elementXPath);
-                m_Doc.DocumentElement.AppendChild(elem);
+                elem = m_Doc.DocumentElement;
+                foreach (string step in elementXPath.Split('/'))
+                {
+                    XmlElement child = (XmlElement)elem.SelectSingleNode(step);
+                    if (child == null)
+                    {
+                        child = m_Doc.CreateElement(step);
+                        elem.AppendChild(child);
+                    }
+                    elem = child;
+                }
             }
             else
             {
@@ -345,7 +354,7 @@ namespace Bentley.EngineeringContent.Utility
                 throw new BadArgumentException(StringResourceManager.NullEmptyArgText);
             }
             m_Nav.MoveToRoot();
-            m_Nav.MoveToFirstChild();
+            m_Nav.MoveToChild(XPathNodeType.Element);
             return m_Nav.GetAttribute(attrName, "");
         }
 
@@ -404,10 +413,10 @@ namespace Bentley.EngineeringContent.Utility
         {
             XPathNavigator nav = GetNodeFromXPath(XPathString);
             // The path "/" selects the document node, which has no name. Stepping to its first
-            // child gives the element name.
+            // element child gives the element name.
             if (nav.NodeType == XPathNodeType.Root)
             {
-                nav.MoveToFirstChild();
+                nav.MoveToChild(XPathNodeType.Element);
             }
             return nav.Name;
         }
