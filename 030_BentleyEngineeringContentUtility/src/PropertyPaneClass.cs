@@ -404,13 +404,17 @@ namespace Bentley.EngineeringContent.Utility.UI
         /// </summary>
         public void SetStandardIntValues(IECProperty property, int start, int count)
             {
-            // Display strings are the numbers themselves, but the values passed on run from 0, so
-            // start 5 with count 3 shows "5","6","7" for values 0, 1, 2.
+            // Display strings are the numbers themselves, and the values passed on match them, so
+            // start 5 with count 3 shows "5","6","7" for values 5, 6, 7.
             ArrayList displayStrings = new ArrayList (count);
+            int [] intValues = new int [count];
             for (int s = 0; s < count; s++)
+                {
                 displayStrings.Add ((s + start).ToString());
+                intValues[s] = s + start;
+                }
 
-            SetStandardIntValues (property, true, displayStrings);
+            SetStandardIntValues (property, true, displayStrings, intValues);
             }
 
         /// <summary>
