@@ -65,10 +65,12 @@ namespace Bentley.Interop
                 if (0 != nativeAnsiString)
                     {
                     Marshal.FreeHGlobal((System.IntPtr)nativeAnsiString);
+                    nativeAnsiString = 0;
                     }
                 if (null != nativeUCS2String)
                     {
                     Marshal.FreeHGlobal((System.IntPtr)nativeUCS2String);
+                    nativeUCS2String = null;
                     }
                 }
         }
