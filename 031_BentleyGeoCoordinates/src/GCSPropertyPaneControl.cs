@@ -511,8 +511,8 @@ namespace Bentley.GeoCoordinates
             m_descrLabel.TabIndex   = 3;
 
             m_nameField             = new System.Windows.Forms.TextBox();
-            // TextChanged fires only on edits. OK therefore stays enabled until the name is first
-            // typed and then cleared.
+            // TextChanged fires only on edits, so it is also called once after the buttons are
+            // built to set the initial state of OK.
             m_nameField.TextChanged += new EventHandler (this.TextChanged);
             m_nameField.Size        = new System.Drawing.Size (FIELD_W, FIELD_H);
             m_nameField.Location    = new System.Drawing.Point (FIELD_X, NAME_Y);
@@ -564,6 +564,8 @@ namespace Bentley.GeoCoordinates
             m_bottomPanel.Controls.Add (m_cancelButton);
 
             m_bottomPanel.ResumeLayout();
+
+            TextChanged (m_nameField, EventArgs.Empty);
 
             // window itself
             form.AcceptButton       = m_okButton;
