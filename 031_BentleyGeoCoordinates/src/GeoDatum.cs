@@ -12,10 +12,11 @@ namespace Bentley.GeoCoordinates
     {
         /// <summary>
         /// Native datum owned by this wrapper and freed on Dispose; it is null when the keyed load
-        /// gave an invalid datum, and every property then dereferences it unchecked.
+        /// gave an invalid datum, and every property other than Error then dereferences it unchecked.
         /// </summary>
         unsafe private Datum* m_datum;
         private bool m_canEdit;
+        private Int32 m_loadError;
 
         /// <summary>
         /// De-serialize a datum from the library using its keyname.
@@ -37,6 +38,7 @@ namespace Bentley.GeoCoordinates
                 // rather than holding a half-loaded object.
                 if (!m_datum->_isValid())
                 {
+                    m_loadError = m_datum->getError();
                     m_datum = null;
                 }
 
@@ -82,9 +84,12 @@ namespace Bentley.GeoCoordinates
             unsafe
             {
                 // Runs only from Dispose(true); there is no finalizer, so an undisposed GeoDatum
-                // keeps its native datum, and a second Dispose passes the same pointer to
-                // Datum_free again.
-                Interop.LibGeoCoord.Datum_free(m_datum);
+                // keeps its native datum. The pointer is cleared so a second Dispose frees nothing.
+                if (m_datum != null)
+                {
+                    Interop.LibGeoCoord.Datum_free(m_datum);
+                    m_datum = null;
+                }
             }
         }
 
@@ -128,7 +133,7 @@ namespace Bentley.GeoCoordinates
         /// <summary>
         /// Standard error reporting property. If the GeoDatum constructor fails to de-serialize the specified datum key name, this Error property will be set.
         /// </summary>
-        unsafe public Int32 Error { get { return m_datum->getError(); } }
+        unsafe public Int32 Error { get { return m_datum != null ? m_datum->getError() : m_loadError; } }
 
         /// <summary>
         /// The name of the datum. This is usually a few character string that would identify the datum uniquely, when its displayed to the user. e.g. "HARN".
