@@ -101,7 +101,9 @@ namespace Bentley.GeoCoordinates
             }
 
             // Example: 45d30'36" gives 45 + 30/60 + 36/3600 = 45.51.
-            double angle = minutes * (1.0 / 60.0) + degrees + seconds * (1.0 / 3600.0);
+            double angle = value.StartsWith("-", StringComparison.Ordinal)
+                ? degrees - minutes * (1.0 / 60.0) - seconds * (1.0 / 3600.0)
+                : minutes * (1.0 / 60.0) + degrees + seconds * (1.0 / 3600.0);
             if (negate)
             {
                 // Only the suffix sets the sign; with a suffix and a leading minus, both negations
