@@ -632,9 +632,20 @@ return m_maximumValue.ToString(System.Globalization.CultureInfo.InvariantCulture
 public virtual bool ValidateStringValue(string stringValue)
 {
 int value;
-// A null string converts to 0. Text that is not an integer throws FormatException, and values
-// outside the int range throw OverflowException.
+// A null string converts to 0. Text that is not an integer, or a value outside the int range, is
+// reported as not valid.
+try
+{
 value=System.Convert.ToInt32(stringValue);
+}
+catch(System.FormatException)
+{
+return false;
+}
+catch(System.OverflowException)
+{
+return false;
+}
                         return ValidateValue(value);
 } //&1
 public virtual object Clone()
