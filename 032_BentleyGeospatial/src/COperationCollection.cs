@@ -15,7 +15,7 @@ namespace Bentley.Geospatial
 	    /// Copy constructor
 	    /// ***********************************************************************
         protected COperationCollection(
-            COperationCollection operations) 
+            COperationCollection operations) : base(operations)
 		{
 			// The copy has its own list, but the operation objects in it are shared with the
 			// source, not cloned.
