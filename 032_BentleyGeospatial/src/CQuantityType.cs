@@ -242,11 +242,9 @@ namespace Bentley.Geospatial
                 m_UnitType = pi_rpParameterType.GetUnitType();
             }
             
-            // The result of CompleteWithData is not examined, so this method returns true no
-            // matter what it reports.
-            this.CompleteWithData(pi_rpParameterType, pi_CopyOptionals, pio_pErrors);
-
-            return true;
+            // The result of CompleteWithData is returned, so a failure it reports is passed on
+            // to the caller.
+            return this.CompleteWithData(pi_rpParameterType, pi_CopyOptionals, pio_pErrors);
         }
 
         /// <summary>
