@@ -525,16 +525,22 @@ namespace Bentley.Geospatial.GeometryConvert
             // parent without one, just take the parent's reference, which may be null. Children
             // with a different reference are converted into the parent's reference.
             IOgcSpatialReference spatialReference = ((IOgcGeometry) ogcBSpline).SpatialReference;
-            foreach (IOgcPoint controlPoint in ogcBSpline.ControlPoints)
+            List<IOgcPoint> controlPoints = new List<IOgcPoint> (ogcBSpline.ControlPoints);
+            for ( int index = 0; index < controlPoints.Count; ++index )
                 {
+                IOgcPoint controlPoint = controlPoints[index];
                 if (null != spatialReference && null != ((IOgcGeometry) controlPoint).SpatialReference)
                         {
                         if (spatialReference != ((IOgcGeometry) controlPoint).SpatialReference)
-                            GetOgcGeometryInSpatialReference (controlPoint, spatialReference, tolerance);
+                            controlPoints[index] = (IOgcPoint) GetOgcGeometryInSpatialReference (controlPoint, spatialReference, tolerance);
                         }
                 else
                     ((IOgcGeometry) controlPoint).SpatialReference = spatialReference;
                 }
+            // ControlPoints has no indexer: it is refilled in order with the converted points.
+            ogcBSpline.ControlPoints.Clear ();
+            foreach (IOgcPoint controlPoint in controlPoints)
+                ogcBSpline.ControlPoints.Add (controlPoint);
             }
 
         //Arc
