@@ -188,7 +188,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 				// Defaults are created from the type objects fetched above rather than looked up
 				// again, and are added in the same order the types were registered.
 				IOgcCartographicProjectionParameter utmScaleFactorAtNatOrigin = SRSCartographicProjectionParameter.CreateParameter(
-					objectFactory, utmScaleFactorAtNatOriginParameterType, 0.0);
+					objectFactory, utmScaleFactorAtNatOriginParameterType, 1.0);
 				method.AddDefaultParameter(utmScaleFactorAtNatOrigin);
 
 				IOgcCartographicProjectionParameter utmFalseNorthing = SRSCartographicProjectionParameter.CreateParameter(
@@ -203,7 +203,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                     objectFactory, utmLatitudeOfNaturalOriginParameterType, 0.0);
 				method.AddDefaultParameter(utmLatitudeOfNatOrigin);
 
-				// This default is 1.0, while the other four defaults here are 0.0.
+				// This default is 1.0, as is the scale factor default; the other three defaults here are 0.0.
 				IOgcCartographicProjectionParameter utmMidMeridian = SRSCartographicProjectionParameter.CreateParameter(
 					objectFactory, utmMidMeridianParameterType, 1.0);
 				method.AddDefaultParameter(utmMidMeridian);
