@@ -161,8 +161,8 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             // add default params
             if (defaultParameters)
                 {
-                // All three optional defaults are 0, including the scale factor. Callers that need
-                // a real scale should set it explicitly.
+                // The origin latitude and central meridian default to 0, and the scale factor
+                // defaults to 1.
                 IOgcCartographicProjectionParameter latProjOrigin = SRSCartographicProjectionParameter.CreateParameter(
                                                                         objectFactory,
                                                                         latOrigin,
@@ -178,7 +178,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                 IOgcCartographicProjectionParameter scaleOrigin = SRSCartographicProjectionParameter.CreateParameter(
                                                                         objectFactory,
                                                                         scaleFactor,
-                                                                        (double)0 );
+                                                                        (double)1 );
                 method.AddDefaultParameter(scaleOrigin);
                 }
 
