@@ -83,7 +83,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                 Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameter trueB, trueC, trueA;
 
                 // Defaults follow the registration order, each built from the type object above.
-                // The result is four values, all 0.0, including the one for the scale factor type.
+                // The result is four values: 0.0 for the first three and 1.0 for the scale factor type.
                 Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameter falses = CreateCartographicPrjParam(objectFactory, trueso, 
                                                                             0.0);
                 method.AddDefaultParameter(falses);
@@ -94,7 +94,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                 trueB = CreateCartographicPrjParam(objectFactory, euro2, 0.0);
                 method.AddDefaultParameter(trueB);
                 //---
-                trueA = CreateCartographicPrjParam(objectFactory, euro1, 0.0);
+                trueA = CreateCartographicPrjParam(objectFactory, euro1, 1.0);
                 // trueA wraps euro1, the scale factor type.
                 method.AddDefaultParameter(trueA);
                 }
