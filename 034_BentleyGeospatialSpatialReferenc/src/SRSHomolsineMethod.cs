@@ -102,7 +102,7 @@ public class SRSHomolsineMethod : SRSCartographicProjectionMethod
             }
 
         IOgcCartographicProjectionParameter scaleFactorAtNaturalOriginParameter = SRSCartographicProjectionParameter.CreateParameter (
-            objectFactory, scaleFactorAtNaturalOriginParameterType, 0);
+            objectFactory, scaleFactorAtNaturalOriginParameterType, 1);
 
         method.AddDefaultParameter (scaleFactorAtNaturalOriginParameter);
         }
