@@ -18,8 +18,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 
         public SRSOptionParameterType()
         {
-            // Construct dereferences the factory to build the limitation, so a null factory here
-            // makes construction throw.
+            // Without a factory, Construct builds the 0..1 limitation itself.
             Construct(this, null);
         }
         
@@ -35,8 +34,8 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             // Marked unknown because an on/off flag carries no unit.
             parameterType.SetUnitType(IOgcUnit.OgcUnitType.NotAType);
 
-            // The limitation allows only 0 and 1; the factory must be non-null here.
-            IOgcIntegerValueLimitation minimunLimitation = objectFactory.CreateIntegerValueLimitation(0, 1);
+            // The limitation allows only 0 and 1; Module1 builds it itself when no factory is given.
+            IOgcIntegerValueLimitation minimunLimitation = Module1.CreateIntegerValueLimitation(objectFactory, 0, 1);
 
             parameterType.SetValueLimitation(minimunLimitation);
         }
