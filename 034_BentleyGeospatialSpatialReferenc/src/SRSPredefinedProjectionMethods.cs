@@ -301,9 +301,8 @@ public class SRSPredefinedProjectionMethods {
         // Identical references match at once. Otherwise the methods must be the same object or
         // equivalent, and the parameters must also be compatible. The short-circuit means
         // IsCompatibleWith runs, and may add errors, only when the methods already agree. This
-        // test calls GetProjectionMethod() on the first projection without the null check made
-        // above.
-        if (firstProjection == secondProjection || ((firstProjection.GetProjectionMethod() == secondProjection.GetProjectionMethod() || firstProjection.GetProjectionMethod().IsEquivalentTo(secondProjection.GetProjectionMethod(), pio_pErrors)) && firstProjection.IsCompatibleWith(secondProjection, pio_pErrors))) {
+        // test only calls IsEquivalentTo when the first projection has a method.
+        if (firstProjection == secondProjection || ((firstProjection.GetProjectionMethod() == secondProjection.GetProjectionMethod() || (firstProjection.GetProjectionMethod() != null && firstProjection.GetProjectionMethod().IsEquivalentTo(secondProjection.GetProjectionMethod(), pio_pErrors))) && firstProjection.IsCompatibleWith(secondProjection, pio_pErrors))) {
             bResult = true;
         } else {
             bResult = false;
