@@ -475,7 +475,8 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             }
 
             if (projectedCRS.GetProjection() != null) {
-                CompleteCartographicProjection(projectedCRS.GetProjection(), projectedCRS.GetUnit(), projectedCRS.GetGeographicCoordinateReferenceSystem().GetAngularUnit());
+                IOgcGeographicCoordinateReferenceSystem baseCRS = projectedCRS.GetGeographicCoordinateReferenceSystem();
+                CompleteCartographicProjection(projectedCRS.GetProjection(), projectedCRS.GetUnit(), baseCRS != null ? baseCRS.GetAngularUnit() : null);
             }
 
             // An empty or missing key falls back to the CRS name.
