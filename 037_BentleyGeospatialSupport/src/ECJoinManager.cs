@@ -258,9 +258,12 @@ namespace Bentley.Geospatial.Support
 		{
 			ArgumentChecker.ThrowIfNull(lhsProperty, "lhsProperty");
 
-			// Assumes the property carries the JoinedProperty attribute; a non-joined property
-			// leaves this null and the next line fails on it.
+			// A property without the JoinedProperty attribute is not joined, so there is no right
+			// hand property to return.
 			IECInstance joinedPropAttribute = lhsProperty.GetPrimaryCustomAttributes(JoinedPropertyClass);
+
+			if (joinedPropAttribute == null)
+				return null;
 
 			IECClass rhsClass = GetECClassFromClassNameCustomAttribute(joinedPropAttribute.GetPropertyValue(RHS_CLASS_PROP_NAME) as IECStructValue);
 			string rhsProperty = joinedPropAttribute.GetAsString(RHS_PROP_PROP_NAME);
