@@ -137,13 +137,14 @@ namespace Bentley.IModelToolkit.Api
         private object DeserializeCredentialInfo(MemoryStream stream)
         {
             object credentialInfo = null;
-            // After the first successful read the stream is closed below, so a second read of the
-            // same key fails this check and returns null.
+            // Reading works on a copy of the stored bytes, so the stored stream stays open for
+            // later reads of the same key.
             if (stream.CanRead)
             {
                 stream.Seek(0, SeekOrigin.Begin);
 
-                XmlTextReader reader = new XmlTextReader(stream);
+                MemoryStream readStream = new MemoryStream(stream.ToArray(), false);
+                XmlTextReader reader = new XmlTextReader(readStream);
                 // DTDs and external entities are refused while parsing the stored XML.
                 reader.DtdProcessing = DtdProcessing.Prohibit;
                 reader.XmlResolver = null;
@@ -154,7 +155,7 @@ namespace Bentley.IModelToolkit.Api
                 finally
                 {
                     reader.Close();
-                    stream.Close();
+                    readStream.Close();
                 }
             }
 
