@@ -136,7 +136,7 @@ namespace Bentley.IModelToolkit.ApiDgnImp
             // 08.11.04.xx and prior versions cannot be used with IModel 1.0.6 and on
             // because for IModel software we need version adjustment to accomodate
             // generation of geometric primitives
-            if (CompareVersion(Version, 0x081105) <= 0)
+            if (CompareVersion(Version, 0x081105) < 0)
             {
                 errorMessage = string.Format(CultureInfo.CurrentUICulture, LocalizedStrings.IModelEngineWrongVersion, "08.11.05.xx");
                 IModelLogger.fatal(errorMessage);
