@@ -69,7 +69,7 @@ namespace Bentley.IModelToolkit.DgnApi
                 if (s_queryTimer.IsRunning)
                     s_queryTimer.Reset();
                 else
-                    s_queryTimer.Start();
+                    s_queryTimer.Restart();
 
                 var thisProcess = Process.GetCurrentProcess();
                 if (!thisProcess.HasExited)
