@@ -56,11 +56,11 @@ namespace Bentley.IModelToolkit.DgnUtilities
                 // reset the query time if the timer is still alive counting for the current running task
                 if (s_queryTimer.IsRunning)
                 {
-                    s_queryTimer.Reset();
+                    s_queryTimer.Restart();
                 }
                 else // start query timer
                 {
-                    s_queryTimer.Start();
+                    s_queryTimer.Restart();
                 }                // get the current process
                 // The baseline is the process peak, not current usage, so the later difference is
                 // zero unless the task pushes the peak higher.
