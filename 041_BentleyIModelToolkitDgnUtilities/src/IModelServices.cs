@@ -35,7 +35,7 @@ namespace Bentley.IModelToolkit.DgnUtilities
         private unsafe DgnModelRef* mActiveModelRefP;
         private string mExistingEnvString;
         private string mExistingSchemaPath;
-        private Dictionary<string, bool> mXmlList;
+        private Dictionary<string, bool> mXmlList = new Dictionary<string, bool>();
         private RepositoryConnection mCurrentECConnection;
         private DgnRepositoryConnection mDgnRepositoryConnection;
         private IExtendedParameters mCurrentExtendedParameters;
@@ -324,11 +324,10 @@ namespace Bentley.IModelToolkit.DgnUtilities
             
             // Just in case caller did not close the connections
             CloseConnection();
-            mExistingEnvString = string.Empty;
             // Once the list is emptied, StoreECInstance returns false until another schema is
             // located.
             mXmlList.Clear();
-            // mExistingEnvString was cleared just above, and an empty value removes
+            // The saved value is restored, and an empty value removes
             // MS_ECFRAMEWORK_SCHEMAS from the process environment.
             Environment.SetEnvironmentVariable("MS_ECFRAMEWORK_SCHEMAS", mExistingEnvString);
             // An empty value removes ECSCHEMA_PATH. The field is cleared afterwards, so a second
