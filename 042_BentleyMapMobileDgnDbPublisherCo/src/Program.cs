@@ -415,7 +415,18 @@ namespace Bentley.Map.Mobile.DgnDbPublisher.Console
                         string guidString = ParseValueFromArg (arg);
                         // An empty value leaves ProjectGuid unset.
                         if (!String.IsNullOrEmpty (guidString))
-                            publishParams.ProjectGuid = new Guid (guidString);
+                            {
+                            try
+                                {
+                                publishParams.ProjectGuid = new Guid (guidString);
+                                }
+                            catch (FormatException)
+                                {
+                                parseError = string.Format (Res.Unrecognized_argument, arg);
+                                WriteLog (parseError);
+                                return false;
+                                }
+                            }
                         continue;
                         }
 
