@@ -70,8 +70,8 @@ namespace Bentley.Map.Mobile.Publisher
             TWizardPage pageInHistory = m_history.Pop();
             if (!pageInHistory.SkipOnBack) skippedPages.Add(pageInHistory);
 
-            // foundMorePages is read only from the top page; if that page has no further pages,
-            // the loop unwinds the history down to the root page that owns it.
+            // foundMorePages is read from each page as the history unwinds; if no page has further
+            // pages, the loop unwinds the history down to the root page that owns it.
             bool foundMorePages = pageInHistory.HasMorePages;
             while (!foundMorePages && !m_rootPages.Contains(pageInHistory))
                 {
@@ -79,6 +79,7 @@ namespace Bentley.Map.Mobile.Publisher
                 // Insert at the front keeps the popped pages in their original bottom-to-top order
                 // for re-pushing.
                 if (!pageInHistory.SkipOnBack) skippedPages.Insert(0, pageInHistory);
+                foundMorePages = pageInHistory.HasMorePages;
                 }
 
             // Determine the page to be returned.
