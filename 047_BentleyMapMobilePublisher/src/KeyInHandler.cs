@@ -380,15 +380,14 @@ namespace Bentley.Map.Mobile.Publisher
             }
 
         /// <summary>
-        /// Tests write access by creating and deleting temp.txt; an existing file with that name is
-        /// overwritten and then removed.
+        /// Tests write access by creating and deleting a new, randomly named file.
         /// </summary>
         private static bool HasWriteAccess(string path)
             {
-            string tempPath = Utilities.CombinePaths(path, "temp.txt");
+            string tempPath = Utilities.CombinePaths(path, Path.GetRandomFileName());
             try
                 {
-                using (File.Create(tempPath))
+                using (new FileStream(tempPath, FileMode.CreateNew))
                     {
                     }
                 File.Delete(tempPath);
