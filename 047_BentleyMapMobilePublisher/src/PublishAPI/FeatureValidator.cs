@@ -70,10 +70,9 @@ namespace Bentley.Map.Mobile.Publisher.PublishAPI
             if (!AllFeaturesContainSearchableProperty())
                 results.SetWarning(Res.Warning_title_Features_without_searchable_attribute_exist, Res.Warning_Features_without_searchable_attribute_exist);
 
-            // Any Error, even one with null title and message, makes Valid false, so a missing
-            // display label blocks publishing.
+            // Any Error makes Valid false, so a missing display label blocks publishing.
             if (!AllFeaturesContainDisplayLabel())
-                results.SetError(null, null);
+                results.SetError("Features validator", "Features with a searchable property must have an instance label specification");
     
             return results;
             }
