@@ -127,9 +127,9 @@ namespace Bentley.Map.Mobile.Publisher
         private static void AddCoordinateUorScale(System.Collections.Generic.List<Property> propertyList)
         {
             double uorScale = CoordsHelper.GetCartesianToUorScale();
-            // Convert.ToString uses the current culture, so the decimal separator can be a comma,
-            // e.g. 1000.5 becomes "1000,5".
-            AddProperty(propertyList, "CoordinateSystemUorScale", Convert.ToString(uorScale));
+            // Convert.ToString uses the invariant culture, so the decimal separator is always a dot,
+            // e.g. 1000.5 becomes "1000.5".
+            AddProperty(propertyList, "CoordinateSystemUorScale", Convert.ToString(uorScale, System.Globalization.CultureInfo.InvariantCulture));
         }
 
         private static void AddModelDisplayMode(System.Collections.Generic.List<Property> propertyList)
