@@ -185,7 +185,7 @@ namespace Bentley.Map.Mobile.Publisher.UI
 
             // Only unselected features lose their ClassPriority attribute; selected features keep
             // theirs so SortFeatures can restore their saved order.
-            IEnumerable<Feature> priorityFeaturesToClear = allFeatures.Except(selectedFeatures);
+            IEnumerable<Feature> priorityFeaturesToClear = allFeatures.Except(selectedFeatures ?? Enumerable.Empty<Feature>());
             string key = "ClassPriority";
             foreach (var feature in priorityFeaturesToClear)
             {
