@@ -37,8 +37,9 @@ namespace Bentley.Map.Mobile.Publisher.UI
         void FeatureSelectionControl_PublishDirectoryChanged(object sender, EventArgs e)
             {
             WizardData.OutputFile = m_featureSelectionControl.PublishOutputFile;
-            // Readiness here checks only the output path, not the features.
-            OnReadyStateChanged(new WizardEventArgs(PublishingInfoManager.IsOutputValid(WizardData.OutputFile)));
+            // Readiness here checks both the output path and the features.
+            OnReadyStateChanged(new WizardEventArgs(PublishingInfoManager.IsOutputValid(WizardData.OutputFile) &&
+                new FeatureValidator(WizardData.SelectedFeatures).ValidateFeatures().Valid));
             }
 
         private void FeatureSelectionControl_SelectedFeaturesChanged(object sender, EventArgs e)
@@ -75,7 +76,7 @@ namespace Bentley.Map.Mobile.Publisher.UI
             base.SetActive();
             SetControlsValues();
             FeatureValidator result = new FeatureValidator(WizardData.SelectedFeatures);
-            // On entry both conditions are checked, since the change handlers each check only one.
+            // On entry both conditions are checked, since the custom attributes handler checks only one.
             OnReadyStateChanged(new WizardEventArgs(PublishingInfoManager.IsOutputValid(WizardData.OutputFile) && result.ValidateFeatures().Valid));
             }
 
