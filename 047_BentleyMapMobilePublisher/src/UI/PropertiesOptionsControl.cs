@@ -453,9 +453,12 @@ namespace Bentley.Map.Mobile.Publisher.UI
         /// </summary>
         public void Clear()
             {
+            m_loadingFeature = true;
+            m_properties = new List<SearchableItem>();
             m_dropDownSource.DataSource = GetItemsForDropDown(Res.Select_Display_label);
             m_displayLabelDropDown.DataSource = m_dropDownSource;
             m_propertiesDataGridView.Rows.Clear();
+            m_loadingFeature = false;
             }
 
         #region Component Designer generated code
