@@ -105,7 +105,7 @@ namespace Bentley.Map.Mobile.Publisher.UI.Wizard
             // 
             this.m_backButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.m_backButton.AutoSize = true;
-            this.m_backButton.Location = new System.Drawing.Point(223, 3);
+            this.m_backButton.Location = new System.Drawing.Point(138, 3);
             this.m_backButton.Margin = new System.Windows.Forms.Padding(0);
             this.m_backButton.Name = "m_backButton";
             this.m_backButton.Size = new System.Drawing.Size(80, 23);
@@ -129,7 +129,7 @@ namespace Bentley.Map.Mobile.Publisher.UI.Wizard
             // 
             this.m_nextButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.m_nextButton.AutoSize = true;
-            this.m_nextButton.Location = new System.Drawing.Point(138, 3);
+            this.m_nextButton.Location = new System.Drawing.Point(223, 3);
             this.m_nextButton.Margin = new System.Windows.Forms.Padding(0);
             this.m_nextButton.Name = "m_nextButton";
             this.m_nextButton.Size = new System.Drawing.Size(80, 23);
