@@ -451,7 +451,7 @@ namespace Bentley.Map.Mobile.Publisher.UI.Wizard
             bool finishedOK = false;
             using (new WaitCursorHandler())
             {
-                finishedOK = this.DeactivateCurrentPage(DeactivationType.FORWARD);
+                finishedOK = this.m_currentPage == null || this.DeactivateCurrentPage(DeactivationType.FORWARD);
                 if (finishedOK)
                 {
                     this.m_userFinished = true;
