@@ -31,11 +31,11 @@ namespace Bentley.Map.Mobile.Shared
         public List<FeatureProperty> Properties { get; set; }
 
         /// <summary>
-        /// Properties is never initialized by the constructors, so this throws when Properties is
+        /// Properties is never initialized by the constructors, so this is false when Properties is
         /// null.
         /// </summary>
         [XmlIgnore]
-        public bool PropertiesSpecified { get { return Properties.Count > 0; } }
+        public bool PropertiesSpecified { get { return Properties != null && Properties.Count > 0; } }
 
         public bool Equals(Feature other)
         {
