@@ -139,10 +139,13 @@ namespace msclr.interop
 
         private void FreeNative()
         {
-            // FreeHGlobal is called each time this runs, so Dispose must not run twice on the same
-            // handle.
+            // The pointer is reset after FreeHGlobal, so running this again on the same handle
+            // frees nothing.
             if (_ip != IntPtr.Zero)
+            {
                 Marshal.FreeHGlobal(_ip);
+                _ip = IntPtr.Zero;
+            }
         }
 
         protected virtual void Dispose(bool disposing)
