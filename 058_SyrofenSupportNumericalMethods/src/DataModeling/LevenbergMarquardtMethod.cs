@@ -83,7 +83,7 @@ namespace Syrofen.Support.NumericalMethods.DataModeling
 
 		public double[] Coefficients
 		{
-			get { return m_rgdoubleAtry; }
+			get { return m_rgdoubleA; }
 		}
 		public double[][] CurvatureMatrix
 		{
