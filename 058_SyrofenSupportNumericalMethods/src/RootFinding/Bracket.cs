@@ -261,7 +261,10 @@ namespace Syrofen.Support.NumericalMethods.RootFinding
                 }
 
                 if (intNoEffect > 4)
-                MinMaxDivisions(m_doubleMinimum, m_doubleMaximum);
+                {
+                    try { MinMaxDivisions(m_doubleMinimum, m_doubleMaximum); }
+                    catch (BracketingOutOfRangeException) { }
+                }
 
             }
             // Once the iterations run out, the stored bracket is subdivided; MinMaxDivisions
@@ -305,17 +308,17 @@ namespace Syrofen.Support.NumericalMethods.RootFinding
             if(x1 == maximumX)
                 return false;
 
-            // A stored nonzero value at the minimum is reused for both ends instead of evaluating
-            // the function.
+            // Stored nonzero values at the minimum and maximum are reused for the two ends instead
+            // of evaluating the function.
             if (m_doubleFunctionAtMinimum == 0)
                 fx1 = m_OneDimensionalFunction.FGivenX(x1);
             else
                 fx1 = m_doubleFunctionAtMinimum;
 
-            if (m_doubleFunctionAtMinimum == 0)
+            if (m_doubleFunctionAtMaximum == 0)
                 fx2 = m_OneDimensionalFunction.FGivenX(x2);
             else
-                fx2 = m_doubleFunctionAtMinimum;
+                fx2 = m_doubleFunctionAtMaximum;
   
             for(int i = 1; !(i > aintNumberOfIterations); i++)
             {   
