@@ -12,20 +12,20 @@ namespace Syrofen.Support.CurveFiltering
             GeometryPoint[] result;
             int last = points.Length - 1;
             // Chord from the first to the last point, used as the reference line for every
-            // interior point. Equal end x values give an infinite slope, and DistanceFromLine then
-            // throws.
+            // interior point. Equal end x values give an infinite slope, and the horizontal distance
+            // to the vertical chord is used instead.
             double slope = (points[0].y - points[last].y) / (points[0].x - points[last].x);
             double intercept = points[0].y - slope * points[0].x;
             double maxDistance = 0.0;
             int maxIndex = 0;
 
             // With two or fewer points there is no interior point, so maxDistance stays 0. The
-            // result then collapses to the two ends unless threshold is 0 or less.
+            // result then collapses to the two ends.
             if (points.Length > 2)
             {
                 for (int index = 1; index < points.Length - 1; index++)
                 {
-                    double distance = DistanceFromLine(points[index], slope, intercept);
+                    double distance = double.IsInfinity(slope) ? Math.Abs(points[index].x - points[0].x) : DistanceFromLine(points[index], slope, intercept);
                     if (distance > maxDistance)
                     {
                         maxIndex = index;
@@ -37,7 +37,7 @@ namespace Syrofen.Support.CurveFiltering
             // A point at or beyond the threshold splits the curve there and each half is
             // simplified again. Otherwise every interior point is dropped and only the ends are
             // kept.
-            if (maxDistance >= threshold)
+            if (maxIndex > 0 && maxDistance >= threshold)
             {
                 // The split point ends the left half and also starts the right half, so it appears
                 // in both sub-results.
@@ -160,13 +160,13 @@ namespace Syrofen.Support.CurveFiltering
             // Sorts in descending order, so the two infinite end areas come first.
             sortedAreas.Sort((x, y) => -x.CompareTo(y));
             // The cutoff is the (n+1)th largest area. Points strictly above it are kept, which
-            // gives at most n points. Ties at the cutoff are dropped, so the result can have null
-            // slots at the end.
+            // gives at most n points. Ties at the cutoff fill the remaining slots in original order.
             double cutoff = n < sortedAreas.Count ? sortedAreas[n] : double.NegativeInfinity;
+            int ties = n - sortedAreas.IndexOf(cutoff);
 
             // Points are copied in original order, so the simplified curve keeps its sequence.
             for (int index = 0, count = 0; index < points.Length && count < n; index++)
-                if (areas[index] > cutoff)
+                if (areas[index] > cutoff || (areas[index] == cutoff && ties-- > 0))
                     result[count++] = points[index];
 
             return result;
@@ -273,9 +273,9 @@ namespace Syrofen.Support.NumericalMethods
         {
             this.initPoint = initPoint;
             this.endPoint = endPoint;
-            // Both deltas are taken as init minus end, so the angle is that of the vector from the
-            // end point back to the origin.
-            m_Angle = Math.Atan2(Distance(this.initPoint.Y, this.endPoint.Y), Distance(this.endPoint.X, this.initPoint.X));
+            // Both deltas are taken as end minus init, so the angle is that of the vector from the
+            // origin to the end point.
+            m_Angle = Math.Atan2(Distance(this.endPoint.Y, this.initPoint.Y), Distance(this.endPoint.X, this.initPoint.X));
             // The length does not depend on direction, because each delta is squared.
             m_Length = Math.Sqrt(Math.Pow(Distance(this.endPoint.X, this.initPoint.X), 2.0) + Math.Pow(Distance(this.endPoint.Y, this.initPoint.Y), 2.0));
         }
