@@ -55,7 +55,7 @@ namespace Syrofen.Support.NumericalMethods.Util
 		{
 			double returnVal; // return variable
 			double constant = 2 / Math.Sqrt(Math.PI); //constant in the series
-			double nthterm, power, fact, denom, calcedTerm;
+			double nthterm, power, fact = 1.0, denom, calcedTerm;
 			double summation = 0;
 			int k = 0;
 
@@ -65,9 +65,9 @@ namespace Syrofen.Support.NumericalMethods.Util
 				// large |z|.
 				nthterm = Math.Pow(-1, k);
 				power = Math.Pow(z, 2*k + 1);
-				// Factorial returns int, which overflows once k passes 12, so terms beyond that
-				// are wrong.
-				fact = Factorial(k);
+				// k! is accumulated in a double, so it stays finite well beyond 12!.
+				if (k > 0)
+					fact *= k;
 				denom = 2 * k + 1;
 				calcedTerm = nthterm * power / (fact * denom);
 				summation += calcedTerm;
