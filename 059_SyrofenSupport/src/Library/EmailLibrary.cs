@@ -71,7 +71,8 @@ namespace Syrofen.Support.Library
                     string[] toString = toAddress.Split(';');
                     foreach (string sToAddress in toString)
                     {
-                        message.To.Add(new MailAddress(sToAddress));
+                        if (sToAddress.Trim().Length > 0)
+                            message.To.Add(new MailAddress(sToAddress.Trim()));
                     }
                 }
 
