@@ -25,7 +25,9 @@ namespace Syrofen.Support.Library
 				add\s+constraint\s+`(.+)`\s+foreign\s+key\s*\(\s*
 					`(.+)`\s*\)\s*
 				references\s+`(.+)`\s*\(\s*
-					`(.+)`\s*\)\s*;\s*
+					`(.+)`\s*\)\s*
+				(?:on\s+(?:delete|update)\s+(?:set\s+null|set\s+default|cascade|restrict|no\s+action)\s*)*
+				;\s*
 			";
 
 
