@@ -483,9 +483,9 @@ namespace Syrofen.Support.Library
 		/// <param name="aboolManageConnection">Indicates whether or not the connection is managed.</param>
 		public static void UpdateRow( DataRow adr, string asTableName, string asIdFieldName, OleDbConnection aconnection, bool aboolManageConnection )
 		{
-			// The key column in the WHERE clause is always ID, whatever asIdFieldName is; that
-			// name is used only to read the key value from the row.
-			OleDbCommand oledbcommand = new OleDbCommand( "SELECT * FROM " + asTableName + " WHERE ID=?", aconnection );
+			// The key column in the WHERE clause is asIdFieldName; that name is also used to
+			// read the key value from the row.
+			OleDbCommand oledbcommand = new OleDbCommand( "SELECT * FROM " + asTableName + " WHERE " + asIdFieldName + "=?", aconnection );
 			oledbcommand.Parameters.AddWithValue( "@ID", adr[ asIdFieldName ] );
 
 			if( aboolManageConnection )
