@@ -131,15 +131,17 @@ namespace Syrofen.Support.Storage
         throw new StorageException(TextManager.Current["hssReadOpen"]);
       }
 
+      bool bRead = false;
       try
       {
         StorageFile.OpenRead();
         StorageFile.ReadUsing(ElementMap);
+        bRead = true;
       }
       finally
       {
-        // Keep the file open for subsequent lazy-read requests 'Read(IStorageElement)'.
-        if (!LazyRequested)
+        // After a successful read, keep the file open for subsequent lazy-read requests 'Read(IStorageElement)'.
+        if (!bRead || !LazyRequested)
         {
           StorageFile.Close();
         }
