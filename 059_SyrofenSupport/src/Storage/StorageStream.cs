@@ -49,10 +49,10 @@ namespace Syrofen.Support.Storage
 
 		private System.IO.BinaryReader m_binaryreader;
 		/// <summary>
-		/// -1 until StoreElementStartPosition is called; Seek before that lands one byte before the
-		/// requested offset.
+		/// Starts at 0, so Seek before StoreElementStartPosition is relative to the start of the
+		/// stream.
 		/// </summary>
-		private long m_longElementStart = -1;
+		private long m_longElementStart;
 
 		#endregion
 
@@ -264,7 +264,7 @@ namespace Syrofen.Support.Storage
 		}
 
 		/// <summary>
-		/// Always four ints, so Build and Revision must be present in what was written.
+		/// Always four ints; a negative Build or Revision is read back as unset.
 		/// </summary>
 		public System.Version ReadVersion()
 		{
@@ -275,6 +275,14 @@ namespace Syrofen.Support.Storage
 			int intBuild = ReadInt();
 			int intRevision = ReadInt();
 
+			if (intBuild < 0)
+			{
+				return new Version(intMajor, intMinor);
+			}
+			if (intRevision < 0)
+			{
+				return new Version(intMajor, intMinor, intBuild);
+			}
 			return new Version(intMajor, intMinor, intBuild, intRevision);
 		}
 
@@ -505,7 +513,7 @@ namespace Syrofen.Support.Storage
 
 		/// <summary>
 		/// Version.Build and Revision are -1 when unset; those values are written as they are, and
-		/// reading them back into a Version constructor throws.
+		/// the reader treats them as unset again.
 		/// </summary>
 		public void Write(System.Version aversion)
 		{
