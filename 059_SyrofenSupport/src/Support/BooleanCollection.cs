@@ -232,6 +232,18 @@ namespace Syrofen.Support.Support
                     return m_collection.GetEnumerator();
             }
 
+            public override object Clone()
+            {
+                lock( m_root )
+                    return m_collection.Clone();
+            }
+
+            public override bool[] ToArray()
+            {
+                lock( m_root )
+                    return m_collection.ToArray();
+            }
+
             #endregion
             #region Reference Type wrapper only 	
 
@@ -394,6 +406,16 @@ namespace Syrofen.Support.Support
             public override IBooleanCollectionEnumerator GetEnumerator() 
             {
                 return m_collection.GetEnumerator(); // Note: not readonly!
+            }
+
+            public override object Clone()
+            {
+                return m_collection.Clone();
+            }
+
+            public override bool[] ToArray()
+            {
+                return m_collection.ToArray();
             }
 
             #endregion
@@ -606,9 +628,9 @@ namespace Syrofen.Support.Support
         /// </returns> 
         public virtual object SyncRoot 
         {
-            // This is the current backing array, so the object returned changes whenever the array
+            // This is the collection itself, so the object returned stays the same when the array
             // is replaced by growth, by Capacity or by Clear.
-            get { return this.m_array.SyncRoot; }
+            get { return this; }
         }
 
         #endregion
@@ -984,9 +1006,8 @@ namespace Syrofen.Support.Support
             if (m_count + x.Count >= m_array.Length) 
                 EnsureCapacity(m_count + x.Count);
 
-            // Copies straight from x's backing array, bypassing x's Count and indexer overrides
-            // for the data itself.
-            System.Array.Copy( x.m_array, 0, m_array, m_count, x.Count );
+            // Copies through x's CopyTo, so wrappers forward to the collection they wrap.
+            x.CopyTo( m_array, m_count );
             m_count += x.Count;
             m_version++;
             return m_count;
