@@ -65,7 +65,7 @@ namespace Syrofen.Support.Support {
       var mainDictionaryList = this.dictionaries[index];
       // With a single inner dictionary, its own Add rejects a duplicate with ArgumentException.
       // Only when the key could sit in another inner dictionary is the full scan needed.
-      if (mainDictionaryList.Count > 1 && this.ContainsKey(key)) {  //Dictionary.Add requires unique key per item, mimic that requirement
+      if ((mainDictionaryList.Count > 1 || mainDictionaryList[0].Count >= LargeObjectHeapItemsThreshold) && this.ContainsKey(key)) {  //Dictionary.Add requires unique key per item, mimic that requirement
         throw new ArgumentException();
       }
       IDictionary<TKey, TValue> secondaryDictionary = null;
@@ -178,9 +178,9 @@ namespace Syrofen.Support.Support {
           this.InitializeBucket(index);
         }
         var mainDictList = this.dictionaries[index];
-        // A single inner dictionary is the only possible home for the key, whether it exists or
-        // not.
-        if (mainDictList.Count == 1) { //no existing key, no prexsiting collisions
+        // A single inner dictionary is the home for the key when it holds the key or still has
+        // room.
+        if (mainDictList.Count == 1 && (mainDictList[0].Count < LargeObjectHeapItemsThreshold || mainDictList[0].ContainsKey(key))) { //no existing key, no prexsiting collisions
           mainDictList[0][key] = value;
           return;
         }
@@ -280,7 +280,7 @@ namespace Syrofen.Support.Support {
 
       public KeyValuePair<TKey, TValue> Current { get { return this.currentEnumerator.Current; } }
 
-      public void Dispose() { }
+      public void Dispose() { this.dictionary.readOnly = false; }
 
       /// <summary>
       /// The non-generic view yields DictionaryEntry, as IDictionary enumeration expects, not
@@ -371,9 +371,9 @@ namespace Syrofen.Support.Support {
       public int Count { get { return this.dictionary.Count; } }
 
       public System.Collections.IEnumerator GetEnumerator() {
-        // This collection is its own enumerator, so loops over the same instance share one
-        // position. Keys and Values build a new instance on every access.
-        return this;
+        // Each call returns a fresh instance with its own position, so loops do not share one.
+        // Keys and Values build a new instance on every access.
+        return new ChunkyDictionaryCollection<T>(this.dictionary, this.valueDelegate);
       }
 
       public bool IsSynchronized {
@@ -400,7 +400,7 @@ namespace Syrofen.Support.Support {
         }
         // Example: array length 10, index 3 and Count 20 write slots 3 to 9. An index at or past
         // the end writes nothing and does not throw.
-        int length = Math.Min(array.Length, this.Count);
+        int length = Math.Min(array.Length, index + this.Count);
         int current = index;
         foreach(var item in this) {
           if (current == length) {
@@ -425,7 +425,7 @@ namespace Syrofen.Support.Support {
       }
 
       IEnumerator<T> IEnumerable<T>.GetEnumerator() {
-        return this;
+        return new ChunkyDictionaryCollection<T>(this.dictionary, this.valueDelegate);
       }
 
       public void CopyTo(T[] array, int index) {
@@ -440,7 +440,7 @@ namespace Syrofen.Support.Support {
         }
         // Same bounds as the Array overload. An index past the end is ignored rather than
         // rejected.
-        int length = Math.Min(array.Length, this.Count);
+        int length = Math.Min(array.Length, index + this.Count);
         int current = index;
         foreach (T item in this) {
           if (current == length) {
@@ -459,7 +459,7 @@ namespace Syrofen.Support.Support {
         return false;
       }
 
-      public void Dispose() { }
+      public void Dispose() { this.dictionary.readOnly = false; }
 
       object System.Collections.IEnumerator.Current { get { return this.valueDelegate(this.currentEnumerator.Current); } }
 
@@ -568,7 +568,7 @@ namespace Syrofen.Support.Support {
       if (index >= array.Length) {
         return;
       }
-      int length = Math.Min(array.Length, this.Count);
+      int length = Math.Min(array.Length, index + this.Count);
       int current = index;
       foreach (var item in this) {
         if (current == length) {
