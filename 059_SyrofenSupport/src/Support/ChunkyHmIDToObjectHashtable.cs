@@ -167,6 +167,7 @@ namespace Syrofen.Support.Support
 			/// MINKEYINITIALVALUE.
 			/// </summary>
 			private int minKey;
+			private bool minKeySet;
 			private int capacity;
 
 			/// <summary>
@@ -204,9 +205,10 @@ namespace Syrofen.Support.Support
 			{
 				// Add and the indexer setter must set minKey before GetDictionaryIndex, because
 				// the chunk index is computed relative to it.
-				if( minKey == MINKEYINITIALVALUE )
+				if( !minKeySet )
 				{
 					minKey = key;
+					minKeySet = true;
 				}
 				int dictionaryIndex = GetDictionaryIndex( key );
 				var dictionary = dictionaries[dictionaryIndex];
@@ -266,6 +268,7 @@ namespace Syrofen.Support.Support
 				var clone = new ChunkyHmIDToObjectHashtable( dictionaryClones, capacity );
 				// minKey is copied so the clone maps keys to the same chunks as the source.
 				clone.minKey = minKey;
+				clone.minKeySet = minKeySet;
 				return clone;
 			}
 
@@ -343,9 +346,10 @@ namespace Syrofen.Support.Support
 				}
 				set
 				{
-					if( minKey == MINKEYINITIALVALUE )
+					if( !minKeySet )
 					{
 						minKey = key;
+						minKeySet = true;
 					}
 
 					var dictionaryIndex = GetDictionaryIndex( key );
