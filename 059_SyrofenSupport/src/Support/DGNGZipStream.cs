@@ -256,9 +256,9 @@ namespace Syrofen.Support.Support
                         else
                             filenames.Add(fileName);
 
-                        // An existing file with the same name is deleted before the break below,
-                        // so even GetModelNames removes the first file.
-                        if (File.Exists(fileName))
+                        // An existing file with the same name is deleted only when files are
+                        // written, so GetModelNames leaves existing files in place.
+                        if (!getFirstFilename && File.Exists(fileName))
                             File.Delete(fileName);
 
                         // In model-name mode the loop stops after the first header, so only one
@@ -361,17 +361,16 @@ namespace Syrofen.Support.Support
         /// <param name="outFileName">Name of the out file.</param>
         private void WriteFile(FileStream fs, int fileLength, string outFileName)
         {
+            //we Might need to create the folder!
+            string folderName = Path.GetDirectoryName(outFileName);
+            // The folder is checked before the FileStream is opened, so the open can succeed.
+            if (!string.IsNullOrEmpty(folderName) && folderName != outFileName && !Directory.Exists(folderName))
+            {
+                Directory.CreateDirectory(folderName);
+            }
+
             using (FileStream fsOut = new FileStream(outFileName, FileMode.Create, FileAccess.Write, FileShare.None))
             {
-                //we Might need to create the folder!
-                string folderName = Path.GetDirectoryName(outFileName);
-                // The folder is checked after the FileStream is opened, so creating the folder
-                // here does not help that open succeed.
-                if (!string.IsNullOrEmpty(folderName) && folderName != outFileName && !Directory.Exists(folderName))
-                {
-                    Directory.CreateDirectory(folderName);
-                }
-
                 byte[] buf = new byte[fileLength];
                 // The record's bytes are taken straight from the shared stream, which leaves it at
                 // the following line feed. The whole buffer is written whatever count Read
