@@ -521,6 +521,16 @@ namespace Syrofen.Support.Support {
 					   return (m_collection.AddRange(item, count));
 				   }
 			   }
+			   public override Object Clone() {
+				   lock ( this.m_root) {
+					   return (m_collection.Clone());
+				   }
+			   }
+			   public override DrawingColor[] ToArray() {
+				   lock ( this.m_root) {
+					   return (m_collection.ToArray());
+				   }
+			   }
 				#endregion
 		   }
 		   #endregion
@@ -594,6 +604,12 @@ namespace Syrofen.Support.Support {
 				#region ReadOnlyDrawingColorCollection Enumerator
 			   public override DrawingColorCollection.IDrawingColorCollectionEnumerator GetEnumerator() {
 				   return (m_collection.GetEnumerator());
+			   }
+			   public override Object Clone() {
+				   return (m_collection.Clone());
+			   }
+			   public override DrawingColor[] ToArray() {
+				   return (m_collection.ToArray());
 			   }
 				#endregion
 
@@ -681,9 +697,9 @@ namespace Syrofen.Support.Support {
 			   if (m_count + x.Count >= m_array.Length) {
 				   EnsureCapacity(m_count + x.Count);
 			   }
-			   // Reads the source's backing array directly, so passing a wrapper as x relies on a
-			   // null m_array.
-			   Array.Copy(x.m_array, 0, m_array, m_count, x.Count);
+			   // Copies through the source's CopyTo, so a wrapper passed as x copies its wrapped
+			   // items.
+			   x.CopyTo(m_array, m_count);
 			   m_count += x.Count;
 			   ++m_version;
 			   return (m_count);
