@@ -138,7 +138,7 @@ namespace Syrofen.Support.Support
 		/// </summary>
 		public virtual object SyncRoot
 		{
-			get { return m_array.SyncRoot; }
+			get { return this; }
 		}
 
 		/// <summary>
@@ -198,11 +198,11 @@ namespace Syrofen.Support.Support
 		{
 			// Shallow copy: items are shared, not cloned. Capacity equals Count, so cloning an
 			// empty list gives a zero-length array that grows to 16 on the first Add.
-			FieldCollection newColl = new FieldCollection( m_count );
+			FieldCollection newColl = new FieldCollection( Count );
 
-			Array.Copy( m_array, 0, newColl.m_array, 0, m_count );
+			CopyTo( newColl.m_array, 0 );
 
-			newColl.m_count = m_count;
+			newColl.m_count = Count;
 			newColl.m_version = m_version;
 
 			return newColl;
@@ -373,7 +373,7 @@ namespace Syrofen.Support.Support
 			if ( m_count + x.Count >= m_array.Length ) 
 				EnsureCapacity( m_count + x.Count );
 
-			Array.Copy( x.m_array, 0, m_array, m_count, x.Count );
+			x.CopyTo( m_array, m_count );
 			m_count += x.Count;
 			m_version++;
 
