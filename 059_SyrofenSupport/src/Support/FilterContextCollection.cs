@@ -257,6 +257,12 @@ namespace Syrofen.Support.Support
                 lock (m_root)
                     return m_collection.AddRange(x);
             }
+
+            public override object Clone()
+            {
+                lock (m_root)
+                    return new SyncFilterContextCollection((FilterContextCollection)m_collection.Clone());
+            }
             #endregion
         }
         #endregion
@@ -393,6 +399,11 @@ namespace Syrofen.Support.Support
             public override int AddRange(IFilterContext[] x)
             {
                 throw new NotSupportedException(TextManager.Current["supportExceptionReadOnlyCollection_CanNotBeModified"]);
+            }
+
+            public override object Clone()
+            {
+                return new ReadOnlyFilterContextCollection((FilterContextCollection)m_collection.Clone());
             }
             #endregion
          }
@@ -573,8 +584,8 @@ namespace Syrofen.Support.Support
         }
 
         /// <summary>
-        /// Both properties come from the current backing array. Growth, Clear and Capacity replace
-        /// that array, so SyncRoot returns a different object afterwards.
+        /// IsSynchronized comes from the current backing array. SyncRoot is the list itself, so it
+        /// stays the same object when growth, Clear or Capacity replace that array.
         /// </summary>
         public virtual Boolean IsSynchronized
         {
@@ -583,7 +594,7 @@ namespace Syrofen.Support.Support
 
         public virtual object SyncRoot
         {
-            get { return m_array.SyncRoot; }
+            get { return this; }
         }
         
         #endregion
@@ -650,6 +661,7 @@ namespace Syrofen.Support.Support
             newColl.m_version = m_version;
             newColl.AdditionalFilterSQL = this.AdditionalFilterSQL;
             newColl.UseSmartLabels = this.UseSmartLabels;
+            newColl.SelectNOTElementIDs = this.SelectNOTElementIDs;
             if (this.AdditionalFilterStringToFieldsMap != null &&
                 this.AdditionalFilterStringToFieldsMap is ICloneable)
             {
