@@ -224,9 +224,9 @@ namespace Syrofen.Support.Support
       {
          get
          {
-            // Array.SyncRoot is the array itself, so this object changes whenever the backing
-            // array is replaced by growth, Capacity, TrimToSize or Clear.
-            return m_array.SyncRoot;
+            // The collection itself, so this object stays the same when the backing array is
+            // replaced by growth, Capacity, TrimToSize or Clear.
+            return this;
          }
       }
 
@@ -530,6 +530,9 @@ namespace Syrofen.Support.Support
       /// needed to accommodate the new items.</remarks>
       public virtual int AddRange(GeometryPoint3DCollection x)
       {
+         if (x.m_array == null)
+            return AddRange(x.ToArray());
+
          // Growth is triggered when the combined count would reach or pass the current length.
          // Items are read from x.m_array after any growth, so AddRange(this) doubles the contents:
          // x.m_array is then the new array and x.Count is still the old count.
@@ -1078,6 +1081,24 @@ namespace Syrofen.Support.Support
             lock (m_root)
                return m_collection.AddRange(item, count);
          }
+
+         /// <summary>
+         /// Creates a shallow copy of the wrapped collection.
+         /// </summary>
+         public override object Clone()
+         {
+            lock (m_root)
+               return m_collection.Clone();
+         }
+
+         /// <summary>
+         /// Creates a new array from the wrapped collection.
+         /// </summary>
+         public override GeometryPoint3D[] ToArray()
+         {
+            lock (m_root)
+               return m_collection.ToArray();
+         }
       }
 
       #endregion SyncGeometryPoint3DCollection
@@ -1324,6 +1345,22 @@ namespace Syrofen.Support.Support
          public override int AddRange(GeometryPoint3D item, int count)
          {
             throw new NotSupportedException(TextManager.Current["supportExceptionReadOnlyCollection_CanNotBeModified"]);
+         }
+
+         /// <summary>
+         /// Creates a shallow copy of the wrapped collection.
+         /// </summary>
+         public override object Clone()
+         {
+            return m_collection.Clone();
+         }
+
+         /// <summary>
+         /// Creates a new array from the wrapped collection.
+         /// </summary>
+         public override GeometryPoint3D[] ToArray()
+         {
+            return m_collection.ToArray();
          }
       }
 
