@@ -152,9 +152,8 @@ namespace Syrofen.Support.Support
         {
             get
             {
-                // The root is the current array itself, and it changes whenever the array is
-                // replaced.
-                return m_array.SyncRoot;
+                // The root is the list itself, so it stays the same when the array is replaced.
+                return this;
             }
         }
         #endregion
@@ -564,9 +563,8 @@ namespace Syrofen.Support.Support
 
             internal SyncGeometryPointCollection(GeometryPointCollection list) : base( Tag.Default )
             {
-                // The root is read once here. Clear and growth give the wrapped list a new array,
-                // and so a new SyncRoot, but this wrapper goes on locking the object it captured
-                // at construction.
+                // The root is read once here. The wrapped list keeps the same SyncRoot when its
+                // array is replaced, so every wrapper over that list locks the same object.
                 m_root = list.SyncRoot;
                 m_collection = list;
             }
@@ -728,6 +726,20 @@ namespace Syrofen.Support.Support
                     return m_collection.AddRange(item, count);
                 }
             }
+            public override object Clone()
+            {
+                lock( m_root )
+                {
+                    return new SyncGeometryPointCollection( (GeometryPointCollection) m_collection.Clone() );
+                }
+            }
+            public override GeometryPoint[] ToArray()
+            {
+                lock( m_root )
+                {
+                    return m_collection.ToArray();
+                }
+            }
         }
 
         class ReadOnlyGeometryPointCollection : GeometryPointCollection
@@ -813,6 +825,15 @@ namespace Syrofen.Support.Support
             public override GeometryPointCollection.IGeometryPointCollectionEnumerator GetEnumerator()
             {
                 return m_collection.GetEnumerator();
+            }
+
+            public override object Clone()
+            {
+                return new ReadOnlyGeometryPointCollection( (GeometryPointCollection) m_collection.Clone() );
+            }
+            public override GeometryPoint[] ToArray()
+            {
+                return m_collection.ToArray();
             }
 
             public override int Capacity
