@@ -92,9 +92,8 @@ namespace Syrofen.Support.Support
 
     public bool Contains(double x,double y)
     {
-      // The vertical test needs Top >= y >= Bottom, which holds only when Height is zero or
-      // negative; points on an edge count as inside.
-      return (this.Left<=x) && (this.Right>=x) && (this.Top>=y) && (this.Bottom<=y);
+      // The vertical test accepts either orientation of Height; points on an edge count as inside.
+      return (this.Left<=x) && (this.Right>=x) && (System.Math.Max(this.Top,this.Bottom)>=y) && (System.Math.Min(this.Top,this.Bottom)<=y);
     }
 
     public bool Contains(GeometryRectangle rectangle)
