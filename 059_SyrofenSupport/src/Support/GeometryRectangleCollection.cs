@@ -452,7 +452,7 @@ namespace Syrofen.Support.Support
 
         virtual public object SyncRoot
         {
-            get { return m_array.SyncRoot; }
+            get { return this; }
         }
 
         virtual public GeometryRectangle this[int index]  
