@@ -200,8 +200,8 @@ namespace Syrofen.Support.Support
 
                 while (ide.MoveNext()) 
                 {
-                    ResourceManager resMgr = (ResourceManager)ide.Value;
-                    object obLookedUp = resMgr.GetObject(astringName);
+                    ResourceManager resMgr = ide.Value as ResourceManager;
+                    object obLookedUp = resMgr != null ? resMgr.GetObject(astringName) : null;
                     if (obLookedUp != null) 
                     {
                         return obLookedUp;                        
