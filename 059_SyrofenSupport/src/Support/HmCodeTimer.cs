@@ -157,7 +157,10 @@ namespace Syrofen.Support.Support
         {
             // After this call the static functions do nothing until InitializeGlobalInstance is
             // called again.
-            _GlobalInstance.Dispose();
+            if (IsInstantiated)
+            {
+                _GlobalInstance.Dispose();
+            }
             _GlobalInstance = null;
         }
         #endregion
