@@ -170,9 +170,10 @@ namespace Syrofen.Support.Support
 
 		public virtual object Clone()
 		{
-			var clone = new Int32Collection( m_count );
-			System.Array.Copy( m_array, 0, clone.m_array, 0, m_count );
-			clone.m_count = m_count;
+			int count = Count;
+			var clone = new Int32Collection( count );
+			CopyTo( clone.m_array, 0 );
+			clone.m_count = count;
 			// The clone keeps the source version number. Enumerators of one never see the other's
 			// changes, because each has its own counter.
 			clone.m_version = m_version;
@@ -292,7 +293,7 @@ namespace Syrofen.Support.Support
 			// need.
 			if (m_count + x.Count >= m_array.Length)
 				EnsureCapacity(m_count + x.Count);
-			System.Array.Copy(x.m_array, 0, m_array, m_count, x.Count);
+			x.CopyTo(m_array, m_count);
 			m_count += x.Count;
 			m_version ++;
 			return m_count;
@@ -334,8 +335,8 @@ namespace Syrofen.Support.Support
 		
 		public virtual int[] ToArray()
 		{
-			int[] array = new int[m_count];
-			System.Array.Copy(m_array, 0, array, 0, m_count);
+			int[] array = new int[Count];
+			CopyTo(array, 0);
 			return array;
 		}
 		
