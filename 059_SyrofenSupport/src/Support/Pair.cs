@@ -31,8 +31,8 @@ namespace Syrofen.Support.Support
 				return false;
 			}
 			Pair otherPair = ( Pair )obj;
-			// Throws NullReferenceException when the other pair's First or Second is null.
-			return otherPair.First.Equals( First ) && otherPair.Second.Equals( Second );
+			// A null First or Second is equal only to null.
+			return object.Equals( otherPair.First, First ) && object.Equals( otherPair.Second, Second );
 		}
 
 		public override int GetHashCode()
