@@ -101,10 +101,11 @@ namespace Syrofen.Support.Support
 			{
 				//find next point in polygon
 				GeometryPoint nextPoint = FindNextPointInPolygon(lastPoint, lastPointIndex, lastLineAngle, points, out nextPointIndex);
-				// The walk ends when the next chosen point is the start index again; if the start
-				// point has duplicates within SmallValue they are skipped, since they get a
-				// negative angle.
-				if (nextPointIndex != startPointIndex)
+				// The walk ends when the next chosen point is the start index again or lies within
+				// SmallValue of the start point; such duplicates are skipped from the start point
+				// itself, since they get a negative angle.
+				if (nextPointIndex != startPointIndex &&
+					!(Math.Abs(nextPoint.X - startPoint.X) < SmallValue && Math.Abs(nextPoint.Y - startPoint.Y) < SmallValue))
 				{
 					polygonPoints.Add(nextPoint);
 					lastPointIndex = nextPointIndex;
