@@ -11,8 +11,8 @@ namespace Syrofen.Support.Support
     #region Fields
 
     /// <summary>
-    /// Keyed by lookup key only. The capacity of 1000 means the dictionary does not resize until it
-    /// holds more entries than that.
+    /// Keyed by lookup key, with the parameters appended for parameterized strings. The
+    /// capacity of 1000 means the dictionary does not resize until it holds more entries than that.
     /// </summary>
     private IDictionary<string, string> m_textMap = new Dictionary<string, string>(1000);
 
@@ -77,23 +77,38 @@ namespace Syrofen.Support.Support
     public string GetTextManagerString(string key, params string[] parameters)
     {
       string strValue;
+      string cacheKey = BuildCacheKey(key, parameters);
 
       //check text map cache
-      if (TextMap.TryGetValue(key, out strValue) == true)
+      if (TextMap.TryGetValue(cacheKey, out strValue) == true)
       {
         return strValue;
       }
       else
       {
-        // The cache ignores the parameters. The first call's substituted text is returned for
-        // every later call with the same key, whatever parameters that call passes.
+        // The cache entry is keyed by the key together with the parameters, so each
+        // distinct set of parameters gets its own substituted text.
         strValue = TextManager.Current[key, parameters];
 
         //cache text
-        TextMap[key] = strValue;
+        TextMap[cacheKey] = strValue;
 
         return strValue;
       }
+    }
+
+    private static string BuildCacheKey(string key, string[] parameters)
+    {
+      System.Text.StringBuilder builder = new System.Text.StringBuilder(key);
+      builder.Append('\0').Append(parameters == null ? -1 : parameters.Length);
+      if (parameters != null)
+      {
+        foreach (string parameter in parameters)
+        {
+          builder.Append('\0').Append(parameter == null ? -1 : parameter.Length).Append(':').Append(parameter);
+        }
+      }
+      return builder.ToString();
     }
 
     /// <summary>
