@@ -67,7 +67,24 @@ namespace Syrofen.Support.Support
 
     public void ReloadDataSet()
     {
-      LoadDataSet(DataSet);
+      DataSet copy = DataSet.Copy();
+
+      copy.Clear();
+
+      LoadDataSet(copy);
+
+      bool editing = IsEditing;
+
+      SetEditing(true);
+
+      try
+      {
+        CopyDataSets(copy, DataSet);
+      }
+      finally
+      {
+        SetEditing(editing);
+      }
     }
 
     /// <summary>
@@ -108,7 +125,13 @@ namespace Syrofen.Support.Support
 
       // Editing is still true here, so the reload passes the row handlers. Clearing it first would
       // make the reload throw.
-      LoadDataSet(DataSet);
+      DataSet copy = DataSet.Copy();
+
+      copy.Clear();
+
+      LoadDataSet(copy);
+
+      CopyDataSets(copy, DataSet);
 
       SetEditing(false);
     }
