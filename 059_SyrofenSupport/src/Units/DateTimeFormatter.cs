@@ -104,7 +104,10 @@ namespace Syrofen.Support.Units
                // Each character of the separator splits the text. Fields are counted from the
                // right, so "1:02:03" with ":" gives 1 h 2 min 3 s. With four or more fields, days
                // come from the first field. double.Parse throws on an empty or non-numeric field,
-               // including empty input.
+               // including empty input. A leading minus sign, as written for a negative value,
+               // applies to the whole amount.
+               bool negative = astring.TrimStart().StartsWith("-");
+               if (negative) { astring = astring.TrimStart().Substring(1); }
                string[] dtArray = astring.Split(ElapsedLongSeperator.ToCharArray());
                if (dtArray.Length > 3) { days = double.Parse(dtArray[0]); }
                if (dtArray.Length > 2) { hours = double.Parse(dtArray[dtArray.Length - 3]); }
@@ -118,7 +121,7 @@ namespace Syrofen.Support.Units
                                aunit.ConvertFrom(minutes, Unit.Minutes) +
                                aunit.ConvertFrom(seconds, Unit.Seconds);
 
-               return result;
+               return negative ? -result : result;
             }
             else
             {
@@ -187,14 +190,16 @@ namespace Syrofen.Support.Units
                double days, hours, minutes, seconds;
 
                // For 26.5 hours this gives 1 day, 2 h, 30 min and 0 s. The day part is shown only
-               // when it is at least one. A negative value always uses the format without days.
-               days = Math.Floor(Unit.Days.ConvertFrom(adouble, aunit));
-               hours = Math.Floor(Unit.Hours.ConvertFrom(adouble, aunit)) % 24;
-               minutes = Math.Floor(Unit.Minutes.ConvertFrom(adouble, aunit)) % 60;
-               seconds = Math.Floor(Unit.Seconds.ConvertFrom(adouble, aunit)) % 60;
+               // when it is at least one. A negative value is shown with a leading minus sign.
+               double magnitude = Math.Abs(adouble);
+               string sign = adouble < 0 ? "-" : string.Empty;
+               days = Math.Floor(Unit.Days.ConvertFrom(magnitude, aunit));
+               hours = Math.Floor(Unit.Hours.ConvertFrom(magnitude, aunit)) % 24;
+               minutes = Math.Floor(Unit.Minutes.ConvertFrom(magnitude, aunit)) % 60;
+               seconds = Math.Floor(Unit.Seconds.ConvertFrom(magnitude, aunit)) % 60;
 
-               if (days > 0) { return string.Format(ElapsedLongFormatStringWithDays, days, hours, minutes, seconds); }
-               else { return string.Format(ElapsedLongFormatStringWithoutDays, hours, minutes, seconds); }
+               if (days > 0) { return sign + string.Format(ElapsedLongFormatStringWithDays, days, hours, minutes, seconds); }
+               else { return sign + string.Format(ElapsedLongFormatStringWithoutDays, hours, minutes, seconds); }
             }
             else
             {
@@ -390,7 +395,7 @@ namespace Syrofen.Support.Units
 
             if (value == DATE_TIME_FORMAT_CODE)
             {
-               m_DateTimeFormat = DateTimeFormats.ShortDateAndShortTime;
+               SetDateTimeFormat(DEFAULT_DATETIME_FORMAT);
             }
             else
             {
