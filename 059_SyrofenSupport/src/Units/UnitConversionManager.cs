@@ -2800,7 +2800,7 @@ namespace Syrofen.Support.Units
 					"perMillimeter",
 					DimensionAt(DimensionIndex.PerLength), 
 					UnitSystemAt(UnitSystemIndex.None),
-					1000,
+					1.0/1000.0,
 					2, ""),
 
 				new Unit(
@@ -2877,7 +2877,7 @@ namespace Syrofen.Support.Units
 					"inchesPerHourPerDegreeFahrenheit", 
 					DimensionAt(DimensionIndex.SnowMeltCoefficient), 
 					UnitSystemAt(UnitSystemIndex.UsCustomary),
-					0.07086614173228346,
+					1.0/25.4/1.8,
 					2, ""),
 
                 new Unit(
@@ -2912,7 +2912,7 @@ namespace Syrofen.Support.Units
 					"poundSecondPerSquareFoot", 
 					DimensionAt(DimensionIndex.DynamicViscosity), 
 					UnitSystemAt(UnitSystemIndex.UsCustomary),
-					47.8831726,
+					1.0/47.8831726,
 					2, ""),
 
 				new Unit(
@@ -2947,7 +2947,7 @@ namespace Syrofen.Support.Units
 					"breakRatePer100Mi",
 					DimensionAt(DimensionIndex.BreakRate),
 					UnitSystemAt(UnitSystemIndex.UsCustomary),
-					0.6213712,
+					160.9344,
 					4, ""),
 
 				new Unit(
