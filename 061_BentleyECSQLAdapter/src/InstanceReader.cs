@@ -303,10 +303,10 @@ namespace Bentley.EC.SQLAdapter
         /// <param name="resultInstance">The instance</param>
         protected virtual void FillXData(SQLInstance resultInstance)
             {
-            // If the row's field count differs from the expected extension count, every field is
-            // copied by its reader name, standard ones included; the first value for a duplicated
-            // name wins.
-            if (m_expectedExtColumns.Count != m_dataReader.FieldCount)
+            // If the row's field count differs from the expected standard plus extension count,
+            // every field is copied by its reader name, standard ones included; the first value for
+            // a duplicated name wins.
+            if (m_expectedStdColumns.Count + m_expectedExtColumns.Count != m_dataReader.FieldCount)
                 {
                 for (int stdColumnsIndex = 0; stdColumnsIndex < m_dataReader.FieldCount; stdColumnsIndex++)
                     {
