@@ -115,12 +115,12 @@ namespace Bentley.EC.SQLAdapter
 
         private static bool Like(object value1, object value2)
             {
-            System.Text.StringBuilder likePattern = new System.Text.StringBuilder(value2.ToString());
+            System.Text.StringBuilder likePattern = new System.Text.StringBuilder(Regex.Escape(value2.ToString()));
             // SQL wildcards become regex: % to .* and _ to any single character. Other regex
-            // characters are not escaped, and the match is unanchored, so "ab%" also matches
-            // "xab1".
+            // characters are escaped, and the match is anchored to the whole value, so "ab%"
+            // matches "ab1" but not "xab1".
             likePattern.Replace("%", ".*").Replace('_', '.');
-            Regex likeRegex = new Regex(likePattern.ToString());
+            Regex likeRegex = new Regex("\\A" + likePattern.ToString() + "\\z", RegexOptions.Singleline);
             return likeRegex.IsMatch(value1.ToString());
             }
 
