@@ -662,8 +662,11 @@ namespace Bentley.EC.SQLAdapter
               using (DbCommand command = CreateCommand("SELECT * FROM " + tableName, null))
                   {
                   // SchemaOnly reads column metadata without fetching rows.
-                  DbDataReader reader = command.ExecuteReader(CommandBehavior.SchemaOnly);
-                  DataTable schemaTable = reader.GetSchemaTable();
+                  DataTable schemaTable;
+                  using (DbDataReader reader = command.ExecuteReader(CommandBehavior.SchemaOnly))
+                      {
+                      schemaTable = reader.GetSchemaTable();
+                      }
                   Dictionary<string, DataRow> allColumnsDictionary = new Dictionary<string, DataRow>();
                   foreach (DataRow row in schemaTable.Rows)
                       {
