@@ -92,7 +92,12 @@ namespace Syrofen.FlowMaster.Forms
 		{
 			// A null field definition means that option does not apply; its group is hidden and
 			// never read or written. If both are null, neither group is shown.
-			if (m_CombinationCalculationOptionFieldDefinition==null)
+			if (m_CombinationCalculationOptionFieldDefinition==null && m_GrateFlowOptionFieldDefinition==null)
+			{
+				groupBoxGrateFlowOption.Visible=false;
+				groupBoxCalculationOption.Visible=false;
+			}
+			else if (m_CombinationCalculationOptionFieldDefinition==null)
 			{
 				// The grate group is moved up to the calculation group's slot so the hidden
 				// calculation group leaves no gap.
