@@ -16,6 +16,7 @@ namespace Syrofen.FlowMaster.Forms.Components
         private string m_buttonText = string.Empty;
         private string m_toolTipText = string.Empty;
         private Image m_image = null;
+        private ToolTip m_toolTip = null;
         private System.ComponentModel.Container components = null;
         #region Constructor
         public CustomToolBarButton()
@@ -64,6 +65,8 @@ namespace Syrofen.FlowMaster.Forms.Components
         {
             if (disposing)
             {
+                if (m_toolTip != null)
+                    m_toolTip.Dispose();
                 if (components != null)
                 {
                     DisposeEvents();
@@ -101,8 +104,9 @@ namespace Syrofen.FlowMaster.Forms.Components
         }
         private void label_MouseHover(object sender, EventArgs e)
         {
-            ToolTip toolTip = new ToolTip();
-            toolTip.SetToolTip(label, ToolTipText); 
+            if (m_toolTip == null)
+                m_toolTip = new ToolTip();
+            m_toolTip.SetToolTip(label, ToolTipText); 
         }
         #endregion
         #region Component Designer generated code
