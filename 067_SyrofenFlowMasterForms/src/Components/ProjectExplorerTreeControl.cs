@@ -472,7 +472,7 @@ namespace Syrofen.FlowMaster.Forms.Components
         /// <summary>
         /// Selecting a project makes it the current project. Selecting a worksheet focuses its open
         /// window if one exists. When openClosedForm is true, a worksheet with no open window is
-        /// opened as well. For a folder node the only possible action is the open path.
+        /// opened as well. A folder node is neither focused nor opened.
         /// </summary>
         private void SelectWorksheet(ITreeNodeModel treeNodeModel, bool openClosedForm)
         {
@@ -514,7 +514,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     }
                 }
 
-                if (openClosedForm)
+                if (openClosedForm && !(treeNodeModel.Identifier is FolderElement))
                 {
                     ProjectExplorerTreeNodeModel p = null;
 
