@@ -97,7 +97,9 @@ namespace Syrofen.FlowMaster.Forms {
 				// The chart is hidden so the panel surface shows the drawing-style graph painted
 				// directly onto it.
 				tChart.Visible = false;
-				m_CrossSection.Draw(panelDrawingPane.CreateGraphics());
+				using (Graphics paneGraphics = panelDrawingPane.CreateGraphics()) {
+					m_CrossSection.Draw(paneGraphics);
+				}
 			}
 		}
 
@@ -149,10 +151,11 @@ namespace Syrofen.FlowMaster.Forms {
 			//drawing style graph
 			else {
 				Graphics g = Graphics.FromImage(image);
-				// The drawing pane is set to the bitmap size here; the next window resize sets it
-				// back to the window size.
+				// The drawing pane is set to the bitmap size here and set back to the window size
+				// after drawing.
 				m_CrossSection.SetDrawingPane(20, 150, 20, 150, 600, 300);
 				m_CrossSection.Draw(g);
+				m_CrossSection.SetDrawingPane(20, 150, 20, 150, this.Width, this.Height);
 			}
 			Clipboard.SetDataObject(image);
 			Cursor.Current = Cursors.Default;
@@ -222,6 +225,7 @@ namespace Syrofen.FlowMaster.Forms {
 				Graphics g = Graphics.FromImage(image);
 				m_CrossSection.SetDrawingPane(20, 150, 20, 150, 600, 300);
 				m_CrossSection.Draw(g);
+				m_CrossSection.SetDrawingPane(20, 150, 20, 150, this.Width, this.Height);
 			}
 
 			return image;
