@@ -168,7 +168,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 				// Extends the gutter line past the spread edge until it reaches curb-top height.
 				// Example: y1 -0.05, slope 0.05, spread 2 gives x2 = 1 + 2 = 3. A zero slope makes
 				// this infinite.
-				m_CombinationInletOnGradeLine.x2 = (float)(-m_LeftLine.y1 / m_Slope + m_TopLine.x2);
+				m_CombinationInletOnGradeLine.x2 = (float)(0.1 * m_Depth / m_Slope * aScaleHorizontal + m_TopLine.x2);
 				m_CombinationInletOnGradeLine.y2 = m_LeftLine.y1;
 			}
 			else
@@ -177,15 +177,14 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 				m_CombinationInletOnGradeLine.y1 = m_LeftLine.y2;
 				m_CombinationInletOnGradeLine.x2 = (float)m_GutterWidth * aScaleHorizontal;
 				// The gutter lip height is depth minus the drop across the gutter. Example: depth
-				// 0.5, width 2, slope 0.05 gives 0.4. This is multiplied by the horizontal scale,
-				// not the vertical.
-				m_CombinationInletOnGradeLine.y2 = (float)(m_Depth - (m_GutterWidth*m_Slope)) * aScaleHorizontal;
+				// 0.5, width 2, slope 0.05 gives 0.4. This is multiplied by the vertical scale.
+				m_CombinationInletOnGradeLine.y2 = (float)(m_Depth - (m_GutterWidth*m_Slope)) * aScaleVertical;
 
 				m_RoadLine.x1 = m_CombinationInletOnGradeLine.x2;
 				m_RoadLine.y1 = m_CombinationInletOnGradeLine.y2;
 				// The road line ends where it climbs to curb-top height, projected from the spread
 				// edge using the road slope. A zero road slope makes this infinite.
-				m_RoadLine.x2 = (float)(-m_LeftLine.y1 / m_RoadSlope + m_TopLine.x2);
+				m_RoadLine.x2 = (float)(0.1 * m_Depth / m_RoadSlope * aScaleHorizontal + m_TopLine.x2);
 				m_RoadLine.y2 = m_LeftLine.y1;
 			}
 		}
