@@ -163,9 +163,8 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 				m_CurbInletInSagLine.x1 = m_LeftLine.x2;
 				m_CurbInletInSagLine.y1 = m_LeftLine.y2;
 				m_CurbInletInSagLine.x2 = (float)m_GutterWidth * aScaleHorizontal;
-				// The lip elevation is depth minus width times gutter slope, scaled horizontally
-				// even though it is a vertical value.
-				m_CurbInletInSagLine.y2 = (float)(m_Depth - (m_GutterWidth*m_Slope)) * aScaleHorizontal;
+				// The lip elevation is depth minus width times gutter slope, scaled vertically.
+				m_CurbInletInSagLine.y2 = (float)(m_Depth - (m_GutterWidth*m_Slope)) * aScaleVertical;
 
 				m_RoadLine.x1 = m_CurbInletInSagLine.x2;
 				m_RoadLine.y1 = m_CurbInletInSagLine.y2;
