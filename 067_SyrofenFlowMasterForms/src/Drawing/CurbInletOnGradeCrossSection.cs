@@ -158,8 +158,8 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 				m_CurbInletOnGradeLine.y1 = m_LeftLine.y2;
 				m_CurbInletOnGradeLine.x2 = (float)m_GutterWidth * aScaleHorizontal;
 				// Example: depth 0.5, width 2, slope 0.05 gives a lip at 0.4 before scaling. The
-				// horizontal scale is applied here.
-				m_CurbInletOnGradeLine.y2 = (float)(m_Depth - (m_GutterWidth*m_Slope)) * aScaleHorizontal;
+				// vertical scale is applied here.
+				m_CurbInletOnGradeLine.y2 = (float)(m_Depth - (m_GutterWidth*m_Slope)) * aScaleVertical;
 
 				m_RoadLine.x1 = m_CurbInletOnGradeLine.x2;
 				m_RoadLine.y1 = m_CurbInletOnGradeLine.y2;
