@@ -35,12 +35,12 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
 		public void Draw(Graphics aGraphics, System.Drawing.Pen aPen)
 		{
-			// Vertical lines (x1 == x2) give an infinite or NaN slope, and Atan of the slope only
-			// covers -90 to 90 degrees, so dashes always run towards increasing x.
+			// The direction is taken from both differences, so dashes run from the start towards
+			// the end point whichever way the segment points.
 			float m = (y2 - y1) / (x2 - x1); //slope
 			float distanceTotal = (float) Math.Sqrt(Math.Pow((y2 - y1),2) + Math.Pow((x2 - x1), 2));
 
-			float theta = (float) Math.Atan(m);
+			float theta = (float) Math.Atan2(y2 - y1, x2 - x1);
 			Line newdash = new Line(x1, y1, (float) (x1 + m_DashLength * Math.Cos(theta)), (float) (y1 + m_DashLength * Math.Sin(theta)));
 			// A dash is drawn only while its far end lies within the total length, so a partial
 			// dash at the end is left undrawn; with the default length 3 and a 20-unit line, 3
