@@ -86,6 +86,8 @@ namespace Syrofen.FlowMaster.Forms.Drawing
             try
             {
                 this.RefreshBaseDiagram();
+                m_LabelNormalDepthConjugate = new TextLabel();
+                m_LabelNormalDepth = new TextLabel();
                 Pen dPen = new Pen( Color.Black, 3 );
                 this.ScaleDrawing( this.DrawingScaleHorizontal, this.DrawingScaleVertical );
                 this.TranslateDrawing( this.HorizontalTranslate, this.VerticalTranslate );
