@@ -201,8 +201,8 @@ namespace Syrofen.FlowMaster.Forms.Drawing
                 m_GrateInletInSagLine.y1 = m_LeftLine.y2;
                 m_GrateInletInSagLine.x2 = (float)m_GutterWidth * aScaleHorizontal;
                 // The gutter edge height is the depth minus the gutter width times the slope,
-                // scaled by the horizontal scale.
-                m_GrateInletInSagLine.y2 = (float)(m_Depth - m_GutterWidth *m_Slope )* aScaleHorizontal;
+                // scaled by the vertical scale.
+                m_GrateInletInSagLine.y2 = (float)(m_Depth - m_GutterWidth *m_Slope )* aScaleVertical;
 
                 m_RoadLine.x1 = m_GrateInletInSagLine.x2;
                 m_RoadLine.y1 = m_GrateInletInSagLine.y2;
