@@ -194,8 +194,8 @@ namespace Syrofen.FlowMaster.Forms.Drawing
                 m_GrateInletOnGradeLine.y1 = m_LeftLine.y2;
                 m_GrateInletOnGradeLine.x2 = (float)m_GutterWidth * aScaleHorizontal;
                 // The gutter edge height is the depth less the gutter width times the slope,
-                // scaled horizontally.
-                m_GrateInletOnGradeLine.y2 = (float)(m_Depth - m_GutterWidth *m_Slope )* aScaleHorizontal;
+                // scaled vertically.
+                m_GrateInletOnGradeLine.y2 = (float)(m_Depth - m_GutterWidth *m_Slope )* aScaleVertical;
 
                 m_RoadLine.x1 = m_GrateInletOnGradeLine.x2;
                 m_RoadLine.y1 = m_GrateInletOnGradeLine.y2;
