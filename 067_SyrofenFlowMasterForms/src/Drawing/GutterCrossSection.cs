@@ -182,7 +182,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
                 m_GutterLine.x1 = m_LeftLine.x2;
                 m_GutterLine.y1 = m_LeftLine.y2;
                 m_GutterLine.x2 = ( float )( m_GutterWidth * aScaleHorizontal );
-                m_GutterLine.y2 = ( float )( ( m_Depth - m_GutterWidth * m_GutterSlope ) * aScaleHorizontal );
+                m_GutterLine.y2 = ( float )( ( m_Depth - m_GutterWidth * m_GutterSlope ) * aScaleVertical );
                 // Starts the road line where the gutter line ends, so the two segments join.
                 m_RoadLine.x1 = m_GutterLine.x2;
                 m_RoadLine.y1 = m_GutterLine.y2;
