@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Globalization;
 
 namespace Bentley.Civil.MX.StyleSetReader
 {
@@ -25,7 +26,7 @@ namespace Bentley.Civil.MX.StyleSetReader
             if (!String.IsNullOrEmpty(results[1]))
                 m_color = Convert.ToInt32(results[1]);
             if (!String.IsNullOrEmpty(results[4]))
-                m_lineWeight = Convert.ToDouble(results[4]);
+                m_lineWeight = Convert.ToDouble(results[4], CultureInfo.InvariantCulture);
             if (!String.IsNullOrEmpty(results[7]))
                 m_allLines = (results[7] == "1");
             // Look ahead for an optional "001" line that carries the MicroStation override for
@@ -247,7 +248,7 @@ namespace Bentley.Civil.MX.StyleSetReader
                 // and any other text must parse as a double. A fresh instance reads "1", while
                 // AssumeDefaults clears them so they read 0.
                 if (m_firstLineLength.Length != 0)
-                    return Convert.ToDouble(m_firstLineLength);
+                    return Convert.ToDouble(m_firstLineLength, CultureInfo.InvariantCulture);
                 else 
                     return 0;
             }
@@ -261,7 +262,7 @@ namespace Bentley.Civil.MX.StyleSetReader
             get 
             {
                 if (m_secondLineLength.Length != 0)
-                    return Convert.ToDouble(m_secondLineLength);
+                    return Convert.ToDouble(m_secondLineLength, CultureInfo.InvariantCulture);
                 else 
                     return 0;
             }
@@ -275,7 +276,7 @@ namespace Bentley.Civil.MX.StyleSetReader
             get 
             {
                 if (m_firstGapLength.Length != 0)
-                    return Convert.ToDouble(m_firstGapLength);
+                    return Convert.ToDouble(m_firstGapLength, CultureInfo.InvariantCulture);
                 else 
                     return 0;
             }
@@ -289,7 +290,7 @@ namespace Bentley.Civil.MX.StyleSetReader
             get 
             {
                 if (m_secondGapLength.Length != 0)
-                    return Convert.ToDouble(m_secondGapLength);
+                    return Convert.ToDouble(m_secondGapLength, CultureInfo.InvariantCulture);
                 else 
                     return 0;
             }
@@ -303,7 +304,7 @@ namespace Bentley.Civil.MX.StyleSetReader
             get 
             {
                 if (m_rotation.Length > 0)
-                    return Convert.ToDouble(m_rotation);
+                    return Convert.ToDouble(m_rotation, CultureInfo.InvariantCulture);
                 else                 
                     return 0;
             }
@@ -350,7 +351,7 @@ namespace Bentley.Civil.MX.StyleSetReader
             get 
             {
                 if (m_patternDepth.Length > 0)
-                    return Convert.ToDouble(m_patternDepth);
+                    return Convert.ToDouble(m_patternDepth, CultureInfo.InvariantCulture);
                 else 
                     return 0;
             }
@@ -365,7 +366,7 @@ namespace Bentley.Civil.MX.StyleSetReader
             get 
             {
                 if (m_scale.Length > 0)
-                    return Convert.ToDouble(m_scale);
+                    return Convert.ToDouble(m_scale, CultureInfo.InvariantCulture);
                 else 
                     return 0;
             }
@@ -380,7 +381,7 @@ namespace Bentley.Civil.MX.StyleSetReader
             get 
             {
                 if (m_drawnLength.Length > 0)
-                    return Convert.ToDouble(m_drawnLength);
+                    return Convert.ToDouble(m_drawnLength, CultureInfo.InvariantCulture);
                 else 
                     return 0;
             }
@@ -431,7 +432,7 @@ namespace Bentley.Civil.MX.StyleSetReader
                 if (m_microStationOverride)
                     return m_microStationLineScale;
                 else
-                    return Convert.ToDouble(m_scale);
+                    return Convert.ToDouble(m_scale, CultureInfo.InvariantCulture);
             }
         }
 
@@ -524,7 +525,7 @@ namespace Bentley.Civil.MX.StyleSetReader
                     if (m_microStationLineStyle == "2147483647")
                         m_byLevel = true;
                     else
-                        m_microStationLineScale = Convert.ToDouble(results[2]);
+                        m_microStationLineScale = Convert.ToDouble(results[2], CultureInfo.InvariantCulture);
                     break;
                 }
                 else // got onto a new element, so get back a bit!

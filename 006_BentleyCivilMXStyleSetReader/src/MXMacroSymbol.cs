@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Globalization;
 using System.Runtime.InteropServices;
 
 namespace Bentley.Civil.MX.StyleSetReader
@@ -69,11 +70,11 @@ namespace Bentley.Civil.MX.StyleSetReader
             if (!String.IsNullOrEmpty(results[2]))
                 m_macroCode = results[2];
             if (!String.IsNullOrEmpty(results[4]))
-                m_width = Convert.ToDouble(results[4]);
+                m_width = Convert.ToDouble(results[4], CultureInfo.InvariantCulture);
             if (!String.IsNullOrEmpty(results[7]))
-                m_height = Convert.ToDouble(results[7]);
+                m_height = Convert.ToDouble(results[7], CultureInfo.InvariantCulture);
             if (!String.IsNullOrEmpty(results[10]))
-                m_angle = Convert.ToDouble(results[10]);
+                m_angle = Convert.ToDouble(results[10], CultureInfo.InvariantCulture);
             for (int i = currentLine+1; i < lines.Length; i++)
             {
                 currentLine = i;
@@ -94,9 +95,9 @@ namespace Bentley.Civil.MX.StyleSetReader
                     if (results.Length <= 2)
                         continue;
                     m_microStationOverride = true;
-                    m_microStationScaleX = Convert.ToDouble(results[2]);
-                    m_microStationScaleY = Convert.ToDouble(results[3]);
-                    m_microStationScaleZ = Convert.ToDouble(results[5]);
+                    m_microStationScaleX = Convert.ToDouble(results[2], CultureInfo.InvariantCulture);
+                    m_microStationScaleY = Convert.ToDouble(results[3], CultureInfo.InvariantCulture);
+                    m_microStationScaleZ = Convert.ToDouble(results[5], CultureInfo.InvariantCulture);
                     break;
                 }
                 else // got onto a new element, so get back a bit!
@@ -459,12 +460,12 @@ namespace Bentley.Civil.MX.StyleSetReader
                 m_macroNumber = results[2].Trim();
             if (!String.IsNullOrEmpty(results[4]))
             {
-                m_width = Convert.ToDouble(results[4]);
+                m_width = Convert.ToDouble(results[4], CultureInfo.InvariantCulture);
                 m_height = m_width;
             }
 
             if (!String.IsNullOrEmpty(results[10]))
-                m_angle = Convert.ToDouble(results[10]);
+                m_angle = Convert.ToDouble(results[10], CultureInfo.InvariantCulture);
             // A number that is blank after trimming falls back to "0".
             if (String.IsNullOrEmpty(m_macroNumber))
                 m_macroNumber = "0";

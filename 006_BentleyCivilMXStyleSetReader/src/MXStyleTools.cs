@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using System.Collections;
 using System.Diagnostics;
+using System.Globalization;
 
 namespace Bentley.Civil.MX.StyleSetReader
 {
@@ -146,7 +147,7 @@ namespace Bentley.Civil.MX.StyleSetReader
                     string LineWeight = line.Substring(0, line.IndexOf(" "));
                     uint lw = Convert.ToUInt32(LineWeight);
                     string Thickness = line.Substring(line.IndexOf(" ")+1).Trim();
-                    double mxThick = Convert.ToDouble(Thickness);
+                    double mxThick = Convert.ToDouble(Thickness, CultureInfo.InvariantCulture);
 
 
                     MXLineWeight  weight;
@@ -703,24 +704,24 @@ namespace Bentley.Civil.MX.StyleSetReader
                 //in microstation everything is based on the text height. 
                 //if the text height is negative then it is text height in MicroStation.
 
-                m_characterHeight = Math.Abs(Convert.ToDouble(fields[4]));
+                m_characterHeight = Math.Abs(Convert.ToDouble(fields[4], CultureInfo.InvariantCulture));
             }
 
             if (!string.IsNullOrEmpty(fields[6]))
             {
                 //microstation doesnt support this. But + / - decides wether it is 
                 //true type or native microstation mode.
-                m_chracterWidth = m_characterHeight * Convert.ToDouble(fields[6]);
+                m_chracterWidth = m_characterHeight * Convert.ToDouble(fields[6], CultureInfo.InvariantCulture);
             }
 
             if (!string.IsNullOrEmpty(fields[7]))
             {
-                m_characterSpacingRatio = Convert.ToDouble(fields[7]);
+                m_characterSpacingRatio = Convert.ToDouble(fields[7], CultureInfo.InvariantCulture);
             }
 
             if (!string.IsNullOrEmpty(fields[10]))
             {
-                m_lineSpacingRatio = Convert.ToDouble(fields[10]);
+                m_lineSpacingRatio = Convert.ToDouble(fields[10], CultureInfo.InvariantCulture);
             }
 
             if (m_isTTFont)
@@ -761,12 +762,12 @@ namespace Bentley.Civil.MX.StyleSetReader
 
                             if (!string.IsNullOrEmpty(fields[4]))
                             {
-                                m_pointSize = Convert.ToDouble(fields[4]);
+                                m_pointSize = Convert.ToDouble(fields[4], CultureInfo.InvariantCulture);
                             }
 
                             if (!string.IsNullOrEmpty(fields[7])) 
                             {
-                                m_characterSpacing = Convert.ToDouble(fields[7]);
+                                m_characterSpacing = Convert.ToDouble(fields[7], CultureInfo.InvariantCulture);
                             }
                         }
                         else if (key == "001" && found)
