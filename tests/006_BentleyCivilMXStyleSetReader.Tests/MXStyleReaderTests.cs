@@ -1,4 +1,6 @@
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using Bentley.Civil.MX.StyleSetReader;
 using Xunit;
 
@@ -32,6 +34,31 @@ namespace Bentley.Civil.MX.StyleSetReader.Tests
             Assert.Equal("Dashed", spots.ByLevelStyle);
             Assert.Equal("KE", reader.GetMXStyleHeaderForString("KE01", null).PartialName);
             Assert.Equal("Default", reader.GetMXStyleHeaderForString("ZZ01", null).Name);
+        }
+
+        [Fact]
+        public void LineScaleIsReadWithAPeriodOnACommaDecimalMachine()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "006_MXStyleReaderTests");
+            Directory.CreateDirectory(dir);
+            string file = Path.Combine(dir, "german.set");
+            File.WriteAllText(file,
+                "STYLESET\r\n" +
+                "START %0\r\n" +
+                "Spot levels'PT'''2'Spots''Points''0''FALSE''3''2''Dashed,2.5\r\n" +
+                "END %0\r\n");
+
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                MXStyleReader reader = MXStyleReader.LoadStyleSetFile(file);
+                Assert.Equal(2.5, reader.GetMXStyleHeader("Spot levels").ByLevelLineScale);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
     }
 }
