@@ -52,6 +52,13 @@ namespace Bentley.Bedrock.Redistributable.Tests
         }
 
         [Fact]
+        public void GetUrlAnswersFromTheRegistryCacheForANameTheInstalledMapLacks()
+        {
+            Cache("BingMapsTermsOfUse|1", "http://terms.local/bing", DateTime.Now);
+            Assert.Equal("http://terms.local/bing", m_buddi.GetUrl("BingMapsTermsOfUse", 1));
+        }
+
+        [Fact]
         public void GetRegionsFallsBackToTheInstalledMapAndCachesIt()
         {
             Buddi.Region[] regions = m_buddi.GetRegions();
