@@ -50,5 +50,34 @@ namespace Bentley.Connect.Advisor.Tests
             Assert.Equal(new[] { "Storm sewer inlet capacity is checked against the design flow for each",
                 "inlets Page 1", hitFile, "1", "2", "1" }, lines);
         }
+
+        [Fact]
+        public async Task AFileThatCannotBeReadIsSkippedAndTheSearchGoesOn()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "PdfSearch" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Path.Combine(folder, "manuals"));
+            File.WriteAllText(Path.Combine(folder, "damaged.pdf"), "not a pdf");
+            string hitFile = Path.Combine(folder, "manuals", "inlets.pdf");
+            WritePdf(hitFile, "Storm sewer inlet capacity");
+
+            var lines = new List<string>();
+            using (var server = new NamedPipeServerStream("CA_PDF_SearchResults_Pipe", PipeDirection.InOut))
+            {
+                var program = Task.Run(() => typeof(WordsExtractor).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "inlet" } }));
+                server.WaitForConnection();
+                var writer = new StreamWriter(server);
+                writer.WriteLine(folder);
+                writer.Flush();
+                var reader = new StreamReader(server);
+                string line;
+                while ((line = reader.ReadLine()) != null)
+                    lines.Add(line);
+                await program;
+            }
+            Directory.Delete(folder, true);
+
+            Assert.Equal(6, lines.Count);
+            Assert.Equal(hitFile, lines[2]);
+        }
     }
 }
