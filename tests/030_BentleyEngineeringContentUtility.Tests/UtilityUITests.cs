@@ -60,6 +60,19 @@ namespace Bentley.EngineeringContent.Utility.UI.Tests
 		}
 
 		[Fact]
+		public void NumberedStandardValuesKeepTheNumbersShown()
+		{
+			PropertyPaneClass pipe = new PropertyPaneClass("Pipe");
+			ECProperty lanes = new ECProperty("Lanes", ECObjects.ECObjects.IntegerType);
+			pipe.Add(lanes);
+			pipe.SetStandardIntValues(lanes, 5, 3);
+
+			StandardIntValuesHelper values = StandardIntValuesHelper.Create(lanes);
+			Assert.Equal("6", values[6]);
+			Assert.Equal(6, values["6"]);
+		}
+
+		[Fact]
 		public void MakesValidECNames()
 		{
 			Assert.Equal("_3D_Gro_x00DF_e", ECUtility.GetValidECName("3D Größe"));
