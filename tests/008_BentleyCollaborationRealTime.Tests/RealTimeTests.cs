@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Bentley.Collaboration.RealTime;
@@ -51,6 +53,22 @@ namespace Bentley.Collaboration.RealTime.Tests
             Assert.Equal(Screen.PrimaryScreen.DeviceName, chosen.DeviceName);
             Assert.Equal(Screen.PrimaryScreen.Bounds.Width, chosen.ResolutionWidth);
             Assert.Equal(Screen.PrimaryScreen.Bounds.Height, chosen.ResolutionHeight);
+        }
+
+        [Fact]
+        public void ARingtoneThatNoOutputCanPlayIsReportedAsFailed()
+        {
+            // The ringtone file is gone, so every output (DirectSound, waveOut, WASAPI) fails.
+            var player = new MusicPlayer(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".mp3"));
+            try
+            {
+                var failure = Assert.Throws<Exception>(() => player.Play());
+                Assert.Equal("NAudio music player could not be initialized.", failure.Message);
+            }
+            finally
+            {
+                player.Dispose();
+            }
         }
     }
 }
