@@ -57,6 +57,18 @@ namespace Bentley.Map.Mobile.Shared.Tests
         }
 
         [Fact]
+        public void AJobWhoseFeatureHasNoPropertyListIsWritten()
+        {
+            var info = new PublishingInfo { JobId = "5" };
+            info.SelectedFeatures.Add(new Feature("Valve"));
+
+            var text = new StringWriter();
+            new XmlSerializer(typeof(JobInfo)).Serialize(text, new JobInfo(info, new GeospatialSchema()));
+
+            Assert.Contains("<Name>Valve</Name>", text.ToString());
+        }
+
+        [Fact]
         public void OutputIModelPathGivesTheDatabaseBesideIt()
         {
             string directory = Path.Combine(Path.GetTempPath(), "048-" + Path.GetRandomFileName());
