@@ -137,6 +137,17 @@ namespace Bentley.Map.Mobile.Publisher.Tests
         }
 
         [Fact]
+        public void WriteAccessCheckLeavesAUsersTempFileAlone()
+        {
+            string userFile = Path.Combine(m_directory, "temp.txt");
+            File.WriteAllText(userFile, "notes");
+            MethodInfo hasWriteAccess = typeof(KeyInHandler).GetMethod("HasWriteAccess", BindingFlags.NonPublic | BindingFlags.Static);
+
+            Assert.True((bool)hasWriteAccess.Invoke(null, new object[] { m_directory }));
+            Assert.Equal("notes", File.ReadAllText(userFile));
+        }
+
+        [Fact]
         public void PublishKeyInIsRefusedWithoutALicence()
         {
             string settings = Path.Combine(m_directory, "settings.xml");
