@@ -67,6 +67,15 @@ namespace Bentley.IModelToolkit.DgnUtilities.Tests
         }
 
         [Fact]
+        public void ServicesWithoutANewFileReadASchemaAndClose()
+        {
+            IModelServices services = new IModelServices(false);
+
+            Assert.Equal("Network", services.LocateECSchemaFromXMLFile(WriteSchema(), 1, 0).Name);
+            services.Close();
+        }
+
+        [Fact]
         public void TheRelationshipManagerRefusesAnInstanceThatIsNotThere()
         {
             IModelServices services = new IModelServices(Path.Combine(m_directory, "rel.dgn"), false);
