@@ -114,7 +114,7 @@ namespace Syrofen.Domain.DataExchange.IModel
             // http://msdn.microsoft.com/en-us/library/bb386394.aspx or similar links.
             // To find the corresponding Version number you can first install .NET 4.0 and compile this project with it. Then you can run the IMatters with MicroStation v08.11.04.xx and read the Version number in the error message shown in the UI.
 
-            if (CompareVersion(Version, 0x081105) <= 0)
+            if (CompareVersion(Version, 0x081105) < 0)
             {
                 errorMessage = String.Format(LocalizedStrings.IModelEngineWrongVersion, "08.11.05.xx");
                 IModelLogger.fatal(errorMessage);

@@ -93,7 +93,7 @@ namespace Syrofen.Domain.DataExchange.IModel.MapMobile
 
         private void AddCoordinateUorScale(List<Property> propertyList, PublishingInfo info)
         {
-            AddProperty(propertyList, COORDINATE_SYSTEM_UOR_SCALE, info.CoordinateUorScale.ToString());
+            AddProperty(propertyList, COORDINATE_SYSTEM_UOR_SCALE, info.CoordinateUorScale.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 
         private void AddModelDisplayMode(List<Property> propertyList)
