@@ -183,8 +183,10 @@ namespace Bentley.GeoCoordinates
         private unsafe void InternalDispose ()
             {
             // Called for every disposed instance, including one whose key was invalid, so the
-            // native destroy receives null in that case.
+            // native destroy receives null in that case. The pointer is cleared so a second
+            // Dispose frees nothing.
             Module1.cs_GDLDefinition_destroy(m_ellipsoid);
+            m_ellipsoid = null;
             }
         /// <summary> 
         /// Clean up any resources being used.
