@@ -194,7 +194,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 				method.AddDefaultParameter(obliqueMercFalseNorthing);
 
 				IOgcCartographicProjectionParameter obliqueMercScaleFactorAtCenter = SRSCartographicProjectionParameter.CreateParameter(
-					objectFactory, obliqueMercScaleFactorAtCenterParameterType, 0.0);
+					objectFactory, obliqueMercScaleFactorAtCenterParameterType, 1.0);
 				method.AddDefaultParameter(obliqueMercScaleFactorAtCenter);
 
 				IOgcCartographicProjectionParameter obliqueMercAngleFromRectangularToSkewGrid = SRSCartographicProjectionParameter.CreateParameter(
@@ -209,7 +209,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                     objectFactory, obliqueMercLongitudeOfCenterParameterType, 0.0);
 				method.AddDefaultParameter(obliqueMercLongitudeOfCenter);
 
-				// 90.0 is the one non-zero default in this method.
+				// 90.0 here and 1.0 for the scale at center are the non-zero defaults in this method.
 				IOgcCartographicProjectionParameter obliqueMercLatitudeOfCenter = SRSCartographicProjectionParameter.CreateParameter(
                     objectFactory, obliqueMercLatitudeOfCenterParameterType, 90.0);
 				method.AddDefaultParameter(obliqueMercLatitudeOfCenter);

@@ -209,7 +209,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 				method.AddDefaultParameter(obliqueMercFalseNorthing);
 
 				IOgcCartographicProjectionParameter obliqueMercScaleFactorAtCenter = SRSCartographicProjectionParameter.CreateParameter(
-					objectFactory, obliqueMercScaleFactorAtCenterParameterType, 0.0);
+					objectFactory, obliqueMercScaleFactorAtCenterParameterType, 1.0);
 				method.AddDefaultParameter(obliqueMercScaleFactorAtCenter);
 
 				IOgcCartographicProjectionParameter obliqueMercAngleFromRectangularToSkewGrid = SRSCartographicProjectionParameter.CreateParameter(
@@ -224,7 +224,8 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                     objectFactory, obliqueMercLongitudeOfCenterParameterType, 0.0);
 				method.AddDefaultParameter(obliqueMercLongitudeOfCenter);
 
-				// Latitude of center defaults to 90.0; every other flagged default is 0.0.
+				// Latitude of center defaults to 90.0 and the scale at center to 1.0; every other flagged
+				// default is 0.0.
 				IOgcCartographicProjectionParameter obliqueMercLatitudeOfCenter = SRSCartographicProjectionParameter.CreateParameter(
                     objectFactory, obliqueMercLatitudeOfCenterParameterType, 90.0);
 				method.AddDefaultParameter(obliqueMercLatitudeOfCenter);

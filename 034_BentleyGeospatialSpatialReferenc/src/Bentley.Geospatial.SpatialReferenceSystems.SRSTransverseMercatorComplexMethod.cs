@@ -185,7 +185,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
 				// Each default reuses its fetched type object so the value is tied to the
 				// registered type.
 				IOgcCartographicProjectionParameter utmScaleFactorAtNatOrigin = SRSCartographicProjectionParameter.CreateParameter(
-					objectFactory, utmScaleFactorAtNatOriginParameterType, 0.0);
+					objectFactory, utmScaleFactorAtNatOriginParameterType, 1.0);
 				method.AddDefaultParameter(utmScaleFactorAtNatOrigin);
 
 				IOgcCartographicProjectionParameter utmFalseNorthing = SRSCartographicProjectionParameter.CreateParameter(
@@ -200,7 +200,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                     objectFactory, utmLatitudeOfNaturalOriginParameterType, 0.0);
 				method.AddDefaultParameter(utmLatitudeOfNatOrigin);
 
-				// This default is 1.0; the other four defaults in this block are 0.0.
+				// This default is 1.0, as is the scale factor default; the other three defaults in this block are 0.0.
 				IOgcCartographicProjectionParameter utmMidMeridian = SRSCartographicProjectionParameter.CreateParameter(
 					objectFactory, utmMidMeridianParameterType, 1.0);
 				method.AddDefaultParameter(utmMidMeridian);

@@ -164,10 +164,9 @@ public class SRSBipolarConicMethod : SRSCartographicProjectionMethod
 
             method.AddDefaultParameter (northingAtProjectionCentreParameter);
 
-            // The scale factor default is zero like the others, since every value in this block is
-            // created with zero.
+            // The scale factor default is one; every other value in this block is zero.
             IOgcCartographicProjectionParameter scaleFactorOnPseudoStandardParallelParameter = SRSCartographicProjectionParameter.CreateParameter (
-                objectFactory, scaleFactorOnPseudoStandardParallelParameterType, 0);
+                objectFactory, scaleFactorOnPseudoStandardParallelParameterType, 1);
 
             method.AddDefaultParameter (scaleFactorOnPseudoStandardParallelParameter);
             }

@@ -63,8 +63,8 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
             // whether or not defaultParameters is set.
             IOgcCartographicProjectionParameter param;
 
-            // Four of the five types get zero defaults here; latitude of origin is handled after
-            // the block. The scale factor default is zero, not one.
+            // Four of the five types get defaults here, zero but for the scale factor, which is one;
+            // latitude of origin is handled after the block.
             if (defaultParameters)
             {
                 param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, falseEastingType, 0);
@@ -76,7 +76,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                 param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, centralMeridianType, 0);
                 method.AddDefaultParameter(param);
 
-                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, scaleFactorType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, scaleFactorType, 1);
                 method.AddDefaultParameter(param);
             }
 

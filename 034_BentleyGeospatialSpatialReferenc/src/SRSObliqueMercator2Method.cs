@@ -55,7 +55,8 @@ public class SRSObliqueMercator2Method : SRSCartographicProjectionMethod
 
     /// <summary>
     /// Sets the ObliqueMercator2 ID, marks the method reversible and registers nine parameter types
-    /// in a fixed order, with the scale factor first. If asked, it also adds nine defaults of 0.0.
+    /// in a fixed order, with the scale factor first. If asked, it also adds nine defaults: 1.0 for
+    /// the scale factor and 0.0 for the others.
     /// </summary>
     public static void  Construct ( IOgcCartographicProjectionMethod        method,
                              ISRSCartographicProjectionParameterTypeProvider     paramTypeProvider,
@@ -119,7 +120,7 @@ public class SRSObliqueMercator2Method : SRSCartographicProjectionMethod
 
             unknownParameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, latitudeCenterParameterType, 0.0);
             method.AddDefaultParameter (unknownParameter);
-            unknownParameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, scaleFactorParameterType, 0.0);
+            unknownParameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, scaleFactorParameterType, 1.0);
             method.AddDefaultParameter (unknownParameter);
             unknownParameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, longitudeCenterParameterType, 0.0);
             method.AddDefaultParameter (unknownParameter);

@@ -13,7 +13,8 @@ public class SRSPolarStereoGraphicMethod : SRSCartographicProjectionMethod
 #region Constructors
     /// <summary>
     /// Full form. The provider and factory are handed to the parameter type lookup and the
-    /// parameter factory, and defaultParameters decides whether zero-valued defaults are added.
+    /// parameter factory, and defaultParameters decides whether defaults are added (one for the
+    /// scale factor, zero for the others).
     /// </summary>
     public SRSPolarStereoGraphicMethod (ISRSCartographicProjectionParameterTypeProvider     paramTypeProvider,
                                         IOgcSRSObjectFactory objectFactory,
@@ -96,7 +97,7 @@ public class SRSPolarStereoGraphicMethod : SRSCartographicProjectionMethod
             {
             IOgcCartographicProjectionParameter unknownParameter;
 
-            unknownParameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, scaleFactorParameterType, 0.0);
+            unknownParameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, scaleFactorParameterType, 1.0);
             method.AddDefaultParameter (unknownParameter);
             unknownParameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, latitudeCenterParameterType, 0.0);
             method.AddDefaultParameter (unknownParameter);

@@ -81,7 +81,7 @@ namespace Bentley.Geospatial.SpatialReferenceSystems
                 param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, latitudeOfOriginType, 0);
                 method.AddDefaultParameter(param);
 
-                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, scaleFactorType, 0);
+                param = SRSCartographicProjectionParameter.CreateParameter(objectFactory, scaleFactorType, 1);
                 method.AddDefaultParameter(param);
             }
 
