@@ -246,8 +246,21 @@ namespace Bentley.Geospatial
 			string stringValue)
 		{
 			// The text is parsed by NumericUtilities and its result is checked as a number, so the
-			// range rules in ValidateValue apply to text as well.
-			double dblValue = NumericUtilities.ParseDouble(stringValue);
+			// range rules in ValidateValue apply to text as well. Text that is not a number, or is
+			// out of the double range, is reported as not valid.
+			double dblValue;
+			try
+			{
+				dblValue = NumericUtilities.ParseDouble(stringValue);
+			}
+			catch (System.FormatException)
+			{
+				return false;
+			}
+			catch (System.OverflowException)
+			{
+				return false;
+			}
 			return this.ValidateValue(dblValue);
 		}    
 
