@@ -189,6 +189,32 @@ namespace Bentley.Geospatial.GeometryConvert.Tests
 			Assert.Equal(0.0, onEquator.Y, 3);
 		}
 
+		/// <summary>
+		/// A B-spline in the transverse Mercator system whose middle control point is given in longitude and latitude:
+		/// bringing the curve into its own system converts that control point in place, in its order.
+		/// </summary>
+		[Fact]
+		public void ConvertsABsplineControlPointIntoTheCurvesSystem()
+		{
+			SRSGeographicCoordinateReferenceSystem wgs84 = Geographic("WGS84-" + Guid.NewGuid(), 6378137.0, 298.257223563);
+			SRSProjectedCoordinateReferenceSystem tm = TransverseMercator("TM9-" + Guid.NewGuid(), wgs84);
+			ECBsplineCurveValue curve = new ECBsplineCurveValue(null, null, -1);
+			curve.SpatialReference = tm;
+			curve.ControlPoints.Add(Point(400000.0, 200000.0, tm));
+			curve.ControlPoints.Add(Point(9.0, 0.0, wgs84));
+			curve.ControlPoints.Add(Point(600000.0, 200000.0, tm));
+
+			GeometryConverter.GetOgcGeometryInSpatialReference(curve, tm, 1.0);
+
+			IOgcPoint[] points = new IOgcPoint[3];
+			curve.ControlPoints.CopyTo(points, 0);
+			Assert.Equal(400000.0, points[0].X, 3);
+			Assert.Same(tm, points[1].SpatialReference);
+			Assert.Equal(FalseEasting, points[1].X, 3);
+			Assert.Equal(FalseNorthing, points[1].Y, 3);
+			Assert.Equal(600000.0, points[2].X, 3);
+		}
+
 		/// <summary>A dictionary that knows one projected system by its key (it plays a dictionary of systems).</summary>
 		private class OneSystemDictionary : SRSCachedDictionary
 		{
