@@ -100,5 +100,26 @@ namespace Bentley.Geospatial.SpatialReferenceSystems.Tests
 			robinson.SetSource(wgs84);
 			Assert.False(robinson.Convert(new SRSCoordinate(15.0, 45.0, 0.0)));
 		}
+
+		/// <summary>
+		/// A transverse Mercator projection given no scale factor takes the method's default, 1: at 45 degrees north on
+		/// the central meridian the northing is the whole meridian arc (4984944.378 m).
+		/// </summary>
+		[Fact]
+		public void TransverseMercatorWithoutAScaleFactorProjectsAtScaleOne()
+		{
+			SRSGeographicCoordinateReferenceSystem wgs84 = new SRSGeographicCoordinateReferenceSystem();
+			SRSHorizontalDatum datum = new SRSHorizontalDatum();
+			datum.SetEllipsoid(new SRSEllipsoid("WGS 84", 6378137.0, 298.257223563));
+			wgs84.SetDatum(datum);
+			SRSCartographicProjection tm = Projection(new SRSTransverseMercatorMethod(true), ParamTypeID.Longitude_of_natural_origin, 15.0 * Math.PI / 180.0,
+				ParamTypeID.False_easting, 500000.0);
+			tm.SetSource(wgs84);
+
+			SRSCoordinate at45 = new SRSCoordinate(15.0, 45.0, 0.0);
+			Assert.True(tm.Convert(at45));
+			Assert.Equal(500000.0, at45.GetX(), 3);
+			Assert.Equal(4984944.378, at45.GetY(), 1);
+		}
 }
 }
