@@ -81,7 +81,8 @@ namespace Syrofen.Support.Library
                     string[] ccString = ccAddress.Split(';');
                     foreach (string scSToAddress in ccString)
                     {
-                        message.CC.Add(new MailAddress(scSToAddress));
+                        if (scSToAddress.Trim().Length > 0)
+                            message.CC.Add(new MailAddress(scSToAddress.Trim()));
                     }
                 }
 
