@@ -23,6 +23,7 @@ namespace Syrofen.Support.Support
 
         private IHmIDToDoubleDictionary[] dictionaries;
         private int minKey;  // assume start # is min
+        private bool minKeySet;
         private int capacity;
 
         /// <summary>
@@ -99,13 +100,12 @@ namespace Syrofen.Support.Support
         /// <param name="value">The value.</param>
         public override void Add(int key, double value)
         {
-            // The first key added sets minKey, which anchors the mapping for every later key. A
-            // first key of 0 leaves minKey at 0, so the next Add takes its key instead. Keys
-            // placed before minKey moves are looked up later by the new mapping and may be sought
-            // in a different chunk.
-            if (minKey == MINKEYINITIALVALUE)
+            // The first key added sets minKey, which anchors the mapping for every later key, a
+            // first key of 0 included.
+            if (!minKeySet)
             {
                 minKey = key;
+                minKeySet = true;
             }
 
             int index = GetDictionaryIndex(key);
@@ -216,6 +216,7 @@ namespace Syrofen.Support.Support
             // minKey has to be copied with the chunks, since the private constructor leaves it at
             // its default and the index mapping would then differ from the source.
             newResultObject.minKey = this.minKey;
+            newResultObject.minKeySet = this.minKeySet;
             return newResultObject;
         }
 
@@ -288,11 +289,11 @@ namespace Syrofen.Support.Support
             }
             set
             {
-                // Same first-key rule as Add, compared with literal 0, which equals
-                // MINKEYINITIALVALUE.
-                if (minKey == 0)
+                // Same first-key rule as Add.
+                if (!minKeySet)
                 {
                     minKey = key;
+                    minKeySet = true;
                 }                
 
                 int index = GetDictionaryIndex(key);
