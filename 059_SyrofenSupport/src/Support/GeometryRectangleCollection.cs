@@ -502,10 +502,11 @@ namespace Syrofen.Support.Support
         /// </summary>
         virtual public object Clone()  
         {
-            GeometryRectangleCollection clone = new GeometryRectangleCollection(m_count);
+            int count = Count;
+            GeometryRectangleCollection clone = new GeometryRectangleCollection(count);
 
-            System.Array.Copy(m_array, 0, clone.m_array, 0, m_count);
-            clone.m_count = m_count;
+            CopyTo(clone.m_array, 0);
+            clone.m_count = count;
             clone.m_version = m_version;
 
             return clone;
@@ -686,7 +687,7 @@ namespace Syrofen.Support.Support
         }
 
         /// <summary>
-        /// Reads x's backing array directly, so passing a wrapper (whose array is null) throws.
+        /// Copies through x's CopyTo, so a wrapper passed as x copies the items it wraps.
         /// Adding a list to itself copies only the original items, because x.Count is read before
         /// m_count changes.
         /// </summary>
@@ -699,7 +700,7 @@ namespace Syrofen.Support.Support
                 EnsureCapacity(m_count + x.Count);
             }
 
-            System.Array.Copy(x.m_array, 0, m_array, m_count, x.Count);
+            x.CopyTo(m_array, m_count);
             m_count += x.Count;
             m_version++;
             return m_count;
@@ -748,8 +749,8 @@ namespace Syrofen.Support.Support
 
         virtual public GeometryRectangle[] ToArray() 
         {
-            GeometryRectangle[] temp = new GeometryRectangle[m_count];
-            System.Array.Copy(m_array, 0, temp, 0, m_count);
+            GeometryRectangle[] temp = new GeometryRectangle[Count];
+            CopyTo(temp, 0);
             return temp;
         }
 
