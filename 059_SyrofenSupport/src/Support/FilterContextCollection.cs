@@ -794,15 +794,15 @@ namespace Syrofen.Support.Support
         }
 
         /// <summary>
-        /// Reads x.m_array directly, so x must be a plain list, not a Synchronized or ReadOnly
-        /// wrapper. Because of &gt;=, the array grows even when the items would fit exactly: 3
+        /// Copies through x's CopyTo, so x may also be a Synchronized or ReadOnly wrapper.
+        /// Because of &gt;=, the array grows even when the items would fit exactly: 3
         /// items in 16 slots plus 13 more gives capacity 32.
         /// </summary>
         public virtual int AddRange(FilterContextCollection x)
         {
             if (m_count + x.Count >= m_array.Length )
                 EnsureCapacity(m_count + x.Count);
-            Array.Copy(x.m_array, 0, m_array, m_count, x.Count);
+            x.CopyTo(m_array, m_count);
             m_count += x.Count;
 
             m_version++;
