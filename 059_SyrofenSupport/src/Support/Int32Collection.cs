@@ -123,7 +123,7 @@ namespace Syrofen.Support.Support
 		{
 			get
 			{
-				return m_array.SyncRoot;
+				return this;
 			}
 		}
 
