@@ -151,7 +151,7 @@ namespace Syrofen.Support.Support {
 
 		   /// Return an object to be used to synchronized access to this collection
 		   /// </summary>
-		   public virtual object SyncRoot { get {return m_array.SyncRoot;} }
+		   public virtual object SyncRoot { get {return this;} }
 
 		   #endregion
 
