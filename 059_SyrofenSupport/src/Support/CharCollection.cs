@@ -388,10 +388,9 @@ namespace Syrofen.Support.Support
         /// </value>
 		public virtual object SyncRoot
 		{
-			// The sync root is the backing array itself. Clear and every capacity change replace
-			// that array, so the returned object changes whenever they run. A wrapper that
-			// captured the object earlier keeps locking on the old one.
-			get {return m_array.SyncRoot;}
+			// The sync root is the collection itself, so it stays the same when Clear or a
+			// capacity change replaces the backing array.
+			get {return this;}
 		}
 
 		/// <summary>
@@ -542,8 +541,7 @@ namespace Syrofen.Support.Support
 		{
 			++m_version;
 			// Clear allocates a new array instead of zeroing the old one, so capacity falls back
-			// to 16 after a Clear. SyncRoot, which returns this array, is therefore a different
-			// object afterwards.
+			// to 16 after a Clear.
 			m_array = new Char[DEFAULT_CAPACITY];
 			m_count  = 0;
 		}
@@ -559,9 +557,10 @@ namespace Syrofen.Support.Support
 			// The clone gets a backing array of exactly m_count elements and its own storage, so
 			// later changes to either collection do not affect the other. When m_count is zero,
 			// the clone starts with a length-0 array, and its first Add grows it to 16.
-			CharCollection cc = new CharCollection(m_count);
-			Array.Copy(m_array, 0, cc.m_array, 0, m_count);
-			cc.m_count   = m_count;
+			int count = Count;
+			CharCollection cc = new CharCollection(count);
+			CopyTo(cc.m_array, 0);
+			cc.m_count   = count;
 			// The clone starts with the source's version number. Versions are only compared
 			// between a collection and its own enumerators, so sharing the number does not let one
 			// collection's enumerator notice the other's changes.
@@ -848,7 +847,7 @@ namespace Syrofen.Support.Support
                     value = m_count;
 
 				// When the value equals the current length, nothing is reallocated and the array
-				// and SyncRoot stay the same object.
+				// stays the same object.
 				if (value != m_array.Length)
 				{
 					// A requested capacity of zero (only reachable when the count is also zero) is
@@ -1175,8 +1174,8 @@ namespace Syrofen.Support.Support
 		{
 			// The new array has exactly Count elements. An empty collection yields a length-0
 			// array, not null.
-			char[] x = new char[m_count];
-			Array.Copy(m_array, 0, x, 0, m_count);
+			char[] x = new char[Count];
+			CopyTo(x, 0);
 			return x;
 		}
 
@@ -1418,9 +1417,8 @@ namespace Syrofen.Support.Support
 			/// </summary>
 			internal SyncCharCollection(CharCollection list) : base(Tag.Default)
 			{
-				// The lock object is captured once, here. If the inner collection later replaces
-				// its array, this wrapper keeps locking on the original array object, and SyncRoot
-				// returns that object.
+				// The lock object is captured once, here. It is the inner collection itself, so it
+				// stays the same when that collection replaces its array.
 				m_root = list.SyncRoot;
 				m_collection  = list;
 			}
