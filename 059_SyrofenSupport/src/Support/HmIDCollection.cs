@@ -161,9 +161,9 @@ namespace Syrofen.Support.Support
 
         public virtual object SyncRoot
 		{
-			// This is the current backing array, so the object changes whenever growth, Clear or
-			// Capacity reallocates it.
-			get { return m_array.SyncRoot; }
+			// The collection itself, so the object stays the same when growth, Clear or Capacity
+			// reallocates the backing array.
+			get { return this; }
 		}
 
         public virtual int this[ int index ]
@@ -211,9 +211,10 @@ namespace Syrofen.Support.Support
 		{
 			// The clone's capacity equals the count. A clone of an empty list has a zero-length
 			// array, and its first Add grows it to 16 slots.
-			HmIDCollection newList = new HmIDCollection( m_count );
-			Array.Copy( this.InternalArray, 0, newList.InternalArray, 0, m_count );
-			newList.m_count = m_count;
+			int count = Count;
+			HmIDCollection newList = new HmIDCollection( count );
+			CopyTo( newList.InternalArray, 0 );
+			newList.m_count = count;
 			newList.m_version = m_version;
 
 			return newList;
@@ -399,8 +400,9 @@ namespace Syrofen.Support.Support
             {
                 EnsureCapacity( m_count + x.Count );
             }
-            // Only the first Count entries of the source's backing array are copied.
-            Array.Copy( x.InternalArray, 0, this.InternalArray, m_count, x.Count );
+            // Only the first Count entries of the source are copied, through its CopyTo, so a
+            // wrapper passed as x copies the items it wraps.
+            x.CopyTo( this.InternalArray, m_count );
             m_count += x.Count;
             m_version++;
 
@@ -441,7 +443,7 @@ namespace Syrofen.Support.Support
         public virtual int[] ToArray()
         {
             int[] array = new int[Count];
-            Array.Copy( this.InternalArray, 0, array, 0, Count );
+            CopyTo( array, 0 );
             return array;
         }
 
