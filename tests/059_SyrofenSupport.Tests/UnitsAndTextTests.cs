@@ -44,6 +44,15 @@ namespace Syrofen.Support.Tests
         }
 
         [Fact]
+        public void DerivedUnitsConvertWithTheirOwnFactors()
+        {
+            Assert.Equal(1.0, Unit.PerMillimeter.ConvertFrom(1000.0, Unit.PerMeter), 9);
+            Assert.Equal(1.0, Unit.InchesPerHourPerDegreeFahrenheit.ConvertFrom(25.4 * 1.8, Unit.MillimetersPerHourPerDegreeCelsius), 9);
+            Assert.Equal(1.0, Unit.PoundSecondPerSquareFoot.ConvertFrom(47.8831726, Unit.KilogramsPerMeterPerSecond), 9);
+            Assert.Equal(160.9344, Unit.BreaksPerYrPer100Mi.ConvertFrom(1.0, Unit.BreaksPerYrPerKm), 9);
+        }
+
+        [Fact]
         public void UnitsRoundTripThroughTheirStoredForms()
         {
             Assert.Same(Unit.CFS, Unit.FromSerializedString(Unit.CFS.ToSerializedString()));
