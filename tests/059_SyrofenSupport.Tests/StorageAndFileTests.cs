@@ -64,10 +64,15 @@ namespace Syrofen.Support.Tests
 
         private static void Write(IStorageFile file, params SampleElement[] elements)
         {
+            Write(file, new Version(10, 2, 3, 3), elements);
+        }
+
+        private static void Write(IStorageFile file, Version productVersion, params SampleElement[] elements)
+        {
             StorageManagerBase manager = new StorageManagerBase(file);
             foreach (SampleElement element in elements)
                 manager.Register(element);
-            manager.Write(new StorageWriteContext(1, new Version(10, 2, 3, 3), "REG"));
+            manager.Write(new StorageWriteContext(1, productVersion, "REG"));
         }
 
         private static void AssertSame(SampleElement expected, SampleElement actual)
@@ -99,6 +104,36 @@ namespace Syrofen.Support.Tests
             randomReader.Read(single);
             randomReader.Close();
             AssertSame(Filled(2), single);
+        }
+
+        [Fact]
+        public void BinaryStorageFileWrittenByATwoPartVersionIsReadBack()
+        {
+            string path = Path.Combine(m_directory, "twopart.bin");
+            Write(new BinaryStorageFileBase("Results", path), new Version(10, 2), Filled(1));
+
+            SampleElement first = new SampleElement(1);
+            StorageManagerBase reader = new StorageManagerBase(new BinaryStorageFileBase("Results", path));
+            reader.Register(first);
+            reader.Read();
+
+            AssertSame(Filled(1), first);
+        }
+
+        [Fact]
+        public void DgnModelNamesLeaveExistingFilesAndExpandingCreatesTheFolder()
+        {
+            string model = Path.Combine(m_directory, "Plan.dgn");
+            File.WriteAllBytes(model, new byte[] { 1, 2, 3 });
+            DGNGZipStream package = new DGNGZipStream();
+            byte[] packed = package.CompressFiles(new[] { model });
+
+            Assert.Equal(new[] { "Plan" }, package.GetModelNames(packed, m_directory));
+            Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(model));
+
+            string target = Path.Combine(m_directory, "expanded");
+            Assert.Equal(new[] { Path.Combine(target, "Plan.dgn") }, package.ExpandData(packed, target));
+            Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(target, "Plan.dgn")));
         }
 
         [Fact]
