@@ -186,9 +186,8 @@ public class ServiceNameEditControl :
             set 
             { 
                 m_fieldAccess = value; 
-                // Each case touches only the controls it names. The others keep whatever state an
-                // earlier assignment or the designer gave them, so the result depends on the
-                // previous setting.
+                // Only Disabled hides the password box, its label and the button, and the
+                // writable cases show them again and make the user box writable.
                 switch (m_fieldAccess)
                 {
                     case EditControlFieldAccessEnum.AllReadOnly:
@@ -201,6 +200,10 @@ public class ServiceNameEditControl :
                         break;
                     case EditControlFieldAccessEnum.NameReadOnly:
                     {
+                        UserTextBox.ReadOnly = false;
+                        PasswordLabel.Visible = true;
+                        TestOrConnectButton.Visible = true;
+                        PasswordTextBox.Visible = true;
 	                    ConfigSetNameTextBox.ReadOnly = true;
 			            ConfigSetDescrTextBox.ReadOnly = false;
                         ServiceNameTextBox.ReadOnly = false;
@@ -220,6 +223,10 @@ public class ServiceNameEditControl :
                     case EditControlFieldAccessEnum.AllUpdateable:
                     default:
                     {
+                        UserTextBox.ReadOnly = false;
+                        PasswordLabel.Visible = true;
+                        TestOrConnectButton.Visible = true;
+                        PasswordTextBox.Visible = true;
 	                    ConfigSetNameTextBox.ReadOnly = false;
 			            ConfigSetDescrTextBox.ReadOnly = false;
                         ServiceNameTextBox.ReadOnly = false;
