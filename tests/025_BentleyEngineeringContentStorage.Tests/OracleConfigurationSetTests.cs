@@ -36,6 +36,26 @@ namespace Bentley.EngineeringContent.StorageConfiguration.Oracle.Tests
             Assert.Contains(set.Host, reported.Message);
         }
 
+        // A set's editor that was disabled and is then made updateable again offers the user box
+        // for editing and shows the password box and the button to log on with.
+        [Fact]
+        public void EditorDisabledThenUpdateableOffersTheLogon()
+        {
+            RawConnectEditControl editor = new RawConnectEditControl();
+            using (Form form = new Form())
+            {
+                form.Controls.Add(editor);
+                form.Show();
+                editor.FieldAccess = EditControlFieldAccessEnum.Disabled;
+                editor.FieldAccess = EditControlFieldAccessEnum.AllUpdateable;
+
+                Func<string, Control> field = name => (Control)typeof(RawConnectEditControl).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor);
+                Assert.False(((TextBox)field("UserTextBox")).ReadOnly);
+                Assert.True(field("PasswordTextBox").Visible);
+                Assert.True(field("TestOrConnectButton").Visible);
+            }
+        }
+
         // Testing a set named by a TNS service: the throwaway logon is refused the same way.
         [Fact]
         public void ServiceNameTestConnectRefusedWithoutAServer()
