@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.EngineeringContent.SelectionCriteria;
+using Bentley.EngineeringContent.Settings;
 using Xunit;
 
 namespace Bentley.EngineeringContent.Storage.Tests
@@ -51,6 +54,34 @@ namespace Bentley.EngineeringContent.Storage.Tests
 			Assert.False(policy.Queryable.SupportsCursorModifiers(ECCursorModifiers.SetExclusiveLock));
 			Assert.False(policy.Insertable.Supported);
 			Assert.False(Policy.ReadFor(storage, new ECClass("Channel")).Queryable.Supported);
+		}
+
+		/// <summary>Storage settings read from a document in the documented format.</summary>
+		private class TriesSettings : ECStorageXmlSettings
+		{
+			public TriesSettings() : base("Create", null)
+			{
+			}
+
+			protected override Stream GetSettingsDocumentStream()
+			{
+				return new MemoryStream(Encoding.UTF8.GetBytes(
+					"<Settings xmlns=\"urn:x-bentley:ecgml:storagesettings\">" +
+					"<Setting name=\"NumberOfTries\"><Create><DefaultValue>5</DefaultValue>" +
+					"<Range><MinInclusive>1</MinInclusive><MaxInclusive>10</MaxInclusive></Range></Create>" +
+					"<Type>xsd:integer</Type></Setting></Settings>"));
+			}
+		}
+
+		/// <summary>A setting takes the default and range given inside its use case.</summary>
+		[Fact]
+		public void SettingTakesDefaultAndRangeOfItsUseCase()
+		{
+			ECStorageXmlSetting tries = new TriesSettings()["NumberOfTries"];
+			Assert.Equal("5", tries.Value);
+			tries.Value = "7";
+			Assert.Throws<ApplicationException>(() => tries.Value = "20");
+			Assert.Equal("7", tries.Value);
 		}
 
 		/// <summary>A list cursor reads its instances in order, each through the read event, then null.</summary>
