@@ -702,6 +702,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
       // The box is computed in degrees without clamping, so a large angle near a pole or the
       // antimeridian can yield values outside ±90 / ±180.
       sw.Write (" select MIN(gg.c.Long - a) xmin, MIN(gg.c.Lat - a) ymin,  MAX(gg.c.Long + a) xmax, MAX(gg.c.Lat + a) ymax, gg.srid srid from (select g.shape.EnvelopeCenter() c, g.shape.EnvelopeAngle() a, g.shape.STSrid srid from (SELECT " + column.ColumnName + " shape FROM " + column.TableName);
+      int startingParameterCount = (null != query && null != query.RowSelectionData) ? query.RowSelectionData.WhereClauseBindValues.Count : 0;
       if (null != query)
         {
         sw.Write (ConstructWhereClause (query));
@@ -713,6 +714,10 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
       if (null != query.RowSelectionData)
         {
         SetWhereClauseParameters (query.RowSelectionData, cmd);
+        while (query.RowSelectionData.WhereClauseBindValues.Count > startingParameterCount)
+          {
+          query.RowSelectionData.WhereClauseBindValues.RemoveAt (query.RowSelectionData.WhereClauseBindValues.Count - 1);
+          }
         }
 
       m_commandStack.Push(cmd);
