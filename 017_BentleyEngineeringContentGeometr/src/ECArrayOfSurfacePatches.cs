@@ -188,8 +188,7 @@ namespace Bentley.EngineeringContent.Geometry
 				// and so you need not check for correct string pattern of the accessString
 				if ('.' == accessString[closeBracketIndex])
 				{
-					// The text after the dot is taken out but not used; the lookup stops at the
-					// array element.
+					// The text after the dot is looked up in the array element.
 					accessString2 = accessString.Substring (closeBracketIndex + 1);
 				}
 			}
@@ -202,6 +201,9 @@ namespace Bentley.EngineeringContent.Geometry
 				int arrayIndexInt = int.Parse (arrayIndex);
 
 				  retval = new ECSurfacePatchUnionValue (Property, this, arrayIndexInt, (ECSurfacePatchValue)m_externalList[arrayIndexInt]);
+
+				if (null != accessString2)
+					return retval.FindPropertyValue (accessString2, createPropertyIfNotFound, createStructIfNotFound, createArrayIfNotFound);
 			} catch {
 				return (null);
 			}
