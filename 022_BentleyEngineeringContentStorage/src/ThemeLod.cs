@@ -1,6 +1,7 @@
 namespace Bentley.EngineeringContent.Storage.Oracle.Support
 {
 	using System;
+	using System.Globalization;
 	using System.Xml;
 
 	/// <summary>
@@ -51,7 +52,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle.Support
 			XmlNode lodNode = element.SelectSingleNode("sdovis3d:themeLOD", nsmgr);		// <themeLOD>0</themeLOD>
 			XmlElement lodElement = lodNode as XmlElement;
 			if (null != lodElement)
-				Double.TryParse(lodElement.InnerText, out m_lod);
+				Double.TryParse(lodElement.InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out m_lod);
 
 			XmlNode generalizationNode = element.SelectSingleNode("sdovis3d:generalization", nsmgr);		// <generalization>
 			XmlElement generalizationElement = generalizationNode as XmlElement;
@@ -64,7 +65,7 @@ namespace Bentley.EngineeringContent.Storage.Oracle.Support
 					// A generalization counts only when activationDistance parses and targetTheme
 					// is present; otherwise HasGeneralization is false, though ActivationDistance
 					// may still hold the parsed value.
-					m_hasGeneralization = Double.TryParse(activationDistanceElement.InnerText, out m_activationDistance);
+					m_hasGeneralization = Double.TryParse(activationDistanceElement.InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out m_activationDistance);
 					if (m_hasGeneralization)
 					{
 						XmlNode targetThemeNode = generalizationElement.SelectSingleNode("sdovis3d:targetTheme", nsmgr);		// <targetTheme/>
