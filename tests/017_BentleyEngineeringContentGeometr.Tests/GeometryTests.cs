@@ -45,6 +45,36 @@ namespace Bentley.EngineeringContent.Geometry.Tests
 		}
 
 		/// <summary>
+		/// An arc's box encloses it whichever of its axes is the longer: axis lengths 2 and 6
+		/// about (10, 10) give a box from (7, 7) to (13, 13).
+		/// </summary>
+		[Fact]
+		public void ArcBoxEnclosesTheLongerAxis()
+		{
+			ECArcValue arc = new ECArcValue();
+			arc.Center = new ECPointValue(10, 10, 0);
+			arc.PrimaryAxisLength = 2;
+			arc.SecondaryAxisLength = 6;
+
+			Assert.Equal(7, arc.LowerLeft.X);
+			Assert.Equal(7, arc.LowerLeft.Y);
+			Assert.Equal(13, arc.UpperRight.X);
+			Assert.Equal(13, arc.UpperRight.Y);
+		}
+
+		/// <summary>
+		/// A member of an element of a multi-geometry is found by "[index].name".
+		/// </summary>
+		[Fact]
+		public void FindsMemberOfIndexedElement()
+		{
+			ECMultiPointValue points = new ECMultiPointValue();
+			points.Points.Add(new ECPointValue(3, 4, 0));
+
+			Assert.Equal(4.0, points.FindPropertyValue("[0].Y", false, false, false).DoubleValue);
+		}
+
+		/// <summary>
 		/// The geometry schema knows its geometry types: a class with a point property and a
 		/// multipolygon property has both as geometry, told apart by kind.
 		/// </summary>
