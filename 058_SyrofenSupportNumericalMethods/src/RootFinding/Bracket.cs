@@ -390,7 +390,10 @@ namespace Syrofen.Support.NumericalMethods.RootFinding
                 }
 
                 if (intNoEffect > 4)
-                    MinMaxDivisions(startX, aMaximum);
+                {
+                    try { MinMaxDivisions(startX, aMaximum); }
+                    catch (BracketingOutOfRangeException) { }
+                }
 
             }
             m_intIterations = intIterations;
