@@ -137,7 +137,10 @@ namespace Syrofen.FlowMaster.Forms
       public void Draw()
       {
          // Draws straight onto the panel at the size last set by SetDrawingPane.
-         GVFProfile.Draw(panelDrawingPane.CreateGraphics());
+         using(Graphics paneGraphics = panelDrawingPane.CreateGraphics())
+         {
+            GVFProfile.Draw(paneGraphics);
+         }
       }
 
       #region Auto Generated Methods
