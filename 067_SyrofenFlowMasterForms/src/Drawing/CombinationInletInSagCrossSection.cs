@@ -175,12 +175,12 @@ namespace Syrofen.FlowMaster.Forms.Drawing
          m_TopLine.y2 = 0;
 
          // When the spread does not exceed the gutter width, the gutter slope alone reaches the
-         // surface. Its end is the spread plus 0.1 * depth / slope, in unscaled units.
+         // surface. Its end is the spread plus 0.1 * depth / slope, scaled horizontally.
          if ( m_Spread <= m_GutterWidth )
          {
             m_CombinationInletInSagLine.x1 = m_LeftLine.x2;
             m_CombinationInletInSagLine.y1 = m_LeftLine.y2;
-            m_CombinationInletInSagLine.x2 = ( Single )( -m_LeftLine.y1 / m_Slope + m_TopLine.x2 );
+            m_CombinationInletInSagLine.x2 = ( Single )( 0.1 * m_Depth / m_Slope * aScaleHorizontal + m_TopLine.x2 );
             m_CombinationInletInSagLine.y2 = m_LeftLine.y1;
          }
          else
@@ -196,7 +196,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
             m_RoadLine.y1 = m_CombinationInletInSagLine.y2;
             // The road line runs at the road cross slope up to the curb-top height, past the
             // spread. A zero slope makes this division produce infinity.
-            m_RoadLine.x2 = ( Single )( -m_LeftLine.y1 / m_RoadSlope + m_TopLine.x2 );
+            m_RoadLine.x2 = ( Single )( 0.1 * m_Depth / m_RoadSlope * aScaleHorizontal + m_TopLine.x2 );
             m_RoadLine.y2 = m_LeftLine.y1;
          }
       }

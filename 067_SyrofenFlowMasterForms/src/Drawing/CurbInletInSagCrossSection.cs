@@ -155,7 +155,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 				// The gutter continues past the spread edge until it reaches curb-top height.
 				// Example: y1 -0.05, slope 0.05 adds 1 to the spread. A zero slope yields
 				// infinity.
-				m_CurbInletInSagLine.x2 = (float)(-m_LeftLine.y1 / m_Slope + m_TopLine.x2);
+				m_CurbInletInSagLine.x2 = (float)(0.1 * m_Depth / m_Slope * aScaleHorizontal + m_TopLine.x2);
 				m_CurbInletInSagLine.y2 = m_LeftLine.y1;
 			}
 			else
@@ -170,7 +170,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 				m_RoadLine.y1 = m_CurbInletInSagLine.y2;
 				// The road rises from the spread edge to curb-top height. A zero road slope yields
 				// infinity.
-				m_RoadLine.x2 = (float)(-m_LeftLine.y1 / m_RoadSlope + m_TopLine.x2);
+				m_RoadLine.x2 = (float)(0.1 * m_Depth / m_RoadSlope * aScaleHorizontal + m_TopLine.x2);
 				m_RoadLine.y2 = m_LeftLine.y1;
 			}
 		}

@@ -149,7 +149,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 			{
 				m_CurbInletOnGradeLine.x1 = m_LeftLine.x2;
 				m_CurbInletOnGradeLine.y1 = m_LeftLine.y2;
-				m_CurbInletOnGradeLine.x2 = (float)(-m_LeftLine.y1 / m_Slope + m_TopLine.x2);
+				m_CurbInletOnGradeLine.x2 = (float)(0.1 * m_Depth / m_Slope * aScaleHorizontal + m_TopLine.x2);
 				m_CurbInletOnGradeLine.y2 = m_LeftLine.y1;
 			}
 			else
@@ -165,7 +165,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 				m_RoadLine.y1 = m_CurbInletOnGradeLine.y2;
 				// The road line ends at curb-top height, projected from the spread edge. A zero
 				// road slope gives infinity.
-				m_RoadLine.x2 = (float)(-m_LeftLine.y1 / m_RoadSlope + m_TopLine.x2);
+				m_RoadLine.x2 = (float)(0.1 * m_Depth / m_RoadSlope * aScaleHorizontal + m_TopLine.x2);
 				m_RoadLine.y2 = m_LeftLine.y1;
 			}
 		}

@@ -192,7 +192,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
             {
                 m_GrateInletInSagLine.x1 = m_LeftLine.x2;
                 m_GrateInletInSagLine.y1 = m_LeftLine.y2;
-                m_GrateInletInSagLine.x2 = (float)(-m_LeftLine.y1 / m_Slope + m_TopLine.x2);
+                m_GrateInletInSagLine.x2 = (float)(0.1 * m_Depth / m_Slope * aScaleHorizontal + m_TopLine.x2);
                 m_GrateInletInSagLine.y2 = m_LeftLine.y1;
             }
             else
@@ -208,7 +208,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
                 m_RoadLine.y1 = m_GrateInletInSagLine.y2;
                 // The road line continues from the gutter edge at the road cross slope up to the
                 // curb-top height.
-                m_RoadLine.x2 = (float)(-m_LeftLine.y1 / m_RoadSlope +m_TopLine.x2);
+                m_RoadLine.x2 = (float)(0.1 * m_Depth / m_RoadSlope * aScaleHorizontal +m_TopLine.x2);
                 m_RoadLine.y2 = m_LeftLine.y1;
             }
         }

@@ -185,7 +185,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
             {
                 m_GrateInletOnGradeLine.x1 = m_LeftLine.x2;
                 m_GrateInletOnGradeLine.y1 = m_LeftLine.y2;
-                m_GrateInletOnGradeLine.x2 = (float)(-m_LeftLine.y1 / m_Slope + m_TopLine.x2);
+                m_GrateInletOnGradeLine.x2 = (float)(0.1 * m_Depth / m_Slope * aScaleHorizontal + m_TopLine.x2);
                 m_GrateInletOnGradeLine.y2 = m_LeftLine.y1;
             }
             else
@@ -201,7 +201,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
                 m_RoadLine.y1 = m_GrateInletOnGradeLine.y2;
                 // The road line runs from the gutter edge at the road cross slope up to the
                 // curb-top height.
-                m_RoadLine.x2 = (float)(-m_LeftLine.y1 / m_RoadSlope +m_TopLine.x2);
+                m_RoadLine.x2 = (float)(0.1 * m_Depth / m_RoadSlope * aScaleHorizontal +m_TopLine.x2);
                 m_RoadLine.y2 = m_LeftLine.y1;
             }
         }

@@ -174,7 +174,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
                 m_GutterLine.y1 = m_LeftLine.y2;
                 // Adds the horizontal run needed to climb from the surface to the curb-top height,
                 // so the line ends past the water edge.
-                m_GutterLine.x2 = ( float )( -m_LeftLine.y1 / m_GutterSlope + m_TopLine.x2 );
+                m_GutterLine.x2 = ( float )( 0.1 * m_Depth / m_GutterSlope * aScaleHorizontal + m_TopLine.x2 );
                 m_GutterLine.y2 = m_LeftLine.y1;
             }
             else
@@ -186,7 +186,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
                 // Starts the road line where the gutter line ends, so the two segments join.
                 m_RoadLine.x1 = m_GutterLine.x2;
                 m_RoadLine.y1 = m_GutterLine.y2;
-                m_RoadLine.x2 = ( float )( -m_LeftLine.y1 / m_RoadSlope + m_TopLine.x2 );
+                m_RoadLine.x2 = ( float )( 0.1 * m_Depth / m_RoadSlope * aScaleHorizontal + m_TopLine.x2 );
                 m_RoadLine.y2 = m_LeftLine.y1;
             }
         }

@@ -173,7 +173,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 				m_SlotInletInSagLine.y1 = m_LeftLine.y2;
 				// Extends the gutter line past the spread to the curb top height, by rise over
 				// slope.
-				m_SlotInletInSagLine.x2 = (float)( -m_LeftLine.y1 / m_Slope + m_TopLine.x2 );
+				m_SlotInletInSagLine.x2 = (float)( 0.1 * m_Depth / m_Slope * aScaleHorizontal + m_TopLine.x2 );
 				m_SlotInletInSagLine.y2 = m_LeftLine.y1;
 			}
 			else
@@ -188,7 +188,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 				m_RoadLine.x1 = m_SlotInletInSagLine.x2;
 				m_RoadLine.y1 = m_SlotInletInSagLine.y2;
 				// A zero road slope divides by zero.
-				m_RoadLine.x2 = (float)( -m_LeftLine.y1 / m_RoadSlope + m_TopLine.x2);
+				m_RoadLine.x2 = (float)( 0.1 * m_Depth / m_RoadSlope * aScaleHorizontal + m_TopLine.x2);
 				m_RoadLine.y2 = m_LeftLine.y1;
 			}
 		}

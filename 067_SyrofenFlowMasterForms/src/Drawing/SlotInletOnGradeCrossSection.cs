@@ -206,7 +206,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing {
 				// bottom of the left wall up to the freeboard level. Past the spread, it travels
 				// an extra horizontal run of freeboard height divided by the gutter slope. A zero
 				// slope makes this division infinite.
-				this.m_SlotInletOnGradeLine.x2 = (float)(-this.m_LeftLine.y1 / this.m_Slope + this.m_TopLine.x2);
+				this.m_SlotInletOnGradeLine.x2 = (float)(0.1 * this.m_Depth / this.m_Slope * aScaleHorizontal + this.m_TopLine.x2);
 				this.m_SlotInletOnGradeLine.y2 = this.m_LeftLine.y1;
 				}
 			else{
@@ -222,7 +222,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing {
 				this.m_RoadLine.y1 = this.m_SlotInletOnGradeLine.y2;
 				// The road line picks up where the gutter ends and rises to the freeboard level,
 				// reaching past the spread by the freeboard height divided by the road slope.
-				this.m_RoadLine.x2 = (float)(-this.m_LeftLine.y1 / this.m_RoadSlope + this.m_TopLine.x2);
+				this.m_RoadLine.x2 = (float)(0.1 * this.m_Depth / this.m_RoadSlope * aScaleHorizontal + this.m_TopLine.x2);
 				this.m_RoadLine.y2 = this.m_LeftLine.y1;
 				}
 			#endregion
