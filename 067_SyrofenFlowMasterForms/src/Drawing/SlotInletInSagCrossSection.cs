@@ -184,7 +184,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 				// slope. Example: depth 0.5, gutter width 2, slope 0.05 gives a gutter end height
 				// of 0.4 before scaling.
 				m_SlotInletInSagLine.x2 = (float)m_GutterWidth*aScaleHorizontal;
-				m_SlotInletInSagLine.y2 = (float)( m_Depth - m_GutterWidth * m_Slope ) * aScaleHorizontal;
+				m_SlotInletInSagLine.y2 = (float)( m_Depth - m_GutterWidth * m_Slope ) * aScaleVertical;
 				m_RoadLine.x1 = m_SlotInletInSagLine.x2;
 				m_RoadLine.y1 = m_SlotInletInSagLine.y2;
 				// A zero road slope divides by zero.

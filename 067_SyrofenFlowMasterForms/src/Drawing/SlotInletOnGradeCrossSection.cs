@@ -214,10 +214,8 @@ namespace Syrofen.FlowMaster.Forms.Drawing {
 				this.m_SlotInletOnGradeLine.y1 = this.m_LeftLine.y2;
 				this.m_SlotInletOnGradeLine.x2 = (float)this.m_GutterWidth * aScaleHorizontal;
 				// The gutter end height is depth minus gutter width times gutter slope, which is
-				// the depth left at the gutter's outer edge. This value is multiplied by the
-				// horizontal scale, not the vertical one, so it only lines up with the left wall
-				// when the two scales are equal.
-				this.m_SlotInletOnGradeLine.y2 = (float)(this.m_Depth - (this.m_GutterWidth * this.m_Slope)) * aScaleHorizontal;
+				// the depth left at the gutter's outer edge, multiplied by the vertical scale.
+				this.m_SlotInletOnGradeLine.y2 = (float)(this.m_Depth - (this.m_GutterWidth * this.m_Slope)) * aScaleVertical;
 				this.m_RoadLine.x1 = this.m_SlotInletOnGradeLine.x2;
 				this.m_RoadLine.y1 = this.m_SlotInletOnGradeLine.y2;
 				// The road line picks up where the gutter ends and rises to the freeboard level,
