@@ -171,9 +171,8 @@ namespace Syrofen.FlowMaster.Forms.Drawing
             m_TopLine.y2 = 0;
 
             m_BottomLine.x1 = 0;
-            // The bottom depth is multiplied by the horizontal scale, while the wall tops use the
-            // vertical scale.
-            m_BottomLine.y1 = (float)m_HeadwaterHeightAboveCrest * aScaleHorizontal;
+            // The bottom depth, like the wall tops, is multiplied by the vertical scale.
+            m_BottomLine.y1 = (float)m_HeadwaterHeightAboveCrest * aScaleVertical;
             m_BottomLine.x2 = (float)m_CrestLength * aScaleHorizontal;
             m_BottomLine.y2 = m_BottomLine.y1;
 

@@ -161,9 +161,8 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 			m_TopLine.x2 = (float)m_CrestLength * aScaleHorizontal; 
 			m_TopLine.y2 = 0;
 			m_BottomLine.x1 = 0;
-			// The bottom y here is scaled by the horizontal factor while the wall tops use the
-			// vertical one.
-			m_BottomLine.y1 = (float)m_HeadwaterHeightAboveCrest  * aScaleHorizontal;
+			// The bottom y here is scaled by the vertical factor, as the wall tops are.
+			m_BottomLine.y1 = (float)m_HeadwaterHeightAboveCrest  * aScaleVertical;
 			m_BottomLine.x2 = (float)m_CrestLength * aScaleHorizontal;
 			m_BottomLine.y2 = m_BottomLine.y1;
 
