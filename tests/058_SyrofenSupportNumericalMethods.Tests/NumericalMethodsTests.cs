@@ -126,6 +126,26 @@ namespace Syrofen.Support.NumericalMethods.Tests
         }
 
         [Fact]
+        public void RdpMeasuresFromAVerticalChord()
+        {
+            // (0,0), (1,1), (0,2): the chord is the line x = 0 and (1,1) lies 1 ≥ 0.5 from it, so
+            // all three points are kept.
+            var points = new[] { new GeometryPoint(0, 0), new GeometryPoint(1, 1), new GeometryPoint(0, 2) };
+            GeometryPoint[] kept = CurveSimplification.RDPMethod(points, 0.5);
+            Assert.Equal(new[] { 0.0, 1.0, 2.0 }, Array.ConvertAll(kept, p => p.y));
+        }
+
+        [Fact]
+        public void VwFillsTheCountWithPointsTiedAtTheCutoff()
+        {
+            // Zigzag (0,0), (1,1), (2,0), (3,1), (4,0): the interior points are removed with areas
+            // 1, 1 and 2, so four points keep the ends, (3,1) and the first of the two tied at 1.
+            var points = new[] { new GeometryPoint(0, 0), new GeometryPoint(1, 1), new GeometryPoint(2, 0), new GeometryPoint(3, 1), new GeometryPoint(4, 0) };
+            GeometryPoint[] kept = CurveSimplification.VWCurveSimplificationFromNumber(points, 4);
+            Assert.Equal(new[] { 0.0, 1.0, 3.0, 4.0 }, Array.ConvertAll(kept, p => p.x));
+        }
+
+        [Fact]
         public void SampleStatistics()
         {
             // {2, 4, 4, 4, 5, 5, 7, 9}: mean 5, squared deviations sum 32, sample variance 32/7.
