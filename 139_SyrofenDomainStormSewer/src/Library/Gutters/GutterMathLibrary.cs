@@ -258,12 +258,13 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
 
       //get the cutoff number
       double cutOffNumber = tempList[n]; 
+      int ties = n - tempList.IndexOf(cutOffNumber);
       //make the new list with the specified number of points                    
       for (int i = 0, j = 0; i < points.Length && j < n; i++)
       {
-        // The comparison is strict and the loop stops at n points, so areas tied at the cutoff are
-        // left out and such slots of updatedList stay at their default value.
-        if (areaArray[i] > cutOffNumber)
+        // Areas above the cutoff are kept; areas tied at the cutoff fill the remaining slots in
+        // original order.
+        if (areaArray[i] > cutOffNumber || (areaArray[i] == cutOffNumber && ties-- > 0))
         {
           updatedList[j++] = points[i];
         }        
@@ -320,13 +321,14 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
 
       // Find the line going from the start of the points to the end of the points.
       double slope = (points[0].y - points[n].y) / (points[0].x - points[n].x);
-      double intercept = points[0].y - (slope * points[0].x);
+      // For a vertical line the distance functions take the intercept as the line's x-position.
+      double intercept = double.IsInfinity(slope) ? points[0].x : points[0].y - (slope * points[0].x);
 
       dMax = 0;
       maxIndex = 0;
 
-      // With two points there is nothing between the ends, dMax stays 0, and only a threshold of 0
-      // makes it recurse.
+      // With two points there is nothing between the ends, dMax stays 0 and no point splits the
+      // line.
       if (points.Count > 2)
       {
         // Loop through the points
@@ -345,7 +347,7 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
       }
 
       //recursive call
-      if (dMax >= threshold)
+      if (maxIndex > 0 && dMax >= threshold)
       {
         //split the line into two lines at the max point
         List<GeometryPoint> firstLine = RDPCurveSimplificationImpl(points.GetRange(0, maxIndex + 1), distanceFromLineFunc, threshold);
