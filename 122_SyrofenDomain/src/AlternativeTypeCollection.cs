@@ -352,9 +352,9 @@ namespace Syrofen.Domain
 			
 			public virtual object SyncRoot
 			{
-				// The lock object changes whenever the backing array is replaced (Clear, Capacity,
-				// growth), so locks taken before and after a resize do not exclude each other.
-				get { return m_array.SyncRoot;}
+				// The collection itself, so the lock object stays the same when the backing array is
+				// replaced (Clear, Capacity, growth).
+				get { return this;}
 			}
 			
 			public virtual IAlternativeType this[int index]
@@ -386,9 +386,9 @@ namespace Syrofen.Domain
 			{
 				// Clone capacity equals the count, so a clone of an empty list has a zero-length
 				// array and its first Add grows it to 16.
-				AlternativeTypeCollection temp = new AlternativeTypeCollection(m_count);
-				System.Array.Copy(m_array, 0, temp.m_array, 0, m_count);
-				temp.m_count = m_count;
+				AlternativeTypeCollection temp = new AlternativeTypeCollection(Count);
+				CopyTo(temp.m_array, 0);
+				temp.m_count = Count;
 				temp.m_version = m_version;
 				return( temp );
 			}
@@ -488,9 +488,8 @@ namespace Syrofen.Domain
 				// Uses >= so it can grow even when the items would fit exactly.
 				if (m_count + x.Count >= m_array.Length){
 					this.EnsureCapacity(m_count + x.Count);}
-					// Reads the other list's backing array directly, so a wrapper passed here has
-					// no m_array.
-					System.Array.Copy(x.m_array, 0, m_array, m_count, x.Count);
+					// Copies through x's CopyTo, so a wrapper passed here copies the items it wraps.
+					x.CopyTo(m_array, m_count);
 				m_count += x.Count;
 				m_version++;
 				return( m_count );

@@ -421,7 +421,7 @@ namespace Syrofen.Domain
 
 		public virtual bool IsSynchronized => m_array.IsSynchronized;
 
-	    public virtual object SyncRoot => m_array.SyncRoot;
+	    public virtual object SyncRoot => this;
 
 	    public virtual IDomainDataSetType this[int index]
 		{
@@ -461,9 +461,9 @@ namespace Syrofen.Domain
 		{
 			// The clone's capacity equals the count, so a clone of an empty list gets a
 			// zero-length array, which the next Add grows to DEFAULT_CAPACITY.
-			var newColl = new DomainDataSetTypeCollection(m_count);
-			Array.Copy(m_array, 0, newColl.m_array, 0, m_count);
-			newColl.m_count = m_count;
+			var newColl = new DomainDataSetTypeCollection(Count);
+			CopyTo(newColl.m_array, 0);
+			newColl.m_count = Count;
 			// Copies the version too, so the clone starts with the same version value as the
 			// source.
 			newColl.m_version = m_version;
@@ -592,7 +592,7 @@ namespace Syrofen.Domain
 			{
 				EnsureCapacity(m_count + x.Count);
 			}
-			Array.Copy(x.m_array, 0, m_array, m_count, x.Count);
+			x.CopyTo(m_array, m_count);
 			m_count += x.Count;
 			m_version++;
 			return m_count;

@@ -161,7 +161,7 @@ namespace Syrofen.Domain
         public virtual bool IsSynchronized { get { return m_array.IsSynchronized; } }
 
 
-        public virtual object SyncRoot { get { return m_array.SyncRoot; } }
+        public virtual object SyncRoot { get { return this; } }
 
 
         public virtual IDomainElementType this[int index]
@@ -212,12 +212,12 @@ namespace Syrofen.Domain
 
         public virtual object Clone()
         {
-            DomainElementTypeCollection newColl = new DomainElementTypeCollection(m_count);
+            DomainElementTypeCollection newColl = new DomainElementTypeCollection(Count);
 
             // Only the first m_count slots are copied; the copy is shallow, so both collections
             // share the same element instances.
-            Array.Copy(m_array, 0, newColl.m_array, 0, m_count);
-            newColl.m_count = m_count;
+            CopyTo(newColl.m_array, 0);
+            newColl.m_count = Count;
             // The version is carried over but belongs to a new object, so enumerators of the
             // original do not watch the clone.
             newColl.m_version = m_version;
@@ -372,9 +372,9 @@ namespace Syrofen.Domain
                 EnsureCapacity(m_count + x.Count);
             }
 
-            // Reads the source's m_array directly, so passing a Synchronized or ReadOnly wrapper
-            // (whose m_array is null) fails here.
-            Array.Copy(x.m_array, 0, m_array, m_count, x.Count);
+            // Copies through the source's CopyTo, so a Synchronized or ReadOnly wrapper (whose
+            // m_array is null) copies the items it wraps.
+            x.CopyTo(m_array, m_count);
             m_count += x.Count;
             m_version++;
 

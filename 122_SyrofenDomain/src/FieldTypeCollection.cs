@@ -97,7 +97,7 @@ namespace Syrofen.Domain
 
 		public virtual bool IsSynchronized => m_array.IsSynchronized;
 
-	    public virtual object SyncRoot => m_array.SyncRoot;
+	    public virtual object SyncRoot => this;
 
 	    public virtual IFieldType this[int index]
 		{

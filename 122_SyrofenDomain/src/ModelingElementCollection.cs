@@ -116,7 +116,7 @@ namespace Syrofen.Domain
 		//-------------------------------------------------------------------------------------
 		public virtual object SyncRoot
 		{
-			get { return m_array.SyncRoot ;}
+			get { return this ;}
 		}
 
 		#region List
@@ -166,10 +166,10 @@ namespace Syrofen.Domain
 		{
 			// The clone's array is exactly Count long (0 for an empty source). Its first Add goes
 			// through EnsureCapacity.
-			ModelingElementCollection newColl = new ModelingElementCollection(m_count) ;
+			ModelingElementCollection newColl = new ModelingElementCollection(Count) ;
 			
-			Array.Copy(m_array, 0, newColl.m_array, 0, m_count) ;
-			newColl.m_count = m_count ;
+			CopyTo(newColl.m_array, 0) ;
+			newColl.m_count = Count ;
 			// The clone copies the version too, but it has its own counter afterwards. Enumerators
 			// of the original are not tied to the clone.
 			newColl.m_version = m_version ;
@@ -396,7 +396,7 @@ namespace Syrofen.Domain
 			if (m_count + x.Count >= m_array.Length)
 				EnsureCapacity(m_count + x.Count) ;
 
-			Array.Copy(x.m_array, 0, m_array, m_count, x.Count) ;
+			x.CopyTo(m_array, m_count) ;
 			m_count += x.Count ;
 			++m_version ;
 			return m_count ;

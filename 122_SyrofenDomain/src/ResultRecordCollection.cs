@@ -141,9 +141,9 @@ namespace Syrofen.Domain
 
 		public virtual Object SyncRoot
 		{
-			// This is the array's SyncRoot. Growth, Clear and TrimToSize replace m_array, so the
-			// value returned can change after those calls.
-			get { return m_array.SyncRoot; }
+			// The collection itself, so the value returned stays the same when growth, Clear and
+			// TrimToSize replace m_array.
+			get { return this; }
 		}
 		#endregion
 		
@@ -196,9 +196,9 @@ namespace Syrofen.Domain
 		/// </summary>
 		public virtual Object Clone()
 		{
-			ResultRecordCollection newcoll = new ResultRecordCollection(m_count);
-			System.Array.Copy(m_array, 0, newcoll.m_array, 0, m_count); 
-			newcoll.m_count = m_count;
+			ResultRecordCollection newcoll = new ResultRecordCollection(Count);
+			CopyTo(newcoll.m_array, 0); 
+			newcoll.m_count = Count;
 			// The version is copied as well, but enumerators of this list still compare against
 			// this list only.
 			newcoll.m_version = m_version;
@@ -339,9 +339,9 @@ namespace Syrofen.Domain
 			// Example: count 10, length 16, adding 30 gives min 40. Doubling gives 32, which is
 			// below 40, so capacity becomes 40.
 			if (m_count + x.Count >= m_array.Length) EnsureCapacity(m_count + x.Count);
-			// Copies from the source's backing array up to its count, so only live entries are
-			// taken.
-			System.Array.Copy(x.m_array, 0, m_array, m_count, x.Count);
+			// Copies through the source's CopyTo up to its count, so only live entries are
+			// taken, and a wrapper passed as x copies the items it wraps.
+			x.CopyTo(m_array, m_count);
 			m_count += x.Count;
 			m_version++;
 			// Returns the new count, not the index of the first added item.

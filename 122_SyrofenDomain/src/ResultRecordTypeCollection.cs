@@ -140,9 +140,9 @@ namespace Syrofen.Domain
 
 		public virtual Object SyncRoot
 		{
-			// The array's SyncRoot; it changes whenever the backing array is replaced by growth,
-			// Clear or TrimToSize.
-			get { return m_array.SyncRoot; }
+			// The collection itself; it stays the same when the backing array is replaced by
+			// growth, Clear or TrimToSize.
+			get { return this; }
 		}
 		#endregion
 		
@@ -192,9 +192,9 @@ namespace Syrofen.Domain
 		/// </summary>
 		public virtual Object Clone()
 		{
-			ResultRecordTypeCollection newcoll = new ResultRecordTypeCollection(m_count);
-			System.Array.Copy(m_array, 0, newcoll.m_array, 0, m_count); 
-			newcoll.m_count = m_count;
+			ResultRecordTypeCollection newcoll = new ResultRecordTypeCollection(Count);
+			CopyTo(newcoll.m_array, 0); 
+			newcoll.m_count = Count;
 			newcoll.m_version = m_version;
 			return newcoll;
 		}
@@ -325,7 +325,7 @@ namespace Syrofen.Domain
 			// Example: count 4, length 8, adding 20 gives min 24. Doubling gives 16, so capacity
 			// becomes 24.
 			if (m_count + x.Count >= m_array.Length) EnsureCapacity(m_count + x.Count);
-			System.Array.Copy(x.m_array, 0, m_array, m_count, x.Count);
+			x.CopyTo(m_array, m_count);
 			m_count += x.Count;
 			m_version++;
 			// The result is the new count.

@@ -151,9 +151,9 @@ namespace Syrofen.Domain
 		{
 			get 
 			{ 
-				// Locks taken through SyncRoot bind to the current array; Clear and Capacity
-				// changes replace the array, so the root can change over time.
-				return m_array.SyncRoot;
+				// The collection itself, so the root stays the same when Clear and Capacity
+				// changes replace the array.
+				return this;
 			}
 		}
 
@@ -214,11 +214,11 @@ namespace Syrofen.Domain
 		public virtual object Clone()
 		{ 
 			// The clone is shallow: items are shared, and its capacity equals the current count.
-			SupportElementTypeCollection newColl = new SupportElementTypeCollection (m_count);
+			SupportElementTypeCollection newColl = new SupportElementTypeCollection (Count);
 
-			Array.Copy(m_array, 0, newColl.m_array, 0, m_count);
+			CopyTo(newColl.m_array, 0);
 
-			newColl.m_count = m_count;
+			newColl.m_count = Count;
 			// Copying the version keeps the clone's counter in step, though enumerators of one
 			// never watch the other.
 			newColl.m_version = m_version;
@@ -351,9 +351,8 @@ namespace Syrofen.Domain
 			if (m_count + x.Count >= m_array.Length) 
 				this.EnsureCapacity(m_count + x.Count);
 
-			// Reads x's backing array directly, so x must be a plain list and not a wrapper, whose
-			// array is null.
-			Array.Copy(x.m_array, 0, m_array, m_count, x.Count);
+			// Copies through x's CopyTo, so x may also be a wrapper, whose array is null.
+			x.CopyTo(m_array, m_count);
 			m_count += x.Count;
 			++m_version;
 
