@@ -68,7 +68,7 @@ namespace Syrofen.Framework.Manager
 
         public virtual bool IsSynchronized			{ get { return m_array.IsSynchronized; } }
 
-        public virtual object SyncRoot				{ get { return m_array.SyncRoot; } }
+        public virtual object SyncRoot				{ get { return this; } }
 
         public virtual IElementListManagerElement this[int index]
         {
@@ -159,9 +159,9 @@ namespace Syrofen.Framework.Manager
 
         public virtual object Clone()
         {
-            ElementListManagerElementCollection newColl = new ElementListManagerElementCollection(m_count);
-            Array.Copy(m_array, 0, newColl.m_array, 0, m_count);
-            newColl.m_count = m_count;
+            ElementListManagerElementCollection newColl = new ElementListManagerElementCollection(Count);
+            CopyTo(newColl.m_array, 0);
+            newColl.m_count = Count;
             newColl.m_version = m_version;
 
             return newColl;
@@ -240,7 +240,7 @@ namespace Syrofen.Framework.Manager
             // grows it.
             if(m_count + x.Count >= m_array.Length)
                 this.EnsureCapacity(m_count + x.Count);
-            Array.Copy(x.m_array, 0, m_array, m_count, x.Count);
+            x.CopyTo(m_array, m_count);
             m_count += x.Count;
             m_version++;
             return m_count;

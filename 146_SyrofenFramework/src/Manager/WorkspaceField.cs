@@ -598,7 +598,7 @@ namespace Syrofen.Framework.Manager
         {
             get
             {
-                return m_array.SyncRoot;
+                return this;
             }
         }
        
@@ -656,9 +656,9 @@ namespace Syrofen.Framework.Manager
         /// </summary>
         public virtual object Clone()
         {
-            WorkspaceFieldVisiblityRuleCollection newColl = new WorkspaceFieldVisiblityRuleCollection(m_count);
-            System.Array.Copy(m_array, 0, newColl.m_array, 0, m_count);
-            newColl.m_count = m_count;
+            WorkspaceFieldVisiblityRuleCollection newColl = new WorkspaceFieldVisiblityRuleCollection(Count);
+            CopyTo(newColl.m_array, 0);
+            newColl.m_count = Count;
             newColl.m_version = m_version;
 
             return newColl;
@@ -971,7 +971,7 @@ namespace Syrofen.Framework.Manager
                 EnsureCapacity(m_count + x.Count);
             }
 
-            System.Array.Copy(x.m_array, 0, m_array, m_count, x.Count);
+            x.CopyTo(m_array, m_count);
             m_count += x.Count;
             m_version++;
 

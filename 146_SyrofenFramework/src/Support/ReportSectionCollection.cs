@@ -115,7 +115,7 @@ namespace Syrofen.Framework.Support
 
         public virtual object SyncRoot
         {
-            get { return m_array.SyncRoot; }
+            get { return this; }
         }
 
         public virtual Support.IReportSection this[int index]
@@ -159,9 +159,9 @@ namespace Syrofen.Framework.Support
         public virtual object Clone()
         {
             Syrofen.Framework.Support.ReportSectionCollection a =
-                new Syrofen.Framework.Support.ReportSectionCollection(m_count);
-            Array.Copy(m_array, 0, a.m_array, 0, m_count);
-            a.m_count = m_count;
+                new Syrofen.Framework.Support.ReportSectionCollection(Count);
+            CopyTo(a.m_array, 0);
+            a.m_count = Count;
             a.m_version = m_version;
             return a;
         }
@@ -283,9 +283,9 @@ namespace Syrofen.Framework.Support
             if (m_count + x.Count >= m_array.Length)
                 EnsureCapacity(m_count + x.Count);
 
-            // Reads the other list's backing array directly, so passing a wrapper (whose array is
-            // null) throws.
-            Array.Copy(x.m_array, 0, m_array, m_count, x.Count);
+            // Copies through the other list's CopyTo, so passing a wrapper (whose array is null)
+            // copies the items it wraps.
+            x.CopyTo(m_array, m_count);
             m_count += x.Count;
             m_version++;
 
