@@ -66,8 +66,8 @@ namespace Syrofen.StormSewerProduct.Support.File.DGN {
         /// <param name="targetDirectory">Target directory in which the compressed .DGN file should be extracted to.</param>
         /// <returns>Returns the name of the first .DGN found in byte array.  Not a full file name (not path) just a model name.</returns>
         public IList<string> GetModelNames(byte[] compressedBytes, string targetDirectory) {
-            // Stops after the first entry header, so no file content is written; a file already at
-            // that entry's target path is still deleted.
+            // Stops after the first entry header, so no file content is written and a file already
+            // at that entry's target path is left in place.
             string sourceFileName = UnzipFile(compressedBytes);
             IList<string> fileNames = Decompress(targetDirectory, sourceFileName, true);
 
@@ -231,9 +231,9 @@ namespace Syrofen.StormSewerProduct.Support.File.DGN {
                             extractedFiles.Add(path);
                         }
 
-                        // An existing file at the target path is removed, even in model-name mode
-                        // where nothing new is written.
-                        if (System.IO.File.Exists(path)) {
+                        // An existing file at the target path is removed only when files are
+                        // written, so model-name mode leaves existing files in place.
+                        if (!getFirstFilename && System.IO.File.Exists(path)) {
                             System.IO.File.Delete(path);
                         }
 
@@ -334,15 +334,16 @@ namespace Syrofen.StormSewerProduct.Support.File.DGN {
                 throw new InvalidDataException("The combined file contains an invalid entry length.");
             }
 
-            using (FileStream msOut = new FileStream(outFileName, FileMode.Create, FileAccess.Write, FileShare.None)) {
-                string dir = Path.GetDirectoryName(outFileName);
+            // The folder is created before the FileStream is opened, so the open can succeed.
+            string dir = Path.GetDirectoryName(outFileName);
 
-                if (!String.IsNullOrEmpty(dir) && dir != outFileName) {
-                    if (!Directory.Exists(dir)) {
-                        Directory.CreateDirectory(dir);
-                    }
+            if (!String.IsNullOrEmpty(dir) && dir != outFileName) {
+                if (!Directory.Exists(dir)) {
+                    Directory.CreateDirectory(dir);
                 }
+            }
 
+            using (FileStream msOut = new FileStream(outFileName, FileMode.Create, FileAccess.Write, FileShare.None)) {
                 byte[] bytes = new byte[4096];
                 int remaining = fileLength;
                 while (remaining > 0) {
