@@ -48,5 +48,16 @@ namespace Syrofen.Domain.StormSewer.Tests
             Assert.Equal(1.0 + depth / 0.05, spread[1].X, 3);
             Assert.Equal(depth, spread[0].Y, 3);
         }
+
+        [Fact]
+        public void CurveSimplificationFillsTheCountWithPointsTiedAtTheCutoff()
+        {
+            // Zigzag (0,0), (1,1), (2,0), (3,1), (4,0): the interior points are removed with areas
+            // 1, 1 and 2, so four points keep the ends, (3,1) and the first of the two tied at 1
+            // instead of leaving the last slot at (0,0).
+            GeometryPoint[] points = { new GeometryPoint(0, 0), new GeometryPoint(1, 1), new GeometryPoint(2, 0), new GeometryPoint(3, 1), new GeometryPoint(4, 0) };
+            GeometryPoint[] kept = GutterMathLibrary.VWCurveSimplificationFromNumber(points, 4);
+            Assert.Equal(new[] { 0.0, 1.0, 3.0, 4.0 }, System.Array.ConvertAll(kept, p => p.x));
+        }
     }
 }
