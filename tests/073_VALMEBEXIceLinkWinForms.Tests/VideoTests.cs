@@ -29,7 +29,8 @@ namespace VALMEBEX.IceLink.WinForms.Tests
         [Fact]
         public void ScreenSourceFrameIsShownByPictureBoxSink()
         {
-            using (var target = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(0, 0), Size = new Size(200, 150), BackColor = Marker, FormBorderStyle = FormBorderStyle.None })
+            // Below 072's window at the screen's corner: the two test projects run at the same time.
+            using (var target = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(0, 300), Size = new Size(200, 150), BackColor = Marker, FormBorderStyle = FormBorderStyle.None })
             using (var host = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(300, 0), Size = new Size(320, 240) })
             {
                 target.Show();
@@ -63,7 +64,7 @@ namespace VALMEBEX.IceLink.WinForms.Tests
         [Fact]
         public void OddRegionIsCapturedAtEvenSize()
         {
-            using (var target = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(0, 0), Size = new Size(200, 150), BackColor = Marker, FormBorderStyle = FormBorderStyle.None })
+            using (var target = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(0, 300), Size = new Size(200, 150), BackColor = Marker, FormBorderStyle = FormBorderStyle.None })
             {
                 target.Show();
                 PumpUntil(() => false, 300);
