@@ -68,12 +68,7 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
         /// </summary>
         internal void StartCursor(IECInstanceCursor cursor)
         {
-            cursor.Closed += HandleCursorClosed;
-            cursor.Closing += HandleCursorClosing;
-            cursor.ReadObject += HandleReadObject;
-            cursor.ReadingObject += HandleReadingObject;
-            cursor.ReadObjectReference += HandleReadObjectReference;
-            cursor.ReadingObjectReference += HandleReadingObjectReference;
+            RegisterForEvents(cursor);
             lock (m_cursors)
             {
                 m_cursors.Add(cursor);
@@ -182,21 +177,20 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
 
         private void RegisterForAllEvents()
         {
-            ECCursorClosedEventHandler closedHandler = new ECCursorClosedEventHandler(HandleCursorClosed);
-            ECCursorClosingEventHandler closingHandler = new ECCursorClosingEventHandler(HandleCursorClosing);
-            ECReadObjectEventHandler readHandler = new ECReadObjectEventHandler(HandleReadObject);
-            ECReadingObjectEventHandler readingHandler = new ECReadingObjectEventHandler(HandleReadingObject);
-            ECReadObjectReferenceEventHandler readRefHandler=new ECReadObjectReferenceEventHandler(HandleReadObjectReference);
-            ECReadingObjectReferenceEventHandler readingRefHandler = new ECReadingObjectReferenceEventHandler(HandleReadingObjectReference);
             foreach (IECInstanceCursor cursor in m_cursors)
             {
-                cursor.Closed += closedHandler;
-                cursor.Closing += closingHandler;
-                cursor.ReadObject += readHandler;
-                cursor.ReadingObject += readingHandler;
-                cursor.ReadObjectReference += readRefHandler;
-                cursor.ReadingObjectReference += readingRefHandler;
+                RegisterForEvents(cursor);
             }
+        }
+
+        private void RegisterForEvents(IECInstanceCursor cursor)
+        {
+            cursor.Closed += HandleCursorClosed;
+            cursor.Closing += HandleCursorClosing;
+            cursor.ReadObject += HandleReadObject;
+            cursor.ReadingObject += HandleReadingObject;
+            cursor.ReadObjectReference += HandleReadObjectReference;
+            cursor.ReadingObjectReference += HandleReadingObjectReference;
         }
 
         private void HandleReadObject(IECInstanceCursor eventGenerator, ECReadObjectEventArgs args)
