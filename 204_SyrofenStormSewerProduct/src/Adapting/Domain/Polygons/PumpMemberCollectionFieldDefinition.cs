@@ -88,9 +88,8 @@ namespace Syrofen.StormSewerProduct.Adapting.Domain.Polygons
 				((PumpStationElementManagerTableModel)CollectionTableEditorModel).PumpStationID = m_intPumpStationID;
 			}
 
-			// This relies on CollectionTableEditorModel being non-null, unlike the check just
-			// above it.
-			base.SetAttributeValue(aid, ((PumpStationElementManagerTableModel)CollectionTableEditorModel).CollectionFieldListManager);
+			// The given value is passed on as-is when CollectionTableEditorModel does not exist yet.
+			base.SetAttributeValue(aid, ( CollectionTableEditorModel != null ) ? ((PumpStationElementManagerTableModel)CollectionTableEditorModel).CollectionFieldListManager : avalue);
 		}
 
 		protected override object GetAttributeValue(int aid)
