@@ -165,6 +165,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Breaklines {
 
         private IList<GeometryPoint3D[]> ReadBreaklineShpGeometryImpl(string shpFileName, ref string errorMessage, out string[] labels) {
             ShapefileDataSourceReader reader = new ShapefileDataSourceReader();
+            try {
             reader.OpenDataFile(shpFileName);
             labels = null;
 
@@ -201,6 +202,10 @@ namespace Syrofen.StormSewerProduct.Application.Components.Breaklines {
                 geomData.Add(geoms[0]);
             }
             return geomData;
+            } finally {
+                reader.Close();
+                reader.Dispose();
+            }
         }
 
         private void WriteRow_PolylineZ(ShapefileDataSourceWriter shpWriter, Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines.BreaklinePolyline3DElement bElement) {
