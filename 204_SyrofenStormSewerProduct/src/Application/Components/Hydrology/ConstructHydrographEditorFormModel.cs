@@ -129,12 +129,13 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydrology
                hydrographGenerationProgress = new EyeCandyProgressForm(adapter, ApplicationModel.UserInterface.OwnerWindow);
             try
             {
-                // Exceptions from the engine are swallowed; the finally block still closes all
-                // forms, including the progress form.
+                // Exceptions from the engine are passed on to the caller; the finally block still
+                // closes all forms, including the progress form.
                 engine.Run(elements);
             }
             catch
             {
+                throw;
             }
             finally
             {
