@@ -317,7 +317,11 @@ namespace Syrofen.StormSewerProduct.Application.Components.Mesh
                             if (manningNsVal is double)
                                 currManningsN = (double)manningNsVal;
                             else
-                                double.TryParse((string)reader.GetFieldValue(ColumnName_ManningsN), out currManningsN);
+                            {
+                                double parsedManningsN;
+                                if (double.TryParse((string)reader.GetFieldValue(ColumnName_ManningsN), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out parsedManningsN))
+                                    currManningsN = parsedManningsN;
+                            }
                         }
                     }
 
