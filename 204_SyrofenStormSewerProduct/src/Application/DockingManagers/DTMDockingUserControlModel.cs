@@ -307,8 +307,8 @@ namespace Syrofen.StormSewerProduct.Application.DockingManagers
 		public void ZoomToCurrentTerrainModel()
 		{
 			DTMSettingElement currentDTM = DTMListViewModel.CurrentElement;
-			// This shows its own warning and returns false. It dereferences the setting, so
-			// CurrentElement must not be null here.
+			// This shows its own warning and returns false. It also returns false when
+			// CurrentElement is null.
 			if(!CheckIfTerrainModelSettingIsValid(currentDTM))
 			{
 				return ;
@@ -352,8 +352,12 @@ namespace Syrofen.StormSewerProduct.Application.DockingManagers
 		public void SetInactiveDTM()
 		{
 			DTMSettingElement currentDTM = DTMListViewModel.CurrentElement;
-			// Unlike SetActiveDTM, there is no validity or null check; a current element must
-			// exist.
+			// Unlike SetActiveDTM, there is no validity check; with no current element nothing
+			// is done.
+			if(currentDTM == null)
+			{
+				return ;
+			}
 			currentDTM.IsActive = false;
 			DTMListViewModel.RefreshImageIcons();
 
@@ -503,6 +507,10 @@ namespace Syrofen.StormSewerProduct.Application.DockingManagers
 		private bool CheckIfTerrainModelSettingIsValid(DTMSettingElement dtmSetting)
 		{
 			string warningInfo;
+			if(dtmSetting == null)
+			{
+				return false;
+			}
 			// Setting validity is checked first and its warning key is looked up in the text
 			// manager. Data validity is checked only when the settings are valid.
 			if(!dtmSetting.IsTerrainModelSettingValid(out warningInfo))
