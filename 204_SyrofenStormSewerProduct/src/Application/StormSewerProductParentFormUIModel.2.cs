@@ -409,7 +409,7 @@ namespace Syrofen.StormSewerProduct.Application
                         flexTableManagerElem = ftme;
                         break;
                     }
-                    else if (tableID == elementTypeId)
+                    else if (tableID == flexTableId)
                     {
                         flexTableManagerElem = ftme;
                         break;
