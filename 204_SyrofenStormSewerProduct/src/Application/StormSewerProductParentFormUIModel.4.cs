@@ -85,10 +85,18 @@ namespace Syrofen.StormSewerProduct.Application
          int lastElemId = 0, j0 = 0, j1 = 0;
          var rval = new Syrofen.Support.Support.HmIDCollection(ids.Count);
          // Builds the result by alternating node-like and conduit elements; stickyKids is read by
-         // j0 and conKids by j1. The loop runs ids.Count times, so each pass must consume exactly
-         // one element from one of the two lists.
+         // j0 and conKids by j1. The loop runs at most ids.Count times, so each pass must consume
+         // exactly one element from one of the two lists. Once stickyKids is used up, the rest of
+         // conKids is appended in its original order.
          for (int i = 0; i < ids.Count; i++)
          {
+            if (j0 >= stickyKids.Count)
+            {
+               while (j1 < conKids.Count)
+                  rval.Add(conKids[j1++]);
+               break;
+            }
+
             var id = stickyKids[j0];
             // An outfall is appended as it comes, and a conduit follows it (the trace gives the
             // outfall first, its nodes then links from the far end up).
