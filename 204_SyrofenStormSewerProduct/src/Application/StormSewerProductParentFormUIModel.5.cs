@@ -112,7 +112,7 @@ namespace Syrofen.StormSewerProduct.Application
 					filterPatterns.Add(PatternCategoryEnum.FlowGeneralPattern, true);
 					filterPatterns.Add(PatternCategoryEnum.WaterDemandVariationPattern, true);
 
-					this.ApplicationModel.GetActionFactory<WaterActionFactory>().GetOpenPatternEditorAction(filterPatterns, elementId);
+					this.ApplicationModel.GetActionFactory<WaterActionFactory>().GetOpenPatternEditorAction(filterPatterns, elementId).Execute();
 
 					break;
 
