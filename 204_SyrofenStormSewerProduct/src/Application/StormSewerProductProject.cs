@@ -612,10 +612,10 @@ namespace Syrofen.StormSewerProduct.Application
         /// </summary>
         protected override void PostOpen(ProjectProperties app)
         {
-            // The extension is lowercased here and compared against the lowercased settings
-            // extension further down. Because of this, a difference in letter case alone never
-            // triggers a rename.
-            string extension = Path.GetExtension(app.NominalProjectPath).ToLowerInvariant();
+            // The extension keeps its letter case here and is lowercased only when compared
+            // against the lowercased settings extension further down. Because of this, a
+            // difference in letter case alone never triggers a rename.
+            string extension = Path.GetExtension(app.NominalProjectPath);
             ((StormSewerProductSettingsFile)LeadProjectFile).PostOpen(app);
             INumericalEngine stormDerivedEngine = DomainDataSet.NumericalEngine("StormDerivedEngine");
             ((StormDerivedNumericalEngine)stormDerivedEngine).SetCalculationOptionsRetriever(new SewerGEMSCalculationOptionsRetriever(DomainDataSet));
@@ -652,7 +652,7 @@ namespace Syrofen.StormSewerProduct.Application
             // The project was opened through a different extension, for example a file from
             // another edition. Every project file is given this product's extension so the next
             // save writes the native files.
-            if (extension != SettingsFileExtension.ToLowerInvariant())
+            if (extension.ToLowerInvariant() != SettingsFileExtension.ToLowerInvariant())
             {
                 for (int i = 0; i < ProjectFiles.Count; i++)
                 {
