@@ -72,13 +72,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Alternatives
         public override void BeginEdit()
         {
             // Keeps only the first snapshot for the current row until EndEdit or CancelEdit clears
-            // it, so repeated BeginEdit calls don't move the undo baseline. The snapshot comes
-            // from Begin, so Begin must run first.
+            // it, so repeated BeginEdit calls don't move the undo baseline. The snapshot is taken
+            // from the row's current values.
             if (UndoManager != null &&
                 Position != ElementEditorModelBase.NO_POSITION &&
                 m_propertymapBefore == null)
             {
-                m_propertymapBefore = ElementDataMap[Position];
+                m_propertymapBefore = new PropertyMap(ElementProperties);
+                m_propertymapBefore.GetFrom(ElementAt(Position));
             }
         }
 
@@ -217,7 +218,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Alternatives
             propAfter.GetFrom(ElementAt(Position));
 
             UndoableDisconnectedElementModifyAction elementmodifyaction =
-                NewModifyAction(propAfter);
+                new UndoableDisconnectedElementModifyAction(ElementAt(Position), m_propertymapBefore, propAfter);
             UndoManager.AddAction(elementmodifyaction);
         }
 
