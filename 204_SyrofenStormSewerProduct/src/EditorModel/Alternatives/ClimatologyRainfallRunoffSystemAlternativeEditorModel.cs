@@ -339,6 +339,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Alternatives {
         FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(field.Name,
                                                               this,
                                                               field as IEnumeratedField));
+        ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count-1]).ValueSet += InitializeAdjustmentData;
 
         //Monthly Climate Adjust Constant
         AddFieldDefinition("ConstantClimateType_ClimateAdjustment",
