@@ -107,7 +107,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Domain
     /// <param name="fieldLabel">The field label.</param>
     protected void AddChoiceFieldDefinition(string fieldLabel)
     {
-      IField fld = CollectionFieldListManager.Field("CoverType");
+      IField fld = CollectionFieldListManager.Field(fieldLabel);
       FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(fld.Name, this, (global::Syrofen.Domain.IEnumeratedField)fld, true, string.Empty));
     }
 
