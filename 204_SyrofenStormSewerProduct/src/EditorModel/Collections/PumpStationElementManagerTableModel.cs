@@ -109,9 +109,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
         {
             HmIDCollection aHmIDCollection = new HmIDCollection();
             int intFinalCount = this.Count;
-            // Stops one short of Count, so the last row (the grid's new-row placeholder) is never
-            // read as an ID; with Count 3 only rows 0 and 1 are returned.
-            for (int i = 0; i < intFinalCount - 1; i++)
+            // AllowNew is false, so there is no new-row placeholder and every row up to Count is
+            // read as an ID.
+            for (int i = 0; i < intFinalCount; i++)
             {
                 // Field definition 0 is PumpID because InitializeFieldDefinitions adds it first;
                 // reordering those additions changes what this returns.
