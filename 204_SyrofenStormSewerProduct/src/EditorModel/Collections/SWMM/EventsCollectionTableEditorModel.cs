@@ -160,6 +160,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.SWMM
             if (form.ShowDialog() == System.Windows.Forms.DialogResult.OK) 
             {
                 ((BindingFieldDefinitionBase)(DomainFieldDefinition)this.FieldDefinitionNamed(dateFieldLabel)).Value = form.DateSelected;  
+                ((BindingFieldDefinitionBase)(DomainFieldDefinition)this.FieldDefinitionNamed(timeFieldLabel)).Value = form.DateSelected;
             }
         }
 
