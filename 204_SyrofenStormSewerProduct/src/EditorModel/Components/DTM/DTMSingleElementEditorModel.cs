@@ -510,7 +510,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.DTM
                     DTMSettingElement.DTMFileProxy = dtmFileProxy;
                     DTMSettingElement.DTMModelString = demData.DTMModelString;
                 }
-                else if (demData is IDgnLoadable)
+                else if (demData is IDgnLoadable && !string.IsNullOrEmpty(dgnPath))
                 {
                     DTMSettingElement.DTMFilePath = demData.DTMModelString;
                     DTMSettingElement.DTMModelString = demData.DTMModelString;
