@@ -41,7 +41,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydrology
         /// </summary>
         public override IReportGenerator NewReportGenerator(int elementId)
         {
-            IReportGenerator reportGenerator = new Syrofen.Framework.Windows.Forms.XtraReports.Support.XtraReportGenerator("Hydrographs", TextManager.Current["ReportTitle", TextManager.Current[StandardSupportElementTypeName.GetStandardSupportElementTypeName(ElementTypeID)], ElementLabel], 0, elementId);
+            IReportGenerator reportGenerator = new Syrofen.Framework.Windows.Forms.XtraReports.Support.XtraReportGenerator("Hydrographs", TextManager.Current["ReportTitle", TextManager.Current[StandardSupportElementTypeName.GetStandardSupportElementTypeName(ElementTypeID)], ElementLabelFor(elementId)], 0, elementId);
 
             // Add element details section
             IReportSection reportSection = new Syrofen.Framework.Windows.Forms.XtraReports.Support.XtraReportSection("ElementDetailsSection", TextManager.Current["ElementDetailsSection"], reportGenerator);
@@ -89,9 +89,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydrology
             graphSection.GraphWidth = 600;
             graphSection.Scale = true;
             graphSection.UseLegends = false;
-            // When the chart refreshes, its header is set to ElementLabel. ElementLabel reads
-            // ElementId, not the elementId passed to this method.
-            graphSection.GraphRefreshed += new GraphRefreshedEventHandler(Hydrograph_GraphRefreshed);
+            // When the chart refreshes, its header is set to the label of the elementId passed
+            // to this method.
+            graphSection.GraphRefreshed += new GraphRefreshedEventHandler(delegate(object chartControl)
+            {
+                LineChartControl graphControl = (LineChartControl)chartControl;
+                (graphControl.Chart.Header as Steema.TeeChart.TextShape).Text = ElementLabelFor(elementId);
+            });
             reportGenerator.ReportSections.Add(graphSection);
 
             return reportGenerator;
@@ -120,10 +124,15 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydrology
         {
             get
             {
-                IDomainFieldDefinition labelField = (IDomainFieldDefinition)FieldDefinitionNamed("Label");
-                IDomainFieldDefinition tagField = (IDomainFieldDefinition)FieldDefinitionNamed("Hydrographs_Tag");
-                return TextManager.Current["HydrographLabel", ((string)labelField.GetValue(ElementId)).PadRight(16), ((string)tagField.GetValue(ElementId)).PadRight(6)];
+                return ElementLabelFor(ElementId);
             }
+        }
+
+        private string ElementLabelFor(int id)
+        {
+            IDomainFieldDefinition labelField = (IDomainFieldDefinition)FieldDefinitionNamed("Label");
+            IDomainFieldDefinition tagField = (IDomainFieldDefinition)FieldDefinitionNamed("Hydrographs_Tag");
+            return TextManager.Current["HydrographLabel", ((string)labelField.GetValue(id)).PadRight(16), ((string)tagField.GetValue(id)).PadRight(6)];
         }
 
         protected override void InitializeFieldDefinitions()
@@ -175,14 +184,6 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydrology
             ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("Label"), 15));
             ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("Hydrographs_Tag"), 10));
             ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("Hydrographs_SourceScenarioID"), 15));
-        }
-
-        private void Hydrograph_GraphRefreshed(object chartControl)
-        {
-            // The cast assumes the chart control is a LineChartControl and its header is a
-            // TextShape.
-            LineChartControl graphControl = (LineChartControl)chartControl;
-            (graphControl.Chart.Header as Steema.TeeChart.TextShape).Text = ElementLabel;
         }
     }
 }
