@@ -29,10 +29,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Mesh
 			if (supportsSingleHeaderColumn)
 			{
 				// After the first removal the list shifts left, so the second RemoveAt(1) drops
-				// what was originally the third column. With columns X and Y only, this index is
-				// out of range.
+				// what was originally the third column. With columns X and Y only, there is no
+				// such column, so only the first column is removed.
 				ColumnDefinitions.RemoveAt(0);
-				ColumnDefinitions.RemoveAt(1);
+				if (ColumnDefinitions.Count > 1)
+					ColumnDefinitions.RemoveAt(1);
 			}
 
 		}
