@@ -470,7 +470,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     IEditField materialFld = EditableDomainElementField("Physical_GutterMaterial", "Physical");
                     // Building the list also writes the catalog gutter's material into the
                     // element, so the material always follows the catalog entry.
-                    materialFld.SetValue(ElementId, strGutMat);
+                    materialFld.SetValue(id, strGutMat);
                 }
                 return m_listGutterMaterials;
             }
@@ -481,8 +481,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 if (m_listGutterAllMaterials == null)
                 {
                     // LibraryMap is shared with the pressure pipe and cross-section builders. It
-                    // is cleared here, so after this call it holds only Manning's n for each
-                    // label.
+                    // is cleared here, so after this call it holds all four roughness values for
+                    // each label.
                     LibraryMap.Clear();
                     EngineeringLibraryCollection m_erroroughnessCoefficient_cols = EngineeringLibraryService.EngineeringLibraries("MaterialLibrary", (HmiProductBeta)ApplicationModel.Description.HmiProduct);
                     m_listGutterAllMaterials = new ArrayList();
@@ -502,8 +502,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                 m_listGutterAllMaterials.Add(new DictionaryEntryEx(value, value, DictionaryEntryExStringType.Key));
 
                                 IField mannField = library.EngineeringLibraryField("MaterialLibraryManningsCoefficient");
+                                IField kuttersField = library.EngineeringLibraryField("MaterialLibraryKuttersNCoefficient");
+                                IField roughnessField = library.EngineeringLibraryField("MaterialLibraryRoughnessHeight");
+                                IField hazenWilliamsField = library.EngineeringLibraryField("MaterialLibraryHazenWilliamsCCoefficient");
                                 MaterialRoughnesses roughness = new MaterialRoughnesses();
                                 roughness.ManningsN = ((IUnitizedField)mannField).GetDoubleValue(hmid_col[j]);
+                                roughness.KuttersN = ((IUnitizedField)kuttersField).GetDoubleValue(hmid_col[j]);
+                                roughness.DarcyWeisbachE = ((IUnitizedField)roughnessField).GetDoubleValue(hmid_col[j]);
+                                roughness.HazenWilliamsC = ((IUnitizedField)hazenWilliamsField).GetDoubleValue(hmid_col[j]);
                                 LibraryMap.Add(value, roughness);
                             }
                         }
