@@ -670,6 +670,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             if (!m_boolIsCommitting)
             {
                 m_boolIsCommitting = true;
+                try
+                {
                 object value = ((IDomainFieldDefinition)sender).GetValue(ElementId);
 
                 // A string id is converted to int so the lookup below can use it. A non-numeric
@@ -761,7 +763,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     
                     this.Commit();
                 }
-                m_boolIsCommitting = false;
+                }
+                finally
+                {
+                    m_boolIsCommitting = false;
+                }
             }
         }
 
