@@ -568,9 +568,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 			}
 
 			// For non-standard field types, the SUDA read-only setting replaces every earlier
-			// result. This dereferences dField, so the field must be an IDomainField when it
-			// reaches this point.
-			if (!dField.FieldType.IsStandardType)
+			// result. This applies only when the field is an IDomainField.
+			if (dField != null && !dField.FieldType.IsStandardType)
 			{
 				bool sudaReadOnly = GenericFieldDefinitionFactory.GetSUDAReadOnly(dField);
 
