@@ -207,9 +207,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 						}
 
 						Syrofen.Support.Support.IField boundaryConditionType = DomainElementField("BoundaryConditionType", "BoundaryCondition");
-						// This reads ElementId rather than the elementID parameter, so the
-						// boundary condition comes from the model's current element.
-						int boundaryConditionTypeVal = (int)boundaryConditionType.GetValue(ElementId);
+						// This reads the elementID parameter, so the boundary condition comes
+						// from the row being evaluated.
+						int boundaryConditionTypeVal = (int)boundaryConditionType.GetValue(elementID);
 
 						// A headwall whose boundary condition is a pond outlet never shows its own
 						// upstream pond selector.
