@@ -373,6 +373,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
         private void InitializeConnectedLinkIds(HmIDCollection elementIds, int startPosition)
         {
             ElementIDMap.Clear();
+            LinkIDMap.Clear();
             PositionMap.Clear();
             LinkPositionMap.Clear();
             LinkLabelMap.Clear();
@@ -407,9 +408,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
                         ElementIDMap[position++] = incomingID;
                         LinkCount++;
 
-                        // LinkIDMap is never cleared, unlike the other maps, so pipe-to-node
-                        // entries build up across rebuilds and the same node can be added more
-                        // than once.
+                        // LinkIDMap is rebuilt along with the other maps and records each listed
+                        // node that a pipe appears under.
                         if (!LinkIDMap.ContainsKey(incomingID)) { LinkIDMap[incomingID] = new List<int>(); }
                         LinkIDMap[incomingID].Add(elementIds[i]);
                     }
