@@ -69,7 +69,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Graphing
 				DateTime simulationStartTime = new DateTime(date.Year, date.Month, date.Day, time.Hour, time.Minute,
 					time.Second, time.Millisecond);
 
-				return base.GetSimulationStartDateTime(scenarioId);
+				return simulationStartTime;
 			}
 			// Without both field names, the current time is used as the start.
 			return DateTime.Now;
@@ -667,13 +667,13 @@ namespace Syrofen.StormSewerProduct.EditorModel.Graphing
             string engineName=ActiveEngineLibrary.GetActiveNumericalEngineName(DomainDataSet,scenario.Id);
 
             // With no duration, the end time stays equal to the start, so the reader is asked for
-            // a zero-length window. The duration value is added as seconds, so 3600 ends the
+            // a zero-length window. The duration value is added as minutes, so 60 ends the
             // window one hour after the start.
             if (HasDurationField(calcOptionsId) && engineName != "GVFEngine")
             {
                IField simulationDurationField =
 				ActiveEngineLibrary.GetSimulationDurationField(DomainDataSet, scenario.Id);
-               simulationEndTime = simulationStartTime.AddSeconds((double)simulationDurationField.GetValue(calcOptionsId));
+               simulationEndTime = simulationStartTime.AddMinutes((double)simulationDurationField.GetValue(calcOptionsId));
             }
              
             // The alternative id is taken from the scenario argument, so the signal reference
