@@ -290,7 +290,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
     {
       get
       {
-        // Built once and cached; later changes to the base map or a new project do not rebuild it.
+        // Built once per project and cached; later changes to the base map do not rebuild it.
         if (m_fieldMap == null)
         {
           m_fieldMap = base.FieldIDToFieldMap;
@@ -422,6 +422,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       Project = project as IDomainProject;
       // Element manager type 20 matches the type given to the base constructor.
       m_manager = (project as IDomainProject).DomainDataSet.DomainElementManager(20);
+      m_fieldMap = null;
+      ResetFieldMap();
       m_undomanager = project.UndoManager;
       this.SetNumericPresentationManager(project.NumericPresentationManager);
       InitializeElementIds();
