@@ -460,6 +460,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             // Clearing first keeps a reopened project from having its columns added twice.
             FieldDefinitions.Clear();
             ColumnDefinitions.Clear();
+            m_fieldMap = null;
+            ResetFieldMap();
             InitializeFieldDefinitions();
             InitializeColumnDefinitions();
 
