@@ -276,8 +276,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         #region Public Properties
 
         /// <summary>
-        /// Built once and cached. The names added here are different from the StandardStatistics
-        /// fields the columns use.
+        /// Built once and cached. The names added here include the StandardStatistics fields the
+        /// columns use.
         /// </summary>
         public override System.Collections.IDictionary FieldIDToFieldMap
             {
@@ -296,6 +296,18 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                         m_fieldMap.Add(labelField.Name, labelField);
                         }
 
+                    rField = ResultField("StandardStatistics_TimeToMaximumRENDATIA",
+                        "StandardStatistics", "GVFPressureEngine");
+                    if (!m_fieldMap.Contains(rField.Name))
+                        {
+                        m_fieldMap.Add(rField.Name, rField);
+                        }
+                    rField = ResultField("StandardStatistics_MaximumRENDATIA",
+                        "StandardStatistics", "GVFPressureEngine");
+                    if (!m_fieldMap.Contains(rField.Name))
+                        {
+                        m_fieldMap.Add(rField.Name, rField);
+                        }
                     rField = ResultField("NodeStatisticsResults_TimeToMaxRendatia",
                         "NodeStatisticsResults", "GVFPressureEngine");
                     if (!m_fieldMap.Contains(rField.Name))
@@ -411,6 +423,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             Project = project as IDomainProject;
             // Element manager type 7 is the one this table uses for its rows.
             m_manager = (project as IDomainProject).DomainDataSet.DomainElementManager(7);
+            m_fieldMap = null;
+            ResetFieldMap();
             m_undomanager = project.UndoManager;
 
             SetNumericPresentationManager(project.NumericPresentationManager);
