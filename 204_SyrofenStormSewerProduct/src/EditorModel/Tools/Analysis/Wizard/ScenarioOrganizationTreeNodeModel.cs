@@ -88,9 +88,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
         #region Methods (2) 
 
         /// <summary>
-        /// Each call increments the node's own counter, so calling it again carries on from the
-        /// values left behind. A root with duration 1 yields durations 2 to 5 on the first call and
-        /// 6 onward on the next.
+        /// Each call counts on from the node's own values without changing them, so every call
+        /// yields the same children. A root with duration 1 yields durations 2 to 5.
         /// </summary>
         public override TreeNodeModelBaseEx[] GetChildren()
         {
@@ -101,16 +100,17 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
                 // Only the first root gets four children. Other roots get one child, so a root
                 // with return period 2 produces the single label for return period 2, duration 2.
                 bool isAddDurationSibling = ReturnPeriod == 1;
+                int duration = Duration;
                 treeNodeModels.Add(new ScenarioOrganizationTreeNodeModel(Type, 2, this,
-                    TextManager.Current["ScenarioWizard_Organization_ReturnPeriodDuration", ReturnPeriod.ToString(), (++Duration).ToString()]));
+                    TextManager.Current["ScenarioWizard_Organization_ReturnPeriodDuration", ReturnPeriod.ToString(), (++duration).ToString()]));
                 if (isAddDurationSibling)
                 {
                     treeNodeModels.Add(new ScenarioOrganizationTreeNodeModel(Type, 3, this,
-                        TextManager.Current["ScenarioWizard_Organization_ReturnPeriodDuration", ReturnPeriod.ToString(), (++Duration).ToString()]));
+                        TextManager.Current["ScenarioWizard_Organization_ReturnPeriodDuration", ReturnPeriod.ToString(), (++duration).ToString()]));
                     treeNodeModels.Add(new ScenarioOrganizationTreeNodeModel(Type, 4, this,
-                        TextManager.Current["ScenarioWizard_Organization_ReturnPeriodDuration", ReturnPeriod.ToString(), (++Duration).ToString()]));
+                        TextManager.Current["ScenarioWizard_Organization_ReturnPeriodDuration", ReturnPeriod.ToString(), (++duration).ToString()]));
                     treeNodeModels.Add(new ScenarioOrganizationTreeNodeModel(Type, 5, this,
-                        TextManager.Current["ScenarioWizard_Organization_ReturnPeriodDuration", ReturnPeriod.ToString(), (++Duration).ToString()]));
+                        TextManager.Current["ScenarioWizard_Organization_ReturnPeriodDuration", ReturnPeriod.ToString(), (++duration).ToString()]));
                 }
             }
             else
@@ -118,16 +118,17 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
                 // Same rule as above with the roles swapped: the root with duration 1 gets return
                 // periods 2 to 5, other roots get only the next one.
                 bool isAddDurationSibling = Duration == 1;
+                int returnPeriod = ReturnPeriod;
                 treeNodeModels.Add(new ScenarioOrganizationTreeNodeModel(Type, 2, this,
-                    TextManager.Current["ScenarioWizard_Organization_DurationReturnPeriod", Duration.ToString(), (++ReturnPeriod).ToString()]));
+                    TextManager.Current["ScenarioWizard_Organization_DurationReturnPeriod", Duration.ToString(), (++returnPeriod).ToString()]));
                 if (isAddDurationSibling)
                 {
                     treeNodeModels.Add(new ScenarioOrganizationTreeNodeModel(Type, 3, this,
-                        TextManager.Current["ScenarioWizard_Organization_DurationReturnPeriod", Duration.ToString(), (++ReturnPeriod).ToString()]));
+                        TextManager.Current["ScenarioWizard_Organization_DurationReturnPeriod", Duration.ToString(), (++returnPeriod).ToString()]));
                     treeNodeModels.Add(new ScenarioOrganizationTreeNodeModel(Type, 4, this,
-                        TextManager.Current["ScenarioWizard_Organization_DurationReturnPeriod", Duration.ToString(), (++ReturnPeriod).ToString()]));
+                        TextManager.Current["ScenarioWizard_Organization_DurationReturnPeriod", Duration.ToString(), (++returnPeriod).ToString()]));
                     treeNodeModels.Add(new ScenarioOrganizationTreeNodeModel(Type, 5, this,
-                        TextManager.Current["ScenarioWizard_Organization_DurationReturnPeriod", Duration.ToString(), (++ReturnPeriod).ToString()]));
+                        TextManager.Current["ScenarioWizard_Organization_DurationReturnPeriod", Duration.ToString(), (++returnPeriod).ToString()]));
                 }
             }
 
@@ -135,7 +136,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
         }
 
         /// <summary>
-        /// These counters change inside GetChildren and hold the last value handed to a child.
+        /// These values belong to the node; GetChildren counts on from them without changing them.
         /// </summary>
         private int Duration
         {
