@@ -446,9 +446,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
             IField stormEventGroupType = sem.SupportElementField("StormEventGroupType");
 
             FilterContextCollection fcc = new FilterContextCollection();
-            fcc.Add(stormEventGroupType, ComparisonOperator.LessThan, 5);
-            fcc.Add(stormEventGroupType, ComparisonOperator.LessThan, (int)StormEventGroupTypeEnum.Synthetic);
-            fcc.Add(stormEventGroupType, ComparisonOperator.LessThan, 7);
+            fcc.Add(stormEventGroupType, ComparisonOperator.NotEqualTo, 5);
+            fcc.Add(stormEventGroupType, ComparisonOperator.NotEqualTo, (int)StormEventGroupTypeEnum.Synthetic);
+            fcc.Add(stormEventGroupType, ComparisonOperator.NotEqualTo, 7);
             // The ID collection is disposed once the choices are built; the wrapper is used only
             // inside this block.
             using (IHmIDDelayedCollection hmidc = sem.SelectElementIDs(new SortContextCollection(), fcc))
