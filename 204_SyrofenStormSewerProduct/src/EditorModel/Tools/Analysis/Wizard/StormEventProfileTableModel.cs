@@ -111,9 +111,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
                 StormEventProfileElement element = ((ObjectListManagerBase)StormEventProfileElementManager).Elements()[i] as StormEventProfileElement;
                 Guid libraryRef = Guid.Empty;
                 Guid profileRef = Guid.Empty;
-                // Both strings must be non-empty even for AEP groups, where only the library is
-                // checked as a GUID afterwards.
-                if (string.IsNullOrEmpty(element.ProfileLibrary) == false && string.IsNullOrEmpty(element.Profile) == false)
+                // The library must be non-empty. The curve must be too, except for AEP groups,
+                // where only the library is checked as a GUID afterwards.
+                if (string.IsNullOrEmpty(element.ProfileLibrary) == false && (eventGroupType == StormEventGroupTypeEnum.AEP || string.IsNullOrEmpty(element.Profile) == false))
                 {
                     try
                     {
