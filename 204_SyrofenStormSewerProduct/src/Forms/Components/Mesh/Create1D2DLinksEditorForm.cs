@@ -121,6 +121,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Mesh
       // A format change, such as a change of units, must redraw every bound field. DisposeEvents
       // detaches this handler again.
       CreateLinksFormModel.CreateLinksEditorModel.FormatChanged += CreateLinksEditorModel_FormatChanged;
+      buttonGenerateMesh.Click -= buttonGenerateMesh_Click;
       buttonGenerateMesh.Click += buttonOK_Click;
       buttonCancel.Click += buttonCancel_Click;
     }
@@ -263,7 +264,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Mesh
       }
 
       if (!shouldReturnFromForm)
-        Close();
+        buttonGenerateMesh_Click(sender, e);
     }
 
     private void buttonCancel_Click(object sender, EventArgs e)
@@ -304,6 +305,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Mesh
           }
           else
           {
+            this.DialogResult = DialogResult.None;
             FormLibrary.EnableOwnerWindow(this);
           }
         }
@@ -314,6 +316,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Mesh
       }
       else
       {
+        this.DialogResult = DialogResult.None;
         base.ShowWarning(warningMessage);
       }
     }
