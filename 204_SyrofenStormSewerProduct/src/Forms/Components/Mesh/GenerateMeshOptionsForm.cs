@@ -143,6 +143,7 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Mesh
             // Detaching stops the shared editor model from holding a reference to this form and
             // refreshing its controls after disposal.
             MeshGenerationOptionsFormModel.MeshGenerationEditorModel.FormatChanged -= new FormatChangeHandler(MeshGenerationEditorModel_FormatChanged);
+            ((FieldDefinitionBase)fdcUseScalableMeshTerrain.FieldDefinition).ValueSet -= new EventHandler(UseScalableMesh_ValueSet);
 
             buttonGenerateMesh.Click -= new EventHandler(buttonOK_Click);
             buttonCancel.Click -= new EventHandler(buttonCancel_Click);
