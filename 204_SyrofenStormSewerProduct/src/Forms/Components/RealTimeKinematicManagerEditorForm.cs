@@ -351,6 +351,18 @@ namespace Syrofen.StormSewerProduct.Forms.Components
             RealTimeKinematicEditorModel.FormatChanged -= new FormatChangeHandler(RealTimeKinematicEditorModel_FormatChanged);
             RealTimeKinematicEditorModel.PositionChanged -= new PositionChangeHandler(RealTimeKinematicEditorModel_PositionChanged);
             RealTimeKinematicEditorModel.ItemsChanged -= new ItemsChangedEventHandler(RealTimeKinematicEditorModel_ItemsChanged);
+
+            // The ValueSet handlers attached in InitializeBindings live on the field definitions,
+            // which outlast this form, so they are removed here as well.
+            this.fieldDefinitionControlRapidInflowR.FieldDefinition.ValueSet -= new EventHandler(fieldDefinitionControlRapidInflowR_ValueSet);
+            this.fieldDefinitionControlRapidInflowT.FieldDefinition.ValueSet -= new EventHandler(fieldDefinitionControlRapidInflowT_ValueSet);
+            this.fieldDefinitionControlRapidInflowK.FieldDefinition.ValueSet -= new EventHandler(fieldDefinitionControlRapidInflowK_ValueSet);
+            this.fieldDefinitionControlModInfiltrationR.FieldDefinition.ValueSet -= new EventHandler(fieldDefinitionControlModInfiltrationR_ValueSet);
+            this.fieldDefinitionControlModInfiltrationT.FieldDefinition.ValueSet -= new EventHandler(fieldDefinitionControlModInfiltrationT_ValueSet);
+            this.fieldDefinitionControlModInfiltrationK.FieldDefinition.ValueSet -= new EventHandler(fieldDefinitionControlModInfiltrationK_ValueSet);
+            this.fieldDefinitionControlSlowInfiltrationR.FieldDefinition.ValueSet -= new EventHandler(fieldDefinitionControlSlowInfiltrationR_ValueSet);
+            this.fieldDefinitionControlSlowInfiltrationT.FieldDefinition.ValueSet -= new EventHandler(fieldDefinitionControlSlowInfiltrationT_ValueSet);
+            this.fieldDefinitionControlSlowInfiltrationK.FieldDefinition.ValueSet -= new EventHandler(fieldDefinitionControlSlowInfiltrationK_ValueSet);
             base.DisposeEvents();
         }
 
