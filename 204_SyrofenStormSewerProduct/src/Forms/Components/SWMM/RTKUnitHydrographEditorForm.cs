@@ -116,6 +116,8 @@ namespace Syrofen.StormSewerProduct.Forms.Components.SWMM
 
       SWMMRTKUnitHydrographEditorFormModel.SWMMRTKUnitHydrographListViewControlModel.SWMMRTKUnitHydrographListViewEditorModel.SWMMRTKUnitHydrographCollectionOverrideTableEditorModel.FormatChanged -= new Framework.Support.FormatChangeHandler( SWMMRTKUnitHydrograph_FormatChanged );
       SWMMRTKUnitHydrographEditorFormModel.SWMMRTKUnitHydrographListViewControlModel.SWMMRTKUnitHydrographListViewEditorModel.SWMMRTKUnitHydrographDefaultTableEditorModel.FormatChanged -= new Framework.Support.FormatChangeHandler( SWMMRTKUnitHydrograph_FormatChanged );
+
+      SWMMRTKUnitHydrographEditorFormModel.SWMMRTKUnitHydrographListViewControlModel.SWMMRTKUnitHydrographListViewEditorModel.SWMMRTKUnitHydrographDefaultTableEditorModel.ItemsChanged -= new Framework.Adapting.ItemsChangedEventHandler( SWMMRTKUnitHydrographDefaultTableEditorModel_ItemsChanged );
     }
 
     /// <summary>
