@@ -215,9 +215,9 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Statistics
         private void fieldDefinitionControlObjectName_ValueSet(object ob, EventArgs e)
         {
             ChoiceFieldDefinition choiceFieldDefinition = (ChoiceFieldDefinition)ob;
-            // The object ID comes from the first choice entry, not from the field value; a value
+            // The object ID comes from the field value; a value
             // of 0 or less means nothing is selected, and then the variable is left as it is.
-            int objectID = (int)((DictionaryEntryEx)choiceFieldDefinition.Choices[0]).Value;
+            int objectID = (int)choiceFieldDefinition.Value;
             if (objectID > 0)
             {
                 if (StatisticsSingleElementEditorFormModel.DomainDataSet.Exists(objectID))
