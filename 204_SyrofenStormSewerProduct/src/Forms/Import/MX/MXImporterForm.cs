@@ -447,6 +447,7 @@ namespace Syrofen.StormSewerProduct.Forms.Import.MX
                     MessageBox.Show(pMXFileChecker.MissingIRLFiles[iCounter] + TextManager.Current["MXMissingError"],
                         "", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
+                return;
             }
 
             
