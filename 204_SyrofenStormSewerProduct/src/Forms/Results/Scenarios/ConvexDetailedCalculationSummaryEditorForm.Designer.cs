@@ -442,6 +442,7 @@ namespace Syrofen.StormSewerProduct.Forms.Results.Scenarios
             this.fieldDefinitionControlPondSubnetwork.UnitWidth = 0;
             this.fieldDefinitionControlPondSubnetwork.UseDropdownButton = false;
             this.fieldDefinitionControlPondSubnetwork.UseExtraEditButton2 = false;
+            this.fieldDefinitionControlPondSubnetwork.ComboSelectionCommitted += new Syrofen.Framework.Adapting.ComboSelectionCommittedHandler(this.fieldDefinitionControlPondSubnetwork_ComboSelectionCommitted);
             // 
             // statusProvider
             // 
@@ -950,6 +951,11 @@ namespace Syrofen.StormSewerProduct.Forms.Results.Scenarios
         private void fieldDefinitionControlNodeSubnetwork_ComboSelectionCommitted(object sender, ComboSelectionCommittedEventArgs e)
 		{
 			DetailedCalculationSummaryFormModel.NodeReportTableModel.Filter((int)e.Value);
+		}
+
+        private void fieldDefinitionControlPondSubnetwork_ComboSelectionCommitted(object sender, ComboSelectionCommittedEventArgs e)
+		{
+			DetailedCalculationSummaryFormModel.PondReportTableModel.Filter((int)e.Value);
 		}
 
         private void fieldDefinitionControlPipeSubnetwork_ComboSelectionCommitted(object sender, ComboSelectionCommittedEventArgs e)
