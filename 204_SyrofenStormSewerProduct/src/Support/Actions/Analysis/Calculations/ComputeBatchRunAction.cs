@@ -194,7 +194,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 					IUserNotification userNotification2 = domainProject.UserNotificationManager.Elements()[k] as IUserNotification;
 					if (userNotification2.Level == NotificationLevel.Error)
 					{
-						MessageBoxLibrary.ShowWarning(TextManager.Current["BatchRunHasErrors"], domainApplicationModel.Description.Label);
+						ShowWarning(TextManager.Current["BatchRunHasErrors"]);
 						break;
 					}
 				}
