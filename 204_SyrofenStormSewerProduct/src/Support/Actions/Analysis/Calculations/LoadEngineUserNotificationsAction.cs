@@ -368,7 +368,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 				{
 					IApplicationModel applicationModel = queryApplicationState.QueryApplicationModel<IApplicationModel>();
 					applicationModel.GetActionFactory<ActionFactory>().GetShowDockingManagerAction(Guid.Empty,
-						DockingManagerType.UserNotifications);
+						DockingManagerType.UserNotifications).Execute();
 				}
 
 				return hasErrors;
