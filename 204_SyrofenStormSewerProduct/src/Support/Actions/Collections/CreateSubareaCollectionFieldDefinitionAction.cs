@@ -80,7 +80,9 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Collections
                 {
                     // Non-alternative fields reuse the shared SubareaCollection definition. The
                     // "as" cast gives null if that name maps to another definition type.
-                    cfd = DomainEditorModel.FieldDefinitionNamed(CollectionFieldDefinitionEnum.SubareaCollection.ToString()) as CollectionDomainFieldDefinition;
+                    // A new definition is built when no such definition is found.
+                    cfd = DomainEditorModel.FieldDefinitionNamed(CollectionFieldDefinitionEnum.SubareaCollection.ToString()) as CollectionDomainFieldDefinition
+                          ?? NewCollectionFieldDefinition(queryApplicationState.QueryApplicationModel<IApplicationModel>(), npm, null);
                 }
 
                 DomainEditorModel.FieldDefinitions.Remove(cfd);
