@@ -44,8 +44,9 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Components
 				((ISelectedElementsProvider)layoutController.FeatureManager).GetSelectedElementIdentifiers(domainProject, out elementIds);
 			}
 
-			// Only the first element is shown. An empty array or an empty selection makes this
-			// index throw.
+			// Only the first element is shown. An empty array or an empty selection returns false.
+			if (elementIds == null || elementIds.Length == 0)
+				return false;
 			int elementTypeId = elementIds[0].ElementTypeID;
 			int id = elementIds[0].ID;
 
