@@ -193,9 +193,12 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Drawing
 
 			// A null model with inlets means no delineation is possible. Interactive runs warn the
 			// user, while test and move-inlet runs return silently.
-			if (!IsRunningTest && !IsRunningMoveInlet && dtmWithInlets == null)
+			if (dtmWithInlets == null)
 			{
+				if (!IsRunningTest && !IsRunningMoveInlet)
+				{
                 MessageBoxLibrary.ShowWarning((IWin32Window)applicationModel.UserInterface.OwnerWindow, TextManager.Current["CannotAddInletToTerrainModel"], applicationModel.Description.Label);
+				}
 				return true;
 			}
 			HmIDCollection idsOfInletWithOtherOneInCatchment;
@@ -215,7 +218,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Drawing
 				HmIDCollection inletIds3;
                 // The second pass does not repeat the contained-inlet check, so it cannot trigger
                 // a third pass.
-                RunCatchmentDelineationForCatchbasins(idsOfInletWithOtherOneInCatchment, isAllInletsAdded, newInletsThatNeedToBeAdded, applicationModel, project, dataSet, dtmTerrainModel, dtmWithInlets, m_compositeCatchmentUpdateAction, cbInletCenterMap, catOut, usernotifs, false, out inletIds3);
+                RunCatchmentDelineationForCatchbasins(idsOfInletWithOtherOneInCatchment, isAllInletsAdded, newInletsThatNeedToBeAdded, applicationModel, project, dataSet, dtmTerrainModel, moreDtmWithInlets ?? dtmWithInlets, m_compositeCatchmentUpdateAction, cbInletCenterMap, catOut, usernotifs, false, out inletIds3);
 			}
 			if (!IsRunningTest && !IsRunningMoveInlet && usernotifs.Count > 0)
 			{
