@@ -106,11 +106,14 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.DGN
 						// open.
 						IDGNAwareProject newProject = queryApplicationState.QueryCurrentProject<IProject>() as IDGNAwareProject;
 
-						newProject.IsEmbeddedModel = true;
-						newProject.DGNFilename = this.Filename;
-						newProject.DGNStreamName = selectedDGNModel.DGNModelName;
+						if (newProject != null)
+						{
+							newProject.IsEmbeddedModel = true;
+							newProject.DGNFilename = this.Filename;
+							newProject.DGNStreamName = selectedDGNModel.DGNModelName;
 
-						FileLibrary.SetReadOnlySafely(this.Filename);
+							FileLibrary.SetReadOnlySafely(this.Filename);
+						}
 					}
 				}
 			}			
