@@ -66,10 +66,11 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
                 }
                 else if (IsProjectNonEmpty(DomainProject))
                 {
-                    if (CheckExceededMaxOpenProjects(DomainProject, ((IQueryUIApplicationState)queryApplicationState).QueryUIAdapter<SyrofenParentFormUIModelBase>().SyrofenParentFormModel))
+                    if (CheckCreateNewProjectIfNonEmpty(((IQueryUIApplicationState)queryApplicationState).QueryUIAdapter<SyrofenParentFormUIModelBase>().SyrofenParentFormModel) ||
+                        CheckExceededMaxOpenProjects(DomainProject, ((IQueryUIApplicationState)queryApplicationState).QueryUIAdapter<SyrofenParentFormUIModelBase>().SyrofenParentFormModel))
                     {
-                        // When the limit is hit the tracking mark is withdrawn and the action
-                        // returns false before any import.
+                        // When a new project is not allowed or the limit is hit the tracking mark
+                        // is withdrawn and the action returns false before any import.
                         ApplicationModel.LicensedFeatureSet.IgnoreFeatureTrackingMark();
                         return false;
                     }
