@@ -214,8 +214,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
                // which includes the database the converter produced.
                PurgeTestFiles(tempDir, shortFileFile);
             }
-            // The unit system is restored only on success; on failure the value from the out file
-            // stays in place.
+            // The unit system is restored here on success; on failure it is restored below.
             applicationModel.UserOptions.DefaultUnitSystem = unitSystem;
             IUserNotification[] notes = ValidateSmalltalkImport(outFileStrings);
             if (notes.Length != 0)
@@ -229,6 +228,10 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
             {
                applicationModel.GetActionFactory<GraphicalActionFactory>().GetRefreshAnnotationAction().Execute();
             }
+         }
+         else
+         {
+            applicationModel.UserOptions.DefaultUnitSystem = unitSystem;
          }
          return success;
       }
