@@ -66,8 +66,8 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Reports
             AddConduitShapeSection(reportSectionFactory, stormSewerReportGenerator, 20);
             AddConduitShapeSection(reportSectionFactory, stormSewerReportGenerator, 11);
 
-            // Shape 10 is also added above, so its section may show up twice.
-            stormSewerReportGenerator.ReportSections.Add(reportSectionFactory.PipeInventoryReportSection(10));
+            // Shape 9 is added here, after the other shapes.
+            stormSewerReportGenerator.ReportSections.Add(reportSectionFactory.PipeInventoryReportSection(9));
             // The factory can return null when there is nothing to show, and a null section must
             // not reach the generator.
             if (stormSewerReportGenerator.ReportSections[stormSewerReportGenerator.ReportSections.Count-1] == null)
