@@ -45,18 +45,20 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis
 
         /// <summary>
         /// The table's row ids are not domain element ids: each row is mapped through its NodeID
-        /// field before the selection set is touched, so the drawing selects the nodes themselves.
+        /// field (PipeID for conduit tables) before the selection set is touched, so the drawing
+        /// selects the elements themselves.
         /// </summary>
         public void AddToDomainSelectionSet(HmIDCollection aids, IDomainProject project)
         {
             //aids have already been reduced to unique elements directly referenced by the adapter.
-            IDomainFieldDefinition fd = CriticalSummaryTable.FieldDefinitionNamed("NodeID") as IDomainFieldDefinition;
+            string idFieldName = CriticalSummaryTable is CriticalSummaryConduitTableEditorModel ? "PipeID" : "NodeID";
+            IDomainFieldDefinition fd = CriticalSummaryTable.FieldDefinitionNamed(idFieldName) as IDomainFieldDefinition;
             HmIDCollection ids = new HmIDCollection(aids.Count);
             for (int i = 0; i < aids.Count; i++)
             {
                 // Depends on CriticalSummaryTable, which is set only when the table is built in
                 // ExecuteImpl; called before that, fd is null and this throws. For conduit tables
-                // the NodeID field is still the one read here.
+                // the PipeID field is the one read here.
                 ids.Add((int)fd.GetValue(aids[i]));
             }
 
@@ -315,8 +317,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis
                     if (id >= 0)
                     {
                         IDomainFieldDefinition conduitFieldDefinition = flexTableEditorModel.FieldDefinitionNamed("PipeID") as IDomainFieldDefinition;
-                        // Conduit rows map through PipeID, not NodeID, unlike the selection set
-                        // members.
+                        // Conduit rows map through PipeID, not NodeID.
                         int conduitID = (int)conduitFieldDefinition.GetValue(id);
 
                         int domainTypeID = project.DomainDataSet.DomainElementTypeID(conduitID);
