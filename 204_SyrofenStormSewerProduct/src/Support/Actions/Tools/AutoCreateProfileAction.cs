@@ -347,8 +347,8 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 		}
 
 		/// <summary>
-		/// Compares the raw, signed IDs from the parser, so a negated ID will not match a positive
-		/// elementId. If the element lies only on a loop, the search repeats from the loop's start
+		/// Compares the absolute values of the IDs from the parser, so a negated ID still matches a
+		/// positive elementId. If the element lies only on a loop, the search repeats from the loop's start
 		/// node.
 		/// </summary>
 		private int GetBranchNumberContainsElement(IHFLDNetworkParser parser, int elementId)
@@ -365,15 +365,15 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 
 					for (int j = 0; j < numEdges; j++)
 					{
-						int nodeElementId = br.GetNodeID(j);
-						int linkElementId = br.GetEdgeID(j);
+						int nodeElementId = Math.Abs(br.GetNodeID(j));
+						int linkElementId = Math.Abs(br.GetEdgeID(j));
 
 						if (nodeElementId == elementId || linkElementId == elementId)
 						{
 							return br.BranchNumber;
 						}
 					}
-					int eid = br.GetNodeID(numEdges);
+					int eid = Math.Abs(br.GetNodeID(numEdges));
 					if (eid == elementId)
 					{
 						return br.BranchNumber;
@@ -387,11 +387,11 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 				IHBranch br = parser.GetLoop(i);
 
 				int nedges = br.NumberOfEdges;
-				int startnodeElementId = br.GetNodeID(0);
+				int startnodeElementId = Math.Abs(br.GetNodeID(0));
 				for (int j = 0; j < nedges; j++)
 				{
-					int nodeElementId = br.GetNodeID(j);
-					int linkElementId = br.GetEdgeID(j);
+					int nodeElementId = Math.Abs(br.GetNodeID(j));
+					int linkElementId = Math.Abs(br.GetEdgeID(j));
 
 					if (nodeElementId == elementId || linkElementId == elementId)
 					{
@@ -400,7 +400,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
 						return GetBranchNumberContainsElement(parser, startnodeElementId);
 					}
 				}
-				int eid = br.GetNodeID(nedges);
+				int eid = Math.Abs(br.GetNodeID(nedges));
 				if (eid == elementId)
 				{
 					return GetBranchNumberContainsElement(parser, startnodeElementId);
