@@ -74,9 +74,9 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
         }
 
         /// <summary>
-        /// Copies the edited mappings back into the Colors and Depths arrays, replacing them with
-        /// new arrays sized to the edited mapping count, so adding or removing rows in the dialog
-        /// changes the array lengths.
+        /// Copies the edited mappings back into the Colors and Depths arrays for the depth field, or
+        /// the velocity arrays otherwise, replacing them with new arrays sized to the edited mapping
+        /// count, so adding or removing rows in the dialog changes the array lengths.
         /// </summary>
         protected void SetMeshOptionsWithColorCodingDialog(ElementSymbologyColorCodingDefinitionManager colorCodingDefMngr, MeshGenerationOptions meshOptions)
         {
@@ -84,18 +84,28 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
             // Reads the first definition only, which is the single one added in ExecuteImpl.
             ElementSymbologyColorCodingDefinition meshColorCodingDefinition = (ElementSymbologyColorCodingDefinition)colorCodingDefMngr.ElementAt(0);
             int colorsCount = meshColorCodingDefinition.ColorMappingManager.Count;
-            // Results are always written to Colors and Depths, even when the field is a velocity
-            // field, so the velocity arrays are left unchanged by this method.
-            meshOptions.Colors = new int[colorsCount];
-            meshOptions.Depths = new double[colorsCount];
+            // Results are written to Colors and Depths for the depth field and to the velocity
+            // arrays for any other field, matching ReadColorCodingFromMeshOptions.
+            int[] colors = new int[colorsCount];
+            double[] values = new double[colorsCount];
             meshOptions.MeshResultsCurrentField = meshColorCodingDefinition.FieldName.Name;
             for (int i = 0; i < colorsCount; i++)
             {
                 ColorMapping colorMapping = (ColorMapping)meshColorCodingDefinition.ColorMappingManager.ElementAt(i);
-                meshOptions.Colors[i] = colorMapping.Color;
+                colors[i] = colorMapping.Color;
                 // The cast assumes every CompareValue holds a double; any other boxed type throws
                 // here.
-                meshOptions.Depths[i] = (double)colorMapping.CompareValue;
+                values[i] = (double)colorMapping.CompareValue;
+            }
+            if (meshOptions.MeshResultsCurrentField == "BasicDepthResults_Depth")
+            {
+                meshOptions.Colors = colors;
+                meshOptions.Depths = values;
+            }
+            else
+            {
+                meshOptions.Colors_Velocity = colors;
+                meshOptions.Values_Velocity = values;
             }
         }
         protected override bool ExecuteImpl(IQueryGraphicalApplicationState queryGraphicalApplicationState)
