@@ -122,6 +122,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
                 if (justCreatedDataSet)
                 {
                     DataSet.Dispose();
+                    DataSet = null;
                 }
                 // Tracking stops on every path, matching the start above, even when an exception
                 // was thrown.
