@@ -52,7 +52,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
 				MessageBox.Show((IWin32Window)m_project.ProjectManager.ApplicationModel.UserInterface.OwnerWindow, ex.Message);
 			}
 
-			if (boundaryList == null)
+			if (boundaryList == null || boundaryList.Count == 0)
 			{
 				return;
 			}
