@@ -147,7 +147,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
             double y = inletPoint.Y + PointDistanceToCenter * Math.Sin(startLineAngle);
             GeometryPoint middleP = new GeometryPoint(x, y);
 
-            FindExtendedPointInCatchmentBoundary(inletPoint, middleP, cds.MinimumLowPointDepthForDownstreamTrace, m_step, out firstPointInBoundary);
+            FindExtendedPointInCatchmentBoundary(inletPoint, middleP, m_minimumDepth, m_step, out firstPointInBoundary);
 
             bool hasSearched = false;
             int trial = 0;
@@ -169,13 +169,13 @@ namespace Syrofen.StormSewerProduct.Support.DTM
                     y = inletPoint.Y + PointDistanceToCenter * Math.Sin(newLineAngle);
                     middleP = new GeometryPoint(x, y);
 
-                    FindExtendedPointInCatchmentBoundary(inletPoint, middleP, cds.MinimumLowPointDepthForDownstreamTrace, m_step, out firstPointInBoundary);
+                    FindExtendedPointInCatchmentBoundary(inletPoint, middleP, m_minimumDepth, m_step, out firstPointInBoundary);
 
                     searchedLineAngle *= -1.0;
                 }
 
                 hasSearched = FindAllPointsFromFirstPoint(inletCornerPoints, inletPoint, firstPointInBoundary,
-                    cds.MinimumLowPointDepthForDownstreamTrace, out points);
+                    m_minimumDepth, out points);
 
                 trial++;
             }
@@ -845,21 +845,16 @@ namespace Syrofen.StormSewerProduct.Support.DTM
         bool FindExtendedPointInCatchmentBoundary(GeometryPoint startPoint, GeometryPoint lastPoint, double minimumLowPointDepth, double step,
             out GeometryPoint pointInBoundary)
         {
-            // A vertical line gives an infinite slope, and x and y become NaN. Callers must not
-            // pass points with equal X.
-            double slope = (lastPoint.Y - startPoint.Y) / (lastPoint.X - startPoint.X);
-            // Divides by the secant so the step measured along the line equals step. Example:
-            // slope 1 with step 1 gives dx 0.707.
-            double searchStep = step / Math.Sqrt(1 + slope * slope);
-            if (lastPoint.X < startPoint.X)
-            {
-                searchStep = -1 * searchStep;
-            }
+            // The direction from startPoint to lastPoint is normalised so the step measured along
+            // the line equals step. Example: a 45 degree line with step 1 gives dx 0.707.
+            double length = GetDistanceBetweenTwoPoints(startPoint, lastPoint);
+            double stepX = step * (lastPoint.X - startPoint.X) / length;
+            double stepY = step * (lastPoint.Y - startPoint.Y) / length;
             bool hasFoundPoint = true;
             while (hasFoundPoint)             //inside the profile boundary
             {
-                double x = lastPoint.X + searchStep;
-                double y = lastPoint.Y + slope * searchStep;
+                double x = lastPoint.X + stepX;
+                double y = lastPoint.Y + stepY;
 
                 GeometryPoint nextPoint = new GeometryPoint(x, y);
 
