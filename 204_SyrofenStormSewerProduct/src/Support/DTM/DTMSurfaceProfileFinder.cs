@@ -203,10 +203,10 @@ namespace Syrofen.StormSewerProduct.Support.DTM
                     // find out whether we're going uphill (towarss the bank)
                     // SmallerSlope is actually comparing elevation difference, not slope
 
-                    if (elevation > previousPointElevation + SmallSlope * i)
+                    if (elevation > previousPointElevation + SmallSlope * Math.Abs(i))
                         gutterCrossSectionFoundStart = true;
                     // Once we're uphill, if we stop going uphill (and by a sufficient amount), we've found the boundary point.
-                    if (gutterCrossSectionFoundStart && elevation < previousPointElevation - SmallSlope * i)
+                    if (gutterCrossSectionFoundStart && elevation < previousPointElevation - SmallSlope * Math.Abs(i))
                     {
                         pointFound = true;
                         foundPoint2 = new GeometryPoint(tempX, tempY);
