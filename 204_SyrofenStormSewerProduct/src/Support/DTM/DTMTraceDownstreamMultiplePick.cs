@@ -205,8 +205,12 @@ namespace Syrofen.StormSewerProduct.Support.DTM
       System.Console.WriteLine("terrain model time:   " + ts.ToString());
 
       // The upstream trace runs on the original terrain, not on the copy with inlets, and its
-      // first path sets the width direction; an empty result makes tracePoints[0] throw.
+      // first path sets the width direction; a null or empty result returns null.
       IList<GeometryPoint[]>  tracePoints = dtmSetting.GetTraceUpstreamPoints(startPhysicalPoint, minimumLowPointDepth);
+      if (tracePoints == null || tracePoints.Count == 0)
+      {
+        return null;
+      }
 
       IList<GeometryPoint> points = AddInletSizeToList(startPhysicalPoint.X, startPhysicalPoint.Y);
       GeometryPoint[] usPoints = tracePoints[0];
