@@ -268,7 +268,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                     linkTypeIds = (IHmIDToObjectDictionary)boundaryElementTypeField.GetValues();
                     IAlternativeField catchmentElementIDField = (IAlternativeField)((IModelingElementManager)amanager).DomainDataSet.FieldManager.AlternativeField("BoundaryCondition_RouteToCatchmentID", PersistentAlternativeTypeId, domainElementTypeId, persistentAltId);
 
-                    IHmIDToObjectDictionary regElemIdsMap = (IHmIDToObjectDictionary)boundaryElementIDField.GetValues();
+                    IHmIDToObjectDictionary regElemIdsMap = (IHmIDToObjectDictionary)catchmentElementIDField.GetValues();
                     IHmIDToObjectDictionaryEnumerator regElemEnum = regElemIdsMap.GetEnumerator();
                     while (regElemEnum.MoveNext())
                     {
@@ -301,7 +301,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                     linkTypeIds = (IHmIDToObjectDictionary)boundaryElementTypeField.GetValues();
                     IAlternativeField catchmentElementIDField = (IAlternativeField)((IModelingElementManager)amanager).DomainDataSet.FieldManager.AlternativeField("BoundaryCondition_RouteToCatchmentID", PersistentAlternativeTypeId, domainElementTypeId, persistentAltId);
 
-                    IHmIDToObjectDictionary regElemIdsMap = (IHmIDToObjectDictionary)boundaryElementIDField.GetValues();
+                    IHmIDToObjectDictionary regElemIdsMap = (IHmIDToObjectDictionary)catchmentElementIDField.GetValues();
                     IHmIDToObjectDictionaryEnumerator regElemEnum = regElemIdsMap.GetEnumerator();
                     while (regElemEnum.MoveNext())
                     {
@@ -335,7 +335,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                         if (idsToOutflowNodeIdsEnum.Value != null && idsToOutflowNodeIdsEnum.Value is int
                             && !referenceNodeIds.Contains(idsToOutflowNodeIdsEnum.Key))
                         {
-                            referenceNodeIds.Add(idsToOutflowNodeIdsEnum.Key, idsToOutflowNodeIdsEnum.Current);
+                            referenceNodeIds.Add(idsToOutflowNodeIdsEnum.Key, idsToOutflowNodeIdsEnum.Value);
                         }
                     }
                     idsToOutflowNodeIds = null;
