@@ -76,6 +76,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
                         (int)Syrofen.Domain.DomainElementType.GenericFace, nodeId, points, true);
                 }
 
+                m_addedFeaturePolygons = true;
                 IScenario scenarioObj = (IScenario)m_project.DomainDataSet.ScenarioManager.Element(scenario);
                 m_applicationModel.ScenarioEventChannel.NotifyTimeStepChanged(this, scenario, scenarioObj.ActiveTimeStep);
             }
@@ -282,7 +283,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
         }
 
         /// <summary>
-        /// Depths under 0.001 return colour -1 with index 0. Otherwise the result is the first band
+        /// Depths under 0.001 return colour -1 with index -1. Otherwise the result is the first band
         /// whose bound is above the depth. Example: bounds {0.5, 1, 2} with depth 0.7 give index 1.
         /// Depths at or above every bound take the last colour, so Colors must not be empty.
         /// </summary>
@@ -290,7 +291,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
         {
             if (depth < 0.001)
             {
-                index = 0;
+                index = -1;
                 return -1;
             }
             for (int i = 0; i < cs.Depths.Length; i++)
