@@ -1023,7 +1023,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.DTM
 				// m_dtmDataValid becomes false, and with no other change this stops repeated
 				// reload attempts on each call.
 				if((!m_isLoaded && m_dtmDataValid) || m_isSourceUpdated || m_originalDTMType != DTMType ||
-					m_originalDtmFilePath.Equals(string.Empty) || !m_originalDtmFilePath.Equals(DTMFilePath) || !m_originalDTMModelString.Equals(DTMModelString))
+					m_originalDtmFilePath.Equals(string.Empty) || !m_originalDtmFilePath.Equals(DTMFilePath) || !string.Equals(m_originalDTMModelString, DTMModelString))
 				{
 					LoadTerrainModel();
 				}
