@@ -255,11 +255,11 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.SWMM
         }
 
         /// <summary>
-        /// The parameterless add is blocked only once the count is above three, while the add with
-        /// arguments is blocked at exactly three, so these two limits differ by one row.
+        /// The parameterless add is blocked once the count reaches three, the same limit as the
+        /// add with arguments.
         /// </summary>
         public override int Add() {
-            if (base.Count > ValidCount) {
+            if (base.Count >= ValidCount) {
                 return -1;
             }
             return base.Add ();
