@@ -249,7 +249,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 			double vol;
 
 			//first, must deteriming whether or not this is a new event by events, daily,
-			//monthly, or annual.  For daily, only the day and month are important
+			//monthly, or annual.  For daily, only the calendar date is important
 			switch (m_stats.TimePeriod)
 			{
 				case EventTimePeriodEnum.EventDependent:
@@ -263,7 +263,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 					}
 					break;
 				case EventTimePeriodEnum.Daily:
-					if (newDate.Month > m_wetStart.Month || newDate.Day > m_wetStart.Day)
+					if (newDate.Date > m_wetStart.Date)
 					{
 						isNew = true;
 					}
@@ -425,7 +425,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 			}
 			else //if it is daily
 			{
-				return ((m_wetStart.Day - d1.Day) * 24);
+				return ((m_wetStart.Date - d1.Date).TotalDays * 24);
 			}
 		}
 
