@@ -184,7 +184,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 							resultField = DomainDataSet.FieldManager.ResultField(
 											"InflowNodeResults_TotalOutflowResult",
 											"IxsalioProductEngine",
-											"StandardInflowNodeResults") as IResultField;
+											"InflowNodeResults") as IResultField;
 							break;
 						case 4:
 							resultField = DomainDataSet.FieldManager.ResultField(
