@@ -364,12 +364,12 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
         }
         private IAttributeDefinition NewMinEventVolumeDefinition()
         {
-            return new DisconnectedAttributeDefinition("MinEventValue",
+            return new DisconnectedAttributeDefinition("MinEventVolume",
                                                        typeof(double),
                                                        string.Empty,
                                                        Unit.None,
                                                        ChoiceValidaterFactory.Current.None(),
-                                                       "MinEventValue",
+                                                       "MinEventVolume",
                                                        string.Empty,
                                                        null,
                                                        0.0d);
