@@ -26,8 +26,8 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 				if (y < values[k]) return ((double)values[k]) * m;
 			}
 			// Reached only when y is at least 10 because of floating-point rounding in the log,
-			// giving one decade as the result.
-			return m;
+			// so the first step of the next decade is the result.
+			return ((double)values[0]) * m * 10.0;
 		}
 	}
 }
