@@ -183,7 +183,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons
             int index = i;
             // Grows the stored collection when the row index is beyond its count, and writes to
             // the slot index that Add returns.
-            if ( i > CollectionFieldListManager.Count )
+            if ( i >= CollectionFieldListManager.Count )
             {
                index = CollectionFieldListManager.Add();
             }
