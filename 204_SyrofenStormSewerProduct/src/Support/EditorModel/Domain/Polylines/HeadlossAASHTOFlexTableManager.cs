@@ -21,7 +21,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines
 			//Set a default width and height, because the rows NotNull default setting are -1 so the table doesn't save
 			//this to the database and the constructor FlexTableManagerElement depends on the database width and height for initial values,
 			//minimizing the -1 setting to hold -1 values in memory.
-			FlexTableManagerCache.FlexTableDefinition.AddFlexTableDefinitionRow(row, 400, 300, -1, -1, 0, 0, string.Empty); return new HeadlossAASHTOFlexTableManagerElement(Count, DomainDataSet, this, row, null);
+			FlexTableManagerCache.FlexTableDefinition.AddFlexTableDefinitionRow(row, 400, 300, -1, -1, 0, 0, string.Empty); return new HeadlossAASHTOFlexTableManagerElement(0, DomainDataSet, this, row, null);
 		}
 
 		protected override void InitializeNewElement(int position)
