@@ -46,7 +46,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines
 
 
             // Create and return the member based on those rows.
-            return new HeadlossHec22FlexTableManagerElement(Count, DomainDataSet, this, flexTableElementRow, null);
+            return new HeadlossHec22FlexTableManagerElement(0, DomainDataSet, this, flexTableElementRow, null);
         }
 
 
