@@ -39,10 +39,10 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines
                 String.Empty);
 
             HeadlossHec22ThirdEditionFlexTableManagerElement flexTableManagerElement;
-            // The current count is passed as the element's first constructor argument, which the
-            // element keeps as its headloss table type. A table rebuilt from a stored row in
-            // NewElementListManagerElement gets 0 there instead.
-            flexTableManagerElement = new HeadlossHec22ThirdEditionFlexTableManagerElement(this.Count,
+            // 0 is passed as the element's first constructor argument, which the element keeps
+            // as its headloss table type. A table rebuilt from a stored row in
+            // NewElementListManagerElement gets 0 there as well.
+            flexTableManagerElement = new HeadlossHec22ThirdEditionFlexTableManagerElement(0,
                 DomainDataSet, this, flexTableElementRow, null);
 
             return flexTableManagerElement;
@@ -338,8 +338,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines
             NewElementListManagerElement(FlexTableManagerCache.FlexTableElementRow row)
         {
             ElementListManagerElementBase element;
-            // 0 is passed as the headloss table type here, unlike NewElement, which passes the
-            // list count.
+            // 0 is passed as the headloss table type here, as in NewElement.
             element = new HeadlossHec22ThirdEditionFlexTableManagerElement(0,
                 this.DomainDataSet, this, row, null);
 

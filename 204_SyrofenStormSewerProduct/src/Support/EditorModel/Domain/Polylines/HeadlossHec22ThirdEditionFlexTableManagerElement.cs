@@ -342,7 +342,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polylines
         #endregion
 
         /// <summary>
-        /// Returns the value given to the constructor: the list count from NewElement, or 0 from
+        /// Returns the value given to the constructor: 0 from both NewElement and
         /// NewElementListManagerElement.
         /// </summary>
         private int HeadlossTableType
