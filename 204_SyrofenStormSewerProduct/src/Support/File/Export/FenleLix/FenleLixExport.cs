@@ -445,7 +445,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
 
     protected IEnumerable<int> GetPipeIDs(MDDataLoaderFactory factory, HmIDCollection elementIDs)
     {
-      // Keeps only channels, gutters and culverts as pipes, judged by the factory's type for each
+      // Keeps only channels, gutters, culverts and conduits as pipes, judged by the factory's type for each
       // ID; nodes and catchments are left out.
       return elementIDs.ToArray().Where(id => IsABranchLink(id, factory));
     }
@@ -459,6 +459,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
         case DomainElementType.ChannelElementManager:
         case DomainElementType.GutterLinkElementManager:
         case DomainElementType.Culvert:
+        case DomainElementType.ConduitElementManager:
           return true;
       }
 
