@@ -249,7 +249,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
                 angularUnit = "decimal degrees";
                 directionUnit = "decimal degrees";
                 latLongAngularUnit = "decimal degrees";
-                elevationUnit = "feet";
+                elevationUnit = "foot";
                 
             }
                         
