@@ -110,6 +110,10 @@ namespace Syrofen.StormSewerProduct.Support.Network
                {
                   upStreamDownStreamSortedLinkIDs.Add(currentLinkID);
                }
+               else
+               {
+                  continue;
+               }
                // Throws KeyNotFoundException for a link outside every parser branch, such as one
                // returned by the dataset search but unknown to the parser.
                int currentLinkBranchNumb = this.LinkToBranchIDMap[currentLinkID];
