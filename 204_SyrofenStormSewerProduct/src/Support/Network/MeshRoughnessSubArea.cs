@@ -72,13 +72,16 @@ namespace Syrofen.StormSewerProduct.Support.Network {
         /// </summary>
         /// <param name="subAreaPts">Values of subarea geometry points</param>
         public void BatchAddPointsToSubArea(Syrofen.Support.Support.GeometryPoint[] subAreaPts) {
-            // Throws on a null array. Only the number of entries is used: each added point is
-            // created from the manager id, not from the given coordinates.
+            // Throws on a null array. Each added point is created from the manager id and
+            // takes the given coordinates.
             if (subAreaPts.Length == 0) {
                 return;
             }
             foreach (Syrofen.Support.Support.GeometryPoint pt in subAreaPts) {
-                m_PointsManager.Add(new MeshRoughnessSubArea2DPoint(m_appModel, PointsManager.Id));
+                MeshRoughnessSubArea2DPoint point = new MeshRoughnessSubArea2DPoint(m_appModel, PointsManager.Id);
+                point.X = pt.X;
+                point.Y = pt.Y;
+                m_PointsManager.Add(point);
             }
         }
 
