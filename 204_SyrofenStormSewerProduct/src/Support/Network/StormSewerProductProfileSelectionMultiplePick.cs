@@ -94,8 +94,13 @@ namespace Syrofen.StormSewerProduct.Support.Network
 						linksToBeDeleted.Add(link);
 					}
 				}
-				// If no incident link can be removed, this stays 0, and 0 is still added as the
-				// first element returned.
+				// If no incident link can be removed, the node itself is removed and returned alone.
+				if (numberOfLinksToBeDeleted == 0)
+				{
+					element.Add(id);
+					RemoveLinkFromProfileWalk(id);
+					return element;
+				}
 				int linkToBeDeleted = 0;
 				if (numberOfLinksToBeDeleted == 1)
 				{
