@@ -415,9 +415,29 @@ namespace Syrofen.StormSewerProduct.Support.Network {
         public void Read(
             Syrofen.Support.Storage.IStorageReadStream astream, int aiVersion
             ) {
-            // Only the color-coding block and ViewDepthResults are read back; the mesh and link
-            // attributes written by Write keep their field defaults after loading.
+            // The shapefile paths are not read back; the mesh and link attributes keep their field
+            // defaults only when they are absent from the stored element.
             Syrofen.Support.Storage.IStorageXmlReadStream xs = astream as Syrofen.Support.Storage.IStorageXmlReadStream;
+
+            m_MeshType = xs.ReadIntAttribute("MeshType", m_MeshType);
+            m_MeshResolutionFt = xs.ReadDoubleAttribute("MeshResolutionFt", m_MeshResolutionFt);
+            m_ScaleFactor = xs.ReadDoubleAttribute("ScaleFactor", m_ScaleFactor);
+            m_GlobalManningsN = xs.ReadDoubleAttribute("GlobalManningsN", m_GlobalManningsN);
+            m_UseGlobalRainfall = xs.ReadBooleanAttribute("UseGlobalRainfall", m_UseGlobalRainfall);
+            m_DistBetweenLinks = xs.ReadDoubleAttribute("DistBetweenLinks", m_DistBetweenLinks);
+            m_LinkElevationType = xs.ReadIntAttribute("LinkElevationType", m_LinkElevationType);
+            m_LinkConnectionType = xs.ReadIntAttribute("LinkConnectionType", m_LinkConnectionType);
+            m_UpstreamNodeID = xs.ReadIntAttribute("UpstreamNodeID", m_UpstreamNodeID);
+            m_DownstreamNodeID = xs.ReadIntAttribute("DownstreamNodeID", m_DownstreamNodeID);
+            m_ManningsN = xs.ReadDoubleAttribute("ManningsN", m_ManningsN);
+            m_RectWidth = xs.ReadDoubleAttribute("RectWidth", m_RectWidth);
+            m_RectLength = xs.ReadDoubleAttribute("RectLength", m_RectLength);
+            m_IsUsingMeshDeltaX = xs.ReadBooleanAttribute("IsUsingMeshDeltaX", m_IsUsingMeshDeltaX);
+            m_DistBetweenMeshLinks = xs.ReadDoubleAttribute("DistBetweenMeshLinks", m_DistBetweenMeshLinks);
+            m_WeirCoeff = xs.ReadDoubleAttribute("WeirCoeff", m_WeirCoeff);
+            m_WeirWidth = xs.ReadDoubleAttribute("WeirWidth", m_WeirWidth);
+            m_OrificeCoeff = xs.ReadDoubleAttribute("OrificeCoeff", m_OrificeCoeff);
+            m_OrificeWidth = xs.ReadDoubleAttribute("OrificeWidth", m_OrificeWidth);
 
             //Begin to read Mesh element links-depth&color coding setting
             bool hasDepthColorMapping = xs.ReadBooleanAttribute("HasDepthColorMapping", false);
