@@ -118,6 +118,10 @@ namespace Syrofen.StormSewerProduct.Support.Profiling
                 // For example, a link RENDATIA in of 101.2 and a start node RENDATIA out of 101.5 give 101.5
                 // at the start.
                 elevations[0] = Math.Max(rendatiaIn, startNodeRendatiaOut);
+                if (double.IsNegativeInfinity(elevations[0]))
+                {
+                    elevations[0] = double.NaN;
+                }
 
                 double rendatiaOut = GetRENDATIAOut();
                 if (double.IsNaN(rendatiaOut))
@@ -130,6 +134,10 @@ namespace Syrofen.StormSewerProduct.Support.Profiling
                     stopNodeRendatiaIn = double.NegativeInfinity;
                 }
                 elevations[1] = Math.Max(rendatiaOut, stopNodeRendatiaIn);
+                if (double.IsNegativeInfinity(elevations[1]))
+                {
+                    elevations[1] = double.NaN;
+                }
             }
 
             double station = 0;
