@@ -92,20 +92,21 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 				// and out-peak 100.8 give 101.2.
 				peakFlow = Math.Max(MathLibrary.Max(upstreamRENDATIA), MathLibrary.Max(downstreamRENDATIA));
 
-				// A scenario with no usable result leaves its slot unset, so GetData may have
-				// fewer entries than there are scenarios.
+				// A scenario with no usable result holds NaN in its slot, so GetData keeps one
+				// entry per scenario.
+				maxRENDATIAInField.SetValue(scenarioIndex, peakFlow);
 				if (!double.IsNaN(peakFlow))
 				{
-					maxRENDATIAInField.SetValue(scenarioIndex, peakFlow);
 					ProgressIndicator.IncrementStep();
 				}
 			}
 
 			// All three statistics are computed because the label, the reference series and the
 			// closest-scenario search each need one.
-			double medianPeakFlow = MathLibrary.Median(maxRENDATIAInField.GetData());
-			double meanPeakFlow = MathLibrary.Mean(maxRENDATIAInField.GetData());
-			double maxPeakFlow = MathLibrary.Max(maxRENDATIAInField.GetData());
+			double[] validPeaks = maxRENDATIAInField.GetData().Where(p => !double.IsNaN(p)).ToArray();
+			double medianPeakFlow = MathLibrary.Median(validPeaks);
+			double meanPeakFlow = MathLibrary.Mean(validPeaks);
+			double maxPeakFlow = MathLibrary.Max(validPeaks);
 
 			double chosenPeak;
 
