@@ -84,9 +84,8 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 
 			// Load actual filter and sort fields.
 			AddDataColumnsFromFields(dataTable, dbFilterFields);
-			// An empty but non-null IdsToFilter is passed here as is, not ElementIndices, so the
-			// sort values are looked up for that list.
-			AddDataColumnsFromFields(dataTable, dbSortFields, dbFilterFields.IdsToFilter != null ? dbFilterFields.IdsToFilter : ElementIndices);
+			// The sort values are looked up for the same ID list that the rows were loaded from.
+			AddDataColumnsFromFields(dataTable, dbSortFields, dbFilterFields.IdsToFilter != null && dbFilterFields.IdsToFilter.Count > 0 ? dbFilterFields.IdsToFilter : ElementIndices);
 
 			dataTable.EndLoadData();
 
@@ -118,9 +117,8 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 					{
 						dc = dataTable.Columns.Add(field.Name, TypeLibrary.TypeFromFieldDataType(field.FieldDataType));
 						// Rows were added in the same order as these IDs, so row i takes the value
-						// for ID i. Any negative ID that was skipped moves every later value onto
-						// the wrong row.
-						LoadDataRowFor(dataTable, dc, field, filterContextCollection.IdsToFilter != null ? filterContextCollection.IdsToFilter : ElementIndices, false);	// It has to be not null
+						// for ID i. Negative IDs have no row and are skipped when values are loaded.
+						LoadDataRowFor(dataTable, dc, field, filterContextCollection.IdsToFilter != null && (filterContextCollection.IdsToFilter.Count > 0 || dataTable.Rows.Count == 0) ? filterContextCollection.IdsToFilter : ElementIndices, false);	// It has to be not null
 					}
 				}
 
@@ -135,7 +133,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 						if (dc == null)
 						{
 							dc = dataTable.Columns.Add(field.Name, TypeLibrary.TypeFromFieldDataType(field.FieldDataType));
-							LoadDataRowFor(dataTable, dc, field, filterContextCollection.IdsToFilter != null ? filterContextCollection.IdsToFilter : ElementIndices, true);	// It has to be not null
+							LoadDataRowFor(dataTable, dc, field, filterContextCollection.IdsToFilter != null && (filterContextCollection.IdsToFilter.Count > 0 || dataTable.Rows.Count == 0) ? filterContextCollection.IdsToFilter : ElementIndices, true);	// It has to be not null
 						}
 					}
 				}
@@ -228,8 +226,14 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			try
 			{
 				IDictionary idsToValuesMap = GetValues(field, indices, isSorting);
+				int rowIndex = 0;
 				for (int i = 0; i < indices.Count; i++)
 				{
+					if (indices[i] < 0)
+					{
+						continue;
+					}
+
 					object value;
 
 					try
@@ -257,7 +261,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 						value = DBNull.Value;
 					}
 
-					dataTable.Rows[i][dc] = value;
+					dataTable.Rows[rowIndex++][dc] = value;
 				}
 			}
 			finally
@@ -349,8 +353,8 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 						// Strict comparisons use the bound that excludes values inside this band.
 						if (IsUnitized(context.Field))
 						{
-							double filterLowerValue = (double)saveValue * 0.999999;
-							double filterUpperValue = (double)saveValue * 1.000001;
+							double filterLowerValue = Math.Min((double)saveValue * 0.999999, (double)saveValue * 1.000001);
+							double filterUpperValue = Math.Max((double)saveValue * 0.999999, (double)saveValue * 1.000001);
 
 							switch (context.ComparisonOperator)
 							{
@@ -438,9 +442,9 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 							{
 								sb.Append(DataLibrary.ComparisonOperatorText(context.ComparisonOperator));
 								sb.Append(" ");
-								// The non-string value is appended with the current culture's
+								// The non-string value is appended with the invariant culture's
 								// ToString.
-								sb.Append(saveValue);
+								sb.Append(Convert.ToString(saveValue, CultureInfo.InvariantCulture));
 							}
 						}
 					}
