@@ -765,7 +765,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                         {
                            // The first manual row for a profile makes a root alternative and
                            // records it. Later rows for that profile are made as its children.
-                           if (profileAlternativeCounterMap[profile] == 0)
+                           if (profileAlternativeCounterMap[profile] == 0 && !nonRainfallRunoffAlternativeIDs[alternativeTypeElement.AlternativeTypeID].ContainsKey(profile.ToString()))
                            {
                               int elementID = alternativeManager.Add();
 
@@ -924,6 +924,12 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
             {
                ScenarioCreatorElement element = ScenarioWizard.ScenarioCreator.Elements()[index] as ScenarioCreatorElement;
                IEngineeringReference profile = GetProfile(element);
+               if (profile == null)
+               {
+                  // Rows without a profile get no option but keep a slot, so indexes stay aligned.
+                  calculationOptionsIDs.Add(0);
+                  continue;
+               }
 
                AssignFixedTimeCurveDuration(element);
 
