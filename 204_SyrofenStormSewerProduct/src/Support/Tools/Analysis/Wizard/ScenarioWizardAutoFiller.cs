@@ -220,9 +220,9 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                         else
                         {
                             ModelingElementCollection references = GetReferences(library, profile.ProfileID);
-                            // Indexes the first entry without checking the count. A folder with no
-                            // variable-interval references under it would fail at this line.
-                            Guid parentGuid = ((IEngineeringReference)references[0]).Guid;
+                            // Uses the first entry as Parent. A folder with no variable-interval
+                            // references under it adds no rows.
+                            Guid parentGuid = references.Count > 0 ? ((IEngineeringReference)references[0]).Guid : Guid.Empty;
                             IEditField parentField = (IEditField)scenarioWizard.ScenarioCreator.Field("Parent");
                             for (int j = 0; j < references.Count; j++)
                             {
