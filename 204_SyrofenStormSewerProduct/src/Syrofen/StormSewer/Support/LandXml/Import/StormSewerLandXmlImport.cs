@@ -40,16 +40,23 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
             // element importers all read it.
             _domainDataSet = dataSet;
             ((StormSewerFieldManager)(dataSet.FieldManager)).UseStandardField = true;
-            // When the LandXML reader reports any notification, nothing is imported: no field, no
-            // importers, no project settings and no elements.
-            if (LoadDataSet(fileName))
+            try
             {
-                // Order matters here. The network field has to exist before the importers are
-                // built, and the importers have to exist before elements are imported.
-                InitializePipeNetworkField();
-                InitializeElementImporters();
-                ImportProjectSettings(project);
-                ImportDomainData();
+                // When the LandXML reader reports any notification, nothing is imported: no field, no
+                // importers, no project settings and no elements.
+                if (LoadDataSet(fileName))
+                {
+                    // Order matters here. The network field has to exist before the importers are
+                    // built, and the importers have to exist before elements are imported.
+                    InitializePipeNetworkField();
+                    InitializeElementImporters();
+                    ImportProjectSettings(project);
+                    ImportDomainData();
+                }
+            }
+            finally
+            {
+                ((StormSewerFieldManager)(dataSet.FieldManager)).UseStandardField = false;
             }
         }
 		#endregion
@@ -87,8 +94,8 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
         /// </summary>
         protected virtual void ImportDomainData()
         {
-            // UseStandardField is reset only in this finally block. If loading fails or an earlier
-            // step throws, it is left true on the field manager.
+            // UseStandardField is reset in this finally block and again by Import, which also
+            // covers a failed load or an earlier step that throws.
             try
             {
                 ((IDomainDataSetBulkOperations)(DomainDataSet)).EnterBulkOperationState(BulkOperationType.Import);
