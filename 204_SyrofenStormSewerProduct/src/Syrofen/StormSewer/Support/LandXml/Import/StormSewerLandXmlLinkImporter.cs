@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Syrofen.Support.LandXML.Data;
 using Syrofen.Support.Support;
 using Syrofen.Domain.ModelingObjects;
@@ -324,8 +325,8 @@ namespace Syrofen.StormSewer.Support.LandXml.Import
 					int ptIndex = 0;
 					for (int index = 0; index + 1 < size; index += 2)
 					{
-						y = Convert.ToDouble(values[index]);
-						x = Convert.ToDouble(values[index + 1]);
+						y = Convert.ToDouble(values[index], CultureInfo.InvariantCulture);
+						x = Convert.ToDouble(values[index + 1], CultureInfo.InvariantCulture);
 						GeometryPoint pt = new GeometryPoint(
 							Unit.Feet.ConvertFrom(x, u),
 							Unit.Feet.ConvertFrom(y, u));
