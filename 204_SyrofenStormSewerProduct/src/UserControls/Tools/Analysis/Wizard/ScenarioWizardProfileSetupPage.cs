@@ -40,7 +40,7 @@ namespace Syrofen.StormSewerProduct.UserControls.Tools.Analysis.Wizard
 
             // Runs before the model is disposed and the control reloaded, so each build starts the
             // control and the model from an empty state.
-            wizardPageControl.UnloadWizardPageControl();
+            (base.WizardPageControl as Syrofen.Framework.Windows.Forms.Components.WizardPageControlBase)?.UnloadWizardPageControl();
             ScenarioWizardProfileSetupPageModel.Dispose();
 
             wizardPageControl.LoadWizardPageControl(WizardPageModel.WizardPageControlModel);
