@@ -92,9 +92,9 @@ namespace Syrofen.StormSewerProduct.UserControls.Tools.Analysis.Wizard
         flexGridControlStormEventProfiles.TableModel = null;
       }
 
-      // The grid is bound only when moving forward and nothing is bound yet. Moving backward after
-      // a reset leaves the grid with no table model.
-      if (aboolforward && flexGridControlStormEventProfiles.TableModel == null )
+      // The grid is bound whenever nothing is bound yet, in either direction, so a reset never
+      // leaves the grid with no table model.
+      if (flexGridControlStormEventProfiles.TableModel == null )
       {
         flexGridControlStormEventProfiles.TableModel = ProfileSetupPageControlModel.StormEventProfileTableModel;
       }
