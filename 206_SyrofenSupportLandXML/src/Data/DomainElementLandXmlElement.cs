@@ -124,7 +124,7 @@ namespace Syrofen.Support.LandXML.Data
             
             m_ElementMap.Add(validLabel, rowIndex);
 
-            return validLabel;
+            return this.OutputLabel(validLabel);
         }
 
         /// <summary>

@@ -55,7 +55,8 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 			// area
 			LandXmlDomElement.SetValue( "area", area );
 
-			string labelInXml = GetLabel();
+			// Points and subareas are keyed by the stored name, whose apostrophes are doubled.
+			string labelInXml = LandXmlDomElement.InputLabel( GetLabel() );
 
 			// geometry
 			Array aryArray = (Array)m_CatchmentDataLoader.GetValue( "HMIGeometry", CurrentID );

@@ -80,7 +80,8 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
         /// </summary>
         protected override void LoadData()
         {
-            string currentDomainElement = GetLabel();
+            // Points are keyed by the stored name, whose apostrophes are doubled.
+            string currentDomainElement = this.LandXmlDomElement.InputLabel(GetLabel());
 
             Array currentArray =
                 (Array)m_PondDataLoader.GetValue(
