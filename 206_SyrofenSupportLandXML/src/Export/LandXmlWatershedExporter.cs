@@ -115,9 +115,9 @@ namespace Syrofen.Support.LandXML.Export
         private void WriteSubareaRow(XmlTextWriter writer, DataRow subareaRow)
         {
             base.WriteStartFeature(writer, "subarea");
-            // These values use DataRow ToString with the current culture, not en-US.
-            base.WriteFeatureProperty(writer, subareaRow["area"].ToString(), "area");
-            base.WriteFeatureProperty(writer, subareaRow["coefficient"].ToString(), "coefficient");
+            // These values are formatted with en-US culture.
+            base.WriteFeatureProperty(writer, Convert.ToString(subareaRow["area"], USCulture), "area");
+            base.WriteFeatureProperty(writer, Convert.ToString(subareaRow["coefficient"], USCulture), "coefficient");
             base.WriteFeatureEndElement(writer);
         }
     }
