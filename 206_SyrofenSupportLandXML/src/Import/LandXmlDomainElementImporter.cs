@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 
 using Syrofen.Support.LandXML.Data;
@@ -133,9 +134,9 @@ namespace Syrofen.Support.LandXML.Import
         protected virtual void ReadCenter(XmlReader reader)
         {
             string coords = string.Empty;
-            // If the element has any attributes, pntRef supplies the point; otherwise the element
-            // text does.
-            if (reader.HasAttributes)
+            // If the element has a pntRef attribute, it supplies the point; otherwise the element
+            // text does. A point that is not two numbers (such as a point name) is skipped.
+            if (reader.HasAttributes && reader.GetAttribute("pntRef") != null)
             {
                 coords = reader.GetAttribute("pntRef");
             }
@@ -147,8 +148,14 @@ namespace Syrofen.Support.LandXML.Import
             // Values must be separated by single spaces. The first value is the northing and the
             // second the easting, so "5000.0 2000.0" gives Y=5000 and X=2000.
             string[] vals = coords.Split(new char[] {' '});
-            double y = Convert.ToDouble(vals[0], USCulture);
-            double x = Convert.ToDouble(vals[1], USCulture);
+            double y;
+            double x;
+            if (vals.Length < 2
+                || !double.TryParse(vals[0], NumberStyles.Float | NumberStyles.AllowThousands, USCulture, out y)
+                || !double.TryParse(vals[1], NumberStyles.Float | NumberStyles.AllowThousands, USCulture, out x))
+            {
+                return;
+            }
 
             CurrentElement.SetValue("X", x);
             CurrentElement.SetValue("Y", y);

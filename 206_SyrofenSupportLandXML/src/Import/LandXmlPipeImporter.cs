@@ -66,10 +66,11 @@ namespace Syrofen.Support.LandXML.Import
 
 	    protected override void ReadCenter(XmlReader reader)
 	    {
-	        // The flag records that X and Y came from the file, so pipes without a Center element
-	        // can be told apart.
-	        this.CurrentElement.SetValue("hasCenter", true);
+	        // The flag records that X and Y came from the file, so pipes without a Center element,
+	        // or with one whose point could not be read, can be told apart.
+	        this.CurrentElement.SetValue("X", double.NaN);
             base.ReadCenter(reader);
+	        this.CurrentElement.SetValue("hasCenter", !double.IsNaN((double)this.CurrentElement.GetValue("X")));
 	    }
 
 
