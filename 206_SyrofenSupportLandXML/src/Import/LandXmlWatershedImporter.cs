@@ -148,12 +148,12 @@ namespace Syrofen.Support.LandXML.Import
 			
 			string watershedName = (string)WatershedElement.GetValue("name");
 			
-			// Unlike 2D lists, triples are read in x y z order, and the z value is dropped. For
-			// example, "1 2 3 4 5 6" gives (1,2) and (4,5).
+			// Like 2D lists, triples are read in northing easting z order, and the z value is dropped. For
+			// example, "1 2 3 4 5 6" gives (x=2, y=1) and (x=5, y=4).
 			for (int i=0; i < len; i+=3)
 			{
-				x = Convert.ToDouble(arr[i], USCulture);
-				y = Convert.ToDouble(arr[i+1], USCulture);
+				y = Convert.ToDouble(arr[i], USCulture);
+				x = Convert.ToDouble(arr[i+1], USCulture);
 
 				this.WatershedElement.AddCoordinate(watershedName, x, y, 0);
 			}
