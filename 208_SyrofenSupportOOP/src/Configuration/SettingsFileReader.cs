@@ -75,9 +75,9 @@ namespace Syrofen.Support.OOP.Configuration
         return defaultValue;
         }
 
-      // Double.TryParse uses the current culture, so a value such as "1.5" can fail to parse where
-      // the decimal separator is a comma.
-      if (Double.TryParse(Settings[keyName.ToLowerInvariant()], out returnValue) == false)
+      // The value is parsed with the invariant culture, so "1.5" reads the same whatever the
+      // machine's decimal separator is.
+      if (Double.TryParse(Settings[keyName.ToLowerInvariant()], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out returnValue) == false)
         {
         if (Logger != null)
           {
@@ -282,9 +282,8 @@ namespace Syrofen.Support.OOP.Configuration
               value.Append(",");
               }
             }
-          // Dictionary.Add throws on a key already seen, so a repeated key in the file, ignoring
-          // case, is not tolerated.
-          Settings.Add(keyAndValue[0].ToLowerInvariant(), value.ToString());
+          // A key repeated in the file, ignoring case, keeps the last value given.
+          Settings[keyAndValue[0].ToLowerInvariant()] = value.ToString();
           }
         }
       }
