@@ -96,10 +96,9 @@ namespace Syrofen.Support.OOP.Library
                 return false;
             }
 
-            // Creation on the final allowed attempt (attemptedCreates == maximumRetries) still
-            // reports false. temporaryDirectory then holds the last name tried, whether or not it
-            // exists.
-            return attemptedCreates < maximumRetries;
+            // Creation on any allowed attempt, the final one included, reports true. On failure
+            // temporaryDirectory holds the last name tried.
+            return Directory.Exists(temporaryDirectory);
         }
 
         /// <summary>
