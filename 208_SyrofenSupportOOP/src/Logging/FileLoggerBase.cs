@@ -92,7 +92,7 @@ namespace Syrofen.Support.OOP.Logging
 
         /// <summary>
         /// Runs the path resolution at most once. After one success or failure, later calls return
-        /// the stored result, though only success is ever recorded by the code here. Subclasses are
+        /// the stored result. Subclasses are
         /// expected to call this before writing.
         /// </summary>
         protected virtual bool InitializeLogger()
@@ -109,6 +109,11 @@ namespace Syrofen.Support.OOP.Logging
             }
 
             bool initializationSuccessful = InitializeLogFilePath();
+
+            if (!initializationSuccessful)
+            {
+                InitializationStatus = LoggerInitializationStatus.FailedToInitialize;
+            }
 
             if (initializationSuccessful)
             {
@@ -225,7 +230,13 @@ namespace Syrofen.Support.OOP.Logging
                         if (Environment.UserInteractive)
                         {
                             Console.WriteLine(TextManager.Current["hso_FileLoggerBase_UnableToInitializeFileLogger", CandidateLogFilePath.Path]);
-                            Console.ReadKey();
+                            try
+                            {
+                                Console.ReadKey();
+                            }
+                            catch (InvalidOperationException)
+                            {
+                            }
                         }
                     }
                 }
