@@ -509,6 +509,7 @@ namespace Syrofen.TerrainExtractor.Data.Store.ArcGIS
 
       // Joins must run before m_Loaded is set, so GetValue never searches while m_FeatureClassList
       // is still being filled.
+      m_FeatureClassList.Clear();
       InitializeGeoDataset(project);
       m_Loaded = true;
       return true;
