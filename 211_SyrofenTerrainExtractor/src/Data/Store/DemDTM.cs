@@ -370,10 +370,11 @@ namespace Syrofen.TerrainExtractor.Data.Store
         }
 
         /// <summary>
-        /// Builds a ground profile along a conduit. Draped points coded Ok or
+        /// Builds a ground profile along a conduit. Draped points with a code other than Ok or
         /// NotEnoughTriangulationHoles are not taken from the surface. Only the first such point is
         /// kept, at distance 0 with the start node's stored ground elevation, and later ones are
-        /// skipped. Points with any other code use the draped distance and Z, converted to feet.
+        /// skipped. Points coded Ok or NotEnoughTriangulationHoles use the draped distance and Z,
+        /// converted to feet.
         /// </summary>
         public IList<Point> GetDrapeDistanceFromStartAndSurfaceElevationPointList(GeometryPoint3D[] points, Unit sourceUnit, int conduitId, IDomainDataSet dataSet, IField baseNodeGroundElevField, IField baseDirectedNodeGroundElevField, IField startNodeIdField, IField stopNodeIdField)
         {
@@ -395,7 +396,7 @@ namespace Syrofen.TerrainExtractor.Data.Store
             {
                 dlep = enumerator.Current;
 
-                continueFlag = dlep.Code == DTMDrapedLinearElementPointCode.Ok || dlep.Code == DTMDrapedLinearElementPointCode.NotEnoughTriangulationHoles;
+                continueFlag = !(dlep.Code == DTMDrapedLinearElementPointCode.Ok || dlep.Code == DTMDrapedLinearElementPointCode.NotEnoughTriangulationHoles);
 
                 if (continueFlag)
                 {
