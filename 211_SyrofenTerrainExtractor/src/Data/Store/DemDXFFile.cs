@@ -47,7 +47,7 @@ namespace Syrofen.TerrainExtractor.Data.Store
     /// </summary>
     public IList GetFieldList()
     {
-      if (this.ACADFile.IsOpen())
+      if (this.ACADFile != null && this.ACADFile.IsOpen())
       {
         ArrayList list = new ArrayList();
         list.Add(TextManager.Current["ht.ShapefileZField"]);
