@@ -21,6 +21,11 @@ namespace Syrofen.TerrainExtractor.Support.ArcGIS
         static readonly string RASTER_FORMAT = "GRID";
 
         /// <summary>
+        /// Path used by the most recent SDTS conversion.
+        /// </summary>
+        private string sdtsDatasetPath;
+
+        /// <summary>
         /// This function will take the given demFilename and create a datasetName and datasetPath and
         /// convert the USGS DEM into a raster file that will be used outside of the DEMReader object for
         /// extraction.
@@ -74,10 +79,11 @@ namespace Syrofen.TerrainExtractor.Support.ArcGIS
         public void ConvertSDTSDemToRaster(string demFullFilename, out string datasetName, out string datasetPath)
         {
             datasetName = Path.GetFileName(demFullFilename);
-            // The path returned to the caller and the one used for conversion are built
-            // separately, each with its own time label, so they may differ.
+            // The path returned to the caller is the one used for conversion.
             GetRasterDatasetPath(demFullFilename, Path.GetTempPath(), datasetName, out datasetPath);
-            ConvertSDTSDemToRaster(demFullFilename, datasetName);    
+            if (!ConvertSDTSDemToRaster(demFullFilename, datasetName))
+                throw new InvalidOperationException("SDTS DEM conversion did not complete: " + demFullFilename);
+            datasetPath = sdtsDatasetPath;
         }
 
         /// <summary>
@@ -117,8 +123,11 @@ namespace Syrofen.TerrainExtractor.Support.ArcGIS
             string datasetPath;
 
            
-            // "%TEMP%" is passed as literal text and not expanded here.
-            GetRasterDatasetPath(demFullFilename, "%TEMP%", datasetName, out datasetPath);
+            // The output goes under the user's temp folder.
+            GetRasterDatasetPath(demFullFilename, Path.GetTempPath(), datasetName, out datasetPath);
+            sdtsDatasetPath = datasetPath;
+            if (!Directory.Exists(datasetPath))
+                Directory.CreateDirectory(datasetPath);
  
             // Create command line to run aisdtsr2g application with
             string arcGISInstallationDirectory = GetArcGISInstallationDirectory();
@@ -153,7 +162,7 @@ namespace Syrofen.TerrainExtractor.Support.ArcGIS
 
             TraceLibrary.WriteLine(HmTraceLevel.Informational, "SDTS Export: Exit Code = <" +  converter_process.ExitCode.ToString(System.Globalization.CultureInfo.InvariantCulture) + ">");
 
-            // Exit code 0 counts as success; the caller's public overload discards this result.
+            // Exit code 0 counts as success; the caller's public overload checks this result.
             return (rc == 0);
         }
 
