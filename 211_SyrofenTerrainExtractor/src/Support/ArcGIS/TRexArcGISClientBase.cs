@@ -337,8 +337,11 @@ namespace Syrofen.TerrainExtractor.Support.ArcGIS
 			Unit xyUnits = Unit.Feet;
 			Unit zUnits = Unit.Feet;
 
-			xyUnits = GetSyrofenXYUnitFromEsriUnit(projectedCoordinateSystem.CoordinateUnit.FactoryCode);
-			zUnits = GetSyrofenZUnitFromEsriUnit(0, null, xyUnits);
+			if (projectedCoordinateSystem != null)
+			{
+				xyUnits = GetSyrofenXYUnitFromEsriUnit(projectedCoordinateSystem.CoordinateUnit.FactoryCode);
+				zUnits = GetSyrofenZUnitFromEsriUnit(0, null, xyUnits);
+			}
 
 
 			return xyUnits;
