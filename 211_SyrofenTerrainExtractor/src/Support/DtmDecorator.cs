@@ -71,11 +71,11 @@ namespace Syrofen.TerrainExtractor.Support
         }
 
         /// <summary>
-        /// The call made here goes to the Telremex DAT importer, not a TIN importer.
+        /// The call made here goes to the Telremex TIN importer.
         /// </summary>
         public static new DTM ImportFromTelremexTinFile(string fileName)
         {
-            return DTM.ImportFromTelremexDatFile(fileName);
+            return DTM.ImportFromTelremexTinFile(fileName);
         }
 
         public static new DTM ImportFromImageFile(string fileName)
