@@ -110,19 +110,10 @@ namespace Syrofen.TerrainExtractor.Support
                         y0, sourceUnit.ConvertFrom(hList[0] / scale, Unit.Feet));
 
                     DPoint3d[] drapePoints = GetDrapeSurfacePoints(oriDTM, points);
-                    // Inlets with fewer than three draped points are skipped. If that inlet is the
-                    // last one, the whole method returns null, even when earlier inlets were
-                    // merged.
+                    // Inlets with fewer than three draped points are skipped.
                     if (drapePoints == null || drapePoints.Length < 3)
                     {
-                        if (i != (inletList.Count - 1))
-                        {
-                            continue;
-                        }
-                        else
-                        {
-                            return null;
-                        }
+                        continue;
                     }
 
                     dtmInlet.AddLinearFeature(drapePoints, DTMFeatureType.DrapeRegion);
@@ -159,8 +150,8 @@ namespace Syrofen.TerrainExtractor.Support
             }
             catch (Exception excep)
             {
-                // Disposing here also disposes the caller's model when copyTerrainModel was false.
-                if (newTerrainModel != null)
+                // Only a cloned model is disposed here; the caller's model stays with the caller.
+                if (newTerrainModel != null && copyTerrainModel)
                 {
                     newTerrainModel.Dispose();
                 }
