@@ -43,6 +43,7 @@ namespace Syrofen.ThreadPool.Application
                 }
                 catch (Exception e)
                 {
+                    System.Diagnostics.Trace.TraceError(e.ToString());
                     
                 }
             }
