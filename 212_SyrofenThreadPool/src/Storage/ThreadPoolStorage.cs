@@ -36,8 +36,8 @@ namespace Syrofen.ThreadPool.Storage
 
                 if (shouldInvalideExistingItems)
                 {
-                    // Keyed by Item, so two queued entries with the same Item make Add throw; the
-                    // batch path assumes each Item is queued at most once.
+                    // Keyed by Item; when two queued entries share an Item, only the earliest one
+                    // is kept here.
                     IDictionary<ITEMTYPE, STORAGEITEM> itemsInvalidated = new Dictionary<ITEMTYPE,STORAGEITEM>(LinkedListStorageItems.Count);
 
                     //invalidate all existing items except the items we want to re-enqueue
@@ -47,7 +47,10 @@ namespace Syrofen.ThreadPool.Storage
                         // batch are re-validated below, the rest stay in the list and are skipped
                         // by Dequeue.
                         existingItem.IsValid = false;
-                        itemsInvalidated.Add(existingItem.Item, existingItem);
+                        if (!itemsInvalidated.ContainsKey(existingItem.Item))
+                        {
+                            itemsInvalidated.Add(existingItem.Item, existingItem);
+                        }
                     }
 
                     //double jobs should be a rare scenario so this allocation should be infrequent, in the event that double jobs are a common senario, this allocation will
@@ -108,6 +111,7 @@ namespace Syrofen.ThreadPool.Storage
                     // Invalid entries are removed here too, so they are discarded rather than
                     // returned; the outer loop then waits for the next one.
                     LinkedListStorageItems.RemoveFirst(); //remove here before we lose the pointer to the first node
+                    StorageItemToLinkListNodeMap.Remove(nodeDeque.Value);
 
                     if (nodeDeque.Value.IsValid)
                     {
