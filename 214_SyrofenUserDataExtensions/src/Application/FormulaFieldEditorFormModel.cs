@@ -59,9 +59,9 @@ namespace Syrofen.UserDataExtensions.Application
 
       public override void Cancel()
       {
-         // Cancel writes the current Formula back as well, so any value set on Formula during
-         // editing reaches the element even when the user cancels.
-         UDXElement.Expression = Formula;
+         // Cancel discards the edited Formula and restores the stored expression, so the element
+         // keeps its original value.
+         Formula = UDXElement.Expression;
          base.Cancel();
       }
 
