@@ -682,6 +682,7 @@ namespace Syrofen.UserDataExtensions.Application
                     engineType.AddResultFieldType(resultFieldType.Id);
                 }
             }
+            aelement.IsNew = false;
             return resultFieldType.Id;
         }
 
