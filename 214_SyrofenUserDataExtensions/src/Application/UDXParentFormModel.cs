@@ -293,9 +293,9 @@ namespace Syrofen.UserDataExtensions.Application
 					if ( i != aintUDXElementManagerIndex )
 					{
 						UDXElementManager manager = ( (UDXTreeNodeModelBase)anodes[i] ).UDXElementManager;
-						// The search stops at the first other manager that holds the name. If that
-						// element belongs to a different Alternative, the method returns false
-						// without looking at any later managers.
+						// The search stops at the first other manager that holds the name under the
+						// same Alternative. If that element belongs to a different Alternative, the
+						// search goes on to later managers.
 						if ( manager.Contains( aelement.Name ) )
 						{
 							UDXElement elementExisting = manager.ElementNamed(aelement.Name);
@@ -305,7 +305,7 @@ namespace Syrofen.UserDataExtensions.Application
 							}
 							else
 							{
-								return false;
+								continue;
 							}
 						}
 					}
