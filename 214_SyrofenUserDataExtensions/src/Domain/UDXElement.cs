@@ -325,7 +325,7 @@ namespace Syrofen.UserDataExtensions.Domain
 					string numericFormatName = storageStream.ReadStringAttribute("Name", string.Empty);
 					// The fallbacks (2 digits, format code "f") apply when an attribute is
 					// missing. This is the case for standard formatters, which Write saves with
-					// only HasFormatter and IsStandardFormatter.
+					// only HasFormatter, IsStandardFormatter and Name.
 					int decimalDigits = storageStream.ReadIntAttribute("DecimalDigits", 2);
 					string formatCode = storageStream.ReadStringAttribute("FormatCode", "f");
 					string editLabel = storageStream.ReadStringAttribute("Label", string.Empty);
@@ -345,7 +345,10 @@ namespace Syrofen.UserDataExtensions.Domain
 					if (NumericPresentationManager[numericFormatName] == null)
 					{
                         NumericPresentationManager.AddFormatter(numericFormatter);
-						DomainDataSet.DomainDataSetType().AddNumericFormatter(numericFormatName);
+						if (DomainDataSet != null)
+						{
+							DomainDataSet.DomainDataSetType().AddNumericFormatter(numericFormatName);
+						}
 					}
 				}
 				storageStream.NextContentNode();
@@ -456,12 +459,12 @@ namespace Syrofen.UserDataExtensions.Domain
 				if (NumericFormatter != null)
 				{
 										storageStream.WriteAttribute("IsStandardFormatter", NumericFormatter.IsStandardFormatter);
+					storageStream.WriteAttribute("Name", NumericFormatter.Name);
 					// Only custom formatters carry their full definition. Standard ones are
 					// recreated by name on load.
 					if (!NumericFormatter.IsStandardFormatter)
 					{
 					storageStream.WriteAttribute("NumericFormatterId", NumericFormatter.NumericFormatterId);
-					storageStream.WriteAttribute("Name", NumericFormatter.Name);
 					storageStream.WriteAttribute("DecimalDigits", NumericFormatter.DecimalDigits);
 					storageStream.WriteAttribute("FormatCode", NumericFormatter.FormatCode);
 					storageStream.WriteAttribute("Label", NumericFormatter.Label);
