@@ -496,11 +496,11 @@ namespace Syrofen.UserDataExtensions.Domain
 										  count = count + SharedUDXElementManager.Count;
 
 					// Retries until no other new element with the same alternative has this name,
-					// ignoring case. The count does not change between passes, so the retry relies
-					// on CalcNextUntitledName stepping past names that are already taken.
+					// ignoring case. The count grows by one on each pass, so every retry starts
+					// numbering past the candidate that was just rejected.
 					while (DoesNameExist(aiPosition, strName, elements) == true)
                     {
-                        strName = NewElementLabel(GetDomainElementTypeLabel(), count);
+                        strName = NewElementLabel(GetDomainElementTypeLabel(), ++count);
 
                         strName = strName.Replace(" ", "_");
                         strName = strName.Replace("-", "_");
