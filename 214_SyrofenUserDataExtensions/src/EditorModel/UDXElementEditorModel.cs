@@ -491,12 +491,12 @@ namespace Syrofen.UserDataExtensions.EditorModel
 		#endregion
 		#region Related Events
 		/// <summary>
-		/// Runs when the label changes. It returns early when Position is past the end, which also
-		/// covers a position left behind after a delete.
+		/// Runs when the label changes. It returns early when Position is negative or past the end,
+		/// which also covers a position left behind after a delete.
 		/// </summary>
 		private void UDXElementEditorModel_ValueSet(object sender, EventArgs e)
 		{
-			if (Position >= Count)
+			if (Position < 0 || Position >= Count)
 			{
 				return;
 			}
