@@ -67,6 +67,10 @@ namespace Syrofen.UserDataExtensions.EditorModel
             set
             {
                 m_unit = value;
+                if (Position > -1 && GetFieldAt(Position) is IUnitizedField)
+                {
+                    ((IUnitizedField)GetFieldAt(Position)).WorkingUnitIndex = (UnitConversionManager.UnitIndex)value;
+                }
             }
             get
             {
@@ -200,7 +204,7 @@ namespace Syrofen.UserDataExtensions.EditorModel
             }
             IList list = measureType.AvailableUnitsSorted;
             IList choices = new ArrayList(list.Count);
-            IField f = GetFieldAt(Position);
+            IField f = Position > -1 ? GetFieldAt(Position) : null;
             // With no row selected, None is put first; the picker is read-only in that state
             // anyway.
             if (Position == -1)
