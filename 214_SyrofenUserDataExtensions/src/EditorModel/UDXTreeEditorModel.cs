@@ -319,15 +319,15 @@ namespace Syrofen.UserDataExtensions.EditorModel
             SetIsDirty(true);
             if (fieldTreeNodeModel.IsShared)
             {
-                // Renaming a shared field re-adds the field node once for each root type that
-                // shares it, so every occurrence picks up the new label.
+                // Renaming a shared field re-adds each root type node that shares it, so every
+                // occurrence picks up the new label.
                 IList aDINTreeNodeModels = new ArrayList(GetRootTreeNodeModels().Length);
                 HmIDCollection aids = fieldTreeNodeModel.GetUDXElement().SharedDomainElementTypeIds;
                 foreach (DomainElementTypeTreeNodeModel dinTreeNodeModel in GetRootTreeNodeModels())
                 {
                     if (aids.IndexOf(dinTreeNodeModel.DomainElementTypeId) > -1)
                     {
-                        aDINTreeNodeModels.Add(fieldTreeNodeModel);
+                        aDINTreeNodeModels.Add(dinTreeNodeModel);
                     }
                 }
                 OnTreeNodeChanged((ITreeNodeModel[])((ArrayList)aDINTreeNodeModels).ToArray(typeof(ITreeNodeModel)), TreeNodeChangedType.Reset);
