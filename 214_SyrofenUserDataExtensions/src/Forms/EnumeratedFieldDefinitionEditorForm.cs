@@ -322,7 +322,10 @@ namespace Syrofen.UserDataExtensions.Forms
             // cancelled and the dialog stays open.
             DialogResult = DialogResult.OK;
 
-            FormModel.Ok();
+            if (EnumeratedEditorFormModel.Validate())
+            {
+                FormModel.Ok();
+            }
             Close();
         }
 
