@@ -581,6 +581,10 @@ namespace Syrofen.UserDataExtensions.Forms
 			this.propertyGridControlUDX.ElementEditorModel = null;
 
 			IPropertyGridEditorModel pgem = null;
+			if( e.TreeNodeModel == null )
+			{
+				return;
+			}
 			switch( e.TreeNodeModel.Type )
 			{
 				case TreeNodeModelType.Categorical:
