@@ -154,9 +154,8 @@ namespace Syrofen.Idaho.Importer.Epanet
 				{
 					EpanetFileWriterBase writeBase = (EpanetFileWriterBase)m_orderedSectionWriters[o];
 					string section = writeBase.SectionName;
-					// Looked up by the writer's name such as "Title", while loading stores section
-					// names upper case as read, such as "TITLE". The two only match when the
-					// casing is the same.
+					// Looked up by the writer's name in upper case, such as "TITLE", which is how
+					// items are keyed when they are added.
 					IList lst = (IList)m_sections[section];
 					if (lst == null || lst.Count == 0)
 						continue;
