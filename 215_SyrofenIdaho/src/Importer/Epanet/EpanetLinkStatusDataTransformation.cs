@@ -60,9 +60,8 @@ public class EpanetLinkStatusDataTransformation : EpanetEnumeratedDataTransforma
 				if( Double.TryParse( ((string) val2), NumberStyles.Any, CultureInfo.InvariantCulture, out theValue ) )
 					theField.SetValue( context.ElementID, theValue );
 
-				// Registers the value as an alias for NONE, so any later link with the same
-				// setting also maps to NONE.
-				m_enumMembersDic[ val2 ] = m_enumMembersDic[ "NONE" ];
+				// The link status itself maps to NONE.
+				val2 = "NONE";
 			}
 		}
 
