@@ -110,6 +110,7 @@ namespace Syrofen.Water.DataExchange.Controls
                     // ExportLogicalCondition treats that same value as the composite branch.
                     bool conditionComposite = (int)conditionCompositeField.GetValue(conditionID) == Convert.ToInt32(Validator.ConditionStyles.standard, CultureInfo.InvariantCulture);
                     bool actionComposite = (int)actionCompositeField.GetValue(actionID) == Convert.ToInt32(Validator.ActionStyles.standard, CultureInfo.InvariantCulture);
+                    this.m_registeredReferences.Clear();
 
                     try
                     {
@@ -125,9 +126,13 @@ namespace Syrofen.Water.DataExchange.Controls
                     catch (Exception ex)
                     {
                         // Drops the partly built LOGICALCONTROLS item, so a control that fails
-                        // halfway leaves no fragment. Reference texts registered before the
-                        // failure remain in the dictionaries.
+                        // halfway leaves no fragment. Reference texts registered by this control
+                        // are cleared, so a later use writes the full definition.
                         this.m_controlsFile.RemoveLastItem("LOGICALCONTROLS");
+                        foreach (ReferenceInfo registered in this.m_registeredReferences)
+                        {
+                            registered.InfoComment = null;
+                        }
                         AddWarningUserNotification(Syrofen.Support.Support.ElementIndex.eiControl, controlID, ex);
                     }
                 }
@@ -1284,6 +1289,7 @@ namespace Syrofen.Water.DataExchange.Controls
             {
                 return referenceInfo;
             }
+            this.m_registeredReferences.Add(referenceInfo);
             int num = ruleWords.Count;
             // One builder is shared by both register methods. It is reset here, which is fine
             // because each call finishes with it before returning, even when the calls are nested.
@@ -1319,6 +1325,7 @@ namespace Syrofen.Water.DataExchange.Controls
             {
                 return referenceInfo;
             }
+            this.m_registeredReferences.Add(referenceInfo);
             int num = ruleWords.Count;
             this.CommentBuilder.Length = 0;
             this.CommentBuilder.Append(ControlsExporterDataTarget.COMMENT);
@@ -1391,6 +1398,7 @@ namespace Syrofen.Water.DataExchange.Controls
         private ISupportElementManager m_actionManager;
         private ElementLabelResolver m_labelHelper;
         private StringBuilder m_commentBuilder = new StringBuilder(255);
+        private List<ReferenceInfo> m_registeredReferences = new List<ReferenceInfo>();
 
         private IDictionary<int, ReferenceInfo> m_conditionIdToReferenceInfoDic;
         private IDictionary<int, ReferenceInfo> m_actionIdToReferenceInfoDic;
