@@ -353,7 +353,7 @@ namespace Syrofen.Water.DataExchange.Controls
                 StringBuilder sb = new StringBuilder();
                 // Pads the name to 25 columns; a name of 25 characters or more adds no padding,
                 // since a negative count would throw.
-                sb = sb.Append(format.TokenSeparator, 25 - s1.FormatterName.Length);
+                sb = sb.Append(format.TokenSeparator, Math.Max(0, 25 - s1.FormatterName.Length));
 
                 sw.Write(sb.ToString());
             }
