@@ -423,7 +423,8 @@ namespace Syrofen.Water.DataExchange.Controls
                                     }
                                     else
                                     {
-                                        object idObj = m_sectionsStrToInt32IDMaps[strId];
+                                        IDictionary sectionMap = (IDictionary)m_sectionsStrToInt32IDMaps[referencedSection.ToUpper()];
+                                        object idObj = (sectionMap != null) ? sectionMap[strId] : null;
                                         if (idObj != null)
                                             id = (int)idObj;
                                     }
@@ -1832,7 +1833,7 @@ namespace Syrofen.Water.DataExchange.Controls
                     case RuleKeyword.BEGIN:
                         // A brace inside a composite hands the array to the nested parser, and the
                         // lines it consumed are skipped.
-                        parsedActionID = LoadRuleActions(actions, out nestedLineCount);
+                        parsedActionID = LoadRuleActions(actions.Skip(i).ToArray(), out nestedLineCount);
                         i += nestedLineCount; // SKIP LINES upon recursion - Increment for loop variable
                         break;
 
