@@ -154,9 +154,8 @@ namespace Syrofen.Water.DataExchange.Controls
 
       internal static string FormatClockTime(DateTime clockTime)
       {
-         // Uses the current culture, so the AM/PM designator follows the machine's culture
-         // settings.
-         return clockTime.ToString("h:mm tt"); // returns AM or PM
+         // Uses the invariant culture, so the AM/PM designator is always AM or PM.
+         return clockTime.ToString("h:mm tt", CultureInfo.InvariantCulture); // returns AM or PM
       }
       
       internal static string GetLogicalConditionComparisonOperator(int comparisonOperator)
