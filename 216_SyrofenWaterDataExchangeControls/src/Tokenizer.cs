@@ -41,7 +41,7 @@ namespace Syrofen.Water.DataExchange.Controls
             foreach (Match m in matches)
             {
                 // The first comment match ends the line; nothing after it is read.
-                if (m.Value.StartsWith(SEMICOLON))
+                if (m.Value.TrimStart().StartsWith(SEMICOLON))
                     break;
 
                 TokenList.Add(m.Groups["token"].Value); 
