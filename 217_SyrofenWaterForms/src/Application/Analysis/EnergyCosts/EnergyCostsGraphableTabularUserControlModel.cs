@@ -529,6 +529,13 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
                 m_energyCostsTimeDetailsTableEditorModel.Dispose();
             }
             m_energyCostsTimeDetailsTableEditorModel = null;
+
+            if (m_energyCostsTurbineDetailsTableEditorModel != null)
+            {
+                // The turbines-group model is dropped for the same reason and rebuilt on the next read.
+                m_energyCostsTurbineDetailsTableEditorModel.Dispose();
+            }
+            m_energyCostsTurbineDetailsTableEditorModel = null;
         }
 
         #endregion Methods
