@@ -151,11 +151,12 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
                     m_scenarioId = value;
 
                     // Setting ScenarioId on these properties builds any that were still null,
-                    // using the new id. The VSPB and summary tables are not retargeted here; the
+                    // using the new id. The summary table is not retargeted here; the
                     // summary captured its id when it was built, so it needs
                     // ResetResultsSummaryEditorModel or ResetEditorModels to follow the new
                     // scenario.
                     this.EnergyCostsScenarioPumpTableEditorModel.ScenarioId = value;
+                    this.EnergyCostsScenarioVspbTableEditorModel.ScenarioId = value;
 
                     EnergyCostsPumpUsageTableEditorModel.ScenarioId = value;
                     EnergyCostsVspbUsageTableEditorModel.ScenarioId = value;
@@ -166,6 +167,7 @@ namespace Syrofen.Water.Forms.Application.Analysis.EnergyCosts
                     if(EnergyCostMetaData.isSupported(DomainElementType.TurbineElementManager))
                     {
                         EnergyCostsTurbineUsageTableEditorModel.ScenarioId = value;
+                        EnergyCostsScenarioTurbineTableEditorModel.ScenarioId = value;
                     }
 
                     if(EnergyCostMetaData.isSupported(DomainElementType.IdahoTankElementManager))
