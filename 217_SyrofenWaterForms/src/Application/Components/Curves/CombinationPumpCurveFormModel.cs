@@ -111,9 +111,9 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 				CombinationPumpCurveElement.MaximumFlow = m_combinationPumpCurve.MaximumFlowInGPM;
 			}
 			// PumpStationPumpIds excludes the representative pump; if that leaves no pumps and no
-			// representative is set yet, pumpIds[0] throws.
+			// representative is set yet, the representative stays unset.
 			int[] pumpIds = PumpStationPumpIds().ToArray();
-			if (CombinationPumpCurveElement.RepresentativePumpID == 0)
+			if (CombinationPumpCurveElement.RepresentativePumpID == 0 && pumpIds.Length > 0)
 			{
 				CombinationPumpCurveElement.RepresentativePumpID = pumpIds[0];
 			}
