@@ -130,11 +130,15 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 			IField isActiveField = ((IModelingElementManager)domainElementManager).DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", 3, 59);
 			object obj = null;
 			IField definitionField = domainElementManager.DomainElementField("Physical_PumpDefinitionID", "Physical");
-			// For a pump no null check is made on the definition id; the unboxing cast on the next
-			// check relies on it being set.
+			// A pump without a definition id cannot be graphed, so it is rejected before the
+			// unboxing cast.
 			if (((IModelingElementManager)domainElementManager).Exists(this.ElementId))
 			{
 				obj = definitionField.GetValue(this.ElementId);
+				if (obj == null || obj == DBNull.Value)
+				{
+					return false;
+				}
 			}
 			else if (((IModelingElementManager)vspbElementManager).Exists(this.ElementId))
 			{
