@@ -209,7 +209,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
             set { m_boolIsBatchAddorRemove = value; }
         }
         /// <summary>
-        /// Uses the current project rather than the assigned one; created and loaded once, then
+        /// Uses the assigned project; created and loaded once, then
         /// reused.
         /// </summary>
         private LogicalControlSetElementManager DisconnectedLogicalControlSetManager
@@ -219,7 +219,7 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
                 if (m_managerLogicalControlSet == null)
                 {
                     m_managerLogicalControlSet = new LogicalControlSetElementManager(
-                        (DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet.SupportElementManager(54));
+                        AssignedProject.DomainDataSet.SupportElementManager(54));
                     m_managerLogicalControlSet.Load();
                 }
                 return m_managerLogicalControlSet;
