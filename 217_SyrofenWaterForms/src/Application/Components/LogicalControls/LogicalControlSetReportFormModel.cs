@@ -68,9 +68,8 @@ namespace Syrofen.Water.Forms.Application.Components.LogicalControls
       ReportGeneratorCollection generators = new ReportGeneratorCollection();
       generators.Add(generator);
 
-      // The report is tied to the current project, which may differ from the assigned project used
-      // to build the editor model.
-      return new XtraGenericReportModel(((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject, generators);
+      // The report is tied to the assigned project, the same one used to build the editor model.
+      return new XtraGenericReportModel(AssignedProject, generators);
     } //*************************************************************************
     private IDomainProject AssignedProject
     {
