@@ -164,7 +164,7 @@ namespace Syrofen.Water.Forms.Application.Components
 
 		protected override SyrofenFormModel NewReportFormModel()
         {
-            return NewReportFormModel(ListViewEditorModel.Position);
+            return NewReportFormModel(((IDomainElementEditorModel)ListViewEditorModel).ElementId);
         }
 
         protected override SyrofenFormModel NewReportFormModel(int aintElementId)
