@@ -107,6 +107,12 @@ namespace Syrofen.Water.Forms.Application.Domain
 
       // Each node type reads its "Label" field from the editor model cached for the current
       // project, so that cache entry is built here on first use if it is missing.
+      if ( DomainApplicationModel.ProjectManager.CurrentProject == null )
+      {
+        return TextManager.Current[TitleKey,TextManager.Current["DemandUnitDemandEditor.None"],
+                                   TextManager.Current["DemandUnitDemandEditor.NoSelection"]];
+      }
+
       switch( (DomainElementType) elementTypeId )
       {
         case DomainElementType.IdahoJunctionElementManager:
@@ -133,8 +139,8 @@ namespace Syrofen.Water.Forms.Application.Domain
                                      TextManager.Current["DemandUnitDemandEditor.NoSelection"]];
       }
 
-      // Element types are not checked for a current project; with no project, GetEditorModel
-      // returns null and the label lookup above would fail.
+      // With no current project the "none / no selection" title is returned before any label
+      // lookup, since GetEditorModel would return null.
       return TextManager.Current[TitleKey,TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName( elementTypeId )],
                                  (string)tempField.Value];
     }
