@@ -99,6 +99,8 @@ namespace Syrofen.Water.Forms.Application.SCADA
             this.NextAnalysisStartDateTime = ReferenceDateTime;
             this.LastStartDateTime = ReferenceDateTime;
 
+            this.IsCancellationPending = false;
+
 
 
             // VirtualNow measures wall-clock time elapsed since this moment, so resetting it
