@@ -62,6 +62,7 @@ namespace Syrofen.Water.Forms.Application.Scenarios
 			: base("PressureCalculationResultsSummaryUserControlModel", aapplicationModel)
 		{
             m_project = project;
+            m_intPressureSubnetworkID = subnetworkID;
 			m_featureTransactionManager = featureTransactionManager;
 		}
 
