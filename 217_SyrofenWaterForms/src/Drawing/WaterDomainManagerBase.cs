@@ -180,14 +180,21 @@ namespace Syrofen.Water.Forms.Drawing
 			//Now for each of type Pipe or Aux Pipe, add any associated.
 			for(int i = 0; i < ssetItems.Count; i++)
 			{
-				// Only the first Pipe or AuxiliaryPipe item is expanded to its attached valves,
-				// because of the break below.
+				// Every Pipe or AuxiliaryPipe item is expanded to its attached valves.
 				if(ssetItems[i].ElementTypeId ==  (int) HydraulicDomainElementType.Pipe
 					|| ssetItems[i].ElementTypeId == (int) HydraulicDomainElementType.AuxiliaryPipe)
 				{
 					HmIDCollection pipeIDs = ssetItems[i].Ids;
 
-					collection = GetAttachedReferenceNodeIDs(project, (DomainElementType) TopoDomainElementTypeEx.IsolationValve, pipeIDs);
+					HmIDCollection attachedIDs = GetAttachedReferenceNodeIDs(project, (DomainElementType) TopoDomainElementTypeEx.IsolationValve, pipeIDs);
+					if (collection == null)
+					{
+						collection = attachedIDs;
+					}
+					else
+					{
+						collection.AddRange(attachedIDs);
+					}
 
 					//Leave out those already in the selection set.
 					if(isolationValveIDs != null)
@@ -203,7 +210,6 @@ namespace Syrofen.Water.Forms.Drawing
 							}
 						}
 					}
-					break;
 				}
 			}
 			//Final count.
@@ -575,7 +581,8 @@ namespace Syrofen.Water.Forms.Drawing
 					double dist = (double) distField.GetValue(isolationID);
 					bool isStartPoint = (bool) startPointField.GetValue(isolationID);
 					int newRefID = newLink1ID;
-					if(dist < lenPipe1)
+					double lenRef = isStartPoint ? lenPipe1 : (double) lenField.GetValue(newLink2ID);
+					if(dist < lenRef)
 					{
 						if (isStartPoint)
 						{
