@@ -197,7 +197,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
         }
 
         /// <summary>
-        /// Keeps only alphanumeric, time-variant result fields whose encoded descriptor contains
+        /// Keeps only unitized, time-variant result fields whose encoded descriptor contains
         /// "EpaNetEngine", so only hydraulic results are offered. Each choice stores the descriptor
         /// string, which GetFieldDescriptorFrom later parses back.
         /// </summary>
@@ -207,7 +207,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
             for (int i = 0; i < fields.Count; i++)
             {
                 IField field = fields[i];
-                if (field.FieldDataType == FieldDataType.AlphaNumeric && field is IResultTimeVariantField)
+                if (field is IUnitizedField && field is IResultTimeVariantField)
                 {
                     FieldDescriptor fieldDescriptor = FieldLibrary.GetPersistantDataForField(field);
                     string temp = GetFieldDescriptorAsString(fieldDescriptor);
@@ -344,11 +344,14 @@ namespace Syrofen.Water.Forms.EditorModel.Components
                     IsCommitting = true;
                     IDomainFieldDefinition fieldNameField = FieldDefinitionNamed("AlertMessage_FieldName") as IDomainFieldDefinition;
                     string fieldName = (string)fieldNameField.GetValue(ElementId);
-                    IField field = FieldLibrary.GetFieldFromPersistantData(Manager.DomainDataSet, GetFieldDescriptorFrom(fieldName));
-                    IDomainFieldDefinition alertStorageUnitField = FieldDefinitionNamed("AlertMessage_CriterionValueStorageUnit") as IDomainFieldDefinition;
-                    // The cast assumes the chosen result field is unitized; a non-unitized field
-                    // would give null here and throw.
-                    alertStorageUnitField.SetValue(ElementId, (int)(field as IUnitizedField).StorageUnitIndex);
+                    if (!string.IsNullOrEmpty(fieldName))
+                    {
+                        IField field = FieldLibrary.GetFieldFromPersistantData(Manager.DomainDataSet, GetFieldDescriptorFrom(fieldName));
+                        IDomainFieldDefinition alertStorageUnitField = FieldDefinitionNamed("AlertMessage_CriterionValueStorageUnit") as IDomainFieldDefinition;
+                        // The cast assumes the chosen result field is unitized; a non-unitized field
+                        // would give null here and throw.
+                        alertStorageUnitField.SetValue(ElementId, (int)(field as IUnitizedField).StorageUnitIndex);
+                    }
 
                     Commit();
                 }
