@@ -64,7 +64,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
          get 
          { 
             // The calculator is built and computed on first access from the current
-            // PumpDefinitionId. Later changes to that id do not rebuild it.
+            // PumpDefinitionId. Changing that id clears it so it is rebuilt.
             if(m_pumpDefinitionCalculator == null)
             {
                m_pumpDefinitionCalculator = NewPumpDefinitionCalculator();
@@ -77,8 +77,8 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
       {
          get 
          {
-            // The motor efficiency curve is cached after the first read unless it is replaced
-            // through the setter.
+            // The motor efficiency curve is cached after the first read until it is replaced
+            // through the setter or PumpDefinitionId changes.
             if( m_motorEfficiencyCurveCalculator == null )
                m_motorEfficiencyCurveCalculator = NewMotorEfficiencyCurve(m_pumpDefinitionId);
             return m_motorEfficiencyCurveCalculator;
@@ -110,6 +110,9 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 				if(m_pumpDefinitionId != value)
             {
 				   m_pumpDefinitionId = value;
+				   m_pumpDefinitionCalculator = null;
+				   m_efficiencyCurveCalculator = null;
+				   m_motorEfficiencyCurveCalculator = null;
             }
 			}
 		}
