@@ -186,9 +186,9 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 			WireToWaterEfficiencyFields.Add(key, new EfficiencyGraphField(NumberOfPoints));
 			
 			int index = 0;
-			// Finds the first point with flow; a curve whose flows are all zero runs past the end
+			// Finds the first point with flow; a curve whose flows are all zero stops at the end
 			// of the array.
-			for(;flows[index] == 0d; index++)
+			for(;index < flows.Length && flows[index] == 0d; index++)
 			{
 			}
 			if(index > 0)
