@@ -349,6 +349,10 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
         protected override void InitializeSeriesModels()
         {
             GraphSeriesModels.Clear();
+            m_curvePlotGraphSeriesModelIndex = -1;
+            m_headOperatingPointGraphSeriesModelIndex = -1;
+            m_efficiencyCurvePlotGraphSeriesModelIndex = -1;
+            m_efficiencyOperatingPointGraphSeriesModelIndex = -1;
 
             // With selected-times mode and nothing selected the series list is left empty and the
             // progress indicator is not closed.
