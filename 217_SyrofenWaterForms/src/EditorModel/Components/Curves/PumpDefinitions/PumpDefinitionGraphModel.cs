@@ -62,9 +62,9 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 			{
 				calculator = NewPumpDefinitionCalculator(aintId);
 				// A null calculator for an unknown type is cached too, so later calls for that
-				// type build a new one again and Add then throws on the key that is already
+				// type build a new one again and overwrite the entry that is already
 				// present.
-				CachedCalculators.Add(PumpDefinitionType.GetValue(aintId), calculator);
+				CachedCalculators[PumpDefinitionType.GetValue(aintId)] = calculator;
 				if (calculator == null) {return false;}
 			}
 
@@ -77,6 +77,10 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
                 // The efficiency curve is tried only when the head curve succeeded; otherwise it
                 // is marked not computed without calling the calculator.
                 m_boolEfficiencyCurveComputed = m_boolComputed ? ComputeEfficiencyCurveImpl(aintId, calculator) : false;
+			}
+			else
+			{
+				m_boolEfficiencyCurveComputed = false;
 			}
 			// Head and flow definitions must be set before the efficiency ones, which copy the
 			// first two entries of FieldDefinitions.
