@@ -27,7 +27,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
 			Syrofen.Framework.Application.IApplicationModel aapplicationmodel,
 			Syrofen.Framework.Application.IDomainProject project,
 			PerformanceStudy performanceStudy)
-			: base(studyID, manager, npm, channel, new Syrofen.Framework.Support.UndoManager(10), aapplicationmodel, project, performanceStudy)
+			: base(studyID, manager, npm, channel, undomanager, aapplicationmodel, project, performanceStudy)
 		{
 		}
 		
