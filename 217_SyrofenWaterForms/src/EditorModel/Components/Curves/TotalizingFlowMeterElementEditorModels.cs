@@ -621,6 +621,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 
 				this.m_ielementmanager = waterProject.TotalizingFlowMeterElementManager;
 				this.SetNumericPresentationManager(apea.Project.NumericPresentationManager);
+				this.InitializeElementIds();
 				this.InitializeFieldDefinitions();
 				this.InitializeColumnDefinitions();
 				base.SetPosition((0 < this.Count) ? 0 : -1, false, true);
