@@ -655,9 +655,12 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          {
             ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlConditionElementManager);
             int newConditionID = IsFullCopy ? manager.Copy((int)fieldConditions.GetValue(id)) : (int)fieldConditions.GetValue(id);
-            // On a partial copy, the old and new IDs are the same. The referenced condition then
-            // has its type rewritten to itself and its label regenerated in place.
-            InitializeCopiedConditionElement((int)fieldConditions.GetValue(id), newConditionID);
+            // On a partial copy, the old and new IDs are the same, so the shared condition keeps
+            // its type and label.
+            if (IsFullCopy)
+            {
+               InitializeCopiedConditionElement((int)fieldConditions.GetValue(id), newConditionID);
+            }
             fieldConditions.SetValue(id, newConditionID);
          }
 
@@ -668,7 +671,10 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             // The then-action and else-action go through the same rules. Each referenced action is
             // cloned on a full copy and shared on a partial copy.
             int newActionID = IsFullCopy ? manager.Copy((int)fieldThenActions.GetValue(id)) : (int)fieldThenActions.GetValue(id);
-            InitializeCopiedActionElement((int)fieldThenActions.GetValue(id), newActionID);
+            if (IsFullCopy)
+            {
+               InitializeCopiedActionElement((int)fieldThenActions.GetValue(id), newActionID);
+            }
             fieldThenActions.SetValue(id, newActionID);
          }
 
@@ -677,7 +683,10 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          {
             ISupportElementManager manager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager);
             int newActionID = IsFullCopy ? manager.Copy((int)fieldElseActions.GetValue(id)) : (int)fieldElseActions.GetValue(id);
-            InitializeCopiedActionElement((int)fieldElseActions.GetValue(id), newActionID);
+            if (IsFullCopy)
+            {
+               InitializeCopiedActionElement((int)fieldElseActions.GetValue(id), newActionID);
+            }
             fieldElseActions.SetValue(id, newActionID);
          }
       }
