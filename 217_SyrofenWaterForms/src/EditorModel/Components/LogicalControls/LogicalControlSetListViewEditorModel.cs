@@ -241,12 +241,13 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 			base.InitializePosition();
 		}
 		/// <summary>
-		/// Leaves an empty, unpositioned list after a close; the cached label field is kept.
+		/// Leaves an empty, unpositioned list after a close; the cached label field is dropped.
 		/// </summary>
 		private void UnloadManager()
 		{
 			base.Project = null;
 			this.m_manager = null;
+			this.m_fieldLabel = null;
 			this.m_undomanager = null;
 			base.FieldDefinitions.Clear();
 			this.ColumnDefinitions.Clear();
