@@ -913,15 +913,15 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
         /// <returns></returns>
         protected IList NewFactoryChoiceList( IList list, IModelingElementManager manager )
         {
-            IField field = Manager.ModelingElementField( "Label" );
+            IField field = manager.ModelingElementField( "Label" );
             Hashtable labelValues = (Hashtable)field.GetValues();
             HmIDCollection ids = manager.ElementIDs();
 
             // Now put those ids in current map
             for ( int i = 0; i < ids.Count; i++ )
             {
-                // Labels are read from this model's own Manager, while ids come from the passed
-                // manager. An id with no label yields an entry such as "7: ".
+                // Labels and ids are both read from the passed manager. An id with no label
+                // yields an entry such as "7: ".
                 string label = (string)labelValues[ids[i]];
                 int id = ids[i];
 
@@ -970,10 +970,9 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             for (int i = 0; i < elements.Count; i++)
             {
                 DictionaryEntryEx entry = (DictionaryEntryEx)elements[i];
-                // Only entries whose Key is an int greater than zero are kept. Keys built by
-                // NewFactoryChoiceListElement are strings such as "12: Label", so the cast throws
-                // InvalidCastException for those entries.
-                if ((int)entry.Key > 0)
+                // Only entries whose Value, the element id, is greater than zero are kept. Keys
+                // built by NewFactoryChoiceListElement are strings such as "12: Label".
+                if ((int)entry.Value > 0)
                 {
                     CurrentConditionMap[(int)entry.Value] = entry;
                 }
@@ -1496,6 +1495,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             // Fields must be cleared before the manager changes, because cached fields belong to
             // the old manager.
             ClearFields();
+            m_fieldIDToFieldMap = null;
 
             //// Clear the cached list ids
             ElementIds = new HmIDCollection(1);
@@ -1757,7 +1757,8 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             SinglePick.SelectionEnded -= new SelectionEndedEventHandler(SinglePick_SelectionEnded);
             SinglePick = null;
 
-            // Set the field
+            // Set the field. SelectionSinglePick reports a completed pick with Cancelled true and
+            // a cancel with Cancelled false (id -1).
             if (e.Cancelled)
             {
                 // The Simple action type must be intercepted
