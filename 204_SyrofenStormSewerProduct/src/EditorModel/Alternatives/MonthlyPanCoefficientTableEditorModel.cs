@@ -46,13 +46,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Alternatives
 
         /// <summary>
         /// The before-state is taken only once per edit and only when there is a current row and an
-        /// undo manager. It reuses the snapshot from Begin, so that row's snapshot must exist.
+        /// undo manager. It is taken from the row's current values.
         /// </summary>
         public override void BeginEdit()
         {
             if (UndoManager != null && this.Position != NO_POSITION && m_propertymapBefore == null)
             {
-                m_propertymapBefore = ElementDataMap[this.Position];
+                m_propertymapBefore = new PropertyMap( ElementProperties );
+                m_propertymapBefore.GetFrom( this.ElementAt( this.Position ) );
             }            
         }
 
@@ -179,7 +180,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Alternatives
             PropertyMap after = new PropertyMap(ElementProperties);
             after.GetFrom(this.ElementAt(Position));
 
-            UndoableDisconnectedElementModifyAction action = NewModifyAction(after);
+            UndoableDisconnectedElementModifyAction action = new UndoableDisconnectedElementModifyAction(this.ElementAt(Position), m_propertymapBefore, after);
             UndoManager.AddAction(action);
         }
 

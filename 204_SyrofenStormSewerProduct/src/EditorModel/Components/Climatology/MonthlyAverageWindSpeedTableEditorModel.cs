@@ -65,7 +65,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Climatology
             // calls do not overwrite the before state.
             if (UndoManager != null && Position != NO_POSITION && m_propertymapBefore == null)
             {
-                m_propertymapBefore = ElementDataMap[Position];
+                m_propertymapBefore = new PropertyMap(ElementProperties);
+                m_propertymapBefore.GetFrom(ElementAt(Position));
             }
         }
 
@@ -187,7 +188,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Climatology
             PropertyMap propertymapAfter = new PropertyMap(ElementProperties);
             propertymapAfter.GetFrom(ElementAt(Position));
 
-            UndoableDisconnectedElementModifyAction undoableelementmodifyaction = NewModifyAction(propertymapAfter);
+            UndoableDisconnectedElementModifyAction undoableelementmodifyaction = new UndoableDisconnectedElementModifyAction(ElementAt(Position), m_propertymapBefore, propertymapAfter);
             UndoManager.AddAction(undoableelementmodifyaction);
         }
 
