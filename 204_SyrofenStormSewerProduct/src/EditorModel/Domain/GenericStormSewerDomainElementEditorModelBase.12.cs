@@ -46,10 +46,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             if (!m_boolIsCommitting)
             {
                 m_boolIsCommitting = true;
+                try
+                {
 
                 // The culvert inlet choice may come back as a string, so it is converted to an int
-                // id first; a non-numeric string makes Convert.ToInt32 throw out of this handler,
-                // leaving m_boolIsCommitting set to true.
+                // id first; a non-numeric string makes Convert.ToInt32 throw out of this handler.
                 Object test = ((IDomainFieldDefinition)sender).GetValue(this.ElementId);
                 if (test != null && test is string)
                 {
@@ -69,10 +70,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     ((IDomainFieldDefinition)this.FieldDefinitionNamed("CulvertKr")).SetValue(this.ElementId, Kr);
                     this.Commit();
                 }
-
-                // The flag is reset without try/finally, so an exception from the lookup or Commit
-                // leaves it true and all guarded handlers then do nothing.
-                m_boolIsCommitting = false;
+                }
+                finally
+                {
+                    m_boolIsCommitting = false;
+                }
             }
         }
 
@@ -82,6 +84,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             if (!m_boolIsCommitting)
             {
                 m_boolIsCommitting = true;
+                try
+                {
 
                 Object test = ((IDomainFieldDefinition)sender).GetValue(this.ElementId);
                 if (test != null && test is string)
@@ -102,8 +106,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     ((IDomainFieldDefinition)this.FieldDefinitionNamed("CulvertKe")).SetValue(this.ElementId, Ke);
                     this.Commit();
                 }
-
-                m_boolIsCommitting = false;
+                }
+                finally
+                {
+                    m_boolIsCommitting = false;
+                }
             }
         }
 
