@@ -448,7 +448,7 @@ namespace Syrofen.Drawing.Control.Application
 					}
 					else
 					{
-						if (element.GetFlexTableID() == elementTypeId)
+						if (element.GetFlexTableID() == flexTableId)
 						{
 							ftElement = element;
 							break;
