@@ -159,6 +159,34 @@ namespace Syrofen.StormSewerProduct.Tests
             Assert.Equal(4.0, Convert.ToDouble(flows.Field("HydrographCollection_Flow").GetValue(1)), 6);
         }
 
+        // The hydrograph list's report (HydrographListViewEditorModel.NewReportGenerator) for a
+        // hydrograph other than the list's current one is titled with that hydrograph's label.
+        [Fact]
+        public void TheReportOfAHydrographThatIsNotTheCurrentOneIsTitledWithItsLabel()
+        {
+            IDomainDataSet dataSet = NewModel();
+            ISupportElementManager hydrographs = dataSet.SupportElementManager(113);
+            int[] ids = new int[2];
+            string[] labels = { "First hydrograph", "Second hydrograph" };
+            for (int i = 0; i < ids.Length; i++)
+            {
+                ids[i] = hydrographs.Add();
+                ((IEditField)hydrographs.ModelingElementField("Label")).SetValue(ids[i], labels[i]);
+                ((IEditField)hydrographs.SupportElementField("Hydrographs_Tag")).SetValue(ids[i], "T" + i);
+            }
+            IDomainApplicationModel application = NewApplication(dataSet, true);
+            Syrofen.StormSewerProduct.EditorModel.Components.Hydrology.HydrographListViewEditorModel list =
+                new Syrofen.StormSewerProduct.EditorModel.Components.Hydrology.HydrographListViewEditorModel(hydrographs,
+                    application.ProjectManager.CurrentProject.NumericPresentationManager, application.SupportElementEventChannel, new UndoManager(10), application);
+            list.Position = 0;
+            Assert.Equal(ids[0], list.ElementId);
+
+            string title = list.NewReportGenerator(ids[1]).Label;
+
+            Assert.Contains(labels[1], title);
+            Assert.DoesNotContain(labels[0], title);
+        }
+
         /// <summary>
         /// The application over a project of the model: with the storm product's own application
         /// description (as the program's start makes it) or with one whose user folders are the
