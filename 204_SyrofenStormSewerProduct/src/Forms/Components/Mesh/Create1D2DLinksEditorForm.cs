@@ -146,6 +146,8 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Mesh
       // further model events.
       base.DisposeEvents();
       CreateLinksFormModel.CreateLinksEditorModel.FormatChanged -= CreateLinksEditorModel_FormatChanged;
+      ((FieldDefinition)fdcStartNode.FieldDefinition).ValueSet -= NodeID_ValueSet;
+      ((FieldDefinition)fdcStopNode.FieldDefinition).ValueSet -= NodeID_ValueSet;
       buttonGenerateMesh.Click -= buttonOK_Click;
       buttonCancel.Click -= buttonCancel_Click;
     }
