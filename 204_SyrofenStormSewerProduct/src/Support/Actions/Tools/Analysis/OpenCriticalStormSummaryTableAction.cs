@@ -69,13 +69,14 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis
 
 
         /// <summary>
-        /// Same mapping from table row ids to NodeID values as in AddToDomainSelectionSet, but a
-        /// new selection set is made instead of adding to one.
+        /// Same mapping from table row ids to NodeID (or PipeID) values as in
+        /// AddToDomainSelectionSet, but a new selection set is made instead of adding to one.
         /// </summary>
         public void CreateDomainSelectionSet(HmIDCollection aids, IDomainProject project)
         {
             //aids have already been reduced to unique elements directly referenced by the adapter.
-            IDomainFieldDefinition fd = CriticalSummaryTable.FieldDefinitionNamed("NodeID") as IDomainFieldDefinition;
+            string idFieldName = CriticalSummaryTable is CriticalSummaryConduitTableEditorModel ? "PipeID" : "NodeID";
+            IDomainFieldDefinition fd = CriticalSummaryTable.FieldDefinitionNamed(idFieldName) as IDomainFieldDefinition;
             HmIDCollection ids = new HmIDCollection(aids.Count);
             for (int i = 0; i < aids.Count; i++)
             {
@@ -96,13 +97,14 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis
 
 
         /// <summary>
-        /// Same NodeID mapping as the other selection set methods; rows whose NodeID is not in the
-        /// set have no effect on it.
+        /// Same NodeID (or PipeID) mapping as the other selection set methods; rows whose id is not
+        /// in the set have no effect on it.
         /// </summary>
         public void RemoveFromDomainSelectionSet(HmIDCollection aids, IDomainProject project)
         {
             //aids have already been reduced to unique elements directly referenced by the adapter.
-            IDomainFieldDefinition fd = CriticalSummaryTable.FieldDefinitionNamed("NodeID") as IDomainFieldDefinition;
+            string idFieldName = CriticalSummaryTable is CriticalSummaryConduitTableEditorModel ? "PipeID" : "NodeID";
+            IDomainFieldDefinition fd = CriticalSummaryTable.FieldDefinitionNamed(idFieldName) as IDomainFieldDefinition;
             HmIDCollection ids = new HmIDCollection(aids.Count);
             for (int i = 0; i < aids.Count; i++)
             {
