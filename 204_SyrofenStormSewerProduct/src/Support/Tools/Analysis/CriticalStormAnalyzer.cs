@@ -1278,11 +1278,12 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 				INumericalEngine numericalEngine = compositeNumericalEngine.GetActiveNumericalEngine(scenarioID);
 
 				double[] test = (double[])rendatiaInField.GetValuesOverTime(nodeId, scenarioID);
+				// Every scenario keeps its slot; one with no usable peak holds NaN there.
+				maxRENDATIAIn.SetValue(i, double.NaN);
 				if (test.Length != 0)
 				{
 					scenarioPeakFlow = MathLibrary.Max(test);
-					// A NaN peak skips both SetValue and the progress step, so that scenario's bar
-					// position stays unset.
+					// A NaN peak skips the progress step.
 					if (double.IsNaN(scenarioPeakFlow))
 					{
 						continue;
@@ -1293,9 +1294,10 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			}
 
 			//Calculate Median, Mean and Max here and find the data point closest to the selected one.
-			double medianRENDATIAIn = MathLibrary.Median(maxRENDATIAIn.GetData());
-			double meanRENDATIAIn = MathLibrary.Mean(maxRENDATIAIn.GetData());
-			double maxRENDATIAInValue = MathLibrary.Max(maxRENDATIAIn.GetData());
+			double[] validData = Array.FindAll(maxRENDATIAIn.GetData(), value => !double.IsNaN(value));
+			double medianRENDATIAIn = MathLibrary.Median(validData);
+			double meanRENDATIAIn = MathLibrary.Mean(validData);
+			double maxRENDATIAInValue = MathLibrary.Max(validData);
 
 			double itemToFind;
 			if (IsMeanAnalysis())
