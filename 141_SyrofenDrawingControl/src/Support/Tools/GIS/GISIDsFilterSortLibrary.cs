@@ -87,7 +87,7 @@ namespace Syrofen.Drawing.Control.Support.Tools.GIS
          AddDataColumnsFromFields(dataTable, dbFilterFields);
 
          // load sort fields
-         AddDataColumnsFromFields(dataTable, dbSortFields, dbFilterFields.IdsToFilter ?? ElementIds);
+         AddDataColumnsFromFields(dataTable, dbSortFields, dbFilterFields.IdsToFilter != null && dbFilterFields.IdsToFilter.Count > 0 ? dbFilterFields.IdsToFilter : ElementIds);
 
          dataTable.EndLoadData();
 
@@ -123,7 +123,7 @@ namespace Syrofen.Drawing.Control.Support.Tools.GIS
                   dataColumn = dataTable.Columns.Add(field.Name, TypeLibrary.TypeFromFieldDataType(field.FieldDataType));
                   // Values are written by row position, so this id list must match the ids used to
                   // add the rows, in the same order.
-                  LoadDataRowFor(dataTable, dataColumn, field, filterContextCollection.IdsToFilter ?? ElementIds);
+                  LoadDataRowFor(dataTable, dataColumn, field, filterContextCollection.IdsToFilter != null && (filterContextCollection.IdsToFilter.Count > 0 || dataTable.Rows.Count == 0) ? filterContextCollection.IdsToFilter : ElementIds);
                }
             }
 
@@ -138,7 +138,7 @@ namespace Syrofen.Drawing.Control.Support.Tools.GIS
                   if (dataColumn == null)
                   {
                      dataColumn = dataTable.Columns.Add(field.Name, TypeLibrary.TypeFromFieldDataType(field.FieldDataType));
-                     LoadDataRowFor(dataTable, dataColumn, field, filterContextCollection.IdsToFilter ?? ElementIds);
+                     LoadDataRowFor(dataTable, dataColumn, field, filterContextCollection.IdsToFilter != null && (filterContextCollection.IdsToFilter.Count > 0 || dataTable.Rows.Count == 0) ? filterContextCollection.IdsToFilter : ElementIds);
                   }
                }
             }
@@ -230,8 +230,13 @@ namespace Syrofen.Drawing.Control.Support.Tools.GIS
          try
          {
             IDictionary dictionary = GetValues(field, ids);
+            int rowIndex = 0;
             for (int i = 0; i < ids.Count; i++)
             {
+               // Ids of zero or less have no row.
+               if (ids[i] <= 0)
+                  continue;
+
                object value;
                try
                {
@@ -259,7 +264,7 @@ namespace Syrofen.Drawing.Control.Support.Tools.GIS
                   value = DBNull.Value;          // generic numbers don't have values
                }
 
-               dataTable.Rows[i][dc] = value;
+               dataTable.Rows[rowIndex++][dc] = value;
             }
          }
          finally
@@ -338,8 +343,8 @@ namespace Syrofen.Drawing.Control.Support.Tools.GIS
                   {
                      // fudge the unit conversion to get the desired results
                      double adjustmentFactor = 0.000001;
-                     double fudgedLowerValue = (double)value * (1.0 - adjustmentFactor);
-                     double fudgedHigherValue = (double)value * (1.0 + adjustmentFactor);
+                     double fudgedLowerValue = Math.Min((double)value * (1.0 - adjustmentFactor), (double)value * (1.0 + adjustmentFactor));
+                     double fudgedHigherValue = Math.Max((double)value * (1.0 - adjustmentFactor), (double)value * (1.0 + adjustmentFactor));
 
                      switch (filterContext.ComparisonOperator)
                      {
@@ -396,7 +401,7 @@ namespace Syrofen.Drawing.Control.Support.Tools.GIS
                      }
                      else
                      {
-                        sb.Append(value);
+                        sb.Append(Convert.ToString(value, CultureInfo.InvariantCulture));
                      }
                   }
                }
