@@ -38,5 +38,21 @@ namespace Syrofen.StormSewerProduct.Tests
             Assert.Equal(new[] { 2, 1, 0 }, new[] { (int)ids[0], (int)ids[1], (int)ids[2] });
             Assert.Equal(3, ids.Count);
         }
+
+        [Fact]
+        public void AnEqualFilterMatchesANegativeElevation()
+        {
+            CriticalSummaryElementManager summary = Summary();
+            CriticalSummaryElement node = (CriticalSummaryElement)summary.Add(103);
+            node.NodeLabel = "MH-3";
+            node.RimElevation = -2.5;
+            FilterContextCollection filters = new FilterContextCollection();
+            filters.Add(summary.Field("RimElevation"), ComparisonOperator.EqualTo, -2.5);
+
+            IHmIDDelayedCollection ids = summary.SelectElementIDs(new SortContextCollection(), filters);
+
+            Assert.Equal(1, ids.Count);
+            Assert.Equal(3, (int)ids[0]);
+        }
     }
 }
