@@ -3,12 +3,14 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Syrofen.Domain;
+using Syrofen.FenleLix.Maps.Bentley2ToMDX;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Control.Forms;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.StormSewerProduct.Application;
 using Syrofen.StormSewerProduct.Support.Actions;
+using Syrofen.StormSewerProduct.Support.File.Export.FenleLix;
 using Syrofen.StormSewerProduct.Support.File.Import.LandXML;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
@@ -148,6 +150,35 @@ namespace Syrofen.StormSewerProduct.Tests
                         sections["[CONDUITS]"].Select(r => string.Join(" ", r.Take(7))));
                     Assert.All(sections["[CONDUITS]"], r => Assert.Subset(exportedNodes, new HashSet<string> { r[1], r[2] }));
                 });
+        }
+
+        [Fact]
+        public void TheFenleLixExportTakesTheNetworksConduitAsAPipe()
+        {
+            int conduit = 0;
+            Run(project => conduit = StormProductStartTests.LayOutSmallStormNetwork(project.DomainDataSet),
+                factory => true, null,
+                (project, done, messages) =>
+                {
+                    IDomainDataSet dataSet = project.DomainDataSet;
+                    HmIDCollection ids = new HmIDCollection();
+                    foreach (DomainElementType type in new[] { DomainElementType.ManholeElementManager, DomainElementType.OutfallElementManager, DomainElementType.ConduitElementManager })
+                        ids.AddRange(dataSet.DomainElementManager((int)type).ElementIDs().Cast<int>().ToArray());
+                    MDDataLoaderFactory loaders = new MDDataLoaderFactory(dataSet, dataSet.ScenarioManager.ActiveScenarioID, true, true);
+
+                    Assert.Equal(new[] { conduit }, new FenleLixPipes().Of(loaders, ids));
+                });
+        }
+
+        // The FenleLix export's choice of the ids it writes as pipes.
+        private sealed class FenleLixPipes : FenleLixExport
+        {
+            public FenleLixPipes() : base(null, null, null) { }
+
+            public int[] Of(MDDataLoaderFactory loaders, HmIDCollection ids)
+            {
+                return GetPipeIDs(loaders, ids).ToArray();
+            }
         }
 
         /// <summary>
