@@ -113,6 +113,63 @@ namespace Syrofen.Support.LandXML.Tests
 		}
 
 		[Fact]
+		public void ALabelWithAnApostropheIsFoundByTheLabelAddElementReturns()
+		{
+			PipeLandXmlElement pipes = new PipeLandXmlElement();
+			string label = pipes.AddElement("Smith's Pipe", "Storm");
+
+			Assert.Equal("Smith's Pipe", label);
+			Assert.True(pipes.ElementExists(label));
+			pipes.SetCurrentRow(label);
+			Assert.Equal("Smith's Pipe", pipes.Label);
+		}
+
+		[Fact]
+		public void ImportsCentersGivenByPointNameAndWatershedOutlinesGivenIn3D()
+		{
+			string file = Network
+				.Replace("<Center>1000 2000</Center>", "<Center pntRef=\"PT1\"/>")
+				.Replace("<CircPipe diameter=\"18\"", "<Center pntRef=\"PT2\"/><CircPipe diameter=\"18\"")
+				.Replace("<PntList2D>0 0 0 40 30 40 30 0</PntList2D>", "<PntList3D>100 200 5 100 240 6 130 240 7</PntList3D>");
+			LandXmlDataSet dataSet = new LandXmlImporter().Import(Write("points.xml", file));
+
+			PipeNetworkElement network = dataSet.GetPipeNetwork(0);
+			Assert.Equal(new[] { "MH-1|0|0", "MH-2|2050|1000", "O-1|2100|1000" }, Rows(network.StructLandXmlElement, "name", "X", "Y"));
+			Assert.Equal(new[] { "P-1|False", "P-2|False" }, Rows(network.PipeLandXmlElement, "name", "hasCenter"));
+			WatershedLandXmlElement watershed = (WatershedLandXmlElement)dataSet.GetElement("Watershed");
+			watershed.SetCurrentRow(0);
+			// PntList3D is northing, easting, elevation, as PntList2D is northing, easting.
+			Assert.Equal(new[] { "200|100", "240|100", "240|130" }, Array.ConvertAll(watershed.GetAdjacentCoordinants(), r => r["X"] + "|" + r["Y"]));
+		}
+
+		[Fact]
+		public void SubareasAreExportedWithADecimalPointWhateverTheCulture()
+		{
+			LandXmlDataSet dataSet = new LandXmlImporter().Import(Write("network.xml", Network));
+			WatershedLandXmlElement watershed = (WatershedLandXmlElement)dataSet.GetElement("Watershed");
+			watershed.SetCurrentRow(0);
+			watershed.AddSubarea((string)watershed.GetValue("name"), 1.25, 0.6);
+
+			string exported = Path.Combine(m_Folder, "exported.xml");
+			System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			try
+			{
+				new LandXmlExporter().Export(dataSet, exported, UnitConversionManager.UnitSystemIndex.UsCustomary);
+			}
+			finally
+			{
+				System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+			}
+			XmlDocument document = new XmlDocument();
+			document.Load(exported);
+			XmlNamespaceManager names = new XmlNamespaceManager(document.NameTable);
+			names.AddNamespace("l", "http://www.landxml.org/schema/LandXML-1.2");
+			Assert.Equal("1.25", document.SelectSingleNode("//l:Feature[@code='subarea']/l:Property[@label='area']/@value", names).Value);
+			Assert.Equal("0.6", document.SelectSingleNode("//l:Feature[@code='subarea']/l:Property[@label='coefficient']/@value", names).Value);
+		}
+
+		[Fact]
 		public void ReportsAFileWithoutAPipeNetwork()
 		{
 			LandXmlImporter importer = new LandXmlImporter();
