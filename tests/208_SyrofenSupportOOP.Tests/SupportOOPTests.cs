@@ -110,6 +110,36 @@ namespace Syrofen.Support.OOP.Tests
         }
 
         [Fact]
+        public void SettingsFileWithARepeatedKeyAndADecimalPointReadsUnderAnyCulture()
+        {
+            string settings = Path.Combine(folder, "repeat.settings");
+            File.WriteAllLines(settings, new[] { "Ratio 1.5", "COUNT 3", "count 4" });
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                SettingsFileReader reader = new SettingsFileReader(logger, new FilePath(settings));
+
+                Assert.Equal(1.5, reader.ReadRealNumber("Ratio", 0));
+                Assert.Equal(4, reader.ReadInt32("Count", 0));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void TemporaryDirectoryMadeOnTheLastAllowedTryCountsAsMade()
+        {
+            string made;
+            string error;
+
+            Assert.True(Syrofen.Support.OOP.Library.FileLibrary.CreateTemporaryDirectory(folder, 0, out made, out error));
+            Assert.True(Directory.Exists(made));
+        }
+
+        [Fact]
         public void PathChecksRefuseWhatCannotBeUsed()
         {
             Assert.Equal(FilePathValidationResult.Empty, new FilePath("  ").ValidatePath());
