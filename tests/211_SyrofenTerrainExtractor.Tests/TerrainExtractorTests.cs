@@ -115,5 +115,19 @@ namespace Syrofen.TerrainExtractor.Tests
 			Assert.Equal("MH-1,104.50", lines[1]);
 			Assert.Equal("MH-2,98.25", lines[2]);
 		}
+
+		[Fact]
+		public void AFailedInletMergeLeavesTheCallersOwnTerrainModelAlone()
+		{
+			Bentley.Civil.DTM.DTM dtm = new Bentley.Civil.DTM.DTM();
+			dtm.AddPoints(new[] { new Bentley.Geometry.DPoint3d(0, 0, 100), new Bentley.Geometry.DPoint3d(100, 0, 110), new Bentley.Geometry.DPoint3d(100, 100, 115), new Bentley.Geometry.DPoint3d(0, 100, 105) });
+			Assert.True(dtm.Triangulate().Success);
+			// An inlet of three corners where four are needed makes the merge fail.
+			var inlets = new System.Collections.Generic.List<System.Collections.Generic.IList<GeometryPoint>> { new[] { new GeometryPoint(10, 10), new GeometryPoint(12, 10), new GeometryPoint(12, 12) } };
+			var elevations = new System.Collections.Generic.List<System.Collections.Generic.IList<double>> { new[] { 101.0, 101.0, 101.0 } };
+
+			Assert.Throws<ArgumentOutOfRangeException>(() => new TerrainModelUtility().CopyDTMAndSetGroundElevationForInlets(inlets, elevations, dtm, Unit.Feet, false, false));
+			Assert.Equal(Bentley.Civil.DTM.DtmState.Tin, dtm.GetDtmState());
+		}
 	}
 }
