@@ -66,5 +66,45 @@ namespace Syrofen.ThreadPool.Tests
             pool.StopWorkers();
             Assert.Equal(new[] { 2, 4 }, order.ToArray());
         }
+
+        [Fact]
+        public void NewBatchIsTakenAfterARetriedJobWasAlsoResubmitted()
+        {
+            var running = new SemaphoreSlim(0);
+            var release = new SemaphoreSlim(0);
+            var done = new ConcurrentQueue<string>();
+            int tries = 0;
+            var pool = new ThreadPool<ThreadPoolStorageItem<string>, string>();
+            pool.Initialize(1, item =>
+            {
+                if (item.Item != "y")
+                {
+                    running.Release();
+                    release.Wait(10000);
+                    if (item.Item == "x" && Interlocked.Increment(ref tries) == 1) return false;
+                }
+                done.Enqueue(item.Item);
+                return true;
+            });
+            pool.StartWorkers();
+            try
+            {
+                pool.AddJobItems(new List<ThreadPoolStorageItem<string>> { new ThreadPoolStorageItem<string>("x") });
+                Assert.True(running.Wait(10000));
+                // "x" is resubmitted while it runs, then its run asks for a retry: "x" is queued twice.
+                pool.AddJobItems(new[] { "w", "x" }.Select(i => new ThreadPoolStorageItem<string>(i)).ToList());
+                release.Release();
+                Assert.True(running.Wait(10000));
+                pool.AddJobItems(new List<ThreadPoolStorageItem<string>> { new ThreadPoolStorageItem<string>("y") });
+                release.Release();
+                SpinWait.SpinUntil(() => done.Contains("y"), 10000);
+                Thread.Sleep(50);
+            }
+            finally
+            {
+                pool.StopWorkers();
+            }
+            Assert.Equal(new[] { "w", "y" }, done.ToArray());
+        }
     }
 }
