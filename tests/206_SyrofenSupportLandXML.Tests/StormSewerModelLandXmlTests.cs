@@ -107,6 +107,29 @@ namespace Syrofen.Support.LandXML.Tests
 			Assert.Equal(new[] { "CA-1|MH-1" }, Rows((WatershedLandXmlElement)again.GetElement("Watershed"), "name", "outflownode"));
 		}
 
+		// A pipe and a watershed whose labels hold an apostrophe keep the pipe's inverts and the outline.
+		[Fact]
+		public void LabelsWithAnApostropheAreExportedWithTheirInvertsAndOutline()
+		{
+			string file = Path.Combine(m_Folder, "network.xml");
+			File.WriteAllText(file, LandXmlTests.Network.Replace("P-1", "Al's P-1").Replace("CA-1", "Al's CA-1"));
+			IDomainDataSet dataSet = NewModel();
+			IStormSewerProject project = Project();
+			new StormSewerProductLandXMLImport().Import(dataSet, project, file);
+
+			string exported = Path.Combine(m_Folder, "exported.xml");
+			new StormSewerProductLandXMLExporter().Export(dataSet, exported, UnitConversionManager.UnitSystemIndex.UsCustomary, project, "IxsalioProductEngine");
+
+			LandXmlDataSet again = new LandXmlImporter().Import(exported);
+			PipeLandXmlElement pipes = again.GetPipeNetwork(0).PipeLandXmlElement;
+			pipes.SetCurrentRow("Al's P-1");
+			Assert.Equal(new[] { 100.25, 99.75 }, new[] { (double)pipes.GetValue("startInvert"), (double)pipes.GetValue("stopInvert") });
+			WatershedLandXmlElement watershed = (WatershedLandXmlElement)again.GetElement("Watershed");
+			watershed.SetCurrentRow(0);
+			Assert.Equal("Al's CA-1", watershed.Label);
+			Assert.Equal(4, watershed.GetAdjacentCoordinants().Length);
+		}
+
 		// The import half of the job: each structure's sump elevation is stored as its invert (on the gravity
 		// node, where 139's schema holds it) and each pipe's network name on the base link, where the export
 		// reads every link's network from.
