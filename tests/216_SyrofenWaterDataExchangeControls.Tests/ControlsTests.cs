@@ -84,6 +84,44 @@ namespace Syrofen.Water.DataExchange.Controls.Tests
             Assert.Empty(ExportedLines());
         }
 
+        [Fact]
+        public void ABracedBlockAfterAnActionInACompositeIsImported()
+        {
+            Import("[LOGICALCONTROLS]",
+                "LOGICAL LC1",
+                "IF PIPE P-1 STATUS = OPEN",
+                "THEN",
+                "{",
+                "PUMP PMP-1 STATUS IS CLOSED",
+                "{",
+                "PIPE P-1 STATUS IS CLOSED",
+                "}",
+                "}");
+
+            Assert.Single(Controls());
+            Assert.Empty(new Validator(m_dataSet).GetBadControls());
+        }
+
+        [Fact]
+        public void AnAfternoonClockTimeIsWrittenWithPMWhateverTheCulture()
+        {
+            Import("[LOGICALCONTROLS]",
+                "LOGICAL LC1",
+                "IF SYSTEM CLOCKTIME >= 2:30 PM",
+                "THEN PUMP PMP-1 STATUS IS CLOSED");
+
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("ja-JP");
+            try
+            {
+                Assert.Contains(ExportedLines(), line => line.Contains("CLOCKTIME >= 2:30 PM"));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
         private HmIDCollection Controls()
         {
             return m_dataSet.SupportElementManager((int)SupportElementType.IdahoControlElementManager).ElementIDs();
