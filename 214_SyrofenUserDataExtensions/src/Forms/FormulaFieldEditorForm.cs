@@ -414,9 +414,12 @@ namespace Syrofen.UserDataExtensions.Forms
                 DialogResult                        = DialogResult.Abort;
             }
             
-            // Ok() runs whether or not validation passed. Only the Abort result decides if the
-            // form actually closes.
-            FormModel.Ok();
+            // Ok() runs only when validation passed, so a rejected formula is not committed while
+            // the dialog stays open.
+            if( DialogResult != DialogResult.Abort )
+            {
+                FormModel.Ok();
+            }
             this.Close();
         }
 
