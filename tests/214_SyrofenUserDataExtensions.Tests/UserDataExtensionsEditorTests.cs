@@ -213,6 +213,70 @@ namespace Syrofen.UserDataExtensions.Tests
             Assert.True(field.IsValid);
         }
 
+        /// <summary>
+        /// A field is added to the conduit while another new field already has the name the next
+        /// field would get, in other letters' case: the new field gets a name of its own.
+        /// </summary>
+        [Fact]
+        public void FieldAddedBesideANameDifferingOnlyInCaseGetsItsOwnName()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "udx214-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            GenericDataSource source = NewModel(Path.Combine(folder, "model.sqlite"));
+            try
+            {
+                IDomainDataSet dataSet = source.DomainDataSetManager.DomainDataSets(source.ActiveDataSetTypeID)[0];
+                UDXElementManager probe = new UDXElementManager((int)DomainElementType.ConduitElementManager, dataSet, new NumericPresentationManager(), null);
+                probe.Add();
+                string second = probe.ElementAt(probe.Add()).Name;
+
+                UDXElementManager fields = new UDXElementManager((int)DomainElementType.ConduitElementManager, dataSet, new NumericPresentationManager(), null);
+                fields.ElementAt(fields.Add()).Name = second.ToLowerInvariant();
+                int added = -1;
+                Assert.True(System.Threading.Tasks.Task.Run(() => added = fields.Add()).Wait(TimeSpan.FromSeconds(30)));
+                Assert.NotEqual(second.ToLowerInvariant(), fields.ElementAt(added).Name.ToLowerInvariant());
+            }
+            finally
+            {
+                source.Close();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>
+        /// The formula of a field is edited in the formula editor and the editor is cancelled: the
+        /// field keeps its formula.
+        /// </summary>
+        [Fact]
+        public void CancelledFormulaEditLeavesTheFieldsFormula()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "udx214-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string fileName = Path.Combine(folder, "model.sqlite");
+            GenericDataSource source = NewModel(fileName);
+            try
+            {
+                IDomainDataSet dataSet = source.DomainDataSetManager.DomainDataSets(source.ActiveDataSetTypeID)[0];
+                UDXApplicationModel applicationModel = new UDXApplicationModel(new object[] { fileName, Path.GetFileName(fileName) }, dataSet, new NumericPresentationManager());
+                UDXElementManager fields = new UDXElementManager((int)DomainElementType.ConduitElementManager, dataSet, new NumericPresentationManager(), null);
+                UDXElement field = fields.ElementAt(fields.Add());
+                field.DataType = (int)UDXFieldDataType.FormulaReal;
+                field.Expression = "1";
+
+                FormulaFieldEditorFormModel editor = new FormulaFieldEditorFormModel(applicationModel, field, fields);
+                editor.Begin();
+                editor.Formula = "2";
+                editor.Cancel();
+
+                Assert.Equal("1", field.Expression);
+            }
+            finally
+            {
+                source.Close();
+                Directory.Delete(folder, true);
+            }
+        }
+
         private static object Field(object owner, Type type, string name)
         {
             return type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
