@@ -28,7 +28,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
 		#region Methods - General
 
 		/// <summary>
-		/// This only sets the flag. Nothing in this class clears it.
+		/// This only sets the flag; Reset clears it.
 		/// </summary>
 		public void CancelCompute()
 		{
@@ -58,6 +58,7 @@ namespace Syrofen.Water.Forms.Application.SCADA
 				autoComputeUnit );
 			// Setting the start to now makes the first compute due immediately after a reset.
 			NextStartDateTime = DateTime.Now;
+			IsCancellationPending = false;
 		}
 
 		public void LockDownUserInterface()
