@@ -1896,10 +1896,11 @@ namespace Syrofen.Drawing.Domain
 
           int desiredLinkId = newLink1ID;
 
-          // A node that is closer than the first half's length stays on the half nearest its
-          // referenced end: newLink1 for start-referenced nodes, otherwise newLink2. Nodes at or
-          // beyond that distance go to the opposite half.
-          if (distanceFromEndPoint < originalLinkLength)
+          // A node that is closer than the length of the half at its referenced end stays on that
+          // half: newLink1 for start-referenced nodes, otherwise newLink2. Nodes at or beyond that
+          // distance go to the opposite half.
+          double referencedHalfLength = isReferencedToStartPoint ? originalLinkLength : (double)linkLengthField.GetValue(newLink2ID);
+          if (distanceFromEndPoint < referencedHalfLength)
           {
             desiredLinkId = isReferencedToStartPoint ? newLink1ID : newLink2ID;
           }
