@@ -29,7 +29,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
         private IResultTimeVariantField m_pumpStatusField;
         private bool m_efficiencyComputed;
 
-        private int m_curvePlotGraphSeriesModelIndex = -1;
+        protected int m_curvePlotGraphSeriesModelIndex = -1;
         private int m_headOperatingPointGraphSeriesModelIndex = -1;
         private int m_efficiencyCurvePlotGraphSeriesModelIndex = -1;
         private int m_efficiencyOperatingPointGraphSeriesModelIndex = -1;

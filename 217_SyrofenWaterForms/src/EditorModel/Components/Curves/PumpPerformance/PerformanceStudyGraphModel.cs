@@ -217,6 +217,10 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
              }
 
             GraphSeriesModels.Clear();
+            m_curvePlotGraphSeriesModelIndex = -1;
+            HeadOperatingPointGraphSeriesModelIndex = -1;
+            EfficiencyCurvePlotGraphSeriesModelIndex = -1;
+            EfficiencyOperatingPointGraphSeriesModelIndex = -1;
 
             //Project Has Data, but no times are selected
             if ((TimeMode == PlotTimeMode.SelectedTimes) && (SelectedTimes.Count == 0))
