@@ -123,7 +123,7 @@ namespace Syrofen.StormSewer.Application.Support
 
 		protected override SyrofenFormModel NewReportFormModel()
 		{
-			return NewReportFormModel(ExtremeFlowFactorSetupListViewEditorModel.Position);
+			return NewReportFormModel(ExtremeFlowFactorSetupListViewEditorModel.ElementId);
 		}
 
 		/// <summary>

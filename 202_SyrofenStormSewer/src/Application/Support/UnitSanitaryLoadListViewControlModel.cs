@@ -392,8 +392,7 @@ namespace Syrofen.StormSewer.Application.Support
         /// <returns></returns>
         protected override SyrofenFormModel NewReportFormModel()
         {
-            // Passes the list position, while the overload's parameter is named as an element id.
-            return NewReportFormModel(UnitSanitaryLoadElementEditorModel.Position);
+            return NewReportFormModel(UnitSanitaryLoadElementEditorModel.ElementId);
         }
 
         /// <summary>

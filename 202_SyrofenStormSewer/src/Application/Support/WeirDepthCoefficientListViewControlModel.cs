@@ -205,8 +205,8 @@ namespace Syrofen.StormSewer.Application.Support
 
         protected override SyrofenFormModel NewReportFormModel()
         {
-            // The current list position is passed as the element id for the report.
-            return NewReportFormModel(ListViewEditorModel.Position);
+            // Reports on the element at the list's current position.
+            return NewReportFormModel(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
         }
 
         protected override SyrofenFormModel NewReportFormModel(int aintElementId)

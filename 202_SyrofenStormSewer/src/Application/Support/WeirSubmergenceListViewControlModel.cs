@@ -250,11 +250,11 @@ namespace Syrofen.StormSewer.Application.Support
 		}
 
 		/// <summary>
-		/// Uses the list's current position as the element id for the report.
+		/// Reports on the element at the list's current position.
 		/// </summary>
 		protected override SyrofenFormModel NewReportFormModel()
 		{
-			return NewReportFormModel(ListViewEditorModel.Position);
+			return NewReportFormModel(((Syrofen.Framework.Adapting.IDomainElementEditorModel)ListViewEditorModel).ElementId);
 		}
 
 
