@@ -183,6 +183,22 @@ namespace Syrofen.Water.Forms.Tests
         }
 
         [Fact]
+        public void AResetAfterACancelStartsTheNextAutoComputeUncancelled()
+        {
+            AutoComputeFormModel model = new AutoComputeFormModel(m_model, m_parent.Object);
+            model.Reset();
+            model.CancelCompute();
+            model.Reset();
+            Assert.False(model.IsCancellationPending);
+
+            TrainingAutoComputeFormModel training = new TrainingAutoComputeFormModel(m_model, m_parent.Object);
+            training.Reset();
+            training.CancelCompute();
+            training.Reset();
+            Assert.False(training.IsCancellationPending);
+        }
+
+        [Fact]
         public void HistoricalOverridesImportOpensOverTheDisabledMainWindowWhichClosingEnablesAgain()
         {
             Exception loadError = null;
