@@ -95,5 +95,47 @@ namespace Syrofen.Water.Forms.Tests
             }
             Assert.True(points > curve.NumberOfPoints / 2);
         }
+
+        /// <summary>A three-point pump whose heads are the given shutoff head, 80 % and 40 % of it.</summary>
+        private int NewPump(double shutoffHead)
+        {
+            int definition = m_definitions.Add();
+            ((IEditField)m_definitions.SupportElementField("PumpDefinitionType")).SetValue(definition, (int)PumpDefinitionTypeEnum.StandardType);
+            SetValue(definition, "ShutoffHead", UnitConversionManager.UnitIndex.Feet, shutoffHead);
+            SetValue(definition, "DesignDischarge", UnitConversionManager.UnitIndex.CubicFeetPerSecond, 2.0);
+            SetValue(definition, "DesignHead", UnitConversionManager.UnitIndex.Feet, 0.8 * shutoffHead);
+            SetValue(definition, "MaxOperatingDischarge", UnitConversionManager.UnitIndex.CubicFeetPerSecond, 4.0);
+            SetValue(definition, "MaxOperatingHead", UnitConversionManager.UnitIndex.Feet, 0.4 * shutoffHead);
+            return definition;
+        }
+
+        [Fact]
+        public void AnotherPumpDefinitionGivesThatDefinitionsHeadRange()
+        {
+            int low = NewPump(100.0), high = NewPump(200.0);
+            double minHead, maxHead, minFlow, maxFlow, expectedMaxHead;
+            new CombinationPumpParameters(m_definitions, high, 1).GetPumpHeadFlowRange(out minHead, out expectedMaxHead, out minFlow, out maxFlow);
+
+            CombinationPumpParameters parameters = new CombinationPumpParameters(m_definitions, low, 1);
+            parameters.GetPumpHeadFlowRange(out minHead, out maxHead, out minFlow, out maxFlow);
+            parameters.PumpDefinitionId = high;
+            parameters.GetPumpHeadFlowRange(out minHead, out maxHead, out minFlow, out maxFlow);
+
+            Assert.Equal(expectedMaxHead, maxHead, 6);
+        }
+
+        [Fact]
+        public void ACombinationOfNoPumpsComputesWithNoFlow()
+        {
+            Dictionary<int, IList<CombinationPumpParameters>> combinations = new Dictionary<int, IList<CombinationPumpParameters>>
+            {
+                { 1, new List<CombinationPumpParameters> { new CombinationPumpParameters(m_definitions, NewPump(100.0), 0) } },
+            };
+            CombinationPumpStationCurve curve = new CombinationPumpStationCurve(combinations) { SelectedCombinations = new[] { 1 } };
+
+            string error;
+            Assert.True(curve.Compute(false, out error), error);
+            Assert.Equal(0.0, curve.FlowFields[1].GetDoubleValue(curve.NumberOfPoints));
+        }
     }
 }
