@@ -103,5 +103,32 @@ namespace Syrofen.Water.Forms.Tests
             Assert.StartsWith("IF T-1 ", text);
             Assert.Contains(" THEN ", text);
         }
+
+        [Fact]
+        public void APartialCopyOfAControlKeepsTheLabelsOfTheConditionAndActionItShares()
+        {
+            IDomainProject project = (IDomainProject)m_model.ProjectManager.CurrentProject;
+            IProject projectSettings = (IProject)project;
+            IDomainDataSet dataSet = project.DomainDataSet;
+            ISupportElementManager conditionManager = dataSet.SupportElementManager(StandardDomainSupportElementTypeID.Condition);
+            ISupportElementManager actionManager = dataSet.SupportElementManager(StandardDomainSupportElementTypeID.Action);
+            int condition = conditionManager.Add(), action = actionManager.Add();
+            ((IEditField)conditionManager.ModelingElementField("Label")).SetValue(condition, "Tank high");
+            ((IEditField)actionManager.ModelingElementField("Label")).SetValue(action, "Pump off");
+
+            ControlListViewEditorModel controls = new ControlListViewEditorModel(
+                dataSet.SupportElementManager(StandardDomainSupportElementTypeID.Control), projectSettings.NumericPresentationManager,
+                m_model.SupportElementEventChannel, m_model.DomainElementEventChannel, projectSettings.UndoManager, project,
+                m_model.FeatureManager, m_model, m_model.ProjectManager);
+            controls.Position = controls.AddNew();
+            int control = controls.ElementId;
+            controls.SetField("IdahoControl_ControlCondition", condition);
+            controls.SetField("IdahoControl_ControlAction", action);
+
+            controls.CopyPartial(control);
+
+            Assert.Equal("Tank high", (string)conditionManager.ModelingElementField("Label").GetValue(condition));
+            Assert.Equal("Pump off", (string)actionManager.ModelingElementField("Label").GetValue(action));
+        }
     }
 }
