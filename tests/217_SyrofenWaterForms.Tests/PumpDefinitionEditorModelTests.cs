@@ -154,6 +154,16 @@ namespace Syrofen.Water.Forms.Tests
         }
 
         [Fact]
+        public void AGraphOfADefinitionTypeWithNoCurveIsRefusedEachTime()
+        {
+            int id = NewDefinition(PumpDefinitionTypeEnum.VolumeFlow, 100.0, 2.0, 80.0, 4.0, 40.0);
+            PumpDefinitionGraphModel graph = new PumpDefinitionGraphModel(m_definitions, ((IProject)m_project).NumericPresentationManager, false);
+
+            Assert.False(graph.Compute(id));
+            Assert.False(graph.Compute(id));
+        }
+
+        [Fact]
         public void InertiaCalculatorRefusesAZeroSpeed()
         {
             PumpAndMotorInertiaCalculatorElement element = new PumpAndMotorInertiaCalculatorElement();
