@@ -105,9 +105,9 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
 						{
 						// Each vertex is written Y first, then X, and vertices are separated by
 						// single spaces.
-						string pt = m_NodeLoader.ConvertPointValToWorkingUnit( geometryPoints[i].Y ).ToString();
+						string pt = m_NodeLoader.ConvertPointValToWorkingUnit( geometryPoints[i].Y ).ToString( System.Globalization.CultureInfo.InvariantCulture );
 						pt += " ";
-						pt += m_NodeLoader.ConvertPointValToWorkingUnit( geometryPoints[i].X ).ToString();
+						pt += m_NodeLoader.ConvertPointValToWorkingUnit( geometryPoints[i].X ).ToString( System.Globalization.CultureInfo.InvariantCulture );
 						if ( i > 0 )
 							{
 							geomPts += " ";
