@@ -88,12 +88,12 @@ namespace Syrofen.Support.LandXML.Data
 
         #region Public Methods
         /// <summary>
-        /// Looks up connection rows by the structure column using the label passed through
-        /// InputLabel; the label given to AddPipe must match in that same form.
+        /// Looks up connection rows by the structure column using the plain label, the form
+        /// in which AddPipe is given it.
         /// </summary>
         public System.Data.DataRow[] GetAdjacentPipeRows()
         {
-            return m_StructPipeTable.GetRows(LandXmlStrings.EL_STRUCT,InputLabel(Label));
+            return m_StructPipeTable.GetRows(LandXmlStrings.EL_STRUCT,Label);
         }
 
         /// <summary>
