@@ -107,12 +107,13 @@ namespace Syrofen.Support.LandXML.Tests
 			Assert.Equal(new[] { "CA-1|MH-1" }, Rows((WatershedLandXmlElement)again.GetElement("Watershed"), "name", "outflownode"));
 		}
 
-		// A pipe and a watershed whose labels hold an apostrophe keep the pipe's inverts and the outline.
+		// A pipe, a structure and a watershed whose labels hold an apostrophe keep the pipe's inverts, the
+		// structure's pipe connections and the outline.
 		[Fact]
 		public void LabelsWithAnApostropheAreExportedWithTheirInvertsAndOutline()
 		{
 			string file = Path.Combine(m_Folder, "network.xml");
-			File.WriteAllText(file, LandXmlTests.Network.Replace("P-1", "Al's P-1").Replace("CA-1", "Al's CA-1"));
+			File.WriteAllText(file, LandXmlTests.Network.Replace("P-1", "Al's P-1").Replace("MH-2", "Al's MH-2").Replace("CA-1", "Al's CA-1"));
 			IDomainDataSet dataSet = NewModel();
 			IStormSewerProject project = Project();
 			new StormSewerProductLandXMLImport().Import(dataSet, project, file);
@@ -124,6 +125,10 @@ namespace Syrofen.Support.LandXML.Tests
 			PipeLandXmlElement pipes = again.GetPipeNetwork(0).PipeLandXmlElement;
 			pipes.SetCurrentRow("Al's P-1");
 			Assert.Equal(new[] { 100.25, 99.75 }, new[] { (double)pipes.GetValue("startInvert"), (double)pipes.GetValue("stopInvert") });
+			// The structure's Invert elements are written, so its sump is the lowest of them.
+			StructLandXmlElement structs = again.GetPipeNetwork(0).StructLandXmlElement;
+			structs.SetCurrentRow("Al's MH-2");
+			Assert.Equal(99.5, (double)structs.GetValue("elevSump"));
 			WatershedLandXmlElement watershed = (WatershedLandXmlElement)again.GetElement("Watershed");
 			watershed.SetCurrentRow(0);
 			Assert.Equal("Al's CA-1", watershed.Label);
