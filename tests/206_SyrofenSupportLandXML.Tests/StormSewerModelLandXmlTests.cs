@@ -217,6 +217,43 @@ namespace Syrofen.Support.LandXML.Tests
 			Assert.Contains("PMP-1", Rows(again.GetPipeNetwork(0).StructLandXmlElement, "name"));
 		}
 
+		// A pipe bent at more than one vertex is written with its vertices (pntlist2d, northing then easting),
+		// which the import reads with invariant rules, so they keep their points on a decimal-comma machine.
+		[Fact]
+		public void ABentPipesVerticesAreWrittenWithPointsOnADecimalCommaMachine()
+		{
+			string file = Path.Combine(m_Folder, "network.xml");
+			File.WriteAllText(file, LandXmlTests.Network);
+			IDomainDataSet dataSet = NewModel();
+			IStormSewerProject project = Project();
+			new StormSewerProductLandXMLImport().Import(dataSet, project, file);
+
+			IField nodeLabel = dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).DomainElementField("Label");
+			int[] manholes = dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).ElementIDs().Cast<int>().OrderBy(id => nodeLabel.GetValue(id)).ToArray();
+			int pipe = dataSet.DomainElementManager((int)DomainElementType.PressurePipeElementManager).Add();
+			Edit(dataSet, DomainElementType.PressurePipeElementManager, "Label", null).SetValue(pipe, "PP-1");
+			Edit(dataSet, DomainElementType.PressurePipeElementManager, "HMIGeometry", "HmiDataSetGeometry").SetValue(pipe, new[] { new GeometryPoint(2000, 1000), new GeometryPoint(2010.5, 1005.25), new GeometryPoint(2040.5, 1005.25), new GeometryPoint(2050, 1000) });
+			Edit(dataSet, DomainElementType.PressurePipeElementManager, "HMIActiveTopologyIsActive", "HMIActiveTopology").SetValue(pipe, true);
+			Edit(dataSet, DomainElementType.PressurePipeElementManager, "HMITopologyStartNodeID", "HMIDataSetTopology").SetValue(pipe, manholes[0]);
+			Edit(dataSet, DomainElementType.PressurePipeElementManager, "HMITopologyStopNodeID", "HMIDataSetTopology").SetValue(pipe, manholes[1]);
+			Edit(dataSet, DomainElementType.PressurePipeElementManager, "LandXML_PipeNetwork", "HMIUserDefinedExtensions").SetValue(pipe, "Storm");
+
+			string exported = Path.Combine(m_Folder, "exported.xml");
+			System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			try
+			{
+				new StormSewerProductLandXMLExporter().Export(dataSet, exported, UnitConversionManager.UnitSystemIndex.UsCustomary, project, "IxsalioProductEngine");
+			}
+			finally
+			{
+				System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+			}
+
+			LandXmlDataSet again = new LandXmlImporter().Import(exported);
+			Assert.Contains("PP-1|1000 2000 1005.25 2010.5 1005.25 2040.5 1000 2050", Rows(again.GetPipeNetwork(0).PipeLandXmlElement, "name", "pntlist2d"));
+		}
+
 		private static IEditField Edit(IDomainDataSet dataSet, DomainElementType type, string name, string alternativeTypeName)
 		{
 			IDomainElementManager manager = dataSet.DomainElementManager((int)type);
