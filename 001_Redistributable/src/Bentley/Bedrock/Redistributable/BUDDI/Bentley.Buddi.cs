@@ -166,9 +166,10 @@ namespace Bentley.Bedrock.Redistributable.BUDDI
             int i = 0;
             // An empty list gives a zero-length array. Every region node must carry name and id
             // attributes, and id must be an integer, or this loop throws.
-            Region[] names = new Region[region.SelectNodes("*[local-name()='region']").Count];
+            XmlNodeList regionNodes = region.SelectNodes("*[local-name()='region']");
+            Region[] names = new Region[regionNodes.Count];
 
-            foreach (XmlNode node in region.SelectNodes("*[local-name()='region']"))
+            foreach (XmlNode node in regionNodes)
             {
                 names[i] = new Region();
                 names[i].DisplayName = node.Attributes["name"].Value;

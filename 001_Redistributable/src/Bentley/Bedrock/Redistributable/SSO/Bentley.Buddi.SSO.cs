@@ -228,9 +228,8 @@ namespace Bentley.Bedrock.Redistributable.SSO
         {
             // This changes the caller's node in place. Lookups run on a copy whose nodes carry
             // no namespace, because XPath matches names by their real namespace.
-            userXml = oXmlNodeUser;
             // Remove all reference to the namespace so that we can access data by node names alone.
-            userXml.Attributes.RemoveNamedItem("xmlns");
+            oXmlNodeUser.Attributes.RemoveNamedItem("xmlns");
             XmlDocument doc = new XmlDocument();
             userXml = doc.AppendChild(CopyWithoutNamespace(doc, (XmlElement)oXmlNodeUser));
         }
