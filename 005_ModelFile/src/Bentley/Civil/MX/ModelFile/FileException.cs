@@ -73,20 +73,6 @@ namespace Bentley.Civil.MX.ModelFile
         }
 
         /// <summary>
-        ///When overridden in a derived class, returns a string representation of the exception status.
-        /// </summary>
-        /// <returns>A string representation of the exception status.</returns>
-        public override unsafe string Message
-        {
-            // The message is the one given at construction; the error-status constructor
-            // supplies the text for its status.
-            get
-            {
-                return base.Message;
-            }
-        }
-
-        /// <summary>
         ///When overridden in a derived class, sets the  <see cref="T:System.Runtime.Serialization.SerializationInfo "></see> with information about the exception.
         /// </summary>
         /// <param name="info">Serialization object to hold exception info</param>
