@@ -191,9 +191,7 @@ namespace Bentley.Collaboration.UI.Handlers
 
                         Logging.Info("User with same project, organization and desired roles: " + filteredUnUpdatedContact.Count);
 
-                        List<ContactItem> displayableContacts =
-                            s_Contacts.Values.Where(contact => contact.IsSameProject == true && contact.IsSameOrganization == true
-                                                               && (contact.IsEAExpert == true || contact.IsEAUser == true)).ToList();
+                        List<ContactItem> displayableContacts = s_Contacts.Values.Where(IsDisplayable).ToList();
 
                         // Any contact already on screen but absent from the displayable list is taken off the
                         // screen. Categories left empty are dropped, and then the displayable
@@ -385,13 +383,22 @@ namespace Bentley.Collaboration.UI.Handlers
 
             if (searchResult != null)
             {
-                List<ContactItem> contactSameProject = searchResult.Where(contact => contact.IsSameProject == true).ToList();
-                List<ContactItem> contactSameOrganization = contactSameProject.Where(contact => contact.IsSameOrganization == true).ToList();
-                List<ContactItem> userContacts = contactSameOrganization.Where(contact => contact.IsEAExpert == true || contact.IsEAUser == true).ToList();
+                List<ContactItem> userContacts = searchResult.Where(IsDisplayable).ToList();
 
                 RemoveContactFromUI(userContacts);
                 AddContactsToUI(userContacts);
             }
+        }
+
+        /// <summary>
+        /// True for a contact in the same project and organization with an expert or user role.
+        /// A flag that is still null counts as false.
+        /// </summary>
+        /// <param name="contact"></param>
+        private static bool IsDisplayable(ContactItem contact)
+        {
+            return contact.IsSameProject == true && contact.IsSameOrganization == true
+                   && (contact.IsEAExpert == true || contact.IsEAUser == true);
         }
     }
 }
