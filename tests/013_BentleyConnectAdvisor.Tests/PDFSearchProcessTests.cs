@@ -21,19 +21,14 @@ namespace Bentley.Connect.Advisor.Tests
             File.WriteAllBytes(path, builder.Build());
         }
 
-        [Fact]
-        public async Task SearchesTheFolderSentThroughThePipeAndWritesTheHitBack()
+        // Runs the program with the given arguments, sends it the folder through the pipe and
+        // returns every line it writes back.
+        static async Task<List<string>> Search(string folder, params string[] args)
         {
-            string folder = Path.Combine(Path.GetTempPath(), "PdfSearch" + Path.GetRandomFileName());
-            Directory.CreateDirectory(folder);
-            string hitFile = Path.Combine(folder, "inlets.pdf");
-            WritePdf(hitFile, "Storm sewer inlet capacity is checked against the design flow for each catchment area");
-            WritePdf(Path.Combine(folder, "pumps.pdf"), "Water distribution pressure zones and pump stations");
-
             var lines = new List<string>();
             using (var server = new NamedPipeServerStream("CA_PDF_SearchResults_Pipe", PipeDirection.InOut))
             {
-                var program = Task.Run(() => typeof(WordsExtractor).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "Inlet capacity", " " } }));
+                var program = Task.Run(() => typeof(WordsExtractor).Assembly.EntryPoint.Invoke(null, new object[] { args }));
                 server.WaitForConnection();
                 var writer = new StreamWriter(server);
                 writer.WriteLine(folder);
@@ -44,6 +39,19 @@ namespace Bentley.Connect.Advisor.Tests
                     lines.Add(line);
                 await program; // the reader above ends when the program closes its end of the pipe
             }
+            return lines;
+        }
+
+        [Fact]
+        public async Task SearchesTheFolderSentThroughThePipeAndWritesTheHitBack()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "PdfSearch" + Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            string hitFile = Path.Combine(folder, "inlets.pdf");
+            WritePdf(hitFile, "Storm sewer inlet capacity is checked against the design flow for each catchment area");
+            WritePdf(Path.Combine(folder, "pumps.pdf"), "Water distribution pressure zones and pump stations");
+
+            List<string> lines = await Search(folder, "Inlet capacity", " ");
             Directory.Delete(folder, true);
 
             // One match is six lines: snippet, title, path, page, hits on the page, hits in the path.
@@ -60,20 +68,7 @@ namespace Bentley.Connect.Advisor.Tests
             string hitFile = Path.Combine(folder, "manuals", "inlets.pdf");
             WritePdf(hitFile, "Storm sewer inlet capacity");
 
-            var lines = new List<string>();
-            using (var server = new NamedPipeServerStream("CA_PDF_SearchResults_Pipe", PipeDirection.InOut))
-            {
-                var program = Task.Run(() => typeof(WordsExtractor).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "inlet" } }));
-                server.WaitForConnection();
-                var writer = new StreamWriter(server);
-                writer.WriteLine(folder);
-                writer.Flush();
-                var reader = new StreamReader(server);
-                string line;
-                while ((line = reader.ReadLine()) != null)
-                    lines.Add(line);
-                await program;
-            }
+            List<string> lines = await Search(folder, "inlet");
             Directory.Delete(folder, true);
 
             Assert.Equal(6, lines.Count);
