@@ -122,10 +122,9 @@ namespace Bentley.EngineeringContent.Geometry
 						this.Add();
 				}
 				// We've just added the newValue to our member list so we don't add it again.
-				System.Type	type = (null == Type) ? null : Type.ElementType.GetType ();
 				// The check compares the element type's CLR type against the value's schema type
 				// object, not against the value itself.
-				if (null == type || type.IsInstanceOfType (value.Type))
+				if (null == Type || Type.ElementType.GetType ().IsInstanceOfType (value.Type))
 					m_externalList[index] = value;
 				else
 					throw new ApplicationException (StringResourceManager.GetString("ListElementUnsupportedType"));
@@ -324,8 +323,7 @@ namespace Bentley.EngineeringContent.Geometry
 			if (null == newPropertyValue)
 				throw new ArgumentNullException ("newPropertyValue");
 
-			System.Type	type = (null == this.Type) ? null : this.Type.ElementType.GetType ();
-			if (null == type || type.IsInstanceOfType (newPropertyValue.Type))
+			if (null == this.Type || this.Type.ElementType.GetType ().IsInstanceOfType (newPropertyValue.Type))
 				this.m_externalList.Insert (index, newPropertyValue);
 			else
 				throw new ApplicationException( StringResourceManager.GetString("ListElementUnsupportedType"));
