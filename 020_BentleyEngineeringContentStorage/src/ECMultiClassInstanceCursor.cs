@@ -50,9 +50,6 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
             }
             m_lastLockInfo = null;
             m_resultCount = -1;
-            // This runs while m_cursors is still empty; StartCursor attaches the handlers to each
-            // cursor it adds.
-            RegisterForAllEvents();
         }
 
         public event ECReadingObjectEventHandler ReadingObject;
@@ -172,14 +169,6 @@ namespace Bentley.EngineeringContent.Storage.ObjectToRelationalStorage
                         }
                     }
                 }
-            }
-        }
-
-        private void RegisterForAllEvents()
-        {
-            foreach (IECInstanceCursor cursor in m_cursors)
-            {
-                RegisterForEvents(cursor);
             }
         }
 
