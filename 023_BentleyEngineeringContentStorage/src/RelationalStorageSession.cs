@@ -634,10 +634,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
       if (null != query.RowSelectionData)
         {
         SetWhereClauseParameters (query.RowSelectionData, cmd);
-        while (query.RowSelectionData.WhereClauseBindValues.Count > startingParameterCount)
-          {
-          query.RowSelectionData.WhereClauseBindValues.RemoveAt (query.RowSelectionData.WhereClauseBindValues.Count - 1);
-          }
+        RemoveBindValuesAddedSince (query.RowSelectionData, startingParameterCount);
         }
 
       m_commandStack.Push(cmd);
@@ -714,10 +711,7 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
       if (null != query.RowSelectionData)
         {
         SetWhereClauseParameters (query.RowSelectionData, cmd);
-        while (query.RowSelectionData.WhereClauseBindValues.Count > startingParameterCount)
-          {
-          query.RowSelectionData.WhereClauseBindValues.RemoveAt (query.RowSelectionData.WhereClauseBindValues.Count - 1);
-          }
+        RemoveBindValuesAddedSince (query.RowSelectionData, startingParameterCount);
         }
 
       m_commandStack.Push(cmd);
@@ -2795,16 +2789,26 @@ namespace Bentley.EngineeringContent.Storage.SqlServer
         }
         
       // remove the bind variables added while constructing this query.
-      int endingParameterCount = (null != queryToExecute.RowSelectionData) ? queryToExecute.RowSelectionData.WhereClauseBindValues.Count : 0;
-      // Removes from the end back to the starting count, leaving the caller's own bind values in
-      // place.
-      while (endingParameterCount > startingParameterCount)
+      if (null != queryToExecute.RowSelectionData)
         {
-        endingParameterCount--;
-        queryToExecute.RowSelectionData.WhereClauseBindValues.RemoveAt (endingParameterCount);
+        RemoveBindValuesAddedSince (queryToExecute.RowSelectionData, startingParameterCount);
         }
     
       return result;
+      }
+
+    /// <summary>
+    /// Removes from the end back to the starting count the bind values added while constructing a
+    /// query, leaving the caller's own bind values in place.
+    /// </summary>
+    /// <param name="rowSelectionData"></param>
+    /// <param name="startingParameterCount"></param>
+    private static void RemoveBindValuesAddedSince (IECRowSelectionData rowSelectionData, int startingParameterCount)
+      {
+      while (rowSelectionData.WhereClauseBindValues.Count > startingParameterCount)
+        {
+        rowSelectionData.WhereClauseBindValues.RemoveAt (rowSelectionData.WhereClauseBindValues.Count - 1);
+        }
       }
 
     /// <summary>
