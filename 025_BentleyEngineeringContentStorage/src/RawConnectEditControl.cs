@@ -199,17 +199,6 @@ namespace Bentley.EngineeringContent.StorageConfiguration.Oracle
 						this.PortTextBox.ReadOnly = true;
 						this.UserTextBox.ReadOnly = true;
 						break;
-					case EditControlFieldAccessEnum.NameReadOnly:
-						this.UserTextBox.ReadOnly = false;
-						this.PasswordLabel.Visible = true;
-						this.TestOrConnectButton.Visible = true;
-						this.PasswordTextBox.Visible = true;
-						this.ConfigSetNameTextBox.ReadOnly = true;
-						this.ConfigSetDescrTextBox.ReadOnly = false;
-						this.HostTextBox.ReadOnly = false;
-						this.RemoteServiceNameTextBox.ReadOnly = false;
-						this.PortTextBox.ReadOnly = false;
-						break;
 					// This is the only case that hides the password box, its label and the button.
 					// NameReadOnly and the default case make them visible again.
 					case EditControlFieldAccessEnum.Disabled:
@@ -223,12 +212,13 @@ namespace Bentley.EngineeringContent.StorageConfiguration.Oracle
 						this.TestOrConnectButton.Visible = false;
 						this.PasswordTextBox.Visible = false;
 						break;
+					case EditControlFieldAccessEnum.NameReadOnly:
 					default:
 						this.UserTextBox.ReadOnly = false;
 						this.PasswordLabel.Visible = true;
 						this.TestOrConnectButton.Visible = true;
 						this.PasswordTextBox.Visible = true;
-						this.ConfigSetNameTextBox.ReadOnly = false;
+						this.ConfigSetNameTextBox.ReadOnly = m_fieldAccess == EditControlFieldAccessEnum.NameReadOnly;
 						this.ConfigSetDescrTextBox.ReadOnly = false;
 						this.HostTextBox.ReadOnly = false;
 						this.RemoteServiceNameTextBox.ReadOnly = false;

@@ -198,17 +198,6 @@ public class ServiceNameEditControl :
                         UserTextBox.ReadOnly = true;
                     }
                         break;
-                    case EditControlFieldAccessEnum.NameReadOnly:
-                    {
-                        UserTextBox.ReadOnly = false;
-                        PasswordLabel.Visible = true;
-                        TestOrConnectButton.Visible = true;
-                        PasswordTextBox.Visible = true;
-	                    ConfigSetNameTextBox.ReadOnly = true;
-			            ConfigSetDescrTextBox.ReadOnly = false;
-                        ServiceNameTextBox.ReadOnly = false;
-                    }
-                        break;
                     case EditControlFieldAccessEnum.Disabled:
                     {
 	                    ConfigSetNameTextBox.ReadOnly = true;
@@ -220,6 +209,7 @@ public class ServiceNameEditControl :
                         PasswordTextBox.Visible = false;
                     }
                         break;
+                    case EditControlFieldAccessEnum.NameReadOnly:
                     case EditControlFieldAccessEnum.AllUpdateable:
                     default:
                     {
@@ -227,7 +217,7 @@ public class ServiceNameEditControl :
                         PasswordLabel.Visible = true;
                         TestOrConnectButton.Visible = true;
                         PasswordTextBox.Visible = true;
-	                    ConfigSetNameTextBox.ReadOnly = false;
+	                    ConfigSetNameTextBox.ReadOnly = m_fieldAccess == EditControlFieldAccessEnum.NameReadOnly;
 			            ConfigSetDescrTextBox.ReadOnly = false;
                         ServiceNameTextBox.ReadOnly = false;
                     }
