@@ -631,21 +631,11 @@ return m_maximumValue.ToString(System.Globalization.CultureInfo.InvariantCulture
 [return: MarshalAs(UnmanagedType.U1)]
 public virtual bool ValidateStringValue(string stringValue)
 {
-int value;
+int value = 0;
 // A null string converts to 0. Text that is not an integer, or a value outside the int range, is
 // reported as not valid.
-try
-{
-value=System.Convert.ToInt32(stringValue);
-}
-catch(System.FormatException)
-{
+if (stringValue != null && !int.TryParse(stringValue, out value))
 return false;
-}
-catch(System.OverflowException)
-{
-return false;
-}
                         return ValidateValue(value);
 } //&1
 public virtual object Clone()
