@@ -141,8 +141,6 @@ namespace Bentley.IModelToolkit.Api
             // later reads of the same key.
             if (stream.CanRead)
             {
-                stream.Seek(0, SeekOrigin.Begin);
-
                 MemoryStream readStream = new MemoryStream(stream.ToArray(), false);
                 XmlTextReader reader = new XmlTextReader(readStream);
                 // DTDs and external entities are refused while parsing the stored XML.
