@@ -53,15 +53,10 @@ namespace Bentley.IModelToolkit.DgnUtilities
                 {
                     s_queryTimer = new Stopwatch();
                 }
-                // reset the query time if the timer is still alive counting for the current running task
-                if (s_queryTimer.IsRunning)
-                {
-                    s_queryTimer.Restart();
-                }
-                else // start query timer
-                {
-                    s_queryTimer.Restart();
-                }                // get the current process
+                // Start the query timer from zero for this task.
+                s_queryTimer.Restart();
+
+                // get the current process
                 // The baseline is the process peak, not current usage, so the later difference is
                 // zero unless the task pushes the peak higher.
                 Process currentProcess = Process.GetCurrentProcess();
