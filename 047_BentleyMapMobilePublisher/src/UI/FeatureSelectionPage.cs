@@ -37,7 +37,14 @@ namespace Bentley.Map.Mobile.Publisher.UI
         void FeatureSelectionControl_PublishDirectoryChanged(object sender, EventArgs e)
             {
             WizardData.OutputFile = m_featureSelectionControl.PublishOutputFile;
-            // Readiness here checks both the output path and the features.
+            RaiseReadyState();
+            }
+
+        /// <summary>
+        /// Raises ReadyStateChanged with a readiness that checks both the output path and the features.
+        /// </summary>
+        private void RaiseReadyState()
+            {
             OnReadyStateChanged(new WizardEventArgs(PublishingInfoManager.IsOutputValid(WizardData.OutputFile) &&
                 new FeatureValidator(WizardData.SelectedFeatures).ValidateFeatures().Valid));
             }
@@ -75,9 +82,8 @@ namespace Bentley.Map.Mobile.Publisher.UI
             {
             base.SetActive();
             SetControlsValues();
-            FeatureValidator result = new FeatureValidator(WizardData.SelectedFeatures);
             // On entry both conditions are checked, since the custom attributes handler checks only one.
-            OnReadyStateChanged(new WizardEventArgs(PublishingInfoManager.IsOutputValid(WizardData.OutputFile) && result.ValidateFeatures().Valid));
+            RaiseReadyState();
             }
 
         public override bool SetInactive(DeactivationType deactivationType)
