@@ -67,11 +67,7 @@ namespace Syrofen.Support.Support
 
     public void ReloadDataSet()
     {
-      DataSet copy = DataSet.Copy();
-
-      copy.Clear();
-
-      LoadDataSet(copy);
+      DataSet copy = LoadIntoEmptyCopy();
 
       bool editing = IsEditing;
 
@@ -125,13 +121,7 @@ namespace Syrofen.Support.Support
 
       // Editing is still true here, so the reload passes the row handlers. Clearing it first would
       // make the reload throw.
-      DataSet copy = DataSet.Copy();
-
-      copy.Clear();
-
-      LoadDataSet(copy);
-
-      CopyDataSets(copy, DataSet);
+      CopyDataSets(LoadIntoEmptyCopy(), DataSet);
 
       SetEditing(false);
     }
@@ -239,6 +229,18 @@ namespace Syrofen.Support.Support
           tw.Write(ds.GetXml());
         }
       }
+    }
+
+    private DataSet LoadIntoEmptyCopy()
+    {
+      // Copy keeps the schema and Clear drops the rows, so the file is loaded into an empty copy.
+      DataSet copy = DataSet.Copy();
+
+      copy.Clear();
+
+      LoadDataSet(copy);
+
+      return copy;
     }
 
     #endregion
