@@ -150,12 +150,7 @@ namespace Syrofen.FlowMaster.Forms {
 
 			//drawing style graph
 			else {
-				Graphics g = Graphics.FromImage(image);
-				// The drawing pane is set to the bitmap size here and set back to the window size
-				// after drawing.
-				m_CrossSection.SetDrawingPane(20, 150, 20, 150, 600, 300);
-				m_CrossSection.Draw(g);
-				m_CrossSection.SetDrawingPane(20, 150, 20, 150, this.Width, this.Height);
+				image = GetCrossSectionImage();
 			}
 			Clipboard.SetDataObject(image);
 			Cursor.Current = Cursors.Default;
@@ -204,7 +199,8 @@ namespace Syrofen.FlowMaster.Forms {
 
 		#region Utility methods
 		/// <summary>
-		/// This is used only for printing the form
+		/// Builds the 600 by 300 image used for printing the form and, for drawings (not charts),
+		/// by Copy.
 		/// </summary>
 		private Image GetCrossSectionImage() {
 			// A separate chart control is built so the report image does not resize or redraw the
@@ -223,6 +219,8 @@ namespace Syrofen.FlowMaster.Forms {
 			//drawing style graph
 			else {
 				Graphics g = Graphics.FromImage(image);
+				// The drawing pane is set to the bitmap size here and set back to the window size
+				// after drawing.
 				m_CrossSection.SetDrawingPane(20, 150, 20, 150, 600, 300);
 				m_CrossSection.Draw(g);
 				m_CrossSection.SetDrawingPane(20, 150, 20, 150, this.Width, this.Height);

@@ -37,7 +37,6 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 		{
 			// The direction is taken from both differences, so dashes run from the start towards
 			// the end point whichever way the segment points.
-			float m = (y2 - y1) / (x2 - x1); //slope
 			float distanceTotal = (float) Math.Sqrt(Math.Pow((y2 - y1),2) + Math.Pow((x2 - x1), 2));
 
 			float theta = (float) Math.Atan2(y2 - y1, x2 - x1);
