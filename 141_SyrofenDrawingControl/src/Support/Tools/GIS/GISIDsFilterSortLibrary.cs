@@ -112,6 +112,10 @@ namespace Syrofen.Drawing.Control.Support.Tools.GIS
       {
          if (filterContextCollection != null)
          {
+            // Values are written by row position, so this id list must match the ids used to add
+            // the rows, in the same order.
+            HmIDCollection ids = filterContextCollection.IdsToFilter != null && (filterContextCollection.IdsToFilter.Count > 0 || dataTable.Rows.Count == 0) ? filterContextCollection.IdsToFilter : ElementIds;
+
             // add data columns corresponding to the filter
             for (int i = 0; i < filterContextCollection.Count; i++)
             {
@@ -121,9 +125,7 @@ namespace Syrofen.Drawing.Control.Support.Tools.GIS
                if (dataColumn == null)
                {
                   dataColumn = dataTable.Columns.Add(field.Name, TypeLibrary.TypeFromFieldDataType(field.FieldDataType));
-                  // Values are written by row position, so this id list must match the ids used to
-                  // add the rows, in the same order.
-                  LoadDataRowFor(dataTable, dataColumn, field, filterContextCollection.IdsToFilter != null && (filterContextCollection.IdsToFilter.Count > 0 || dataTable.Rows.Count == 0) ? filterContextCollection.IdsToFilter : ElementIds);
+                  LoadDataRowFor(dataTable, dataColumn, field, ids);
                }
             }
 
@@ -138,7 +140,7 @@ namespace Syrofen.Drawing.Control.Support.Tools.GIS
                   if (dataColumn == null)
                   {
                      dataColumn = dataTable.Columns.Add(field.Name, TypeLibrary.TypeFromFieldDataType(field.FieldDataType));
-                     LoadDataRowFor(dataTable, dataColumn, field, filterContextCollection.IdsToFilter != null && (filterContextCollection.IdsToFilter.Count > 0 || dataTable.Rows.Count == 0) ? filterContextCollection.IdsToFilter : ElementIds);
+                     LoadDataRowFor(dataTable, dataColumn, field, ids);
                   }
                }
             }
