@@ -1858,7 +1858,8 @@ namespace Syrofen.Drawing.Domain
 
     /// <summary>
     /// Reference nodes on the old link are redistributed between the two new links. The rule
-    /// compares each node's distance from its referenced end point with the length of newLink1.
+    /// compares each node's distance from its referenced end point with the length of the new
+    /// link at that end (newLink1 for the start point, newLink2 for the stop point).
     /// </summary>
     protected void ReassignReferenceNodes(int newNodeID, int oldLinkID, int newLink1ID, int newLink2ID, CompositeUndoableAction acompositeAction, ILabeledElementDomainProject project, IDomainElementManager linkManager, DomainElementType nodeType)
     {
