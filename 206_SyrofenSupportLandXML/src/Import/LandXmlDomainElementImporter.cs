@@ -133,14 +133,10 @@ namespace Syrofen.Support.LandXML.Import
         /// <param name="reader">The reader.</param>
         protected virtual void ReadCenter(XmlReader reader)
         {
-            string coords = string.Empty;
             // If the element has a pntRef attribute, it supplies the point; otherwise the element
             // text does. A point that is not two numbers (such as a point name) is skipped.
-            if (reader.HasAttributes && reader.GetAttribute("pntRef") != null)
-            {
-                coords = reader.GetAttribute("pntRef");
-            }
-            else
+            string coords = reader.GetAttribute("pntRef");
+            if (coords == null)
             {
                 coords = reader.ReadString();
             }
