@@ -110,11 +110,6 @@ namespace Syrofen.Support.OOP.Logging
 
             bool initializationSuccessful = InitializeLogFilePath();
 
-            if (!initializationSuccessful)
-            {
-                InitializationStatus = LoggerInitializationStatus.FailedToInitialize;
-            }
-
             if (initializationSuccessful)
             {
                 // The hook runs before the initialization message is written, so a subclass can
@@ -125,6 +120,10 @@ namespace Syrofen.Support.OOP.Logging
                 {
                     WriteMessage(DateTime.Now, OutputLevel.Info, TextManager.Current["hso_FileLoggerBase_FileLoggerInitialized", GetType().Name, GetMaximumFileSizeString()], WriteMessagePreference.MessageOnly);
                 }
+            }
+            else
+            {
+                InitializationStatus = LoggerInitializationStatus.FailedToInitialize;
             }
 
             return initializationSuccessful;
