@@ -21,11 +21,6 @@ namespace Syrofen.TerrainExtractor.Support.ArcGIS
         static readonly string RASTER_FORMAT = "GRID";
 
         /// <summary>
-        /// Path used by the most recent SDTS conversion.
-        /// </summary>
-        private string sdtsDatasetPath;
-
-        /// <summary>
         /// This function will take the given demFilename and create a datasetName and datasetPath and
         /// convert the USGS DEM into a raster file that will be used outside of the DEMReader object for
         /// extraction.
@@ -81,9 +76,8 @@ namespace Syrofen.TerrainExtractor.Support.ArcGIS
             datasetName = Path.GetFileName(demFullFilename);
             // The path returned to the caller is the one used for conversion.
             GetRasterDatasetPath(demFullFilename, Path.GetTempPath(), datasetName, out datasetPath);
-            if (!ConvertSDTSDemToRaster(demFullFilename, datasetName))
+            if (!ConvertSDTSDemToRaster(demFullFilename, datasetName, datasetPath))
                 throw new InvalidOperationException("SDTS DEM conversion did not complete: " + demFullFilename);
-            datasetPath = sdtsDatasetPath;
         }
 
         /// <summary>
@@ -118,14 +112,9 @@ namespace Syrofen.TerrainExtractor.Support.ArcGIS
         /// </summary>
         /// <param name="demFullFilename">The file name of the SDTS DEM dirtory (not file).</param>
         /// <param name="datasetName">The name of the dataset that is made.</param>
-        private bool ConvertSDTSDemToRaster(string demFullFilename, string datasetName)
+        /// <param name="datasetPath">The temporary folder the dataset is written to.</param>
+        private bool ConvertSDTSDemToRaster(string demFullFilename, string datasetName, string datasetPath)
         {
-            string datasetPath;
-
-           
-            // The output goes under the user's temp folder.
-            GetRasterDatasetPath(demFullFilename, Path.GetTempPath(), datasetName, out datasetPath);
-            sdtsDatasetPath = datasetPath;
             if (!Directory.Exists(datasetPath))
                 Directory.CreateDirectory(datasetPath);
  
