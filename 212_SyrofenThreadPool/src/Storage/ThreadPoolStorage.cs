@@ -14,12 +14,9 @@ namespace Syrofen.ThreadPool.Storage
     class ThreadPoolStorage<STORAGEITEM, ITEMTYPE> : IThreadPoolStorage<STORAGEITEM, ITEMTYPE>
         where STORAGEITEM : IThreadPoolStorageItem<ITEMTYPE>
     {
-        private readonly int STORAGEITEM_TO_LINKLIST_MAP_CAPACITY = 256;
-
         public ThreadPoolStorage() 
         { 
             m_LinkedListStorageItems = new LinkedList<STORAGEITEM>(); 
-            m_storageItemToLinkListNodeMap = new Dictionary<STORAGEITEM,LinkedListNode<STORAGEITEM>>(STORAGEITEM_TO_LINKLIST_MAP_CAPACITY);
             m_listLock = new Object();
         }
 
@@ -83,7 +80,6 @@ namespace Syrofen.ThreadPool.Storage
                 foreach(STORAGEITEM item in itemsToEnqueue)
                 {
                     LinkedListStorageItems.AddLast(item);
-                    StorageItemToLinkListNodeMap[item] = LinkedListStorageItems.Last;
                 }
 
                 // Wakes every thread blocked in Dequeue; each rechecks the count under the lock,
@@ -111,7 +107,6 @@ namespace Syrofen.ThreadPool.Storage
                     // Invalid entries are removed here too, so they are discarded rather than
                     // returned; the outer loop then waits for the next one.
                     LinkedListStorageItems.RemoveFirst(); //remove here before we lose the pointer to the first node
-                    StorageItemToLinkListNodeMap.Remove(nodeDeque.Value);
 
                     if (nodeDeque.Value.IsValid)
                     {
@@ -129,12 +124,6 @@ namespace Syrofen.ThreadPool.Storage
             get { return m_LinkedListStorageItems; }
         }
 
-        private IDictionary<STORAGEITEM, LinkedListNode<STORAGEITEM>> StorageItemToLinkListNodeMap
-        {
-            get { return m_storageItemToLinkListNodeMap; }
-        }
-
-        private IDictionary<STORAGEITEM, LinkedListNode<STORAGEITEM>> m_storageItemToLinkListNodeMap;
         private LinkedList<STORAGEITEM> m_LinkedListStorageItems;
         private Object m_listLock;
     }
