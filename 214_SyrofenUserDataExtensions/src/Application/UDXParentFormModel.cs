@@ -303,10 +303,6 @@ namespace Syrofen.UserDataExtensions.Application
 							{
 								return true;
 							}
-							else
-							{
-								continue;
-							}
 						}
 					}
 				}

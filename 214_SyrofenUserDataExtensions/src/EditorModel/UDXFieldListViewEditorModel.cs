@@ -204,7 +204,6 @@ namespace Syrofen.UserDataExtensions.EditorModel
             }
             IList list = measureType.AvailableUnitsSorted;
             IList choices = new ArrayList(list.Count);
-            IField f = Position > -1 ? GetFieldAt(Position) : null;
             // With no row selected, None is put first; the picker is read-only in that state
             // anyway.
             if (Position == -1)

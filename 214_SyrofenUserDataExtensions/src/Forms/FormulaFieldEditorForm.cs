@@ -413,11 +413,10 @@ namespace Syrofen.UserDataExtensions.Forms
                 // formula keeps the dialog open for correction.
                 DialogResult                        = DialogResult.Abort;
             }
-            
-            // Ok() runs only when validation passed, so a rejected formula is not committed while
-            // the dialog stays open.
-            if( DialogResult != DialogResult.Abort )
+            else
             {
+                // Ok() runs only when validation passed, so a rejected formula is not committed
+                // while the dialog stays open.
                 FormModel.Ok();
             }
             this.Close();
