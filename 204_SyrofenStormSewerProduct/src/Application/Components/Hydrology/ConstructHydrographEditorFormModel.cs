@@ -133,10 +133,6 @@ namespace Syrofen.StormSewerProduct.Application.Components.Hydrology
                 // closes all forms, including the progress form.
                 engine.Run(elements);
             }
-            catch
-            {
-                throw;
-            }
             finally
             {
                 FormManager.Current.CloseAll();

@@ -319,7 +319,7 @@ namespace Syrofen.StormSewerProduct.Application.Components.Mesh
                             else
                             {
                                 double parsedManningsN;
-                                if (double.TryParse((string)reader.GetFieldValue(ColumnName_ManningsN), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out parsedManningsN))
+                                if (double.TryParse((string)manningNsVal, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out parsedManningsN))
                                     currManningsN = parsedManningsN;
                             }
                         }

@@ -510,11 +510,6 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.DTM
                     DTMSettingElement.DTMFileProxy = dtmFileProxy;
                     DTMSettingElement.DTMModelString = demData.DTMModelString;
                 }
-                else if (demData is IDgnLoadable && !string.IsNullOrEmpty(dgnPath))
-                {
-                    DTMSettingElement.DTMFilePath = demData.DTMModelString;
-                    DTMSettingElement.DTMModelString = demData.DTMModelString;
-                }
                 else if (!dgnPath.Equals(string.Empty))
                 {
                     DTMSettingElement.DTMFilePath = demData.DTMModelString;
