@@ -121,7 +121,6 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Mesh
       // A format change, such as a change of units, must redraw every bound field. DisposeEvents
       // detaches this handler again.
       CreateLinksFormModel.CreateLinksEditorModel.FormatChanged += CreateLinksEditorModel_FormatChanged;
-      buttonGenerateMesh.Click -= buttonGenerateMesh_Click;
       buttonGenerateMesh.Click += buttonOK_Click;
       buttonCancel.Click += buttonCancel_Click;
     }
@@ -477,7 +476,6 @@ namespace Syrofen.StormSewerProduct.Forms.Components.Mesh
         // 
         resources.ApplyResources(this.buttonGenerateMesh, "buttonGenerateMesh");
         this.buttonGenerateMesh.Name = "buttonGenerateMesh";
-        this.buttonGenerateMesh.Click += new System.EventHandler(this.buttonGenerateMesh_Click);
         // 
         // buttonCancel
         // 
