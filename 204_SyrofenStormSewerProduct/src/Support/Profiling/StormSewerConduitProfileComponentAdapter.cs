@@ -104,40 +104,10 @@ namespace Syrofen.StormSewerProduct.Support.Profiling
                 distances[1] = Length_Physical;
                 elevations = new double[2];
 
-                double rendatiaIn = GetRENDATIAIn();
-                if (double.IsNaN(rendatiaIn))
-                {
-                    // A NaN becomes negative infinity so that Math.Max picks the other value.
-                    rendatiaIn = double.NegativeInfinity;
-                }
-                double startNodeRendatiaOut = GetStartNodeRENDATIAOut();
-                if (double.IsNaN(startNodeRendatiaOut))
-                {
-                    startNodeRendatiaOut = double.NegativeInfinity;
-                }
                 // For example, a link RENDATIA in of 101.2 and a start node RENDATIA out of 101.5 give 101.5
                 // at the start.
-                elevations[0] = Math.Max(rendatiaIn, startNodeRendatiaOut);
-                if (double.IsNegativeInfinity(elevations[0]))
-                {
-                    elevations[0] = double.NaN;
-                }
-
-                double rendatiaOut = GetRENDATIAOut();
-                if (double.IsNaN(rendatiaOut))
-                {
-                    rendatiaOut = double.NegativeInfinity;
-                }
-                double stopNodeRendatiaIn = GetStopNodeRENDATIAIn();
-                if (double.IsNaN(stopNodeRendatiaIn))
-                {
-                    stopNodeRendatiaIn = double.NegativeInfinity;
-                }
-                elevations[1] = Math.Max(rendatiaOut, stopNodeRendatiaIn);
-                if (double.IsNegativeInfinity(elevations[1]))
-                {
-                    elevations[1] = double.NaN;
-                }
+                elevations[0] = MaxOfKnown(GetRENDATIAIn(), GetStartNodeRENDATIAOut());
+                elevations[1] = MaxOfKnown(GetRENDATIAOut(), GetStopNodeRENDATIAIn());
             }
 
             double station = 0;
@@ -414,6 +384,14 @@ namespace Syrofen.StormSewerProduct.Support.Profiling
             // on entry.
             ProfileComponent.RightStation = ProfileComponent.LeftStation + ProfileComponent.Length;
 
+        }
+
+        // Math.Max that ignores a NaN side; NaN only when both are NaN (or negative infinity).
+        private static double MaxOfKnown(double a, double b)
+        {
+            // A NaN becomes negative infinity so that Math.Max picks the other value.
+            double max = Math.Max(double.IsNaN(a) ? double.NegativeInfinity : a, double.IsNaN(b) ? double.NegativeInfinity : b);
+            return double.IsNegativeInfinity(max) ? double.NaN : max;
         }
         #endregion
     }

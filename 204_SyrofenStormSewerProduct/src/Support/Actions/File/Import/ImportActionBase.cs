@@ -66,8 +66,9 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
                 }
                 else if (IsProjectNonEmpty(DomainProject))
                 {
-                    if (CheckCreateNewProjectIfNonEmpty(((IQueryUIApplicationState)queryApplicationState).QueryUIAdapter<SyrofenParentFormUIModelBase>().SyrofenParentFormModel) ||
-                        CheckExceededMaxOpenProjects(DomainProject, ((IQueryUIApplicationState)queryApplicationState).QueryUIAdapter<SyrofenParentFormUIModelBase>().SyrofenParentFormModel))
+                    SyrofenParentFormModel parentFormModel = ((IQueryUIApplicationState)queryApplicationState).QueryUIAdapter<SyrofenParentFormUIModelBase>().SyrofenParentFormModel;
+                    if (CheckCreateNewProjectIfNonEmpty(parentFormModel) ||
+                        CheckExceededMaxOpenProjects(DomainProject, parentFormModel))
                     {
                         // When a new project is not allowed or the limit is hit the tracking mark
                         // is withdrawn and the action returns false before any import.

@@ -51,20 +51,9 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis
         public void AddToDomainSelectionSet(HmIDCollection aids, IDomainProject project)
         {
             //aids have already been reduced to unique elements directly referenced by the adapter.
-            string idFieldName = CriticalSummaryTable is CriticalSummaryConduitTableEditorModel ? "PipeID" : "NodeID";
-            IDomainFieldDefinition fd = CriticalSummaryTable.FieldDefinitionNamed(idFieldName) as IDomainFieldDefinition;
-            HmIDCollection ids = new HmIDCollection(aids.Count);
-            for (int i = 0; i < aids.Count; i++)
-            {
-                // Depends on CriticalSummaryTable, which is set only when the table is built in
-                // ExecuteImpl; called before that, fd is null and this throws. For conduit tables
-                // the PipeID field is the one read here.
-                ids.Add((int)fd.GetValue(aids[i]));
-            }
-
             // Forwarded to the layout controller's domain manager, captured when the form was
             // created.
-            SelectionSetInteraction.AddToDomainSelectionSet(ids, project);
+            SelectionSetInteraction.AddToDomainSelectionSet(ElementIdsOfRows(aids), project);
         }
 
 
@@ -75,15 +64,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis
         public void CreateDomainSelectionSet(HmIDCollection aids, IDomainProject project)
         {
             //aids have already been reduced to unique elements directly referenced by the adapter.
-            string idFieldName = CriticalSummaryTable is CriticalSummaryConduitTableEditorModel ? "PipeID" : "NodeID";
-            IDomainFieldDefinition fd = CriticalSummaryTable.FieldDefinitionNamed(idFieldName) as IDomainFieldDefinition;
-            HmIDCollection ids = new HmIDCollection(aids.Count);
-            for (int i = 0; i < aids.Count; i++)
-            {
-                ids.Add((int)fd.GetValue(aids[i]));
-            }
-
-            SelectionSetInteraction.CreateDomainSelectionSet(ids, project);
+            SelectionSetInteraction.CreateDomainSelectionSet(ElementIdsOfRows(aids), project);
         }
 
 
@@ -103,15 +84,24 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools.Analysis
         public void RemoveFromDomainSelectionSet(HmIDCollection aids, IDomainProject project)
         {
             //aids have already been reduced to unique elements directly referenced by the adapter.
+            SelectionSetInteraction.RemoveFromDomainSelectionSet(ElementIdsOfRows(aids), project);
+        }
+
+
+        // Maps table row ids through NodeID (PipeID for conduit tables).
+        private HmIDCollection ElementIdsOfRows(HmIDCollection aids)
+        {
             string idFieldName = CriticalSummaryTable is CriticalSummaryConduitTableEditorModel ? "PipeID" : "NodeID";
             IDomainFieldDefinition fd = CriticalSummaryTable.FieldDefinitionNamed(idFieldName) as IDomainFieldDefinition;
             HmIDCollection ids = new HmIDCollection(aids.Count);
             for (int i = 0; i < aids.Count; i++)
             {
+                // Depends on CriticalSummaryTable, which is set only when the table is built in
+                // ExecuteImpl; called before that, fd is null and this throws. For conduit tables
+                // the PipeID field is the one read here.
                 ids.Add((int)fd.GetValue(aids[i]));
             }
-
-            SelectionSetInteraction.RemoveFromDomainSelectionSet(ids, project);
+            return ids;
         }
 	    #endregion
         
