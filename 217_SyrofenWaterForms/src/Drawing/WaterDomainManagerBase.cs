@@ -195,20 +195,20 @@ namespace Syrofen.Water.Forms.Drawing
 					{
 						collection.AddRange(attachedIDs);
 					}
+				}
+			}
 
-					//Leave out those already in the selection set.
-					if(isolationValveIDs != null)
+			//Leave out those already in the selection set.
+			if(collection != null && isolationValveIDs != null)
+			{
+				for(int j = 0; j < isolationValveIDs.Count; j++)
+				{
+					// This removes valves that are already selected so they are not
+					// removed twice. Their count is also not added twice to the label.
+					int pos = collection.IndexOf(isolationValveIDs[j]);
+					if(pos >= 0)
 					{
-						for(int j = 0; j < isolationValveIDs.Count; j++)
-						{
-							// This removes valves that are already selected so they are not
-							// removed twice. Their count is also not added twice to the label.
-							int pos = collection.IndexOf(isolationValveIDs[j]);
-							if(pos >= 0)
-							{
-								collection.RemoveAt(pos);
-							}
-						}
+						collection.RemoveAt(pos);
 					}
 				}
 			}

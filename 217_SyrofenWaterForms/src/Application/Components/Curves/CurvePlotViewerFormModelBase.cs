@@ -130,26 +130,21 @@ namespace Syrofen.Water.Forms.Application.Components.Curves
 			IField isActiveField = ((IModelingElementManager)domainElementManager).DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", 3, 59);
 			object obj = null;
 			IField definitionField = domainElementManager.DomainElementField("Physical_PumpDefinitionID", "Physical");
-			// A pump without a definition id cannot be graphed, so it is rejected before the
-			// unboxing cast.
+			// The existence check above ensures one of these two branches runs.
 			if (((IModelingElementManager)domainElementManager).Exists(this.ElementId))
 			{
 				obj = definitionField.GetValue(this.ElementId);
-				if (obj == null || obj == DBNull.Value)
-				{
-					return false;
-				}
 			}
 			else if (((IModelingElementManager)vspbElementManager).Exists(this.ElementId))
 			{
 				definitionField = vspbElementManager.DomainElementField("Physical_VspbDefinition", "Physical");
 				obj = definitionField.GetValue(this.ElementId);
-				// A battery without a definition cannot be graphed, so it is rejected before the
-				// unboxing cast.
-				if (obj == null || obj == DBNull.Value)
-				{
-					return false;
-				}
+			}
+			// A pump or battery without a definition cannot be graphed, so it is rejected before
+			// the unboxing cast.
+			if (obj == null || obj == DBNull.Value)
+			{
+				return false;
 			}
 			IModelingElementManager modelingElementManager = ((IDomainProject)((IProjectApplicationModel)base.DomainApplicationModel).ProjectManager.CurrentProject).DomainDataSet.SupportElementManager(51);
 			if (!modelingElementManager.Exists((int)obj))

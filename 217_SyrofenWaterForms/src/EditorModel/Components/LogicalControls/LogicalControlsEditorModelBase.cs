@@ -903,6 +903,9 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                 Fields.Clear();
                 m_dictionaryFields = null;
             }
+
+            // The field map caches fields of the current manager, so it is rebuilt on next use.
+            m_fieldIDToFieldMap = null;
         }
 
         /// <summary>
@@ -1495,7 +1498,6 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
             // Fields must be cleared before the manager changes, because cached fields belong to
             // the old manager.
             ClearFields();
-            m_fieldIDToFieldMap = null;
 
             //// Clear the cached list ids
             ElementIds = new HmIDCollection(1);

@@ -29,7 +29,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
         private IResultTimeVariantField m_pumpStatusField;
         private bool m_efficiencyComputed;
 
-        protected int m_curvePlotGraphSeriesModelIndex = -1;
+        private int m_curvePlotGraphSeriesModelIndex = -1;
         private int m_headOperatingPointGraphSeriesModelIndex = -1;
         private int m_efficiencyCurvePlotGraphSeriesModelIndex = -1;
         private int m_efficiencyOperatingPointGraphSeriesModelIndex = -1;
@@ -346,13 +346,21 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
         #endregion
 
         
-        protected override void InitializeSeriesModels()
+        /// <summary>
+        /// Empties the series list and marks every series index as unset (-1).
+        /// </summary>
+        protected void ClearSeriesModels()
         {
             GraphSeriesModels.Clear();
             m_curvePlotGraphSeriesModelIndex = -1;
             m_headOperatingPointGraphSeriesModelIndex = -1;
             m_efficiencyCurvePlotGraphSeriesModelIndex = -1;
             m_efficiencyOperatingPointGraphSeriesModelIndex = -1;
+        }
+
+        protected override void InitializeSeriesModels()
+        {
+            ClearSeriesModels();
 
             // With selected-times mode and nothing selected the series list is left empty and the
             // progress indicator is not closed.

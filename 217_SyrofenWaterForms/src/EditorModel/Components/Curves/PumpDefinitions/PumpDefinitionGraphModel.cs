@@ -72,16 +72,9 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions
 			// previous caller.
 			calculator.NumberOfPoints = numberOfPoints;
 			m_boolComputed = ComputeImpl(aintId, calculator, invert, cflm);
-			if (ComputeEfficiency)
-			{
-                // The efficiency curve is tried only when the head curve succeeded; otherwise it
-                // is marked not computed without calling the calculator.
-                m_boolEfficiencyCurveComputed = m_boolComputed ? ComputeEfficiencyCurveImpl(aintId, calculator) : false;
-			}
-			else
-			{
-				m_boolEfficiencyCurveComputed = false;
-			}
+			// The efficiency curve is tried only when ComputeEfficiency is set and the head curve
+			// succeeded; otherwise it is marked not computed without calling the calculator.
+			m_boolEfficiencyCurveComputed = ComputeEfficiency && m_boolComputed && ComputeEfficiencyCurveImpl(aintId, calculator);
 			// Head and flow definitions must be set before the efficiency ones, which copy the
 			// first two entries of FieldDefinitions.
 			InitializeFieldDefinitions(aintId);

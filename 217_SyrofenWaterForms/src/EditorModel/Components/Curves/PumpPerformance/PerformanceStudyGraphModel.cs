@@ -216,11 +216,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves.PumpPerformance
                 return;
              }
 
-            GraphSeriesModels.Clear();
-            m_curvePlotGraphSeriesModelIndex = -1;
-            HeadOperatingPointGraphSeriesModelIndex = -1;
-            EfficiencyCurvePlotGraphSeriesModelIndex = -1;
-            EfficiencyOperatingPointGraphSeriesModelIndex = -1;
+            ClearSeriesModels();
 
             //Project Has Data, but no times are selected
             if ((TimeMode == PlotTimeMode.SelectedTimes) && (SelectedTimes.Count == 0))
