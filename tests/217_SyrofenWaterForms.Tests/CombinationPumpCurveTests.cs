@@ -64,13 +64,7 @@ namespace Syrofen.Water.Forms.Tests
         public void TwoPumpsInParallelDeliverTwiceTheFlowOfOneAtEachHead()
         {
             // A three-point pump: 100 ft at shutoff, 80 ft at 2 cfs, 40 ft at 4 cfs.
-            int definition = m_definitions.Add();
-            ((IEditField)m_definitions.SupportElementField("PumpDefinitionType")).SetValue(definition, (int)PumpDefinitionTypeEnum.StandardType);
-            SetValue(definition, "ShutoffHead", UnitConversionManager.UnitIndex.Feet, 100.0);
-            SetValue(definition, "DesignDischarge", UnitConversionManager.UnitIndex.CubicFeetPerSecond, 2.0);
-            SetValue(definition, "DesignHead", UnitConversionManager.UnitIndex.Feet, 80.0);
-            SetValue(definition, "MaxOperatingDischarge", UnitConversionManager.UnitIndex.CubicFeetPerSecond, 4.0);
-            SetValue(definition, "MaxOperatingHead", UnitConversionManager.UnitIndex.Feet, 40.0);
+            int definition = NewPump(100.0);
 
             Dictionary<int, IList<CombinationPumpParameters>> combinations = new Dictionary<int, IList<CombinationPumpParameters>>
             {
