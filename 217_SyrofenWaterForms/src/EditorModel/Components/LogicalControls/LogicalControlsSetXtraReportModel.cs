@@ -39,8 +39,8 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 			return base.RegenerateReport();
 		}
 		/// <summary>
-		/// Sets static reporting flags for the whole print run; they are cleared only when
-		/// BeforePrint runs past the extra row. Repeat count is rules + 1, so 3 rules give 4 rows.
+		/// Sets static reporting flags for the whole print run; they are cleared once the extra
+		/// row prints. Repeat count is rules + 1, so 3 rules give 4 rows.
 		/// </summary>
 		protected override int GenerateReport()
 		{
@@ -150,6 +150,11 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 		{
 			if (this.CurrentPosition <= this.LogicalControlIdsTableModel.Count)
 			{
+				if (this.CurrentPosition == 0)
+				{
+					ControlSummaryFieldBase.IsReporting = true;
+					LogicalControlCollectionListViewEditorModel.IsListView = true;
+				}
 				if (this.CurrentPosition == this.LogicalControlIdsTableModel.Count)
 				{
 					this.UnUsedIds = this.LogicalControlIdsTableModel.GetUnUsedIds(this.UsedIds);
@@ -170,7 +175,10 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 						this.LogicalControlsXtraReport.ControlTypeLabel.Text = " ";
 						this.LogicalControlsXtraReport.ControlDescriptionLabel.Text = " ";
 					}
-					this.CurrentPosition++;
+					this.CurrentPosition = 0;
+					this.m_idsUsed = null;
+					LogicalControlCollectionListViewEditorModel.IsListView = false;
+					ControlSummaryFieldBase.IsReporting = false;
 					return;
 				}
 				int num = (int)this.LogicalControlIdFieldDefinition.GetValueAt(this.CurrentPosition);
