@@ -56,14 +56,15 @@ namespace Syrofen.Water.Forms.EditorModel.Components
         #region IReportEditorModelEx members
 
         /// <summary>
-        /// The report takes the second-to-last column and prints one field per row, including the
+        /// The report takes the all-materials total column and prints one field per row, including the
         /// all-diameters row. Each field carries the row label and the value parsed back to a
         /// double.
         /// </summary>
         public virtual IReportGenerator NewReportGenerator(int elementId)
         {
-            // Hack to allow only from ColumnDefinitions.Count  -2, -1 columns are the "Extra" ones
-            ColumnDefinition columnDefinitionNine = (ColumnDefinition)ColumnDefinitions[ColumnDefinitions.Count - 2];
+            // Hack to allow only from ColumnDefinitions.Count  -2 when the last column is volume, else -1
+            bool hasVolumeColumn = ((ColumnDefinition)ColumnDefinitions[ColumnDefinitions.Count - 1]).FieldDefinition is PressurePipeInventoryVolumeFieldDefinition;
+            ColumnDefinition columnDefinitionNine = (ColumnDefinition)ColumnDefinitions[ColumnDefinitions.Count - (hasVolumeColumn ? 2 : 1)];
 
             // The generator has no name or title here; only the section below supplies a heading.
             IReportGenerator generatorMain = new XtraReportGenerator(string.Empty, string.Empty, 0, 0);
