@@ -52,13 +52,14 @@ namespace Syrofen.Water.Forms.EditorModel.Components
         public int SelectInDrawing(IList<int> collection, ISelectionInteraction selectionInteraction)
         {
             IDictionary<int, HmIDCollection> selectedIdCollectionDictionary = new Dictionary<int, HmIDCollection>();
-            // idList is never cleared between zones, so each pass re-adds the ids of earlier zones
-            // to the type groups; the returned count counts ids across all zones gathered so far.
+            // idList is never cleared between zones; each pass groups only the ids added for the
+            // current zone, and the returned count counts ids across all zones gathered so far.
             HmIDCollection idList = new HmIDCollection();
 
             foreach (int position in collection)
             {
                 int index = ElementIdAt(position);
+                int firstNewId = idList.Count;
 
                 // Junctions, pipes, pumps and reservoirs are matched on their physical zone field;
                 // customers use a result field instead.
@@ -68,7 +69,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
                 idList.AddRange(FilterDomainElementsByZone(69, index));
                 idList.AddRange(FilterCustomersByZone(index));
 
-                for (int i = 0; i < idList.Count; i++)
+                for (int i = firstNewId; i < idList.Count; i++)
                 {
                     int elementID = idList[i];
                     // The type is read per id rather than taken from the query, so customers and
