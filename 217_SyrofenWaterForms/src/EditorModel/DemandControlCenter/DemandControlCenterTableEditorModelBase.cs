@@ -433,7 +433,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 			//  now add the display ids, but only if they don't already exist
 			for (int i = 0; i < this.Count; i++)
 			{
-				if (!aht.Contains(ElementIdAt(i)))
+				if (!aht.Contains((int)IdField.GetValue(ElementIdAt(i))))
 				{
 					aht[(int)IdField.GetValue(ElementIdAt(i))] = true;
 				}
@@ -493,7 +493,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 			int positionWithId = -1;
 			for (int i=0;i<Count;++i)
 			{
-				int testId = (int)IdField.GetValue(i);
+				int testId = (int)IdField.GetValue(ElementIdAt(i));
 				if (testId==elementId)
 				{
 					positionWithId = i;
@@ -517,7 +517,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 			int positionWithId = -1;
 			for (int i=0;i<Count;++i)
 			{
-				string testLabel = (string)DemandNodeLabelField.GetValue((int)IdField.GetValue(i));
+				string testLabel = (string)DemandNodeLabelField.GetValue((int)IdField.GetValue(ElementIdAt(i)));
 				if (testLabel.Equals(label))
 				{
 					positionWithId = i;
