@@ -248,9 +248,9 @@ namespace Syrofen.Water.Forms.EditorModel.Domain
 			}
 			else
 			{
-				// The type ID is looked up from the row ID id, not from the associated element ID,
-				// and picks the label field and wrapper for that type.
-				int associatedElementTypeID = Manager.DomainDataSet.DomainElementTypeID(id);
+				// The type ID is looked up from the associated element ID, and picks the label
+				// field and wrapper for that type.
+				int associatedElementTypeID = Manager.DomainDataSet.DomainElementTypeID((int)associatedElementField.GetValue(id));
 				IField labelField = Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, associatedElementTypeID);
 
 				ModelingElementManagerWrapper wrapper = new ModelingElementManagerWrapper(Manager.DomainDataSet.DomainElementManager(
