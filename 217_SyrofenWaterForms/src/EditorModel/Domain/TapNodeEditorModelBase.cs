@@ -82,9 +82,9 @@ namespace Syrofen.Water.Forms.EditorModel.Domain
 														DictionaryEntryExStringType.Key));
 				return candidateList;
 			}
-			// The element type is read from the tap node's own id, and the label field and manager
+			// The element type is read from the linked element's id, and the label field and manager
 			// wrapper below are built for that type.
-			int fromNodeTypeID = Manager.DomainDataSet.DomainElementTypeID(id);
+			int fromNodeTypeID = Manager.DomainDataSet.DomainElementTypeID((int) associationField.GetValue(id));
 
 			IField fromElementLabelField = Manager.DomainDataSet.FieldManager.ModelingElementField("Label",
 																								   ModelingElementType.
