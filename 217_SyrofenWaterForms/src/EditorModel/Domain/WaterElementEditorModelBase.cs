@@ -33,7 +33,7 @@ namespace Syrofen.Water.Forms.EditorModel.Domain {
 
         /// <summary>
         /// Element editor models built as property grids outside a prototype manager must have a
-        /// ParentFormUIModel, because editing their controls goes through it; types 70, 71 and 72
+        /// ParentFormUIModel, because editing their controls goes through it; types 70, 71 and 73
         /// are exempt from that check.
         /// </summary>
         public WaterElementEditorModelBase(string aname, int aelementTypeID, IModelingElementManager amanager, NumericPresentationManager anpm, DomainElementEventChannel achannel, UndoManager aundomanager, IDomainProject aprojectDomain, IApplicationModel aapplicationmodel, IGraphicalParentFormUIModel parentFormUIModel)
@@ -43,7 +43,7 @@ namespace Syrofen.Water.Forms.EditorModel.Domain {
                 switch(ElementTypeID){
                     case 70:
                     case 71:
-                    case 72:
+                    case 73:
                         break;
                     default:
                         // Failing here at construction surfaces the missing parent form at once
