@@ -628,6 +628,9 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
                 }
             }
 
+            if (RootNodes == null || RootNodes.Count == 0)
+                return;
+
             // Pump and demand sampler names appear in the demand adjustment entries, so a rename
             // redraws that node only.
             if (e.ElementTypeID == (int)DomainElementType.PumpData || e.ElementTypeID == (int)DomainElementType.SCADAConnectDemandSampler)
@@ -897,7 +900,7 @@ namespace Syrofen.Water.Forms.EditorModel.SCADA.UI
                 IField labelField = Project.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SelectionSet, e.ElementTypeID);
                 // Subnetwork names are shown in the demand adjustment entries, so a rename redraws
                 // that node.
-                if (e.AttributeIds != null && e.AttributeIds.Contains(labelField.Id))
+                if (e.AttributeIds != null && e.AttributeIds.Contains(labelField.Id) && RootNodes != null && RootNodes.Count > 0)
                 {
                     RefreshNodes(new ITreeNodeModel[] { RootNodes[DAILYDEMANDADJUSTMENTSNODEINDEX] }, TreeNodeChangedType.All);
                 }
