@@ -98,13 +98,13 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
                     try
                     {
                         object returnValue = null;
+                        m_intResults = null;
                         if (m_intResults == null)
                         {
-                            // The results are fetched once and reused for every later row. The
-                            // cache is never cleared, so later rows read the array loaded for the
-                            // first scenario asked. A result that is not an int[] fails the cast
-                            // and ends in the catch below. A null result shows NaN for this row,
-                            // and the next call fetches again.
+                            // The results are fetched on every call for this row's scenario, so
+                            // each row reads current values. A result that is not an int[] fails
+                            // the cast and ends in the catch below. A null result shows NaN for
+                            // this row.
                             m_intResults = (int[])ResultTimeVariantField.GetValuesOverTime(elementId, scenarioId);
                             if (m_intResults == null)
                             {
