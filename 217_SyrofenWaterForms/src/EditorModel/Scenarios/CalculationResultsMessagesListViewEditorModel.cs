@@ -620,10 +620,10 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
         {
             ((CalculationResultsMessageElementManager)ElementManager).Clear();
 
-            // An empty selection only clears the list. The items-changed event is not raised on
-            // this path.
+            // An empty selection only clears the list and raises the items-changed event.
             if (selectedIndinces.Length < 1)
             {
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
                 return;
             }
 
@@ -631,6 +631,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
             // list has already been cleared.
             if (SubnetworkID < 0)
             {
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
                 return;
             }
 
@@ -785,6 +786,8 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
 
             TimeSteps = null;
             ActiveScenarioID = scenarioID;
+            m_fieldFireFlowPassed = null;
+            m_fieldFireFlowBalanced = null;
 
             // Get the selection set ids from the system alternative record
             HmIDCollection fireFlowIds = GetFireFlowIds(scenarioID);
@@ -971,7 +974,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
         {
             get
             {
-                // The result fields are looked up once and cached for the life of this model.
+                // The result fields are looked up once per load and cached until the next load.
                 if (m_fieldFireFlowPassed == null)
                 {
                     m_fieldFireFlowPassed = DomainDataSet.FieldManager.ResultField("IdahoFireFlowResults_SatisfiesFireFlowConstraints", "EpaNetEngine", "IdahoFireFlowResults");
