@@ -689,6 +689,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
          // follow the newly loaded scenario.
          m_doubleTimeSteps = null;
          m_intActiveScenarioID = scenarioID;
+         m_intSubnetworkID = subnetworkID;
 
          int currentTimeStep = scenario.ActiveTimeStep;
          Syrofen.Support.Support.IField field = DomainDataSet.ScenarioManager.ResultField("TrialsCollection", NumericalEngineTypeName);
@@ -839,9 +840,22 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
                   }
                   else
                   {
-                     // A plain engine is read with whatever flags its connection currently has.
-                     m_doubleTimeSteps = ((ITranslatingTimeStepsResultDataConnection)numericalEngine.ResultDataConnection).GetTimeStepsForSubnetworkID
-                        (ActiveScenarioID, m_intSubnetworkID);
+                     // A plain engine's connection flags are saved and restored around the read.
+                     ITranslatingTimeStepsResultDataConnection connection = (ITranslatingTimeStepsResultDataConnection)numericalEngine.ResultDataConnection;
+                     bool useHydrologicTimeSteps = connection.UseHydrologicTimeSteps;
+                     bool useRepHydTimeSteps = connection.UseReportingHydraulicTimeSteps;
+                     try
+                     {
+                        connection.UseReportingHydraulicTimeSteps = false;
+                        connection.UseHydrologicTimeSteps = false;
+                        m_doubleTimeSteps = connection.GetTimeStepsForSubnetworkID
+                           (ActiveScenarioID, m_intSubnetworkID);
+                     }
+                     finally
+                     {
+                        connection.UseReportingHydraulicTimeSteps = useRepHydTimeSteps;
+                        connection.UseHydrologicTimeSteps = useHydrologicTimeSteps;
+                     }
                   }
                }
             }
