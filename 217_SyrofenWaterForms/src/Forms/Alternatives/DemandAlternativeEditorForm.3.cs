@@ -286,12 +286,22 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
                     collectionFieldDefinitionControlHydrantDemands.CollectionDomainFieldDefinition.EditorModel.Commit();
                 }
 
+                if (flexGridControlHydrantCustomerDemands.TableModel != null)
+                {
+                    flexGridControlHydrantCustomerDemands.TableModel.Commit();
+                }
+
                 // Unit demand tables are committed only when the alternative supports unit
                 // demands. Otherwise their controls may hold no definition at all.
                 if (AlternativeRecordFormModel.SupportsUnitDemands && collectionFieldDefinitionControlHydrantUnitDemands.CollectionDomainFieldDefinition != null)
                 {
                     collectionFieldDefinitionControlHydrantUnitDemands.HandleLeave();
                     collectionFieldDefinitionControlHydrantUnitDemands.CollectionDomainFieldDefinition.EditorModel.Commit();
+                }
+
+                if (AlternativeRecordFormModel.SupportsUnitDemands && flexGridControlHydrantCustomerUnitDemands.TableModel != null)
+                {
+                    flexGridControlHydrantCustomerUnitDemands.TableModel.Commit();
                 }
             }
 
