@@ -356,6 +356,8 @@ namespace Syrofen.Water.Forms.Forms.Alternatives
             flexGridControlTank.FlexGridRowHeaderEnterKeyPressed -= new FlexGridRowHeaderActionHandler(HandleZoomToElement);
             flexGridControlSurgeTank.FlexGridRowHeaderEnterKeyPressed -= new FlexGridRowHeaderActionHandler(HandleZoomToElement);
             flexGridControlCustomer.FlexGridRowHeaderEnterKeyPressed -= new FlexGridRowHeaderActionHandler(HandleZoomToElement);
+
+            AlternativeRecordFormModel.DomainElementEventChannel.ElementsChanged -= new DomainElementsChangeHandler(HandleDomainElementEventChannel_ElementsChangedEvent);
         }
 
         /// <summary>
