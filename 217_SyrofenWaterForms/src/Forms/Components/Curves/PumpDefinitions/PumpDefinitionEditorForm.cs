@@ -981,7 +981,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves.PumpDefinitions
 
             // All panels are hidden before checking the position, so with no element or a position
             // out of range no head panel stays visible.
-            panelConstantEfficiency.Visible = false;
+            panelConstantPower.Visible = false;
             panelDesignPoint.Visible = false;
             panelStandard.Visible = false;
             panelStandardExtended.Visible = false;
