@@ -695,6 +695,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves
 		}
 		private void MultipleSelect_SelectionEnded(object sender, Syrofen.Mapping.Support.MultiSelectExSelectionEndedEventArgs e)
 		{
+			FormModel.MultipleSelect.SelectionEnded -= new MultiSelectExSelectionEndedEventHandler(MultipleSelect_SelectionEnded);
 			// The form is shown again before the model takes in the selection, so the progress
 			// window below has a visible parent.
 			Show();
