@@ -1858,7 +1858,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Patterns
             // are not supported.
             if (!patternTreeViewUserControl.SupportsTransientPatterns)
             {
-                tabControlPattern.TabPages.Remove(tabPageOperationalPattern);
+                tabControlOperationalPatterns.TabPages.Remove(tabPageOperationalPattern);
             }
         }
 
