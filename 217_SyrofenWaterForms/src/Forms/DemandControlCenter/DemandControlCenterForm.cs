@@ -1074,6 +1074,20 @@ namespace Syrofen.Water.Forms.Forms.DemandControlCenter
         }
 
         /// <summary>
+        /// Gets the kind of the selected tab: 0 junctions, 1 hydrants, 2 tanks, 3 surge tanks,
+        /// 4 customers, regardless of which tabs were removed.
+        /// </summary>
+        private int SelectedTabKind()
+        {
+            TabPage page = tabControlDCC.SelectedTab;
+            if (page == tabPageJunction) return 0;
+            if (page == tabPageHydrants) return 1;
+            if (page == tabPageTanks) return 2;
+            if (page == tabPageSurgeTanks) return 3;
+            return 4;
+        }
+
+        /// <summary>
         /// Clears the table model cache.
         /// </summary>
         /// <param name="applySortFilter"></param>
@@ -1090,7 +1104,7 @@ namespace Syrofen.Water.Forms.Forms.DemandControlCenter
             CurrentFlexGridControl.TableModel = DemandControlCenterFormModel.NewEmptyTableModel();
 
             // Set last table model
-            switch (tabControlDCC.SelectedIndex)
+            switch (SelectedTabKind())
             {
                 case 0: // Junctions
                     {
@@ -1189,9 +1203,9 @@ namespace Syrofen.Water.Forms.Forms.DemandControlCenter
         private ContextMenu GetAvailableQueriesContextMenu()
         {
             ContextMenu contextMenu = new ContextMenu();
-            // Index 4 is the customer tab, which has no table model. An empty menu is returned
+            // Kind 4 is the customer tab, which has no table model. An empty menu is returned
             // before TableModel.ElementTypeID would be read.
-            if (tabControlDCC.SelectedIndex == 4)
+            if (SelectedTabKind() == 4)
             {
                 return contextMenu;
             }
@@ -1754,6 +1768,11 @@ namespace Syrofen.Water.Forms.Forms.DemandControlCenter
                 flexGridControlTanks.GridEndEdit();
                 flexGridControlTanks.TableModel.Commit();
             }
+            if (flexGridControlSurgeTanks.TableModel != null)
+            {
+                flexGridControlSurgeTanks.GridEndEdit();
+                flexGridControlSurgeTanks.TableModel.Commit();
+            }
 
             #endregion
 
@@ -1804,8 +1823,8 @@ namespace Syrofen.Water.Forms.Forms.DemandControlCenter
             Syrofen.Mapping.Application.MultiPickAssistWithQueriesFormModel formModel = 
                 DemandControlCenterFormModel.NewMultiPickAssistWithQueriesFormModel(elementTypeId);
             formModel.SupportsParameterizedQueries = false;
-            // This subscribes to SelectionEnded each time the menu item is used. The handler shown
-            // never unsubscribes, so repeated use adds one more subscription per call.
+            // This subscribes to SelectionEnded each time the menu item is used. The handler
+            // removes its own subscription when the selection ends.
             DemandControlCenterFormModel.MultipleSelect.SelectionEnded += new Syrofen.Mapping.Support.MultiSelectExSelectionEndedEventHandler(MultipleSelect_SelectionEnded);
             Syrofen.Mapping.Forms.MultiPickAssistWithQueriesForm form = 
                 new Syrofen.Mapping.Forms.MultiPickAssistWithQueriesForm(formModel);
@@ -1826,6 +1845,7 @@ namespace Syrofen.Water.Forms.Forms.DemandControlCenter
             // The dialog was hidden while the user picked on the map. It is shown again first,
             // before the selection is ended and the owner window is disabled once more.
             this.Show();
+            DemandControlCenterFormModel.MultipleSelect.SelectionEnded -= new Syrofen.Mapping.Support.MultiSelectExSelectionEndedEventHandler(MultipleSelect_SelectionEnded);
 
             // Finish and disable selection.
             HmIDCollection ids = DemandControlCenterFormModel.EndSelection(e);
@@ -1885,6 +1905,10 @@ namespace Syrofen.Water.Forms.Forms.DemandControlCenter
                     // Reset the cached patterns. Important!
                     TableModel.ResetPatternCache();
 
+                    // Restore sort filter
+                    TableModel.SortContext = sortContext;
+                    TableModel.FilterContext = filterContext;
+
                     // Reset the cache.
                     ResetCache();
                 }
@@ -1903,9 +1927,9 @@ namespace Syrofen.Water.Forms.Forms.DemandControlCenter
         /// <param name="e">The e EventArgs parameter.</param>
         private void tabControlDCC_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // Index 4 is the customer tab. It has no grid, so the toolbar is disabled there and
+            // Kind 4 is the customer tab. It has no grid, so the toolbar is disabled there and
             // the cache is not rebuilt.
-            if (tabControlDCC.SelectedIndex != 4)
+            if (SelectedTabKind() != 4)
             {
                 ResetCache();
                 toolBarDCC.Enabled = true;
@@ -1948,13 +1972,16 @@ namespace Syrofen.Water.Forms.Forms.DemandControlCenter
                 TableModel.FilterContext = new Syrofen.Framework.Adapting.TableEditorFilterContext[0];
 
                 // The blank sort and filter are applied before the bulk add, so that every new row
-                // is visible. ResetCache then restores the sort and filter saved in the model.
+                // is visible. The saved sort and filter are put back after the add, and ResetCache
+                // applies them.
                 TableModel.ApplySortFilter();
 
                 CurrentFlexGridControl.TableModel = DemandControlCenterFormModel.NewEmptyTableModel();
                 CurrentFlexGridControl.FullRefresh();                
 
                 DemandControlCenterFormModel.AddDemands(progressIndicator, elementTypeId);
+                TableModel.SortContext = sortContext;
+                TableModel.FilterContext = filterContext;
                 ResetCache();
             }
         }
@@ -2399,8 +2426,8 @@ namespace Syrofen.Water.Forms.Forms.DemandControlCenter
             Syrofen.Mapping.Application.MultiPickAssistWithQueriesFormModel formModel =
                 DemandControlCenterFormModel.NewMultiPickAssistWithQueriesFormModel(demandsType);
             formModel.SupportsParameterizedQueries = false;
-            // This subscription follows the same pattern as the add-element pick: each use adds
-            // another handler, and the handler shown never removes it.
+            // This subscription follows the same pattern as the add-element pick: the handler
+            // removes its own subscription when the selection ends.
             DemandControlCenterFormModel.MultipleSelect.SelectionEnded += new Syrofen.Mapping.Support.MultiSelectExSelectionEndedEventHandler(FilterBySelection_SelectionEnded);
             Syrofen.Mapping.Forms.MultiPickAssistWithQueriesForm form =
                 new Syrofen.Mapping.Forms.MultiPickAssistWithQueriesForm(formModel);
@@ -2416,6 +2443,7 @@ namespace Syrofen.Water.Forms.Forms.DemandControlCenter
         /// <param name="e">The e MultiSelectExSelectionEndedEventArgs parameter.</param>
         private void FilterBySelection_SelectionEnded(object sender, Syrofen.Mapping.Support.MultiSelectExSelectionEndedEventArgs e)
         {
+            DemandControlCenterFormModel.MultipleSelect.SelectionEnded -= new Syrofen.Mapping.Support.MultiSelectExSelectionEndedEventHandler(FilterBySelection_SelectionEnded);
             // Any existing filter is cleared before the new selection is applied, so the selection
             // filter replaces the previous filters rather than combining with them.
             ResetFilter();
