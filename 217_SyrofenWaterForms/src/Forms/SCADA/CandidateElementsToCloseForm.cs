@@ -581,6 +581,10 @@ namespace Syrofen.Water.Forms.Forms.SCADA
       // about to be removed. After DeleteSelectedItems the position may point at a different row,
       // or at none.
       int curPos = flexGridControl.ListViewModel.Position;
+      if (curPos < 0)
+      {
+        return;
+      }
 
       lock (this)
       {
