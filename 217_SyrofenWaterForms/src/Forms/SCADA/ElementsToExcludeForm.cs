@@ -89,7 +89,7 @@ namespace Syrofen.Water.Forms.Forms.SCADA
             // The owner window is re-enabled so the user can pick in the drawing while this dialog
             // is hidden.
             Framework.Windows.Forms.Library.FormLibrary.EnableOwnerWindow(ElementsToExcludeFormModel.OwnerWindow);
-            // A new handler is added on every pick, and none of the shown code removes it.
+            // A new handler is added on every pick and removed in MultipleSelect_SelectionEnded.
             ElementsToExcludeFormModel.MultipleSelect.SelectionEnded += new Mapping.Support.MultiSelectExSelectionEndedEventHandler(MultipleSelect_SelectionEnded);
             MultiPickAssistWithQueriesFormModel xFormModel = ElementsToExcludeFormModel.NewMultiPickAssistWithQueriesFormModel();
             MultiPickAssistWithQueriesForm xForm = new MultiPickAssistWithQueriesForm(xFormModel);
@@ -155,6 +155,7 @@ namespace Syrofen.Water.Forms.Forms.SCADA
 
         private void MultipleSelect_SelectionEnded( object sender, Mapping.Support.MultiSelectExSelectionEndedEventArgs e )
         {
+            ElementsToExcludeFormModel.MultipleSelect.SelectionEnded -= new Mapping.Support.MultiSelectExSelectionEndedEventHandler(MultipleSelect_SelectionEnded);
             ElementsToExcludeFormModel.EndSelection( e );
             Owner.Visible = true;
             Visible = true;
