@@ -360,9 +360,8 @@ namespace Syrofen.Water.Forms.Forms.Scenarios
         /// <param name="useOk">Whether or not the form calls the OK method on its model</param>
         private void Commit(bool useOk)
         {
-            // SelectedIndex counts only the pages still present. When the unit demand page has
-            // been removed, roughness sits at index 1 and that branch commits the unit demand
-            // model instead, so these index tests hold only while both optional pages are shown.
+            // SelectedIndex counts only the pages still present, so the optional pages are
+            // matched by the selected page itself rather than by its index.
             if (tabControlAdjustments.SelectedIndex == 0)
             {
                 // A cell still being edited is ended first so that its typed value reaches the
@@ -375,7 +374,7 @@ namespace Syrofen.Water.Forms.Forms.Scenarios
                 // Commit demand tab changes.
                 collectionFieldDefinitionControlDemand.CollectionTableModel.Commit();
             }
-            else if (tabControlAdjustments.SelectedIndex == 1)
+            else if (tabControlAdjustments.SelectedTab == tabPageUnitDemands)
             {
                 if (collectionFieldDefinitionControlUnitDemand.FlexGridControl.Grid.IsCurrentCellInEditMode)
                 {
@@ -385,7 +384,7 @@ namespace Syrofen.Water.Forms.Forms.Scenarios
                 // Commit Unit Demand tab changes.
                 collectionFieldDefinitionControlUnitDemand.CollectionTableModel.Commit();
             }
-            else if (tabControlAdjustments.SelectedIndex == 2)
+            else if (tabControlAdjustments.SelectedTab == tabPageRoughness)
             {
                 if (collectionFieldDefinitionControlRoughness.FlexGridControl.Grid.IsCurrentCellInEditMode)
                 {
@@ -399,10 +398,9 @@ namespace Syrofen.Water.Forms.Forms.Scenarios
             // Force leave and set roughness tab values if no value was typed into the manning's n control.
             collectionFieldDefinitionControlDemand.HandleLeave();
             collectionFieldDefinitionControlUnitDemand.HandleLeave();
-            // Three pages remain only when no optional page was removed, so the roughness control,
-            // which has a collection bound only under HasRoughnesses, is told to leave only when
-            // both the roughness and unit demand pages are present.
-            if (tabControlAdjustments.TabPages.Count == 3)
+            // The roughness control has a collection bound only under HasRoughnesses, so it is
+            // told to leave only when the roughness page is present.
+            if (AdjustmentsEditorFormModel.HasRoughnesses)
             {
                 collectionFieldDefinitionControlRoughness.HandleLeave();
             }
