@@ -180,6 +180,11 @@ namespace Syrofen.Water.Forms.Forms.Scenarios {
 		/// </summary>
 		public void FullRefresh(int pressureSubnetworkID) 
 		{
+			if (lineChartControl.GraphModel != null)
+			{
+				GraphModel.GraphElement.SelectedElementsChanged -= new EventHandler(GraphElement_SelectedElementsChanged);
+			}
+			ScenarioEventChannel.ScenarioChanged -= new ScenarioManagerChangeHandler(ScenarioEventChannel_ScenarioChanged);
 			lineChartControl.GraphModel = null;
 			lineChartControl.Refresh();
 			IdahoCalculationResultsSummaryGraphViewFormModel.SetPressureSubnetworkID( pressureSubnetworkID );
@@ -194,8 +199,8 @@ namespace Syrofen.Water.Forms.Forms.Scenarios {
 			// does not stack a second manager on the toolbar.
 			scenarioAnimationToolbarControl.UnloadScenarioAnimationManager();
 			scenarioAnimationToolbarControl.LoadScenarioAnimationControl(IdahoCalculationResultsSummaryGraphViewFormModel.ScenarioAnimationOptionsControlModel, IdahoCalculationResultsSummaryGraphViewFormModel.ProjectEventChannel, CurrentProject);
-			// This subscribes again on each refresh, so each call adds another handler to the
-			// graph element and the scenario channel.
+			// The handlers removed at the start of the refresh are subscribed again here, on the
+			// new graph element and the scenario channel.
 			InitializeDynamicEvents();
 			lineChartControl.Refresh();
 			Update();
@@ -260,6 +265,7 @@ namespace Syrofen.Water.Forms.Forms.Scenarios {
 			this.menuItemSettingsChartOptions = new System.Windows.Forms.MenuItem();
 			this.menuItemSettingsTitle = new System.Windows.Forms.MenuItem();
 			this.menuItemSettingsLegend = new System.Windows.Forms.MenuItem();
+			this.menuItemSettingsDetailedLabels = new System.Windows.Forms.MenuItem();
 			this.toolBarButtonSep = new System.Windows.Forms.ToolBarButton();
 			this.toolBarButtonPrint = new System.Windows.Forms.ToolBarButton();
 			this.toolBarButtonPrintPreview = new System.Windows.Forms.ToolBarButton();
@@ -581,11 +587,13 @@ namespace Syrofen.Water.Forms.Forms.Scenarios {
 			lineChartControl.ClearSeriesOnInitialization = true;
 
 			lineChartControl.SettingsStream = null;
-			// This handler is also wired in InitializeComponent, and every call here adds it once
-			// more.
+			// This handler is also wired in InitializeComponent, so it is removed before it is
+			// added, leaving a single subscription.
+			lineChartControl.BeforeChartPainted -= new EventHandler(this.lineChartControl_BeforeChartPainted);
 			lineChartControl.BeforeChartPainted += new EventHandler(this.lineChartControl_BeforeChartPainted);
 			lineChartControl.Chart.BackColor = Color.White;
 			lineChartControl.Chart.Legend.LegendStyle = Steema.TeeChart.LegendStyles.Series;
+			lineChartControl.Chart.MouseUp -= new System.Windows.Forms.MouseEventHandler(GraphViewerControl_MouseUp);
 			lineChartControl.Chart.MouseUp += new System.Windows.Forms.MouseEventHandler(GraphViewerControl_MouseUp);
 			lineChartControl.Chart.Zoom.Allow = false;
 			lineChartControl.Chart.Panning.Allow = Steema.TeeChart.ScrollModes.None;
