@@ -81,7 +81,7 @@ namespace Syrofen.Water.Forms.Library.SCADA
                         double valveOffsetDistance = vufOffsetDistance.GetDoubleValue(valveRef[0]);
 
                         //if the distance from the reference point is great pick the end node
-                        if( grnStart.DistanceFromRefPoint >= valveDistance ) {
+                        if( valveIsRef ? grnStart.DistanceFromRefPoint >= valveDistance : grnEnd.DistanceFromRefPoint <= valveDistance ) {
                             nodeRt = nodeIdEnd;
                         } else {
                             nodeRt = nodeIdStart;
