@@ -40,11 +40,10 @@ namespace Syrofen.Water.Forms.Library
         /// </summary>
         public static int SetClostestTimestepAsActive(IDomainDataSet dataSet, int scenarioID, double timeInSeconds, out double closestTimeInSeconds)
         {
-            // The timestep comes from scenarioID, but it is set on the active scenario, which can
-            // be a different scenario.
+            // The timestep comes from scenarioID, and it is set on that same scenario.
             int timestep = GetClosestTimestep(dataSet, scenarioID, timeInSeconds, out closestTimeInSeconds);
 
-            IScenario scenario = (IScenario)dataSet.ScenarioManager.Element(dataSet.ScenarioManager.ActiveScenarioID);
+            IScenario scenario = (IScenario)dataSet.ScenarioManager.Element(scenarioID);
             scenario.ActiveTimeStep = timestep;
 
             return timestep;
