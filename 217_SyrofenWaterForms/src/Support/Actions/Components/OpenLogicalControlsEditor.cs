@@ -41,8 +41,8 @@ namespace Syrofen.Water.Forms.Support.Actions.Components
         {
             IApplicationModel applicationModel = queryApplicationState.QueryApplicationModel<IApplicationModel>();
             IDomainProject project = queryApplicationState.QueryCurrentProject<IDomainProject>();
-            // The three managers are fetched before the try so that the outer finally can always
-            // reset their working units, even if building or showing the form throws.
+            // The three managers are fetched before the try so that the outer catch can
+            // reset their working units if building or showing the form throws.
             IControlManager controlsManager = (IControlManager)project.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlElementManager);
             IControlManager conditionsManager = (IControlManager)project.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlConditionElementManager);
             IControlManager actionsManager = (IControlManager)project.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager);
@@ -113,13 +113,14 @@ namespace Syrofen.Water.Forms.Support.Actions.Components
                     Cursor.Current = Cursors.Default;
                 }
             }
-            finally
+            catch
             {
-                // Runs on every call, whether the form was created, reused or failed to show, so
-                // working units never stay held after this action returns.
+                // Runs only when building or showing the form fails, so working units are not left
+                // held; otherwise the FormClosed handler resets them when the editor closes.
                 actionsManager.ResetWorkingUnits();
                 conditionsManager.ResetWorkingUnits();
                 controlsManager.ResetWorkingUnits();
+                throw;
             }
 
             return true;
