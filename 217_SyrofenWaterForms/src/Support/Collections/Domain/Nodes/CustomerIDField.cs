@@ -75,8 +75,12 @@ namespace Syrofen.Water.Forms.Support.Collections.Domain.Nodes
         public object GetValue(int id)
         {
             int index = (int)MainDataView[id][0];
-            // Unlike SetValue, a missing row is not checked for, so indexing it throws.
+            // As in SetValue, a missing row is checked for; it reads as the default value.
             DataRow row = DataColumn.Table.Rows.Find(index);
+            if (row == null)
+            {
+                return DefaultValue;
+            }
             object value = (row)[DataColumn];
             if (value == DBNull.Value)
             {
