@@ -84,13 +84,19 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
             lxmlWriter.WriteAttribute("NumberOfIntervals", lelementPump.NumberOfIntervals);
 
             //Loop through each checked combination and serialize the ids.
-            lxmlWriter.WriteAttribute("CheckedIndicesCount", lelementPump.CheckedCombinations.Length);
-            
-            // Each checked id gets its own attribute, "Index0", "Index1" and so on, matching
-            // CheckedIndicesCount; three ids give Index0 to Index2.
-            for(int j=0; j<lelementPump.CheckedCombinations.Length;j++)
+            // An element that was never computed has no checked list (all its rows are active);
+            // it is written without CheckedIndicesCount and reads back with no list.
+            int[] larrayChecked = lelementPump.CheckedCombinations;
+            if (larrayChecked != null)
             {
-               lxmlWriter.WriteAttribute("Index" + j.ToString(CultureInfo.InvariantCulture), lelementPump.CheckedCombinations[j]);
+               lxmlWriter.WriteAttribute("CheckedIndicesCount", larrayChecked.Length);
+            
+               // Each checked id gets its own attribute, "Index0", "Index1" and so on, matching
+               // CheckedIndicesCount; three ids give Index0 to Index2.
+               for(int j=0; j<larrayChecked.Length;j++)
+               {
+                  lxmlWriter.WriteAttribute("Index" + j.ToString(CultureInfo.InvariantCulture), larrayChecked[j]);
+               }
             }							 
 									 
             lxmlWriter.WriteEndElement();
@@ -130,7 +136,13 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
                //Read the ids in the final combinations array list and put each id back in it's place. 
                //Do not save as string array since it will lead to
                //eventual issues with spaces being in ids.
-               int liArraySize = lxmlReader.ReadIntAttribute("CheckedIndicesCount", 0);
+               int liArraySize = lxmlReader.ReadIntAttribute("CheckedIndicesCount", -1);
+               // Without CheckedIndicesCount the element was written with no checked list, and it
+               // keeps none.
+               if (liArraySize < 0)
+               {
+                  continue;
+               }
                System.Collections.Generic.List<int> larrayIndices = new System.Collections.Generic.List<int>(liArraySize);
 
                for(int j=0; j<liArraySize;j++)
