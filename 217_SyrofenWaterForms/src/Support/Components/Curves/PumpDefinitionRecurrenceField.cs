@@ -97,10 +97,15 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 
 
       /// <summary>
-      /// Ids beyond the highest one set raise an out-of-range error.
+      /// Ids beyond the highest one set return 0.
       /// </summary>
       public object GetValue(int id)
       {
+         if (id >= m_recurrenceList.Count)
+         {
+            return 0;
+         }
+
          return m_recurrenceList[id];
       }
 
