@@ -230,7 +230,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
                 if (doubleHead > doubleMaxPumpHead)
                 {
                     iPosition = iIndex;
-                    break;
+                    doubleMaxPumpHead = doubleHead;
                 }
 
                 ++iIndex;
