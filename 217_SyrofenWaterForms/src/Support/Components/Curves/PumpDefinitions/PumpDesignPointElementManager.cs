@@ -32,9 +32,9 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
 
         public override int Add()
         {
-            // Refuses only once the count is already above MaxCount, so a row can still be added
-            // when there are exactly MaxCount rows.
-            if(base.Count > MaxCount)
+            // Refuses once the count has reached MaxCount, so no row is added beyond MaxCount
+            // rows.
+            if(base.Count >= MaxCount)
             {
                 return INVALID_INDEX;
             }
