@@ -36,9 +36,17 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
                 return ShutoffHead.GetDoubleValue( id );
 
             double volumeFactor = 1 + minHeadRatioFactor;
-            // The design head is read in whatever working unit that field currently has, so the
-            // result carries that unit, not this field's working unit.
-            return DesignHead.GetDoubleValue( id ) * volumeFactor;
+            // The design head is read in this field's working unit, so the result carries that unit.
+            Syrofen.Support.Units.UnitConversionManager.UnitIndex designUnit = DesignHead.WorkingUnitIndex;
+            DesignHead.WorkingUnitIndex = ShutoffHead.WorkingUnitIndex;
+            try
+            {
+                return DesignHead.GetDoubleValue( id ) * volumeFactor;
+            }
+            finally
+            {
+                DesignHead.WorkingUnitIndex = designUnit;
+            }
         }
 
         public object GetValue( int id )
