@@ -256,8 +256,8 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance
                     DataTable.EndLoadData();
                 }
 
-                // No data is loaded when the study covers no days.
-                if (PerformanceStudy.DaysAhead == 0)
+                // No data is loaded when a relative study covers no days.
+                if (PerformanceStudy.EndDateType == (int)PerformanceStudyEndDateType.DaysAhead && PerformanceStudy.DaysAhead == 0)
                     loadData = false;
             }
 
