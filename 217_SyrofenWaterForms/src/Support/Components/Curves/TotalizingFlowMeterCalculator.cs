@@ -104,7 +104,17 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
                 {
                     int elementID = elementIDs[i];
 
-                    elementDetailsManager.Add(new object[] { ElementTypeId, elementID, double.NaN, double.NaN });
+                    if (elementDetailsIsFirstBatchOfAdds)
+                    {
+                        elementDetailsManager.Add(new object[] { ElementTypeId, elementID, double.NaN, double.NaN });
+                    }
+                    else
+                    {
+                        TotalizingFlowMeterElementDetails element =
+                            (TotalizingFlowMeterElementDetails)elementDetailsManager.Elements()[i];
+                        element.PosVolume = double.NaN;
+                        element.NegVolume = double.NaN;
+                    }
                 }
 
                 m_doubleTotalNegativeVolume = double.NaN;
@@ -120,7 +130,17 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
                 {
                     int elementID = elementIDs[i];
 
-                    elementDetailsManager.Add(new object[] { ElementTypeId, elementID, 0.0, 0.0 });
+                    if (elementDetailsIsFirstBatchOfAdds)
+                    {
+                        elementDetailsManager.Add(new object[] { ElementTypeId, elementID, 0.0, 0.0 });
+                    }
+                    else
+                    {
+                        TotalizingFlowMeterElementDetails element =
+                            (TotalizingFlowMeterElementDetails)elementDetailsManager.Elements()[i];
+                        element.PosVolume = 0.0;
+                        element.NegVolume = 0.0;
+                    }
                 }
 
                 m_doubleTotalNegativeVolume = 0.0;
@@ -213,7 +233,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
                     else
                     {
                         doubleVol = flowInCfsPerElementId[startIndex] *
-                            (m_doubleTimeInSeconds[stopIndex] - m_doubleTimeInSeconds[startIndex]);
+                            (m_doubleTimeInSeconds[m_doubleTimeInSeconds.Length - 1] - m_doubleTimeInSeconds[startIndex]);
                     }
 
                     if (doubleVol >= 0) 
@@ -352,9 +372,9 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
                         // are bridged using the last value before them.
                         if (activeNumericalEngine.ResultDataConnection is ITranslatingTimeStepsResultDataConnection )
                         {
-                            // Reads index stopIndex inclusively, so a stop equal to Length would
-                            // throw here instead of being caught by the guard above.
-                            for (int k = startIndex; k <= stopIndex; k++)
+                            // Reads up to index stopIndex inclusively, but never past the last
+                            // sample.
+                            for (int k = startIndex; k <= stopIndex && k < m_doubleTimeInSeconds.Length; k++)
                             {
                                 if (!double.IsNaN(flowInCfsPerElementId[k]))
                                 {
@@ -421,7 +441,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
                     else
                     {
                         doubleVol = flowInCfsPerElementId[startIndex] *
-                            (m_doubleTimeInSeconds[stopIndex] - m_doubleTimeInSeconds[startIndex]);
+                            (m_doubleTimeInSeconds[m_doubleTimeInSeconds.Length - 1] - m_doubleTimeInSeconds[startIndex]);
                     }
 
                     if (doubleVol >= 0) 
