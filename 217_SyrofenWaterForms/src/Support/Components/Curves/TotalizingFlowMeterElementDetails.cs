@@ -113,8 +113,8 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
                 return;
             }
 
-            // int.MaxValue means "to the last time step".
-            if (stopIndex == int.MaxValue)
+            // int.MaxValue, or the array length, means "to the last time step".
+            if (stopIndex == int.MaxValue || stopIndex == TimeInSeconds.Length)
             {
                 stopIndex = TimeInSeconds.Length - 1;
             }
@@ -145,12 +145,15 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
                 return;
             }
 
-            // A stop index equal to the array length passes this check, and the loop guards below
-            // stop before reading past the end. For a longer series, or in the one-step branch,
-            // that index can still be out of range.
+            // A stop index equal to the array length was taken above as the last time step. A
+            // larger one is out of range, and the progress task is still ended here.
             if (stopIndex > TimeInSeconds.Length)
             {
-                m_boolHasResults = true;
+                m_boolHasResults = false;
+                if (progressIndicator != null && EndTask)
+                {
+                    progressIndicator.EndTask();
+                }
                 return;
             }
 
