@@ -81,6 +81,11 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 
         public IField Field( string name )
         {
+            if (m_fields == null)
+            {
+                InitializeFields();
+            }
+
             return (IField) FieldDictionary[name];
         }
         #endregion
