@@ -174,7 +174,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 							if( results.Length != TimeInSeconds.Length && Math.Abs( results.Length - TimeInSeconds.Length) > 0)
 							{
 								// must be hydrologic timesteps, reconstruct flows to include NaN flows for non-pressured hydraulic timesteps
-								results = ProcessFlowValues( results, TimeInSeconds, processingIds[ iTemp], numericalEngine.ResultDataConnection);
+								results = ProcessFlowValues( results, TimeInSeconds, processingIds[ iTemp], activeNumericalEngine != null ? activeNumericalEngine.ResultDataConnection : numericalEngine.ResultDataConnection);
 							}
 							((TotalizingFlowMeterProcessedElement) returnValues[ iKey]).FlowsInCFS.Add( results);
 						}
