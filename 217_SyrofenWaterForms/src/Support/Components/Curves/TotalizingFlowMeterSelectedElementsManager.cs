@@ -66,6 +66,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 
 		public IField Field(string name)
 		{
+			SupportedFields();
 			return (IField) FieldDictionary[ name];
 		}
 
