@@ -295,7 +295,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 
          object objectElementValue = elementField.GetValue(aintId);
 
-         if (objectElementValue != null)
+         if (objectElementValue != null && objectElementValue != System.DBNull.Value)
          {
             int intTargetElementTypeId = (int)elementField.GetValue(aintId);
             if (intTargetElementTypeId > 0)
@@ -428,7 +428,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
          System.Collections.IDictionary dictionaryFields = (System.Collections.IDictionary)Fields[astringMask];
          IField elementField = new ReferenceField((IField)dictionaryFields["SimpleActionType_Element"] as IEditField);
 
-         if (elementField.GetValue(aintId) != null)
+         if (elementField.GetValue(aintId) != null && elementField.GetValue(aintId) != System.DBNull.Value)
          {
             int intTargetElementTypeId = (int)elementField.GetValue(aintId);
             if (intTargetElementTypeId > 0)
@@ -514,7 +514,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                      if (!IsPrefixed)
                      {
                         const char COLON = '"';
-                        string strProposedExpandedDesc = ExpandDescription("%e", intControlActionId);
+                        string strProposedExpandedDesc = ExpandMask("%e", intControlActionId);
                         if (strProposedExpandedDesc == TextManager.Current["NoControlElement"])
                         {
                            if ((strDefinition == @"{" + COLON + @"%e" + COLON + @" %a %o %v}") || (strDefinition == @"{" + COLON + @"%e" + COLON + @" %a %o %v %u}"))
