@@ -123,8 +123,12 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
             
             FilterSortLibrary filterSortLibrary = new FilterSortLibrary();
 
-            // The filter's ids are always replaced by all ids of this manager before filtering, so
-            // this line needs a non-null filter collection.
+            // The filter's ids are always replaced by all ids of this manager before filtering; a
+            // missing filter collection is replaced by an empty one.
+            if (filterContextCollection == null)
+            {
+                filterContextCollection = new FilterContextCollection();
+            }
             filterContextCollection.IdsToFilter = GetElementIDs();
             IHmIDDelayedCollection indices = filterSortLibrary.SelectElementIDsWithDataView(filterContextCollection, sortContextCollection);
 
