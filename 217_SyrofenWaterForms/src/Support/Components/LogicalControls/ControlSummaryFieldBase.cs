@@ -279,9 +279,9 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
                     val = TextManager.Current[key]; //Sets the value in case it is null.
                 }
 
-                // If the text manager returns null, Add stores null, so the next call misses the
+                // If the text manager returns null, the entry holds null, so the next call misses the
                 // cache and looks the key up again.
-                LocalTextCache.Add(key, val);
+                LocalTextCache[key] = val;
             }
             return val;
         }
