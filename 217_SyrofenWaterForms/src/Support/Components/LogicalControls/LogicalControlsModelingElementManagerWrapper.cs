@@ -113,6 +113,9 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
             }
 
 
+            if (CacheList)
+                ListCache = entryExes;
+
             // After one pass, later calls read the virtual field and caching is switched off.
             if (CacheList && m_ifieldVirtual != null && m_ifieldVirtual != m_ifieldSummary)
             {
