@@ -93,6 +93,7 @@ namespace Syrofen.Water.Forms.Support.Domain
 		public void SetValues( SetValuesOperation operation, object value, FilterContextCollection filterContextCollection )
 		{
 			SelectableBaseElevationField.SetValues( operation, value, filterContextCollection );
+			this.Refresh();
 		}
 
 		public double[] GetStatistics( StatisticType[] statTypes )
