@@ -416,16 +416,16 @@ namespace Syrofen.Water.Forms.Support.Domain
 				}
 				else
 				{
-					// The reverse case subtracts the base from the operand even under ToMaximum.
+					// The reverse case adds the base to the operand level to give the primary elevation.
 					if (!IsPropertyGridEditorModel)
 					{
 						if (PrimaryField is IEditDomainElementField)
 						{
-							((IEditDomainElementField)PrimaryField).SetValue(id, ((IDomainElementField)OperandField).AlternativeRecord().IsLocal(id), OperandField.GetDoubleValue(id) - BaseElevationField.GetDoubleValue(id));
+							((IEditDomainElementField)PrimaryField).SetValue(id, ((IDomainElementField)OperandField).AlternativeRecord().IsLocal(id), OperandField.GetDoubleValue(id) + BaseElevationField.GetDoubleValue(id));
 						}
 						else
 						{
-							((IEditField)PrimaryField).SetValue(id, OperandField.GetDoubleValue(id) - BaseElevationField.GetDoubleValue(id));
+							((IEditField)PrimaryField).SetValue(id, OperandField.GetDoubleValue(id) + BaseElevationField.GetDoubleValue(id));
 						}
 					}
 				}
