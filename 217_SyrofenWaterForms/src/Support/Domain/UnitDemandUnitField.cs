@@ -165,7 +165,7 @@ namespace Syrofen.Water.Forms.Support.Domain
 
 				object loadType = UnitLoadType.GetValue(unitDemandId);
 
-				if (loadType != null)
+				if (loadType != null && loadType != DBNull.Value)
 				{
 					UnitDemandLoadTypeEnum unitLoadType = (UnitDemandLoadTypeEnum)loadType;
 					switch (unitLoadType)
