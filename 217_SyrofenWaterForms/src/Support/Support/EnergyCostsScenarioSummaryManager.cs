@@ -65,7 +65,7 @@ namespace Syrofen.Water.Forms.Support.Support
         public FieldCollection SupportedFields()
         {
             // Fields are built on first request. Field() reads the dictionary that this step
-            // fills, so calling Field() before SupportedFields() reads a null dictionary.
+            // fills, so Field() calls SupportedFields() first.
             if(m_fields == null)
             {
                 InitializeFields();
@@ -76,6 +76,7 @@ namespace Syrofen.Water.Forms.Support.Support
         public IField Field(String name)
         {
             // An unknown name gives null, because Hashtable returns null for a missing key.
+            SupportedFields();
             return (IField)FieldDictionary[name];
         }
 
