@@ -211,7 +211,7 @@ namespace Syrofen.Water.Forms.Support.Tools
                         // Unassigned valves always record a change; assigned valves only record
                         // one when the nearest pipe differs, for example old 12 and new 12 adds
                         // nothing.
-                        if (oldPipeId == null || newPipeId != (int)oldPipeId)
+                        if (oldPipeId == null || newPipeId != Convert.ToInt64(oldPipeId))
                         {
                             isoValvePipeAssignments.Add(new IsoValveAssignmentData(valveId, oldPipeId, newPipeId));
                         }
