@@ -42,7 +42,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves
 	        // AddNew runs.
 	        m_currentPumpStationId = pumpStationId;
             // Stays true until the editor closes, where it triggers the keep-or-discard question
-            // and is then cleared.
+            // and is then cleared; it is also cleared if the editor is never shown.
             m_boolCreatedFromDrawing = true;
 
             CombinationPumpCurvesDockingControlModel.CombinationPumpCurvesListViewModel.AddNew();
@@ -142,6 +142,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves
                 IList myList = new ArrayList(1);
                 myList.Add(listViewControlPumpCombinations.ListViewModel.Position);
                 listViewControlPumpCombinations.ListViewModel.RemoveIndices(myList);
+                m_boolCreatedFromDrawing = false;
                 return;
             }
             // Attached only once the editor will actually be shown, so the close handling and the
