@@ -459,7 +459,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves
                 // head.
                 series.VertAxis = VerticalAxis.Right;
 
-                if (CurvePlotGraphModel.HasOperatingPointGraphSeriesModel)
+                if (effOpModel != null)
                 {
                     double yVal = effOpModel.VerticalAxisGraphFieldDefinition.GetValue();
                     double xVal = effOpModel.HorizontalAxisGraphFieldDefinition.GetValue();
