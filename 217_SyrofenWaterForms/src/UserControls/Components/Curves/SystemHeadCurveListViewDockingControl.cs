@@ -285,7 +285,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves
          base.RefreshControls(enabled);
          // Overrides the blanket loop above: with a selection position of -1, only New, Help and
          // Search can be enabled.
-         SetupToolbar(enabled, SystemHeadCurveElementDockingControlModel.SystemHeadCurveListViewModel.Position > -1);
+         SetupToolbar(enabled, enabled && SystemHeadCurveElementDockingControlModel.SystemHeadCurveListViewModel.Position > -1);
          }
       /// <summary>
       /// The first argument only forces New, Help and Search on; every other button follows the
