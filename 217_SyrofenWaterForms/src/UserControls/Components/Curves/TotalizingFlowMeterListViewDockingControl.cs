@@ -569,8 +569,9 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves
                     // The index of the new row is kept because the pick ends later, in
                     // MultipleSelect_SelectionEnded.
                     m_intNewPosition = (int)e.ItemIndices[0];
-                    // This subscribes again on every interactive add and is never removed in this
-                    // class, so handlers can pile up on MultipleSelect.
+                    // Any earlier subscription is removed first, so only one handler stays attached
+                    // to MultipleSelect.
+                    TotalizingFlowMeterElementDockingControlModel.MultipleSelect.SelectionEnded -= MultipleSelect_SelectionEnded;
                     TotalizingFlowMeterElementDockingControlModel.MultipleSelect.SelectionEnded += MultipleSelect_SelectionEnded;
                     MultiPickAssistWithQueriesFormModel formModel = TotalizingFlowMeterElementDockingControlModel.NewMultiPickAssistWithQueriesFormModel();
                     MultiPickAssistWithQueriesForm form = new MultiPickAssistWithQueriesForm(formModel);
@@ -698,7 +699,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves
                         IsSaved = false;
                         AllowSave = true;
                         EditTotalizingFlowMeter();
-                        AllowSave = true;
+                        AllowSave = false;
                         IsSaved = false;
                         SetupToolbar(true, true);
                         listViewControlTFM.Focus();
