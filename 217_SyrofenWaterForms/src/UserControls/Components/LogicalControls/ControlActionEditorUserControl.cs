@@ -106,6 +106,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
             this.RefreshFromComboBox("SimpleActionType_Element", e, false);
 
 			this.ShowActionElementUI(this.ControlActionEditorUserControlModel.ControlActionListViewControlModel.GetElementType());
+			this.RefreshBoundControls();
 		}
 
 		#endregion
@@ -322,6 +323,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 		private void fieldDefintiionControlActionElement_ExtraEditCommandExecuted(object sender, EventArgs e)
 		{
 			this.ShowActionElementUI(this.ControlActionEditorUserControlModel.ControlActionListViewControlModel.GetElementType());
+			this.RefreshBoundControls();
 		}
 
 		private void ControlActionTabPageUserControl_ValueSet(object sender, EventArgs e)
@@ -738,8 +740,8 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 					}
 					break;
 				// For any other type, including zero or less, only the pump and pipe controls are
-				// hidden here. Tab stops are cleared again, which also removes the one just given
-				// to the element selector.
+				// hidden here. The element selector keeps its tab stop, so a first element can
+				// still be chosen and is still refreshed.
 				default:
 					this.fieldDefinitionControlActionPumpAttribute.Visible = false;
 					this.fieldDefinitionControlActionPumpOperator.Visible = false;
@@ -750,15 +752,13 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 					this.fieldDefinitionControlActionPipeAttribute.Visible = false;
 					this.fieldDefinitionControlActionPipeOperator.Visible = false;
 					this.fieldDefinitionControlActionPipeStatus.Visible = false;
-
-					this.ResetTabStop();
 					break;
 			}
 		}
 
 		private void ResetTabStop()
 		{
-			foreach (Control control in this.Controls)
+			foreach (Control control in this.panelSimpleAction.Controls)
 			{
 				if (control is ControlFilterToolbarControl)
 				{
