@@ -151,6 +151,10 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 			{
 				listViewControlActions.DeleteSelectedItems();
 			}
+			else if(atag == "Refresh")
+			{
+				SoftRefreshUserControl();
+			}
 			else if(atag == "Report")
 			{
 				// The cursor is not restored if OpenReport throws.
