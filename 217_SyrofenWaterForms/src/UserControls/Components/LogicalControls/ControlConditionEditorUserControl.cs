@@ -459,7 +459,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
             ResetTabStop();
 
             fieldDefinitionControlConditionElement.Visible = true;
-            fieldDefinitionControlConditionElement.TabIndex = 0;
+            SetTabStop(fieldDefinitionControlConditionElement, 0);
 
             switch ((DomainElementType)aintDomainElementType)
             {
@@ -863,7 +863,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
             // The element selector stays visible even when no element type is set, so a first
             // element can still be chosen.
             fieldDefinitionControlConditionElement.Visible = true;
-            fieldDefinitionControlConditionElement.TabIndex = 0;
+            SetTabStop(fieldDefinitionControlConditionElement, 0);
 
             // When the element panel is hidden, the attribute, operator and value controls are
             // left unstacked and without tab stops. ShowSimpleConditionTypeUI makes the panel
@@ -1615,14 +1615,23 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
         }
 
         /// <summary>
-        /// Only direct children of this control are visited; controls inside the panels are not
-        /// reached by this loop.
+        /// Field controls inside the nested panels are visited as well. The condition type
+        /// selector keeps its tab stop.
         /// </summary>
         private void ResetTabStop()
         {
-            foreach (Control ctrl in this.Controls)
+            ResetTabStop(this);
+        }
+
+        private void ResetTabStop(Control parentCtrl)
+        {
+            foreach (Control ctrl in parentCtrl.Controls)
             {
-                if (!(ctrl is ControlFilterToolbarControl) && ctrl is FieldDefinitionControl)
+                if (ctrl is Panel)
+                {
+                    ResetTabStop(ctrl);
+                }
+                else if (!(ctrl is ControlFilterToolbarControl) && ctrl is FieldDefinitionControl && ctrl != fieldDefintiionControlConditionType)
                 {
                     ctrl.TabStop = false;
                     ((FieldDefinitionControl)ctrl).ActiveInputControl.TabStop = false;
