@@ -22,11 +22,11 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 		#region ISyrofenContent interface
 
 		/// <summary>
-		/// Asks the list to refilter with the current filter values without forcing a refresh.
+		/// Asks the list to refilter with the current filter values and forces a full refresh.
 		/// </summary>
 		public void FullRefresh()
 		{
-			OnFilterExecuted(false);
+			OnFilterExecuted(true);
 		}
 
 		public override void RefreshUserControl()
