@@ -217,7 +217,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Patterns {
 			treeViewControlPatterns.CustomDrageEffects = DragDropEffects.Copy;
 			treeViewControlPatterns.InitializeTree();
 
-			if( !PatternTreeViewUserControlModel.PatternTreeViewEditorModel.SupportsTransientPatterns ) {
+			if( PatternTreeViewUserControlModel.PatternTreeViewEditorModel.SupportsTransientPatterns ) {
 				m_boolSupportsTransientPatterns = PatternTreeViewUserControlModel.PatternTreeViewEditorModel.SupportsTransientPatterns;
 			}
 		}
