@@ -445,7 +445,7 @@ namespace Syrofen.Water.Forms.UserControls.EnergyCosts
         private void RefreshGraphWithNewGraphModel()
         {
             // Index 1 is the graph tab. It only exists while a time-based table is shown.
-            if (tabControl.SelectedIndex == 1)
+            if ((tabControl.SelectedIndex == 1) && (m_currentGraphableTableEditorModel != null))
             {
                 // Setting the index to 0 raises SelectedIndexChanged, which calls this method
                 // again. That nested call draws the graph once before this call draws it again.
