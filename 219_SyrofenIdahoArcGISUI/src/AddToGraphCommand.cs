@@ -123,9 +123,9 @@ namespace Syrofen.Idaho.ArcGIS.UI
                     // skipped.
                     if (pGem.ElementId > -1)
                     {
-                        // Hashtable.Add throws on a duplicate key, so two selected features
-                        // mapping to the same element would abort the loop.
-                        pElements.Add(pGem.ElementId, pGem.ElementTypeId);
+                        // Two selected features mapping to the same element keep a single
+                        // entry in the table.
+                        pElements[pGem.ElementId] = pGem.ElementTypeId;
                     }
                     pFeature = pEnumFeature.Next();
                 }
