@@ -42,6 +42,9 @@ namespace Syrofen.Idaho.ArcGIS.UI
         {
             get
             {
+                if (!base.Enabled)
+                    return false;
+
                 var appMgr = ApplicationManagerBase.GetInstance();
                 // Reads the project through CurrentProject.Project and casts it directly, so any
                 // other project type throws here instead of returning false.
