@@ -181,6 +181,13 @@ namespace Bentley.IModelToolkit.Engine
             // place.
             if (bufferSize > 0)
             {
+                // The message limit only grows, by the buffer size, as the application side's
+                // binding does (for example 100000 raises a 65536 limit to 165536).
+                if (bufferSize > binding.MaxReceivedMessageSize)
+                {
+                    binding.MaxReceivedMessageSize += bufferSize;
+                    binding.MaxBufferSize = (int)binding.MaxReceivedMessageSize;
+                }
                 binding.ReaderQuotas.MaxArrayLength = bufferSize;
                 binding.ReaderQuotas.MaxStringContentLength = bufferSize;
             }
@@ -193,6 +200,8 @@ namespace Bentley.IModelToolkit.Engine
                 tcpBinding.OpenTimeout = binding.OpenTimeout;
                 tcpBinding.ReceiveTimeout = binding.ReceiveTimeout;
                 tcpBinding.SendTimeout = binding.SendTimeout;
+                tcpBinding.MaxReceivedMessageSize = binding.MaxReceivedMessageSize;
+                tcpBinding.MaxBufferSize = binding.MaxBufferSize;
                 tcpBinding.ReaderQuotas = binding.ReaderQuotas;
                 endpointBinding = tcpBinding;
             }
