@@ -34,6 +34,8 @@ namespace Syrofen.Maps
         private int m_cacheManagerCapacity;
         private AutoResetEvent m_syncTileRequestEvent;
         private bool m_shouldSignalRefreshThread;
+        private long m_requestStartTicks;
+        private readonly object m_requestLock = new object();
 
         #endregion
 
@@ -78,8 +80,12 @@ namespace Syrofen.Maps
            
             // Per-request state is reset, so tiles gathered for an earlier view are no longer
             // reported by GetAvailableTiles.
-            AvailableTiles.Clear();
-            RequestedTilesNotInCache.Clear();
+            lock (m_requestLock)
+            {
+                m_requestStartTicks = Support.VirtualMapsCacheLibrary.GetNumberOfTicksForCache();
+                AvailableTiles.Clear();
+                RequestedTilesNotInCache.Clear();
+            }
 
             IList<IThreadPoolStorageItem<IVirtualTileInformation>> listOfStorageItems =
                 new List<IThreadPoolStorageItem<IVirtualTileInformation>>(64);
@@ -348,8 +354,16 @@ namespace Syrofen.Maps
         private void VirtualMapWorker_AddTileToCacheHandler(IVirtualTileInformation virtualTileInformation, long requestTimeTicks, IVirtualTile tile)
         {
             VirtualMapsTileCacheManager.AddTile(virtualTileInformation.TileMetadata, requestTimeTicks, tile);
-            AvailableTiles.Add(virtualTileInformation, tile);
-            RequestedTilesNotInCache.Remove(virtualTileInformation);
+            lock (m_requestLock)
+            {
+                // A tile asked for before the current request began belongs to an earlier view: it
+                // stays in the cache only, and leaves the current request's lists alone.
+                if (requestTimeTicks >= m_requestStartTicks)
+                {
+                    AvailableTiles.Add(virtualTileInformation, tile);
+                    RequestedTilesNotInCache.Remove(virtualTileInformation);
+                }
+            }
 
             if (ShouldSignalRefreshThread == true)
             {
