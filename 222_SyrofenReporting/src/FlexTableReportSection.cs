@@ -210,7 +210,7 @@ namespace Syrofen.Reporting
                     if (field is IResultTimeVariantField)
                     {
                         fieldResults.Add(((IResultTimeVariantField)field).GetValues(
-                            new HmIDCollection(new int[] { DomainElementTypeID }), this.ScenarioID, TimeStepIndex));
+                            SelectionSetIDs, this.ScenarioID, TimeStepIndex));
                     }
                     else 
                     {
