@@ -63,6 +63,10 @@ namespace Syrofen.Reporting
 				xmlDoc.Load(ReportDefinitionXMLFileName);
 				// The root element must be named "report".
 				XmlElement element = xmlDoc["report"];
+				if (element == null)
+				{
+					throw new XmlException("The root element must be named \"report\".");
+				}
 
 				ReportTitle = string.Empty;
 				if (element.HasAttribute("title"))
@@ -336,6 +340,7 @@ namespace Syrofen.Reporting
 							sct = ReadExtendedNodeTable(scenarioId, element);
 							break;
 						case "elementdetails":
+							sct = ReadElementDetails(node, scenarioId, scenarioSelectionSetID, 0);
 							break;
 						default:
 							sct = ReportDefinitionSectionFactory.NewSection(node.Name, scenarioId);
