@@ -351,9 +351,9 @@ namespace Syrofen.Reporting.Presentation.Forms.Application
 		}
 
 		/// <summary>
-		/// Joins every field name from all entries into one comma-separated string. Between
-		/// separate dictionary entries no comma is added, so two entries with fields [a,b] and [c]
-		/// give "a,bc".
+		/// Joins every field name from all entries into one comma-separated string. Separate
+		/// dictionary entries are also joined by a comma, so two entries with fields [a,b] and [c]
+		/// give "a,b,c".
 		/// </summary>
 		public string GetCheckedFieldNames(IDictionary checkedFields)
 		{
@@ -363,6 +363,10 @@ namespace Syrofen.Reporting.Presentation.Forms.Application
 				// Each value must be a FieldCollection. Any other type makes fields null, and the
 				// Count access then throws.
 				FieldCollection fields = entry.Value as FieldCollection;
+				if(fieldNames.Length > 0 && fields.Count > 0)
+				{
+					fieldNames += ",";
+				}
 				for( int i = 0; i < fields.Count -1; i++)
 				{
 					fieldNames += fields[i].Name + ",";
