@@ -56,9 +56,9 @@ namespace Syrofen.Reporting.Presentation.Forms.Library
 			for (int i = 0; i < manager.Count; i++)
 			{
 				NamedViewElement view = manager.ElementAt(i);
-				// Only View-type entries count as parents; other entries with a matching Id are
-				// skipped.
-				if (view.NamedViewNodeType == NamedViewNodeType.View && view.Id == id)
+				// View-type entries are never treated as parents; only folder or group entries
+				// with a matching Id are returned.
+				if (view.NamedViewNodeType != NamedViewNodeType.View && view.Id == id)
 				{
 					return view;
 				}
