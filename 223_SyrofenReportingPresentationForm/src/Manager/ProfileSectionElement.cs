@@ -35,10 +35,9 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
       newAttribute.Value = string.Format("{0}", ProfileId);
       newElement.Attributes.Append(newAttribute);
       newAttribute = document.CreateAttribute("widthofpagefactor");
-      // string.Format uses the current culture, so a factor like 0.75 may be written as "0,75";
-      // Read parses it with double.Parse, which also uses the current culture, so a file only
-      // round-trips under a matching locale.
-      newAttribute.Value = string.Format("{0}", WidthOfPageFactor);
+      // The factor is written with the invariant culture so a file reads back under any locale;
+      // Read also accepts older files written with the current culture's separator.
+      newAttribute.Value = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}", WidthOfPageFactor);
       newElement.Attributes.Append(newAttribute);
       newAttribute = document.CreateAttribute("aspectratio");
       newAttribute.Value = AspectRatio;
@@ -88,7 +87,16 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
       }
       if (element.HasAttribute("widthofpagefactor"))
       {
-        WidthOfPageFactor = double.Parse(element.Attributes["widthofpagefactor"].Value);
+        string factorText = element.Attributes["widthofpagefactor"].Value;
+        double factor;
+        if (double.TryParse(factorText, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out factor))
+        {
+          WidthOfPageFactor = factor;
+        }
+        else
+        {
+          WidthOfPageFactor = double.Parse(factorText);
+        }
       }
       if (element.HasAttribute("aspectratio"))
       {
