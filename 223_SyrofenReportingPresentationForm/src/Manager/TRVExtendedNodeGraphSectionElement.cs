@@ -223,9 +223,9 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
 
         protected override IReportElement NewCopy()
         {
-            // AdditionalScenarios is not copied; the copy starts with the empty collection made by
-            // the base constructor.
-            return new TRVExtendedNodeGraphSectionElement(Parent, DomainProject)
+            // AdditionalScenarios is copied through the same scenario list used when writing and
+            // reading, into the empty collection made by the base constructor.
+            TRVExtendedNodeGraphSectionElement copy = new TRVExtendedNodeGraphSectionElement(Parent, DomainProject)
             {
                 Alignment = Alignment,
                 AspectRatio = AspectRatio,
@@ -233,6 +233,8 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
                 ExtendedNodeDataNodeID = ExtendedNodeDataNodeID,
                 ExtendedNodeDataGraphType = ExtendedNodeDataGraphType
             };
+            copy.AdditionalScenarios.AddRange(GetScenarioList(GetScenarioList()));
+            return copy;
         }
 
         protected override string GetSectionName()
