@@ -127,11 +127,13 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
         protected override IReportElement NewCopy()
         {
             // The copy gets the same parent and project as this section.
-            return new TRVExtendedNodeTableSectionElement(Parent, DomainProject)
+            TRVExtendedNodeTableSectionElement copy = new TRVExtendedNodeTableSectionElement(Parent, DomainProject)
             {
                 ExtendedNodeDataNodeID = this.ExtendedNodeDataNodeID,
                 ExtendedNodeDataGraphType = this.ExtendedNodeDataGraphType
             };
+            copy.AdditionalScenarios.AddRange(GetScenarioList(GetScenarioList()));
+            return copy;
         }
 
         protected override string GetSectionName()
