@@ -222,8 +222,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
 		}
 
 		/// <summary>
-		/// Copies the settings and the two IDs, but neither AdditionalScenarios nor the path pair,
-		/// so the copy keeps the constructor defaults for those.
+		/// Copies the settings, the two IDs, AdditionalScenarios and the path pair built from the IDs.
 		/// </summary>
 		protected override IReportElement NewCopy()
 		{
@@ -235,6 +234,8 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
 			result.TRVTimeHistoryNodeID = TRVTimeHistoryNodeID;
 			result.TRVTimeHistoryPipeID = TRVTimeHistoryPipeID;
 			result.TimeHistoryGraphType = TimeHistoryGraphType;
+			result.TRVTimeHistoryPath = new Pair(TRVTimeHistoryPipeID, TRVTimeHistoryNodeID);
+			result.AdditionalScenarios.AddRange(AdditionalScenarios);
 			return result;
 		}
 		#endregion
