@@ -130,13 +130,16 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
 
         protected override global::Syrofen.Reporting.Presentation.Forms.Manager.IReportElement NewCopy()
         {
-            return new TRVTimeHistoryTableSectionElement(Parent, DomainProject)
+            TRVTimeHistoryTableSectionElement copy = new TRVTimeHistoryTableSectionElement(Parent, DomainProject)
             {
                 Expanded = Expanded,
                 TRVTimeHistoryNodeID = this.TRVTimeHistoryNodeID,
                 TRVTimeHistoryPipeID = this.TRVTimeHistoryPipeID,
-                TimeHistoryGraphType = this.TimeHistoryGraphType
+                TimeHistoryGraphType = this.TimeHistoryGraphType,
+                TRVTimeHistoryPath = this.TRVTimeHistoryPath
             };
+            copy.AdditionalScenarios.AddRange(this.AdditionalScenarios);
+            return copy;
         }
 
         protected override string GetSectionName()
