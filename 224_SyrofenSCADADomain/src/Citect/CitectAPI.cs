@@ -139,7 +139,7 @@ namespace Syrofen.SCADA.Domain.Citect
 
         // Mirrors the Kernel Function
         [DllImport("CTAPI.dll", SetLastError = true, CharSet = CharSet.Ansi)]
-        public static extern int ctFindPrev(int hnd, int pObjHnd);
+        public static extern int ctFindPrev(int hnd, ref int pObjHnd);
 
         // Mirrors the Kernel Function
         [DllImport("CTAPI.dll", SetLastError = true, CharSet = CharSet.Ansi)]
