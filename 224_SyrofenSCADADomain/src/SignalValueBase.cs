@@ -35,8 +35,8 @@ namespace Syrofen.SCADA.Domain
             if (obj == null) { return false; }
 
             ISignalValue other = (ISignalValue)obj;
-            // RawValue is typed object, so != compares references here, not boxed contents.
-            if (this.RawValue != other.RawValue) { return false; }
+            // RawValue is typed object, so object.Equals compares boxed contents, not references.
+            if (!object.Equals(this.RawValue, other.RawValue)) { return false; }
             if (this.TimeStamp.Ticks != other.TimeStamp.Ticks) { return false; }
             if (this.Quality != other.Quality) { return false; }
 
