@@ -47,7 +47,7 @@ namespace Syrofen.Water.Skeletonizer.Engine
       internal void AttachIsolationValveToNewPipe(int newPipeId, int isolationValveID)
       {
          ((IEditField)this.referencePipeField).SetValue(isolationValveID, newPipeId);
-         this.pipeHasIsolationValveDic[isolationValveID] = true;
+         this.pipeHasIsolationValveDic[newPipeId] = true;
          this.valveIdReferencePipeIdDic[isolationValveID] = newPipeId;
       }
 
