@@ -215,7 +215,7 @@ namespace Syrofen.Water.Skeletonizer.Engine
 
 			// span the emitter along
 			SetEmitterCoefficient(TargetNodeID, 
-				targetValue*Proportion+sourceValue);
+				targetValue+sourceValue*Proportion);
 
 			// The branchRemovalWorker class will take care of removing it later
 			return true;
