@@ -65,9 +65,10 @@ namespace SharePointPlugin
         {
             if (_instance != null)
             {
-                // Only clears the shared reference, so the next GetInstance builds a new form.
+                // Clears the shared reference, so the next GetInstance builds a new form.
                 _instance = null;
             }
+            base.Dispose();
         }
     }
 }
