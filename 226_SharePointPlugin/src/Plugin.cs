@@ -719,10 +719,9 @@ namespace SharePointPlugin
                     while (meta != null && meta.older_available == true)
                     {
                         yamResponse = string.Empty;
-                        // Each pass appends another "?older_than=" to the same Url, so after the
-                        // first older page the query carries repeated parameters; paging relies on
-                        // the server reading the one it wants.
-                        Url = Url + "?older_than=" + yamMessages.Messages.Last().ID;
+                        // Each pass rebuilds the Url from the thread address with a single
+                        // "?older_than=" cursor.
+                        Url = "https://www.yammer.com/api/v1/messages/in_thread/" + messageId + ".json?older_than=" + yamMessages.Messages.Last().ID;
                         yamResponse = MakeGetRequest(Url, PluginConfigManager.accessToken);
                         receivedMessages = yamResponse != string.Empty ? SerializedJson<YammerMessages>.GetInstanceFromJson(yamResponse) : null;
                         actualReferences = yamResponse != string.Empty ? SerializedJson<References>.GetInstanceFromJson(yamResponse) : null;
