@@ -65,7 +65,8 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
                 {
                     try
                     {
-                        // Only fetch the values if we haven't already done so.
+                        // The values are fetched on every call for this row's scenario.
+                        m_doubleResults = null;
                         if (m_doubleResults == null)
                         {
                             m_doubleResults = (double[])ResultTimeVariantField.GetValuesOverTime(elementId, scenarioId);
@@ -73,8 +74,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
                             // Protect against null
                             if (m_doubleResults == null)
                             {
-                                // A null series gives NaN, which shows as not available; the cache
-                                // stays null, so the next row tries the fetch again.
+                                // A null series gives NaN, which shows as not available.
                                 valueOverTime = double.NaN;
                             }
                         }

@@ -126,12 +126,13 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
                     try
                     {
                         object returnValue = null;
+                        m_boolResults = null;
                         if (m_boolResults == null)
                         {
-                            // The results are fetched once and reused for every later row, and the
-                            // cache is never cleared. A result that is not a bool[] fails the cast
-                            // and ends in the catch below. A null result shows NaN for this row,
-                            // and the next call fetches again.
+                            // The results are fetched on every call for this row's scenario, so
+                            // each row reads current values. A result that is not a bool[] fails
+                            // the cast and ends in the catch below. A null result shows NaN for
+                            // this row.
                             m_boolResults = (bool[])ResultTimeVariantField.GetValuesOverTime(elementId, scenarioId);
                             if (m_boolResults == null)
                             {
