@@ -27,16 +27,17 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
         {
             ((CalculationResultsMessageElementManager)ElementManager).Clear();
             
-            // An empty selection only clears the list. No progress task is started and no change
-            // event is raised.
+            // An empty selection only clears the list and raises the items-changed event. No
+            // progress task is started.
             if (selectedIndinces.Length < 1)
             {
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
                 return;
             }
-            // A negative subnetwork id also returns straight after the clear, with no change
-            // event.
+            // A negative subnetwork id also returns straight after the clear and the event.
             if (SubnetworkID < 0)
             {
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
                 return;
             }
             IScenario scenario = (IScenario)DomainDataSet.ScenarioManager.Element(scenarioID);
