@@ -1814,7 +1814,7 @@ namespace Syrofen.Water.Forms.Forms.DemandControlCenter
         private void menuItemAddNewElement_Click(object sender, EventArgs e)
         {
             int elementTypeId = 
-                DemandControlCenterFormModel.ElementTypeIDForIndex(tabControlDCC.SelectedIndex);
+                DemandControlCenterFormModel.ElementTypeIDForIndex(SelectedTabKind());
 
             // Prepare the application for the select.
             this.Hide();
@@ -1956,7 +1956,7 @@ namespace Syrofen.Water.Forms.Forms.DemandControlCenter
             ((Form)progressIndicator).Refresh();
 
             // Add all demand nodes.
-            int elementTypeId = DemandControlCenterFormModel.ElementTypeIDForIndex(tabControlDCC.SelectedIndex);
+            int elementTypeId = DemandControlCenterFormModel.ElementTypeIDForIndex(SelectedTabKind());
             // ElementTypeIDForIndex is treated as returning zero or less for a tab that has no
             // element type, such as the customer tab. In that case nothing is committed or added.
             if (elementTypeId > 0)
