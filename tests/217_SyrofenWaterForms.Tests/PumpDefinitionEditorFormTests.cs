@@ -213,5 +213,24 @@ namespace Syrofen.Water.Forms.Tests
             Assert.Equal(0, series);
             Assert.Equal("No pump curve can be computed from this pump definition's points.", said);
         }
+
+        /// <summary>
+        /// A definition made three-point shows the three-point head panel only: the constant power
+        /// panel, which shares its place on the Head tab, is hidden.
+        /// </summary>
+        [Fact]
+        public void AThreePointDefinitionHidesTheConstantPowerPanel()
+        {
+            bool? constantPowerShown = null, threePointShown = null;
+            EnterThreePoints(new double?[] { 0.0, 2.0, 4.0 }, new[] { 100.0, 80.0, 40.0 }, (chart, message) =>
+            {
+                Form form = chart.FindForm();
+                constantPowerShown = Find<Panel>(form, "panelConstantPower").Visible;
+                threePointShown = Find<Panel>(form, "panelStandard").Visible;
+            });
+
+            Assert.True(threePointShown);
+            Assert.False(constantPowerShown);
+        }
     }
 }
