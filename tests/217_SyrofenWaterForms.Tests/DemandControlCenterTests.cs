@@ -130,5 +130,54 @@ namespace Syrofen.Water.Forms.Tests
                 form.Close();
             }
         }
+
+        /// <summary>
+        /// For a product without surge tanks (the test water data set has none) the surge tank tab
+        /// is taken out, so the customer tab moves up one place; choosing it still binds no grid
+        /// and turns the toolbar off, as the customer tab has no table.
+        /// </summary>
+        [Fact]
+        public void WithoutSurgeTanksTheCustomerTabStillHasNoTable()
+        {
+            Mock<LayoutControllerBase> layout = new Mock<LayoutControllerBase>(m_model, DemandWaterApplicationModel.SessionParentFormUIModel);
+            layout.Protected().Setup<System.Collections.ArrayList>("NewDrawingTools").Returns(new System.Collections.ArrayList());
+            layout.Object.FeatureManager = new Mock<Syrofen.Mapping.Support.IFeatureManager> { DefaultValue = DefaultValue.Mock }.Object;
+            DemandControlCenterFormModel formModel = new NoSurgeTankDemandControlCenterFormModel(m_model, layout.Object, DemandWaterApplicationModel.SessionParentFormUIModel);
+            using (DemandControlCenterForm form = new DemandControlCenterForm(formModel))
+            {
+                form.Show();
+                System.Windows.Forms.Application.DoEvents();
+
+                System.Windows.Forms.TabControl tabs = (System.Windows.Forms.TabControl)form.Controls.Find("tabControlDCC", true)[0];
+                System.Windows.Forms.ToolBar toolBar = (System.Windows.Forms.ToolBar)form.Controls.Find("toolBarDCC", true)[0];
+                // The surge tank grid left the window with its tab.
+                FlexGridControl surgeTanks = (FlexGridControl)typeof(DemandControlCenterForm).GetField("flexGridControlSurgeTanks",
+                    System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
+                Assert.Equal(4, tabs.TabPages.Count);
+                tabs.SelectedTab = tabs.TabPages["tabPageCustomer"];
+                System.Windows.Forms.Application.DoEvents();
+
+                Assert.False(toolBar.Enabled);
+                Assert.Null(surgeTanks.TableModel);
+                form.Close();
+            }
+        }
+    }
+
+    /// <summary>
+    /// The demand control center's form model as a product derives it for a water model that has
+    /// no surge tanks.
+    /// </summary>
+    internal sealed class NoSurgeTankDemandControlCenterFormModel : DemandControlCenterFormModel
+    {
+        public NoSurgeTankDemandControlCenterFormModel(IApplicationModel applicationModel, LayoutControllerBase layoutController, IParentFormUIModel parentFormUIModel)
+            : base(applicationModel, layoutController, parentFormUIModel)
+        {
+        }
+
+        public override bool SupportsElementType(DomainElementType elementType)
+        {
+            return elementType != DomainElementType.SurgeTank && base.SupportsElementType(elementType);
+        }
     }
 }
