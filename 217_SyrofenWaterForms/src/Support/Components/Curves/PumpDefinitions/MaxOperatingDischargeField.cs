@@ -25,9 +25,18 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
         {
             if (ComputeValue(id))
             {
-                // Twice the design flow, so a design flow of 50 reads as 100. The design flow must
-                // be in the same units as the stored max flow for this to match.
-                return DesignFlow.GetDoubleValue(id) * 2;
+                // Twice the design flow, so a design flow of 50 reads as 100. The design flow is
+                // read in this field's working unit, so the result carries that unit.
+                Syrofen.Support.Units.UnitConversionManager.UnitIndex designUnit = DesignFlow.WorkingUnitIndex;
+                DesignFlow.WorkingUnitIndex = MaxOperatingFlow.WorkingUnitIndex;
+                try
+                {
+                    return DesignFlow.GetDoubleValue(id) * 2;
+                }
+                finally
+                {
+                    DesignFlow.WorkingUnitIndex = designUnit;
+                }
             }
             else
             {
