@@ -184,7 +184,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
                     if (multipleDoubleDataPerNode.Length != TimeInSeconds.Length
                         && Math.Abs(multipleDoubleDataPerNode.Length - TimeInSeconds.Length) > 0)
                     {  
-                        multipleDoubleDataPerNode = ProcessFlowValues(multipleDoubleDataPerNode, TimeInSeconds, elementID, engine.ResultDataConnection);
+                        multipleDoubleDataPerNode = ProcessFlowValues(multipleDoubleDataPerNode, TimeInSeconds, elementID, resultDataConnection_ActiveNumericalEngine != null ? resultDataConnection_ActiveNumericalEngine.ResultDataConnection : engine.ResultDataConnection);
                     }
 
                     TotalizingFlowMeterElementDetails element = (TotalizingFlowMeterElementDetails)
