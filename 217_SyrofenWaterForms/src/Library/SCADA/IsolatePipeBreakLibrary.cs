@@ -97,10 +97,12 @@ namespace Syrofen.Water.Forms.Library.SCADA
 
                 if( valveRef.Count == 1 && IsValve(domainDataSet, nodeIdEnd) ) {
                     IUnitizedField vuf = domainDataSet.FieldManager.DomainElementField("HMIGeometryReferenceNodeDistanceFromEndPoint", "HmiDataSetGeometry", "PressureIsolationValve") as IUnitizedField;
+                    IField isRefStartPoint = domainDataSet.FieldManager.DomainElementField("HMIGeometryReferenceNodeIsRefStartPoint", "HmiDataSetGeometry", "PressureIsolationValve");
                     double targetRef = vuf.GetDoubleValue(valveRef[0]);
+                    bool valveIsRef = (bool)isRefStartPoint.GetValue(valveRef[0]);
 
                     //if the distance from the reference point is great pick the end node
-                    if( grnStart.DistanceFromRefPoint >= targetRef ) {
+                    if( valveIsRef ? grnStart.DistanceFromRefPoint >= targetRef : grnEnd.DistanceFromRefPoint <= targetRef ) {
                         nodeRt = nodeIdEnd;
                     } else {//otherwise the start node
                         nodeRt = nodeIdStart;
@@ -111,10 +113,12 @@ namespace Syrofen.Water.Forms.Library.SCADA
 
                 if( valveRef.Count == 1 && IsValve(domainDataSet, nodeIdStart) ) {
                     IUnitizedField vuf = domainDataSet.FieldManager.DomainElementField("HMIGeometryReferenceNodeDistanceFromEndPoint", "HmiDataSetGeometry", "PressureIsolationValve") as IUnitizedField;
+                    IField isRefStartPoint = domainDataSet.FieldManager.DomainElementField("HMIGeometryReferenceNodeIsRefStartPoint", "HmiDataSetGeometry", "PressureIsolationValve");
                     double targetRef = vuf.GetDoubleValue(valveRef[0]);
+                    bool valveIsRef = (bool)isRefStartPoint.GetValue(valveRef[0]);
 
                     //if the distance from the reference point is great pick the end node
-                    if( grnStart.DistanceFromRefPoint >= targetRef ) {
+                    if( valveIsRef ? grnStart.DistanceFromRefPoint >= targetRef : grnEnd.DistanceFromRefPoint <= targetRef ) {
                         nodeRt = nodeIdEnd;
                     } else {//otherwise the start node
                         nodeRt = nodeIdStart;
