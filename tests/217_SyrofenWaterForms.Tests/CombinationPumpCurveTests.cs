@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Xml;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions;
@@ -9,9 +10,11 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.SCADA.Domain.Application.Tests;
 using Syrofen.SCADA.Forms.Tests;
+using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Water.Forms.EditorModel.Components.Curves.PumpDefinitions;
+using Syrofen.Water.Forms.Support.Components.Curves;
 using Xunit;
 
 namespace Syrofen.Water.Forms.Tests
@@ -116,6 +119,32 @@ namespace Syrofen.Water.Forms.Tests
             parameters.GetPumpHeadFlowRange(out minHead, out maxHead, out minFlow, out maxFlow);
 
             Assert.Equal(expectedMaxHead, maxHead, 6);
+        }
+
+        [Fact]
+        public void ACombinationCurveNeverComputedIsSavedAndReadBackWithNoCheckedList()
+        {
+            // A new combination curve has no checked list yet (its form shows every row active).
+            CombinationPumpCurveManager saved = new CombinationPumpCurveManager();
+            saved.Add(new object[0]);
+
+            StringWriter text = new StringWriter();
+            using (XmlTextWriter writer = new XmlTextWriter(text))
+            {
+                writer.WriteStartElement("CombinationPumpCurveManager");
+                saved.Write(new XmlStorageWriteStream(null, writer));
+                writer.WriteEndElement();
+            }
+
+            CombinationPumpCurveManager read = new CombinationPumpCurveManager();
+            using (XmlTextReader reader = new XmlTextReader(new StringReader(text.ToString())))
+            {
+                reader.MoveToContent();
+                read.Read(new XmlStorageReadStream(null, reader), read.Version);
+            }
+
+            Assert.Equal(1, read.Count);
+            Assert.Null(((CombinationPumpCurveElement)read.Elements()[0]).CheckedCombinations);
         }
 
         [Fact]

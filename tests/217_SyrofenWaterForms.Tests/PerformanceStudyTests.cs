@@ -136,6 +136,33 @@ namespace Syrofen.Water.Forms.Tests
         }
 
         [Fact]
+        public void AStudyEndingAtADateReadsTheReadingsUpToThatDate()
+        {
+            IDomainProject project = (IDomainProject)m_model.ProjectManager.CurrentProject;
+
+            using (PerformanceStudy study = new PerformanceStudy(project.DomainDataSet, ((IProject)project).NumericPresentationManager, m_pump))
+            {
+                study.FlowSignalID = m_flowSignal;
+                study.SuctionDataType = SuctionDataTypeEnum.Pressure;
+                study.SuctionPressureSignalID = m_suctionSignal;
+                study.DischargeDataType = DischargeDataTypeEnum.Pressure;
+                study.DischargePressureSignalID = m_dischargeSignal;
+                study.InitialDate = ScadaWaterModel.Start.Date;
+                study.InitialTime = ScadaWaterModel.Start;
+                // The period ends at a date and time of its own; the days-ahead count is not used.
+                study.EndDateType = (int)PerformanceStudyEndDateType.Date;
+                study.DaysAhead = 0;
+                study.DateType_Date = ScadaWaterModel.Start.Date.AddDays(1);
+                study.DateType_Time = ScadaWaterModel.Start;
+
+                PerformanceStudyPressureDataTableManager table = study.PressureDataTableManager;
+                table.ReQuery();
+
+                Assert.Equal(Flows.Length - 1, table.Count);
+            }
+        }
+
+        [Fact]
         public void TheSystemHeadCurveTimesFollowTheTimeStepsAndKeepTheirChoiceWhenReloaded()
         {
             IDomainProject project = (IDomainProject)m_model.ProjectManager.CurrentProject;

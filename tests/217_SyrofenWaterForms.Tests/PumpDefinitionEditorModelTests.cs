@@ -137,6 +137,23 @@ namespace Syrofen.Water.Forms.Tests
         }
 
         [Fact]
+        public void DesignPointTableComputesTheShutoffHeadInItsOwnUnit()
+        {
+            int id = NewDefinition(PumpDefinitionTypeEnum.DesignPointType, 0.0, 2.0, 90.0, 0.0, 0.0);
+
+            using (PumpDefinitionListViewEditorModel model = NewEditorModel(id))
+            {
+                PumpDesignPointTableEditorModel table = model.DesignPointTableModel;
+                table.Refresh();
+                // The design head is shown elsewhere in meters.
+                ((IUnitizedField)m_definitions.SupportElementField("DesignHead")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+
+                // The shutoff head is a third above the design head: 120 ft.
+                Assert.Equal(120.0, ValueAt(table, 1, 0), 2);
+            }
+        }
+
+        [Fact]
         public void ThreePointCurveGraphFitsItsPoints()
         {
             int id = NewDefinition(PumpDefinitionTypeEnum.StandardType, 100.0, 2.0, 80.0, 4.0, 40.0);

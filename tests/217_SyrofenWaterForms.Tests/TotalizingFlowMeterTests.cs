@@ -87,5 +87,24 @@ namespace Syrofen.Water.Forms.Tests
                 Assert.Equal(0, meter.TotalNegativeVolume);
             }
         }
+
+        [Fact]
+        public void AWindowFromTheLastTimeToTheEndOfTheRunHoldsNoVolume()
+        {
+            IDomainDataSet dataSet = ((IDomainProject)m_model.ProjectManager.CurrentProject).DomainDataSet;
+            // The meter's stop index counts the times of a longer run than the one computed now.
+            TotalizingFlowMeterElement meter = new TotalizingFlowMeterElement(() => dataSet) { StartTimeIndex = 3, StopTimeIndex = 4 };
+            double[] times = { 0, 3600, 7200, 10800 };
+
+            using (TotalizingFlowMeterSingleElementEditorFormModel formModel = new TotalizingFlowMeterSingleElementEditorFormModel(false, meter, m_model, null, null))
+            {
+                formModel.TotalizingFlowMeterTable.AddNewCalculator((int)WaterDomainElementType.Pipe,
+                    new ArrayList { new double[] { 2, 2, -1, 5 } }, times);
+                formModel.TotalizingFlowMeterTable.Compute(meter.StartTimeIndex, meter.StopTimeIndex, null, true);
+
+                Assert.Equal(0, meter.TotalPositiveVolume);
+                Assert.Equal(0, meter.TotalNegativeVolume);
+            }
+        }
     }
 }
