@@ -852,8 +852,8 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 
         public IField Field(string name)
         {
-            // The dictionary is built only by SupportedFields, so calling this first throws
-            // NullReferenceException.
+            // The dictionary is built by SupportedFields, so that is called first.
+            SupportedFields();
             return (IField)FieldDictionary[name];
         }
 
