@@ -130,5 +130,31 @@ namespace Syrofen.Water.Forms.Tests
             Assert.Equal("Tank high", (string)conditionManager.ModelingElementField("Label").GetValue(condition));
             Assert.Equal("Pump off", (string)actionManager.ModelingElementField("Label").GetValue(action));
         }
+
+        [Fact]
+        public void ACompositeActionListsAChildActionWithNoElementAsNone()
+        {
+            IDomainProject project = (IDomainProject)m_model.ProjectManager.CurrentProject;
+            IProject projectSettings = (IProject)project;
+            ISupportElementManager actionManager = project.DomainDataSet.SupportElementManager(StandardDomainSupportElementTypeID.Action);
+            // A simple action with no element yet, whose description is the editor's default template.
+            int child = actionManager.Add();
+            ((IEditField)actionManager.SupportElementField("IdahoControlAction_Description")).SetValue(child, "{\"%e\" %a %o %v %u}");
+            // A composite action listing it.
+            int composite = actionManager.Add();
+            ((IEditField)actionManager.SupportElementField("ControlActionType")).SetValue(composite, (int)ControlActionTypeEnum.CompositeActionType);
+            IEditField collection = (IEditField)actionManager.SupportElementField("ActionCollection");
+            ICollectionFieldListManager rows = (ICollectionFieldListManager)collection.GetValue(composite);
+            int row = rows.Add();
+            ((IEditField)rows.Field("ActionCollection_ControlAction")).SetValue(row, child);
+            collection.SetValue(composite, rows);
+
+            ControlActionListViewEditorModel actions = new ControlActionListViewEditorModel("ControlActionListViewControlModel",
+                actionManager, projectSettings.NumericPresentationManager,
+                m_model.SupportElementEventChannel, m_model.DomainElementEventChannel, projectSettings.UndoManager, project,
+                m_model.FeatureManager, m_model, m_model.ProjectManager);
+
+            Assert.Equal("<none>", Convert.ToString(((IDomainFieldDefinition)actions.FieldDefinitionNamed("ControlActionSummaryField")).GetValue(composite)));
+        }
     }
 }
