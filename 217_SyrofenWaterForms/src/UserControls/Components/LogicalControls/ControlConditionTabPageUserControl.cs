@@ -79,8 +79,8 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
 
     /// <summary>
     /// Raises ToolbarClicked and commits the editor's pending edits before any action, so New,
-    /// Duplicate, Delete and Report all work on committed data. Buttons without a Tag (Help) reach
-    /// the default case and do nothing here.
+    /// Duplicate, Delete, Refresh and Report all work on committed data. Buttons without a Tag
+    /// (Help) reach the default case and do nothing here.
     /// </summary>
     private void    toolStripConditions_ItemClicked(object sender, System.Windows.Forms.ToolStripItemClickedEventArgs e)
     {
@@ -88,8 +88,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
       ControlConditionControlModel.ControlConditionListViewControlModel.ControlConditionEditorModel.Commit();
       
       // Dispatch is by the Tag strings set in the designer; renaming a Tag without updating this
-      // switch silently disables that button. Refresh has a Tag but no case, so it falls through
-      // to default.
+      // switch silently disables that button.
       switch((string)e.ClickedItem.Tag)
       {
         case "New" :  
@@ -106,6 +105,9 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
           break;
         case "Delete" :   
           listViewControlConditions.DeleteSelectedItems();
+          break;
+        case "Refresh" :
+          SoftRefreshUserControl();
           break;
         case "Report" :   
           ControlConditionControlModel.OpenReport(this);
