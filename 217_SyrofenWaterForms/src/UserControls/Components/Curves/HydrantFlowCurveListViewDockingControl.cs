@@ -276,7 +276,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Curves
 
 			base.RefreshControls (enabled);
 
-			SetupToolbar(enabled, this.HydrantFlowCurveElementDockingControlModel.HydrantFlowCurveListViewModel.Position > -1);
+			SetupToolbar(enabled, enabled && this.HydrantFlowCurveElementDockingControlModel.HydrantFlowCurveListViewModel.Position > -1);
 		}
 
 		#endregion
