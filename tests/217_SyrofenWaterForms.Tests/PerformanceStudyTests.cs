@@ -4,17 +4,21 @@ using System.Data;
 using System.Data.Odbc;
 using System.IO;
 using System.Linq;
+using Moq;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
+using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.SCADA.Domain.Application.Tests;
 using Syrofen.SCADA.Forms.Tests;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Water.Forms.Library;
+using Syrofen.Water.Forms.Support.Components.Curves;
 using Syrofen.Water.Forms.Support.Components.Curves.PumpPerformance;
+using Syrofen.Water.Forms.UserControls.Components.Curves.PumpPerformance;
 using Xunit;
 
 namespace Syrofen.Water.Forms.Tests
@@ -215,6 +219,58 @@ namespace Syrofen.Water.Forms.Tests
             Assert.Subset(new System.Collections.Generic.HashSet<int>(offered), new System.Collections.Generic.HashSet<int> { m_flowSignal, m_suctionSignal, m_dischargeSignal });
             Assert.DoesNotContain(realtimeSignal, offered);
             Assert.DoesNotContain(0, offered);
+        }
+
+        /// <summary>
+        /// The study's pump curve chart (PumpPerformancePlotChartControl) over a graph model as
+        /// PerformanceStudyGraphModel leaves it for a study without measured efficiency rows: the
+        /// computed efficiency curve is there, the head operating points are there, but there is no
+        /// efficiency operating point. The chart draws the efficiency curve on the right axis.
+        /// </summary>
+        [Fact]
+        public void AStudyChartWithoutMeasuredEfficienciesDrawsTheEfficiencyCurve()
+        {
+            NumericPresentationManager formatters = ((IProject)m_model.ProjectManager.CurrentProject).NumericPresentationManager;
+            Mock<ICurvePlotUnitizedGraphFieldDefinition> flows = Definition(formatters, StandardNumericFormatters.Flow, Unit.GPM, new[] { 0.0, 500.0, 1000.0 });
+            Mock<ICurvePlotUnitizedGraphFieldDefinition> efficiencies = Definition(formatters, StandardNumericFormatters.Efficiency, Unit.PercentPercent, new[] { 0.0, 70.0, 55.0 });
+            Mock<ICurvePlotGraphSeriesModel> curve = new Mock<ICurvePlotGraphSeriesModel>();
+            curve.Setup(c => c.HorizontalAxisGraphFieldDefinition).Returns(flows.Object);
+            curve.Setup(c => c.VerticalAxisGraphFieldDefinition).Returns(efficiencies.Object);
+            Mock<ICurvePlotGraphModel> graph = new Mock<ICurvePlotGraphModel>();
+            graph.Setup(g => g.CurveType).Returns((int)PumpCurve.Efficiency);
+            graph.Setup(g => g.TimeMode).Returns(PlotTimeMode.CurrentTime);
+            graph.Setup(g => g.HasOperatingPointGraphSeriesModel).Returns(true);
+            graph.Setup(g => g.HasEfficiencyCurvePlotGraphSeriesModel).Returns(true);
+            graph.Setup(g => g.EfficiencyCurvePlotGraphSeriesModel).Returns(curve.Object);
+            graph.Setup(g => g.EfficiencyOperatingPointGraphSeriesModel).Returns((IOperatingPointGraphSeriesModel)null);
+
+            using (PumpPerformancePlotChartControl chart = new PumpPerformancePlotChartControl())
+            {
+                chart.GraphModel = graph.Object;
+                chart.Refresh();
+
+                Steema.TeeChart.Styles.Series drawn = Assert.Single(chart.Chart.Series.Cast<Steema.TeeChart.Styles.Series>());
+                Assert.Equal("efficiency", drawn.Tag);
+                Assert.Equal(Steema.TeeChart.Styles.VerticalAxis.Right, drawn.VertAxis);
+                Assert.Equal(3, drawn.Count);
+            }
+        }
+
+        /// <summary>
+        /// A curve's field of the given values, shown with the study's formatter of that kind (the
+        /// formatter added where 190's test project does not register it).
+        /// </summary>
+        private static Mock<ICurvePlotUnitizedGraphFieldDefinition> Definition(NumericPresentationManager formatters, StandardNumericFormatters formatter, Unit unit, double[] values)
+        {
+            string name = NumericFormatterLibrary.GetNumericFormatterName(formatter);
+            if (formatters[name] == null)
+                formatters.AddFormatter(new NumericFormatter((int)formatter, name, unit, "n", 2, unit, unit));
+            Mock<ICurvePlotUnitizedGraphFieldDefinition> definition = new Mock<ICurvePlotUnitizedGraphFieldDefinition>();
+            definition.Setup(d => d.GetValues(It.IsAny<IGraphSeriesModel>())).Returns(values);
+            definition.Setup(d => d.Label).Returns(formatter.ToString());
+            definition.Setup(d => d.DisplayUnit).Returns(unit);
+            definition.Setup(d => d.NumericFormatterEditorModel()).Returns(new NumericFormatterEditorModel(name, formatters, 0));
+            return definition;
         }
 
         private static bool[] Selection(ICollectionFieldListManager times, IEditField selected)
