@@ -139,5 +139,55 @@ namespace Syrofen.Water.Forms.Tests
             IField multiplier = stored.Field("PatternCurve_Multiplier");
             Assert.Equal(multipliers, Enumerable.Range(0, multipliers.Length).Select(i => Math.Round(Convert.ToDouble(multiplier.GetValue(i)), 6)).ToArray());
         }
+
+        /// <summary>
+        /// Opened for a product that supports the transient (operational pump, turbine and valve)
+        /// patterns, the editor keeps its operational pattern tab.
+        /// </summary>
+        [Fact]
+        public void TheEditorOfTheTransientPatternsKeepsItsOperationalTab()
+        {
+            bool kept = false;
+            Exception failure = null;
+            EventHandler idle = null;
+            idle = (sender, e) =>
+            {
+                PatternEditorForm form = System.Windows.Forms.Application.OpenForms.OfType<PatternEditorForm>().FirstOrDefault();
+                if (form == null || !form.Visible || !form.IsHandleCreated)
+                    return;
+                System.Windows.Forms.Application.Idle -= idle;
+                form.BeginInvoke(new MethodInvoker(() =>
+                {
+                    TabControl operational = (TabControl)form.Controls.Find("tabControlOperationalPatterns", true)[0];
+                    kept = operational.TabPages.Cast<TabPage>().Any(page => page.Name == "tabPageOperationalPattern");
+                    form.Close();
+                }));
+            };
+            System.Windows.Forms.Application.Idle += idle;
+            System.Threading.ThreadExceptionEventHandler error = (s2, e2) =>
+            {
+                failure = failure ?? e2.Exception;
+                foreach (Form f in System.Windows.Forms.Application.OpenForms.OfType<PatternEditorForm>().ToArray())
+                    f.BeginInvoke(new MethodInvoker(f.Close));
+            };
+            System.Windows.Forms.Application.ThreadException += error;
+            Mock<Syrofen.Drawing.Control.Support.IQueryGraphicalApplicationState> state = new Mock<Syrofen.Drawing.Control.Support.IQueryGraphicalApplicationState>();
+            state.Setup(s => s.QueryApplicationModel<IApplicationModel>()).Returns(m_model);
+            Hashtable supported = new Hashtable { { PatternCategoryEnum.Hydraulic, null }, { PatternCategoryEnum.OperationalPump, null },
+                { PatternCategoryEnum.OperationalTurbine, null }, { PatternCategoryEnum.OperationalValve, null } };
+            try
+            {
+                new WaterActionFactory(state.Object).GetOpenPatternEditorAction(supported, -1).Execute();
+            }
+            finally
+            {
+                System.Windows.Forms.Application.ThreadException -= error;
+                System.Windows.Forms.Application.Idle -= idle;
+            }
+            if (failure != null)
+                throw new Exception("The editor failed", failure);
+
+            Assert.True(kept);
+        }
     }
 }
