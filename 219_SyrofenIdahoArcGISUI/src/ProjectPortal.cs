@@ -45,6 +45,9 @@ namespace Syrofen.Idaho.ArcGIS.UI
         {
             get
             {
+                if (!base.Enabled)
+                    return false;
+
                 var appMgr = ApplicationManagerBase.GetInstance();
                 // Reads the project from ProjectManager, not CurrentProject.Project as
                 // DisassociateProject does; the direct cast throws for a project of another type.
