@@ -216,6 +216,18 @@ namespace Syrofen.Idaho.ArcGIS.UI.Tests
 			Assert.Empty(core.UIModel.Executed);
 		}
 
+		// ArcMap asks each command of a shown toolbar whether it is enabled, also while the core has no model
+		// and no project open: the CONNECT project commands are then disabled.
+		[Fact]
+		public void ConnectProjectCommands_NoProjectOpen_AreDisabled()
+		{
+			// The core is loaded; its UI model has no application model yet, and no project is open.
+			new CoreManager();
+
+			Assert.False(new DisassociateProject().Enabled);
+			Assert.False(new ProjectPortal().Enabled);
+		}
+
 		[Fact]
 		public void EveryToolbarAndMenu_NamesAnItemAtEachPositionBelowItsCount()
 		{
