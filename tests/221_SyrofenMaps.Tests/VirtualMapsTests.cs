@@ -76,6 +76,27 @@ namespace Syrofen.Maps.Tests
 		}
 
 		[Fact]
+		public void ATileOfAnEarlierViewThatArrivesAfterTheNextRequestIsNotReportedForIt()
+		{
+			StartMaps();
+			// A tile of a view far to the east, asked for before the request below.
+			IVirtualTileInformation earlier = m_provider.QueryForTiles(new GeometryRectangle(100000, 1000, 1000, -1000), new Size(512, 512), new GeometryPoint(0, 0), Unit.Feet, ControlPoints(), 1)[0];
+			long askedBefore = DateTime.Now.Ticks;
+			Thread.Sleep(20);
+
+			Assert.True(QueryForTiles());
+			int tiles = m_maps.RequestForTiles().RequestedTiles;
+			Assert.Equal(tiles, WaitForTiles(tiles).Count);
+
+			// The earlier view's worker ends only now.
+			m_provider.VirtualMapJob.DoJob(new VirtualMapsThreadPoolStorageItem<IVirtualTileInformation>(earlier, askedBefore));
+
+			IDictionary<IVirtualTileInformation, IVirtualTile> available = m_maps.GetAvailableTiles();
+			Assert.Equal(tiles, available.Count);
+			Assert.DoesNotContain(earlier, available.Keys);
+		}
+
+		[Fact]
 		public void WithTheServerStoppedNoTileArrivesAndTheProviderAnswersNone()
 		{
 			StartMaps();
