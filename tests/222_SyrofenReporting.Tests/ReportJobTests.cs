@@ -119,5 +119,25 @@ namespace Syrofen.Reporting.Tests
             System.Xml.XmlException parseError = Assert.Throws<System.Xml.XmlException>(() => new System.Xml.XmlDocument().Load(file));
             Assert.Equal(parseError.Message, Assert.Single(ErrorLogger.Instance.Errors).Message);
         }
+
+        [Fact]
+        public void DefinitionWhoseRootIsNoReportGivesNoSectionsAndItsErrorIsLogged()
+        {
+            string file = Path.Combine(m_conduits.Folder, "Table.rptx");
+            File.WriteAllText(file, "<flextable label=\"" + ConduitProject.TableLabel + "\" />");
+
+            IReportDefinition definition = new ReportProvider(m_conduits.Project, null).GetReport(file);
+
+            TestUnitPermission.Assert();
+            try
+            {
+                Assert.Empty(definition.ReportSections);
+            }
+            finally
+            {
+                TestUnitPermission.RevertAssert();
+            }
+            Assert.Single(ErrorLogger.Instance.Errors);
+        }
     }
 }
