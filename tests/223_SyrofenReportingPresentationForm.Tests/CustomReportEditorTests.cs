@@ -1,12 +1,16 @@
+using System.Collections;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Mapping.Tests;
 using Syrofen.Reporting.Presentation.Forms.Application;
 using Syrofen.Reporting.Presentation.Forms.EditorModel;
 using Syrofen.Reporting.Presentation.Forms.Forms;
+using Syrofen.Reporting.Presentation.Forms.Library;
 using Syrofen.Reporting.Presentation.Forms.Manager;
 using Syrofen.Reporting.Tests;
 using Syrofen.Support.Support;
@@ -72,6 +76,18 @@ namespace Syrofen.Reporting.Presentation.Forms.Tests
                     editor.Close();
                 }
             }
+        }
+
+        [Fact]
+        public void MapViewInNestedFoldersGetsThePathOfItsFolders()
+        {
+            // The editor writes this path beside the view's label; the report finds the view by both.
+            NamedViewElement plans = new NamedViewElement { Id = 1, ParentId = -1, Label = "Plans", NamedViewNodeType = NamedViewNodeType.Folder };
+            NamedViewElement north = new NamedViewElement { Id = 2, ParentId = 1, Label = "North", NamedViewNodeType = NamedViewNodeType.Folder };
+            NamedViewElement overview = new NamedViewElement { Id = 3, ParentId = 2, Label = "Overview", NamedViewNodeType = NamedViewNodeType.View };
+            NamedViewsElementManager views = new NamedViewsElementManager(new ArrayList { plans, north, overview });
+
+            Assert.Equal(Path.Combine("Plans", "North"), CustomReportLibrary.GetPathForNamedView(views, overview));
         }
     }
 }
