@@ -89,5 +89,28 @@ namespace Syrofen.Reporting.Presentation.Forms.Tests
 
             Assert.Equal(Path.Combine("Plans", "North"), CustomReportLibrary.GetPathForNamedView(views, overview));
         }
+
+        [Fact]
+        public void DuplicatedTransientSectionsKeepTheirAdditionalScenariosAndPath()
+        {
+            ScenarioSectionElement scenario = new ScenarioSectionElement(null, null) { ScenarioID = 1 };
+            TRVTimeHistoryGraphSectionElement historyGraph = new TRVTimeHistoryGraphSectionElement(scenario, null) { TRVTimeHistoryPipeID = 21, TRVTimeHistoryNodeID = 22 };
+            TRVTimeHistoryTableSectionElement historyTable = new TRVTimeHistoryTableSectionElement(scenario, null) { TRVTimeHistoryPipeID = 21, TRVTimeHistoryNodeID = 22 };
+            historyGraph.TRVTimeHistoryPath = new Pair(21, 22);
+            historyTable.TRVTimeHistoryPath = new Pair(21, 22);
+            TRVExtendedNodeGraphSectionElement nodeGraph = new TRVExtendedNodeGraphSectionElement(scenario, null) { ExtendedNodeDataNodeID = 22 };
+            TRVExtendedNodeTableSectionElement nodeTable = new TRVExtendedNodeTableSectionElement(scenario, null) { ExtendedNodeDataNodeID = 22 };
+            foreach (HmIDCollection scenarios in new[] { historyGraph.AdditionalScenarios, historyTable.AdditionalScenarios, nodeGraph.AdditionalScenarios, nodeTable.AdditionalScenarios })
+                scenarios.AddRange(new[] { 4, 7 });
+
+            TRVTimeHistoryGraphSectionElement historyGraphCopy = (TRVTimeHistoryGraphSectionElement)historyGraph.Duplicate();
+            TRVTimeHistoryTableSectionElement historyTableCopy = (TRVTimeHistoryTableSectionElement)historyTable.Duplicate();
+            Assert.Equal(new[] { 4, 7 }, historyGraphCopy.AdditionalScenarios.ToArray());
+            Assert.Equal(new[] { 4, 7 }, historyTableCopy.AdditionalScenarios.ToArray());
+            Assert.Equal(new Pair(21, 22), historyGraphCopy.TRVTimeHistoryPath);
+            Assert.Equal(new Pair(21, 22), historyTableCopy.TRVTimeHistoryPath);
+            Assert.Equal(new[] { 4, 7 }, ((TRVExtendedNodeGraphSectionElement)nodeGraph.Duplicate()).AdditionalScenarios.ToArray());
+            Assert.Equal(new[] { 4, 7 }, ((TRVExtendedNodeTableSectionElement)nodeTable.Duplicate()).AdditionalScenarios.ToArray());
+        }
     }
 }
