@@ -160,7 +160,7 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
 				ids[existingIds[i]] = true;
 
 			for (int i = 0; i < Count; i++)
-				if (!ids.Contains(ElementIdAt(i)))
+				if (!ids.Contains((int)IdField.GetValue(ElementIdAt(i))))
 					ids[(int)IdField.GetValue(ElementIdAt(i))] = true;
 
 			HmIDCollection uniqueIds = new HmIDCollection(ids.Count);
@@ -202,7 +202,7 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
 			int aintIndex = -1;
 			for (int i = 0; i < Count; i++)
 			{
-				int theElementId = (int)IdField.GetValue(i);
+				int theElementId = (int)IdField.GetValue(ElementIdAt(i));
 				if (theElementId == elementId)
 				{
 					aintIndex = i;
@@ -227,7 +227,7 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
 			int aintIndex = -1;
 			for (int i = 0; i < Count; i++)
 			{
-				string theLabel = (string)LabelField.GetValue((int)IdField.GetValue(i));
+				string theLabel = (string)LabelField.GetValue((int)IdField.GetValue(ElementIdAt(i)));
 				if (theLabel.Equals(label))
 				{
 					aintIndex = i;
