@@ -68,14 +68,21 @@ namespace Syrofen.Water.Forms.Tests
             get { return ((IDomainProject)m_model.ProjectManager.CurrentProject).DomainDataSet; }
         }
 
-        [Fact]
-        public void ADemandGivenToAPickedJunctionLandsInItsDemandCollection()
+        /// <summary>
+        /// The drawing's layout controller, which the control center asks for its feature manager.
+        /// </summary>
+        private LayoutControllerBase NewLayoutController()
         {
-            // The drawing's layout controller, which the control center asks for its feature manager.
             Mock<LayoutControllerBase> layout = new Mock<LayoutControllerBase>(m_model, DemandWaterApplicationModel.SessionParentFormUIModel);
             layout.Protected().Setup<System.Collections.ArrayList>("NewDrawingTools").Returns(new System.Collections.ArrayList());
             layout.Object.FeatureManager = new Mock<Syrofen.Mapping.Support.IFeatureManager> { DefaultValue = DefaultValue.Mock }.Object;
-            DemandControlCenterFormModel formModel = new DemandControlCenterFormModel(m_model, layout.Object, DemandWaterApplicationModel.SessionParentFormUIModel);
+            return layout.Object;
+        }
+
+        [Fact]
+        public void ADemandGivenToAPickedJunctionLandsInItsDemandCollection()
+        {
+            DemandControlCenterFormModel formModel = new DemandControlCenterFormModel(m_model, NewLayoutController(), DemandWaterApplicationModel.SessionParentFormUIModel);
 
             formModel.NewMultiPickAssistWithQueriesFormModel((int)DomainElementType.IdahoJunctionElementManager);
             formModel.AddDemands(new Mock<IProgressIndicator>().Object, new HmIDCollection(new int[] { m_junction }), 0.02, m_pattern, 0, 0);
@@ -109,10 +116,7 @@ namespace Syrofen.Water.Forms.Tests
             }
             demands.SetValue(m_junction, rows);
 
-            Mock<LayoutControllerBase> layout = new Mock<LayoutControllerBase>(m_model, DemandWaterApplicationModel.SessionParentFormUIModel);
-            layout.Protected().Setup<System.Collections.ArrayList>("NewDrawingTools").Returns(new System.Collections.ArrayList());
-            layout.Object.FeatureManager = new Mock<Syrofen.Mapping.Support.IFeatureManager> { DefaultValue = DefaultValue.Mock }.Object;
-            DemandControlCenterFormModel formModel = new DemandControlCenterFormModel(m_model, layout.Object, DemandWaterApplicationModel.SessionParentFormUIModel);
+            DemandControlCenterFormModel formModel = new DemandControlCenterFormModel(m_model, NewLayoutController(), DemandWaterApplicationModel.SessionParentFormUIModel);
             using (DemandControlCenterForm form = new DemandControlCenterForm(formModel))
             {
                 form.Show();
@@ -139,10 +143,7 @@ namespace Syrofen.Water.Forms.Tests
         [Fact]
         public void WithoutSurgeTanksTheCustomerTabStillHasNoTable()
         {
-            Mock<LayoutControllerBase> layout = new Mock<LayoutControllerBase>(m_model, DemandWaterApplicationModel.SessionParentFormUIModel);
-            layout.Protected().Setup<System.Collections.ArrayList>("NewDrawingTools").Returns(new System.Collections.ArrayList());
-            layout.Object.FeatureManager = new Mock<Syrofen.Mapping.Support.IFeatureManager> { DefaultValue = DefaultValue.Mock }.Object;
-            DemandControlCenterFormModel formModel = new NoSurgeTankDemandControlCenterFormModel(m_model, layout.Object, DemandWaterApplicationModel.SessionParentFormUIModel);
+            DemandControlCenterFormModel formModel = new NoSurgeTankDemandControlCenterFormModel(m_model, NewLayoutController(), DemandWaterApplicationModel.SessionParentFormUIModel);
             using (DemandControlCenterForm form = new DemandControlCenterForm(formModel))
             {
                 form.Show();

@@ -71,6 +71,60 @@ namespace Syrofen.Water.Forms.Tests
             ISupportElementManager patterns = project.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager);
             double[] multipliers = { 0.6, 1.4, 1.1 };
             int id = -1;
+            OpenTheEditor(new Hashtable { { PatternCategoryEnum.Hydraulic, null } }, form =>
+            {
+                PatternTreeViewEditorModel tree = ((PatternEditorFormModel)form.FormModel).PatternTreeViewUserControlModel.PatternTreeViewEditorModel;
+                ITreeNodeModel root = Assert.Single(tree.GetRootTreeNodeModels());
+                tree.AddPattern(PatternCategoryEnum.Hydraulic);
+                id = ((PatternTreeNodeModelBase)Assert.Single(tree.GetChildTreeNodeModels(root))).ElementID;
+                tree.SetPositionById(id);
+                System.Windows.Forms.Application.DoEvents();
+
+                // The multipliers typed into the pattern's curve grid, 3 hours apart.
+                CollectionFieldDefinitionControl grid = (CollectionFieldDefinitionControl)form.Controls.Find("collectionFieldDefinitionControlPatterns", true)[0];
+                ElementEditorModelBase curve = (ElementEditorModelBase)grid.CollectionTableModel;
+                for (int i = 0; i < multipliers.Length; i++)
+                {
+                    int row = ((ITableEditorModel)curve).AddNew();
+                    ((IDomainFieldDefinition)curve.FieldDefinitionNamed("PatternCurve_TimeFromStart")).SetValue(row, 3.0 * (i + 1));
+                    ((IDomainFieldDefinition)curve.FieldDefinitionNamed("PatternCurve_Multiplier")).SetValue(row, multipliers[i]);
+                }
+                // The last row is left (a click back on the first), which ends its edit.
+                ((ITableEditorModel)curve).Position = 0;
+            });
+
+            ICollectionFieldListManager stored = (ICollectionFieldListManager)patterns.SupportElementField("PatternCurve").GetValue(id);
+            Assert.Equal(multipliers.Length, stored.Count);
+            IField multiplier = stored.Field("PatternCurve_Multiplier");
+            Assert.Equal(multipliers, Enumerable.Range(0, multipliers.Length).Select(i => Math.Round(Convert.ToDouble(multiplier.GetValue(i)), 6)).ToArray());
+        }
+
+        /// <summary>
+        /// Opened for a product that supports the transient (operational pump, turbine and valve)
+        /// patterns, the editor keeps its operational pattern tab.
+        /// </summary>
+        [Fact]
+        public void TheEditorOfTheTransientPatternsKeepsItsOperationalTab()
+        {
+            bool kept = false;
+            Hashtable supported = new Hashtable { { PatternCategoryEnum.Hydraulic, null }, { PatternCategoryEnum.OperationalPump, null },
+                { PatternCategoryEnum.OperationalTurbine, null }, { PatternCategoryEnum.OperationalValve, null } };
+            OpenTheEditor(supported, form =>
+            {
+                TabControl operational = (TabControl)form.Controls.Find("tabControlOperationalPatterns", true)[0];
+                kept = operational.TabPages.Cast<TabPage>().Any(page => page.Name == "tabPageOperationalPattern");
+            });
+
+            Assert.True(kept);
+        }
+
+        /// <summary>
+        /// Opens the pattern editor from WaterActionFactory for the supported pattern categories
+        /// and, once it shows, runs <paramref name="use"/> on it and closes it; a failure in the
+        /// editor is thrown here.
+        /// </summary>
+        private void OpenTheEditor(Hashtable supported, Action<PatternEditorForm> use)
+        {
             Exception failure = null;
             EventHandler idle = null;
             idle = (sender, e) =>
@@ -83,24 +137,7 @@ namespace Syrofen.Water.Forms.Tests
                 {
                     try
                     {
-                        PatternTreeViewEditorModel tree = ((PatternEditorFormModel)form.FormModel).PatternTreeViewUserControlModel.PatternTreeViewEditorModel;
-                        ITreeNodeModel root = Assert.Single(tree.GetRootTreeNodeModels());
-                        tree.AddPattern(PatternCategoryEnum.Hydraulic);
-                        id = ((PatternTreeNodeModelBase)Assert.Single(tree.GetChildTreeNodeModels(root))).ElementID;
-                        tree.SetPositionById(id);
-                        System.Windows.Forms.Application.DoEvents();
-
-                        // The multipliers typed into the pattern's curve grid, 3 hours apart.
-                        CollectionFieldDefinitionControl grid = (CollectionFieldDefinitionControl)form.Controls.Find("collectionFieldDefinitionControlPatterns", true)[0];
-                        ElementEditorModelBase curve = (ElementEditorModelBase)grid.CollectionTableModel;
-                        for (int i = 0; i < multipliers.Length; i++)
-                        {
-                            int row = ((ITableEditorModel)curve).AddNew();
-                            ((IDomainFieldDefinition)curve.FieldDefinitionNamed("PatternCurve_TimeFromStart")).SetValue(row, 3.0 * (i + 1));
-                            ((IDomainFieldDefinition)curve.FieldDefinitionNamed("PatternCurve_Multiplier")).SetValue(row, multipliers[i]);
-                        }
-                        // The last row is left (a click back on the first), which ends its edit.
-                        ((ITableEditorModel)curve).Position = 0;
+                        use(form);
                     }
                     catch (Exception ex)
                     {
@@ -124,59 +161,6 @@ namespace Syrofen.Water.Forms.Tests
             state.Setup(s => s.QueryApplicationModel<IApplicationModel>()).Returns(m_model);
             try
             {
-                new WaterActionFactory(state.Object).GetOpenPatternEditorAction(new Hashtable { { PatternCategoryEnum.Hydraulic, null } }, -1).Execute();
-            }
-            finally
-            {
-                System.Windows.Forms.Application.ThreadException -= error;
-                System.Windows.Forms.Application.Idle -= idle;
-            }
-            if (failure != null)
-                throw new Exception("The editor failed", failure);
-
-            ICollectionFieldListManager stored = (ICollectionFieldListManager)patterns.SupportElementField("PatternCurve").GetValue(id);
-            Assert.Equal(multipliers.Length, stored.Count);
-            IField multiplier = stored.Field("PatternCurve_Multiplier");
-            Assert.Equal(multipliers, Enumerable.Range(0, multipliers.Length).Select(i => Math.Round(Convert.ToDouble(multiplier.GetValue(i)), 6)).ToArray());
-        }
-
-        /// <summary>
-        /// Opened for a product that supports the transient (operational pump, turbine and valve)
-        /// patterns, the editor keeps its operational pattern tab.
-        /// </summary>
-        [Fact]
-        public void TheEditorOfTheTransientPatternsKeepsItsOperationalTab()
-        {
-            bool kept = false;
-            Exception failure = null;
-            EventHandler idle = null;
-            idle = (sender, e) =>
-            {
-                PatternEditorForm form = System.Windows.Forms.Application.OpenForms.OfType<PatternEditorForm>().FirstOrDefault();
-                if (form == null || !form.Visible || !form.IsHandleCreated)
-                    return;
-                System.Windows.Forms.Application.Idle -= idle;
-                form.BeginInvoke(new MethodInvoker(() =>
-                {
-                    TabControl operational = (TabControl)form.Controls.Find("tabControlOperationalPatterns", true)[0];
-                    kept = operational.TabPages.Cast<TabPage>().Any(page => page.Name == "tabPageOperationalPattern");
-                    form.Close();
-                }));
-            };
-            System.Windows.Forms.Application.Idle += idle;
-            System.Threading.ThreadExceptionEventHandler error = (s2, e2) =>
-            {
-                failure = failure ?? e2.Exception;
-                foreach (Form f in System.Windows.Forms.Application.OpenForms.OfType<PatternEditorForm>().ToArray())
-                    f.BeginInvoke(new MethodInvoker(f.Close));
-            };
-            System.Windows.Forms.Application.ThreadException += error;
-            Mock<Syrofen.Drawing.Control.Support.IQueryGraphicalApplicationState> state = new Mock<Syrofen.Drawing.Control.Support.IQueryGraphicalApplicationState>();
-            state.Setup(s => s.QueryApplicationModel<IApplicationModel>()).Returns(m_model);
-            Hashtable supported = new Hashtable { { PatternCategoryEnum.Hydraulic, null }, { PatternCategoryEnum.OperationalPump, null },
-                { PatternCategoryEnum.OperationalTurbine, null }, { PatternCategoryEnum.OperationalValve, null } };
-            try
-            {
                 new WaterActionFactory(state.Object).GetOpenPatternEditorAction(supported, -1).Execute();
             }
             finally
@@ -186,8 +170,6 @@ namespace Syrofen.Water.Forms.Tests
             }
             if (failure != null)
                 throw new Exception("The editor failed", failure);
-
-            Assert.True(kept);
         }
     }
 }

@@ -107,13 +107,7 @@ namespace Syrofen.Water.Forms.Tests
                 Assert.Equal(PumpElevation, study.SuctionGaugeElevation, 6);
                 Assert.Equal(PumpElevation, study.DischargeGaugeElevation, 6);
 
-                study.FlowSignalID = m_flowSignal;
-                study.SuctionDataType = SuctionDataTypeEnum.Pressure;
-                study.SuctionPressureSignalID = m_suctionSignal;
-                study.DischargeDataType = DischargeDataTypeEnum.Pressure;
-                study.DischargePressureSignalID = m_dischargeSignal;
-                study.InitialDate = ScadaWaterModel.Start.Date;
-                study.InitialTime = ScadaWaterModel.Start;
+                ReadTheSignalsFromTheStart(study);
                 study.DaysAhead = 1;
 
                 PerformanceStudyPressureDataTableManager table = study.PressureDataTableManager;
@@ -146,13 +140,7 @@ namespace Syrofen.Water.Forms.Tests
 
             using (PerformanceStudy study = new PerformanceStudy(project.DomainDataSet, ((IProject)project).NumericPresentationManager, m_pump))
             {
-                study.FlowSignalID = m_flowSignal;
-                study.SuctionDataType = SuctionDataTypeEnum.Pressure;
-                study.SuctionPressureSignalID = m_suctionSignal;
-                study.DischargeDataType = DischargeDataTypeEnum.Pressure;
-                study.DischargePressureSignalID = m_dischargeSignal;
-                study.InitialDate = ScadaWaterModel.Start.Date;
-                study.InitialTime = ScadaWaterModel.Start;
+                ReadTheSignalsFromTheStart(study);
                 // The period ends at a date and time of its own; the days-ahead count is not used.
                 study.EndDateType = (int)PerformanceStudyEndDateType.Date;
                 study.DaysAhead = 0;
@@ -279,6 +267,21 @@ namespace Syrofen.Water.Forms.Tests
             for (int i = 0; i < selection.Length; i++)
                 selection[i] = (bool)selected.GetValue(i);
             return selection;
+        }
+
+        /// <summary>
+        /// Has the study read the pump's flow and its suction and discharge pressure signals, from
+        /// the first reading on.
+        /// </summary>
+        private void ReadTheSignalsFromTheStart(PerformanceStudy study)
+        {
+            study.FlowSignalID = m_flowSignal;
+            study.SuctionDataType = SuctionDataTypeEnum.Pressure;
+            study.SuctionPressureSignalID = m_suctionSignal;
+            study.DischargeDataType = DischargeDataTypeEnum.Pressure;
+            study.DischargePressureSignalID = m_dischargeSignal;
+            study.InitialDate = ScadaWaterModel.Start.Date;
+            study.InitialTime = ScadaWaterModel.Start;
         }
 
         private int NewSignal(string label)
