@@ -103,18 +103,7 @@ namespace Syrofen.Reporting.Tests
             string file = Path.Combine(m_conduits.Folder, "Broken.rptx");
             File.WriteAllText(file, "title: Conduit Report");
 
-            IReportDefinition definition = new ReportProvider(m_conduits.Project, null).GetReport(file);
-
-            // The program's test unit mode: the log is not opened in Notepad.
-            TestUnitPermission.Assert();
-            try
-            {
-                Assert.Empty(definition.ReportSections);
-            }
-            finally
-            {
-                TestUnitPermission.RevertAssert();
-            }
+            Assert.Empty(SectionsRead(file));
             // The provider's error is the XML reader's own.
             System.Xml.XmlException parseError = Assert.Throws<System.Xml.XmlException>(() => new System.Xml.XmlDocument().Load(file));
             Assert.Equal(parseError.Message, Assert.Single(ErrorLogger.Instance.Errors).Message);
@@ -126,18 +115,27 @@ namespace Syrofen.Reporting.Tests
             string file = Path.Combine(m_conduits.Folder, "Table.rptx");
             File.WriteAllText(file, "<flextable label=\"" + ConduitProject.TableLabel + "\" />");
 
+            Assert.Empty(SectionsRead(file));
+            Assert.Single(ErrorLogger.Instance.Errors);
+        }
+
+        /// <summary>
+        /// The sections of the definition in the file, as the report provider reads them.
+        /// </summary>
+        private System.Collections.Generic.IList<IReportDefinitionSection> SectionsRead(string file)
+        {
             IReportDefinition definition = new ReportProvider(m_conduits.Project, null).GetReport(file);
 
+            // The program's test unit mode: the log is not opened in Notepad.
             TestUnitPermission.Assert();
             try
             {
-                Assert.Empty(definition.ReportSections);
+                return definition.ReportSections;
             }
             finally
             {
                 TestUnitPermission.RevertAssert();
             }
-            Assert.Single(ErrorLogger.Instance.Errors);
         }
     }
 }
