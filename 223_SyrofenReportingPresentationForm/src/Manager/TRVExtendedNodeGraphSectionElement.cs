@@ -223,8 +223,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
 
         protected override IReportElement NewCopy()
         {
-            // AdditionalScenarios is copied through the same scenario list used when writing and
-            // reading, into the empty collection made by the base constructor.
+            // AdditionalScenarios is copied into the empty collection made by the base constructor.
             TRVExtendedNodeGraphSectionElement copy = new TRVExtendedNodeGraphSectionElement(Parent, DomainProject)
             {
                 Alignment = Alignment,
@@ -233,7 +232,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
                 ExtendedNodeDataNodeID = ExtendedNodeDataNodeID,
                 ExtendedNodeDataGraphType = ExtendedNodeDataGraphType
             };
-            copy.AdditionalScenarios.AddRange(GetScenarioList(GetScenarioList()));
+            copy.AdditionalScenarios.AddRange(AdditionalScenarios);
             return copy;
         }
 

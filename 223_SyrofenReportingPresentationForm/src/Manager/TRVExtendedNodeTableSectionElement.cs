@@ -132,7 +132,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
                 ExtendedNodeDataNodeID = this.ExtendedNodeDataNodeID,
                 ExtendedNodeDataGraphType = this.ExtendedNodeDataGraphType
             };
-            copy.AdditionalScenarios.AddRange(GetScenarioList(GetScenarioList()));
+            copy.AdditionalScenarios.AddRange(AdditionalScenarios);
             return copy;
         }
 
