@@ -428,7 +428,9 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
          System.Collections.IDictionary dictionaryFields = (System.Collections.IDictionary)Fields[astringMask];
          IField elementField = new ReferenceField((IField)dictionaryFields["SimpleActionType_Element"] as IEditField);
 
-         if (elementField.GetValue(aintId) != null && elementField.GetValue(aintId) != System.DBNull.Value)
+         object objectElementValue = elementField.GetValue(aintId);
+
+         if (objectElementValue != null && objectElementValue != System.DBNull.Value)
          {
             int intTargetElementTypeId = (int)elementField.GetValue(aintId);
             if (intTargetElementTypeId > 0)
