@@ -699,7 +699,8 @@ namespace SharePointPlugin
 
                 string yamResponse = String.Empty;
 
-                string Url = "https://www.yammer.com/api/v1/messages/in_thread/" + messageId + ".json";
+                string threadUrl = "https://www.yammer.com/api/v1/messages/in_thread/" + messageId + ".json";
+                string Url = threadUrl;
                 yamResponse = MakeGetRequest(Url, PluginConfigManager.accessToken);
                 var receivedMessages = yamResponse != string.Empty ? SerializedJson<YammerMessages>.GetInstanceFromJson(yamResponse) : null;
                 var actualReferences = yamResponse != string.Empty ? SerializedJson<References>.GetInstanceFromJson(yamResponse) : null;
@@ -721,7 +722,7 @@ namespace SharePointPlugin
                         yamResponse = string.Empty;
                         // Each pass rebuilds the Url from the thread address with a single
                         // "?older_than=" cursor.
-                        Url = "https://www.yammer.com/api/v1/messages/in_thread/" + messageId + ".json?older_than=" + yamMessages.Messages.Last().ID;
+                        Url = threadUrl + "?older_than=" + yamMessages.Messages.Last().ID;
                         yamResponse = MakeGetRequest(Url, PluginConfigManager.accessToken);
                         receivedMessages = yamResponse != string.Empty ? SerializedJson<YammerMessages>.GetInstanceFromJson(yamResponse) : null;
                         actualReferences = yamResponse != string.Empty ? SerializedJson<References>.GetInstanceFromJson(yamResponse) : null;
