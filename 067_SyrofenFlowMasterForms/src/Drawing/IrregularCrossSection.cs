@@ -308,7 +308,9 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
             double xIntercept = 0;
             double xIntercept2 = 0;
-            // Throws when fewer than two points exist, because m_Sections is then empty.
+            // Fewer than two points give no segments, so nothing is drawn.
+            if (m_Sections.Count == 0)
+                return;
             Line aline = (Line)m_Sections[0];
             //Set the starting section of the wetted area
             m_Sections.Insert(0, new Line(aline.x1, Math.Min(-(float)IrregularWorksheetElement.WaterSurfaceElevation, aline.y1), aline.x1, aline.y1));
