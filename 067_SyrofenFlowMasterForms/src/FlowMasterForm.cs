@@ -148,9 +148,13 @@ namespace Syrofen.FlowMaster.Forms
 
                     if (project == ((ProjectExplorerTreeProjectNodeModel)path[0]).Project)
                     {
-						// Only the first deleted id is compared. A form whose m_ElementID is still
+						// Every deleted id is compared. A form whose m_ElementID is still
 						// -1 closes on any deletion in its own project.
-						if (e.ElementIds[0] == m_ElementID || m_ElementID == -1)
+						bool elementDeleted = m_ElementID == -1;
+						foreach (int deletedId in e.ElementIds)
+							if (deletedId == m_ElementID)
+								elementDeleted = true;
+						if (elementDeleted)
 							Close();
                     }
 				}
