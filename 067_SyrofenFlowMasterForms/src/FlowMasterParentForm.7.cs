@@ -718,7 +718,7 @@ namespace Syrofen.FlowMaster.Forms
 
         private void menuButtonItemViewEngineeringLibraries_Click(object sender, EventArgs e)
         {
-            if (InitState.m_ProjectExplorerFirstTime)
+            if (InitState.m_EnggLibraryExplorerFirstTime)
             {
                 FlowMasterEngineeringLibraryExplorerPropertiesControl.Visible = true;
                 InitializeEngineeringLibraryControl();
