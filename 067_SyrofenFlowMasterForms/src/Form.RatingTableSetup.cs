@@ -263,6 +263,10 @@ namespace Syrofen.FlowMaster.Forms
 				{
 					components.Dispose();
 				}
+				if(m_tablemodel != null)
+				{
+					m_tablemodel.ItemsChanged -= new ItemsChangedEventHandler(m_tablemodel_ItemsChanged);
+				}
 			}
 			base.Dispose( disposing );
 		}
