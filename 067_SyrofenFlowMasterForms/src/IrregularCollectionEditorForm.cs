@@ -350,6 +350,7 @@ namespace Syrofen.FlowMaster.Forms
             this.statusBarPanel});
 			this.statusBar.Size = new System.Drawing.Size(592, 16);
 			this.statusBar.SizingGrip = false;
+			this.statusBar.ShowPanels = true;
 			this.statusBar.TabIndex = 2;
 			// 
 			// statusBarPanel
@@ -510,8 +511,10 @@ namespace Syrofen.FlowMaster.Forms
 			collectionFieldDefinitionControlSections.FlexGridControl.Refresh();
 			collectionFieldDefinitionControlSegments.FlexGridControl.Refresh();
 
-			// The checks run before drawing. Neither check clears an earlier error, so a message
-			// stays until something else overwrites it.
+			// The checks run before drawing. Any earlier error is cleared first, so only problems
+			// in the current data are shown.
+			statusBarPanel.Text = string.Empty;
+			statusBarPanel.Icon = null;
 			CheckForLineIntersection();
 			CheckSegmentDefinition();
 			DrawGraph();
@@ -646,8 +649,8 @@ namespace Syrofen.FlowMaster.Forms
 				{
 					// Roughness is given as a height for the White-Colebrook and Chen pipe-flow
 					// methods, so those methods get a different message. This message goes to
-					// statusBar.Text, while the intersection message goes to statusBarPanel.Text.
-					statusBar.Text = SelectedFrictionMethod == SelectedFrictionMethod.WhiteColebrook || SelectedFrictionMethod == SelectedFrictionMethod.ChenPipeFlow ? TextManager.Current["fmRoughnessHeightMustBeGreaterThanZero"] : TextManager.Current["fmRoughnessMustBeGreaterThanZero"];
+					// statusBarPanel.Text, like the intersection message.
+					statusBarPanel.Text = SelectedFrictionMethod == SelectedFrictionMethod.WhiteColebrook || SelectedFrictionMethod == SelectedFrictionMethod.ChenPipeFlow ? TextManager.Current["fmRoughnessHeightMustBeGreaterThanZero"] : TextManager.Current["fmRoughnessMustBeGreaterThanZero"];
 					statusBarPanel.Alignment = HorizontalAlignment.Left;
 					statusBarPanel.Icon = (Icon)GraphicResourceManager.Current["error"];
 					break;
