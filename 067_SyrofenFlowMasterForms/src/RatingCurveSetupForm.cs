@@ -154,7 +154,36 @@ namespace Syrofen.FlowMaster.Forms
 			// before any edit.
 			ValidateRatingCurveInputs();
 
+			fdcVs.FieldDefinition.ValueSet += new EventHandler(RatingCurveSetupForm_ValueSetVs);
+			fdcVarying.FieldDefinition.ValueSet += new EventHandler(RatingCurveSetupForm_ValueSetVarying);
+			fdcVsMinimum.FieldDefinition.ValueSet += new EventHandler(RatingCurveSetupForm_ValueSet);
+			fdcVsMaximum.FieldDefinition.ValueSet += new EventHandler(RatingCurveSetupForm_ValueSet);
+			fdcVsIncrement.FieldDefinition.ValueSet += new EventHandler(RatingCurveSetupForm_ValueSet);
+			fdcVaryingMinimum.FieldDefinition.ValueSet += new EventHandler(RatingCurveSetupForm_ValueSet);
+			fdcVaryingMaximum.FieldDefinition.ValueSet += new EventHandler(RatingCurveSetupForm_ValueSet);
+			fdcVaryingIncrement.FieldDefinition.ValueSet += new EventHandler(RatingCurveSetupForm_ValueSet);
+
 			Cursor.Current = Cursors.Default;
+		}
+
+		/// <summary>
+		/// The field definitions belong to the worksheet's editor model and outlive this dialog,
+		/// so the value-set handlers added in InitializeBindings are removed when it closes.
+		/// </summary>
+		protected override void DisposeEvents()
+		{
+			if (fdcVs.FieldDefinition != null)
+			{
+				fdcVs.FieldDefinition.ValueSet -= new EventHandler(RatingCurveSetupForm_ValueSetVs);
+				fdcVarying.FieldDefinition.ValueSet -= new EventHandler(RatingCurveSetupForm_ValueSetVarying);
+				fdcVsMinimum.FieldDefinition.ValueSet -= new EventHandler(RatingCurveSetupForm_ValueSet);
+				fdcVsMaximum.FieldDefinition.ValueSet -= new EventHandler(RatingCurveSetupForm_ValueSet);
+				fdcVsIncrement.FieldDefinition.ValueSet -= new EventHandler(RatingCurveSetupForm_ValueSet);
+				fdcVaryingMinimum.FieldDefinition.ValueSet -= new EventHandler(RatingCurveSetupForm_ValueSet);
+				fdcVaryingMaximum.FieldDefinition.ValueSet -= new EventHandler(RatingCurveSetupForm_ValueSet);
+				fdcVaryingIncrement.FieldDefinition.ValueSet -= new EventHandler(RatingCurveSetupForm_ValueSet);
+			}
+			base.DisposeEvents();
 		}
 
 		protected override void SyrofenForm_Closing(object sender, CancelEventArgs e)
