@@ -393,12 +393,15 @@ namespace Syrofen.FlowMaster.Forms
                     }
                     break;
                 case "Report":
-                    PrintPreview();
+                    if (FormModel is FlexTableFormModel)
+                        PrintPreview();
                     break;
                 case "Edit":
                     // Relies on the form's Tag having been set to a
                     // SupportElementFlexTableManagerElement by whoever opened it; otherwise the
                     // cast throws.
+                    if (!(base.Tag is SupportElementFlexTableManagerElement) || !(FormModel is FlexTableFormModel))
+                        break;
                     FlexTableManagerElement tableManagerElement = (SupportElementFlexTableManagerElement)base.Tag;
                     TableEditorFormModel tableEditorFormModel = new TableEditorFormModel("FlexTableFormModel", ((FlexTableFormModel)FormModel).FlexTableApplicationModel, "25236");
                     FlexTableColumnPickerControlModel columnPickerControlModel = new FlexTableColumnPickerControlModel("FlexTableColumnPickerControlModel", ((FlexTableFormModel)FormModel).FlexTableApplicationModel, tableManagerElement, ((FlexTableFormModel)FormModel).FlexTableDefinitionEventChannel, false);
@@ -418,8 +421,7 @@ namespace Syrofen.FlowMaster.Forms
         /// <summary>
         /// Shows "filtered of unfiltered" counts and lists each active filter and sort in tooltips.
         /// The first entry gets a heading, later ones a leading comma. The loops index the arrays
-        /// directly, so a null FilterContext or SortContext throws even though the flags allow
-        /// null.
+        /// only while the matching flag is set, so a null FilterContext or SortContext is skipped.
         /// </summary>
         private void UpdateStatusBar()
         {
@@ -428,7 +430,7 @@ namespace Syrofen.FlowMaster.Forms
             bool filterEnabled = (filterContext != null && filterContext.Length > 0);
             statusBarPanelFiltered.Text = filterEnabled ? TextManager.Current["statusBarFiltered"] : String.Empty;
             statusBarPanelFiltered.ToolTipText = String.Empty;
-            for (int i = 0; i < filterContext.Length; i++)
+            for (int i = 0; filterEnabled && i < filterContext.Length; i++)
                 statusBarPanelFiltered.ToolTipText += (i > 0 ? "," : TextManager.Current["statusBarActiveFilters"]) + "\n" + filterContext[i].ColumnDefinition.Label + " " + TextManager.Current[filterContext[i].ComparisonOperator.ToString()] + " " + filterContext[i].Value;
 
             //Update CountStatusLabel
@@ -443,7 +445,7 @@ namespace Syrofen.FlowMaster.Forms
             bool sortEnabled = (sortContext != null && sortContext.Length > 0);
             statusBarPanelSorted.Text = sortEnabled ? TextManager.Current["statusBarSorted"] : String.Empty;
             statusBarPanelSorted.ToolTipText = String.Empty;
-            for (int i = 0; i < sortContext.Length; i++)
+            for (int i = 0; sortEnabled && i < sortContext.Length; i++)
                 statusBarPanelSorted.ToolTipText += (i > 0 ? "," : TextManager.Current["statusBarSortedBy"]) + "\n" + sortContext[i].ColumnDefinition.Label + " (" + TextManager.Current[sortContext[i].SortOrder.ToString()] + ")";
         }
 
