@@ -314,14 +314,14 @@ namespace Bentley.EngineeringContent.SelectionCriteria
             {
             // invalid chars are chars that are not part of legal SQL LIKE pattern or will wreak havoc with the regex
             // this regex .Replace takes the invalid char and surrounds them with \ so they can be used in a regex pattern
-            likePattern = Regex.Replace (likePattern, @"([^a-zA-Z0-9_%\\ ]+)", @"\$1");
+            likePattern = Regex.Replace (likePattern, @"([^a-zA-Z0-9_%\\ ])", @"\$1");
 
             // this regex .Replace searched for wildcard chars (%_) and uses the evaluator function below to determine how to replace them
             // sterilizes and converts the value string into a valid regex pattern
             string regexPattern = Regex.Replace (likePattern, @"(?<escaped>[\\]?)(?<wildcard>_|\%)", new MatchEvaluator (ReplaceECCriteriaWildcards));
 
-            // strip out escape chars (\).  these were just used for regex pattern determination at this point and now need to be removed
-            regexPattern = regexPattern.Replace (@"\", String.Empty);
+            // strip out the LIKE escape chars (\); the ones added above before regex metacharacters stay so those match literally
+            regexPattern = Regex.Replace (regexPattern, @"\\(?=[\w%\\ ]|$)", String.Empty);
             // Anchored at both ends so the whole value must match, as in SQL LIKE; e.g. "ab%"
             // becomes "^ab.*$".
             return new Regex (String.Format (CultureInfo.InvariantCulture, "^{0}$", regexPattern));
@@ -338,9 +338,9 @@ namespace Bentley.EngineeringContent.SelectionCriteria
             if (noEscapes)
                 {
                 value = value.Replace("%", ".*");
-                // "_" becomes ".?", so it matches zero or one character, unlike SQL's exactly one;
-                // e.g. "a_c" matches "ac".
-                value = value.Replace("_", ".?");
+                // "_" becomes ".", so it matches exactly one character, as in SQL;
+                // e.g. "a_c" matches "abc" but not "ac".
+                value = value.Replace("_", ".");
                 }
             return value;
             }
@@ -383,7 +383,7 @@ namespace Bentley.EngineeringContent.SelectionCriteria
 
             // BinarySearch needs the list sorted with the same ordering it searches by; both use
             // an invariant-culture Comparer.
-            m_lookupList.Sort ();
+            m_lookupList.Sort (m_comparer);
             }
 
         public override bool Match (IECInstance ecInstance)
@@ -459,10 +459,15 @@ namespace Bentley.EngineeringContent.SelectionCriteria
 
             IOgcPoint instanceLowerLeft = null;
             IOgcPoint instanceUpperRight = null;
+            double instanceMinX = 0, instanceMinY = 0, instanceMaxX = 0, instanceMaxY = 0;
             if (null != instanceGeometry)
                 {
                 instanceLowerLeft = instanceGeometry.LowerLeft;
                 instanceUpperRight = instanceGeometry.UpperRight;
+                instanceMinX = instanceLowerLeft.X;
+                instanceMinY = instanceLowerLeft.Y;
+                instanceMaxX = instanceUpperRight.X;
+                instanceMaxY = instanceUpperRight.Y;
                 }
             else if (null != arrayValue)
                 {
@@ -477,20 +482,24 @@ namespace Bentley.EngineeringContent.SelectionCriteria
                             {
                             if (null == instanceLowerLeft)
                                 {
-                                // The first geometry's corner points are used directly, so the
-                                // Min/Max below write into that geometry's own points.
+                                // The first geometry's corner points seed the bounds; the
+                                // Min/Max below update copies of their coordinates.
                                 instanceLowerLeft = anInstanceGeometry.LowerLeft;
                                 instanceUpperRight = anInstanceGeometry.UpperRight;
+                                instanceMinX = instanceLowerLeft.X;
+                                instanceMinY = instanceLowerLeft.Y;
+                                instanceMaxX = instanceUpperRight.X;
+                                instanceMaxY = instanceUpperRight.Y;
                                 }
                             else
                                 {
                                 // Calculate a bounding envelope around them
                                 // Note - this is not a correct union 
                                 //        - it generates a new envelope around both geometries, rather than a union containing both geometries
-                                instanceLowerLeft.X = Math.Min (instanceLowerLeft.X, anInstanceGeometry.LowerLeft.X);
-                                instanceLowerLeft.Y = Math.Min (instanceLowerLeft.Y, anInstanceGeometry.LowerLeft.Y);
-                                instanceUpperRight.X = Math.Max (instanceUpperRight.X, anInstanceGeometry.UpperRight.X);
-                                instanceUpperRight.Y = Math.Max (instanceUpperRight.Y, anInstanceGeometry.UpperRight.Y);
+                                instanceMinX = Math.Min (instanceMinX, anInstanceGeometry.LowerLeft.X);
+                                instanceMinY = Math.Min (instanceMinY, anInstanceGeometry.LowerLeft.Y);
+                                instanceMaxX = Math.Max (instanceMaxX, anInstanceGeometry.UpperRight.X);
+                                instanceMaxY = Math.Max (instanceMaxY, anInstanceGeometry.UpperRight.Y);
                                 }
                             }
                         }
@@ -517,28 +526,28 @@ namespace Bentley.EngineeringContent.SelectionCriteria
                     {                   
                     // Contains tests that the instance box lies entirely inside the search box,
                     // edges included; e.g. instance 1..2 inside search 0..3 on both axes is true.
-                    return (instanceLowerLeft.X >= searchLowerLeft.X) &&
-                        (instanceUpperRight.X <= searchUpperRight.X) &&
-                        (instanceLowerLeft.Y >= searchLowerLeft.Y) &&
-                        (instanceUpperRight.Y <= searchUpperRight.Y);
+                    return (instanceMinX >= searchLowerLeft.X) &&
+                        (instanceMaxX <= searchUpperRight.X) &&
+                        (instanceMinY >= searchLowerLeft.Y) &&
+                        (instanceMaxY <= searchUpperRight.Y);
                     }
                 case ECSpatialComparisonOperations.SPATIALCOMP_Overlap:
                     {
                     // Overlap is true when the boxes share any point, so boxes that only touch at
                     // an edge count.
-                    return (instanceLowerLeft.X <= searchUpperRight.X) &&
-                        (instanceUpperRight.X >= searchLowerLeft.X) &&
-                        (instanceLowerLeft.Y <= searchUpperRight.Y) &&
-                        (instanceUpperRight.Y >= searchLowerLeft.Y);
+                    return (instanceMinX <= searchUpperRight.X) &&
+                        (instanceMaxX >= searchLowerLeft.X) &&
+                        (instanceMinY <= searchUpperRight.Y) &&
+                        (instanceMaxY >= searchLowerLeft.Y);
                     }
                 case ECSpatialComparisonOperations.SPATIALCOMP_Void:
                     {
                     // Void is the exact negation of Overlap: true only when the boxes are strictly
                     // apart on some axis.
-                    return (instanceUpperRight.X < searchLowerLeft.X) ||
-                        (instanceLowerLeft.X > searchUpperRight.X) ||
-                        (instanceUpperRight.Y < searchLowerLeft.Y) ||
-                        (instanceLowerLeft.Y > searchUpperRight.Y);
+                    return (instanceMaxX < searchLowerLeft.X) ||
+                        (instanceMinX > searchUpperRight.X) ||
+                        (instanceMaxY < searchLowerLeft.Y) ||
+                        (instanceMinY > searchUpperRight.Y);
                     }
                 default:
                     {
