@@ -41,7 +41,7 @@ namespace Bentley.EngineeringContent.SelectionCriteria
                 // kind; otherwise existing values are kept.
                 Type portionOfTypeToValidate = PropertyType.GetType();
                 Type propertyType = value.GetType();
-                if (!portionOfTypeToValidate.IsInstanceOfType (propertyType))
+                if (!portionOfTypeToValidate.IsAssignableFrom (propertyType))
                 {
                     // Cleared first so a failure while building the new array does not leave a
                     // list of the old element type.
