@@ -55,9 +55,8 @@ namespace Bentley.EngineeringContent.SelectionCriteria
             if (m_distinct)
                 output.WriteLine (linePrefix + "[duplicate instances not allowed]");
 
-            // Entries are cast to String here and in Clone, so anything else added to the list
-            // throws.
-            foreach (String name in PropertiesToInclude)
+            // Entries are written using their string form, whatever their type.
+            foreach (object name in PropertiesToInclude)
             {
                 output.WriteLine (linePrefix + "    " + name);
             }
@@ -100,7 +99,7 @@ namespace Bentley.EngineeringContent.SelectionCriteria
         {
             ECPropertySelectClassCriteria newCriteria = new ECPropertySelectClassCriteria ( ClassDefinition);
 
-            foreach (String toIncludeProperty in PropertiesToInclude)
+            foreach (object toIncludeProperty in PropertiesToInclude)
             {
                 // Appending at Count keeps the original order of the property names.
                 newCriteria.PropertiesToInclude.Insert (newCriteria.PropertiesToInclude.Count, toIncludeProperty);
