@@ -330,6 +330,9 @@ namespace Steema.TeeChart.Animations {
 
     protected virtual void Assign(Animation t) {
       t.Active = this.Active;
+      t.Target = this.Target;
+      t.Trigger = this.Trigger;
+      t.Speed = this.Speed;
     }
 
     public object Clone() {
@@ -390,6 +393,14 @@ namespace Steema.TeeChart.Animations {
       // until DoSeriesPointer starts it.
       this.timer = new System.Threading.Timer(new System.Threading.TimerCallback(timer_Tick), null, System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
       this.timer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
+    }
+
+    protected override void Dispose(bool disposing) {
+      if(disposing) {
+        this.timer.Dispose();
+      }
+
+      base.Dispose(disposing);
     }
     [DefaultValue(10)]
     public int SizeBy {
