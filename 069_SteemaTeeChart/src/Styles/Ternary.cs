@@ -260,6 +260,7 @@ namespace Steema.TeeChart.Styles {
 				else {
 					tmpStr = "";
 				}
+				return tmpStr;
 			}
 
       // LegendToValueIndex maps the legend row to a value index, which is then used to read the
@@ -412,9 +413,8 @@ namespace Steema.TeeChart.Styles {
 				this.OnGetPointerStyle(index, ref pointerStyle, ref valueColor);
 
         Point p = this.CalcPointFromValues(this.XValues[index], this.YValues[index], this.ZValues[index]);
-				// Appends the pixel position of this point so that hit-testing in ClickedPoint can
-				// find it later. Points skipped because they are transparent or the pointer is
-				// hidden are not added.
+				// Appends the pixel position of this point to FPlotPoints. Points skipped because
+				// they are transparent or the pointer is hidden are not added.
 				FPlotPoints = (Point[])Utils.SetLength(FPlotPoints, FPlotPoints.Length + 1, typeof(Point));
         ref Point f = ref FPlotPoints[FPlotPoints.Length - 1];
 				f = p;
@@ -489,8 +489,8 @@ namespace Steema.TeeChart.Styles {
 			}
 			this.DrawAxes();
 			// FPlotPoints is emptied here and then grown by one entry for each visible point drawn
-			// in DrawValue. Clicked reads it by value index, so its indices match only when every
-			// point from index 0 was drawn.
+			// in DrawValue. Its indices match value indices only when every point from index 0
+			// was drawn.
 			this.FPlotPoints = (Point[])Utils.SetLength(this.FPlotPoints, 0, typeof(Point));
 			// paletteLength is captured before GeneratePalette so that loop runs over a fixed
 			// count.
@@ -1231,7 +1231,7 @@ namespace Steema.TeeChart.Styles {
     }
 
     /// <summary>
-    /// Returns -1 for an index of -1 or one past the value count. Otherwise it tests the stored
+    /// Returns -1 for an index of -1 or one past the value count. Otherwise it tests the point's
     /// pixel position against the pointer shape. With the pointer hidden, only an exact pixel match
     /// counts as a hit.
     /// </summary>
@@ -1251,8 +1251,9 @@ namespace Steema.TeeChart.Styles {
 
       if (!sayes)
       {
-        Clicked.tmpX = FPlotPoints[Index].X;
-        Clicked.tmpY = FPlotPoints[Index].Y;
+        Point plotPoint = this.CalcPointFromValues(this.XValues[Index], this.YValues[Index], this.ZValues[Index]);
+        Clicked.tmpX = plotPoint.X;
+        Clicked.tmpY = plotPoint.Y;
         // Only a pointer hit raises ClickPointer; an exact-pixel match returns the index without
         // raising the event.
         if (this.FPointer.Visible && this.ClickedPointer(Index, Clicked.tmpX, Clicked.tmpY, Clicked.X, Clicked.Y))
