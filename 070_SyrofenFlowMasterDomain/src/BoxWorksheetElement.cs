@@ -1169,7 +1169,7 @@ namespace Syrofen.FlowMaster.Domain
          {
             // This is recomputed on every read from m_SubReach, which exists only after
             // ProfilePoints has been built. The result is also written to the user data field.
-            this.ProfileHeadloss = m_ProfileHeadloss = m_DirectStepProfileCalculator.CalculateHeadloss(m_SubReach);            
+            this.ProfileHeadloss = m_ProfileHeadloss = m_DirectStepProfileCalculator.CalculateHeadloss(this.SubReach);            
             return m_ProfileHeadloss;
          }
          set
@@ -1217,7 +1217,7 @@ namespace Syrofen.FlowMaster.Domain
          {
             // This is recomputed on every read from m_SubReach. The backwater choice is passed as
             // its integer enum value.
-            this.DownstreamVelocity = m_DownstreamVelocity = m_DirectStepProfileCalculator.CalculateDownstreamVelocity(m_SubReach, (int)this.SelectedGVFBackwater);
+            this.DownstreamVelocity = m_DownstreamVelocity = m_DirectStepProfileCalculator.CalculateDownstreamVelocity(this.SubReach, (int)this.SelectedGVFBackwater);
             return m_DownstreamVelocity;
          }
          set
@@ -1235,7 +1235,7 @@ namespace Syrofen.FlowMaster.Domain
          {
             // This is recomputed on every read from m_SubReach, like DownstreamVelocity. The
             // backwater choice is passed as its integer enum value.
-            this.UpstreamVelocity = m_UpstreamVelocity = m_DirectStepProfileCalculator.CalculateUpstreamVelocity(m_SubReach, (int)this.SelectedGVFBackwater);
+            this.UpstreamVelocity = m_UpstreamVelocity = m_DirectStepProfileCalculator.CalculateUpstreamVelocity(this.SubReach, (int)this.SelectedGVFBackwater);
             return m_UpstreamVelocity;
          }
          set
