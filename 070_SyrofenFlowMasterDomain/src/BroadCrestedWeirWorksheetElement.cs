@@ -46,12 +46,17 @@ namespace Syrofen.FlowMaster.Domain
 
 		#region Public Methods
 		/// <summary>
-		/// Solving clears only the derived values. Discharge, elevations, breadth and length keep
-		/// their cached values, so an input changed after the first read is not picked up by this
-		/// instance.
+		/// Solving clears the input and derived values, so each is reread from its stored field
+		/// or recomputed.
 		/// </summary>
 		public override void Solve()
 		{
+			m_Discharge = Double.NaN;
+			m_HeadwaterElevation = Double.NaN;
+			m_CrestElevation = Double.NaN;
+			m_TailwaterElevation = Double.NaN;
+			m_CrestBreadth = Double.NaN;
+			m_CrestLength = Double.NaN;
 			m_HeadwaterHeightAboveCrest = Double.NaN;
 			m_TailwaterHeightAboveCrest = Double.NaN;
 			m_WeirCoefficient = Double.NaN;
