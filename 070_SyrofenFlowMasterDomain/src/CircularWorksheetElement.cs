@@ -73,7 +73,7 @@ namespace Syrofen.FlowMaster.Domain
         /// <summary>
         /// Reading each result property makes it compute its value and write it to the manager's
         /// field. That is why the values are read and then thrown away. Each getter pulls in the
-        /// values it depends on, so the reading order here does not decide what is solved first.
+        /// values it depends on. The profile points are read before the profile results that rest on them.
         /// base.Solve runs first, before any of these reads.
         /// </summary>
         public override void Solve()
@@ -99,6 +99,7 @@ namespace Syrofen.FlowMaster.Domain
             double frictionFactor = FrictionFactor;
             double reynoldsNumber = ReynoldsNumber;
             double percentFull = PercentFull;
+            ArrayList profilePoints = ProfilePoints;
             double upstreamDepth = UpstreamDepth;
             double downstreamDepth = DownstreamDepth;
             double averageEndDepthOverRise = AverageEndDepthOverRise;
@@ -977,6 +978,7 @@ namespace Syrofen.FlowMaster.Domain
                         // When the upstream depth is given, the calculator passes back the
                         // downstream depth through m_DownstreamDepth.
                         m_ProfilePoints = m_DirectStepProfileCalculator.CalculateOnePipePointsGivenUpstream(m_SubReach, ref m_DownstreamDepth, NumberOfSteps, out message);
+                        DownstreamDepth = m_DownstreamDepth;
                     }
                     this.CalculationMessages = message;
                     // These values come from the run above and are stored with the worksheet. The
