@@ -117,6 +117,8 @@ namespace Syrofen.FlowMaster.Domain
 			{
 				return;
 			}
+			// Build the profile first so the subreach and depth ratios exist before they are read.
+			ArrayList profilePoints = ProfilePoints;
 			topWidth = UpstreamDepth;
 			topWidth = DownstreamDepth;
 			topWidth = AverageEndDepthOverRise;
@@ -193,8 +195,13 @@ namespace Syrofen.FlowMaster.Domain
 					}
 				}
 
-				// Always reads the coefficient field. The cache only marks that the solve or
+				// Reads the field for the selected friction method. The cache only marks that the solve or
 				// lookup has already happened.
+				if ((SelectedFrictionMethod == SelectedFrictionMethod.DarcyWeisbachColebrookWhite) ||
+					(SelectedFrictionMethod == SelectedFrictionMethod.DarcyWeisbachSwameeJain))
+				{
+					return (double)((EllipseWorksheetElementManager)Manager).RoughnessHeightField.GetValue(Id);
+				}
 				return (double)((EllipseWorksheetElementManager)Manager).RoughnessCoefficientField.GetValue(Id);
 			}
 			set
@@ -990,6 +997,7 @@ namespace Syrofen.FlowMaster.Domain
 					{
 						m_SubReach.Station1.Depth = UpstreamDepth;
 						m_ProfilePoints = m_DirectStepProfileCalculator.CalculateOnePipePointsGivenUpstream(m_SubReach, ref m_DownstreamDepth, NumberOfSteps, out calculationMessages);
+						DownstreamDepth = m_DownstreamDepth;
 					}
 
 					CalculationMessages = calculationMessages;
