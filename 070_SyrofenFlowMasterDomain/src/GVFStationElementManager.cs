@@ -62,12 +62,11 @@ namespace Syrofen.FlowMaster.Domain
         }
             
 		/// <summary>
-		/// Depth is in feet but uses the Area_Thousandths formatter, unlike Distance, which uses
-		/// Length_Thousandths.
+		/// Depth is in feet and uses the Length_Thousandths formatter, like Distance.
 		/// </summary>
 		private IField NewDepthField()
 		{
-			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Depth", typeof(Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Area_Thousandths), Unit.Feet, null, "fmDepth", null, null, 0.0d), this, "Depth");
+			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("Depth", typeof(Double), Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Length_Thousandths), Unit.Feet, null, "fmDepth", null, null, 0.0d), this, "Depth");
         }
 
         private IField NewFlowAreaField()
