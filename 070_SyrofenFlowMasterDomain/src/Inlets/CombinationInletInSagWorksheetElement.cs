@@ -537,7 +537,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             }
             set
             {
-                m_ActiveGrateWeirLength = value;
+                m_HeightAcrossGrate = value;
             }
         }
 
@@ -672,6 +672,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
         private double m_TotalDepression = double.NaN;
         private double m_OpenGrateArea = double.NaN;
         private double m_ActiveGrateWeirLength = double.NaN;
+        private double m_HeightAcrossGrate = double.NaN;
         private ArrayList m_RatingTableSetupCollection= new ArrayList();
         ComboInletInSag m_CombinationInletInSagCalculator = new ComboInletInSag();
         ConventionalGutterSection m_GutterSectionCalculator = new ConventionalGutterSection();
