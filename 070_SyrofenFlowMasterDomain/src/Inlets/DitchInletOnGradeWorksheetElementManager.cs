@@ -92,6 +92,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
       FlowAreaField.SetValue(destinationID, FlowAreaField.GetValue(sourceID));
       FlowTypeField.SetValue(destinationID, FlowTypeField.GetValue(sourceID));
       FrontalFlowFactorField.SetValue(destinationID, FrontalFlowFactorField.GetValue(sourceID));
+      GrateFlowOptionField.SetValue(destinationID, GrateFlowOptionField.GetValue(sourceID));
       FroudeNumberField.SetValue(destinationID, FroudeNumberField.GetValue(sourceID));
       GrateFlowRatioField.SetValue(destinationID, GrateFlowRatioField.GetValue(sourceID));
       GrateLengthField.SetValue(destinationID, GrateLengthField.GetValue(sourceID));
