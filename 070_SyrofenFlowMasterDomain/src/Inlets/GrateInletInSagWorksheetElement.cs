@@ -188,6 +188,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
 					// width is zero or negative.
 					if(this.GrateWidth > this.GutterWidth && this.GutterWidth > 0)
 					{
+						m_GrateWidth = double.NaN;
 						throw new Exception(TextManager.Current["fmGrateWidthExceedsSectionWidth"]);
 					}
 				}
@@ -291,10 +292,10 @@ namespace Syrofen.FlowMaster.Domain.Inlets
 
 					// Clogging is a fraction, so the valid range is from 0 up to, but not
 					// including, 1 (0% to under 100%). A value of 1 or more, or below 0, throws. A
-					// rejected value stays in the cache, so a second read returns it without
-					// throwing.
+					// rejected value is cleared from the cache, so a second read checks it again.
 					if(this.m_Clogging >= 1.0 || this.m_Clogging < 0.0)
 					{
+						m_Clogging = double.NaN;
 						throw new Exception(TextManager.Current["fmCloggingPercentageMustBeBetween0And100"]);
 					}
 				}
