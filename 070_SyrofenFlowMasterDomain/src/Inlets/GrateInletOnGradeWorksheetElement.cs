@@ -334,9 +334,9 @@ namespace Syrofen.FlowMaster.Domain.Inlets
                                         GrateWidthField).GetValue(this.Id);
 
                     // The check runs only when the gutter width is positive. So a gutter width of
-                    // zero or less lets any grate width through. It reads the width through the
-                    // property, which by now returns the cached field.
-                    if (this.GrateWidth > this.GutterWidth && this.GutterWidth > 0.0)
+                    // zero or less lets any grate width through. It reads the width from the
+                    // cached field.
+                    if (this.m_GrateWidth > this.GutterWidth && this.GutterWidth > 0.0)
                     {
                         throw new Exception(TextManager.Current["fmGrateWidthExceedsSectionWidth"]);
                     }
