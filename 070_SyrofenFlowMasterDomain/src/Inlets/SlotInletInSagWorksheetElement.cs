@@ -151,13 +151,13 @@ namespace Syrofen.FlowMaster.Domain.Inlets
 				if (double.IsNaN(m_SlotWidth))
 				{
 					// The field value is cached and written back to the same field. If it is wider
-					// than the gutter, it throws on the first read only; later reads return the
-					// cached value without checking.
-					SlotWidth = m_SlotWidth = (double)((SlotInletInSagWorksheetElementManager)Manager).SlotWidthField.GetValue(Id);
-					if (m_SlotWidth > GutterWidth)
+					// than the gutter, it throws and nothing is cached, so every read checks again.
+					double slotWidth = (double)((SlotInletInSagWorksheetElementManager)Manager).SlotWidthField.GetValue(Id);
+					if (slotWidth > GutterWidth)
 					{
 						throw new Exception(TextManager.Current["fmSlotWidthExceedsGutterWidth"]);
 					}
+					SlotWidth = m_SlotWidth = slotWidth;
 				}
 				return m_SlotWidth;
 			}
