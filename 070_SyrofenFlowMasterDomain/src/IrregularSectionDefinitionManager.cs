@@ -22,10 +22,13 @@ namespace Syrofen.FlowMaster.Domain
 
 		public override FieldCollection SupportedFields()
 		{
-			// Each call appends a new station field and a new elevation field to the same instance
-			// collection, so a second call returns four fields.
-			fields.Add(NewStationField());
-			fields.Add(NewElevationField());
+			// The first call adds a station field and an elevation field to the instance
+			// collection; later calls return the same two fields.
+			if (fields.Count == 0)
+			{
+				fields.Add(NewStationField());
+				fields.Add(NewElevationField());
+			}
 			return fields;
 		}
 
@@ -62,8 +65,8 @@ namespace Syrofen.FlowMaster.Domain
 
 		private IEditField NewStationField()
 		{
-			// Station is a double in feet, shown with the Bearing2 formatter.
-			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("IrregularSectionDefinitionElement.Station", typeof(Double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Bearing2), Unit.Feet, null, "fmStation"), this, "Station");
+			// Station is a double in feet, shown with the Length2 formatter.
+			return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("IrregularSectionDefinitionElement.Station", typeof(Double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Length2), Unit.Feet, null, "fmStation"), this, "Station");
 		}
 
 		private IEditField NewElevationField()
