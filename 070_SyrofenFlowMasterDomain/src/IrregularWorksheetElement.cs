@@ -350,7 +350,8 @@ namespace Syrofen.FlowMaster.Domain
 						throw new ArgumentException(Syrofen.Support.Support.TextManager.Current[ "fmWaterSurfaceElevationCannotBeGreaterThanMaximumElevation" ]);					
 					}
 
-					if (this.WorksheetSolveFor == WorksheetSolveFor.RoughnessCoefficient)
+					if (this.WorksheetSolveFor == WorksheetSolveFor.RoughnessCoefficient ||
+						this.WorksheetSolveFor == WorksheetSolveFor.FullFlowRoughness)
 					{
 			
 						if(ChannelSlope <= 0)
@@ -1145,7 +1146,7 @@ namespace Syrofen.FlowMaster.Domain
 					this.WorksheetSolveFor == WorksheetSolveFor.FullFlowRoughness ||
 					this.WorksheetSolveFor == WorksheetSolveFor.FullFlowSlope)				
 				{
-					if(ChannelSlope <= 0)
+					if(m_ChannelSlope <= 0)
 					{
 						throw new Exception(Syrofen.Support.Support.TextManager.Current[ "fmSlopeMustBeGreaterThanZero" ]);				
 					}
