@@ -77,7 +77,8 @@ namespace Syrofen.FlowMaster.Domain
 
 			// The profile values below are read after UpstreamDepth and DownstreamDepth.
 			// ProfileHeadloss and the velocities use m_SubReach, which these reads do not build,
-			// so whether they find a built subreach depends on an earlier ProfilePoints read.
+			// so ProfilePoints is read first to build the subreach.
+			System.Collections.ArrayList proxy19 = ProfilePoints;
 			double proxy13 = UpstreamDepth;
 			double proxy14 = DownstreamDepth;
 			double proxy15 = DownstreamVelocity;
