@@ -406,10 +406,10 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.Channels
                     try
                     {
                         m_FlowAreaCalculated = true;
-                        // Geometry results are also NaN when the rounded channel slope is zero or
-                        // negative, even though area does not use the slope. With a slope of 0,
-                        // area, perimeter and top width are all NaN.
-                        if (Math.Round(ChannelSlope, 9) <= 0.0d)
+                        // Geometry results are also NaN when the rounded input channel slope is zero
+                        // or negative, even though area does not use the slope. With an input slope
+                        // of 0, area, perimeter and top width are all NaN.
+                        if (WorksheetSolveFor != WorksheetSolveFor.ChannelSlope && Math.Round(ChannelSlope, 9) <= 0.0d)
                         {
                             return m_FlowArea = Double.NaN;
                         }
@@ -441,7 +441,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.Channels
                     try
                     {
                         m_WettedPerimeterCalculated = true;
-                        if (Math.Round(ChannelSlope, 9) <= 0.0d)
+                        if (WorksheetSolveFor != WorksheetSolveFor.ChannelSlope && Math.Round(ChannelSlope, 9) <= 0.0d)
                         {
                             return m_WettedPerimeter = Double.NaN;
                         }
@@ -472,7 +472,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.Channels
                     try
                     {
                         m_TopWidthCalculated = true;
-                        if (Math.Round(ChannelSlope, 9) <= 0.0d)
+                        if (WorksheetSolveFor != WorksheetSolveFor.ChannelSlope && Math.Round(ChannelSlope, 9) <= 0.0d)
                         {
                             return m_TopWidth = Double.NaN;
                         }
