@@ -535,7 +535,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.Pipes
 		{
             get
             {
-                return m_BoxSection.CalculateSlopeFull(Height, FlowArea, WettedPerimeter, DischargeFull, RoughnessCoefficient, KinematicViscosity, FrictionMethod);
+                return m_BoxSection.CalculateSlopeFull(Height, Height * TopWidth, 2.0 * (Height + TopWidth), DischargeFull, RoughnessCoefficient, KinematicViscosity, FrictionMethod);
             }
 			set
 			{
