@@ -186,9 +186,8 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.Pipes
 		{
 			get
 			{
-				// Depth is found from the coefficient tables, which are passed as the raw fields
-				// and may still be null if no property has built them through the lazy getters
-				// yet.
+				// Depth is found from the coefficient tables, which are built through the lazy
+				// getters on first use.
 				if (WorksheetSolveFor == WorksheetSolveFor.NormalDepth)
 				{
 					// If we are solving for something other than roughness or full flow roughness,
@@ -219,7 +218,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.Pipes
 						return Double.NaN;
 					}
 
-					m_Depth = m_EllipseSection.CalculateDepth(RoughnessCoefficient, ChannelSlope, Span, Rise, Discharge, KinematicViscosity, m_UpperLowerThreshold, m_LowerCoefficients, m_MiddleCoefficients, m_UpperCoefficients, FrictionMethod);
+					m_Depth = m_EllipseSection.CalculateDepth(RoughnessCoefficient, ChannelSlope, Span, Rise, Discharge, KinematicViscosity, m_UpperLowerThreshold, LowerCoefficients, MiddleCoefficients, UpperCoefficients, FrictionMethod);
 				}
 				else if (WorksheetSolveFor == WorksheetSolveFor.FullFlowCapacity || WorksheetSolveFor == WorksheetSolveFor.FullFlowSlope || WorksheetSolveFor == WorksheetSolveFor.FullFlowRoughness)
 				{
@@ -290,6 +289,9 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.Pipes
 			set
 			{
 				m_Rise = value;
+				m_LowerCoefficients = null;
+				m_MiddleCoefficients = null;
+				m_UpperCoefficients = null;
 
 			}
 		}
@@ -304,6 +306,9 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.Pipes
 			set
 			{
 				m_Span = value;
+				m_LowerCoefficients = null;
+				m_MiddleCoefficients = null;
+				m_UpperCoefficients = null;
 
 			} 
 		}
@@ -323,8 +328,8 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.Pipes
 		{
 			get 
 			{ 
-				// Wetted perimeter uses the cached coefficient bands, which come from the Rise and
-				// Span seen on first read and are not rebuilt if those change later.
+				// Wetted perimeter uses the cached coefficient bands, which are rebuilt after
+				// Rise or Span change.
 				return m_EllipseSection.CalculateWettedPerimeterGivenCoefficients(Depth, Rise, m_UpperLowerThreshold, LowerCoefficients, MiddleCoefficients, UpperCoefficients); 
 			}
 			set
@@ -586,7 +591,7 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.Pipes
 		}
 
         /// <summary>
-        /// Built once on first read and never reset, so later changes to Rise, Span or the sample
+        /// Built on first read and reset when Rise or Span change; later changes to the sample
         /// settings are not picked up.
         /// </summary>
         private double[] LowerCoefficients
