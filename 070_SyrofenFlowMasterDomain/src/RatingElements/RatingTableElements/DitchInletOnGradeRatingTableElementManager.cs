@@ -34,7 +34,6 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements
             ofieldCollection.Add(NewBottomWidthField());
 
 
-            ofieldCollection.Add(NewDischargeField());
             // The second group covers the inlet: efficiency, grate size, clogging and intercepted
             // flow.
             ofieldCollection.Add(NewEfficiencyField());
