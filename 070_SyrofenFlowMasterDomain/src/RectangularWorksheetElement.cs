@@ -742,14 +742,16 @@ namespace Syrofen.FlowMaster.Domain
                                                                                                         RoughnessCoefficient, FrictionFactor, FrictionMethod, KinematicViscosity);
 
                     string calculationMessages = "";
+                    m_DownstreamDepth = DownstreamDepth;
+                    m_UpstreamDepth = UpstreamDepth;
                     if(SelectedGVFBackwater == GVFBackwater.Backwater)
                     {
-                        ((GraduallyVariedFlowSubreachBase)m_SubReach).Station1.Depth = DownstreamDepth;
+                        ((GraduallyVariedFlowSubreachBase)m_SubReach).Station1.Depth = m_DownstreamDepth;
                         m_ProfilePoints = m_DirectStepProfileCalculator.CalculateOnePipePointsGivenDownstream(m_SubReach, NumberOfSteps, out calculationMessages);
                     }
                     else
                     {
-                        ((GraduallyVariedFlowSubreachBase)m_SubReach).Station1.Depth = UpstreamDepth;
+                        ((GraduallyVariedFlowSubreachBase)m_SubReach).Station1.Depth = m_UpstreamDepth;
                         // In upstream mode the calculator receives m_DownstreamDepth by ref and
                         // may write the computed downstream depth into it. DownstreamDepth is then
                         // stored from that field on the next lines.
@@ -757,9 +759,8 @@ namespace Syrofen.FlowMaster.Domain
                     }
 
                     CalculationMessages = calculationMessages;
-                    // These write back the m_ fields, not the values entered by the user.
-                    // m_UpstreamDepth is never assigned in this class, so it stays NaN unless the
-                    // calculator sets it elsewhere.
+                    // These write back the m_ fields, which hold the stored depths or, in upstream
+                    // mode, the downstream depth computed by the calculator.
                     DownstreamDepth = m_DownstreamDepth;
                     UpstreamDepth = m_UpstreamDepth;
                     GVFProfileType = m_DirectStepProfileCalculator.ProfileDescription;
@@ -835,9 +836,9 @@ namespace Syrofen.FlowMaster.Domain
         {
             get
             {
-                // ProfileHeadloss, DownstreamVelocity and UpstreamVelocity are not cached, and
-                // they use m_SubReach directly. They depend on ProfilePoints or SubReach having
-                // been read first, which Solve does through DownstreamDepth only indirectly.
+                // ProfileHeadloss, DownstreamVelocity and UpstreamVelocity are not cached.
+                // ProfileHeadloss and UpstreamVelocity use m_SubReach directly and depend on it
+                // having been built first; DownstreamVelocity reads SubReach, which builds it.
                 ProfileHeadloss = m_ProfileHeadloss =  m_DirectStepProfileCalculator.CalculateHeadloss((GraduallyVariedFlowSubreachBase)m_SubReach);
                 return m_ProfileHeadloss;
             }
@@ -853,7 +854,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 // The GVFBackwater value is passed as an int, so the calculator depends on the
                 // enum's numeric values.
-                DownstreamVelocity = m_DownstreamVelocity =  m_DirectStepProfileCalculator.CalculateDownstreamVelocity((GraduallyVariedFlowSubreachBase)m_SubReach, (int)SelectedGVFBackwater);
+                DownstreamVelocity = m_DownstreamVelocity =  m_DirectStepProfileCalculator.CalculateDownstreamVelocity((GraduallyVariedFlowSubreachBase)SubReach, (int)SelectedGVFBackwater);
                 return m_DownstreamVelocity;
             }
             set
