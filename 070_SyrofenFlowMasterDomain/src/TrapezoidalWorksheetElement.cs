@@ -101,6 +101,7 @@ namespace Syrofen.FlowMaster.Domain
             double reynoldsNum = ReynoldsNumber;
 
             // solve gvf
+            ArrayList profilePoints = ProfilePoints;
             double upstreamDepth = UpstreamDepth;
             double downstreamDepth = DownstreamDepth;
 
