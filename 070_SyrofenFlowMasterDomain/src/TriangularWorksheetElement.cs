@@ -100,8 +100,8 @@ namespace Syrofen.FlowMaster.Domain
 
 			// The profile values come after the uniform-flow values because ProfileHeadloss and
 			// the velocities use m_SubReach. That is built only when ProfilePoints is first read,
-			// which happens inside UpstreamDepth or DownstreamDepth only if something else has
-			// already asked for it.
+			// so it is read here before the other profile values.
+			ArrayList profilePoints = ProfilePoints;
 			double upstreamDepth = UpstreamDepth;
 			double downstreamDepth = DownstreamDepth;
 			double downstreamVelocity = DownstreamVelocity;
@@ -1029,8 +1029,8 @@ namespace Syrofen.FlowMaster.Domain
 
 					// Value 0 means the known depth is at the downstream end. Otherwise the
 					// upstream depth is given and the calculator solves the downstream depth into
-					// m_DownstreamDepth by ref. The public DownstreamDepth still reads the stored
-					// field.
+					// m_DownstreamDepth by ref, which is then written to the stored field read by
+					// the public DownstreamDepth.
 					if ((int)SelectedGVFBackwater == 0)
 					{
 						m_SubReach.Station1.Depth = DownstreamDepth;
@@ -1042,6 +1042,7 @@ namespace Syrofen.FlowMaster.Domain
 						m_SubReach.Station1.Depth = UpstreamDepth;
 
 						m_ProfilePoints = m_DirectStepProfileCalculator.CalculateOnePipePointsGivenUpstream(m_SubReach, ref m_DownstreamDepth, NumberOfSteps, out calculationMessage);
+						DownstreamDepth = m_DownstreamDepth;
 					}
 
 					CalculationMessages = calculationMessage;
