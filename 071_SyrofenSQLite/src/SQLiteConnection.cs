@@ -87,7 +87,10 @@ namespace Syrofen.SQLite {
             // Statements must be finalized before the handle is closed so their native resources
             // go with it.
             FinalizeActiveStatements();
-            NativeToManagedConnectionMap.Remove((IntPtr)getDbPtr());
+            lock (NativeToManagedConnectionMap)
+            {
+                NativeToManagedConnectionMap.Remove((IntPtr)getDbPtr());
+            }
             sqlite3* db = this.pDb;
             // If closing fails, the exception is thrown before the handle is cleared and the state
             // set to Closed.
@@ -119,7 +122,10 @@ namespace Syrofen.SQLite {
                 }
             }
             pDb = db;
-            NativeToManagedConnectionMap[(IntPtr)db] = this;
+            lock (NativeToManagedConnectionMap)
+            {
+                NativeToManagedConnectionMap[(IntPtr)db] = this;
+            }
             state = ConnectionState.Open;
         }
 
@@ -329,7 +335,12 @@ namespace Syrofen.SQLite {
         private static int OnNativeBusy(IntPtr pArg, int busyCounter)
         {
             SQLiteConnection connection;
-            if (NativeToManagedConnectionMap.TryGetValue(pArg, out connection) && connection.InvokeBusyHandler(busyCounter))
+            bool found;
+            lock (NativeToManagedConnectionMap)
+            {
+                found = NativeToManagedConnectionMap.TryGetValue(pArg, out connection);
+            }
+            if (found && connection.InvokeBusyHandler(busyCounter))
             {
                 return 1;
             }
