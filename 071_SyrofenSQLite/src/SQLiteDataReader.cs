@@ -86,8 +86,8 @@ namespace Syrofen.SQLite {
                             return typeof(Guid);
                         }
                     }
-                    // Blob and NULL columns report char[] unless the declared type mentions GUID.
-                    return typeof(char[]);
+                    // Blob and NULL columns report byte[] unless the declared type mentions GUID.
+                    return typeof(byte[]);
             }
             throw new NotSupportedException();
         }
