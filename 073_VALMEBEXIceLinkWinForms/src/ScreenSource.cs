@@ -161,6 +161,8 @@ namespace VALMEBEX.IceLink.WinForms
 
             var watch = new Stopwatch();
             Bitmap bitmap = null;
+            try
+            {
             while (IsCapturing)
             {
                 //start watch
@@ -241,8 +243,12 @@ namespace VALMEBEX.IceLink.WinForms
                 }
                 ManagedThread.Sleep(sleepTime);
             }
-            // This is set only after the loop exits, which is what DoStop waits for.
-            IsStopped = true;
+            }
+            finally
+            {
+                // This is set only after the loop exits, which is what DoStop waits for.
+                IsStopped = true;
+            }
         }
 
         private bool GetScreenImage(Rectangle region, Bitmap bitmap)
