@@ -301,11 +301,11 @@ namespace VALMEBEX.IceLink.Wpf
             }
 
             // Give the render thread the new buffer and pulse it to wake up the process.
-            _RenderRequested = true;
             _RenderBuffer = buffer;
             // Keeps the buffer alive after this call returns; the render thread releases it with
             // Free.
             _RenderBuffer.Keep();
+            _RenderRequested = true;
             lock (_RenderCondition)
             {
                 _RenderCondition.Pulse();
@@ -355,7 +355,10 @@ namespace VALMEBEX.IceLink.Wpf
                 // that there is a new buffer to process.
                 lock (_RenderCondition)
                 {
-                    _RenderCondition.Halt(); // Wait until we get the next Pulse call.
+                    if (!_Destroying && !_RenderRequested)
+                    {
+                        _RenderCondition.Halt(); // Wait until we get the next Pulse call.
+                    }
                 }
             }
         }
@@ -380,6 +383,7 @@ namespace VALMEBEX.IceLink.Wpf
             }
 
             IntPtr backBuffer = IntPtr.Zero;
+            int backBufferStride = 0;
             // The bitmap is locked on the UI thread, but the copy runs on this thread so the UI is
             // not held up. If destruction stops this step after Lock, the bitmap stays locked.
             if (!DispatchMain(() =>
@@ -407,15 +411,22 @@ namespace VALMEBEX.IceLink.Wpf
 
                 // Copy the contents of the captured buffer into the back buffer of the Bitmap.
                 backBuffer = _Bitmap.BackBuffer;
+                backBufferStride = _Bitmap.BackBufferStride;
             }))
             {
                 return false;
             }
 
             var dataBuffer = videoBuffer.DataBuffer;
-            // Assumes the buffer's length and stride match the bitmap's back buffer. For example,
-            // a 640x480 Bgr24 frame is 921600 bytes.
-            Marshal.Copy(dataBuffer.Data, dataBuffer.Index, backBuffer, dataBuffer.Length);
+            // Copied row by row, each row limited to the shorter of the source and back buffer
+            // strides. For example, a 640x480 Bgr24 frame is 921600 bytes.
+            int rows = videoBuffer.Height;
+            int sourceStride = videoBuffer.Stride;
+            int rowLength = Math.Min(sourceStride, backBufferStride);
+            for (int y = 0; y < rows; y++)
+            {
+                Marshal.Copy(dataBuffer.Data, dataBuffer.Index + y * sourceStride, backBuffer + y * backBufferStride, rowLength);
+            }
             
             if (!DispatchMain(() => 
             {
