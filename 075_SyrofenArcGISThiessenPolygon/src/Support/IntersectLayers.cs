@@ -100,7 +100,7 @@ namespace Syrofen.ArcGIS.ThiessenPolygon.Support
 
             // Generate some new rows in the feature class with the intersection geometry.
             IFeatureCursor pOutputFeatureCursor;
-            // Buffered insert cursor; rows are written as InsertFeature is called.
+            // Buffered insert cursor; the rows are written when it is flushed after the loop.
             pOutputFeatureCursor = pOutputFC.Insert(true);
             IFeature pIntersectFeature = pIntersectFCursor.NextFeature();
             while (null != pIntersectFeature)
@@ -282,6 +282,9 @@ namespace Syrofen.ArcGIS.ThiessenPolygon.Support
                 }
                 pIntersectFeature = pIntersectFCursor.NextFeature();
             }
+            pOutputFeatureCursor.Flush();
+            if (System.Runtime.InteropServices.Marshal.IsComObject(pOutputFeatureCursor))
+                System.Runtime.InteropServices.Marshal.ReleaseComObject(pOutputFeatureCursor);
 
 
 
