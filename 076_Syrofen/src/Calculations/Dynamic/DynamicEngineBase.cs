@@ -199,6 +199,8 @@ namespace Syrofen.Calculations.Dynamic
                     fileCreator.CloseStatus();
                     fileCreator.Dispose();
                 }
+                else if (userNotificationList.Count > 0)
+                    UserNotifications.AddRange(userNotificationList);
 
                 // domainInput and hhRunner are disposed here on every path, including failures, so
                 // the caller must not use either of them after RunAnalysis returns or throws.
@@ -616,6 +618,8 @@ namespace Syrofen.Calculations.Dynamic
                 int nodeId = br.GetNodeID(i);
                 if (nodeId == firstNode || nodeId == secondNode)
                 {
+                    if (foundFirst)
+                        return -1;
                     foundFirst = true;
                     foundFirstNodeIndex = i;
                 }
