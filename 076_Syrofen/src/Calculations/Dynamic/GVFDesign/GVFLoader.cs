@@ -29,9 +29,10 @@ namespace Syrofen.Calculations.Dynamic.GVFDesign
             // The scenario ID is read before SetInputData, because InputData is created for that
             // scenario.
             m_scenarioId = networkInput.DomainDataSet.ScenarioManager.ActiveScenarioID;
-            // The network passed in is replaced here by a new instance, so m_GVFNetwork always
-            // refers to one built by this loader.
-            m_GVFNetwork = new GVFNetwork();
+            // A new instance is created only when no network is passed in, so the caller's
+            // network is the one that gets filled.
+            if (m_GVFNetwork == null)
+                m_GVFNetwork = new GVFNetwork();
             try
             {
                 this.SetInputData();
