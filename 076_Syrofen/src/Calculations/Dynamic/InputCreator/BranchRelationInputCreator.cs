@@ -96,7 +96,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 			}
 
-			FileCreator.EndTask();
+			// The boundary pass adds the remaining steps and ends the task.
+			InputBranchBoundaryAndHydrographNumber();
 
 		}
 
