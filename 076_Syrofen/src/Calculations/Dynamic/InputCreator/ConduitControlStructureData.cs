@@ -191,12 +191,12 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                         int pondId = (int)upstreamPondId;
                         if (pondId == nodeId) //pond connected at headwall node
                         {
-                            if (!NetworkInput.ConduitElementInput().Physical_HasStartControlStructure(conduitId)) //no controls attached at node
+                            if (!NetworkInput.ConduitElementInput().Physical_HasStopControlStructure(conduitId)) //no controls attached at node
                                 return InputData.GetConduitInvertAtNode(conduitId, stopNodeId);            //return invert specified in link
                             else
                             {
-                                int startStructureId = NetworkInput.ConduitElementInput().Physical_StartControlStructureID(conduitId);
-                                return GetLowestInvertInControlStructure(conduitId, stopNodeId, StructurePositions.Start, startStructureId);
+                                int stopStructureId = NetworkInput.ConduitElementInput().Physical_StopControlStructure(conduitId);
+                                return GetLowestInvertInControlStructure(conduitId, stopNodeId, StructurePositions.Stop, stopStructureId);
                             }
                         }
                         else
