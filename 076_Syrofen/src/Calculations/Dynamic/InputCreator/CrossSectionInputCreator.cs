@@ -184,7 +184,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                 }
                 else
                 {
-                    WriteConduitCrossSectionData(linkId, InputData.GetConduitInvertAtNode(linkId, nodeId));
+                    if (InputData.GetDomainElementType(linkId) == DomainElementType.ConduitElementManager)
+                        WriteConduitCrossSectionData(linkId, InputData.GetConduitInvertAtNode(linkId, nodeId));
                 }
             }
             else if (InputData.GetDomainElementType(linkId) == DomainElementType.ConduitElementManager)
