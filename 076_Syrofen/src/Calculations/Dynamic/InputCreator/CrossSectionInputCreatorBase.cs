@@ -1827,7 +1827,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				case CatalogConduitShapeEnum.RectRound:
 					if (onlyWriteType)
 						return KSFB_RectangularRound;
-					// The rise and span units are not set on this path before they are read.
+					// The rise and span are read in feet.
+					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					span = spanCollectionField.GetDoubleValue(rowIndex);
 					rise = riseCollectionField.GetDoubleValue(rowIndex);
 					IField bottomRadiusCollectionField = classSizeCollection.Field("ClassSizeCollection_RectBottomRadius");
@@ -1842,6 +1844,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 				case CatalogConduitShapeEnum.RectTriangle:
 					if (onlyWriteType)
 						return KSFB_RectangularTriangle;
+					spanCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+					riseCollectionField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 					span = spanCollectionField.GetDoubleValue(rowIndex);
 					rise = riseCollectionField.GetDoubleValue(rowIndex);
 					IField triangleHeightCollectionField = classSizeCollection.Field("ClassSizeCollection_RectTriangleTriangleHeight");
