@@ -83,8 +83,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					int upstreamPondId				= (int)( (DomainDataSetBase)NetworkInput.DomainDataSet ).DomainElementManager( outletStructureTypeId ).DomainElementField( "Physical_UpstreamPondID", "Physical" ).GetValue( outletStructureId );
 
 					int startBranchNumber			= NetworkParser.GetBranchNumberOfNode( upstreamPondId );
-					// The row starts one section past the pond node's upstream section.
-					int startSectionNumber			= NetworkParser.GetNodeUpStreamSectionNumber( upstreamPondId ) + 1;
+					// The row starts at the pond node's upstream section.
+					int startSectionNumber			= NetworkParser.GetNodeUpStreamSectionNumber( upstreamPondId );
 
 					int linkPositionCode;
 
