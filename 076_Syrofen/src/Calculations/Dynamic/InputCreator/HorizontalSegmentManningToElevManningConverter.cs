@@ -115,19 +115,19 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
 				if (i == 0)
 				{
-					// Stations here are array indices, not positions from the positions array.
-					startStations.Add((double)i);
+					// Stations here are taken from the positions array.
+					startStations.Add(positions[i]);
 					segmentMannings.Add(mannng);
 				}
 				else if (i == mannings.Length - 1)
-					endStations.Add((double)i);
+					endStations.Add(positions[i]);
 				else
 				{
 					if (mannng > .00001)
 					{
-						endStations.Add((double)i);
+						endStations.Add(positions[i]);
 
-						startStations.Add((double)i);
+						startStations.Add(positions[i]);
 						segmentMannings.Add(mannng);
 					}
 				}
