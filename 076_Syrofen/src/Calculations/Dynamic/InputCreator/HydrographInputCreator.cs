@@ -676,6 +676,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             case DomainElementType.PondElementManager:
             case DomainElementType.CrossSectionNodeElementManager:
             case DomainElementType.WWTP:
+            case DomainElementType.IdahoJunctionElementManager:
             case DomainElementType.GVFOutlet:
                IField countField = NetworkInput.DomainDataSet.DomainElementManager((int) nodeType).DomainElementField("InflowListCount", "InfiltrationAndInflow");
                return ((int)countField.GetValue(nodeId) > 0);
