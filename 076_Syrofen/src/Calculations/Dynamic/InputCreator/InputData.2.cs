@@ -128,9 +128,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     ((IUnitizedField)riseFieldRect).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
                     span = (double)(spanFieldRect.GetValue(classSizeCollectionId));
                     rise = (double)(riseFieldRect.GetValue(classSizeCollectionId));
-                    // Unlike the other shapes, this takes sqrt(span*rise*n) without the 4/pi
-                    // factor. Span 1000 by rise 500 gives about 707.1 mm rather than 797.9 mm.
-                    diameter = Math.Sqrt(span * rise * numOfBarrels);
+                    // This equals 2*sqrt(span*rise*n/pi). Span 1000 by rise 500 gives about 797.9
+                    // mm for one barrel.
+                    diameter = 2.0 * Math.Sqrt(span * rise * numOfBarrels / Math.PI);
                     break;
                 case CatalogConduitShapeEnum.RiveterPipe:
                     IField riseField7 = classSizeCollectionManager.Field("ClassSizeCollection_Rise");
@@ -547,11 +547,13 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             double[] widths;
             GetIrregularClosedSectionElevationWidthCurve(conduitId, out elevations, out widths);
             // A curve with fewer than two points only raises a notification and does not stop the
-            // calculation. An empty curve makes widths[0] throw. A single point gives an area of 0
+            // calculation. An empty curve gives a diameter of 0. A single point gives an area of 0
             // and a diameter of 0.
             if (elevations.Length < 2)
                 ConduitValidation.CreateIrregularClosedSectionNoElevWidthCurveNotification(scenarioId, conduitId, this.userNotificationList, true);
             ConduitValidation.ValidateIrregularClosedSectionElevWidthCurve(scenarioId, conduitId, elevations, widths, this.userNotificationList, true);
+            if (elevations.Length == 0 || widths.Length == 0)
+                return 0.0;
 
             double area = 0.0;
             double immediateWidth = widths[0];
