@@ -48,8 +48,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             GetCatalogConduitIrregularClosedSectionElevationWidthCurve(catalogConduitId, cflm, rowID, out elevations, out widths);            
 
             // With fewer than two points only a notification is raised and the method carries on.
-            // An empty curve then throws at widths[0], and a single point gives a flow area of
-            // zero and so a diameter of zero.
+            // An empty curve or a single point gives a flow area of zero and so a diameter of
+            // zero.
             if ( elevations.Length  < 2 )
             {
                 ConduitValidation.CreateIrregularClosedSectionNoElevWidthCurveNotification( scenarioId, catalogConduitId,userNotificationList, true);
@@ -59,8 +59,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             // early, so the area below is always computed from the curve as read.
             ConduitValidation.ValidateIrregularClosedSectionElevWidthCurve( scenarioId, catalogConduitId,elevations,widths,userNotificationList, true);
             double maxFlowArea = 0.0;
-            double lastWidth = widths[0];
-            double lastElevation = elevations[0];
+            double lastWidth = widths.Length > 0 ? widths[0] : 0.0;
+            double lastElevation = elevations.Length > 0 ? elevations[0] : 0.0;
             // Each segment adds the average of its two widths times its rise. If elevations go
             // down, deltaHeight is negative and that segment takes area away, so the point order
             // matters.
