@@ -213,8 +213,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                                (ICollectionFieldListManager)networkinput.DomainDataSet.WetWellElementManager.
                                              TankDepthAreaCurveField.GetValue(wetWellNodeId);
                             IField depthfield = tankDepthAreaCurve.Field("TankDepthAreaCurve_Depth");
-                            // The last depth row is treated as the tank height. Unlike the other
-                            // readers, no working unit is set on this field.
+                            ((IUnitizedField)depthfield).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;//_feet; 
+                            // The last depth row is treated as the tank height.
                             double lastDepth = (double)depthfield.GetValue(count-1);
                             topElevation = bottomElevation + lastDepth;
                         }
@@ -707,12 +707,10 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
             //if the InterceptGutter is not filled in then we need to copy the onGrade data into the InterceptGutter
             //this is normal if the inlet not is in sag and we have to use the onGrade properties to use for the intercept gutter
-            if (inlet.InterceptGutter != null)
+            if (inlet.InterceptGutter != null && inletLocation != InletLocation.InSag)
             {
-                // Runs for both sag and on-grade inlets, so the on-grade slope and Manning's n
-                // read above always end up on the intercept gutter. For a sag inlet this replaces
-                // the 0.0001 slope that the depth-captured path sets, so the on-grade validation
-                // above only gates the values and does not decide the final ones.
+                // Skipped for sag inlets, so a sag inlet keeps the intercept gutter data set
+                // during validation.
                 inlet.InterceptGutter.GutterLongSlope = inletOnGradeSlope;
                 inlet.InterceptGutter.GutterManning = inletOnGradeMN0;
             }
