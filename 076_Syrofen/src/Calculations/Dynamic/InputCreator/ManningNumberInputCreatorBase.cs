@@ -713,6 +713,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 							return roughnessFlowCurve.Count;
 
 						int flowRowCount = roughnessFlowCurve.Count;
+						flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
 						for( int i = 0; i < flowRowCount; i++ )
 							WriteDouble( " {0, 7:G}", flowManningNFieldConduit.GetDoubleValue( i ) );
 						SW.WriteLine();
