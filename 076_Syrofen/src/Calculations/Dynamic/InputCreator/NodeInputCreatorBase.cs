@@ -953,6 +953,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             case DomainElementType.OutfallNode:
                this.SW.Write(" {0, 9:G}", 0);
                break;
+            case DomainElementType.CrossSectionNodeElementManager:
+               this.SW.Write(" {0, 9:G}", 0);
+               break;
             case DomainElementType.OpenChannelNode:
                // Lowercase g gives the same output as G for the integer 0.
                this.SW.Write(" {0, 9:g}", 0);
