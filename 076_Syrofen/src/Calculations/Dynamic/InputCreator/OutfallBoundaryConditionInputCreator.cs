@@ -255,7 +255,8 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
       {
         IDomainElementManager elems = NetworkInput.DomainDataSet.DomainElementManager(HeadwallAsOutfallElementTypeId);
         IField field = elems.DomainElementField("UserDefinedTwType_UserDefinedTailwater", "BoundaryCondition");
-        userDefinedTailwater = ((IUnitizedField)field).GetDoubleValue(outfallId);
+        ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+        userDefinedTailwater = (double)field.GetValue(outfallId);
       }
       else
       {
