@@ -40,8 +40,8 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
                 // Double.IsNaN, since NaN never compares equal to itself.
                 double result = Double.NaN;
                 // IsNodeValid also accepts pump IDs, but only section-mapped nodes have an index
-                // here; a pump-only ID would fail the map lookup below.
-                if (OutputReader.IsNodeValid(nodeId))
+                // here; a pump-only ID has no map entry and keeps the NaN result.
+                if (OutputReader.IsNodeValid(nodeId) && OutputReader.ElementIDIndexMap.NodeIdSectionIndexMap.Contains(nodeId))
                 {
                     // The node's section index selects its value from the all-sections array read
                     // once above, so one file read serves every requested node.
