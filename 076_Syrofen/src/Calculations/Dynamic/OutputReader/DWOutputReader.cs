@@ -39,6 +39,14 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
         public void Open(string fileName)
         {
             this.fileName = fileName;
+            // Parts of an earlier file were disposed when it was closed; they are dropped here so
+            // that the getters build new ones on the new stream.
+            header = null;
+            footer = null;
+            dynamicResults = null;
+            statistics = null;
+            mapper = null;
+            summary = null;
 
             // FileShare.Read lets other readers open the file at the same time but blocks writers
             // while it is open.
@@ -277,10 +285,10 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
                 // negative offset and Seek throws.
                 long offset = FileStream.Length - 4;
                 FileStream.Seek(offset, SeekOrigin.Begin);
-                BinaryReader reader = new BinaryReader(FileStream);
+                BinaryReader reader = new BinaryReader(FileStream, new System.Text.UTF8Encoding(), true);
                 Int32 value = reader.ReadInt32();
-                // Closing this reader also closes the shared FileStream, so other parts cannot
-                // read after this property is used until the file is reopened.
+                // This reader leaves the shared FileStream open, so other parts can still read
+                // after this property is used.
                 reader.Close();
                 return value;
             }
