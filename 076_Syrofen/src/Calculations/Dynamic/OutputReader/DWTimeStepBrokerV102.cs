@@ -208,11 +208,20 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
 
         /// <summary>
         /// This opens a separate C runtime handle on the file by name, so the FileStream position
-        /// is unaffected. The offset is cast to int, which limits it to below 2 GB.
+        /// is unaffected. Offsets of 2 GB or more, or a file that cannot be reopened by name, are
+        /// read through the shared stream instead, which moves its position.
         /// </summary>
         private double[] ReadDoubles(long offset, int numEntries)
         {
-            IntPtr fileHandle = fopen(FileStream.Name, "rb");
+            IntPtr fileHandle = offset > int.MaxValue ? IntPtr.Zero : fopen(FileStream.Name, "rb");
+            if (fileHandle == IntPtr.Zero)
+            {
+                FileStream.Seek(offset, SeekOrigin.Begin);
+                double[] streamResults = new double[numEntries];
+                for (int i = 0; i < numEntries; i++)
+                    streamResults[i] = BinaryReader.ReadSingle();
+                return streamResults;
+            }
             fseek(fileHandle, (int) offset, 0);
             float[] readResults = new float[numEntries];
 
