@@ -78,7 +78,7 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
     {
       // This overload pairs the output file with a fixed gutter file path. The gutter stream is
       // opened only if a file exists at that path.
-      Open(fileName, "C:\temp.gut");
+      Open(fileName, @"C:\temp.gut");
     }
 
     // fileName is the engine output file name
@@ -104,10 +104,16 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
         fsGutter.Close();
 
       // The fields are cleared after closing so that IsOpen reports false and a later Open can
-      // replace the streams. The cached counts and times are not cleared, so they still describe
-      // the first file that was opened.
+      // replace the streams. The cached counts and times are also cleared, so a later Open reads
+      // them from the new file.
       fs = null;
       fsGutter = null;
+      totalNumOfBranches = 0;
+      totalNumOfSections = 0;
+      positionOfFirstWaterElevation = 0;
+      totalOutputLengthOfOneCalculation = 0;
+      calculationTimes = null;
+      totalNumOfCalculationTimes = 0;
     }
 
     public bool IsOpen()
@@ -588,9 +594,9 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
 
       double[] returnValue = new double[this.NumOfCalculationTimes];
       int i = 0;
-      // The result array is sized from the trailer count, while the loop runs to the end of the
-      // file by stride.
-      while (position < fs.Length)
+      // The result array is sized from the trailer count, and the loop runs by stride until the
+      // end of the file or the end of the array.
+      while (position < fs.Length && i < returnValue.Length)
       {
         Int64 curPos = position;
         float curValue;
@@ -614,7 +620,7 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
 
       double[] returnValue = new double[this.NumOfCalculationTimes];
       int i = 0;
-      while (position < fs.Length)
+      while (position < fs.Length && i < returnValue.Length)
       {
         Int64 curPos = position;
         float curValue;
@@ -1120,7 +1126,7 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
       }
 
       // Determine the direction of the returnValue
-      if ((bool)parser.pipeIDToDirectionsSameAsUI[pipeID])
+      if (!(bool)parser.pipeIDToDirectionsSameAsUI[pipeID])
         this.ReverseDoubleArray(returnValue);
 
       return returnValue;
