@@ -126,6 +126,7 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
 		{
 			// The index section starts at the current end of the file. The trailer records this
 			// offset so a reader can find the lists.
+			Writer.BaseStream.Seek( fileStream.Length, SeekOrigin.Begin );
 			mappingSectionOffset = fileStream.Length;
 			this.elementIdIndexMap = elementIdIndexMap;
 
