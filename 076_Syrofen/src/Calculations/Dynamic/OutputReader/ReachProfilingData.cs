@@ -53,12 +53,15 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
         }
 
         /// <summary>
-        /// Only the data array is reversed. The positions keep their order, and totalPipeLength is
-        /// not used here.
+        /// Reverses the data array and the position array, and measures each position from the
+        /// other end using totalPipeLength.
         /// </summary>
         public void ReverseSectionDataAndPosition(double totalPipeLength)
         {
             Utility.ReverseDoubleArray(sectionDataArray);
+            Utility.ReverseDoubleArray(sectionPositionArray);
+            for (int i = 0; i < sectionPositionArray.Length; i++)
+                sectionPositionArray[i] = totalPipeLength - sectionPositionArray[i];
         }
 
 
