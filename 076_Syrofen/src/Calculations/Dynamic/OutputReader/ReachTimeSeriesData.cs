@@ -37,11 +37,12 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
             // example, with length 100, a section at 30 moves to 70. Every slot must already hold
             // a series, or the loop throws.
             Utility.ReverseSectionTimeSeriesDataArray(sectionTimeSeriesDataArray);
+            Array.Reverse(sectionPositionsArray);
             for(int i = 0; i < sectionTimeSeriesDataArray.Length; i++)
             {
                 SectionTimeSeriesData sectionData = sectionTimeSeriesDataArray[i];
                 sectionData.Position = totalPipeLength - sectionData.Position;
-                // The separate position array is mirrored but not reversed.
+                // The separate position array is reversed and mirrored as well.
                 sectionPositionsArray[i] = totalPipeLength - sectionPositionsArray[i];
             }
         }
