@@ -72,16 +72,16 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
         /// 
         public void CreateResultParserFromBinaryFile(string parserFileName)
         {
-            // The stream and reader are never closed here, so the file stays open for reading
-            // until finalization.
-            FileStream file   = new FileStream(parserFileName, FileMode.Open, FileAccess.Read, FileShare.Read);
-            BinaryReader reader = new BinaryReader(file);
-
-            ReadVersionInfo(reader);
-            ReadBranches(reader);
-            ReadLoops(reader);
-            // Gutter records come last and are read only after all branches and loops.
-            ReadGutters(reader);//[09/19/2013] WWOS-3570 UI error after running a dyn model from proj with gutter
+            // The stream and reader are closed when reading ends, whether it succeeds or fails.
+            using (FileStream file   = new FileStream(parserFileName, FileMode.Open, FileAccess.Read, FileShare.Read))
+            using (BinaryReader reader = new BinaryReader(file))
+            {
+                ReadVersionInfo(reader);
+                ReadBranches(reader);
+                ReadLoops(reader);
+                // Gutter records come last and are read only after all branches and loops.
+                ReadGutters(reader);//[09/19/2013] WWOS-3570 UI error after running a dyn model from proj with gutter
+            }
         }
 
         private void ReadVersionInfo(BinaryReader reader)
