@@ -489,7 +489,7 @@ namespace Syrofen.Calculations.Support
                 case VolumeTypeEnum.StorageEquationType2:
                     // Storage equations are sampled at a fixed number of slices instead of table
                     // rows.
-                    Count = VOLUME_ELEVATION_SLICES;
+                    Count = VOLUME_ELEVATION_SLICES + 1;
                     break;
 
                 default:
