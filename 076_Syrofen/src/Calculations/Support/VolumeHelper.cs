@@ -58,8 +58,9 @@ namespace Syrofen.Calculations.Support
 		public void GetElevationVolumeCurveFromVariableVolume(int id, UnitConversionManager.UnitIndex elevationUnit, UnitConversionManager.UnitIndex volumeUnit, 
 			out double[] elevations, out double[] volumes, out double totalActiveVolume)
 		{
-			// The total active volume is read before the unit is set on its field, so it comes
-			// back in whatever working unit that field already had.
+			// The total active volume is read after the unit is set on its field, so it comes
+			// back in the requested volume unit.
+			SetVolumeUnit(volumeUnit);
 			totalActiveVolume = (double) _TotalActiveVolumeField.GetValue(id);			
 			// Each row of this collection is one point of the depth ratio to volume ratio curve
 			// for the tank.
