@@ -40,8 +40,8 @@ namespace Syrofen.Garvivik.Validation
 		private Syrofen.Domain.ModelingObjects.Dynamic.ConduitElement conduitEle = null;
 		private Syrofen.Domain.ModelingObjects.Dynamic.ConduitShapeObject conduitShapeObj = null;
 		/// <summary>
-		/// Unlike the element and shape caches, this cache is not cleared by the entry points, so
-		/// after the first load it keeps the type object of whichever conduit loaded it.
+		/// Like the element and shape caches, this cache is cleared by both entry points, so it
+		/// only holds the type object of the current conduit.
 		/// </summary>
 		private Syrofen.Domain.ModelingObjects.Dynamic.ConduitTypeObject conduitTypeObj = null;
 		Syrofen.Support.Support.IField archDataTypeField;
@@ -179,6 +179,7 @@ namespace Syrofen.Garvivik.Validation
             // changes.
             conduitEle = null;
             conduitShapeObj = null;
+            conduitTypeObj = null;
             this.id = id;
 
             ValidateConduitLength();
@@ -211,11 +212,12 @@ namespace Syrofen.Garvivik.Validation
         {
             try
             {
-                // Clears the base list, which is the list left from the previous Validate call and
-                // not the caller's list; this method only adds to the caller's list.
-                base.UserNotifications.Clear();
+                // Starts a fresh base list so the list of a previous Validate call is left
+                // untouched; this method only adds to the caller's list.
+                base.UserNotifications = new ArrayList();
                 conduitEle = null;
                 conduitShapeObj = null;
+                conduitTypeObj = null;
                 this.id = conduitId;
                 
                 ValidateInverts(true);
@@ -615,12 +617,16 @@ namespace Syrofen.Garvivik.Validation
             double[] elevations;
             double[] widths;
             GetCatalogConduitIrregularClosedSectionElevationWidthCurve(catalogConduitId, cflm, rowID, out elevations, out widths);
-            // The notification does not stop the calculation. With no points at all, widths[0]
-            // below throws IndexOutOfRangeException. With a single point, the area stays 0.
+            // The notification does not stop the calculation. With no points at all, the diameter
+            // is 0. With a single point, the area stays 0.
             if (elevations.Length < 2)
-                CreateIrregularClosedSectionNoElevWidthCurveNotification(scenarioId, catalogConduitId, UserNotifications, true);
+            {
+                CreateIrregularClosedSectionNoElevWidthCurveNotification(scenarioId, catalogConduitId, UserNotifications, false);
+                if (elevations.Length == 0)
+                    return 0;
+            }
             // The curve checks report against the catalog id, not the conduit id.
-            ValidateIrregularClosedSectionElevWidthCurve(scenarioId, catalogConduitId, elevations, widths, UserNotifications, true);
+            ValidateIrregularClosedSectionElevWidthCurve(scenarioId, catalogConduitId, elevations, widths, UserNotifications, false);
             double maxArea = 0;
             double prevWidth = widths[0];
             double prevElevation = elevations[0];
