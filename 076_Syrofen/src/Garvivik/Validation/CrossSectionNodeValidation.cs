@@ -443,6 +443,11 @@ namespace Syrofen.Garvivik.Validation
             }
             else 
             {
+                IField irregularChannelCollectionField = domainEleManager.DomainElementField(
+                    "IrregularChannelCollection", "Physical");
+                ICollectionFieldListManager irregularChannelCollectionList = (ICollectionFieldListManager)irregularChannelCollectionField.GetValue(id);
+                IField collectionStationField = irregularChannelCollectionList.Field("IrregularChannelCollection_Station");
+                this.stations = ValidationUtility.GetValuesFromHashtable(collectionStationField.GetValues());
                 // The bank stations are checked only when more than three stations are held in
                 // this.stations.
                 if (this.stations != null && this.stations.Length > 3)
