@@ -450,7 +450,7 @@ namespace Syrofen.Garvivik.Validation
 		{
 			if (progressindicator.IsAborted)
 			{
-				if (MessageBoxLibrary.ShowQuestion(ProgressIndicatorForm, TextManager.Current["hmv.info.CancelledValidationQuestionDoYouWantToCancel"], TextManager.Current["hmv.info.CancelledValidationQuestionCancelValidation"]) == DialogResult.Yes)
+				if (MessageBoxLibrary.ShowQuestion(this.ProgressIndicator as Form, TextManager.Current["hmv.info.CancelledValidationQuestionDoYouWantToCancel"], TextManager.Current["hmv.info.CancelledValidationQuestionCancelValidation"]) == DialogResult.Yes)
 				{
 					ValidationCancelled = true;
 					return true;
