@@ -118,11 +118,10 @@ namespace Syrofen.Garvivik.Validation
 				bIsCatalogGutterType = true;
 				catalogGutterID =
 					NetworkInput.GutterLinkElementInput().CatalogGutterType_CatalogGutterID(gutterId);
-				ValidateIfReferencedGutterCatalogExists(ScenarioId, NetworkInput, gutterId, catalogGutterID, this.UserNotifications, false);
-				// A warning has already been added when the id is 0. Returning here avoids reading
-				// catalog element 0. An id that is nonzero but refers to a deleted catalog gutter
-				// is not stopped here.
-				if (catalogGutterID == 0)
+				bool linkCatalogExists = ValidateIfReferencedGutterCatalogExists(ScenarioId, NetworkInput, gutterId, catalogGutterID, this.UserNotifications, false);
+				// A warning has already been added when the id is 0 or the catalog gutter no
+				// longer exists. Returning here avoids reading a missing catalog element.
+				if (!linkCatalogExists)
 					return;
 				catalogGutterElement =
 					(CatalogGutterElement)
@@ -177,9 +176,8 @@ namespace Syrofen.Garvivik.Validation
 						catchBasinElement.CatalogGutterType_CatalogGutterID is int)
 						catalogGutterID = (int)catchBasinElement.CatalogGutterType_CatalogGutterID;
 
-					ValidateIfReferencedGutterCatalogExists(scenarioId,
-						NetworkInput, gutterId, catalogGutterID, this.UserNotifications, false);
-					if (catalogGutterID == 0)
+					if (!ValidateIfReferencedGutterCatalogExists(scenarioId,
+						NetworkInput, gutterId, catalogGutterID, this.UserNotifications, false))
 						return;
 					catalogGutterElement =
 						(CatalogGutterElement)
@@ -617,8 +615,8 @@ namespace Syrofen.Garvivik.Validation
 							// Elevations are shifted so the lowest point of the section becomes
 							// depth 0. Every stored elevation is relative to the first curve
 							// point.
-							widthAdjustValue = elevationValueCurve[0];
-							if (hmiLineCount < 6)
+							widthAdjustValue = hmiLineCount > 0 ? elevationValueCurve[0] : 0.0;
+							if (hmiLineCount >= 2 && hmiLineCount < 6)
 							{
 								// Copies every point except the top one into slots 0 to
 								// hmiLineCount-2. The top point goes into slot 5, so the
@@ -673,7 +671,7 @@ namespace Syrofen.Garvivik.Validation
 										bothSideWidthValueCurve[m];
 								}
 							}
-							else // if (hmiLineCount >6)
+							else if (hmiLineCount > 6)
 							{
 								// More than six points: the first five are kept as they are and
 								// the top point goes into slot 5. The points in between are not
@@ -794,15 +792,15 @@ namespace Syrofen.Garvivik.Validation
 					double curbCrossSlope = curbCrossSlopeElementField.GetDoubleValue(gutterID);
 					gvfGutter.CurbCrossSlope = curbCrossSlope;
 
-					// This runs before RoadCrossSlope is read from the link, so the comparison
-					// uses whatever road slope gvfGutter already holds.
-					ValidateVShapedGutterData(scenarioID,
-						gutterID, gvfGutter.CurbCrossSlope, gvfGutter.RoadCrossSlope,
-						userNotifications, numericFormatterMap, inCalculation);
-
 					ValidateUserDefinedConventionalGutterData(
 						scenarioID, networkInput, ref gvfGutter,
 						gutterID, userNotifications, numericFormatterMap, inCalculation);
+
+					// This runs after RoadCrossSlope is read from the link, so the comparison
+					// uses the link's own road slope.
+					ValidateVShapedGutterData(scenarioID,
+						gutterID, gvfGutter.CurbCrossSlope, gvfGutter.RoadCrossSlope,
+						userNotifications, numericFormatterMap, inCalculation);
 
 					break;
 
