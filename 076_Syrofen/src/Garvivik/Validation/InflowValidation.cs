@@ -76,10 +76,9 @@ namespace Syrofen.Garvivik.Validation
                     double[] times = ValidationUtility.GetValuesFromHashtable(hashTimes);
                     double[] flows = ValidationUtility.GetValuesFromHashtable(hashFlows);
 
-                    // Passes false rather than inCalculation: problems in a hydrograph are only
-                    // recorded here and never stop the calculation. The simulation period warning
-                    // is also checked on this path.
-                    ValidateHydrograph(scenarioId, HydrographLoadTypeEnum.Inflow, nodeId, times, flows, userNotificationList, numericFormatterMap, false);
+                    // Problems in a hydrograph stop the calculation when inCalculation is set. The
+                    // simulation period warning is only checked outside a calculation.
+                    ValidateHydrograph(scenarioId, HydrographLoadTypeEnum.Inflow, nodeId, times, flows, userNotificationList, numericFormatterMap, inCalculation);
                 }
                 else
                 {
