@@ -115,7 +115,7 @@ namespace Syrofen.Garvivik.Validation
 				{
 					// The warning needs two things: there is no control structure among the
 					// outlets, and an infiltration method other than None is set.
-					if (!CheckifAllControlStructureHaveControl(outletIdList))
+					if (CheckifAllControlStructureHaveControl(outletIdList))
 					{
 						int method = (int) PondInfiltrationMethodField.GetValue(pondId);
 						if (method != (int) PondInfiltrationMethods.None)
