@@ -166,6 +166,12 @@ namespace Syrofen.Garvivik.Validation
                     }
                 }
             }  
+
+            foreach (int outfallid in destructedpondblocklists.Keys)
+            {
+                IUserNotification notification = new CalculationUserNotification(8, NotificationLevel.Error, ((int)MessageKeys.ValidationControlStructureRefererringInvalidPondBlock).ToString(), "HydraulicsValidationSource", outfallid, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { }, new Unit[] { }, new string[] { });
+                UserNotificationManager.Add(new object[] { notification });
+            }
         }
 
         private GeometryPoint GetNodeGeometry(int aintId)
