@@ -726,12 +726,12 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 		private void WritePatternLoad(int branchNumber, int sectionNumUp, double baseLoad, int patternId, ref bool firstNodeWithHydro,
 			bool isDryWeather)
 		{
-			if(firstNodeWithHydro)
+			if(patternId != 0 && firstNodeWithHydro)
 			{
 				SW.WriteLine("Time Series Data (T.S. J/I/NP/TYPE)");
 				firstNodeWithHydro = false;
 			}
-			else
+			else if(patternId != 0)
 			{
 				SW.WriteLine();
 			}
