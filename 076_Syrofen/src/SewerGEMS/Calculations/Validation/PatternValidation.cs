@@ -409,9 +409,9 @@ namespace Syrofen.SewerGEMS.Calculations.Validation
         /// </summary>
         private bool ValidateNumberOfPointsInPatternTable(Pattern pattern, string patternLabel, bool inCalculation)
         {
-            // Only a count of exactly one is reported. An empty table returns true, and the later
-            // checks then read index 0 and the last index of empty arrays.
-            if (pattern.Times.Length == 1)
+            // A count below two is reported, so the later checks never read index 0 or the last
+            // index of an empty array.
+            if (pattern.Times.Length < 2)
             {
                 IUserNotification notifyUser = new CalculationUserNotification(0,
                                                                          NotificationLevel.Error,
