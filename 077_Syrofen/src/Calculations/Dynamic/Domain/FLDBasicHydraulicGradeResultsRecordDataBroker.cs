@@ -84,7 +84,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     }
                     else
                     {
-                        return NaNDoubleArray(scenarioID); // mising pond connection
+                        return double.NaN; // mising pond connection
                     }
                 }
                 else if (headwallElementType == (int)HeadwallBoundaryTypeEnum.TidalBoundary || headwallElementType == (int)HeadwallBoundaryTypeEnum.WeirOutlet)
@@ -763,11 +763,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
                 for (int i = 0; i < simTimeValues.Length; i++)
                 {
-                    double stepTime = ResultDataConnection.TimeStepsInSeconds(scenarioID)[i];
+                    double stepTime = ResultDataConnection.TimeStepsInSeconds(scenarioID)[i] / 3600.0;
                     double output1 = double.NaN;
                     double output2 = double.NaN;
-                    // Tide times are set to hours, while stepTime is taken from
-                    // TimeStepsInSeconds. The tide curve points are read in their stored order,
+                    // Tide times are set to hours, and stepTime is converted from
+                    // TimeStepsInSeconds to hours. The tide curve points are read in their stored order,
                     // and only the first output of the interpolation is kept as the grade.
                     Interpolator.Linear(tideTimeValues, tideElevValues, stepTime, ref output1, ref output2, false);
                     simTimeValues[i] = output1;
