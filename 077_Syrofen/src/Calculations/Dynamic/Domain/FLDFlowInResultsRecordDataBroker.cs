@@ -393,7 +393,15 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     if (id.Count > 0)
                     {
                         IResultRecordDataBroker flowOutResultsBroker = ResultDataConnection.ResultRecordDataBroker(ResultRecordSetNames.FlowOutResults);
-                        totalRunoffFlowOver = (double[])flowOutResultsBroker.GetValuesOverTime(id[0],scenarioID,ResultFieldNames.FlowOutResults.TotalFlowOut);
+                        for (int c = 0; c < id.Count; c++)
+                        {
+                            double[] runoff = (double[])flowOutResultsBroker.GetValuesOverTime(id[c],scenarioID,ResultFieldNames.FlowOutResults.TotalFlowOut);
+                            if (totalRunoffFlowOver == null)
+                                totalRunoffFlowOver = (double[])runoff.Clone();
+                            else
+                                for (int k = 0; k < totalRunoffFlowOver.Length && k < runoff.Length; k++)
+                                    totalRunoffFlowOver[k] += runoff[k];
+                        }
                         
                     }
                     // A headwall with no draining catchments gets a zero runoff array.
