@@ -33,12 +33,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
         public override object GetValue(int elementID, int scenarioID, string fieldTypeName, int timeStep)
         {
-            if (double.IsNaN(m_timeStepSizeCached))
+            double timeStepSize = m_timeStepSizeCached;
+            if (double.IsNaN(timeStepSize))
             {
-                m_timeStepSizeCached = FLDResultDataConnection.TimeStepOutputIncrementInSeconds(scenarioID);
+                timeStepSize = FLDResultDataConnection.TimeStepOutputIncrementInSeconds(scenarioID);
             }
 
-            return GetCumulativeVolume(elementID, scenarioID, fieldTypeName, timeStep, m_timeStepSizeCached);
+            return GetCumulativeVolume(elementID, scenarioID, fieldTypeName, timeStep, timeStepSize);
         }
 
         /// <summary>
