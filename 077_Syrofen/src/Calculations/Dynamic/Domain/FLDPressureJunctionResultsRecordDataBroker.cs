@@ -26,6 +26,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 {
                     case FLDRecordDataBrokerTypeNames.PressureJunctionResults_PressureHead:
                         return GetPressureHead(elementID, scenarioID, timeStep, reader);
+                    case FLDRecordDataBrokerTypeNames.PressureNodeResults_NodePressure:
                     case FLDRecordDataBrokerTypeNames.PressureJunctionResults_Pressure:
                         return GetPressure(elementID, scenarioID, timeStep, reader);
                     default:
