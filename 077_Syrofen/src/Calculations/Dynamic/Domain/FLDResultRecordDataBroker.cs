@@ -86,7 +86,9 @@ namespace Syrofen.Calculations.Dynamic.Domain
                                 // here and in the over-time method.
                                 sectionIndex = (int)outputReader.ElementIDIndexMap.LinkIdLastSectionIndexMap[elementID];
                             }
-                            int statusValue = outputReader.Summary.GetAccumulatedSectionStatus(sectionIndex) ;
+                            int statusValue = FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GutterLinkElementManager
+                                ? outputReader.Summary.GetAccumulatedGutterStatus(sectionIndex)
+                                : outputReader.Summary.GetAccumulatedSectionStatus(sectionIndex);
                             return ((statusValue & (int)ElementStatus.IsOverflowing) == (int)ElementStatus.IsOverflowing);
                         }
                     case "BasicOverflowingResults_IsOverflowing":
@@ -508,8 +510,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
                         }
                     case "BasicSurchargedResults_IsSurcharged":
                         {
-                            // For this case the node's own per-step status is not read. Only the
-                            // adjoining link sections decide each step.
+                            // For this case the node's own per-step status and the adjoining link
+                            // sections together decide each step.
                             break;
                         }
                     default:
@@ -540,13 +542,14 @@ namespace Syrofen.Calculations.Dynamic.Domain
                     }
                 }
 
-                // Per step: true only if every collected link section is surcharged at that step.
-                // With no collected links, every step is true.
+                // Per step: true only if the node's own section and every collected link section
+                // are surcharged at that step.
                 if (fieldTypeName == "BasicSurchargedResults_IsSurcharged")
                 {
+                    int[] nodeResults = outputReader.DynamicResults.GetInt32SectionResultOverTime(sectionIndex, SectionResultFields.DynamicStatus);
                     for (int i = 0; i < outputReader.Footer.NumberOfTimeSteps; ++i)
                     {
-                        bool isSurchargedAtTimeStep = true;
+                        bool isSurchargedAtTimeStep = (nodeResults[i] & (int)ElementStatus.IsSurcharged) == (int)ElementStatus.IsSurcharged;
                         for (int j = 0; j < surchargedTimeSteps.Count; ++j)
                         {
                             statusValue = ((int[])surchargedTimeSteps[j])[i];
