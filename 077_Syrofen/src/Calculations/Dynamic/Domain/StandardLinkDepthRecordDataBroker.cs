@@ -177,8 +177,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
     }
 
     /// <summary>
-    /// Returns null unless the element type matches HEC_RAS. Callers receive no dictionary in that
-    /// case.
+    /// Gutters (SWMM5) take the ratio of their gutter depth, as the single-element path does. Returns
+    /// null unless the element type matches SWMM5 or HEC_RAS.
     /// </summary>
     private IHmIDToDoubleDictionary GetDepthRises(DWOutputReader reader, HmIDCollection ids,
                                                    int timeStep, int scenarioID)
@@ -187,7 +187,14 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
       if (this.DomainType == (int) DynamicsEngineID.SWMM5)
       {
-        depthRise = null;
+        IHmIDToDoubleDictionary gutterDepths =
+          reader.LinkResults.GetDoubleGutterResults(timeStep, ids, GutterResultFields.Depth);
+        HmIDToDoubleHashtable gutterRatios = new HmIDToDoubleHashtable(ids.Count);
+        for (int j = 0; j < ids.Count; j++)
+        {
+          gutterRatios[ids[j]] = GetGutterDepthRiseRatio(ids[j], scenarioID, gutterDepths[ids[j]]);
+        }
+        depthRise = gutterRatios;
       }
       else if (this.DomainType == (int) DynamicsEngineID.HEC_RAS)
       {
@@ -268,7 +275,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
         {
           // Both elevations and linkRises are indexed by position in ids, matching the order in
           // which GetRiseData and GetElevationOffsets filled them.
-          double val = CalcDepthRiseRatio(sectionDepths[ids[j]] - elevations[j], linkRises[j]);
+          double offset = this.DomainType == (int)DynamicsEngineID.HEC_RAS ? elevations[j] : 0;
+          double val = CalcDepthRiseRatio(sectionDepths[ids[j]] - offset, linkRises[j]);
           max = Math.Max(val, max);
           min = Math.Min(val, min);
         }
