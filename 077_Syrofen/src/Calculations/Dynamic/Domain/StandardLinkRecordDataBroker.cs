@@ -235,12 +235,20 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
                 if (sectionField == SectionResultFields.Elevation)
                 {
-                    // One middle elevation, from the element at the maximum, shifts both max and
-                    // min. The min therefore uses that element's inverts and not the inverts of
-                    // the element where the min occurred.
+                    // The middle elevation of the element at the maximum shifts the max. The min
+                    // is found by adding each gutter's own middle elevation to its depths.
                     double middleElevation = GetGutterMiddleElevation(maxMin.ElementIDAtMax, scenarioID);
                     maxMin.MaxValue += middleElevation;
-                    maxMin.MinValue += middleElevation;
+                    double minValue = double.MaxValue;
+                    for (int ii = 0; ii < ids.Count; ++ii)
+                    {
+                        // Steps without a result are skipped, as the reader's range skips them.
+                        double[] elevations = GetGutterElevations(ids[ii], scenarioID, reader.LinkResults.GetDoubleGutterResultOverTime(ids[ii], gutterField));
+                        for (int jj = 0; jj < elevations.Length; ++jj)
+                            if (!double.IsNaN(elevations[jj]))
+                                minValue = Math.Min(minValue, elevations[jj]);
+                    }
+                    maxMin.MinValue = minValue;
                 }
             }
             else
