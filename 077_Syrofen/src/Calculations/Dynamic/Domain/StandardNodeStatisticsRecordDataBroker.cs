@@ -155,6 +155,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
        return maxTime;
       }
 
+     case "OverflowStatistics_MaximumOverflow":
+     case "OverflowStatistics_TimeToMaximumOverflow":
      case "StandardNodeStatistics_MaximumOverflow":
      case "StandardNodeStatistics_TimeToMaximumOverflow":
        return 0.0;
