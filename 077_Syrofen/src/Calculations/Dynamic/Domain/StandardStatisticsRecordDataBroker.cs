@@ -65,10 +65,11 @@ namespace Syrofen.Calculations.Dynamic.Domain
      {
       case "StandardStatistics_MaximumRENDATIA":
        {
-        // Gutters report the RENDATIA at the requested time step rather than at a peak time index.
+        // Gutters report the RENDATIA at their own peak-elevation time index.
         if (outputReader.ElementIDIndexMap.GutterIdGutterIndexMap.Contains(elementID))
         {
-         return outputReader.DynamicResults.GetDoubleGutterResult(timeStep,
+         timeIndex = outputReader.Statistics.GetTimeIndexOfGutterMaxElevation(index);
+         return outputReader.DynamicResults.GetDoubleGutterResult(timeIndex,
           index, GutterResultFields.STANDARD_RENDATIA);
         }
 
