@@ -262,6 +262,7 @@ namespace Syrofen.CivilStorm.Calculations
             // Disposing the whole gutter manager after cleaning up one scenario affects every
             // scenario. The lazy property builds a new manager on the next gutter access.
             GutterResultsReaderManager.Dispose();
+            _GutterResultsReaderManager = null;
         }
 
         public override bool HasResults(int scenarioID)
