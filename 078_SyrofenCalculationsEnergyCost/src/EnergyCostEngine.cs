@@ -164,7 +164,7 @@ namespace Syrofen.Calculations.EnergyCost
 
             // A run with only tanks is rejected, because tank costs are derived from pump and
             // battery costs.
-            if (m_PumpElementAdapters.Length + m_VSPBElementAdapters.Length+ m_TurbineElementAdapters.Length == 0)
+            if (m_PumpElementAdapters.Length + vspbCount + m_TurbineElementAdapters.Length == 0)
                 AddUserNotification(scenarioId, (int)ModelingElementType.Scenario,
                         "H.C.EnergyCost.EnergyCostEngine.NeedAtLeastOnePump", NotificationLevel.Error);
 
@@ -196,7 +196,7 @@ namespace Syrofen.Calculations.EnergyCost
             for (int iPump = 0; iPump < m_PumpElementAdapters.Length; iPump++)
                 CalculateCostsForPump(iPump);
 
-            for (int iVspb = 0; iVspb < m_VSPBElementAdapters.Length; iVspb++)
+            for (int iVspb = 0; m_VSPBElementAdapters != null && iVspb < m_VSPBElementAdapters.Length; iVspb++)
                 CalculateCostsForVspb(iVspb);
 
             for (int iTurbine = 0; iTurbine < m_TurbineElementAdapters.Length; iTurbine++)
