@@ -27,11 +27,12 @@ namespace Syrofen.Calculations.EnergyCost
         #region Methods
         /// <summary>
         /// Fields are assigned before pricing and accumulation because both read the derived
-        /// properties. TimeInSeconds is never set here, so the increment start and end times depend
-        /// on its current value.
+        /// properties. TimeInSeconds is set here too, so the increment start and end times follow
+        /// the given step time.
         /// </summary>
         public void SetDataForTimeStep(int energyPriceID, double timeDelta, double timeStepInSeconds, double dischargeInCfs, double head, double speed, int pumpStatus, double pumpEfficiency, double motorEff)
         {
+            TimeInSeconds = timeStepInSeconds;
             TimeDelta = timeDelta;
             DischargeInCFS = dischargeInCfs;
             Head = head;
