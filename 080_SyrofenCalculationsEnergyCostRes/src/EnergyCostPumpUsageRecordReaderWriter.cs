@@ -56,7 +56,7 @@ namespace Syrofen.Calculations.EnergyCost.ResultsReader
         /// </summary>
         public override void Read(IStorageReadStream astream, Int32 aiVersion)
         {
-            m_energyCostPumpUsageRecord = new EnergyCostPumpUsageRecord(DomainElementId);
+            m_energyCostPumpUsageRecord = new EnergyCostPumpUsageRecord(m_intId - PUMP_USAGE_STORAGE_OFFSET);
             IStorageBinaryReadStream stream = (IStorageBinaryReadStream)astream;
             //defaults
             m_energyCostPumpUsageRecord.AveragePumpEfficiency = 0.0;
