@@ -62,6 +62,10 @@ namespace Syrofen.Calculations.EnergyCost.ResultsReader
             }
 
             m_energyCostTurbineRecord = GetTurbineRecordById(turbineId);
+            if (m_energyCostTurbineRecord == null)
+            {
+                return null;
+            }
             return m_energyCostTurbineRecord.TurbineTimeDetailRecords[timeIndex];
         }
 
