@@ -53,15 +53,12 @@ namespace Syrofen.Calculations.EnergyCost.StormSewer
 		}
 
 		/// <summary>
-		/// This series is not trimmed by report index. NaN entries are dropped instead, so its
-		/// length may differ from the flows; the battery adapter then leaves the flows unsplit.
+		/// This series is trimmed to the report indices like the flows, so each count pairs with
+		/// the flow of its time step. A NaN count is kept in place and leaves that step unsplit.
 		/// </summary>
 		public override double[] GetNumberOfLagPumps(int elementID)
 		{
-			return (GetResultField("IdahoBatteryResults_NumberOfRunningLagPumps", "IdahoBatteryResults").
-					GetValuesOverTime(elementID, ScenarioID) as double[])
-					.Where(lagPumpCount => !double.IsNaN(lagPumpCount))
-					.ToArray();
+			return GetResultValues<double>(elementID, "IdahoBatteryResults_NumberOfRunningLagPumps", "IdahoBatteryResults");
 		}
 
 		private int GetReportIndexSkip()
