@@ -169,6 +169,7 @@ namespace Syrofen.Calculations.GravityDerived
         double GetCompositeC(int catchmentId, int hydID, double totalAreaAcres)
         {
             var subareaCollectionField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField("SubareaCollection", "Hydrologic", "Catchment");
+            ((IAlternativeField)subareaCollectionField).ActiveAlternativeID = hydID;
             var collectionOfSubareas = (ICollectionFieldListManager)subareaCollectionField.GetValue(catchmentId);
 
             var pctOfTotalAreaField = collectionOfSubareas.Field("SubareaCollection_PercentOfTotalArea") as IUnitizedField;
