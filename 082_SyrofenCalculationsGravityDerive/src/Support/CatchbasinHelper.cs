@@ -67,7 +67,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
           break;
 
         case GutterLinkGutterType.CatalogGutter: //Use the catalog cross section we associate this catchbasin with to get our rise
-          int catalogID = (int)GetValue(elementID, "CatalogCrossSectionType_CatalogConduitID", physID);
+          int catalogID = (int)GetValue(elementID, "CatalogGutterType_CatalogGutterID", physID);
           // The catalog ID is used only when it is positive and exists in the data set; otherwise
           // the rise stays NaN.
           if (catalogID > 0 && this.DataSet.Exists(catalogID))//check our ID
