@@ -226,7 +226,12 @@ namespace Syrofen.Calculations.GravityDerived.Support
                 // The size is found by the string form of the CatalogPipeSize value; if it is not
                 // an IrregularClosedSectionSize the "as" cast yields null and the check below
                 // returns empty lists.
-                IrregularClosedSectionSize size = dataLoader.GetCatalogClass(catalogPipeID.Value)[m_ConduitCatalogPipeType_CatalogPipeSizeField.GetValue(elementID).ToString()] as IrregularClosedSectionSize;
+                Object catalogPipeSize = m_ConduitCatalogPipeType_CatalogPipeSizeField.GetValue(elementID);
+                if (catalogPipeSize == null)
+                {
+                    return retVal;
+                }
+                IrregularClosedSectionSize size = dataLoader.GetCatalogClass(catalogPipeID.Value)[catalogPipeSize.ToString()] as IrregularClosedSectionSize;
                 // A catalog curve with fewer than two points describes no section, so both lists
                 // are returned empty rather than partially filled.
                 if (size == null || size.DepthWidthCurve.Length <= 1)
