@@ -40,11 +40,19 @@ namespace Syrofen.Calculations.GravityDerived.Support.ResultsPersistence
       if (File.Exists(CurrentFilePath))
       {
         _Reader = new BinaryReader(File.Open(CurrentFilePath, FileMode.Open));
-      
-        if (ValidateFile())
+
+        bool isValid;
+        try
         {
-          InitializeCounts();
-          InitializeDataIndexes();
+          isValid = ValidateFile();
+        }
+        catch (IOException)
+        {
+          isValid = false;
+        }
+
+        if (isValid && InitializeData())
+        {
           return true;
         }
         else
