@@ -75,7 +75,7 @@ namespace Syrofen.Calculations.GravityDerived.Support.TapNodes
 
 		/// <summary>
 		/// Scenarios held in the map report the name for the given path and data set, while others
-		/// fall back to the current file name of a fresh, unopened file object.
+		/// ask a fresh, unopened file object for the name for the same path and data set.
 		/// </summary>
 		public string[] GetResultFilePathsIfTheyExist(string filePath, int dataSetID, HmIDCollection scenarioIDs)
 		{
@@ -96,9 +96,10 @@ namespace Syrofen.Calculations.GravityDerived.Support.TapNodes
 					// This temporary object is not added to the map, so listing paths never
 					// creates tracked state.
 					TapElevationScenarioFile file = new TapElevationScenarioFile(id);
-					if(!String.IsNullOrEmpty(file.CurrentFileName))
+					string fileName = file.GetFileNameIfExists(filePath, dataSetID);
+					if(!String.IsNullOrEmpty(fileName))
 					{
-						results.Add(file.CurrentFileName);
+						results.Add(fileName);
 					}
 				}
 			}
