@@ -330,9 +330,9 @@ namespace Syrofen.Calculations.GVFResultReader
 
         protected override long CalculateOffsetFor_CatchmentIdToOutfallElementIdMap()
         {
-            // The catchment-to-outfall map follows the gravity node boundary map, one 4-byte entry
+            // The catchment-to-outfall map follows the gravity node branch map, one 4-byte entry
             // per gravity node.
-            return CalculateOffsetFor_GravityNodeIdBoundaryIdMap() + (NumberOfGravityNodes * 4L);
+            return CalculateOffsetFor_GravityNodeIdBranchIdMap() + (NumberOfGravityNodes * 4L);
         }
 
         protected override long CalculateOffsetFor_ConduitFullCapacity()
