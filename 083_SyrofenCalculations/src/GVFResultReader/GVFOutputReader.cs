@@ -101,7 +101,7 @@ namespace Syrofen.Calculations.GVFResultReader
 				case "GVFGutterResults_GutterIntensity":
 					return 38;
 				case "GVFGutterResults_GutterTc":
-					return 22;
+					return 37;
 				case "GVFGutterResults_GutterRationalFlow":
 					return 40;
 				case "BasicOverflowingResults_IsOverflowing":
