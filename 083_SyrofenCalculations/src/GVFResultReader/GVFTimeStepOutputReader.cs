@@ -96,13 +96,13 @@ namespace Syrofen.Calculations.GVFResultReader
                     resultIndex -= 29;
                 }
             }
-            else if (OutputReader.Header.VersionNumber >= 103 && OutputReader.Header.VersionNumber < 202)
+            else if (OutputReader.Header.VersionNumber >= 103 && OutputReader.Header.VersionNumber < 201)
             {
-                // For versions 103 to 201, indexes above 11 move down by 2, for example 14 reads
+                // For versions 103 to 200, indexes above 11 move down by 10, for example 22 reads
                 // slot 12.
                 if (resultIndex > 11)
                 {
-                    resultIndex -= 2;
+                    resultIndex -= 10;
                 }
             }
             else if (OutputReader.Header.VersionNumber >= 103 && OutputReader.Header.VersionNumber < 201)
