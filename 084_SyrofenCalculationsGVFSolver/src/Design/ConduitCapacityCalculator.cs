@@ -71,12 +71,13 @@ namespace Syrofen.Calculations.GVFSolver.Design
                 for (int barrelNum = 1; (!foundOne) && (barrelNum <= maxBarrels); barrelNum++)
                 {
                     conduit.NumOfBarres = barrelNum;
+                    selectedCatalogPipeIndex = -1;
                     ResizeForOneConduit(conduit, crossSectionList, designStepType, yesOrNo);
 
                     // This relies on ResizeForOneConduit having set selectedCatalogPipeIndex on
-                    // this pass. An early return from that method leaves the index from an earlier
-                    // call, which starts at -1.
-                    ConduitSectionData sectionData = (ConduitSectionData)crossSectionList[selectedCatalogPipeIndex];
+                    // this pass. After an early return from that method the index stays -1, and
+                    // the conduit's own section is used.
+                    ConduitSectionData sectionData = selectedCatalogPipeIndex >= 0 ? (ConduitSectionData)crossSectionList[selectedCatalogPipeIndex] : null;
 
                     // This test is a strict ">" comparison, while ResizeForDischarge needs a
                     // margin of more than 0.0001.
@@ -108,13 +109,14 @@ namespace Syrofen.Calculations.GVFSolver.Design
                 // being rejected by rounding error.
                 if (hasMinimumRise && sectionData.Rise < minimumRise - 0.0001 || (hasMinimumRise && sectionData is BoxSectionData && sectionData.Span < minimumSpan - 0.0001)) continue;
                 foundSection = true;
+                conduit.SelectedCatalogConduitId = sectionData.CatalogConduitId;
                 conduit.DesignedSectionData = sectionData;
                 conduit.ConduitSection.Rise = sectionData.Rise;
                 conduit.ConduitThickness = sectionData.ConduitThickness;
                 break;
             }
             // If no entry meets the minimums, fall back to the last catalog entry. Only this path
-            // sets SelectedCatalogConduitId and selectedCatalogPipeIndex.
+            // sets selectedCatalogPipeIndex.
             if (!foundSection)
             {
                 selectedCatalogPipeIndex = listCount - 1;
