@@ -316,7 +316,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
 
 				case NodeConstraints.DesignSumpElevation:
 					// Sump settings have no global default: local values are used whenever a local
-					// object exists, and false is returned otherwise, even for the depth.
+					// object exists, and false (0.0 for the depth) is returned otherwise.
 					if (localConstraint != null)
 					{
 						return localConstraint.DesignStructureElevation;
@@ -328,7 +328,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
 					{
 						return localConstraint.DesiredSumpDepth;
 					}
-					return false;
+					return 0.0;
 
 				default:
 					return null;
