@@ -390,6 +390,10 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     Unit.Minutes.ConvertFrom(travelTime, Unit.Seconds);
                 return true;
             }
+            if (!conduit.LocalConstraint.DesignConduit)
+            {
+                return true;
+            }
             // Conduits with slope at or below SMALLSLOPE (0.0001), including flat and adverse
             // ones, are not checked for capacity and count as matching.
             if (conduit.ConduitSlope > SMALLSLOPE)
