@@ -298,9 +298,9 @@ namespace Syrofen.Calculations.GVFSolver.Design
          }
          else
          {
-            // In the final branch, HasMaximumRise is set only when the downstream depth is the
-            // smaller one. When the upstream depth governs, the flag keeps its earlier value.
+            // In the final branch, HasMaximumRise is always set, and the smaller depth governs.
             riseFeet = upstreamRimLessInvert;
+            Conduit.HasMaximumRise = true;
             if (riseFeet > downstreamRimLessInvert)
             {
                riseFeet = downstreamRimLessInvert;
@@ -804,8 +804,8 @@ namespace Syrofen.Calculations.GVFSolver.Design
          double upstreamCrownElev = pipePoints[smallestCoverPointIndex].Y - finalSlope*Conduit.Length*
                                     (conduitLen - pipePoints[smallestCoverPointIndex].X)/conduitLen;
 
-         Conduit.StartInvertElevation = downstreamCrownElev + ConstrainerDown.GetConduitMinimumCover(Conduit);
-         Conduit.StopInvertElevation = upstreamCrownElev + ConstrainerDown.GetConduitMinimumCover(Conduit);
+         Conduit.StartInvertElevation = downstreamCrownElev - Conduit.ConduitSection.Rise - ConstrainerDown.GetConduitMinimumCover(Conduit);
+         Conduit.StopInvertElevation = upstreamCrownElev - Conduit.ConduitSection.Rise - ConstrainerDown.GetConduitMinimumCover(Conduit);
 
       }
 
