@@ -389,10 +389,11 @@ namespace Syrofen.Calculations.GVFSolver
                 {
 					double elevationDs = 0.0;
 					GVFManhole sNode =(GVFManhole)NodeList[aPipe.DownNodeIndex];
-					// The tailwater depth equals the downstream node's RENDATIAIn plus its loss, minus
+					// The tailwater depth equals the downstream node's RENDATIAIn, which already
+					// includes its loss, minus
 					// the pipe outlet invert. With a free fall at the downstream end it becomes
 					// zero and is then clamped like the branch tailwater.
-					elevationDs = sNode.RENDATIAIn + sNode.HeadLossInFeet - aPipe.StopInvertElevation;
+					elevationDs = sNode.RENDATIAIn - aPipe.StopInvertElevation;
 					if (aPipe.Dsfall)
 					{
 						elevationDs = 0;
