@@ -400,10 +400,10 @@ namespace Syrofen.Calculations.GVFSolver
                                 aBoundary.System[1] = aBoundary.System[1] + aSnode.SystemWWFlow;
                                 aBoundary.System[2] = aBoundary.System[2] + aSnode.SystemKnownFlow;
                                 aBoundary.System[3] = aBoundary.System[3] + aSnode.SystemPumpedFlow;
-                                // System[4] adds the running totals in slots 0 to 3 and 7 as they
-                                // stand at this point. Slot 7 does not yet hold this branch's
+                                // System[4] is the sum of the running totals in slots 0 to 3 and 7
+                                // as they stand at this point. Slot 7 does not yet hold this branch's
                                 // infiltration, which is added at line 336.
-                                aBoundary.System[4] = aBoundary.System[4] + aBoundary.System[0] + aBoundary.System[1] + aBoundary.System[2] + aBoundary.System[3] + aBoundary.System[7];
+                                aBoundary.System[4] = aBoundary.System[0] + aBoundary.System[1] + aBoundary.System[2] + aBoundary.System[3] + aBoundary.System[7];
                                 aBoundary.System[5] = aBoundary.System[5] + aPipe.LocalInfiltration + aSnode.SystemInfiltration;
                                 aBoundary.System[6] = aBoundary.System[6] + aPipe.LocalAdditionalInfiltration + aSnode.SystemAdditionalInfiltration;
                                 aBoundary.System[7] = aBoundary.System[7] + aPipe.LocalTotalInfiltration + aSnode.SystemTotalInfiltration;
@@ -411,6 +411,7 @@ namespace Syrofen.Calculations.GVFSolver
                                 aBoundary.Lost[1] = aBoundary.Lost[1] + aSnode.SystemAdjustedPopulation;
                                 aBoundary.Lost[2] = aBoundary.Lost[2] + aSnode.SystemServiceArea;
                                 aBoundary.Lost[5] = aBoundary.Lost[5] + aSnode.SystemTotalUnitFlow;
+                                aBoundary.IsRouted = true;
 
                                 if (aCalOpt.NumUnitLoad > 0)
                                 {
@@ -912,6 +913,8 @@ namespace Syrofen.Calculations.GVFSolver
             double velocity = GVFTools.freeNormalVelocity(aPipe,1);
             double ConvexC =  aCalOpt.HydrologyTimeStep * 3600 * 
                 velocity / aPipe.Length;
+            if (!m_IsHydrograph)
+                return;
 
             aPipe.EPSFlowDn[0] = aPipe.EPSFlowUp[0];
             if (ConvexC <= 1.0)
@@ -1288,7 +1291,7 @@ namespace Syrofen.Calculations.GVFSolver
         /// <summary>
         /// Clears the accumulated totals of nodes and routed outfalls that belong to
         /// CurrentOutfallID, the id held in the calculation options rather than m_FallID. Outfall
-        /// Discharge and Lost[3] to Lost[5] are not cleared here.
+        /// Lost[3] and Lost[4] are not cleared here.
         /// </summary>
         public void ResetSewerNode()
         {
@@ -1355,6 +1358,8 @@ namespace Syrofen.Calculations.GVFSolver
                     aFall.Lost[0] = 0;
                     aFall.Lost[1] = 0;
                     aFall.Lost[2] = 0;
+                    aFall.Lost[5] = 0;
+                    aFall.Discharge = 0;
                     aFall.EPSFixedFlow = 0;
                     aFall.LocalInflowVolume = 0;
 
