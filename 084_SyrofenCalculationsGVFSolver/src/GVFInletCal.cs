@@ -69,10 +69,9 @@ namespace Syrofen.Calculations.GVFSolver
                     if ((aInlet.DownstreamGutter != null) && !isComputingCapacityFlows)
                     {
                         FreeSurfaceSection aDownstreamGutter = InitializeGutterSectionCalculator(aInlet.DownstreamGutter);
-                        // BypassFlow is set on the section, but the downstream depth solve is
-                        // called with the full inflow.
-                        aGutter.FlowDischarge = aInlet.BypassFlow;
-                        ComputeGutterUniformFlowDepth(ref aInlet, ref aDownstreamGutter, inflow, true);
+                        // The downstream gutter carries the bypass flow of this inlet.
+                        aDownstreamGutter.FlowDischarge = aInlet.BypassFlow;
+                        ComputeGutterUniformFlowDepth(ref aInlet, ref aDownstreamGutter, aInlet.BypassFlow, true);
                     }
                 }
                 else
@@ -150,13 +149,18 @@ namespace Syrofen.Calculations.GVFSolver
                     double ditchBottomWidth=aGutter.DitchBottomWidth;
                     double leftSlope = aGutter.LeftSideSlope;
                     double rightSlope = aGutter.RightSideSlope;
+                    tempGutterSectionCalculator.ChannelSlope = aGutter.GutterLongSlope;
+                    tempGutterSectionCalculator.Roughness = aGutter.GutterManning;
+                    tempGutterSectionCalculator.BottomWidth = ditchBottomWidth;
+                    tempGutterSectionCalculator.LeftSideSlope = leftSlope;
+                    tempGutterSectionCalculator.RightSideSlope = rightSlope;
+                    tempGutterSectionCalculator.FlowDischarge = gutterUniformFlow;
 
                     if (tempGutterSectionCalculator.ChannelSlope <= 0 || tempGutterSectionCalculator.Roughness <= 0)
                     {
                         aGutter.GutterDepth = double.NaN;
                         return;
                     }
-                    tempGutterSectionCalculator.ChannelSlope = aGutter.GutterLongSlope;
                     aGutter.GutterDepth = tempGutterSectionCalculator.ComputeNormalDepthGivenDischarge();
                     tempGutterSectionCalculator.FlowDepth = aGutter.GutterDepth;
                     aGutter.GutterSpread = tempGutterSectionCalculator.ComputeTopWidthGivenDepth();
@@ -1884,18 +1888,6 @@ namespace Syrofen.Calculations.GVFSolver
 
             }
 
-            // The gutter depth has been computed while computing inlet efficiency
-            // However, the pending depth can not exceed grate height
-            // We compute depth again limiting the gutter depth
-            // to be less than the maximum depth.
-            if (!double.IsNaN(inflow))
-            {
-                // The gutter pass runs after the efficiency is known, because for on-grade inlets
-                // with a downstream gutter it reads BypassFlow. In capacity mode it is skipped for
-                // the curve inlet types on trapezoid gutters.
-                GutterCalculation(ref aInlet, inflow, isComputingCapacityFlows);
-            }
-
             // Normalize if the efficiency returned is out of range
             if (efficiency < 0)
             {
@@ -1922,6 +1914,18 @@ namespace Syrofen.Calculations.GVFSolver
             // ComputeInletEfficiency and FlowCalculator do.
             aInlet.CaptureEfficiency = 100 * efficiency;
             aInlet.InterceptedFlow = efficiency * inflow;
+
+            // The gutter depth has been computed while computing inlet efficiency
+            // However, the pending depth can not exceed grate height
+            // We compute depth again limiting the gutter depth
+            // to be less than the maximum depth.
+            if (!double.IsNaN(inflow))
+            {
+                // The gutter pass runs after the efficiency and bypass are known, because for on-grade inlets
+                // with a downstream gutter it reads BypassFlow. In capacity mode it is skipped for
+                // the curve inlet types on trapezoid gutters.
+                GutterCalculation(ref aInlet, inflow, isComputingCapacityFlows);
+            }
 
             if (aInlet.InterceptGutter != null)
             {
