@@ -314,7 +314,7 @@ namespace Syrofen.Calculations.GVFSolver
 							// Surface-only inlets are not part of any branch, so they are worked
 							// here after all branches are done. Their carryover CA is passed on
 							// for the next pass.
-							inletCalculator.FlowCalculator(inlet, node, aRain);
+							inletCalculator.FlowCalculator(inlet, surfaceNode, aRain);
 
 							SetInletResults(inlet, surfaceNode);
 
@@ -810,7 +810,7 @@ namespace Syrofen.Calculations.GVFSolver
 					aDiv.DiversionFlowTime = aInlet.SystemFlowTime;
 					aDiv.DiversionIntensityUp = aInlet.SystemIntensity;
 					aDiv.PartialAreaFlow = aInlet.PartialAreaFlow * aDiv.DiversionRat;
-					aInlet.PartialAreaFlow = aDiv.PartialAreaFlow; // continuing to next diversion, revise available partial area
+					aInlet.PartialAreaFlow = aInlet.PartialAreaFlow - aDiv.PartialAreaFlow; // continuing to next diversion, revise available partial area
 					
 					// When a diversion takes almost no CA, its time and intensity are cleared so
 					// that a later inlet does not take them as an arrival time.
