@@ -1797,10 +1797,9 @@ namespace Syrofen.Calculations.GVFSolver
                     GVFInlet myInlet = (GVFInlet)m_InletList[myInvertID];
                     GVFConduit myConduit = (GVFConduit)m_PipeList[myPipeID];
 
-                    // The grade is reset to the invert for each upstream pipe, so the outfall
-                    // keeps the value from the last pipe, raised to its stop depth if that is
-                    // higher.
-                    outfall.HydraulicGradeLine = outfall.Invert;
+                    // The grade starts at the invert and is raised to each upstream pipe's stop
+                    // depth if that is higher, so the outfall keeps the highest value.
+                    outfall.HydraulicGradeLine = System.Math.Max(outfall.HydraulicGradeLine, outfall.Invert);
                     double stopRENDATIA = myConduit.StopInvertElevation + myConduit.DepthOut;
                     if (stopRENDATIA > outfall.HydraulicGradeLine)
                     {
