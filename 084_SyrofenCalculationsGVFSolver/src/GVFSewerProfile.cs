@@ -398,9 +398,9 @@ namespace Syrofen.Calculations.GVFSolver
 					if (!aCalOpt.UsePumpedLoads)
 						myOutfall.System[3]=0;
 					// Discharge is the sum of the System and Lost load components, with Lost[3]
-					// counted twice and System[3] holding the pumped flow, which is zeroed above
+					// counted once and System[3] holding the pumped flow, which is zeroed above
 					// when pumped loads are not used.
-					myOutfall.Discharge = myOutfall.System[0] + myOutfall.System[1] + myOutfall.System[2] + myOutfall.Lost[5] + myOutfall.System[7] + myOutfall.Lost[3] + myOutfall.Lost[3] + myOutfall.System[3];
+					myOutfall.Discharge = myOutfall.System[0] + myOutfall.System[1] + myOutfall.System[2] + myOutfall.Lost[5] + myOutfall.System[7] + myOutfall.Lost[3] + myOutfall.System[3];
 					// An outfall that is not routed but takes pumped loads discharges only its
 					// pumped flow, and System[1] is cleared to match.
 					if(myOutfall.IsRouted == false && aCalOpt.UsePumpedLoads)
