@@ -665,6 +665,8 @@ namespace Syrofen.Calculations.GVFSolver
                         m_SubReach.Station2.Height = height0;
                         m_SubReach.Station1.Depth = m_Dsdepth;
                         break;
+                    default:
+                        throw new ArgumentOutOfRangeException("SectionType");
                 }
 
                 m_SubReach.FrontwaterCalcType = FrontwaterCalculationType.FullCalculation;
