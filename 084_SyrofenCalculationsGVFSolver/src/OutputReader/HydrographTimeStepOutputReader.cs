@@ -86,6 +86,10 @@ namespace Syrofen.Calculations.GVFSolver.OutputReader
 			results[0]											= BinaryReader.ReadSingle();
 			results[1]											= BinaryReader.ReadSingle();
 			results[2]											= BinaryReader.ReadSingle();
+			if ( results.Length > 3 )
+			{
+				results[3]										= BinaryReader.ReadSingle();
+			}
 
 			return results;
 		}
@@ -102,6 +106,12 @@ namespace Syrofen.Calculations.GVFSolver.OutputReader
 			FileStream.Seek( CalculateConduitOffset( timeStepIndex, conduitIndex, 0 ), SeekOrigin.Begin );
 			results[0]											= BinaryReader.ReadSingle();
 			results[1]											= BinaryReader.ReadSingle();
+			if ( results.Length > 2 )
+			{
+				results[2]										= BinaryReader.ReadSingle();
+				results[3]										= BinaryReader.ReadSingle();
+				results[4]										= BinaryReader.ReadSingle();
+			}
 
 			return results;
 		}
