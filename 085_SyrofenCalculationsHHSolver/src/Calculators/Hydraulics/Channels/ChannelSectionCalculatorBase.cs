@@ -121,10 +121,17 @@
                      }
                      else
                      {
-                         // Truncation makes the maximum inclusive only when the range divides
-                         // evenly. For example, min 100, max 105, increment 2 gives 3 rows (100,
+                         // The maximum is inclusive when the range divides evenly, allowing for
+                         // round-off. For example, min 100, max 105, increment 2 gives 3 rows (100,
                          // 102, 104).
-                         tmpCalcTable = (int)((Qp.OTL.mTblMax - Qp.OTL.mTblMin) / Qp.OTL.mTblIncr) + 1;
+                         try
+                         {
+                             tmpCalcTable = MathLibrary.GetRowCount(Qp.OTL.mTblMin, Qp.OTL.mTblIncr, Qp.OTL.mTblMax, 14);
+                         }
+                         catch
+                         {
+                             tmpCalcTable = (int)((Qp.OTL.mTblMax - Qp.OTL.mTblMin) / Qp.OTL.mTblIncr) + 1;
+                         }
                      }
                      break;
                  // Flow rating table
@@ -507,7 +514,8 @@
                                  Qp.mD = Qp.mElev - Qp.mIE;
                                  if (Qp.mD < 0)
                                  {
-                                     SetQpZero(Qp, ref TempD);
+                                     double zeroD = 0;
+                                     SetQpZero(Qp, ref zeroD);
                                  }
                                  Compute(Qp, ref nTotalCalcs, J, nCalcs);
                                  Qp.mD = TempD;
