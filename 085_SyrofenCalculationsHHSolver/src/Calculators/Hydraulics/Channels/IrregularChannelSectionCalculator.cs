@@ -267,6 +267,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Channels
             double y = 0;
 
             mTempSolve = Qp.mSolve;
+            double mTempD = Qp.mD;
             y = YINCR;
             //* perform calcs from pool to pool max * 10 per unit
             Qp.mSolve = Constants.Glo_SolveQ;
@@ -277,6 +278,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Channels
             for (int J = 1; J <= n; J++)
             {
                 j = J;
+                Qp.mD = (J - 1) * y;
                 Qp.mElev = Qp.mMinY + (J - 1) * y;
                 ComputeImpl(Qp);
                 if (Qp.OTL.Qflg >= 0 && Qp.mElev > Qp.mMinY)
@@ -297,6 +299,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Channels
                 Qp.mPrevE = Qp.mElev;
             }
             Qp.mSolve = mTempSolve;
+            Qp.mD = mTempD;
 
         }
 
@@ -445,7 +448,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Channels
                 // Because each count goes up before the check, the check always passes, so every
                 // entry is appended in input order.
                 index = ((int)IrregularChannel.ElevationRoughnessCurve[i].BankType) + 1;
-                double elevation = IrregularChannel.ElevationRoughnessCurve[i].Depth;
+                double elevation = Qp.OTL.mcElev + IrregularChannel.ElevationRoughnessCurve[i].Depth;
                 double manningsN = IrregularChannel.ElevationRoughnessCurve[i].ManningsN;
                 double zone = IrregularChannel.ElevationRoughnessCurve[i].Interpolate;
                 bankCounts[index]++;
