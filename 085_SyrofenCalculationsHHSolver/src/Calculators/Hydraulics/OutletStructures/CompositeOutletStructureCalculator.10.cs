@@ -272,7 +272,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                         ref tn, ref XC, ref YC, ref USID, ref Qerr, ref Type,
                         ref HTM, ref DS, ref Def, ref SHA, ref CL, ref HW2, ref KW, ref HW1,
                         ref TWsteps, ref DB2, ref DB, ref IDwsnX, ref FormTX, ref EO_MessageX,
-                        ref TWtemp, ref DStart, ref HW, ref USidOrg, ref MTbl, ref nwt, ref SList,
+                        ref TWtemp, ref DStart, ref HW, ref USidOrg, ref MTbl, ref nwt, ref SL,
                         ref C1, ref TWupr, ref KH, ref jTW, ref TWguess, ref KT,
                         ref CTrecord, ref TABLE, ref R, ref C, ref TWTemp3, ref Accuracy,
                         ref HLmax, ref MessageX, ref iTW, ref Txy
