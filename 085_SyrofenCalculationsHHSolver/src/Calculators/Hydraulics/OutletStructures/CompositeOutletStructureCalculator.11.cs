@@ -118,9 +118,12 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                                     // If tailwater is not less than control invert.
                                     Qp.Qreverse = -1;
                                     // With tailwater above the evaluated elevation there is no
-                                    // forward flow, so Q2 is zeroed. The Q1/Q2 assignment below is
+                                    // forward flow, so this pass's Q1 or Q2 is zeroed. The Q1/Q2 assignment below is
                                     // skipped because Qreverse is nonzero.
-                                    OutletX[ms].Q2 = 0.0;
+                                    if (zz == 1)
+                                        OutletX[ms].Q1 = 0.0;
+                                    else
+                                        OutletX[ms].Q2 = 0.0;
                                 }
                             }
                             if (Qp.Qreverse == 0)
