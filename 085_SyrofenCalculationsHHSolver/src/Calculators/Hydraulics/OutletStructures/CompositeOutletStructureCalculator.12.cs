@@ -1214,6 +1214,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                                                     HWelv = OutletX[S].strHWelev;
                                                     HGLds[S, E] = Qp.TW;
                                                     OutletX[S].Q = Qp.Q;
+                                                    saveTempElev = Qp.Elev;
                                                 }
 
                                                 Qp.Elev = saveTempElev;
