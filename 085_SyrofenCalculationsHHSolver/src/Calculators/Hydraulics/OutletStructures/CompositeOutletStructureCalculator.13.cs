@@ -28,9 +28,9 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
             // loosening the tolerance is the remaining option.
             if (CaughtQ > TWqp.OTL.TWepsiter && USID[S2, 1] == USidOrg[S2] && USIDorgPass == -1)
             {
-                // The 0.001 margin keeps floating-point drift from blocking the last step up to
-                // HWepsMax.
-                if (HWTolerance < (HWepsMax + 0.001))
+                // The tolerance is loosened only while it is still below HWepsMax, where it is
+                // clamped.
+                if (HWTolerance < HWepsMax)
                 {
                     // The tolerance is never loosened on the first big loop, so the first pass
                     // keeps the strict tolerance.
@@ -358,7 +358,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                 return;
             }
 
-            if (TWguess > TWqp.mTopChn)
+            if (TWqp.mTopChn != 0 && TWguess > TWqp.mTopChn)
             {
                 Qp.Mesg = "TW above top of bank?";
                 FlagBadTW(ref E, ref QEtw, ref QE, ref QC, ref QCerr, ref Qerr,
@@ -541,6 +541,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                     srchElev = OutletX[S].InvertElevation;
                 }
 
+                GuessEpsQ = srchElev;
                 Qp.Qflg = 0;
             }
             else
@@ -990,11 +991,11 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                         Qp.IsPrecedenceDownStream = true;
                         Qp.strHWelev = Qp.Elev;
                     }
-                    else if (Qp.Elev < OutletX[OutletX[S].IDwsn].InvertElevation)
+                    else if (Qp.Elev < OutletX[USID[S, OutletX[S].IDwsn]].InvertElevation)
                     {
                         OutletX[S].IsPrecedenceDownStream = true;
                         Qp.IsPrecedenceDownStream = true;
-                        Qp.strHWelev = OutletX[OutletX[S].IDwsn].InvertElevation;
+                        Qp.strHWelev = OutletX[USID[S, OutletX[S].IDwsn]].InvertElevation;
                     }
                     else if (Math.Abs(Qp.InvertElevation - Qp.strHWelev) < 0.005)
                     {
