@@ -143,11 +143,11 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                     }
 
                     // The first test rounds both sides to 3 decimals and then rounds the
-                    // difference to a whole number. With the < 0.005 bound, this holds for any
-                    // difference under 0.5. The second test allows up to 0.05 at 2-decimal
+                    // difference to 6 decimals. With the < 0.005 bound, this holds for any
+                    // difference under 0.005. The second test allows up to 0.05 at 2-decimal
                     // rounding when this structure's peak flow exceeds 100 times the combined
                     // peak.
-                    if (Math.Abs(Math.Round(Math.Round(Qp.strHWelev, 3) - Math.Round(strik, 3))) < 0.005 ||
+                    if (Math.Abs(Math.Round(Math.Round(Qp.strHWelev, 3) - Math.Round(strik, 3), 6)) < 0.005 ||
                         (Math.Abs(Math.Round(Qp.strHWelev, 2) - Math.Round(strik, 2)) < 0.05 && MaxQp > MaxQtotal * 100))
                     {
                         OutletX[S].IsPrecedenceUpStream = true;
