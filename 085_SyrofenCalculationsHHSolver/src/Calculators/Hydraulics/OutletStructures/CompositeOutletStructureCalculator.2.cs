@@ -535,7 +535,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
 					cTemp++;
 					if (cTemp > iterations)
 					{
-						if (y_xmin > 0 && y_xmax > 0)
+						if (y_xmin > 0 && y_xmax > 0 && y_xmin < 999999 && y_xmax < 999999)
 						{
 							// After 40 passes with a bracket on both sides, the flow is the mean
 							// of the two closest flows and the residual is forced to 0.
