@@ -778,7 +778,12 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                         // keeps TWelv ascending. Spots whose magnitude is 0.001 or less count as
                         // unset and are skipped. Setting ii marks the spot as placed so it is not
                         // appended again below.
-                        if (twSpots[s] < TWelv[j + 1] && Math.Abs(twSpots[s]) > .001)
+                        if (twSpots[s] == TWelv[j + 1])
+                        {
+                            ii = -1;
+                            j = nTWcurves + 1;
+                        }
+                        else if (twSpots[s] < TWelv[j + 1] && Math.Abs(twSpots[s]) > .001)
                         {
                             nTWcurves = nTWcurves + 1;
                             Array.Resize<double>(ref TWelv, nTWcurves + 1 + 1);
@@ -1001,7 +1006,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
 
             for (Tw = 1; Tw <= n; Tw++)
             {
-                temp = OutletX[Tw].IDOut;
+                temp = OutletX[Tw].IDOut.ToUpperInvariant();
                 if (temp != "TW") 
                 {
                     // Valid connections - to structure is found
@@ -1053,12 +1058,12 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                             // reading stops.
                             while (pathStr.Length < Down && idOut != "TW")
                             {
-                                idOut = OutletX[NC].IDOut;
+                                idOut = OutletX[NC].IDOut.ToUpperInvariant();
                                 pathStr = pathStr + "->" + idOut;
                                 pathStrMin = Engine.Current.Outfall.nOutlets - Engine.Current.Outfall.TwHw;
                                 for (j = 1; j <= pathStrMin; j++)
                                 {
-                                    idIn = OutletX[j].ID;
+                                    idIn = OutletX[j].ID.ToUpperInvariant();
                                     if (idIn == idOut)
                                     {
                                         NC = j;
