@@ -245,11 +245,12 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
 				int es = 0;
 				while (sx < Engine.Current.Outfall.nOutlets)
 				{
+					int wasOn = OutletX[sx].On_Renamed;
 					SetZeros(ref sx, ref E, ref Mesg, ref Msg, ref OutletX);
 					
 					// The downstream walk stops at the root (IDTWn = 0) or at an outlet that is
 					// still on, and it zeroes the outlet it stops at.
-					if ((OutletX[sx].IDTWn == 0) || (OutletX[sx].On_Renamed == 1))
+					if ((OutletX[sx].IDTWn == 0) || (sx != S && wasOn == 1))
 					{
 						sx = Engine.Current.Outfall.nOutlets + 1;
 					}
@@ -518,6 +519,7 @@ public void Add_Comp(ref int E, int S,ref double Qprecedence,ref string P_Sign, 
 
 				Qp.RiserEntranceHeadLoss= 0;
 				CALC_CLVTCalculation(ref IDsx, ref Qp, ref Esolve,ref Qflow,ref HWcontrolElev,ref SeriesReverse,ref ClvtInletControl);
+				Qp.Elev = Qp.KeepedElevation;
 				if (Qp.RiserEntraceVelocityLossCoefficient>0
 					&& Qp.ConnectedRiserArea>0)
 				{
