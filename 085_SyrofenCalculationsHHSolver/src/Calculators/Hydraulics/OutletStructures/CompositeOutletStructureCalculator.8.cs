@@ -102,7 +102,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
 
             if (RENDATIA.Xsec1.kTotal > 0.0)
             {
-                Sf1 = RENDATIA.Xsec1.QTotal/RENDATIA.Xsec1.kTotal;
+                Sf1 = Math.Pow(RENDATIA.Xsec1.QTotal/RENDATIA.Xsec1.kTotal, 2);
             }
             else
             {
@@ -111,7 +111,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
 
             if (RENDATIA.Xsec2.kTotal > 0.0)
             {
-                Sf2 = RENDATIA.Xsec2.QTotal/RENDATIA.Xsec2.kTotal;
+                Sf2 = Math.Pow(RENDATIA.Xsec2.QTotal/RENDATIA.Xsec2.kTotal, 2);
             }
             else
             {
