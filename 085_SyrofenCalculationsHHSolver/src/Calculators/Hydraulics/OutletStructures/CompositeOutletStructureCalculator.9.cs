@@ -347,7 +347,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
         case -1:
           if ((OutletX[S].IDwsn > 0) || (OutletX[S].IDTWn > 0))
           {
-            CheckE1E2message(elv[E], OutletX[S].E1, OutletX[S].E2, Mesg[S, E]);
+            CheckE1E2message(elv[E], OutletX[S].E1, OutletX[S].E2, ref Mesg[S, E]);
             PrintOnlyStrHW(Mesg, S, E);
             return;
           }
@@ -355,7 +355,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
           {
             if (PrnStrucTable == 1)
             {
-              CheckE1E2message(elv[E], OutletX[S].E1, OutletX[S].E2, Mesg[S, E]);
+              CheckE1E2message(elv[E], OutletX[S].E1, OutletX[S].E2, ref Mesg[S, E]);
               return;
             }
             D[S, E] = Engine.Current.FastGetResourceStringForKey("NoneContributing");
@@ -370,7 +370,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
       }
     }
 
-    private void CheckE1E2message(double ElvCheck, double E1check, double E2check, string MesgE1E2)
+    private void CheckE1E2message(double ElvCheck, double E1check, double E2check, ref string MesgE1E2)
     {
       if (string.IsNullOrEmpty(StringExtensions.TrimX(MesgE1E2)) || (StringExtensions.TrimX(MesgE1E2) == "REMARKS:"))
       {
