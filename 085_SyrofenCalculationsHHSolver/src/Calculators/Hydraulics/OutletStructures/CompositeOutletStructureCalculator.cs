@@ -131,9 +131,9 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
             SolveYintercept(ref InterceptB, ref SlopeB, ref Bx1, ref By1);
 
             Parallel = 0;
-            // Two vertical lines, or two lines of equal slope, are reported as parallel with a
+            // Two vertical lines, or two non-vertical lines of equal slope, are reported as parallel with a
             // zero intersection. Two distinct vertical lines never reach the division below.
-            if (Math.Abs(SlopeA - SlopeB) == 0 || (vert1 == -1) && (vert2 == -1))
+            if ((vert1 != -1) && (vert2 != -1) && Math.Abs(SlopeA - SlopeB) == 0 || (vert1 == -1) && (vert2 == -1))
             {
                 Parallel = -1;
                 Xi = 0;
