@@ -92,10 +92,13 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures2
                                     }
                                     else
                                     {
-                                        // Crest below tailwater: the pass is marked reverse and Q2
-                                        // is set to 0. Q1 is not reset here.
+                                        // Crest below tailwater: the pass is marked reverse and the
+                                        // flow for this pass (Q1 or Q2) is set to 0.
                                         Qp.Qreverse = -1;
-                                        OutletX[i].Q2 = 0;
+                                        if (col == 1)
+                                            OutletX[i].Q1 = 0;
+                                        else
+                                            OutletX[i].Q2 = 0;
                                     }
                                 }
 
