@@ -520,7 +520,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures2
                 return;
             }
 
-            if (TWguess > TWqp.mTopChn)
+            if (TWguess > TWqp.mTopChn && TWqp.mTopChn != 0)
             {
                 Qp.Mesg = "TW above top of bank?";
 
@@ -785,7 +785,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures2
                 }
             }
 
-            if (Qp.Qflg != -2)
+            if (Qp.Qflg != -2 && Math.Abs(QHW) > 0.0001)
             {
                 HWelv = errElev; //HW elev found in iteration K.
             }
