@@ -213,10 +213,10 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures2
                             xTW = Qp.InvertElevation;
                         }
 
-                        // The first test rounds the difference to a whole number before comparing
-                        // it with 0.005, so it passes only when the rounded elevations differ by
-                        // less than 0.5. For example, 100.3 against 100.0 rounds to 0 and passes.
-                        if (Math.Abs(Math.Round(Math.Round(Qp.strHWelev, 3) - Math.Round(xTW, 3))) < .005 ||
+                        // The first test compares the elevations rounded to three places, so it
+                        // passes only when the rounded elevations differ by less than 0.005. The
+                        // difference is rounded to 6 places to drop floating noise.
+                        if (Math.Abs(Math.Round(Math.Round(Qp.strHWelev, 3) - Math.Round(xTW, 3), 6)) < .005 ||
                             (Math.Abs(Math.Round(Qp.strHWelev, 2) - Math.Round(xTW, 2)) < 0.05 && (MaxQp > MaxQtotal * 100)))
                         {
                             OutletX[S].IsPrecedenceUpStream = true;
