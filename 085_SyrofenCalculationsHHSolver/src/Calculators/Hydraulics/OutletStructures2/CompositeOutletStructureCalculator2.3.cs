@@ -723,7 +723,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures2
             SortIfNeeded(nSorted, Engine.Current.Outfall, ref CurrOrder, ref OldOrder,
                         ref NewOrder, ref OutletX);
 
-            SortByBranch(ref Engine.Current.Outfall, ref OutletX, ref LastOrder, nSorted,
+            SortByBranch(ref Engine.Current.Outfall, ref OutletX, ref LastOrder, ref nSorted,
                         ref TWs, ref StrNum, ref StrOut, ref OldOrder, ref NewOrder,
                         ref StOnOff, ref j);
 
@@ -831,7 +831,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures2
 
 
         private void SortByBranch(ref OutletCalcType Outfall, ref CalcOutletType[] OutletX,
-                                  ref string[] LastOrD, int Sorted, ref int[] TWs,
+                                  ref string[] LastOrD, ref int Sorted, ref int[] TWs,
                                   ref string[] StrNum, ref string[] StrOut, ref string[] NewOrD,
                                   ref string[] IDOut, ref int[] OnOff, ref int nOutlets)
         {
@@ -851,7 +851,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures2
 
             for (j = 1; j <= nOutlets; j++)
             {
-                if (OutletX[j].ID.ToUpperInvariant() != LastOrD[j].ToUpperInvariant())
+                if (NewOrD[j].ToUpperInvariant() != LastOrD[j].ToUpperInvariant())
                 {
                     Sorted = -1;
                     j = Outfall.nOutlets + 1;
