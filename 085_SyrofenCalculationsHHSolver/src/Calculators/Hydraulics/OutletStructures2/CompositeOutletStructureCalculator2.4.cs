@@ -292,9 +292,9 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures2
                         // rows: 100, 102, 104, 106→clamped to 105. A zero increment divides by
                         // zero here.
                         curves = (int)((TWqp.OTL.TwTblMax - TWqp.OTL.TwTblMin) / TWqp.OTL.TwTblIncr) + 2;
-                        // More than 3001 rows aborts the read through ExitRead instead of
-                        // allocating the table.
-                        if (curves > 3001.0)
+                        // More than 3001 rows, or a zero increment, aborts the read through
+                        // ExitRead instead of allocating the table.
+                        if (curves > 3001.0 || TWqp.OTL.TwTblIncr == 0.0)
                         {
                             Engine.Current.Outfall.ExitRead = true;
                             return;
@@ -485,11 +485,11 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures2
                     }
                 }
                 // After compaction the leftover slots are cleared and the count is reset to the
-                // number of non-zero spots kept. The loop starts at e1, so slot e1 (the last kept
-                // spot) is also zeroed.
+                // number of non-zero spots kept. The loop starts after e1, so the last kept spot
+                // is preserved.
                 if (e1 < OutletX[i4].mSpotElev[0])
                 {
-                    for (i = e1; i <= (int)OutletX[i4].mSpotElev[0]; i++)
+                    for (i = e1 + 1; i <= (int)OutletX[i4].mSpotElev[0]; i++)
                     {
                         OutletX[i4].mSpotElev[i] = 0.0;
                     }
@@ -639,8 +639,8 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures2
                         TsLength = 72;
                         ds_object = OutletX[i2].ID;
                         SavStruct = i2;
-                        // STsNUM is not reset between outlets, so once one chain reaches "TW" the
-                        // later outlets skip the walk.
+                        // STsNUM is reset for each outlet, so every outlet's chain is walked.
+                        STsNUM = null;
                         while (ds_object.Length < TsLength && STsNUM != "TW")
                         {
                             STsNUM = OutletX[SavStruct].IDOut;
