@@ -1038,10 +1038,10 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures2
             // The remaining length is resplit at MinStepLength, capped at LargestMax; e.g. 40 ft
             // left at step 1 gives 41 sections.
             temp4 = Lplan - RENDATIA.Xsec1.Chan[1].Station;
-            temp3 = System.Convert.ToDouble(System.Convert.ToInt32(temp4 / MinStepLength + 1));
+            temp3 = System.Math.Ceiling(temp4 / MinStepLength) + 1;
             if (temp3 > System.Convert.ToDouble(LargestMax)) { temp3 = System.Convert.ToDouble(LargestMax); };
             RENDATIA.nXsections = (int)temp3;
-            RENDATIA.StepLength = temp4 / System.Convert.ToDouble(RENDATIA.nXsections);
+            RENDATIA.StepLength = temp4 / System.Convert.ToDouble(Math.Max(RENDATIA.nXsections - 1, 1));
             //'Fix some XsectionElev stuff here
             temp = xElev[xSec - 1];
             xElev = new double[RENDATIA.nXsections + 4];         //'Set to out-bound array 12-20-02
