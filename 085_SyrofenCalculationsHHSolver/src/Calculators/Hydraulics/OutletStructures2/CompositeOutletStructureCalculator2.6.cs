@@ -1066,7 +1066,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures2
 
 			if ( RENDATIA.Xsec1.kTotal > 0.0 ) 
 			{
-				Sf1 = RENDATIA.Xsec1.QTotal / RENDATIA.Xsec1.kTotal;
+				Sf1 = System.Math.Pow( RENDATIA.Xsec1.QTotal / RENDATIA.Xsec1.kTotal, 2.0 );
 			} 
 			else 
 			{
@@ -1075,7 +1075,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures2
 
 			if ( RENDATIA.Xsec2.kTotal > 0.0 ) 
 			{
-				Sf2 = RENDATIA.Xsec2.QTotal / RENDATIA.Xsec2.kTotal;
+				Sf2 = System.Math.Pow( RENDATIA.Xsec2.QTotal / RENDATIA.Xsec2.kTotal, 2.0 );
 			} 
 			else 
 			{
