@@ -260,6 +260,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures2
                 Qp.Q = 0;
                 // 1 = RS-F3 & RS-F5  outside & inside < outside orifice, drawdown tw lower than orifice, flow=0
                 Qp.Mesg = "Note: HW < TW; Q set to 0.";
+                return;
             }
 
             StandPipeFullFlow(ref Qp.Head, 
