@@ -585,8 +585,8 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures2
 				// Both IndexOf tests must run before Get_Q. A riser already reporting full charge
 				// keeps the Q it has, and the method returns without touching QE, Mesg or Qerr for
 				// this slot.
-				if ((Qp.Mesg.IndexOf("FULLY CHARGED RISER, DOWNSTREAM CONTROL:") > 0
-						| Qp.Mesg.IndexOf("FULLY CHARGED RISER: Kev=") > 0)
+				if ((Qp.Mesg.IndexOf("FULLY CHARGED RISER, DOWNSTREAM CONTROL:") >= 0
+						| Qp.Mesg.IndexOf("FULLY CHARGED RISER: Kev=") >= 0)
 						& (OutletX[S].sType.TrimX().ToUpperInvariant() == "FRMOTSTAND"
 						|| OutletX[S].sType.TrimX().ToUpperInvariant() == "FRMOTINLBX"))
 				{
@@ -597,8 +597,8 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures2
 						ref YC, ref USID, ref TWtemp, ref Qp, ref OutletX, ref HGLds, 0);
 
 				Qp.Qflg = 0;
-				if ((Qp.Mesg.IndexOf("FULLY CHARGED RISER, DOWNSTREAM CONTROL:") > 0
-						| Qp.Mesg.IndexOf("FULLY CHARGED RISER: Kev=") > 0)
+				if ((Qp.Mesg.IndexOf("FULLY CHARGED RISER, DOWNSTREAM CONTROL:") >= 0
+						| Qp.Mesg.IndexOf("FULLY CHARGED RISER: Kev=") >= 0)
 						& (OutletX[S].sType.TrimX().ToUpperInvariant() == "FRMOTSTAND"
 						|| OutletX[S].sType.TrimX().ToUpperInvariant() == "FRMOTINLBX"))
 				{
