@@ -299,7 +299,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures2
                     // it is a non-convergence.
                     if (LoopCount > NumOfIterations)
                     {
-                        if (minErrR > 0 && minErrROC > 0)
+                        if (minErrR > 0 && minErrROC > 0 && minErrR < 999999 && minErrROC < 999999)
                         {
                             Qp.Qg = (minErrROC_Qg + minErrR_Qg) / 2;
                             HWcontrolElev = Qp.Elev;
