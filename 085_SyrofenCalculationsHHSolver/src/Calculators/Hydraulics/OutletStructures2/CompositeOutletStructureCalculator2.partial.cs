@@ -77,7 +77,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures2
 			Parallel = 0;
 
 			//Both lines have the same slope or are both vertical. In either case there is no possible intersection for these two lines.
-			if (System.Math.Abs(M1 - M2) == 0 || Vert == -1 && Vert2 == -1) {
+			if (Vert == 0 && Vert2 == 0 && System.Math.Abs(M1 - M2) == 0 || Vert == -1 && Vert2 == -1) {
 				Parallel = -1;
 				Xi = 0;
 				Yi = 0;
