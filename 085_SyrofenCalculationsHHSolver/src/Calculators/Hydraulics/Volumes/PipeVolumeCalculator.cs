@@ -911,14 +911,17 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Volumes
             if (Height <= 0)
             {
                 ArcOfTheCircle = 0;
+                return;
             }
             else if (Height >= Diameter)
             {
                 ArcOfTheCircle = (Diameter * Math.PI);
+                return;
             }
             else if (CenteredLength == 0)
             {
                 ArcOfTheCircle = ((Radius) * Math.PI);
+                return;
             }
 
             CirAngle = InteriorAngleOfCircle(Diameter, Height);
