@@ -158,7 +158,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Volumes
                 {
                     // Interpolates linearly in sqrt(area), then squares the result. For example,
                     // areas 100 at 10 and 400 at 12 give 225 at 11.
-                    ElevInterp = Math.Pow((Math.Sqrt(AU) + (ZU - ZZ) / (ZIncr - ZZ) * (Math.Sqrt(Aor2) - Math.Sqrt(AU))), 2);
+                    ElevInterp = ZIncr == ZZ ? AU : Math.Pow((Math.Sqrt(AU) + (ZU - ZZ) / (ZIncr - ZZ) * (Math.Sqrt(Aor2) - Math.Sqrt(AU))), 2);
                     ElevTable[i].Area = ElevInterp;
                     ElevTable[i].AreaAvg = AU + ElevInterp + Math.Sqrt(AU * ElevInterp);
                     ElevTable[i].VolumeIncr = 1.0 / 3 * (ZU - ZZ) * ElevTable[i].AreaAvg;
