@@ -54,7 +54,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Volumes
             // Truncates. For example, bottom 100, top 105 and increment 0.5 give 10 rows, 100
             // through 104.5, and the check below then appends 105 as row 11. The arrays leave room
             // for that extra row.
-            int nlast = (int)((vol.TopElev - vol.OTL.BotElev) / vol.OTL.mTblIncr);
+            int nlast = Math.Max(1, (int)((vol.TopElev - vol.OTL.BotElev) / vol.OTL.mTblIncr));
 
             vol.nElevTable = nlast;
             ElevTable = new PondVolumeType[vol.nElevTable + 2 + 1]; // Add one so the vol.nElevTable could be start at 1, not zero
