@@ -136,7 +136,8 @@ namespace Syrofen.FlowMaster.Forms
 
       public void Draw()
       {
-         // Draws straight onto the panel at the size last set by SetDrawingPane.
+         // Draws straight onto the panel at the panel's current size.
+         GVFProfile.SetDrawingPane(20, 150, 20, 150, panelDrawingPane.Width, panelDrawingPane.Height);
          using(Graphics paneGraphics = panelDrawingPane.CreateGraphics())
          {
             GVFProfile.Draw(paneGraphics);
