@@ -178,7 +178,9 @@ namespace Syrofen.FlowMaster.Domain
 
 
 			// These profile values are read so that their getters run and store the
-			// downstream/upstream results; the locals themselves are discarded.
+			// downstream/upstream results; the locals themselves are discarded. ProfilePoints is
+			// read first, as it builds the subreach the velocities and headloss use.
+			ArrayList profilePoints = ProfilePoints;
 			double upstreamDepth = UpstreamDepth;
 			double downstreamDepth = DownstreamDepth;
 			double downstreamVel = DownstreamVelocity;
