@@ -1062,8 +1062,8 @@ namespace Syrofen.FlowMaster.Domain
                string message = "";
 
                // Station1 is seeded with the known boundary depth. For a downstream start it takes
-               // DownstreamDepth. Otherwise it takes UpstreamDepth, and the calculator also gets
-               // m_DownstreamDepth by reference.
+               // DownstreamDepth. Otherwise it takes UpstreamDepth, and the calculator returns the
+               // downstream depth through m_DownstreamDepth, which is stored as DownstreamDepth.
                if(SelectedGVFBackwater == GVFBackwater.Backwater)
                {
                   m_SubReach.Station1.Depth = this.DownstreamDepth;
@@ -1073,6 +1073,7 @@ namespace Syrofen.FlowMaster.Domain
                {
                   m_SubReach.Station1.Depth = this.UpstreamDepth;
                   m_ProfilePoints = m_DirectStepProfileCalculator.CalculateOnePipePointsGivenUpstream(m_SubReach, ref m_DownstreamDepth, this.NumberOfSteps, out message);
+                  this.DownstreamDepth = m_DownstreamDepth;
                }               
                
                // Messages, depth ratios, profile type, station collection and the zone 3 flag are
