@@ -965,11 +965,11 @@ namespace Syrofen.FlowMaster.Domain
 					else
 					{
                         m_SubReach.Station1.Depth = UpstreamDepth;
-                        // The upstream calculation may write the downstream depth it reaches into
-                        // m_DownstreamDepth. The DownstreamDepth property reads the manager field,
-                        // not this field.
+                        // The upstream calculation writes the downstream depth it reaches into
+                        // m_DownstreamDepth, which is then stored as DownstreamDepth.
                         m_ProfilePoints = m_DirectStepProfileCalculator.CalculateOnePipePointsGivenUpstream(m_SubReach, ref m_DownstreamDepth,
                             NumberOfSteps, out calcMsg);
+                        DownstreamDepth = m_DownstreamDepth;
 					}
 
                     // The message, profile type, station list and zone flag are copied only after
