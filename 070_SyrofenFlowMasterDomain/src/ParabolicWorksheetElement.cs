@@ -865,7 +865,7 @@ namespace Syrofen.FlowMaster.Domain
 
 					// The known boundary depth is always put on Station1. For a downstream start
 					// it is DownstreamDepth; otherwise it is UpstreamDepth, and the calculator
-					// returns the downstream depth through m_DownstreamDepth.
+					// returns the downstream depth through m_DownstreamDepth, stored as DownstreamDepth.
 					if((int)SelectedGVFBackwater == (int)GVFBackwater.Backwater)
 					{
 						m_SubReach.Station1.Depth = DownstreamDepth;
@@ -875,6 +875,7 @@ namespace Syrofen.FlowMaster.Domain
 					{
 						m_SubReach.Station1.Depth = UpstreamDepth;
 						m_ProfilePoints	= m_DirectStepProfileCalculator.CalculateOnePipePointsGivenUpstream(m_SubReach, ref m_DownstreamDepth,NumberOfSteps,out message);
+						DownstreamDepth = m_DownstreamDepth;
 					}
 
 					CalculationMessages = message;
