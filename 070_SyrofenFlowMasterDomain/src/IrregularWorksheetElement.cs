@@ -1762,13 +1762,14 @@ namespace Syrofen.FlowMaster.Domain
 					else
 					{
 						m_SubReach.Station1.Depth = UpstreamDepth;
-						// In the upstream case the calculator may update m_DownstreamDepth through
-						// the ref parameter.
+						// In the upstream case the calculator returns the downstream depth through
+						// the ref parameter, which is stored as DownstreamDepth.
 						m_ProfilePoints = m_DirectStepProfileCalculator.CalculateOnePipePointsGivenUpstream(
 							m_SubReach,
 							ref m_DownstreamDepth,
 							NumberOfSteps,
 							out message);
+						DownstreamDepth = m_DownstreamDepth;
 					}
 
 
