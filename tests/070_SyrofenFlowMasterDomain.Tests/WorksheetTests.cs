@@ -71,6 +71,24 @@ namespace Syrofen.FlowMaster.Domain.Tests
         }
 
         [Fact]
+        public void CircularPipeProfileFromTheDownstreamDepth()
+        {
+            CircularWorksheetElementManager manager = NewProject().CircularWorksheetElementManager;
+            CircularWorksheetElement pipe = NewCircularPipe(manager);
+            pipe.SelectedGVFBackwater = GVFBackwater.Backwater;
+            pipe.DownstreamDepth = 1.2;
+            pipe.Length = 100.0;
+            pipe.NumberOfSteps = 5;
+
+            ((CircularWorksheetElement)manager.Element(pipe.Id)).Solve();
+
+            // The profile starts at the given downstream depth of 1.2 ft:
+            // theta = 2 acos(1 - 2 * 1.2 / 2) = 3.5443, A = (theta - sin theta) * 2^2 / 8 = 1.9681 ft^2,
+            // so the 11.3106 ft^3/s leave at V = 11.3106 / 1.9681 = 5.7469 ft/s.
+            Assert.Equal(5.7469, (double)manager.DownstreamVelocityField.GetValue(pipe.Id), 4);
+        }
+
+        [Fact]
         public void TrapezoidalChannelSolvedForDepth()
         {
             TrapezoidalWorksheetElementManager manager = NewProject().TrapezoidalWorksheetElementManager;
