@@ -183,10 +183,9 @@ namespace Syrofen.FlowMaster.Domain.Inlets
 				{
 					m_GrateWidth = (double)((GrateInletInSagWorksheetElementManager)this.Manager).GrateWidthField.GetValue(this.Id);
 
-					// Recursive read of GrateWidth is safe here because the cache is already
-					// non-NaN after the line above. The width check is skipped when the gutter
+					// The width check reads the cached field and is skipped when the gutter
 					// width is zero or negative.
-					if(this.GrateWidth > this.GutterWidth && this.GutterWidth > 0)
+					if(this.m_GrateWidth > this.GutterWidth && this.GutterWidth > 0)
 					{
 						m_GrateWidth = double.NaN;
 						throw new Exception(TextManager.Current["fmGrateWidthExceedsSectionWidth"]);
