@@ -211,12 +211,14 @@ namespace Syrofen.FlowMaster.Domain.Inlets
                     // gutter width of zero or less, any positive grate width passes this check.
                     if ((m_GrateWidth > GutterWidth) && (GutterWidth > 0))
                     {
+                        m_GrateWidth = double.NaN;
                         throw new Exception(TextManager.Current["fmGrateWidthExceedsSectionWidth", new string[0]]);
                     }
                     // Both checks run only on the first read after the cache is cleared. Assigning
                     // through the setter bypasses them until the next stored read.
                     if (m_GrateWidth <= 0)
                     {
+                        m_GrateWidth = double.NaN;
                         throw new Exception("Grate Width must be greater than zero.");
                     }
                 }
@@ -290,6 +292,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
                     m_Clogging = (double)ElementManager.CloggingField.GetValue(Id);
                     if (((m_Clogging > 1) || (m_Clogging < 0)))
                     {
+                        m_Clogging = double.NaN;
                         throw new Exception(TextManager.Current["fmCloggingPercentageMustBeBetween0And100", new string[0]]);
                     }
                 }
