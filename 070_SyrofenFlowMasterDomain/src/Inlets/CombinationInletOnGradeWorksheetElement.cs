@@ -334,13 +334,15 @@ namespace Syrofen.FlowMaster.Domain.Inlets
 
                     // The width check is skipped when GutterWidth is zero or negative. A grate is
                     // only rejected for being wider than a gutter that has a positive width.
-                    if (GrateWidth > GutterWidth && GutterWidth > 0)
+                    if (m_GrateWidth > GutterWidth && GutterWidth > 0)
                     {
+                        m_GrateWidth = Double.NaN;
                         throw new Exception(TextManager.Current["fmGrateWidthExceedsSectionWidth"]);
                     }
                     // Zero or negative widths are rejected whatever the gutter width is.
-                    if (GrateWidth <= 0)
+                    if (m_GrateWidth <= 0)
                     {
+                        m_GrateWidth = Double.NaN;
                         throw new Exception("Grate Width must be greater than zero.");
                     }
                 }
@@ -418,6 +420,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
                     m_Clogging = (double)((CombinationInletOnGradeWorksheetElementManager)this.Manager).CloggingField.GetValue(this.Id);
                     if (m_Clogging >= 1 || m_Clogging < 0)
                     {
+                        m_Clogging = Double.NaN;
                         throw new Exception(TextManager.Current["fmCloggingPercentageMustBeBetween0And100"]);
                     }
                 }
