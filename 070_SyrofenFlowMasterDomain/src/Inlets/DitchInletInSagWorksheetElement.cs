@@ -175,19 +175,21 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             get
             {
                 // The stored width is read once and cached through the setter before it is
-                // checked. A rejected width therefore stays cached and is written back to the
-                // stored field.
+                // checked. A rejected width is written back to the stored field but cleared from
+                // the cache, so the next read checks it again.
                 if (Double.IsNaN(m_GrateWidth))
                 {
                     GrateWidth = (double)((DitchInletInSagWorksheetElementManager)Manager).GrateWidthField.GetValue(Id);
                     // A bottom width of zero or less skips the comparison with the grate width.
                     // Only a positive bottom width limits the grate width.
-                    if ((GrateWidth > BottomWidth) && (BottomWidth > 0))
+                    if ((m_GrateWidth > BottomWidth) && (BottomWidth > 0))
                     {
+                        m_GrateWidth = Double.NaN;
                         throw new Exception(TextManager.Current["fmGrateWidthExceedsSectionWidth"]);
                     }
-                    else if (GrateWidth <= 0)
+                    else if (m_GrateWidth <= 0)
                     {
+                        m_GrateWidth = Double.NaN;
                         throw new Exception("Grate Width must be greater than zero.");
                     }
                 }
@@ -303,11 +305,12 @@ namespace Syrofen.FlowMaster.Domain.Inlets
                 // since full blockage would leave no open area.
                 if (Double.IsNaN(m_Clogging))
                 {
-                    // The value is cached before the range check, so an out-of-range value stays
-                    // cached after the exception.
+                    // The value is cached before the range check; an out-of-range value is
+                    // cleared again before the exception.
                     m_Clogging = (double)((DitchInletInSagWorksheetElementManager)Manager).CloggingField.GetValue(Id);
                     if (m_Clogging >= 1.0 || m_Clogging < 0)
                     {
+                        m_Clogging = Double.NaN;
                         throw new Exception(TextManager.Current["fmCloggingPercentageMustBeBetween0And100"]);
                     }
                 }
