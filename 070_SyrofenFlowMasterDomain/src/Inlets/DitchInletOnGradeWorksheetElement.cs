@@ -306,7 +306,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
 					m_Clogging = (double)( ( DitchInletOnGradeWorksheetElementManager ) Manager ).CloggingField.GetValue( Id );
 					// Clogging is a fraction in the range 0 up to, but not including, 1. For
 					// example, 0.5 means half clogged, and exactly 1.0 is rejected.
-					if ( m_Clogging >= 1.0 || m_Clogging < 0 ) { throw new Exception( TextManager.Current[ "fmCloggingPercentageMustBeBetween0And100" ] ); }
+					if ( m_Clogging >= 1.0 || m_Clogging < 0 ) { m_Clogging = Double.NaN; throw new Exception( TextManager.Current[ "fmCloggingPercentageMustBeBetween0And100" ] ); }
 				}
 				return m_Clogging;
 			}
