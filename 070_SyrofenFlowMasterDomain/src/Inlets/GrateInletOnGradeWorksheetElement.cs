@@ -338,6 +338,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
                     // cached field.
                     if (this.m_GrateWidth > this.GutterWidth && this.GutterWidth > 0.0)
                     {
+                        this.m_GrateWidth = double.NaN;
                         throw new Exception(TextManager.Current["fmGrateWidthExceedsSectionWidth"]);
                     }
                 }
@@ -432,6 +433,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
                     // check.
                     if (this.m_Clogging >= 1.0 || this.m_Clogging < 0.0)
                     {
+                        this.m_Clogging = double.NaN;
                         throw new Exception(TextManager.Current["fmCloggingPercentageMustBeBetween0And100"]);
                     }
                 }
