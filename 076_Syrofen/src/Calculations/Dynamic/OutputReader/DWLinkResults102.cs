@@ -23,7 +23,8 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
 			{
 				int linkId = linkIds[i];
 				double resultValue;
-				if( OutputReader.IsLinkValid( linkId ) )
+				// IsLinkValid also accepts gutter IDs, which have no section map entry; they get NaN.
+				if( OutputReader.IsLinkValid( linkId ) && OutputReader.ElementIDIndexMap.LinkIdFirstSectionIndexMap.Contains( linkId ) )
 				{
 					bool isForwardInUI;
 					int resultIndex, startSectionIndex, endSectionIndex, sectionCount, endSectionResultIndex;
