@@ -119,6 +119,64 @@ namespace Syrofen.Calculations.Dynamic.Tests
             }
         }
 
+        /// <summary>
+        /// A pump's node ID and a gutter's link ID are valid elements of the file but have no
+        /// section: asked for among section results they give NaN.
+        /// </summary>
+        [Fact]
+        public void APumpOrGutterIdAmongSectionResultsGivesNaN()
+        {
+            string fileName = Path.Combine(Path.GetTempPath(), "076_Syrofen.Tests-" + Path.GetRandomFileName() + ".dd");
+            WriteFile(fileName);
+            try
+            {
+                using (DWOutputReader reader = new DWOutputReader())
+                {
+                    reader.Open(fileName);
+                    ElementIDIndexMap map = new ElementIDIndexMap();
+                    map.NodeIdSectionIndexMap.Add(1, 0);
+                    map.PumpIdPumpIndexMap.Add(5, 0);
+                    map.GutterIdGutterIndexMap.Add(30, 0);
+                    reader.ElementIDIndexMap = map;
+                    IHmIDToDoubleDictionary nodes = reader.NodeResults.GetDoubleNodeResults(1, new HmIDCollection(new[] { 1, 5 }), SectionResultFields.Flow);
+                    Assert.Equal(110.0, nodes[1]);
+                    Assert.True(double.IsNaN(nodes[5]));
+                    Assert.True(double.IsNaN(reader.LinkResults.GetDoubleLinkResult(1, 30, SectionResultFields.Flow, SectionPositions.StartSection)));
+                }
+            }
+            finally
+            {
+                File.Delete(fileName);
+            }
+        }
+
+        /// <summary>
+        /// The file's last number is read without closing the file for the other parts, and a
+        /// reader closed and opened again reads the file anew.
+        /// </summary>
+        [Fact]
+        public void ReadsOnAfterTheLastNumberAndAfterReopening()
+        {
+            string fileName = Path.Combine(Path.GetTempPath(), "076_Syrofen.Tests-" + Path.GetRandomFileName() + ".dd");
+            WriteFile(fileName);
+            try
+            {
+                using (DWOutputReader reader = new DWOutputReader())
+                {
+                    reader.Open(fileName);
+                    Assert.Equal(Magic, reader.LastIntNumber);
+                    Assert.Equal(1, reader.Header.NumberOfBranches);
+                    reader.Close();
+                    reader.Open(fileName);
+                    Assert.Equal(1, reader.Header.NumberOfBranches);
+                }
+            }
+            finally
+            {
+                File.Delete(fileName);
+            }
+        }
+
             /// <summary>
         /// The older engine file that FLDOutputReader reads: floats only, a header of counts,
         /// positions and bottom elevations, then per calculation the elevation, flow and velocity
