@@ -65,6 +65,34 @@ namespace Syrofen.Calculations.Dynamic.Tests
         }
 
         /// <summary>
+        /// After the branch relations the input gives each branch its boundary record: the
+        /// upstream code 2, the downstream boundary of its last node and its lateral inflow count.
+        /// </summary>
+        [Fact]
+        public void EachBranchGetsItsBoundaryRecordAfterTheBranchRelations()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "076-swgboundary-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            IxsalioDataSource source = new IxsalioDataSource();
+            ClearCalcOptionEngineName();
+            try
+            {
+                string[] lines = WriteSewerInput(MakeSewerModel(source, folder), folder);
+                int relations = Array.FindIndex(lines, l => Words(l) == "NBT NPT1 NPT2 MRV NJUN MRU NJUM ATF EPQJ");
+                Assert.Equal("KU(J) KD(J) NQL(J) NGAGE(J) KK1 KK2 KK3 KK4", Words(lines[relations + 2]));
+                // The one branch ends at the free outfall (code 1) and has no lateral inflow.
+                Assert.Equal("2 1 0 0 0 0 0 0", Words(lines[relations + 3]));
+            }
+            finally
+            {
+                if (source.IsOpen())
+                    source.Close();
+                Directory.Delete(folder, true);
+                ClearCalcOptionEngineName();
+            }
+        }
+
+        /// <summary>
         /// The SewerGEMS dynamic engine's run of the same model: it writes the input, starts the
         /// solver (DW.exe, a stand-in here that cannot compute and ends its result file with the
         /// solver's did-not-converge mark), and reports the run as not valid, dropping the result file.
