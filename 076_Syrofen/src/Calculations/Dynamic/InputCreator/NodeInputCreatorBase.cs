@@ -954,6 +954,9 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                this.SW.Write(" {0, 9:G}", 0);
                break;
             case DomainElementType.CrossSectionNodeElementManager:
+            case DomainElementType.JunctionChamberElementManager:
+            case DomainElementType.PressureJunctionElementManager:
+            case DomainElementType.AirValveElementManager:
                this.SW.Write(" {0, 9:G}", 0);
                break;
             case DomainElementType.OpenChannelNode:
