@@ -224,5 +224,131 @@ namespace Syrofen.Calculations.Dynamic.Tests
                 Directory.Delete(folder, true);
             }
         }
+    
+
+        // One branch of sections at 0, 50 and 100; each calculation holds elevation, flow and
+        // velocity per section, then its time (a multiple of timeStep) and its count.
+        private static void WriteFldFile(string fileName, int calculations, float timeStep)
+        {
+            using (BinaryWriter w = new BinaryWriter(File.Create(fileName)))
+            {
+                foreach (float v in new float[] { 1, 3, 3, 0, 50, 100, 10, 9.5f, 9 })
+                    w.Write(v);
+                for (int step = 1; step <= calculations; step++)
+                {
+                    for (int section = 0; section < 3; section++)
+                    {
+                        w.Write(11f + step + section); w.Write(0.5f * step + section); w.Write(1f);
+                    }
+                    w.Write(timeStep * step); w.Write((float)step);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A reader closed and opened on another file reads that file's calculations.
+        /// </summary>
+        [Fact]
+        public void FldReaderOpenedAgainReadsTheNewFile()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "076_Syrofen.Tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                WriteFldFile(Path.Combine(folder, "first.out"), 2, 30f);
+                WriteFldFile(Path.Combine(folder, "second.out"), 3, 10f);
+                FLDOutputReader reader = new FLDOutputReader();
+                reader.Open(Path.Combine(folder, "first.out"), Path.Combine(folder, "run.gut"));
+                Assert.Equal(new double[] { 30, 60 }, reader.GetCalculationTimes());
+                reader.Close();
+                reader.Open(Path.Combine(folder, "second.out"), Path.Combine(folder, "run.gut"));
+                try
+                {
+                    Assert.Equal(new double[] { 10, 20, 30 }, reader.GetCalculationTimes());
+                }
+                finally
+                {
+                    reader.Close();
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>
+        /// The water elevations along a pipe drawn in the solver's direction come in the order of
+        /// its sections.
+        /// </summary>
+        [Fact]
+        public void FldProfileOfAPipeDrawnInTheSolversDirectionKeepsItsOrder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "076_Syrofen.Tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                WriteFldFile(Path.Combine(folder, "run.out"), 2, 30f);
+                ResultNetworkParser parser = new ResultNetworkParser();
+                parser.pipeIDToFirstSectionPositions.Add(10, 0.0);
+                parser.pipeIDToSecondSectionPositions.Add(10, 100.0);
+                parser.pipeIDToBranchNumbers.Add(10, 1);
+                parser.pipeIDToDirectionsSameAsUI.Add(10, true);
+                FLDOutputReader reader = new FLDOutputReader();
+                reader.Open(Path.Combine(folder, "run.out"), Path.Combine(folder, "run.gut"));
+                try
+                {
+                    Assert.Equal(new double[] { 12, 13, 14 }, reader.GetProfilingWaterElevationsInPipe(10, parser, 0));
+                }
+                finally
+                {
+                    reader.Close();
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>
+        /// A reach profile seen from its other end: values and positions are reversed together,
+        /// each position measured from that end.
+        /// </summary>
+        [Fact]
+        public void ReversedReachProfileKeepsEachValueAtItsPosition()
+        {
+            ReachProfilingData profile = new ReachProfilingData(3);
+            double[] positions = { 0, 30, 100 };
+            for (int i = 0; i < 3; i++)
+            {
+                profile.SetPositionData(i, positions[i]);
+                profile.SetSectionData(i, i + 1);
+            }
+            profile.ReverseSectionDataAndPosition(100);
+            Assert.Equal(new double[] { 3, 2, 1 }, profile.GetSectionDataArray());
+            Assert.Equal(new double[] { 0, 70, 100 }, profile.GetSectionPositionArray());
+        }
+
+        /// <summary>
+        /// The same for a reach's time series: the position list follows the reversed series.
+        /// </summary>
+        [Fact]
+        public void ReversedReachTimeSeriesKeepsEachSeriesAtItsPosition()
+        {
+            ReachTimeSeriesData reach = new ReachTimeSeriesData(3);
+            double[] positions = { 0, 30, 100 };
+            for (int i = 0; i < 3; i++)
+            {
+                SectionTimeSeriesData series = new SectionTimeSeriesData(1);
+                series.Position = positions[i];
+                reach.SetSectionTimeSeriesData(i, series);
+                reach.SetSectionPositionData(i, positions[i]);
+            }
+            reach.ReverseSectionDataAndPosition(100);
+            for (int i = 0; i < 3; i++)
+                Assert.Equal(reach.GetSectionTimeSeriesData(i).Position, reach.GetSectionPositionData(i));
+            Assert.Equal(70.0, reach.GetSectionPositionData(1));
+        }
     }
 }

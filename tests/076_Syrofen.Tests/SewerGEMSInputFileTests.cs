@@ -182,6 +182,44 @@ namespace Syrofen.Calculations.Dynamic.Tests
         }
 
         /// <summary>
+        /// A pattern inflow with no pattern chosen is written as a flat series of its base inflow,
+        /// the series line straight under the section's header.
+        /// </summary>
+        [Fact]
+        public void APatternInflowWithoutAPatternIsWrittenAsAFlatSeries()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "076-swgpattern-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            IxsalioDataSource source = new IxsalioDataSource();
+            ClearCalcOptionEngineName();
+            try
+            {
+                DynamicDomainDataSet dataSet = MakeSewerModel(source, folder);
+                int up = dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).ElementIDs()[0];
+                IEditField inflowField = (IEditField)dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager)
+                    .DomainElementField("InflowList", "InfiltrationAndInflow");
+                ICollectionFieldListManager inflows = (ICollectionFieldListManager)inflowField.GetValue(up);
+                inflows.Add();
+                ((IEditField)inflows.Field("InflowType")).SetValue(0, (int)InflowTypeEnum.InflowPatternType);
+                ((IEditField)inflows.Field("InflowPatternType_BaseInflow")).SetValue(0, 2.5);
+                inflowField.SetValue(up, inflows);
+
+                string[] lines = WriteSewerInput(dataSet, folder);
+                int series = Array.IndexOf(lines, "Time Series Data (T.S. J/I/NP/TYPE)");
+                Assert.True(series > 0);
+                Assert.Equal(new[] { "T.S. 1 1 2 1", "2.5 2.5", "0 6" },
+                    Array.ConvertAll(new ArraySegment<string>(lines, series + 1, 3).ToArray(), Words));
+            }
+            finally
+            {
+                if (source.IsOpen())
+                    source.Close();
+                Directory.Delete(folder, true);
+                ClearCalcOptionEngineName();
+            }
+        }
+
+        /// <summary>
         /// A manhole with a constant ponded surface area: its structure line gives the solver the
         /// elevation-area curve kind, and the curve (the area over the depths 0 to 100) follows.
         /// </summary>
