@@ -57,5 +57,29 @@ namespace Syrofen.Calculations.EnergyCost.ResultsReader.Tests
                 reader.Close();
             }
         }
+
+        [Fact]
+        public void APumpUsageRecordReadBackCarriesItsPumpId()
+        {
+            var usage = new EnergyCostPumpUsageRecord(7) { TimeOfUse = 7200 };
+            var manager = new StorageManagerBase(new EnergyCostBinaryStorageResultFile(_path));
+            manager.Register(new EnergyCostPumpUsageRecordReaderWriter(usage.PumpId, usage));
+            manager.Write(new StorageWriteContext(0, new Version(1, 0, 0, 0), string.Empty));
+            manager.Close();
+
+            var file = new EnergyCostBinaryStorageResultFile(_path);
+            file.OpenRead();
+            var readManager = new StorageManagerBase(file);
+            var readerWriter = new EnergyCostPumpUsageRecordReaderWriter(readManager);
+            readManager.Register(readerWriter);
+            try
+            {
+                Assert.Equal(7, readerWriter.GetPumpUsageRecordById(7).PumpId);
+            }
+            finally
+            {
+                readManager.Close();
+            }
+        }
     }
 }
