@@ -145,7 +145,7 @@ namespace Syrofen.Calculations.EnergyCost.ResultsReader
       /// </summary>
       public override void Read(IStorageReadStream astream, int aiVersion)
       {
-         m_energyCostPeakDemandRecord = new EnergyCostPeakDemandRecord(this.DomainElementId);
+         m_energyCostPeakDemandRecord = new EnergyCostPeakDemandRecord(m_intId - PEAK_DEMAND_OFFSET);
 
          IStorageBinaryReadStream lstream = (IStorageBinaryReadStream)astream;
 
