@@ -59,9 +59,8 @@ namespace Syrofen.Calculations.EnergyCost.ResultsReader
         /// </summary>
         public override void Read(IStorageReadStream astream, Int32 aiVersion)
         {
-            // The record is built with the domain id set by the constructor, not the element id
-            // passed to the lookup.
-            m_energyCostPumpStationUsageRecord = new EnergyCostPumpStationUsageRecord(DomainElementId);
+            // The record is built with the station id of the lookup, taken back from the storage id.
+            m_energyCostPumpStationUsageRecord = new EnergyCostPumpStationUsageRecord(m_intId - PUMP_STATION_USAGE_STORAGE_OFFSET);
             IStorageBinaryReadStream stream = (IStorageBinaryReadStream)astream;
             
             //defaults
