@@ -44,8 +44,8 @@ namespace Syrofen.Calculations.EnergyCost.ResultsReader
 
         public override void Read(IStorageReadStream astream, int aiVersion)
         {
-            // A new record is built on every read, with its id taken from DomainElementId.
-            m_energyCostTurbineUsageRecord = new EnergyCostTurbineUsageRecord(DomainElementId);
+            // A new record is built on every read, with the turbine id taken back from the storage id.
+            m_energyCostTurbineUsageRecord = new EnergyCostTurbineUsageRecord(m_intId - Turbine_USAGE_STORAGE_OFFSET);
             IStorageBinaryReadStream storageBinaryReadStream = (IStorageBinaryReadStream)astream;
             // Field order must match Write exactly, because the stream holds no field names.
             m_energyCostTurbineUsageRecord.AverageTurbineEfficiency = storageBinaryReadStream.ReadDouble();
