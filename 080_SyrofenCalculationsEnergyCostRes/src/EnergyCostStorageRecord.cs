@@ -30,8 +30,7 @@ namespace Syrofen.Calculations.EnergyCost.ResultsReader
 
 		#region properties
 		/// <summary>
-		/// TankId is the domain element id of the tank. When the record is read, it comes from
-		/// DomainElementId, which is the storage id after the offset has been added.
+		/// TankId is the domain element id of the tank, also when the record is read back.
 		/// </summary>
 		public EnergyCostStorageRecord(int tankId)
 		{

@@ -58,9 +58,9 @@ namespace Syrofen.Calculations.EnergyCost.ResultsReader
 		#region Methods
 		public override void Read(IStorageReadStream astream, int aiVersion)
 		{
-			// DomainElementId returns m_intId, which at this point already holds the offset id and
-			// not the raw tank id. For example, tank 42 arrives here as -99958.
-			this.m_energyCostStorageRecord = new EnergyCostStorageRecord(DomainElementId);
+			// m_intId holds the offset id here, so the offset is taken off again. For example, tank
+			// 42 arrives here as -99958 and the record gets 42.
+			this.m_energyCostStorageRecord = new EnergyCostStorageRecord(m_intId - STORAGE_RECORD_OFFSET);
 
 			IStorageBinaryReadStream input = (IStorageBinaryReadStream)astream;
 
