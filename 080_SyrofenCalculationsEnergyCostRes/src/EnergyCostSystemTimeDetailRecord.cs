@@ -35,8 +35,8 @@ namespace Syrofen.Calculations.EnergyCost.ResultsReader
 
 		#region properties
 		/// <summary>
-		/// When read from storage, TimeStepIndex receives the offset storage id. For example,
-		/// timestep 3 becomes 1000003.
+		/// When read from storage, TimeStepIndex receives the timestep of the lookup. For example,
+		/// timestep 3, stored as 1000003, reads back as 3.
 		/// </summary>
 		public EnergyCostSystemTimeDetailRecord(int timeStepIndex)
 		{

@@ -58,9 +58,9 @@ namespace Syrofen.Calculations.EnergyCost.ResultsReader
 		#region Methods
 		public override void Read(IStorageReadStream astream, int aiVersion)
 		{
-			// DomainElementId is the offset id at this point. For example, timestep 3 yields
-			// TimeStepIndex 1000003.
-			this.m_energyCostSystemTimeDetailRecord = new EnergyCostSystemTimeDetailRecord(DomainElementId);
+			// m_intId is the offset id at this point. For example, timestep 3 arrives as 1000003
+			// and yields TimeStepIndex 3.
+			this.m_energyCostSystemTimeDetailRecord = new EnergyCostSystemTimeDetailRecord(m_intId - SYSTEM_TIME_DETAIL_STORAGE_OFFSET);
 
 			IStorageBinaryReadStream input = (IStorageBinaryReadStream)astream;
 
