@@ -147,8 +147,8 @@ namespace Syrofen.Calculations.EnergyCost.ResultsReader
       }
 
       /// <summary>
-      /// A negative index returns null, but an index past the end throws from the array access. A
-      /// record that is missing also throws here, because the null result is dereferenced.
+      /// A negative index or a missing record returns null, but an index past the end throws from
+      /// the array access.
       /// </summary>
       public IEnergyCostPumpTimeDetailRecord GetPumpTimeDetailRecordAt(int pumpId, int timeIndex)
       {
@@ -157,6 +157,10 @@ namespace Syrofen.Calculations.EnergyCost.ResultsReader
             return null;
          }
          m_energyCostPumpRecord = GetPumpRecordById(pumpId);
+         if (m_energyCostPumpRecord == null)
+         {
+            return null;
+         }
          return m_energyCostPumpRecord.PumpTimeDetailRecords[timeIndex];
       }
 
@@ -336,8 +340,7 @@ namespace Syrofen.Calculations.EnergyCost.ResultsReader
       }
 
       /// <summary>
-      /// A negative index returns null, while an index past the end throws. A missing record also
-      /// throws.
+      /// A negative index or a missing record returns null, while an index past the end throws.
       /// </summary>
       public IEnergyCostVspbTimeDetailRecord GetVspbTimeDetailRecordAt(int vspbId, int timeIndex)
       {
@@ -346,6 +349,10 @@ namespace Syrofen.Calculations.EnergyCost.ResultsReader
             return null;
          }
          m_energyCostVspbRecord = GetVspbRecordById(vspbId);
+         if (m_energyCostVspbRecord == null)
+         {
+            return null;
+         }
          return m_energyCostVspbRecord.VspbTimeDetailRecords[timeIndex];
       }
 

@@ -99,8 +99,8 @@ namespace Syrofen.Calculations.EnergyCost.ResultsReader
       }
 
       /// <summary>
-      /// A negative index returns null, while an index past the end throws. The pumpId argument is
-      /// used as a pump station id.
+      /// A negative index or a missing record returns null, while an index past the end throws. The
+      /// pumpId argument is used as a pump station id.
       /// </summary>
       public IEnergyCostPumpStationTimeDetailRecord GetPumpStationTimeDetailRecordAt(int pumpId, int timeIndex)
       {
@@ -109,6 +109,10 @@ namespace Syrofen.Calculations.EnergyCost.ResultsReader
             return null;
          }
          m_energyCostPumpStationRecord = GetPumpStationRecordById(pumpId);
+         if (m_energyCostPumpStationRecord == null)
+         {
+            return null;
+         }
          return m_energyCostPumpStationRecord.PumpStationTimeDetailRecords[timeIndex];
       }
 
