@@ -37,8 +37,8 @@ namespace Syrofen.Calculations.GravityDerived.Support.TerrainModel
         }
 
         /// <summary>
-        /// Returns false if the file is missing or either magic number fails, leaving the reader
-        /// closed.
+        /// Returns false if the file is missing, too short to read or either magic number fails,
+        /// leaving the reader closed.
         /// </summary>
         public Boolean Open()
         {
@@ -48,9 +48,20 @@ namespace Syrofen.Calculations.GravityDerived.Support.TerrainModel
             if (File.Exists(FilePath))
             {
                 m_reader = new BinaryReader(File.Open(FilePath, FileMode.Open));
-                if (ValidateFile())
+                Boolean isValid;
+                try
                 {
-                    InitializeDataMap();
+                    isValid = ValidateFile();
+                    if (isValid)
+                        InitializeDataMap();
+                }
+                catch (IOException)
+                {
+                    isValid = false;
+                }
+
+                if (isValid)
+                {
                     return true;
                 }
                 else
