@@ -82,6 +82,53 @@ namespace Syrofen.Calculations.GVFSolver.Tests
         }
 
         /// <summary>
+        /// The same steady network with an overflow from MH-3 to the outfall that starts only above
+        /// 1.0 (so it diverts nothing of the 0.65): a network with a diversion is routed in several
+        /// passes, and the outfall still takes 0.65 once.
+        /// </summary>
+        [Fact]
+        public void SteadyRoutingWithADiversionCountsTheOutfallFlowOnce()
+        {
+            ArrayList pipes = new ArrayList { StormNetworkTests.Pipe(21, 1, 3, 1.0, 100.0, 98.6), StormNetworkTests.Pipe(22, 2, 3, 1.0, 100.0, 98.6), StormNetworkTests.Pipe(23, 3, 4, 1.0, 98.5, 97.6) };
+            ArrayList nodes = new ArrayList { StormNetworkTests.Manhole(1, 100.0, 108, 0, 0), StormNetworkTests.Manhole(2, 100.0, 108, 0, 200), StormNetworkTests.Manhole(3, 98.5, 107, 300, 100) };
+            ArrayList sewerNodes = new ArrayList { SewerNode(1, 0.1, 0), SewerNode(2, 0.2, 0.05), SewerNode(3, 0, 0) };
+            GVFBoundary outfall = StormNetworkTests.Outfall(BoundaryConditionTypeEnum.FreeOutfallType);
+
+            GVFDiversion overflow = new GVFDiversion();
+            overflow.HmiID = 31;
+            overflow.UpstreamNodeID = 3;
+            overflow.DnstreamNodeID = outfall.HmiID;
+            overflow.NetOutID = outfall.HmiID;
+            overflow.UnitBaseFlow = new double[1];
+            overflow.UnitCount = new double[1];
+            overflow.EPSFlow = new double[1];
+            overflow.EPSFixedFlow = new double[1];
+            overflow.RatingCurve = new ArrayList { new Syrofen.Support.NumericalMethods.Point(0, 0), new Syrofen.Support.NumericalMethods.Point(1.0, 0), new Syrofen.Support.NumericalMethods.Point(2.0, 0.5) };
+            ((GVFSewerNode)sewerNodes[2]).HasDiversionOut = true;
+            ((GVFSewerNode)sewerNodes[2]).DiversionOutIndex.Add(0);
+
+            GVFExtremFlowSetting load = new GVFExtremFlowSetting();
+            load.SewerUniteLoadType = SewerUniteLoadType.PopulationBased;
+            load.SewerExtremFlowMethodType = SewerExtremFlowMethodType.Constant;
+            load.Constant = 2.0;
+            GVFCalOptions options = new GVFCalOptions(1);
+            options.SewerRunMode = SewerRunMode.Steady;
+            options.NumUnitLoad = 1;
+            options.UnitLoad = new ArrayList { load };
+
+            GVFNetwork network = new GVFNetwork();
+            network.IsSewerCAD = true;
+            network.Designer.GlobalConstraint = new Design.GlobalConstraint();
+            string resultFile = Path.GetTempFileName();
+            network.SetNetwork(pipes, nodes, null, null, new ArrayList { outfall }, new ArrayList { overflow }, sewerNodes, null, options, resultFile);
+            network.SewerFlowRouting(outfall.HmiID);
+            File.Delete(resultFile);
+
+            Assert.Equal(0.65, ((GVFConduit)network.PipeList[2]).Discharge, 6);
+            Assert.Equal(0.65, outfall.Discharge, 6);
+        }
+
+        /// <summary>
         /// The same network routed over a two-hour extended period (hourly hydrology and hydraulic steps), as a
         /// sewer or storm EPS run routes each subnetwork: the free outfall's hydrograph record holds the known
         /// flows reaching it at each step and its level (it has no grade series of a wet well).
