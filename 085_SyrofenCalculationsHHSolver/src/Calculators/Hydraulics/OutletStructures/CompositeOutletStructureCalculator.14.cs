@@ -83,8 +83,8 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                 }
 
                 // Reverse flow case. There are three ways to pin headwater: match the pond within
-                // 0.005 (or 0.05 when the ratio exceeds 100), a pond below the downstream
-                // structure's invert, or headwater already at this structure's invert. These are
+                // 0.005 (or 0.05 when the ratio exceeds 100), a pond below the invert of the last
+                // upstream structure in series, or headwater already at this structure's invert. These are
                 // checked in this order, and the first match sets the elevation.
                 if ((Qp.Qreverse == -1))
                 {
@@ -95,11 +95,11 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                         Qp.IsPrecedenceDownStream = true;
                         Qp.strHWelev = Qp.Elev;
                     }
-                    else if (Qp.Elev < OutletX[OutletX[S].IDwsn].InvertElevation)
+                    else if (Qp.Elev < OutletX[USID[S, OutletX[S].IDwsn]].InvertElevation)
                     {
                         OutletX[S].IsPrecedenceDownStream = true;
                         Qp.IsPrecedenceDownStream = true;
-                        Qp.strHWelev = OutletX[OutletX[S].IDwsn].InvertElevation;
+                        Qp.strHWelev = OutletX[USID[S, OutletX[S].IDwsn]].InvertElevation;
                     }
                     else if (Math.Abs(Qp.InvertElevation - Qp.strHWelev) < 0.005)
                     {
