@@ -675,7 +675,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                                     else
                                     {
                                         Qp.Q = 0;
-                                        if (OutletX[S].IDwsn != 0) Mesg[S, E] = Mesg[OutletX[S].IDwsn, E];
+                                        if (OutletX[S].IDwsn != 0) Mesg[S, E] = Mesg[USID[S, OutletX[S].IDwsn], E];
                                     }
 
                                     // PrecedenceFlow may set haveStatusReverse, which bypasses the
