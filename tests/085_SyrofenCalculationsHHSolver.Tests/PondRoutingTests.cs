@@ -107,6 +107,42 @@ namespace Syrofen.Calculations.HHSolver.Tests
             }
         }
 
+        /// <summary>
+        /// A trapezoidal basin 0.8 ft deep tabulated at a 1 ft increment: its stage-storage table
+        /// runs from the bottom to the top, so the 5,400 cubic feet of inflow stand in the basin
+        /// below its top.
+        /// </summary>
+        [Fact]
+        public void ShallowTrapezoidalPondStoresItsInflowBelowTheTop()
+        {
+            using (var domain = new DomainModel())
+            {
+                var model = new SolverModel(domain);
+                AddNetwork(model);
+                IDataHeader inflowNode = AddInflow(model, 0.5);
+                int pondID;
+                IDataHeader pond = AddPond(model, out pondID, id => new TrapezoidalVolume(id, id)
+                {
+                    BottomElevation = 100.0, TopElevation = 100.8, VerticalIncrement = 1.0,
+                    BottomLength = 90.0, BottomWidth = 90.0, TopLength = 100.0, TopWidth = 100.0, WidthOffset = 5.0, LengthOffset = 5.0, VoidSpace = 100
+                });
+                Link(model, id => new AddLink(id, id), DataType.FRMLINKCOMBINE, "To pond", inflowNode, pond);
+
+                model.Run(true, 1);
+
+                var reader = new HHResultsFileReader(model.ResultsFile, domain.DataSet);
+                Assert.True(reader.Open());
+                var ponds = (IPondFileSectionReader)reader.GetSectionOfType(OutputSectionType.Ponds);
+                double peakStage = ponds.GetPeakElevation(pondID);
+                double peakStorage = ponds.GetPeakStorage(pondID);
+                reader.Close();
+
+                // The basin holds 0.8/3 (8,100 + 10,000 + 9,000) = 7,227 cubic feet in all.
+                Assert.InRange(peakStorage, 5400.0 - 500, 5400.0);
+                Assert.InRange(peakStage, 100.5, 100.7);
+            }
+        }
+
         /// <summary>The network of the run (the scenario) and a storm event without rainfall.</summary>
         internal static void AddNetwork(SolverModel model, StormEvent storm = null)
         {
@@ -133,15 +169,25 @@ namespace Syrofen.Calculations.HHSolver.Tests
             return model.Add(new DataHeader(DataType.FRMNODEHYD, id, id, "Inflow", string.Empty), new HydrographNode(id) { FormHYGque = queue.Hydrograph }, CalculationType.Unassigned);
         }
 
-        /// <summary>A pond node over an elevation-volume table (100 ft to 110 ft, cubic feet).</summary>
-        internal static IDataHeader AddPond(SolverModel model, out int id)
+        /// <summary>
+        /// A pond node over an elevation-volume table (100 ft to 110 ft, cubic feet), or over the
+        /// volume that <paramref name="makeVolume"/> gives.
+        /// </summary>
+        internal static IDataHeader AddPond(SolverModel model, out int id, Func<int, VolumeBase> makeVolume = null)
         {
             int volumeID = model.Domain.NewElement();
-            var volume = new ElevationVolumeVolume(volumeID, volumeID) { VoidSpace = 100 };
-            double[] cumulative = { 0, 8000, 18000, 30000, 44000, 60000, 78000, 98000, 120000, 144000, 170000 };
-            for (int i = 0; i < cumulative.Length; i++)
-                volume.ElevationVolume.Add(100.0 + i, cumulative[i]);
-            IDataHeader volumeHeader = model.Add(new DataHeader(DataType.FRMVOLTBL, volumeID, volumeID, "Pond volume", string.Empty), volume, CalculationType.Volume);
+            VolumeBase volume;
+            if (makeVolume != null)
+                volume = makeVolume(volumeID);
+            else
+            {
+                var table = new ElevationVolumeVolume(volumeID, volumeID) { VoidSpace = 100 };
+                double[] cumulative = { 0, 8000, 18000, 30000, 44000, 60000, 78000, 98000, 120000, 144000, 170000 };
+                for (int i = 0; i < cumulative.Length; i++)
+                    table.ElevationVolume.Add(100.0 + i, cumulative[i]);
+                volume = table;
+            }
+            IDataHeader volumeHeader = model.Add(new DataHeader(volume.FormType, volumeID, volumeID, "Pond volume", string.Empty), volume, CalculationType.Volume);
             int pondID = model.Domain.NewElement();
             id = pondID;
             return Node(model, n => new PondNode(n, n) { VolumeHeader = volumeHeader, StartingWSElevation = 100.0 }, DataType.FRMNODEPOND, "Pond", pondID);
