@@ -143,6 +143,45 @@ namespace Syrofen.Calculations.HHSolver.Tests
             }
         }
 
+        /// <summary>
+        /// A planimeter table whose top row, above the last measured contour, has no reading: the
+        /// row takes the area of the contour below it, so the 16,200 cubic feet of inflow rise
+        /// above that contour to a finite stage.
+        /// </summary>
+        [Fact]
+        public void PlanimeterRowAboveTheLastContourStoresTheInflow()
+        {
+            using (var domain = new DomainModel())
+            {
+                var model = new SolverModel(domain);
+                AddNetwork(model);
+                IDataHeader inflowNode = AddInflow(model, 1.5);
+                int pondID;
+                IDataHeader pond = AddPond(model, out pondID, id =>
+                {
+                    var planimeter = new PlanimeterVolume(id, id) { Scale = 10.0, VoidSpace = 100 };
+                    planimeter.Planimeter.Add(100.0, 81.0);
+                    planimeter.Planimeter.Add(101.0, 100.0);
+                    planimeter.Planimeter.Add(102.0, 0.0);
+                    return planimeter;
+                });
+                Link(model, id => new AddLink(id, id), DataType.FRMLINKCOMBINE, "To pond", inflowNode, pond);
+
+                model.Run(true, 1);
+
+                var reader = new HHResultsFileReader(model.ResultsFile, domain.DataSet);
+                Assert.True(reader.Open());
+                var ponds = (IPondFileSectionReader)reader.GetSectionOfType(OutputSectionType.Ponds);
+                double peakStage = ponds.GetPeakElevation(pondID);
+                double peakStorage = ponds.GetPeakStorage(pondID);
+                reader.Close();
+
+                // 9,033 cubic feet fill the basin to 101 ft; above it the area stays 10,000 sq ft.
+                Assert.InRange(peakStorage, 16200.0 - 1000, 16200.0);
+                Assert.InRange(peakStage, 101.0 + (peakStorage - 9033) / 10000 - 0.05, 101.0 + (peakStorage - 9033) / 10000 + 0.05);
+            }
+        }
+
         /// <summary>The network of the run (the scenario) and a storm event without rainfall.</summary>
         internal static void AddNetwork(SolverModel model, StormEvent storm = null)
         {
