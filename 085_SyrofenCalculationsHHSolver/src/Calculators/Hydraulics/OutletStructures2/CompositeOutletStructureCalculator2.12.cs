@@ -1196,19 +1196,19 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures2
                 else if (Qp.Qreverse == -1)
                 {
                     // On reverse flow, downstream precedence is also taken when the pond is below
-                    // the invert of outlet IDwsn, or when the structure headwater sits at this
-                    // outlet's invert. The headwater is snapped to that level.
+                    // the invert of the last upstream outlet in series (USID), or when the structure
+                    // headwater sits at this outlet's invert. The headwater is snapped to that level.
                     if (Math.Round(Math.Abs(Qp.Elev - Qp.strHWelev), 6) < 0.005 || (Math.Abs(Qp.Elev - Qp.strHWelev) < 0.05 && MaxQtotal > MaxQp * 100))
                     {
                         OutletX[S].IsPrecedenceDownStream = true;
                         Qp.IsPrecedenceDownStream = true;
                         Qp.strHWelev = Qp.Elev;
                     }
-                    else if (Qp.Elev < OutletX[OutletX[S].IDwsn].InvertElevation)
+                    else if (Qp.Elev < OutletX[USID[S, OutletX[S].IDwsn]].InvertElevation)
                     {
                         OutletX[S].IsPrecedenceDownStream = true;
                         Qp.IsPrecedenceDownStream = true;
-                        Qp.strHWelev = OutletX[OutletX[S].IDwsn].InvertElevation;
+                        Qp.strHWelev = OutletX[USID[S, OutletX[S].IDwsn]].InvertElevation;
                     }
                     else if (Math.Abs(Qp.InvertElevation - Qp.strHWelev) < 0.005)
                     {

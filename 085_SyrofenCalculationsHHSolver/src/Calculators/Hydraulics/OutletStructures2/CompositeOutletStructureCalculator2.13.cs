@@ -148,8 +148,8 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures2
                     }
 
                     // On reverse flow precedence is tried in order: first near Elev, then below
-                    // the invert of structure IDwsn, then near this structure's own invert. The
-                    // first match fixes strHWelev.
+                    // the invert of the last upstream structure in series (USID), then near this
+                    // structure's own invert. The first match fixes strHWelev.
                     if (Qp.Qreverse == -1)
                     {
                         //see if the elevation is the minimum and OK to terminate
@@ -159,11 +159,11 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures2
                             Qp.IsPrecedenceDownStream = true;
                             Qp.strHWelev = Qp.Elev;
                         }
-                        else if (Qp.Elev < OutletX[OutletX[S].IDwsn].InvertElevation)
+                        else if (Qp.Elev < OutletX[USID[S, OutletX[S].IDwsn]].InvertElevation)
                         {
                             OutletX[S].IsPrecedenceDownStream = true;
                             Qp.IsPrecedenceDownStream = true;
-                            Qp.strHWelev = OutletX[OutletX[S].IDwsn].InvertElevation;
+                            Qp.strHWelev = OutletX[USID[S, OutletX[S].IDwsn]].InvertElevation;
                         }
                         else if (Math.Abs(Qp.InvertElevation - Qp.strHWelev) < .005)
                         {
