@@ -524,7 +524,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures2
                                     {
                                         Qp.Q = 0;
                                         if (OutletX[S].IDwsn != 0)
-                                            Mesg[S, E] = Mesg[OutletX[S].IDwsn, E];
+                                            Mesg[S, E] = Mesg[USID[S, OutletX[S].IDwsn], E];
                                     }
 
                                     // PrecedenceFlow may settle the structure under
