@@ -836,7 +836,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
             MoveTWandHWtoEnd(i, ref OutletX, ref Engine.Current.Outfall, ref NewOrder, ref TWID, ref iii);
             SortIfNeeded(iii, Engine.Current.Outfall, ref TWthere, ref NewOrder, ref TWID, ref OutletX);
 
-            SortByBranch(ref Engine.Current.Outfall, ref OutletX, ref ttS, iii, ref newRow, ref owStr, ref St, ref NewOrder, ref TWID, ref HWorder, ref nBranches);
+            SortByBranch(ref Engine.Current.Outfall, ref OutletX, ref ttS, ref iii, ref newRow, ref owStr, ref St, ref NewOrder, ref TWID, ref HWorder, ref nBranches);
 
             SortIfNeeded(iii, Engine.Current.Outfall, ref TWthere, ref NewOrder, ref TWID, ref OutletX);
             SortStandPipes(Engine.Current.Outfall, ref OutletX, ref TWthere);

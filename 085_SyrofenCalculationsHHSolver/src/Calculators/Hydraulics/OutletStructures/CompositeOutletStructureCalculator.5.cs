@@ -83,7 +83,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
         ref OutletCalcType Outfall, 
         ref CalcOutletType[] OutletX, 
         ref string[] LastOrD, 
-        int Sorted, 
+        ref int Sorted, 
         ref int[] TWs, 
         ref string[] StrNum, 
         ref string[] StrOut, 
@@ -108,8 +108,8 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
             nOutlets = Outfall.nOutlets - Outfall.TwHw;
             for (int i = 1; i <= nOutlets; i++)
             {
-                // Sorted is a value parameter, so setting it here does not reach the caller.
-                if (OutletX[i].ID.ToUpperInvariant() != LastOrD[i].ToUpperInvariant())
+                // A branch order that differs from the last order sets Sorted for the caller.
+                if (NewOrD[i].ToUpperInvariant() != LastOrD[i].ToUpperInvariant())
                 {
                     Sorted = -1;
                     i = Outfall.nOutlets + 1;
