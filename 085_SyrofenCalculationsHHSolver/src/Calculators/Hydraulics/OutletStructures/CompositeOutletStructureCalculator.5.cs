@@ -660,11 +660,11 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                     }
                     // The curve count works the same way as the headwater grid: one more than the
                     // whole increments, plus one, with values capped at TwTblMax. Example: 10 to
-                    // 12.3 by 1 gives 4 curves: 10, 11, 12, 12.3. TwTblIncr must not be zero.
+                    // 12.3 by 1 gives 4 curves: 10, 11, 12, 12.3.
                     TwTempNC = (int)((TWqp.OTL.TwTblMax - TWqp.OTL.TwTblMin) / TWqp.OTL.TwTblIncr) + 2;
                     // More than 3001 tailwater curves would overrun the dimensioned sizes used
-                    // later, so reading stops here.
-                    if (TwTempNC > 3001)
+                    // later, and a zero increment gives no curve count, so reading stops here.
+                    if (TwTempNC > 3001 || TWqp.OTL.TwTblIncr == 0.0)
                     {
                         Engine.Current.Outfall.ExitRead = true;
                         return;
