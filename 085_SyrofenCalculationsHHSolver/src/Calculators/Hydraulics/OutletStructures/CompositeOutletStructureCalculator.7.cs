@@ -214,7 +214,8 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
 		/// <summary>
 		/// Re-meshes the rest of the barrel from the current upstream station to Lplan, using no
 		/// more than LargestMax sections. Example: Lremain 12 with MinStepLength 1 gives 13
-		/// sections of about 0.923 each.
+		/// sections, 12 steps of 1 each; Lremain 12.4 gives 14 sections, 13 steps of about 0.954.
+		/// The step count is rounded up so that a step never exceeds MinStepLength.
 		/// </summary>
 		private void DecreaseStepForIntersect(ref int xSec, ref double[] xElev, ref double Ustation, ref double MinStepLength, ref int LargestMax, ref double Lplan, ref double ClvtIE, ref HGLtype RENDATIA)
 		{
@@ -224,13 +225,13 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
 			double DtrialNdx = 0;
 			Ustation = RENDATIA.Xsec1.Chan[1].Station;
 			Lremain = Lplan - RENDATIA.Xsec1.Chan[1].Station;
-			DtrialNdx = Convert.ToDouble(Convert.ToInt32((Lremain / MinStepLength) + 1.0));
+			DtrialNdx = Math.Ceiling(Lremain / MinStepLength) + 1.0;
 			if (DtrialNdx > Convert.ToDouble(LargestMax))
 			{
 				DtrialNdx = Convert.ToDouble(LargestMax);
 			}
 			RENDATIA.nXsections = (int)DtrialNdx;
-			RENDATIA.StepLength = Lremain / Convert.ToDouble(RENDATIA.nXsections);
+			RENDATIA.StepLength = Lremain / Convert.ToDouble(Math.Max(RENDATIA.nXsections - 1, 1));
 			uelev = xElev[(xSec - 1)];
 			// The new array is sized nXsections+4 so that it starts at index 1 with spare slots,
 			// as the other arrays do. Reading uelev before this line is necessary because the old
