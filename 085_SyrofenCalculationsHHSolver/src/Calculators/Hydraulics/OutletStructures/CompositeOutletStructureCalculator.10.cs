@@ -555,8 +555,8 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                 // If the earlier message already reports a fully charged riser for a riser-type
                 // opening, the method returns without writing QE, Mesg or Qerr for this opening.
                 // The same check runs again after the preliminary call.
-                if ((Qp.Mesg.IndexOf("FULLY CHARGED RISER, DOWNSTREAM CONTROL:") > 0
-                     || Qp.Mesg.IndexOf("FULLY CHARGED RISER: Kev=") > 0)
+                if ((Qp.Mesg.IndexOf("FULLY CHARGED RISER, DOWNSTREAM CONTROL:") > -1
+                     || Qp.Mesg.IndexOf("FULLY CHARGED RISER: Kev=") > -1)
                     &
                     (OutletX[S].sType.TrimX().ToUpperInvariant() == "FRMOTSTAND"
                      || OutletX[S].sType.TrimX().ToUpperInvariant() == "FRMOTINLBX"))
@@ -568,8 +568,8 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                     ref HGLds, 0);
 
                 Qp.Qflg = 0;
-                if ((Qp.Mesg.IndexOf("FULLY CHARGED RISER, DOWNSTREAM CONTROL:") > 0
-                     || Qp.Mesg.IndexOf("FULLY CHARGED RISER: Kev=") > 0)
+                if ((Qp.Mesg.IndexOf("FULLY CHARGED RISER, DOWNSTREAM CONTROL:") > -1
+                     || Qp.Mesg.IndexOf("FULLY CHARGED RISER: Kev=") > -1)
                     &
                     (OutletX[S].sType.TrimX().ToUpperInvariant() == "FRMOTSTAND"
                      || OutletX[S].sType.TrimX().ToUpperInvariant() == "FRMOTINLBX"))
