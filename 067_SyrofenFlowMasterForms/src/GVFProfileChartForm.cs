@@ -236,9 +236,9 @@ namespace Syrofen.FlowMaster.Forms
                     return;
             }
 
-            // Only the first id in the change set is compared, so a modify event that lists this
-            // element after another one leaves the window title unchanged.
-            if (e.ElementIds[ 0 ] == m_worksheetElementEditorModel.ElementId)
+            // Every id in the change set is compared, so a modify event that lists this element
+            // after another one also retitles the window.
+            if (e.ElementIds.Contains(m_worksheetElementEditorModel.ElementId))
             {
                 Text = TextManager.Current[ "fmGVFProfileTable" ] + ((IEditLabeled)m_worksheetElementEditorModel.CurrentElement).Label;
             }

@@ -236,8 +236,8 @@ namespace Syrofen.FlowMaster.Forms
         #region Event Handlers
 
         /// <summary>
-        /// Reacts only to the handled-update change type, and only when the first changed id is
-        /// this worksheet. ElementIds is assumed to have at least one entry.
+        /// Reacts only to the handled-update change type, and only when one of the changed ids is
+        /// this worksheet.
         /// </summary>
         private void HandleElementsChanged(object sender, DomainElementsChangedEventArgs e)
         {
@@ -245,7 +245,7 @@ namespace Syrofen.FlowMaster.Forms
             if (changeType != ElementChangeType.ElementsModified)
                 return;
 
-            if (e.ElementIds[0] == m_ElementID)
+            if (e.ElementIds.Contains(m_ElementID))
                 Text = TextManager.Current["fmRatingTable"] + " : " + m_worksheetElementEditorModel.CurrentElement.Label;
         }
         #endregion Event Handlers
