@@ -83,5 +83,32 @@ namespace Bentley.EngineeringContent.SelectionCriteria.Tests
 			ECPrimitivePropertyValueCriteria noSlope = new ECPrimitivePropertyValueCriteria("Slope", EC.DoubleType, ECPropertyComparisonOperations.PROPCOMP_IsNull);
 			Assert.True(ECCriteriaEvaluator.CreateFromECCriteria(noSlope).Match(Make(s_pipe, 0.2, "P-1")));
 		}
+
+		private static ECCriteriaEvaluator LabelLike(string likePattern)
+		{
+			ECPrimitivePropertyValueCriteria like = new ECPrimitivePropertyValueCriteria("Label", EC.StringType, ECPropertyComparisonOperations.PROPCOMP_Like);
+			ECStringValue pattern = new ECStringValue(new ECProperty("Label", EC.StringType), null, -1);
+			pattern.StringValue = likePattern;
+			like.ComparisonValue = pattern;
+			return ECCriteriaEvaluator.CreateFromECCriteria(like);
+		}
+
+		/// <summary>As in SQL, "_" in a Like pattern stands for exactly one character.</summary>
+		[Fact]
+		public void LikeUnderscoreMatchesExactlyOneCharacter()
+		{
+			ECCriteriaEvaluator evaluator = LabelLike("P_1");
+			Assert.True(evaluator.Match(Make(s_pipe, 0.2, "PX1")));
+			Assert.False(evaluator.Match(Make(s_pipe, 0.2, "P1")));
+		}
+
+		/// <summary>Characters that are not Like wildcards, such as parentheses, match themselves.</summary>
+		[Fact]
+		public void LikePatternMatchesParenthesesLiterally()
+		{
+			ECCriteriaEvaluator evaluator = LabelLike("P-1 (old)%");
+			Assert.True(evaluator.Match(Make(s_pipe, 0.2, "P-1 (old) main")));
+			Assert.False(evaluator.Match(Make(s_pipe, 0.2, "P-1 old main")));
+		}
 	}
 }
