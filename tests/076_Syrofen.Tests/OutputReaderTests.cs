@@ -44,6 +44,26 @@ namespace Syrofen.Calculations.Dynamic.Tests
             }
         }
 
+        // The file written under a temporary name and opened in a DWOutputReader for read (which is
+        // also given the file's name); the reader is disposed and the file deleted after.
+        private static void ReadFile(Action<DWOutputReader, string> read)
+        {
+            string fileName = Path.Combine(Path.GetTempPath(), "076_Syrofen.Tests-" + Path.GetRandomFileName() + ".dd");
+            WriteFile(fileName);
+            try
+            {
+                using (DWOutputReader reader = new DWOutputReader())
+                {
+                    reader.Open(fileName);
+                    read(reader, fileName);
+                }
+            }
+            finally
+            {
+                File.Delete(fileName);
+            }
+        }
+
         [Fact]
         public void ReadsHeaderTimeStepsAndElementResultsBack()
         {
@@ -94,29 +114,19 @@ namespace Syrofen.Calculations.Dynamic.Tests
         [Fact]
         public void ReadsOneLinkAndNodeOverTime()
         {
-            string fileName = Path.Combine(Path.GetTempPath(), "076_Syrofen.Tests-" + Path.GetRandomFileName() + ".dd");
-            WriteFile(fileName);
-            try
+            ReadFile((reader, fileName) =>
             {
-                using (DWOutputReader reader = new DWOutputReader())
-                {
-                    reader.Open(fileName);
-                    ElementIDIndexMap map = new ElementIDIndexMap();
-                    map.LinkIdFirstSectionIndexMap.Add(20, 0);
-                    map.LinkIdLastSectionIndexMap.Add(20, 1);
-                    map.LinkIdSameDirectionAsUIMap.Add(20, false);
-                    map.NodeIdNodeIndexMap.Add(2, 1);
-                    reader.ElementIDIndexMap = map;
-                    Assert.Equal(new[] { -10.5, -110.5 }, reader.LinkResults.GetDoubleLinkResultOverTime(20, SectionResultFields.Flow, SectionPositions.MiddleSection));
-                    Assert.Equal(-110.5, reader.LinkResults.GetDoubleLinkResult(1, 20, SectionResultFields.Flow, SectionPositions.MiddleSection));
-                    Assert.Equal(new[] { 1021.0, 1121.0 }, reader.NodeResults.GetDoubleNodeResultOverTime(2, NodeResultFields.CapturedFlow));
-                    Assert.True(double.IsNaN(reader.NodeResults.GetDoubleNodeResult(0, 3, NodeResultFields.CapturedFlow)));
-                }
-            }
-            finally
-            {
-                File.Delete(fileName);
-            }
+                ElementIDIndexMap map = new ElementIDIndexMap();
+                map.LinkIdFirstSectionIndexMap.Add(20, 0);
+                map.LinkIdLastSectionIndexMap.Add(20, 1);
+                map.LinkIdSameDirectionAsUIMap.Add(20, false);
+                map.NodeIdNodeIndexMap.Add(2, 1);
+                reader.ElementIDIndexMap = map;
+                Assert.Equal(new[] { -10.5, -110.5 }, reader.LinkResults.GetDoubleLinkResultOverTime(20, SectionResultFields.Flow, SectionPositions.MiddleSection));
+                Assert.Equal(-110.5, reader.LinkResults.GetDoubleLinkResult(1, 20, SectionResultFields.Flow, SectionPositions.MiddleSection));
+                Assert.Equal(new[] { 1021.0, 1121.0 }, reader.NodeResults.GetDoubleNodeResultOverTime(2, NodeResultFields.CapturedFlow));
+                Assert.True(double.IsNaN(reader.NodeResults.GetDoubleNodeResult(0, 3, NodeResultFields.CapturedFlow)));
+            });
         }
 
         /// <summary>
@@ -126,28 +136,18 @@ namespace Syrofen.Calculations.Dynamic.Tests
         [Fact]
         public void APumpOrGutterIdAmongSectionResultsGivesNaN()
         {
-            string fileName = Path.Combine(Path.GetTempPath(), "076_Syrofen.Tests-" + Path.GetRandomFileName() + ".dd");
-            WriteFile(fileName);
-            try
+            ReadFile((reader, fileName) =>
             {
-                using (DWOutputReader reader = new DWOutputReader())
-                {
-                    reader.Open(fileName);
-                    ElementIDIndexMap map = new ElementIDIndexMap();
-                    map.NodeIdSectionIndexMap.Add(1, 0);
-                    map.PumpIdPumpIndexMap.Add(5, 0);
-                    map.GutterIdGutterIndexMap.Add(30, 0);
-                    reader.ElementIDIndexMap = map;
-                    IHmIDToDoubleDictionary nodes = reader.NodeResults.GetDoubleNodeResults(1, new HmIDCollection(new[] { 1, 5 }), SectionResultFields.Flow);
-                    Assert.Equal(110.0, nodes[1]);
-                    Assert.True(double.IsNaN(nodes[5]));
-                    Assert.True(double.IsNaN(reader.LinkResults.GetDoubleLinkResult(1, 30, SectionResultFields.Flow, SectionPositions.StartSection)));
-                }
-            }
-            finally
-            {
-                File.Delete(fileName);
-            }
+                ElementIDIndexMap map = new ElementIDIndexMap();
+                map.NodeIdSectionIndexMap.Add(1, 0);
+                map.PumpIdPumpIndexMap.Add(5, 0);
+                map.GutterIdGutterIndexMap.Add(30, 0);
+                reader.ElementIDIndexMap = map;
+                IHmIDToDoubleDictionary nodes = reader.NodeResults.GetDoubleNodeResults(1, new HmIDCollection(new[] { 1, 5 }), SectionResultFields.Flow);
+                Assert.Equal(110.0, nodes[1]);
+                Assert.True(double.IsNaN(nodes[5]));
+                Assert.True(double.IsNaN(reader.LinkResults.GetDoubleLinkResult(1, 30, SectionResultFields.Flow, SectionPositions.StartSection)));
+            });
         }
 
         /// <summary>
@@ -157,24 +157,14 @@ namespace Syrofen.Calculations.Dynamic.Tests
         [Fact]
         public void ReadsOnAfterTheLastNumberAndAfterReopening()
         {
-            string fileName = Path.Combine(Path.GetTempPath(), "076_Syrofen.Tests-" + Path.GetRandomFileName() + ".dd");
-            WriteFile(fileName);
-            try
+            ReadFile((reader, fileName) =>
             {
-                using (DWOutputReader reader = new DWOutputReader())
-                {
-                    reader.Open(fileName);
-                    Assert.Equal(Magic, reader.LastIntNumber);
-                    Assert.Equal(1, reader.Header.NumberOfBranches);
-                    reader.Close();
-                    reader.Open(fileName);
-                    Assert.Equal(1, reader.Header.NumberOfBranches);
-                }
-            }
-            finally
-            {
-                File.Delete(fileName);
-            }
+                Assert.Equal(Magic, reader.LastIntNumber);
+                Assert.Equal(1, reader.Header.NumberOfBranches);
+                reader.Close();
+                reader.Open(fileName);
+                Assert.Equal(1, reader.Header.NumberOfBranches);
+            });
         }
 
             /// <summary>
@@ -185,44 +175,15 @@ namespace Syrofen.Calculations.Dynamic.Tests
         [Fact]
         public void FldReaderReadsSectionSeriesBack()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "076_Syrofen.Tests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            try
+            ReadFldFile("run.out", 2, 30f, (reader, folder) =>
             {
-                string fileName = Path.Combine(folder, "run.out");
-                using (BinaryWriter w = new BinaryWriter(File.Create(fileName)))
-                {
-                    foreach (float v in new float[] { 1, 3, 3, 0, 50, 100, 10, 9.5f, 9 })
-                        w.Write(v);
-                    for (int step = 1; step <= 2; step++)
-                    {
-                        for (int section = 0; section < 3; section++)
-                        {
-                            w.Write(11f + step + section); w.Write(0.5f * step + section); w.Write(1f);
-                        }
-                        w.Write(30f * step); w.Write((float)step);
-                    }
-                }
-                FLDOutputReader reader = new FLDOutputReader();
-                reader.Open(fileName, Path.Combine(folder, "run.gut"));
-                try
-                {
-                    Assert.True(reader.IsValid(60, 30));
-                    Assert.Equal(new double[] { 30, 60 }, reader.GetCalculationTimes());
-                    Assert.Equal(new double[] { 10, 9.5, 9 }, reader.GetSectionBottomElevationsInBranch(1));
-                    Assert.Equal(new double[] { 1.5, 2 }, reader.GetSectionFlow(1, 2));
-                    Assert.Equal(new double[] { 14, 15 }, reader.GetSectionWaterElevation(1, 3));
-                    Assert.False(reader.IsValid(600, 30));
-                }
-                finally
-                {
-                    reader.Close();
-                }
-            }
-            finally
-            {
-                Directory.Delete(folder, true);
-            }
+                Assert.True(reader.IsValid(60, 30));
+                Assert.Equal(new double[] { 30, 60 }, reader.GetCalculationTimes());
+                Assert.Equal(new double[] { 10, 9.5, 9 }, reader.GetSectionBottomElevationsInBranch(1));
+                Assert.Equal(new double[] { 1.5, 2 }, reader.GetSectionFlow(1, 2));
+                Assert.Equal(new double[] { 14, 15 }, reader.GetSectionWaterElevation(1, 3));
+                Assert.False(reader.IsValid(600, 30));
+            });
         }
     
 
@@ -245,26 +206,21 @@ namespace Syrofen.Calculations.Dynamic.Tests
             }
         }
 
-        /// <summary>
-        /// A reader closed and opened on another file reads that file's calculations.
-        /// </summary>
-        [Fact]
-        public void FldReaderOpenedAgainReadsTheNewFile()
+        // An FLD file of the given calculations written as name in a new temporary folder and opened
+        // in an FLDOutputReader (its gutter file run.gut beside it) for read, which is also given the
+        // folder; the reader is closed and the folder deleted after.
+        private static void ReadFldFile(string name, int calculations, float timeStep, Action<FLDOutputReader, string> read)
         {
             string folder = Path.Combine(Path.GetTempPath(), "076_Syrofen.Tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             try
             {
-                WriteFldFile(Path.Combine(folder, "first.out"), 2, 30f);
-                WriteFldFile(Path.Combine(folder, "second.out"), 3, 10f);
+                WriteFldFile(Path.Combine(folder, name), calculations, timeStep);
                 FLDOutputReader reader = new FLDOutputReader();
-                reader.Open(Path.Combine(folder, "first.out"), Path.Combine(folder, "run.gut"));
-                Assert.Equal(new double[] { 30, 60 }, reader.GetCalculationTimes());
-                reader.Close();
-                reader.Open(Path.Combine(folder, "second.out"), Path.Combine(folder, "run.gut"));
+                reader.Open(Path.Combine(folder, name), Path.Combine(folder, "run.gut"));
                 try
                 {
-                    Assert.Equal(new double[] { 10, 20, 30 }, reader.GetCalculationTimes());
+                    read(reader, folder);
                 }
                 finally
                 {
@@ -278,37 +234,37 @@ namespace Syrofen.Calculations.Dynamic.Tests
         }
 
         /// <summary>
+        /// A reader closed and opened on another file reads that file's calculations.
+        /// </summary>
+        [Fact]
+        public void FldReaderOpenedAgainReadsTheNewFile()
+        {
+            ReadFldFile("first.out", 2, 30f, (reader, folder) =>
+            {
+                WriteFldFile(Path.Combine(folder, "second.out"), 3, 10f);
+                Assert.Equal(new double[] { 30, 60 }, reader.GetCalculationTimes());
+                reader.Close();
+                reader.Open(Path.Combine(folder, "second.out"), Path.Combine(folder, "run.gut"));
+                Assert.Equal(new double[] { 10, 20, 30 }, reader.GetCalculationTimes());
+            });
+        }
+
+        /// <summary>
         /// The water elevations along a pipe drawn in the solver's direction come in the order of
         /// its sections.
         /// </summary>
         [Fact]
         public void FldProfileOfAPipeDrawnInTheSolversDirectionKeepsItsOrder()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "076_Syrofen.Tests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            try
+            ReadFldFile("run.out", 2, 30f, (reader, folder) =>
             {
-                WriteFldFile(Path.Combine(folder, "run.out"), 2, 30f);
                 ResultNetworkParser parser = new ResultNetworkParser();
                 parser.pipeIDToFirstSectionPositions.Add(10, 0.0);
                 parser.pipeIDToSecondSectionPositions.Add(10, 100.0);
                 parser.pipeIDToBranchNumbers.Add(10, 1);
                 parser.pipeIDToDirectionsSameAsUI.Add(10, true);
-                FLDOutputReader reader = new FLDOutputReader();
-                reader.Open(Path.Combine(folder, "run.out"), Path.Combine(folder, "run.gut"));
-                try
-                {
-                    Assert.Equal(new double[] { 12, 13, 14 }, reader.GetProfilingWaterElevationsInPipe(10, parser, 0));
-                }
-                finally
-                {
-                    reader.Close();
-                }
-            }
-            finally
-            {
-                Directory.Delete(folder, true);
-            }
+                Assert.Equal(new double[] { 12, 13, 14 }, reader.GetProfilingWaterElevationsInPipe(10, parser, 0));
+            });
         }
 
         /// <summary>

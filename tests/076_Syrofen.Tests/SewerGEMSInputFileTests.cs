@@ -155,22 +155,12 @@ namespace Syrofen.Calculations.Dynamic.Tests
             {
                 DynamicDomainDataSet dataSet = MakeSewerModel(source, folder);
                 string[] without = WriteSewerInput(dataSet, folder);
-                int up = dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).ElementIDs()[0];
-                IEditField inflowField = (IEditField)dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager)
-                    .DomainElementField("InflowList", "InfiltrationAndInflow");
-                ICollectionFieldListManager inflows = (ICollectionFieldListManager)inflowField.GetValue(up);
-                inflows.Add();
-                ((IEditField)inflows.Field("InflowType")).SetValue(0, (int)InflowTypeEnum.FixedLoadType);
-                ((IEditField)inflows.Field("FixedLoadType_FixedLoad")).SetValue(0, 2.5);
-                inflowField.SetValue(up, inflows);
+                AddUpstreamInflow(dataSet, InflowTypeEnum.FixedLoadType, "FixedLoadType_FixedLoad", 2.5);
 
                 string[] lines = WriteSewerInput(dataSet, folder);
                 Assert.DoesNotContain("Time Series Data (T.S. J/I/NP/TYPE)", without);
                 // One series at the first section of branch 1, of two points: the load over the run's six hours.
-                int series = Array.IndexOf(lines, "Time Series Data (T.S. J/I/NP/TYPE)");
-                Assert.True(series > 0);
-                Assert.Equal(new[] { "T.S. 1 1 2 1", "2.5 2.5", "0 6" },
-                    Array.ConvertAll(new ArraySegment<string>(lines, series + 1, 3).ToArray(), Words));
+                Assert.Equal(new[] { "T.S. 1 1 2 1", "2.5 2.5", "0 6" }, TimeSeriesLines(lines));
             }
             finally
             {
@@ -195,20 +185,10 @@ namespace Syrofen.Calculations.Dynamic.Tests
             try
             {
                 DynamicDomainDataSet dataSet = MakeSewerModel(source, folder);
-                int up = dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).ElementIDs()[0];
-                IEditField inflowField = (IEditField)dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager)
-                    .DomainElementField("InflowList", "InfiltrationAndInflow");
-                ICollectionFieldListManager inflows = (ICollectionFieldListManager)inflowField.GetValue(up);
-                inflows.Add();
-                ((IEditField)inflows.Field("InflowType")).SetValue(0, (int)InflowTypeEnum.InflowPatternType);
-                ((IEditField)inflows.Field("InflowPatternType_BaseInflow")).SetValue(0, 2.5);
-                inflowField.SetValue(up, inflows);
+                AddUpstreamInflow(dataSet, InflowTypeEnum.InflowPatternType, "InflowPatternType_BaseInflow", 2.5);
 
                 string[] lines = WriteSewerInput(dataSet, folder);
-                int series = Array.IndexOf(lines, "Time Series Data (T.S. J/I/NP/TYPE)");
-                Assert.True(series > 0);
-                Assert.Equal(new[] { "T.S. 1 1 2 1", "2.5 2.5", "0 6" },
-                    Array.ConvertAll(new ArraySegment<string>(lines, series + 1, 3).ToArray(), Words));
+                Assert.Equal(new[] { "T.S. 1 1 2 1", "2.5 2.5", "0 6" }, TimeSeriesLines(lines));
             }
             finally
             {
@@ -346,6 +326,33 @@ namespace Syrofen.Calculations.Dynamic.Tests
             }
 
             return File.ReadAllLines(inputFileName);
+        }
+
+        /// <summary>
+        /// Gives the upstream manhole (the model's first) one inflow of the given kind, its value in
+        /// the kind's field.
+        /// </summary>
+        private static void AddUpstreamInflow(DynamicDomainDataSet dataSet, InflowTypeEnum kind, string valueField, double value)
+        {
+            int up = dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).ElementIDs()[0];
+            IEditField inflowField = (IEditField)dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager)
+                .DomainElementField("InflowList", "InfiltrationAndInflow");
+            ICollectionFieldListManager inflows = (ICollectionFieldListManager)inflowField.GetValue(up);
+            inflows.Add();
+            ((IEditField)inflows.Field("InflowType")).SetValue(0, (int)kind);
+            ((IEditField)inflows.Field(valueField)).SetValue(0, value);
+            inflowField.SetValue(up, inflows);
+        }
+
+        /// <summary>
+        /// The three lines under the input's time series header (the series line, then the series'
+        /// values and times), each by its words.
+        /// </summary>
+        private static string[] TimeSeriesLines(string[] lines)
+        {
+            int series = Array.IndexOf(lines, "Time Series Data (T.S. J/I/NP/TYPE)");
+            Assert.True(series > 0);
+            return Array.ConvertAll(new ArraySegment<string>(lines, series + 1, 3).ToArray(), Words);
         }
 
         private static void ClearCalcOptionEngineName()
