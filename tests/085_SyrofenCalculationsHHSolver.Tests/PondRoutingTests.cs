@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Hydraulics.OutletStructures;
 using Syrofen.Calculations.HHSolver.Domain.Hydraulics.Volumes;
@@ -45,18 +46,15 @@ namespace Syrofen.Calculations.HHSolver.Tests
                 IDataHeader outletHeader = model.Add(new DataHeader(DataType.FRMOUTLETS, outletID, outletID, "Outlet", string.Empty), outlet, CalculationType.Outlet);
                 Link(model, id => new OutletLink(id, id) { OutletStructure = outletHeader }, DataType.FRMLINKOTL, "Pond outlet", pond, outfall);
 
-                model.Run(true, 1);
-
-                var reader = new HHResultsFileReader(model.ResultsFile, domain.DataSet);
-                Assert.True(reader.Open());
-                var ponds = (IPondFileSectionReader)reader.GetSectionOfType(OutputSectionType.Ponds);
-                double peakOut = ponds.GetPeakOutflow(pondID);
-                double peakStage = ponds.GetPeakElevation(pondID);
-                double volumeIn = ponds.GetHYGVolumeIn(pondID), volumeOut = ponds.GetHydrographVolumeOut(pondID);
-                var outlets = (IOutletStructureFileSectionReader)reader.GetSectionOfType(OutputSectionType.OutletStructures);
-                var rating = outlets.ReadCompositeRatingTable(outletID)[0].RatingCurve;
-                var culvertRating = outlets.ReadStructureRatingTable(outletID, 1)[0].RatingCurve;
-                reader.Close();
+                double peakOut, peakStage, volumeIn = 0, volumeOut = 0;
+                IList<IOutletStructureRatingTableRow> rating = null, culvertRating = null;
+                RunAndReadPeaks(model, pondID, out peakOut, out peakStage, out _, (reader, ponds) =>
+                {
+                    volumeIn = ponds.GetHYGVolumeIn(pondID); volumeOut = ponds.GetHydrographVolumeOut(pondID);
+                    var outlets = (IOutletStructureFileSectionReader)reader.GetSectionOfType(OutputSectionType.OutletStructures);
+                    rating = outlets.ReadCompositeRatingTable(outletID)[0].RatingCurve;
+                    culvertRating = outlets.ReadStructureRatingTable(outletID, 1)[0].RatingCurve;
+                });
 
                 // The pond fills above the riser crest and the outflow is attenuated below the
                 // 20 cfs inflow peak; at the peak stage it is what the composite rating gives.
@@ -89,15 +87,10 @@ namespace Syrofen.Calculations.HHSolver.Tests
                 IDataHeader pond = AddPond(model, out pondID);
                 Link(model, id => new AddLink(id, id), DataType.FRMLINKCOMBINE, "To pond", inflowNode, pond);
 
-                model.Run(true, 1);
-
-                var reader = new HHResultsFileReader(model.ResultsFile, domain.DataSet);
-                Assert.True(reader.Open());
-                var ponds = (IPondFileSectionReader)reader.GetSectionOfType(OutputSectionType.Ponds);
-                double peakOut = ponds.GetPeakOutflow(pondID);
-                double peakStage = ponds.GetPeakElevation(pondID);
-                var warnings = ((ICalculationMessagesFileSectionReader)reader.GetSectionOfType(OutputSectionType.CalculationMessages)).ReadWarningMessages();
-                reader.Close();
+                double peakOut, peakStage;
+                IList<Syrofen.Support.User.ICalculationUserNotification> warnings = null;
+                RunAndReadPeaks(model, pondID, out peakOut, out peakStage, out _, (reader, ponds) =>
+                    warnings = ((ICalculationMessagesFileSectionReader)reader.GetSectionOfType(OutputSectionType.CalculationMessages)).ReadWarningMessages());
 
                 // The 216,000 cubic feet of inflow fill the 170,000 cubic feet pond to its top with
                 // nothing let out, and the engine warns that the basin's volume is insufficient.
@@ -128,14 +121,8 @@ namespace Syrofen.Calculations.HHSolver.Tests
                 });
                 Link(model, id => new AddLink(id, id), DataType.FRMLINKCOMBINE, "To pond", inflowNode, pond);
 
-                model.Run(true, 1);
-
-                var reader = new HHResultsFileReader(model.ResultsFile, domain.DataSet);
-                Assert.True(reader.Open());
-                var ponds = (IPondFileSectionReader)reader.GetSectionOfType(OutputSectionType.Ponds);
-                double peakStage = ponds.GetPeakElevation(pondID);
-                double peakStorage = ponds.GetPeakStorage(pondID);
-                reader.Close();
+                double peakStage, peakStorage;
+                RunAndReadPeaks(model, pondID, out _, out peakStage, out peakStorage);
 
                 // The basin holds 0.8/3 (8,100 + 10,000 + 9,000) = 7,227 cubic feet in all.
                 Assert.InRange(peakStorage, 5400.0 - 500, 5400.0);
@@ -167,19 +154,34 @@ namespace Syrofen.Calculations.HHSolver.Tests
                 });
                 Link(model, id => new AddLink(id, id), DataType.FRMLINKCOMBINE, "To pond", inflowNode, pond);
 
-                model.Run(true, 1);
-
-                var reader = new HHResultsFileReader(model.ResultsFile, domain.DataSet);
-                Assert.True(reader.Open());
-                var ponds = (IPondFileSectionReader)reader.GetSectionOfType(OutputSectionType.Ponds);
-                double peakStage = ponds.GetPeakElevation(pondID);
-                double peakStorage = ponds.GetPeakStorage(pondID);
-                reader.Close();
+                double peakStage, peakStorage;
+                RunAndReadPeaks(model, pondID, out _, out peakStage, out peakStorage);
 
                 // 9,033 cubic feet fill the basin to 101 ft; above it the area stays 10,000 sq ft.
                 Assert.InRange(peakStorage, 16200.0 - 1000, 16200.0);
                 Assert.InRange(peakStage, 101.0 + (peakStorage - 9033) / 10000 - 0.05, 101.0 + (peakStorage - 9033) / 10000 + 0.05);
             }
+        }
+
+        /// <summary>
+        /// Runs the model and reads the pond's peak outflow, stage and storage back from the results
+        /// file with the 089 reader; <paramref name="readMore"/>, where a test gives it, reads what else
+        /// the test checks from the open reader and its pond section.
+        /// </summary>
+        internal static void RunAndReadPeaks(SolverModel model, int pondID, out double peakOut, out double peakStage, out double peakStorage,
+            Action<HHResultsFileReader, IPondFileSectionReader> readMore = null)
+        {
+            model.Run(true, 1);
+
+            var reader = new HHResultsFileReader(model.ResultsFile, model.Domain.DataSet);
+            Assert.True(reader.Open());
+            var ponds = (IPondFileSectionReader)reader.GetSectionOfType(OutputSectionType.Ponds);
+            peakOut = ponds.GetPeakOutflow(pondID);
+            peakStage = ponds.GetPeakElevation(pondID);
+            peakStorage = ponds.GetPeakStorage(pondID);
+            if (readMore != null)
+                readMore(reader, ponds);
+            reader.Close();
         }
 
         /// <summary>The network of the run (the scenario) and a storm event without rainfall.</summary>
