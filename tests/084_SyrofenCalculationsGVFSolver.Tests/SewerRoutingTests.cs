@@ -25,6 +25,28 @@ namespace Syrofen.Calculations.GVFSolver.Tests
         }
 
         /// <summary>
+        /// A SewerCAD network of the given elements set up for a steady run that writes its results to
+        /// <paramref name="resultFile"/>: one population-based unit load, peaked by a constant factor of 2.0.
+        /// </summary>
+        private static GVFNetwork SteadyNetwork(ArrayList pipes, ArrayList nodes, GVFBoundary outfall, ArrayList diversions, ArrayList sewerNodes, string resultFile)
+        {
+            GVFExtremFlowSetting load = new GVFExtremFlowSetting();
+            load.SewerUniteLoadType = SewerUniteLoadType.PopulationBased;
+            load.SewerExtremFlowMethodType = SewerExtremFlowMethodType.Constant;
+            load.Constant = 2.0;
+            GVFCalOptions options = new GVFCalOptions(1);
+            options.SewerRunMode = SewerRunMode.Steady;
+            options.NumUnitLoad = 1;
+            options.UnitLoad = new ArrayList { load };
+
+            GVFNetwork network = new GVFNetwork();
+            network.IsSewerCAD = true;
+            network.Designer.GlobalConstraint = new Design.GlobalConstraint();
+            network.SetNetwork(pipes, nodes, null, null, new ArrayList { outfall }, diversions, sewerNodes, null, options, resultFile);
+            return network;
+        }
+
+        /// <summary>
         /// A sewer network routed steady, as the sewer engine runs it: loads are routed to the
         /// outfall of the subnetwork, then the profile is solved and the results file written.
         /// </summary>
@@ -39,19 +61,7 @@ namespace Syrofen.Calculations.GVFSolver.Tests
                 ArrayList sewerNodes = new ArrayList { SewerNode(1, 0.1, 0), SewerNode(2, 0.2, 0.05), SewerNode(3, 0, 0) };
                 GVFBoundary outfall = StormNetworkTests.Outfall(BoundaryConditionTypeEnum.FreeOutfallType);
 
-                GVFExtremFlowSetting load = new GVFExtremFlowSetting();
-                load.SewerUniteLoadType = SewerUniteLoadType.PopulationBased;
-                load.SewerExtremFlowMethodType = SewerExtremFlowMethodType.Constant;
-                load.Constant = 2.0;
-                GVFCalOptions options = new GVFCalOptions(1);
-                options.SewerRunMode = SewerRunMode.Steady;
-                options.NumUnitLoad = 1;
-                options.UnitLoad = new ArrayList { load };
-
-                GVFNetwork network = new GVFNetwork();
-                network.IsSewerCAD = true;
-                network.Designer.GlobalConstraint = new Design.GlobalConstraint();
-                network.SetNetwork(pipes, nodes, null, null, new ArrayList { outfall }, new ArrayList(), sewerNodes, null, options, resultFile);
+                GVFNetwork network = SteadyNetwork(pipes, nodes, outfall, new ArrayList(), sewerNodes, resultFile);
                 network.SewerFlowRouting(outfall.HmiID);
                 network.SewerProfile();
 
@@ -107,20 +117,8 @@ namespace Syrofen.Calculations.GVFSolver.Tests
             ((GVFSewerNode)sewerNodes[2]).HasDiversionOut = true;
             ((GVFSewerNode)sewerNodes[2]).DiversionOutIndex.Add(0);
 
-            GVFExtremFlowSetting load = new GVFExtremFlowSetting();
-            load.SewerUniteLoadType = SewerUniteLoadType.PopulationBased;
-            load.SewerExtremFlowMethodType = SewerExtremFlowMethodType.Constant;
-            load.Constant = 2.0;
-            GVFCalOptions options = new GVFCalOptions(1);
-            options.SewerRunMode = SewerRunMode.Steady;
-            options.NumUnitLoad = 1;
-            options.UnitLoad = new ArrayList { load };
-
-            GVFNetwork network = new GVFNetwork();
-            network.IsSewerCAD = true;
-            network.Designer.GlobalConstraint = new Design.GlobalConstraint();
             string resultFile = Path.GetTempFileName();
-            network.SetNetwork(pipes, nodes, null, null, new ArrayList { outfall }, new ArrayList { overflow }, sewerNodes, null, options, resultFile);
+            GVFNetwork network = SteadyNetwork(pipes, nodes, outfall, new ArrayList { overflow }, sewerNodes, resultFile);
             network.SewerFlowRouting(outfall.HmiID);
             File.Delete(resultFile);
 
