@@ -308,8 +308,7 @@ namespace Syrofen.Calculations.HHSolver.Domain
         FRMDIVERTRATING, FRMPONDEVQCURVE, FRMPUMPSTATION, FRMPULSEHYET, FRMSCS_TYPE2STEP,
         FRM_DESIGNSTORMSUMMARY_IDF, FRM_SEPARATOR, FRMRUNOFFHYG, FRMSURRGHYGRUROFF,
         // Other names the H&H solver (085) uses.
-        SECTIONB_CHANNEL = 261, SECTIONE_CHANNEL = 262, SECTIONF_CHANNEL = 263,
-        SECTIONA_CHANNEL = 264, SECTIONG_CHANNEL = 265, Null_PreRationalStormRunoff = 266,
+        Null_PreRationalStormRunoff = 266,
         Null_PostRationalStormRunoff = 267, Null_PreTabulatedStormRunoff = 268,
         Null_PostTabulatedStormRunoff = 269, CCT = 270, Volume = 271, SurfaceArea = 272, DROP = 273,
         BIF = 274, QWWET = 275, FormIrregularChannel = 276, FormStandardInlet = 277, Culvert = 278,

@@ -30,19 +30,19 @@ namespace Syrofen.Calculations.HHSolver.Calculators
 			// for each channel.
 			switch (channel.FormType)
 			{
-				case DataType.SECTIONB_CHANNEL:
+				case DataType.FRMCHNCIR:
 					calculator = new CircularChannelSectionCalculator(uid, channel);
 					break;
-				case DataType.SECTIONE_CHANNEL:
+				case DataType.FRMCHNRECT:
 					calculator = new RectangularChannelSectionCalculator(uid, channel);
 					break;
-				case DataType.SECTIONF_CHANNEL:
+				case DataType.FRMCHNTRAPZ:
 					calculator = new TrapezoidalChannelSectionCalculator(uid, channel);
 					break;
-				case DataType.SECTIONA_CHANNEL:
+				case DataType.FRMCHNPARAB:
 					calculator = new ParabolicChannelSectionCalculator(uid, channel);
 					break;
-				case DataType.SECTIONG_CHANNEL:
+				case DataType.FRMCHNIRREG:
 					calculator = new IrregularChannelSectionCalculator(uid, channel);
 					break;
 			}
