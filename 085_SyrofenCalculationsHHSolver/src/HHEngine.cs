@@ -512,6 +512,11 @@ namespace Syrofen.Calculations.HHSolver
               case DataType.IconChannelComputed:
               case DataType.IconGeneralLink:
               case DataType.IconGeneralLinkModified:
+              case DataType.FRMCHNCIR:
+              case DataType.FRMCHNRECT:
+              case DataType.FRMCHNTRAPZ:
+              case DataType.FRMCHNPARAB:
+              case DataType.FRMCHNIRREG:
               case DataType.IconGenericTimeSeries:
                 {
                   result = true;

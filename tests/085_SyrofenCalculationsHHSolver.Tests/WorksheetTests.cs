@@ -1,5 +1,7 @@
 using System.Linq;
 using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Calculations.HHSolver.Domain.Hydraulics.Channels;
+using Syrofen.Calculations.HHSolver.Domain.Support.Hydraulics.Channels;
 using Syrofen.Calculations.HHSolver.Domain.Worksheets;
 using Syrofen.Calculations.HydrologyAndHydraulics.OutputReader;
 using Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Worksheets;
@@ -44,6 +46,40 @@ namespace Syrofen.Calculations.HHSolver.Tests
                 Assert.InRange(flows.Max() / runoff, 500.0, 700.0);
                 double volume = flows.Sum() * 360, runoffVolume = runoff / 12 * 640 * 43560;
                 Assert.InRange(volume / runoffVolume, 0.9, 1.0);
+            }
+        }
+
+        /// <summary>
+        /// A trapezoidal channel worksheet (4 ft bottom, 2:1 sides, n 0.03, slope 0.005) rated
+        /// from its invert up by 0.5 ft, run on its own; its rating table, read back from the
+        /// results file, gives at 2 ft depth the flow of Manning's equation.
+        /// </summary>
+        [Fact]
+        public void TrapezoidalChannelRatingTableFollowsManning()
+        {
+            using (var domain = new DomainModel())
+            {
+                var model = new SolverModel(domain);
+                int id = domain.NewElement();
+                var channel = new TrapezoidalChannel(id, id) { BottomWidth = 4.0, LeftSideSlope = 2.0, RightSideSlope = 2.0, Rise = 3.0, Invert = 100.0, Slope = 0.005, ManningsN = 0.03 };
+                var range = (ChannelRatingTableRange)channel.RatingTableRange;
+                range.RatingtableType = Syrofen.Domain.StormSewer.RatingTableTypeEnum.VaryElevation;
+                range.Minimum = 100.0; range.Increment = 0.5; range.Maximum = 103.0;
+                model.Add(new DataHeader(DataType.FRMCHNTRAPZ, id, id, "Channel", string.Empty), channel, CalculationType.Channel);
+
+                model.Run(false, 0);
+
+                var reader = new HHResultsFileReader(model.ResultsFile, domain.DataSet);
+                Assert.True(reader.Open());
+                var table = ((IChannelFileSectionReader)reader.GetSectionOfType(OutputSectionType.Channels)).ReadChannelRatingTableFor(id);
+                reader.Close();
+
+                // At 2 ft depth: area 16 sq ft, wetted perimeter 4 + 4 sqrt(5) ft.
+                IChannelRatingTableRow row = table.First(r => System.Math.Abs(r.Elevation - 102.0) < 1e-6);
+                double area = 16.0, radius = area / (4.0 + 4.0 * System.Math.Sqrt(5.0));
+                double manning = 1.486 / 0.03 * area * System.Math.Pow(radius, 2.0 / 3.0) * System.Math.Sqrt(0.005);
+                Assert.Equal(2.0, row.Depth, 6);
+                Assert.InRange(row.Flow, manning * 0.999, manning * 1.001);
             }
         }
     }
