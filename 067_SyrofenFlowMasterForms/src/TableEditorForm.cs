@@ -398,8 +398,8 @@ namespace Syrofen.FlowMaster.Forms
                     break;
                 case "Edit":
                     // Relies on the form's Tag having been set to a
-                    // SupportElementFlexTableManagerElement by whoever opened it; otherwise the
-                    // cast throws.
+                    // SupportElementFlexTableManagerElement by whoever opened it; otherwise nothing is
+                    // edited.
                     if (!(base.Tag is SupportElementFlexTableManagerElement) || !(FormModel is FlexTableFormModel))
                         break;
                     FlexTableManagerElement tableManagerElement = (SupportElementFlexTableManagerElement)base.Tag;
