@@ -98,18 +98,14 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
                     try
                     {
                         object returnValue = null;
-                        m_intResults = null;
+                        // The results are fetched on every call for this row's scenario, so
+                        // each row reads current values. A result that is not an int[] fails
+                        // the cast and ends in the catch below. A null result shows NaN for
+                        // this row.
+                        m_intResults = (int[])ResultTimeVariantField.GetValuesOverTime(elementId, scenarioId);
                         if (m_intResults == null)
                         {
-                            // The results are fetched on every call for this row's scenario, so
-                            // each row reads current values. A result that is not an int[] fails
-                            // the cast and ends in the catch below. A null result shows NaN for
-                            // this row.
-                            m_intResults = (int[])ResultTimeVariantField.GetValuesOverTime(elementId, scenarioId);
-                            if (m_intResults == null)
-                            {
-                                returnValue = Double.NaN;
-                            }
+                            returnValue = Double.NaN;
                         }
 
                         // Row n reads index n - 1. With 24 steps, rows 1 to 24 map to indices 0 to

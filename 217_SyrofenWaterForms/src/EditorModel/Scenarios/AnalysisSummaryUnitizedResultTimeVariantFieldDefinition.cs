@@ -66,17 +66,13 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
                     try
                     {
                         // The values are fetched on every call for this row's scenario.
-                        m_doubleResults = null;
+                        m_doubleResults = (double[])ResultTimeVariantField.GetValuesOverTime(elementId, scenarioId);
+                        
+                        // Protect against null
                         if (m_doubleResults == null)
                         {
-                            m_doubleResults = (double[])ResultTimeVariantField.GetValuesOverTime(elementId, scenarioId);
-                            
-                            // Protect against null
-                            if (m_doubleResults == null)
-                            {
-                                // A null series gives NaN, which shows as not available.
-                                valueOverTime = double.NaN;
-                            }
+                            // A null series gives NaN, which shows as not available.
+                            valueOverTime = double.NaN;
                         }
 
                         // Guard against out-of-bounds array access

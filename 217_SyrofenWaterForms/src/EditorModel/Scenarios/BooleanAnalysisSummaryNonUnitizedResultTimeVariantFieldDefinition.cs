@@ -126,18 +126,14 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
                     try
                     {
                         object returnValue = null;
-                        m_boolResults = null;
+                        // The results are fetched on every call for this row's scenario, so
+                        // each row reads current values. A result that is not a bool[] fails
+                        // the cast and ends in the catch below. A null result shows NaN for
+                        // this row.
+                        m_boolResults = (bool[])ResultTimeVariantField.GetValuesOverTime(elementId, scenarioId);
                         if (m_boolResults == null)
                         {
-                            // The results are fetched on every call for this row's scenario, so
-                            // each row reads current values. A result that is not a bool[] fails
-                            // the cast and ends in the catch below. A null result shows NaN for
-                            // this row.
-                            m_boolResults = (bool[])ResultTimeVariantField.GetValuesOverTime(elementId, scenarioId);
-                            if (m_boolResults == null)
-                            {
-                                returnValue = Double.NaN;
-                            }
+                            returnValue = Double.NaN;
                         }
 
                         // Row n reads index n - 1. With 10 steps, rows 1 to 10 map to indices 0 to
