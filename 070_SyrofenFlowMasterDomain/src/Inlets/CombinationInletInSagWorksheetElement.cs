@@ -530,7 +530,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
 
         /// <summary>
         /// Height across the grate is not cached. It is recomputed from the grate width and the
-        /// section slopes on every read.
+        /// section slopes on every read, so a value set is not kept.
         /// </summary>
         public double HeightAcrossGrate
         {
@@ -540,7 +540,6 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             }
             set
             {
-                m_HeightAcrossGrate = value;
             }
         }
 
@@ -675,7 +674,6 @@ namespace Syrofen.FlowMaster.Domain.Inlets
         private double m_TotalDepression = double.NaN;
         private double m_OpenGrateArea = double.NaN;
         private double m_ActiveGrateWeirLength = double.NaN;
-        private double m_HeightAcrossGrate = double.NaN;
         private ArrayList m_RatingTableSetupCollection= new ArrayList();
         ComboInletInSag m_CombinationInletInSagCalculator = new ComboInletInSag();
         ConventionalGutterSection m_GutterSectionCalculator = new ConventionalGutterSection();
