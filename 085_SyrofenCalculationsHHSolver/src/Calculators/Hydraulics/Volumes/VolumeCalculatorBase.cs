@@ -162,7 +162,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Volumes
 					// areas 100 and 400 halfway give (10+5)^2 = 225.
 					topAreaSqrt = Math.Sqrt(topArea);
 
-					ElevTable[k].Area = Math.Pow(prevAreaSqrt +
+					ElevTable[k].Area = prevElev == topElev ? prevArea : Math.Pow(prevAreaSqrt +
 						(area-topElev)/(prevElev-topElev) *
 						(topAreaSqrt-prevAreaSqrt),2);
 
