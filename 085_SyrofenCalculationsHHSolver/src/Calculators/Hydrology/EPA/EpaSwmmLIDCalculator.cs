@@ -61,9 +61,9 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.EPA
             {
                 dataHeader = (IDataHeader)args[0];
                 CalcDataType calcData = (CalcDataType)args[1];
-                // Control continues after this call, so the two-argument path also registers the
-                // header again below, with a subarea ID and hydrograph number of 0.
+                // The full LID path registers the header itself, so nothing further is done here.
                 Calculate(dataHeader, calcData);
+                return;
             }
             else if (args != null && args.Length == 3)
             {
