@@ -205,7 +205,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.Rational.Modified
 
             for (int i = 0; i < rowCount; i++)
             {
-                times.Add(i * increment);
+                times.Add(Unit.Hours.ConvertFrom(i * increment, Unit.Seconds));
             }
 
             DoubleCollection times2 = new DoubleCollection();
@@ -366,7 +366,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.Rational.Modified
                 //If you have more than one station, I will have to make the following two
                 //lines into a loop...
 
-                TempTemporalHyd.Vh = MathLibrary.ComputeAreaUnderCurve(GetTimeInSeconds(GetZeroBasedArray(t2Array2, 4)), GetZeroBasedArray(Q, 4));
+                TempTemporalHyd.Vh = MathLibrary.ComputeAreaUnderCurve(GetTimeInSeconds(GetZeroBasedArray(t2Array2, t2Array.Length)), GetZeroBasedArray(q2Array2, q2Array.Length));
 
                 // The reported peak QpH includes baseflow. When there is no baseflow hydrograph,
                 // QpH is not changed here.
