@@ -1,7 +1,9 @@
 using System;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration;
+using Syrofen.Calculations.HHSolver.Domain.Hydrology;
 using Syrofen.Calculations.HHSolver.Domain.Hydrology.Infiltration;
+using Syrofen.Calculations.HHSolver.Domain.Hydrology.UnitHydrograph;
 using Syrofen.Calculations.HHSolver.Domain.Hydrology.UnitHydrograph.SCS;
 using Syrofen.Calculations.HHSolver.Domain.Network.Links;
 using Syrofen.Calculations.HHSolver.Domain.Network.Nodes;
@@ -25,35 +27,20 @@ namespace Syrofen.Calculations.HHSolver.Tests
         {
             using (var domain = new DomainModel())
             {
-                var model = new SolverModel(domain);
-                PondRoutingTests.AddNetwork(model, Storm(domain, 4.0));
-
-                int id = domain.NewElement();
-                var catchment = new ScsUnitHydrographCatchment(id, id)
+                double depth = 0, volume = 0, peak = 0, peakTime = 0, unitPeak = 0, step = 0;
+                RunCatchment(domain, id => new ScsUnitHydrographCatchment(id, id)
                 {
                     Label = "Catchment",
                     UnitHydrographMethod = UnitHydrographMethodTypeEnum.Scs,
                     TcInputType = TCInputTypeEnum.UserDefined,
                     PerviousArea = 100.0,
                     InfiltrationMethod = new ScsCnInfiltrationMethod { CNp = 80 },
-                };
-                var tc = new TimeOfConcentrationCollection();
-                ((UserDefinedTcMethod)tc.AddTcMethod(TcMethodTypeEnum.UserDefined)).Tc = 0.5;
-                catchment.TimeOfConcentration = tc;
-                IDataHeader header = model.Add(new DataHeader(DataType.FRMHYDSCS0, id, id, "Catchment", string.Empty), catchment, CalculationType.Hydrograph);
-                IDataHeader node = model.Add(new DataHeader(DataType.FRMNODEHYD, id, id, "Catchment", string.Empty), new HydrographNode(id), CalculationType.Unassigned);
-                IDataHeader outfall = PondRoutingTests.Node(model, n => new OutfallNode(n, n, NodeType.JCT), DataType.FRMNODEOUT, "Outfall");
-                PondRoutingTests.Link(model, n => new AddLink(n, n), DataType.FRMLINKCOMBINE, "To outfall", node, outfall);
-
-                model.Run(true, 1);
-
-                var reader = new HHResultsFileReader(model.ResultsFile, domain.DataSet);
-                Assert.True(reader.Open());
-                var catchments = (IUnitHydrographCatchmentFileSectionReader)reader.GetSectionOfType(OutputSectionType.Catchments);
-                double depth = catchments.GetVp(id), volume = catchments.GetVrp(id);
-                double peak = catchments.GetComputedPeakRunoff(id), peakTime = catchments.GetComputedPeakTime(id);
-                double unitPeak = catchments.GetUnitPeak(id), step = catchments.GetComputationalTimeIncrement(id);
-                reader.Close();
+                }, (id, catchments) =>
+                {
+                    depth = catchments.GetVp(id); volume = catchments.GetVrp(id);
+                    peak = catchments.GetComputedPeakRunoff(id); peakTime = catchments.GetComputedPeakTime(id);
+                    unitPeak = catchments.GetUnitPeak(id); step = catchments.GetComputationalTimeIncrement(id);
+                });
 
                 // Runoff depth Q = (P - 0.2S)^2 / (P + 0.8S) with S = 1000/CN - 10, over 100 acres.
                 double S = 1000.0 / 80 - 10;
@@ -65,6 +52,71 @@ namespace Syrofen.Calculations.HHSolver.Tests
                 Assert.InRange(peak, 15.0, 25.0);
                 Assert.InRange(peakTime, 12.0, 14.0);
             }
+        }
+
+        /// <summary>
+        /// A catchment of 10 acres that is all directly connected impervious area, with no
+        /// pervious area, under the 4 inch storm: its whole area runs off, so its unit hydrograph
+        /// is that of the 10 acres and its runoff reaches the outlet.
+        /// </summary>
+        [Fact]
+        public void FullyImperviousCatchmentRunsOff()
+        {
+            using (var domain = new DomainModel())
+            {
+                double peak = 0, unitPeak = 0, step = 0;
+                RunCatchment(domain, id =>
+                {
+                    var catchment = new ScsUnitHydrographCatchment(id, id)
+                    {
+                        Label = "Catchment",
+                        UnitHydrographMethod = UnitHydrographMethodTypeEnum.Scs,
+                        TcInputType = TCInputTypeEnum.UserDefined,
+                        PerviousArea = 0.0,
+                        InfiltrationMethod = new ScsCnInfiltrationMethod { CNp = 80 },
+                    };
+                    var impervious = (CatchmentImperviousRunoff)catchment.AdvancedOptions.ImperviousArea;
+                    impervious.UseImperviousArea = true;
+                    impervious.ImperviousArea = 10.0;
+                    impervious.ImperviousInfiltrationMethod = new ScsCnInfiltrationMethod(true) { CNi = 98 };
+                    return catchment;
+                }, (id, catchments) =>
+                {
+                    peak = catchments.GetComputedPeakRunoff(id);
+                    unitPeak = catchments.GetUnitPeak(id); step = catchments.GetComputationalTimeIncrement(id);
+                });
+
+                Assert.InRange(unitPeak / (484 * (10.0 / 640) / (step / 2 + 0.6 * 0.5)), 0.99, 1.01);
+                Assert.InRange(peak, 2.0, 6.0);
+            }
+        }
+
+        /// <summary>
+        /// Runs the catchment that <paramref name="makeCatchment"/> gives (Tc 0.5 h) under the made
+        /// 4 inch storm, draining to an outfall, and hands its results to <paramref name="read"/>.
+        /// </summary>
+        private static void RunCatchment(DomainModel domain, Func<int, UnitHydrographCatchmentBase> makeCatchment,
+            Action<int, IUnitHydrographCatchmentFileSectionReader> read)
+        {
+            var model = new SolverModel(domain);
+            PondRoutingTests.AddNetwork(model, Storm(domain, 4.0));
+
+            int id = domain.NewElement();
+            UnitHydrographCatchmentBase catchment = makeCatchment(id);
+            var tc = new TimeOfConcentrationCollection();
+            ((UserDefinedTcMethod)tc.AddTcMethod(TcMethodTypeEnum.UserDefined)).Tc = 0.5;
+            catchment.TimeOfConcentration = tc;
+            model.Add(new DataHeader(catchment.FormType, id, id, "Catchment", string.Empty), catchment, CalculationType.Hydrograph);
+            IDataHeader node = model.Add(new DataHeader(DataType.FRMNODEHYD, id, id, "Catchment", string.Empty), new HydrographNode(id), CalculationType.Unassigned);
+            IDataHeader outfall = PondRoutingTests.Node(model, n => new OutfallNode(n, n, NodeType.JCT), DataType.FRMNODEOUT, "Outfall");
+            PondRoutingTests.Link(model, n => new AddLink(n, n), DataType.FRMLINKCOMBINE, "To outfall", node, outfall);
+
+            model.Run(true, 1);
+
+            var reader = new HHResultsFileReader(model.ResultsFile, domain.DataSet);
+            Assert.True(reader.Open());
+            read(id, (IUnitHydrographCatchmentFileSectionReader)reader.GetSectionOfType(OutputSectionType.Catchments));
+            reader.Close();
         }
 
         /// <summary>

@@ -51,8 +51,8 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.RunoffDepth
             if (!double.IsNaN(tSCS))
             {
                 // The SCS increment is converted with the curve's own x unit, so it must be given
-                // in those units. The output below is still labelled with the curve's own start,
-                // increment and end.
+                // in those units. The output below is labelled with this increment and the
+                // curve's own start and end.
                 rainfallCurveIncrement = tSCS;
             }
             double incrementInSeconds = Unit.Seconds.ConvertFrom(rainfallCurveIncrement, xUnit);
@@ -62,7 +62,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.RunoffDepth
             int nIntervalSize = MathLibrary.GetRowCount(startTimeInSeconds, incrementInSeconds, endTimeInSeconds, 0);
 
             IRunoffDepthOutput results = new RunoffDepthOutput(
-                this.RainfallCurve.Start, this.RainfallCurve.Increment, this.RainfallCurve.End, nIntervalSize);
+                this.RainfallCurve.Start, rainfallCurveIncrement, this.RainfallCurve.End, nIntervalSize);
 
             double tde = rainfallCurveStart;
 
@@ -114,6 +114,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.RunoffDepth
             // first increment is therefore measured against what that slot already holds.
             if (Qi == 0)
             {
+                this.Rai = 0.0;
                 this.LastRainfallDepth = results.RainfallDepthAccumulative[Qi];
                 this.LastPerviousRunoffDepth = results.PerviousAccumulativeRunoffDepth[Qi];
                 this.LastImperviousRunoffDepth = results.ImperviousConnectedAccumulativeRunoffDepth[Qi];
@@ -212,10 +213,15 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.RunoffDepth
 
             results.WeightedIncrementalRunoffDepth[Qi] = 0.0;
 
-            // Atot is the pervious area alone, so Rip gets weight 1 and Rii gets ImperviousArea /
-            // PerviousArea. For example, pervious 8 and impervious 2 give Rip + 0.25 * Rii. With
-            // no pervious area the weighted depth stays 0.
+            // Atot is the pervious plus impervious area, so the weights add to 1. For example,
+            // pervious 8 and impervious 2 give 0.8 * Rip + 0.2 * Rii. With no area at all the
+            // weighted depth stays 0.
             double Atot = this.PerviousRunoff.PerviousArea;
+
+            if (this.ImperviousRunoff != null && this.ImperviousRunoff.UseImperviousArea)
+            {
+                Atot += this.ImperviousRunoff.ImperviousArea;
+            }
 
             if (Atot > 0.0)
             {
@@ -235,8 +241,8 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.RunoffDepth
         }
 
         /// <summary>
-        /// Rai is the running impervious total. It is zeroed only in the constructor, so a second
-        /// run on the same instance starts from the previous total.
+        /// Rai is the running impervious total. It is zeroed in the constructor and at step 0 of
+        /// each run, so a second run on the same instance starts from zero.
         /// </summary>
         private void ComputeImperviousRunoffDepth(IRunoffDepthOutput results, int Qi, double increment, double Pa, double Pi)
         {
