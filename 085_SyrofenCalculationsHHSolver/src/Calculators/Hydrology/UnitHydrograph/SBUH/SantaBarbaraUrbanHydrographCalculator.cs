@@ -114,7 +114,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.SBU
 
          // Runs at least to the end of the rainfall record, then keeps going while routed flow
          // stays above 0.0044 so the recession tail is captured, up to 40000 rows.
-         while (h.Stormt <= h.tRainStart + (h.nRainPts - 1) * tRainStepSeconds || (Q[t] > 0.0044 && t < 40000))
+         while (t < 39999 && (h.Stormt <= tRainStartSeconds + (h.nRainPts - 1) * tRainStepSeconds || Q[t] > 0.0044))
          {
             t = t + 1;
             h.Stormt = tRainStartSeconds + (t - 1) * h.tSCS;
@@ -131,9 +131,10 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.SBU
          System.Array.Resize(ref Q, h.nHYGpts + 1);
 
          //Add Base flow
-         AddRunoffBaseFlow(h.ReachBaseFlow, h.BaseflowHydrograph, ref h.nHYGpts, ref h.tHYGstart, ref h.tHYGstep, ref Q, ref h.QpH);
-         // Peak is recorded after base flow is added, so QpH holds the routed runoff peak.
          h.QpH = h.Qp;
+         AddRunoffBaseFlow(h.ReachBaseFlow, h.BaseflowHydrograph, ref h.nHYGpts, ref h.tHYGstart, ref h.tHYGstep, ref Q, ref h.QpH);
+         // Peak is recorded after base flow is added, so QpH and Qp hold the peak including base flow.
+         h.Qp = h.QpH;
 
          // End zeros are trimmed only when a non-negligible peak exists; an all-zero hydrograph
          // keeps its length.
