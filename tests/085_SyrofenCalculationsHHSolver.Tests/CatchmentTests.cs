@@ -10,6 +10,7 @@ using Syrofen.Calculations.HHSolver.Domain.Network.Nodes;
 using Syrofen.Calculations.HHSolver.Domain.Rainfall;
 using Syrofen.Calculations.HydrologyAndHydraulics.OutputReader;
 using Syrofen.Domain.StormSewer;
+using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Units;
 using Xunit;
 
@@ -28,7 +29,7 @@ namespace Syrofen.Calculations.HHSolver.Tests
             using (var domain = new DomainModel())
             {
                 double depth = 0, volume = 0, peak = 0, peakTime = 0, unitPeak = 0, step = 0;
-                RunCatchment(domain, id => new ScsUnitHydrographCatchment(id, id)
+                RunCatchment(domain, (model, id) => new ScsUnitHydrographCatchment(id, id)
                 {
                     Label = "Catchment",
                     UnitHydrographMethod = UnitHydrographMethodTypeEnum.Scs,
@@ -65,7 +66,7 @@ namespace Syrofen.Calculations.HHSolver.Tests
             using (var domain = new DomainModel())
             {
                 double peak = 0, unitPeak = 0, step = 0;
-                RunCatchment(domain, id =>
+                RunCatchment(domain, (model, id) =>
                 {
                     var catchment = new ScsUnitHydrographCatchment(id, id)
                     {
@@ -92,17 +93,62 @@ namespace Syrofen.Calculations.HHSolver.Tests
         }
 
         /// <summary>
-        /// Runs the catchment that <paramref name="makeCatchment"/> gives (Tc 0.5 h) under the made
-        /// 4 inch storm, draining to an outfall, and hands its results to <paramref name="read"/>.
+        /// The 100 acre catchment of the first test with a user dimensionless unit hydrograph of
+        /// 121 points, the SCS triangle (rising to 1 at t/Tp = 1, falling to 0 at 2.67): its unit
+        /// hydrograph peaks as the SCS triangle's does.
         /// </summary>
-        private static void RunCatchment(DomainModel domain, Func<int, UnitHydrographCatchmentBase> makeCatchment,
+        [Fact]
+        public void UserDimensionlessUnitHydrographOfManyPoints()
+        {
+            using (var domain = new DomainModel())
+            {
+                double peak = 0, unitPeak = 0, step = 0;
+                RunCatchment(domain, (model, id) =>
+                {
+                    int uhID = domain.NewElement();
+                    var uh = new DimensionlessUnitHydrograph(uhID, uhID);
+                    for (int i = 0; i <= 120; i++)
+                    {
+                        double t = i * 2.67 / 120;
+                        uh.DimensionlessUnitHydrographTable.Add(new Point(t, t <= 1 ? t : (2.67 - t) / 1.67));
+                    }
+                    model.Provide(DataType.FRMHYDUH, uhID, uhID, uh);
+                    var catchment = new ScsUnitHydrographCatchment(id, id)
+                    {
+                        Label = "Catchment",
+                        UnitHydrographMethod = UnitHydrographMethodTypeEnum.Scs,
+                        TcInputType = TCInputTypeEnum.UserDefined,
+                        PerviousArea = 100.0,
+                        InfiltrationMethod = new ScsCnInfiltrationMethod { CNp = 80 },
+                    };
+                    var options = (ScsUnitHydrographCatchmentAdvancedOptions)catchment.AdvancedOptions;
+                    options.ScsUnitHydrographMethod = ScsUnitHydrographMethodTypeEnum.UserDefined;
+                    options.DimensionlessUnitHydrograph = new DataHeader(DataType.FRMHYDUH, uhID, uhID, "Unit hydrograph", string.Empty);
+                    return catchment;
+                }, (id, catchments) =>
+                {
+                    peak = catchments.GetComputedPeakRunoff(id);
+                    unitPeak = catchments.GetUnitPeak(id); step = catchments.GetComputationalTimeIncrement(id);
+                });
+
+                Assert.InRange(unitPeak / (484 * (100.0 / 640) / (step / 2 + 0.6 * 0.5)), 0.98, 1.02);
+                Assert.InRange(peak, 15.0, 25.0);
+            }
+        }
+
+        /// <summary>
+        /// Runs the catchment that <paramref name="makeCatchment"/> gives (Tc 0.5 h; it may add what
+        /// the catchment refers to) under the made 4 inch storm, draining to an outfall, and hands
+        /// its results to <paramref name="read"/>.
+        /// </summary>
+        private static void RunCatchment(DomainModel domain, Func<SolverModel, int, UnitHydrographCatchmentBase> makeCatchment,
             Action<int, IUnitHydrographCatchmentFileSectionReader> read)
         {
             var model = new SolverModel(domain);
             PondRoutingTests.AddNetwork(model, Storm(domain, 4.0));
 
             int id = domain.NewElement();
-            UnitHydrographCatchmentBase catchment = makeCatchment(id);
+            UnitHydrographCatchmentBase catchment = makeCatchment(model, id);
             var tc = new TimeOfConcentrationCollection();
             ((UserDefinedTcMethod)tc.AddTcMethod(TcMethodTypeEnum.UserDefined)).Tc = 0.5;
             catchment.TimeOfConcentration = tc;

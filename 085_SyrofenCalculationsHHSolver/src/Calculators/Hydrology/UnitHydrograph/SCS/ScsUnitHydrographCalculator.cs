@@ -909,6 +909,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.SCS
 						case 2:
 							//custom user dimensionless unit hydrograph
 							ReadInDimensionlessUnitHydrograph(h, ref unit_ct, ref unit_cqp);
+							unit_cqa = new double[h.nUHfilePts + 1];
 							break;
 						default:
 							// standard SCS dimensionless unit hydrograph
