@@ -188,8 +188,8 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Library.Network
 					InterpArea = Math.Pow(Math.Sqrt(AL1) + ((Elev - EL1)/(EL2 - EL1))*(Math.Sqrt(AL2) - Math.Sqrt(AL1)), 2);
 					// Multiple and series volumes already hold cumulative volume per row, so they
 					// are interpolated linearly with no frustum or void scaling.
-					if ((PondOrChannelFormData.FormType == DataType.multiplevolume) ||
-                        (PondOrChannelFormData.FormType == DataType.seriesvolume)) {
+					if (PondVolumeFormData != null && ((PondVolumeFormData.FormType == DataType.multiplevolume) ||
+                        (PondVolumeFormData.FormType == DataType.seriesvolume))) {
 						InterpVol = VolL1 + (((Elev - EL1)/(EL2 - EL1))*(VolL2 - VolL1));
                     }
 					else {
