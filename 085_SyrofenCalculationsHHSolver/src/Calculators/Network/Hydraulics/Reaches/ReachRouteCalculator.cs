@@ -370,7 +370,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
 
                     //check for enough rows to calculate next Muskingum time step
 
-                    if (Tstep > HYGdata.nHYGpts)
+                    if (Tstep > nPoints)
                     {
                         //Resize the array for until runoff has ended (about 3 tries)
 
@@ -407,9 +407,9 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
                 //route the new outflow Qout(1) in the next subreach                
                 if (HYGdata.MuskIncr > 1)
                 {
-                    // Only the original nHYGpts points are copied forward. Points appended in an
-                    // earlier pass keep their previous Qsave values.
-                    for (int j = 1; j <= HYGdata.nHYGpts; j++)
+                    // All points, including those appended in an earlier pass, are copied
+                    // forward.
+                    for (int j = 1; j <= nPoints; j++)
                         Qsave[j] = Qout[j];
                 }
             }
@@ -466,7 +466,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
             {
                 //int check
                 double f = HYGdata.ReachTranslate/HYGdata.tHYGstep;
-                var fint = (int) f;
+                var fint = (int) (f + 0.0002);
                 // A translation that is not a whole number of steps is truncated to a lower
                 // multiple. For example, 2.5 steps becomes 2 steps. The 0.0002 tolerance absorbs
                 // floating-point noise.
@@ -507,8 +507,9 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
             Qout = resizedQ;
             HYGdata.tHYGstart = t2Start;
             HYGdata.tHYGstep = t2Step;
-            // t2End is the end time computed before resampling, not a value returned by the
-            // resample.
+            HYGdata.nHYGpts = t2Pts;
+            // t2End is the end time of the resampled time base.
+            t2End = t2Start + (t2Pts - 1) * t2Step;
             HYGdata.tHYGend = t2End;
         }
 
@@ -690,10 +691,10 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
                 var dRows = mCALCpointer[CALCnum].nRows;
                 if (dRows > RowMax)
                 {
-                    xSecE = new double[ChanArrayStart + 1, dRows + 2 + 1]; //same storage locations may overlap
-                    xSecQ = new double[ChanArrayStart + 1, dRows + 2 + 1];
-                    xSecA = new double[ChanArrayStart + 1, dRows + 2 + 1];
-                    xSecFT = new double[ChanArrayStart + 1, dRows + 2 + 1];
+                    xSecE = ResizeRows(xSecE, ChanArrayStart + 1, dRows + 2 + 1); //same storage locations may overlap
+                    xSecQ = ResizeRows(xSecQ, ChanArrayStart + 1, dRows + 2 + 1);
+                    xSecA = ResizeRows(xSecA, ChanArrayStart + 1, dRows + 2 + 1);
+                    xSecFT = ResizeRows(xSecFT, ChanArrayStart + 1, dRows + 2 + 1);
                     RowMax = dRows;
                 }
                 DpthChn[i] = dRows;
@@ -801,6 +802,16 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
                 //now use level pool routing to calculate initial conditions
                 Calculators.Library.Network.NetworkLibrary.ComputeInitialConditions(FormReachData, null, nElev, LevelPool, HYGdata, HasAreas, nVols, TableElv, TableVol, TableArea, TableVoids);
             }
+        }
+
+        private double[,] ResizeRows(double[,] src, int nSec, int nRows)
+        {
+            var dst = new double[nSec, nRows];
+            if (src == null) return dst;
+            for (int a = 0; a < src.GetLength(0) && a < nSec; a++)
+                for (int b = 0; b < src.GetLength(1) && b < nRows; b++)
+                    dst[a, b] = src[a, b];
+            return dst;
         }
 
         //calculate the average inflow for this routing
