@@ -2356,6 +2356,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
                                     ICPRlink = LinkPointer[iLink].IcprLinkNum;
                                     nSide = 2;
                                     ICPR_StoreHYGmatrixPt(ref ComputeNet, ref nSide, ref ICPRtimeCounter, ref ICPRnode, ref Engine.Current.ICPRnodes, ref ICPRlink, ref Engine.Current.ICPRlinks);
+                                    TempQ = Engine.Current.ICPRlinks[ICPRlink].T2ds.Flow;
                                 }
                                 else
                                 {
