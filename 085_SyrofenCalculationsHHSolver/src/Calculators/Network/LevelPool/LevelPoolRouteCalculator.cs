@@ -198,7 +198,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.LevelPool
             ElvMax = double.MinValue;
             PeakElev = ElvMax;
             PeakInf = Infilt[1];
-            PeakInfTime = Qout[1];
+            PeakInfTime = HYGdata.tHYGstart;
             PeakOut = Qout[1];
             OverFlowed = 0;
             IncrErr = 0;
