@@ -317,12 +317,21 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Nodes
 				t[2] = Tstep - DelT1;
 			}
 
+			double tSub = T1,
+				qA = Q1,
+				qB = Q2;
 			for (i = 1; i <= nPts; i++)
 			{
 
-				// Both sub-intervals pass the original T1, Q1 and Q2, with only the width taken
-				// from t[i].
-				ComputeAreaAndMoment(ref T1, ref t[i], ref Q1, ref Q2, ref StepArea, ref StepMoment, ref SignedArea);
+				// A split interval runs from Q1 down to zero over t[1], then from zero to Q2 over
+				// t[2], each piece starting at its own time.
+				if (nPts == 2)
+				{
+					tSub = (i == 1) ? T1 : T1 + t[1];
+					qA = (i == 1) ? Q1 : 0;
+					qB = (i == 1) ? 0 : Q2;
+				}
+				ComputeAreaAndMoment(ref tSub, ref t[i], ref qA, ref qB, ref StepArea, ref StepMoment, ref SignedArea);
 
 				StepAreaTotal = StepAreaTotal + StepArea;
 				StepMomentTotal = StepMomentTotal + StepMoment;
