@@ -310,7 +310,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 				}
 				((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMHYGREACHSUM);
 				// Section-based channels take their report id from the owner id.
-				if (Qp.OTL.FormChan.FormType == DataType.FRMSEC)
+				if (Qp.OTL.FormChan != null && Qp.OTL.FormChan.FormType == DataType.FRMSEC)
 				{
 					((DataHeader)Engine.Current.PrintHead).SetId(Engine.Current.PrintHead.OwnerID);
 				}
