@@ -236,7 +236,8 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets.EstimatedStorage
                                             OldData.nHYGpts = 2;
                                             // The minimum estimate is drawn as a flat two-point
                                             // line at its peak outflow.
-                                            OldData.tHYGstart = PondEst[CompareFlag].TimeTo - PondEst[CompareFlag].TimeFrom;
+                                            OldData.tHYGstart = PondEst[CompareFlag].TimeFrom;
+                                            OldData.tHYGstep = PondEst[CompareFlag].TimeTo - PondEst[CompareFlag].TimeFrom;
                                             OldData.tHYGend = PondEst[CompareFlag].TimeTo;
                                             OldData.HYGpeaktime = PondEst[CompareFlag].TimeTo;
                                             OldData.HYGpeak = PondEst[CompareFlag].PeakQout;
@@ -250,6 +251,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets.EstimatedStorage
                                         OldData.FormHYGoverlay = new DataHeader(DataType.HydrographData, 0, 0, string.Empty, string.Empty);
                                         OldData.FormHYGoverlay.Label = "Linear estimate";
                                         OldData.FormHYGoverlay.Sublabel = GetTagfromFrquency(peakEstimatedStorage.Frequency);
+                                        OldData.nHYGpts = 2;
                                         OldData.tHYGstart = PondEst[CompareFlag].TimeFrom;
                                         OldData.tHYGstep = PondEst[CompareFlag].TimeTo - PondEst[CompareFlag].TimeFrom;
                                         OldData.tHYGend = PondEst[CompareFlag].TimeTo;
@@ -1474,24 +1476,24 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets.EstimatedStorage
             H2.nHYGpts = 0;
             for (ctr = Depart; ctr <= Cross; ctr++)
             {
-                Array.Resize(ref h2time, ctr + 1);
-                Array.Resize(ref h2q, ctr + 1);
+                Array.Resize(ref h2time, H2.nHYGpts + 2);
+                Array.Resize(ref h2q, H2.nHYGpts + 2);
 
                 H2.nHYGpts++;
 
                 // The rising limb follows the departure line, clipped to the inflow peak and to
                 // the allowed outflow. PeakOutFlow records the first time it reaches the allowed
                 // outflow.
-                h2q[ctr] = h1q[Depart] + SLOPE * (ctr - Depart);
+                h2q[H2.nHYGpts] = h1q[Depart] + SLOPE * (ctr - Depart);
 
-                if (h2q[ctr] > H1.HYGpeak) { h2q[ctr] = H1.HYGpeak; }
+                if (h2q[H2.nHYGpts] > H1.HYGpeak) { h2q[H2.nHYGpts] = H1.HYGpeak; }
 
-                if (h2q[ctr] > H1.HYGmaxOutflow) { h2q[ctr] = H1.HYGmaxOutflow; }
+                if (h2q[H2.nHYGpts] > H1.HYGmaxOutflow) { h2q[H2.nHYGpts] = H1.HYGmaxOutflow; }
 
                 ENDtime = H1.tHYGstart + (ctr - 1) * H1.tHYGstep;
-                h2time[ctr] = ENDtime;
+                h2time[H2.nHYGpts] = ENDtime;
 
-                if (PeakOutFlow == 0 & h2q[ctr] >= H1.HYGmaxOutflow) { PeakOutFlow = h2time[ctr]; }
+                if (PeakOutFlow == 0 & h2q[H2.nHYGpts] >= H1.HYGmaxOutflow) { PeakOutFlow = h2time[H2.nHYGpts]; }
             }
 
             y_Cross_L = h1q[Depart];
