@@ -548,7 +548,12 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets
 
             // Diameter increases in whole increments until the barrels hold the storage, so the
             // result is rounded up to the increment. A zero increment, length or barrel count
-            // never reaches the volume and the loop does not end.
+            // never reaches the volume, so no diameter is solved in that case.
+            if (Incr == 0 || Length <= 0 || NumBarr <= 0)
+            {
+                return;
+            }
+
             while (!Error)
             {
                 Diam = Diam + Incr;
