@@ -44,9 +44,8 @@ namespace Syrofen.Calculations.HHSolver
 			// FormLoaded has 11 slots (0..10). AddLoadedForm, SetLoadedForm, RemoveLoadedForm and
 			// CurrentHeader all assume index 10 is the highest usable one.
 			this.FormLoaded = new DataHeader[11];
-			// Puts null in slot 0 while nForms is 0, so the first real header pushed by
-			// AddLoadedForm also lands in slot 0. After that, slot 0 is only overwritten again
-			// when nForms is still 0.
+			// Moves nForms from 0 to 1 and leaves slot 1 null, so the first real header pushed
+			// by AddLoadedForm reuses slot 1. Slot 0 is left holding null.
 			this.AddLoadedForm(null);
 		}
 
@@ -321,12 +320,26 @@ namespace Syrofen.Calculations.HHSolver
 			this.DataReader = null;
 			this.EngineFeedback = null;
 			HYGpointer = null;
-			// HygTableData, OutletFile and the results writer are left as they are.
 			if (this.CalcTableData != null)
 			{
 				this.CalcTableData.Dispose();
 			}
 			this.CalcTableData = null;
+			DisposeIfDisposable(this.HygTableData);
+			this.HygTableData = null;
+			DisposeIfDisposable(this.OutletFile);
+			this.OutletFile = null;
+			DisposeIfDisposable(this.m_writer);
+			this.m_writer = null;
+		}
+
+		private static void DisposeIfDisposable(object resource)
+		{
+			IDisposable disposable = resource as IDisposable;
+			if (disposable != null)
+			{
+				disposable.Dispose();
+			}
 		}
 
 		/// <summary>
@@ -400,11 +413,11 @@ namespace Syrofen.Calculations.HHSolver
 		/// <param name="header">header of the item being added.</param>
 		public void AddLoadedForm(IDataHeader header)
 		{
-			// Moves to the next slot only when the current one is occupied, so a null current slot
-			// is reused instead of leaving a gap. At index 10, or once nForms + 1 reaches 11, the
-			// index stops rising and the top slot is overwritten.
+			// Moves to the next slot when the current one is occupied or is slot 0, so a null
+			// current slot above 0 is reused instead of leaving a gap. At index 10, or once
+			// nForms + 1 reaches 11, the index stops rising and the top slot is overwritten.
 			if (nForms + 1 < 11) {
-				if (FormLoaded[nForms] != null) {
+				if (FormLoaded[nForms] != null || nForms == 0) {
 					nForms++;
 				}
 			}
