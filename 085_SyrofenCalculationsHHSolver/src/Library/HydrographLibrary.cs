@@ -411,6 +411,11 @@ namespace Syrofen.Calculations.HHSolver.Library
 							oData.HYGpeakN = Q[ j-1 ];
 							oData.HYGpeaktimeN = xp;
 						}
+						else
+						{
+							oData.HYGpeakN = Q[ j ];
+							oData.HYGpeaktimeN = xp + (j-1) * xv;
+						}
 					}
 					else
 					{
