@@ -23,7 +23,7 @@ namespace Syrofen.Calculations.HHSolver.Library
 			// spaces, so "frmFatal " and "FRMFATAL" give the same section. A label that matches no
 			// case falls through with both numbers left at 0, which sorts it alongside the job
 			// title page (0, 10) only by main number, ahead of it by sub number.
-			switch (TagLabel.TrimX().Trim().ToUpperInvariant())
+			switch (TagLabel.TrimX().Replace("\u00FF", "").Trim().ToUpperInvariant())
 			{
 				case "FATAL ERROR":
 				case "FRMFATAL":
@@ -199,8 +199,8 @@ namespace Syrofen.Calculations.HHSolver.Library
 					SectM = 1100;
 					SectS = 10;
 					// The check runs on the raw label, not the normalized one, because the 0xFF
-					// marker character is part of the caller's label and would still be present
-					// after trimming. With the marker the page moves from main section 1100 to
+					// marker character is part of the caller's label and is removed from the
+					// normalized label before matching. With the marker the page moves from main section 1100 to
 					// 1200, placing it with the rainfall and IDF pages instead of the design storm
 					// pages.
 					if (TagLabel.Contains((char)0xff))
