@@ -19,9 +19,8 @@ namespace Syrofen.Calculations.HHSolver.Library
 			while(File.Exists(tmp))
 				tmp    = GenerateTempFilename(prefix, ext);
 
-			// Every occurrence of "tmp" in the name is replaced by the prefix, so the returned
-			// name can differ from the one checked with File.Exists.
-			return tmp.Replace("tmp", prefix);
+			// The returned name is the same one that was checked with File.Exists.
+			return tmp;
 		}
 
 		/// <summary>
