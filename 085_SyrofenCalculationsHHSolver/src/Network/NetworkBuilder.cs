@@ -671,9 +671,9 @@ namespace Syrofen.Calculations.HHSolver.Network
                 }
             }
 
-            // With exactly one network header, the array is not resized and the entry is not
-            // copied. Only the count in slot 0 is updated.
-            if (HYGpointer > 1)
+            // The array is resized to hold every network header after slot 0, the entries are
+            // copied in, and the count in slot 0 is updated.
+            if (HYGpointer > 0)
             {
                 Array.Resize(ref Engine.Current.HYGpointer, HYGpointer + 1);
                 Array.Copy(HYGlist.ToArray(), 0, Engine.Current.HYGpointer, 1, HYGpointer);
@@ -685,9 +685,11 @@ namespace Syrofen.Calculations.HHSolver.Network
         private int GetHYGnumFor(int ownerID, int id)
         {
             int HYGnum = 0;
-            // This key is (id, ownerID). UpdateCache stores entries under (OwnerID, ID), or (ID,
-            // ID) when OwnerID is 0. So a lookup only hits when the two orders give the same pair.
-            Pair key = new Pair(id, ownerID);
+            // This key matches UpdateCache, which stores entries under (OwnerID, ID), or (ID,
+            // ID) when OwnerID is 0.
+            Pair key = new Pair(ownerID, id);
+            if (ownerID == 0)
+                key = new Pair(id, id);
 
             // The maps are searched in order: misc, then node, then link. The first match wins,
             // and 0 is returned if none match.
@@ -1559,12 +1561,12 @@ namespace Syrofen.Calculations.HHSolver.Network
                         {
                             if (ClusterList[End] != -1)
                             {
-                                // FindAll returns a new array, so setting its elements to -1
-                                // leaves ClusterList unchanged. The other branch removes
-                                // duplicates in place.
-                                int[] removals = System.Array.FindAll(ClusterList, c => c == ClusterList[End]);
-                                for (int removalIndex = 0; removalIndex < removals.Length; ++removalIndex)
-                                    removals[removalIndex] = -1;
+                                // Earlier duplicates in ClusterList are set to -1 in place, as
+                                // in the other branch.
+                                int target = ClusterList[End];
+                                for (int removalIndex = End - 1; removalIndex >= 1; --removalIndex)
+                                    if (ClusterList[removalIndex] == target)
+                                        ClusterList[removalIndex] = -1;
                             }
 
                         }
