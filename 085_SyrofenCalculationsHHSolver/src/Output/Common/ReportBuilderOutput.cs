@@ -144,7 +144,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Common
                             (SectionNumberType)secNum,
                             tagInt,
                             Engine.Current.PrintHead.Clone(),
-                            Engine.Current.ppk.StormFreq.TrimX().Trim(),
+                            _parenLabel,
                             GetNodeDirection(Engine.Current.PrintHead));
                     }
                 }
