@@ -339,10 +339,10 @@ namespace Syrofen.Calculations.HHSolver.Output.Common {
 				((TimeVariantHeader) Header).TimeStepsInSeconds = GetTimeStepsInSeconds();
 			}
 
-			// The array has NumberOfTimeSteps + 1 slots with slot 0 unused. Steps without a
+			// The array has one slot per step time plus slot 0, which is unused. Steps without a
 			// matching row become NaN and are left out of the min/max. If no step matches, the
 			// recorded statistic stays {MaxValue, MinValue}.
-			double[] hydrograph = new double[(int) Header.NumberOfTimeSteps + 1];
+			double[] hydrograph = new double[Header.TimeStepsInSeconds.Length + 1];
 			for(int i = 0; i < Header.TimeStepsInSeconds.Length; i++) {
 				double time = Header.TimeStepsInSeconds[i];
 				if(!timeToRowMap.ContainsKey(time)) {
@@ -527,9 +527,9 @@ namespace Syrofen.Calculations.HHSolver.Output.Common {
 					double[] minMaxArray = minMax[fieldType];
 
 					OutputHydrograph curve = element.Value[i];
-					// The flows are cloned before sorting so the stored series keeps its time
+					// The flows are copied without NaN gaps before sorting so the stored series keeps its time
 					// order. A padded series with no points leaves the running min/max unchanged.
-					double[] flows = (double[]) curve.Flows.Clone();
+					double[] flows = Array.FindAll(curve.Flows, f => !double.IsNaN(f));
 					Array.Sort(flows);
 					double minValue = double.MaxValue;
 					double maxValue = double.MinValue;
