@@ -104,6 +104,7 @@ namespace Syrofen.Calculations.HHSolver.Output
             }
 
             BinaryWriter output = null;
+            string tempFile = null;
             bool success = false;
             
             Engine.Current.EngineFeedback.OnEngineResultsPersistStarted();
@@ -112,7 +113,7 @@ namespace Syrofen.Calculations.HHSolver.Output
 		    {
 			    // Writing goes to a temp file first so the existing results file is only replaced
 			    // once every section has been written.
-			    string tempFile = Path.GetTempFileName();
+			    tempFile = Path.GetTempFileName();
 		        FileStream stream = new FileStream( tempFile, FileMode.Create, FileAccess.Write, FileShare.Write );
                 output = new BinaryWriter( stream );
 
@@ -176,6 +177,21 @@ namespace Syrofen.Calculations.HHSolver.Output
 			}
 			finally
             {
+                try
+                {
+                    if ( output != null )
+                    {
+                        output.Close();
+                    }
+                    if ( tempFile != null && File.Exists( tempFile ) )
+                    {
+                        File.Delete( tempFile );
+                    }
+                }
+                catch
+                {
+                }
+
                 // Runs on both success and failure so the started event is always paired with a
                 // finished one.
                 Engine.Current.EngineFeedback.OnEngineResultsPersistFinished();
