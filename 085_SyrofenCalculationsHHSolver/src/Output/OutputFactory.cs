@@ -60,9 +60,9 @@ namespace Syrofen.Calculations.HHSolver.Output
 					switch (header.FormType)
 					{
 						case DataType.MODIFIEDPULS:
-							// OwnerID is passed for both trailing arguments, so this element never
-							// receives header.ID.
-							lOutput = new ModifiedPulsReachOutput(DataType.MODIFIEDPULS, header.GetKey(), header.ModelingElementType, header.ElementTypeID, header.OwnerID, header.OwnerID);
+							// OwnerID and ID are passed as the two trailing arguments, as for the
+							// other node and reach elements.
+							lOutput = new ModifiedPulsReachOutput(DataType.MODIFIEDPULS, header.GetKey(), header.ModelingElementType, header.ElementTypeID, header.OwnerID, header.ID);
 							break;
 
 						case DataType.FRMNODEPOND:
