@@ -104,7 +104,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydraulics.Channels
                     // Write extended x-section information
                     writer.Write(output.Qp.mnSubSec);
                     writer.Write(output.xSection.mnOthers);
-                    for (int p = 1; p <= output.Qp.mnOthers; p++)
+                    for (int p = 1; p <= output.Qp.mnSubSec; p++)
                     {
                         for (int q = 1; q <= output.xSection.mnOthers; q++)
                         {
