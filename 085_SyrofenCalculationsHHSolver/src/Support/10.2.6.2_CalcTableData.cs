@@ -402,7 +402,7 @@ namespace Syrofen.Calculations.HHSolver.Support
             CalcTable.RowType = FieldType.Length;
             CalcTable.ColType[1] = FieldType.Length;
             CalcTable.ColType[2] = FieldType.Volume;
-            CalcTable.ColType[3] = FieldType.Area;
+            CalcTable.ColType[3] = CalcTable.nCols == 4 ? FieldType.Area : FieldType.VoidSpaceFactor;
             CalcTable.ColType[4] = FieldType.VoidSpaceFactor;
 
             bool saveIt = false;
@@ -654,6 +654,7 @@ namespace Syrofen.Calculations.HHSolver.Support
             // StoreXsectionConstants moves Offset forward by the constants' size, so this offset
             // follows the new value.
             offset = CalcPointer[nArrayElements].Offset + 64;
+            CalcPointer[nArrayElements].Size = CalcPointer[nArrayElements].Size + 64;
             for (i = 1; i <= xSection.mnXY; ++i)
             {
                 GRND[i].Write(this.CalcTableFile.Writer, offset);
