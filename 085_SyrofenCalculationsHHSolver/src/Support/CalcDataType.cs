@@ -410,6 +410,7 @@ namespace Syrofen.Calculations.HHSolver.Support
 			NewData.FormCNp = Clone ( FormCNp) ;
 			NewData.FormComputeThru = Clone ( FormComputeThru) ;
 			NewData.FormCPre = Clone ( FormCPre) ;
+			NewData.FormDUH = Clone ( FormDUH) ;
 			NewData.FormGraphPeak = Clone ( FormGraphPeak) ;
 			NewData.FormHYG = Clone ( FormHYG) ;
 			NewData.FormHYGout = Clone ( FormHYGout) ;
@@ -421,6 +422,7 @@ namespace Syrofen.Calculations.HHSolver.Support
 			NewData.FormNodeArea = Clone ( FormNodeArea) ;
 			NewData.FormOutputFile = Clone ( FormOutputFile) ;
 			NewData.FormOverflow = Clone ( FormOverflow) ;
+			NewData.FormPondNode = Clone ( FormPondNode) ;
 			NewData.FormPondVolume = Clone ( FormPondVolume) ;
 			NewData.FormQQp = Clone ( FormQQp) ;
 			NewData.FormQue = Clone ( FormQue) ;
@@ -704,6 +706,10 @@ namespace Syrofen.Calculations.HHSolver.Support
 			NewData.WsubmergedTW = WsubmergedTW ;
 			NewData.XYZcoord = XYZcoord ;
 			NewData.IsEVPipePond = IsEVPipePond ;
+			NewData.RTK_R = RTK_R ;
+			NewData.RTK_T = RTK_T ;
+			NewData.RTK_K = RTK_K ;
+			NewData.RTK_Time = RTK_Time ;
 			return NewData ;
 		}
 		// Set value for all fields to InitValue
