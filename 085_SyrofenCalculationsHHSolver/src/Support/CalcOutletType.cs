@@ -448,10 +448,9 @@ namespace Syrofen.Calculations.HHSolver.Support
 			outlet.mcElev = mcElev;
 			// Strings are immutable, so sharing the reference with the original is enough.
 			outlet.Mesg = Mesg;
-			// Only the array reference is assigned here. The clone and this outlet point to the
-			// same elevation array, so a change made to an element through one is visible through
-			// the other.
-			outlet.mSpotElev = mSpotElev;
+			// The elevation array is copied, so the clone and this outlet each hold their own
+			// elements and a change made through one is not visible through the other.
+			outlet.mSpotElev = mSpotElev == null ? null : (double[])mSpotElev.Clone();
 			outlet.mTblIncr = mTblIncr;
 			outlet.mTblMax = mTblMax;
 			outlet.mTblMin = mTblMin;
