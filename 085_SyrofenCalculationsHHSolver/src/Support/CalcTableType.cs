@@ -183,7 +183,10 @@ namespace Syrofen.Calculations.HHSolver.Support
         /// </summary>
         public void Write(BinaryWriter writer, long Loc)
         {
-            Initialize();
+            if (!IsValid())
+            {
+                Initialize();
+            }
 
             writer.BaseStream.Seek(Loc, SeekOrigin.Begin);
 
@@ -272,7 +275,7 @@ namespace Syrofen.Calculations.HHSolver.Support
 
             nCols = reader.ReadInt32();
             // Reads seven column records, matching the fixed count the writer emits.
-            for (int c = 0; c <= 6; c++)
+            for (int c = 1; c <= 7; c++)
             {
                 ColType[c] = (FieldType)reader.ReadInt32();
                 ColLabel[c] = reader.ReadString();
