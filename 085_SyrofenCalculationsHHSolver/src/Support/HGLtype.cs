@@ -108,6 +108,7 @@ namespace Syrofen.Calculations.HHSolver.Support
             clone.Hjump = Hjump;
             clone.MaxLoops = MaxLoops;
             clone.CalcLoop = CalcLoop;
+            clone.MaxSections = MaxSections;
             clone.nXsections = nXsections;
             clone.DefaultXsections = DefaultXsections;
             clone.xSecN = xSecN;
@@ -132,6 +133,7 @@ namespace Syrofen.Calculations.HHSolver.Support
             clone.KratioMin = KratioMin;
             clone.KratioMax = KratioMax;
             clone.UsrDefSecs = UsrDefSecs;
+            clone.DefnXsecs = DefnXsecs;
             clone.CritDerror = CritDerror;
             clone.GloCritD = GloCritD;
             clone.WSelev0 = WSelev0;
