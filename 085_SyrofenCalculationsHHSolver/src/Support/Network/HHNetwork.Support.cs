@@ -115,7 +115,7 @@ namespace Syrofen.Calculations.HHSolver.Support.Network
         public ICPRchanType Clone()
         {
             // New() allocates fresh four-element arrays, but the assignments below replace them
-            // with this instance's arrays.
+            // with copies of this instance's arrays.
             ICPRchanType c = New();
             c.Flow = Flow;
             c.Infiltration = Infiltration;
@@ -123,16 +123,21 @@ namespace Syrofen.Calculations.HHSolver.Support.Network
             c.Volume = Volume;
             c.VolumeChange = VolumeChange;
             c.ErrorQ = ErrorQ;
-            // The channel arrays are assigned by reference, so the clone shares them with this
-            // instance and writes through either one show in both.
-            c.Kcoeff = Kcoeff;
-            c.Khead = Khead;
-            c.SegFlow = SegFlow;
-            c.Wp = Wp;
-            c.R = R;
-            c.Area = Area;
-            c.Velocity = Velocity;
+            // The channel arrays are copied, so the clone does not share them with this
+            // instance and writes through either one stay separate.
+            c.Kcoeff = CopyArray(Kcoeff);
+            c.Khead = CopyArray(Khead);
+            c.SegFlow = CopyArray(SegFlow);
+            c.Wp = CopyArray(Wp);
+            c.R = CopyArray(R);
+            c.Area = CopyArray(Area);
+            c.Velocity = CopyArray(Velocity);
             return c;
+        }
+
+        private static Double[] CopyArray(Double[] source)
+        {
+            return source == null ? null : (Double[])source.Clone();
         }
 
     }
@@ -167,8 +172,8 @@ namespace Syrofen.Calculations.HHSolver.Support.Network
         }
 
         /// <summary>
-        /// Unlike ICPRchanType.Clone, nested values are cloned one by one, but each nested array is
-        /// still shared through ICPRchanType.Clone.
+        /// Unlike ICPRchanType.Clone, nested values are cloned one by one, and each nested array is
+        /// copied through ICPRchanType.Clone.
         /// </summary>
         public ICPRlinkType Clone()
         {
