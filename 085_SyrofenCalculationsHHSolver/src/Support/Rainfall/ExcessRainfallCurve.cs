@@ -45,7 +45,7 @@ namespace Syrofen.Calculations.HHSolver.Support.Rainfall
             // Increment and duration are rounded to whole seconds before the point count is taken,
             // so float error cannot add or drop a row.
             double curveIncrement = Math.Round(Unit.Seconds.ConvertFrom(cumulativeRainfallDepthCurve.Increment, curveUnit));
-            double duration = Math.Round(Unit.Seconds.ConvertFrom(simulationDurationInHours, curveUnit));
+            double duration = Math.Round(Unit.Seconds.ConvertFrom(simulationDurationInHours, Unit.Hours));
             int hydrographPoints = MathLibrary.GetRowCount(0, curveIncrement, duration);
 
             // The array is sized to cover the longer of the rainfall record and the simulation
