@@ -642,13 +642,15 @@ namespace Syrofen.Calculations.HHSolver.Support
         }
 
         /// <summary>
-        /// Write calls Initialize, which resets GlobalDXF to a fresh value, so the GlobalDXF that
-        /// is written is always the default, not the caller's settings.
+        /// Write calls Initialize, which resets GlobalDXF to a fresh value, so the caller's
+        /// GlobalDXF is kept aside and put back before it is written.
         /// </summary>
         public void Write(System.IO.BinaryWriter writer, Int64 Loc)
         {
             writer.BaseStream.Seek(Loc, System.IO.SeekOrigin.Begin);
+            ReportAcadType globalDXF = GlobalDXF;
             Initialize();
+            GlobalDXF = globalDXF;
             GlobalDXF.Write(writer, writer.BaseStream.Position);
             writer.Write(AutoSettings);
             writer.Write(OutputPort);
