@@ -43,5 +43,17 @@ namespace Syrofen.Calculations.HHSolver.Domain.Tests
             Assert.Equal(tcs.CompositeTc, read.CompositeTc);
             Assert.Equal(stream.Length, stream.Position);
         }
+
+        /// <summary>
+        /// A copied HEC-22 channel segment stays a HEC-22 channel segment (the copy said TR-55 channel flow).
+        /// </summary>
+        [Fact]
+        public void ACopiedHec22ChannelSegmentKeepsItsMethod()
+        {
+            var tcs = new TimeOfConcentrationCollection();
+            ITcMethod channel = tcs.AddTcMethod(TcMethodTypeEnum.Hec22ChannelFlow);
+
+            Assert.Equal(TcMethodTypeEnum.Hec22ChannelFlow, channel.Clone().TcMethod);
+        }
     }
 }

@@ -126,7 +126,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration
 		protected override ITcMethod CloneImpl()
 		{
 			// Only inputs are copied; segment results are left for the clone to recompute.
-			TR55ChannelFlowTcMethod clone = new TR55ChannelFlowTcMethod();
+			TR55ChannelFlowTcMethod clone = new TR55ChannelFlowTcMethod(TcMethod);
 			clone.FlowArea =  FlowArea;
 			clone.WettedPerimeter = WettedPerimeter;
 			clone.Slope = Slope;
