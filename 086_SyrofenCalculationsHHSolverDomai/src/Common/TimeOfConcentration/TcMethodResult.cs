@@ -164,6 +164,8 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration
             clone.TcSegment = this.TcSegment;
             clone.TcSegmentVelocity = this.TcSegmentVelocity;
             clone.TcValue = this.TcValue;
+            clone.Velocity = this.Velocity;
+            clone.WettedPerimeter = this.WettedPerimeter;
 
             return clone;
         }
