@@ -178,8 +178,8 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydraulics.Channels.CrossSections
             // For a 4.0 span and 2.0 rise, a = 0.5 and y at x = 2 is 2.0.
             float a = (float)(height / Math.Pow(width / 2.0, 2));
             // Float accumulation can leave the last x slightly past endstation and drop the final
-            // edge point. A zero span makes the step 0 and the loop never ends.
-            for (float x = startstation; x <= endstation; x += stepsize)
+            // edge point. A zero span makes the step 0, so no points are added.
+            for (float x = startstation; stepsize > 0 && x <= endstation; x += stepsize)
             {
                 station = x;
                 elevation = (float)(a * Math.Pow(x, 2) + channel.Invert);
