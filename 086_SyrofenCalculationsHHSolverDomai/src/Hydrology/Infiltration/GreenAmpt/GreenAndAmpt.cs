@@ -28,9 +28,9 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydrology.Infiltration.GreenAmpt
         #region "Methods"
         public double Compute(double incP)
         {
-            // This is an upper bound of 1.1×incP for the bisection bracket. It is not a running
-            // total.
-            m_totalRainfallDepth = 1.1 * incP;
+            // This is an upper bound of the current total plus 1.1×incP for the bisection bracket.
+            // It is not a running total.
+            m_totalRainfallDepth = TotalInfiltration + 1.1 * incP;
             double P = incP / TimeIncrement;
 
             double runoff = 0;
@@ -79,7 +79,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydrology.Infiltration.GreenAmpt
 
                 }
                 // The ponded F comes from solving F − Sf·ln(1+F/Sf) = Ks·t between the current
-                // total and 1.1×incP.
+                // total and the current total plus 1.1×incP.
                 Fj = AccumulatedInfiltrationBasedOnTime(m_pondTime) - TotalInfiltration;
                 runoff = incP - Fj;
 
