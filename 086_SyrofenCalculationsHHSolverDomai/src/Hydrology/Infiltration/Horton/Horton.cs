@@ -104,9 +104,8 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydrology.Infiltration.Horton
                 double actualFAdded = incP > deltaF ? deltaF : incP;
 
                 // This is the part of the step that fits under the cap. For example, with a cap of
-                // 2.0, 1.9 infiltrated so far, and 0.3 added, inf is 0.2 with the existing
-                // subtraction.
-                double inf = (_CumulativeInfiltration + actualFAdded) - _MaxInfiltrationVolume;
+                // 2.0, 1.9 infiltrated so far, and 0.3 added, inf is the remaining 0.1.
+                double inf = _MaxInfiltrationVolume - _CumulativeInfiltration;
                 _CumulativeInfiltration = _MaxInfiltrationVolume;
                 results.TotalInfiltration = _CumulativeInfiltration;
                 // Once the volume is capped, the time on the curve has no meaning any more. Every
