@@ -68,7 +68,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Library.Hydrology
             // array.
             VerifyTimes(args);
 
-            if (args.DataOK == -1)
+            if (args.DataOK == -1 || args.HYGxy.Length == 0)
             {
                 return new Point[0];
             }
