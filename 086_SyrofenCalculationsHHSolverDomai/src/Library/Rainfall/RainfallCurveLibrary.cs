@@ -444,10 +444,9 @@ namespace Syrofen.Calculations.HHSolver.Domain.Library.Rainfall
             Unit xUnit = UnitConversionManager.Current.UnitAt(incrementalRainfallCurve.XUnitIndex);
             Unit yUnit = UnitConversionManager.Current.UnitAt(incrementalRainfallCurve.YUnitIndex);
 
-            // The first x value is copied without conversion to hours. Later x values are
-            // converted.
+            // The first x value is converted to hours, like the later x values.
             double y = Unit.Inches.ConvertFrom(incrementalRainfallCurve[0].Y, yUnit);
-            cumulativeRainfallCurve.Add(incrementalRainfallCurve[0].X, y);
+            cumulativeRainfallCurve.Add(Unit.Hours.ConvertFrom(incrementalRainfallCurve[0].X, xUnit), y);
                         
             for (int index = 1; index < incrementalRainfallCurve.Count; ++index)
             {
@@ -476,9 +475,9 @@ namespace Syrofen.Calculations.HHSolver.Domain.Library.Rainfall
                 throw new NotSupportedException("The value unit should be of the dimension " + Dimension.RainfallIntensity.Label);
 
             double incrementInHours = Unit.Hours.ConvertFrom(intensityRainfallCurve.Increment, xUnit);
-            // The start value is written as given, with no conversion. The later loop skips the
+            // The start value is converted to hours. The later loop skips the
             // intensity at index 0.
-            cumulativeRainfallCurve.Add(intensityRainfallCurve.Start, 0.0);
+            cumulativeRainfallCurve.Add(Unit.Hours.ConvertFrom(intensityRainfallCurve.Start, xUnit), 0.0);
             for (int index = 1; index < intensityRainfallCurve.Count; ++index)
             {
                 double y = Unit.InchesPerHour.ConvertFrom(intensityRainfallCurve[index].Y, yUnit);
