@@ -1,3 +1,4 @@
+using System.Linq;
 using Syrofen.Calculations.HHSolver.Domain.Rainfall.IDF;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Units;
@@ -19,6 +20,29 @@ namespace Syrofen.Calculations.HHSolver.Domain.Tests
             curve.Add(10, 6.0);
             curve.Add(20, 4.0);
             Assert.Equal(5.0, curve.ComputeIntensity(15.0), 6);
+        }
+
+        /// <summary>
+        /// A Wallingford storm group takes the duration asked in minutes whatever the time unit of its curve (a
+        /// curve in hours took 60 minutes for 60 hours).
+        /// </summary>
+        [Fact]
+        public void AWallingfordGroupTakesTheDurationInMinutes()
+        {
+            double[] intensities = new[] { UnitConversionManager.UnitIndex.Minutes, UnitConversionManager.UnitIndex.Hours }
+                .Select(timeUnit =>
+                {
+                    var curve = new IDFRainfallTimeSeries(timeUnit, UnitConversionManager.UnitIndex.InchesPerHour);
+                    curve.StormEventGroupType = StormEventGroupTypeEnum.WallingfordMethod;
+                    curve.ReturnPeriod = 5;
+                    curve.Coefficients.M560 = Unit.Feet.ConvertFrom(20, Unit.Millimeters);
+                    curve.Coefficients.R = 0.4;
+                    return curve.ComputeIntensity(60.0);
+                })
+                .ToArray();
+
+            Assert.True(intensities[0] > 0);
+            Assert.Equal(intensities[0], intensities[1], 9);
         }
     }
 }

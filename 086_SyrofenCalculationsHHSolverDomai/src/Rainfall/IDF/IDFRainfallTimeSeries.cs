@@ -79,9 +79,8 @@ namespace Syrofen.Calculations.HHSolver.Domain.Rainfall.IDF
                     }
                 case StormEventGroupTypeEnum.WallingfordMethod:
                     {
-                        // The duration is converted from the curve's X unit, not from minutes,
-                        // even though the parameter name says minutes.
-                        double durationHours = Unit.Hours.ConvertFrom(durationMinutes, this.DurationUnit);
+                        // The duration is converted from minutes to hours.
+                        double durationHours = Unit.Hours.ConvertFrom(durationMinutes, Unit.Minutes);
                         double returnPeriodYears = ReturnPeriod;
                         double M560MM = Unit.Millimeters.ConvertFrom(this.Coefficients.M560, Unit.Feet);
                         double R = Coefficients.R;
