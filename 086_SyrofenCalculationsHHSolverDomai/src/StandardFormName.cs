@@ -264,7 +264,7 @@ namespace Syrofen.Calculations.HHSolver.Domain {
         public const string FRMCULVERTARCH = "FRMCULVERTARCH";
         public const string FRMCULVERTELLIPSE = "FRMCULVERTELLIPSE";
         public const string FRMVOLFUNC = "FRMVOLFUNC";
-        public const string FRMHYDLID = "FRMHYDLID\t\t";
+        public const string FRMHYDLID = "FRMHYDLID";
         public const string FRMHYDLIDBATCH = "FRMHYDLIDBATCH";
         public const string FRMLIDTOTALINFLO = "FRMLIDTOTALINFLO";
         public const string FRMLIDTOTALEVAP = "FRMLIDTOTALEVAP";
