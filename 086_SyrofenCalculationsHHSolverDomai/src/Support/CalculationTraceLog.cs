@@ -39,6 +39,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support
 
     public void Reopen()
     {
+      Trace.Listeners.Remove( m_tracelistener );
       OpenWriter( FileMode.Append );
       InitializeListener();
     }
@@ -105,8 +106,8 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support
 
     private void RemoveListener()
     {
-      // Mirrors the InError check made when the listener was registered.
-      if ( !InError )
+      // Only a listener that was registered is removed.
+      if ( m_tracelistener != null )
       {
         Trace.Listeners.Remove( m_tracelistener );
         m_tracelistener.Close();
