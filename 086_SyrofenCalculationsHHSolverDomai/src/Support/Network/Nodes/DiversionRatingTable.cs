@@ -276,7 +276,12 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Network.Nodes
 				{
 					if (k == 0)
 					{
-						this.AddElevation(reader.ReadDouble());
+						DataRowView dataRowView = this.MainDataView.AddNew();
+						dataRowView.EndEdit();
+						IEditField editField = (IEditField)this.Field("PondElevationFlowCurve_PondElevation");
+						((IUnitizedField)editField).WorkingUnitIndex = ((IUnitizedField)editField).StorageUnitIndex;
+						editField.SetValue(this.Count - 1, reader.ReadDouble());
+						this.DataTable.AcceptChanges();
 					}
 					else
 					{
