@@ -133,8 +133,9 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Output.Hydrology
         /// <returns>Index into the flows array.</returns>
         private int GetAdjustedIndex(int timeStep)
         {
-            // Truncates toward zero; an Increment of 0 makes this division undefined.
-            int startIndex = (int)(StartTime / Increment);
+            // Rounded to six places first, so 0.3 / 0.1 gives 3, not 2; an Increment of 0 makes
+            // this division undefined.
+            int startIndex = (int)Math.Round(StartTime / Increment, 6, MidpointRounding.AwayFromZero);
             int index = timeStep - startIndex;
             return index;
         }
