@@ -142,6 +142,8 @@ namespace Syrofen.Calculations.HHSolver.Domain
 
             XUnitIndex = xUnitIndex;
             YUnitIndex = yUnitIndex;
+            XValues = null;
+            YValues = null;
         }
 
         public void ToArray(out double[] times, out double[] values)

@@ -15,10 +15,21 @@ namespace Syrofen.Calculations.HHSolver.Domain.Tests
         [Fact]
         public void AnIdfTableGroupInterpolatesItsTable()
         {
-            var curve = new IDFRainfallTimeSeries(UnitConversionManager.UnitIndex.Minutes, UnitConversionManager.UnitIndex.InchesPerHour);
-            curve.StormEventGroupType = StormEventGroupTypeEnum.IdfTable;
-            curve.Add(10, 6.0);
-            curve.Add(20, 4.0);
+            IDFRainfallTimeSeries curve = IdfTable();
+            Assert.Equal(5.0, curve.ComputeIntensity(15.0), 6);
+        }
+
+        /// <summary>
+        /// An IDF table whose units are changed after a lookup gives the same intensity in its new units (the
+        /// lookup kept reading the points in the old units).
+        /// </summary>
+        [Fact]
+        public void AnIdfTableGivesTheSameIntensityAfterItsUnitsChange()
+        {
+            IDFRainfallTimeSeries curve = IdfTable();
+            Assert.Equal(5.0, curve.ComputeIntensity(15.0), 6);
+
+            curve.ChangeUnits(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.InchesPerHour);
             Assert.Equal(5.0, curve.ComputeIntensity(15.0), 6);
         }
 
@@ -43,6 +54,15 @@ namespace Syrofen.Calculations.HHSolver.Domain.Tests
 
             Assert.True(intensities[0] > 0);
             Assert.Equal(intensities[0], intensities[1], 9);
+        }
+
+        private static IDFRainfallTimeSeries IdfTable()
+        {
+            var curve = new IDFRainfallTimeSeries(UnitConversionManager.UnitIndex.Minutes, UnitConversionManager.UnitIndex.InchesPerHour);
+            curve.StormEventGroupType = StormEventGroupTypeEnum.IdfTable;
+            curve.Add(10, 6.0);
+            curve.Add(20, 4.0);
+            return curve;
         }
     }
 }
