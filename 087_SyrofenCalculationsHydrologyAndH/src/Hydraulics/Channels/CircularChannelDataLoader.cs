@@ -113,9 +113,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 					} else {		//Conduit
 
 						elementTypeID = (int)DomainElementType.ConduitElementManager;
-						// The conduit branch uses ID, not OwnerID, as the record to read the
+						// The conduit branch uses OwnerID, the owning conduit, as the record to read the
 						// diameter from.
-						activeID = ID;
+						activeID = OwnerID;
 
 						fieldMapping.Add(DIAMETER, conduitManager.DomainElementField("ConduitDiameter", FieldGroupDefinition.PhysicalFieldGroupName) as IUnitizedField);
 
