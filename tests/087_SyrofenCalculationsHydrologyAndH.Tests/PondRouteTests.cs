@@ -28,30 +28,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Tests
         public void PondWithRiserAndCulvertAttenuatesTheInflow()
         {
             int pond = AddPondWithInflow();
-            int structure = m_model.AddElement(DomainElementType.PondOutletStructureElementManager, "Outlet structure");
-            int outfall = m_model.AddElement(DomainElementType.OutfallElementManager, "Outfall");
-            int route = m_model.AddElement(DomainElementType.PondRouteElementManager, "Pond route");
-            int outlet = m_model.AddSupport(SupportElementType.CompositeOutletStructureElementManager, "Outlet");
-            m_model.Set(DomainElementType.PondOutletStructureElementManager, "Physical", "Physical_UpstreamPondID", structure, pond);
-            m_model.Connect(DomainElementType.PondRouteElementManager, route, structure, outfall);
-            m_model.Set(DomainElementType.PondRouteElementManager, "Physical", "PondOutletDataType", route, (int)PondOutletDataTypeEnum.Composite);
-            m_model.Set(DomainElementType.PondRouteElementManager, "Physical", "PondCompositeOutletType_CompositeOutletStrucuteID", route, outlet);
-
-            IEditField outletList = (IEditField)m_model.DataSet.FieldManager.SupportElementField("OutletStructureList", (int)SupportElementType.CompositeOutletStructureElementManager);
-            ICollectionFieldListManager outlets = (ICollectionFieldListManager)outletList.GetValue(outlet);
-            outlets.Add();
-            outlets.Add();
-            SetRow(outlets, 0, "OutletStructureType", (int)OutletStructureType.Riser, "RiserType", (int)RiserType.Circular,
-                "OutletStructureList_OutletID", "R1", "OutletStructureList_DownstreamOutletID", "C1", "OutletStructureList_Elevation", 104.0,
-                "StandPipeType_Diameter", 2.0, "RiserType_WeirCoefficient", 3.0, "RiserType_OrificeCoefficient", 0.6);
-            SetRow(outlets, 1, "OutletStructureType", (int)OutletStructureType.Culvert, "CulvertType", (int)CulvertType.Circular,
-                "OutletStructureList_OutletID", "C1", "OutletStructureList_DownstreamOutletID", "TW", "CircularType_Diameter", 1.5,
-                "CulvertType_UpstreamInvert", 100.0, "CulvertType_DownstreamInvert", 99.5, "CulvertType_Length", 50.0,
-                "CulvertType_K", 0.0098, "CulvertType_M", 2.0, "CulvertType_C", 0.0398, "CulvertType_Y", 0.67,
-                "CulvertType_HWDEndUnsubmerged", 1.0, "CulvertType_HWDBeginSubmerged", 1.2);
-            outletList.SetValue(outlet, outlets);
-            m_model.Set(SupportElementType.CompositeOutletStructureElementManager, "UserDefinedType_Minimum", outlet, 100.0);
-            m_model.Set(SupportElementType.CompositeOutletStructureElementManager, "UserDefinedType_Maximum", outlet, 110.0);
+            int outlet = AddRiserAndCulvertRoute(pond);
 
             string resultsFile = new EngineRun(m_model.DataSet, m_model.ScenarioID).Run();
 
@@ -74,6 +51,23 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Tests
             // All but the 44,000 cubic feet below the crest leaves the pond.
             Assert.Equal(216000.0, volumeIn, 0);
             Assert.InRange(volumeOut, volumeIn - 44000 - 500, volumeIn - 44000 + 500);
+        }
+
+        /// <summary>
+        /// A composite outlet whose headwater range has a minimum but no maximum is refused before
+        /// the run, with the outlet's range message.
+        /// </summary>
+        [Fact]
+        public void CompositeOutletWithoutAHeadwaterMaximumIsRefused()
+        {
+            int pond = AddPondWithInflow();
+            int outlet = AddRiserAndCulvertRoute(pond);
+            m_model.Set(SupportElementType.CompositeOutletStructureElementManager, "UserDefinedType_Maximum", outlet, null);
+
+            var run = new EngineRun(m_model.DataSet, m_model.ScenarioID);
+            EngineFatalErrorException refused = Assert.Throws<EngineFatalErrorException>(() => run.Run());
+
+            Assert.Contains(refused.UserNotifications, n => n.MessageKey == "OutletStructureHWRangeInvalid" && n.ElementId == outlet);
         }
 
         /// <summary>A pond that no route leaves: the engine routes it as a retention pond and says so.</summary>
@@ -115,6 +109,40 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Tests
             EngineFatalErrorException refused = Assert.Throws<EngineFatalErrorException>(() => run.Run());
 
             Assert.Contains(refused.UserNotifications, n => n.MessageKey == "NetworkTopologyPondOutletNoUpstreamPondIsSelected" && n.ElementId == structure);
+        }
+
+        /// <summary>
+        /// A pond route from the pond's outlet structure to an outfall, its composite outlet a
+        /// standpipe riser (crest 104 ft) spilling into a culvert that flows to the tailwater;
+        /// the headwater range 100 ft to 110 ft. Returns the composite outlet.
+        /// </summary>
+        private int AddRiserAndCulvertRoute(int pond)
+        {
+            int structure = m_model.AddElement(DomainElementType.PondOutletStructureElementManager, "Outlet structure");
+            int outfall = m_model.AddElement(DomainElementType.OutfallElementManager, "Outfall");
+            int route = m_model.AddElement(DomainElementType.PondRouteElementManager, "Pond route");
+            int outlet = m_model.AddSupport(SupportElementType.CompositeOutletStructureElementManager, "Outlet");
+            m_model.Set(DomainElementType.PondOutletStructureElementManager, "Physical", "Physical_UpstreamPondID", structure, pond);
+            m_model.Connect(DomainElementType.PondRouteElementManager, route, structure, outfall);
+            m_model.Set(DomainElementType.PondRouteElementManager, "Physical", "PondOutletDataType", route, (int)PondOutletDataTypeEnum.Composite);
+            m_model.Set(DomainElementType.PondRouteElementManager, "Physical", "PondCompositeOutletType_CompositeOutletStrucuteID", route, outlet);
+
+            IEditField outletList = (IEditField)m_model.DataSet.FieldManager.SupportElementField("OutletStructureList", (int)SupportElementType.CompositeOutletStructureElementManager);
+            ICollectionFieldListManager outlets = (ICollectionFieldListManager)outletList.GetValue(outlet);
+            outlets.Add();
+            outlets.Add();
+            SetRow(outlets, 0, "OutletStructureType", (int)OutletStructureType.Riser, "RiserType", (int)RiserType.Circular,
+                "OutletStructureList_OutletID", "R1", "OutletStructureList_DownstreamOutletID", "C1", "OutletStructureList_Elevation", 104.0,
+                "StandPipeType_Diameter", 2.0, "RiserType_WeirCoefficient", 3.0, "RiserType_OrificeCoefficient", 0.6);
+            SetRow(outlets, 1, "OutletStructureType", (int)OutletStructureType.Culvert, "CulvertType", (int)CulvertType.Circular,
+                "OutletStructureList_OutletID", "C1", "OutletStructureList_DownstreamOutletID", "TW", "CircularType_Diameter", 1.5,
+                "CulvertType_UpstreamInvert", 100.0, "CulvertType_DownstreamInvert", 99.5, "CulvertType_Length", 50.0,
+                "CulvertType_K", 0.0098, "CulvertType_M", 2.0, "CulvertType_C", 0.0398, "CulvertType_Y", 0.67,
+                "CulvertType_HWDEndUnsubmerged", 1.0, "CulvertType_HWDBeginSubmerged", 1.2);
+            outletList.SetValue(outlet, outlets);
+            m_model.Set(SupportElementType.CompositeOutletStructureElementManager, "UserDefinedType_Minimum", outlet, 100.0);
+            m_model.Set(SupportElementType.CompositeOutletStructureElementManager, "UserDefinedType_Maximum", outlet, 110.0);
+            return outlet;
         }
 
         /// <summary>

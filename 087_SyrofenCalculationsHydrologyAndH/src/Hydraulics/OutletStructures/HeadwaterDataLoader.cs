@@ -115,9 +115,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
         /// </summary>
         protected virtual void ValidateStructure(IOutletHeadwater outletStructure) {
             IOutletHeadwater hw = outletStructure as IOutletHeadwater;
-            // Only a range with both ends NaN is flagged; if just one end is NaN, the later
-            // comparisons with NaN are false and nothing is reported.
-            if (double.IsNaN(hw.Minimum) && double.IsNaN(hw.Maximum)) {
+            // A range with either end NaN is flagged, since the later comparisons with NaN
+            // are false and would report nothing.
+            if (double.IsNaN(hw.Minimum) || double.IsNaN(hw.Maximum)) {
                 AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error,
                                     SignalName.OutletStructureHWRangeInvalid,
                                     PreCalculationSource, ID, EngineInput.ActiveScenario,
