@@ -124,7 +124,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 			{
 				StorageChamberHeaderLoader.Validate(!IsValidating);
 				AddUserNotifications(StorageChamberHeaderLoader.FatalErrorMessages);
-				AddUserNotifications(StorageChamberHeaderLoader.WarningMessages);
+				foreach (IUserNotification warning in StorageChamberHeaderLoader.WarningMessages)
+				{
+					WarningMessages.Add(warning);
+				}
 			}
 
 			// Fill void space is a percentage and must lie in (0, 100]; 100 is accepted and 0 is
