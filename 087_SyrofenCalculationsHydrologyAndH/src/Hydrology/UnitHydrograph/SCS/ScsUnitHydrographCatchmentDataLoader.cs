@@ -49,9 +49,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
 		{
 			IDataHeader genericUnitHydrograph = null;
 
-			// A generic hydrograph header is only produced when the catchment's method is Scs.
+			// A generic hydrograph header is only produced when the catchment's method is Generic.
 			// Otherwise null is returned and no generic hydrograph is loaded.
-			if (CatchmentDataLoaderCache.UnitHydrographMethodType(this.ID) == UnitHydrographMethodTypeEnum.Scs)
+			if (CatchmentDataLoaderCache.UnitHydrographMethodType(this.ID) == UnitHydrographMethodTypeEnum.Generic)
 			{
 				int unitHydrographID = GetDomainElementReferencedID(Constants.CATCHMENT, Constants.HYDROLOGIC, "GenericUnitHydrographType_GenericUnitHydrographID", this.ID);
 				genericUnitHydrograph = new DataHeader(DataType.FRMHYDGUH, 4, 126, unitHydrographID, unitHydrographID, this.Label, string.Empty);
