@@ -189,8 +189,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Hydraulics
         }
 
         /// <summary>
-        /// The fields come from the data set rather than the accessor, so they are always the
-        /// pond's own storage chamber fields, even for a pond maker.
+        /// The fields come from the accessor, so they match the kind of element that the ID
+        /// refers to, a pond or a pond maker.
         /// </summary>
         private static void GetStorageChamberMinMax(IMontanaPondFieldAccessor pondFieldAccessor, IDomainDataSet domainDataSet, int pondID, out double minimum, out double maximum)
         {
@@ -198,9 +198,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Hydraulics
             maximum = Double.NaN;
 
             IUnitizedField bottomElevationField =
-                domainDataSet.FieldManager.DomainElementField("StorageChamberSystemType_StorageSystemElevation", "Physical", "Pond") as IUnitizedField;
+                pondFieldAccessor.GetField("StorageChamberSystemType_StorageSystemElevation", "Physical") as IUnitizedField;
             IUnitizedField fillCoverDepthField = 
-                domainDataSet.FieldManager.DomainElementField("StorageChamberSystemType_FillCoverDepth", "Physical", "Pond") as IUnitizedField;
+                pondFieldAccessor.GetField("StorageChamberSystemType_FillCoverDepth", "Physical") as IUnitizedField;
             // Both fields are set to meters so the depth can be added to the elevation; the
             // results are therefore in meters, not the field's display unit.
             bottomElevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
