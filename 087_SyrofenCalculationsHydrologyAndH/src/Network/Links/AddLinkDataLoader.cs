@@ -136,11 +136,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                 DataType dataType = DataType.FRMNONE;
                 if (elementType == DomainElementType.CatchmentElementManager)
                 {
-                    // The runoff method is read for OwnerID, not startNodeID, so it describes the
-                    // owning element rather than the start node.
+                    // The runoff method is read for startNodeID, so it describes the start node
+                    // catchment itself.
                     RunoffMethodTypeEnum type =
                         (RunoffMethodTypeEnum)GetDomainElementValue("Catchment",
-                            "Hydrologic", "RunoffMethodType", OwnerID);
+                            "Hydrologic", "RunoffMethodType", startNodeID);
 
                     if (type == RunoffMethodTypeEnum.RatioOfNode)
                         dataType = DataType.FRMNODESUBAREA;
