@@ -19,6 +19,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common
 		{
 			this.EngineInput = engineInput;
 			this.MasterFormType = masterFormType;
+			this.FormID = masterID;
 			// MasterID is also written as the source scenario and used as the match filter, so
 			// every writer outside the numerical engine shares source ID 0.
 			if (masterFormType == DataType.FRMCOMPUTE)
@@ -102,7 +103,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common
 
 		/// <summary>
 		/// Always false under a test unit; otherwise the option comes from the engine's calculation
-		/// options or from the TR-55 tabular hydrograph with ID MasterID.
+		/// options or from the TR-55 tabular hydrograph with ID FormID.
 		/// </summary>
 		public virtual bool StoreHydrographs
 		{
@@ -123,7 +124,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common
 					return (bool)this.EngineInput.GetCalculationOptionsValue("PondPackNumericalEngine", "PondPackNumericalEngine_StoreHydrographs");
 				}
 
-				return (bool)this.EngineInput.GetSupportElementValue("TR55TabularHydrograph", "TR55TabularHydrograph_StoreHydrograph", MasterID);
+				return (bool)this.EngineInput.GetSupportElementValue("TR55TabularHydrograph", "TR55TabularHydrograph_StoreHydrograph", FormID);
 			}
 		}
 
@@ -216,5 +217,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common
 		private DataType MasterFormType { get; set; }
 
 		private int MasterID { get; set; }
+
+		private int FormID { get; set; }
 	}
 }
