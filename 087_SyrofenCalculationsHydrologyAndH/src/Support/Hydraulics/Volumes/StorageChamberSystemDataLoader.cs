@@ -56,9 +56,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Hydraulics
 
 		protected override void ValidateImpl(bool isComputing)
 		{
-			// If ReadData returned null because no chamber was selected, the property reads below
-			// would fail, so that path depends on the earlier notification being handled.
+			// If ReadData returned null because no chamber was selected, the error has already
+			// been reported there, so there is nothing further to check.
 			IStorageChamberSystem chamber = ReadData() as IStorageChamberSystem;
+			if (chamber == null)
+				return;
 			ValidateCriticalData(chamber);
 		}
 
