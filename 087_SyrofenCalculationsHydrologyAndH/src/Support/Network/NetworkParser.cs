@@ -325,7 +325,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
               if(IsValidOutflowType(catchmentID, outflowNodeID, engineTypeName))
               {
                 //check if inactive
-                if ((bool)NodeIsActiveCache[(int)outflowNodeIDValues[catchmentID]])
+                if (!NodeIsActiveCache.Contains(outflowNodeID) || (bool)NodeIsActiveCache[outflowNodeID])
                 {
                   string label = (string)catchmentLabelValues[catchmentID];
                   CreateCatchmentAddLink(catchmentID, outflowNodeID, label, isValidating);
