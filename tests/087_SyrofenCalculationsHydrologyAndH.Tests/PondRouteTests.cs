@@ -1,6 +1,7 @@
 using System;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.Support;
+using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall;
 using Syrofen.Calculations.HydrologyAndHydraulics.OutputReader;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
@@ -109,6 +110,20 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Tests
             EngineFatalErrorException refused = Assert.Throws<EngineFatalErrorException>(() => run.Run());
 
             Assert.Contains(refused.UserNotifications, n => n.MessageKey == "NetworkTopologyPondOutletNoUpstreamPondIsSelected" && n.ElementId == structure);
+        }
+
+        /// <summary>
+        /// The scenario's storm, the IDF curve i = 100 / (t + 10)^0.8 (t in hours), is loaded as a
+        /// table over hours whose one-hour intensity is the curve's at one hour.
+        /// </summary>
+        [Fact]
+        public void IdfCurveStormIsTabulatedOverHours()
+        {
+            int catchment = m_model.AddElement(DomainElementType.CatchmentElementManager, "Catchment");
+
+            IRainfallCurve curve = new RainfallDataLoader(m_model.DataSet, new GenericNumericalEngineInput(m_model.DataSet, true)).LoadRainfall(catchment, m_model.ScenarioID);
+
+            Assert.Equal(100 / Math.Pow(10 + 1.0, 0.8), curve.InterpolateValueAt(1.0, InterpolationOptionType.NoExtrapolation), 6);
         }
 
         /// <summary>

@@ -477,9 +477,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
         /// <summary>
         /// Any points already in the curve are removed first, so the result holds exactly one row
-        /// per duration. Each duration is given in minutes and converted to the curve's X unit
-        /// before the intensity is computed, but the row keeps the minute value. For an hour-based
-        /// curve, 30 minutes gives ComputeIntensity(0.5), stored at x = 30.
+        /// per duration. Each duration is given in minutes, as ComputeIntensity takes it, and the
+        /// row keeps it converted to the curve's X unit. For an hour-based curve, 30 minutes gives
+        /// ComputeIntensity(30), stored at x = 0.5.
         /// </summary>
         private static void ComputeIDFTable(IIDFRainfallTimeSeries rainfallCurve, double[] durations)
         {
@@ -491,8 +491,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             {
                 // Compute in original time units.
                 double timeInHours = timeUnit.ConvertFrom(durations[i], Unit.Minutes);
-                double intensity = rainfallCurve.ComputeIntensity(timeInHours);
-                rainfallCurve.Add(durations[i], intensity);
+                double intensity = rainfallCurve.ComputeIntensity(durations[i]);
+                rainfallCurve.Add(timeInHours, intensity);
             }
         }
 
