@@ -583,8 +583,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Library
           double[] adoubleOldTimes, double[] adoubleCumulative, out double[] adoubleNewTimes, out double[] adoubleNewCumulative)
         {
 
-            // Only new times that exactly equal an old time are filled. Any slot with no match
-            // stays at time 0 and depth 0.
+            // Only new times that match an old time to within half an old step are filled. Any
+            // slot with no match stays at time 0 and depth 0.
             adoubleNewTimes = new double[MathLibrary.GetRowCount(adoubleStartTime, adoubleNewTimeStep, adoubleNewEndTime, 0)];
             adoubleNewCumulative = new double[MathLibrary.GetRowCount(adoubleStartTime, adoubleNewTimeStep, adoubleNewEndTime, 0)];
 
@@ -595,9 +595,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Library
             for (int i = 0; i < adoubleNewTimes.Length; i++)
             {
                 int lngIndex;
-                // Matching uses exact equality against times built by repeated addition, so drift
-                // in the last bits makes a time unmatched.
-                lngIndex = FindTimeIndex(dbltime, adoubleOldTimes);
+                // Each time is computed from its index, and matched to the nearest old time
+                // within half an old step.
+                dbltime = adoubleStartTime + i * adoubleNewTimeStep;
+                lngIndex = FindNearestTimeIndex(dbltime, adoubleOldTimes, adoubleOldTimeStep / 2.0);
 
                 if (lngIndex > -1)
                 {
@@ -669,6 +670,23 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Library
                 }
             }
             return -1;
+        }
+
+        /// <summary>
+        /// Returns the index of the time nearest the target within the tolerance, or -1 if there is none.
+        /// </summary>
+        static private int FindNearestTimeIndex(double adoubleTimeToFind, double[] adoubleOldTimes, double adoubleTolerance)
+        {
+            int lngBest = -1;
+            for (int i = 0; i < adoubleOldTimes.Length; i++)
+            {
+                double dblDiff = Math.Abs(adoubleOldTimes[i] - adoubleTimeToFind);
+                if (dblDiff < adoubleTolerance && (lngBest < 0 || dblDiff < Math.Abs(adoubleOldTimes[lngBest] - adoubleTimeToFind)))
+                {
+                    lngBest = i;
+                }
+            }
+            return lngBest;
         }
 
         /// <summary>
