@@ -158,12 +158,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             {
                 // An ID of 0 means no hydrograph was chosen. A positive ID whose hydrograph has
                 // since been deleted gets its own message. Negative IDs raise neither message.
-                if (estimatedStorage.HYGdata.ID == 0)
+                if (estimatedStorage.HYGdata != null && estimatedStorage.HYGdata.ID == 0)
                 {
                     AddUserNotification(116, NotificationLevel.Error, MessageKeys.PeakFlowNoHydrographSpecified.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID);
                 }
 
-                if (estimatedStorage.HYGdata.ID > 0 && !HydrographManager.Exists(estimatedStorage.HYGdata.ID))
+                if (estimatedStorage.HYGdata != null && estimatedStorage.HYGdata.ID > 0 && !HydrographManager.Exists(estimatedStorage.HYGdata.ID))
                 {
                     AddUserNotification(116, NotificationLevel.Error, MessageKeys.PekFlowHydrographNoexists.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID);
                 }
