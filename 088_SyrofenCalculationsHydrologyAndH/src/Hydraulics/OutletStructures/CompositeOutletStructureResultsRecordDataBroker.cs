@@ -530,14 +530,16 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Hydraulics.OutletSt
          DataColumn messageColumn =
             ratingTableCollectionData.Columns["OutletStructureRatingCurve_Message"];
 
-         // Load mode is begun on all three tables here and not ended in this method, including the
-         // early return for a null list.
+         // Load mode is begun on all three tables here and ended before each return below.
          rootCollectionData.BeginLoadData();
          dummyRatingCurveCollectionData.BeginLoadData();
          ratingTableCollectionData.BeginLoadData();
 
          if (ratingTable == null)
          {
+            rootCollectionData.EndLoadData();
+            dummyRatingCurveCollectionData.EndLoadData();
+            ratingTableCollectionData.EndLoadData();
             return rootManager;
          }
 
@@ -596,6 +598,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Hydraulics.OutletSt
                ratingTableCollectionData.Rows.Add(ratingCurveRow);
             }
          }
+
+         rootCollectionData.EndLoadData();
+         dummyRatingCurveCollectionData.EndLoadData();
+         ratingTableCollectionData.EndLoadData();
 
          return rootManager;
       }
