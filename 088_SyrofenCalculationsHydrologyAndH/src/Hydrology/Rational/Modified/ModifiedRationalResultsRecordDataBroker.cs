@@ -188,6 +188,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Hydrology.Rational.
           tcResultsRow[tcSegmentTypeColumn] = (int)tcResult.TcMethod;
           tcResultsRow[hydraulicLengthColumn] = tcResult.HydraulicLength;
           tcResultsRow[slopeColumn] = tcResult.Slope;
+          tcResultsRow[manningsNColumn] = tcResult.ManningsN;
           tcResultsRow[tcValueColumn] = tcResult.TcValue;
           tcResultsRow[hydraulicRadiusColumn] = tcResult.HydraulicRadius;
           tcResultsRow[overlandQLengthColumn] = tcResult.OverlandQLength;
