@@ -63,7 +63,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Library
     {
       InitializeOutletStructureTopology();
       InitializeCurrentStructure();
-      ApplyCulvertData();
+      if (_CurrentStructure != null)
+        ApplyCulvertData();
 
       return _OutletTopologyData;
     }
@@ -97,8 +98,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Library
 
     private void InitializeCurrentStructure()
     {
-      // An elliptical pipe leaves the structure null, and the later steps then write onto that
-      // null structure.
+      // An elliptical pipe, or a shape with no case here, leaves the structure null, and the
+      // later steps are then skipped.
       switch ((ConduitShapeEnum)GetFieldValue(base.CurrentID, DomainElementType.Culvert, "ConduitShape"))
       {
         case ConduitShapeEnum.CircularConduitType:
@@ -116,6 +117,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Library
           break;
         // Elliptical pipe is not supported by the solver
         case ConduitShapeEnum.EllipticalPipe:
+        default:
+          _CurrentStructure = null;
           break;
       }
       _OutletTopologyData.OutletStructureData = _CurrentStructure;
@@ -260,10 +263,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Library
         return new PipeArchConduitCatalogSize(); // Use a 0 entry
       }
 
-      // The cast assumes the class for a pipe arch holds pipe arch sizes; the zero entry returned
-      // by the other method is a plain size, so a catalogue ID with an unknown size key would fail
-      // this cast.
-      return (PipeArchConduitCatalogSize)GetCatalogConduitSize();
+      // The class for a pipe arch is expected to hold pipe arch sizes; the zero entry returned
+      // by the other method, or a plain size, is used as a pipe arch entry of its rise and span.
+      ConduitCatalogSize size = GetCatalogConduitSize();
+      return (size as PipeArchConduitCatalogSize) ?? new PipeArchConduitCatalogSize { Rise = size.Rise, Span = size.Span };
     }
 
     private void ApplyCulvertData()
