@@ -60,10 +60,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
             }
 
             if(numScenarios > 0) {
-                // Uses the last id read from the index, but takes each relative position from
+                // Uses the first scenario in the index, and takes each relative position from
                 // Offsets[0]. The label block is expected to start with four strings in a fixed
                 // order.
-                long pos = GetOffsetValue(id, OFFSET_LABELS);
+                long pos = GetOffsetValue(Offsets[0].Key, OFFSET_LABELS);
                 Seek(SectionOffset + pos);
                 // Each string's offset is stored relative to the start of the first scenario's
                 // record. For example, a record at 200 in a section at 1000 with the stream at
