@@ -311,8 +311,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
 		}
 
 		/// <summary>
-		/// This reads an Int32 at the table-offset slot itself, not at the table it points to, so
-		/// it returns the low half of the stored offset rather than the table's row count.
+		/// This reads the table-offset slot and follows it to the table, returning the table's row
+		/// count, or 0 when the pond has no stored table.
 		/// </summary>
 		public int GetAverageInfiltrationTableCount(int id)
 		{
@@ -326,7 +326,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
 				long offset = SectionOffset + Offsets[index].Value;				
 				offset += OFFSET_AVGINFILT;
 				Seek(offset);				
-				val = Reader.ReadInt32();
+				long tableOffset = Reader.ReadInt64();
+				if (tableOffset > 0)
+				{
+					Seek(SectionOffset + tableOffset);
+					val = Reader.ReadInt32();
+				}
 			}
 			
 			return val;
@@ -343,7 +348,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
 				long offset = SectionOffset + Offsets[index].Value;				
 				offset += OFFSET_HEADDEPTHINFILT;
 				Seek(offset);				
-				val = Reader.ReadInt32();
+				long tableOffset = Reader.ReadInt64();
+				if (tableOffset > 0)
+				{
+					Seek(SectionOffset + tableOffset);
+					val = Reader.ReadInt32();
+				}
 			}
 			
 			return val;
