@@ -113,8 +113,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Work
 
 		public double GetPondDepth()
 		{
-			// Reads the total pond depth slot; the PONDDEPTH_OFFSET slot is never read.
-			Seek(SectionOffset + FieldOffset + TOTALPONDDEPTH_OFFSET);
+			// Reads the pond depth slot.
+			Seek(SectionOffset + FieldOffset + PONDDEPTH_OFFSET);
 			return Reader.ReadDouble();
 		}
 
