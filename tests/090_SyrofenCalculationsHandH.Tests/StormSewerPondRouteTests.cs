@@ -136,6 +136,28 @@ namespace Syrofen.Calculations.HandH.Tests
             Assert.Empty(calculator.Messages);
         }
 
+        /// <summary>
+        /// A pond whose pond outlet structure no conduit leaves is not routed: the calculator returns no series and the
+        /// PondOutletsNotFullyConnected error for the pond.
+        /// </summary>
+        [Fact]
+        public void APondWhoseOutletStructureNoConduitLeavesIsNotRouted()
+        {
+            int pond = Add(DomainElementType.PondElementManager, "Pond");
+            int structure = Add(DomainElementType.PondOutletStructureElementManager, "Outlet structure");
+            m_model.Set(DomainElementType.PondOutletStructureElementManager, "Physical", "Physical_UpstreamPondID", structure, pond);
+
+            INumericalEngineInput input = new GenericNumericalEngineInput(m_model.DataSet, false);
+            input.SetActiveScenario(m_model.ScenarioID, null);
+            var calculator = new PondRouteCalculator(m_model.DataSet, input);
+            IPondRouteResults series = calculator.Calculate(pond, new double[61], 0.1, 6.0, 100.0);
+
+            Assert.Empty(series.Outflow);
+            var message = Assert.Single(calculator.Messages);
+            Assert.Equal(Syrofen.Support.User.MessageKeys.PondOutletsNotFullyConnected.ToString(), message.MessageKey);
+            Assert.Equal(pond, message.ElementId);
+        }
+
         private int Add(DomainElementType type, string label)
         {
             int id = m_model.AddElement(type, label);

@@ -127,6 +127,15 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
             downstreamNode   = (int) endNodeIDField.GetValue( upstreamNode );
           }
 
+          if ( outFallLink.Count == 0 )
+          {
+            Messages.Add( new CalculationUserNotification ( (int) UserNotificationSource.HandHHydraulicNetwork, NotificationLevel.Error,
+              MessageKeys.PondOutletsNotFullyConnected.ToString(),
+              "HydraulicsValidationSource",
+              pondID, string.Empty, ActiveScenarioID ) );
+            return Messages;
+          }
+
           IOutletStructureTopologyData outLetStructureTopologyData =
             new OutletStructureTopologyData( true, false, GetOutletStructureNodeForPondID( pondID ), 0,
                                              upstreamNode, (DomainElementType) DomainDataSet.DomainElementTypeID( outFallLink[0] ), pondID, domainElementID, downstreamNode);
@@ -217,7 +226,15 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
         domainElementID   = (int) startNodeIDField.GetValue( upstreamNode );
         downstreamNode    = (int) endNodeIDField.GetValue( upstreamNode );
       }
-      // outFallLink[0] is read even when the outlet has no outgoing link. When there are several
+      if ( outFallLink.Count == 0 )
+      {
+        Messages.Add( new CalculationUserNotification ( (int) UserNotificationSource.HandHHydraulicNetwork, NotificationLevel.Error,
+          MessageKeys.PondOutletsNotFullyConnected.ToString(),
+          "HydraulicsValidationSource",
+          pondID, string.Empty, ActiveScenarioID ) );
+        return prr;
+      }
+      // An outlet with no outgoing link is reported above. When there are several
       // links, only the upstream, downstream and element IDs stay 0.
       IOutletStructureTopologyData outLetStructureTopologyData =
         new OutletStructureTopologyData( true, false, GetOutletStructureNodeForPondID( pondID ), 0,
