@@ -264,7 +264,7 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology.EPA
 
             CalculationStepProgressEventArgs args = new CalculationStepProgressEventArgs(MathLibrary.ComputePercentage(i, ids.Count), TextManager.Current["ReadingSWMMHydrograph"], cancel);
 
-            if (ids.Count > 1)
+            if (EngineFeedback != null && ids.Count > 1)
             {
               //Firing EngineFeedback while the Calculation is running is a huge performance drag.  Only do it if we're calcing
               //a ton of files.
@@ -702,12 +702,11 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydrology.EPA
           int count = 0;
           // This loop pads the series with NaN flow points from time zero up to the first reported
           // step, spaced by the engine step. For example, with the first step at 900 s and a 300 s
-          // step, points go in at 0, 300 and 600 s. The padding times are in seconds, but the
-          // reported points above were converted to hours in this branch, so the two parts of the
-          // series use different time units.
+          // step, points go in at 0, 300 and 600 s. The padding times are counted in seconds and
+          // converted to hours, matching the reported points above in this branch.
           while (time < simulationTimes[0])
           {
-            var newPoint = new TimeFlowPoint(time, double.NaN);
+            var newPoint = new TimeFlowPoint(Unit.Hours.ConvertFrom(time, Unit.Seconds), double.NaN);
             hydrograph.Insert(count, newPoint);
 
             count += 1;
