@@ -83,7 +83,6 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
             // The checks add notifications only; loading goes on even after an error has been
             // reported.
             IStructureCulvert culvert = outletStructure as IStructureCulvert;
-            TailwaterTypeEnum compOutletStructureTailwater = CompositeOutletStructure.Tailwater.TailwaterType;        
 
             // The cross-section count is checked only when backwater sections are specified; it
             // must be at least 1.
