@@ -71,9 +71,11 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
       ReadHeadwater((ICompositeOutletStructure)cos);
       ReadTailwater((ICompositeOutletStructure)cos);
 
-      // ReadCulvert returns null when the shape is user defined or unmapped, and SetId would then
-      // throw.
+      // ReadCulvert returns null when the shape is user defined or unmapped; the composite is then
+      // left empty, which the structure count check reports.
       IDataHeader culvHeader = ReadCulvert(null, -1);
+      if (culvHeader == null)
+        return cos;
       culvHeader.Tag = new object[] { cos, Topology };
       // The culvert's id is its position in the composite, which is zero here because nothing has
       // been added yet.
