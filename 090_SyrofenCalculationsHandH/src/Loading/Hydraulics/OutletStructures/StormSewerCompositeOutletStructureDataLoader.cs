@@ -171,7 +171,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 				{
 					IOutletStructure s = compositeOutletStructure[i];
 
-					if (s.Tag != null)
+					if (s.Tag == null)
 					{
 						s.Tag = compositeOutletStructure;
 					}
