@@ -143,7 +143,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 			int spotCount = (int)tw.SpotElevations[0];
 			HmIDCollection emptySpots = new HmIDCollection();
 
-			for (int i = 1; i <= spotCount; ++i)
+			for (int i = 1; i < tw.SpotElevations.Length; ++i)
 			{
 				// A zero elevation is taken to mark an unused slot.
 				if (tw.SpotElevations[i] == 0.0)
@@ -161,14 +161,14 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 			{
 				tw.SpotElevations[emptySpots[0]] = elevations[0];
 
-				++spotCount;
+				spotCount = Math.Max(spotCount, emptySpots[0]);
 			}
 
 			if (emptySpots.Count > 1)
 			{
 				tw.SpotElevations[emptySpots[1]] = elevations[1];
 
-				++spotCount;
+				spotCount = Math.Max(spotCount, emptySpots[1]);
 			}
 
 			// The count is only ever raised, never lowered.
