@@ -75,7 +75,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
 				 // A blank local storm event ID does not abort the run. It is reported as an
 				 // error, the catchment is switched to the system storm event, and loading
 				 // continues.
-				 stormEventID = (string)GetDomainElementValue("Catchment", "RainfallRunoff", "RainfallRunoff_StormEventID", OwnerID);
+				 stormEventID = (string)GetDomainElementValue("Catchment", "RainfallRunoff", "RainfallRunoff_StormEventID", ID);
 				 if (string.IsNullOrEmpty(stormEventID))
 				 {
 					 catchment.IsLocalRainfall = false;
