@@ -70,7 +70,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
             }
             if (lossMethodType == LossMethodTypeEnum.HortonEPATenYearNoise)
             {
-                lossMethodType = LossMethodTypeEnum.GreenAndAmpt;
+                lossMethodType = LossMethodTypeEnum.Horton;
             }
             if (!LossMethodCatchmentMap.ContainsKey(lossMethodType))
             {
