@@ -78,16 +78,15 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       }
 
       // Impervious plus pervious plus supplemental is summed in square feet and then converted to
-      // acres. It is compared below with the unified area read in the AreaSmall working unit, so
-      // the check depends on AreaSmall meaning acres.
+      // acres. It is compared below with the unified area read in acres.
       totalArea = Unit.Acres.ConvertFrom(totalArea, Unit.SquareFeet);
 
       IResultNonTimeVariantField unifiedArea = DomainDataSet.FieldManager.ResultField("GravityDerivedPolygonResults_UnifiedArea", "GravityDerivedEngine", "GravityDerivedPolygonResults") as IResultNonTimeVariantField;
 
-      ((IUnitizedField)unifiedArea).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;
+      ((IUnitizedField)unifiedArea).WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
 
-      // Read after the working unit is set, so this value is in AreaSmall. The other reads of the
-      // unified area in this class set no working unit.
+      // Read after the working unit is set, so this value is in acres. The subarea reads of the
+      // unified area in this class set acres too, the unit the subareas take.
       double catchmentTotalArea = (double)unifiedArea.GetValue(ID, EngineInput.ActiveScenario);
 
       ilsaxCatchment.PerviousAndSupplementalSubarea = perviousAndSupplementalSubarea as IILSAXPerviousAndSupplementalSubarea;
@@ -334,6 +333,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
     private ISubarea NewImperviousSubarea()
     {
       IResultNonTimeVariantField unifiedArea = DomainDataSet.FieldManager.ResultField("GravityDerivedPolygonResults_UnifiedArea", "GravityDerivedEngine", "GravityDerivedPolygonResults") as IResultNonTimeVariantField;
+      ((IUnitizedField)unifiedArea).WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
       double catchmentArea = (double)unifiedArea.GetValue(ID, EngineInput.ActiveScenario);
 
       ICollectionFieldListManager cflm = (ICollectionFieldListManager)GetDomainElementValue("Catchment", "Hydrologic", "SubareaCollection", ID);
@@ -385,7 +385,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
 
         // The percent field is read in the Percent working unit and multiplied directly by the
         // area. This assumes the unit yields a fraction, for example 0.25 of 2 acres gives 0.5.
-        // Despite its name, areaSquareFeet is in whatever unit totalArea was read in.
+        // Despite its name, areaSquareFeet is in acres, the unit totalArea is read in and the
+        // subarea takes.
         areaSquareFeet += totalArea * percentOfTotalAreaField.GetDoubleValue(subareaIndex);
         // Lag time and depression storage are summed, not area-weighted. Two impervious rows with
         // lags of 0.1 h and 0.2 h give a lag of 0.3 h.
@@ -414,6 +415,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
     private ISubarea GetPerviousAndSupplementalSubarea(out bool isInvalidPerviousSuppCombination)
     {
       IResultNonTimeVariantField unifiedArea = DomainDataSet.FieldManager.ResultField("GravityDerivedPolygonResults_UnifiedArea", "GravityDerivedEngine", "GravityDerivedPolygonResults") as IResultNonTimeVariantField;
+      ((IUnitizedField)unifiedArea).WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
       double catchmentArea = (double)unifiedArea.GetValue(ID, EngineInput.ActiveScenario);
 
       IList<ISubarea> subareas = new List<ISubarea>();
