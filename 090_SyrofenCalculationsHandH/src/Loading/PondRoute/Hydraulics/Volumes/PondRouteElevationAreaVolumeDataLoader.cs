@@ -78,9 +78,8 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Hydraulics.Volumes
                 LoadVolumeFunction(elevationArea, type);
             }
 
-            // Infiltration is loaded through the base call, which dispatches to the override below
-            // and reads the pond settings.
-            base.LoadInfiltration(this.ID, elevationArea);
+            // Infiltration is loaded through the override below, which reads the pond settings.
+            this.LoadInfiltration(this.ID, elevationArea);
             return elevationArea;
         }
         #endregion
@@ -195,8 +194,8 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Hydraulics.Volumes
         private bool ValidateVolumeFunction(bool isComputing, double coeffA, double exponent, double constant, double maximumDepth, double invert)
         {
             bool isValid = true;
-            // Maximum depth, coefficient A and the constant must all be strictly positive; the
-            // exponent and the invert are not checked.
+            // Maximum depth and coefficient A must be strictly positive and the constant must not be
+            // negative; the exponent and the invert are not checked.
             if (maximumDepth <= 0.0)
             {
                 AddUserNotification((int)DomainElementType.PondElementManager, NotificationLevel.Error, "VolumeFunctionInvertInvalid",
@@ -221,7 +220,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Hydraulics.Volumes
                 isValid = false;
             }
 
-            if (constant <= 0.0)
+            if (constant < 0.0)
             {
                 AddUserNotification((int)DomainElementType.PondElementManager, NotificationLevel.Error, "VolumeFunctionCoeffCInvalid",
                                        "HydraulicsValidationSource", this.ID, DomainDataSet.ScenarioManager.ActiveScenarioID,
