@@ -62,7 +62,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Hydraulics.Volumes
             ElevationVolumeVolume elevationVolume = new ElevationVolumeVolume(this.OwnerID, this.ID);
             LoadElevationVolume(elevationVolume);
 
-            base.LoadInfiltration(this.ID, elevationVolume);
+            LoadInfiltration(this.ID, elevationVolume);
 
             return elevationVolume;
         }
