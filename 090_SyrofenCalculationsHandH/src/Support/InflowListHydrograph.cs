@@ -67,7 +67,7 @@ namespace Syrofen.Calculations.HandH.Support
             IField hydrographIndexField = inflowList.Field("HydrographLoadType_HydrographIndex");
 
             // Time between hydrograph ordinates.  Calculated at simulation time.
-            double outputIncrement = SimulationDurationLibrary.GetOutputIncrement(stormSewerCalcOptionsManager, stormSewerCalcOptionsId);
+            double outputIncrement = Unit.Seconds.ConvertFrom(SimulationDurationLibrary.GetOutputIncrement(stormSewerCalcOptionsManager, stormSewerCalcOptionsId), Unit.Hours);
 
             // With the override on, a NaN OutputIncrement falls back to the calculated increment.
             // Without the override, the calculated increment is also stored in Increment for later
@@ -101,12 +101,13 @@ namespace Syrofen.Calculations.HandH.Support
                         break;
 
                     case InflowTypeEnum.HydrographLoadType:
-                        // The hydrograph table is looked up only for the first hydrograph-type
-                        // row, using that row's index. Later hydrograph rows reuse the same table
-                        // and time/flow fields.
-                        if (hydrographLoadField == null)
+                        // The hydrograph table is looked up for each hydrograph-type row, using
+                        // that row's index. The time/flow fields are reloaded whenever the table
+                        // differs from the previous one.
+                        IField rowHydrographLoadField = ((InflowListCollectionField)inflowListField).GetHydrographFieldFor(ID, hydrographIndex);
+                        if (hydrographLoadField != rowHydrographLoadField)
                         {
-                            hydrographLoadField = ((InflowListCollectionField)inflowListField).GetHydrographFieldFor(ID, hydrographIndex);
+                            hydrographLoadField = rowHydrographLoadField;
                             hydrographLoad = (ICollectionFieldListManager)hydrographLoadField.GetValue(ID);
                             hydrographLoadTimeField = hydrographLoad.Field("InflowHydrographList_HydrographTime") as IUnitizedField;
                             hydrographLoadFlowField = hydrographLoad.Field("InflowHydrographList_HydrographFlow") as IUnitizedField;
@@ -136,7 +137,7 @@ namespace Syrofen.Calculations.HandH.Support
         
         /// <summary>
         /// Fills the inherited Hydrographs collection once per instance. Unlike GetHydrographs, it
-        /// rounds the increment to whole hours, sets End, and pads the entered hydrographs out to
+        /// rounds the increment to a whole second, sets End, and pads the entered hydrographs out to
         /// the simulation end.
         /// </summary>
         public bool Load()
@@ -159,8 +160,7 @@ namespace Syrofen.Calculations.HandH.Support
                     ICalculationOptionsManager stormSewerCalcOptionsManager = DomainDataSet.ScenarioManager.CalculationOptionsManager(DynamicDomainHelper.GetCalcOptionEngineName(DomainDataSet));
                     int stormSewerCalcOptionsId = ((IScenario)DomainDataSet.ScenarioManager.Element(scenarioID)).CalculationOptionsID(DynamicDomainHelper.GetCalcOptionEngineName(DomainDataSet));
 
-                    // Increment is rounded to whole hours, so any output increment under 1800 s
-                    // becomes 0.
+                    // Increment is the output increment in seconds, rounded to a whole second.
                     Increment = Math.Round(Unit.Seconds.ConvertFrom(SimulationDurationLibrary.GetOutputIncrement(stormSewerCalcOptionsManager, stormSewerCalcOptionsId), Unit.Hours), 0, MidpointRounding.AwayFromZero);
 
                     double hoursSimulationDuration = Math.Round(Unit.Seconds.ConvertFrom(SimulationDurationLibrary.GetSimulationDuration(stormSewerCalcOptionsManager, stormSewerCalcOptionsId), Unit.Hours), 0, MidpointRounding.AwayFromZero);
@@ -190,9 +190,10 @@ namespace Syrofen.Calculations.HandH.Support
 
                             case InflowTypeEnum.HydrographLoadType:
 
-                                if (hydrographLoadField == null)
+                                IField rowHydrographLoadField = ((InflowListCollectionField)inflowListField).GetHydrographFieldFor(ID, hydrographIndex);
+                                if (hydrographLoadField != rowHydrographLoadField)
                                 {
-                                    hydrographLoadField = ((InflowListCollectionField)inflowListField).GetHydrographFieldFor(ID, hydrographIndex);
+                                    hydrographLoadField = rowHydrographLoadField;
                                     hydrographLoad = (ICollectionFieldListManager)hydrographLoadField.GetValue(ID);
                                     hydrographLoadTimeField = hydrographLoad.Field("InflowHydrographList_HydrographTime") as IUnitizedField;
                                     hydrographLoadFlowField = hydrographLoad.Field("InflowHydrographList_HydrographFlow") as IUnitizedField;
@@ -203,9 +204,9 @@ namespace Syrofen.Calculations.HandH.Support
 
                                 if (hydrographLoad.Count > 0)
                                 {
-                                    // The raw output increment in seconds is passed here, not the
-                                    // rounded Increment. It sets the spacing of the zero-flow
-                                    // padding points.
+                                    // The raw output increment in hours, the unit of the table
+                                    // times, is passed here, not Increment. It sets the spacing of
+                                    // the zero-flow padding points.
                                     loadHydrograph = NewHydrographLoadTimeSeries(hydrographLoad, hydrographLoadTimeField, hydrographLoadFlowField, SimulationDurationLibrary.GetOutputIncrement(stormSewerCalcOptionsManager, stormSewerCalcOptionsId), true);
                                 }
 
