@@ -27,8 +27,9 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine.Criticality
 			// InitializeCriticality, so later changes to the window still take effect.
 			m_simulationDuration = SimulationDuration;
 			m_simulationStartTime = SimulationStartTime;
-			m_FailureDuration = SimulationDuration; // default
-			m_FailureStartTime = SimulationStartTime; // default
+			// -1 stands for the whole simulation window, resolved in InitializeCriticality.
+			m_FailureDuration = -1; // default
+			m_FailureStartTime = -1; // default
 			m_IsRunHydraulicEngine = true;
 			m_IsBasedOnValving = false;
 			m_IsCloseAllPipes = true;
@@ -419,7 +420,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine.Criticality
 					m_FailureStartTime = m_simulationStartTime;
 				}
 
-				m_FailureStopTime = m_FailureStartTime + m_FailureDuration;
+				m_FailureStopTime = m_FailureStartTime + (m_FailureDuration < 0 ? m_simulationDuration : m_FailureDuration);
 
 				if (m_simulationDuration + m_simulationStartTime < m_FailureStopTime)
 				{
