@@ -645,11 +645,10 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 					m_directedNodes.Add(directedNodeID, directedNode);
 				}
 
-				// A nonzero result from the first load is returned by calling LoadNodeIDsBasic a
-				// second time with the same collection and the indexOffset the first call left
-				// behind.
-				if (LoadNodeIDsBasic(specialNodeIDs, ref indexOffset) != 0)
-					return LoadNodeIDsBasic(specialNodeIDs, ref indexOffset);
+				// A nonzero result from the load of LoadNodeIDsBasic is returned as it is.
+				int retVal = LoadNodeIDsBasic(specialNodeIDs, ref indexOffset);
+				if (retVal != 0)
+					return retVal;
 			}
 
 			return 0;
