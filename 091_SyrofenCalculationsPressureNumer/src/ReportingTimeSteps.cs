@@ -232,12 +232,12 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 				{
 					if (aReportingTimeStep.HydraulicStep != 0)
 					{
-						prevReportingTimeStep = (ReportingTimeStep)m_timeSteps[i-1];
+						prevReportingTimeStep = (ReportingTimeStep)m_timeSteps[i+1];
 						prevHydStep = prevReportingTimeStep.HydraulicStep;
-						// The distance back to the previous range's start must be a whole number
+						// The distance forward to the next range's start must be a whole number
 						// of report steps: 7200 - 3600 = 3600 with step 900 leaves remainder 0 and
 						// passes.
-						diff = (aReportingTimeStep.HydraulicStep - prevHydStep);
+						diff = (prevHydStep - aReportingTimeStep.HydraulicStep);
 						remainder = 0;
 						Math.DivRem(diff, aReportingTimeStep.ReportStep, out remainder);
 						if (remainder != 0)

@@ -19,6 +19,19 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine.Tests
             Assert.Equal((1 - Math.Pow(0.5, 1.35)) * 2.0, circularGate.XSortedByY(10), 9);
         }
 
+        // A constant report step must divide its own range: 3600 s to 4000 s is no whole number of
+        // 900 s steps.
+        [Fact]
+        public void AConstantReportStepThatDoesNotDivideItsRangeIsRefused()
+        {
+            var steps = new ReportingTimeSteps();
+            steps.AddReportingTimeStep(new ReportingTimeStep(0, 0, 0));
+            steps.AddReportingTimeStep(new ReportingTimeStep(1, 3600, 900));
+            steps.AddReportingTimeStep(new ReportingTimeStep(0, 4000, 0));
+
+            Assert.False(steps.ValidateConstantStepsFactorIntoConstantDuration());
+        }
+
         // The gas-law hydropneumatic tank holds its initial liquid volume at its initial level, and
         // more liquid (less gas, at a higher absolute head) above it.
         [Fact]
