@@ -87,9 +87,9 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 				conductivity = ALMOST_ZERO;
 			}
 
-			// This multiplies d^4 itself, without the /12 used in GetRelativeClosureFor, so the
-			// two methods are not exact inverses of each other.
-			zeta = CV_CONVERSION_FACTOR * Math.Pow((float) diameter, 4) / Math.Pow((float) conductivity, 2);
+			// This uses (d/12)^4 as in GetRelativeClosureFor, so the two methods invert each
+			// other.
+			zeta = CV_CONVERSION_FACTOR * Math.Pow((float) diameter/12.0f, 4) / Math.Pow((float) conductivity, 2);
 
 			return	zeta;
 		}

@@ -19,6 +19,16 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine.Tests
             Assert.Equal((1 - Math.Pow(0.5, 1.35)) * 2.0, circularGate.XSortedByY(10), 9);
         }
 
+        // The headloss coefficient of a valve at a relative closure is the one whose closure lookup
+        // gives that closure back.
+        [Fact]
+        public void AValvesHeadlossCoefficientGivesBackItsRelativeClosure()
+        {
+            var gate = new ValveCharacteristicsCurve(HammerValveType.HammerValveType_Gate, 2.0);
+
+            Assert.Equal(0.5, gate.GetRelativeClosureFor(24.0, gate.GetHeadlossCoefficientFor(24.0, 0.5)), 4);
+        }
+
         // A constant report step must divide its own range: 3600 s to 4000 s is no whole number of
         // 900 s steps.
         [Fact]
