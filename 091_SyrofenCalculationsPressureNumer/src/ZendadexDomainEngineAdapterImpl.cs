@@ -392,12 +392,13 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.LoadingJunctionIds"]);
 
 			int junctionIndex = 0;
+			int loadResult = 0;
 			// Node IDs share one running junctionIndex across every group. Junctions, air valves
 			// and fake air valve junctions come first, then the pump and battery-pump nodes, then
 			// the source-type nodes. LoadNodePhysical relies on this same order.
-			if (LoadJunctionIDs(junctionIDs, ref junctionIndex) != 0) return LoadJunctionIDs(junctionIDs, ref junctionIndex);
-			if (LoadJunctionIDs(airValveIDs, ref junctionIndex) != 0) return LoadJunctionIDs(airValveIDs, ref junctionIndex);
-			if (LoadJunctionIDs(fakeJunctionIDs, ref junctionIndex) != 0) return LoadJunctionIDs(fakeJunctionIDs, ref junctionIndex);
+			if ((loadResult = LoadJunctionIDs(junctionIDs, ref junctionIndex)) != 0) return loadResult;
+			if ((loadResult = LoadJunctionIDs(airValveIDs, ref junctionIndex)) != 0) return loadResult;
+			if ((loadResult = LoadJunctionIDs(fakeJunctionIDs, ref junctionIndex)) != 0) return loadResult;
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.LoadingDirectedNodeIds"]);
 			// A storm-sewer model's pump is a point node (139), which holds no HMITopologyDownstreamLinkID:
 			// its downstream link is the pressure pipe it starts, read from the pipes' start nodes.
@@ -408,16 +409,16 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 				if (pipeStart.Value != null) descendantLinkIDValues[(int)pipeStart.Value] = pipeStart.Key;
 			// Pump and battery-pump nodes are placed using each element's downstream link ID from
 			// the topology data set, so the reader must still be open at this point.
-			if (LoadDirectedNodeSpecialNodeIDs(descendantLinkIDValues, pumpIDs, ref junctionIndex) != 0)
-				return LoadDirectedNodeSpecialNodeIDs(descendantLinkIDValues, pumpIDs, ref junctionIndex);
-			if (LoadDirectedNodeSpecialNodeIDs(descendantLinkIDValues, pumpBatteryIDs, ref junctionIndex) != 0)
-				return LoadDirectedNodeSpecialNodeIDs(descendantLinkIDValues, pumpBatteryIDs, ref junctionIndex);
-			if (LoadNodeIDsBasic(vspcnIDs, ref junctionIndex) != 0) return LoadNodeIDsBasic(vspcnIDs, ref junctionIndex);
-			if (LoadNodeIDsBasic(transitionIDs, ref junctionIndex) != 0) return LoadNodeIDsBasic(transitionIDs, ref junctionIndex);
-			if (LoadNodeIDsBasic(manholeIDs, ref junctionIndex) != 0) return LoadNodeIDsBasic(manholeIDs, ref junctionIndex);
-			if (LoadNodeIDsBasic(catchBasinIDs, ref junctionIndex) != 0) return LoadNodeIDsBasic(catchBasinIDs, ref junctionIndex);
-			if (LoadNodeIDsBasic(outfallIDs, ref junctionIndex) != 0) return LoadNodeIDsBasic(outfallIDs, ref junctionIndex);
-			if (LoadNodeIDsBasic(wetWellIDs, ref junctionIndex) != 0) return LoadNodeIDsBasic(wetWellIDs, ref junctionIndex);
+			if ((loadResult = LoadDirectedNodeSpecialNodeIDs(descendantLinkIDValues, pumpIDs, ref junctionIndex)) != 0)
+				return loadResult;
+			if ((loadResult = LoadDirectedNodeSpecialNodeIDs(descendantLinkIDValues, pumpBatteryIDs, ref junctionIndex)) != 0)
+				return loadResult;
+			if ((loadResult = LoadNodeIDsBasic(vspcnIDs, ref junctionIndex)) != 0) return loadResult;
+			if ((loadResult = LoadNodeIDsBasic(transitionIDs, ref junctionIndex)) != 0) return loadResult;
+			if ((loadResult = LoadNodeIDsBasic(manholeIDs, ref junctionIndex)) != 0) return loadResult;
+			if ((loadResult = LoadNodeIDsBasic(catchBasinIDs, ref junctionIndex)) != 0) return loadResult;
+			if ((loadResult = LoadNodeIDsBasic(outfallIDs, ref junctionIndex)) != 0) return loadResult;
+			if ((loadResult = LoadNodeIDsBasic(wetWellIDs, ref junctionIndex)) != 0) return loadResult;
 
 			dataReader.Dispose();
 
@@ -629,8 +630,10 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 				fieldNames);
 			inletIDValues = (IHmIDToObjectDictionary) pipeDataReader.GetValues(DomainFieldNames.HMITopologyStartNodeID);
 			outletIDValues = (IHmIDToObjectDictionary) pipeDataReader.GetValues(DomainFieldNames.HMITopologyStopNodeID);
-			if (LoadPipeTopology(pipeIDs, inletIDValues, outletIDValues) != 0)
-				return LoadPipeTopology(pipeIDs, inletIDValues, outletIDValues);
+			int pipeTopologyResult = LoadPipeTopology(pipeIDs, inletIDValues, outletIDValues);
+			pipeDataReader.Dispose();
+			if (pipeTopologyResult != 0)
+				return pipeTopologyResult;
 			// Inlet and outlet dictionaries can be large, so they are released before the heap
 			// collection.
 			inletIDValues = null;
