@@ -22,6 +22,7 @@ namespace Syrofen.Calculations.Pressure.Domain
     /// </summary>
     private int m_currentActiveScenarioID;
     int m_intCriticalityStudyId;
+    bool m_studyIdFromLookup;
     int m_criticalitySegmentNumber;
 
 
@@ -78,7 +79,7 @@ namespace Syrofen.Calculations.Pressure.Domain
     public int CriticalityStudyId
     {
       get { return m_intCriticalityStudyId; }
-      set { m_intCriticalityStudyId = value; }
+      set { m_intCriticalityStudyId = value; m_studyIdFromLookup = false; }
     }
 
     public int NumberOfCriticalitySegments
@@ -107,11 +108,12 @@ namespace Syrofen.Calculations.Pressure.Domain
     private void RunScenario(Syrofen.Calculations.Support.INumericalEngineInput engineInput)
     {
       m_currentActiveScenarioID = engineInput.ActiveScenario;
-      // A study ID that is already non-zero is kept, so an explicitly assigned study overrides the
-      // per-scenario lookup.
-      if (CriticalityStudyId == 0)
+      // An explicitly assigned non-zero study ID is kept, so it overrides the per-scenario lookup.
+      if (CriticalityStudyId == 0 || m_studyIdFromLookup)
       {
+        m_intCriticalityStudyId = 0;
         SetCriticalityStudyIdForScenario();
+        m_studyIdFromLookup = CriticalityStudyId != 0;
       }
       OnEngineLoadStarted();
 
