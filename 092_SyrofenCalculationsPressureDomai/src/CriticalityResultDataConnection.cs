@@ -82,10 +82,11 @@ namespace Syrofen.Calculations.Pressure.Domain
             }
         }
         /// <summary>
-        /// Only the result file is removed; an open reader for the scenario is left in the table.
+        /// Closes any open reader for the scenario, then removes the result file.
         /// </summary>
         public sealed override void Deactivate(int scenarioID)
         {
+            this.Close(scenarioID);
             string filename = CriticalityResultDataConnection.OutputFileName(DomainDataSet, scenarioID);
 
             if (File.Exists(filename))

@@ -36,13 +36,8 @@ namespace Syrofen.Calculations.Pressure.Domain.Tests
             return outage;
         }
 
-        // The broker serves each outage's fields by the id the segment collection gives it (1..N), so
-        // the last id reads the last outage written.
-        [Fact]
-        public void TheLastOutageReadsByItsSegmentCollectionID()
+        private static void WriteResults(IDomainDataSet dataSet, int scenarioID)
         {
-            IDomainDataSet dataSet = m_source.IdahoDomainDataSet;
-            int scenarioID = dataSet.ScenarioManager.ActiveScenarioID;
             CriticalityResults results = new CriticalityResults();
             results.Add_StatisticsResult(Outage(90.0));
             results.Add_StatisticsResult(Outage(60.0));
@@ -53,6 +48,16 @@ namespace Syrofen.Calculations.Pressure.Domain.Tests
             manager.Write(new StorageWriteContext(0, new Version("1.0.0.0"), string.Empty));
             manager.Close();
             writer.Close();
+        }
+
+        // The broker serves each outage's fields by the id the segment collection gives it (1..N), so
+        // the last id reads the last outage written.
+        [Fact]
+        public void TheLastOutageReadsByItsSegmentCollectionID()
+        {
+            IDomainDataSet dataSet = m_source.IdahoDomainDataSet;
+            int scenarioID = dataSet.ScenarioManager.ActiveScenarioID;
+            WriteResults(dataSet, scenarioID);
 
             CriticalityResultDataConnection connection = new CriticalityResultDataConnection(dataSet, null);
             connection.Open(scenarioID);
@@ -62,6 +67,22 @@ namespace Syrofen.Calculations.Pressure.Domain.Tests
             Assert.Equal(new[] { 1, 2 }, ids);
             Assert.Equal(60.0, (double)broker.GetValue(ids[1], scenarioID, "HmiScenarioResultRecord_CritSysSuppliedFlow", 0));
             connection.Close(scenarioID);
+        }
+
+        // Deactivating a scenario closes its open results before their file is removed.
+        [Fact]
+        public void DeactivatingAnOpenScenarioClosesItsResults()
+        {
+            IDomainDataSet dataSet = m_source.IdahoDomainDataSet;
+            int scenarioID = dataSet.ScenarioManager.ActiveScenarioID;
+            WriteResults(dataSet, scenarioID);
+            CriticalityResultDataConnection connection = new CriticalityResultDataConnection(dataSet, null);
+            connection.Open(scenarioID);
+
+            connection.Deactivate(scenarioID);
+
+            Assert.False(connection.IsActive(scenarioID));
+            Assert.False(connection.HasResults(scenarioID));
         }
 
         public void Dispose()
