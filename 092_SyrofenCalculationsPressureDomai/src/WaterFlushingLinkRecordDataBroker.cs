@@ -116,9 +116,8 @@ namespace Syrofen.Calculations.Pressure.Domain {
 				}
             }
 
-            // A pipe that is not a target pipe still reaches this lookup with its original
-            // scenarioID.
-            crossAreaReader = resultDataConnection.FlushingCrossAreaOutputReader(scenarioID);
+            // The cross-area reader is looked up by the active flushing study ID for every pipe.
+            crossAreaReader = resultDataConnection.FlushingCrossAreaOutputReader(resultDataConnection.ActiveFlushingStudyID);
 
             #region Flushing Cross Area Pipe
 
