@@ -202,8 +202,8 @@ namespace Syrofen.Calculations.Pressure.FlushingResultsReader
 			// object from an earlier Open.
 			try
 			{
-				// Versions outside 1 to 5 match no case: the file field is left as it was and Open
-				// still returns true.
+				// Versions outside 1 to 5 match no case: the file field is cleared and Open returns
+				// false.
 				switch (fileMajorVersion)
 				{
 					case 1: m_flushingResultsFile = new FlushingResultsFile(FileName); break;
@@ -211,6 +211,7 @@ namespace Syrofen.Calculations.Pressure.FlushingResultsReader
 					case 3: m_flushingResultsFile = new FlushingResultsFile3(FileName); break;
 					case 4: m_flushingResultsFile = new FlushingResultsFile4(FileName); break;
 					case 5: m_flushingResultsFile = new FlushingResultsFile5(FileName); break;
+					default: m_flushingResultsFile = null; return false;
 				}
 			}
 			catch (Exception)

@@ -77,6 +77,14 @@ namespace Syrofen.Calculations.Pressure.FlushingResultsReader.Tests
             Assert.False(new FlushingResultsFileReader(_path).Open());
         }
 
+        // A file of a version the reader does not know is refused, not opened without a file.
+        [Fact]
+        public void AFileOfAnUnknownVersionIsRefused()
+        {
+            WriteFlushingFile(6);
+            Assert.False(new FlushingResultsFileReader(_path).Open());
+        }
+
         [Fact]
         public void CrossAreaResultsKeepTheMaximaOfTheRunAndDropPipesNotReported()
         {
