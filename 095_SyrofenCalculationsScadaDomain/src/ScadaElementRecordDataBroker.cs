@@ -467,9 +467,9 @@ namespace Syrofen.Calculations.Scada.Domain
 			IDictionary isActiveDict = IsSCADAElementActive(elementIds, scenarioId);
 			int[] signalElementIds = GetSignalElementIds(elementIds, scenarioId, historical, isActiveDict);
 			DateTime scenarioTime = DateTime.Now;
-			// Unlike GetSignalValues, this also applies a non-negative time step to realtime
-			// reads.
-			if(timeStepIndex >= 0)
+			// As in GetSignalValues, realtime reads and negative time steps use the current
+			// clock.
+			if(timeStepIndex >= 0 & historical)
 			{
 				scenarioTime = GetScenarioTime(ResultDataConnection, scenarioId, timeStepIndex);
 			}
