@@ -325,6 +325,7 @@ namespace Syrofen.Calculations.Zendadex
             //load the sunday data
             dailyMultiplierField = this.PatternManager.SupportElementField("IdahoPattern_SundayMultiplier") as
             IUnitizedField;
+            dailyMultiplierField.WorkingUnitIndex = (UnitConversionManager.UnitIndex)252;
             weekDaymultipliers.Add(dailyMultiplierField);
             //load the Monday data
             dailyMultiplierField = this.PatternManager.SupportElementField("IdahoPattern_MondayMultiplier") as
