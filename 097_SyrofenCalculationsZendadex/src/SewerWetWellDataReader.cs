@@ -73,6 +73,7 @@ namespace Syrofen.Calculations.Zendadex
                 IField physicalTankBaseElevationField = EngineInput.DomainDataSet.FieldManager.DomainElementField("Physical_TankBaseElevation",
                                                                                                                   "Physical",
                                                                                                                   "WetWell");
+                ((IUnitizedField)physicalTankBaseElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                 IHmIDToDoubleDictionary tankBaseElevationMap = (IHmIDToDoubleDictionary)physicalTankBaseElevationField.GetValues(wetWellHmiIDs);
 
                 EngineLoadStepStartedEventArgs e = new EngineLoadStepStartedEventArgs();
