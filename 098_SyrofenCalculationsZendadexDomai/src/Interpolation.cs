@@ -40,7 +40,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         {
             int xValuesLength = xValues.Length;
             int startIndex = FindRangePoint(x, xValues);
-            return yValues[startIndex];
+            return x > xValues[xValuesLength - 1] ? yValues[xValuesLength - 1] : yValues[startIndex];
         }
         /// <summary>
         /// Walks forward from startSearchIndex and leaves it one before the first x not below the
