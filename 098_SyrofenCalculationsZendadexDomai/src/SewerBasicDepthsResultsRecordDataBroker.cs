@@ -86,8 +86,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
 					else if(outputReader.IsBoundaryValid(elementID))
 					{
                         // Tank depth is taken from the hydraulic grade and clipped to the
-                        // operating range. For example, a grade of 105.2 over a base of 100.0
-                        // gives 5.2, but with a range of 4.0 the result is 4.0.
+                        // maximum depth above the base. For example, a grade of 105.2 over a base
+                        // of 100.0 gives 5.2, but with a maximum depth of 4.0 the result is 4.0.
                         if(domainElementID == (int)DomainElementType.Tank)
                         {
                             IResultRecordDataBroker dataBroker = ResultDataConnection.ResultRecordDataBroker("BasicHydraulicGradeResults");
@@ -247,8 +247,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
         }
 
         /// <summary>
-        /// Returns the operating range height, the maximum minus the minimum elevation. For
-        /// relative ranges the base cancels out: levels 1.0 to 5.0 give 4.0.
+        /// Returns the maximum depth above the tank base, the maximum elevation minus the base
+        /// elevation. For relative ranges this is the maximum level: levels 1.0 to 5.0 give 5.0.
         /// </summary>
         private double GetTankMaxDepth(int elementID, int scenarioID) 
         {
@@ -267,7 +267,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 maxElevation = m_MaxLevelField.GetDoubleValue( elementID ) + baseElevation;
             }
 
-            return maxElevation - minElevation;
+            return maxElevation - m_BaseElevationField.GetDoubleValue( elementID );
         }   
 		
 		/// <summary>
