@@ -93,6 +93,11 @@ namespace Syrofen.Calculations.Zendadex.Domain
           //that might crash.
         }
 
+        if (translatedTimeStep == -1)
+        {
+          return Double.NaN;
+        }
+
         return sewerGravityEPSOutputReader.GetDoubleResult(translatedTimeStep, ElementResultType.GravityNode, elementID, "BoundingHydraulicGradeResults_HydraulicGradeLineOut");
       }
       else
