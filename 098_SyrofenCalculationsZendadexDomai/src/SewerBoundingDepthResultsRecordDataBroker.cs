@@ -42,8 +42,9 @@ namespace Syrofen.Calculations.Zendadex.Domain
       if(ogr.IsOpen())
       {
         // The incoming time step is replaced by its hydraulic index. The recursive outfall lookup
-        // below passes this already-translated value back into GetValue, where it is translated
-        // again.
+        // below passes the original time step back into GetValue, where it is translated
+        // once.
+        int requestedTimeStep = timeStep;
         timeStep = ((ZendadexResultDataConnection)StormSewerResultDataConnection).GetTranslatedHydraulicTimeStepIndex(scenarioID, timeStep);
         if(-1 == timeStep)
           return double.NaN;
@@ -75,7 +76,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             {
               Syrofen.Support.Support.HmIDCollection collection = ((ZendadexResultDataConnection)ResultDataConnection).GetIncomingGravityPipes(elementID, scenarioID);
               if(collection.Count > 0)
-                return GetValue(collection[0], scenarioID, "BoundingDepthResults_DepthOut", timeStep);
+                return GetValue(collection[0], scenarioID, "BoundingDepthResults_DepthOut", requestedTimeStep);
               else
                 return double.NaN;
             }
