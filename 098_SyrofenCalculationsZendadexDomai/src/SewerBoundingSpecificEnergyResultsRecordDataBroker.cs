@@ -35,8 +35,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
 			{			
 				// The incoming index is on the reporting timeline; -1 means that reporting step
 				// has no hydraulic step, so NaN is returned instead of reading a wrong step.
-				timeStep = ((ZendadexResultDataConnection)StormSewerResultDataConnection).GetTranslatedHydraulicTimeStepIndex( scenarioID, timeStep );
-				if ( -1 == timeStep )
+				int hydraulicTimeStep = ((ZendadexResultDataConnection)StormSewerResultDataConnection).GetTranslatedHydraulicTimeStepIndex( scenarioID, timeStep );
+				if ( -1 == hydraulicTimeStep )
 				{
 					return Double.NaN;
 				}
@@ -56,8 +56,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
 					{
 						case "BoundingSpecificEnergyResults_SpecificEnergyIn":
 							IResultRecordDataBroker velocityResultBroker = ResultDataConnection.ResultRecordDataBroker("BoundingVelocityResults");
-							// The translated hydraulic index is passed on, and the velocity broker
-							// translates again in its own GetValue.
+							// The reporting index is passed on, and the velocity broker
+							// translates it in its own GetValue.
 							velocity = (double)velocityResultBroker.GetValue( elementID, scenarioID, "BoundingVelocityResults_VelocityIn", timeStep );
 		
 							IResultRecordDataBroker depthResultBroker = ResultDataConnection.ResultRecordDataBroker("BoundingDepthResults");
@@ -167,9 +167,9 @@ namespace Syrofen.Calculations.Zendadex.Domain
 					else
 					{
 						// Both input arrays come from GetValuesOverTime on the velocity and depth
-						// brokers, so they already follow the reporting timeline, yet are indexed
-						// here by hydraulic step.
-						resultsByUberTimeStep[uberTimeStepIndex] = values[hydTimeStepIdx];
+						// brokers, so they already follow the reporting timeline and are indexed
+						// here by reporting step.
+						resultsByUberTimeStep[uberTimeStepIndex] = values[uberTimeStepIndex];
 					}
 				}
 				return resultsByUberTimeStep;
