@@ -106,7 +106,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 		public override double[] GetStatisticValues( int scenarioID, HmIDCollection domainElementTypeIDs, string fieldTypeName, StatisticType[] statTypes, int timeStepIndex, FilterContextCollection filterContexts )
 		{
 			double[] stats = null;
-			if (fieldTypeName == "FlowOutResults_TotalFlowOut")
+			if (fieldTypeName == "FlowInResults_TotalFlowIn")
 			{
 				// Statistics are computed on hydrologic steps; the connection flags are saved and
 				// restored in finally, so an exception does not leave the connection switched.
