@@ -197,8 +197,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
             outflowNodeID = (int)fieldValue;
 
             ICatchmentOutputReader ppkReader = ((CSDResultDataConnectionBase)ResultDataConnection).DMWHydrographOutputReader(scenarioID);
-            // Results are checked against the outflow node ID, not the catchment ID.
-            if (((IPpkStormSewerOutputReader)ppkReader).HasResults(outflowNodeID, scenarioID))
+            // Results are checked against the catchment ID.
+            if (((IPpkStormSewerOutputReader)ppkReader).HasResults(elementID, scenarioID))
             {
                int translatedHydTimeStep = ((ZendadexResultDataConnection)ResultDataConnection).GetTranslatedHydrologicTimeStepIndex(scenarioID, timeStep);
                // Any negative index, not only -1, is treated as no matching hydrologic step.
@@ -333,6 +333,10 @@ namespace Syrofen.Calculations.Zendadex.Domain
                   {
                      // These returns leave before the uber step conversion below; the pipe sums
                      // already run over uberCount steps.
+                     if (12 == ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID))
+                     {
+                        return SumOfFlowsInConnectedDownstreamPipesOverTime(elementID, scenarioID, uberCount);
+                     }
                      return SumOfFlowsInConnectedUpstreamPipesOverTime(elementID, scenarioID, uberCount);
                   }
                }
