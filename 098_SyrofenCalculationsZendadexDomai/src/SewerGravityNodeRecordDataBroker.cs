@@ -94,10 +94,10 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         break;
                 }
             }
-            else if (IsBoundaryElementOutfall(elementID))
+            else if (IsBoundaryElementOutfall(elementID) && fieldTypeName == SewerGravityResultFieldStrings.Static.GVFGravityNodeResults_TotalVolumeIn)
             {
                 // An outfall that is neither a gravity node nor a boundary in the output gets its
-                // value from the upstream link sum, for any field name.
+                // total volume in from the upstream link sum.
                 return GetTotalVolumeInAtTimeForBoundaryElementOutfall(elementID, scenarioID, outputReader, timeStep);
             }
             return double.NaN;
