@@ -8,7 +8,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 {
     /// <summary>
     /// Serves downstream conduit velocity, velocity head and flow at structures and boundary nodes;
-    /// for EPS, GetValue answers only the downstream conduit field.
+    /// for EPS, GetValue answers only the downstream conduit field and its velocity, velocity head and flow.
     /// </summary>
     public class SewerGravityStructureDownstreamRecordDataBroker : GravityStructureDownstreamRecordDataBroker
     {
@@ -37,10 +37,13 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 {
                     int hydraulicTimeStepIndex = -1;
 
-                    //for EPS only the downstream conduit field is supported
+                    //for EPS only the downstream conduit field and its velocity, velocity head and flow are supported
                     if (outputReader is SewerGravityEPSOutputReader)
                     {
-                        if (!fieldTypeName.Equals("GVFGravityStructureDownstreamResults_DownstreamConduit"))
+                        if (!fieldTypeName.Equals("GVFGravityStructureDownstreamResults_DownstreamConduit")
+                            && !fieldTypeName.Equals("GVFGravityStructureDownstreamResults_DownstreamConduitVelocity")
+                            && !fieldTypeName.Equals("GVFGravityStructureDownstreamResults_DownstreamConduitVelocityHead")
+                            && !fieldTypeName.Equals("GVFGravityStructureDownstreamResults_DownstreamConduitFlow"))
                         {
                             return double.NaN;
                         }
