@@ -84,9 +84,9 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                 return double.NaN;
                             }
 
-                            // Passes the combined time step, not the translated index, to the
-                            // derivation, which then reads the output at that index directly.
-                            return DerivedPipeExitLossValue(timeStep, scenarioID, elementID, stopNodeId);
+                            // Passes the translated hydraulic index to the derivation, which then
+                            // reads the output at that index directly.
+                            return DerivedPipeExitLossValue(timeStepIndex, scenarioID, elementID, stopNodeId);
                         }
                         else
                         {
