@@ -119,15 +119,19 @@ namespace Syrofen.Calculations.Zendadex.Domain
           IResultRecordDataBroker basicFlowResultRecordDataBroker = ResultDataConnection.ResultRecordDataBroker("BasicFlowResults");
           for (int resultIndex = 0; resultIndex < results.Length; resultIndex++)
           {
-            // The NaN seed is turned into 0 on the first lateral, so any NaN still present
-            // afterwards comes from a lateral flow.
+            // The NaN seed is turned into 0 on the first lateral; NaN lateral flows are skipped
+            // below, as in GetValue.
             if (double.IsNaN(results[resultIndex]))
             {
               results[resultIndex] = 0.0;
             }
             // resultIndex is passed as the time step of GetValue, so each array slot is read with
             // its own index as the step.
-            results[resultIndex] += (double)basicFlowResultRecordDataBroker.GetValue(lateralID, scenarioID, "BasicFlowResults_Flow", resultIndex);
+            double flow = (double)basicFlowResultRecordDataBroker.GetValue(lateralID, scenarioID, "BasicFlowResults_Flow", resultIndex);
+            if (!double.IsNaN(flow))
+            {
+              results[resultIndex] += flow;
+            }
           }
         }
       }
