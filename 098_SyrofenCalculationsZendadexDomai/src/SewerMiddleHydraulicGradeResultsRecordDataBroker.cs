@@ -109,8 +109,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
 					return NaNDoubleArray(scenarioID);
 				}
 
-				// tmpArray is indexed by the hydraulic index of each uber step, although the
-				// averaged values came back from the bounding broker laid out per uber step.
+				// tmpArray is indexed by uber step, matching the layout of the averaged
+				// values that came back from the bounding broker.
 				for (int a = 0; a < numUberTimeSteps; ++a)
 				{
 					int timeStepIndex = ((ZendadexResultDataConnection)StormSewerResultDataConnection).GetHydraulicTimeStepIndexFromUberTimeStepIndex(scenarioID, a);
@@ -120,7 +120,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 					}
 					else
 					{
-						retVal[a] = tmpArray[timeStepIndex];
+						retVal[a] = tmpArray[a];
 					}
 				}
 
