@@ -103,7 +103,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
             {
                 if (fieldTypeName == "PipeResultControlStatus")
                 {
-                    return new int[] { (int)GetValue(elementID, scenarioID, fieldTypeName, 0) };
+                    object status = GetValue(elementID, scenarioID, fieldTypeName, 0);
+                    return new int[] { status is int ? (int)status : -1 };
                 }
                 else
                 {

@@ -119,5 +119,23 @@ namespace Syrofen.Calculations.Zendadex.Domain.Tests
             Assert.Equal(1.25, (double)broker.GetValue(conduit, scenario, "GVFConduitResults_Headloss", 0), 6);
             connection.Close(scenario);
         }
+
+        /// <summary>
+        /// In a steady run a pressure pipe with no pressure results has no control status: its
+        /// series is one -1, as in an EPS run, not an invalid cast of the NaN its single value gives.
+        /// </summary>
+        [Fact]
+        public void APressurePipeWithNoPressureResultHasNoControlStatusInASteadyRun()
+        {
+            int scenario, conduit, outfall;
+            IDomainDataSet dataSet = MakeResult(out scenario, out conduit, out outfall);
+            int pipe = dataSet.DomainElementManager((int)DomainElementType.PressurePipeElementManager).Add();
+            IResultDataConnection connection = dataSet.NumericalEngine("GVFPressureEngine").ResultDataConnection;
+            connection.Open(scenario);
+
+            IResultRecordDataBroker broker = connection.ResultRecordDataBroker("IdahoPipeResults");
+            Assert.Equal(new[] { -1 }, broker.GetValuesOverTime(pipe, scenario, "PipeResultControlStatus"));
+            connection.Close(scenario);
+        }
     }
 }
