@@ -39,12 +39,12 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 switch (fieldTypeName)
                 {
                     case "IdahoStorageResults_Outflow":
-                        // The sign is flipped from the base value, for example a base value of 3.0
-                        // gives -3.0.
-                        return -1.0 * (double)base.GetValue(elementID, scenarioID, fieldTypeName, timeStep);
+                        // The base value is read from this broker's series, which already has the
+                        // demand's sign flipped, for example a demand of 3.0 gives -3.0.
+                        return (double)base.GetValue(elementID, scenarioID, fieldTypeName, timeStep);
 
                     case "IdahoStorageResults_NetInflow":
-                        return -1.0 * (double)base.GetValue(elementID, scenarioID, fieldTypeName, timeStep);
+                        return (double)base.GetValue(elementID, scenarioID, fieldTypeName, timeStep);
 
                     default:
                         return double.NaN;
@@ -120,8 +120,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 {
                     case "IdahoStorageResults_Outflow":
                     case "IdahoStorageResults_NetInflow":
-                        // Both fields read the raw demand series here. This series path does not
-                        // apply the sign flip that GetValue applies.
+                        // Both fields read the raw demand series here. Its sign is flipped below
+                        // when the values are translated, and GetValue reads this series.
                         retrievedData = (double[])reader.GetDemandsForAllTimeSteps(elementID.ToString());
                         break;
                     default:
@@ -147,7 +147,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     }
                     else
                     {
-                        returnData[overallTimeStepIndex] = retrievedData[translatedIndex];
+                        returnData[overallTimeStepIndex] = -1.0 * retrievedData[translatedIndex];
                     }
                 }
                 return returnData;
