@@ -169,7 +169,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     allTimeStepValues = reader.GetDemandsForAllTimeSteps(elementID.ToString(CultureInfo.InvariantCulture));
                     // Sign flip example: a pressure demand of 2.5 is reported as a load of -2.5.
                     // An input of -0.4 becomes 0.4.
-                    for (int i = 0; i < allTimeStepValues.Length; i++)
+                    for (int i = 0; allTimeStepValues != null && i < allTimeStepValues.Length; i++)
                     {
                         //demand is positive for sewer system - and must be negative for PDA
                         allTimeStepValues[i] *= -1;  
