@@ -313,8 +313,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 {
                     // In the single-result case, the alarm is returned as a one-element Boolean
                     // array instead of a Double array.
-                    return new Boolean[]{(Boolean)
-                        GetValue(elementID, scenarioID, fieldTypeName, 0)};
+                    return new Boolean[]{true.Equals(
+                        GetValue(elementID, scenarioID, fieldTypeName, 0))};
                 }
                 else
                 {
@@ -617,8 +617,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 Double baseElevation = m_BaseElevationField.GetDoubleValue(elementID);
                 // Relative example: with a base of 100, a minimum of 2 and a maximum of 8, the
                 // range is 102 to 108 and the height is 6.
-                minElevation = m_MinElevationField.GetDoubleValue(elementID) + baseElevation;
-                maxElevation = m_MaxElevationField.GetDoubleValue(elementID) + baseElevation;
+                minElevation = m_MinLevelField.GetDoubleValue(elementID) + baseElevation;
+                maxElevation = m_MaxLevelField.GetDoubleValue(elementID) + baseElevation;
             }
 
             // The height is not checked. A maximum below the minimum gives a negative height.

@@ -121,6 +121,24 @@ namespace Syrofen.Calculations.Zendadex.Domain.Tests
         }
 
         /// <summary>
+        /// In a steady run a wet well with no pressure results has no alarm: its alarm series is one
+        /// false, not an invalid cast of the NaN its single value gives.
+        /// </summary>
+        [Fact]
+        public void AWetWellWithNoPressureResultHasNoAlarmInASteadyRun()
+        {
+            int scenario, conduit, outfall;
+            IDomainDataSet dataSet = MakeResult(out scenario, out conduit, out outfall);
+            int wetWell = dataSet.DomainElementManager((int)DomainElementType.WetWellElementManager).Add();
+            IResultDataConnection connection = dataSet.NumericalEngine("GVFPressureEngine").ResultDataConnection;
+            connection.Open(scenario);
+
+            IResultRecordDataBroker broker = connection.ResultRecordDataBroker("WetWellResults");
+            Assert.Equal(new[] { false }, broker.GetValuesOverTime(wetWell, scenario, "WetWellResults_IsAlarmTriggered"));
+            connection.Close(scenario);
+        }
+
+        /// <summary>
         /// In a steady run a pressure pipe with no pressure results has no control status: its
         /// series is one -1, as in an EPS run, not an invalid cast of the NaN its single value gives.
         /// </summary>
