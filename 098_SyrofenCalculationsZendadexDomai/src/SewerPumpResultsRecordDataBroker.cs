@@ -153,7 +153,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 elementID, scenarioID, "IdahoPumpResults_ResultDischarge");
 
               // need to meet units for this
-              for (int i = 0; i < hydrologicResults.Length; i++)
+              for (int i = 0; hydrologicResults != null && i < hydrologicResults.Length; i++)
               {
                 double cfs = hydrologicResults[i];
                 hydrologicResults[i] = Unit.CFS.ConvertFrom(cfs, Unit.GPM);
