@@ -227,9 +227,9 @@ namespace Syrofen.Calculations.Zendadex.Domain
             // not an int, the result is NaN.
             double d2PeakFlow = (double)this.GetValue(refID, scenarioID, "FlowStatisticsResults_TimeToMaxFlow", timeStep);
 
-            // The output increment is read from the active scenario's calculation options, not
-            // from scenarioID. The two can differ when a result is asked for an inactive scenario.
-            IScenario scenario = this.ResultDataConnection.DomainDataSet.ScenarioManager.Element(this.ResultDataConnection.DomainDataSet.ScenarioManager.ActiveScenarioID) as IScenario;
+            // The output increment is read from the calculation options of the scenario given by
+            // scenarioID, which need not be the active one.
+            IScenario scenario = this.ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID) as IScenario;
             int calculationOptionsID = scenario.CalculationOptionsID("IxsalioProductEngine");
             ICalculationOptionsManager com = this.ResultDataConnection.DomainDataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine");
             double dTSStandardOutputReportinginterval = Syrofen.Calculations.StormSewer.Library.SimulationDurationLibrary.GetOutputIncrement(com, calculationOptionsID);
