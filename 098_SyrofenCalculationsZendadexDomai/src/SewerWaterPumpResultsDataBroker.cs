@@ -126,9 +126,10 @@ namespace Syrofen.Calculations.Zendadex.Domain
 						return new[] { 0 };
 					}
 
-					// This cast throws if GetValue returns anything other than a boxed double, so
-					// new non-double fields need their own branch above.
-					double result2 = (double)GetValue(elementID, scenarioID, fieldTypeName, 0);
+					// This cast throws if GetValue returns anything other than a boxed double or int, so
+					// other new non-double fields need their own branch above.
+					object value2 = GetValue(elementID, scenarioID, fieldTypeName, 0);
+					double result2 = value2 is int ? (int)value2 : (double)value2;
 					return new[] { result2 };
 				}
 				else
