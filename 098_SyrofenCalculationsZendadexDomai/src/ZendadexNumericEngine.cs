@@ -636,7 +636,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                catch (Exception genericException)
                {
                   // Only the three exception types below are handled here. Any other exception is
-                  // swallowed for this scenario, and the loop moves on with the previous status.
+                  // passed on to the caller.
                   if (genericException is EngineFatalErrorException)
                   {
                      //we still need to show any error message for hydrology or out module failures
@@ -665,6 +665,10 @@ namespace Syrofen.Calculations.Zendadex.Domain
                      var description = "InvalidNumberOfStepsExceptionMsg";
                      IUserNotification stepsNotification = new CalculationUserNotification(-1, NotificationLevel.Error, description, "GenericEngineSource", -1, string.Empty, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { genericException.Message }, new Unit[] { Unit.None }, new string[] { string.Empty });
                      throw new EngineFatalErrorException(stepsNotification);
+                  }
+                  else
+                  {
+                     throw;
                   }
                }
                finally
@@ -2300,7 +2304,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             {
                if (!hhRunner.CatchmentCalculator.ProcessCancelled) // no need to do validation if the user cancels a process
                {
-                  ValidateHydrology(ascenario, hhRunner, m_masterUserNotifications);
+                  ValidateHydrology(ascenario, hhRunner, userNotificationsList);
                   bPassed = false;
                }
             }
@@ -2332,7 +2336,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
                if (!hydrologyResult)
                {
-                  ValidateHydrology(ascenario, hhRunner, m_masterUserNotifications);  // do validation to retain the messages somewhere
+                  ValidateHydrology(ascenario, hhRunner, userNotificationsList);  // do validation to retain the messages somewhere
                   bPassed = false;
                }
             }
