@@ -1784,13 +1784,15 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         double[] epsFlowAtWetWell = null;
                         if (pressureSewerNode.EPSInflow != null)
                         {
-                            epsFlowAtWetWell = pressureSewerNode.EPSInflow;
+                            epsFlowAtWetWell = (double[])pressureSewerNode.EPSInflow.Clone();
                         }
 
                         if (pressureSewerNode.KnownFlow > SmallValue)
                         {
-                            if (epsFlowAtWetWell == null
-                                && epsFlowAtWetWell != null)
+                            if (epsFlowAtWetWell == null)
+                            {
+                                epsFlowAtWetWell = new double[HydrologyTimeSteps.Length];
+                            }
                             {
                                 for (int i = 0; i < epsFlowAtWetWell.Length; i++)
                                 {
