@@ -266,7 +266,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
 
                     // The invert blocks hold one 4-byte float per slot. Each value lands at its
                     // index times 4 from the block start.
-                    IDictionaryEnumerator conduitIdToIndexMapEnumerator = ConduitIdToIndexMap.GetEnumerator();
+                    IDictionaryEnumerator conduitIdToIndexMapEnumerator = GravityNodeIdToIndexMap.GetEnumerator();
                     while (conduitIdToIndexMapEnumerator.MoveNext())
                     {
                         int conduitId = (int)conduitIdToIndexMapEnumerator.Key;
@@ -293,7 +293,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
                     m_GravityNodeIdInvertElevation2Map = new Hashtable(NumberOfGravityNodes);
                     long offset = CalculateOffsetFor_GravityNodeIdInvertElevation2Map();
 
-                    IDictionaryEnumerator conduitIdToIndexMapEnumerator = ConduitIdToIndexMap.GetEnumerator();
+                    IDictionaryEnumerator conduitIdToIndexMapEnumerator = GravityNodeIdToIndexMap.GetEnumerator();
                     while (conduitIdToIndexMapEnumerator.MoveNext())
                     {
                         int conduitId = (int)conduitIdToIndexMapEnumerator.Key;
@@ -320,7 +320,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
                     m_GravityNodeIdInvertElevation3Map = new Hashtable(NumberOfGravityNodes);
                     long offset = CalculateOffsetFor_GravityNodeIdInvertElevation3Map();
 
-                    IDictionaryEnumerator conduitIdToIndexMapEnumerator = ConduitIdToIndexMap.GetEnumerator();
+                    IDictionaryEnumerator conduitIdToIndexMapEnumerator = GravityNodeIdToIndexMap.GetEnumerator();
                     while (conduitIdToIndexMapEnumerator.MoveNext())
                     {
                         int conduitId = (int)conduitIdToIndexMapEnumerator.Key;
@@ -347,7 +347,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
                     m_GravityNodeIdInvertElevation4Map = new Hashtable(NumberOfGravityNodes);
                     long offset = CalculateOffsetFor_GravityNodeIdInvertElevation4Map();
 
-                    IDictionaryEnumerator conduitIdToIndexMapEnumerator = ConduitIdToIndexMap.GetEnumerator();
+                    IDictionaryEnumerator conduitIdToIndexMapEnumerator = GravityNodeIdToIndexMap.GetEnumerator();
                     while (conduitIdToIndexMapEnumerator.MoveNext())
                     {
                         int conduitId = (int)conduitIdToIndexMapEnumerator.Key;
@@ -374,7 +374,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
                     m_GravityNodeIdInvertElevation5Map = new Hashtable(NumberOfGravityNodes);
                     long offset = CalculateOffsetFor_GravityNodeIdInvertElevation5Map();
 
-                    IDictionaryEnumerator conduitIdToIndexMapEnumerator = ConduitIdToIndexMap.GetEnumerator();
+                    IDictionaryEnumerator conduitIdToIndexMapEnumerator = GravityNodeIdToIndexMap.GetEnumerator();
                     while (conduitIdToIndexMapEnumerator.MoveNext())
                     {
                         int conduitId = (int)conduitIdToIndexMapEnumerator.Key;
@@ -459,7 +459,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
                     m_BoundaryNodeIdInvertElevation1Map = new Hashtable(NumberOfBoundaryNodes);
                     long offset = CalculateOffsetFor_BoundaryNodeIdToInvertElevation1Map();
 
-                    IDictionaryEnumerator conduitIdToIndexMapEnumerator = ConduitIdToIndexMap.GetEnumerator();
+                    IDictionaryEnumerator conduitIdToIndexMapEnumerator = BoundaryNodeIdToIndexMap.GetEnumerator();
                     while (conduitIdToIndexMapEnumerator.MoveNext())
                     {
                         int boundaryId = (int)conduitIdToIndexMapEnumerator.Key;
@@ -486,7 +486,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
                     m_BoundaryNodeIdInvertElevation2Map = new Hashtable(NumberOfBoundaryNodes);
                     long offset = CalculateOffsetFor_BoundaryNodeIdToInvertElevation2Map();
 
-                    IDictionaryEnumerator conduitIdToIndexMapEnumerator = ConduitIdToIndexMap.GetEnumerator();
+                    IDictionaryEnumerator conduitIdToIndexMapEnumerator = BoundaryNodeIdToIndexMap.GetEnumerator();
                     while (conduitIdToIndexMapEnumerator.MoveNext())
                     {
                         int boundaryId = (int)conduitIdToIndexMapEnumerator.Key;
@@ -513,7 +513,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
                     m_BoundaryNodeIdInvertElevation3Map = new Hashtable(NumberOfBoundaryNodes);
                     long offset = CalculateOffsetFor_BoundaryNodeIdToInvertElevation3Map();
 
-                    IDictionaryEnumerator conduitIdToIndexMapEnumerator = ConduitIdToIndexMap.GetEnumerator();
+                    IDictionaryEnumerator conduitIdToIndexMapEnumerator = BoundaryNodeIdToIndexMap.GetEnumerator();
                     while (conduitIdToIndexMapEnumerator.MoveNext())
                     {
                         int boundaryId = (int)conduitIdToIndexMapEnumerator.Key;
@@ -540,7 +540,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
                     m_BoundaryNodeIdInvertElevation4Map = new Hashtable(NumberOfBoundaryNodes);
                     long offset = CalculateOffsetFor_BoundaryNodeIdToInvertElevation4Map();
 
-                    IDictionaryEnumerator conduitIdToIndexMapEnumerator = ConduitIdToIndexMap.GetEnumerator();
+                    IDictionaryEnumerator conduitIdToIndexMapEnumerator = BoundaryNodeIdToIndexMap.GetEnumerator();
                     while (conduitIdToIndexMapEnumerator.MoveNext())
                     {
                         int boundaryId = (int)conduitIdToIndexMapEnumerator.Key;
@@ -567,7 +567,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
                     m_BoundaryNodeIdInvertElevation5Map = new Hashtable(NumberOfBoundaryNodes);
                     long offset = CalculateOffsetFor_BoundaryNodeIdToInvertElevation5Map();
 
-                    IDictionaryEnumerator conduitIdToIndexMapEnumerator = ConduitIdToIndexMap.GetEnumerator();
+                    IDictionaryEnumerator conduitIdToIndexMapEnumerator = BoundaryNodeIdToIndexMap.GetEnumerator();
                     while (conduitIdToIndexMapEnumerator.MoveNext())
                     {
                         int boundaryId = (int)conduitIdToIndexMapEnumerator.Key;
@@ -927,8 +927,8 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
 
         /// <summary>
         /// From VersionNumber % 1000 of 15 and up, the flag comes after the last lateral link
-        /// block. Older files use the diversion index offset plus one 4-byte value per pressure
-        /// node.
+        /// block. Older files use the diversion index offset plus one 4-byte value per diversion
+        /// link.
         /// </summary>
         protected long CalculateOffsetFor_HasHeadlossDetails()
         {
@@ -938,7 +938,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
             }
             else
             {
-                return CalculateOffsetFor_DiversionLinkIdToIndexMap() + 4L * NumberOfPressureNodes;
+                return CalculateOffsetFor_DiversionLinkIdToIndexMap() + 4L * NumberOfDiversionLinks;
             }
 
         }
