@@ -56,9 +56,8 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
 
          // A last hydrologic time that reads as zero or negative is replaced by one more step past
          // the one before it. The step size is taken from the first two entries. Example: times 0,
-         // 300, 600, 0 become 0, 300, 600, 900. With exactly one step, index - 2 is out of range
-         // and this throws.
-         if (dArray.Length > 0
+         // 300, 600, 0 become 0, 300, 600, 900. With exactly one step, the entry is left as read.
+         if (dArray.Length > 1
              && dArray[((SewerGravityEPSOutputHeaderReader) Header).NumberOfHydrologicTimeSteps - 1] <= 0.0)
          {
             dArray[((SewerGravityEPSOutputHeaderReader) Header).NumberOfHydrologicTimeSteps - 1] =
@@ -561,6 +560,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
             case "GVFHec22PipeResults_DownConduitEquivalentDiameter":
             case "GVFHec22PipeResults_DownConduitDepth":
             case "GVFHec22PipeResults_UsesFlowDepthCorrection":
+               return CalculateHeadlossDetailsResultFieldIndex(resultFieldName);
             case "BasicDepthResults_Depth":
             case "GVFOutfallResults_Depth":
                // These names all share column 0, so their values come from that same stored
@@ -916,8 +916,10 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
          // Integer division happens inside the parentheses, so the ratio is truncated before
          // multiplying. Example: 25 hydrologic and 7 hydraulic steps give (24 / 6) = 4, so
          // hydraulic index 3 maps to 12. With 26 hydrologic steps the ratio still truncates to 4.
-         // A single hydraulic step makes the divisor zero and throws DivideByZeroException.
-         result = hydraulicTimeStepIndex * ((numHydrologicTS - 1) / (numHydraulicTS - 1));
+         // A single hydraulic step maps to hydrologic index 0.
+         result = numHydraulicTS > 1
+            ? hydraulicTimeStepIndex * ((numHydrologicTS - 1) / (numHydraulicTS - 1))
+            : 0;
          return result;
       }
    }
