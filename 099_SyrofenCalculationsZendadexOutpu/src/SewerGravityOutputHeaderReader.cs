@@ -60,9 +60,9 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
           // The capacity is only a sizing hint for the Hashtable.
           m_GravityNodeIdInvertElevation1Map = new System.Collections.Hashtable(NumberOfGravityNodes);
           long currentOffset = this.CalculateOffsetFor_GravityNodeIdInvertElevation1Map();
-          // Keys and indexes come from the conduit id-to-index table, so one entry is produced per
-          // conduit.
-          IDictionaryEnumerator ide = ConduitIdToIndexMap.GetEnumerator();
+          // Keys and indexes come from the gravity node id-to-index table, so one entry is produced
+          // per gravity node.
+          IDictionaryEnumerator ide = GravityNodeIdToIndexMap.GetEnumerator();
           while (ide.MoveNext())
           {
             int currentConduidId = (int)ide.Key;
@@ -92,7 +92,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
         {
           m_GravityNodeIdInvertElevation2Map = new System.Collections.Hashtable(NumberOfGravityNodes);
           long currentOffset = this.CalculateOffsetFor_GravityNodeIdInvertElevation2Map();
-          IDictionaryEnumerator ide = ConduitIdToIndexMap.GetEnumerator();
+          IDictionaryEnumerator ide = GravityNodeIdToIndexMap.GetEnumerator();
           while (ide.MoveNext())
           {
             int currentConduidId = (int)ide.Key;
@@ -118,7 +118,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
         {
           m_GravityNodeIdInvertElevation3Map = new System.Collections.Hashtable(NumberOfGravityNodes);
           long currentOffset = this.CalculateOffsetFor_GravityNodeIdInvertElevation3Map();
-          IDictionaryEnumerator ide = ConduitIdToIndexMap.GetEnumerator();
+          IDictionaryEnumerator ide = GravityNodeIdToIndexMap.GetEnumerator();
           while (ide.MoveNext())
           {
             int currentConduidId = (int)ide.Key;
@@ -144,7 +144,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
         {
           m_GravityNodeIdInvertElevation4Map = new System.Collections.Hashtable(NumberOfGravityNodes);
           long currentOffset = this.CalculateOffsetFor_GravityNodeIdInvertElevation4Map();
-          IDictionaryEnumerator ide = ConduitIdToIndexMap.GetEnumerator();
+          IDictionaryEnumerator ide = GravityNodeIdToIndexMap.GetEnumerator();
           while (ide.MoveNext())
           {
             int currentConduidId = (int)ide.Key;
@@ -170,7 +170,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
         {
           m_GravityNodeIdInvertElevation5Map = new System.Collections.Hashtable(NumberOfGravityNodes);
           long currentOffset = this.CalculateOffsetFor_GravityNodeIdInvertElevation5Map();
-          IDictionaryEnumerator ide = ConduitIdToIndexMap.GetEnumerator();
+          IDictionaryEnumerator ide = GravityNodeIdToIndexMap.GetEnumerator();
           while (ide.MoveNext())
           {
             int currentConduidId = (int)ide.Key;
@@ -196,7 +196,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
         {
           m_GravityNodeIdInvertElevationOutMap = new System.Collections.Hashtable(NumberOfGravityNodes);
           long currentOffset = this.CalculateOffsetFor_GravityNodeIdInvertElevationOutMap();
-          IDictionaryEnumerator ide = ConduitIdToIndexMap.GetEnumerator();
+          IDictionaryEnumerator ide = GravityNodeIdToIndexMap.GetEnumerator();
           while (ide.MoveNext())
           {
             int currentConduidId = (int)ide.Key;
@@ -222,7 +222,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
         {
           m_GravityNodeIdCalculatedStationMap = new System.Collections.Hashtable(NumberOfGravityNodes);
           long currentOffset = this.CalculateOffsetFor_GravityNodeIdCalculatedStationMap();
-          IDictionaryEnumerator ide = ConduitIdToIndexMap.GetEnumerator();
+          IDictionaryEnumerator ide = GravityNodeIdToIndexMap.GetEnumerator();
           while (ide.MoveNext())
           {
             int currentConduidId = (int)ide.Key;
@@ -252,7 +252,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
         {
           m_BoundaryNodeIdInvertElevation1Map = new System.Collections.Hashtable(NumberOfBoundaryNodes);
           long currentOffset = this.CalculateOffsetFor_BoundaryNodeIdToInvertElevation1Map();
-          IDictionaryEnumerator ide = ConduitIdToIndexMap.GetEnumerator();
+          IDictionaryEnumerator ide = BoundaryNodeIdToIndexMap.GetEnumerator();
           while (ide.MoveNext())
           {
             int currentConduidId = (int)ide.Key;
@@ -278,7 +278,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
         {
           m_BoundaryNodeIdInvertElevation2Map = new System.Collections.Hashtable(NumberOfBoundaryNodes);
           long currentOffset = this.CalculateOffsetFor_BoundaryNodeIdToInvertElevation2Map();
-          IDictionaryEnumerator ide = ConduitIdToIndexMap.GetEnumerator();
+          IDictionaryEnumerator ide = BoundaryNodeIdToIndexMap.GetEnumerator();
           while (ide.MoveNext())
           {
             int currentConduidId = (int)ide.Key;
@@ -304,7 +304,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
         {
           m_BoundaryNodeIdInvertElevation3Map = new System.Collections.Hashtable(NumberOfBoundaryNodes);
           long currentOffset = this.CalculateOffsetFor_BoundaryNodeIdToInvertElevation3Map();
-          IDictionaryEnumerator ide = ConduitIdToIndexMap.GetEnumerator();
+          IDictionaryEnumerator ide = BoundaryNodeIdToIndexMap.GetEnumerator();
           while (ide.MoveNext())
           {
             int currentConduidId = (int)ide.Key;
@@ -330,7 +330,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
         {
           m_BoundaryNodeIdInvertElevation4Map = new System.Collections.Hashtable(NumberOfBoundaryNodes);
           long currentOffset = this.CalculateOffsetFor_BoundaryNodeIdToInvertElevation4Map();
-          IDictionaryEnumerator ide = ConduitIdToIndexMap.GetEnumerator();
+          IDictionaryEnumerator ide = BoundaryNodeIdToIndexMap.GetEnumerator();
           while (ide.MoveNext())
           {
             int currentConduidId = (int)ide.Key;
@@ -356,7 +356,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
         {
           m_BoundaryNodeIdInvertElevation5Map = new System.Collections.Hashtable(NumberOfBoundaryNodes);
           long currentOffset = this.CalculateOffsetFor_BoundaryNodeIdToInvertElevation5Map();
-          IDictionaryEnumerator ide = ConduitIdToIndexMap.GetEnumerator();
+          IDictionaryEnumerator ide = BoundaryNodeIdToIndexMap.GetEnumerator();
           while (ide.MoveNext())
           {
             int currentConduidId = (int)ide.Key;
