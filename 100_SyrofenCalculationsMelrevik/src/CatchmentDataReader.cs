@@ -143,6 +143,7 @@ namespace Syrofen.Calculations.Melrevik
                         EngineInput.DomainDataSet.DomainDataSetType().ActiveProductFilter = null;
                         if ( (RunoffMethodTypeEnum)runoffMethodTypeEnumDic[ catchmentId ] == RunoffMethodTypeEnum.ModifiedRationalMethodType )
                         {
+                            EngineInput.DomainDataSet.DomainDataSetType().ActiveProductFilter = activeProductFilterKey;
                             CatchmentValidation.CreateUserNotification( NotificationLevel.Warning, catchmentId, "STMCModifiedRationalTreatedAsRational", string.Empty, new object[0], isValidating, new Unit[0], new string[0] );
                             if ( isValidating )
                                 continue;
@@ -248,11 +249,10 @@ namespace Syrofen.Calculations.Melrevik
                                 restrictedModRational = true;
                                 modifiedRationalBeforeFrequencyFactor = 1.0;
                             }
-                        // totalCA accumulates over every catchment on the node, so this quotient
-                        // is the running total CA divided by this catchment's area alone. For the
-                        // first catchment on a node it equals the applied coefficient.
+                        // totalCA accumulates over every catchment on the node, while this
+                        // catchment's own coefficient is the applied coefficient.
                         totalCA += modifiedRationalBeforeFrequencyFactor * catchmentArea;
-                        compositeC = totalCA / catchmentArea;
+                        compositeC = modifiedRationalBeforeFrequencyFactor;
                         gvfCatchment.ModRationalUKC = compositeC;
                     }
                     else
