@@ -437,7 +437,7 @@ namespace Syrofen.Calculations.Melrevik
                 }
 
                 // If the catalogue ID is 0 and not cached, dimensionList stays null here.
-                if (EngineDataReader.GvfCalculationType == GVFCalculationType.FDOTSpreadCalculation && criteria.DesignInletOpening && dimensionList.Count == 0)
+                if (EngineDataReader.GvfCalculationType == GVFCalculationType.FDOTSpreadCalculation && criteria.DesignInletOpening && (dimensionList == null || dimensionList.Count == 0))
                 {
                     ManholeValidation.CreateUserNotification(NotificationLevel.Warning, id, MessageKeys.kNoAvailableInletsForCatalogueInlet.ToString(), isValidating);
                     criteria.DesignInletOpening = false;
