@@ -822,6 +822,7 @@ namespace Syrofen.Calculations.Melrevik
                         inlet.InletRationaC = (double)NodeIdCMap[manholeID];
                         if (NodeIdInletMaxRationalFlowMap.Contains(manholeID))
                             inlet.InletMaxRationaFlow = (double)NodeIdInletMaxRationalFlowMap[manholeID];
+                        inlet.InletRunoffMethodType = (int)NodeIdRunoffMethodTypeMap[manholeID];
 
                         object[] inletProperties = new object[2];
                         inletProperties[0] = inlet.InletRationaC;
