@@ -25,13 +25,17 @@ namespace Syrofen.Calculations.Melrevik.Domain
         }
 
         /// <summary>
-        /// Gets the load step description.
+        /// Gets or sets the load step description.
         /// </summary>
         public string Description
         {
             get
             {
                 return m_description;
+            }
+            set
+            {
+                m_description = value;
             }
         }
 
