@@ -96,7 +96,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
       IField compositeCSubareaField = ResultDataConnection.DomainDataSet.FieldManager.DomainElementField( "SubareaCollection", "Hydrologic", "Catchment" );
       ICollectionFieldListManager fieldListManager = ( ICollectionFieldListManager ) compositeCSubareaField.GetValue( catchmentId );
       IUnitizedField subAreaPct = fieldListManager.Field( "SubareaCollection_PercentOfTotalArea" ) as IUnitizedField;
-      // Percent is read in PCNT units, so GetDoubleValue is multiplied straight by the total area.
+      // Percent is read in PCNT units, so GetDoubleValue is divided by 100 before it is multiplied by the total area.
       subAreaPct.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.PercentPercent;
       IUnitizedField subareaRunoff = fieldListManager.Field( "SubareaCollection_RunoffCoefficient" ) as IUnitizedField;
       
@@ -106,7 +106,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
       ICAreaDataCollection compositeCAreaCollection = new CAreaDataCollection( fieldListManager.Count );
       for ( int i = 0 ; i < fieldListManager.Count ; i++ )
       {
-        double areaThisSubArea = subAreaPct.GetDoubleValue( i )* totalAreaAcres;
+        double areaThisSubArea = subAreaPct.GetDoubleValue( i ) / 100.0 * totalAreaAcres;
         accumulatedAreaBasedOnPct +=  areaThisSubArea;
         double runoffCThisSubArea = subareaRunoff.GetDoubleValue( i );
          compositeCAreaCollection.Add( runoffCThisSubArea, areaThisSubArea );       
