@@ -31,10 +31,9 @@ namespace Syrofen.Calculations.Melrevik.Domain
 
 		public override object GetValue( int elementID, int scenarioID, string fieldTypeName, int timeStep )
 		{
-			// The active-topology check uses the active scenario, not scenarioID, so for other
-			// scenarios the gutter's activity may come from a different topology.
+			// The active-topology check uses the requested scenario's topology.
 			int activeScenarioId = StormSewerResultDataConnection.DomainDataSet.ScenarioManager.ActiveScenarioID;
-			IScenario scenario = ( IScenario )StormSewerResultDataConnection.DomainDataSet.ScenarioManager.Element( activeScenarioId );
+			IScenario scenario = ( IScenario )StormSewerResultDataConnection.DomainDataSet.ScenarioManager.Element( scenarioID );
 			int activeTopologyId = scenario.AlternativeID( "HMIActiveTopology" );
 			IField isActiveNodeIdField = StormSewerResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.GutterLinkElementManager, activeTopologyId );
 			bool isActive = ( bool )isActiveNodeIdField.GetValue( elementID );
