@@ -103,8 +103,8 @@ namespace Syrofen.Calculations.Melrevik.Domain
 		{
 			IGutterSectionDynamicResultRecord results = new GutterSectionDynamicResultRecord();
 
-			// Every section is read at time step zero, whatever time step the caller asked for.
-			int timestep = 0;
+			// Every section is read at the time step the caller asked for.
+			int timestep = timeStep;
 			results.DistanceFromStart = outputReader.GetDoubleSectionResultAtTime(timestep, gutterElementID, sectionIdx, "GutterSection_DistanceFromStart");
 			results.InvertElevation = outputReader.GetDoubleSectionResultAtTime(timestep, gutterElementID, sectionIdx, "GutterSection_Invert");
 			results.DepthOut_Computed = outputReader.GetDoubleSectionResultAtTime(timestep, gutterElementID, sectionIdx, "GutterSection_DepthOut");
@@ -243,9 +243,9 @@ namespace Syrofen.Calculations.Melrevik.Domain
 				row[maxSpreadColumn] = resultRecord.MaxSpread;
 				row[spreadConstraintUsedColumn] = gutterData.DesignSpread;
 				row[depthConstraintUsedColumn] = gutterData.DesignDepth;
-				// Time to maximum is always written as zero, even though the statistics record
-				// holds a time of maximum spread.
-				row[timeToMaxColumn] = 0;
+				// Time to maximum is taken from the time of maximum spread held in the statistics
+				// record.
+				row[timeToMaxColumn] = resultRecord.TimeOfMaxSpread;
 				row[depthConstraintEverViolatedColumn] = resultRecord.IsDepthEverExceeded;
 				row[spreadConstraintEverViolatedColumn] = resultRecord.IsSpreadEverExceeded;
 
