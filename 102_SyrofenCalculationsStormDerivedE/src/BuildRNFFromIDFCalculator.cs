@@ -146,10 +146,9 @@ namespace Syrofen.Calculations.StormDerivedEngine
                 //Unitize as inche
                 ((IUnitizedField)stormEventDepth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
-                // Rows 1 through NumberSteps are written, starting with the zero row. The last
-                // rearranged row at index NumberSteps + 1 is never stored, so the stored
-                // cumulative depths end one block short of totalDepth.
-                for (i = 1; i <= element.NumberSteps; i++)
+                // Rows 1 through NumberSteps + 1 are written, starting with the zero row, so the
+                // stored cumulative depths end at totalDepth.
+                for (i = 1; i <= element.NumberSteps + 1; i++)
                 {
                     int s_id = stormEventDepthsList.Add();
                     stormEventDepth.SetValue(s_id, rb[i].Pa);
