@@ -191,10 +191,12 @@ namespace Syrofen.Calculations.StormDerivedEngine
                 {
                     //Calculate intensity after peak time
                     td_min = timeInMinutes - trPeak_min;
+                    // With the peak at the very end there is no time after it, so the scaled time is zero.
+                    double tdScaled_min = input.PeakingFactor == 1 ? 0 : td_min / (1 - input.PeakingFactor);
 
                     curve.Intensities[i] = input.CoefficientA
-                        * ((td_min) * (1 - input.ExponentC) / (1 - input.PeakingFactor) + tr_min)
-                        / Math.Pow((td_min) / (1 - input.PeakingFactor) + tr_min, 1 + input.ExponentC);
+                        * (tdScaled_min * (1 - input.ExponentC) + tr_min)
+                        / Math.Pow(tdScaled_min + tr_min, 1 + input.ExponentC);
                 }
             }
 

@@ -137,8 +137,8 @@ namespace Syrofen.Calculations.StormDerivedEngine.Tests
             connection.EndCache();
         }
 
-        [Fact]
-        public void ChicagoStormFromIdfEquationPeaksAtItsPeakingFactor()
+        /// <summary>A two-hour Chicago storm from the IDF equation i = 60 / (t + 10 min)^0.8, in 5 min steps.</summary>
+        private static ChicagoStormDataInput ChicagoInput(double peakingFactor)
         {
             ChicagoStormDataInput input = new ChicagoStormDataInput();
             input.DataFormat = ChicagoStormDataFormatType.Equation;
@@ -148,7 +148,14 @@ namespace Syrofen.Calculations.StormDerivedEngine.Tests
             input.ExponentC = 0.8;
             input.TotalDuration = 7200.0;
             input.TimeInterval = 300.0;
-            input.PeakingFactor = 0.375;
+            input.PeakingFactor = peakingFactor;
+            return input;
+        }
+
+        [Fact]
+        public void ChicagoStormFromIdfEquationPeaksAtItsPeakingFactor()
+        {
+            ChicagoStormDataInput input = ChicagoInput(0.375);
             ChicagoStormCalculator calculator = new ChicagoStormCalculator();
             NumericFormatter minutes = new NumericFormatter(1, "time", Unit.Minutes, "F", 1);
             Assert.Null(calculator.Validate(input, minutes));
@@ -162,6 +169,14 @@ namespace Syrofen.Calculations.StormDerivedEngine.Tests
 
             input.CoefficientA = 0.0;
             Assert.Equal("A must be greater than zero.", calculator.Validate(input, minutes));
+        }
+
+        /// <summary>A Chicago storm peaking at its end (peaking factor 1) ends on its peak intensity, a / b^c.</summary>
+        [Fact]
+        public void AChicagoStormPeakingAtItsEndEndsOnItsPeak()
+        {
+            double[] intensities = new ChicagoStormCalculator().CalculateChicagoStormCurve(ChicagoInput(1.0)).Intensities;
+            Assert.Equal(60.0 / Math.Pow(10.0, 0.8), intensities[intensities.Length - 1], 6);
         }
 
         /// <summary>
