@@ -73,7 +73,15 @@ namespace Syrofen.Calculations.StormDerivedEngine
             IScenario scenario = (IScenario)DomainDataSet.ScenarioManager.Element(scenarioID);
             int hydrologyID = scenario.AlternativeID("Hydrologic");
 
-            return ComputeCompositeCn(elementID, hydrologyID);
+            m_scenarioID = scenarioID;
+            try
+            {
+                return ComputeCompositeCn(elementID, hydrologyID);
+            }
+            finally
+            {
+                m_scenarioID = null;
+            }
         }
 
         /// <summary>
@@ -180,7 +188,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             //Get total area
             IUnitizedField areaField = (IUnitizedField)hydrologyManager.AlternativeField("Hydrologic_Area", (int)DomainElementType.CatchmentElementManager, hydrologyID);
             // The area is read in acres. When the use-scaled-area flag is set, the geometry's
-            // scaled area from the active scenario replaces it.
+            // scaled area from the requested scenario (or the active one if none) replaces it.
             areaField.WorkingUnitIndex = Unit.Acres.UnitIndex;
             double totalArea = areaField.GetDoubleValue(elementID);
 
@@ -188,7 +196,8 @@ namespace Syrofen.Calculations.StormDerivedEngine
             //Get Scaled Area
             IField useScaledAreaField = hydrologyManager.AlternativeField("Hydrologic_UseScaledArea", (int)DomainElementType.CatchmentElementManager, hydrologyID);
 
-            IScenario scenario = hydrologyManager.DomainDataSet.ScenarioManager.Element(hydrologyManager.DomainDataSet.ScenarioManager.ActiveScenarioID) as Syrofen.Domain.IScenario;
+            int scenarioID = m_scenarioID ?? hydrologyManager.DomainDataSet.ScenarioManager.ActiveScenarioID;
+            IScenario scenario = hydrologyManager.DomainDataSet.ScenarioManager.Element(scenarioID) as Syrofen.Domain.IScenario;
             int geometryAlternativeID = scenario.AlternativeID("HmiDataSetGeometry");
 
             IUnitizedField scaledAreaField = (IUnitizedField)hydrologyManager.DomainDataSet.FieldManager.AlternativeField("HMIGeometryScaledArea",
@@ -333,6 +342,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
         private IDictionary< Pair, double > m_cnResultMap;
         private IDomainDataSet m_domainDataSet;
         private HmiProductBeta m_product;
+        private int? m_scenarioID;
 
         #endregion fields
     }
