@@ -748,8 +748,8 @@ namespace Syrofen.Calculations.StormDerivedEngine
 
         /// <summary>
         /// Replaces the curve's points with one point per duration, each evaluated from the curve's
-        /// equation. Durations are given in minutes and converted to the curve's X unit before
-        /// evaluation: with an X unit of hours, 30 becomes 0.5.
+        /// equation. Durations are given in minutes, evaluated in minutes and stored in the curve's
+        /// X unit: with an X unit of hours, 30 becomes 0.5.
         /// </summary>
         private static void ComputeIDFTable(IIDFRainfallTimeSeries rainfallCurve, double[] durations)
         {
@@ -761,8 +761,8 @@ namespace Syrofen.Calculations.StormDerivedEngine
             for (int i = 0; i < durations.Length; i++)
             {
                 double durationInUnitX = unit.ConvertFrom(durations[i], Unit.Minutes);
-                double intensity = rainfallCurve.ComputeIntensity(durationInUnitX);
-                rainfallCurve.Add(durations[i], intensity);
+                double intensity = rainfallCurve.ComputeIntensity(durations[i]);
+                rainfallCurve.Add(durationInUnitX, intensity);
             }
         }
         /// <summary>

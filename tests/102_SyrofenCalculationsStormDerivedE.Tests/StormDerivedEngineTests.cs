@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Syrofen.Calculations.StormDerivedEngine;
+using Syrofen.Calculations.HHSolver.Domain.Rainfall.IDF;
 using Syrofen.Calculations.StormDerivedEngine.Support.StormEvents;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
@@ -202,6 +203,27 @@ namespace Syrofen.Calculations.StormDerivedEngine.Tests
             ((IEditField)list.Field("UserDefinedTcType_TcValue")).SetValue(0, 900.0);
             listField.SetValue(listed, list);
             Assert.Equal(15.0, TcDataListReader.Compute(listed, dataSet, null, UnitConversionManager.UnitIndex.Minutes), 6);
+        }
+
+        /// <summary>
+        /// The scenario's IDF equation with its durations in hours is tabled at the default durations in hours (5 min
+        /// at 1/12 h), each at the equation's intensity for that duration.
+        /// </summary>
+        [Fact]
+        public void AnIdfEquationInHoursIsTabledAtItsDurationsInHours()
+        {
+            MontanaDomainDataSet dataSet = NewModel();
+            ISupportElementManager groups = dataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
+            ((IEditField)groups.SupportElementField("TableEquationType_DurationUnit")).SetValue(groups.ElementIDs()[0], (int)UnitConversionManager.UnitIndex.Hours);
+            using (RainfallReader reader = new RainfallReader(dataSet))
+            {
+                IDFRainfallTimeSeries curve = (IDFRainfallTimeSeries)reader.ReadGlobalRainfall(dataSet.ScenarioManager.ActiveScenarioID);
+                double[] durations;
+                double[] intensities;
+                curve.ToArray(out durations, out intensities);
+                Assert.Equal(5.0 / 60.0, durations[0], 9);
+                Assert.Equal(curve.ComputeIntensity(5.0), intensities[0], 9);
+            }
         }
 
         private static double Max(double[] values)
