@@ -525,7 +525,7 @@ namespace Syrofen.Calculations.StormSewer
             d_HEC22[7] = halfBenchUnSubmergedFactor;
             d_HEC22[8] = fullBenchSubmergedFactor;
             d_HEC22[9] = fullBenchUnSubmergedFactor;
-            d_HEC22[10] = impBenchUnSubmergedFactor;
+            d_HEC22[10] = impBenchSubmergedFactor;
             d_HEC22[11] = impBenchUnSubmergedFactor;
             d_HEC22[12] = flatSubmergedCoefficient1;
             d_HEC22[13] = flatUnSubmergedCoefficient1;
@@ -535,7 +535,7 @@ namespace Syrofen.Calculations.StormSewer
             d_HEC22[17] = halfBenchUnSubmergedCoefficient1;
             d_HEC22[18] = fullBenchSubmergedCoefficient1;
             d_HEC22[19] = fullBenchUnSubmergedCoefficient1;
-            d_HEC22[20] = impBenchUnSubmergedCoefficient1;
+            d_HEC22[20] = impBenchSubmergedCoefficient1;
             d_HEC22[21] = impBenchUnSubmergedCoefficient1;
 
             calcOptions.HEC22CalOpt = d_HEC22;
