@@ -328,6 +328,8 @@ namespace Syrofen.Calculations.StormSewer
                         var strTopRadius = TextManager.Current["topradius"];
                         string strConduitVariableRise = TextManager.Current["conduitrise"];
                         string strConduitVariableSpan = TextManager.Current["conduitspan"];
+                        double riseInches = Unit.Inches.ConvertFrom(rise, Unit.Feet);
+                        double spanInches = Unit.Inches.ConvertFrom(span, Unit.Feet);
 
                         if (fullArea < SMALLVALUE)
                         {
@@ -380,14 +382,14 @@ namespace Syrofen.Calculations.StormSewer
                             CatalogConduitValidater.CreatePipeArchSizeMismatchUserNotification(NotificationLevel.Warning, catalogConduitId, strTableLabel, strTopRadius, strCornerRadius, IsValidating);
                         }
 
-                        if (rise <= tempTopRadius)
+                        if (riseInches <= tempTopRadius)
                         {
                             CatalogConduitValidater.CreatePipeArchSizeMismatchUserNotification(NotificationLevel.Warning, catalogConduitId, strTableLabel, strConduitVariableRise, strTopRadius, IsValidating);
                         }
 
                         // The top radius must exceed half the span. For example, with a span of 6
                         // the top radius must be above 3.
-                        if (tempTopRadius <= span / 2)
+                        if (tempTopRadius <= spanInches / 2)
                         {
                             string strHalfSpan = TextManager.Current["halfconduitspan"];
                             CatalogConduitValidater.CreatePipeArchSizeMismatchUserNotification(NotificationLevel.Warning, catalogConduitId, strTableLabel, strTopRadius, strHalfSpan, IsValidating);
@@ -397,8 +399,8 @@ namespace Syrofen.Calculations.StormSewer
                         // a rectangle of rise by twice the top radius. For example, rise 2 and top
                         // radius 1.5 give a minimum of π·2·2/4 ≈ 3.14 and a maximum of 2·1.5·2 =
                         // 6.
-                        double steelPipeAreaMin = Math.PI * rise * rise / 4;
-                        double steelPipeAreaMax = rise * tempTopRadius * 2;
+                        double steelPipeAreaMin = Math.PI * riseInches * riseInches / 4;
+                        double steelPipeAreaMax = riseInches * tempTopRadius * 2;
 
                         if (fullArea < steelPipeAreaMin || fullArea > steelPipeAreaMax)
                         {
@@ -407,7 +409,7 @@ namespace Syrofen.Calculations.StormSewer
                             IField field = CatalogConduitManager.SupportElementField("PipeArchType_FullArea");
                             var formatter = ((IDomainField)field).FieldType.NumericFormatterName;
                             CatalogConduitValidater.CreatePipeArchAreaMustBeInRangeUserNotification
-                                (NotificationLevel.Warning, catalogConduitId, strTableLabel, steelPipeAreaMin, steelPipeAreaMax, formatter, IsValidating);
+                                (NotificationLevel.Warning, catalogConduitId, strTableLabel, Unit.SquareFeet.ConvertFrom(steelPipeAreaMin, Unit.SquareInches), Unit.SquareFeet.ConvertFrom(steelPipeAreaMax, Unit.SquareInches), formatter, IsValidating);
                         }
 
                         if (rise > span)
@@ -851,9 +853,9 @@ namespace Syrofen.Calculations.StormSewer
                     var constantRoughnessManningsN = (IUnitizedField)CatalogConduitManager.SupportElementField(fieldConstantRoughnessValueName);
                     segmentalRoughnessCoef = new double[] { constantRoughnessManningsN.GetDoubleValue(catalogConduitId) };
                     roughnessCoefZoneStartIndicies = new double[1];
-                    // A single zone spanning station index 0 to 1 carries the constant
+                    // A single zone spanning the first to the last station carries the constant
                     // coefficient.
-                    roughnessCoefZoneEndIndicies = new double[] { 1 };
+                    roughnessCoefZoneEndIndicies = new double[] { stations.Length - 1 };
                     break;
                 #region SegmentalWithBank
                 case CatalogConduitRoughnessTypeEnum.BankChannel:
