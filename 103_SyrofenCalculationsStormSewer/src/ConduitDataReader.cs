@@ -75,20 +75,24 @@ namespace Syrofen.Calculations.StormSewer
 
                 #region Loading Conduit Data
 
-                IHmIDToObjectDictionary setInvertToUpstreamMap = null;
-                IHmIDToObjectDictionary setInvertToDownstreamMap = null;
-                IHmIDToObjectDictionary isUserDefinedLengthMap = null;
-                IHmIDToObjectDictionary numOfBarreMap = null;
-                IHmIDToObjectDictionary uniformFlowSectionShapeTypeMap = null;
-                IHmIDToObjectDictionary roughnessTypeMap = null;
-                IHmIDToObjectDictionary startNodeMap = null;
-                IHmIDToObjectDictionary stopNodeMap = null;
-                IHmIDToDoubleDictionary upstreamInvertMap = null;
-                IHmIDToDoubleDictionary downstreamInvertMap = null;
-                IHmIDToDoubleDictionary userDefinedLengthMap = null;
-                IHmIDToDoubleDictionary riseMap = null;
-                IHmIDToDoubleDictionary widthMap = null;
-                IHmIDToDoubleDictionary diameterMap = null;
+                if ( ConduitFieldDataReader == null )
+                {
+                    InitializeConduitBatchFieldDataReader();
+                }
+                IHmIDToObjectDictionary setInvertToUpstreamMap = (IHmIDToObjectDictionary)ConduitFieldDataReader.GetValues( "Physical_SetInvertToUpstream" );
+                IHmIDToObjectDictionary setInvertToDownstreamMap = (IHmIDToObjectDictionary)ConduitFieldDataReader.GetValues( "Physical_SetInvertToDownstream" );
+                IHmIDToObjectDictionary isUserDefinedLengthMap = (IHmIDToObjectDictionary)ConduitFieldDataReader.GetValues( "Physical_IsUserDefinedLength" );
+                IHmIDToObjectDictionary numOfBarreMap = (IHmIDToObjectDictionary)ConduitFieldDataReader.GetValues( "Physical_NumberOfBarrels" );
+                IHmIDToObjectDictionary uniformFlowSectionShapeTypeMap = (IHmIDToObjectDictionary)ConduitFieldDataReader.GetValues( "ConduitShape" );
+                IHmIDToObjectDictionary roughnessTypeMap = (IHmIDToObjectDictionary)ConduitFieldDataReader.GetValues( "RoughnessType" );
+                IHmIDToObjectDictionary startNodeMap = StartNodeIDMap;
+                IHmIDToObjectDictionary stopNodeMap = StopNodeIDMap;
+                IHmIDToDoubleDictionary upstreamInvertMap = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues( "Physical_UpstreamInvert", Unit.Feet.UnitIndex );
+                IHmIDToDoubleDictionary downstreamInvertMap = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues( "Physical_DownstreamInvert", Unit.Feet.UnitIndex );
+                IHmIDToDoubleDictionary userDefinedLengthMap = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues( "Physical_UserDefinedLength", Unit.Feet.UnitIndex );
+                IHmIDToDoubleDictionary riseMap = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues( "ConduitRise", Unit.Feet.UnitIndex );
+                IHmIDToDoubleDictionary widthMap = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues( "ConduitSpan", Unit.Feet.UnitIndex );
+                IHmIDToDoubleDictionary diameterMap = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues( "ConduitDiameter", Unit.Feet.UnitIndex );
                 IHmIDToDoubleDictionary scaledLengthMap = null;
 
                 ReadConduitPhysicalData( conduitsInScenarioHmiIds, out scaledLengthMap );
@@ -2184,8 +2188,8 @@ namespace Syrofen.Calculations.StormSewer
 				{
 					startInvert = GetNodeInvert( startNodeId );
 					// With the set-to-node flag, a cross-section or headwall invert takes priority
-					// over the generic node invert. Any other node type falls back to the entered
-					// upstream invert.
+					// over the generic node invert. Any other node type keeps the generic node
+					// invert, or falls back to the entered upstream invert when it has none.
 					if ( EngineInput.DomainDataSet.DomainElementTypeID( startNodeId ) == (int)DomainElementType.CrossSectionNodeElementManager )
 					{
 						startInvert = (double)crossSectionDataReader.CrossSectionInvertMap[startNodeId];
@@ -2194,7 +2198,7 @@ namespace Syrofen.Calculations.StormSewer
 					{
 						startInvert = (double)headwallDataReader.HeadwallCrossSectionInvertMap[startNodeId];
 					}
-					else
+					else if ( Double.IsNaN( startInvert ) )
 					{
 						startInvert = upstreamInvertMap[channelId];
 					}
