@@ -23,7 +23,7 @@ namespace Syrofen.Calculations.StormSewer
 
     /// <summary>
     /// Step 0 must come first, because it opens the file and writes the header. Any exception
-    /// closes the writer and is swallowed, so later calls on the same instance will fail.
+    /// closes the writer and is rethrown, and later calls on the same instance will fail.
     /// </summary>
     public void WriteDynamicResultsAtTime(IGutterLinkDynamicResultRecord[] gutterResultRecords, int timeStepIndex)
     {
@@ -36,6 +36,7 @@ namespace Syrofen.Calculations.StormSewer
       catch (Exception)
       {
         this.OnClosing();
+        throw;
       }
     }
 
@@ -74,10 +75,14 @@ namespace Syrofen.Calculations.StormSewer
 
     private void WriteFileEnd(IGutterLinkStatsResultRecord[] gutterLinkStatsRecords)
     {
-      if (this.m_BinaryWriter == null)
-        this.InitializeWriter();
       if (this.m_FooterHasBeenWritten)
         return;
+      if (this.m_BinaryWriter == null)
+      {
+        if (this.m_HeaderHasBeenWritten)
+          return;
+        this.InitializeWriter();
+      }
       this.WriteStatisticsSection(gutterLinkStatsRecords);
       // This records where the footer begins, so readers can find it from the end of the file.
       this.m_OffSets[5] = this.m_BinaryWriter.BaseStream.Length;
