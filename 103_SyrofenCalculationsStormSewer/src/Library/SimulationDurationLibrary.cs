@@ -96,7 +96,7 @@ namespace Syrofen.Calculations.StormSewer.Library
 
                     // The check is made on the text form of the value, so a value such as 0.1 hour
                     // that converts to 359.99999 seconds counts as fractional.
-                    if (!StringLibrary.IsWholeNumber(timeInSeconds.ToString(), System.Globalization.NumberFormatInfo.InvariantInfo))
+                    if (!StringLibrary.IsWholeNumber(timeInSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberFormatInfo.InvariantInfo))
                     {
                         INumericalEngineInput numericalEngineInput = new GenericNumericalEngineInput(calcOptionsManager.DomainDataSet, false);
                         int roundedTimeInSeconds = numericalEngineInput.GetEngineTimeValueInSeconds(timeInSeconds);
@@ -187,7 +187,7 @@ namespace Syrofen.Calculations.StormSewer.Library
                 double timeDurationInSeconds = Unit.Seconds.ConvertFrom(timeDurationInHours, Unit.Hours);
 
 
-                if (!StringLibrary.IsWholeNumber(timeDurationInSeconds.ToString(), System.Globalization.NumberFormatInfo.InvariantInfo))
+                if (!StringLibrary.IsWholeNumber(timeDurationInSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberFormatInfo.InvariantInfo))
                 {
                     INumericalEngineInput numericalEngineInput = new GenericNumericalEngineInput(calcOptionsManager.DomainDataSet, false);
                     int roundedTimeInSeconds = numericalEngineInput.GetEngineTimeValueInSeconds(timeDurationInSeconds);
