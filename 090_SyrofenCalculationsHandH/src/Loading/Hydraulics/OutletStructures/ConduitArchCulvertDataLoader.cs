@@ -102,7 +102,6 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
             // The checks only raise notifications; none of them stops loading or throws. Several
             // errors can be reported for one culvert.
             IStructureCulvert culvert = outletStructure as IStructureCulvert;
-            TailwaterTypeEnum compOutletStructureTailwater = CompositeOutletStructure.Tailwater.TailwaterType;        
 
             // The cross-section count is checked only when backwater sections are specified
             // explicitly. The minimum is 1, and it is passed as the limit shown to the user.
@@ -200,8 +199,6 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
             }
 
             // The headwater check is skipped when there is no composite structure or headwater.
-            // CompositeOutletStructure.Tailwater has already been dereferenced above without a
-            // null check.
             if (null != CompositeOutletStructure && null != CompositeOutletStructure.Headwater)
             {
                 // An upstream invert below the headwater minimum gives only a warning, not an

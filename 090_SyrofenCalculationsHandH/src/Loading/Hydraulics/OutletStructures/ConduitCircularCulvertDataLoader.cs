@@ -61,7 +61,6 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 		protected override void ValidateStructure(IOutletStructure outletStructure)
 		{
 			IStructureCulvert culvert = outletStructure as IStructureCulvert;
-			TailwaterTypeEnum tailwaterType = base.CompositeOutletStructure.Tailwater.TailwaterType;
 
 			// The cross-section count only matters when backwater sections are specified; the
 			// loader sets that flag to false, so this check only fires if it is turned on

@@ -57,10 +57,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
     /// <param name="outletStructure">The outlet structure we want to validate.</param>
     protected override void ValidateStructure(IOutletStructure outletStructure)
     {
-      // A null Tailwater on the composite would throw here, even though the headwater check
-      // further down tolerates a null composite.
       var culvert = outletStructure as IStructureCulvert;
-      TailwaterTypeEnum twType = CompositeOutletStructure.Tailwater.TailwaterType;
 
       // Number of barrels or cross sections
       // Two cases: if using cross sections, NumberOfCrossSections must be at least 1
