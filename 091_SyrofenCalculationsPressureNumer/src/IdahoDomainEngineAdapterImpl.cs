@@ -505,9 +505,10 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			// offset properties. Any non-zero result stops the loading and is passed back to the
 			// caller.
 			int indexOffset = 0;
+			int loadResult = 0;
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.LoadingPumpIds"]);
-			if (LoadLinkIDsBasic(pumpIDs, ref indexOffset) != 0)
-				return LoadLinkIDsBasic(pumpIDs, ref indexOffset);
+			if ((loadResult = LoadLinkIDsBasic(pumpIDs, ref indexOffset)) != 0)
+				return loadResult;
 
 			// Battery pumps are loaded right after the standard pumps and share the same running
 			// offset.
@@ -517,44 +518,44 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			//
 			// Valves
 			//
-			if (LoadLinkIDsBasic(prvIDs, ref indexOffset) != 0)
-				return LoadLinkIDsBasic(prvIDs, ref indexOffset);
+			if ((loadResult = LoadLinkIDsBasic(prvIDs, ref indexOffset)) != 0)
+				return loadResult;
 
-			if (LoadLinkIDsBasic(pbvIDs, ref indexOffset) != 0)
-				return LoadLinkIDsBasic(pbvIDs, ref indexOffset);
+			if ((loadResult = LoadLinkIDsBasic(pbvIDs, ref indexOffset)) != 0)
+				return loadResult;
 
-			if (LoadLinkIDsBasic(psvIDs, ref indexOffset) != 0)
-				return LoadLinkIDsBasic(psvIDs, ref indexOffset);
+			if ((loadResult = LoadLinkIDsBasic(psvIDs, ref indexOffset)) != 0)
+				return loadResult;
 
-			if (LoadLinkIDsBasic(fcvIDs, ref indexOffset) != 0)
-				return LoadLinkIDsBasic(fcvIDs, ref indexOffset);
+			if ((loadResult = LoadLinkIDsBasic(fcvIDs, ref indexOffset)) != 0)
+				return loadResult;
 
-			if (LoadLinkIDsBasic(tcvIDs, ref indexOffset) != 0)
-				return LoadLinkIDsBasic(tcvIDs, ref indexOffset);
+			if ((loadResult = LoadLinkIDsBasic(tcvIDs, ref indexOffset)) != 0)
+				return loadResult;
 
-			if (LoadLinkIDsBasic(gpvIDs, ref indexOffset) != 0)
-				return LoadLinkIDsBasic(gpvIDs, ref indexOffset);
+			if ((loadResult = LoadLinkIDsBasic(gpvIDs, ref indexOffset)) != 0)
+				return loadResult;
 
-			if (LoadLinkIDsBasic(orificeIDs, ref indexOffset) != 0)
-				return LoadLinkIDsBasic(orificeIDs, ref indexOffset);
+			if ((loadResult = LoadLinkIDsBasic(orificeIDs, ref indexOffset)) != 0)
+				return loadResult;
 
-			if (LoadLinkIDsBasic(turbineIDs, ref indexOffset) != 0)
-				return LoadLinkIDsBasic(turbineIDs, ref indexOffset);
+			if ((loadResult = LoadLinkIDsBasic(turbineIDs, ref indexOffset)) != 0)
+				return loadResult;
 
-			if (LoadLinkIDsBasic(valveWithLinearAreaChangeIDs, ref indexOffset) != 0)
-				return LoadLinkIDsBasic(valveWithLinearAreaChangeIDs, ref indexOffset);
+			if ((loadResult = LoadLinkIDsBasic(valveWithLinearAreaChangeIDs, ref indexOffset)) != 0)
+				return loadResult;
 
-			if (LoadLinkIDsBasic(fakeGPVIDs, ref indexOffset) != 0)
-				return LoadLinkIDsBasic(fakeGPVIDs, ref indexOffset);
+			if ((loadResult = LoadLinkIDsBasic(fakeGPVIDs, ref indexOffset)) != 0)
+				return loadResult;
 
-			if (LoadLinkIDsBasic(fakePSVIDs, ref indexOffset) != 0)
-				return LoadLinkIDsBasic(fakePSVIDs, ref indexOffset);
+			if ((loadResult = LoadLinkIDsBasic(fakePSVIDs, ref indexOffset)) != 0)
+				return loadResult;
 
-			if (LoadLinkIDsBasic(topFillTankFakePSVIDs, ref indexOffset) != 0)
-				return LoadLinkIDsBasic(topFillTankFakePSVIDs, ref indexOffset);
+			if ((loadResult = LoadLinkIDsBasic(topFillTankFakePSVIDs, ref indexOffset)) != 0)
+				return loadResult;
 
-			if (LoadLinkIDsBasic(topFillTankFakeTCVIDs, ref indexOffset) != 0)
-				return LoadLinkIDsBasic(topFillTankFakeTCVIDs, ref indexOffset);
+			if ((loadResult = LoadLinkIDsBasic(topFillTankFakeTCVIDs, ref indexOffset)) != 0)
+				return loadResult;
 
 			//
 			// Pipes
@@ -563,23 +564,23 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.LoadingPipeIds"]);
 			// Pipes start where the last valve-type link ended. With consistent counts, that point
 			// equals PipeIndexOffset.
-			if (LoadLinkIDsBasic(pipeIDs, ref indexOffset) != 0)
-				return LoadLinkIDsBasic(pipeIDs, ref indexOffset);
+			if ((loadResult = LoadLinkIDsBasic(pipeIDs, ref indexOffset)) != 0)
+				return loadResult;
 
-			if (LoadLinkIDsBasic(fakeLateralIDs, ref indexOffset) != 0)
-				return LoadLinkIDsBasic(fakeLateralIDs, ref indexOffset);
+			if ((loadResult = LoadLinkIDsBasic(fakeLateralIDs, ref indexOffset)) != 0)
+				return loadResult;
 
-			if (LoadLinkIDsBasic(lateralLinkIDs, ref indexOffset) != 0)
-				return LoadLinkIDsBasic(lateralLinkIDs, ref indexOffset);
+			if ((loadResult = LoadLinkIDsBasic(lateralLinkIDs, ref indexOffset)) != 0)
+				return loadResult;
 
-			if (LoadLinkIDsBasic(fakeP1P2ValveIDs, ref indexOffset) != 0)
-				return LoadLinkIDsBasic(fakeP1P2ValveIDs, ref indexOffset);
+			if ((loadResult = LoadLinkIDsBasic(fakeP1P2ValveIDs, ref indexOffset)) != 0)
+				return loadResult;
 
-			if (LoadLinkIDsBasic(fakeBypassPipeIDs, ref indexOffset) != 0)
-				return LoadLinkIDsBasic(fakeBypassPipeIDs, ref indexOffset);
+			if ((loadResult = LoadLinkIDsBasic(fakeBypassPipeIDs, ref indexOffset)) != 0)
+				return loadResult;
 
-			if (LoadLinkIDsBasic(topFillTankFakePipeIDs, ref indexOffset) != 0)
-				return LoadLinkIDsBasic(topFillTankFakePipeIDs, ref indexOffset);
+			if ((loadResult = LoadLinkIDsBasic(topFillTankFakePipeIDs, ref indexOffset)) != 0)
+				return loadResult;
 
 			return 0;
 		}
@@ -803,8 +804,9 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 				
 				// The special nodes are loaded as engine nodes after all directed nodes are
 				// recorded, and indexOffset moves past them.
-				if (LoadNodeIDsBasic(specialIDs, ref indexOffset) != 0) 
-					return LoadNodeIDsBasic(specialIDs, ref indexOffset);
+				int retVal = LoadNodeIDsBasic(specialIDs, ref indexOffset);
+				if (retVal != 0)
+					return retVal;
 			}	
 			
 			return 0;

@@ -441,17 +441,18 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.LoadingPumpIds"]);
 			int linkIndex = 0;
+			int loadResult = 0;
 			// Link IDs are numbered through one shared linkIndex, so the load order here sets each
 			// link's table position. It has to stay pumps, battery pumps, fake PSVs, pipes, fake
 			// pipes, then bypass pipes, to agree with the offset properties.
-			if (LoadLinkIDsBasic(pumpIDs, ref linkIndex) != 0) return LoadLinkIDsBasic(pumpIDs, ref linkIndex);
+			if ((loadResult = LoadLinkIDsBasic(pumpIDs, ref linkIndex)) != 0) return loadResult;
 			LoadVSPBLinkIDs(touchScreenPumpBatteryIDs, ref linkIndex);
 
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.LoadingPipeIds"]);
-			if (LoadLinkIDsBasic(fakeAirValveBoundaryPSV, ref linkIndex) != 0) return LoadLinkIDsBasic(fakeAirValveBoundaryPSV, ref linkIndex);
-			if (LoadLinkIDsBasic(pipeIDs, ref linkIndex) != 0) return LoadLinkIDsBasic(pipeIDs, ref linkIndex);
-			if (LoadLinkIDsBasic(fakePipeIDs, ref linkIndex) != 0) return LoadLinkIDsBasic(fakePipeIDs, ref linkIndex);
-			if (LoadLinkIDsBasic(fakeBypassPipeIDs, ref linkIndex) != 0) return LoadLinkIDsBasic(fakeBypassPipeIDs, ref linkIndex);
+			if ((loadResult = LoadLinkIDsBasic(fakeAirValveBoundaryPSV, ref linkIndex)) != 0) return loadResult;
+			if ((loadResult = LoadLinkIDsBasic(pipeIDs, ref linkIndex)) != 0) return loadResult;
+			if ((loadResult = LoadLinkIDsBasic(fakePipeIDs, ref linkIndex)) != 0) return loadResult;
+			if ((loadResult = LoadLinkIDsBasic(fakeBypassPipeIDs, ref linkIndex)) != 0) return loadResult;
 
 			return 0;
 		}
