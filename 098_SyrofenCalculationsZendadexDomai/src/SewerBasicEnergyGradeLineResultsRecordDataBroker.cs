@@ -37,8 +37,9 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
             if(outputReader.IsOpen())
 			{
-                // The translated hydraulic index is passed on to the other brokers in place of the
-                // caller's step. Those brokers receive a hydraulic index, not the original step.
+                // The other brokers receive the caller's step, not the translated hydraulic index,
+                // and translate it themselves.
+                int requestedTimeStep = timeStep;
                 timeStep = ((ZendadexResultDataConnection)StormSewerResultDataConnection).GetTranslatedHydraulicTimeStepIndex( scenarioID, timeStep );
                 if(timeStep == -1)
                 { 
@@ -47,11 +48,11 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 else if(outputReader.IsBoundaryValid(elementID))
                 {
                     IResultRecordDataBroker bcDataBroker = ResultDataConnection.ResultRecordDataBroker("BasicHydraulicGradeResults");
-                    return bcDataBroker.GetValue(elementID, scenarioID, "BasicHydraulicGradeResults_HydraulicGrade", timeStep);
+                    return bcDataBroker.GetValue(elementID, scenarioID, "BasicHydraulicGradeResults_HydraulicGrade", requestedTimeStep);
                 }
                 else if(IsBoundaryElementOutfall(elementID) == true)
                 {
-                    return GetUpstreamEGLForOutfallBoundaryElement(elementID, scenarioID, outputReader, timeStep);
+                    return GetUpstreamEGLForOutfallBoundaryElement(elementID, scenarioID, outputReader, requestedTimeStep);
                 }
                 else
 				{

@@ -41,8 +41,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
       GravityOutputReaderBase ogr = ogrw.GetOutputReaderFor(scenarioID);
       if(ogr.IsOpen())
       {
-        // The incoming time step is replaced by its hydraulic index. The recursive outfall lookup
-        // below passes the original time step back into GetValue, where it is translated
+        // The incoming time step is replaced by its hydraulic index. The pressure source and
+        // recursive outfall lookups below pass the original time step on, where it is translated
         // once.
         int requestedTimeStep = timeStep;
         timeStep = ((ZendadexResultDataConnection)StormSewerResultDataConnection).GetTranslatedHydraulicTimeStepIndex(scenarioID, timeStep);
@@ -66,7 +66,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             // Pressure sources keep no bounding depths of their own. Their single basic depth is
             // reported for both DepthIn and DepthOut.
             IResultRecordDataBroker rrDataBroker = ResultDataConnection.ResultRecordDataBroker("BasicDepthResults");
-            return rrDataBroker.GetValue(elementID, scenarioID, "BasicDepthResults_Depth", timeStep);
+            return rrDataBroker.GetValue(elementID, scenarioID, "BasicDepthResults_Depth", requestedTimeStep);
           }
           else  if(domainElementTypeID == (int)DomainElementType.OutfallElementManager || domainElementTypeID == (int)DomainElementType.PressureSource)
           {

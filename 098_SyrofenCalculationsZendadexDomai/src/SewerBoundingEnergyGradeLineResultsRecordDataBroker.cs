@@ -34,8 +34,9 @@ namespace Syrofen.Calculations.Zendadex.Domain
             GravityOutputReaderBase anOutputReader = outputReaderWrapper.GetOutputReaderFor(scenarioID);
             if (anOutputReader.IsOpen())
             {
-                // The caller's step is replaced by the translated hydraulic step index, and that
-                // translated index is what the sibling brokers receive below.
+                // The caller's step is replaced by the translated hydraulic step index; the sibling
+                // brokers below receive the caller's step and translate it themselves.
+                int requestedTimeStep = timeStep;
                 timeStep = ((ZendadexResultDataConnection)StormSewerResultDataConnection).GetTranslatedHydraulicTimeStepIndex(scenarioID, timeStep);
                 if (timeStep == -1)
                 {
@@ -54,19 +55,19 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     {
                         case BoundingEnergyGradeLineResultsField.FieldTypeNames.EnergyGradeLineIn:
                             IResultRecordDataBroker hgBroker = ResultDataConnection.ResultRecordDataBroker(ResultTableSchemaTypes.BoundingHydraulicGradeResults);
-                            pipeHydraulicGradeResult = (double)hgBroker.GetValue(elementID, scenarioID, BoundingHydraulicGradeResultsField.FieldTypeNames.HydraulicGradeLineIn, timeStep);
+                            pipeHydraulicGradeResult = (double)hgBroker.GetValue(elementID, scenarioID, BoundingHydraulicGradeResultsField.FieldTypeNames.HydraulicGradeLineIn, requestedTimeStep);
                             IResultRecordDataBroker velBroker = ResultDataConnection.ResultRecordDataBroker(ResultTableSchemaTypes.BoundingVelocityResults);
-                            velocityResult = (double)velBroker.GetValue(elementID, scenarioID, BoundingVelocityResultsField.FieldTypeNames.VelocityIn, timeStep);
+                            velocityResult = (double)velBroker.GetValue(elementID, scenarioID, BoundingVelocityResultsField.FieldTypeNames.VelocityIn, requestedTimeStep);
                             IResultRecordDataBroker depthBroker = ResultDataConnection.ResultRecordDataBroker(ResultTableSchemaTypes.BoundingDepthResults);
-                            depthResult = (double)depthBroker.GetValue(elementID, scenarioID, BoundingDepthResultsField.FieldTypeNames.DepthIn, timeStep);
+                            depthResult = (double)depthBroker.GetValue(elementID, scenarioID, BoundingDepthResultsField.FieldTypeNames.DepthIn, requestedTimeStep);
                             break;
                         case BoundingEnergyGradeLineResultsField.FieldTypeNames.EnergyGradeLineOut:
                             IResultRecordDataBroker hgBroker2 = ResultDataConnection.ResultRecordDataBroker(ResultTableSchemaTypes.BoundingHydraulicGradeResults);
-                            pipeHydraulicGradeResult = (double)hgBroker2.GetValue(elementID, scenarioID, BoundingHydraulicGradeResultsField.FieldTypeNames.HydraulicGradeLineOut, timeStep);
+                            pipeHydraulicGradeResult = (double)hgBroker2.GetValue(elementID, scenarioID, BoundingHydraulicGradeResultsField.FieldTypeNames.HydraulicGradeLineOut, requestedTimeStep);
                             IResultRecordDataBroker velBroker2 = ResultDataConnection.ResultRecordDataBroker(ResultTableSchemaTypes.BoundingVelocityResults);
-                            velocityResult = (double)velBroker2.GetValue(elementID, scenarioID, BoundingVelocityResultsField.FieldTypeNames.VelocityOut, timeStep);
+                            velocityResult = (double)velBroker2.GetValue(elementID, scenarioID, BoundingVelocityResultsField.FieldTypeNames.VelocityOut, requestedTimeStep);
                             IResultRecordDataBroker depthBroker2 = ResultDataConnection.ResultRecordDataBroker(ResultTableSchemaTypes.BoundingDepthResults);
-                            depthResult = (double)depthBroker2.GetValue(elementID, scenarioID, BoundingDepthResultsField.FieldTypeNames.DepthOut, timeStep);
+                            depthResult = (double)depthBroker2.GetValue(elementID, scenarioID, BoundingDepthResultsField.FieldTypeNames.DepthOut, requestedTimeStep);
                             break;
                         default:
                             return double.NaN;
@@ -197,12 +198,12 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     // Outlet boundaries defer to the basic EGL result rather than computing
                     // bounding values.
                     IResultRecordDataBroker basicEnergyGradeLineBroker = ResultDataConnection.ResultRecordDataBroker(ResultTableSchemaTypes.BasicEnergyGradeLineResults);
-                    return basicEnergyGradeLineBroker.GetValue(elementID, scenarioID, BasicEnergyGradeLineResultsField.FieldTypeNames.EnergyGradeLine, timeStep);
+                    return basicEnergyGradeLineBroker.GetValue(elementID, scenarioID, BasicEnergyGradeLineResultsField.FieldTypeNames.EnergyGradeLine, requestedTimeStep);
                 }
                 else if (((ResultDataConnectionBase)StormSewerResultDataConnection).DomainDataSet.Exists(elementID) && IsBoundaryElementOutfall(elementID))
                 {
                     IResultRecordDataBroker basicEnergyGradeLineBroker = ResultDataConnection.ResultRecordDataBroker(ResultTableSchemaTypes.BasicEnergyGradeLineResults);
-                    return basicEnergyGradeLineBroker.GetValue(elementID, scenarioID, BasicEnergyGradeLineResultsField.FieldTypeNames.EnergyGradeLine, timeStep);
+                    return basicEnergyGradeLineBroker.GetValue(elementID, scenarioID, BasicEnergyGradeLineResultsField.FieldTypeNames.EnergyGradeLine, requestedTimeStep);
                 }
                 else
                 {

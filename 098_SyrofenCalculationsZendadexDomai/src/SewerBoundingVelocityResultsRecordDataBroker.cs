@@ -33,6 +33,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 			Syrofen.Calculations.StormSewer.OutputReader.GravityOutputReaderBase outputReader = outputReaderWrapper.GetOutputReaderFor( scenarioID );
 			if ( outputReader.IsOpen() )
 			{
+				int requestedTimeStep = timeStep;
 				timeStep = ((ZendadexResultDataConnection)StormSewerResultDataConnection).GetTranslatedHydraulicTimeStepIndex( scenarioID, timeStep );
 				if ( -1 == timeStep )
 				{
@@ -57,9 +58,9 @@ namespace Syrofen.Calculations.Zendadex.Domain
 						{
 							// we may have an epsilonized node, try getting results from the system (ie. basic results node)
 							IResultRecordDataBroker velocityResultBroker = ResultDataConnection.ResultRecordDataBroker("BasicVelocityResults");
-							// timeStep is already hydraulic here and goes into the basic broker,
-							// which may translate it again.
-							result = (double)velocityResultBroker.GetValue(elementID, scenarioID, "BasicVelocityResults_Velocity", timeStep);
+							// The caller's time step goes into the basic broker, which translates it
+							// itself.
+							result = (double)velocityResultBroker.GetValue(elementID, scenarioID, "BasicVelocityResults_Velocity", requestedTimeStep);
 						}
 						return result;
 					}

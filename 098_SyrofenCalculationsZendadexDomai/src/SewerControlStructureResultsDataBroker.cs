@@ -37,6 +37,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 			
 			if ( outputReader.IsOpen() && outputReader.IsConduitValid(elementID) )
 			{
+				int requestedTimeStep = timeStep;
 				timeStep = ((ZendadexResultDataConnection)StormSewerResultDataConnection).GetTranslatedHydraulicTimeStepIndex( scenarioID, timeStep );
 				if ( -1 == timeStep )
 				{
@@ -61,9 +62,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
 					default:
 						return outputReader.GetDoubleResult(timeStep, ElementResultType.Conduit, elementID, fieldTypeName);						
 				}
-				// timeStep is already translated here and is translated a second time in the
-				// recursive call.
-				return GetValue( elementID, scenarioID, "ControlStructureResults_IsControlSubmerged", timeStep );
+				// The recursive call gets the caller's time step and translates it itself.
+				return GetValue( elementID, scenarioID, "ControlStructureResults_IsControlSubmerged", requestedTimeStep );
 			}
 			return Double.NaN;
 		}
