@@ -353,11 +353,11 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                 }
                             }
                             
-                            // The dry check indexes depths and RENDATIA by the hydraulic step, while
-                            // the EGL values above are indexed by the uber step.
-                            if (nodeDepths[timeStep] <= .0001)
+                            // The dry check indexes depths and RENDATIA by the uber step, like the
+                            // EGL values above.
+                            if (nodeDepths[uberTimeStepIndex] <= .0001)
                             {
-                                energyGradeLines[uberTimeStepIndex] = hgLines[timeStep];
+                                energyGradeLines[uberTimeStepIndex] = hgLines[uberTimeStepIndex];
                             }
                         }
                         return energyGradeLines;

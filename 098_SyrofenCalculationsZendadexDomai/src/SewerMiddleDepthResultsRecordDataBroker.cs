@@ -103,8 +103,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
             }
             else
             {
-              // The hydraulic index is assumed to lie within the bounding depth series.
-              results[resultIndex] = hydraulicResults[hydraulicTimeStepIndex];
+              // The bounding depth series already follow the uber steps.
+              results[resultIndex] = hydraulicResults[resultIndex];
             }
           }
 
