@@ -73,7 +73,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 case "GVFAashtoHeadlossResults_ExpansionLossControllingPipe":
                     return new int[] { (int)((ResultRecordDataBrokerBase)this).GetValue(elementID, scenarioID, fieldTypeName, 0) };
                 case "GVFAashtoHeadlossResults_IsNonPipedFlowSignifiant":
-                    return new int[] { (int)((ResultRecordDataBrokerBase)this).GetValue(elementID, scenarioID, fieldTypeName, 0 )};
+                    // GetValue returns this flag as a bool, as the EPS series holds it.
+                    return new bool[] { (bool)((ResultRecordDataBrokerBase)this).GetValue(elementID, scenarioID, fieldTypeName, 0 )};
                 default:
                     {
                         // Unknown field names give a single NaN, keeping the one-value shape.
