@@ -141,7 +141,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
                     case "IdahoPipeResults_PipeAbsoluteFlow":
                         retrievedData = (double[])reader.GetFlowsForAllTimeSteps(elementID.ToString((IFormatProvider)CultureInfo.InvariantCulture));
-                        for (int flowInd = 0; flowInd < retrievedData.Length; flowInd++)
+                        for (int flowInd = 0; retrievedData != null && flowInd < retrievedData.Length; flowInd++)
                         {
                             retrievedData[flowInd] = Math.Abs(retrievedData[flowInd]);
                         }
@@ -150,7 +150,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                     case "IdahoPipeResults_PipeMinorHeadloss":
                         retrievedData = (double[])reader.GetVelocitiesForAllTimeSteps(elementID.ToString((IFormatProvider)CultureInfo.InvariantCulture));
                         double minorLoss = GetMinorLoss(elementID, scenarioID);
-                        for (int minorHLInd =0; minorHLInd < retrievedData.Length; minorHLInd++)
+                        for (int minorHLInd =0; retrievedData != null && minorHLInd < retrievedData.Length; minorHLInd++)
                         {
                             // Minor loss is K·v²/64.348, where 64.348 equals 2 × 32.174. Example:
                             // K = 0.5 and v = 4 give 0.5 × 16 / 64.348 ≈ 0.124.
@@ -166,7 +166,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         retrievedData = (double[])reader.GetVelocitiesForAllTimeSteps(elementID.ToString((IFormatProvider)CultureInfo.InvariantCulture));
                         double[] flows = (double[])reader.GetFlowsForAllTimeSteps(elementID.ToString((IFormatProvider)CultureInfo.InvariantCulture));
                         double length = GetLinkLength(elementID, scenarioID);
-                        for (int travelTimeInd = 0; travelTimeInd < retrievedData.Length; travelTimeInd++)
+                        for (int travelTimeInd = 0; retrievedData != null && travelTimeInd < retrievedData.Length; travelTimeInd++)
                         {
                             // Flows and velocities are indexed by the same pressure time step, so
                             // both arrays must be the same length.
