@@ -524,9 +524,9 @@ namespace Syrofen.Calculations.Melrevik
 			ICAreaDataCollection cAreaDataCollection = new CAreaDataCollection( subareas.Count );
 			for ( int index = 0; index < subareas.Count; index++ )
 			{
-				// The percent field is set to the Percent working unit above, so this fraction
-				// times the total area gives the subarea.
-				double subarea = percentOfTotalAreaField.GetDoubleValue( index ) * totalArea;
+				// The percent field is set to the Percent working unit above, so the value is
+				// divided by 100 before it is multiplied by the total area.
+				double subarea = percentOfTotalAreaField.GetDoubleValue( index ) / 100.0 * totalArea;
 				combinedArea += subarea;
 				double runoffCoefficient = runoffCoefficientField.GetDoubleValue( index );
 				cAreaDataCollection.Add( runoffCoefficient, subarea );
@@ -568,7 +568,7 @@ namespace Syrofen.Calculations.Melrevik
 			for ( int index = 0; index < count; index++ )
 			{
 				double percentOfTotalArea = percentOfTotalAreaField.GetDoubleValue( index );
-				subareaAreas[ index ] = percentOfTotalArea * totalArea;
+				subareaAreas[ index ] = percentOfTotalArea / 100.0 * totalArea;
 				int runoffCoefficientDefType = (int)runoffCoefficientDefTypeField.GetValue( index );
 				// Def type 0 takes the entered coefficient. Any other value derives Cv from the
 				// percent impervious, the wetness index and the soil index.
