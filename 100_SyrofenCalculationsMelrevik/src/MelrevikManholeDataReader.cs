@@ -128,6 +128,7 @@ namespace Syrofen.Calculations.Melrevik
                     inlet.InletRationaC = (double)NodeIdCMap[physicalManholeHMiID];
                     if (NodeIdInletMaxRationalFlowMap.Contains(physicalManholeHMiID))
                         inlet.InletMaxRationaFlow = (double)NodeIdInletMaxRationalFlowMap[physicalManholeHMiID];
+                    inlet.InletRunoffMethodType = (int)NodeIdRunoffMethodTypeMap[physicalManholeHMiID];
 
 
                     
@@ -139,7 +140,7 @@ namespace Syrofen.Calculations.Melrevik
                     }; // args
 
                     // Extended data is applied only when the runoff method is neither 0 nor 4.
-                    // Here the inlet was just created, so the method is whatever NewInlet sets.
+                    // The method is the node's, read from the runoff method map above.
                     if (inlet.InletRunoffMethodType != 0 && inlet.InletRunoffMethodType != 4)
                         SetExtendedManholeData(manhole, args);
 
@@ -357,6 +358,7 @@ namespace Syrofen.Calculations.Melrevik
                     inlet.InletRationaC = (double)NodeIdCMap[crossSectionHMiID];
                     if (NodeIdInletMaxRationalFlowMap.Contains(crossSectionHMiID))
                         inlet.InletMaxRationaFlow = (double)NodeIdInletMaxRationalFlowMap[crossSectionHMiID];
+                    inlet.InletRunoffMethodType = (int)NodeIdRunoffMethodTypeMap[crossSectionHMiID];
 
                     // Check for extended manhole data (most will not have this data)
                     object[] args = new object[]
@@ -476,6 +478,7 @@ namespace Syrofen.Calculations.Melrevik
                     inlet.InletRationaC = (double)NodeIdCMap[physicalJunctionChamberHMiID];
                     if (NodeIdInletMaxRationalFlowMap.Contains(physicalJunctionChamberHMiID))
                         inlet.InletMaxRationaFlow = (double)NodeIdInletMaxRationalFlowMap[physicalJunctionChamberHMiID];
+                    inlet.InletRunoffMethodType = (int)NodeIdRunoffMethodTypeMap[physicalJunctionChamberHMiID];
 
                     inlet.TotalInletCA = inlet.InletArea * inlet.InletRationaC;
                     inlet.SystemCA = inlet.TotalInletCA;
