@@ -107,7 +107,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                     String message = TextManager.Current["NonEvenIncrementEndMinusStart", increment, duration, zeroS, duration2];
                     // A second line is appended when the interval has a fractional number of
                     // seconds, showing the same value in plain seconds.
-                    if (!StringLibrary.IsWholeNumber(input.TimeInterval.ToString(), NumberFormatInfo.InvariantInfo))
+                    if (!StringLibrary.IsWholeNumber(input.TimeInterval.ToString(CultureInfo.InvariantCulture), NumberFormatInfo.InvariantInfo))
                     {
                         NumericFormatter secondsFormatter = new NumericFormatter(1, "time_short", Unit.Seconds, "G", 15);
                         NumericConversionHandler secondsHandler = new NumericConversionHandler(Unit.Seconds, secondsFormatter);
