@@ -107,6 +107,36 @@ namespace Syrofen.Calculations.HandH.Tests
         }
 
         /// <summary>
+        /// A 10 acre ILSAX catchment with a pervious and an impervious subarea of 50 percent each: the factory gives it
+        /// the ILSAX loader, which makes each subarea 5 acres, so their sum is the catchment's area and it loads
+        /// without the summed-area error.
+        /// </summary>
+        [Fact]
+        public void AnIlsaxCatchmentWhoseSubareasMakeUpItsAreaLoadsWithoutTheAreaError()
+        {
+            m_model.AddSchema(typeof(StormSewerHHRunTests).Assembly, "IlsaxCatchmentSchema.txt");
+            int catchment = m_model.AddElement(DomainElementType.CatchmentElementManager, "CM-3");
+            Set(catchment, "RunoffMethodType", (int)RunoffMethodTypeEnum.ILSAX);
+            Set(catchment, "Hydrologic_Area", 10.0);
+            var field = (IEditField)m_model.DataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager).DomainElementField("SubareaCollection", "Hydrologic");
+            var subareas = (ICollectionFieldListManager)field.GetValue(catchment);
+            for (int row = 0; row < 2; row++)
+            {
+                subareas.Add();
+                ((IEditField)subareas.Field("CoverType")).SetValue(row, row);
+                ((IEditField)subareas.Field("SubareaCollection_PercentOfTotalArea")).SetValue(row, 50.0);
+                ((IEditField)subareas.Field("SubareaCollection_TcValue")).SetValue(row, 10.0);
+            }
+            field.SetValue(catchment, subareas);
+
+            IHHDataLoader loader = NewFactory().GetDataLoader(new DataHeader(DataType.FRMHYDILSAX, catchment, catchment, "CM-3", string.Empty));
+            var ilsax = (Syrofen.Calculations.HHSolver.Domain.Hydrology.UnitHydrograph.ILSAX.ILSAXCatchment)loader.ReadData();
+
+            Assert.Empty(loader.FatalErrorMessages);
+            Assert.Equal(5.0, Syrofen.Support.Units.Unit.Acres.ConvertFrom(ilsax.ImperviousSubarea.GetAreaSquareFeet(), Syrofen.Support.Units.Unit.SquareFeet), 6);
+        }
+
+        /// <summary>
         /// The whole storm-sewer H&amp;H run of the scenario (the network) through StormSewerHHSolverEngineAdapter, as
         /// the storm-sewer numerical engine makes it: the 100 acre SCS catchment (CN 80, Tc 30 min) under the
         /// scenario's 4 inch 24-hour storm gives a runoff hydrograph with a peak, which the results file keeps.

@@ -297,7 +297,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       double catchmentTotalArea = (double)unifiedArea.GetValue(ID, EngineInput.ActiveScenario);
 
       IUnitizedField percentOfTotalAreaField = cflm.Field("SubareaCollection_PercentOfTotalArea") as IUnitizedField;
-      percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
+      percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessPercent;
 
       IEditField areaField = cflm.Field("SubareaCollection_Area") as IEditField;
       ((IUnitizedField)areaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;
@@ -306,8 +306,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       {
         double percentOfTotalArea = percentOfTotalAreaField.GetDoubleValue(i);
 
-        // Rewrites each row's area as the catchment area times its percent. Percent is taken as a
-        // fraction in the Percent working unit.
+        // Rewrites each row's area as the catchment area times its percent, read as a fraction in
+        // the UnitlessPercent working unit.
         double subareaArea = catchmentTotalArea * percentOfTotalArea;
         areaField.SetValue(i, subareaArea);
       }
@@ -365,7 +365,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       ITimeOfConcentrationCollection tocc = new TimeOfConcentrationCollection();
 
       IUnitizedField percentOfTotalAreaField = cflm.Field("SubareaCollection_PercentOfTotalArea") as IUnitizedField;
-      percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
+      percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessPercent;
 
       IUnitizedField lagTimeField = cflm.Field("SubareaCollection_LagTime") as IUnitizedField;
       lagTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
@@ -383,8 +383,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       {
         int subareaIndex = imperviousIndices[i];
 
-        // The percent field is read in the Percent working unit and multiplied directly by the
-        // area. This assumes the unit yields a fraction, for example 0.25 of 2 acres gives 0.5.
+        // The percent field is read as a fraction in the UnitlessPercent working unit and
+        // multiplied directly by the area, for example 25 percent of 2 acres gives 0.5.
         // Despite its name, areaSquareFeet is in acres, the unit totalArea is read in and the
         // subarea takes.
         areaSquareFeet += totalArea * percentOfTotalAreaField.GetDoubleValue(subareaIndex);
@@ -463,7 +463,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       ITimeOfConcentrationCollection tocc = new TimeOfConcentrationCollection();
 
       IUnitizedField percentOfTotalAreaField = cflm.Field("SubareaCollection_PercentOfTotalArea") as IUnitizedField;
-      percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
+      percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessPercent;
 
       IUnitizedField lagTimeField = cflm.Field("SubareaCollection_LagTime") as IUnitizedField;
       lagTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;

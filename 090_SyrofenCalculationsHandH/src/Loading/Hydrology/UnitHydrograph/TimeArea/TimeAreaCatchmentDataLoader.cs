@@ -356,7 +356,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
       {
          ICollectionFieldListManager subareas = Val<ICollectionFieldListManager>("SubareaCollection");
 
-         IUnitizedField percentAreaField = StormSewerHelperLibrary.UnitizedField(subareas, "SubareaCollection_PercentOfTotalArea", UnitConversionManager.UnitIndex.PercentPercent);
+         IUnitizedField percentAreaField = StormSewerHelperLibrary.UnitizedField(subareas, "SubareaCollection_PercentOfTotalArea", UnitConversionManager.UnitIndex.UnitlessPercent);
          IField coverTypeField = subareas.Field("CoverType");
          IUnitizedField runoffCoefficientField = StormSewerHelperLibrary.UnitizedField(subareas, "SubareaCollection_RunoffCoefficient", UnitConversionManager.UnitIndex.None);
 
@@ -589,7 +589,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
          catchment.TimeAreaMethod = TimeAreaMethod;
          // Area equals the total area times the unitized percent for this row. For example, 25% of
          // 8 acres gives 2 acres.
-         catchment.PerviousArea = (TotalAreaInAcres) * (StormSewerHelperLibrary.GetUnitizedValueAt(subareas, "SubareaCollection_PercentOfTotalArea", index, UnitConversionManager.UnitIndex.PercentPercent));
+         catchment.PerviousArea = (TotalAreaInAcres) * (StormSewerHelperLibrary.GetUnitizedValueAt(subareas, "SubareaCollection_PercentOfTotalArea", index, UnitConversionManager.UnitIndex.UnitlessPercent));
          catchment.TimeMode = TimeModeType.Unspecified;
          catchment.TimeOfConcentration = tocCollection;
          catchment.LocalStormEvent = parent.LocalStormEvent;
