@@ -230,19 +230,16 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 				aReportingTimeStep = (ReportingTimeStep)m_timeSteps[i];
 				if (aReportingTimeStep.ReportType == 1)
 				{
-					if (aReportingTimeStep.HydraulicStep != 0)
-					{
-						prevReportingTimeStep = (ReportingTimeStep)m_timeSteps[i+1];
-						prevHydStep = prevReportingTimeStep.HydraulicStep;
-						// The distance forward to the next range's start must be a whole number
-						// of report steps: 7200 - 3600 = 3600 with step 900 leaves remainder 0 and
-						// passes.
-						diff = (prevHydStep - aReportingTimeStep.HydraulicStep);
-						remainder = 0;
-						Math.DivRem(diff, aReportingTimeStep.ReportStep, out remainder);
-						if (remainder != 0)
-							return false;
-					}
+					prevReportingTimeStep = (ReportingTimeStep)m_timeSteps[i+1];
+					prevHydStep = prevReportingTimeStep.HydraulicStep;
+					// The distance forward to the next range's start must be a whole number
+					// of report steps: 7200 - 3600 = 3600 with step 900 leaves remainder 0 and
+					// passes.
+					diff = (prevHydStep - aReportingTimeStep.HydraulicStep);
+					remainder = 0;
+					Math.DivRem(diff, aReportingTimeStep.ReportStep, out remainder);
+					if (remainder != 0)
+						return false;
 				}
 			}
 

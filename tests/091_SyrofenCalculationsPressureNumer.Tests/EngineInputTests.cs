@@ -40,6 +40,13 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine.Tests
             steps.AddReportingTimeStep(new ReportingTimeStep(0, 4000, 0));
 
             Assert.False(steps.ValidateConstantStepsFactorIntoConstantDuration());
+
+            // The same for the first range, which starts at 0.
+            var fromStart = new ReportingTimeSteps();
+            fromStart.AddReportingTimeStep(new ReportingTimeStep(1, 0, 900));
+            fromStart.AddReportingTimeStep(new ReportingTimeStep(0, 4000, 0));
+
+            Assert.False(fromStart.ValidateConstantStepsFactorIntoConstantDuration());
         }
 
         // The gas-law hydropneumatic tank holds its initial liquid volume at its initial level, and
