@@ -200,7 +200,7 @@ namespace Syrofen.Calculations.HHSolver.Library
 					SectS = 10;
 					// The check runs on the raw label, not the normalized one, because the 0xFF
 					// marker character is part of the caller's label and is removed from the
-					// normalized label before matching. With the marker the page moves from main section 1100 to
+					// normalized label before matching. The marker moves the page from 1100 to
 					// 1200, placing it with the rainfall and IDF pages instead of the design storm
 					// pages.
 					if (TagLabel.Contains((char)0xff))

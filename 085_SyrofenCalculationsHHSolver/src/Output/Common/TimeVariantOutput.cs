@@ -527,7 +527,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Common {
 					double[] minMaxArray = minMax[fieldType];
 
 					OutputHydrograph curve = element.Value[i];
-					// The flows are copied without NaN gaps before sorting so the stored series keeps its time
+					// Non-NaN flows are copied before sorting so the stored series keeps its time
 					// order. A padded series with no points leaves the running min/max unchanged.
 					double[] flows = Array.FindAll(curve.Flows, f => !double.IsNaN(f));
 					Array.Sort(flows);

@@ -113,7 +113,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.SBU
          RunoffDepthOutput = new RunoffDepthOutput(tRainStartSeconds, h.tSCS, h.DurStorm, rows);
 
          // Runs at least to the end of the rainfall record, then keeps going while routed flow
-         // stays above 0.0044 so the recession tail is captured, up to 40000 rows.
+         // stays above 0.0044 so the recession tail is captured, up to 39999 rows.
          while (t < 39999 && (h.Stormt <= tRainStartSeconds + (h.nRainPts - 1) * tRainStepSeconds || Q[t] > 0.0044))
          {
             t = t + 1;
@@ -133,7 +133,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.SBU
          //Add Base flow
          h.QpH = h.Qp;
          AddRunoffBaseFlow(h.ReachBaseFlow, h.BaseflowHydrograph, ref h.nHYGpts, ref h.tHYGstart, ref h.tHYGstep, ref Q, ref h.QpH);
-         // Peak is recorded after base flow is added, so QpH and Qp hold the peak including base flow.
+         // Peak is recorded after base flow is added, so QpH and Qp both include base flow.
          h.Qp = h.QpH;
 
          // End zeros are trimmed only when a non-negligible peak exists; an all-zero hydrograph

@@ -493,7 +493,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
             var resizedQ = new double[HYGdata.nHYGpts + 1];
             double t2Start = 0;
             double t2Step = HYGdata.tHYGstep;
-            double t2End = HYGdata.tHYGend;
+            double t2End;
             int t2Pts = 1;
             //add it up at new time points
             int zero1 = 0;
