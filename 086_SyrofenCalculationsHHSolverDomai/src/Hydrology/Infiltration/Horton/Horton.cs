@@ -101,7 +101,6 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydrology.Infiltration.Horton
             else if (MaxInfiltrationVolumeExceededDuringTimeStep(deltaF, incP))
             {
                 _MaxInfiltrationVolumeExceeded = true;
-                double actualFAdded = incP > deltaF ? deltaF : incP;
 
                 // This is the part of the step that fits under the cap. For example, with a cap of
                 // 2.0, 1.9 infiltrated so far, and 0.3 added, inf is the remaining 0.1.
