@@ -23,7 +23,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Hydraulics
         public static void GetHeadwaterRange(IDomainDataSet domainDataSet, int pondID, out double minimum, out double maximum)
         {
             IMontanaPondFieldAccessor pondFieldAccessor = new MontanaPondFieldAccessorFromPond(domainDataSet);
-            GetHeadwaterRangeImpl(domainDataSet, pondFieldAccessor, pondID, out minimum, out maximum);
+            GetHeadwaterRangeImpl(pondFieldAccessor, pondID, out minimum, out maximum);
         }
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Hydraulics
         public static void GetHeadwaterRangeFromPondMakerPond(IDomainDataSet domainDataSet, int pondMakerID, out double minimum, out double maximum)
         {
             IMontanaPondFieldAccessor pondFieldAccessor = new MontanaPondFieldAccessorFromPondMaker(domainDataSet);
-            GetHeadwaterRangeImpl(domainDataSet, pondFieldAccessor, pondMakerID, out minimum, out maximum);
+            GetHeadwaterRangeImpl(pondFieldAccessor, pondMakerID, out minimum, out maximum);
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Hydraulics
         /// <summary>
         /// Returns NaN for both values when the pond uses a volume type not listed in the switch.
         /// </summary>
-        private static void GetHeadwaterRangeImpl(IDomainDataSet domainDataSet, IMontanaPondFieldAccessor pondFieldAccessor, int elementID, out double minimum, out double maximum)
+        private static void GetHeadwaterRangeImpl(IMontanaPondFieldAccessor pondFieldAccessor, int elementID, out double minimum, out double maximum)
         {
             minimum = Double.NaN;
             maximum = Double.NaN;
@@ -94,7 +94,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Hydraulics
                     GetTrapezoidalMinMax(pondFieldAccessor, elementID, out minimum, out maximum);
                     break;
                 case VolumeType.StorageChamber:
-                    GetStorageChamberMinMax(pondFieldAccessor, domainDataSet, elementID, out minimum, out maximum);
+                    GetStorageChamberMinMax(pondFieldAccessor, elementID, out minimum, out maximum);
                     break;
             }
         }
@@ -192,7 +192,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Hydraulics
         /// The fields come from the accessor, so they match the kind of element that the ID
         /// refers to, a pond or a pond maker.
         /// </summary>
-        private static void GetStorageChamberMinMax(IMontanaPondFieldAccessor pondFieldAccessor, IDomainDataSet domainDataSet, int pondID, out double minimum, out double maximum)
+        private static void GetStorageChamberMinMax(IMontanaPondFieldAccessor pondFieldAccessor, int pondID, out double minimum, out double maximum)
         {
             minimum = Double.NaN;
             maximum = Double.NaN;

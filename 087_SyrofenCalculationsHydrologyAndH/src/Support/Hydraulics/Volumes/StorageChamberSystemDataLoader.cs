@@ -60,7 +60,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Hydraulics
 			// been reported there, so there is nothing further to check.
 			IStorageChamberSystem chamber = ReadData() as IStorageChamberSystem;
 			if (chamber == null)
+			{
 				return;
+			}
 			ValidateCriticalData(chamber);
 		}
 
