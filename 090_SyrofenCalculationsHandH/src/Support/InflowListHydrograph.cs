@@ -57,8 +57,8 @@ namespace Syrofen.Calculations.HandH.Support
             ICalculationOptionsManager stormSewerCalcOptionsManager = DomainDataSet.ScenarioManager.CalculationOptionsManager(DynamicDomainHelper.GetCalcOptionEngineName(DomainDataSet));
             int stormSewerCalcOptionsId = ((IScenario)DomainDataSet.ScenarioManager.Element(scenarioID)).CalculationOptionsID(DynamicDomainHelper.GetCalcOptionEngineName(DomainDataSet));
 
-            // Simulation duration is converted from seconds to hours and rounded to a whole hour,
-            // away from zero. For example, 5400 s gives 1.5 h, which rounds to 2 h.
+            // Simulation duration is converted from hours to seconds and rounded to a whole second,
+            // away from zero. For example, 1.5 h gives 5400 s.
             double hoursSimulationDuration = Math.Round(Unit.Seconds.ConvertFrom(SimulationDurationLibrary.GetSimulationDuration(stormSewerCalcOptionsManager, stormSewerCalcOptionsId), Unit.Hours), 0, MidpointRounding.AwayFromZero);
 
             IField inflowTypeField = inflowList.Field("InflowType");

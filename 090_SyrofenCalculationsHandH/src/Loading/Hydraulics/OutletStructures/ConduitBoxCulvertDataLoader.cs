@@ -3,7 +3,6 @@ using Syrofen.Calculations.HHSolver.Domain.Hydraulics.OutletStructures;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.StormSewer.Support.Components.Hydraulics;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;

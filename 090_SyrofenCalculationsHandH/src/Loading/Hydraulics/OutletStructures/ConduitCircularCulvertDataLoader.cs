@@ -5,7 +5,6 @@ using Syrofen.Calculations.Support;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletStructures;
 using Syrofen.Domain;
-using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.StormSewer.Support.Components.Hydraulics;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;

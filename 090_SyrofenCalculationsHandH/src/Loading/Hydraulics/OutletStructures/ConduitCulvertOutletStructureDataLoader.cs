@@ -75,7 +75,9 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
       // left empty, which the structure count check reports.
       IDataHeader culvHeader = ReadCulvert(null, -1);
       if (culvHeader == null)
+      {
         return cos;
+      }
       culvHeader.Tag = new object[] { cos, Topology };
       // The culvert's id is its position in the composite, which is zero here because nothing has
       // been added yet.
