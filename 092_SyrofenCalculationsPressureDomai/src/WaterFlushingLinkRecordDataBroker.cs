@@ -104,13 +104,12 @@ namespace Syrofen.Calculations.Pressure.Domain {
                                      && stress) ? true : false;
                         }
 
-                // Study fields are answered by the cross-area reader for the active flushing
-                // study, so scenarioID is swapped for the study ID here. Any other unknown field
-                // throws.
+                // Study fields are answered below by the cross-area reader for the active
+                // flushing study. Any other unknown field throws.
                 if (fieldTypeName.Equals(WaterResultFields.IdahoPipeFlushingResults_StudyMaxAchievedVelocity) ||
                     fieldTypeName.Equals(WaterResultFields.IdahoPipeFlushingResults_StudyShearStressMaximumAchieved) ||
                     fieldTypeName.Equals(WaterResultFields.IdahoPipeFlushingResults_StudyFlushingEventId)) {
-                    scenarioID = resultDataConnection.ActiveFlushingStudyID;
+                    // Answered by the cross-area reader below.
                 } else {
 					throw new IndexOutOfRangeException();
 				}
