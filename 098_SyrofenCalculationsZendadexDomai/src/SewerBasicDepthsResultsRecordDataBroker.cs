@@ -253,17 +253,15 @@ namespace Syrofen.Calculations.Zendadex.Domain
         private double GetTankMaxDepth(int elementID, int scenarioID) 
         {
             bool absoluteElevation = (int)m_OperatingRangeTypeField.GetValue(elementID) == (int)Syrofen.Calculations.Pressure.OperatingRangeType.Elevations;
-            double minElevation, maxElevation;
+            double maxElevation;
 
             if (absoluteElevation)
             {
-                minElevation = m_MinElevationField.GetDoubleValue( elementID );
                 maxElevation = m_MaxElevationField.GetDoubleValue( elementID );
             }
             else
             {
                 double baseElevation = m_BaseElevationField.GetDoubleValue( elementID );
-                minElevation = m_MinLevelField.GetDoubleValue( elementID ) + baseElevation;
                 maxElevation = m_MaxLevelField.GetDoubleValue( elementID ) + baseElevation;
             }
 

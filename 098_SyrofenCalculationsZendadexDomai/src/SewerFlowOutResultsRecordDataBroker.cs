@@ -184,17 +184,13 @@ namespace Syrofen.Calculations.Zendadex.Domain
          else if ((DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == DomainElementType.CatchmentElementManager)
          {
             IDomainElementField inflowNodeField = (IDomainElementField)ResultDataConnection.DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager).DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
-            int outflowNodeID = 0;
             object fieldValue = inflowNodeField.GetValue(elementID);
-            // A missing or non-integer outflow node value returns NaN before the cast, which would
-            // otherwise throw.
+            // A missing or non-integer outflow node value returns NaN.
             if (fieldValue == null || (fieldValue is int) == false)
             {
                // Some catchments have no outflow node ID value.
                return Double.NaN;
             }
-            
-            outflowNodeID = (int)fieldValue;
 
             ICatchmentOutputReader ppkReader = ((CSDResultDataConnectionBase)ResultDataConnection).DMWHydrographOutputReader(scenarioID);
             // Results are checked against the catchment ID.

@@ -48,7 +48,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             return double.NaN;
                         }
                     }
-                    //It was never used in EPS, but getValue with time step is called in many places, so it should be safe work around.
+                    //Also used in EPS for the downstream conduit velocity and velocity head; getValue with time step is called in many places.
                     hydraulicTimeStepIndex = ((ZendadexResultDataConnection)StormSewerResultDataConnection).GetTranslatedHydraulicTimeStepIndex(scenarioID, timeStep);
                     if (hydraulicTimeStepIndex == -1)
                     {

@@ -104,8 +104,8 @@ namespace Syrofen.Calculations.Zendadex.Domain
 				if (!(gravityOutputReader is SewerGravityEPSOutputReader))
 				{
 					// This field is a bool and PumpResultControlStatus is an int; each must be
-					// unboxed as its own type, because the plain double cast at the end would
-					// throw for them.
+					// unboxed as its own type to keep its own array type, and the plain double
+					// cast at the end would throw for the bool.
 					if (fieldTypeName == "IdahoPumpResults_PumpExceedsOperatingRange")
 					{
 						object result = GetValue(elementID, scenarioID, fieldTypeName, 0);
