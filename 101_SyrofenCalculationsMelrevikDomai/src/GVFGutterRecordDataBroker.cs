@@ -32,7 +32,6 @@ namespace Syrofen.Calculations.Melrevik.Domain
 		public override object GetValue( int elementID, int scenarioID, string fieldTypeName, int timeStep )
 		{
 			// The active-topology check uses the requested scenario's topology.
-			int activeScenarioId = StormSewerResultDataConnection.DomainDataSet.ScenarioManager.ActiveScenarioID;
 			IScenario scenario = ( IScenario )StormSewerResultDataConnection.DomainDataSet.ScenarioManager.Element( scenarioID );
 			int activeTopologyId = scenario.AlternativeID( "HMIActiveTopology" );
 			IField isActiveNodeIdField = StormSewerResultDataConnection.DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.GutterLinkElementManager, activeTopologyId );
