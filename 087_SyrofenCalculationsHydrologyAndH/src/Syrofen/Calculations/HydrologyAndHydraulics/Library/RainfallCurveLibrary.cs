@@ -605,8 +605,6 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Library
                     adoubleNewTimes[i] = dbltime;
                     adoubleNewCumulative[i] = adoubleCumulative[lngIndex];
                 }
-
-                dbltime += adoubleNewTimeStep;
             }
         }
 
