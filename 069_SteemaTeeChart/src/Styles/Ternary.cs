@@ -34,7 +34,6 @@ namespace Steema.TeeChart.Styles {
 		internal Point[] FLeftPoints;
 		internal Point[] FRightPoints;
 		internal Point[] FBottomPoints;
-		internal Point[] FPlotPoints;
 		internal double FPercentCoeff;
 		internal TernaryLegendStyle FTernaryLegendStyle;
 		internal TernaryMarkStyle FTernaryMarkStyle;
@@ -413,11 +412,6 @@ namespace Steema.TeeChart.Styles {
 				this.OnGetPointerStyle(index, ref pointerStyle, ref valueColor);
 
         Point p = this.CalcPointFromValues(this.XValues[index], this.YValues[index], this.ZValues[index]);
-				// Appends the pixel position of this point to FPlotPoints. Points skipped because
-				// they are transparent or the pointer is hidden are not added.
-				FPlotPoints = (Point[])Utils.SetLength(FPlotPoints, FPlotPoints.Length + 1, typeof(Point));
-        ref Point f = ref FPlotPoints[FPlotPoints.Length - 1];
-				f = p;
 				// In Bubble style the pointer size is set from the radius of each point before
 				// drawing, so HorizSize and VertSize keep the value from the last bubble drawn.
 				if (this.FTernaryStyle == TernaryStyle.Bubble)
@@ -488,10 +482,6 @@ namespace Steema.TeeChart.Styles {
 				this.IPolyList[this.IPolyList.GetLength(0) - 1] = this.boundingPoly;
 			}
 			this.DrawAxes();
-			// FPlotPoints is emptied here and then grown by one entry for each visible point drawn
-			// in DrawValue. Its indices match value indices only when every point from index 0
-			// was drawn.
-			this.FPlotPoints = (Point[])Utils.SetLength(this.FPlotPoints, 0, typeof(Point));
 			// paletteLength is captured before GeneratePalette so that loop runs over a fixed
 			// count.
 			this.paletteLength = Palette.Count;
