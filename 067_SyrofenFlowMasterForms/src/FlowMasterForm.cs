@@ -150,11 +150,7 @@ namespace Syrofen.FlowMaster.Forms
                     {
 						// Every deleted id is compared. A form whose m_ElementID is still
 						// -1 closes on any deletion in its own project.
-						bool elementDeleted = m_ElementID == -1;
-						foreach (int deletedId in e.ElementIds)
-							if (deletedId == m_ElementID)
-								elementDeleted = true;
-						if (elementDeleted)
+						if (e.ElementIds.Contains(m_ElementID) || m_ElementID == -1)
 							Close();
                     }
 				}
