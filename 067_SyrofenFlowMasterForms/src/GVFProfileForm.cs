@@ -362,10 +362,8 @@ namespace Syrofen.FlowMaster.Forms
 
       private void GVFProfileForm_SizeChanged(object sender, System.EventArgs e)
       {
+         // The repaint this queues draws at the panel's new size, as Draw sets the pane itself.
          this.Invalidate();
-         // Match the drawing extents to the panel's current size so the on-screen profile scales
-         // with the window. Copy and the report image set a fixed 600 x 300 pane instead.
-         m_GVFProfile.SetDrawingPane(20, 150, 20, 150, panelDrawingPane.Width, panelDrawingPane.Height);
       }
 
       private void barItemPrintPreview_Click(object sender, System.EventArgs e)
