@@ -72,11 +72,7 @@ namespace Bentley.EngineeringContent.SelectionCriteria.Tests
 		[Fact]
 		public void MatchesLikePatternsAndMissingProperties()
 		{
-			ECPrimitivePropertyValueCriteria like = new ECPrimitivePropertyValueCriteria("Label", EC.StringType, ECPropertyComparisonOperations.PROPCOMP_Like);
-			ECStringValue pattern = new ECStringValue(new ECProperty("Label", EC.StringType), null, -1);
-			pattern.StringValue = "P-%";
-			like.ComparisonValue = pattern;
-			ECCriteriaEvaluator evaluator = ECCriteriaEvaluator.CreateFromECCriteria(like);
+			ECCriteriaEvaluator evaluator = LabelLike("P-%");
 			Assert.True(evaluator.Match(Make(s_pipe, 0.2, "P-12")));
 			Assert.False(evaluator.Match(Make(s_pipe, 0.2, "C-12")));
 
