@@ -145,15 +145,7 @@ namespace Syrofen.Calculations.GVFSolver
             switch (gutterShapeType)
             {
                 case GutterShapeTypeEnum.TrapezoidalGutter:
-                    TrapezoidalSection tempGutterSectionCalculator = new TrapezoidalSection();
-                    double ditchBottomWidth=aGutter.DitchBottomWidth;
-                    double leftSlope = aGutter.LeftSideSlope;
-                    double rightSlope = aGutter.RightSideSlope;
-                    tempGutterSectionCalculator.ChannelSlope = aGutter.GutterLongSlope;
-                    tempGutterSectionCalculator.Roughness = aGutter.GutterManning;
-                    tempGutterSectionCalculator.BottomWidth = ditchBottomWidth;
-                    tempGutterSectionCalculator.LeftSideSlope = leftSlope;
-                    tempGutterSectionCalculator.RightSideSlope = rightSlope;
+                    FreeSurfaceSection tempGutterSectionCalculator = InitializeGutterSectionCalculator(aGutter);
                     tempGutterSectionCalculator.FlowDischarge = gutterUniformFlow;
 
                     if (tempGutterSectionCalculator.ChannelSlope <= 0 || tempGutterSectionCalculator.Roughness <= 0)
