@@ -23,8 +23,9 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
 			{
 				int linkId = linkIds[i];
 				double resultValue;
-				// IsLinkValid also accepts gutter IDs, which have no section map entry; they get NaN.
-				if( OutputReader.IsLinkValid( linkId ) && OutputReader.ElementIDIndexMap.LinkIdFirstSectionIndexMap.Contains( linkId ) )
+				// Only links with a section map entry have results here; other IDs, gutters among
+				// them, get NaN.
+				if( OutputReader.ElementIDIndexMap.LinkIdFirstSectionIndexMap.Contains( linkId ) )
 				{
 					bool isForwardInUI;
 					int resultIndex, startSectionIndex, endSectionIndex, sectionCount, endSectionResultIndex;

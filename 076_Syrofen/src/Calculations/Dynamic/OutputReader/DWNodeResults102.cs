@@ -39,9 +39,9 @@ namespace Syrofen.Calculations.Dynamic.OutputReader
                 // NaN marks a node with no section in this file; callers must test with
                 // Double.IsNaN, since NaN never compares equal to itself.
                 double result = Double.NaN;
-                // IsNodeValid also accepts pump IDs, but only section-mapped nodes have an index
-                // here; a pump-only ID has no map entry and keeps the NaN result.
-                if (OutputReader.IsNodeValid(nodeId) && OutputReader.ElementIDIndexMap.NodeIdSectionIndexMap.Contains(nodeId))
+                // Only section-mapped nodes have an index here; any other ID, a pump-only ID among
+                // them, has no map entry and keeps the NaN result.
+                if (OutputReader.ElementIDIndexMap.NodeIdSectionIndexMap.Contains(nodeId))
                 {
                     // The node's section index selects its value from the all-sections array read
                     // once above, so one file read serves every requested node.
