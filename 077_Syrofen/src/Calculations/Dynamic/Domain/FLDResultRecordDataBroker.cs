@@ -74,21 +74,21 @@ namespace Syrofen.Calculations.Dynamic.Domain
                 {
                     case "BasicOverflowingResults_EverOverflowing":  
                         {
+                            int statusValue;
                             // Gutters are indexed separately from pipe sections. Looking a gutter
                             // up in the pipe section maps would fail or point at another element.
                             if (FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GutterLinkElementManager)
                             {
                                 sectionIndex = (int)outputReader.ElementIDIndexMap.GutterIdGutterIndexMap[elementID];
+                                statusValue = outputReader.Summary.GetAccumulatedGutterStatus(sectionIndex);
                             }
                             else
                             {
                                 // For a pipe, overflow is judged on its last section only, both
                                 // here and in the over-time method.
                                 sectionIndex = (int)outputReader.ElementIDIndexMap.LinkIdLastSectionIndexMap[elementID];
+                                statusValue = outputReader.Summary.GetAccumulatedSectionStatus(sectionIndex);
                             }
-                            int statusValue = FLDResultDataConnection.DomainDataSet.DomainElementTypeID(elementID) == (int)DomainElementType.GutterLinkElementManager
-                                ? outputReader.Summary.GetAccumulatedGutterStatus(sectionIndex)
-                                : outputReader.Summary.GetAccumulatedSectionStatus(sectionIndex);
                             return ((statusValue & (int)ElementStatus.IsOverflowing) == (int)ElementStatus.IsOverflowing);
                         }
                     case "BasicOverflowingResults_IsOverflowing":
