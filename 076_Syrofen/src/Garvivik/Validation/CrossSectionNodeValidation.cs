@@ -18,7 +18,6 @@ namespace Syrofen.Garvivik.Validation
     {
         private int id;
         CrossSectionNodeElement crossEle = null;
-        private double[] stations;
         protected InflowValidation inflowValidate;
         private IField inflowCountField;
 
@@ -58,13 +57,12 @@ namespace Syrofen.Garvivik.Validation
             // Notifications from all steps are added to the caller's list rather than to a list
             // owned by this class.
             base.UserNotifications = userNotificationList;
-            // The cached element and the stations are cleared on every call, because one instance
-            // is reused for many node ids and must not keep the previous node's data.
+            // The cached element is cleared on every call, because one instance is reused for
+            // many node ids and must not keep the previous node's data.
             crossEle = null;
             // The id is set before any validation step runs, because the CrossSectionNodeElement
             // property and every step read it.
             this.id = id;
-            this.stations = null;
             // Inflow, cross-section data and roughness are checked in this order, and all
             // notifications go into the list passed in.
             this.ValidateInflow();
@@ -447,10 +445,10 @@ namespace Syrofen.Garvivik.Validation
                     "IrregularChannelCollection", "Physical");
                 ICollectionFieldListManager irregularChannelCollectionList = (ICollectionFieldListManager)irregularChannelCollectionField.GetValue(id);
                 IField collectionStationField = irregularChannelCollectionList.Field("IrregularChannelCollection_Station");
-                this.stations = ValidationUtility.GetValuesFromHashtable(collectionStationField.GetValues());
-                // The bank stations are checked only when more than three stations are held in
-                // this.stations.
-                if (this.stations != null && this.stations.Length > 3)
+                double[] stations = ValidationUtility.GetValuesFromHashtable(collectionStationField.GetValues());
+                // The bank stations are checked only when the channel has more than three
+                // stations.
+                if (stations != null && stations.Length > 3)
                 {
                     IUnitizedField leftBankStation = domainEleManager.DomainElementField(
                         "IrregularChannelType_LeftBankStation", "Physical") as IUnitizedField;
