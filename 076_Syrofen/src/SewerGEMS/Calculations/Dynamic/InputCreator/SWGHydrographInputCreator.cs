@@ -726,18 +726,18 @@ namespace Syrofen.SewerGEMS.Calculations.Dynamic.InputCreator
 		private void WritePatternLoad(int branchNumber, int sectionNumUp, double baseLoad, int patternId, ref bool firstNodeWithHydro,
 			bool isDryWeather)
 		{
-			if(patternId != 0 && firstNodeWithHydro)
-			{
-				SW.WriteLine("Time Series Data (T.S. J/I/NP/TYPE)");
-				firstNodeWithHydro = false;
-			}
-			else if(patternId != 0)
-			{
-				SW.WriteLine();
-			}
-
 			if(patternId != 0)
 			{
+				if(firstNodeWithHydro)
+				{
+					SW.WriteLine("Time Series Data (T.S. J/I/NP/TYPE)");
+					firstNodeWithHydro = false;
+				}
+				else
+				{
+					SW.WriteLine();
+				}
+
 				// The pattern is referenced by its index in the pattern list, which is also the
 				// order WriteAllUsedPatterns writes them.
 				int patternIndex = swgInputData.PatternData.GetPatternIndex(patternId);
