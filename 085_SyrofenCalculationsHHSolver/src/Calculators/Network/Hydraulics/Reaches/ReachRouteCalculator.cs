@@ -691,10 +691,11 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
                 var dRows = mCALCpointer[CALCnum].nRows;
                 if (dRows > RowMax)
                 {
-                    xSecE = ResizeRows(xSecE, ChanArrayStart + 1, dRows + 2 + 1); //same storage locations may overlap
-                    xSecQ = ResizeRows(xSecQ, ChanArrayStart + 1, dRows + 2 + 1);
-                    xSecA = ResizeRows(xSecA, ChanArrayStart + 1, dRows + 2 + 1);
-                    xSecFT = ResizeRows(xSecFT, ChanArrayStart + 1, dRows + 2 + 1);
+                    ArrayObject arrayObj = new ArrayObject();
+                    xSecE = arrayObj.ReDimension(xSecE, ChanArrayStart + 1, dRows + 2 + 1); //same storage locations may overlap
+                    xSecQ = arrayObj.ReDimension(xSecQ, ChanArrayStart + 1, dRows + 2 + 1);
+                    xSecA = arrayObj.ReDimension(xSecA, ChanArrayStart + 1, dRows + 2 + 1);
+                    xSecFT = arrayObj.ReDimension(xSecFT, ChanArrayStart + 1, dRows + 2 + 1);
                     RowMax = dRows;
                 }
                 DpthChn[i] = dRows;
@@ -802,16 +803,6 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
                 //now use level pool routing to calculate initial conditions
                 Calculators.Library.Network.NetworkLibrary.ComputeInitialConditions(FormReachData, null, nElev, LevelPool, HYGdata, HasAreas, nVols, TableElv, TableVol, TableArea, TableVoids);
             }
-        }
-
-        private double[,] ResizeRows(double[,] src, int nSec, int nRows)
-        {
-            var dst = new double[nSec, nRows];
-            if (src == null) return dst;
-            for (int a = 0; a < src.GetLength(0) && a < nSec; a++)
-                for (int b = 0; b < src.GetLength(1) && b < nRows; b++)
-                    dst[a, b] = src[a, b];
-            return dst;
         }
 
         //calculate the average inflow for this routing
