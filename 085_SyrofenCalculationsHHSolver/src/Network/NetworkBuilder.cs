@@ -685,11 +685,8 @@ namespace Syrofen.Calculations.HHSolver.Network
         private int GetHYGnumFor(int ownerID, int id)
         {
             int HYGnum = 0;
-            // This key matches UpdateCache, which stores entries under (OwnerID, ID), or (ID,
-            // ID) when OwnerID is 0.
-            Pair key = new Pair(ownerID, id);
-            if (ownerID == 0)
-                key = new Pair(id, id);
+            // This key matches UpdateCache, which stores entries under the same CacheKey.
+            Pair key = CacheKey(ownerID, id);
 
             // The maps are searched in order: misc, then node, then link. The first match wins,
             // and 0 is returned if none match.
@@ -1961,10 +1958,7 @@ namespace Syrofen.Calculations.HHSolver.Network
 
         private void UpdateCache(IDataHeader header, int nHYGpointer)
         {
-            // A header whose OwnerID is 0 is cached under (ID, ID).
-            Pair key = new Pair(header.OwnerID, header.ID);
-            if (header.OwnerID == 0)
-                key = new Pair(header.ID, header.ID);
+            Pair key = CacheKey(header.OwnerID, header.ID);
 
             IDataLoader dataLoader = header as IDataLoader;
             header.HYGnum = nHYGpointer;
@@ -1981,6 +1975,14 @@ namespace Syrofen.Calculations.HHSolver.Network
             {
                 Engine.Current.CalculationSettings.Data.MiscMap[key] = header;
             }
+        }
+
+        /// <summary>
+        /// The key a header is cached under: (OwnerID, ID), or (ID, ID) when OwnerID is 0.
+        /// </summary>
+        private static Pair CacheKey(int ownerID, int id)
+        {
+            return ownerID == 0 ? new Pair(id, id) : new Pair(ownerID, id);
         }
         private void NumCodeStoreID(int nLinkNodes, IDictionary<int, IDataHeader> NodeLinkMap, IDictionary<Pair, int> NodeIDToIndexMap, IDataHeader NodeLink)
         {
