@@ -1554,28 +1554,13 @@ namespace Syrofen.Calculations.HHSolver.Network
                             timer.Start();
                         }
 
-                        if (Engine.Current.EngineConfiguration.StoreMinimalResults)
+                        // Earlier duplicates in ClusterList are set to -1 in place.
+                        if (ClusterList[End] != -1)
                         {
-                            if (ClusterList[End] != -1)
+                            for (int Order = End - 1; Order >= 1; Order--)
                             {
-                                // Earlier duplicates in ClusterList are set to -1 in place, as
-                                // in the other branch.
-                                int target = ClusterList[End];
-                                for (int removalIndex = End - 1; removalIndex >= 1; --removalIndex)
-                                    if (ClusterList[removalIndex] == target)
-                                        ClusterList[removalIndex] = -1;
-                            }
-
-                        }
-                        else
-                        {
-                            if (ClusterList[End] != -1)
-                            {
-                                for (int Order = End - 1; Order >= 1; Order--)
-                                {
-                                    if (ClusterList[Order] == ClusterList[End])
-                                        ClusterList[Order] = -1;
-                                }
+                                if (ClusterList[Order] == ClusterList[End])
+                                    ClusterList[Order] = -1;
                             }
                         }
                         --End;
