@@ -253,7 +253,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph
                 }
             }
 
-            InputData.At = catchment.PerviousArea + (catchment.AdvancedOptions.ImperviousArea.UseImperviousArea ? catchment.AdvancedOptions.ImperviousArea.ImperviousArea : 0.0);
+            InputData.At = catchment.TotalArea;
             InputData.ReachBaseFlow = catchment.AdvancedOptions.BaseFlow;
             InputData.BaseflowHydrograph = catchment.AdvancedOptions.BaseflowHydrograph;
         }
