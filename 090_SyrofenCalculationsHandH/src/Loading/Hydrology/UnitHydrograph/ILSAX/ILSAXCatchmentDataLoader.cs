@@ -81,13 +81,9 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       // acres. It is compared below with the unified area read in acres.
       totalArea = Unit.Acres.ConvertFrom(totalArea, Unit.SquareFeet);
 
-      IResultNonTimeVariantField unifiedArea = DomainDataSet.FieldManager.ResultField("GravityDerivedPolygonResults_UnifiedArea", "GravityDerivedEngine", "GravityDerivedPolygonResults") as IResultNonTimeVariantField;
-
-      ((IUnitizedField)unifiedArea).WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
-
-      // Read after the working unit is set, so this value is in acres. The subarea reads of the
-      // unified area in this class set acres too, the unit the subareas take.
-      double catchmentTotalArea = (double)unifiedArea.GetValue(ID, EngineInput.ActiveScenario);
+      // Read in acres, like the subarea reads of the unified area in this class, the unit the
+      // subareas take.
+      double catchmentTotalArea = GetUnifiedAreaInAcres();
 
       ilsaxCatchment.PerviousAndSupplementalSubarea = perviousAndSupplementalSubarea as IILSAXPerviousAndSupplementalSubarea;
       ilsaxCatchment.SoilType = soilType;
@@ -332,9 +328,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
 
     private ISubarea NewImperviousSubarea()
     {
-      IResultNonTimeVariantField unifiedArea = DomainDataSet.FieldManager.ResultField("GravityDerivedPolygonResults_UnifiedArea", "GravityDerivedEngine", "GravityDerivedPolygonResults") as IResultNonTimeVariantField;
-      ((IUnitizedField)unifiedArea).WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
-      double catchmentArea = (double)unifiedArea.GetValue(ID, EngineInput.ActiveScenario);
+      double catchmentArea = GetUnifiedAreaInAcres();
 
       ICollectionFieldListManager cflm = (ICollectionFieldListManager)GetDomainElementValue("Catchment", "Hydrologic", "SubareaCollection", ID);
       IField coverType = cflm.Field("CoverType");
@@ -414,9 +408,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
 
     private ISubarea GetPerviousAndSupplementalSubarea(out bool isInvalidPerviousSuppCombination)
     {
-      IResultNonTimeVariantField unifiedArea = DomainDataSet.FieldManager.ResultField("GravityDerivedPolygonResults_UnifiedArea", "GravityDerivedEngine", "GravityDerivedPolygonResults") as IResultNonTimeVariantField;
-      ((IUnitizedField)unifiedArea).WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
-      double catchmentArea = (double)unifiedArea.GetValue(ID, EngineInput.ActiveScenario);
+      double catchmentArea = GetUnifiedAreaInAcres();
 
       IList<ISubarea> subareas = new List<ISubarea>();
 
