@@ -112,33 +112,11 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
 
         if ( prr.HasControlStructure == 1 )
         {
-          HmIDCollection outFallLink      = ( (IDomainDataSetSearch) DomainDataSet ).GetOutcomingLinkIDsFromNode( pondOutletStructureNodeID );
-          int            upstreamNode     = 0;
-          int            downstreamNode   = 0;
-          int            domainElementID  = 0;
-
-          if ( outFallLink.Count == 1 )
+          IOutletStructureTopologyData outLetStructureTopologyData = GetOutletStructureTopologyData( pondID, pondOutletStructureNodeID );
+          if ( outLetStructureTopologyData == null )
           {
-            upstreamNode    = outFallLink[0];
-            DomainReferenceField startNodeIDField  = new DomainReferenceField( DomainDataSet.FieldManager.DomainElementField( "HMITopologyStartNodeID", DomainElementMetaType.StormSewerTop, DomainDataSet.DomainElementTypeID( upstreamNode ) ) as IEditField );
-            DomainReferenceField endNodeIDField    = new DomainReferenceField( DomainDataSet.FieldManager.DomainElementField( "HMITopologyStopNodeID", DomainElementMetaType.StormSewerTop, DomainDataSet.DomainElementTypeID( upstreamNode ) ) as IEditField );
-
-            domainElementID  = (int) startNodeIDField.GetValue( upstreamNode );
-            downstreamNode   = (int) endNodeIDField.GetValue( upstreamNode );
-          }
-
-          if ( outFallLink.Count == 0 )
-          {
-            Messages.Add( new CalculationUserNotification ( (int) UserNotificationSource.HandHHydraulicNetwork, NotificationLevel.Error,
-              MessageKeys.PondOutletsNotFullyConnected.ToString(),
-              "HydraulicsValidationSource",
-              pondID, string.Empty, ActiveScenarioID ) );
             return Messages;
           }
-
-          IOutletStructureTopologyData outLetStructureTopologyData =
-            new OutletStructureTopologyData( true, false, GetOutletStructureNodeForPondID( pondID ), 0,
-                                             upstreamNode, (DomainElementType) DomainDataSet.DomainElementTypeID( outFallLink[0] ), pondID, domainElementID, downstreamNode);
 
           // Validation uses a fixed 24-hour run at a 0.05 time step with an all-zero inflow,
           // because only the setup is being checked, not any real storm.
@@ -212,33 +190,11 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
       ModelingElementCollection hydModelingElements;
       INumericalEngine engine;
 
-      HmIDCollection outFallLink      = ( (IDomainDataSetSearch) DomainDataSet ).GetOutcomingLinkIDsFromNode( hydraulicStructureNodeID );
-      int            upstreamNode     = 0;
-      int            downstreamNode   = 0;
-      int            domainElementID  = 0;
-
-      if ( outFallLink.Count == 1 )
+      IOutletStructureTopologyData outLetStructureTopologyData = GetOutletStructureTopologyData( pondID, hydraulicStructureNodeID );
+      if ( outLetStructureTopologyData == null )
       {
-        upstreamNode      = outFallLink[0];
-        DomainReferenceField startNodeIDField  = new DomainReferenceField( DomainDataSet.FieldManager.DomainElementField( "HMITopologyStartNodeID", DomainElementMetaType.StormSewerTop, DomainDataSet.DomainElementTypeID( upstreamNode ) ) as IEditField );
-        DomainReferenceField endNodeIDField    = new DomainReferenceField( DomainDataSet.FieldManager.DomainElementField( "HMITopologyStopNodeID", DomainElementMetaType.StormSewerTop, DomainDataSet.DomainElementTypeID( upstreamNode ) ) as IEditField );
-
-        domainElementID   = (int) startNodeIDField.GetValue( upstreamNode );
-        downstreamNode    = (int) endNodeIDField.GetValue( upstreamNode );
-      }
-      if ( outFallLink.Count == 0 )
-      {
-        Messages.Add( new CalculationUserNotification ( (int) UserNotificationSource.HandHHydraulicNetwork, NotificationLevel.Error,
-          MessageKeys.PondOutletsNotFullyConnected.ToString(),
-          "HydraulicsValidationSource",
-          pondID, string.Empty, ActiveScenarioID ) );
         return prr;
       }
-      // An outlet with no outgoing link is reported above. When there are several
-      // links, only the upstream, downstream and element IDs stay 0.
-      IOutletStructureTopologyData outLetStructureTopologyData =
-        new OutletStructureTopologyData( true, false, GetOutletStructureNodeForPondID( pondID ), 0,
-          upstreamNode, (DomainElementType) DomainDataSet.DomainElementTypeID( outFallLink[0] ), pondID, domainElementID, downstreamNode );
 
 
       routeModelingEntity = new PondRouteHHModelingElement( pondID, (int) DomainElementType.PondElementManager, DomainDataSet.DomainElementManager( (int) DomainElementType.PondElementManager ), String.Empty, String.Empty, DataType.FRMCOMPUTE);
@@ -733,6 +689,39 @@ namespace Syrofen.Calculations.HandH.Calculations.Hydraulics.Routing
           ( (PondRouteResults) results ).HasControlStructure = 0;
         }
       }
+    }
+
+    /// <summary>
+    /// The topology of the pond's outlet structure, read from its outgoing link. An outlet with no
+    /// outgoing link is reported and gives null. When there are several links, only the upstream,
+    /// downstream and element IDs stay 0.
+    /// </summary>
+    private IOutletStructureTopologyData GetOutletStructureTopologyData( int pondID, int outletStructureNodeID )
+    {
+      HmIDCollection outFallLink      = ( (IDomainDataSetSearch) DomainDataSet ).GetOutcomingLinkIDsFromNode( outletStructureNodeID );
+      int            upstreamNode     = 0;
+      int            downstreamNode   = 0;
+      int            domainElementID  = 0;
+
+      if ( outFallLink.Count == 1 )
+      {
+        upstreamNode      = outFallLink[0];
+        DomainReferenceField startNodeIDField  = new DomainReferenceField( DomainDataSet.FieldManager.DomainElementField( "HMITopologyStartNodeID", DomainElementMetaType.StormSewerTop, DomainDataSet.DomainElementTypeID( upstreamNode ) ) as IEditField );
+        DomainReferenceField endNodeIDField    = new DomainReferenceField( DomainDataSet.FieldManager.DomainElementField( "HMITopologyStopNodeID", DomainElementMetaType.StormSewerTop, DomainDataSet.DomainElementTypeID( upstreamNode ) ) as IEditField );
+
+        domainElementID   = (int) startNodeIDField.GetValue( upstreamNode );
+        downstreamNode    = (int) endNodeIDField.GetValue( upstreamNode );
+      }
+      if ( outFallLink.Count == 0 )
+      {
+        Messages.Add( new CalculationUserNotification ( (int) UserNotificationSource.HandHHydraulicNetwork, NotificationLevel.Error,
+          MessageKeys.PondOutletsNotFullyConnected.ToString(),
+          "HydraulicsValidationSource",
+          pondID, string.Empty, ActiveScenarioID ) );
+        return null;
+      }
+      return new OutletStructureTopologyData( true, false, GetOutletStructureNodeForPondID( pondID ), 0,
+        upstreamNode, (DomainElementType) DomainDataSet.DomainElementTypeID( outFallLink[0] ), pondID, domainElementID, downstreamNode );
     }
 
     /// <summary>
