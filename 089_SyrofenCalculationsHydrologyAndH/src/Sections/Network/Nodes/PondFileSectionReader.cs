@@ -319,19 +319,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
 			int val = 0;		
 			
 			// An unknown ID returns 0 without seeking.
-			int index = Offsets.FindIndex(k => k.Key == id);
-			if( index > -1 )
-			{	
-				// get the offset of the ID 
-				long offset = SectionOffset + Offsets[index].Value;				
-				offset += OFFSET_AVGINFILT;
-				Seek(offset);				
-				long tableOffset = Reader.ReadInt64();
-				if (tableOffset > 0)
-				{
-					Seek(SectionOffset + tableOffset);
-					val = Reader.ReadInt32();
-				}
+			long tableOffset = GetOffsetValue(id, OFFSET_AVGINFILT);
+			if (tableOffset > 0)
+			{
+				Seek(SectionOffset + tableOffset);
+				val = Reader.ReadInt32();
 			}
 			
 			return val;
@@ -341,19 +333,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
 		{
 			int val = 0;		
 			
-			int index = Offsets.FindIndex(k => k.Key == id);
-			if( index > -1 )
-			{	
-				// get the offset of the ID 
-				long offset = SectionOffset + Offsets[index].Value;				
-				offset += OFFSET_HEADDEPTHINFILT;
-				Seek(offset);				
-				long tableOffset = Reader.ReadInt64();
-				if (tableOffset > 0)
-				{
-					Seek(SectionOffset + tableOffset);
-					val = Reader.ReadInt32();
-				}
+			long tableOffset = GetOffsetValue(id, OFFSET_HEADDEPTHINFILT);
+			if (tableOffset > 0)
+			{
+				Seek(SectionOffset + tableOffset);
+				val = Reader.ReadInt32();
 			}
 			
 			return val;
