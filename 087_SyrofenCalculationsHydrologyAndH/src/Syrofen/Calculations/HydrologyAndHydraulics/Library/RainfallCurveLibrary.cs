@@ -588,8 +588,6 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Library
             adoubleNewTimes = new double[MathLibrary.GetRowCount(adoubleStartTime, adoubleNewTimeStep, adoubleNewEndTime, 0)];
             adoubleNewCumulative = new double[MathLibrary.GetRowCount(adoubleStartTime, adoubleNewTimeStep, adoubleNewEndTime, 0)];
 
-            double dbltime = adoubleStartTime;
-
             // this is the total net time not new time
 
             for (int i = 0; i < adoubleNewTimes.Length; i++)
@@ -597,7 +595,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Library
                 int lngIndex;
                 // Each time is computed from its index, and matched to the nearest old time
                 // within half an old step.
-                dbltime = adoubleStartTime + i * adoubleNewTimeStep;
+                double dbltime = adoubleStartTime + i * adoubleNewTimeStep;
                 lngIndex = FindNearestTimeIndex(dbltime, adoubleOldTimes, adoubleOldTimeStep / 2.0);
 
                 if (lngIndex > -1)
