@@ -173,10 +173,19 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Network.Nodes
 			UnitConversionManager.UnitIndex workingUnitIndex = workingUnit;
 			NumericFormatter elevationFormatter = this.ElevationFormatter;
 			workingUnitIndex = UnitConversionManager.Current.UnitIndexFor(elevationFormatter.DisplayUnit);
+			this.AddElevationRow(hw, workingUnitIndex);
+		}
+
+		/// <summary>
+		/// Adds a row whose elevation is hw in the given unit. The field is then reset to storage
+		/// units.
+		/// </summary>
+		private void AddElevationRow(double hw, UnitConversionManager.UnitIndex unitIndex)
+		{
 			DataRowView dataRowView = this.MainDataView.AddNew();
 			dataRowView.EndEdit();
 			IEditField editField = (IEditField)this.Field("PondElevationFlowCurve_PondElevation");
-			((IUnitizedField)editField).WorkingUnitIndex = workingUnitIndex;
+			((IUnitizedField)editField).WorkingUnitIndex = unitIndex;
 			editField.SetValue(this.Count - 1, hw);
 			((IUnitizedField)editField).WorkingUnitIndex = ((IUnitizedField)editField).StorageUnitIndex;
 			this.DataTable.AcceptChanges();
@@ -276,12 +285,8 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Network.Nodes
 				{
 					if (k == 0)
 					{
-						DataRowView dataRowView = this.MainDataView.AddNew();
-						dataRowView.EndEdit();
-						IEditField editField = (IEditField)this.Field("PondElevationFlowCurve_PondElevation");
-						((IUnitizedField)editField).WorkingUnitIndex = ((IUnitizedField)editField).StorageUnitIndex;
-						editField.SetValue(this.Count - 1, reader.ReadDouble());
-						this.DataTable.AcceptChanges();
+						IUnitizedField elevationField = (IUnitizedField)this.Field("PondElevationFlowCurve_PondElevation");
+						this.AddElevationRow(reader.ReadDouble(), elevationField.StorageUnitIndex);
 					}
 					else
 					{
