@@ -23,10 +23,6 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine.Criticality
 		{
 			m_outputCriticalityFileName = outputCriticalityFileName;
 			m_CriticalityScope = CriticalityScope.Criticality_Segments; // default
-			// These read the base class's simulation window at construction and are read again in
-			// InitializeCriticality, so later changes to the window still take effect.
-			m_simulationDuration = SimulationDuration;
-			m_simulationStartTime = SimulationStartTime;
 			// -1 stands for the whole simulation window, resolved in InitializeCriticality.
 			m_FailureDuration = -1; // default
 			m_FailureStartTime = -1; // default
