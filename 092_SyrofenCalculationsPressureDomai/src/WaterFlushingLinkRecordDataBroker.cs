@@ -106,11 +106,9 @@ namespace Syrofen.Calculations.Pressure.Domain {
 
                 // Study fields are answered below by the cross-area reader for the active
                 // flushing study. Any other unknown field throws.
-                if (fieldTypeName.Equals(WaterResultFields.IdahoPipeFlushingResults_StudyMaxAchievedVelocity) ||
-                    fieldTypeName.Equals(WaterResultFields.IdahoPipeFlushingResults_StudyShearStressMaximumAchieved) ||
-                    fieldTypeName.Equals(WaterResultFields.IdahoPipeFlushingResults_StudyFlushingEventId)) {
-                    // Answered by the cross-area reader below.
-                } else {
+                if (!fieldTypeName.Equals(WaterResultFields.IdahoPipeFlushingResults_StudyMaxAchievedVelocity) &&
+                    !fieldTypeName.Equals(WaterResultFields.IdahoPipeFlushingResults_StudyShearStressMaximumAchieved) &&
+                    !fieldTypeName.Equals(WaterResultFields.IdahoPipeFlushingResults_StudyFlushingEventId)) {
 					throw new IndexOutOfRangeException();
 				}
             }
