@@ -21,9 +21,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         /// data.
         /// </summary>
         private IUnitizedField m_BaseElevationField;
-        private IUnitizedField m_MinElevationField;
         private IUnitizedField m_MaxElevationField;
-        private IUnitizedField m_MinLevelField;
         private IUnitizedField m_MaxLevelField;
         private IField m_OperatingRangeTypeField;
 
@@ -34,9 +32,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 		public SewerBasicDepthsResultsRecordDataBroker(GravityResultDataConnectionBase resultDataConnection) : base(resultDataConnection, "BasicDepthResults")
 		{
             m_BaseElevationField = (IUnitizedField)ResultDataConnection.DomainDataSet.DomainElementManager( (int)DomainElementType.Tank ).DomainElementField( "Physical_TankBaseElevation", "Physical" );
-            m_MinElevationField = (IUnitizedField)ResultDataConnection.DomainDataSet.DomainElementManager( (int)DomainElementType.Tank ).DomainElementField( "Physical_TankMinimumElevation", "Physical" );
             m_MaxElevationField = (IUnitizedField)ResultDataConnection.DomainDataSet.DomainElementManager( (int)DomainElementType.Tank ).DomainElementField( "Physical_TankMaximumElevation", "Physical" );
-            m_MinLevelField = (IUnitizedField)ResultDataConnection.DomainDataSet.DomainElementManager( (int)DomainElementType.Tank ).DomainElementField( "Physical_TankMinimumLevel", "Physical" );
             m_MaxLevelField = (IUnitizedField)ResultDataConnection.DomainDataSet.DomainElementManager( (int)DomainElementType.Tank ).DomainElementField( "Physical_TankMaximumLevel", "Physical" );
             // Chooses whether the tank range comes from absolute elevations or from levels
             // measured above the tank base.
