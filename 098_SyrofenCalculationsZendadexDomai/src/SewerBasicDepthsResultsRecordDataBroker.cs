@@ -249,6 +249,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         private double GetTankMaxDepth(int elementID, int scenarioID) 
         {
             bool absoluteElevation = (int)m_OperatingRangeTypeField.GetValue(elementID) == (int)Syrofen.Calculations.Pressure.OperatingRangeType.Elevations;
+            double baseElevation = m_BaseElevationField.GetDoubleValue( elementID );
             double maxElevation;
 
             if (absoluteElevation)
@@ -257,11 +258,10 @@ namespace Syrofen.Calculations.Zendadex.Domain
             }
             else
             {
-                double baseElevation = m_BaseElevationField.GetDoubleValue( elementID );
                 maxElevation = m_MaxLevelField.GetDoubleValue( elementID ) + baseElevation;
             }
 
-            return maxElevation - m_BaseElevationField.GetDoubleValue( elementID );
+            return maxElevation - baseElevation;
         }   
 		
 		/// <summary>
