@@ -1793,11 +1793,9 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             {
                                 epsFlowAtWetWell = new double[HydrologyTimeSteps.Length];
                             }
+                            for (int i = 0; i < epsFlowAtWetWell.Length; i++)
                             {
-                                for (int i = 0; i < epsFlowAtWetWell.Length; i++)
-                                {
-                                    epsFlowAtWetWell[i] += pressureSewerNode.KnownFlow;
-                                }
+                                epsFlowAtWetWell[i] += pressureSewerNode.KnownFlow;
                             }
                         }
 
