@@ -39,11 +39,9 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 switch (fieldTypeName)
                 {
                     case "IdahoStorageResults_Outflow":
+                    case "IdahoStorageResults_NetInflow":
                         // The base value is read from this broker's series, which already has the
                         // demand's sign flipped, for example a demand of 3.0 gives -3.0.
-                        return (double)base.GetValue(elementID, scenarioID, fieldTypeName, timeStep);
-
-                    case "IdahoStorageResults_NetInflow":
                         return (double)base.GetValue(elementID, scenarioID, fieldTypeName, timeStep);
 
                     default:
