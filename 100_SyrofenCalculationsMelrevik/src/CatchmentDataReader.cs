@@ -137,19 +137,18 @@ namespace Syrofen.Calculations.Melrevik
                     {
                         IEnumeratedField enumeratedField = (IEnumeratedField)runoffMethodTypeEnumField;
                         string activeProductFilterKey = EngineInput.DomainDataSet.DomainDataSetType().ActiveProductFilter;
-                        // The product filter is cleared so that every enumeration member can be
-                        // looked up by value. The finally block puts the filter back even if the
-                        // lookup throws.
-                        EngineInput.DomainDataSet.DomainDataSetType().ActiveProductFilter = null;
                         if ( (RunoffMethodTypeEnum)runoffMethodTypeEnumDic[ catchmentId ] == RunoffMethodTypeEnum.ModifiedRationalMethodType )
                         {
-                            EngineInput.DomainDataSet.DomainDataSetType().ActiveProductFilter = activeProductFilterKey;
                             CatchmentValidation.CreateUserNotification( NotificationLevel.Warning, catchmentId, "STMCModifiedRationalTreatedAsRational", string.Empty, new object[0], isValidating, new Unit[0], new string[0] );
                             if ( isValidating )
                                 continue;
                         }
                         else
                         {
+                            // The product filter is cleared so that every enumeration member can be
+                            // looked up by value. The finally block puts the filter back even if the
+                            // lookup throws.
+                            EngineInput.DomainDataSet.DomainDataSetType().ActiveProductFilter = null;
                             try
                             {
                                 IEnumeratedMember[] members = enumeratedField.GetEnumeratedMembers();
