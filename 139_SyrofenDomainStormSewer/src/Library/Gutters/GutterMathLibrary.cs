@@ -95,6 +95,36 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
         secondLine.Slope, secondLine.Intercept);
     }
 
+    static double TriangleArea(GeometryPoint a, GeometryPoint b, GeometryPoint c)
+    {
+      return (MathLibrary.CalculatePolygonArea(new GeometryPoint[] { a, b, c }));
+    }
+
+    static double[] TriangleAreaFromArray(GeometryPoint[] points)
+    {
+      double[] area = new double[points.Length];
+      //set the first and last elements correctly
+      area[0] = area[points.Length - 1] = double.PositiveInfinity;
+
+      double[] triangleLeg = new double[points.Length - 2];//temporary variable
+
+      for (int i = 1; i < points.Length - 1; i++)
+      {
+        // Shoelace formula for three points, one term at a time: for (0,0),(1,1),(2,0) it gives
+        // |0*(1-0) + 1*(0-0) + 2*(0-1)| / 2 = 1.
+        area[i] = points[i].y - points[i + 1].y;
+        area[i] = points[i - 1].x * area[i];
+        triangleLeg[i - 1] = points[i + 1].y - points[i - 1].y;
+        triangleLeg[i - 1] = points[i].x * triangleLeg[i - 1];
+        area[i] += triangleLeg[i - 1];
+        triangleLeg[i - 1] = points[i - 1].y - points[i].y;
+        triangleLeg[i - 1] *= points[i + 1].x;
+        area[i] = Math.Abs(triangleLeg[i - 1] + area[i]) / 2;
+      }
+
+      return area;
+    }
+
     public static GeometryPoint[] VWCurveSimplificationFromNumber(GeometryPoint[] points, int n) 
     //Takes in a matrix wich represents a curve from points and returns the specified N number of points.
     {
@@ -115,7 +145,132 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
         return points;
       }
 
-      return Syrofen.Support.CurveFiltering.CurveSimplification.VWCurveSimplificationFromNumber(points, n);
+      //create updated list
+      GeometryPoint[] updatedList = new GeometryPoint[n];      
+      // Each interior entry holds the area of the triangle formed with its two neighbours, and
+      // both end entries are positive infinity, so the endpoints are never removed and the loop
+      // below ends once only they remain.
+      double[] areaArray = TriangleAreaFromArray(points);
+      List<double> areaList = new List<double>(areaArray);//for searching for minimus
+      List<int> areaArrayIndex = new List<int>();//to keep track of where the points belong
+      int minArea_Index;//index of the area in the array with the smallest area
+      double minArea_Value;//value of the minimum area
+      
+      //set up the index of the list
+      //area_simp(i) is the area of the triangle: 
+      //made of the points at index [i-1, i, i+1] before simplification
+      for (int i = 0; i < points.Length; i++ )
+      {
+        areaArrayIndex.Add(i);
+      }      
+
+      //find the minimum
+      minArea_Index = 0;
+      for (int i = 0; i < points.Length; i++)
+      {
+        if(areaList[i] < areaList[minArea_Index])
+        {
+          minArea_Index = i;
+        }
+      }
+
+      // Update the minimum area value 
+      minArea_Value = areaList[minArea_Index];
+      areaList.RemoveAt(minArea_Index);
+      areaArrayIndex.RemoveAt(minArea_Index);
+
+      //start algorithm     
+      while (minArea_Value < Double.PositiveInfinity)
+      {
+        int? newMinArea_Index = null;
+        //recalculate areas
+        // index = index for original area list
+        int index = areaArrayIndex[minArea_Index];
+
+        //recalculate area of triangle to the right
+        if (index < (points.Length - 1))
+        {
+          int rightIndex = areaArrayIndex[minArea_Index];
+          double areaRight = TriangleArea(points[areaArrayIndex[minArea_Index - 1]], points[rightIndex], points[areaArrayIndex[minArea_Index + 1]]);
+
+          // A recomputed area is never allowed to drop below the area just removed, so removal
+          // areas never decrease and a neighbour that would fall below is taken next.
+          if (areaRight <= minArea_Value)
+          {
+            areaRight = minArea_Value;
+            newMinArea_Index = minArea_Index;
+          }
+          //update the area of the non-simplified points list
+          areaArray[rightIndex] = areaRight;
+          //update the area of the simplified points list
+          areaList[minArea_Index] = areaRight;
+        }
+
+        //Recalculate area of the triangle to the left of the index
+        int leftIndex = minArea_Index - 1;
+        // The guard is leftIndex > 0 because position 0 holds the first endpoint, whose infinite
+        // area is never recomputed.
+        if (leftIndex > 0)
+        {
+          int indexLast = areaArrayIndex[leftIndex];
+          double areaLeft = TriangleArea(points[areaArrayIndex[leftIndex - 1]], points[indexLast], points[areaArrayIndex[leftIndex + 1]]);
+
+          //update the areas calculated
+          if (areaLeft <= minArea_Value)
+          {
+            areaLeft = minArea_Value;
+            newMinArea_Index = minArea_Index - 1;
+          }
+          //update the area of the non-simplified points list
+          areaArray[indexLast] = areaLeft;
+          //update the area of the simplified points list
+          areaList[leftIndex] = areaLeft;
+        }
+
+        //index the value with the new smallest area if one has been found        
+        if(newMinArea_Index.HasValue)
+        {
+          minArea_Index = (int)(newMinArea_Index);
+        }
+        else
+        {
+          for (int i = 0; i < areaList.Count; i++)
+          {
+            if (areaList[i] < areaList[minArea_Index])
+            {
+              minArea_Index = i;
+            }
+          }
+        }
+
+        //remove the minimum area elements from their respective lists
+        areaArrayIndex.RemoveAt(minArea_Index);
+        // The value is read before RemoveAt; when it is infinity only the endpoints are left and
+        // the loop stops.
+        minArea_Value = areaList[minArea_Index];
+        areaList.RemoveAt(minArea_Index);
+      }
+
+      List<double> tempList = new List<double>(areaArray);
+      // Sorting descending puts the two infinite endpoint areas first, and every point whose
+      // recorded area is above the n-th largest is kept.
+      tempList.Sort((x, y) => -(x.CompareTo(y)));
+
+      //get the cutoff number
+      double cutOffNumber = tempList[n]; 
+      int ties = n - tempList.IndexOf(cutOffNumber);
+      //make the new list with the specified number of points                    
+      for (int i = 0, j = 0; i < points.Length && j < n; i++)
+      {
+        // Areas above the cutoff are kept; areas tied at the cutoff fill the remaining slots in
+        // original order.
+        if (areaArray[i] > cutOffNumber || (areaArray[i] == cutOffNumber && ties-- > 0))
+        {
+          updatedList[j++] = points[i];
+        }        
+      }
+
+      return updatedList;
     } 
 
     /// <summary>
