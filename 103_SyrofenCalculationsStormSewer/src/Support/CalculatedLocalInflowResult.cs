@@ -332,6 +332,9 @@ namespace Syrofen.Calculations.StormSewer.Support
 		/// </summary>
 		private double GetHydFlowAtTime(double targetTimeInHours, double[] hydTimes, double[] hydFlows, ref int index1, ref int index2)
 		{
+			if (hydTimes.Length < 2)
+				return (hydTimes.Length == 1 && MathLibrary.EqualsWithinAbsoluteTolerance(targetTimeInHours, hydTimes[0], 1e-08)) ? hydFlows[0] : 0.0;
+
 			double time1 = hydTimes[index1];
 			double time2 = hydTimes[index2];
 
@@ -404,9 +407,8 @@ namespace Syrofen.Calculations.StormSewer.Support
 
 			if (lineCount == 0)
 			{
-				// An empty hydrograph yields NaN rather than zero, and NaN carries into the sum
-				// built by the single-time Solve.
-				return double.NaN;
+				// An empty hydrograph adds no flow to the sum built by the single-time Solve.
+				return 0d;
 			}
 			else if (timeInHours < hydrographTimes.GetDoubleValue(0))
 			{
@@ -438,8 +440,8 @@ namespace Syrofen.Calculations.StormSewer.Support
 		private void GetPatternFlows(int patternID,  double baseFlow, double[] times, out double[] flows)
 		{
 			IModelingElement patternCurveRecord = null;
-			flows = new double[0];
-			// A pattern id of -1 leaves flows as an empty array.
+			flows = new double[times.Length];
+			// A pattern id of -1 leaves every flow at zero.
 			if (patternID != -1)
 			{
 				flows = new double[times.Length];
@@ -469,6 +471,7 @@ namespace Syrofen.Calculations.StormSewer.Support
 					int patternCurveRecordIndex = 0;
 					double prevTime              = patternStartTime;
 					double prevMultiplier        = startingPatternMultiplier;
+					double cycleOffset           = 0;
 
 					for (int i = 0; i < count ; i ++)
 					{
@@ -481,7 +484,7 @@ namespace Syrofen.Calculations.StormSewer.Support
 						}
 						else
 						{
-							double currStepTime            = (double)timeFromStartField.GetValue(patternCurveRecordIndex);
+							double currStepTime            = (double)timeFromStartField.GetValue(patternCurveRecordIndex) + cycleOffset;
 							double currStepMultiplier      = (double)multiplierField.GetValue(patternCurveRecordIndex);
 
 							if (time < currStepTime)
@@ -500,7 +503,8 @@ namespace Syrofen.Calculations.StormSewer.Support
 							}
 							else
 							{
-								prevTime = patternStartTime;
+								flows[i] = currStepMultiplier * baseFlow;
+								prevTime = currStepTime;
 								prevMultiplier = currStepMultiplier;
 
 								patternCurveRecordIndex++;
@@ -509,6 +513,7 @@ namespace Syrofen.Calculations.StormSewer.Support
 								if (patternCurveRecordIndex == patternCurvesCount)
 								{
 									patternCurveRecordIndex = 0;
+									cycleOffset = currStepTime - patternStartTime;
 								}
 							}
 						}
