@@ -152,8 +152,8 @@ namespace Syrofen.Calculations.StormSewer.Support
             //Combine Load and Pattern Columns (flowColumns) with Sanitary Hydrographs (times1 and flows1)
             double[] finalFlows = new double[times.Length];
             // Interpolation cursors into times1 and flows1. They only move forward, so the
-            // requested times must be in ascending order. With a single-point hydrograph, index2
-            // would be out of range.
+            // requested times must be in ascending order. A hydrograph with fewer than two points
+            // is handled separately in GetHydFlowAtTime.
             int index1 = 0;
             int index2 = 1;
             for (int i = 0; i < times.Length; i++)
@@ -383,6 +383,8 @@ namespace Syrofen.Calculations.StormSewer.Support
         /// </summary>
         private double GetHydFlowAtTime(double timeInHours, double[] hydTimes, double[] hydFlows, ref int index1, ref int index2)
         {
+            if (hydTimes.Length < 2)
+            { return (hydTimes.Length == 1 && MathLibrary.EqualsWithinAbsoluteTolerance(timeInHours, hydTimes[0], 0.00000001)) ? hydFlows[0] : 0.0; }
             double hydTime1 = hydTimes[index1];
             double hydTime2 = hydTimes[index2];
             double hydFlow1 = hydFlows[index1];
@@ -428,9 +430,9 @@ namespace Syrofen.Calculations.StormSewer.Support
             hydTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
             IUnitizedField hydFlow = (IUnitizedField)hydrograph.Field("SanitaryInflowHydrographCurve_SanitaryHydFlow");
 
-            // An empty hydrograph gives NaN, and that NaN is added into the single-time total.
+            // An empty hydrograph adds no flow to the single-time total.
             if (fieldCount == 0)
-            { return double.NaN; }
+            { return 0; }
             if (timeInHours < hydTime.GetDoubleValue(0))
             { return 0; }
             if (timeInHours > hydTime.GetDoubleValue(fieldCount - 1))
