@@ -103,7 +103,7 @@ namespace Syrofen.Calculations.StormSewer.Support
 			// match at index 0 returns 0, which is not negative and is treated as found.
 			if( indexToInsertAt < 0 )
 			{ 
-				InsertSimulationStartTimePointToPattern( times, multipliers, relevantHour, -indexToInsertAt, isStepWise );
+				InsertSimulationStartTimePointToPattern( times, multipliers, relevantHour, -indexToInsertAt - 1, isStepWise );
 			}
 
 			// Shifting maps the simulation start to time 0. Example: a shift of 6 moves times 6
@@ -174,8 +174,9 @@ namespace Syrofen.Calculations.StormSewer.Support
 			if( isStepWise )
 			{
 				// Stepwise patterns hold the previous value, so the inserted point takes the
-				// multiplier at indexToInsertAt - 1, with no interpolation.
-				extrapolationPoint = multipliers[ indexToInsertAt - 1 ];
+				// multiplier at indexToInsertAt - 1 (the last one when inserting at the front,
+				// since the pattern wraps), with no interpolation.
+				extrapolationPoint = indexToInsertAt > 0 ? multipliers[ indexToInsertAt - 1 ] : multipliers[ multipliers.Count - 1 ];
 			}
 			else
 			{
@@ -185,6 +186,10 @@ namespace Syrofen.Calculations.StormSewer.Support
 				if( indexToInsertAt >= times.Count )
 				{
 					extrapolationPoint = multipliers[ multipliers.Count - 1 ];
+				}
+				else if( indexToInsertAt == 0 )
+				{
+					Interpolator.Linear( new double[] { 0, times[ 0 ] }, new double[] { multipliers[ multipliers.Count - 1 ], multipliers[ 0 ] }, timeToInsert, ref extrapolationPoint, ref ljunk );
 				}
 				else
 				{
@@ -214,11 +219,11 @@ namespace Syrofen.Calculations.StormSewer.Support
 				}
 				else if( times[ i ] > timeToFind )
 				{
-					return -i;
+					return -( i + 1 );
 				}
 			}
 
-			return -times.Count;
+			return -( times.Count + 1 );
 		}
 
 		/// <summary>
