@@ -44,9 +44,9 @@ namespace Syrofen.CivilStorm.Calculations
 
             if (retVal.Length > 0)
             {
-                // The times here are already in the same units as the time steps, so the window is
-                // not converted from hours.
-                double fuzzyTimeStepUnificationFactor = GetDefaultTimeStepUnitificationFactor(times, false);
+                // The times here are in hours, as MergeOverTime expects, so the window is
+                // converted from hours.
+                double fuzzyTimeStepUnificationFactor = GetDefaultTimeStepUnitificationFactor(times);
                 int lastIndex = MergeOverTime(retVal, timeSteps, times, flows, fuzzyTimeStepUnificationFactor);
                 // NaN slots that MergeOverTime left unfilled up to lastIndex are filled in; slots
                 // past lastIndex stay NaN.
@@ -360,15 +360,15 @@ namespace Syrofen.CivilStorm.Calculations
                     timeStepIndex = Array.BinarySearch(timeStepsInSecs, lookupStartIndex, timeStepsInSecs.Length - lookupStartIndex, timeInSecondsFromSwmm, timeComparer);
                 if (timeStepIndex < 0)
                 {
-                    // The ~index complement is done as plain negation, so timeStepIndex ends up
-                    // one slot past the insertion point. The comparison below may then pull it
-                    // back by one.
-                    timeStepIndex = -timeStepIndex;
+                    // The ~index complement gives the insertion point. The comparison below may
+                    // then pull it back by one.
+                    timeStepIndex = ~timeStepIndex;
                     if (timeStepIndex < retVal.Length)
                     {
                         // subtract one because we took the item after the missing one.
                         // make sure it is closer, and not before now.
-                        if (Math.Abs(timeStepsInSecs[timeStepIndex] - timeInSecondsFromSwmm) >
+                        if (timeStepIndex > lookupStartIndex &&
+                            Math.Abs(timeStepsInSecs[timeStepIndex] - timeInSecondsFromSwmm) >
                             Math.Abs(timeStepsInSecs[timeStepIndex - 1] - timeInSecondsFromSwmm))
                             timeStepIndex--;
                     }
