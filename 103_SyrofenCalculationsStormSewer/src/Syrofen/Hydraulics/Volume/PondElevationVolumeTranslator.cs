@@ -32,7 +32,7 @@ namespace Syrofen.Hydraulics.Volume
         public void Calculate(double[] elevations, double[] volumes, double[] voidSpaces, out double[] newElevations, out double[] areas)
         {
             int count = volumes.Length;
-            int parameterCount = (2 * count) - 2;
+            int parameterCount = Math.Max(0, (2 * count) - 2);
             areas = new double[parameterCount];
             newElevations = new double[parameterCount];
 
