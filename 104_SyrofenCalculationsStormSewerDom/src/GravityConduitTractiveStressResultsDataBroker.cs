@@ -44,8 +44,11 @@ namespace Syrofen.Calculations.StormSewer.Domain
 					case StandardResultFieldName.GVFTractiveStressResults_TractiveStressEverExceeded:
 						if (translatedTimeStepIndex == -1)
 						{
-							// Retries at step 0. If step 0 also translates to -1, this recurses
-							// without end.
+							// Retries at step 0. If step 0 also translates to -1, reports not exceeded.
+							if (timeStep == 0)
+							{
+								return false;
+							}
 							return GetValue(elementID, scenarioID, fieldTypeName, 0);
 						}
 						break;
