@@ -185,6 +185,9 @@ namespace Syrofen.Calculations.StormSewer.Domain
                     }
 
                     currentElementType = (DomainElementType)(dataSet.DomainElementTypeID(currentElementID));
+                    isOutfallNode = currentElementType == DomainElementType.OutfallElementManager ||
+                                    ((currentElementType == DomainElementType.Headwall) &&
+                                     ((int) headwallTypeField.GetValue(currentElementID) == (int)Syrofen.NetworkBuilder.HeadwallNetworkConnectionType.Outlet));
                 }
                 else
                 {
