@@ -22,6 +22,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
         /// Starts at -1 so the first call always loads the fields.
         /// </summary>
         private int m_intCurrentDomType = -1;
+        private int m_intCurrentGeomID = -1;
+        private int m_intCurrentPhysID = -1;
 
         public BaseLinkResultDataBroker(IResultDataConnection resultDataConnection)
             : base(resultDataConnection, "BaseLinkResults")
@@ -39,8 +41,8 @@ namespace Syrofen.Calculations.Dynamic.Domain
             var scenario = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             var geometryAlternativeID = scenario.AlternativeID(GeometryAlternativeTypeID);
             var physicalAlternativeID = scenario.AlternativeID(PhysicalAlternativeTypeID);
-            // The field cache is rebuilt only when the element type changes; the scenario's
-            // alternative IDs are passed but not used to decide whether the cache is stale.
+            // The field cache is rebuilt when the element type or the scenario's
+            // alternative IDs change.
             InitializeFields(ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID), geometryAlternativeID, physicalAlternativeID);
 
             double length;
@@ -65,11 +67,13 @@ namespace Syrofen.Calculations.Dynamic.Domain
         /// <param name="physID"></param>
         private void InitializeFields(int domType, int geomID, int physID)
         {
-            // Field lookups are cached per domain element type; consecutive calls for the same
-            // type reuse them.
-            if (domType != m_intCurrentDomType)
+            // Field lookups are cached per domain element type and alternatives; consecutive calls for the same
+            // type and alternatives reuse them.
+            if (domType != m_intCurrentDomType || geomID != m_intCurrentGeomID || physID != m_intCurrentPhysID)
             {
                 m_intCurrentDomType = domType;
+                m_intCurrentGeomID = geomID;
+                m_intCurrentPhysID = physID;
 
                 isUserDefinedLengthField = (IAlternativeField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_IsUserDefinedLength", PhysicalAlternativeTypeID, domType, physID);
                 userDefinedField = (IAlternativeField)ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_UserDefinedLength", PhysicalAlternativeTypeID, domType, physID);
