@@ -910,7 +910,7 @@ namespace Syrofen.Calculations.StormSewer.OutputReader
         }
 
         /// <summary>
-        /// Same as the boundary id block plus one more conduit-sized block, so both offsets move
+        /// Same as the boundary id block plus one gravity-node-sized block, so both offsets move
         /// together when the conduit result count changes.
         /// </summary>
         protected virtual long CalculateOffsetFor_GravityNodeIdBranchIdMap()
@@ -921,7 +921,8 @@ namespace Syrofen.Calculations.StormSewer.OutputReader
                 + ( NumberOfBoundaryNodes * 4 )
                 + ( NumberOfPressureNodes * 4 )
                 + ( NumberOfDiversionLinks * 4 )
-                + ( NumberOfConduits * 4 * ( NUMBER_OF_CONDUIT_HEADER_RESULTS + 1 ) ); // Conduit Upstream, downstream, boundaryId, branchId, branchElementId, BendAngle, IsReversed and GravityNode boundaryId
+                + ( NumberOfConduits * 4 * NUMBER_OF_CONDUIT_HEADER_RESULTS )
+                + ( NumberOfGravityNodes * 4 ); // Conduit Upstream, downstream, boundaryId, branchId, branchElementId, BendAngle, IsReversed and GravityNode boundaryId
         }
 
         /// <summary>
@@ -969,12 +970,12 @@ namespace Syrofen.Calculations.StormSewer.OutputReader
 
         protected virtual long CalculateOffsetFor_PressureNodeIdToIndexMap()
 		{
-			return NUMBER_OF_BOUNDARIES_OFFSET + ( NumberOfConduits * 4 ) + ( NumberOfGravityNodes * 4 ) + ( NumberOfPressureNodes * 4 ) + INTBYTES;
+			return NUMBER_OF_BOUNDARIES_OFFSET + ( NumberOfConduits * 4 ) + ( NumberOfGravityNodes * 4 ) + ( NumberOfBoundaryNodes * 4 ) + INTBYTES;
 		}
 
 		protected virtual long CalculateOffsetFor_DiversionLinkIdToIndexMap()
 		{
-			return NUMBER_OF_BOUNDARIES_OFFSET + ( NumberOfConduits * 4 ) + ( NumberOfGravityNodes * 4 ) + ( NumberOfPressureNodes * 4 ) + ( NumberOfDiversionLinks * 4 ) + INTBYTES;
+			return NUMBER_OF_BOUNDARIES_OFFSET + ( NumberOfConduits * 4 ) + ( NumberOfGravityNodes * 4 ) + ( NumberOfBoundaryNodes * 4 ) + ( NumberOfPressureNodes * 4 ) + INTBYTES;
 		}
 
 		protected virtual long CalculateOffsetFor_ConduitIdToIndexMap()
