@@ -322,11 +322,14 @@ namespace Syrofen.Calculations.StormSewer.OutputReader
         protected virtual long CalculatePressureNodeOffset(int timeStepIndex, int pressureNodeIndex, int resultIndex)
         {
             // Pressure node values are located backwards from the statistics offset, since they
-            // lie just before the diversion block and that block lies just before the statistics.
+            // lie just before the diversion block and that block lies just before the statistics,
+            // or just before the lateral link block in files that hold one there.
             // Every index other than 0 is shifted back four more bytes.
+            long lateralSize = ((OutputReader.Header.VersionNumber % 1000) >= 15 && OutputReader.Header.VersionNumber < 2000) ? LateralLinkResultSizeInOneTimeStep : 0;
             if (0 == timeStepIndex)
             {
                 return OutputReader.Footer.StatisticsOffset
+                        - lateralSize
                         - DiversionLinkResultSizeInOneTimeStep
                         - PressureNodeResultSizeInOneTimeStep
                         + (((resultIndex) * OutputReader.Header.NumberOfPressureNodes) * FOURBYTES)
@@ -334,6 +337,7 @@ namespace Syrofen.Calculations.StormSewer.OutputReader
             }
             return OutputReader.Footer.StatisticsOffset
                         - FOURBYTES
+                        - lateralSize
                         - DiversionLinkResultSizeInOneTimeStep
                         - PressureNodeResultSizeInOneTimeStep
                         + (((resultIndex) * OutputReader.Header.NumberOfPressureNodes) * FOURBYTES)
@@ -412,6 +416,7 @@ namespace Syrofen.Calculations.StormSewer.OutputReader
             if (true == isExtendedResult)
             {
                 result += CatchmentResultSizeInOneTimeStep;
+                result += FOURBYTES;
             }
 
             return result;
@@ -431,11 +436,10 @@ namespace Syrofen.Calculations.StormSewer.OutputReader
                         + ((resultFieldIndex) * OutputReader.Header.NumberOfLateralLinks) * FOURBYTES
                         + ((lateralIndex) * FOURBYTES);
 
-            // This step skips the catchment block size rather than the lateral block size, so an
-            // extended lateral read lands one catchment block further on.
+            // This step skips the lateral block size to reach the extended lateral values.
             if (true == isExtendedResult)
             {
-                result += CatchmentResultSizeInOneTimeStep;
+                result += LateralLinkResultSizeInOneTimeStep;
             }
 
             return result;
