@@ -172,8 +172,8 @@ namespace Syrofen.Calculations.StormSewer.OutputReader
 
 		public void Dispose()
 		{
-			// Only the base stream is disposed here; m_fileStream is left set, so IsOpen still
-			// returns true after Dispose or Close.
+			// The base stream is disposed and m_fileStream and the cached section readers are
+			// cleared, so IsOpen returns false after Dispose or Close and Open can open a file again.
 			if (this.BinaryReader != null)
 			{
 				if (this.BinaryReader.BaseStream != null)
@@ -182,6 +182,11 @@ namespace Syrofen.Calculations.StormSewer.OutputReader
 				}
 				m_binaryReader = null;
 			}
+			m_fileStream = null;
+			m_HeaderSection = null;
+			m_DynamicSection = null;
+			m_StatsSection = null;
+			m_FooterSection = null;
 		}
 
 		public bool IsOpen()
