@@ -297,7 +297,7 @@ namespace Syrofen.Calculations.Support
       }
       // The topology alternative column is always supplied, in addition to the ones built in the
       // loop.
-      columnValues.Add("[@HMIActiveTopology_AlternativeID]", m_activeScenario.AlternativeID(HmKnownAlternativeType.HmTopologyAlternativeType));
+      columnValues["[@HMIActiveTopology_AlternativeID]"] = m_activeScenario.AlternativeID(HmKnownAlternativeType.HmTopologyAlternativeType);
 
       return columnValues;
     }
