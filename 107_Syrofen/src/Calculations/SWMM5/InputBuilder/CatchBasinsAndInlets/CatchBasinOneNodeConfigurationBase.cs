@@ -96,7 +96,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
                 for (int i = 1; i < curve.Count; i++)
                 {
                     curvePoint = curve[i];
-                    AddPointToCurve(curvePoint.Inflow, curvePoint.CapturedFlow);
+                    AddFlowPointToCurve(curvePoint.Inflow, curvePoint.CapturedFlow);
                 }
                 // A second pass over all points, including the first, appends depth and spread
                 // pairs after the flow pairs, so a curve of n points produces 2n rows.
@@ -164,6 +164,19 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
             // which converts from CFS.
             newRow.SetValue("TotalFlow", x.ToString(CultureInfo.InvariantCulture));
             newRow.SetValue("CapturedFlow", y.ToString(CultureInfo.InvariantCulture));
+        }
+
+        /// <summary>
+        /// Adds a flow point to curve, converted from CFS like the first row.
+        /// </summary>
+        private void AddFlowPointToCurve(double x, double y)
+        {
+            SwmmInputRow newRow = _CurveInputSection.NewInputRow();
+            newRow.SetValue("Name", CatchBasinLabel);
+            newRow.SetValue("Type", "      ");
+            newRow.SetValue("BypassLink", "     ");
+            newRow.SetValue("TotalFlow", x, Unit.CFS, InputFile.UnitSystem);
+            newRow.SetValue("CapturedFlow", y, Unit.CFS, InputFile.UnitSystem);
         }
 
         #region Abstract Method Implementation
