@@ -229,6 +229,7 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder.CatchBasinsAndInlets
                     gutterDataToUse = CatchBasinGutterData;
                     if (!SetBoundedGutterShapeData(true))
                     {
+                        SwmmValidation.SwmmValidatorLibrary.Instance[MessageKeys.Default_CFG_GutterBoundaryNotCatchBasin].ApplyUserNotificationWithoutValidating(_ElementID, (int)DomainElementType.GutterLinkElementManager);
                         return;
                     }
                     break;
