@@ -60,6 +60,10 @@ namespace Syrofen.Calculations.SWMM5.InputBuilder
             {
                 this.WriteOutTimeSeries(m_totalUntreatedAreaHydrograph, 1);
             }
+            if (m_totalUntreatedImperviousAreaHydrograph != null)
+            {
+                this.WriteOutTimeSeries(m_totalUntreatedImperviousAreaHydrograph, 2);
+            }
         }
 
         private void WriteOutTimeSeries(IHydrograph extHydrograph, int hydIndex)
