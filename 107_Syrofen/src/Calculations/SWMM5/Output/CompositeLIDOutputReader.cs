@@ -122,10 +122,10 @@ namespace Syrofen.Calculations.SWMM5.Output
             double min2 = double.NaN;
             double max2 = double.NaN;
 
-            // These out-arguments are passed in min-then-max order, while this method's own
-            // parameters are in max-then-min order.
-            var retVal1 = LIDOutputReader.GetLIDMinMaxValues( scenarioID, elementTypeID, lidFieldType, ref min1, ref max1 );
-            var retVal2 = CatchmentLIDOutputReader.GetLIDMinMaxValues( scenarioID, elementTypeID, lidFieldType, ref min2, ref max2 );
+            // These out-arguments are passed in max-then-min order, matching this method's own
+            // parameters.
+            var retVal1 = LIDOutputReader.GetLIDMinMaxValues( scenarioID, elementTypeID, lidFieldType, ref max1, ref min1 );
+            var retVal2 = CatchmentLIDOutputReader.GetLIDMinMaxValues( scenarioID, elementTypeID, lidFieldType, ref max2, ref min2 );
 
             if ( retVal1 && retVal2 )
             {
