@@ -13,8 +13,8 @@ namespace Syrofen.Calculations.SWMM5.Support
    public abstract class SwmmTextFormula
    {
       /// <summary>
-      /// This list is never cleared, so every call to InitializeConverters appends more entries. A
-      /// second conversion on the same instance runs the earlier converters again.
+      /// This list is cleared before every call to InitializeConverters, so a second conversion on
+      /// the same instance runs only the converters for that conversion.
       /// </summary>
       private List<VariableConverter> _Converters = new List<VariableConverter>();
 
@@ -43,6 +43,7 @@ namespace Syrofen.Calculations.SWMM5.Support
          {
             return CreateNew(SourceString, toFlowUnit);
          }
+         _Converters.Clear();
          InitializeConverters(toFlowUnit);
          var workSpace = SourceString;
          foreach (var converter in _Converters)
@@ -137,10 +138,9 @@ namespace Syrofen.Calculations.SWMM5.Support
          }
 
          /// <summary>
-         /// The square brackets make a character class, so the pattern matches any one character of
-         /// the name that is followed by a word boundary.
+         /// The pattern matches the whole name only where it stands between word boundaries.
          /// </summary>
-         private string Pattern => @"[" + Name + @"]\b";
+         private string Pattern => @"\b" + Regex.Escape(Name) + @"\b";
       }
 
       protected void AddConverter(string varLabel, Unit fromUnit, Unit toUnit)
