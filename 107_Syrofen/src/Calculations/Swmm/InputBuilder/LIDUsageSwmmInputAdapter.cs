@@ -215,8 +215,8 @@ namespace Syrofen.Calculations.SWMM.InputBuilder
             if (_OccupiesFullCatchment)
             {
                 areaInSquareFeet = Unit.SquareFeet.ConvertFrom(catchmentAreaInAcres, Unit.Acres) / numLIDs;
-                // In this branch the stored value is the per-unit share, not the whole catchment.
-                _CurrentLIDAreaInSquareFeet = areaInSquareFeet;
+                // In this branch the stored value is the whole catchment area, not the per-unit share.
+                _CurrentLIDAreaInSquareFeet = Unit.SquareFeet.ConvertFrom(catchmentAreaInAcres, Unit.Acres);
             }
             else
             {
