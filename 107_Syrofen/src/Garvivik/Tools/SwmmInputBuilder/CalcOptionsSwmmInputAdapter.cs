@@ -254,37 +254,37 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 inletAndHec22 = inletAndHec22 + spc + indexnonPipePlunging;
 
                 double elevationEqualWithin = (double)m_elevationEqualWithinField.GetValue(CalculationOptions.Id);
-                inletAndHec22 = inletAndHec22 + spc + elevationEqualWithin;
+                inletAndHec22 = inletAndHec22 + spc + elevationEqualWithin.ToString(CultureInfo.InvariantCulture);
 
                 double flatSubmergedCoefficient = (double)m_flatSubmergedCoefficientField.GetValue(CalculationOptions.Id);
-                inletAndHec22 = inletAndHec22 + spc + flatSubmergedCoefficient;
+                inletAndHec22 = inletAndHec22 + spc + flatSubmergedCoefficient.ToString(CultureInfo.InvariantCulture);
 
                 double flatUnsubmergedCoefficient = (double)m_flatUnsubmergedCoefficientField.GetValue(CalculationOptions.Id);
-                inletAndHec22 = inletAndHec22 + spc + flatUnsubmergedCoefficient;
+                inletAndHec22 = inletAndHec22 + spc + flatUnsubmergedCoefficient.ToString(CultureInfo.InvariantCulture);
 
                 double depressedSubmergedCoefficient = (double)m_depressedSubmergedCoefficientField.GetValue(CalculationOptions.Id);
-                inletAndHec22 = inletAndHec22 + spc + depressedSubmergedCoefficient;
+                inletAndHec22 = inletAndHec22 + spc + depressedSubmergedCoefficient.ToString(CultureInfo.InvariantCulture);
 
                 double depressedUnsubmergedCoefficient = (double)m_depressedUnsubmergedCoefficientField.GetValue(CalculationOptions.Id);
-                inletAndHec22 = inletAndHec22 + spc + depressedUnsubmergedCoefficient;
+                inletAndHec22 = inletAndHec22 + spc + depressedUnsubmergedCoefficient.ToString(CultureInfo.InvariantCulture);
 
                 double halfBenchSubmergedCoefficient = (double)m_halfBenchSubmergedCoefficientField.GetValue(CalculationOptions.Id);
-                inletAndHec22 = inletAndHec22 + spc + halfBenchSubmergedCoefficient;
+                inletAndHec22 = inletAndHec22 + spc + halfBenchSubmergedCoefficient.ToString(CultureInfo.InvariantCulture);
 
                 double halfBenchUnsubmergedCoefficient = (double)m_halfBenchUnsubmergedCoefficientField.GetValue(CalculationOptions.Id);
-                inletAndHec22 = inletAndHec22 + spc + halfBenchUnsubmergedCoefficient;
+                inletAndHec22 = inletAndHec22 + spc + halfBenchUnsubmergedCoefficient.ToString(CultureInfo.InvariantCulture);
 
                 double fullBenchSubmergedCoefficient = (double)m_fullBenchSubmergedCoefficientField.GetValue(CalculationOptions.Id);
-                inletAndHec22 = inletAndHec22 + spc + fullBenchSubmergedCoefficient;
+                inletAndHec22 = inletAndHec22 + spc + fullBenchSubmergedCoefficient.ToString(CultureInfo.InvariantCulture);
 
                 double fullBenchUnsubmergedCoefficient = (double)m_fullBenchUnsubmergedCoefficientField.GetValue(CalculationOptions.Id);
-                inletAndHec22 = inletAndHec22 + spc + fullBenchUnsubmergedCoefficient;
+                inletAndHec22 = inletAndHec22 + spc + fullBenchUnsubmergedCoefficient.ToString(CultureInfo.InvariantCulture);
 
                 double improvedBenchSubmergedCoefficient = (double)m_improvedBenchSubmergedCoefficientField.GetValue(CalculationOptions.Id);
-                inletAndHec22 = inletAndHec22 + spc + improvedBenchSubmergedCoefficient;
+                inletAndHec22 = inletAndHec22 + spc + improvedBenchSubmergedCoefficient.ToString(CultureInfo.InvariantCulture);
 
                 double improvedBenchUnsubmergedCoefficient = (double)m_improvedBenchUnsubmergedCoefficientField.GetValue(CalculationOptions.Id);
-                inletAndHec22 = inletAndHec22 + spc + improvedBenchUnsubmergedCoefficient;
+                inletAndHec22 = inletAndHec22 + spc + improvedBenchUnsubmergedCoefficient.ToString(CultureInfo.InvariantCulture);
 
                 options.SetValue("INLET_AND_HEC22", inletAndHec22);
             }
@@ -1160,7 +1160,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             if (timeStepInSeconds < 1)
             {
-                return timeStepInSeconds.ToString();
+                return timeStepInSeconds.ToString(CultureInfo.InvariantCulture);
             }
 
             // For example, 30 s becomes 30/3600 h and is written as "00:00:30".
