@@ -322,7 +322,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 switch (shape)
                 {
                     case CatalogConduitShapeEnum.Trapezoidal:
-                        SetTrapezoidalChannelData(_CatalogConduitDataChunk, (int)catalogConduitID, catalogConduitSize, null, null, null, null);
+                        SetTrapezoidalChannelData(_CatalogConduitDataChunk, (int)catalogConduitID, catalogConduitSize, "CatalogConduitRise", "TrapezoidalChannelType_BottomWidth", "TrapezoidalChannelType_LeftSideSlope", "TrapezoidalChannelType_RightSideSlope");
                         break;
                     case CatalogConduitShapeEnum.IrregularChannel:
                         // Here the name comes from the catalog ID, so links that use the same
