@@ -82,7 +82,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			newRow.SetValue("PondedArea", "0");
 
 			// The node is recorded with the manholes so the builder treats it like one.
-			Builder.Manholes.Add(CurrentID);
+			if(Builder != null)
+				Builder.Manholes.Add(CurrentID);
 
 			GeometryPoint coPoint = (GeometryPoint)NodeDataChunk.GetValue("HMIGeometry", CurrentID);
 			SetCoordinatesForNode(coPoint);
