@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 
 using Syrofen.Framework;
@@ -213,18 +214,18 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                         // monthly pan coefficients. These are written unconverted, as plain
                         // numbers, because they are dimensionless.
                         row.SetValue("Type", "FILE");
-                        row.SetValue("PanJan", m_panJan.GetValue(AltID).ToString());
-                        row.SetValue("PanFeb", m_panFeb.GetValue(AltID).ToString());
-                        row.SetValue("PanMar", m_panMar.GetValue(AltID).ToString());
-                        row.SetValue("PanApr", m_panApr.GetValue(AltID).ToString());
-                        row.SetValue("PanMay", m_panMay.GetValue(AltID).ToString());
-                        row.SetValue("PanJun", m_panJun.GetValue(AltID).ToString());
-                        row.SetValue("PanJul", m_panJul.GetValue(AltID).ToString());
-                        row.SetValue("PanAug", m_panAug.GetValue(AltID).ToString());
-                        row.SetValue("PanSep", m_panSep.GetValue(AltID).ToString());
-                        row.SetValue("PanOct", m_panOct.GetValue(AltID).ToString());
-                        row.SetValue("PanNov", m_panNov.GetValue(AltID).ToString());
-                        row.SetValue("PanDec", m_panDec.GetValue(AltID).ToString());
+                        row.SetValue("PanJan", Convert.ToString(m_panJan.GetValue(AltID), CultureInfo.InvariantCulture));
+                        row.SetValue("PanFeb", Convert.ToString(m_panFeb.GetValue(AltID), CultureInfo.InvariantCulture));
+                        row.SetValue("PanMar", Convert.ToString(m_panMar.GetValue(AltID), CultureInfo.InvariantCulture));
+                        row.SetValue("PanApr", Convert.ToString(m_panApr.GetValue(AltID), CultureInfo.InvariantCulture));
+                        row.SetValue("PanMay", Convert.ToString(m_panMay.GetValue(AltID), CultureInfo.InvariantCulture));
+                        row.SetValue("PanJun", Convert.ToString(m_panJun.GetValue(AltID), CultureInfo.InvariantCulture));
+                        row.SetValue("PanJul", Convert.ToString(m_panJul.GetValue(AltID), CultureInfo.InvariantCulture));
+                        row.SetValue("PanAug", Convert.ToString(m_panAug.GetValue(AltID), CultureInfo.InvariantCulture));
+                        row.SetValue("PanSep", Convert.ToString(m_panSep.GetValue(AltID), CultureInfo.InvariantCulture));
+                        row.SetValue("PanOct", Convert.ToString(m_panOct.GetValue(AltID), CultureInfo.InvariantCulture));
+                        row.SetValue("PanNov", Convert.ToString(m_panNov.GetValue(AltID), CultureInfo.InvariantCulture));
+                        row.SetValue("PanDec", Convert.ToString(m_panDec.GetValue(AltID), CultureInfo.InvariantCulture));
 
                         break;
                     case EvaporationTypeEnum.Temperature:
@@ -300,8 +301,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             if (count > 0)
             {
                 IUnitizedField timeField = (IUnitizedField)collection.Field("TimeEvaporationCurve_EvaporationTime");
-                // Times are written in hours and rates in the file's depth-per-time unit, in/hr or
-                // mm/hr, to match the unit system SWMM expects for this file.
+                // Times are written in hours. Rates are read in in/hr or mm/hr, to match the unit
+                // system of this file, and written per day, as SWMM expects for evaporation.
                 timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                 IUnitizedField rateField = (IUnitizedField)collection.Field("TimeEvaporationCurve_TimeSeriesEvaporationRate");
                 rateField.WorkingUnitIndex = InfiltrationRateUnit;
@@ -315,8 +316,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     SwmmInputRow row = timeSeriesSection.NewInputRow();
 
                     row.SetValue("Name", TimeSeriesLabel);
-                    row.SetValue("Time", ((IField)timeField).GetValue(i).ToString());
-                    row.SetValue("Value", ((IField)rateField).GetValue(i).ToString());                    
+                    row.SetValue("Time", Convert.ToString(((IField)timeField).GetValue(i), CultureInfo.InvariantCulture));
+                    row.SetValue("Value", (Convert.ToDouble(((IField)rateField).GetValue(i)) * 24.0).ToString(CultureInfo.InvariantCulture));                    
                 }
             }
             else
@@ -339,24 +340,24 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             SwmmInputRow row = patternSection.NewInputRow();
             row.SetValue("PatternLabel", SoilRecoveryPattern);
             row.SetValue("PatternType", "MONTHLY");
-            row.SetValue("January", m_patternJan.GetValue(patternId).ToString());
-            row.SetValue("February", m_patternFeb.GetValue(patternId).ToString());
-            row.SetValue("March", m_patternMar.GetValue(patternId).ToString());
-            row.SetValue("April", m_patternApr.GetValue(patternId).ToString());
-            row.SetValue("May", m_patternMay.GetValue(patternId).ToString());
-            row.SetValue("June", m_patternJun.GetValue(patternId).ToString());
+            row.SetValue("January", Convert.ToString(m_patternJan.GetValue(patternId), CultureInfo.InvariantCulture));
+            row.SetValue("February", Convert.ToString(m_patternFeb.GetValue(patternId), CultureInfo.InvariantCulture));
+            row.SetValue("March", Convert.ToString(m_patternMar.GetValue(patternId), CultureInfo.InvariantCulture));
+            row.SetValue("April", Convert.ToString(m_patternApr.GetValue(patternId), CultureInfo.InvariantCulture));
+            row.SetValue("May", Convert.ToString(m_patternMay.GetValue(patternId), CultureInfo.InvariantCulture));
+            row.SetValue("June", Convert.ToString(m_patternJun.GetValue(patternId), CultureInfo.InvariantCulture));
 
             row = patternSection.NewInputRow();
             row.SetValue("PatternLabel", SoilRecoveryPattern);
             // Blank padding, rather than an empty string, keeps the continuation row's columns
             // aligned with the first row. The padded width is presumably what lines them up.
             row.SetValue("PatternType", "            ");
-            row.SetValue("July", m_patternJul.GetValue(patternId).ToString());
-            row.SetValue("August", m_patternAug.GetValue(patternId).ToString());
-            row.SetValue("September", m_patternSep.GetValue(patternId).ToString());
-            row.SetValue("October", m_patternOct.GetValue(patternId).ToString());
-            row.SetValue("November", m_patternNov.GetValue(patternId).ToString());
-            row.SetValue("December", m_patternDec.GetValue(patternId).ToString());
+            row.SetValue("July", Convert.ToString(m_patternJul.GetValue(patternId), CultureInfo.InvariantCulture));
+            row.SetValue("August", Convert.ToString(m_patternAug.GetValue(patternId), CultureInfo.InvariantCulture));
+            row.SetValue("September", Convert.ToString(m_patternSep.GetValue(patternId), CultureInfo.InvariantCulture));
+            row.SetValue("October", Convert.ToString(m_patternOct.GetValue(patternId), CultureInfo.InvariantCulture));
+            row.SetValue("November", Convert.ToString(m_patternNov.GetValue(patternId), CultureInfo.InvariantCulture));
+            row.SetValue("December", Convert.ToString(m_patternDec.GetValue(patternId), CultureInfo.InvariantCulture));
 
             row = patternSection.NewInputRow(); //blank line - all new patterns must have a blank row appended.
         }
