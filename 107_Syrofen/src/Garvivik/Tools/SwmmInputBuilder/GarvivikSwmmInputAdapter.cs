@@ -131,18 +131,18 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             object val = chunk.GetValueAndValidate(fieldName, CurrentID, ElementType, out hasProperValue);
 
             
-                
-            MapValueToSection(val, row, sectionFieldName);
+            if (val != null)
+                MapValueToSection(val, row, sectionFieldName);
             
             return val;
         }
 
         /// <summary>
-        /// The value must not be null, since ToString is called on it directly.
+        /// Written with invariant culture, so a comma decimal separator never reaches the file.
         /// </summary>
         protected void MapValueToSection(object value, SwmmInputRow row, string sectionFieldName)
         {
-            row.SetValue(sectionFieldName, value.ToString());
+            row.SetValue(sectionFieldName, Convert.ToString(value, CultureInfo.InvariantCulture));
         }
 
         /// <summary>
