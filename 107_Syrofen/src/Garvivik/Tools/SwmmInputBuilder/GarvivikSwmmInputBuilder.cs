@@ -1184,6 +1184,12 @@ using Syrofen.SwmmInputBuilder;
                 {
                     adapterCount++;
                     GarvivikElementSwmmInputAdapter adapter = GetNewAdapater(element);
+                    if (adapter == null)
+                    {
+                        CheckCancelled();
+                        IncrementTask();
+                        continue;
+                    }
                     adapter.BuildSwmmInputSections();
                     // Adapter notifications are only collected while fewer than 1000 are held,
                     // which keeps the list bounded for large models.
@@ -1394,9 +1400,8 @@ using Syrofen.SwmmInputBuilder;
                             ElementCodes.Add(-el.Id, pa_pd_link.LinkId);
                             return hwPondOutlet;
 
-                        // Headwall boundary types not listed here get no adapter; the null return
-                        // reaches BuildStandardNodes, which calls the adapter without a null
-                        // check.
+                        // Headwall boundary types not listed here get no adapter; BuildStandardNodes
+                        // skips the element when the adapter is null.
                         default:
                             // This is where elements with invalid positions go.
                             return null;
