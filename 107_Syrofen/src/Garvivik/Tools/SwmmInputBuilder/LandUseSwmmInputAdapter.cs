@@ -140,8 +140,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 {
                     SwmmInputRow inputRow = BuildUpSection.NewInputRow();
                     inputRow.SetValue("LandUse", GetSwmmElementLabel());
-                    // A null pollutant ID is written as "*", but the External case below still
-                    // casts that ID to int.
+                    // A null pollutant ID is written as "*", and the External case below then
+                    // names its time series with pollutant 0.
                     inputRow.SetValue("Pollutant", buildup.SourcePollutantID == null ? "*" : GetPollutantLabel((int)buildup.SourcePollutantID));
                     // A normalizer outside Area and Curb leaves the field unset.
                     switch (buildup.Normalizer)
@@ -185,7 +185,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                             // External buildup names a time series per land use and pollutant,
                             // e.g. land use 12 and pollutant 3 give "12_3_BuildUpTimeSeries", and
                             // the buildup object itself supplies the points.
-                            string timeSeriesName = GetTimeSeriesLabel((int)buildup.SourcePollutantID, CurrentID);
+                            string timeSeriesName = GetTimeSeriesLabel(buildup.SourcePollutantID.GetValueOrDefault(), CurrentID);
                             inputRow.SetValue("Coeff3", timeSeriesName);
                             SetTimeSeriesData(timeSeriesName, ((BuildUpTimeSeries)buildup));
                             break;
