@@ -152,7 +152,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 true, "Physical_UpstreamInvert", GetStartNodeID());
 
             MapLateralInvert(row, "OutletHeight", "Physical_SetInvertToDownstream",
-                true, "Physical_DownstreamInvert", GetStopNodeID());
+                false, "Physical_DownstreamInvert", GetStopNodeID());
         }
 
         private void MapLateralInvert(SwmmInputRow row, string swmmLabel,
