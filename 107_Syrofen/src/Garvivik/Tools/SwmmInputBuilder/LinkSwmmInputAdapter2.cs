@@ -234,8 +234,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 {
                     double catchBasinAppurtenanceHeight;
                     // fieldLabel is only ever "InletNode" or "OutletNode" here, so this comparison
-                    // is false and the basin is always treated as the downstream end.
-                    GetCatchBasinConnectionData(id, out catchBasinConnectorID, out catchBasinAppurtenanceHeight, fieldLabel == "InletHeight");
+                    // treats the inlet end as the upstream end and the outlet end as downstream.
+                    GetCatchBasinConnectionData(id, out catchBasinConnectorID, out catchBasinAppurtenanceHeight, fieldLabel == "InletNode");
                 }
                 else
                 {
