@@ -45,7 +45,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
       CurrentRow = oriRow;
 
       MapUnitizedValueToSection(ControlStructureDataChunk, oriRow, "CsOrificeStructureType_CsOrificeCoefficient", "Coefficient", Syrofen.Support.Units.Unit.UnitlessUnit);
-      MapUnitizedValueToSection(ControlStructureDataChunk, oriRow, "CsOrificeStructureType_OrificeOpenCloseTime", "TimeOpenClose", Syrofen.Support.Units.Unit.Seconds);
+      MapUnitizedValueToSection(ControlStructureDataChunk, oriRow, "CsOrificeStructureType_OrificeOpenCloseTime", "TimeOpenClose", Syrofen.Support.Units.Unit.Hours);
       // Every orifice type other than Bottom is written as SIDE.
       MapValueToSection<CsStructureOrificeTypeEnum>(ControlStructureDataChunk, oriRow, "CsStructureOrificeType", "Type", orifType => orifType == CsStructureOrificeTypeEnum.CsBottomOutletType ? "BOTTOM" : "SIDE");
 
