@@ -180,6 +180,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         public override void BuildSwmmInputSections()
         {
             ResetState();
+            m_boolIsReferenceType = false;
+            m_intReferenceID = 0;
 
             BoundaryConditionTypeEnum conditionType = (BoundaryConditionTypeEnum)NodeDataChunk.GetValue("BoundaryConditionType", CurrentID);
 
@@ -381,9 +383,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
                 SwmmDataHelper.Instance.NetworkMap.AddNode(node);
 
-                // These fields feed IsReferenceType and ReferenceID. They are only ever set to
-                // true and never cleared by ResetState in this class, so they keep their value
-                // after a reference outfall is built.
+                // These fields feed IsReferenceType and ReferenceID. They are cleared at the start
+                // of each build, so they describe only the outfall currently being built.
                 m_boolIsReferenceType = true;
                 m_intReferenceID = (int)connectID;
 
