@@ -169,7 +169,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             // An existing copy is made writable and deleted first, so a read-only leftover cannot
             // block the copy.
-            if (System.IO.File.Exists(newFileName))
+            if (rainFile != newFileName && System.IO.File.Exists(newFileName))
             {
                 FileLibrary.SetReadWriteSafely(newFileName);
                 System.IO.File.Delete(newFileName);
