@@ -432,11 +432,13 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 				newRow.SetValue("Type", "Storage");
 				newRow.SetValue("X-Value", "0");
 				newRow.SetValue("Y-Value", "0");
+				minElevation = 0;
+				maxElevation = 0;
 			}
 
-			// When no curve points came back, minElevation stays at double.MaxValue and
-			// maxElevation at double.MinValue. That makes this depth a huge negative number unless
-			// a positive maximum curve depth replaces it below.
+			// When no curve points came back, minElevation and maxElevation are both 0, to match
+			// the single 0,0 curve row. That makes this depth 0 unless a positive maximum curve
+			// depth replaces it below.
 			double maxdepth = maxElevation - minElevation;
 
 			// A user maximum curve depth can override the depth taken from the curve's range, but
