@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
@@ -162,9 +163,9 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // conversion. The other snowmelt values are converted from the field's working unit to
             // the file's unit system.
             double atiWeight = (double)(m_ATIWeightField.GetValue(AltID));
-            snowmeltRow.SetValue("ATIWeight", atiWeight.ToString());
+            snowmeltRow.SetValue("ATIWeight", atiWeight.ToString(CultureInfo.InvariantCulture));
             double negativeMeltRatio = (double)(m_negativeMeltRatioField.GetValue(AltID));
-            snowmeltRow.SetValue("NegativeMeltRatio", negativeMeltRatio.ToString());
+            snowmeltRow.SetValue("NegativeMeltRatio", negativeMeltRatio.ToString(CultureInfo.InvariantCulture));
             ApplyFieldValToSection(snowmeltRow, m_elevationAboveMSLField, "ElevationAboveMSL");
             ApplyFieldValToSection(snowmeltRow, m_latitudeField, "Latitude");
             ApplyFieldValToSection(snowmeltRow, m_longitudeCorrectionField, "LongitudeCorrection");
@@ -173,30 +174,30 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             SwmmInputRow imperviousAdcRow = temperatureSection.NewInputRow();
             imperviousAdcRow.SetValue("TemperatureTypeOrOtherRelatedType", "ADC");
             imperviousAdcRow.SetValue("AreaType", "IMPERVIOUS");
-            imperviousAdcRow.SetValue("ADImperviousZero", m_adImperviousPointZeroField.GetValue(AltID).ToString());
-            imperviousAdcRow.SetValue("ADImperviousPointOne", m_adImperviousPointOneField.GetValue(AltID).ToString());
-            imperviousAdcRow.SetValue("ADImperviousPointTwo", m_adImperviousPointTwoField.GetValue(AltID).ToString());
-            imperviousAdcRow.SetValue("ADImperviousPointThree", m_adImperviousPointThreeField.GetValue(AltID).ToString());
-            imperviousAdcRow.SetValue("ADImperviousPointFour", m_adImperviousPointFourField.GetValue(AltID).ToString());
-            imperviousAdcRow.SetValue("ADImperviousPointFive", m_adImperviousPointFiveField.GetValue(AltID).ToString());
-            imperviousAdcRow.SetValue("ADImperviousPointSix", m_adImperviousPointSixField.GetValue(AltID).ToString());
-            imperviousAdcRow.SetValue("ADImperviousPointSeven", m_adImperviousPointSevenField.GetValue(AltID).ToString());
-            imperviousAdcRow.SetValue("ADImperviousPointEight", m_adImperviousPointEightField.GetValue(AltID).ToString());
-            imperviousAdcRow.SetValue("ADImperviousPointNine", m_adImperviousPointNineField.GetValue(AltID).ToString());
+            imperviousAdcRow.SetValue("ADImperviousZero", Convert.ToString(m_adImperviousPointZeroField.GetValue(AltID), CultureInfo.InvariantCulture));
+            imperviousAdcRow.SetValue("ADImperviousPointOne", Convert.ToString(m_adImperviousPointOneField.GetValue(AltID), CultureInfo.InvariantCulture));
+            imperviousAdcRow.SetValue("ADImperviousPointTwo", Convert.ToString(m_adImperviousPointTwoField.GetValue(AltID), CultureInfo.InvariantCulture));
+            imperviousAdcRow.SetValue("ADImperviousPointThree", Convert.ToString(m_adImperviousPointThreeField.GetValue(AltID), CultureInfo.InvariantCulture));
+            imperviousAdcRow.SetValue("ADImperviousPointFour", Convert.ToString(m_adImperviousPointFourField.GetValue(AltID), CultureInfo.InvariantCulture));
+            imperviousAdcRow.SetValue("ADImperviousPointFive", Convert.ToString(m_adImperviousPointFiveField.GetValue(AltID), CultureInfo.InvariantCulture));
+            imperviousAdcRow.SetValue("ADImperviousPointSix", Convert.ToString(m_adImperviousPointSixField.GetValue(AltID), CultureInfo.InvariantCulture));
+            imperviousAdcRow.SetValue("ADImperviousPointSeven", Convert.ToString(m_adImperviousPointSevenField.GetValue(AltID), CultureInfo.InvariantCulture));
+            imperviousAdcRow.SetValue("ADImperviousPointEight", Convert.ToString(m_adImperviousPointEightField.GetValue(AltID), CultureInfo.InvariantCulture));
+            imperviousAdcRow.SetValue("ADImperviousPointNine", Convert.ToString(m_adImperviousPointNineField.GetValue(AltID), CultureInfo.InvariantCulture));
 
             SwmmInputRow adcRow2 = temperatureSection.NewInputRow();
             adcRow2.SetValue("TemperatureTypeOrOtherRelatedType", "ADC");
             adcRow2.SetValue("AreaType", "PERVIOUS");
-            adcRow2.SetValue("ADPerviousZero", m_adPerviousPointZeroField.GetValue(AltID).ToString());
-            adcRow2.SetValue("ADPerviousPointOne", m_adPerviousPointOneField.GetValue(AltID).ToString());
-            adcRow2.SetValue("ADPerviousPointTwo", m_adPerviousPointTwoField.GetValue(AltID).ToString());
-            adcRow2.SetValue("ADPerviousPointThree", m_adPerviousPointThreeField.GetValue(AltID).ToString());
-            adcRow2.SetValue("ADPerviousPointFour", m_adPerviousPointFourField.GetValue(AltID).ToString());
-            adcRow2.SetValue("ADPerviousPointFive", m_adPerviousPointFiveField.GetValue(AltID).ToString());
-            adcRow2.SetValue("ADPerviousPointSix", m_adPerviousPointSixField.GetValue(AltID).ToString());
-            adcRow2.SetValue("ADPerviousPointSeven", m_adPerviousPointSevenField.GetValue(AltID).ToString());
-            adcRow2.SetValue("ADPerviousPointEight", m_adPerviousPointEightField.GetValue(AltID).ToString());
-            adcRow2.SetValue("ADPerviousPointNine", m_adPerviousPointNineField.GetValue(AltID).ToString());
+            adcRow2.SetValue("ADPerviousZero", Convert.ToString(m_adPerviousPointZeroField.GetValue(AltID), CultureInfo.InvariantCulture));
+            adcRow2.SetValue("ADPerviousPointOne", Convert.ToString(m_adPerviousPointOneField.GetValue(AltID), CultureInfo.InvariantCulture));
+            adcRow2.SetValue("ADPerviousPointTwo", Convert.ToString(m_adPerviousPointTwoField.GetValue(AltID), CultureInfo.InvariantCulture));
+            adcRow2.SetValue("ADPerviousPointThree", Convert.ToString(m_adPerviousPointThreeField.GetValue(AltID), CultureInfo.InvariantCulture));
+            adcRow2.SetValue("ADPerviousPointFour", Convert.ToString(m_adPerviousPointFourField.GetValue(AltID), CultureInfo.InvariantCulture));
+            adcRow2.SetValue("ADPerviousPointFive", Convert.ToString(m_adPerviousPointFiveField.GetValue(AltID), CultureInfo.InvariantCulture));
+            adcRow2.SetValue("ADPerviousPointSix", Convert.ToString(m_adPerviousPointSixField.GetValue(AltID), CultureInfo.InvariantCulture));
+            adcRow2.SetValue("ADPerviousPointSeven", Convert.ToString(m_adPerviousPointSevenField.GetValue(AltID), CultureInfo.InvariantCulture));
+            adcRow2.SetValue("ADPerviousPointEight", Convert.ToString(m_adPerviousPointEightField.GetValue(AltID), CultureInfo.InvariantCulture));
+            adcRow2.SetValue("ADPerviousPointNine", Convert.ToString(m_adPerviousPointNineField.GetValue(AltID), CultureInfo.InvariantCulture));
 
         }
 
@@ -347,7 +348,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                     GetDateTimeStrings(dateTime, out date, out time);
                     seriesRow.SetValue("Date", date);
                     seriesRow.SetValue("Time", time);
-                    seriesRow.SetValue("Value", dataField.GetValue(i).ToString());
+                    seriesRow.SetValue("Value", Convert.ToString(dataField.GetValue(i), CultureInfo.InvariantCulture));
                 }
             }
         }
