@@ -135,12 +135,12 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			row.SetValue("Response", responseStr);
 
 			// No Units conversion. Data is already in UnitSystem stored in the data.
-			row.SetValue("R", R.ToString());
-			row.SetValue("T", T.ToString());
-			row.SetValue("K", K.ToString());
-			row.SetValue("MaxDepth", maxDepth.ToString());
-			row.SetValue("RecoveryRate", recoveryRate.ToString());
-			row.SetValue("StartDepth", startingDepth.ToString());
+			row.SetValue("R", R.ToString(CultureInfo.InvariantCulture));
+			row.SetValue("T", T.ToString(CultureInfo.InvariantCulture));
+			row.SetValue("K", K.ToString(CultureInfo.InvariantCulture));
+			row.SetValue("MaxDepth", maxDepth.ToString(CultureInfo.InvariantCulture));
+			row.SetValue("RecoveryRate", recoveryRate.ToString(CultureInfo.InvariantCulture));
+			row.SetValue("StartDepth", startingDepth.ToString(CultureInfo.InvariantCulture));
 		}
 
 		private string GetMonthString(int month)
