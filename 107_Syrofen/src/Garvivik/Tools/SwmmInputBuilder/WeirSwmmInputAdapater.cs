@@ -297,8 +297,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 				weirGeomRow.SetValue("WeirRoadSurface", "PAVED");
 			}
 			weirGeomRow.SetValue("WeirRoadWidth", crestDistanceFromStart, Unit.Feet, InputFile.UnitSystem);
-			// Invariant culture keeps a period as the decimal separator under any locale.
-			weirGeomRow.SetValue("Invert", crestRelativeToStart.ToString(CultureInfo.InvariantCulture));
+			// The crest offset is converted to the file's unit system like the other lengths.
+			weirGeomRow.SetValue("Invert", crestRelativeToStart, Unit.Feet, InputFile.UnitSystem);
 			xSectionRow.SetValue("Geom2", roadwayLength, Unit.Feet, InputFile.UnitSystem);
 			xSectionRow.SetValue("Type", SwmmXSectionInputSection.SectionTypes.RECT_OPEN.ToString());
 
