@@ -141,8 +141,8 @@ namespace Syrofen.SwmmInputBuilder
                 return;
             }
 
-            // A 25-point day pattern or an empty curve is left as it is.
-            if (GetIsValidSWMMHourlyPattern() || HourlyCurve.Count == 0)
+            // A 25-point day pattern or a curve of one point or none is left as it is.
+            if (GetIsValidSWMMHourlyPattern() || HourlyCurve.Count <= 1)
             {
                 HasBeenNormalized = true;
                 return;
@@ -161,7 +161,8 @@ namespace Syrofen.SwmmInputBuilder
             // StartHour is rolled forward by whole pattern lengths until it is at or past the
             // start time, then made relative to it. For example, StartHour 2, a 24 h pattern and a
             // start at 06:00 give 26, then 20.
-            while (StartHour < startTime) { StartHour+= HourlyPatternDuration; }
+            double patternDuration = HourlyPatternDuration;
+            while (StartHour < startTime) { StartHour+= patternDuration; }
             if (StartHour >= startTime) { StartHour -= startTime; }
 
             // Back up to 0.0
