@@ -264,7 +264,7 @@ namespace Syrofen.SwmmInputBuilder
                 hydrographCurve = curveAdder.AddCurves(hydrographCurve, _Hydrographs[i].Hydrograph);
             }
 
-            InitializeInflowRow();
+            if (_CurrentInflowRow == null) InitializeInflowRow();
             // Node "J1" gives time series "J1_Inflow_Ts".
             string timeSeriesLabel = string.Format("{0}_Inflow_Ts", this._CurrentLabel);
             _CurrentInflowRow.SetValue("TimeSeries", timeSeriesLabel );
