@@ -10,7 +10,7 @@ namespace Syrofen.SwmmInputBuilder
         public const string INPUT = "INPUT";
         public const string CONTROLS = "CONTROLS";
         public const string SUBCATCHMENTS = "SUBCATCHMENTS";
-        public const string NODES = "NODE";
+        public const string NODES = "NODES";
         public const string LINKS = "LINKS";
 
         public ReportOptionsSwmmInputSection()
