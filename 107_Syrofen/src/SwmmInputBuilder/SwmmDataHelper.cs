@@ -627,11 +627,12 @@ namespace Syrofen.SwmmInputBuilder
             {
                 DataChunkletBase chunklet = null;
                 // The cache key uses DomType even for support, calc-options and result entries,
-                // where DomType stays at its default, so two such entries with the same field name
-                // share one chunklet.
-                if (_CachedDataMap.Contains(entry.DomType, entry.FieldName))
+                // where DomType stays at its default; support and result entries add their support
+                // type or result record to the field key.
+                var cacheKey = GetCacheKey(entry);
+                if (_CachedDataMap.Contains(entry.DomType, cacheKey))
                 {
-                    chunklet = _CachedDataMap.GetDictionary(entry.DomType, entry.FieldName);
+                    chunklet = _CachedDataMap.GetDictionary(entry.DomType, cacheKey);
                     chunklet.SetContract(entry.Contract);
                 }
                 else
@@ -641,10 +642,23 @@ namespace Syrofen.SwmmInputBuilder
                     chunklet.SetContract(entry.Contract);
                     if (entry.Cache)
                     {
-                        _CachedDataMap.AddDictionary(entry.DomType, entry.FieldName, chunklet);
+                        _CachedDataMap.AddDictionary(entry.DomType, cacheKey, chunklet);
                     }
                 }
                 chunk.SetValues(entry.FieldName, chunklet);
+            }
+        }
+
+        private static string GetCacheKey(DataManagerEntry entry)
+        {
+            switch (entry.ModelingElementType)
+            {
+                case ModelingElementType.SupportElement:
+                    return entry.FieldName + "|" + (int)entry.SupportElementType;
+                case ModelingElementType.Result:
+                    return entry.FieldName + "|" + entry.ResultRecord + "|" + entry.EngineName;
+                default:
+                    return entry.FieldName;
             }
         }
 
