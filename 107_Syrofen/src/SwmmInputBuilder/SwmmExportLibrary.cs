@@ -47,10 +47,9 @@ namespace Syrofen.SwmmInputBuilder
             {
                 SwmmInputRow row = section.NewInputRow();
                 row.SetValue("Name", timeSeriesName);
-                // Times and values use the current culture here, unlike the other mappers, which
-                // use the invariant culture.
-                row.SetValue("Time", timeField.GetValue(i).ToString());
-                row.SetValue("Value", valField.GetValue(i).ToString());
+                // Times and values use the invariant culture here, like the other mappers.
+                row.SetValue("Time", Convert.ToString(timeField.GetValue(i), System.Globalization.CultureInfo.InvariantCulture));
+                row.SetValue("Value", Convert.ToString(valField.GetValue(i), System.Globalization.CultureInfo.InvariantCulture));
             }
         }
 
