@@ -141,6 +141,10 @@ namespace Syrofen.SwmmInputBuilder
         {
             get
             {
+                if (m_PrimaryKeyColumn == null && DataTable.Columns.Count > 0)
+                {
+                    m_PrimaryKeyColumn = DataTable.Columns[0];
+                }
                 return m_PrimaryKeyColumn;
             }
         }
