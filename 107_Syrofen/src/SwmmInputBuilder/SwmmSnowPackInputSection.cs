@@ -106,15 +106,15 @@ namespace Syrofen.SwmmInputBuilder
             AddField(IMPERVIOUS_FRACTIONFREEWATERCAP             , string.Empty);
             AddField(IMPERVIOUS_INITIALSNOWDEPTH                 , string.Empty,Unit.Millimeters,Unit.Inches);
             AddField(IMPERVIOUS_INITIALFREEWATER                 , string.Empty,Unit.Millimeters,Unit.Inches);
-            // The depth at full cover is added with no unit, so it is not converted.
-            AddField(IMPERVIOUS_DEPTHATFULLCOVER                 , string.Empty);
+            // The depth at full cover is a depth as well, in millimetres or inches.
+            AddField(IMPERVIOUS_DEPTHATFULLCOVER                 , string.Empty,Unit.Millimeters,Unit.Inches);
             AddField(PERVIOUS_MINMELTCOEFF                       , string.Empty);
             AddField(PERVIOUS_MAXMELTCOEFF                       , string.Empty);
             AddField(PERVIOUS_BASETEMPERATURE                    , string.Empty,Unit.Celsius,Unit.Fahrenheit);
             AddField(PERVIOUS_FRACTIONFREEWATERCAP               , string.Empty);
             AddField(PERVIOUS_INITIALSNOWDEPTH                   , string.Empty,Unit.Millimeters,Unit.Inches);
             AddField(PERVIOUS_INITIALFREEWATER                   , string.Empty,Unit.Millimeters,Unit.Inches);
-            AddField(PERVIOUS_DEPTHATFULLCOVER                   , string.Empty);
+            AddField(PERVIOUS_DEPTHATFULLCOVER                   , string.Empty,Unit.Millimeters,Unit.Inches);
             AddField(REMOVAL_DEPTHSNOWREMOVALBEGINS              , string.Empty,Unit.Millimeters,Unit.Inches);
             AddField(REMOVAL_FRACTIONTRANSFERREDOUT              , string.Empty);
             AddField(REMOVAL_FRACTIONTRANSFERREDTOIMPERVIOUS     , string.Empty);
