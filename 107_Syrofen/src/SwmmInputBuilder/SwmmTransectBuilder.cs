@@ -233,8 +233,8 @@ namespace Syrofen.SwmmInputBuilder
                     _ChannelMannings = (double)GetIrregularChannelValue(IrregularChannelFields.ChannelMannings);
 
                     _LeftBankStation = dataLeftBankStation;
-                    // Only this case uses the stored bank stations. The other cases keep the
-                    // lowest and highest station found by BuildStationData.
+                    // This case, and horizontal roughness with defined banks, use the stored bank
+                    // stations. Otherwise the lowest and highest station found by BuildStationData stay.
                     _RightBankStation = dataRightBankStation;
 
                     break;
@@ -245,8 +245,8 @@ namespace Syrofen.SwmmInputBuilder
                     _RightMannings = _ChannelMannings;
                     break;
                 case RoughnessTypeEnum.HorizontalSegment_RoughnessType:
-                    // Passes the stored bank stations only to test whether any were defined; the
-                    // split itself uses the fields set by BuildStationData.
+                    // When any stored bank station is defined, the split uses the stored bank
+                    // stations; otherwise the average roughness is used.
                     this.SetRoughnessDataFromHorizontalRoughnesses(dataLeftBankStation, dataRightBankStation);
                     break;
             }
@@ -272,6 +272,9 @@ namespace Syrofen.SwmmInputBuilder
 
                 return;
             }
+
+            _LeftBankStation = dataLeftBankStation;
+            _RightBankStation = dataRightBankStation;
 
             ///get the manning's n sums and counts for the left, the right and the channel portions
             for (int i = 0; i < _Stations.Count; i++)
