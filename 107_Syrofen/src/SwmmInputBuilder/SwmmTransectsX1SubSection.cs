@@ -64,14 +64,15 @@ namespace Syrofen.SwmmInputBuilder
         /// </summary>
         protected override void InitializeFields()
         {
-            // The length columns default to "0". CHAN_LENGTH is never added, so no column is
-            // written for it.
+            // The length columns default to "0". CHAN_LENGTH is written between the two
+            // overbank lengths.
             AddField(CARD_LABEL, "X1");
             AddField(CX_LABEL);
             AddField(POINT_NUM);
             AddField(LEFT_STATION, "0", Unit.Meters, Unit.Feet);
             AddField(RIGHT_STATION, "0", Unit.Meters, Unit.Feet);
             AddField(LOB_LENGTH, "0");
+            AddField(CHAN_LENGTH, "0");
             AddField(ROB_LENGTH, "0");
             AddField(MEANDER, "0");
             AddField(STATIONS, "0");
