@@ -485,9 +485,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             {
                 double flow = flows[i];
                 double capturedFlow = capturedFlows[i];
-                // With zero outflow the step is reported as 100, matching the single-step zero
-                // handling.
-                if(flow == 0)
+                // With zero outflow and zero inflow the step is reported as 100, matching the
+                // single-step zero handling.
+                if(flow == 0 && capturedFlow == 0)
                 {
                     result[i] = 100;
                     continue;
