@@ -47,9 +47,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
           if ( fieldTypeName == "FlowStatisticsResults_TimeToMaxFlow" )
             return    timeToMaxValue;
 
-          // The output step comes from the active scenario's options, not from scenarioID, so the
-          // two can disagree.
-          IScenario                   activeScenario            = ResultDataConnection.DomainDataSet.ScenarioManager.Element( ResultDataConnection.DomainDataSet.ScenarioManager.ActiveScenarioID ) as IScenario;
+          // The output step comes from the requested scenario's options.
+          IScenario                   activeScenario            = ResultDataConnection.DomainDataSet.ScenarioManager.Element( scenarioID ) as IScenario;
           int                         activeCalcOptionsID       = activeScenario.CalculationOptionsID( "IxsalioProductEngine" );
           ICalculationOptionsManager  calculationOptionsManager = ResultDataConnection.DomainDataSet.ScenarioManager.CalculationOptionsManager( "IxsalioProductEngine" );
           double                      outputStepInHours         = SimulationDurationLibrary.GetOutputIncrement( calculationOptionsManager, activeCalcOptionsID );
@@ -151,6 +150,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
     public double GetLinkFlowStatistics( int elementID, int scenarioID, string fieldTypeName )
     {
       ISW2ResultReader sw2reader = SWMMResultDataConnection.SWOutputReader( scenarioID );
+      if ( !sw2reader.IsOpen() )
+        return double.NaN;
       int index = SWMMResultDataConnection.LinkIndex( elementID, scenarioID );
 
       switch ( fieldTypeName )
