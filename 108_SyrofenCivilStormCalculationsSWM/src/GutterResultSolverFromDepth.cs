@@ -427,10 +427,10 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             var spreads = new double[_CurrentDepths.Length];
             for (int i = 0; i < spreads.Length; i++)
             {
-                // Each depth in the series is passed with zero local depression and zero
-                // depression width.
+                // Each depth in the series is passed with the local depression and depression
+                // width of the current request.
                 spreads[i] = convSection.CalculateSpreadUsingDepth(_CurrentDepths[i],
-                                                                   0.0, 0.0,
+                                                                   _CurrentLocalDepression, _CurrentLocalDepressionWidth,
                                                                    gutterCrossSlope, roadCrossSlope,
                                                                    gutterWidth);
             }
