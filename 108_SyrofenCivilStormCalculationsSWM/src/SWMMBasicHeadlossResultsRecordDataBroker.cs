@@ -29,6 +29,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 int nodeIndex = SWMMResultDataConnection.NodeIndex(elementID, scenarioID);
                 return (double)sw2Reader.DynamicResults.GetNodeValueAtTime(timeStep, nodeIndex, SW2NodeResults.HeadLoss);
             }
+            if (!SWMMResultDataConnection.IsMappedLink(elementID, scenarioID))
+                return double.NaN;
             int linkIndex = SWMMResultDataConnection.LinkIndex(elementID, scenarioID);
             SWMMResultReader swmmReader = SWMMResultDataConnection.OutputReader(scenarioID);
             float flowForLinkAtTime = GetFlowForLinkAtTime(linkIndex, timeStep, swmmReader);
@@ -91,6 +93,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             }
 
             
+            if (!SWMMResultDataConnection.IsMappedLink(elementID, scenarioID))
+                return NaNDoubleArray(scenarioID);
             SWMMResultReader swmmReader = SWMMResultDataConnection.OutputReader(scenarioID);
             int linkIndex = SWMMResultDataConnection.LinkIndex(elementID, scenarioID);
             float[] flows = GetLinkFlowsOverTime(linkIndex, swmmReader);
