@@ -136,12 +136,14 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
           for (int i = 0; i < lateralInflow.Length; i++)
           {
             // The NaN start value becomes 0 on the first pass so sums can build up; NaN flows here
-            // are added, not skipped.
+            // are skipped, as in GetValue.
             if (double.IsNaN(lateralInflow[i]))
               lateralInflow[i] = 0.0;
 
             //Convert object to double in case of a future change where time step varies per storm:
-            lateralInflow[i] = lateralInflow[i] + (double)basicFlowResults.GetValue(lateralConduitID, scenarioID, "BasicFlowResults_Flow", i);
+            double lateralFlow = (double)basicFlowResults.GetValue(lateralConduitID, scenarioID, "BasicFlowResults_Flow", i);
+            if (double.IsNaN(lateralFlow) == false)
+              lateralInflow[i] = lateralInflow[i] + lateralFlow;
           }
         }
       }
