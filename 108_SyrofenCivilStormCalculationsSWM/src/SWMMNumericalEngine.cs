@@ -609,13 +609,12 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                     try
                     {
                         hydCalcResult = hhRunner.CatchmentCalculator.Calculate(null, UserNotifications, new object[] { });
-                        hydCalcResult = true;
                     }
                     catch (EngineWarningsException)
                     {
                         hydCalcResult = true;
                     }
-                    if (!hydCalcResult) // Try to Calculate calculate Hydrology if results are not up to date
+                    if (!hydCalcResult && !hhRunner.CatchmentCalculator.ProcessCancelled) // Try to Calculate calculate Hydrology if results are not up to date
                     {
                         ValidateHydrology(ascenario,ainputDomain,ainputSupport,hhRunner);
                         hydrologyResults = false;
