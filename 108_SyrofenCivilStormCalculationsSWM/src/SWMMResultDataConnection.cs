@@ -114,7 +114,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain {
             // The working unit is set on the field before the value is read, so the value comes
             // back in the unit this index selects.
             field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Milliseconds;
-            return field.GetDoubleValue(coId);
+            return field.GetDoubleValue(coId) / 1000.0;
          }
       }
 
