@@ -683,7 +683,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
             // Exactly three rows are written, at stations 0, length / 2 and length. Velocity and
             // discharge are the same on all three rows.
-            SetRowData(0.0, velocity, linkDepth, discharge, peakRendatia);
+            SetRowData(0.0, velocity, peakDepth, discharge, peakRendatia);
             SetRowData((length / 2), velocity, middleDepth, discharge, middleRendatia);
             SetRowData(length, velocity, invertDepth, discharge, invertRendatia);
 
