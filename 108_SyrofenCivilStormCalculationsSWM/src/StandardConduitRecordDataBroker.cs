@@ -33,14 +33,13 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         public override Array GetValuesOverTime(int elementID, int scenarioID, string fieldTypeName)
         {
             SW2ResultReader sw2reader = this.SWMMResultDataConnection.SWOutputReader(scenarioID);
-            int linkIndex = this.SWMMResultDataConnection.LinkIndex(elementID, scenarioID);
             // Only roadway overtopping flow has a time series; it is read one time step at a time
             // over the scenario's full step count.
             if (fieldTypeName == "StandardConduitResults_RoadwayOvertoppingFlow")
             {
-                if (!sw2reader.IsOpen())
+                if (!sw2reader.IsOpen() || !this.SWMMResultDataConnection.IsMappedLink(elementID, scenarioID))
                 {
-                    // A closed reader yields all NaN values rather than throwing.
+                    // A closed reader or an unmapped link yields all NaN values rather than throwing.
                     return NaNDoubleArray(scenarioID);
                 }
                 // The NaN array is used only for its length, so the result spans every reported
