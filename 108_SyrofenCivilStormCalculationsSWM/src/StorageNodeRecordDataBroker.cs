@@ -239,9 +239,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain {
 			HmIDCollection incomingLinkIDs = ((IDomainDataSetSearch) base.ResultDataConnection.DomainDataSet).GetIncomingLinkIDsToNode(nodeID);
 			HmIDCollection outgoingLinkIDs = ((IDomainDataSetSearch) base.ResultDataConnection.DomainDataSet).GetIncomingLinkIDsToNode(nodeID);
 
-			// The check fails only when both counts differ from 2, so one collection with a count
-			// other than 2 can still pass to the indexing below.
-			if (incomingLinkIDs.Count != 2 && outgoingLinkIDs.Count != 2) {
+			// The check fails when either count differs from 2, so only collections of exactly two
+			// links reach the indexing below.
+			if (incomingLinkIDs.Count != 2 || outgoingLinkIDs.Count != 2) {
 				return false;
 			}
 
