@@ -138,7 +138,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain {
 			int designSurfaceNodeID, connLinkID;
 			GetElementIDsFromCatchBasinID(cbID, out designSurfaceNodeID, out connLinkID);
 
-			if (this.SWMMResultDataConnection.HasElementCode(cbID, scenarioID)) {
+			if (GetCurrentRoutingMethod(scenarioID) == CivilStormDynamicEngine_SwmmRoutingMethodEnum.DynamicWaveType && this.SWMMResultDataConnection.HasElementCode(cbID, scenarioID)) {
 				int conveyanceLink = this.SWMMResultDataConnection.LinkIndex(cbID, scenarioID);
 				var conveyanceInflow = reader.DynamicResults.LinkResult.GetFlowOverTime(conveyanceLink);
 
