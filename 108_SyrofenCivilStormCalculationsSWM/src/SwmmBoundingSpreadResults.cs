@@ -70,9 +70,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 switch (fieldTypeName)
                 {
                     case "BoundingTopWidthResults_StartTopWidth":
-                        // This returns the conduit's total-flow series, not a width value, as the
-                        // start spread.
-                        return sw2Reader.DynamicResults.GetLinkValueAtTime(timeStep, linkIndex, SW2LinkResults.ConduitTotalFlow);
+                        // The start spread is solved from the link depth, as in the uniform path.
+                        return GetUniformStartSpread(elementID, scenarioID, timeStep, SWMMResultDataConnection.OutputReader(scenarioID));
                     case "BoundingTopWidthResults_StopTopWidth":
                         return GetStopSpread(elementID, scenarioID, timeStep);
                 }
@@ -163,12 +162,13 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         {
             int linkIndex = SWMMResultDataConnection.LinkIndex(elementID, scenarioID);
             SW2ResultReader sw2Reader = SWMMResultDataConnection.SWOutputReader(scenarioID);
+            if (!sw2Reader.IsOpen())
+                return NaNDoubleArray(scenarioID);
             switch (fieldTypeName)
             {
                 case "BoundingTopWidthResults_StartTopWidth":
-                    // Like the single-step path, the start series is the conduit total flow;
-                    // unlike it, the SW2 reader is not checked for being open.
-                    return FloatArrayToDoubleArray(sw2Reader.DynamicResults.GetLinkValuesOverTime(linkIndex, SW2LinkResults.ConduitTotalFlow));
+                    // Like the single-step path, the start series is solved from the link depths.
+                    return GetUniformStartSpreadsOverTime(elementID, scenarioID, SWMMResultDataConnection.OutputReader(scenarioID));
                 case "BoundingTopWidthResults_StopTopWidth":
                     return GetStopSpreadsOverTime(elementID, scenarioID);
             }
