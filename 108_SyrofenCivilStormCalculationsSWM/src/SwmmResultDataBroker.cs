@@ -299,12 +299,11 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
         public override object GetValue(int elementID, int scenarioID, string fieldTypeName, int timeStep)
         {
-            // The open check is made on the main output reader, but the statistics are read from
-            // the SW2 reader.
-            SWMMResultReader reader = SWMMResultDataConnection.OutputReader(scenarioID);
-            if (reader.IsOpen() && SWMMResultDataConnection.IsMappedLink(elementID, scenarioID))
+            // The open check is made on the SW2 reader, which is where the statistics are read
+            // from.
+            SW2ResultReader sw2reader = SWMMResultDataConnection.SWOutputReader(scenarioID);
+            if (sw2reader.IsOpen() && SWMMResultDataConnection.IsMappedLink(elementID, scenarioID))
             {
-                SW2ResultReader sw2reader = SWMMResultDataConnection.SWOutputReader(scenarioID);
                 int elementIndex = SWMMResultDataConnection.LinkIndex(elementID, scenarioID);
                 
                 switch(fieldTypeName)
