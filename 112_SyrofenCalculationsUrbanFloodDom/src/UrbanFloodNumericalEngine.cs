@@ -169,6 +169,7 @@ namespace Syrofen.Calculations.UrbanFlood.Domain
                     new CalculationUserNotification(-1, NotificationLevel.Error, "NoNomfichFileFound",
                                                     "HydrologyValidationSource");
                 userNotifications.Add(notification);
+                UserNotificationManager.Add(new object[] { notification });
                 // SUCCESSFUL_RUN is still false before any run, so this call adds an error and
                 // throws EngineFatalErrorException.
                 CheckForErrorUserNotification();
