@@ -95,7 +95,7 @@ namespace Syrofen.Calculations.UrbanFlood.Domain
             string filename = (string)datasourceConn.GetConnectionProperty(ConnectionProperty.FileName);
 
             // For example, with a path of C:\w\Name\res\Model, the map file goes in C:\w\Name\.
-            string anotherResultDir = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(stormwaterDatFileName), @"..\..\"));
+            string anotherResultDir = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(stormwaterDatFileName), @"..\"));
 
             // Name of the model
             string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(filename);
