@@ -202,7 +202,7 @@ namespace Syrofen.CanvasLibrary.Drivers.GDI
                 float[] dashStyleConverted = new float[dashStyle.Length];
                 for (int i = 0; i < dashStyle.Length; i++)
                 {
-                    dashStyleConverted[i] = CalculateAdjustedPenWidth(dashStyle[i]);
+                    dashStyleConverted[i] = adjustedWidth > 0 ? CalculateAdjustedPenWidth(dashStyle[i]) / adjustedWidth : CalculateAdjustedPenWidth(dashStyle[i]);
                 }
 
                 Pen pen = this.DrawingResourceManager.CreatePen(this.GraphicsWrapper, keyedColor, adjustedWidth);
