@@ -18,7 +18,8 @@ namespace Syrofen.CanvasLibrary.Framework
         #region Private Member Variables
 
         /// <summary>
-        /// Stored and restored by Write and Read, but not used by Draw, export or the bounding box.
+        /// Stored and restored by Write and Read, but not used by Draw or export; the bounding box
+        /// uses it only when fewer than two points are set.
         /// </summary>
         private double m_diameter;
         /// <summary>
@@ -250,9 +251,17 @@ namespace Syrofen.CanvasLibrary.Framework
         {
             double lineWidth = this.GetLineWidth();
             lineWidth = ConvertLineWidthToWorldUnits(lineWidth, canvasDriver, false);
-            // The box spans 0 to Diameter on both axes, grown by the line width on each side, and
-            // is built from the diameter rather than the points.
-            return GeometryRectangle.FromLTRB(-lineWidth, Diameter + lineWidth, Diameter + lineWidth, -lineWidth);
+            // The box spans the first two points, grown by the line width on each side; without
+            // them it spans 0 to Diameter on both axes.
+            if (m_points == null || m_points.Length < 2)
+            {
+                return GeometryRectangle.FromLTRB(-lineWidth, Diameter + lineWidth, Diameter + lineWidth, -lineWidth);
+            }
+            double left = Math.Min(m_points[0].X, m_points[1].X);
+            double right = Math.Max(m_points[0].X, m_points[1].X);
+            double bottom = Math.Min(m_points[0].Y, m_points[1].Y);
+            double top = Math.Max(m_points[0].Y, m_points[1].Y);
+            return GeometryRectangle.FromLTRB(left - lineWidth, top + lineWidth, right + lineWidth, bottom - lineWidth);
         }
 
         #endregion //Hit Testing
