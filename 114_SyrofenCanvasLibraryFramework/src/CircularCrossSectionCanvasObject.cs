@@ -101,8 +101,7 @@ namespace Syrofen.CanvasLibrary.Framework
             IStorageBinaryWriteStream binaryStream = (IStorageBinaryWriteStream)stream;
 
             // Only the diameter is saved; the formatter and unit are not, so after Read the
-            // dimension text stays as it was until UpdateDimensionUnits or UpdateGeometry is
-            // called.
+            // dimension text uses the formatter and unit already set, if any.
             binaryStream.Write(this.m_diameter);
         }
 
@@ -113,9 +112,10 @@ namespace Syrofen.CanvasLibrary.Framework
             IStorageBinaryReadStream binaryStream = (IStorageBinaryReadStream)stream;
 
             this.m_diameter = binaryStream.ReadDouble();
-            // End points come from the diameter and must be rebuilt after loading; the text is not
-            // refreshed here.
+            // End points and the label text come from the diameter and must be rebuilt after
+            // loading.
             UpdateDimensionEndPointsAndCaps();
+            UpdateDimensionText();
         }
 
         #region ICanvasObject Interface member functions
@@ -127,8 +127,8 @@ namespace Syrofen.CanvasLibrary.Framework
             double canvasHorizontalVerticalScaleFactor = canvasDriver.HorizontalDrawingScale / canvasDriver.VerticalDrawingScale;
             double radius = 0.5 * Diameter;
             // The center is (radius, radius) less the origin, converted to the export units, and Y
-            // is scaled by the drawing-scale ratio. The radius itself is passed as is.
-            DXFCircle circle = new DXFCircle(UnitizeDouble(radius - origin.X, horizontalLengthUnit), UnitizeDouble(radius - origin.Y, verticalLengthUnit) * canvasHorizontalVerticalScaleFactor, radius);
+            // is scaled by the drawing-scale ratio. The radius is converted to the horizontal export unit.
+            DXFCircle circle = new DXFCircle(UnitizeDouble(radius - origin.X, horizontalLengthUnit), UnitizeDouble(radius - origin.Y, verticalLengthUnit) * canvasHorizontalVerticalScaleFactor, UnitizeDouble(radius, horizontalLengthUnit));
             shapes.Add(circle);
 
             shapes.AddRange(DiameterDimensionDecorationObject.GetDXFElements(canvasDriver, origin, horizontalLengthUnit, verticalLengthUnit));
