@@ -301,11 +301,14 @@ namespace Syrofen.CanvasLibrary.Framework
                textRotation = 90.0;
             }
 
-            DXFText text = new DXFText(this.Text, textLocation.X, textLocation.Y, textRotation);
+            textLocation = MoveGeometryPoint(textLocation, -origin);
+            GeometryPoint unitizedTextLocation = UnitizeGeometryPoint(textLocation, horizontalLengthUnit, verticalLengthUnit);
+            DXFText text = new DXFText(this.Text, unitizedTextLocation.X, unitizedTextLocation.Y * yRatio, textRotation);
             text.Justification = ConvertHorizontalJustificationToDXFJustification(HorizontalJustification.Center);
             text.VerticalJustification = ConvertVerticalJustificationToDXFVerticalJustification(VerticalJustification.Middle);
             text.Color = ConvertDrawingColorToDXFColor(this.Color);
             text.Scale = Math.Min(this.TextScaleFactor, CalculateMaxTextScaleFactor(canvasDriver));
+            dxfElements.Add(text);
          }
          return dxfElements.ToArray();
       }
