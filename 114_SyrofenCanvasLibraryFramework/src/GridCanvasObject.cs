@@ -224,6 +224,7 @@ namespace Syrofen.CanvasLibrary.Framework
 
 			// Mirroring moves the labels and flips which edge is leftmost, so the bounds change.
 			InvalidateBoundingBox();
+			InvalidateMinimumIncrements();
 		}
 
 		public void UpdateShouldFitToBox(bool shouldFitToBox)
@@ -424,7 +425,7 @@ namespace Syrofen.CanvasLibrary.Framework
 
 			// The increments are converted to export units after the minimum-spacing rule is
 			// applied in canvas units. Unitizing first would compare values in different units.
-			double horizontalIncrement = UnitizeDouble(Math.Max(HorizontalIncrement, GetMinimumHorizontalIncrement(canvasDriver)), horizontalLengthUnit);
+			double horizontalIncrement = UnitizeDouble(ShouldDrawRightToLeft ? Math.Min(HorizontalIncrement, GetMinimumHorizontalIncrement(canvasDriver)) : Math.Max(HorizontalIncrement, GetMinimumHorizontalIncrement(canvasDriver)), horizontalLengthUnit);
 			double verticalIncrement = UnitizeDouble(Math.Max(VerticalIncrement, GetMinimumVerticalIncrement(canvasDriver)), verticalLengthUnit);
 			// The text gap is measured in canvas units and then converted to vertical export
 			// units, like the other vertical lengths.
@@ -556,7 +557,7 @@ namespace Syrofen.CanvasLibrary.Framework
 
 			// Spacing only ever widens beyond the user's increment to avoid overlapping labels. It
 			// is never narrowed.
-			double horizontalIncrement = Math.Max(HorizontalIncrement, GetMinimumHorizontalIncrement(canvasDriver));
+			double horizontalIncrement = ShouldDrawRightToLeft ? Math.Min(HorizontalIncrement, GetMinimumHorizontalIncrement(canvasDriver)) : Math.Max(HorizontalIncrement, GetMinimumHorizontalIncrement(canvasDriver));
 			double verticalIncrement = Math.Max(VerticalIncrement, GetMinimumVerticalIncrement(canvasDriver));
 			double maxHeightForTextOnVerticalAxis = CalculateMaxHeightForTextOnVerticalAxis(canvasDriver, new GeometryPoint(1, 1));
 
@@ -908,9 +909,10 @@ namespace Syrofen.CanvasLibrary.Framework
 				double stretchFactor = canvasDriver.HorizontalDrawingScale / canvasDriver.VerticalDrawingScale;
 				double y = UnitizeDouble(VerticalMinimum, verticalLengthUnit);
 				// This converts the value from the formatter's display unit into the working unit
-				// before formatting. It dereferences the formatter, so exporting with visible text
-				// and no horizontal formatter throws, although Draw accepts a null formatter.
-				string textString = ConvertNumberToString(HorizontalAxisWorkingUnit.ConvertFrom(ShouldDrawRightToLeft ? -x : x, HorizontalAxisNumericFormatter.DisplayUnit), HorizontalAxisNumericFormatter, HorizontalAxisWorkingUnit);
+				// before formatting. Without a horizontal formatter the value is formatted as is,
+				// as Draw does.
+				double labelValue = ShouldDrawRightToLeft ? -x : x;
+				string textString = ConvertNumberToString(HorizontalAxisNumericFormatter != null ? HorizontalAxisWorkingUnit.ConvertFrom(labelValue, HorizontalAxisNumericFormatter.DisplayUnit) : labelValue, HorizontalAxisNumericFormatter, HorizontalAxisWorkingUnit);
 				GeometryPoint point = TransformPoint(x, y, fitToBoxTranslation, fitToBoxScale);
 				point.Y -= offset;
 
@@ -991,9 +993,9 @@ namespace Syrofen.CanvasLibrary.Framework
 
 				double leftX = UnitizeDouble(HorizontalMinimum, horizontalLengthUnit);
 				double rightX = UnitizeDouble(HorizontalMaximum, horizontalLengthUnit);
-				// Like the horizontal export label, this requires a non-null vertical formatter
-				// whenever text is visible.
-				string textString = ConvertNumberToString(VerticalAxisWorkingUnit.ConvertFrom(y, VerticalAxisNumericFormatter.DisplayUnit), VerticalAxisNumericFormatter, VerticalAxisWorkingUnit);
+				// Like the horizontal export label, this converts only when a vertical formatter
+				// is set.
+				string textString = ConvertNumberToString(VerticalAxisNumericFormatter != null ? VerticalAxisWorkingUnit.ConvertFrom(y, VerticalAxisNumericFormatter.DisplayUnit) : y, VerticalAxisNumericFormatter, VerticalAxisWorkingUnit);
 
 				if (VerticalAxisLabelingType == VerticalAxisLabelingType.Left || VerticalAxisLabelingType == VerticalAxisLabelingType.Both)
 				{
@@ -1248,14 +1250,14 @@ namespace Syrofen.CanvasLibrary.Framework
 			// Find the maximum bounding box in world units needed to display the grid.
 			double maxWidth = 0;
 
-			if (HorizontalIncrement > 0.0)
+			if (m_horizontalIncrement > 0.0)
 			{
 				Font font = GetFont();
 				double fontHeightMultiplier = CanvasLayer.GetTotalTextHeightMultiplier() * TextHeightMultiplier;
 				GeometryPoint scale = new GeometryPoint(fontHeightMultiplier, fontHeightMultiplier);
-				// This loop assumes a positive increment. When right-to-left the increment is
-				// negative, so it runs no times and only the last label is measured.
-				for (double x = HorizontalMinimum; x < HorizontalMaximum; x += HorizontalIncrement)
+				// This loop walks the stored, un-negated values, which are the values the labels
+				// show in either direction.
+				for (double x = m_horizontalMinimum; x < m_horizontalMaximum; x += m_horizontalIncrement)
 				{
 					string textString = ConvertNumberToString(x, HorizontalAxisNumericFormatter, HorizontalAxisWorkingUnit);
 					GeometryRectangle boundingBox = TextUtilityLibrary.CalculateBoundingBox(canvasDriver, textString, font, GeometryPoint.Empty, scale, 0.0, HorizontalJustification.Left, VerticalJustification.Bottom,
@@ -1264,7 +1266,7 @@ namespace Syrofen.CanvasLibrary.Framework
 					maxWidth = Math.Max(maxWidth, boundingBox.Width);
 				}
 
-				string lastTextString = ConvertNumberToString(HorizontalMaximum, HorizontalAxisNumericFormatter, HorizontalAxisWorkingUnit);
+				string lastTextString = ConvertNumberToString(m_horizontalMaximum, HorizontalAxisNumericFormatter, HorizontalAxisWorkingUnit);
 				GeometryRectangle lastBoundingBox = TextUtilityLibrary.CalculateBoundingBox(canvasDriver, lastTextString, font, GeometryPoint.Empty, scale, 0.0, HorizontalJustification.Left, VerticalJustification.Bottom,
 														   canvasDriver.HorizontalDrawingScale, canvasDriver.VerticalDrawingScale);
 
@@ -1285,9 +1287,9 @@ namespace Syrofen.CanvasLibrary.Framework
 			GetFitToBoxTransformData(out fitToBoxTranslation, out fitToBoxScale);
 
 			double maxWidth = CalculateMaxWidthForTextOnHorizontalAxis(canvasDriver, fitToBoxScale);
-			// When right-to-left, both bounds are negated, so this length is negative and the
-			// resulting dt works against the negative HorizontalIncrement.
-			double minimumLength = HorizontalMaximum - HorizontalMinimum;
+			// When right-to-left, both bounds are negated, so the length is taken as a magnitude
+			// and the sign of HorizontalIncrement is applied below.
+			double minimumLength = Math.Abs(HorizontalMaximum - HorizontalMinimum);
 
 			// The number of labels of maxWidth plus 20% padding that fit across the range. A range
 			// of 100 with labels 8 wide gives floor(100 / 9.6) = 10 ticks. When maxWidth is zero,
@@ -1299,7 +1301,7 @@ namespace Syrofen.CanvasLibrary.Framework
 			// Rounds the spacing up to a whole multiple of the configured increment, so the lines
 			// stay on the user's grid. For dt 10 and increment 3 this gives ceiling(3.33) * 3 =
 			// 12.
-			dt = Math.Ceiling(dt / HorizontalIncrement) * HorizontalIncrement;
+			dt = Math.Ceiling(dt / Math.Abs(HorizontalIncrement)) * HorizontalIncrement;
 
 			return dt;
 		}
