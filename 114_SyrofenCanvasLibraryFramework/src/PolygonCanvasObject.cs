@@ -123,7 +123,14 @@ namespace Syrofen.CanvasLibrary.Framework
 
 			// Handles are rebuilt from the loaded points, so the points must be read before this
 			// call.
-			UpdateHandleGeometry();
+			if (m_points != null)
+			{
+				UpdateHandleGeometry();
+			}
+			else
+			{
+				CreateHandles();
+			}
 		}
 
 		/// <summary>
