@@ -247,8 +247,8 @@ namespace Syrofen.CanvasLibrary.Framework
 
 		private void UpdateHandleGeometry()
 		{
-			m_handles = new ICanvasObjectHandle[Points.Length];
-			for (int i = 0; i < Points.Length; i++)
+			m_handles = new ICanvasObjectHandle[Points == null ? 0 : Points.Length];
+			for (int i = 0; i < m_handles.Length; i++)
 			{
 				m_handles[i] = new CanvasObjectHandle(CanvasLayer, this, i, Canvas.SelectionHandleSizeInPixelsDelegate);
 				m_handles[i].UpdateGeometry(Points[i]);
