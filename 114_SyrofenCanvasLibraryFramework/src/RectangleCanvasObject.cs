@@ -123,8 +123,8 @@ namespace Syrofen.CanvasLibrary.Framework
 			// exported Y value is doubled to keep the on-screen aspect in the DXF.
 			double dxfVerticalToHorizontalRatio = canvasDriver.HorizontalDrawingScale / canvasDriver.VerticalDrawingScale;
 			GeometryRectangle unitizedRectangle = UnitizeGeometryRectangle(originMovedRectangle, horizontalLengthUnit, verticalLengthUnit);
-			// The start point is not multiplied by the ratio, unlike the vertices added after it.
-			DXFPolyLine dxfPolyLine = new DXFPolyLine(unitizedRectangle.Left, unitizedRectangle.Bottom);
+			// The start point is multiplied by the ratio, like the vertices added after it.
+			DXFPolyLine dxfPolyLine = new DXFPolyLine(unitizedRectangle.Left, unitizedRectangle.Bottom * dxfVerticalToHorizontalRatio);
 			dxfPolyLine.AddVertex(unitizedRectangle.Left, unitizedRectangle.Bottom * dxfVerticalToHorizontalRatio);
 			dxfPolyLine.AddVertex(unitizedRectangle.Right, unitizedRectangle.Bottom * dxfVerticalToHorizontalRatio);
 			dxfPolyLine.AddVertex(unitizedRectangle.Right, unitizedRectangle.Top * dxfVerticalToHorizontalRatio);
