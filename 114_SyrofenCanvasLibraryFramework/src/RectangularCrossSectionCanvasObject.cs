@@ -166,9 +166,9 @@ namespace Syrofen.CanvasLibrary.Framework
 
 			m_width = binaryStream.ReadDouble();
 			m_height = binaryStream.ReadDouble();
-			// Read refreshes the end points but not the label text, which still holds whatever it
-			// had before loading.
+			// Read refreshes the end points and the label text from the loaded size.
 			UpdateDimensionEndPointsAndCaps();
+			UpdateDimensionText();
 		}
 
 		/// <summary>
@@ -186,8 +186,7 @@ namespace Syrofen.CanvasLibrary.Framework
 			GeometryRectangle originMovedRectangle = MoveGeometryRectangle(BuildRectangle(), -origin);
 			double dxfVerticalToHorizontalRatio = canvasDriver.HorizontalDrawingScale / canvasDriver.VerticalDrawingScale;
 			GeometryRectangle unitizedRectangle = UnitizeGeometryRectangle(originMovedRectangle, horizontalLengthUnit, verticalLengthUnit);
-			// The first point repeats the first added vertex, unlike the rectangle object, whose
-			// start point is left unscaled.
+			// The first point repeats the first added vertex, scaled like it.
 			DXFPolyLine dxfPolyLine = new DXFPolyLine(unitizedRectangle.Left, unitizedRectangle.Top * dxfVerticalToHorizontalRatio);
 			dxfPolyLine.AddVertex(unitizedRectangle.Left, unitizedRectangle.Top * dxfVerticalToHorizontalRatio);
 			dxfPolyLine.AddVertex(unitizedRectangle.Left, unitizedRectangle.Bottom * dxfVerticalToHorizontalRatio);
