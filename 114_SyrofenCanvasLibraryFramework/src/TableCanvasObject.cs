@@ -30,8 +30,9 @@ namespace Syrofen.CanvasLibrary.Framework
         #region ITableCanvasObject members
 
         /// <summary>
-        /// Empties the lists in place and leaves the cached Width and Height as they are, so they
-        /// keep their old totals until another row or column is added.
+        /// Empties the row and column lists in place, drops the cell grid so it is built again on
+        /// its next read, and leaves the cached Width and Height as they are, so they keep their
+        /// old totals until another row or column is added.
         /// </summary>
         public void Clear()
         {
@@ -42,7 +43,7 @@ namespace Syrofen.CanvasLibrary.Framework
                 m_listRowCanvasObject.Clear();
 
             if (m_listTableCellCanvasObject != null)
-                m_listTableCellCanvasObject.Clear();
+                m_listTableCellCanvasObject = null;
         }
 
         /// <summary>
@@ -253,8 +254,8 @@ namespace Syrofen.CanvasLibrary.Framework
             double left = Point.x - lineWidth;
             double right = Point.x + Width + lineWidth;
 
-            double bottom = Point.y - lineWidth;
-            double top = Point.y + Height + lineWidth;
+            double bottom = Point.y - Height - lineWidth;
+            double top = Point.y + lineWidth;
 
             return GeometryRectangle.FromLTRB(left, top, right, bottom);
         }
