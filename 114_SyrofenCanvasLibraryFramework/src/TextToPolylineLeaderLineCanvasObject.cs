@@ -621,16 +621,15 @@ namespace Syrofen.CanvasLibrary.Framework
 
 							this.MoveBy(diffOffset, this.Points.Length - 1);
 						}
-						// The same identifier is also tried as a circle, and circle moves use
-						// OffsetToCircleCanvasObject. UpdateOffsets writes the circle offset into
-						// OffsetToPolylineCanvasObject instead.
+						// The same identifier is also tried as a circle. UpdateOffsets writes the
+						// circle offset into OffsetToPolylineCanvasObject, so circle moves use it too.
 						ICircleCanvasObject circleCanvasObject = this.Canvas.GetCanvasObjectAs<ICircleCanvasObject>(this.PolylineCanvasObjectIdentifier);
 						if (circleCanvasObject != null)
 						{
 							GeometryPoint anchorPoint = this.Points[this.Points.Length - 1];
 							GeometryPoint polylinePoint = new GeometryPoint((circleCanvasObject.Points[0].X + circleCanvasObject.Points[1].X) / 2.0, circleCanvasObject.Points[0].Y);
 							GeometryPoint offset = new GeometryPoint(polylinePoint.X - anchorPoint.X, polylinePoint.Y - anchorPoint.Y);
-							GeometryPoint diffOffset = offset - this.OffsetToCircleCanvasObject;
+							GeometryPoint diffOffset = offset - this.OffsetToPolylineCanvasObject;
 
 							this.MoveBy(diffOffset, this.Points.Length - 1);
 						}
