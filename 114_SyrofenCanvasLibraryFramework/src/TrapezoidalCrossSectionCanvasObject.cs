@@ -169,12 +169,15 @@ namespace Syrofen.CanvasLibrary.Framework
             base.Read(stream, version);
 
             IStorageBinaryReadStream binaryReadStream = (IStorageBinaryReadStream)stream;
-            // Only geometry is restored; the dimension decorations are not refreshed here, so they
-            // keep the values set before Read.
+            // Geometry is restored, then the dimension decorations are refreshed to follow it.
             m_height = binaryReadStream.ReadDouble();
             m_bottomWidth = binaryReadStream.ReadDouble();
             m_leftSideSlope = binaryReadStream.ReadDouble();
             m_rightSideSlope = binaryReadStream.ReadDouble();
+
+            UpdateDimensionEndPointsAndCaps();
+            UpdateDimensionText();
+            InvalidateBoundingBox();
         }
 
         public override Syrofen.Framework.Support.Export.DXFWriter.IDXFElement[] GetDXFElements(
