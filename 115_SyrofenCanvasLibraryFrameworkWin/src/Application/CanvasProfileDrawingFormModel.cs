@@ -234,7 +234,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Application
         /// <summary>
         /// Shifts the drawing so that the bottom-left corner of the visible extents becomes the
         /// origin. For example, extents whose left is 1200 and bottom is 85 are written with that
-        /// point at 0,0. The output base point is always returned as Empty.
+        /// point at 0,0. The output base point is returned as that bottom-left point.
         /// </summary>
         public bool ExportToTranslatedDXF(string fileName, ICanvasDriver canvasDriver, Syrofen.Support.Units.Unit horizontalLengthUnit,
             Syrofen.Support.Units.Unit verticalLengthUnit, out GeometryPoint bottomLeftBasePoint)
@@ -242,7 +242,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Application
             this.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.EngineeringProfileExportToDXF);
             GeometryRectangle visibleExtents = this.ProfileCanvasManager.Canvas.GetVisibleExtents(canvasDriver, GeometryPoint.Empty);
             GeometryPoint translatePoint = new GeometryPoint(visibleExtents.Left, visibleExtents.Bottom);
-            bottomLeftBasePoint = GeometryPoint.Empty;
+            bottomLeftBasePoint = translatePoint;
             CanvasDXFExporter canvasDxfExporter = new CanvasDXFExporter();
             return canvasDxfExporter.WriteDXFFile(this.ProfileCanvasManager.Canvas, fileName,
                 this.ProfileCanvasManager, canvasDriver, horizontalLengthUnit,
