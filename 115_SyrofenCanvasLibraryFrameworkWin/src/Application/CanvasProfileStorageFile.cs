@@ -206,11 +206,13 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Application
 		{
 			string actualProjectPath = FixExtension(app.NominalProjectPath);
 
-			if (!System.IO.File.Exists(actualProjectPath) && System.IO.File.Exists(TransactionPath))
+			string temporaryPath = Path.Combine(FileMover.TemporaryDirectory, Path.GetFileName(app.NominalProjectPath));
+
+			if (!System.IO.File.Exists(actualProjectPath) && System.IO.File.Exists(FixExtension(temporaryPath)))
 			{
 				// The side file exists only in the temporary directory, so it is opened from there
 				// and later saves target the real path.
-				TransactionPath = Path.Combine(FileMover.TemporaryDirectory, Path.GetFileName(app.NominalProjectPath));
+				TransactionPath = temporaryPath;
 
 				ProjectProperties props = ProjectProperties.Default;
 				props.NominalProjectPath = TransactionPath;
