@@ -52,11 +52,11 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Application
                 // This must follow root initialization. AddDefaultAnnotationDefinitions looks up
                 // each definition's parent by element type among those roots.
                 AddDefaultAnnotationDefinitions(defaultAnnotationDefinitions);
-                // This will "fix" any annotation strings that don't apply due to label name changes between releases.
-                annotationSettings.ElementSymbologyAnnotationDefinitionManager.RefreshAllAnnotation(featureManager, amodel);
-                annotationSettings.ElementSymbologyAnnotationDefinitionManager.RefreshAllAnnotationVisibility
-                    (featureManager, amodel);
             }
+            // This will "fix" any annotation strings that don't apply due to label name changes between releases.
+            ElementSymbologyManagerCollection.ElementSymbologyAnnotationDefinitionManager.RefreshAllAnnotation(featureManager, amodel);
+            ElementSymbologyManagerCollection.ElementSymbologyAnnotationDefinitionManager.RefreshAllAnnotationVisibility
+                (featureManager, amodel);
         }
 
         #endregion
