@@ -126,9 +126,8 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Domain
                 m_label = xmlStream.ReadStringAttribute("Label", DEFAULT_LABEL);
                 m_isVisible = xmlStream.ReadBooleanAttribute("IsVisible", DEFAULT_IS_VISIBLE);
                 m_isVertical = xmlStream.ReadBooleanAttribute("IsVertical", DEFAULT_IS_VERTICAL);
-                // Read as an int although the property is a double, so a fraction such as 1.5
-                // written by Write does not come back as written.
-                m_rowHeightFactor = xmlStream.ReadIntAttribute("RowHeightFactor", DEFAULT_ROW_HEIGHT_FACTOR);
+                // Read as a double, so a fraction such as 1.5 written by Write comes back as written.
+                m_rowHeightFactor = xmlStream.ReadDoubleAttribute("RowHeightFactor", DEFAULT_ROW_HEIGHT_FACTOR);
             }
         }
 
