@@ -133,6 +133,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Domain
         public object Clone()
         {
             CanvasAnnotationTableFieldElementManager newManager = new CanvasAnnotationTableFieldElementManager();
+            newManager.SetAnnotationTableFieldDescriptorList(m_fieldDescriptorManager);
             ((ICanvasAnnotationTableFieldElementManager)newManager).CopyFrom(this);
             return newManager;
         }
