@@ -128,9 +128,10 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Domain
             if (copyFrom != null)
             {
                 // This goes through the GroundElevationCurve getter so the target curve exists
-                // first. If the source curve was never created, a null is passed, and the curve's
-                // CopyFrom ignores any argument that is not a StationElevationDepthElementManager.
-                this.GroundElevationCurve.CopyFrom(copyFrom.m_elevationDepthCurve);
+                // first. The source curve is also read through its getter, so an empty curve is
+                // copied when it was never created; the curve's CopyFrom ignores any argument that
+                // is not a StationElevationDepthElementManager.
+                this.GroundElevationCurve.CopyFrom(copyFrom.GroundElevationCurve);
                 this.m_elevationDataType = copyFrom.m_elevationDataType;
             }
         }
