@@ -185,6 +185,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Interactions
             if (LastWorldPolylinePoints != null)
                 canvasDrawingControl.DrawXORPolylines(
                     new GeometryPoint[][] { LastWorldPolylinePoints });
+            LastWorldPolylinePoints = null;
         }
         #endregion Helper Methods
 
