@@ -1478,6 +1478,8 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.UserControls
                 // metafile drawing.
                 var graphicsBackup = this.GDICanvasDriver.Graphics; // back up other graphics.
                 graphicsBackup.PixelOffsetMode = PixelOffsetMode.Half;
+				try
+				{
 				GDICanvasDriver.ReInitializeOnGraphics(graphics, false);
 			    SetupCoordinateSystem(true, horizontalDrawingScale, verticalDrawingScale);
 
@@ -1531,11 +1533,15 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.UserControls
                 {
                     this.ForceBackgroundToBeWhite = false;
                 }
+				}
+				finally
+				{
                 // The driver is moved back onto the screen buffer and the screen coordinate system
                 // is restored; skipping this would leave the control drawing into the disposed
                 // metafile Graphics.
                 this.GDICanvasDriver.ReInitializeOnGraphics(graphicsBackup, false);
                 SetupCoordinateSystem(false);
+				}
             }
         }
 
