@@ -78,7 +78,7 @@ namespace Syrofen.CivilStormSS1Updater
         {
             // Close may run when Open was never called or failed, so only an open source is
             // closed.
-            if (DataSource.IsOpen())
+            if (DataSource != null && DataSource.IsOpen())
             {
                 DataSource.Close();
             }
