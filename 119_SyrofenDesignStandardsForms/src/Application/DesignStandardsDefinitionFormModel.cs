@@ -162,6 +162,8 @@ namespace Syrofen.DesignStandards.Forms.Application
                 // CloseOutput makes closing the writer also close the underlying file.
                 set.CloseOutput = true; 
 
+                if (File.Exists(filename))
+                    File.SetAttributes(filename, File.GetAttributes(filename) & ~FileAttributes.ReadOnly);
                 XmlWriter write = XmlWriter.Create(filename, set);
                 IStorageWriteStream stream = new XmlStorageWriteStream(new XmlStorageFileHeaderBase(filename), write);
 
@@ -172,9 +174,9 @@ namespace Syrofen.DesignStandards.Forms.Application
                 // The writer is closed only on success; after an exception the file stays open.
                 write.Close();
                 FileInfo info = new FileInfo(filename);
-                // The exported file is made read-only, which replaces all its other attributes;
-                // exporting again to the same path can then fail.
-                info.Attributes = FileAttributes.ReadOnly;
+                // The exported file is made read-only, keeping its other attributes; a later
+                // export to the same path clears the flag before writing.
+                info.Attributes |= FileAttributes.ReadOnly;
 
                 blnResult = true;
             }
