@@ -359,7 +359,12 @@ namespace Syrofen.DesignStandards.Forms
 		/// <returns></returns>
 		public override object GetValue(int elementID)
 		{
-			KeyValuePair<string, string> objRange = (KeyValuePair<string, string>)base.GetValue(elementID);
+			object rawRange = base.GetValue(elementID);
+			if (rawRange == null)
+			{
+				return null;
+			}
+			KeyValuePair<string, string> objRange = (KeyValuePair<string, string>)rawRange;
 
 			IUnitizedField unitizedField = DesignStandardsManager.GetDomainField(elementID);
 			if (unitizedField == null || unitizedField.FieldDataType != FieldDataType.Real)
