@@ -105,6 +105,7 @@ namespace Syrofen.DesignStandards.Forms
             {
                 designStandardResultsDefinition.DefinitionGuid = Guid.NewGuid();
             }
+            DesignStandardDefinitions.Add(designStandardResultsDefinition);
             return designStandardResultsDefinition;
         }
 
@@ -118,6 +119,7 @@ namespace Syrofen.DesignStandards.Forms
             {
                 designStandardResultsDefinition.DefinitionGuid = Guid.NewGuid();
             }
+            DesignStandardDefinitions.Add(designStandardResultsDefinition);
             return designStandardResultsDefinition;
         }
 
