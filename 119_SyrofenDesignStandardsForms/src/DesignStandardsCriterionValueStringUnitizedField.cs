@@ -102,9 +102,14 @@ namespace Syrofen.DesignStandards.Forms
 
         public override IDictionary GetValues()
         {
-            // Assumes the base model hands back an ID-to-double dictionary. Any other type makes
-            // this cast throw.
-            IHmIDToDoubleDictionary orglist = (IHmIDToDoubleDictionary)base.GetValues();
+            // An ID-to-double dictionary from the base model is converted below. Any other type,
+            // such as stored strings, is converted entry by entry through GetValue.
+            IDictionary values = base.GetValues();
+            IHmIDToDoubleDictionary orglist = values as IHmIDToDoubleDictionary;
+            if (orglist == null)
+            {
+                return ConvertStringValues(values);
+            }
             IHmIDToDoubleDictionaryEnumerator orgenumerator = orglist.GetEnumerator();
             IHmIDToDoubleDictionary newlist = Syrofen.Support.Library.DictionaryLibrary.NewHmIDToDoubleDictionary(orglist.Count);
             while (orgenumerator.MoveNext())
@@ -148,7 +153,12 @@ namespace Syrofen.DesignStandards.Forms
         /// </summary>
         public override IDictionary GetValues(HmIDCollection ids)
         {
-            IHmIDToDoubleDictionary orglist = (IHmIDToDoubleDictionary)base.GetValues(ids);
+            IDictionary values = base.GetValues(ids);
+            IHmIDToDoubleDictionary orglist = values as IHmIDToDoubleDictionary;
+            if (orglist == null)
+            {
+                return ConvertStringValues(values);
+            }
             IHmIDToDoubleDictionaryEnumerator orgenumerator = orglist.GetEnumerator();
             IHmIDToDoubleDictionary newlist = Syrofen.Support.Library.DictionaryLibrary.NewHmIDToDoubleDictionary(orglist.Count);
 
@@ -177,6 +187,16 @@ namespace Syrofen.DesignStandards.Forms
                 }
             }
             return newlist;
+        }
+
+        private IDictionary ConvertStringValues(IDictionary values)
+        {
+            Hashtable converted = new Hashtable(values.Count);
+            foreach (DictionaryEntry entry in values)
+            {
+                converted[entry.Key] = GetValue(Convert.ToInt32(entry.Key));
+            }
+            return converted;
         }
 
         /// <summary>
