@@ -138,10 +138,10 @@ namespace Syrofen.DesignStandards.Forms.TreeEditorModel
             //Move to different manager
             if (tnodeModel.DesignStandardQueryBasedDefinitionsManager.ManagerType != this.DesignStandardQueryBasedDefinitionsManager.ManagerType)
             {
-                // Across managers, the target manager receives this node's own definition, not the
-                // source's; the source definition only gets its parent ID changed.
+                // Across managers, the target manager receives the source node's definition after
+                // its parent ID is changed.
                 tnodeModel.DesignStandardDefinition.ParentId = (int)this.Identifier;
-                this.DesignStandardQueryBasedDefinitionsManager.Add(this.DesignStandardDefinition);
+                this.DesignStandardQueryBasedDefinitionsManager.Add(tnodeModel.DesignStandardDefinition);
             }
             else
             {
