@@ -127,6 +127,8 @@ namespace Syrofen.DesignSynchronizer.Application
         return false;
       }
 
+      DesignSyncConnection consensusRepositoryConnection = null;
+
       try
       {
         // An update needs an existing consensus file; only a create makes one.
@@ -159,8 +161,6 @@ namespace Syrofen.DesignSynchronizer.Application
             File.Delete(filenameOfCopiedSourceFile);
           }
         }
-
-        DesignSyncConnection consensusRepositoryConnection = null;
 
         // Open the consensus repository
         if (!OpenConsensusRepository(consensusRepoPath, session, hostAppDesignSyncConnection, out consensusRepositoryConnection))
@@ -275,6 +275,7 @@ namespace Syrofen.DesignSynchronizer.Application
       }
       finally
       {
+        CloseConsensusRepository(ref consensusRepositoryConnection);
         CloseApplicationRepository(ref applicationRepositoryConnection);
       }
 
