@@ -216,7 +216,7 @@ namespace Syrofen.DgnPlatform
 				// Only a four-entry result is used, indexed by the entity type's integer value.
 				// The loader's array order must therefore follow CADEntityType. Any other length
 				// leaves the proxy closed.
-				if (datasets.Length == 4)
+				if (null != datasets && datasets.Length == 4)
 				{
 					m_dataset = datasets[(int)EntityType];
 				}
