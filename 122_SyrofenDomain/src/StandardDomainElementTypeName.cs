@@ -330,10 +330,10 @@ namespace Syrofen.Domain
 				#region Natural Gas Element Type Strings
 				case (int) DomainElementType.Compressor:
 					return Compressor;
-                // GasIsolationValve returns the PRV name rather than the GasIsolationValve
-                // constant, so both IDs yield "PRV".
+                // GasIsolationValve returns the GasIsolationValve constant rather than the PRV
+                // name, so the two IDs yield different names.
                 case (int) DomainElementType.GasIsolationValve:
-					return PRV;
+					return GasIsolationValve;
 				case (int) DomainElementType.GasRegulatingValve:
 					return GasRegulatingValve;
 				case (int) DomainElementType.GasPipe:
