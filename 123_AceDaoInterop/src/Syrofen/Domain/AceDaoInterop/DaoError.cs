@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace Syrofen.Domain.DaoInterop
 {
-    public class DaoError
+    public class DaoError : IDisposable
     {
         private unsafe CDaoError* pError;
 
@@ -43,6 +43,11 @@ namespace Syrofen.Domain.DaoInterop
         public unsafe string Source
         {
             get { return Module1.Error(pError)->Source; }
+        }
+
+        ~DaoError()
+        {
+            Dispose(false);
         }
 
         public void Finalizer()
