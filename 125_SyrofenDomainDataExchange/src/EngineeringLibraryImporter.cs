@@ -86,7 +86,7 @@ namespace Syrofen.Domain.DataExchange
 					newFileName += assignedIndex;
 				}
 
-				newFileName = Path.ChangeExtension(newFileName, "xml");
+				newFileName += ".xml";
 			} while (File.Exists(newFileName));
 
 			return newFileName;
