@@ -432,6 +432,7 @@ namespace Syrofen.Domain.DataExchange {
                 finally
                 {
                     ProgressIndicator.EndTask();
+                    m_enumSubFieldValuesCache = null;
                 }
 
                 // Transformations are disposed only after the progress task ends. If an exception
@@ -630,8 +631,8 @@ namespace Syrofen.Domain.DataExchange {
 
                 if (m_enumSubFieldValuesCache == null )
                 {
-                    // The cache is keyed by field name and lives until the outer per-field loop
-                    // clears it.
+                    // The cache is keyed by field name and lives until the outer per-field loop,
+                    // or the end of the section, clears it.
                     m_enumSubFieldValuesCache = new Hashtable( fields.Count );
                 }
 
