@@ -390,9 +390,12 @@ namespace Syrofen.Domain.DataExchange.Gems
                     while (i < sourceFields.Length);
                 }
 
-                // NoMatch is not checked here, so the values come from wherever the cursor is left
-                // after Seek.
+                // A missing row gives null, as it does for a single field.
                 dataTable.Seek(sourceElementID);
+                if (dataTable.NoMatch)
+                {
+                    return null;
+                }
                 length = sourceFields.Length;
                 object[] values = new object[length];
                 i = 0;
@@ -532,6 +535,10 @@ namespace Syrofen.Domain.DataExchange.Gems
             string[] sourceFields;
             string sourceField = null;
             dataTable.Seek(recordID);
+            if (dataTable.NoMatch)
+            {
+                return null;
+            }
 
             if (fieldAttributes.Contains("sourcemultiplefields"))
             {
@@ -680,6 +687,12 @@ namespace Syrofen.Domain.DataExchange.Gems
                 }
             }
 
+            // After a backward scan the cursor is moved onto the first row of the group it read.
+            if (forwardDirection == false && results.Count > 0)
+            {
+                dataTable2.MoveNext();
+            }
+
             // A backward scan collects rows in reverse sort order, so they are flipped back into
             // ascending order here.
             if (forwardDirection == false && results.Count > 1)
@@ -740,14 +753,14 @@ namespace Syrofen.Domain.DataExchange.Gems
                         {
                             object[] nextValue = new object[fieldNames.Length];
                             int nextField = 0;
+                            short column = 0;
                             while (nextField < fieldNames.Length)
                             {
                                 // A field with no sourcefield leaves its slot null. The column
-                                // index still tracks the position in fieldNames, so it assumes the
-                                // select list lines up with those positions.
+                                // index counts only named fields, so it follows the select list.
                                 if (fieldNames[nextField] != null)
                                 {
-                                    nextValue[nextField] = recordset.GetFieldValue((short)nextField);
+                                    nextValue[nextField] = recordset.GetFieldValue(column++);
                                 }
                                 nextField++;
                             }
