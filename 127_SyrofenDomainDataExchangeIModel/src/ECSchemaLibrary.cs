@@ -154,12 +154,16 @@ namespace Syrofen.Domain.DataExchange.IModel
                 // property that holds its synchronization ID.
                 if (includeSyncId)
                 {
-                    IECClass SYNC_ID_SPECIFICATION_ATTRIBUTE_NAME_CLASS = new ECClass(SYNC_ID_SPECIFICATION_ATTRIBUTE_NAME, false);
-                    SYNC_ID_SPECIFICATION_ATTRIBUTE_NAME_CLASS.IsCustomAttribute = true;
+                    IECClass SYNC_ID_SPECIFICATION_ATTRIBUTE_NAME_CLASS = schema.GetClass(SYNC_ID_SPECIFICATION_ATTRIBUTE_NAME);
+                    if (SYNC_ID_SPECIFICATION_ATTRIBUTE_NAME_CLASS == null)
+                    {
+                        SYNC_ID_SPECIFICATION_ATTRIBUTE_NAME_CLASS = new ECClass(SYNC_ID_SPECIFICATION_ATTRIBUTE_NAME, false);
+                        SYNC_ID_SPECIFICATION_ATTRIBUTE_NAME_CLASS.IsCustomAttribute = true;
 
-                    schema.AddClass(SYNC_ID_SPECIFICATION_ATTRIBUTE_NAME_CLASS);
+                        schema.AddClass(SYNC_ID_SPECIFICATION_ATTRIBUTE_NAME_CLASS);
 
-                    SYNC_ID_SPECIFICATION_ATTRIBUTE_NAME_CLASS.Add(new ECProperty(SYNC_ID_SPECIFICATION_PROPERTY_ATTRIBUTE_NAME, ECObjects.StringType));
+                        SYNC_ID_SPECIFICATION_ATTRIBUTE_NAME_CLASS.Add(new ECProperty(SYNC_ID_SPECIFICATION_PROPERTY_ATTRIBUTE_NAME, ECObjects.StringType));
+                    }
 
                     IECInstance syncSpecInstance = SYNC_ID_SPECIFICATION_ATTRIBUTE_NAME_CLASS.CreateInstance();
 
