@@ -14,7 +14,7 @@ using Syrofen.Framework;
             }
             // A bare root such as "C:" gets a trailing separator so Combine gives "C:\file" and
             // not the drive-relative "C:file".
-            if (Path.GetPathRoot(rootedPath).Equals(rootedPath))
+            if (rootedPath.Length > 0 && Path.GetPathRoot(rootedPath).Equals(rootedPath))
             {
                 if (!rootedPath.EndsWith(Path.DirectorySeparatorChar.ToString()))
                 {
