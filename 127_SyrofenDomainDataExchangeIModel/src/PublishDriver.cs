@@ -591,18 +591,28 @@ namespace Syrofen.Domain.DataExchange.IModel
 			var createExtendedData = (CreateExtendedData)extendedData;
 			string error = null;
 		    bool finished = false;
+		    Exception workerException = null;
             // CreateIDgn blocks, so it runs on a worker thread while this thread keeps pumping UI
             // messages and forwarding progress.
             Thread backgroundThread = new Thread(() =>
                                                  	{
-														 error = ((IModelApi) modelApi).CreateIDgn(
-														 	 dummyDgnFileName, schemaFullPath,
-														 	 schemaVersion.Major, schemaVersion.Minor,
-														 	 engineContext.PlugInId, ref createExtendedData, out expectedIDgn);
-														 // This flag is set only after CreateIDgn returns; if
-														 // CreateIDgn throws, the flag is never set and the
-														 // loop below never ends.
-														 finished = true;
+														 try
+														 {
+														 	 error = ((IModelApi) modelApi).CreateIDgn(
+														 	 	 dummyDgnFileName, schemaFullPath,
+														 	 	 schemaVersion.Major, schemaVersion.Minor,
+														 	 	 engineContext.PlugInId, ref createExtendedData, out expectedIDgn);
+														 }
+														 catch (Exception ex)
+														 {
+														 	 workerException = ex;
+														 }
+														 finally
+														 {
+														 	 // This flag is set whether CreateIDgn returns or
+														 	 // throws, so the loop below always ends.
+														 	 finished = true;
+														 }
                                                 	}
                 );
 
@@ -614,6 +624,10 @@ namespace Syrofen.Domain.DataExchange.IModel
                 Application.DoEvents();
                 Thread.Sleep(50);
                 CrossProcessProgressIndicator.UpdateProgressIndicator();
+            }
+            if (workerException != null)
+            {
+                throw new ApplicationException(workerException.Message, workerException);
             }
             if (!string.IsNullOrEmpty(error) )
 			{
