@@ -51,8 +51,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Adapting
       }
 
       /// <summary>
-      /// An empty filter shows "none" and returns early, so IsFiltered keeps whatever value it
-      /// already had.
+      /// An empty filter shows "none", marks the row as not filtered and returns early.
       /// </summary>
       public void SetFilterFieldValue(IModelPublishingElementTypeManagerElement element)
       {
@@ -60,6 +59,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Adapting
          if (filterString == string.Empty)
          {
             element.SelectedTableFilter = TextManager.Current["none"];
+            element.IsFiltered = TextManager.Current["FilterFalse"];
             return;
          }
          element.SelectedTableFilter = filterString;
@@ -224,9 +224,9 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Adapting
                tableTypeString = TextManager.Current["IModelPublishingTablesShared"];
                break;
          }
-         pathMenuString = tableTypeString + pathMenuString;
-         // Drops the trailing '|' left by the loop. If there are no parent folders and the type
-         // matched no case, the string is empty and Remove throws ArgumentOutOfRangeException.
+         pathMenuString = tableTypeString + "|" + pathMenuString;
+         // Drops the trailing '|' left by the loop, or the one after the heading when there are
+         // no parent folders.
          pathMenuString = pathMenuString.Remove(pathMenuString.Length - 1, 1);
          return pathMenuString;
       }
@@ -534,11 +534,10 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Adapting
           return false;
         }
       }
-      // If the path has fewer segments than the table has folder ancestors, pathArray[i--] goes
-      // below zero and throws IndexOutOfRangeException rather than returning false.
+      // If the path has fewer segments than the table has folder ancestors, the match fails.
       for(FlexTableManagerFolder parent = flexTable.Parent as FlexTableManagerFolder; parent != null; parent = parent.Parent as FlexTableManagerFolder)
       {
-        if(string.Compare(parent.Label, pathArray[i--], true, CultureInfo.InvariantCulture) != 0)
+        if(i < 0 || string.Compare(parent.Label, pathArray[i--], true, CultureInfo.InvariantCulture) != 0)
         {
           return false;
         }
