@@ -793,6 +793,12 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
             // The full local file with path
             string localFilePath = Path.Combine(DomainApplicationModel.Description.LocalUserTemporaryDirectory, sourceFile);
 
+            // Nothing is uploaded when the move into the temp folder did not complete.
+            if (!File.Exists(localFilePath) || File.Exists(dgnFile))
+            {
+                return;
+            }
+
             // If there is already a file there
             if (CheckIfileAlreadyExists(fileProxy.DataSourceName, savePath, sourceFile))
             {
