@@ -118,6 +118,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Forms
                 try
                 {
                     csvExportAction.TestExport();
+                    FlexTableExportFormatChooserFormModel.CSVFilePath = folder;
                 }
                 catch( Exception ex )
                 {
