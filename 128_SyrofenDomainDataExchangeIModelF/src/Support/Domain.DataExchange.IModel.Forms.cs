@@ -174,7 +174,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
 
         public void SetValue(int id, object value)
         {
-            IModelPublishingElementTypeManager.SetIfFiltered(id, (string)value);
+            IModelPublishingElementTypeManager.SetIfFiltered(id, value == null ? null : value.ToString());
         }
 
         public void SetValues(Syrofen.Support.Support.SetValuesOperation operation, object value)
