@@ -174,7 +174,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
             m_userSettings.TablePath = xmlStream.ReadStringAttribute("TablePath");
 
             // The feature must exist before attributes are attached. If the element type is
-            // missing, Feature is null when the attribute loop runs.
+            // missing, Feature stays null and the attributes are skipped.
             InitializeFeature(StandardDomainElementTypeName.GetStandardDomainElementTypeName(m_userSettings.DomainElementTypeID), false);
 
             bool propertiesSpecified = xmlStream.ReadBooleanAttribute("PropertiesSpecified", false);
@@ -201,7 +201,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
                             IField field = Syrofen.Domain.FieldLibrary.GetFieldFromPersistantData(this.IModelPublishingElementTypeManager.DomainDataSet, fieldDescriptor);
                             // Fields that can no longer be resolved from the saved descriptor are
                             // skipped without error.
-                            if (field != null)
+                            if (field != null && Feature != null)
                             {
                                 SearchableItem searchableItem = 
                                     new SearchableItem(field, Feature, new FeatureProperty(field));
