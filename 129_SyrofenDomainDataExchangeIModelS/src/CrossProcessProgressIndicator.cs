@@ -26,25 +26,25 @@ namespace Syrofen.Domain.DataExchange.IModel.Support
             // Calls made before SetLocalProgressIndicator, or while it is null, are dropped rather
             // than queued.
             if (LocalProgressIndicator != null)
-                PendingCallsQueue.Enqueue(new KeyValuePair<ProgressIndicationMethods,object[]>(ProgressIndicationMethods.AddTask, new object[]{alabel}));
+                lock (PendingCallsQueue) PendingCallsQueue.Enqueue(new KeyValuePair<ProgressIndicationMethods,object[]>(ProgressIndicationMethods.AddTask, new object[]{alabel}));
         }
 
         public void BeginTask(int anumsteps)
         {
             if (LocalProgressIndicator != null)
-                PendingCallsQueue.Enqueue(new KeyValuePair<ProgressIndicationMethods, object[]>(ProgressIndicationMethods.BeginTask, new object[] { anumsteps }));
+                lock (PendingCallsQueue) PendingCallsQueue.Enqueue(new KeyValuePair<ProgressIndicationMethods, object[]>(ProgressIndicationMethods.BeginTask, new object[] { anumsteps }));
         }
 
         public void Done()
         {
             if (LocalProgressIndicator != null)
-                PendingCallsQueue.Enqueue(new KeyValuePair<ProgressIndicationMethods, object[]>(ProgressIndicationMethods.Done, null));
+                lock (PendingCallsQueue) PendingCallsQueue.Enqueue(new KeyValuePair<ProgressIndicationMethods, object[]>(ProgressIndicationMethods.Done, null));
         }
 
         public void EndTask()
         {
             if (LocalProgressIndicator != null)
-                PendingCallsQueue.Enqueue(new KeyValuePair<ProgressIndicationMethods, object[]>(ProgressIndicationMethods.EndTask, null));
+                lock (PendingCallsQueue) PendingCallsQueue.Enqueue(new KeyValuePair<ProgressIndicationMethods, object[]>(ProgressIndicationMethods.EndTask, null));
         }
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Support
                     if (LocalProgressIndicator.IsAborted)
                         return false;
                     else
-                        PendingCallsQueue.Enqueue(new KeyValuePair<ProgressIndicationMethods, object[]>(ProgressIndicationMethods.IncrementStep, null));
+                        lock (PendingCallsQueue) PendingCallsQueue.Enqueue(new KeyValuePair<ProgressIndicationMethods, object[]>(ProgressIndicationMethods.IncrementStep, null));
                 }
             return true;
         }
@@ -72,7 +72,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Support
                 if (LocalProgressIndicator.IsAborted)
                     return false;
                 else
-                    PendingCallsQueue.Enqueue(new KeyValuePair<ProgressIndicationMethods, object[]>(ProgressIndicationMethods.IncrementTask, null));
+                    lock (PendingCallsQueue) PendingCallsQueue.Enqueue(new KeyValuePair<ProgressIndicationMethods, object[]>(ProgressIndicationMethods.IncrementTask, null));
             return true;
         }
 
@@ -123,7 +123,13 @@ namespace Syrofen.Domain.DataExchange.IModel.Support
                 // draining.
                 if (LocalProgressIndicator == null)
                     return;
-                KeyValuePair<ProgressIndicationMethods, object[]> methodAndArgs = PendingCallsQueue.Dequeue();
+                KeyValuePair<ProgressIndicationMethods, object[]> methodAndArgs;
+                lock (PendingCallsQueue)
+                {
+                    if (PendingCallsQueue.Count == 0)
+                        return;
+                    methodAndArgs = PendingCallsQueue.Dequeue();
+                }
                 switch (methodAndArgs.Key)
                 {
                     case ProgressIndicationMethods.AddTask:
@@ -158,7 +164,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Support
         public static void SetLocalProgressIndicator(IProgressIndicator localProgressIndicator)
         {
             LocalProgressIndicator = localProgressIndicator;
-            PendingCallsQueue.Clear();   
+            lock (PendingCallsQueue) PendingCallsQueue.Clear();   
             ExtraIDgnsGenerated = new List<string>(0);
         }
     }
