@@ -147,6 +147,8 @@ namespace Syrofen.Domain.DataExchange.IModel.Support
             returnContext.DataSourceFileName = DataSourceFileName;
             returnContext.DataSourceConnectionType = DataSourceConnectionType;
             returnContext.ExcludeInactiveElements = ExcludeInactiveElements;
+            returnContext.DataSourceScenarioIDToPublish = DataSourceScenarioIDToPublish;
+            returnContext.DataSourceTimeStepToPublish = DataSourceTimeStepToPublish;
 
             // Adds the new context's own, still empty, list to itself; the references are copied
             // by the loop below.
@@ -807,7 +809,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Support
         /// </remarks>
         private void DeserializeElementIdMap( string unparsed )
         {
-            // Writer layout: {map}~n~Type~{map}~m~name~{list}!k!id!...~~...; each type takes 2*m+3
+            // Writer layout: {map}~n~Type~{map}~m~name~{list}!k!id!...~~...; each type takes 2*m+4
             // '~' tokens, counting the type, its header pair and the closing empty token.
             string[] tags = unparsed.Split( '~' );
             if ( tags[0] != "{map}" )
@@ -840,7 +842,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Support
                 elementIdsMap.Add( elementType, typeElementIdsMap );
 
                 // For example, i=2 and m=1 give end=2+2+2+1=7: tags 5 and 6 are the name and its
-                // list, and tag 7 is the next type.
+                // list, tag 7 is the closing empty token, and tag 8 is the next type.
                 int endOfTypeElements = i + 2 /* skip past header */ + 2 * typeCount + 1;
                 for ( int j = i + 3; j < endOfTypeElements; j += 2 )
                 {
@@ -865,7 +867,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Support
                     }
                 }
 
-                i = endOfTypeElements;
+                i = endOfTypeElements + 1;
             }
         }
 
@@ -1025,7 +1027,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Support
                     }
                 }
 
-                i = endOfTypeElements;
+                i = endOfTypeElements + 1;
             }
         }
 
@@ -1131,7 +1133,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Support
                 }
 
                 // After a nested dictionary this adds a second '~', giving the empty token that
-                // readers count in the 2*m+3 stride.
+                // readers count in the 2*m+4 stride.
                 sw.Write( "~" );
             }
         }
