@@ -91,7 +91,7 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
                             catalogTrapWidth);
                         return 1;
                     }
-                // Catalog shapes 2 and 4 set no span, so any span from earlier stays in place.
+                // Catalog shapes 2 and 4 set no span, so the span stays unset.
                 case 2:
                     return 0;
                 case 3:

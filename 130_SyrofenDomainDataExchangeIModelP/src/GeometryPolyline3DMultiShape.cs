@@ -40,9 +40,10 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
         {
             // The reset must come before GetShapeType, which may fill these values for the current
             // element; otherwise values from the previous element would leak in. m_equivalentSpan
-            // is not among those cleared.
+            // is cleared along with the others.
             m_equivalentDiameter = null;
             m_equivalentRise = null;
+            m_equivalentSpan = null;
             m_leftSlope = null;
             m_rightSlope = null;
             int shapeType = GetShapeType(context);
