@@ -170,10 +170,10 @@ namespace Syrofen.Domain.DataObjects.Dao
       // make the record local if needed
       if( isChildAlternative && !AlternativeRecordDataBroker.IsRecordLocal( elementID, AlternativeID ) )
       {
-        // In a child alternative, a fresh local copy has its count set to 0 here, and the
-        // increment below then counts the item just added.
+        // In a child alternative, a fresh local copy has its count set to the number of copied
+        // items here, and the increment below then counts the item just added.
         AlternativeRecordDataBroker.MakeRecordLocal( elementID, AlternativeID );
-        AlternativeRecordDataBroker.SetValue( elementID, AlternativeID, CollectionCountFieldType.Id, 0 );
+        AlternativeRecordDataBroker.SetValue( elementID, AlternativeID, CollectionCountFieldType.Id, GetItemIDsForElementID( elementID ).Count );
       }
 
       // -------------------------------------------------------------------------
