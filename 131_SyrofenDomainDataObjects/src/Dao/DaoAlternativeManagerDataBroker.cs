@@ -300,9 +300,10 @@ namespace Syrofen.Domain.DataObjects.Dao
                         int modElementTypeID = modelingElementTypeIDs[i];
 
                         IAlternativeRecordDataBroker dataBroker = DataConnection.AlternativeRecordDataBroker(AlternativeTypeID, modElementTypeID);
-                        // Only real domain elements are visited here, not prototype elements, and
+                        // Both domain elements and prototype elements are visited here, and
                         // the data set is looked up from the alternative itself.
                         HmIDCollection elementIDs = DataConnection.DomainElementManagerDataBroker(modElementTypeID).ElementIDs(DataConnection.DomainDataSetDataBroker.GetDomainDataSetID(elementID));
+                        elementIDs.AddRange(DataConnection.PrototypeDomainElementManagerDataBroker(modElementTypeID).ElementIDs(DataConnection.DomainDataSetDataBroker.GetDomainDataSetID(elementID)));
 
                         for (Int32 u = 0; u < elementIDs.Count; u++)
                         {
