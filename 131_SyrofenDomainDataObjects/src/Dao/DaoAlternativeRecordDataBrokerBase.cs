@@ -866,7 +866,7 @@ namespace Syrofen.Domain.DataObjects.Dao
             // update does not change values shared with the parent.
             if( parentID != 0 )
             {
-                CheckForIsLocal( DataConnection.ActiveDataSetTypeID, alternativeID, domainElementTypeID, filterContextCollection );
+                CheckForIsLocal( DataConnection.ActiveDataSetTypeID, alternativeID, domainElementTypeID, filterContextCollection ?? new FilterContextCollection() );
             }
 
             CheckForLazyInitializedRows( DataConnection.ActiveDataSetTypeID, alternativeID, domainElementTypeID, fieldTypeID, filterContextCollection );
@@ -882,9 +882,8 @@ namespace Syrofen.Domain.DataObjects.Dao
             }
 
             // There is always at least one pass, so an empty ID list still runs one unrestricted
-            // update. An exact multiple, such as 5000 IDs, gives a final pass with no IDs; that
-            // pass adds no ID filter.
-            int iterations = filterContextCollection.IdsToFilter.Count / MAX_IDS_IN_QUERY + 1;
+            // update. An exact multiple, such as 5000 IDs, runs only the passes that hold IDs.
+            int iterations = Math.Max( 1, ( filterContextCollection.IdsToFilter.Count + MAX_IDS_IN_QUERY - 1 ) / MAX_IDS_IN_QUERY );
 
             for( int i = 0; i < iterations; i++ )
             {
