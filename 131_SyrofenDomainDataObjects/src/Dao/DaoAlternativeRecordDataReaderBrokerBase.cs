@@ -49,7 +49,7 @@ namespace Syrofen.Domain.DataObjects.Dao
         }
 
         // Only Unit fields get unitized dictionaries; every other data type is loaded into a
-        // Real-typed dictionary.
+        // dictionary typed for its own data type.
         if (DataConnection.DomainElementFieldTypeDataBroker.GetFieldDataType(fieldTypeID) == FieldDataType.Integer)
         {
           unitizedFieldTypeIDs.Add(fieldTypeID);
@@ -218,7 +218,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
           for (int i = 0; i < regularFieldTypeIDs.Count; i++)
           {
-            fields[fieldsCounter] = TypeLibrary.NewTypedDictionaryFor(FieldDataType.Real, count);
+            fields[fieldsCounter] = TypeLibrary.NewTypedDictionaryFor(DataConnection.DomainElementFieldTypeDataBroker.GetFieldDataType(regularFieldTypeIDs[i]), count);
             CachedFields.Add(regularFieldTypeIDs[i], fields[fieldsCounter]);
             fieldsCounter++;
           }
