@@ -223,7 +223,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
 				int countFieldTypeId =
 					base.AddEnumeratedMemberFieldTypeImpl(name, type, modelingElementType, numericalEngineTypeID,
-														  enumeratedTypeMemberID, 0, serializeAsBinary, sharedEnumMembers);
+														  enumeratedTypeMemberID, collectionParentID, serializeAsBinary, sharedEnumMembers);
 				SetIsReadOnly(countFieldTypeId, true);
 			}
 			else
