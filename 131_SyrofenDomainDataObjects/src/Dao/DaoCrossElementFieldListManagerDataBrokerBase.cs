@@ -171,7 +171,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
     public int GetActiveElementID(int index)
     {
-      return (int)((Pair)IndexToItemIDMap[index]).Value;
+      return (int)GetItemIDElementIDPair(index).Value;
     }
 
     public string GetTableName(int fieldTypeId)
@@ -192,6 +192,7 @@ namespace Syrofen.Domain.DataObjects.Dao
       }
 
       InitializeCaches();
+      forwardOnlyPos = 0;
       crossElementRecordset = NewCrossElementRecordset();
     }
 
@@ -311,8 +312,14 @@ namespace Syrofen.Domain.DataObjects.Dao
         query.Execute();
       }
 
-      // The caches are dropped so they rebuild from the database. The cached count and recordset
-      // are not reset here.
+      // The caches, the cached count and the recordset are dropped so they rebuild from the
+      // database.
+      if (crossElementRecordset != null)
+      {
+        CrossElementRecordset.Dispose();
+        crossElementRecordset = null;
+      }
+      count = -1;
       indexToItemIDMap = null;
       modifiedItemIDMap = null;
     }
@@ -409,12 +416,10 @@ namespace Syrofen.Domain.DataObjects.Dao
       double[] statsToReturn = totalStatValues;
       if (statTypes.Length < statTypesToUse.Length)
       {
-        statsToReturn = new double[totalStatValues.Length - 2];
-        // Drops the last two slots, which CheckStatTypes appended as Count and Average only to
-        // compute WeightedAverage. When only one of the two was missing, one appended slot is
-        // returned with the result and one requested value is cut off, so callers should read
-        // results by position.
-        Array.Copy(totalStatValues, statsToReturn, totalStatValues.Length - 2);
+        statsToReturn = new double[statTypes.Length];
+        // Drops the trailing slots, which CheckStatTypes appended as Count and/or Average only to
+        // compute WeightedAverage.
+        Array.Copy(totalStatValues, statsToReturn, statTypes.Length);
       }
 
 
@@ -450,7 +455,8 @@ namespace Syrofen.Domain.DataObjects.Dao
     private void CombineStatValues(double[] globalStats, double[] localStats, StatisticType[] statTypes)
     {
       bool calcAverage = false;
-      double globalWeightTotal = double.NaN, globalAverageTotal = double.NaN;
+      double globalWeightTotal = double.NaN;
+      double localWeight = double.NaN, localAverage = double.NaN;
 
       for (int i = 0; i < statTypes.Length; i++)
       {
@@ -459,10 +465,11 @@ namespace Syrofen.Domain.DataObjects.Dao
           case StatisticType.Count:
             globalStats[i] += localStats[i];
             globalWeightTotal = globalStats[i];
+            localWeight = localStats[i];
             break;
           case StatisticType.Mean:
-            globalStats[i] += localStats[i];
-            globalAverageTotal = globalStats[i];
+            localAverage = localStats[i];
+            calcAverage = true;
             break;
           case StatisticType.Minimum:
             globalStats[i] = Math.Min(globalStats[i], localStats[i]);
@@ -489,11 +496,11 @@ namespace Syrofen.Domain.DataObjects.Dao
         {
           if (statTypes[i] == StatisticType.Mean)
           {
-            // WeightedAverage is Sum(Average) divided by Sum(Count) across batches, e.g. batch
-            // averages 4 and 6 with counts 2 and 3 give 10 / 5 = 2. It depends on CheckStatTypes
-            // having put both Count and Average in the list, otherwise the totals stay NaN and the
-            // result is NaN.
-            globalStats[i] = globalAverageTotal / globalWeightTotal;
+            // WeightedAverage is Sum(Average * Count) divided by Sum(Count) across batches, e.g.
+            // batch averages 4 and 6 with counts 2 and 3 give 26 / 5 = 5.2. It depends on
+            // CheckStatTypes having put both Count and Average in the list.
+            if (localWeight > 0)
+              globalStats[i] = (globalStats[i] * (globalWeightTotal - localWeight) + localAverage * localWeight) / globalWeightTotal;
           }
         }
       }
