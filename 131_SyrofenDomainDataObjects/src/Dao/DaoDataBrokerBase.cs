@@ -216,7 +216,8 @@ namespace Syrofen.Domain.DataObjects.Dao
                 database.DropForeignKey(relName);
 
             foreach ( string foreignTableName in foreignTablesToDrop )
-                DropTable(database, foreignTableName);
+                if ( TableExists(database, foreignTableName) )
+                    DropTable(database, foreignTableName);
 
             // Backticks in the name are doubled so the name stays inside the quoted identifier.
             database.Execute(string.Format(CultureInfo.InvariantCulture, "DROP TABLE `{0}`;", tableName?.Replace("`", "``")));
