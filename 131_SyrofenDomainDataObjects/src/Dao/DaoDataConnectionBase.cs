@@ -2411,6 +2411,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 		private void UpdateCoreSchema()
 		{
 			SchemaVersion oldCoreSchemaVersion = CoreSchemaVersion;
+			Version oldCoreVersion = oldCoreSchemaVersion.ToVersion();
 
 			BeginSchemaEdit();
 
@@ -2433,7 +2434,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
 			EndSchemaEdit();
 
-			AfterUpdateCoreSchema( oldCoreSchemaVersion );
+			AfterUpdateCoreSchema( new SchemaVersion( oldCoreVersion ) );
 
 			ProgressIndicator.EndTask();
 		}
