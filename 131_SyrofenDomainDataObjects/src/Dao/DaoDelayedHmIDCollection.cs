@@ -111,7 +111,7 @@ namespace Syrofen.Domain.DataObjects.Dao
         #region Finalizer
         /// <summary>
         /// Reaching the finalizer means Dispose was never called; Dispose suppresses finalization,
-        /// so this error is raised only for collections that were not disposed.
+        /// so this error is reported only for collections that were not disposed.
         /// </summary>
         ~DaoDelayedHmIDCollection()
         {
@@ -120,7 +120,8 @@ namespace Syrofen.Domain.DataObjects.Dao
             {
                 msg += "\n" + m_stringSource;
             }
-            throw new ApplicationException(msg);
+            System.Diagnostics.Trace.WriteLine(msg);
+            Dispose(false);
         }
         #endregion
 
