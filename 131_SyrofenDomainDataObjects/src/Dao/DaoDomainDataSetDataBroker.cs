@@ -1374,11 +1374,11 @@ namespace Syrofen.Domain.DataObjects.Dao
 		/// <param name="idType">The ExternalIDType.</param>
 		public void ClearAllExternalIDs(int domainDataSetID, ExternalIDType idType)
 		{
-			// The domainDataSetID is not used, so IDs of this type are removed from every data
-			// set.
+			// Only IDs of this type on elements of the given data set are removed.
 			Database.Execute(string.Format(CultureInfo.InvariantCulture,
-				"DELETE FROM HMIModelingElementExternalIDs WHERE ExternalIDType = {0}",
-				((int)idType).ToString()));
+				"DELETE FROM HMIModelingElementExternalIDs WHERE ExternalIDType = {0} " +
+				"AND ElementID IN (SELECT ElementID FROM HMIModelingElement WHERE DomainDataSetID = {1})",
+				((int)idType).ToString(), domainDataSetID.ToString(CultureInfo.InvariantCulture)));
 		}
 
 		public string GetLabelForDomainElementID(int domainDataSetID, int domainElementID)
@@ -1505,7 +1505,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			{
 				// "Label" is unqualified here, so it refers to the HMIModelingElement column only
 				// as long as no joined table has a field of that name.
-				sb.Append("AND NOT Label IS NULL AND Label <>\"\"");
+				sb.Append(" AND NOT Label IS NULL AND Label <>\"\"");
 			}
 			sb.Append(" GROUP BY Label HAVING Count(*) > 1)");
 
@@ -1692,11 +1692,10 @@ namespace Syrofen.Domain.DataObjects.Dao
 							// Try recreating
 							for (int j = 0; j < i; j++)
 							{
-								// Entries skipped during capture are null, and this loop does not
-								// test for them. A skipped relation below i makes relation[0]
-								// throw here.
+								// Entries skipped during capture are null and are passed over.
 								string[] relation = cachedRelations[j];
-								Database.CreateForeignKey(relation[0], relation[1], relation[2], relation[3], relation[4], int.Parse(relation[5]));
+								if (relation != null)
+									Database.CreateForeignKey(relation[0], relation[1], relation[2], relation[3], relation[4], int.Parse(relation[5]));
 							}
 
 							throw e;
