@@ -143,7 +143,8 @@ namespace Syrofen.Domain.DataObjects.Dao
     {
       DomainDataSetTypeTable.Seek(id);
 
-      return (string)DomainDataSetTypeTable.GetFieldValue("Notes");
+      object notes = DomainDataSetTypeTable.GetFieldValue("Notes");
+      return notes == DBNull.Value ? null : (string)notes;
     }
 
     public void SetNotes(int id, string notes)
@@ -535,11 +536,18 @@ namespace Syrofen.Domain.DataObjects.Dao
         throw new InvalidOperationException();
       }
 
-      MetaDataCache metaDataCache = (domainDataSetTypeID == DataConnection.ActiveDataSetTypeID)
-        ? DataConnection.CurrentSchemaVersion.MetaDataCache
-        : GetDataSetTypeSchema(domainDataSetTypeID).MetaDataCache;
+      bool isActive = (domainDataSetTypeID == DataConnection.ActiveDataSetTypeID);
 
-      DomainDataSetTypeDataBrokerPriv.SetMainNumericalEngineTypeName(metaDataCache, name);
+      SchemaVersion schemaVersion = isActive
+        ? DataConnection.CurrentSchemaVersion
+        : GetDataSetTypeSchema(domainDataSetTypeID);
+
+      DomainDataSetTypeDataBrokerPriv.SetMainNumericalEngineTypeName(schemaVersion.MetaDataCache, name);
+
+      if (!isActive)
+      {
+        UpdateDataSetTypeSchema(domainDataSetTypeID, schemaVersion);
+      }
     }
 
 
