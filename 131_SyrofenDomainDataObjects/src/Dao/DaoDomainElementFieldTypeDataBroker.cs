@@ -62,7 +62,8 @@ namespace Syrofen.Domain.DataObjects.Dao
 					// Only relations from each element type's data table to member tables that no
 					// longer belong to a current enum member are dropped. Their names are
 					// collected first so the relation array is not altered while it is read.
-					if (rel.PrimaryTableName == baseDataTableName && !recordTablesToPreserveSet.Contains(rel.ForeignTableName))
+					if (rel.PrimaryTableName == baseDataTableName && !recordTablesToPreserveSet.Contains(rel.ForeignTableName)
+						&& !IsChildOrCollectionDataTable(rel.ForeignTableName, supportedElementTypeIDs[iDet], elementTypeName, subtypedFieldName))
 					{
 						removedRelationNames.Add(rel.Name);
 					}
@@ -72,6 +73,23 @@ namespace Syrofen.Domain.DataObjects.Dao
 			{
 				Database.DropForeignKey((string)removedRelationNames[iRem]);
 			}
+		}
+
+		private bool IsChildOrCollectionDataTable(string tableName, int domainElementTypeID, string elementTypeName, string alternativeTypeName)
+		{
+			if (tableName.StartsWith(GetCollectionAttributeTableName(elementTypeName, alternativeTypeName, string.Empty), StringComparison.Ordinal))
+			{
+				return true;
+			}
+			HmIDCollection childIDs = DataConnection.DomainElementTypeDataBroker.ChildIDs(domainElementTypeID, true);
+			foreach (int childID in childIDs)
+			{
+				if (tableName == DaoGenericAlternativeRecordDataBroker.AlternativeDataTableName(DataConnection.DomainElementTypeDataBroker.GetName(childID), alternativeTypeName))
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		public override int GetCollectionFieldTypeID(string name, int typeId)
@@ -669,6 +687,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			string alternativeTypeName = DataConnection.AlternativeTypeDataBroker.GetName(alternativeTypeID);
 
 			int parentHmId = GetCollectionFieldTypeParentID(id);
+			int enumMemberID = GetEnumeratedTypeMemberParentID(id);
 
 			// A sub-attribute's column lives in its parent collection's table, so the supported
 			// types come from the parent.
@@ -679,7 +698,11 @@ namespace Syrofen.Domain.DataObjects.Dao
 				string domainElementTypeName = DataConnection.DomainElementTypeDataBroker.GetName(domElemTypeId);
 
 				string tableName;
-				if (parentHmId == 0)
+				if (enumMemberID != DataConnection.DomainElementEnumeratedTypeMemberDataBroker.NullEnumeratedTypeMemberID)
+				{
+					tableName = DaoAlternativeRecordDataBrokerBase.GetDomainEnumeratedTypeMemberTableName(domainElementTypeName, DataConnection.DomainElementEnumeratedTypeMemberDataBroker.GetName(enumMemberID));
+				}
+				else if (parentHmId == 0)
 				{
 					tableName = DaoGenericAlternativeRecordDataBroker.AlternativeDataTableName(domainElementTypeName, alternativeTypeName);
 				}
@@ -814,7 +837,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                         for (short i = 1; i < oldRecords.FieldCount; ++i)
                         {
                             DaoField field = oldRecords.get_Fields(i);
-                            Database.Execute(String.Format(CultureInfo.InvariantCulture, "ALTER TABLE `{0}` ADD COLUMN `{1}` {2} {3}", dataTableName, field.Name, DaoLibrary.GetDaoText(field), field.DefaultValue != null ? field.DefaultValue.ToString() : ""));
+                            Database.Execute(String.Format(CultureInfo.InvariantCulture, "ALTER TABLE `{0}` ADD COLUMN `{1}` {2} {3}", dataTableName, field.Name, DaoLibrary.GetDaoText(field), field.DefaultValue != null && field.DefaultValue.ToString().Length != 0 ? "DEFAULT " + field.DefaultValue.ToString() : ""));
                         }
 
                         using (DaoRecordset newRecords = Database.OpenTable(dataTableName))
