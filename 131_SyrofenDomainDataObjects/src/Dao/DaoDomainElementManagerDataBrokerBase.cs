@@ -115,8 +115,8 @@ namespace Syrofen.Domain.DataObjects.Dao{
             sb.Append(string.Format(CultureInfo.InvariantCulture,
                                     "IsPrototype = {0} AND IsDeleted = False ", PrototypeValue));
             AddGlobalWhereQueryText(filterContexts, sb, true);
-            // An empty IN list is never produced. The trailing comma left after the last ID is not
-            // removed here.
+            // An empty IN list is never produced. The trailing comma left after the last ID is
+            // removed before the list is closed.
             if (filterContexts.IdsToFilter != null && filterContexts.IdsToFilter.Count > 0)
             {
                 sb.Append(" AND HMIDomainElement.DomainElementID IN (");
@@ -125,6 +125,7 @@ namespace Syrofen.Domain.DataObjects.Dao{
                     sb.Append(filterContexts.IdsToFilter[i]);
                     sb.Append(",");
                 }
+                sb.Remove(sb.Length - 1, 1);
                 sb.Append(")");
             }
             return sb.ToString();
