@@ -382,6 +382,10 @@ namespace Syrofen.Domain.DataObjects.Dao
 					{
 						int destinationRecordId = 0;
 						sourceAltDataTable.Seek(alternativeIds[j], elementId);
+						if (sourceAltDataTable.NoMatch)
+						{
+							continue;
+						}
 						int sourceRecordId = (int)sourceAltDataTable.GetFieldValue("RecordID");
 						// A local row owns a record. A non-local row points at a record owned by
 						// an earlier local row.
