@@ -246,14 +246,14 @@ namespace Syrofen.Domain.DataObjects.Dao
 
         private void ReEnumerateDataTable(DataTable dataTable)
         {
-            // Negating first moves every ID out of the 0..n-1 range, so the second pass cannot
-            // give a row an ID another row still holds. Rows with IDs 1 and 0 become -1 and 0,
-            // then 0 and 1. IDs of zero stay zero when negated. Column 0 must hold an int or the
+            // Negating and subtracting one first moves every ID out of the 0..n-1 range, so the
+            // second pass cannot give a row an ID another row still holds. Rows with IDs 1 and 0
+            // become -2 and -1, then 0 and 1. Column 0 must hold an int or the
             // cast throws.
             for (int rowIndex = 0; rowIndex < dataTable.Rows.Count; ++rowIndex)
             {
                 // negate the row ID
-                dataTable.Rows[rowIndex][0] = -1 * (int)dataTable.Rows[rowIndex][0];
+                dataTable.Rows[rowIndex][0] = -1 * (int)dataTable.Rows[rowIndex][0] - 1;
             }
 
             for (int rowIndex = 0; rowIndex < dataTable.Rows.Count; ++rowIndex)
