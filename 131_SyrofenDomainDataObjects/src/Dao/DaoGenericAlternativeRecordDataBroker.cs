@@ -195,7 +195,10 @@ namespace Syrofen.Domain.DataObjects.Dao
 			//drop the constraints first
 			try
 			{
-				database.Execute(DropDomainElementIdConstraintQueryText(pointerTableName, dataTableName));
+				if (!isInherited)
+				{
+					database.Execute(DropDomainElementIdConstraintQueryText(pointerTableName, dataTableName));
+				}
 			}
 			catch (Exception e)
 			{
@@ -204,7 +207,10 @@ namespace Syrofen.Domain.DataObjects.Dao
 
 			try
 			{
-				database.Execute(DropRecordIdConstraintQueryText(pointerTableName, dataTableName));
+				if (!isInherited)
+				{
+					database.Execute(DropRecordIdConstraintQueryText(pointerTableName, dataTableName));
+				}
 			}
 			catch (Exception e)
 			{
