@@ -60,8 +60,8 @@ namespace Syrofen.Domain.DataObjects.Dao
 				UpdateDenormalizedIsDeletedFlags();
 			}
 
-			// For builds up to 11 this runs only when Revision is below 1.
-			if (version.Major == 1 && version.Minor == 0 && version.Build <= 11 && version.Revision < 1)
+			// For build 11 this runs only when Revision is below 1.
+			if (version.Major == 1 && version.Minor == 0 && (version.Build < 11 || (version.Build == 11 && version.Revision < 1)))
 			{
 				DeleteUnnecessaryRelationsToHMIDomainElementTable();
 			}
