@@ -31,9 +31,9 @@ namespace Syrofen.Domain.DataObjects.Dao
 
 				for (int i = 0; i < fieldIdsForTypes.Count; i++)
 				{
-					fieldValue = prototypeBroker.GetValue(activePrototypeId, typeID);
+					fieldValue = prototypeBroker.GetValue(activePrototypeId, fieldIdsForTypes[i]);
 					// Null prototype values are stored as DBNull.
-					SupportElementTable.SetFieldValue(FieldTypeName(typeID), fieldValue == null ? (object)System.DBNull.Value : fieldValue);
+					SupportElementTable.SetFieldValue(FieldTypeName(fieldIdsForTypes[i]), fieldValue == null ? (object)System.DBNull.Value : fieldValue);
 				}
 
 				SupportElementTable.Update();
@@ -158,7 +158,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 					relationName = null;
 					break;
 				}
-				relationName = relationName.Replace(parentTableName, nextTableName);
+				relationName = nextTableName + "_" + tableName + "_FK1";
 				parentTableName = nextTableName;
 			}
 			if (relationName != null)
