@@ -81,11 +81,12 @@ namespace Syrofen.Domain.DataObjects.Dao
 		}
 
 		/// <summary>
-		/// Count runs the parameter query; only the data set parameter is set here.
+		/// Count runs the parameter query; the data set and element type parameters are set here.
 		/// </summary>
 		public virtual int Count(int domainDataSetID)
 		{
 			SelectElementCountQuery.SetParameterValue("[@DomainDataSetID]", domainDataSetID);
+			SelectElementCountQuery.SetParameterValue("[@ElementType]", ModelingElementTypeImpl);
 			using (DaoRecordset recordset = SelectElementCountQuery.OpenRecordset(RecordsetType.OpenForwardOnly)) 
 				return (int)recordset.GetFieldValue(0);
 		}
@@ -110,7 +111,8 @@ namespace Syrofen.Domain.DataObjects.Dao
 		public virtual HmIDCollection ElementIDs(int domainDataSetID)
 		{
 			SelectAllElementIDsQuery.SetParameterValue("[@DomainDataSetID]", domainDataSetID);
-			SelectAllElementIDsQuery.SetParameterValue("@ElementType", ModelingElementTypeImpl);
+			SelectAllElementIDsQuery.SetParameterValue("[@ElementType]", ModelingElementTypeImpl);
+			SelectAllElementIDsQuery.SetParameterValue("[@IsDeleted]", false);
 			HmIDCollection idIndex = new HmIDCollection();
 			using (DaoRecordset table = SelectAllElementIDsQuery.OpenRecordset(RecordsetType.OpenForwardOnly))
 				table.BulkLoadData(idIndex);
@@ -468,10 +470,13 @@ namespace Syrofen.Domain.DataObjects.Dao
 		protected virtual void AssignGetValuesQueryParameters(int domainDataSetID, DaoQueryDef command)
 		{
 			command.SetParameterValue("[@DomainDataSetID]", domainDataSetID);
+			command.SetParameterValue("[@ElementType]", ModelingElementTypeImpl);
+			command.SetParameterValue("[@IsDeleted]", false);
 		}
 		protected virtual void AssignSetValuesQueryParameters(int domainDataSetID, DaoQueryDef command, object value)
 		{
 			command.SetParameterValue("[@DomainDataSetID]", domainDataSetID);
+			command.SetParameterValue("[@ElementType]", ModelingElementTypeImpl);
 			command.SetParameterValue("[@FieldValue]", value);
 
 		}
