@@ -312,6 +312,8 @@ namespace Syrofen.Domain.DataObjects.Dao
          MetaDataCache.ModelingElementFieldTypeRow fieldTypeRow = this.ModelingElementFieldTypeRowFor(id);
          string oldName = fieldTypeRow.Name;
          fieldTypeRow.Name = name;
+         if (this.nameCache[id] != null)
+            this.nameCache[id] = name;
 
          // The metadata name is changed before the column rename, so a failed rename leaves the
          // two out of step.
