@@ -209,7 +209,8 @@ namespace Syrofen.Domain.DataObjects.Dao
 		public HmIDCollection ElementIDs(int domainDataSetID, SortContextCollection sortContextCollection, FilterContextCollection filterContextCollection)
 		{
 			// The cached count is used only as initial capacity here.
-			HmIDCollection ids = new HmIDCollection(CachedCount(domainDataSetID, ElementTypeID));
+			int cacheCount = CachedCount(domainDataSetID, ElementTypeID);
+			HmIDCollection ids = new HmIDCollection((cacheCount > -1 ? cacheCount : 0));
 
 			using (DaoRecordset recordset = ElementIDsBasic(domainDataSetID, sortContextCollection, filterContextCollection, RecordsetType.OpenForwardOnly))
 			{
@@ -383,7 +384,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
 			if (addParametersClause)
 			{
-				sb.Append("PARAMETERS [@DomainDataSetID] Long, [@ElementTypeID] Long;");
+				sb.Append("PARAMETERS [@DomainDataSetID] Long, [@ElementType] Long;");
 			}
 
 			sb.Append(SelectFilteredElementIDsQueryText(sortContextCollection, filterContextCollection));
@@ -618,6 +619,10 @@ namespace Syrofen.Domain.DataObjects.Dao
 				sb.Append(string.Format(CultureInfo.InvariantCulture,
 					") ON HMIDomainElement.DomainElementID = [{0}].DomainElementID) ON HMIModelingElement.ElementID = HMIDomainElement.DomainElementID ",
                     domainElementTypeTableName));
+			}
+			else
+			{
+				sb.Append("HMIModelingElement ");
 			}
 		}
 
@@ -979,13 +984,13 @@ namespace Syrofen.Domain.DataObjects.Dao
                 // Label and Notes live outside the main type table, so HMIModelingElement is
                 // joined in when either is used.
                 sb.Append(string.Format(CultureInfo.InvariantCulture, 
-                    @"HMIModelingElement INNER JOIN ({0}", MainModelingElementTypeTableName));
+                    @"{1}HMIModelingElement INNER JOIN ({0}", MainModelingElementTypeTableName, notesReferenced ? "(" : string.Empty));
 			}
 
 			sb.Append(" ");
 			sb.Append(string.Format(CultureInfo.InvariantCulture, "INNER JOIN [{0}] ON [{0}].{1} = {2}.{1}) ", elementTypeName, CollectionAttributeForeignKeyFieldName, MainModelingElementTypeTableName));
 
-			if (labelReferenced)
+			if (labelReferenced || notesReferenced)
 			{
                 sb.Append(string.Format(CultureInfo.InvariantCulture,
                     @"ON HMIModelingElement.ElementID = {0}.{1}) ",
