@@ -17,7 +17,12 @@ namespace Syrofen.Domain.DataObjects.Dao
 			IModelingElementManagerDataBroker modelingElementManagerDataBroker = DataConnection.ModelingElementManagerDataBroker(ModelingElementType.CalculationOptions, id);
 			// Each domain data set gets its own transaction, so a failure rolls back only the
 			// current data set; data sets already processed stay deleted.
-			HmIDCollection domainDataSetIDs = DataConnection.DomainDataSetDataBroker.DomainDataSetIDs(DataConnection.ActiveDataSetTypeID);
+			int domainDataSetTypeID = DataConnection.ActiveDataSetTypeID;
+			// Check to see if the domain is a variation (derived); if it is, use its parent type
+			int parentID = DataConnection.DomainDataSetTypeDataBroker.GetParentID(domainDataSetTypeID);
+			if (parentID > 0)
+				domainDataSetTypeID = parentID;
+			HmIDCollection domainDataSetIDs = DataConnection.DomainDataSetDataBroker.DomainDataSetIDs(domainDataSetTypeID);
 			for (int i = 0; i < domainDataSetIDs.Count; i++)
 			{
 				DaoDataConnection.Database.BeginTrans();
