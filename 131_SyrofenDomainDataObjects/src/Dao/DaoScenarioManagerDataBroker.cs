@@ -23,7 +23,7 @@ namespace Syrofen.Domain.DataObjects.Dao
         /// <summary>
         /// Counts deleted children too, unlike the child ID query.
         /// </summary>
-        private const string SelectChildCountQueryText = "PARAMETERS [@ParentID] Long; SELECT COUNT(*) FROM HMIScenario WHERE HMIScenario.ParentID=[@ParentID]";
+        private const string SelectChildCountQueryText = "PARAMETERS [@ParentID] Long; SELECT COUNT(*) FROM HMIScenario WHERE HMIScenario.ParentID=[@ParentID] OR ([@ParentID] IS NULL AND HMIScenario.ParentID IS NULL)";
         private DaoQueryDef selectBaseIDsQuery;
         private DaoQueryDef selectChildIDsQuery;
         private DaoQueryDef selectChildCountQuery;
@@ -343,8 +343,8 @@ namespace Syrofen.Domain.DataObjects.Dao
 
         public override int ChildCount(int elementID)
         {
-            // Element 0 asks for base scenarios by binding NULL, but the query uses "=" and so
-            // matches no NULL ParentID.
+            // Element 0 asks for base scenarios by binding NULL, which the query matches with
+            // IS NULL.
             if (elementID == 0)
             {
                 SelectChildCountQuery.SetParameterValue("[@ParentID]", DBNull.Value);
@@ -623,12 +623,15 @@ namespace Syrofen.Domain.DataObjects.Dao
             ScenarioAlternativeTable.SetFieldValue("IsLocal", false);
             ScenarioAlternativeTable.Update();
 
-            // For a base scenario the parent ID is 0, so the inherited value comes from a lookup
-            // on scenario 0.
+            // For a base scenario the parent ID is 0 and there is no parent to inherit from, so
+            // its current value is kept.
             int parentScenarioID = GetParentID(scenarioID);
 
-            int alternativeID = GetAlternativeID(parentScenarioID, alternativeTypeID);
-            SetAlternativeID(scenarioID, alternativeTypeID, alternativeID);
+            if (parentScenarioID != 0)
+            {
+                int alternativeID = GetAlternativeID(parentScenarioID, alternativeTypeID);
+                SetAlternativeID(scenarioID, alternativeTypeID, alternativeID);
+            }
         }
 
         public virtual void MakeCalculationOptionsInherited(int scenarioID, int numericalEngineTypeID)
@@ -640,8 +643,11 @@ namespace Syrofen.Domain.DataObjects.Dao
 
             int parentScenarioID = GetParentID(scenarioID);
 
-            int calculationOptionsID = GetCalculationOptionsID(parentScenarioID, numericalEngineTypeID);
-            SetCalculationOptionsID(scenarioID, numericalEngineTypeID, calculationOptionsID);
+            if (parentScenarioID != 0)
+            {
+                int calculationOptionsID = GetCalculationOptionsID(parentScenarioID, numericalEngineTypeID);
+                SetCalculationOptionsID(scenarioID, numericalEngineTypeID, calculationOptionsID);
+            }
         }
 
         public virtual int GetCalculationOptionsID(int scenarioID, int numericalEngineTypeID)
