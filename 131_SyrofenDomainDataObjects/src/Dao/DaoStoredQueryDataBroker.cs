@@ -25,6 +25,9 @@ namespace Syrofen.Domain.DataObjects.Dao
 
 		public void SetQueryText(string name, string value)
 		{
+			Database.DeleteQueryDef(name);
+			Database.CreateQueryDef(name, value);
+
 			StoredQueryDataBrokerPriv.SetQueryText(MetaDataCache, name, value);
 		}
 
