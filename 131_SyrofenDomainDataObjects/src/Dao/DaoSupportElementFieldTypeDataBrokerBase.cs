@@ -22,6 +22,7 @@ namespace Syrofen.Domain.DataObjects.Dao
       	string fieldTypeName = GetName( id );
       	int elementTypeId = GetSupportElementTypeID( id );
       	string elementTypeName = DataConnection.SupportElementTypeDataBroker.GetName( elementTypeId );
+      	string tableName = GetTableNameImpl( id, elementTypeId );
 
           // The child field rows of a collection are removed from the cache. Their tables and
           // columns are not dropped here.
@@ -52,11 +53,11 @@ namespace Syrofen.Domain.DataObjects.Dao
 
           base.Delete( id );
 
-          // Get rid of the attribute from the support element table (if it exists)
-          if( DaoDataBrokerBase.FieldExists( Database, elementTypeName, fieldTypeName ) )
+          // Get rid of the attribute from the table that holds it (if it exists)
+          if( DaoDataBrokerBase.FieldExists( Database, tableName, fieldTypeName ) )
           {
               DataConnection.DisconnectBrokers();
-              DropColumn( Database, elementTypeName, fieldTypeName );
+              DropColumn( Database, tableName, fieldTypeName );
           }
       }
 
