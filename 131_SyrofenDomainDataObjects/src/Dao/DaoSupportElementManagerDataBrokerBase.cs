@@ -126,7 +126,8 @@ namespace Syrofen.Domain.DataObjects.Dao
 			AssignSelectElementIDsQueryParameters(domainDataSetID, command);
 
 			// The collection is pre-sized from the cached count of this type in the data set.
-			HmIDCollection idCollection = new HmIDCollection(CachedCount(domainDataSetID, SupportElementTypeID));
+			int cacheCount = CachedCount(domainDataSetID, SupportElementTypeID);
+			HmIDCollection idCollection = new HmIDCollection((cacheCount > -1 ? cacheCount : 0));
 
 			using (DaoRecordset elementIDsRecordset = command.OpenRecordset(RecordsetType.OpenSnapshot))
 			{
@@ -262,9 +263,9 @@ namespace Syrofen.Domain.DataObjects.Dao
                 command.SetParameterValue("[@DomainDataSetID]", domainDataSetID);
                 command.SetParameterValue("[@FieldValue]", value);
                 command.SetParameterValue("[@ElementType]", Syrofen.Domain.ModelingElementType.SupportElement);
-                // Bulk updates always match records with IsPrototype false, whatever
-                // PrototypeValue is.
-                command.SetParameterValue("[@IsPrototype]", false);
+                // Bulk updates match only records whose IsPrototype flag equals
+                // PrototypeValue.
+                command.SetParameterValue("[@IsPrototype]", PrototypeValue);
                 command.SetParameterValue("[@SupportElementTypeID]", SupportElementTypeID);
 
                 command.Execute();
@@ -929,7 +930,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 		protected override string UpdateAllNotesQueryText
 		{
 			get { return @"PARAMETERS [@DomainDataSetID] Long, [@ElementType] Long, [@FieldValue] Text, [@SupportElementTypeID] Long, [@IsPrototype] Bit; " +
-					@"UPDATE HMIModelingElement INNER JOIN HMIModelingElementNotes ON HMIModelingElement.ElementID = HMIModelingElementNotes.ElementID SET Notes = [@FieldValue] WHERE HMISupportElement.DomainDataSetID=[@DomainDataSetID] AND ElementType=[@ElementType] AND HMISupportElement.IsDeleted = False AND SupportElementTypeID = [@SupportElementTypeID] AND IsPrototype = [@IsPrototype];"; }
+					@"UPDATE (HMIModelingElement INNER JOIN HMIModelingElementNotes ON HMIModelingElement.ElementID = HMIModelingElementNotes.ElementID) INNER JOIN HMISupportElement ON HMIModelingElement.ElementID = HMISupportElement.SupportElementID SET Notes = [@FieldValue] WHERE HMISupportElement.DomainDataSetID=[@DomainDataSetID] AND ElementType=[@ElementType] AND HMISupportElement.IsDeleted = False AND HMISupportElement.SupportElementTypeID = [@SupportElementTypeID] AND HMISupportElement.IsPrototype = [@IsPrototype];"; }
 		}
 
 		#endregion
