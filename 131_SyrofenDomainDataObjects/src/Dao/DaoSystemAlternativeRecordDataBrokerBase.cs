@@ -107,7 +107,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			SetRecordID(alternativeID, parentRecordID);
 
 			//update children.
-			UpdateRecordID(alternativeID, parentRecordID);
+			UpdateInheritedChildrenRecords(alternativeID, parentRecordID);
 
 			// update this record to be inherited.
 			SetIsLocal(alternativeID, false);
@@ -155,6 +155,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
 			// switch parent's record id to this ones.
 			SetRecordID(parentAlternativeID, oldRecordID);
+			UpdateInheritedChildrenRecords(parentAlternativeID, oldRecordID);
 
 			// delete unused record.
 			DeleteDataRecord(parentOldRecordID);
@@ -378,7 +379,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 		private DaoRecordset systemAlternativeDataTable;
 
 		/// <summary>
-		/// The cache holds snapshot recordsets keyed by collection table name, but only during
+		/// The cache holds snapshot recordsets keyed by collection table name and record ID, but only during
 		/// CopyMergeVersions bulk copies. A non-bulk copy or Dispose closes it.
 		/// </summary>
 		private IDictionary copyCollectionQueryRecordsetCache;
@@ -668,16 +669,17 @@ namespace Syrofen.Domain.DataObjects.Dao
                                     copyCollectionQueryRecordsetCache = new Hashtable();
                                 }
 
-			                // The cache is keyed only by table name, so a cached snapshot keeps
-			                // the fromRecordID it was first built with.
-			                systemRecordQueryRS = (DaoRecordset)copyCollectionQueryRecordsetCache[tableName];
+			                // The cache is keyed by table name and fromRecordID, so a cached snapshot
+			                // is reused only for the record it was built with.
+			                string cacheKey = tableName + "|" + fromRecordID.ToString(CultureInfo.InvariantCulture);
+			                systemRecordQueryRS = (DaoRecordset)copyCollectionQueryRecordsetCache[cacheKey];
 
                             if (systemRecordQueryRS == null)
 								{
 									systemRecordQuery = NewQuery(string.Format(
 										CultureInfo.InvariantCulture, "SELECT ItemID FROM {0} WHERE RecordID = {1}", tableName, fromRecordID));
 									systemRecordQueryRS = systemRecordQuery.OpenRecordset(RecordsetType.OpenSnapshot);
-                                copyCollectionQueryRecordsetCache[tableName] = systemRecordQueryRS;
+                                copyCollectionQueryRecordsetCache[cacheKey] = systemRecordQueryRS;
 							}
                         }
                         else
@@ -746,6 +748,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
 			// copy some types.
 			ISystemRecordFieldTypeDataBroker record = DataConnection.SystemRecordFieldTypeDataBroker;
+			DaoRecordset parentTable = table;
 			for (int index = 0; index < fieldTypeIDs.Count; index++)
 			{
 				int fieldTypeID = fieldTypeIDs[index];
@@ -832,6 +835,10 @@ namespace Syrofen.Domain.DataObjects.Dao
 					if (parentEnumTypeMemberID != DataConnection.SupportElementEnumeratedTypeMemberDataBroker.NullEnumeratedTypeMemberID)
 					{
 						table = GetDataTableForFieldType(fieldTypeID);
+					}
+					else
+					{
+						table = parentTable;
 					}
 
 					// if parent id exists then copy referenced element.
