@@ -20,7 +20,7 @@ namespace Bentley.Map.Mobile.Shared
 
             // A bare root such as "C:" gets a separator appended, giving "C:\file" instead of the
             // drive-relative "C:file".
-            if (Path.GetPathRoot(rootedPath).Equals(rootedPath))
+            if (rootedPath.Length > 0 && Path.GetPathRoot(rootedPath).Equals(rootedPath))
             {
                 if (!rootedPath.EndsWith(Path.DirectorySeparatorChar.ToString()))
                 {
