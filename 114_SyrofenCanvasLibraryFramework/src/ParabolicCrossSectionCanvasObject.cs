@@ -117,7 +117,7 @@ namespace Syrofen.CanvasLibrary.Framework
 
         /// <summary>
         /// Only width and height are stored. The dimension units and formatters are not saved, so
-        /// after Read the label text is the one in place before the read.
+        /// after Read the label text uses the ones in place before the read.
         /// </summary>
         public override void Write(IStorageWriteStream stream)
         {
@@ -137,9 +137,9 @@ namespace Syrofen.CanvasLibrary.Framework
             //v0
             m_width = binaryStream.ReadDouble();
             m_height = binaryStream.ReadDouble();
-            // The end points are rebuilt from the loaded size, but the label text is not
-            // refreshed.
+            // The end points and the label text are rebuilt from the loaded size.
             UpdateDimensionEndPointsAndCaps();
+            UpdateDimensionText();
         }
 
         /// <summary>
