@@ -95,7 +95,7 @@ namespace Syrofen.DgnPlatform
                     ICADFileDataSet[] datasets = LoadDgnDbFile(intermediateFilename, modelname);
                     // An empty result from the cached copy is treated as a broken cache, and the
                     // code falls through to convert again.
-                    if (datasets.Length > 0)
+                    if (null != datasets && datasets.Length > 0)
                     {
                         return datasets;
                     }
@@ -154,7 +154,7 @@ namespace Syrofen.DgnPlatform
                     // iModel file is OLDER than cached DgnDb file. Load that cached file.
                     // But this case may happen only if the converter was unable to create the dgndb file.
                     ICADFileDataSet[] datasets = LoadDgnDbFile(intermediateFilename, null);
-                    if (datasets.Length > 0)
+                    if (null != datasets && datasets.Length > 0)
                     {
                         return datasets;
                     }
