@@ -51,15 +51,15 @@ namespace Syrofen.Domain.DataObjects.Sqlite
         }
 
         /// <summary>
-        /// In a child scenario an inherited record is copied locally first. Its count is set to 0
-        /// before base.Add increments it.
+        /// In a child scenario an inherited record is copied locally first. Its count is set to the
+        /// number of copied items before base.Add increments it.
         /// </summary>
         public override int Add(int elementID)
         {
             if (isChildAlternative && !AlternativeRecordDataBroker.IsRecordLocal(elementID, AlternativeID))
             {
                 AlternativeRecordDataBroker.MakeRecordLocal(elementID, AlternativeID);
-                AlternativeRecordDataBroker.SetValue(elementID, AlternativeID, CollectionCountFieldType.Id, 0);
+                AlternativeRecordDataBroker.SetValue(elementID, AlternativeID, CollectionCountFieldType.Id, GetItemIDsForElementID(elementID).Count);
             }
             DomainElementChangeLogger.WriteCollectionValueAdd(elementID, AlternativeID, GetAlternativeTypeID(), DomainElementCollectionFieldType);
             return base.Add(elementID);
