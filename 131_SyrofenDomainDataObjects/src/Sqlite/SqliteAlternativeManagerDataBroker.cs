@@ -395,6 +395,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                     IAlternativeRecordDataBroker record = DataConnection.AlternativeRecordDataBroker(AlternativeTypeID, alternativeChildTypes[i]);
                     HmIDCollection elements = (DataConnection.DomainElementManagerDataBroker(alternativeChildTypes[i])
                       .ElementIDs(DataConnection.DomainDataSetDataBroker.GetDomainDataSetID(elementID)));
+                    elements.AddRange((DataConnection.PrototypeDomainElementManagerDataBroker(alternativeChildTypes[i])).ElementIDs(DataConnection.DomainDataSetDataBroker.GetDomainDataSetID(elementID)));
                     for (int j = 0; j < elements.Count; j++)
                     {
                         // Inherited values are turned into local copies before the parent link is
