@@ -764,7 +764,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
       // records. So every element that matches the filter is made local first. A root alternative
       // already owns all its records.
       if (DataConnection.AlternativeManagerDataBroker(AlternativeTypeID).GetParentID(alternativeID) != 0)
-        CheckForIsLocal(DataConnection.ActiveDataSetTypeID, alternativeID, domainElementTypeID, filterContextCollection);
+        CheckForIsLocal(DataConnection.ActiveDataSetTypeID, alternativeID, domainElementTypeID, filterContextCollection ?? new FilterContextCollection());
 
       // Creates missing enumerated-member rows for the field and the filter fields, so that the
       // set-based UPDATE and the filter can see them.
