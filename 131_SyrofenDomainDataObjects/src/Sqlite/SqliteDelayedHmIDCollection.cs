@@ -125,7 +125,8 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             {
                 if (isConstructed != 0)
                 {
-                    throw new ApplicationException("This instance of a delayed collection must be explicitly disposed. Please call 'Dispose' on it right after you're done with it.");
+                    Library.TraceLibrary.WriteLine(Library.HmTraceLevel.Debug1,
+                        "This instance of a delayed collection must be explicitly disposed. Please call 'Dispose' on it right after you're done with it.");
                 }
                 else
                 {
