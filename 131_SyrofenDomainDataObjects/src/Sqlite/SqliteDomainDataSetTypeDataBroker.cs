@@ -598,12 +598,17 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             throw new InvalidOperationException();
          }
 
-         // Changes to a non-active type's cache are made on a copy just read and are not saved
-         // here, unlike SetMainTextResourceAssemblyName.
-         MetaDataCache mdc = domainDataSetTypeID == DataConnection.ActiveDataSetTypeID ? DataConnection.CurrentSchemaVersion.MetaDataCache :
-                                                                                         GetDataSetTypeSchema(domainDataSetTypeID).MetaDataCache;
+         bool isCurrentSchema = domainDataSetTypeID == DataConnection.ActiveDataSetTypeID;
+         SchemaVersion schemaVersion = isCurrentSchema ? DataConnection.CurrentSchemaVersion : GetDataSetTypeSchema(domainDataSetTypeID);
 
-         DomainDataSetTypeDataBrokerPriv.SetMainNumericalEngineTypeName(mdc, name);
+         DomainDataSetTypeDataBrokerPriv.SetMainNumericalEngineTypeName(schemaVersion.MetaDataCache, name);
+
+         // A non-active type's cache is a copy just read, so it is written back, as in
+         // SetMainTextResourceAssemblyName.
+         if (!isCurrentSchema)
+         {
+            UpdateDataSetTypeSchema(domainDataSetTypeID, schemaVersion);
+         }
       }
 
       public string GetMainTextResourceAssemblyName(int domainDataSetTypeID)
