@@ -287,13 +287,13 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 		}
 
 		/// <summary>
-		/// First negates each row's key so the new 0..n-1 numbers cannot clash with old keys under
-		/// a unique constraint. Example: 5,7 -&gt; -5,-7 -&gt; 0,1.
+		/// First negates each row's key and subtracts one so the new 0..n-1 numbers cannot clash with
+		/// old keys under a unique constraint. Example: 5,0 -&gt; -6,-1 -&gt; 0,1.
 		/// </summary>
 		void ReEnumerateDataTable(DataTable dataTable)
 		{
 			for (int i = 0; i < dataTable.Rows.Count; i++)
-				dataTable.Rows[i][0] = -1 * (int)dataTable.Rows[i][0];
+				dataTable.Rows[i][0] = -1 * (int)dataTable.Rows[i][0] - 1;
 			for (int j = 0; j < dataTable.Rows.Count; j++)
 				dataTable.Rows[j][0] = j;
 		}
