@@ -224,14 +224,14 @@ namespace Syrofen.Domain.DataObjects.Sqlite
       {
          SQLiteCommand command;
          if (!CachedCommand("SqliteScenarioManagerDataBroker.ChildCount",
-            "SELECT Count(*) FROM HMIScenario WHERE ParentID = @ParentID AND IsDeleted = @IsDeleted;",
+            "SELECT Count(*) FROM HMIScenario WHERE (ParentID = @ParentID OR (@ParentID IS NULL AND ParentID IS NULL)) AND IsDeleted = @IsDeleted;",
             out command))
          {
             AddParameter(command, "@ParentID", DbType.Int32);
             AddParameter(command, "@IsDeleted", DbType.Boolean, false);
          }
-         // 0 becomes NULL here, but `ParentID = NULL` never matches in SQL, so passing 0 counts no
-         // rows rather than root scenarios.
+         // 0 becomes NULL here, which the query matches with IS NULL, so passing 0 counts the root
+         // scenarios.
          command.Parameters["@ParentID"].Value = elementID == 0 ? (object)DBNull.Value : (object)elementID;
          int? result = null;
          if (!command.ExecuteInt32(ref result))
@@ -537,12 +537,16 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             }
          }
 
-         // Set this element's ScenarioAlternative.AlternativeID
+         // Set this element's ScenarioAlternative.AlternativeID; a root scenario has no parent to
+         // inherit from, so its current value is kept.
          int parentID = GetParentID(scenarioID);
-         int parentsAlternativeID = GetAlternativeID(parentID, alternativeTypeID);
-         // Because IsLocal is already false, SetAlternativeID pushes the parent's value down
-         // through this scenario's inherited children too.
-         SetAlternativeID(scenarioID, alternativeTypeID, parentsAlternativeID);
+         if (parentID != 0)
+         {
+            int parentsAlternativeID = GetAlternativeID(parentID, alternativeTypeID);
+            // Because IsLocal is already false, SetAlternativeID pushes the parent's value down
+            // through this scenario's inherited children too.
+            SetAlternativeID(scenarioID, alternativeTypeID, parentsAlternativeID);
+         }
       }
 
       //----------------------------------------------------------------------------------------------------------------
@@ -560,12 +564,16 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             }
          }
 
-         // Set this element's ScenarioCalculationOptions.CalculationOptionsID
+         // Set this element's ScenarioCalculationOptions.CalculationOptionsID; a root scenario has
+         // no parent to inherit from, so its current value is kept.
          int parentID = GetParentID(scenarioID);
-         int parentsOptionsID = GetCalculationOptionsID(parentID, numericalEngineTypeID);
-         // The options are cleared to inherited before the parent's value is copied, and the
-         // change then spreads to the inherited children.
-         SetCalculationOptionsID(scenarioID, numericalEngineTypeID, parentsOptionsID);
+         if (parentID != 0)
+         {
+            int parentsOptionsID = GetCalculationOptionsID(parentID, numericalEngineTypeID);
+            // The options are cleared to inherited before the parent's value is copied, and the
+            // change then spreads to the inherited children.
+            SetCalculationOptionsID(scenarioID, numericalEngineTypeID, parentsOptionsID);
+         }
       }
 
       //----------------------------------------------------------------------------------------------------------------
