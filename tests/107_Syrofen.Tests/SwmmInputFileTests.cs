@@ -1,8 +1,13 @@
 using System;
+using System.Collections;
 using System.Globalization;
 using System.IO;
 using System.Text.RegularExpressions;
+using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Calculations.StormSewer;
+using Syrofen.Calculations.SWMM5.Output;
 using Syrofen.Domain.StormSewer;
+using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.SwmmInputBuilder;
 using Xunit;
@@ -80,6 +85,50 @@ namespace Syrofen.SwmmInputBuilder.Tests
             Match match = Regex.Match(section, pattern);
             Assert.True(match.Success, section);
             return double.Parse(match.Groups[1].Value, CultureInfo.InvariantCulture);
+        }
+    }
+
+    /// <summary>
+    /// The LID results of a run, read through the LID units' reader and the catchments' reader
+    /// together.
+    /// </summary>
+    public class CompositeLIDOutputReaderTests
+    {
+        private sealed class Reader : ILIDOutputReader
+        {
+            private readonly double _Max;
+            private readonly double _Min;
+
+            public Reader(double max, double min)
+            {
+                _Max = max;
+                _Min = min;
+            }
+
+            public bool GetLIDMinMaxValues(int scenarioID, int elementTypeID, TimeVariantFieldType lidFieldType, ref double max, ref double min)
+            {
+                max = _Max;
+                min = _Min;
+                return true;
+            }
+
+            public double GetLIDResultValue(TimeVariantFieldType lidFieldType, int elementID, int scenarioID, int timeStepIndex) { throw new NotSupportedException(); }
+            public double[] GetLIDResultValuesOverTime(TimeVariantFieldType lidFieldType, int elementID, int scenarioID) { throw new NotSupportedException(); }
+            public IDictionary GetLIDResultValues(TimeVariantFieldType lidFieldType, int scenarioID, int timeStepIndex) { throw new NotSupportedException(); }
+            public IDictionary GetLIDResultValuesForElementIDs(TimeVariantFieldType lidFieldType, HmIDCollection elementIDs, int scenarioID, int timeStepIndex) { throw new NotSupportedException(); }
+            public double[] GetTimeStepsInSeconds(int elementID, int scenarioID) { throw new NotSupportedException(); }
+        }
+
+        [Fact]
+        public void MinimumAndMaximumAreTakenOverBothReaders()
+        {
+            CompositeLIDOutputReader reader = new CompositeLIDOutputReader(new Reader(8.0, 1.0), new Reader(5.0, -2.0));
+            double max = double.NaN;
+            double min = double.NaN;
+
+            Assert.True(reader.GetLIDMinMaxValues(1, 1, TimeVariantFieldType.LID_TOTAL_INFLOW, ref max, ref min));
+            Assert.Equal(8.0, max);
+            Assert.Equal(-2.0, min);
         }
     }
 }
