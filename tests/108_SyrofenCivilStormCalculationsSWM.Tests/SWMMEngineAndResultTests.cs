@@ -214,5 +214,77 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain.Tests
                 connection.Close(scenarioID);
             }
         }
+
+        [Fact]
+        public void ResultsTheOutputDoesNotHoldAreNaN()
+        {
+            using (DynamicModel model = DynamicModel.Ixsalio())
+            {
+                DynamicDomainDataSet dataSet = model.Create();
+                int conduit = Add(dataSet, DomainElementType.ConduitElementManager, "C-1");
+                int other = Add(dataSet, DomainElementType.ConduitElementManager, "C-2");
+                int scenarioID = dataSet.ScenarioManager.ActiveScenarioID;
+                // The engine's output and map, but no SW2 output (that of the engine's own statistics).
+                WriteOutput(SWMMResultDataConnection.ResultFileName(dataSet, scenarioID));
+                new SwmmNetworkMapReaderWriter().WriteMapFile(SWMMResultDataConnection.MapIndexFileName(dataSet, scenarioID),
+                    new Hashtable(), new Hashtable { { conduit, 0 } }, new Hashtable(), new Hashtable());
+
+                SWMMResultDataConnection connection = new SWMMResultDataConnection(dataSet, null);
+                connection.Open(scenarioID);
+
+                // The conduit's peak velocity and peak flow are statistics of the SW2 output.
+                Assert.True(double.IsNaN((double)connection.ResultRecordDataBroker("VelocityStatistics").GetValue(conduit, scenarioID, "VelocityStatistics_MaxVelocity", 0)));
+                Assert.True(double.IsNaN((double)connection.ResultRecordDataBroker("FlowStatisticsResults").GetValue(conduit, scenarioID, "FlowStatisticsResults_MaxFlow", 0)));
+                // A conduit the engine did not take has no roadway overtopping flow.
+                Assert.Equal(new[] { double.NaN, double.NaN }, (double[])connection.ResultRecordDataBroker("StandardConduitResults")
+                    .GetValuesOverTime(other, scenarioID, "StandardConduitResults_RoadwayOvertoppingFlow"));
+                connection.Close(scenarioID);
+            }
+        }
+
+        [Fact]
+        public void AConduitsLateralInflowSumsTheFlowsOfTheLinksTheEngineTook()
+        {
+            using (DynamicModel model = DynamicModel.Ixsalio())
+            {
+                DynamicDomainDataSet dataSet = model.Create();
+                int conduit = Add(dataSet, DomainElementType.ConduitElementManager, "C-1");
+                // A tap on the conduit, fed by two laterals; the engine took only the first.
+                int tap = Add(dataSet, DomainElementType.TapNodeElementManager, "T-1");
+                DynamicModel.Set(dataSet, DomainElementType.TapNodeElementManager, "HMIDataSetTopology", "HMITopologyReferenceNodeLinkID", tap, conduit);
+                int taken = Add(dataSet, DomainElementType.LateralLinkElementManager, "L-1");
+                int other = Add(dataSet, DomainElementType.LateralLinkElementManager, "L-2");
+                foreach (int lateral in new[] { taken, other })
+                    DynamicModel.Set(dataSet, DomainElementType.LateralLinkElementManager, "HMIDataSetTopology", "HMITopologyStopNodeID", lateral, tap);
+                int scenarioID = dataSet.ScenarioManager.ActiveScenarioID;
+                WriteOutput(SWMMResultDataConnection.ResultFileName(dataSet, scenarioID));
+                new SwmmNetworkMapReaderWriter().WriteMapFile(SWMMResultDataConnection.MapIndexFileName(dataSet, scenarioID),
+                    new Hashtable(), new Hashtable { { conduit, 0 }, { taken, 0 } }, new Hashtable(), new Hashtable());
+
+                SWMMResultDataConnection connection = new SWMMResultDataConnection(dataSet, null);
+                connection.Open(scenarioID);
+                IResultRecordDataBroker laterals = connection.ResultRecordDataBroker("LateralInflowResults");
+
+                Assert.Equal(1100.0, (double)laterals.GetValue(conduit, scenarioID, "LateralInflowResults_TotalLateralInflow", 1));
+                Assert.Equal(new[] { 1000.0, 1100.0 }, (double[])laterals.GetValuesOverTime(conduit, scenarioID, "LateralInflowResults_TotalLateralInflow"));
+                connection.Close(scenarioID);
+            }
+        }
+
+        [Fact]
+        public void WithoutResultsTheStepIsTheHydrologicIncrementInSeconds()
+        {
+            using (DynamicModel model = DynamicModel.Ixsalio())
+            {
+                DynamicDomainDataSet dataSet = model.Create();
+                int scenarioID = dataSet.ScenarioManager.ActiveScenarioID;
+                int calcOptionsID = ((IScenario)dataSet.ScenarioManager.Element(scenarioID)).CalculationOptionsID("IxsalioProductEngine");
+                // Half an hour (the option is kept in hours).
+                ((IEditField)dataSet.ScenarioManager.CalculationOptionsManager("IxsalioProductEngine").CalculationOptionsField("SwmmCalcOptionsType_SwmmHydrologicIncrement"))
+                    .SetValue(calcOptionsID, 0.5);
+
+                Assert.Equal(1800.0, new SWMMResultDataConnection(dataSet, null).TimeStepSizeInSeconds(scenarioID));
+            }
+        }
     }
 }
