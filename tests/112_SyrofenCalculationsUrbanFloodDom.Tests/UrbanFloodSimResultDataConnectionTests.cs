@@ -135,6 +135,28 @@ namespace Syrofen.Calculations.UrbanFlood.Domain.Tests
             connection.Close(scenario);
         }
         /// <summary>
+        /// The simulator writes the map file, named after the model, in the stormwater folder that
+        /// holds its "dat" and "res" folders.
+        /// </summary>
+        [Fact]
+        public void TheMapFileIsInTheStormwaterFolder()
+        {
+            Directory.CreateDirectory(folder);
+            source = new StormSewerDataSource();
+            source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(folder, "model112.sqlite"));
+            source.Create();
+            source.Open();
+            source.BeginSchemaEdit();
+            source.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName);
+            source.EndSchemaEdit();
+            IDomainDataSet dataSet = source.StormSewerDomainDataSet;
+
+            string result = Path.Combine(folder, "w", "Name", "Stormwater_1", "res", "storm");
+            Assert.Equal(Path.Combine(folder, "w", "Name", "Stormwater_1", "model112.stsw.map"),
+                         UrbanFloodSimOutputFileLibrary.MapResultFileName(result, dataSet, dataSet.ScenarioManager.ActiveScenarioID));
+        }
+
+        /// <summary>
         /// The engine's run for the active scenario starts the simulator program from OpenMI_Dlls
         /// beside the engine (its stand-in here, which makes no run and exits with 1): the run
         /// ends with the engine's failure notification.
