@@ -182,6 +182,32 @@ namespace Syrofen.DesignStandards.Forms.Tests
             Screenshot("design-standards-velocity-messages");
         }
 
+        /// <summary>
+        /// A rule made with the New button (added to the empty grid) and its copy made with the
+        /// Duplicate button (inserted at the current row) are both in a file exported before OK.
+        /// </summary>
+        [Fact]
+        public void NewAndDuplicatedRulesAreExported()
+        {
+            string file = Path.Combine(m_directory, "standards.dstx");
+            bool exported = false;
+            WhenShown<DesignStandardsDefinitionForm>(form =>
+            {
+                NewConduitDiameterRow(form, "Conduit size", (int)ComparisonOperator.LessThanOrEqualTo);
+                Find<ToolStrip>(form, "toolStripDesignStandards").Items["toolStripButtonDuplicate"].PerformClick();
+                exported = ((DesignStandardsDefinitionFormModel)form.FormModel).Export(file);
+                Find<Button>(form, "buttonOkay").PerformClick();
+            });
+            Assert.True(new OpenDesignStandardDefinitionsAction(new QueryApplicationState(m_model)).Execute());
+            Assert.Empty(m_errors);
+
+            Assert.True(exported);
+            string text = File.ReadAllText(file);
+            Assert.Contains("Count=\"2\"", text);
+            Assert.Contains("Design_Standard_Label=\"Conduit size\"", text);
+            Assert.Contains("Design_Standard_Label=\"Copy of Conduit size\"", text);
+        }
+
         [Fact]
         public void TheValuePickerOffersTheConduitsDiametersAndThePickedOneIsTheLimit()
         {
