@@ -147,5 +147,23 @@ namespace Syrofen.Domain.DataExchange.IModel.Tests
             Assert.Contains(manhole, xml);
             Assert.Contains("Physical_GroundElevation", xml);
         }
+
+        /// <summary>
+        /// With synchronization IDs, every element class carries the sync-ID attribute, whose class
+        /// is in the schema once however many element types are published.
+        /// </summary>
+        [Fact]
+        public void SchemaWithSyncIdsOfTwoElementTypesHoldsTheSyncIdAttributeClassOnce()
+        {
+            IDomainDataSet dataSet = NewStormSewerModel();
+            var context = new IModelPlugInContext();
+            foreach (DomainElementType type in new[] { DomainElementType.ManholeElementManager, DomainElementType.ConduitElementManager })
+                context.AddModelingElementType(ModelingElementType.DomainElement, dataSet.DomainElementManager((int)type).DomainElementType().Name,
+                    new List<FieldDescriptor>(), new HmIDCollection());
+
+            IECSchema schema = ECSchemaLibrary.Generate(dataSet, context, true, false);
+
+            Assert.Single(schema.GetClasses(), c => c.Name == ECSchemaLibrary.SYNC_ID_SPECIFICATION_ATTRIBUTE_NAME);
+        }
     }
 }
