@@ -50,5 +50,43 @@ namespace Syrofen.Domain.DataExchange.IModel.Support.Tests
             Assert.Equal(new[] { 11, 12 }, read.GetElementIds(ModelingElementType.DomainElement, "Manhole").ToArray());
             Assert.Equal(255, read.ElementIdColorMap[11]);
         }
+
+        /// <summary>
+        /// Element types of two kinds (domain and support elements) all come back with their
+        /// fields and element ids.
+        /// </summary>
+        [Fact]
+        public void ContextWithTwoKindsOfElementTypesIsReadBackWithBoth()
+        {
+            var context = new IModelPlugInContext();
+            context.AddModelingElementType(ModelingElementType.DomainElement, "Manhole",
+                new List<FieldDescriptor> { new FieldDescriptor(DomainFieldType.DomainElementField, "Physical_GroundElevation", "Physical", "") },
+                new HmIDCollection(new[] { 11, 12 }));
+            context.AddModelingElementType(ModelingElementType.SupportElement, "Pattern",
+                new List<FieldDescriptor> { new FieldDescriptor(DomainFieldType.DomainElementField, "Label", "", "") },
+                new HmIDCollection(new[] { 40 }));
+
+            var stream = new MemoryStream();
+            context.Serialize(stream);
+            stream.Position = 0;
+            var read = new IModelPlugInContext(stream);
+
+            Assert.Equal(new[] { 11, 12 }, read.GetElementIds(ModelingElementType.DomainElement, "Manhole").ToArray());
+            Assert.Equal(new[] { 40 }, read.GetElementIds(ModelingElementType.SupportElement, "Pattern").ToArray());
+            Assert.Equal("Label", read.GetFieldDescriptors(ModelingElementType.SupportElement, "Pattern")[0].FieldName);
+        }
+
+        [Fact]
+        public void CloneKeepsTheScenarioAndTimeStepToPublish()
+        {
+            var context = new IModelPlugInContext();
+            context.DataSourceScenarioIDToPublish = 7;
+            context.DataSourceTimeStepToPublish = 3;
+
+            IModelPlugInContext clone = context.Clone();
+
+            Assert.Equal(7, clone.DataSourceScenarioIDToPublish);
+            Assert.Equal(3, clone.DataSourceTimeStepToPublish);
+        }
     }
 }
