@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using Syrofen.Support.Support;
 using Syrofen.Domain.DaoInterop;
 using Syrofen.Domain.DataObjects.Dao;
 using Xunit;
@@ -58,6 +60,62 @@ namespace Syrofen.Domain.DataObjects.Tests
             Assert.Equal("Base", reopened.ModelingElementDataBroker.Label(scenarioID));
             Assert.Equal("P-1", reopened.ModelingElementDataBroker.Label(pipeID));
             reopened.Close();
+        }
+
+        /// <summary>
+        /// A new Jet model of one schema type with a pipe type, whose data sets are named as given.
+        /// </summary>
+        private DaoGenericDataConnection NewJetModel(out int typeID, out int pipeTypeID, params string[] dataSetNames)
+        {
+            DaoGenericDataConnection connection = new DaoGenericDataConnection();
+            connection.NewDataSource(fileName);
+            connection.BeginSchemaEdit();
+            typeID = connection.DomainDataSetTypeDataBroker.Add("Storm", 0);
+            connection.ActiveDataSetTypeID = typeID;
+            pipeTypeID = connection.DomainElementTypeDataBroker.Add("Pipe", DomainElementShapeType.Polyline);
+            connection.EndSchemaEdit();
+            foreach (string name in dataSetNames)
+                connection.DomainDataSetDataBroker.Add(typeID, name);
+            return connection;
+        }
+
+        [Fact]
+        public void NewSchemaTypeHasNoNotesAndTheModelOneBaseScenario()
+        {
+            int typeID, pipeTypeID;
+            DaoGenericDataConnection connection = NewJetModel(out typeID, out pipeTypeID, "Model");
+            int dataSetID = connection.DomainDataSetDataBroker.DomainDataSetIDs(typeID)[0];
+            connection.ScenarioManagerDataBroker.Add("Base", dataSetID, 0);
+
+            Assert.Null(connection.DomainDataSetTypeDataBroker.GetNotes(typeID));
+            Assert.Equal(1, connection.ScenarioManagerDataBroker.ChildCount(0));
+            connection.Close();
+        }
+
+        [Fact]
+        public void DuplicateLabelsIgnoringBlanksAndExternalIDsClearedPerDataSet()
+        {
+            int typeID, pipeTypeID;
+            DaoGenericDataConnection connection = NewJetModel(out typeID, out pipeTypeID, "First", "Second");
+            IDomainDataSetDataBroker dataSets = connection.DomainDataSetDataBroker;
+            int first = dataSets.DomainDataSetIDs(typeID)[0], second = dataSets.DomainDataSetIDs(typeID)[1];
+            IModelingElementManagerDataBroker pipes = connection.DomainElementManagerDataBroker(pipeTypeID);
+            int pipe1 = pipes.Add("P-1", first, pipeTypeID);
+            int pipe2 = pipes.Add("P-1", first, pipeTypeID);
+            pipes.Add("", first, pipeTypeID);
+            pipes.Add("", first, pipeTypeID);
+            int otherPipe = pipes.Add("P-1", second, pipeTypeID);
+
+            HmIDCollection duplicates = dataSets.GetElementIDsWithDuplicateLabels(first, ModelingElementType.DomainElement, null, true);
+            Assert.Equal(new[] { pipe1, pipe2 }, duplicates.ToArray().OrderBy(id => id));
+
+            // Clearing one data set's external IDs leaves those of the other data set.
+            dataSets.AddExternalIDs(pipe1, ExternalIDType.PersistentElementPath, new[] { "first/P-1" });
+            dataSets.AddExternalIDs(otherPipe, ExternalIDType.PersistentElementPath, new[] { "second/P-1" });
+            dataSets.ClearAllExternalIDs(first, ExternalIDType.PersistentElementPath);
+            Assert.Empty(dataSets.GetExternalIDs(pipe1, ExternalIDType.PersistentElementPath));
+            Assert.Equal(new[] { "second/P-1" }, dataSets.GetExternalIDs(otherPipe, ExternalIDType.PersistentElementPath));
+            connection.Close();
         }
 
         [Fact]

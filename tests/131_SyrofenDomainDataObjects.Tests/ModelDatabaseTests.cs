@@ -62,6 +62,22 @@ namespace Syrofen.Domain.DataObjects.Tests
         }
 
         [Fact]
+        public void BaseScenariosAreCountedAsChildrenOfNoScenario()
+        {
+            SqliteGenericDataConnection connection = new SqliteGenericDataConnection();
+            connection.NewDataSource(fileName);
+            connection.BeginSchemaEdit();
+            int typeID = connection.DomainDataSetTypeDataBroker.Add("Storm", 0);
+            connection.ActiveDataSetTypeID = typeID;
+            connection.EndSchemaEdit();
+            int dataSetID = connection.DomainDataSetDataBroker.Add(typeID, "Model");
+            connection.ScenarioManagerDataBroker.Add("Base", dataSetID, 0);
+
+            Assert.Equal(1, connection.ScenarioManagerDataBroker.ChildCount(0));
+            connection.Close();
+        }
+
+        [Fact]
         public void OlderSchemaVersionIsUpgradedOnOpen()
         {
             SqliteGenericDataConnection connection = new SqliteGenericDataConnection();
