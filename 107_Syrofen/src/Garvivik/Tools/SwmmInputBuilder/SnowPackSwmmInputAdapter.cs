@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
@@ -234,8 +235,8 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
     /// <summary>
     /// Writes four rows per snow pack, PLOWABLE, IMPERVIOUS, PERVIOUS and REMOVAL, in that order
-    /// and under the same label. Each value goes out through ToString, so a null map entry for any
-    /// field other than the removal catchment throws.
+    /// and under the same label. Depths and temperatures are converted to the file's unit system
+    /// and the other values are written in the invariant culture.
     /// </summary>
     private int m_currentPackId;
 
@@ -273,50 +274,50 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         SwmmInputRow plowableSnowpackInputRow = snowSection.NewInputRow();
         plowableSnowpackInputRow.SetValue("SnowPackLabel", label);
         plowableSnowpackInputRow.SetValue("SnowPackDataType", "PLOWABLE");
-        plowableSnowpackInputRow.SetValue("PlowableMinMeltCoeff", m_plowableMinMeltCoeffMap[packId].ToString());
-        plowableSnowpackInputRow.SetValue("PlowableMaxMeltCoeff", m_plowableMaxMeltCoeffMap[packId].ToString());
-        plowableSnowpackInputRow.SetValue("PlowableBaseTemperature", m_plowableBaseTemperatureMap[packId].ToString());
-        plowableSnowpackInputRow.SetValue("PlowableFractionFreeWaterCapacity", m_plowableFractionFreeWaterCapMap[packId].ToString());
-        plowableSnowpackInputRow.SetValue("PlowableInitialSnowDepth", m_plowableInitialSnowDepthMap[packId].ToString());
-        plowableSnowpackInputRow.SetValue("PlowableInitialFreeWater", m_plowableInitialFreeWaterMap[packId].ToString());
+        plowableSnowpackInputRow.SetValue("PlowableMinMeltCoeff", Convert.ToString(m_plowableMinMeltCoeffMap[packId], CultureInfo.InvariantCulture));
+        plowableSnowpackInputRow.SetValue("PlowableMaxMeltCoeff", Convert.ToString(m_plowableMaxMeltCoeffMap[packId], CultureInfo.InvariantCulture));
+        plowableSnowpackInputRow.SetValue("PlowableBaseTemperature", (double)m_plowableBaseTemperatureMap[packId], Unit.Fahrenheit, InputFile.UnitSystem);
+        plowableSnowpackInputRow.SetValue("PlowableFractionFreeWaterCapacity", Convert.ToString(m_plowableFractionFreeWaterCapMap[packId], CultureInfo.InvariantCulture));
+        plowableSnowpackInputRow.SetValue("PlowableInitialSnowDepth", (double)m_plowableInitialSnowDepthMap[packId], Unit.Inches, InputFile.UnitSystem);
+        plowableSnowpackInputRow.SetValue("PlowableInitialFreeWater", (double)m_plowableInitialFreeWaterMap[packId], Unit.Inches, InputFile.UnitSystem);
         // The plowable impervious area fraction goes on the PLOWABLE row, even though it is stored
         // with the removal fields.
-        plowableSnowpackInputRow.SetValue("PlowableFractionPlowableImperviousArea", m_fractionPlowableImperviousAreaMap[packId].ToString());
+        plowableSnowpackInputRow.SetValue("PlowableFractionPlowableImperviousArea", Convert.ToString(m_fractionPlowableImperviousAreaMap[packId], CultureInfo.InvariantCulture));
         
         //Impervious Snow
         SwmmInputRow imperviousSnowpackInputRow = snowSection.NewInputRow();
         imperviousSnowpackInputRow.SetValue("SnowPackLabel", label);
         imperviousSnowpackInputRow.SetValue("SnowPackDataType", "IMPERVIOUS");
-        imperviousSnowpackInputRow.SetValue("ImperviousMinMeltCoeff", m_imperviousMinMeltCoeffMap[packId].ToString());
-        imperviousSnowpackInputRow.SetValue("ImperviousMaxMeltCoeff", m_imperviousMaxMeltCoeffMap[packId].ToString());
-        imperviousSnowpackInputRow.SetValue("ImperviousBaseTemperature", m_imperviousBaseTemperatureMap[packId].ToString());
-        imperviousSnowpackInputRow.SetValue("ImperviousFractionFreeWaterCapacity", m_imperviousFractionFreeWaterCapMap[packId].ToString());
-        imperviousSnowpackInputRow.SetValue("ImperviousInitialSnowDepth", m_imperviousInitialSnowDepthMap[packId].ToString());
-        imperviousSnowpackInputRow.SetValue("ImperviousInitialFreeWater", m_imperviousInitialFreeWaterMap[packId].ToString());
-        imperviousSnowpackInputRow.SetValue("ImperviousDepthAtFullCover", m_imperviousDepthAtFullCoverMap[packId].ToString());
+        imperviousSnowpackInputRow.SetValue("ImperviousMinMeltCoeff", Convert.ToString(m_imperviousMinMeltCoeffMap[packId], CultureInfo.InvariantCulture));
+        imperviousSnowpackInputRow.SetValue("ImperviousMaxMeltCoeff", Convert.ToString(m_imperviousMaxMeltCoeffMap[packId], CultureInfo.InvariantCulture));
+        imperviousSnowpackInputRow.SetValue("ImperviousBaseTemperature", (double)m_imperviousBaseTemperatureMap[packId], Unit.Fahrenheit, InputFile.UnitSystem);
+        imperviousSnowpackInputRow.SetValue("ImperviousFractionFreeWaterCapacity", Convert.ToString(m_imperviousFractionFreeWaterCapMap[packId], CultureInfo.InvariantCulture));
+        imperviousSnowpackInputRow.SetValue("ImperviousInitialSnowDepth", (double)m_imperviousInitialSnowDepthMap[packId], Unit.Inches, InputFile.UnitSystem);
+        imperviousSnowpackInputRow.SetValue("ImperviousInitialFreeWater", (double)m_imperviousInitialFreeWaterMap[packId], Unit.Inches, InputFile.UnitSystem);
+        imperviousSnowpackInputRow.SetValue("ImperviousDepthAtFullCover", (double)m_imperviousDepthAtFullCoverMap[packId], Unit.Inches, InputFile.UnitSystem);
         
         //Pervious snow
         SwmmInputRow perviousSnowpackInputRow = snowSection.NewInputRow();
         perviousSnowpackInputRow.SetValue("SnowPackLabel", label);
         perviousSnowpackInputRow.SetValue("SnowPackDataType", "PERVIOUS");
-        perviousSnowpackInputRow.SetValue("PerviousMinMeltCoeff", m_perviousMinMeltCoeffMap[packId].ToString());
-        perviousSnowpackInputRow.SetValue("PerviousMaxMeltCoeff", m_perviousMaxMeltCoeffMap[packId].ToString());
-        perviousSnowpackInputRow.SetValue("PerviousBaseTemperature", m_perviousBaseTemperatureMap[packId].ToString());
-        perviousSnowpackInputRow.SetValue("PerviousFractionFreeWaterCapacity", m_perviousFractionFreeWaterCapMap[packId].ToString());
-        perviousSnowpackInputRow.SetValue("PerviousInitialSnowDepth", m_perviousInitialSnowDepthMap[packId].ToString());
-        perviousSnowpackInputRow.SetValue("PerviousInitialFreeWater", m_perviousInitialFreeWaterMap[packId].ToString());
-        perviousSnowpackInputRow.SetValue("PerviousDepthAtFullCover", m_perviousDepthAtFullCoverMap[packId].ToString());
+        perviousSnowpackInputRow.SetValue("PerviousMinMeltCoeff", Convert.ToString(m_perviousMinMeltCoeffMap[packId], CultureInfo.InvariantCulture));
+        perviousSnowpackInputRow.SetValue("PerviousMaxMeltCoeff", Convert.ToString(m_perviousMaxMeltCoeffMap[packId], CultureInfo.InvariantCulture));
+        perviousSnowpackInputRow.SetValue("PerviousBaseTemperature", (double)m_perviousBaseTemperatureMap[packId], Unit.Fahrenheit, InputFile.UnitSystem);
+        perviousSnowpackInputRow.SetValue("PerviousFractionFreeWaterCapacity", Convert.ToString(m_perviousFractionFreeWaterCapMap[packId], CultureInfo.InvariantCulture));
+        perviousSnowpackInputRow.SetValue("PerviousInitialSnowDepth", (double)m_perviousInitialSnowDepthMap[packId], Unit.Inches, InputFile.UnitSystem);
+        perviousSnowpackInputRow.SetValue("PerviousInitialFreeWater", (double)m_perviousInitialFreeWaterMap[packId], Unit.Inches, InputFile.UnitSystem);
+        perviousSnowpackInputRow.SetValue("PerviousDepthAtFullCover", (double)m_perviousDepthAtFullCoverMap[packId], Unit.Inches, InputFile.UnitSystem);
         
         //Removal snow
         SwmmInputRow removalSnowpackInputRow = snowSection.NewInputRow();
         removalSnowpackInputRow.SetValue("SnowPackLabel", label);
         removalSnowpackInputRow.SetValue("SnowPackDataType", "REMOVAL");
-        removalSnowpackInputRow.SetValue("RemovalDepthSnowRemovalBegins", m_snowRemovalDepthMap[packId].ToString());
-        removalSnowpackInputRow.SetValue("RemovalFractionTransferredOut", m_fractionTransferfedOutMap[packId].ToString());
-        removalSnowpackInputRow.SetValue("RemovalFractionTransferredToImpervious", m_fractionTransferredToImperviousMap[packId].ToString());
-        removalSnowpackInputRow.SetValue("RemovalFractionTransferredToPervious", m_fractionTransferredToPerviousMap[packId].ToString());
-        removalSnowpackInputRow.SetValue("RemovalFractionConvertedToImmediateMelt", m_fractionMeltImmediateMap[packId].ToString());
-        removalSnowpackInputRow.SetValue("RemovalFractionMovedToAnotherCatchment", m_fractionSnowMovedToCatchmentMap[packId].ToString());
+        removalSnowpackInputRow.SetValue("RemovalDepthSnowRemovalBegins", (double)m_snowRemovalDepthMap[packId], Unit.Inches, InputFile.UnitSystem);
+        removalSnowpackInputRow.SetValue("RemovalFractionTransferredOut", Convert.ToString(m_fractionTransferfedOutMap[packId], CultureInfo.InvariantCulture));
+        removalSnowpackInputRow.SetValue("RemovalFractionTransferredToImpervious", Convert.ToString(m_fractionTransferredToImperviousMap[packId], CultureInfo.InvariantCulture));
+        removalSnowpackInputRow.SetValue("RemovalFractionTransferredToPervious", Convert.ToString(m_fractionTransferredToPerviousMap[packId], CultureInfo.InvariantCulture));
+        removalSnowpackInputRow.SetValue("RemovalFractionConvertedToImmediateMelt", Convert.ToString(m_fractionMeltImmediateMap[packId], CultureInfo.InvariantCulture));
+        removalSnowpackInputRow.SetValue("RemovalFractionMovedToAnotherCatchment", Convert.ToString(m_fractionSnowMovedToCatchmentMap[packId], CultureInfo.InvariantCulture));
         // When no receiving catchment is set, RemovalMovedToCatchmentLabel is left unset on the
         // row.
         object snowTransferredCatchmentId = m_snowTransferredToCatchmentIdMap[packId];
