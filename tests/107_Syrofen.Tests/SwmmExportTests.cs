@@ -2,6 +2,7 @@ using System.Collections;
 using System.Linq;
 using System.IO;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Syrofen.Calculations.HydrologyHydraulics.Calculations;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
@@ -241,6 +242,75 @@ namespace Syrofen.SwmmInputBuilder.Tests
                 Assert.Matches(@"(?m)^C-1 J-1 O-1 ", conduits);
                 Assert.DoesNotContain("C-2", conduits);
             }
+        }
+
+        /// <summary>The input file's text, as the builder writes it.</summary>
+        private static string Write(SwmmInputFile file, string folder)
+        {
+            string fileName = Path.Combine(folder, "file.inp");
+            StreamWriter writer = new StreamWriter(fileName);
+            file.WriteToStream(ref writer);
+            writer.Close();
+            return File.ReadAllText(fileName);
+        }
+
+        [Fact]
+        public void ASnowPacksDepthsAndTemperaturesAreWrittenInTheFilesUnits()
+        {
+            using (DynamicModel model = new DynamicModel())
+            {
+                DynamicDomainDataSet dataSet = model.Create();
+                ISupportElementManager packs = dataSet.SupportElementManager(250);
+                int pack = packs.Add();
+                ((IEditLabeled)packs.Element(pack)).Label = "Pack";
+                // 2 in of snow at full cover and a base temperature of 32 F, written to an SI file
+                // as 50.8 mm and 0 C.
+                ((IEditField)packs.SupportElementField("SnowPack_ImperviousDepthAtFullCover")).SetValue(pack, 2.0);
+                ((IEditField)packs.SupportElementField("SnowPack_PerviousDepthAtFullCover")).SetValue(pack, 2.0);
+                ((IEditField)packs.SupportElementField("SnowPack_ImperviousBaseTemperature")).SetValue(pack, 32.0);
+
+                SwmmInputFile file = new SwmmInputFile(UnitConversionManager.UnitSystemIndex.Si, UnitConversionManager.UnitIndex.CubicMetersPerSecond);
+                new SnowPackSwmmInputAdapter(dataSet, file).BuildSwmmInputSections();
+                string snowPacks = Section(Write(file, model.Folder), "SNOWPACK");
+                Assert.Matches(@"(?m)^Pack\s+IMPERVIOUS(\s+0){6}\s+50\.8\d*\s*$", snowPacks);
+                Assert.Matches(@"(?m)^Pack\s+PERVIOUS(\s+\S+){6}\s+50\.8\d*\s*$", snowPacks);
+            }
+        }
+
+        [Fact]
+        public void ATransectsX1LineHasItsThreeReachLengthsBeforeItsModifiers()
+        {
+            using (DynamicModel model = new DynamicModel())
+            {
+                SwmmInputFile file = new SwmmInputFile(UnitConversionManager.UnitSystemIndex.UsCustomary, UnitConversionManager.UnitIndex.CubicFeetPerSecond);
+                SwmmTransectBuilder.InitializeInstance(file);
+                try
+                {
+                    // Banks at stations 10 and 30, meander 1.5, stations modifier 2, elevations offset 0.5.
+                    SwmmTransectBuilder.Instance.BuildTransect("T-1", new System.Collections.Generic.List<double> { 0, 10, 30, 40 },
+                        new System.Collections.Generic.List<double> { 105, 100, 100, 105 }, 30, 10, 0.05, 0.03, 0.05, 1.5, 2, 0.5);
+                    Assert.Matches(@"(?m)^X1\s+T-1\s+4\s+10\s+30\s+0\s+0\s+0\s+1\.5\s+2\s+0\.5\s*$", Section(Write(file, model.Folder), "TRANSECTS"));
+                }
+                finally
+                {
+                    SwmmTransectBuilder.PurgeInstance();
+                }
+            }
+        }
+
+        [Fact]
+        public async Task AnHourlyPatternIsRolledForwardToARunThatStartsLaterInTheDay()
+        {
+            // A 6-hour pattern from midnight (1, 2 at 3 h, 1 at 6 h) for a 6-hour run from 20:00:
+            // its cycle starts again at 24:00, 4 h into the run (the export hung).
+            CachedPattern pattern = new CachedPattern(1, "P-1");
+            pattern.AddPoint(0, 1.0);
+            pattern.AddPoint(3, 2.0);
+            pattern.AddPoint(6, 1.0);
+            Task fill = Task.Run(() => pattern.FillOutSimulationTime(new System.DateTime(2000, 1, 1, 20, 0, 0), 6));
+            Assert.Same(fill, await Task.WhenAny(fill, Task.Delay(10000)));
+            Assert.Equal(new[] { 0.0, 1.0, 4.0, 7.0 }, pattern.HourlyCurve.Select(p => p.X).ToArray());
+            Assert.Equal(new[] { 1.666667, 2.0, 1.0, 2.0 }, pattern.HourlyCurve.Select(p => System.Math.Round(p.Y, 6)).ToArray());
         }
 
         /// <summary>The lines of an input file's section, up to the next section.</summary>
