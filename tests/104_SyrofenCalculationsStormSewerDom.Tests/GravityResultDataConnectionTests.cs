@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Syrofen.Calculations.Melrevik.OutputReader;
+using Syrofen.Calculations.Pressure.NumericalEngine;
 using Syrofen.Calculations.StormSewer.OutputReader;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
@@ -37,6 +38,26 @@ namespace Syrofen.Calculations.StormSewer.Domain.Tests
                 return new MelrevikOutputReaderWrapper(scenarioID, DomainDataSet);
             }
 
+            public override ICatchmentOutputReader DMWHydrographOutputReader(int scenarioID) { return null; }
+            public override IEqtOutputReader DMWEQTOutputReader(int scenarioID) { return null; }
+            public override IEqtOutputReader CulvertEQTOutputReader(int scenarioID) { return null; }
+        }
+
+        /// <summary>
+        /// A connection that translates the steps for each element, as the sewer engine's does, in a
+        /// run in which no step holds output for any element.
+        /// </summary>
+        private sealed class NoStoredStepResultDataConnection : GravityResultDataConnectionBase, IDynamicTimeStepsResultDataConnection
+        {
+            public NoStoredStepResultDataConnection(IDomainDataSet dataSet) : base(dataSet, null) { }
+
+            protected override IGravityOutputReader NewOutputReader(int scenarioID)
+            {
+                return new MelrevikOutputReaderWrapper(scenarioID, DomainDataSet);
+            }
+
+            public override int GetTranslatedTimeStepIndex(int scenarioID, int elementID, int timeStepIndex) { return -1; }
+            public int GetReverseTranslatedTimeStepIndex(int scenarioID, int elementID, int localTimeStepIndex) { return localTimeStepIndex; }
             public override ICatchmentOutputReader DMWHydrographOutputReader(int scenarioID) { return null; }
             public override IEqtOutputReader DMWEQTOutputReader(int scenarioID) { return null; }
             public override IEqtOutputReader CulvertEQTOutputReader(int scenarioID) { return null; }
@@ -90,6 +111,39 @@ namespace Syrofen.Calculations.StormSewer.Domain.Tests
             GravityConduitRecordDataBroker conduits = new GravityConduitRecordDataBroker(connection);
 
             Assert.Equal(4.25, (double)conduits.GetValue(conduit, scenario, "GVFConduitResults_Flow", 0));
+            connection.Close(scenario);
+        }
+
+        [Fact]
+        public void TractiveStressOfAConduitWithNoStoredStepIsNeverExceeded()
+        {
+            Directory.CreateDirectory(folder);
+            source = new StormSewerDataSource();
+            source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(folder, "model104.sqlite"));
+            source.Create();
+            source.Open();
+            source.BeginSchemaEdit();
+            source.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName);
+            source.EndSchemaEdit();
+            IDomainDataSet dataSet = source.StormSewerDomainDataSet;
+            int conduit = dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).Add();
+            int scenario = dataSet.ScenarioManager.ActiveScenarioID;
+
+            // A GVF file (version 103) that names the conduit and holds no step.
+            using (BinaryWriter w = new BinaryWriter(File.Create(GravityResultDataConnectionBase.ResultFileName(dataSet, scenario))))
+            {
+                foreach (int value in new[] { Magic, 103, 1, 0, 0, conduit, 5, 0 })
+                    w.Write(value);
+                foreach (long offset in new[] { 0L, 0L, 0L })
+                    w.Write(offset);
+                w.Write(Magic);
+            }
+
+            NoStoredStepResultDataConnection connection = new NoStoredStepResultDataConnection(dataSet);
+            connection.Open(scenario);
+            GravityConduitTractiveStressResultsDataBroker stress = new GravityConduitTractiveStressResultsDataBroker(connection);
+
+            Assert.False((bool)stress.GetValue(conduit, scenario, StandardResultFieldName.GVFTractiveStressResults_TractiveStressEverExceeded, 0));
             connection.Close(scenario);
         }
     }
