@@ -89,6 +89,34 @@ namespace Syrofen.Calculations.StormSewer.OutputReader.Tests
             wrapper.Close();
         }
 
+        [Fact]
+        public void AGutterDetailsFileClosedAndOpenedAgainIsReadAgain()
+        {
+            // Version 3: one gutter link (id 7) with one section, one step.
+            string path = WriteFile("gutter.out", w =>
+            {
+                foreach (int value in new[] { Magic, 3, 1, 7, 1, 2, 1, 1 })
+                    w.Write(value);
+                long step = w.BaseStream.Position;
+                Block(w, 4, 2, 0.5f);   // link: flow in 0.5
+                Block(w, 6, -1, 0f);
+                long stats = w.BaseStream.Position;
+                Block(w, 9, -1, 0f);
+                foreach (long offset in new[] { 0L, 0L, step, stats, 0L, 0L, step })
+                    w.Write(offset);
+                w.Write(Magic);
+            });
+
+            GutterDetailsOutputReaderWrapper wrapper = new GutterDetailsOutputReaderWrapper(1, null);
+            wrapper.Open(path);
+            Assert.Equal(new[] { 0.5 }, wrapper.GetOutputReaderFor(1).GetLinkResultsOverTime(7, GutterResultFieldNames.GutterLink_FlowIn));
+            wrapper.Close();
+
+            wrapper.Open(path);
+            Assert.Equal(new[] { 0.5 }, wrapper.GetOutputReaderFor(1).GetLinkResultsOverTime(7, GutterResultFieldNames.GutterLink_FlowIn));
+            wrapper.Close();
+        }
+
         /// <summary>One LID unit's results, stored as the LID output file's elements are.</summary>
         private sealed class LidUnitResults : InstanceStorageElementBase
         {
@@ -202,6 +230,31 @@ namespace Syrofen.Calculations.StormSewer.OutputReader.Tests
             epsWrapper.Open(eps);
             Assert.IsType<SewerGravityEPSOutputReader>(epsWrapper.GetOutputReaderFor(2));
             epsWrapper.Close();
+        }
+
+        [Fact]
+        public void ASewerPressureNodeIsReadBeforeTheDiversionAndLateralBlocks()
+        {
+            // Version 1015, steady state: pressure node 61 and lateral link 71; 4 pressure node
+            // results, then the diversion links (none), then one result per lateral link, then the
+            // statistics.
+            string path = WriteFile("lateral.out", w =>
+            {
+                foreach (int value in new[] { Magic, 1015, 0, 0, 0, 0, 1, 0, 1, 61, 71 })
+                    w.Write(value);
+                long dynamic = w.BaseStream.Position;
+                w.Write(0f);
+                Block(w, 4, 2, 0.75f);     // pressure node: base load
+                Block(w, 1, 0, 3.5f);      // lateral link: total flow
+                Footer(w, dynamic, w.BaseStream.Position);
+            });
+
+            ZendadexOutputReaderWrapper wrapper = new ZendadexOutputReaderWrapper(1, null);
+            wrapper.Open(path);
+            GravityOutputReaderBase reader = wrapper.GetOutputReaderFor(1);
+
+            Assert.Equal(0.75, reader.GetDoubleResult(0, ElementResultType.PressureNode, 61, "SanitaryFlowResults_SanitaryBaseLoad"), 6);
+            wrapper.Close();
         }
     }
 }
