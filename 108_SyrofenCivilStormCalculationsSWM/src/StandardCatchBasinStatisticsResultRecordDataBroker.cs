@@ -25,6 +25,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         protected override double TwoNodeGetValue(int cbID, int scenarioID, string fieldTypeName, int timeStep, SWMMResultReader reader)
         {
             SW2ResultReader sw2reader = SWMMResultDataConnection.SWOutputReader(scenarioID);
+            // The base checks the main reader; the statistics come from the SW2 reader.
+            if (!sw2reader.IsOpen())
+                return double.NaN;
 
             int inletNodeID;
             int outletNodeID;
@@ -59,9 +62,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             switch (fieldTypeName)
             {
                 case "StandardCatchbasinStatistics_MaximumCapturedFlow":
-                    return sw2reader.NodeStatistics.GetResult(NodeStatistics.MaxCapturedFlow, nodeIndex);
+                    return sw2reader.IsOpen() ? sw2reader.NodeStatistics.GetResult(NodeStatistics.MaxCapturedFlow, nodeIndex) : double.NaN;
                 case "StandardCatchbasinStatistics_TimeToMaximumCapturedFlow":
-                    return sw2reader.NodeStatistics.GetResult(NodeStatistics.MaxCapturedFlowTime, nodeIndex);                
+                    return sw2reader.IsOpen() ? sw2reader.NodeStatistics.GetResult(NodeStatistics.MaxCapturedFlowTime, nodeIndex) : double.NaN;                
                 case "StandardCatchbasinStatistics_MaximumInletFlow":
                 case "StandardCatchbasinStatistics_TimeToMaximumInletFlow":
                     // Both inlet flow fields share one computation, which caches the peak and its
