@@ -36,11 +36,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         public override Array GetValuesOverTime( int elementID, int scenarioID, string fieldTypeName )
         {
             SW2ResultReader reader = SWMMResultDataConnection.SWOutputReader( scenarioID );
-            // Here the link mapping is not checked, so an unmapped link depends on how LinkIndex
-            // handles it.
-            Int32 index = this.SWMMResultDataConnection.LinkIndex( elementID, scenarioID );
-            if ( reader.IsOpen() && reader.SupportsWaterQuality )
+            if ( reader.IsOpen() && reader.SupportsWaterQuality && SWMMResultDataConnection.IsMappedLink( elementID, scenarioID ) )
             {
+                Int32 index = this.SWMMResultDataConnection.LinkIndex( elementID, scenarioID );
                 //
                 // Read the depths:
                 //

@@ -178,20 +178,20 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
         }
 
         /// <summary>
-        /// The switch only handles the closed-reader fallback and unknown fields. Open-reader reads
-        /// happen after it. Array length follows the scenario's time step count from
-        /// NaNDoubleArray.
+        /// The switch only handles the fallback for a closed reader or an unmapped link, and unknown
+        /// fields. Open-reader reads happen after it. Array length follows the scenario's time step
+        /// count from NaNDoubleArray.
         /// </summary>
         public override Array GetValuesOverTime(int elementID, int scenarioID, string fieldTypeName)
         {
             SW2ResultReader sw2reader = SWMMResultDataConnection.SWOutputReader(scenarioID);
-            int elementIndex = SWMMResultDataConnection.LinkIndex(elementID, scenarioID);
+            bool hasResults = sw2reader.IsOpen() && SWMMResultDataConnection.IsMappedLink(elementID, scenarioID);
 
             switch (fieldTypeName)
             {
                 case "GVFTractiveStressResults_CalculatedTractiveStress":
                 case "GVFTractiveStressResults_TractiveHydraulicRadius":
-                    if (!sw2reader.IsOpen())
+                    if (!hasResults)
                     {
                         return NaNDoubleArray(scenarioID);
                     }
@@ -201,7 +201,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
                 case "GVFTractiveStressResults_TractiveStressTargetExceeded":
                 case "GVFTractiveStressResults_TractiveStressEverExceeded":
                     var metNonExceedanceArray = new bool[NaNDoubleArray(scenarioID).Length];
-                    if (!sw2reader.IsOpen())
+                    if (!hasResults)
                     {
                         return metNonExceedanceArray;
                     }
