@@ -23,9 +23,9 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             SWMMResultReader outputReader = SWMMResultDataConnection.OutputReader(scenarioID);
             bool isNodeMapped = SWMMResultDataConnection.IsMappedNode(elementID, scenarioID);
             bool isLinkMapped = SWMMResultDataConnection.IsMappedLink(elementID, scenarioID);
-            if (outputReader.IsOpen() && SWMMResultDataConnection.SWOutputReader(scenarioID).IsOpen() && (isNodeMapped || isLinkMapped))
+            ISW2ResultReader sw2Reader = SWMMResultDataConnection.SWOutputReader(scenarioID);
+            if (outputReader.IsOpen() && sw2Reader.IsOpen() && (isNodeMapped || isLinkMapped))
             {
-                ISW2ResultReader sw2Reader = SWMMResultDataConnection.SWOutputReader(scenarioID);
                 // Node mapping is tested first, so an ID mapped as both a node and a link is
                 // treated as a node.
                 if (isNodeMapped)
