@@ -118,6 +118,30 @@ namespace Syrofen.Domain.DataObjects.Tests
             connection.Close();
         }
 
+        // A field of a scenario type's collection (a list of pumps) is removed again: its column
+        // leaves the collection's table.
+        [Fact]
+        public void JetSystemCollectionMemberCanBeDeleted()
+        {
+            int typeID, pipeTypeID;
+            DaoGenericDataConnection connection = NewJetModel(out typeID, out pipeTypeID);
+            connection.BeginSchemaEdit();
+            int altTypeID = connection.AlternativeTypeDataBroker.Add("Operational", typeID);
+            ISystemRecordFieldTypeDataBroker fields = connection.SystemRecordFieldTypeDataBroker;
+            int pumps = fields.Add("Pumps", altTypeID, FieldDataType.Collection);
+            int flow = fields.AddFieldTypeForCollection("Flow", altTypeID, FieldDataType.Real, pumps);
+            fields.AddFieldTypeForCollection("Head", altTypeID, FieldDataType.Real, pumps);
+            string table = fields.GetTableName(flow);
+            Assert.True(DaoDataBrokerBase.FieldExists(connection.Database, table, "Flow"));
+
+            fields.Delete(flow);
+            connection.EndSchemaEdit();
+
+            Assert.False(DaoDataBrokerBase.FieldExists(connection.Database, table, "Flow"));
+            Assert.True(DaoDataBrokerBase.FieldExists(connection.Database, table, "Head"));
+            connection.Close();
+        }
+
         [Fact]
         public void OlderJetSchemaVersionIsUpgradedOnOpen()
         {

@@ -74,9 +74,12 @@ DataConnection.SystemRecordEnumeratedTypeMemberDataBroker.NullEnumeratedTypeMemb
 		{
 			MetaDataCache.FieldTypeRow fieldTypeRow = MetaDataCache.FieldType.FindByFieldTypeID( fieldTypeId );
 
-			// Assumes the field type has at least one system record row; a field type added only
-			// as a collection member has none, so indexing [0] throws.
-			return fieldTypeRow.GetSystemRecordFieldTypeRows()[0].AlternativeTypeID;
+			// A field type added only as a collection member has no system record row, so its
+			// alternative type is taken from its parent collection.
+			MetaDataCache.SystemRecordFieldTypeRow[] systemRows = fieldTypeRow.GetSystemRecordFieldTypeRows();
+			if ( systemRows.Length == 0 )
+				return GetAlternativeTypeID( GetCollectionFieldTypeParentID( fieldTypeId ) );
+			return systemRows[0].AlternativeTypeID;
 		}
 		
         public bool Exists( int fieldTypeID, int alternativeTypeID )
@@ -105,11 +108,12 @@ DataConnection.SystemRecordEnumeratedTypeMemberDataBroker.NullEnumeratedTypeMemb
 						 GetReferencedElementType( id ) != ReferencedElementType.None )
                 DropForeignKeys( id, GetReferencedTypeId( id ), GetReferencedElementType( id ) );
 
+			string tableName = GetTableName( id );
+
             base.Delete( id );
 
-			string tableName = GetSystemAlternativeDataTableName( alternativeName );
-            // The column is always dropped from the "_SystemData" table, even when GetTableName
-            // would point elsewhere.
+            // The column is dropped from the table GetTableName resolved before the metadata
+            // was removed.
             DropColumn( Database, tableName, fieldTypeName );
         }
 
