@@ -75,7 +75,7 @@ namespace Syrofen.Domain.DataObjects
                         // Only a parent with a higher ID than its child can end up after it. Each
                         // swap is a single exchange, so a chain of parents several levels deep may
                         // need more than one swap.
-                        if (parentAlternativeID > alternativeID)
+                        if (alternativeIDs.IndexOf(parentAlternativeID) > alternativeIndex)
                         {
                             // We need to flip around parent alts so they always come before 
                             // their children
@@ -462,12 +462,15 @@ namespace Syrofen.Domain.DataObjects
         }
 
         /// <summary>
-        /// Returns the topmost ancestor. The first call expects the type to have a parent, because
-        /// GetParentID on Null looks up a row that may not exist.
+        /// Returns the topmost ancestor, or the type itself when it has no parent.
         /// </summary>
         public int GetBaseParentID(int elementTypeID)
         {
             int hierarchyParentID = GetParentID(elementTypeID);
+            if (hierarchyParentID == ElementTypeDataBrokerBase.Null)
+            {
+                return elementTypeID;
+            }
             int lastID;
             do
             {

@@ -82,7 +82,7 @@ namespace Syrofen.Domain.DataObjects.Tests
             public void Flush() { connection.Flush(true); }
         }
 
-        private sealed class InterfaceStub<T> : RealProxy
+        internal sealed class InterfaceStub<T> : RealProxy
         {
             private readonly Func<IMethodCallMessage, object> handler;
 
