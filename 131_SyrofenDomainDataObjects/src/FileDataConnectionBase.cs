@@ -928,6 +928,9 @@ namespace Syrofen.Domain.DataObjects
 			this.systemRecordFieldTypeDataBroker = null;
 			this.customFieldTypeDataBroker = null;
 			this.numericalEngineFieldTypeDataBroker = null;
+			this.numericalEngineTypeDataBroker = null;
+			this.resultRecordTypeDataBroker = null;
+			this.storedQueryDataBroker = null;
 			this.domainDataSetDataBroker = null;
 			this.scenarioManagerDataBroker = null;
 			this.modelingElementDataBroker = null;
@@ -966,6 +969,7 @@ namespace Syrofen.Domain.DataObjects
 				this.Dispose(this.systemRecordFieldTypeDataBroker);
 				this.Dispose(this.customFieldTypeDataBroker);
 				this.Dispose(this.numericalEngineFieldTypeDataBroker);
+				this.Dispose(this.numericalEngineTypeDataBroker);
 				this.Dispose(this.resultRecordTypeDataBroker);
 				this.Dispose(this.storedQueryDataBroker);
 				this.Dispose(this.domainDataSetDataBroker);
@@ -1003,6 +1007,7 @@ namespace Syrofen.Domain.DataObjects
 				this.Close(this.systemRecordFieldTypeDataBroker);
 				this.Close(this.customFieldTypeDataBroker);
 				this.Close(this.numericalEngineFieldTypeDataBroker);
+				this.Close(this.numericalEngineTypeDataBroker);
 				this.Close(this.resultRecordTypeDataBroker);
 				this.Close(this.storedQueryDataBroker);
 				this.Close(this.domainDataSetDataBroker);
