@@ -13,7 +13,7 @@ namespace Syrofen.Domain.DataObjects.Log
 
     internal int GetConcreteDomainElementTypeID(IDomainDataSet domainDataSet, int domainElementId, int domainElementTypeID)
     {
-      if (IsConcrete(domainDataSet, domainElementTypeID))
+      if (domainDataSet == null || IsConcrete(domainDataSet, domainElementTypeID))
       {
         return domainElementTypeID;
       }
