@@ -53,13 +53,13 @@ namespace Syrofen.Domain.DataObjects.Log
 
 			ProcessContextLabel(values);
 
-			object elementIDObj = values[ELEMENT_ID_INDEX];
-			// Only a CLR null skips the element; a DBNull value here would fail the int cast.
+			object elementIDObj = GetValueItemAt(ELEMENT_ID_INDEX, values);
+			// A null or DBNull element ID skips the element.
 			if (elementIDObj != null)
 			{
 				int elementID = (int)elementIDObj;
 
-				object elementTypeIDObj = values[ELEMENT_TYPE_ID_INDEX];
+				object elementTypeIDObj = GetValueItemAt(ELEMENT_TYPE_ID_INDEX, values);
 				// A missing element type is looked up from the model; if the lookup throws, type 0
 				// is used and no type label will be found.
 				if (elementTypeIDObj == null)
