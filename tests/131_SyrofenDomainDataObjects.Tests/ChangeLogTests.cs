@@ -7,6 +7,8 @@ using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using Syrofen.Domain.DataObjects.Log;
 using Syrofen.Domain.DataObjects.Sqlite;
+using Syrofen.SQLite;
+using Syrofen.Support.OOP.Data.Database;
 using Xunit;
 
 namespace Syrofen.Domain.DataObjects.Tests
@@ -59,6 +61,54 @@ namespace Syrofen.Domain.DataObjects.Tests
                 DomainElementChangeLogger.InitializeLogDatabase(null);
                 DomainElementChangeLogger.DomainDatabaseContext = null;
                 connection.Close();
+            }
+        }
+
+        // A log written before "Action" was renamed "ChangeType" (schema version 4) is brought up
+        // to date with its rows kept.
+        [Fact]
+        public void OlderLogKeepsItsActionsAsChangeTypes()
+        {
+            DatabaseTable older = new DatabaseTable("HMIChangeTracking");
+            older.AddPrimaryKeyColumn("ID", KeyType.IntegerAutoIncrement);
+            older.AddColumn("TimeStamp", " DATETIME", DatabaseFieldOptions.NotNull);
+            older.AddColumn("Action", " TEXT", DatabaseFieldOptions.NotNull);
+            foreach (string name in new[] { "User", "Field", "NewValue", "Context" })
+                older.AddColumn(name, " TEXT", DatabaseFieldOptions.NotNull);
+            foreach (string name in new[] { "ElementTypeID", "ElementID", "ScenarioID", "AlternativeTypeID", "AlternativeID" })
+                older.AddColumn(name, " INTEGER", DatabaseFieldOptions.NotNull);
+
+            new SQLiteEngine(fileName).CreateDatabase();
+            Execute(older.GetCreateSQL());
+            Execute("INSERT INTO HMIChangeTracking (TimeStamp, Action, User, Field, NewValue, Context, ElementTypeID, ElementID, ScenarioID, AlternativeTypeID, AlternativeID) " +
+                "VALUES (0, 'Added', 'tester', '', '', '', 2, 7, 1, 0, 0);");
+
+            // As the log database is opened: the statements are read on a connection of their
+            // own, then run.
+            string[] statements;
+            using (SQLiteConnection file = new SQLiteConnection(fileName))
+            {
+                file.Open();
+                statements = new DomainElementChangeLogSchemaUpdater(file).GetSchemaUpdateSQLStatements(new DomainElementChangeLogSchemaDefinition()).ToArray();
+            }
+            foreach (string sql in statements)
+                Execute(sql);
+
+            using (SQLiteConnection file = new SQLiteConnection(fileName))
+            using (SQLiteCommand command = new SQLiteCommand("SELECT ChangeType FROM HMIChangeTracking WHERE ElementID = 7;", file))
+            {
+                file.Open();
+                Assert.Equal("Added", command.ExecuteScalar());
+            }
+        }
+
+        private void Execute(string sql)
+        {
+            using (SQLiteConnection file = new SQLiteConnection(fileName))
+            using (SQLiteCommand command = new SQLiteCommand(sql, file))
+            {
+                file.Open();
+                command.ExecuteNonQuery();
             }
         }
 

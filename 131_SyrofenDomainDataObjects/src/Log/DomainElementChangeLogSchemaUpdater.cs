@@ -112,7 +112,7 @@ namespace Syrofen.Domain.DataObjects.Log
       foreach (string item in columnNamesAndTypes)
       {
         string[] columnAndType = item.Trim().Split(' ');
-        if (columnAndType.Length == 2)
+        if (columnAndType.Length >= 2)
           columns.Add(columnAndType[0], columnAndType[1]);
       }
 
