@@ -86,6 +86,8 @@ namespace Syrofen.Domain.DataObjects
         sv.Build = Build;
         sv.Revision = Revision;
         sv.privMetaDataCache = (MetaDataCache)MetaDataCache.Copy();
+        if (extendedProperties != null)
+            sv.extendedProperties = (Hashtable)extendedProperties.Clone();
         return sv;
     }
 
