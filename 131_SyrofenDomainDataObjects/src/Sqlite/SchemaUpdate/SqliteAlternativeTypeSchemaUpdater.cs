@@ -84,8 +84,8 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
 
          // This runs before the system table name is built from the current name below. For
          // Unchanged rows both names are equal.
-         if (currentName != originalName)
-         { SqliteLibrary.RenameTable(Connection, originalName, currentName, true); }
+         if (currentName != originalName && SqliteLibrary.TableExists(Connection, GetSystemAlternativeDataTableName(originalName)))
+         { SqliteLibrary.RenameTable(Connection, GetSystemAlternativeDataTableName(originalName), GetSystemAlternativeDataTableName(currentName), true); }
 
          var alternativeRow = (MetaDataCache.AlternativeTypeRow) dataRow;
          string tableName = GetSystemAlternativeDataTableName(alternativeRow.Name);
@@ -188,7 +188,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
             {
                AddDdlForField(fieldDdl, schemaSysFieldRow.Name, schemaFieldRow);
                if (schemaFieldType == FieldDataType.Referenced)
-               { AddDdlForReferencedField(relationshipScripts, schemaSysFieldRow.Name, schemaFieldRow, true); }
+               { AddDdlForReferencedField(constraints, schemaSysFieldRow.Name, schemaFieldRow, true); }
             }
             else
             {
@@ -246,13 +246,20 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
          string alterTableStatementBegin = string.Format(CultureInfo.InvariantCulture,
             "ALTER TABLE `{0}` ", tableName);
 
-         // This reads system field rows across the whole cache, not just this type's, so any
-         // deleted or modified row there forces a rebuild.
+         // Only this type's system field rows are considered, so any deleted or modified one
+         // forces a rebuild.
+         DataRelation typeRelation = metaDataCache.SystemRecordFieldType.ParentRelations.Cast<DataRelation>()
+            .First(r => r.ParentTable == metaDataCache.AlternativeType);
          MetaDataCache.SystemRecordFieldTypeRow[] sysFieldRows = (MetaDataCache.SystemRecordFieldTypeRow[])
             metaDataCache.SystemRecordFieldType.Select(string.Empty, string.Empty,
             DataViewRowState.Added | DataViewRowState.Unchanged | DataViewRowState.Deleted | DataViewRowState.ModifiedCurrent);
          foreach (MetaDataCache.SystemRecordFieldTypeRow schemaSysFieldRow in sysFieldRows)
          {
+            DataRowVersion parentVersion = schemaSysFieldRow.RowState == DataRowState.Deleted
+               ? DataRowVersion.Original : DataRowVersion.Default;
+            if (schemaSysFieldRow.GetParentRow(typeRelation, parentVersion) != alternativeRow)
+            { continue; }
+
             switch (schemaSysFieldRow.RowState)
             {
                case DataRowState.Deleted:
