@@ -512,9 +512,11 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
 
                 bool supportType = false;
                 // Only fields whose first owner supports this element type are included.
-                foreach (MetaDataCache.SupportedDomainElementTypeRow supTypeRow in defTypeRows[0].GetSupportedDomainElementTypeRows())
+                foreach (MetaDataCache.SupportedDomainElementTypeRow supTypeRow in defTypeRows[0].RowState == DataRowState.Deleted ?
+                    metaDataCache.SupportedDomainElementType.Select(string.Format(CultureInfo.InvariantCulture, "DomainElementFieldTypeID = {0}", defTypeRows[0]["FieldTypeID", DataRowVersion.Original]), string.Empty, DataViewRowState.OriginalRows) :
+                    defTypeRows[0].GetSupportedDomainElementTypeRows())
                 {
-                    if (supTypeRow.DomainElementTypeID == domTypeRow.DomainElementTypeID)
+                    if ((supTypeRow.RowState == DataRowState.Deleted ? (int)supTypeRow["DomainElementTypeID", DataRowVersion.Original] : supTypeRow.DomainElementTypeID) == domTypeRow.DomainElementTypeID)
                     {
                         supportType = true;
                         break;
@@ -524,7 +526,8 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
                 if (!supportType)
                     continue;
 
-                int altTypeId = defTypeRows[0].AlternativeTypeID;
+                int altTypeId = defTypeRows[0].RowState != DataRowState.Deleted ? defTypeRows[0].AlternativeTypeID :
+                                    (int)defTypeRows[0]["AlternativeTypeID", DataRowVersion.Original];
 
                 List<MetaDataCache.DomainElementFieldTypeRow> deftList;
 
@@ -651,13 +654,15 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
                     MetaDataCache parentMds = GetParentSchemaMetaData().MetaDataCache;
 
                     MetaDataCache.AlternativeTypeRow[] alternativeTypeRows = (MetaDataCache.AlternativeTypeRow[])
-                            parentMds.AlternativeType.Select(string.Format(CultureInfo.InvariantCulture, "Name = '{0}'", fieldTypeRow.AlternativeTypeRow.Name));
+                            parentMds.AlternativeType.Select(string.Format(CultureInfo.InvariantCulture, "Name = '{0}'",
+                                fieldTypeRow.RowState == DataRowState.Deleted ? alternativeRow.Name : fieldTypeRow.AlternativeTypeRow.Name));
 
                     // The parent lookup is skipped unless the parent has exactly one alternative
                     // type with that name.
                     if (alternativeTypeRows.Length == 1)
                     {
-                        MetaDataCache.DomainElementFieldTypeRow parentDefRow = parentMds.DomainElementFieldType.FindByAlternativeTypeIDName(alternativeTypeRows[0].AlternativeTypeID, fieldTypeRow.Name);
+                        MetaDataCache.DomainElementFieldTypeRow parentDefRow = parentMds.DomainElementFieldType.FindByAlternativeTypeIDName(alternativeTypeRows[0].AlternativeTypeID,
+                            fieldTypeRow.RowState == DataRowState.Deleted ? (string)fieldTypeRow["Name", DataRowVersion.Original] : fieldTypeRow.Name);
                         //We need to handle type changes when dealing with sub-schemas
                         if (parentDefRow != null)
                         {
@@ -665,7 +670,9 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
                             // rebuild, the field is skipped. The continue also bypasses the
                             // tablesFullyHandled update, so this field never causes a false
                             // result, even if it was marked unhandled above.
-                            if (!DoesFieldTypeChangeNeedTableRecreation(parentDefRow.FieldTypeRow, fieldTypeRow.FieldTypeRow))
+                            if (fieldTypeRow.RowState == DataRowState.Deleted
+                                    ? parentDefRow.FieldTypeRow.FieldDataType == (int)type && parentDefRow.FieldTypeRow.DefaultValue == fieldRow["DefaultValue", DataRowVersion.Original] as string
+                                    : !DoesFieldTypeChangeNeedTableRecreation(parentDefRow.FieldTypeRow, fieldTypeRow.FieldTypeRow))
                                 continue;
                             
                             handled = false;
@@ -843,7 +850,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
                             List<StringBuilder> bulkCreationSb = new List<StringBuilder>();
 
                             foreach (KeyValuePair<string, StringBuilder> ddlPair in
-                                        GetBasicDdlForNewCollectionField(fieldRow, newRow.Name, cTableName, tableName,
+                                        GetBasicDdlForNewCollectionField(fieldRow, GetNestedCollectionTableBaseName(alternativeRow.Name, newRow.Name), cTableName, tableName,
                                             new string[] { "DomainElementID", "AlternativeID" }))
                             {
                                 bulkCreationSb.Add(ddlPair.Value);
