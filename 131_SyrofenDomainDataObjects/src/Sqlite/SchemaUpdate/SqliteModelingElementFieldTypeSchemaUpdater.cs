@@ -22,12 +22,15 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
       {
          bool ignoreExceptions = false;
          List<StringBuilder> ddlScripts = new List<StringBuilder>(0);
+         StringBuilder gisIdsDdl = null;
          string modelingElementTypeString = ModelingElementType.All.ToString();
          foreach (MetaDataCache.ModelingElementFieldTypeRow row
             in schemaVersion.MetaDataCache.ModelingElementFieldType.Rows)
          {
             // Only fields of the base element type become columns of HMIModelingElement; fields of
             // other element types are skipped.
+            if (row.RowState == DataRowState.Deleted)
+            { continue; }
             if (row.ModelingElementType != modelingElementTypeString)
             { continue; }
 
@@ -47,8 +50,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
 
             #region Ignore errors when the GISIDs column already exists
 
-            // The flag covers the whole batch: once any added row is named GISIDs, a failure from
-            // any script below is swallowed, not only the one for that column.
+            // The GISIDs script runs on its own, so only a failure from that script is swallowed.
             if(row.Name=="GISIDs")
             {
                ignoreExceptions=true;
@@ -65,15 +67,21 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
 
             var ddl = new StringBuilder("ALTER TABLE HMIModelingElement ADD ");
             ddl.Append(fieldDdl);
-            ddlScripts.Add(ddl);
+            if (row.Name == "GISIDs")
+            { gisIdsDdl = ddl; }
+            else
+            { ddlScripts.Add(ddl); }
          }
 
-         if (ddlScripts.Count == 0)
+         if (ddlScripts.Count > 0)
+         { ExecuteDdlScripts(ddlScripts); }
+
+         if (gisIdsDdl == null)
          { return; }
 
          try
          {
-            ExecuteDdlScripts(ddlScripts);
+            ExecuteDdlScripts(new List<StringBuilder> { gisIdsDdl });
          }
          catch
          {
