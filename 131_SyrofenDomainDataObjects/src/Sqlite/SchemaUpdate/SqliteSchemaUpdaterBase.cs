@@ -174,7 +174,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate {
 							}
 						}
 						else {
-							if (m_schemaUpdater.IsSubSchema()) {
+							if (m_schemaUpdater.IsSubSchema() && fieldRow.RowState != DataRowState.Deleted) {
 
 								List<StringBuilder> sbList = new List<StringBuilder>();
 
@@ -255,7 +255,10 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate {
 
 														FieldDataType dataType = (FieldDataType)collectionFieldType.FieldDataType;
 														if (dataType == FieldDataType.Referenced) {
-															m_schemaUpdater.AddDdlForReferencedField(sb, collectionField.Name, collectionFieldType, true);
+															m_schemaUpdater.AddDdlForField(sb, collectionField.Name, collectionFieldType);
+															sb.Remove(sb.Length - 2, 2);
+															sb.Append(' ');
+															m_schemaUpdater.AddDdlForReferencedField(sb, collectionField.Name, collectionFieldType, false);
 														}
 														else if (dataType == FieldDataType.Collection) {
 
