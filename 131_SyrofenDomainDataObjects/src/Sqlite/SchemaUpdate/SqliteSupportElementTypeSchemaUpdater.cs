@@ -68,7 +68,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
         protected void ProcessDeleted(MetaDataCache.SupportElementTypeRow deletedRow)
         {
             // The table name is the type name unchanged (see GetSupportElementTableName).
-            SqliteLibrary.DropTable(Connection, deletedRow.Name);
+            SqliteLibrary.DropTable(Connection, (string)deletedRow["Name", DataRowVersion.Original]);
         }
 
         protected void ProcessModified(MetaDataCache.SupportElementTypeRow dataRow, SchemaVersion schemaVersion)
