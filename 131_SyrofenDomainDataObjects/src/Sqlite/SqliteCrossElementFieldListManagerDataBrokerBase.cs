@@ -29,6 +29,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 			// query.
 			DisposeSQLiteObjects();
 			InitializeCaches();
+			position = -1;
 			crossElementCommand = NewCrossElementCommand(out fieldNameToRecordsetIndexMap);
 			crossElementRecordset = crossElementCommand.ExecuteReader();
 		}
@@ -323,7 +324,8 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
 			if (IsSubEnumeratedField(fieldTypeId))
 			{
-				return (double)GetValue(index, fieldTypeId, fieldTypeName);
+				object value = GetValue(index, fieldTypeId, fieldTypeName);
+				return (value == null || value == DBNull.Value) ? double.NaN : (double)value;
 			}
 
 			SQLiteCommand cmd;
