@@ -1235,6 +1235,11 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
                 this.currentTransaction = this.Connection.BeginTransaction();
 
+                if (this.m_flushTimer == null)
+                {
+                    EnableAutoFlush();
+                }
+
                 StartFlushTimer();
             }
         }
