@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Syrofen.Domain.DataObjects;
+using Syrofen.Support.Support;
 using Syrofen.Domain.DataObjects.Sqlite;
 using Syrofen.SQLite;
 using Xunit;
@@ -74,6 +75,88 @@ namespace Syrofen.Domain.DataObjects.Tests
             connection.ScenarioManagerDataBroker.Add("Base", dataSetID, 0);
 
             Assert.Equal(1, connection.ScenarioManagerDataBroker.ChildCount(0));
+            connection.Close();
+        }
+
+        // A data set's field is read from its own type's table, where SetValue writes it, also
+        // while another data set type is active.
+        [Fact]
+        public void DataSetFieldIsReadFromItsOwnTypeTable()
+        {
+            SqliteGenericDataConnection connection = new SqliteGenericDataConnection();
+            connection.NewDataSource(fileName);
+            connection.BeginSchemaEdit();
+            int stormID = connection.DomainDataSetTypeDataBroker.Add("Storm", 0);
+            connection.ActiveDataSetTypeID = stormID;
+            int rainfall = connection.DomainDataSetFieldTypeDataBroker.Add("Rainfall", FieldDataType.Real);
+            connection.EndSchemaEdit();
+            connection.BeginSchemaEdit();
+            int waterID = connection.DomainDataSetTypeDataBroker.Add("Water", 0);
+            connection.ActiveDataSetTypeID = waterID;
+            connection.DomainDataSetFieldTypeDataBroker.Add("Rainfall", FieldDataType.Real);
+            connection.EndSchemaEdit();
+            int water = connection.DomainDataSetDataBroker.Add(waterID, "W");
+
+            connection.ActiveDataSetTypeID = stormID;
+            connection.DomainDataSetDataBroker.SetValue(water, rainfall, 4.0);
+            Assert.Equal(4.0, connection.DomainDataSetDataBroker.GetValue(water, rainfall));
+            connection.Close();
+        }
+
+        // A scenario's system record with a collection (a list of pumps) and a plain field.
+        private int NewSystemRecordModel(SqliteGenericDataConnection connection, out int pumps, out int flow, out int note, out int baseID, out int childID)
+        {
+            connection.NewDataSource(fileName);
+            connection.BeginSchemaEdit();
+            int typeID = connection.DomainDataSetTypeDataBroker.Add("Storm", 0);
+            connection.ActiveDataSetTypeID = typeID;
+            int altTypeID = connection.AlternativeTypeDataBroker.Add("Operational", typeID);
+            pumps = connection.SystemRecordFieldTypeDataBroker.Add("Pumps", altTypeID, FieldDataType.Collection);
+            flow = connection.SystemRecordFieldTypeDataBroker.AddFieldTypeForCollection("Flow", altTypeID, FieldDataType.Real, pumps);
+            note = connection.SystemRecordFieldTypeDataBroker.Add("Note", altTypeID, FieldDataType.Real);
+            connection.EndSchemaEdit();
+
+            int dataSetID = connection.DomainDataSetDataBroker.Add(typeID, "Model");
+            baseID = connection.AlternativeManagerDataBroker(altTypeID).Add("Base", dataSetID, altTypeID);
+            childID = connection.AlternativeManagerDataBroker(altTypeID).Add("Child", dataSetID, altTypeID, baseID);
+            return altTypeID;
+        }
+
+        // A field inside a system record collection lives in the collection's table.
+        [Fact]
+        public void SystemRecordCollectionMemberLivesInTheCollectionTable()
+        {
+            SqliteGenericDataConnection connection = new SqliteGenericDataConnection();
+            int pumps, flow, note, baseID, childID;
+            NewSystemRecordModel(connection, out pumps, out flow, out note, out baseID, out childID);
+
+            Assert.Equal(connection.SystemRecordFieldTypeDataBroker.GetTableName(pumps), connection.SystemRecordFieldTypeDataBroker.GetTableName(flow));
+            connection.Close();
+        }
+
+        // A child scenario that gets a value of its own keeps the pumps it inherited, once each,
+        // also when it inherited again in between.
+        [Fact]
+        public void ChildScenarioKeepsInheritedSystemCollectionWhenMadeLocal()
+        {
+            SqliteGenericDataConnection connection = new SqliteGenericDataConnection();
+            int pumps, flow, note, baseID, childID;
+            int altTypeID = NewSystemRecordModel(connection, out pumps, out flow, out note, out baseID, out childID);
+            ISystemAlternativeRecordDataBroker records = connection.SystemAlternativeRecordDataBroker(altTypeID);
+
+            System.Data.DataTable table = records.GetEmptyCollectionTable(pumps);
+            System.Data.DataRow row = table.NewRow();
+            row["Flow"] = 3.0;
+            table.Rows.Add(row);
+            records.SetCollectionValue(baseID, pumps, table);
+
+            records.SetValue(childID, note, 1.0);
+            Assert.Equal(1, records.GetCollectionValue(childID, pumps).Rows.Count);
+
+            records.MakeRecordInherited(childID);
+            records.SetValue(childID, note, 2.0);
+            Assert.Equal(1, records.GetCollectionValue(childID, pumps).Rows.Count);
+            Assert.Equal(3.0, (double)records.GetCollectionValue(childID, pumps).Rows[0]["Flow"]);
             connection.Close();
         }
 

@@ -1146,11 +1146,10 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 		public object GetValue(int dataSetID, int fieldTypeID)
 		{
 			SQLiteCommand command;
-			// The field type ID is part of the cache key because the column name is built into the
-			// SQL text. The table name comes from the active dataset type when the command is
-			// first built, so a later change of active type reuses the old table name for the same
-			// field.
-			if (!CachedCommand("SqliteDomainDataSetDataBroker.GetValue" + fieldTypeID,
+			// The dataset type ID and field type ID are part of the cache key because the table
+			// and column names are built into the SQL text.
+			int typeID = GetDomainDataSetTypeID(dataSetID);
+			if (!CachedCommand("SqliteDomainDataSetDataBroker.GetValue" + typeID + "-" + fieldTypeID,
 				delegate(CommandTextContext context, out DbParameter[] parameters)
 				{
 					parameters = null;
@@ -1158,7 +1157,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 					return string.Format(CultureInfo.InvariantCulture,
 						"SELECT {0} FROM {1} WHERE DomainDataSetID = @DomainDataSetID;",
 						DataConnection.DomainDataSetFieldTypeDataBroker.GetName(fieldTypeID),
-						DataConnection.DomainDataSetTypeDataBroker.GetName(DataConnection.ActiveDataSetTypeID));
+						DataConnection.DomainDataSetTypeDataBroker.GetName(typeID));
 				}, null, out command))
 			{
 				AddParameter(command, "@DomainDataSetID", DbType.Int32);
@@ -1171,8 +1170,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
 		public void SetValue(int dataSetID, int fieldTypeID, object value)
 		{
-			// The type table is looked up from the dataset itself, not the active type used by
-			// GetValue.
+			// The type table is looked up from the dataset itself, as in GetValue.
 			int typeID = GetDomainDataSetTypeID(dataSetID);
 
 			using (var command = NewCommand(string.Format(CultureInfo.InvariantCulture,
