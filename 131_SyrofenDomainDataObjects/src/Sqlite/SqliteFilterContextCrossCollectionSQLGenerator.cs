@@ -110,9 +110,10 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
 			fieldNameToFieldIndexMap = new Dictionary<string, int>();
 			fieldNameToFieldIndexMap.Add("ItemID", 0);
-			// ElementID is always mapped to index 1, even when it is not selected. In that case
-			// later fields are off by one from their real column positions.
-			fieldNameToFieldIndexMap.Add("ElementID", 1);
+			// ElementID is mapped to index 1 only when it is selected, so later fields keep
+			// their real column positions.
+			if (ShouldReturnElementID)
+				fieldNameToFieldIndexMap.Add("ElementID", 1);
 
 			if (IsInBulkLoadMode)
 			{
