@@ -145,11 +145,13 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             {
                int numericalEngineTypeID = ((MetaDataCache.SupportedNumericalEngineTypeRow)chRow).NumericalEngineTypeID;
 
+               if (visitedNERTypes.ContainsKey(numericalEngineTypeID))
+                  continue;
+
                visitedNERTypes[numericalEngineTypeID] = true;
 
-               // Every engine ID is added, even when several field types of this record type share
-               // an engine, so the result can hold repeats; the visited table does not filter
-               // them.
+               // Each engine ID is added once, even when several field types of this record type share
+               // an engine; the visited table filters the repeats.
                toRet.Add(numericalEngineTypeID);
             }
          }
