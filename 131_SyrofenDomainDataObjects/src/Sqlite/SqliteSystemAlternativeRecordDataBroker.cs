@@ -84,9 +84,9 @@ namespace Syrofen.Domain.DataObjects.Sqlite
       int fromID = GetAlternativeIDWithLocalRecord( alternativeID );
       HmIDCollection fieldTypeIDs = DataConnection.SystemRecordFieldTypeDataBroker.GetSystemRecordFieldTypeIDs( AlternativeTypeID );
 
-      // Collection data is not copied here (copyCollectionData is false), so collection reads
-      // through GetCollectionValue still come from the ancestor's rows.
-      MakeRecordLocalImpl( tableName, fromID, alternativeID, fieldTypeIDs, true, false, false );
+      // Collection data is copied too, since collection reads through GetCollectionValue come
+      // from the rows of the first scenario with a local record.
+      MakeRecordLocalImpl( tableName, fromID, alternativeID, fieldTypeIDs, true, true, false );
    }
 
    public void MakeRecordInherited( int alternativeID )
