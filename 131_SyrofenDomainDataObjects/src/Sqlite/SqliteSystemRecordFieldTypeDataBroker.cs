@@ -91,7 +91,12 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             var enumMemberID = GetEnumeratedTypeMemberParentID(fieldTypeId);
             var parentCollectionFieldTypeID = GetCollectionFieldTypeParentID(fieldTypeId);
             var type = GetFieldDataType(fieldTypeId);
-            string alternativeTypeName = DataConnection.AlternativeTypeDataBroker.GetName(GetAlternativeTypeID(fieldTypeId));
+            // A field inside a collection has no system record row, so the alternative type is
+            // taken from the top-level collection that holds it.
+            var topLevelFieldTypeID = fieldTypeId;
+            while (GetCollectionFieldTypeParentID(topLevelFieldTypeID) != 0)
+                topLevelFieldTypeID = GetCollectionFieldTypeParentID(topLevelFieldTypeID);
+            string alternativeTypeName = DataConnection.AlternativeTypeDataBroker.GetName(GetAlternativeTypeID(topLevelFieldTypeID));
             // Order matters: a collection that is not stored as binary gets its own table before
             // the parent-collection and enumerated-member checks are reached.
             if(type == FieldDataType.Collection && !GetIsSerializedAsBinary(fieldTypeId))
