@@ -399,9 +399,9 @@ namespace Syrofen.Domain.DataObjects.Water.Dao
         {
             for (int i = 0; i < typeNames.Length; i++)
             {
-                // string.GetHashCode is used as given. On .NET Framework it is deterministic per
-                // runtime, but it is not guaranteed to be stable across framework versions.
-                int newTypeID = typeNames[i].GetHashCode();
+                // The library string hash is used, so the ids match the type ids expected
+                // elsewhere and stay stable across platforms and framework versions.
+                int newTypeID = StringLibrary.GetHashCode(typeNames[i]);
                 HmIDCollection oldTypeIDs = GetOldTypeIDsFromTypeTable(mainTableName, mainIDColumnName, typeColumnName, typeNames[i]);
                 for (int j = 0; j < oldTypeIDs.Count; j++)
                 {
