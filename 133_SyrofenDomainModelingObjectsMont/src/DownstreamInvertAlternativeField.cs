@@ -41,9 +41,12 @@ namespace Syrofen.Domain.ModelingObjects.Montana
 		public int ActiveAlternativeID
 		{
 			get{return m_intPhysicalAlternativeId;}
-			// Changing this id does not refetch the fields already fetched for the previous
-			// physical alternative.
-			set{m_intPhysicalAlternativeId = value;}
+			// Changing this id refetches the fields for the new physical alternative.
+			set
+			{
+				m_intPhysicalAlternativeId = value;
+				InitializeFields();
+			}
 		}
 		#endregion
 
