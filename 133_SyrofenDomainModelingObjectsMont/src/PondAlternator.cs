@@ -83,21 +83,25 @@ namespace Syrofen.Domain.ModelingObjects.Montana
         /// </summary>
         public void SetData( HmIDCollection fromIds, int toType, HmIDCollection toIds )
         {
-            // Target fields are indexed by map position; a target name missing from the
-            // alternative type shortens this list and shifts later fields against their maps.
+            // Target fields are listed in map order; a target name missing from the
+            // alternative type is left out of this list, so its map is skipped.
             IList a = GetAlternativeFields( toType, m_intToAlternativeType, false );            
+            IAlternativeType toAltType = m_domainDataSet.DomainDataSetType().AlternativeType( m_intToAlternativeType );
             
             for ( int i = 0 ; i < fromIds.Count; i++ )
             {
                 int fromID = fromIds[i];
                 int toID = toIds[i];
+                int k = 0;
 
                 for ( int j = 0; j < m_FieldMaps.Count; j++ )
                 {
+                    if ( !toAltType.FieldTypeExists( ( (Pair)m_FieldMaps[j] ).Second.ToString() ) )
+                        continue;
                     string fromField = ( (Pair)m_FieldMaps[j] ).First.ToString();
                     // An element with no collected data is skipped inside SetValues.
                     AlternatorIdAlternativeMap map = ( AlternatorIdAlternativeMap ) m_FromFieldData[fromField];
-                    map.SetValues( fromID, toID, toType, ( IAlternativeField ) a[j], m_domainDataSet.AlternativeManager( m_intToAlternativeType ) );
+                    map.SetValues( fromID, toID, toType, ( IAlternativeField ) a[k++], m_domainDataSet.AlternativeManager( m_intToAlternativeType ) );
                 }
             }
         }
