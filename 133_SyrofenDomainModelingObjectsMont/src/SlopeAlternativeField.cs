@@ -23,7 +23,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
 
         /// <summary>
         /// Only the Physical alternative is switched; the Geometry alternative stays as
-        /// constructed, and the inner fields are not rebound here.
+        /// constructed, and the inner fields are rebound here.
         /// </summary>
         public int ActiveAlternativeID
         {
@@ -34,6 +34,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
             set
             {
                 m_intPhysicalAlternativeId = value;
+                InitializeFields();
             }
         }
 
