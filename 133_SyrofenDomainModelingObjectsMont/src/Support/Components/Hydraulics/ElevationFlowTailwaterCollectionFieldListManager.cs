@@ -269,7 +269,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana.Support.Components.Hydraulics
                         // The fast path takes the j-th point's row when the row at index j already
                         // holds the same headwater. Otherwise it searches by value, and if no row
                         // matches it falls back to j.
-                        bool riskyValue = CheckHeadwater(headwater, hws[j]);
+                        bool riskyValue = CheckHeadwater(headwater, j);
                         int rowID = j;
                         if (!riskyValue)
                         {
@@ -368,8 +368,8 @@ namespace Syrofen.Domain.ModelingObjects.Montana.Support.Components.Hydraulics
                 //Add new column:
                 IField newField = AddTailwater(tw, Guid.NewGuid());
 
-                // If the new elevation equals an existing column, nothing is copied, but the old
-                // column is still removed.
+                // If the new elevation equals another existing column, nothing is copied, but the
+                // old column is still removed.
                 if (newField != null)
                 {
                     //Copy values from old to new column:
@@ -380,7 +380,15 @@ namespace Syrofen.Domain.ModelingObjects.Montana.Support.Components.Hydraulics
                 }
 
                 //Delete old tailwater:
-                RemoveTailwater(columnIndex);
+                double roundedTw = Math.Round(tw, SIGNIFICANTDIGITS);
+                if (newField != null && roundedTw < oldField.TailwaterElevation)
+                {
+                    columnIndex++;
+                }
+                if (newField != null || roundedTw != oldField.TailwaterElevation)
+                {
+                    RemoveTailwater(columnIndex);
+                }
             }
             finally
             {
