@@ -20,8 +20,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
         #region IAlternativeField Members
 
         /// <summary>
-        /// Changing the ID does not rebind the inner fields; their alternative IDs stay as set at
-        /// construction.
+        /// Changing the ID rebinds the inner fields to the new physical alternative.
         /// </summary>
         public int ActiveAlternativeID
         {
@@ -32,6 +31,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
             set
             {
                 m_intPhysicalAlternativeId = value;
+                InitializeFields();
             }
         }
 
