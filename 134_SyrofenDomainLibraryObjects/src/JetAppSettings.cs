@@ -586,12 +586,16 @@ namespace Syrofen.Domain.LibraryObjects
 					
 					// Now we are absolutely sure that we have a unique link between an engineering library 
 					// and an engineering library type in our databse.
-					EngineeringLibraryEngineeringLibraryTypeTable.AddNew();
-					
-					EngineeringLibraryEngineeringLibraryTypeTable.SetFieldValue("Guid", pguid);
-					EngineeringLibraryEngineeringLibraryTypeTable.SetFieldValue("EngineeringLibraryTypeID", engineeringLibraryTypeID);
-					
-					EngineeringLibraryEngineeringLibraryTypeTable.Update();
+					EngineeringLibraryEngineeringLibraryTypeTable.Seek(pguid, engineeringLibraryTypeID);
+					if (EngineeringLibraryEngineeringLibraryTypeTable.NoMatch)
+					{
+						EngineeringLibraryEngineeringLibraryTypeTable.AddNew();
+						
+						EngineeringLibraryEngineeringLibraryTypeTable.SetFieldValue("Guid", pguid);
+						EngineeringLibraryEngineeringLibraryTypeTable.SetFieldValue("EngineeringLibraryTypeID", engineeringLibraryTypeID);
+						
+						EngineeringLibraryEngineeringLibraryTypeTable.Update();
+					}
 					
 					Database.CommitTrans();
 				}
