@@ -158,7 +158,7 @@ namespace Syrofen.Domain.LibraryObjects.LibraryUpdaters
                 IField elevationField = existingCollection.Field("CatalogPipe_ManningsNDepthList_CatalogPipe_Depth");
                 IField nField = existingCollection.Field("CatalogPipe_ManningsNDepthList_CatalogPipe_ManningsN");
                 IEditField elevationEditField = (IEditField)newCollection.Field("VaryElevationRoughnessCurve_Depth");
-                IEditField nEditField = (IEditField)newCollection.Field("VaryElevationRoughnessCurve_Depth");
+                IEditField nEditField = (IEditField)newCollection.Field("VaryElevationRoughnessCurve_ManningsN");
                 for (int i = 0; i < numberOfConditions; i++)
                 {
                     // A row must exist before its cells can be set, so Add comes before the two
