@@ -516,16 +516,20 @@ namespace Syrofen.Domain.LibraryObjects
 
                             #endregion
 
-                            // Adds the link between this library and the product's type row.
+                            // Adds the link between this library and the product's type row,
+                            // unless the library is already registered for the product.
                             setProductTypeInfoCommand.Parameters["@Guid"].Value = aguid;
                             setProductTypeInfoCommand.Parameters["@EngineeringLibraryTypeID"].Value =
                                 engineeringLibraryTypeId.Value;
-                            if (1 != setProductTypeInfoCommand.ExecuteNonQuery())
+                            if (!Exists(aguid, products[i]) && 1 != setProductTypeInfoCommand.ExecuteNonQuery())
                             {
                                 throw new ArgumentException();
                             }
 
-                            transaction.Commit();
+                            if (i == products.Length - 1)
+                            {
+                                transaction.Commit();
+                            }
                         }
                         catch (Exception e)
                         {

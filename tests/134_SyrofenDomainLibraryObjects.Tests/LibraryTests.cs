@@ -80,6 +80,22 @@ namespace Syrofen.Domain.LibraryObjects.Tests
         }
 
         [Fact]
+        public void RegisteringARegisteredLibraryAgainKeepsItRegistered()
+        {
+            EngineeringLibraryService.SetEngineeringLibraryTypeInfo(StandardEngineeringLibraryType.HmiMaterialLibrary, new[] { Product });
+            string source = Path.Combine(folder, "Materials.xml");
+            Guid guid = EngineeringLibraryService.CreateAndRegisterEngineeringLibrary(source, StandardEngineeringLibraryType.HmiMaterialLibrary, Product);
+
+            Assert.Equal(guid, EngineeringLibraryService.RegisterEngineeringLibrary(source, StandardEngineeringLibraryType.HmiMaterialLibrary, Product));
+
+            Assert.True(EngineeringLibraryService.Exists(guid, Product));
+            IEngineeringLibrary library = (IEngineeringLibrary)Assert.Single(EngineeringLibraryService.EngineeringLibraries(StandardEngineeringLibraryType.HmiMaterialLibrary, Product));
+            Assert.Equal(guid, library.Guid);
+            EngineeringLibraryService.UnregisterEngineeringLibrary(guid, Product);
+            Assert.False(EngineeringLibraryService.Exists(guid, Product));
+        }
+
+        [Fact]
         public void PumpCurveIsUpgradedToPumpDefinition()
         {
             EngineeringLibraryService.SetEngineeringLibraryTypeInfo(StandardEngineeringLibraryType.HmiPumpCurveLibrary, new[] { Product });
