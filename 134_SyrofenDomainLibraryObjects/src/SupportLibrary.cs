@@ -147,7 +147,7 @@ namespace Syrofen.Domain.LibraryObjects
       fieldTypeRow.DefaultValue = TypeLibrary.SerializeToString(dataType, fieldType.DefaultValue());
       fieldTypeRow.EnumeratedTypeMemberParentID = enumeratedTypeMemberID;
       fieldTypeRow.CollectionFieldTypeID = collectionFieldTypeID;
-      fieldTypeRow.IsStandardType = true;
+      fieldTypeRow.IsStandardType = fieldType.IsStandardType;
       fieldTypeRow.OrderIndex = 0;
       IList<string> minProductsList = fieldType.GetFilteringByProduct();
       if (minProductsList == null || minProductsList.Count == 0)
