@@ -35,7 +35,7 @@ namespace Syrofen.Domain.ModelingObjects
             // key used to find the related row.
             int parentId = (int)MainDataView[index][0];
             
-            DataRow dataRow = DataColumn.Table.Rows.Find(parentId);
+            DataRow dataRow = FindDataRow(parentId);
             // A missing related row is created on first read, so reading a value can add a row to
             // the table.
             if (dataRow == null) { dataRow = NewDataRow(index, parentId); }
@@ -49,7 +49,7 @@ namespace Syrofen.Domain.ModelingObjects
         public override void SetValue(int index, object value)
         {
             int parentId = (int)MainDataView[index][0];
-            DataRow dataRow = DataColumn.Table.Rows.Find(parentId);
+            DataRow dataRow = FindDataRow(parentId);
             if (dataRow == null) { dataRow = NewDataRow(index, parentId); }
             if (value == null) { value = System.DBNull.Value; }
             dataRow[DataColumn] = value;
@@ -94,13 +94,13 @@ namespace Syrofen.Domain.ModelingObjects
             if (filterContextCollection != null) 
             { 
                 // The filter path yields IDs from the list manager, while the null-filter path
-                // below uses every row position of the main table.
+                // below uses every row position of the main view.
                 ids = (HmIDCollection)((ISelectableManager)CollectionFieldListManager).SelectElementIDs(new SortContextCollection(), filterContextCollection);
             }
             else
             {
-                ids = new HmIDCollection(MainDataTable.Rows.Count);
-                for (int i = 0; i < MainDataTable.Rows.Count; i++)
+                ids = new HmIDCollection(MainDataView.Count);
+                for (int i = 0; i < MainDataView.Count; i++)
                 {
                     ids.Add(i);
                 }
@@ -183,6 +183,16 @@ namespace Syrofen.Domain.ModelingObjects
         protected DataTable MainDataTable { get { return MainDataView.Table; } }
         protected bool IsCollectionTable { get { return isCollectionTable; } }
         protected ICollectionFieldListManager CollectionFieldListManager { get { return collectionFieldListManager; } }
+
+        private DataRow FindDataRow(int parentId)
+        {
+            if (!IsCollectionTable) { return DataColumn.Table.Rows.Find(parentId); }
+            foreach (DataRow row in DataColumn.Table.Rows)
+            {
+                if (row.RowState != DataRowState.Deleted && parentId.Equals(row[1])) { return row; }
+            }
+            return null;
+        }
 
         private DataRow NewDataRow(int index, int parentId)
         {
