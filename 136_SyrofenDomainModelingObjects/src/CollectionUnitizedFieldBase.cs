@@ -47,9 +47,19 @@ namespace Syrofen.Domain.ModelingObjects
         protected override void SetValueImpl(int index, SetValuesOperation operation, object value)
         {
             // The operand is converted from working to storage units before the arithmetic runs,
-            // so it must be a double. Because GetValue and SetValue also convert, the current
-            // value and the result both pass through the working unit as well.
-            base.SetValueImpl(index, operation, UnitConversionManager.Current.UnitAt(StorageUnitIndex).ConvertFrom((double)value, UnitConversionManager.Current.UnitAt(WorkingUnitIndex)));
+            // so it must be a double. The working unit is held at the storage unit while the
+            // operation runs, so the current value and the result stay in storage units as well.
+            double operand = UnitConversionManager.Current.UnitAt(StorageUnitIndex).ConvertFrom((double)value, UnitConversionManager.Current.UnitAt(WorkingUnitIndex));
+            UnitConversionManager.UnitIndex savedWorkingUnit = workingUnit;
+            workingUnit = StorageUnitIndex;
+            try
+            {
+                base.SetValueImpl(index, operation, operand);
+            }
+            finally
+            {
+                workingUnit = savedWorkingUnit;
+            }
         }     
     
         public override Array GetUniqueValues()
