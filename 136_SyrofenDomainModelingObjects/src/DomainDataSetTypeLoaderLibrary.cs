@@ -469,9 +469,9 @@ namespace Syrofen.Domain.ModelingObjects
 
 							for (int i = 0; i < sharedEnumeratedMemberFieldTypeRowArray.Length; i++)
 							{
-								// Here the owner id is read from the shared row itself rather than
-								// from its member row.
-								oldEnumeratedTypeMemberId = sharedEnumeratedMemberFieldTypeRowArray[i].FieldTypeID;
+								// The owner id is read from the shared row's member row, as in the
+								// other loaders.
+								oldEnumeratedTypeMemberId = sharedEnumeratedMemberFieldTypeRowArray[i].EnumeratedTypeMemberRow.FieldTypeID;
 								sharedEnumValues[i] = sharedEnumeratedMemberFieldTypeRowArray[i].EnumeratedTypeMemberRow.Name;
 							}
 
