@@ -280,8 +280,11 @@ namespace Syrofen.Domain.ModelingObjects
                     }
                     catch
                     {
-                        var values = GetValues();
-                        return StatisticsLibrary.GetStatisticValues(values, statTypes);
+                        if (domainElementFilterContexts == null || domainElementFilterContexts.Count == 0)
+                        {
+                            var values = GetValues();
+                            return StatisticsLibrary.GetStatisticValues(values, statTypes);
+                        }
                     }
                 }
             }
