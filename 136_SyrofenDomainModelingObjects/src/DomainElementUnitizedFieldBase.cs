@@ -96,7 +96,7 @@ namespace Syrofen.Domain.ModelingObjects
 				}
 				catch
 				{
-					IDictionary fieldValues = GetValues();
+					IDictionary fieldValues = base.GetValues();
 					statValues = StatisticsLibrary.GetStatisticValues(new IDictionary[]{fieldValues}, statTypes);
 				}
 			}
