@@ -652,6 +652,7 @@ namespace Syrofen.Domain.ModelingObjects
 					break;
 				case FieldDataType.Enumerated:
 				case FieldDataType.Integer:
+				case FieldDataType.Referenced:
 					propValue.IntValue = 0;
 					break;
 				case FieldDataType.LongText:
