@@ -47,12 +47,12 @@ namespace Syrofen.Domain.ModelingObjects
 
       public override Array GetUniqueValues( int scenarioID )
       {
-         return UnitLibrary.GetValuesInWorkingUnit( (double[])base.GetUniqueValues( scenarioID ), this );
+         return base.GetUniqueValues( scenarioID );
       }
 
       public override Array GetUniqueValues( int scenarioID, HmIDCollection domainElementTypeIDs )
       {
-         return UnitLibrary.GetValuesInWorkingUnit( (double[])base.GetUniqueValues( scenarioID, domainElementTypeIDs ), this );
+         return base.GetUniqueValues( scenarioID, domainElementTypeIDs );
       }
 
       #endregion

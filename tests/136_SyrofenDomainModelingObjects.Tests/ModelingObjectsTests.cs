@@ -176,5 +176,59 @@ namespace Syrofen.Domain.ModelingObjects.Tests
                 Assert.False(ECEObjectsLibrary.ValidateExpression("[Length] * 2", dataSet, type.DomainElementType("Pipe").Id, new List<ECEObjectsLibrary.ECEFieldDescriptor>(), out message));
             }
         }
+
+        [Fact]
+        public void FormulaResultUniqueValuesAreConvertedToTheWorkingUnitOnce()
+        {
+            using (TestModel model = new TestModel())
+            {
+                int scenarioID, alternativeID;
+                IDomainDataSet dataSet = model.NewDataSet(out scenarioID, out alternativeID);
+                IDomainElementManager pipes = dataSet.DomainElementManager("Pipe");
+                int pipeID = pipes.Add();
+                ((IEditField)pipes.DomainElementField("Diameter", "Physical")).SetValue(pipeID, 0.45);
+
+                IDomainDataSetType type = dataSet.DomainDataSetType();
+                model.Source.BeginSchemaEdit();
+                IResultFieldType formula = (IResultFieldType)type.ResultRecordType("PipeResults").AddFieldType("TwiceDiameter", FieldDataType.Real);
+                formula.Expression = "[Diameter;Meters] * 2";
+                formula.ExpressionType = ExpressionType.Expression;
+                formula.StorageUnit(UnitConversionManager.UnitIndex.Meters);
+                type.DomainElementType("Pipe").AddResultFieldType(formula.Id);
+                type.NumericalEngineType("NullEngine").AddResultFieldType(formula.Id);
+                model.Source.EndSchemaEdit();
+
+                IField field = pipes.ResultField("TwiceDiameter", "NullEngine", "PipeResults");
+                ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Millimeters;
+                Assert.Equal(900.0, (double)field.GetValue(pipeID), 6);
+                double[] unique = (double[])((ECEResultNonTimeVariantUnitizedFieldBase)field).GetUniqueValues(scenarioID);
+                Assert.Equal(new[] { 900.0 }, System.Linq.Enumerable.Select(unique, value => System.Math.Round(value, 6)));
+            }
+        }
+
+        [Fact]
+        public void SynchronizingSupportElementsCopiesAPlainFieldWhoseNameEndsInCount()
+        {
+            using (TestModel model = new TestModel())
+            {
+                int scenarioID, alternativeID;
+                IDomainDataSet dataSet = model.NewDataSet(out scenarioID, out alternativeID);
+                model.Source.BeginSchemaEdit();
+                model.DataSetType.SupportElementType("Pattern").AddFieldType("StepCount", FieldDataType.Real);
+                model.Source.EndSchemaEdit();
+
+                ISupportElementManager patterns = dataSet.SupportElementManager("Pattern");
+                int sourceID = patterns.Add();
+                int targetID = patterns.Add();
+                ((IEditField)patterns.SupportElementField("Multiplier")).SetValue(sourceID, 1.5);
+                ((IEditField)patterns.SupportElementField("StepCount")).SetValue(sourceID, 24.0);
+
+                FieldSynchronizationLibrary.SynchronizeFields(sourceID, ((ISupportElement)patterns.Element(sourceID)).SupportedFields(),
+                    targetID, ((ISupportElement)patterns.Element(targetID)).SupportedFields());
+
+                Assert.Equal(1.5, (double)patterns.SupportElementField("Multiplier").GetValue(targetID), 6);
+                Assert.Equal(24.0, (double)patterns.SupportElementField("StepCount").GetValue(targetID), 6);
+            }
+        }
     }
 }
