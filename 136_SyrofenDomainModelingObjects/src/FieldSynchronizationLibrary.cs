@@ -34,16 +34,19 @@ namespace Syrofen.Domain.ModelingObjects
 				IField sourceField = sourceFields[i];
 				if (targetFieldsDictionary[sourceField.Name] != null)
 				{
-					// Count fields are skipped here and copied only alongside their collection
+					// Collection Count fields are skipped here and copied only alongside their collection
 					// field.
-					if (!sourceField.Name.EndsWith("Count"))
+					if (!IsCollectionCountField(sourceField.Name, sourceFieldsDictionary))
 					{
 						if (sourceField.FieldDataType == FieldDataType.Collection)
 						{
 							string collectionCountFieldName = sourceField.Name + "Count";
-							// The count is copied before the collection; a collection without a
-							// matching Count field on either side fails here.
-							SynchronizeField(sourceId, (IField)sourceFieldsDictionary[collectionCountFieldName], targetId, (IEditField)targetFieldsDictionary[collectionCountFieldName]);
+							// The count is copied before the collection, only when both are writable on
+							// the target; a collection without a matching Count field on the source fails here.
+							if (targetFieldsDictionary[sourceField.Name] is IEditField && targetFieldsDictionary[collectionCountFieldName] is IEditField)
+							{
+								SynchronizeField(sourceId, (IField)sourceFieldsDictionary[collectionCountFieldName], targetId, (IEditField)targetFieldsDictionary[collectionCountFieldName]);
+							}
 						}
 						if (targetFieldsDictionary[sourceField.Name] is IEditField)
 						{
@@ -84,6 +87,16 @@ namespace Syrofen.Domain.ModelingObjects
 			{
 				targetField.SetValue(targetId, sourceField.GetValue(sourceId));
 			}
+		}
+
+		private static bool IsCollectionCountField(string fieldName, System.Collections.IDictionary fieldsDictionary)
+		{
+			if (!fieldName.EndsWith("Count"))
+			{
+				return false;
+			}
+			IField collectionField = fieldsDictionary[fieldName.Substring(0, fieldName.Length - "Count".Length)] as IField;
+			return collectionField != null && collectionField.FieldDataType == FieldDataType.Collection;
 		}
 
 		private static void SynchronizeCollectionField(int sourceId, IField sourceField, int targetId, IEditField targetField)
