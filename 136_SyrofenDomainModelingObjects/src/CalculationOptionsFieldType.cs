@@ -42,8 +42,7 @@ namespace Syrofen.Domain.ModelingObjects
 
         protected override IEnumeratedTypeMember NewEnumeratedTypeMember(int id, IFieldType parentFieldType)
         {
-            // Members use the support element enumerated member broker, which is the same broker
-            // IFieldTypeInternal.GetEnumeratedTypeMember checks against.
+            // Members use the support element enumerated member broker.
             return new GenericModelingElementEnumeratedTypeMember(id,
                 TypeDataBroker.Connection.SupportElementEnumeratedTypeMemberDataBroker,
                 parentFieldType,

@@ -698,9 +698,9 @@ namespace Syrofen.Domain.ModelingObjects
 
         IEnumeratedTypeMember IFieldTypeInternal.GetEnumeratedTypeMember(int enumeratedTypeMemberID)
         {
-            // The owning field type is found through the support element member broker. A member
+            // The owning field type is found through this field type's member broker. A member
             // that belongs to a different field type throws ArgumentException.
-            int fieldTypeID = FieldTypeDataBroker.Connection.SupportElementEnumeratedTypeMemberDataBroker.GetFieldTypeID(enumeratedTypeMemberID);
+            int fieldTypeID = EnumeratedTypeMemberDataBroker.GetFieldTypeID(enumeratedTypeMemberID);
             if (fieldTypeID != this.Id)
             {
                 throw new ArgumentException();
