@@ -102,7 +102,10 @@ namespace Syrofen.Domain.ModelingObjects
         {
             try
             {
-                // try to optimize by calling the database
+                // try to optimize by calling the database; it reports storage units, so it is only
+                // used when no conversion to the working unit is needed
+                if (!WorkingUnitIndex.Equals(StorageUnitIndex))
+                    throw new System.InvalidOperationException();
                 return CrossElementFieldListManagerDataBroker.GetStatisticValues(Id, FieldType.Name, statTypes);
             }
             catch
