@@ -114,10 +114,9 @@ namespace Syrofen.Domain.ModelingObjects
 					{
 						#region Do Stats Outside of Database On Extracted Records
 
-						// Any broker failure falls back to computing in memory. GetValues is
-						// already in the working unit, so this path converts a second time further
-						// down.
-						IDictionary dic=GetValues();
+						// Any broker failure falls back to computing in memory. The base values
+						// are in the storage unit, so they are converted once further down.
+						IDictionary dic=base.GetValues();
 						values = StatisticsLibrary.GetStatisticValues(new IDictionary[]{dic}, statTypes);
 
 						#endregion
