@@ -212,6 +212,18 @@ namespace Syrofen.Domain.ModelingObjects
                 using (IHmIDDelayedCollection IDs = this.DomainDataSet.DomainElementManager(this.ElementTypeID).
                     SelectElementIDs(new SortContextCollection(), filterContexts))
                 {
+                    // If no element matches, the tally is zero and other statistics are undefined.
+                    // An empty id filter could otherwise be read as "no filter".
+                    if (IDs.Count == 0)
+                    {
+                        statValues = new double[statTypes.Length];
+                        for (int i = 0; i < statTypes.Length; i++)
+                        {
+                            statValues[i] = statTypes[i] == StatisticType.Count ? 0.0 : double.NaN;
+                        }
+                        return statValues;
+                    }
+
                     // This copies the ids into a new collection before the delayed collection is
                     // disposed at the end of the using block.
                     filterCollectionToPass = new FilterContextCollection();
