@@ -50,13 +50,13 @@ namespace Syrofen.Domain.ModelingObjects
 		/// <exception cref="System.ArrayTypeMismatchException">Thrown if the supplied array is the wrong type.</exception>
 		public override void SetValue(int elementID, int attributeTypeID, UnitConversionManager.UnitIndex unit, object newVal)
 		{
-			// The base record also receives the point after the point field does, so both stay in
-			// step.
+			// Point geometry changes go to the point field; all other attributes go to the base
+			// record.
 			if (attributeTypeID == GeometryPointField.Id)
 			{
 				SetPoint(elementID, (GeometryPoint) newVal);
 			}
-			base.SetValue(elementID, attributeTypeID, unit, newVal);
+			else base.SetValue(elementID, attributeTypeID, unit, newVal);
 		}
 
 
