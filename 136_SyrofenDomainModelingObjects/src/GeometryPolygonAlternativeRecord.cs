@@ -31,10 +31,10 @@ namespace Syrofen.Domain.ModelingObjects
         // newVal must be a jagged GeometryPoint array, one inner array per ring, or the cast
         // throws InvalidCastException.
         SetRings(elementID, (GeometryPoint[][])newVal);
+        return;
       }
 
-      // No else here, so after the rings are stored the base class also receives the same value
-      // for the polygon id.
+      // Every other attribute is passed to the base class.
       base.SetValue(elementID, attributeTypeID, unit, newVal);
     }
 
