@@ -78,9 +78,10 @@ namespace Syrofen.Domain.ModelingObjects
 		/// </summary>
 		public override void Clear()
 		{
-			// This clears every table in the owning data set, not just this table, so sibling and
-			// nested collection tables are emptied too.
-			DataSet.Clear();
+			// This removes only the rows visible through the view, so other items' collections in
+			// the shared data set are left untouched.
+			for (int i = DataView.Count - 1; i >= 0; i--)
+				DataView.Delete(i);
 			DataTable.AcceptChanges();
 		}
 		#endregion

@@ -74,5 +74,41 @@ namespace Syrofen.Domain.ModelingObjects.Tests
             Assert.Equal(7, Convert.ToInt32(closed.Field("ClosedElements_Element").GetValue(0)));
             Assert.Equal(9, Convert.ToInt32(closed.Field("ClosedElements_Element").GetValue(1)));
         }
+
+        [Fact]
+        public void ClearingOneRowsNestedRowsLeavesTheOtherRows()
+        {
+            Open(true);
+            source.BeginSchemaEdit();
+            IDomainDataSetType type = source.AddDomainDataSetType("Water");
+            DomainDataSetTypeSchema.AddTypes(type, GetType().Assembly, "NestedOptionsSchema.txt", source.GetDataConnection().SupportElementFieldTypeDataBroker);
+            source.EndSchemaEdit();
+            source.ActiveDataSetTypeID = type.Id;
+
+            IDomainDataSet dataSet = source.DomainDataSetManager.AddDomainDataSet(type.Id, "Model");
+            int optionsID = dataSet.ScenarioManager.CalculationOptionsManager("OptionsEngine").Add();
+            IEditField field = (IEditField)dataSet.ScenarioManager.CalculationOptionsManager("OptionsEngine").CalculationOptionsField("Shutdowns");
+
+            ICollectionFieldListManager rows = (ICollectionFieldListManager)field.GetValue(optionsID);
+            int first = rows.Add();
+            ICollectionFieldListManager firstClosed = (ICollectionFieldListManager)rows.Field("ClosedElements").GetValue(first);
+            ((IEditField)firstClosed.Field("ClosedElements_Element")).SetValue(firstClosed.Add(), 7);
+            ((IEditField)rows.Field("ClosedElements")).SetValue(first, firstClosed);
+            int second = rows.Add();
+            ((IEditField)rows.Field("Shutdowns_Pipe")).SetValue(second, 42);
+            ICollectionFieldListManager secondClosed = (ICollectionFieldListManager)rows.Field("ClosedElements").GetValue(second);
+            ((IEditField)secondClosed.Field("ClosedElements_Element")).SetValue(secondClosed.Add(), 9);
+            ((IEditField)rows.Field("ClosedElements")).SetValue(second, secondClosed);
+
+            firstClosed = (ICollectionFieldListManager)rows.Field("ClosedElements").GetValue(first);
+            firstClosed.Clear();
+
+            Assert.Equal(0, firstClosed.Count);
+            Assert.Equal(2, rows.Count);
+            Assert.Equal(42, Convert.ToInt32(rows.Field("Shutdowns_Pipe").GetValue(second)));
+            secondClosed = (ICollectionFieldListManager)rows.Field("ClosedElements").GetValue(second);
+            Assert.Equal(1, secondClosed.Count);
+            Assert.Equal(9, Convert.ToInt32(secondClosed.Field("ClosedElements_Element").GetValue(0)));
+        }
     }
 }
