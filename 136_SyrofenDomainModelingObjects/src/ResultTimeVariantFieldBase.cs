@@ -74,10 +74,10 @@ namespace Syrofen.Domain.ModelingObjects
         {
             CheckAndOpenResults(this.ScenarioManager.ActiveScenarioID);
 
-            // This goes straight to the broker and skips GetValuesForElementIDsImpl, so subclass
-            // overrides of that method do not apply here.
-            return this.ResultRecordDataBroker.GetValuesForElementIDs(ids,
-                this.ScenarioManager.ActiveScenarioID, this.Name, ((IScenario)ScenarioManager.Element(ScenarioManager.ActiveScenarioID)).ActiveTimeStep);
+            // This goes through GetValuesForElementIDsImpl, so subclass
+            // overrides of that method apply here.
+            return GetValuesForElementIDsImpl(ids,
+                this.ScenarioManager.ActiveScenarioID, ((IScenario)ScenarioManager.Element(ScenarioManager.ActiveScenarioID)).ActiveTimeStep);
         }
 
         public override object GetValue(int elementID)
