@@ -79,11 +79,14 @@ namespace Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers
 					int altID = altIDs[j];
 					for (int k = 0; k < fromFields.Count; k++)
 					{
-						// Maps are indexed in step with fromFields, so this pairing holds only
-						// while every source label exists on the alternative type; a missing label
-						// shifts later fields onto the wrong map.
+						// Maps are indexed in step with fromFields; a source label missing on the
+						// alternative type leaves a null entry, which is skipped.
 						DynamicAlternatorFieldMap fieldMap = m_FieldMaps[k];
 						IAlternativeField currField = (IAlternativeField)fromFields[k];
+						if (currField == null)
+						{
+							continue;
+						}
 						// The field reads through whichever alternative is active, so it is
 						// switched before each check and read.
 						currField.ActiveAlternativeID = altID;
@@ -119,8 +122,8 @@ namespace Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers
 
 		public void SetData(HmIDCollection fromIds, int toType, HmIDCollection toIds)
 		{
-			// toFields is indexed with the same j as m_FieldMaps, so every target label must exist
-			// or later maps receive the wrong field.
+			// toFields is indexed with the same j as m_FieldMaps; a target label missing on the
+			// alternative type leaves a null entry, which is skipped.
 			IList toFields = GetAlternativeFields(toType, m_intToAlternativeType, false);
 			for (int i = 0; i < fromIds.Count; i++)
 			{
@@ -130,6 +133,10 @@ namespace Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers
 				int toId = toIds[i];
 				for (int j = 0; j < m_FieldMaps.Count; j++)
 				{
+					if (toFields[j] == null)
+					{
+						continue;
+					}
 					DynamicAlternatorFieldMap fieldMap = m_FieldMaps[j];
 					// sourceField is not used after this point.
 					string sourceField = fieldMap.SourceField; // for debugging
@@ -181,13 +188,17 @@ namespace Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers
 					fieldLabel = m_FieldMaps[i].Field;
 				}
 				
-				// Labels that do not exist on the alternative type are skipped, which shortens the
-				// returned list against m_FieldMaps.
+				// Labels that do not exist on the alternative type get a null entry, which keeps the
+				// returned list in step with m_FieldMaps.
 				if (altDomType.FieldTypeExists(fieldLabel))
 				{
 					IAlternativeField altField = (IAlternativeField)m_domainDataSet.FieldManager.
 					    AlternativeField(fieldLabel, altType, elementType, 0);
 					altFields.Add(altField);
+				}
+				else
+				{
+					altFields.Add(null);
 				}
 			}
 			return altFields;
@@ -376,10 +387,10 @@ namespace Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers
             // alternative, or GetValue throws; a null value throws on the unboxing.
             bool val = (bool)_conditionalFieldMap.GetValue(fromElementID, altID);
 
-            // Unlike the base map, no working unit is applied before the write.
+            // As in the base map, the captured working unit is applied before the write.
             if (val)
             {
-                ((IEditField)toField).SetValue(toElementID, sourceVal);
+                base.SetValue(sourceVal, fromElementID, toElementID, toField, altID);
             }
         }
     }
@@ -421,7 +432,7 @@ namespace Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers
 
             if (val == _conditionalVal)
             {
-                ((IEditField)toField).SetValue(toElementID, sourceVal);
+                base.SetValue(sourceVal, fromElementID, toElementID, toField, altID);
             }
         }
     }
