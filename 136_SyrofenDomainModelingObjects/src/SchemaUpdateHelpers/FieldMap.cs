@@ -161,9 +161,8 @@ namespace Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers
 		/// <returns>The destination field.</returns>
 		protected override IEditField GetField(IDomainDataSet dataSet)
 		{
-			// The destination field is looked up with the source label, so FieldLabel is not used
-			// here.
-			return (IEditField)dataSet.FieldManager.ModelingElementField(SourceFieldLabel,
+			// The destination field is looked up with the destination label.
+			return (IEditField)dataSet.FieldManager.ModelingElementField(FieldLabel,
 			                                                             _modelElementType, ElementType);
 		}
 	}
