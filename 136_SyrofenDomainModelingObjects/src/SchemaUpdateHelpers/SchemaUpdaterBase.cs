@@ -35,7 +35,7 @@ namespace Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers
 			// updater.
 			_MinActiveVersion = new SchemaVersion(0, 0, 0, 0);
 			_MaxActiveVersion = version;
-            // The value passed in replaces the default null-object indicator, even when null is
+            // The value passed in replaces the default null-object indicator, unless null is
             // passed.
             SetProgressIndicator(progressIndicator);
 		}
@@ -50,7 +50,10 @@ namespace Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers
 
         private void SetProgressIndicator(IProgressIndicator progressIndicator)
         {
-            _ProgressIndicator = progressIndicator;
+            if (progressIndicator != null)
+            {
+                _ProgressIndicator = progressIndicator;
+            }
         }
 
 		public SchemaVersion MinVersion
