@@ -68,8 +68,8 @@ namespace Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers
             // The cast requires the source manager to be an in-memory list manager; any other
             // implementation throws InvalidCastException here.
             DataTable dt = ((InMemoryCollectionFieldListManagerBase)(object)sourceManager).DataTable;
-            // Rows are walked in table order, so target row i is filled from source row i; each
-            // map writes only the row just added.
+            // Rows are walked in table order, so each source row fills the target row appended for
+            // it; each map writes only the row just added.
             for (int i = 0; i < dt.Rows.Count; i++)
             {
                 DataRow row = dt.Rows[i] as DataRow;
@@ -78,7 +78,7 @@ namespace Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers
                 manager.Add();
                 foreach (CollectionFieldFieldMap map in _CollectionFields)
                 {
-                    map.SetValueForIndex(i, row);
+                    map.SetValueForIndex(manager.Count - 1, row);
                 }
             }
         }
