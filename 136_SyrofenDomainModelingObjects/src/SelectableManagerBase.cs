@@ -346,7 +346,7 @@ namespace Syrofen.Domain.ModelingObjects
 						}
 						else
 						{
-							bool useSmartLabel = filter.Field.Label == "Label" && col.UseSmartLabels;
+							bool useSmartLabel = filter.Field.Name == "Label" && col.UseSmartLabels;
 							sb.Append(useSmartLabel ? "SmartLabel" : filter.Field.Name);
 							sb.Append(DataLibrary.ComparisonOperatorText(filter.ComparisonOperator));
 							if (filter.Field.FieldDataType == FieldDataType.Text || filter.Field.FieldDataType == FieldDataType.LongText)
