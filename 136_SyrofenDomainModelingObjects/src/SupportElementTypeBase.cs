@@ -168,9 +168,10 @@ namespace Syrofen.Domain.ModelingObjects
 		// ---------------------------------------------------------------------
 		public virtual void DeleteFieldType( int supportElementFieldTypeID )
 		{
-			// Only the database record is removed. An instance already in the cache for this id
-			// stays there and is still returned by FieldType(id).
+			// The database record is removed, then any cached instance for this id is dropped so
+			// FieldType(id) no longer returns it.
 			this.SupportElementFieldTypeDataBroker.Delete( supportElementFieldTypeID );
+			SupportElementFieldTypes.Remove( supportElementFieldTypeID );
 		}
 
 		#region Associated Action
