@@ -140,7 +140,8 @@ namespace Syrofen.Domain.LibraryObjects.Dynamic
                     foreach (KeyValuePair<string, IList<int>> materialSizesKvp in shapeTypeKvp.Value)
                     {
                         string material = materialSizesKvp.Key;
-                        // One new class is created for each distinct shape and material pair. Its
+                        // One new class is created for each distinct shape and material pair, and
+                        // irregular channels get a further class for each additional old entry. Its
                         // label is the shape name, a dash, and the material.
                         int newCatalogConduitId = ((IListManager)newLibrary).Add();
                         shapeField.SetValue(newCatalogConduitId, (int)shape);
@@ -151,8 +152,8 @@ namespace Syrofen.Domain.LibraryObjects.Dynamic
                         {
                             int previousCatalogConduitId = materialSizesKvp.Value[i];
                             // For regular shapes, each old entry becomes a size row under the
-                            // shared class. For irregular channels, the old entry's fields are
-                            // written directly onto the class itself.
+                            // shared class. For irregular channels, each old entry gets its own
+                            // class and its fields are written directly onto that class.
                             if (shape != CatalogConduit_ConduitShapeType.IrregularChannel)
                             {
                                 // The labels and availableForDesigns values are unboxed with
@@ -166,6 +167,14 @@ namespace Syrofen.Domain.LibraryObjects.Dynamic
                             else
                             {
                                 // handle irregular channels differently
+                                if (i > 0)
+                                {
+                                    newCatalogConduitId = ((IListManager)newLibrary).Add();
+                                    shapeField.SetValue(newCatalogConduitId, (int)shape);
+                                    materialField.SetValue(newCatalogConduitId, material);
+                                    labelField.SetValue(newCatalogConduitId, shapeNames[shape] + " - " + material);
+                                }
+
                                 for (int j = 0; j < irregChannelFields.Count; j++)
                                 {
                                     // Any failure on one field is swallowed, so that field is left
