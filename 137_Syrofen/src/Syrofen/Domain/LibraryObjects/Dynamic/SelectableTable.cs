@@ -188,9 +188,8 @@ namespace Syrofen.Domain.LibraryObjects.Dynamic
 						}
 						else
 						{
-							// Dictionaries other than these two are read with the ID plus one as
-							// the key.
-							val = dictionary[ids[i] + 1];
+							// Dictionaries other than these two are read with the ID as the key.
+							val = dictionary[ids[i]];
 						}
 					}
 					catch
