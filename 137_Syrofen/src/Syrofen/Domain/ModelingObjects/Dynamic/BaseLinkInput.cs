@@ -35,14 +35,14 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			m_dictionaryPhysical_UserDefinedLength=null;
 		}
 		/// <summary>
-		/// Defaults to true when there is no stored value, so such a link counts as user-defined
-		/// and uses a length of 0.0 unless a length is stored.
+		/// Defaults to false when there is no stored value, so such a link is not user-defined
+		/// and uses its geometric length.
 		/// </summary>
 		public bool Physical_IsUserDefinedLength(int aintId) {
 			if ( Physical_IsUserDefinedLengthDictionary.Contains( aintId ) && Physical_IsUserDefinedLengthDictionary[ aintId ]!=null ) {
 				return (bool)Physical_IsUserDefinedLengthDictionary[ aintId ];
 			} 
-			return true;
+			return false;
 		}
 		public void Physical_IsUserDefinedLengthDispose() {
 			m_dictionaryPhysical_IsUserDefinedLength=null;
