@@ -103,6 +103,14 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 
 			// The capacity of 150 is a size hint, not a limit.
 			m_dictionaryAlternativeType = new Hashtable( 150 ) ;
+			// Readers from an earlier Initialize are released so no locks on the db remain.
+			if ( m_dictionaryDataReaders != null )
+			{
+				foreach ( IAlternativeRecordDataReader apreviousReader in new ArrayList( m_dictionaryDataReaders.Values ) )
+				{
+					apreviousReader.Dispose() ;
+				}
+			}
 			m_dictionaryDataReaders = new Hashtable( adomainIDList.Count ) ;
 
 			for ( int i = 0 ; i < adomainIDList.Count ; i++ )
