@@ -270,7 +270,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             if (ids.Count > GetValuesPerformanceThreshold)
             {
                 IDataConnectionSearch dataConnection = (IDataConnectionSearch)((DataSourceBase)DomainDataSet.DomainDataSetManager.DataSource).GetDataConnection();
-                lengthTable = (IHmIDToDoubleDictionary)dataConnection.GetLinkLenghts(domainElementTypeIDs, geomAltId, physAltId, roundToNearest, StorageUnitIndex);
+                // The bulk query works in storage units, so the rounding step is read in that unit too.
+                m_roundToNearest.WorkingUnitIndex = StorageUnitIndex;
+                double storageRoundToNearest = m_roundToNearest.GetDoubleValue(DomainDataSet.Id);
+                m_roundToNearest.WorkingUnitIndex = WorkingUnitIndex;
+                lengthTable = (IHmIDToDoubleDictionary)dataConnection.GetLinkLenghts(domainElementTypeIDs, geomAltId, physAltId, storageRoundToNearest, StorageUnitIndex);
 
                 lengthTable = UnitLibrary.GetValuesInWorkingUnit(lengthTable, this);
 
