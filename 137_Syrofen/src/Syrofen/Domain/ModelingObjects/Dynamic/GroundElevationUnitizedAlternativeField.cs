@@ -74,12 +74,14 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             set
             {
                  ((IAlternativeField)this.GroundElevationField).ActiveAlternativeID = value;
+                 m_fieldSetRimToGround = null;
+                 m_fieldRimElevation = null;
             }
         }
 
         /// <summary>
         /// Cached using the active alternative at first access; changing ActiveAlternativeID later
-        /// does not rebuild this field.
+        /// rebuilds this field on its next access.
         /// </summary>
         protected override Syrofen.Support.Support.IField SetRimToGroundElevationField
         {
@@ -99,7 +101,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 
         /// <summary>
         /// Like the set-rim field, this is bound to whichever alternative was active when it was
-        /// first requested.
+        /// first requested after the last change of ActiveAlternativeID.
         /// </summary>
         protected override Syrofen.Support.Support.IField RimElevationField
         {
