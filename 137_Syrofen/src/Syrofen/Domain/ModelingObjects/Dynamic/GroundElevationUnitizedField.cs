@@ -95,8 +95,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		public override void SetValues(SetValuesOperation operation, object value, FilterContextCollection filterContextCollection)
 		{ 
 			((IUnitizedField)RimElevationField).WorkingUnitIndex = WorkingUnitIndex;
-			// Unlike the other setters, the ground field's working unit is not set here, so it
-			// keeps whatever unit it last had.
+			((IUnitizedField)GroundElevationField).WorkingUnitIndex = WorkingUnitIndex;
 			FilterContextCollection cloneFilterContextCollection = (FilterContextCollection)((ICloneable)filterContextCollection).Clone();
 			cloneFilterContextCollection.Add(SetRimToGroundElevationField, ComparisonOperator.EqualTo, true);
 			cloneFilterContextCollection.AdditionalFilterStringToFieldsMap["Physical_SetRimToGroundElevation"] = SetRimToGroundElevationField;
