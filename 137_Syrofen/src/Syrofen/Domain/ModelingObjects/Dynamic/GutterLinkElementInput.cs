@@ -51,6 +51,15 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			m_dictionaryGutterShape = null;
 			m_dictionaryPhysical_GutterMaterial = null;
 			m_dictionaryPhysical_GutterManningsN = null;
+			m_dictionaryIrregularGutterCrossSection = null;
+			m_dictionaryGutterLinkGutterType = null;
+			m_dictionaryPhysical_GutterWidth = null;
+			m_dictionaryPhysical_RoadCrossSlope = null;
+			m_dictionaryCatalogGutterType_CatalogGutterID = null;
+			m_dictionaryPhysical_DepressedGutter = null;
+			m_dictionaryPhysical_GutterCrossSlope = null;
+			m_dictionaryParabolicGutterType_Height = null;
+			m_dictionaryParabolicGutterType_Width = null;
       m_dictionaryHMITopologyStopNodeID = null;
       m_dictionaryHMITopologyStartNodeID = null;
       m_dictionaryHMIGeometry = null;
