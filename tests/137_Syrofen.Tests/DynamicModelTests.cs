@@ -157,5 +157,21 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Tests
                 }
             }
         }
+
+        [Fact]
+        public void GutterManagersParabolicHeightFieldIsTheParabolicHeight()
+        {
+            using (DynamicModel model = DynamicModel.Ixsalio())
+            {
+                DynamicDomainDataSet dataSet = model.Create();
+                int gutter = dataSet.DomainElementManager((int)DomainElementType.GutterLinkElementManager).Add();
+                Set(dataSet, DomainElementType.GutterLinkElementManager, "Physical", "VShapedGutterType_CurbCrossSlope", gutter, 2.0);
+
+                dataSet.GutterLinkElementManager.ParabolicGutterType_HeightField.SetValue(gutter, 0.4);
+
+                Assert.Equal(0.4, (double)Get(dataSet, DomainElementType.GutterLinkElementManager, "Physical", "ParabolicGutterType_Height", gutter), 6);
+                Assert.Equal(2.0, (double)Get(dataSet, DomainElementType.GutterLinkElementManager, "Physical", "VShapedGutterType_CurbCrossSlope", gutter), 6);
+            }
+        }
     }
 }

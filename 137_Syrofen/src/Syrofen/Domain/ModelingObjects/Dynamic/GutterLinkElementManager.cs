@@ -381,13 +381,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		}
 
 		/// <summary>
-		/// The field name passed here is the one shown, "VShapedGutterType_CurbCrossSlope". Check
+		/// The field name passed here is the one shown, "ParabolicGutterType_Height". Check
 		/// it against the schema before relying on this property.
 		/// </summary>
 		public IEditField ParabolicGutterType_HeightField {
 			get {
 				if ( m_ParabolicGutterType_HeightField == null ) {
-					m_ParabolicGutterType_HeightField = ( IEditField ) DomainElementField( "VShapedGutterType_CurbCrossSlope", "Physical" );
+					m_ParabolicGutterType_HeightField = ( IEditField ) DomainElementField( "ParabolicGutterType_Height", "Physical" );
 				}
 
 				return m_ParabolicGutterType_HeightField;
