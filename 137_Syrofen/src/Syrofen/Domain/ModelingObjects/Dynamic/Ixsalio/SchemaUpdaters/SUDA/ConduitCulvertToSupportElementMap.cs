@@ -138,9 +138,12 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.SUDA
                 // Just record the label for the culvert and try updating the wing wall description again based on this
                 string currentInletDescription = GetElementLabel(elementID);
                 CulvertData data = GetCurrentCulvertData(elementID, altID, currentInletDescription);
-                if (!data.IsDefaultData() && !CulvertDataExistsInGivenForm(data, ref currentInletDescription, 0))
+                if (!data.IsDefaultData())
                 {
-                    _CulvertDataMap.Add(currentInletDescription, data);
+                    if (!CulvertDataExistsInGivenForm(data, ref currentInletDescription, 0))
+                    {
+                        _CulvertDataMap.Add(currentInletDescription, data);
+                    }
                     return currentInletDescription;
                 }
                 return value;
