@@ -43,6 +43,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             m_dictionaryHMIGeometry = null;
             m_dictionaryWaterQuality_Treatment = null;
             m_dictionaryWaterQuality_ApplyTreatment = null;
+            m_dictionaryKnownFlowDictionary = null;
 
             m_dictionaryAlternativeType = null;
             m_dictionaryUnits = null;
