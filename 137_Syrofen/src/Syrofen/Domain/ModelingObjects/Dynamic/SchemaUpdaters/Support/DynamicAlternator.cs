@@ -111,13 +111,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support
 
                     for ( int fieldCounter = 0; fieldCounter < cacheFields.Count; fieldCounter++)
                     {
-                        // Field maps and cacheFields are matched by index. This holds only while
-                        // every source label exists in the alternative type, because
-                        // GetAlternativeFields skips missing labels and the later fields then
-                        // shift.
+                        // Field maps and cacheFields are matched by index. A source label that
+                        // does not exist in the alternative type has a null entry and is skipped.
                         DynamicAlternatorFieldMap map = m_FieldMaps[fieldCounter];
 
                         IAlternativeField sourceField = (IAlternativeField)cacheFields[fieldCounter];
+                        if (sourceField == null)
+                            continue;
 
                         // The field reads from whichever alternative is active, so it has to be
                         // switched before each read.
@@ -211,10 +211,12 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support
             
                 int toID = toIds[fromIter];
                 
-                // altFields is indexed in step with m_FieldMaps, so every target label must exist
-                // in the target alternative type or the maps and fields fall out of step.
+                // altFields is indexed in step with m_FieldMaps; a target label that does not
+                // exist in the target alternative type has a null entry and is skipped.
                 for (int i = 0; i < m_FieldMaps.Count; i++)
                 {
+                    if (altFields[i] == null)
+                        continue;
                     DynamicAlternatorFieldMap map = m_FieldMaps[i];
                     string fieldlabel = map.SourceField;
                     map.SetValues(fromID, toID, toType,
@@ -268,8 +270,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support
         #endregion
 
         /// <summary>
-        /// Returns one field per map whose label exists in the alternative type. Labels that do not
-        /// exist are left out, so the list can be shorter than the map list.
+        /// Returns one entry per map, in map order. Labels that do not exist in the alternative
+        /// type get a null entry, so the list always matches the map list.
         /// </summary>
         protected virtual ArrayList GetAlternativeFields(int elementType, int altType, bool isFrom)
         {
@@ -296,6 +298,10 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support
                 {
                     IAlternativeField f = (IAlternativeField)m_domainDataSet.FieldManager.AlternativeField(label, altType, elementType, 0);
                     altFieldList.Add(f);
+                }
+                else
+                {
+                    altFieldList.Add(null);
                 }
             }
 
