@@ -91,7 +91,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support
             // argument.
             _UnitData = unit;
 
-            SetValue(val, fromElementID, toElementID, toField, altID);
+            SetValue(val, fromElementID, toElementID, toField, fromAltID);
         }
 
         /// <summary>
