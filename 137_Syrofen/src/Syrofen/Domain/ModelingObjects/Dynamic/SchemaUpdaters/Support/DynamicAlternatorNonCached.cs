@@ -24,6 +24,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support
         }
 
         int _FromType;
+        List<DynamicAlternatorFieldMap> _MatchedMaps = new List<DynamicAlternatorFieldMap>();
         /// <summary>
         /// fromType is needed later by GetAlternativeFields when it looks up the source fields.
         /// </summary>
@@ -61,10 +62,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support
 
                     for (int fieldCounter = 0; fieldCounter < altFieldsCount; fieldCounter++)
                     {
-                        // FieldMaps is indexed in step with the field lists, so every map before
-                        // the last matched one must have both of its labels present. Otherwise the
-                        // lists are shorter and the indexes no longer line up.
-                        DynamicAlternatorFieldMap map = this.FieldMaps[fieldCounter];
+                        // The matched maps are indexed in step with the field lists.
+                        DynamicAlternatorFieldMap map = _MatchedMaps[fieldCounter];
 
                         IAlternativeField sourceField = sourceFields[fieldCounter];
                         IAlternativeField field = altFields[fieldCounter];
@@ -134,6 +133,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support
             
             sourceFields = new List<IAlternativeField>();
             fields = new List<IAlternativeField>();
+            _MatchedMaps = new List<DynamicAlternatorFieldMap>();
 
             //get the field for each lable needed for the type
             for (int i = 0; i < this.MapCount; i++)
@@ -150,6 +150,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support
                     map.SetFields(sf, f);
                     fields.Add(f);
                     sourceFields.Add(sf);
+                    _MatchedMaps.Add(map);
                 }
             }
         }
