@@ -264,11 +264,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 
         private void Tr55Channel()
         {
-            MapField("Tr55ChannelFlowType_FlowArea", "TcMethodType_HydraulicLength");
-            MapField("Tr55ChannelFlowType_WettedPerimeter", "TcMethodType_Slope");
-            MapField("Tr55ChannelFlowType_Slope", "ScsLagType_ScsCN");
-            MapField("Tr55ChannelFlowType_ManningsN", "TcMethodType_Slope");
-            MapField("Tr55ChannelFlowType_HydraulicLength", "ScsLagType_ScsCN");
+            MapField("Tr55ChannelFlowType_FlowArea", "TcMethodType_FlowArea");
+            MapField("Tr55ChannelFlowType_WettedPerimeter", "TcMethodType_WettedPerimeter");
+            MapField("Tr55ChannelFlowType_Slope", "TcMethodType_Slope");
+            MapField("Tr55ChannelFlowType_ManningsN", "TcMethodType_ManningsN");
+            MapField("Tr55ChannelFlowType_HydraulicLength", "TcMethodType_HydraulicLength");
         }
 
         private void Tr55Shallow()
@@ -280,9 +280,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 
         private void Tr55Sheet()
         {
-            MapField("Tr55SheetFlowType_ManningsN", "TcMethodType_Slope");
-            MapField("Tr55SheetFlowType_HydraulicLength", "ScsLagType_ScsCN");
-            MapField("Tr55SheetFlowType_Slope", "ScsLagType_ScsCN");
+            MapField("Tr55SheetFlowType_ManningsN", "TcMethodType_ManningsN");
+            MapField("Tr55SheetFlowType_HydraulicLength", "TcMethodType_HydraulicLength");
+            MapField("Tr55SheetFlowType_Slope", "TcMethodType_Slope");
             MapField("Tr55SheetFlowType_TwoYearTwentyFourHourPrecip", "Tr55SheetFlowType_TwoYearTwentyFourHourPrecip");
         }
 
