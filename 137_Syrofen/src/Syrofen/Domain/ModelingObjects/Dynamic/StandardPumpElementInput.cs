@@ -179,8 +179,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			HmIDCollection colAlternativeTypeIDs = adomainDataSet.DomainDataSetType().DomainElementType(aintModelElementTypeID).SupportedAlternativeTypeIDs();
 
 			// Unlike the pond outlet reader, this loop adds to the tables it already has, so
-			// running it again replaces readers without disposing the old ones and keeps stale
-			// field entries.
+			// running it again disposes and replaces the old readers but keeps stale field
+			// entries.
 			for(int i = 0; i < colAlternativeTypeIDs.Count; i++)
 			{
 				IAlternativeType aalternativeType = adomainDataSet.DomainDataSetType().AlternativeType(colAlternativeTypeIDs[i]);
@@ -189,6 +189,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 				IAlternative aalternative = (IAlternative)alternativeManager.Element(aintAlternativeID);
 				IAlternativeRecord aalternativeRecord = aalternative.AlternativeRecord(aintModelElementTypeID);
 				IAlternativeRecordDataReader adataReader = aalternativeRecord.GetDataReader();
+				IAlternativeRecordDataReader adataReaderOld = (IAlternativeRecordDataReader)DataReaders[aalternativeType.Name];
+				if (adataReaderOld != null && adataReaderOld != adataReader)
+				{
+					adataReaderOld.Dispose();
+				}
 				DataReaders[aalternativeType.Name] = adataReader;
 				FieldTypeCollection colFields = aalternativeType.FieldTypes( aintModelElementTypeID );
 				for(int i2 = 0; i2 < colFields.Count; i2++)
