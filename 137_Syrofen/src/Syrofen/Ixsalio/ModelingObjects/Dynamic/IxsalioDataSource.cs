@@ -942,9 +942,12 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 																					 altID);
 						foreach (int catchId in catchIDs)
 						{							
-								// Every catchment must appear in the stored dictionary for that
-								// alternative.
-								epaSWMMImperv.SetValue(catchId, catchmentDictionary[catchId]);							
+								// Only local catchments present in the stored dictionary for that
+								// alternative are written back.
+								if ((bool)isLocalFld.GetValue(catchId) && catchmentDictionary.Contains(catchId))
+								{
+									epaSWMMImperv.SetValue(catchId, catchmentDictionary[catchId]);
+								}
 						}
 
 					}
