@@ -95,7 +95,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
                 ICollectionFieldListManager manager = (ICollectionFieldListManager)m_fieldUnitLoadCollection.GetValue(elementID);
                 return GetPopCount(manager, count);
             }
-            return 0;
+            return 0.0;
         }
 
         protected override IDictionary GetValuesForElementIDsImpl(HmIDCollection ids, int scenarioID, int timeStep)
