@@ -100,8 +100,9 @@ namespace Syrofen.Domain.ModelingObjects.Water
                     Unit engineStorageUnit = PresentationUnitsManager.GetDisplayUnitFor(((unitizedField as IDomainField).FieldType as IFieldType).NumericFormatterName);
                     Unit userStorageUnit = GetStorageUnit(enumerator.Int32Key, UnitConversionManager.Current.UnitAt(unitizedField.StorageUnitIndex));
 
-                    // An element whose units differ in dimension gets no entry at all here, while
-                    // GetValue returns its raw value instead.
+                    // An element whose units differ in dimension keeps its raw value here, as
+                    // GetValue returns it.
+                    hashValues[enumerator.Int32Key] = enumerator.DoubleValue;
                     if (engineStorageUnit.Dimension == userStorageUnit.Dimension)
                     {
                         if (engineStorageUnit != userStorageUnit)
@@ -142,6 +143,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
                     Unit engineStorageUnit = PresentationUnitsManager.GetDisplayUnitFor(((unitizedField as IDomainField).FieldType as IFieldType).NumericFormatterName);
                     Unit userStorageUnit = GetStorageUnit(enumerator.Int32Key, UnitConversionManager.Current.UnitAt(unitizedField.StorageUnitIndex));
 
+                    hashValues[enumerator.Int32Key] = enumerator.DoubleValue;
                     if (engineStorageUnit.Dimension == userStorageUnit.Dimension)
                     {
                         if (engineStorageUnit != userStorageUnit)
