@@ -631,6 +631,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          // instances.
          m_managerControlActions = null;
          m_managerControlConditions = null;
+         m_managerLogicalControls = null;
          m_managerLogicalControlSets = null;
       }
 
