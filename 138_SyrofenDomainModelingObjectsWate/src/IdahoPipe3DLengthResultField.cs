@@ -180,8 +180,8 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
             IHmIDToDoubleDictionary result = DictionaryLibrary.NewHmIDToDoubleDictionary(ids.Count);
 
-            // Bulk path: end nodes are cast straight to int here, so unlike the per-element path,
-            // a pipe with an unset node is not turned into NaN.
+            // Bulk path: as in the per-element path,
+            // a pipe with an unset node is turned into NaN.
             if (ids.Count > GetValuesPerformanceThreshold)
             {
                 NodeElevationField.ActiveAlternativeID = physicalAlternativeID;
@@ -198,8 +198,15 @@ namespace Syrofen.Domain.ModelingObjects.Water
                 for (int i = 0; i < ids.Count; ++i)
                 {
                     int elementID = ids[i];
-                    int startNodeID = (int)startNodes[elementID];
-                    int stopNodeID = (int)stopNodes[elementID];
+                    object startNode = startNodes[elementID];
+                    object stopNode = stopNodes[elementID];
+                    if (startNode is int == false || stopNode is int == false)
+                    {
+                        result[elementID] = Double.NaN;
+                        continue;
+                    }
+                    int startNodeID = (int)startNode;
+                    int stopNodeID = (int)stopNode;
 
                     double startElevation;
                     // Node elevation is looked up among junction-type nodes first; anything
