@@ -489,8 +489,11 @@ namespace Syrofen.Domain.ModelingObjects.Water
         /// </summary>
         private double GetMaxExtendedFlow(int pumpDefinitionID)
         {
-            // Heads are forced to feet and the shared head fields are left set that way, which
-            // changes their units for later readers.
+            // Heads are read in feet; the shared head fields get their previous units back
+            // once the values are read.
+            UnitConversionManager.UnitIndex shutoffHeadUnit = ShutoffHeadField.WorkingUnitIndex;
+            UnitConversionManager.UnitIndex designHeadUnit = DesignHeadField.WorkingUnitIndex;
+            UnitConversionManager.UnitIndex maxOperatingHeadUnit = MaxOperatingHeadField.WorkingUnitIndex;
             ShutoffHeadField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             DesignHeadField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             MaxOperatingHeadField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
@@ -500,6 +503,10 @@ namespace Syrofen.Domain.ModelingObjects.Water
             double operatingHead = MaxOperatingHeadField.GetDoubleValue(pumpDefinitionID);
             double designFlow = DesignFlowField.GetDoubleValue(pumpDefinitionID);
             double maxOperatingFlow = MaxOperatingFlowField.GetDoubleValue(pumpDefinitionID);
+
+            ShutoffHeadField.WorkingUnitIndex = shutoffHeadUnit;
+            DesignHeadField.WorkingUnitIndex = designHeadUnit;
+            MaxOperatingHeadField.WorkingUnitIndex = maxOperatingHeadUnit;
 
             // Calculate the drop in head from shutoff to design point (flow = designFlow)
             double headDrop = shutoffHead - designHead;
